@@ -1,0 +1,4 @@
+namespace LansaNix.Panel;
+
+/// <summary>Aggregate row counts displayed across the panel.</summary>
+public sealed record PanelCounts(int Accounts, int Characters);

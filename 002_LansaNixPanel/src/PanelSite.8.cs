@@ -1,0 +1,63 @@
+namespace LansaNix.Panel;
+
+/// The account panel: login, news and banning, plus operations (actions,
+/// schedules, maintenance) for staff accounts.
+public sealed partial class PanelSite
+{
+    private enum Access
+    {
+        Public = 0,
+        Player = 1,
+        Moderator = 2,
+        Gm = 3,
+        Admin = 4,
+    }
+
+    /// <summary>
+    /// Answers a challenge instead of signing in when the account has authenticator codes on, so a
+    /// password alone never completes a login there.
+    /// </summary>
+    private async Task<PanelSite.Reply> LoginAsync(Call call)
+    {
+        Credentials credentials = await BodyAsync<Credentials>(call);
+        string account = credentials?.Account?.Trim() ?? "";
+        string secret = credentials?.Password ?? "";
+        PanelSite.Reply result;
+        if (account.Length == 0 || secret.Length == 0)
+        {
+            result = PanelSite.Reply.Error(400, "Enter your account name and password.");
+        }
+        else if (!_backend.TryAcquireCredentialCheck(call.From))
+        {
+            result = PanelSite.Reply.Error(429, PanelSite.TooManyAttempts);
+        }
+        else
+        {
+            string email = await _backend.VerifyAsync(account, secret);
+            // Null means the credentials were refused; the reply does not say which of the two was
+            // wrong.
+            if (email == null)
+            {
+                result = PanelSite.Reply.Error(401, PanelSite.WrongCredentials);
+            }
+            else
+            {
+                PanelTwoFactor second = await _ops.TwoFactorAsync(email);
+                if (second.Enabled)
+                {
+                    result = PanelSite.Reply.Ok(new
+                    {
+                        challenge = true,
+                        challengeToken = _sessions.Challenge(email),
+                        csrf = ExpectedCsrf(call.Context)
+                    });
+                }
+                else
+                {
+                    result = await SignInAsync(call, email);
+                }
+            }
+        }
+        return result;
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Security.Cryptography;
+namespace LansaNix.Server.Economy;
+/// <summary>
+/// Version hashes the bonus currency and the entries sorted by id, so map order does not change it;
+/// for example, entries {5:Item, 1:Currency} with bonus 1 hash
+/// "auction-bonus:1\n1:&lt;Currency&gt;\n5:&lt;Item&gt;".
+/// </summary>
+public sealed class EconomyCatalog{readonly IReadOnlyDictionary<long,EconomyAssetKind>entries;public string Version{get;}public string DenominationsVersion{get;}public long AuctionBonusCurrency{get;}public EconomyCatalog(IReadOnlyDictionary<long,EconomyAssetKind>entries,long auctionBonusCurrency=1){this.entries=new Dictionary<long,EconomyAssetKind>(entries);if(this.entries.Any(e=>e.Key<=0||e.Value is not EconomyAssetKind.Item and not EconomyAssetKind.Currency))throw new ArgumentException("Fixture catalogue needs positive ItemConfig ids classified as item or currency.",nameof(entries));if(!this.entries.TryGetValue(auctionBonusCurrency,out var ab)||ab!=EconomyAssetKind.Currency)throw new ArgumentException("Auction bonus currency must be catalogued as currency.",nameof(auctionBonusCurrency));AuctionBonusCurrency=auctionBonusCurrency;Version=Hash("auction-bonus:"+auctionBonusCurrency+"\n"+string.Join("\n",this.entries.OrderBy(e=>e.Key).Select(e=>$"{e.Key.ToString(System.Globalization.CultureInfo.InvariantCulture)}:{(int)e.Value}")));DenominationsVersion=Version;}
+ /// <summary>
+ /// Overrides the computed version with a caller-supplied one after the same validation.
+ /// </summary>
+ EconomyCatalog(IReadOnlyDictionary<long,EconomyAssetKind>entries,long bonusCurrency,string version):this(entries,bonusCurrency){Version=version;}
+/// <summary>
+/// Files are read up front, so any missing one fails before parsing. Ids must be plain positive
+/// digits; an _iType of 1 means currency and anything else means item, and a repeated id throws.
+/// </summary>
+public static EconomyCatalog Load(string gameDataDir){var config=Directory.Exists(Path.Combine(gameDataDir,"config"))?Path.Combine(gameDataDir,"config"):gameDataDir;string[]names={"ItemConfig.json","AuctionConfig.json","GuildSettingConfig.json","GuildTransportConfig.json","GVGConfig.json","PublicParamConfig.json"};var files=names.Select(name=>(name,File.ReadAllBytes(Path.Combine(config,name)))).ToArray();using var item=JsonDocument.Parse(files[0].Item2);if(item.RootElement.ValueKind!=JsonValueKind.Object)throw new InvalidDataException("ItemConfig root is not an object.");var entries=new Dictionary<long,EconomyAssetKind>();foreach(var p in item.RootElement.EnumerateObject()){if(!long.TryParse(p.Name,System.Globalization.NumberStyles.None,System.Globalization.CultureInfo.InvariantCulture,out var id)||id<=0||p.Value.ValueKind!=JsonValueKind.Object||!p.Value.TryGetProperty("_iType",out var kind)||kind.ValueKind!=JsonValueKind.Number)throw new InvalidDataException("Invalid ItemConfig denomination: "+p.Name);entries.Add(id,kind.GetInt32()==1?EconomyAssetKind.Currency:EconomyAssetKind.Item);}
+// The version covers every file, each preceded by its name and a zero byte, so renamed or edited
+// files change it even if the denominations do not.
+using var pub=JsonDocument.Parse(files[^1].Item2);if(!pub.RootElement.TryGetProperty("AUCTION_CURRENCY",out var bonus)||bonus.ValueKind!=JsonValueKind.Number||!bonus.TryGetInt64(out var value))throw new InvalidDataException("PublicParamConfig.AUCTION_CURRENCY is absent or invalid.");using var sha=SHA256.Create();foreach(var item2 in files){var b=System.Text.Encoding.UTF8.GetBytes(item2.name+"\0");sha.TransformBlock(b,0,b.Length,null,0);sha.TransformBlock(item2.Item2,0,item2.Item2.Length,null,0);}sha.TransformFinalBlock([],0,0);
+return new(entries,value,Convert.ToHexString(sha.Hash!));
+}
+/// <summary>
+/// Unknown ids return false with a default asset.
+/// </summary>
+public bool TryAsset(long id,out EconomyAsset asset){if(entries.TryGetValue(id,out var kind)){asset=new(kind,id);return true;}asset=default;return false;}
+static string Hash(string value)=>Convert.ToHexString(SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(value)));
+}
+public readonly record struct EconomyAsset(EconomyAssetKind Kind,long Id,string Epoch="");
+public readonly record struct EconomyOwner(EconomyOwnerKind Kind,string Id);
+public readonly record struct EconomyLocation(EconomyOwner Owner,EconomyCompartment Compartment,string Key,string Instance="");

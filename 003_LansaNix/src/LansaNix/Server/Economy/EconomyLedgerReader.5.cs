@@ -1,0 +1,5 @@
+namespace LansaNix.Server.Economy;
+
+public static partial class EconomyLedgerReader
+{
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using System.Threading.Tasks;
+using System.Threading.Channels;
+using Google.Protobuf;
+using Google.Protobuf.Reflection;
+using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using LansaNix.Server.Accounts;
+using LansaNix.Server.Game.Ownership;
+using LansaNix.Server.Sanctions;
+using LansaNix.Server.Transport;
+namespace LansaNix.Server.Game;
+public sealed partial class AuctionService : IHostedService
+{
+    /// <summary>
+    /// Builds the pre-listed stack view for one source, grouped by item entry; the role id and
+    /// attachment are captured before the scope so the reply goes to the session that asked.
+    /// </summary>
+    private async Task StreamPreStackAsync(Romsg.PreAuctionItemStackQueryReq req, GameSession s)
+    {
+        long lease = s.Role?.Id ?? 0;
+        AttachmentLease attachment = s.Attachment;
+        Romsg.PreAuctionItemStackQueryRes res;
+        using (var scope = await EnterSessionAuctionAsync(s, "auction/prestack-read", id => [Common.Role(id)]))
+        {
+            res = new();
+            // Keyed by auction id, so a duplicate id among pending pre-buys makes ToDictionary
+            // throw.
+            var pending = sxt.Prebuys(true).Where(p => p.SrcType == SrcType && p.SrcId == req.SrcType).ToDictionary(p => p.ItemId);
+            foreach (var group in sxt.OpenItems().Where(i => i.SellType == SellType && i.SrcType == SrcType && i.SrcId == req.SrcType).GroupBy(i => (long)i.ItemEntry))
+            {
+                // The earliest expiry and the state consider only owned lots when any exist; a
+                // group with no owned lot falls back to the earliest expiry of all lots.
+                var stack = new Romsg.PreAuctionItemStack { ItemId = group.Key, OwnCount = group.LongCount(i => i.Owner == s.Role!.Id), FirstEndTime = group.Any(i => i.Owner != 0) ? group.Where(i => i.Owner != 0).Min(i => i.ExpireAt) : group.Min(i => i.ExpireAt), State = group.Any(i => i.Owner != 0) ? Romsg.AuctionState.SellingToOthers : Romsg.AuctionState.SellingToSelf };
+                string key = PrebuyKey(req.AuctionType, RowSrc(req.AuctionType, (int)req.SrcType), (int)group.Key);
+                stack.PreBuyNum = s.Auction?.PreBuyNum.GetValueOrDefault(key) ?? 0;
+                foreach (var it in group)
+                {
+                    bool hasAgent = pending.TryGetValue(it.Id, out AuctionStore.Prebuy? agent);
+                    // The role's own auto bid uses its reserve first; otherwise a pending pre-buy
+                    // supplies the unit price, and zero means no auto-bid entry is sent.
+                    int prebuyPrice = it.Owner == s.Role!.Id && it.Auto ? it.Reserve : hasAgent ? agent!.UnitPrice : 0;
+                    stack.PreAuctionItem[it.Id] = new() { AuctionId = it.Id, BiddingPrice = it.Price, OwnerId = it.Owner, SelfIsAutoBidding = it.Owner == s.Role!.Id && it.Auto || hasAgent, AutoBidding = prebuyPrice <= 0 ? null : new() { RoleId = s.Role.Id, MaxPrice = prebuyPrice, BiddingTime = it.LastBid, IsPaused = it.AutoPaused } };
+                }
+                res.PreItems[group.Key] = stack;
+            }
+        }
+        await SendSessionAuctionAsync(s, lease, attachment, PreStack, res);
+    }
+}

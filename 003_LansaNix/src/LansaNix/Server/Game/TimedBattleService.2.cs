@@ -1,0 +1,612 @@
+using System.Linq;
+using System.Threading.Tasks;
+using LansaNix.Server.Data.Config;
+using LansaNix.Server.Maps;
+using Romsg;
+
+namespace LansaNix.Server.Game;
+
+public sealed partial class TimedBattleService
+{
+    // ---- tick ---------------------------------------------------------
+
+    private async Task ChickenTickAsync(Match match)
+    {
+        // Results are captured inside the transition and acted on after it, so poison damage and
+        // settlement never run while the match transition is held.
+        ChickenRun? run = null;
+        List<(GameSession Player, long Amount)> damage = [];
+        bool settle = false;
+        await RunMatchTransitionAsync(match, "chicken tick", async () =>
+        {
+            if (!match.Settled && match.Chicken is { } r && match.Room != null)
+            {
+                run = r;
+                long now = NowMs();
+                // A stage advances at most once per tick, so a long stall moves the match forward
+                // one stage at a time.
+                if (run.Stage < 3 && now >= run.StageEndMs)
+                    await AdvanceStageAsync(match, run, now);
+                // Zone, life, adventure and poison work happens only in the battle stage, and
+                // stops once an advance has settled the match.
+                if (run.Stage != 3 || match.Settled) return;
+                await PublishZoneAsync(match, run, now);
+                await TickLifeAsync(match, run, now);
+                await TickAdventureAsync(match, run, now);
+                // Poison and heals fire at most once per 1000 ms of wall time, however often the
+                // tick itself runs; LastTickMs is reset only when a pulse fires.
+                if (now - run.LastTickMs >= 1000)
+                {
+                    run.LastTickMs = now;
+                    damage.AddRange(PoisonVictims(match, run, now));
+                    await TickHealsAsync(match, run, now);
+                }
+                // Settlement is decided inside the transition but run after it, once the poison
+                // damage below has been applied.
+                settle = RemainingFactions(match).Count <= 1;
+            }
+        });
+        // EnvironmentDamageAsync runs outside the transition: it runs death
+        // mechanics and awaits.
+        foreach (var (player, amount) in damage)
+            if (Chicken(player) is { Me.State: ChickenPlayer.Alive } && !player.Dead)
+            {
+                await _buffs.AddAsync(player, PoisonBuff(), 1500);
+                // The callback lets the damage routine confirm the player is still in a chicken
+                // match after its own awaits.
+                await _combat.EnvironmentDamageAsync(player, amount, () => Chicken(player) != null);
+            }
+        if (settle) await SettleMatchAsync(match);
+    }
+
+    /// <summary>
+    /// Moves the run forward exactly one stage (0 to 1, 1 to 2, 2 to 3); stage 3 has no successor
+    /// here and ends only through settlement.
+    /// </summary>
+    private async Task AdvanceStageAsync(Match match, ChickenRun run, long now)
+    {
+        if (run.Stage == 0)
+        {
+            // Departed before the safe zone formed: gone, as on STOP
+            foreach (var p in match.Players.Where(p => !match.Loaded.Contains(p)).ToArray())
+                await DropUnloadedAsync(match, p);
+            // Dropping unloaded players can settle the match, and nothing further should be set up
+            // on a settled match.
+            if (match.Settled) return;
+            // At least two distinct factions must remain among present players, or the match
+            // aborts instead of starting.
+            if (match.Players.Where(p => !match.Absent.Contains(p)).Select(p => match.Faction[p]).Distinct().Count() < 2)
+            {
+                await AbortMatchAsync(match);
+                return;
+            }
+            // Any player who never chose a career is given the default before stats are rebuilt.
+            foreach (var player in match.Players)
+                if (run.Players[player].Career == 0)
+                    run.Players[player].Career = DefaultCareer(match, run, player);
+            SetStage(run, 1, now, now + ChickenRules.StageMs[1]);
+            foreach (var player in InRoom(match).ToArray())
+            {
+                // Clearing the stored HP and SP makes the stat refresh start each player from full
+                // values for the new career.
+                player.CurrentHp = null;
+                player.CurrentSp = null;
+                await _character.RefreshStatsAsync(player);
+            }
+            foreach (var f in match.Players.Select(p => match.Faction[p]).Distinct())
+                await SyncTeamAsync(match, f);
+        }
+        else if (run.Stage == 1)
+        {
+            SetStage(run, 2, now, now + ChickenRules.StageMs[2]);
+            // WalkingToDestination for anyone still travelling to land
+            await SendFollowAsync(match, run, InRoom(match));
+        }
+        else if (run.Stage == 2)
+        {
+            // Only the battle stage carries the match deadline and clock.
+            run.BattleStartMs = now;
+            run.BattleEndMs = now + ChickenRules.StageMs[3];
+            run.LastTickMs = now;
+            SetStage(run, 3, now, run.BattleEndMs);
+            // Deadline is in whole seconds, rounded up: a BattleEndMs of 120500 gives 121.
+            match.Deadline = (run.BattleEndMs + 999) / 1000;
+            // The zone plan is built before landing and spawning, with the same battle start time.
+            PlanZone(run, now);
+            // Everyone still in the room lands
+            foreach (var player in InRoom(match).ToArray())
+                await LandAsync(match, run, player);
+            await SpawnCratesAsync(match, run);
+            await SpawnShopsAsync(match, run);
+            await SpawnDiceAsync(match, run);
+        }
+        // Base info is broadcast after every advance; the team sync for stage 3 runs after
+        // landing, so the new positions are included.
+        await BroadcastBaseInfoAsync(match, run);
+        if (run.Stage == 3)
+            foreach (var f in match.Players.Select(p => match.Faction[p]).Distinct())
+                await SyncTeamAsync(match, f);
+    }
+
+    private async Task DropUnloadedAsync(Match match, GameSession player)
+    {
+        // Absent keeps the player out of faction counts, and Fallen places them among the losers
+        // when ranking.
+        match.Absent.Add(player);
+        match.Fallen.Add(player);          // sorts alive ties to the loser end
+        _active.Remove(player);
+        player.EventFaction = 0;
+        ClearChickenCustom(player);
+        if (match.Room != null)
+            await _instances.AbandonAsync(match.Room, player);
+    }
+
+    private async Task LandAsync(Match match, ChickenRun run, GameSession player)
+    {
+        var me = run.Players[player];
+        // Bind to the player's leader when they have chosen to stick.
+        long leader = FollowLeader(run, match.Participants[player].Id);
+        var partner = Team(match, match.Faction[player])
+            .FirstOrDefault(p => match.Participants[p].Id == leader && !ReferenceEquals(p, player));
+        // Landing anchor: the followed partner if they chose a spot, otherwise the teammate who
+        // chose first by PickOrder.
+        ChickenPlayer? anchor = partner != null && run.Players[partner].LandChosen
+            ? run.Players[partner]
+            : Team(match, match.Faction[player]).Select(p => run.Players[p])
+                .Where(p => p.LandChosen).OrderBy(p => p.PickOrder).FirstOrDefault();
+        float tx, tz;
+        // Team members are offset by 2 units per TeamIndex along x so they do not land on one
+        // point.
+        if (partner != null && ReferenceEquals(anchor, run.Players[partner]))
+        {
+            tx = anchor!.LandX + me.TeamIndex * 2f;
+            tz = anchor.LandZ;
+        }
+        else if (me.LandChosen)
+        {
+            tx = me.LandX;
+            tz = me.LandZ;
+        }
+        else if (anchor != null)
+        {
+            tx = anchor.LandX + me.TeamIndex * 2f;
+            tz = anchor.LandZ;
+        }
+        else
+        {
+            (tx, tz) = RandomPoint(run, 430f, 402f, 320f);
+        }
+        // If no walkable point is found, the player is not teleported and stays where they are.
+        if (WalkablePoint(tx, tz) is { } point) await _scene.TeleportInMapAsync(player, point);
+    }
+
+    // A walkable spot near (x, z); widens until one is found on the nav grid.
+    private MapPoint? WalkablePoint(float x, float z)
+    {
+        var map = _worldData.Map(ChickenScene);
+        if (map == null) return null;
+        var nav = map.Nav;
+        // The fixed height of 10 is used only when the map has no nav grid.
+        if (nav == null) return new MapPoint(x, 10, z, 0);     // no nav data: trust the target
+        // Ring 0 tries the exact point; ring r tries r*8 points at radius 2r, out to radius 40.
+        for (int ring = 0; ring <= 20; ring++)
+            for (int step = 0; step < Math.Max(1, ring * 8); step++)
+            {
+                double angle = ring == 0 ? 0 : step * Math.PI * 2 / (ring * 8);
+                float cx = x + (float)(Math.Cos(angle) * ring * 2);
+                float cz = z + (float)(Math.Sin(angle) * ring * 2);
+                if (nav.WalkHeight(cx, cz, 10) is { } h)
+                    return new MapPoint(cx, h, cz, 0);
+            }
+        // Also returned when the map is unknown or nothing on the rings is walkable.
+        return null;
+    }
+
+    private static (float X, float Z) RandomPoint(ChickenRun run, float cx, float cz, float radius)
+    {
+        double angle = run.Rng.NextDouble() * Math.PI * 2;
+        // The square root spreads points evenly over the disc area instead of bunching them at the
+        // centre.
+        double d = Math.Sqrt(run.Rng.NextDouble()) * radius;
+        return (cx + (float)(Math.Cos(angle) * d), cz + (float)(Math.Sin(angle) * d));
+    }
+
+    private int PoisonBuff()
+    {
+        long buff = PublicValue("EatChickenPoisonBuffId");
+        // A missing or non-positive public value falls back to the built-in default.
+        return buff > 0 ? (int)buff : 15999999;
+    }
+
+    private int BagLimit()
+    {
+        long n = PublicValue("ChickenBagLimit");
+        // A missing or non-positive public value falls back to the limit of 200.
+        return n > 0 ? (int)n : 200;
+    }
+
+    // ---- test aids -------------------------------------------------------
+
+    // SKIP the current stage immediately, as the QA button does.
+    internal async Task<string> SkipStageAsync(GameSession session)
+    {
+        if (Chicken(session) is not var (match, run, _)) return "Not in a Survivor Battle match.";
+        // Only stages 0 to 2 can be skipped; the skip runs the same advance as the tick.
+        if (run.Stage >= 3) return "The battle stage runs until the match ends.";
+        await RunMatchTransitionAsync(match, "chicken skip", () => AdvanceStageAsync(match, run, NowMs()));
+        return $"Stage {run.Stage} (test aid).";
+    }
+
+    // Sets the rank and its score floor on a copy of the state, then saves it.
+    internal async Task<string> SetChickenRankAsync(GameSession session, int rank)
+    {
+        if (session.TimedBattle is not { } state) return "No Survivor Battle state.";
+        if (_data.Row("EatChickenLevelConfig", rank) == null) return $"No Survivor Battle rank {rank}.";
+        // The JSON round trip makes a deep copy, so the live state is changed only by SaveAsync.
+        var state2 = System.Text.Json.JsonSerializer.Deserialize<State>(System.Text.Json.JsonSerializer.SerializeToUtf8Bytes(state))!;
+        state2.ChickenRank = rank;
+        // The score is set to the rank's floor so rank and score agree.
+        state2.ChickenScore = ChickenRankFloor(rank);
+        await SaveAsync(session, state2);
+        await SyncBattleStateAsync(session, false);
+        return $"Survivor Battle rank {rank} (test aid).";
+    }
+
+    // ---- magic die / adventure card events --------------------------------
+
+    private async Task SpawnDiceAsync(Match match, ChickenRun run)
+    {
+        if (_data.Row("NPCConfig", MagicDie) is not { } row || _data.Row("AdventureEventConfig", 10001) == null) return;
+        // One die per ten players on the field, at least two
+        int count = Math.Max(2, match.Players.Length / 10);
+        for (int i = 0; i < count && !match.Settled; i++)
+        {
+            var (x, z) = RandomPoint(run, DieX, DieZ, 320f);
+            // A point with no walkable ground is skipped, so fewer than count dice can be placed.
+            if (WalkablePoint(x, z) is not { } point) continue;
+            var unit = new ChickenNpcUnit
+            {
+                Uid = ChestUidBase | Interlocked.Increment(ref _chestSerial),
+                SceneEntry = ChickenScene, InstanceId = match.Room!.Id,
+                X = point.X, Y = point.Y, Z = point.Z,
+                Face = (float)(run.Rng.NextDouble() * 360), NpcId = MagicDie,
+                Name = NpcName(row),
+            };
+            // Only a prop the room accepted is tracked.
+            if (await _instances.AddPropAsync(match.Room!, unit)) run.Dice.Add(unit);
+        }
+    }
+
+    // The deck the die draws from: AdventureEventConfig 10001's FunctionId
+    // names the AdventureDeckConfig pool, which gives the personal rewards,
+    // the draw limit, the auto-selection and the auction prize.
+    private (int Pool, int Personal, int Auction, int Limit, int Auto, long[] Prize)? Deck()
+    {
+        if (_data.Row("AdventureEventConfig", 10001) is not { } evt) return null;
+        var pool = new AdventureEventConfig(evt).FunctionId;
+        if (_data.Table("AdventureDeckConfig").Values.FirstOrDefault(
+                r => r.ValueKind == System.Text.Json.JsonValueKind.Object
+                     && new AdventureDeckConfig(r).PoolId == pool) is not
+            { ValueKind: System.Text.Json.JsonValueKind.Object } deck) return null;
+        var config = new AdventureDeckConfig(deck);
+        var personal = config.RewardStagePersonal;
+        long[] auction = config.RewardStageAuction;
+        // Without configured values, personal rewards default to 3 and the auction value to 1.
+        return ((int)config.PoolId, personal.Length > 0 ? (int)personal[0] : 3,
+            personal.Length > 1 ? (int)personal[1] : 1, (int)config.Limit,
+            (int)config.AutoSelection,
+            auction.Length > 2 && auction[0] == 3 ? auction[2..] : []);
+    }
+
+    // The pick's order: selection weighted by AdventureCardConfig.Weight, until
+    // `show` distinct cards are chosen or the pool is spent.
+    private long[] DrawCards(ChickenRun run, int pool, int show)
+    {
+        var draw = _data.Table("AdventureCardConfig").Values
+            .Where(r => r.ValueKind == System.Text.Json.JsonValueKind.Object
+                        && new AdventureCardConfig(r).PoolId == pool)
+            .Select(r => new AdventureCardConfig(r))
+            .Select(c => (Id: c.CardId, Weight: Math.Max(1L, c.Weight))).ToList();
+        var order = new List<long>();
+        while (order.Count < show && draw.Count > 0)
+        {
+            // Weighted pick: with weights 5, 3 and 2, a roll of 6 subtracts 5 (leaving 1), then 3
+            // (leaving -2), and picks the second card.
+            long pick = run.Rng.NextInt64(draw.Sum(c => c.Weight));
+            var card = draw.First(c => (pick -= c.Weight) < 0);
+            // Each drawn card is removed, so the offer never repeats a card.
+            draw.Remove(card);
+            order.Add(card.Id);
+        }
+        return [.. order];
+    }
+
+    internal IReadOnlyList<(long Uid, float X, float Z)> DiceForTest(GameSession session)
+    {
+        if (Chicken(session) is not var (_, run, _)) return [];
+        return [.. run.Dice.Select(d => (d.Uid, d.X, d.Z))];
+    }
+
+    private async Task<bool> TryDieInteractAsync(GameSession session, NpcInteractionReq req)
+    {
+        if (Chicken(session) is not var (match, run, me)
+            || run.Dice.FirstOrDefault(d => d.Uid == req.NpcRuntimeId) is not { } die) return false;
+        int result = 82;     // EVENT_FAIL
+        await RunMatchTransitionAsync(match, "chicken die", async () =>
+        {
+            // A die with an open offer cannot be used again until that offer is resolved.
+            if (session.Dead || me.State != ChickenPlayer.Alive || die.Offering.HasValue) return;
+            // A die still inside the opening protection window is locked like
+            // any chest: cleared only after ProtectionCd once no enemy is inside.
+            if (run.PackageReleased
+                && (die.Protection == null || match.Clock >= die.ProtectionStart + die.Protection.ProtectionCd)
+                && FindEnemyNear(match, run, session, die.X, die.Z, ChestRateRadius) != null)
+            {
+                result = 81;     // EVENT_INVALID
+                return;
+            }
+            // Using the die ends its protection.
+            die.Protection = null;
+            long now = NowMs();
+            // AdventureEventConfig 10001: COST / LIMITED_TIMES / PICK (per AdventureDeckConfig 20001)
+            var deck = Deck();
+            // With no deck configured, the offer carries no cards and a choose count of 0.
+            long[] cards = deck is { } d ? DrawCards(run, d.Pool, d.Limit) : [];
+            var offer = new AdventureOffer
+            {
+                OperateId = Interlocked.Increment(ref _chestSerial),
+                DieUid = die.Uid, StartMs = now, EndMs = now + 17000,
+                ChooseCount = deck?.Limit ?? 0, AutoSelection = (int)(deck?.Auto ?? 0),
+                Prize = deck?.Prize ?? [], Cards = cards,
+            };
+            me.Offers[offer.OperateId] = offer;
+            die.Offering = offer.OperateId;
+            await SyncAdventureAsync(match, session, me);
+            if (_diag.Enabled) _chests.Trace(session,
+                $"die {die.Uid} offer {offer.OperateId} cards {string.Join(',', cards)} ends in 17s");
+            result = 0;      // EVENT_SUCCESS
+        });
+        // On success, only the adventure sync answers; the interaction reply is sent only on
+        // failure.
+        if (result != 0)
+            await session.SendGameAsync(32700, new NpcInteractionRsp { Result = result, Req = req });
+        return true;
+    }
+
+    public async Task RefreshAdventureAsync(GameSession session, AdventureRefreshReq req)
+    {
+        int result = 82;
+        bool changed = false;
+        if (Chicken(session) is var (match, run, me))
+            await RunMatchTransitionAsync(match, "chicken adventure refresh", () =>
+            {
+                // Refresh is allowed only in the last 8 s of a 17 s offer, once per offer, and
+                // costs 20 score.
+                if (session.Dead || me.State != ChickenPlayer.Alive) result = 81;   // EVENT_INVALID
+                else if (!me.Offers.TryGetValue(req.OperateId, out var offer) || NowMs() >= offer.EndMs)
+                    result = 81;
+                else if (offer.EndMs - NowMs() > 8000)
+                    result = 84;     // EVENT_ACTION_FORBID
+                else if (offer.OfferedCards.Count > 0)
+                    result = 81;     // EVENT_INVALID
+                else if (me.Score < 20)
+                    result = 1044;   // EVENT_NOT_ENOUGH_SCORE
+                else
+                {
+                    AddScore(me, -20);
+                    // REFRESH: requires a buff to add the offered cards back into the deck.
+                    offer.OfferedCards.AddRange(offer.Cards);
+                    changed = true;
+                }
+                return Task.CompletedTask;
+            });
+        // The answer is always sent, including the default 82 when the sender is not in a match.
+        await session.SendGameAsync(AdventureRefresh, new AdventureRefreshResp { Result = result, Req = req });
+        // The panel syncs only after a paid refresh, behind the answer
+        if (changed)
+            if (Chicken(session) is var (m, _, p))
+                await RunMatchTransitionAsync(m, "chicken adventure sync", () => SyncAdventureAsync(m, session, p));
+    }
+
+    public async Task SelectAdventureAsync(GameSession session, AdventureEventSelectReq req)
+    {
+        int result = 82;
+        if (Chicken(session) is var (match, run, me))
+            await RunMatchTransitionAsync(match, "chicken adventure select", async () =>
+            {
+                if (session.Dead || me.State != ChickenPlayer.Alive) result = 81;
+                else if (!me.Offers.TryGetValue(req.OperateId, out var offer) || NowMs() >= offer.EndMs)
+                    result = 81;
+                else if (req.CardId.Except(offer.Cards).Any()
+                         || req.CardId.Distinct().Count() != req.CardId.Count)
+                    // Cards must be offered to the sender, each picked once.
+                    result = 81;
+                else if (req.CardId.Count != offer.ChooseCount)
+                    // Exchange credit: a pick short of ChooseCount must burn
+                    // what is owed before it completes. Aid buffs
+                    // (622003207/208/209) raise the target; FRAGMENT as the
+                    // fourth burn is served by GM_GIVE_TEMPORARY_GOODS's
+                    // owner-keyed fragment pool (ChickenItemService), filling
+                    // the difference toward ChooseCount = 4.
+                    result = 81;
+                else
+                {
+                    // The card cost source depends on the save logic version.
+                    long score = req.CardId.Sum(c => _saveOptions.Logic >= 20250214
+                        ? ChickenCardInstance(c)?.Cost ?? 0
+                        : ChickenCardCost(c));
+                    // Exchange: an insufficient personal profit burns what is
+                    // owed in dice and knifes into the fragment pool the
+                    // same as GM_GIVE_TEMPORARY_GOODS's owner-keyed
+                    // fragments. The deficit is screened before split.
+                    if (score > me.Score)
+                    {
+                        // The addition row is looked up only when the player's score is zero or
+                        // less; a positive score that still falls short gets result 85.
+                        var shop = me.Score <= 0
+                            ? _data.Row("AdventureEventConfig", ChickenAdventureEventId)
+                            : null;
+                        GeneralAdditionConfig? add = null;
+                        if (shop != null
+                            && new ConfigSource(ConfigFile.Battle).Fetch("GeneralAdditionConfig").TryGetProperty(
+                                (((int)new AdventureEventConfig(shop.Value).DeductionType) * 10000 + 1 + me.Career).ToString(), out var row))
+                            add = new GeneralAdditionConfig(row);
+                        if (add == null || add.DestroyPropResumeType != 1 || add.ResumePropExpr.Length < 3
+                            || add.ResumePropExpr[0] != 1)
+                        {
+                            result = 85;    // Fourteenth frame: short, no fragments to burn
+                            await session.SendGameAsync(AdventureSelect, new AdventureEventSelectResp { Result = result, Req = req });
+                            if (_diag.Enabled) _chests.Trace(session, $"adventure select {req.OperateId} cards {string.Join(',', req.CardId)} -> {result} short {score}");
+                            return;
+                        }
+                        ChickenItem? dice = me.Pack.Values.FirstOrDefault(i => i.Entry == (int)add.ResumePropExpr[1]);
+                        // A die is a stack-1 entry (ItemConfig.json id 10001): 83
+                        // soft consumption failure when too few remain.
+                        if (dice is not { Stack: 1 })
+                        {
+                            result = 83;    // CSC_ERR_SYSTEM_RESTRAIN in the client's answer table
+                            await session.SendGameAsync(AdventureSelect, new AdventureEventSelectResp { Result = result, Req = req });
+                            if (_diag.Enabled) _chests.Trace(session, $"adventure select {req.OperateId} cards {string.Join(',', req.CardId)} -> {result} short {score}");
+                            return;
+                        }
+                        RemoveFromPack(me, dice.Guid, 1);
+                        var wish = MapTeam(run, match.Faction[session]).OrderByDescending(p => p.Score).FirstOrDefault();
+                        ChickenPlayer? fund = wish != null && add.ResumeBalanceFund[0] == 1 && add.ResumeBalanceFund[1] > 0
+                            && match.Participants.TryGetValue(wish.Participant, out var partner)
+                            && match.Players.FirstOrDefault(p => p.Id == partner) is { } partnerPlayer
+                            && run.Players.TryGetValue(partnerPlayer, out var _) ? run.Players[partnerPlayer] : null;
+                        // Fragments come from the top-scoring teammate's fund when one is found;
+                        // otherwise the configured amount is used, and a fund type above 1 gives
+                        // none.
+                        int fragments = (int)(fund != null
+                            ? PayOwingsFor(fund, (int)add.ResumeBalanceFund[1])
+                            : add.ResumeBalanceFund[0] > 1 ? 0 : add.ResumeBalanceFund[1]);
+                        if (fragments > 0 && ItemRow(ChickenItem.Fragment)?.GetProperty("Func").EnumerateArray() is { } funcs) foreach (var func in funcs)
+                        {
+                            if (func.TryGetProperty("FuncType", out var type) && (int)type.GetInt64() == 1
+                                && func.TryGetProperty("Arg", out var arg))
+                            {
+                                AddScore(me, fragments * (int)arg.GetInt64());
+                                break;
+                            }
+                        }
+                        // The cost is reduced by the score the player now holds, but never below
+                        // zero.
+                        score = Math.Max(0, score - me.Score);
+                    }
+                    // One up-front reward when the pick is won (DIE_Settlement, frame 3):
+                    // the deck's Prize//IntervalTime, per DIE_Performance
+                    if (offer.Prize is [> 0, var prize] && prize <= int.MaxValue)
+                        AddToPack(run, me, (int)prize, offer.ChooseCount > 0 ? offer.ChooseCount : 1, 0, "");
+                    // The deduction is capped at the player's score so it cannot go below zero.
+                    if (score > me.Score) score = me.Score;
+                    await ChooseCardsAsync(match, run, session, me, offer, [.. req.CardId], false);
+                    var die = run.Dice.FirstOrDefault(d => d.Uid == offer.DieUid);
+                    // Releasing the die lets it be used again, with new skill protection starting
+                    // now.
+                    if (die != null) { die.Offering = null; die.Protection = ChickenRules.SkillProtection(NowMs(), match.Clock); }
+                    AddScore(me, -score);
+                    result = 0;
+                }
+            });
+        // This answer goes out even after an early return, so a 83 or 85 result is sent twice.
+        await session.SendGameAsync(AdventureSelect, new AdventureEventSelectResp { Result = result, Req = req });
+        // Flush the new total after the verdict
+        if (result == 0)
+            if (Chicken(session) is var (m, _, p))
+                await RunMatchTransitionAsync(m, "chicken adventure sync", () => SyncAdventureAsync(m, session, p));
+    }
+
+    // Applies the chosen cards and drops the offer; with `reply` (a pick that
+    // ran out of time) the pick is answered as if the player had selected it.
+    private async Task ChooseCardsAsync(Match match, ChickenRun run, GameSession session, ChickenPlayer me,
+        AdventureOffer offer, long[] chosen, bool reply)
+    {
+        // The offer is removed before effects are applied, so it cannot be resolved a second time.
+        me.Offers.Remove(offer.OperateId);
+        foreach (long card in chosen)
+        {
+            me.Cards.Add(card);
+            // Cards without a config row are still recorded in Cards; they just have no effects.
+            if (_data.Table("AdventureCardConfig").Values
+                    .FirstOrDefault(r => r.ValueKind == System.Text.Json.JsonValueKind.Object
+                                        && new AdventureCardConfig(r).CardId == card)
+                    is not { ValueKind: System.Text.Json.JsonValueKind.Object } row) continue;
+            // Effects applied at once; other cards are kept as card ids
+            foreach (var op in new AdventureCardConfig(row).Effect)
+            {
+                if (op.Length == 0) continue;
+                switch (op[0])
+                {
+                case 203:   // ADD_BUFF, 0 seconds
+                    if (op.Length > 1) await _buffs.AddAsync(session, (int)op[1], 0, session.Role.Id);
+                    break;
+                case 326:   // ADD_ITEM: item id and count
+                    if (op.Length > 2 && ItemRow((int)op[1]) != null)
+                        AddToPack(run, me, (int)op[1], (int)Math.Min(op[2], int.MaxValue), 0, "");
+                    break;
+                case 338:   // UPGRADE_EQUIPMENT: worn gear
+                    UpgradeWornGear(run, me);
+                    break;
+                }
+            }
+        }
+        await SyncRoundAsync(match, run, session);
+        if (reply)
+        {
+            var answer = new AdventureEventSelectReq { OperateId = offer.OperateId };
+            answer.CardId.AddRange(chosen);
+            await session.SendGameAsync(AdventureSelect, new AdventureEventSelectResp { Result = 0, Req = answer });
+            await SyncAdventureAsync(match, session, me);
+        }
+    }
+
+    // Equipped items upgrade to their UpgradeItem.
+    private void UpgradeWornGear(ChickenRun run, ChickenPlayer me)
+    {
+        // Only equipped slots whose item is still in the pack are upgraded; the list is copied
+        // because EquipBar is changed in the loop.
+        foreach (var (slot, guid) in me.EquipBar.Where(w => me.Pack.ContainsKey(w.Value)).ToArray())
+            if (me.Pack[guid] is { } worn && ItemRow(worn.Entry) is { } row)
+            {
+                var config = new EatChickenItemConfig(row);
+                int up = (int)config.UpgradeItem;
+                if (up <= 0 || ItemRow(up) == null) continue;
+                RemoveFromPack(me, guid, 1);
+                // The slot takes the guid of the last entry AddToPack returns.
+                me.EquipBar[slot] = AddToPack(run, me, up, 1, 0, "")[^1].Guid;
+            }
+    }
+
+    // Pays coins from the pack, drawn down by stack, smallest first.
+    private void PayCoins(ChickenPlayer me, long amount)
+    {
+        foreach (var item in me.Pack.Values.Where(i => i.Entry == 10006).OrderBy(i => i.Stack).ToArray())
+        {
+            int take = (int)Math.Min(amount, item.Stack);
+            RemoveFromPack(me, item.Guid, take);
+            // If the coins run out first, the rest of the amount stays unpaid without an error.
+            if ((amount -= take) == 0) return;
+        }
+    }
+
+    private async Task TickAdventureAsync(Match match, ChickenRun run, long now)
+    {
+        // CountDown is whole seconds: an offer ending in a partial one counts
+        // as already at zero
+        long sec = now / 1000;
+        // Check-and-select all run inside RunMatchTransitionAsync: EndMs sits in
+        // the serialized state and SyncAdventureAsync re-serializes it, so a
+        // select handler interleaving across the awaits would save the copy it
+        // loaded before, resurrecting the offer it had just resolved.
+        foreach (var (player, me) in run.Players.ToArray())
+            foreach (var offer in me.Offers.Values.Where(o => sec >= o.EndSec).ToArray())
+            {
+                // Dead or out of the match: the offer lapses. Otherwise the
+                // first offered cards are chosen and answered for the player.
+                if (Chicken(player) is not { } owner || player.Dead || me.State != ChickenPlayer.Alive)
+                    me.Offers.Remove(offer.OperateId);
+                else await ChooseCardsAsync(match, run, player, me, offer, [.. offer.Cards[..offer.ChooseCount]], true);
+            }
+    }
+}

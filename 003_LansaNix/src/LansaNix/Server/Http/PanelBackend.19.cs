@@ -1,0 +1,23 @@
+using LansaNix.Panel;
+using LansaNix.Server.Data.Config;
+
+namespace LansaNix.Server.Http;
+
+public sealed partial class PanelBackend : IPanelBackend
+{
+    #region Private Classes
+    private sealed partial record SkillIndex
+    {
+        /// <summary>
+        /// Non-null only after an initializer sets it; the default! suppresses the nullable
+        /// warning.
+        /// </summary>
+        public Dictionary<long, long> Owner { get; init; } = default!;
+    }
+
+    /// <summary>
+    /// Neighbours is keyed by string while Kafra holds long ids.
+    /// </summary>
+    private sealed record MapLinkIndex(IReadOnlyDictionary<string, long[]> Neighbours, IReadOnlySet<long> Kafra);
+    #endregion
+}
