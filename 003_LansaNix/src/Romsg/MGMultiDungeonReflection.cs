@@ -126,7 +126,7 @@ namespace Romsg {
       // an entry without regenerating the descriptor bytes throws at type initialization or wires
       // properties to the wrong fields.
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGPublicServerReflection.Descriptor, global::alg.proto.FieldOptionReflection.Descriptor, },
+          new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGPublicServerReflection.Descriptor, global::Romsg.FieldOptionReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHallOfFame), global::Romsg.DBMultiDungeonHallOfFame.Parser, new[]{ "MultiDungeonBossId", "PassTime", "RoleInfo", "PassTimestamp", "TeamLeaderName", "TeamLeaderId" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonServerInfo), global::Romsg.DBMultiDungeonServerInfo.Parser, new[]{ "Ro3DefineSaveVersion", "Ro3DefineDbTerm", "Week", "FivePeakChallengeBossIds", "DifficultBuffBossIds", "HallOfFame", "FirstBroadCast", "SacredBlessings", "FiveDungeonMaxMark", "GveDifficultyPassTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null }),

@@ -207,17 +207,6 @@ namespace Romsg {
   }
 
   /// <summary>
-  /// The default 0 means no source, so only values from 1 to 4 name where a card level came from.
-  /// </summary>
-  public enum CardLevelSourceType {
-    [pbr::OriginalName("CardLevelSourceTypeNone")] None = 0,
-    [pbr::OriginalName("CardLevelSourceTypePack")] Pack = 1,
-    [pbr::OriginalName("CardLevelSourceTypeBonds")] Bonds = 2,
-    [pbr::OriginalName("CardLevelSourceTypeEquipInBag")] EquipInBag = 3,
-    [pbr::OriginalName("CardLevelSourceTypeEquip")] Equip = 4,
-  }
-
-  /// <summary>
   /// Slot numbers run from 1 to 15, and 0 means no slot; a per-slot array indexed by this enum
   /// needs 16 entries.
   /// </summary>
