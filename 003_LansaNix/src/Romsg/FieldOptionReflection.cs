@@ -22,7 +22,7 @@ namespace Romsg {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "ChFGaWVsZE9wdGlvbi5wcm90bxIFcm9tc2caIGdvb2dsZS9wcm90b2J1Zi9k",
-            "ZXDctmhttP8dZtOkz6EiNzXdcs70kdP="));
+            "ZXNjcmlwdG9yLnByb3RvYgZwcm90bzM="));
       // This depends on DescriptorReflection, so the protobuf descriptor types are loaded first.
       // Passing null for the message and enum type info means this file maps no CLR message types.
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,

@@ -713,7 +713,7 @@ public sealed partial class GuildLeagueGuildMatchInfo : pb::IMessage<GuildLeague
   }
 
   public const int RankLiftFieldNumber = 7;
-  private global::Romsg.GuildLeagueRankLift rankLift_ = global::Romsg.GuildLeagueRankLift.Ph0;
+  private global::Romsg.GuildLeagueRankLift rankLift_ = global::Romsg.GuildLeagueRankLift.None;
   public global::Romsg.GuildLeagueRankLift RankLift {
     get { return rankLift_; }
     set {
@@ -750,7 +750,7 @@ public sealed partial class GuildLeagueGuildMatchInfo : pb::IMessage<GuildLeague
     if (RankOrder != 0) hash ^= RankOrder.GetHashCode();
     if (Matcharea != 0) hash ^= Matcharea.GetHashCode();
     if (Score != 0) hash ^= Score.GetHashCode();
-    if (RankLift != global::Romsg.GuildLeagueRankLift.Ph0) hash ^= RankLift.GetHashCode();
+    if (RankLift != global::Romsg.GuildLeagueRankLift.None) hash ^= RankLift.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -790,7 +790,7 @@ public sealed partial class GuildLeagueGuildMatchInfo : pb::IMessage<GuildLeague
       output.WriteRawTag(48);
       output.WriteInt32(Score);
     }
-    if (RankLift != global::Romsg.GuildLeagueRankLift.Ph0) {
+    if (RankLift != global::Romsg.GuildLeagueRankLift.None) {
       output.WriteRawTag(56);
       output.WriteEnum((int) RankLift);
     }
@@ -819,7 +819,7 @@ public sealed partial class GuildLeagueGuildMatchInfo : pb::IMessage<GuildLeague
     if (Score != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Score);
     }
-    if (RankLift != global::Romsg.GuildLeagueRankLift.Ph0) {
+    if (RankLift != global::Romsg.GuildLeagueRankLift.None) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) RankLift);
     }
     if (_unknownFields != null) {
@@ -850,7 +850,7 @@ public sealed partial class GuildLeagueGuildMatchInfo : pb::IMessage<GuildLeague
     if (other.Score != 0) {
       Score = other.Score;
     }
-    if (other.RankLift != global::Romsg.GuildLeagueRankLift.Ph0) {
+    if (other.RankLift != global::Romsg.GuildLeagueRankLift.None) {
       RankLift = other.RankLift;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);

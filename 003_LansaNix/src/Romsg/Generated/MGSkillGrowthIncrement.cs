@@ -5219,7 +5219,7 @@ public sealed partial class SkillWheelSlotIncrement : pb::IMessage<SkillWheelSlo
   }
 
   public const int DisableReasonFieldNumber = 50;
-  private readonly static global::Romsg.ESkillDisableReason DisableReasonDefaultValue = global::Romsg.ESkillDisableReason.Ph0;
+  private readonly static global::Romsg.ESkillDisableReason DisableReasonDefaultValue = global::Romsg.ESkillDisableReason.Normal;
 
   private global::Romsg.ESkillDisableReason disableReason_;
   public global::Romsg.ESkillDisableReason DisableReason {
