@@ -24,178 +24,175 @@ public static partial class APIErrorReflection {
         string.Concat(
           "Cg5BUElFcnJvci5wcm90bxIFcm9tc2ciSgoKRXJyb3JQYXJhbRIoCglwYXJh",
           "bVR5cGUYASABKA4yFS5yb21zZy5FcnJvclBhcmFtVHlwZRISCgpwYXJhbVZh",
-          "bHVlGAIgAygJIl0KC0FQSUVycm9yTXNnEhEKCWVycm9yQ29kZRgBIAEoBRIm",
-          "CgtlcnJvclBhcmFtcxgCIAMoCzIRLnJvbXNnLkVycm9yUGFyYW0SEwoLb3Jp",
-          "Z2luTXNnSWQYAyABKA0q7xEKCUVycm9yQ29kZRIhCh1FcnJvckNvZGVfQWN0",
-          "aXZpdHlEYXRhTm90SW5pdBAAEiAKHEVycm9yQ29kZV9BY3Rpdml0eUlsbGVn",
-          "YWxpdHkQARIdChlFcnJvckNvZGVfQWN0aXZpdHlOb3RPcGVuEAISJQohRXJy",
-          "b3JDb2RlX0FjdGl2aXR5UmV3YXJkT3V0T2ZUaW1lEAMSHwobRXJyb3JDb2Rl",
-          "X0FjdGl2aXR5VGltZUxpbWl0EAQSHAoYRXJyb3JDb2RlX0FscmVhZHlJbkd1",
-          "aWxkEAUSIwofRXJyb3JDb2RlX0JBR19JVEVNX0lEX05PVF9FWElTVBAGEh4K",
-          "GkVycm9yQ29kZV9CTE9DS19GT1JCQUlEREVOEAcSHgoaRXJyb3JDb2RlX0NB",
-          "UkVFUl9OT1RfTUFUQ0gQCBIWChJFcnJvckNvZGVfQ0hBX0RFQUQQCRIiCh5F",
-          "cnJvckNvZGVfQ1VSX01BUF9GT1JCSURfTU9VTlQQChIiCh5FcnJvckNvZGVf",
-          "Q2Fubm90SW5XYXRlclN1cmZhY2UQCxIkCiBFcnJvckNvZGVfQ2Fubm90SW5j",
-          "bHVkZUFsbE51bWJlchAMEiYKIkVycm9yQ29kZV9DYW5ub3RJbmNsdWRlU3Bl",
-          "Y2lhbENoYXIQDRIdChlFcnJvckNvZGVfQ2Fubm90Sm9pbkd1aWxkEA4SIgoe",
-          "RXJyb3JDb2RlX0NoYW5nZUFjdGlvbkNvb2xEb3duEA8SJgoiRXJyb3JDb2Rl",
-          "X0NoYW5nZUFjdGlvbkVtcHR5UmVtYWlucxAQEiEKHUVycm9yQ29kZV9DbGlt",
-          "U3dlZXBOb3RBY2hpZXZlEBESHgoaRXJyb3JDb2RlX0NvbmRpdGlvbk5vdE1l",
-          "ZXQQEhIlCiFFcnJvckNvZGVfQ29udGVudEhhc1NlbnNpdGl2ZVdvcmQQExIg",
-          "ChxFcnJvckNvZGVfQ29udGVudElzQWxsTnVtYmVyEBQSHAoYRXJyb3JDb2Rl",
-          "X0NvbnRlbnRUb29Mb25nEBUSFwoTRXJyb3JDb2RlX0VfQkFEX0FSRxAWEiUK",
-          "IUVycm9yQ29kZV9FX0lURU1fQ09ORklHX05PVF9GT1VORBAXEhIKDkVycm9y",
-          "Q29kZV9FX09LEBgSJgoiRXJyb3JDb2RlX0VfUk9MRV9DQVJEX0NBUkROT1Rf",
-          "RklORBAZEiQKIEVycm9yQ29kZV9FX1JPTEVfQ0FSRF9FTUJMRU1CQUNLEBoS",
-          "KgomRXJyb3JDb2RlX0VfUk9MRV9DQVJEX1NPVVJDRU5PVF9FTk9VR0gQGxIv",
-          "CitFcnJvckNvZGVfRV9ST0xFX0VYUExPUkFUSU9OX1NZU1RFTV9OT19PUEVO",
-          "EBwSLworRXJyb3JDb2RlX0VfUk9MRV9FWFBMT1JBVElPTl9UQVNLX05PVF9G",
-          "T1VORBAdEjYKMkVycm9yQ29kZV9FX1JPTEVfRVhQTE9SQVRJT05fVEFTS19V",
-          "Tk1FRVRfQ09ORElUSU9OEB4SNwozRXJyb3JDb2RlX0VfUk9MRV9TQ0lFTlRJ",
-          "RklDX1RSRUVfVEFTS19BTFJFQURZX0NMQUlNEB8SIgoeRXJyb3JDb2RlX0Vf",
-          "Uk9MRV9UT1dFUl9OT19JTkZPECASFgoSRXJyb3JDb2RlX0VfU1lTVEVNECES",
-          "HQoZRXJyb3JDb2RlX0ZMWUlOR19VTk5PUk1BTBAiEh0KGUVycm9yQ29kZV9G",
-          "dW5jdGlvbk5vdE9wZW4QIxIbChdFcnJvckNvZGVfR3VpbGROb3RFeGlzdBAk",
-          "EhsKF0Vycm9yQ29kZV9JVEVNX0JBR19GVUxMECUSHAoYRXJyb3JDb2RlX0lu",
-          "dmFsaWRDb250ZW50ECYSHQoZRXJyb3JDb2RlX0ludmFsaWRIZWFkSWNvbhAn",
-          "EhkKFUVycm9yQ29kZV9JbnZhbGlkSWNvbhAoEh4KGkVycm9yQ29kZV9NQUxM",
-          "X0FMUkVBRFlfQlVZECkSFwoTRXJyb3JDb2RlX01JU1NfUEFSQRAqEhoKFkVy",
-          "cm9yQ29kZV9NT1VOVF9FWFBJUkUQKxIfChtFcnJvckNvZGVfTU9VTlRfRk9S",
-          "QklEX1JJREUQLBIiCh5FcnJvckNvZGVfTU9VTlRfTk9fUkVBQ0hfU0NPUkUQ",
-          "LRIkCiBFcnJvckNvZGVfTU9VTlRfUklERV9BTFJFQURZX09XThAuEikKJUVy",
-          "cm9yQ29kZV9NT1VOVF9TQ09SRV9BV0FSRF9OT1RfRVhJU1QQLxImCiJFcnJv",
-          "ckNvZGVfTU9VTlRfVU5TQU1FX1dJWkFSRF9UWVBFEDASJQohRXJyb3JDb2Rl",
-          "X01lbWJlckxldmVsVG9vTG93VG9Kb2luEDESFgoSRXJyb3JDb2RlX05PX01P",
-          "VU5UEDISFwoTRXJyb3JDb2RlX05hbWVFeGlzdBAzEhcKE0Vycm9yQ29kZV9O",
-          "ZWVkTG9naW4QNBISCg5FcnJvckNvZGVfTm9uZRA1EhwKGEVycm9yQ29kZV9O",
-          "b3RHdWlsZE1lbWJlchA2EhYKEkVycm9yQ29kZV9Ob3RNb25leRA3Eh4KGkVy",
-          "cm9yQ29kZV9PdXRPZkNvbnN0cmFpbnRzEDgSGAoURXJyb3JDb2RlX1BhcmFt",
-          "RXJyb3IQORIaChZFcnJvckNvZGVfUm9sZUFyZ3VtZW50EDoSGgoWRXJyb3JD",
-          "b2RlX1JvbGVOb3RFeGlzdBA7EiQKIEVycm9yQ29kZV9TQ0VORV9DSEFOR0Vf",
-          "SU5URVJSVVBUEDwSIAocRXJyb3JDb2RlX1NjZW5lQWN0aW9uSW52YWxpZBA9",
-          "EhUKEUVycm9yQ29kZV9TdWNjZXNzED4SLgoqRXJyb3JDb2RlX1RlcnJpdG9y",
-          "eUNvbW1hbmRTa2lsbFNvdXJjZUVycm9yED8SIgoeRXJyb3JDb2RlX1RlcnJp",
-          "dG9yeU5vQXV0aG9yaXR5EEASKwonRXJyb3JDb2RlX1RlcnJpdG9yeVBsYXll",
-          "ck5vdEluVGVycml0b3J5EEESIwofRXJyb3JDb2RlX1dpbGRBZmtTdGF0dXNO",
-          "b3RBbGxvdxBCKpkECg5FcnJvclBhcmFtVHlwZRIkCiBFcnJvclBhcmFtVHlw",
-          "ZV9FcnJvclBhcmFtVW5rbm93bhAAEiMKH0Vycm9yUGFyYW1UeXBlX0Vycm9y",
-          "UGFyYW1TdHJpbmcQARIkCiBFcnJvclBhcmFtVHlwZV9FcnJvclBhcmFtVGVu",
-          "Qm9zcxACEicKI0Vycm9yUGFyYW1UeXBlX0Vycm9yUGFyYW1TdHJpbmdMaXN0",
-          "EAMSIQodRXJyb3JQYXJhbVR5cGVfRXJyb3JQYXJhbUl0ZW0QBBIgChxFcnJv",
-          "clBhcmFtVHlwZV9FcnJvclBhcmFtTnBjEAUSIAocRXJyb3JQYXJhbVR5cGVf",
-          "RXJyb3JQYXJhbU1hcBAGEiEKHUVycm9yUGFyYW1UeXBlX0Vycm9yUGFyYW1U",
-          "YXNrEAcSIgoeRXJyb3JQYXJhbVR5cGVfRXJyb3JQYXJhbVNraWxsEAgSIQod",
-          "RXJyb3JQYXJhbVR5cGVfRXJyb3JQYXJhbUJ1ZmYQCRIlCiFFcnJvclBhcmFt",
-          "VHlwZV9FcnJvclBhcmFtVGltZURhdGUQChInCiNFcnJvclBhcmFtVHlwZV9F",
-          "cnJvclBhcmFtRnVuY3Rpb25JZBALEiMKH0Vycm9yUGFyYW1UeXBlX0Vycm9y",
-          "UGFyYW1Sb2xlSWQQDBInCiNFcnJvclBhcmFtVHlwZV9FcnJvclBhcmFtUHVu",
-          "aXNoVGltZRANKpcBCgtHYW1lU3ZyQ29kZRIoCiRHYW1lU3ZyQ29kZV9DU19G",
-          "VU5DVElPTl9OT1RfVU5MT0NLRUQQABIoCiRHYW1lU3ZyQ29kZV9GSUVMRF9S",
-          "RVRVUk5fUEFSQU1fRVJST1IQARIgChxHYW1lU3ZyQ29kZV9HQU1FX0xFVkVM",
-          "X0VSUk9SEAISEgoOR2FtZVN2ckNvZGVfT0sQAyrdBgoKR3VpbGRFcnJvchId",
-          "ChlHdWlsZEVycm9yX01lbWJlck5vdEZvdW5kEAASFgoSR3VpbGRFcnJvcl9O",
-          "b1JpZ2h0EAESGQoVR3VpbGRFcnJvcl9Ob3RJbkd1aWxkEAISIgoeR3VpbGRF",
-          "cnJvcl9Wb2ljZUFscmVhZHlBcHBsaWVkEAMSJQohR3VpbGRFcnJvcl9Wb2lj",
-          "ZUFscmVhZHlBdXRob3JpemVkEAQSJAogR3VpbGRFcnJvcl9Wb2ljZUNhbm5v",
-          "dEtpY2tMZWFkZXIQBRIiCh5HdWlsZEVycm9yX1ZvaWNlQ2Fubm90S2lja1Nl",
-          "bGYQBhIoCiRHdWlsZEVycm9yX1ZvaWNlQ2Fubm90UmVzdHJpY3RMZWFkZXIQ",
-          "BxIkCiBHdWlsZEVycm9yX1ZvaWNlSW52aXRlSW5Db29sZG93bhAIEikKJUd1",
-          "aWxkRXJyb3JfVm9pY2VJbnZpdGVUYXJnZXRJbkNoYW5uZWwQCRIqCiZHdWls",
-          "ZEVycm9yX1ZvaWNlSW52aXRlVGFyZ2V0Tm90SW5HdWlsZBAKEicKI0d1aWxk",
-          "RXJyb3JfVm9pY2VNYW5hZ2VySXNBdXRob3JpemVkEAsSKgomR3VpbGRFcnJv",
-          "cl9Wb2ljZU1lbWJlckFscmVhZHlJbkNoYW5uZWwQDBIvCitHdWlsZEVycm9y",
-          "X1ZvaWNlTWVtYmVyQWxyZWFkeUluT3RoZXJDaGFubmVsEA0SIQodR3VpbGRF",
-          "cnJvcl9Wb2ljZU1lbWJlckJsb2NrZWQQDhImCiJHdWlsZEVycm9yX1ZvaWNl",
-          "TWVtYmVyTm90SW5DaGFubmVsEA8SKwonR3VpbGRFcnJvcl9Wb2ljZU1lbWJl",
-          "clJlZnVzZWRJbnZpdGF0aW9uEBASHgoaR3VpbGRFcnJvcl9Wb2ljZU5vdEFw",
-          "cGxpZWQQERIeChpHdWlsZEVycm9yX1ZvaWNlTm90QmxvY2tlZBASEh4KGkd1",
-          "aWxkRXJyb3JfVm9pY2VOb3RJbk9yZGVyEBMSIQodR3VpbGRFcnJvcl9Wb2lj",
-          "ZVBsYXllck9mZmxpbmUQFBIhCh1HdWlsZEVycm9yX1ZvaWNlUmVhc29uVG9v",
-          "TG9uZxAVEh0KGUd1aWxkRXJyb3JfVm9pY2VTcGVha0ZyZWUQFmIGcHJvdG8z"));
+          "bHVlGAIgAygJKvMRCglFcnJvckNvZGUSEgoORXJyb3JDb2RlX0VfT0sQABIS",
+          "Cg5FcnJvckNvZGVfTm9uZRAAEhUKEUVycm9yQ29kZV9TdWNjZXNzEAASIQod",
+          "RXJyb3JDb2RlX0FjdGl2aXR5RGF0YU5vdEluaXQQARIgChxFcnJvckNvZGVf",
+          "QWN0aXZpdHlJbGxlZ2FsaXR5EAISHQoZRXJyb3JDb2RlX0FjdGl2aXR5Tm90",
+          "T3BlbhADEiUKIUVycm9yQ29kZV9BY3Rpdml0eVJld2FyZE91dE9mVGltZRAE",
+          "Eh8KG0Vycm9yQ29kZV9BY3Rpdml0eVRpbWVMaW1pdBAFEhwKGEVycm9yQ29k",
+          "ZV9BbHJlYWR5SW5HdWlsZBAGEiMKH0Vycm9yQ29kZV9CQUdfSVRFTV9JRF9O",
+          "T1RfRVhJU1QQBxIeChpFcnJvckNvZGVfQkxPQ0tfRk9SQkFJRERFThAIEh4K",
+          "GkVycm9yQ29kZV9DQVJFRVJfTk9UX01BVENIEAkSFgoSRXJyb3JDb2RlX0NI",
+          "QV9ERUFEEAoSIgoeRXJyb3JDb2RlX0NVUl9NQVBfRk9SQklEX01PVU5UEAsS",
+          "IgoeRXJyb3JDb2RlX0Nhbm5vdEluV2F0ZXJTdXJmYWNlEAwSJAogRXJyb3JD",
+          "b2RlX0Nhbm5vdEluY2x1ZGVBbGxOdW1iZXIQDRImCiJFcnJvckNvZGVfQ2Fu",
+          "bm90SW5jbHVkZVNwZWNpYWxDaGFyEA4SHQoZRXJyb3JDb2RlX0Nhbm5vdEpv",
+          "aW5HdWlsZBAPEiIKHkVycm9yQ29kZV9DaGFuZ2VBY3Rpb25Db29sRG93bhAQ",
+          "EiYKIkVycm9yQ29kZV9DaGFuZ2VBY3Rpb25FbXB0eVJlbWFpbnMQERIhCh1F",
+          "cnJvckNvZGVfQ2xpbVN3ZWVwTm90QWNoaWV2ZRASEh4KGkVycm9yQ29kZV9D",
+          "b25kaXRpb25Ob3RNZWV0EBMSJQohRXJyb3JDb2RlX0NvbnRlbnRIYXNTZW5z",
+          "aXRpdmVXb3JkEBQSIAocRXJyb3JDb2RlX0NvbnRlbnRJc0FsbE51bWJlchAV",
+          "EhwKGEVycm9yQ29kZV9Db250ZW50VG9vTG9uZxAWEhcKE0Vycm9yQ29kZV9F",
+          "X0JBRF9BUkcQFxIlCiFFcnJvckNvZGVfRV9JVEVNX0NPTkZJR19OT1RfRk9V",
+          "TkQQGBImCiJFcnJvckNvZGVfRV9ST0xFX0NBUkRfQ0FSRE5PVF9GSU5EEBkS",
+          "JAogRXJyb3JDb2RlX0VfUk9MRV9DQVJEX0VNQkxFTUJBQ0sQGhIqCiZFcnJv",
+          "ckNvZGVfRV9ST0xFX0NBUkRfU09VUkNFTk9UX0VOT1VHSBAbEi8KK0Vycm9y",
+          "Q29kZV9FX1JPTEVfRVhQTE9SQVRJT05fU1lTVEVNX05PX09QRU4QHBIvCitF",
+          "cnJvckNvZGVfRV9ST0xFX0VYUExPUkFUSU9OX1RBU0tfTk9UX0ZPVU5EEB0S",
+          "NgoyRXJyb3JDb2RlX0VfUk9MRV9FWFBMT1JBVElPTl9UQVNLX1VOTUVFVF9D",
+          "T05ESVRJT04QHhI3CjNFcnJvckNvZGVfRV9ST0xFX1NDSUVOVElGSUNfVFJF",
+          "RV9UQVNLX0FMUkVBRFlfQ0xBSU0QHxIiCh5FcnJvckNvZGVfRV9ST0xFX1RP",
+          "V0VSX05PX0lORk8QIBIWChJFcnJvckNvZGVfRV9TWVNURU0QIRIdChlFcnJv",
+          "ckNvZGVfRkxZSU5HX1VOTk9STUFMECISHQoZRXJyb3JDb2RlX0Z1bmN0aW9u",
+          "Tm90T3BlbhAjEhsKF0Vycm9yQ29kZV9HdWlsZE5vdEV4aXN0ECQSGwoXRXJy",
+          "b3JDb2RlX0lURU1fQkFHX0ZVTEwQJRIcChhFcnJvckNvZGVfSW52YWxpZENv",
+          "bnRlbnQQJhIdChlFcnJvckNvZGVfSW52YWxpZEhlYWRJY29uECcSGQoVRXJy",
+          "b3JDb2RlX0ludmFsaWRJY29uECgSHgoaRXJyb3JDb2RlX01BTExfQUxSRUFE",
+          "WV9CVVkQKRIXChNFcnJvckNvZGVfTUlTU19QQVJBECoSGgoWRXJyb3JDb2Rl",
+          "X01PVU5UX0VYUElSRRArEh8KG0Vycm9yQ29kZV9NT1VOVF9GT1JCSURfUklE",
+          "RRAsEiIKHkVycm9yQ29kZV9NT1VOVF9OT19SRUFDSF9TQ09SRRAtEiQKIEVy",
+          "cm9yQ29kZV9NT1VOVF9SSURFX0FMUkVBRFlfT1dOEC4SKQolRXJyb3JDb2Rl",
+          "X01PVU5UX1NDT1JFX0FXQVJEX05PVF9FWElTVBAvEiYKIkVycm9yQ29kZV9N",
+          "T1VOVF9VTlNBTUVfV0laQVJEX1RZUEUQMBIlCiFFcnJvckNvZGVfTWVtYmVy",
+          "TGV2ZWxUb29Mb3dUb0pvaW4QMRIWChJFcnJvckNvZGVfTk9fTU9VTlQQMhIX",
+          "ChNFcnJvckNvZGVfTmFtZUV4aXN0EDMSFwoTRXJyb3JDb2RlX05lZWRMb2dp",
+          "bhA0EhwKGEVycm9yQ29kZV9Ob3RHdWlsZE1lbWJlchA1EhYKEkVycm9yQ29k",
+          "ZV9Ob3RNb25leRA2Eh4KGkVycm9yQ29kZV9PdXRPZkNvbnN0cmFpbnRzEDcS",
+          "GAoURXJyb3JDb2RlX1BhcmFtRXJyb3IQOBIaChZFcnJvckNvZGVfUm9sZUFy",
+          "Z3VtZW50EDkSGgoWRXJyb3JDb2RlX1JvbGVOb3RFeGlzdBA6EiQKIEVycm9y",
+          "Q29kZV9TQ0VORV9DSEFOR0VfSU5URVJSVVBUEDsSIAocRXJyb3JDb2RlX1Nj",
+          "ZW5lQWN0aW9uSW52YWxpZBA8Ei4KKkVycm9yQ29kZV9UZXJyaXRvcnlDb21t",
+          "YW5kU2tpbGxTb3VyY2VFcnJvchA9EiIKHkVycm9yQ29kZV9UZXJyaXRvcnlO",
+          "b0F1dGhvcml0eRA+EisKJ0Vycm9yQ29kZV9UZXJyaXRvcnlQbGF5ZXJOb3RJ",
+          "blRlcnJpdG9yeRA/EiMKH0Vycm9yQ29kZV9XaWxkQWZrU3RhdHVzTm90QWxs",
+          "b3cQQBoCEAEqmQQKDkVycm9yUGFyYW1UeXBlEiQKIEVycm9yUGFyYW1UeXBl",
+          "X0Vycm9yUGFyYW1Vbmtub3duEAASIwofRXJyb3JQYXJhbVR5cGVfRXJyb3JQ",
+          "YXJhbVN0cmluZxABEiQKIEVycm9yUGFyYW1UeXBlX0Vycm9yUGFyYW1UZW5C",
+          "b3NzEAISJwojRXJyb3JQYXJhbVR5cGVfRXJyb3JQYXJhbVN0cmluZ0xpc3QQ",
+          "AxIhCh1FcnJvclBhcmFtVHlwZV9FcnJvclBhcmFtSXRlbRAEEiAKHEVycm9y",
+          "UGFyYW1UeXBlX0Vycm9yUGFyYW1OcGMQBRIgChxFcnJvclBhcmFtVHlwZV9F",
+          "cnJvclBhcmFtTWFwEAYSIQodRXJyb3JQYXJhbVR5cGVfRXJyb3JQYXJhbVRh",
+          "c2sQBxIiCh5FcnJvclBhcmFtVHlwZV9FcnJvclBhcmFtU2tpbGwQCBIhCh1F",
+          "cnJvclBhcmFtVHlwZV9FcnJvclBhcmFtQnVmZhAJEiUKIUVycm9yUGFyYW1U",
+          "eXBlX0Vycm9yUGFyYW1UaW1lRGF0ZRAKEicKI0Vycm9yUGFyYW1UeXBlX0Vy",
+          "cm9yUGFyYW1GdW5jdGlvbklkEAsSIwofRXJyb3JQYXJhbVR5cGVfRXJyb3JQ",
+          "YXJhbVJvbGVJZBAMEicKI0Vycm9yUGFyYW1UeXBlX0Vycm9yUGFyYW1QdW5p",
+          "c2hUaW1lEA0qlwEKC0dhbWVTdnJDb2RlEhIKDkdhbWVTdnJDb2RlX09LEAAS",
+          "KAokR2FtZVN2ckNvZGVfQ1NfRlVOQ1RJT05fTk9UX1VOTE9DS0VEEAESKAok",
+          "R2FtZVN2ckNvZGVfRklFTERfUkVUVVJOX1BBUkFNX0VSUk9SEAISIAocR2Ft",
+          "ZVN2ckNvZGVfR0FNRV9MRVZFTF9FUlJPUhADKt0GCgpHdWlsZEVycm9yEh0K",
+          "GUd1aWxkRXJyb3JfTWVtYmVyTm90Rm91bmQQABIWChJHdWlsZEVycm9yX05v",
+          "UmlnaHQQARIZChVHdWlsZEVycm9yX05vdEluR3VpbGQQAhIiCh5HdWlsZEVy",
+          "cm9yX1ZvaWNlQWxyZWFkeUFwcGxpZWQQAxIlCiFHdWlsZEVycm9yX1ZvaWNl",
+          "QWxyZWFkeUF1dGhvcml6ZWQQBBIkCiBHdWlsZEVycm9yX1ZvaWNlQ2Fubm90",
+          "S2lja0xlYWRlchAFEiIKHkd1aWxkRXJyb3JfVm9pY2VDYW5ub3RLaWNrU2Vs",
+          "ZhAGEigKJEd1aWxkRXJyb3JfVm9pY2VDYW5ub3RSZXN0cmljdExlYWRlchAH",
+          "EiQKIEd1aWxkRXJyb3JfVm9pY2VJbnZpdGVJbkNvb2xkb3duEAgSKQolR3Vp",
+          "bGRFcnJvcl9Wb2ljZUludml0ZVRhcmdldEluQ2hhbm5lbBAJEioKJkd1aWxk",
+          "RXJyb3JfVm9pY2VJbnZpdGVUYXJnZXROb3RJbkd1aWxkEAoSJwojR3VpbGRF",
+          "cnJvcl9Wb2ljZU1hbmFnZXJJc0F1dGhvcml6ZWQQCxIqCiZHdWlsZEVycm9y",
+          "X1ZvaWNlTWVtYmVyQWxyZWFkeUluQ2hhbm5lbBAMEi8KK0d1aWxkRXJyb3Jf",
+          "Vm9pY2VNZW1iZXJBbHJlYWR5SW5PdGhlckNoYW5uZWwQDRIhCh1HdWlsZEVy",
+          "cm9yX1ZvaWNlTWVtYmVyQmxvY2tlZBAOEiYKIkd1aWxkRXJyb3JfVm9pY2VN",
+          "ZW1iZXJOb3RJbkNoYW5uZWwQDxIrCidHdWlsZEVycm9yX1ZvaWNlTWVtYmVy",
+          "UmVmdXNlZEludml0YXRpb24QEBIeChpHdWlsZEVycm9yX1ZvaWNlTm90QXBw",
+          "bGllZBAREh4KGkd1aWxkRXJyb3JfVm9pY2VOb3RCbG9ja2VkEBISHgoaR3Vp",
+          "bGRFcnJvcl9Wb2ljZU5vdEluT3JkZXIQExIhCh1HdWlsZEVycm9yX1ZvaWNl",
+          "UGxheWVyT2ZmbGluZRAUEiEKHUd1aWxkRXJyb3JfVm9pY2VSZWFzb25Ub29M",
+          "b25nEBUSHQoZR3VpbGRFcnJvcl9Wb2ljZVNwZWFrRnJlZRAWYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ErrorCode), typeof(global::Romsg.ErrorParamType), typeof(global::Romsg.GameSvrCode), typeof(global::Romsg.GuildError), }, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ErrorParam), global::Romsg.ErrorParam.Parser, new[]{ "ParamType", "ParamValue" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ErrorParam), global::Romsg.ErrorParam.Parser, new[]{ "ParamType", "ParamValue" }, null, null, null, null)
         }));
   }
 
 }
 public enum ErrorCode {
-  [pbr::OriginalName("ErrorCode_ActivityDataNotInit")] ActivityDataNotInit = 0,
-  [pbr::OriginalName("ErrorCode_ActivityIllegality")] ActivityIllegality = 1,
-  [pbr::OriginalName("ErrorCode_ActivityNotOpen")] ActivityNotOpen = 2,
-  [pbr::OriginalName("ErrorCode_ActivityRewardOutOfTime")] ActivityRewardOutOfTime = 3,
-  [pbr::OriginalName("ErrorCode_ActivityTimeLimit")] ActivityTimeLimit = 4,
-  [pbr::OriginalName("ErrorCode_AlreadyInGuild")] AlreadyInGuild = 5,
-  [pbr::OriginalName("ErrorCode_BAG_ITEM_ID_NOT_EXIST")] BagItemIdNotExist = 6,
-  [pbr::OriginalName("ErrorCode_BLOCK_FORBAIDDEN")] BlockForbaidden = 7,
-  [pbr::OriginalName("ErrorCode_CAREER_NOT_MATCH")] CareerNotMatch = 8,
-  [pbr::OriginalName("ErrorCode_CHA_DEAD")] ChaDead = 9,
-  [pbr::OriginalName("ErrorCode_CUR_MAP_FORBID_MOUNT")] CurMapForbidMount = 10,
-  [pbr::OriginalName("ErrorCode_CannotInWaterSurface")] CannotInWaterSurface = 11,
-  [pbr::OriginalName("ErrorCode_CannotIncludeAllNumber")] CannotIncludeAllNumber = 12,
-  [pbr::OriginalName("ErrorCode_CannotIncludeSpecialChar")] CannotIncludeSpecialChar = 13,
-  [pbr::OriginalName("ErrorCode_CannotJoinGuild")] CannotJoinGuild = 14,
-  [pbr::OriginalName("ErrorCode_ChangeActionCoolDown")] ChangeActionCoolDown = 15,
-  [pbr::OriginalName("ErrorCode_ChangeActionEmptyRemains")] ChangeActionEmptyRemains = 16,
-  [pbr::OriginalName("ErrorCode_ClimSweepNotAchieve")] ClimSweepNotAchieve = 17,
-  [pbr::OriginalName("ErrorCode_ConditionNotMeet")] ConditionNotMeet = 18,
-  [pbr::OriginalName("ErrorCode_ContentHasSensitiveWord")] ContentHasSensitiveWord = 19,
-  [pbr::OriginalName("ErrorCode_ContentIsAllNumber")] ContentIsAllNumber = 20,
-  [pbr::OriginalName("ErrorCode_ContentTooLong")] ContentTooLong = 21,
-  [pbr::OriginalName("ErrorCode_E_BAD_ARG")] EBadArg = 22,
-  [pbr::OriginalName("ErrorCode_E_ITEM_CONFIG_NOT_FOUND")] EItemConfigNotFound = 23,
-  [pbr::OriginalName("ErrorCode_E_OK")] EOk = 24,
-  [pbr::OriginalName("ErrorCode_E_ROLE_CARD_CARDNOT_FIND")] ERoleCardCardnotFind = 25,
-  [pbr::OriginalName("ErrorCode_E_ROLE_CARD_EMBLEMBACK")] ERoleCardEmblemback = 26,
-  [pbr::OriginalName("ErrorCode_E_ROLE_CARD_SOURCENOT_ENOUGH")] ERoleCardSourcenotEnough = 27,
-  [pbr::OriginalName("ErrorCode_E_ROLE_EXPLORATION_SYSTEM_NO_OPEN")] ERoleExplorationSystemNoOpen = 28,
-  [pbr::OriginalName("ErrorCode_E_ROLE_EXPLORATION_TASK_NOT_FOUND")] ERoleExplorationTaskNotFound = 29,
-  [pbr::OriginalName("ErrorCode_E_ROLE_EXPLORATION_TASK_UNMEET_CONDITION")] ERoleExplorationTaskUnmeetCondition = 30,
-  [pbr::OriginalName("ErrorCode_E_ROLE_SCIENTIFIC_TREE_TASK_ALREADY_CLAIM")] ERoleScientificTreeTaskAlreadyClaim = 31,
-  [pbr::OriginalName("ErrorCode_E_ROLE_TOWER_NO_INFO")] ERoleTowerNoInfo = 32,
-  [pbr::OriginalName("ErrorCode_E_SYSTEM")] ESystem = 33,
-  [pbr::OriginalName("ErrorCode_FLYING_UNNORMAL")] FlyingUnnormal = 34,
+  [pbr::OriginalName("ErrorCode_E_OK")] E_OK = 0,
+  [pbr::OriginalName("ErrorCode_None", PreferredAlias = false)] None = 0,
+  [pbr::OriginalName("ErrorCode_Success", PreferredAlias = false)] Success = 0,
+  [pbr::OriginalName("ErrorCode_ActivityDataNotInit")] ActivityDataNotInit = 1,
+  [pbr::OriginalName("ErrorCode_ActivityIllegality")] ActivityIllegality = 2,
+  [pbr::OriginalName("ErrorCode_ActivityNotOpen")] ActivityNotOpen = 3,
+  [pbr::OriginalName("ErrorCode_ActivityRewardOutOfTime")] ActivityRewardOutOfTime = 4,
+  [pbr::OriginalName("ErrorCode_ActivityTimeLimit")] ActivityTimeLimit = 5,
+  [pbr::OriginalName("ErrorCode_AlreadyInGuild")] AlreadyInGuild = 6,
+  [pbr::OriginalName("ErrorCode_BAG_ITEM_ID_NOT_EXIST")] BAG_ITEM_ID_NOT_EXIST = 7,
+  [pbr::OriginalName("ErrorCode_BLOCK_FORBAIDDEN")] BLOCK_FORBAIDDEN = 8,
+  [pbr::OriginalName("ErrorCode_CAREER_NOT_MATCH")] CAREER_NOT_MATCH = 9,
+  [pbr::OriginalName("ErrorCode_CHA_DEAD")] CHA_DEAD = 10,
+  [pbr::OriginalName("ErrorCode_CUR_MAP_FORBID_MOUNT")] CUR_MAP_FORBID_MOUNT = 11,
+  [pbr::OriginalName("ErrorCode_CannotInWaterSurface")] CannotInWaterSurface = 12,
+  [pbr::OriginalName("ErrorCode_CannotIncludeAllNumber")] CannotIncludeAllNumber = 13,
+  [pbr::OriginalName("ErrorCode_CannotIncludeSpecialChar")] CannotIncludeSpecialChar = 14,
+  [pbr::OriginalName("ErrorCode_CannotJoinGuild")] CannotJoinGuild = 15,
+  [pbr::OriginalName("ErrorCode_ChangeActionCoolDown")] ChangeActionCoolDown = 16,
+  [pbr::OriginalName("ErrorCode_ChangeActionEmptyRemains")] ChangeActionEmptyRemains = 17,
+  [pbr::OriginalName("ErrorCode_ClimSweepNotAchieve")] ClimSweepNotAchieve = 18,
+  [pbr::OriginalName("ErrorCode_ConditionNotMeet")] ConditionNotMeet = 19,
+  [pbr::OriginalName("ErrorCode_ContentHasSensitiveWord")] ContentHasSensitiveWord = 20,
+  [pbr::OriginalName("ErrorCode_ContentIsAllNumber")] ContentIsAllNumber = 21,
+  [pbr::OriginalName("ErrorCode_ContentTooLong")] ContentTooLong = 22,
+  [pbr::OriginalName("ErrorCode_E_BAD_ARG")] E_BAD_ARG = 23,
+  [pbr::OriginalName("ErrorCode_E_ITEM_CONFIG_NOT_FOUND")] E_ITEM_CONFIG_NOT_FOUND = 24,
+  [pbr::OriginalName("ErrorCode_E_ROLE_CARD_CARDNOT_FIND")] E_ROLE_CARD_CARDNOT_FIND = 25,
+  [pbr::OriginalName("ErrorCode_E_ROLE_CARD_EMBLEMBACK")] E_ROLE_CARD_EMBLEMBACK = 26,
+  [pbr::OriginalName("ErrorCode_E_ROLE_CARD_SOURCENOT_ENOUGH")] E_ROLE_CARD_SOURCENOT_ENOUGH = 27,
+  [pbr::OriginalName("ErrorCode_E_ROLE_EXPLORATION_SYSTEM_NO_OPEN")] E_ROLE_EXPLORATION_SYSTEM_NO_OPEN = 28,
+  [pbr::OriginalName("ErrorCode_E_ROLE_EXPLORATION_TASK_NOT_FOUND")] E_ROLE_EXPLORATION_TASK_NOT_FOUND = 29,
+  [pbr::OriginalName("ErrorCode_E_ROLE_EXPLORATION_TASK_UNMEET_CONDITION")] E_ROLE_EXPLORATION_TASK_UNMEET_CONDITION = 30,
+  [pbr::OriginalName("ErrorCode_E_ROLE_SCIENTIFIC_TREE_TASK_ALREADY_CLAIM")] E_ROLE_SCIENTIFIC_TREE_TASK_ALREADY_CLAIM = 31,
+  [pbr::OriginalName("ErrorCode_E_ROLE_TOWER_NO_INFO")] E_ROLE_TOWER_NO_INFO = 32,
+  [pbr::OriginalName("ErrorCode_E_SYSTEM")] E_SYSTEM = 33,
+  [pbr::OriginalName("ErrorCode_FLYING_UNNORMAL")] FLYING_UNNORMAL = 34,
   [pbr::OriginalName("ErrorCode_FunctionNotOpen")] FunctionNotOpen = 35,
   [pbr::OriginalName("ErrorCode_GuildNotExist")] GuildNotExist = 36,
-  [pbr::OriginalName("ErrorCode_ITEM_BAG_FULL")] ItemBagFull = 37,
+  [pbr::OriginalName("ErrorCode_ITEM_BAG_FULL")] ITEM_BAG_FULL = 37,
   [pbr::OriginalName("ErrorCode_InvalidContent")] InvalidContent = 38,
   [pbr::OriginalName("ErrorCode_InvalidHeadIcon")] InvalidHeadIcon = 39,
   [pbr::OriginalName("ErrorCode_InvalidIcon")] InvalidIcon = 40,
-  [pbr::OriginalName("ErrorCode_MALL_ALREADY_BUY")] MallAlreadyBuy = 41,
-  [pbr::OriginalName("ErrorCode_MISS_PARA")] MissPara = 42,
-  [pbr::OriginalName("ErrorCode_MOUNT_EXPIRE")] MountExpire = 43,
-  [pbr::OriginalName("ErrorCode_MOUNT_FORBID_RIDE")] MountForbidRide = 44,
-  [pbr::OriginalName("ErrorCode_MOUNT_NO_REACH_SCORE")] MountNoReachScore = 45,
-  [pbr::OriginalName("ErrorCode_MOUNT_RIDE_ALREADY_OWN")] MountRideAlreadyOwn = 46,
-  [pbr::OriginalName("ErrorCode_MOUNT_SCORE_AWARD_NOT_EXIST")] MountScoreAwardNotExist = 47,
-  [pbr::OriginalName("ErrorCode_MOUNT_UNSAME_WIZARD_TYPE")] MountUnsameWizardType = 48,
+  [pbr::OriginalName("ErrorCode_MALL_ALREADY_BUY")] MALL_ALREADY_BUY = 41,
+  [pbr::OriginalName("ErrorCode_MISS_PARA")] MISS_PARA = 42,
+  [pbr::OriginalName("ErrorCode_MOUNT_EXPIRE")] MOUNT_EXPIRE = 43,
+  [pbr::OriginalName("ErrorCode_MOUNT_FORBID_RIDE")] MOUNT_FORBID_RIDE = 44,
+  [pbr::OriginalName("ErrorCode_MOUNT_NO_REACH_SCORE")] MOUNT_NO_REACH_SCORE = 45,
+  [pbr::OriginalName("ErrorCode_MOUNT_RIDE_ALREADY_OWN")] MOUNT_RIDE_ALREADY_OWN = 46,
+  [pbr::OriginalName("ErrorCode_MOUNT_SCORE_AWARD_NOT_EXIST")] MOUNT_SCORE_AWARD_NOT_EXIST = 47,
+  [pbr::OriginalName("ErrorCode_MOUNT_UNSAME_WIZARD_TYPE")] MOUNT_UNSAME_WIZARD_TYPE = 48,
   [pbr::OriginalName("ErrorCode_MemberLevelTooLowToJoin")] MemberLevelTooLowToJoin = 49,
-  [pbr::OriginalName("ErrorCode_NO_MOUNT")] NoMount = 50,
+  [pbr::OriginalName("ErrorCode_NO_MOUNT")] NO_MOUNT = 50,
   [pbr::OriginalName("ErrorCode_NameExist")] NameExist = 51,
   [pbr::OriginalName("ErrorCode_NeedLogin")] NeedLogin = 52,
-  [pbr::OriginalName("ErrorCode_None")] None = 53,
-  [pbr::OriginalName("ErrorCode_NotGuildMember")] NotGuildMember = 54,
-  [pbr::OriginalName("ErrorCode_NotMoney")] NotMoney = 55,
-  [pbr::OriginalName("ErrorCode_OutOfConstraints")] OutOfConstraints = 56,
-  [pbr::OriginalName("ErrorCode_ParamError")] ParamError = 57,
-  [pbr::OriginalName("ErrorCode_RoleArgument")] RoleArgument = 58,
-  [pbr::OriginalName("ErrorCode_RoleNotExist")] RoleNotExist = 59,
-  [pbr::OriginalName("ErrorCode_SCENE_CHANGE_INTERRUPT")] SceneChangeInterrupt = 60,
-  [pbr::OriginalName("ErrorCode_SceneActionInvalid")] SceneActionInvalid = 61,
-  [pbr::OriginalName("ErrorCode_Success")] Success = 62,
-  [pbr::OriginalName("ErrorCode_TerritoryCommandSkillSourceError")] TerritoryCommandSkillSourceError = 63,
-  [pbr::OriginalName("ErrorCode_TerritoryNoAuthority")] TerritoryNoAuthority = 64,
-  [pbr::OriginalName("ErrorCode_TerritoryPlayerNotInTerritory")] TerritoryPlayerNotInTerritory = 65,
-  [pbr::OriginalName("ErrorCode_WildAfkStatusNotAllow")] WildAfkStatusNotAllow = 66,
+  [pbr::OriginalName("ErrorCode_NotGuildMember")] NotGuildMember = 53,
+  [pbr::OriginalName("ErrorCode_NotMoney")] NotMoney = 54,
+  [pbr::OriginalName("ErrorCode_OutOfConstraints")] OutOfConstraints = 55,
+  [pbr::OriginalName("ErrorCode_ParamError")] ParamError = 56,
+  [pbr::OriginalName("ErrorCode_RoleArgument")] RoleArgument = 57,
+  [pbr::OriginalName("ErrorCode_RoleNotExist")] RoleNotExist = 58,
+  [pbr::OriginalName("ErrorCode_SCENE_CHANGE_INTERRUPT")] SCENE_CHANGE_INTERRUPT = 59,
+  [pbr::OriginalName("ErrorCode_SceneActionInvalid")] SceneActionInvalid = 60,
+  [pbr::OriginalName("ErrorCode_TerritoryCommandSkillSourceError")] TerritoryCommandSkillSourceError = 61,
+  [pbr::OriginalName("ErrorCode_TerritoryNoAuthority")] TerritoryNoAuthority = 62,
+  [pbr::OriginalName("ErrorCode_TerritoryPlayerNotInTerritory")] TerritoryPlayerNotInTerritory = 63,
+  [pbr::OriginalName("ErrorCode_WildAfkStatusNotAllow")] WildAfkStatusNotAllow = 64,
 }
 
 public enum GameSvrCode {
-  [pbr::OriginalName("GameSvrCode_CS_FUNCTION_NOT_UNLOCKED")] CsFunctionNotUnlocked = 0,
-  [pbr::OriginalName("GameSvrCode_FIELD_RETURN_PARAM_ERROR")] FieldReturnParamError = 1,
-  [pbr::OriginalName("GameSvrCode_GAME_LEVEL_ERROR")] GameLevelError = 2,
-  [pbr::OriginalName("GameSvrCode_OK")] Ok = 3,
+  [pbr::OriginalName("GameSvrCode_OK")] OK = 0,
+  [pbr::OriginalName("GameSvrCode_CS_FUNCTION_NOT_UNLOCKED")] CS_FUNCTION_NOT_UNLOCKED = 1,
+  [pbr::OriginalName("GameSvrCode_FIELD_RETURN_PARAM_ERROR")] FIELD_RETURN_PARAM_ERROR = 2,
+  [pbr::OriginalName("GameSvrCode_GAME_LEVEL_ERROR")] GAME_LEVEL_ERROR = 3,
 }
 
 public enum GuildError {
@@ -222,175 +219,6 @@ public enum GuildError {
   [pbr::OriginalName("GuildError_VoicePlayerOffline")] VoicePlayerOffline = 20,
   [pbr::OriginalName("GuildError_VoiceReasonTooLong")] VoiceReasonTooLong = 21,
   [pbr::OriginalName("GuildError_VoiceSpeakFree")] VoiceSpeakFree = 22,
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class APIErrorMsg : pb::IMessage<APIErrorMsg>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<APIErrorMsg> _parser = new pb::MessageParser<APIErrorMsg>(() => new APIErrorMsg());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<APIErrorMsg> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.APIErrorReflection.Descriptor.MessageTypes[1]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public APIErrorMsg() {
-  }
-
-  public APIErrorMsg(APIErrorMsg other) : this() {
-    errorCode_ = other.errorCode_;
-    errorParams_ = other.errorParams_.Clone();
-    originMsgId_ = other.originMsgId_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public APIErrorMsg Clone() {
-    return new APIErrorMsg(this);
-  }
-
-  public const int ErrorCodeFieldNumber = 1;
-  private int errorCode_;
-  public int ErrorCode {
-    get { return errorCode_; }
-    set {
-      errorCode_ = value;
-    }
-  }
-
-  public const int ErrorParamsFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.ErrorParam> _repeated_errorParams_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.ErrorParam.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ErrorParam> errorParams_ = new pbc::RepeatedField<global::Romsg.ErrorParam>();
-  public pbc::RepeatedField<global::Romsg.ErrorParam> ErrorParams {
-    get { return errorParams_; }
-  }
-
-  public const int OriginMsgIdFieldNumber = 3;
-  private uint originMsgId_;
-  public uint OriginMsgId {
-    get { return originMsgId_; }
-    set {
-      originMsgId_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as APIErrorMsg);
-  }
-
-  public bool Equals(APIErrorMsg other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (ErrorCode != other.ErrorCode) return false;
-    if(!errorParams_.Equals(other.errorParams_)) return false;
-    if (OriginMsgId != other.OriginMsgId) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (ErrorCode != 0) hash ^= ErrorCode.GetHashCode();
-    hash ^= errorParams_.GetHashCode();
-    if (OriginMsgId != 0) hash ^= OriginMsgId.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ErrorCode != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(ErrorCode);
-    }
-    errorParams_.WriteTo(ref output, _repeated_errorParams_codec);
-    if (OriginMsgId != 0) {
-      output.WriteRawTag(24);
-      output.WriteUInt32(OriginMsgId);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (ErrorCode != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ErrorCode);
-    }
-    size += errorParams_.CalculateSize(_repeated_errorParams_codec);
-    if (OriginMsgId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeUInt32Size(OriginMsgId);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(APIErrorMsg other) {
-    if (other == null) {
-      return;
-    }
-    if (other.ErrorCode != 0) {
-      ErrorCode = other.ErrorCode;
-    }
-    errorParams_.Add(other.errorParams_);
-    if (other.OriginMsgId != 0) {
-      OriginMsgId = other.OriginMsgId;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          ErrorCode = input.ReadInt32();
-          break;
-        }
-        case 18: {
-          errorParams_.AddEntriesFrom(ref input, _repeated_errorParams_codec);
-          break;
-        }
-        case 24: {
-          OriginMsgId = input.ReadUInt32();
-          break;
-        }
-      }
-    }
-  }
-
 }
 
 }

@@ -43,19 +43,13 @@ public static partial class MGCommonIncrementReflection {
           "cmVtZW50EgwKBG5hbWUYCiABKAkSEgoKcHJvcGVydHlJZBgyIAEoBRIMCgRk",
           "YXRhGDwgASgDEhAKCGJhc2VEYXRhGEYgASgDEgwKBHZpNjQYFCABKAMSDAoE",
           "dmQ2NBgeIAEoARIMCgR2c3RyGCggASgJIhYKFEFsbFByb3BlcnR5SW5jcmVt",
-          "ZW50IhkKF0F3YXJkQ2hlY2tEYXRhSW5jcmVtZW50Ih4KHEF3YXJkQ29uZGl0",
-          "aW9uUGFyYW1JbmNyZW1lbnQiHAoaRHVuZ2VvblJlc3VsdEluZm9JbmNyZW1l",
-          "bnQiGQoXRXh0cmFWYWx1ZURhdGFJbmNyZW1lbnQiFAoSR21CYW5JbmZvSW5j",
-          "cmVtZW50Ih8KHUd2ZUh1bnRpbmdNYXRjaEdyb3VwSW5jcmVtZW50IhcKFUl0",
-          "ZW1CYXNlSW5mb0luY3JlbWVudCIcChpJdGVtQ29udHJvbFNlcnZlckluY3Jl",
-          "bWVudCIbChlMZWFndWVSZXN1bHRJbmZvSW5jcmVtZW50IhcKFUxvbmdMb25n",
-          "UGFpckluY3JlbWVudCIbChlQbGFuQmFzZVByb3BlcnR5SW5jcmVtZW50IhQK",
+          "ZW50Ih4KHEF3YXJkQ29uZGl0aW9uUGFyYW1JbmNyZW1lbnQiHAoaRHVuZ2Vv",
+          "blJlc3VsdEluZm9JbmNyZW1lbnQiHwodR3ZlSHVudGluZ01hdGNoR3JvdXBJ",
+          "bmNyZW1lbnQiFwoVSXRlbUJhc2VJbmZvSW5jcmVtZW50IhsKGUxlYWd1ZVJl",
+          "c3VsdEluZm9JbmNyZW1lbnQiFwoVTG9uZ0xvbmdQYWlySW5jcmVtZW50IhQK",
           "ElBvd2VyVW5pdEluY3JlbWVudCIdChtSb2xlUHVibGljQmFzZUluZm9JbmNy",
-          "ZW1lbnQiFwoVU3B1UHJpY2VJbmZvSW5jcmVtZW50IhsKGVN0cmF0ZWd5SXRl",
-          "bUluZm9JbmNyZW1lbnQiFgoUVGltZVNlZ21lbnRJbmNyZW1lbnQiHAoaVHJh",
-          "ZGVBcHByb3ZhbExpc3RJbmNyZW1lbnQiGAoWVHJhZGVDYXJlSW5mb0luY3Jl",
-          "bWVudCIPCg1WZWMzSW5jcmVtZW50IhIKEHZlY3RvcjJJbmNyZW1lbnRiBnBy",
-          "b3RvMw=="));
+          "ZW1lbnQiFgoUVGltZVNlZ21lbnRJbmNyZW1lbnQiDwoNVmVjM0luY3JlbWVu",
+          "dGIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -65,26 +59,16 @@ public static partial class MGCommonIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ObjScoreBaseInfoIncrement), global::Romsg.ObjScoreBaseInfoIncrement.Parser, new[]{ "Id", "Area", "Name", "Job", "RewardData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PropertyIncrement), global::Romsg.PropertyIncrement.Parser, new[]{ "Name", "PropertyId", "Data", "BaseData", "Vi64", "Vd64", "Vstr" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AllPropertyIncrement), global::Romsg.AllPropertyIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardCheckDataIncrement), global::Romsg.AwardCheckDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardConditionParamIncrement), global::Romsg.AwardConditionParamIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonResultInfoIncrement), global::Romsg.DungeonResultInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ExtraValueDataIncrement), global::Romsg.ExtraValueDataIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmBanInfoIncrement), global::Romsg.GmBanInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GveHuntingMatchGroupIncrement), global::Romsg.GveHuntingMatchGroupIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBaseInfoIncrement), global::Romsg.ItemBaseInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerIncrement), global::Romsg.ItemControlServerIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfoIncrement), global::Romsg.LeagueResultInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LongLongPairIncrement), global::Romsg.LongLongPairIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyIncrement), global::Romsg.PlanBasePropertyIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PowerUnitIncrement), global::Romsg.PowerUnitIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RolePublicBaseInfoIncrement), global::Romsg.RolePublicBaseInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfoIncrement), global::Romsg.SpuPriceInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfoIncrement), global::Romsg.StrategyItemInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TimeSegmentIncrement), global::Romsg.TimeSegmentIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalListIncrement), global::Romsg.TradeApprovalListIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfoIncrement), global::Romsg.TradeCareInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3Increment), global::Romsg.Vec3Increment.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2Increment), global::Romsg.vector2Increment.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3Increment), global::Romsg.Vec3Increment.Parser, null, null, null, null, null)
         }));
   }
 
@@ -190,105 +174,6 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDataIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<AwardCheckDataIncrement> _parser = new pb::MessageParser<AwardCheckDataIncrement>(() => new AwardCheckDataIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<AwardCheckDataIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[6]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public AwardCheckDataIncrement() {
-  }
-
-  public AwardCheckDataIncrement(AwardCheckDataIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public AwardCheckDataIncrement Clone() {
-    return new AwardCheckDataIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as AwardCheckDataIncrement);
-  }
-
-  public bool Equals(AwardCheckDataIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(AwardCheckDataIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardConditionParamIncrement>
     , pb::IBufferMessage
 {
@@ -297,7 +182,7 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
   public static pb::MessageParser<AwardConditionParamIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[7]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[6]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -396,7 +281,7 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
   public static pb::MessageParser<DungeonResultInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[8]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[7]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -487,204 +372,6 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDataIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ExtraValueDataIncrement> _parser = new pb::MessageParser<ExtraValueDataIncrement>(() => new ExtraValueDataIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ExtraValueDataIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[9]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ExtraValueDataIncrement() {
-  }
-
-  public ExtraValueDataIncrement(ExtraValueDataIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ExtraValueDataIncrement Clone() {
-    return new ExtraValueDataIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ExtraValueDataIncrement);
-  }
-
-  public bool Equals(ExtraValueDataIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ExtraValueDataIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GmBanInfoIncrement : pb::IMessage<GmBanInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GmBanInfoIncrement> _parser = new pb::MessageParser<GmBanInfoIncrement>(() => new GmBanInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GmBanInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[10]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GmBanInfoIncrement() {
-  }
-
-  public GmBanInfoIncrement(GmBanInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GmBanInfoIncrement Clone() {
-    return new GmBanInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GmBanInfoIncrement);
-  }
-
-  public bool Equals(GmBanInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GmBanInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHuntingMatchGroupIncrement>
     , pb::IBufferMessage
 {
@@ -693,7 +380,7 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
   public static pb::MessageParser<GveHuntingMatchGroupIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[11]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[8]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -792,7 +479,7 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
   public static pb::MessageParser<ItemBaseInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[12]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[9]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -883,105 +570,6 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ItemControlServerIncrement : pb::IMessage<ItemControlServerIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ItemControlServerIncrement> _parser = new pb::MessageParser<ItemControlServerIncrement>(() => new ItemControlServerIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ItemControlServerIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[13]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ItemControlServerIncrement() {
-  }
-
-  public ItemControlServerIncrement(ItemControlServerIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ItemControlServerIncrement Clone() {
-    return new ItemControlServerIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ItemControlServerIncrement);
-  }
-
-  public bool Equals(ItemControlServerIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ItemControlServerIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResultInfoIncrement>
     , pb::IBufferMessage
 {
@@ -990,7 +578,7 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
   public static pb::MessageParser<LeagueResultInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[14]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[10]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -1089,7 +677,7 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
   public static pb::MessageParser<LongLongPairIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[15]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[11]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -1180,105 +768,6 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePropertyIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<PlanBasePropertyIncrement> _parser = new pb::MessageParser<PlanBasePropertyIncrement>(() => new PlanBasePropertyIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<PlanBasePropertyIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[16]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public PlanBasePropertyIncrement() {
-  }
-
-  public PlanBasePropertyIncrement(PlanBasePropertyIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public PlanBasePropertyIncrement Clone() {
-    return new PlanBasePropertyIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as PlanBasePropertyIncrement);
-  }
-
-  public bool Equals(PlanBasePropertyIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(PlanBasePropertyIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement>
     , pb::IBufferMessage
 {
@@ -1287,7 +776,7 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
   public static pb::MessageParser<PowerUnitIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[17]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[12]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -1386,7 +875,7 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
   public static pb::MessageParser<RolePublicBaseInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[18]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[13]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -1477,204 +966,6 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class SpuPriceInfoIncrement : pb::IMessage<SpuPriceInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<SpuPriceInfoIncrement> _parser = new pb::MessageParser<SpuPriceInfoIncrement>(() => new SpuPriceInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<SpuPriceInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[19]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public SpuPriceInfoIncrement() {
-  }
-
-  public SpuPriceInfoIncrement(SpuPriceInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public SpuPriceInfoIncrement Clone() {
-    return new SpuPriceInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as SpuPriceInfoIncrement);
-  }
-
-  public bool Equals(SpuPriceInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(SpuPriceInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class StrategyItemInfoIncrement : pb::IMessage<StrategyItemInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<StrategyItemInfoIncrement> _parser = new pb::MessageParser<StrategyItemInfoIncrement>(() => new StrategyItemInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<StrategyItemInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[20]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public StrategyItemInfoIncrement() {
-  }
-
-  public StrategyItemInfoIncrement(StrategyItemInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public StrategyItemInfoIncrement Clone() {
-    return new StrategyItemInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as StrategyItemInfoIncrement);
-  }
-
-  public bool Equals(StrategyItemInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(StrategyItemInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncrement>
     , pb::IBufferMessage
 {
@@ -1683,7 +974,7 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
   public static pb::MessageParser<TimeSegmentIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[21]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[14]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -1774,204 +1065,6 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TradeApprovalListIncrement : pb::IMessage<TradeApprovalListIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<TradeApprovalListIncrement> _parser = new pb::MessageParser<TradeApprovalListIncrement>(() => new TradeApprovalListIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<TradeApprovalListIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[22]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public TradeApprovalListIncrement() {
-  }
-
-  public TradeApprovalListIncrement(TradeApprovalListIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public TradeApprovalListIncrement Clone() {
-    return new TradeApprovalListIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as TradeApprovalListIncrement);
-  }
-
-  public bool Equals(TradeApprovalListIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(TradeApprovalListIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<TradeCareInfoIncrement> _parser = new pb::MessageParser<TradeCareInfoIncrement>(() => new TradeCareInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<TradeCareInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[23]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public TradeCareInfoIncrement() {
-  }
-
-  public TradeCareInfoIncrement(TradeCareInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public TradeCareInfoIncrement Clone() {
-    return new TradeCareInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as TradeCareInfoIncrement);
-  }
-
-  public bool Equals(TradeCareInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(TradeCareInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
     , pb::IBufferMessage
 {
@@ -1980,7 +1073,7 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
   public static pb::MessageParser<Vec3Increment> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[24]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[15]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2043,105 +1136,6 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
   }
 
   public void MergeFrom(Vec3Increment other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class vector2Increment : pb::IMessage<vector2Increment>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<vector2Increment> _parser = new pb::MessageParser<vector2Increment>(() => new vector2Increment());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<vector2Increment> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[25]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public vector2Increment() {
-  }
-
-  public vector2Increment(vector2Increment other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public vector2Increment Clone() {
-    return new vector2Increment(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as vector2Increment);
-  }
-
-  public bool Equals(vector2Increment other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(vector2Increment other) {
     if (other == null) {
       return;
     }

@@ -15,375 +15,239 @@ public static partial class MGDBReflection {
   static MGDBReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "CgtNR19EQi5wcm90bxIFcm9tc2caEE1HX0F1Y3Rpb24ucHJvdG8aD01HX0Nv",
-          "bW1vbi5wcm90bxoPTUdfRW1ibGVtLnByb3RvGg1NR19NYWlsLnByb3RvGg1N",
-          "R19QYWNrLnByb3RvGgxNR19QZXQucHJvdG8aFU1HX1NlYXNvblRhbGVudC5w",
-          "cm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8aDk1HX1RpdGxlLnByb3RvIu0D",
-          "Cg1EQlRlc3RfTGF5ZXIxEg8KB2wxUzFTdHIYASABKAkSJAoIbDFOMU5vZGUY",
-          "AiABKAsyEi5yb21zZy5EQlRlc3RfTm9kZRIwChJsMU4yUmVwZWF0ZWRMYXll",
-          "cjIYAyADKAsyFC5yb21zZy5EQlRlc3RfTGF5ZXIyEj4KDWwxTjNNYXBMYXll",
-          "cjIYBCADKAsyJy5yb21zZy5EQlRlc3RfTGF5ZXIxLkwxTjNNYXBMYXllcjJF",
-          "bnRyeRIWCg5sMU9uZW9mbjROMUludBgFIAEoBRIWCg5sMU9uZW9mbjROMklu",
-          "dBgGIAEoBRIrCg9sMU9uZW9mbjVOMU5vZGUYCCABKAsyEi5yb21zZy5EQlRl",
-          "c3RfTm9kZRIvChFsMU9uZW9mbjVOMkxheWVyMhgJIAEoCzIULnJvbXNnLkRC",
-          "VGVzdF9MYXllcjISLwoRbDFPbmVvZm41TjNMYXllcjIYCiABKAsyFC5yb21z",
-          "Zy5EQlRlc3RfTGF5ZXIyEigKCmwxTjZMYXllcjIYCyABKAsyFC5yb21zZy5E",
-          "QlRlc3RfTGF5ZXIyGkoKEkwxTjNNYXBMYXllcjJFbnRyeRILCgNrZXkYASAB",
-          "KAUSIwoFdmFsdWUYAiABKAsyFC5yb21zZy5EQlRlc3RfTGF5ZXIyOgI4ASK9",
-          "BgoLREJJdGVtc0luZm8SHQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgD",
-          "EjIKCHBhY2tJbmZvGAEgAygLMiAucm9tc2cuREJJdGVtc0luZm8uUGFja0lu",
-          "Zm9FbnRyeRIuCg1xdWlja1VzZUluZm9zGAIgAygLMhcucm9tc2cuUXVpY2tV",
-          "c2VTYXZlSW5mbxIeCgdpdGVtQ2RzGAMgASgLMg0ucm9tc2cuQ2REYXRhEh8K",
-          "CHNoYXJlQ2RzGAQgASgLMg0ucm9tc2cuQ2REYXRhEjIKCHVzZVRpbWVzGAUg",
-          "AygLMiAucm9tc2cuREJJdGVtc0luZm8uVXNlVGltZXNFbnRyeRI0ChBtZWRp",
-          "Y2luZXNBdXRvVXNlGAYgASgLMhoucm9tc2cuTWVkaWNpbmVzQXV0b1VzZVNl",
-          "dBIWCg5jdXJyZW50QXJyb3dJRBgHIAEoAxI5ChRhdXRvRGVjb21wb3NlU2V0",
-          "dGluZxgIIAEoCzIbLnJvbXNnLkF1dG9EZWNvbXBvc2VTZXR0aW5nEg4KBmZs",
-          "b3dJZBgJIAEoAxIyCghjdXJyZW5jeRgKIAMoCzIgLnJvbXNnLkRCSXRlbXNJ",
-          "bmZvLkN1cnJlbmN5RW50cnkSKQoLc3RvcmFnZVBhY2sYCyABKAsyFC5yb21z",
-          "Zy5EQlN0b3JhZ2VQYWNrEjQKCWd1aWRUb05ldxgMIAMoCzIhLnJvbXNnLkRC",
-          "SXRlbXNJbmZvLkd1aWRUb05ld0VudHJ5EjAKEHNob3J0Y3V0QmFySW5mb3MY",
-          "DSADKAsyFi5yb21zZy5TaG9ydGN1dEJhckluZm8aQgoNUGFja0luZm9FbnRy",
-          "eRILCgNrZXkYASABKAUSIAoFdmFsdWUYAiABKAsyES5yb21zZy5EQlBhY2tJ",
-          "bmZvOgI4ARovCg1Vc2VUaW1lc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
-          "ZRgCIAEoBToCOAEaLwoNQ3VycmVuY3lFbnRyeRILCgNrZXkYASABKAUSDQoF",
-          "dmFsdWUYAiABKAM6AjgBGjAKDkd1aWRUb05ld0VudHJ5EgsKA2tleRgBIAEo",
-          "AxINCgV2YWx1ZRgCIAEoCDoCOAEiowEKCkRCU2xvdEluZm8SDgoGc2xvdElk",
-          "GAEgASgDEjkKDGluY3ViYXRlSW5mbxgCIAMoCzIjLnJvbXNnLkRCU2xvdElu",
-          "Zm8uSW5jdWJhdGVJbmZvRW50cnkaSgoRSW5jdWJhdGVJbmZvRW50cnkSCwoD",
-          "a2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUucm9tc2cuREJJbmN1YmF0ZUlu",
-          "Zm86AjgBIm8KDkRCSW5jdWJhdGVJbmZvEhQKDGluY3ViYXRlVGltZRgBIAEo",
-          "AxIPCgdhY2NUaW1lGAIgASgDEhEKCWF3YXJkVHlwZRgDIAEoAxIPCgdhd2Fy",
-          "ZElkGAQgASgDEhIKCmF3YXJkQ291bnQYBSABKAMinwIKDkRCUGV0U2V0VXBQ",
-          "bGFuEjcKCXNldFVwUGV0cxgBIAMoCzIkLnJvbXNnLkRCUGV0U2V0VXBQbGFu",
-          "LlNldFVwUGV0c0VudHJ5EjsKC3N1cHBvcnRQZXRzGAIgAygLMiYucm9tc2cu",
-          "REJQZXRTZXRVcFBsYW4uU3VwcG9ydFBldHNFbnRyeRIQCghwbGFuTmFtZRgD",
-          "IAEoCRIfCgVwb3dlchgEIAEoCzIQLnJvbXNnLlBvd2VyVW5pdBowCg5TZXRV",
-          "cFBldHNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBGjIK",
-          "EFN1cHBvcnRQZXRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgF",
-          "OgI4ASJHChBTaG9wcGluZ0NhcnRJdGVtEhMKC2NvbW1vZGl0eUlkGAEgASgF",
-          "Eg0KBWNvdW50GAIgASgFEg8KB2FkZFRpbWUYAyABKAMi5QEKC0RCVG90ZW1J",
-          "bmZvEh0KFHJvM0RlZmluZVN5bmNWZXJzaW9uGI5OIAEoAxIVCg10b3RlbVRv",
-          "dGFsRXhwGAEgASgDEjYKCnRvdGVtUGxhbnMYAiADKAsyIi5yb21zZy5EQlRv",
-          "dGVtSW5mby5Ub3RlbVBsYW5zRW50cnkSEwoLY3VycmVudFBsYW4YAyABKAUS",
-          "DgoGaW5pdGVkGAQgASgIGkMKD1RvdGVtUGxhbnNFbnRyeRILCgNrZXkYASAB",
-          "KAUSHwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ub3RlbVBsYW46AjgBIqcBCglU",
-          "b3RlbVBsYW4SNAoKc2V0VXBUb3RlbRgBIAMoCzIgLnJvbXNnLlRvdGVtUGxh",
-          "bi5TZXRVcFRvdGVtRW50cnkSEAoIcGxhbk5hbWUYAiABKAkSHwoFcG93ZXIY",
-          "AyABKAsyEC5yb21zZy5Qb3dlclVuaXQaMQoPU2V0VXBUb3RlbUVudHJ5EgsK",
-          "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEiywEKDURCQmFyUm9vbUlu",
-          "Zm8SHQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgDEhIKCnBvcHVsYXJp",
-          "dHkYASABKAUSDwoHYWN0RGF5cxgCIAEoBRIYChBiZWdpbkJhclJvb21UaW1l",
-          "GAMgASgDEhUKDWluQmFyUm9vbVRpbWUYBCABKAUSGgoSaXNUb0RheUFjdENv",
-          "bXBsZXRlGAUgASgIEhYKDndlZWtQb3B1bGFyaXR5GAYgASgFEhEKCWJhclJv",
-          "b21JZBgHIAEoAyJnChBEQlBvcHVsYXJpdHlTdGFyEhEKCWFmZmVjdGlvbhgC",
-          "IAEoBRISCgpwb3B1bGFyaXR5GAMgASgFEhgKEHBvcHVsYXJpdHlXZWVrbHkY",
-          "BCABKAUSEgoKdXBkYXRlVGltZRgFIAEoAyLfAgoRR2VucmVQbGFuQ29uY3Jl",
-          "dGUSJQoJZXF1aXBQbGFuGAEgASgLMhIucm9tc2cuREJFcXVpcFBsYW4SIwoJ",
-          "dG90ZW1QbGFuGAIgASgLMhAucm9tc2cuVG90ZW1QbGFuEiYKCGNhcmRQbGFu",
-          "GAMgASgLMhQucm9tc2cuREJTdG9yYWdlUGFjaxImCgllbWJsZVBsYW4YBCAB",
-          "KAsyEy5yb21zZy5EQkVtYmxlbVBsYW4SJgoHcGV0UGxhbhgFIAEoCzIVLnJv",
-          "bXNnLkRCUGV0U2V0VXBQbGFuEiMKCXNraWxsUGxhbhgGIAEoCzIQLnJvbXNn",
-          "LlNraWxsUGxhbhIuCg1hdHRyUG9pbnRQbGFuGAcgASgLMhcucm9tc2cuUGxh",
-          "bkJhc2VQcm9wZXJ0eRIxChBzZWFzb25UYWxlbnRQbGFuGAggASgLMhcucm9t",
-          "c2cuU2Vhc29uVGFsZW50UGxhbiK0BwoPREJVc2VyVHJhZGVJbmZvEh0KFHJv",
-          "M0RlZmluZVN5bmNWZXJzaW9uGI5OIAEoAxI6Cgp0cmFkZVRpbWVzGAEgAygL",
-          "MiYucm9tc2cuREJVc2VyVHJhZGVJbmZvLlRyYWRlVGltZXNFbnRyeRJKChJh",
-          "dHRlbnRpb25JdGVtVHlwZXMYAiADKAsyLi5yb21zZy5EQlVzZXJUcmFkZUlu",
-          "Zm8uQXR0ZW50aW9uSXRlbVR5cGVzRW50cnkSTgoUYXR0ZW50aW9uVW5pcXVl",
-          "SXRlbXMYAyADKAsyMC5yb21zZy5EQlVzZXJUcmFkZUluZm8uQXR0ZW50aW9u",
-          "VW5pcXVlSXRlbXNFbnRyeRIXCg9sYXN0UmVmcmVzaFRpbWUYBCABKAMSEQoJ",
-          "c3RhbGxzTnVtGAUgASgFEhMKC2NyZWRpdFBvaW50GAYgASgFEkAKDXNlcmlh",
-          "bE51bWJlcnMYByADKAsyKS5yb21zZy5EQlVzZXJUcmFkZUluZm8uU2VyaWFs",
-          "TnVtYmVyc0VudHJ5EjYKCHNrdVF1ZXVlGAggAygLMiQucm9tc2cuREJVc2Vy",
-          "VHJhZGVJbmZvLlNrdVF1ZXVlRW50cnkSHQoVbGFzdENsaWVudFJlZnJlc2hU",
-          "aW1lGAkgASgDEi4KDHRyYWRlQXBwb3ZhbBgKIAEoCzIYLnJvbXNnLlRyYWRl",
-          "QXBwcm92YWxMaXN0EhoKEmxvd0NyZWRpdEFsZXJ0U2VudBgLIAEoCBIfChdh",
-          "dXRvUmVtb3ZlZEZvckxvd0NyZWRpdBgMIAEoCBIhChlhdXRvUmVtb3ZlZEZv",
-          "ckZ1bmN0aW9uQmFuGA0gASgIEhgKEGNyZWRpdFNjb3JlUmF0aW8YDiABKAUa",
-          "MQoPVHJhZGVUaW1lc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
-          "BToCOAEaTwoXQXR0ZW50aW9uSXRlbVR5cGVzRW50cnkSCwoDa2V5GAEgASgF",
-          "EiMKBXZhbHVlGAIgASgLMhQucm9tc2cuVHJhZGVDYXJlSW5mbzoCOAEaOwoZ",
-          "QXR0ZW50aW9uVW5pcXVlSXRlbXNFbnRyeRILCgNrZXkYASABKAkSDQoFdmFs",
-          "dWUYAiABKAM6AjgBGjQKElNlcmlhbE51bWJlcnNFbnRyeRILCgNrZXkYASAB",
-          "KAkSDQoFdmFsdWUYAiABKAM6AjgBGi8KDVNrdVF1ZXVlRW50cnkSCwoDa2V5",
-          "GAEgASgJEg0KBXZhbHVlGAIgASgDOgI4ASJcCgxFZGl0b3JEZWNhbHMSEAoI",
-          "aURlY2FsSWQYASABKAUSKAoLa0VkaXRvckRhdGEYAiABKAsyEy5yb21zZy5F",
-          "ZGl0b3JCYXNlVUkSEAoIaUdyb3VwSWQYAyABKAUi+wEKCkVkaXRvclJvbGUS",
-          "DgoGaUpvYklEGAEgASgFEgwKBGlTZXgYAiABKAUSJgoKa0VxdWlwSW5mbxgD",
-          "IAEoCzISLnJvbXNnLkRCRXF1aXBJbmZvEjkKDGtBcHBlYXJhbmNlcxgEIAMo",
-          "CzIjLnJvbXNnLkVkaXRvclJvbGUuS0FwcGVhcmFuY2VzRW50cnkSKAoLa0Vk",
-          "aXRvckRhdGEYBSABKAsyEy5yb21zZy5FZGl0b3JCYXNlVUkSDQoFaUd1aWQY",
-          "BiABKAMaMwoRS0FwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
-          "bHVlGAIgASgFOgI4ASJFCglFZGl0b3JQZXQSDgoGaVBldElkGAEgASgFEigK",
-          "C2tFZGl0b3JEYXRhGAIgASgLMhMucm9tc2cuRWRpdG9yQmFzZVVJIpMICg1E",
-          "QkdtdEFyZWFEYXRhEh0KFHJvM0RlZmluZVNhdmVWZXJzaW9uGI9OIAEoAxIY",
-          "Cg9ybzNEZWZpbmVEYlRlcm0YkE4gASgDEg4KBmFyZWFJZBgBIAEoAxI+Cg1r",
-          "R210TWFpbEluZm9zGAIgAygLMicucm9tc2cuREJHbXRBcmVhRGF0YS5LR210",
-          "TWFpbEluZm9zRW50cnkSSAoSa0dtdEJyb2FkY2FzdEluZm9zGAMgAygLMiwu",
-          "cm9tc2cuREJHbXRBcmVhRGF0YS5LR210QnJvYWRjYXN0SW5mb3NFbnRyeRJM",
-          "ChRrR210U3lzdGVtQ2xvc2VJbmZvcxgEIAMoCzIuLnJvbXNnLkRCR210QXJl",
-          "YURhdGEuS0dtdFN5c3RlbUNsb3NlSW5mb3NFbnRyeRJCChhrR210UGxheWVy",
-          "Rm9yYmlkQ2hhdEluZm8YBSABKAsyIC5yb21zZy5EQkdtdFBsYXllckZvcmJp",
-          "ZENoYXRJbmZvEjwKFWtHbXRIb3RmaXhWZXJzaW9uSW5mbxgGIAEoCzIdLnJv",
-          "bXNnLkRCR210SG90Zml4VmVyc2lvbkluZm8SPAoVa0dtdFF1ZXN0aW9ubmFp",
-          "cmVEYXRhGAcgASgLMh0ucm9tc2cuREJHbXRRdWVzdGlvbm5haXJlRGF0YRJE",
-          "ChlrTGVhZGVyQm9hcmRMYXN0Q2xvc2VUaW1lGAggASgLMiEucm9tc2cuREJM",
-          "ZWFkZXJCb2FyZExhc3RDbG9zZVRpbWUSNgoSa0dtdFBvcHVwSW1hZ2VJbmZv",
-          "GAkgASgLMhoucm9tc2cuREJHbXRQb3B1cEltYWdlSW5mbxIbChNzZXJ2ZXJG",
-          "dW5jdGlvbkluZm9zGAogAygDEjUKD2l0ZW1Db250cm9sSW5mbxgLIAEoCzIc",
-          "LnJvbXNnLkl0ZW1Db250cm9sU2VydmVySW5mbxIdChVjbG9zZWREdW5nZW9u",
-          "RW50cnlJZHMYDCADKAMSMAoLbGVhZGVyQm9hcmQYDSABKAsyGy5yb21zZy5E",
-          "QkdtdExlYWRlckJvYXJkSW5mbxpOChJLR210TWFpbEluZm9zRW50cnkSCwoD",
-          "a2V5GAEgASgDEicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJHbXRBcmVhTWFp",
-          "bEluZm86AjgBGlQKF0tHbXRCcm9hZGNhc3RJbmZvc0VudHJ5EgsKA2tleRgB",
-          "IAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkRCR210QnJvYWRjYXN0SW5m",
-          "bzoCOAEaWAoZS0dtdFN5c3RlbUNsb3NlSW5mb3NFbnRyeRILCgNrZXkYASAB",
-          "KAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5EQkdtdFN5c3RlbUNsb3NlSW5m",
-          "bzoCOAEiygEKFUdtdExlYWRlckJvYXJkQmFuSW5mbxIPCgdiYW5UeXBlGAEg",
-          "ASgDEjEKCnRhcmdldFR5cGUYAiABKA4yHS5yb21zZy5FR210TGVhZGVyQm9h",
-          "cmRCYW5UeXBlEg0KBWJhbklkGAMgASgDEhUKDWxlYWRlckJvYXJkSWQYBCAB",
-          "KAMSEgoKY3JlYXRlVGltZRgFIAEoAxIPCgdiYW5UaW1lGAYgASgDEhIKCmJh",
-          "bkd1aWxkSWQYByABKAMSDgoGcmVhc29uGAggASgJIqUBChREQlJvbGVQb3B1",
-          "cEltYWdlRGF0YRJRChNyZWNlaXZlZFBvcHVwSW1hZ2VzGAEgAygLMjQucm9t",
-          "c2cuREJSb2xlUG9wdXBJbWFnZURhdGEuUmVjZWl2ZWRQb3B1cEltYWdlc0Vu",
-          "dHJ5GjoKGFJlY2VpdmVkUG9wdXBJbWFnZXNFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAM6AjgBIkQKDURCUm9sZUdtdERhdGESMwoOcG9wdXBJ",
-          "bWFnZURhdGEYASABKAsyGy5yb21zZy5EQlJvbGVQb3B1cEltYWdlRGF0YSLj",
-          "BAoOREJTZWFzb25UYWxlbnQSHQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4g",
-          "ASgDEi0KBHBsYW4YASADKAsyHy5yb21zZy5EQlNlYXNvblRhbGVudC5QbGFu",
-          "RW50cnkSPwoNdW5sb2NrZWRUcmVlcxgCIAMoCzIoLnJvbXNnLkRCU2Vhc29u",
-          "VGFsZW50LlVubG9ja2VkVHJlZXNFbnRyeRI9Cgx1bmxvY2tlZE5vZGUYAyAD",
-          "KAsyJy5yb21zZy5EQlNlYXNvblRhbGVudC5VbmxvY2tlZE5vZGVFbnRyeRI7",
-          "Cgt0YWxlbnROb2RlcxgEIAMoCzImLnJvbXNnLkRCU2Vhc29uVGFsZW50LlRh",
-          "bGVudE5vZGVzRW50cnkSFwoPYmF0dGxlT2F0aExldmVsGAUgASgDEhoKEmJh",
-          "dHRsZU9hdGhNYXhMZXZlbBgGIAEoAxIRCgljdXJQbGFuSWQYByABKAMaRAoJ",
-          "UGxhbkVudHJ5EgsKA2tleRgBIAEoAxImCgV2YWx1ZRgCIAEoCzIXLnJvbXNn",
-          "LlNlYXNvblRhbGVudFBsYW46AjgBGjQKElVubG9ja2VkVHJlZXNFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBGjMKEVVubG9ja2VkTm9k",
-          "ZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEaTQoQVGFs",
-          "ZW50Tm9kZXNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5y",
-          "b21zZy5EQlNlYXNvblRhbGVudE5vZGU6AjgBIrIBChBTZWFzb25UYWxlbnRQ",
-          "bGFuEj0KC3RhbGVudE5vZGVzGAEgAygLMigucm9tc2cuU2Vhc29uVGFsZW50",
-          "UGxhbi5UYWxlbnROb2Rlc0VudHJ5EhAKCHBsYW5OYW1lGAIgASgJGk0KEFRh",
-          "bGVudE5vZGVzRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhku",
-          "cm9tc2cuREJTZWFzb25UYWxlbnROb2RlOgI4ASK8AgoZRHJhZ29uSXNsYW5k",
-          "SGlzdG9yeVJlY29yZBISCgpyZXN1bHRUeXBlGAEgASgFEg4KBnJhbmtJZBgC",
-          "IAEoBRIVCg1uZXRTY29yZURlbHRhGAMgASgDEhkKEXByb3RlY3RTY29yZURl",
-          "bHRhGAQgASgDEg8KB3JhbmtpbmcYBSABKAUSEQoJa2lsbENvdW50GAYgASgF",
-          "EhYKDm5lYXJEZWF0aENvdW50GAcgASgFEhMKC2Fzc2lzdENvdW50GAggASgF",
-          "Eg0KBWlzTXZwGAkgASgIEhEKCXRpdGxlTGlzdBgKIAMoBRIQCghyZXN1bHRJ",
-          "ZBgLIAEoCRITCgtuZXdOZXRTY29yZRgMIAEoAxIWCg5pc05lZ2F0aXZlUGxh",
-          "eRgNIAEoCBIXCg9wcm90ZWN0Q29uc3VtZWQYDiABKAMiDgoMQnVpbGRKb2JJ",
-          "bmZvIskCCglEQkF1Y3Rpb24SWAocZ3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25J",
-          "dGVtcxgBIAMoCzIyLnJvbXNnLkRCQXVjdGlvbi5HdWlsZEhpc3RvcnlKb2lu",
-          "QXVjdGlvbkl0ZW1zRW50cnkSHAoUZ3VpbGRIaXN0b3J5T2xkZXN0SWQYAiAB",
-          "KAMSMgoJcHJlQnV5TnVtGAMgAygLMh8ucm9tc2cuREJBdWN0aW9uLlByZUJ1",
-          "eU51bUVudHJ5Gl4KIUd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNFbnRy",
-          "eRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5IaXN0b3J5",
-          "QXVjdGlvbkl0ZW06AjgBGjAKDlByZUJ1eU51bUVudHJ5EgsKA2tleRgBIAEo",
-          "CRINCgV2YWx1ZRgCIAEoAzoCOAEi5QEKEURCQmF0dGxlR2xvcnlJbmZvEhEK",
-          "CWN1clJhbmtJZBgBIAEoAxIUCgxkYXlHYWluU2NvcmUYAiABKAMSFQoNaXNT",
-          "cGVjaWFsUmFuaxgDIAEoCBJSChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBCAD",
-          "KAsyMy5yb21zZy5EQkJhdHRsZUdsb3J5SW5mby5SYW5rUmV3YXJkUmVjZWl2",
-          "ZUluZm9FbnRyeRo8ChpSYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBImMKEkRCQ2FzdWFsQmF0dGxl",
-          "SW5mbxISCgpiZXN0UmVjb3JkGAEgASgDEhUKDWxpZmV0aW1lVG90YWwYAiAB",
-          "KAMSCwoDbW1yGAMgASgFEhUKDXJlY2VudFJlY29yZHMYBCADKAMiFwoVREJD",
-          "aGlja2VuQ2FyZWVyUmVjb3JkIjUKDURCQ2hpY2tlbkluZm8SFAoMY2hpY2tl",
-          "blRpbWVzGAEgASgFEg4KBnJhbmtJZBgCIAEoBSK0AQoLREJDbGltVG93ZXIS",
-          "FQoNY2hhbGxlbmdlVGltZRgBIAEoAxIOCgZjdXJEYXkYAiABKAMSEgoKaXND",
-          "YW5Td2VlcBgDIAEoCBIUCgxpc05ld2JlZUluaXQYBCABKAgSFwoPbGFzdExh",
-          "eWVyQ29uZklEGAUgASgDEhMKC2xheWVyQ29uZklEGAYgASgDEg4KBnBldElk",
-          "cxgHIAMoBRIWCg5yZW1haW5EdXJhdGlvbhgIIAEoBSIVChNEQkRhaWx5QWN0",
-          "aXZpdHlEYXRhIqoBChNEQkRhaWx5QWN0aXZpdHlJbmZvEkIKDGFjdGl2aXR5",
-          "RGF0YRgBIAMoCzIsLnJvbXNnLkRCRGFpbHlBY3Rpdml0eUluZm8uQWN0aXZp",
-          "dHlEYXRhRW50cnkaTwoRQWN0aXZpdHlEYXRhRW50cnkSCwoDa2V5GAEgASgF",
-          "EikKBXZhbHVlGAIgASgLMhoucm9tc2cuREJEYWlseUFjdGl2aXR5RGF0YToC",
-          "OAEiygEKE0RCRHVuZ2VvblJlc3VsdERhdGESEgoKY3JlYXRlVGltZRgBIAEo",
-          "AxIWCg5kdW5nZW9uRW50cnlJZBgCIAEoBRIRCglkdW5nZW9uSWQYAyABKAMS",
-          "EAoIbWV0YURhdGEYBCADKAMSEAoIcmVzdWx0SWQYBSABKAkSEAoIc2VydmVy",
-          "SWQYBiABKAUSLQoJc25hcHNob3RzGAcgAygLMhoucm9tc2cuRHVuZ2VvblNu",
-          "YXBzaG90RGF0YRIPCgd3aW5DYW1wGAggASgDIkcKEERCRXF1aXBDcmFmdElu",
-          "Zm8SEgoKY3JhZnRDb3VudBgBIAEoAxIRCgllcXVpcFR5cGUYAiABKAUSDAoE",
-          "cmFuaxgDIAEoBSKVAwoLREJFcXVpcEluZm8SNAoJY3JhZnRJbmZvGAEgAygL",
-          "MiEucm9tc2cuREJFcXVpcEluZm8uQ3JhZnRJbmZvRW50cnkSPgoOY3JhZnRS",
-          "YW5rQ291bnQYAiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5DcmFmdFJhbmtD",
-          "b3VudEVudHJ5EhgKEGN1cnJlbnRFcXVpcFBsYW4YAyABKAUSNgoKZXF1aXBQ",
-          "bGFucxgEIAMoCzIiLnJvbXNnLkRCRXF1aXBJbmZvLkVxdWlwUGxhbnNFbnRy",
-          "eRIOCgZpbml0ZWQYBSABKAgaMAoOQ3JhZnRJbmZvRW50cnkSCwoDa2V5GAEg",
-          "ASgFEg0KBXZhbHVlGAIgASgDOgI4ARo1ChNDcmFmdFJhbmtDb3VudEVudHJ5",
-          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaRQoPRXF1aXBQbGFu",
-          "c0VudHJ5EgsKA2tleRgBIAEoBRIhCgV2YWx1ZRgCIAEoCzISLnJvbXNnLkRC",
-          "RXF1aXBQbGFuOgI4ASKEAQoLREJFcXVpcFBsYW4SPgoOaXRlbXNFcXVpcEdy",
-          "aWQYASADKAsyJi5yb21zZy5EQkVxdWlwUGxhbi5JdGVtc0VxdWlwR3JpZEVu",
-          "dHJ5GjUKE0l0ZW1zRXF1aXBHcmlkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgDOgI4ASJtCgdEQkdlbnJlEhMKC2N1cnJlbnRQbGFuGAEgASgF",
-          "EhAKCGdlbnJlTWFwGAIgASgDEg4KBmluaXRlZBgDIAEoCBITCgtteVJlY29t",
-          "bWVuZBgEIAEoAxIWCg5vdGhlclJlY29tbWVuZBgFIAEoAyIYChZEQkdlbnJl",
-          "TXlSZWNvbW1lbmRQbGFuIkAKC0RCR2VucmVQbGFuEh8KBXBvd2VyGAEgASgL",
-          "MhAucm9tc2cuUG93ZXJVbml0EhAKCHByb3BlcnR5GAIgAygDIhQKEkRCR210",
-          "QnJvYWRjYXN0SW5mbyIYChZEQkdtdEhvdGZpeFZlcnNpb25JbmZvIhYKFERC",
-          "R210TGVhZGVyQm9hcmRJbmZvIhsKGURCR210UGxheWVyRm9yYmlkQ2hhdElu",
-          "Zm8iFQoTREJHbXRQb3B1cEltYWdlSW5mbyIYChZEQkdtdFF1ZXN0aW9ubmFp",
-          "cmVEYXRhIhgKFkRCR210UXVlc3Rpb25uYWlyZUluZm8iFgoUREJHbXRTeXN0",
-          "ZW1DbG9zZUluZm8i1gEKEURCR3Jvd3RoQ2xhc3NJbmZvEh0KFW1vZHVsZVRh",
-          "c2tDb21wbGV0ZU51bRgBIAMoBRIbChNtb2R1bGVVbmxvY2tlZFN0YWdlGAIg",
-          "AygFEhQKDHJhbmtQcm9ncmVzcxgDIAEoBRI8CgpyYW5rUmV3YXJkGAQgAygL",
-          "Migucm9tc2cuREJHcm93dGhDbGFzc0luZm8uUmFua1Jld2FyZEVudHJ5GjEK",
-          "D1JhbmtSZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIigKEERCSW5zZXJ0Q2FyZEluZm8SFAoMY2FyZFNsb3RJbmZvGAEgAygD",
-          "IhwKGkRCTGVhZGVyQm9hcmRMYXN0Q2xvc2VUaW1lItQECg1EQkxpZmVKb2JJ",
-          "bmZvEj4KDWFjdGl2ZUxpZmVqb2IYASADKAsyJy5yb21zZy5EQkxpZmVKb2JJ",
-          "bmZvLkFjdGl2ZUxpZmVqb2JFbnRyeRJaChtnZW5lcmFsQ29sbGVjdGlvblRp",
-          "bWVzQnlNYXAYAiADKAsyNS5yb21zZy5EQkxpZmVKb2JJbmZvLkdlbmVyYWxD",
-          "b2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EkAKDmxpZmVKb2JJbmZvTWFwGAMg",
-          "AygLMigucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iSW5mb01hcEVudHJ5",
-          "EkYKEWxpZmVKb2JVbkxvY2tEcm9wGAQgAygLMisucm9tc2cuREJMaWZlSm9i",
-          "SW5mby5MaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EhYKDm1hZ2ljRm9vZFRpbWVz",
-          "GAUgAygDGjQKEkFjdGl2ZUxpZmVqb2JFbnRyeRILCgNrZXkYASABKAMSDQoF",
-          "dmFsdWUYAiABKAM6AjgBGkIKIEdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1h",
-          "cEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaUQoTTGlm",
-          "ZUpvYkluZm9NYXBFbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsy",
-          "Gi5yb21zZy5EQkxpZmVKb2JJbmZvRGV0YWlsOgI4ARo4ChZMaWZlSm9iVW5M",
-          "b2NrRHJvcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi",
-          "zgEKE0RCTGlmZUpvYkluZm9EZXRhaWwSJgoJYnVpbGRJbmZvGAEgASgLMhMu",
-          "cm9tc2cuQnVpbGRKb2JJbmZvEigKCmdhdGhlckluZm8YAiABKAsyFC5yb21z",
-          "Zy5HYXRoZXJKb2JJbmZvEg0KBWpvYklkGAMgASgDEioKCXRpdGxlSW5mbxgE",
-          "IAEoCzIXLnJvbXNnLkxpZmVKb2JUaXRsZUluZm8SKgoJdG9vbHNJbmZvGAUg",
-          "ASgLMhcucm9tc2cuTGlmZUpvYlRvb2xzSW5mbyJbCg5EQk11bHRpRHVuZ2Vv",
-          "bhIxCglhd2FyZEluZm8YASADKAsyHi5yb21zZy5EQk11bHRpRHVuZ2VvbkF3",
-          "YXJkSW5mbxIWCg5tdWx0aUR1bmdlb25JZBgCIAEoBSKLAgoXREJNdWx0aUR1",
-          "bmdlb25Bd2FyZEluZm8SEgoKZmFzdFJlY29yZBgBIAEoAxI5Cg5maXJzdFBh",
-          "c3NTdGF0ZRgCIAEoDjIhLnJvbXNnLk11bHRpRHVuZ2VvbkZpcnN0UGFzc1N0",
-          "YXRlEikKBWhvbm9yGAMgASgLMhoucm9tc2cuREJNdWx0aUR1bmdlb25Ib25v",
-          "chIPCgdpc0ZpcnN0GAQgASgFEj0KD3NhY3JlZEJsZXNzaW5ncxgFIAEoCzIk",
-          "LnJvbXNnLkRCTXVsdGlEdW5nZW9uU2FjcmVkQmxlc3NpbmdzEhMKC3RvdGFs",
-          "TnVtYmVyGAYgASgFEhEKCXVzZU51bWJlchgHIAEoBSKmAQoTREJNdWx0aUR1",
-          "bmdlb25Ib25vchI8Cglob25vckluZm8YASADKAsyKS5yb21zZy5EQk11bHRp",
-          "RHVuZ2Vvbkhvbm9yLkhvbm9ySW5mb0VudHJ5GlEKDkhvbm9ySW5mb0VudHJ5",
-          "EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoDjIfLnJvbXNnLkRCTXVsdGlE",
-          "dW5nZW9uSG9ub3JTdGF0ZToCOAEi6wEKEkRCTXVsdGlEdW5nZW9uSW5mbxI/",
-          "CgtkdW5nZW9uSW5mbxgBIAMoCzIqLnJvbXNnLkRCTXVsdGlEdW5nZW9uSW5m",
-          "by5EdW5nZW9uSW5mb0VudHJ5EhMKC2ZpcnN0U2V0dGVkGAIgASgIEhMKC2pv",
-          "YlBvc2l0aW9uGAMgASgDEh8KF211bHRpRHVuZ2VvblVubG9ja0luZGV4GAQg",
-          "AygDGkkKEER1bmdlb25JbmZvRW50cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVl",
-          "GAIgASgLMhUucm9tc2cuREJNdWx0aUR1bmdlb246AjgBIo8BCh1EQk11bHRp",
-          "RHVuZ2VvblNhY3JlZEJsZXNzaW5ncxIfChdmaXJzdFBhc3NUZWFtTGVhZGVy",
-          "TmFtZRgBIAEoCRIXCg9maXJzdFVubG9ja1RpbWUYAiABKAMSFAoMdGVhbUxl",
-          "YWRlcklkGAMgASgDEh4KFnVubG9ja1NhY3JlZEJsZXNzaW5nSUQYBCABKAUi",
-          "kAIKEURCTmV3QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIq",
-          "LnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoK",
-          "EWFjdGl2aXR5VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0",
-          "eUluZm8uQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRozChFBY3Rpdml0eUluZm9F",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGjgKFkFjdGl2",
-          "aXR5VHlwZVN0YXRlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
-          "OgI4ASI9CgxEQk9kaW5TdGF0dWUSDgoGY3VyRXhwGAEgASgDEg0KBWN1ckx2",
-          "GAIgASgDEg4KBmluaXRlZBgDIAEoBSKWAQoOREJPbmVQaWVjZUluZm8SSQoS",
-          "ZHVuZ2Vvbk1pblBhc3NUaW1lGAEgAygLMi0ucm9tc2cuREJPbmVQaWVjZUlu",
-          "Zm8uRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkaOQoXRHVuZ2Vvbk1pblBhc3NU",
-          "aW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL/AQoK",
-          "REJQYWNrSW5mbxIrCgVpdGVtcxgBIAMoCzIcLnJvbXNnLkRCUGFja0luZm8u",
-          "SXRlbXNFbnRyeRIUCgxwYWNrQ2FwYWNpdHkYAiABKAUSNwoLc29ydGVkSW5k",
-          "ZXgYAyADKAsyIi5yb21zZy5EQlBhY2tJbmZvLlNvcnRlZEluZGV4RW50cnka",
-          "QQoKSXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiABKAsyEy5y",
-          "b21zZy5JdGVtQmFzZUluZm86AjgBGjIKEFNvcnRlZEluZGV4RW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5AQoOREJQYXJhZ29uTGV2",
-          "ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhwGAIgASgDEhAKCGV4dHJh",
-          "QWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMSCgoCbHYYBSABKAUSDwoH",
-          "bHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByADKAsyJC5yb21zZy5EQlBh",
-          "cmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5SdW5lZ3JvdXBFbnRyeRIL",
-          "CgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5QYXJhZ29uTGV2",
-          "ZWxSdW5lOgI4ASLaAwoJREJQZXRJbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgF",
-          "EhUKDWluY3ViYXRpb25FeHAYAiABKAMSFAoMaW5jdWJhdGlvbkx2GAMgASgF",
-          "EjwKDmluY3ViYXRpb25TbG90GAQgAygLMiQucm9tc2cuREJQZXRJbmZvLklu",
-          "Y3ViYXRpb25TbG90RW50cnkSDgoGaW5pdGVkGAUgASgIEi4KB2xpc3RQZXQY",
-          "BiADKAsyHS5yb21zZy5EQlBldEluZm8uTGlzdFBldEVudHJ5EhYKDm9uT3Bl",
-          "blVJUm9vbUx2GAcgASgFEjQKCnNldHVwUGxhbnMYCCADKAsyIC5yb21zZy5E",
-          "QlBldEluZm8uU2V0dXBQbGFuc0VudHJ5GjUKE0luY3ViYXRpb25TbG90RW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo+CgxMaXN0UGV0",
-          "RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuUGV0",
-          "RGF0YToCOAEaSAoPU2V0dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2",
-          "YWx1ZRgCIAEoCzIVLnJvbXNnLkRCUGV0U2V0VXBQbGFuOgI4ASIVChNEQlF1",
-          "ZXN0aW9ubmFpcmVEYXRhIpwBCg5EQlJlc3RyaWN0SW5mbxI/Cg1yZXN0cmlj",
-          "dENvdW50GAEgAygLMigucm9tc2cuREJSZXN0cmljdEluZm8uUmVzdHJpY3RD",
-          "b3VudEVudHJ5GkkKElJlc3RyaWN0Q291bnRFbnRyeRILCgNrZXkYASABKAUS",
-          "IgoFdmFsdWUYAiABKAsyEy5yb21zZy5SZXN0cmljdEluZm86AjgBIqgCChVE",
-          "QlJvbGVBY2hpZXZlbWVudEluZm8SVAoUYWNoaWV2ZW1lbnRMZXZlbEluZm8Y",
-          "ASADKAsyNi5yb21zZy5EQlJvbGVBY2hpZXZlbWVudEluZm8uQWNoaWV2ZW1l",
-          "bnRMZXZlbEluZm9FbnRyeRI2CgVpbmZvcxgCIAMoCzInLnJvbXNnLkRCUm9s",
-          "ZUFjaGlldmVtZW50SW5mby5JbmZvc0VudHJ5GjsKGUFjaGlldmVtZW50TGV2",
-          "ZWxJbmZvRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARpE",
-          "CgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJv",
-          "bXNnLkFjaGlldmVtZW50SW5mbzoCOAEi1QIKD0RCUm9sZVNpZWdlRGF0YRIw",
-          "CgtmYXRpZ3VlSW5mbxgBIAEoCzIbLnJvbXNnLlRlcnJpdG9yeUZhdGlndWVJ",
-          "bmZvEkYKEGd1aWxkVmFsb3JQb2ludHMYAiADKAsyLC5yb21zZy5EQlJvbGVT",
-          "aWVnZURhdGEuR3VpbGRWYWxvclBvaW50c0VudHJ5EigKDGhpc3RvcnlIb25v",
-          "chgDIAEoCzISLnJvbXNnLlBsYXllckhvbm9yEhMKC2hvbm9yUG9pbnRzGAQg",
-          "ASgDEhwKFGlzUm95YWxRdWFsaWZpY2F0aW9uGAUgASgIEh0KFWlzU2VuaW9y",
-          "UXVhbGlmaWNhdGlvbhgGIAEoCBITCgt2YWxvclBvaW50cxgHIAEoAxo3ChVH",
-          "dWlsZFZhbG9yUG9pbnRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ASINCgtEQlNjZW5lSW5mbyIOCgxEQlNlcnZlckluZm8iaAoKREJT",
-          "aG9wSW5mbxIaChJjb2xsZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9k",
-          "aXR5QnV5VGltZXMYAiADKAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJz",
-          "aW9uGAMgASgFIlwKDkRCU2xvdEl0ZW1JbmZvEhQKDGl0ZW1CaW5kSW5mbxgB",
-          "IAEoAxIOCgZpdGVtSWQYAiABKAUSEQoJc3RhckxldmVsGAMgASgDEhEKCXRy",
-          "ZWFzdXJlZBgEIAEoAyJvCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgL",
-          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSJgoJ",
-          "d2Vla01vbmV5GAMgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyInYKDURCU3Rv",
-          "cmFnZVBhY2sSNAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0b3JhZ2VQ",
-          "YWNrLkNhcmRJbmZvRW50cnkaLwoNQ2FyZEluZm9FbnRyeRILCgNrZXkYASAB",
-          "KAUSDQoFdmFsdWUYAiABKAM6AjgBIhcKFURCU3RvcmFnZVBhY2tDYXJkSW5m",
-          "byJQChFEQlN0b3JhZ2VQbGFuSW5mbxIpCghjYXJkSW5mbxgBIAMoCzIXLnJv",
-          "bXNnLkRCSW5zZXJ0Q2FyZEluZm8SEAoIcGxhbk5hbWUYAiABKAkigAEKCkRC",
-          "VGFza0luZm8SFwoPY29tcGxldGVUYXNrTnVtGAEgASgDEisKBWluZm9zGAIg",
-          "AygLMhwucm9tc2cuREJUYXNrSW5mby5JbmZvc0VudHJ5GiwKCkluZm9zRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIPCg1EQlRlc3Rf",
-          "TGF5ZXIyIg0KC0RCVGVzdF9Ob2RlIlMKDkRCVHJlYXN1cmVJbmZvEg8KB2V2",
-          "ZW50SWQYASABKAMSDwoHZ3JvdXBJZBgCIAEoAxIOCgZpdGVtSWQYAyABKAMS",
-          "DwoHcG9pbnRJZBgEIAEoAyL1BAoPREJVc2VyR2VucmVEYXRhEjgKCWNhcmRp",
-          "dGVtcxgBIAMoCzIlLnJvbXNnLkRCVXNlckdlbnJlRGF0YS5DYXJkaXRlbXNF",
-          "bnRyeRI6CgplbWJsZWl0ZW1zGAIgAygLMiYucm9tc2cuREJVc2VyR2VucmVE",
-          "YXRhLkVtYmxlaXRlbXNFbnRyeRI6CgplcXVpcGl0ZW1zGAMgAygLMiYucm9t",
-          "c2cuREJVc2VyR2VucmVEYXRhLkVxdWlwaXRlbXNFbnRyeRILCgNqb2IYBCAB",
-          "KAUSDwoHbGlzdFBldBgFIAMoAxIKCgJsdhgGIAEoBRILCgNzZXgYByABKAUS",
-          "OgoKdG90ZW1pdGVtcxgIIAMoCzImLnJvbXNnLkRCVXNlckdlbnJlRGF0YS5U",
-          "b3RlbWl0ZW1zRW50cnkSDgoGdXNlcklkGAkgASgDEg4KBnpvbmVpZBgKIAEo",
-          "BRpFCg5DYXJkaXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiAB",
-          "KAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBGkYKD0VtYmxlaXRlbXNFbnRy",
-          "eRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFz",
-          "ZUluZm86AjgBGkYKD0VxdWlwaXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoF",
-          "dmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBGkYKD1RvdGVt",
-          "aXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiABKAsyEy5yb21z",
-          "Zy5JdGVtQmFzZUluZm86AjgBIg4KDERCV2l6YXJkSW5mbyIOCgxFZGl0b3JC",
-          "YXNlVUkiDwoNR2F0aGVySm9iSW5mbyIXChVJdGVtQ29udHJvbFNlcnZlcklu",
-          "Zm8iEgoQTGlmZUpvYlRvb2xzSW5mbyJFChBQYXJhZ29uTGV2ZWxSdW5lEg4K",
-          "BnBvaW50cxgBIAEoAxIhCgRydW5lGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJ",
-          "bmZvIkQKGFBsYW5HZW5yZUNvbmNyZXRlQW5kSW5mbxIVCg1wbGFuQmVnaW5U",
-          "aW1lGAEgASgDEhEKCXJvdWdlSW5mbxgCIAEoAyISChBQbGF5ZXJTaGllbGRJ",
-          "bmZvIogBCgxSZXN0cmljdEluZm8SDQoFY291bnQYASABKAMSFwoPaGlzdG9y",
-          "eVVzZUNvdW50GAIgASgDEgoKAmlkGAMgASgFEhcKD2xhc3RSZWNvdmVyVGlt",
-          "ZRgEIAEoAxISCgpsaW1pdENvdW50GAUgASgDEhcKD25leHRSZWNvdmVyVGlt",
-          "ZRgGIAEoAyK9AQoUVGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1",
-          "ZmZQaWxlGAEgASgFEhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0",
-          "aWd1ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1l",
-          "GAQgASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERl",
-          "bEJ1ZmZQaWxlVGltZRgGIAEoAyITChFUcmFkZUFwcHJvdmFsTGlzdCIjCg1U",
-          "cmFkZUNhcmVJbmZvEhIKCml0ZW1JZExpc3QYASADKAMqjgEKGERCTXVsdGlE",
-          "dW5nZW9uSG9ub3JTdGF0ZRImCiJEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVf",
-          "Tm90RmluaXNoEAASIwofREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX0Zpbmlz",
-          "aBABEiUKIURCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9SZWNlaXZlZBACKp8B",
-          "ChZFR210TGVhZGVyQm9hcmRCYW5UeXBlEh8KG0VHbXRMZWFkZXJCb2FyZEJh",
-          "blR5cGVfTm9uZRAAEh8KG0VHbXRMZWFkZXJCb2FyZEJhblR5cGVfSXRlbRAB",
-          "EiEKHUVHbXRMZWFkZXJCb2FyZEJhblR5cGVfUGxheWVyEAISIAocRUdtdExl",
-          "YWRlckJvYXJkQmFuVHlwZV9HdWlsZBADKpoBChpNdWx0aUR1bmdlb25GaXJz",
-          "dFBhc3NTdGF0ZRImCiJNdWx0aUR1bmdlb25GaXJzdFBhc3NTdGF0ZV9Ob3RQ",
-          "YXNzEAASJwojTXVsdGlEdW5nZW9uRmlyc3RQYXNzU3RhdGVfSnVzdFBhc3MQ",
-          "ARIrCidNdWx0aUR1bmdlb25GaXJzdFBhc3NTdGF0ZV9QYXNzTG9uZ1RpbWUQ",
-          "AmIGcHJvdG8z"));
+          "CgtNR19EQi5wcm90bxIFcm9tc2caD01HX0NvbW1vbi5wcm90bxoNTUdfUGFj",
+          "ay5wcm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8i7QMKDURCVGVzdF9MYXll",
+          "cjESDwoHbDFTMVN0chgBIAEoCRIkCghsMU4xTm9kZRgCIAEoCzISLnJvbXNn",
+          "LkRCVGVzdF9Ob2RlEjAKEmwxTjJSZXBlYXRlZExheWVyMhgDIAMoCzIULnJv",
+          "bXNnLkRCVGVzdF9MYXllcjISPgoNbDFOM01hcExheWVyMhgEIAMoCzInLnJv",
+          "bXNnLkRCVGVzdF9MYXllcjEuTDFOM01hcExheWVyMkVudHJ5EhYKDmwxT25l",
+          "b2ZuNE4xSW50GAUgASgFEhYKDmwxT25lb2ZuNE4ySW50GAYgASgFEisKD2wx",
+          "T25lb2ZuNU4xTm9kZRgIIAEoCzISLnJvbXNnLkRCVGVzdF9Ob2RlEi8KEWwx",
+          "T25lb2ZuNU4yTGF5ZXIyGAkgASgLMhQucm9tc2cuREJUZXN0X0xheWVyMhIv",
+          "ChFsMU9uZW9mbjVOM0xheWVyMhgKIAEoCzIULnJvbXNnLkRCVGVzdF9MYXll",
+          "cjISKAoKbDFONkxheWVyMhgLIAEoCzIULnJvbXNnLkRCVGVzdF9MYXllcjIa",
+          "SgoSTDFOM01hcExheWVyMkVudHJ5EgsKA2tleRgBIAEoBRIjCgV2YWx1ZRgC",
+          "IAEoCzIULnJvbXNnLkRCVGVzdF9MYXllcjI6AjgBIr0GCgtEQkl0ZW1zSW5m",
+          "bxIdChRybzNEZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSMgoIcGFja0luZm8Y",
+          "ASADKAsyIC5yb21zZy5EQkl0ZW1zSW5mby5QYWNrSW5mb0VudHJ5Ei4KDXF1",
+          "aWNrVXNlSW5mb3MYAiADKAsyFy5yb21zZy5RdWlja1VzZVNhdmVJbmZvEh4K",
+          "B2l0ZW1DZHMYAyABKAsyDS5yb21zZy5DZERhdGESHwoIc2hhcmVDZHMYBCAB",
+          "KAsyDS5yb21zZy5DZERhdGESMgoIdXNlVGltZXMYBSADKAsyIC5yb21zZy5E",
+          "Qkl0ZW1zSW5mby5Vc2VUaW1lc0VudHJ5EjQKEG1lZGljaW5lc0F1dG9Vc2UY",
+          "BiABKAsyGi5yb21zZy5NZWRpY2luZXNBdXRvVXNlU2V0EhYKDmN1cnJlbnRB",
+          "cnJvd0lEGAcgASgDEjkKFGF1dG9EZWNvbXBvc2VTZXR0aW5nGAggASgLMhsu",
+          "cm9tc2cuQXV0b0RlY29tcG9zZVNldHRpbmcSDgoGZmxvd0lkGAkgASgDEjIK",
+          "CGN1cnJlbmN5GAogAygLMiAucm9tc2cuREJJdGVtc0luZm8uQ3VycmVuY3lF",
+          "bnRyeRIpCgtzdG9yYWdlUGFjaxgLIAEoCzIULnJvbXNnLkRCU3RvcmFnZVBh",
+          "Y2sSNAoJZ3VpZFRvTmV3GAwgAygLMiEucm9tc2cuREJJdGVtc0luZm8uR3Vp",
+          "ZFRvTmV3RW50cnkSMAoQc2hvcnRjdXRCYXJJbmZvcxgNIAMoCzIWLnJvbXNn",
+          "LlNob3J0Y3V0QmFySW5mbxpCCg1QYWNrSW5mb0VudHJ5EgsKA2tleRgBIAEo",
+          "BRIgCgV2YWx1ZRgCIAEoCzIRLnJvbXNnLkRCUGFja0luZm86AjgBGi8KDVVz",
+          "ZVRpbWVzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARov",
+          "Cg1DdXJyZW5jeUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoC",
+          "OAEaMAoOR3VpZFRvTmV3RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgIOgI4ASKjAQoKREJTbG90SW5mbxIOCgZzbG90SWQYASABKAMSOQoMaW5j",
+          "dWJhdGVJbmZvGAIgAygLMiMucm9tc2cuREJTbG90SW5mby5JbmN1YmF0ZUlu",
+          "Zm9FbnRyeRpKChFJbmN1YmF0ZUluZm9FbnRyeRILCgNrZXkYASABKAMSJAoF",
+          "dmFsdWUYAiABKAsyFS5yb21zZy5EQkluY3ViYXRlSW5mbzoCOAEibwoOREJJ",
+          "bmN1YmF0ZUluZm8SFAoMaW5jdWJhdGVUaW1lGAEgASgDEg8KB2FjY1RpbWUY",
+          "AiABKAMSEQoJYXdhcmRUeXBlGAMgASgDEg8KB2F3YXJkSWQYBCABKAMSEgoK",
+          "YXdhcmRDb3VudBgFIAEoAyKfAgoOREJQZXRTZXRVcFBsYW4SNwoJc2V0VXBQ",
+          "ZXRzGAEgAygLMiQucm9tc2cuREJQZXRTZXRVcFBsYW4uU2V0VXBQZXRzRW50",
+          "cnkSOwoLc3VwcG9ydFBldHMYAiADKAsyJi5yb21zZy5EQlBldFNldFVwUGxh",
+          "bi5TdXBwb3J0UGV0c0VudHJ5EhAKCHBsYW5OYW1lGAMgASgJEh8KBXBvd2Vy",
+          "GAQgASgLMhAucm9tc2cuUG93ZXJVbml0GjAKDlNldFVwUGV0c0VudHJ5EgsK",
+          "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaMgoQU3VwcG9ydFBldHNF",
+          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIkcKEFNob3Bw",
+          "aW5nQ2FydEl0ZW0SEwoLY29tbW9kaXR5SWQYASABKAUSDQoFY291bnQYAiAB",
+          "KAUSDwoHYWRkVGltZRgDIAEoAyLlAQoLREJUb3RlbUluZm8SHQoUcm8zRGVm",
+          "aW5lU3luY1ZlcnNpb24Yjk4gASgDEhUKDXRvdGVtVG90YWxFeHAYASABKAMS",
+          "NgoKdG90ZW1QbGFucxgCIAMoCzIiLnJvbXNnLkRCVG90ZW1JbmZvLlRvdGVt",
+          "UGxhbnNFbnRyeRITCgtjdXJyZW50UGxhbhgDIAEoBRIOCgZpbml0ZWQYBCAB",
+          "KAgaQwoPVG90ZW1QbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgC",
+          "IAEoCzIQLnJvbXNnLlRvdGVtUGxhbjoCOAEipwEKCVRvdGVtUGxhbhI0Cgpz",
+          "ZXRVcFRvdGVtGAEgAygLMiAucm9tc2cuVG90ZW1QbGFuLlNldFVwVG90ZW1F",
+          "bnRyeRIQCghwbGFuTmFtZRgCIAEoCRIfCgVwb3dlchgDIAEoCzIQLnJvbXNn",
+          "LlBvd2VyVW5pdBoxCg9TZXRVcFRvdGVtRW50cnkSCwoDa2V5GAEgASgFEg0K",
+          "BXZhbHVlGAIgASgDOgI4ASLLAQoNREJCYXJSb29tSW5mbxIdChRybzNEZWZp",
+          "bmVTeW5jVmVyc2lvbhiOTiABKAMSEgoKcG9wdWxhcml0eRgBIAEoBRIPCgdh",
+          "Y3REYXlzGAIgASgFEhgKEGJlZ2luQmFyUm9vbVRpbWUYAyABKAMSFQoNaW5C",
+          "YXJSb29tVGltZRgEIAEoBRIaChJpc1RvRGF5QWN0Q29tcGxldGUYBSABKAgS",
+          "FgoOd2Vla1BvcHVsYXJpdHkYBiABKAUSEQoJYmFyUm9vbUlkGAcgASgDImcK",
+          "EERCUG9wdWxhcml0eVN0YXISEQoJYWZmZWN0aW9uGAIgASgFEhIKCnBvcHVs",
+          "YXJpdHkYAyABKAUSGAoQcG9wdWxhcml0eVdlZWtseRgEIAEoBRISCgp1cGRh",
+          "dGVUaW1lGAUgASgDIt8CChFHZW5yZVBsYW5Db25jcmV0ZRIlCgllcXVpcFBs",
+          "YW4YASABKAsyEi5yb21zZy5EQkVxdWlwUGxhbhIjCgl0b3RlbVBsYW4YAiAB",
+          "KAsyEC5yb21zZy5Ub3RlbVBsYW4SJgoIY2FyZFBsYW4YAyABKAsyFC5yb21z",
+          "Zy5EQlN0b3JhZ2VQYWNrEiYKCWVtYmxlUGxhbhgEIAEoCzITLnJvbXNnLkRC",
+          "RW1ibGVtUGxhbhImCgdwZXRQbGFuGAUgASgLMhUucm9tc2cuREJQZXRTZXRV",
+          "cFBsYW4SIwoJc2tpbGxQbGFuGAYgASgLMhAucm9tc2cuU2tpbGxQbGFuEi4K",
+          "DWF0dHJQb2ludFBsYW4YByABKAsyFy5yb21zZy5QbGFuQmFzZVByb3BlcnR5",
+          "EjEKEHNlYXNvblRhbGVudFBsYW4YCCABKAsyFy5yb21zZy5TZWFzb25UYWxl",
+          "bnRQbGFuIrQHCg9EQlVzZXJUcmFkZUluZm8SHQoUcm8zRGVmaW5lU3luY1Zl",
+          "cnNpb24Yjk4gASgDEjoKCnRyYWRlVGltZXMYASADKAsyJi5yb21zZy5EQlVz",
+          "ZXJUcmFkZUluZm8uVHJhZGVUaW1lc0VudHJ5EkoKEmF0dGVudGlvbkl0ZW1U",
+          "eXBlcxgCIAMoCzIuLnJvbXNnLkRCVXNlclRyYWRlSW5mby5BdHRlbnRpb25J",
+          "dGVtVHlwZXNFbnRyeRJOChRhdHRlbnRpb25VbmlxdWVJdGVtcxgDIAMoCzIw",
+          "LnJvbXNnLkRCVXNlclRyYWRlSW5mby5BdHRlbnRpb25VbmlxdWVJdGVtc0Vu",
+          "dHJ5EhcKD2xhc3RSZWZyZXNoVGltZRgEIAEoAxIRCglzdGFsbHNOdW0YBSAB",
+          "KAUSEwoLY3JlZGl0UG9pbnQYBiABKAUSQAoNc2VyaWFsTnVtYmVycxgHIAMo",
+          "CzIpLnJvbXNnLkRCVXNlclRyYWRlSW5mby5TZXJpYWxOdW1iZXJzRW50cnkS",
+          "NgoIc2t1UXVldWUYCCADKAsyJC5yb21zZy5EQlVzZXJUcmFkZUluZm8uU2t1",
+          "UXVldWVFbnRyeRIdChVsYXN0Q2xpZW50UmVmcmVzaFRpbWUYCSABKAMSLgoM",
+          "dHJhZGVBcHBvdmFsGAogASgLMhgucm9tc2cuVHJhZGVBcHByb3ZhbExpc3QS",
+          "GgoSbG93Q3JlZGl0QWxlcnRTZW50GAsgASgIEh8KF2F1dG9SZW1vdmVkRm9y",
+          "TG93Q3JlZGl0GAwgASgIEiEKGWF1dG9SZW1vdmVkRm9yRnVuY3Rpb25CYW4Y",
+          "DSABKAgSGAoQY3JlZGl0U2NvcmVSYXRpbxgOIAEoBRoxCg9UcmFkZVRpbWVz",
+          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARpPChdBdHRl",
+          "bnRpb25JdGVtVHlwZXNFbnRyeRILCgNrZXkYASABKAUSIwoFdmFsdWUYAiAB",
+          "KAsyFC5yb21zZy5UcmFkZUNhcmVJbmZvOgI4ARo7ChlBdHRlbnRpb25Vbmlx",
+          "dWVJdGVtc0VudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEa",
+          "NAoSU2VyaWFsTnVtYmVyc0VudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEaLwoNU2t1UXVldWVFbnRyeRILCgNrZXkYASABKAkSDQoFdmFs",
+          "dWUYAiABKAM6AjgBIlwKDEVkaXRvckRlY2FscxIQCghpRGVjYWxJZBgBIAEo",
+          "BRIoCgtrRWRpdG9yRGF0YRgCIAEoCzITLnJvbXNnLkVkaXRvckJhc2VVSRIQ",
+          "CghpR3JvdXBJZBgDIAEoBSL7AQoKRWRpdG9yUm9sZRIOCgZpSm9iSUQYASAB",
+          "KAUSDAoEaVNleBgCIAEoBRImCgprRXF1aXBJbmZvGAMgASgLMhIucm9tc2cu",
+          "REJFcXVpcEluZm8SOQoMa0FwcGVhcmFuY2VzGAQgAygLMiMucm9tc2cuRWRp",
+          "dG9yUm9sZS5LQXBwZWFyYW5jZXNFbnRyeRIoCgtrRWRpdG9yRGF0YRgFIAEo",
+          "CzITLnJvbXNnLkVkaXRvckJhc2VVSRINCgVpR3VpZBgGIAEoAxozChFLQXBw",
+          "ZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgB",
+          "IkUKCUVkaXRvclBldBIOCgZpUGV0SWQYASABKAUSKAoLa0VkaXRvckRhdGEY",
+          "AiABKAsyEy5yb21zZy5FZGl0b3JCYXNlVUkikwgKDURCR210QXJlYURhdGES",
+          "HQoUcm8zRGVmaW5lU2F2ZVZlcnNpb24Yj04gASgDEhgKD3JvM0RlZmluZURi",
+          "VGVybRiQTiABKAMSDgoGYXJlYUlkGAEgASgDEj4KDWtHbXRNYWlsSW5mb3MY",
+          "AiADKAsyJy5yb21zZy5EQkdtdEFyZWFEYXRhLktHbXRNYWlsSW5mb3NFbnRy",
+          "eRJIChJrR210QnJvYWRjYXN0SW5mb3MYAyADKAsyLC5yb21zZy5EQkdtdEFy",
+          "ZWFEYXRhLktHbXRCcm9hZGNhc3RJbmZvc0VudHJ5EkwKFGtHbXRTeXN0ZW1D",
+          "bG9zZUluZm9zGAQgAygLMi4ucm9tc2cuREJHbXRBcmVhRGF0YS5LR210U3lz",
+          "dGVtQ2xvc2VJbmZvc0VudHJ5EkIKGGtHbXRQbGF5ZXJGb3JiaWRDaGF0SW5m",
+          "bxgFIAEoCzIgLnJvbXNnLkRCR210UGxheWVyRm9yYmlkQ2hhdEluZm8SPAoV",
+          "a0dtdEhvdGZpeFZlcnNpb25JbmZvGAYgASgLMh0ucm9tc2cuREJHbXRIb3Rm",
+          "aXhWZXJzaW9uSW5mbxI8ChVrR210UXVlc3Rpb25uYWlyZURhdGEYByABKAsy",
+          "HS5yb21zZy5EQkdtdFF1ZXN0aW9ubmFpcmVEYXRhEkQKGWtMZWFkZXJCb2Fy",
+          "ZExhc3RDbG9zZVRpbWUYCCABKAsyIS5yb21zZy5EQkxlYWRlckJvYXJkTGFz",
+          "dENsb3NlVGltZRI2ChJrR210UG9wdXBJbWFnZUluZm8YCSABKAsyGi5yb21z",
+          "Zy5EQkdtdFBvcHVwSW1hZ2VJbmZvEhsKE3NlcnZlckZ1bmN0aW9uSW5mb3MY",
+          "CiADKAMSNQoPaXRlbUNvbnRyb2xJbmZvGAsgASgLMhwucm9tc2cuSXRlbUNv",
+          "bnRyb2xTZXJ2ZXJJbmZvEh0KFWNsb3NlZER1bmdlb25FbnRyeUlkcxgMIAMo",
+          "AxIwCgtsZWFkZXJCb2FyZBgNIAEoCzIbLnJvbXNnLkRCR210TGVhZGVyQm9h",
+          "cmRJbmZvGk4KEktHbXRNYWlsSW5mb3NFbnRyeRILCgNrZXkYASABKAMSJwoF",
+          "dmFsdWUYAiABKAsyGC5yb21zZy5EQkdtdEFyZWFNYWlsSW5mbzoCOAEaVAoX",
+          "S0dtdEJyb2FkY2FzdEluZm9zRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVl",
+          "GAIgASgLMhkucm9tc2cuREJHbXRCcm9hZGNhc3RJbmZvOgI4ARpYChlLR210",
+          "U3lzdGVtQ2xvc2VJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgC",
+          "IAEoCzIbLnJvbXNnLkRCR210U3lzdGVtQ2xvc2VJbmZvOgI4ASLKAQoVR210",
+          "TGVhZGVyQm9hcmRCYW5JbmZvEg8KB2JhblR5cGUYASABKAMSMQoKdGFyZ2V0",
+          "VHlwZRgCIAEoDjIdLnJvbXNnLkVHbXRMZWFkZXJCb2FyZEJhblR5cGUSDQoF",
+          "YmFuSWQYAyABKAMSFQoNbGVhZGVyQm9hcmRJZBgEIAEoAxISCgpjcmVhdGVU",
+          "aW1lGAUgASgDEg8KB2JhblRpbWUYBiABKAMSEgoKYmFuR3VpbGRJZBgHIAEo",
+          "AxIOCgZyZWFzb24YCCABKAkipQEKFERCUm9sZVBvcHVwSW1hZ2VEYXRhElEK",
+          "E3JlY2VpdmVkUG9wdXBJbWFnZXMYASADKAsyNC5yb21zZy5EQlJvbGVQb3B1",
+          "cEltYWdlRGF0YS5SZWNlaXZlZFBvcHVwSW1hZ2VzRW50cnkaOgoYUmVjZWl2",
+          "ZWRQb3B1cEltYWdlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEiRAoNREJSb2xlR210RGF0YRIzCg5wb3B1cEltYWdlRGF0YRgBIAEo",
+          "CzIbLnJvbXNnLkRCUm9sZVBvcHVwSW1hZ2VEYXRhIuMECg5EQlNlYXNvblRh",
+          "bGVudBIdChRybzNEZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSLQoEcGxhbhgB",
+          "IAMoCzIfLnJvbXNnLkRCU2Vhc29uVGFsZW50LlBsYW5FbnRyeRI/Cg11bmxv",
+          "Y2tlZFRyZWVzGAIgAygLMigucm9tc2cuREJTZWFzb25UYWxlbnQuVW5sb2Nr",
+          "ZWRUcmVlc0VudHJ5Ej0KDHVubG9ja2VkTm9kZRgDIAMoCzInLnJvbXNnLkRC",
+          "U2Vhc29uVGFsZW50LlVubG9ja2VkTm9kZUVudHJ5EjsKC3RhbGVudE5vZGVz",
+          "GAQgAygLMiYucm9tc2cuREJTZWFzb25UYWxlbnQuVGFsZW50Tm9kZXNFbnRy",
+          "eRIXCg9iYXR0bGVPYXRoTGV2ZWwYBSABKAMSGgoSYmF0dGxlT2F0aE1heExl",
+          "dmVsGAYgASgDEhEKCWN1clBsYW5JZBgHIAEoAxpECglQbGFuRW50cnkSCwoD",
+          "a2V5GAEgASgDEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuU2Vhc29uVGFsZW50",
+          "UGxhbjoCOAEaNAoSVW5sb2NrZWRUcmVlc0VudHJ5EgsKA2tleRgBIAEoAxIN",
+          "CgV2YWx1ZRgCIAEoCDoCOAEaMwoRVW5sb2NrZWROb2RlRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ARpNChBUYWxlbnROb2Rlc0VudHJ5",
+          "EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkRCU2Vhc29u",
+          "VGFsZW50Tm9kZToCOAEisgEKEFNlYXNvblRhbGVudFBsYW4SPQoLdGFsZW50",
+          "Tm9kZXMYASADKAsyKC5yb21zZy5TZWFzb25UYWxlbnRQbGFuLlRhbGVudE5v",
+          "ZGVzRW50cnkSEAoIcGxhbk5hbWUYAiABKAkaTQoQVGFsZW50Tm9kZXNFbnRy",
+          "eRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5EQlNlYXNv",
+          "blRhbGVudE5vZGU6AjgBIrwCChlEcmFnb25Jc2xhbmRIaXN0b3J5UmVjb3Jk",
+          "EhIKCnJlc3VsdFR5cGUYASABKAUSDgoGcmFua0lkGAIgASgFEhUKDW5ldFNj",
+          "b3JlRGVsdGEYAyABKAMSGQoRcHJvdGVjdFNjb3JlRGVsdGEYBCABKAMSDwoH",
+          "cmFua2luZxgFIAEoBRIRCglraWxsQ291bnQYBiABKAUSFgoObmVhckRlYXRo",
+          "Q291bnQYByABKAUSEwoLYXNzaXN0Q291bnQYCCABKAUSDQoFaXNNdnAYCSAB",
+          "KAgSEQoJdGl0bGVMaXN0GAogAygFEhAKCHJlc3VsdElkGAsgASgJEhMKC25l",
+          "d05ldFNjb3JlGAwgASgDEhYKDmlzTmVnYXRpdmVQbGF5GA0gASgIEhcKD3By",
+          "b3RlY3RDb25zdW1lZBgOIAEoAyKwAQoMREJFbWJsZW1QbGFuEhAKCHBsYW5O",
+          "YW1lGAEgASgJEh8KBXBvd2VyGAIgASgLMhAucm9tc2cuUG93ZXJVbml0EjkK",
+          "C3NldFVwRW1ibGVtGAMgAygLMiQucm9tc2cuREJFbWJsZW1QbGFuLlNldFVw",
+          "RW1ibGVtRW50cnkaMgoQU2V0VXBFbWJsZW1FbnRyeRILCgNrZXkYASABKAUS",
+          "DQoFdmFsdWUYAiABKAM6AjgBIkcKEERCRXF1aXBDcmFmdEluZm8SEgoKY3Jh",
+          "ZnRDb3VudBgBIAEoAxIRCgllcXVpcFR5cGUYAiABKAUSDAoEcmFuaxgDIAEo",
+          "BSKuAwoLREJFcXVpcEluZm8SNAoJY3JhZnRJbmZvGAEgAygLMiEucm9tc2cu",
+          "REJFcXVpcEluZm8uQ3JhZnRJbmZvRW50cnkSPgoOY3JhZnRSYW5rQ291bnQY",
+          "AiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5DcmFmdFJhbmtDb3VudEVudHJ5",
+          "EhgKEGN1cnJlbnRFcXVpcFBsYW4YAyABKAUSNgoKZXF1aXBQbGFucxgEIAMo",
+          "CzIiLnJvbXNnLkRCRXF1aXBJbmZvLkVxdWlwUGxhbnNFbnRyeRIOCgZpbml0",
+          "ZWQYBSABKAgaSQoOQ3JhZnRJbmZvRW50cnkSCwoDa2V5GAEgASgFEiYKBXZh",
+          "bHVlGAIgASgLMhcucm9tc2cuREJFcXVpcENyYWZ0SW5mbzoCOAEaNQoTQ3Jh",
+          "ZnRSYW5rQ291bnRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBGkUKD0VxdWlwUGxhbnNFbnRyeRILCgNrZXkYASABKAUSIQoFdmFsdWUY",
+          "AiABKAsyEi5yb21zZy5EQkVxdWlwUGxhbjoCOAEihAEKC0RCRXF1aXBQbGFu",
+          "Ej4KDml0ZW1zRXF1aXBHcmlkGAEgAygLMiYucm9tc2cuREJFcXVpcFBsYW4u",
+          "SXRlbXNFcXVpcEdyaWRFbnRyeRo1ChNJdGVtc0VxdWlwR3JpZEVudHJ5EgsK",
+          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiGAoWREJHZW5yZU15UmVj",
+          "b21tZW5kUGxhbiITChFEQkdtdEFyZWFNYWlsSW5mbyIUChJEQkdtdEJyb2Fk",
+          "Y2FzdEluZm8iGAoWREJHbXRIb3RmaXhWZXJzaW9uSW5mbyIWChREQkdtdExl",
+          "YWRlckJvYXJkSW5mbyIbChlEQkdtdFBsYXllckZvcmJpZENoYXRJbmZvIhUK",
+          "E0RCR210UG9wdXBJbWFnZUluZm8iGAoWREJHbXRRdWVzdGlvbm5haXJlRGF0",
+          "YSIWChREQkdtdFN5c3RlbUNsb3NlSW5mbyIcChpEQkxlYWRlckJvYXJkTGFz",
+          "dENsb3NlVGltZSKmAQoTREJNdWx0aUR1bmdlb25Ib25vchI8Cglob25vcklu",
+          "Zm8YASADKAsyKS5yb21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9yLkhvbm9ySW5m",
+          "b0VudHJ5GlEKDkhvbm9ySW5mb0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1",
+          "ZRgCIAEoDjIfLnJvbXNnLkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZToCOAEi",
+          "ogEKHURCTXVsdGlEdW5nZW9uU2FjcmVkQmxlc3NpbmdzEh8KF2ZpcnN0UGFz",
+          "c1RlYW1MZWFkZXJOYW1lGAEgASgJEhcKD2ZpcnN0VW5sb2NrVGltZRgCIAEo",
+          "AxIRCglpc05lZWRUaXAYAyABKAgSFAoMdGVhbUxlYWRlcklkGAQgASgDEh4K",
+          "FnVubG9ja1NhY3JlZEJsZXNzaW5nSUQYBSABKAUi/wEKCkRCUGFja0luZm8S",
+          "KwoFaXRlbXMYASADKAsyHC5yb21zZy5EQlBhY2tJbmZvLkl0ZW1zRW50cnkS",
+          "FAoMcGFja0NhcGFjaXR5GAIgASgFEjcKC3NvcnRlZEluZGV4GAMgAygLMiIu",
+          "cm9tc2cuREJQYWNrSW5mby5Tb3J0ZWRJbmRleEVudHJ5GkEKCkl0ZW1zRW50",
+          "cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJh",
+          "c2VJbmZvOgI4ARoyChBTb3J0ZWRJbmRleEVudHJ5EgsKA2tleRgBIAEoAxIN",
+          "CgV2YWx1ZRgCIAEoAzoCOAEiYAoSREJTZWFzb25UYWxlbnROb2RlEhQKDGN1",
+          "cnJlbnRMZXZlbBgBIAEoAxITCgtpc0FjdGl2YXRlZBgCIAEoCBINCgVsZXZl",
+          "bBgDIAEoAxIQCgh0YWxlbnRJZBgEIAEoAyIOCgxEQlNlcnZlckluZm8ilAEK",
+          "DURCU3RvcmFnZVBhY2sSNAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0",
+          "b3JhZ2VQYWNrLkNhcmRJbmZvRW50cnkaTQoNQ2FyZEluZm9FbnRyeRILCgNr",
+          "ZXkYASABKAUSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNr",
+          "Q2FyZEluZm86AjgBIhcKFURCU3RvcmFnZVBhY2tDYXJkSW5mbyIPCg1EQlRl",
+          "c3RfTGF5ZXIyIg0KC0RCVGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGES",
+          "OAoJY2FyZGl0ZW1zGAEgAygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNh",
+          "cmRpdGVtc0VudHJ5EjoKCmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVz",
+          "ZXJHZW5yZURhdGEuRW1ibGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyAD",
+          "KAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsK",
+          "A2pvYhgEIAEoBRIPCgdsaXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3Nl",
+          "eBgHIAEoBRI6Cgp0b3RlbWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2Vu",
+          "cmVEYXRhLlRvdGVtaXRlbXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9u",
+          "ZWlkGAogASgFGkUKDkNhcmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2",
+          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVp",
+          "dGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNn",
+          "Lkl0ZW1CYXNlSW5mbzoCOAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgB",
+          "IAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEa",
+          "RgoPVG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEo",
+          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcK",
+          "FUl0ZW1Db250cm9sU2VydmVySW5mbyJEChhQbGFuR2VucmVDb25jcmV0ZUFu",
+          "ZEluZm8SFQoNcGxhbkJlZ2luVGltZRgBIAEoAxIRCglyb3VnZUluZm8YAiAB",
+          "KAMiEgoQUGxheWVyU2hpZWxkSW5mbyKIAQoMUmVzdHJpY3RJbmZvEg0KBWNv",
+          "dW50GAEgASgDEhcKD2hpc3RvcnlVc2VDb3VudBgCIAEoAxIKCgJpZBgDIAEo",
+          "BRIXCg9sYXN0UmVjb3ZlclRpbWUYBCABKAMSEgoKbGltaXRDb3VudBgFIAEo",
+          "AxIXCg9uZXh0UmVjb3ZlclRpbWUYBiABKAMiEwoRVHJhZGVBcHByb3ZhbExp",
+          "c3QiIwoNVHJhZGVDYXJlSW5mbxISCgppdGVtSWRMaXN0GAEgAygDKo4BChhE",
+          "Qk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGUSJgoiREJNdWx0aUR1bmdlb25Ib25v",
+          "clN0YXRlX05vdEZpbmlzaBAAEiMKH0RCTXVsdGlEdW5nZW9uSG9ub3JTdGF0",
+          "ZV9GaW5pc2gQARIlCiFEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVfUmVjZWl2",
+          "ZWQQAiqfAQoWRUdtdExlYWRlckJvYXJkQmFuVHlwZRIfChtFR210TGVhZGVy",
+          "Qm9hcmRCYW5UeXBlX05vbmUQABIfChtFR210TGVhZGVyQm9hcmRCYW5UeXBl",
+          "X0l0ZW0QARIhCh1FR210TGVhZGVyQm9hcmRCYW5UeXBlX1BsYXllchACEiAK",
+          "HEVHbXRMZWFkZXJCb2FyZEJhblR5cGVfR3VpbGQQA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGEmblemReflection.Descriptor, global::Romsg.MGMailReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Romsg.MGSeasonTalentReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTitleReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EGmtLeaderBoardBanType), typeof(global::Romsg.MultiDungeonFirstPassState), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer1), global::Romsg.DBTest_Layer1.Parser, new[]{ "L1S1Str", "L1N1Node", "L1N2RepeatedLayer2", "L1N3MapLayer2", "L1Oneofn4N1Int", "L1Oneofn4N2Int", "L1Oneofn5N1Node", "L1Oneofn5N2Layer2", "L1Oneofn5N3Layer2", "L1N6Layer2" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotInfo), global::Romsg.DBSlotInfo.Parser, new[]{ "SlotId", "IncubateInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -406,73 +270,35 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonTalent), global::Romsg.DBSeasonTalent.Parser, new[]{ "Ro3DefineSyncVersion", "Plan", "UnlockedTrees", "UnlockedNode", "TalentNodes", "BattleOathLevel", "BattleOathMaxLevel", "CurPlanId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlan), global::Romsg.SeasonTalentPlan.Parser, new[]{ "TalentNodes", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecord), global::Romsg.DragonIslandHistoryRecord.Parser, new[]{ "ResultType", "RankId", "NetScoreDelta", "ProtectScoreDelta", "Ranking", "KillCount", "NearDeathCount", "AssistCount", "IsMvp", "TitleList", "ResultId", "NewNetScore", "IsNegativePlay", "ProtectConsumed" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfo), global::Romsg.BuildJobInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAuction), global::Romsg.DBAuction.Parser, new[]{ "GuildHistoryJoinAuctionItems", "GuildHistoryOldestId", "PreBuyNum" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBBattleGloryInfo), global::Romsg.DBBattleGloryInfo.Parser, new[]{ "CurRankId", "DayGainScore", "IsSpecialRank", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCasualBattleInfo), global::Romsg.DBCasualBattleInfo.Parser, new[]{ "BestRecord", "LifetimeTotal", "Mmr", "RecentRecords" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecord), global::Romsg.DBChickenCareerRecord.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "ChickenTimes", "RankId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityInfo), global::Romsg.DBDailyActivityInfo.Parser, new[]{ "ActivityData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlan), global::Romsg.DBEmblemPlan.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "Rank" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CurrentPlan", "GenreMap", "Inited", "MyRecommend", "OtherRecommend" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlan), global::Romsg.DBGenreMyRecommendPlan.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaMailInfo), global::Romsg.DBGmtAreaMailInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtBroadcastInfo), global::Romsg.DBGmtBroadcastInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtHotfixVersionInfo), global::Romsg.DBGmtHotfixVersionInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtLeaderBoardInfo), global::Romsg.DBGmtLeaderBoardInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtPlayerForbidChatInfo), global::Romsg.DBGmtPlayerForbidChatInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtPopupImageInfo), global::Romsg.DBGmtPopupImageInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireData), global::Romsg.DBGmtQuestionnaireData.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfo), global::Romsg.DBGmtQuestionnaireInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtSystemCloseInfo), global::Romsg.DBGmtSystemCloseInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLeaderBoardLastCloseTime), global::Romsg.DBLeaderBoardLastCloseTime.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfo), global::Romsg.DBLifeJobInfo.Parser, new[]{ "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobId", "TitleInfo", "ToolsInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeon), global::Romsg.DBMultiDungeon.Parser, new[]{ "AwardInfo", "MultiDungeonId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonAwardInfo), global::Romsg.DBMultiDungeonAwardInfo.Parser, new[]{ "FastRecord", "FirstPassState", "Honor", "IsFirst", "SacredBlessings", "TotalNumber", "UseNumber" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonor), global::Romsg.DBMultiDungeonHonor.Parser, new[]{ "HonorInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonSacredBlessings), global::Romsg.DBMultiDungeonSacredBlessings.Parser, new[]{ "FirstPassTeamLeaderName", "FirstUnlockTime", "TeamLeaderId", "UnlockSacredBlessingID" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonSacredBlessings), global::Romsg.DBMultiDungeonSacredBlessings.Parser, new[]{ "FirstPassTeamLeaderName", "FirstUnlockTime", "IsNeedTip", "TeamLeaderId", "UnlockSacredBlessingID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPackInfo), global::Romsg.DBPackInfo.Parser, new[]{ "Items", "PackCapacity", "SortedIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevel), global::Romsg.DBParagonLevel.Parser, new[]{ "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationExp", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "SetupPlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRestrictInfo), global::Romsg.DBRestrictInfo.Parser, new[]{ "RestrictCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleAchievementInfo), global::Romsg.DBRoleAchievementInfo.Parser, new[]{ "AchievementLevelInfo", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleSiegeData), global::Romsg.DBRoleSiegeData.Parser, new[]{ "FatigueInfo", "GuildValorPoints", "HistoryHonor", "HonorPoints", "IsRoyalQualification", "IsSeniorQualification", "ValorPoints" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfo), global::Romsg.DBSceneInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonTalentNode), global::Romsg.DBSeasonTalentNode.Parser, new[]{ "CurrentLevel", "IsActivated", "Level", "TalentId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBServerInfo), global::Romsg.DBServerInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBShopInfo), global::Romsg.DBShopInfo.Parser, new[]{ "CollectCommodities", "CommodityBuyTimes", "ShoppingCartProtocolVersion" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotItemInfo), global::Romsg.DBSlotItemInfo.Parser, new[]{ "ItemBindInfo", "ItemId", "StarLevel", "Treasured" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "WeekMoney" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePack), global::Romsg.DBStoragePack.Parser, new[]{ "CardInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfo), global::Romsg.DBStoragePlanInfo.Parser, new[]{ "CardInfo", "PlanName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer2), global::Romsg.DBTest_Layer2.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Node), global::Romsg.DBTest_Node.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTreasureInfo), global::Romsg.DBTreasureInfo.Parser, new[]{ "EventId", "GroupId", "ItemId", "PointId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserGenreData), global::Romsg.DBUserGenreData.Parser, new[]{ "Carditems", "Embleitems", "Equipitems", "Job", "ListPet", "Lv", "Sex", "Totemitems", "UserId", "Zoneid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWizardInfo), global::Romsg.DBWizardInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUI), global::Romsg.EditorBaseUI.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfo), global::Romsg.ItemControlServerInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobToolsInfo), global::Romsg.LifeJobToolsInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ParagonLevelRune), global::Romsg.ParagonLevelRune.Parser, new[]{ "Points", "Rune" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "PlanBeginTime", "RougeInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerShieldInfo), global::Romsg.PlayerShieldInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfo), global::Romsg.RestrictInfo.Parser, new[]{ "Count", "HistoryUseCount", "Id", "LastRecoverTime", "LimitCount", "NextRecoverTime" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryFatigueInfo), global::Romsg.TerritoryFatigueInfo.Parser, new[]{ "FatigueBuffPile", "FatigueEnterTime", "FatigueKillPlayerCount", "FatigueLeaveTime", "LastAddBuffPileTime", "LastDelBuffPileTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalList), global::Romsg.TradeApprovalList.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfo), global::Romsg.TradeCareInfo.Parser, new[]{ "ItemIdList" }, null, null, null, null)
         }));
@@ -481,12 +307,12 @@ public static partial class MGDBReflection {
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
+public sealed partial class DBEmblemPlan : pb::IMessage<DBEmblemPlan>
     , pb::IBufferMessage
 {
-  private static readonly pb::MessageParser<BuildJobInfo> _parser = new pb::MessageParser<BuildJobInfo>(() => new BuildJobInfo());
+  private static readonly pb::MessageParser<DBEmblemPlan> _parser = new pb::MessageParser<DBEmblemPlan>(() => new DBEmblemPlan());
   private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<BuildJobInfo> Parser { get { return _parser; } }
+  public static pb::MessageParser<DBEmblemPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
     get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[22]; }
@@ -496,166 +322,68 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
     get { return Descriptor; }
   }
 
-  public BuildJobInfo() {
+  public DBEmblemPlan() {
   }
 
-  public BuildJobInfo(BuildJobInfo other) : this() {
+  public DBEmblemPlan(DBEmblemPlan other) : this() {
+    planName_ = other.planName_;
+    power_ = other.power_ != null ? other.power_.Clone() : null;
+    setUpEmblem_ = other.setUpEmblem_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
-  public BuildJobInfo Clone() {
-    return new BuildJobInfo(this);
+  public DBEmblemPlan Clone() {
+    return new DBEmblemPlan(this);
   }
 
-  public override bool Equals(object other) {
-    return Equals(other as BuildJobInfo);
-  }
-
-  public bool Equals(BuildJobInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(BuildJobInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBAuction : pb::IMessage<DBAuction>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBAuction> _parser = new pb::MessageParser<DBAuction>(() => new DBAuction());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBAuction> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[23]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBAuction() {
-  }
-
-  public DBAuction(DBAuction other) : this() {
-    guildHistoryJoinAuctionItems_ = other.guildHistoryJoinAuctionItems_.Clone();
-    guildHistoryOldestId_ = other.guildHistoryOldestId_;
-    preBuyNum_ = other.preBuyNum_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBAuction Clone() {
-    return new DBAuction(this);
-  }
-
-  public const int GuildHistoryJoinAuctionItemsFieldNumber = 1;
-  private static readonly pbc::MapField<long, global::Romsg.HistoryAuctionItem>.Codec _map_guildHistoryJoinAuctionItems_codec
-      = new pbc::MapField<long, global::Romsg.HistoryAuctionItem>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.HistoryAuctionItem.Parser), 10);
-  private readonly pbc::MapField<long, global::Romsg.HistoryAuctionItem> guildHistoryJoinAuctionItems_ = new pbc::MapField<long, global::Romsg.HistoryAuctionItem>();
-  public pbc::MapField<long, global::Romsg.HistoryAuctionItem> GuildHistoryJoinAuctionItems {
-    get { return guildHistoryJoinAuctionItems_; }
-  }
-
-  public const int GuildHistoryOldestIdFieldNumber = 2;
-  private long guildHistoryOldestId_;
-  public long GuildHistoryOldestId {
-    get { return guildHistoryOldestId_; }
+  public const int PlanNameFieldNumber = 1;
+  private string planName_ = "";
+  public string PlanName {
+    get { return planName_; }
     set {
-      guildHistoryOldestId_ = value;
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
-  public const int PreBuyNumFieldNumber = 3;
-  private static readonly pbc::MapField<string, long>.Codec _map_preBuyNum_codec
-      = new pbc::MapField<string, long>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForInt64(16, 0L), 26);
-  private readonly pbc::MapField<string, long> preBuyNum_ = new pbc::MapField<string, long>();
-  public pbc::MapField<string, long> PreBuyNum {
-    get { return preBuyNum_; }
+  public const int PowerFieldNumber = 2;
+  private global::Romsg.PowerUnit power_;
+  public global::Romsg.PowerUnit Power {
+    get { return power_; }
+    set {
+      power_ = value;
+    }
+  }
+
+  public const int SetUpEmblemFieldNumber = 3;
+  private static readonly pbc::MapField<int, long>.Codec _map_setUpEmblem_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 26);
+  private readonly pbc::MapField<int, long> setUpEmblem_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> SetUpEmblem {
+    get { return setUpEmblem_; }
   }
 
   public override bool Equals(object other) {
-    return Equals(other as DBAuction);
+    return Equals(other as DBEmblemPlan);
   }
 
-  public bool Equals(DBAuction other) {
+  public bool Equals(DBEmblemPlan other) {
     if (ReferenceEquals(other, null)) {
       return false;
     }
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!GuildHistoryJoinAuctionItems.Equals(other.GuildHistoryJoinAuctionItems)) return false;
-    if (GuildHistoryOldestId != other.GuildHistoryOldestId) return false;
-    if (!PreBuyNum.Equals(other.PreBuyNum)) return false;
+    if (PlanName != other.PlanName) return false;
+    if (!object.Equals(Power, other.Power)) return false;
+    if (!SetUpEmblem.Equals(other.SetUpEmblem)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= GuildHistoryJoinAuctionItems.GetHashCode();
-    if (GuildHistoryOldestId != 0L) hash ^= GuildHistoryOldestId.GetHashCode();
-    hash ^= PreBuyNum.GetHashCode();
+    if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
+    if (power_ != null) hash ^= Power.GetHashCode();
+    hash ^= SetUpEmblem.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -671,12 +399,15 @@ public sealed partial class DBAuction : pb::IMessage<DBAuction>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    guildHistoryJoinAuctionItems_.WriteTo(ref output, _map_guildHistoryJoinAuctionItems_codec);
-    if (GuildHistoryOldestId != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(GuildHistoryOldestId);
+    if (PlanName.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(PlanName);
     }
-    preBuyNum_.WriteTo(ref output, _map_preBuyNum_codec);
+    if (power_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(Power);
+    }
+    setUpEmblem_.WriteTo(ref output, _map_setUpEmblem_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -684,26 +415,33 @@ public sealed partial class DBAuction : pb::IMessage<DBAuction>
 
   public int CalculateSize() {
     int size = 0;
-    size += guildHistoryJoinAuctionItems_.CalculateSize(_map_guildHistoryJoinAuctionItems_codec);
-    if (GuildHistoryOldestId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildHistoryOldestId);
+    if (PlanName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
     }
-    size += preBuyNum_.CalculateSize(_map_preBuyNum_codec);
+    if (power_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Power);
+    }
+    size += setUpEmblem_.CalculateSize(_map_setUpEmblem_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
     return size;
   }
 
-  public void MergeFrom(DBAuction other) {
+  public void MergeFrom(DBEmblemPlan other) {
     if (other == null) {
       return;
     }
-    guildHistoryJoinAuctionItems_.MergeFrom(other.guildHistoryJoinAuctionItems_);
-    if (other.GuildHistoryOldestId != 0L) {
-      GuildHistoryOldestId = other.GuildHistoryOldestId;
+    if (other.PlanName.Length != 0) {
+      PlanName = other.PlanName;
     }
-    preBuyNum_.MergeFrom(other.preBuyNum_);
+    if (other.power_ != null) {
+      if (power_ == null) {
+        Power = new global::Romsg.PowerUnit();
+      }
+      Power.MergeFrom(other.Power);
+    }
+    setUpEmblem_.MergeFrom(other.setUpEmblem_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -723,1464 +461,18 @@ public sealed partial class DBAuction : pb::IMessage<DBAuction>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
-          guildHistoryJoinAuctionItems_.AddEntriesFrom(ref input, _map_guildHistoryJoinAuctionItems_codec);
+          PlanName = input.ReadString();
           break;
         }
-        case 16: {
-          GuildHistoryOldestId = input.ReadInt64();
+        case 18: {
+          if (power_ == null) {
+            Power = new global::Romsg.PowerUnit();
+          }
+          input.ReadMessage(Power);
           break;
         }
         case 26: {
-          preBuyNum_.AddEntriesFrom(ref input, _map_preBuyNum_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBBattleGloryInfo : pb::IMessage<DBBattleGloryInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBBattleGloryInfo> _parser = new pb::MessageParser<DBBattleGloryInfo>(() => new DBBattleGloryInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBBattleGloryInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[24]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBBattleGloryInfo() {
-  }
-
-  public DBBattleGloryInfo(DBBattleGloryInfo other) : this() {
-    curRankId_ = other.curRankId_;
-    dayGainScore_ = other.dayGainScore_;
-    isSpecialRank_ = other.isSpecialRank_;
-    rankRewardReceiveInfo_ = other.rankRewardReceiveInfo_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBBattleGloryInfo Clone() {
-    return new DBBattleGloryInfo(this);
-  }
-
-  public const int CurRankIdFieldNumber = 1;
-  private long curRankId_;
-  public long CurRankId {
-    get { return curRankId_; }
-    set {
-      curRankId_ = value;
-    }
-  }
-
-  public const int DayGainScoreFieldNumber = 2;
-  private long dayGainScore_;
-  public long DayGainScore {
-    get { return dayGainScore_; }
-    set {
-      dayGainScore_ = value;
-    }
-  }
-
-  public const int IsSpecialRankFieldNumber = 3;
-  private bool isSpecialRank_;
-  public bool IsSpecialRank {
-    get { return isSpecialRank_; }
-    set {
-      isSpecialRank_ = value;
-    }
-  }
-
-  public const int RankRewardReceiveInfoFieldNumber = 4;
-  private static readonly pbc::MapField<long, int>.Codec _map_rankRewardReceiveInfo_codec
-      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 34);
-  private readonly pbc::MapField<long, int> rankRewardReceiveInfo_ = new pbc::MapField<long, int>();
-  public pbc::MapField<long, int> RankRewardReceiveInfo {
-    get { return rankRewardReceiveInfo_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBBattleGloryInfo);
-  }
-
-  public bool Equals(DBBattleGloryInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (CurRankId != other.CurRankId) return false;
-    if (DayGainScore != other.DayGainScore) return false;
-    if (IsSpecialRank != other.IsSpecialRank) return false;
-    if (!RankRewardReceiveInfo.Equals(other.RankRewardReceiveInfo)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (CurRankId != 0L) hash ^= CurRankId.GetHashCode();
-    if (DayGainScore != 0L) hash ^= DayGainScore.GetHashCode();
-    if (IsSpecialRank != false) hash ^= IsSpecialRank.GetHashCode();
-    hash ^= RankRewardReceiveInfo.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurRankId != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CurRankId);
-    }
-    if (DayGainScore != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(DayGainScore);
-    }
-    if (IsSpecialRank != false) {
-      output.WriteRawTag(24);
-      output.WriteBool(IsSpecialRank);
-    }
-    rankRewardReceiveInfo_.WriteTo(ref output, _map_rankRewardReceiveInfo_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (CurRankId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurRankId);
-    }
-    if (DayGainScore != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DayGainScore);
-    }
-    if (IsSpecialRank != false) {
-      size += 1 + 1;
-    }
-    size += rankRewardReceiveInfo_.CalculateSize(_map_rankRewardReceiveInfo_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBBattleGloryInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.CurRankId != 0L) {
-      CurRankId = other.CurRankId;
-    }
-    if (other.DayGainScore != 0L) {
-      DayGainScore = other.DayGainScore;
-    }
-    if (other.IsSpecialRank != false) {
-      IsSpecialRank = other.IsSpecialRank;
-    }
-    rankRewardReceiveInfo_.MergeFrom(other.rankRewardReceiveInfo_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          CurRankId = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          DayGainScore = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          IsSpecialRank = input.ReadBool();
-          break;
-        }
-        case 34: {
-          rankRewardReceiveInfo_.AddEntriesFrom(ref input, _map_rankRewardReceiveInfo_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBCasualBattleInfo> _parser = new pb::MessageParser<DBCasualBattleInfo>(() => new DBCasualBattleInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBCasualBattleInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[25]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBCasualBattleInfo() {
-  }
-
-  public DBCasualBattleInfo(DBCasualBattleInfo other) : this() {
-    bestRecord_ = other.bestRecord_;
-    lifetimeTotal_ = other.lifetimeTotal_;
-    mmr_ = other.mmr_;
-    recentRecords_ = other.recentRecords_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBCasualBattleInfo Clone() {
-    return new DBCasualBattleInfo(this);
-  }
-
-  public const int BestRecordFieldNumber = 1;
-  private long bestRecord_;
-  public long BestRecord {
-    get { return bestRecord_; }
-    set {
-      bestRecord_ = value;
-    }
-  }
-
-  public const int LifetimeTotalFieldNumber = 2;
-  private long lifetimeTotal_;
-  public long LifetimeTotal {
-    get { return lifetimeTotal_; }
-    set {
-      lifetimeTotal_ = value;
-    }
-  }
-
-  public const int MmrFieldNumber = 3;
-  private int mmr_;
-  public int Mmr {
-    get { return mmr_; }
-    set {
-      mmr_ = value;
-    }
-  }
-
-  public const int RecentRecordsFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_recentRecords_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> recentRecords_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> RecentRecords {
-    get { return recentRecords_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBCasualBattleInfo);
-  }
-
-  public bool Equals(DBCasualBattleInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (BestRecord != other.BestRecord) return false;
-    if (LifetimeTotal != other.LifetimeTotal) return false;
-    if (Mmr != other.Mmr) return false;
-    if(!recentRecords_.Equals(other.recentRecords_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (BestRecord != 0L) hash ^= BestRecord.GetHashCode();
-    if (LifetimeTotal != 0L) hash ^= LifetimeTotal.GetHashCode();
-    if (Mmr != 0) hash ^= Mmr.GetHashCode();
-    hash ^= recentRecords_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (BestRecord != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(BestRecord);
-    }
-    if (LifetimeTotal != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(LifetimeTotal);
-    }
-    if (Mmr != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(Mmr);
-    }
-    recentRecords_.WriteTo(ref output, _repeated_recentRecords_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (BestRecord != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BestRecord);
-    }
-    if (LifetimeTotal != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LifetimeTotal);
-    }
-    if (Mmr != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Mmr);
-    }
-    size += recentRecords_.CalculateSize(_repeated_recentRecords_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBCasualBattleInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.BestRecord != 0L) {
-      BestRecord = other.BestRecord;
-    }
-    if (other.LifetimeTotal != 0L) {
-      LifetimeTotal = other.LifetimeTotal;
-    }
-    if (other.Mmr != 0) {
-      Mmr = other.Mmr;
-    }
-    recentRecords_.Add(other.recentRecords_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          BestRecord = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          LifetimeTotal = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Mmr = input.ReadInt32();
-          break;
-        }
-        case 34:
-        case 32: {
-          recentRecords_.AddEntriesFrom(ref input, _repeated_recentRecords_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBChickenCareerRecord : pb::IMessage<DBChickenCareerRecord>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBChickenCareerRecord> _parser = new pb::MessageParser<DBChickenCareerRecord>(() => new DBChickenCareerRecord());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBChickenCareerRecord> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[26]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBChickenCareerRecord() {
-  }
-
-  public DBChickenCareerRecord(DBChickenCareerRecord other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBChickenCareerRecord Clone() {
-    return new DBChickenCareerRecord(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBChickenCareerRecord);
-  }
-
-  public bool Equals(DBChickenCareerRecord other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBChickenCareerRecord other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBChickenInfo> _parser = new pb::MessageParser<DBChickenInfo>(() => new DBChickenInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBChickenInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[27]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBChickenInfo() {
-  }
-
-  public DBChickenInfo(DBChickenInfo other) : this() {
-    chickenTimes_ = other.chickenTimes_;
-    rankId_ = other.rankId_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBChickenInfo Clone() {
-    return new DBChickenInfo(this);
-  }
-
-  public const int ChickenTimesFieldNumber = 1;
-  private int chickenTimes_;
-  public int ChickenTimes {
-    get { return chickenTimes_; }
-    set {
-      chickenTimes_ = value;
-    }
-  }
-
-  public const int RankIdFieldNumber = 2;
-  private int rankId_;
-  public int RankId {
-    get { return rankId_; }
-    set {
-      rankId_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBChickenInfo);
-  }
-
-  public bool Equals(DBChickenInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (ChickenTimes != other.ChickenTimes) return false;
-    if (RankId != other.RankId) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (ChickenTimes != 0) hash ^= ChickenTimes.GetHashCode();
-    if (RankId != 0) hash ^= RankId.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ChickenTimes != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(ChickenTimes);
-    }
-    if (RankId != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(RankId);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (ChickenTimes != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChickenTimes);
-    }
-    if (RankId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBChickenInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.ChickenTimes != 0) {
-      ChickenTimes = other.ChickenTimes;
-    }
-    if (other.RankId != 0) {
-      RankId = other.RankId;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          ChickenTimes = input.ReadInt32();
-          break;
-        }
-        case 16: {
-          RankId = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBClimTower> _parser = new pb::MessageParser<DBClimTower>(() => new DBClimTower());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBClimTower> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[28]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBClimTower() {
-  }
-
-  public DBClimTower(DBClimTower other) : this() {
-    challengeTime_ = other.challengeTime_;
-    curDay_ = other.curDay_;
-    isCanSweep_ = other.isCanSweep_;
-    isNewbeeInit_ = other.isNewbeeInit_;
-    lastLayerConfID_ = other.lastLayerConfID_;
-    layerConfID_ = other.layerConfID_;
-    petIds_ = other.petIds_.Clone();
-    remainDuration_ = other.remainDuration_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBClimTower Clone() {
-    return new DBClimTower(this);
-  }
-
-  public const int ChallengeTimeFieldNumber = 1;
-  private long challengeTime_;
-  public long ChallengeTime {
-    get { return challengeTime_; }
-    set {
-      challengeTime_ = value;
-    }
-  }
-
-  public const int CurDayFieldNumber = 2;
-  private long curDay_;
-  public long CurDay {
-    get { return curDay_; }
-    set {
-      curDay_ = value;
-    }
-  }
-
-  public const int IsCanSweepFieldNumber = 3;
-  private bool isCanSweep_;
-  public bool IsCanSweep {
-    get { return isCanSweep_; }
-    set {
-      isCanSweep_ = value;
-    }
-  }
-
-  public const int IsNewbeeInitFieldNumber = 4;
-  private bool isNewbeeInit_;
-  public bool IsNewbeeInit {
-    get { return isNewbeeInit_; }
-    set {
-      isNewbeeInit_ = value;
-    }
-  }
-
-  public const int LastLayerConfIDFieldNumber = 5;
-  private long lastLayerConfID_;
-  public long LastLayerConfID {
-    get { return lastLayerConfID_; }
-    set {
-      lastLayerConfID_ = value;
-    }
-  }
-
-  public const int LayerConfIDFieldNumber = 6;
-  private long layerConfID_;
-  public long LayerConfID {
-    get { return layerConfID_; }
-    set {
-      layerConfID_ = value;
-    }
-  }
-
-  public const int PetIdsFieldNumber = 7;
-  private static readonly pb::FieldCodec<int> _repeated_petIds_codec
-      = pb::FieldCodec.ForInt32(58);
-  private readonly pbc::RepeatedField<int> petIds_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> PetIds {
-    get { return petIds_; }
-  }
-
-  public const int RemainDurationFieldNumber = 8;
-  private int remainDuration_;
-  public int RemainDuration {
-    get { return remainDuration_; }
-    set {
-      remainDuration_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBClimTower);
-  }
-
-  public bool Equals(DBClimTower other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (ChallengeTime != other.ChallengeTime) return false;
-    if (CurDay != other.CurDay) return false;
-    if (IsCanSweep != other.IsCanSweep) return false;
-    if (IsNewbeeInit != other.IsNewbeeInit) return false;
-    if (LastLayerConfID != other.LastLayerConfID) return false;
-    if (LayerConfID != other.LayerConfID) return false;
-    if(!petIds_.Equals(other.petIds_)) return false;
-    if (RemainDuration != other.RemainDuration) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (ChallengeTime != 0L) hash ^= ChallengeTime.GetHashCode();
-    if (CurDay != 0L) hash ^= CurDay.GetHashCode();
-    if (IsCanSweep != false) hash ^= IsCanSweep.GetHashCode();
-    if (IsNewbeeInit != false) hash ^= IsNewbeeInit.GetHashCode();
-    if (LastLayerConfID != 0L) hash ^= LastLayerConfID.GetHashCode();
-    if (LayerConfID != 0L) hash ^= LayerConfID.GetHashCode();
-    hash ^= petIds_.GetHashCode();
-    if (RemainDuration != 0) hash ^= RemainDuration.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ChallengeTime != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(ChallengeTime);
-    }
-    if (CurDay != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(CurDay);
-    }
-    if (IsCanSweep != false) {
-      output.WriteRawTag(24);
-      output.WriteBool(IsCanSweep);
-    }
-    if (IsNewbeeInit != false) {
-      output.WriteRawTag(32);
-      output.WriteBool(IsNewbeeInit);
-    }
-    if (LastLayerConfID != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(LastLayerConfID);
-    }
-    if (LayerConfID != 0L) {
-      output.WriteRawTag(48);
-      output.WriteInt64(LayerConfID);
-    }
-    petIds_.WriteTo(ref output, _repeated_petIds_codec);
-    if (RemainDuration != 0) {
-      output.WriteRawTag(64);
-      output.WriteInt32(RemainDuration);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (ChallengeTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ChallengeTime);
-    }
-    if (CurDay != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurDay);
-    }
-    if (IsCanSweep != false) {
-      size += 1 + 1;
-    }
-    if (IsNewbeeInit != false) {
-      size += 1 + 1;
-    }
-    if (LastLayerConfID != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastLayerConfID);
-    }
-    if (LayerConfID != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LayerConfID);
-    }
-    size += petIds_.CalculateSize(_repeated_petIds_codec);
-    if (RemainDuration != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RemainDuration);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBClimTower other) {
-    if (other == null) {
-      return;
-    }
-    if (other.ChallengeTime != 0L) {
-      ChallengeTime = other.ChallengeTime;
-    }
-    if (other.CurDay != 0L) {
-      CurDay = other.CurDay;
-    }
-    if (other.IsCanSweep != false) {
-      IsCanSweep = other.IsCanSweep;
-    }
-    if (other.IsNewbeeInit != false) {
-      IsNewbeeInit = other.IsNewbeeInit;
-    }
-    if (other.LastLayerConfID != 0L) {
-      LastLayerConfID = other.LastLayerConfID;
-    }
-    if (other.LayerConfID != 0L) {
-      LayerConfID = other.LayerConfID;
-    }
-    petIds_.Add(other.petIds_);
-    if (other.RemainDuration != 0) {
-      RemainDuration = other.RemainDuration;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          ChallengeTime = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          CurDay = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          IsCanSweep = input.ReadBool();
-          break;
-        }
-        case 32: {
-          IsNewbeeInit = input.ReadBool();
-          break;
-        }
-        case 40: {
-          LastLayerConfID = input.ReadInt64();
-          break;
-        }
-        case 48: {
-          LayerConfID = input.ReadInt64();
-          break;
-        }
-        case 58:
-        case 56: {
-          petIds_.AddEntriesFrom(ref input, _repeated_petIds_codec);
-          break;
-        }
-        case 64: {
-          RemainDuration = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityData>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBDailyActivityData> _parser = new pb::MessageParser<DBDailyActivityData>(() => new DBDailyActivityData());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBDailyActivityData> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[29]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBDailyActivityData() {
-  }
-
-  public DBDailyActivityData(DBDailyActivityData other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBDailyActivityData Clone() {
-    return new DBDailyActivityData(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBDailyActivityData);
-  }
-
-  public bool Equals(DBDailyActivityData other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBDailyActivityData other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBDailyActivityInfo : pb::IMessage<DBDailyActivityInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBDailyActivityInfo> _parser = new pb::MessageParser<DBDailyActivityInfo>(() => new DBDailyActivityInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBDailyActivityInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[30]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBDailyActivityInfo() {
-  }
-
-  public DBDailyActivityInfo(DBDailyActivityInfo other) : this() {
-    activityData_ = other.activityData_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBDailyActivityInfo Clone() {
-    return new DBDailyActivityInfo(this);
-  }
-
-  public const int ActivityDataFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.DBDailyActivityData>.Codec _map_activityData_codec
-      = new pbc::MapField<int, global::Romsg.DBDailyActivityData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBDailyActivityData.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.DBDailyActivityData> activityData_ = new pbc::MapField<int, global::Romsg.DBDailyActivityData>();
-  public pbc::MapField<int, global::Romsg.DBDailyActivityData> ActivityData {
-    get { return activityData_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBDailyActivityInfo);
-  }
-
-  public bool Equals(DBDailyActivityInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!ActivityData.Equals(other.ActivityData)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= ActivityData.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    activityData_.WriteTo(ref output, _map_activityData_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += activityData_.CalculateSize(_map_activityData_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBDailyActivityInfo other) {
-    if (other == null) {
-      return;
-    }
-    activityData_.MergeFrom(other.activityData_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          activityData_.AddEntriesFrom(ref input, _map_activityData_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultData>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBDungeonResultData> _parser = new pb::MessageParser<DBDungeonResultData>(() => new DBDungeonResultData());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBDungeonResultData> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[31]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBDungeonResultData() {
-  }
-
-  public DBDungeonResultData(DBDungeonResultData other) : this() {
-    createTime_ = other.createTime_;
-    dungeonEntryId_ = other.dungeonEntryId_;
-    dungeonId_ = other.dungeonId_;
-    metaData_ = other.metaData_.Clone();
-    resultId_ = other.resultId_;
-    serverId_ = other.serverId_;
-    snapshots_ = other.snapshots_.Clone();
-    winCamp_ = other.winCamp_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBDungeonResultData Clone() {
-    return new DBDungeonResultData(this);
-  }
-
-  public const int CreateTimeFieldNumber = 1;
-  private long createTime_;
-  public long CreateTime {
-    get { return createTime_; }
-    set {
-      createTime_ = value;
-    }
-  }
-
-  public const int DungeonEntryIdFieldNumber = 2;
-  private int dungeonEntryId_;
-  public int DungeonEntryId {
-    get { return dungeonEntryId_; }
-    set {
-      dungeonEntryId_ = value;
-    }
-  }
-
-  public const int DungeonIdFieldNumber = 3;
-  private long dungeonId_;
-  public long DungeonId {
-    get { return dungeonId_; }
-    set {
-      dungeonId_ = value;
-    }
-  }
-
-  public const int MetaDataFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_metaData_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> metaData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MetaData {
-    get { return metaData_; }
-  }
-
-  public const int ResultIdFieldNumber = 5;
-  private string resultId_ = "";
-  public string ResultId {
-    get { return resultId_; }
-    set {
-      resultId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int ServerIdFieldNumber = 6;
-  private int serverId_;
-  public int ServerId {
-    get { return serverId_; }
-    set {
-      serverId_ = value;
-    }
-  }
-
-  public const int SnapshotsFieldNumber = 7;
-  private static readonly pb::FieldCodec<global::Romsg.DungeonSnapshotData> _repeated_snapshots_codec
-      = pb::FieldCodec.ForMessage(58, global::Romsg.DungeonSnapshotData.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DungeonSnapshotData> snapshots_ = new pbc::RepeatedField<global::Romsg.DungeonSnapshotData>();
-  public pbc::RepeatedField<global::Romsg.DungeonSnapshotData> Snapshots {
-    get { return snapshots_; }
-  }
-
-  public const int WinCampFieldNumber = 8;
-  private long winCamp_;
-  public long WinCamp {
-    get { return winCamp_; }
-    set {
-      winCamp_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBDungeonResultData);
-  }
-
-  public bool Equals(DBDungeonResultData other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (CreateTime != other.CreateTime) return false;
-    if (DungeonEntryId != other.DungeonEntryId) return false;
-    if (DungeonId != other.DungeonId) return false;
-    if(!metaData_.Equals(other.metaData_)) return false;
-    if (ResultId != other.ResultId) return false;
-    if (ServerId != other.ServerId) return false;
-    if(!snapshots_.Equals(other.snapshots_)) return false;
-    if (WinCamp != other.WinCamp) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (CreateTime != 0L) hash ^= CreateTime.GetHashCode();
-    if (DungeonEntryId != 0) hash ^= DungeonEntryId.GetHashCode();
-    if (DungeonId != 0L) hash ^= DungeonId.GetHashCode();
-    hash ^= metaData_.GetHashCode();
-    if (ResultId.Length != 0) hash ^= ResultId.GetHashCode();
-    if (ServerId != 0) hash ^= ServerId.GetHashCode();
-    hash ^= snapshots_.GetHashCode();
-    if (WinCamp != 0L) hash ^= WinCamp.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CreateTime != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CreateTime);
-    }
-    if (DungeonEntryId != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(DungeonEntryId);
-    }
-    if (DungeonId != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(DungeonId);
-    }
-    metaData_.WriteTo(ref output, _repeated_metaData_codec);
-    if (ResultId.Length != 0) {
-      output.WriteRawTag(42);
-      output.WriteString(ResultId);
-    }
-    if (ServerId != 0) {
-      output.WriteRawTag(48);
-      output.WriteInt32(ServerId);
-    }
-    snapshots_.WriteTo(ref output, _repeated_snapshots_codec);
-    if (WinCamp != 0L) {
-      output.WriteRawTag(64);
-      output.WriteInt64(WinCamp);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (CreateTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CreateTime);
-    }
-    if (DungeonEntryId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(DungeonEntryId);
-    }
-    if (DungeonId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DungeonId);
-    }
-    size += metaData_.CalculateSize(_repeated_metaData_codec);
-    if (ResultId.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(ResultId);
-    }
-    if (ServerId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ServerId);
-    }
-    size += snapshots_.CalculateSize(_repeated_snapshots_codec);
-    if (WinCamp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(WinCamp);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBDungeonResultData other) {
-    if (other == null) {
-      return;
-    }
-    if (other.CreateTime != 0L) {
-      CreateTime = other.CreateTime;
-    }
-    if (other.DungeonEntryId != 0) {
-      DungeonEntryId = other.DungeonEntryId;
-    }
-    if (other.DungeonId != 0L) {
-      DungeonId = other.DungeonId;
-    }
-    metaData_.Add(other.metaData_);
-    if (other.ResultId.Length != 0) {
-      ResultId = other.ResultId;
-    }
-    if (other.ServerId != 0) {
-      ServerId = other.ServerId;
-    }
-    snapshots_.Add(other.snapshots_);
-    if (other.WinCamp != 0L) {
-      WinCamp = other.WinCamp;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          CreateTime = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          DungeonEntryId = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          DungeonId = input.ReadInt64();
-          break;
-        }
-        case 34:
-        case 32: {
-          metaData_.AddEntriesFrom(ref input, _repeated_metaData_codec);
-          break;
-        }
-        case 42: {
-          ResultId = input.ReadString();
-          break;
-        }
-        case 48: {
-          ServerId = input.ReadInt32();
-          break;
-        }
-        case 58: {
-          snapshots_.AddEntriesFrom(ref input, _repeated_snapshots_codec);
-          break;
-        }
-        case 64: {
-          WinCamp = input.ReadInt64();
+          setUpEmblem_.AddEntriesFrom(ref input, _map_setUpEmblem_codec);
           break;
         }
       }
@@ -2198,7 +490,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
   public static pb::MessageParser<DBEquipCraftInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[32]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[23]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2375,7 +667,7 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
   public static pb::MessageParser<DBEquipInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[33]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[24]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2399,10 +691,10 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
   }
 
   public const int CraftInfoFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_craftInfo_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> craftInfo_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> CraftInfo {
+  private static readonly pbc::MapField<int, global::Romsg.DBEquipCraftInfo>.Codec _map_craftInfo_codec
+      = new pbc::MapField<int, global::Romsg.DBEquipCraftInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBEquipCraftInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.DBEquipCraftInfo> craftInfo_ = new pbc::MapField<int, global::Romsg.DBEquipCraftInfo>();
+  public pbc::MapField<int, global::Romsg.DBEquipCraftInfo> CraftInfo {
     get { return craftInfo_; }
   }
 
@@ -2580,7 +872,7 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
   public static pb::MessageParser<DBEquipPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[34]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[25]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2689,235 +981,6 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBGenre : pb::IMessage<DBGenre>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBGenre> _parser = new pb::MessageParser<DBGenre>(() => new DBGenre());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBGenre> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[35]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBGenre() {
-  }
-
-  public DBGenre(DBGenre other) : this() {
-    currentPlan_ = other.currentPlan_;
-    genreMap_ = other.genreMap_;
-    inited_ = other.inited_;
-    myRecommend_ = other.myRecommend_;
-    otherRecommend_ = other.otherRecommend_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBGenre Clone() {
-    return new DBGenre(this);
-  }
-
-  public const int CurrentPlanFieldNumber = 1;
-  private int currentPlan_;
-  public int CurrentPlan {
-    get { return currentPlan_; }
-    set {
-      currentPlan_ = value;
-    }
-  }
-
-  public const int GenreMapFieldNumber = 2;
-  private long genreMap_;
-  public long GenreMap {
-    get { return genreMap_; }
-    set {
-      genreMap_ = value;
-    }
-  }
-
-  public const int InitedFieldNumber = 3;
-  private bool inited_;
-  public bool Inited {
-    get { return inited_; }
-    set {
-      inited_ = value;
-    }
-  }
-
-  public const int MyRecommendFieldNumber = 4;
-  private long myRecommend_;
-  public long MyRecommend {
-    get { return myRecommend_; }
-    set {
-      myRecommend_ = value;
-    }
-  }
-
-  public const int OtherRecommendFieldNumber = 5;
-  private long otherRecommend_;
-  public long OtherRecommend {
-    get { return otherRecommend_; }
-    set {
-      otherRecommend_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBGenre);
-  }
-
-  public bool Equals(DBGenre other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (CurrentPlan != other.CurrentPlan) return false;
-    if (GenreMap != other.GenreMap) return false;
-    if (Inited != other.Inited) return false;
-    if (MyRecommend != other.MyRecommend) return false;
-    if (OtherRecommend != other.OtherRecommend) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
-    if (GenreMap != 0L) hash ^= GenreMap.GetHashCode();
-    if (Inited != false) hash ^= Inited.GetHashCode();
-    if (MyRecommend != 0L) hash ^= MyRecommend.GetHashCode();
-    if (OtherRecommend != 0L) hash ^= OtherRecommend.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurrentPlan != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(CurrentPlan);
-    }
-    if (GenreMap != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(GenreMap);
-    }
-    if (Inited != false) {
-      output.WriteRawTag(24);
-      output.WriteBool(Inited);
-    }
-    if (MyRecommend != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(MyRecommend);
-    }
-    if (OtherRecommend != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(OtherRecommend);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (CurrentPlan != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
-    }
-    if (GenreMap != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GenreMap);
-    }
-    if (Inited != false) {
-      size += 1 + 1;
-    }
-    if (MyRecommend != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MyRecommend);
-    }
-    if (OtherRecommend != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(OtherRecommend);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBGenre other) {
-    if (other == null) {
-      return;
-    }
-    if (other.CurrentPlan != 0) {
-      CurrentPlan = other.CurrentPlan;
-    }
-    if (other.GenreMap != 0L) {
-      GenreMap = other.GenreMap;
-    }
-    if (other.Inited != false) {
-      Inited = other.Inited;
-    }
-    if (other.MyRecommend != 0L) {
-      MyRecommend = other.MyRecommend;
-    }
-    if (other.OtherRecommend != 0L) {
-      OtherRecommend = other.OtherRecommend;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          CurrentPlan = input.ReadInt32();
-          break;
-        }
-        case 16: {
-          GenreMap = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Inited = input.ReadBool();
-          break;
-        }
-        case 32: {
-          MyRecommend = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          OtherRecommend = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecommendPlan>
     , pb::IBufferMessage
 {
@@ -2926,7 +989,7 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
   public static pb::MessageParser<DBGenreMyRecommendPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[36]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[26]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3017,71 +1080,48 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
+public sealed partial class DBGmtAreaMailInfo : pb::IMessage<DBGmtAreaMailInfo>
     , pb::IBufferMessage
 {
-  private static readonly pb::MessageParser<DBGenrePlan> _parser = new pb::MessageParser<DBGenrePlan>(() => new DBGenrePlan());
+  private static readonly pb::MessageParser<DBGmtAreaMailInfo> _parser = new pb::MessageParser<DBGmtAreaMailInfo>(() => new DBGmtAreaMailInfo());
   private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBGenrePlan> Parser { get { return _parser; } }
+  public static pb::MessageParser<DBGmtAreaMailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[37]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[27]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
     get { return Descriptor; }
   }
 
-  public DBGenrePlan() {
+  public DBGmtAreaMailInfo() {
   }
 
-  public DBGenrePlan(DBGenrePlan other) : this() {
-    power_ = other.power_ != null ? other.power_.Clone() : null;
-    property_ = other.property_.Clone();
+  public DBGmtAreaMailInfo(DBGmtAreaMailInfo other) : this() {
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
-  public DBGenrePlan Clone() {
-    return new DBGenrePlan(this);
-  }
-
-  public const int PowerFieldNumber = 1;
-  private global::Romsg.PowerUnit power_;
-  public global::Romsg.PowerUnit Power {
-    get { return power_; }
-    set {
-      power_ = value;
-    }
-  }
-
-  public const int PropertyFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_property_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> property_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Property {
-    get { return property_; }
+  public DBGmtAreaMailInfo Clone() {
+    return new DBGmtAreaMailInfo(this);
   }
 
   public override bool Equals(object other) {
-    return Equals(other as DBGenrePlan);
+    return Equals(other as DBGmtAreaMailInfo);
   }
 
-  public bool Equals(DBGenrePlan other) {
+  public bool Equals(DBGmtAreaMailInfo other) {
     if (ReferenceEquals(other, null)) {
       return false;
     }
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!object.Equals(Power, other.Power)) return false;
-    if(!property_.Equals(other.property_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (power_ != null) hash ^= Power.GetHashCode();
-    hash ^= property_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -3097,11 +1137,6 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (power_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(Power);
-    }
-    property_.WriteTo(ref output, _repeated_property_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -3109,27 +1144,16 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
 
   public int CalculateSize() {
     int size = 0;
-    if (power_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Power);
-    }
-    size += property_.CalculateSize(_repeated_property_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
     return size;
   }
 
-  public void MergeFrom(DBGenrePlan other) {
+  public void MergeFrom(DBGmtAreaMailInfo other) {
     if (other == null) {
       return;
     }
-    if (other.power_ != null) {
-      if (power_ == null) {
-        Power = new global::Romsg.PowerUnit();
-      }
-      Power.MergeFrom(other.Power);
-    }
-    property_.Add(other.property_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -3148,18 +1172,6 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          if (power_ == null) {
-            Power = new global::Romsg.PowerUnit();
-          }
-          input.ReadMessage(Power);
-          break;
-        }
-        case 18:
-        case 16: {
-          property_.AddEntriesFrom(ref input, _repeated_property_codec);
-          break;
-        }
       }
     }
   }
@@ -3175,7 +1187,7 @@ public sealed partial class DBGmtBroadcastInfo : pb::IMessage<DBGmtBroadcastInfo
   public static pb::MessageParser<DBGmtBroadcastInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[38]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[28]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3274,7 +1286,7 @@ public sealed partial class DBGmtHotfixVersionInfo : pb::IMessage<DBGmtHotfixVer
   public static pb::MessageParser<DBGmtHotfixVersionInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[39]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[29]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3373,7 +1385,7 @@ public sealed partial class DBGmtLeaderBoardInfo : pb::IMessage<DBGmtLeaderBoard
   public static pb::MessageParser<DBGmtLeaderBoardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[40]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[30]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3472,7 +1484,7 @@ public sealed partial class DBGmtPlayerForbidChatInfo : pb::IMessage<DBGmtPlayer
   public static pb::MessageParser<DBGmtPlayerForbidChatInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[41]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[31]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3571,7 +1583,7 @@ public sealed partial class DBGmtPopupImageInfo : pb::IMessage<DBGmtPopupImageIn
   public static pb::MessageParser<DBGmtPopupImageInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[42]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[32]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3670,7 +1682,7 @@ public sealed partial class DBGmtQuestionnaireData : pb::IMessage<DBGmtQuestionn
   public static pb::MessageParser<DBGmtQuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[43]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[33]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3761,105 +1773,6 @@ public sealed partial class DBGmtQuestionnaireData : pb::IMessage<DBGmtQuestionn
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBGmtQuestionnaireInfo : pb::IMessage<DBGmtQuestionnaireInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBGmtQuestionnaireInfo> _parser = new pb::MessageParser<DBGmtQuestionnaireInfo>(() => new DBGmtQuestionnaireInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBGmtQuestionnaireInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[44]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBGmtQuestionnaireInfo() {
-  }
-
-  public DBGmtQuestionnaireInfo(DBGmtQuestionnaireInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBGmtQuestionnaireInfo Clone() {
-    return new DBGmtQuestionnaireInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBGmtQuestionnaireInfo);
-  }
-
-  public bool Equals(DBGmtQuestionnaireInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBGmtQuestionnaireInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBGmtSystemCloseInfo : pb::IMessage<DBGmtSystemCloseInfo>
     , pb::IBufferMessage
 {
@@ -3868,7 +1781,7 @@ public sealed partial class DBGmtSystemCloseInfo : pb::IMessage<DBGmtSystemClose
   public static pb::MessageParser<DBGmtSystemCloseInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[45]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[34]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3959,305 +1872,6 @@ public sealed partial class DBGmtSystemCloseInfo : pb::IMessage<DBGmtSystemClose
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBGrowthClassInfo> _parser = new pb::MessageParser<DBGrowthClassInfo>(() => new DBGrowthClassInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBGrowthClassInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[46]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBGrowthClassInfo() {
-  }
-
-  public DBGrowthClassInfo(DBGrowthClassInfo other) : this() {
-    moduleTaskCompleteNum_ = other.moduleTaskCompleteNum_.Clone();
-    moduleUnlockedStage_ = other.moduleUnlockedStage_.Clone();
-    rankProgress_ = other.rankProgress_;
-    rankReward_ = other.rankReward_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBGrowthClassInfo Clone() {
-    return new DBGrowthClassInfo(this);
-  }
-
-  public const int ModuleTaskCompleteNumFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_moduleTaskCompleteNum_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> moduleTaskCompleteNum_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ModuleTaskCompleteNum {
-    get { return moduleTaskCompleteNum_; }
-  }
-
-  public const int ModuleUnlockedStageFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_moduleUnlockedStage_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> moduleUnlockedStage_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ModuleUnlockedStage {
-    get { return moduleUnlockedStage_; }
-  }
-
-  public const int RankProgressFieldNumber = 3;
-  private int rankProgress_;
-  public int RankProgress {
-    get { return rankProgress_; }
-    set {
-      rankProgress_ = value;
-    }
-  }
-
-  public const int RankRewardFieldNumber = 4;
-  private static readonly pbc::MapField<long, long>.Codec _map_rankReward_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 34);
-  private readonly pbc::MapField<long, long> rankReward_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> RankReward {
-    get { return rankReward_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBGrowthClassInfo);
-  }
-
-  public bool Equals(DBGrowthClassInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!moduleTaskCompleteNum_.Equals(other.moduleTaskCompleteNum_)) return false;
-    if(!moduleUnlockedStage_.Equals(other.moduleUnlockedStage_)) return false;
-    if (RankProgress != other.RankProgress) return false;
-    if (!RankReward.Equals(other.RankReward)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= moduleTaskCompleteNum_.GetHashCode();
-    hash ^= moduleUnlockedStage_.GetHashCode();
-    if (RankProgress != 0) hash ^= RankProgress.GetHashCode();
-    hash ^= RankReward.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    moduleTaskCompleteNum_.WriteTo(ref output, _repeated_moduleTaskCompleteNum_codec);
-    moduleUnlockedStage_.WriteTo(ref output, _repeated_moduleUnlockedStage_codec);
-    if (RankProgress != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(RankProgress);
-    }
-    rankReward_.WriteTo(ref output, _map_rankReward_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += moduleTaskCompleteNum_.CalculateSize(_repeated_moduleTaskCompleteNum_codec);
-    size += moduleUnlockedStage_.CalculateSize(_repeated_moduleUnlockedStage_codec);
-    if (RankProgress != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankProgress);
-    }
-    size += rankReward_.CalculateSize(_map_rankReward_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBGrowthClassInfo other) {
-    if (other == null) {
-      return;
-    }
-    moduleTaskCompleteNum_.Add(other.moduleTaskCompleteNum_);
-    moduleUnlockedStage_.Add(other.moduleUnlockedStage_);
-    if (other.RankProgress != 0) {
-      RankProgress = other.RankProgress;
-    }
-    rankReward_.MergeFrom(other.rankReward_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          moduleTaskCompleteNum_.AddEntriesFrom(ref input, _repeated_moduleTaskCompleteNum_codec);
-          break;
-        }
-        case 18:
-        case 16: {
-          moduleUnlockedStage_.AddEntriesFrom(ref input, _repeated_moduleUnlockedStage_codec);
-          break;
-        }
-        case 24: {
-          RankProgress = input.ReadInt32();
-          break;
-        }
-        case 34: {
-          rankReward_.AddEntriesFrom(ref input, _map_rankReward_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBInsertCardInfo> _parser = new pb::MessageParser<DBInsertCardInfo>(() => new DBInsertCardInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBInsertCardInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[47]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBInsertCardInfo() {
-  }
-
-  public DBInsertCardInfo(DBInsertCardInfo other) : this() {
-    cardSlotInfo_ = other.cardSlotInfo_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBInsertCardInfo Clone() {
-    return new DBInsertCardInfo(this);
-  }
-
-  public const int CardSlotInfoFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_cardSlotInfo_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> cardSlotInfo_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> CardSlotInfo {
-    get { return cardSlotInfo_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBInsertCardInfo);
-  }
-
-  public bool Equals(DBInsertCardInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!cardSlotInfo_.Equals(other.cardSlotInfo_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= cardSlotInfo_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    cardSlotInfo_.WriteTo(ref output, _repeated_cardSlotInfo_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += cardSlotInfo_.CalculateSize(_repeated_cardSlotInfo_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBInsertCardInfo other) {
-    if (other == null) {
-      return;
-    }
-    cardSlotInfo_.Add(other.cardSlotInfo_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          cardSlotInfo_.AddEntriesFrom(ref input, _repeated_cardSlotInfo_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBLeaderBoardLastCloseTime : pb::IMessage<DBLeaderBoardLastCloseTime>
     , pb::IBufferMessage
 {
@@ -4266,7 +1880,7 @@ public sealed partial class DBLeaderBoardLastCloseTime : pb::IMessage<DBLeaderBo
   public static pb::MessageParser<DBLeaderBoardLastCloseTime> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[48]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[35]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4357,885 +1971,6 @@ public sealed partial class DBLeaderBoardLastCloseTime : pb::IMessage<DBLeaderBo
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBLifeJobInfo> _parser = new pb::MessageParser<DBLifeJobInfo>(() => new DBLifeJobInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBLifeJobInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[49]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBLifeJobInfo() {
-  }
-
-  public DBLifeJobInfo(DBLifeJobInfo other) : this() {
-    activeLifejob_ = other.activeLifejob_.Clone();
-    generalCollectionTimesByMap_ = other.generalCollectionTimesByMap_.Clone();
-    lifeJobInfoMap_ = other.lifeJobInfoMap_.Clone();
-    lifeJobUnLockDrop_ = other.lifeJobUnLockDrop_.Clone();
-    magicFoodTimes_ = other.magicFoodTimes_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBLifeJobInfo Clone() {
-    return new DBLifeJobInfo(this);
-  }
-
-  public const int ActiveLifejobFieldNumber = 1;
-  private static readonly pbc::MapField<long, long>.Codec _map_activeLifejob_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<long, long> activeLifejob_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> ActiveLifejob {
-    get { return activeLifejob_; }
-  }
-
-  public const int GeneralCollectionTimesByMapFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_generalCollectionTimesByMap_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> generalCollectionTimesByMap_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> GeneralCollectionTimesByMap {
-    get { return generalCollectionTimesByMap_; }
-  }
-
-  public const int LifeJobInfoMapFieldNumber = 3;
-  private static readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoDetail>.Codec _map_lifeJobInfoMap_codec
-      = new pbc::MapField<long, global::Romsg.DBLifeJobInfoDetail>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBLifeJobInfoDetail.Parser), 26);
-  private readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoDetail> lifeJobInfoMap_ = new pbc::MapField<long, global::Romsg.DBLifeJobInfoDetail>();
-  public pbc::MapField<long, global::Romsg.DBLifeJobInfoDetail> LifeJobInfoMap {
-    get { return lifeJobInfoMap_; }
-  }
-
-  public const int LifeJobUnLockDropFieldNumber = 4;
-  private static readonly pbc::MapField<long, int>.Codec _map_lifeJobUnLockDrop_codec
-      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 34);
-  private readonly pbc::MapField<long, int> lifeJobUnLockDrop_ = new pbc::MapField<long, int>();
-  public pbc::MapField<long, int> LifeJobUnLockDrop {
-    get { return lifeJobUnLockDrop_; }
-  }
-
-  public const int MagicFoodTimesFieldNumber = 5;
-  private static readonly pb::FieldCodec<long> _repeated_magicFoodTimes_codec
-      = pb::FieldCodec.ForInt64(42);
-  private readonly pbc::RepeatedField<long> magicFoodTimes_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MagicFoodTimes {
-    get { return magicFoodTimes_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBLifeJobInfo);
-  }
-
-  public bool Equals(DBLifeJobInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!ActiveLifejob.Equals(other.ActiveLifejob)) return false;
-    if (!GeneralCollectionTimesByMap.Equals(other.GeneralCollectionTimesByMap)) return false;
-    if (!LifeJobInfoMap.Equals(other.LifeJobInfoMap)) return false;
-    if (!LifeJobUnLockDrop.Equals(other.LifeJobUnLockDrop)) return false;
-    if(!magicFoodTimes_.Equals(other.magicFoodTimes_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= ActiveLifejob.GetHashCode();
-    hash ^= GeneralCollectionTimesByMap.GetHashCode();
-    hash ^= LifeJobInfoMap.GetHashCode();
-    hash ^= LifeJobUnLockDrop.GetHashCode();
-    hash ^= magicFoodTimes_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    activeLifejob_.WriteTo(ref output, _map_activeLifejob_codec);
-    generalCollectionTimesByMap_.WriteTo(ref output, _map_generalCollectionTimesByMap_codec);
-    lifeJobInfoMap_.WriteTo(ref output, _map_lifeJobInfoMap_codec);
-    lifeJobUnLockDrop_.WriteTo(ref output, _map_lifeJobUnLockDrop_codec);
-    magicFoodTimes_.WriteTo(ref output, _repeated_magicFoodTimes_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += activeLifejob_.CalculateSize(_map_activeLifejob_codec);
-    size += generalCollectionTimesByMap_.CalculateSize(_map_generalCollectionTimesByMap_codec);
-    size += lifeJobInfoMap_.CalculateSize(_map_lifeJobInfoMap_codec);
-    size += lifeJobUnLockDrop_.CalculateSize(_map_lifeJobUnLockDrop_codec);
-    size += magicFoodTimes_.CalculateSize(_repeated_magicFoodTimes_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBLifeJobInfo other) {
-    if (other == null) {
-      return;
-    }
-    activeLifejob_.MergeFrom(other.activeLifejob_);
-    generalCollectionTimesByMap_.MergeFrom(other.generalCollectionTimesByMap_);
-    lifeJobInfoMap_.MergeFrom(other.lifeJobInfoMap_);
-    lifeJobUnLockDrop_.MergeFrom(other.lifeJobUnLockDrop_);
-    magicFoodTimes_.Add(other.magicFoodTimes_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          activeLifejob_.AddEntriesFrom(ref input, _map_activeLifejob_codec);
-          break;
-        }
-        case 18: {
-          generalCollectionTimesByMap_.AddEntriesFrom(ref input, _map_generalCollectionTimesByMap_codec);
-          break;
-        }
-        case 26: {
-          lifeJobInfoMap_.AddEntriesFrom(ref input, _map_lifeJobInfoMap_codec);
-          break;
-        }
-        case 34: {
-          lifeJobUnLockDrop_.AddEntriesFrom(ref input, _map_lifeJobUnLockDrop_codec);
-          break;
-        }
-        case 42:
-        case 40: {
-          magicFoodTimes_.AddEntriesFrom(ref input, _repeated_magicFoodTimes_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDetail>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBLifeJobInfoDetail> _parser = new pb::MessageParser<DBLifeJobInfoDetail>(() => new DBLifeJobInfoDetail());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBLifeJobInfoDetail> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[50]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBLifeJobInfoDetail() {
-  }
-
-  public DBLifeJobInfoDetail(DBLifeJobInfoDetail other) : this() {
-    buildInfo_ = other.buildInfo_ != null ? other.buildInfo_.Clone() : null;
-    gatherInfo_ = other.gatherInfo_ != null ? other.gatherInfo_.Clone() : null;
-    jobId_ = other.jobId_;
-    titleInfo_ = other.titleInfo_ != null ? other.titleInfo_.Clone() : null;
-    toolsInfo_ = other.toolsInfo_ != null ? other.toolsInfo_.Clone() : null;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBLifeJobInfoDetail Clone() {
-    return new DBLifeJobInfoDetail(this);
-  }
-
-  public const int BuildInfoFieldNumber = 1;
-  private global::Romsg.BuildJobInfo buildInfo_;
-  public global::Romsg.BuildJobInfo BuildInfo {
-    get { return buildInfo_; }
-    set {
-      buildInfo_ = value;
-    }
-  }
-
-  public const int GatherInfoFieldNumber = 2;
-  private global::Romsg.GatherJobInfo gatherInfo_;
-  public global::Romsg.GatherJobInfo GatherInfo {
-    get { return gatherInfo_; }
-    set {
-      gatherInfo_ = value;
-    }
-  }
-
-  public const int JobIdFieldNumber = 3;
-  private long jobId_;
-  public long JobId {
-    get { return jobId_; }
-    set {
-      jobId_ = value;
-    }
-  }
-
-  public const int TitleInfoFieldNumber = 4;
-  private global::Romsg.LifeJobTitleInfo titleInfo_;
-  public global::Romsg.LifeJobTitleInfo TitleInfo {
-    get { return titleInfo_; }
-    set {
-      titleInfo_ = value;
-    }
-  }
-
-  public const int ToolsInfoFieldNumber = 5;
-  private global::Romsg.LifeJobToolsInfo toolsInfo_;
-  public global::Romsg.LifeJobToolsInfo ToolsInfo {
-    get { return toolsInfo_; }
-    set {
-      toolsInfo_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBLifeJobInfoDetail);
-  }
-
-  public bool Equals(DBLifeJobInfoDetail other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(BuildInfo, other.BuildInfo)) return false;
-    if (!object.Equals(GatherInfo, other.GatherInfo)) return false;
-    if (JobId != other.JobId) return false;
-    if (!object.Equals(TitleInfo, other.TitleInfo)) return false;
-    if (!object.Equals(ToolsInfo, other.ToolsInfo)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (buildInfo_ != null) hash ^= BuildInfo.GetHashCode();
-    if (gatherInfo_ != null) hash ^= GatherInfo.GetHashCode();
-    if (JobId != 0L) hash ^= JobId.GetHashCode();
-    if (titleInfo_ != null) hash ^= TitleInfo.GetHashCode();
-    if (toolsInfo_ != null) hash ^= ToolsInfo.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (buildInfo_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(BuildInfo);
-    }
-    if (gatherInfo_ != null) {
-      output.WriteRawTag(18);
-      output.WriteMessage(GatherInfo);
-    }
-    if (JobId != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(JobId);
-    }
-    if (titleInfo_ != null) {
-      output.WriteRawTag(34);
-      output.WriteMessage(TitleInfo);
-    }
-    if (toolsInfo_ != null) {
-      output.WriteRawTag(42);
-      output.WriteMessage(ToolsInfo);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (buildInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BuildInfo);
-    }
-    if (gatherInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(GatherInfo);
-    }
-    if (JobId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobId);
-    }
-    if (titleInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(TitleInfo);
-    }
-    if (toolsInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ToolsInfo);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBLifeJobInfoDetail other) {
-    if (other == null) {
-      return;
-    }
-    if (other.buildInfo_ != null) {
-      if (buildInfo_ == null) {
-        BuildInfo = new global::Romsg.BuildJobInfo();
-      }
-      BuildInfo.MergeFrom(other.BuildInfo);
-    }
-    if (other.gatherInfo_ != null) {
-      if (gatherInfo_ == null) {
-        GatherInfo = new global::Romsg.GatherJobInfo();
-      }
-      GatherInfo.MergeFrom(other.GatherInfo);
-    }
-    if (other.JobId != 0L) {
-      JobId = other.JobId;
-    }
-    if (other.titleInfo_ != null) {
-      if (titleInfo_ == null) {
-        TitleInfo = new global::Romsg.LifeJobTitleInfo();
-      }
-      TitleInfo.MergeFrom(other.TitleInfo);
-    }
-    if (other.toolsInfo_ != null) {
-      if (toolsInfo_ == null) {
-        ToolsInfo = new global::Romsg.LifeJobToolsInfo();
-      }
-      ToolsInfo.MergeFrom(other.ToolsInfo);
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          if (buildInfo_ == null) {
-            BuildInfo = new global::Romsg.BuildJobInfo();
-          }
-          input.ReadMessage(BuildInfo);
-          break;
-        }
-        case 18: {
-          if (gatherInfo_ == null) {
-            GatherInfo = new global::Romsg.GatherJobInfo();
-          }
-          input.ReadMessage(GatherInfo);
-          break;
-        }
-        case 24: {
-          JobId = input.ReadInt64();
-          break;
-        }
-        case 34: {
-          if (titleInfo_ == null) {
-            TitleInfo = new global::Romsg.LifeJobTitleInfo();
-          }
-          input.ReadMessage(TitleInfo);
-          break;
-        }
-        case 42: {
-          if (toolsInfo_ == null) {
-            ToolsInfo = new global::Romsg.LifeJobToolsInfo();
-          }
-          input.ReadMessage(ToolsInfo);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBMultiDungeon : pb::IMessage<DBMultiDungeon>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBMultiDungeon> _parser = new pb::MessageParser<DBMultiDungeon>(() => new DBMultiDungeon());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBMultiDungeon> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[51]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBMultiDungeon() {
-  }
-
-  public DBMultiDungeon(DBMultiDungeon other) : this() {
-    awardInfo_ = other.awardInfo_.Clone();
-    multiDungeonId_ = other.multiDungeonId_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBMultiDungeon Clone() {
-    return new DBMultiDungeon(this);
-  }
-
-  public const int AwardInfoFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DBMultiDungeonAwardInfo> _repeated_awardInfo_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DBMultiDungeonAwardInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBMultiDungeonAwardInfo> awardInfo_ = new pbc::RepeatedField<global::Romsg.DBMultiDungeonAwardInfo>();
-  public pbc::RepeatedField<global::Romsg.DBMultiDungeonAwardInfo> AwardInfo {
-    get { return awardInfo_; }
-  }
-
-  public const int MultiDungeonIdFieldNumber = 2;
-  private int multiDungeonId_;
-  public int MultiDungeonId {
-    get { return multiDungeonId_; }
-    set {
-      multiDungeonId_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBMultiDungeon);
-  }
-
-  public bool Equals(DBMultiDungeon other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!awardInfo_.Equals(other.awardInfo_)) return false;
-    if (MultiDungeonId != other.MultiDungeonId) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= awardInfo_.GetHashCode();
-    if (MultiDungeonId != 0) hash ^= MultiDungeonId.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    awardInfo_.WriteTo(ref output, _repeated_awardInfo_codec);
-    if (MultiDungeonId != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(MultiDungeonId);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += awardInfo_.CalculateSize(_repeated_awardInfo_codec);
-    if (MultiDungeonId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MultiDungeonId);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBMultiDungeon other) {
-    if (other == null) {
-      return;
-    }
-    awardInfo_.Add(other.awardInfo_);
-    if (other.MultiDungeonId != 0) {
-      MultiDungeonId = other.MultiDungeonId;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          awardInfo_.AddEntriesFrom(ref input, _repeated_awardInfo_codec);
-          break;
-        }
-        case 16: {
-          MultiDungeonId = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeonAwardInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBMultiDungeonAwardInfo> _parser = new pb::MessageParser<DBMultiDungeonAwardInfo>(() => new DBMultiDungeonAwardInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBMultiDungeonAwardInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[52]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBMultiDungeonAwardInfo() {
-  }
-
-  public DBMultiDungeonAwardInfo(DBMultiDungeonAwardInfo other) : this() {
-    fastRecord_ = other.fastRecord_;
-    firstPassState_ = other.firstPassState_;
-    honor_ = other.honor_ != null ? other.honor_.Clone() : null;
-    isFirst_ = other.isFirst_;
-    sacredBlessings_ = other.sacredBlessings_ != null ? other.sacredBlessings_.Clone() : null;
-    totalNumber_ = other.totalNumber_;
-    useNumber_ = other.useNumber_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBMultiDungeonAwardInfo Clone() {
-    return new DBMultiDungeonAwardInfo(this);
-  }
-
-  public const int FastRecordFieldNumber = 1;
-  private long fastRecord_;
-  public long FastRecord {
-    get { return fastRecord_; }
-    set {
-      fastRecord_ = value;
-    }
-  }
-
-  public const int FirstPassStateFieldNumber = 2;
-  private global::Romsg.MultiDungeonFirstPassState firstPassState_ = global::Romsg.MultiDungeonFirstPassState.NotPass;
-  public global::Romsg.MultiDungeonFirstPassState FirstPassState {
-    get { return firstPassState_; }
-    set {
-      firstPassState_ = value;
-    }
-  }
-
-  public const int HonorFieldNumber = 3;
-  private global::Romsg.DBMultiDungeonHonor honor_;
-  public global::Romsg.DBMultiDungeonHonor Honor {
-    get { return honor_; }
-    set {
-      honor_ = value;
-    }
-  }
-
-  public const int IsFirstFieldNumber = 4;
-  private int isFirst_;
-  public int IsFirst {
-    get { return isFirst_; }
-    set {
-      isFirst_ = value;
-    }
-  }
-
-  public const int SacredBlessingsFieldNumber = 5;
-  private global::Romsg.DBMultiDungeonSacredBlessings sacredBlessings_;
-  public global::Romsg.DBMultiDungeonSacredBlessings SacredBlessings {
-    get { return sacredBlessings_; }
-    set {
-      sacredBlessings_ = value;
-    }
-  }
-
-  public const int TotalNumberFieldNumber = 6;
-  private int totalNumber_;
-  public int TotalNumber {
-    get { return totalNumber_; }
-    set {
-      totalNumber_ = value;
-    }
-  }
-
-  public const int UseNumberFieldNumber = 7;
-  private int useNumber_;
-  public int UseNumber {
-    get { return useNumber_; }
-    set {
-      useNumber_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBMultiDungeonAwardInfo);
-  }
-
-  public bool Equals(DBMultiDungeonAwardInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (FastRecord != other.FastRecord) return false;
-    if (FirstPassState != other.FirstPassState) return false;
-    if (!object.Equals(Honor, other.Honor)) return false;
-    if (IsFirst != other.IsFirst) return false;
-    if (!object.Equals(SacredBlessings, other.SacredBlessings)) return false;
-    if (TotalNumber != other.TotalNumber) return false;
-    if (UseNumber != other.UseNumber) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (FastRecord != 0L) hash ^= FastRecord.GetHashCode();
-    if (FirstPassState != global::Romsg.MultiDungeonFirstPassState.NotPass) hash ^= FirstPassState.GetHashCode();
-    if (honor_ != null) hash ^= Honor.GetHashCode();
-    if (IsFirst != 0) hash ^= IsFirst.GetHashCode();
-    if (sacredBlessings_ != null) hash ^= SacredBlessings.GetHashCode();
-    if (TotalNumber != 0) hash ^= TotalNumber.GetHashCode();
-    if (UseNumber != 0) hash ^= UseNumber.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (FastRecord != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(FastRecord);
-    }
-    if (FirstPassState != global::Romsg.MultiDungeonFirstPassState.NotPass) {
-      output.WriteRawTag(16);
-      output.WriteEnum((int) FirstPassState);
-    }
-    if (honor_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(Honor);
-    }
-    if (IsFirst != 0) {
-      output.WriteRawTag(32);
-      output.WriteInt32(IsFirst);
-    }
-    if (sacredBlessings_ != null) {
-      output.WriteRawTag(42);
-      output.WriteMessage(SacredBlessings);
-    }
-    if (TotalNumber != 0) {
-      output.WriteRawTag(48);
-      output.WriteInt32(TotalNumber);
-    }
-    if (UseNumber != 0) {
-      output.WriteRawTag(56);
-      output.WriteInt32(UseNumber);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (FastRecord != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(FastRecord);
-    }
-    if (FirstPassState != global::Romsg.MultiDungeonFirstPassState.NotPass) {
-      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) FirstPassState);
-    }
-    if (honor_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Honor);
-    }
-    if (IsFirst != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(IsFirst);
-    }
-    if (sacredBlessings_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(SacredBlessings);
-    }
-    if (TotalNumber != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(TotalNumber);
-    }
-    if (UseNumber != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(UseNumber);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBMultiDungeonAwardInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.FastRecord != 0L) {
-      FastRecord = other.FastRecord;
-    }
-    if (other.FirstPassState != global::Romsg.MultiDungeonFirstPassState.NotPass) {
-      FirstPassState = other.FirstPassState;
-    }
-    if (other.honor_ != null) {
-      if (honor_ == null) {
-        Honor = new global::Romsg.DBMultiDungeonHonor();
-      }
-      Honor.MergeFrom(other.Honor);
-    }
-    if (other.IsFirst != 0) {
-      IsFirst = other.IsFirst;
-    }
-    if (other.sacredBlessings_ != null) {
-      if (sacredBlessings_ == null) {
-        SacredBlessings = new global::Romsg.DBMultiDungeonSacredBlessings();
-      }
-      SacredBlessings.MergeFrom(other.SacredBlessings);
-    }
-    if (other.TotalNumber != 0) {
-      TotalNumber = other.TotalNumber;
-    }
-    if (other.UseNumber != 0) {
-      UseNumber = other.UseNumber;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          FastRecord = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          FirstPassState = (global::Romsg.MultiDungeonFirstPassState) input.ReadEnum();
-          break;
-        }
-        case 26: {
-          if (honor_ == null) {
-            Honor = new global::Romsg.DBMultiDungeonHonor();
-          }
-          input.ReadMessage(Honor);
-          break;
-        }
-        case 32: {
-          IsFirst = input.ReadInt32();
-          break;
-        }
-        case 42: {
-          if (sacredBlessings_ == null) {
-            SacredBlessings = new global::Romsg.DBMultiDungeonSacredBlessings();
-          }
-          input.ReadMessage(SacredBlessings);
-          break;
-        }
-        case 48: {
-          TotalNumber = input.ReadInt32();
-          break;
-        }
-        case 56: {
-          UseNumber = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBMultiDungeonHonor : pb::IMessage<DBMultiDungeonHonor>
     , pb::IBufferMessage
 {
@@ -5244,7 +1979,7 @@ public sealed partial class DBMultiDungeonHonor : pb::IMessage<DBMultiDungeonHon
   public static pb::MessageParser<DBMultiDungeonHonor> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[53]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[36]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5353,194 +2088,6 @@ public sealed partial class DBMultiDungeonHonor : pb::IMessage<DBMultiDungeonHon
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBMultiDungeonInfo> _parser = new pb::MessageParser<DBMultiDungeonInfo>(() => new DBMultiDungeonInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBMultiDungeonInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[54]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBMultiDungeonInfo() {
-  }
-
-  public DBMultiDungeonInfo(DBMultiDungeonInfo other) : this() {
-    dungeonInfo_ = other.dungeonInfo_.Clone();
-    firstSetted_ = other.firstSetted_;
-    jobPosition_ = other.jobPosition_;
-    multiDungeonUnlockIndex_ = other.multiDungeonUnlockIndex_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBMultiDungeonInfo Clone() {
-    return new DBMultiDungeonInfo(this);
-  }
-
-  public const int DungeonInfoFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.DBMultiDungeon>.Codec _map_dungeonInfo_codec
-      = new pbc::MapField<int, global::Romsg.DBMultiDungeon>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBMultiDungeon.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.DBMultiDungeon> dungeonInfo_ = new pbc::MapField<int, global::Romsg.DBMultiDungeon>();
-  public pbc::MapField<int, global::Romsg.DBMultiDungeon> DungeonInfo {
-    get { return dungeonInfo_; }
-  }
-
-  public const int FirstSettedFieldNumber = 2;
-  private bool firstSetted_;
-  public bool FirstSetted {
-    get { return firstSetted_; }
-    set {
-      firstSetted_ = value;
-    }
-  }
-
-  public const int JobPositionFieldNumber = 3;
-  private long jobPosition_;
-  public long JobPosition {
-    get { return jobPosition_; }
-    set {
-      jobPosition_ = value;
-    }
-  }
-
-  public const int MultiDungeonUnlockIndexFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_multiDungeonUnlockIndex_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> multiDungeonUnlockIndex_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MultiDungeonUnlockIndex {
-    get { return multiDungeonUnlockIndex_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBMultiDungeonInfo);
-  }
-
-  public bool Equals(DBMultiDungeonInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!DungeonInfo.Equals(other.DungeonInfo)) return false;
-    if (FirstSetted != other.FirstSetted) return false;
-    if (JobPosition != other.JobPosition) return false;
-    if(!multiDungeonUnlockIndex_.Equals(other.multiDungeonUnlockIndex_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= DungeonInfo.GetHashCode();
-    if (FirstSetted != false) hash ^= FirstSetted.GetHashCode();
-    if (JobPosition != 0L) hash ^= JobPosition.GetHashCode();
-    hash ^= multiDungeonUnlockIndex_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    dungeonInfo_.WriteTo(ref output, _map_dungeonInfo_codec);
-    if (FirstSetted != false) {
-      output.WriteRawTag(16);
-      output.WriteBool(FirstSetted);
-    }
-    if (JobPosition != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(JobPosition);
-    }
-    multiDungeonUnlockIndex_.WriteTo(ref output, _repeated_multiDungeonUnlockIndex_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += dungeonInfo_.CalculateSize(_map_dungeonInfo_codec);
-    if (FirstSetted != false) {
-      size += 1 + 1;
-    }
-    if (JobPosition != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobPosition);
-    }
-    size += multiDungeonUnlockIndex_.CalculateSize(_repeated_multiDungeonUnlockIndex_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBMultiDungeonInfo other) {
-    if (other == null) {
-      return;
-    }
-    dungeonInfo_.MergeFrom(other.dungeonInfo_);
-    if (other.FirstSetted != false) {
-      FirstSetted = other.FirstSetted;
-    }
-    if (other.JobPosition != 0L) {
-      JobPosition = other.JobPosition;
-    }
-    multiDungeonUnlockIndex_.Add(other.multiDungeonUnlockIndex_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          dungeonInfo_.AddEntriesFrom(ref input, _map_dungeonInfo_codec);
-          break;
-        }
-        case 16: {
-          FirstSetted = input.ReadBool();
-          break;
-        }
-        case 24: {
-          JobPosition = input.ReadInt64();
-          break;
-        }
-        case 34:
-        case 32: {
-          multiDungeonUnlockIndex_.AddEntriesFrom(ref input, _repeated_multiDungeonUnlockIndex_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMultiDungeonSacredBlessings>
     , pb::IBufferMessage
 {
@@ -5549,7 +2096,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
   public static pb::MessageParser<DBMultiDungeonSacredBlessings> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[55]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[37]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5562,6 +2109,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
   public DBMultiDungeonSacredBlessings(DBMultiDungeonSacredBlessings other) : this() {
     firstPassTeamLeaderName_ = other.firstPassTeamLeaderName_;
     firstUnlockTime_ = other.firstUnlockTime_;
+    isNeedTip_ = other.isNeedTip_;
     teamLeaderId_ = other.teamLeaderId_;
     unlockSacredBlessingID_ = other.unlockSacredBlessingID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -5589,7 +2137,16 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     }
   }
 
-  public const int TeamLeaderIdFieldNumber = 3;
+  public const int IsNeedTipFieldNumber = 3;
+  private bool isNeedTip_;
+  public bool IsNeedTip {
+    get { return isNeedTip_; }
+    set {
+      isNeedTip_ = value;
+    }
+  }
+
+  public const int TeamLeaderIdFieldNumber = 4;
   private long teamLeaderId_;
   public long TeamLeaderId {
     get { return teamLeaderId_; }
@@ -5598,7 +2155,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     }
   }
 
-  public const int UnlockSacredBlessingIDFieldNumber = 4;
+  public const int UnlockSacredBlessingIDFieldNumber = 5;
   private int unlockSacredBlessingID_;
   public int UnlockSacredBlessingID {
     get { return unlockSacredBlessingID_; }
@@ -5620,6 +2177,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     }
     if (FirstPassTeamLeaderName != other.FirstPassTeamLeaderName) return false;
     if (FirstUnlockTime != other.FirstUnlockTime) return false;
+    if (IsNeedTip != other.IsNeedTip) return false;
     if (TeamLeaderId != other.TeamLeaderId) return false;
     if (UnlockSacredBlessingID != other.UnlockSacredBlessingID) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -5629,6 +2187,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     int hash = 1;
     if (FirstPassTeamLeaderName.Length != 0) hash ^= FirstPassTeamLeaderName.GetHashCode();
     if (FirstUnlockTime != 0L) hash ^= FirstUnlockTime.GetHashCode();
+    if (IsNeedTip != false) hash ^= IsNeedTip.GetHashCode();
     if (TeamLeaderId != 0L) hash ^= TeamLeaderId.GetHashCode();
     if (UnlockSacredBlessingID != 0) hash ^= UnlockSacredBlessingID.GetHashCode();
     if (_unknownFields != null) {
@@ -5654,12 +2213,16 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
       output.WriteRawTag(16);
       output.WriteInt64(FirstUnlockTime);
     }
-    if (TeamLeaderId != 0L) {
+    if (IsNeedTip != false) {
       output.WriteRawTag(24);
+      output.WriteBool(IsNeedTip);
+    }
+    if (TeamLeaderId != 0L) {
+      output.WriteRawTag(32);
       output.WriteInt64(TeamLeaderId);
     }
     if (UnlockSacredBlessingID != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteInt32(UnlockSacredBlessingID);
     }
     if (_unknownFields != null) {
@@ -5674,6 +2237,9 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     }
     if (FirstUnlockTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(FirstUnlockTime);
+    }
+    if (IsNeedTip != false) {
+      size += 1 + 1;
     }
     if (TeamLeaderId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(TeamLeaderId);
@@ -5696,6 +2262,9 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     }
     if (other.FirstUnlockTime != 0L) {
       FirstUnlockTime = other.FirstUnlockTime;
+    }
+    if (other.IsNeedTip != false) {
+      IsNeedTip = other.IsNeedTip;
     }
     if (other.TeamLeaderId != 0L) {
       TeamLeaderId = other.TeamLeaderId;
@@ -5730,440 +2299,15 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
           break;
         }
         case 24: {
-          TeamLeaderId = input.ReadInt64();
+          IsNeedTip = input.ReadBool();
           break;
         }
         case 32: {
+          TeamLeaderId = input.ReadInt64();
+          break;
+        }
+        case 40: {
           UnlockSacredBlessingID = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBNewActivityInfo> _parser = new pb::MessageParser<DBNewActivityInfo>(() => new DBNewActivityInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBNewActivityInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[56]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBNewActivityInfo() {
-  }
-
-  public DBNewActivityInfo(DBNewActivityInfo other) : this() {
-    activityInfo_ = other.activityInfo_.Clone();
-    activityTypeState_ = other.activityTypeState_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBNewActivityInfo Clone() {
-    return new DBNewActivityInfo(this);
-  }
-
-  public const int ActivityInfoFieldNumber = 1;
-  private static readonly pbc::MapField<long, long>.Codec _map_activityInfo_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<long, long> activityInfo_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> ActivityInfo {
-    get { return activityInfo_; }
-  }
-
-  public const int ActivityTypeStateFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_activityTypeState_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> activityTypeState_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> ActivityTypeState {
-    get { return activityTypeState_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBNewActivityInfo);
-  }
-
-  public bool Equals(DBNewActivityInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!ActivityInfo.Equals(other.ActivityInfo)) return false;
-    if (!ActivityTypeState.Equals(other.ActivityTypeState)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= ActivityInfo.GetHashCode();
-    hash ^= ActivityTypeState.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    activityInfo_.WriteTo(ref output, _map_activityInfo_codec);
-    activityTypeState_.WriteTo(ref output, _map_activityTypeState_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += activityInfo_.CalculateSize(_map_activityInfo_codec);
-    size += activityTypeState_.CalculateSize(_map_activityTypeState_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBNewActivityInfo other) {
-    if (other == null) {
-      return;
-    }
-    activityInfo_.MergeFrom(other.activityInfo_);
-    activityTypeState_.MergeFrom(other.activityTypeState_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          activityInfo_.AddEntriesFrom(ref input, _map_activityInfo_codec);
-          break;
-        }
-        case 18: {
-          activityTypeState_.AddEntriesFrom(ref input, _map_activityTypeState_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBOdinStatue : pb::IMessage<DBOdinStatue>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBOdinStatue> _parser = new pb::MessageParser<DBOdinStatue>(() => new DBOdinStatue());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBOdinStatue> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[57]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBOdinStatue() {
-  }
-
-  public DBOdinStatue(DBOdinStatue other) : this() {
-    curExp_ = other.curExp_;
-    curLv_ = other.curLv_;
-    inited_ = other.inited_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBOdinStatue Clone() {
-    return new DBOdinStatue(this);
-  }
-
-  public const int CurExpFieldNumber = 1;
-  private long curExp_;
-  public long CurExp {
-    get { return curExp_; }
-    set {
-      curExp_ = value;
-    }
-  }
-
-  public const int CurLvFieldNumber = 2;
-  private long curLv_;
-  public long CurLv {
-    get { return curLv_; }
-    set {
-      curLv_ = value;
-    }
-  }
-
-  public const int InitedFieldNumber = 3;
-  private int inited_;
-  public int Inited {
-    get { return inited_; }
-    set {
-      inited_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBOdinStatue);
-  }
-
-  public bool Equals(DBOdinStatue other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (CurExp != other.CurExp) return false;
-    if (CurLv != other.CurLv) return false;
-    if (Inited != other.Inited) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (CurExp != 0L) hash ^= CurExp.GetHashCode();
-    if (CurLv != 0L) hash ^= CurLv.GetHashCode();
-    if (Inited != 0) hash ^= Inited.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurExp != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CurExp);
-    }
-    if (CurLv != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(CurLv);
-    }
-    if (Inited != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(Inited);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (CurExp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurExp);
-    }
-    if (CurLv != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurLv);
-    }
-    if (Inited != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Inited);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBOdinStatue other) {
-    if (other == null) {
-      return;
-    }
-    if (other.CurExp != 0L) {
-      CurExp = other.CurExp;
-    }
-    if (other.CurLv != 0L) {
-      CurLv = other.CurLv;
-    }
-    if (other.Inited != 0) {
-      Inited = other.Inited;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          CurExp = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          CurLv = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Inited = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBOnePieceInfo> _parser = new pb::MessageParser<DBOnePieceInfo>(() => new DBOnePieceInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBOnePieceInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[58]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBOnePieceInfo() {
-  }
-
-  public DBOnePieceInfo(DBOnePieceInfo other) : this() {
-    dungeonMinPassTime_ = other.dungeonMinPassTime_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBOnePieceInfo Clone() {
-    return new DBOnePieceInfo(this);
-  }
-
-  public const int DungeonMinPassTimeFieldNumber = 1;
-  private static readonly pbc::MapField<long, long>.Codec _map_dungeonMinPassTime_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<long, long> dungeonMinPassTime_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> DungeonMinPassTime {
-    get { return dungeonMinPassTime_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBOnePieceInfo);
-  }
-
-  public bool Equals(DBOnePieceInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!DungeonMinPassTime.Equals(other.DungeonMinPassTime)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= DungeonMinPassTime.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    dungeonMinPassTime_.WriteTo(ref output, _map_dungeonMinPassTime_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += dungeonMinPassTime_.CalculateSize(_map_dungeonMinPassTime_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBOnePieceInfo other) {
-    if (other == null) {
-      return;
-    }
-    dungeonMinPassTime_.MergeFrom(other.dungeonMinPassTime_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          dungeonMinPassTime_.AddEntriesFrom(ref input, _map_dungeonMinPassTime_codec);
           break;
         }
       }
@@ -6181,7 +2325,7 @@ public sealed partial class DBPackInfo : pb::IMessage<DBPackInfo>
   public static pb::MessageParser<DBPackInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[59]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[38]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6334,130 +2478,96 @@ public sealed partial class DBPackInfo : pb::IMessage<DBPackInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
+public sealed partial class DBSeasonTalentNode : pb::IMessage<DBSeasonTalentNode>
     , pb::IBufferMessage
 {
-  private static readonly pb::MessageParser<DBParagonLevel> _parser = new pb::MessageParser<DBParagonLevel>(() => new DBParagonLevel());
+  private static readonly pb::MessageParser<DBSeasonTalentNode> _parser = new pb::MessageParser<DBSeasonTalentNode>(() => new DBSeasonTalentNode());
   private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBParagonLevel> Parser { get { return _parser; } }
+  public static pb::MessageParser<DBSeasonTalentNode> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[60]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[39]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
     get { return Descriptor; }
   }
 
-  public DBParagonLevel() {
+  public DBSeasonTalentNode() {
   }
 
-  public DBParagonLevel(DBParagonLevel other) : this() {
-    activeGroup_ = other.activeGroup_.Clone();
-    exp_ = other.exp_;
-    extraAdd_ = other.extraAdd_;
-    leftPoints_ = other.leftPoints_;
-    lv_ = other.lv_;
-    lvPower_ = other.lvPower_;
-    runegroup_ = other.runegroup_.Clone();
+  public DBSeasonTalentNode(DBSeasonTalentNode other) : this() {
+    currentLevel_ = other.currentLevel_;
+    isActivated_ = other.isActivated_;
+    level_ = other.level_;
+    talentId_ = other.talentId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
-  public DBParagonLevel Clone() {
-    return new DBParagonLevel(this);
+  public DBSeasonTalentNode Clone() {
+    return new DBSeasonTalentNode(this);
   }
 
-  public const int ActiveGroupFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_activeGroup_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> activeGroup_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ActiveGroup {
-    get { return activeGroup_; }
-  }
-
-  public const int ExpFieldNumber = 2;
-  private long exp_;
-  public long Exp {
-    get { return exp_; }
+  public const int CurrentLevelFieldNumber = 1;
+  private long currentLevel_;
+  public long CurrentLevel {
+    get { return currentLevel_; }
     set {
-      exp_ = value;
+      currentLevel_ = value;
     }
   }
 
-  public const int ExtraAddFieldNumber = 3;
-  private long extraAdd_;
-  public long ExtraAdd {
-    get { return extraAdd_; }
+  public const int IsActivatedFieldNumber = 2;
+  private bool isActivated_;
+  public bool IsActivated {
+    get { return isActivated_; }
     set {
-      extraAdd_ = value;
+      isActivated_ = value;
     }
   }
 
-  public const int LeftPointsFieldNumber = 4;
-  private long leftPoints_;
-  public long LeftPoints {
-    get { return leftPoints_; }
+  public const int LevelFieldNumber = 3;
+  private long level_;
+  public long Level {
+    get { return level_; }
     set {
-      leftPoints_ = value;
+      level_ = value;
     }
   }
 
-  public const int LvFieldNumber = 5;
-  private int lv_;
-  public int Lv {
-    get { return lv_; }
+  public const int TalentIdFieldNumber = 4;
+  private long talentId_;
+  public long TalentId {
+    get { return talentId_; }
     set {
-      lv_ = value;
+      talentId_ = value;
     }
-  }
-
-  public const int LvPowerFieldNumber = 6;
-  private int lvPower_;
-  public int LvPower {
-    get { return lvPower_; }
-    set {
-      lvPower_ = value;
-    }
-  }
-
-  public const int RunegroupFieldNumber = 7;
-  private static readonly pbc::MapField<int, global::Romsg.ParagonLevelRune>.Codec _map_runegroup_codec
-      = new pbc::MapField<int, global::Romsg.ParagonLevelRune>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ParagonLevelRune.Parser), 58);
-  private readonly pbc::MapField<int, global::Romsg.ParagonLevelRune> runegroup_ = new pbc::MapField<int, global::Romsg.ParagonLevelRune>();
-  public pbc::MapField<int, global::Romsg.ParagonLevelRune> Runegroup {
-    get { return runegroup_; }
   }
 
   public override bool Equals(object other) {
-    return Equals(other as DBParagonLevel);
+    return Equals(other as DBSeasonTalentNode);
   }
 
-  public bool Equals(DBParagonLevel other) {
+  public bool Equals(DBSeasonTalentNode other) {
     if (ReferenceEquals(other, null)) {
       return false;
     }
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!activeGroup_.Equals(other.activeGroup_)) return false;
-    if (Exp != other.Exp) return false;
-    if (ExtraAdd != other.ExtraAdd) return false;
-    if (LeftPoints != other.LeftPoints) return false;
-    if (Lv != other.Lv) return false;
-    if (LvPower != other.LvPower) return false;
-    if (!Runegroup.Equals(other.Runegroup)) return false;
+    if (CurrentLevel != other.CurrentLevel) return false;
+    if (IsActivated != other.IsActivated) return false;
+    if (Level != other.Level) return false;
+    if (TalentId != other.TalentId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= activeGroup_.GetHashCode();
-    if (Exp != 0L) hash ^= Exp.GetHashCode();
-    if (ExtraAdd != 0L) hash ^= ExtraAdd.GetHashCode();
-    if (LeftPoints != 0L) hash ^= LeftPoints.GetHashCode();
-    if (Lv != 0) hash ^= Lv.GetHashCode();
-    if (LvPower != 0) hash ^= LvPower.GetHashCode();
-    hash ^= Runegroup.GetHashCode();
+    if (CurrentLevel != 0L) hash ^= CurrentLevel.GetHashCode();
+    if (IsActivated != false) hash ^= IsActivated.GetHashCode();
+    if (Level != 0L) hash ^= Level.GetHashCode();
+    if (TalentId != 0L) hash ^= TalentId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -6473,306 +2583,22 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    activeGroup_.WriteTo(ref output, _repeated_activeGroup_codec);
-    if (Exp != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Exp);
-    }
-    if (ExtraAdd != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(ExtraAdd);
-    }
-    if (LeftPoints != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(LeftPoints);
-    }
-    if (Lv != 0) {
-      output.WriteRawTag(40);
-      output.WriteInt32(Lv);
-    }
-    if (LvPower != 0) {
-      output.WriteRawTag(48);
-      output.WriteInt32(LvPower);
-    }
-    runegroup_.WriteTo(ref output, _map_runegroup_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += activeGroup_.CalculateSize(_repeated_activeGroup_codec);
-    if (Exp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Exp);
-    }
-    if (ExtraAdd != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ExtraAdd);
-    }
-    if (LeftPoints != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LeftPoints);
-    }
-    if (Lv != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Lv);
-    }
-    if (LvPower != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(LvPower);
-    }
-    size += runegroup_.CalculateSize(_map_runegroup_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBParagonLevel other) {
-    if (other == null) {
-      return;
-    }
-    activeGroup_.Add(other.activeGroup_);
-    if (other.Exp != 0L) {
-      Exp = other.Exp;
-    }
-    if (other.ExtraAdd != 0L) {
-      ExtraAdd = other.ExtraAdd;
-    }
-    if (other.LeftPoints != 0L) {
-      LeftPoints = other.LeftPoints;
-    }
-    if (other.Lv != 0) {
-      Lv = other.Lv;
-    }
-    if (other.LvPower != 0) {
-      LvPower = other.LvPower;
-    }
-    runegroup_.MergeFrom(other.runegroup_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          activeGroup_.AddEntriesFrom(ref input, _repeated_activeGroup_codec);
-          break;
-        }
-        case 16: {
-          Exp = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          ExtraAdd = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          LeftPoints = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          Lv = input.ReadInt32();
-          break;
-        }
-        case 48: {
-          LvPower = input.ReadInt32();
-          break;
-        }
-        case 58: {
-          runegroup_.AddEntriesFrom(ref input, _map_runegroup_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBPetInfo> _parser = new pb::MessageParser<DBPetInfo>(() => new DBPetInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBPetInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[61]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBPetInfo() {
-  }
-
-  public DBPetInfo(DBPetInfo other) : this() {
-    currentPlan_ = other.currentPlan_;
-    incubationExp_ = other.incubationExp_;
-    incubationLv_ = other.incubationLv_;
-    incubationSlot_ = other.incubationSlot_.Clone();
-    inited_ = other.inited_;
-    listPet_ = other.listPet_.Clone();
-    onOpenUIRoomLv_ = other.onOpenUIRoomLv_;
-    setupPlans_ = other.setupPlans_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBPetInfo Clone() {
-    return new DBPetInfo(this);
-  }
-
-  public const int CurrentPlanFieldNumber = 1;
-  private int currentPlan_;
-  public int CurrentPlan {
-    get { return currentPlan_; }
-    set {
-      currentPlan_ = value;
-    }
-  }
-
-  public const int IncubationExpFieldNumber = 2;
-  private long incubationExp_;
-  public long IncubationExp {
-    get { return incubationExp_; }
-    set {
-      incubationExp_ = value;
-    }
-  }
-
-  public const int IncubationLvFieldNumber = 3;
-  private int incubationLv_;
-  public int IncubationLv {
-    get { return incubationLv_; }
-    set {
-      incubationLv_ = value;
-    }
-  }
-
-  public const int IncubationSlotFieldNumber = 4;
-  private static readonly pbc::MapField<long, long>.Codec _map_incubationSlot_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 34);
-  private readonly pbc::MapField<long, long> incubationSlot_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> IncubationSlot {
-    get { return incubationSlot_; }
-  }
-
-  public const int InitedFieldNumber = 5;
-  private bool inited_;
-  public bool Inited {
-    get { return inited_; }
-    set {
-      inited_ = value;
-    }
-  }
-
-  public const int ListPetFieldNumber = 6;
-  private static readonly pbc::MapField<int, global::Romsg.PetData>.Codec _map_listPet_codec
-      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 50);
-  private readonly pbc::MapField<int, global::Romsg.PetData> listPet_ = new pbc::MapField<int, global::Romsg.PetData>();
-  public pbc::MapField<int, global::Romsg.PetData> ListPet {
-    get { return listPet_; }
-  }
-
-  public const int OnOpenUIRoomLvFieldNumber = 7;
-  private int onOpenUIRoomLv_;
-  public int OnOpenUIRoomLv {
-    get { return onOpenUIRoomLv_; }
-    set {
-      onOpenUIRoomLv_ = value;
-    }
-  }
-
-  public const int SetupPlansFieldNumber = 8;
-  private static readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec _map_setupPlans_codec
-      = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBPetSetUpPlan.Parser), 66);
-  private readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan> setupPlans_ = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>();
-  public pbc::MapField<int, global::Romsg.DBPetSetUpPlan> SetupPlans {
-    get { return setupPlans_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBPetInfo);
-  }
-
-  public bool Equals(DBPetInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (CurrentPlan != other.CurrentPlan) return false;
-    if (IncubationExp != other.IncubationExp) return false;
-    if (IncubationLv != other.IncubationLv) return false;
-    if (!IncubationSlot.Equals(other.IncubationSlot)) return false;
-    if (Inited != other.Inited) return false;
-    if (!ListPet.Equals(other.ListPet)) return false;
-    if (OnOpenUIRoomLv != other.OnOpenUIRoomLv) return false;
-    if (!SetupPlans.Equals(other.SetupPlans)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
-    if (IncubationExp != 0L) hash ^= IncubationExp.GetHashCode();
-    if (IncubationLv != 0) hash ^= IncubationLv.GetHashCode();
-    hash ^= IncubationSlot.GetHashCode();
-    if (Inited != false) hash ^= Inited.GetHashCode();
-    hash ^= ListPet.GetHashCode();
-    if (OnOpenUIRoomLv != 0) hash ^= OnOpenUIRoomLv.GetHashCode();
-    hash ^= SetupPlans.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurrentPlan != 0) {
+    if (CurrentLevel != 0L) {
       output.WriteRawTag(8);
-      output.WriteInt32(CurrentPlan);
+      output.WriteInt64(CurrentLevel);
     }
-    if (IncubationExp != 0L) {
+    if (IsActivated != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(IncubationExp);
+      output.WriteBool(IsActivated);
     }
-    if (IncubationLv != 0) {
+    if (Level != 0L) {
       output.WriteRawTag(24);
-      output.WriteInt32(IncubationLv);
+      output.WriteInt64(Level);
     }
-    incubationSlot_.WriteTo(ref output, _map_incubationSlot_codec);
-    if (Inited != false) {
-      output.WriteRawTag(40);
-      output.WriteBool(Inited);
+    if (TalentId != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(TalentId);
     }
-    listPet_.WriteTo(ref output, _map_listPet_codec);
-    if (OnOpenUIRoomLv != 0) {
-      output.WriteRawTag(56);
-      output.WriteInt32(OnOpenUIRoomLv);
-    }
-    setupPlans_.WriteTo(ref output, _map_setupPlans_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -6780,52 +2606,40 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (CurrentPlan != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
+    if (CurrentLevel != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurrentLevel);
     }
-    if (IncubationExp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IncubationExp);
-    }
-    if (IncubationLv != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(IncubationLv);
-    }
-    size += incubationSlot_.CalculateSize(_map_incubationSlot_codec);
-    if (Inited != false) {
+    if (IsActivated != false) {
       size += 1 + 1;
     }
-    size += listPet_.CalculateSize(_map_listPet_codec);
-    if (OnOpenUIRoomLv != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(OnOpenUIRoomLv);
+    if (Level != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Level);
     }
-    size += setupPlans_.CalculateSize(_map_setupPlans_codec);
+    if (TalentId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TalentId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
     return size;
   }
 
-  public void MergeFrom(DBPetInfo other) {
+  public void MergeFrom(DBSeasonTalentNode other) {
     if (other == null) {
       return;
     }
-    if (other.CurrentPlan != 0) {
-      CurrentPlan = other.CurrentPlan;
+    if (other.CurrentLevel != 0L) {
+      CurrentLevel = other.CurrentLevel;
     }
-    if (other.IncubationExp != 0L) {
-      IncubationExp = other.IncubationExp;
+    if (other.IsActivated != false) {
+      IsActivated = other.IsActivated;
     }
-    if (other.IncubationLv != 0) {
-      IncubationLv = other.IncubationLv;
+    if (other.Level != 0L) {
+      Level = other.Level;
     }
-    incubationSlot_.MergeFrom(other.incubationSlot_);
-    if (other.Inited != false) {
-      Inited = other.Inited;
+    if (other.TalentId != 0L) {
+      TalentId = other.TalentId;
     }
-    listPet_.MergeFrom(other.listPet_);
-    if (other.OnOpenUIRoomLv != 0) {
-      OnOpenUIRoomLv = other.OnOpenUIRoomLv;
-    }
-    setupPlans_.MergeFrom(other.setupPlans_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -6845,772 +2659,21 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          CurrentPlan = input.ReadInt32();
+          CurrentLevel = input.ReadInt64();
           break;
         }
         case 16: {
-          IncubationExp = input.ReadInt64();
+          IsActivated = input.ReadBool();
           break;
         }
         case 24: {
-          IncubationLv = input.ReadInt32();
-          break;
-        }
-        case 34: {
-          incubationSlot_.AddEntriesFrom(ref input, _map_incubationSlot_codec);
-          break;
-        }
-        case 40: {
-          Inited = input.ReadBool();
-          break;
-        }
-        case 50: {
-          listPet_.AddEntriesFrom(ref input, _map_listPet_codec);
-          break;
-        }
-        case 56: {
-          OnOpenUIRoomLv = input.ReadInt32();
-          break;
-        }
-        case 66: {
-          setupPlans_.AddEntriesFrom(ref input, _map_setupPlans_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBQuestionnaireData : pb::IMessage<DBQuestionnaireData>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBQuestionnaireData> _parser = new pb::MessageParser<DBQuestionnaireData>(() => new DBQuestionnaireData());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBQuestionnaireData> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[62]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBQuestionnaireData() {
-  }
-
-  public DBQuestionnaireData(DBQuestionnaireData other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBQuestionnaireData Clone() {
-    return new DBQuestionnaireData(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBQuestionnaireData);
-  }
-
-  public bool Equals(DBQuestionnaireData other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBQuestionnaireData other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBRestrictInfo : pb::IMessage<DBRestrictInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBRestrictInfo> _parser = new pb::MessageParser<DBRestrictInfo>(() => new DBRestrictInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBRestrictInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[63]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBRestrictInfo() {
-  }
-
-  public DBRestrictInfo(DBRestrictInfo other) : this() {
-    restrictCount_ = other.restrictCount_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBRestrictInfo Clone() {
-    return new DBRestrictInfo(this);
-  }
-
-  public const int RestrictCountFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.RestrictInfo>.Codec _map_restrictCount_codec
-      = new pbc::MapField<int, global::Romsg.RestrictInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.RestrictInfo.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.RestrictInfo> restrictCount_ = new pbc::MapField<int, global::Romsg.RestrictInfo>();
-  public pbc::MapField<int, global::Romsg.RestrictInfo> RestrictCount {
-    get { return restrictCount_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBRestrictInfo);
-  }
-
-  public bool Equals(DBRestrictInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!RestrictCount.Equals(other.RestrictCount)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= RestrictCount.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    restrictCount_.WriteTo(ref output, _map_restrictCount_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += restrictCount_.CalculateSize(_map_restrictCount_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBRestrictInfo other) {
-    if (other == null) {
-      return;
-    }
-    restrictCount_.MergeFrom(other.restrictCount_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          restrictCount_.AddEntriesFrom(ref input, _map_restrictCount_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBRoleAchievementInfo : pb::IMessage<DBRoleAchievementInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBRoleAchievementInfo> _parser = new pb::MessageParser<DBRoleAchievementInfo>(() => new DBRoleAchievementInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBRoleAchievementInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[64]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBRoleAchievementInfo() {
-  }
-
-  public DBRoleAchievementInfo(DBRoleAchievementInfo other) : this() {
-    achievementLevelInfo_ = other.achievementLevelInfo_.Clone();
-    infos_ = other.infos_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBRoleAchievementInfo Clone() {
-    return new DBRoleAchievementInfo(this);
-  }
-
-  public const int AchievementLevelInfoFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_achievementLevelInfo_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> achievementLevelInfo_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> AchievementLevelInfo {
-    get { return achievementLevelInfo_; }
-  }
-
-  public const int InfosFieldNumber = 2;
-  private static readonly pbc::MapField<long, global::Romsg.AchievementInfo>.Codec _map_infos_codec
-      = new pbc::MapField<long, global::Romsg.AchievementInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AchievementInfo.Parser), 18);
-  private readonly pbc::MapField<long, global::Romsg.AchievementInfo> infos_ = new pbc::MapField<long, global::Romsg.AchievementInfo>();
-  public pbc::MapField<long, global::Romsg.AchievementInfo> Infos {
-    get { return infos_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBRoleAchievementInfo);
-  }
-
-  public bool Equals(DBRoleAchievementInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!AchievementLevelInfo.Equals(other.AchievementLevelInfo)) return false;
-    if (!Infos.Equals(other.Infos)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= AchievementLevelInfo.GetHashCode();
-    hash ^= Infos.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    achievementLevelInfo_.WriteTo(ref output, _map_achievementLevelInfo_codec);
-    infos_.WriteTo(ref output, _map_infos_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += achievementLevelInfo_.CalculateSize(_map_achievementLevelInfo_codec);
-    size += infos_.CalculateSize(_map_infos_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBRoleAchievementInfo other) {
-    if (other == null) {
-      return;
-    }
-    achievementLevelInfo_.MergeFrom(other.achievementLevelInfo_);
-    infos_.MergeFrom(other.infos_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          achievementLevelInfo_.AddEntriesFrom(ref input, _map_achievementLevelInfo_codec);
-          break;
-        }
-        case 18: {
-          infos_.AddEntriesFrom(ref input, _map_infos_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBRoleSiegeData : pb::IMessage<DBRoleSiegeData>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBRoleSiegeData> _parser = new pb::MessageParser<DBRoleSiegeData>(() => new DBRoleSiegeData());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBRoleSiegeData> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[65]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBRoleSiegeData() {
-  }
-
-  public DBRoleSiegeData(DBRoleSiegeData other) : this() {
-    fatigueInfo_ = other.fatigueInfo_ != null ? other.fatigueInfo_.Clone() : null;
-    guildValorPoints_ = other.guildValorPoints_.Clone();
-    historyHonor_ = other.historyHonor_ != null ? other.historyHonor_.Clone() : null;
-    honorPoints_ = other.honorPoints_;
-    isRoyalQualification_ = other.isRoyalQualification_;
-    isSeniorQualification_ = other.isSeniorQualification_;
-    valorPoints_ = other.valorPoints_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBRoleSiegeData Clone() {
-    return new DBRoleSiegeData(this);
-  }
-
-  public const int FatigueInfoFieldNumber = 1;
-  private global::Romsg.TerritoryFatigueInfo fatigueInfo_;
-  public global::Romsg.TerritoryFatigueInfo FatigueInfo {
-    get { return fatigueInfo_; }
-    set {
-      fatigueInfo_ = value;
-    }
-  }
-
-  public const int GuildValorPointsFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_guildValorPoints_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> guildValorPoints_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> GuildValorPoints {
-    get { return guildValorPoints_; }
-  }
-
-  public const int HistoryHonorFieldNumber = 3;
-  private global::Romsg.PlayerHonor historyHonor_;
-  public global::Romsg.PlayerHonor HistoryHonor {
-    get { return historyHonor_; }
-    set {
-      historyHonor_ = value;
-    }
-  }
-
-  public const int HonorPointsFieldNumber = 4;
-  private long honorPoints_;
-  public long HonorPoints {
-    get { return honorPoints_; }
-    set {
-      honorPoints_ = value;
-    }
-  }
-
-  public const int IsRoyalQualificationFieldNumber = 5;
-  private bool isRoyalQualification_;
-  public bool IsRoyalQualification {
-    get { return isRoyalQualification_; }
-    set {
-      isRoyalQualification_ = value;
-    }
-  }
-
-  public const int IsSeniorQualificationFieldNumber = 6;
-  private bool isSeniorQualification_;
-  public bool IsSeniorQualification {
-    get { return isSeniorQualification_; }
-    set {
-      isSeniorQualification_ = value;
-    }
-  }
-
-  public const int ValorPointsFieldNumber = 7;
-  private long valorPoints_;
-  public long ValorPoints {
-    get { return valorPoints_; }
-    set {
-      valorPoints_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBRoleSiegeData);
-  }
-
-  public bool Equals(DBRoleSiegeData other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(FatigueInfo, other.FatigueInfo)) return false;
-    if (!GuildValorPoints.Equals(other.GuildValorPoints)) return false;
-    if (!object.Equals(HistoryHonor, other.HistoryHonor)) return false;
-    if (HonorPoints != other.HonorPoints) return false;
-    if (IsRoyalQualification != other.IsRoyalQualification) return false;
-    if (IsSeniorQualification != other.IsSeniorQualification) return false;
-    if (ValorPoints != other.ValorPoints) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (fatigueInfo_ != null) hash ^= FatigueInfo.GetHashCode();
-    hash ^= GuildValorPoints.GetHashCode();
-    if (historyHonor_ != null) hash ^= HistoryHonor.GetHashCode();
-    if (HonorPoints != 0L) hash ^= HonorPoints.GetHashCode();
-    if (IsRoyalQualification != false) hash ^= IsRoyalQualification.GetHashCode();
-    if (IsSeniorQualification != false) hash ^= IsSeniorQualification.GetHashCode();
-    if (ValorPoints != 0L) hash ^= ValorPoints.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (fatigueInfo_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(FatigueInfo);
-    }
-    guildValorPoints_.WriteTo(ref output, _map_guildValorPoints_codec);
-    if (historyHonor_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(HistoryHonor);
-    }
-    if (HonorPoints != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(HonorPoints);
-    }
-    if (IsRoyalQualification != false) {
-      output.WriteRawTag(40);
-      output.WriteBool(IsRoyalQualification);
-    }
-    if (IsSeniorQualification != false) {
-      output.WriteRawTag(48);
-      output.WriteBool(IsSeniorQualification);
-    }
-    if (ValorPoints != 0L) {
-      output.WriteRawTag(56);
-      output.WriteInt64(ValorPoints);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (fatigueInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(FatigueInfo);
-    }
-    size += guildValorPoints_.CalculateSize(_map_guildValorPoints_codec);
-    if (historyHonor_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(HistoryHonor);
-    }
-    if (HonorPoints != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HonorPoints);
-    }
-    if (IsRoyalQualification != false) {
-      size += 1 + 1;
-    }
-    if (IsSeniorQualification != false) {
-      size += 1 + 1;
-    }
-    if (ValorPoints != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ValorPoints);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBRoleSiegeData other) {
-    if (other == null) {
-      return;
-    }
-    if (other.fatigueInfo_ != null) {
-      if (fatigueInfo_ == null) {
-        FatigueInfo = new global::Romsg.TerritoryFatigueInfo();
-      }
-      FatigueInfo.MergeFrom(other.FatigueInfo);
-    }
-    guildValorPoints_.MergeFrom(other.guildValorPoints_);
-    if (other.historyHonor_ != null) {
-      if (historyHonor_ == null) {
-        HistoryHonor = new global::Romsg.PlayerHonor();
-      }
-      HistoryHonor.MergeFrom(other.HistoryHonor);
-    }
-    if (other.HonorPoints != 0L) {
-      HonorPoints = other.HonorPoints;
-    }
-    if (other.IsRoyalQualification != false) {
-      IsRoyalQualification = other.IsRoyalQualification;
-    }
-    if (other.IsSeniorQualification != false) {
-      IsSeniorQualification = other.IsSeniorQualification;
-    }
-    if (other.ValorPoints != 0L) {
-      ValorPoints = other.ValorPoints;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          if (fatigueInfo_ == null) {
-            FatigueInfo = new global::Romsg.TerritoryFatigueInfo();
-          }
-          input.ReadMessage(FatigueInfo);
-          break;
-        }
-        case 18: {
-          guildValorPoints_.AddEntriesFrom(ref input, _map_guildValorPoints_codec);
-          break;
-        }
-        case 26: {
-          if (historyHonor_ == null) {
-            HistoryHonor = new global::Romsg.PlayerHonor();
-          }
-          input.ReadMessage(HistoryHonor);
+          Level = input.ReadInt64();
           break;
         }
         case 32: {
-          HonorPoints = input.ReadInt64();
+          TalentId = input.ReadInt64();
           break;
         }
-        case 40: {
-          IsRoyalQualification = input.ReadBool();
-          break;
-        }
-        case 48: {
-          IsSeniorQualification = input.ReadBool();
-          break;
-        }
-        case 56: {
-          ValorPoints = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBSceneInfo : pb::IMessage<DBSceneInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBSceneInfo> _parser = new pb::MessageParser<DBSceneInfo>(() => new DBSceneInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBSceneInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[66]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBSceneInfo() {
-  }
-
-  public DBSceneInfo(DBSceneInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBSceneInfo Clone() {
-    return new DBSceneInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBSceneInfo);
-  }
-
-  public bool Equals(DBSceneInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBSceneInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
       }
     }
   }
@@ -7626,7 +2689,7 @@ public sealed partial class DBServerInfo : pb::IMessage<DBServerInfo>
   public static pb::MessageParser<DBServerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[67]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[40]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7717,561 +2780,6 @@ public sealed partial class DBServerInfo : pb::IMessage<DBServerInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBShopInfo> _parser = new pb::MessageParser<DBShopInfo>(() => new DBShopInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBShopInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[68]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBShopInfo() {
-  }
-
-  public DBShopInfo(DBShopInfo other) : this() {
-    collectCommodities_ = other.collectCommodities_.Clone();
-    commodityBuyTimes_ = other.commodityBuyTimes_.Clone();
-    shoppingCartProtocolVersion_ = other.shoppingCartProtocolVersion_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBShopInfo Clone() {
-    return new DBShopInfo(this);
-  }
-
-  public const int CollectCommoditiesFieldNumber = 1;
-  private static readonly pb::FieldCodec<bool> _repeated_collectCommodities_codec
-      = pb::FieldCodec.ForBool(10);
-  private readonly pbc::RepeatedField<bool> collectCommodities_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> CollectCommodities {
-    get { return collectCommodities_; }
-  }
-
-  public const int CommodityBuyTimesFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_commodityBuyTimes_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> commodityBuyTimes_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> CommodityBuyTimes {
-    get { return commodityBuyTimes_; }
-  }
-
-  public const int ShoppingCartProtocolVersionFieldNumber = 3;
-  private int shoppingCartProtocolVersion_;
-  public int ShoppingCartProtocolVersion {
-    get { return shoppingCartProtocolVersion_; }
-    set {
-      shoppingCartProtocolVersion_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBShopInfo);
-  }
-
-  public bool Equals(DBShopInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!collectCommodities_.Equals(other.collectCommodities_)) return false;
-    if(!commodityBuyTimes_.Equals(other.commodityBuyTimes_)) return false;
-    if (ShoppingCartProtocolVersion != other.ShoppingCartProtocolVersion) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= collectCommodities_.GetHashCode();
-    hash ^= commodityBuyTimes_.GetHashCode();
-    if (ShoppingCartProtocolVersion != 0) hash ^= ShoppingCartProtocolVersion.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    collectCommodities_.WriteTo(ref output, _repeated_collectCommodities_codec);
-    commodityBuyTimes_.WriteTo(ref output, _repeated_commodityBuyTimes_codec);
-    if (ShoppingCartProtocolVersion != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(ShoppingCartProtocolVersion);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += collectCommodities_.CalculateSize(_repeated_collectCommodities_codec);
-    size += commodityBuyTimes_.CalculateSize(_repeated_commodityBuyTimes_codec);
-    if (ShoppingCartProtocolVersion != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ShoppingCartProtocolVersion);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBShopInfo other) {
-    if (other == null) {
-      return;
-    }
-    collectCommodities_.Add(other.collectCommodities_);
-    commodityBuyTimes_.Add(other.commodityBuyTimes_);
-    if (other.ShoppingCartProtocolVersion != 0) {
-      ShoppingCartProtocolVersion = other.ShoppingCartProtocolVersion;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          collectCommodities_.AddEntriesFrom(ref input, _repeated_collectCommodities_codec);
-          break;
-        }
-        case 18:
-        case 16: {
-          commodityBuyTimes_.AddEntriesFrom(ref input, _repeated_commodityBuyTimes_codec);
-          break;
-        }
-        case 24: {
-          ShoppingCartProtocolVersion = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBSlotItemInfo> _parser = new pb::MessageParser<DBSlotItemInfo>(() => new DBSlotItemInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBSlotItemInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[69]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBSlotItemInfo() {
-  }
-
-  public DBSlotItemInfo(DBSlotItemInfo other) : this() {
-    itemBindInfo_ = other.itemBindInfo_;
-    itemId_ = other.itemId_;
-    starLevel_ = other.starLevel_;
-    treasured_ = other.treasured_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBSlotItemInfo Clone() {
-    return new DBSlotItemInfo(this);
-  }
-
-  public const int ItemBindInfoFieldNumber = 1;
-  private long itemBindInfo_;
-  public long ItemBindInfo {
-    get { return itemBindInfo_; }
-    set {
-      itemBindInfo_ = value;
-    }
-  }
-
-  public const int ItemIdFieldNumber = 2;
-  private int itemId_;
-  public int ItemId {
-    get { return itemId_; }
-    set {
-      itemId_ = value;
-    }
-  }
-
-  public const int StarLevelFieldNumber = 3;
-  private long starLevel_;
-  public long StarLevel {
-    get { return starLevel_; }
-    set {
-      starLevel_ = value;
-    }
-  }
-
-  public const int TreasuredFieldNumber = 4;
-  private long treasured_;
-  public long Treasured {
-    get { return treasured_; }
-    set {
-      treasured_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBSlotItemInfo);
-  }
-
-  public bool Equals(DBSlotItemInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (ItemBindInfo != other.ItemBindInfo) return false;
-    if (ItemId != other.ItemId) return false;
-    if (StarLevel != other.StarLevel) return false;
-    if (Treasured != other.Treasured) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (ItemBindInfo != 0L) hash ^= ItemBindInfo.GetHashCode();
-    if (ItemId != 0) hash ^= ItemId.GetHashCode();
-    if (StarLevel != 0L) hash ^= StarLevel.GetHashCode();
-    if (Treasured != 0L) hash ^= Treasured.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ItemBindInfo != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(ItemBindInfo);
-    }
-    if (ItemId != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(ItemId);
-    }
-    if (StarLevel != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(StarLevel);
-    }
-    if (Treasured != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(Treasured);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (ItemBindInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ItemBindInfo);
-    }
-    if (ItemId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ItemId);
-    }
-    if (StarLevel != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StarLevel);
-    }
-    if (Treasured != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Treasured);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBSlotItemInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.ItemBindInfo != 0L) {
-      ItemBindInfo = other.ItemBindInfo;
-    }
-    if (other.ItemId != 0) {
-      ItemId = other.ItemId;
-    }
-    if (other.StarLevel != 0L) {
-      StarLevel = other.StarLevel;
-    }
-    if (other.Treasured != 0L) {
-      Treasured = other.Treasured;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          ItemBindInfo = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          ItemId = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          StarLevel = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          Treasured = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBStallsInfo> _parser = new pb::MessageParser<DBStallsInfo>(() => new DBStallsInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBStallsInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[70]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBStallsInfo() {
-  }
-
-  public DBStallsInfo(DBStallsInfo other) : this() {
-    curTax_ = other.curTax_ != null ? other.curTax_.Clone() : null;
-    needNotify_ = other.needNotify_;
-    weekMoney_ = other.weekMoney_ != null ? other.weekMoney_.Clone() : null;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBStallsInfo Clone() {
-    return new DBStallsInfo(this);
-  }
-
-  public const int CurTaxFieldNumber = 1;
-  private global::Romsg.LongLongPair curTax_;
-  public global::Romsg.LongLongPair CurTax {
-    get { return curTax_; }
-    set {
-      curTax_ = value;
-    }
-  }
-
-  public const int NeedNotifyFieldNumber = 2;
-  private bool needNotify_;
-  public bool NeedNotify {
-    get { return needNotify_; }
-    set {
-      needNotify_ = value;
-    }
-  }
-
-  public const int WeekMoneyFieldNumber = 3;
-  private global::Romsg.LongLongPair weekMoney_;
-  public global::Romsg.LongLongPair WeekMoney {
-    get { return weekMoney_; }
-    set {
-      weekMoney_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBStallsInfo);
-  }
-
-  public bool Equals(DBStallsInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(CurTax, other.CurTax)) return false;
-    if (NeedNotify != other.NeedNotify) return false;
-    if (!object.Equals(WeekMoney, other.WeekMoney)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (curTax_ != null) hash ^= CurTax.GetHashCode();
-    if (NeedNotify != false) hash ^= NeedNotify.GetHashCode();
-    if (weekMoney_ != null) hash ^= WeekMoney.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (curTax_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(CurTax);
-    }
-    if (NeedNotify != false) {
-      output.WriteRawTag(16);
-      output.WriteBool(NeedNotify);
-    }
-    if (weekMoney_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(WeekMoney);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (curTax_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CurTax);
-    }
-    if (NeedNotify != false) {
-      size += 1 + 1;
-    }
-    if (weekMoney_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(WeekMoney);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBStallsInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.curTax_ != null) {
-      if (curTax_ == null) {
-        CurTax = new global::Romsg.LongLongPair();
-      }
-      CurTax.MergeFrom(other.CurTax);
-    }
-    if (other.NeedNotify != false) {
-      NeedNotify = other.NeedNotify;
-    }
-    if (other.weekMoney_ != null) {
-      if (weekMoney_ == null) {
-        WeekMoney = new global::Romsg.LongLongPair();
-      }
-      WeekMoney.MergeFrom(other.WeekMoney);
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          if (curTax_ == null) {
-            CurTax = new global::Romsg.LongLongPair();
-          }
-          input.ReadMessage(CurTax);
-          break;
-        }
-        case 16: {
-          NeedNotify = input.ReadBool();
-          break;
-        }
-        case 26: {
-          if (weekMoney_ == null) {
-            WeekMoney = new global::Romsg.LongLongPair();
-          }
-          input.ReadMessage(WeekMoney);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBStoragePack : pb::IMessage<DBStoragePack>
     , pb::IBufferMessage
 {
@@ -8280,7 +2788,7 @@ public sealed partial class DBStoragePack : pb::IMessage<DBStoragePack>
   public static pb::MessageParser<DBStoragePack> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[71]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[41]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8300,10 +2808,10 @@ public sealed partial class DBStoragePack : pb::IMessage<DBStoragePack>
   }
 
   public const int CardInfoFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_cardInfo_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> cardInfo_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> CardInfo {
+  private static readonly pbc::MapField<int, global::Romsg.DBStoragePackCardInfo>.Codec _map_cardInfo_codec
+      = new pbc::MapField<int, global::Romsg.DBStoragePackCardInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBStoragePackCardInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.DBStoragePackCardInfo> cardInfo_ = new pbc::MapField<int, global::Romsg.DBStoragePackCardInfo>();
+  public pbc::MapField<int, global::Romsg.DBStoragePackCardInfo> CardInfo {
     get { return cardInfo_; }
   }
 
@@ -8397,7 +2905,7 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
   public static pb::MessageParser<DBStoragePackCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[72]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[42]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8488,292 +2996,6 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBStoragePlanInfo> _parser = new pb::MessageParser<DBStoragePlanInfo>(() => new DBStoragePlanInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBStoragePlanInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[73]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBStoragePlanInfo() {
-  }
-
-  public DBStoragePlanInfo(DBStoragePlanInfo other) : this() {
-    cardInfo_ = other.cardInfo_.Clone();
-    planName_ = other.planName_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBStoragePlanInfo Clone() {
-    return new DBStoragePlanInfo(this);
-  }
-
-  public const int CardInfoFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DBInsertCardInfo> _repeated_cardInfo_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DBInsertCardInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBInsertCardInfo> cardInfo_ = new pbc::RepeatedField<global::Romsg.DBInsertCardInfo>();
-  public pbc::RepeatedField<global::Romsg.DBInsertCardInfo> CardInfo {
-    get { return cardInfo_; }
-  }
-
-  public const int PlanNameFieldNumber = 2;
-  private string planName_ = "";
-  public string PlanName {
-    get { return planName_; }
-    set {
-      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBStoragePlanInfo);
-  }
-
-  public bool Equals(DBStoragePlanInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!cardInfo_.Equals(other.cardInfo_)) return false;
-    if (PlanName != other.PlanName) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= cardInfo_.GetHashCode();
-    if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    cardInfo_.WriteTo(ref output, _repeated_cardInfo_codec);
-    if (PlanName.Length != 0) {
-      output.WriteRawTag(18);
-      output.WriteString(PlanName);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += cardInfo_.CalculateSize(_repeated_cardInfo_codec);
-    if (PlanName.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBStoragePlanInfo other) {
-    if (other == null) {
-      return;
-    }
-    cardInfo_.Add(other.cardInfo_);
-    if (other.PlanName.Length != 0) {
-      PlanName = other.PlanName;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          cardInfo_.AddEntriesFrom(ref input, _repeated_cardInfo_codec);
-          break;
-        }
-        case 18: {
-          PlanName = input.ReadString();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBTaskInfo> _parser = new pb::MessageParser<DBTaskInfo>(() => new DBTaskInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBTaskInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[74]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBTaskInfo() {
-  }
-
-  public DBTaskInfo(DBTaskInfo other) : this() {
-    completeTaskNum_ = other.completeTaskNum_;
-    infos_ = other.infos_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBTaskInfo Clone() {
-    return new DBTaskInfo(this);
-  }
-
-  public const int CompleteTaskNumFieldNumber = 1;
-  private long completeTaskNum_;
-  public long CompleteTaskNum {
-    get { return completeTaskNum_; }
-    set {
-      completeTaskNum_ = value;
-    }
-  }
-
-  public const int InfosFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_infos_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> infos_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> Infos {
-    get { return infos_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBTaskInfo);
-  }
-
-  public bool Equals(DBTaskInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (CompleteTaskNum != other.CompleteTaskNum) return false;
-    if (!Infos.Equals(other.Infos)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (CompleteTaskNum != 0L) hash ^= CompleteTaskNum.GetHashCode();
-    hash ^= Infos.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CompleteTaskNum != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CompleteTaskNum);
-    }
-    infos_.WriteTo(ref output, _map_infos_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (CompleteTaskNum != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTaskNum);
-    }
-    size += infos_.CalculateSize(_map_infos_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBTaskInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.CompleteTaskNum != 0L) {
-      CompleteTaskNum = other.CompleteTaskNum;
-    }
-    infos_.MergeFrom(other.infos_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          CompleteTaskNum = input.ReadInt64();
-          break;
-        }
-        case 18: {
-          infos_.AddEntriesFrom(ref input, _map_infos_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBTest_Layer2 : pb::IMessage<DBTest_Layer2>
     , pb::IBufferMessage
 {
@@ -8782,7 +3004,7 @@ public sealed partial class DBTest_Layer2 : pb::IMessage<DBTest_Layer2>
   public static pb::MessageParser<DBTest_Layer2> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[75]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[43]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8881,7 +3103,7 @@ public sealed partial class DBTest_Node : pb::IMessage<DBTest_Node>
   public static pb::MessageParser<DBTest_Node> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[76]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[44]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8972,209 +3194,6 @@ public sealed partial class DBTest_Node : pb::IMessage<DBTest_Node>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBTreasureInfo : pb::IMessage<DBTreasureInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBTreasureInfo> _parser = new pb::MessageParser<DBTreasureInfo>(() => new DBTreasureInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBTreasureInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[77]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBTreasureInfo() {
-  }
-
-  public DBTreasureInfo(DBTreasureInfo other) : this() {
-    eventId_ = other.eventId_;
-    groupId_ = other.groupId_;
-    itemId_ = other.itemId_;
-    pointId_ = other.pointId_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBTreasureInfo Clone() {
-    return new DBTreasureInfo(this);
-  }
-
-  public const int EventIdFieldNumber = 1;
-  private long eventId_;
-  public long EventId {
-    get { return eventId_; }
-    set {
-      eventId_ = value;
-    }
-  }
-
-  public const int GroupIdFieldNumber = 2;
-  private long groupId_;
-  public long GroupId {
-    get { return groupId_; }
-    set {
-      groupId_ = value;
-    }
-  }
-
-  public const int ItemIdFieldNumber = 3;
-  private long itemId_;
-  public long ItemId {
-    get { return itemId_; }
-    set {
-      itemId_ = value;
-    }
-  }
-
-  public const int PointIdFieldNumber = 4;
-  private long pointId_;
-  public long PointId {
-    get { return pointId_; }
-    set {
-      pointId_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBTreasureInfo);
-  }
-
-  public bool Equals(DBTreasureInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (EventId != other.EventId) return false;
-    if (GroupId != other.GroupId) return false;
-    if (ItemId != other.ItemId) return false;
-    if (PointId != other.PointId) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (EventId != 0L) hash ^= EventId.GetHashCode();
-    if (GroupId != 0L) hash ^= GroupId.GetHashCode();
-    if (ItemId != 0L) hash ^= ItemId.GetHashCode();
-    if (PointId != 0L) hash ^= PointId.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EventId != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(EventId);
-    }
-    if (GroupId != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(GroupId);
-    }
-    if (ItemId != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(ItemId);
-    }
-    if (PointId != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(PointId);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (EventId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EventId);
-    }
-    if (GroupId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GroupId);
-    }
-    if (ItemId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ItemId);
-    }
-    if (PointId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PointId);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBTreasureInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.EventId != 0L) {
-      EventId = other.EventId;
-    }
-    if (other.GroupId != 0L) {
-      GroupId = other.GroupId;
-    }
-    if (other.ItemId != 0L) {
-      ItemId = other.ItemId;
-    }
-    if (other.PointId != 0L) {
-      PointId = other.PointId;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          EventId = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          GroupId = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          ItemId = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          PointId = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
     , pb::IBufferMessage
 {
@@ -9183,7 +3202,7 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
   public static pb::MessageParser<DBUserGenreData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[78]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[45]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9495,105 +3514,6 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBWizardInfo : pb::IMessage<DBWizardInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBWizardInfo> _parser = new pb::MessageParser<DBWizardInfo>(() => new DBWizardInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBWizardInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[79]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBWizardInfo() {
-  }
-
-  public DBWizardInfo(DBWizardInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBWizardInfo Clone() {
-    return new DBWizardInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBWizardInfo);
-  }
-
-  public bool Equals(DBWizardInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBWizardInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class EditorBaseUI : pb::IMessage<EditorBaseUI>
     , pb::IBufferMessage
 {
@@ -9602,7 +3522,7 @@ public sealed partial class EditorBaseUI : pb::IMessage<EditorBaseUI>
   public static pb::MessageParser<EditorBaseUI> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[80]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[46]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9693,105 +3613,6 @@ public sealed partial class EditorBaseUI : pb::IMessage<EditorBaseUI>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GatherJobInfo> _parser = new pb::MessageParser<GatherJobInfo>(() => new GatherJobInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GatherJobInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[81]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GatherJobInfo() {
-  }
-
-  public GatherJobInfo(GatherJobInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GatherJobInfo Clone() {
-    return new GatherJobInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GatherJobInfo);
-  }
-
-  public bool Equals(GatherJobInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GatherJobInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class ItemControlServerInfo : pb::IMessage<ItemControlServerInfo>
     , pb::IBufferMessage
 {
@@ -9800,7 +3621,7 @@ public sealed partial class ItemControlServerInfo : pb::IMessage<ItemControlServ
   public static pb::MessageParser<ItemControlServerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[82]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[47]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9891,262 +3712,6 @@ public sealed partial class ItemControlServerInfo : pb::IMessage<ItemControlServ
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class LifeJobToolsInfo : pb::IMessage<LifeJobToolsInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<LifeJobToolsInfo> _parser = new pb::MessageParser<LifeJobToolsInfo>(() => new LifeJobToolsInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<LifeJobToolsInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[83]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public LifeJobToolsInfo() {
-  }
-
-  public LifeJobToolsInfo(LifeJobToolsInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public LifeJobToolsInfo Clone() {
-    return new LifeJobToolsInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as LifeJobToolsInfo);
-  }
-
-  public bool Equals(LifeJobToolsInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(LifeJobToolsInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ParagonLevelRune> _parser = new pb::MessageParser<ParagonLevelRune>(() => new ParagonLevelRune());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ParagonLevelRune> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[84]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ParagonLevelRune() {
-  }
-
-  public ParagonLevelRune(ParagonLevelRune other) : this() {
-    points_ = other.points_;
-    rune_ = other.rune_ != null ? other.rune_.Clone() : null;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ParagonLevelRune Clone() {
-    return new ParagonLevelRune(this);
-  }
-
-  public const int PointsFieldNumber = 1;
-  private long points_;
-  public long Points {
-    get { return points_; }
-    set {
-      points_ = value;
-    }
-  }
-
-  public const int RuneFieldNumber = 2;
-  private global::Romsg.ItemBaseInfo rune_;
-  public global::Romsg.ItemBaseInfo Rune {
-    get { return rune_; }
-    set {
-      rune_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ParagonLevelRune);
-  }
-
-  public bool Equals(ParagonLevelRune other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Points != other.Points) return false;
-    if (!object.Equals(Rune, other.Rune)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Points != 0L) hash ^= Points.GetHashCode();
-    if (rune_ != null) hash ^= Rune.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Points != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Points);
-    }
-    if (rune_ != null) {
-      output.WriteRawTag(18);
-      output.WriteMessage(Rune);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Points != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Points);
-    }
-    if (rune_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Rune);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ParagonLevelRune other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Points != 0L) {
-      Points = other.Points;
-    }
-    if (other.rune_ != null) {
-      if (rune_ == null) {
-        Rune = new global::Romsg.ItemBaseInfo();
-      }
-      Rune.MergeFrom(other.Rune);
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Points = input.ReadInt64();
-          break;
-        }
-        case 18: {
-          if (rune_ == null) {
-            Rune = new global::Romsg.ItemBaseInfo();
-          }
-          input.ReadMessage(Rune);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreConcreteAndInfo>
     , pb::IBufferMessage
 {
@@ -10155,7 +3720,7 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   public static pb::MessageParser<PlanGenreConcreteAndInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[85]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[48]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10306,7 +3871,7 @@ public sealed partial class PlayerShieldInfo : pb::IMessage<PlayerShieldInfo>
   public static pb::MessageParser<PlayerShieldInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[86]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[49]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10405,7 +3970,7 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
   public static pb::MessageParser<RestrictInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[87]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[50]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10652,261 +4217,6 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TerritoryFatigueInfo : pb::IMessage<TerritoryFatigueInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<TerritoryFatigueInfo> _parser = new pb::MessageParser<TerritoryFatigueInfo>(() => new TerritoryFatigueInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<TerritoryFatigueInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[88]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public TerritoryFatigueInfo() {
-  }
-
-  public TerritoryFatigueInfo(TerritoryFatigueInfo other) : this() {
-    fatigueBuffPile_ = other.fatigueBuffPile_;
-    fatigueEnterTime_ = other.fatigueEnterTime_;
-    fatigueKillPlayerCount_ = other.fatigueKillPlayerCount_;
-    fatigueLeaveTime_ = other.fatigueLeaveTime_;
-    lastAddBuffPileTime_ = other.lastAddBuffPileTime_;
-    lastDelBuffPileTime_ = other.lastDelBuffPileTime_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public TerritoryFatigueInfo Clone() {
-    return new TerritoryFatigueInfo(this);
-  }
-
-  public const int FatigueBuffPileFieldNumber = 1;
-  private int fatigueBuffPile_;
-  public int FatigueBuffPile {
-    get { return fatigueBuffPile_; }
-    set {
-      fatigueBuffPile_ = value;
-    }
-  }
-
-  public const int FatigueEnterTimeFieldNumber = 2;
-  private long fatigueEnterTime_;
-  public long FatigueEnterTime {
-    get { return fatigueEnterTime_; }
-    set {
-      fatigueEnterTime_ = value;
-    }
-  }
-
-  public const int FatigueKillPlayerCountFieldNumber = 3;
-  private int fatigueKillPlayerCount_;
-  public int FatigueKillPlayerCount {
-    get { return fatigueKillPlayerCount_; }
-    set {
-      fatigueKillPlayerCount_ = value;
-    }
-  }
-
-  public const int FatigueLeaveTimeFieldNumber = 4;
-  private long fatigueLeaveTime_;
-  public long FatigueLeaveTime {
-    get { return fatigueLeaveTime_; }
-    set {
-      fatigueLeaveTime_ = value;
-    }
-  }
-
-  public const int LastAddBuffPileTimeFieldNumber = 5;
-  private long lastAddBuffPileTime_;
-  public long LastAddBuffPileTime {
-    get { return lastAddBuffPileTime_; }
-    set {
-      lastAddBuffPileTime_ = value;
-    }
-  }
-
-  public const int LastDelBuffPileTimeFieldNumber = 6;
-  private long lastDelBuffPileTime_;
-  public long LastDelBuffPileTime {
-    get { return lastDelBuffPileTime_; }
-    set {
-      lastDelBuffPileTime_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as TerritoryFatigueInfo);
-  }
-
-  public bool Equals(TerritoryFatigueInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (FatigueBuffPile != other.FatigueBuffPile) return false;
-    if (FatigueEnterTime != other.FatigueEnterTime) return false;
-    if (FatigueKillPlayerCount != other.FatigueKillPlayerCount) return false;
-    if (FatigueLeaveTime != other.FatigueLeaveTime) return false;
-    if (LastAddBuffPileTime != other.LastAddBuffPileTime) return false;
-    if (LastDelBuffPileTime != other.LastDelBuffPileTime) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (FatigueBuffPile != 0) hash ^= FatigueBuffPile.GetHashCode();
-    if (FatigueEnterTime != 0L) hash ^= FatigueEnterTime.GetHashCode();
-    if (FatigueKillPlayerCount != 0) hash ^= FatigueKillPlayerCount.GetHashCode();
-    if (FatigueLeaveTime != 0L) hash ^= FatigueLeaveTime.GetHashCode();
-    if (LastAddBuffPileTime != 0L) hash ^= LastAddBuffPileTime.GetHashCode();
-    if (LastDelBuffPileTime != 0L) hash ^= LastDelBuffPileTime.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (FatigueBuffPile != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(FatigueBuffPile);
-    }
-    if (FatigueEnterTime != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(FatigueEnterTime);
-    }
-    if (FatigueKillPlayerCount != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(FatigueKillPlayerCount);
-    }
-    if (FatigueLeaveTime != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(FatigueLeaveTime);
-    }
-    if (LastAddBuffPileTime != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(LastAddBuffPileTime);
-    }
-    if (LastDelBuffPileTime != 0L) {
-      output.WriteRawTag(48);
-      output.WriteInt64(LastDelBuffPileTime);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (FatigueBuffPile != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(FatigueBuffPile);
-    }
-    if (FatigueEnterTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(FatigueEnterTime);
-    }
-    if (FatigueKillPlayerCount != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(FatigueKillPlayerCount);
-    }
-    if (FatigueLeaveTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(FatigueLeaveTime);
-    }
-    if (LastAddBuffPileTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastAddBuffPileTime);
-    }
-    if (LastDelBuffPileTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastDelBuffPileTime);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(TerritoryFatigueInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.FatigueBuffPile != 0) {
-      FatigueBuffPile = other.FatigueBuffPile;
-    }
-    if (other.FatigueEnterTime != 0L) {
-      FatigueEnterTime = other.FatigueEnterTime;
-    }
-    if (other.FatigueKillPlayerCount != 0) {
-      FatigueKillPlayerCount = other.FatigueKillPlayerCount;
-    }
-    if (other.FatigueLeaveTime != 0L) {
-      FatigueLeaveTime = other.FatigueLeaveTime;
-    }
-    if (other.LastAddBuffPileTime != 0L) {
-      LastAddBuffPileTime = other.LastAddBuffPileTime;
-    }
-    if (other.LastDelBuffPileTime != 0L) {
-      LastDelBuffPileTime = other.LastDelBuffPileTime;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          FatigueBuffPile = input.ReadInt32();
-          break;
-        }
-        case 16: {
-          FatigueEnterTime = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          FatigueKillPlayerCount = input.ReadInt32();
-          break;
-        }
-        case 32: {
-          FatigueLeaveTime = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          LastAddBuffPileTime = input.ReadInt64();
-          break;
-        }
-        case 48: {
-          LastDelBuffPileTime = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class TradeApprovalList : pb::IMessage<TradeApprovalList>
     , pb::IBufferMessage
 {
@@ -10915,7 +4225,7 @@ public sealed partial class TradeApprovalList : pb::IMessage<TradeApprovalList>
   public static pb::MessageParser<TradeApprovalList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[89]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[51]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -11014,7 +4324,7 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
   public static pb::MessageParser<TradeCareInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[90]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[52]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

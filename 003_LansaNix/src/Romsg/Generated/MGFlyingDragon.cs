@@ -30,50 +30,38 @@ public static partial class MGFlyingDragonReflection {
           "cm9kdWN0U3RhdHVzEicKC3Byb2R1Y3RJbmZvGAIgASgLMhIucm9tc2cuUHJv",
           "ZHVjdEluZm8SKQoMY2VyZW1vbnlJbmZvGAMgASgLMhMucm9tc2cuQ2VyZW1v",
           "bnlJbmZvEhcKD3Byb2Nlc3NVbmlxdWVJZBgEIAEoAxITCgtvd25lclJvbGVJ",
-          "ZBgFIAEoAyJ3CgxDZXJlbW9ueUluZm8SEwoLY2FuVGh1bWJzVXAYASABKAMS",
-          "GQoRY2VyZW1vbnlTdGFydFRpbWUYAiABKAMSGQoRaXNBbHJlYWR5VGh1bWJz",
-          "VXAYAyABKAMSHAoUdGh1bWJzVXBFbmRUaW1lU3RhbXAYBCABKAMiXgoOREJD",
-          "ZXJlbW9ueUluZm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2VyZW1vbnlT",
-          "dGFydFRpbWUYAiABKAMSHAoUdGh1bWJzVXBFbmRUaW1lU3RhbXAYAyABKAMi",
-          "7QEKGURCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8SFAoMY2VyZW1vbnlJbmZv",
-          "GAEgASgDEhMKC293bmVyUm9sZUlkGAIgASgDEhcKD3Byb2Nlc3NVbmlxdWVJ",
-          "ZBgDIAEoAxITCgtwcm9kdWN0SW5mbxgEIAEoAxJECgpzdGFydFJvbGVzGAUg",
-          "AygLMjAucm9tc2cuREJGbHlpbmdEcmFnb25Qcm9kdWNlSW5mby5TdGFydFJv",
-          "bGVzRW50cnkaMQoPU3RhcnRSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEiWAoNREJQcm9kdWN0SW5mbxIYChBleHRyYVJld2Fy",
-          "ZEluZGV4GAEgASgFEhAKCG9yaUl0ZW1zGAIgAygDEhsKE3Byb2Nlc3NFbmRU",
-          "aW1lU3RhbXAYAyABKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0UHJvZHVjZVJl",
-          "cxIOCgZyZXN1bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2VyZW1vbnlUaHVt",
-          "YnNVcFJlcxIOCgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJhZ29uQ29tcGxl",
-          "dGVQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlpbmdEcmFnb25Q",
-          "cm9kdWN0Tm90aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5GbHlpbmdEcmFn",
-          "b25Qcm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNjZWxlcmF0ZVJl",
-          "cxIOCgZyZXN1bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNl",
-          "UmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5aW5nRHJhZ29u",
-          "U3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSJyCgtQcm9kdWN0SW5m",
-          "bxIYChBleHRyYVJld2FyZEluZGV4GAEgASgDEhMKC2hhc0Fzc2lzdGVkGAIg",
-          "ASgDEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyABKAMSFwoPcmVsZWFzZVBy",
-          "b2dyZXNzGAQgASgFKo4BChlGbHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzEiIK",
-          "HkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfSWRsZRAAEiUKIUZseWluZ0Ry",
-          "YWdvblByb2R1Y3RTdGF0dXNfUHJvZHVjdBABEiYKIkZseWluZ0RyYWdvblBy",
-          "b2R1Y3RTdGF0dXNfQ2VyZW1vbnkQAmIGcHJvdG8z"));
+          "ZBgFIAEoAyLsAQoMQ2VyZW1vbnlJbmZvEhMKC2NhblRodW1ic1VwGAEgASgD",
+          "EhkKEWNlcmVtb255U3RhcnRUaW1lGAIgASgDEhkKEWlzQWxyZWFkeVRodW1i",
+          "c1VwGAMgASgDEhwKFHRodW1ic1VwRW5kVGltZVN0YW1wGAQgASgDEj0KDXRo",
+          "dW1ic1VwUm9sZXMYBSADKAsyJi5yb21zZy5DZXJlbW9ueUluZm8uVGh1bWJz",
+          "VXBSb2xlc0VudHJ5GjQKElRodW1ic1VwUm9sZXNFbnRyeRILCgNrZXkYASAB",
+          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIl4KDkRCQ2VyZW1vbnlJbmZvEhMKC2Nh",
+          "blRodW1ic1VwGAEgASgIEhkKEWNlcmVtb255U3RhcnRUaW1lGAIgASgDEhwK",
+          "FHRodW1ic1VwRW5kVGltZVN0YW1wGAMgASgDIoICChlEQkZseWluZ0RyYWdv",
+          "blByb2R1Y2VJbmZvEikKDGNlcmVtb255SW5mbxgBIAEoCzITLnJvbXNnLkNl",
+          "cmVtb255SW5mbxITCgtvd25lclJvbGVJZBgCIAEoAxIXCg9wcm9jZXNzVW5p",
+          "cXVlSWQYAyABKAMSEwoLcHJvZHVjdEluZm8YBCABKAMSRAoKc3RhcnRSb2xl",
+          "cxgFIAMoCzIwLnJvbXNnLkRCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8uU3Rh",
+          "cnRSb2xlc0VudHJ5GjEKD1N0YXJ0Um9sZXNFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAM6AjgBIlgKDURCUHJvZHVjdEluZm8SGAoQZXh0cmFS",
+          "ZXdhcmRJbmRleBgBIAEoBRIQCghvcmlJdGVtcxgCIAMoAxIbChNwcm9jZXNz",
+          "RW5kVGltZVN0YW1wGAMgASgDInIKC1Byb2R1Y3RJbmZvEhgKEGV4dHJhUmV3",
+          "YXJkSW5kZXgYASABKAMSEwoLaGFzQXNzaXN0ZWQYAiABKAMSGwoTcHJvY2Vz",
+          "c0VuZFRpbWVTdGFtcBgDIAEoAxIXCg9yZWxlYXNlUHJvZ3Jlc3MYBCABKAUq",
+          "jgEKGUZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXMSIgoeRmx5aW5nRHJhZ29u",
+          "UHJvZHVjdFN0YXR1c19JZGxlEAASJQohRmx5aW5nRHJhZ29uUHJvZHVjdFN0",
+          "YXR1c19Qcm9kdWN0EAESJgoiRmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1c19D",
+          "ZXJlbW9ueRACYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.FlyingDragonProductStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceReq), global::Romsg.FlyingDragonQueryProduceReq.Parser, new[]{ "PlaceHolder" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceRes), global::Romsg.FlyingDragonQueryProduceRes.Parser, new[]{ "Info" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonProduceInfo), global::Romsg.FlyingDragonProduceInfo.Parser, new[]{ "Status", "ProductInfo", "CeremonyInfo", "ProcessUniqueId", "OwnerRoleId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CeremonyInfo), global::Romsg.CeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "IsAlreadyThumbsUp", "ThumbsUpEndTimeStamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CeremonyInfo), global::Romsg.CeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "IsAlreadyThumbsUp", "ThumbsUpEndTimeStamp", "ThumbsUpRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCeremonyInfo), global::Romsg.DBCeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "ThumbsUpEndTimeStamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFlyingDragonProduceInfo), global::Romsg.DBFlyingDragonProduceInfo.Parser, new[]{ "CeremonyInfo", "OwnerRoleId", "ProcessUniqueId", "ProductInfo", "StartRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBProductInfo), global::Romsg.DBProductInfo.Parser, new[]{ "ExtraRewardIndex", "OriItems", "ProcessEndTimeStamp" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonAssistProduceRes), global::Romsg.FlyingDragonAssistProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonCeremonyThumbsUpRes), global::Romsg.FlyingDragonCeremonyThumbsUpRes.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonCompleteProduceRes), global::Romsg.FlyingDragonCompleteProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonProductNotify), global::Romsg.FlyingDragonProductNotify.Parser, new[]{ "Info" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonSelfAccelerateRes), global::Romsg.FlyingDragonSelfAccelerateRes.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonStartProduceReq), global::Romsg.FlyingDragonStartProduceReq.Parser, new[]{ "ExtraRewardIndex" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonStartProduceRes), global::Romsg.FlyingDragonStartProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ProductInfo), global::Romsg.ProductInfo.Parser, new[]{ "ExtraRewardIndex", "HasAssisted", "ProcessEndTimeStamp", "ReleaseProgress" }, null, null, null, null)
         }));
   }
@@ -104,6 +92,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     ceremonyStartTime_ = other.ceremonyStartTime_;
     isAlreadyThumbsUp_ = other.isAlreadyThumbsUp_;
     thumbsUpEndTimeStamp_ = other.thumbsUpEndTimeStamp_;
+    thumbsUpRoles_ = other.thumbsUpRoles_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -147,6 +136,14 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     }
   }
 
+  public const int ThumbsUpRolesFieldNumber = 5;
+  private static readonly pbc::MapField<long, long>.Codec _map_thumbsUpRoles_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 42);
+  private readonly pbc::MapField<long, long> thumbsUpRoles_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> ThumbsUpRoles {
+    get { return thumbsUpRoles_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as CeremonyInfo);
   }
@@ -162,6 +159,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     if (CeremonyStartTime != other.CeremonyStartTime) return false;
     if (IsAlreadyThumbsUp != other.IsAlreadyThumbsUp) return false;
     if (ThumbsUpEndTimeStamp != other.ThumbsUpEndTimeStamp) return false;
+    if (!ThumbsUpRoles.Equals(other.ThumbsUpRoles)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -171,6 +169,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     if (CeremonyStartTime != 0L) hash ^= CeremonyStartTime.GetHashCode();
     if (IsAlreadyThumbsUp != 0L) hash ^= IsAlreadyThumbsUp.GetHashCode();
     if (ThumbsUpEndTimeStamp != 0L) hash ^= ThumbsUpEndTimeStamp.GetHashCode();
+    hash ^= ThumbsUpRoles.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -202,6 +201,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
       output.WriteRawTag(32);
       output.WriteInt64(ThumbsUpEndTimeStamp);
     }
+    thumbsUpRoles_.WriteTo(ref output, _map_thumbsUpRoles_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -221,6 +221,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     if (ThumbsUpEndTimeStamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ThumbsUpEndTimeStamp);
     }
+    size += thumbsUpRoles_.CalculateSize(_map_thumbsUpRoles_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -243,6 +244,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     if (other.ThumbsUpEndTimeStamp != 0L) {
       ThumbsUpEndTimeStamp = other.ThumbsUpEndTimeStamp;
     }
+    thumbsUpRoles_.MergeFrom(other.thumbsUpRoles_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -275,6 +277,10 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
         }
         case 32: {
           ThumbsUpEndTimeStamp = input.ReadInt64();
+          break;
+        }
+        case 42: {
+          thumbsUpRoles_.AddEntriesFrom(ref input, _map_thumbsUpRoles_codec);
           break;
         }
       }
@@ -480,7 +486,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   }
 
   public DBFlyingDragonProduceInfo(DBFlyingDragonProduceInfo other) : this() {
-    ceremonyInfo_ = other.ceremonyInfo_;
+    ceremonyInfo_ = other.ceremonyInfo_ != null ? other.ceremonyInfo_.Clone() : null;
     ownerRoleId_ = other.ownerRoleId_;
     processUniqueId_ = other.processUniqueId_;
     productInfo_ = other.productInfo_;
@@ -493,8 +499,8 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   }
 
   public const int CeremonyInfoFieldNumber = 1;
-  private long ceremonyInfo_;
-  public long CeremonyInfo {
+  private global::Romsg.CeremonyInfo ceremonyInfo_;
+  public global::Romsg.CeremonyInfo CeremonyInfo {
     get { return ceremonyInfo_; }
     set {
       ceremonyInfo_ = value;
@@ -547,7 +553,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (CeremonyInfo != other.CeremonyInfo) return false;
+    if (!object.Equals(CeremonyInfo, other.CeremonyInfo)) return false;
     if (OwnerRoleId != other.OwnerRoleId) return false;
     if (ProcessUniqueId != other.ProcessUniqueId) return false;
     if (ProductInfo != other.ProductInfo) return false;
@@ -557,7 +563,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CeremonyInfo != 0L) hash ^= CeremonyInfo.GetHashCode();
+    if (ceremonyInfo_ != null) hash ^= CeremonyInfo.GetHashCode();
     if (OwnerRoleId != 0L) hash ^= OwnerRoleId.GetHashCode();
     if (ProcessUniqueId != 0L) hash ^= ProcessUniqueId.GetHashCode();
     if (ProductInfo != 0L) hash ^= ProductInfo.GetHashCode();
@@ -577,9 +583,9 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CeremonyInfo != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CeremonyInfo);
+    if (ceremonyInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(CeremonyInfo);
     }
     if (OwnerRoleId != 0L) {
       output.WriteRawTag(16);
@@ -601,8 +607,8 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
 
   public int CalculateSize() {
     int size = 0;
-    if (CeremonyInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CeremonyInfo);
+    if (ceremonyInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CeremonyInfo);
     }
     if (OwnerRoleId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OwnerRoleId);
@@ -624,8 +630,11 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     if (other == null) {
       return;
     }
-    if (other.CeremonyInfo != 0L) {
-      CeremonyInfo = other.CeremonyInfo;
+    if (other.ceremonyInfo_ != null) {
+      if (ceremonyInfo_ == null) {
+        CeremonyInfo = new global::Romsg.CeremonyInfo();
+      }
+      CeremonyInfo.MergeFrom(other.CeremonyInfo);
     }
     if (other.OwnerRoleId != 0L) {
       OwnerRoleId = other.OwnerRoleId;
@@ -655,8 +664,11 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          CeremonyInfo = input.ReadInt64();
+        case 10: {
+          if (ceremonyInfo_ == null) {
+            CeremonyInfo = new global::Romsg.CeremonyInfo();
+          }
+          input.ReadMessage(CeremonyInfo);
           break;
         }
         case 16: {
@@ -852,887 +864,6 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class FlyingDragonAssistProduceRes : pb::IMessage<FlyingDragonAssistProduceRes>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<FlyingDragonAssistProduceRes> _parser = new pb::MessageParser<FlyingDragonAssistProduceRes>(() => new FlyingDragonAssistProduceRes());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<FlyingDragonAssistProduceRes> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[7]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public FlyingDragonAssistProduceRes() {
-  }
-
-  public FlyingDragonAssistProduceRes(FlyingDragonAssistProduceRes other) : this() {
-    result_ = other.result_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public FlyingDragonAssistProduceRes Clone() {
-    return new FlyingDragonAssistProduceRes(this);
-  }
-
-  public const int ResultFieldNumber = 1;
-  private int result_;
-  public int Result {
-    get { return result_; }
-    set {
-      result_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as FlyingDragonAssistProduceRes);
-  }
-
-  public bool Equals(FlyingDragonAssistProduceRes other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Result != other.Result) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Result != 0) hash ^= Result.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Result != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(Result);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Result != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(FlyingDragonAssistProduceRes other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Result != 0) {
-      Result = other.Result;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Result = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class FlyingDragonCeremonyThumbsUpRes : pb::IMessage<FlyingDragonCeremonyThumbsUpRes>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<FlyingDragonCeremonyThumbsUpRes> _parser = new pb::MessageParser<FlyingDragonCeremonyThumbsUpRes>(() => new FlyingDragonCeremonyThumbsUpRes());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<FlyingDragonCeremonyThumbsUpRes> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[8]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public FlyingDragonCeremonyThumbsUpRes() {
-  }
-
-  public FlyingDragonCeremonyThumbsUpRes(FlyingDragonCeremonyThumbsUpRes other) : this() {
-    result_ = other.result_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public FlyingDragonCeremonyThumbsUpRes Clone() {
-    return new FlyingDragonCeremonyThumbsUpRes(this);
-  }
-
-  public const int ResultFieldNumber = 1;
-  private int result_;
-  public int Result {
-    get { return result_; }
-    set {
-      result_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as FlyingDragonCeremonyThumbsUpRes);
-  }
-
-  public bool Equals(FlyingDragonCeremonyThumbsUpRes other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Result != other.Result) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Result != 0) hash ^= Result.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Result != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(Result);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Result != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(FlyingDragonCeremonyThumbsUpRes other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Result != 0) {
-      Result = other.Result;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Result = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class FlyingDragonCompleteProduceRes : pb::IMessage<FlyingDragonCompleteProduceRes>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<FlyingDragonCompleteProduceRes> _parser = new pb::MessageParser<FlyingDragonCompleteProduceRes>(() => new FlyingDragonCompleteProduceRes());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<FlyingDragonCompleteProduceRes> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[9]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public FlyingDragonCompleteProduceRes() {
-  }
-
-  public FlyingDragonCompleteProduceRes(FlyingDragonCompleteProduceRes other) : this() {
-    result_ = other.result_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public FlyingDragonCompleteProduceRes Clone() {
-    return new FlyingDragonCompleteProduceRes(this);
-  }
-
-  public const int ResultFieldNumber = 1;
-  private int result_;
-  public int Result {
-    get { return result_; }
-    set {
-      result_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as FlyingDragonCompleteProduceRes);
-  }
-
-  public bool Equals(FlyingDragonCompleteProduceRes other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Result != other.Result) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Result != 0) hash ^= Result.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Result != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(Result);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Result != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(FlyingDragonCompleteProduceRes other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Result != 0) {
-      Result = other.Result;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Result = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class FlyingDragonProductNotify : pb::IMessage<FlyingDragonProductNotify>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<FlyingDragonProductNotify> _parser = new pb::MessageParser<FlyingDragonProductNotify>(() => new FlyingDragonProductNotify());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<FlyingDragonProductNotify> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[10]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public FlyingDragonProductNotify() {
-  }
-
-  public FlyingDragonProductNotify(FlyingDragonProductNotify other) : this() {
-    info_ = other.info_ != null ? other.info_.Clone() : null;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public FlyingDragonProductNotify Clone() {
-    return new FlyingDragonProductNotify(this);
-  }
-
-  public const int InfoFieldNumber = 1;
-  private global::Romsg.FlyingDragonProduceInfo info_;
-  public global::Romsg.FlyingDragonProduceInfo Info {
-    get { return info_; }
-    set {
-      info_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as FlyingDragonProductNotify);
-  }
-
-  public bool Equals(FlyingDragonProductNotify other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(Info, other.Info)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (info_ != null) hash ^= Info.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (info_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(Info);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (info_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Info);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(FlyingDragonProductNotify other) {
-    if (other == null) {
-      return;
-    }
-    if (other.info_ != null) {
-      if (info_ == null) {
-        Info = new global::Romsg.FlyingDragonProduceInfo();
-      }
-      Info.MergeFrom(other.Info);
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          if (info_ == null) {
-            Info = new global::Romsg.FlyingDragonProduceInfo();
-          }
-          input.ReadMessage(Info);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class FlyingDragonSelfAccelerateRes : pb::IMessage<FlyingDragonSelfAccelerateRes>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<FlyingDragonSelfAccelerateRes> _parser = new pb::MessageParser<FlyingDragonSelfAccelerateRes>(() => new FlyingDragonSelfAccelerateRes());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<FlyingDragonSelfAccelerateRes> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[11]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public FlyingDragonSelfAccelerateRes() {
-  }
-
-  public FlyingDragonSelfAccelerateRes(FlyingDragonSelfAccelerateRes other) : this() {
-    result_ = other.result_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public FlyingDragonSelfAccelerateRes Clone() {
-    return new FlyingDragonSelfAccelerateRes(this);
-  }
-
-  public const int ResultFieldNumber = 1;
-  private int result_;
-  public int Result {
-    get { return result_; }
-    set {
-      result_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as FlyingDragonSelfAccelerateRes);
-  }
-
-  public bool Equals(FlyingDragonSelfAccelerateRes other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Result != other.Result) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Result != 0) hash ^= Result.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Result != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(Result);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Result != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(FlyingDragonSelfAccelerateRes other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Result != 0) {
-      Result = other.Result;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Result = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class FlyingDragonStartProduceReq : pb::IMessage<FlyingDragonStartProduceReq>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<FlyingDragonStartProduceReq> _parser = new pb::MessageParser<FlyingDragonStartProduceReq>(() => new FlyingDragonStartProduceReq());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<FlyingDragonStartProduceReq> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[12]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public FlyingDragonStartProduceReq() {
-  }
-
-  public FlyingDragonStartProduceReq(FlyingDragonStartProduceReq other) : this() {
-    extraRewardIndex_ = other.extraRewardIndex_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public FlyingDragonStartProduceReq Clone() {
-    return new FlyingDragonStartProduceReq(this);
-  }
-
-  public const int ExtraRewardIndexFieldNumber = 1;
-  private int extraRewardIndex_;
-  public int ExtraRewardIndex {
-    get { return extraRewardIndex_; }
-    set {
-      extraRewardIndex_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as FlyingDragonStartProduceReq);
-  }
-
-  public bool Equals(FlyingDragonStartProduceReq other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (ExtraRewardIndex != other.ExtraRewardIndex) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (ExtraRewardIndex != 0) hash ^= ExtraRewardIndex.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ExtraRewardIndex != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(ExtraRewardIndex);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (ExtraRewardIndex != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ExtraRewardIndex);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(FlyingDragonStartProduceReq other) {
-    if (other == null) {
-      return;
-    }
-    if (other.ExtraRewardIndex != 0) {
-      ExtraRewardIndex = other.ExtraRewardIndex;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          ExtraRewardIndex = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class FlyingDragonStartProduceRes : pb::IMessage<FlyingDragonStartProduceRes>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<FlyingDragonStartProduceRes> _parser = new pb::MessageParser<FlyingDragonStartProduceRes>(() => new FlyingDragonStartProduceRes());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<FlyingDragonStartProduceRes> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[13]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public FlyingDragonStartProduceRes() {
-  }
-
-  public FlyingDragonStartProduceRes(FlyingDragonStartProduceRes other) : this() {
-    result_ = other.result_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public FlyingDragonStartProduceRes Clone() {
-    return new FlyingDragonStartProduceRes(this);
-  }
-
-  public const int ResultFieldNumber = 1;
-  private int result_;
-  public int Result {
-    get { return result_; }
-    set {
-      result_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as FlyingDragonStartProduceRes);
-  }
-
-  public bool Equals(FlyingDragonStartProduceRes other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Result != other.Result) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Result != 0) hash ^= Result.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Result != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(Result);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Result != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(FlyingDragonStartProduceRes other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Result != 0) {
-      Result = other.Result;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Result = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
     , pb::IBufferMessage
 {
@@ -1741,7 +872,7 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
   public static pb::MessageParser<ProductInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[14]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[7]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

@@ -23,32 +23,34 @@ public static partial class MGLeaderBoardClientReflection {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
           "ChpNR19MZWFkZXJCb2FyZENsaWVudC5wcm90bxIFcm9tc2caD01HX0NvbW1v",
-          "bi5wcm90bxoOTUdfVG90ZW0ucHJvdG8iSAoNRXF1aXBNZXRhRGF0YRIOCgZ1",
-          "c2VySWQYASABKAMSEQoJY3JhZnROYW1lGAIgASgJEhQKDGl0ZW1CYXNlSW5m",
-          "bxgDIAEoDCKNAgoTTGVhZGVyQm9hcmRVc2VyRGFkYRIzCgdndmVEYXRhGAEg",
-          "ASgLMiIucm9tc2cuR3VpbGRMZWFkZXJCb2FyZEd2ZVVzZXJEYXRhEjwKDmNs",
-          "aW1iVG93ZXJEYXRhGAIgASgLMiQucm9tc2cuQ2xpbWJUb3dlckxlYWRlckJv",
-          "YXJkVXNlckRhdGESKQoOdXNlckNvbW1vbkRhdGEYAyABKAsyES5yb21zZy5D",
-          "b21tb25kYXRhEisKDXRvdGVtTWV0YURhdGEYBCABKAsyFC5yb21zZy5Ub3Rl",
-          "bU1ldGFEYXRhEisKDWVxdWlwTWV0YURhdGEYBSABKAsyFC5yb21zZy5FcXVp",
-          "cE1ldGFEYXRhIoEBCh1DbGltYlRvd2VyTGVhZGVyQm9hcmRVc2VyRGF0YRIU",
-          "Cgxjb21wbGV0ZVRpbWUYASABKAMSFAoMZHVyYXRpb25UaW1lGAIgASgFEhAK",
-          "CHBldERhdGFzGAMgAygDEg4KBnBldElkcxgEIAMoBRISCgp0b3dlckxheWVy",
-          "GAUgASgFIiQKCkNvbW1vbmRhdGESFgoOdXNlckRlZmluZURhdGEYASADKAMi",
-          "hAIKG0d1aWxkTGVhZGVyQm9hcmRHdmVVc2VyRGF0YRIPCgdndWlsZElkGAEg",
-          "ASgDEhIKCmd1aWxkTGV2ZWwYAiABKAUSEQoJZ3VpbGROYW1lGAMgASgJEhQK",
-          "DGd1aWxkT3duZXJJZBgEIAEoAxIVCg1ndWlsZE93bmVySm9iGAUgASgFEhYK",
-          "Dmd1aWxkT3duZXJOYW1lGAYgASgJEiYKCGhlYWRJY29uGAcgASgLMhQucm9t",
-          "c2cuR3VpbGRIZWFkSWNvbhIWCg5tYXhNZW1iZXJDb3VudBgIIAEoAxITCgtt",
-          "ZW1iZXJDb3VudBgJIAEoBRITCgtyZWNydWl0SW5mbxgKIAEoCWIGcHJvdG8z"));
+          "bi5wcm90bxoMTUdfUGV0LnByb3RvIkgKDUVxdWlwTWV0YURhdGESDgoGdXNl",
+          "cklkGAEgASgDEhEKCWNyYWZ0TmFtZRgCIAEoCRIUCgxpdGVtQmFzZUluZm8Y",
+          "AyABKAwijQIKE0xlYWRlckJvYXJkVXNlckRhZGESMwoHZ3ZlRGF0YRgBIAEo",
+          "CzIiLnJvbXNnLkd1aWxkTGVhZGVyQm9hcmRHdmVVc2VyRGF0YRI8Cg5jbGlt",
+          "YlRvd2VyRGF0YRgCIAEoCzIkLnJvbXNnLkNsaW1iVG93ZXJMZWFkZXJCb2Fy",
+          "ZFVzZXJEYXRhEikKDnVzZXJDb21tb25EYXRhGAMgASgLMhEucm9tc2cuQ29t",
+          "bW9uZGF0YRIrCg10b3RlbU1ldGFEYXRhGAQgASgLMhQucm9tc2cuVG90ZW1N",
+          "ZXRhRGF0YRIrCg1lcXVpcE1ldGFEYXRhGAUgASgLMhQucm9tc2cuRXF1aXBN",
+          "ZXRhRGF0YSKRAQodQ2xpbWJUb3dlckxlYWRlckJvYXJkVXNlckRhdGESFAoM",
+          "Y29tcGxldGVUaW1lGAEgASgDEhQKDGR1cmF0aW9uVGltZRgCIAEoBRIgCghw",
+          "ZXREYXRhcxgDIAMoCzIOLnJvbXNnLlBldERhdGESDgoGcGV0SWRzGAQgAygF",
+          "EhIKCnRvd2VyTGF5ZXIYBSABKAUiJAoKQ29tbW9uZGF0YRIWCg51c2VyRGVm",
+          "aW5lRGF0YRgBIAMoAyKEAgobR3VpbGRMZWFkZXJCb2FyZEd2ZVVzZXJEYXRh",
+          "Eg8KB2d1aWxkSWQYASABKAMSEgoKZ3VpbGRMZXZlbBgCIAEoBRIRCglndWls",
+          "ZE5hbWUYAyABKAkSFAoMZ3VpbGRPd25lcklkGAQgASgDEhUKDWd1aWxkT3du",
+          "ZXJKb2IYBSABKAUSFgoOZ3VpbGRPd25lck5hbWUYBiABKAkSJgoIaGVhZElj",
+          "b24YByABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhYKDm1heE1lbWJlckNv",
+          "dW50GAggASgDEhMKC21lbWJlckNvdW50GAkgASgFEhMKC3JlY3J1aXRJbmZv",
+          "GAogASgJIg8KDVRvdGVtTWV0YURhdGFiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGTotemReflection.Descriptor, },
+        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipMetaData), global::Romsg.EquipMetaData.Parser, new[]{ "UserId", "CraftName", "ItemBaseInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeaderBoardUserDada), global::Romsg.LeaderBoardUserDada.Parser, new[]{ "GveData", "ClimbTowerData", "UserCommonData", "TotemMetaData", "EquipMetaData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ClimbTowerLeaderBoardUserData), global::Romsg.ClimbTowerLeaderBoardUserData.Parser, new[]{ "CompleteTime", "DurationTime", "PetDatas", "PetIds", "TowerLayer" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Commondata), global::Romsg.Commondata.Parser, new[]{ "UserDefineData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeaderBoardGveUserData), global::Romsg.GuildLeaderBoardGveUserData.Parser, new[]{ "GuildId", "GuildLevel", "GuildName", "GuildOwnerId", "GuildOwnerJob", "GuildOwnerName", "HeadIcon", "MaxMemberCount", "MemberCount", "RecruitInfo" }, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeaderBoardGveUserData), global::Romsg.GuildLeaderBoardGveUserData.Parser, new[]{ "GuildId", "GuildLevel", "GuildName", "GuildOwnerId", "GuildOwnerJob", "GuildOwnerName", "HeadIcon", "MaxMemberCount", "MemberCount", "RecruitInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemMetaData), global::Romsg.TotemMetaData.Parser, null, null, null, null, null)
         }));
   }
 
@@ -105,10 +107,10 @@ public sealed partial class ClimbTowerLeaderBoardUserData : pb::IMessage<ClimbTo
   }
 
   public const int PetDatasFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_petDatas_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> petDatas_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> PetDatas {
+  private static readonly pb::FieldCodec<global::Romsg.PetData> _repeated_petDatas_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.PetData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.PetData> petDatas_ = new pbc::RepeatedField<global::Romsg.PetData>();
+  public pbc::RepeatedField<global::Romsg.PetData> PetDatas {
     get { return petDatas_; }
   }
 
@@ -249,8 +251,7 @@ public sealed partial class ClimbTowerLeaderBoardUserData : pb::IMessage<ClimbTo
           DurationTime = input.ReadInt32();
           break;
         }
-        case 26:
-        case 24: {
+        case 26: {
           petDatas_.AddEntriesFrom(ref input, _repeated_petDatas_codec);
           break;
         }
@@ -746,6 +747,105 @@ public sealed partial class GuildLeaderBoardGveUserData : pb::IMessage<GuildLead
           RecruitInfo = input.ReadString();
           break;
         }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TotemMetaData : pb::IMessage<TotemMetaData>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TotemMetaData> _parser = new pb::MessageParser<TotemMetaData>(() => new TotemMetaData());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TotemMetaData> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[5]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TotemMetaData() {
+  }
+
+  public TotemMetaData(TotemMetaData other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TotemMetaData Clone() {
+    return new TotemMetaData(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TotemMetaData);
+  }
+
+  public bool Equals(TotemMetaData other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TotemMetaData other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
       }
     }
   }

@@ -28,145 +28,14 @@ public static partial class MGPlayerOfflineMessageReflection {
           "ASgDEg8KB2d1aWxkSUQYBCABKAMiPAoYQmF0dGxlR2xvcnlTZWFzb25SYW5r",
           "TXNnEhAKCHNlYXNvbklkGAEgASgFEg4KBnJhbmtJZBgCIAEoAyJWCiNBdWN0",
           "aW9uSm9pbkJpZGRpbmdIaXN0b3J5T2ZmbGluZU1zZxIvCgxhdWN0aW9uSXRl",
-          "bXMYASADKAsyGS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW0iKQoXUmVjZWl2",
-          "ZU9mZmxpbmVSZXdhcmRSc3ASDgoGcmVzdWx0GAEgASgFKigKC09mZmxpbmVJ",
-          "bmZvEhkKFU9mZmxpbmVJbmZvX01lcmdlRnJvbRAAYgZwcm90bzM="));
+          "bXMYASADKAsyGS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW1iBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAuctionReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.OfflineInfo), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAuctionBonusOfflineMsg), global::Romsg.GuildAuctionBonusOfflineMsg.Parser, new[]{ "AuctionId", "Bonus", "SrcType", "GuildID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BattleGlorySeasonRankMsg), global::Romsg.BattleGlorySeasonRankMsg.Parser, new[]{ "SeasonId", "RankId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AuctionJoinBiddingHistoryOfflineMsg), global::Romsg.AuctionJoinBiddingHistoryOfflineMsg.Parser, new[]{ "AuctionItems" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ReceiveOfflineRewardRsp), global::Romsg.ReceiveOfflineRewardRsp.Parser, new[]{ "Result" }, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AuctionJoinBiddingHistoryOfflineMsg), global::Romsg.AuctionJoinBiddingHistoryOfflineMsg.Parser, new[]{ "AuctionItems" }, null, null, null, null)
         }));
-  }
-
-}
-public enum OfflineInfo {
-  [pbr::OriginalName("OfflineInfo_MergeFrom")] MergeFrom = 0,
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ReceiveOfflineRewardRsp : pb::IMessage<ReceiveOfflineRewardRsp>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ReceiveOfflineRewardRsp> _parser = new pb::MessageParser<ReceiveOfflineRewardRsp>(() => new ReceiveOfflineRewardRsp());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ReceiveOfflineRewardRsp> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGPlayerOfflineMessageReflection.Descriptor.MessageTypes[3]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ReceiveOfflineRewardRsp() {
-  }
-
-  public ReceiveOfflineRewardRsp(ReceiveOfflineRewardRsp other) : this() {
-    result_ = other.result_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ReceiveOfflineRewardRsp Clone() {
-    return new ReceiveOfflineRewardRsp(this);
-  }
-
-  public const int ResultFieldNumber = 1;
-  private int result_;
-  public int Result {
-    get { return result_; }
-    set {
-      result_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ReceiveOfflineRewardRsp);
-  }
-
-  public bool Equals(ReceiveOfflineRewardRsp other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Result != other.Result) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Result != 0) hash ^= Result.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Result != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(Result);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Result != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ReceiveOfflineRewardRsp other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Result != 0) {
-      Result = other.Result;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Result = input.ReadInt32();
-          break;
-        }
-      }
-    }
   }
 
 }

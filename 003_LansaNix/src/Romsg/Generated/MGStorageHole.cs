@@ -23,201 +23,22 @@ public static partial class MGStorageHoleReflection {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
           "ChRNR19TdG9yYWdlSG9sZS5wcm90bxIFcm9tc2caD01HX0NvbW1vbi5wcm90",
-          "bxoLTUdfREIucHJvdG8iUwoWRXF1aXBtZW50Q2FyZFJlbW92ZVJlcRImCghl",
-          "cXVpcFBvcxgBIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5cGUSEQoJc2xvdElu",
-          "ZGV4GAIgASgFInYKF0VxdWlwbWVudENhcmRSZW1vdmVSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBRImCghlcXVpcFBvcxgCIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5",
-          "cGUSEQoJc2xvdEluZGV4GAMgASgFEhAKCGNhcmRHdWlkGAQgASgDIp4BChhF",
-          "cXVpcG1lbnRDYXJkVHJhbnNmZXJSZXESKQoLc3JjRXF1aXBQb3MYASABKA4y",
-          "FC5yb21zZy5FcXVpcEdyaWRUeXBlEhQKDHNyY0VxdWlwU2xvdBgCIAEoBRIq",
-          "CgxkZXN0RXF1aXBQb3MYAyABKA4yFC5yb21zZy5FcXVpcEdyaWRUeXBlEhUK",
-          "DWRlc3RFcXVpcFNsb3QYBCABKAUiyQEKEURCU3RvcmFnZUhvbGVJbmZvEhMK",
-          "C2N1cnJlbnRQbGFuGAEgASgFEg4KBmluaXRlZBgCIAEoCBJACgxzdG9yYWdl",
-          "UGxhbnMYAyADKAsyKi5yb21zZy5EQlN0b3JhZ2VIb2xlSW5mby5TdG9yYWdl",
-          "UGxhbnNFbnRyeRpNChFTdG9yYWdlUGxhbnNFbnRyeRILCgNrZXkYASABKAUS",
-          "JwoFdmFsdWUYAiABKAsyGC5yb21zZy5EQlN0b3JhZ2VQbGFuSW5mbzoCOAEq",
-          "MAoPU3RvcmFnZUhvbGVJbmZvEh0KGVN0b3JhZ2VIb2xlSW5mb19NZXJnZUZy",
-          "b20QAGIGcHJvdG8z"));
+          "byJTChZFcXVpcG1lbnRDYXJkUmVtb3ZlUmVxEiYKCGVxdWlwUG9zGAEgASgO",
+          "MhQucm9tc2cuRXF1aXBHcmlkVHlwZRIRCglzbG90SW5kZXgYAiABKAUidgoX",
+          "RXF1aXBtZW50Q2FyZFJlbW92ZVJlc3ASDgoGcmVzdWx0GAEgASgFEiYKCGVx",
+          "dWlwUG9zGAIgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIRCglzbG90SW5k",
+          "ZXgYAyABKAUSEAoIY2FyZEd1aWQYBCABKAMingEKGEVxdWlwbWVudENhcmRU",
+          "cmFuc2ZlclJlcRIpCgtzcmNFcXVpcFBvcxgBIAEoDjIULnJvbXNnLkVxdWlw",
+          "R3JpZFR5cGUSFAoMc3JjRXF1aXBTbG90GAIgASgFEioKDGRlc3RFcXVpcFBv",
+          "cxgDIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5cGUSFQoNZGVzdEVxdWlwU2xv",
+          "dBgEIAEoBWIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.StorageHoleInfo), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, },
+        new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipmentCardRemoveReq), global::Romsg.EquipmentCardRemoveReq.Parser, new[]{ "EquipPos", "SlotIndex" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipmentCardRemoveResp), global::Romsg.EquipmentCardRemoveResp.Parser, new[]{ "Result", "EquipPos", "SlotIndex", "CardGuid" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipmentCardTransferReq), global::Romsg.EquipmentCardTransferReq.Parser, new[]{ "SrcEquipPos", "SrcEquipSlot", "DestEquipPos", "DestEquipSlot" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStorageHoleInfo), global::Romsg.DBStorageHoleInfo.Parser, new[]{ "CurrentPlan", "Inited", "StoragePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, })
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipmentCardTransferReq), global::Romsg.EquipmentCardTransferReq.Parser, new[]{ "SrcEquipPos", "SrcEquipSlot", "DestEquipPos", "DestEquipSlot" }, null, null, null, null)
         }));
-  }
-
-}
-public enum StorageHoleInfo {
-  [pbr::OriginalName("StorageHoleInfo_MergeFrom")] MergeFrom = 0,
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBStorageHoleInfo : pb::IMessage<DBStorageHoleInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBStorageHoleInfo> _parser = new pb::MessageParser<DBStorageHoleInfo>(() => new DBStorageHoleInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBStorageHoleInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGStorageHoleReflection.Descriptor.MessageTypes[3]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBStorageHoleInfo() {
-  }
-
-  public DBStorageHoleInfo(DBStorageHoleInfo other) : this() {
-    currentPlan_ = other.currentPlan_;
-    inited_ = other.inited_;
-    storagePlans_ = other.storagePlans_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBStorageHoleInfo Clone() {
-    return new DBStorageHoleInfo(this);
-  }
-
-  public const int CurrentPlanFieldNumber = 1;
-  private int currentPlan_;
-  public int CurrentPlan {
-    get { return currentPlan_; }
-    set {
-      currentPlan_ = value;
-    }
-  }
-
-  public const int InitedFieldNumber = 2;
-  private bool inited_;
-  public bool Inited {
-    get { return inited_; }
-    set {
-      inited_ = value;
-    }
-  }
-
-  public const int StoragePlansFieldNumber = 3;
-  private static readonly pbc::MapField<int, global::Romsg.DBStoragePlanInfo>.Codec _map_storagePlans_codec
-      = new pbc::MapField<int, global::Romsg.DBStoragePlanInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBStoragePlanInfo.Parser), 26);
-  private readonly pbc::MapField<int, global::Romsg.DBStoragePlanInfo> storagePlans_ = new pbc::MapField<int, global::Romsg.DBStoragePlanInfo>();
-  public pbc::MapField<int, global::Romsg.DBStoragePlanInfo> StoragePlans {
-    get { return storagePlans_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBStorageHoleInfo);
-  }
-
-  public bool Equals(DBStorageHoleInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (CurrentPlan != other.CurrentPlan) return false;
-    if (Inited != other.Inited) return false;
-    if (!StoragePlans.Equals(other.StoragePlans)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
-    if (Inited != false) hash ^= Inited.GetHashCode();
-    hash ^= StoragePlans.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurrentPlan != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(CurrentPlan);
-    }
-    if (Inited != false) {
-      output.WriteRawTag(16);
-      output.WriteBool(Inited);
-    }
-    storagePlans_.WriteTo(ref output, _map_storagePlans_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (CurrentPlan != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
-    }
-    if (Inited != false) {
-      size += 1 + 1;
-    }
-    size += storagePlans_.CalculateSize(_map_storagePlans_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBStorageHoleInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.CurrentPlan != 0) {
-      CurrentPlan = other.CurrentPlan;
-    }
-    if (other.Inited != false) {
-      Inited = other.Inited;
-    }
-    storagePlans_.MergeFrom(other.storagePlans_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          CurrentPlan = input.ReadInt32();
-          break;
-        }
-        case 16: {
-          Inited = input.ReadBool();
-          break;
-        }
-        case 26: {
-          storagePlans_.AddEntriesFrom(ref input, _map_storagePlans_codec);
-          break;
-        }
-      }
-    }
   }
 
 }
