@@ -26,16 +26,24 @@ public static partial class MGBaseReflection {
           "dGl2aXR5LnByb3RvGhdNR19BZHZlbnR1cmVHcm91cC5wcm90bxoQTUdfQXVj",
           "dGlvbi5wcm90bxoQTUdfQmFycm9vbS5wcm90bxoSTUdfQnJvYWRDYXN0LnBy",
           "b3RvGg1NR19DaGF0LnByb3RvGg9NR19Db21tb24ucHJvdG8aC01HX0RCLnBy",
-          "b3RvGg9NR19FbnRpdHkucHJvdG8aFU1HX0ZseWluZ0RyYWdvbi5wcm90bxoO",
-          "TUdfR3VpbGQucHJvdG8aGk1HX0d1aWxkVm9pY2VDaGFubmVsLnByb3RvGhRN",
-          "R19OZXdBY3Rpdml0eS5wcm90bxoMTUdfUGV0LnByb3RvGhRNR19TY2VuZVN0",
-          "cmVhbS5wcm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8aDU1HX1RlYW0ucHJv",
+          "b3RvGhBNR19EdW5nZW9uLnByb3RvGg9NR19FbnRpdHkucHJvdG8aFU1HX0Zs",
+          "eWluZ0RyYWdvbi5wcm90bxoOTUdfR3VpbGQucHJvdG8aGk1HX0d1aWxkVm9p",
+          "Y2VDaGFubmVsLnByb3RvGgxNR19NVlAucHJvdG8aFE1HX05ld0FjdGl2aXR5",
+          "LnByb3RvGgxNR19QZXQucHJvdG8aFE1HX1NjZW5lU3RyZWFtLnByb3RvGhNN",
+          "R19TZWFzb25QYWdlLnByb3RvGhRNR19Ta2lsbEdyb3d0aC5wcm90bxoNTUdf",
+          "VGFzay5wcm90bxoNTUdfVGVhbS5wcm90bxoUY2xpZW50MnNlcnZpY2UucHJv",
           "dG8iOwoPQUZLRHJvcFNuYXBzaG90EhUKDWl0ZW1Ecm9wQ291bnQYASADKAMS",
           "EQoJdGltZXN0YW1wGAIgASgDIl0KC0FQSUVycm9yTXNnEhEKCWVycm9yQ29k",
           "ZRgBIAEoBRImCgtlcnJvclBhcmFtcxgCIAMoCzIRLnJvbXNnLkVycm9yUGFy",
-          "YW0SEwoLb3JpZ2luTXNnSWQYAyABKA0iUwoMQWN0aXZpdHlJbmZvEisKDWFj",
-          "dGl2aXR5UGFyYW0YASABKAsyFC5yb21zZy5BY3Rpdml0eVBhcmFtEhYKDmN5",
-          "Y2xlU3RhcnRUaW1lGAIgASgDIhAKDkFjdGl2aXR5Tm90aWZ5IjgKFUFkZEVt",
+          "YW0SEwoLb3JpZ2luTXNnSWQYAyABKA0i4AIKDEFjdGl2aXR5SW5mbxIYChBh",
+          "Y3Rpdml0eUluc3RhbmNlGAEgASgDEhIKCmN1ckVuZFRpbWUYAiABKAMSFAoM",
+          "Y3VyU3RhcnRUaW1lGAMgASgDEhQKDGN5Y2xlRW5kVGltZRgEIAEoAxIXCg9p",
+          "c0VudGVyQ29tcGxldGUYBSABKAgSFgoOaXNFeGl0Q29tcGxldGUYBiABKAgS",
+          "EgoKaXNTaGllbGRlZBgHIAEoCBIQCghwbGF5Ym9vaxgIIAEoAxINCgVzdGF0",
+          "ZRgJIAEoCRIVCg1zdGF0ZUluc3RhbmNlGAogASgDEkEKD3N0YXRlVGltZVN0",
+          "YW1wcxgLIAMoCzIoLnJvbXNnLkFjdGl2aXR5SW5mby5TdGF0ZVRpbWVTdGFt",
+          "cHNFbnRyeRo2ChRTdGF0ZVRpbWVTdGFtcHNFbnRyeRILCgNrZXkYASABKAkS",
+          "DQoFdmFsdWUYAiABKAM6AjgBIhAKDkFjdGl2aXR5Tm90aWZ5IjgKFUFkZEVt",
           "b2ppQ29sbGVjdGlvblJzcBIPCgdlbW9qaUlkGAEgASgFEg4KBnJlc3VsdBgC",
           "IAEoBSKvAgoRQWR2ZW50dXJlQ2FyZERlY2sSJwoFY2FyZHMYASADKAsyGC5y",
           "b21zZy5BZHZlbnR1cmVDYXJkSW5mbxISCgpjcmVhdGVUaW1lGAIgASgDEhIK",
@@ -90,1124 +98,1227 @@ public static partial class MGBaseReflection {
           "CgV2YWx1ZRgCIAEoBToCOAEibQoXQnJvYWRDYXN0TmV3TWVtYmVyRW50ZXIS",
           "LwoKZGV0YWlsSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJ",
           "bmZvEiEKCHRlYW1UeXBlGAIgASgOMg8ucm9tc2cuVGVhbVR5cGUiFgoUQnVp",
-          "bGREaXNjb25uZWN0U3RhdGUiDgoMQnVpbGRKb2JJbmZvIg8KDUJ1bGxldE5w",
-          "Y1R5cGUiOgoUQnV5R3VpbGRDb21tb2RpdHlSZXESEwoLY29tbW9kaXR5SWQY",
-          "ASABKAUSDQoFY291bnQYAiABKAMiSgoUQnV5R3VpbGRDb21tb2RpdHlSZXMS",
-          "EwoLY29tbW9kaXR5SWQYASABKAMSDQoFY291bnQYAiABKAMSDgoGcmVzdWx0",
-          "GAMgASgFIgwKCkNNRFNjZW5lSWQiEgoQQ01EU2NlbmVSZXN1bHRJZCJjChJD",
-          "YW1wRmlyZVBsYXllckluZm8SFAoMYWRkU2VlZENvdW50GAEgASgFEhoKEmJ1",
-          "YmJsZXNSZXdhcmRDb3VudBgCIAEoBRIbChNmaXJlQmxlc3NpbmdFbmRUaW1l",
-          "GAMgASgFIjsKH0NhbmNlbExlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQ",
-          "Y2FydFJlbW91bGRDZmdJZBgBIAEoAyIyCh9DYW5jZWxMZWFzZUNhcmVlclNw",
-          "ZWNpYWxJdGVtUnNwEg8KB2VyckNvZGUYASABKAUiUgoZQ2FzdWFsQmF0dGxl",
-          "SGlzdG9yeVJlY29yZBISCgpiYXR0bGVUaW1lGAEgASgDEg8KB291dGNvbWUY",
-          "AiABKAUSEAoIcmVzdWx0SWQYAyABKAkiEgoQQ2FzdWFsQmF0dGxlSW5mbyIR",
-          "Cg9DY0NvbXBvc2l0ZUl0ZW0idgoRQ2hhbmdlVGVhbUluZm9SZXESEwoLaXNB",
-          "dXRvQWdyZWUYASABKAgSFgoObWluQmF0dGxlUG9pbnQYAiABKAMSEAoIdGFy",
-          "Z2V0SWQYAyABKAMSEAoIdGVhbURlc2MYBCABKAkSEAoIdGVhbU5hbWUYBSAB",
-          "KAkiJAoSQ2hhbmdlVGVhbUluZm9SZXNwEg4KBnJlc3VsdBgBIAEoBSLdAQoY",
-          "Q2hhbmdlVGVhbU1lbWJlclN0YXRlUmVxEi0KCWNoYXRTdGF0ZRgBIAEoDjIa",
-          "LnJvbXNnLlRlYW1NZW1iZXJDaGF0U3RhdGUSMgoJZU9wZXJUeXBlGAIgASgO",
-          "Mh8ucm9tc2cuRVRlYW1NZW1iZXJTdGF0ZU9wZXJFbnVtEhcKD2lzRm9yYmlk",
-          "ZGVuQ2hhdBgDIAEoCBISCgptZW1iZXJHdWlkGAQgASgDEjEKC29ubGluZVN0",
-          "YXRlGAUgASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0YXRlIloKGUNo",
-          "YW5nZVRlYW1NZW1iZXJTdGF0ZVJlc3ASLQoEaW5mbxgBIAEoCzIfLnJvbXNn",
-          "LkNoYW5nZVRlYW1NZW1iZXJTdGF0ZVJlcRIOCgZyZXN1bHQYAiABKAUiNgoR",
-          "Q2hhbmdlVGVhbVR5cGVSZXESIQoIdGVhbVR5cGUYASABKA4yDy5yb21zZy5U",
-          "ZWFtVHlwZSJXChJDaGFuZ2VUZWFtVHlwZVJlc3ASDAoEZ3VpZBgBIAEoAxIR",
-          "CgluZXdUZWFtSWQYAiABKAMSDgoGcmVzdWx0GAMgASgFEhAKCHRlYW1UeXBl",
-          "GAQgASgDIg8KDUNoYXJhY3Rlckl0ZW0iEQoPQ2hhcmFjdGVyU3RhdHVzIkgK",
-          "EENoaWNrZW5Gb2xsb3dSZXESFgoOZm9sbG93ZWRSb2xlSWQYASABKAMSDgoG",
-          "cm9sZUlkGAIgASgFEgwKBHR5cGUYAyABKAMiGAoWQ2hpY2tlblNlYXNvblN0",
-          "YXRpc3RpYyITChFDaGlja2VuVXBkYXRlRGF0YSIfCgxDbGFpbU1haWxSZXES",
-          "DwoHbWFpbFVpZBgBIAMoAyIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgB",
-          "IAMoAxIOCgZyZXN1bHQYAiABKAUiCwoJQ2xhc3NJbmZvIjoKFkNsaWVudEN1",
-          "c3RvbUp1bXBNYXBSZXESDwoHcG9pbnRJZBgBIAEoAxIPCgdzY2VuZUlkGAIg",
-          "ASgDIikKF0NsaWVudEN1c3RvbUp1bXBNYXBSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSIPCg1DbGllbnRTREtJbmZvItABChJDbGltVG93ZXJFbmROb3RpZnkSFwoP",
-          "Y2xpbVRvd2VyUmVzdWx0GAEgASgIEg8KB2N1clRpbWUYAiABKAMSEAoIZHVy",
-          "YXRpb24YAyABKAUSEwoLaXNOZXdSZWNvcmQYBCABKAgSDQoFbGF5ZXIYBSAB",
-          "KAUSHAoUcGFzc2VkTWF4TGF5ZXJDb25mSUQYBiABKAMSDgoGcmVzdWx0GAcg",
-          "ASgFEiwKDHJld2FyZE5vdGlmeRgIIAEoCzIWLnJvbXNnLkdldFJld2FyZE5v",
-          "dGlmeSKeAQoQQ2xpbVRvd2VySW5mb1JzcBIOCgZjdXJEYXkYASABKAMSFAoM",
-          "ZHVyYXRpb25UaW1lGAIgASgDEhcKD2xhc3RMYXllckNvbmZJRBgDIAEoAxIN",
-          "CgVsYXllchgEIAEoBRIcChRwYXNzZWRNYXhMYXllckNvbmZJRBgFIAEoAxIO",
-          "CgZwZXRJZHMYBiADKAMSDgoGcmVzdWx0GAcgASgFIjkKEUNsaW1Ub3dlclN0",
-          "YXJ0UmVxEhUKDWlzSW5DbGltVG93ZXIYASABKAgSDQoFbGF5ZXIYAiABKAki",
-          "IwoRQ2xpbVRvd2VyU3RhcnRSZXMSDgoGcmVzdWx0GAEgASgFIiMKEUNsaW1U",
-          "b3dlclN3ZWVwUmVzEg4KBnJlc3VsdBgBIAEoBSJNCiFDbGltYlRvd2VyQ2xh",
-          "aW1GaXJzdFBhc3NSZXdhcmRSZXMSGAoQY2xhaW1lZFVwVG9MYXllchgBIAEo",
-          "AxIOCgZyZXN1bHQYAiABKAUikwEKF0NsaW1iVG93ZXJGaXJzdFBhc3NEYXRh",
-          "Eg4KBmdlbmRlchgBIAEoBRIUCgxoYXNGaXJzdFBhc3MYAiABKAgSCwoDam9i",
-          "GAMgASgFEg0KBWxheWVyGAQgASgFEhAKCHBhc3NUaW1lGAUgASgDEhAKCHBs",
-          "YXllcklkGAYgASgDEhIKCnBsYXllck5hbWUYByABKAkiNQodQ2xpbWJUb3dl",
-          "clN5bmNQZXREZWFkU3RhdGVSZXMSFAoMcGV0RGVhZFN0YXRlGAEgAygDIgkK",
-          "B0NtZEVudW0iCgoIQ29kZUluZm8iQAoPQ29tYmluZVRvdGVtUmVxEhUKDWxl",
-          "ZnRUb3RlbUd1aWQYASABKAMSFgoOcmlnaHRUb3RlbUd1aWQYAiABKAMiOAoQ",
-          "Q29tYmluZVRvdGVtUmVzcBIUCgxuZXdUb3RlbUd1aWQYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFIhMKEUNvbW1hbmRNYXJrTm90aWZ5IhQKEkNvbW1hbmRTa2ls",
-          "bE5vdGlmeSIiChFDb25maXJtQ29udmVuZVJlcRINCgV0b2tlbhgBIAEoAyIj",
-          "ChFDb25maXJtQ29udmVuZVJlcxIOCgZyZXN1bHQYASABKAUiGwoZQ3JlYXRl",
-          "RHVuZ2VvblJlc3VsdE5vdGlmeSJPChdDcmVhdGVIZWxwZXJBcHBseU9wZVJl",
-          "cRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklE",
-          "TGlzdBgDIAMoAyJfChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcxINCgVhZ3Jl",
-          "ZRgBIAEoAxIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMo",
-          "AxIOCgZyZXN1bHQYBCABKAUiTgoWQ3JlYXRlTW9uc3RlckZydWl0SW5mbxIj",
-          "Cg5jcmVhdGVQb3NpdGlvbhgBIAEoCzILLnJvbXNnLlZlYzMSDwoHbnBjR3Vp",
-          "ZBgCIAEoAyI2Cg5DcmVhdGVPcmRlclJlcRIQCghjaGFyZ2VJZBgBIAEoAxIS",
-          "CgpjaGFyZ2VUeXBlGAIgASgDInsKD0NyZWF0ZU9yZGVyUmVzcBIQCghjaGFy",
-          "Z2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIgASgDEg4KBmVyck1zZxgDIAEo",
-          "CRIRCglvcmRlckRhdGEYBCABKAkSDwoHb3JkZXJJZBgFIAEoCRIOCgZyZXN1",
-          "bHQYBiABKAMiDQoLQ3VycmVudFBsYW4i3gIKHERCQWR2ZW50dXJlR3JvdXBS",
-          "ZWxhdGlvbkRhdGESGAoQYWR2ZW50dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFp",
-          "bGFibGViYWNrZ3JvdW5kGAIgAygDEhMKC2NoYXRHcm91cGlkGAMgASgJEjMK",
-          "CmNyZWF0ZVR5cGUYBCABKA4yHy5yb21zZy5BZHZlbnR1cmVHcm91cENyZWF0",
-          "ZVR5cGUSDQoFbGV2ZWwYBSABKAUSFQoNbG9ja0FwcGx5VGltZRgGIAEoAxIe",
-          "ChZtYW5hZ2VyTGVhdmVQdW5pc2hUaW1lGAcgASgDEg0KBW93bmVyGAggASgD",
-          "EhwKFHNvY2lhbE1vbmV5V2Vla0xpbWl0GAkgASgDEisKBnN0YXR1cxgKIAEo",
-          "DjIbLnJvbXNnLkFkdmVudHVyZUdyb3VwU3RhdHVzEh0KFXRha2VuR3JvdXBS",
-          "ZXdhcmRMZXZlbBgLIAMoAyJ+Cg9EQkFkdmVudHVyZUluZm8SGwoTY3VyQWN0",
-          "aXZlRnVuY3Rpb25JZBgBIAEoAxIZChFjdXJBY3RpdmVTb3VyY2VJZBgCIAEo",
-          "AxIzCg1mdW5jdGlvbkluZm9zGAMgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVu",
-          "Y3Rpb25JbmZvIj8KEERCQXBwZWFyYW5jZUluZm8SFAoMYXBwZWFyYW5jZUlk",
-          "GAEgASgFEhUKDW92ZXJkdWVUaW1lTXMYAiABKAMiVgoQREJBcHBlYXJhbmNl",
-          "UGxhbhITCgthcHBlYXJhbmNlcxgBIAMoBRINCgVpbmRleBgCIAEoBRIQCghp",
-          "c1VubG9jaxgDIAEoCBIMCgRuYW1lGAQgASgJIoUBChBEQkFyZWFDb25jdXJJ",
-          "bmZvEj0KC21vbnN0ZXJJbmZvGAEgAygLMigucm9tc2cuREJBcmVhQ29uY3Vy",
-          "SW5mby5Nb25zdGVySW5mb0VudHJ5GjIKEE1vbnN0ZXJJbmZvRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLJAgoJREJBdWN0aW9uElgK",
-          "HGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXMYASADKAsyMi5yb21zZy5E",
-          "QkF1Y3Rpb24uR3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtc0VudHJ5EhwK",
-          "FGd1aWxkSGlzdG9yeU9sZGVzdElkGAIgASgDEjIKCXByZUJ1eU51bRgDIAMo",
-          "CzIfLnJvbXNnLkRCQXVjdGlvbi5QcmVCdXlOdW1FbnRyeRpeCiFHdWlsZEhp",
-          "c3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEigKBXZh",
-          "bHVlGAIgASgLMhkucm9tc2cuSGlzdG9yeUF1Y3Rpb25JdGVtOgI4ARowCg5Q",
-          "cmVCdXlOdW1FbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgB",
-          "IuUBChFEQkJhdHRsZUdsb3J5SW5mbxIRCgljdXJSYW5rSWQYASABKAMSFAoM",
-          "ZGF5R2FpblNjb3JlGAIgASgDEhUKDWlzU3BlY2lhbFJhbmsYAyABKAgSUgoV",
-          "cmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygLMjMucm9tc2cuREJCYXR0bGVH",
-          "bG9yeUluZm8uUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaPAoaUmFua1Jl",
-          "d2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgFOgI4ASI6Cg9EQkNhcmVlclNwZWNpYWwSEgoKbW91bnRzU2xvdBgBIAEo",
-          "AxITCgtwZW5kYW50U2xvdBgCIAEoAyJjChJEQkNhc3VhbEJhdHRsZUluZm8S",
-          "EgoKYmVzdFJlY29yZBgBIAEoAxIVCg1saWZldGltZVRvdGFsGAIgASgDEgsK",
-          "A21tchgDIAEoBRIVCg1yZWNlbnRSZWNvcmRzGAQgAygDIhcKFURCQ2hpY2tl",
-          "bkNhcmVlclJlY29yZCI1Cg1EQkNoaWNrZW5JbmZvEhQKDGNoaWNrZW5UaW1l",
-          "cxgBIAEoBRIOCgZyYW5rSWQYAiABKAUitAEKC0RCQ2xpbVRvd2VyEhUKDWNo",
-          "YWxsZW5nZVRpbWUYASABKAMSDgoGY3VyRGF5GAIgASgDEhIKCmlzQ2FuU3dl",
-          "ZXAYAyABKAgSFAoMaXNOZXdiZWVJbml0GAQgASgIEhcKD2xhc3RMYXllckNv",
-          "bmZJRBgFIAEoAxITCgtsYXllckNvbmZJRBgGIAEoAxIOCgZwZXRJZHMYByAD",
-          "KAUSFgoOcmVtYWluRHVyYXRpb24YCCABKAUiFQoTREJEYWlseUFjdGl2aXR5",
-          "RGF0YSKqAQoTREJEYWlseUFjdGl2aXR5SW5mbxJCCgxhY3Rpdml0eURhdGEY",
-          "ASADKAsyLC5yb21zZy5EQkRhaWx5QWN0aXZpdHlJbmZvLkFjdGl2aXR5RGF0",
-          "YUVudHJ5Gk8KEUFjdGl2aXR5RGF0YUVudHJ5EgsKA2tleRgBIAEoBRIpCgV2",
-          "YWx1ZRgCIAEoCzIaLnJvbXNnLkRCRGFpbHlBY3Rpdml0eURhdGE6AjgBIj4K",
-          "EkRCRHJhZ29uSXNsYW5kSW5mbxIYChByYW5rQXdhcmRDbGFpbWVkGAEgAygI",
-          "Eg4KBnJhbmtJZBgCIAEoBSI8ChVEQkR1bmdlb25FbW9qaUluc3RhbGwSEQoJ",
-          "ZHVuZ2VvbklkGAEgASgFEhAKCGVtb2ppSWRzGAIgAygFIsoBChNEQkR1bmdl",
-          "b25SZXN1bHREYXRhEhIKCmNyZWF0ZVRpbWUYASABKAMSFgoOZHVuZ2VvbkVu",
-          "dHJ5SWQYAiABKAUSEQoJZHVuZ2VvbklkGAMgASgDEhAKCG1ldGFEYXRhGAQg",
-          "AygDEhAKCHJlc3VsdElkGAUgASgJEhAKCHNlcnZlcklkGAYgASgFEi0KCXNu",
-          "YXBzaG90cxgHIAMoCzIaLnJvbXNnLkR1bmdlb25TbmFwc2hvdERhdGESDwoH",
-          "d2luQ2FtcBgIIAEoAyJcCgxEQkVtYmxlbUluZm8SEwoLY3VycmVudFBsYW4Y",
-          "ASABKAUSJwoKZW1ibGVQbGFucxgCIAMoCzITLnJvbXNnLkRCRW1ibGVtUGxh",
-          "bhIOCgZpbml0ZWQYAyABKAgiFwoVREJFbWJsZW1QbGFuSW5jcmVtZW50IpoB",
-          "CgtEQkVtb2ppSW5mbxJACg9lbW9qaUV4cGlyZVRpbWUYASADKAsyJy5yb21z",
-          "Zy5EQkVtb2ppSW5mby5FbW9qaUV4cGlyZVRpbWVFbnRyeRIRCgllbW9qaUlu",
-          "Zm8YAiADKAMaNgoURW1vamlFeHBpcmVUaW1lRW50cnkSCwoDa2V5GAEgASgD",
-          "Eg0KBXZhbHVlGAIgASgDOgI4ASImCg9EQkVtb2ppUGxheUluZm8SEwoLaWRs",
-          "ZUVtb2ppSUQYASABKAUiFgoUREJFcXVpcFBsYW5JbmNyZW1lbnQisAIKHERC",
-          "Rmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGESSwoMYWN0aXZpdHlEYXRhGAEg",
-          "AygLMjUucm9tc2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5BY3Rp",
-          "dml0eURhdGFFbnRyeRJFCglnZXRMdlRpbWUYAiADKAsyMi5yb21zZy5EQkZp",
-          "cnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhLkdldEx2VGltZUVudHJ5GkoKEUFj",
-          "dGl2aXR5RGF0YUVudHJ5EgsKA2tleRgBIAEoAxIkCgV2YWx1ZRgCIAEoCzIV",
-          "LnJvbXNnLkRCQWN0aXZpdHlEYXRhOgI4ARowCg5HZXRMdlRpbWVFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIn8KB0RCR2VucmUSEwoL",
-          "Y3VycmVudFBsYW4YASABKAUSIgoIZ2VucmVNYXAYAiABKAsyEC5yb21zZy5H",
-          "ZW5yZUluZm8SDgoGaW5pdGVkGAMgASgIEhMKC215UmVjb21tZW5kGAQgASgD",
-          "EhYKDm90aGVyUmVjb21tZW5kGAUgASgDIkAKC0RCR2VucmVQbGFuEh8KBXBv",
-          "d2VyGAEgASgLMhAucm9tc2cuUG93ZXJVbml0EhAKCHByb3BlcnR5GAIgAygD",
-          "IhgKFkRCR210UXVlc3Rpb25uYWlyZUluZm8iIQofREJHbXRRdWVzdGlvbm5h",
-          "aXJlSW5mb0luY3JlbWVudCLWAQoRREJHcm93dGhDbGFzc0luZm8SHQoVbW9k",
-          "dWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsKE21vZHVsZVVubG9ja2VkU3Rh",
-          "Z2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMgASgFEjwKCnJhbmtSZXdhcmQY",
-          "BCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNzSW5mby5SYW5rUmV3YXJkRW50",
-          "cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEiDQoLREJHdWlkZUluZm8iTAoPREJHdWlsZEJ1aWxkaW5nEhIK",
-          "CmJ1aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoF",
-          "bGV2ZWwYAyABKAMi1wEKEkRCR3VpbGRDYXRTaG9wSW5mbxIQCghjdXJSb3Vu",
-          "ZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhgKEGhlbHBlck90aGVyQ291",
-          "bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIXCg9sYXN0UmVmbGVzaFRp",
-          "bWUYBSABKAMSEAoIcGxheWVySUQYBiABKAMSFAoMcmVmcmVzaFRpbWVzGAcg",
-          "ASgDEhsKE3JlcUhlbHBlck90aGVyQ291bnQYCCABKAMSDwoHc2t1RGF0YRgJ",
-          "IAMoAyITChFEQkd1aWxkQ2F0U2hvcFNrdSLKAQoSREJIZXJvaWNTcGlyaXRJ",
-          "bmZvEksKEWZpbmlzaGVkQ2hhbGxlbmdlGAEgAygLMjAucm9tc2cuREJIZXJv",
-          "aWNTcGlyaXRJbmZvLkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSGQoRbGF0ZXN0",
-          "Q2hhbGxlbmdlSWQYAiABKAMSEgoKb2RpblN0YXR1ZRgDIAEoAxo4ChZGaW5p",
-          "c2hlZENoYWxsZW5nZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "BToCOAEiKAoQREJJbnNlcnRDYXJkSW5mbxIUCgxjYXJkU2xvdEluZm8YASAD",
-          "KAMisgIKDURCTGlicmFyeUluZm8SLgoFY2FyZHMYASADKAsyHy5yb21zZy5E",
-          "QkxpYnJhcnlJbmZvLkNhcmRzRW50cnkSNAoIbW9uc3RlcnMYAiADKAsyIi5y",
-          "b21zZy5EQkxpYnJhcnlJbmZvLk1vbnN0ZXJzRW50cnkSLgoFcGFnZXMYAyAD",
-          "KAsyHy5yb21zZy5EQkxpYnJhcnlJbmZvLlBhZ2VzRW50cnkaLAoKQ2FyZHNF",
-          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGi8KDU1vbnN0",
-          "ZXJzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARosCgpQ",
-          "YWdlc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEi1AQK",
-          "DURCTGlmZUpvYkluZm8SPgoNYWN0aXZlTGlmZWpvYhgBIAMoCzInLnJvbXNn",
-          "LkRCTGlmZUpvYkluZm8uQWN0aXZlTGlmZWpvYkVudHJ5EloKG2dlbmVyYWxD",
-          "b2xsZWN0aW9uVGltZXNCeU1hcBgCIAMoCzI1LnJvbXNnLkRCTGlmZUpvYklu",
-          "Zm8uR2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwRW50cnkSQAoObGlmZUpv",
-          "YkluZm9NYXAYAyADKAsyKC5yb21zZy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JJ",
-          "bmZvTWFwRW50cnkSRgoRbGlmZUpvYlVuTG9ja0Ryb3AYBCADKAsyKy5yb21z",
-          "Zy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSFgoObWFn",
-          "aWNGb29kVGltZXMYBSADKAMaNAoSQWN0aXZlTGlmZWpvYkVudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaQgogR2VuZXJhbENvbGxlY3Rp",
-          "b25UaW1lc0J5TWFwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
-          "OgI4ARpRChNMaWZlSm9iSW5mb01hcEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2",
-          "YWx1ZRgCIAEoCzIaLnJvbXNnLkRCTGlmZUpvYkluZm9EZXRhaWw6AjgBGjgK",
-          "FkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgFOgI4ASLOAQoTREJMaWZlSm9iSW5mb0RldGFpbBImCglidWlsZElu",
-          "Zm8YASABKAsyEy5yb21zZy5CdWlsZEpvYkluZm8SKAoKZ2F0aGVySW5mbxgC",
-          "IAEoCzIULnJvbXNnLkdhdGhlckpvYkluZm8SDQoFam9iSWQYAyABKAMSKgoJ",
-          "dGl0bGVJbmZvGAQgASgLMhcucm9tc2cuTGlmZUpvYlRpdGxlSW5mbxIqCgl0",
-          "b29sc0luZm8YBSABKAsyFy5yb21zZy5MaWZlSm9iVG9vbHNJbmZvIo0BChZE",
-          "QkxpZmVKb2JJbmZvSW5jcmVtZW50EhUKDWFjdGl2ZUxpZmVqb2IYASADKAMS",
-          "LAoObGlmZUpvYkluZm9NYXAYAiADKAsyFC5yb21zZy5EQkxpZmVKb2JJbmZv",
-          "EhkKEWxpZmVKb2JVbkxvY2tEcm9wGAMgAygDEhMKC3N5bmNBbGxNYXJrGAQg",
-          "ASgIIrwCCg1EQkxvdHRlcnlEYXRhEjMKC2RhaWx5UmVjb3JkGAEgAygLMh4u",
-          "cm9tc2cuTG90dGVyeU1vZHVsZURhaWx5Q291bnQSOgoLbG90dGVyeVBvb2wY",
-          "AiADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLkxvdHRlcnlQb29sRW50cnkS",
-          "OgoLcGl0eVJlY29yZHMYAyADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLlBp",
-          "dHlSZWNvcmRzRW50cnkaSgoQTG90dGVyeVBvb2xFbnRyeRILCgNrZXkYASAB",
-          "KAMSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9vbERhdGE6AjgB",
-          "GjIKEFBpdHlSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ASLQAQoHREJNb3VudBI0CgtldENoYW50SW5mbxgBIAMoCzIfLnJv",
-          "bXNnLkRCTW91bnQuRXRDaGFudEluZm9FbnRyeRIPCgdtb3VudElkGAIgASgD",
-          "EhUKDW92ZXJkdWVUaW1lTXMYAyABKAMSDAoEdHlwZRgEIAEoBRIQCgh1bmlx",
-          "dWVJZBgFIAEoBRpHChBFdENoYW50SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIi",
-          "CgV2YWx1ZRgCIAEoCzITLnJvbXNnLk1vdW50RXRjaGFudDoCOAEifgoMREJN",
-          "b3VudHNJbmZvEi8KBm1vdW50cxgBIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5m",
-          "by5Nb3VudHNFbnRyeRo9CgtNb3VudHNFbnRyeRILCgNrZXkYASABKAUSHQoF",
-          "dmFsdWUYAiABKAsyDi5yb21zZy5EQk1vdW50OgI4ASIeChxEQk11bHRpRHVu",
-          "Z2Vvbkhvbm9ySW5jcmVtZW50IusBChJEQk11bHRpRHVuZ2VvbkluZm8SPwoL",
-          "ZHVuZ2VvbkluZm8YASADKAsyKi5yb21zZy5EQk11bHRpRHVuZ2VvbkluZm8u",
-          "RHVuZ2VvbkluZm9FbnRyeRITCgtmaXJzdFNldHRlZBgCIAEoCBITCgtqb2JQ",
-          "b3NpdGlvbhgDIAEoAxIfChdtdWx0aUR1bmdlb25VbmxvY2tJbmRleBgEIAMo",
-          "AxpJChBEdW5nZW9uSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgC",
-          "IAEoCzIVLnJvbXNnLkRCTXVsdGlEdW5nZW9uOgI4ASKlAgoRREJOZXdBY3Rp",
-          "dml0eUluZm8SQAoMYWN0aXZpdHlJbmZvGAEgAygLMioucm9tc2cuREJOZXdB",
-          "Y3Rpdml0eUluZm8uQWN0aXZpdHlJbmZvRW50cnkSSgoRYWN0aXZpdHlUeXBl",
-          "U3RhdGUYAiADKAsyLy5yb21zZy5EQk5ld0FjdGl2aXR5SW5mby5BY3Rpdml0",
-          "eVR5cGVTdGF0ZUVudHJ5GkgKEUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tleRgB",
-          "IAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkFjdGl2aXR5SW5mbzoCOAEa",
-          "OAoWQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
-          "dWUYAiABKAM6AjgBIj0KDERCT2RpblN0YXR1ZRIOCgZjdXJFeHAYASABKAMS",
-          "DQoFY3VyTHYYAiABKAMSDgoGaW5pdGVkGAMgASgFIpYBCg5EQk9uZVBpZWNl",
-          "SW5mbxJJChJkdW5nZW9uTWluUGFzc1RpbWUYASADKAsyLS5yb21zZy5EQk9u",
-          "ZVBpZWNlSW5mby5EdW5nZW9uTWluUGFzc1RpbWVFbnRyeRo5ChdEdW5nZW9u",
-          "TWluUGFzc1RpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIvkBCg5EQlBhcmFnb25MZXZlbBITCgthY3RpdmVHcm91cBgBIAMoBRIL",
-          "CgNleHAYAiABKAMSEAoIZXh0cmFBZGQYAyABKAMSEgoKbGVmdFBvaW50cxgE",
-          "IAEoAxIKCgJsdhgFIAEoBRIPCgdsdlBvd2VyGAYgASgFEjcKCXJ1bmVncm91",
-          "cBgHIAMoCzIkLnJvbXNnLkRCUGFyYWdvbkxldmVsLlJ1bmVncm91cEVudHJ5",
-          "GkkKDlJ1bmVncm91cEVudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEo",
-          "CzIXLnJvbXNnLlBhcmFnb25MZXZlbFJ1bmU6AjgBIsYCCg5EQlBlcnNvbmFs",
-          "SW5mbxIRCgljdXJQbGFuSWQYASABKAUSNwoJcGxhbkluZm9zGAIgAygLMiQu",
-          "cm9tc2cuREJQZXJzb25hbEluZm8uUGxhbkluZm9zRW50cnkSOwoLdW5sb2Nr",
-          "SW5mb3MYAyADKAsyJi5yb21zZy5EQlBlcnNvbmFsSW5mby5VbmxvY2tJbmZv",
-          "c0VudHJ5EhMKC3Vwdm90ZVRpbWVzGAQgAygDGkUKDlBsYW5JbmZvc0VudHJ5",
-          "EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLlBlcnNvbmFs",
-          "SW5mbzoCOAEaTwoQVW5sb2NrSW5mb3NFbnRyeRILCgNrZXkYASABKAUSKgoF",
-          "dmFsdWUYAiABKAsyGy5yb21zZy5EQlBlcnNvbmFsVW5sb2NrSW5mbzoCOAEi",
-          "KQoUREJQZXJzb25hbFVubG9ja0luZm8SEQoJdW5sb2NrTWFwGAEgAygIItoD",
-          "CglEQlBldEluZm8SEwoLY3VycmVudFBsYW4YASABKAUSFQoNaW5jdWJhdGlv",
-          "bkV4cBgCIAEoAxIUCgxpbmN1YmF0aW9uTHYYAyABKAUSPAoOaW5jdWJhdGlv",
-          "blNsb3QYBCADKAsyJC5yb21zZy5EQlBldEluZm8uSW5jdWJhdGlvblNsb3RF",
-          "bnRyeRIOCgZpbml0ZWQYBSABKAgSLgoHbGlzdFBldBgGIAMoCzIdLnJvbXNn",
-          "LkRCUGV0SW5mby5MaXN0UGV0RW50cnkSFgoOb25PcGVuVUlSb29tTHYYByAB",
-          "KAUSNAoKc2V0dXBQbGFucxgIIAMoCzIgLnJvbXNnLkRCUGV0SW5mby5TZXR1",
-          "cFBsYW5zRW50cnkaNQoTSW5jdWJhdGlvblNsb3RFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAM6AjgBGj4KDExpc3RQZXRFbnRyeRILCgNrZXkY",
-          "ASABKAUSHQoFdmFsdWUYAiABKAsyDi5yb21zZy5QZXREYXRhOgI4ARpICg9T",
-          "ZXR1cFBsYW5zRW50cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVlGAIgASgLMhUu",
-          "cm9tc2cuREJQZXRTZXRVcFBsYW46AjgBIhUKE0RCUXVlc3Rpb25uYWlyZURh",
-          "dGEinAEKDkRCUmVzdHJpY3RJbmZvEj8KDXJlc3RyaWN0Q291bnQYASADKAsy",
-          "KC5yb21zZy5EQlJlc3RyaWN0SW5mby5SZXN0cmljdENvdW50RW50cnkaSQoS",
-          "UmVzdHJpY3RDb3VudEVudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEo",
-          "CzITLnJvbXNnLlJlc3RyaWN0SW5mbzoCOAEixQIKFURCUm9sZUFjaGlldmVt",
-          "ZW50SW5mbxJUChRhY2hpZXZlbWVudExldmVsSW5mbxgBIAMoCzI2LnJvbXNn",
-          "LkRCUm9sZUFjaGlldmVtZW50SW5mby5BY2hpZXZlbWVudExldmVsSW5mb0Vu",
-          "dHJ5EjYKBWluZm9zGAIgAygLMicucm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJ",
-          "bmZvLkluZm9zRW50cnkaWAoZQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRyeRIL",
-          "CgNrZXkYASABKAUSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5BY2hpZXZlbWVu",
-          "dExldmVsSW5mbzoCOAEaRAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSJQoF",
-          "dmFsdWUYAiABKAsyFi5yb21zZy5BY2hpZXZlbWVudEluZm86AjgBItQDCg9E",
-          "QlJvbGVHdWlsZEluZm8SHAoUYWN0aXZlUmV3YXJkUmVjZWl2ZWQYASADKAMS",
-          "FQoNY2FudEJlSW52aXRlZBgCIAEoCBIuCgtjYXRTaG9wSW5mbxgDIAEoCzIZ",
-          "LnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mbxInCglndWlsZEljb24YBCABKAsy",
-          "FC5yb21zZy5HdWlsZEhlYWRJY29uEg8KB2d1aWxkSWQYBSABKAMSFQoNZ3Vp",
-          "bGRMZWFkZXJJZBgGIAEoAxIWCg5ndWlsZExlYWRlckpvYhgHIAEoBRIXCg9n",
-          "dWlsZExlYWRlck5hbWUYCCABKAkSEQoJZ3VpbGROYW1lGAkgASgJEhkKEWhp",
-          "c3RvcnlDb250cmlidXRlGAogASgDEhoKEmlzQ2F0U2hvcEFsbFN1Ym1pdBgL",
-          "IAEoCBITCgtsYXN0R3VpbGRJZBgMIAEoAxIcChRtdWx0aUFwcGxpY2F0aW9u",
-          "VGltZRgNIAEoAxIQCghvZmZpY2lhbBgOIAEoAxISCgpwdW5pc2hUaW1lGA8g",
-          "ASgDEicKBXJpZ2h0GBAgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQS",
-          "DgoGc3RhdHVzGBEgASgFItUCCg9EQlJvbGVTaWVnZURhdGESMAoLZmF0aWd1",
-          "ZUluZm8YASABKAsyGy5yb21zZy5UZXJyaXRvcnlGYXRpZ3VlSW5mbxJGChBn",
-          "dWlsZFZhbG9yUG9pbnRzGAIgAygLMiwucm9tc2cuREJSb2xlU2llZ2VEYXRh",
-          "Lkd1aWxkVmFsb3JQb2ludHNFbnRyeRIoCgxoaXN0b3J5SG9ub3IYAyABKAsy",
-          "Ei5yb21zZy5QbGF5ZXJIb25vchITCgtob25vclBvaW50cxgEIAEoAxIcChRp",
-          "c1JveWFsUXVhbGlmaWNhdGlvbhgFIAEoCBIdChVpc1NlbmlvclF1YWxpZmlj",
-          "YXRpb24YBiABKAgSEwoLdmFsb3JQb2ludHMYByABKAMaNwoVR3VpbGRWYWxv",
-          "clBvaW50c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
-          "DQoLREJTY2VuZUluZm8iFgoUREJTY2VuZUluZm9JbmNyZW1lbnQiMAoMREJT",
-          "ZWFzb25JbmZvEg8KB2N1cnJlbnQYASABKAMSDwoHaGlzdG9yeRgCIAMoAyIO",
-          "CgxEQlNlYXNvblBhZ2UipAEKFURCU2Vhc29uUGFnZUluY3JlbWVudBIgChho",
-          "aXN0b3J5RnVuY3Rpb25TY29yZURhdGEYASADKAMSFgoOaG9ub3JCYWRnZURh",
-          "dGEYAiADKAMSHQoVbWFpbFJld2FyZFJlY2VpdmVJbmZvGAMgAygDEh0KFXJh",
-          "bmtSZXdhcmRSZWNlaXZlSW5mbxgEIAMoAxITCgtzeW5jQWxsTWFyaxgFIAEo",
-          "CCKeAQoOREJTZWFzb25SZWZpbmUSOQoKZXF1aXBQYXJ0cxgBIAMoCzIlLnJv",
-          "bXNnLkRCU2Vhc29uUmVmaW5lLkVxdWlwUGFydHNFbnRyeRpRCg9FcXVpcFBh",
-          "cnRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZhbHVlGAIgASgLMh4ucm9tc2cu",
-          "REJTZWFzb25SZWZpbmVFcXVpcFBhcnQ6AjgBIpMBChdEQlNlYXNvblJlZmlu",
-          "ZUVxdWlwUGFydBJECgtyZWZpbmVTbG90cxgBIAMoCzIvLnJvbXNnLkRCU2Vh",
-          "c29uUmVmaW5lRXF1aXBQYXJ0LlJlZmluZVNsb3RzRW50cnkaMgoQUmVmaW5l",
-          "U2xvdHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIiIK",
-          "IERCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0SW5jcmVtZW50IkEKEkRCU2Vhc29u",
-          "UmVmaW5lU2xvdBISCgphY3RpdmVBdHRyGAEgASgDEhcKD2NhblNlbGVjdGVk",
-          "QXR0chgCIAMoBSJoCgpEQlNob3BJbmZvEhoKEmNvbGxlY3RDb21tb2RpdGll",
-          "cxgBIAMoCBIZChFjb21tb2RpdHlCdXlUaW1lcxgCIAMoBRIjChtzaG9wcGlu",
-          "Z0NhcnRQcm90b2NvbFZlcnNpb24YAyABKAUi6wEKC0RCU2tpbGxEYXRhEhkK",
-          "EWN1cnJlbnRBdGtTa2lsbElkGAEgASgFEhgKEGN1cnJlbnRQbGFuSW5kZXgY",
-          "AiABKAkSFAoMbWF4UGxhbkNvdW50GAMgASgFEisKEG9yaWdpblNraWxsV2hl",
-          "ZWwYBCABKAsyES5yb21zZy5Ta2lsbFdoZWVsEioKEHNraWxsQXNzaWduUGxh",
-          "bnMYBSADKAsyEC5yb21zZy5Ta2lsbFBsYW4SEQoJc2tpbGxMaXN0GAYgAygF",
-          "EiUKCnNraWxsV2hlZWwYByABKAsyES5yb21zZy5Ta2lsbFdoZWVsIlwKDkRC",
-          "U2xvdEl0ZW1JbmZvEhQKDGl0ZW1CaW5kSW5mbxgBIAEoAxIOCgZpdGVtSWQY",
-          "AiABKAUSEQoJc3RhckxldmVsGAMgASgDEhEKCXRyZWFzdXJlZBgEIAEoAyKi",
-          "AgoOREJTb2NpYWxPdXRmaXQSTwoVc29jaWFsT3V0Zml0Q29udGFpbmVyGAEg",
-          "AygLMjAucm9tc2cuREJTb2NpYWxPdXRmaXQuU29jaWFsT3V0Zml0Q29udGFp",
-          "bmVyRW50cnkSRwoRc29jaWFsT3V0Zml0RXF1aXAYAiADKAsyLC5yb21zZy5E",
-          "QlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRFcXVpcEVudHJ5GjwKGlNvY2lh",
-          "bE91dGZpdENvbnRhaW5lckVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEaOAoWU29jaWFsT3V0Zml0RXF1aXBFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIjQKEURCU3RhZ2VSZXdhcmRJbmZvEh8K",
-          "F2FsbFN0YWdlUmV3YXJkc0ZpbmlzaGVkGAEgAygDIm8KDERCU3RhbGxzSW5m",
-          "bxIjCgZjdXJUYXgYASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXISEgoKbmVl",
-          "ZE5vdGlmeRgCIAEoCBImCgl3ZWVrTW9uZXkYAyABKAsyEy5yb21zZy5Mb25n",
-          "TG9uZ1BhaXIiyQEKEURCU3RvcmFnZUhvbGVJbmZvEhMKC2N1cnJlbnRQbGFu",
-          "GAEgASgFEg4KBmluaXRlZBgCIAEoCBJACgxzdG9yYWdlUGxhbnMYAyADKAsy",
-          "Ki5yb21zZy5EQlN0b3JhZ2VIb2xlSW5mby5TdG9yYWdlUGxhbnNFbnRyeRpN",
-          "ChFTdG9yYWdlUGxhbnNFbnRyeRILCgNrZXkYASABKAUSJwoFdmFsdWUYAiAB",
-          "KAsyGC5yb21zZy5EQlN0b3JhZ2VQbGFuSW5mbzoCOAEiGAoWREJTdG9yYWdl",
-          "UGFja0luY3JlbWVudCJQChFEQlN0b3JhZ2VQbGFuSW5mbxIpCghjYXJkSW5m",
-          "bxgBIAMoCzIXLnJvbXNnLkRCSW5zZXJ0Q2FyZEluZm8SEAoIcGxhbk5hbWUY",
-          "AiABKAkigAEKCkRCVGFza0luZm8SFwoPY29tcGxldGVUYXNrTnVtGAEgASgD",
-          "EisKBWluZm9zGAIgAygLMhwucm9tc2cuREJUYXNrSW5mby5JbmZvc0VudHJ5",
-          "GiwKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASIeCgtEQlRpdGxlSW5mbxIPCgd0aXRsZUlkGAEgASgDIhYKFERCVHJhaW5p",
-          "bmdHcm91bmRJbmZvIlMKDkRCVHJlYXN1cmVJbmZvEg8KB2V2ZW50SWQYASAB",
-          "KAMSDwoHZ3JvdXBJZBgCIAEoAxIOCgZpdGVtSWQYAyABKAMSDwoHcG9pbnRJ",
-          "ZBgEIAEoAyKYBAoOREJXYXJkUm9iZUluZm8STwoVYWxsTGlnaHRVcEFwcGVh",
-          "cmFuY2VzGAEgAygLMjAucm9tc2cuREJXYXJkUm9iZUluZm8uQWxsTGlnaHRV",
-          "cEFwcGVhcmFuY2VzRW50cnkSQwoPYXBwZWFyYW5jZVBsYW5zGAIgAygLMiou",
-          "cm9tc2cuREJXYXJkUm9iZUluZm8uQXBwZWFyYW5jZVBsYW5zRW50cnkSHQoV",
-          "Y3VyVXNlQXBwZWFyYW5jZUF0dHJzGAMgAygDEkcKEWN1clVzZUFwcGVhcmFu",
-          "Y2VzGAQgAygLMiwucm9tc2cuREJXYXJkUm9iZUluZm8uQ3VyVXNlQXBwZWFy",
-          "YW5jZXNFbnRyeRIOCgZpc0luaXQYBSABKAgSFgoObGlrZUFwcGVhcmFuY2UY",
-          "BiADKAMaVQoaQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEg",
-          "ASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlSW5mbzoC",
-          "OAEaTwoUQXBwZWFyYW5jZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEiYKBXZh",
-          "bHVlGAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlUGxhbjoCOAEaOAoWQ3Vy",
-          "VXNlQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
-          "KAU6AjgBIsgDCg1EQldpbGRBRktJbmZvEi8KD2N1cnJlbnRTbmFwc2hvdBgB",
-          "IAEoCzIWLnJvbXNnLkFGS0Ryb3BTbmFwc2hvdBJEChBkYWlseURyb3BSZWNv",
-          "cmRzGAIgAygLMioucm9tc2cuREJXaWxkQUZLSW5mby5EYWlseURyb3BSZWNv",
-          "cmRzRW50cnkSHgoWaGlnaE11bHRpcGxpZXJQYXVzZWRBdBgDIAEoAxIhChlo",
-          "aWdoTXVsdGlwbGllclRpbWVTZWNvbmRzGAQgASgDEhsKE2lzSGlnaE1hZ25p",
-          "ZmljYXRpb24YBSABKAgSDgoGaXNJbml0GAYgASgIEhMKC2lzU3VzcGVuZGVk",
-          "GAcgASgIEhkKEW1vbnN0ZXJDb2xsZWN0aW9uGAggASgDEjAKEHByZXZpb3Vz",
-          "U25hcHNob3QYCSABKAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSHQoVc3Vt",
-          "SGlnaE11bHRpcGxpZXJUaW1lGAogASgFEhYKDnRvZGF5S2lsbENvdW50GAsg",
-          "ASgDGjcKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNrZXkYASABKAMSDQoF",
-          "dmFsdWUYAiABKAM6AjgBIg4KDERCV2l6YXJkSW5mbyIUChJEYWlseUFGS0Ry",
-          "b3BSZWNvcmQiEwoRRGFpbHlBY3Rpdml0eUluZm8iYAoQRGFtYWdlUmVzdWx0",
-          "SW5mbxIMCgRkc3RzGAEgAygDEhoKEmVuc3VyZVJvd3NGcm9tRHN0cxgCIAEo",
-          "AxIRCglzZXNzaW9uSWQYAyABKAMSDwoHc2tpbGxJRBgEIAEoBSI4ChVEZWxF",
-          "bW9qaUNvbGxlY3Rpb25Sc3ASDwoHZW1vamlJZBgBIAEoBRIOCgZyZXN1bHQY",
-          "AiABKAUiJgoURGlzY29ubmVjdENsaWVudEluZm8SDgoGcmVhc29uGAEgASgF",
-          "IiAKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcSIzCh5EcmFnb25J",
-          "c2xhbmRDbGFpbVJhbmtSZXdhcmRSZXMSEQoJZXJyb3JDb2RlGAEgASgFIhIK",
-          "EERyYWdvbklzbGFuZEluZm8iHQobRHJhZ29uSXNsYW5kU2Vhc29uU3RhdGlz",
-          "dGljIikKFER1bmdlb25DYWxsTWVtYmVyUmVxEhEKCWR1bmdlb25JRBgBIAEo",
-          "BSI5ChREdW5nZW9uQ2FsbE1lbWJlclJzcBIRCglkdW5nZW9uSUQYASABKAMS",
-          "DgoGcmVzdWx0GAIgASgFIj0KFkR1bmdlb25FbW9qaUluc3RhbGxSZXESEQoJ",
-          "ZHVuZ2VvbklkGAEgASgDEhAKCGVtb2ppSWRzGAIgAygDIikKF0R1bmdlb25F",
-          "bW9qaUluc3RhbGxSZXNwEg4KBnJlc3VsdBgBIAEoBSJhChpEdW5nZW9uUGxh",
-          "eWVyU3RhdGlzdGljc050ZhIQCghwbGF5ZXJJZBgBIAEoAxIxCg5zdGF0aXN0",
-          "aWNzSW5mbxgCIAEoCzIZLnJvbXNnLlJvbGVTdGF0aXN0aWNzSW5mbyJVChNE",
-          "dW5nZW9uUmVzdWx0Tm90aWZ5EhAKCHJlc3VsdElkGAEgASgJEiwKCnJlc3Vs",
-          "dEluZm8YAiABKAsyGC5yb21zZy5EdW5nZW9uUmVzdWx0SW5mbyI7CiNEdW5n",
-          "ZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvblJlcRIUCgxzdGFpc3RpY3NJ",
-          "ZHMYASADKAMiegokRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb25S",
-          "ZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgAygLMicucm9tc2cuRHVuZ2Vv",
-          "blN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIgASgFIhsK",
-          "GUR1bmdlb25UaXRsZURhdGFJbmNyZW1lbnQiOAoNRWRpdG9yVGVhbVJlcRIS",
-          "CgppbmRleEZpcnN0GAEgASgFEhMKC2luZGV4U2Vjb25kGAIgASgFIlsKDkVk",
-          "aXRvclRlYW1SZXNwEhIKCmluZGV4Rmlyc3QYASABKAMSEwoLaW5kZXhTZWNv",
-          "bmQYAiABKAMSEAoIb3Blckd1aWQYAyABKAMSDgoGcmVzdWx0GAQgASgFIhMK",
-          "EUVmZmVjdGl2ZUJpbmRUeXBlIlwKCkVsaXRlR3JvdXASFAoMZWxpdFVuaXRE",
-          "YXRhGAEgAygDEicKCWxhYmVsVHlwZRgCIAEoDjIULnJvbXNnLkVudW1MYWJl",
-          "bFR5cGUSDwoHdmVyc2lvbhgDIAEoBSJFChZFbGl0ZUdyb3VwQ2hhbmdlTm90",
-          "aWZ5EisKEGN1cnJlbnRFbGl0ZURhdGEYASADKAsyES5yb21zZy5FbGl0ZUdy",
-          "b3VwIiwKCUVsaXRlVW5pdBINCgVpbmRleBgBIAEoBRIQCghwbGF5ZXJJZBgC",
-          "IAEoAyIpChJFbWJsZVN3aXRjaFBsYW5SZXESEwoLdGFyZ2V0SW5kZXgYASAB",
-          "KAUiOgoTRW1ibGVTd2l0Y2hQbGFuUmVzcBITCgtjdXJyZW50UGxhbhgBIAEo",
-          "BRIOCgZyZXN1bHQYAiABKAUiDAoKRW1ibGVtSW5mbyI8ChdFbWJsZW1QbGFu",
-          "Q2hhbmdlTmFtZVJlcRIMCgRuYW1lGAEgASgJEhMKC3RhcmdldEluZGV4GAIg",
-          "ASgFIioKGEVtYmxlbVBsYW5DaGFuZ2VOYW1lUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUiOAoURW1vamlJbnZpdGVBY2NlcHRSZXESDwoHZW1vamlJZBgBIAEoBRIP",
-          "Cgdvd25lcklkGAIgASgDIiYKFEVtb2ppSW52aXRlQWNjZXB0UnNwEg4KBnJl",
-          "c3VsdBgBIAEoBSJZCg5FbW9qaUludml0ZU50ZhIPCgdlbW9qaUlkGAEgASgD",
-          "EhIKCmV4cGlyZVRpbWUYAiABKAMSDwoHb3duZXJJZBgDIAEoAxIRCglvd25l",
-          "ck5hbWUYBCABKAkiOAoURW1vamlJbnZpdGVSZWZ1c2VSZXESDwoHZW1vamlJ",
-          "ZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2ppSW52aXRlUmVmdXNl",
-          "UnNwEg4KBnJlc3VsdBgBIAEoBSIwCg5FbW9qaUludml0ZVJlcRIPCgdlbW9q",
-          "aUlkGAEgASgFEg0KBXV1aWRzGAIgAygDImEKFkVtb2ppSW52aXRlUmVzcG9u",
-          "c2VOdGYSDwoHZW1vamlJZBgBIAEoBRIRCgllcnJvckNvZGUYAiABKAUSEQoJ",
-          "aW52aXRlZUlkGAMgASgDEhAKCGlzQWNjZXB0GAQgASgIIlgKDkVtb2ppSW52",
-          "aXRlUnNwEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhwaXJlVGltZRgCIAEoAxIR",
-          "CglpbnZpdGVlSWQYAyADKAQSDgoGcmVzdWx0GAQgASgFIg8KDUVtb2ppUGxh",
-          "eUluZm8iJAoRRW1vamlTdGFydFBsYXlSZXESDwoHZW1vamlJZBgBIAEoBSIj",
-          "ChFFbW9qaVN0YXJ0UGxheVJzcBIOCgZyZXN1bHQYASABKAUiEgoQRW1vamlT",
-          "dG9wUGxheVJzcCIeCgxFbnRlclRlYW1SZXESDgoGdGVhbUlkGAEgASgDIi8K",
-          "DUVudGVyVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEo",
-          "AyIYChZFbnRpdHlEYW1hZ2VTaG93UmVzdWx0ImgKE0VudGl0eVJvbGVTa2ls",
-          "bEluZm8SEAoIYWN0aW9uTXMYASABKAUSDAoEZmFjZRgCIAEoAhIPCgdza2ls",
-          "bElEGAMgASgFEg0KBXNyY0lEGAQgASgDEhEKCXN0YXJ0VGltZRgFIAEoAyIz",
-          "ChRFcXVpcFNvY2lhbE91dGZpdFJlcRINCgVjZmdJZBgBIAEoAxIMCgR0eXBl",
-          "GAIgASgFIiMKFEVxdWlwU29jaWFsT3V0Zml0UmVzEgsKA2VychgBIAEoBSJP",
-          "ChZFcXVpcG1lbnRDYXJkSW5zZXJ0UmVxEhAKCGNhcmRHdWlkGAEgASgDEhAK",
-          "CGVxdWlwUG9zGAIgASgFEhEKCXNsb3RJbmRleBgDIAEoAyKHAQoXRXF1aXBt",
-          "ZW50Q2FyZEluc2VydFJlc3ASEAoIY2FyZEd1aWQYASABKAMSJQoIY2FyZElu",
-          "Zm8YAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SEAoIZXF1aXBQb3MYAyAB",
-          "KAMSDgoGcmVzdWx0GAQgASgFEhEKCXNsb3RJbmRleBgFIAEoAyKEAgoZRXF1",
-          "aXBtZW50Q2FyZFRyYW5zZmVyUmVzcBIpCgxkZXN0Q2FyZEluZm8YASABKAsy",
-          "Ey5yb21zZy5JdGVtQmFzZUluZm8SKgoMZGVzdEVxdWlwUG9zGAIgASgOMhQu",
-          "cm9tc2cuRXF1aXBHcmlkVHlwZRIVCg1kZXN0RXF1aXBTbG90GAMgASgFEg4K",
-          "BnJlc3VsdBgEIAEoBRIoCgtzcmNDYXJkSW5mbxgFIAEoCzITLnJvbXNnLkl0",
-          "ZW1CYXNlSW5mbxIpCgtzcmNFcXVpcFBvcxgGIAEoDjIULnJvbXNnLkVxdWlw",
-          "R3JpZFR5cGUSFAoMc3JjRXF1aXBTbG90GAcgASgFIg8KDUVxdWlwbWVudElu",
-          "Zm8iGQoXRXh0cmFWYWx1ZURhdGFJbmNyZW1lbnQiDwoNRmF0aWd1ZU5vdGlm",
-          "eSIQCg5GaXJzdEhlYXJ0RGF0YSI9ChtGaXJzdEhlYXJ0R2V0U2NvcmVSZXdh",
-          "cmRSZXESEAoIcmV3YXJkSWQYASABKAMSDAoEdHlwZRgCIAEoAyIuChxGaXJz",
-          "dEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSI6ChpG",
-          "aXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlcRIOCgZ0YXNrSWQYASABKAMSDAoE",
-          "dHlwZRgCIAEoAyItChtGaXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIoMBChVGaXJzdEhlYXJ0VGFza0NmZ0RhdGESOgoHY2Zn",
-          "RGF0YRgBIAMoCzIpLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5DZmdE",
-          "YXRhRW50cnkaLgoMQ2ZnRGF0YUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
-          "ZRgCIAEoAzoCOAEiJAoSRmlyc3RIZWFydFRhc2tJbmZvEg4KBnRhc2tJZBgB",
-          "IAEoAyIuChxGbHlpbmdEcmFnb25Bc3Npc3RQcm9kdWNlUmVzEg4KBnJlc3Vs",
-          "dBgBIAEoBSIxCh9GbHlpbmdEcmFnb25DZXJlbW9ueVRodW1ic1VwUmVzEg4K",
-          "BnJlc3VsdBgBIAEoBSIwCh5GbHlpbmdEcmFnb25Db21wbGV0ZVByb2R1Y2VS",
-          "ZXMSDgoGcmVzdWx0GAEgASgFIkkKGUZseWluZ0RyYWdvblByb2R1Y3ROb3Rp",
-          "ZnkSLAoEaW5mbxgBIAEoCzIeLnJvbXNnLkZseWluZ0RyYWdvblByb2R1Y2VJ",
-          "bmZvIi8KHUZseWluZ0RyYWdvblNlbGZBY2NlbGVyYXRlUmVzEg4KBnJlc3Vs",
-          "dBgBIAEoBSI3ChtGbHlpbmdEcmFnb25TdGFydFByb2R1Y2VSZXESGAoQZXh0",
-          "cmFSZXdhcmRJbmRleBgBIAEoBSItChtGbHlpbmdEcmFnb25TdGFydFByb2R1",
-          "Y2VSZXMSDgoGcmVzdWx0GAEgASgFIhIKEEZyaWVuZFN5c3RlbUluZm8iLQoQ",
-          "RnVuY3Rpb25PcGVuSW5mbxIZChFmdW5jdGlvbk9wZW5JbmZvcxgBIAMoCCIF",
-          "CgNHSUQi2wMKCEdhbWVEYXRhEhoKEmFnZ3JlZ2F0ZU5wY0dyb3d0aBgBIAEo",
-          "AxIWCg5jbGVhck5wY0dyb3d0aBgCIAEoAxIPCgdjb21tYW5kGAMgASgDEhAK",
-          "CGRlZmF1bHRzGAQgASgDEg8KB2Rlcml2ZWQYBSABKAMSDwoHZXh0RGF0YRgG",
-          "IAEoAxIRCglmaW5kSXRlbXMYByABKAMSCwoDaW50GAggASgDEhAKCGl0ZW1O",
-          "YW1lGAkgASgDEhUKDWpvYkF0dHJpYnV0ZXMYCiABKAMSDwoHbWFwTmFtZRgL",
-          "IAEoAxInCgRtYXBzGAwgAygLMhkucm9tc2cuR2FtZURhdGEuTWFwc0VudHJ5",
-          "Eg4KBm51bWJlchgNIAEoAxILCgNyb3cYDiABKAMSFQoNc2tpbGxUZW1wbGF0",
-          "ZRgPIAEoAxIaChJza2lsbFRlbXBsYXRlVGFibGUYECABKAMSDQoFdGFibGUY",
-          "ESABKAMSEwoLdGFibGVIYXNSb3cYEiABKAMSDAoEdGV4dBgTIAEoAxIOCgZ0",
-          "ZXh0T2YYFCABKAMaQQoJTWFwc0VudHJ5EgsKA2tleRgBIAEoAxIjCgV2YWx1",
-          "ZRgCIAEoCzIULmNsaWVudHJvbXNnLk1hcEluZm86AjgBIg8KDUdhdGhlckpv",
-          "YkluZm8iLAoaR2VuZXJhdGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0",
-          "GAEgASgFInEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASADKAsyHy5yb21z",
-          "Zy5HZW5yZUluZm8uU3lzdGVtTWFwRW50cnkaMAoOU3lzdGVtTWFwRW50cnkS",
-          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJ3CiFHZXREdW5nZW9u",
-          "U3RhdGlzdGljc0luRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MY",
-          "ASABKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2Vv",
-          "bhIOCgZyZXN1bHQYAiABKAUiQQoUR2V0RWxpdGVHcm91cERhdGFSZXMSKQoO",
-          "ZWxpdGVHcm91cERhdGEYASADKAsyES5yb21zZy5FbGl0ZUdyb3VwIlwKE0dl",
-          "dEd1aWxkQ2FtcEZpcmVSc3ASMwoMbm93U3RhZ2VJbmZvGAEgASgLMh0ucm9t",
-          "c2cuR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghzaG93TGlzdBgCIAMoAyJK",
-          "ChRHZXRHdWlsZEl0ZW1EYXRhUmVzcBIiCgRpbmZvGAEgASgLMhQucm9tc2cu",
-          "R3VpbGRJdGVtRGF0YRIOCgZyZXN1bHQYAiABKAUiegogR2V0R3VpbGRXYXJ0",
-          "aW1lVG9vbEJlbG9uZ0xpc3RSc3ASRgoVaXRlbVBlcm1pc3Npb25BbGxEYXRh",
-          "GAEgAygLMicucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25DbGll",
-          "bnQSDgoGcmVzdWx0GAIgASgFIjsKGUdldFJlY2hhcmdlRmlyc3RBd2FyZFJl",
-          "c3ASDgoGaWRMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI0Cg5HZXRUZWFt",
-          "TGlzdFJlcRIQCghhcmVhSW5mbxgBIAEoCRIQCgh0YXJnZXRJZBgCIAEoAyI7",
-          "Cg9HZXRUZWFtTGlzdFJlc3ASKAoEbGlzdBgBIAMoCzIaLnJvbXNnLlRlYW1U",
-          "b3RhbFNpbXBsZUluZm8iDAoKR2xvYmFsSW5mbyIUChJHbG9iYWxPYmplY3RO",
-          "b3RpZnkiCwoJR2xvcnlTeW5jIgsKCUdtQmFuSW5mbyIUChJHbUJhbkluZm9J",
-          "bmNyZW1lbnQiLQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUmVxEg4KBnJh",
-          "bmtJZBgBIAEoBSI9ChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSc3ASDgoG",
-          "cmFua0lkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJCChdHdWFyZGlhbkVmZmVj",
-          "dE5vdGlmeUFjaxIOCgZjYXN0ZXIYASABKAMSFwoPcHJvdmlkZXJTa2lsbElk",
-          "GAIgASgFIgsKCUd1aWRlSW5mbyITChFHdWlsZEFjdGl2aXR5SW5mbyIVChNH",
-          "dWlsZEFwcGx5RW50ZXJJbmZvIkEKF0d1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVx",
-          "EgwKBGZhY2UYASABKAMSGAoDcG9zGAIgASgLMgsucm9tc2cuVmVjMyJRChhH",
-          "dWlsZEF0dGFja0NpdHlCdWlsZFJlc3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNn",
-          "Lkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFItoDChZHdWlsZEJh",
-          "c2VJbmZvQ2hhbmdlTnRmEioKCGFjdGl2aXR5GAEgASgLMhgucm9tc2cuR3Vp",
-          "bGRBY3Rpdml0eUluZm8SFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEhcKD2Jy",
-          "b2FkRW1haWxMaW1pdBgDIAEoBRIjCgVidWlsZBgEIAEoCzIULnJvbXNnLkd1",
-          "aWxkQnVpbGRpbmcSLQoOZ3VpbGRCb251c0RhdGEYBSABKAsyFS5yb21zZy5H",
-          "dWlsZEJvbnVzSW5mbxIVCg1pc0xlYWd1ZUVsaXRlGAYgASgIEiMKBWl0ZW1z",
-          "GAcgASgLMhQucm9tc2cuR3VpbGRJdGVtRGF0YRIWCg5qb2luTGV2ZWxMaW1p",
-          "dBgIIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYCSABKAMSJAoFcGVhY2gY",
-          "CiABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5mbxImCghyZXNvdXJjZRgLIAEo",
-          "CzIULnJvbXNnLkd1aWxkUmVzb3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEY",
-          "DCADKAMSCgoCdHAYDSABKAMSDQoFdHlwZXMYDiABKAMSGgoSdW5Mb2NrSGVh",
-          "ZEljb25EYXRhGA8gAygDIlcKDkd1aWxkQm9udXNJbmZvEicKCmJvbnVzSXRl",
-          "bXMYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SHAoUaGFzU2VuZEFjdGl2",
-          "aXR5Qm9udXMYAiABKAgiIQoSR3VpbGRCcm9hZEVtYWlsUmVxEgsKA3JlcRgB",
-          "IAEoAyJaChNHdWlsZEJyb2FkRW1haWxSZXNwEhcKD2Jyb2FkRW1haWxMaW1p",
-          "dBgBIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYAiABKAMSDgoGcmVzdWx0",
-          "GAMgASgFIioKFEd1aWxkQnVpbGRMZXZlbFVwUmVxEhIKCmJ1aWxkaW5nSUQY",
-          "ASABKAMiUwoVR3VpbGRCdWlsZExldmVsVXBSZXNwEhIKCmJ1aWxkaW5nSUQY",
-          "ASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDgoGcmVzdWx0GAMgASgD",
-          "Ig8KDUd1aWxkQnVpbGRpbmciSwodR3VpbGRDYW1wRmlyZUFkZEFjY2VsZXJh",
-          "bnRSZXESFgoOYWNjZWxlYW50Q2ZnSWQYASABKAMSEgoKY2FtcEZpcmVJZBgC",
-          "IAEoAyIvCh1HdWlsZENhbXBGaXJlQWRkQWNjZWxlcmFudFJzcBIOCgZyZXN1",
-          "bHQYASABKAUiHQobR3VpbGRDYW1wRmlyZUJvc3NEZWFkTm90aWZ5IngKJUd1",
-          "aWxkQ2FtcEZpcmVDcmVhdGVNb25zdGVyRnJ1aXROb3RpZnkSIQoMZGVhZFBv",
-          "c2lpdG9uGAEgASgLMgsucm9tc2cuVmVjMxIsCgVpbmZvcxgCIAMoCzIdLnJv",
-          "bXNnLkNyZWF0ZU1vbnN0ZXJGcnVpdEluZm8iGwoZR3VpbGRDYW1wRmlyZUZp",
-          "bmlzaE5vdGlmeSJPChlHdWlsZENhbXBGaXJlSHVycmF5Tm90aWZ5EjIKCmh1",
-          "cnJheVR5cGUYASABKA4yHi5yb21zZy5HdWlsZENhbXBGaXJlSHVycmF5VHlw",
-          "ZSJmChxHdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJJbmZvEhEKCWF3YXJkTGlz",
-          "dBgBIAMoAxIRCglib251c1Nob3cYAiABKAMSDgoGYnVmZklkGAMgASgDEhAK",
-          "CHBsYXllcklkGAQgASgDIm0KHkd1aWxkQ2FtcEZpcmVMdWNreVBsYXllck5v",
-          "dGlmeRISCgphd2FyZExldmVsGAEgASgDEjcKCnBsYXllckxpc3QYAiADKAsy",
-          "Iy5yb21zZy5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJJbmZvImoKFUd1aWxk",
-          "Q2FtcEZpcmVTaG93SW5mbxINCgVwYXJhbRgBIAEoBRIWCg5zdGFydFRpbWVT",
-          "dGFtcBgCIAEoAxIqCgR0eXBlGAMgASgOMhwucm9tc2cuR3VpbGRDYW1wRmly",
-          "ZVNob3dUeXBlIpoBChZHdWlsZENhbXBGaXJlU3RhZ2VJbmZvEhAKCGJvc3NE",
-          "ZWFkGAEgASgIEhYKDm5vd0hlbnNoaW5UeXBlGAIgASgFEjEKC25vd1Nob3dJ",
-          "bmZvGAMgASgLMhwucm9tc2cuR3VpbGRDYW1wRmlyZVNob3dJbmZvEhAKCG5v",
-          "d1N0YWdlGAQgASgFEhEKCXN0YXJ0VGltZRgFIAEoAyInChVHdWlsZENhbmNs",
-          "ZUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgDImAKFkd1aWxkQ2F0U2hvcERl",
-          "cGFydFJlc3ASJQoFYXdhcmQYASABKAsyFi5yb21zZy5HZXRSZXdhcmROb3Rp",
-          "ZnkSDwoHYXdhcmRJZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiLAoWR3VpbGRD",
-          "YXRTaG9wSGVscE5vdGlmeRISCgpoZWxwZXJOYW1lGAEgASgJIogBChxHdWls",
-          "ZENhdFNob3BJdGVtSGVscExpc3RSZXNwEhIKCmRheVZlcnNpb24YASABKAMS",
-          "FgoOaGVscE90aGVyQ291bnQYAiABKAMSDgoGcmVzdWx0GAMgASgFEiwKBHNr",
-          "dXMYBCADKAsyHi5yb21zZy5HdWlsZENhdFNob3BJdGVtSGVscFNrdSJWChxH",
-          "dWlsZENhdFNob3BJdGVtSGVscE90aGVyUmVxEhIKCmRheVZlcnNpb24YASAB",
-          "KAMSEAoIcGxheWVySUQYAiABKAMSEAoIc2t1SW5kZXgYAyABKAMidAodR3Vp",
-          "bGRDYXRTaG9wSXRlbUhlbHBPdGhlclJlc3ASDgoGaXRlbUlkGAEgASgFEg8K",
-          "B2l0ZW1OdW0YAiABKAUSEAoIcGxheWVySUQYAyABKAMSDgoGcmVzdWx0GAQg",
-          "ASgFEhAKCHNrdUluZGV4GAUgASgDIk0KF0d1aWxkQ2F0U2hvcEl0ZW1IZWxw",
-          "U2t1EgwKBGRhdGEYASABKAMSEAoIcGxheWVySUQYAiABKAMSEgoKcGxheWVy",
-          "TmFtZRgDIAEoCSJBChlHdWlsZENhdFNob3BJdGVtU3VibWl0UmVxEhIKCmRh",
-          "eVZlcnNpb24YASABKAMSEAoIc2t1SW5kZXgYAiABKAMivAEKGkd1aWxkQ2F0",
-          "U2hvcEl0ZW1TdWJtaXRSZXNwEg0KBWF3YXJkGAEgASgDEhAKCGN1clJvdW5k",
-          "GAIgASgDEiYKBGRhdGEYAyABKAsyGC5yb21zZy5EQkd1aWxkQ2F0U2hvcFNr",
-          "dRIbChNyZXFIZWxwZXJPdGhlckNvdW50GAQgASgDEg4KBnJlc3VsdBgFIAEo",
-          "BRIQCghza3VJbmRleBgGIAEoAxIWCg5zdWJtaXR0ZWRDb3VudBgHIAEoBSJV",
-          "ChtHdWlsZENhdFNob3BJdGVtV2FudEhlbHBSZXESEgoKZGF5VmVyc2lvbhgB",
-          "IAEoAxIQCghpc0NhbmNsZRgCIAEoCBIQCghza3VJbmRleBgDIAEoAyKFAQoc",
-          "R3VpbGRDYXRTaG9wSXRlbVdhbnRIZWxwUmVzcBImCgRkYXRhGAEgASgLMhgu",
-          "cm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVscGVyT3RoZXJDb3Vu",
-          "dBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSEAoIc2t1SW5kZXgYBCABKAMiLAoW",
-          "R3VpbGRDYXRTaG9wUmVmcmVzaFJlcRISCgpkYXlWZXJzaW9uGAEgASgDIikK",
-          "F0d1aWxkQ2F0U2hvcFJlZnJlc2hSZXNwEg4KBnJlc3VsdBgBIAEoBSK6AQoU",
-          "R3VpbGRDYXRTaG9wU2hvd1Jlc3ASEAoIY3VyUm91bmQYASABKAMSEgoKZGF5",
-          "VmVyc2lvbhgCIAEoAxIWCg5oZWxwT3RoZXJDb3VudBgDIAEoAxISCgppc0F3",
-          "YXJkR290GAQgASgIEhQKDHJlZnJlc2hUaW1lcxgFIAEoAxIZChFyZXFIZWxw",
-          "T3RoZXJDb3VudBgGIAEoAxIOCgZyZXN1bHQYByABKAUSDwoHc2t1RGF0YRgI",
-          "IAMoAyJVChZHdWlsZENoYW5nZU9mZmljaWFsUmVxEhEKCXJlc2V0RWxpdBgB",
-          "IAEoAxITCgt0YXJPZmZpY2lhbBgCIAEoBRITCgt0YXJQbGF5ZXJJRBgDIAEo",
-          "AyJmChdHdWlsZENoYW5nZU9mZmljaWFsUmVzcBIRCglyZXNldEVsaXQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rhck9mZmljaWFsGAMgASgDEhMKC3Rh",
-          "clBsYXllcklEGAQgASgDIjIKD0d1aWxkQ29udmVuZU50ZhIQCghwbGF5ZXJJ",
-          "ZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIhCg9HdWlsZENvbnZlbmVSZXMSDgoG",
-          "cmVzdWx0GAEgASgFIikKFUd1aWxkQ3JlYXRlSGVscGVySW5mbxIQCghwbGF5",
-          "ZXJJRBgBIAEoAyIsChlHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVxEg8KB2d1",
-          "aWxkSWQYASABKAMiPQoaR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlc3ASDwoH",
-          "Z3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiLgoYR3VpbGRDcmVhdGVI",
-          "ZWxwZXJMaXN0UmVxEhIKCnNlYXJjaE5hbWUYASABKAkiTQoZR3VpbGRDcmVh",
-          "dGVIZWxwZXJMaXN0UmVzcBIMCgRkYXRhGAEgAygDEg4KBnJlc3VsdBgCIAEo",
-          "BRISCgpzZWFyY2hOYW1lGAMgASgDIl4KIEd1aWxkQ3JlYXRlSGVscGVyTWVt",
-          "YmVyQ2hhbmdlTnRmEioKBGluZm8YASABKAsyHC5yb21zZy5HdWlsZENyZWF0",
-          "ZUhlbHBlckluZm8SDgoGc3RhdHVzGAIgASgDIisKF0d1aWxkQ3JlYXRlSGVs",
-          "cGVyT3BlUmVxEhAKCGd1aWxkSWRzGAEgAygDIkAKGEd1aWxkQ3JlYXRlSGVs",
-          "cGVyT3BlUmVzcBIUCgxoZWxwZXJSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIg",
-          "ASgDIoEBCg5HdWlsZENyZWF0ZVJlcRIQCghhbm5vdW5jZRgBIAEoCRIYChBh",
-          "dXRvQ3JlYXRlSGVscGVyGAIgASgIEiIKBGljb24YAyABKAsyFC5yb21zZy5H",
-          "dWlsZEhlYWRJY29uEgwKBG5hbWUYBCABKAkSEQoJb25seUNoZWNrGAUgASgI",
-          "IiEKD0d1aWxkQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUiPAoPR3VpbGRE",
-          "ZXRhaWxJbmZvEgwKBGd1aWQYASABKAMSDQoFbGV2ZWwYAiABKAMSDAoEbmFt",
-          "ZRgDIAEoAyIlChJHdWlsZERldGFpbEluZm9SZXESDwoHZ3VpbGRJZBgBIAEo",
-          "AyKQAQoTR3VpbGREZXRhaWxJbmZvUmVzcBIRCglidWlsZERhdGEYASADKAMS",
-          "DwoHZ3VpbGRJZBgCIAEoAxIZChFwbGF5ZXJIaXN0b3J5RGF0YRgDIAMoAxIO",
-          "CgZyZXN1bHQYBCABKAUSKgoMc25hcHNob3REYXRhGAUgASgLMhQucm9tc2cu",
-          "R3VpbGRTbmFwSW5mbyJbChpHdWlsZERyYWN1bGFTZWxlY3RCcmlkZU50ZhIm",
-          "CgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2USFQoNYnJp",
-          "ZGVQbGF5ZXJJZBgCIAEoAyKzAQoeR3VpbGREcmFjdWxhV2VkZGluZ0NvbXBs",
-          "ZXRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFz",
-          "ZRIVCg1icmlkZVBsYXllcklkGAIgASgDEigKDXJlc2N1ZXJFbnRpdHkYAyAB",
-          "KAsyES5yb21zZy5FbnRpdHlCYXNlEhcKD3Jlc2N1ZXJQbGF5ZXJJZBgEIAEo",
-          "AxIPCgd3aW5DYW1wGAUgASgFIh0KG0d1aWxkRHJhY3VsYVdlZGRpbmdTdGF0",
-          "ZU50ZiJBChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVxEhIKCmRpZmZp",
-          "Y3VsdHkYASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGREdW5nZW9uQ2hh",
-          "bGxlbmdlT3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIOCgZyZXN1bHQY",
-          "AiABKAUSDQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9uQ2hhbGxlbmdl",
-          "UmVzcBIuCgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5nZW9uQ2hhbGxl",
-          "bmdlU3luYxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRpdFJlc3ASEAoI",
-          "YW5ub3VuY2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEhgKEGF1",
-          "dG9DcmVhdGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRlZBgEIAEoAxIi",
-          "CgRpY29uGAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIUCgxpc09wZVJl",
-          "Y3J1aXQYBiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUSDAoEbmFtZRgI",
-          "IAEoCRIOCgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgFEicKBXJpZ2h0",
-          "GAsgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoCdHAYDCABKAUi",
-          "KgoYR3VpbGRFbnRlckFwcGx5Q2hhbmdlTnRmEg4KBmNoYW5nZRgBIAMoAyJK",
-          "ChVHdWlsZEVudGVyQXBwbHlPcGVSZXESDQoFYWdyZWUYASABKAgSDwoHaXNC",
-          "YXRjaBgCIAEoAxIRCglwbGF5ZXJJZHMYAyADKAMiVgoWR3VpbGRFbnRlckFw",
-          "cGx5T3BlUmVzcBINCgVhZ3JlZRgBIAEoAxIMCgRkYXRhGAIgAygDEg8KB2lz",
-          "QmF0Y2gYAyABKAMSDgoGcmVzdWx0GAQgASgFIkoKEkd1aWxkRW50ZXJBcHBs",
-          "eVJlcRISCgpiYXRjaEFwcGx5GAEgASgDEg4KBmNhbmNlbBgCIAEoCBIQCghn",
-          "dWlsZElkcxgDIAMoAyJeChNHdWlsZEVudGVyQXBwbHlSZXNwEhMKC2FwcGx5",
-          "UmVzdWx0GAEgAygDEhIKCmJhdGNoQXBwbHkYAiABKAMSDgoGY2FuY2VsGAMg",
-          "ASgDEg4KBnJlc3VsdBgEIAEoBSI6ChJHdWlsZEVudGVySG9tZVJlc3ASFAoM",
-          "Z3VpbGRTY2VuZUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJoCg5HdWlsZEV2",
-          "ZW50RGF0YRISCgpldmVudENmZ0lEGAEgASgFEiIKBXBhcmFtGAIgASgLMhMu",
-          "cm9tc2cuTGFuZ3VhZ2VEYXRhEhAKCHBsYXllcklEGAMgAygDEgwKBHRpbWUY",
-          "BCABKAMiZwoNR3VpbGRFdmVudFJlcRINCgVjb3VudBgBIAEoAxIRCglmcm9t",
-          "SW5kZXgYAiABKAMSDQoFZ2V0VXAYAyABKAgSEgoKb25seVNob3dNZRgEIAEo",
-          "CBIRCgl2YWxpZFR5cGUYBSADKAMiqAEKDkd1aWxkRXZlbnRSZXNwEg0KBWNv",
-          "dW50GAEgASgDEg0KBWRhdGFzGAIgAygDEhEKCWZyb21JbmRleBgDIAEoAxIN",
-          "CgVnZXRVcBgEIAEoAxIRCglsYXN0SW5kZXgYBSABKAMSEgoKb25seVNob3dN",
-          "ZRgGIAEoAxIOCgZyZXN1bHQYByABKAUSEAoIdG9Cb3R0b20YCCABKAgSDQoF",
-          "dG9Ub3AYCSABKAgixQcKEEd1aWxkRnVsbEluZm9OdGYSLgoMYWN0aXZpdHlJ",
-          "bmZvGAEgASgLMhgucm9tc2cuR3VpbGRBY3Rpdml0eUluZm8SEAoIYW5ub3Vu",
-          "Y2UYAiABKAkSIwoJYXBwbHlJbmZvGAMgAygLMhAucm9tc2cuQXBwbHlJbmZv",
-          "EhcKD2F1dG9BY2NlcHRBcHBseRgEIAEoCBIYChBhdXRvQ3JlYXRlSGVscGVy",
-          "GAUgASgIEhcKD2Jyb2FkRW1haWxMaW1pdBgGIAEoBRIQCghidWlsZGluZxgH",
-          "IAMoAxIdChVjcmVhdGVIZWxwZXJBcHBseURhdGEYCCADKAMSGwoTY3JlYXRl",
-          "SGVscGVyRW5kVGltZRgJIAEoAxIYChBjcmVhdGVIZWxwZXJJbmZvGAogAygD",
-          "EhIKCmNyZWF0ZVRpbWUYCyABKAMSDAoEZ3VpZBgMIAEoAxIUCgxoaXN0b3J5",
-          "TmFtZXMYDSADKAMSJgoIaWNvbkluZm8YDiABKAsyFC5yb21zZy5HdWlsZEhl",
-          "YWRJY29uEg4KBmlzSm9pbhgPIAEoCBIVCg1pc0xlYWd1ZUVsaXRlGBAgASgI",
-          "Eg0KBWl0ZW1zGBEgASgDEhYKDmpvaW5MZXZlbExpbWl0GBIgASgFEhoKEmxh",
-          "c3RDaGFuZ2VOYW1lVGltZRgTIAEoAxIcChRsYXN0Q2hhbmdlTm90aWNlVGlt",
-          "ZRgUIAEoBRINCgVsZXZlbBgVIAEoBRIaChJtYXhDcmVhdGVIZWxwZXJOdW0Y",
-          "FiABKAMSFgoObWF4TWVtYmVyQ291bnQYFyABKAMSJQoKbWVtYmVySW5mbxgY",
-          "IAMoCzIRLnJvbXNnLk1lbWJlckluZm8SDAoEbmFtZRgZIAEoCRIaChJuZXh0",
-          "QnJvYWRFbWFpbFRpbWUYGiABKAMSDgoGbm90aWNlGBsgASgJEi4KDG9mZmlj",
-          "YWxSaWdodBgcIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EigKCXBl",
-          "YWNoSW5mbxgdIAEoCzIVLnJvbXNnLkd1aWxkUGVhY2hJbmZvEhsKE3BlbmRp",
-          "bmdNZXJnZUd1aWxkSWQYHiABKAMSJgoIcmVzb3VyY2UYHyABKAsyFC5yb21z",
-          "Zy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRhGCAgAygDEhAK",
-          "CHNob3J0VWlkGCEgASgDEiIKBnN0YXR1cxgiIAEoDjISLnJvbXNnLkd1aWxk",
-          "U3RhdHVzEhoKEnVuTG9ja0hlYWRJY29uRGF0YRgjIAMoAyJICglHdWlsZElu",
-          "Zm8SEAoIYW5ub3VuY2UYASABKAkSDAoEZ3VpZBgCIAEoAxINCgVsZXZlbBgD",
-          "IAEoAxIMCgRuYW1lGAQgASgDIkMKEUd1aWxkSW52aXRlQWNrUmVxEg4KBmFj",
-          "Y2VwdBgBIAEoCBIPCgdndWlsZElEGAIgASgDEg0KBXRva2VuGAMgASgDIkUK",
-          "Ekd1aWxkSW52aXRlQWNrUmVzcBIOCgZhY2NlcHQYASABKAMSDwoHZ3VpbGRJ",
-          "RBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiVQoOR3VpbGRJbnZpdGVOdGYSIgoE",
-          "aW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkU25hcEluZm8SEAoIcGxheWVySWQY",
-          "AiABKAMSDQoFdG9rZW4YAyABKAMiNgoOR3VpbGRJbnZpdGVSZXESDwoHaXNC",
-          "YXRjaBgBIAEoAxITCgt0YXJQbGF5ZXJJRBgCIAMoAyJICg9HdWlsZEludml0",
-          "ZVJlc3ASFAoMaW52aXRlUmVzdWx0GAEgAygDEg8KB2lzQmF0Y2gYAiABKAMS",
-          "DgoGcmVzdWx0GAMgASgFIjIKDUd1aWxkSXRlbURhdGESIQoFaXRlbXMYASAD",
-          "KAsyEi5yb21zZy5EQkl0ZW1zSW5mbyIYChZHdWlsZEl0ZW1EYXRhSW5jcmVt",
-          "ZW50IjcKEEd1aWxkTWFuYWdlckluZm8SEAoIcGxheWVySUQYASABKAMSEQoJ",
-          "cmlnaHRUeXBlGAIgASgFIhsKGUd1aWxkTWFuYWdlckluZm9JbmNyZW1lbnQi",
-          "JwoUR3VpbGRNZW1iZXJJRExpc3RSZXESDwoHZ3VpbGRJRBgBIAEoAyI9ChVH",
-          "dWlsZE1lbWJlcklETGlzdFJlc3ASFAoMcGxheWVySURMaXN0GAEgAygDEg4K",
-          "BnJlc3VsdBgCIAEoBSLWAQoPR3VpbGRNZW1iZXJJbmZvEg4KBmNhcmVlchgB",
-          "IAEoBRIVCg1jdXJDb250cmlidXRlGAIgASgDEhEKCWVudGVyVGltZRgDIAEo",
-          "AxIZChFoaXN0b3J5Q29udHJpYnV0ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2",
-          "aXR5GAUgASgFEg0KBWxldmVsGAYgASgFEgwKBG5hbWUYByABKAkSEAoIb2Zm",
-          "aWNpYWwYCCABKAUSEwoLb2ZmbGluZVRpbWUYCSABKAMSEAoIcGxheWVySUQY",
-          "CiABKAMicgoYR3VpbGRNZW1iZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASAD",
-          "KAsyFi5yb21zZy5HdWlsZE1lbWJlckluZm8SIQoGc3RhdHVzGAIgASgOMhEu",
-          "cm9tc2cuQ2hhbmdlVHlwZRINCgV0eXBlcxgDIAEoAyJAChJHdWlsZE1lbWJl",
-          "cktpY2tSZXESFAoMaWZTaW5nbGVLaWNrGAEgASgDEhQKDHRhclBsYXllcklE",
-          "cxgCIAMoAyI7ChNHdWlsZE1lbWJlcktpY2tSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BRIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoUR3VpbGRNZW1iZXJMZWF2ZVJl",
-          "c3ASDgoGcmVzdWx0GAEgASgFIhAKDkd1aWxkTWVyZ2VJbmZvIi8KEkd1aWxk",
-          "TW9uZXlSYW5rUmVzcBIZChFwbGF5ZXJIaXN0b3J5RGF0YRgBIAMoAyINCgtH",
-          "dWlsZE5vdGlmeSIlChNHdWlsZFBlYWNoQXBwbHlSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoAyKkAQoOR3VpbGRQZWFjaEluZm8SEAoIY2FuUGVhY2gYASABKAgSEgoK",
-          "aXNQZWFjaGluZxgCIAEoCBIRCgluZWVkQ291bnQYAyABKAUSFQoNbmV4dFBl",
-          "YWNoVGltZRgEIAEoAxIUCgxwZWFjaEVuZFRpbWUYBSABKAMSFAoMcGVhY2hP",
-          "d25lcklEGAYgASgDEhYKDnBlYWNoUGxheWVySURzGAcgAygDIiEKDUd1aWxk",
-          "UGVhY2hSZXESEAoIaXNDYW5jbGUYASABKAgiMgoOR3VpbGRQZWFjaFJlc3AS",
-          "EAoIaXNDYW5jbGUYASABKAgSDgoGcmVzdWx0GAIgASgFImcKFUd1aWxkUmVj",
-          "b21tZW5kTGlzdFJlcRINCgVjb3VudBgBIAEoBRIRCglpc0NhbkpvaW4YAiAB",
-          "KAgSGAoQbGFzdEd1aWxkU2hvcnRJZBgDIAEoAxISCgpzZWFyY2hOYW1lGAQg",
-          "ASgJIncKFkd1aWxkUmVjb21tZW5kTGlzdFJlc3ASIAoGZ3VpbGRzGAEgAygL",
-          "MhAucm9tc2cuR3VpbGRJbmZvEg4KBnJlc3VsdBgCIAEoAxISCgpzZWFyY2hO",
-          "YW1lGAMgASgDEhcKD3RvdGFsR3VpbGRDb3VudBgEIAEoAyI1ChBHdWlsZFJl",
-          "ZG90Tm90aWZ5EhIKCmNoYW5nZVR5cGUYASABKAMSDQoFY291bnQYAiABKAUi",
-          "DwoNR3VpbGRSZXNvdXJjZSIpChJHdWlsZFZlaGljbGVVc2VSZXESEwoLdmVo",
-          "aWNsZUl0ZW0YASABKAMiJAoSR3VpbGRWZWhpY2xlVXNlUnNwEg4KBnJlc3Vs",
-          "dBgBIAEoBSIbChlHdWlsZFdhcnRpbWVJbmZvSW5jcmVtZW50IjUKEEd1aWxk",
-          "V2FydGltZUl0ZW0SEQoJaXRlbUNvdW50GAEgASgFEg4KBml0ZW1JZBgCIAEo",
-          "BSKBAQogR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25DbGllbnQSMwoIaW5m",
-          "b0xpc3QYASADKAsyIS5yb21zZy5HdWlsZFdhcnRpbWVUb29sQmVsb25nSW5m",
-          "bxIoCgh0b29sVHlwZRgCIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSIu",
-          "ChxHdWlsZFdhcnRpbWVTdG9yZUl0ZW1BZGRSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSJbCiJHdWlsZFdhcnRpbWVTdG9yZUl0ZW1DYW5jZWxVc2VSZXNwEiUKBGl0",
-          "ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgC",
-          "IAEoBSIwChhHdWlsZFdhcnRpbWVTdG9yZUl0ZW1OdGYSFAoMd2FydGltZUl0",
-          "ZW1zGAEgAygDIioKGkd1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVxEgwKBGl0",
-          "ZW0YASABKAMiWgobR3VpbGRXYXJ0aW1lU3RvcmVQcmVwYXlSZXNwEisKCnBy",
-          "ZXBheUl0ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJl",
-          "c3VsdBgCIAEoBSKZAQogR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0RldGFpbElu",
-          "Zm8SEAoIYmFnSW5kZXgYASABKAUSOQoOdG9vbEJlbG9uZ0luZm8YAiABKAsy",
-          "IS5yb21zZy5HdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mbxIoCgh0b29sVHlw",
-          "ZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSJKChpHdWlsZFdhcnRp",
-          "bWVUb29sQmVsb25nSW5mbxITCgtyb2xlR3VpbGRJZBgBIAEoAxIXCg9yb2xl",
-          "VXNpbmdUb29sSWQYAiABKAMiNwojR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0lu",
-          "Zm9DaGFuZ2VOdGYSEAoIaW5mb0xpc3QYASADKAMicAodR3VpbGRXYXJ0aW1l",
-          "VG9vbEJlbG9uZ09wZXJSZXESEAoIYmFnSW5kZXgYASABKAUSEwoLcm9sZUd1",
-          "aWxkSWQYAiABKAMSKAoIdG9vbFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0aW1l",
-          "VG9vbFR5cGUiaAodR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ09wZXJSc3ASEAoI",
-          "YmFnSW5kZXgYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3JvbGVHdWlsZElk",
-          "GAMgASgDEhAKCHRvb2xUeXBlGAQgASgDIngKH0d1aWxkV2FydGltZVRvb2xF",
-          "eGNoYW5nZU9wZXJSZXESEwoLc3JjQmFnSW5kZXgYASABKAUSFgoOdGFyZ2V0",
-          "QmFnSW5kZXgYAiABKAUSKAoIdG9vbFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0",
-          "aW1lVG9vbFR5cGUicAofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdlT3BlclJz",
-          "cBIOCgZyZXN1bHQYASABKAUSEwoLc3JjQmFnSW5kZXgYAiABKAMSFgoOdGFy",
-          "Z2V0QmFnSW5kZXgYAyABKAMSEAoIdG9vbFR5cGUYBCABKAMiZgohR3VpbGRX",
-          "YXJ0aW1lVG9vbFJvbGVQZXJtaXNzaW9uTnRmEhcKD3JvbGVVc2luZ1Rvb2xJ",
-          "ZBgBIAEoAxIoCgh0b29sVHlwZRgCIAEoDjIWLnJvbXNnLldhcnRpbWVUb29s",
-          "VHlwZSISChBIYXNDbGllbnRTREtJbmZvIjwKEUhlcm9Qb3NBY3Rpb25JbmZv",
-          "EhIKCmFjdGlvbk5hbWUYASABKAUSEwoLYWN0aW9uVmFsdWUYAiABKAMiVgoU",
-          "SGVyb1Bvc0FuZFN5U3RhdEluZm8SKQoHYWN0aW9ucxgBIAMoCzIYLnJvbXNn",
-          "Lkhlcm9Qb3NBY3Rpb25JbmZvEhMKC3F1ZXJ5UmVhc29uGAIgASgFIi8KGEhl",
-          "cm9pY1NwaXJpdENoYWxsZW5nZVJlcRITCgtjaGFsbGVuZ2VJZBgBIAEoAyIn",
-          "ChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXMSCwoDZXJyGAEgASgFIiIKE0hl",
-          "cm9pY1NwaXJpdFByYXlSZXMSCwoDZXJyGAEgASgDIgoKCEluU3RhdHVzIhMK",
-          "EUludmVudG9yeUdyaWRQbGFuInQKGEludml0ZUNyZWF0ZUhlbHBlck5vdGlm",
-          "eRIPCgdndWlsZElkGAEgASgDEhEKCWd1aWxkTmFtZRgCIAEoCRITCgtoZWxw",
-          "ZXJDb3VudBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAxINCgV0b2tlbhgFIAEo",
-          "AyI4ChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVSZXESDQoFYWdyZWUYASABKAgS",
-          "DQoFdG9rZW4YAiABKAMiKgoYSW52aXRlQ3JlYXRlSGVscGVyT3BlUmVzEg4K",
-          "BnJlc3VsdBgBIAEoBSI0ChpJbnZpdGVDcmVhdGVIZWxwZXJUb2tlblJlcRIW",
-          "Cg5pbnZpdGVQbGF5ZXJJZBgBIAEoAyI7ChpJbnZpdGVDcmVhdGVIZWxwZXJU",
-          "b2tlblJlcxIOCgZyZXN1bHQYASABKAUSDQoFdG9rZW4YAiABKAMiIQoRSW52",
-          "aXRlSW50b1RlYW1SZXESDAoEZ3VpZBgBIAEoCSIkChJJbnZpdGVJbnRvVGVh",
-          "bVJlc3ASDgoGcmVzdWx0GAEgASgFIkkKE0ludml0ZU1lcmdlR3VpbGRSZXES",
-          "EAoIYW5ub3VuY2UYASABKAkSDwoHZ3VpbGRpZBgCIAEoAxIPCgdpc0FncmVl",
-          "GAMgASgIIkcKE0ludml0ZU1lcmdlR3VpbGRSZXMSDwoHZ3VpbGRpZBgBIAEo",
-          "AxIPCgdpc0FncmVlGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIuCgtJbnZpdGVl",
-          "UmVzcBIPCgdpc0FncmVlGAEgASgIEg4KBnRlYW1JZBgCIAEoAyIxCg9JbnZp",
-          "dGVlUmVzcFJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAyIT",
-          "ChFJdGVtQ29udHJvbFNlcnZlciIcChpJdGVtQ29udHJvbFNlcnZlckluY3Jl",
-          "bWVudCIwCg9JdGVtRXhjaGFuZ2VSZXESDQoFY291bnQYASABKAMSDgoGaXRl",
-          "bUlkGAIgASgDIiIKEEl0ZW1FeGNoYW5nZVJlc3ASDgoGcmVzdWx0GAEgASgF",
-          "IsYCChFJdGVtUHJvY2Vzc1Jlc3VsdBISCgpxaXJCYWdGdWxsGAEgASgDEg8K",
-          "B3FpckluQ2QYAiABKAMSLwoNcWlySW52YWxpZENtZBgDIAEoCzIYLnJvbXNn",
-          "Lkl0ZW1Qcm9jZXNzUmVzdWx0EhcKD3FpckludmFsaWRQYXJhbRgEIAEoAxIs",
-          "CgpxaXJOb0NvdW50GAUgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NSZXN1bHQS",
-          "FgoOcWlyTm90RXhpdEl0ZW0YBiABKAMSFwoPcWlyTm90UGVybWl0VXNlGAcg",
-          "ASgDEhgKEHFpck5vdFJlbGlmZVRpbWUYCCABKAMSLgoMcWlyU3VjY2VlZGVk",
-          "GAkgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NSZXN1bHQSGQoRcWlyU3VjY2Vz",
-          "c0FuZEZ1bGwYCiABKAMiKgoKSXRlbVN0cnVjdBINCgVjb3VudBgBIAEoAxIN",
-          "CgVlbnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVlclNwZWNpYWxJdGVtUmVxEhgK",
-          "EGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZTGVhc2VDYXJlZXJTcGVjaWFs",
-          "SXRlbVJzcBIPCgdlcnJDb2RlGAEgASgFIh8KDUxlYXZlVGVhbVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIlwKD0xpYnJhcnlDYXJkSW5mbxIOCgZjYXJkSWQYASAB",
-          "KAMSFgoOdHJlYXN1cmVVbmxvY2sYAiABKAgSEQoJdHJlYXN1cmVkGAMgASgF",
-          "Eg4KBnVubG9jaxgEIAEoCCI6ChRMaWJyYXJ5Q2FyZFVubG9ja1JlcRIOCgZj",
-          "YXJkSWQYASABKAUSEgoKaXNUcmVhc3VyZRgCIAEoCCI3ChVMaWJyYXJ5Q2Fy",
-          "ZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIN",
-          "CgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9uc3RlclVubG9ja1JlcRIRCglt",
-          "b25zdGVySWQYASABKAUiKgoYTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSIoChVMaWJyYXJ5U3dpdGNoVGhlbWVSZXESDwoHdGhl",
-          "bWVJZBgBIAEoAyI5ChZMaWJyYXJ5U3dpdGNoVGhlbWVSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBRIPCgd0aGVtZUlkGAIgASgDIiQKEExpZmVKb2JUaXRsZUluZm8S",
-          "EAoIam9iTGV2ZWwYASABKAUicAoVTGlmZUpvYlRpdGxlU2tpbGxJbmZvEhEK",
-          "CWV4dHJhSW5mbxgBIAEoAxIWCg5vcHRpb25hbFNraWxscxgCIAMoBRIVCg1v",
-          "cmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwYBCABKAUiEgoQ",
-          "TGlmZUpvYlRvb2xzSW5mbyINCgtMaWZlam9iSW5mbyIJCgdMb25nU2V0Ig0K",
-          "C0xvdHRlcnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0YRIQCghpc0Jyb2tlbhgB",
-          "IAEoCBINCgVpc1BldBgCIAEoCBIRCglpdGVtQ291bnQYAyABKAUSDgoGaXRl",
-          "bUlkGAQgASgFEg4KBnBvb2xJZBgFIAEoAyIoChdMb3R0ZXJ5TW9kdWxlRGFp",
-          "bHlDb3VudBINCgVjb3VudBgBIAEoAyITChFMb3R0ZXJ5UGl0eVJlY29yZCJF",
-          "Cg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIOCgZpc09w",
-          "ZW4YAiABKAgSDgoGcG9vbElkGAMgASgFIioKCkxvdHRlcnlSZXESDgoGcG9v",
-          "bElkGAEgASgFEgwKBHR5cGUYAiABKAUilAEKC0xvdHRlcnlSZXNwEigKCGl0",
-          "ZW1MaXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEhMKC3BpdHlS",
-          "ZWNvcmRzGAIgAygDEigKCHBvb2xEYXRhGAMgASgLMhYucm9tc2cuTG90dGVy",
-          "eVBvb2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIMCgR0eXBlGAUgASgDIjsKDk1H",
-          "R3VpbGRJbmZvUmVzEikKCWd1aWxkSW5mbxgBIAEoCzIWLnJvbXNnLkd1aWxk",
-          "RGV0YWlsSW5mbyJVCg5NR0d1aWxkTGlzdFJlcxIgCgZndWlsZHMYASADKAsy",
-          "EC5yb21zZy5HdWlsZEluZm8SEwoLbWVtYmVyQ291bnQYAiABKAUSDAoEdHlw",
-          "ZRgDIAEoBSIyCgxNYWlsSXRlbUxpc3QSIgoFaXRlbXMYASADKAsyEy5yb21z",
-          "Zy5JdGVtQmFzZUluZm8iCwoJTWFwTm90aWZ5IgwKCk1hcmtOb3RpZnkiCwoJ",
-          "TWF0Y2hJbmZvIjwKFk1lZGljaW5lc0F1dG9Vc2VTZXRSZXMSEgoKYXV0b1Vz",
-          "ZVNldBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiPAoXTWVyZ2VHdWlsZERldGFp",
-          "bERhdGFSZXESDwoHZ3VpbGRpZBgBIAEoAxIQCghpc0ludml0ZRgCIAEoCCKK",
-          "AgoXTWVyZ2VHdWlsZERldGFpbERhdGFSZXMSEAoIYW5ub3VuY2UYASABKAkS",
-          "FQoNY2FuTWVyZ2VDb3VudBgCIAEoBRIvChBpbnZpdGVkR3VpbGREYXRhGAMg",
-          "ASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8SFQoNbGFzdE1lcmdlVGltZRgE",
-          "IAEoAxIRCgltZW1iZXJpZHMYBSADKAMSKwoMbmV3R3VpbGREYXRhGAYgASgL",
-          "MhUucm9tc2cuR3VpbGRNZXJnZUluZm8SDgoGcmVzdWx0GAcgASgFEi4KD3Rh",
-          "cmdldEd1aWxkRGF0YRgIIAEoCzIVLnJvbXNnLkd1aWxkTWVyZ2VJbmZvIjQK",
-          "EE1lcmdlR3VpbGRPcGVSZXESDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0FncmVl",
-          "GAIgASgIIjMKEE1lcmdlR3VpbGRPcGVSZXMSDwoHZ3VpbGRpZBgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUiIwoMTW91bnRFdGNoYW50EhMKC2V0Q2hhbnREYXRh",
-          "GAEgAygFIhcKFU1vdW50RXRjaGFudEluY3JlbWVudCJHChZNb3VudEV0Y2hh",
-          "bnRSZWZyZXNoUmVxEg8KB21vdW50SWQYASABKAMSDAoEcGFydBgCIAEoBRIO",
-          "CgZwbGFuSWQYAyABKAUiZAoXTW91bnRFdGNoYW50UmVmcmVzaFJlc3ASDQoF",
-          "Y2ZnSWQYASABKAUSKgoDcmVxGAIgASgLMh0ucm9tc2cuTW91bnRFdGNoYW50",
-          "UmVmcmVzaFJlcRIOCgZyZXN1bHQYAyABKAUiUwoTTW91bnRFdGNoYW50U2F2",
-          "ZVJlcRINCgVjZmdJZBgBIAEoBRIPCgdtb3VudElkGAIgASgFEgwKBHBhcnQY",
-          "AyABKAUSDgoGcGxhbklkGAQgASgFIiYKFE1vdW50RXRjaGFudFNhdmVSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBSIuCglNb3VudEluZm8SEAoIaXNSaWRpbmcYASAB",
-          "KAMSDwoHbW91bnRJZBgCIAEoAyI5ChZNb3VudFNldEV0Y2hhbnRQbGFuUmVx",
-          "Eg8KB21vdW50SWQYASABKAUSDgoGcGxhbklkGAIgASgFIikKF01vdW50U2V0",
-          "RXRjaGFudFBsYW5SZXNwEg4KBnJlc3VsdBgBIAEoBSIlCglNc2dEU0luZm8S",
-          "DAoEZGF0YRgBIAEoDBIKCgJpZBgCIAEoAyIRCg9OZXdBY3Rpdml0eUluZm8i",
-          "XAoNTm90aWZ5SW52aXRlZRISCgppbnZpdGVHdWlkGAEgASgDEjcKE3RlYW1U",
-          "b3RhbFNpbXBsZUluZm8YAiABKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJ",
-          "bmZvIg0KC09mZmxpbmVJbmZvIg4KDE9uZVBpZWNlSW5mbyIPCg1QYW5lbEhl",
-          "bGRJdGVtIgsKCVBhbmVsSXRlbSJFChBQYXJhZ29uTGV2ZWxSdW5lEg4KBnBv",
-          "aW50cxgBIAEoAxIhCgRydW5lGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZv",
-          "ImcKGlBhdXNlSGlnaE11bHRpcGxpZXJUaW1lUnNwEhsKE2NvbnN1bWVkVGlt",
-          "ZVNlY29uZHMYASABKAMSHAoUcmVtYWluaW5nVGltZVNlY29uZHMYAiABKAMS",
-          "DgoGcmVzdWx0GAMgASgFIgkKB1BheUluZm8iHwoMUGF5UmVzdWx0UmVxEg8K",
-          "B29yZGVySWQYASABKAkiMAoNUGF5UmVzdWx0UmVzcBIPCgdvcmRlcklkGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBSLpAQoMUGVyc29uYWxJbmZvEhUKDWF2YXRh",
-          "ckZyYW1lSWQYASABKAUSEAoIYXZhdGFySWQYAiABKAUSFAoMYmFja2dyb3Vu",
-          "ZElkGAMgASgFEhIKCmRlY2FsSW5mb3MYBCADKAMSDAoEbW9vZBgFIAEoBRIX",
-          "Cg9wZXJzb25hbFRpdGxlSWQYBiABKAUSEAoIcGxhbk5hbWUYByABKAkSEQoJ",
-          "cm9sZUluZm9zGAggAygDEhsKE3Nob3djYXNlVmlzaWJsZUxpc3QYCSADKAUS",
-          "DAoEc2lnbhgKIAEoCRIPCgd0aGVtZUlkGAsgASgFIncKElBlcnNvbmFsVXB2",
-          "b3RlTGlzdBIzCgVpbmZvcxgBIAMoCzIkLnJvbXNnLlBlcnNvbmFsVXB2b3Rl",
-          "TGlzdC5JbmZvc0VudHJ5GiwKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEg0K",
-          "BXZhbHVlGAIgASgDOgI4ASIJCgdQZXRJbmZvIhsKGVBsYW5CYXNlUHJvcGVy",
-          "dHlJbmNyZW1lbnQiVwoUUGxheWVyQWN0aXZpdHlTdGF0ZXMSPwoUYWN0aXZp",
-          "dHlUZXJyaXRvcnlXYXIYASABKAsyIS5yb21zZy5QbGF5ZXJBY3Rpdml0eVRl",
-          "cnJpdG9yeVdhciJNCh9QbGF5ZXJBY3Rpdml0eVVwZGF0ZVN0YXRlTm90aWZ5",
-          "EioKBXN0YXRlGAEgASgLMhsucm9tc2cuUGxheWVyQWN0aXZpdHlTdGF0ZXMi",
-          "LAobUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVxEg0KBWluZGV4GAEgAygD",
-          "Ij0KHFBsYXllckdldE1vdW50U2NvcmVBd2FyZFJlc3ASDQoFaW5kZXgYASAD",
-          "KAMSDgoGcmVzdWx0GAIgASgFImsKEVBsYXllckhpc3RvcnlJbmZvEhcKD2Nv",
-          "bnRyaWJ1dGVNb25leRgBIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgCIAEo",
-          "BRIQCghvZmZpY2lhbBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAyI4ChRQbGF5",
-          "ZXJNb3VudFVuTG9ja050ZhIPCgdlbmRUaW1lGAEgASgDEg8KB3JpZGVySWQY",
-          "AiABKAUiNAoVUGxheWVyTW91bnRzU2V0Q2ZnUmVxEg8KB21vdW50SWQYASAB",
-          "KAMSCgoCdHAYAiABKAUiSwoWUGxheWVyTW91bnRzU2V0Q2ZnUmVzcBIQCghj",
-          "aGFuZ2VUcBgBIAEoBRIPCgdtb3VudElkGAIgASgDEg4KBnJlc3VsdBgDIAEo",
-          "BSIhChNQbGF5ZXJSaWRlck1vdW50UmVxEgoKAnRwGAEgASgFIjIKFFBsYXll",
-          "clJpZGVyTW91bnRSZXNwEg4KBnJlc3VsdBgBIAEoBRIKCgJ0cBgCIAEoBSIi",
-          "ChBQbG90QWN0aW5nRW5kUmVxEg4KBnBsb3RJZBgBIAEoAyJZChNQcmVzZXRT",
-          "a2lsbE9ubHlCdWZmEhEKCWJhdGNoRGF0YRgBIAMoBRIPCgdndWlsZElkGAIg",
-          "ASgDEg4KBmxhbmRJZBgDIAEoBRIOCgZyb2xlSWQYBCABKAMiVwoWUHJlc2V0",
-          "U2tpbGxPbmx5QnVmZk50ZhISCgphcHBlbmRPbmx5GAEgASgIEikKBWluZm9z",
-          "GAIgAygLMhoucm9tc2cuUHJlc2V0U2tpbGxPbmx5QnVmZiI/Cg9QcmltYXJ5",
-          "U2tpbGxOdGYSDAoEZnJlZRgBIAEoAxIPCgdwcmVzc2VkGAIgASgIEg0KBXNr",
-          "aWxsGAMgASgDIjkKGFB1bGxDcmVhdGVIZWxwZXJBcHBseVJlcxIdChVjcmVh",
-          "dGVIZWxwZXJBcHBseURhdGEYASADKAMiTwoVUHVsbE1lcmdlR3VpbGREYXRh",
-          "UmVzEhIKCnJlY3ZJbnZpdGUYASADKAMSDgoGcmVzdWx0GAIgASgFEhIKCnNl",
-          "bmRJbnZpdGUYAyADKAMiPgoeUHVsbFJlY29tbWVuZE1lcmdlR3VpbGREYXRh",
-          "UmVzEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFIkYKIFF1ZXJ5Q2xp",
-          "bWJUb3dlckZpcnN0UGFzc1JhbmdlUmVxEhAKCG1heExheWVyGAEgASgDEhAK",
-          "CG1pbkxheWVyGAIgASgDIkQKIVF1ZXJ5Q2xpbWJUb3dlckZpcnN0UGFzc1Jh",
-          "bmdlUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHcmVzdWx0cxgCIAMoAyIqChVR",
-          "dWVyeUR1bmdlb25SZXN1bHRSZXESEQoJcmVzdWx0SWRzGAEgAygDIikKFlF1",
-          "ZXJ5RHVuZ2VvblJlc3VsdFJlc3ASDwoHcmVzdWx0cxgBIAMoAyITChFRdWVz",
-          "dGlvbm5haXJlRGF0YSIpChdRdWlja0NyZWF0ZUVsaXRlVGVhbVJlcxIOCgZy",
-          "ZXN1bHQYASABKAUiMgoWUXVpY2tKb2luRWxpdGVHcm91cFJlcRIYChBjdXJy",
-          "ZW50RWxpdGVEYXRhGAEgASgDIlUKFlF1aWNrSm9pbkVsaXRlR3JvdXBSZXMS",
-          "KwoQY3VycmVudEVsaXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3JvdXAS",
-          "DgoGcmVzdWx0GAIgASgFInkKF1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlEhIK",
-          "Cmludml0ZUd1aWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIQCghvcGVyR3Vp",
-          "ZBgDIAEoAxInCglyYWxseVR5cGUYBCABKA4yFC5yb21zZy5SYWxseVRlYW1U",
-          "eXBlIlEKG1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlUmVzcBIPCgdpc0FncmVl",
-          "GAEgASgDEhEKCXJhbGx5VHlwZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiNgoP",
-          "UmFsbHlUZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEgASgDEhEKCXJhbGx5VHlw",
-          "ZRgCIAEoAyIhCgxSYWxseVRlYW1SZXESEQoJcmFsbHlUeXBlGAEgASgDIjIK",
-          "DVJhbGx5VGVhbVJlc3ASEQoJcmFsbHlUeXBlGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBSIzCh9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVxEhAKCHJl",
-          "d2FyZElkGAEgASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVSZXdhcmRS",
-          "ZXMSDgoGcmVzdWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikKF1JlY2Vp",
-          "dmVPZmZsaW5lUmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJSZWZpbmVU",
-          "b3RlbUF0dHJSZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3VpZBgCIAEo",
-          "AxIQCgh0b3RlbVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJSZXNwEg4K",
-          "BmF0dHJJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMg",
-          "ASgDEhAKCHRvdGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tpbGxSZXES",
-          "FQoNc2tpbGxCb29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoI",
-          "dG90ZW1Qb3MYAyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFEhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90ZW1HdWlk",
-          "GAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2NpYWxPdXRm",
-          "aXRSZXMSCwoDZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpSZXZpdmVJ",
-          "bmZvIiAKBFJvbGUSCgoCaWQYASABKAMSDAoEbmFtZRgCIAEoAyINCgtSb2xl",
-          "R210RGF0YSIZChdSb2xlTG9hZEZpbmlzaGVkUmVxdWVzdCI+ChdSb2xlU2tp",
-          "bGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJZBgBIAEoBRIRCgl0aWNrUG9p",
-          "bnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkSDgoGcm9vbUlkGAEgASgDIgsK",
-          "CVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1iZXJSZXESDwoHZ3VpbGRpZBgB",
-          "IAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoSU2F2ZU1lcmdlTWVtYmVyUmVz",
-          "Eg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygDEg4KBnJlc3Vs",
-          "dBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5Ih4KHFNjZW5lU3RhdGlzdGlj",
-          "c0luZm9JbmNyZW1lbnQiDAoKU2Vhc29uSW5mbyIVChNTZWFzb25JbmZvSW5j",
-          "cmVtZW50IqoBChVTZWFzb25QYWdlR2V0RGF0YVJlc3ASPgoJcmFua1Njb3Jl",
-          "GAEgAygLMisucm9tc2cuU2Vhc29uUGFnZUdldERhdGFSZXNwLlJhbmtTY29y",
-          "ZUVudHJ5Eg4KBnJlc3VsdBgCIAEoBRIPCgdzdGFnZUlEGAMgASgDGjAKDlJh",
-          "bmtTY29yZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
-          "OwocU2Vhc29uUGFnZVB1dE9uSG9ub3JCYWRnZVJlcRIKCgJpZBgBIAEoAxIP",
-          "Cgdpc1B1dE9uGAIgASgIIi8KHVNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSI0Ch5TZWFzb25QYWdlUmVjZWl2ZVJhbmtS",
-          "ZXdhcmRSZXESEgoKcmFua1Jld2FyZBgBIAMoAyJICh9TZWFzb25QYWdlUmVj",
-          "ZWl2ZVJhbmtSZXdhcmRSZXNwEhUKDXJlY2VpdmVSZXN1bHQYASADKAMSDgoG",
-          "cmVzdWx0GAIgASgFIjwKFVNlYXNvblJlZmluZUdpdmVVcFJlcRIRCgllcXVp",
-          "cFR5cGUYASABKAkSEAoIcmVmaW5lSWQYAiABKAUiKAoWU2Vhc29uUmVmaW5l",
-          "R2l2ZVVwUmVzcBIOCgZyZXN1bHQYASABKAUiPAoVU2Vhc29uUmVmaW5lUmVj",
-          "YXN0UmVxEhEKCWVxdWlwVHlwZRgBIAEoCRIQCghyZWZpbmVJZBgCIAEoBSI7",
-          "ChZTZWFzb25SZWZpbmVSZWNhc3RSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUiUQoZU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlcRIR",
-          "CgllcXVpcFR5cGUYASABKAUSDwoHZ3JvdXBJZBgCIAEoCRIQCghyZWZpbmVJ",
-          "ZBgDIAEoBSI/ChpTZWFzb25SZWZpbmVTZWxlY3RBdHRyUmVzcBIRCgllcXVp",
-          "cFR5cGUYASABKAMSDgoGcmVzdWx0GAIgASgFIiwKDFNlYXNvblJld2FyZBIc",
-          "ChRzZXJpYWxpemVUb0J5dGVBcnJheRgBIAEoAyJKChNTZWFzb25TdGFnZVRp",
-          "bWVJbmZvEg8KB2VuZFRpbWUYASABKAMSDwoHc3RhZ2VJZBgCIAEoAxIRCglz",
-          "dGFydFRpbWUYAyABKAMiSQoXU2Vhc29uU3RhdGVDaGFuZ2VOb3RpZnkSFgoO",
-          "bmV3U2Vhc29uU3RhdGUYASABKAMSFgoOb2xkU2Vhc29uU3RhdGUYAiABKAMi",
-          "GwoZU2Vhc29uVGFsZW50UGxhbkluY3JlbWVudCIrChlTZWFzb25UYWxlbnRT",
-          "ZXRDdXJQbGFuUmVxEg4KBnBsYW5JZBgBIAEoAyJbChpTZWFzb25UYWxlbnRT",
-          "ZXRDdXJQbGFuUmVzcBItCgNyZXEYASABKAsyIC5yb21zZy5TZWFzb25UYWxl",
-          "bnRTZXRDdXJQbGFuUmVxEg4KBnJlc3VsdBgCIAEoBSI+ChpTZWFzb25UYWxl",
-          "bnRTZXRQbGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAMSEAoIcGxhbk5hbWUY",
-          "AiABKAkiXQobU2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXNwEi4KA3JlcRgB",
-          "IAEoCzIhLnJvbXNnLlNlYXNvblRhbGVudFNldFBsYW5OYW1lUmVxEg4KBnJl",
-          "c3VsdBgCIAEoBSIqChZTZWFzb25UYWxlbnRVcGdyYWRlUmVxEhAKCHRhbGVu",
-          "dElkGAEgASgJIjsKF1NlYXNvblRhbGVudFVwZ3JhZGVSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBRIQCgh0YWxlbnRJZBgCIAEoAyKeAgoUU2Vhc29uVGltZUluZm9O",
-          "b3RpZnkSHAoUc2Vhc29uQnJlYWtTdGFydFRpbWUYASABKAMSFwoPc2Vhc29u",
-          "U3RhcnRUaW1lGAIgASgDEhsKE3NlcnZlck1hdGNoVXBDaXJjbGUYAyABKAMS",
-          "GQoRc2hvd0NvdW50RG93blRpbWUYBCABKAMSRQoNc3RhZ2VUaW1lSW5mbxgF",
-          "IAMoCzIuLnJvbXNnLlNlYXNvblRpbWVJbmZvTm90aWZ5LlN0YWdlVGltZUlu",
-          "Zm9FbnRyeRpQChJTdGFnZVRpbWVJbmZvRW50cnkSCwoDa2V5GAEgASgDEikK",
-          "BXZhbHVlGAIgASgLMhoucm9tc2cuU2Vhc29uU3RhZ2VUaW1lSW5mbzoCOAEi",
-          "MwoTU2V0Q2xpbVRvd2VyUGV0c1JlcRIcCgRwZXRzGAEgAygLMg4ucm9tc2cu",
-          "UGV0SW5mbyJDChNTZXRDbGltVG93ZXJQZXRzUmVzEhwKBHBldHMYASADKAsy",
-          "Di5yb21zZy5QZXRJbmZvEg4KBnJlc3VsdBgCIAEoBSIlChBTZXREb3duRW1i",
-          "bGVtUmVxEhEKCWVtYmxlbVBvcxgBIAEoBSJKChFTZXREb3duRW1ibGVtUmVz",
-          "cBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgCIAEoAxIOCgZy",
-          "ZXN1bHQYAyABKAUiOQoXU2V0SGlnaE1hZ25pZmljYXRpb25Sc3ASDgoGcmVz",
-          "dWx0GAEgASgFEg4KBnN0YXR1cxgCIAEoAyIiCg9TZXRJZGxlRW1vamlSZXES",
-          "DwoHZW1vamlJZBgBIAEoAyIyCg9TZXRJZGxlRW1vamlSc3ASDwoHZW1vamlJ",
-          "ZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOwoXU2V0TW9uc3RlckNvbGxlY3Rp",
-          "b25SZXESDQoFaXNBZGQYASABKAgSEQoJbW9uc3RlcklkGAIgASgDIksKF1Nl",
-          "dE1vbnN0ZXJDb2xsZWN0aW9uUnNwEg0KBWlzQWRkGAEgASgDEhEKCW1vbnN0",
-          "ZXJJZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiNwoOU2V0VXBFbWJsZW1SZXES",
-          "EgoKZW1ibGVtR3VpZBgBIAEoCRIRCgllbWJsZW1Qb3MYAiABKAMiXwoPU2V0",
-          "VXBFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJZW1ibGVtUG9z",
-          "GAIgASgDEhUKDW9sZEVtYmxlbUd1aWQYAyABKAMSDgoGcmVzdWx0GAQgASgF",
-          "IjQKDVNldFVwVG90ZW1SZXESEQoJdG90ZW1HdWlkGAEgASgDEhAKCHRvdGVt",
-          "UG9zGAIgASgFIlsKDlNldFVwVG90ZW1SZXNwEhQKDG9sZFRvdGVtR3VpZBgB",
-          "IAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMgASgDEhAKCHRv",
-          "dGVtUG9zGAQgASgDIjoKEVNob3BDb21tb2RpdHlJbmZvEhAKCGJ1eWNvdW50",
-          "GAEgASgDEhMKC2NvbW1vZGl0eWlkGAIgASgDIgoKCFNob3BJbmZvIgsKCVNp",
-          "ZWdlRGF0YSITChFTaWVnZVJlc3VsdE5vdGlmeSJCCh1Ta2lsbEdyb3d0aFNr",
-          "aWxsUGxhblVwZGF0ZVJlcRITCgtsZXZlbFVwTGlzdBgBIAMoAxIMCgRwbGFu",
-          "GAIgASgFIjAKHlNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRlUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUiZgoMU2tpbGxMb2FkUmVxEgwKBGluZm8YASABKAMSEAoI",
-          "aXNNYW51YWwYAiABKAgSDgoGb3BUeXBlGAMgASgFEhMKC3JlcGxhY2VJbmZv",
-          "GAQgASgDEhEKCXNvY2tldE51bRgFIAEoBSIxCg1Ta2lsbExvYWRSZXNwEhAK",
-          "CGlzTWFudWFsGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIdCg1Ta2lsbFJlc2V0",
-          "UmVxEgwKBHBsYW4YASABKAUiLgoOU2tpbGxSZXNldFJlc3ASDAoEcGxhbhgB",
-          "IAEoAxIOCgZyZXN1bHQYAiABKAUiJAoTU2tpbGxTd2l0Y2hHZW5yZVJlcRIN",
-          "CgVnZW5yZRgBIAEoBSImChRTa2lsbFN3aXRjaEdlbnJlUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiDgoMU3B1UHJpY2VJbmZvIhcKFVNwdVByaWNlSW5mb0luY3Jl",
-          "bWVudCINCgtTdGFnZU5vdGlmeSIrChdTdGFnZVJld2FyZEJhdGNoR2FpblJl",
-          "cRIQCghzdGFnZUlkcxgBIAMoAyJXChhTdGFnZVJld2FyZEJhdGNoR2FpblJl",
-          "c3ASKwoDcmVxGAEgASgLMh4ucm9tc2cuU3RhZ2VSZXdhcmRCYXRjaEdhaW5S",
-          "ZXESDgoGcmVzdWx0GAIgASgFIiUKElN0YWdlUmV3YXJkR2FpblJlcRIPCgdz",
-          "dGFnZUlkGAEgASgFIjYKE1N0YWdlUmV3YXJkR2FpblJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFEg8KB3N0YWdlSWQYAiABKAMiSgoaU3RhcnRIaWdoTXVsdGlwbGll",
-          "clRpbWVSc3ASHAoUcmVtYWluaW5nVGltZVNlY29uZHMYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFIhEKD1N0b3JhZ2VIb2xlSW5mbyISChBTdHJhdGVneUl0ZW1J",
-          "bmZvIhsKGVN0cmF0ZWd5SXRlbUluZm9JbmNyZW1lbnQiIgoQU3VzcGVuZFJl",
-          "YXNvblJlcxIOCgZyZWFzb24YASABKAkiHQoNU3dpdGNoUGxhblJlcRIMCgRw",
-          "bGFuGAEgASgFIjwKDlN3aXRjaFBsYW5SZXNwEgwKBGZsYWcYASABKAUSDAoE",
-          "cGxhbhgCIAEoAxIOCgZyZXN1bHQYAyABKAUiJwoUU3luY0d1aWxkRGF0YU9u",
-          "Y2VSZXESDwoHZ3VpbGRpZBgBIAEoAyIWChRTeW5jR3VpbGREYXRhT25jZVJl",
-          "cyKEAQoVU3lzdGVtQm9hcmRDYXN0TXNnTnRmEg4KBmNoYXRJZBgBIAEoBRIn",
-          "CglwYXJhbUxpc3QYAiADKAsyFC5yb21zZy5DaGF0UGFyYW1ldGVyEhAKCHBs",
-          "YXllcklkGAMgASgDEiAKBnNvdXJjZRgEIAEoDjIQLnJvbXNnLk1zZ1NvdXJj",
-          "ZSIRCg9TeXN0ZW1SZXNldEluZm8iTQoUVGFrZUFjdGl2aXR5Qm9udXNSZXMS",
-          "JQoIYmFzZUluZm8YASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SDgoGcmVz",
-          "dWx0GAIgASgFIjAKGlRlYW1Db25maXJtUmVtaW5kZXJzTm90aWZ5EhIKCm1l",
-          "bWJlckd1aWQYASABKAMiQgoXVGVhbUNvbmZpcm1SZW1pbmRlcnNSZXESEAoI",
-          "cGxheWVySWQYASABKAMSFQoNcmVtaW5kZXJzR3VpZBgCIAEoAyIqChhUZWFt",
-          "Q29uZmlybVJlbWluZGVyc1Jlc3ASDgoGcmVzdWx0GAEgASgFIpQBCg1UZWFt",
-          "Q3JlYXRlUmVxEhIKCmxpbWl0U2NvcmUYASABKAMSEgoKcGxheUJvb2tJZBgC",
-          "IAEoAxIQCgh0YXJnZXRJZBgDIAEoAxIUCgx0ZWFtQXJlYUluZm8YBCABKAkS",
-          "EAoIdGVhbURlc2MYBSABKAkSIQoIdGVhbVR5cGUYBiABKA4yDy5yb21zZy5U",
-          "ZWFtVHlwZSJTCg5UZWFtQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUSDgoG",
-          "dGVhbUlkGAIgASgDEiEKCHRlYW1UeXBlGAMgASgOMg8ucm9tc2cuVGVhbVR5",
-          "cGUizQEKDlRlYW1EZXRhaWxJbmZvEjsKC2FwcGx5ZXJMaXN0GAEgAygLMiYu",
-          "cm9tc2cuVGVhbURldGFpbEluZm8uQXBwbHllckxpc3RFbnRyeRIlCghmbGFn",
-          "TGlzdBgCIAMoCzITLnJvbXNnLlRlYW1GbGFnSW5mbxIjCgRpbmZvGAMgASgL",
-          "MhUucm9tc2cuVGVhbVNpbXBsZUluZm8aMgoQQXBwbHllckxpc3RFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIpcCChlUZWFtRW50ZXJS",
-          "ZWFkeVF1ZXVlTm90aWZ5Eg4KBmNhbmNlbBgBIAEoCBIXCg9jYW5jZWxFcnJv",
-          "ckNvZGUYAiABKAUSFAoMY2FuY2VsUm9sZUlkGAMgASgDEhEKCWR1bmdlb25J",
-          "ZBgEIAEoAxIvCg9kdW5nZW9uSW5pdERhdGEYBSABKAsyFi5yb21zZy5EdW5n",
-          "ZW9uSW5pdERhdGESRAoKcmVhZHlRdWV1ZRgGIAMoCzIwLnJvbXNnLlRlYW1F",
-          "bnRlclJlYWR5UXVldWVOb3RpZnkuUmVhZHlRdWV1ZUVudHJ5GjEKD1JlYWR5",
-          "UXVldWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBIg4K",
-          "DFRlYW1GbGFnSW5mbyIzChFUZWFtRm9sbG93T3BlclJlcRIQCghpc0ZvbGxv",
-          "dxgBIAEoCBIMCgR0eXBlGAIgASgDIkQKElRlYW1Gb2xsb3dPcGVyUmVzcBIQ",
-          "Cghpc0ZvbGxvdxgBIAEoAxIOCgZyZXN1bHQYAiABKAUSDAoEdHlwZRgDIAEo",
-          "AyITChFUZWFtSW52aXRlTGlzdFJlcSJPChJUZWFtSW52aXRlTGlzdFJlc3AS",
-          "KQoEbGlzdBgBIAMoCzIbLnJvbXNnLlRlYW1JbnZpdGVQbGF5ZXJJbmZvEg4K",
-          "BnJlc3VsdBgCIAEoBSJqChRUZWFtSW52aXRlUGxheWVySW5mbxIMCgRndWlk",
-          "GAEgASgDEhoKEmlzUmVjZW50bHlTYW1lVGVhbRgCIAEoCBILCgNqb2IYAyAB",
-          "KAUSDQoFbGV2ZWwYBCABKAUSDAoEbmFtZRgFIAEoCSKLAQoUVGVhbU1lbWJl",
-          "ckJhdHRsZUluZm8SEQoJaHBQZXJjZW50GAEgASgFEhIKCm1heEhwVmFsdWUY",
-          "AiABKAMSEgoKbWF4TXBWYWx1ZRgDIAEoAxIRCgltcFBlcmNlbnQYBCABKAUS",
-          "GAoQcGxheWVyTGlmZVN0YXR1cxgFIAEoAxILCgNwb3MYBiABKAMiQQodVGVh",
-          "bU1lbWJlckJhdHRsZUluZm9DaGFuZ2VSZXMSEgoKYmF0dGxlSW5mbxgBIAEo",
-          "AxIMCgRndWlkGAIgASgDIrcBChRUZWFtTWVtYmVyQ2hhbmdlUmVzcBI/Cgpt",
-          "ZW1iZXJMaXN0GAEgAygLMisucm9tc2cuVGVhbU1lbWJlckNoYW5nZVJlc3Au",
-          "TWVtYmVyTGlzdEVudHJ5Eg4KBnRlYW1JZBgCIAEoAxpOCg9NZW1iZXJMaXN0",
-          "RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9tc2cuVGVh",
-          "bU1lbWJlckRldGFpbEluZm86AjgBIqEDChRUZWFtTWVtYmVyRGV0YWlsSW5m",
-          "bxIvCgpiYXR0bGVJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJlckJhdHRs",
-          "ZUluZm8SLQoJY2hhdFN0YXRlGAIgASgOMhoucm9tc2cuVGVhbU1lbWJlckNo",
-          "YXRTdGF0ZRIOCgZnZW5kZXIYAyABKAUSDAoEZ3VpZBgEIAEoAxIRCglndWls",
-          "ZE5hbWUYBSABKAkSEAoIaXNGb2xsb3cYBiABKAgSFwoPaXNGb3JiaWRkZW5D",
-          "aGF0GAcgASgIEgsKA2pvYhgIIAEoBRIUCgxqb2luVGVhbVRpbWUYCSABKAMS",
-          "DQoFbGV2ZWwYCiABKAUSDgoGbGluZUlkGAsgASgFEg0KBW1hcElkGAwgASgF",
-          "EhkKEW11bHRpRHVuZ2VvbkJ5dGVzGA0gASgMEgwKBG5hbWUYDiABKAkSMQoL",
-          "b25saW5lU3RhdGUYDyABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25saW5lU3Rh",
-          "dGUSEQoJdGVhbUluZGV4GBAgASgFEg0KBXRpdGxlGBEgASgDIpUBChhUZWFt",
-          "TWVtYmVySW5kZXhDaGFuZ2VSZXMSRQoLbWVtYmVySW5kZXgYASADKAsyMC5y",
-          "b21zZy5UZWFtTWVtYmVySW5kZXhDaGFuZ2VSZXMuTWVtYmVySW5kZXhFbnRy",
-          "eRoyChBNZW1iZXJJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoBToCOAEiTwoRVGVhbU9wZXJhdGVOb3RpZnkSJgoEb3BlchgBIAEoDjIY",
-          "LnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRhcmdldEd1aWQYAiABKAMi",
-          "TAoOVGVhbU9wZXJhdGVSZXESJgoEb3BlchgBIAEoDjIYLnJvbXNnLlRlYW1P",
-          "cGVyYXRpb25UeXBlEhIKCnRhcmdldEd1aWQYAiABKAMiQwoPVGVhbU9wZXJh",
-          "dGVSZXNwEgwKBG9wZXIYASABKAMSDgoGcmVzdWx0GAIgASgFEhIKCnRhcmdl",
-          "dEd1aWQYAyABKAMiIQoOVGVhbVJlY3J1aXRSZXESDwoHY29udGVudBgBIAEo",
-          "CSIhCg9UZWFtUmVjcnVpdFJlc3ASDgoGcmVzdWx0GAEgASgFIjAKDlRlYW1T",
-          "ZXRGbGFnUmVxEhAKCGZsYWdJbmZvGAEgASgDEgwKBHNsb3QYAiABKAMiUwoP",
-          "VGVhbVNldEZsYWdSZXNwEhAKCGZsYWdJbmZvGAEgASgDEhAKCG9wZXJHdWlk",
-          "GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIMCgRzbG90GAQgASgDIkMKElRlYW1U",
-          "YXJnZXRBbmRFbmVteRIWCg5sZWFkZXJUYXJnZXRJZBgBIAEoAxIVCg10ZWFt",
-          "RW5lbXlMaXN0GAIgAygDIsoBChNUZWFtVG90YWxEZXRhaWxJbmZvEiMKBGlu",
-          "Zm8YASABKAsyFS5yb21zZy5UZWFtRGV0YWlsSW5mbxI+CgptZW1iZXJMaXN0",
-          "GAIgAygLMioucm9tc2cuVGVhbVRvdGFsRGV0YWlsSW5mby5NZW1iZXJMaXN0",
-          "RW50cnkaTgoPTWVtYmVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1",
-          "ZRgCIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvOgI4ASJhChNU",
-          "ZWFtVG90YWxTaW1wbGVJbmZvEiMKBGluZm8YASABKAsyFS5yb21zZy5UZWFt",
-          "U2ltcGxlSW5mbxIlCgptZW1iZXJMaXN0GAIgAygLMhEucm9tc2cuTWVtYmVy",
-          "SW5mbyISChBUZWxlcG9ydFJlc3BvbnNlIisKGVRlcnJpdG9yeUF1dG9CaWRD",
-          "YW5jZWxSZXESDgoGem9uZUlkGAEgASgDIhsKGVRlcnJpdG9yeUF1dG9CaWRD",
-          "YW5jZWxSZXMiWwoWVGVycml0b3J5QXV0b0JpZFNldFJlcRISCgppbml0aWFs",
-          "QmlkGAEgASgDEg4KBm1heEJpZBgCIAEoAxINCgVzdHlsZRgDIAEoBRIOCgZ6",
-          "b25lSWQYBCABKAUiGAoWVGVycml0b3J5QXV0b0JpZFNldFJlcyKzAQogVGVy",
-          "cml0b3J5QXV0b0JpZFNldHRpbmdDaGFuZ2VOdGYSEgoKaW5pdGlhbEJpZBgB",
-          "IAEoAxIuCghpc0FjdGl2ZRgCIAEoDjIcLnJvbXNnLlRlcnJpdG9yeUF1dG9C",
-          "aWRTdGF0ZRIOCgZtYXhCaWQYAyABKAMSKwoFc3R5bGUYBCABKA4yHC5yb21z",
-          "Zy5UZXJyaXRvcnlBdXRvQmlkU3R5bGUSDgoGem9uZUlkGAUgASgDIr0BChRU",
-          "ZXJyaXRvcnlGYXRpZ3VlSW5mbxIXCg9mYXRpZ3VlQnVmZlBpbGUYASABKAUS",
-          "GAoQZmF0aWd1ZUVudGVyVGltZRgCIAEoAxIeChZmYXRpZ3VlS2lsbFBsYXll",
-          "ckNvdW50GAMgASgFEhgKEGZhdGlndWVMZWF2ZVRpbWUYBCABKAMSGwoTbGFz",
-          "dEFkZEJ1ZmZQaWxlVGltZRgFIAEoAxIbChNsYXN0RGVsQnVmZlBpbGVUaW1l",
-          "GAYgASgDIjAKDVRpdGxlTGV2ZWxSc3ASDgoGcmVzdWx0GAEgASgFEg8KB3Rp",
-          "dGxlSWQYAiABKAMiPwoZVG9TY2VuZUVudGVyRHVuZ2VvblJlc3VsdBIRCglk",
-          "dW5nZW9uSWQYASABKAMSDwoHc2NlbmVJZBgCIAEoAyIlChBUb3RlbUFwcHJh",
-          "aXNlUmVxEhEKCWl0ZW1HdWlkcxgBIAMoAyJQChFUb3RlbUFwcHJhaXNlUmVz",
-          "cBIrCg5hcHByYWlzZVJlc3VsdBgBIAMoCzITLnJvbXNnLkl0ZW1CYXNlSW5m",
-          "bxIOCgZyZXN1bHQYAiABKAUiKgoYVG90ZW1DaGFuZ2VUb3RlbU5hbWVSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBSILCglUb3RlbUluZm8iFAoSVG90ZW1QbGFuSW5j",
-          "cmVtZW50Ih8KDVRvdGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEgASgFIhwKGlRy",
-          "YWRlQXBwcm92YWxMaXN0SW5jcmVtZW50IhgKFlRyYWRlQ2FyZUluZm9JbmNy",
-          "ZW1lbnQiKgoTVHJhaW5pbmdBaW1Bd2FyZFJlcRITCgthaW1Bd2FyZElkcxgB",
-          "IAMoAyImChRUcmFpbmluZ0FpbUF3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUi",
-          "KwoZVHJhaW5pbmdDaGFsbGVuZ2VNb2RlUmVzcBIOCgZyZXN1bHQYASABKAUi",
-          "RQodVHJhaW5pbmdDaGFsbGVuZ2VSZWNvbm5lY3RSZXMSDwoHZW5kVGltZRgB",
-          "IAEoAxITCgt0b3RhbERhbWFnZRgCIAEoAyIrChlUcmFpbmluZ0NoYWxsZW5n",
-          "ZVJlc2V0UmVzEg4KBnJlc3VsdBgBIAEoBSIvCh1UcmFpbmluZ0V4aXRDaGFs",
-          "bGVuZ2VNb2RlUmVzcBIOCgZyZXN1bHQYASABKAUiFAoSVHJhaW5pbmdHcm91",
-          "bmRJbmZvIlQKFFRyYWluaW5nUmVjb25uZWN0UmVzEgwKBGJvZHkYASABKAUS",
-          "CwoDZWxlGAIgASgFEhMKC2lzQ2hhbGxlbmdlGAMgASgFEgwKBHJhY2UYBCAB",
-          "KAUiTwocVHJhaW5pbmdVcGRhdGVXb29kTnBjQXR0clJlcRIQCghib2R5VHlw",
-          "ZRgBIAEoBRIPCgdlbGVtZW50GAIgASgFEgwKBHJhY2UYAyABKAUiLwodVHJh",
-          "aW5pbmdVcGRhdGVXb29kTnBjQXR0clJlc3ASDgoGcmVzdWx0GAEgASgFIg4K",
-          "DFRyZWFzdXJlSW5mbyIwCg5VbkxvY2tIZWFkSWNvbhIKCgJpZBgBIAEoBRIS",
-          "CgpyZW1vdmV0aW1lGAIgASgDIioKGFVwZGF0ZUN1clBlcnNvbmFsUGxhblJl",
-          "cRIOCgZwbGFuSWQYASABKAUiOwoZVXBkYXRlQ3VyUGVyc29uYWxQbGFuUmVz",
-          "cBIOCgZwbGFuSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjMKDlVwZGF0ZUd1",
-          "aWRlUmVxEhAKCGd1aWRlSWRzGAEgAygDEg8KB3JlY29yZHMYAiADKAMiJQoV",
-          "VXBkYXRlSW5mb0ZpZ2h0U2luZ2xlEgwKBHJvbGUYASABKAMiOwobVXBkYXRl",
-          "UGVyc29uYWxBcHBlYXJhbmNlUmVxEgwKBGluZm8YASABKAMSDgoGcGxhbklk",
-          "GAIgASgFIl8KHFVwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlc3ASLwoDcmVx",
-          "GAEgASgLMiIucm9tc2cuVXBkYXRlUGVyc29uYWxBcHBlYXJhbmNlUmVxEg4K",
-          "BnJlc3VsdBgCIAEoBSI9ChlVcGRhdGVQZXJzb25hbFBsYW5OYW1lUmVxEg4K",
-          "BnBsYW5JZBgBIAEoBRIQCghwbGFuTmFtZRgCIAEoCSJbChpVcGRhdGVQZXJz",
-          "b25hbFBsYW5OYW1lUmVzcBItCgNyZXEYASABKAsyIC5yb21zZy5VcGRhdGVQ",
-          "ZXJzb25hbFBsYW5OYW1lUmVxEg4KBnJlc3VsdBgCIAEoBSIyChxVcGRhdGVS",
-          "ZWNoYXJnZUZpcnN0QXdhcmRSZXNwEhIKCnJlY2hhcmdlSWQYASABKAMiWAoQ",
-          "VXBncmFkZUVtYmxlbVJlcRIaChJjb25zdW1lRW1ibGVtR3VpZHMYASADKAMS",
-          "FAoMY29uc3VtZUl0ZW1zGAIgAygDEhIKCmVtYmxlbUd1aWQYAyABKAMiNwoR",
-          "VXBncmFkZUVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUiQQoVVXBncmFkZVRvdGVtU3lzdGVtUmVxEhQKDGNvbnN1bWVJ",
-          "dGVtcxgBIAMoAxISCgp0b3RlbUd1aWRzGAIgAygDIjsKFlVwZ3JhZGVUb3Rl",
-          "bVN5c3RlbVJlc3ASEQoJZ2Fpbkl0ZW1zGAEgAygFEg4KBnJlc3VsdBgCIAEo",
-          "BSIjChFVcHZvdGVQZXJzb25hbFJlcRIOCgZyb2xlSWQYASABKAMiSwoSVXB2",
-          "b3RlUGVyc29uYWxSZXNwEiUKA3JlcRgBIAEoCzIYLnJvbXNnLlVwdm90ZVBl",
-          "cnNvbmFsUmVxEg4KBnJlc3VsdBgCIAEoBSIPCg1Vc2VyVHJhZGVJbmZvIi8K",
-          "HldhcmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcRINCgVpbmRleBgBIAEo",
-          "BSI9Ch5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXMSCwoDcmVxGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBSIOCgxXYXJkUm9iZUluZm8iOQohV2FyZFJv",
-          "YmVSZWRlZW1VbmxvY2tBcHBlYXJhbmNlUmVxEhQKDGFwcGVhcmFuY2VJZBgB",
-          "IAEoCSI0CiJXYXJkUm9iZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSJDCh1XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJl",
-          "cRITCgthcHBlYXJhbmNlcxgBIAEoAxINCgVpbmRleBgCIAEoBSI8Ch1XYXJk",
-          "Um9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcxILCgNyZXEYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFIjkKEldhcmRSb2JlU2V0TGlrZVJlcRITCgthcHByZWFuY2VJ",
-          "ZBgBIAEoBRIOCgZvcFR5cGUYAiABKAUiJQoTV2FyZFJvYmVTZXRMaWtlUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUiKQoRV2FyZFJvYmVVbkxvY2tOdGYSFAoMYXBw",
-          "ZWFyYW5jZUlkGAEgASgFIjQKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJS",
-          "ZXESFAoMYXBwZWFyYW5jZUlkGAEgASgFIjsKHFdhcmRSb2JlVXNlQXBwZWFy",
-          "YW5jZUF0dHJSZXMSCwoDcmVxGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIxChhX",
-          "YXJkUm9iZVVzZUFwcGVhcmFuY2VSZXESFQoNYXBwZWFyYW5jZUlkcxgBIAMo",
-          "AyI3ChhXYXJkUm9iZVVzZUFwcGVhcmFuY2VSZXMSCwoDcmVxGAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoBSIkCg5XaWxkQUZLSW5mb1JzcBISCgpjdXJBZmtUaW1l",
-          "GAEgASgDIgwKCldpemFyZEluZm8iCQoHdmVjdG9yMiISChB2ZWN0b3IySW5j",
-          "cmVtZW50KpYBChRBcHBseUxpc3RPcGVyYXRlVHlwZRIdChlBcHBseUxpc3RP",
-          "cGVyYXRlVHlwZV9Ob25lEAASHgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVfQWdy",
-          "ZWUQARIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9DbGVhchACEh8KG0FwcGx5",
-          "TGlzdE9wZXJhdGVUeXBlX1JlZnVzZRADKi4KDUVudW1MYWJlbFR5cGUSHQoZ",
-          "RW51bUxhYmVsVHlwZV9MZWFndWVMYWJlbBAAKnAKCU1zZ1NvdXJjZRISCg5N",
-          "c2dTb3VyY2VfTm9uZRAAEhAKDE1zZ1NvdXJjZV9HbRABEhQKEE1zZ1NvdXJj",
-          "ZV9TeXN0ZW0QAhIUChBNc2dTb3VyY2VfUGxheWVyEAMSEQoNTXNnU291cmNl",
-          "X05wYxAEKnwKFVRlcnJpdG9yeUF1dG9CaWRTdGF0ZRIeChpUZXJyaXRvcnlB",
-          "dXRvQmlkU3RhdGVfTm9uZRAAEiAKHFRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9B",
-          "Y3RpdmUQARIhCh1UZXJyaXRvcnlBdXRvQmlkU3RhdGVfRXZpY3RlZBACKrIB",
-          "ChVUZXJyaXRvcnlBdXRvQmlkU3R5bGUSIgoeVGVycml0b3J5QXV0b0JpZFN0",
-          "eWxlX1RhYnNOb25lEAASKAokVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNB",
-          "Z2dyZXNzaXZlEAESJAogVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVh",
-          "ZHkQAhIlCiFUZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic1N0ZWFsdGgQA2IG",
-          "cHJvdG8z"));
+          "bGREaXNjb25uZWN0U3RhdGUiegoMQnVpbGRKb2JJbmZvEjcKCnJlY2lwZUxp",
+          "c3QYASADKAsyIy5yb21zZy5CdWlsZEpvYkluZm8uUmVjaXBlTGlzdEVudHJ5",
+          "GjEKD1JlY2lwZUxpc3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
+          "KAg6AjgBIg8KDUJ1bGxldE5wY1R5cGUiOgoUQnV5R3VpbGRDb21tb2RpdHlS",
+          "ZXESEwoLY29tbW9kaXR5SWQYASABKAUSDQoFY291bnQYAiABKAMiSgoUQnV5",
+          "R3VpbGRDb21tb2RpdHlSZXMSEwoLY29tbW9kaXR5SWQYASABKAMSDQoFY291",
+          "bnQYAiABKAMSDgoGcmVzdWx0GAMgASgFIgwKCkNNRFNjZW5lSWQiEgoQQ01E",
+          "U2NlbmVSZXN1bHRJZCJjChJDYW1wRmlyZVBsYXllckluZm8SFAoMYWRkU2Vl",
+          "ZENvdW50GAEgASgFEhoKEmJ1YmJsZXNSZXdhcmRDb3VudBgCIAEoBRIbChNm",
+          "aXJlQmxlc3NpbmdFbmRUaW1lGAMgASgFIjsKH0NhbmNlbExlYXNlQ2FyZWVy",
+          "U3BlY2lhbEl0ZW1SZXESGAoQY2FydFJlbW91bGRDZmdJZBgBIAEoAyIyCh9D",
+          "YW5jZWxMZWFzZUNhcmVlclNwZWNpYWxJdGVtUnNwEg8KB2VyckNvZGUYASAB",
+          "KAUiUgoZQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZBISCgpiYXR0bGVUaW1l",
+          "GAEgASgDEg8KB291dGNvbWUYAiABKAUSEAoIcmVzdWx0SWQYAyABKAkiEgoQ",
+          "Q2FzdWFsQmF0dGxlSW5mbyIRCg9DY0NvbXBvc2l0ZUl0ZW0idgoRQ2hhbmdl",
+          "VGVhbUluZm9SZXESEwoLaXNBdXRvQWdyZWUYASABKAgSFgoObWluQmF0dGxl",
+          "UG9pbnQYAiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSEAoIdGVhbURlc2MYBCAB",
+          "KAkSEAoIdGVhbU5hbWUYBSABKAkiJAoSQ2hhbmdlVGVhbUluZm9SZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSLdAQoYQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVxEi0K",
+          "CWNoYXRTdGF0ZRgBIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJDaGF0U3RhdGUS",
+          "MgoJZU9wZXJUeXBlGAIgASgOMh8ucm9tc2cuRVRlYW1NZW1iZXJTdGF0ZU9w",
+          "ZXJFbnVtEhcKD2lzRm9yYmlkZGVuQ2hhdBgDIAEoCBISCgptZW1iZXJHdWlk",
+          "GAQgASgDEjEKC29ubGluZVN0YXRlGAUgASgOMhwucm9tc2cuVGVhbU1lbWJl",
+          "ck9ubGluZVN0YXRlIloKGUNoYW5nZVRlYW1NZW1iZXJTdGF0ZVJlc3ASLQoE",
+          "aW5mbxgBIAEoCzIfLnJvbXNnLkNoYW5nZVRlYW1NZW1iZXJTdGF0ZVJlcRIO",
+          "CgZyZXN1bHQYAiABKAUiNgoRQ2hhbmdlVGVhbVR5cGVSZXESIQoIdGVhbVR5",
+          "cGUYASABKA4yDy5yb21zZy5UZWFtVHlwZSJXChJDaGFuZ2VUZWFtVHlwZVJl",
+          "c3ASDAoEZ3VpZBgBIAEoAxIRCgluZXdUZWFtSWQYAiABKAMSDgoGcmVzdWx0",
+          "GAMgASgFEhAKCHRlYW1UeXBlGAQgASgDIg8KDUNoYXJhY3Rlckl0ZW0iEQoP",
+          "Q2hhcmFjdGVyU3RhdHVzIkgKEENoaWNrZW5Gb2xsb3dSZXESFgoOZm9sbG93",
+          "ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlkGAIgASgFEgwKBHR5cGUYAyABKAMi",
+          "GAoWQ2hpY2tlblNlYXNvblN0YXRpc3RpYyITChFDaGlja2VuVXBkYXRlRGF0",
+          "YSIfCgxDbGFpbU1haWxSZXESDwoHbWFpbFVpZBgBIAMoAyIvCgxDbGFpbU1h",
+          "aWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiCwoJQ2xh",
+          "c3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1bXBNYXBSZXESDwoHcG9pbnRJZBgB",
+          "IAEoAxIPCgdzY2VuZUlkGAIgASgDIikKF0NsaWVudEN1c3RvbUp1bXBNYXBS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1DbGllbnRTREtJbmZvItABChJDbGlt",
+          "VG93ZXJFbmROb3RpZnkSFwoPY2xpbVRvd2VyUmVzdWx0GAEgASgIEg8KB2N1",
+          "clRpbWUYAiABKAMSEAoIZHVyYXRpb24YAyABKAUSEwoLaXNOZXdSZWNvcmQY",
+          "BCABKAgSDQoFbGF5ZXIYBSABKAUSHAoUcGFzc2VkTWF4TGF5ZXJDb25mSUQY",
+          "BiABKAMSDgoGcmVzdWx0GAcgASgFEiwKDHJld2FyZE5vdGlmeRgIIAEoCzIW",
+          "LnJvbXNnLkdldFJld2FyZE5vdGlmeSKeAQoQQ2xpbVRvd2VySW5mb1JzcBIO",
+          "CgZjdXJEYXkYASABKAMSFAoMZHVyYXRpb25UaW1lGAIgASgDEhcKD2xhc3RM",
+          "YXllckNvbmZJRBgDIAEoAxINCgVsYXllchgEIAEoBRIcChRwYXNzZWRNYXhM",
+          "YXllckNvbmZJRBgFIAEoAxIOCgZwZXRJZHMYBiADKAMSDgoGcmVzdWx0GAcg",
+          "ASgFIjkKEUNsaW1Ub3dlclN0YXJ0UmVxEhUKDWlzSW5DbGltVG93ZXIYASAB",
+          "KAgSDQoFbGF5ZXIYAiABKAkiIwoRQ2xpbVRvd2VyU3RhcnRSZXMSDgoGcmVz",
+          "dWx0GAEgASgFIiMKEUNsaW1Ub3dlclN3ZWVwUmVzEg4KBnJlc3VsdBgBIAEo",
+          "BSJNCiFDbGltYlRvd2VyQ2xhaW1GaXJzdFBhc3NSZXdhcmRSZXMSGAoQY2xh",
+          "aW1lZFVwVG9MYXllchgBIAEoAxIOCgZyZXN1bHQYAiABKAUikwEKF0NsaW1i",
+          "VG93ZXJGaXJzdFBhc3NEYXRhEg4KBmdlbmRlchgBIAEoBRIUCgxoYXNGaXJz",
+          "dFBhc3MYAiABKAgSCwoDam9iGAMgASgFEg0KBWxheWVyGAQgASgFEhAKCHBh",
+          "c3NUaW1lGAUgASgDEhAKCHBsYXllcklkGAYgASgDEhIKCnBsYXllck5hbWUY",
+          "ByABKAkiNQodQ2xpbWJUb3dlclN5bmNQZXREZWFkU3RhdGVSZXMSFAoMcGV0",
+          "RGVhZFN0YXRlGAEgAygDIgkKB0NtZEVudW0iCgoIQ29kZUluZm8iQAoPQ29t",
+          "YmluZVRvdGVtUmVxEhUKDWxlZnRUb3RlbUd1aWQYASABKAMSFgoOcmlnaHRU",
+          "b3RlbUd1aWQYAiABKAMiOAoQQ29tYmluZVRvdGVtUmVzcBIUCgxuZXdUb3Rl",
+          "bUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIhMKEUNvbW1hbmRNYXJrTm90",
+          "aWZ5IhQKEkNvbW1hbmRTa2lsbE5vdGlmeSIiChFDb25maXJtQ29udmVuZVJl",
+          "cRINCgV0b2tlbhgBIAEoAyIjChFDb25maXJtQ29udmVuZVJlcxIOCgZyZXN1",
+          "bHQYASABKAUiGwoZQ3JlYXRlRHVuZ2VvblJlc3VsdE5vdGlmeSJPChdDcmVh",
+          "dGVIZWxwZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNo",
+          "GAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAyJfChdDcmVhdGVIZWxwZXJB",
+          "cHBseU9wZVJlcxINCgVhZ3JlZRgBIAEoAxIPCgdpc0JhdGNoGAIgASgDEhQK",
+          "DHBsYXllcklETGlzdBgDIAMoAxIOCgZyZXN1bHQYBCABKAUiTgoWQ3JlYXRl",
+          "TW9uc3RlckZydWl0SW5mbxIjCg5jcmVhdGVQb3NpdGlvbhgBIAEoCzILLnJv",
+          "bXNnLlZlYzMSDwoHbnBjR3VpZBgCIAEoAyI2Cg5DcmVhdGVPcmRlclJlcRIQ",
+          "CghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIgASgDInsKD0NyZWF0",
+          "ZU9yZGVyUmVzcBIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIg",
+          "ASgDEg4KBmVyck1zZxgDIAEoCRIRCglvcmRlckRhdGEYBCABKAkSDwoHb3Jk",
+          "ZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiABKAMiDQoLQ3VycmVudFBsYW4i3gIK",
+          "HERCQWR2ZW50dXJlR3JvdXBSZWxhdGlvbkRhdGESGAoQYWR2ZW50dXJlR3Jv",
+          "dXBJZBgBIAEoAxIbChNhdmFpbGFibGViYWNrZ3JvdW5kGAIgAygDEhMKC2No",
+          "YXRHcm91cGlkGAMgASgJEjMKCmNyZWF0ZVR5cGUYBCABKA4yHy5yb21zZy5B",
+          "ZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUSDQoFbGV2ZWwYBSABKAUSFQoNbG9j",
+          "a0FwcGx5VGltZRgGIAEoAxIeChZtYW5hZ2VyTGVhdmVQdW5pc2hUaW1lGAcg",
+          "ASgDEg0KBW93bmVyGAggASgDEhwKFHNvY2lhbE1vbmV5V2Vla0xpbWl0GAkg",
+          "ASgDEisKBnN0YXR1cxgKIAEoDjIbLnJvbXNnLkFkdmVudHVyZUdyb3VwU3Rh",
+          "dHVzEh0KFXRha2VuR3JvdXBSZXdhcmRMZXZlbBgLIAMoAyJ+Cg9EQkFkdmVu",
+          "dHVyZUluZm8SGwoTY3VyQWN0aXZlRnVuY3Rpb25JZBgBIAEoAxIZChFjdXJB",
+          "Y3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1mdW5jdGlvbkluZm9zGAMgAygLMhwu",
+          "cm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvIj8KEERCQXBwZWFyYW5jZUlu",
+          "Zm8SFAoMYXBwZWFyYW5jZUlkGAEgASgFEhUKDW92ZXJkdWVUaW1lTXMYAiAB",
+          "KAMiVgoQREJBcHBlYXJhbmNlUGxhbhITCgthcHBlYXJhbmNlcxgBIAMoBRIN",
+          "CgVpbmRleBgCIAEoBRIQCghpc1VubG9jaxgDIAEoCBIMCgRuYW1lGAQgASgJ",
+          "Iv0CChBEQkFyZWFDb25jdXJJbmZvEjcKCGFyZWFJbmZvGAEgAygLMiUucm9t",
+          "c2cuREJBcmVhQ29uY3VySW5mby5BcmVhSW5mb0VudHJ5EjUKB21hcEluZm8Y",
+          "AiADKAsyJC5yb21zZy5EQkFyZWFDb25jdXJJbmZvLk1hcEluZm9FbnRyeRI9",
+          "Cgttb25zdGVySW5mbxgDIAMoCzIoLnJvbXNnLkRCQXJlYUNvbmN1ckluZm8u",
+          "TW9uc3RlckluZm9FbnRyeRpACg1BcmVhSW5mb0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLkFyZWFJbmZvOgI4ARpECgxNYXBJ",
+          "bmZvRW50cnkSCwoDa2V5GAEgASgDEiMKBXZhbHVlGAIgASgLMhQuY2xpZW50",
+          "cm9tc2cuTWFwSW5mbzoCOAEaMgoQTW9uc3RlckluZm9FbnRyeRILCgNrZXkY",
+          "ASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIskCCglEQkF1Y3Rpb24SWAocZ3Vp",
+          "bGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtcxgBIAMoCzIyLnJvbXNnLkRCQXVj",
+          "dGlvbi5HdWlsZEhpc3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSHAoUZ3Vp",
+          "bGRIaXN0b3J5T2xkZXN0SWQYAiABKAMSMgoJcHJlQnV5TnVtGAMgAygLMh8u",
+          "cm9tc2cuREJBdWN0aW9uLlByZUJ1eU51bUVudHJ5Gl4KIUd1aWxkSGlzdG9y",
+          "eUpvaW5BdWN0aW9uSXRlbXNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUY",
+          "AiABKAsyGS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW06AjgBGjAKDlByZUJ1",
+          "eU51bUVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEi5QEK",
+          "EURCQmF0dGxlR2xvcnlJbmZvEhEKCWN1clJhbmtJZBgBIAEoAxIUCgxkYXlH",
+          "YWluU2NvcmUYAiABKAMSFQoNaXNTcGVjaWFsUmFuaxgDIAEoCBJSChVyYW5r",
+          "UmV3YXJkUmVjZWl2ZUluZm8YBCADKAsyMy5yb21zZy5EQkJhdHRsZUdsb3J5",
+          "SW5mby5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRo8ChpSYW5rUmV3YXJk",
+          "UmVjZWl2ZUluZm9FbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6",
+          "AjgBIjoKD0RCQ2FyZWVyU3BlY2lhbBISCgptb3VudHNTbG90GAEgASgDEhMK",
+          "C3BlbmRhbnRTbG90GAIgASgDImMKEkRCQ2FzdWFsQmF0dGxlSW5mbxISCgpi",
+          "ZXN0UmVjb3JkGAEgASgDEhUKDWxpZmV0aW1lVG90YWwYAiABKAMSCwoDbW1y",
+          "GAMgASgFEhUKDXJlY2VudFJlY29yZHMYBCADKAMiFwoVREJDaGlja2VuQ2Fy",
+          "ZWVyUmVjb3JkIrECCg1EQkNoaWNrZW5JbmZvEhUKDWNhcmVlckxpYnJhcnkY",
+          "ASADKAUSMwoNY2FyZWVyUmVjb3JkcxgCIAMoCzIcLnJvbXNnLkRCQ2hpY2tl",
+          "bkNhcmVlclJlY29yZBIUCgxjaGlja2VuVGltZXMYAyABKAUSDgoGcmFua0lk",
+          "GAQgASgFEjYKD3NlYXNvblN0YXRpc3RpYxgFIAMoCzIdLnJvbXNnLkNoaWNr",
+          "ZW5TZWFzb25TdGF0aXN0aWMSFAoMc2tpbGxMaWJyYXJ5GAYgAygFEhoKEnNv",
+          "bG9TdGF0aXN0aWNzVGltZRgHIAMoBRIWCg5zdGF0aXN0aWNzVGltZRgIIAMo",
+          "BRIsCgp1cGRhdGVEYXRhGAkgAygLMhgucm9tc2cuQ2hpY2tlblVwZGF0ZURh",
+          "dGEi4AIKC0RCQ2xpbVRvd2VyEhUKDWNoYWxsZW5nZVRpbWUYASABKAMSFAoM",
+          "Y29tcGxldGVUaW1lGAIgASgDEg4KBmN1ckRheRgDIAEoAxISCgppc0NhblN3",
+          "ZWVwGAQgASgIEhQKDGlzTmV3YmVlSW5pdBgFIAEoCBIXCg9sYXN0TGF5ZXJD",
+          "b25mSUQYBiABKAMSEwoLbGF5ZXJDb25mSUQYByABKAMSDgoGcGV0SWRzGAgg",
+          "AygFEhYKDnJlbWFpbkR1cmF0aW9uGAkgASgFEjoKDHJld2FyZFJlY29yZBgK",
+          "IAMoCzIkLnJvbXNnLkRCQ2xpbVRvd2VyLlJld2FyZFJlY29yZEVudHJ5EiMK",
+          "G3NlcnZlckZpcnN0UGFzc0NsYWltZWRMYXllchgLIAEoAxozChFSZXdhcmRS",
+          "ZWNvcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBItIC",
+          "ChNEQkRhaWx5QWN0aXZpdHlEYXRhEhIKCmFjdGl2aXR5SWQYASABKAUSLwoM",
+          "YWN0aXZpdHlJbmZvGAIgASgLMhkucm9tc2cuUGxheWVyQWN0aXZpdHlJbmZv",
+          "EikKDWFjdGl2aXR5U3RhdGUYAyABKA4yEi5yb21zZy5FRGFpbHlTdGF0ZRIP",
+          "CgdlbmRUaW1lGAQgASgDEhcKD2xhc3RSZWZyZXNoVGltZRgFIAEoAxIRCglz",
+          "dGFydFRpbWUYBiABKAMSGQoRdGFza0NvbXBsZXRlVGltZXMYByABKAMSNAoF",
+          "dGFza3MYCCADKAsyJS5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhLlRhc2tz",
+          "RW50cnkaPQoKVGFza3NFbnRyeRILCgNrZXkYASABKAMSHgoFdmFsdWUYAiAB",
+          "KAsyDy5yb21zZy5UYXNrSW5mbzoCOAEiqgEKE0RCRGFpbHlBY3Rpdml0eUlu",
+          "Zm8SQgoMYWN0aXZpdHlEYXRhGAEgAygLMiwucm9tc2cuREJEYWlseUFjdGl2",
+          "aXR5SW5mby5BY3Rpdml0eURhdGFFbnRyeRpPChFBY3Rpdml0eURhdGFFbnRy",
+          "eRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkRhaWx5",
+          "QWN0aXZpdHlEYXRhOgI4ASK0AQoSREJEcmFnb25Jc2xhbmRJbmZvEhgKEHJh",
+          "bmtBd2FyZENsYWltZWQYASADKAgSDgoGcmFua0lkGAIgASgFEjcKDXJlY2Vu",
+          "dFJlY29yZHMYAyADKAsyIC5yb21zZy5EcmFnb25Jc2xhbmRIaXN0b3J5UmVj",
+          "b3JkEjsKD3NlYXNvblN0YXRpc3RpYxgEIAMoCzIiLnJvbXNnLkRyYWdvbklz",
+          "bGFuZFNlYXNvblN0YXRpc3RpYyI8ChVEQkR1bmdlb25FbW9qaUluc3RhbGwS",
+          "EQoJZHVuZ2VvbklkGAEgASgFEhAKCGVtb2ppSWRzGAIgAygFIsoBChNEQkR1",
+          "bmdlb25SZXN1bHREYXRhEhIKCmNyZWF0ZVRpbWUYASABKAMSFgoOZHVuZ2Vv",
+          "bkVudHJ5SWQYAiABKAUSEQoJZHVuZ2VvbklkGAMgASgDEhAKCG1ldGFEYXRh",
+          "GAQgAygDEhAKCHJlc3VsdElkGAUgASgJEhAKCHNlcnZlcklkGAYgASgFEi0K",
+          "CXNuYXBzaG90cxgHIAMoCzIaLnJvbXNnLkR1bmdlb25TbmFwc2hvdERhdGES",
+          "DwoHd2luQ2FtcBgIIAEoAyJcCgxEQkVtYmxlbUluZm8SEwoLY3VycmVudFBs",
+          "YW4YASABKAUSJwoKZW1ibGVQbGFucxgCIAMoCzITLnJvbXNnLkRCRW1ibGVt",
+          "UGxhbhIOCgZpbml0ZWQYAyABKAgiFwoVREJFbWJsZW1QbGFuSW5jcmVtZW50",
+          "IsECCgtEQkVtb2ppSW5mbxJKChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAMo",
+          "CzIsLnJvbXNnLkRCRW1vamlJbmZvLkR1bmdlb25FbW9qaUluc3RhbGxzRW50",
+          "cnkSQAoPZW1vamlFeHBpcmVUaW1lGAIgAygLMicucm9tc2cuREJFbW9qaUlu",
+          "Zm8uRW1vamlFeHBpcmVUaW1lRW50cnkSEQoJZW1vamlJbmZvGAMgAygDGlkK",
+          "GUR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkSCwoDa2V5GAEgASgDEisKBXZh",
+          "bHVlGAIgASgLMhwucm9tc2cuREJEdW5nZW9uRW1vamlJbnN0YWxsOgI4ARo2",
+          "ChRFbW9qaUV4cGlyZVRpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAM6AjgBIlYKD0RCRW1vamlQbGF5SW5mbxIYChBlbW9qaUNvbGxlY3Rp",
+          "b25zGAEgAygFEhQKDGVtb2ppVW5sb2NrcxgCIAMoAxITCgtpZGxlRW1vamlJ",
+          "RBgDIAEoBSIWChREQkVxdWlwUGxhbkluY3JlbWVudCKwAgocREJGaXJzdEhl",
+          "YXJ0VGFza0FjdGl2aXR5RGF0YRJLCgxhY3Rpdml0eURhdGEYASADKAsyNS5y",
+          "b21zZy5EQkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhLkFjdGl2aXR5RGF0",
+          "YUVudHJ5EkUKCWdldEx2VGltZRgCIAMoCzIyLnJvbXNnLkRCRmlyc3RIZWFy",
+          "dFRhc2tBY3Rpdml0eURhdGEuR2V0THZUaW1lRW50cnkaSgoRQWN0aXZpdHlE",
+          "YXRhRW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUucm9tc2cu",
+          "REJBY3Rpdml0eURhdGE6AjgBGjAKDkdldEx2VGltZUVudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi8QEKB0RCR2VucmUSIwoIY29kZUlu",
+          "Zm8YASABKAsyES5lem1zZy5NYWlsSGVhZGVyEhMKC2N1cnJlbnRQbGFuGAIg",
+          "ASgFEg0KBWdlbnJlGAMgASgDEiIKCGdlbnJlTWFwGAQgASgLMhAucm9tc2cu",
+          "R2VucmVJbmZvEg4KBmluaXRlZBgFIAEoCBIWCg5pc05ld1NlYXNvbk50ZhgG",
+          "IAEoCBITCgtteVJlY29tbWVuZBgHIAEoAxIWCg5vdGhlclJlY29tbWVuZBgI",
+          "IAEoAxISCgpyZXNwb25zZUlkGAkgASgFEhAKCHNlZWtlcklkGAogASgDIkAK",
+          "C0RCR2VucmVQbGFuEh8KBXBvd2VyGAEgASgLMhAucm9tc2cuUG93ZXJVbml0",
+          "EhAKCHByb3BlcnR5GAIgAygDIhgKFkRCR210UXVlc3Rpb25uYWlyZUluZm8i",
+          "IQofREJHbXRRdWVzdGlvbm5haXJlSW5mb0luY3JlbWVudCLWAQoRREJHcm93",
+          "dGhDbGFzc0luZm8SHQoVbW9kdWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsK",
+          "E21vZHVsZVVubG9ja2VkU3RhZ2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMg",
+          "ASgFEjwKCnJhbmtSZXdhcmQYBCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNz",
+          "SW5mby5SYW5rUmV3YXJkRW50cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiQgoLREJHdWlkZUluZm8SGAoQ",
+          "ZmluaXNoZWRHdWlkZUlkcxgBIAMoAxIZChFndWlkZUZpbmlzaFJlY29yZBgC",
+          "IAMoBSJMCg9EQkd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJRBgBIAEoAxIW",
+          "Cg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEoAyLXAQoSREJH",
+          "dWlsZENhdFNob3BJbmZvEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNp",
+          "b24YAiABKAMSGAoQaGVscGVyT3RoZXJDb3VudBgDIAEoAxISCgppc0F3YXJk",
+          "R290GAQgASgIEhcKD2xhc3RSZWZsZXNoVGltZRgFIAEoAxIQCghwbGF5ZXJJ",
+          "RBgGIAEoAxIUCgxyZWZyZXNoVGltZXMYByABKAMSGwoTcmVxSGVscGVyT3Ro",
+          "ZXJDb3VudBgIIAEoAxIPCgdza3VEYXRhGAkgAygDIpoBChFEQkd1aWxkQ2F0",
+          "U2hvcFNrdRINCgVjZmdJZBgBIAEoAxIQCghoZWxwZXJJZBgCIAEoAxISCgpo",
+          "ZWxwZXJOYW1lGAMgASgJEg0KBWluZGV4GAQgASgDEhMKC3JlcUhlbHBUaW1l",
+          "GAUgASgDEiwKBnN0YXR1cxgGIAEoDjIcLnJvbXNnLkd1aWxkQ2F0U2hvcEl0",
+          "ZW1TdGF0dSLKAQoSREJIZXJvaWNTcGlyaXRJbmZvEksKEWZpbmlzaGVkQ2hh",
+          "bGxlbmdlGAEgAygLMjAucm9tc2cuREJIZXJvaWNTcGlyaXRJbmZvLkZpbmlz",
+          "aGVkQ2hhbGxlbmdlRW50cnkSGQoRbGF0ZXN0Q2hhbGxlbmdlSWQYAiABKAMS",
+          "EgoKb2RpblN0YXR1ZRgDIAEoAxo4ChZGaW5pc2hlZENoYWxsZW5nZUVudHJ5",
+          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiWgoQREJJbnNlcnRD",
+          "YXJkSW5mbxIUCgxjYXJkU2xvdEluZm8YASADKAMSCwoDa2V5GAIgASgDEiMK",
+          "BXZhbHVlGAMgASgLMhQucm9tc2cuRXF1aXBDYXJkSW5mbyLJAgoNREJMaWJy",
+          "YXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJvbXNnLkRCTGlicmFyeUluZm8u",
+          "Q2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMoCzIiLnJvbXNnLkRCTGlicmFy",
+          "eUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVydmlld1RoZW1lGAMgASgDEi4K",
+          "BXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5QYWdlc0VudHJ5",
+          "GiwKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4",
+          "ARovCg1Nb25zdGVyc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEaLAoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBItQECg1EQkxpZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVqb2IYASAD",
+          "KAsyJy5yb21zZy5EQkxpZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JFbnRyeRJa",
+          "ChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAYAiADKAsyNS5yb21zZy5E",
+          "QkxpZmVKb2JJbmZvLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5",
+          "EkAKDmxpZmVKb2JJbmZvTWFwGAMgAygLMigucm9tc2cuREJMaWZlSm9iSW5m",
+          "by5MaWZlSm9iSW5mb01hcEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tEcm9wGAQg",
+          "AygLMisucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iVW5Mb2NrRHJvcEVu",
+          "dHJ5EhYKDm1hZ2ljRm9vZFRpbWVzGAUgAygDGjQKEkFjdGl2ZUxpZmVqb2JF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGkIKIEdlbmVy",
+          "YWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEaUQoTTGlmZUpvYkluZm9NYXBFbnRyeRILCgNrZXkY",
+          "ASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkxpZmVKb2JJbmZvRGV0",
+          "YWlsOgI4ARo4ChZMaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EgsKA2tleRgBIAEo",
+          "AxINCgV2YWx1ZRgCIAEoBToCOAEi8AEKE0RCTGlmZUpvYkluZm9EZXRhaWwS",
+          "JgoJYnVpbGRJbmZvGAEgASgLMhMucm9tc2cuQnVpbGRKb2JJbmZvEigKCmdh",
+          "dGhlckluZm8YAiABKAsyFC5yb21zZy5HYXRoZXJKb2JJbmZvEg4KBmpvYkV4",
+          "cBgDIAEoAxINCgVqb2JJZBgEIAEoAxIQCghqb2JMZXZlbBgFIAEoAxIqCgl0",
+          "aXRsZUluZm8YBiABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJbmZvEioKCXRv",
+          "b2xzSW5mbxgHIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0luZm8ijQEKFkRC",
+          "TGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpvYhgBIAMoAxIs",
+          "Cg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlmZUpvYkluZm8S",
+          "GQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0FsbE1hcmsYBCAB",
+          "KAgivAIKDURCTG90dGVyeURhdGESMwoLZGFpbHlSZWNvcmQYASADKAsyHi5y",
+          "b21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3VudBI6Cgtsb3R0ZXJ5UG9vbBgC",
+          "IAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuTG90dGVyeVBvb2xFbnRyeRI6",
+          "CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuUGl0",
+          "eVJlY29yZHNFbnRyeRpKChBMb3R0ZXJ5UG9vbEVudHJ5EgsKA2tleRgBIAEo",
+          "AxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YToCOAEa",
+          "MgoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBIuMBCgdEQk1vdW50EhEKCWV0Q2hhbnRJZBgBIAEoBRI0CgtldENo",
+          "YW50SW5mbxgCIAMoCzIfLnJvbXNnLkRCTW91bnQuRXRDaGFudEluZm9FbnRy",
+          "eRIPCgdtb3VudElkGAMgASgDEhUKDW92ZXJkdWVUaW1lTXMYBCABKAMSDAoE",
+          "dHlwZRgFIAEoBRIQCgh1bmlxdWVJZBgGIAEoBRpHChBFdENoYW50SW5mb0Vu",
+          "dHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLk1vdW50",
+          "RXRjaGFudDoCOAEi9gEKDERCTW91bnRzSW5mbxIzCghtb3VudElkcxgBIAMo",
+          "CzIhLnJvbXNnLkRCTW91bnRzSW5mby5Nb3VudElkc0VudHJ5Ei8KBm1vdW50",
+          "cxgCIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5mby5Nb3VudHNFbnRyeRpBCg1N",
+          "b3VudElkc0VudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgCIAEoCzIQLnJv",
+          "bXNnLk1vdW50SW5mbzoCOAEaPQoLTW91bnRzRW50cnkSCwoDa2V5GAEgASgF",
+          "Eh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuREJNb3VudDoCOAEiHgocREJNdWx0",
+          "aUR1bmdlb25Ib25vckluY3JlbWVudCLrAQoSREJNdWx0aUR1bmdlb25JbmZv",
+          "Ej8KC2R1bmdlb25JbmZvGAEgAygLMioucm9tc2cuREJNdWx0aUR1bmdlb25J",
+          "bmZvLkR1bmdlb25JbmZvRW50cnkSEwoLZmlyc3RTZXR0ZWQYAiABKAgSEwoL",
+          "am9iUG9zaXRpb24YAyABKAMSHwoXbXVsdGlEdW5nZW9uVW5sb2NrSW5kZXgY",
+          "BCADKAMaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFs",
+          "dWUYAiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEi3gIKEURCTmV3",
+          "QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIqLnJvbXNnLkRC",
+          "TmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoKEWFjdGl2aXR5",
+          "VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0eUluZm8uQWN0",
+          "aXZpdHlUeXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0aWVzGAMgASgDGkoK",
+          "EUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIkCgV2YWx1ZRgCIAEo",
+          "CzIVLnJvbXNnLkRCQWN0aXZpdHlEYXRhOgI4ARpYChZBY3Rpdml0eVR5cGVT",
+          "dGF0ZUVudHJ5EgsKA2tleRgBIAEoAxItCgV2YWx1ZRgCIAEoCzIeLnJvbXNn",
+          "LlBsYXllckFjdGl2aXR5VHlwZVN0YXRlOgI4ASI9CgxEQk9kaW5TdGF0dWUS",
+          "DgoGY3VyRXhwGAEgASgDEg0KBWN1ckx2GAIgASgDEg4KBmluaXRlZBgDIAEo",
+          "BSKtAQoOREJPbmVQaWVjZUluZm8SSQoSZHVuZ2Vvbk1pblBhc3NUaW1lGAEg",
+          "AygLMi0ucm9tc2cuREJPbmVQaWVjZUluZm8uRHVuZ2Vvbk1pblBhc3NUaW1l",
+          "RW50cnkSFQoNbnBjUHVuaXNoVGltZRgCIAMoBRo5ChdEdW5nZW9uTWluUGFz",
+          "c1RpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIvkB",
+          "Cg5EQlBhcmFnb25MZXZlbBITCgthY3RpdmVHcm91cBgBIAMoBRILCgNleHAY",
+          "AiABKAMSEAoIZXh0cmFBZGQYAyABKAMSEgoKbGVmdFBvaW50cxgEIAEoAxIK",
+          "CgJsdhgFIAEoBRIPCgdsdlBvd2VyGAYgASgFEjcKCXJ1bmVncm91cBgHIAMo",
+          "CzIkLnJvbXNnLkRCUGFyYWdvbkxldmVsLlJ1bmVncm91cEVudHJ5GkkKDlJ1",
+          "bmVncm91cEVudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJv",
+          "bXNnLlBhcmFnb25MZXZlbFJ1bmU6AjgBIsYCCg5EQlBlcnNvbmFsSW5mbxIR",
+          "CgljdXJQbGFuSWQYASABKAUSNwoJcGxhbkluZm9zGAIgAygLMiQucm9tc2cu",
+          "REJQZXJzb25hbEluZm8uUGxhbkluZm9zRW50cnkSOwoLdW5sb2NrSW5mb3MY",
+          "AyADKAsyJi5yb21zZy5EQlBlcnNvbmFsSW5mby5VbmxvY2tJbmZvc0VudHJ5",
+          "EhMKC3Vwdm90ZVRpbWVzGAQgAygDGkUKDlBsYW5JbmZvc0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLlBlcnNvbmFsSW5mbzoC",
+          "OAEaTwoQVW5sb2NrSW5mb3NFbnRyeRILCgNrZXkYASABKAUSKgoFdmFsdWUY",
+          "AiABKAsyGy5yb21zZy5EQlBlcnNvbmFsVW5sb2NrSW5mbzoCOAEiKQoUREJQ",
+          "ZXJzb25hbFVubG9ja0luZm8SEQoJdW5sb2NrTWFwGAEgAygIIq4ECglEQlBl",
+          "dEluZm8SEwoLY3VycmVudFBsYW4YASABKAUSFwoPaW5jdWJhdGlvbkNvdW50",
+          "GAIgASgDEhUKDWluY3ViYXRpb25FeHAYAyABKAMSGQoRaW5jdWJhdGlvbkhp",
+          "c3RvcnkYBCADKAMSFAoMaW5jdWJhdGlvbkx2GAUgASgFEjwKDmluY3ViYXRp",
+          "b25TbG90GAYgAygLMiQucm9tc2cuREJQZXRJbmZvLkluY3ViYXRpb25TbG90",
+          "RW50cnkSDgoGaW5pdGVkGAcgASgIEi4KB2xpc3RQZXQYCCADKAsyHS5yb21z",
+          "Zy5EQlBldEluZm8uTGlzdFBldEVudHJ5EhYKDm9uT3BlblVJUm9vbUx2GAkg",
+          "ASgFEgwKBHBldHMYCiABKAMSNAoKc2V0dXBQbGFucxgLIAMoCzIgLnJvbXNn",
+          "LkRCUGV0SW5mby5TZXR1cFBsYW5zRW50cnkSEAoIc2tpcEFuaW0YDCABKAga",
+          "NQoTSW5jdWJhdGlvblNsb3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAM6AjgBGj4KDExpc3RQZXRFbnRyeRILCgNrZXkYASABKAUSHQoFdmFs",
+          "dWUYAiABKAsyDi5yb21zZy5QZXREYXRhOgI4ARpICg9TZXR1cFBsYW5zRW50",
+          "cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVlGAIgASgLMhUucm9tc2cuREJQZXRT",
+          "ZXRVcFBsYW46AjgBIhUKE0RCUXVlc3Rpb25uYWlyZURhdGEinAEKDkRCUmVz",
+          "dHJpY3RJbmZvEj8KDXJlc3RyaWN0Q291bnQYASADKAsyKC5yb21zZy5EQlJl",
+          "c3RyaWN0SW5mby5SZXN0cmljdENvdW50RW50cnkaSQoSUmVzdHJpY3RDb3Vu",
+          "dEVudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLlJl",
+          "c3RyaWN0SW5mbzoCOAEixQIKFURCUm9sZUFjaGlldmVtZW50SW5mbxJUChRh",
+          "Y2hpZXZlbWVudExldmVsSW5mbxgBIAMoCzI2LnJvbXNnLkRCUm9sZUFjaGll",
+          "dmVtZW50SW5mby5BY2hpZXZlbWVudExldmVsSW5mb0VudHJ5EjYKBWluZm9z",
+          "GAIgAygLMicucm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJbmZvLkluZm9zRW50",
+          "cnkaWAoZQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRyeRILCgNrZXkYASABKAUS",
+          "KgoFdmFsdWUYAiABKAsyGy5yb21zZy5BY2hpZXZlbWVudExldmVsSW5mbzoC",
+          "OAEaRAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSJQoFdmFsdWUYAiABKAsy",
+          "Fi5yb21zZy5BY2hpZXZlbWVudEluZm86AjgBIusDCg9EQlJvbGVHdWlsZElu",
+          "Zm8SHAoUYWN0aXZlUmV3YXJkUmVjZWl2ZWQYASADKAMSFQoNY2FudEJlSW52",
+          "aXRlZBgCIAEoCBIuCgtjYXRTaG9wSW5mbxgDIAEoCzIZLnJvbXNnLkRCR3Vp",
+          "bGRDYXRTaG9wSW5mbxInCglndWlsZEljb24YBCABKAsyFC5yb21zZy5HdWls",
+          "ZEhlYWRJY29uEg8KB2d1aWxkSWQYBSABKAMSFQoNZ3VpbGRMZWFkZXJJZBgG",
+          "IAEoAxIWCg5ndWlsZExlYWRlckpvYhgHIAEoBRIXCg9ndWlsZExlYWRlck5h",
+          "bWUYCCABKAkSEQoJZ3VpbGROYW1lGAkgASgJEhkKEWhpc3RvcnlDb250cmli",
+          "dXRlGAogASgDEhUKDWhvbm9yT2ZmaWNpYWwYCyABKAMSGgoSaXNDYXRTaG9w",
+          "QWxsU3VibWl0GAwgASgIEhMKC2xhc3RHdWlsZElkGA0gASgDEhwKFG11bHRp",
+          "QXBwbGljYXRpb25UaW1lGA4gASgDEhAKCG9mZmljaWFsGA8gASgDEhIKCnB1",
+          "bmlzaFRpbWUYECABKAMSJwoFcmlnaHQYESABKAsyGC5yb21zZy5HdWlsZE9m",
+          "ZmljYWxSaWdodBIOCgZzdGF0dXMYEiABKAUi1QIKD0RCUm9sZVNpZWdlRGF0",
+          "YRIwCgtmYXRpZ3VlSW5mbxgBIAEoCzIbLnJvbXNnLlRlcnJpdG9yeUZhdGln",
+          "dWVJbmZvEkYKEGd1aWxkVmFsb3JQb2ludHMYAiADKAsyLC5yb21zZy5EQlJv",
+          "bGVTaWVnZURhdGEuR3VpbGRWYWxvclBvaW50c0VudHJ5EigKDGhpc3RvcnlI",
+          "b25vchgDIAEoCzISLnJvbXNnLlBsYXllckhvbm9yEhMKC2hvbm9yUG9pbnRz",
+          "GAQgASgDEhwKFGlzUm95YWxRdWFsaWZpY2F0aW9uGAUgASgIEh0KFWlzU2Vu",
+          "aW9yUXVhbGlmaWNhdGlvbhgGIAEoCBITCgt2YWxvclBvaW50cxgHIAEoAxo3",
+          "ChVHdWlsZFZhbG9yUG9pbnRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ASINCgtEQlNjZW5lSW5mbyIWChREQlNjZW5lSW5mb0luY3Jl",
+          "bWVudCIwCgxEQlNlYXNvbkluZm8SDwoHY3VycmVudBgBIAEoAxIPCgdoaXN0",
+          "b3J5GAIgAygDIuQDCgxEQlNlYXNvblBhZ2USSwoYaGlzdG9yeUZ1bmN0aW9u",
+          "U2NvcmVEYXRhGAEgAygLMikucm9tc2cuU2Vhc29uUGFnZUhpc3RvcnlGdW5j",
+          "dGlvblNjb3JlRGF0YRJCCg9oaXN0b3J5U25hcHNob3QYAiABKAsyKS5yb21z",
+          "Zy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhEj8KDmhvbm9y",
+          "QmFkZ2VEYXRhGAMgAygLMicucm9tc2cuREJTZWFzb25QYWdlLkhvbm9yQmFk",
+          "Z2VEYXRhRW50cnkSHQoVbWFpbFJld2FyZFJlY2VpdmVJbmZvGAQgAygDEk0K",
+          "FXJhbmtSZXdhcmRSZWNlaXZlSW5mbxgFIAMoCzIuLnJvbXNnLkRCU2Vhc29u",
+          "UGFnZS5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRpWChNIb25vckJhZGdl",
+          "RGF0YUVudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNn",
+          "LlNlYXNvblBhZ2VIb25vckJhZGdlRGF0YToCOAEaPAoaUmFua1Jld2FyZFJl",
+          "Y2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4",
+          "ASKkAQoVREJTZWFzb25QYWdlSW5jcmVtZW50EiAKGGhpc3RvcnlGdW5jdGlv",
+          "blNjb3JlRGF0YRgBIAMoAxIWCg5ob25vckJhZGdlRGF0YRgCIAMoAxIdChVt",
+          "YWlsUmV3YXJkUmVjZWl2ZUluZm8YAyADKAMSHQoVcmFua1Jld2FyZFJlY2Vp",
+          "dmVJbmZvGAQgAygDEhMKC3N5bmNBbGxNYXJrGAUgASgIIp4BCg5EQlNlYXNv",
+          "blJlZmluZRI5CgplcXVpcFBhcnRzGAEgAygLMiUucm9tc2cuREJTZWFzb25S",
+          "ZWZpbmUuRXF1aXBQYXJ0c0VudHJ5GlEKD0VxdWlwUGFydHNFbnRyeRILCgNr",
+          "ZXkYASABKAUSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5EQlNlYXNvblJlZmlu",
+          "ZUVxdWlwUGFydDoCOAEikwEKF0RCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0EkQK",
+          "C3JlZmluZVNsb3RzGAEgAygLMi8ucm9tc2cuREJTZWFzb25SZWZpbmVFcXVp",
+          "cFBhcnQuUmVmaW5lU2xvdHNFbnRyeRoyChBSZWZpbmVTbG90c0VudHJ5EgsK",
+          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiIgogREJTZWFzb25SZWZp",
+          "bmVFcXVpcFBhcnRJbmNyZW1lbnQiQQoSREJTZWFzb25SZWZpbmVTbG90EhIK",
+          "CmFjdGl2ZUF0dHIYASABKAMSFwoPY2FuU2VsZWN0ZWRBdHRyGAIgAygFImgK",
+          "CkRCU2hvcEluZm8SGgoSY29sbGVjdENvbW1vZGl0aWVzGAEgAygIEhkKEWNv",
+          "bW1vZGl0eUJ1eVRpbWVzGAIgAygFEiMKG3Nob3BwaW5nQ2FydFByb3RvY29s",
+          "VmVyc2lvbhgDIAEoBSLrAQoLREJTa2lsbERhdGESGQoRY3VycmVudEF0a1Nr",
+          "aWxsSWQYASABKAUSGAoQY3VycmVudFBsYW5JbmRleBgCIAEoCRIUCgxtYXhQ",
+          "bGFuQ291bnQYAyABKAUSKwoQb3JpZ2luU2tpbGxXaGVlbBgEIAEoCzIRLnJv",
+          "bXNnLlNraWxsV2hlZWwSKgoQc2tpbGxBc3NpZ25QbGFucxgFIAMoCzIQLnJv",
+          "bXNnLlNraWxsUGxhbhIRCglza2lsbExpc3QYBiADKAUSJQoKc2tpbGxXaGVl",
+          "bBgHIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwiXAoOREJTbG90SXRlbUluZm8S",
+          "FAoMaXRlbUJpbmRJbmZvGAEgASgDEg4KBml0ZW1JZBgCIAEoBRIRCglzdGFy",
+          "TGV2ZWwYAyABKAMSEQoJdHJlYXN1cmVkGAQgASgDIqICCg5EQlNvY2lhbE91",
+          "dGZpdBJPChVzb2NpYWxPdXRmaXRDb250YWluZXIYASADKAsyMC5yb21zZy5E",
+          "QlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRJHChFz",
+          "b2NpYWxPdXRmaXRFcXVpcBgCIAMoCzIsLnJvbXNnLkRCU29jaWFsT3V0Zml0",
+          "LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaPAoaU29jaWFsT3V0Zml0Q29udGFp",
+          "bmVyRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARo4ChZT",
+          "b2NpYWxPdXRmaXRFcXVpcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEiNAoRREJTdGFnZVJld2FyZEluZm8SHwoXYWxsU3RhZ2VSZXdh",
+          "cmRzRmluaXNoZWQYASADKAMimgEKDERCU3RhbGxzSW5mbxIjCgZjdXJUYXgY",
+          "ASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXISEgoKbmVlZE5vdGlmeRgCIAEo",
+          "CBISCgpzdGFsbEVuZFRzGAMgASgDEhUKDXN0YWxsc1NjZW5lSUQYBCABKAUS",
+          "JgoJd2Vla01vbmV5GAUgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyIskBChFE",
+          "QlN0b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZpbml0",
+          "ZWQYAiABKAgSQAoMc3RvcmFnZVBsYW5zGAMgAygLMioucm9tc2cuREJTdG9y",
+          "YWdlSG9sZUluZm8uU3RvcmFnZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBsYW5z",
+          "RW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJT",
+          "dG9yYWdlUGxhbkluZm86AjgBIhgKFkRCU3RvcmFnZVBhY2tJbmNyZW1lbnQi",
+          "UAoRREJTdG9yYWdlUGxhbkluZm8SKQoIY2FyZEluZm8YASADKAsyFy5yb21z",
+          "Zy5EQkluc2VydENhcmRJbmZvEhAKCHBsYW5OYW1lGAIgASgJIpsCCgpEQlRh",
+          "c2tJbmZvEhcKD2NvbXBsZXRlVGFza051bRgBIAEoAxIrCgVpbmZvcxgCIAMo",
+          "CzIcLnJvbXNnLkRCVGFza0luZm8uSW5mb3NFbnRyeRI5CgxzZWxlY3RCcmFu",
+          "Y2gYAyADKAsyIy5yb21zZy5EQlRhc2tJbmZvLlNlbGVjdEJyYW5jaEVudHJ5",
+          "EhgKEHdhaXRTZWxlY3RCcmFuY2gYBCADKAMaPQoKSW5mb3NFbnRyeRILCgNr",
+          "ZXkYASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5UYXNrSW5mbzoCOAEa",
+          "MwoRU2VsZWN0QnJhbmNoRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgDOgI4ASIeCgtEQlRpdGxlSW5mbxIPCgd0aXRsZUlkGAEgASgDIj8KFERC",
+          "VHJhaW5pbmdHcm91bmRJbmZvEhcKD2NsYWltZWRBd2FyZElkcxgBIAMoAxIO",
+          "CgZtYXhEcHMYAiABKAUiUwoOREJUcmVhc3VyZUluZm8SDwoHZXZlbnRJZBgB",
+          "IAEoAxIPCgdncm91cElkGAIgASgDEg4KBml0ZW1JZBgDIAEoAxIPCgdwb2lu",
+          "dElkGAQgASgDIqoECg5EQldhcmRSb2JlSW5mbxJPChVhbGxMaWdodFVwQXBw",
+          "ZWFyYW5jZXMYASADKAsyMC5yb21zZy5EQldhcmRSb2JlSW5mby5BbGxMaWdo",
+          "dFVwQXBwZWFyYW5jZXNFbnRyeRJDCg9hcHBlYXJhbmNlUGxhbnMYAiADKAsy",
+          "Ki5yb21zZy5EQldhcmRSb2JlSW5mby5BcHBlYXJhbmNlUGxhbnNFbnRyeRId",
+          "ChVjdXJVc2VBcHBlYXJhbmNlQXR0cnMYAyADKAMSRwoRY3VyVXNlQXBwZWFy",
+          "YW5jZXMYBCADKAsyLC5yb21zZy5EQldhcmRSb2JlSW5mby5DdXJVc2VBcHBl",
+          "YXJhbmNlc0VudHJ5Eg4KBmlzSW5pdBgFIAEoCBIWCg5saWtlQXBwZWFyYW5j",
+          "ZRgGIAMoAxIQCgh3YXJkcm9iZRgHIAEoAxpVChpBbGxMaWdodFVwQXBwZWFy",
+          "YW5jZXNFbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21z",
+          "Zy5EQkFwcGVhcmFuY2VJbmZvOgI4ARpPChRBcHBlYXJhbmNlUGxhbnNFbnRy",
+          "eRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVh",
+          "cmFuY2VQbGFuOgI4ARo4ChZDdXJVc2VBcHBlYXJhbmNlc0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiyAMKDURCV2lsZEFGS0luZm8S",
+          "LwoPY3VycmVudFNuYXBzaG90GAEgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBz",
+          "aG90EkQKEGRhaWx5RHJvcFJlY29yZHMYAiADKAsyKi5yb21zZy5EQldpbGRB",
+          "RktJbmZvLkRhaWx5RHJvcFJlY29yZHNFbnRyeRIeChZoaWdoTXVsdGlwbGll",
+          "clBhdXNlZEF0GAMgASgDEiEKGWhpZ2hNdWx0aXBsaWVyVGltZVNlY29uZHMY",
+          "BCABKAMSGwoTaXNIaWdoTWFnbmlmaWNhdGlvbhgFIAEoCBIOCgZpc0luaXQY",
+          "BiABKAgSEwoLaXNTdXNwZW5kZWQYByABKAgSGQoRbW9uc3RlckNvbGxlY3Rp",
+          "b24YCCABKAMSMAoQcHJldmlvdXNTbmFwc2hvdBgJIAEoCzIWLnJvbXNnLkFG",
+          "S0Ryb3BTbmFwc2hvdBIdChVzdW1IaWdoTXVsdGlwbGllclRpbWUYCiABKAUS",
+          "FgoOdG9kYXlLaWxsQ291bnQYCyABKAMaNwoVRGFpbHlEcm9wUmVjb3Jkc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiDgoMREJXaXph",
+          "cmRJbmZvIhQKEkRhaWx5QUZLRHJvcFJlY29yZCITChFEYWlseUFjdGl2aXR5",
+          "SW5mbyJgChBEYW1hZ2VSZXN1bHRJbmZvEgwKBGRzdHMYASADKAMSGgoSZW5z",
+          "dXJlUm93c0Zyb21Ec3RzGAIgASgDEhEKCXNlc3Npb25JZBgDIAEoAxIPCgdz",
+          "a2lsbElEGAQgASgFIjgKFURlbEVtb2ppQ29sbGVjdGlvblJzcBIPCgdlbW9q",
+          "aUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSImChREaXNjb25uZWN0Q2xpZW50",
+          "SW5mbxIOCgZyZWFzb24YASABKAUiIAoeRHJhZ29uSXNsYW5kQ2xhaW1SYW5r",
+          "UmV3YXJkUmVxIjMKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcxIR",
+          "CgllcnJvckNvZGUYASABKAUiEgoQRHJhZ29uSXNsYW5kSW5mbyIdChtEcmFn",
+          "b25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiKQoURHVuZ2VvbkNhbGxNZW1iZXJS",
+          "ZXESEQoJZHVuZ2VvbklEGAEgASgFIjkKFER1bmdlb25DYWxsTWVtYmVyUnNw",
+          "EhEKCWR1bmdlb25JRBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiPQoWRHVuZ2Vv",
+          "bkVtb2ppSW5zdGFsbFJlcRIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1vamlJ",
+          "ZHMYAiADKAMiKQoXRHVuZ2VvbkVtb2ppSW5zdGFsbFJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFImEKGkR1bmdlb25QbGF5ZXJTdGF0aXN0aWNzTnRmEhAKCHBsYXll",
+          "cklkGAEgASgDEjEKDnN0YXRpc3RpY3NJbmZvGAIgASgLMhkucm9tc2cuUm9s",
+          "ZVN0YXRpc3RpY3NJbmZvIlUKE0R1bmdlb25SZXN1bHROb3RpZnkSEAoIcmVz",
+          "dWx0SWQYASABKAkSLAoKcmVzdWx0SW5mbxgCIAEoCzIYLnJvbXNnLkR1bmdl",
+          "b25SZXN1bHRJbmZvIjsKI0R1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5n",
+          "ZW9uUmVxEhQKDHN0YWlzdGljc0lkcxgBIAMoAyJ6CiREdW5nZW9uU3RhdGlz",
+          "dGljc0luZm9XaXRoRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MY",
+          "ASADKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2Vv",
+          "bhIOCgZyZXN1bHQYAiABKAUiGwoZRHVuZ2VvblRpdGxlRGF0YUluY3JlbWVu",
+          "dCI4Cg1FZGl0b3JUZWFtUmVxEhIKCmluZGV4Rmlyc3QYASABKAUSEwoLaW5k",
+          "ZXhTZWNvbmQYAiABKAUiWwoORWRpdG9yVGVhbVJlc3ASEgoKaW5kZXhGaXJz",
+          "dBgBIAEoAxITCgtpbmRleFNlY29uZBgCIAEoAxIQCghvcGVyR3VpZBgDIAEo",
+          "AxIOCgZyZXN1bHQYBCABKAUiEwoRRWZmZWN0aXZlQmluZFR5cGUiXAoKRWxp",
+          "dGVHcm91cBIUCgxlbGl0VW5pdERhdGEYASADKAMSJwoJbGFiZWxUeXBlGAIg",
+          "ASgOMhQucm9tc2cuRW51bUxhYmVsVHlwZRIPCgd2ZXJzaW9uGAMgASgFIkUK",
+          "FkVsaXRlR3JvdXBDaGFuZ2VOb3RpZnkSKwoQY3VycmVudEVsaXRlRGF0YRgB",
+          "IAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiLAoJRWxpdGVVbml0Eg0KBWluZGV4",
+          "GAEgASgFEhAKCHBsYXllcklkGAIgASgDIikKEkVtYmxlU3dpdGNoUGxhblJl",
+          "cRITCgt0YXJnZXRJbmRleBgBIAEoBSI6ChNFbWJsZVN3aXRjaFBsYW5SZXNw",
+          "EhMKC2N1cnJlbnRQbGFuGAEgASgFEg4KBnJlc3VsdBgCIAEoBSIMCgpFbWJs",
+          "ZW1JbmZvIjwKF0VtYmxlbVBsYW5DaGFuZ2VOYW1lUmVxEgwKBG5hbWUYASAB",
+          "KAkSEwoLdGFyZ2V0SW5kZXgYAiABKAUiKgoYRW1ibGVtUGxhbkNoYW5nZU5h",
+          "bWVSZXNwEg4KBnJlc3VsdBgBIAEoBSI4ChRFbW9qaUludml0ZUFjY2VwdFJl",
+          "cRIPCgdlbW9qaUlkGAEgASgFEg8KB293bmVySWQYAiABKAMiJgoURW1vamlJ",
+          "bnZpdGVBY2NlcHRSc3ASDgoGcmVzdWx0GAEgASgFIlkKDkVtb2ppSW52aXRl",
+          "TnRmEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhwaXJlVGltZRgCIAEoAxIPCgdv",
+          "d25lcklkGAMgASgDEhEKCW93bmVyTmFtZRgEIAEoCSI4ChRFbW9qaUludml0",
+          "ZVJlZnVzZVJlcRIPCgdlbW9qaUlkGAEgASgFEg8KB293bmVySWQYAiABKAMi",
+          "JgoURW1vamlJbnZpdGVSZWZ1c2VSc3ASDgoGcmVzdWx0GAEgASgFIjAKDkVt",
+          "b2ppSW52aXRlUmVxEg8KB2Vtb2ppSWQYASABKAUSDQoFdXVpZHMYAiADKAMi",
+          "YQoWRW1vamlJbnZpdGVSZXNwb25zZU50ZhIPCgdlbW9qaUlkGAEgASgFEhEK",
+          "CWVycm9yQ29kZRgCIAEoBRIRCglpbnZpdGVlSWQYAyABKAMSEAoIaXNBY2Nl",
+          "cHQYBCABKAgiWAoORW1vamlJbnZpdGVSc3ASDwoHZW1vamlJZBgBIAEoAxIS",
+          "CgpleHBpcmVUaW1lGAIgASgDEhEKCWludml0ZWVJZBgDIAMoBBIOCgZyZXN1",
+          "bHQYBCABKAUiDwoNRW1vamlQbGF5SW5mbyIkChFFbW9qaVN0YXJ0UGxheVJl",
+          "cRIPCgdlbW9qaUlkGAEgASgFIiMKEUVtb2ppU3RhcnRQbGF5UnNwEg4KBnJl",
+          "c3VsdBgBIAEoBSISChBFbW9qaVN0b3BQbGF5UnNwIh4KDEVudGVyVGVhbVJl",
+          "cRIOCgZ0ZWFtSWQYASABKAMiLwoNRW50ZXJUZWFtUmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUSDgoGdGVhbUlkGAIgASgDIhgKFkVudGl0eURhbWFnZVNob3dSZXN1",
+          "bHQiaAoTRW50aXR5Um9sZVNraWxsSW5mbxIQCghhY3Rpb25NcxgBIAEoBRIM",
+          "CgRmYWNlGAIgASgCEg8KB3NraWxsSUQYAyABKAUSDQoFc3JjSUQYBCABKAMS",
+          "EQoJc3RhcnRUaW1lGAUgASgDIjMKFEVxdWlwU29jaWFsT3V0Zml0UmVxEg0K",
+          "BWNmZ0lkGAEgASgDEgwKBHR5cGUYAiABKAUiIwoURXF1aXBTb2NpYWxPdXRm",
+          "aXRSZXMSCwoDZXJyGAEgASgFIk8KFkVxdWlwbWVudENhcmRJbnNlcnRSZXES",
+          "EAoIY2FyZEd1aWQYASABKAMSEAoIZXF1aXBQb3MYAiABKAUSEQoJc2xvdElu",
+          "ZGV4GAMgASgDIocBChdFcXVpcG1lbnRDYXJkSW5zZXJ0UmVzcBIQCghjYXJk",
+          "R3VpZBgBIAEoAxIlCghjYXJkSW5mbxgCIAEoCzITLnJvbXNnLkl0ZW1CYXNl",
+          "SW5mbxIQCghlcXVpcFBvcxgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEQoJc2xv",
+          "dEluZGV4GAUgASgDIoQCChlFcXVpcG1lbnRDYXJkVHJhbnNmZXJSZXNwEikK",
+          "DGRlc3RDYXJkSW5mbxgBIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIqCgxk",
+          "ZXN0RXF1aXBQb3MYAiABKA4yFC5yb21zZy5FcXVpcEdyaWRUeXBlEhUKDWRl",
+          "c3RFcXVpcFNsb3QYAyABKAUSDgoGcmVzdWx0GAQgASgFEigKC3NyY0NhcmRJ",
+          "bmZvGAUgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEikKC3NyY0VxdWlwUG9z",
+          "GAYgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIUCgxzcmNFcXVpcFNsb3QY",
+          "ByABKAUiDwoNRXF1aXBtZW50SW5mbyIZChdFeHRyYVZhbHVlRGF0YUluY3Jl",
+          "bWVudCIPCg1GYXRpZ3VlTm90aWZ5IhAKDkZpcnN0SGVhcnREYXRhIj0KG0Zp",
+          "cnN0SGVhcnRHZXRTY29yZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAxIM",
+          "CgR0eXBlGAIgASgDIi4KHEZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJlc3AS",
+          "DgoGcmVzdWx0GAEgASgFIjoKGkZpcnN0SGVhcnRHZXRUYXNrUmV3YXJkUmVx",
+          "Eg4KBnRhc2tJZBgBIAEoAxIMCgR0eXBlGAIgASgDIi0KG0ZpcnN0SGVhcnRH",
+          "ZXRUYXNrUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUi/wIKFUZpcnN0SGVh",
+          "cnRUYXNrQ2ZnRGF0YRI6CgdjZmdEYXRhGAEgAygLMikucm9tc2cuRmlyc3RI",
+          "ZWFydFRhc2tDZmdEYXRhLkNmZ0RhdGFFbnRyeRJACgpnZXRSZXdhcmRzGAIg",
+          "AygLMiwucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLkdldFJld2FyZHNF",
+          "bnRyeRIOCgZzY29yZXMYAyABKAMSNgoFdGFza3MYBCADKAsyJy5yb21zZy5G",
+          "aXJzdEhlYXJ0VGFza0NmZ0RhdGEuVGFza3NFbnRyeRouCgxDZmdEYXRhRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARoxCg9HZXRSZXdh",
+          "cmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo9CgpU",
+          "YXNrc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNn",
+          "LlRhc2tJbmZvOgI4ASIkChJGaXJzdEhlYXJ0VGFza0luZm8SDgoGdGFza0lk",
+          "GAEgASgDIi4KHEZseWluZ0RyYWdvbkFzc2lzdFByb2R1Y2VSZXMSDgoGcmVz",
+          "dWx0GAEgASgFIjEKH0ZseWluZ0RyYWdvbkNlcmVtb255VGh1bWJzVXBSZXMS",
+          "DgoGcmVzdWx0GAEgASgFIjAKHkZseWluZ0RyYWdvbkNvbXBsZXRlUHJvZHVj",
+          "ZVJlcxIOCgZyZXN1bHQYASABKAUiSQoZRmx5aW5nRHJhZ29uUHJvZHVjdE5v",
+          "dGlmeRIsCgRpbmZvGAEgASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJvZHVj",
+          "ZUluZm8iLwodRmx5aW5nRHJhZ29uU2VsZkFjY2VsZXJhdGVSZXMSDgoGcmVz",
+          "dWx0GAEgASgFIjcKG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcRIYChBl",
+          "eHRyYVJld2FyZEluZGV4GAEgASgFIi0KG0ZseWluZ0RyYWdvblN0YXJ0UHJv",
+          "ZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiEgoQRnJpZW5kU3lzdGVtSW5mbyIt",
+          "ChBGdW5jdGlvbk9wZW5JbmZvEhkKEWZ1bmN0aW9uT3BlbkluZm9zGAEgAygI",
+          "IgUKA0dJRCKXBAoIR2FtZURhdGESGgoSYWdncmVnYXRlTnBjR3Jvd3RoGAEg",
+          "ASgDEgwKBGJvb2wYAiABKAMSFgoOY2xlYXJOcGNHcm93dGgYAyABKAMSDwoH",
+          "Y29tbWFuZBgEIAEoAxIQCghkZWZhdWx0cxgFIAEoAxIPCgdkZXJpdmVkGAYg",
+          "ASgDEg8KB2V4dERhdGEYByABKAMSEQoJZmluZEl0ZW1zGAggASgDEg0KBWZs",
+          "b2F0GAkgASgDEgsKA2ludBgKIAEoAxIQCghpdGVtTmFtZRgLIAEoAxIVCg1q",
+          "b2JBdHRyaWJ1dGVzGAwgASgDEg8KB21hcE5hbWUYDSABKAMSJwoEbWFwcxgO",
+          "IAMoCzIZLnJvbXNnLkdhbWVEYXRhLk1hcHNFbnRyeRIOCgZudW1iZXIYDyAB",
+          "KAMSDQoFcGFpcnMYECABKAMSCwoDcm93GBEgASgDEhUKDXNraWxsVGVtcGxh",
+          "dGUYEiABKAMSGgoSc2tpbGxUZW1wbGF0ZVRhYmxlGBMgASgDEg4KBnN0cmlu",
+          "ZxgUIAEoAxINCgV0YWJsZRgVIAEoAxITCgt0YWJsZUhhc1JvdxgWIAEoAxIM",
+          "CgR0ZXh0GBcgASgDEg4KBnRleHRPZhgYIAEoAxpBCglNYXBzRW50cnkSCwoD",
+          "a2V5GAEgASgDEiMKBXZhbHVlGAIgASgLMhQuY2xpZW50cm9tc2cuTWFwSW5m",
+          "bzoCOAEifwoNR2F0aGVySm9iSW5mbxI6CgtpdGVtRGV0YWlscxgBIAMoCzIl",
+          "LnJvbXNnLkdhdGhlckpvYkluZm8uSXRlbURldGFpbHNFbnRyeRoyChBJdGVt",
+          "RGV0YWlsc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi",
+          "LAoaR2VuZXJhdGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0GAEgASgF",
+          "IooBCglHZW5yZUluZm8SMgoJc3lzdGVtTWFwGAEgAygLMh8ucm9tc2cuR2Vu",
+          "cmVJbmZvLlN5c3RlbU1hcEVudHJ5GkkKDlN5c3RlbU1hcEVudHJ5EgsKA2tl",
+          "eRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLlBsYW5CYXNlUHJvcGVy",
+          "dHk6AjgBIncKIUdldER1bmdlb25TdGF0aXN0aWNzSW5EdW5nZW9uUmVzcBJC",
+          "ChFkdW5nZW9uU3RhdGlzdGljcxgBIAEoCzInLnJvbXNnLkR1bmdlb25TdGF0",
+          "aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSJBChRHZXRF",
+          "bGl0ZUdyb3VwRGF0YVJlcxIpCg5lbGl0ZUdyb3VwRGF0YRgBIAMoCzIRLnJv",
+          "bXNnLkVsaXRlR3JvdXAiXAoTR2V0R3VpbGRDYW1wRmlyZVJzcBIzCgxub3dT",
+          "dGFnZUluZm8YASABKAsyHS5yb21zZy5HdWlsZENhbXBGaXJlU3RhZ2VJbmZv",
+          "EhAKCHNob3dMaXN0GAIgAygDIkoKFEdldEd1aWxkSXRlbURhdGFSZXNwEiIK",
+          "BGluZm8YASABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEg4KBnJlc3VsdBgC",
+          "IAEoBSJ6CiBHZXRHdWlsZFdhcnRpbWVUb29sQmVsb25nTGlzdFJzcBJGChVp",
+          "dGVtUGVybWlzc2lvbkFsbERhdGEYASADKAsyJy5yb21zZy5HdWlsZFdhcnRp",
+          "bWVJdGVtUGVybWlzc2lvbkNsaWVudBIOCgZyZXN1bHQYAiABKAUiOwoZR2V0",
+          "UmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIOCgZpZExpc3QYASADKAMSDgoGcmVz",
+          "dWx0GAIgASgFIjQKDkdldFRlYW1MaXN0UmVxEhAKCGFyZWFJbmZvGAEgASgJ",
+          "EhAKCHRhcmdldElkGAIgASgDIjsKD0dldFRlYW1MaXN0UmVzcBIoCgRsaXN0",
+          "GAEgAygLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyIMCgpHbG9iYWxJ",
+          "bmZvIhQKEkdsb2JhbE9iamVjdE5vdGlmeSILCglHbG9yeVN5bmMiCwoJR21C",
+          "YW5JbmZvIhQKEkdtQmFuSW5mb0luY3JlbWVudCItChtHcm93dGhDbGFzc0dl",
+          "dFJhbmtSZXdhcmRSZXESDgoGcmFua0lkGAEgASgFIj0KG0dyb3d0aENsYXNz",
+          "R2V0UmFua1Jld2FyZFJzcBIOCgZyYW5rSWQYASABKAMSDgoGcmVzdWx0GAIg",
+          "ASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90aWZ5QWNrEg4KBmNhc3RlchgBIAEo",
+          "AxIXCg9wcm92aWRlclNraWxsSWQYAiABKAUiCwoJR3VpZGVJbmZvIkIKEUd1",
+          "aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFjdGl2aXR5GAEgASgDEhgKEGxhc3RX",
+          "ZWVrQWN0aXZpdHkYAiABKAMiZwoTR3VpbGRBcHBseUVudGVySW5mbxIRCglh",
+          "cHBseVRpbWUYASABKAMSDgoGY2FyZWVyGAIgASgFEg0KBWxldmVsGAMgASgF",
+          "EgwKBG5hbWUYBCABKAkSEAoIcGxheWVySUQYBSABKAMiQQoXR3VpbGRBdHRh",
+          "Y2tDaXR5QnVpbGRSZXESDAoEZmFjZRgBIAEoAxIYCgNwb3MYAiABKAsyCy5y",
+          "b21zZy5WZWMzIlEKGEd1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVzcBIlCgRpdGVt",
+          "GAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiAB",
+          "KAUihgQKFkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYSKgoIYWN0aXZpdHkYASAB",
+          "KAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIXCg9hdXRvQWNjZXB0QXBw",
+          "bHkYAiABKAgSDAoEYmFzZRgDIAEoAxIXCg9icm9hZEVtYWlsTGltaXQYBCAB",
+          "KAUSIwoFYnVpbGQYBSABKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEi0KDmd1",
+          "aWxkQm9udXNEYXRhGAYgASgLMhUucm9tc2cuR3VpbGRCb251c0luZm8SFQoN",
+          "aXNMZWFndWVFbGl0ZRgHIAEoCBIjCgVpdGVtcxgIIAEoCzIULnJvbXNnLkd1",
+          "aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYCSABKAUSGgoSbmV4dEJy",
+          "b2FkRW1haWxUaW1lGAogASgDEiQKBXBlYWNoGAsgASgLMhUucm9tc2cuR3Vp",
+          "bGRQZWFjaEluZm8SJgoIcmVzb3VyY2UYDCABKAsyFC5yb21zZy5HdWlsZFJl",
+          "c291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRhGA0gAygDEgoKAnRwGA4gASgD",
+          "EisKBXR5cGVzGA8gASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5",
+          "EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgQIAMoAyJXCg5HdWlsZEJvbnVzSW5m",
+          "bxInCgpib251c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhwK",
+          "FGhhc1NlbmRBY3Rpdml0eUJvbnVzGAIgASgIIiEKEkd1aWxkQnJvYWRFbWFp",
+          "bFJlcRILCgNyZXEYASABKAMiWgoTR3VpbGRCcm9hZEVtYWlsUmVzcBIXCg9i",
+          "cm9hZEVtYWlsTGltaXQYASABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAIg",
+          "ASgDEg4KBnJlc3VsdBgDIAEoBSIqChRHdWlsZEJ1aWxkTGV2ZWxVcFJlcRIS",
+          "CgpidWlsZGluZ0lEGAEgASgDIlMKFUd1aWxkQnVpbGRMZXZlbFVwUmVzcBIS",
+          "CgpidWlsZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg4K",
+          "BnJlc3VsdBgDIAEoAyJKCg1HdWlsZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQY",
+          "ASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2ZWwYAyABKAMi",
+          "SwodR3VpbGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSZXESFgoOYWNjZWxlYW50",
+          "Q2ZnSWQYASABKAMSEgoKY2FtcEZpcmVJZBgCIAEoAyIvCh1HdWlsZENhbXBG",
+          "aXJlQWRkQWNjZWxlcmFudFJzcBIOCgZyZXN1bHQYASABKAUiHQobR3VpbGRD",
+          "YW1wRmlyZUJvc3NEZWFkTm90aWZ5IngKJUd1aWxkQ2FtcEZpcmVDcmVhdGVN",
+          "b25zdGVyRnJ1aXROb3RpZnkSIQoMZGVhZFBvc2lpdG9uGAEgASgLMgsucm9t",
+          "c2cuVmVjMxIsCgVpbmZvcxgCIAMoCzIdLnJvbXNnLkNyZWF0ZU1vbnN0ZXJG",
+          "cnVpdEluZm8iGwoZR3VpbGRDYW1wRmlyZUZpbmlzaE5vdGlmeSJPChlHdWls",
+          "ZENhbXBGaXJlSHVycmF5Tm90aWZ5EjIKCmh1cnJheVR5cGUYASABKA4yHi5y",
+          "b21zZy5HdWlsZENhbXBGaXJlSHVycmF5VHlwZSJmChxHdWlsZENhbXBGaXJl",
+          "THVja3lQbGF5ZXJJbmZvEhEKCWF3YXJkTGlzdBgBIAMoAxIRCglib251c1No",
+          "b3cYAiABKAMSDgoGYnVmZklkGAMgASgDEhAKCHBsYXllcklkGAQgASgDIm0K",
+          "Hkd1aWxkQ2FtcEZpcmVMdWNreVBsYXllck5vdGlmeRISCgphd2FyZExldmVs",
+          "GAEgASgDEjcKCnBsYXllckxpc3QYAiADKAsyIy5yb21zZy5HdWlsZENhbXBG",
+          "aXJlTHVja3lQbGF5ZXJJbmZvImoKFUd1aWxkQ2FtcEZpcmVTaG93SW5mbxIN",
+          "CgVwYXJhbRgBIAEoBRIWCg5zdGFydFRpbWVTdGFtcBgCIAEoAxIqCgR0eXBl",
+          "GAMgASgOMhwucm9tc2cuR3VpbGRDYW1wRmlyZVNob3dUeXBlIpoBChZHdWls",
+          "ZENhbXBGaXJlU3RhZ2VJbmZvEhAKCGJvc3NEZWFkGAEgASgIEhYKDm5vd0hl",
+          "bnNoaW5UeXBlGAIgASgFEjEKC25vd1Nob3dJbmZvGAMgASgLMhwucm9tc2cu",
+          "R3VpbGRDYW1wRmlyZVNob3dJbmZvEhAKCG5vd1N0YWdlGAQgASgFEhEKCXN0",
+          "YXJ0VGltZRgFIAEoAyInChVHdWlsZENhbmNsZUNyZWF0ZVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgDImAKFkd1aWxkQ2F0U2hvcERlcGFydFJlc3ASJQoFYXdhcmQY",
+          "ASABKAsyFi5yb21zZy5HZXRSZXdhcmROb3RpZnkSDwoHYXdhcmRJZBgCIAEo",
+          "AxIOCgZyZXN1bHQYAyABKAUiLAoWR3VpbGRDYXRTaG9wSGVscE5vdGlmeRIS",
+          "CgpoZWxwZXJOYW1lGAEgASgJIogBChxHdWlsZENhdFNob3BJdGVtSGVscExp",
+          "c3RSZXNwEhIKCmRheVZlcnNpb24YASABKAMSFgoOaGVscE90aGVyQ291bnQY",
+          "AiABKAMSDgoGcmVzdWx0GAMgASgFEiwKBHNrdXMYBCADKAsyHi5yb21zZy5H",
+          "dWlsZENhdFNob3BJdGVtSGVscFNrdSJWChxHdWlsZENhdFNob3BJdGVtSGVs",
+          "cE90aGVyUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIcGxheWVySUQYAiAB",
+          "KAMSEAoIc2t1SW5kZXgYAyABKAMidAodR3VpbGRDYXRTaG9wSXRlbUhlbHBP",
+          "dGhlclJlc3ASDgoGaXRlbUlkGAEgASgFEg8KB2l0ZW1OdW0YAiABKAUSEAoI",
+          "cGxheWVySUQYAyABKAMSDgoGcmVzdWx0GAQgASgFEhAKCHNrdUluZGV4GAUg",
+          "ASgDIk0KF0d1aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1EgwKBGRhdGEYASABKAMS",
+          "EAoIcGxheWVySUQYAiABKAMSEgoKcGxheWVyTmFtZRgDIAEoCSJBChlHdWls",
+          "ZENhdFNob3BJdGVtU3VibWl0UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoI",
+          "c2t1SW5kZXgYAiABKAMivAEKGkd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXNw",
+          "Eg0KBWF3YXJkGAEgASgDEhAKCGN1clJvdW5kGAIgASgDEiYKBGRhdGEYAyAB",
+          "KAsyGC5yb21zZy5EQkd1aWxkQ2F0U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhl",
+          "ckNvdW50GAQgASgDEg4KBnJlc3VsdBgFIAEoBRIQCghza3VJbmRleBgGIAEo",
+          "AxIWCg5zdWJtaXR0ZWRDb3VudBgHIAEoBSJVChtHdWlsZENhdFNob3BJdGVt",
+          "V2FudEhlbHBSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghpc0NhbmNsZRgC",
+          "IAEoCBIQCghza3VJbmRleBgDIAEoAyKFAQocR3VpbGRDYXRTaG9wSXRlbVdh",
+          "bnRIZWxwUmVzcBImCgRkYXRhGAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNo",
+          "b3BTa3USGwoTcmVxSGVscGVyT3RoZXJDb3VudBgCIAEoAxIOCgZyZXN1bHQY",
+          "AyABKAUSEAoIc2t1SW5kZXgYBCABKAMiLAoWR3VpbGRDYXRTaG9wUmVmcmVz",
+          "aFJlcRISCgpkYXlWZXJzaW9uGAEgASgDIikKF0d1aWxkQ2F0U2hvcFJlZnJl",
+          "c2hSZXNwEg4KBnJlc3VsdBgBIAEoBSK6AQoUR3VpbGRDYXRTaG9wU2hvd1Jl",
+          "c3ASEAoIY3VyUm91bmQYASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIWCg5o",
+          "ZWxwT3RoZXJDb3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhQKDHJl",
+          "ZnJlc2hUaW1lcxgFIAEoAxIZChFyZXFIZWxwT3RoZXJDb3VudBgGIAEoAxIO",
+          "CgZyZXN1bHQYByABKAUSDwoHc2t1RGF0YRgIIAMoAyJVChZHdWlsZENoYW5n",
+          "ZU9mZmljaWFsUmVxEhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lh",
+          "bBgCIAEoBRITCgt0YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9m",
+          "ZmljaWFsUmVzcBIRCglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgF",
+          "EhMKC3Rhck9mZmljaWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIK",
+          "D0d1aWxkQ29udmVuZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgC",
+          "IAEoAyIhCg9HdWlsZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVH",
+          "dWlsZENyZWF0ZUhlbHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZj",
+          "YXJlZXIYAiABKAUSEgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgE",
+          "IAEoCBINCgVsZXZlbBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklE",
+          "GAcgASgDIiwKGUd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJ",
+          "ZBgBIAEoAyI9ChpHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWls",
+          "ZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBl",
+          "ckxpc3RSZXESEgoKc2VhcmNoTmFtZRgBIAEoCSJNChlHdWlsZENyZWF0ZUhl",
+          "bHBlckxpc3RSZXNwEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFEhIK",
+          "CnNlYXJjaE5hbWUYAyABKAMiiwEKIEd1aWxkQ3JlYXRlSGVscGVyTWVtYmVy",
+          "Q2hhbmdlTnRmEioKBGluZm8YASABKAsyHC5yb21zZy5HdWlsZENyZWF0ZUhl",
+          "bHBlckluZm8SDgoGc3RhdHVzGAIgASgDEisKBXR5cGVzGAMgASgLMhwucm9t",
+          "c2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IisKF0d1aWxkQ3JlYXRlSGVscGVy",
+          "T3BlUmVxEhAKCGd1aWxkSWRzGAEgAygDIkAKGEd1aWxkQ3JlYXRlSGVscGVy",
+          "T3BlUmVzcBIUCgxoZWxwZXJSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgD",
+          "IoEBCg5HdWlsZENyZWF0ZVJlcRIQCghhbm5vdW5jZRgBIAEoCRIYChBhdXRv",
+          "Q3JlYXRlSGVscGVyGAIgASgIEiIKBGljb24YAyABKAsyFC5yb21zZy5HdWls",
+          "ZEhlYWRJY29uEgwKBG5hbWUYBCABKAkSEQoJb25seUNoZWNrGAUgASgIIiEK",
+          "D0d1aWxkQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUiPAoPR3VpbGREZXRh",
+          "aWxJbmZvEgwKBGd1aWQYASABKAMSDQoFbGV2ZWwYAiABKAMSDAoEbmFtZRgD",
+          "IAEoAyIlChJHdWlsZERldGFpbEluZm9SZXESDwoHZ3VpbGRJZBgBIAEoAyKQ",
+          "AQoTR3VpbGREZXRhaWxJbmZvUmVzcBIRCglidWlsZERhdGEYASADKAMSDwoH",
+          "Z3VpbGRJZBgCIAEoAxIZChFwbGF5ZXJIaXN0b3J5RGF0YRgDIAMoAxIOCgZy",
+          "ZXN1bHQYBCABKAUSKgoMc25hcHNob3REYXRhGAUgASgLMhQucm9tc2cuR3Vp",
+          "bGRTbmFwSW5mbyJbChpHdWlsZERyYWN1bGFTZWxlY3RCcmlkZU50ZhImCgti",
+          "cmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2USFQoNYnJpZGVQ",
+          "bGF5ZXJJZBgCIAEoAyKzAQoeR3VpbGREcmFjdWxhV2VkZGluZ0NvbXBsZXRl",
+          "TnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIV",
+          "Cg1icmlkZVBsYXllcklkGAIgASgDEigKDXJlc2N1ZXJFbnRpdHkYAyABKAsy",
+          "ES5yb21zZy5FbnRpdHlCYXNlEhcKD3Jlc2N1ZXJQbGF5ZXJJZBgEIAEoAxIP",
+          "Cgd3aW5DYW1wGAUgASgFInMKG0d1aWxkRHJhY3VsYVdlZGRpbmdTdGF0ZU50",
+          "ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2USFQoN",
+          "YnJpZGVQbGF5ZXJJZBgCIAEoAxIVCg1zdGFnZTJTY2VuZUlkGAMgASgDIkEK",
+          "HEd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9wZW5SZXESEgoKZGlmZmljdWx0eRgB",
+          "IAEoBRINCgVzdGFnZRgCIAEoBSJSCh1HdWlsZER1bmdlb25DaGFsbGVuZ2VP",
+          "cGVuUmVzcBISCgpkaWZmaWN1bHR5GAEgASgDEg4KBnJlc3VsdBgCIAEoBRIN",
+          "CgVzdGFnZRgDIAEoAyJbChlHdWlsZER1bmdlb25DaGFsbGVuZ2VSZXNwEi4K",
+          "BGRhdGEYASABKAsyIC5yb21zZy5HdWlsZER1bmdlb25DaGFsbGVuZ2VTeW5j",
+          "Eg4KBnJlc3VsdBgCIAEoBSKgAgoNR3VpbGRFZGl0UmVzcBIQCghhbm5vdW5j",
+          "ZRgBIAEoCRIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSGAoQYXV0b0NyZWF0",
+          "ZUhlbHBlchgDIAEoCBIVCg1jYW50QmVJbnZpdGVkGAQgASgDEiIKBGljb24Y",
+          "BSABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhQKDGlzT3BlUmVjcnVpdBgG",
+          "IAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgHIAEoBRIMCgRuYW1lGAggASgJEg4K",
+          "Bm5vdGljZRgJIAEoCRIOCgZyZXN1bHQYCiABKAUSJwoFcmlnaHQYCyABKAsy",
+          "GC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIKCgJ0cBgMIAEoBSJXChhHdWls",
+          "ZEVudGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVz",
+          "GAIgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IkoKFUd1aWxk",
+          "RW50ZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIg",
+          "ASgDEhEKCXBsYXllcklkcxgDIAMoAyJWChZHdWlsZEVudGVyQXBwbHlPcGVS",
+          "ZXNwEg0KBWFncmVlGAEgASgDEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgD",
+          "IAEoAxIOCgZyZXN1bHQYBCABKAUiSgoSR3VpbGRFbnRlckFwcGx5UmVxEhIK",
+          "CmJhdGNoQXBwbHkYASABKAMSDgoGY2FuY2VsGAIgASgIEhAKCGd1aWxkSWRz",
+          "GAMgAygDIl4KE0d1aWxkRW50ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQY",
+          "ASADKAMSEgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZjYW5jZWwYAyABKAMSDgoG",
+          "cmVzdWx0GAQgASgFIjoKEkd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNj",
+          "ZW5lSWQYASABKAMSDgoGcmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRh",
+          "EhIKCmV2ZW50Q2ZnSUQYASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5M",
+          "YW5ndWFnZURhdGESEAoIcGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJn",
+          "Cg1HdWlsZEV2ZW50UmVxEg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgC",
+          "IAEoAxINCgVnZXRVcBgDIAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZh",
+          "bGlkVHlwZRgFIAMoAyKoAQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASAB",
+          "KAMSDQoFZGF0YXMYAiADKAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVw",
+          "GAQgASgDEhEKCWxhc3RJbmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgD",
+          "Eg4KBnJlc3VsdBgHIAEoBRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJ",
+          "IAEoCCLFBwoQR3VpbGRGdWxsSW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASAB",
+          "KAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEo",
+          "CRIjCglhcHBseUluZm8YAyADKAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0",
+          "b0FjY2VwdEFwcGx5GAQgASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgS",
+          "FwoPYnJvYWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0K",
+          "FWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJF",
+          "bmRUaW1lGAkgASgDEhgKEGNyZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3Jl",
+          "YXRlVGltZRgLIAEoAxIMCgRndWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgN",
+          "IAMoAxImCghpY29uSW5mbxgOIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24S",
+          "DgoGaXNKb2luGA8gASgIEhUKDWlzTGVhZ3VlRWxpdGUYECABKAgSDQoFaXRl",
+          "bXMYESABKAMSFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENoYW5n",
+          "ZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQgASgF",
+          "Eg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEoAxIW",
+          "Cg5tYXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZvGBggAygLMhEu",
+          "cm9tc2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5leHRCcm9hZEVt",
+          "YWlsVGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2ZmaWNhbFJpZ2h0",
+          "GBwgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJcGVhY2hJbmZv",
+          "GB0gASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVuZGluZ01lcmdl",
+          "R3VpbGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJvbXNnLkd1aWxk",
+          "UmVzb3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMSEAoIc2hvcnRV",
+          "aWQYISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3VpbGRTdGF0dXMS",
+          "GgoSdW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxkSW5mbxIQCghh",
+          "bm5vdW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVsGAMgASgDEgwK",
+          "BG5hbWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEg",
+          "ASgIEg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJ",
+          "bnZpdGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIPCgdndWlsZElEGAIgASgD",
+          "Eg4KBnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEg",
+          "ASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxIN",
+          "CgV0b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEg",
+          "ASgDEhMKC3RhclBsYXllcklEGAIgAygDIkgKD0d1aWxkSW52aXRlUmVzcBIU",
+          "CgxpbnZpdGVSZXN1bHQYASADKAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1",
+          "bHQYAyABKAUiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJv",
+          "bXNnLkRCSXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiNwoQ",
+          "R3VpbGRNYW5hZ2VySW5mbxIQCghwbGF5ZXJJRBgBIAEoAxIRCglyaWdodFR5",
+          "cGUYAiABKAUiGwoZR3VpbGRNYW5hZ2VySW5mb0luY3JlbWVudCInChRHdWls",
+          "ZE1lbWJlcklETGlzdFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVt",
+          "YmVySURMaXN0UmVzcBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0",
+          "GAIgASgFItYBCg9HdWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUK",
+          "DWN1ckNvbnRyaWJ1dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhp",
+          "c3RvcnlDb250cmlidXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSAB",
+          "KAUSDQoFbGV2ZWwYBiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgI",
+          "IAEoBRITCgtvZmZsaW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKQ",
+          "AQoYR3VpbGRNZW1iZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5y",
+          "b21zZy5HdWlsZE1lbWJlckluZm8SIQoGc3RhdHVzGAIgASgOMhEucm9tc2cu",
+          "Q2hhbmdlVHlwZRIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNl",
+          "SW5mb05vdGlmeSJAChJHdWlsZE1lbWJlcktpY2tSZXESFAoMaWZTaW5nbGVL",
+          "aWNrGAEgASgDEhQKDHRhclBsYXllcklEcxgCIAMoAyI7ChNHdWlsZE1lbWJl",
+          "cktpY2tSZXNwEg4KBnJlc3VsdBgBIAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiAD",
+          "KAMiJgoUR3VpbGRNZW1iZXJMZWF2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIpwB",
+          "Cg5HdWlsZE1lcmdlSW5mbxIQCghhY3Rpdml0eRgBIAEoBRIQCghidWlsZGlu",
+          "ZBgCIAMoAxIMCgRndWlkGAMgASgDEiYKCGljb25JbmZvGAQgASgLMhQucm9t",
+          "c2cuR3VpbGRIZWFkSWNvbhINCgVsZXZlbBgFIAEoBRITCgttZW1iZXJDb3Vu",
+          "dBgGIAEoBRIMCgRuYW1lGAcgASgJIi8KEkd1aWxkTW9uZXlSYW5rUmVzcBIZ",
+          "ChFwbGF5ZXJIaXN0b3J5RGF0YRgBIAMoAyINCgtHdWlsZE5vdGlmeSIlChNH",
+          "dWlsZFBlYWNoQXBwbHlSZXNwEg4KBnJlc3VsdBgBIAEoAyKkAQoOR3VpbGRQ",
+          "ZWFjaEluZm8SEAoIY2FuUGVhY2gYASABKAgSEgoKaXNQZWFjaGluZxgCIAEo",
+          "CBIRCgluZWVkQ291bnQYAyABKAUSFQoNbmV4dFBlYWNoVGltZRgEIAEoAxIU",
+          "CgxwZWFjaEVuZFRpbWUYBSABKAMSFAoMcGVhY2hPd25lcklEGAYgASgDEhYK",
+          "DnBlYWNoUGxheWVySURzGAcgAygDIiEKDUd1aWxkUGVhY2hSZXESEAoIaXND",
+          "YW5jbGUYASABKAgiMgoOR3VpbGRQZWFjaFJlc3ASEAoIaXNDYW5jbGUYASAB",
+          "KAgSDgoGcmVzdWx0GAIgASgFImcKFUd1aWxkUmVjb21tZW5kTGlzdFJlcRIN",
+          "CgVjb3VudBgBIAEoBRIRCglpc0NhbkpvaW4YAiABKAgSGAoQbGFzdEd1aWxk",
+          "U2hvcnRJZBgDIAEoAxISCgpzZWFyY2hOYW1lGAQgASgJIncKFkd1aWxkUmVj",
+          "b21tZW5kTGlzdFJlc3ASIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJ",
+          "bmZvEg4KBnJlc3VsdBgCIAEoAxISCgpzZWFyY2hOYW1lGAMgASgDEhcKD3Rv",
+          "dGFsR3VpbGRDb3VudBgEIAEoAyJiChBHdWlsZFJlZG90Tm90aWZ5EhIKCmNo",
+          "YW5nZVR5cGUYASABKAMSDQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsy",
+          "HC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkicwoNR3VpbGRSZXNvdXJj",
+          "ZRIYChBhdWN0aW9uTWF0ZXJpYWxzGAEgASgDEhIKCmNvbnRyaWJ1dGUYAiAB",
+          "KAMSEQoJbWF0ZXJpYWxzGAMgASgDEg0KBW1vbmV5GAQgASgDEhIKCnJlcHV0",
+          "YXRpb24YBSABKAMiKQoSR3VpbGRWZWhpY2xlVXNlUmVxEhMKC3ZlaGljbGVJ",
+          "dGVtGAEgASgDIiQKEkd1aWxkVmVoaWNsZVVzZVJzcBIOCgZyZXN1bHQYASAB",
+          "KAUiGwoZR3VpbGRXYXJ0aW1lSW5mb0luY3JlbWVudCI1ChBHdWlsZFdhcnRp",
+          "bWVJdGVtEhEKCWl0ZW1Db3VudBgBIAEoBRIOCgZpdGVtSWQYAiABKAUigQEK",
+          "IEd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50EjMKCGluZm9MaXN0",
+          "GAEgAygLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoI",
+          "dG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiLgocR3Vp",
+          "bGRXYXJ0aW1lU3RvcmVJdGVtQWRkUmVzcBIOCgZyZXN1bHQYASABKAUiWwoi",
+          "R3VpbGRXYXJ0aW1lU3RvcmVJdGVtQ2FuY2VsVXNlUmVzcBIlCgRpdGVtGAEg",
+          "ASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUi",
+          "MAoYR3VpbGRXYXJ0aW1lU3RvcmVJdGVtTnRmEhQKDHdhcnRpbWVJdGVtcxgB",
+          "IAMoAyIqChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIMCgRpdGVtGAEg",
+          "ASgDIloKG0d1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVzcBIrCgpwcmVwYXlJ",
+          "dGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQY",
+          "AiABKAUimQEKIEd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvEhAK",
+          "CGJhZ0luZGV4GAEgASgFEjkKDnRvb2xCZWxvbmdJbmZvGAIgASgLMiEucm9t",
+          "c2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAyAB",
+          "KA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiSgoaR3VpbGRXYXJ0aW1lVG9v",
+          "bEJlbG9uZ0luZm8SEwoLcm9sZUd1aWxkSWQYASABKAMSFwoPcm9sZVVzaW5n",
+          "VG9vbElkGAIgASgDIjcKI0d1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvQ2hh",
+          "bmdlTnRmEhAKCGluZm9MaXN0GAEgAygDInAKHUd1aWxkV2FydGltZVRvb2xC",
+          "ZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElk",
+          "GAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xU",
+          "eXBlImgKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUnNwEhAKCGJhZ0lu",
+          "ZGV4GAEgASgDEg4KBnJlc3VsdBgCIAEoBRITCgtyb2xlR3VpbGRJZBgDIAEo",
+          "AxIQCgh0b29sVHlwZRgEIAEoAyJ4Ch9HdWlsZFdhcnRpbWVUb29sRXhjaGFu",
+          "Z2VPcGVyUmVxEhMKC3NyY0JhZ0luZGV4GAEgASgFEhYKDnRhcmdldEJhZ0lu",
+          "ZGV4GAIgASgFEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRv",
+          "b2xUeXBlInAKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoG",
+          "cmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJh",
+          "Z0luZGV4GAMgASgDEhAKCHRvb2xUeXBlGAQgASgDImYKIUd1aWxkV2FydGlt",
+          "ZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASAB",
+          "KAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUi",
+          "EgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgph",
+          "Y3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Q",
+          "b3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJv",
+          "UG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNT",
+          "cGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVy",
+          "b2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEoBSIiChNIZXJvaWNT",
+          "cGlyaXRQcmF5UmVzEgsKA2VychgBIAEoAyIKCghJblN0YXR1cyITChFJbnZl",
+          "bnRvcnlHcmlkUGxhbiJ0ChhJbnZpdGVDcmVhdGVIZWxwZXJOb3RpZnkSDwoH",
+          "Z3VpbGRJZBgBIAEoAxIRCglndWlsZE5hbWUYAiABKAkSEwoLaGVscGVyQ291",
+          "bnQYAyABKAUSEAoIcGxheWVySWQYBCABKAMSDQoFdG9rZW4YBSABKAMiOAoY",
+          "SW52aXRlQ3JlYXRlSGVscGVyT3BlUmVxEg0KBWFncmVlGAEgASgIEg0KBXRv",
+          "a2VuGAIgASgDIioKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJlcxIOCgZyZXN1",
+          "bHQYASABKAUiNAoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXESFgoOaW52",
+          "aXRlUGxheWVySWQYASABKAMiOwoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5S",
+          "ZXMSDgoGcmVzdWx0GAEgASgFEg0KBXRva2VuGAIgASgDIiEKEUludml0ZUlu",
+          "dG9UZWFtUmVxEgwKBGd1aWQYASABKAkiJAoSSW52aXRlSW50b1RlYW1SZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBSJJChNJbnZpdGVNZXJnZUd1aWxkUmVxEhAKCGFu",
+          "bm91bmNlGAEgASgJEg8KB2d1aWxkaWQYAiABKAMSDwoHaXNBZ3JlZRgDIAEo",
+          "CCJHChNJbnZpdGVNZXJnZUd1aWxkUmVzEg8KB2d1aWxkaWQYASABKAMSDwoH",
+          "aXNBZ3JlZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiLgoLSW52aXRlZVJlc3AS",
+          "DwoHaXNBZ3JlZRgBIAEoCBIOCgZ0ZWFtSWQYAiABKAMiMQoPSW52aXRlZVJl",
+          "c3BSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiEwoRSXRl",
+          "bUNvbnRyb2xTZXJ2ZXIiHAoaSXRlbUNvbnRyb2xTZXJ2ZXJJbmNyZW1lbnQi",
+          "MAoPSXRlbUV4Y2hhbmdlUmVxEg0KBWNvdW50GAEgASgDEg4KBml0ZW1JZBgC",
+          "IAEoAyIiChBJdGVtRXhjaGFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBSLGAgoR",
+          "SXRlbVByb2Nlc3NSZXN1bHQSEgoKcWlyQmFnRnVsbBgBIAEoAxIPCgdxaXJJ",
+          "bkNkGAIgASgDEi8KDXFpckludmFsaWRDbWQYAyABKAsyGC5yb21zZy5JdGVt",
+          "UHJvY2Vzc1Jlc3VsdBIXCg9xaXJJbnZhbGlkUGFyYW0YBCABKAMSLAoKcWly",
+          "Tm9Db3VudBgFIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhYKDnFp",
+          "ck5vdEV4aXRJdGVtGAYgASgDEhcKD3Fpck5vdFBlcm1pdFVzZRgHIAEoAxIY",
+          "ChBxaXJOb3RSZWxpZmVUaW1lGAggASgDEi4KDHFpclN1Y2NlZWRlZBgJIAEo",
+          "CzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhkKEXFpclN1Y2Nlc3NBbmRG",
+          "dWxsGAogASgDIioKCkl0ZW1TdHJ1Y3QSDQoFY291bnQYASABKAMSDQoFZW50",
+          "cnkYAiABKAMiNQoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIYChBjYXJ0",
+          "UmVtb3VsZENmZ0lkGAEgASgDIiwKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1S",
+          "c3ASDwoHZXJyQ29kZRgBIAEoBSIfCg1MZWF2ZVRlYW1SZXNwEg4KBnJlc3Vs",
+          "dBgBIAEoBSJcCg9MaWJyYXJ5Q2FyZEluZm8SDgoGY2FyZElkGAEgASgDEhYK",
+          "DnRyZWFzdXJlVW5sb2NrGAIgASgIEhEKCXRyZWFzdXJlZBgDIAEoBRIOCgZ1",
+          "bmxvY2sYBCABKAgiOgoUTGlicmFyeUNhcmRVbmxvY2tSZXESDgoGY2FyZElk",
+          "GAEgASgFEhIKCmlzVHJlYXN1cmUYAiABKAgiNwoVTGlicmFyeUNhcmRVbmxv",
+          "Y2tSZXNwEg4KBmNhcmRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDQoLTGli",
+          "cmFyeUluZm8iLAoXTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXESEQoJbW9uc3Rl",
+          "cklkGAEgASgFIioKGExpYnJhcnlNb25zdGVyVW5sb2NrUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUiKAoVTGlicmFyeVN3aXRjaFRoZW1lUmVxEg8KB3RoZW1lSWQY",
+          "ASABKAMiOQoWTGlicmFyeVN3aXRjaFRoZW1lUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAUSDwoHdGhlbWVJZBgCIAEoAyJzChBMaWZlSm9iVGl0bGVJbmZvEhAKCGpv",
+          "YkxldmVsGAEgASgFEjQKDmpvYlRpdGxlRGV0YWlsGAIgAygLMhwucm9tc2cu",
+          "TGlmZUpvYlRpdGxlU2tpbGxJbmZvEhcKD3NraWxsRXh0cmFTa2lsbBgDIAMo",
+          "AyKMAQoVTGlmZUpvYlRpdGxlU2tpbGxJbmZvEi0KCWV4dHJhSW5mbxgBIAEo",
+          "CzIaLnJvbXNnLk1WUFJlcG9ydFBsYXllckluZm8SFgoOb3B0aW9uYWxTa2ls",
+          "bHMYAiADKAUSFQoNb3JpZ2luYWxTa2lsbBgDIAEoBRIVCg1zZWxlY3RlZFNr",
+          "aWxsGAQgASgFIhIKEExpZmVKb2JUb29sc0luZm8iDQoLTGlmZWpvYkluZm8i",
+          "CQoHTG9uZ1NldCINCgtMb3R0ZXJ5RGF0YSJlCg9Mb3R0ZXJ5SXRlbURhdGES",
+          "EAoIaXNCcm9rZW4YASABKAgSDQoFaXNQZXQYAiABKAgSEQoJaXRlbUNvdW50",
+          "GAMgASgFEg4KBml0ZW1JZBgEIAEoBRIOCgZwb29sSWQYBSABKAMiKAoXTG90",
+          "dGVyeU1vZHVsZURhaWx5Q291bnQSDQoFY291bnQYASABKAMiYwoRTG90dGVy",
+          "eVBpdHlSZWNvcmQSFAoMaGl0UGl0eUNvdW50GAEgASgDEhEKCW11c3RDb3Vu",
+          "dBgCIAEoBRIRCglwaXR5Q291bnQYAyABKAUSEgoKdG90YWxDb3VudBgEIAEo",
+          "AyJeCg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIOCgZp",
+          "c09wZW4YAiABKAgSFwoPbWF4RHJhd1R5cGVPcGVuGAMgASgIEg4KBnBvb2xJ",
+          "ZBgEIAEoBSIqCgpMb3R0ZXJ5UmVxEg4KBnBvb2xJZBgBIAEoBRIMCgR0eXBl",
+          "GAIgASgFIpQBCgtMb3R0ZXJ5UmVzcBIoCghpdGVtTGlzdBgBIAMoCzIWLnJv",
+          "bXNnLkxvdHRlcnlJdGVtRGF0YRITCgtwaXR5UmVjb3JkcxgCIAMoAxIoCghw",
+          "b29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YRIOCgZyZXN1",
+          "bHQYBCABKAUSDAoEdHlwZRgFIAEoAyI7Cg5NR0d1aWxkSW5mb1JlcxIpCgln",
+          "dWlsZEluZm8YASABKAsyFi5yb21zZy5HdWlsZERldGFpbEluZm8iVQoOTUdH",
+          "dWlsZExpc3RSZXMSIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJbmZv",
+          "EhMKC21lbWJlckNvdW50GAIgASgFEgwKBHR5cGUYAyABKAUiMgoMTWFpbEl0",
+          "ZW1MaXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvIgsK",
+          "CU1hcE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNoSW5mbyI8ChZNZWRp",
+          "Y2luZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQYASABKAMSDgoGcmVz",
+          "dWx0GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRhUmVxEg8KB2d1aWxk",
+          "aWQYASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01lcmdlR3VpbGREZXRh",
+          "aWxEYXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNhbk1lcmdlQ291bnQY",
+          "AiABKAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIVLnJvbXNnLkd1aWxk",
+          "TWVyZ2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMSEQoJbWVtYmVyaWRz",
+          "GAUgAygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJvbXNnLkd1aWxkTWVy",
+          "Z2VJbmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRHdWlsZERhdGEYCCAB",
+          "KAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJnZUd1aWxkT3BlUmVx",
+          "Eg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoCCIzChBNZXJnZUd1",
+          "aWxkT3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVzdWx0GAIgASgFIiMK",
+          "DE1vdW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMoBSIXChVNb3VudEV0",
+          "Y2hhbnRJbmNyZW1lbnQiRwoWTW91bnRFdGNoYW50UmVmcmVzaFJlcRIPCgdt",
+          "b3VudElkGAEgASgDEgwKBHBhcnQYAiABKAUSDgoGcGxhbklkGAMgASgFImQK",
+          "F01vdW50RXRjaGFudFJlZnJlc2hSZXNwEg0KBWNmZ0lkGAEgASgFEioKA3Jl",
+          "cRgCIAEoCzIdLnJvbXNnLk1vdW50RXRjaGFudFJlZnJlc2hSZXESDgoGcmVz",
+          "dWx0GAMgASgFIlMKE01vdW50RXRjaGFudFNhdmVSZXESDQoFY2ZnSWQYASAB",
+          "KAUSDwoHbW91bnRJZBgCIAEoBRIMCgRwYXJ0GAMgASgFEg4KBnBsYW5JZBgE",
+          "IAEoBSImChRNb3VudEV0Y2hhbnRTYXZlUmVzcBIOCgZyZXN1bHQYASABKAUi",
+          "LgoJTW91bnRJbmZvEhAKCGlzUmlkaW5nGAEgASgDEg8KB21vdW50SWQYAiAB",
+          "KAMiOQoWTW91bnRTZXRFdGNoYW50UGxhblJlcRIPCgdtb3VudElkGAEgASgF",
+          "Eg4KBnBsYW5JZBgCIAEoBSIpChdNb3VudFNldEV0Y2hhbnRQbGFuUmVzcBIO",
+          "CgZyZXN1bHQYASABKAUiJQoJTXNnRFNJbmZvEgwKBGRhdGEYASABKAwSCgoC",
+          "aWQYAiABKAMiEQoPTmV3QWN0aXZpdHlJbmZvIlwKDU5vdGlmeUludml0ZWUS",
+          "EgoKaW52aXRlR3VpZBgBIAEoAxI3ChN0ZWFtVG90YWxTaW1wbGVJbmZvGAIg",
+          "ASgLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyINCgtPZmZsaW5lSW5m",
+          "byIOCgxPbmVQaWVjZUluZm8iDwoNUGFuZWxIZWxkSXRlbSIwCglQYW5lbEl0",
+          "ZW0SEQoJZHJvcHBlZEJ5GAEgASgDEhAKCHZhcmlhbnRzGAIgASgDIkUKEFBh",
+          "cmFnb25MZXZlbFJ1bmUSDgoGcG9pbnRzGAEgASgDEiEKBHJ1bmUYAiABKAsy",
+          "Ey5yb21zZy5JdGVtQmFzZUluZm8iZwoaUGF1c2VIaWdoTXVsdGlwbGllclRp",
+          "bWVSc3ASGwoTY29uc3VtZWRUaW1lU2Vjb25kcxgBIAEoAxIcChRyZW1haW5p",
+          "bmdUaW1lU2Vjb25kcxgCIAEoAxIOCgZyZXN1bHQYAyABKAUiCQoHUGF5SW5m",
+          "byIfCgxQYXlSZXN1bHRSZXESDwoHb3JkZXJJZBgBIAEoCSIwCg1QYXlSZXN1",
+          "bHRSZXNwEg8KB29yZGVySWQYASABKAMSDgoGcmVzdWx0GAIgASgFIukBCgxQ",
+          "ZXJzb25hbEluZm8SFQoNYXZhdGFyRnJhbWVJZBgBIAEoBRIQCghhdmF0YXJJ",
+          "ZBgCIAEoBRIUCgxiYWNrZ3JvdW5kSWQYAyABKAUSEgoKZGVjYWxJbmZvcxgE",
+          "IAMoAxIMCgRtb29kGAUgASgFEhcKD3BlcnNvbmFsVGl0bGVJZBgGIAEoBRIQ",
+          "CghwbGFuTmFtZRgHIAEoCRIRCglyb2xlSW5mb3MYCCADKAMSGwoTc2hvd2Nh",
+          "c2VWaXNpYmxlTGlzdBgJIAMoBRIMCgRzaWduGAogASgJEg8KB3RoZW1lSWQY",
+          "CyABKAUidwoSUGVyc29uYWxVcHZvdGVMaXN0EjMKBWluZm9zGAEgAygLMiQu",
+          "cm9tc2cuUGVyc29uYWxVcHZvdGVMaXN0LkluZm9zRW50cnkaLAoKSW5mb3NF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIgkKB1BldElu",
+          "Zm8iGwoZUGxhbkJhc2VQcm9wZXJ0eUluY3JlbWVudCJXChRQbGF5ZXJBY3Rp",
+          "dml0eVN0YXRlcxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIhLnJv",
+          "bXNnLlBsYXllckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFjdGl2",
+          "aXR5VXBkYXRlU3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21zZy5Q",
+          "bGF5ZXJBY3Rpdml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3JlQXdh",
+          "cmRSZXESDQoFaW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29yZUF3",
+          "YXJkUmVzcBINCgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoRUGxh",
+          "eWVySGlzdG9yeUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkKEWhp",
+          "c3RvcnlDb250cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAKCHBs",
+          "YXllcklkGAQgASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2VuZFRp",
+          "bWUYASABKAMSDwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNTZXRD",
+          "ZmdSZXESDwoHbW91bnRJZBgBIAEoAxIKCgJ0cBgCIAEoBSJLChZQbGF5ZXJN",
+          "b3VudHNTZXRDZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50SWQY",
+          "AiABKAMSDgoGcmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRSZXES",
+          "CgoCdHAYASABKAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFEgoKAnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoGcGxv",
+          "dElkGAEgASgDIlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hEYXRh",
+          "GAEgAygFEg8KB2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4KBnJv",
+          "bGVJZBgEIAEoAyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFwcGVu",
+          "ZE9ubHkYASABKAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRTa2ls",
+          "bE9ubHlCdWZmIj8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgDEg8K",
+          "B3ByZXNzZWQYAiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0ZUhl",
+          "bHBlckFwcGx5UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMoAyJP",
+          "ChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMoAxIO",
+          "CgZyZXN1bHQYAiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxsUmVj",
+          "b21tZW5kTWVyZ2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZyZXN1",
+          "bHQYAiABKAUiRgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXES",
+          "EAoIbWF4TGF5ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVlcnlD",
+          "bGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIP",
+          "CgdyZXN1bHRzGAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIRCgly",
+          "ZXN1bHRJZHMYASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIPCgdy",
+          "ZXN1bHRzGAEgAygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3Jl",
+          "YXRlRWxpdGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pvaW5F",
+          "bGl0ZUdyb3VwUmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoWUXVp",
+          "Y2tKb2luRWxpdGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgL",
+          "MhEucm9tc2cuRWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlU",
+          "ZWFtTWVtYmVyUmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0Fn",
+          "cmVlGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEo",
+          "DjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiUQobUmFsbHlUZWFtTWVtYmVyUmVz",
+          "cG9uc2VSZXNwEg8KB2lzQWdyZWUYASABKAMSEQoJcmFsbHlUeXBlGAIgASgD",
+          "Eg4KBnJlc3VsdBgDIAEoBSI2Cg9SYWxseVRlYW1Ob3RpZnkSEAoIb3Blckd1",
+          "aWQYASABKAMSEQoJcmFsbHlUeXBlGAIgASgDIiEKDFJhbGx5VGVhbVJlcRIR",
+          "CglyYWxseVR5cGUYASABKAMiMgoNUmFsbHlUZWFtUmVzcBIRCglyYWxseVR5",
+          "cGUYASABKAMSDgoGcmVzdWx0GAIgASgFIjMKH1JlY2VpdmVHdWlsZFdlZWtB",
+          "Y3RpdmVSZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMiQwofUmVjZWl2ZUd1",
+          "aWxkV2Vla0FjdGl2ZVJld2FyZFJlcxIOCgZyZXN1bHQYASABKAUSEAoIcmV3",
+          "YXJkSWQYAiABKAMiKQoXUmVjZWl2ZU9mZmxpbmVSZXdhcmRSc3ASDgoGcmVz",
+          "dWx0GAEgASgFIkkKElJlZmluZVRvdGVtQXR0clJlcRIOCgZhdHRySWQYASAB",
+          "KAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgFIloKE1Jl",
+          "ZmluZVRvdGVtQXR0clJlc3ASDgoGYXR0cklkGAEgASgDEg4KBnJlc3VsdBgC",
+          "IAEoBRIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiUQoT",
+          "UmVmaW5lVG90ZW1Ta2lsbFJlcRIVCg1za2lsbEJvb2tHdWlkGAEgASgDEhEK",
+          "CXRvdGVtR3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJiChRSZWZpbmVU",
+          "b3RlbVNraWxsUmVzcBIOCgZyZXN1bHQYASABKAUSFQoNc2tpbGxCb29rR3Vp",
+          "ZBgCIAEoAxIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMi",
+          "JQoWUmVmcmVzaFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiDgoMUmVz",
+          "dWx0Tm90aWZ5IgwKClJldml2ZUluZm8i5wEKBFJvbGUSDwoHYWNjb3VudBgB",
+          "IAEoCRIMCgRhcmVhGAIgASgDEg4KBmNhcmVlchgDIAEoBRISCgpjcmVhdGVU",
+          "aW1lGAQgASgDEgwKBGZhY2UYBSABKAISDAoEaGFpchgGIAEoBRIKCgJpZBgH",
+          "IAEoCRIVCg1sYXN0TG9naW5UaW1lGAggASgDEg0KBWxldmVsGAkgASgFEgwK",
+          "BG5hbWUYCiABKAkSEgoKc2NlbmVFbnRyeRgLIAEoAxILCgNzZXgYDCABKAUS",
+          "CQoBeBgNIAEoAhIJCgF5GA4gASgCEgkKAXoYDyABKAIiDQoLUm9sZUdtdERh",
+          "dGEiGQoXUm9sZUxvYWRGaW5pc2hlZFJlcXVlc3QiPgoXUm9sZVNraWxsUGxh",
+          "eUVmZmVjdEluZm8SEAoIZWZmZWN0SWQYASABKAUSEQoJdGlja1BvaW50GAIg",
+          "ASgDIiAKDlJvb21RdWl0Tm90aWZ5Eg4KBnJvb21JZBgBIAEoAyILCglScGNW",
+          "YWx1ZXMiOAoSU2F2ZU1lcmdlTWVtYmVyUmVxEg8KB2d1aWxkaWQYASABKAMS",
+          "EQoJbWVtYmVyaWRzGAIgAygDIkgKElNhdmVNZXJnZU1lbWJlclJlcxIPCgdn",
+          "dWlsZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAxIOCgZyZXN1bHQYAyAB",
+          "KAUiEgoQU2NlbmVQb2ludE5vdGlmeSIeChxTY2VuZVN0YXRpc3RpY3NJbmZv",
+          "SW5jcmVtZW50IgwKClNlYXNvbkluZm8iFQoTU2Vhc29uSW5mb0luY3JlbWVu",
+          "dCKqAQoVU2Vhc29uUGFnZUdldERhdGFSZXNwEj4KCXJhbmtTY29yZRgBIAMo",
+          "CzIrLnJvbXNnLlNlYXNvblBhZ2VHZXREYXRhUmVzcC5SYW5rU2NvcmVFbnRy",
+          "eRIOCgZyZXN1bHQYAiABKAUSDwoHc3RhZ2VJRBgDIAEoAxowCg5SYW5rU2Nv",
+          "cmVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIjsKHFNl",
+          "YXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXESCgoCaWQYASABKAMSDwoHaXNQ",
+          "dXRPbhgCIAEoCCIvCh1TZWFzb25QYWdlUHV0T25Ib25vckJhZGdlUmVzcBIO",
+          "CgZyZXN1bHQYASABKAUiNAoeU2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3YXJk",
+          "UmVxEhIKCnJhbmtSZXdhcmQYASADKAMiSAofU2Vhc29uUGFnZVJlY2VpdmVS",
+          "YW5rUmV3YXJkUmVzcBIVCg1yZWNlaXZlUmVzdWx0GAEgAygDEg4KBnJlc3Vs",
+          "dBgCIAEoBSI8ChVTZWFzb25SZWZpbmVHaXZlVXBSZXESEQoJZXF1aXBUeXBl",
+          "GAEgASgJEhAKCHJlZmluZUlkGAIgASgFIigKFlNlYXNvblJlZmluZUdpdmVV",
+          "cFJlc3ASDgoGcmVzdWx0GAEgASgFIjwKFVNlYXNvblJlZmluZVJlY2FzdFJl",
+          "cRIRCgllcXVpcFR5cGUYASABKAkSEAoIcmVmaW5lSWQYAiABKAUiOwoWU2Vh",
+          "c29uUmVmaW5lUmVjYXN0UmVzcBIRCgllcXVpcFR5cGUYASABKAMSDgoGcmVz",
+          "dWx0GAIgASgFIlEKGVNlYXNvblJlZmluZVNlbGVjdEF0dHJSZXESEQoJZXF1",
+          "aXBUeXBlGAEgASgFEg8KB2dyb3VwSWQYAiABKAkSEAoIcmVmaW5lSWQYAyAB",
+          "KAUiPwoaU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlc3ASEQoJZXF1aXBUeXBl",
+          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBSIsCgxTZWFzb25SZXdhcmQSHAoUc2Vy",
+          "aWFsaXplVG9CeXRlQXJyYXkYASABKAMiSgoTU2Vhc29uU3RhZ2VUaW1lSW5m",
+          "bxIPCgdlbmRUaW1lGAEgASgDEg8KB3N0YWdlSWQYAiABKAMSEQoJc3RhcnRU",
+          "aW1lGAMgASgDIkkKF1NlYXNvblN0YXRlQ2hhbmdlTm90aWZ5EhYKDm5ld1Nl",
+          "YXNvblN0YXRlGAEgASgDEhYKDm9sZFNlYXNvblN0YXRlGAIgASgDIhsKGVNl",
+          "YXNvblRhbGVudFBsYW5JbmNyZW1lbnQiKwoZU2Vhc29uVGFsZW50U2V0Q3Vy",
+          "UGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50U2V0Q3Vy",
+          "UGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFsZW50U2V0",
+          "Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFsZW50U2V0",
+          "UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1lGAIgASgJ",
+          "Il0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEYASABKAsy",
+          "IS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZyZXN1bHQY",
+          "AiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxlbnRJZBgB",
+          "IAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJbmZvTm90aWZ5",
+          "EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNvblN0YXJ0",
+          "VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgDEhkKEXNo",
+          "b3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8YBSADKAsy",
+          "Li5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJbmZvRW50",
+          "cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1",
+          "ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgBIjMKE1Nl",
+          "dENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldElu",
+          "Zm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygLMg4ucm9t",
+          "c2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVtYmxlbVJl",
+          "cRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJlc3ASEgoK",
+          "ZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoGcmVzdWx0",
+          "GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJlc3VsdBgB",
+          "IAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRsZUVtb2ppUmVxEg8KB2Vt",
+          "b2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2ppSWQYASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0aW9uUmVx",
+          "Eg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdTZXRNb25z",
+          "dGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEoAxIRCgltb25zdGVySWQY",
+          "AiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVxEhIKCmVt",
+          "YmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIgASgDIl8KD1NldFVwRW1i",
+          "bGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgCIAEo",
+          "AxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSI0Cg1T",
+          "ZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3RlbVBvcxgC",
+          "IAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQYASABKAMS",
+          "DgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBv",
+          "cxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3VudBgBIAEo",
+          "AxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglTaWVnZURh",
+          "dGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhTa2lsbFBs",
+          "YW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxhbhgCIAEo",
+          "BSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAKCGlzTWFu",
+          "dWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5mbxgEIAEo",
+          "AxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQCghpc01h",
+          "bnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNldFJlcRIM",
+          "CgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4YASABKAMS",
+          "DgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXESDQoFZ2Vu",
+          "cmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIg4KDFNwdVByaWNlSW5mbyIXChVTcHVQcmljZUluZm9JbmNyZW1lbnQi",
+          "DQoLU3RhZ2VOb3RpZnkiKwoXU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXESEAoI",
+          "c3RhZ2VJZHMYASADKAMiVwoYU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXNwEisK",
+          "A3JlcRgBIAEoCzIeLnJvbXNnLlN0YWdlUmV3YXJkQmF0Y2hHYWluUmVxEg4K",
+          "BnJlc3VsdBgCIAEoBSIlChJTdGFnZVJld2FyZEdhaW5SZXESDwoHc3RhZ2VJ",
+          "ZBgBIAEoBSI2ChNTdGFnZVJld2FyZEdhaW5SZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BRIPCgdzdGFnZUlkGAIgASgDIkoKGlN0YXJ0SGlnaE11bHRpcGxpZXJUaW1l",
+          "UnNwEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAEgASgDEg4KBnJlc3VsdBgC",
+          "IAEoBSIRCg9TdG9yYWdlSG9sZUluZm8iEgoQU3RyYXRlZ3lJdGVtSW5mbyIb",
+          "ChlTdHJhdGVneUl0ZW1JbmZvSW5jcmVtZW50IiIKEFN1c3BlbmRSZWFzb25S",
+          "ZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoEcGxhbhgB",
+          "IAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwKBHBsYW4Y",
+          "AiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFPbmNlUmVx",
+          "Eg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VSZXMihAEK",
+          "FVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUSJwoJcGFy",
+          "YW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghwbGF5ZXJJ",
+          "ZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3VyY2UiEQoP",
+          "U3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVzEiUKCGJh",
+          "c2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgC",
+          "IAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05vdGlmeRISCgptZW1iZXJH",
+          "dWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAKCHBsYXll",
+          "cklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVhbUNvbmZp",
+          "cm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVhbUNyZWF0",
+          "ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQYAiABKAMS",
+          "EAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJEhAKCHRl",
+          "YW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cuVGVhbVR5",
+          "cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1J",
+          "ZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1UeXBlIs0B",
+          "Cg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzImLnJvbXNn",
+          "LlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxhZ0xpc3QY",
+          "AiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEoCzIVLnJv",
+          "bXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVyUmVhZHlR",
+          "dWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JDb2Rl",
+          "GAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQYBCAB",
+          "KAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2Vvbklu",
+          "aXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50ZXJS",
+          "ZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1ZXVl",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxUZWFt",
+          "RmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cYASAB",
+          "KAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3ASEAoIaXNG",
+          "b2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyABKAMiEwoR",
+          "VGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikKBGxp",
+          "c3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZyZXN1",
+          "bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEo",
+          "AxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgFEg0K",
+          "BWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1iZXJCYXR0",
+          "bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIgASgD",
+          "EhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEhgKEHBs",
+          "YXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYgASgDIkEKHVRlYW1NZW1i",
+          "ZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRsZUluZm8YASABKAMSDAoE",
+          "Z3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5nZVJlc3ASPwoKbWVtYmVy",
+          "TGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJDaGFuZ2VSZXNwLk1lbWJl",
+          "ckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoPTWVtYmVyTGlzdEVudHJ5",
+          "EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLlRlYW1NZW1i",
+          "ZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJlckRldGFpbEluZm8SLwoK",
+          "YmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJbmZv",
+          "Ei0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJDaGF0U3Rh",
+          "dGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCABKAMSEQoJZ3VpbGROYW1l",
+          "GAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lzRm9yYmlkZGVuQ2hhdBgH",
+          "IAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1UaW1lGAkgASgDEg0KBWxl",
+          "dmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVtYXBJZBgMIAEoBRIZChFt",
+          "dWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1lGA4gASgJEjEKC29ubGlu",
+          "ZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0YXRlEhEK",
+          "CXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEoAyKVAQoYVGVhbU1lbWJl",
+          "ckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4GAEgAygLMjAucm9tc2cu",
+          "VGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJlckluZGV4RW50cnkaMgoQ",
+          "TWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6",
+          "AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9wZXIYASABKA4yGC5yb21z",
+          "Zy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkwKDlRl",
+          "YW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0",
+          "aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMKD1RlYW1PcGVyYXRlUmVz",
+          "cBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEoBRISCgp0YXJnZXRHdWlk",
+          "GAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2NvbnRlbnQYASABKAkiIQoP",
+          "VGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEoBSIwCg5UZWFtU2V0Rmxh",
+          "Z1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90GAIgASgDIlMKD1RlYW1T",
+          "ZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQCghvcGVyR3VpZBgCIAEo",
+          "AxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEoAyJDChJUZWFtVGFyZ2V0",
+          "QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASABKAMSFQoNdGVhbUVuZW15",
+          "TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWlsSW5mbxIjCgRpbmZvGAEg",
+          "ASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoKbWVtYmVyTGlzdBgCIAMo",
+          "CzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8uTWVtYmVyTGlzdEVudHJ5",
+          "Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFsdWUYAiAB",
+          "KAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEiYQoTVGVhbVRv",
+          "dGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbVNpbXBs",
+          "ZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJvbXNnLk1lbWJlckluZm8i",
+          "EgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2Vs",
+          "UmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2Vs",
+          "UmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlhbEJpZBgB",
+          "IAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoGem9uZUlk",
+          "GAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRlcnJpdG9y",
+          "eUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQYASABKAMS",
+          "LgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRvQmlkU3Rh",
+          "dGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9tc2cuVGVy",
+          "cml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoUVGVycml0",
+          "b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgFEhgKEGZh",
+          "dGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5ZXJDb3Vu",
+          "dBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xhc3RBZGRC",
+          "dWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGltZRgGIAEo",
+          "AyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aXRsZUlk",
+          "GAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJZHVuZ2Vv",
+          "bklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHByYWlzZVJl",
+          "cRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJlc3ASKwoO",
+          "YXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SDgoG",
+          "cmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIhQKElRvdGVtUGxhbkluY3JlbWVu",
+          "dCIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIcChpUcmFkZUFw",
+          "cHJvdmFsTGlzdEluY3JlbWVudCIYChZUcmFkZUNhcmVJbmZvSW5jcmVtZW50",
+          "IioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoLYWltQXdhcmRJZHMYASADKAMi",
+          "JgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIisKGVRy",
+          "YWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUKHVRy",
+          "YWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVzEg8KB2VuZFRpbWUYASABKAMS",
+          "EwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VSZXNl",
+          "dFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxlbmdl",
+          "TW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQKElRyYWluaW5nR3JvdW5kSW5m",
+          "byJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIMCgRib2R5GAEgASgFEgsKA2Vs",
+          "ZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgFIk8K",
+          "HFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXESEAoIYm9keVR5cGUYASAB",
+          "KAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNlGAMgASgFIi8KHVRyYWluaW5n",
+          "VXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxUcmVh",
+          "c3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24SCgoCaWQYASABKAUSEgoKcmVt",
+          "b3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXESDgoG",
+          "cGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBlcnNvbmFsUGxhblJlc3ASDgoG",
+          "cGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIzCg5VcGRhdGVHdWlkZVJl",
+          "cRIQCghndWlkZUlkcxgBIAMoAxIPCgdyZWNvcmRzGAIgAygDIiUKFVVwZGF0",
+          "ZUluZm9GaWdodFNpbmdsZRIMCgRyb2xlGAEgASgDIjsKG1VwZGF0ZVBlcnNv",
+          "bmFsQXBwZWFyYW5jZVJlcRIMCgRpbmZvGAEgASgDEg4KBnBsYW5JZBgCIAEo",
+          "BSJfChxVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXNwEi8KA3JlcRgBIAEo",
+          "CzIiLnJvbXNnLlVwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIOCgZyZXN1",
+          "bHQYAiABKAUiPQoZVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZwbGFu",
+          "SWQYASABKAUSEAoIcGxhbk5hbWUYAiABKAkiWwoaVXBkYXRlUGVyc29uYWxQ",
+          "bGFuTmFtZVJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuVXBkYXRlUGVyc29u",
+          "YWxQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiABKAUiMgocVXBkYXRlUmVjaGFy",
+          "Z2VGaXJzdEF3YXJkUmVzcBISCgpyZWNoYXJnZUlkGAEgASgDIlgKEFVwZ3Jh",
+          "ZGVFbWJsZW1SZXESGgoSY29uc3VtZUVtYmxlbUd1aWRzGAEgAygDEhQKDGNv",
+          "bnN1bWVJdGVtcxgCIAMoAxISCgplbWJsZW1HdWlkGAMgASgDIjcKEVVwZ3Jh",
+          "ZGVFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIg",
+          "ASgFIkEKFVVwZ3JhZGVUb3RlbVN5c3RlbVJlcRIUCgxjb25zdW1lSXRlbXMY",
+          "ASADKAMSEgoKdG90ZW1HdWlkcxgCIAMoAyI7ChZVcGdyYWRlVG90ZW1TeXN0",
+          "ZW1SZXNwEhEKCWdhaW5JdGVtcxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoR",
+          "VXB2b3RlUGVyc29uYWxSZXESDgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBl",
+          "cnNvbmFsUmVzcBIlCgNyZXEYASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25h",
+          "bFJlcRIOCgZyZXN1bHQYAiABKAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJk",
+          "Um9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXESDQoFaW5kZXgYASABKAUiPQoe",
+          "V2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVzEgsKA3JlcRgBIAEoAxIO",
+          "CgZyZXN1bHQYAiABKAUiDgoMV2FyZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVk",
+          "ZWVtVW5sb2NrQXBwZWFyYW5jZVJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAki",
+          "NAoiV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUiQwodV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESEwoL",
+          "YXBwZWFyYW5jZXMYASABKAMSDQoFaW5kZXgYAiABKAUiPAodV2FyZFJvYmVT",
+          "YXZlQXBwZWFyYW5jZVBsYW5SZXMSCwoDcmVxGAEgASgDEg4KBnJlc3VsdBgC",
+          "IAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoLYXBwcmVhbmNlSWQYASAB",
+          "KAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2JlU2V0TGlrZVJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2NrTnRmEhQKDGFwcGVhcmFu",
+          "Y2VJZBgBIAEoBSI0ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVxEhQK",
+          "DGFwcGVhcmFuY2VJZBgBIAEoBSI7ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VB",
+          "dHRyUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJv",
+          "YmVVc2VBcHBlYXJhbmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiNwoY",
+          "V2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1",
+          "bHQYAiABKAUiJAoOV2lsZEFGS0luZm9Sc3ASEgoKY3VyQWZrVGltZRgBIAEo",
+          "AyIMCgpXaXphcmRJbmZvIgkKB3ZlY3RvcjIiEgoQdmVjdG9yMkluY3JlbWVu",
+          "dCqWAQoUQXBwbHlMaXN0T3BlcmF0ZVR5cGUSHQoZQXBwbHlMaXN0T3BlcmF0",
+          "ZVR5cGVfTm9uZRAAEh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0FncmVlEAES",
+          "HgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVfQ2xlYXIQAhIfChtBcHBseUxpc3RP",
+          "cGVyYXRlVHlwZV9SZWZ1c2UQAyouCg1FbnVtTGFiZWxUeXBlEh0KGUVudW1M",
+          "YWJlbFR5cGVfTGVhZ3VlTGFiZWwQACpwCglNc2dTb3VyY2USEgoOTXNnU291",
+          "cmNlX05vbmUQABIQCgxNc2dTb3VyY2VfR20QARIUChBNc2dTb3VyY2VfU3lz",
+          "dGVtEAISFAoQTXNnU291cmNlX1BsYXllchADEhEKDU1zZ1NvdXJjZV9OcGMQ",
+          "BCp8ChVUZXJyaXRvcnlBdXRvQmlkU3RhdGUSHgoaVGVycml0b3J5QXV0b0Jp",
+          "ZFN0YXRlX05vbmUQABIgChxUZXJyaXRvcnlBdXRvQmlkU3RhdGVfQWN0aXZl",
+          "EAESIQodVGVycml0b3J5QXV0b0JpZFN0YXRlX0V2aWN0ZWQQAiqyAQoVVGVy",
+          "cml0b3J5QXV0b0JpZFN0eWxlEiIKHlRlcnJpdG9yeUF1dG9CaWRTdHlsZV9U",
+          "YWJzTm9uZRAAEigKJFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzQWdncmVz",
+          "c2l2ZRABEiQKIFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzU3RlYWR5EAIS",
+          "JQohVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhbHRoEANiBnByb3Rv",
+          "Mw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, },
+        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityInfo), global::Romsg.ActivityInfo.Parser, new[]{ "ActivityParam", "CycleStartTime" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityInfo), global::Romsg.ActivityInfo.Parser, new[]{ "ActivityInstance", "CurEndTime", "CurStartTime", "CycleEndTime", "IsEnterComplete", "IsExitComplete", "IsShielded", "Playbook", "State", "StateInstance", "StateTimeStamps" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityNotify), global::Romsg.ActivityNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AddEmojiCollectionRsp), global::Romsg.AddEmojiCollectionRsp.Parser, new[]{ "EmojiId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeck), global::Romsg.AdventureCardDeck.Parser, new[]{ "Cards", "CreateTime", "FunctionId", "NeedSelectMap", "ProgressInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1241,7 +1352,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BroadCastMemberLeave), global::Romsg.BroadCastMemberLeave.Parser, new[]{ "Guid", "LeaveType", "MemberIndex", "Name", "TeamId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BroadCastNewMemberEnter), global::Romsg.BroadCastNewMemberEnter.Parser, new[]{ "DetailInfo", "TeamType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildDisconnectState), global::Romsg.BuildDisconnectState.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfo), global::Romsg.BuildJobInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfo), global::Romsg.BuildJobInfo.Parser, new[]{ "RecipeList" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BulletNpcType), global::Romsg.BulletNpcType.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuyGuildCommodityReq), global::Romsg.BuyGuildCommodityReq.Parser, new[]{ "CommodityId", "Count" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuyGuildCommodityRes), global::Romsg.BuyGuildCommodityRes.Parser, new[]{ "CommodityId", "Count", "Result" }, null, null, null, null),
@@ -1297,61 +1408,61 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAdventureInfo), global::Romsg.DBAdventureInfo.Parser, new[]{ "CurActiveFunctionId", "CurActiveSourceId", "FunctionInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearanceInfo), global::Romsg.DBAppearanceInfo.Parser, new[]{ "AppearanceId", "OverdueTimeMs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearancePlan), global::Romsg.DBAppearancePlan.Parser, new[]{ "Appearances", "Index", "IsUnlock", "Name" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAreaConcurInfo), global::Romsg.DBAreaConcurInfo.Parser, new[]{ "MonsterInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAreaConcurInfo), global::Romsg.DBAreaConcurInfo.Parser, new[]{ "AreaInfo", "MapInfo", "MonsterInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAuction), global::Romsg.DBAuction.Parser, new[]{ "GuildHistoryJoinAuctionItems", "GuildHistoryOldestId", "PreBuyNum" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBBattleGloryInfo), global::Romsg.DBBattleGloryInfo.Parser, new[]{ "CurRankId", "DayGainScore", "IsSpecialRank", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCareerSpecial), global::Romsg.DBCareerSpecial.Parser, new[]{ "MountsSlot", "PendantSlot" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCasualBattleInfo), global::Romsg.DBCasualBattleInfo.Parser, new[]{ "BestRecord", "LifetimeTotal", "Mmr", "RecentRecords" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecord), global::Romsg.DBChickenCareerRecord.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "ChickenTimes", "RankId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "CareerLibrary", "CareerRecords", "ChickenTimes", "RankId", "SeasonStatistic", "SkillLibrary", "SoloStatisticsTime", "StatisticsTime", "UpdateData" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CompleteTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration", "RewardRecord", "ServerFirstPassClaimedLayer" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, new[]{ "ActivityId", "ActivityInfo", "ActivityState", "EndTime", "LastRefreshTime", "StartTime", "TaskCompleteTimes", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityInfo), global::Romsg.DBDailyActivityInfo.Parser, new[]{ "ActivityData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstall), global::Romsg.DBDungeonEmojiInstall.Parser, new[]{ "DungeonId", "EmojiIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanIncrement), global::Romsg.DBEmblemPlanIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "IdleEmojiID" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiCollections", "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanIncrement), global::Romsg.DBEquipPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityData), global::Romsg.DBFirstHeartTaskActivityData.Parser, new[]{ "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CurrentPlan", "GenreMap", "Inited", "MyRecommend", "OtherRecommend" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CodeInfo", "CurrentPlan", "Genre", "GenreMap", "Inited", "IsNewSeasonNtf", "MyRecommend", "OtherRecommend", "ResponseId", "SeekerId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfo), global::Romsg.DBGmtQuestionnaireInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfoIncrement), global::Romsg.DBGmtQuestionnaireInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, new[]{ "FinishedGuideIds", "GuideFinishRecord" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuilding), global::Romsg.DBGuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopInfo), global::Romsg.DBGuildCatShopInfo.Parser, new[]{ "CurRound", "DayVersion", "HelperOtherCount", "IsAwardGot", "LastRefleshTime", "PlayerID", "RefreshTimes", "ReqHelperOtherCount", "SkuData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopSku), global::Romsg.DBGuildCatShopSku.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopSku), global::Romsg.DBGuildCatShopSku.Parser, new[]{ "CfgId", "HelperId", "HelperName", "Index", "ReqHelpTime", "Status" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBHeroicSpiritInfo), global::Romsg.DBHeroicSpiritInfo.Parser, new[]{ "FinishedChallenge", "LatestChallengeId", "OdinStatue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLibraryInfo), global::Romsg.DBLibraryInfo.Parser, new[]{ "Cards", "Monsters", "Pages" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo", "Key", "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLibraryInfo), global::Romsg.DBLibraryInfo.Parser, new[]{ "Cards", "Monsters", "OverviewTheme", "Pages" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfo), global::Romsg.DBLifeJobInfo.Parser, new[]{ "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobId", "TitleInfo", "ToolsInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobExp", "JobId", "JobLevel", "TitleInfo", "ToolsInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement), global::Romsg.DBLifeJobInfoIncrement.Parser, new[]{ "ActiveLifejob", "LifeJobInfoMap", "LifeJobUnLockDrop", "SyncAllMark" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantId", "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorIncrement), global::Romsg.DBMultiDungeonHonorIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState", "NewActivities" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevel), global::Romsg.DBParagonLevel.Parser, new[]{ "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfo), global::Romsg.DBPersonalInfo.Parser, new[]{ "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalUnlockInfo), global::Romsg.DBPersonalUnlockInfo.Parser, new[]{ "UnlockMap" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationExp", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "SetupPlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationHistory", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans", "SkipAnim" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRestrictInfo), global::Romsg.DBRestrictInfo.Parser, new[]{ "RestrictCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleAchievementInfo), global::Romsg.DBRoleAchievementInfo.Parser, new[]{ "AchievementLevelInfo", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleGuildInfo), global::Romsg.DBRoleGuildInfo.Parser, new[]{ "ActiveRewardReceived", "CantBeInvited", "CatShopInfo", "GuildIcon", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Right", "Status" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleGuildInfo), global::Romsg.DBRoleGuildInfo.Parser, new[]{ "ActiveRewardReceived", "CantBeInvited", "CatShopInfo", "GuildIcon", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "HonorOfficial", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Right", "Status" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleSiegeData), global::Romsg.DBRoleSiegeData.Parser, new[]{ "FatigueInfo", "GuildValorPoints", "HistoryHonor", "HonorPoints", "IsRoyalQualification", "IsSeniorQualification", "ValorPoints" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfo), global::Romsg.DBSceneInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfoIncrement), global::Romsg.DBSceneInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfo), global::Romsg.DBSeasonInfo.Parser, new[]{ "Current", "History" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, new[]{ "HistoryFunctionScoreData", "HistorySnapshot", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "HistoryFunctionScoreData", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo", "SyncAllMark" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefine), global::Romsg.DBSeasonRefine.Parser, new[]{ "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPart), global::Romsg.DBSeasonRefineEquipPart.Parser, new[]{ "RefineSlots" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1362,15 +1473,15 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotItemInfo), global::Romsg.DBSlotItemInfo.Parser, new[]{ "ItemBindInfo", "ItemId", "StarLevel", "Treasured" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSocialOutfit), global::Romsg.DBSocialOutfit.Parser, new[]{ "SocialOutfitContainer", "SocialOutfitEquip" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStageRewardInfo), global::Romsg.DBStageRewardInfo.Parser, new[]{ "AllStageRewardsFinished" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "WeekMoney" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "StallEndTs", "StallsSceneID", "WeekMoney" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStorageHoleInfo), global::Romsg.DBStorageHoleInfo.Parser, new[]{ "CurrentPlan", "Inited", "StoragePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackIncrement), global::Romsg.DBStoragePackIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfo), global::Romsg.DBStoragePlanInfo.Parser, new[]{ "CardInfo", "PlanName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos", "SelectBranch", "WaitSelectBranch" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTitleInfo), global::Romsg.DBTitleInfo.Parser, new[]{ "TitleId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, new[]{ "ClaimedAwardIds", "MaxDps" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTreasureInfo), global::Romsg.DBTreasureInfo.Parser, new[]{ "EventId", "GroupId", "ItemId", "PointId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWardRobeInfo), global::Romsg.DBWardRobeInfo.Parser, new[]{ "AllLightUpAppearances", "AppearancePlans", "CurUseAppearanceAttrs", "CurUseAppearances", "IsInit", "LikeAppearance" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWardRobeInfo), global::Romsg.DBWardRobeInfo.Parser, new[]{ "AllLightUpAppearances", "AppearancePlans", "CurUseAppearanceAttrs", "CurUseAppearances", "IsInit", "LikeAppearance", "Wardrobe" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWildAFKInfo), global::Romsg.DBWildAFKInfo.Parser, new[]{ "CurrentSnapshot", "DailyDropRecords", "HighMultiplierPausedAt", "HighMultiplierTimeSeconds", "IsHighMagnification", "IsInit", "IsSuspended", "MonsterCollection", "PreviousSnapshot", "SumHighMultiplierTime", "TodayKillCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWizardInfo), global::Romsg.DBWizardInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DailyAFKDropRecord), global::Romsg.DailyAFKDropRecord.Parser, null, null, null, null, null),
@@ -1431,7 +1542,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetScoreRewardResp), global::Romsg.FirstHeartGetScoreRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardReq), global::Romsg.FirstHeartGetTaskRewardReq.Parser, new[]{ "TaskId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardResp), global::Romsg.FirstHeartGetTaskRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData", "GetRewards", "Scores", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskInfo), global::Romsg.FirstHeartTaskInfo.Parser, new[]{ "TaskId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonAssistProduceRes), global::Romsg.FlyingDragonAssistProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonCeremonyThumbsUpRes), global::Romsg.FlyingDragonCeremonyThumbsUpRes.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1443,8 +1554,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FriendSystemInfo), global::Romsg.FriendSystemInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FunctionOpenInfo), global::Romsg.FunctionOpenInfo.Parser, new[]{ "FunctionOpenInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GID), global::Romsg.GID.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GameData), global::Romsg.GameData.Parser, new[]{ "AggregateNpcGrowth", "ClearNpcGrowth", "Command", "Defaults", "Derived", "ExtData", "FindItems", "Int", "ItemName", "JobAttributes", "MapName", "Maps", "Number", "Row", "SkillTemplate", "SkillTemplateTable", "Table", "TableHasRow", "Text", "TextOf" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GameData), global::Romsg.GameData.Parser, new[]{ "AggregateNpcGrowth", "Bool", "ClearNpcGrowth", "Command", "Defaults", "Derived", "ExtData", "FindItems", "Float", "Int", "ItemName", "JobAttributes", "MapName", "Maps", "Number", "Pairs", "Row", "SkillTemplate", "SkillTemplateTable", "String", "Table", "TableHasRow", "Text", "TextOf" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, new[]{ "ItemDetails" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenerateAFKDropSnapshotRsp), global::Romsg.GenerateAFKDropSnapshotRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreInfo), global::Romsg.GenreInfo.Parser, new[]{ "SystemMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GetDungeonStatisticsInDungeonResp), global::Romsg.GetDungeonStatisticsInDungeonResp.Parser, new[]{ "DungeonStatistics", "Result" }, null, null, null, null),
@@ -1464,17 +1575,17 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GrowthClassGetRankRewardRsp), global::Romsg.GrowthClassGetRankRewardRsp.Parser, new[]{ "RankId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuardianEffectNotifyAck), global::Romsg.GuardianEffectNotifyAck.Parser, new[]{ "Caster", "ProviderSkillId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuideInfo), global::Romsg.GuideInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildActivityInfo), global::Romsg.GuildActivityInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildApplyEnterInfo), global::Romsg.GuildApplyEnterInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildActivityInfo), global::Romsg.GuildActivityInfo.Parser, new[]{ "CurActivity", "LastWeekActivity" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildApplyEnterInfo), global::Romsg.GuildApplyEnterInfo.Parser, new[]{ "ApplyTime", "Career", "Level", "Name", "PlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildReq), global::Romsg.GuildAttackCityBuildReq.Parser, new[]{ "Face", "Pos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildResp), global::Romsg.GuildAttackCityBuildResp.Parser, new[]{ "Item", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "Types_", "UnLockHeadIconData" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "Base", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "Types_", "UnLockHeadIconData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBonusInfo), global::Romsg.GuildBonusInfo.Parser, new[]{ "BonusItems", "HasSendActivityBonus" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailReq), global::Romsg.GuildBroadEmailReq.Parser, new[]{ "Req" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailResp), global::Romsg.GuildBroadEmailResp.Parser, new[]{ "BroadEmailLimit", "NextBroadEmailTime", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuildLevelUpReq), global::Romsg.GuildBuildLevelUpReq.Parser, new[]{ "BuildingID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuildLevelUpResp), global::Romsg.GuildBuildLevelUpResp.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuilding), global::Romsg.GuildBuilding.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuilding), global::Romsg.GuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireAddAccelerantReq), global::Romsg.GuildCampFireAddAccelerantReq.Parser, new[]{ "AcceleantCfgId", "CampFireId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireAddAccelerantRsp), global::Romsg.GuildCampFireAddAccelerantRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireBossDeadNotify), global::Romsg.GuildCampFireBossDeadNotify.Parser, null, null, null, null, null),
@@ -1503,12 +1614,12 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChangeOfficialResp), global::Romsg.GuildChangeOfficialResp.Parser, new[]{ "ResetElit", "Result", "TarOfficial", "TarPlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildConveneNtf), global::Romsg.GuildConveneNtf.Parser, new[]{ "PlayerId", "Token" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildConveneRes), global::Romsg.GuildConveneRes.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperInfo), global::Romsg.GuildCreateHelperInfo.Parser, new[]{ "PlayerID" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperInfo), global::Romsg.GuildCreateHelperInfo.Parser, new[]{ "BornAreaId", "Career", "CreateTime", "IsOnline", "Level", "Name", "PlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperLeaveReq), global::Romsg.GuildCreateHelperLeaveReq.Parser, new[]{ "GuildId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperLeaveResp), global::Romsg.GuildCreateHelperLeaveResp.Parser, new[]{ "GuildId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListReq), global::Romsg.GuildCreateHelperListReq.Parser, new[]{ "SearchName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListResp), global::Romsg.GuildCreateHelperListResp.Parser, new[]{ "Data", "Result", "SearchName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperMemberChangeNtf), global::Romsg.GuildCreateHelperMemberChangeNtf.Parser, new[]{ "Info", "Status" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperMemberChangeNtf), global::Romsg.GuildCreateHelperMemberChangeNtf.Parser, new[]{ "Info", "Status", "Types_" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeReq), global::Romsg.GuildCreateHelperOpeReq.Parser, new[]{ "GuildIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp), global::Romsg.GuildCreateHelperOpeResp.Parser, new[]{ "HelperResult", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateReq), global::Romsg.GuildCreateReq.Parser, new[]{ "Announce", "AutoCreateHelper", "Icon", "Name", "OnlyCheck" }, null, null, null, null),
@@ -1518,12 +1629,12 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfoResp), global::Romsg.GuildDetailInfoResp.Parser, new[]{ "BuildData", "GuildId", "PlayerHistoryData", "Result", "SnapshotData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaSelectBrideNtf), global::Romsg.GuildDraculaSelectBrideNtf.Parser, new[]{ "BrideEntity", "BridePlayerId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingCompleteNtf), global::Romsg.GuildDraculaWeddingCompleteNtf.Parser, new[]{ "BrideEntity", "BridePlayerId", "RescuerEntity", "RescuerPlayerId", "WinCamp" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingStateNtf), global::Romsg.GuildDraculaWeddingStateNtf.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingStateNtf), global::Romsg.GuildDraculaWeddingStateNtf.Parser, new[]{ "BrideEntity", "BridePlayerId", "Stage2SceneId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeOpenReq), global::Romsg.GuildDungeonChallengeOpenReq.Parser, new[]{ "Difficulty", "Stage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeOpenResp), global::Romsg.GuildDungeonChallengeOpenResp.Parser, new[]{ "Difficulty", "Result", "Stage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeResp), global::Romsg.GuildDungeonChallengeResp.Parser, new[]{ "Data", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEditResp), global::Romsg.GuildEditResp.Parser, new[]{ "Announce", "AutoAcceptApply", "AutoCreateHelper", "CantBeInvited", "Icon", "IsOpeRecruit", "JoinLevelLimit", "Name", "Notice", "Result", "Right", "Tp" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyChangeNtf), global::Romsg.GuildEnterApplyChangeNtf.Parser, new[]{ "Change" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyChangeNtf), global::Romsg.GuildEnterApplyChangeNtf.Parser, new[]{ "Change", "Types_" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeReq), global::Romsg.GuildEnterApplyOpeReq.Parser, new[]{ "Agree", "IsBatch", "PlayerIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeResp), global::Romsg.GuildEnterApplyOpeResp.Parser, new[]{ "Agree", "Data", "IsBatch", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyReq), global::Romsg.GuildEnterApplyReq.Parser, new[]{ "BatchApply", "Cancel", "GuildIds" }, null, null, null, null),
@@ -1550,7 +1661,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickReq), global::Romsg.GuildMemberKickReq.Parser, new[]{ "IfSingleKick", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickResp), global::Romsg.GuildMemberKickResp.Parser, new[]{ "Result", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberLeaveResp), global::Romsg.GuildMemberLeaveResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMergeInfo), global::Romsg.GuildMergeInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMergeInfo), global::Romsg.GuildMergeInfo.Parser, new[]{ "Activity", "Buildind", "Guid", "IconInfo", "Level", "MemberCount", "Name" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMoneyRankResp), global::Romsg.GuildMoneyRankResp.Parser, new[]{ "PlayerHistoryData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildNotify), global::Romsg.GuildNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPeachApplyResp), global::Romsg.GuildPeachApplyResp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1559,8 +1670,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPeachResp), global::Romsg.GuildPeachResp.Parser, new[]{ "IsCancle", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListReq), global::Romsg.GuildRecommendListReq.Parser, new[]{ "Count", "IsCanJoin", "LastGuildShortId", "SearchName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListResp), global::Romsg.GuildRecommendListResp.Parser, new[]{ "Guilds", "Result", "SearchName", "TotalGuildCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRedotNotify), global::Romsg.GuildRedotNotify.Parser, new[]{ "ChangeType", "Count" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildResource), global::Romsg.GuildResource.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRedotNotify), global::Romsg.GuildRedotNotify.Parser, new[]{ "ChangeType", "Count", "Types_" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildResource), global::Romsg.GuildResource.Parser, new[]{ "AuctionMaterials", "Contribute", "Materials", "Money", "Reputation" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseReq), global::Romsg.GuildVehicleUseReq.Parser, new[]{ "VehicleItem" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseRsp), global::Romsg.GuildVehicleUseRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildWartimeInfoIncrement), global::Romsg.GuildWartimeInfoIncrement.Parser, null, null, null, null, null),
@@ -1615,7 +1726,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterUnlockResp), global::Romsg.LibraryMonsterUnlockResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeReq), global::Romsg.LibrarySwitchThemeReq.Parser, new[]{ "ThemeId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeResp), global::Romsg.LibrarySwitchThemeResp.Parser, new[]{ "Result", "ThemeId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel", "JobTitleDetail", "SkillExtraSkill" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleSkillInfo), global::Romsg.LifeJobTitleSkillInfo.Parser, new[]{ "ExtraInfo", "OptionalSkills", "OriginalSkill", "SelectedSkill" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobToolsInfo), global::Romsg.LifeJobToolsInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifejobInfo), global::Romsg.LifejobInfo.Parser, null, null, null, null, null),
@@ -1623,8 +1734,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryData), global::Romsg.LotteryData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryItemData), global::Romsg.LotteryItemData.Parser, new[]{ "IsBroken", "IsPet", "ItemCount", "ItemId", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryModuleDailyCount), global::Romsg.LotteryModuleDailyCount.Parser, new[]{ "Count" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "PoolId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, new[]{ "HitPityCount", "MustCount", "PityCount", "TotalCount" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "MaxDrawTypeOpen", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryReq), global::Romsg.LotteryReq.Parser, new[]{ "PoolId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryResp), global::Romsg.LotteryResp.Parser, new[]{ "ItemList", "PityRecords", "PoolData", "Result", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildInfoRes), global::Romsg.MGGuildInfoRes.Parser, new[]{ "GuildInfo" }, null, null, null, null),
@@ -1653,7 +1764,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OfflineInfo), global::Romsg.OfflineInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OnePieceInfo), global::Romsg.OnePieceInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PanelHeldItem), global::Romsg.PanelHeldItem.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PanelItem), global::Romsg.PanelItem.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PanelItem), global::Romsg.PanelItem.Parser, new[]{ "DroppedBy", "Variants" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ParagonLevelRune), global::Romsg.ParagonLevelRune.Parser, new[]{ "Points", "Rune" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PauseHighMultiplierTimeRsp), global::Romsg.PauseHighMultiplierTimeRsp.Parser, new[]{ "ConsumedTimeSeconds", "RemainingTimeSeconds", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PayInfo), global::Romsg.PayInfo.Parser, null, null, null, null, null),
@@ -1703,7 +1814,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RefreshSocialOutfitRes), global::Romsg.RefreshSocialOutfitRes.Parser, new[]{ "Err" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ResultNotify), global::Romsg.ResultNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ReviveInfo), global::Romsg.ReviveInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Role), global::Romsg.Role.Parser, new[]{ "Id", "Name" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Role), global::Romsg.Role.Parser, new[]{ "Account", "Area", "Career", "CreateTime", "Face", "Hair", "Id", "LastLoginTime", "Level", "Name", "SceneEntry", "Sex", "X", "Y", "Z" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleGmtData), global::Romsg.RoleGmtData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleLoadFinishedRequest), global::Romsg.RoleLoadFinishedRequest.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleSkillPlayEffectInfo), global::Romsg.RoleSkillPlayEffectInfo.Parser, new[]{ "EffectId", "TickPoint" }, null, null, null, null),
@@ -2209,8 +2320,17 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
   }
 
   public ActivityInfo(ActivityInfo other) : this() {
-    activityParam_ = other.activityParam_ != null ? other.activityParam_.Clone() : null;
-    cycleStartTime_ = other.cycleStartTime_;
+    activityInstance_ = other.activityInstance_;
+    curEndTime_ = other.curEndTime_;
+    curStartTime_ = other.curStartTime_;
+    cycleEndTime_ = other.cycleEndTime_;
+    isEnterComplete_ = other.isEnterComplete_;
+    isExitComplete_ = other.isExitComplete_;
+    isShielded_ = other.isShielded_;
+    playbook_ = other.playbook_;
+    state_ = other.state_;
+    stateInstance_ = other.stateInstance_;
+    stateTimeStamps_ = other.stateTimeStamps_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -2218,22 +2338,102 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
     return new ActivityInfo(this);
   }
 
-  public const int ActivityParamFieldNumber = 1;
-  private global::Romsg.ActivityParam activityParam_;
-  public global::Romsg.ActivityParam ActivityParam {
-    get { return activityParam_; }
+  public const int ActivityInstanceFieldNumber = 1;
+  private long activityInstance_;
+  public long ActivityInstance {
+    get { return activityInstance_; }
     set {
-      activityParam_ = value;
+      activityInstance_ = value;
     }
   }
 
-  public const int CycleStartTimeFieldNumber = 2;
-  private long cycleStartTime_;
-  public long CycleStartTime {
-    get { return cycleStartTime_; }
+  public const int CurEndTimeFieldNumber = 2;
+  private long curEndTime_;
+  public long CurEndTime {
+    get { return curEndTime_; }
     set {
-      cycleStartTime_ = value;
+      curEndTime_ = value;
     }
+  }
+
+  public const int CurStartTimeFieldNumber = 3;
+  private long curStartTime_;
+  public long CurStartTime {
+    get { return curStartTime_; }
+    set {
+      curStartTime_ = value;
+    }
+  }
+
+  public const int CycleEndTimeFieldNumber = 4;
+  private long cycleEndTime_;
+  public long CycleEndTime {
+    get { return cycleEndTime_; }
+    set {
+      cycleEndTime_ = value;
+    }
+  }
+
+  public const int IsEnterCompleteFieldNumber = 5;
+  private bool isEnterComplete_;
+  public bool IsEnterComplete {
+    get { return isEnterComplete_; }
+    set {
+      isEnterComplete_ = value;
+    }
+  }
+
+  public const int IsExitCompleteFieldNumber = 6;
+  private bool isExitComplete_;
+  public bool IsExitComplete {
+    get { return isExitComplete_; }
+    set {
+      isExitComplete_ = value;
+    }
+  }
+
+  public const int IsShieldedFieldNumber = 7;
+  private bool isShielded_;
+  public bool IsShielded {
+    get { return isShielded_; }
+    set {
+      isShielded_ = value;
+    }
+  }
+
+  public const int PlaybookFieldNumber = 8;
+  private long playbook_;
+  public long Playbook {
+    get { return playbook_; }
+    set {
+      playbook_ = value;
+    }
+  }
+
+  public const int StateFieldNumber = 9;
+  private string state_ = "";
+  public string State {
+    get { return state_; }
+    set {
+      state_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int StateInstanceFieldNumber = 10;
+  private long stateInstance_;
+  public long StateInstance {
+    get { return stateInstance_; }
+    set {
+      stateInstance_ = value;
+    }
+  }
+
+  public const int StateTimeStampsFieldNumber = 11;
+  private static readonly pbc::MapField<string, long>.Codec _map_stateTimeStamps_codec
+      = new pbc::MapField<string, long>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForInt64(16, 0L), 90);
+  private readonly pbc::MapField<string, long> stateTimeStamps_ = new pbc::MapField<string, long>();
+  public pbc::MapField<string, long> StateTimeStamps {
+    get { return stateTimeStamps_; }
   }
 
   public override bool Equals(object other) {
@@ -2247,15 +2447,33 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!object.Equals(ActivityParam, other.ActivityParam)) return false;
-    if (CycleStartTime != other.CycleStartTime) return false;
+    if (ActivityInstance != other.ActivityInstance) return false;
+    if (CurEndTime != other.CurEndTime) return false;
+    if (CurStartTime != other.CurStartTime) return false;
+    if (CycleEndTime != other.CycleEndTime) return false;
+    if (IsEnterComplete != other.IsEnterComplete) return false;
+    if (IsExitComplete != other.IsExitComplete) return false;
+    if (IsShielded != other.IsShielded) return false;
+    if (Playbook != other.Playbook) return false;
+    if (State != other.State) return false;
+    if (StateInstance != other.StateInstance) return false;
+    if (!StateTimeStamps.Equals(other.StateTimeStamps)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (activityParam_ != null) hash ^= ActivityParam.GetHashCode();
-    if (CycleStartTime != 0L) hash ^= CycleStartTime.GetHashCode();
+    if (ActivityInstance != 0L) hash ^= ActivityInstance.GetHashCode();
+    if (CurEndTime != 0L) hash ^= CurEndTime.GetHashCode();
+    if (CurStartTime != 0L) hash ^= CurStartTime.GetHashCode();
+    if (CycleEndTime != 0L) hash ^= CycleEndTime.GetHashCode();
+    if (IsEnterComplete != false) hash ^= IsEnterComplete.GetHashCode();
+    if (IsExitComplete != false) hash ^= IsExitComplete.GetHashCode();
+    if (IsShielded != false) hash ^= IsShielded.GetHashCode();
+    if (Playbook != 0L) hash ^= Playbook.GetHashCode();
+    if (State.Length != 0) hash ^= State.GetHashCode();
+    if (StateInstance != 0L) hash ^= StateInstance.GetHashCode();
+    hash ^= StateTimeStamps.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2271,14 +2489,47 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (activityParam_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(ActivityParam);
+    if (ActivityInstance != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(ActivityInstance);
     }
-    if (CycleStartTime != 0L) {
+    if (CurEndTime != 0L) {
       output.WriteRawTag(16);
-      output.WriteInt64(CycleStartTime);
+      output.WriteInt64(CurEndTime);
     }
+    if (CurStartTime != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(CurStartTime);
+    }
+    if (CycleEndTime != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(CycleEndTime);
+    }
+    if (IsEnterComplete != false) {
+      output.WriteRawTag(40);
+      output.WriteBool(IsEnterComplete);
+    }
+    if (IsExitComplete != false) {
+      output.WriteRawTag(48);
+      output.WriteBool(IsExitComplete);
+    }
+    if (IsShielded != false) {
+      output.WriteRawTag(56);
+      output.WriteBool(IsShielded);
+    }
+    if (Playbook != 0L) {
+      output.WriteRawTag(64);
+      output.WriteInt64(Playbook);
+    }
+    if (State.Length != 0) {
+      output.WriteRawTag(74);
+      output.WriteString(State);
+    }
+    if (StateInstance != 0L) {
+      output.WriteRawTag(80);
+      output.WriteInt64(StateInstance);
+    }
+    stateTimeStamps_.WriteTo(ref output, _map_stateTimeStamps_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2286,12 +2537,37 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (activityParam_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ActivityParam);
+    if (ActivityInstance != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ActivityInstance);
     }
-    if (CycleStartTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CycleStartTime);
+    if (CurEndTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurEndTime);
     }
+    if (CurStartTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurStartTime);
+    }
+    if (CycleEndTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CycleEndTime);
+    }
+    if (IsEnterComplete != false) {
+      size += 1 + 1;
+    }
+    if (IsExitComplete != false) {
+      size += 1 + 1;
+    }
+    if (IsShielded != false) {
+      size += 1 + 1;
+    }
+    if (Playbook != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Playbook);
+    }
+    if (State.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(State);
+    }
+    if (StateInstance != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StateInstance);
+    }
+    size += stateTimeStamps_.CalculateSize(_map_stateTimeStamps_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2302,15 +2578,37 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
     if (other == null) {
       return;
     }
-    if (other.activityParam_ != null) {
-      if (activityParam_ == null) {
-        ActivityParam = new global::Romsg.ActivityParam();
-      }
-      ActivityParam.MergeFrom(other.ActivityParam);
+    if (other.ActivityInstance != 0L) {
+      ActivityInstance = other.ActivityInstance;
     }
-    if (other.CycleStartTime != 0L) {
-      CycleStartTime = other.CycleStartTime;
+    if (other.CurEndTime != 0L) {
+      CurEndTime = other.CurEndTime;
     }
+    if (other.CurStartTime != 0L) {
+      CurStartTime = other.CurStartTime;
+    }
+    if (other.CycleEndTime != 0L) {
+      CycleEndTime = other.CycleEndTime;
+    }
+    if (other.IsEnterComplete != false) {
+      IsEnterComplete = other.IsEnterComplete;
+    }
+    if (other.IsExitComplete != false) {
+      IsExitComplete = other.IsExitComplete;
+    }
+    if (other.IsShielded != false) {
+      IsShielded = other.IsShielded;
+    }
+    if (other.Playbook != 0L) {
+      Playbook = other.Playbook;
+    }
+    if (other.State.Length != 0) {
+      State = other.State;
+    }
+    if (other.StateInstance != 0L) {
+      StateInstance = other.StateInstance;
+    }
+    stateTimeStamps_.MergeFrom(other.stateTimeStamps_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -2329,15 +2627,48 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          if (activityParam_ == null) {
-            ActivityParam = new global::Romsg.ActivityParam();
-          }
-          input.ReadMessage(ActivityParam);
+        case 8: {
+          ActivityInstance = input.ReadInt64();
           break;
         }
         case 16: {
-          CycleStartTime = input.ReadInt64();
+          CurEndTime = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          CurStartTime = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          CycleEndTime = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          IsEnterComplete = input.ReadBool();
+          break;
+        }
+        case 48: {
+          IsExitComplete = input.ReadBool();
+          break;
+        }
+        case 56: {
+          IsShielded = input.ReadBool();
+          break;
+        }
+        case 64: {
+          Playbook = input.ReadInt64();
+          break;
+        }
+        case 74: {
+          State = input.ReadString();
+          break;
+        }
+        case 80: {
+          StateInstance = input.ReadInt64();
+          break;
+        }
+        case 90: {
+          stateTimeStamps_.AddEntriesFrom(ref input, _map_stateTimeStamps_codec);
           break;
         }
       }
@@ -6677,11 +7008,20 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
   }
 
   public BuildJobInfo(BuildJobInfo other) : this() {
+    recipeList_ = other.recipeList_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public BuildJobInfo Clone() {
     return new BuildJobInfo(this);
+  }
+
+  public const int RecipeListFieldNumber = 1;
+  private static readonly pbc::MapField<long, bool>.Codec _map_recipeList_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<long, bool> recipeList_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> RecipeList {
+    get { return recipeList_; }
   }
 
   public override bool Equals(object other) {
@@ -6695,11 +7035,13 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!RecipeList.Equals(other.RecipeList)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= RecipeList.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -6715,6 +7057,7 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    recipeList_.WriteTo(ref output, _map_recipeList_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -6722,6 +7065,7 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += recipeList_.CalculateSize(_map_recipeList_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -6732,6 +7076,7 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
     if (other == null) {
       return;
     }
+    recipeList_.MergeFrom(other.recipeList_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -6750,6 +7095,10 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          recipeList_.AddEntriesFrom(ref input, _map_recipeList_codec);
+          break;
+        }
       }
     }
   }
@@ -15080,6 +15429,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   }
 
   public DBAreaConcurInfo(DBAreaConcurInfo other) : this() {
+    areaInfo_ = other.areaInfo_.Clone();
+    mapInfo_ = other.mapInfo_.Clone();
     monsterInfo_ = other.monsterInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -15088,9 +15439,25 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     return new DBAreaConcurInfo(this);
   }
 
-  public const int MonsterInfoFieldNumber = 1;
+  public const int AreaInfoFieldNumber = 1;
+  private static readonly pbc::MapField<long, global::Romsg.AreaInfo>.Codec _map_areaInfo_codec
+      = new pbc::MapField<long, global::Romsg.AreaInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AreaInfo.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.AreaInfo> areaInfo_ = new pbc::MapField<long, global::Romsg.AreaInfo>();
+  public pbc::MapField<long, global::Romsg.AreaInfo> AreaInfo {
+    get { return areaInfo_; }
+  }
+
+  public const int MapInfoFieldNumber = 2;
+  private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_mapInfo_codec
+      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 18);
+  private readonly pbc::MapField<long, global::Clientromsg.MapInfo> mapInfo_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
+  public pbc::MapField<long, global::Clientromsg.MapInfo> MapInfo {
+    get { return mapInfo_; }
+  }
+
+  public const int MonsterInfoFieldNumber = 3;
   private static readonly pbc::MapField<long, long>.Codec _map_monsterInfo_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
   private readonly pbc::MapField<long, long> monsterInfo_ = new pbc::MapField<long, long>();
   public pbc::MapField<long, long> MonsterInfo {
     get { return monsterInfo_; }
@@ -15107,12 +15474,16 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!AreaInfo.Equals(other.AreaInfo)) return false;
+    if (!MapInfo.Equals(other.MapInfo)) return false;
     if (!MonsterInfo.Equals(other.MonsterInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= AreaInfo.GetHashCode();
+    hash ^= MapInfo.GetHashCode();
     hash ^= MonsterInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -15129,6 +15500,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    areaInfo_.WriteTo(ref output, _map_areaInfo_codec);
+    mapInfo_.WriteTo(ref output, _map_mapInfo_codec);
     monsterInfo_.WriteTo(ref output, _map_monsterInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -15137,6 +15510,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += areaInfo_.CalculateSize(_map_areaInfo_codec);
+    size += mapInfo_.CalculateSize(_map_mapInfo_codec);
     size += monsterInfo_.CalculateSize(_map_monsterInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -15148,6 +15523,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     if (other == null) {
       return;
     }
+    areaInfo_.MergeFrom(other.areaInfo_);
+    mapInfo_.MergeFrom(other.mapInfo_);
     monsterInfo_.MergeFrom(other.monsterInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -15168,6 +15545,14 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
+          areaInfo_.AddEntriesFrom(ref input, _map_areaInfo_codec);
+          break;
+        }
+        case 18: {
+          mapInfo_.AddEntriesFrom(ref input, _map_mapInfo_codec);
+          break;
+        }
+        case 26: {
           monsterInfo_.AddEntriesFrom(ref input, _map_monsterInfo_codec);
           break;
         }
@@ -15999,8 +16384,15 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   public DBChickenInfo(DBChickenInfo other) : this() {
+    careerLibrary_ = other.careerLibrary_.Clone();
+    careerRecords_ = other.careerRecords_.Clone();
     chickenTimes_ = other.chickenTimes_;
     rankId_ = other.rankId_;
+    seasonStatistic_ = other.seasonStatistic_.Clone();
+    skillLibrary_ = other.skillLibrary_.Clone();
+    soloStatisticsTime_ = other.soloStatisticsTime_.Clone();
+    statisticsTime_ = other.statisticsTime_.Clone();
+    updateData_ = other.updateData_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -16008,7 +16400,23 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     return new DBChickenInfo(this);
   }
 
-  public const int ChickenTimesFieldNumber = 1;
+  public const int CareerLibraryFieldNumber = 1;
+  private static readonly pb::FieldCodec<int> _repeated_careerLibrary_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> careerLibrary_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> CareerLibrary {
+    get { return careerLibrary_; }
+  }
+
+  public const int CareerRecordsFieldNumber = 2;
+  private static readonly pb::FieldCodec<global::Romsg.DBChickenCareerRecord> _repeated_careerRecords_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.DBChickenCareerRecord.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> careerRecords_ = new pbc::RepeatedField<global::Romsg.DBChickenCareerRecord>();
+  public pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> CareerRecords {
+    get { return careerRecords_; }
+  }
+
+  public const int ChickenTimesFieldNumber = 3;
   private int chickenTimes_;
   public int ChickenTimes {
     get { return chickenTimes_; }
@@ -16017,13 +16425,53 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     }
   }
 
-  public const int RankIdFieldNumber = 2;
+  public const int RankIdFieldNumber = 4;
   private int rankId_;
   public int RankId {
     get { return rankId_; }
     set {
       rankId_ = value;
     }
+  }
+
+  public const int SeasonStatisticFieldNumber = 5;
+  private static readonly pb::FieldCodec<global::Romsg.ChickenSeasonStatistic> _repeated_seasonStatistic_codec
+      = pb::FieldCodec.ForMessage(42, global::Romsg.ChickenSeasonStatistic.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic>();
+  public pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> SeasonStatistic {
+    get { return seasonStatistic_; }
+  }
+
+  public const int SkillLibraryFieldNumber = 6;
+  private static readonly pb::FieldCodec<int> _repeated_skillLibrary_codec
+      = pb::FieldCodec.ForInt32(50);
+  private readonly pbc::RepeatedField<int> skillLibrary_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> SkillLibrary {
+    get { return skillLibrary_; }
+  }
+
+  public const int SoloStatisticsTimeFieldNumber = 7;
+  private static readonly pb::FieldCodec<int> _repeated_soloStatisticsTime_codec
+      = pb::FieldCodec.ForInt32(58);
+  private readonly pbc::RepeatedField<int> soloStatisticsTime_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> SoloStatisticsTime {
+    get { return soloStatisticsTime_; }
+  }
+
+  public const int StatisticsTimeFieldNumber = 8;
+  private static readonly pb::FieldCodec<int> _repeated_statisticsTime_codec
+      = pb::FieldCodec.ForInt32(66);
+  private readonly pbc::RepeatedField<int> statisticsTime_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> StatisticsTime {
+    get { return statisticsTime_; }
+  }
+
+  public const int UpdateDataFieldNumber = 9;
+  private static readonly pb::FieldCodec<global::Romsg.ChickenUpdateData> _repeated_updateData_codec
+      = pb::FieldCodec.ForMessage(74, global::Romsg.ChickenUpdateData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.ChickenUpdateData> updateData_ = new pbc::RepeatedField<global::Romsg.ChickenUpdateData>();
+  public pbc::RepeatedField<global::Romsg.ChickenUpdateData> UpdateData {
+    get { return updateData_; }
   }
 
   public override bool Equals(object other) {
@@ -16037,15 +16485,29 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!careerLibrary_.Equals(other.careerLibrary_)) return false;
+    if(!careerRecords_.Equals(other.careerRecords_)) return false;
     if (ChickenTimes != other.ChickenTimes) return false;
     if (RankId != other.RankId) return false;
+    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
+    if(!skillLibrary_.Equals(other.skillLibrary_)) return false;
+    if(!soloStatisticsTime_.Equals(other.soloStatisticsTime_)) return false;
+    if(!statisticsTime_.Equals(other.statisticsTime_)) return false;
+    if(!updateData_.Equals(other.updateData_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= careerLibrary_.GetHashCode();
+    hash ^= careerRecords_.GetHashCode();
     if (ChickenTimes != 0) hash ^= ChickenTimes.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
+    hash ^= seasonStatistic_.GetHashCode();
+    hash ^= skillLibrary_.GetHashCode();
+    hash ^= soloStatisticsTime_.GetHashCode();
+    hash ^= statisticsTime_.GetHashCode();
+    hash ^= updateData_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -16061,14 +16523,21 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    careerLibrary_.WriteTo(ref output, _repeated_careerLibrary_codec);
+    careerRecords_.WriteTo(ref output, _repeated_careerRecords_codec);
     if (ChickenTimes != 0) {
-      output.WriteRawTag(8);
+      output.WriteRawTag(24);
       output.WriteInt32(ChickenTimes);
     }
     if (RankId != 0) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(32);
       output.WriteInt32(RankId);
     }
+    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
+    skillLibrary_.WriteTo(ref output, _repeated_skillLibrary_codec);
+    soloStatisticsTime_.WriteTo(ref output, _repeated_soloStatisticsTime_codec);
+    statisticsTime_.WriteTo(ref output, _repeated_statisticsTime_codec);
+    updateData_.WriteTo(ref output, _repeated_updateData_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -16076,12 +16545,19 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += careerLibrary_.CalculateSize(_repeated_careerLibrary_codec);
+    size += careerRecords_.CalculateSize(_repeated_careerRecords_codec);
     if (ChickenTimes != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChickenTimes);
     }
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
+    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
+    size += skillLibrary_.CalculateSize(_repeated_skillLibrary_codec);
+    size += soloStatisticsTime_.CalculateSize(_repeated_soloStatisticsTime_codec);
+    size += statisticsTime_.CalculateSize(_repeated_statisticsTime_codec);
+    size += updateData_.CalculateSize(_repeated_updateData_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -16092,12 +16568,19 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (other == null) {
       return;
     }
+    careerLibrary_.Add(other.careerLibrary_);
+    careerRecords_.Add(other.careerRecords_);
     if (other.ChickenTimes != 0) {
       ChickenTimes = other.ChickenTimes;
     }
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
+    seasonStatistic_.Add(other.seasonStatistic_);
+    skillLibrary_.Add(other.skillLibrary_);
+    soloStatisticsTime_.Add(other.soloStatisticsTime_);
+    statisticsTime_.Add(other.statisticsTime_);
+    updateData_.Add(other.updateData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -16116,12 +16599,44 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
         case 8: {
+          careerLibrary_.AddEntriesFrom(ref input, _repeated_careerLibrary_codec);
+          break;
+        }
+        case 18: {
+          careerRecords_.AddEntriesFrom(ref input, _repeated_careerRecords_codec);
+          break;
+        }
+        case 24: {
           ChickenTimes = input.ReadInt32();
           break;
         }
-        case 16: {
+        case 32: {
           RankId = input.ReadInt32();
+          break;
+        }
+        case 42: {
+          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
+          break;
+        }
+        case 50:
+        case 48: {
+          skillLibrary_.AddEntriesFrom(ref input, _repeated_skillLibrary_codec);
+          break;
+        }
+        case 58:
+        case 56: {
+          soloStatisticsTime_.AddEntriesFrom(ref input, _repeated_soloStatisticsTime_codec);
+          break;
+        }
+        case 66:
+        case 64: {
+          statisticsTime_.AddEntriesFrom(ref input, _repeated_statisticsTime_codec);
+          break;
+        }
+        case 74: {
+          updateData_.AddEntriesFrom(ref input, _repeated_updateData_codec);
           break;
         }
       }
@@ -16151,6 +16666,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
 
   public DBClimTower(DBClimTower other) : this() {
     challengeTime_ = other.challengeTime_;
+    completeTime_ = other.completeTime_;
     curDay_ = other.curDay_;
     isCanSweep_ = other.isCanSweep_;
     isNewbeeInit_ = other.isNewbeeInit_;
@@ -16158,6 +16674,8 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     layerConfID_ = other.layerConfID_;
     petIds_ = other.petIds_.Clone();
     remainDuration_ = other.remainDuration_;
+    rewardRecord_ = other.rewardRecord_.Clone();
+    serverFirstPassClaimedLayer_ = other.serverFirstPassClaimedLayer_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -16174,7 +16692,16 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int CurDayFieldNumber = 2;
+  public const int CompleteTimeFieldNumber = 2;
+  private long completeTime_;
+  public long CompleteTime {
+    get { return completeTime_; }
+    set {
+      completeTime_ = value;
+    }
+  }
+
+  public const int CurDayFieldNumber = 3;
   private long curDay_;
   public long CurDay {
     get { return curDay_; }
@@ -16183,7 +16710,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int IsCanSweepFieldNumber = 3;
+  public const int IsCanSweepFieldNumber = 4;
   private bool isCanSweep_;
   public bool IsCanSweep {
     get { return isCanSweep_; }
@@ -16192,7 +16719,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int IsNewbeeInitFieldNumber = 4;
+  public const int IsNewbeeInitFieldNumber = 5;
   private bool isNewbeeInit_;
   public bool IsNewbeeInit {
     get { return isNewbeeInit_; }
@@ -16201,7 +16728,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int LastLayerConfIDFieldNumber = 5;
+  public const int LastLayerConfIDFieldNumber = 6;
   private long lastLayerConfID_;
   public long LastLayerConfID {
     get { return lastLayerConfID_; }
@@ -16210,7 +16737,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int LayerConfIDFieldNumber = 6;
+  public const int LayerConfIDFieldNumber = 7;
   private long layerConfID_;
   public long LayerConfID {
     get { return layerConfID_; }
@@ -16219,20 +16746,37 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int PetIdsFieldNumber = 7;
+  public const int PetIdsFieldNumber = 8;
   private static readonly pb::FieldCodec<int> _repeated_petIds_codec
-      = pb::FieldCodec.ForInt32(58);
+      = pb::FieldCodec.ForInt32(66);
   private readonly pbc::RepeatedField<int> petIds_ = new pbc::RepeatedField<int>();
   public pbc::RepeatedField<int> PetIds {
     get { return petIds_; }
   }
 
-  public const int RemainDurationFieldNumber = 8;
+  public const int RemainDurationFieldNumber = 9;
   private int remainDuration_;
   public int RemainDuration {
     get { return remainDuration_; }
     set {
       remainDuration_ = value;
+    }
+  }
+
+  public const int RewardRecordFieldNumber = 10;
+  private static readonly pbc::MapField<long, bool>.Codec _map_rewardRecord_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 82);
+  private readonly pbc::MapField<long, bool> rewardRecord_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> RewardRecord {
+    get { return rewardRecord_; }
+  }
+
+  public const int ServerFirstPassClaimedLayerFieldNumber = 11;
+  private long serverFirstPassClaimedLayer_;
+  public long ServerFirstPassClaimedLayer {
+    get { return serverFirstPassClaimedLayer_; }
+    set {
+      serverFirstPassClaimedLayer_ = value;
     }
   }
 
@@ -16248,6 +16792,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
       return true;
     }
     if (ChallengeTime != other.ChallengeTime) return false;
+    if (CompleteTime != other.CompleteTime) return false;
     if (CurDay != other.CurDay) return false;
     if (IsCanSweep != other.IsCanSweep) return false;
     if (IsNewbeeInit != other.IsNewbeeInit) return false;
@@ -16255,12 +16800,15 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (LayerConfID != other.LayerConfID) return false;
     if(!petIds_.Equals(other.petIds_)) return false;
     if (RemainDuration != other.RemainDuration) return false;
+    if (!RewardRecord.Equals(other.RewardRecord)) return false;
+    if (ServerFirstPassClaimedLayer != other.ServerFirstPassClaimedLayer) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (ChallengeTime != 0L) hash ^= ChallengeTime.GetHashCode();
+    if (CompleteTime != 0L) hash ^= CompleteTime.GetHashCode();
     if (CurDay != 0L) hash ^= CurDay.GetHashCode();
     if (IsCanSweep != false) hash ^= IsCanSweep.GetHashCode();
     if (IsNewbeeInit != false) hash ^= IsNewbeeInit.GetHashCode();
@@ -16268,6 +16816,8 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (LayerConfID != 0L) hash ^= LayerConfID.GetHashCode();
     hash ^= petIds_.GetHashCode();
     if (RemainDuration != 0) hash ^= RemainDuration.GetHashCode();
+    hash ^= RewardRecord.GetHashCode();
+    if (ServerFirstPassClaimedLayer != 0L) hash ^= ServerFirstPassClaimedLayer.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -16287,30 +16837,39 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
       output.WriteRawTag(8);
       output.WriteInt64(ChallengeTime);
     }
-    if (CurDay != 0L) {
+    if (CompleteTime != 0L) {
       output.WriteRawTag(16);
+      output.WriteInt64(CompleteTime);
+    }
+    if (CurDay != 0L) {
+      output.WriteRawTag(24);
       output.WriteInt64(CurDay);
     }
     if (IsCanSweep != false) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(32);
       output.WriteBool(IsCanSweep);
     }
     if (IsNewbeeInit != false) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteBool(IsNewbeeInit);
     }
     if (LastLayerConfID != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(48);
       output.WriteInt64(LastLayerConfID);
     }
     if (LayerConfID != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(56);
       output.WriteInt64(LayerConfID);
     }
     petIds_.WriteTo(ref output, _repeated_petIds_codec);
     if (RemainDuration != 0) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(72);
       output.WriteInt32(RemainDuration);
+    }
+    rewardRecord_.WriteTo(ref output, _map_rewardRecord_codec);
+    if (ServerFirstPassClaimedLayer != 0L) {
+      output.WriteRawTag(88);
+      output.WriteInt64(ServerFirstPassClaimedLayer);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -16321,6 +16880,9 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     int size = 0;
     if (ChallengeTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ChallengeTime);
+    }
+    if (CompleteTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTime);
     }
     if (CurDay != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurDay);
@@ -16341,6 +16903,10 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (RemainDuration != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RemainDuration);
     }
+    size += rewardRecord_.CalculateSize(_map_rewardRecord_codec);
+    if (ServerFirstPassClaimedLayer != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ServerFirstPassClaimedLayer);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -16353,6 +16919,9 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
     if (other.ChallengeTime != 0L) {
       ChallengeTime = other.ChallengeTime;
+    }
+    if (other.CompleteTime != 0L) {
+      CompleteTime = other.CompleteTime;
     }
     if (other.CurDay != 0L) {
       CurDay = other.CurDay;
@@ -16372,6 +16941,10 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     petIds_.Add(other.petIds_);
     if (other.RemainDuration != 0) {
       RemainDuration = other.RemainDuration;
+    }
+    rewardRecord_.MergeFrom(other.rewardRecord_);
+    if (other.ServerFirstPassClaimedLayer != 0L) {
+      ServerFirstPassClaimedLayer = other.ServerFirstPassClaimedLayer;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -16396,32 +16969,44 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
           break;
         }
         case 16: {
-          CurDay = input.ReadInt64();
+          CompleteTime = input.ReadInt64();
           break;
         }
         case 24: {
-          IsCanSweep = input.ReadBool();
+          CurDay = input.ReadInt64();
           break;
         }
         case 32: {
-          IsNewbeeInit = input.ReadBool();
+          IsCanSweep = input.ReadBool();
           break;
         }
         case 40: {
-          LastLayerConfID = input.ReadInt64();
+          IsNewbeeInit = input.ReadBool();
           break;
         }
         case 48: {
+          LastLayerConfID = input.ReadInt64();
+          break;
+        }
+        case 56: {
           LayerConfID = input.ReadInt64();
           break;
         }
-        case 58:
-        case 56: {
+        case 66:
+        case 64: {
           petIds_.AddEntriesFrom(ref input, _repeated_petIds_codec);
           break;
         }
-        case 64: {
+        case 72: {
           RemainDuration = input.ReadInt32();
+          break;
+        }
+        case 82: {
+          rewardRecord_.AddEntriesFrom(ref input, _map_rewardRecord_codec);
+          break;
+        }
+        case 88: {
+          ServerFirstPassClaimedLayer = input.ReadInt64();
           break;
         }
       }
@@ -16450,11 +17035,90 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   public DBDailyActivityData(DBDailyActivityData other) : this() {
+    activityId_ = other.activityId_;
+    activityInfo_ = other.activityInfo_ != null ? other.activityInfo_.Clone() : null;
+    activityState_ = other.activityState_;
+    endTime_ = other.endTime_;
+    lastRefreshTime_ = other.lastRefreshTime_;
+    startTime_ = other.startTime_;
+    taskCompleteTimes_ = other.taskCompleteTimes_;
+    tasks_ = other.tasks_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBDailyActivityData Clone() {
     return new DBDailyActivityData(this);
+  }
+
+  public const int ActivityIdFieldNumber = 1;
+  private int activityId_;
+  public int ActivityId {
+    get { return activityId_; }
+    set {
+      activityId_ = value;
+    }
+  }
+
+  public const int ActivityInfoFieldNumber = 2;
+  private global::Romsg.PlayerActivityInfo activityInfo_;
+  public global::Romsg.PlayerActivityInfo ActivityInfo {
+    get { return activityInfo_; }
+    set {
+      activityInfo_ = value;
+    }
+  }
+
+  public const int ActivityStateFieldNumber = 3;
+  private global::Romsg.EDailyState activityState_ = global::Romsg.EDailyState.EdailyActivityStateNone;
+  public global::Romsg.EDailyState ActivityState {
+    get { return activityState_; }
+    set {
+      activityState_ = value;
+    }
+  }
+
+  public const int EndTimeFieldNumber = 4;
+  private long endTime_;
+  public long EndTime {
+    get { return endTime_; }
+    set {
+      endTime_ = value;
+    }
+  }
+
+  public const int LastRefreshTimeFieldNumber = 5;
+  private long lastRefreshTime_;
+  public long LastRefreshTime {
+    get { return lastRefreshTime_; }
+    set {
+      lastRefreshTime_ = value;
+    }
+  }
+
+  public const int StartTimeFieldNumber = 6;
+  private long startTime_;
+  public long StartTime {
+    get { return startTime_; }
+    set {
+      startTime_ = value;
+    }
+  }
+
+  public const int TaskCompleteTimesFieldNumber = 7;
+  private long taskCompleteTimes_;
+  public long TaskCompleteTimes {
+    get { return taskCompleteTimes_; }
+    set {
+      taskCompleteTimes_ = value;
+    }
+  }
+
+  public const int TasksFieldNumber = 8;
+  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
+      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 66);
+  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
+  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
+    get { return tasks_; }
   }
 
   public override bool Equals(object other) {
@@ -16468,11 +17132,27 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (ActivityId != other.ActivityId) return false;
+    if (!object.Equals(ActivityInfo, other.ActivityInfo)) return false;
+    if (ActivityState != other.ActivityState) return false;
+    if (EndTime != other.EndTime) return false;
+    if (LastRefreshTime != other.LastRefreshTime) return false;
+    if (StartTime != other.StartTime) return false;
+    if (TaskCompleteTimes != other.TaskCompleteTimes) return false;
+    if (!Tasks.Equals(other.Tasks)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (ActivityId != 0) hash ^= ActivityId.GetHashCode();
+    if (activityInfo_ != null) hash ^= ActivityInfo.GetHashCode();
+    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) hash ^= ActivityState.GetHashCode();
+    if (EndTime != 0L) hash ^= EndTime.GetHashCode();
+    if (LastRefreshTime != 0L) hash ^= LastRefreshTime.GetHashCode();
+    if (StartTime != 0L) hash ^= StartTime.GetHashCode();
+    if (TaskCompleteTimes != 0L) hash ^= TaskCompleteTimes.GetHashCode();
+    hash ^= Tasks.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -16488,6 +17168,35 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ActivityId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ActivityId);
+    }
+    if (activityInfo_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(ActivityInfo);
+    }
+    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
+      output.WriteRawTag(24);
+      output.WriteEnum((int) ActivityState);
+    }
+    if (EndTime != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(EndTime);
+    }
+    if (LastRefreshTime != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(LastRefreshTime);
+    }
+    if (StartTime != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(StartTime);
+    }
+    if (TaskCompleteTimes != 0L) {
+      output.WriteRawTag(56);
+      output.WriteInt64(TaskCompleteTimes);
+    }
+    tasks_.WriteTo(ref output, _map_tasks_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -16495,6 +17204,28 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
 
   public int CalculateSize() {
     int size = 0;
+    if (ActivityId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ActivityId);
+    }
+    if (activityInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ActivityInfo);
+    }
+    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ActivityState);
+    }
+    if (EndTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EndTime);
+    }
+    if (LastRefreshTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastRefreshTime);
+    }
+    if (StartTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StartTime);
+    }
+    if (TaskCompleteTimes != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TaskCompleteTimes);
+    }
+    size += tasks_.CalculateSize(_map_tasks_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -16505,6 +17236,31 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (other == null) {
       return;
     }
+    if (other.ActivityId != 0) {
+      ActivityId = other.ActivityId;
+    }
+    if (other.activityInfo_ != null) {
+      if (activityInfo_ == null) {
+        ActivityInfo = new global::Romsg.PlayerActivityInfo();
+      }
+      ActivityInfo.MergeFrom(other.ActivityInfo);
+    }
+    if (other.ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
+      ActivityState = other.ActivityState;
+    }
+    if (other.EndTime != 0L) {
+      EndTime = other.EndTime;
+    }
+    if (other.LastRefreshTime != 0L) {
+      LastRefreshTime = other.LastRefreshTime;
+    }
+    if (other.StartTime != 0L) {
+      StartTime = other.StartTime;
+    }
+    if (other.TaskCompleteTimes != 0L) {
+      TaskCompleteTimes = other.TaskCompleteTimes;
+    }
+    tasks_.MergeFrom(other.tasks_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -16523,6 +17279,41 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          ActivityId = input.ReadInt32();
+          break;
+        }
+        case 18: {
+          if (activityInfo_ == null) {
+            ActivityInfo = new global::Romsg.PlayerActivityInfo();
+          }
+          input.ReadMessage(ActivityInfo);
+          break;
+        }
+        case 24: {
+          ActivityState = (global::Romsg.EDailyState) input.ReadEnum();
+          break;
+        }
+        case 32: {
+          EndTime = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          LastRefreshTime = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          StartTime = input.ReadInt64();
+          break;
+        }
+        case 56: {
+          TaskCompleteTimes = input.ReadInt64();
+          break;
+        }
+        case 66: {
+          tasks_.AddEntriesFrom(ref input, _map_tasks_codec);
+          break;
+        }
       }
     }
   }
@@ -16668,6 +17459,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   public DBDragonIslandInfo(DBDragonIslandInfo other) : this() {
     rankAwardClaimed_ = other.rankAwardClaimed_.Clone();
     rankId_ = other.rankId_;
+    recentRecords_ = other.recentRecords_.Clone();
+    seasonStatistic_ = other.seasonStatistic_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -16692,6 +17485,22 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     }
   }
 
+  public const int RecentRecordsFieldNumber = 3;
+  private static readonly pb::FieldCodec<global::Romsg.DragonIslandHistoryRecord> _repeated_recentRecords_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.DragonIslandHistoryRecord.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> recentRecords_ = new pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord>();
+  public pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> RecentRecords {
+    get { return recentRecords_; }
+  }
+
+  public const int SeasonStatisticFieldNumber = 4;
+  private static readonly pb::FieldCodec<global::Romsg.DragonIslandSeasonStatistic> _repeated_seasonStatistic_codec
+      = pb::FieldCodec.ForMessage(34, global::Romsg.DragonIslandSeasonStatistic.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic>();
+  public pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> SeasonStatistic {
+    get { return seasonStatistic_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBDragonIslandInfo);
   }
@@ -16705,6 +17514,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     }
     if(!rankAwardClaimed_.Equals(other.rankAwardClaimed_)) return false;
     if (RankId != other.RankId) return false;
+    if(!recentRecords_.Equals(other.recentRecords_)) return false;
+    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -16712,6 +17523,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     int hash = 1;
     hash ^= rankAwardClaimed_.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
+    hash ^= recentRecords_.GetHashCode();
+    hash ^= seasonStatistic_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -16732,6 +17545,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
       output.WriteRawTag(16);
       output.WriteInt32(RankId);
     }
+    recentRecords_.WriteTo(ref output, _repeated_recentRecords_codec);
+    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -16743,6 +17558,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
+    size += recentRecords_.CalculateSize(_repeated_recentRecords_codec);
+    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -16757,6 +17574,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
+    recentRecords_.Add(other.recentRecords_);
+    seasonStatistic_.Add(other.seasonStatistic_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -16782,6 +17601,14 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
         }
         case 16: {
           RankId = input.ReadInt32();
+          break;
+        }
+        case 26: {
+          recentRecords_.AddEntriesFrom(ref input, _repeated_recentRecords_codec);
+          break;
+        }
+        case 34: {
+          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
           break;
         }
       }
@@ -17514,6 +18341,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   public DBEmojiInfo(DBEmojiInfo other) : this() {
+    dungeonEmojiInstalls_ = other.dungeonEmojiInstalls_.Clone();
     emojiExpireTime_ = other.emojiExpireTime_.Clone();
     emojiInfo_ = other.emojiInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -17523,17 +18351,25 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     return new DBEmojiInfo(this);
   }
 
-  public const int EmojiExpireTimeFieldNumber = 1;
+  public const int DungeonEmojiInstallsFieldNumber = 1;
+  private static readonly pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>.Codec _map_dungeonEmojiInstalls_codec
+      = new pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBDungeonEmojiInstall.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall> dungeonEmojiInstalls_ = new pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>();
+  public pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall> DungeonEmojiInstalls {
+    get { return dungeonEmojiInstalls_; }
+  }
+
+  public const int EmojiExpireTimeFieldNumber = 2;
   private static readonly pbc::MapField<long, long>.Codec _map_emojiExpireTime_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
   private readonly pbc::MapField<long, long> emojiExpireTime_ = new pbc::MapField<long, long>();
   public pbc::MapField<long, long> EmojiExpireTime {
     get { return emojiExpireTime_; }
   }
 
-  public const int EmojiInfoFieldNumber = 2;
+  public const int EmojiInfoFieldNumber = 3;
   private static readonly pb::FieldCodec<long> _repeated_emojiInfo_codec
-      = pb::FieldCodec.ForInt64(18);
+      = pb::FieldCodec.ForInt64(26);
   private readonly pbc::RepeatedField<long> emojiInfo_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> EmojiInfo {
     get { return emojiInfo_; }
@@ -17550,6 +18386,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!DungeonEmojiInstalls.Equals(other.DungeonEmojiInstalls)) return false;
     if (!EmojiExpireTime.Equals(other.EmojiExpireTime)) return false;
     if(!emojiInfo_.Equals(other.emojiInfo_)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -17557,6 +18394,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= DungeonEmojiInstalls.GetHashCode();
     hash ^= EmojiExpireTime.GetHashCode();
     hash ^= emojiInfo_.GetHashCode();
     if (_unknownFields != null) {
@@ -17574,6 +18412,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    dungeonEmojiInstalls_.WriteTo(ref output, _map_dungeonEmojiInstalls_codec);
     emojiExpireTime_.WriteTo(ref output, _map_emojiExpireTime_codec);
     emojiInfo_.WriteTo(ref output, _repeated_emojiInfo_codec);
     if (_unknownFields != null) {
@@ -17583,6 +18422,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += dungeonEmojiInstalls_.CalculateSize(_map_dungeonEmojiInstalls_codec);
     size += emojiExpireTime_.CalculateSize(_map_emojiExpireTime_codec);
     size += emojiInfo_.CalculateSize(_repeated_emojiInfo_codec);
     if (_unknownFields != null) {
@@ -17595,6 +18435,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     if (other == null) {
       return;
     }
+    dungeonEmojiInstalls_.MergeFrom(other.dungeonEmojiInstalls_);
     emojiExpireTime_.MergeFrom(other.emojiExpireTime_);
     emojiInfo_.Add(other.emojiInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -17616,11 +18457,15 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
+          dungeonEmojiInstalls_.AddEntriesFrom(ref input, _map_dungeonEmojiInstalls_codec);
+          break;
+        }
+        case 18: {
           emojiExpireTime_.AddEntriesFrom(ref input, _map_emojiExpireTime_codec);
           break;
         }
-        case 18:
-        case 16: {
+        case 26:
+        case 24: {
           emojiInfo_.AddEntriesFrom(ref input, _repeated_emojiInfo_codec);
           break;
         }
@@ -17650,6 +18495,8 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   public DBEmojiPlayInfo(DBEmojiPlayInfo other) : this() {
+    emojiCollections_ = other.emojiCollections_.Clone();
+    emojiUnlocks_ = other.emojiUnlocks_.Clone();
     idleEmojiID_ = other.idleEmojiID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -17658,7 +18505,23 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     return new DBEmojiPlayInfo(this);
   }
 
-  public const int IdleEmojiIDFieldNumber = 1;
+  public const int EmojiCollectionsFieldNumber = 1;
+  private static readonly pb::FieldCodec<int> _repeated_emojiCollections_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> emojiCollections_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> EmojiCollections {
+    get { return emojiCollections_; }
+  }
+
+  public const int EmojiUnlocksFieldNumber = 2;
+  private static readonly pb::FieldCodec<long> _repeated_emojiUnlocks_codec
+      = pb::FieldCodec.ForInt64(18);
+  private readonly pbc::RepeatedField<long> emojiUnlocks_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> EmojiUnlocks {
+    get { return emojiUnlocks_; }
+  }
+
+  public const int IdleEmojiIDFieldNumber = 3;
   private int idleEmojiID_;
   public int IdleEmojiID {
     get { return idleEmojiID_; }
@@ -17678,12 +18541,16 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!emojiCollections_.Equals(other.emojiCollections_)) return false;
+    if(!emojiUnlocks_.Equals(other.emojiUnlocks_)) return false;
     if (IdleEmojiID != other.IdleEmojiID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= emojiCollections_.GetHashCode();
+    hash ^= emojiUnlocks_.GetHashCode();
     if (IdleEmojiID != 0) hash ^= IdleEmojiID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -17700,8 +18567,10 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    emojiCollections_.WriteTo(ref output, _repeated_emojiCollections_codec);
+    emojiUnlocks_.WriteTo(ref output, _repeated_emojiUnlocks_codec);
     if (IdleEmojiID != 0) {
-      output.WriteRawTag(8);
+      output.WriteRawTag(24);
       output.WriteInt32(IdleEmojiID);
     }
     if (_unknownFields != null) {
@@ -17711,6 +18580,8 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += emojiCollections_.CalculateSize(_repeated_emojiCollections_codec);
+    size += emojiUnlocks_.CalculateSize(_repeated_emojiUnlocks_codec);
     if (IdleEmojiID != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(IdleEmojiID);
     }
@@ -17724,6 +18595,8 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     if (other == null) {
       return;
     }
+    emojiCollections_.Add(other.emojiCollections_);
+    emojiUnlocks_.Add(other.emojiUnlocks_);
     if (other.IdleEmojiID != 0) {
       IdleEmojiID = other.IdleEmojiID;
     }
@@ -17745,7 +18618,17 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
         case 8: {
+          emojiCollections_.AddEntriesFrom(ref input, _repeated_emojiCollections_codec);
+          break;
+        }
+        case 18:
+        case 16: {
+          emojiUnlocks_.AddEntriesFrom(ref input, _repeated_emojiUnlocks_codec);
+          break;
+        }
+        case 24: {
           IdleEmojiID = input.ReadInt32();
           break;
         }
@@ -18009,11 +18892,16 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   public DBGenre(DBGenre other) : this() {
+    codeInfo_ = other.codeInfo_ != null ? other.codeInfo_.Clone() : null;
     currentPlan_ = other.currentPlan_;
+    genre_ = other.genre_;
     genreMap_ = other.genreMap_ != null ? other.genreMap_.Clone() : null;
     inited_ = other.inited_;
+    isNewSeasonNtf_ = other.isNewSeasonNtf_;
     myRecommend_ = other.myRecommend_;
     otherRecommend_ = other.otherRecommend_;
+    responseId_ = other.responseId_;
+    seekerId_ = other.seekerId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -18021,7 +18909,16 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     return new DBGenre(this);
   }
 
-  public const int CurrentPlanFieldNumber = 1;
+  public const int CodeInfoFieldNumber = 1;
+  private global::Norviro.MailHeader codeInfo_;
+  public global::Norviro.MailHeader CodeInfo {
+    get { return codeInfo_; }
+    set {
+      codeInfo_ = value;
+    }
+  }
+
+  public const int CurrentPlanFieldNumber = 2;
   private int currentPlan_;
   public int CurrentPlan {
     get { return currentPlan_; }
@@ -18030,7 +18927,16 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int GenreMapFieldNumber = 2;
+  public const int GenreFieldNumber = 3;
+  private long genre_;
+  public long Genre {
+    get { return genre_; }
+    set {
+      genre_ = value;
+    }
+  }
+
+  public const int GenreMapFieldNumber = 4;
   private global::Romsg.GenreInfo genreMap_;
   public global::Romsg.GenreInfo GenreMap {
     get { return genreMap_; }
@@ -18039,7 +18945,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int InitedFieldNumber = 3;
+  public const int InitedFieldNumber = 5;
   private bool inited_;
   public bool Inited {
     get { return inited_; }
@@ -18048,7 +18954,16 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int MyRecommendFieldNumber = 4;
+  public const int IsNewSeasonNtfFieldNumber = 6;
+  private bool isNewSeasonNtf_;
+  public bool IsNewSeasonNtf {
+    get { return isNewSeasonNtf_; }
+    set {
+      isNewSeasonNtf_ = value;
+    }
+  }
+
+  public const int MyRecommendFieldNumber = 7;
   private long myRecommend_;
   public long MyRecommend {
     get { return myRecommend_; }
@@ -18057,12 +18972,30 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int OtherRecommendFieldNumber = 5;
+  public const int OtherRecommendFieldNumber = 8;
   private long otherRecommend_;
   public long OtherRecommend {
     get { return otherRecommend_; }
     set {
       otherRecommend_ = value;
+    }
+  }
+
+  public const int ResponseIdFieldNumber = 9;
+  private int responseId_;
+  public int ResponseId {
+    get { return responseId_; }
+    set {
+      responseId_ = value;
+    }
+  }
+
+  public const int SeekerIdFieldNumber = 10;
+  private long seekerId_;
+  public long SeekerId {
+    get { return seekerId_; }
+    set {
+      seekerId_ = value;
     }
   }
 
@@ -18077,21 +19010,31 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!object.Equals(CodeInfo, other.CodeInfo)) return false;
     if (CurrentPlan != other.CurrentPlan) return false;
+    if (Genre != other.Genre) return false;
     if (!object.Equals(GenreMap, other.GenreMap)) return false;
     if (Inited != other.Inited) return false;
+    if (IsNewSeasonNtf != other.IsNewSeasonNtf) return false;
     if (MyRecommend != other.MyRecommend) return false;
     if (OtherRecommend != other.OtherRecommend) return false;
+    if (ResponseId != other.ResponseId) return false;
+    if (SeekerId != other.SeekerId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (codeInfo_ != null) hash ^= CodeInfo.GetHashCode();
     if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
+    if (Genre != 0L) hash ^= Genre.GetHashCode();
     if (genreMap_ != null) hash ^= GenreMap.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
+    if (IsNewSeasonNtf != false) hash ^= IsNewSeasonNtf.GetHashCode();
     if (MyRecommend != 0L) hash ^= MyRecommend.GetHashCode();
     if (OtherRecommend != 0L) hash ^= OtherRecommend.GetHashCode();
+    if (ResponseId != 0) hash ^= ResponseId.GetHashCode();
+    if (SeekerId != 0L) hash ^= SeekerId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -18107,25 +19050,45 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (codeInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(CodeInfo);
+    }
     if (CurrentPlan != 0) {
-      output.WriteRawTag(8);
+      output.WriteRawTag(16);
       output.WriteInt32(CurrentPlan);
     }
+    if (Genre != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Genre);
+    }
     if (genreMap_ != null) {
-      output.WriteRawTag(18);
+      output.WriteRawTag(34);
       output.WriteMessage(GenreMap);
     }
     if (Inited != false) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(40);
       output.WriteBool(Inited);
     }
+    if (IsNewSeasonNtf != false) {
+      output.WriteRawTag(48);
+      output.WriteBool(IsNewSeasonNtf);
+    }
     if (MyRecommend != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(56);
       output.WriteInt64(MyRecommend);
     }
     if (OtherRecommend != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(64);
       output.WriteInt64(OtherRecommend);
+    }
+    if (ResponseId != 0) {
+      output.WriteRawTag(72);
+      output.WriteInt32(ResponseId);
+    }
+    if (SeekerId != 0L) {
+      output.WriteRawTag(80);
+      output.WriteInt64(SeekerId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -18134,8 +19097,14 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
 
   public int CalculateSize() {
     int size = 0;
+    if (codeInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CodeInfo);
+    }
     if (CurrentPlan != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
+    }
+    if (Genre != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Genre);
     }
     if (genreMap_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(GenreMap);
@@ -18143,11 +19112,20 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (Inited != false) {
       size += 1 + 1;
     }
+    if (IsNewSeasonNtf != false) {
+      size += 1 + 1;
+    }
     if (MyRecommend != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MyRecommend);
     }
     if (OtherRecommend != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OtherRecommend);
+    }
+    if (ResponseId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ResponseId);
+    }
+    if (SeekerId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SeekerId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -18159,8 +19137,17 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (other == null) {
       return;
     }
+    if (other.codeInfo_ != null) {
+      if (codeInfo_ == null) {
+        CodeInfo = new global::Norviro.MailHeader();
+      }
+      CodeInfo.MergeFrom(other.CodeInfo);
+    }
     if (other.CurrentPlan != 0) {
       CurrentPlan = other.CurrentPlan;
+    }
+    if (other.Genre != 0L) {
+      Genre = other.Genre;
     }
     if (other.genreMap_ != null) {
       if (genreMap_ == null) {
@@ -18171,11 +19158,20 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (other.Inited != false) {
       Inited = other.Inited;
     }
+    if (other.IsNewSeasonNtf != false) {
+      IsNewSeasonNtf = other.IsNewSeasonNtf;
+    }
     if (other.MyRecommend != 0L) {
       MyRecommend = other.MyRecommend;
     }
     if (other.OtherRecommend != 0L) {
       OtherRecommend = other.OtherRecommend;
+    }
+    if (other.ResponseId != 0) {
+      ResponseId = other.ResponseId;
+    }
+    if (other.SeekerId != 0L) {
+      SeekerId = other.SeekerId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -18195,27 +19191,50 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
+        case 10: {
+          if (codeInfo_ == null) {
+            CodeInfo = new global::Norviro.MailHeader();
+          }
+          input.ReadMessage(CodeInfo);
+          break;
+        }
+        case 16: {
           CurrentPlan = input.ReadInt32();
           break;
         }
-        case 18: {
+        case 24: {
+          Genre = input.ReadInt64();
+          break;
+        }
+        case 34: {
           if (genreMap_ == null) {
             GenreMap = new global::Romsg.GenreInfo();
           }
           input.ReadMessage(GenreMap);
           break;
         }
-        case 24: {
+        case 40: {
           Inited = input.ReadBool();
           break;
         }
-        case 32: {
+        case 48: {
+          IsNewSeasonNtf = input.ReadBool();
+          break;
+        }
+        case 56: {
           MyRecommend = input.ReadInt64();
           break;
         }
-        case 40: {
+        case 64: {
           OtherRecommend = input.ReadInt64();
+          break;
+        }
+        case 72: {
+          ResponseId = input.ReadInt32();
+          break;
+        }
+        case 80: {
+          SeekerId = input.ReadInt64();
           break;
         }
       }
@@ -18773,11 +19792,29 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   }
 
   public DBGuideInfo(DBGuideInfo other) : this() {
+    finishedGuideIds_ = other.finishedGuideIds_.Clone();
+    guideFinishRecord_ = other.guideFinishRecord_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBGuideInfo Clone() {
     return new DBGuideInfo(this);
+  }
+
+  public const int FinishedGuideIdsFieldNumber = 1;
+  private static readonly pb::FieldCodec<long> _repeated_finishedGuideIds_codec
+      = pb::FieldCodec.ForInt64(10);
+  private readonly pbc::RepeatedField<long> finishedGuideIds_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> FinishedGuideIds {
+    get { return finishedGuideIds_; }
+  }
+
+  public const int GuideFinishRecordFieldNumber = 2;
+  private static readonly pb::FieldCodec<int> _repeated_guideFinishRecord_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> guideFinishRecord_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> GuideFinishRecord {
+    get { return guideFinishRecord_; }
   }
 
   public override bool Equals(object other) {
@@ -18791,11 +19828,15 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!finishedGuideIds_.Equals(other.finishedGuideIds_)) return false;
+    if(!guideFinishRecord_.Equals(other.guideFinishRecord_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= finishedGuideIds_.GetHashCode();
+    hash ^= guideFinishRecord_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -18811,6 +19852,8 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    finishedGuideIds_.WriteTo(ref output, _repeated_finishedGuideIds_codec);
+    guideFinishRecord_.WriteTo(ref output, _repeated_guideFinishRecord_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -18818,6 +19861,8 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += finishedGuideIds_.CalculateSize(_repeated_finishedGuideIds_codec);
+    size += guideFinishRecord_.CalculateSize(_repeated_guideFinishRecord_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -18828,6 +19873,8 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
     if (other == null) {
       return;
     }
+    finishedGuideIds_.Add(other.finishedGuideIds_);
+    guideFinishRecord_.Add(other.guideFinishRecord_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -18846,6 +19893,16 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
+        case 8: {
+          finishedGuideIds_.AddEntriesFrom(ref input, _repeated_finishedGuideIds_codec);
+          break;
+        }
+        case 18:
+        case 16: {
+          guideFinishRecord_.AddEntriesFrom(ref input, _repeated_guideFinishRecord_codec);
+          break;
+        }
       }
     }
   }
@@ -19375,11 +20432,71 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   }
 
   public DBGuildCatShopSku(DBGuildCatShopSku other) : this() {
+    cfgId_ = other.cfgId_;
+    helperId_ = other.helperId_;
+    helperName_ = other.helperName_;
+    index_ = other.index_;
+    reqHelpTime_ = other.reqHelpTime_;
+    status_ = other.status_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBGuildCatShopSku Clone() {
     return new DBGuildCatShopSku(this);
+  }
+
+  public const int CfgIdFieldNumber = 1;
+  private long cfgId_;
+  public long CfgId {
+    get { return cfgId_; }
+    set {
+      cfgId_ = value;
+    }
+  }
+
+  public const int HelperIdFieldNumber = 2;
+  private long helperId_;
+  public long HelperId {
+    get { return helperId_; }
+    set {
+      helperId_ = value;
+    }
+  }
+
+  public const int HelperNameFieldNumber = 3;
+  private string helperName_ = "";
+  public string HelperName {
+    get { return helperName_; }
+    set {
+      helperName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int IndexFieldNumber = 4;
+  private long index_;
+  public long Index {
+    get { return index_; }
+    set {
+      index_ = value;
+    }
+  }
+
+  public const int ReqHelpTimeFieldNumber = 5;
+  private long reqHelpTime_;
+  public long ReqHelpTime {
+    get { return reqHelpTime_; }
+    set {
+      reqHelpTime_ = value;
+    }
+  }
+
+  public const int StatusFieldNumber = 6;
+  private global::Romsg.GuildCatShopItemStatu status_ = global::Romsg.GuildCatShopItemStatu.Snone;
+  public global::Romsg.GuildCatShopItemStatu Status {
+    get { return status_; }
+    set {
+      status_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -19393,11 +20510,23 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (CfgId != other.CfgId) return false;
+    if (HelperId != other.HelperId) return false;
+    if (HelperName != other.HelperName) return false;
+    if (Index != other.Index) return false;
+    if (ReqHelpTime != other.ReqHelpTime) return false;
+    if (Status != other.Status) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (CfgId != 0L) hash ^= CfgId.GetHashCode();
+    if (HelperId != 0L) hash ^= HelperId.GetHashCode();
+    if (HelperName.Length != 0) hash ^= HelperName.GetHashCode();
+    if (Index != 0L) hash ^= Index.GetHashCode();
+    if (ReqHelpTime != 0L) hash ^= ReqHelpTime.GetHashCode();
+    if (Status != global::Romsg.GuildCatShopItemStatu.Snone) hash ^= Status.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -19413,6 +20542,30 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CfgId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CfgId);
+    }
+    if (HelperId != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(HelperId);
+    }
+    if (HelperName.Length != 0) {
+      output.WriteRawTag(26);
+      output.WriteString(HelperName);
+    }
+    if (Index != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(Index);
+    }
+    if (ReqHelpTime != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(ReqHelpTime);
+    }
+    if (Status != global::Romsg.GuildCatShopItemStatu.Snone) {
+      output.WriteRawTag(48);
+      output.WriteEnum((int) Status);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -19420,6 +20573,24 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
 
   public int CalculateSize() {
     int size = 0;
+    if (CfgId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CfgId);
+    }
+    if (HelperId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HelperId);
+    }
+    if (HelperName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(HelperName);
+    }
+    if (Index != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Index);
+    }
+    if (ReqHelpTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ReqHelpTime);
+    }
+    if (Status != global::Romsg.GuildCatShopItemStatu.Snone) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -19429,6 +20600,24 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   public void MergeFrom(DBGuildCatShopSku other) {
     if (other == null) {
       return;
+    }
+    if (other.CfgId != 0L) {
+      CfgId = other.CfgId;
+    }
+    if (other.HelperId != 0L) {
+      HelperId = other.HelperId;
+    }
+    if (other.HelperName.Length != 0) {
+      HelperName = other.HelperName;
+    }
+    if (other.Index != 0L) {
+      Index = other.Index;
+    }
+    if (other.ReqHelpTime != 0L) {
+      ReqHelpTime = other.ReqHelpTime;
+    }
+    if (other.Status != global::Romsg.GuildCatShopItemStatu.Snone) {
+      Status = other.Status;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -19448,6 +20637,30 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          CfgId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          HelperId = input.ReadInt64();
+          break;
+        }
+        case 26: {
+          HelperName = input.ReadString();
+          break;
+        }
+        case 32: {
+          Index = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          ReqHelpTime = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          Status = (global::Romsg.GuildCatShopItemStatu) input.ReadEnum();
+          break;
+        }
       }
     }
   }
@@ -19644,6 +20857,8 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   public DBInsertCardInfo(DBInsertCardInfo other) : this() {
     cardSlotInfo_ = other.cardSlotInfo_.Clone();
+    key_ = other.key_;
+    value_ = other.value_ != null ? other.value_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -19659,6 +20874,24 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
     get { return cardSlotInfo_; }
   }
 
+  public const int KeyFieldNumber = 2;
+  private long key_;
+  public long Key {
+    get { return key_; }
+    set {
+      key_ = value;
+    }
+  }
+
+  public const int ValueFieldNumber = 3;
+  private global::Romsg.EquipCardInfo value_;
+  public global::Romsg.EquipCardInfo Value {
+    get { return value_; }
+    set {
+      value_ = value;
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBInsertCardInfo);
   }
@@ -19671,12 +20904,16 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
       return true;
     }
     if(!cardSlotInfo_.Equals(other.cardSlotInfo_)) return false;
+    if (Key != other.Key) return false;
+    if (!object.Equals(Value, other.Value)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= cardSlotInfo_.GetHashCode();
+    if (Key != 0L) hash ^= Key.GetHashCode();
+    if (value_ != null) hash ^= Value.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -19693,6 +20930,14 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cardSlotInfo_.WriteTo(ref output, _repeated_cardSlotInfo_codec);
+    if (Key != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Key);
+    }
+    if (value_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(Value);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -19701,6 +20946,12 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   public int CalculateSize() {
     int size = 0;
     size += cardSlotInfo_.CalculateSize(_repeated_cardSlotInfo_codec);
+    if (Key != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Key);
+    }
+    if (value_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Value);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -19712,6 +20963,15 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
       return;
     }
     cardSlotInfo_.Add(other.cardSlotInfo_);
+    if (other.Key != 0L) {
+      Key = other.Key;
+    }
+    if (other.value_ != null) {
+      if (value_ == null) {
+        Value = new global::Romsg.EquipCardInfo();
+      }
+      Value.MergeFrom(other.Value);
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -19733,6 +20993,17 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
         case 10:
         case 8: {
           cardSlotInfo_.AddEntriesFrom(ref input, _repeated_cardSlotInfo_codec);
+          break;
+        }
+        case 16: {
+          Key = input.ReadInt64();
+          break;
+        }
+        case 26: {
+          if (value_ == null) {
+            Value = new global::Romsg.EquipCardInfo();
+          }
+          input.ReadMessage(Value);
           break;
         }
       }
@@ -19763,6 +21034,7 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
   public DBLibraryInfo(DBLibraryInfo other) : this() {
     cards_ = other.cards_.Clone();
     monsters_ = other.monsters_.Clone();
+    overviewTheme_ = other.overviewTheme_;
     pages_ = other.pages_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -19787,9 +21059,18 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
     get { return monsters_; }
   }
 
-  public const int PagesFieldNumber = 3;
+  public const int OverviewThemeFieldNumber = 3;
+  private long overviewTheme_;
+  public long OverviewTheme {
+    get { return overviewTheme_; }
+    set {
+      overviewTheme_ = value;
+    }
+  }
+
+  public const int PagesFieldNumber = 4;
   private static readonly pbc::MapField<int, long>.Codec _map_pages_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 26);
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 34);
   private readonly pbc::MapField<int, long> pages_ = new pbc::MapField<int, long>();
   public pbc::MapField<int, long> Pages {
     get { return pages_; }
@@ -19808,6 +21089,7 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
     }
     if (!Cards.Equals(other.Cards)) return false;
     if (!Monsters.Equals(other.Monsters)) return false;
+    if (OverviewTheme != other.OverviewTheme) return false;
     if (!Pages.Equals(other.Pages)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -19816,6 +21098,7 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
     int hash = 1;
     hash ^= Cards.GetHashCode();
     hash ^= Monsters.GetHashCode();
+    if (OverviewTheme != 0L) hash ^= OverviewTheme.GetHashCode();
     hash ^= Pages.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -19834,6 +21117,10 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cards_.WriteTo(ref output, _map_cards_codec);
     monsters_.WriteTo(ref output, _map_monsters_codec);
+    if (OverviewTheme != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(OverviewTheme);
+    }
     pages_.WriteTo(ref output, _map_pages_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -19844,6 +21131,9 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
     int size = 0;
     size += cards_.CalculateSize(_map_cards_codec);
     size += monsters_.CalculateSize(_map_monsters_codec);
+    if (OverviewTheme != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(OverviewTheme);
+    }
     size += pages_.CalculateSize(_map_pages_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -19857,6 +21147,9 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
     }
     cards_.MergeFrom(other.cards_);
     monsters_.MergeFrom(other.monsters_);
+    if (other.OverviewTheme != 0L) {
+      OverviewTheme = other.OverviewTheme;
+    }
     pages_.MergeFrom(other.pages_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -19884,7 +21177,11 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
           monsters_.AddEntriesFrom(ref input, _map_monsters_codec);
           break;
         }
-        case 26: {
+        case 24: {
+          OverviewTheme = input.ReadInt64();
+          break;
+        }
+        case 34: {
           pages_.AddEntriesFrom(ref input, _map_pages_codec);
           break;
         }
@@ -20106,7 +21403,9 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
   public DBLifeJobInfoDetail(DBLifeJobInfoDetail other) : this() {
     buildInfo_ = other.buildInfo_ != null ? other.buildInfo_.Clone() : null;
     gatherInfo_ = other.gatherInfo_ != null ? other.gatherInfo_.Clone() : null;
+    jobExp_ = other.jobExp_;
     jobId_ = other.jobId_;
+    jobLevel_ = other.jobLevel_;
     titleInfo_ = other.titleInfo_ != null ? other.titleInfo_.Clone() : null;
     toolsInfo_ = other.toolsInfo_ != null ? other.toolsInfo_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -20134,7 +21433,16 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int JobIdFieldNumber = 3;
+  public const int JobExpFieldNumber = 3;
+  private long jobExp_;
+  public long JobExp {
+    get { return jobExp_; }
+    set {
+      jobExp_ = value;
+    }
+  }
+
+  public const int JobIdFieldNumber = 4;
   private long jobId_;
   public long JobId {
     get { return jobId_; }
@@ -20143,7 +21451,16 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int TitleInfoFieldNumber = 4;
+  public const int JobLevelFieldNumber = 5;
+  private long jobLevel_;
+  public long JobLevel {
+    get { return jobLevel_; }
+    set {
+      jobLevel_ = value;
+    }
+  }
+
+  public const int TitleInfoFieldNumber = 6;
   private global::Romsg.LifeJobTitleInfo titleInfo_;
   public global::Romsg.LifeJobTitleInfo TitleInfo {
     get { return titleInfo_; }
@@ -20152,7 +21469,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int ToolsInfoFieldNumber = 5;
+  public const int ToolsInfoFieldNumber = 7;
   private global::Romsg.LifeJobToolsInfo toolsInfo_;
   public global::Romsg.LifeJobToolsInfo ToolsInfo {
     get { return toolsInfo_; }
@@ -20174,7 +21491,9 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
     if (!object.Equals(BuildInfo, other.BuildInfo)) return false;
     if (!object.Equals(GatherInfo, other.GatherInfo)) return false;
+    if (JobExp != other.JobExp) return false;
     if (JobId != other.JobId) return false;
+    if (JobLevel != other.JobLevel) return false;
     if (!object.Equals(TitleInfo, other.TitleInfo)) return false;
     if (!object.Equals(ToolsInfo, other.ToolsInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -20184,7 +21503,9 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     int hash = 1;
     if (buildInfo_ != null) hash ^= BuildInfo.GetHashCode();
     if (gatherInfo_ != null) hash ^= GatherInfo.GetHashCode();
+    if (JobExp != 0L) hash ^= JobExp.GetHashCode();
     if (JobId != 0L) hash ^= JobId.GetHashCode();
+    if (JobLevel != 0L) hash ^= JobLevel.GetHashCode();
     if (titleInfo_ != null) hash ^= TitleInfo.GetHashCode();
     if (toolsInfo_ != null) hash ^= ToolsInfo.GetHashCode();
     if (_unknownFields != null) {
@@ -20210,16 +21531,24 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
       output.WriteRawTag(18);
       output.WriteMessage(GatherInfo);
     }
-    if (JobId != 0L) {
+    if (JobExp != 0L) {
       output.WriteRawTag(24);
+      output.WriteInt64(JobExp);
+    }
+    if (JobId != 0L) {
+      output.WriteRawTag(32);
       output.WriteInt64(JobId);
     }
+    if (JobLevel != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(JobLevel);
+    }
     if (titleInfo_ != null) {
-      output.WriteRawTag(34);
+      output.WriteRawTag(50);
       output.WriteMessage(TitleInfo);
     }
     if (toolsInfo_ != null) {
-      output.WriteRawTag(42);
+      output.WriteRawTag(58);
       output.WriteMessage(ToolsInfo);
     }
     if (_unknownFields != null) {
@@ -20235,8 +21564,14 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     if (gatherInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(GatherInfo);
     }
+    if (JobExp != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobExp);
+    }
     if (JobId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobId);
+    }
+    if (JobLevel != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobLevel);
     }
     if (titleInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(TitleInfo);
@@ -20266,8 +21601,14 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
       }
       GatherInfo.MergeFrom(other.GatherInfo);
     }
+    if (other.JobExp != 0L) {
+      JobExp = other.JobExp;
+    }
     if (other.JobId != 0L) {
       JobId = other.JobId;
+    }
+    if (other.JobLevel != 0L) {
+      JobLevel = other.JobLevel;
     }
     if (other.titleInfo_ != null) {
       if (titleInfo_ == null) {
@@ -20314,17 +21655,25 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
           break;
         }
         case 24: {
+          JobExp = input.ReadInt64();
+          break;
+        }
+        case 32: {
           JobId = input.ReadInt64();
           break;
         }
-        case 34: {
+        case 40: {
+          JobLevel = input.ReadInt64();
+          break;
+        }
+        case 50: {
           if (titleInfo_ == null) {
             TitleInfo = new global::Romsg.LifeJobTitleInfo();
           }
           input.ReadMessage(TitleInfo);
           break;
         }
-        case 42: {
+        case 58: {
           if (toolsInfo_ == null) {
             ToolsInfo = new global::Romsg.LifeJobToolsInfo();
           }
@@ -20691,6 +22040,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   }
 
   public DBMount(DBMount other) : this() {
+    etChantId_ = other.etChantId_;
     etChantInfo_ = other.etChantInfo_.Clone();
     mountId_ = other.mountId_;
     overdueTimeMs_ = other.overdueTimeMs_;
@@ -20703,15 +22053,24 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     return new DBMount(this);
   }
 
-  public const int EtChantInfoFieldNumber = 1;
+  public const int EtChantIdFieldNumber = 1;
+  private int etChantId_;
+  public int EtChantId {
+    get { return etChantId_; }
+    set {
+      etChantId_ = value;
+    }
+  }
+
+  public const int EtChantInfoFieldNumber = 2;
   private static readonly pbc::MapField<int, global::Romsg.MountEtchant>.Codec _map_etChantInfo_codec
-      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 10);
+      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 18);
   private readonly pbc::MapField<int, global::Romsg.MountEtchant> etChantInfo_ = new pbc::MapField<int, global::Romsg.MountEtchant>();
   public pbc::MapField<int, global::Romsg.MountEtchant> EtChantInfo {
     get { return etChantInfo_; }
   }
 
-  public const int MountIdFieldNumber = 2;
+  public const int MountIdFieldNumber = 3;
   private long mountId_;
   public long MountId {
     get { return mountId_; }
@@ -20720,7 +22079,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int OverdueTimeMsFieldNumber = 3;
+  public const int OverdueTimeMsFieldNumber = 4;
   private long overdueTimeMs_;
   public long OverdueTimeMs {
     get { return overdueTimeMs_; }
@@ -20729,7 +22088,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int TypeFieldNumber = 4;
+  public const int TypeFieldNumber = 5;
   private int type_;
   public int Type {
     get { return type_; }
@@ -20738,7 +22097,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int UniqueIdFieldNumber = 5;
+  public const int UniqueIdFieldNumber = 6;
   private int uniqueId_;
   public int UniqueId {
     get { return uniqueId_; }
@@ -20758,6 +22117,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (EtChantId != other.EtChantId) return false;
     if (!EtChantInfo.Equals(other.EtChantInfo)) return false;
     if (MountId != other.MountId) return false;
     if (OverdueTimeMs != other.OverdueTimeMs) return false;
@@ -20768,6 +22128,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
 
   public override int GetHashCode() {
     int hash = 1;
+    if (EtChantId != 0) hash ^= EtChantId.GetHashCode();
     hash ^= EtChantInfo.GetHashCode();
     if (MountId != 0L) hash ^= MountId.GetHashCode();
     if (OverdueTimeMs != 0L) hash ^= OverdueTimeMs.GetHashCode();
@@ -20788,21 +22149,25 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (EtChantId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EtChantId);
+    }
     etChantInfo_.WriteTo(ref output, _map_etChantInfo_codec);
     if (MountId != 0L) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(24);
       output.WriteInt64(MountId);
     }
     if (OverdueTimeMs != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(32);
       output.WriteInt64(OverdueTimeMs);
     }
     if (Type != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteInt32(Type);
     }
     if (UniqueId != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(48);
       output.WriteInt32(UniqueId);
     }
     if (_unknownFields != null) {
@@ -20812,6 +22177,9 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
 
   public int CalculateSize() {
     int size = 0;
+    if (EtChantId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EtChantId);
+    }
     size += etChantInfo_.CalculateSize(_map_etChantInfo_codec);
     if (MountId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountId);
@@ -20834,6 +22202,9 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   public void MergeFrom(DBMount other) {
     if (other == null) {
       return;
+    }
+    if (other.EtChantId != 0) {
+      EtChantId = other.EtChantId;
     }
     etChantInfo_.MergeFrom(other.etChantInfo_);
     if (other.MountId != 0L) {
@@ -20866,23 +22237,27 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
+        case 8: {
+          EtChantId = input.ReadInt32();
+          break;
+        }
+        case 18: {
           etChantInfo_.AddEntriesFrom(ref input, _map_etChantInfo_codec);
           break;
         }
-        case 16: {
+        case 24: {
           MountId = input.ReadInt64();
           break;
         }
-        case 24: {
+        case 32: {
           OverdueTimeMs = input.ReadInt64();
           break;
         }
-        case 32: {
+        case 40: {
           Type = input.ReadInt32();
           break;
         }
-        case 40: {
+        case 48: {
           UniqueId = input.ReadInt32();
           break;
         }
@@ -20912,6 +22287,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   public DBMountsInfo(DBMountsInfo other) : this() {
+    mountIds_ = other.mountIds_.Clone();
     mounts_ = other.mounts_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -20920,9 +22296,17 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
     return new DBMountsInfo(this);
   }
 
-  public const int MountsFieldNumber = 1;
+  public const int MountIdsFieldNumber = 1;
+  private static readonly pbc::MapField<int, global::Romsg.MountInfo>.Codec _map_mountIds_codec
+      = new pbc::MapField<int, global::Romsg.MountInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.MountInfo> mountIds_ = new pbc::MapField<int, global::Romsg.MountInfo>();
+  public pbc::MapField<int, global::Romsg.MountInfo> MountIds {
+    get { return mountIds_; }
+  }
+
+  public const int MountsFieldNumber = 2;
   private static readonly pbc::MapField<int, global::Romsg.DBMount>.Codec _map_mounts_codec
-      = new pbc::MapField<int, global::Romsg.DBMount>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBMount.Parser), 10);
+      = new pbc::MapField<int, global::Romsg.DBMount>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBMount.Parser), 18);
   private readonly pbc::MapField<int, global::Romsg.DBMount> mounts_ = new pbc::MapField<int, global::Romsg.DBMount>();
   public pbc::MapField<int, global::Romsg.DBMount> Mounts {
     get { return mounts_; }
@@ -20939,12 +22323,14 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!MountIds.Equals(other.MountIds)) return false;
     if (!Mounts.Equals(other.Mounts)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= MountIds.GetHashCode();
     hash ^= Mounts.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -20961,6 +22347,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    mountIds_.WriteTo(ref output, _map_mountIds_codec);
     mounts_.WriteTo(ref output, _map_mounts_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -20969,6 +22356,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += mountIds_.CalculateSize(_map_mountIds_codec);
     size += mounts_.CalculateSize(_map_mounts_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -20980,6 +22368,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
     if (other == null) {
       return;
     }
+    mountIds_.MergeFrom(other.mountIds_);
     mounts_.MergeFrom(other.mounts_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -21000,6 +22389,10 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
+          mountIds_.AddEntriesFrom(ref input, _map_mountIds_codec);
+          break;
+        }
+        case 18: {
           mounts_.AddEntriesFrom(ref input, _map_mounts_codec);
           break;
         }
@@ -21318,6 +22711,7 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
   public DBNewActivityInfo(DBNewActivityInfo other) : this() {
     activityInfo_ = other.activityInfo_.Clone();
     activityTypeState_ = other.activityTypeState_.Clone();
+    newActivities_ = other.newActivities_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -21326,19 +22720,28 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
   }
 
   public const int ActivityInfoFieldNumber = 1;
-  private static readonly pbc::MapField<long, global::Romsg.ActivityInfo>.Codec _map_activityInfo_codec
-      = new pbc::MapField<long, global::Romsg.ActivityInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.ActivityInfo.Parser), 10);
-  private readonly pbc::MapField<long, global::Romsg.ActivityInfo> activityInfo_ = new pbc::MapField<long, global::Romsg.ActivityInfo>();
-  public pbc::MapField<long, global::Romsg.ActivityInfo> ActivityInfo {
+  private static readonly pbc::MapField<long, global::Romsg.DBActivityData>.Codec _map_activityInfo_codec
+      = new pbc::MapField<long, global::Romsg.DBActivityData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBActivityData.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.DBActivityData> activityInfo_ = new pbc::MapField<long, global::Romsg.DBActivityData>();
+  public pbc::MapField<long, global::Romsg.DBActivityData> ActivityInfo {
     get { return activityInfo_; }
   }
 
   public const int ActivityTypeStateFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_activityTypeState_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> activityTypeState_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> ActivityTypeState {
+  private static readonly pbc::MapField<long, global::Romsg.PlayerActivityTypeState>.Codec _map_activityTypeState_codec
+      = new pbc::MapField<long, global::Romsg.PlayerActivityTypeState>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.PlayerActivityTypeState.Parser), 18);
+  private readonly pbc::MapField<long, global::Romsg.PlayerActivityTypeState> activityTypeState_ = new pbc::MapField<long, global::Romsg.PlayerActivityTypeState>();
+  public pbc::MapField<long, global::Romsg.PlayerActivityTypeState> ActivityTypeState {
     get { return activityTypeState_; }
+  }
+
+  public const int NewActivitiesFieldNumber = 3;
+  private long newActivities_;
+  public long NewActivities {
+    get { return newActivities_; }
+    set {
+      newActivities_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -21354,6 +22757,7 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
     }
     if (!ActivityInfo.Equals(other.ActivityInfo)) return false;
     if (!ActivityTypeState.Equals(other.ActivityTypeState)) return false;
+    if (NewActivities != other.NewActivities) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -21361,6 +22765,7 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
     int hash = 1;
     hash ^= ActivityInfo.GetHashCode();
     hash ^= ActivityTypeState.GetHashCode();
+    if (NewActivities != 0L) hash ^= NewActivities.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -21378,6 +22783,10 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     activityInfo_.WriteTo(ref output, _map_activityInfo_codec);
     activityTypeState_.WriteTo(ref output, _map_activityTypeState_codec);
+    if (NewActivities != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(NewActivities);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -21387,6 +22796,9 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
     int size = 0;
     size += activityInfo_.CalculateSize(_map_activityInfo_codec);
     size += activityTypeState_.CalculateSize(_map_activityTypeState_codec);
+    if (NewActivities != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(NewActivities);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -21399,6 +22811,9 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
     }
     activityInfo_.MergeFrom(other.activityInfo_);
     activityTypeState_.MergeFrom(other.activityTypeState_);
+    if (other.NewActivities != 0L) {
+      NewActivities = other.NewActivities;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -21423,6 +22838,10 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
         }
         case 18: {
           activityTypeState_.AddEntriesFrom(ref input, _map_activityTypeState_codec);
+          break;
+        }
+        case 24: {
+          NewActivities = input.ReadInt64();
           break;
         }
       }
@@ -21629,6 +23048,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
 
   public DBOnePieceInfo(DBOnePieceInfo other) : this() {
     dungeonMinPassTime_ = other.dungeonMinPassTime_.Clone();
+    npcPunishTime_ = other.npcPunishTime_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -21644,6 +23064,14 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
     get { return dungeonMinPassTime_; }
   }
 
+  public const int NpcPunishTimeFieldNumber = 2;
+  private static readonly pb::FieldCodec<int> _repeated_npcPunishTime_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> npcPunishTime_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> NpcPunishTime {
+    get { return npcPunishTime_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBOnePieceInfo);
   }
@@ -21656,12 +23084,14 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return true;
     }
     if (!DungeonMinPassTime.Equals(other.DungeonMinPassTime)) return false;
+    if(!npcPunishTime_.Equals(other.npcPunishTime_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= DungeonMinPassTime.GetHashCode();
+    hash ^= npcPunishTime_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -21678,6 +23108,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     dungeonMinPassTime_.WriteTo(ref output, _map_dungeonMinPassTime_codec);
+    npcPunishTime_.WriteTo(ref output, _repeated_npcPunishTime_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -21686,6 +23117,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   public int CalculateSize() {
     int size = 0;
     size += dungeonMinPassTime_.CalculateSize(_map_dungeonMinPassTime_codec);
+    size += npcPunishTime_.CalculateSize(_repeated_npcPunishTime_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -21697,6 +23129,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return;
     }
     dungeonMinPassTime_.MergeFrom(other.dungeonMinPassTime_);
+    npcPunishTime_.Add(other.npcPunishTime_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -21717,6 +23150,11 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
           break;
         case 10: {
           dungeonMinPassTime_.AddEntriesFrom(ref input, _map_dungeonMinPassTime_codec);
+          break;
+        }
+        case 18:
+        case 16: {
+          npcPunishTime_.AddEntriesFrom(ref input, _repeated_npcPunishTime_codec);
           break;
         }
       }
@@ -22310,13 +23748,17 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
 
   public DBPetInfo(DBPetInfo other) : this() {
     currentPlan_ = other.currentPlan_;
+    incubationCount_ = other.incubationCount_;
     incubationExp_ = other.incubationExp_;
+    incubationHistory_ = other.incubationHistory_.Clone();
     incubationLv_ = other.incubationLv_;
     incubationSlot_ = other.incubationSlot_.Clone();
     inited_ = other.inited_;
     listPet_ = other.listPet_.Clone();
     onOpenUIRoomLv_ = other.onOpenUIRoomLv_;
+    pets_ = other.pets_;
     setupPlans_ = other.setupPlans_.Clone();
+    skipAnim_ = other.skipAnim_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -22333,7 +23775,16 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int IncubationExpFieldNumber = 2;
+  public const int IncubationCountFieldNumber = 2;
+  private long incubationCount_;
+  public long IncubationCount {
+    get { return incubationCount_; }
+    set {
+      incubationCount_ = value;
+    }
+  }
+
+  public const int IncubationExpFieldNumber = 3;
   private long incubationExp_;
   public long IncubationExp {
     get { return incubationExp_; }
@@ -22342,7 +23793,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int IncubationLvFieldNumber = 3;
+  public const int IncubationHistoryFieldNumber = 4;
+  private static readonly pb::FieldCodec<long> _repeated_incubationHistory_codec
+      = pb::FieldCodec.ForInt64(34);
+  private readonly pbc::RepeatedField<long> incubationHistory_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> IncubationHistory {
+    get { return incubationHistory_; }
+  }
+
+  public const int IncubationLvFieldNumber = 5;
   private int incubationLv_;
   public int IncubationLv {
     get { return incubationLv_; }
@@ -22351,15 +23810,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int IncubationSlotFieldNumber = 4;
+  public const int IncubationSlotFieldNumber = 6;
   private static readonly pbc::MapField<long, long>.Codec _map_incubationSlot_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 34);
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 50);
   private readonly pbc::MapField<long, long> incubationSlot_ = new pbc::MapField<long, long>();
   public pbc::MapField<long, long> IncubationSlot {
     get { return incubationSlot_; }
   }
 
-  public const int InitedFieldNumber = 5;
+  public const int InitedFieldNumber = 7;
   private bool inited_;
   public bool Inited {
     get { return inited_; }
@@ -22368,15 +23827,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int ListPetFieldNumber = 6;
+  public const int ListPetFieldNumber = 8;
   private static readonly pbc::MapField<int, global::Romsg.PetData>.Codec _map_listPet_codec
-      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 50);
+      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 66);
   private readonly pbc::MapField<int, global::Romsg.PetData> listPet_ = new pbc::MapField<int, global::Romsg.PetData>();
   public pbc::MapField<int, global::Romsg.PetData> ListPet {
     get { return listPet_; }
   }
 
-  public const int OnOpenUIRoomLvFieldNumber = 7;
+  public const int OnOpenUIRoomLvFieldNumber = 9;
   private int onOpenUIRoomLv_;
   public int OnOpenUIRoomLv {
     get { return onOpenUIRoomLv_; }
@@ -22385,12 +23844,30 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int SetupPlansFieldNumber = 8;
+  public const int PetsFieldNumber = 10;
+  private long pets_;
+  public long Pets {
+    get { return pets_; }
+    set {
+      pets_ = value;
+    }
+  }
+
+  public const int SetupPlansFieldNumber = 11;
   private static readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec _map_setupPlans_codec
-      = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBPetSetUpPlan.Parser), 66);
+      = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBPetSetUpPlan.Parser), 90);
   private readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan> setupPlans_ = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>();
   public pbc::MapField<int, global::Romsg.DBPetSetUpPlan> SetupPlans {
     get { return setupPlans_; }
+  }
+
+  public const int SkipAnimFieldNumber = 12;
+  private bool skipAnim_;
+  public bool SkipAnim {
+    get { return skipAnim_; }
+    set {
+      skipAnim_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -22405,26 +23882,34 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       return true;
     }
     if (CurrentPlan != other.CurrentPlan) return false;
+    if (IncubationCount != other.IncubationCount) return false;
     if (IncubationExp != other.IncubationExp) return false;
+    if(!incubationHistory_.Equals(other.incubationHistory_)) return false;
     if (IncubationLv != other.IncubationLv) return false;
     if (!IncubationSlot.Equals(other.IncubationSlot)) return false;
     if (Inited != other.Inited) return false;
     if (!ListPet.Equals(other.ListPet)) return false;
     if (OnOpenUIRoomLv != other.OnOpenUIRoomLv) return false;
+    if (Pets != other.Pets) return false;
     if (!SetupPlans.Equals(other.SetupPlans)) return false;
+    if (SkipAnim != other.SkipAnim) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
+    if (IncubationCount != 0L) hash ^= IncubationCount.GetHashCode();
     if (IncubationExp != 0L) hash ^= IncubationExp.GetHashCode();
+    hash ^= incubationHistory_.GetHashCode();
     if (IncubationLv != 0) hash ^= IncubationLv.GetHashCode();
     hash ^= IncubationSlot.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
     hash ^= ListPet.GetHashCode();
     if (OnOpenUIRoomLv != 0) hash ^= OnOpenUIRoomLv.GetHashCode();
+    if (Pets != 0L) hash ^= Pets.GetHashCode();
     hash ^= SetupPlans.GetHashCode();
+    if (SkipAnim != false) hash ^= SkipAnim.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -22444,25 +23929,38 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       output.WriteRawTag(8);
       output.WriteInt32(CurrentPlan);
     }
-    if (IncubationExp != 0L) {
+    if (IncubationCount != 0L) {
       output.WriteRawTag(16);
+      output.WriteInt64(IncubationCount);
+    }
+    if (IncubationExp != 0L) {
+      output.WriteRawTag(24);
       output.WriteInt64(IncubationExp);
     }
+    incubationHistory_.WriteTo(ref output, _repeated_incubationHistory_codec);
     if (IncubationLv != 0) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(40);
       output.WriteInt32(IncubationLv);
     }
     incubationSlot_.WriteTo(ref output, _map_incubationSlot_codec);
     if (Inited != false) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(56);
       output.WriteBool(Inited);
     }
     listPet_.WriteTo(ref output, _map_listPet_codec);
     if (OnOpenUIRoomLv != 0) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(72);
       output.WriteInt32(OnOpenUIRoomLv);
     }
+    if (Pets != 0L) {
+      output.WriteRawTag(80);
+      output.WriteInt64(Pets);
+    }
     setupPlans_.WriteTo(ref output, _map_setupPlans_codec);
+    if (SkipAnim != false) {
+      output.WriteRawTag(96);
+      output.WriteBool(SkipAnim);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -22473,9 +23971,13 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (CurrentPlan != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
     }
+    if (IncubationCount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IncubationCount);
+    }
     if (IncubationExp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(IncubationExp);
     }
+    size += incubationHistory_.CalculateSize(_repeated_incubationHistory_codec);
     if (IncubationLv != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(IncubationLv);
     }
@@ -22487,7 +23989,13 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (OnOpenUIRoomLv != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(OnOpenUIRoomLv);
     }
+    if (Pets != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Pets);
+    }
     size += setupPlans_.CalculateSize(_map_setupPlans_codec);
+    if (SkipAnim != false) {
+      size += 1 + 1;
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -22501,9 +24009,13 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (other.CurrentPlan != 0) {
       CurrentPlan = other.CurrentPlan;
     }
+    if (other.IncubationCount != 0L) {
+      IncubationCount = other.IncubationCount;
+    }
     if (other.IncubationExp != 0L) {
       IncubationExp = other.IncubationExp;
     }
+    incubationHistory_.Add(other.incubationHistory_);
     if (other.IncubationLv != 0) {
       IncubationLv = other.IncubationLv;
     }
@@ -22515,7 +24027,13 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (other.OnOpenUIRoomLv != 0) {
       OnOpenUIRoomLv = other.OnOpenUIRoomLv;
     }
+    if (other.Pets != 0L) {
+      Pets = other.Pets;
+    }
     setupPlans_.MergeFrom(other.setupPlans_);
+    if (other.SkipAnim != false) {
+      SkipAnim = other.SkipAnim;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -22539,31 +24057,48 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
           break;
         }
         case 16: {
-          IncubationExp = input.ReadInt64();
+          IncubationCount = input.ReadInt64();
           break;
         }
         case 24: {
-          IncubationLv = input.ReadInt32();
+          IncubationExp = input.ReadInt64();
           break;
         }
-        case 34: {
-          incubationSlot_.AddEntriesFrom(ref input, _map_incubationSlot_codec);
+        case 34:
+        case 32: {
+          incubationHistory_.AddEntriesFrom(ref input, _repeated_incubationHistory_codec);
           break;
         }
         case 40: {
-          Inited = input.ReadBool();
+          IncubationLv = input.ReadInt32();
           break;
         }
         case 50: {
-          listPet_.AddEntriesFrom(ref input, _map_listPet_codec);
+          incubationSlot_.AddEntriesFrom(ref input, _map_incubationSlot_codec);
           break;
         }
         case 56: {
-          OnOpenUIRoomLv = input.ReadInt32();
+          Inited = input.ReadBool();
           break;
         }
         case 66: {
+          listPet_.AddEntriesFrom(ref input, _map_listPet_codec);
+          break;
+        }
+        case 72: {
+          OnOpenUIRoomLv = input.ReadInt32();
+          break;
+        }
+        case 80: {
+          Pets = input.ReadInt64();
+          break;
+        }
+        case 90: {
           setupPlans_.AddEntriesFrom(ref input, _map_setupPlans_codec);
+          break;
+        }
+        case 96: {
+          SkipAnim = input.ReadBool();
           break;
         }
       }
@@ -22953,6 +24488,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     guildLeaderName_ = other.guildLeaderName_;
     guildName_ = other.guildName_;
     historyContribute_ = other.historyContribute_;
+    honorOfficial_ = other.honorOfficial_;
     isCatShopAllSubmit_ = other.isCatShopAllSubmit_;
     lastGuildId_ = other.lastGuildId_;
     multiApplicationTime_ = other.multiApplicationTime_;
@@ -23056,7 +24592,16 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int IsCatShopAllSubmitFieldNumber = 11;
+  public const int HonorOfficialFieldNumber = 11;
+  private long honorOfficial_;
+  public long HonorOfficial {
+    get { return honorOfficial_; }
+    set {
+      honorOfficial_ = value;
+    }
+  }
+
+  public const int IsCatShopAllSubmitFieldNumber = 12;
   private bool isCatShopAllSubmit_;
   public bool IsCatShopAllSubmit {
     get { return isCatShopAllSubmit_; }
@@ -23065,7 +24610,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int LastGuildIdFieldNumber = 12;
+  public const int LastGuildIdFieldNumber = 13;
   private long lastGuildId_;
   public long LastGuildId {
     get { return lastGuildId_; }
@@ -23074,7 +24619,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int MultiApplicationTimeFieldNumber = 13;
+  public const int MultiApplicationTimeFieldNumber = 14;
   private long multiApplicationTime_;
   public long MultiApplicationTime {
     get { return multiApplicationTime_; }
@@ -23083,7 +24628,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int OfficialFieldNumber = 14;
+  public const int OfficialFieldNumber = 15;
   private long official_;
   public long Official {
     get { return official_; }
@@ -23092,7 +24637,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int PunishTimeFieldNumber = 15;
+  public const int PunishTimeFieldNumber = 16;
   private long punishTime_;
   public long PunishTime {
     get { return punishTime_; }
@@ -23101,7 +24646,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int RightFieldNumber = 16;
+  public const int RightFieldNumber = 17;
   private global::Romsg.GuildOfficalRight right_;
   public global::Romsg.GuildOfficalRight Right {
     get { return right_; }
@@ -23110,7 +24655,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int StatusFieldNumber = 17;
+  public const int StatusFieldNumber = 18;
   private int status_;
   public int Status {
     get { return status_; }
@@ -23140,6 +24685,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (GuildLeaderName != other.GuildLeaderName) return false;
     if (GuildName != other.GuildName) return false;
     if (HistoryContribute != other.HistoryContribute) return false;
+    if (HonorOfficial != other.HonorOfficial) return false;
     if (IsCatShopAllSubmit != other.IsCatShopAllSubmit) return false;
     if (LastGuildId != other.LastGuildId) return false;
     if (MultiApplicationTime != other.MultiApplicationTime) return false;
@@ -23162,6 +24708,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (GuildLeaderName.Length != 0) hash ^= GuildLeaderName.GetHashCode();
     if (GuildName.Length != 0) hash ^= GuildName.GetHashCode();
     if (HistoryContribute != 0L) hash ^= HistoryContribute.GetHashCode();
+    if (HonorOfficial != 0L) hash ^= HonorOfficial.GetHashCode();
     if (IsCatShopAllSubmit != false) hash ^= IsCatShopAllSubmit.GetHashCode();
     if (LastGuildId != 0L) hash ^= LastGuildId.GetHashCode();
     if (MultiApplicationTime != 0L) hash ^= MultiApplicationTime.GetHashCode();
@@ -23221,32 +24768,36 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
       output.WriteRawTag(80);
       output.WriteInt64(HistoryContribute);
     }
-    if (IsCatShopAllSubmit != false) {
+    if (HonorOfficial != 0L) {
       output.WriteRawTag(88);
+      output.WriteInt64(HonorOfficial);
+    }
+    if (IsCatShopAllSubmit != false) {
+      output.WriteRawTag(96);
       output.WriteBool(IsCatShopAllSubmit);
     }
     if (LastGuildId != 0L) {
-      output.WriteRawTag(96);
+      output.WriteRawTag(104);
       output.WriteInt64(LastGuildId);
     }
     if (MultiApplicationTime != 0L) {
-      output.WriteRawTag(104);
+      output.WriteRawTag(112);
       output.WriteInt64(MultiApplicationTime);
     }
     if (Official != 0L) {
-      output.WriteRawTag(112);
+      output.WriteRawTag(120);
       output.WriteInt64(Official);
     }
     if (PunishTime != 0L) {
-      output.WriteRawTag(120);
+      output.WriteRawTag(128, 1);
       output.WriteInt64(PunishTime);
     }
     if (right_ != null) {
-      output.WriteRawTag(130, 1);
+      output.WriteRawTag(138, 1);
       output.WriteMessage(Right);
     }
     if (Status != 0) {
-      output.WriteRawTag(136, 1);
+      output.WriteRawTag(144, 1);
       output.WriteInt32(Status);
     }
     if (_unknownFields != null) {
@@ -23284,6 +24835,9 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (HistoryContribute != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(HistoryContribute);
     }
+    if (HonorOfficial != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HonorOfficial);
+    }
     if (IsCatShopAllSubmit != false) {
       size += 1 + 1;
     }
@@ -23297,7 +24851,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Official);
     }
     if (PunishTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PunishTime);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(PunishTime);
     }
     if (right_ != null) {
       size += 2 + pb::CodedOutputStream.ComputeMessageSize(Right);
@@ -23348,6 +24902,9 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
     if (other.HistoryContribute != 0L) {
       HistoryContribute = other.HistoryContribute;
+    }
+    if (other.HonorOfficial != 0L) {
+      HonorOfficial = other.HonorOfficial;
     }
     if (other.IsCatShopAllSubmit != false) {
       IsCatShopAllSubmit = other.IsCatShopAllSubmit;
@@ -23439,33 +24996,37 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
           break;
         }
         case 88: {
-          IsCatShopAllSubmit = input.ReadBool();
+          HonorOfficial = input.ReadInt64();
           break;
         }
         case 96: {
-          LastGuildId = input.ReadInt64();
+          IsCatShopAllSubmit = input.ReadBool();
           break;
         }
         case 104: {
-          MultiApplicationTime = input.ReadInt64();
+          LastGuildId = input.ReadInt64();
           break;
         }
         case 112: {
-          Official = input.ReadInt64();
+          MultiApplicationTime = input.ReadInt64();
           break;
         }
         case 120: {
+          Official = input.ReadInt64();
+          break;
+        }
+        case 128: {
           PunishTime = input.ReadInt64();
           break;
         }
-        case 130: {
+        case 138: {
           if (right_ == null) {
             Right = new global::Romsg.GuildOfficalRight();
           }
           input.ReadMessage(Right);
           break;
         }
-        case 136: {
+        case 144: {
           Status = input.ReadInt32();
           break;
         }
@@ -24122,11 +25683,57 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   public DBSeasonPage(DBSeasonPage other) : this() {
+    historyFunctionScoreData_ = other.historyFunctionScoreData_.Clone();
+    historySnapshot_ = other.historySnapshot_ != null ? other.historySnapshot_.Clone() : null;
+    honorBadgeData_ = other.honorBadgeData_.Clone();
+    mailRewardReceiveInfo_ = other.mailRewardReceiveInfo_.Clone();
+    rankRewardReceiveInfo_ = other.rankRewardReceiveInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBSeasonPage Clone() {
     return new DBSeasonPage(this);
+  }
+
+  public const int HistoryFunctionScoreDataFieldNumber = 1;
+  private static readonly pb::FieldCodec<global::Romsg.SeasonPageHistoryFunctionScoreData> _repeated_historyFunctionScoreData_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.SeasonPageHistoryFunctionScoreData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> historyFunctionScoreData_ = new pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData>();
+  public pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> HistoryFunctionScoreData {
+    get { return historyFunctionScoreData_; }
+  }
+
+  public const int HistorySnapshotFieldNumber = 2;
+  private global::Romsg.SeasonPageHistoryFunctionScoreData historySnapshot_;
+  public global::Romsg.SeasonPageHistoryFunctionScoreData HistorySnapshot {
+    get { return historySnapshot_; }
+    set {
+      historySnapshot_ = value;
+    }
+  }
+
+  public const int HonorBadgeDataFieldNumber = 3;
+  private static readonly pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>.Codec _map_honorBadgeData_codec
+      = new pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.SeasonPageHonorBadgeData.Parser), 26);
+  private readonly pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData> honorBadgeData_ = new pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>();
+  public pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData> HonorBadgeData {
+    get { return honorBadgeData_; }
+  }
+
+  public const int MailRewardReceiveInfoFieldNumber = 4;
+  private static readonly pb::FieldCodec<long> _repeated_mailRewardReceiveInfo_codec
+      = pb::FieldCodec.ForInt64(34);
+  private readonly pbc::RepeatedField<long> mailRewardReceiveInfo_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> MailRewardReceiveInfo {
+    get { return mailRewardReceiveInfo_; }
+  }
+
+  public const int RankRewardReceiveInfoFieldNumber = 5;
+  private static readonly pbc::MapField<int, long>.Codec _map_rankRewardReceiveInfo_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 42);
+  private readonly pbc::MapField<int, long> rankRewardReceiveInfo_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> RankRewardReceiveInfo {
+    get { return rankRewardReceiveInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -24140,11 +25747,21 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!historyFunctionScoreData_.Equals(other.historyFunctionScoreData_)) return false;
+    if (!object.Equals(HistorySnapshot, other.HistorySnapshot)) return false;
+    if (!HonorBadgeData.Equals(other.HonorBadgeData)) return false;
+    if(!mailRewardReceiveInfo_.Equals(other.mailRewardReceiveInfo_)) return false;
+    if (!RankRewardReceiveInfo.Equals(other.RankRewardReceiveInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= historyFunctionScoreData_.GetHashCode();
+    if (historySnapshot_ != null) hash ^= HistorySnapshot.GetHashCode();
+    hash ^= HonorBadgeData.GetHashCode();
+    hash ^= mailRewardReceiveInfo_.GetHashCode();
+    hash ^= RankRewardReceiveInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -24160,6 +25777,14 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    historyFunctionScoreData_.WriteTo(ref output, _repeated_historyFunctionScoreData_codec);
+    if (historySnapshot_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(HistorySnapshot);
+    }
+    honorBadgeData_.WriteTo(ref output, _map_honorBadgeData_codec);
+    mailRewardReceiveInfo_.WriteTo(ref output, _repeated_mailRewardReceiveInfo_codec);
+    rankRewardReceiveInfo_.WriteTo(ref output, _map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -24167,6 +25792,13 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
 
   public int CalculateSize() {
     int size = 0;
+    size += historyFunctionScoreData_.CalculateSize(_repeated_historyFunctionScoreData_codec);
+    if (historySnapshot_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(HistorySnapshot);
+    }
+    size += honorBadgeData_.CalculateSize(_map_honorBadgeData_codec);
+    size += mailRewardReceiveInfo_.CalculateSize(_repeated_mailRewardReceiveInfo_codec);
+    size += rankRewardReceiveInfo_.CalculateSize(_map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -24177,6 +25809,16 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (other == null) {
       return;
     }
+    historyFunctionScoreData_.Add(other.historyFunctionScoreData_);
+    if (other.historySnapshot_ != null) {
+      if (historySnapshot_ == null) {
+        HistorySnapshot = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+      }
+      HistorySnapshot.MergeFrom(other.HistorySnapshot);
+    }
+    honorBadgeData_.MergeFrom(other.honorBadgeData_);
+    mailRewardReceiveInfo_.Add(other.mailRewardReceiveInfo_);
+    rankRewardReceiveInfo_.MergeFrom(other.rankRewardReceiveInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -24195,6 +25837,30 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          historyFunctionScoreData_.AddEntriesFrom(ref input, _repeated_historyFunctionScoreData_codec);
+          break;
+        }
+        case 18: {
+          if (historySnapshot_ == null) {
+            HistorySnapshot = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+          }
+          input.ReadMessage(HistorySnapshot);
+          break;
+        }
+        case 26: {
+          honorBadgeData_.AddEntriesFrom(ref input, _map_honorBadgeData_codec);
+          break;
+        }
+        case 34:
+        case 32: {
+          mailRewardReceiveInfo_.AddEntriesFrom(ref input, _repeated_mailRewardReceiveInfo_codec);
+          break;
+        }
+        case 42: {
+          rankRewardReceiveInfo_.AddEntriesFrom(ref input, _map_rankRewardReceiveInfo_codec);
+          break;
+        }
       }
     }
   }
@@ -25798,6 +27464,8 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
   public DBStallsInfo(DBStallsInfo other) : this() {
     curTax_ = other.curTax_ != null ? other.curTax_.Clone() : null;
     needNotify_ = other.needNotify_;
+    stallEndTs_ = other.stallEndTs_;
+    stallsSceneID_ = other.stallsSceneID_;
     weekMoney_ = other.weekMoney_ != null ? other.weekMoney_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -25824,7 +27492,25 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
   }
 
-  public const int WeekMoneyFieldNumber = 3;
+  public const int StallEndTsFieldNumber = 3;
+  private long stallEndTs_;
+  public long StallEndTs {
+    get { return stallEndTs_; }
+    set {
+      stallEndTs_ = value;
+    }
+  }
+
+  public const int StallsSceneIDFieldNumber = 4;
+  private int stallsSceneID_;
+  public int StallsSceneID {
+    get { return stallsSceneID_; }
+    set {
+      stallsSceneID_ = value;
+    }
+  }
+
+  public const int WeekMoneyFieldNumber = 5;
   private global::Romsg.LongLongPair weekMoney_;
   public global::Romsg.LongLongPair WeekMoney {
     get { return weekMoney_; }
@@ -25846,6 +27532,8 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (!object.Equals(CurTax, other.CurTax)) return false;
     if (NeedNotify != other.NeedNotify) return false;
+    if (StallEndTs != other.StallEndTs) return false;
+    if (StallsSceneID != other.StallsSceneID) return false;
     if (!object.Equals(WeekMoney, other.WeekMoney)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -25854,6 +27542,8 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     int hash = 1;
     if (curTax_ != null) hash ^= CurTax.GetHashCode();
     if (NeedNotify != false) hash ^= NeedNotify.GetHashCode();
+    if (StallEndTs != 0L) hash ^= StallEndTs.GetHashCode();
+    if (StallsSceneID != 0) hash ^= StallsSceneID.GetHashCode();
     if (weekMoney_ != null) hash ^= WeekMoney.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -25878,8 +27568,16 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
       output.WriteRawTag(16);
       output.WriteBool(NeedNotify);
     }
+    if (StallEndTs != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(StallEndTs);
+    }
+    if (StallsSceneID != 0) {
+      output.WriteRawTag(32);
+      output.WriteInt32(StallsSceneID);
+    }
     if (weekMoney_ != null) {
-      output.WriteRawTag(26);
+      output.WriteRawTag(42);
       output.WriteMessage(WeekMoney);
     }
     if (_unknownFields != null) {
@@ -25894,6 +27592,12 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (NeedNotify != false) {
       size += 1 + 1;
+    }
+    if (StallEndTs != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StallEndTs);
+    }
+    if (StallsSceneID != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(StallsSceneID);
     }
     if (weekMoney_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(WeekMoney);
@@ -25916,6 +27620,12 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (other.NeedNotify != false) {
       NeedNotify = other.NeedNotify;
+    }
+    if (other.StallEndTs != 0L) {
+      StallEndTs = other.StallEndTs;
+    }
+    if (other.StallsSceneID != 0) {
+      StallsSceneID = other.StallsSceneID;
     }
     if (other.weekMoney_ != null) {
       if (weekMoney_ == null) {
@@ -25952,7 +27662,15 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
           NeedNotify = input.ReadBool();
           break;
         }
-        case 26: {
+        case 24: {
+          StallEndTs = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          StallsSceneID = input.ReadInt32();
+          break;
+        }
+        case 42: {
           if (weekMoney_ == null) {
             WeekMoney = new global::Romsg.LongLongPair();
           }
@@ -26398,6 +28116,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   public DBTaskInfo(DBTaskInfo other) : this() {
     completeTaskNum_ = other.completeTaskNum_;
     infos_ = other.infos_.Clone();
+    selectBranch_ = other.selectBranch_.Clone();
+    waitSelectBranch_ = other.waitSelectBranch_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -26415,11 +28135,27 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   }
 
   public const int InfosFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_infos_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> infos_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> Infos {
+  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_infos_codec
+      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 18);
+  private readonly pbc::MapField<long, global::Romsg.TaskInfo> infos_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
+  public pbc::MapField<long, global::Romsg.TaskInfo> Infos {
     get { return infos_; }
+  }
+
+  public const int SelectBranchFieldNumber = 3;
+  private static readonly pbc::MapField<long, long>.Codec _map_selectBranch_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
+  private readonly pbc::MapField<long, long> selectBranch_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> SelectBranch {
+    get { return selectBranch_; }
+  }
+
+  public const int WaitSelectBranchFieldNumber = 4;
+  private static readonly pb::FieldCodec<long> _repeated_waitSelectBranch_codec
+      = pb::FieldCodec.ForInt64(34);
+  private readonly pbc::RepeatedField<long> waitSelectBranch_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> WaitSelectBranch {
+    get { return waitSelectBranch_; }
   }
 
   public override bool Equals(object other) {
@@ -26435,6 +28171,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     }
     if (CompleteTaskNum != other.CompleteTaskNum) return false;
     if (!Infos.Equals(other.Infos)) return false;
+    if (!SelectBranch.Equals(other.SelectBranch)) return false;
+    if(!waitSelectBranch_.Equals(other.waitSelectBranch_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -26442,6 +28180,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     int hash = 1;
     if (CompleteTaskNum != 0L) hash ^= CompleteTaskNum.GetHashCode();
     hash ^= Infos.GetHashCode();
+    hash ^= SelectBranch.GetHashCode();
+    hash ^= waitSelectBranch_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -26462,6 +28202,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       output.WriteInt64(CompleteTaskNum);
     }
     infos_.WriteTo(ref output, _map_infos_codec);
+    selectBranch_.WriteTo(ref output, _map_selectBranch_codec);
+    waitSelectBranch_.WriteTo(ref output, _repeated_waitSelectBranch_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -26473,6 +28215,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTaskNum);
     }
     size += infos_.CalculateSize(_map_infos_codec);
+    size += selectBranch_.CalculateSize(_map_selectBranch_codec);
+    size += waitSelectBranch_.CalculateSize(_repeated_waitSelectBranch_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -26487,6 +28231,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       CompleteTaskNum = other.CompleteTaskNum;
     }
     infos_.MergeFrom(other.infos_);
+    selectBranch_.MergeFrom(other.selectBranch_);
+    waitSelectBranch_.Add(other.waitSelectBranch_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -26511,6 +28257,15 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
         }
         case 18: {
           infos_.AddEntriesFrom(ref input, _map_infos_codec);
+          break;
+        }
+        case 26: {
+          selectBranch_.AddEntriesFrom(ref input, _map_selectBranch_codec);
+          break;
+        }
+        case 34:
+        case 32: {
+          waitSelectBranch_.AddEntriesFrom(ref input, _repeated_waitSelectBranch_codec);
           break;
         }
       }
@@ -26664,11 +28419,30 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   }
 
   public DBTrainingGroundInfo(DBTrainingGroundInfo other) : this() {
+    claimedAwardIds_ = other.claimedAwardIds_.Clone();
+    maxDps_ = other.maxDps_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBTrainingGroundInfo Clone() {
     return new DBTrainingGroundInfo(this);
+  }
+
+  public const int ClaimedAwardIdsFieldNumber = 1;
+  private static readonly pb::FieldCodec<long> _repeated_claimedAwardIds_codec
+      = pb::FieldCodec.ForInt64(10);
+  private readonly pbc::RepeatedField<long> claimedAwardIds_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> ClaimedAwardIds {
+    get { return claimedAwardIds_; }
+  }
+
+  public const int MaxDpsFieldNumber = 2;
+  private int maxDps_;
+  public int MaxDps {
+    get { return maxDps_; }
+    set {
+      maxDps_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -26682,11 +28456,15 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!claimedAwardIds_.Equals(other.claimedAwardIds_)) return false;
+    if (MaxDps != other.MaxDps) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= claimedAwardIds_.GetHashCode();
+    if (MaxDps != 0) hash ^= MaxDps.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -26702,6 +28480,11 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    claimedAwardIds_.WriteTo(ref output, _repeated_claimedAwardIds_codec);
+    if (MaxDps != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(MaxDps);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -26709,6 +28492,10 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
 
   public int CalculateSize() {
     int size = 0;
+    size += claimedAwardIds_.CalculateSize(_repeated_claimedAwardIds_codec);
+    if (MaxDps != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MaxDps);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -26718,6 +28505,10 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public void MergeFrom(DBTrainingGroundInfo other) {
     if (other == null) {
       return;
+    }
+    claimedAwardIds_.Add(other.claimedAwardIds_);
+    if (other.MaxDps != 0) {
+      MaxDps = other.MaxDps;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -26737,6 +28528,15 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
+        case 8: {
+          claimedAwardIds_.AddEntriesFrom(ref input, _repeated_claimedAwardIds_codec);
+          break;
+        }
+        case 16: {
+          MaxDps = input.ReadInt32();
+          break;
+        }
       }
     }
   }
@@ -26972,6 +28772,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     curUseAppearances_ = other.curUseAppearances_.Clone();
     isInit_ = other.isInit_;
     likeAppearance_ = other.likeAppearance_.Clone();
+    wardrobe_ = other.wardrobe_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -27028,6 +28829,15 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     get { return likeAppearance_; }
   }
 
+  public const int WardrobeFieldNumber = 7;
+  private long wardrobe_;
+  public long Wardrobe {
+    get { return wardrobe_; }
+    set {
+      wardrobe_ = value;
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBWardRobeInfo);
   }
@@ -27045,6 +28855,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     if (!CurUseAppearances.Equals(other.CurUseAppearances)) return false;
     if (IsInit != other.IsInit) return false;
     if(!likeAppearance_.Equals(other.likeAppearance_)) return false;
+    if (Wardrobe != other.Wardrobe) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -27056,6 +28867,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     hash ^= CurUseAppearances.GetHashCode();
     if (IsInit != false) hash ^= IsInit.GetHashCode();
     hash ^= likeAppearance_.GetHashCode();
+    if (Wardrobe != 0L) hash ^= Wardrobe.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -27080,6 +28892,10 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
       output.WriteBool(IsInit);
     }
     likeAppearance_.WriteTo(ref output, _repeated_likeAppearance_codec);
+    if (Wardrobe != 0L) {
+      output.WriteRawTag(56);
+      output.WriteInt64(Wardrobe);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -27095,6 +28911,9 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
       size += 1 + 1;
     }
     size += likeAppearance_.CalculateSize(_repeated_likeAppearance_codec);
+    if (Wardrobe != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Wardrobe);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -27113,6 +28932,9 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
       IsInit = other.IsInit;
     }
     likeAppearance_.Add(other.likeAppearance_);
+    if (other.Wardrobe != 0L) {
+      Wardrobe = other.Wardrobe;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -27155,6 +28977,10 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
         case 50:
         case 48: {
           likeAppearance_.AddEntriesFrom(ref input, _repeated_likeAppearance_codec);
+          break;
+        }
+        case 56: {
+          Wardrobe = input.ReadInt64();
           break;
         }
       }
@@ -35804,6 +37630,9 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
 
   public FirstHeartTaskCfgData(FirstHeartTaskCfgData other) : this() {
     cfgData_ = other.cfgData_.Clone();
+    getRewards_ = other.getRewards_.Clone();
+    scores_ = other.scores_;
+    tasks_ = other.tasks_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -35819,6 +37648,31 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
     get { return cfgData_; }
   }
 
+  public const int GetRewardsFieldNumber = 2;
+  private static readonly pbc::MapField<long, long>.Codec _map_getRewards_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
+  private readonly pbc::MapField<long, long> getRewards_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> GetRewards {
+    get { return getRewards_; }
+  }
+
+  public const int ScoresFieldNumber = 3;
+  private long scores_;
+  public long Scores {
+    get { return scores_; }
+    set {
+      scores_ = value;
+    }
+  }
+
+  public const int TasksFieldNumber = 4;
+  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
+      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 34);
+  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
+  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
+    get { return tasks_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as FirstHeartTaskCfgData);
   }
@@ -35831,12 +37685,18 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       return true;
     }
     if (!CfgData.Equals(other.CfgData)) return false;
+    if (!GetRewards.Equals(other.GetRewards)) return false;
+    if (Scores != other.Scores) return false;
+    if (!Tasks.Equals(other.Tasks)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= CfgData.GetHashCode();
+    hash ^= GetRewards.GetHashCode();
+    if (Scores != 0L) hash ^= Scores.GetHashCode();
+    hash ^= Tasks.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -35853,6 +37713,12 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cfgData_.WriteTo(ref output, _map_cfgData_codec);
+    getRewards_.WriteTo(ref output, _map_getRewards_codec);
+    if (Scores != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Scores);
+    }
+    tasks_.WriteTo(ref output, _map_tasks_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -35861,6 +37727,11 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
   public int CalculateSize() {
     int size = 0;
     size += cfgData_.CalculateSize(_map_cfgData_codec);
+    size += getRewards_.CalculateSize(_map_getRewards_codec);
+    if (Scores != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Scores);
+    }
+    size += tasks_.CalculateSize(_map_tasks_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -35872,6 +37743,11 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       return;
     }
     cfgData_.MergeFrom(other.cfgData_);
+    getRewards_.MergeFrom(other.getRewards_);
+    if (other.Scores != 0L) {
+      Scores = other.Scores;
+    }
+    tasks_.MergeFrom(other.tasks_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -35892,6 +37768,18 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
           break;
         case 10: {
           cfgData_.AddEntriesFrom(ref input, _map_cfgData_codec);
+          break;
+        }
+        case 18: {
+          getRewards_.AddEntriesFrom(ref input, _map_getRewards_codec);
+          break;
+        }
+        case 24: {
+          Scores = input.ReadInt64();
+          break;
+        }
+        case 34: {
+          tasks_.AddEntriesFrom(ref input, _map_tasks_codec);
           break;
         }
       }
@@ -37243,21 +39131,25 @@ public sealed partial class GameData : pb::IMessage<GameData>
 
   public GameData(GameData other) : this() {
     aggregateNpcGrowth_ = other.aggregateNpcGrowth_;
+    bool_ = other.bool_;
     clearNpcGrowth_ = other.clearNpcGrowth_;
     command_ = other.command_;
     defaults_ = other.defaults_;
     derived_ = other.derived_;
     extData_ = other.extData_;
     findItems_ = other.findItems_;
+    float_ = other.float_;
     int_ = other.int_;
     itemName_ = other.itemName_;
     jobAttributes_ = other.jobAttributes_;
     mapName_ = other.mapName_;
     maps_ = other.maps_.Clone();
     number_ = other.number_;
+    pairs_ = other.pairs_;
     row_ = other.row_;
     skillTemplate_ = other.skillTemplate_;
     skillTemplateTable_ = other.skillTemplateTable_;
+    string_ = other.string_;
     table_ = other.table_;
     tableHasRow_ = other.tableHasRow_;
     text_ = other.text_;
@@ -37278,7 +39170,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ClearNpcGrowthFieldNumber = 2;
+  public const int BoolFieldNumber = 2;
+  private long bool_;
+  public long Bool {
+    get { return bool_; }
+    set {
+      bool_ = value;
+    }
+  }
+
+  public const int ClearNpcGrowthFieldNumber = 3;
   private long clearNpcGrowth_;
   public long ClearNpcGrowth {
     get { return clearNpcGrowth_; }
@@ -37287,7 +39188,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int CommandFieldNumber = 3;
+  public const int CommandFieldNumber = 4;
   private long command_;
   public long Command {
     get { return command_; }
@@ -37296,7 +39197,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int DefaultsFieldNumber = 4;
+  public const int DefaultsFieldNumber = 5;
   private long defaults_;
   public long Defaults {
     get { return defaults_; }
@@ -37305,7 +39206,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int DerivedFieldNumber = 5;
+  public const int DerivedFieldNumber = 6;
   private long derived_;
   public long Derived {
     get { return derived_; }
@@ -37314,7 +39215,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ExtDataFieldNumber = 6;
+  public const int ExtDataFieldNumber = 7;
   private long extData_;
   public long ExtData {
     get { return extData_; }
@@ -37323,7 +39224,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int FindItemsFieldNumber = 7;
+  public const int FindItemsFieldNumber = 8;
   private long findItems_;
   public long FindItems {
     get { return findItems_; }
@@ -37332,7 +39233,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int IntFieldNumber = 8;
+  public const int FloatFieldNumber = 9;
+  private long float_;
+  public long Float {
+    get { return float_; }
+    set {
+      float_ = value;
+    }
+  }
+
+  public const int IntFieldNumber = 10;
   private long int_;
   public long Int {
     get { return int_; }
@@ -37341,7 +39251,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ItemNameFieldNumber = 9;
+  public const int ItemNameFieldNumber = 11;
   private long itemName_;
   public long ItemName {
     get { return itemName_; }
@@ -37350,7 +39260,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int JobAttributesFieldNumber = 10;
+  public const int JobAttributesFieldNumber = 12;
   private long jobAttributes_;
   public long JobAttributes {
     get { return jobAttributes_; }
@@ -37359,7 +39269,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int MapNameFieldNumber = 11;
+  public const int MapNameFieldNumber = 13;
   private long mapName_;
   public long MapName {
     get { return mapName_; }
@@ -37368,15 +39278,15 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int MapsFieldNumber = 12;
+  public const int MapsFieldNumber = 14;
   private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_maps_codec
-      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 98);
+      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 114);
   private readonly pbc::MapField<long, global::Clientromsg.MapInfo> maps_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
   public pbc::MapField<long, global::Clientromsg.MapInfo> Maps {
     get { return maps_; }
   }
 
-  public const int NumberFieldNumber = 13;
+  public const int NumberFieldNumber = 15;
   private long number_;
   public long Number {
     get { return number_; }
@@ -37385,7 +39295,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int RowFieldNumber = 14;
+  public const int PairsFieldNumber = 16;
+  private long pairs_;
+  public long Pairs {
+    get { return pairs_; }
+    set {
+      pairs_ = value;
+    }
+  }
+
+  public const int RowFieldNumber = 17;
   private long row_;
   public long Row {
     get { return row_; }
@@ -37394,7 +39313,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int SkillTemplateFieldNumber = 15;
+  public const int SkillTemplateFieldNumber = 18;
   private long skillTemplate_;
   public long SkillTemplate {
     get { return skillTemplate_; }
@@ -37403,7 +39322,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int SkillTemplateTableFieldNumber = 16;
+  public const int SkillTemplateTableFieldNumber = 19;
   private long skillTemplateTable_;
   public long SkillTemplateTable {
     get { return skillTemplateTable_; }
@@ -37412,7 +39331,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TableFieldNumber = 17;
+  public const int StringFieldNumber = 20;
+  private long string_;
+  public long String {
+    get { return string_; }
+    set {
+      string_ = value;
+    }
+  }
+
+  public const int TableFieldNumber = 21;
   private long table_;
   public long Table {
     get { return table_; }
@@ -37421,7 +39349,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TableHasRowFieldNumber = 18;
+  public const int TableHasRowFieldNumber = 22;
   private long tableHasRow_;
   public long TableHasRow {
     get { return tableHasRow_; }
@@ -37430,7 +39358,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TextFieldNumber = 19;
+  public const int TextFieldNumber = 23;
   private long text_;
   public long Text {
     get { return text_; }
@@ -37439,7 +39367,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TextOfFieldNumber = 20;
+  public const int TextOfFieldNumber = 24;
   private long textOf_;
   public long TextOf {
     get { return textOf_; }
@@ -37460,21 +39388,25 @@ public sealed partial class GameData : pb::IMessage<GameData>
       return true;
     }
     if (AggregateNpcGrowth != other.AggregateNpcGrowth) return false;
+    if (Bool != other.Bool) return false;
     if (ClearNpcGrowth != other.ClearNpcGrowth) return false;
     if (Command != other.Command) return false;
     if (Defaults != other.Defaults) return false;
     if (Derived != other.Derived) return false;
     if (ExtData != other.ExtData) return false;
     if (FindItems != other.FindItems) return false;
+    if (Float != other.Float) return false;
     if (Int != other.Int) return false;
     if (ItemName != other.ItemName) return false;
     if (JobAttributes != other.JobAttributes) return false;
     if (MapName != other.MapName) return false;
     if (!Maps.Equals(other.Maps)) return false;
     if (Number != other.Number) return false;
+    if (Pairs != other.Pairs) return false;
     if (Row != other.Row) return false;
     if (SkillTemplate != other.SkillTemplate) return false;
     if (SkillTemplateTable != other.SkillTemplateTable) return false;
+    if (String != other.String) return false;
     if (Table != other.Table) return false;
     if (TableHasRow != other.TableHasRow) return false;
     if (Text != other.Text) return false;
@@ -37485,21 +39417,25 @@ public sealed partial class GameData : pb::IMessage<GameData>
   public override int GetHashCode() {
     int hash = 1;
     if (AggregateNpcGrowth != 0L) hash ^= AggregateNpcGrowth.GetHashCode();
+    if (Bool != 0L) hash ^= Bool.GetHashCode();
     if (ClearNpcGrowth != 0L) hash ^= ClearNpcGrowth.GetHashCode();
     if (Command != 0L) hash ^= Command.GetHashCode();
     if (Defaults != 0L) hash ^= Defaults.GetHashCode();
     if (Derived != 0L) hash ^= Derived.GetHashCode();
     if (ExtData != 0L) hash ^= ExtData.GetHashCode();
     if (FindItems != 0L) hash ^= FindItems.GetHashCode();
+    if (Float != 0L) hash ^= Float.GetHashCode();
     if (Int != 0L) hash ^= Int.GetHashCode();
     if (ItemName != 0L) hash ^= ItemName.GetHashCode();
     if (JobAttributes != 0L) hash ^= JobAttributes.GetHashCode();
     if (MapName != 0L) hash ^= MapName.GetHashCode();
     hash ^= Maps.GetHashCode();
     if (Number != 0L) hash ^= Number.GetHashCode();
+    if (Pairs != 0L) hash ^= Pairs.GetHashCode();
     if (Row != 0L) hash ^= Row.GetHashCode();
     if (SkillTemplate != 0L) hash ^= SkillTemplate.GetHashCode();
     if (SkillTemplateTable != 0L) hash ^= SkillTemplateTable.GetHashCode();
+    if (String != 0L) hash ^= String.GetHashCode();
     if (Table != 0L) hash ^= Table.GetHashCode();
     if (TableHasRow != 0L) hash ^= TableHasRow.GetHashCode();
     if (Text != 0L) hash ^= Text.GetHashCode();
@@ -37523,77 +39459,93 @@ public sealed partial class GameData : pb::IMessage<GameData>
       output.WriteRawTag(8);
       output.WriteInt64(AggregateNpcGrowth);
     }
-    if (ClearNpcGrowth != 0L) {
+    if (Bool != 0L) {
       output.WriteRawTag(16);
+      output.WriteInt64(Bool);
+    }
+    if (ClearNpcGrowth != 0L) {
+      output.WriteRawTag(24);
       output.WriteInt64(ClearNpcGrowth);
     }
     if (Command != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(32);
       output.WriteInt64(Command);
     }
     if (Defaults != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteInt64(Defaults);
     }
     if (Derived != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(48);
       output.WriteInt64(Derived);
     }
     if (ExtData != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(56);
       output.WriteInt64(ExtData);
     }
     if (FindItems != 0L) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(64);
       output.WriteInt64(FindItems);
     }
+    if (Float != 0L) {
+      output.WriteRawTag(72);
+      output.WriteInt64(Float);
+    }
     if (Int != 0L) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(80);
       output.WriteInt64(Int);
     }
     if (ItemName != 0L) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(88);
       output.WriteInt64(ItemName);
     }
     if (JobAttributes != 0L) {
-      output.WriteRawTag(80);
+      output.WriteRawTag(96);
       output.WriteInt64(JobAttributes);
     }
     if (MapName != 0L) {
-      output.WriteRawTag(88);
+      output.WriteRawTag(104);
       output.WriteInt64(MapName);
     }
     maps_.WriteTo(ref output, _map_maps_codec);
     if (Number != 0L) {
-      output.WriteRawTag(104);
+      output.WriteRawTag(120);
       output.WriteInt64(Number);
     }
+    if (Pairs != 0L) {
+      output.WriteRawTag(128, 1);
+      output.WriteInt64(Pairs);
+    }
     if (Row != 0L) {
-      output.WriteRawTag(112);
+      output.WriteRawTag(136, 1);
       output.WriteInt64(Row);
     }
     if (SkillTemplate != 0L) {
-      output.WriteRawTag(120);
+      output.WriteRawTag(144, 1);
       output.WriteInt64(SkillTemplate);
     }
     if (SkillTemplateTable != 0L) {
-      output.WriteRawTag(128, 1);
+      output.WriteRawTag(152, 1);
       output.WriteInt64(SkillTemplateTable);
     }
+    if (String != 0L) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(String);
+    }
     if (Table != 0L) {
-      output.WriteRawTag(136, 1);
+      output.WriteRawTag(168, 1);
       output.WriteInt64(Table);
     }
     if (TableHasRow != 0L) {
-      output.WriteRawTag(144, 1);
+      output.WriteRawTag(176, 1);
       output.WriteInt64(TableHasRow);
     }
     if (Text != 0L) {
-      output.WriteRawTag(152, 1);
+      output.WriteRawTag(184, 1);
       output.WriteInt64(Text);
     }
     if (TextOf != 0L) {
-      output.WriteRawTag(160, 1);
+      output.WriteRawTag(192, 1);
       output.WriteInt64(TextOf);
     }
     if (_unknownFields != null) {
@@ -37605,6 +39557,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     int size = 0;
     if (AggregateNpcGrowth != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(AggregateNpcGrowth);
+    }
+    if (Bool != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Bool);
     }
     if (ClearNpcGrowth != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ClearNpcGrowth);
@@ -37624,6 +39579,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (FindItems != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(FindItems);
     }
+    if (Float != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Float);
+    }
     if (Int != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Int);
     }
@@ -37640,14 +39598,20 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (Number != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Number);
     }
+    if (Pairs != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Pairs);
+    }
     if (Row != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Row);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Row);
     }
     if (SkillTemplate != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplate);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplate);
     }
     if (SkillTemplateTable != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplateTable);
+    }
+    if (String != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(String);
     }
     if (Table != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(Table);
@@ -37674,6 +39638,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.AggregateNpcGrowth != 0L) {
       AggregateNpcGrowth = other.AggregateNpcGrowth;
     }
+    if (other.Bool != 0L) {
+      Bool = other.Bool;
+    }
     if (other.ClearNpcGrowth != 0L) {
       ClearNpcGrowth = other.ClearNpcGrowth;
     }
@@ -37692,6 +39659,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.FindItems != 0L) {
       FindItems = other.FindItems;
     }
+    if (other.Float != 0L) {
+      Float = other.Float;
+    }
     if (other.Int != 0L) {
       Int = other.Int;
     }
@@ -37708,6 +39678,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.Number != 0L) {
       Number = other.Number;
     }
+    if (other.Pairs != 0L) {
+      Pairs = other.Pairs;
+    }
     if (other.Row != 0L) {
       Row = other.Row;
     }
@@ -37716,6 +39689,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
     if (other.SkillTemplateTable != 0L) {
       SkillTemplateTable = other.SkillTemplateTable;
+    }
+    if (other.String != 0L) {
+      String = other.String;
     }
     if (other.Table != 0L) {
       Table = other.Table;
@@ -37752,78 +39728,94 @@ public sealed partial class GameData : pb::IMessage<GameData>
           break;
         }
         case 16: {
-          ClearNpcGrowth = input.ReadInt64();
+          Bool = input.ReadInt64();
           break;
         }
         case 24: {
-          Command = input.ReadInt64();
+          ClearNpcGrowth = input.ReadInt64();
           break;
         }
         case 32: {
-          Defaults = input.ReadInt64();
+          Command = input.ReadInt64();
           break;
         }
         case 40: {
-          Derived = input.ReadInt64();
+          Defaults = input.ReadInt64();
           break;
         }
         case 48: {
-          ExtData = input.ReadInt64();
+          Derived = input.ReadInt64();
           break;
         }
         case 56: {
-          FindItems = input.ReadInt64();
+          ExtData = input.ReadInt64();
           break;
         }
         case 64: {
-          Int = input.ReadInt64();
+          FindItems = input.ReadInt64();
           break;
         }
         case 72: {
-          ItemName = input.ReadInt64();
+          Float = input.ReadInt64();
           break;
         }
         case 80: {
-          JobAttributes = input.ReadInt64();
+          Int = input.ReadInt64();
           break;
         }
         case 88: {
-          MapName = input.ReadInt64();
+          ItemName = input.ReadInt64();
           break;
         }
-        case 98: {
-          maps_.AddEntriesFrom(ref input, _map_maps_codec);
+        case 96: {
+          JobAttributes = input.ReadInt64();
           break;
         }
         case 104: {
-          Number = input.ReadInt64();
+          MapName = input.ReadInt64();
           break;
         }
-        case 112: {
-          Row = input.ReadInt64();
+        case 114: {
+          maps_.AddEntriesFrom(ref input, _map_maps_codec);
           break;
         }
         case 120: {
-          SkillTemplate = input.ReadInt64();
+          Number = input.ReadInt64();
           break;
         }
         case 128: {
-          SkillTemplateTable = input.ReadInt64();
+          Pairs = input.ReadInt64();
           break;
         }
         case 136: {
-          Table = input.ReadInt64();
+          Row = input.ReadInt64();
           break;
         }
         case 144: {
-          TableHasRow = input.ReadInt64();
+          SkillTemplate = input.ReadInt64();
           break;
         }
         case 152: {
-          Text = input.ReadInt64();
+          SkillTemplateTable = input.ReadInt64();
           break;
         }
         case 160: {
+          String = input.ReadInt64();
+          break;
+        }
+        case 168: {
+          Table = input.ReadInt64();
+          break;
+        }
+        case 176: {
+          TableHasRow = input.ReadInt64();
+          break;
+        }
+        case 184: {
+          Text = input.ReadInt64();
+          break;
+        }
+        case 192: {
           TextOf = input.ReadInt64();
           break;
         }
@@ -37853,11 +39845,20 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   }
 
   public GatherJobInfo(GatherJobInfo other) : this() {
+    itemDetails_ = other.itemDetails_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GatherJobInfo Clone() {
     return new GatherJobInfo(this);
+  }
+
+  public const int ItemDetailsFieldNumber = 1;
+  private static readonly pbc::MapField<long, int>.Codec _map_itemDetails_codec
+      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<long, int> itemDetails_ = new pbc::MapField<long, int>();
+  public pbc::MapField<long, int> ItemDetails {
+    get { return itemDetails_; }
   }
 
   public override bool Equals(object other) {
@@ -37871,11 +39872,13 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!ItemDetails.Equals(other.ItemDetails)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= ItemDetails.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -37891,6 +39894,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    itemDetails_.WriteTo(ref output, _map_itemDetails_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -37898,6 +39902,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += itemDetails_.CalculateSize(_map_itemDetails_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -37908,6 +39913,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
     if (other == null) {
       return;
     }
+    itemDetails_.MergeFrom(other.itemDetails_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -37926,6 +39932,10 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          itemDetails_.AddEntriesFrom(ref input, _map_itemDetails_codec);
+          break;
+        }
       }
     }
   }
@@ -38086,10 +40096,10 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   }
 
   public const int SystemMapFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_systemMap_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> systemMap_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> SystemMap {
+  private static readonly pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec _map_systemMap_codec
+      = new pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PlanBaseProperty.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.PlanBaseProperty> systemMap_ = new pbc::MapField<int, global::Romsg.PlanBaseProperty>();
+  public pbc::MapField<int, global::Romsg.PlanBaseProperty> SystemMap {
     get { return systemMap_; }
   }
 
@@ -40351,11 +42361,31 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   }
 
   public GuildActivityInfo(GuildActivityInfo other) : this() {
+    curActivity_ = other.curActivity_;
+    lastWeekActivity_ = other.lastWeekActivity_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildActivityInfo Clone() {
     return new GuildActivityInfo(this);
+  }
+
+  public const int CurActivityFieldNumber = 1;
+  private long curActivity_;
+  public long CurActivity {
+    get { return curActivity_; }
+    set {
+      curActivity_ = value;
+    }
+  }
+
+  public const int LastWeekActivityFieldNumber = 2;
+  private long lastWeekActivity_;
+  public long LastWeekActivity {
+    get { return lastWeekActivity_; }
+    set {
+      lastWeekActivity_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -40369,11 +42399,15 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (CurActivity != other.CurActivity) return false;
+    if (LastWeekActivity != other.LastWeekActivity) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (CurActivity != 0L) hash ^= CurActivity.GetHashCode();
+    if (LastWeekActivity != 0L) hash ^= LastWeekActivity.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -40389,6 +42423,14 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CurActivity != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CurActivity);
+    }
+    if (LastWeekActivity != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(LastWeekActivity);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -40396,6 +42438,12 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
 
   public int CalculateSize() {
     int size = 0;
+    if (CurActivity != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurActivity);
+    }
+    if (LastWeekActivity != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastWeekActivity);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -40405,6 +42453,12 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   public void MergeFrom(GuildActivityInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.CurActivity != 0L) {
+      CurActivity = other.CurActivity;
+    }
+    if (other.LastWeekActivity != 0L) {
+      LastWeekActivity = other.LastWeekActivity;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -40424,6 +42478,14 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          CurActivity = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          LastWeekActivity = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -40450,11 +42512,61 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   }
 
   public GuildApplyEnterInfo(GuildApplyEnterInfo other) : this() {
+    applyTime_ = other.applyTime_;
+    career_ = other.career_;
+    level_ = other.level_;
+    name_ = other.name_;
+    playerID_ = other.playerID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildApplyEnterInfo Clone() {
     return new GuildApplyEnterInfo(this);
+  }
+
+  public const int ApplyTimeFieldNumber = 1;
+  private long applyTime_;
+  public long ApplyTime {
+    get { return applyTime_; }
+    set {
+      applyTime_ = value;
+    }
+  }
+
+  public const int CareerFieldNumber = 2;
+  private int career_;
+  public int Career {
+    get { return career_; }
+    set {
+      career_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 3;
+  private int level_;
+  public int Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
+  }
+
+  public const int NameFieldNumber = 4;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int PlayerIDFieldNumber = 5;
+  private long playerID_;
+  public long PlayerID {
+    get { return playerID_; }
+    set {
+      playerID_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -40468,11 +42580,21 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (ApplyTime != other.ApplyTime) return false;
+    if (Career != other.Career) return false;
+    if (Level != other.Level) return false;
+    if (Name != other.Name) return false;
+    if (PlayerID != other.PlayerID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (ApplyTime != 0L) hash ^= ApplyTime.GetHashCode();
+    if (Career != 0) hash ^= Career.GetHashCode();
+    if (Level != 0) hash ^= Level.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
+    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -40488,6 +42610,26 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ApplyTime != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(ApplyTime);
+    }
+    if (Career != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(Career);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(24);
+      output.WriteInt32(Level);
+    }
+    if (Name.Length != 0) {
+      output.WriteRawTag(34);
+      output.WriteString(Name);
+    }
+    if (PlayerID != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(PlayerID);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -40495,6 +42637,21 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
 
   public int CalculateSize() {
     int size = 0;
+    if (ApplyTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ApplyTime);
+    }
+    if (Career != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
+    }
+    if (Level != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
+    if (PlayerID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -40504,6 +42661,21 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   public void MergeFrom(GuildApplyEnterInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.ApplyTime != 0L) {
+      ApplyTime = other.ApplyTime;
+    }
+    if (other.Career != 0) {
+      Career = other.Career;
+    }
+    if (other.Level != 0) {
+      Level = other.Level;
+    }
+    if (other.Name.Length != 0) {
+      Name = other.Name;
+    }
+    if (other.PlayerID != 0L) {
+      PlayerID = other.PlayerID;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -40523,6 +42695,26 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          ApplyTime = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Career = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 34: {
+          Name = input.ReadString();
+          break;
+        }
+        case 40: {
+          PlayerID = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -40865,6 +43057,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public GuildBaseInfoChangeNtf(GuildBaseInfoChangeNtf other) : this() {
     activity_ = other.activity_ != null ? other.activity_.Clone() : null;
     autoAcceptApply_ = other.autoAcceptApply_;
+    base_ = other.base_;
     broadEmailLimit_ = other.broadEmailLimit_;
     build_ = other.build_ != null ? other.build_.Clone() : null;
     guildBonusData_ = other.guildBonusData_ != null ? other.guildBonusData_.Clone() : null;
@@ -40876,7 +43069,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     resource_ = other.resource_ != null ? other.resource_.Clone() : null;
     shopCommodityData_ = other.shopCommodityData_.Clone();
     tp_ = other.tp_;
-    types_ = other.types_;
+    types_ = other.types_ != null ? other.types_.Clone() : null;
     unLockHeadIconData_ = other.unLockHeadIconData_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -40903,7 +43096,16 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int BroadEmailLimitFieldNumber = 3;
+  public const int BaseFieldNumber = 3;
+  private long base_;
+  public long Base {
+    get { return base_; }
+    set {
+      base_ = value;
+    }
+  }
+
+  public const int BroadEmailLimitFieldNumber = 4;
   private int broadEmailLimit_;
   public int BroadEmailLimit {
     get { return broadEmailLimit_; }
@@ -40912,7 +43114,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int BuildFieldNumber = 4;
+  public const int BuildFieldNumber = 5;
   private global::Romsg.GuildBuilding build_;
   public global::Romsg.GuildBuilding Build {
     get { return build_; }
@@ -40921,7 +43123,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int GuildBonusDataFieldNumber = 5;
+  public const int GuildBonusDataFieldNumber = 6;
   private global::Romsg.GuildBonusInfo guildBonusData_;
   public global::Romsg.GuildBonusInfo GuildBonusData {
     get { return guildBonusData_; }
@@ -40930,7 +43132,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int IsLeagueEliteFieldNumber = 6;
+  public const int IsLeagueEliteFieldNumber = 7;
   private bool isLeagueElite_;
   public bool IsLeagueElite {
     get { return isLeagueElite_; }
@@ -40939,7 +43141,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ItemsFieldNumber = 7;
+  public const int ItemsFieldNumber = 8;
   private global::Romsg.GuildItemData items_;
   public global::Romsg.GuildItemData Items {
     get { return items_; }
@@ -40948,7 +43150,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int JoinLevelLimitFieldNumber = 8;
+  public const int JoinLevelLimitFieldNumber = 9;
   private int joinLevelLimit_;
   public int JoinLevelLimit {
     get { return joinLevelLimit_; }
@@ -40957,7 +43159,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int NextBroadEmailTimeFieldNumber = 9;
+  public const int NextBroadEmailTimeFieldNumber = 10;
   private long nextBroadEmailTime_;
   public long NextBroadEmailTime {
     get { return nextBroadEmailTime_; }
@@ -40966,7 +43168,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int PeachFieldNumber = 10;
+  public const int PeachFieldNumber = 11;
   private global::Romsg.GuildPeachInfo peach_;
   public global::Romsg.GuildPeachInfo Peach {
     get { return peach_; }
@@ -40975,7 +43177,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ResourceFieldNumber = 11;
+  public const int ResourceFieldNumber = 12;
   private global::Romsg.GuildResource resource_;
   public global::Romsg.GuildResource Resource {
     get { return resource_; }
@@ -40984,15 +43186,15 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ShopCommodityDataFieldNumber = 12;
+  public const int ShopCommodityDataFieldNumber = 13;
   private static readonly pb::FieldCodec<long> _repeated_shopCommodityData_codec
-      = pb::FieldCodec.ForInt64(98);
+      = pb::FieldCodec.ForInt64(106);
   private readonly pbc::RepeatedField<long> shopCommodityData_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> ShopCommodityData {
     get { return shopCommodityData_; }
   }
 
-  public const int TpFieldNumber = 13;
+  public const int TpFieldNumber = 14;
   private long tp_;
   public long Tp {
     get { return tp_; }
@@ -41001,18 +43203,18 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int Types_FieldNumber = 14;
-  private long types_;
-  public long Types_ {
+  public const int Types_FieldNumber = 15;
+  private global::Romsg.DungeonBaseInfoNotify types_;
+  public global::Romsg.DungeonBaseInfoNotify Types_ {
     get { return types_; }
     set {
       types_ = value;
     }
   }
 
-  public const int UnLockHeadIconDataFieldNumber = 15;
+  public const int UnLockHeadIconDataFieldNumber = 16;
   private static readonly pb::FieldCodec<long> _repeated_unLockHeadIconData_codec
-      = pb::FieldCodec.ForInt64(122);
+      = pb::FieldCodec.ForInt64(130);
   private readonly pbc::RepeatedField<long> unLockHeadIconData_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> UnLockHeadIconData {
     get { return unLockHeadIconData_; }
@@ -41031,6 +43233,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (!object.Equals(Activity, other.Activity)) return false;
     if (AutoAcceptApply != other.AutoAcceptApply) return false;
+    if (Base != other.Base) return false;
     if (BroadEmailLimit != other.BroadEmailLimit) return false;
     if (!object.Equals(Build, other.Build)) return false;
     if (!object.Equals(GuildBonusData, other.GuildBonusData)) return false;
@@ -41042,7 +43245,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (!object.Equals(Resource, other.Resource)) return false;
     if(!shopCommodityData_.Equals(other.shopCommodityData_)) return false;
     if (Tp != other.Tp) return false;
-    if (Types_ != other.Types_) return false;
+    if (!object.Equals(Types_, other.Types_)) return false;
     if(!unLockHeadIconData_.Equals(other.unLockHeadIconData_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -41051,6 +43254,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     int hash = 1;
     if (activity_ != null) hash ^= Activity.GetHashCode();
     if (AutoAcceptApply != false) hash ^= AutoAcceptApply.GetHashCode();
+    if (Base != 0L) hash ^= Base.GetHashCode();
     if (BroadEmailLimit != 0) hash ^= BroadEmailLimit.GetHashCode();
     if (build_ != null) hash ^= Build.GetHashCode();
     if (guildBonusData_ != null) hash ^= GuildBonusData.GetHashCode();
@@ -41062,7 +43266,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (resource_ != null) hash ^= Resource.GetHashCode();
     hash ^= shopCommodityData_.GetHashCode();
     if (Tp != 0L) hash ^= Tp.GetHashCode();
-    if (Types_ != 0L) hash ^= Types_.GetHashCode();
+    if (types_ != null) hash ^= Types_.GetHashCode();
     hash ^= unLockHeadIconData_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -41087,50 +43291,54 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       output.WriteRawTag(16);
       output.WriteBool(AutoAcceptApply);
     }
-    if (BroadEmailLimit != 0) {
+    if (Base != 0L) {
       output.WriteRawTag(24);
+      output.WriteInt64(Base);
+    }
+    if (BroadEmailLimit != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(BroadEmailLimit);
     }
     if (build_ != null) {
-      output.WriteRawTag(34);
+      output.WriteRawTag(42);
       output.WriteMessage(Build);
     }
     if (guildBonusData_ != null) {
-      output.WriteRawTag(42);
+      output.WriteRawTag(50);
       output.WriteMessage(GuildBonusData);
     }
     if (IsLeagueElite != false) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(56);
       output.WriteBool(IsLeagueElite);
     }
     if (items_ != null) {
-      output.WriteRawTag(58);
+      output.WriteRawTag(66);
       output.WriteMessage(Items);
     }
     if (JoinLevelLimit != 0) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(72);
       output.WriteInt32(JoinLevelLimit);
     }
     if (NextBroadEmailTime != 0L) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(80);
       output.WriteInt64(NextBroadEmailTime);
     }
     if (peach_ != null) {
-      output.WriteRawTag(82);
+      output.WriteRawTag(90);
       output.WriteMessage(Peach);
     }
     if (resource_ != null) {
-      output.WriteRawTag(90);
+      output.WriteRawTag(98);
       output.WriteMessage(Resource);
     }
     shopCommodityData_.WriteTo(ref output, _repeated_shopCommodityData_codec);
     if (Tp != 0L) {
-      output.WriteRawTag(104);
+      output.WriteRawTag(112);
       output.WriteInt64(Tp);
     }
-    if (Types_ != 0L) {
-      output.WriteRawTag(112);
-      output.WriteInt64(Types_);
+    if (types_ != null) {
+      output.WriteRawTag(122);
+      output.WriteMessage(Types_);
     }
     unLockHeadIconData_.WriteTo(ref output, _repeated_unLockHeadIconData_codec);
     if (_unknownFields != null) {
@@ -41145,6 +43353,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (AutoAcceptApply != false) {
       size += 1 + 1;
+    }
+    if (Base != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Base);
     }
     if (BroadEmailLimit != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(BroadEmailLimit);
@@ -41177,8 +43388,8 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (Tp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Tp);
     }
-    if (Types_ != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Types_);
+    if (types_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     size += unLockHeadIconData_.CalculateSize(_repeated_unLockHeadIconData_codec);
     if (_unknownFields != null) {
@@ -41199,6 +43410,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (other.AutoAcceptApply != false) {
       AutoAcceptApply = other.AutoAcceptApply;
+    }
+    if (other.Base != 0L) {
+      Base = other.Base;
     }
     if (other.BroadEmailLimit != 0) {
       BroadEmailLimit = other.BroadEmailLimit;
@@ -41246,8 +43460,11 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (other.Tp != 0L) {
       Tp = other.Tp;
     }
-    if (other.Types_ != 0L) {
-      Types_ = other.Types_;
+    if (other.types_ != null) {
+      if (types_ == null) {
+        Types_ = new global::Romsg.DungeonBaseInfoNotify();
+      }
+      Types_.MergeFrom(other.Types_);
     }
     unLockHeadIconData_.Add(other.unLockHeadIconData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -41280,71 +43497,78 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
           break;
         }
         case 24: {
+          Base = input.ReadInt64();
+          break;
+        }
+        case 32: {
           BroadEmailLimit = input.ReadInt32();
           break;
         }
-        case 34: {
+        case 42: {
           if (build_ == null) {
             Build = new global::Romsg.GuildBuilding();
           }
           input.ReadMessage(Build);
           break;
         }
-        case 42: {
+        case 50: {
           if (guildBonusData_ == null) {
             GuildBonusData = new global::Romsg.GuildBonusInfo();
           }
           input.ReadMessage(GuildBonusData);
           break;
         }
-        case 48: {
+        case 56: {
           IsLeagueElite = input.ReadBool();
           break;
         }
-        case 58: {
+        case 66: {
           if (items_ == null) {
             Items = new global::Romsg.GuildItemData();
           }
           input.ReadMessage(Items);
           break;
         }
-        case 64: {
+        case 72: {
           JoinLevelLimit = input.ReadInt32();
           break;
         }
-        case 72: {
+        case 80: {
           NextBroadEmailTime = input.ReadInt64();
           break;
         }
-        case 82: {
+        case 90: {
           if (peach_ == null) {
             Peach = new global::Romsg.GuildPeachInfo();
           }
           input.ReadMessage(Peach);
           break;
         }
-        case 90: {
+        case 98: {
           if (resource_ == null) {
             Resource = new global::Romsg.GuildResource();
           }
           input.ReadMessage(Resource);
           break;
         }
-        case 98:
-        case 96: {
+        case 106:
+        case 104: {
           shopCommodityData_.AddEntriesFrom(ref input, _repeated_shopCommodityData_codec);
           break;
         }
-        case 104: {
+        case 112: {
           Tp = input.ReadInt64();
           break;
         }
-        case 112: {
-          Types_ = input.ReadInt64();
+        case 122: {
+          if (types_ == null) {
+            Types_ = new global::Romsg.DungeonBaseInfoNotify();
+          }
+          input.ReadMessage(Types_);
           break;
         }
-        case 122:
-        case 120: {
+        case 130:
+        case 128: {
           unLockHeadIconData_.AddEntriesFrom(ref input, _repeated_unLockHeadIconData_codec);
           break;
         }
@@ -42121,11 +44345,41 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   }
 
   public GuildBuilding(GuildBuilding other) : this() {
+    buildingID_ = other.buildingID_;
+    endLevelUpTime_ = other.endLevelUpTime_;
+    level_ = other.level_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildBuilding Clone() {
     return new GuildBuilding(this);
+  }
+
+  public const int BuildingIDFieldNumber = 1;
+  private long buildingID_;
+  public long BuildingID {
+    get { return buildingID_; }
+    set {
+      buildingID_ = value;
+    }
+  }
+
+  public const int EndLevelUpTimeFieldNumber = 2;
+  private long endLevelUpTime_;
+  public long EndLevelUpTime {
+    get { return endLevelUpTime_; }
+    set {
+      endLevelUpTime_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 3;
+  private long level_;
+  public long Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -42139,11 +44393,17 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (BuildingID != other.BuildingID) return false;
+    if (EndLevelUpTime != other.EndLevelUpTime) return false;
+    if (Level != other.Level) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (BuildingID != 0L) hash ^= BuildingID.GetHashCode();
+    if (EndLevelUpTime != 0L) hash ^= EndLevelUpTime.GetHashCode();
+    if (Level != 0L) hash ^= Level.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -42159,6 +44419,18 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (BuildingID != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(BuildingID);
+    }
+    if (EndLevelUpTime != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(EndLevelUpTime);
+    }
+    if (Level != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Level);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -42166,6 +44438,15 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
 
   public int CalculateSize() {
     int size = 0;
+    if (BuildingID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BuildingID);
+    }
+    if (EndLevelUpTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EndLevelUpTime);
+    }
+    if (Level != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Level);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -42175,6 +44456,15 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   public void MergeFrom(GuildBuilding other) {
     if (other == null) {
       return;
+    }
+    if (other.BuildingID != 0L) {
+      BuildingID = other.BuildingID;
+    }
+    if (other.EndLevelUpTime != 0L) {
+      EndLevelUpTime = other.EndLevelUpTime;
+    }
+    if (other.Level != 0L) {
+      Level = other.Level;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -42194,6 +44484,18 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          BuildingID = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          EndLevelUpTime = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Level = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -46960,6 +49262,12 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   }
 
   public GuildCreateHelperInfo(GuildCreateHelperInfo other) : this() {
+    bornAreaId_ = other.bornAreaId_;
+    career_ = other.career_;
+    createTime_ = other.createTime_;
+    isOnline_ = other.isOnline_;
+    level_ = other.level_;
+    name_ = other.name_;
     playerID_ = other.playerID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -46968,7 +49276,61 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
     return new GuildCreateHelperInfo(this);
   }
 
-  public const int PlayerIDFieldNumber = 1;
+  public const int BornAreaIdFieldNumber = 1;
+  private long bornAreaId_;
+  public long BornAreaId {
+    get { return bornAreaId_; }
+    set {
+      bornAreaId_ = value;
+    }
+  }
+
+  public const int CareerFieldNumber = 2;
+  private int career_;
+  public int Career {
+    get { return career_; }
+    set {
+      career_ = value;
+    }
+  }
+
+  public const int CreateTimeFieldNumber = 3;
+  private long createTime_;
+  public long CreateTime {
+    get { return createTime_; }
+    set {
+      createTime_ = value;
+    }
+  }
+
+  public const int IsOnlineFieldNumber = 4;
+  private bool isOnline_;
+  public bool IsOnline {
+    get { return isOnline_; }
+    set {
+      isOnline_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 5;
+  private int level_;
+  public int Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
+  }
+
+  public const int NameFieldNumber = 6;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int PlayerIDFieldNumber = 7;
   private long playerID_;
   public long PlayerID {
     get { return playerID_; }
@@ -46988,12 +49350,24 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (BornAreaId != other.BornAreaId) return false;
+    if (Career != other.Career) return false;
+    if (CreateTime != other.CreateTime) return false;
+    if (IsOnline != other.IsOnline) return false;
+    if (Level != other.Level) return false;
+    if (Name != other.Name) return false;
     if (PlayerID != other.PlayerID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (BornAreaId != 0L) hash ^= BornAreaId.GetHashCode();
+    if (Career != 0) hash ^= Career.GetHashCode();
+    if (CreateTime != 0L) hash ^= CreateTime.GetHashCode();
+    if (IsOnline != false) hash ^= IsOnline.GetHashCode();
+    if (Level != 0) hash ^= Level.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -47010,8 +49384,32 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (PlayerID != 0L) {
+    if (BornAreaId != 0L) {
       output.WriteRawTag(8);
+      output.WriteInt64(BornAreaId);
+    }
+    if (Career != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(Career);
+    }
+    if (CreateTime != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(CreateTime);
+    }
+    if (IsOnline != false) {
+      output.WriteRawTag(32);
+      output.WriteBool(IsOnline);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(Level);
+    }
+    if (Name.Length != 0) {
+      output.WriteRawTag(50);
+      output.WriteString(Name);
+    }
+    if (PlayerID != 0L) {
+      output.WriteRawTag(56);
       output.WriteInt64(PlayerID);
     }
     if (_unknownFields != null) {
@@ -47021,6 +49419,24 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
 
   public int CalculateSize() {
     int size = 0;
+    if (BornAreaId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BornAreaId);
+    }
+    if (Career != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
+    }
+    if (CreateTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CreateTime);
+    }
+    if (IsOnline != false) {
+      size += 1 + 1;
+    }
+    if (Level != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
     if (PlayerID != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
     }
@@ -47033,6 +49449,24 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   public void MergeFrom(GuildCreateHelperInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.BornAreaId != 0L) {
+      BornAreaId = other.BornAreaId;
+    }
+    if (other.Career != 0) {
+      Career = other.Career;
+    }
+    if (other.CreateTime != 0L) {
+      CreateTime = other.CreateTime;
+    }
+    if (other.IsOnline != false) {
+      IsOnline = other.IsOnline;
+    }
+    if (other.Level != 0) {
+      Level = other.Level;
+    }
+    if (other.Name.Length != 0) {
+      Name = other.Name;
     }
     if (other.PlayerID != 0L) {
       PlayerID = other.PlayerID;
@@ -47056,6 +49490,30 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
+          BornAreaId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Career = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          CreateTime = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          IsOnline = input.ReadBool();
+          break;
+        }
+        case 40: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 50: {
+          Name = input.ReadString();
+          break;
+        }
+        case 56: {
           PlayerID = input.ReadInt64();
           break;
         }
@@ -47658,6 +50116,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   public GuildCreateHelperMemberChangeNtf(GuildCreateHelperMemberChangeNtf other) : this() {
     info_ = other.info_ != null ? other.info_.Clone() : null;
     status_ = other.status_;
+    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -47683,6 +50142,15 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
   }
 
+  public const int Types_FieldNumber = 3;
+  private global::Romsg.DungeonBaseInfoNotify types_;
+  public global::Romsg.DungeonBaseInfoNotify Types_ {
+    get { return types_; }
+    set {
+      types_ = value;
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as GuildCreateHelperMemberChangeNtf);
   }
@@ -47696,6 +50164,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
     if (!object.Equals(Info, other.Info)) return false;
     if (Status != other.Status) return false;
+    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -47703,6 +50172,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     int hash = 1;
     if (info_ != null) hash ^= Info.GetHashCode();
     if (Status != 0L) hash ^= Status.GetHashCode();
+    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -47726,6 +50196,10 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
       output.WriteRawTag(16);
       output.WriteInt64(Status);
     }
+    if (types_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(Types_);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -47738,6 +50212,9 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
     if (Status != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Status);
+    }
+    if (types_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -47757,6 +50234,12 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
     if (other.Status != 0L) {
       Status = other.Status;
+    }
+    if (other.types_ != null) {
+      if (types_ == null) {
+        Types_ = new global::Romsg.DungeonBaseInfoNotify();
+      }
+      Types_.MergeFrom(other.Types_);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -47785,6 +50268,13 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
         }
         case 16: {
           Status = input.ReadInt64();
+          break;
+        }
+        case 26: {
+          if (types_ == null) {
+            Types_ = new global::Romsg.DungeonBaseInfoNotify();
+          }
+          input.ReadMessage(Types_);
           break;
         }
       }
@@ -49356,11 +51846,41 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   }
 
   public GuildDraculaWeddingStateNtf(GuildDraculaWeddingStateNtf other) : this() {
+    brideEntity_ = other.brideEntity_ != null ? other.brideEntity_.Clone() : null;
+    bridePlayerId_ = other.bridePlayerId_;
+    stage2SceneId_ = other.stage2SceneId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildDraculaWeddingStateNtf Clone() {
     return new GuildDraculaWeddingStateNtf(this);
+  }
+
+  public const int BrideEntityFieldNumber = 1;
+  private global::Romsg.EntityBase brideEntity_;
+  public global::Romsg.EntityBase BrideEntity {
+    get { return brideEntity_; }
+    set {
+      brideEntity_ = value;
+    }
+  }
+
+  public const int BridePlayerIdFieldNumber = 2;
+  private long bridePlayerId_;
+  public long BridePlayerId {
+    get { return bridePlayerId_; }
+    set {
+      bridePlayerId_ = value;
+    }
+  }
+
+  public const int Stage2SceneIdFieldNumber = 3;
+  private long stage2SceneId_;
+  public long Stage2SceneId {
+    get { return stage2SceneId_; }
+    set {
+      stage2SceneId_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -49374,11 +51894,17 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!object.Equals(BrideEntity, other.BrideEntity)) return false;
+    if (BridePlayerId != other.BridePlayerId) return false;
+    if (Stage2SceneId != other.Stage2SceneId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (brideEntity_ != null) hash ^= BrideEntity.GetHashCode();
+    if (BridePlayerId != 0L) hash ^= BridePlayerId.GetHashCode();
+    if (Stage2SceneId != 0L) hash ^= Stage2SceneId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -49394,6 +51920,18 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (brideEntity_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(BrideEntity);
+    }
+    if (BridePlayerId != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(BridePlayerId);
+    }
+    if (Stage2SceneId != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Stage2SceneId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -49401,6 +51939,15 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
 
   public int CalculateSize() {
     int size = 0;
+    if (brideEntity_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BrideEntity);
+    }
+    if (BridePlayerId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BridePlayerId);
+    }
+    if (Stage2SceneId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Stage2SceneId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -49410,6 +51957,18 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   public void MergeFrom(GuildDraculaWeddingStateNtf other) {
     if (other == null) {
       return;
+    }
+    if (other.brideEntity_ != null) {
+      if (brideEntity_ == null) {
+        BrideEntity = new global::Romsg.EntityBase();
+      }
+      BrideEntity.MergeFrom(other.BrideEntity);
+    }
+    if (other.BridePlayerId != 0L) {
+      BridePlayerId = other.BridePlayerId;
+    }
+    if (other.Stage2SceneId != 0L) {
+      Stage2SceneId = other.Stage2SceneId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -49429,6 +51988,21 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          if (brideEntity_ == null) {
+            BrideEntity = new global::Romsg.EntityBase();
+          }
+          input.ReadMessage(BrideEntity);
+          break;
+        }
+        case 16: {
+          BridePlayerId = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Stage2SceneId = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -50364,6 +52938,7 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
 
   public GuildEnterApplyChangeNtf(GuildEnterApplyChangeNtf other) : this() {
     change_ = other.change_.Clone();
+    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -50379,6 +52954,15 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
     get { return change_; }
   }
 
+  public const int Types_FieldNumber = 2;
+  private global::Romsg.DungeonBaseInfoNotify types_;
+  public global::Romsg.DungeonBaseInfoNotify Types_ {
+    get { return types_; }
+    set {
+      types_ = value;
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as GuildEnterApplyChangeNtf);
   }
@@ -50391,12 +52975,14 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
       return true;
     }
     if(!change_.Equals(other.change_)) return false;
+    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= change_.GetHashCode();
+    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -50413,6 +52999,10 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     change_.WriteTo(ref output, _repeated_change_codec);
+    if (types_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(Types_);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -50421,6 +53011,9 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
   public int CalculateSize() {
     int size = 0;
     size += change_.CalculateSize(_repeated_change_codec);
+    if (types_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -50432,6 +53025,12 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
       return;
     }
     change_.Add(other.change_);
+    if (other.types_ != null) {
+      if (types_ == null) {
+        Types_ = new global::Romsg.DungeonBaseInfoNotify();
+      }
+      Types_.MergeFrom(other.Types_);
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -50453,6 +53052,13 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
         case 10:
         case 8: {
           change_.AddEntriesFrom(ref input, _repeated_change_codec);
+          break;
+        }
+        case 18: {
+          if (types_ == null) {
+            Types_ = new global::Romsg.DungeonBaseInfoNotify();
+          }
+          input.ReadMessage(Types_);
           break;
         }
       }
@@ -55245,7 +57851,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public GuildMemberInfoChangeNtf(GuildMemberInfoChangeNtf other) : this() {
     info_ = other.info_.Clone();
     status_ = other.status_;
-    types_ = other.types_;
+    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -55271,8 +57877,8 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   }
 
   public const int Types_FieldNumber = 3;
-  private long types_;
-  public long Types_ {
+  private global::Romsg.DungeonBaseInfoNotify types_;
+  public global::Romsg.DungeonBaseInfoNotify Types_ {
     get { return types_; }
     set {
       types_ = value;
@@ -55292,7 +57898,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     }
     if(!info_.Equals(other.info_)) return false;
     if (Status != other.Status) return false;
-    if (Types_ != other.Types_) return false;
+    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -55300,7 +57906,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     int hash = 1;
     hash ^= info_.GetHashCode();
     if (Status != global::Romsg.ChangeType.ChangeApplyAdd) hash ^= Status.GetHashCode();
-    if (Types_ != 0L) hash ^= Types_.GetHashCode();
+    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -55321,9 +57927,9 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
       output.WriteRawTag(16);
       output.WriteEnum((int) Status);
     }
-    if (Types_ != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Types_);
+    if (types_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(Types_);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -55336,8 +57942,8 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     if (Status != global::Romsg.ChangeType.ChangeApplyAdd) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
     }
-    if (Types_ != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Types_);
+    if (types_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -55353,8 +57959,11 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     if (other.Status != global::Romsg.ChangeType.ChangeApplyAdd) {
       Status = other.Status;
     }
-    if (other.Types_ != 0L) {
-      Types_ = other.Types_;
+    if (other.types_ != null) {
+      if (types_ == null) {
+        Types_ = new global::Romsg.DungeonBaseInfoNotify();
+      }
+      Types_.MergeFrom(other.Types_);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -55382,8 +57991,11 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
           Status = (global::Romsg.ChangeType) input.ReadEnum();
           break;
         }
-        case 24: {
-          Types_ = input.ReadInt64();
+        case 26: {
+          if (types_ == null) {
+            Types_ = new global::Romsg.DungeonBaseInfoNotify();
+          }
+          input.ReadMessage(Types_);
           break;
         }
       }
@@ -55825,11 +58437,80 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   }
 
   public GuildMergeInfo(GuildMergeInfo other) : this() {
+    activity_ = other.activity_;
+    buildind_ = other.buildind_.Clone();
+    guid_ = other.guid_;
+    iconInfo_ = other.iconInfo_ != null ? other.iconInfo_.Clone() : null;
+    level_ = other.level_;
+    memberCount_ = other.memberCount_;
+    name_ = other.name_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildMergeInfo Clone() {
     return new GuildMergeInfo(this);
+  }
+
+  public const int ActivityFieldNumber = 1;
+  private int activity_;
+  public int Activity {
+    get { return activity_; }
+    set {
+      activity_ = value;
+    }
+  }
+
+  public const int BuildindFieldNumber = 2;
+  private static readonly pb::FieldCodec<long> _repeated_buildind_codec
+      = pb::FieldCodec.ForInt64(18);
+  private readonly pbc::RepeatedField<long> buildind_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> Buildind {
+    get { return buildind_; }
+  }
+
+  public const int GuidFieldNumber = 3;
+  private long guid_;
+  public long Guid {
+    get { return guid_; }
+    set {
+      guid_ = value;
+    }
+  }
+
+  public const int IconInfoFieldNumber = 4;
+  private global::Romsg.GuildHeadIcon iconInfo_;
+  public global::Romsg.GuildHeadIcon IconInfo {
+    get { return iconInfo_; }
+    set {
+      iconInfo_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 5;
+  private int level_;
+  public int Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
+  }
+
+  public const int MemberCountFieldNumber = 6;
+  private int memberCount_;
+  public int MemberCount {
+    get { return memberCount_; }
+    set {
+      memberCount_ = value;
+    }
+  }
+
+  public const int NameFieldNumber = 7;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
   }
 
   public override bool Equals(object other) {
@@ -55843,11 +58524,25 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (Activity != other.Activity) return false;
+    if(!buildind_.Equals(other.buildind_)) return false;
+    if (Guid != other.Guid) return false;
+    if (!object.Equals(IconInfo, other.IconInfo)) return false;
+    if (Level != other.Level) return false;
+    if (MemberCount != other.MemberCount) return false;
+    if (Name != other.Name) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (Activity != 0) hash ^= Activity.GetHashCode();
+    hash ^= buildind_.GetHashCode();
+    if (Guid != 0L) hash ^= Guid.GetHashCode();
+    if (iconInfo_ != null) hash ^= IconInfo.GetHashCode();
+    if (Level != 0) hash ^= Level.GetHashCode();
+    if (MemberCount != 0) hash ^= MemberCount.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -55863,6 +58558,31 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Activity != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(Activity);
+    }
+    buildind_.WriteTo(ref output, _repeated_buildind_codec);
+    if (Guid != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Guid);
+    }
+    if (iconInfo_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(IconInfo);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(Level);
+    }
+    if (MemberCount != 0) {
+      output.WriteRawTag(48);
+      output.WriteInt32(MemberCount);
+    }
+    if (Name.Length != 0) {
+      output.WriteRawTag(58);
+      output.WriteString(Name);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -55870,6 +58590,25 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
 
   public int CalculateSize() {
     int size = 0;
+    if (Activity != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Activity);
+    }
+    size += buildind_.CalculateSize(_repeated_buildind_codec);
+    if (Guid != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
+    }
+    if (iconInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(IconInfo);
+    }
+    if (Level != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (MemberCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MemberCount);
+    }
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -55879,6 +58618,28 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   public void MergeFrom(GuildMergeInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.Activity != 0) {
+      Activity = other.Activity;
+    }
+    buildind_.Add(other.buildind_);
+    if (other.Guid != 0L) {
+      Guid = other.Guid;
+    }
+    if (other.iconInfo_ != null) {
+      if (iconInfo_ == null) {
+        IconInfo = new global::Romsg.GuildHeadIcon();
+      }
+      IconInfo.MergeFrom(other.IconInfo);
+    }
+    if (other.Level != 0) {
+      Level = other.Level;
+    }
+    if (other.MemberCount != 0) {
+      MemberCount = other.MemberCount;
+    }
+    if (other.Name.Length != 0) {
+      Name = other.Name;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -55898,6 +58659,38 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          Activity = input.ReadInt32();
+          break;
+        }
+        case 18:
+        case 16: {
+          buildind_.AddEntriesFrom(ref input, _repeated_buildind_codec);
+          break;
+        }
+        case 24: {
+          Guid = input.ReadInt64();
+          break;
+        }
+        case 34: {
+          if (iconInfo_ == null) {
+            IconInfo = new global::Romsg.GuildHeadIcon();
+          }
+          input.ReadMessage(IconInfo);
+          break;
+        }
+        case 40: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 48: {
+          MemberCount = input.ReadInt32();
+          break;
+        }
+        case 58: {
+          Name = input.ReadString();
+          break;
+        }
       }
     }
   }
@@ -57216,6 +60009,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   public GuildRedotNotify(GuildRedotNotify other) : this() {
     changeType_ = other.changeType_;
     count_ = other.count_;
+    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -57241,6 +60035,15 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
   }
 
+  public const int Types_FieldNumber = 3;
+  private global::Romsg.DungeonBaseInfoNotify types_;
+  public global::Romsg.DungeonBaseInfoNotify Types_ {
+    get { return types_; }
+    set {
+      types_ = value;
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as GuildRedotNotify);
   }
@@ -57254,6 +60057,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
     if (ChangeType != other.ChangeType) return false;
     if (Count != other.Count) return false;
+    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -57261,6 +60065,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     int hash = 1;
     if (ChangeType != 0L) hash ^= ChangeType.GetHashCode();
     if (Count != 0) hash ^= Count.GetHashCode();
+    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -57284,6 +60089,10 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
       output.WriteRawTag(16);
       output.WriteInt32(Count);
     }
+    if (types_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(Types_);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -57296,6 +60105,9 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
     if (Count != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Count);
+    }
+    if (types_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -57312,6 +60124,12 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
     if (other.Count != 0) {
       Count = other.Count;
+    }
+    if (other.types_ != null) {
+      if (types_ == null) {
+        Types_ = new global::Romsg.DungeonBaseInfoNotify();
+      }
+      Types_.MergeFrom(other.Types_);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -57337,6 +60155,13 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
         }
         case 16: {
           Count = input.ReadInt32();
+          break;
+        }
+        case 26: {
+          if (types_ == null) {
+            Types_ = new global::Romsg.DungeonBaseInfoNotify();
+          }
+          input.ReadMessage(Types_);
           break;
         }
       }
@@ -57365,11 +60190,61 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   }
 
   public GuildResource(GuildResource other) : this() {
+    auctionMaterials_ = other.auctionMaterials_;
+    contribute_ = other.contribute_;
+    materials_ = other.materials_;
+    money_ = other.money_;
+    reputation_ = other.reputation_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildResource Clone() {
     return new GuildResource(this);
+  }
+
+  public const int AuctionMaterialsFieldNumber = 1;
+  private long auctionMaterials_;
+  public long AuctionMaterials {
+    get { return auctionMaterials_; }
+    set {
+      auctionMaterials_ = value;
+    }
+  }
+
+  public const int ContributeFieldNumber = 2;
+  private long contribute_;
+  public long Contribute {
+    get { return contribute_; }
+    set {
+      contribute_ = value;
+    }
+  }
+
+  public const int MaterialsFieldNumber = 3;
+  private long materials_;
+  public long Materials {
+    get { return materials_; }
+    set {
+      materials_ = value;
+    }
+  }
+
+  public const int MoneyFieldNumber = 4;
+  private long money_;
+  public long Money {
+    get { return money_; }
+    set {
+      money_ = value;
+    }
+  }
+
+  public const int ReputationFieldNumber = 5;
+  private long reputation_;
+  public long Reputation {
+    get { return reputation_; }
+    set {
+      reputation_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -57383,11 +60258,21 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (AuctionMaterials != other.AuctionMaterials) return false;
+    if (Contribute != other.Contribute) return false;
+    if (Materials != other.Materials) return false;
+    if (Money != other.Money) return false;
+    if (Reputation != other.Reputation) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (AuctionMaterials != 0L) hash ^= AuctionMaterials.GetHashCode();
+    if (Contribute != 0L) hash ^= Contribute.GetHashCode();
+    if (Materials != 0L) hash ^= Materials.GetHashCode();
+    if (Money != 0L) hash ^= Money.GetHashCode();
+    if (Reputation != 0L) hash ^= Reputation.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -57403,6 +60288,26 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (AuctionMaterials != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(AuctionMaterials);
+    }
+    if (Contribute != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Contribute);
+    }
+    if (Materials != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Materials);
+    }
+    if (Money != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(Money);
+    }
+    if (Reputation != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(Reputation);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -57410,6 +60315,21 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
 
   public int CalculateSize() {
     int size = 0;
+    if (AuctionMaterials != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(AuctionMaterials);
+    }
+    if (Contribute != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Contribute);
+    }
+    if (Materials != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Materials);
+    }
+    if (Money != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Money);
+    }
+    if (Reputation != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Reputation);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -57419,6 +60339,21 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   public void MergeFrom(GuildResource other) {
     if (other == null) {
       return;
+    }
+    if (other.AuctionMaterials != 0L) {
+      AuctionMaterials = other.AuctionMaterials;
+    }
+    if (other.Contribute != 0L) {
+      Contribute = other.Contribute;
+    }
+    if (other.Materials != 0L) {
+      Materials = other.Materials;
+    }
+    if (other.Money != 0L) {
+      Money = other.Money;
+    }
+    if (other.Reputation != 0L) {
+      Reputation = other.Reputation;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -57438,6 +60373,26 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          AuctionMaterials = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Contribute = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Materials = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          Money = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          Reputation = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -65313,6 +68268,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
 
   public LifeJobTitleInfo(LifeJobTitleInfo other) : this() {
     jobLevel_ = other.jobLevel_;
+    jobTitleDetail_ = other.jobTitleDetail_.Clone();
+    skillExtraSkill_ = other.skillExtraSkill_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -65329,6 +68286,22 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     }
   }
 
+  public const int JobTitleDetailFieldNumber = 2;
+  private static readonly pb::FieldCodec<global::Romsg.LifeJobTitleSkillInfo> _repeated_jobTitleDetail_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.LifeJobTitleSkillInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> jobTitleDetail_ = new pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo>();
+  public pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> JobTitleDetail {
+    get { return jobTitleDetail_; }
+  }
+
+  public const int SkillExtraSkillFieldNumber = 3;
+  private static readonly pb::FieldCodec<long> _repeated_skillExtraSkill_codec
+      = pb::FieldCodec.ForInt64(26);
+  private readonly pbc::RepeatedField<long> skillExtraSkill_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> SkillExtraSkill {
+    get { return skillExtraSkill_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as LifeJobTitleInfo);
   }
@@ -65341,12 +68314,16 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       return true;
     }
     if (JobLevel != other.JobLevel) return false;
+    if(!jobTitleDetail_.Equals(other.jobTitleDetail_)) return false;
+    if(!skillExtraSkill_.Equals(other.skillExtraSkill_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (JobLevel != 0) hash ^= JobLevel.GetHashCode();
+    hash ^= jobTitleDetail_.GetHashCode();
+    hash ^= skillExtraSkill_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -65366,6 +68343,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       output.WriteRawTag(8);
       output.WriteInt32(JobLevel);
     }
+    jobTitleDetail_.WriteTo(ref output, _repeated_jobTitleDetail_codec);
+    skillExtraSkill_.WriteTo(ref output, _repeated_skillExtraSkill_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -65376,6 +68355,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (JobLevel != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(JobLevel);
     }
+    size += jobTitleDetail_.CalculateSize(_repeated_jobTitleDetail_codec);
+    size += skillExtraSkill_.CalculateSize(_repeated_skillExtraSkill_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -65389,6 +68370,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (other.JobLevel != 0) {
       JobLevel = other.JobLevel;
     }
+    jobTitleDetail_.Add(other.jobTitleDetail_);
+    skillExtraSkill_.Add(other.skillExtraSkill_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -65409,6 +68392,15 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
           break;
         case 8: {
           JobLevel = input.ReadInt32();
+          break;
+        }
+        case 18: {
+          jobTitleDetail_.AddEntriesFrom(ref input, _repeated_jobTitleDetail_codec);
+          break;
+        }
+        case 26:
+        case 24: {
+          skillExtraSkill_.AddEntriesFrom(ref input, _repeated_skillExtraSkill_codec);
           break;
         }
       }
@@ -65437,7 +68429,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   }
 
   public LifeJobTitleSkillInfo(LifeJobTitleSkillInfo other) : this() {
-    extraInfo_ = other.extraInfo_;
+    extraInfo_ = other.extraInfo_ != null ? other.extraInfo_.Clone() : null;
     optionalSkills_ = other.optionalSkills_.Clone();
     originalSkill_ = other.originalSkill_;
     selectedSkill_ = other.selectedSkill_;
@@ -65449,8 +68441,8 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   }
 
   public const int ExtraInfoFieldNumber = 1;
-  private long extraInfo_;
-  public long ExtraInfo {
+  private global::Romsg.MVPReportPlayerInfo extraInfo_;
+  public global::Romsg.MVPReportPlayerInfo ExtraInfo {
     get { return extraInfo_; }
     set {
       extraInfo_ = value;
@@ -65494,7 +68486,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (ExtraInfo != other.ExtraInfo) return false;
+    if (!object.Equals(ExtraInfo, other.ExtraInfo)) return false;
     if(!optionalSkills_.Equals(other.optionalSkills_)) return false;
     if (OriginalSkill != other.OriginalSkill) return false;
     if (SelectedSkill != other.SelectedSkill) return false;
@@ -65503,7 +68495,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ExtraInfo != 0L) hash ^= ExtraInfo.GetHashCode();
+    if (extraInfo_ != null) hash ^= ExtraInfo.GetHashCode();
     hash ^= optionalSkills_.GetHashCode();
     if (OriginalSkill != 0) hash ^= OriginalSkill.GetHashCode();
     if (SelectedSkill != 0) hash ^= SelectedSkill.GetHashCode();
@@ -65522,9 +68514,9 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ExtraInfo != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(ExtraInfo);
+    if (extraInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(ExtraInfo);
     }
     optionalSkills_.WriteTo(ref output, _repeated_optionalSkills_codec);
     if (OriginalSkill != 0) {
@@ -65542,8 +68534,8 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
 
   public int CalculateSize() {
     int size = 0;
-    if (ExtraInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ExtraInfo);
+    if (extraInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ExtraInfo);
     }
     size += optionalSkills_.CalculateSize(_repeated_optionalSkills_codec);
     if (OriginalSkill != 0) {
@@ -65562,8 +68554,11 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
     if (other == null) {
       return;
     }
-    if (other.ExtraInfo != 0L) {
-      ExtraInfo = other.ExtraInfo;
+    if (other.extraInfo_ != null) {
+      if (extraInfo_ == null) {
+        ExtraInfo = new global::Romsg.MVPReportPlayerInfo();
+      }
+      ExtraInfo.MergeFrom(other.ExtraInfo);
     }
     optionalSkills_.Add(other.optionalSkills_);
     if (other.OriginalSkill != 0) {
@@ -65590,8 +68585,11 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          ExtraInfo = input.ReadInt64();
+        case 10: {
+          if (extraInfo_ == null) {
+            ExtraInfo = new global::Romsg.MVPReportPlayerInfo();
+          }
+          input.ReadMessage(ExtraInfo);
           break;
         }
         case 18:
@@ -66383,11 +69381,51 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   public LotteryPityRecord(LotteryPityRecord other) : this() {
+    hitPityCount_ = other.hitPityCount_;
+    mustCount_ = other.mustCount_;
+    pityCount_ = other.pityCount_;
+    totalCount_ = other.totalCount_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public LotteryPityRecord Clone() {
     return new LotteryPityRecord(this);
+  }
+
+  public const int HitPityCountFieldNumber = 1;
+  private long hitPityCount_;
+  public long HitPityCount {
+    get { return hitPityCount_; }
+    set {
+      hitPityCount_ = value;
+    }
+  }
+
+  public const int MustCountFieldNumber = 2;
+  private int mustCount_;
+  public int MustCount {
+    get { return mustCount_; }
+    set {
+      mustCount_ = value;
+    }
+  }
+
+  public const int PityCountFieldNumber = 3;
+  private int pityCount_;
+  public int PityCount {
+    get { return pityCount_; }
+    set {
+      pityCount_ = value;
+    }
+  }
+
+  public const int TotalCountFieldNumber = 4;
+  private long totalCount_;
+  public long TotalCount {
+    get { return totalCount_; }
+    set {
+      totalCount_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -66401,11 +69439,19 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (HitPityCount != other.HitPityCount) return false;
+    if (MustCount != other.MustCount) return false;
+    if (PityCount != other.PityCount) return false;
+    if (TotalCount != other.TotalCount) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HitPityCount != 0L) hash ^= HitPityCount.GetHashCode();
+    if (MustCount != 0) hash ^= MustCount.GetHashCode();
+    if (PityCount != 0) hash ^= PityCount.GetHashCode();
+    if (TotalCount != 0L) hash ^= TotalCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -66421,6 +69467,22 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HitPityCount != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(HitPityCount);
+    }
+    if (MustCount != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(MustCount);
+    }
+    if (PityCount != 0) {
+      output.WriteRawTag(24);
+      output.WriteInt32(PityCount);
+    }
+    if (TotalCount != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(TotalCount);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -66428,6 +69490,18 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
 
   public int CalculateSize() {
     int size = 0;
+    if (HitPityCount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HitPityCount);
+    }
+    if (MustCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MustCount);
+    }
+    if (PityCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(PityCount);
+    }
+    if (TotalCount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TotalCount);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -66437,6 +69511,18 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   public void MergeFrom(LotteryPityRecord other) {
     if (other == null) {
       return;
+    }
+    if (other.HitPityCount != 0L) {
+      HitPityCount = other.HitPityCount;
+    }
+    if (other.MustCount != 0) {
+      MustCount = other.MustCount;
+    }
+    if (other.PityCount != 0) {
+      PityCount = other.PityCount;
+    }
+    if (other.TotalCount != 0L) {
+      TotalCount = other.TotalCount;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -66456,6 +69542,22 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          HitPityCount = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          MustCount = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          PityCount = input.ReadInt32();
+          break;
+        }
+        case 32: {
+          TotalCount = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -66484,6 +69586,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public LotteryPoolData(LotteryPoolData other) : this() {
     dailyCount_ = other.dailyCount_;
     isOpen_ = other.isOpen_;
+    maxDrawTypeOpen_ = other.maxDrawTypeOpen_;
     poolId_ = other.poolId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -66510,7 +69613,16 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int PoolIdFieldNumber = 3;
+  public const int MaxDrawTypeOpenFieldNumber = 3;
+  private bool maxDrawTypeOpen_;
+  public bool MaxDrawTypeOpen {
+    get { return maxDrawTypeOpen_; }
+    set {
+      maxDrawTypeOpen_ = value;
+    }
+  }
+
+  public const int PoolIdFieldNumber = 4;
   private int poolId_;
   public int PoolId {
     get { return poolId_; }
@@ -66532,6 +69644,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (DailyCount != other.DailyCount) return false;
     if (IsOpen != other.IsOpen) return false;
+    if (MaxDrawTypeOpen != other.MaxDrawTypeOpen) return false;
     if (PoolId != other.PoolId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -66540,6 +69653,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     int hash = 1;
     if (DailyCount != 0L) hash ^= DailyCount.GetHashCode();
     if (IsOpen != false) hash ^= IsOpen.GetHashCode();
+    if (MaxDrawTypeOpen != false) hash ^= MaxDrawTypeOpen.GetHashCode();
     if (PoolId != 0) hash ^= PoolId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -66564,8 +69678,12 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       output.WriteRawTag(16);
       output.WriteBool(IsOpen);
     }
-    if (PoolId != 0) {
+    if (MaxDrawTypeOpen != false) {
       output.WriteRawTag(24);
+      output.WriteBool(MaxDrawTypeOpen);
+    }
+    if (PoolId != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(PoolId);
     }
     if (_unknownFields != null) {
@@ -66579,6 +69697,9 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DailyCount);
     }
     if (IsOpen != false) {
+      size += 1 + 1;
+    }
+    if (MaxDrawTypeOpen != false) {
       size += 1 + 1;
     }
     if (PoolId != 0) {
@@ -66599,6 +69720,9 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (other.IsOpen != false) {
       IsOpen = other.IsOpen;
+    }
+    if (other.MaxDrawTypeOpen != false) {
+      MaxDrawTypeOpen = other.MaxDrawTypeOpen;
     }
     if (other.PoolId != 0) {
       PoolId = other.PoolId;
@@ -66630,6 +69754,10 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
           break;
         }
         case 24: {
+          MaxDrawTypeOpen = input.ReadBool();
+          break;
+        }
+        case 32: {
           PoolId = input.ReadInt32();
           break;
         }
@@ -70702,11 +73830,31 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
   }
 
   public PanelItem(PanelItem other) : this() {
+    droppedBy_ = other.droppedBy_;
+    variants_ = other.variants_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public PanelItem Clone() {
     return new PanelItem(this);
+  }
+
+  public const int DroppedByFieldNumber = 1;
+  private long droppedBy_;
+  public long DroppedBy {
+    get { return droppedBy_; }
+    set {
+      droppedBy_ = value;
+    }
+  }
+
+  public const int VariantsFieldNumber = 2;
+  private long variants_;
+  public long Variants {
+    get { return variants_; }
+    set {
+      variants_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -70720,11 +73868,15 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (DroppedBy != other.DroppedBy) return false;
+    if (Variants != other.Variants) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (DroppedBy != 0L) hash ^= DroppedBy.GetHashCode();
+    if (Variants != 0L) hash ^= Variants.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -70740,6 +73892,14 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (DroppedBy != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(DroppedBy);
+    }
+    if (Variants != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Variants);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -70747,6 +73907,12 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
 
   public int CalculateSize() {
     int size = 0;
+    if (DroppedBy != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DroppedBy);
+    }
+    if (Variants != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Variants);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -70756,6 +73922,12 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
   public void MergeFrom(PanelItem other) {
     if (other == null) {
       return;
+    }
+    if (other.DroppedBy != 0L) {
+      DroppedBy = other.DroppedBy;
+    }
+    if (other.Variants != 0L) {
+      Variants = other.Variants;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -70775,6 +73947,14 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          DroppedBy = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Variants = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -78065,8 +81245,21 @@ public sealed partial class Role : pb::IMessage<Role>
   }
 
   public Role(Role other) : this() {
+    account_ = other.account_;
+    area_ = other.area_;
+    career_ = other.career_;
+    createTime_ = other.createTime_;
+    face_ = other.face_;
+    hair_ = other.hair_;
     id_ = other.id_;
+    lastLoginTime_ = other.lastLoginTime_;
+    level_ = other.level_;
     name_ = other.name_;
+    sceneEntry_ = other.sceneEntry_;
+    sex_ = other.sex_;
+    x_ = other.x_;
+    y_ = other.y_;
+    z_ = other.z_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -78074,21 +81267,138 @@ public sealed partial class Role : pb::IMessage<Role>
     return new Role(this);
   }
 
-  public const int IdFieldNumber = 1;
-  private long id_;
-  public long Id {
-    get { return id_; }
+  public const int AccountFieldNumber = 1;
+  private string account_ = "";
+  public string Account {
+    get { return account_; }
     set {
-      id_ = value;
+      account_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
-  public const int NameFieldNumber = 2;
-  private long name_;
-  public long Name {
+  public const int AreaFieldNumber = 2;
+  private long area_;
+  public long Area {
+    get { return area_; }
+    set {
+      area_ = value;
+    }
+  }
+
+  public const int CareerFieldNumber = 3;
+  private int career_;
+  public int Career {
+    get { return career_; }
+    set {
+      career_ = value;
+    }
+  }
+
+  public const int CreateTimeFieldNumber = 4;
+  private long createTime_;
+  public long CreateTime {
+    get { return createTime_; }
+    set {
+      createTime_ = value;
+    }
+  }
+
+  public const int FaceFieldNumber = 5;
+  private float face_;
+  public float Face {
+    get { return face_; }
+    set {
+      face_ = value;
+    }
+  }
+
+  public const int HairFieldNumber = 6;
+  private int hair_;
+  public int Hair {
+    get { return hair_; }
+    set {
+      hair_ = value;
+    }
+  }
+
+  public const int IdFieldNumber = 7;
+  private string id_ = "";
+  public string Id {
+    get { return id_; }
+    set {
+      id_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int LastLoginTimeFieldNumber = 8;
+  private long lastLoginTime_;
+  public long LastLoginTime {
+    get { return lastLoginTime_; }
+    set {
+      lastLoginTime_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 9;
+  private int level_;
+  public int Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
+  }
+
+  public const int NameFieldNumber = 10;
+  private string name_ = "";
+  public string Name {
     get { return name_; }
     set {
-      name_ = value;
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int SceneEntryFieldNumber = 11;
+  private long sceneEntry_;
+  public long SceneEntry {
+    get { return sceneEntry_; }
+    set {
+      sceneEntry_ = value;
+    }
+  }
+
+  public const int SexFieldNumber = 12;
+  private int sex_;
+  public int Sex {
+    get { return sex_; }
+    set {
+      sex_ = value;
+    }
+  }
+
+  public const int XFieldNumber = 13;
+  private float x_;
+  public float X {
+    get { return x_; }
+    set {
+      x_ = value;
+    }
+  }
+
+  public const int YFieldNumber = 14;
+  private float y_;
+  public float Y {
+    get { return y_; }
+    set {
+      y_ = value;
+    }
+  }
+
+  public const int ZFieldNumber = 15;
+  private float z_;
+  public float Z {
+    get { return z_; }
+    set {
+      z_ = value;
     }
   }
 
@@ -78103,15 +81413,41 @@ public sealed partial class Role : pb::IMessage<Role>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (Account != other.Account) return false;
+    if (Area != other.Area) return false;
+    if (Career != other.Career) return false;
+    if (CreateTime != other.CreateTime) return false;
+    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Face, other.Face)) return false;
+    if (Hair != other.Hair) return false;
     if (Id != other.Id) return false;
+    if (LastLoginTime != other.LastLoginTime) return false;
+    if (Level != other.Level) return false;
     if (Name != other.Name) return false;
+    if (SceneEntry != other.SceneEntry) return false;
+    if (Sex != other.Sex) return false;
+    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(X, other.X)) return false;
+    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Y, other.Y)) return false;
+    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Z, other.Z)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Id != 0L) hash ^= Id.GetHashCode();
-    if (Name != 0L) hash ^= Name.GetHashCode();
+    if (Account.Length != 0) hash ^= Account.GetHashCode();
+    if (Area != 0L) hash ^= Area.GetHashCode();
+    if (Career != 0) hash ^= Career.GetHashCode();
+    if (CreateTime != 0L) hash ^= CreateTime.GetHashCode();
+    if (Face != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Face);
+    if (Hair != 0) hash ^= Hair.GetHashCode();
+    if (Id.Length != 0) hash ^= Id.GetHashCode();
+    if (LastLoginTime != 0L) hash ^= LastLoginTime.GetHashCode();
+    if (Level != 0) hash ^= Level.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
+    if (SceneEntry != 0L) hash ^= SceneEntry.GetHashCode();
+    if (Sex != 0) hash ^= Sex.GetHashCode();
+    if (X != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(X);
+    if (Y != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Y);
+    if (Z != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Z);
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -78127,13 +81463,65 @@ public sealed partial class Role : pb::IMessage<Role>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Id != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Id);
+    if (Account.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(Account);
     }
-    if (Name != 0L) {
+    if (Area != 0L) {
       output.WriteRawTag(16);
-      output.WriteInt64(Name);
+      output.WriteInt64(Area);
+    }
+    if (Career != 0) {
+      output.WriteRawTag(24);
+      output.WriteInt32(Career);
+    }
+    if (CreateTime != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(CreateTime);
+    }
+    if (Face != 0F) {
+      output.WriteRawTag(45);
+      output.WriteFloat(Face);
+    }
+    if (Hair != 0) {
+      output.WriteRawTag(48);
+      output.WriteInt32(Hair);
+    }
+    if (Id.Length != 0) {
+      output.WriteRawTag(58);
+      output.WriteString(Id);
+    }
+    if (LastLoginTime != 0L) {
+      output.WriteRawTag(64);
+      output.WriteInt64(LastLoginTime);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(72);
+      output.WriteInt32(Level);
+    }
+    if (Name.Length != 0) {
+      output.WriteRawTag(82);
+      output.WriteString(Name);
+    }
+    if (SceneEntry != 0L) {
+      output.WriteRawTag(88);
+      output.WriteInt64(SceneEntry);
+    }
+    if (Sex != 0) {
+      output.WriteRawTag(96);
+      output.WriteInt32(Sex);
+    }
+    if (X != 0F) {
+      output.WriteRawTag(109);
+      output.WriteFloat(X);
+    }
+    if (Y != 0F) {
+      output.WriteRawTag(117);
+      output.WriteFloat(Y);
+    }
+    if (Z != 0F) {
+      output.WriteRawTag(125);
+      output.WriteFloat(Z);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -78142,11 +81530,50 @@ public sealed partial class Role : pb::IMessage<Role>
 
   public int CalculateSize() {
     int size = 0;
-    if (Id != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Id);
+    if (Account.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Account);
     }
-    if (Name != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Name);
+    if (Area != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Area);
+    }
+    if (Career != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
+    }
+    if (CreateTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CreateTime);
+    }
+    if (Face != 0F) {
+      size += 1 + 4;
+    }
+    if (Hair != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Hair);
+    }
+    if (Id.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Id);
+    }
+    if (LastLoginTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastLoginTime);
+    }
+    if (Level != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
+    if (SceneEntry != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SceneEntry);
+    }
+    if (Sex != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Sex);
+    }
+    if (X != 0F) {
+      size += 1 + 4;
+    }
+    if (Y != 0F) {
+      size += 1 + 4;
+    }
+    if (Z != 0F) {
+      size += 1 + 4;
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -78158,11 +81585,50 @@ public sealed partial class Role : pb::IMessage<Role>
     if (other == null) {
       return;
     }
-    if (other.Id != 0L) {
+    if (other.Account.Length != 0) {
+      Account = other.Account;
+    }
+    if (other.Area != 0L) {
+      Area = other.Area;
+    }
+    if (other.Career != 0) {
+      Career = other.Career;
+    }
+    if (other.CreateTime != 0L) {
+      CreateTime = other.CreateTime;
+    }
+    if (other.Face != 0F) {
+      Face = other.Face;
+    }
+    if (other.Hair != 0) {
+      Hair = other.Hair;
+    }
+    if (other.Id.Length != 0) {
       Id = other.Id;
     }
-    if (other.Name != 0L) {
+    if (other.LastLoginTime != 0L) {
+      LastLoginTime = other.LastLoginTime;
+    }
+    if (other.Level != 0) {
+      Level = other.Level;
+    }
+    if (other.Name.Length != 0) {
       Name = other.Name;
+    }
+    if (other.SceneEntry != 0L) {
+      SceneEntry = other.SceneEntry;
+    }
+    if (other.Sex != 0) {
+      Sex = other.Sex;
+    }
+    if (other.X != 0F) {
+      X = other.X;
+    }
+    if (other.Y != 0F) {
+      Y = other.Y;
+    }
+    if (other.Z != 0F) {
+      Z = other.Z;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -78182,12 +81648,64 @@ public sealed partial class Role : pb::IMessage<Role>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Id = input.ReadInt64();
+        case 10: {
+          Account = input.ReadString();
           break;
         }
         case 16: {
-          Name = input.ReadInt64();
+          Area = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Career = input.ReadInt32();
+          break;
+        }
+        case 32: {
+          CreateTime = input.ReadInt64();
+          break;
+        }
+        case 45: {
+          Face = input.ReadFloat();
+          break;
+        }
+        case 48: {
+          Hair = input.ReadInt32();
+          break;
+        }
+        case 58: {
+          Id = input.ReadString();
+          break;
+        }
+        case 64: {
+          LastLoginTime = input.ReadInt64();
+          break;
+        }
+        case 72: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 82: {
+          Name = input.ReadString();
+          break;
+        }
+        case 88: {
+          SceneEntry = input.ReadInt64();
+          break;
+        }
+        case 96: {
+          Sex = input.ReadInt32();
+          break;
+        }
+        case 109: {
+          X = input.ReadFloat();
+          break;
+        }
+        case 117: {
+          Y = input.ReadFloat();
+          break;
+        }
+        case 125: {
+          Z = input.ReadFloat();
           break;
         }
       }
