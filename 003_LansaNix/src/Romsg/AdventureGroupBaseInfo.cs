@@ -255,10 +255,10 @@ namespace Romsg {
         /// <summary>Field number for the "createType" field.</summary>
         public const int CreateTypeFieldNumber = 15;
         /// <summary>
-        /// Single is the default. Like any default, it is not written, and a reader that sees no
-        /// field 15 restores Single.
+        /// CreateTypeNone is the default. Like any default, it is not written, and a reader that sees no
+        /// field 15 restores CreateTypeNone.
         /// </summary>
-        private global::Romsg.AdventureGroupCreateType createType_ = global::Romsg.AdventureGroupCreateType.AdventureGroupCreateTypeSingle;
+        private global::Romsg.AdventureGroupCreateType createType_ = global::Romsg.AdventureGroupCreateType.CreateTypeNone;
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public global::Romsg.AdventureGroupCreateType CreateType {
@@ -439,7 +439,7 @@ namespace Romsg {
             if (ChangeOwnerTime != 0) hash ^= ChangeOwnerTime.GetHashCode();
             if (ChatGroupid.Length != 0) hash ^= ChatGroupid.GetHashCode();
             if (CanSeeMemberAnnounce != false) hash ^= CanSeeMemberAnnounce.GetHashCode();
-            if (CreateType != global::Romsg.AdventureGroupCreateType.AdventureGroupCreateTypeSingle) hash ^= CreateType.GetHashCode();
+            if (CreateType != global::Romsg.AdventureGroupCreateType.CreateTypeNone) hash ^= CreateType.GetHashCode();
             if (saplingData_ != null) hash ^= SaplingData.GetHashCode();
             if (resourceData_ != null) hash ^= ResourceData.GetHashCode();
             if (WeekResetTime != 0) hash ^= WeekResetTime.GetHashCode();
@@ -472,7 +472,7 @@ namespace Romsg {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-            // Scalars and strings equal to their default (0, false, empty string, or the Single
+            // Scalars and strings equal to their default (0, false, empty string, or the CreateTypeNone
             // create type) are skipped, so a reader sees them as unset. This order of fields must
             // match what CalculateSize counts.
             if (Name.Length != 0) {
@@ -530,7 +530,7 @@ namespace Romsg {
                 output.WriteRawTag(112);
                 output.WriteBool(CanSeeMemberAnnounce);
             }
-            if (CreateType != global::Romsg.AdventureGroupCreateType.AdventureGroupCreateTypeSingle) {
+            if (CreateType != global::Romsg.AdventureGroupCreateType.CreateTypeNone) {
                 output.WriteRawTag(120);
                 output.WriteEnum((int) CreateType);
             }
@@ -624,7 +624,7 @@ namespace Romsg {
             if (CanSeeMemberAnnounce != false) {
                 size += 1 + 1;
             }
-            if (CreateType != global::Romsg.AdventureGroupCreateType.AdventureGroupCreateTypeSingle) {
+            if (CreateType != global::Romsg.AdventureGroupCreateType.CreateTypeNone) {
                 size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) CreateType);
             }
             if (saplingData_ != null) {
@@ -708,7 +708,7 @@ namespace Romsg {
             if (other.CanSeeMemberAnnounce != false) {
                 CanSeeMemberAnnounce = other.CanSeeMemberAnnounce;
             }
-            if (other.CreateType != global::Romsg.AdventureGroupCreateType.AdventureGroupCreateTypeSingle) {
+            if (other.CreateType != global::Romsg.AdventureGroupCreateType.CreateTypeNone) {
                 CreateType = other.CreateType;
             }
             // Nested messages are merged field by field into an existing instance, and a new one

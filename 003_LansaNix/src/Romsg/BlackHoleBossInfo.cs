@@ -54,7 +54,7 @@ namespace Romsg {
 
     /// <summary>Field number for the "stage" field.</summary>
     public const int StageFieldNumber = 1;
-    private global::Romsg.ETerritoryBossStage stage_ = global::Romsg.ETerritoryBossStage.Unknown;
+    private global::Romsg.ETerritoryBossStage stage_ = global::Romsg.ETerritoryBossStage.Eclose;
     /// <summary>
     /// 阶段
     /// </summary>
@@ -125,7 +125,7 @@ namespace Romsg {
     public override int GetHashCode() {
       // Fields holding their default value are skipped, in the same way that WriteTo skips them.
       int hash = 1;
-      if (Stage != global::Romsg.ETerritoryBossStage.Unknown) hash ^= Stage.GetHashCode();
+      if (Stage != global::Romsg.ETerritoryBossStage.Eclose) hash ^= Stage.GetHashCode();
       if (CdEndTime != 0L) hash ^= CdEndTime.GetHashCode();
       if (BossUid != 0L) hash ^= BossUid.GetHashCode();
       if (_unknownFields != null) {
@@ -148,9 +148,9 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      // Proto3 writes nothing for a field that holds its default value, so Unknown and 0 cost no
+      // Proto3 writes nothing for a field that holds its default value, so Eclose and 0 cost no
       // bytes and read back as the same defaults.
-      if (Stage != global::Romsg.ETerritoryBossStage.Unknown) {
+      if (Stage != global::Romsg.ETerritoryBossStage.Eclose) {
         output.WriteRawTag(8);
         output.WriteEnum((int) Stage);
       }
@@ -171,7 +171,7 @@ namespace Romsg {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Stage != global::Romsg.ETerritoryBossStage.Unknown) {
+      if (Stage != global::Romsg.ETerritoryBossStage.Eclose) {
         // The 1 is the one-byte tag, which is enough for field numbers up to 15. Negative enum and
         // int64 values are written as ten-byte varints. Example: CdEndTime 300 costs 1 + 2 = 3
         // bytes.
@@ -196,8 +196,8 @@ namespace Romsg {
         return;
       }
       // A default value in other never overwrites a value already set here, so merging cannot
-      // clear a field back to Unknown or 0.
-      if (other.Stage != global::Romsg.ETerritoryBossStage.Unknown) {
+      // clear a field back to Eclose or 0.
+      if (other.Stage != global::Romsg.ETerritoryBossStage.Eclose) {
         Stage = other.Stage;
       }
       if (other.CdEndTime != 0L) {

@@ -113,9 +113,9 @@ public sealed class ErrorParam : pb::IMessage<ErrorParam>
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public override int GetHashCode() {
     int hash = 1;
-    // The default ParamNone is left out of the hash, just as it is left off the wire, so a default
+    // The default ErrorParamUnknown is left out of the hash, just as it is left off the wire, so a default
     // instance hashes to 1 when it has no unknown fields.
-    if (ParamType != global::Romsg.ErrorParamType.ParamNone) hash ^= ParamType.GetHashCode();
+    if (ParamType != global::Romsg.ErrorParamType.ErrorParamUnknown) hash ^= ParamType.GetHashCode();
     hash ^= paramValue_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -134,9 +134,9 @@ public sealed class ErrorParam : pb::IMessage<ErrorParam>
   }
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    // Proto3 omits a field holding its default value, so ParamNone is never written. Tag 8 is
+    // Proto3 omits a field holding its default value, so ErrorParamUnknown is never written. Tag 8 is
     // field 1 with wire type 0 (varint).
-    if (ParamType != global::Romsg.ErrorParamType.ParamNone) {
+    if (ParamType != global::Romsg.ErrorParamType.ErrorParamUnknown) {
       output.WriteRawTag(8);
       output.WriteEnum((int) ParamType);
     }
@@ -154,7 +154,7 @@ public sealed class ErrorParam : pb::IMessage<ErrorParam>
     int size = 0;
     // The 1 counts the single-byte tag and must match the writes in InternalWriteTo. For example,
     // a type value of 3 takes 1 + 1 = 2 bytes.
-    if (ParamType != global::Romsg.ErrorParamType.ParamNone) {
+    if (ParamType != global::Romsg.ErrorParamType.ErrorParamUnknown) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ParamType);
     }
     size += paramValue_.CalculateSize(_repeated_paramValue_codec);
@@ -171,7 +171,7 @@ public sealed class ErrorParam : pb::IMessage<ErrorParam>
       return;
     }
     // A default type in the source never overwrites a type already set here.
-    if (other.ParamType != global::Romsg.ErrorParamType.ParamNone) {
+    if (other.ParamType != global::Romsg.ErrorParamType.ErrorParamUnknown) {
       ParamType = other.ParamType;
     }
     // Repeated values are appended, not replaced, so merging twice duplicates entries.

@@ -530,10 +530,10 @@ public sealed partial class FlyingDragonProduceInfo : pb::IMessage<FlyingDragonP
   /// <summary>Field number for the "status" field.</summary>
   public const int StatusFieldNumber = 1;
   /// <summary>
-  /// Unknown is the zero default. It is never written, so a sender cannot tell "Unknown" apart from
+  /// Idle is the zero default. It is never written, so a sender cannot tell "Idle" apart from
   /// "status not sent".
   /// </summary>
-  private global::Romsg.FlyingDragonProductStatus status_ = global::Romsg.FlyingDragonProductStatus.Unknown;
+  private global::Romsg.FlyingDragonProductStatus status_ = global::Romsg.FlyingDragonProductStatus.Idle;
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("CodeQuality", "IDE0079:Remove unnecessary suppression", Justification = "protoc generated code.")]
@@ -681,7 +681,7 @@ public sealed partial class FlyingDragonProduceInfo : pb::IMessage<FlyingDragonP
     int hash = 1;
     // Default values are skipped so equal messages hash equally. The case number is XORed in
     // separately, so ProductInfo and CeremonyInfo with the same hash still differ.
-    if (Status != global::Romsg.FlyingDragonProductStatus.Unknown) hash ^= Status.GetHashCode();
+    if (Status != global::Romsg.FlyingDragonProductStatus.Idle) hash ^= Status.GetHashCode();
     if (produceProcessDataCase_ == ProduceProcessDataOneofCase.ProductInfo) hash ^= ProductInfo.GetHashCode();
     if (produceProcessDataCase_ == ProduceProcessDataOneofCase.CeremonyInfo) hash ^= CeremonyInfo.GetHashCode();
     if (ProcessUniqueId != 0L) hash ^= ProcessUniqueId.GetHashCode();
@@ -713,9 +713,9 @@ public sealed partial class FlyingDragonProduceInfo : pb::IMessage<FlyingDragonP
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("CodeQuality", "IDE0079:Remove unnecessary suppression", Justification = "protoc generated code.")]
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "protoc generated code.")]
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    // The fields are written in field-number order, 1 to 5. Zero and Unknown values are not
+    // The fields are written in field-number order, 1 to 5. Zero and Idle values are not
     // written.
-    if (Status != global::Romsg.FlyingDragonProductStatus.Unknown) {
+    if (Status != global::Romsg.FlyingDragonProductStatus.Idle) {
       output.WriteRawTag(8);
       output.WriteEnum((int) Status);
     }
@@ -750,7 +750,7 @@ public sealed partial class FlyingDragonProduceInfo : pb::IMessage<FlyingDragonP
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "protoc generated code.")]
   public int CalculateSize() {
     int size = 0;
-    if (Status != global::Romsg.FlyingDragonProductStatus.Unknown) {
+    if (Status != global::Romsg.FlyingDragonProductStatus.Idle) {
       // Each field adds one tag byte plus its value. For example, ProcessUniqueId 1 adds 1 + 1 =
       // 2. A negative ProcessUniqueId adds 1 + 10 = 11.
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
@@ -781,9 +781,9 @@ public sealed partial class FlyingDragonProduceInfo : pb::IMessage<FlyingDragonP
     if (other == null) {
       return;
     }
-    // Non-default source scalars overwrite this instance's values. Zero and Unknown in the source
+    // Non-default source scalars overwrite this instance's values. Zero and Idle in the source
     // never clear values that are already set.
-    if (other.Status != global::Romsg.FlyingDragonProductStatus.Unknown) {
+    if (other.Status != global::Romsg.FlyingDragonProductStatus.Idle) {
       Status = other.Status;
     }
     if (other.ProcessUniqueId != 0L) {

@@ -9,7 +9,7 @@ namespace Romsg {
 
 #region Messages
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TMSkuInfo : pb::IMessage<TMSkuInfo> {
+public sealed partial class TMSkuInfo : pb::IMessage<TMSkuInfo>, pb::IBufferMessage {
 private static readonly pb::MessageParser<TMSkuInfo> _parser = new pb::MessageParser<TMSkuInfo>(() => new TMSkuInfo());
 private pb::UnknownFieldSet _unknownFields;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -348,7 +348,7 @@ break;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
 public static partial class Types {
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class PublicityParam : pb::IMessage<PublicityParam> {
+public sealed partial class PublicityParam : pb::IMessage<PublicityParam>, pb::IBufferMessage {
 private static readonly pb::MessageParser<PublicityParam> _parser = new pb::MessageParser<PublicityParam>(() => new PublicityParam());
 private pb::UnknownFieldSet _unknownFields;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -539,7 +539,7 @@ public enum SkuStatus {
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TMPlayerCareReq : pb::IMessage<TMPlayerCareReq> {
+public sealed partial class TMPlayerCareReq : pb::IMessage<TMPlayerCareReq>, pb::IBufferMessage {
 private static readonly pb::MessageParser<TMPlayerCareReq> _parser = new pb::MessageParser<TMPlayerCareReq>(() => new TMPlayerCareReq());
 private pb::UnknownFieldSet _unknownFields;
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -568,10 +568,10 @@ namespace Romsg {
     /// <summary>Field number for the "EType" field.</summary>
     public const int ETypeFieldNumber = 1;
     /// <summary>
-    /// The field starts at Invalid, the zero value, which is also what a parse yields when the
+    /// The field starts at None, the zero value, which is also what a parse yields when the
     /// field is absent.
     /// </summary>
-    private global::Romsg.EPetLvUpType eType_ = global::Romsg.EPetLvUpType.Invalid;
+    private global::Romsg.EPetLvUpType eType_ = global::Romsg.EPetLvUpType.None;
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public global::Romsg.EPetLvUpType EType {
       get { return eType_; }
@@ -611,9 +611,9 @@ namespace Romsg {
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      // Invalid is left out of the hash just as 0 is for numeric fields, matching how it is
+      // None is left out of the hash just as 0 is for numeric fields, matching how it is
       // treated as unset on the wire.
-      if (EType != global::Romsg.EPetLvUpType.Invalid) hash ^= EType.GetHashCode();
+      if (EType != global::Romsg.EPetLvUpType.None) hash ^= EType.GetHashCode();
       if (PetId != 0) hash ^= PetId.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -632,8 +632,8 @@ namespace Romsg {
     }
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      // An EType of Invalid is not sent, so the receiver sees the same Invalid by default.
-      if (EType != global::Romsg.EPetLvUpType.Invalid) {
+      // An EType of None is not sent, so the receiver sees the same None by default.
+      if (EType != global::Romsg.EPetLvUpType.None) {
         output.WriteRawTag(8);
         output.WriteEnum((int) EType);
       }
@@ -649,7 +649,7 @@ namespace Romsg {
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (EType != global::Romsg.EPetLvUpType.Invalid) {
+      if (EType != global::Romsg.EPetLvUpType.None) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) EType);
       }
       if (PetId != 0) {
@@ -666,9 +666,9 @@ namespace Romsg {
       if (other == null) {
         return;
       }
-      // Invalid is the enum's zero value, so it acts as "unset" here and is never copied over an
+      // None is the enum's zero value, so it acts as "unset" here and is never copied over an
       // existing EType.
-      if (other.EType != global::Romsg.EPetLvUpType.Invalid) {
+      if (other.EType != global::Romsg.EPetLvUpType.None) {
         EType = other.EType;
       }
       if (other.PetId != 0) {

@@ -172,7 +172,7 @@ namespace Romsg {
 
     /// <summary>Field number for the "role_scene_state" field.</summary>
     public const int RoleSceneStateFieldNumber = 6;
-    private global::Romsg.RoleSceneState roleSceneState_ = global::Romsg.RoleSceneState.RoleUn;
+    private global::Romsg.RoleSceneState roleSceneState_ = global::Romsg.RoleSceneState.Offline;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public global::Romsg.RoleSceneState RoleSceneState {
       get { return roleSceneState_; }
@@ -243,9 +243,9 @@ namespace Romsg {
       if (HasCurRoleID) hash ^= CurRoleID.GetHashCode();
       if (HasSceneNode) hash ^= SceneNode.GetHashCode();
       if (HasClientSession) hash ^= ClientSession.GetHashCode();
-      // RoleUn is the enum default. It is never written, hashed or merged, so an explicit
-      // assignment of RoleUn is indistinguishable from leaving the field unset.
-      if (RoleSceneState != global::Romsg.RoleSceneState.RoleUn) hash ^= RoleSceneState.GetHashCode();
+      // Offline is the enum default. It is never written, hashed or merged, so an explicit
+      // assignment of Offline is indistinguishable from leaving the field unset.
+      if (RoleSceneState != global::Romsg.RoleSceneState.Offline) hash ^= RoleSceneState.GetHashCode();
       if (StateModTs != 0L) hash ^= StateModTs.GetHashCode();
       if (switchSceneInfo_ != null) hash ^= SwitchSceneInfo.GetHashCode();
       if (_unknownFields != null) {
@@ -288,7 +288,7 @@ namespace Romsg {
         output.WriteRawTag(42);
         output.WriteString(ClientSession);
       }
-      if (RoleSceneState != global::Romsg.RoleSceneState.RoleUn) {
+      if (RoleSceneState != global::Romsg.RoleSceneState.Offline) {
         output.WriteRawTag(48);
         output.WriteEnum((int) RoleSceneState);
       }
@@ -325,7 +325,7 @@ namespace Romsg {
       if (HasClientSession) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(ClientSession);
       }
-      if (RoleSceneState != global::Romsg.RoleSceneState.RoleUn) {
+      if (RoleSceneState != global::Romsg.RoleSceneState.Offline) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) RoleSceneState);
       }
       if (StateModTs != 0L) {
@@ -346,7 +346,7 @@ namespace Romsg {
         return;
       }
       // Default-valued scalar and string fields in other never overwrite this instance. An empty
-      // Account, a zero StateModTs or RoleUn in other leaves the current value in place, so
+      // Account, a zero StateModTs or Offline in other leaves the current value in place, so
       // merging cannot be used to clear a field.
       if (other.Account.Length != 0) {
         Account = other.Account;
@@ -365,7 +365,7 @@ namespace Romsg {
       if (other.HasClientSession) {
         ClientSession = other.ClientSession;
       }
-      if (other.RoleSceneState != global::Romsg.RoleSceneState.RoleUn) {
+      if (other.RoleSceneState != global::Romsg.RoleSceneState.Offline) {
         RoleSceneState = other.RoleSceneState;
       }
       if (other.StateModTs != 0L) {

@@ -10,7 +10,7 @@ namespace Romsg {
 /// <summary>
 /// Protobuf message telling the player that an energy value changed, with the reason and the last
 /// and next recovery times in milliseconds. Every field is proto3 scalar, so a value of zero or
-/// EPECR_Invalid is never sent and reads back as unset.
+/// PlayerEnergyChangeReasonNone is never sent and reads back as unset.
 /// </summary>
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed class PlayerEnergyNotify : pb::IMessage<PlayerEnergyNotify>
@@ -88,10 +88,10 @@ public sealed class PlayerEnergyNotify : pb::IMessage<PlayerEnergyNotify>
   /// <summary>Field number for the "ChangeReason" field.</summary>
   public const int ChangeReasonFieldNumber = 3;
   /// <summary>
-  /// EPECR_Invalid is the default and the skip value throughout, so a reason set to it is
+  /// PlayerEnergyChangeReasonNone is the default and the skip value throughout, so a reason set to it is
   /// indistinguishable on the wire from no reason.
   /// </summary>
-  private global::Romsg.EPlayerEnergyChangeReason changeReason_ = global::Romsg.EPlayerEnergyChangeReason.EPECR_Invalid;
+  private global::Romsg.EPlayerEnergyChangeReason changeReason_ = global::Romsg.EPlayerEnergyChangeReason.PlayerEnergyChangeReasonNone;
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
   public global::Romsg.EPlayerEnergyChangeReason ChangeReason {
@@ -158,7 +158,7 @@ public sealed class PlayerEnergyNotify : pb::IMessage<PlayerEnergyNotify>
     // keeping hash and Equals consistent for a parsed versus a freshly built message.
     if (EnergyConfigId != 0L) hash ^= EnergyConfigId.GetHashCode();
     if (EnergyValue != 0L) hash ^= EnergyValue.GetHashCode();
-    if (ChangeReason != global::Romsg.EPlayerEnergyChangeReason.EPECR_Invalid) hash ^= ChangeReason.GetHashCode();
+    if (ChangeReason != global::Romsg.EPlayerEnergyChangeReason.PlayerEnergyChangeReasonNone) hash ^= ChangeReason.GetHashCode();
     if (LastRecoverTimeMs != 0L) hash ^= LastRecoverTimeMs.GetHashCode();
     if (NextRecoverTimeMs != 0L) hash ^= NextRecoverTimeMs.GetHashCode();
     if (_unknownFields != null) {
@@ -193,7 +193,7 @@ public sealed class PlayerEnergyNotify : pb::IMessage<PlayerEnergyNotify>
       output.WriteRawTag(16);
       output.WriteInt64(EnergyValue);
     }
-    if (ChangeReason != global::Romsg.EPlayerEnergyChangeReason.EPECR_Invalid) {
+    if (ChangeReason != global::Romsg.EPlayerEnergyChangeReason.PlayerEnergyChangeReasonNone) {
       output.WriteRawTag(24);
       output.WriteEnum((int) ChangeReason);
     }
@@ -222,7 +222,7 @@ public sealed class PlayerEnergyNotify : pb::IMessage<PlayerEnergyNotify>
     if (EnergyValue != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(EnergyValue);
     }
-    if (ChangeReason != global::Romsg.EPlayerEnergyChangeReason.EPECR_Invalid) {
+    if (ChangeReason != global::Romsg.EPlayerEnergyChangeReason.PlayerEnergyChangeReasonNone) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ChangeReason);
     }
     if (LastRecoverTimeMs != 0L) {
@@ -245,14 +245,14 @@ public sealed class PlayerEnergyNotify : pb::IMessage<PlayerEnergyNotify>
       return;
     }
     // Only non-default values overwrite, so a merge can never reset a field back to zero or
-    // EPECR_Invalid.
+    // PlayerEnergyChangeReasonNone.
     if (other.EnergyConfigId != 0L) {
       EnergyConfigId = other.EnergyConfigId;
     }
     if (other.EnergyValue != 0L) {
       EnergyValue = other.EnergyValue;
     }
-    if (other.ChangeReason != global::Romsg.EPlayerEnergyChangeReason.EPECR_Invalid) {
+    if (other.ChangeReason != global::Romsg.EPlayerEnergyChangeReason.PlayerEnergyChangeReasonNone) {
       ChangeReason = other.ChangeReason;
     }
     if (other.LastRecoverTimeMs != 0L) {

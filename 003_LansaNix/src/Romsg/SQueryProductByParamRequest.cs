@@ -269,7 +269,7 @@ namespace Romsg {
     /// 物品类型
     /// </summary>
     public const int ItemSpecialTypeFieldNumber = 18;
-    private global::Romsg.ETradeItemSpecialType itemSpecialType_ = global::Romsg.ETradeItemSpecialType.Normal;
+    private global::Romsg.ETradeItemSpecialType itemSpecialType_ = global::Romsg.ETradeItemSpecialType.None;
     public global::Romsg.ETradeItemSpecialType ItemSpecialType {
       get { return itemSpecialType_; }
       set {
@@ -344,7 +344,7 @@ namespace Romsg {
       hash ^= SortFiled.GetHashCode();
       hash ^= whereFiled_.GetHashCode();
       if (ShareSkuId.Length != 0) hash ^= ShareSkuId.GetHashCode();
-      if (ItemSpecialType != global::Romsg.ETradeItemSpecialType.Normal) hash ^= ItemSpecialType.GetHashCode();
+      if (ItemSpecialType != global::Romsg.ETradeItemSpecialType.None) hash ^= ItemSpecialType.GetHashCode();
       if (UserRoleId.Length != 0) hash ^= UserRoleId.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -426,7 +426,7 @@ namespace Romsg {
         output.WriteRawTag(138, 1);
         output.WriteString(ShareSkuId);
       }
-      if (ItemSpecialType != global::Romsg.ETradeItemSpecialType.Normal) {
+      if (ItemSpecialType != global::Romsg.ETradeItemSpecialType.None) {
         output.WriteRawTag(144, 1);
         output.WriteEnum((int) ItemSpecialType);
       }
@@ -489,7 +489,7 @@ namespace Romsg {
       if (ShareSkuId.Length != 0) {
         size += 2 + pb::CodedOutputStream.ComputeStringSize(ShareSkuId);
       }
-      if (ItemSpecialType != global::Romsg.ETradeItemSpecialType.Normal) {
+      if (ItemSpecialType != global::Romsg.ETradeItemSpecialType.None) {
         size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) ItemSpecialType);
       }
       if (UserRoleId.Length != 0) {
@@ -553,7 +553,7 @@ namespace Romsg {
       if (other.ShareSkuId.Length != 0) {
         ShareSkuId = other.ShareSkuId;
       }
-      if (other.ItemSpecialType != global::Romsg.ETradeItemSpecialType.Normal) {
+      if (other.ItemSpecialType != global::Romsg.ETradeItemSpecialType.None) {
         ItemSpecialType = other.ItemSpecialType;
       }
       if (other.UserRoleId.Length != 0) {

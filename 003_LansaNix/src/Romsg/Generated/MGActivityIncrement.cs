@@ -5240,8 +5240,6 @@ public sealed partial class DBActivityInfoIncrement : pb::IMessage<DBActivityInf
 
 }
 public sealed partial class DBActivityParamIncrement {
-  #endif
-  /// <summary>Container for nested types declared in the DBActivityParamIncrement message type.</summary>
   public static partial class Types {
     [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
     public sealed partial class noviceActivityFieldIncrement : pb::IMessage<noviceActivityFieldIncrement>

@@ -20491,7 +20491,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   }
 
   public const int StatusFieldNumber = 6;
-  private global::Romsg.GuildCatShopItemStatu status_ = global::Romsg.GuildCatShopItemStatu.Snone;
+  private global::Romsg.GuildCatShopItemStatu status_ = global::Romsg.GuildCatShopItemStatu.SNone;
   public global::Romsg.GuildCatShopItemStatu Status {
     get { return status_; }
     set {
@@ -20526,7 +20526,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
     if (HelperName.Length != 0) hash ^= HelperName.GetHashCode();
     if (Index != 0L) hash ^= Index.GetHashCode();
     if (ReqHelpTime != 0L) hash ^= ReqHelpTime.GetHashCode();
-    if (Status != global::Romsg.GuildCatShopItemStatu.Snone) hash ^= Status.GetHashCode();
+    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) hash ^= Status.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -20562,7 +20562,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
       output.WriteRawTag(40);
       output.WriteInt64(ReqHelpTime);
     }
-    if (Status != global::Romsg.GuildCatShopItemStatu.Snone) {
+    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) {
       output.WriteRawTag(48);
       output.WriteEnum((int) Status);
     }
@@ -20588,7 +20588,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
     if (ReqHelpTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ReqHelpTime);
     }
-    if (Status != global::Romsg.GuildCatShopItemStatu.Snone) {
+    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
     }
     if (_unknownFields != null) {
@@ -20616,7 +20616,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
     if (other.ReqHelpTime != 0L) {
       ReqHelpTime = other.ReqHelpTime;
     }
-    if (other.Status != global::Romsg.GuildCatShopItemStatu.Snone) {
+    if (other.Status != global::Romsg.GuildCatShopItemStatu.SNone) {
       Status = other.Status;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);

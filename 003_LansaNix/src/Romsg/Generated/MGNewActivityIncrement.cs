@@ -11591,8 +11591,6 @@ public sealed partial class PlayerActivityInfoIncrement : pb::IMessage<PlayerAct
 
 }
 public sealed partial class PlayerActivityParamIncrement {
-  #endif
-  /// <summary>Container for nested types declared in the PlayerActivityParamIncrement message type.</summary>
   public static partial class Types {
     [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
     public sealed partial class taskRenewSegmentTimesFieldIncrement : pb::IMessage<taskRenewSegmentTimesFieldIncrement>
