@@ -5239,7 +5239,608 @@ public sealed partial class DBActivityInfoIncrement : pb::IMessage<DBActivityInf
   }
 
 }
-public sealed partial class DBActivityParamIncrement {
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBActivityParamIncrement : pb::IMessage<DBActivityParamIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBActivityParamIncrement> _parser = new pb::MessageParser<DBActivityParamIncrement>(() => new DBActivityParamIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBActivityParamIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGActivityIncrementReflection.Descriptor.MessageTypes[9]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBActivityParamIncrement() {
+  }
+
+  public DBActivityParamIncrement(DBActivityParamIncrement other) : this() {
+    switch (other.ValCase) {
+      case ValOneofCase.NoviceActivity:
+        NoviceActivity = other.NoviceActivity.Clone();
+        break;
+      case ValOneofCase.SiegeData:
+        SiegeData = other.SiegeData.Clone();
+        break;
+      case ValOneofCase.TerritoryWarsData:
+        TerritoryWarsData = other.TerritoryWarsData.Clone();
+        break;
+      case ValOneofCase.GuildLeagueTotalInfo:
+        GuildLeagueTotalInfo = other.GuildLeagueTotalInfo.Clone();
+        break;
+      case ValOneofCase.FlyingDragonProduceInfo:
+        FlyingDragonProduceInfo = other.FlyingDragonProduceInfo.Clone();
+        break;
+      case ValOneofCase.SeasonEveInfo:
+        SeasonEveInfo = other.SeasonEveInfo.Clone();
+        break;
+      case ValOneofCase.Journey:
+        Journey = other.Journey.Clone();
+        break;
+      case ValOneofCase.PronteraDefense:
+        PronteraDefense = other.PronteraDefense.Clone();
+        break;
+      case ValOneofCase.TerritoryWarData:
+        TerritoryWarData = other.TerritoryWarData.Clone();
+        break;
+      case ValOneofCase.RainbowKoiData:
+        RainbowKoiData = other.RainbowKoiData.Clone();
+        break;
+      case ValOneofCase.GveHuntingData:
+        GveHuntingData = other.GveHuntingData.Clone();
+        break;
+      case ValOneofCase.CasualBattleData:
+        CasualBattleData = other.CasualBattleData.Clone();
+        break;
+      case ValOneofCase.OnePieceInfo:
+        OnePieceInfo = other.OnePieceInfo.Clone();
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBActivityParamIncrement Clone() {
+    return new DBActivityParamIncrement(this);
+  }
+
+  public const int NoviceActivityFieldNumber = 10;
+  public global::Romsg.DBActivityParamIncrement.Types.noviceActivityFieldIncrement NoviceActivity {
+    get { return valCase_ == ValOneofCase.NoviceActivity ? (global::Romsg.DBActivityParamIncrement.Types.noviceActivityFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.NoviceActivity;
+    }
+  }
+
+  public const int SiegeDataFieldNumber = 20;
+  public global::Romsg.DBActivityParamIncrement.Types.siegeDataFieldIncrement SiegeData {
+    get { return valCase_ == ValOneofCase.SiegeData ? (global::Romsg.DBActivityParamIncrement.Types.siegeDataFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.SiegeData;
+    }
+  }
+
+  public const int TerritoryWarsDataFieldNumber = 30;
+  public global::Romsg.DBActivityParamIncrement.Types.territoryWarsDataFieldIncrement TerritoryWarsData {
+    get { return valCase_ == ValOneofCase.TerritoryWarsData ? (global::Romsg.DBActivityParamIncrement.Types.territoryWarsDataFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.TerritoryWarsData;
+    }
+  }
+
+  public const int GuildLeagueTotalInfoFieldNumber = 40;
+  public global::Romsg.DBActivityParamIncrement.Types.guildLeagueTotalInfoFieldIncrement GuildLeagueTotalInfo {
+    get { return valCase_ == ValOneofCase.GuildLeagueTotalInfo ? (global::Romsg.DBActivityParamIncrement.Types.guildLeagueTotalInfoFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.GuildLeagueTotalInfo;
+    }
+  }
+
+  public const int FlyingDragonProduceInfoFieldNumber = 50;
+  public global::Romsg.DBActivityParamIncrement.Types.flyingDragonProduceInfoFieldIncrement FlyingDragonProduceInfo {
+    get { return valCase_ == ValOneofCase.FlyingDragonProduceInfo ? (global::Romsg.DBActivityParamIncrement.Types.flyingDragonProduceInfoFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.FlyingDragonProduceInfo;
+    }
+  }
+
+  public const int SeasonEveInfoFieldNumber = 60;
+  public global::Romsg.DBActivityParamIncrement.Types.seasonEveInfoFieldIncrement SeasonEveInfo {
+    get { return valCase_ == ValOneofCase.SeasonEveInfo ? (global::Romsg.DBActivityParamIncrement.Types.seasonEveInfoFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.SeasonEveInfo;
+    }
+  }
+
+  public const int JourneyFieldNumber = 70;
+  public global::Romsg.DBActivityParamIncrement.Types.journeyFieldIncrement Journey {
+    get { return valCase_ == ValOneofCase.Journey ? (global::Romsg.DBActivityParamIncrement.Types.journeyFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.Journey;
+    }
+  }
+
+  public const int PronteraDefenseFieldNumber = 80;
+  public global::Romsg.DBActivityParamIncrement.Types.pronteraDefenseFieldIncrement PronteraDefense {
+    get { return valCase_ == ValOneofCase.PronteraDefense ? (global::Romsg.DBActivityParamIncrement.Types.pronteraDefenseFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.PronteraDefense;
+    }
+  }
+
+  public const int TerritoryWarDataFieldNumber = 90;
+  public global::Romsg.DBActivityParamIncrement.Types.territoryWarDataFieldIncrement TerritoryWarData {
+    get { return valCase_ == ValOneofCase.TerritoryWarData ? (global::Romsg.DBActivityParamIncrement.Types.territoryWarDataFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.TerritoryWarData;
+    }
+  }
+
+  public const int RainbowKoiDataFieldNumber = 100;
+  public global::Romsg.DBActivityParamIncrement.Types.rainbowKoiDataFieldIncrement RainbowKoiData {
+    get { return valCase_ == ValOneofCase.RainbowKoiData ? (global::Romsg.DBActivityParamIncrement.Types.rainbowKoiDataFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.RainbowKoiData;
+    }
+  }
+
+  public const int GveHuntingDataFieldNumber = 110;
+  public global::Romsg.DBActivityParamIncrement.Types.gveHuntingDataFieldIncrement GveHuntingData {
+    get { return valCase_ == ValOneofCase.GveHuntingData ? (global::Romsg.DBActivityParamIncrement.Types.gveHuntingDataFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.GveHuntingData;
+    }
+  }
+
+  public const int CasualBattleDataFieldNumber = 120;
+  public global::Romsg.DBActivityParamIncrement.Types.casualBattleDataFieldIncrement CasualBattleData {
+    get { return valCase_ == ValOneofCase.CasualBattleData ? (global::Romsg.DBActivityParamIncrement.Types.casualBattleDataFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.CasualBattleData;
+    }
+  }
+
+  public const int OnePieceInfoFieldNumber = 130;
+  public global::Romsg.DBActivityParamIncrement.Types.OnePieceInfoFieldIncrement OnePieceInfo {
+    get { return valCase_ == ValOneofCase.OnePieceInfo ? (global::Romsg.DBActivityParamIncrement.Types.OnePieceInfoFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.OnePieceInfo;
+    }
+  }
+
+  private object val_;
+  /// <summary>Enum of possible cases for the "val" oneof.</summary>
+  public enum ValOneofCase {
+    None = 0,
+    NoviceActivity = 10,
+    SiegeData = 20,
+    TerritoryWarsData = 30,
+    GuildLeagueTotalInfo = 40,
+    FlyingDragonProduceInfo = 50,
+    SeasonEveInfo = 60,
+    Journey = 70,
+    PronteraDefense = 80,
+    TerritoryWarData = 90,
+    RainbowKoiData = 100,
+    GveHuntingData = 110,
+    CasualBattleData = 120,
+    OnePieceInfo = 130,
+  }
+  private ValOneofCase valCase_ = ValOneofCase.None;
+  public ValOneofCase ValCase {
+    get { return valCase_; }
+  }
+
+  public void ClearVal() {
+    valCase_ = ValOneofCase.None;
+    val_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBActivityParamIncrement);
+  }
+
+  public bool Equals(DBActivityParamIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(NoviceActivity, other.NoviceActivity)) return false;
+    if (!object.Equals(SiegeData, other.SiegeData)) return false;
+    if (!object.Equals(TerritoryWarsData, other.TerritoryWarsData)) return false;
+    if (!object.Equals(GuildLeagueTotalInfo, other.GuildLeagueTotalInfo)) return false;
+    if (!object.Equals(FlyingDragonProduceInfo, other.FlyingDragonProduceInfo)) return false;
+    if (!object.Equals(SeasonEveInfo, other.SeasonEveInfo)) return false;
+    if (!object.Equals(Journey, other.Journey)) return false;
+    if (!object.Equals(PronteraDefense, other.PronteraDefense)) return false;
+    if (!object.Equals(TerritoryWarData, other.TerritoryWarData)) return false;
+    if (!object.Equals(RainbowKoiData, other.RainbowKoiData)) return false;
+    if (!object.Equals(GveHuntingData, other.GveHuntingData)) return false;
+    if (!object.Equals(CasualBattleData, other.CasualBattleData)) return false;
+    if (!object.Equals(OnePieceInfo, other.OnePieceInfo)) return false;
+    if (ValCase != other.ValCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valCase_ == ValOneofCase.NoviceActivity) hash ^= NoviceActivity.GetHashCode();
+    if (valCase_ == ValOneofCase.SiegeData) hash ^= SiegeData.GetHashCode();
+    if (valCase_ == ValOneofCase.TerritoryWarsData) hash ^= TerritoryWarsData.GetHashCode();
+    if (valCase_ == ValOneofCase.GuildLeagueTotalInfo) hash ^= GuildLeagueTotalInfo.GetHashCode();
+    if (valCase_ == ValOneofCase.FlyingDragonProduceInfo) hash ^= FlyingDragonProduceInfo.GetHashCode();
+    if (valCase_ == ValOneofCase.SeasonEveInfo) hash ^= SeasonEveInfo.GetHashCode();
+    if (valCase_ == ValOneofCase.Journey) hash ^= Journey.GetHashCode();
+    if (valCase_ == ValOneofCase.PronteraDefense) hash ^= PronteraDefense.GetHashCode();
+    if (valCase_ == ValOneofCase.TerritoryWarData) hash ^= TerritoryWarData.GetHashCode();
+    if (valCase_ == ValOneofCase.RainbowKoiData) hash ^= RainbowKoiData.GetHashCode();
+    if (valCase_ == ValOneofCase.GveHuntingData) hash ^= GveHuntingData.GetHashCode();
+    if (valCase_ == ValOneofCase.CasualBattleData) hash ^= CasualBattleData.GetHashCode();
+    if (valCase_ == ValOneofCase.OnePieceInfo) hash ^= OnePieceInfo.GetHashCode();
+    hash ^= (int) valCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valCase_ == ValOneofCase.NoviceActivity) {
+      output.WriteRawTag(82);
+      output.WriteMessage(NoviceActivity);
+    }
+    if (valCase_ == ValOneofCase.SiegeData) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(SiegeData);
+    }
+    if (valCase_ == ValOneofCase.TerritoryWarsData) {
+      output.WriteRawTag(242, 1);
+      output.WriteMessage(TerritoryWarsData);
+    }
+    if (valCase_ == ValOneofCase.GuildLeagueTotalInfo) {
+      output.WriteRawTag(194, 2);
+      output.WriteMessage(GuildLeagueTotalInfo);
+    }
+    if (valCase_ == ValOneofCase.FlyingDragonProduceInfo) {
+      output.WriteRawTag(146, 3);
+      output.WriteMessage(FlyingDragonProduceInfo);
+    }
+    if (valCase_ == ValOneofCase.SeasonEveInfo) {
+      output.WriteRawTag(226, 3);
+      output.WriteMessage(SeasonEveInfo);
+    }
+    if (valCase_ == ValOneofCase.Journey) {
+      output.WriteRawTag(178, 4);
+      output.WriteMessage(Journey);
+    }
+    if (valCase_ == ValOneofCase.PronteraDefense) {
+      output.WriteRawTag(130, 5);
+      output.WriteMessage(PronteraDefense);
+    }
+    if (valCase_ == ValOneofCase.TerritoryWarData) {
+      output.WriteRawTag(210, 5);
+      output.WriteMessage(TerritoryWarData);
+    }
+    if (valCase_ == ValOneofCase.RainbowKoiData) {
+      output.WriteRawTag(162, 6);
+      output.WriteMessage(RainbowKoiData);
+    }
+    if (valCase_ == ValOneofCase.GveHuntingData) {
+      output.WriteRawTag(242, 6);
+      output.WriteMessage(GveHuntingData);
+    }
+    if (valCase_ == ValOneofCase.CasualBattleData) {
+      output.WriteRawTag(194, 7);
+      output.WriteMessage(CasualBattleData);
+    }
+    if (valCase_ == ValOneofCase.OnePieceInfo) {
+      output.WriteRawTag(146, 8);
+      output.WriteMessage(OnePieceInfo);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valCase_ == ValOneofCase.NoviceActivity) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(NoviceActivity);
+    }
+    if (valCase_ == ValOneofCase.SiegeData) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SiegeData);
+    }
+    if (valCase_ == ValOneofCase.TerritoryWarsData) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(TerritoryWarsData);
+    }
+    if (valCase_ == ValOneofCase.GuildLeagueTotalInfo) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(GuildLeagueTotalInfo);
+    }
+    if (valCase_ == ValOneofCase.FlyingDragonProduceInfo) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(FlyingDragonProduceInfo);
+    }
+    if (valCase_ == ValOneofCase.SeasonEveInfo) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SeasonEveInfo);
+    }
+    if (valCase_ == ValOneofCase.Journey) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Journey);
+    }
+    if (valCase_ == ValOneofCase.PronteraDefense) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(PronteraDefense);
+    }
+    if (valCase_ == ValOneofCase.TerritoryWarData) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(TerritoryWarData);
+    }
+    if (valCase_ == ValOneofCase.RainbowKoiData) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(RainbowKoiData);
+    }
+    if (valCase_ == ValOneofCase.GveHuntingData) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(GveHuntingData);
+    }
+    if (valCase_ == ValOneofCase.CasualBattleData) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(CasualBattleData);
+    }
+    if (valCase_ == ValOneofCase.OnePieceInfo) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(OnePieceInfo);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBActivityParamIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValCase) {
+      case ValOneofCase.NoviceActivity:
+        if (NoviceActivity == null) {
+          NoviceActivity = new global::Romsg.DBActivityParamIncrement.Types.noviceActivityFieldIncrement();
+        }
+        NoviceActivity.MergeFrom(other.NoviceActivity);
+        break;
+      case ValOneofCase.SiegeData:
+        if (SiegeData == null) {
+          SiegeData = new global::Romsg.DBActivityParamIncrement.Types.siegeDataFieldIncrement();
+        }
+        SiegeData.MergeFrom(other.SiegeData);
+        break;
+      case ValOneofCase.TerritoryWarsData:
+        if (TerritoryWarsData == null) {
+          TerritoryWarsData = new global::Romsg.DBActivityParamIncrement.Types.territoryWarsDataFieldIncrement();
+        }
+        TerritoryWarsData.MergeFrom(other.TerritoryWarsData);
+        break;
+      case ValOneofCase.GuildLeagueTotalInfo:
+        if (GuildLeagueTotalInfo == null) {
+          GuildLeagueTotalInfo = new global::Romsg.DBActivityParamIncrement.Types.guildLeagueTotalInfoFieldIncrement();
+        }
+        GuildLeagueTotalInfo.MergeFrom(other.GuildLeagueTotalInfo);
+        break;
+      case ValOneofCase.FlyingDragonProduceInfo:
+        if (FlyingDragonProduceInfo == null) {
+          FlyingDragonProduceInfo = new global::Romsg.DBActivityParamIncrement.Types.flyingDragonProduceInfoFieldIncrement();
+        }
+        FlyingDragonProduceInfo.MergeFrom(other.FlyingDragonProduceInfo);
+        break;
+      case ValOneofCase.SeasonEveInfo:
+        if (SeasonEveInfo == null) {
+          SeasonEveInfo = new global::Romsg.DBActivityParamIncrement.Types.seasonEveInfoFieldIncrement();
+        }
+        SeasonEveInfo.MergeFrom(other.SeasonEveInfo);
+        break;
+      case ValOneofCase.Journey:
+        if (Journey == null) {
+          Journey = new global::Romsg.DBActivityParamIncrement.Types.journeyFieldIncrement();
+        }
+        Journey.MergeFrom(other.Journey);
+        break;
+      case ValOneofCase.PronteraDefense:
+        if (PronteraDefense == null) {
+          PronteraDefense = new global::Romsg.DBActivityParamIncrement.Types.pronteraDefenseFieldIncrement();
+        }
+        PronteraDefense.MergeFrom(other.PronteraDefense);
+        break;
+      case ValOneofCase.TerritoryWarData:
+        if (TerritoryWarData == null) {
+          TerritoryWarData = new global::Romsg.DBActivityParamIncrement.Types.territoryWarDataFieldIncrement();
+        }
+        TerritoryWarData.MergeFrom(other.TerritoryWarData);
+        break;
+      case ValOneofCase.RainbowKoiData:
+        if (RainbowKoiData == null) {
+          RainbowKoiData = new global::Romsg.DBActivityParamIncrement.Types.rainbowKoiDataFieldIncrement();
+        }
+        RainbowKoiData.MergeFrom(other.RainbowKoiData);
+        break;
+      case ValOneofCase.GveHuntingData:
+        if (GveHuntingData == null) {
+          GveHuntingData = new global::Romsg.DBActivityParamIncrement.Types.gveHuntingDataFieldIncrement();
+        }
+        GveHuntingData.MergeFrom(other.GveHuntingData);
+        break;
+      case ValOneofCase.CasualBattleData:
+        if (CasualBattleData == null) {
+          CasualBattleData = new global::Romsg.DBActivityParamIncrement.Types.casualBattleDataFieldIncrement();
+        }
+        CasualBattleData.MergeFrom(other.CasualBattleData);
+        break;
+      case ValOneofCase.OnePieceInfo:
+        if (OnePieceInfo == null) {
+          OnePieceInfo = new global::Romsg.DBActivityParamIncrement.Types.OnePieceInfoFieldIncrement();
+        }
+        OnePieceInfo.MergeFrom(other.OnePieceInfo);
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 82: {
+          global::Romsg.DBActivityParamIncrement.Types.noviceActivityFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.noviceActivityFieldIncrement();
+          if (valCase_ == ValOneofCase.NoviceActivity) {
+            subBuilder.MergeFrom(NoviceActivity);
+          }
+          input.ReadMessage(subBuilder);
+          NoviceActivity = subBuilder;
+          break;
+        }
+        case 162: {
+          global::Romsg.DBActivityParamIncrement.Types.siegeDataFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.siegeDataFieldIncrement();
+          if (valCase_ == ValOneofCase.SiegeData) {
+            subBuilder.MergeFrom(SiegeData);
+          }
+          input.ReadMessage(subBuilder);
+          SiegeData = subBuilder;
+          break;
+        }
+        case 242: {
+          global::Romsg.DBActivityParamIncrement.Types.territoryWarsDataFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.territoryWarsDataFieldIncrement();
+          if (valCase_ == ValOneofCase.TerritoryWarsData) {
+            subBuilder.MergeFrom(TerritoryWarsData);
+          }
+          input.ReadMessage(subBuilder);
+          TerritoryWarsData = subBuilder;
+          break;
+        }
+        case 322: {
+          global::Romsg.DBActivityParamIncrement.Types.guildLeagueTotalInfoFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.guildLeagueTotalInfoFieldIncrement();
+          if (valCase_ == ValOneofCase.GuildLeagueTotalInfo) {
+            subBuilder.MergeFrom(GuildLeagueTotalInfo);
+          }
+          input.ReadMessage(subBuilder);
+          GuildLeagueTotalInfo = subBuilder;
+          break;
+        }
+        case 402: {
+          global::Romsg.DBActivityParamIncrement.Types.flyingDragonProduceInfoFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.flyingDragonProduceInfoFieldIncrement();
+          if (valCase_ == ValOneofCase.FlyingDragonProduceInfo) {
+            subBuilder.MergeFrom(FlyingDragonProduceInfo);
+          }
+          input.ReadMessage(subBuilder);
+          FlyingDragonProduceInfo = subBuilder;
+          break;
+        }
+        case 482: {
+          global::Romsg.DBActivityParamIncrement.Types.seasonEveInfoFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.seasonEveInfoFieldIncrement();
+          if (valCase_ == ValOneofCase.SeasonEveInfo) {
+            subBuilder.MergeFrom(SeasonEveInfo);
+          }
+          input.ReadMessage(subBuilder);
+          SeasonEveInfo = subBuilder;
+          break;
+        }
+        case 562: {
+          global::Romsg.DBActivityParamIncrement.Types.journeyFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.journeyFieldIncrement();
+          if (valCase_ == ValOneofCase.Journey) {
+            subBuilder.MergeFrom(Journey);
+          }
+          input.ReadMessage(subBuilder);
+          Journey = subBuilder;
+          break;
+        }
+        case 642: {
+          global::Romsg.DBActivityParamIncrement.Types.pronteraDefenseFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.pronteraDefenseFieldIncrement();
+          if (valCase_ == ValOneofCase.PronteraDefense) {
+            subBuilder.MergeFrom(PronteraDefense);
+          }
+          input.ReadMessage(subBuilder);
+          PronteraDefense = subBuilder;
+          break;
+        }
+        case 722: {
+          global::Romsg.DBActivityParamIncrement.Types.territoryWarDataFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.territoryWarDataFieldIncrement();
+          if (valCase_ == ValOneofCase.TerritoryWarData) {
+            subBuilder.MergeFrom(TerritoryWarData);
+          }
+          input.ReadMessage(subBuilder);
+          TerritoryWarData = subBuilder;
+          break;
+        }
+        case 802: {
+          global::Romsg.DBActivityParamIncrement.Types.rainbowKoiDataFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.rainbowKoiDataFieldIncrement();
+          if (valCase_ == ValOneofCase.RainbowKoiData) {
+            subBuilder.MergeFrom(RainbowKoiData);
+          }
+          input.ReadMessage(subBuilder);
+          RainbowKoiData = subBuilder;
+          break;
+        }
+        case 882: {
+          global::Romsg.DBActivityParamIncrement.Types.gveHuntingDataFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.gveHuntingDataFieldIncrement();
+          if (valCase_ == ValOneofCase.GveHuntingData) {
+            subBuilder.MergeFrom(GveHuntingData);
+          }
+          input.ReadMessage(subBuilder);
+          GveHuntingData = subBuilder;
+          break;
+        }
+        case 962: {
+          global::Romsg.DBActivityParamIncrement.Types.casualBattleDataFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.casualBattleDataFieldIncrement();
+          if (valCase_ == ValOneofCase.CasualBattleData) {
+            subBuilder.MergeFrom(CasualBattleData);
+          }
+          input.ReadMessage(subBuilder);
+          CasualBattleData = subBuilder;
+          break;
+        }
+        case 1042: {
+          global::Romsg.DBActivityParamIncrement.Types.OnePieceInfoFieldIncrement subBuilder = new global::Romsg.DBActivityParamIncrement.Types.OnePieceInfoFieldIncrement();
+          if (valCase_ == ValOneofCase.OnePieceInfo) {
+            subBuilder.MergeFrom(OnePieceInfo);
+          }
+          input.ReadMessage(subBuilder);
+          OnePieceInfo = subBuilder;
+          break;
+        }
+      }
+    }
+  }
+  /// <summary>Container for nested types declared in the DBActivityParamIncrement message type.</summary>
   public static partial class Types {
     [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
     public sealed partial class noviceActivityFieldIncrement : pb::IMessage<noviceActivityFieldIncrement>
@@ -7790,6 +8391,7 @@ public sealed partial class DBActivityParamIncrement {
     }
 
   }
+
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]

@@ -29,1296 +29,1206 @@ public static partial class MGBaseReflection {
           "b3RvGhBNR19EdW5nZW9uLnByb3RvGg9NR19FbnRpdHkucHJvdG8aFU1HX0Zs",
           "eWluZ0RyYWdvbi5wcm90bxoOTUdfR3VpbGQucHJvdG8aGk1HX0d1aWxkVm9p",
           "Y2VDaGFubmVsLnByb3RvGgxNR19NVlAucHJvdG8aFE1HX05ld0FjdGl2aXR5",
-          "LnByb3RvGgxNR19QZXQucHJvdG8aFE1HX1NjZW5lU3RyZWFtLnByb3RvGhNN",
-          "R19TZWFzb25QYWdlLnByb3RvGhRNR19Ta2lsbEdyb3d0aC5wcm90bxoNTUdf",
-          "VGFzay5wcm90bxoNTUdfVGVhbS5wcm90bxoUY2xpZW50MnNlcnZpY2UucHJv",
-          "dG8iOwoPQUZLRHJvcFNuYXBzaG90EhUKDWl0ZW1Ecm9wQ291bnQYASADKAMS",
-          "EQoJdGltZXN0YW1wGAIgASgDIl0KC0FQSUVycm9yTXNnEhEKCWVycm9yQ29k",
-          "ZRgBIAEoBRImCgtlcnJvclBhcmFtcxgCIAMoCzIRLnJvbXNnLkVycm9yUGFy",
-          "YW0SEwoLb3JpZ2luTXNnSWQYAyABKA0i4AIKDEFjdGl2aXR5SW5mbxIYChBh",
-          "Y3Rpdml0eUluc3RhbmNlGAEgASgDEhIKCmN1ckVuZFRpbWUYAiABKAMSFAoM",
-          "Y3VyU3RhcnRUaW1lGAMgASgDEhQKDGN5Y2xlRW5kVGltZRgEIAEoAxIXCg9p",
-          "c0VudGVyQ29tcGxldGUYBSABKAgSFgoOaXNFeGl0Q29tcGxldGUYBiABKAgS",
-          "EgoKaXNTaGllbGRlZBgHIAEoCBIQCghwbGF5Ym9vaxgIIAEoAxINCgVzdGF0",
-          "ZRgJIAEoCRIVCg1zdGF0ZUluc3RhbmNlGAogASgDEkEKD3N0YXRlVGltZVN0",
-          "YW1wcxgLIAMoCzIoLnJvbXNnLkFjdGl2aXR5SW5mby5TdGF0ZVRpbWVTdGFt",
-          "cHNFbnRyeRo2ChRTdGF0ZVRpbWVTdGFtcHNFbnRyeRILCgNrZXkYASABKAkS",
-          "DQoFdmFsdWUYAiABKAM6AjgBIhAKDkFjdGl2aXR5Tm90aWZ5IjgKFUFkZEVt",
-          "b2ppQ29sbGVjdGlvblJzcBIPCgdlbW9qaUlkGAEgASgFEg4KBnJlc3VsdBgC",
-          "IAEoBSKvAgoRQWR2ZW50dXJlQ2FyZERlY2sSJwoFY2FyZHMYASADKAsyGC5y",
-          "b21zZy5BZHZlbnR1cmVDYXJkSW5mbxISCgpjcmVhdGVUaW1lGAIgASgDEhIK",
-          "CmZ1bmN0aW9uSWQYAyABKAMSQgoNbmVlZFNlbGVjdE1hcBgEIAMoCzIrLnJv",
-          "bXNnLkFkdmVudHVyZUNhcmREZWNrLk5lZWRTZWxlY3RNYXBFbnRyeRIuCgxw",
-          "cm9ncmVzc0luZm8YBSADKAsyGC5yb21zZy5BZHZlbnR1cmVQcm9ncmVzcxpV",
-          "ChJOZWVkU2VsZWN0TWFwRW50cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIg",
-          "ASgLMh8ucm9tc2cuQWR2ZW50dXJlRXZlbnRTZWxlY3RJbmZvOgI4ASIjChFB",
-          "ZHZlbnR1cmVDYXJkSW5mbxIOCgZjYXJkSWQYASABKAMiHAoaQWR2ZW50dXJl",
-          "Q2FyZEluZm9JbmNyZW1lbnQiGgoYQWR2ZW50dXJlQ2FyZExpYnJhcnlJbmZv",
-          "IiMKIUFkdmVudHVyZUNhcmRMaWJyYXJ5SW5mb0luY3JlbWVudCKIAQoYQWR2",
-          "ZW50dXJlRXZlbnRTZWxlY3RJbmZvEg0KBWNhcmRzGAEgAygDEhMKC2Nob29z",
-          "ZUNvdW50GAIgASgFEg8KB2VuZFRpbWUYAyABKAMSEQoJb3BlcmF0ZUlkGAQg",
-          "ASgDEg4KBnBvb2xJZBgFIAEoBRIUCgxyZWZyZXNoQ291bnQYBiABKAUiPAoX",
-          "QWR2ZW50dXJlRXZlbnRTZWxlY3RSZXESDgoGY2FyZElkGAEgAygDEhEKCW9w",
-          "ZXJhdGVJZBgCIAEoAyJXChhBZHZlbnR1cmVFdmVudFNlbGVjdFJlc3ASKwoD",
-          "cmVxGAEgASgLMh4ucm9tc2cuQWR2ZW50dXJlRXZlbnRTZWxlY3RSZXESDgoG",
-          "cmVzdWx0GAIgASgFIpQBChVBZHZlbnR1cmVGdW5jdGlvbkluZm8SNAoEZGVj",
-          "axgBIAMoCzImLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mby5EZWNrRW50",
-          "cnkaRQoJRGVja0VudHJ5EgsKA2tleRgBIAEoAxInCgV2YWx1ZRgCIAEoCzIY",
-          "LnJvbXNnLkFkdmVudHVyZUNhcmREZWNrOgI4ASI+ChFBZHZlbnR1cmVQcm9n",
-          "cmVzcxITCgthZHZlbnR1cmVJZBgBIAEoBRIUCgx0cmlnZ2VyVGltZXMYAiAB",
-          "KAMiHAoaQWR2ZW50dXJlUHJvZ3Jlc3NJbmNyZW1lbnQiKAoTQWR2ZW50dXJl",
-          "UmVmcmVzaFJlcRIRCglvcGVyYXRlSWQYASABKAMiTwoUQWR2ZW50dXJlUmVm",
-          "cmVzaFJlc3ASJwoDcmVxGAEgASgLMhoucm9tc2cuQWR2ZW50dXJlUmVmcmVz",
-          "aFJlcRIOCgZyZXN1bHQYAiABKAUiJAoSQWZrRHVuZ2VvblN0YXJ0UnNwEg4K",
-          "BnJlc3VsdBgBIAEoBSJYChNBcHBseUxpc3RPcGVyYXRlUmVxEi0KCG9wZXJU",
-          "eXBlGAEgASgOMhsucm9tc2cuQXBwbHlMaXN0T3BlcmF0ZVR5cGUSEgoKdGFy",
-          "Z2V0R3VpZBgCIAEoAyImChRBcHBseUxpc3RPcGVyYXRlUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUioAEKGkFyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVxEg4KBmFy",
-          "ZWFJZBgBIAEoAxJBCghzdGFnZUlkcxgCIAMoCzIvLnJvbXNnLkFyZWFDb25j",
-          "dXJHYWluQXJlYUF3YXJkUmVxLlN0YWdlSWRzRW50cnkaLwoNU3RhZ2VJZHNF",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIk0KG0FyZWFD",
-          "b25jdXJHYWluQXJlYUF3YXJkUmVzcBIuCgNyZXEYASABKAsyIS5yb21zZy5B",
-          "cmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcSKpAQodQXJlYUNvbmN1ckdhaW5N",
-          "b25zdGVyQXdhcmRSZXESEQoJbW9uc3RlcklkGAEgASgDEkQKCHN0YWdlSWRz",
-          "GAIgAygLMjIucm9tc2cuQXJlYUNvbmN1ckdhaW5Nb25zdGVyQXdhcmRSZXEu",
-          "U3RhZ2VJZHNFbnRyeRovCg1TdGFnZUlkc0VudHJ5EgsKA2tleRgBIAEoAxIN",
-          "CgV2YWx1ZRgCIAEoAzoCOAEiUwoeQXJlYUNvbmN1ckdhaW5Nb25zdGVyQXdh",
-          "cmRSZXNwEjEKA3JlcRgBIAEoCzIkLnJvbXNnLkFyZWFDb25jdXJHYWluTW9u",
-          "c3RlckF3YXJkUmVxIhAKDkFyZWFDb25jdXJJbmZvIgoKCEFyZWFJbmZvIhMK",
-          "EUF1Y3Rpb25UaW1lTm90aWZ5IhkKF0F3YXJkQ2hlY2tEYXRhSW5jcmVtZW50",
-          "Ig0KC0JhcnJvb21JbmZvIgwKCkJhdHRsZURhdGEikgEKGEJhdHRsZUdsb3J5",
-          "UmFua1Jld2FyZFJlcRJDCgpyYW5rUmV3YXJkGAEgAygLMi8ucm9tc2cuQmF0",
-          "dGxlR2xvcnlSYW5rUmV3YXJkUmVxLlJhbmtSZXdhcmRFbnRyeRoxCg9SYW5r",
-          "UmV3YXJkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIQ",
-          "Cg5CYXR0bGVQYXNzSW5mbyLfAQoUQnJvYWRDYXN0TWVtYmVyTGVhdmUSDAoE",
-          "Z3VpZBgBIAEoAxIkCglsZWF2ZVR5cGUYAiABKA4yES5yb21zZy5FTGVhdmVU",
-          "eXBlEkEKC21lbWJlckluZGV4GAMgAygLMiwucm9tc2cuQnJvYWRDYXN0TWVt",
-          "YmVyTGVhdmUuTWVtYmVySW5kZXhFbnRyeRIMCgRuYW1lGAQgASgJEg4KBnRl",
-          "YW1JZBgFIAEoAxoyChBNZW1iZXJJbmRleEVudHJ5EgsKA2tleRgBIAEoAxIN",
-          "CgV2YWx1ZRgCIAEoBToCOAEibQoXQnJvYWRDYXN0TmV3TWVtYmVyRW50ZXIS",
-          "LwoKZGV0YWlsSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJ",
-          "bmZvEiEKCHRlYW1UeXBlGAIgASgOMg8ucm9tc2cuVGVhbVR5cGUiFgoUQnVp",
-          "bGREaXNjb25uZWN0U3RhdGUiegoMQnVpbGRKb2JJbmZvEjcKCnJlY2lwZUxp",
-          "c3QYASADKAsyIy5yb21zZy5CdWlsZEpvYkluZm8uUmVjaXBlTGlzdEVudHJ5",
-          "GjEKD1JlY2lwZUxpc3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
-          "KAg6AjgBIg8KDUJ1bGxldE5wY1R5cGUiOgoUQnV5R3VpbGRDb21tb2RpdHlS",
-          "ZXESEwoLY29tbW9kaXR5SWQYASABKAUSDQoFY291bnQYAiABKAMiSgoUQnV5",
-          "R3VpbGRDb21tb2RpdHlSZXMSEwoLY29tbW9kaXR5SWQYASABKAMSDQoFY291",
-          "bnQYAiABKAMSDgoGcmVzdWx0GAMgASgFIgwKCkNNRFNjZW5lSWQiEgoQQ01E",
-          "U2NlbmVSZXN1bHRJZCJjChJDYW1wRmlyZVBsYXllckluZm8SFAoMYWRkU2Vl",
-          "ZENvdW50GAEgASgFEhoKEmJ1YmJsZXNSZXdhcmRDb3VudBgCIAEoBRIbChNm",
-          "aXJlQmxlc3NpbmdFbmRUaW1lGAMgASgFIjsKH0NhbmNlbExlYXNlQ2FyZWVy",
-          "U3BlY2lhbEl0ZW1SZXESGAoQY2FydFJlbW91bGRDZmdJZBgBIAEoAyIyCh9D",
-          "YW5jZWxMZWFzZUNhcmVlclNwZWNpYWxJdGVtUnNwEg8KB2VyckNvZGUYASAB",
-          "KAUiUgoZQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZBISCgpiYXR0bGVUaW1l",
-          "GAEgASgDEg8KB291dGNvbWUYAiABKAUSEAoIcmVzdWx0SWQYAyABKAkiEgoQ",
-          "Q2FzdWFsQmF0dGxlSW5mbyIRCg9DY0NvbXBvc2l0ZUl0ZW0idgoRQ2hhbmdl",
-          "VGVhbUluZm9SZXESEwoLaXNBdXRvQWdyZWUYASABKAgSFgoObWluQmF0dGxl",
-          "UG9pbnQYAiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSEAoIdGVhbURlc2MYBCAB",
-          "KAkSEAoIdGVhbU5hbWUYBSABKAkiJAoSQ2hhbmdlVGVhbUluZm9SZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSLdAQoYQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVxEi0K",
-          "CWNoYXRTdGF0ZRgBIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJDaGF0U3RhdGUS",
-          "MgoJZU9wZXJUeXBlGAIgASgOMh8ucm9tc2cuRVRlYW1NZW1iZXJTdGF0ZU9w",
-          "ZXJFbnVtEhcKD2lzRm9yYmlkZGVuQ2hhdBgDIAEoCBISCgptZW1iZXJHdWlk",
-          "GAQgASgDEjEKC29ubGluZVN0YXRlGAUgASgOMhwucm9tc2cuVGVhbU1lbWJl",
-          "ck9ubGluZVN0YXRlIloKGUNoYW5nZVRlYW1NZW1iZXJTdGF0ZVJlc3ASLQoE",
-          "aW5mbxgBIAEoCzIfLnJvbXNnLkNoYW5nZVRlYW1NZW1iZXJTdGF0ZVJlcRIO",
-          "CgZyZXN1bHQYAiABKAUiNgoRQ2hhbmdlVGVhbVR5cGVSZXESIQoIdGVhbVR5",
-          "cGUYASABKA4yDy5yb21zZy5UZWFtVHlwZSJXChJDaGFuZ2VUZWFtVHlwZVJl",
-          "c3ASDAoEZ3VpZBgBIAEoAxIRCgluZXdUZWFtSWQYAiABKAMSDgoGcmVzdWx0",
-          "GAMgASgFEhAKCHRlYW1UeXBlGAQgASgDIg8KDUNoYXJhY3Rlckl0ZW0iEQoP",
-          "Q2hhcmFjdGVyU3RhdHVzIkgKEENoaWNrZW5Gb2xsb3dSZXESFgoOZm9sbG93",
-          "ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlkGAIgASgFEgwKBHR5cGUYAyABKAMi",
-          "GAoWQ2hpY2tlblNlYXNvblN0YXRpc3RpYyITChFDaGlja2VuVXBkYXRlRGF0",
-          "YSIfCgxDbGFpbU1haWxSZXESDwoHbWFpbFVpZBgBIAMoAyIvCgxDbGFpbU1h",
-          "aWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiCwoJQ2xh",
-          "c3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1bXBNYXBSZXESDwoHcG9pbnRJZBgB",
-          "IAEoAxIPCgdzY2VuZUlkGAIgASgDIikKF0NsaWVudEN1c3RvbUp1bXBNYXBS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1DbGllbnRTREtJbmZvItABChJDbGlt",
-          "VG93ZXJFbmROb3RpZnkSFwoPY2xpbVRvd2VyUmVzdWx0GAEgASgIEg8KB2N1",
-          "clRpbWUYAiABKAMSEAoIZHVyYXRpb24YAyABKAUSEwoLaXNOZXdSZWNvcmQY",
-          "BCABKAgSDQoFbGF5ZXIYBSABKAUSHAoUcGFzc2VkTWF4TGF5ZXJDb25mSUQY",
-          "BiABKAMSDgoGcmVzdWx0GAcgASgFEiwKDHJld2FyZE5vdGlmeRgIIAEoCzIW",
-          "LnJvbXNnLkdldFJld2FyZE5vdGlmeSKeAQoQQ2xpbVRvd2VySW5mb1JzcBIO",
-          "CgZjdXJEYXkYASABKAMSFAoMZHVyYXRpb25UaW1lGAIgASgDEhcKD2xhc3RM",
-          "YXllckNvbmZJRBgDIAEoAxINCgVsYXllchgEIAEoBRIcChRwYXNzZWRNYXhM",
-          "YXllckNvbmZJRBgFIAEoAxIOCgZwZXRJZHMYBiADKAMSDgoGcmVzdWx0GAcg",
-          "ASgFIjkKEUNsaW1Ub3dlclN0YXJ0UmVxEhUKDWlzSW5DbGltVG93ZXIYASAB",
-          "KAgSDQoFbGF5ZXIYAiABKAkiIwoRQ2xpbVRvd2VyU3RhcnRSZXMSDgoGcmVz",
-          "dWx0GAEgASgFIiMKEUNsaW1Ub3dlclN3ZWVwUmVzEg4KBnJlc3VsdBgBIAEo",
-          "BSJNCiFDbGltYlRvd2VyQ2xhaW1GaXJzdFBhc3NSZXdhcmRSZXMSGAoQY2xh",
-          "aW1lZFVwVG9MYXllchgBIAEoAxIOCgZyZXN1bHQYAiABKAUikwEKF0NsaW1i",
-          "VG93ZXJGaXJzdFBhc3NEYXRhEg4KBmdlbmRlchgBIAEoBRIUCgxoYXNGaXJz",
-          "dFBhc3MYAiABKAgSCwoDam9iGAMgASgFEg0KBWxheWVyGAQgASgFEhAKCHBh",
-          "c3NUaW1lGAUgASgDEhAKCHBsYXllcklkGAYgASgDEhIKCnBsYXllck5hbWUY",
-          "ByABKAkiNQodQ2xpbWJUb3dlclN5bmNQZXREZWFkU3RhdGVSZXMSFAoMcGV0",
-          "RGVhZFN0YXRlGAEgAygDIgkKB0NtZEVudW0iCgoIQ29kZUluZm8iQAoPQ29t",
-          "YmluZVRvdGVtUmVxEhUKDWxlZnRUb3RlbUd1aWQYASABKAMSFgoOcmlnaHRU",
-          "b3RlbUd1aWQYAiABKAMiOAoQQ29tYmluZVRvdGVtUmVzcBIUCgxuZXdUb3Rl",
-          "bUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIhMKEUNvbW1hbmRNYXJrTm90",
-          "aWZ5IhQKEkNvbW1hbmRTa2lsbE5vdGlmeSIiChFDb25maXJtQ29udmVuZVJl",
-          "cRINCgV0b2tlbhgBIAEoAyIjChFDb25maXJtQ29udmVuZVJlcxIOCgZyZXN1",
-          "bHQYASABKAUiGwoZQ3JlYXRlRHVuZ2VvblJlc3VsdE5vdGlmeSJPChdDcmVh",
-          "dGVIZWxwZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNo",
-          "GAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAyJfChdDcmVhdGVIZWxwZXJB",
-          "cHBseU9wZVJlcxINCgVhZ3JlZRgBIAEoAxIPCgdpc0JhdGNoGAIgASgDEhQK",
-          "DHBsYXllcklETGlzdBgDIAMoAxIOCgZyZXN1bHQYBCABKAUiTgoWQ3JlYXRl",
-          "TW9uc3RlckZydWl0SW5mbxIjCg5jcmVhdGVQb3NpdGlvbhgBIAEoCzILLnJv",
-          "bXNnLlZlYzMSDwoHbnBjR3VpZBgCIAEoAyI2Cg5DcmVhdGVPcmRlclJlcRIQ",
-          "CghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIgASgDInsKD0NyZWF0",
-          "ZU9yZGVyUmVzcBIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIg",
-          "ASgDEg4KBmVyck1zZxgDIAEoCRIRCglvcmRlckRhdGEYBCABKAkSDwoHb3Jk",
-          "ZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiABKAMiDQoLQ3VycmVudFBsYW4i3gIK",
-          "HERCQWR2ZW50dXJlR3JvdXBSZWxhdGlvbkRhdGESGAoQYWR2ZW50dXJlR3Jv",
-          "dXBJZBgBIAEoAxIbChNhdmFpbGFibGViYWNrZ3JvdW5kGAIgAygDEhMKC2No",
-          "YXRHcm91cGlkGAMgASgJEjMKCmNyZWF0ZVR5cGUYBCABKA4yHy5yb21zZy5B",
-          "ZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUSDQoFbGV2ZWwYBSABKAUSFQoNbG9j",
-          "a0FwcGx5VGltZRgGIAEoAxIeChZtYW5hZ2VyTGVhdmVQdW5pc2hUaW1lGAcg",
-          "ASgDEg0KBW93bmVyGAggASgDEhwKFHNvY2lhbE1vbmV5V2Vla0xpbWl0GAkg",
-          "ASgDEisKBnN0YXR1cxgKIAEoDjIbLnJvbXNnLkFkdmVudHVyZUdyb3VwU3Rh",
-          "dHVzEh0KFXRha2VuR3JvdXBSZXdhcmRMZXZlbBgLIAMoAyJ+Cg9EQkFkdmVu",
-          "dHVyZUluZm8SGwoTY3VyQWN0aXZlRnVuY3Rpb25JZBgBIAEoAxIZChFjdXJB",
-          "Y3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1mdW5jdGlvbkluZm9zGAMgAygLMhwu",
-          "cm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvIj8KEERCQXBwZWFyYW5jZUlu",
-          "Zm8SFAoMYXBwZWFyYW5jZUlkGAEgASgFEhUKDW92ZXJkdWVUaW1lTXMYAiAB",
-          "KAMiVgoQREJBcHBlYXJhbmNlUGxhbhITCgthcHBlYXJhbmNlcxgBIAMoBRIN",
-          "CgVpbmRleBgCIAEoBRIQCghpc1VubG9jaxgDIAEoCBIMCgRuYW1lGAQgASgJ",
-          "Iv0CChBEQkFyZWFDb25jdXJJbmZvEjcKCGFyZWFJbmZvGAEgAygLMiUucm9t",
-          "c2cuREJBcmVhQ29uY3VySW5mby5BcmVhSW5mb0VudHJ5EjUKB21hcEluZm8Y",
-          "AiADKAsyJC5yb21zZy5EQkFyZWFDb25jdXJJbmZvLk1hcEluZm9FbnRyeRI9",
-          "Cgttb25zdGVySW5mbxgDIAMoCzIoLnJvbXNnLkRCQXJlYUNvbmN1ckluZm8u",
-          "TW9uc3RlckluZm9FbnRyeRpACg1BcmVhSW5mb0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLkFyZWFJbmZvOgI4ARpECgxNYXBJ",
-          "bmZvRW50cnkSCwoDa2V5GAEgASgDEiMKBXZhbHVlGAIgASgLMhQuY2xpZW50",
-          "cm9tc2cuTWFwSW5mbzoCOAEaMgoQTW9uc3RlckluZm9FbnRyeRILCgNrZXkY",
-          "ASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIskCCglEQkF1Y3Rpb24SWAocZ3Vp",
-          "bGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtcxgBIAMoCzIyLnJvbXNnLkRCQXVj",
-          "dGlvbi5HdWlsZEhpc3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSHAoUZ3Vp",
-          "bGRIaXN0b3J5T2xkZXN0SWQYAiABKAMSMgoJcHJlQnV5TnVtGAMgAygLMh8u",
-          "cm9tc2cuREJBdWN0aW9uLlByZUJ1eU51bUVudHJ5Gl4KIUd1aWxkSGlzdG9y",
-          "eUpvaW5BdWN0aW9uSXRlbXNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUY",
-          "AiABKAsyGS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW06AjgBGjAKDlByZUJ1",
-          "eU51bUVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEi5QEK",
-          "EURCQmF0dGxlR2xvcnlJbmZvEhEKCWN1clJhbmtJZBgBIAEoAxIUCgxkYXlH",
-          "YWluU2NvcmUYAiABKAMSFQoNaXNTcGVjaWFsUmFuaxgDIAEoCBJSChVyYW5r",
-          "UmV3YXJkUmVjZWl2ZUluZm8YBCADKAsyMy5yb21zZy5EQkJhdHRsZUdsb3J5",
-          "SW5mby5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRo8ChpSYW5rUmV3YXJk",
-          "UmVjZWl2ZUluZm9FbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6",
-          "AjgBIjoKD0RCQ2FyZWVyU3BlY2lhbBISCgptb3VudHNTbG90GAEgASgDEhMK",
-          "C3BlbmRhbnRTbG90GAIgASgDImMKEkRCQ2FzdWFsQmF0dGxlSW5mbxISCgpi",
-          "ZXN0UmVjb3JkGAEgASgDEhUKDWxpZmV0aW1lVG90YWwYAiABKAMSCwoDbW1y",
-          "GAMgASgFEhUKDXJlY2VudFJlY29yZHMYBCADKAMiFwoVREJDaGlja2VuQ2Fy",
-          "ZWVyUmVjb3JkIrECCg1EQkNoaWNrZW5JbmZvEhUKDWNhcmVlckxpYnJhcnkY",
-          "ASADKAUSMwoNY2FyZWVyUmVjb3JkcxgCIAMoCzIcLnJvbXNnLkRCQ2hpY2tl",
-          "bkNhcmVlclJlY29yZBIUCgxjaGlja2VuVGltZXMYAyABKAUSDgoGcmFua0lk",
-          "GAQgASgFEjYKD3NlYXNvblN0YXRpc3RpYxgFIAMoCzIdLnJvbXNnLkNoaWNr",
-          "ZW5TZWFzb25TdGF0aXN0aWMSFAoMc2tpbGxMaWJyYXJ5GAYgAygFEhoKEnNv",
-          "bG9TdGF0aXN0aWNzVGltZRgHIAMoBRIWCg5zdGF0aXN0aWNzVGltZRgIIAMo",
-          "BRIsCgp1cGRhdGVEYXRhGAkgAygLMhgucm9tc2cuQ2hpY2tlblVwZGF0ZURh",
-          "dGEi4AIKC0RCQ2xpbVRvd2VyEhUKDWNoYWxsZW5nZVRpbWUYASABKAMSFAoM",
-          "Y29tcGxldGVUaW1lGAIgASgDEg4KBmN1ckRheRgDIAEoAxISCgppc0NhblN3",
-          "ZWVwGAQgASgIEhQKDGlzTmV3YmVlSW5pdBgFIAEoCBIXCg9sYXN0TGF5ZXJD",
-          "b25mSUQYBiABKAMSEwoLbGF5ZXJDb25mSUQYByABKAMSDgoGcGV0SWRzGAgg",
-          "AygFEhYKDnJlbWFpbkR1cmF0aW9uGAkgASgFEjoKDHJld2FyZFJlY29yZBgK",
-          "IAMoCzIkLnJvbXNnLkRCQ2xpbVRvd2VyLlJld2FyZFJlY29yZEVudHJ5EiMK",
-          "G3NlcnZlckZpcnN0UGFzc0NsYWltZWRMYXllchgLIAEoAxozChFSZXdhcmRS",
-          "ZWNvcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBItIC",
-          "ChNEQkRhaWx5QWN0aXZpdHlEYXRhEhIKCmFjdGl2aXR5SWQYASABKAUSLwoM",
-          "YWN0aXZpdHlJbmZvGAIgASgLMhkucm9tc2cuUGxheWVyQWN0aXZpdHlJbmZv",
-          "EikKDWFjdGl2aXR5U3RhdGUYAyABKA4yEi5yb21zZy5FRGFpbHlTdGF0ZRIP",
-          "CgdlbmRUaW1lGAQgASgDEhcKD2xhc3RSZWZyZXNoVGltZRgFIAEoAxIRCglz",
-          "dGFydFRpbWUYBiABKAMSGQoRdGFza0NvbXBsZXRlVGltZXMYByABKAMSNAoF",
-          "dGFza3MYCCADKAsyJS5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhLlRhc2tz",
-          "RW50cnkaPQoKVGFza3NFbnRyeRILCgNrZXkYASABKAMSHgoFdmFsdWUYAiAB",
-          "KAsyDy5yb21zZy5UYXNrSW5mbzoCOAEiqgEKE0RCRGFpbHlBY3Rpdml0eUlu",
-          "Zm8SQgoMYWN0aXZpdHlEYXRhGAEgAygLMiwucm9tc2cuREJEYWlseUFjdGl2",
-          "aXR5SW5mby5BY3Rpdml0eURhdGFFbnRyeRpPChFBY3Rpdml0eURhdGFFbnRy",
-          "eRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkRhaWx5",
-          "QWN0aXZpdHlEYXRhOgI4ASK0AQoSREJEcmFnb25Jc2xhbmRJbmZvEhgKEHJh",
-          "bmtBd2FyZENsYWltZWQYASADKAgSDgoGcmFua0lkGAIgASgFEjcKDXJlY2Vu",
-          "dFJlY29yZHMYAyADKAsyIC5yb21zZy5EcmFnb25Jc2xhbmRIaXN0b3J5UmVj",
-          "b3JkEjsKD3NlYXNvblN0YXRpc3RpYxgEIAMoCzIiLnJvbXNnLkRyYWdvbklz",
-          "bGFuZFNlYXNvblN0YXRpc3RpYyI8ChVEQkR1bmdlb25FbW9qaUluc3RhbGwS",
-          "EQoJZHVuZ2VvbklkGAEgASgFEhAKCGVtb2ppSWRzGAIgAygFIsoBChNEQkR1",
-          "bmdlb25SZXN1bHREYXRhEhIKCmNyZWF0ZVRpbWUYASABKAMSFgoOZHVuZ2Vv",
-          "bkVudHJ5SWQYAiABKAUSEQoJZHVuZ2VvbklkGAMgASgDEhAKCG1ldGFEYXRh",
-          "GAQgAygDEhAKCHJlc3VsdElkGAUgASgJEhAKCHNlcnZlcklkGAYgASgFEi0K",
-          "CXNuYXBzaG90cxgHIAMoCzIaLnJvbXNnLkR1bmdlb25TbmFwc2hvdERhdGES",
-          "DwoHd2luQ2FtcBgIIAEoAyJcCgxEQkVtYmxlbUluZm8SEwoLY3VycmVudFBs",
-          "YW4YASABKAUSJwoKZW1ibGVQbGFucxgCIAMoCzITLnJvbXNnLkRCRW1ibGVt",
-          "UGxhbhIOCgZpbml0ZWQYAyABKAgiFwoVREJFbWJsZW1QbGFuSW5jcmVtZW50",
-          "IsECCgtEQkVtb2ppSW5mbxJKChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAMo",
-          "CzIsLnJvbXNnLkRCRW1vamlJbmZvLkR1bmdlb25FbW9qaUluc3RhbGxzRW50",
-          "cnkSQAoPZW1vamlFeHBpcmVUaW1lGAIgAygLMicucm9tc2cuREJFbW9qaUlu",
-          "Zm8uRW1vamlFeHBpcmVUaW1lRW50cnkSEQoJZW1vamlJbmZvGAMgAygDGlkK",
-          "GUR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkSCwoDa2V5GAEgASgDEisKBXZh",
-          "bHVlGAIgASgLMhwucm9tc2cuREJEdW5nZW9uRW1vamlJbnN0YWxsOgI4ARo2",
-          "ChRFbW9qaUV4cGlyZVRpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAM6AjgBIlYKD0RCRW1vamlQbGF5SW5mbxIYChBlbW9qaUNvbGxlY3Rp",
-          "b25zGAEgAygFEhQKDGVtb2ppVW5sb2NrcxgCIAMoAxITCgtpZGxlRW1vamlJ",
-          "RBgDIAEoBSIWChREQkVxdWlwUGxhbkluY3JlbWVudCKwAgocREJGaXJzdEhl",
-          "YXJ0VGFza0FjdGl2aXR5RGF0YRJLCgxhY3Rpdml0eURhdGEYASADKAsyNS5y",
-          "b21zZy5EQkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhLkFjdGl2aXR5RGF0",
-          "YUVudHJ5EkUKCWdldEx2VGltZRgCIAMoCzIyLnJvbXNnLkRCRmlyc3RIZWFy",
-          "dFRhc2tBY3Rpdml0eURhdGEuR2V0THZUaW1lRW50cnkaSgoRQWN0aXZpdHlE",
-          "YXRhRW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUucm9tc2cu",
-          "REJBY3Rpdml0eURhdGE6AjgBGjAKDkdldEx2VGltZUVudHJ5EgsKA2tleRgB",
-          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi8QEKB0RCR2VucmUSIwoIY29kZUlu",
-          "Zm8YASABKAsyES5lem1zZy5NYWlsSGVhZGVyEhMKC2N1cnJlbnRQbGFuGAIg",
-          "ASgFEg0KBWdlbnJlGAMgASgDEiIKCGdlbnJlTWFwGAQgASgLMhAucm9tc2cu",
-          "R2VucmVJbmZvEg4KBmluaXRlZBgFIAEoCBIWCg5pc05ld1NlYXNvbk50ZhgG",
-          "IAEoCBITCgtteVJlY29tbWVuZBgHIAEoAxIWCg5vdGhlclJlY29tbWVuZBgI",
-          "IAEoAxISCgpyZXNwb25zZUlkGAkgASgFEhAKCHNlZWtlcklkGAogASgDIkAK",
-          "C0RCR2VucmVQbGFuEh8KBXBvd2VyGAEgASgLMhAucm9tc2cuUG93ZXJVbml0",
-          "EhAKCHByb3BlcnR5GAIgAygDIhgKFkRCR210UXVlc3Rpb25uYWlyZUluZm8i",
-          "IQofREJHbXRRdWVzdGlvbm5haXJlSW5mb0luY3JlbWVudCLWAQoRREJHcm93",
-          "dGhDbGFzc0luZm8SHQoVbW9kdWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsK",
-          "E21vZHVsZVVubG9ja2VkU3RhZ2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMg",
-          "ASgFEjwKCnJhbmtSZXdhcmQYBCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNz",
-          "SW5mby5SYW5rUmV3YXJkRW50cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiQgoLREJHdWlkZUluZm8SGAoQ",
-          "ZmluaXNoZWRHdWlkZUlkcxgBIAMoAxIZChFndWlkZUZpbmlzaFJlY29yZBgC",
-          "IAMoBSJMCg9EQkd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJRBgBIAEoAxIW",
-          "Cg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEoAyLXAQoSREJH",
-          "dWlsZENhdFNob3BJbmZvEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNp",
-          "b24YAiABKAMSGAoQaGVscGVyT3RoZXJDb3VudBgDIAEoAxISCgppc0F3YXJk",
-          "R290GAQgASgIEhcKD2xhc3RSZWZsZXNoVGltZRgFIAEoAxIQCghwbGF5ZXJJ",
-          "RBgGIAEoAxIUCgxyZWZyZXNoVGltZXMYByABKAMSGwoTcmVxSGVscGVyT3Ro",
-          "ZXJDb3VudBgIIAEoAxIPCgdza3VEYXRhGAkgAygDIpoBChFEQkd1aWxkQ2F0",
-          "U2hvcFNrdRINCgVjZmdJZBgBIAEoAxIQCghoZWxwZXJJZBgCIAEoAxISCgpo",
-          "ZWxwZXJOYW1lGAMgASgJEg0KBWluZGV4GAQgASgDEhMKC3JlcUhlbHBUaW1l",
-          "GAUgASgDEiwKBnN0YXR1cxgGIAEoDjIcLnJvbXNnLkd1aWxkQ2F0U2hvcEl0",
-          "ZW1TdGF0dSLKAQoSREJIZXJvaWNTcGlyaXRJbmZvEksKEWZpbmlzaGVkQ2hh",
-          "bGxlbmdlGAEgAygLMjAucm9tc2cuREJIZXJvaWNTcGlyaXRJbmZvLkZpbmlz",
-          "aGVkQ2hhbGxlbmdlRW50cnkSGQoRbGF0ZXN0Q2hhbGxlbmdlSWQYAiABKAMS",
-          "EgoKb2RpblN0YXR1ZRgDIAEoAxo4ChZGaW5pc2hlZENoYWxsZW5nZUVudHJ5",
-          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiWgoQREJJbnNlcnRD",
-          "YXJkSW5mbxIUCgxjYXJkU2xvdEluZm8YASADKAMSCwoDa2V5GAIgASgDEiMK",
-          "BXZhbHVlGAMgASgLMhQucm9tc2cuRXF1aXBDYXJkSW5mbyLJAgoNREJMaWJy",
-          "YXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJvbXNnLkRCTGlicmFyeUluZm8u",
-          "Q2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMoCzIiLnJvbXNnLkRCTGlicmFy",
-          "eUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVydmlld1RoZW1lGAMgASgDEi4K",
-          "BXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5QYWdlc0VudHJ5",
-          "GiwKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4",
-          "ARovCg1Nb25zdGVyc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEaLAoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBItQECg1EQkxpZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVqb2IYASAD",
-          "KAsyJy5yb21zZy5EQkxpZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JFbnRyeRJa",
-          "ChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAYAiADKAsyNS5yb21zZy5E",
-          "QkxpZmVKb2JJbmZvLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5",
-          "EkAKDmxpZmVKb2JJbmZvTWFwGAMgAygLMigucm9tc2cuREJMaWZlSm9iSW5m",
-          "by5MaWZlSm9iSW5mb01hcEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tEcm9wGAQg",
-          "AygLMisucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iVW5Mb2NrRHJvcEVu",
-          "dHJ5EhYKDm1hZ2ljRm9vZFRpbWVzGAUgAygDGjQKEkFjdGl2ZUxpZmVqb2JF",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGkIKIEdlbmVy",
-          "YWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEaUQoTTGlmZUpvYkluZm9NYXBFbnRyeRILCgNrZXkY",
-          "ASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkxpZmVKb2JJbmZvRGV0",
-          "YWlsOgI4ARo4ChZMaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EgsKA2tleRgBIAEo",
-          "AxINCgV2YWx1ZRgCIAEoBToCOAEi8AEKE0RCTGlmZUpvYkluZm9EZXRhaWwS",
-          "JgoJYnVpbGRJbmZvGAEgASgLMhMucm9tc2cuQnVpbGRKb2JJbmZvEigKCmdh",
-          "dGhlckluZm8YAiABKAsyFC5yb21zZy5HYXRoZXJKb2JJbmZvEg4KBmpvYkV4",
-          "cBgDIAEoAxINCgVqb2JJZBgEIAEoAxIQCghqb2JMZXZlbBgFIAEoAxIqCgl0",
-          "aXRsZUluZm8YBiABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJbmZvEioKCXRv",
-          "b2xzSW5mbxgHIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0luZm8ijQEKFkRC",
-          "TGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpvYhgBIAMoAxIs",
-          "Cg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlmZUpvYkluZm8S",
-          "GQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0FsbE1hcmsYBCAB",
-          "KAgivAIKDURCTG90dGVyeURhdGESMwoLZGFpbHlSZWNvcmQYASADKAsyHi5y",
-          "b21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3VudBI6Cgtsb3R0ZXJ5UG9vbBgC",
-          "IAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuTG90dGVyeVBvb2xFbnRyeRI6",
-          "CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuUGl0",
-          "eVJlY29yZHNFbnRyeRpKChBMb3R0ZXJ5UG9vbEVudHJ5EgsKA2tleRgBIAEo",
-          "AxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YToCOAEa",
-          "MgoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBIuMBCgdEQk1vdW50EhEKCWV0Q2hhbnRJZBgBIAEoBRI0CgtldENo",
-          "YW50SW5mbxgCIAMoCzIfLnJvbXNnLkRCTW91bnQuRXRDaGFudEluZm9FbnRy",
-          "eRIPCgdtb3VudElkGAMgASgDEhUKDW92ZXJkdWVUaW1lTXMYBCABKAMSDAoE",
-          "dHlwZRgFIAEoBRIQCgh1bmlxdWVJZBgGIAEoBRpHChBFdENoYW50SW5mb0Vu",
-          "dHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLk1vdW50",
-          "RXRjaGFudDoCOAEi9gEKDERCTW91bnRzSW5mbxIzCghtb3VudElkcxgBIAMo",
-          "CzIhLnJvbXNnLkRCTW91bnRzSW5mby5Nb3VudElkc0VudHJ5Ei8KBm1vdW50",
-          "cxgCIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5mby5Nb3VudHNFbnRyeRpBCg1N",
-          "b3VudElkc0VudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgCIAEoCzIQLnJv",
-          "bXNnLk1vdW50SW5mbzoCOAEaPQoLTW91bnRzRW50cnkSCwoDa2V5GAEgASgF",
-          "Eh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuREJNb3VudDoCOAEiHgocREJNdWx0",
-          "aUR1bmdlb25Ib25vckluY3JlbWVudCLrAQoSREJNdWx0aUR1bmdlb25JbmZv",
-          "Ej8KC2R1bmdlb25JbmZvGAEgAygLMioucm9tc2cuREJNdWx0aUR1bmdlb25J",
-          "bmZvLkR1bmdlb25JbmZvRW50cnkSEwoLZmlyc3RTZXR0ZWQYAiABKAgSEwoL",
-          "am9iUG9zaXRpb24YAyABKAMSHwoXbXVsdGlEdW5nZW9uVW5sb2NrSW5kZXgY",
-          "BCADKAMaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFs",
-          "dWUYAiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEi3gIKEURCTmV3",
-          "QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIqLnJvbXNnLkRC",
-          "TmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoKEWFjdGl2aXR5",
-          "VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0eUluZm8uQWN0",
-          "aXZpdHlUeXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0aWVzGAMgASgDGkoK",
-          "EUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIkCgV2YWx1ZRgCIAEo",
-          "CzIVLnJvbXNnLkRCQWN0aXZpdHlEYXRhOgI4ARpYChZBY3Rpdml0eVR5cGVT",
-          "dGF0ZUVudHJ5EgsKA2tleRgBIAEoAxItCgV2YWx1ZRgCIAEoCzIeLnJvbXNn",
-          "LlBsYXllckFjdGl2aXR5VHlwZVN0YXRlOgI4ASI9CgxEQk9kaW5TdGF0dWUS",
-          "DgoGY3VyRXhwGAEgASgDEg0KBWN1ckx2GAIgASgDEg4KBmluaXRlZBgDIAEo",
-          "BSKtAQoOREJPbmVQaWVjZUluZm8SSQoSZHVuZ2Vvbk1pblBhc3NUaW1lGAEg",
-          "AygLMi0ucm9tc2cuREJPbmVQaWVjZUluZm8uRHVuZ2Vvbk1pblBhc3NUaW1l",
-          "RW50cnkSFQoNbnBjUHVuaXNoVGltZRgCIAMoBRo5ChdEdW5nZW9uTWluUGFz",
-          "c1RpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIvkB",
-          "Cg5EQlBhcmFnb25MZXZlbBITCgthY3RpdmVHcm91cBgBIAMoBRILCgNleHAY",
-          "AiABKAMSEAoIZXh0cmFBZGQYAyABKAMSEgoKbGVmdFBvaW50cxgEIAEoAxIK",
-          "CgJsdhgFIAEoBRIPCgdsdlBvd2VyGAYgASgFEjcKCXJ1bmVncm91cBgHIAMo",
-          "CzIkLnJvbXNnLkRCUGFyYWdvbkxldmVsLlJ1bmVncm91cEVudHJ5GkkKDlJ1",
-          "bmVncm91cEVudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJv",
-          "bXNnLlBhcmFnb25MZXZlbFJ1bmU6AjgBIsYCCg5EQlBlcnNvbmFsSW5mbxIR",
-          "CgljdXJQbGFuSWQYASABKAUSNwoJcGxhbkluZm9zGAIgAygLMiQucm9tc2cu",
-          "REJQZXJzb25hbEluZm8uUGxhbkluZm9zRW50cnkSOwoLdW5sb2NrSW5mb3MY",
-          "AyADKAsyJi5yb21zZy5EQlBlcnNvbmFsSW5mby5VbmxvY2tJbmZvc0VudHJ5",
-          "EhMKC3Vwdm90ZVRpbWVzGAQgAygDGkUKDlBsYW5JbmZvc0VudHJ5EgsKA2tl",
-          "eRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLlBlcnNvbmFsSW5mbzoC",
-          "OAEaTwoQVW5sb2NrSW5mb3NFbnRyeRILCgNrZXkYASABKAUSKgoFdmFsdWUY",
-          "AiABKAsyGy5yb21zZy5EQlBlcnNvbmFsVW5sb2NrSW5mbzoCOAEiKQoUREJQ",
-          "ZXJzb25hbFVubG9ja0luZm8SEQoJdW5sb2NrTWFwGAEgAygIIq4ECglEQlBl",
-          "dEluZm8SEwoLY3VycmVudFBsYW4YASABKAUSFwoPaW5jdWJhdGlvbkNvdW50",
-          "GAIgASgDEhUKDWluY3ViYXRpb25FeHAYAyABKAMSGQoRaW5jdWJhdGlvbkhp",
-          "c3RvcnkYBCADKAMSFAoMaW5jdWJhdGlvbkx2GAUgASgFEjwKDmluY3ViYXRp",
-          "b25TbG90GAYgAygLMiQucm9tc2cuREJQZXRJbmZvLkluY3ViYXRpb25TbG90",
-          "RW50cnkSDgoGaW5pdGVkGAcgASgIEi4KB2xpc3RQZXQYCCADKAsyHS5yb21z",
-          "Zy5EQlBldEluZm8uTGlzdFBldEVudHJ5EhYKDm9uT3BlblVJUm9vbUx2GAkg",
-          "ASgFEgwKBHBldHMYCiABKAMSNAoKc2V0dXBQbGFucxgLIAMoCzIgLnJvbXNn",
-          "LkRCUGV0SW5mby5TZXR1cFBsYW5zRW50cnkSEAoIc2tpcEFuaW0YDCABKAga",
-          "NQoTSW5jdWJhdGlvblNsb3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAM6AjgBGj4KDExpc3RQZXRFbnRyeRILCgNrZXkYASABKAUSHQoFdmFs",
-          "dWUYAiABKAsyDi5yb21zZy5QZXREYXRhOgI4ARpICg9TZXR1cFBsYW5zRW50",
-          "cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVlGAIgASgLMhUucm9tc2cuREJQZXRT",
-          "ZXRVcFBsYW46AjgBIhUKE0RCUXVlc3Rpb25uYWlyZURhdGEinAEKDkRCUmVz",
-          "dHJpY3RJbmZvEj8KDXJlc3RyaWN0Q291bnQYASADKAsyKC5yb21zZy5EQlJl",
-          "c3RyaWN0SW5mby5SZXN0cmljdENvdW50RW50cnkaSQoSUmVzdHJpY3RDb3Vu",
-          "dEVudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLlJl",
-          "c3RyaWN0SW5mbzoCOAEixQIKFURCUm9sZUFjaGlldmVtZW50SW5mbxJUChRh",
-          "Y2hpZXZlbWVudExldmVsSW5mbxgBIAMoCzI2LnJvbXNnLkRCUm9sZUFjaGll",
-          "dmVtZW50SW5mby5BY2hpZXZlbWVudExldmVsSW5mb0VudHJ5EjYKBWluZm9z",
-          "GAIgAygLMicucm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJbmZvLkluZm9zRW50",
-          "cnkaWAoZQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRyeRILCgNrZXkYASABKAUS",
-          "KgoFdmFsdWUYAiABKAsyGy5yb21zZy5BY2hpZXZlbWVudExldmVsSW5mbzoC",
-          "OAEaRAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSJQoFdmFsdWUYAiABKAsy",
-          "Fi5yb21zZy5BY2hpZXZlbWVudEluZm86AjgBIusDCg9EQlJvbGVHdWlsZElu",
-          "Zm8SHAoUYWN0aXZlUmV3YXJkUmVjZWl2ZWQYASADKAMSFQoNY2FudEJlSW52",
-          "aXRlZBgCIAEoCBIuCgtjYXRTaG9wSW5mbxgDIAEoCzIZLnJvbXNnLkRCR3Vp",
-          "bGRDYXRTaG9wSW5mbxInCglndWlsZEljb24YBCABKAsyFC5yb21zZy5HdWls",
-          "ZEhlYWRJY29uEg8KB2d1aWxkSWQYBSABKAMSFQoNZ3VpbGRMZWFkZXJJZBgG",
-          "IAEoAxIWCg5ndWlsZExlYWRlckpvYhgHIAEoBRIXCg9ndWlsZExlYWRlck5h",
-          "bWUYCCABKAkSEQoJZ3VpbGROYW1lGAkgASgJEhkKEWhpc3RvcnlDb250cmli",
-          "dXRlGAogASgDEhUKDWhvbm9yT2ZmaWNpYWwYCyABKAMSGgoSaXNDYXRTaG9w",
-          "QWxsU3VibWl0GAwgASgIEhMKC2xhc3RHdWlsZElkGA0gASgDEhwKFG11bHRp",
-          "QXBwbGljYXRpb25UaW1lGA4gASgDEhAKCG9mZmljaWFsGA8gASgDEhIKCnB1",
-          "bmlzaFRpbWUYECABKAMSJwoFcmlnaHQYESABKAsyGC5yb21zZy5HdWlsZE9m",
-          "ZmljYWxSaWdodBIOCgZzdGF0dXMYEiABKAUi1QIKD0RCUm9sZVNpZWdlRGF0",
-          "YRIwCgtmYXRpZ3VlSW5mbxgBIAEoCzIbLnJvbXNnLlRlcnJpdG9yeUZhdGln",
-          "dWVJbmZvEkYKEGd1aWxkVmFsb3JQb2ludHMYAiADKAsyLC5yb21zZy5EQlJv",
-          "bGVTaWVnZURhdGEuR3VpbGRWYWxvclBvaW50c0VudHJ5EigKDGhpc3RvcnlI",
-          "b25vchgDIAEoCzISLnJvbXNnLlBsYXllckhvbm9yEhMKC2hvbm9yUG9pbnRz",
-          "GAQgASgDEhwKFGlzUm95YWxRdWFsaWZpY2F0aW9uGAUgASgIEh0KFWlzU2Vu",
-          "aW9yUXVhbGlmaWNhdGlvbhgGIAEoCBITCgt2YWxvclBvaW50cxgHIAEoAxo3",
-          "ChVHdWlsZFZhbG9yUG9pbnRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgDOgI4ASINCgtEQlNjZW5lSW5mbyIWChREQlNjZW5lSW5mb0luY3Jl",
-          "bWVudCIwCgxEQlNlYXNvbkluZm8SDwoHY3VycmVudBgBIAEoAxIPCgdoaXN0",
-          "b3J5GAIgAygDIuQDCgxEQlNlYXNvblBhZ2USSwoYaGlzdG9yeUZ1bmN0aW9u",
-          "U2NvcmVEYXRhGAEgAygLMikucm9tc2cuU2Vhc29uUGFnZUhpc3RvcnlGdW5j",
-          "dGlvblNjb3JlRGF0YRJCCg9oaXN0b3J5U25hcHNob3QYAiABKAsyKS5yb21z",
-          "Zy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhEj8KDmhvbm9y",
-          "QmFkZ2VEYXRhGAMgAygLMicucm9tc2cuREJTZWFzb25QYWdlLkhvbm9yQmFk",
-          "Z2VEYXRhRW50cnkSHQoVbWFpbFJld2FyZFJlY2VpdmVJbmZvGAQgAygDEk0K",
-          "FXJhbmtSZXdhcmRSZWNlaXZlSW5mbxgFIAMoCzIuLnJvbXNnLkRCU2Vhc29u",
-          "UGFnZS5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRpWChNIb25vckJhZGdl",
-          "RGF0YUVudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNn",
-          "LlNlYXNvblBhZ2VIb25vckJhZGdlRGF0YToCOAEaPAoaUmFua1Jld2FyZFJl",
-          "Y2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASKkAQoVREJTZWFzb25QYWdlSW5jcmVtZW50EiAKGGhpc3RvcnlGdW5jdGlv",
-          "blNjb3JlRGF0YRgBIAMoAxIWCg5ob25vckJhZGdlRGF0YRgCIAMoAxIdChVt",
-          "YWlsUmV3YXJkUmVjZWl2ZUluZm8YAyADKAMSHQoVcmFua1Jld2FyZFJlY2Vp",
-          "dmVJbmZvGAQgAygDEhMKC3N5bmNBbGxNYXJrGAUgASgIIp4BCg5EQlNlYXNv",
-          "blJlZmluZRI5CgplcXVpcFBhcnRzGAEgAygLMiUucm9tc2cuREJTZWFzb25S",
-          "ZWZpbmUuRXF1aXBQYXJ0c0VudHJ5GlEKD0VxdWlwUGFydHNFbnRyeRILCgNr",
-          "ZXkYASABKAUSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5EQlNlYXNvblJlZmlu",
-          "ZUVxdWlwUGFydDoCOAEikwEKF0RCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0EkQK",
-          "C3JlZmluZVNsb3RzGAEgAygLMi8ucm9tc2cuREJTZWFzb25SZWZpbmVFcXVp",
-          "cFBhcnQuUmVmaW5lU2xvdHNFbnRyeRoyChBSZWZpbmVTbG90c0VudHJ5EgsK",
-          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiIgogREJTZWFzb25SZWZp",
-          "bmVFcXVpcFBhcnRJbmNyZW1lbnQiQQoSREJTZWFzb25SZWZpbmVTbG90EhIK",
-          "CmFjdGl2ZUF0dHIYASABKAMSFwoPY2FuU2VsZWN0ZWRBdHRyGAIgAygFImgK",
-          "CkRCU2hvcEluZm8SGgoSY29sbGVjdENvbW1vZGl0aWVzGAEgAygIEhkKEWNv",
-          "bW1vZGl0eUJ1eVRpbWVzGAIgAygFEiMKG3Nob3BwaW5nQ2FydFByb3RvY29s",
-          "VmVyc2lvbhgDIAEoBSLrAQoLREJTa2lsbERhdGESGQoRY3VycmVudEF0a1Nr",
-          "aWxsSWQYASABKAUSGAoQY3VycmVudFBsYW5JbmRleBgCIAEoCRIUCgxtYXhQ",
-          "bGFuQ291bnQYAyABKAUSKwoQb3JpZ2luU2tpbGxXaGVlbBgEIAEoCzIRLnJv",
-          "bXNnLlNraWxsV2hlZWwSKgoQc2tpbGxBc3NpZ25QbGFucxgFIAMoCzIQLnJv",
-          "bXNnLlNraWxsUGxhbhIRCglza2lsbExpc3QYBiADKAUSJQoKc2tpbGxXaGVl",
-          "bBgHIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwiXAoOREJTbG90SXRlbUluZm8S",
-          "FAoMaXRlbUJpbmRJbmZvGAEgASgDEg4KBml0ZW1JZBgCIAEoBRIRCglzdGFy",
-          "TGV2ZWwYAyABKAMSEQoJdHJlYXN1cmVkGAQgASgDIqICCg5EQlNvY2lhbE91",
-          "dGZpdBJPChVzb2NpYWxPdXRmaXRDb250YWluZXIYASADKAsyMC5yb21zZy5E",
-          "QlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRJHChFz",
-          "b2NpYWxPdXRmaXRFcXVpcBgCIAMoCzIsLnJvbXNnLkRCU29jaWFsT3V0Zml0",
-          "LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaPAoaU29jaWFsT3V0Zml0Q29udGFp",
-          "bmVyRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARo4ChZT",
-          "b2NpYWxPdXRmaXRFcXVpcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEiNAoRREJTdGFnZVJld2FyZEluZm8SHwoXYWxsU3RhZ2VSZXdh",
-          "cmRzRmluaXNoZWQYASADKAMimgEKDERCU3RhbGxzSW5mbxIjCgZjdXJUYXgY",
-          "ASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXISEgoKbmVlZE5vdGlmeRgCIAEo",
-          "CBISCgpzdGFsbEVuZFRzGAMgASgDEhUKDXN0YWxsc1NjZW5lSUQYBCABKAUS",
-          "JgoJd2Vla01vbmV5GAUgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyIskBChFE",
-          "QlN0b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZpbml0",
-          "ZWQYAiABKAgSQAoMc3RvcmFnZVBsYW5zGAMgAygLMioucm9tc2cuREJTdG9y",
-          "YWdlSG9sZUluZm8uU3RvcmFnZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBsYW5z",
-          "RW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJT",
-          "dG9yYWdlUGxhbkluZm86AjgBIhgKFkRCU3RvcmFnZVBhY2tJbmNyZW1lbnQi",
-          "UAoRREJTdG9yYWdlUGxhbkluZm8SKQoIY2FyZEluZm8YASADKAsyFy5yb21z",
-          "Zy5EQkluc2VydENhcmRJbmZvEhAKCHBsYW5OYW1lGAIgASgJIpsCCgpEQlRh",
-          "c2tJbmZvEhcKD2NvbXBsZXRlVGFza051bRgBIAEoAxIrCgVpbmZvcxgCIAMo",
-          "CzIcLnJvbXNnLkRCVGFza0luZm8uSW5mb3NFbnRyeRI5CgxzZWxlY3RCcmFu",
-          "Y2gYAyADKAsyIy5yb21zZy5EQlRhc2tJbmZvLlNlbGVjdEJyYW5jaEVudHJ5",
-          "EhgKEHdhaXRTZWxlY3RCcmFuY2gYBCADKAMaPQoKSW5mb3NFbnRyeRILCgNr",
-          "ZXkYASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5UYXNrSW5mbzoCOAEa",
-          "MwoRU2VsZWN0QnJhbmNoRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ASIeCgtEQlRpdGxlSW5mbxIPCgd0aXRsZUlkGAEgASgDIj8KFERC",
-          "VHJhaW5pbmdHcm91bmRJbmZvEhcKD2NsYWltZWRBd2FyZElkcxgBIAMoAxIO",
-          "CgZtYXhEcHMYAiABKAUiUwoOREJUcmVhc3VyZUluZm8SDwoHZXZlbnRJZBgB",
-          "IAEoAxIPCgdncm91cElkGAIgASgDEg4KBml0ZW1JZBgDIAEoAxIPCgdwb2lu",
-          "dElkGAQgASgDIqoECg5EQldhcmRSb2JlSW5mbxJPChVhbGxMaWdodFVwQXBw",
-          "ZWFyYW5jZXMYASADKAsyMC5yb21zZy5EQldhcmRSb2JlSW5mby5BbGxMaWdo",
-          "dFVwQXBwZWFyYW5jZXNFbnRyeRJDCg9hcHBlYXJhbmNlUGxhbnMYAiADKAsy",
-          "Ki5yb21zZy5EQldhcmRSb2JlSW5mby5BcHBlYXJhbmNlUGxhbnNFbnRyeRId",
-          "ChVjdXJVc2VBcHBlYXJhbmNlQXR0cnMYAyADKAMSRwoRY3VyVXNlQXBwZWFy",
-          "YW5jZXMYBCADKAsyLC5yb21zZy5EQldhcmRSb2JlSW5mby5DdXJVc2VBcHBl",
-          "YXJhbmNlc0VudHJ5Eg4KBmlzSW5pdBgFIAEoCBIWCg5saWtlQXBwZWFyYW5j",
-          "ZRgGIAMoAxIQCgh3YXJkcm9iZRgHIAEoAxpVChpBbGxMaWdodFVwQXBwZWFy",
-          "YW5jZXNFbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21z",
-          "Zy5EQkFwcGVhcmFuY2VJbmZvOgI4ARpPChRBcHBlYXJhbmNlUGxhbnNFbnRy",
-          "eRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVh",
-          "cmFuY2VQbGFuOgI4ARo4ChZDdXJVc2VBcHBlYXJhbmNlc0VudHJ5EgsKA2tl",
-          "eRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiyAMKDURCV2lsZEFGS0luZm8S",
-          "LwoPY3VycmVudFNuYXBzaG90GAEgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBz",
-          "aG90EkQKEGRhaWx5RHJvcFJlY29yZHMYAiADKAsyKi5yb21zZy5EQldpbGRB",
-          "RktJbmZvLkRhaWx5RHJvcFJlY29yZHNFbnRyeRIeChZoaWdoTXVsdGlwbGll",
-          "clBhdXNlZEF0GAMgASgDEiEKGWhpZ2hNdWx0aXBsaWVyVGltZVNlY29uZHMY",
-          "BCABKAMSGwoTaXNIaWdoTWFnbmlmaWNhdGlvbhgFIAEoCBIOCgZpc0luaXQY",
-          "BiABKAgSEwoLaXNTdXNwZW5kZWQYByABKAgSGQoRbW9uc3RlckNvbGxlY3Rp",
-          "b24YCCABKAMSMAoQcHJldmlvdXNTbmFwc2hvdBgJIAEoCzIWLnJvbXNnLkFG",
-          "S0Ryb3BTbmFwc2hvdBIdChVzdW1IaWdoTXVsdGlwbGllclRpbWUYCiABKAUS",
-          "FgoOdG9kYXlLaWxsQ291bnQYCyABKAMaNwoVRGFpbHlEcm9wUmVjb3Jkc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiDgoMREJXaXph",
-          "cmRJbmZvIhQKEkRhaWx5QUZLRHJvcFJlY29yZCITChFEYWlseUFjdGl2aXR5",
-          "SW5mbyJgChBEYW1hZ2VSZXN1bHRJbmZvEgwKBGRzdHMYASADKAMSGgoSZW5z",
-          "dXJlUm93c0Zyb21Ec3RzGAIgASgDEhEKCXNlc3Npb25JZBgDIAEoAxIPCgdz",
-          "a2lsbElEGAQgASgFIjgKFURlbEVtb2ppQ29sbGVjdGlvblJzcBIPCgdlbW9q",
-          "aUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSImChREaXNjb25uZWN0Q2xpZW50",
-          "SW5mbxIOCgZyZWFzb24YASABKAUiIAoeRHJhZ29uSXNsYW5kQ2xhaW1SYW5r",
-          "UmV3YXJkUmVxIjMKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcxIR",
-          "CgllcnJvckNvZGUYASABKAUiEgoQRHJhZ29uSXNsYW5kSW5mbyIdChtEcmFn",
-          "b25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiKQoURHVuZ2VvbkNhbGxNZW1iZXJS",
-          "ZXESEQoJZHVuZ2VvbklEGAEgASgFIjkKFER1bmdlb25DYWxsTWVtYmVyUnNw",
-          "EhEKCWR1bmdlb25JRBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiPQoWRHVuZ2Vv",
-          "bkVtb2ppSW5zdGFsbFJlcRIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1vamlJ",
-          "ZHMYAiADKAMiKQoXRHVuZ2VvbkVtb2ppSW5zdGFsbFJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFImEKGkR1bmdlb25QbGF5ZXJTdGF0aXN0aWNzTnRmEhAKCHBsYXll",
-          "cklkGAEgASgDEjEKDnN0YXRpc3RpY3NJbmZvGAIgASgLMhkucm9tc2cuUm9s",
-          "ZVN0YXRpc3RpY3NJbmZvIlUKE0R1bmdlb25SZXN1bHROb3RpZnkSEAoIcmVz",
-          "dWx0SWQYASABKAkSLAoKcmVzdWx0SW5mbxgCIAEoCzIYLnJvbXNnLkR1bmdl",
-          "b25SZXN1bHRJbmZvIjsKI0R1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5n",
-          "ZW9uUmVxEhQKDHN0YWlzdGljc0lkcxgBIAMoAyJ6CiREdW5nZW9uU3RhdGlz",
-          "dGljc0luZm9XaXRoRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MY",
-          "ASADKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2Vv",
-          "bhIOCgZyZXN1bHQYAiABKAUiGwoZRHVuZ2VvblRpdGxlRGF0YUluY3JlbWVu",
-          "dCI4Cg1FZGl0b3JUZWFtUmVxEhIKCmluZGV4Rmlyc3QYASABKAUSEwoLaW5k",
-          "ZXhTZWNvbmQYAiABKAUiWwoORWRpdG9yVGVhbVJlc3ASEgoKaW5kZXhGaXJz",
-          "dBgBIAEoAxITCgtpbmRleFNlY29uZBgCIAEoAxIQCghvcGVyR3VpZBgDIAEo",
-          "AxIOCgZyZXN1bHQYBCABKAUiEwoRRWZmZWN0aXZlQmluZFR5cGUiXAoKRWxp",
-          "dGVHcm91cBIUCgxlbGl0VW5pdERhdGEYASADKAMSJwoJbGFiZWxUeXBlGAIg",
-          "ASgOMhQucm9tc2cuRW51bUxhYmVsVHlwZRIPCgd2ZXJzaW9uGAMgASgFIkUK",
-          "FkVsaXRlR3JvdXBDaGFuZ2VOb3RpZnkSKwoQY3VycmVudEVsaXRlRGF0YRgB",
-          "IAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiLAoJRWxpdGVVbml0Eg0KBWluZGV4",
-          "GAEgASgFEhAKCHBsYXllcklkGAIgASgDIikKEkVtYmxlU3dpdGNoUGxhblJl",
-          "cRITCgt0YXJnZXRJbmRleBgBIAEoBSI6ChNFbWJsZVN3aXRjaFBsYW5SZXNw",
-          "EhMKC2N1cnJlbnRQbGFuGAEgASgFEg4KBnJlc3VsdBgCIAEoBSIMCgpFbWJs",
-          "ZW1JbmZvIjwKF0VtYmxlbVBsYW5DaGFuZ2VOYW1lUmVxEgwKBG5hbWUYASAB",
-          "KAkSEwoLdGFyZ2V0SW5kZXgYAiABKAUiKgoYRW1ibGVtUGxhbkNoYW5nZU5h",
-          "bWVSZXNwEg4KBnJlc3VsdBgBIAEoBSI4ChRFbW9qaUludml0ZUFjY2VwdFJl",
-          "cRIPCgdlbW9qaUlkGAEgASgFEg8KB293bmVySWQYAiABKAMiJgoURW1vamlJ",
-          "bnZpdGVBY2NlcHRSc3ASDgoGcmVzdWx0GAEgASgFIlkKDkVtb2ppSW52aXRl",
-          "TnRmEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhwaXJlVGltZRgCIAEoAxIPCgdv",
-          "d25lcklkGAMgASgDEhEKCW93bmVyTmFtZRgEIAEoCSI4ChRFbW9qaUludml0",
-          "ZVJlZnVzZVJlcRIPCgdlbW9qaUlkGAEgASgFEg8KB293bmVySWQYAiABKAMi",
-          "JgoURW1vamlJbnZpdGVSZWZ1c2VSc3ASDgoGcmVzdWx0GAEgASgFIjAKDkVt",
-          "b2ppSW52aXRlUmVxEg8KB2Vtb2ppSWQYASABKAUSDQoFdXVpZHMYAiADKAMi",
-          "YQoWRW1vamlJbnZpdGVSZXNwb25zZU50ZhIPCgdlbW9qaUlkGAEgASgFEhEK",
-          "CWVycm9yQ29kZRgCIAEoBRIRCglpbnZpdGVlSWQYAyABKAMSEAoIaXNBY2Nl",
-          "cHQYBCABKAgiWAoORW1vamlJbnZpdGVSc3ASDwoHZW1vamlJZBgBIAEoAxIS",
-          "CgpleHBpcmVUaW1lGAIgASgDEhEKCWludml0ZWVJZBgDIAMoBBIOCgZyZXN1",
-          "bHQYBCABKAUiDwoNRW1vamlQbGF5SW5mbyIkChFFbW9qaVN0YXJ0UGxheVJl",
-          "cRIPCgdlbW9qaUlkGAEgASgFIiMKEUVtb2ppU3RhcnRQbGF5UnNwEg4KBnJl",
-          "c3VsdBgBIAEoBSISChBFbW9qaVN0b3BQbGF5UnNwIh4KDEVudGVyVGVhbVJl",
-          "cRIOCgZ0ZWFtSWQYASABKAMiLwoNRW50ZXJUZWFtUmVzcBIOCgZyZXN1bHQY",
-          "ASABKAUSDgoGdGVhbUlkGAIgASgDIhgKFkVudGl0eURhbWFnZVNob3dSZXN1",
-          "bHQiaAoTRW50aXR5Um9sZVNraWxsSW5mbxIQCghhY3Rpb25NcxgBIAEoBRIM",
-          "CgRmYWNlGAIgASgCEg8KB3NraWxsSUQYAyABKAUSDQoFc3JjSUQYBCABKAMS",
-          "EQoJc3RhcnRUaW1lGAUgASgDIjMKFEVxdWlwU29jaWFsT3V0Zml0UmVxEg0K",
-          "BWNmZ0lkGAEgASgDEgwKBHR5cGUYAiABKAUiIwoURXF1aXBTb2NpYWxPdXRm",
-          "aXRSZXMSCwoDZXJyGAEgASgFIk8KFkVxdWlwbWVudENhcmRJbnNlcnRSZXES",
-          "EAoIY2FyZEd1aWQYASABKAMSEAoIZXF1aXBQb3MYAiABKAUSEQoJc2xvdElu",
-          "ZGV4GAMgASgDIocBChdFcXVpcG1lbnRDYXJkSW5zZXJ0UmVzcBIQCghjYXJk",
-          "R3VpZBgBIAEoAxIlCghjYXJkSW5mbxgCIAEoCzITLnJvbXNnLkl0ZW1CYXNl",
-          "SW5mbxIQCghlcXVpcFBvcxgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEQoJc2xv",
-          "dEluZGV4GAUgASgDIoQCChlFcXVpcG1lbnRDYXJkVHJhbnNmZXJSZXNwEikK",
-          "DGRlc3RDYXJkSW5mbxgBIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIqCgxk",
-          "ZXN0RXF1aXBQb3MYAiABKA4yFC5yb21zZy5FcXVpcEdyaWRUeXBlEhUKDWRl",
-          "c3RFcXVpcFNsb3QYAyABKAUSDgoGcmVzdWx0GAQgASgFEigKC3NyY0NhcmRJ",
-          "bmZvGAUgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEikKC3NyY0VxdWlwUG9z",
-          "GAYgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIUCgxzcmNFcXVpcFNsb3QY",
-          "ByABKAUiDwoNRXF1aXBtZW50SW5mbyIZChdFeHRyYVZhbHVlRGF0YUluY3Jl",
-          "bWVudCIPCg1GYXRpZ3VlTm90aWZ5IhAKDkZpcnN0SGVhcnREYXRhIj0KG0Zp",
-          "cnN0SGVhcnRHZXRTY29yZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAxIM",
-          "CgR0eXBlGAIgASgDIi4KHEZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJlc3AS",
-          "DgoGcmVzdWx0GAEgASgFIjoKGkZpcnN0SGVhcnRHZXRUYXNrUmV3YXJkUmVx",
-          "Eg4KBnRhc2tJZBgBIAEoAxIMCgR0eXBlGAIgASgDIi0KG0ZpcnN0SGVhcnRH",
-          "ZXRUYXNrUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUi/wIKFUZpcnN0SGVh",
-          "cnRUYXNrQ2ZnRGF0YRI6CgdjZmdEYXRhGAEgAygLMikucm9tc2cuRmlyc3RI",
-          "ZWFydFRhc2tDZmdEYXRhLkNmZ0RhdGFFbnRyeRJACgpnZXRSZXdhcmRzGAIg",
-          "AygLMiwucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLkdldFJld2FyZHNF",
-          "bnRyeRIOCgZzY29yZXMYAyABKAMSNgoFdGFza3MYBCADKAsyJy5yb21zZy5G",
-          "aXJzdEhlYXJ0VGFza0NmZ0RhdGEuVGFza3NFbnRyeRouCgxDZmdEYXRhRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARoxCg9HZXRSZXdh",
-          "cmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo9CgpU",
-          "YXNrc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNn",
-          "LlRhc2tJbmZvOgI4ASIkChJGaXJzdEhlYXJ0VGFza0luZm8SDgoGdGFza0lk",
-          "GAEgASgDIi4KHEZseWluZ0RyYWdvbkFzc2lzdFByb2R1Y2VSZXMSDgoGcmVz",
-          "dWx0GAEgASgFIjEKH0ZseWluZ0RyYWdvbkNlcmVtb255VGh1bWJzVXBSZXMS",
-          "DgoGcmVzdWx0GAEgASgFIjAKHkZseWluZ0RyYWdvbkNvbXBsZXRlUHJvZHVj",
-          "ZVJlcxIOCgZyZXN1bHQYASABKAUiSQoZRmx5aW5nRHJhZ29uUHJvZHVjdE5v",
-          "dGlmeRIsCgRpbmZvGAEgASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJvZHVj",
-          "ZUluZm8iLwodRmx5aW5nRHJhZ29uU2VsZkFjY2VsZXJhdGVSZXMSDgoGcmVz",
-          "dWx0GAEgASgFIjcKG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcRIYChBl",
-          "eHRyYVJld2FyZEluZGV4GAEgASgFIi0KG0ZseWluZ0RyYWdvblN0YXJ0UHJv",
-          "ZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiEgoQRnJpZW5kU3lzdGVtSW5mbyIt",
-          "ChBGdW5jdGlvbk9wZW5JbmZvEhkKEWZ1bmN0aW9uT3BlbkluZm9zGAEgAygI",
-          "IgUKA0dJRCKXBAoIR2FtZURhdGESGgoSYWdncmVnYXRlTnBjR3Jvd3RoGAEg",
-          "ASgDEgwKBGJvb2wYAiABKAMSFgoOY2xlYXJOcGNHcm93dGgYAyABKAMSDwoH",
-          "Y29tbWFuZBgEIAEoAxIQCghkZWZhdWx0cxgFIAEoAxIPCgdkZXJpdmVkGAYg",
-          "ASgDEg8KB2V4dERhdGEYByABKAMSEQoJZmluZEl0ZW1zGAggASgDEg0KBWZs",
-          "b2F0GAkgASgDEgsKA2ludBgKIAEoAxIQCghpdGVtTmFtZRgLIAEoAxIVCg1q",
-          "b2JBdHRyaWJ1dGVzGAwgASgDEg8KB21hcE5hbWUYDSABKAMSJwoEbWFwcxgO",
-          "IAMoCzIZLnJvbXNnLkdhbWVEYXRhLk1hcHNFbnRyeRIOCgZudW1iZXIYDyAB",
-          "KAMSDQoFcGFpcnMYECABKAMSCwoDcm93GBEgASgDEhUKDXNraWxsVGVtcGxh",
-          "dGUYEiABKAMSGgoSc2tpbGxUZW1wbGF0ZVRhYmxlGBMgASgDEg4KBnN0cmlu",
-          "ZxgUIAEoAxINCgV0YWJsZRgVIAEoAxITCgt0YWJsZUhhc1JvdxgWIAEoAxIM",
-          "CgR0ZXh0GBcgASgDEg4KBnRleHRPZhgYIAEoAxpBCglNYXBzRW50cnkSCwoD",
-          "a2V5GAEgASgDEiMKBXZhbHVlGAIgASgLMhQuY2xpZW50cm9tc2cuTWFwSW5m",
-          "bzoCOAEifwoNR2F0aGVySm9iSW5mbxI6CgtpdGVtRGV0YWlscxgBIAMoCzIl",
-          "LnJvbXNnLkdhdGhlckpvYkluZm8uSXRlbURldGFpbHNFbnRyeRoyChBJdGVt",
-          "RGV0YWlsc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi",
-          "LAoaR2VuZXJhdGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0GAEgASgF",
-          "IooBCglHZW5yZUluZm8SMgoJc3lzdGVtTWFwGAEgAygLMh8ucm9tc2cuR2Vu",
-          "cmVJbmZvLlN5c3RlbU1hcEVudHJ5GkkKDlN5c3RlbU1hcEVudHJ5EgsKA2tl",
-          "eRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLlBsYW5CYXNlUHJvcGVy",
-          "dHk6AjgBIncKIUdldER1bmdlb25TdGF0aXN0aWNzSW5EdW5nZW9uUmVzcBJC",
-          "ChFkdW5nZW9uU3RhdGlzdGljcxgBIAEoCzInLnJvbXNnLkR1bmdlb25TdGF0",
-          "aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSJBChRHZXRF",
-          "bGl0ZUdyb3VwRGF0YVJlcxIpCg5lbGl0ZUdyb3VwRGF0YRgBIAMoCzIRLnJv",
-          "bXNnLkVsaXRlR3JvdXAiXAoTR2V0R3VpbGRDYW1wRmlyZVJzcBIzCgxub3dT",
-          "dGFnZUluZm8YASABKAsyHS5yb21zZy5HdWlsZENhbXBGaXJlU3RhZ2VJbmZv",
-          "EhAKCHNob3dMaXN0GAIgAygDIkoKFEdldEd1aWxkSXRlbURhdGFSZXNwEiIK",
-          "BGluZm8YASABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEg4KBnJlc3VsdBgC",
-          "IAEoBSJ6CiBHZXRHdWlsZFdhcnRpbWVUb29sQmVsb25nTGlzdFJzcBJGChVp",
-          "dGVtUGVybWlzc2lvbkFsbERhdGEYASADKAsyJy5yb21zZy5HdWlsZFdhcnRp",
-          "bWVJdGVtUGVybWlzc2lvbkNsaWVudBIOCgZyZXN1bHQYAiABKAUiOwoZR2V0",
-          "UmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIOCgZpZExpc3QYASADKAMSDgoGcmVz",
-          "dWx0GAIgASgFIjQKDkdldFRlYW1MaXN0UmVxEhAKCGFyZWFJbmZvGAEgASgJ",
-          "EhAKCHRhcmdldElkGAIgASgDIjsKD0dldFRlYW1MaXN0UmVzcBIoCgRsaXN0",
-          "GAEgAygLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyIMCgpHbG9iYWxJ",
-          "bmZvIhQKEkdsb2JhbE9iamVjdE5vdGlmeSILCglHbG9yeVN5bmMiCwoJR21C",
-          "YW5JbmZvIhQKEkdtQmFuSW5mb0luY3JlbWVudCItChtHcm93dGhDbGFzc0dl",
-          "dFJhbmtSZXdhcmRSZXESDgoGcmFua0lkGAEgASgFIj0KG0dyb3d0aENsYXNz",
-          "R2V0UmFua1Jld2FyZFJzcBIOCgZyYW5rSWQYASABKAMSDgoGcmVzdWx0GAIg",
-          "ASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90aWZ5QWNrEg4KBmNhc3RlchgBIAEo",
-          "AxIXCg9wcm92aWRlclNraWxsSWQYAiABKAUiCwoJR3VpZGVJbmZvIkIKEUd1",
-          "aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFjdGl2aXR5GAEgASgDEhgKEGxhc3RX",
-          "ZWVrQWN0aXZpdHkYAiABKAMiZwoTR3VpbGRBcHBseUVudGVySW5mbxIRCglh",
-          "cHBseVRpbWUYASABKAMSDgoGY2FyZWVyGAIgASgFEg0KBWxldmVsGAMgASgF",
-          "EgwKBG5hbWUYBCABKAkSEAoIcGxheWVySUQYBSABKAMiQQoXR3VpbGRBdHRh",
-          "Y2tDaXR5QnVpbGRSZXESDAoEZmFjZRgBIAEoAxIYCgNwb3MYAiABKAsyCy5y",
-          "b21zZy5WZWMzIlEKGEd1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVzcBIlCgRpdGVt",
-          "GAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiAB",
-          "KAUihgQKFkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYSKgoIYWN0aXZpdHkYASAB",
-          "KAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIXCg9hdXRvQWNjZXB0QXBw",
-          "bHkYAiABKAgSDAoEYmFzZRgDIAEoAxIXCg9icm9hZEVtYWlsTGltaXQYBCAB",
-          "KAUSIwoFYnVpbGQYBSABKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEi0KDmd1",
-          "aWxkQm9udXNEYXRhGAYgASgLMhUucm9tc2cuR3VpbGRCb251c0luZm8SFQoN",
-          "aXNMZWFndWVFbGl0ZRgHIAEoCBIjCgVpdGVtcxgIIAEoCzIULnJvbXNnLkd1",
-          "aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYCSABKAUSGgoSbmV4dEJy",
-          "b2FkRW1haWxUaW1lGAogASgDEiQKBXBlYWNoGAsgASgLMhUucm9tc2cuR3Vp",
-          "bGRQZWFjaEluZm8SJgoIcmVzb3VyY2UYDCABKAsyFC5yb21zZy5HdWlsZFJl",
-          "c291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRhGA0gAygDEgoKAnRwGA4gASgD",
-          "EisKBXR5cGVzGA8gASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5",
-          "EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgQIAMoAyJXCg5HdWlsZEJvbnVzSW5m",
-          "bxInCgpib251c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhwK",
-          "FGhhc1NlbmRBY3Rpdml0eUJvbnVzGAIgASgIIiEKEkd1aWxkQnJvYWRFbWFp",
-          "bFJlcRILCgNyZXEYASABKAMiWgoTR3VpbGRCcm9hZEVtYWlsUmVzcBIXCg9i",
-          "cm9hZEVtYWlsTGltaXQYASABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAIg",
-          "ASgDEg4KBnJlc3VsdBgDIAEoBSIqChRHdWlsZEJ1aWxkTGV2ZWxVcFJlcRIS",
-          "CgpidWlsZGluZ0lEGAEgASgDIlMKFUd1aWxkQnVpbGRMZXZlbFVwUmVzcBIS",
-          "CgpidWlsZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg4K",
-          "BnJlc3VsdBgDIAEoAyJKCg1HdWlsZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQY",
-          "ASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2ZWwYAyABKAMi",
-          "SwodR3VpbGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSZXESFgoOYWNjZWxlYW50",
-          "Q2ZnSWQYASABKAMSEgoKY2FtcEZpcmVJZBgCIAEoAyIvCh1HdWlsZENhbXBG",
-          "aXJlQWRkQWNjZWxlcmFudFJzcBIOCgZyZXN1bHQYASABKAUiHQobR3VpbGRD",
-          "YW1wRmlyZUJvc3NEZWFkTm90aWZ5IngKJUd1aWxkQ2FtcEZpcmVDcmVhdGVN",
-          "b25zdGVyRnJ1aXROb3RpZnkSIQoMZGVhZFBvc2lpdG9uGAEgASgLMgsucm9t",
-          "c2cuVmVjMxIsCgVpbmZvcxgCIAMoCzIdLnJvbXNnLkNyZWF0ZU1vbnN0ZXJG",
-          "cnVpdEluZm8iGwoZR3VpbGRDYW1wRmlyZUZpbmlzaE5vdGlmeSJPChlHdWls",
-          "ZENhbXBGaXJlSHVycmF5Tm90aWZ5EjIKCmh1cnJheVR5cGUYASABKA4yHi5y",
-          "b21zZy5HdWlsZENhbXBGaXJlSHVycmF5VHlwZSJmChxHdWlsZENhbXBGaXJl",
-          "THVja3lQbGF5ZXJJbmZvEhEKCWF3YXJkTGlzdBgBIAMoAxIRCglib251c1No",
-          "b3cYAiABKAMSDgoGYnVmZklkGAMgASgDEhAKCHBsYXllcklkGAQgASgDIm0K",
-          "Hkd1aWxkQ2FtcEZpcmVMdWNreVBsYXllck5vdGlmeRISCgphd2FyZExldmVs",
-          "GAEgASgDEjcKCnBsYXllckxpc3QYAiADKAsyIy5yb21zZy5HdWlsZENhbXBG",
-          "aXJlTHVja3lQbGF5ZXJJbmZvImoKFUd1aWxkQ2FtcEZpcmVTaG93SW5mbxIN",
-          "CgVwYXJhbRgBIAEoBRIWCg5zdGFydFRpbWVTdGFtcBgCIAEoAxIqCgR0eXBl",
-          "GAMgASgOMhwucm9tc2cuR3VpbGRDYW1wRmlyZVNob3dUeXBlIpoBChZHdWls",
-          "ZENhbXBGaXJlU3RhZ2VJbmZvEhAKCGJvc3NEZWFkGAEgASgIEhYKDm5vd0hl",
-          "bnNoaW5UeXBlGAIgASgFEjEKC25vd1Nob3dJbmZvGAMgASgLMhwucm9tc2cu",
-          "R3VpbGRDYW1wRmlyZVNob3dJbmZvEhAKCG5vd1N0YWdlGAQgASgFEhEKCXN0",
-          "YXJ0VGltZRgFIAEoAyInChVHdWlsZENhbmNsZUNyZWF0ZVJlc3ASDgoGcmVz",
-          "dWx0GAEgASgDImAKFkd1aWxkQ2F0U2hvcERlcGFydFJlc3ASJQoFYXdhcmQY",
-          "ASABKAsyFi5yb21zZy5HZXRSZXdhcmROb3RpZnkSDwoHYXdhcmRJZBgCIAEo",
-          "AxIOCgZyZXN1bHQYAyABKAUiLAoWR3VpbGRDYXRTaG9wSGVscE5vdGlmeRIS",
-          "CgpoZWxwZXJOYW1lGAEgASgJIogBChxHdWlsZENhdFNob3BJdGVtSGVscExp",
-          "c3RSZXNwEhIKCmRheVZlcnNpb24YASABKAMSFgoOaGVscE90aGVyQ291bnQY",
-          "AiABKAMSDgoGcmVzdWx0GAMgASgFEiwKBHNrdXMYBCADKAsyHi5yb21zZy5H",
-          "dWlsZENhdFNob3BJdGVtSGVscFNrdSJWChxHdWlsZENhdFNob3BJdGVtSGVs",
-          "cE90aGVyUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIcGxheWVySUQYAiAB",
-          "KAMSEAoIc2t1SW5kZXgYAyABKAMidAodR3VpbGRDYXRTaG9wSXRlbUhlbHBP",
-          "dGhlclJlc3ASDgoGaXRlbUlkGAEgASgFEg8KB2l0ZW1OdW0YAiABKAUSEAoI",
-          "cGxheWVySUQYAyABKAMSDgoGcmVzdWx0GAQgASgFEhAKCHNrdUluZGV4GAUg",
-          "ASgDIk0KF0d1aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1EgwKBGRhdGEYASABKAMS",
-          "EAoIcGxheWVySUQYAiABKAMSEgoKcGxheWVyTmFtZRgDIAEoCSJBChlHdWls",
-          "ZENhdFNob3BJdGVtU3VibWl0UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoI",
-          "c2t1SW5kZXgYAiABKAMivAEKGkd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXNw",
-          "Eg0KBWF3YXJkGAEgASgDEhAKCGN1clJvdW5kGAIgASgDEiYKBGRhdGEYAyAB",
-          "KAsyGC5yb21zZy5EQkd1aWxkQ2F0U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhl",
-          "ckNvdW50GAQgASgDEg4KBnJlc3VsdBgFIAEoBRIQCghza3VJbmRleBgGIAEo",
-          "AxIWCg5zdWJtaXR0ZWRDb3VudBgHIAEoBSJVChtHdWlsZENhdFNob3BJdGVt",
-          "V2FudEhlbHBSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghpc0NhbmNsZRgC",
-          "IAEoCBIQCghza3VJbmRleBgDIAEoAyKFAQocR3VpbGRDYXRTaG9wSXRlbVdh",
-          "bnRIZWxwUmVzcBImCgRkYXRhGAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNo",
-          "b3BTa3USGwoTcmVxSGVscGVyT3RoZXJDb3VudBgCIAEoAxIOCgZyZXN1bHQY",
-          "AyABKAUSEAoIc2t1SW5kZXgYBCABKAMiLAoWR3VpbGRDYXRTaG9wUmVmcmVz",
-          "aFJlcRISCgpkYXlWZXJzaW9uGAEgASgDIikKF0d1aWxkQ2F0U2hvcFJlZnJl",
-          "c2hSZXNwEg4KBnJlc3VsdBgBIAEoBSK6AQoUR3VpbGRDYXRTaG9wU2hvd1Jl",
-          "c3ASEAoIY3VyUm91bmQYASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIWCg5o",
-          "ZWxwT3RoZXJDb3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhQKDHJl",
-          "ZnJlc2hUaW1lcxgFIAEoAxIZChFyZXFIZWxwT3RoZXJDb3VudBgGIAEoAxIO",
-          "CgZyZXN1bHQYByABKAUSDwoHc2t1RGF0YRgIIAMoAyJVChZHdWlsZENoYW5n",
-          "ZU9mZmljaWFsUmVxEhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lh",
-          "bBgCIAEoBRITCgt0YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9m",
-          "ZmljaWFsUmVzcBIRCglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgF",
-          "EhMKC3Rhck9mZmljaWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIK",
-          "D0d1aWxkQ29udmVuZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgC",
-          "IAEoAyIhCg9HdWlsZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVH",
-          "dWlsZENyZWF0ZUhlbHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZj",
-          "YXJlZXIYAiABKAUSEgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgE",
-          "IAEoCBINCgVsZXZlbBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklE",
-          "GAcgASgDIiwKGUd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJ",
-          "ZBgBIAEoAyI9ChpHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWls",
-          "ZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBl",
-          "ckxpc3RSZXESEgoKc2VhcmNoTmFtZRgBIAEoCSJNChlHdWlsZENyZWF0ZUhl",
-          "bHBlckxpc3RSZXNwEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFEhIK",
-          "CnNlYXJjaE5hbWUYAyABKAMiiwEKIEd1aWxkQ3JlYXRlSGVscGVyTWVtYmVy",
-          "Q2hhbmdlTnRmEioKBGluZm8YASABKAsyHC5yb21zZy5HdWlsZENyZWF0ZUhl",
-          "bHBlckluZm8SDgoGc3RhdHVzGAIgASgDEisKBXR5cGVzGAMgASgLMhwucm9t",
-          "c2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IisKF0d1aWxkQ3JlYXRlSGVscGVy",
-          "T3BlUmVxEhAKCGd1aWxkSWRzGAEgAygDIkAKGEd1aWxkQ3JlYXRlSGVscGVy",
-          "T3BlUmVzcBIUCgxoZWxwZXJSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgD",
-          "IoEBCg5HdWlsZENyZWF0ZVJlcRIQCghhbm5vdW5jZRgBIAEoCRIYChBhdXRv",
-          "Q3JlYXRlSGVscGVyGAIgASgIEiIKBGljb24YAyABKAsyFC5yb21zZy5HdWls",
-          "ZEhlYWRJY29uEgwKBG5hbWUYBCABKAkSEQoJb25seUNoZWNrGAUgASgIIiEK",
-          "D0d1aWxkQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUiPAoPR3VpbGREZXRh",
-          "aWxJbmZvEgwKBGd1aWQYASABKAMSDQoFbGV2ZWwYAiABKAMSDAoEbmFtZRgD",
-          "IAEoAyIlChJHdWlsZERldGFpbEluZm9SZXESDwoHZ3VpbGRJZBgBIAEoAyKQ",
-          "AQoTR3VpbGREZXRhaWxJbmZvUmVzcBIRCglidWlsZERhdGEYASADKAMSDwoH",
-          "Z3VpbGRJZBgCIAEoAxIZChFwbGF5ZXJIaXN0b3J5RGF0YRgDIAMoAxIOCgZy",
-          "ZXN1bHQYBCABKAUSKgoMc25hcHNob3REYXRhGAUgASgLMhQucm9tc2cuR3Vp",
-          "bGRTbmFwSW5mbyJbChpHdWlsZERyYWN1bGFTZWxlY3RCcmlkZU50ZhImCgti",
-          "cmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2USFQoNYnJpZGVQ",
-          "bGF5ZXJJZBgCIAEoAyKzAQoeR3VpbGREcmFjdWxhV2VkZGluZ0NvbXBsZXRl",
-          "TnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIV",
-          "Cg1icmlkZVBsYXllcklkGAIgASgDEigKDXJlc2N1ZXJFbnRpdHkYAyABKAsy",
-          "ES5yb21zZy5FbnRpdHlCYXNlEhcKD3Jlc2N1ZXJQbGF5ZXJJZBgEIAEoAxIP",
-          "Cgd3aW5DYW1wGAUgASgFInMKG0d1aWxkRHJhY3VsYVdlZGRpbmdTdGF0ZU50",
-          "ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2USFQoN",
-          "YnJpZGVQbGF5ZXJJZBgCIAEoAxIVCg1zdGFnZTJTY2VuZUlkGAMgASgDIkEK",
-          "HEd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9wZW5SZXESEgoKZGlmZmljdWx0eRgB",
-          "IAEoBRINCgVzdGFnZRgCIAEoBSJSCh1HdWlsZER1bmdlb25DaGFsbGVuZ2VP",
-          "cGVuUmVzcBISCgpkaWZmaWN1bHR5GAEgASgDEg4KBnJlc3VsdBgCIAEoBRIN",
-          "CgVzdGFnZRgDIAEoAyJbChlHdWlsZER1bmdlb25DaGFsbGVuZ2VSZXNwEi4K",
-          "BGRhdGEYASABKAsyIC5yb21zZy5HdWlsZER1bmdlb25DaGFsbGVuZ2VTeW5j",
-          "Eg4KBnJlc3VsdBgCIAEoBSKgAgoNR3VpbGRFZGl0UmVzcBIQCghhbm5vdW5j",
-          "ZRgBIAEoCRIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSGAoQYXV0b0NyZWF0",
-          "ZUhlbHBlchgDIAEoCBIVCg1jYW50QmVJbnZpdGVkGAQgASgDEiIKBGljb24Y",
-          "BSABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhQKDGlzT3BlUmVjcnVpdBgG",
-          "IAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgHIAEoBRIMCgRuYW1lGAggASgJEg4K",
-          "Bm5vdGljZRgJIAEoCRIOCgZyZXN1bHQYCiABKAUSJwoFcmlnaHQYCyABKAsy",
-          "GC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIKCgJ0cBgMIAEoBSJXChhHdWls",
-          "ZEVudGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVz",
-          "GAIgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IkoKFUd1aWxk",
-          "RW50ZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIg",
-          "ASgDEhEKCXBsYXllcklkcxgDIAMoAyJWChZHdWlsZEVudGVyQXBwbHlPcGVS",
-          "ZXNwEg0KBWFncmVlGAEgASgDEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgD",
-          "IAEoAxIOCgZyZXN1bHQYBCABKAUiSgoSR3VpbGRFbnRlckFwcGx5UmVxEhIK",
-          "CmJhdGNoQXBwbHkYASABKAMSDgoGY2FuY2VsGAIgASgIEhAKCGd1aWxkSWRz",
-          "GAMgAygDIl4KE0d1aWxkRW50ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQY",
-          "ASADKAMSEgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZjYW5jZWwYAyABKAMSDgoG",
-          "cmVzdWx0GAQgASgFIjoKEkd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNj",
-          "ZW5lSWQYASABKAMSDgoGcmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRh",
-          "EhIKCmV2ZW50Q2ZnSUQYASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5M",
-          "YW5ndWFnZURhdGESEAoIcGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJn",
-          "Cg1HdWlsZEV2ZW50UmVxEg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgC",
-          "IAEoAxINCgVnZXRVcBgDIAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZh",
-          "bGlkVHlwZRgFIAMoAyKoAQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASAB",
-          "KAMSDQoFZGF0YXMYAiADKAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVw",
-          "GAQgASgDEhEKCWxhc3RJbmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgD",
-          "Eg4KBnJlc3VsdBgHIAEoBRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJ",
-          "IAEoCCLFBwoQR3VpbGRGdWxsSW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASAB",
-          "KAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEo",
-          "CRIjCglhcHBseUluZm8YAyADKAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0",
-          "b0FjY2VwdEFwcGx5GAQgASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgS",
-          "FwoPYnJvYWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0K",
-          "FWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJF",
-          "bmRUaW1lGAkgASgDEhgKEGNyZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3Jl",
-          "YXRlVGltZRgLIAEoAxIMCgRndWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgN",
-          "IAMoAxImCghpY29uSW5mbxgOIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24S",
-          "DgoGaXNKb2luGA8gASgIEhUKDWlzTGVhZ3VlRWxpdGUYECABKAgSDQoFaXRl",
-          "bXMYESABKAMSFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENoYW5n",
-          "ZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQgASgF",
-          "Eg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEoAxIW",
-          "Cg5tYXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZvGBggAygLMhEu",
-          "cm9tc2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5leHRCcm9hZEVt",
-          "YWlsVGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2ZmaWNhbFJpZ2h0",
-          "GBwgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJcGVhY2hJbmZv",
-          "GB0gASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVuZGluZ01lcmdl",
-          "R3VpbGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJvbXNnLkd1aWxk",
-          "UmVzb3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMSEAoIc2hvcnRV",
-          "aWQYISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3VpbGRTdGF0dXMS",
-          "GgoSdW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxkSW5mbxIQCghh",
-          "bm5vdW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVsGAMgASgDEgwK",
-          "BG5hbWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEg",
-          "ASgIEg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJ",
-          "bnZpdGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIPCgdndWlsZElEGAIgASgD",
-          "Eg4KBnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEg",
-          "ASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxIN",
-          "CgV0b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEg",
-          "ASgDEhMKC3RhclBsYXllcklEGAIgAygDIkgKD0d1aWxkSW52aXRlUmVzcBIU",
-          "CgxpbnZpdGVSZXN1bHQYASADKAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1",
-          "bHQYAyABKAUiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJv",
-          "bXNnLkRCSXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiNwoQ",
-          "R3VpbGRNYW5hZ2VySW5mbxIQCghwbGF5ZXJJRBgBIAEoAxIRCglyaWdodFR5",
-          "cGUYAiABKAUiGwoZR3VpbGRNYW5hZ2VySW5mb0luY3JlbWVudCInChRHdWls",
-          "ZE1lbWJlcklETGlzdFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVt",
-          "YmVySURMaXN0UmVzcBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0",
-          "GAIgASgFItYBCg9HdWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUK",
-          "DWN1ckNvbnRyaWJ1dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhp",
-          "c3RvcnlDb250cmlidXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSAB",
-          "KAUSDQoFbGV2ZWwYBiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgI",
-          "IAEoBRITCgtvZmZsaW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKQ",
-          "AQoYR3VpbGRNZW1iZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5y",
-          "b21zZy5HdWlsZE1lbWJlckluZm8SIQoGc3RhdHVzGAIgASgOMhEucm9tc2cu",
-          "Q2hhbmdlVHlwZRIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNl",
-          "SW5mb05vdGlmeSJAChJHdWlsZE1lbWJlcktpY2tSZXESFAoMaWZTaW5nbGVL",
-          "aWNrGAEgASgDEhQKDHRhclBsYXllcklEcxgCIAMoAyI7ChNHdWlsZE1lbWJl",
-          "cktpY2tSZXNwEg4KBnJlc3VsdBgBIAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiAD",
-          "KAMiJgoUR3VpbGRNZW1iZXJMZWF2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIpwB",
-          "Cg5HdWlsZE1lcmdlSW5mbxIQCghhY3Rpdml0eRgBIAEoBRIQCghidWlsZGlu",
-          "ZBgCIAMoAxIMCgRndWlkGAMgASgDEiYKCGljb25JbmZvGAQgASgLMhQucm9t",
-          "c2cuR3VpbGRIZWFkSWNvbhINCgVsZXZlbBgFIAEoBRITCgttZW1iZXJDb3Vu",
-          "dBgGIAEoBRIMCgRuYW1lGAcgASgJIi8KEkd1aWxkTW9uZXlSYW5rUmVzcBIZ",
-          "ChFwbGF5ZXJIaXN0b3J5RGF0YRgBIAMoAyINCgtHdWlsZE5vdGlmeSIlChNH",
-          "dWlsZFBlYWNoQXBwbHlSZXNwEg4KBnJlc3VsdBgBIAEoAyKkAQoOR3VpbGRQ",
-          "ZWFjaEluZm8SEAoIY2FuUGVhY2gYASABKAgSEgoKaXNQZWFjaGluZxgCIAEo",
-          "CBIRCgluZWVkQ291bnQYAyABKAUSFQoNbmV4dFBlYWNoVGltZRgEIAEoAxIU",
-          "CgxwZWFjaEVuZFRpbWUYBSABKAMSFAoMcGVhY2hPd25lcklEGAYgASgDEhYK",
-          "DnBlYWNoUGxheWVySURzGAcgAygDIiEKDUd1aWxkUGVhY2hSZXESEAoIaXND",
-          "YW5jbGUYASABKAgiMgoOR3VpbGRQZWFjaFJlc3ASEAoIaXNDYW5jbGUYASAB",
-          "KAgSDgoGcmVzdWx0GAIgASgFImcKFUd1aWxkUmVjb21tZW5kTGlzdFJlcRIN",
-          "CgVjb3VudBgBIAEoBRIRCglpc0NhbkpvaW4YAiABKAgSGAoQbGFzdEd1aWxk",
-          "U2hvcnRJZBgDIAEoAxISCgpzZWFyY2hOYW1lGAQgASgJIncKFkd1aWxkUmVj",
-          "b21tZW5kTGlzdFJlc3ASIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJ",
-          "bmZvEg4KBnJlc3VsdBgCIAEoAxISCgpzZWFyY2hOYW1lGAMgASgDEhcKD3Rv",
-          "dGFsR3VpbGRDb3VudBgEIAEoAyJiChBHdWlsZFJlZG90Tm90aWZ5EhIKCmNo",
-          "YW5nZVR5cGUYASABKAMSDQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsy",
-          "HC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkicwoNR3VpbGRSZXNvdXJj",
-          "ZRIYChBhdWN0aW9uTWF0ZXJpYWxzGAEgASgDEhIKCmNvbnRyaWJ1dGUYAiAB",
-          "KAMSEQoJbWF0ZXJpYWxzGAMgASgDEg0KBW1vbmV5GAQgASgDEhIKCnJlcHV0",
-          "YXRpb24YBSABKAMiKQoSR3VpbGRWZWhpY2xlVXNlUmVxEhMKC3ZlaGljbGVJ",
-          "dGVtGAEgASgDIiQKEkd1aWxkVmVoaWNsZVVzZVJzcBIOCgZyZXN1bHQYASAB",
-          "KAUiGwoZR3VpbGRXYXJ0aW1lSW5mb0luY3JlbWVudCI1ChBHdWlsZFdhcnRp",
-          "bWVJdGVtEhEKCWl0ZW1Db3VudBgBIAEoBRIOCgZpdGVtSWQYAiABKAUigQEK",
-          "IEd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50EjMKCGluZm9MaXN0",
-          "GAEgAygLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoI",
-          "dG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiLgocR3Vp",
-          "bGRXYXJ0aW1lU3RvcmVJdGVtQWRkUmVzcBIOCgZyZXN1bHQYASABKAUiWwoi",
-          "R3VpbGRXYXJ0aW1lU3RvcmVJdGVtQ2FuY2VsVXNlUmVzcBIlCgRpdGVtGAEg",
-          "ASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUi",
-          "MAoYR3VpbGRXYXJ0aW1lU3RvcmVJdGVtTnRmEhQKDHdhcnRpbWVJdGVtcxgB",
-          "IAMoAyIqChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIMCgRpdGVtGAEg",
-          "ASgDIloKG0d1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVzcBIrCgpwcmVwYXlJ",
-          "dGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQY",
-          "AiABKAUimQEKIEd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvEhAK",
-          "CGJhZ0luZGV4GAEgASgFEjkKDnRvb2xCZWxvbmdJbmZvGAIgASgLMiEucm9t",
-          "c2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAyAB",
-          "KA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiSgoaR3VpbGRXYXJ0aW1lVG9v",
-          "bEJlbG9uZ0luZm8SEwoLcm9sZUd1aWxkSWQYASABKAMSFwoPcm9sZVVzaW5n",
-          "VG9vbElkGAIgASgDIjcKI0d1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvQ2hh",
-          "bmdlTnRmEhAKCGluZm9MaXN0GAEgAygDInAKHUd1aWxkV2FydGltZVRvb2xC",
-          "ZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElk",
-          "GAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xU",
-          "eXBlImgKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUnNwEhAKCGJhZ0lu",
-          "ZGV4GAEgASgDEg4KBnJlc3VsdBgCIAEoBRITCgtyb2xlR3VpbGRJZBgDIAEo",
-          "AxIQCgh0b29sVHlwZRgEIAEoAyJ4Ch9HdWlsZFdhcnRpbWVUb29sRXhjaGFu",
-          "Z2VPcGVyUmVxEhMKC3NyY0JhZ0luZGV4GAEgASgFEhYKDnRhcmdldEJhZ0lu",
-          "ZGV4GAIgASgFEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRv",
-          "b2xUeXBlInAKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoG",
-          "cmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJh",
-          "Z0luZGV4GAMgASgDEhAKCHRvb2xUeXBlGAQgASgDImYKIUd1aWxkV2FydGlt",
-          "ZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASAB",
-          "KAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUi",
-          "EgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgph",
-          "Y3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Q",
-          "b3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJv",
-          "UG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNT",
-          "cGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVy",
-          "b2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEoBSIiChNIZXJvaWNT",
-          "cGlyaXRQcmF5UmVzEgsKA2VychgBIAEoAyIKCghJblN0YXR1cyITChFJbnZl",
-          "bnRvcnlHcmlkUGxhbiJ0ChhJbnZpdGVDcmVhdGVIZWxwZXJOb3RpZnkSDwoH",
-          "Z3VpbGRJZBgBIAEoAxIRCglndWlsZE5hbWUYAiABKAkSEwoLaGVscGVyQ291",
-          "bnQYAyABKAUSEAoIcGxheWVySWQYBCABKAMSDQoFdG9rZW4YBSABKAMiOAoY",
-          "SW52aXRlQ3JlYXRlSGVscGVyT3BlUmVxEg0KBWFncmVlGAEgASgIEg0KBXRv",
-          "a2VuGAIgASgDIioKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJlcxIOCgZyZXN1",
-          "bHQYASABKAUiNAoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXESFgoOaW52",
-          "aXRlUGxheWVySWQYASABKAMiOwoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5S",
-          "ZXMSDgoGcmVzdWx0GAEgASgFEg0KBXRva2VuGAIgASgDIiEKEUludml0ZUlu",
-          "dG9UZWFtUmVxEgwKBGd1aWQYASABKAkiJAoSSW52aXRlSW50b1RlYW1SZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBSJJChNJbnZpdGVNZXJnZUd1aWxkUmVxEhAKCGFu",
-          "bm91bmNlGAEgASgJEg8KB2d1aWxkaWQYAiABKAMSDwoHaXNBZ3JlZRgDIAEo",
-          "CCJHChNJbnZpdGVNZXJnZUd1aWxkUmVzEg8KB2d1aWxkaWQYASABKAMSDwoH",
-          "aXNBZ3JlZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiLgoLSW52aXRlZVJlc3AS",
-          "DwoHaXNBZ3JlZRgBIAEoCBIOCgZ0ZWFtSWQYAiABKAMiMQoPSW52aXRlZVJl",
-          "c3BSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiEwoRSXRl",
-          "bUNvbnRyb2xTZXJ2ZXIiHAoaSXRlbUNvbnRyb2xTZXJ2ZXJJbmNyZW1lbnQi",
-          "MAoPSXRlbUV4Y2hhbmdlUmVxEg0KBWNvdW50GAEgASgDEg4KBml0ZW1JZBgC",
-          "IAEoAyIiChBJdGVtRXhjaGFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBSLGAgoR",
-          "SXRlbVByb2Nlc3NSZXN1bHQSEgoKcWlyQmFnRnVsbBgBIAEoAxIPCgdxaXJJ",
-          "bkNkGAIgASgDEi8KDXFpckludmFsaWRDbWQYAyABKAsyGC5yb21zZy5JdGVt",
-          "UHJvY2Vzc1Jlc3VsdBIXCg9xaXJJbnZhbGlkUGFyYW0YBCABKAMSLAoKcWly",
-          "Tm9Db3VudBgFIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhYKDnFp",
-          "ck5vdEV4aXRJdGVtGAYgASgDEhcKD3Fpck5vdFBlcm1pdFVzZRgHIAEoAxIY",
-          "ChBxaXJOb3RSZWxpZmVUaW1lGAggASgDEi4KDHFpclN1Y2NlZWRlZBgJIAEo",
-          "CzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhkKEXFpclN1Y2Nlc3NBbmRG",
-          "dWxsGAogASgDIioKCkl0ZW1TdHJ1Y3QSDQoFY291bnQYASABKAMSDQoFZW50",
-          "cnkYAiABKAMiNQoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIYChBjYXJ0",
-          "UmVtb3VsZENmZ0lkGAEgASgDIiwKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1S",
-          "c3ASDwoHZXJyQ29kZRgBIAEoBSIfCg1MZWF2ZVRlYW1SZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBSJcCg9MaWJyYXJ5Q2FyZEluZm8SDgoGY2FyZElkGAEgASgDEhYK",
-          "DnRyZWFzdXJlVW5sb2NrGAIgASgIEhEKCXRyZWFzdXJlZBgDIAEoBRIOCgZ1",
-          "bmxvY2sYBCABKAgiOgoUTGlicmFyeUNhcmRVbmxvY2tSZXESDgoGY2FyZElk",
-          "GAEgASgFEhIKCmlzVHJlYXN1cmUYAiABKAgiNwoVTGlicmFyeUNhcmRVbmxv",
-          "Y2tSZXNwEg4KBmNhcmRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDQoLTGli",
-          "cmFyeUluZm8iLAoXTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXESEQoJbW9uc3Rl",
-          "cklkGAEgASgFIioKGExpYnJhcnlNb25zdGVyVW5sb2NrUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiKAoVTGlicmFyeVN3aXRjaFRoZW1lUmVxEg8KB3RoZW1lSWQY",
-          "ASABKAMiOQoWTGlicmFyeVN3aXRjaFRoZW1lUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUSDwoHdGhlbWVJZBgCIAEoAyJzChBMaWZlSm9iVGl0bGVJbmZvEhAKCGpv",
-          "YkxldmVsGAEgASgFEjQKDmpvYlRpdGxlRGV0YWlsGAIgAygLMhwucm9tc2cu",
-          "TGlmZUpvYlRpdGxlU2tpbGxJbmZvEhcKD3NraWxsRXh0cmFTa2lsbBgDIAMo",
-          "AyKMAQoVTGlmZUpvYlRpdGxlU2tpbGxJbmZvEi0KCWV4dHJhSW5mbxgBIAEo",
-          "CzIaLnJvbXNnLk1WUFJlcG9ydFBsYXllckluZm8SFgoOb3B0aW9uYWxTa2ls",
-          "bHMYAiADKAUSFQoNb3JpZ2luYWxTa2lsbBgDIAEoBRIVCg1zZWxlY3RlZFNr",
-          "aWxsGAQgASgFIhIKEExpZmVKb2JUb29sc0luZm8iDQoLTGlmZWpvYkluZm8i",
-          "CQoHTG9uZ1NldCINCgtMb3R0ZXJ5RGF0YSJlCg9Mb3R0ZXJ5SXRlbURhdGES",
-          "EAoIaXNCcm9rZW4YASABKAgSDQoFaXNQZXQYAiABKAgSEQoJaXRlbUNvdW50",
-          "GAMgASgFEg4KBml0ZW1JZBgEIAEoBRIOCgZwb29sSWQYBSABKAMiKAoXTG90",
-          "dGVyeU1vZHVsZURhaWx5Q291bnQSDQoFY291bnQYASABKAMiYwoRTG90dGVy",
-          "eVBpdHlSZWNvcmQSFAoMaGl0UGl0eUNvdW50GAEgASgDEhEKCW11c3RDb3Vu",
-          "dBgCIAEoBRIRCglwaXR5Q291bnQYAyABKAUSEgoKdG90YWxDb3VudBgEIAEo",
-          "AyJeCg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIOCgZp",
-          "c09wZW4YAiABKAgSFwoPbWF4RHJhd1R5cGVPcGVuGAMgASgIEg4KBnBvb2xJ",
-          "ZBgEIAEoBSIqCgpMb3R0ZXJ5UmVxEg4KBnBvb2xJZBgBIAEoBRIMCgR0eXBl",
-          "GAIgASgFIpQBCgtMb3R0ZXJ5UmVzcBIoCghpdGVtTGlzdBgBIAMoCzIWLnJv",
-          "bXNnLkxvdHRlcnlJdGVtRGF0YRITCgtwaXR5UmVjb3JkcxgCIAMoAxIoCghw",
-          "b29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YRIOCgZyZXN1",
-          "bHQYBCABKAUSDAoEdHlwZRgFIAEoAyI7Cg5NR0d1aWxkSW5mb1JlcxIpCgln",
-          "dWlsZEluZm8YASABKAsyFi5yb21zZy5HdWlsZERldGFpbEluZm8iVQoOTUdH",
-          "dWlsZExpc3RSZXMSIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJbmZv",
-          "EhMKC21lbWJlckNvdW50GAIgASgFEgwKBHR5cGUYAyABKAUiMgoMTWFpbEl0",
-          "ZW1MaXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvIgsK",
-          "CU1hcE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNoSW5mbyI8ChZNZWRp",
-          "Y2luZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRhUmVxEg8KB2d1aWxk",
-          "aWQYASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01lcmdlR3VpbGREZXRh",
-          "aWxEYXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNhbk1lcmdlQ291bnQY",
-          "AiABKAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIVLnJvbXNnLkd1aWxk",
-          "TWVyZ2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMSEQoJbWVtYmVyaWRz",
-          "GAUgAygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJvbXNnLkd1aWxkTWVy",
-          "Z2VJbmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRHdWlsZERhdGEYCCAB",
-          "KAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJnZUd1aWxkT3BlUmVx",
-          "Eg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoCCIzChBNZXJnZUd1",
-          "aWxkT3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVzdWx0GAIgASgFIiMK",
-          "DE1vdW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMoBSIXChVNb3VudEV0",
-          "Y2hhbnRJbmNyZW1lbnQiRwoWTW91bnRFdGNoYW50UmVmcmVzaFJlcRIPCgdt",
-          "b3VudElkGAEgASgDEgwKBHBhcnQYAiABKAUSDgoGcGxhbklkGAMgASgFImQK",
-          "F01vdW50RXRjaGFudFJlZnJlc2hSZXNwEg0KBWNmZ0lkGAEgASgFEioKA3Jl",
-          "cRgCIAEoCzIdLnJvbXNnLk1vdW50RXRjaGFudFJlZnJlc2hSZXESDgoGcmVz",
-          "dWx0GAMgASgFIlMKE01vdW50RXRjaGFudFNhdmVSZXESDQoFY2ZnSWQYASAB",
-          "KAUSDwoHbW91bnRJZBgCIAEoBRIMCgRwYXJ0GAMgASgFEg4KBnBsYW5JZBgE",
-          "IAEoBSImChRNb3VudEV0Y2hhbnRTYXZlUmVzcBIOCgZyZXN1bHQYASABKAUi",
-          "LgoJTW91bnRJbmZvEhAKCGlzUmlkaW5nGAEgASgDEg8KB21vdW50SWQYAiAB",
-          "KAMiOQoWTW91bnRTZXRFdGNoYW50UGxhblJlcRIPCgdtb3VudElkGAEgASgF",
-          "Eg4KBnBsYW5JZBgCIAEoBSIpChdNb3VudFNldEV0Y2hhbnRQbGFuUmVzcBIO",
-          "CgZyZXN1bHQYASABKAUiJQoJTXNnRFNJbmZvEgwKBGRhdGEYASABKAwSCgoC",
-          "aWQYAiABKAMiEQoPTmV3QWN0aXZpdHlJbmZvIlwKDU5vdGlmeUludml0ZWUS",
-          "EgoKaW52aXRlR3VpZBgBIAEoAxI3ChN0ZWFtVG90YWxTaW1wbGVJbmZvGAIg",
-          "ASgLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyINCgtPZmZsaW5lSW5m",
-          "byIOCgxPbmVQaWVjZUluZm8iDwoNUGFuZWxIZWxkSXRlbSIwCglQYW5lbEl0",
-          "ZW0SEQoJZHJvcHBlZEJ5GAEgASgDEhAKCHZhcmlhbnRzGAIgASgDIkUKEFBh",
-          "cmFnb25MZXZlbFJ1bmUSDgoGcG9pbnRzGAEgASgDEiEKBHJ1bmUYAiABKAsy",
-          "Ey5yb21zZy5JdGVtQmFzZUluZm8iZwoaUGF1c2VIaWdoTXVsdGlwbGllclRp",
-          "bWVSc3ASGwoTY29uc3VtZWRUaW1lU2Vjb25kcxgBIAEoAxIcChRyZW1haW5p",
-          "bmdUaW1lU2Vjb25kcxgCIAEoAxIOCgZyZXN1bHQYAyABKAUiCQoHUGF5SW5m",
-          "byIfCgxQYXlSZXN1bHRSZXESDwoHb3JkZXJJZBgBIAEoCSIwCg1QYXlSZXN1",
-          "bHRSZXNwEg8KB29yZGVySWQYASABKAMSDgoGcmVzdWx0GAIgASgFIukBCgxQ",
-          "ZXJzb25hbEluZm8SFQoNYXZhdGFyRnJhbWVJZBgBIAEoBRIQCghhdmF0YXJJ",
-          "ZBgCIAEoBRIUCgxiYWNrZ3JvdW5kSWQYAyABKAUSEgoKZGVjYWxJbmZvcxgE",
-          "IAMoAxIMCgRtb29kGAUgASgFEhcKD3BlcnNvbmFsVGl0bGVJZBgGIAEoBRIQ",
-          "CghwbGFuTmFtZRgHIAEoCRIRCglyb2xlSW5mb3MYCCADKAMSGwoTc2hvd2Nh",
-          "c2VWaXNpYmxlTGlzdBgJIAMoBRIMCgRzaWduGAogASgJEg8KB3RoZW1lSWQY",
-          "CyABKAUidwoSUGVyc29uYWxVcHZvdGVMaXN0EjMKBWluZm9zGAEgAygLMiQu",
-          "cm9tc2cuUGVyc29uYWxVcHZvdGVMaXN0LkluZm9zRW50cnkaLAoKSW5mb3NF",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIgkKB1BldElu",
-          "Zm8iGwoZUGxhbkJhc2VQcm9wZXJ0eUluY3JlbWVudCJXChRQbGF5ZXJBY3Rp",
-          "dml0eVN0YXRlcxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIhLnJv",
-          "bXNnLlBsYXllckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFjdGl2",
-          "aXR5VXBkYXRlU3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21zZy5Q",
-          "bGF5ZXJBY3Rpdml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3JlQXdh",
-          "cmRSZXESDQoFaW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29yZUF3",
-          "YXJkUmVzcBINCgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoRUGxh",
-          "eWVySGlzdG9yeUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkKEWhp",
-          "c3RvcnlDb250cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAKCHBs",
-          "YXllcklkGAQgASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2VuZFRp",
-          "bWUYASABKAMSDwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNTZXRD",
-          "ZmdSZXESDwoHbW91bnRJZBgBIAEoAxIKCgJ0cBgCIAEoBSJLChZQbGF5ZXJN",
-          "b3VudHNTZXRDZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50SWQY",
-          "AiABKAMSDgoGcmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRSZXES",
-          "CgoCdHAYASABKAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFEgoKAnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoGcGxv",
-          "dElkGAEgASgDIlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hEYXRh",
-          "GAEgAygFEg8KB2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4KBnJv",
-          "bGVJZBgEIAEoAyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFwcGVu",
-          "ZE9ubHkYASABKAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRTa2ls",
-          "bE9ubHlCdWZmIj8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgDEg8K",
-          "B3ByZXNzZWQYAiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0ZUhl",
-          "bHBlckFwcGx5UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMoAyJP",
-          "ChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMoAxIO",
-          "CgZyZXN1bHQYAiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxsUmVj",
-          "b21tZW5kTWVyZ2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZyZXN1",
-          "bHQYAiABKAUiRgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXES",
-          "EAoIbWF4TGF5ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVlcnlD",
-          "bGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIP",
-          "CgdyZXN1bHRzGAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIRCgly",
-          "ZXN1bHRJZHMYASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIPCgdy",
-          "ZXN1bHRzGAEgAygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3Jl",
-          "YXRlRWxpdGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pvaW5F",
-          "bGl0ZUdyb3VwUmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoWUXVp",
-          "Y2tKb2luRWxpdGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgL",
-          "MhEucm9tc2cuRWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlU",
-          "ZWFtTWVtYmVyUmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0Fn",
-          "cmVlGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEo",
-          "DjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiUQobUmFsbHlUZWFtTWVtYmVyUmVz",
-          "cG9uc2VSZXNwEg8KB2lzQWdyZWUYASABKAMSEQoJcmFsbHlUeXBlGAIgASgD",
-          "Eg4KBnJlc3VsdBgDIAEoBSI2Cg9SYWxseVRlYW1Ob3RpZnkSEAoIb3Blckd1",
-          "aWQYASABKAMSEQoJcmFsbHlUeXBlGAIgASgDIiEKDFJhbGx5VGVhbVJlcRIR",
-          "CglyYWxseVR5cGUYASABKAMiMgoNUmFsbHlUZWFtUmVzcBIRCglyYWxseVR5",
-          "cGUYASABKAMSDgoGcmVzdWx0GAIgASgFIjMKH1JlY2VpdmVHdWlsZFdlZWtB",
-          "Y3RpdmVSZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMiQwofUmVjZWl2ZUd1",
-          "aWxkV2Vla0FjdGl2ZVJld2FyZFJlcxIOCgZyZXN1bHQYASABKAUSEAoIcmV3",
-          "YXJkSWQYAiABKAMiKQoXUmVjZWl2ZU9mZmxpbmVSZXdhcmRSc3ASDgoGcmVz",
-          "dWx0GAEgASgFIkkKElJlZmluZVRvdGVtQXR0clJlcRIOCgZhdHRySWQYASAB",
-          "KAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgFIloKE1Jl",
-          "ZmluZVRvdGVtQXR0clJlc3ASDgoGYXR0cklkGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBRIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiUQoT",
-          "UmVmaW5lVG90ZW1Ta2lsbFJlcRIVCg1za2lsbEJvb2tHdWlkGAEgASgDEhEK",
-          "CXRvdGVtR3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJiChRSZWZpbmVU",
-          "b3RlbVNraWxsUmVzcBIOCgZyZXN1bHQYASABKAUSFQoNc2tpbGxCb29rR3Vp",
-          "ZBgCIAEoAxIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMi",
-          "JQoWUmVmcmVzaFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiDgoMUmVz",
-          "dWx0Tm90aWZ5IgwKClJldml2ZUluZm8i5wEKBFJvbGUSDwoHYWNjb3VudBgB",
-          "IAEoCRIMCgRhcmVhGAIgASgDEg4KBmNhcmVlchgDIAEoBRISCgpjcmVhdGVU",
-          "aW1lGAQgASgDEgwKBGZhY2UYBSABKAISDAoEaGFpchgGIAEoBRIKCgJpZBgH",
-          "IAEoCRIVCg1sYXN0TG9naW5UaW1lGAggASgDEg0KBWxldmVsGAkgASgFEgwK",
-          "BG5hbWUYCiABKAkSEgoKc2NlbmVFbnRyeRgLIAEoAxILCgNzZXgYDCABKAUS",
-          "CQoBeBgNIAEoAhIJCgF5GA4gASgCEgkKAXoYDyABKAIiDQoLUm9sZUdtdERh",
-          "dGEiGQoXUm9sZUxvYWRGaW5pc2hlZFJlcXVlc3QiPgoXUm9sZVNraWxsUGxh",
-          "eUVmZmVjdEluZm8SEAoIZWZmZWN0SWQYASABKAUSEQoJdGlja1BvaW50GAIg",
-          "ASgDIiAKDlJvb21RdWl0Tm90aWZ5Eg4KBnJvb21JZBgBIAEoAyILCglScGNW",
-          "YWx1ZXMiOAoSU2F2ZU1lcmdlTWVtYmVyUmVxEg8KB2d1aWxkaWQYASABKAMS",
-          "EQoJbWVtYmVyaWRzGAIgAygDIkgKElNhdmVNZXJnZU1lbWJlclJlcxIPCgdn",
-          "dWlsZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAxIOCgZyZXN1bHQYAyAB",
-          "KAUiEgoQU2NlbmVQb2ludE5vdGlmeSIeChxTY2VuZVN0YXRpc3RpY3NJbmZv",
-          "SW5jcmVtZW50IgwKClNlYXNvbkluZm8iFQoTU2Vhc29uSW5mb0luY3JlbWVu",
-          "dCKqAQoVU2Vhc29uUGFnZUdldERhdGFSZXNwEj4KCXJhbmtTY29yZRgBIAMo",
-          "CzIrLnJvbXNnLlNlYXNvblBhZ2VHZXREYXRhUmVzcC5SYW5rU2NvcmVFbnRy",
-          "eRIOCgZyZXN1bHQYAiABKAUSDwoHc3RhZ2VJRBgDIAEoAxowCg5SYW5rU2Nv",
-          "cmVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIjsKHFNl",
-          "YXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXESCgoCaWQYASABKAMSDwoHaXNQ",
-          "dXRPbhgCIAEoCCIvCh1TZWFzb25QYWdlUHV0T25Ib25vckJhZGdlUmVzcBIO",
-          "CgZyZXN1bHQYASABKAUiNAoeU2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3YXJk",
-          "UmVxEhIKCnJhbmtSZXdhcmQYASADKAMiSAofU2Vhc29uUGFnZVJlY2VpdmVS",
-          "YW5rUmV3YXJkUmVzcBIVCg1yZWNlaXZlUmVzdWx0GAEgAygDEg4KBnJlc3Vs",
-          "dBgCIAEoBSI8ChVTZWFzb25SZWZpbmVHaXZlVXBSZXESEQoJZXF1aXBUeXBl",
-          "GAEgASgJEhAKCHJlZmluZUlkGAIgASgFIigKFlNlYXNvblJlZmluZUdpdmVV",
-          "cFJlc3ASDgoGcmVzdWx0GAEgASgFIjwKFVNlYXNvblJlZmluZVJlY2FzdFJl",
-          "cRIRCgllcXVpcFR5cGUYASABKAkSEAoIcmVmaW5lSWQYAiABKAUiOwoWU2Vh",
-          "c29uUmVmaW5lUmVjYXN0UmVzcBIRCgllcXVpcFR5cGUYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFIlEKGVNlYXNvblJlZmluZVNlbGVjdEF0dHJSZXESEQoJZXF1",
-          "aXBUeXBlGAEgASgFEg8KB2dyb3VwSWQYAiABKAkSEAoIcmVmaW5lSWQYAyAB",
-          "KAUiPwoaU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlc3ASEQoJZXF1aXBUeXBl",
-          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBSIsCgxTZWFzb25SZXdhcmQSHAoUc2Vy",
-          "aWFsaXplVG9CeXRlQXJyYXkYASABKAMiSgoTU2Vhc29uU3RhZ2VUaW1lSW5m",
-          "bxIPCgdlbmRUaW1lGAEgASgDEg8KB3N0YWdlSWQYAiABKAMSEQoJc3RhcnRU",
-          "aW1lGAMgASgDIkkKF1NlYXNvblN0YXRlQ2hhbmdlTm90aWZ5EhYKDm5ld1Nl",
-          "YXNvblN0YXRlGAEgASgDEhYKDm9sZFNlYXNvblN0YXRlGAIgASgDIhsKGVNl",
-          "YXNvblRhbGVudFBsYW5JbmNyZW1lbnQiKwoZU2Vhc29uVGFsZW50U2V0Q3Vy",
-          "UGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50U2V0Q3Vy",
-          "UGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFsZW50U2V0",
-          "Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFsZW50U2V0",
-          "UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1lGAIgASgJ",
-          "Il0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEYASABKAsy",
-          "IS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZyZXN1bHQY",
-          "AiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxlbnRJZBgB",
-          "IAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJbmZvTm90aWZ5",
-          "EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNvblN0YXJ0",
-          "VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgDEhkKEXNo",
-          "b3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8YBSADKAsy",
-          "Li5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJbmZvRW50",
-          "cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1",
-          "ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgBIjMKE1Nl",
-          "dENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldElu",
-          "Zm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygLMg4ucm9t",
-          "c2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVtYmxlbVJl",
-          "cRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJlc3ASEgoK",
-          "ZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoGcmVzdWx0",
-          "GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJlc3VsdBgB",
-          "IAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRsZUVtb2ppUmVxEg8KB2Vt",
-          "b2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2ppSWQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0aW9uUmVx",
-          "Eg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdTZXRNb25z",
-          "dGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEoAxIRCgltb25zdGVySWQY",
-          "AiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVxEhIKCmVt",
-          "YmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIgASgDIl8KD1NldFVwRW1i",
-          "bGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgCIAEo",
-          "AxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSI0Cg1T",
-          "ZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3RlbVBvcxgC",
-          "IAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQYASABKAMS",
-          "DgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBv",
-          "cxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3VudBgBIAEo",
-          "AxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglTaWVnZURh",
-          "dGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhTa2lsbFBs",
-          "YW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxhbhgCIAEo",
-          "BSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAKCGlzTWFu",
-          "dWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5mbxgEIAEo",
-          "AxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQCghpc01h",
-          "bnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNldFJlcRIM",
-          "CgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4YASABKAMS",
-          "DgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXESDQoFZ2Vu",
-          "cmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIg4KDFNwdVByaWNlSW5mbyIXChVTcHVQcmljZUluZm9JbmNyZW1lbnQi",
-          "DQoLU3RhZ2VOb3RpZnkiKwoXU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXESEAoI",
-          "c3RhZ2VJZHMYASADKAMiVwoYU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXNwEisK",
-          "A3JlcRgBIAEoCzIeLnJvbXNnLlN0YWdlUmV3YXJkQmF0Y2hHYWluUmVxEg4K",
-          "BnJlc3VsdBgCIAEoBSIlChJTdGFnZVJld2FyZEdhaW5SZXESDwoHc3RhZ2VJ",
-          "ZBgBIAEoBSI2ChNTdGFnZVJld2FyZEdhaW5SZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BRIPCgdzdGFnZUlkGAIgASgDIkoKGlN0YXJ0SGlnaE11bHRpcGxpZXJUaW1l",
-          "UnNwEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBSIRCg9TdG9yYWdlSG9sZUluZm8iEgoQU3RyYXRlZ3lJdGVtSW5mbyIb",
-          "ChlTdHJhdGVneUl0ZW1JbmZvSW5jcmVtZW50IiIKEFN1c3BlbmRSZWFzb25S",
-          "ZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoEcGxhbhgB",
-          "IAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwKBHBsYW4Y",
-          "AiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFPbmNlUmVx",
-          "Eg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VSZXMihAEK",
-          "FVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUSJwoJcGFy",
-          "YW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghwbGF5ZXJJ",
-          "ZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3VyY2UiEQoP",
-          "U3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVzEiUKCGJh",
-          "c2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgC",
-          "IAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05vdGlmeRISCgptZW1iZXJH",
-          "dWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAKCHBsYXll",
-          "cklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVhbUNvbmZp",
-          "cm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVhbUNyZWF0",
-          "ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQYAiABKAMS",
-          "EAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJEhAKCHRl",
-          "YW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cuVGVhbVR5",
-          "cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1J",
-          "ZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1UeXBlIs0B",
-          "Cg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzImLnJvbXNn",
-          "LlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxhZ0xpc3QY",
-          "AiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEoCzIVLnJv",
-          "bXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVyUmVhZHlR",
-          "dWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JDb2Rl",
-          "GAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQYBCAB",
-          "KAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2Vvbklu",
-          "aXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50ZXJS",
-          "ZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1ZXVl",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxUZWFt",
-          "RmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cYASAB",
-          "KAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3ASEAoIaXNG",
-          "b2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyABKAMiEwoR",
-          "VGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikKBGxp",
-          "c3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZyZXN1",
-          "bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEo",
-          "AxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgFEg0K",
-          "BWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1iZXJCYXR0",
-          "bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIgASgD",
-          "EhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEhgKEHBs",
-          "YXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYgASgDIkEKHVRlYW1NZW1i",
-          "ZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRsZUluZm8YASABKAMSDAoE",
-          "Z3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5nZVJlc3ASPwoKbWVtYmVy",
-          "TGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJDaGFuZ2VSZXNwLk1lbWJl",
-          "ckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoPTWVtYmVyTGlzdEVudHJ5",
-          "EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLlRlYW1NZW1i",
-          "ZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJlckRldGFpbEluZm8SLwoK",
-          "YmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJbmZv",
-          "Ei0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJDaGF0U3Rh",
-          "dGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCABKAMSEQoJZ3VpbGROYW1l",
-          "GAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lzRm9yYmlkZGVuQ2hhdBgH",
-          "IAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1UaW1lGAkgASgDEg0KBWxl",
-          "dmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVtYXBJZBgMIAEoBRIZChFt",
-          "dWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1lGA4gASgJEjEKC29ubGlu",
-          "ZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0YXRlEhEK",
-          "CXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEoAyKVAQoYVGVhbU1lbWJl",
-          "ckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4GAEgAygLMjAucm9tc2cu",
-          "VGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJlckluZGV4RW50cnkaMgoQ",
-          "TWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6",
-          "AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9wZXIYASABKA4yGC5yb21z",
-          "Zy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkwKDlRl",
-          "YW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0",
-          "aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMKD1RlYW1PcGVyYXRlUmVz",
-          "cBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEoBRISCgp0YXJnZXRHdWlk",
-          "GAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2NvbnRlbnQYASABKAkiIQoP",
-          "VGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEoBSIwCg5UZWFtU2V0Rmxh",
-          "Z1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90GAIgASgDIlMKD1RlYW1T",
-          "ZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQCghvcGVyR3VpZBgCIAEo",
-          "AxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEoAyJDChJUZWFtVGFyZ2V0",
-          "QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASABKAMSFQoNdGVhbUVuZW15",
-          "TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWlsSW5mbxIjCgRpbmZvGAEg",
-          "ASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoKbWVtYmVyTGlzdBgCIAMo",
-          "CzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8uTWVtYmVyTGlzdEVudHJ5",
+          "LnByb3RvGgxNR19QZXQucHJvdG8aFE1HX1NjZW5lU3RyZWFtLnByb3RvGhRN",
+          "R19Ta2lsbEdyb3d0aC5wcm90bxoNTUdfVGVhbS5wcm90byI7Cg9BRktEcm9w",
+          "U25hcHNob3QSFQoNaXRlbURyb3BDb3VudBgBIAMoAxIRCgl0aW1lc3RhbXAY",
+          "AiABKAMiXQoLQVBJRXJyb3JNc2cSEQoJZXJyb3JDb2RlGAEgASgFEiYKC2Vy",
+          "cm9yUGFyYW1zGAIgAygLMhEucm9tc2cuRXJyb3JQYXJhbRITCgtvcmlnaW5N",
+          "c2dJZBgDIAEoDSIOCgxBY3Rpdml0eUluZm8iEAoOQWN0aXZpdHlOb3RpZnki",
+          "OAoVQWRkRW1vamlDb2xsZWN0aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoG",
+          "cmVzdWx0GAIgASgFIq8CChFBZHZlbnR1cmVDYXJkRGVjaxInCgVjYXJkcxgB",
+          "IAMoCzIYLnJvbXNnLkFkdmVudHVyZUNhcmRJbmZvEhIKCmNyZWF0ZVRpbWUY",
+          "AiABKAMSEgoKZnVuY3Rpb25JZBgDIAEoAxJCCg1uZWVkU2VsZWN0TWFwGAQg",
+          "AygLMisucm9tc2cuQWR2ZW50dXJlQ2FyZERlY2suTmVlZFNlbGVjdE1hcEVu",
+          "dHJ5Ei4KDHByb2dyZXNzSW5mbxgFIAMoCzIYLnJvbXNnLkFkdmVudHVyZVBy",
+          "b2dyZXNzGlUKEk5lZWRTZWxlY3RNYXBFbnRyeRILCgNrZXkYASABKAMSLgoF",
+          "dmFsdWUYAiABKAsyHy5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVjdEluZm86",
+          "AjgBIiMKEUFkdmVudHVyZUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAyIcChpB",
+          "ZHZlbnR1cmVDYXJkSW5mb0luY3JlbWVudCIaChhBZHZlbnR1cmVDYXJkTGli",
+          "cmFyeUluZm8iIwohQWR2ZW50dXJlQ2FyZExpYnJhcnlJbmZvSW5jcmVtZW50",
+          "IogBChhBZHZlbnR1cmVFdmVudFNlbGVjdEluZm8SDQoFY2FyZHMYASADKAMS",
+          "EwoLY2hvb3NlQ291bnQYAiABKAUSDwoHZW5kVGltZRgDIAEoAxIRCglvcGVy",
+          "YXRlSWQYBCABKAMSDgoGcG9vbElkGAUgASgFEhQKDHJlZnJlc2hDb3VudBgG",
+          "IAEoBSI8ChdBZHZlbnR1cmVFdmVudFNlbGVjdFJlcRIOCgZjYXJkSWQYASAD",
+          "KAMSEQoJb3BlcmF0ZUlkGAIgASgDIlcKGEFkdmVudHVyZUV2ZW50U2VsZWN0",
+          "UmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVj",
+          "dFJlcRIOCgZyZXN1bHQYAiABKAUilAEKFUFkdmVudHVyZUZ1bmN0aW9uSW5m",
+          "bxI0CgRkZWNrGAEgAygLMiYucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZv",
+          "LkRlY2tFbnRyeRpFCglEZWNrRW50cnkSCwoDa2V5GAEgASgDEicKBXZhbHVl",
+          "GAIgASgLMhgucm9tc2cuQWR2ZW50dXJlQ2FyZERlY2s6AjgBIj4KEUFkdmVu",
+          "dHVyZVByb2dyZXNzEhMKC2FkdmVudHVyZUlkGAEgASgFEhQKDHRyaWdnZXJU",
+          "aW1lcxgCIAEoAyIcChpBZHZlbnR1cmVQcm9ncmVzc0luY3JlbWVudCIoChNB",
+          "ZHZlbnR1cmVSZWZyZXNoUmVxEhEKCW9wZXJhdGVJZBgBIAEoAyJPChRBZHZl",
+          "bnR1cmVSZWZyZXNoUmVzcBInCgNyZXEYASABKAsyGi5yb21zZy5BZHZlbnR1",
+          "cmVSZWZyZXNoUmVxEg4KBnJlc3VsdBgCIAEoBSIkChJBZmtEdW5nZW9uU3Rh",
+          "cnRSc3ASDgoGcmVzdWx0GAEgASgFIlgKE0FwcGx5TGlzdE9wZXJhdGVSZXES",
+          "LQoIb3BlclR5cGUYASABKA4yGy5yb21zZy5BcHBseUxpc3RPcGVyYXRlVHlw",
+          "ZRISCgp0YXJnZXRHdWlkGAIgASgDIiYKFEFwcGx5TGlzdE9wZXJhdGVSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBSKgAQoaQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRS",
+          "ZXESDgoGYXJlYUlkGAEgASgDEkEKCHN0YWdlSWRzGAIgAygLMi8ucm9tc2cu",
+          "QXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRSZXEuU3RhZ2VJZHNFbnRyeRovCg1T",
+          "dGFnZUlkc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
+          "TQobQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRSZXNwEi4KA3JlcRgBIAEoCzIh",
+          "LnJvbXNnLkFyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVxIqkBCh1BcmVhQ29u",
+          "Y3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcRIRCgltb25zdGVySWQYASABKAMSRAoI",
+          "c3RhZ2VJZHMYAiADKAsyMi5yb21zZy5BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJB",
+          "d2FyZFJlcS5TdGFnZUlkc0VudHJ5Gi8KDVN0YWdlSWRzRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJTCh5BcmVhQ29uY3VyR2Fpbk1v",
+          "bnN0ZXJBd2FyZFJlc3ASMQoDcmVxGAEgASgLMiQucm9tc2cuQXJlYUNvbmN1",
+          "ckdhaW5Nb25zdGVyQXdhcmRSZXEiEAoOQXJlYUNvbmN1ckluZm8iigEKCEFy",
+          "ZWFJbmZvEjcKDGNsYWltZWRBd2FyZBgBIAMoCzIhLnJvbXNnLkFyZWFJbmZv",
+          "LkNsYWltZWRBd2FyZEVudHJ5EhAKCGN1clNjb3JlGAIgASgDGjMKEUNsYWlt",
+          "ZWRBd2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
+          "EwoRQXVjdGlvblRpbWVOb3RpZnkiGQoXQXdhcmRDaGVja0RhdGFJbmNyZW1l",
+          "bnQiDQoLQmFycm9vbUluZm8iDAoKQmF0dGxlRGF0YSKSAQoYQmF0dGxlR2xv",
+          "cnlSYW5rUmV3YXJkUmVxEkMKCnJhbmtSZXdhcmQYASADKAsyLy5yb21zZy5C",
+          "YXR0bGVHbG9yeVJhbmtSZXdhcmRSZXEuUmFua1Jld2FyZEVudHJ5GjEKD1Jh",
+          "bmtSZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
+          "IhAKDkJhdHRsZVBhc3NJbmZvIt8BChRCcm9hZENhc3RNZW1iZXJMZWF2ZRIM",
+          "CgRndWlkGAEgASgDEiQKCWxlYXZlVHlwZRgCIAEoDjIRLnJvbXNnLkVMZWF2",
+          "ZVR5cGUSQQoLbWVtYmVySW5kZXgYAyADKAsyLC5yb21zZy5Ccm9hZENhc3RN",
+          "ZW1iZXJMZWF2ZS5NZW1iZXJJbmRleEVudHJ5EgwKBG5hbWUYBCABKAkSDgoG",
+          "dGVhbUlkGAUgASgDGjIKEE1lbWJlckluZGV4RW50cnkSCwoDa2V5GAEgASgD",
+          "Eg0KBXZhbHVlGAIgASgFOgI4ASJtChdCcm9hZENhc3ROZXdNZW1iZXJFbnRl",
+          "chIvCgpkZXRhaWxJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFp",
+          "bEluZm8SIQoIdGVhbVR5cGUYAiABKA4yDy5yb21zZy5UZWFtVHlwZSIWChRC",
+          "dWlsZERpc2Nvbm5lY3RTdGF0ZSIOCgxCdWlsZEpvYkluZm8iDwoNQnVsbGV0",
+          "TnBjVHlwZSI6ChRCdXlHdWlsZENvbW1vZGl0eVJlcRITCgtjb21tb2RpdHlJ",
+          "ZBgBIAEoBRINCgVjb3VudBgCIAEoAyJKChRCdXlHdWlsZENvbW1vZGl0eVJl",
+          "cxITCgtjb21tb2RpdHlJZBgBIAEoAxINCgVjb3VudBgCIAEoAxIOCgZyZXN1",
+          "bHQYAyABKAUiDAoKQ01EU2NlbmVJZCISChBDTURTY2VuZVJlc3VsdElkImMK",
+          "EkNhbXBGaXJlUGxheWVySW5mbxIUCgxhZGRTZWVkQ291bnQYASABKAUSGgoS",
+          "YnViYmxlc1Jld2FyZENvdW50GAIgASgFEhsKE2ZpcmVCbGVzc2luZ0VuZFRp",
+          "bWUYAyABKAUiOwofQ2FuY2VsTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIY",
+          "ChBjYXJ0UmVtb3VsZENmZ0lkGAEgASgDIjIKH0NhbmNlbExlYXNlQ2FyZWVy",
+          "U3BlY2lhbEl0ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSJSChlDYXN1YWxCYXR0",
+          "bGVIaXN0b3J5UmVjb3JkEhIKCmJhdHRsZVRpbWUYASABKAMSDwoHb3V0Y29t",
+          "ZRgCIAEoBRIQCghyZXN1bHRJZBgDIAEoCSISChBDYXN1YWxCYXR0bGVJbmZv",
+          "IhEKD0NjQ29tcG9zaXRlSXRlbSJ2ChFDaGFuZ2VUZWFtSW5mb1JlcRITCgtp",
+          "c0F1dG9BZ3JlZRgBIAEoCBIWCg5taW5CYXR0bGVQb2ludBgCIAEoAxIQCgh0",
+          "YXJnZXRJZBgDIAEoAxIQCgh0ZWFtRGVzYxgEIAEoCRIQCgh0ZWFtTmFtZRgF",
+          "IAEoCSIkChJDaGFuZ2VUZWFtSW5mb1Jlc3ASDgoGcmVzdWx0GAEgASgFIt0B",
+          "ChhDaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXESLQoJY2hhdFN0YXRlGAEgASgO",
+          "Mhoucm9tc2cuVGVhbU1lbWJlckNoYXRTdGF0ZRIyCgllT3BlclR5cGUYAiAB",
+          "KA4yHy5yb21zZy5FVGVhbU1lbWJlclN0YXRlT3BlckVudW0SFwoPaXNGb3Ji",
+          "aWRkZW5DaGF0GAMgASgIEhIKCm1lbWJlckd1aWQYBCABKAMSMQoLb25saW5l",
+          "U3RhdGUYBSABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25saW5lU3RhdGUiWgoZ",
+          "Q2hhbmdlVGVhbU1lbWJlclN0YXRlUmVzcBItCgRpbmZvGAEgASgLMh8ucm9t",
+          "c2cuQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVxEg4KBnJlc3VsdBgCIAEoBSI2",
+          "ChFDaGFuZ2VUZWFtVHlwZVJlcRIhCgh0ZWFtVHlwZRgBIAEoDjIPLnJvbXNn",
+          "LlRlYW1UeXBlIlcKEkNoYW5nZVRlYW1UeXBlUmVzcBIMCgRndWlkGAEgASgD",
+          "EhEKCW5ld1RlYW1JZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSEAoIdGVhbVR5",
+          "cGUYBCABKAMiDwoNQ2hhcmFjdGVySXRlbSIRCg9DaGFyYWN0ZXJTdGF0dXMi",
+          "SAoQQ2hpY2tlbkZvbGxvd1JlcRIWCg5mb2xsb3dlZFJvbGVJZBgBIAEoAxIO",
+          "CgZyb2xlSWQYAiABKAUSDAoEdHlwZRgDIAEoAyIYChZDaGlja2VuU2Vhc29u",
+          "U3RhdGlzdGljIhMKEUNoaWNrZW5VcGRhdGVEYXRhIh8KDENsYWltTWFpbFJl",
+          "cRIPCgdtYWlsVWlkGAEgAygDIi8KDENsYWltTWFpbFJzcBIPCgdtYWlsVWlk",
+          "GAEgAygDEg4KBnJlc3VsdBgCIAEoBSILCglDbGFzc0luZm8iOgoWQ2xpZW50",
+          "Q3VzdG9tSnVtcE1hcFJlcRIPCgdwb2ludElkGAEgASgDEg8KB3NjZW5lSWQY",
+          "AiABKAMiKQoXQ2xpZW50Q3VzdG9tSnVtcE1hcFJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIg8KDUNsaWVudFNES0luZm8i0AEKEkNsaW1Ub3dlckVuZE5vdGlmeRIX",
+          "Cg9jbGltVG93ZXJSZXN1bHQYASABKAgSDwoHY3VyVGltZRgCIAEoAxIQCghk",
+          "dXJhdGlvbhgDIAEoBRITCgtpc05ld1JlY29yZBgEIAEoCBINCgVsYXllchgF",
+          "IAEoBRIcChRwYXNzZWRNYXhMYXllckNvbmZJRBgGIAEoAxIOCgZyZXN1bHQY",
+          "ByABKAUSLAoMcmV3YXJkTm90aWZ5GAggASgLMhYucm9tc2cuR2V0UmV3YXJk",
+          "Tm90aWZ5Ip4BChBDbGltVG93ZXJJbmZvUnNwEg4KBmN1ckRheRgBIAEoAxIU",
+          "CgxkdXJhdGlvblRpbWUYAiABKAMSFwoPbGFzdExheWVyQ29uZklEGAMgASgD",
+          "Eg0KBWxheWVyGAQgASgFEhwKFHBhc3NlZE1heExheWVyQ29uZklEGAUgASgD",
+          "Eg4KBnBldElkcxgGIAMoAxIOCgZyZXN1bHQYByABKAUiOQoRQ2xpbVRvd2Vy",
+          "U3RhcnRSZXESFQoNaXNJbkNsaW1Ub3dlchgBIAEoCBINCgVsYXllchgCIAEo",
+          "CSIjChFDbGltVG93ZXJTdGFydFJlcxIOCgZyZXN1bHQYASABKAUiIwoRQ2xp",
+          "bVRvd2VyU3dlZXBSZXMSDgoGcmVzdWx0GAEgASgFIk0KIUNsaW1iVG93ZXJD",
+          "bGFpbUZpcnN0UGFzc1Jld2FyZFJlcxIYChBjbGFpbWVkVXBUb0xheWVyGAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoBSKTAQoXQ2xpbWJUb3dlckZpcnN0UGFzc0Rh",
+          "dGESDgoGZ2VuZGVyGAEgASgFEhQKDGhhc0ZpcnN0UGFzcxgCIAEoCBILCgNq",
+          "b2IYAyABKAUSDQoFbGF5ZXIYBCABKAUSEAoIcGFzc1RpbWUYBSABKAMSEAoI",
+          "cGxheWVySWQYBiABKAMSEgoKcGxheWVyTmFtZRgHIAEoCSI1Ch1DbGltYlRv",
+          "d2VyU3luY1BldERlYWRTdGF0ZVJlcxIUCgxwZXREZWFkU3RhdGUYASADKAMi",
+          "CQoHQ21kRW51bSIKCghDb2RlSW5mbyJACg9Db21iaW5lVG90ZW1SZXESFQoN",
+          "bGVmdFRvdGVtR3VpZBgBIAEoAxIWCg5yaWdodFRvdGVtR3VpZBgCIAEoAyI4",
+          "ChBDb21iaW5lVG90ZW1SZXNwEhQKDG5ld1RvdGVtR3VpZBgBIAEoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiEwoRQ29tbWFuZE1hcmtOb3RpZnkiFAoSQ29tbWFuZFNr",
+          "aWxsTm90aWZ5IiIKEUNvbmZpcm1Db252ZW5lUmVxEg0KBXRva2VuGAEgASgD",
+          "IiMKEUNvbmZpcm1Db252ZW5lUmVzEg4KBnJlc3VsdBgBIAEoBSIbChlDcmVh",
+          "dGVEdW5nZW9uUmVzdWx0Tm90aWZ5Ik8KF0NyZWF0ZUhlbHBlckFwcGx5T3Bl",
+          "UmVxEg0KBWFncmVlGAEgASgIEg8KB2lzQmF0Y2gYAiABKAMSFAoMcGxheWVy",
+          "SURMaXN0GAMgAygDIl8KF0NyZWF0ZUhlbHBlckFwcGx5T3BlUmVzEg0KBWFn",
+          "cmVlGAEgASgDEg8KB2lzQmF0Y2gYAiABKAMSFAoMcGxheWVySURMaXN0GAMg",
+          "AygDEg4KBnJlc3VsdBgEIAEoBSJOChZDcmVhdGVNb25zdGVyRnJ1aXRJbmZv",
+          "EiMKDmNyZWF0ZVBvc2l0aW9uGAEgASgLMgsucm9tc2cuVmVjMxIPCgducGNH",
+          "dWlkGAIgASgDIjYKDkNyZWF0ZU9yZGVyUmVxEhAKCGNoYXJnZUlkGAEgASgD",
+          "EhIKCmNoYXJnZVR5cGUYAiABKAMiewoPQ3JlYXRlT3JkZXJSZXNwEhAKCGNo",
+          "YXJnZUlkGAEgASgDEhIKCmNoYXJnZVR5cGUYAiABKAMSDgoGZXJyTXNnGAMg",
+          "ASgJEhEKCW9yZGVyRGF0YRgEIAEoCRIPCgdvcmRlcklkGAUgASgJEg4KBnJl",
+          "c3VsdBgGIAEoAyINCgtDdXJyZW50UGxhbiLeAgocREJBZHZlbnR1cmVHcm91",
+          "cFJlbGF0aW9uRGF0YRIYChBhZHZlbnR1cmVHcm91cElkGAEgASgDEhsKE2F2",
+          "YWlsYWJsZWJhY2tncm91bmQYAiADKAMSEwoLY2hhdEdyb3VwaWQYAyABKAkS",
+          "MwoKY3JlYXRlVHlwZRgEIAEoDjIfLnJvbXNnLkFkdmVudHVyZUdyb3VwQ3Jl",
+          "YXRlVHlwZRINCgVsZXZlbBgFIAEoBRIVCg1sb2NrQXBwbHlUaW1lGAYgASgD",
+          "Eh4KFm1hbmFnZXJMZWF2ZVB1bmlzaFRpbWUYByABKAMSDQoFb3duZXIYCCAB",
+          "KAMSHAoUc29jaWFsTW9uZXlXZWVrTGltaXQYCSABKAMSKwoGc3RhdHVzGAog",
+          "ASgOMhsucm9tc2cuQWR2ZW50dXJlR3JvdXBTdGF0dXMSHQoVdGFrZW5Hcm91",
+          "cFJld2FyZExldmVsGAsgAygDIn4KD0RCQWR2ZW50dXJlSW5mbxIbChNjdXJB",
+          "Y3RpdmVGdW5jdGlvbklkGAEgASgDEhkKEWN1ckFjdGl2ZVNvdXJjZUlkGAIg",
+          "ASgDEjMKDWZ1bmN0aW9uSW5mb3MYAyADKAsyHC5yb21zZy5BZHZlbnR1cmVG",
+          "dW5jdGlvbkluZm8iPwoQREJBcHBlYXJhbmNlSW5mbxIUCgxhcHBlYXJhbmNl",
+          "SWQYASABKAUSFQoNb3ZlcmR1ZVRpbWVNcxgCIAEoAyJWChBEQkFwcGVhcmFu",
+          "Y2VQbGFuEhMKC2FwcGVhcmFuY2VzGAEgAygFEg0KBWluZGV4GAIgASgFEhAK",
+          "CGlzVW5sb2NrGAMgASgIEgwKBG5hbWUYBCABKAkihQEKEERCQXJlYUNvbmN1",
+          "ckluZm8SPQoLbW9uc3RlckluZm8YASADKAsyKC5yb21zZy5EQkFyZWFDb25j",
+          "dXJJbmZvLk1vbnN0ZXJJbmZvRW50cnkaMgoQTW9uc3RlckluZm9FbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIskCCglEQkF1Y3Rpb24S",
+          "WAocZ3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtcxgBIAMoCzIyLnJvbXNn",
+          "LkRCQXVjdGlvbi5HdWlsZEhpc3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkS",
+          "HAoUZ3VpbGRIaXN0b3J5T2xkZXN0SWQYAiABKAMSMgoJcHJlQnV5TnVtGAMg",
+          "AygLMh8ucm9tc2cuREJBdWN0aW9uLlByZUJ1eU51bUVudHJ5Gl4KIUd1aWxk",
+          "SGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNFbnRyeRILCgNrZXkYASABKAMSKAoF",
+          "dmFsdWUYAiABKAsyGS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW06AjgBGjAK",
+          "DlByZUJ1eU51bUVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoC",
+          "OAEi5QEKEURCQmF0dGxlR2xvcnlJbmZvEhEKCWN1clJhbmtJZBgBIAEoAxIU",
+          "CgxkYXlHYWluU2NvcmUYAiABKAMSFQoNaXNTcGVjaWFsUmFuaxgDIAEoCBJS",
+          "ChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBCADKAsyMy5yb21zZy5EQkJhdHRs",
+          "ZUdsb3J5SW5mby5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRo8ChpSYW5r",
+          "UmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAU6AjgBIjoKD0RCQ2FyZWVyU3BlY2lhbBISCgptb3VudHNTbG90GAEg",
+          "ASgDEhMKC3BlbmRhbnRTbG90GAIgASgDImMKEkRCQ2FzdWFsQmF0dGxlSW5m",
+          "bxISCgpiZXN0UmVjb3JkGAEgASgDEhUKDWxpZmV0aW1lVG90YWwYAiABKAMS",
+          "CwoDbW1yGAMgASgFEhUKDXJlY2VudFJlY29yZHMYBCADKAMiFwoVREJDaGlj",
+          "a2VuQ2FyZWVyUmVjb3JkIjUKDURCQ2hpY2tlbkluZm8SFAoMY2hpY2tlblRp",
+          "bWVzGAEgASgFEg4KBnJhbmtJZBgCIAEoBSLZAQoLREJDbGltVG93ZXISFQoN",
+          "Y2hhbGxlbmdlVGltZRgBIAEoAxIOCgZjdXJEYXkYAiABKAMSEgoKaXNDYW5T",
+          "d2VlcBgDIAEoCBIUCgxpc05ld2JlZUluaXQYBCABKAgSFwoPbGFzdExheWVy",
+          "Q29uZklEGAUgASgDEhMKC2xheWVyQ29uZklEGAYgASgDEg4KBnBldElkcxgH",
+          "IAMoBRIWCg5yZW1haW5EdXJhdGlvbhgIIAEoBRIjChtzZXJ2ZXJGaXJzdFBh",
+          "c3NDbGFpbWVkTGF5ZXIYCSABKAMiFQoTREJEYWlseUFjdGl2aXR5RGF0YSKq",
+          "AQoTREJEYWlseUFjdGl2aXR5SW5mbxJCCgxhY3Rpdml0eURhdGEYASADKAsy",
+          "LC5yb21zZy5EQkRhaWx5QWN0aXZpdHlJbmZvLkFjdGl2aXR5RGF0YUVudHJ5",
+          "Gk8KEUFjdGl2aXR5RGF0YUVudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1ZRgC",
+          "IAEoCzIaLnJvbXNnLkRCRGFpbHlBY3Rpdml0eURhdGE6AjgBIj4KEkRCRHJh",
+          "Z29uSXNsYW5kSW5mbxIYChByYW5rQXdhcmRDbGFpbWVkGAEgAygIEg4KBnJh",
+          "bmtJZBgCIAEoBSI8ChVEQkR1bmdlb25FbW9qaUluc3RhbGwSEQoJZHVuZ2Vv",
+          "bklkGAEgASgFEhAKCGVtb2ppSWRzGAIgAygFIsoBChNEQkR1bmdlb25SZXN1",
+          "bHREYXRhEhIKCmNyZWF0ZVRpbWUYASABKAMSFgoOZHVuZ2VvbkVudHJ5SWQY",
+          "AiABKAUSEQoJZHVuZ2VvbklkGAMgASgDEhAKCG1ldGFEYXRhGAQgAygDEhAK",
+          "CHJlc3VsdElkGAUgASgJEhAKCHNlcnZlcklkGAYgASgFEi0KCXNuYXBzaG90",
+          "cxgHIAMoCzIaLnJvbXNnLkR1bmdlb25TbmFwc2hvdERhdGESDwoHd2luQ2Ft",
+          "cBgIIAEoAyJcCgxEQkVtYmxlbUluZm8SEwoLY3VycmVudFBsYW4YASABKAUS",
+          "JwoKZW1ibGVQbGFucxgCIAMoCzITLnJvbXNnLkRCRW1ibGVtUGxhbhIOCgZp",
+          "bml0ZWQYAyABKAgiFwoVREJFbWJsZW1QbGFuSW5jcmVtZW50IrgBCgtEQkVt",
+          "b2ppSW5mbxIcChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAEoAxJACg9lbW9q",
+          "aUV4cGlyZVRpbWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5FbW9qaUV4",
+          "cGlyZVRpbWVFbnRyeRIRCgllbW9qaUluZm8YAyADKAMaNgoURW1vamlFeHBp",
+          "cmVUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASI8",
+          "Cg9EQkVtb2ppUGxheUluZm8SFAoMZW1vamlVbmxvY2tzGAEgASgDEhMKC2lk",
+          "bGVFbW9qaUlEGAIgASgFIhYKFERCRXF1aXBQbGFuSW5jcmVtZW50IrACChxE",
+          "QkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhEksKDGFjdGl2aXR5RGF0YRgB",
+          "IAMoCzI1LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGEuQWN0",
+          "aXZpdHlEYXRhRW50cnkSRQoJZ2V0THZUaW1lGAIgAygLMjIucm9tc2cuREJG",
+          "aXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5HZXRMdlRpbWVFbnRyeRpKChFB",
+          "Y3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSJAoFdmFsdWUYAiABKAsy",
+          "FS5yb21zZy5EQkFjdGl2aXR5RGF0YToCOAEaMAoOR2V0THZUaW1lRW50cnkS",
+          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKOAQoHREJHZW5yZRIT",
+          "CgtjdXJyZW50UGxhbhgBIAEoBRINCgVnZW5yZRgCIAEoAxIiCghnZW5yZU1h",
+          "cBgDIAEoCzIQLnJvbXNnLkdlbnJlSW5mbxIOCgZpbml0ZWQYBCABKAgSEwoL",
+          "bXlSZWNvbW1lbmQYBSABKAMSFgoOb3RoZXJSZWNvbW1lbmQYBiABKAMiQAoL",
+          "REJHZW5yZVBsYW4SHwoFcG93ZXIYASABKAsyEC5yb21zZy5Qb3dlclVuaXQS",
+          "EAoIcHJvcGVydHkYAiADKAMiGAoWREJHbXRBcmVhRGF0YUluY3JlbWVudCIY",
+          "ChZEQkdtdFF1ZXN0aW9ubmFpcmVJbmZvIiEKH0RCR210UXVlc3Rpb25uYWly",
+          "ZUluZm9JbmNyZW1lbnQi1gEKEURCR3Jvd3RoQ2xhc3NJbmZvEh0KFW1vZHVs",
+          "ZVRhc2tDb21wbGV0ZU51bRgBIAMoBRIbChNtb2R1bGVVbmxvY2tlZFN0YWdl",
+          "GAIgAygFEhQKDHJhbmtQcm9ncmVzcxgDIAEoBRI8CgpyYW5rUmV3YXJkGAQg",
+          "AygLMigucm9tc2cuREJHcm93dGhDbGFzc0luZm8uUmFua1Jld2FyZEVudHJ5",
+          "GjEKD1JhbmtSZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBIg0KC0RCR3VpZGVJbmZvIkwKD0RCR3VpbGRCdWlsZGluZxISCgpi",
+          "dWlsZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxl",
+          "dmVsGAMgASgDItcBChJEQkd1aWxkQ2F0U2hvcEluZm8SEAoIY3VyUm91bmQY",
+          "ASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIYChBoZWxwZXJPdGhlckNvdW50",
+          "GAMgASgDEhIKCmlzQXdhcmRHb3QYBCABKAgSFwoPbGFzdFJlZmxlc2hUaW1l",
+          "GAUgASgDEhAKCHBsYXllcklEGAYgASgDEhQKDHJlZnJlc2hUaW1lcxgHIAEo",
+          "AxIbChNyZXFIZWxwZXJPdGhlckNvdW50GAggASgDEg8KB3NrdURhdGEYCSAD",
+          "KAMiEwoRREJHdWlsZENhdFNob3BTa3UiFgoUREJHdWlsZERhdGFJbmNyZW1l",
+          "bnQiygEKEkRCSGVyb2ljU3Bpcml0SW5mbxJLChFmaW5pc2hlZENoYWxsZW5n",
+          "ZRgBIAMoCzIwLnJvbXNnLkRCSGVyb2ljU3Bpcml0SW5mby5GaW5pc2hlZENo",
+          "YWxsZW5nZUVudHJ5EhkKEWxhdGVzdENoYWxsZW5nZUlkGAIgASgDEhIKCm9k",
+          "aW5TdGF0dWUYAyABKAMaOAoWRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRILCgNr",
+          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIigKEERCSW5zZXJ0Q2FyZElu",
+          "Zm8SFAoMY2FyZFNsb3RJbmZvGAEgAygDIskCCg1EQkxpYnJhcnlJbmZvEi4K",
+          "BWNhcmRzGAEgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5DYXJkc0VudHJ5",
+          "EjQKCG1vbnN0ZXJzGAIgAygLMiIucm9tc2cuREJMaWJyYXJ5SW5mby5Nb25z",
+          "dGVyc0VudHJ5EhUKDW92ZXJ2aWV3VGhlbWUYAyABKAMSLgoFcGFnZXMYBCAD",
+          "KAsyHy5yb21zZy5EQkxpYnJhcnlJbmZvLlBhZ2VzRW50cnkaLAoKQ2FyZHNF",
+          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGi8KDU1vbnN0",
+          "ZXJzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARosCgpQ",
+          "YWdlc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEi1AQK",
+          "DURCTGlmZUpvYkluZm8SPgoNYWN0aXZlTGlmZWpvYhgBIAMoCzInLnJvbXNn",
+          "LkRCTGlmZUpvYkluZm8uQWN0aXZlTGlmZWpvYkVudHJ5EloKG2dlbmVyYWxD",
+          "b2xsZWN0aW9uVGltZXNCeU1hcBgCIAMoCzI1LnJvbXNnLkRCTGlmZUpvYklu",
+          "Zm8uR2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwRW50cnkSQAoObGlmZUpv",
+          "YkluZm9NYXAYAyADKAsyKC5yb21zZy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JJ",
+          "bmZvTWFwRW50cnkSRgoRbGlmZUpvYlVuTG9ja0Ryb3AYBCADKAsyKy5yb21z",
+          "Zy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSFgoObWFn",
+          "aWNGb29kVGltZXMYBSADKAMaNAoSQWN0aXZlTGlmZWpvYkVudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaQgogR2VuZXJhbENvbGxlY3Rp",
+          "b25UaW1lc0J5TWFwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
+          "OgI4ARpRChNMaWZlSm9iSW5mb01hcEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2",
+          "YWx1ZRgCIAEoCzIaLnJvbXNnLkRCTGlmZUpvYkluZm9EZXRhaWw6AjgBGjgK",
+          "FkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgFOgI4ASLOAQoTREJMaWZlSm9iSW5mb0RldGFpbBImCglidWlsZElu",
+          "Zm8YASABKAsyEy5yb21zZy5CdWlsZEpvYkluZm8SKAoKZ2F0aGVySW5mbxgC",
+          "IAEoCzIULnJvbXNnLkdhdGhlckpvYkluZm8SDQoFam9iSWQYAyABKAMSKgoJ",
+          "dGl0bGVJbmZvGAQgASgLMhcucm9tc2cuTGlmZUpvYlRpdGxlSW5mbxIqCgl0",
+          "b29sc0luZm8YBSABKAsyFy5yb21zZy5MaWZlSm9iVG9vbHNJbmZvIo0BChZE",
+          "QkxpZmVKb2JJbmZvSW5jcmVtZW50EhUKDWFjdGl2ZUxpZmVqb2IYASADKAMS",
+          "LAoObGlmZUpvYkluZm9NYXAYAiADKAsyFC5yb21zZy5EQkxpZmVKb2JJbmZv",
+          "EhkKEWxpZmVKb2JVbkxvY2tEcm9wGAMgAygDEhMKC3N5bmNBbGxNYXJrGAQg",
+          "ASgIIrwCCg1EQkxvdHRlcnlEYXRhEjMKC2RhaWx5UmVjb3JkGAEgAygLMh4u",
+          "cm9tc2cuTG90dGVyeU1vZHVsZURhaWx5Q291bnQSOgoLbG90dGVyeVBvb2wY",
+          "AiADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLkxvdHRlcnlQb29sRW50cnkS",
+          "OgoLcGl0eVJlY29yZHMYAyADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLlBp",
+          "dHlSZWNvcmRzRW50cnkaSgoQTG90dGVyeVBvb2xFbnRyeRILCgNrZXkYASAB",
+          "KAMSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9vbERhdGE6AjgB",
+          "GjIKEFBpdHlSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
+          "ASgDOgI4ASLQAQoHREJNb3VudBI0CgtldENoYW50SW5mbxgBIAMoCzIfLnJv",
+          "bXNnLkRCTW91bnQuRXRDaGFudEluZm9FbnRyeRIPCgdtb3VudElkGAIgASgD",
+          "EhUKDW92ZXJkdWVUaW1lTXMYAyABKAMSDAoEdHlwZRgEIAEoBRIQCgh1bmlx",
+          "dWVJZBgFIAEoBRpHChBFdENoYW50SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIi",
+          "CgV2YWx1ZRgCIAEoCzITLnJvbXNnLk1vdW50RXRjaGFudDoCOAEikAEKDERC",
+          "TW91bnRzSW5mbxIQCghtb3VudElkcxgBIAEoAxIvCgZtb3VudHMYAiADKAsy",
+          "Hy5yb21zZy5EQk1vdW50c0luZm8uTW91bnRzRW50cnkaPQoLTW91bnRzRW50",
+          "cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuREJNb3Vu",
+          "dDoCOAEiHgocREJNdWx0aUR1bmdlb25Ib25vckluY3JlbWVudCLrAQoSREJN",
+          "dWx0aUR1bmdlb25JbmZvEj8KC2R1bmdlb25JbmZvGAEgAygLMioucm9tc2cu",
+          "REJNdWx0aUR1bmdlb25JbmZvLkR1bmdlb25JbmZvRW50cnkSEwoLZmlyc3RT",
+          "ZXR0ZWQYAiABKAgSEwoLam9iUG9zaXRpb24YAyABKAMSHwoXbXVsdGlEdW5n",
+          "ZW9uVW5sb2NrSW5kZXgYBCADKAMaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNr",
+          "ZXkYASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2Vv",
+          "bjoCOAEi3gIKEURCTmV3QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgB",
+          "IAMoCzIqLnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0Vu",
+          "dHJ5EkoKEWFjdGl2aXR5VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdB",
+          "Y3Rpdml0eUluZm8uQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rp",
+          "dml0aWVzGAMgASgDGkoKEUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCQWN0aXZpdHlEYXRhOgI4ARpY",
+          "ChZBY3Rpdml0eVR5cGVTdGF0ZUVudHJ5EgsKA2tleRgBIAEoAxItCgV2YWx1",
+          "ZRgCIAEoCzIeLnJvbXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRlOgI4ASI9",
+          "CgxEQk9kaW5TdGF0dWUSDgoGY3VyRXhwGAEgASgDEg0KBWN1ckx2GAIgASgD",
+          "Eg4KBmluaXRlZBgDIAEoBSKWAQoOREJPbmVQaWVjZUluZm8SSQoSZHVuZ2Vv",
+          "bk1pblBhc3NUaW1lGAEgAygLMi0ucm9tc2cuREJPbmVQaWVjZUluZm8uRHVu",
+          "Z2Vvbk1pblBhc3NUaW1lRW50cnkaOQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5AQoOREJQYXJh",
+          "Z29uTGV2ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhwGAIgASgDEhAK",
+          "CGV4dHJhQWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMSCgoCbHYYBSAB",
+          "KAUSDwoHbHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByADKAsyJC5yb21z",
+          "Zy5EQlBhcmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5SdW5lZ3JvdXBF",
+          "bnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5QYXJh",
+          "Z29uTGV2ZWxSdW5lOgI4ASLGAgoOREJQZXJzb25hbEluZm8SEQoJY3VyUGxh",
+          "bklkGAEgASgFEjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNnLkRCUGVyc29u",
+          "YWxJbmZvLlBsYW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9zGAMgAygLMiYu",
+          "cm9tc2cuREJQZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRyeRITCgt1cHZv",
+          "dGVUaW1lcxgEIAMoAxpFCg5QbGFuSW5mb3NFbnRyeRILCgNrZXkYASABKAUS",
+          "IgoFdmFsdWUYAiABKAsyEy5yb21zZy5QZXJzb25hbEluZm86AjgBGk8KEFVu",
+          "bG9ja0luZm9zRW50cnkSCwoDa2V5GAEgASgFEioKBXZhbHVlGAIgASgLMhsu",
+          "cm9tc2cuREJQZXJzb25hbFVubG9ja0luZm86AjgBIikKFERCUGVyc29uYWxV",
+          "bmxvY2tJbmZvEhEKCXVubG9ja01hcBgBIAMoCCKBBAoJREJQZXRJbmZvEhMK",
+          "C2N1cnJlbnRQbGFuGAEgASgFEhcKD2luY3ViYXRpb25Db3VudBgCIAEoAxIV",
+          "Cg1pbmN1YmF0aW9uRXhwGAMgASgDEhQKDGluY3ViYXRpb25MdhgEIAEoBRI8",
+          "Cg5pbmN1YmF0aW9uU2xvdBgFIAMoCzIkLnJvbXNnLkRCUGV0SW5mby5JbmN1",
+          "YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRlZBgGIAEoCBIuCgdsaXN0UGV0GAcg",
+          "AygLMh0ucm9tc2cuREJQZXRJbmZvLkxpc3RQZXRFbnRyeRIWCg5vbk9wZW5V",
+          "SVJvb21MdhgIIAEoBRIMCgRwZXRzGAkgASgDEjQKCnNldHVwUGxhbnMYCiAD",
+          "KAsyIC5yb21zZy5EQlBldEluZm8uU2V0dXBQbGFuc0VudHJ5GjUKE0luY3Vi",
+          "YXRpb25TbG90RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
+          "ARo+CgxMaXN0UGV0RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgL",
+          "Mg4ucm9tc2cuUGV0RGF0YToCOAEaSAoPU2V0dXBQbGFuc0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCUGV0U2V0VXBQbGFu",
+          "OgI4ASIXChVEQlBsYXllckluZm9JbmNyZW1lbnQiFQoTREJRdWVzdGlvbm5h",
+          "aXJlRGF0YSKcAQoOREJSZXN0cmljdEluZm8SPwoNcmVzdHJpY3RDb3VudBgB",
+          "IAMoCzIoLnJvbXNnLkRCUmVzdHJpY3RJbmZvLlJlc3RyaWN0Q291bnRFbnRy",
+          "eRpJChJSZXN0cmljdENvdW50RW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVl",
+          "GAIgASgLMhMucm9tc2cuUmVzdHJpY3RJbmZvOgI4ASLFAgoVREJSb2xlQWNo",
+          "aWV2ZW1lbnRJbmZvElQKFGFjaGlldmVtZW50TGV2ZWxJbmZvGAEgAygLMjYu",
+          "cm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJbmZvLkFjaGlldmVtZW50TGV2ZWxJ",
+          "bmZvRW50cnkSNgoFaW5mb3MYAiADKAsyJy5yb21zZy5EQlJvbGVBY2hpZXZl",
+          "bWVudEluZm8uSW5mb3NFbnRyeRpYChlBY2hpZXZlbWVudExldmVsSW5mb0Vu",
+          "dHJ5EgsKA2tleRgBIAEoBRIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLkFjaGll",
+          "dmVtZW50TGV2ZWxJbmZvOgI4ARpECgpJbmZvc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkFjaGlldmVtZW50SW5mbzoCOAEi",
+          "6wMKD0RCUm9sZUd1aWxkSW5mbxIcChRhY3RpdmVSZXdhcmRSZWNlaXZlZBgB",
+          "IAMoAxIVCg1jYW50QmVJbnZpdGVkGAIgASgIEi4KC2NhdFNob3BJbmZvGAMg",
+          "ASgLMhkucm9tc2cuREJHdWlsZENhdFNob3BJbmZvEicKCWd1aWxkSWNvbhgE",
+          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDwoHZ3VpbGRJZBgFIAEoAxIV",
+          "Cg1ndWlsZExlYWRlcklkGAYgASgDEhYKDmd1aWxkTGVhZGVySm9iGAcgASgF",
+          "EhcKD2d1aWxkTGVhZGVyTmFtZRgIIAEoCRIRCglndWlsZE5hbWUYCSABKAkS",
+          "GQoRaGlzdG9yeUNvbnRyaWJ1dGUYCiABKAMSFQoNaG9ub3JPZmZpY2lhbBgL",
+          "IAEoAxIaChJpc0NhdFNob3BBbGxTdWJtaXQYDCABKAgSEwoLbGFzdEd1aWxk",
+          "SWQYDSABKAMSHAoUbXVsdGlBcHBsaWNhdGlvblRpbWUYDiABKAMSEAoIb2Zm",
+          "aWNpYWwYDyABKAMSEgoKcHVuaXNoVGltZRgQIAEoAxInCgVyaWdodBgRIAEo",
+          "CzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0Eg4KBnN0YXR1cxgSIAEoBSLV",
+          "AgoPREJSb2xlU2llZ2VEYXRhEjAKC2ZhdGlndWVJbmZvGAEgASgLMhsucm9t",
+          "c2cuVGVycml0b3J5RmF0aWd1ZUluZm8SRgoQZ3VpbGRWYWxvclBvaW50cxgC",
+          "IAMoCzIsLnJvbXNnLkRCUm9sZVNpZWdlRGF0YS5HdWlsZFZhbG9yUG9pbnRz",
+          "RW50cnkSKAoMaGlzdG9yeUhvbm9yGAMgASgLMhIucm9tc2cuUGxheWVySG9u",
+          "b3ISEwoLaG9ub3JQb2ludHMYBCABKAMSHAoUaXNSb3lhbFF1YWxpZmljYXRp",
+          "b24YBSABKAgSHQoVaXNTZW5pb3JRdWFsaWZpY2F0aW9uGAYgASgIEhMKC3Zh",
+          "bG9yUG9pbnRzGAcgASgDGjcKFUd1aWxkVmFsb3JQb2ludHNFbnRyeRILCgNr",
+          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIg0KC0RCU2NlbmVJbmZvIhYK",
+          "FERCU2NlbmVJbmZvSW5jcmVtZW50IjAKDERCU2Vhc29uSW5mbxIPCgdjdXJy",
+          "ZW50GAEgASgDEg8KB2hpc3RvcnkYAiADKAMiDgoMREJTZWFzb25QYWdlIqQB",
+          "ChVEQlNlYXNvblBhZ2VJbmNyZW1lbnQSIAoYaGlzdG9yeUZ1bmN0aW9uU2Nv",
+          "cmVEYXRhGAEgAygDEhYKDmhvbm9yQmFkZ2VEYXRhGAIgAygDEh0KFW1haWxS",
+          "ZXdhcmRSZWNlaXZlSW5mbxgDIAMoAxIdChVyYW5rUmV3YXJkUmVjZWl2ZUlu",
+          "Zm8YBCADKAMSEwoLc3luY0FsbE1hcmsYBSABKAgingEKDkRCU2Vhc29uUmVm",
+          "aW5lEjkKCmVxdWlwUGFydHMYASADKAsyJS5yb21zZy5EQlNlYXNvblJlZmlu",
+          "ZS5FcXVpcFBhcnRzRW50cnkaUQoPRXF1aXBQYXJ0c0VudHJ5EgsKA2tleRgB",
+          "IAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1",
+          "aXBQYXJ0OgI4ASKTAQoXREJTZWFzb25SZWZpbmVFcXVpcFBhcnQSRAoLcmVm",
+          "aW5lU2xvdHMYASADKAsyLy5yb21zZy5EQlNlYXNvblJlZmluZUVxdWlwUGFy",
+          "dC5SZWZpbmVTbG90c0VudHJ5GjIKEFJlZmluZVNsb3RzRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIiCiBEQlNlYXNvblJlZmluZUVx",
+          "dWlwUGFydEluY3JlbWVudCJBChJEQlNlYXNvblJlZmluZVNsb3QSEgoKYWN0",
+          "aXZlQXR0chgBIAEoAxIXCg9jYW5TZWxlY3RlZEF0dHIYAiADKAUiaAoKREJT",
+          "aG9wSW5mbxIaChJjb2xsZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9k",
+          "aXR5QnV5VGltZXMYAiADKAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJz",
+          "aW9uGAMgASgFIusBCgtEQlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJ",
+          "ZBgBIAEoBRIYChBjdXJyZW50UGxhbkluZGV4GAIgASgJEhQKDG1heFBsYW5D",
+          "b3VudBgDIAEoBRIrChBvcmlnaW5Ta2lsbFdoZWVsGAQgASgLMhEucm9tc2cu",
+          "U2tpbGxXaGVlbBIqChBza2lsbEFzc2lnblBsYW5zGAUgAygLMhAucm9tc2cu",
+          "U2tpbGxQbGFuEhEKCXNraWxsTGlzdBgGIAMoBRIlCgpza2lsbFdoZWVsGAcg",
+          "ASgLMhEucm9tc2cuU2tpbGxXaGVlbCJcCg5EQlNsb3RJdGVtSW5mbxIUCgxp",
+          "dGVtQmluZEluZm8YASABKAMSDgoGaXRlbUlkGAIgASgFEhEKCXN0YXJMZXZl",
+          "bBgDIAEoAxIRCgl0cmVhc3VyZWQYBCABKAMiogIKDkRCU29jaWFsT3V0Zml0",
+          "Ek8KFXNvY2lhbE91dGZpdENvbnRhaW5lchgBIAMoCzIwLnJvbXNnLkRCU29j",
+          "aWFsT3V0Zml0LlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5EkcKEXNvY2lh",
+          "bE91dGZpdEVxdWlwGAIgAygLMiwucm9tc2cuREJTb2NpYWxPdXRmaXQuU29j",
+          "aWFsT3V0Zml0RXF1aXBFbnRyeRo8ChpTb2NpYWxPdXRmaXRDb250YWluZXJF",
+          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjgKFlNvY2lh",
+          "bE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
+          "OgI4ASI0ChFEQlN0YWdlUmV3YXJkSW5mbxIfChdhbGxTdGFnZVJld2FyZHNG",
+          "aW5pc2hlZBgBIAMoAyJvCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgL",
+          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSJgoJ",
+          "d2Vla01vbmV5GAMgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyIskBChFEQlN0",
+          "b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZpbml0ZWQY",
+          "AiABKAgSQAoMc3RvcmFnZVBsYW5zGAMgAygLMioucm9tc2cuREJTdG9yYWdl",
+          "SG9sZUluZm8uU3RvcmFnZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBsYW5zRW50",
+          "cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJTdG9y",
+          "YWdlUGxhbkluZm86AjgBIhgKFkRCU3RvcmFnZVBhY2tJbmNyZW1lbnQiUAoR",
+          "REJTdG9yYWdlUGxhbkluZm8SKQoIY2FyZEluZm8YASADKAsyFy5yb21zZy5E",
+          "Qkluc2VydENhcmRJbmZvEhAKCHBsYW5OYW1lGAIgASgJIoABCgpEQlRhc2tJ",
+          "bmZvEhcKD2NvbXBsZXRlVGFza051bRgBIAEoAxIrCgVpbmZvcxgCIAMoCzIc",
+          "LnJvbXNnLkRCVGFza0luZm8uSW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsK",
+          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiHgoLREJUaXRsZUluZm8S",
+          "DwoHdGl0bGVJZBgBIAEoAyIWChREQlRyYWluaW5nR3JvdW5kSW5mbyJTCg5E",
+          "QlRyZWFzdXJlSW5mbxIPCgdldmVudElkGAEgASgDEg8KB2dyb3VwSWQYAiAB",
+          "KAMSDgoGaXRlbUlkGAMgASgDEg8KB3BvaW50SWQYBCABKAMiqgQKDkRCV2Fy",
+          "ZFJvYmVJbmZvEk8KFWFsbExpZ2h0VXBBcHBlYXJhbmNlcxgBIAMoCzIwLnJv",
+          "bXNnLkRCV2FyZFJvYmVJbmZvLkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5",
+          "EkMKD2FwcGVhcmFuY2VQbGFucxgCIAMoCzIqLnJvbXNnLkRCV2FyZFJvYmVJ",
+          "bmZvLkFwcGVhcmFuY2VQbGFuc0VudHJ5Eh0KFWN1clVzZUFwcGVhcmFuY2VB",
+          "dHRycxgDIAMoAxJHChFjdXJVc2VBcHBlYXJhbmNlcxgEIAMoCzIsLnJvbXNn",
+          "LkRCV2FyZFJvYmVJbmZvLkN1clVzZUFwcGVhcmFuY2VzRW50cnkSDgoGaXNJ",
+          "bml0GAUgASgIEhYKDmxpa2VBcHBlYXJhbmNlGAYgAygDEhAKCHdhcmRyb2Jl",
+          "GAcgASgDGlUKGkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgB",
+          "IAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZUluZm86",
+          "AjgBGk8KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2",
+          "YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZVBsYW46AjgBGjgKFkN1",
+          "clVzZUFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
+          "ASgFOgI4ASLIAwoNREJXaWxkQUZLSW5mbxIvCg9jdXJyZW50U25hcHNob3QY",
+          "ASABKAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSRAoQZGFpbHlEcm9wUmVj",
+          "b3JkcxgCIAMoCzIqLnJvbXNnLkRCV2lsZEFGS0luZm8uRGFpbHlEcm9wUmVj",
+          "b3Jkc0VudHJ5Eh4KFmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQYAyABKAMSIQoZ",
+          "aGlnaE11bHRpcGxpZXJUaW1lU2Vjb25kcxgEIAEoAxIbChNpc0hpZ2hNYWdu",
+          "aWZpY2F0aW9uGAUgASgIEg4KBmlzSW5pdBgGIAEoCBITCgtpc1N1c3BlbmRl",
+          "ZBgHIAEoCBIZChFtb25zdGVyQ29sbGVjdGlvbhgIIAEoAxIwChBwcmV2aW91",
+          "c1NuYXBzaG90GAkgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBzaG90Eh0KFXN1",
+          "bUhpZ2hNdWx0aXBsaWVyVGltZRgKIAEoBRIWCg50b2RheUtpbGxDb3VudBgL",
+          "IAEoAxo3ChVEYWlseURyb3BSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgDEg0K",
+          "BXZhbHVlGAIgASgDOgI4ASIOCgxEQldpemFyZEluZm8iFAoSRGFpbHlBRktE",
+          "cm9wUmVjb3JkIhMKEURhaWx5QWN0aXZpdHlJbmZvImAKEERhbWFnZVJlc3Vs",
+          "dEluZm8SDAoEZHN0cxgBIAMoAxIaChJlbnN1cmVSb3dzRnJvbURzdHMYAiAB",
+          "KAMSEQoJc2Vzc2lvbklkGAMgASgDEg8KB3NraWxsSUQYBCABKAUiOAoVRGVs",
+          "RW1vamlDb2xsZWN0aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoGcmVzdWx0",
+          "GAIgASgFIiYKFERpc2Nvbm5lY3RDbGllbnRJbmZvEg4KBnJlYXNvbhgBIAEo",
+          "BSIgCh5EcmFnb25Jc2xhbmRDbGFpbVJhbmtSZXdhcmRSZXEiMwoeRHJhZ29u",
+          "SXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVzEhEKCWVycm9yQ29kZRgBIAEoBSIS",
+          "ChBEcmFnb25Jc2xhbmRJbmZvIh0KG0RyYWdvbklzbGFuZFNlYXNvblN0YXRp",
+          "c3RpYyIpChREdW5nZW9uQ2FsbE1lbWJlclJlcRIRCglkdW5nZW9uSUQYASAB",
+          "KAUiOQoURHVuZ2VvbkNhbGxNZW1iZXJSc3ASEQoJZHVuZ2VvbklEGAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoBSI9ChZEdW5nZW9uRW1vamlJbnN0YWxsUmVxEhEK",
+          "CWR1bmdlb25JZBgBIAEoAxIQCghlbW9qaUlkcxgCIAMoAyIpChdEdW5nZW9u",
+          "RW1vamlJbnN0YWxsUmVzcBIOCgZyZXN1bHQYASABKAUiYQoaRHVuZ2VvblBs",
+          "YXllclN0YXRpc3RpY3NOdGYSEAoIcGxheWVySWQYASABKAMSMQoOc3RhdGlz",
+          "dGljc0luZm8YAiABKAsyGS5yb21zZy5Sb2xlU3RhdGlzdGljc0luZm8iVQoT",
+          "RHVuZ2VvblJlc3VsdE5vdGlmeRIQCghyZXN1bHRJZBgBIAEoCRIsCgpyZXN1",
+          "bHRJbmZvGAIgASgLMhgucm9tc2cuRHVuZ2VvblJlc3VsdEluZm8iOwojRHVu",
+          "Z2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb25SZXESFAoMc3RhaXN0aWNz",
+          "SWRzGAEgAygDInoKJER1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9u",
+          "UmVzcBJCChFkdW5nZW9uU3RhdGlzdGljcxgBIAMoCzInLnJvbXNnLkR1bmdl",
+          "b25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSIb",
+          "ChlEdW5nZW9uVGl0bGVEYXRhSW5jcmVtZW50IjgKDUVkaXRvclRlYW1SZXES",
+          "EgoKaW5kZXhGaXJzdBgBIAEoBRITCgtpbmRleFNlY29uZBgCIAEoBSJbCg5F",
+          "ZGl0b3JUZWFtUmVzcBISCgppbmRleEZpcnN0GAEgASgDEhMKC2luZGV4U2Vj",
+          "b25kGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSIT",
+          "ChFFZmZlY3RpdmVCaW5kVHlwZSJcCgpFbGl0ZUdyb3VwEhQKDGVsaXRVbml0",
+          "RGF0YRgBIAMoAxInCglsYWJlbFR5cGUYAiABKA4yFC5yb21zZy5FbnVtTGFi",
+          "ZWxUeXBlEg8KB3ZlcnNpb24YAyABKAUiRQoWRWxpdGVHcm91cENoYW5nZU5v",
+          "dGlmeRIrChBjdXJyZW50RWxpdGVEYXRhGAEgAygLMhEucm9tc2cuRWxpdGVH",
+          "cm91cCIsCglFbGl0ZVVuaXQSDQoFaW5kZXgYASABKAUSEAoIcGxheWVySWQY",
+          "AiABKAMiKQoSRW1ibGVTd2l0Y2hQbGFuUmVxEhMKC3RhcmdldEluZGV4GAEg",
+          "ASgFIjoKE0VtYmxlU3dpdGNoUGxhblJlc3ASEwoLY3VycmVudFBsYW4YASAB",
+          "KAUSDgoGcmVzdWx0GAIgASgFIgwKCkVtYmxlbUluZm8iPAoXRW1ibGVtUGxh",
+          "bkNoYW5nZU5hbWVSZXESDAoEbmFtZRgBIAEoCRITCgt0YXJnZXRJbmRleBgC",
+          "IAEoBSIqChhFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIjgKFEVtb2ppSW52aXRlQWNjZXB0UmVxEg8KB2Vtb2ppSWQYASABKAUS",
+          "DwoHb3duZXJJZBgCIAEoAyImChRFbW9qaUludml0ZUFjY2VwdFJzcBIOCgZy",
+          "ZXN1bHQYASABKAUiWQoORW1vamlJbnZpdGVOdGYSDwoHZW1vamlJZBgBIAEo",
+          "AxISCgpleHBpcmVUaW1lGAIgASgDEg8KB293bmVySWQYAyABKAMSEQoJb3du",
+          "ZXJOYW1lGAQgASgJIjgKFEVtb2ppSW52aXRlUmVmdXNlUmVxEg8KB2Vtb2pp",
+          "SWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyImChRFbW9qaUludml0ZVJlZnVz",
+          "ZVJzcBIOCgZyZXN1bHQYASABKAUiMAoORW1vamlJbnZpdGVSZXESDwoHZW1v",
+          "amlJZBgBIAEoBRINCgV1dWlkcxgCIAMoAyJhChZFbW9qaUludml0ZVJlc3Bv",
+          "bnNlTnRmEg8KB2Vtb2ppSWQYASABKAUSEQoJZXJyb3JDb2RlGAIgASgFEhEK",
+          "CWludml0ZWVJZBgDIAEoAxIQCghpc0FjY2VwdBgEIAEoCCJYCg5FbW9qaUlu",
+          "dml0ZVJzcBIPCgdlbW9qaUlkGAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMS",
+          "EQoJaW52aXRlZUlkGAMgAygEEg4KBnJlc3VsdBgEIAEoBSIPCg1FbW9qaVBs",
+          "YXlJbmZvIiQKEUVtb2ppU3RhcnRQbGF5UmVxEg8KB2Vtb2ppSWQYASABKAUi",
+          "IwoRRW1vamlTdGFydFBsYXlSc3ASDgoGcmVzdWx0GAEgASgFIhIKEEVtb2pp",
+          "U3RvcFBsYXlSc3AiHgoMRW50ZXJUZWFtUmVxEg4KBnRlYW1JZBgBIAEoAyIv",
+          "Cg1FbnRlclRlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiAB",
+          "KAMiGAoWRW50aXR5RGFtYWdlU2hvd1Jlc3VsdCJoChNFbnRpdHlSb2xlU2tp",
+          "bGxJbmZvEhAKCGFjdGlvbk1zGAEgASgFEgwKBGZhY2UYAiABKAISDwoHc2tp",
+          "bGxJRBgDIAEoBRINCgVzcmNJRBgEIAEoAxIRCglzdGFydFRpbWUYBSABKAMi",
+          "MwoURXF1aXBTb2NpYWxPdXRmaXRSZXESDQoFY2ZnSWQYASABKAMSDAoEdHlw",
+          "ZRgCIAEoBSIjChRFcXVpcFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUi",
+          "TwoWRXF1aXBtZW50Q2FyZEluc2VydFJlcRIQCghjYXJkR3VpZBgBIAEoAxIQ",
+          "CghlcXVpcFBvcxgCIAEoBRIRCglzbG90SW5kZXgYAyABKAMihwEKF0VxdWlw",
+          "bWVudENhcmRJbnNlcnRSZXNwEhAKCGNhcmRHdWlkGAEgASgDEiUKCGNhcmRJ",
+          "bmZvGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhAKCGVxdWlwUG9zGAMg",
+          "ASgDEg4KBnJlc3VsdBgEIAEoBRIRCglzbG90SW5kZXgYBSABKAMihAIKGUVx",
+          "dWlwbWVudENhcmRUcmFuc2ZlclJlc3ASKQoMZGVzdENhcmRJbmZvGAEgASgL",
+          "MhMucm9tc2cuSXRlbUJhc2VJbmZvEioKDGRlc3RFcXVpcFBvcxgCIAEoDjIU",
+          "LnJvbXNnLkVxdWlwR3JpZFR5cGUSFQoNZGVzdEVxdWlwU2xvdBgDIAEoBRIO",
+          "CgZyZXN1bHQYBCABKAUSKAoLc3JjQ2FyZEluZm8YBSABKAsyEy5yb21zZy5J",
+          "dGVtQmFzZUluZm8SKQoLc3JjRXF1aXBQb3MYBiABKA4yFC5yb21zZy5FcXVp",
+          "cEdyaWRUeXBlEhQKDHNyY0VxdWlwU2xvdBgHIAEoBSIPCg1FcXVpcG1lbnRJ",
+          "bmZvIhkKF0V4dHJhVmFsdWVEYXRhSW5jcmVtZW50Ig8KDUZhdGlndWVOb3Rp",
+          "ZnkiEAoORmlyc3RIZWFydERhdGEiPQobRmlyc3RIZWFydEdldFNjb3JlUmV3",
+          "YXJkUmVxEhAKCHJld2FyZElkGAEgASgDEgwKBHR5cGUYAiABKAMiLgocRmly",
+          "c3RIZWFydEdldFNjb3JlUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUiOgoa",
+          "Rmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXESDgoGdGFza0lkGAEgASgDEgwK",
+          "BHR5cGUYAiABKAMiLQobRmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSKDAQoVRmlyc3RIZWFydFRhc2tDZmdEYXRhEjoKB2Nm",
+          "Z0RhdGEYASADKAsyKS5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuQ2Zn",
+          "RGF0YUVudHJ5Gi4KDENmZ0RhdGFFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
+          "dWUYAiABKAM6AjgBIiQKEkZpcnN0SGVhcnRUYXNrSW5mbxIOCgZ0YXNrSWQY",
+          "ASABKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0UHJvZHVjZVJlcxIOCgZyZXN1",
+          "bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2VyZW1vbnlUaHVtYnNVcFJlcxIO",
+          "CgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJhZ29uQ29tcGxldGVQcm9kdWNl",
+          "UmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlpbmdEcmFnb25Qcm9kdWN0Tm90",
+          "aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNl",
+          "SW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNjZWxlcmF0ZVJlcxIOCgZyZXN1",
+          "bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVxEhgKEGV4",
+          "dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5aW5nRHJhZ29uU3RhcnRQcm9k",
+          "dWNlUmVzEg4KBnJlc3VsdBgBIAEoBSISChBGcmllbmRTeXN0ZW1JbmZvIi0K",
+          "EEZ1bmN0aW9uT3BlbkluZm8SGQoRZnVuY3Rpb25PcGVuSW5mb3MYASADKAgi",
+          "BQoDR0lEItsDCghHYW1lRGF0YRIaChJhZ2dyZWdhdGVOcGNHcm93dGgYASAB",
+          "KAMSFgoOY2xlYXJOcGNHcm93dGgYAiABKAMSDwoHY29tbWFuZBgDIAEoAxIQ",
+          "CghkZWZhdWx0cxgEIAEoAxIPCgdkZXJpdmVkGAUgASgDEg8KB2V4dERhdGEY",
+          "BiABKAMSEQoJZmluZEl0ZW1zGAcgASgDEgsKA2ludBgIIAEoAxIQCghpdGVt",
+          "TmFtZRgJIAEoAxIVCg1qb2JBdHRyaWJ1dGVzGAogASgDEg8KB21hcE5hbWUY",
+          "CyABKAMSJwoEbWFwcxgMIAMoCzIZLnJvbXNnLkdhbWVEYXRhLk1hcHNFbnRy",
+          "eRIOCgZudW1iZXIYDSABKAMSCwoDcm93GA4gASgDEhUKDXNraWxsVGVtcGxh",
+          "dGUYDyABKAMSGgoSc2tpbGxUZW1wbGF0ZVRhYmxlGBAgASgDEg0KBXRhYmxl",
+          "GBEgASgDEhMKC3RhYmxlSGFzUm93GBIgASgDEgwKBHRleHQYEyABKAMSDgoG",
+          "dGV4dE9mGBQgASgDGkEKCU1hcHNFbnRyeRILCgNrZXkYASABKAMSIwoFdmFs",
+          "dWUYAiABKAsyFC5jbGllbnRyb21zZy5NYXBJbmZvOgI4ASIPCg1HYXRoZXJK",
+          "b2JJbmZvIiwKGkdlbmVyYXRlQUZLRHJvcFNuYXBzaG90UnNwEg4KBnJlc3Vs",
+          "dBgBIAEoBSJxCglHZW5yZUluZm8SMgoJc3lzdGVtTWFwGAEgAygLMh8ucm9t",
+          "c2cuR2VucmVJbmZvLlN5c3RlbU1hcEVudHJ5GjAKDlN5c3RlbU1hcEVudHJ5",
+          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEidwohR2V0RHVuZ2Vv",
+          "blN0YXRpc3RpY3NJbkR1bmdlb25SZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNz",
+          "GAEgASgLMicucm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdl",
+          "b24SDgoGcmVzdWx0GAIgASgFIkEKFEdldEVsaXRlR3JvdXBEYXRhUmVzEikK",
+          "DmVsaXRlR3JvdXBEYXRhGAEgAygLMhEucm9tc2cuRWxpdGVHcm91cCJcChNH",
+          "ZXRHdWlsZENhbXBGaXJlUnNwEjMKDG5vd1N0YWdlSW5mbxgBIAEoCzIdLnJv",
+          "bXNnLkd1aWxkQ2FtcEZpcmVTdGFnZUluZm8SEAoIc2hvd0xpc3QYAiADKAMi",
+          "SgoUR2V0R3VpbGRJdGVtRGF0YVJlc3ASIgoEaW5mbxgBIAEoCzIULnJvbXNn",
+          "Lkd1aWxkSXRlbURhdGESDgoGcmVzdWx0GAIgASgFInoKIEdldEd1aWxkV2Fy",
+          "dGltZVRvb2xCZWxvbmdMaXN0UnNwEkYKFWl0ZW1QZXJtaXNzaW9uQWxsRGF0",
+          "YRgBIAMoCzInLnJvbXNnLkd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xp",
+          "ZW50Eg4KBnJlc3VsdBgCIAEoBSI7ChlHZXRSZWNoYXJnZUZpcnN0QXdhcmRS",
+          "ZXNwEg4KBmlkTGlzdBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiNAoOR2V0VGVh",
+          "bUxpc3RSZXESEAoIYXJlYUluZm8YASABKAkSEAoIdGFyZ2V0SWQYAiABKAMi",
+          "OwoPR2V0VGVhbUxpc3RSZXNwEigKBGxpc3QYASADKAsyGi5yb21zZy5UZWFt",
+          "VG90YWxTaW1wbGVJbmZvIgwKCkdsb2JhbEluZm8iFAoSR2xvYmFsT2JqZWN0",
+          "Tm90aWZ5IgsKCUdsb3J5U3luYyILCglHbUJhbkluZm8iFAoSR21CYW5JbmZv",
+          "SW5jcmVtZW50Ii0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJlcRIOCgZy",
+          "YW5rSWQYASABKAUiPQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUnNwEg4K",
+          "BnJhbmtJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiQgoXR3VhcmRpYW5FZmZl",
+          "Y3ROb3RpZnlBY2sSDgoGY2FzdGVyGAEgASgDEhcKD3Byb3ZpZGVyU2tpbGxJ",
+          "ZBgCIAEoBSILCglHdWlkZUluZm8iEwoRR3VpbGRBY3Rpdml0eUluZm8iFQoT",
+          "R3VpbGRBcHBseUVudGVySW5mbyJBChdHdWlsZEF0dGFja0NpdHlCdWlsZFJl",
+          "cRIMCgRmYWNlGAEgASgDEhgKA3BvcxgCIAEoCzILLnJvbXNnLlZlYzMiUQoY",
+          "R3VpbGRBdHRhY2tDaXR5QnVpbGRSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21z",
+          "Zy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSL4AwoWR3VpbGRC",
+          "YXNlSW5mb0NoYW5nZU50ZhIqCghhY3Rpdml0eRgBIAEoCzIYLnJvbXNnLkd1",
+          "aWxkQWN0aXZpdHlJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIXCg9i",
+          "cm9hZEVtYWlsTGltaXQYAyABKAUSIwoFYnVpbGQYBCABKAsyFC5yb21zZy5H",
+          "dWlsZEJ1aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAUgASgLMhUucm9tc2cu",
+          "R3VpbGRCb251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgGIAEoCBIjCgVpdGVt",
+          "cxgHIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGlt",
+          "aXQYCCABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAkgASgDEiQKBXBlYWNo",
+          "GAogASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UYCyAB",
+          "KAsyFC5yb21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRh",
+          "GAwgAygDEgoKAnRwGA0gASgDEisKBXR5cGVzGA4gASgLMhwucm9tc2cuRHVu",
+          "Z2VvbkJhc2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgPIAMo",
+          "AyJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251c0l0ZW1zGAEgAygLMhMucm9t",
+          "c2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRBY3Rpdml0eUJvbnVzGAIgASgI",
+          "IiEKEkd1aWxkQnJvYWRFbWFpbFJlcRILCgNyZXEYASABKAMiWgoTR3VpbGRC",
+          "cm9hZEVtYWlsUmVzcBIXCg9icm9hZEVtYWlsTGltaXQYASABKAUSGgoSbmV4",
+          "dEJyb2FkRW1haWxUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIqChRHdWls",
+          "ZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWlsZGluZ0lEGAEgASgDIlMKFUd1aWxk",
+          "QnVpbGRMZXZlbFVwUmVzcBISCgpidWlsZGluZ0lEGAEgASgDEhYKDmVuZExl",
+          "dmVsVXBUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoAyIPCg1HdWlsZEJ1aWxk",
+          "aW5nIksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFjY2Vs",
+          "ZWFudENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3VpbGRD",
+          "YW1wRmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0KG0d1",
+          "aWxkQ2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJlQ3Jl",
+          "YXRlTW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEoCzIL",
+          "LnJvbXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVNb25z",
+          "dGVyRnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnkiTwoZ",
+          "R3VpbGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEgASgO",
+          "Mh4ucm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRDYW1w",
+          "RmlyZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJYm9u",
+          "dXNTaG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgEIAEo",
+          "AyJtCh5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdhcmRM",
+          "ZXZlbBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3VpbGRD",
+          "YW1wRmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hvd0lu",
+          "Zm8SDQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMSKgoE",
+          "dHlwZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKaAQoW",
+          "R3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIWCg5u",
+          "b3dIZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIcLnJv",
+          "bXNnLkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEoBRIR",
+          "CglzdGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUKBWF3",
+          "YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJkSWQY",
+          "AiABKAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBOb3Rp",
+          "ZnkSEgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRlbUhl",
+          "bHBMaXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhlckNv",
+          "dW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4ucm9t",
+          "c2cuR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9wSXRl",
+          "bUhlbHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXllcklE",
+          "GAIgASgDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0ZW1I",
+          "ZWxwT3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIgASgF",
+          "EhAKCHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJbmRl",
+          "eBgFIAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRhGAEg",
+          "ASgDEhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAkiQQoZ",
+          "R3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEgASgD",
+          "EhAKCHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3VibWl0",
+          "UmVzcBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRkYXRh",
+          "GAMgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVscGVy",
+          "T3RoZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5kZXgY",
+          "BiABKAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRTaG9w",
+          "SXRlbVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXNDYW5j",
+          "bGUYAiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hvcEl0",
+          "ZW1XYW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3VpbGRD",
+          "YXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoGcmVz",
+          "dWx0GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hvcFJl",
+          "ZnJlc2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNob3BS",
+          "ZWZyZXNoUmVzcBIOCgZyZXN1bHQYASABKAUiugEKFEd1aWxkQ2F0U2hvcFNo",
+          "b3dSZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiABKAMS",
+          "FgoOaGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIU",
+          "CgxyZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQYBiAB",
+          "KAMSDgoGcmVzdWx0GAcgASgFEg8KB3NrdURhdGEYCCADKAMiVQoWR3VpbGRD",
+          "aGFuZ2VPZmZpY2lhbFJlcRIRCglyZXNldEVsaXQYASABKAMSEwoLdGFyT2Zm",
+          "aWNpYWwYAiABKAUSEwoLdGFyUGxheWVySUQYAyABKAMiZgoXR3VpbGRDaGFu",
+          "Z2VPZmZpY2lhbFJlc3ASEQoJcmVzZXRFbGl0GAEgASgDEg4KBnJlc3VsdBgC",
+          "IAEoBRITCgt0YXJPZmZpY2lhbBgDIAEoAxITCgt0YXJQbGF5ZXJJRBgEIAEo",
+          "AyIyCg9HdWlsZENvbnZlbmVOdGYSEAoIcGxheWVySWQYASABKAMSDQoFdG9r",
+          "ZW4YAiABKAMiIQoPR3VpbGRDb252ZW5lUmVzEg4KBnJlc3VsdBgBIAEoBSIp",
+          "ChVHdWlsZENyZWF0ZUhlbHBlckluZm8SEAoIcGxheWVySUQYASABKAMiLAoZ",
+          "R3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWlsZElkGAEgASgDIj0K",
+          "Gkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1aWxkSWQYASABKAMS",
+          "DgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVscGVyTGlzdFJlcRIS",
+          "CgpzZWFyY2hOYW1lGAEgASgJIk0KGUd1aWxkQ3JlYXRlSGVscGVyTGlzdFJl",
+          "c3ASDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUSEgoKc2VhcmNoTmFt",
+          "ZRgDIAEoAyKLAQogR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VOdGYS",
+          "KgoEaW5mbxgBIAEoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5mbxIO",
+          "CgZzdGF0dXMYAiABKAMSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9u",
+          "QmFzZUluZm9Ob3RpZnkiKwoXR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXESEAoI",
+          "Z3VpbGRJZHMYASADKAMiQAoYR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNwEhQK",
+          "DGhlbHBlclJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAMigQEKDkd1aWxk",
+          "Q3JlYXRlUmVxEhAKCGFubm91bmNlGAEgASgJEhgKEGF1dG9DcmVhdGVIZWxw",
+          "ZXIYAiABKAgSIgoEaWNvbhgDIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24S",
+          "DAoEbmFtZRgEIAEoCRIRCglvbmx5Q2hlY2sYBSABKAgiIQoPR3VpbGRDcmVh",
+          "dGVSZXNwEg4KBnJlc3VsdBgBIAEoBSI8Cg9HdWlsZERldGFpbEluZm8SDAoE",
+          "Z3VpZBgBIAEoAxINCgVsZXZlbBgCIAEoAxIMCgRuYW1lGAMgASgDIiUKEkd1",
+          "aWxkRGV0YWlsSW5mb1JlcRIPCgdndWlsZElkGAEgASgDIpABChNHdWlsZERl",
+          "dGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0YRgBIAMoAxIPCgdndWlsZElkGAIg",
+          "ASgDEhkKEXBsYXllckhpc3RvcnlEYXRhGAMgAygDEg4KBnJlc3VsdBgEIAEo",
+          "BRIqCgxzbmFwc2hvdERhdGEYBSABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZv",
+          "IlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJyaWRlTnRmEiYKC2JyaWRlRW50aXR5",
+          "GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBsYXllcklkGAIg",
+          "ASgDIrMBCh5HdWlsZERyYWN1bGFXZWRkaW5nQ29tcGxldGVOdGYSJgoLYnJp",
+          "ZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUKDWJyaWRlUGxh",
+          "eWVySWQYAiABKAMSKAoNcmVzY3VlckVudGl0eRgDIAEoCzIRLnJvbXNnLkVu",
+          "dGl0eUJhc2USFwoPcmVzY3VlclBsYXllcklkGAQgASgDEg8KB3dpbkNhbXAY",
+          "BSABKAUiHQobR3VpbGREcmFjdWxhV2VkZGluZ1N0YXRlTnRmIkEKHEd1aWxk",
+          "RHVuZ2VvbkNoYWxsZW5nZU9wZW5SZXESEgoKZGlmZmljdWx0eRgBIAEoBRIN",
+          "CgVzdGFnZRgCIAEoBSJSCh1HdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVz",
+          "cBISCgpkaWZmaWN1bHR5GAEgASgDEg4KBnJlc3VsdBgCIAEoBRINCgVzdGFn",
+          "ZRgDIAEoAyJbChlHdWlsZER1bmdlb25DaGFsbGVuZ2VSZXNwEi4KBGRhdGEY",
+          "ASABKAsyIC5yb21zZy5HdWlsZER1bmdlb25DaGFsbGVuZ2VTeW5jEg4KBnJl",
+          "c3VsdBgCIAEoBSKgAgoNR3VpbGRFZGl0UmVzcBIQCghhbm5vdW5jZRgBIAEo",
+          "CRIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSGAoQYXV0b0NyZWF0ZUhlbHBl",
+          "chgDIAEoCBIVCg1jYW50QmVJbnZpdGVkGAQgASgDEiIKBGljb24YBSABKAsy",
+          "FC5yb21zZy5HdWlsZEhlYWRJY29uEhQKDGlzT3BlUmVjcnVpdBgGIAEoCBIW",
+          "Cg5qb2luTGV2ZWxMaW1pdBgHIAEoBRIMCgRuYW1lGAggASgJEg4KBm5vdGlj",
+          "ZRgJIAEoCRIOCgZyZXN1bHQYCiABKAUSJwoFcmlnaHQYCyABKAsyGC5yb21z",
+          "Zy5HdWlsZE9mZmljYWxSaWdodBIKCgJ0cBgMIAEoBSJXChhHdWlsZEVudGVy",
+          "QXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVzGAIgASgL",
+          "Mhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IkoKFUd1aWxkRW50ZXJB",
+          "cHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgDEhEK",
+          "CXBsYXllcklkcxgDIAMoAyJWChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0K",
+          "BWFncmVlGAEgASgDEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEoAxIO",
+          "CgZyZXN1bHQYBCABKAUiSgoSR3VpbGRFbnRlckFwcGx5UmVxEhIKCmJhdGNo",
+          "QXBwbHkYASABKAMSDgoGY2FuY2VsGAIgASgIEhAKCGd1aWxkSWRzGAMgAygD",
+          "Il4KE0d1aWxkRW50ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQYASADKAMS",
+          "EgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZjYW5jZWwYAyABKAMSDgoGcmVzdWx0",
+          "GAQgASgFIjoKEkd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNjZW5lSWQY",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRhEhIKCmV2",
+          "ZW50Q2ZnSUQYASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5MYW5ndWFn",
+          "ZURhdGESEAoIcGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJnCg1HdWls",
+          "ZEV2ZW50UmVxEg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgCIAEoAxIN",
+          "CgVnZXRVcBgDIAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZhbGlkVHlw",
+          "ZRgFIAMoAyKoAQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASABKAMSDQoF",
+          "ZGF0YXMYAiADKAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVwGAQgASgD",
+          "EhEKCWxhc3RJbmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgDEg4KBnJl",
+          "c3VsdBgHIAEoBRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJIAEoCCLF",
+          "BwoQR3VpbGRGdWxsSW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsyGC5y",
+          "b21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRIjCglh",
+          "cHBseUluZm8YAyADKAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0b0FjY2Vw",
+          "dEFwcGx5GAQgASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgSFwoPYnJv",
+          "YWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0KFWNyZWF0",
+          "ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJFbmRUaW1l",
+          "GAkgASgDEhgKEGNyZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3JlYXRlVGlt",
+          "ZRgLIAEoAxIMCgRndWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgNIAMoAxIm",
+          "CghpY29uSW5mbxgOIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDgoGaXNK",
+          "b2luGA8gASgIEhUKDWlzTGVhZ3VlRWxpdGUYECABKAgSDQoFaXRlbXMYESAB",
+          "KAMSFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENoYW5nZU5hbWVU",
+          "aW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQgASgFEg0KBWxl",
+          "dmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEoAxIWCg5tYXhN",
+          "ZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZvGBggAygLMhEucm9tc2cu",
+          "TWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5leHRCcm9hZEVtYWlsVGlt",
+          "ZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2ZmaWNhbFJpZ2h0GBwgASgL",
+          "Mhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJcGVhY2hJbmZvGB0gASgL",
+          "MhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVuZGluZ01lcmdlR3VpbGRJ",
+          "ZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJvbXNnLkd1aWxkUmVzb3Vy",
+          "Y2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMSEAoIc2hvcnRVaWQYISAB",
+          "KAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3VpbGRTdGF0dXMSGgoSdW5M",
+          "b2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxkSW5mbxIQCghhbm5vdW5j",
+          "ZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVsGAMgASgDEgwKBG5hbWUY",
+          "BCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEgASgIEg8K",
+          "B2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJbnZpdGVB",
+          "Y2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIPCgdndWlsZElEGAIgASgDEg4KBnJl",
+          "c3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEgASgLMhQu",
+          "cm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxINCgV0b2tl",
+          "bhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEgASgDEhMK",
+          "C3RhclBsYXllcklEGAIgAygDIkgKD0d1aWxkSW52aXRlUmVzcBIUCgxpbnZp",
+          "dGVSZXN1bHQYASADKAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1bHQYAyAB",
+          "KAUiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNnLkRC",
+          "SXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiNwoQR3VpbGRN",
+          "YW5hZ2VySW5mbxIQCghwbGF5ZXJJRBgBIAEoAxIRCglyaWdodFR5cGUYAiAB",
+          "KAUiGwoZR3VpbGRNYW5hZ2VySW5mb0luY3JlbWVudCInChRHdWlsZE1lbWJl",
+          "cklETGlzdFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVtYmVySURM",
+          "aXN0UmVzcBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0GAIgASgF",
+          "ItYBCg9HdWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUKDWN1ckNv",
+          "bnRyaWJ1dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhpc3RvcnlD",
+          "b250cmlidXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSABKAUSDQoF",
+          "bGV2ZWwYBiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgIIAEoBRIT",
+          "CgtvZmZsaW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKQAQoYR3Vp",
+          "bGRNZW1iZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5yb21zZy5H",
+          "dWlsZE1lbWJlckluZm8SIQoGc3RhdHVzGAIgASgOMhEucm9tc2cuQ2hhbmdl",
+          "VHlwZRIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05v",
+          "dGlmeSJAChJHdWlsZE1lbWJlcktpY2tSZXESFAoMaWZTaW5nbGVLaWNrGAEg",
+          "ASgDEhQKDHRhclBsYXllcklEcxgCIAMoAyI7ChNHdWlsZE1lbWJlcktpY2tS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoU",
+          "R3VpbGRNZW1iZXJMZWF2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIhAKDkd1aWxk",
+          "TWVyZ2VJbmZvIi8KEkd1aWxkTW9uZXlSYW5rUmVzcBIZChFwbGF5ZXJIaXN0",
+          "b3J5RGF0YRgBIAMoAyINCgtHdWlsZE5vdGlmeSIlChNHdWlsZFBlYWNoQXBw",
+          "bHlSZXNwEg4KBnJlc3VsdBgBIAEoAyKkAQoOR3VpbGRQZWFjaEluZm8SEAoI",
+          "Y2FuUGVhY2gYASABKAgSEgoKaXNQZWFjaGluZxgCIAEoCBIRCgluZWVkQ291",
+          "bnQYAyABKAUSFQoNbmV4dFBlYWNoVGltZRgEIAEoAxIUCgxwZWFjaEVuZFRp",
+          "bWUYBSABKAMSFAoMcGVhY2hPd25lcklEGAYgASgDEhYKDnBlYWNoUGxheWVy",
+          "SURzGAcgAygDIiEKDUd1aWxkUGVhY2hSZXESEAoIaXNDYW5jbGUYASABKAgi",
+          "MgoOR3VpbGRQZWFjaFJlc3ASEAoIaXNDYW5jbGUYASABKAgSDgoGcmVzdWx0",
+          "GAIgASgFImcKFUd1aWxkUmVjb21tZW5kTGlzdFJlcRINCgVjb3VudBgBIAEo",
+          "BRIRCglpc0NhbkpvaW4YAiABKAgSGAoQbGFzdEd1aWxkU2hvcnRJZBgDIAEo",
+          "AxISCgpzZWFyY2hOYW1lGAQgASgJIncKFkd1aWxkUmVjb21tZW5kTGlzdFJl",
+          "c3ASIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJbmZvEg4KBnJlc3Vs",
+          "dBgCIAEoAxISCgpzZWFyY2hOYW1lGAMgASgDEhcKD3RvdGFsR3VpbGRDb3Vu",
+          "dBgEIAEoAyJiChBHdWlsZFJlZG90Tm90aWZ5EhIKCmNoYW5nZVR5cGUYASAB",
+          "KAMSDQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5n",
+          "ZW9uQmFzZUluZm9Ob3RpZnkiDwoNR3VpbGRSZXNvdXJjZSIpChJHdWlsZFZl",
+          "aGljbGVVc2VSZXESEwoLdmVoaWNsZUl0ZW0YASABKAMiJAoSR3VpbGRWZWhp",
+          "Y2xlVXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIbChlHdWlsZFdhcnRpbWVJbmZv",
+          "SW5jcmVtZW50IjUKEEd1aWxkV2FydGltZUl0ZW0SEQoJaXRlbUNvdW50GAEg",
+          "ASgFEg4KBml0ZW1JZBgCIAEoBSKBAQogR3VpbGRXYXJ0aW1lSXRlbVBlcm1p",
+          "c3Npb25DbGllbnQSMwoIaW5mb0xpc3QYASADKAsyIS5yb21zZy5HdWlsZFdh",
+          "cnRpbWVUb29sQmVsb25nSW5mbxIoCgh0b29sVHlwZRgCIAEoDjIWLnJvbXNn",
+          "LldhcnRpbWVUb29sVHlwZSIuChxHdWlsZFdhcnRpbWVTdG9yZUl0ZW1BZGRS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSJbCiJHdWlsZFdhcnRpbWVTdG9yZUl0ZW1D",
+          "YW5jZWxVc2VSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRp",
+          "bWVJdGVtEg4KBnJlc3VsdBgCIAEoBSIwChhHdWlsZFdhcnRpbWVTdG9yZUl0",
+          "ZW1OdGYSFAoMd2FydGltZUl0ZW1zGAEgAygDIioKGkd1aWxkV2FydGltZVN0",
+          "b3JlUHJlcGF5UmVxEgwKBGl0ZW0YASABKAMiWgobR3VpbGRXYXJ0aW1lU3Rv",
+          "cmVQcmVwYXlSZXNwEisKCnByZXBheUl0ZW0YASABKAsyFy5yb21zZy5HdWls",
+          "ZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSKZAQogR3VpbGRXYXJ0aW1l",
+          "VG9vbEJlbG9uZ0RldGFpbEluZm8SEAoIYmFnSW5kZXgYASABKAUSOQoOdG9v",
+          "bEJlbG9uZ0luZm8YAiABKAsyIS5yb21zZy5HdWlsZFdhcnRpbWVUb29sQmVs",
+          "b25nSW5mbxIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29s",
+          "VHlwZSJKChpHdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mbxITCgtyb2xlR3Vp",
+          "bGRJZBgBIAEoAxIXCg9yb2xlVXNpbmdUb29sSWQYAiABKAMiNwojR3VpbGRX",
+          "YXJ0aW1lVG9vbEJlbG9uZ0luZm9DaGFuZ2VOdGYSEAoIaW5mb0xpc3QYASAD",
+          "KAMicAodR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ09wZXJSZXESEAoIYmFnSW5k",
+          "ZXgYASABKAUSEwoLcm9sZUd1aWxkSWQYAiABKAMSKAoIdG9vbFR5cGUYAyAB",
+          "KA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiaAodR3VpbGRXYXJ0aW1lVG9v",
+          "bEJlbG9uZ09wZXJSc3ASEAoIYmFnSW5kZXgYASABKAMSDgoGcmVzdWx0GAIg",
+          "ASgFEhMKC3JvbGVHdWlsZElkGAMgASgDEhAKCHRvb2xUeXBlGAQgASgDIngK",
+          "H0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSZXESEwoLc3JjQmFnSW5k",
+          "ZXgYASABKAUSFgoOdGFyZ2V0QmFnSW5kZXgYAiABKAUSKAoIdG9vbFR5cGUY",
+          "AyABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUicAofR3VpbGRXYXJ0aW1l",
+          "VG9vbEV4Y2hhbmdlT3BlclJzcBIOCgZyZXN1bHQYASABKAUSEwoLc3JjQmFn",
+          "SW5kZXgYAiABKAMSFgoOdGFyZ2V0QmFnSW5kZXgYAyABKAMSEAoIdG9vbFR5",
+          "cGUYBCABKAMiZgohR3VpbGRXYXJ0aW1lVG9vbFJvbGVQZXJtaXNzaW9uTnRm",
+          "EhcKD3JvbGVVc2luZ1Rvb2xJZBgBIAEoAxIoCgh0b29sVHlwZRgCIAEoDjIW",
+          "LnJvbXNnLldhcnRpbWVUb29sVHlwZSISChBIYXNDbGllbnRTREtJbmZvIjwK",
+          "EUhlcm9Qb3NBY3Rpb25JbmZvEhIKCmFjdGlvbk5hbWUYASABKAUSEwoLYWN0",
+          "aW9uVmFsdWUYAiABKAMiVgoUSGVyb1Bvc0FuZFN5U3RhdEluZm8SKQoHYWN0",
+          "aW9ucxgBIAMoCzIYLnJvbXNnLkhlcm9Qb3NBY3Rpb25JbmZvEhMKC3F1ZXJ5",
+          "UmVhc29uGAIgASgFIi8KGEhlcm9pY1NwaXJpdENoYWxsZW5nZVJlcRITCgtj",
+          "aGFsbGVuZ2VJZBgBIAEoAyInChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXMS",
+          "CwoDZXJyGAEgASgFIiIKE0hlcm9pY1NwaXJpdFByYXlSZXMSCwoDZXJyGAEg",
+          "ASgDIgoKCEluU3RhdHVzIhMKEUludmVudG9yeUdyaWRQbGFuInQKGEludml0",
+          "ZUNyZWF0ZUhlbHBlck5vdGlmeRIPCgdndWlsZElkGAEgASgDEhEKCWd1aWxk",
+          "TmFtZRgCIAEoCRITCgtoZWxwZXJDb3VudBgDIAEoBRIQCghwbGF5ZXJJZBgE",
+          "IAEoAxINCgV0b2tlbhgFIAEoAyI4ChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVS",
+          "ZXESDQoFYWdyZWUYASABKAgSDQoFdG9rZW4YAiABKAMiKgoYSW52aXRlQ3Jl",
+          "YXRlSGVscGVyT3BlUmVzEg4KBnJlc3VsdBgBIAEoBSI0ChpJbnZpdGVDcmVh",
+          "dGVIZWxwZXJUb2tlblJlcRIWCg5pbnZpdGVQbGF5ZXJJZBgBIAEoAyI7ChpJ",
+          "bnZpdGVDcmVhdGVIZWxwZXJUb2tlblJlcxIOCgZyZXN1bHQYASABKAUSDQoF",
+          "dG9rZW4YAiABKAMiIQoRSW52aXRlSW50b1RlYW1SZXESDAoEZ3VpZBgBIAEo",
+          "CSIkChJJbnZpdGVJbnRvVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIkkKE0lu",
+          "dml0ZU1lcmdlR3VpbGRSZXESEAoIYW5ub3VuY2UYASABKAkSDwoHZ3VpbGRp",
+          "ZBgCIAEoAxIPCgdpc0FncmVlGAMgASgIIkcKE0ludml0ZU1lcmdlR3VpbGRS",
+          "ZXMSDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgDEg4KBnJlc3Vs",
+          "dBgDIAEoBSIuCgtJbnZpdGVlUmVzcBIPCgdpc0FncmVlGAEgASgIEg4KBnRl",
+          "YW1JZBgCIAEoAyIxCg9JbnZpdGVlUmVzcFJlc3ASDgoGcmVzdWx0GAEgASgF",
+          "Eg4KBnRlYW1JZBgCIAEoAyITChFJdGVtQ29udHJvbFNlcnZlciIcChpJdGVt",
+          "Q29udHJvbFNlcnZlckluY3JlbWVudCIwCg9JdGVtRXhjaGFuZ2VSZXESDQoF",
+          "Y291bnQYASABKAMSDgoGaXRlbUlkGAIgASgDIiIKEEl0ZW1FeGNoYW5nZVJl",
+          "c3ASDgoGcmVzdWx0GAEgASgFIsYCChFJdGVtUHJvY2Vzc1Jlc3VsdBISCgpx",
+          "aXJCYWdGdWxsGAEgASgDEg8KB3FpckluQ2QYAiABKAMSLwoNcWlySW52YWxp",
+          "ZENtZBgDIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhcKD3Fpcklu",
+          "dmFsaWRQYXJhbRgEIAEoAxIsCgpxaXJOb0NvdW50GAUgASgLMhgucm9tc2cu",
+          "SXRlbVByb2Nlc3NSZXN1bHQSFgoOcWlyTm90RXhpdEl0ZW0YBiABKAMSFwoP",
+          "cWlyTm90UGVybWl0VXNlGAcgASgDEhgKEHFpck5vdFJlbGlmZVRpbWUYCCAB",
+          "KAMSLgoMcWlyU3VjY2VlZGVkGAkgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NS",
+          "ZXN1bHQSGQoRcWlyU3VjY2Vzc0FuZEZ1bGwYCiABKAMiKgoKSXRlbVN0cnVj",
+          "dBINCgVjb3VudBgBIAEoAxINCgVlbnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVl",
+          "clNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZ",
+          "TGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2RlGAEgASgFIh8K",
+          "DUxlYXZlVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIlwKD0xpYnJhcnlDYXJk",
+          "SW5mbxIOCgZjYXJkSWQYASABKAMSFgoOdHJlYXN1cmVVbmxvY2sYAiABKAgS",
+          "EQoJdHJlYXN1cmVkGAMgASgFEg4KBnVubG9jaxgEIAEoCCI6ChRMaWJyYXJ5",
+          "Q2FyZFVubG9ja1JlcRIOCgZjYXJkSWQYASABKAUSEgoKaXNUcmVhc3VyZRgC",
+          "IAEoCCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9u",
+          "c3RlclVubG9ja1JlcRIRCgltb25zdGVySWQYASABKAUiKgoYTGlicmFyeU1v",
+          "bnN0ZXJVbmxvY2tSZXNwEg4KBnJlc3VsdBgBIAEoBSIoChVMaWJyYXJ5U3dp",
+          "dGNoVGhlbWVSZXESDwoHdGhlbWVJZBgBIAEoAyI5ChZMaWJyYXJ5U3dpdGNo",
+          "VGhlbWVSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aGVtZUlkGAIgASgDIiQK",
+          "EExpZmVKb2JUaXRsZUluZm8SEAoIam9iTGV2ZWwYASABKAUijAEKFUxpZmVK",
+          "b2JUaXRsZVNraWxsSW5mbxItCglleHRyYUluZm8YASABKAsyGi5yb21zZy5N",
+          "VlBSZXBvcnRQbGF5ZXJJbmZvEhYKDm9wdGlvbmFsU2tpbGxzGAIgAygFEhUK",
+          "DW9yaWdpbmFsU2tpbGwYAyABKAUSFQoNc2VsZWN0ZWRTa2lsbBgEIAEoBSIS",
+          "ChBMaWZlSm9iVG9vbHNJbmZvIg0KC0xpZmVqb2JJbmZvIgkKB0xvbmdTZXQi",
+          "DQoLTG90dGVyeURhdGEiZQoPTG90dGVyeUl0ZW1EYXRhEhAKCGlzQnJva2Vu",
+          "GAEgASgIEg0KBWlzUGV0GAIgASgIEhEKCWl0ZW1Db3VudBgDIAEoBRIOCgZp",
+          "dGVtSWQYBCABKAUSDgoGcG9vbElkGAUgASgDIigKF0xvdHRlcnlNb2R1bGVE",
+          "YWlseUNvdW50Eg0KBWNvdW50GAEgASgDIhMKEUxvdHRlcnlQaXR5UmVjb3Jk",
+          "IkUKD0xvdHRlcnlQb29sRGF0YRISCgpkYWlseUNvdW50GAEgASgDEg4KBmlz",
+          "T3BlbhgCIAEoCBIOCgZwb29sSWQYAyABKAUiKgoKTG90dGVyeVJlcRIOCgZw",
+          "b29sSWQYASABKAUSDAoEdHlwZRgCIAEoBSKUAQoLTG90dGVyeVJlc3ASKAoI",
+          "aXRlbUxpc3QYASADKAsyFi5yb21zZy5Mb3R0ZXJ5SXRlbURhdGESEwoLcGl0",
+          "eVJlY29yZHMYAiADKAMSKAoIcG9vbERhdGEYAyABKAsyFi5yb21zZy5Mb3R0",
+          "ZXJ5UG9vbERhdGESDgoGcmVzdWx0GAQgASgFEgwKBHR5cGUYBSABKAMiOwoO",
+          "TUdHdWlsZEluZm9SZXMSKQoJZ3VpbGRJbmZvGAEgASgLMhYucm9tc2cuR3Vp",
+          "bGREZXRhaWxJbmZvIlUKDk1HR3VpbGRMaXN0UmVzEiAKBmd1aWxkcxgBIAMo",
+          "CzIQLnJvbXNnLkd1aWxkSW5mbxITCgttZW1iZXJDb3VudBgCIAEoBRIMCgR0",
+          "eXBlGAMgASgFIjIKDE1haWxJdGVtTGlzdBIiCgVpdGVtcxgBIAMoCzITLnJv",
+          "bXNnLkl0ZW1CYXNlSW5mbyILCglNYXBOb3RpZnkiDAoKTWFya05vdGlmeSIL",
+          "CglNYXRjaEluZm8iPAoWTWVkaWNpbmVzQXV0b1VzZVNldFJlcxISCgphdXRv",
+          "VXNlU2V0GAEgASgDEg4KBnJlc3VsdBgCIAEoAyI8ChdNZXJnZUd1aWxkRGV0",
+          "YWlsRGF0YVJlcRIPCgdndWlsZGlkGAEgASgDEhAKCGlzSW52aXRlGAIgASgI",
+          "IooCChdNZXJnZUd1aWxkRGV0YWlsRGF0YVJlcxIQCghhbm5vdW5jZRgBIAEo",
+          "CRIVCg1jYW5NZXJnZUNvdW50GAIgASgFEi8KEGludml0ZWRHdWlsZERhdGEY",
+          "AyABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIVCg1sYXN0TWVyZ2VUaW1l",
+          "GAQgASgDEhEKCW1lbWJlcmlkcxgFIAMoAxIrCgxuZXdHdWlsZERhdGEYBiAB",
+          "KAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIOCgZyZXN1bHQYByABKAUSLgoP",
+          "dGFyZ2V0R3VpbGREYXRhGAggASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8i",
+          "NAoQTWVyZ2VHdWlsZE9wZVJlcRIPCgdndWlsZGlkGAEgASgDEg8KB2lzQWdy",
+          "ZWUYAiABKAgiMwoQTWVyZ2VHdWlsZE9wZVJlcxIPCgdndWlsZGlkGAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoBSIjCgxNb3VudEV0Y2hhbnQSEwoLZXRDaGFudERh",
+          "dGEYASADKAUiFwoVTW91bnRFdGNoYW50SW5jcmVtZW50IkcKFk1vdW50RXRj",
+          "aGFudFJlZnJlc2hSZXESDwoHbW91bnRJZBgBIAEoAxIMCgRwYXJ0GAIgASgF",
+          "Eg4KBnBsYW5JZBgDIAEoBSJkChdNb3VudEV0Y2hhbnRSZWZyZXNoUmVzcBIN",
+          "CgVjZmdJZBgBIAEoBRIqCgNyZXEYAiABKAsyHS5yb21zZy5Nb3VudEV0Y2hh",
+          "bnRSZWZyZXNoUmVxEg4KBnJlc3VsdBgDIAEoBSJTChNNb3VudEV0Y2hhbnRT",
+          "YXZlUmVxEg0KBWNmZ0lkGAEgASgFEg8KB21vdW50SWQYAiABKAUSDAoEcGFy",
+          "dBgDIAEoBRIOCgZwbGFuSWQYBCABKAUiJgoUTW91bnRFdGNoYW50U2F2ZVJl",
+          "c3ASDgoGcmVzdWx0GAEgASgFIi4KCU1vdW50SW5mbxIQCghpc1JpZGluZxgB",
+          "IAEoAxIPCgdtb3VudElkGAIgASgDIjkKFk1vdW50U2V0RXRjaGFudFBsYW5S",
+          "ZXESDwoHbW91bnRJZBgBIAEoBRIOCgZwbGFuSWQYAiABKAUiKQoXTW91bnRT",
+          "ZXRFdGNoYW50UGxhblJlc3ASDgoGcmVzdWx0GAEgASgFIiUKCU1zZ0RTSW5m",
+          "bxIMCgRkYXRhGAEgASgMEgoKAmlkGAIgASgDIhEKD05ld0FjdGl2aXR5SW5m",
+          "byJcCg1Ob3RpZnlJbnZpdGVlEhIKCmludml0ZUd1aWQYASABKAMSNwoTdGVh",
+          "bVRvdGFsU2ltcGxlSW5mbxgCIAEoCzIaLnJvbXNnLlRlYW1Ub3RhbFNpbXBs",
+          "ZUluZm8iDQoLT2ZmbGluZUluZm8iDgoMT25lUGllY2VJbmZvIg8KDVBhbmVs",
+          "SGVsZEl0ZW0iMAoJUGFuZWxJdGVtEhEKCWRyb3BwZWRCeRgBIAEoAxIQCgh2",
+          "YXJpYW50cxgCIAEoAyJFChBQYXJhZ29uTGV2ZWxSdW5lEg4KBnBvaW50cxgB",
+          "IAEoAxIhCgRydW5lGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvImcKGlBh",
+          "dXNlSGlnaE11bHRpcGxpZXJUaW1lUnNwEhsKE2NvbnN1bWVkVGltZVNlY29u",
+          "ZHMYASABKAMSHAoUcmVtYWluaW5nVGltZVNlY29uZHMYAiABKAMSDgoGcmVz",
+          "dWx0GAMgASgFIgkKB1BheUluZm8iHwoMUGF5UmVzdWx0UmVxEg8KB29yZGVy",
+          "SWQYASABKAkiMAoNUGF5UmVzdWx0UmVzcBIPCgdvcmRlcklkGAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoBSLpAQoMUGVyc29uYWxJbmZvEhUKDWF2YXRhckZyYW1l",
+          "SWQYASABKAUSEAoIYXZhdGFySWQYAiABKAUSFAoMYmFja2dyb3VuZElkGAMg",
+          "ASgFEhIKCmRlY2FsSW5mb3MYBCADKAMSDAoEbW9vZBgFIAEoBRIXCg9wZXJz",
+          "b25hbFRpdGxlSWQYBiABKAUSEAoIcGxhbk5hbWUYByABKAkSEQoJcm9sZUlu",
+          "Zm9zGAggAygDEhsKE3Nob3djYXNlVmlzaWJsZUxpc3QYCSADKAUSDAoEc2ln",
+          "bhgKIAEoCRIPCgd0aGVtZUlkGAsgASgFIncKElBlcnNvbmFsVXB2b3RlTGlz",
+          "dBIzCgVpbmZvcxgBIAMoCzIkLnJvbXNnLlBlcnNvbmFsVXB2b3RlTGlzdC5J",
+          "bmZvc0VudHJ5GiwKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ASIJCgdQZXRJbmZvIhsKGVBsYW5CYXNlUHJvcGVydHlJbmNy",
+          "ZW1lbnQiVwoUUGxheWVyQWN0aXZpdHlTdGF0ZXMSPwoUYWN0aXZpdHlUZXJy",
+          "aXRvcnlXYXIYASABKAsyIS5yb21zZy5QbGF5ZXJBY3Rpdml0eVRlcnJpdG9y",
+          "eVdhciJNCh9QbGF5ZXJBY3Rpdml0eVVwZGF0ZVN0YXRlTm90aWZ5EioKBXN0",
+          "YXRlGAEgASgLMhsucm9tc2cuUGxheWVyQWN0aXZpdHlTdGF0ZXMiLAobUGxh",
+          "eWVyR2V0TW91bnRTY29yZUF3YXJkUmVxEg0KBWluZGV4GAEgAygDIj0KHFBs",
+          "YXllckdldE1vdW50U2NvcmVBd2FyZFJlc3ASDQoFaW5kZXgYASADKAMSDgoG",
+          "cmVzdWx0GAIgASgFImsKEVBsYXllckhpc3RvcnlJbmZvEhcKD2NvbnRyaWJ1",
+          "dGVNb25leRgBIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgCIAEoBRIQCghv",
+          "ZmZpY2lhbBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAyI4ChRQbGF5ZXJNb3Vu",
+          "dFVuTG9ja050ZhIPCgdlbmRUaW1lGAEgASgDEg8KB3JpZGVySWQYAiABKAUi",
+          "NAoVUGxheWVyTW91bnRzU2V0Q2ZnUmVxEg8KB21vdW50SWQYASABKAMSCgoC",
+          "dHAYAiABKAUiSwoWUGxheWVyTW91bnRzU2V0Q2ZnUmVzcBIQCghjaGFuZ2VU",
+          "cBgBIAEoBRIPCgdtb3VudElkGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIhChNQ",
+          "bGF5ZXJSaWRlck1vdW50UmVxEgoKAnRwGAEgASgFIjIKFFBsYXllclJpZGVy",
+          "TW91bnRSZXNwEg4KBnJlc3VsdBgBIAEoBRIKCgJ0cBgCIAEoBSIiChBQbG90",
+          "QWN0aW5nRW5kUmVxEg4KBnBsb3RJZBgBIAEoAyJZChNQcmVzZXRTa2lsbE9u",
+          "bHlCdWZmEhEKCWJhdGNoRGF0YRgBIAMoBRIPCgdndWlsZElkGAIgASgDEg4K",
+          "BmxhbmRJZBgDIAEoBRIOCgZyb2xlSWQYBCABKAMiVwoWUHJlc2V0U2tpbGxP",
+          "bmx5QnVmZk50ZhISCgphcHBlbmRPbmx5GAEgASgIEikKBWluZm9zGAIgAygL",
+          "Mhoucm9tc2cuUHJlc2V0U2tpbGxPbmx5QnVmZiI/Cg9QcmltYXJ5U2tpbGxO",
+          "dGYSDAoEZnJlZRgBIAEoAxIPCgdwcmVzc2VkGAIgASgIEg0KBXNraWxsGAMg",
+          "ASgDIjkKGFB1bGxDcmVhdGVIZWxwZXJBcHBseVJlcxIdChVjcmVhdGVIZWxw",
+          "ZXJBcHBseURhdGEYASADKAMiTwoVUHVsbE1lcmdlR3VpbGREYXRhUmVzEhIK",
+          "CnJlY3ZJbnZpdGUYASADKAMSDgoGcmVzdWx0GAIgASgFEhIKCnNlbmRJbnZp",
+          "dGUYAyADKAMiPgoeUHVsbFJlY29tbWVuZE1lcmdlR3VpbGREYXRhUmVzEgwK",
+          "BGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFIkYKIFF1ZXJ5Q2xpbWJUb3dl",
+          "ckZpcnN0UGFzc1JhbmdlUmVxEhAKCG1heExheWVyGAEgASgDEhAKCG1pbkxh",
+          "eWVyGAIgASgDIkQKIVF1ZXJ5Q2xpbWJUb3dlckZpcnN0UGFzc1JhbmdlUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUSDwoHcmVzdWx0cxgCIAMoAyIqChVRdWVyeUR1",
+          "bmdlb25SZXN1bHRSZXESEQoJcmVzdWx0SWRzGAEgAygDIikKFlF1ZXJ5RHVu",
+          "Z2VvblJlc3VsdFJlc3ASDwoHcmVzdWx0cxgBIAMoAyITChFRdWVzdGlvbm5h",
+          "aXJlRGF0YSIpChdRdWlja0NyZWF0ZUVsaXRlVGVhbVJlcxIOCgZyZXN1bHQY",
+          "ASABKAUiMgoWUXVpY2tKb2luRWxpdGVHcm91cFJlcRIYChBjdXJyZW50RWxp",
+          "dGVEYXRhGAEgASgDIlUKFlF1aWNrSm9pbkVsaXRlR3JvdXBSZXMSKwoQY3Vy",
+          "cmVudEVsaXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3JvdXASDgoGcmVz",
+          "dWx0GAIgASgFInkKF1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlEhIKCmludml0",
+          "ZUd1aWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIQCghvcGVyR3VpZBgDIAEo",
+          "AxInCglyYWxseVR5cGUYBCABKA4yFC5yb21zZy5SYWxseVRlYW1UeXBlIlEK",
+          "G1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlUmVzcBIPCgdpc0FncmVlGAEgASgD",
+          "EhEKCXJhbGx5VHlwZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiNgoPUmFsbHlU",
+          "ZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEgASgDEhEKCXJhbGx5VHlwZRgCIAEo",
+          "AyIhCgxSYWxseVRlYW1SZXESEQoJcmFsbHlUeXBlGAEgASgDIjIKDVJhbGx5",
+          "VGVhbVJlc3ASEQoJcmFsbHlUeXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIz",
+          "Ch9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVxEhAKCHJld2FyZElk",
+          "GAEgASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVSZXdhcmRSZXMSDgoG",
+          "cmVzdWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikKF1JlY2VpdmVPZmZs",
+          "aW5lUmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJSZWZpbmVUb3RlbUF0",
+          "dHJSZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3VpZBgCIAEoAxIQCgh0",
+          "b3RlbVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJSZXNwEg4KBmF0dHJJ",
+          "ZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMgASgDEhAK",
+          "CHRvdGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tpbGxSZXESFQoNc2tp",
+          "bGxCb29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Q",
+          "b3MYAyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFEhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90ZW1HdWlkGAMgASgD",
+          "EhAKCHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2NpYWxPdXRmaXRSZXMS",
+          "CwoDZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpSZXZpdmVJbmZvIucB",
+          "CgRSb2xlEg8KB2FjY291bnQYASABKAkSDAoEYXJlYRgCIAEoAxIOCgZjYXJl",
+          "ZXIYAyABKAUSEgoKY3JlYXRlVGltZRgEIAEoAxIMCgRmYWNlGAUgASgCEgwK",
+          "BGhhaXIYBiABKAUSCgoCaWQYByABKAkSFQoNbGFzdExvZ2luVGltZRgIIAEo",
+          "AxINCgVsZXZlbBgJIAEoBRIMCgRuYW1lGAogASgJEhIKCnNjZW5lRW50cnkY",
+          "CyABKAMSCwoDc2V4GAwgASgFEgkKAXgYDSABKAISCQoBeRgOIAEoAhIJCgF6",
+          "GA8gASgCIg0KC1JvbGVHbXREYXRhIhkKF1JvbGVMb2FkRmluaXNoZWRSZXF1",
+          "ZXN0Ij4KF1JvbGVTa2lsbFBsYXlFZmZlY3RJbmZvEhAKCGVmZmVjdElkGAEg",
+          "ASgFEhEKCXRpY2tQb2ludBgCIAEoAyIgCg5Sb29tUXVpdE5vdGlmeRIOCgZy",
+          "b29tSWQYASABKAMiCwoJUnBjVmFsdWVzIjgKElNhdmVNZXJnZU1lbWJlclJl",
+          "cRIPCgdndWlsZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAyJIChJTYXZl",
+          "TWVyZ2VNZW1iZXJSZXMSDwoHZ3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMY",
+          "AiADKAMSDgoGcmVzdWx0GAMgASgFIhIKEFNjZW5lUG9pbnROb3RpZnkiHgoc",
+          "U2NlbmVTdGF0aXN0aWNzSW5mb0luY3JlbWVudCIMCgpTZWFzb25JbmZvIhUK",
+          "E1NlYXNvbkluZm9JbmNyZW1lbnQiqgEKFVNlYXNvblBhZ2VHZXREYXRhUmVz",
+          "cBI+CglyYW5rU2NvcmUYASADKAsyKy5yb21zZy5TZWFzb25QYWdlR2V0RGF0",
+          "YVJlc3AuUmFua1Njb3JlRW50cnkSDgoGcmVzdWx0GAIgASgFEg8KB3N0YWdl",
+          "SUQYAyABKAMaMAoOUmFua1Njb3JlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgDOgI4ASI7ChxTZWFzb25QYWdlUHV0T25Ib25vckJhZGdlUmVx",
+          "EgoKAmlkGAEgASgDEg8KB2lzUHV0T24YAiABKAgiLwodU2Vhc29uUGFnZVB1",
+          "dE9uSG9ub3JCYWRnZVJlc3ASDgoGcmVzdWx0GAEgASgFIjQKHlNlYXNvblBh",
+          "Z2VSZWNlaXZlUmFua1Jld2FyZFJlcRISCgpyYW5rUmV3YXJkGAEgAygDIkgK",
+          "H1NlYXNvblBhZ2VSZWNlaXZlUmFua1Jld2FyZFJlc3ASFQoNcmVjZWl2ZVJl",
+          "c3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiPAoVU2Vhc29uUmVmaW5lR2l2",
+          "ZVVwUmVxEhEKCWVxdWlwVHlwZRgBIAEoCRIQCghyZWZpbmVJZBgCIAEoBSIo",
+          "ChZTZWFzb25SZWZpbmVHaXZlVXBSZXNwEg4KBnJlc3VsdBgBIAEoBSI8ChVT",
+          "ZWFzb25SZWZpbmVSZWNhc3RSZXESEQoJZXF1aXBUeXBlGAEgASgJEhAKCHJl",
+          "ZmluZUlkGAIgASgFIjsKFlNlYXNvblJlZmluZVJlY2FzdFJlc3ASEQoJZXF1",
+          "aXBUeXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJRChlTZWFzb25SZWZpbmVT",
+          "ZWxlY3RBdHRyUmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIPCgdncm91cElkGAIg",
+          "ASgJEhAKCHJlZmluZUlkGAMgASgFIj8KGlNlYXNvblJlZmluZVNlbGVjdEF0",
+          "dHJSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiLAoM",
+          "U2Vhc29uUmV3YXJkEhwKFHNlcmlhbGl6ZVRvQnl0ZUFycmF5GAEgASgDIkoK",
+          "E1NlYXNvblN0YWdlVGltZUluZm8SDwoHZW5kVGltZRgBIAEoAxIPCgdzdGFn",
+          "ZUlkGAIgASgDEhEKCXN0YXJ0VGltZRgDIAEoAyJJChdTZWFzb25TdGF0ZUNo",
+          "YW5nZU5vdGlmeRIWCg5uZXdTZWFzb25TdGF0ZRgBIAEoAxIWCg5vbGRTZWFz",
+          "b25TdGF0ZRgCIAEoAyIbChlTZWFzb25UYWxlbnRQbGFuSW5jcmVtZW50IisK",
+          "GVNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcGxhbklkGAEgASgDIlsK",
+          "GlNlYXNvblRhbGVudFNldEN1clBsYW5SZXNwEi0KA3JlcRgBIAEoCzIgLnJv",
+          "bXNnLlNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcmVzdWx0GAIgASgF",
+          "Ij4KGlNlYXNvblRhbGVudFNldFBsYW5OYW1lUmVxEg4KBnBsYW5JZBgBIAEo",
+          "AxIQCghwbGFuTmFtZRgCIAEoCSJdChtTZWFzb25UYWxlbnRTZXRQbGFuTmFt",
+          "ZVJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuU2Vhc29uVGFsZW50U2V0UGxh",
+          "bk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIioKFlNlYXNvblRhbGVudFVwZ3Jh",
+          "ZGVSZXESEAoIdGFsZW50SWQYASABKAkiOwoXU2Vhc29uVGFsZW50VXBncmFk",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFEhAKCHRhbGVudElkGAIgASgDIp4CChRT",
+          "ZWFzb25UaW1lSW5mb05vdGlmeRIcChRzZWFzb25CcmVha1N0YXJ0VGltZRgB",
+          "IAEoAxIXCg9zZWFzb25TdGFydFRpbWUYAiABKAMSGwoTc2VydmVyTWF0Y2hV",
+          "cENpcmNsZRgDIAEoAxIZChFzaG93Q291bnREb3duVGltZRgEIAEoAxJFCg1z",
+          "dGFnZVRpbWVJbmZvGAUgAygLMi4ucm9tc2cuU2Vhc29uVGltZUluZm9Ob3Rp",
+          "ZnkuU3RhZ2VUaW1lSW5mb0VudHJ5GlAKElN0YWdlVGltZUluZm9FbnRyeRIL",
+          "CgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5TZWFzb25TdGFn",
+          "ZVRpbWVJbmZvOgI4ASIzChNTZXRDbGltVG93ZXJQZXRzUmVxEhwKBHBldHMY",
+          "ASADKAsyDi5yb21zZy5QZXRJbmZvIkMKE1NldENsaW1Ub3dlclBldHNSZXMS",
+          "HAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldEluZm8SDgoGcmVzdWx0GAIgASgF",
+          "IiUKEFNldERvd25FbWJsZW1SZXESEQoJZW1ibGVtUG9zGAEgASgFIkoKEVNl",
+          "dERvd25FbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJZW1ibGVt",
+          "UG9zGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI5ChdTZXRIaWdoTWFnbmlmaWNh",
+          "dGlvblJzcBIOCgZyZXN1bHQYASABKAUSDgoGc3RhdHVzGAIgASgDIiIKD1Nl",
+          "dElkbGVFbW9qaVJlcRIPCgdlbW9qaUlkGAEgASgDIjIKD1NldElkbGVFbW9q",
+          "aVJzcBIPCgdlbW9qaUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI7ChdTZXRN",
+          "b25zdGVyQ29sbGVjdGlvblJlcRINCgVpc0FkZBgBIAEoCBIRCgltb25zdGVy",
+          "SWQYAiABKAMiSwoXU2V0TW9uc3RlckNvbGxlY3Rpb25Sc3ASDQoFaXNBZGQY",
+          "ASABKAMSEQoJbW9uc3RlcklkGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI3Cg5T",
+          "ZXRVcEVtYmxlbVJlcRISCgplbWJsZW1HdWlkGAEgASgJEhEKCWVtYmxlbVBv",
+          "cxgCIAEoAyJfCg9TZXRVcEVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgBIAEo",
+          "AxIRCgllbWJsZW1Qb3MYAiABKAMSFQoNb2xkRW1ibGVtR3VpZBgDIAEoAxIO",
+          "CgZyZXN1bHQYBCABKAUiNAoNU2V0VXBUb3RlbVJlcRIRCgl0b3RlbUd1aWQY",
+          "ASABKAMSEAoIdG90ZW1Qb3MYAiABKAUiWwoOU2V0VXBUb3RlbVJlc3ASFAoM",
+          "b2xkVG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBRIRCgl0b3RlbUd1",
+          "aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiOgoRU2hvcENvbW1vZGl0eUlu",
+          "Zm8SEAoIYnV5Y291bnQYASABKAMSEwoLY29tbW9kaXR5aWQYAiABKAMiCgoI",
+          "U2hvcEluZm8iCwoJU2llZ2VEYXRhIhMKEVNpZWdlUmVzdWx0Tm90aWZ5IkIK",
+          "HVNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRlUmVxEhMKC2xldmVsVXBMaXN0",
+          "GAEgAygDEgwKBHBsYW4YAiABKAUiMAoeU2tpbGxHcm93dGhTa2lsbFBsYW5V",
+          "cGRhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJmCgxTa2lsbExvYWRSZXESDAoE",
+          "aW5mbxgBIAEoAxIQCghpc01hbnVhbBgCIAEoCBIOCgZvcFR5cGUYAyABKAUS",
+          "EwoLcmVwbGFjZUluZm8YBCABKAMSEQoJc29ja2V0TnVtGAUgASgFIjEKDVNr",
+          "aWxsTG9hZFJlc3ASEAoIaXNNYW51YWwYASABKAMSDgoGcmVzdWx0GAIgASgF",
+          "Ih0KDVNraWxsUmVzZXRSZXESDAoEcGxhbhgBIAEoBSIuCg5Ta2lsbFJlc2V0",
+          "UmVzcBIMCgRwbGFuGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIkChNTa2lsbFN3",
+          "aXRjaEdlbnJlUmVxEg0KBWdlbnJlGAEgASgFIiYKFFNraWxsU3dpdGNoR2Vu",
+          "cmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxTcHVQcmljZUluZm8iFwoVU3B1",
+          "UHJpY2VJbmZvSW5jcmVtZW50Ig0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3",
+          "YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3",
+          "YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJl",
+          "d2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdh",
+          "cmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWlu",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFy",
+          "dEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25k",
+          "cxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIhIK",
+          "EFN0cmF0ZWd5SXRlbUluZm8iGwoZU3RyYXRlZ3lJdGVtSW5mb0luY3JlbWVu",
+          "dCIiChBTdXNwZW5kUmVhc29uUmVzEg4KBnJlYXNvbhgBIAEoCSIdCg1Td2l0",
+          "Y2hQbGFuUmVxEgwKBHBsYW4YASABKAUiPAoOU3dpdGNoUGxhblJlc3ASDAoE",
+          "ZmxhZxgBIAEoBRIMCgRwbGFuGAIgASgDEg4KBnJlc3VsdBgDIAEoBSInChRT",
+          "eW5jR3VpbGREYXRhT25jZVJlcRIPCgdndWlsZGlkGAEgASgDIhYKFFN5bmNH",
+          "dWlsZERhdGFPbmNlUmVzIoQBChVTeXN0ZW1Cb2FyZENhc3RNc2dOdGYSDgoG",
+          "Y2hhdElkGAEgASgFEicKCXBhcmFtTGlzdBgCIAMoCzIULnJvbXNnLkNoYXRQ",
+          "YXJhbWV0ZXISEAoIcGxheWVySWQYAyABKAMSIAoGc291cmNlGAQgASgOMhAu",
+          "cm9tc2cuTXNnU291cmNlIhEKD1N5c3RlbVJlc2V0SW5mbyJNChRUYWtlQWN0",
+          "aXZpdHlCb251c1JlcxIlCghiYXNlSW5mbxgBIAMoCzITLnJvbXNnLkl0ZW1C",
+          "YXNlSW5mbxIOCgZyZXN1bHQYAiABKAUiMAoaVGVhbUNvbmZpcm1SZW1pbmRl",
+          "cnNOb3RpZnkSEgoKbWVtYmVyR3VpZBgBIAEoAyJCChdUZWFtQ29uZmlybVJl",
+          "bWluZGVyc1JlcRIQCghwbGF5ZXJJZBgBIAEoAxIVCg1yZW1pbmRlcnNHdWlk",
+          "GAIgASgDIioKGFRlYW1Db25maXJtUmVtaW5kZXJzUmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUilAEKDVRlYW1DcmVhdGVSZXESEgoKbGltaXRTY29yZRgBIAEoAxIS",
+          "CgpwbGF5Qm9va0lkGAIgASgDEhAKCHRhcmdldElkGAMgASgDEhQKDHRlYW1B",
+          "cmVhSW5mbxgEIAEoCRIQCgh0ZWFtRGVzYxgFIAEoCRIhCgh0ZWFtVHlwZRgG",
+          "IAEoDjIPLnJvbXNnLlRlYW1UeXBlIlMKDlRlYW1DcmVhdGVSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMSIQoIdGVhbVR5cGUYAyABKA4y",
+          "Dy5yb21zZy5UZWFtVHlwZSLNAQoOVGVhbURldGFpbEluZm8SOwoLYXBwbHll",
+          "ckxpc3QYASADKAsyJi5yb21zZy5UZWFtRGV0YWlsSW5mby5BcHBseWVyTGlz",
+          "dEVudHJ5EiUKCGZsYWdMaXN0GAIgAygLMhMucm9tc2cuVGVhbUZsYWdJbmZv",
+          "EiMKBGluZm8YAyABKAsyFS5yb21zZy5UZWFtU2ltcGxlSW5mbxoyChBBcHBs",
+          "eWVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
+          "lwIKGVRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnkSDgoGY2FuY2VsGAEgASgI",
+          "EhcKD2NhbmNlbEVycm9yQ29kZRgCIAEoBRIUCgxjYW5jZWxSb2xlSWQYAyAB",
+          "KAMSEQoJZHVuZ2VvbklkGAQgASgDEi8KD2R1bmdlb25Jbml0RGF0YRgFIAEo",
+          "CzIWLnJvbXNnLkR1bmdlb25Jbml0RGF0YRJECgpyZWFkeVF1ZXVlGAYgAygL",
+          "MjAucm9tc2cuVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeS5SZWFkeVF1ZXVl",
+          "RW50cnkaMQoPUmVhZHlRdWV1ZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
+          "ZRgCIAEoCDoCOAEiDgoMVGVhbUZsYWdJbmZvIjMKEVRlYW1Gb2xsb3dPcGVy",
+          "UmVxEhAKCGlzRm9sbG93GAEgASgIEgwKBHR5cGUYAiABKAMiRAoSVGVhbUZv",
+          "bGxvd09wZXJSZXNwEhAKCGlzRm9sbG93GAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BRIMCgR0eXBlGAMgASgDIhMKEVRlYW1JbnZpdGVMaXN0UmVxIk8KElRlYW1J",
+          "bnZpdGVMaXN0UmVzcBIpCgRsaXN0GAEgAygLMhsucm9tc2cuVGVhbUludml0",
+          "ZVBsYXllckluZm8SDgoGcmVzdWx0GAIgASgFImoKFFRlYW1JbnZpdGVQbGF5",
+          "ZXJJbmZvEgwKBGd1aWQYASABKAMSGgoSaXNSZWNlbnRseVNhbWVUZWFtGAIg",
+          "ASgIEgsKA2pvYhgDIAEoBRINCgVsZXZlbBgEIAEoBRIMCgRuYW1lGAUgASgJ",
+          "IosBChRUZWFtTWVtYmVyQmF0dGxlSW5mbxIRCglocFBlcmNlbnQYASABKAUS",
+          "EgoKbWF4SHBWYWx1ZRgCIAEoAxISCgptYXhNcFZhbHVlGAMgASgDEhEKCW1w",
+          "UGVyY2VudBgEIAEoBRIYChBwbGF5ZXJMaWZlU3RhdHVzGAUgASgDEgsKA3Bv",
+          "cxgGIAEoAyJBCh1UZWFtTWVtYmVyQmF0dGxlSW5mb0NoYW5nZVJlcxISCgpi",
+          "YXR0bGVJbmZvGAEgASgDEgwKBGd1aWQYAiABKAMitwEKFFRlYW1NZW1iZXJD",
+          "aGFuZ2VSZXNwEj8KCm1lbWJlckxpc3QYASADKAsyKy5yb21zZy5UZWFtTWVt",
+          "YmVyQ2hhbmdlUmVzcC5NZW1iZXJMaXN0RW50cnkSDgoGdGVhbUlkGAIgASgD",
           "Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFsdWUYAiAB",
-          "KAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEiYQoTVGVhbVRv",
-          "dGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbVNpbXBs",
-          "ZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJvbXNnLk1lbWJlckluZm8i",
-          "EgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2Vs",
-          "UmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2Vs",
-          "UmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlhbEJpZBgB",
-          "IAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoGem9uZUlk",
-          "GAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRlcnJpdG9y",
-          "eUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQYASABKAMS",
-          "LgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRvQmlkU3Rh",
-          "dGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9tc2cuVGVy",
-          "cml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoUVGVycml0",
-          "b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgFEhgKEGZh",
-          "dGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5ZXJDb3Vu",
-          "dBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xhc3RBZGRC",
-          "dWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGltZRgGIAEo",
-          "AyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aXRsZUlk",
-          "GAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJZHVuZ2Vv",
-          "bklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHByYWlzZVJl",
-          "cRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJlc3ASKwoO",
-          "YXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SDgoG",
-          "cmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIhQKElRvdGVtUGxhbkluY3JlbWVu",
-          "dCIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIcChpUcmFkZUFw",
-          "cHJvdmFsTGlzdEluY3JlbWVudCIYChZUcmFkZUNhcmVJbmZvSW5jcmVtZW50",
-          "IioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoLYWltQXdhcmRJZHMYASADKAMi",
-          "JgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIisKGVRy",
-          "YWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUKHVRy",
-          "YWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVzEg8KB2VuZFRpbWUYASABKAMS",
-          "EwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VSZXNl",
-          "dFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxlbmdl",
-          "TW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQKElRyYWluaW5nR3JvdW5kSW5m",
-          "byJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIMCgRib2R5GAEgASgFEgsKA2Vs",
-          "ZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgFIk8K",
-          "HFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXESEAoIYm9keVR5cGUYASAB",
-          "KAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNlGAMgASgFIi8KHVRyYWluaW5n",
-          "VXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxUcmVh",
-          "c3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24SCgoCaWQYASABKAUSEgoKcmVt",
-          "b3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXESDgoG",
-          "cGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBlcnNvbmFsUGxhblJlc3ASDgoG",
-          "cGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIzCg5VcGRhdGVHdWlkZVJl",
-          "cRIQCghndWlkZUlkcxgBIAMoAxIPCgdyZWNvcmRzGAIgAygDIiUKFVVwZGF0",
-          "ZUluZm9GaWdodFNpbmdsZRIMCgRyb2xlGAEgASgDIjsKG1VwZGF0ZVBlcnNv",
-          "bmFsQXBwZWFyYW5jZVJlcRIMCgRpbmZvGAEgASgDEg4KBnBsYW5JZBgCIAEo",
-          "BSJfChxVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXNwEi8KA3JlcRgBIAEo",
-          "CzIiLnJvbXNnLlVwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIOCgZyZXN1",
-          "bHQYAiABKAUiPQoZVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZwbGFu",
-          "SWQYASABKAUSEAoIcGxhbk5hbWUYAiABKAkiWwoaVXBkYXRlUGVyc29uYWxQ",
-          "bGFuTmFtZVJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuVXBkYXRlUGVyc29u",
-          "YWxQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiABKAUiMgocVXBkYXRlUmVjaGFy",
-          "Z2VGaXJzdEF3YXJkUmVzcBISCgpyZWNoYXJnZUlkGAEgASgDIlgKEFVwZ3Jh",
-          "ZGVFbWJsZW1SZXESGgoSY29uc3VtZUVtYmxlbUd1aWRzGAEgAygDEhQKDGNv",
-          "bnN1bWVJdGVtcxgCIAMoAxISCgplbWJsZW1HdWlkGAMgASgDIjcKEVVwZ3Jh",
-          "ZGVFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIg",
-          "ASgFIkEKFVVwZ3JhZGVUb3RlbVN5c3RlbVJlcRIUCgxjb25zdW1lSXRlbXMY",
-          "ASADKAMSEgoKdG90ZW1HdWlkcxgCIAMoAyI7ChZVcGdyYWRlVG90ZW1TeXN0",
-          "ZW1SZXNwEhEKCWdhaW5JdGVtcxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoR",
-          "VXB2b3RlUGVyc29uYWxSZXESDgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBl",
-          "cnNvbmFsUmVzcBIlCgNyZXEYASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25h",
-          "bFJlcRIOCgZyZXN1bHQYAiABKAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJk",
-          "Um9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXESDQoFaW5kZXgYASABKAUiPQoe",
-          "V2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVzEgsKA3JlcRgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUiDgoMV2FyZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVk",
-          "ZWVtVW5sb2NrQXBwZWFyYW5jZVJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAki",
-          "NAoiV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiQwodV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESEwoL",
-          "YXBwZWFyYW5jZXMYASABKAMSDQoFaW5kZXgYAiABKAUiPAodV2FyZFJvYmVT",
-          "YXZlQXBwZWFyYW5jZVBsYW5SZXMSCwoDcmVxGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoLYXBwcmVhbmNlSWQYASAB",
-          "KAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2JlU2V0TGlrZVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2NrTnRmEhQKDGFwcGVhcmFu",
-          "Y2VJZBgBIAEoBSI0ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVxEhQK",
-          "DGFwcGVhcmFuY2VJZBgBIAEoBSI7ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VB",
-          "dHRyUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJv",
-          "YmVVc2VBcHBlYXJhbmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiNwoY",
-          "V2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUiJAoOV2lsZEFGS0luZm9Sc3ASEgoKY3VyQWZrVGltZRgBIAEo",
-          "AyIMCgpXaXphcmRJbmZvIgkKB3ZlY3RvcjIiEgoQdmVjdG9yMkluY3JlbWVu",
-          "dCqWAQoUQXBwbHlMaXN0T3BlcmF0ZVR5cGUSHQoZQXBwbHlMaXN0T3BlcmF0",
-          "ZVR5cGVfTm9uZRAAEh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0FncmVlEAES",
-          "HgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVfQ2xlYXIQAhIfChtBcHBseUxpc3RP",
-          "cGVyYXRlVHlwZV9SZWZ1c2UQAyouCg1FbnVtTGFiZWxUeXBlEh0KGUVudW1M",
-          "YWJlbFR5cGVfTGVhZ3VlTGFiZWwQACpwCglNc2dTb3VyY2USEgoOTXNnU291",
-          "cmNlX05vbmUQABIQCgxNc2dTb3VyY2VfR20QARIUChBNc2dTb3VyY2VfU3lz",
-          "dGVtEAISFAoQTXNnU291cmNlX1BsYXllchADEhEKDU1zZ1NvdXJjZV9OcGMQ",
-          "BCp8ChVUZXJyaXRvcnlBdXRvQmlkU3RhdGUSHgoaVGVycml0b3J5QXV0b0Jp",
-          "ZFN0YXRlX05vbmUQABIgChxUZXJyaXRvcnlBdXRvQmlkU3RhdGVfQWN0aXZl",
-          "EAESIQodVGVycml0b3J5QXV0b0JpZFN0YXRlX0V2aWN0ZWQQAiqyAQoVVGVy",
-          "cml0b3J5QXV0b0JpZFN0eWxlEiIKHlRlcnJpdG9yeUF1dG9CaWRTdHlsZV9U",
-          "YWJzTm9uZRAAEigKJFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzQWdncmVz",
-          "c2l2ZRABEiQKIFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzU3RlYWR5EAIS",
-          "JQohVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhbHRoEANiBnByb3Rv",
-          "Mw=="));
+          "KAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEioQMKFFRlYW1N",
+          "ZW1iZXJEZXRhaWxJbmZvEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5U",
+          "ZWFtTWVtYmVyQmF0dGxlSW5mbxItCgljaGF0U3RhdGUYAiABKA4yGi5yb21z",
+          "Zy5UZWFtTWVtYmVyQ2hhdFN0YXRlEg4KBmdlbmRlchgDIAEoBRIMCgRndWlk",
+          "GAQgASgDEhEKCWd1aWxkTmFtZRgFIAEoCRIQCghpc0ZvbGxvdxgGIAEoCBIX",
+          "Cg9pc0ZvcmJpZGRlbkNoYXQYByABKAgSCwoDam9iGAggASgFEhQKDGpvaW5U",
+          "ZWFtVGltZRgJIAEoAxINCgVsZXZlbBgKIAEoBRIOCgZsaW5lSWQYCyABKAUS",
+          "DQoFbWFwSWQYDCABKAUSGQoRbXVsdGlEdW5nZW9uQnl0ZXMYDSABKAwSDAoE",
+          "bmFtZRgOIAEoCRIxCgtvbmxpbmVTdGF0ZRgPIAEoDjIcLnJvbXNnLlRlYW1N",
+          "ZW1iZXJPbmxpbmVTdGF0ZRIRCgl0ZWFtSW5kZXgYECABKAUSDQoFdGl0bGUY",
+          "ESABKAMilQEKGFRlYW1NZW1iZXJJbmRleENoYW5nZVJlcxJFCgttZW1iZXJJ",
+          "bmRleBgBIAMoCzIwLnJvbXNnLlRlYW1NZW1iZXJJbmRleENoYW5nZVJlcy5N",
+          "ZW1iZXJJbmRleEVudHJ5GjIKEE1lbWJlckluZGV4RW50cnkSCwoDa2V5GAEg",
+          "ASgDEg0KBXZhbHVlGAIgASgFOgI4ASJPChFUZWFtT3BlcmF0ZU5vdGlmeRIm",
+          "CgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoKdGFy",
+          "Z2V0R3VpZBgCIAEoAyJMCg5UZWFtT3BlcmF0ZVJlcRImCgRvcGVyGAEgASgO",
+          "Mhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEo",
+          "AyJDCg9UZWFtT3BlcmF0ZVJlc3ASDAoEb3BlchgBIAEoAxIOCgZyZXN1bHQY",
+          "AiABKAUSEgoKdGFyZ2V0R3VpZBgDIAEoAyIhCg5UZWFtUmVjcnVpdFJlcRIP",
+          "Cgdjb250ZW50GAEgASgJIiEKD1RlYW1SZWNydWl0UmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUiMAoOVGVhbVNldEZsYWdSZXESEAoIZmxhZ0luZm8YASABKAMSDAoE",
+          "c2xvdBgCIAEoAyJTCg9UZWFtU2V0RmxhZ1Jlc3ASEAoIZmxhZ0luZm8YASAB",
+          "KAMSEAoIb3Blckd1aWQYAiABKAMSDgoGcmVzdWx0GAMgASgFEgwKBHNsb3QY",
+          "BCABKAMiQwoSVGVhbVRhcmdldEFuZEVuZW15EhYKDmxlYWRlclRhcmdldElk",
+          "GAEgASgDEhUKDXRlYW1FbmVteUxpc3QYAiADKAMiygEKE1RlYW1Ub3RhbERl",
+          "dGFpbEluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1EZXRhaWxJbmZv",
+          "Ej4KCm1lbWJlckxpc3QYAiADKAsyKi5yb21zZy5UZWFtVG90YWxEZXRhaWxJ",
+          "bmZvLk1lbWJlckxpc3RFbnRyeRpOCg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5",
+          "GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFp",
+          "bEluZm86AjgBImEKE1RlYW1Ub3RhbFNpbXBsZUluZm8SIwoEaW5mbxgBIAEo",
+          "CzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvEiUKCm1lbWJlckxpc3QYAiADKAsy",
+          "ES5yb21zZy5NZW1iZXJJbmZvIhIKEFRlbGVwb3J0UmVzcG9uc2UiKwoZVGVy",
+          "cml0b3J5QXV0b0JpZENhbmNlbFJlcRIOCgZ6b25lSWQYASABKAMiGwoZVGVy",
+          "cml0b3J5QXV0b0JpZENhbmNlbFJlcyJbChZUZXJyaXRvcnlBdXRvQmlkU2V0",
+          "UmVxEhIKCmluaXRpYWxCaWQYASABKAMSDgoGbWF4QmlkGAIgASgDEg0KBXN0",
+          "eWxlGAMgASgFEg4KBnpvbmVJZBgEIAEoBSIYChZUZXJyaXRvcnlBdXRvQmlk",
+          "U2V0UmVzIrMBCiBUZXJyaXRvcnlBdXRvQmlkU2V0dGluZ0NoYW5nZU50ZhIS",
+          "Cgppbml0aWFsQmlkGAEgASgDEi4KCGlzQWN0aXZlGAIgASgOMhwucm9tc2cu",
+          "VGVycml0b3J5QXV0b0JpZFN0YXRlEg4KBm1heEJpZBgDIAEoAxIrCgVzdHls",
+          "ZRgEIAEoDjIcLnJvbXNnLlRlcnJpdG9yeUF1dG9CaWRTdHlsZRIOCgZ6b25l",
+          "SWQYBSABKAMivQEKFFRlcnJpdG9yeUZhdGlndWVJbmZvEhcKD2ZhdGlndWVC",
+          "dWZmUGlsZRgBIAEoBRIYChBmYXRpZ3VlRW50ZXJUaW1lGAIgASgDEh4KFmZh",
+          "dGlndWVLaWxsUGxheWVyQ291bnQYAyABKAUSGAoQZmF0aWd1ZUxlYXZlVGlt",
+          "ZRgEIAEoAxIbChNsYXN0QWRkQnVmZlBpbGVUaW1lGAUgASgDEhsKE2xhc3RE",
+          "ZWxCdWZmUGlsZVRpbWUYBiABKAMiMAoNVGl0bGVMZXZlbFJzcBIOCgZyZXN1",
+          "bHQYASABKAUSDwoHdGl0bGVJZBgCIAEoAyI/ChlUb1NjZW5lRW50ZXJEdW5n",
+          "ZW9uUmVzdWx0EhEKCWR1bmdlb25JZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgD",
+          "IiUKEFRvdGVtQXBwcmFpc2VSZXESEQoJaXRlbUd1aWRzGAEgAygDIlAKEVRv",
+          "dGVtQXBwcmFpc2VSZXNwEisKDmFwcHJhaXNlUmVzdWx0GAEgAygLMhMucm9t",
+          "c2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIqChhUb3RlbUNoYW5n",
+          "ZVRvdGVtTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFIgsKCVRvdGVtSW5mbyIU",
+          "ChJUb3RlbVBsYW5JbmNyZW1lbnQiHwoNVG90ZW1Td2FwUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUiHAoaVHJhZGVBcHByb3ZhbExpc3RJbmNyZW1lbnQiGAoWVHJh",
+          "ZGVDYXJlSW5mb0luY3JlbWVudCIqChNUcmFpbmluZ0FpbUF3YXJkUmVxEhMK",
+          "C2FpbUF3YXJkSWRzGAEgAygDIiYKFFRyYWluaW5nQWltQXdhcmRSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSIrChlUcmFpbmluZ0NoYWxsZW5nZU1vZGVSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSJFCh1UcmFpbmluZ0NoYWxsZW5nZVJlY29ubmVjdFJl",
+          "cxIPCgdlbmRUaW1lGAEgASgDEhMKC3RvdGFsRGFtYWdlGAIgASgDIisKGVRy",
+          "YWluaW5nQ2hhbGxlbmdlUmVzZXRSZXMSDgoGcmVzdWx0GAEgASgFIi8KHVRy",
+          "YWluaW5nRXhpdENoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIU",
+          "ChJUcmFpbmluZ0dyb3VuZEluZm8iVAoUVHJhaW5pbmdSZWNvbm5lY3RSZXMS",
+          "DAoEYm9keRgBIAEoBRILCgNlbGUYAiABKAUSEwoLaXNDaGFsbGVuZ2UYAyAB",
+          "KAUSDAoEcmFjZRgEIAEoBSJPChxUcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRy",
+          "UmVxEhAKCGJvZHlUeXBlGAEgASgFEg8KB2VsZW1lbnQYAiABKAUSDAoEcmFj",
+          "ZRgDIAEoBSIvCh1UcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUiDgoMVHJlYXN1cmVJbmZvIjAKDlVuTG9ja0hlYWRJY29u",
+          "EgoKAmlkGAEgASgFEhIKCnJlbW92ZXRpbWUYAiABKAMiKgoYVXBkYXRlQ3Vy",
+          "UGVyc29uYWxQbGFuUmVxEg4KBnBsYW5JZBgBIAEoBSI7ChlVcGRhdGVDdXJQ",
+          "ZXJzb25hbFBsYW5SZXNwEg4KBnBsYW5JZBgBIAEoAxIOCgZyZXN1bHQYAiAB",
+          "KAUiMwoOVXBkYXRlR3VpZGVSZXESEAoIZ3VpZGVJZHMYASADKAMSDwoHcmVj",
+          "b3JkcxgCIAMoAyIlChVVcGRhdGVJbmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgB",
+          "IAEoAyI7ChtVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDAoEaW5mbxgB",
+          "IAEoAxIOCgZwbGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBlYXJh",
+          "bmNlUmVzcBIvCgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25hbEFw",
+          "cGVhcmFuY2VSZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFs",
+          "UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIgASgJ",
+          "IlsKGlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIg",
+          "LnJvbXNnLlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0GAIg",
+          "ASgFIjIKHFVwZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFy",
+          "Z2VJZBgBIAEoAyJYChBVcGdyYWRlRW1ibGVtUmVxEhoKEmNvbnN1bWVFbWJs",
+          "ZW1HdWlkcxgBIAMoAxIUCgxjb25zdW1lSXRlbXMYAiADKAMSEgoKZW1ibGVt",
+          "R3VpZBgDIAEoAyI3ChFVcGdyYWRlRW1ibGVtUmVzcBISCgplbWJsZW1HdWlk",
+          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBSJBChVVcGdyYWRlVG90ZW1TeXN0ZW1S",
+          "ZXESFAoMY29uc3VtZUl0ZW1zGAEgAygDEhIKCnRvdGVtR3VpZHMYAiADKAMi",
+          "OwoWVXBncmFkZVRvdGVtU3lzdGVtUmVzcBIRCglnYWluSXRlbXMYASADKAUS",
+          "DgoGcmVzdWx0GAIgASgFIiMKEVVwdm90ZVBlcnNvbmFsUmVxEg4KBnJvbGVJ",
+          "ZBgBIAEoAyJLChJVcHZvdGVQZXJzb25hbFJlc3ASJQoDcmVxGAEgASgLMhgu",
+          "cm9tc2cuVXB2b3RlUGVyc29uYWxSZXESDgoGcmVzdWx0GAIgASgFIg8KDVVz",
+          "ZXJUcmFkZUluZm8iLwoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVx",
+          "Eg0KBWluZGV4GAEgASgFIj0KHldhcmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxh",
+          "blJlcxILCgNyZXEYASABKAMSDgoGcmVzdWx0GAIgASgFIg4KDFdhcmRSb2Jl",
+          "SW5mbyI5CiFXYXJkUm9iZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VSZXESFAoM",
+          "YXBwZWFyYW5jZUlkGAEgASgJIjQKIldhcmRSb2JlUmVkZWVtVW5sb2NrQXBw",
+          "ZWFyYW5jZVJlc3ASDgoGcmVzdWx0GAEgASgFIkMKHVdhcmRSb2JlU2F2ZUFw",
+          "cGVhcmFuY2VQbGFuUmVxEhMKC2FwcGVhcmFuY2VzGAEgASgDEg0KBWluZGV4",
+          "GAIgASgFIjwKHVdhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVzEgsKA3Jl",
+          "cRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVx",
+          "EhMKC2FwcHJlYW5jZUlkGAEgASgFEg4KBm9wVHlwZRgCIAEoBSIlChNXYXJk",
+          "Um9iZVNldExpa2VSZXNwEg4KBnJlc3VsdBgBIAEoBSIpChFXYXJkUm9iZVVu",
+          "TG9ja050ZhIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAocV2FyZFJvYmVVc2VB",
+          "cHBlYXJhbmNlQXR0clJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiOwocV2Fy",
+          "ZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJlcxILCgNyZXEYASABKAMSDgoGcmVz",
+          "dWx0GAIgASgFIjEKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcRIVCg1hcHBl",
+          "YXJhbmNlSWRzGAEgAygDIjcKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcxIL",
+          "CgNyZXEYASABKAMSDgoGcmVzdWx0GAIgASgFIiQKDldpbGRBRktJbmZvUnNw",
+          "EhIKCmN1ckFma1RpbWUYASABKAMiDAoKV2l6YXJkSW5mbyIVChNjb3B5U2Fs",
+          "ZUhpc3RvcnlJbmZvIh4KHGNvcHlTYWxlSGlzdG9yeUluZm9JbmNyZW1lbnQi",
+          "CQoHdmVjdG9yMiISChB2ZWN0b3IySW5jcmVtZW50KpYBChRBcHBseUxpc3RP",
+          "cGVyYXRlVHlwZRIdChlBcHBseUxpc3RPcGVyYXRlVHlwZV9Ob25lEAASHgoa",
+          "QXBwbHlMaXN0T3BlcmF0ZVR5cGVfQWdyZWUQARIeChpBcHBseUxpc3RPcGVy",
+          "YXRlVHlwZV9DbGVhchACEh8KG0FwcGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVz",
+          "ZRADKi4KDUVudW1MYWJlbFR5cGUSHQoZRW51bUxhYmVsVHlwZV9MZWFndWVM",
+          "YWJlbBAAKnAKCU1zZ1NvdXJjZRISCg5Nc2dTb3VyY2VfTm9uZRAAEhAKDE1z",
+          "Z1NvdXJjZV9HbRABEhQKEE1zZ1NvdXJjZV9TeXN0ZW0QAhIUChBNc2dTb3Vy",
+          "Y2VfUGxheWVyEAMSEQoNTXNnU291cmNlX05wYxAEKnwKFVRlcnJpdG9yeUF1",
+          "dG9CaWRTdGF0ZRIeChpUZXJyaXRvcnlBdXRvQmlkU3RhdGVfTm9uZRAAEiAK",
+          "HFRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9BY3RpdmUQARIhCh1UZXJyaXRvcnlB",
+          "dXRvQmlkU3RhdGVfRXZpY3RlZBACKrIBChVUZXJyaXRvcnlBdXRvQmlkU3R5",
+          "bGUSIgoeVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNOb25lEAASKAokVGVy",
+          "cml0b3J5QXV0b0JpZFN0eWxlX1RhYnNBZ2dyZXNzaXZlEAESJAogVGVycml0",
+          "b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhZHkQAhIlCiFUZXJyaXRvcnlBdXRv",
+          "QmlkU3R5bGVfVGFic1N0ZWFsdGgQA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
+        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityInfo), global::Romsg.ActivityInfo.Parser, new[]{ "ActivityInstance", "CurEndTime", "CurStartTime", "CycleEndTime", "IsEnterComplete", "IsExitComplete", "IsShielded", "Playbook", "State", "StateInstance", "StateTimeStamps" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityInfo), global::Romsg.ActivityInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityNotify), global::Romsg.ActivityNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AddEmojiCollectionRsp), global::Romsg.AddEmojiCollectionRsp.Parser, new[]{ "EmojiId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeck), global::Romsg.AdventureCardDeck.Parser, new[]{ "Cards", "CreateTime", "FunctionId", "NeedSelectMap", "ProgressInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1342,7 +1252,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurGainMonsterAwardReq), global::Romsg.AreaConcurGainMonsterAwardReq.Parser, new[]{ "MonsterId", "StageIds" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurGainMonsterAwardResp), global::Romsg.AreaConcurGainMonsterAwardResp.Parser, new[]{ "Req" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurInfo), global::Romsg.AreaConcurInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfo), global::Romsg.AreaInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfo), global::Romsg.AreaInfo.Parser, new[]{ "ClaimedAward", "CurScore" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AuctionTimeNotify), global::Romsg.AuctionTimeNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardCheckDataIncrement), global::Romsg.AwardCheckDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BarroomInfo), global::Romsg.BarroomInfo.Parser, null, null, null, null, null),
@@ -1352,7 +1262,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BroadCastMemberLeave), global::Romsg.BroadCastMemberLeave.Parser, new[]{ "Guid", "LeaveType", "MemberIndex", "Name", "TeamId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BroadCastNewMemberEnter), global::Romsg.BroadCastNewMemberEnter.Parser, new[]{ "DetailInfo", "TeamType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildDisconnectState), global::Romsg.BuildDisconnectState.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfo), global::Romsg.BuildJobInfo.Parser, new[]{ "RecipeList" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfo), global::Romsg.BuildJobInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BulletNpcType), global::Romsg.BulletNpcType.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuyGuildCommodityReq), global::Romsg.BuyGuildCommodityReq.Parser, new[]{ "CommodityId", "Count" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuyGuildCommodityRes), global::Romsg.BuyGuildCommodityRes.Parser, new[]{ "CommodityId", "Count", "Result" }, null, null, null, null),
@@ -1408,52 +1318,55 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAdventureInfo), global::Romsg.DBAdventureInfo.Parser, new[]{ "CurActiveFunctionId", "CurActiveSourceId", "FunctionInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearanceInfo), global::Romsg.DBAppearanceInfo.Parser, new[]{ "AppearanceId", "OverdueTimeMs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearancePlan), global::Romsg.DBAppearancePlan.Parser, new[]{ "Appearances", "Index", "IsUnlock", "Name" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAreaConcurInfo), global::Romsg.DBAreaConcurInfo.Parser, new[]{ "AreaInfo", "MapInfo", "MonsterInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAreaConcurInfo), global::Romsg.DBAreaConcurInfo.Parser, new[]{ "MonsterInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAuction), global::Romsg.DBAuction.Parser, new[]{ "GuildHistoryJoinAuctionItems", "GuildHistoryOldestId", "PreBuyNum" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBBattleGloryInfo), global::Romsg.DBBattleGloryInfo.Parser, new[]{ "CurRankId", "DayGainScore", "IsSpecialRank", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCareerSpecial), global::Romsg.DBCareerSpecial.Parser, new[]{ "MountsSlot", "PendantSlot" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCasualBattleInfo), global::Romsg.DBCasualBattleInfo.Parser, new[]{ "BestRecord", "LifetimeTotal", "Mmr", "RecentRecords" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecord), global::Romsg.DBChickenCareerRecord.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "CareerLibrary", "CareerRecords", "ChickenTimes", "RankId", "SeasonStatistic", "SkillLibrary", "SoloStatisticsTime", "StatisticsTime", "UpdateData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CompleteTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration", "RewardRecord", "ServerFirstPassClaimedLayer" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, new[]{ "ActivityId", "ActivityInfo", "ActivityState", "EndTime", "LastRefreshTime", "StartTime", "TaskCompleteTimes", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "ChickenTimes", "RankId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration", "ServerFirstPassClaimedLayer" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityInfo), global::Romsg.DBDailyActivityInfo.Parser, new[]{ "ActivityData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstall), global::Romsg.DBDungeonEmojiInstall.Parser, new[]{ "DungeonId", "EmojiIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanIncrement), global::Romsg.DBEmblemPlanIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiCollections", "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanIncrement), global::Romsg.DBEquipPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityData), global::Romsg.DBFirstHeartTaskActivityData.Parser, new[]{ "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CodeInfo", "CurrentPlan", "Genre", "GenreMap", "Inited", "IsNewSeasonNtf", "MyRecommend", "OtherRecommend", "ResponseId", "SeekerId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CurrentPlan", "Genre", "GenreMap", "Inited", "MyRecommend", "OtherRecommend" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaDataIncrement), global::Romsg.DBGmtAreaDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfo), global::Romsg.DBGmtQuestionnaireInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfoIncrement), global::Romsg.DBGmtQuestionnaireInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, new[]{ "FinishedGuideIds", "GuideFinishRecord" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuilding), global::Romsg.DBGuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopInfo), global::Romsg.DBGuildCatShopInfo.Parser, new[]{ "CurRound", "DayVersion", "HelperOtherCount", "IsAwardGot", "LastRefleshTime", "PlayerID", "RefreshTimes", "ReqHelperOtherCount", "SkuData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopSku), global::Romsg.DBGuildCatShopSku.Parser, new[]{ "CfgId", "HelperId", "HelperName", "Index", "ReqHelpTime", "Status" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopSku), global::Romsg.DBGuildCatShopSku.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildDataIncrement), global::Romsg.DBGuildDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBHeroicSpiritInfo), global::Romsg.DBHeroicSpiritInfo.Parser, new[]{ "FinishedChallenge", "LatestChallengeId", "OdinStatue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo", "Key", "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLibraryInfo), global::Romsg.DBLibraryInfo.Parser, new[]{ "Cards", "Monsters", "OverviewTheme", "Pages" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfo), global::Romsg.DBLifeJobInfo.Parser, new[]{ "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobExp", "JobId", "JobLevel", "TitleInfo", "ToolsInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobId", "TitleInfo", "ToolsInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement), global::Romsg.DBLifeJobInfoIncrement.Parser, new[]{ "ActiveLifejob", "LifeJobInfoMap", "LifeJobUnLockDrop", "SyncAllMark" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantId", "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorIncrement), global::Romsg.DBMultiDungeonHonorIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState", "NewActivities" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevel), global::Romsg.DBParagonLevel.Parser, new[]{ "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfo), global::Romsg.DBPersonalInfo.Parser, new[]{ "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalUnlockInfo), global::Romsg.DBPersonalUnlockInfo.Parser, new[]{ "UnlockMap" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationHistory", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans", "SkipAnim" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerInfoIncrement), global::Romsg.DBPlayerInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRestrictInfo), global::Romsg.DBRestrictInfo.Parser, new[]{ "RestrictCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleAchievementInfo), global::Romsg.DBRoleAchievementInfo.Parser, new[]{ "AchievementLevelInfo", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -1462,7 +1375,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfo), global::Romsg.DBSceneInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfoIncrement), global::Romsg.DBSceneInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfo), global::Romsg.DBSeasonInfo.Parser, new[]{ "Current", "History" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, new[]{ "HistoryFunctionScoreData", "HistorySnapshot", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "HistoryFunctionScoreData", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo", "SyncAllMark" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefine), global::Romsg.DBSeasonRefine.Parser, new[]{ "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPart), global::Romsg.DBSeasonRefineEquipPart.Parser, new[]{ "RefineSlots" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1473,13 +1386,13 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotItemInfo), global::Romsg.DBSlotItemInfo.Parser, new[]{ "ItemBindInfo", "ItemId", "StarLevel", "Treasured" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSocialOutfit), global::Romsg.DBSocialOutfit.Parser, new[]{ "SocialOutfitContainer", "SocialOutfitEquip" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStageRewardInfo), global::Romsg.DBStageRewardInfo.Parser, new[]{ "AllStageRewardsFinished" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "StallEndTs", "StallsSceneID", "WeekMoney" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "WeekMoney" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStorageHoleInfo), global::Romsg.DBStorageHoleInfo.Parser, new[]{ "CurrentPlan", "Inited", "StoragePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackIncrement), global::Romsg.DBStoragePackIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfo), global::Romsg.DBStoragePlanInfo.Parser, new[]{ "CardInfo", "PlanName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos", "SelectBranch", "WaitSelectBranch" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTitleInfo), global::Romsg.DBTitleInfo.Parser, new[]{ "TitleId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, new[]{ "ClaimedAwardIds", "MaxDps" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTreasureInfo), global::Romsg.DBTreasureInfo.Parser, new[]{ "EventId", "GroupId", "ItemId", "PointId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWardRobeInfo), global::Romsg.DBWardRobeInfo.Parser, new[]{ "AllLightUpAppearances", "AppearancePlans", "CurUseAppearanceAttrs", "CurUseAppearances", "IsInit", "LikeAppearance", "Wardrobe" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWildAFKInfo), global::Romsg.DBWildAFKInfo.Parser, new[]{ "CurrentSnapshot", "DailyDropRecords", "HighMultiplierPausedAt", "HighMultiplierTimeSeconds", "IsHighMagnification", "IsInit", "IsSuspended", "MonsterCollection", "PreviousSnapshot", "SumHighMultiplierTime", "TodayKillCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1542,7 +1455,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetScoreRewardResp), global::Romsg.FirstHeartGetScoreRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardReq), global::Romsg.FirstHeartGetTaskRewardReq.Parser, new[]{ "TaskId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardResp), global::Romsg.FirstHeartGetTaskRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData", "GetRewards", "Scores", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskInfo), global::Romsg.FirstHeartTaskInfo.Parser, new[]{ "TaskId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonAssistProduceRes), global::Romsg.FlyingDragonAssistProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonCeremonyThumbsUpRes), global::Romsg.FlyingDragonCeremonyThumbsUpRes.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1554,8 +1467,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FriendSystemInfo), global::Romsg.FriendSystemInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FunctionOpenInfo), global::Romsg.FunctionOpenInfo.Parser, new[]{ "FunctionOpenInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GID), global::Romsg.GID.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GameData), global::Romsg.GameData.Parser, new[]{ "AggregateNpcGrowth", "Bool", "ClearNpcGrowth", "Command", "Defaults", "Derived", "ExtData", "FindItems", "Float", "Int", "ItemName", "JobAttributes", "MapName", "Maps", "Number", "Pairs", "Row", "SkillTemplate", "SkillTemplateTable", "String", "Table", "TableHasRow", "Text", "TextOf" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, new[]{ "ItemDetails" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GameData), global::Romsg.GameData.Parser, new[]{ "AggregateNpcGrowth", "ClearNpcGrowth", "Command", "Defaults", "Derived", "ExtData", "FindItems", "Int", "ItemName", "JobAttributes", "MapName", "Maps", "Number", "Row", "SkillTemplate", "SkillTemplateTable", "Table", "TableHasRow", "Text", "TextOf" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenerateAFKDropSnapshotRsp), global::Romsg.GenerateAFKDropSnapshotRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreInfo), global::Romsg.GenreInfo.Parser, new[]{ "SystemMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GetDungeonStatisticsInDungeonResp), global::Romsg.GetDungeonStatisticsInDungeonResp.Parser, new[]{ "DungeonStatistics", "Result" }, null, null, null, null),
@@ -1575,17 +1488,17 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GrowthClassGetRankRewardRsp), global::Romsg.GrowthClassGetRankRewardRsp.Parser, new[]{ "RankId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuardianEffectNotifyAck), global::Romsg.GuardianEffectNotifyAck.Parser, new[]{ "Caster", "ProviderSkillId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuideInfo), global::Romsg.GuideInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildActivityInfo), global::Romsg.GuildActivityInfo.Parser, new[]{ "CurActivity", "LastWeekActivity" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildApplyEnterInfo), global::Romsg.GuildApplyEnterInfo.Parser, new[]{ "ApplyTime", "Career", "Level", "Name", "PlayerID" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildActivityInfo), global::Romsg.GuildActivityInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildApplyEnterInfo), global::Romsg.GuildApplyEnterInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildReq), global::Romsg.GuildAttackCityBuildReq.Parser, new[]{ "Face", "Pos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildResp), global::Romsg.GuildAttackCityBuildResp.Parser, new[]{ "Item", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "Base", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "Types_", "UnLockHeadIconData" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "Types_", "UnLockHeadIconData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBonusInfo), global::Romsg.GuildBonusInfo.Parser, new[]{ "BonusItems", "HasSendActivityBonus" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailReq), global::Romsg.GuildBroadEmailReq.Parser, new[]{ "Req" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailResp), global::Romsg.GuildBroadEmailResp.Parser, new[]{ "BroadEmailLimit", "NextBroadEmailTime", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuildLevelUpReq), global::Romsg.GuildBuildLevelUpReq.Parser, new[]{ "BuildingID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuildLevelUpResp), global::Romsg.GuildBuildLevelUpResp.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuilding), global::Romsg.GuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuilding), global::Romsg.GuildBuilding.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireAddAccelerantReq), global::Romsg.GuildCampFireAddAccelerantReq.Parser, new[]{ "AcceleantCfgId", "CampFireId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireAddAccelerantRsp), global::Romsg.GuildCampFireAddAccelerantRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireBossDeadNotify), global::Romsg.GuildCampFireBossDeadNotify.Parser, null, null, null, null, null),
@@ -1614,7 +1527,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChangeOfficialResp), global::Romsg.GuildChangeOfficialResp.Parser, new[]{ "ResetElit", "Result", "TarOfficial", "TarPlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildConveneNtf), global::Romsg.GuildConveneNtf.Parser, new[]{ "PlayerId", "Token" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildConveneRes), global::Romsg.GuildConveneRes.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperInfo), global::Romsg.GuildCreateHelperInfo.Parser, new[]{ "BornAreaId", "Career", "CreateTime", "IsOnline", "Level", "Name", "PlayerID" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperInfo), global::Romsg.GuildCreateHelperInfo.Parser, new[]{ "PlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperLeaveReq), global::Romsg.GuildCreateHelperLeaveReq.Parser, new[]{ "GuildId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperLeaveResp), global::Romsg.GuildCreateHelperLeaveResp.Parser, new[]{ "GuildId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListReq), global::Romsg.GuildCreateHelperListReq.Parser, new[]{ "SearchName" }, null, null, null, null),
@@ -1629,7 +1542,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfoResp), global::Romsg.GuildDetailInfoResp.Parser, new[]{ "BuildData", "GuildId", "PlayerHistoryData", "Result", "SnapshotData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaSelectBrideNtf), global::Romsg.GuildDraculaSelectBrideNtf.Parser, new[]{ "BrideEntity", "BridePlayerId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingCompleteNtf), global::Romsg.GuildDraculaWeddingCompleteNtf.Parser, new[]{ "BrideEntity", "BridePlayerId", "RescuerEntity", "RescuerPlayerId", "WinCamp" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingStateNtf), global::Romsg.GuildDraculaWeddingStateNtf.Parser, new[]{ "BrideEntity", "BridePlayerId", "Stage2SceneId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingStateNtf), global::Romsg.GuildDraculaWeddingStateNtf.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeOpenReq), global::Romsg.GuildDungeonChallengeOpenReq.Parser, new[]{ "Difficulty", "Stage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeOpenResp), global::Romsg.GuildDungeonChallengeOpenResp.Parser, new[]{ "Difficulty", "Result", "Stage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeResp), global::Romsg.GuildDungeonChallengeResp.Parser, new[]{ "Data", "Result" }, null, null, null, null),
@@ -1661,7 +1574,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickReq), global::Romsg.GuildMemberKickReq.Parser, new[]{ "IfSingleKick", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickResp), global::Romsg.GuildMemberKickResp.Parser, new[]{ "Result", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberLeaveResp), global::Romsg.GuildMemberLeaveResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMergeInfo), global::Romsg.GuildMergeInfo.Parser, new[]{ "Activity", "Buildind", "Guid", "IconInfo", "Level", "MemberCount", "Name" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMergeInfo), global::Romsg.GuildMergeInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMoneyRankResp), global::Romsg.GuildMoneyRankResp.Parser, new[]{ "PlayerHistoryData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildNotify), global::Romsg.GuildNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPeachApplyResp), global::Romsg.GuildPeachApplyResp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1671,7 +1584,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListReq), global::Romsg.GuildRecommendListReq.Parser, new[]{ "Count", "IsCanJoin", "LastGuildShortId", "SearchName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListResp), global::Romsg.GuildRecommendListResp.Parser, new[]{ "Guilds", "Result", "SearchName", "TotalGuildCount" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRedotNotify), global::Romsg.GuildRedotNotify.Parser, new[]{ "ChangeType", "Count", "Types_" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildResource), global::Romsg.GuildResource.Parser, new[]{ "AuctionMaterials", "Contribute", "Materials", "Money", "Reputation" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildResource), global::Romsg.GuildResource.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseReq), global::Romsg.GuildVehicleUseReq.Parser, new[]{ "VehicleItem" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseRsp), global::Romsg.GuildVehicleUseRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildWartimeInfoIncrement), global::Romsg.GuildWartimeInfoIncrement.Parser, null, null, null, null, null),
@@ -1726,7 +1639,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterUnlockResp), global::Romsg.LibraryMonsterUnlockResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeReq), global::Romsg.LibrarySwitchThemeReq.Parser, new[]{ "ThemeId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeResp), global::Romsg.LibrarySwitchThemeResp.Parser, new[]{ "Result", "ThemeId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel", "JobTitleDetail", "SkillExtraSkill" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleSkillInfo), global::Romsg.LifeJobTitleSkillInfo.Parser, new[]{ "ExtraInfo", "OptionalSkills", "OriginalSkill", "SelectedSkill" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobToolsInfo), global::Romsg.LifeJobToolsInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifejobInfo), global::Romsg.LifejobInfo.Parser, null, null, null, null, null),
@@ -1734,8 +1647,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryData), global::Romsg.LotteryData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryItemData), global::Romsg.LotteryItemData.Parser, new[]{ "IsBroken", "IsPet", "ItemCount", "ItemId", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryModuleDailyCount), global::Romsg.LotteryModuleDailyCount.Parser, new[]{ "Count" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, new[]{ "HitPityCount", "MustCount", "PityCount", "TotalCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "MaxDrawTypeOpen", "PoolId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryReq), global::Romsg.LotteryReq.Parser, new[]{ "PoolId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryResp), global::Romsg.LotteryResp.Parser, new[]{ "ItemList", "PityRecords", "PoolData", "Result", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildInfoRes), global::Romsg.MGGuildInfoRes.Parser, new[]{ "GuildInfo" }, null, null, null, null),
@@ -1981,6 +1894,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeUseAppearanceRes), global::Romsg.WardRobeUseAppearanceRes.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WildAFKInfoRsp), global::Romsg.WildAFKInfoRsp.Parser, new[]{ "CurAfkTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WizardInfo), global::Romsg.WizardInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfo), global::Romsg.copySaleHistoryInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfoIncrement), global::Romsg.copySaleHistoryInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2), global::Romsg.vector2.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2Increment), global::Romsg.vector2Increment.Parser, null, null, null, null, null)
         }));
@@ -2320,120 +2235,11 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
   }
 
   public ActivityInfo(ActivityInfo other) : this() {
-    activityInstance_ = other.activityInstance_;
-    curEndTime_ = other.curEndTime_;
-    curStartTime_ = other.curStartTime_;
-    cycleEndTime_ = other.cycleEndTime_;
-    isEnterComplete_ = other.isEnterComplete_;
-    isExitComplete_ = other.isExitComplete_;
-    isShielded_ = other.isShielded_;
-    playbook_ = other.playbook_;
-    state_ = other.state_;
-    stateInstance_ = other.stateInstance_;
-    stateTimeStamps_ = other.stateTimeStamps_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public ActivityInfo Clone() {
     return new ActivityInfo(this);
-  }
-
-  public const int ActivityInstanceFieldNumber = 1;
-  private long activityInstance_;
-  public long ActivityInstance {
-    get { return activityInstance_; }
-    set {
-      activityInstance_ = value;
-    }
-  }
-
-  public const int CurEndTimeFieldNumber = 2;
-  private long curEndTime_;
-  public long CurEndTime {
-    get { return curEndTime_; }
-    set {
-      curEndTime_ = value;
-    }
-  }
-
-  public const int CurStartTimeFieldNumber = 3;
-  private long curStartTime_;
-  public long CurStartTime {
-    get { return curStartTime_; }
-    set {
-      curStartTime_ = value;
-    }
-  }
-
-  public const int CycleEndTimeFieldNumber = 4;
-  private long cycleEndTime_;
-  public long CycleEndTime {
-    get { return cycleEndTime_; }
-    set {
-      cycleEndTime_ = value;
-    }
-  }
-
-  public const int IsEnterCompleteFieldNumber = 5;
-  private bool isEnterComplete_;
-  public bool IsEnterComplete {
-    get { return isEnterComplete_; }
-    set {
-      isEnterComplete_ = value;
-    }
-  }
-
-  public const int IsExitCompleteFieldNumber = 6;
-  private bool isExitComplete_;
-  public bool IsExitComplete {
-    get { return isExitComplete_; }
-    set {
-      isExitComplete_ = value;
-    }
-  }
-
-  public const int IsShieldedFieldNumber = 7;
-  private bool isShielded_;
-  public bool IsShielded {
-    get { return isShielded_; }
-    set {
-      isShielded_ = value;
-    }
-  }
-
-  public const int PlaybookFieldNumber = 8;
-  private long playbook_;
-  public long Playbook {
-    get { return playbook_; }
-    set {
-      playbook_ = value;
-    }
-  }
-
-  public const int StateFieldNumber = 9;
-  private string state_ = "";
-  public string State {
-    get { return state_; }
-    set {
-      state_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int StateInstanceFieldNumber = 10;
-  private long stateInstance_;
-  public long StateInstance {
-    get { return stateInstance_; }
-    set {
-      stateInstance_ = value;
-    }
-  }
-
-  public const int StateTimeStampsFieldNumber = 11;
-  private static readonly pbc::MapField<string, long>.Codec _map_stateTimeStamps_codec
-      = new pbc::MapField<string, long>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForInt64(16, 0L), 90);
-  private readonly pbc::MapField<string, long> stateTimeStamps_ = new pbc::MapField<string, long>();
-  public pbc::MapField<string, long> StateTimeStamps {
-    get { return stateTimeStamps_; }
   }
 
   public override bool Equals(object other) {
@@ -2447,33 +2253,11 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (ActivityInstance != other.ActivityInstance) return false;
-    if (CurEndTime != other.CurEndTime) return false;
-    if (CurStartTime != other.CurStartTime) return false;
-    if (CycleEndTime != other.CycleEndTime) return false;
-    if (IsEnterComplete != other.IsEnterComplete) return false;
-    if (IsExitComplete != other.IsExitComplete) return false;
-    if (IsShielded != other.IsShielded) return false;
-    if (Playbook != other.Playbook) return false;
-    if (State != other.State) return false;
-    if (StateInstance != other.StateInstance) return false;
-    if (!StateTimeStamps.Equals(other.StateTimeStamps)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ActivityInstance != 0L) hash ^= ActivityInstance.GetHashCode();
-    if (CurEndTime != 0L) hash ^= CurEndTime.GetHashCode();
-    if (CurStartTime != 0L) hash ^= CurStartTime.GetHashCode();
-    if (CycleEndTime != 0L) hash ^= CycleEndTime.GetHashCode();
-    if (IsEnterComplete != false) hash ^= IsEnterComplete.GetHashCode();
-    if (IsExitComplete != false) hash ^= IsExitComplete.GetHashCode();
-    if (IsShielded != false) hash ^= IsShielded.GetHashCode();
-    if (Playbook != 0L) hash ^= Playbook.GetHashCode();
-    if (State.Length != 0) hash ^= State.GetHashCode();
-    if (StateInstance != 0L) hash ^= StateInstance.GetHashCode();
-    hash ^= StateTimeStamps.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2489,47 +2273,6 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ActivityInstance != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(ActivityInstance);
-    }
-    if (CurEndTime != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(CurEndTime);
-    }
-    if (CurStartTime != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(CurStartTime);
-    }
-    if (CycleEndTime != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(CycleEndTime);
-    }
-    if (IsEnterComplete != false) {
-      output.WriteRawTag(40);
-      output.WriteBool(IsEnterComplete);
-    }
-    if (IsExitComplete != false) {
-      output.WriteRawTag(48);
-      output.WriteBool(IsExitComplete);
-    }
-    if (IsShielded != false) {
-      output.WriteRawTag(56);
-      output.WriteBool(IsShielded);
-    }
-    if (Playbook != 0L) {
-      output.WriteRawTag(64);
-      output.WriteInt64(Playbook);
-    }
-    if (State.Length != 0) {
-      output.WriteRawTag(74);
-      output.WriteString(State);
-    }
-    if (StateInstance != 0L) {
-      output.WriteRawTag(80);
-      output.WriteInt64(StateInstance);
-    }
-    stateTimeStamps_.WriteTo(ref output, _map_stateTimeStamps_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2537,37 +2280,6 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (ActivityInstance != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ActivityInstance);
-    }
-    if (CurEndTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurEndTime);
-    }
-    if (CurStartTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurStartTime);
-    }
-    if (CycleEndTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CycleEndTime);
-    }
-    if (IsEnterComplete != false) {
-      size += 1 + 1;
-    }
-    if (IsExitComplete != false) {
-      size += 1 + 1;
-    }
-    if (IsShielded != false) {
-      size += 1 + 1;
-    }
-    if (Playbook != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Playbook);
-    }
-    if (State.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(State);
-    }
-    if (StateInstance != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StateInstance);
-    }
-    size += stateTimeStamps_.CalculateSize(_map_stateTimeStamps_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2578,37 +2290,6 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
     if (other == null) {
       return;
     }
-    if (other.ActivityInstance != 0L) {
-      ActivityInstance = other.ActivityInstance;
-    }
-    if (other.CurEndTime != 0L) {
-      CurEndTime = other.CurEndTime;
-    }
-    if (other.CurStartTime != 0L) {
-      CurStartTime = other.CurStartTime;
-    }
-    if (other.CycleEndTime != 0L) {
-      CycleEndTime = other.CycleEndTime;
-    }
-    if (other.IsEnterComplete != false) {
-      IsEnterComplete = other.IsEnterComplete;
-    }
-    if (other.IsExitComplete != false) {
-      IsExitComplete = other.IsExitComplete;
-    }
-    if (other.IsShielded != false) {
-      IsShielded = other.IsShielded;
-    }
-    if (other.Playbook != 0L) {
-      Playbook = other.Playbook;
-    }
-    if (other.State.Length != 0) {
-      State = other.State;
-    }
-    if (other.StateInstance != 0L) {
-      StateInstance = other.StateInstance;
-    }
-    stateTimeStamps_.MergeFrom(other.stateTimeStamps_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -2627,50 +2308,6 @@ public sealed partial class ActivityInfo : pb::IMessage<ActivityInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          ActivityInstance = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          CurEndTime = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          CurStartTime = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          CycleEndTime = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          IsEnterComplete = input.ReadBool();
-          break;
-        }
-        case 48: {
-          IsExitComplete = input.ReadBool();
-          break;
-        }
-        case 56: {
-          IsShielded = input.ReadBool();
-          break;
-        }
-        case 64: {
-          Playbook = input.ReadInt64();
-          break;
-        }
-        case 74: {
-          State = input.ReadString();
-          break;
-        }
-        case 80: {
-          StateInstance = input.ReadInt64();
-          break;
-        }
-        case 90: {
-          stateTimeStamps_.AddEntriesFrom(ref input, _map_stateTimeStamps_codec);
-          break;
-        }
       }
     }
   }
@@ -5820,11 +5457,30 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   }
 
   public AreaInfo(AreaInfo other) : this() {
+    claimedAward_ = other.claimedAward_.Clone();
+    curScore_ = other.curScore_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AreaInfo Clone() {
     return new AreaInfo(this);
+  }
+
+  public const int ClaimedAwardFieldNumber = 1;
+  private static readonly pbc::MapField<long, bool>.Codec _map_claimedAward_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<long, bool> claimedAward_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> ClaimedAward {
+    get { return claimedAward_; }
+  }
+
+  public const int CurScoreFieldNumber = 2;
+  private long curScore_;
+  public long CurScore {
+    get { return curScore_; }
+    set {
+      curScore_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -5838,11 +5494,15 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!ClaimedAward.Equals(other.ClaimedAward)) return false;
+    if (CurScore != other.CurScore) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= ClaimedAward.GetHashCode();
+    if (CurScore != 0L) hash ^= CurScore.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -5858,6 +5518,11 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    claimedAward_.WriteTo(ref output, _map_claimedAward_codec);
+    if (CurScore != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(CurScore);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -5865,6 +5530,10 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += claimedAward_.CalculateSize(_map_claimedAward_codec);
+    if (CurScore != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurScore);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -5874,6 +5543,10 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   public void MergeFrom(AreaInfo other) {
     if (other == null) {
       return;
+    }
+    claimedAward_.MergeFrom(other.claimedAward_);
+    if (other.CurScore != 0L) {
+      CurScore = other.CurScore;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -5893,6 +5566,14 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          claimedAward_.AddEntriesFrom(ref input, _map_claimedAward_codec);
+          break;
+        }
+        case 16: {
+          CurScore = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -7008,20 +6689,11 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
   }
 
   public BuildJobInfo(BuildJobInfo other) : this() {
-    recipeList_ = other.recipeList_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public BuildJobInfo Clone() {
     return new BuildJobInfo(this);
-  }
-
-  public const int RecipeListFieldNumber = 1;
-  private static readonly pbc::MapField<long, bool>.Codec _map_recipeList_codec
-      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 10);
-  private readonly pbc::MapField<long, bool> recipeList_ = new pbc::MapField<long, bool>();
-  public pbc::MapField<long, bool> RecipeList {
-    get { return recipeList_; }
   }
 
   public override bool Equals(object other) {
@@ -7035,13 +6707,11 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!RecipeList.Equals(other.RecipeList)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= RecipeList.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -7057,7 +6727,6 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    recipeList_.WriteTo(ref output, _map_recipeList_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -7065,7 +6734,6 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += recipeList_.CalculateSize(_map_recipeList_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -7076,7 +6744,6 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
     if (other == null) {
       return;
     }
-    recipeList_.MergeFrom(other.recipeList_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -7095,10 +6762,6 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          recipeList_.AddEntriesFrom(ref input, _map_recipeList_codec);
-          break;
-        }
       }
     }
   }
@@ -15429,8 +15092,6 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   }
 
   public DBAreaConcurInfo(DBAreaConcurInfo other) : this() {
-    areaInfo_ = other.areaInfo_.Clone();
-    mapInfo_ = other.mapInfo_.Clone();
     monsterInfo_ = other.monsterInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -15439,25 +15100,9 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     return new DBAreaConcurInfo(this);
   }
 
-  public const int AreaInfoFieldNumber = 1;
-  private static readonly pbc::MapField<long, global::Romsg.AreaInfo>.Codec _map_areaInfo_codec
-      = new pbc::MapField<long, global::Romsg.AreaInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AreaInfo.Parser), 10);
-  private readonly pbc::MapField<long, global::Romsg.AreaInfo> areaInfo_ = new pbc::MapField<long, global::Romsg.AreaInfo>();
-  public pbc::MapField<long, global::Romsg.AreaInfo> AreaInfo {
-    get { return areaInfo_; }
-  }
-
-  public const int MapInfoFieldNumber = 2;
-  private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_mapInfo_codec
-      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 18);
-  private readonly pbc::MapField<long, global::Clientromsg.MapInfo> mapInfo_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
-  public pbc::MapField<long, global::Clientromsg.MapInfo> MapInfo {
-    get { return mapInfo_; }
-  }
-
-  public const int MonsterInfoFieldNumber = 3;
+  public const int MonsterInfoFieldNumber = 1;
   private static readonly pbc::MapField<long, long>.Codec _map_monsterInfo_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
   private readonly pbc::MapField<long, long> monsterInfo_ = new pbc::MapField<long, long>();
   public pbc::MapField<long, long> MonsterInfo {
     get { return monsterInfo_; }
@@ -15474,16 +15119,12 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!AreaInfo.Equals(other.AreaInfo)) return false;
-    if (!MapInfo.Equals(other.MapInfo)) return false;
     if (!MonsterInfo.Equals(other.MonsterInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= AreaInfo.GetHashCode();
-    hash ^= MapInfo.GetHashCode();
     hash ^= MonsterInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -15500,8 +15141,6 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    areaInfo_.WriteTo(ref output, _map_areaInfo_codec);
-    mapInfo_.WriteTo(ref output, _map_mapInfo_codec);
     monsterInfo_.WriteTo(ref output, _map_monsterInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -15510,8 +15149,6 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += areaInfo_.CalculateSize(_map_areaInfo_codec);
-    size += mapInfo_.CalculateSize(_map_mapInfo_codec);
     size += monsterInfo_.CalculateSize(_map_monsterInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -15523,8 +15160,6 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     if (other == null) {
       return;
     }
-    areaInfo_.MergeFrom(other.areaInfo_);
-    mapInfo_.MergeFrom(other.mapInfo_);
     monsterInfo_.MergeFrom(other.monsterInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -15545,14 +15180,6 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
-          areaInfo_.AddEntriesFrom(ref input, _map_areaInfo_codec);
-          break;
-        }
-        case 18: {
-          mapInfo_.AddEntriesFrom(ref input, _map_mapInfo_codec);
-          break;
-        }
-        case 26: {
           monsterInfo_.AddEntriesFrom(ref input, _map_monsterInfo_codec);
           break;
         }
@@ -16384,15 +16011,8 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   public DBChickenInfo(DBChickenInfo other) : this() {
-    careerLibrary_ = other.careerLibrary_.Clone();
-    careerRecords_ = other.careerRecords_.Clone();
     chickenTimes_ = other.chickenTimes_;
     rankId_ = other.rankId_;
-    seasonStatistic_ = other.seasonStatistic_.Clone();
-    skillLibrary_ = other.skillLibrary_.Clone();
-    soloStatisticsTime_ = other.soloStatisticsTime_.Clone();
-    statisticsTime_ = other.statisticsTime_.Clone();
-    updateData_ = other.updateData_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -16400,23 +16020,7 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     return new DBChickenInfo(this);
   }
 
-  public const int CareerLibraryFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_careerLibrary_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> careerLibrary_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> CareerLibrary {
-    get { return careerLibrary_; }
-  }
-
-  public const int CareerRecordsFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.DBChickenCareerRecord> _repeated_careerRecords_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.DBChickenCareerRecord.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> careerRecords_ = new pbc::RepeatedField<global::Romsg.DBChickenCareerRecord>();
-  public pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> CareerRecords {
-    get { return careerRecords_; }
-  }
-
-  public const int ChickenTimesFieldNumber = 3;
+  public const int ChickenTimesFieldNumber = 1;
   private int chickenTimes_;
   public int ChickenTimes {
     get { return chickenTimes_; }
@@ -16425,53 +16029,13 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     }
   }
 
-  public const int RankIdFieldNumber = 4;
+  public const int RankIdFieldNumber = 2;
   private int rankId_;
   public int RankId {
     get { return rankId_; }
     set {
       rankId_ = value;
     }
-  }
-
-  public const int SeasonStatisticFieldNumber = 5;
-  private static readonly pb::FieldCodec<global::Romsg.ChickenSeasonStatistic> _repeated_seasonStatistic_codec
-      = pb::FieldCodec.ForMessage(42, global::Romsg.ChickenSeasonStatistic.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic>();
-  public pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> SeasonStatistic {
-    get { return seasonStatistic_; }
-  }
-
-  public const int SkillLibraryFieldNumber = 6;
-  private static readonly pb::FieldCodec<int> _repeated_skillLibrary_codec
-      = pb::FieldCodec.ForInt32(50);
-  private readonly pbc::RepeatedField<int> skillLibrary_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> SkillLibrary {
-    get { return skillLibrary_; }
-  }
-
-  public const int SoloStatisticsTimeFieldNumber = 7;
-  private static readonly pb::FieldCodec<int> _repeated_soloStatisticsTime_codec
-      = pb::FieldCodec.ForInt32(58);
-  private readonly pbc::RepeatedField<int> soloStatisticsTime_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> SoloStatisticsTime {
-    get { return soloStatisticsTime_; }
-  }
-
-  public const int StatisticsTimeFieldNumber = 8;
-  private static readonly pb::FieldCodec<int> _repeated_statisticsTime_codec
-      = pb::FieldCodec.ForInt32(66);
-  private readonly pbc::RepeatedField<int> statisticsTime_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> StatisticsTime {
-    get { return statisticsTime_; }
-  }
-
-  public const int UpdateDataFieldNumber = 9;
-  private static readonly pb::FieldCodec<global::Romsg.ChickenUpdateData> _repeated_updateData_codec
-      = pb::FieldCodec.ForMessage(74, global::Romsg.ChickenUpdateData.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChickenUpdateData> updateData_ = new pbc::RepeatedField<global::Romsg.ChickenUpdateData>();
-  public pbc::RepeatedField<global::Romsg.ChickenUpdateData> UpdateData {
-    get { return updateData_; }
   }
 
   public override bool Equals(object other) {
@@ -16485,29 +16049,15 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!careerLibrary_.Equals(other.careerLibrary_)) return false;
-    if(!careerRecords_.Equals(other.careerRecords_)) return false;
     if (ChickenTimes != other.ChickenTimes) return false;
     if (RankId != other.RankId) return false;
-    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
-    if(!skillLibrary_.Equals(other.skillLibrary_)) return false;
-    if(!soloStatisticsTime_.Equals(other.soloStatisticsTime_)) return false;
-    if(!statisticsTime_.Equals(other.statisticsTime_)) return false;
-    if(!updateData_.Equals(other.updateData_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= careerLibrary_.GetHashCode();
-    hash ^= careerRecords_.GetHashCode();
     if (ChickenTimes != 0) hash ^= ChickenTimes.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
-    hash ^= seasonStatistic_.GetHashCode();
-    hash ^= skillLibrary_.GetHashCode();
-    hash ^= soloStatisticsTime_.GetHashCode();
-    hash ^= statisticsTime_.GetHashCode();
-    hash ^= updateData_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -16523,21 +16073,14 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    careerLibrary_.WriteTo(ref output, _repeated_careerLibrary_codec);
-    careerRecords_.WriteTo(ref output, _repeated_careerRecords_codec);
     if (ChickenTimes != 0) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(8);
       output.WriteInt32(ChickenTimes);
     }
     if (RankId != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(16);
       output.WriteInt32(RankId);
     }
-    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
-    skillLibrary_.WriteTo(ref output, _repeated_skillLibrary_codec);
-    soloStatisticsTime_.WriteTo(ref output, _repeated_soloStatisticsTime_codec);
-    statisticsTime_.WriteTo(ref output, _repeated_statisticsTime_codec);
-    updateData_.WriteTo(ref output, _repeated_updateData_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -16545,19 +16088,12 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += careerLibrary_.CalculateSize(_repeated_careerLibrary_codec);
-    size += careerRecords_.CalculateSize(_repeated_careerRecords_codec);
     if (ChickenTimes != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChickenTimes);
     }
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
-    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
-    size += skillLibrary_.CalculateSize(_repeated_skillLibrary_codec);
-    size += soloStatisticsTime_.CalculateSize(_repeated_soloStatisticsTime_codec);
-    size += statisticsTime_.CalculateSize(_repeated_statisticsTime_codec);
-    size += updateData_.CalculateSize(_repeated_updateData_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -16568,19 +16104,12 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (other == null) {
       return;
     }
-    careerLibrary_.Add(other.careerLibrary_);
-    careerRecords_.Add(other.careerRecords_);
     if (other.ChickenTimes != 0) {
       ChickenTimes = other.ChickenTimes;
     }
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
-    seasonStatistic_.Add(other.seasonStatistic_);
-    skillLibrary_.Add(other.skillLibrary_);
-    soloStatisticsTime_.Add(other.soloStatisticsTime_);
-    statisticsTime_.Add(other.statisticsTime_);
-    updateData_.Add(other.updateData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -16599,44 +16128,12 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
         case 8: {
-          careerLibrary_.AddEntriesFrom(ref input, _repeated_careerLibrary_codec);
-          break;
-        }
-        case 18: {
-          careerRecords_.AddEntriesFrom(ref input, _repeated_careerRecords_codec);
-          break;
-        }
-        case 24: {
           ChickenTimes = input.ReadInt32();
           break;
         }
-        case 32: {
+        case 16: {
           RankId = input.ReadInt32();
-          break;
-        }
-        case 42: {
-          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
-          break;
-        }
-        case 50:
-        case 48: {
-          skillLibrary_.AddEntriesFrom(ref input, _repeated_skillLibrary_codec);
-          break;
-        }
-        case 58:
-        case 56: {
-          soloStatisticsTime_.AddEntriesFrom(ref input, _repeated_soloStatisticsTime_codec);
-          break;
-        }
-        case 66:
-        case 64: {
-          statisticsTime_.AddEntriesFrom(ref input, _repeated_statisticsTime_codec);
-          break;
-        }
-        case 74: {
-          updateData_.AddEntriesFrom(ref input, _repeated_updateData_codec);
           break;
         }
       }
@@ -16666,7 +16163,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
 
   public DBClimTower(DBClimTower other) : this() {
     challengeTime_ = other.challengeTime_;
-    completeTime_ = other.completeTime_;
     curDay_ = other.curDay_;
     isCanSweep_ = other.isCanSweep_;
     isNewbeeInit_ = other.isNewbeeInit_;
@@ -16674,7 +16170,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     layerConfID_ = other.layerConfID_;
     petIds_ = other.petIds_.Clone();
     remainDuration_ = other.remainDuration_;
-    rewardRecord_ = other.rewardRecord_.Clone();
     serverFirstPassClaimedLayer_ = other.serverFirstPassClaimedLayer_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -16692,16 +16187,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int CompleteTimeFieldNumber = 2;
-  private long completeTime_;
-  public long CompleteTime {
-    get { return completeTime_; }
-    set {
-      completeTime_ = value;
-    }
-  }
-
-  public const int CurDayFieldNumber = 3;
+  public const int CurDayFieldNumber = 2;
   private long curDay_;
   public long CurDay {
     get { return curDay_; }
@@ -16710,7 +16196,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int IsCanSweepFieldNumber = 4;
+  public const int IsCanSweepFieldNumber = 3;
   private bool isCanSweep_;
   public bool IsCanSweep {
     get { return isCanSweep_; }
@@ -16719,7 +16205,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int IsNewbeeInitFieldNumber = 5;
+  public const int IsNewbeeInitFieldNumber = 4;
   private bool isNewbeeInit_;
   public bool IsNewbeeInit {
     get { return isNewbeeInit_; }
@@ -16728,7 +16214,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int LastLayerConfIDFieldNumber = 6;
+  public const int LastLayerConfIDFieldNumber = 5;
   private long lastLayerConfID_;
   public long LastLayerConfID {
     get { return lastLayerConfID_; }
@@ -16737,7 +16223,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int LayerConfIDFieldNumber = 7;
+  public const int LayerConfIDFieldNumber = 6;
   private long layerConfID_;
   public long LayerConfID {
     get { return layerConfID_; }
@@ -16746,15 +16232,15 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int PetIdsFieldNumber = 8;
+  public const int PetIdsFieldNumber = 7;
   private static readonly pb::FieldCodec<int> _repeated_petIds_codec
-      = pb::FieldCodec.ForInt32(66);
+      = pb::FieldCodec.ForInt32(58);
   private readonly pbc::RepeatedField<int> petIds_ = new pbc::RepeatedField<int>();
   public pbc::RepeatedField<int> PetIds {
     get { return petIds_; }
   }
 
-  public const int RemainDurationFieldNumber = 9;
+  public const int RemainDurationFieldNumber = 8;
   private int remainDuration_;
   public int RemainDuration {
     get { return remainDuration_; }
@@ -16763,15 +16249,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int RewardRecordFieldNumber = 10;
-  private static readonly pbc::MapField<long, bool>.Codec _map_rewardRecord_codec
-      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 82);
-  private readonly pbc::MapField<long, bool> rewardRecord_ = new pbc::MapField<long, bool>();
-  public pbc::MapField<long, bool> RewardRecord {
-    get { return rewardRecord_; }
-  }
-
-  public const int ServerFirstPassClaimedLayerFieldNumber = 11;
+  public const int ServerFirstPassClaimedLayerFieldNumber = 9;
   private long serverFirstPassClaimedLayer_;
   public long ServerFirstPassClaimedLayer {
     get { return serverFirstPassClaimedLayer_; }
@@ -16792,7 +16270,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
       return true;
     }
     if (ChallengeTime != other.ChallengeTime) return false;
-    if (CompleteTime != other.CompleteTime) return false;
     if (CurDay != other.CurDay) return false;
     if (IsCanSweep != other.IsCanSweep) return false;
     if (IsNewbeeInit != other.IsNewbeeInit) return false;
@@ -16800,7 +16277,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (LayerConfID != other.LayerConfID) return false;
     if(!petIds_.Equals(other.petIds_)) return false;
     if (RemainDuration != other.RemainDuration) return false;
-    if (!RewardRecord.Equals(other.RewardRecord)) return false;
     if (ServerFirstPassClaimedLayer != other.ServerFirstPassClaimedLayer) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -16808,7 +16284,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
   public override int GetHashCode() {
     int hash = 1;
     if (ChallengeTime != 0L) hash ^= ChallengeTime.GetHashCode();
-    if (CompleteTime != 0L) hash ^= CompleteTime.GetHashCode();
     if (CurDay != 0L) hash ^= CurDay.GetHashCode();
     if (IsCanSweep != false) hash ^= IsCanSweep.GetHashCode();
     if (IsNewbeeInit != false) hash ^= IsNewbeeInit.GetHashCode();
@@ -16816,7 +16291,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (LayerConfID != 0L) hash ^= LayerConfID.GetHashCode();
     hash ^= petIds_.GetHashCode();
     if (RemainDuration != 0) hash ^= RemainDuration.GetHashCode();
-    hash ^= RewardRecord.GetHashCode();
     if (ServerFirstPassClaimedLayer != 0L) hash ^= ServerFirstPassClaimedLayer.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -16837,38 +16311,33 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
       output.WriteRawTag(8);
       output.WriteInt64(ChallengeTime);
     }
-    if (CompleteTime != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(CompleteTime);
-    }
     if (CurDay != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(CurDay);
     }
     if (IsCanSweep != false) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteBool(IsCanSweep);
     }
     if (IsNewbeeInit != false) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(32);
       output.WriteBool(IsNewbeeInit);
     }
     if (LastLayerConfID != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(40);
       output.WriteInt64(LastLayerConfID);
     }
     if (LayerConfID != 0L) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(48);
       output.WriteInt64(LayerConfID);
     }
     petIds_.WriteTo(ref output, _repeated_petIds_codec);
     if (RemainDuration != 0) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(64);
       output.WriteInt32(RemainDuration);
     }
-    rewardRecord_.WriteTo(ref output, _map_rewardRecord_codec);
     if (ServerFirstPassClaimedLayer != 0L) {
-      output.WriteRawTag(88);
+      output.WriteRawTag(72);
       output.WriteInt64(ServerFirstPassClaimedLayer);
     }
     if (_unknownFields != null) {
@@ -16880,9 +16349,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     int size = 0;
     if (ChallengeTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ChallengeTime);
-    }
-    if (CompleteTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTime);
     }
     if (CurDay != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurDay);
@@ -16903,7 +16369,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (RemainDuration != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RemainDuration);
     }
-    size += rewardRecord_.CalculateSize(_map_rewardRecord_codec);
     if (ServerFirstPassClaimedLayer != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ServerFirstPassClaimedLayer);
     }
@@ -16919,9 +16384,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
     if (other.ChallengeTime != 0L) {
       ChallengeTime = other.ChallengeTime;
-    }
-    if (other.CompleteTime != 0L) {
-      CompleteTime = other.CompleteTime;
     }
     if (other.CurDay != 0L) {
       CurDay = other.CurDay;
@@ -16942,7 +16404,6 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (other.RemainDuration != 0) {
       RemainDuration = other.RemainDuration;
     }
-    rewardRecord_.MergeFrom(other.rewardRecord_);
     if (other.ServerFirstPassClaimedLayer != 0L) {
       ServerFirstPassClaimedLayer = other.ServerFirstPassClaimedLayer;
     }
@@ -16969,43 +16430,35 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
           break;
         }
         case 16: {
-          CompleteTime = input.ReadInt64();
-          break;
-        }
-        case 24: {
           CurDay = input.ReadInt64();
           break;
         }
-        case 32: {
+        case 24: {
           IsCanSweep = input.ReadBool();
           break;
         }
-        case 40: {
+        case 32: {
           IsNewbeeInit = input.ReadBool();
           break;
         }
-        case 48: {
+        case 40: {
           LastLayerConfID = input.ReadInt64();
           break;
         }
-        case 56: {
+        case 48: {
           LayerConfID = input.ReadInt64();
           break;
         }
-        case 66:
-        case 64: {
+        case 58:
+        case 56: {
           petIds_.AddEntriesFrom(ref input, _repeated_petIds_codec);
           break;
         }
-        case 72: {
+        case 64: {
           RemainDuration = input.ReadInt32();
           break;
         }
-        case 82: {
-          rewardRecord_.AddEntriesFrom(ref input, _map_rewardRecord_codec);
-          break;
-        }
-        case 88: {
+        case 72: {
           ServerFirstPassClaimedLayer = input.ReadInt64();
           break;
         }
@@ -17035,90 +16488,11 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   public DBDailyActivityData(DBDailyActivityData other) : this() {
-    activityId_ = other.activityId_;
-    activityInfo_ = other.activityInfo_ != null ? other.activityInfo_.Clone() : null;
-    activityState_ = other.activityState_;
-    endTime_ = other.endTime_;
-    lastRefreshTime_ = other.lastRefreshTime_;
-    startTime_ = other.startTime_;
-    taskCompleteTimes_ = other.taskCompleteTimes_;
-    tasks_ = other.tasks_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBDailyActivityData Clone() {
     return new DBDailyActivityData(this);
-  }
-
-  public const int ActivityIdFieldNumber = 1;
-  private int activityId_;
-  public int ActivityId {
-    get { return activityId_; }
-    set {
-      activityId_ = value;
-    }
-  }
-
-  public const int ActivityInfoFieldNumber = 2;
-  private global::Romsg.PlayerActivityInfo activityInfo_;
-  public global::Romsg.PlayerActivityInfo ActivityInfo {
-    get { return activityInfo_; }
-    set {
-      activityInfo_ = value;
-    }
-  }
-
-  public const int ActivityStateFieldNumber = 3;
-  private global::Romsg.EDailyState activityState_ = global::Romsg.EDailyState.EdailyActivityStateNone;
-  public global::Romsg.EDailyState ActivityState {
-    get { return activityState_; }
-    set {
-      activityState_ = value;
-    }
-  }
-
-  public const int EndTimeFieldNumber = 4;
-  private long endTime_;
-  public long EndTime {
-    get { return endTime_; }
-    set {
-      endTime_ = value;
-    }
-  }
-
-  public const int LastRefreshTimeFieldNumber = 5;
-  private long lastRefreshTime_;
-  public long LastRefreshTime {
-    get { return lastRefreshTime_; }
-    set {
-      lastRefreshTime_ = value;
-    }
-  }
-
-  public const int StartTimeFieldNumber = 6;
-  private long startTime_;
-  public long StartTime {
-    get { return startTime_; }
-    set {
-      startTime_ = value;
-    }
-  }
-
-  public const int TaskCompleteTimesFieldNumber = 7;
-  private long taskCompleteTimes_;
-  public long TaskCompleteTimes {
-    get { return taskCompleteTimes_; }
-    set {
-      taskCompleteTimes_ = value;
-    }
-  }
-
-  public const int TasksFieldNumber = 8;
-  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
-      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 66);
-  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
-  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
-    get { return tasks_; }
   }
 
   public override bool Equals(object other) {
@@ -17132,27 +16506,11 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (ActivityId != other.ActivityId) return false;
-    if (!object.Equals(ActivityInfo, other.ActivityInfo)) return false;
-    if (ActivityState != other.ActivityState) return false;
-    if (EndTime != other.EndTime) return false;
-    if (LastRefreshTime != other.LastRefreshTime) return false;
-    if (StartTime != other.StartTime) return false;
-    if (TaskCompleteTimes != other.TaskCompleteTimes) return false;
-    if (!Tasks.Equals(other.Tasks)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ActivityId != 0) hash ^= ActivityId.GetHashCode();
-    if (activityInfo_ != null) hash ^= ActivityInfo.GetHashCode();
-    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) hash ^= ActivityState.GetHashCode();
-    if (EndTime != 0L) hash ^= EndTime.GetHashCode();
-    if (LastRefreshTime != 0L) hash ^= LastRefreshTime.GetHashCode();
-    if (StartTime != 0L) hash ^= StartTime.GetHashCode();
-    if (TaskCompleteTimes != 0L) hash ^= TaskCompleteTimes.GetHashCode();
-    hash ^= Tasks.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -17168,35 +16526,6 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ActivityId != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(ActivityId);
-    }
-    if (activityInfo_ != null) {
-      output.WriteRawTag(18);
-      output.WriteMessage(ActivityInfo);
-    }
-    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
-      output.WriteRawTag(24);
-      output.WriteEnum((int) ActivityState);
-    }
-    if (EndTime != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(EndTime);
-    }
-    if (LastRefreshTime != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(LastRefreshTime);
-    }
-    if (StartTime != 0L) {
-      output.WriteRawTag(48);
-      output.WriteInt64(StartTime);
-    }
-    if (TaskCompleteTimes != 0L) {
-      output.WriteRawTag(56);
-      output.WriteInt64(TaskCompleteTimes);
-    }
-    tasks_.WriteTo(ref output, _map_tasks_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -17204,28 +16533,6 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
 
   public int CalculateSize() {
     int size = 0;
-    if (ActivityId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ActivityId);
-    }
-    if (activityInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ActivityInfo);
-    }
-    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
-      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ActivityState);
-    }
-    if (EndTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EndTime);
-    }
-    if (LastRefreshTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastRefreshTime);
-    }
-    if (StartTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StartTime);
-    }
-    if (TaskCompleteTimes != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TaskCompleteTimes);
-    }
-    size += tasks_.CalculateSize(_map_tasks_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -17236,31 +16543,6 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (other == null) {
       return;
     }
-    if (other.ActivityId != 0) {
-      ActivityId = other.ActivityId;
-    }
-    if (other.activityInfo_ != null) {
-      if (activityInfo_ == null) {
-        ActivityInfo = new global::Romsg.PlayerActivityInfo();
-      }
-      ActivityInfo.MergeFrom(other.ActivityInfo);
-    }
-    if (other.ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
-      ActivityState = other.ActivityState;
-    }
-    if (other.EndTime != 0L) {
-      EndTime = other.EndTime;
-    }
-    if (other.LastRefreshTime != 0L) {
-      LastRefreshTime = other.LastRefreshTime;
-    }
-    if (other.StartTime != 0L) {
-      StartTime = other.StartTime;
-    }
-    if (other.TaskCompleteTimes != 0L) {
-      TaskCompleteTimes = other.TaskCompleteTimes;
-    }
-    tasks_.MergeFrom(other.tasks_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -17279,41 +16561,6 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          ActivityId = input.ReadInt32();
-          break;
-        }
-        case 18: {
-          if (activityInfo_ == null) {
-            ActivityInfo = new global::Romsg.PlayerActivityInfo();
-          }
-          input.ReadMessage(ActivityInfo);
-          break;
-        }
-        case 24: {
-          ActivityState = (global::Romsg.EDailyState) input.ReadEnum();
-          break;
-        }
-        case 32: {
-          EndTime = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          LastRefreshTime = input.ReadInt64();
-          break;
-        }
-        case 48: {
-          StartTime = input.ReadInt64();
-          break;
-        }
-        case 56: {
-          TaskCompleteTimes = input.ReadInt64();
-          break;
-        }
-        case 66: {
-          tasks_.AddEntriesFrom(ref input, _map_tasks_codec);
-          break;
-        }
       }
     }
   }
@@ -17459,8 +16706,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   public DBDragonIslandInfo(DBDragonIslandInfo other) : this() {
     rankAwardClaimed_ = other.rankAwardClaimed_.Clone();
     rankId_ = other.rankId_;
-    recentRecords_ = other.recentRecords_.Clone();
-    seasonStatistic_ = other.seasonStatistic_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -17485,22 +16730,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     }
   }
 
-  public const int RecentRecordsFieldNumber = 3;
-  private static readonly pb::FieldCodec<global::Romsg.DragonIslandHistoryRecord> _repeated_recentRecords_codec
-      = pb::FieldCodec.ForMessage(26, global::Romsg.DragonIslandHistoryRecord.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> recentRecords_ = new pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord>();
-  public pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> RecentRecords {
-    get { return recentRecords_; }
-  }
-
-  public const int SeasonStatisticFieldNumber = 4;
-  private static readonly pb::FieldCodec<global::Romsg.DragonIslandSeasonStatistic> _repeated_seasonStatistic_codec
-      = pb::FieldCodec.ForMessage(34, global::Romsg.DragonIslandSeasonStatistic.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic>();
-  public pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> SeasonStatistic {
-    get { return seasonStatistic_; }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as DBDragonIslandInfo);
   }
@@ -17514,8 +16743,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     }
     if(!rankAwardClaimed_.Equals(other.rankAwardClaimed_)) return false;
     if (RankId != other.RankId) return false;
-    if(!recentRecords_.Equals(other.recentRecords_)) return false;
-    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -17523,8 +16750,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     int hash = 1;
     hash ^= rankAwardClaimed_.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
-    hash ^= recentRecords_.GetHashCode();
-    hash ^= seasonStatistic_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -17545,8 +16770,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
       output.WriteRawTag(16);
       output.WriteInt32(RankId);
     }
-    recentRecords_.WriteTo(ref output, _repeated_recentRecords_codec);
-    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -17558,8 +16781,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
-    size += recentRecords_.CalculateSize(_repeated_recentRecords_codec);
-    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -17574,8 +16795,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
-    recentRecords_.Add(other.recentRecords_);
-    seasonStatistic_.Add(other.seasonStatistic_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -17601,14 +16820,6 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
         }
         case 16: {
           RankId = input.ReadInt32();
-          break;
-        }
-        case 26: {
-          recentRecords_.AddEntriesFrom(ref input, _repeated_recentRecords_codec);
-          break;
-        }
-        case 34: {
-          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
           break;
         }
       }
@@ -18341,7 +17552,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   public DBEmojiInfo(DBEmojiInfo other) : this() {
-    dungeonEmojiInstalls_ = other.dungeonEmojiInstalls_.Clone();
+    dungeonEmojiInstalls_ = other.dungeonEmojiInstalls_;
     emojiExpireTime_ = other.emojiExpireTime_.Clone();
     emojiInfo_ = other.emojiInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -18352,11 +17563,12 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   public const int DungeonEmojiInstallsFieldNumber = 1;
-  private static readonly pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>.Codec _map_dungeonEmojiInstalls_codec
-      = new pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBDungeonEmojiInstall.Parser), 10);
-  private readonly pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall> dungeonEmojiInstalls_ = new pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>();
-  public pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall> DungeonEmojiInstalls {
+  private long dungeonEmojiInstalls_;
+  public long DungeonEmojiInstalls {
     get { return dungeonEmojiInstalls_; }
+    set {
+      dungeonEmojiInstalls_ = value;
+    }
   }
 
   public const int EmojiExpireTimeFieldNumber = 2;
@@ -18386,7 +17598,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!DungeonEmojiInstalls.Equals(other.DungeonEmojiInstalls)) return false;
+    if (DungeonEmojiInstalls != other.DungeonEmojiInstalls) return false;
     if (!EmojiExpireTime.Equals(other.EmojiExpireTime)) return false;
     if(!emojiInfo_.Equals(other.emojiInfo_)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -18394,7 +17606,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= DungeonEmojiInstalls.GetHashCode();
+    if (DungeonEmojiInstalls != 0L) hash ^= DungeonEmojiInstalls.GetHashCode();
     hash ^= EmojiExpireTime.GetHashCode();
     hash ^= emojiInfo_.GetHashCode();
     if (_unknownFields != null) {
@@ -18412,7 +17624,10 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    dungeonEmojiInstalls_.WriteTo(ref output, _map_dungeonEmojiInstalls_codec);
+    if (DungeonEmojiInstalls != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(DungeonEmojiInstalls);
+    }
     emojiExpireTime_.WriteTo(ref output, _map_emojiExpireTime_codec);
     emojiInfo_.WriteTo(ref output, _repeated_emojiInfo_codec);
     if (_unknownFields != null) {
@@ -18422,7 +17637,9 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += dungeonEmojiInstalls_.CalculateSize(_map_dungeonEmojiInstalls_codec);
+    if (DungeonEmojiInstalls != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DungeonEmojiInstalls);
+    }
     size += emojiExpireTime_.CalculateSize(_map_emojiExpireTime_codec);
     size += emojiInfo_.CalculateSize(_repeated_emojiInfo_codec);
     if (_unknownFields != null) {
@@ -18435,7 +17652,9 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     if (other == null) {
       return;
     }
-    dungeonEmojiInstalls_.MergeFrom(other.dungeonEmojiInstalls_);
+    if (other.DungeonEmojiInstalls != 0L) {
+      DungeonEmojiInstalls = other.DungeonEmojiInstalls;
+    }
     emojiExpireTime_.MergeFrom(other.emojiExpireTime_);
     emojiInfo_.Add(other.emojiInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -18456,8 +17675,8 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          dungeonEmojiInstalls_.AddEntriesFrom(ref input, _map_dungeonEmojiInstalls_codec);
+        case 8: {
+          DungeonEmojiInstalls = input.ReadInt64();
           break;
         }
         case 18: {
@@ -18495,8 +17714,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   public DBEmojiPlayInfo(DBEmojiPlayInfo other) : this() {
-    emojiCollections_ = other.emojiCollections_.Clone();
-    emojiUnlocks_ = other.emojiUnlocks_.Clone();
+    emojiUnlocks_ = other.emojiUnlocks_;
     idleEmojiID_ = other.idleEmojiID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -18505,23 +17723,16 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     return new DBEmojiPlayInfo(this);
   }
 
-  public const int EmojiCollectionsFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_emojiCollections_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> emojiCollections_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> EmojiCollections {
-    get { return emojiCollections_; }
-  }
-
-  public const int EmojiUnlocksFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_emojiUnlocks_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> emojiUnlocks_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> EmojiUnlocks {
+  public const int EmojiUnlocksFieldNumber = 1;
+  private long emojiUnlocks_;
+  public long EmojiUnlocks {
     get { return emojiUnlocks_; }
+    set {
+      emojiUnlocks_ = value;
+    }
   }
 
-  public const int IdleEmojiIDFieldNumber = 3;
+  public const int IdleEmojiIDFieldNumber = 2;
   private int idleEmojiID_;
   public int IdleEmojiID {
     get { return idleEmojiID_; }
@@ -18541,16 +17752,14 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!emojiCollections_.Equals(other.emojiCollections_)) return false;
-    if(!emojiUnlocks_.Equals(other.emojiUnlocks_)) return false;
+    if (EmojiUnlocks != other.EmojiUnlocks) return false;
     if (IdleEmojiID != other.IdleEmojiID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= emojiCollections_.GetHashCode();
-    hash ^= emojiUnlocks_.GetHashCode();
+    if (EmojiUnlocks != 0L) hash ^= EmojiUnlocks.GetHashCode();
     if (IdleEmojiID != 0) hash ^= IdleEmojiID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -18567,10 +17776,12 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    emojiCollections_.WriteTo(ref output, _repeated_emojiCollections_codec);
-    emojiUnlocks_.WriteTo(ref output, _repeated_emojiUnlocks_codec);
+    if (EmojiUnlocks != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(EmojiUnlocks);
+    }
     if (IdleEmojiID != 0) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt32(IdleEmojiID);
     }
     if (_unknownFields != null) {
@@ -18580,8 +17791,9 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += emojiCollections_.CalculateSize(_repeated_emojiCollections_codec);
-    size += emojiUnlocks_.CalculateSize(_repeated_emojiUnlocks_codec);
+    if (EmojiUnlocks != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmojiUnlocks);
+    }
     if (IdleEmojiID != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(IdleEmojiID);
     }
@@ -18595,8 +17807,9 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     if (other == null) {
       return;
     }
-    emojiCollections_.Add(other.emojiCollections_);
-    emojiUnlocks_.Add(other.emojiUnlocks_);
+    if (other.EmojiUnlocks != 0L) {
+      EmojiUnlocks = other.EmojiUnlocks;
+    }
     if (other.IdleEmojiID != 0) {
       IdleEmojiID = other.IdleEmojiID;
     }
@@ -18618,17 +17831,11 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
         case 8: {
-          emojiCollections_.AddEntriesFrom(ref input, _repeated_emojiCollections_codec);
+          EmojiUnlocks = input.ReadInt64();
           break;
         }
-        case 18:
         case 16: {
-          emojiUnlocks_.AddEntriesFrom(ref input, _repeated_emojiUnlocks_codec);
-          break;
-        }
-        case 24: {
           IdleEmojiID = input.ReadInt32();
           break;
         }
@@ -18892,16 +18099,12 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   public DBGenre(DBGenre other) : this() {
-    codeInfo_ = other.codeInfo_ != null ? other.codeInfo_.Clone() : null;
     currentPlan_ = other.currentPlan_;
     genre_ = other.genre_;
     genreMap_ = other.genreMap_ != null ? other.genreMap_.Clone() : null;
     inited_ = other.inited_;
-    isNewSeasonNtf_ = other.isNewSeasonNtf_;
     myRecommend_ = other.myRecommend_;
     otherRecommend_ = other.otherRecommend_;
-    responseId_ = other.responseId_;
-    seekerId_ = other.seekerId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -18909,16 +18112,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     return new DBGenre(this);
   }
 
-  public const int CodeInfoFieldNumber = 1;
-  private global::Norviro.MailHeader codeInfo_;
-  public global::Norviro.MailHeader CodeInfo {
-    get { return codeInfo_; }
-    set {
-      codeInfo_ = value;
-    }
-  }
-
-  public const int CurrentPlanFieldNumber = 2;
+  public const int CurrentPlanFieldNumber = 1;
   private int currentPlan_;
   public int CurrentPlan {
     get { return currentPlan_; }
@@ -18927,7 +18121,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int GenreFieldNumber = 3;
+  public const int GenreFieldNumber = 2;
   private long genre_;
   public long Genre {
     get { return genre_; }
@@ -18936,7 +18130,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int GenreMapFieldNumber = 4;
+  public const int GenreMapFieldNumber = 3;
   private global::Romsg.GenreInfo genreMap_;
   public global::Romsg.GenreInfo GenreMap {
     get { return genreMap_; }
@@ -18945,7 +18139,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int InitedFieldNumber = 5;
+  public const int InitedFieldNumber = 4;
   private bool inited_;
   public bool Inited {
     get { return inited_; }
@@ -18954,16 +18148,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int IsNewSeasonNtfFieldNumber = 6;
-  private bool isNewSeasonNtf_;
-  public bool IsNewSeasonNtf {
-    get { return isNewSeasonNtf_; }
-    set {
-      isNewSeasonNtf_ = value;
-    }
-  }
-
-  public const int MyRecommendFieldNumber = 7;
+  public const int MyRecommendFieldNumber = 5;
   private long myRecommend_;
   public long MyRecommend {
     get { return myRecommend_; }
@@ -18972,30 +18157,12 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int OtherRecommendFieldNumber = 8;
+  public const int OtherRecommendFieldNumber = 6;
   private long otherRecommend_;
   public long OtherRecommend {
     get { return otherRecommend_; }
     set {
       otherRecommend_ = value;
-    }
-  }
-
-  public const int ResponseIdFieldNumber = 9;
-  private int responseId_;
-  public int ResponseId {
-    get { return responseId_; }
-    set {
-      responseId_ = value;
-    }
-  }
-
-  public const int SeekerIdFieldNumber = 10;
-  private long seekerId_;
-  public long SeekerId {
-    get { return seekerId_; }
-    set {
-      seekerId_ = value;
     }
   }
 
@@ -19010,31 +18177,23 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!object.Equals(CodeInfo, other.CodeInfo)) return false;
     if (CurrentPlan != other.CurrentPlan) return false;
     if (Genre != other.Genre) return false;
     if (!object.Equals(GenreMap, other.GenreMap)) return false;
     if (Inited != other.Inited) return false;
-    if (IsNewSeasonNtf != other.IsNewSeasonNtf) return false;
     if (MyRecommend != other.MyRecommend) return false;
     if (OtherRecommend != other.OtherRecommend) return false;
-    if (ResponseId != other.ResponseId) return false;
-    if (SeekerId != other.SeekerId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (codeInfo_ != null) hash ^= CodeInfo.GetHashCode();
     if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
     if (Genre != 0L) hash ^= Genre.GetHashCode();
     if (genreMap_ != null) hash ^= GenreMap.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
-    if (IsNewSeasonNtf != false) hash ^= IsNewSeasonNtf.GetHashCode();
     if (MyRecommend != 0L) hash ^= MyRecommend.GetHashCode();
     if (OtherRecommend != 0L) hash ^= OtherRecommend.GetHashCode();
-    if (ResponseId != 0) hash ^= ResponseId.GetHashCode();
-    if (SeekerId != 0L) hash ^= SeekerId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -19050,45 +18209,29 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (codeInfo_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(CodeInfo);
-    }
     if (CurrentPlan != 0) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(8);
       output.WriteInt32(CurrentPlan);
     }
     if (Genre != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(Genre);
     }
     if (genreMap_ != null) {
-      output.WriteRawTag(34);
+      output.WriteRawTag(26);
       output.WriteMessage(GenreMap);
     }
     if (Inited != false) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(32);
       output.WriteBool(Inited);
     }
-    if (IsNewSeasonNtf != false) {
-      output.WriteRawTag(48);
-      output.WriteBool(IsNewSeasonNtf);
-    }
     if (MyRecommend != 0L) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(40);
       output.WriteInt64(MyRecommend);
     }
     if (OtherRecommend != 0L) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(48);
       output.WriteInt64(OtherRecommend);
-    }
-    if (ResponseId != 0) {
-      output.WriteRawTag(72);
-      output.WriteInt32(ResponseId);
-    }
-    if (SeekerId != 0L) {
-      output.WriteRawTag(80);
-      output.WriteInt64(SeekerId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -19097,9 +18240,6 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
 
   public int CalculateSize() {
     int size = 0;
-    if (codeInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CodeInfo);
-    }
     if (CurrentPlan != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
     }
@@ -19112,20 +18252,11 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (Inited != false) {
       size += 1 + 1;
     }
-    if (IsNewSeasonNtf != false) {
-      size += 1 + 1;
-    }
     if (MyRecommend != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MyRecommend);
     }
     if (OtherRecommend != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OtherRecommend);
-    }
-    if (ResponseId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ResponseId);
-    }
-    if (SeekerId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SeekerId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -19136,12 +18267,6 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   public void MergeFrom(DBGenre other) {
     if (other == null) {
       return;
-    }
-    if (other.codeInfo_ != null) {
-      if (codeInfo_ == null) {
-        CodeInfo = new global::Norviro.MailHeader();
-      }
-      CodeInfo.MergeFrom(other.CodeInfo);
     }
     if (other.CurrentPlan != 0) {
       CurrentPlan = other.CurrentPlan;
@@ -19158,20 +18283,11 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (other.Inited != false) {
       Inited = other.Inited;
     }
-    if (other.IsNewSeasonNtf != false) {
-      IsNewSeasonNtf = other.IsNewSeasonNtf;
-    }
     if (other.MyRecommend != 0L) {
       MyRecommend = other.MyRecommend;
     }
     if (other.OtherRecommend != 0L) {
       OtherRecommend = other.OtherRecommend;
-    }
-    if (other.ResponseId != 0) {
-      ResponseId = other.ResponseId;
-    }
-    if (other.SeekerId != 0L) {
-      SeekerId = other.SeekerId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -19191,50 +18307,31 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          if (codeInfo_ == null) {
-            CodeInfo = new global::Norviro.MailHeader();
-          }
-          input.ReadMessage(CodeInfo);
-          break;
-        }
-        case 16: {
+        case 8: {
           CurrentPlan = input.ReadInt32();
           break;
         }
-        case 24: {
+        case 16: {
           Genre = input.ReadInt64();
           break;
         }
-        case 34: {
+        case 26: {
           if (genreMap_ == null) {
             GenreMap = new global::Romsg.GenreInfo();
           }
           input.ReadMessage(GenreMap);
           break;
         }
-        case 40: {
+        case 32: {
           Inited = input.ReadBool();
           break;
         }
-        case 48: {
-          IsNewSeasonNtf = input.ReadBool();
-          break;
-        }
-        case 56: {
+        case 40: {
           MyRecommend = input.ReadInt64();
           break;
         }
-        case 64: {
+        case 48: {
           OtherRecommend = input.ReadInt64();
-          break;
-        }
-        case 72: {
-          ResponseId = input.ReadInt32();
-          break;
-        }
-        case 80: {
-          SeekerId = input.ReadInt64();
           break;
         }
       }
@@ -19394,6 +18491,105 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBGmtAreaDataIncrement : pb::IMessage<DBGmtAreaDataIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBGmtAreaDataIncrement> _parser = new pb::MessageParser<DBGmtAreaDataIncrement>(() => new DBGmtAreaDataIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBGmtAreaDataIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[113]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBGmtAreaDataIncrement() {
+  }
+
+  public DBGmtAreaDataIncrement(DBGmtAreaDataIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBGmtAreaDataIncrement Clone() {
+    return new DBGmtAreaDataIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBGmtAreaDataIncrement);
+  }
+
+  public bool Equals(DBGmtAreaDataIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBGmtAreaDataIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBGmtQuestionnaireInfo : pb::IMessage<DBGmtQuestionnaireInfo>
     , pb::IBufferMessage
 {
@@ -19402,7 +18598,7 @@ public sealed partial class DBGmtQuestionnaireInfo : pb::IMessage<DBGmtQuestionn
   public static pb::MessageParser<DBGmtQuestionnaireInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[113]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[114]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19501,7 +18697,7 @@ public sealed partial class DBGmtQuestionnaireInfoIncrement : pb::IMessage<DBGmt
   public static pb::MessageParser<DBGmtQuestionnaireInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[114]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[115]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19600,7 +18796,7 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
   public static pb::MessageParser<DBGrowthClassInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[115]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[116]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19781,7 +18977,7 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   public static pb::MessageParser<DBGuideInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[116]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[117]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19792,29 +18988,11 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   }
 
   public DBGuideInfo(DBGuideInfo other) : this() {
-    finishedGuideIds_ = other.finishedGuideIds_.Clone();
-    guideFinishRecord_ = other.guideFinishRecord_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBGuideInfo Clone() {
     return new DBGuideInfo(this);
-  }
-
-  public const int FinishedGuideIdsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_finishedGuideIds_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> finishedGuideIds_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> FinishedGuideIds {
-    get { return finishedGuideIds_; }
-  }
-
-  public const int GuideFinishRecordFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_guideFinishRecord_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> guideFinishRecord_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> GuideFinishRecord {
-    get { return guideFinishRecord_; }
   }
 
   public override bool Equals(object other) {
@@ -19828,15 +19006,11 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!finishedGuideIds_.Equals(other.finishedGuideIds_)) return false;
-    if(!guideFinishRecord_.Equals(other.guideFinishRecord_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= finishedGuideIds_.GetHashCode();
-    hash ^= guideFinishRecord_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -19852,8 +19026,6 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    finishedGuideIds_.WriteTo(ref output, _repeated_finishedGuideIds_codec);
-    guideFinishRecord_.WriteTo(ref output, _repeated_guideFinishRecord_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -19861,8 +19033,6 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += finishedGuideIds_.CalculateSize(_repeated_finishedGuideIds_codec);
-    size += guideFinishRecord_.CalculateSize(_repeated_guideFinishRecord_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -19873,8 +19043,6 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
     if (other == null) {
       return;
     }
-    finishedGuideIds_.Add(other.finishedGuideIds_);
-    guideFinishRecord_.Add(other.guideFinishRecord_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -19893,16 +19061,6 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          finishedGuideIds_.AddEntriesFrom(ref input, _repeated_finishedGuideIds_codec);
-          break;
-        }
-        case 18:
-        case 16: {
-          guideFinishRecord_.AddEntriesFrom(ref input, _repeated_guideFinishRecord_codec);
-          break;
-        }
       }
     }
   }
@@ -19918,7 +19076,7 @@ public sealed partial class DBGuildBuilding : pb::IMessage<DBGuildBuilding>
   public static pb::MessageParser<DBGuildBuilding> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[117]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[118]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20095,7 +19253,7 @@ public sealed partial class DBGuildCatShopInfo : pb::IMessage<DBGuildCatShopInfo
   public static pb::MessageParser<DBGuildCatShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[118]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[119]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20421,7 +19579,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   public static pb::MessageParser<DBGuildCatShopSku> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[119]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[120]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20432,71 +19590,11 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   }
 
   public DBGuildCatShopSku(DBGuildCatShopSku other) : this() {
-    cfgId_ = other.cfgId_;
-    helperId_ = other.helperId_;
-    helperName_ = other.helperName_;
-    index_ = other.index_;
-    reqHelpTime_ = other.reqHelpTime_;
-    status_ = other.status_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBGuildCatShopSku Clone() {
     return new DBGuildCatShopSku(this);
-  }
-
-  public const int CfgIdFieldNumber = 1;
-  private long cfgId_;
-  public long CfgId {
-    get { return cfgId_; }
-    set {
-      cfgId_ = value;
-    }
-  }
-
-  public const int HelperIdFieldNumber = 2;
-  private long helperId_;
-  public long HelperId {
-    get { return helperId_; }
-    set {
-      helperId_ = value;
-    }
-  }
-
-  public const int HelperNameFieldNumber = 3;
-  private string helperName_ = "";
-  public string HelperName {
-    get { return helperName_; }
-    set {
-      helperName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int IndexFieldNumber = 4;
-  private long index_;
-  public long Index {
-    get { return index_; }
-    set {
-      index_ = value;
-    }
-  }
-
-  public const int ReqHelpTimeFieldNumber = 5;
-  private long reqHelpTime_;
-  public long ReqHelpTime {
-    get { return reqHelpTime_; }
-    set {
-      reqHelpTime_ = value;
-    }
-  }
-
-  public const int StatusFieldNumber = 6;
-  private global::Romsg.GuildCatShopItemStatu status_ = global::Romsg.GuildCatShopItemStatu.SNone;
-  public global::Romsg.GuildCatShopItemStatu Status {
-    get { return status_; }
-    set {
-      status_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -20510,23 +19608,11 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (CfgId != other.CfgId) return false;
-    if (HelperId != other.HelperId) return false;
-    if (HelperName != other.HelperName) return false;
-    if (Index != other.Index) return false;
-    if (ReqHelpTime != other.ReqHelpTime) return false;
-    if (Status != other.Status) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CfgId != 0L) hash ^= CfgId.GetHashCode();
-    if (HelperId != 0L) hash ^= HelperId.GetHashCode();
-    if (HelperName.Length != 0) hash ^= HelperName.GetHashCode();
-    if (Index != 0L) hash ^= Index.GetHashCode();
-    if (ReqHelpTime != 0L) hash ^= ReqHelpTime.GetHashCode();
-    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) hash ^= Status.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -20542,30 +19628,6 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CfgId != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CfgId);
-    }
-    if (HelperId != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(HelperId);
-    }
-    if (HelperName.Length != 0) {
-      output.WriteRawTag(26);
-      output.WriteString(HelperName);
-    }
-    if (Index != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(Index);
-    }
-    if (ReqHelpTime != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(ReqHelpTime);
-    }
-    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) {
-      output.WriteRawTag(48);
-      output.WriteEnum((int) Status);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -20573,24 +19635,6 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
 
   public int CalculateSize() {
     int size = 0;
-    if (CfgId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CfgId);
-    }
-    if (HelperId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HelperId);
-    }
-    if (HelperName.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(HelperName);
-    }
-    if (Index != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Index);
-    }
-    if (ReqHelpTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ReqHelpTime);
-    }
-    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) {
-      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -20600,24 +19644,6 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   public void MergeFrom(DBGuildCatShopSku other) {
     if (other == null) {
       return;
-    }
-    if (other.CfgId != 0L) {
-      CfgId = other.CfgId;
-    }
-    if (other.HelperId != 0L) {
-      HelperId = other.HelperId;
-    }
-    if (other.HelperName.Length != 0) {
-      HelperName = other.HelperName;
-    }
-    if (other.Index != 0L) {
-      Index = other.Index;
-    }
-    if (other.ReqHelpTime != 0L) {
-      ReqHelpTime = other.ReqHelpTime;
-    }
-    if (other.Status != global::Romsg.GuildCatShopItemStatu.SNone) {
-      Status = other.Status;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -20637,30 +19663,105 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          CfgId = input.ReadInt64();
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBGuildDataIncrement : pb::IMessage<DBGuildDataIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBGuildDataIncrement> _parser = new pb::MessageParser<DBGuildDataIncrement>(() => new DBGuildDataIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBGuildDataIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[121]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBGuildDataIncrement() {
+  }
+
+  public DBGuildDataIncrement(DBGuildDataIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBGuildDataIncrement Clone() {
+    return new DBGuildDataIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBGuildDataIncrement);
+  }
+
+  public bool Equals(DBGuildDataIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBGuildDataIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        }
-        case 16: {
-          HelperId = input.ReadInt64();
-          break;
-        }
-        case 26: {
-          HelperName = input.ReadString();
-          break;
-        }
-        case 32: {
-          Index = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          ReqHelpTime = input.ReadInt64();
-          break;
-        }
-        case 48: {
-          Status = (global::Romsg.GuildCatShopItemStatu) input.ReadEnum();
-          break;
-        }
       }
     }
   }
@@ -20676,7 +19777,7 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
   public static pb::MessageParser<DBHeroicSpiritInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[120]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[122]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20845,7 +19946,7 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   public static pb::MessageParser<DBInsertCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[121]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[123]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20857,8 +19958,6 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   public DBInsertCardInfo(DBInsertCardInfo other) : this() {
     cardSlotInfo_ = other.cardSlotInfo_.Clone();
-    key_ = other.key_;
-    value_ = other.value_ != null ? other.value_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -20874,24 +19973,6 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
     get { return cardSlotInfo_; }
   }
 
-  public const int KeyFieldNumber = 2;
-  private long key_;
-  public long Key {
-    get { return key_; }
-    set {
-      key_ = value;
-    }
-  }
-
-  public const int ValueFieldNumber = 3;
-  private global::Romsg.EquipCardInfo value_;
-  public global::Romsg.EquipCardInfo Value {
-    get { return value_; }
-    set {
-      value_ = value;
-    }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as DBInsertCardInfo);
   }
@@ -20904,16 +19985,12 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
       return true;
     }
     if(!cardSlotInfo_.Equals(other.cardSlotInfo_)) return false;
-    if (Key != other.Key) return false;
-    if (!object.Equals(Value, other.Value)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= cardSlotInfo_.GetHashCode();
-    if (Key != 0L) hash ^= Key.GetHashCode();
-    if (value_ != null) hash ^= Value.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -20930,14 +20007,6 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cardSlotInfo_.WriteTo(ref output, _repeated_cardSlotInfo_codec);
-    if (Key != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Key);
-    }
-    if (value_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(Value);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -20946,12 +20015,6 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   public int CalculateSize() {
     int size = 0;
     size += cardSlotInfo_.CalculateSize(_repeated_cardSlotInfo_codec);
-    if (Key != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Key);
-    }
-    if (value_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Value);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -20963,15 +20026,6 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
       return;
     }
     cardSlotInfo_.Add(other.cardSlotInfo_);
-    if (other.Key != 0L) {
-      Key = other.Key;
-    }
-    if (other.value_ != null) {
-      if (value_ == null) {
-        Value = new global::Romsg.EquipCardInfo();
-      }
-      Value.MergeFrom(other.Value);
-    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -20995,17 +20049,6 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
           cardSlotInfo_.AddEntriesFrom(ref input, _repeated_cardSlotInfo_codec);
           break;
         }
-        case 16: {
-          Key = input.ReadInt64();
-          break;
-        }
-        case 26: {
-          if (value_ == null) {
-            Value = new global::Romsg.EquipCardInfo();
-          }
-          input.ReadMessage(Value);
-          break;
-        }
       }
     }
   }
@@ -21021,7 +20064,7 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
   public static pb::MessageParser<DBLibraryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[122]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[124]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21200,7 +20243,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
   public static pb::MessageParser<DBLifeJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[123]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[125]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21390,7 +20433,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
   public static pb::MessageParser<DBLifeJobInfoDetail> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[124]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[126]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21403,9 +20446,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
   public DBLifeJobInfoDetail(DBLifeJobInfoDetail other) : this() {
     buildInfo_ = other.buildInfo_ != null ? other.buildInfo_.Clone() : null;
     gatherInfo_ = other.gatherInfo_ != null ? other.gatherInfo_.Clone() : null;
-    jobExp_ = other.jobExp_;
     jobId_ = other.jobId_;
-    jobLevel_ = other.jobLevel_;
     titleInfo_ = other.titleInfo_ != null ? other.titleInfo_.Clone() : null;
     toolsInfo_ = other.toolsInfo_ != null ? other.toolsInfo_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -21433,16 +20474,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int JobExpFieldNumber = 3;
-  private long jobExp_;
-  public long JobExp {
-    get { return jobExp_; }
-    set {
-      jobExp_ = value;
-    }
-  }
-
-  public const int JobIdFieldNumber = 4;
+  public const int JobIdFieldNumber = 3;
   private long jobId_;
   public long JobId {
     get { return jobId_; }
@@ -21451,16 +20483,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int JobLevelFieldNumber = 5;
-  private long jobLevel_;
-  public long JobLevel {
-    get { return jobLevel_; }
-    set {
-      jobLevel_ = value;
-    }
-  }
-
-  public const int TitleInfoFieldNumber = 6;
+  public const int TitleInfoFieldNumber = 4;
   private global::Romsg.LifeJobTitleInfo titleInfo_;
   public global::Romsg.LifeJobTitleInfo TitleInfo {
     get { return titleInfo_; }
@@ -21469,7 +20492,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int ToolsInfoFieldNumber = 7;
+  public const int ToolsInfoFieldNumber = 5;
   private global::Romsg.LifeJobToolsInfo toolsInfo_;
   public global::Romsg.LifeJobToolsInfo ToolsInfo {
     get { return toolsInfo_; }
@@ -21491,9 +20514,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
     if (!object.Equals(BuildInfo, other.BuildInfo)) return false;
     if (!object.Equals(GatherInfo, other.GatherInfo)) return false;
-    if (JobExp != other.JobExp) return false;
     if (JobId != other.JobId) return false;
-    if (JobLevel != other.JobLevel) return false;
     if (!object.Equals(TitleInfo, other.TitleInfo)) return false;
     if (!object.Equals(ToolsInfo, other.ToolsInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -21503,9 +20524,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     int hash = 1;
     if (buildInfo_ != null) hash ^= BuildInfo.GetHashCode();
     if (gatherInfo_ != null) hash ^= GatherInfo.GetHashCode();
-    if (JobExp != 0L) hash ^= JobExp.GetHashCode();
     if (JobId != 0L) hash ^= JobId.GetHashCode();
-    if (JobLevel != 0L) hash ^= JobLevel.GetHashCode();
     if (titleInfo_ != null) hash ^= TitleInfo.GetHashCode();
     if (toolsInfo_ != null) hash ^= ToolsInfo.GetHashCode();
     if (_unknownFields != null) {
@@ -21531,24 +20550,16 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
       output.WriteRawTag(18);
       output.WriteMessage(GatherInfo);
     }
-    if (JobExp != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(JobExp);
-    }
     if (JobId != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt64(JobId);
     }
-    if (JobLevel != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(JobLevel);
-    }
     if (titleInfo_ != null) {
-      output.WriteRawTag(50);
+      output.WriteRawTag(34);
       output.WriteMessage(TitleInfo);
     }
     if (toolsInfo_ != null) {
-      output.WriteRawTag(58);
+      output.WriteRawTag(42);
       output.WriteMessage(ToolsInfo);
     }
     if (_unknownFields != null) {
@@ -21564,14 +20575,8 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     if (gatherInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(GatherInfo);
     }
-    if (JobExp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobExp);
-    }
     if (JobId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobId);
-    }
-    if (JobLevel != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobLevel);
     }
     if (titleInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(TitleInfo);
@@ -21601,14 +20606,8 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
       }
       GatherInfo.MergeFrom(other.GatherInfo);
     }
-    if (other.JobExp != 0L) {
-      JobExp = other.JobExp;
-    }
     if (other.JobId != 0L) {
       JobId = other.JobId;
-    }
-    if (other.JobLevel != 0L) {
-      JobLevel = other.JobLevel;
     }
     if (other.titleInfo_ != null) {
       if (titleInfo_ == null) {
@@ -21655,25 +20654,17 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
           break;
         }
         case 24: {
-          JobExp = input.ReadInt64();
-          break;
-        }
-        case 32: {
           JobId = input.ReadInt64();
           break;
         }
-        case 40: {
-          JobLevel = input.ReadInt64();
-          break;
-        }
-        case 50: {
+        case 34: {
           if (titleInfo_ == null) {
             TitleInfo = new global::Romsg.LifeJobTitleInfo();
           }
           input.ReadMessage(TitleInfo);
           break;
         }
-        case 58: {
+        case 42: {
           if (toolsInfo_ == null) {
             ToolsInfo = new global::Romsg.LifeJobToolsInfo();
           }
@@ -21695,7 +20686,7 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
   public static pb::MessageParser<DBLifeJobInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[125]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[127]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21876,7 +20867,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
   public static pb::MessageParser<DBLotteryData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[126]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[128]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22029,7 +21020,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   public static pb::MessageParser<DBMount> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[127]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[129]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22040,7 +21031,6 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   }
 
   public DBMount(DBMount other) : this() {
-    etChantId_ = other.etChantId_;
     etChantInfo_ = other.etChantInfo_.Clone();
     mountId_ = other.mountId_;
     overdueTimeMs_ = other.overdueTimeMs_;
@@ -22053,24 +21043,15 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     return new DBMount(this);
   }
 
-  public const int EtChantIdFieldNumber = 1;
-  private int etChantId_;
-  public int EtChantId {
-    get { return etChantId_; }
-    set {
-      etChantId_ = value;
-    }
-  }
-
-  public const int EtChantInfoFieldNumber = 2;
+  public const int EtChantInfoFieldNumber = 1;
   private static readonly pbc::MapField<int, global::Romsg.MountEtchant>.Codec _map_etChantInfo_codec
-      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 18);
+      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 10);
   private readonly pbc::MapField<int, global::Romsg.MountEtchant> etChantInfo_ = new pbc::MapField<int, global::Romsg.MountEtchant>();
   public pbc::MapField<int, global::Romsg.MountEtchant> EtChantInfo {
     get { return etChantInfo_; }
   }
 
-  public const int MountIdFieldNumber = 3;
+  public const int MountIdFieldNumber = 2;
   private long mountId_;
   public long MountId {
     get { return mountId_; }
@@ -22079,7 +21060,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int OverdueTimeMsFieldNumber = 4;
+  public const int OverdueTimeMsFieldNumber = 3;
   private long overdueTimeMs_;
   public long OverdueTimeMs {
     get { return overdueTimeMs_; }
@@ -22088,7 +21069,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int TypeFieldNumber = 5;
+  public const int TypeFieldNumber = 4;
   private int type_;
   public int Type {
     get { return type_; }
@@ -22097,7 +21078,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int UniqueIdFieldNumber = 6;
+  public const int UniqueIdFieldNumber = 5;
   private int uniqueId_;
   public int UniqueId {
     get { return uniqueId_; }
@@ -22117,7 +21098,6 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (EtChantId != other.EtChantId) return false;
     if (!EtChantInfo.Equals(other.EtChantInfo)) return false;
     if (MountId != other.MountId) return false;
     if (OverdueTimeMs != other.OverdueTimeMs) return false;
@@ -22128,7 +21108,6 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EtChantId != 0) hash ^= EtChantId.GetHashCode();
     hash ^= EtChantInfo.GetHashCode();
     if (MountId != 0L) hash ^= MountId.GetHashCode();
     if (OverdueTimeMs != 0L) hash ^= OverdueTimeMs.GetHashCode();
@@ -22149,25 +21128,21 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EtChantId != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(EtChantId);
-    }
     etChantInfo_.WriteTo(ref output, _map_etChantInfo_codec);
     if (MountId != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(MountId);
     }
     if (OverdueTimeMs != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt64(OverdueTimeMs);
     }
     if (Type != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(32);
       output.WriteInt32(Type);
     }
     if (UniqueId != 0) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(40);
       output.WriteInt32(UniqueId);
     }
     if (_unknownFields != null) {
@@ -22177,9 +21152,6 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
 
   public int CalculateSize() {
     int size = 0;
-    if (EtChantId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EtChantId);
-    }
     size += etChantInfo_.CalculateSize(_map_etChantInfo_codec);
     if (MountId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountId);
@@ -22202,9 +21174,6 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   public void MergeFrom(DBMount other) {
     if (other == null) {
       return;
-    }
-    if (other.EtChantId != 0) {
-      EtChantId = other.EtChantId;
     }
     etChantInfo_.MergeFrom(other.etChantInfo_);
     if (other.MountId != 0L) {
@@ -22237,27 +21206,23 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          EtChantId = input.ReadInt32();
-          break;
-        }
-        case 18: {
+        case 10: {
           etChantInfo_.AddEntriesFrom(ref input, _map_etChantInfo_codec);
           break;
         }
-        case 24: {
+        case 16: {
           MountId = input.ReadInt64();
           break;
         }
-        case 32: {
+        case 24: {
           OverdueTimeMs = input.ReadInt64();
           break;
         }
-        case 40: {
+        case 32: {
           Type = input.ReadInt32();
           break;
         }
-        case 48: {
+        case 40: {
           UniqueId = input.ReadInt32();
           break;
         }
@@ -22276,7 +21241,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   public static pb::MessageParser<DBMountsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[128]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[130]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22287,7 +21252,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   public DBMountsInfo(DBMountsInfo other) : this() {
-    mountIds_ = other.mountIds_.Clone();
+    mountIds_ = other.mountIds_;
     mounts_ = other.mounts_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -22297,11 +21262,12 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   public const int MountIdsFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.MountInfo>.Codec _map_mountIds_codec
-      = new pbc::MapField<int, global::Romsg.MountInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountInfo.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.MountInfo> mountIds_ = new pbc::MapField<int, global::Romsg.MountInfo>();
-  public pbc::MapField<int, global::Romsg.MountInfo> MountIds {
+  private long mountIds_;
+  public long MountIds {
     get { return mountIds_; }
+    set {
+      mountIds_ = value;
+    }
   }
 
   public const int MountsFieldNumber = 2;
@@ -22323,14 +21289,14 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!MountIds.Equals(other.MountIds)) return false;
+    if (MountIds != other.MountIds) return false;
     if (!Mounts.Equals(other.Mounts)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= MountIds.GetHashCode();
+    if (MountIds != 0L) hash ^= MountIds.GetHashCode();
     hash ^= Mounts.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -22347,7 +21313,10 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    mountIds_.WriteTo(ref output, _map_mountIds_codec);
+    if (MountIds != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(MountIds);
+    }
     mounts_.WriteTo(ref output, _map_mounts_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -22356,7 +21325,9 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += mountIds_.CalculateSize(_map_mountIds_codec);
+    if (MountIds != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountIds);
+    }
     size += mounts_.CalculateSize(_map_mounts_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -22368,7 +21339,9 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
     if (other == null) {
       return;
     }
-    mountIds_.MergeFrom(other.mountIds_);
+    if (other.MountIds != 0L) {
+      MountIds = other.MountIds;
+    }
     mounts_.MergeFrom(other.mounts_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -22388,8 +21361,8 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          mountIds_.AddEntriesFrom(ref input, _map_mountIds_codec);
+        case 8: {
+          MountIds = input.ReadInt64();
           break;
         }
         case 18: {
@@ -22411,7 +21384,7 @@ public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiD
   public static pb::MessageParser<DBMultiDungeonHonorIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[129]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[131]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22510,7 +21483,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
   public static pb::MessageParser<DBMultiDungeonInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[130]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[132]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22698,7 +21671,7 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
   public static pb::MessageParser<DBNewActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[131]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[133]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22859,7 +21832,7 @@ public sealed partial class DBOdinStatue : pb::IMessage<DBOdinStatue>
   public static pb::MessageParser<DBOdinStatue> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[132]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[134]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23036,7 +22009,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   public static pb::MessageParser<DBOnePieceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[133]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[135]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23048,7 +22021,6 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
 
   public DBOnePieceInfo(DBOnePieceInfo other) : this() {
     dungeonMinPassTime_ = other.dungeonMinPassTime_.Clone();
-    npcPunishTime_ = other.npcPunishTime_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -23064,14 +22036,6 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
     get { return dungeonMinPassTime_; }
   }
 
-  public const int NpcPunishTimeFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_npcPunishTime_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> npcPunishTime_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> NpcPunishTime {
-    get { return npcPunishTime_; }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as DBOnePieceInfo);
   }
@@ -23084,14 +22048,12 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return true;
     }
     if (!DungeonMinPassTime.Equals(other.DungeonMinPassTime)) return false;
-    if(!npcPunishTime_.Equals(other.npcPunishTime_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= DungeonMinPassTime.GetHashCode();
-    hash ^= npcPunishTime_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -23108,7 +22070,6 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     dungeonMinPassTime_.WriteTo(ref output, _map_dungeonMinPassTime_codec);
-    npcPunishTime_.WriteTo(ref output, _repeated_npcPunishTime_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -23117,7 +22078,6 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   public int CalculateSize() {
     int size = 0;
     size += dungeonMinPassTime_.CalculateSize(_map_dungeonMinPassTime_codec);
-    size += npcPunishTime_.CalculateSize(_repeated_npcPunishTime_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -23129,7 +22089,6 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return;
     }
     dungeonMinPassTime_.MergeFrom(other.dungeonMinPassTime_);
-    npcPunishTime_.Add(other.npcPunishTime_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -23152,11 +22111,6 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
           dungeonMinPassTime_.AddEntriesFrom(ref input, _map_dungeonMinPassTime_codec);
           break;
         }
-        case 18:
-        case 16: {
-          npcPunishTime_.AddEntriesFrom(ref input, _repeated_npcPunishTime_codec);
-          break;
-        }
       }
     }
   }
@@ -23172,7 +22126,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
   public static pb::MessageParser<DBParagonLevel> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[134]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[136]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23438,7 +22392,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
   public static pb::MessageParser<DBPersonalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[135]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[137]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23618,7 +22572,7 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
   public static pb::MessageParser<DBPersonalUnlockInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[136]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[138]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23736,7 +22690,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
   public static pb::MessageParser<DBPetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[137]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[139]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23750,7 +22704,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     currentPlan_ = other.currentPlan_;
     incubationCount_ = other.incubationCount_;
     incubationExp_ = other.incubationExp_;
-    incubationHistory_ = other.incubationHistory_.Clone();
     incubationLv_ = other.incubationLv_;
     incubationSlot_ = other.incubationSlot_.Clone();
     inited_ = other.inited_;
@@ -23758,7 +22711,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     onOpenUIRoomLv_ = other.onOpenUIRoomLv_;
     pets_ = other.pets_;
     setupPlans_ = other.setupPlans_.Clone();
-    skipAnim_ = other.skipAnim_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -23793,15 +22745,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int IncubationHistoryFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_incubationHistory_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> incubationHistory_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> IncubationHistory {
-    get { return incubationHistory_; }
-  }
-
-  public const int IncubationLvFieldNumber = 5;
+  public const int IncubationLvFieldNumber = 4;
   private int incubationLv_;
   public int IncubationLv {
     get { return incubationLv_; }
@@ -23810,15 +22754,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int IncubationSlotFieldNumber = 6;
+  public const int IncubationSlotFieldNumber = 5;
   private static readonly pbc::MapField<long, long>.Codec _map_incubationSlot_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 50);
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 42);
   private readonly pbc::MapField<long, long> incubationSlot_ = new pbc::MapField<long, long>();
   public pbc::MapField<long, long> IncubationSlot {
     get { return incubationSlot_; }
   }
 
-  public const int InitedFieldNumber = 7;
+  public const int InitedFieldNumber = 6;
   private bool inited_;
   public bool Inited {
     get { return inited_; }
@@ -23827,15 +22771,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int ListPetFieldNumber = 8;
+  public const int ListPetFieldNumber = 7;
   private static readonly pbc::MapField<int, global::Romsg.PetData>.Codec _map_listPet_codec
-      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 66);
+      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 58);
   private readonly pbc::MapField<int, global::Romsg.PetData> listPet_ = new pbc::MapField<int, global::Romsg.PetData>();
   public pbc::MapField<int, global::Romsg.PetData> ListPet {
     get { return listPet_; }
   }
 
-  public const int OnOpenUIRoomLvFieldNumber = 9;
+  public const int OnOpenUIRoomLvFieldNumber = 8;
   private int onOpenUIRoomLv_;
   public int OnOpenUIRoomLv {
     get { return onOpenUIRoomLv_; }
@@ -23844,7 +22788,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int PetsFieldNumber = 10;
+  public const int PetsFieldNumber = 9;
   private long pets_;
   public long Pets {
     get { return pets_; }
@@ -23853,21 +22797,12 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int SetupPlansFieldNumber = 11;
+  public const int SetupPlansFieldNumber = 10;
   private static readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec _map_setupPlans_codec
-      = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBPetSetUpPlan.Parser), 90);
+      = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBPetSetUpPlan.Parser), 82);
   private readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan> setupPlans_ = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>();
   public pbc::MapField<int, global::Romsg.DBPetSetUpPlan> SetupPlans {
     get { return setupPlans_; }
-  }
-
-  public const int SkipAnimFieldNumber = 12;
-  private bool skipAnim_;
-  public bool SkipAnim {
-    get { return skipAnim_; }
-    set {
-      skipAnim_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -23884,7 +22819,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (CurrentPlan != other.CurrentPlan) return false;
     if (IncubationCount != other.IncubationCount) return false;
     if (IncubationExp != other.IncubationExp) return false;
-    if(!incubationHistory_.Equals(other.incubationHistory_)) return false;
     if (IncubationLv != other.IncubationLv) return false;
     if (!IncubationSlot.Equals(other.IncubationSlot)) return false;
     if (Inited != other.Inited) return false;
@@ -23892,7 +22826,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (OnOpenUIRoomLv != other.OnOpenUIRoomLv) return false;
     if (Pets != other.Pets) return false;
     if (!SetupPlans.Equals(other.SetupPlans)) return false;
-    if (SkipAnim != other.SkipAnim) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -23901,7 +22834,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
     if (IncubationCount != 0L) hash ^= IncubationCount.GetHashCode();
     if (IncubationExp != 0L) hash ^= IncubationExp.GetHashCode();
-    hash ^= incubationHistory_.GetHashCode();
     if (IncubationLv != 0) hash ^= IncubationLv.GetHashCode();
     hash ^= IncubationSlot.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
@@ -23909,7 +22841,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (OnOpenUIRoomLv != 0) hash ^= OnOpenUIRoomLv.GetHashCode();
     if (Pets != 0L) hash ^= Pets.GetHashCode();
     hash ^= SetupPlans.GetHashCode();
-    if (SkipAnim != false) hash ^= SkipAnim.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -23937,30 +22868,25 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       output.WriteRawTag(24);
       output.WriteInt64(IncubationExp);
     }
-    incubationHistory_.WriteTo(ref output, _repeated_incubationHistory_codec);
     if (IncubationLv != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(32);
       output.WriteInt32(IncubationLv);
     }
     incubationSlot_.WriteTo(ref output, _map_incubationSlot_codec);
     if (Inited != false) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(48);
       output.WriteBool(Inited);
     }
     listPet_.WriteTo(ref output, _map_listPet_codec);
     if (OnOpenUIRoomLv != 0) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(64);
       output.WriteInt32(OnOpenUIRoomLv);
     }
     if (Pets != 0L) {
-      output.WriteRawTag(80);
+      output.WriteRawTag(72);
       output.WriteInt64(Pets);
     }
     setupPlans_.WriteTo(ref output, _map_setupPlans_codec);
-    if (SkipAnim != false) {
-      output.WriteRawTag(96);
-      output.WriteBool(SkipAnim);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -23977,7 +22903,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (IncubationExp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(IncubationExp);
     }
-    size += incubationHistory_.CalculateSize(_repeated_incubationHistory_codec);
     if (IncubationLv != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(IncubationLv);
     }
@@ -23993,9 +22918,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Pets);
     }
     size += setupPlans_.CalculateSize(_map_setupPlans_codec);
-    if (SkipAnim != false) {
-      size += 1 + 1;
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -24015,7 +22937,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (other.IncubationExp != 0L) {
       IncubationExp = other.IncubationExp;
     }
-    incubationHistory_.Add(other.incubationHistory_);
     if (other.IncubationLv != 0) {
       IncubationLv = other.IncubationLv;
     }
@@ -24031,9 +22952,6 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       Pets = other.Pets;
     }
     setupPlans_.MergeFrom(other.setupPlans_);
-    if (other.SkipAnim != false) {
-      SkipAnim = other.SkipAnim;
-    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -24064,43 +22982,133 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
           IncubationExp = input.ReadInt64();
           break;
         }
-        case 34:
         case 32: {
-          incubationHistory_.AddEntriesFrom(ref input, _repeated_incubationHistory_codec);
-          break;
-        }
-        case 40: {
           IncubationLv = input.ReadInt32();
           break;
         }
-        case 50: {
+        case 42: {
           incubationSlot_.AddEntriesFrom(ref input, _map_incubationSlot_codec);
           break;
         }
-        case 56: {
+        case 48: {
           Inited = input.ReadBool();
           break;
         }
-        case 66: {
+        case 58: {
           listPet_.AddEntriesFrom(ref input, _map_listPet_codec);
           break;
         }
-        case 72: {
+        case 64: {
           OnOpenUIRoomLv = input.ReadInt32();
           break;
         }
-        case 80: {
+        case 72: {
           Pets = input.ReadInt64();
           break;
         }
-        case 90: {
+        case 82: {
           setupPlans_.AddEntriesFrom(ref input, _map_setupPlans_codec);
           break;
         }
-        case 96: {
-          SkipAnim = input.ReadBool();
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBPlayerInfoIncrement> _parser = new pb::MessageParser<DBPlayerInfoIncrement>(() => new DBPlayerInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBPlayerInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[140]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBPlayerInfoIncrement() {
+  }
+
+  public DBPlayerInfoIncrement(DBPlayerInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBPlayerInfoIncrement Clone() {
+    return new DBPlayerInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBPlayerInfoIncrement);
+  }
+
+  public bool Equals(DBPlayerInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBPlayerInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        }
       }
     }
   }
@@ -24116,7 +23124,7 @@ public sealed partial class DBQuestionnaireData : pb::IMessage<DBQuestionnaireDa
   public static pb::MessageParser<DBQuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[138]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[141]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24215,7 +23223,7 @@ public sealed partial class DBRestrictInfo : pb::IMessage<DBRestrictInfo>
   public static pb::MessageParser<DBRestrictInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[139]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[142]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24332,7 +23340,7 @@ public sealed partial class DBRoleAchievementInfo : pb::IMessage<DBRoleAchieveme
   public static pb::MessageParser<DBRoleAchievementInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[140]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[143]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24467,7 +23475,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
   public static pb::MessageParser<DBRoleGuildInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[141]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[144]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25045,7 +24053,7 @@ public sealed partial class DBRoleSiegeData : pb::IMessage<DBRoleSiegeData>
   public static pb::MessageParser<DBRoleSiegeData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[142]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[145]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25330,7 +24338,7 @@ public sealed partial class DBSceneInfo : pb::IMessage<DBSceneInfo>
   public static pb::MessageParser<DBSceneInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[143]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[146]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25429,7 +24437,7 @@ public sealed partial class DBSceneInfoIncrement : pb::IMessage<DBSceneInfoIncre
   public static pb::MessageParser<DBSceneInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[144]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[147]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25528,7 +24536,7 @@ public sealed partial class DBSeasonInfo : pb::IMessage<DBSeasonInfo>
   public static pb::MessageParser<DBSeasonInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[145]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[148]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25672,7 +24680,7 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   public static pb::MessageParser<DBSeasonPage> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[146]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[149]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25683,57 +24691,11 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   public DBSeasonPage(DBSeasonPage other) : this() {
-    historyFunctionScoreData_ = other.historyFunctionScoreData_.Clone();
-    historySnapshot_ = other.historySnapshot_ != null ? other.historySnapshot_.Clone() : null;
-    honorBadgeData_ = other.honorBadgeData_.Clone();
-    mailRewardReceiveInfo_ = other.mailRewardReceiveInfo_.Clone();
-    rankRewardReceiveInfo_ = other.rankRewardReceiveInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBSeasonPage Clone() {
     return new DBSeasonPage(this);
-  }
-
-  public const int HistoryFunctionScoreDataFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.SeasonPageHistoryFunctionScoreData> _repeated_historyFunctionScoreData_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.SeasonPageHistoryFunctionScoreData.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> historyFunctionScoreData_ = new pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData>();
-  public pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> HistoryFunctionScoreData {
-    get { return historyFunctionScoreData_; }
-  }
-
-  public const int HistorySnapshotFieldNumber = 2;
-  private global::Romsg.SeasonPageHistoryFunctionScoreData historySnapshot_;
-  public global::Romsg.SeasonPageHistoryFunctionScoreData HistorySnapshot {
-    get { return historySnapshot_; }
-    set {
-      historySnapshot_ = value;
-    }
-  }
-
-  public const int HonorBadgeDataFieldNumber = 3;
-  private static readonly pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>.Codec _map_honorBadgeData_codec
-      = new pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.SeasonPageHonorBadgeData.Parser), 26);
-  private readonly pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData> honorBadgeData_ = new pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>();
-  public pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData> HonorBadgeData {
-    get { return honorBadgeData_; }
-  }
-
-  public const int MailRewardReceiveInfoFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_mailRewardReceiveInfo_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> mailRewardReceiveInfo_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MailRewardReceiveInfo {
-    get { return mailRewardReceiveInfo_; }
-  }
-
-  public const int RankRewardReceiveInfoFieldNumber = 5;
-  private static readonly pbc::MapField<int, long>.Codec _map_rankRewardReceiveInfo_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 42);
-  private readonly pbc::MapField<int, long> rankRewardReceiveInfo_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> RankRewardReceiveInfo {
-    get { return rankRewardReceiveInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -25747,21 +24709,11 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!historyFunctionScoreData_.Equals(other.historyFunctionScoreData_)) return false;
-    if (!object.Equals(HistorySnapshot, other.HistorySnapshot)) return false;
-    if (!HonorBadgeData.Equals(other.HonorBadgeData)) return false;
-    if(!mailRewardReceiveInfo_.Equals(other.mailRewardReceiveInfo_)) return false;
-    if (!RankRewardReceiveInfo.Equals(other.RankRewardReceiveInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= historyFunctionScoreData_.GetHashCode();
-    if (historySnapshot_ != null) hash ^= HistorySnapshot.GetHashCode();
-    hash ^= HonorBadgeData.GetHashCode();
-    hash ^= mailRewardReceiveInfo_.GetHashCode();
-    hash ^= RankRewardReceiveInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -25777,14 +24729,6 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    historyFunctionScoreData_.WriteTo(ref output, _repeated_historyFunctionScoreData_codec);
-    if (historySnapshot_ != null) {
-      output.WriteRawTag(18);
-      output.WriteMessage(HistorySnapshot);
-    }
-    honorBadgeData_.WriteTo(ref output, _map_honorBadgeData_codec);
-    mailRewardReceiveInfo_.WriteTo(ref output, _repeated_mailRewardReceiveInfo_codec);
-    rankRewardReceiveInfo_.WriteTo(ref output, _map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -25792,13 +24736,6 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
 
   public int CalculateSize() {
     int size = 0;
-    size += historyFunctionScoreData_.CalculateSize(_repeated_historyFunctionScoreData_codec);
-    if (historySnapshot_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(HistorySnapshot);
-    }
-    size += honorBadgeData_.CalculateSize(_map_honorBadgeData_codec);
-    size += mailRewardReceiveInfo_.CalculateSize(_repeated_mailRewardReceiveInfo_codec);
-    size += rankRewardReceiveInfo_.CalculateSize(_map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -25809,16 +24746,6 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (other == null) {
       return;
     }
-    historyFunctionScoreData_.Add(other.historyFunctionScoreData_);
-    if (other.historySnapshot_ != null) {
-      if (historySnapshot_ == null) {
-        HistorySnapshot = new global::Romsg.SeasonPageHistoryFunctionScoreData();
-      }
-      HistorySnapshot.MergeFrom(other.HistorySnapshot);
-    }
-    honorBadgeData_.MergeFrom(other.honorBadgeData_);
-    mailRewardReceiveInfo_.Add(other.mailRewardReceiveInfo_);
-    rankRewardReceiveInfo_.MergeFrom(other.rankRewardReceiveInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -25837,30 +24764,6 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          historyFunctionScoreData_.AddEntriesFrom(ref input, _repeated_historyFunctionScoreData_codec);
-          break;
-        }
-        case 18: {
-          if (historySnapshot_ == null) {
-            HistorySnapshot = new global::Romsg.SeasonPageHistoryFunctionScoreData();
-          }
-          input.ReadMessage(HistorySnapshot);
-          break;
-        }
-        case 26: {
-          honorBadgeData_.AddEntriesFrom(ref input, _map_honorBadgeData_codec);
-          break;
-        }
-        case 34:
-        case 32: {
-          mailRewardReceiveInfo_.AddEntriesFrom(ref input, _repeated_mailRewardReceiveInfo_codec);
-          break;
-        }
-        case 42: {
-          rankRewardReceiveInfo_.AddEntriesFrom(ref input, _map_rankRewardReceiveInfo_codec);
-          break;
-        }
       }
     }
   }
@@ -25876,7 +24779,7 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
   public static pb::MessageParser<DBSeasonPageIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[147]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[150]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26077,7 +24980,7 @@ public sealed partial class DBSeasonRefine : pb::IMessage<DBSeasonRefine>
   public static pb::MessageParser<DBSeasonRefine> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[148]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[151]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26194,7 +25097,7 @@ public sealed partial class DBSeasonRefineEquipPart : pb::IMessage<DBSeasonRefin
   public static pb::MessageParser<DBSeasonRefineEquipPart> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[149]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[152]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26311,7 +25214,7 @@ public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSe
   public static pb::MessageParser<DBSeasonRefineEquipPartIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[150]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[153]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26410,7 +25313,7 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
   public static pb::MessageParser<DBSeasonRefineSlot> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[151]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[154]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26554,7 +25457,7 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
   public static pb::MessageParser<DBShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[152]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[155]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26717,7 +25620,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
   public static pb::MessageParser<DBSkillData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[153]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[156]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26995,7 +25898,7 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
   public static pb::MessageParser<DBSlotItemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[154]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[157]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27198,7 +26101,7 @@ public sealed partial class DBSocialOutfit : pb::IMessage<DBSocialOutfit>
   public static pb::MessageParser<DBSocialOutfit> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[155]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[158]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27333,7 +26236,7 @@ public sealed partial class DBStageRewardInfo : pb::IMessage<DBStageRewardInfo>
   public static pb::MessageParser<DBStageRewardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[156]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[159]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27451,7 +26354,7 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
   public static pb::MessageParser<DBStallsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[157]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[160]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27464,8 +26367,6 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
   public DBStallsInfo(DBStallsInfo other) : this() {
     curTax_ = other.curTax_ != null ? other.curTax_.Clone() : null;
     needNotify_ = other.needNotify_;
-    stallEndTs_ = other.stallEndTs_;
-    stallsSceneID_ = other.stallsSceneID_;
     weekMoney_ = other.weekMoney_ != null ? other.weekMoney_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -27492,25 +26393,7 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
   }
 
-  public const int StallEndTsFieldNumber = 3;
-  private long stallEndTs_;
-  public long StallEndTs {
-    get { return stallEndTs_; }
-    set {
-      stallEndTs_ = value;
-    }
-  }
-
-  public const int StallsSceneIDFieldNumber = 4;
-  private int stallsSceneID_;
-  public int StallsSceneID {
-    get { return stallsSceneID_; }
-    set {
-      stallsSceneID_ = value;
-    }
-  }
-
-  public const int WeekMoneyFieldNumber = 5;
+  public const int WeekMoneyFieldNumber = 3;
   private global::Romsg.LongLongPair weekMoney_;
   public global::Romsg.LongLongPair WeekMoney {
     get { return weekMoney_; }
@@ -27532,8 +26415,6 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (!object.Equals(CurTax, other.CurTax)) return false;
     if (NeedNotify != other.NeedNotify) return false;
-    if (StallEndTs != other.StallEndTs) return false;
-    if (StallsSceneID != other.StallsSceneID) return false;
     if (!object.Equals(WeekMoney, other.WeekMoney)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -27542,8 +26423,6 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     int hash = 1;
     if (curTax_ != null) hash ^= CurTax.GetHashCode();
     if (NeedNotify != false) hash ^= NeedNotify.GetHashCode();
-    if (StallEndTs != 0L) hash ^= StallEndTs.GetHashCode();
-    if (StallsSceneID != 0) hash ^= StallsSceneID.GetHashCode();
     if (weekMoney_ != null) hash ^= WeekMoney.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -27568,16 +26447,8 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
       output.WriteRawTag(16);
       output.WriteBool(NeedNotify);
     }
-    if (StallEndTs != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(StallEndTs);
-    }
-    if (StallsSceneID != 0) {
-      output.WriteRawTag(32);
-      output.WriteInt32(StallsSceneID);
-    }
     if (weekMoney_ != null) {
-      output.WriteRawTag(42);
+      output.WriteRawTag(26);
       output.WriteMessage(WeekMoney);
     }
     if (_unknownFields != null) {
@@ -27592,12 +26463,6 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (NeedNotify != false) {
       size += 1 + 1;
-    }
-    if (StallEndTs != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StallEndTs);
-    }
-    if (StallsSceneID != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(StallsSceneID);
     }
     if (weekMoney_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(WeekMoney);
@@ -27620,12 +26485,6 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (other.NeedNotify != false) {
       NeedNotify = other.NeedNotify;
-    }
-    if (other.StallEndTs != 0L) {
-      StallEndTs = other.StallEndTs;
-    }
-    if (other.StallsSceneID != 0) {
-      StallsSceneID = other.StallsSceneID;
     }
     if (other.weekMoney_ != null) {
       if (weekMoney_ == null) {
@@ -27662,15 +26521,7 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
           NeedNotify = input.ReadBool();
           break;
         }
-        case 24: {
-          StallEndTs = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          StallsSceneID = input.ReadInt32();
-          break;
-        }
-        case 42: {
+        case 26: {
           if (weekMoney_ == null) {
             WeekMoney = new global::Romsg.LongLongPair();
           }
@@ -27692,7 +26543,7 @@ public sealed partial class DBStorageHoleInfo : pb::IMessage<DBStorageHoleInfo>
   public static pb::MessageParser<DBStorageHoleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[158]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[161]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27861,7 +26712,7 @@ public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackI
   public static pb::MessageParser<DBStoragePackIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[159]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[162]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27960,7 +26811,7 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
   public static pb::MessageParser<DBStoragePlanInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[160]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[163]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28103,7 +26954,7 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   public static pb::MessageParser<DBTaskInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[161]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[164]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28116,8 +26967,6 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   public DBTaskInfo(DBTaskInfo other) : this() {
     completeTaskNum_ = other.completeTaskNum_;
     infos_ = other.infos_.Clone();
-    selectBranch_ = other.selectBranch_.Clone();
-    waitSelectBranch_ = other.waitSelectBranch_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -28135,27 +26984,11 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   }
 
   public const int InfosFieldNumber = 2;
-  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_infos_codec
-      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 18);
-  private readonly pbc::MapField<long, global::Romsg.TaskInfo> infos_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
-  public pbc::MapField<long, global::Romsg.TaskInfo> Infos {
+  private static readonly pbc::MapField<long, long>.Codec _map_infos_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
+  private readonly pbc::MapField<long, long> infos_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> Infos {
     get { return infos_; }
-  }
-
-  public const int SelectBranchFieldNumber = 3;
-  private static readonly pbc::MapField<long, long>.Codec _map_selectBranch_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
-  private readonly pbc::MapField<long, long> selectBranch_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> SelectBranch {
-    get { return selectBranch_; }
-  }
-
-  public const int WaitSelectBranchFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_waitSelectBranch_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> waitSelectBranch_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> WaitSelectBranch {
-    get { return waitSelectBranch_; }
   }
 
   public override bool Equals(object other) {
@@ -28171,8 +27004,6 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     }
     if (CompleteTaskNum != other.CompleteTaskNum) return false;
     if (!Infos.Equals(other.Infos)) return false;
-    if (!SelectBranch.Equals(other.SelectBranch)) return false;
-    if(!waitSelectBranch_.Equals(other.waitSelectBranch_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -28180,8 +27011,6 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     int hash = 1;
     if (CompleteTaskNum != 0L) hash ^= CompleteTaskNum.GetHashCode();
     hash ^= Infos.GetHashCode();
-    hash ^= SelectBranch.GetHashCode();
-    hash ^= waitSelectBranch_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -28202,8 +27031,6 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       output.WriteInt64(CompleteTaskNum);
     }
     infos_.WriteTo(ref output, _map_infos_codec);
-    selectBranch_.WriteTo(ref output, _map_selectBranch_codec);
-    waitSelectBranch_.WriteTo(ref output, _repeated_waitSelectBranch_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -28215,8 +27042,6 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTaskNum);
     }
     size += infos_.CalculateSize(_map_infos_codec);
-    size += selectBranch_.CalculateSize(_map_selectBranch_codec);
-    size += waitSelectBranch_.CalculateSize(_repeated_waitSelectBranch_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -28231,8 +27056,6 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       CompleteTaskNum = other.CompleteTaskNum;
     }
     infos_.MergeFrom(other.infos_);
-    selectBranch_.MergeFrom(other.selectBranch_);
-    waitSelectBranch_.Add(other.waitSelectBranch_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -28259,15 +27082,6 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
           infos_.AddEntriesFrom(ref input, _map_infos_codec);
           break;
         }
-        case 26: {
-          selectBranch_.AddEntriesFrom(ref input, _map_selectBranch_codec);
-          break;
-        }
-        case 34:
-        case 32: {
-          waitSelectBranch_.AddEntriesFrom(ref input, _repeated_waitSelectBranch_codec);
-          break;
-        }
       }
     }
   }
@@ -28283,7 +27097,7 @@ public sealed partial class DBTitleInfo : pb::IMessage<DBTitleInfo>
   public static pb::MessageParser<DBTitleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[162]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[165]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28408,7 +27222,7 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public static pb::MessageParser<DBTrainingGroundInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[163]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[166]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28419,30 +27233,11 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   }
 
   public DBTrainingGroundInfo(DBTrainingGroundInfo other) : this() {
-    claimedAwardIds_ = other.claimedAwardIds_.Clone();
-    maxDps_ = other.maxDps_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBTrainingGroundInfo Clone() {
     return new DBTrainingGroundInfo(this);
-  }
-
-  public const int ClaimedAwardIdsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_claimedAwardIds_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> claimedAwardIds_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ClaimedAwardIds {
-    get { return claimedAwardIds_; }
-  }
-
-  public const int MaxDpsFieldNumber = 2;
-  private int maxDps_;
-  public int MaxDps {
-    get { return maxDps_; }
-    set {
-      maxDps_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -28456,15 +27251,11 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!claimedAwardIds_.Equals(other.claimedAwardIds_)) return false;
-    if (MaxDps != other.MaxDps) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= claimedAwardIds_.GetHashCode();
-    if (MaxDps != 0) hash ^= MaxDps.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -28480,11 +27271,6 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    claimedAwardIds_.WriteTo(ref output, _repeated_claimedAwardIds_codec);
-    if (MaxDps != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(MaxDps);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -28492,10 +27278,6 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
 
   public int CalculateSize() {
     int size = 0;
-    size += claimedAwardIds_.CalculateSize(_repeated_claimedAwardIds_codec);
-    if (MaxDps != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MaxDps);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -28505,10 +27287,6 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public void MergeFrom(DBTrainingGroundInfo other) {
     if (other == null) {
       return;
-    }
-    claimedAwardIds_.Add(other.claimedAwardIds_);
-    if (other.MaxDps != 0) {
-      MaxDps = other.MaxDps;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -28528,15 +27306,6 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          claimedAwardIds_.AddEntriesFrom(ref input, _repeated_claimedAwardIds_codec);
-          break;
-        }
-        case 16: {
-          MaxDps = input.ReadInt32();
-          break;
-        }
       }
     }
   }
@@ -28552,7 +27321,7 @@ public sealed partial class DBTreasureInfo : pb::IMessage<DBTreasureInfo>
   public static pb::MessageParser<DBTreasureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[164]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[167]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28755,7 +27524,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
   public static pb::MessageParser<DBWardRobeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[165]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[168]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28998,7 +27767,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
   public static pb::MessageParser<DBWildAFKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[166]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[169]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29387,7 +28156,7 @@ public sealed partial class DBWizardInfo : pb::IMessage<DBWizardInfo>
   public static pb::MessageParser<DBWizardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[167]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[170]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29486,7 +28255,7 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
   public static pb::MessageParser<DailyAFKDropRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[168]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[171]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29585,7 +28354,7 @@ public sealed partial class DailyActivityInfo : pb::IMessage<DailyActivityInfo>
   public static pb::MessageParser<DailyActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[169]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[172]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29684,7 +28453,7 @@ public sealed partial class DamageResultInfo : pb::IMessage<DamageResultInfo>
   public static pb::MessageParser<DamageResultInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[170]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[173]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29880,7 +28649,7 @@ public sealed partial class DelEmojiCollectionRsp : pb::IMessage<DelEmojiCollect
   public static pb::MessageParser<DelEmojiCollectionRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[171]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[174]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30031,7 +28800,7 @@ public sealed partial class DisconnectClientInfo : pb::IMessage<DisconnectClient
   public static pb::MessageParser<DisconnectClientInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[172]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[175]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30156,7 +28925,7 @@ public sealed partial class DragonIslandClaimRankRewardReq : pb::IMessage<Dragon
   public static pb::MessageParser<DragonIslandClaimRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[173]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[176]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30255,7 +29024,7 @@ public sealed partial class DragonIslandClaimRankRewardRes : pb::IMessage<Dragon
   public static pb::MessageParser<DragonIslandClaimRankRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[174]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[177]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30380,7 +29149,7 @@ public sealed partial class DragonIslandInfo : pb::IMessage<DragonIslandInfo>
   public static pb::MessageParser<DragonIslandInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[175]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[178]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30479,7 +29248,7 @@ public sealed partial class DragonIslandSeasonStatistic : pb::IMessage<DragonIsl
   public static pb::MessageParser<DragonIslandSeasonStatistic> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[176]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[179]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30578,7 +29347,7 @@ public sealed partial class DungeonCallMemberReq : pb::IMessage<DungeonCallMembe
   public static pb::MessageParser<DungeonCallMemberReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[177]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[180]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30703,7 +29472,7 @@ public sealed partial class DungeonCallMemberRsp : pb::IMessage<DungeonCallMembe
   public static pb::MessageParser<DungeonCallMemberRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[178]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[181]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30854,7 +29623,7 @@ public sealed partial class DungeonEmojiInstallReq : pb::IMessage<DungeonEmojiIn
   public static pb::MessageParser<DungeonEmojiInstallReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[179]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[182]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30998,7 +29767,7 @@ public sealed partial class DungeonEmojiInstallResp : pb::IMessage<DungeonEmojiI
   public static pb::MessageParser<DungeonEmojiInstallResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[180]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[183]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31123,7 +29892,7 @@ public sealed partial class DungeonPlayerStatisticsNtf : pb::IMessage<DungeonPla
   public static pb::MessageParser<DungeonPlayerStatisticsNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[181]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[184]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31280,7 +30049,7 @@ public sealed partial class DungeonResultNotify : pb::IMessage<DungeonResultNoti
   public static pb::MessageParser<DungeonResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[182]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[185]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31437,7 +30206,7 @@ public sealed partial class DungeonStatisticsInfoWithDungeonReq : pb::IMessage<D
   public static pb::MessageParser<DungeonStatisticsInfoWithDungeonReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[183]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[186]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31555,7 +30324,7 @@ public sealed partial class DungeonStatisticsInfoWithDungeonResp : pb::IMessage<
   public static pb::MessageParser<DungeonStatisticsInfoWithDungeonResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[184]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[187]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31698,7 +30467,7 @@ public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitl
   public static pb::MessageParser<DungeonTitleDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[185]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[188]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31797,7 +30566,7 @@ public sealed partial class EditorTeamReq : pb::IMessage<EditorTeamReq>
   public static pb::MessageParser<EditorTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[186]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[189]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31948,7 +30717,7 @@ public sealed partial class EditorTeamResp : pb::IMessage<EditorTeamResp>
   public static pb::MessageParser<EditorTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[187]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[190]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32151,7 +30920,7 @@ public sealed partial class EffectiveBindType : pb::IMessage<EffectiveBindType>
   public static pb::MessageParser<EffectiveBindType> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[188]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[191]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32250,7 +31019,7 @@ public sealed partial class EliteGroup : pb::IMessage<EliteGroup>
   public static pb::MessageParser<EliteGroup> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[189]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[192]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32420,7 +31189,7 @@ public sealed partial class EliteGroupChangeNotify : pb::IMessage<EliteGroupChan
   public static pb::MessageParser<EliteGroupChangeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[190]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[193]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32537,7 +31306,7 @@ public sealed partial class EliteUnit : pb::IMessage<EliteUnit>
   public static pb::MessageParser<EliteUnit> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[191]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[194]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32688,7 +31457,7 @@ public sealed partial class EmbleSwitchPlanReq : pb::IMessage<EmbleSwitchPlanReq
   public static pb::MessageParser<EmbleSwitchPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[192]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[195]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32813,7 +31582,7 @@ public sealed partial class EmbleSwitchPlanResp : pb::IMessage<EmbleSwitchPlanRe
   public static pb::MessageParser<EmbleSwitchPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[193]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[196]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32964,7 +31733,7 @@ public sealed partial class EmblemInfo : pb::IMessage<EmblemInfo>
   public static pb::MessageParser<EmblemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[194]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[197]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33063,7 +31832,7 @@ public sealed partial class EmblemPlanChangeNameReq : pb::IMessage<EmblemPlanCha
   public static pb::MessageParser<EmblemPlanChangeNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[195]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[198]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33214,7 +31983,7 @@ public sealed partial class EmblemPlanChangeNameResp : pb::IMessage<EmblemPlanCh
   public static pb::MessageParser<EmblemPlanChangeNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[196]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[199]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33339,7 +32108,7 @@ public sealed partial class EmojiInviteAcceptReq : pb::IMessage<EmojiInviteAccep
   public static pb::MessageParser<EmojiInviteAcceptReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[197]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[200]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33490,7 +32259,7 @@ public sealed partial class EmojiInviteAcceptRsp : pb::IMessage<EmojiInviteAccep
   public static pb::MessageParser<EmojiInviteAcceptRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[198]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[201]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33615,7 +32384,7 @@ public sealed partial class EmojiInviteNtf : pb::IMessage<EmojiInviteNtf>
   public static pb::MessageParser<EmojiInviteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[199]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[202]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33818,7 +32587,7 @@ public sealed partial class EmojiInviteRefuseReq : pb::IMessage<EmojiInviteRefus
   public static pb::MessageParser<EmojiInviteRefuseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[200]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[203]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33969,7 +32738,7 @@ public sealed partial class EmojiInviteRefuseRsp : pb::IMessage<EmojiInviteRefus
   public static pb::MessageParser<EmojiInviteRefuseRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[201]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[204]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34094,7 +32863,7 @@ public sealed partial class EmojiInviteReq : pb::IMessage<EmojiInviteReq>
   public static pb::MessageParser<EmojiInviteReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[202]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[205]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34238,7 +33007,7 @@ public sealed partial class EmojiInviteResponseNtf : pb::IMessage<EmojiInviteRes
   public static pb::MessageParser<EmojiInviteResponseNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[203]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[206]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34441,7 +33210,7 @@ public sealed partial class EmojiInviteRsp : pb::IMessage<EmojiInviteRsp>
   public static pb::MessageParser<EmojiInviteRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[204]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[207]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34637,7 +33406,7 @@ public sealed partial class EmojiPlayInfo : pb::IMessage<EmojiPlayInfo>
   public static pb::MessageParser<EmojiPlayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[205]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[208]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34736,7 +33505,7 @@ public sealed partial class EmojiStartPlayReq : pb::IMessage<EmojiStartPlayReq>
   public static pb::MessageParser<EmojiStartPlayReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[206]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[209]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34861,7 +33630,7 @@ public sealed partial class EmojiStartPlayRsp : pb::IMessage<EmojiStartPlayRsp>
   public static pb::MessageParser<EmojiStartPlayRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[207]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[210]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34986,7 +33755,7 @@ public sealed partial class EmojiStopPlayRsp : pb::IMessage<EmojiStopPlayRsp>
   public static pb::MessageParser<EmojiStopPlayRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[208]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[211]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35085,7 +33854,7 @@ public sealed partial class EnterTeamReq : pb::IMessage<EnterTeamReq>
   public static pb::MessageParser<EnterTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[209]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[212]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35210,7 +33979,7 @@ public sealed partial class EnterTeamResp : pb::IMessage<EnterTeamResp>
   public static pb::MessageParser<EnterTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[210]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[213]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35361,7 +34130,7 @@ public sealed partial class EntityDamageShowResult : pb::IMessage<EntityDamageSh
   public static pb::MessageParser<EntityDamageShowResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[211]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[214]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35460,7 +34229,7 @@ public sealed partial class EntityRoleSkillInfo : pb::IMessage<EntityRoleSkillIn
   public static pb::MessageParser<EntityRoleSkillInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[212]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[215]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35689,7 +34458,7 @@ public sealed partial class EquipSocialOutfitReq : pb::IMessage<EquipSocialOutfi
   public static pb::MessageParser<EquipSocialOutfitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[213]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[216]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35840,7 +34609,7 @@ public sealed partial class EquipSocialOutfitRes : pb::IMessage<EquipSocialOutfi
   public static pb::MessageParser<EquipSocialOutfitRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[214]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[217]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35965,7 +34734,7 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
   public static pb::MessageParser<EquipmentCardInsertReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[215]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[218]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36142,7 +34911,7 @@ public sealed partial class EquipmentCardInsertResp : pb::IMessage<EquipmentCard
   public static pb::MessageParser<EquipmentCardInsertResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[216]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[219]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36377,7 +35146,7 @@ public sealed partial class EquipmentCardTransferResp : pb::IMessage<EquipmentCa
   public static pb::MessageParser<EquipmentCardTransferResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[217]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[220]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36670,7 +35439,7 @@ public sealed partial class EquipmentInfo : pb::IMessage<EquipmentInfo>
   public static pb::MessageParser<EquipmentInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[218]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[221]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36769,7 +35538,7 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
   public static pb::MessageParser<ExtraValueDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[219]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[222]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36868,7 +35637,7 @@ public sealed partial class FatigueNotify : pb::IMessage<FatigueNotify>
   public static pb::MessageParser<FatigueNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[220]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[223]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36967,7 +35736,7 @@ public sealed partial class FirstHeartData : pb::IMessage<FirstHeartData>
   public static pb::MessageParser<FirstHeartData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[221]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[224]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37066,7 +35835,7 @@ public sealed partial class FirstHeartGetScoreRewardReq : pb::IMessage<FirstHear
   public static pb::MessageParser<FirstHeartGetScoreRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[222]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[225]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37217,7 +35986,7 @@ public sealed partial class FirstHeartGetScoreRewardResp : pb::IMessage<FirstHea
   public static pb::MessageParser<FirstHeartGetScoreRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[223]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[226]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37342,7 +36111,7 @@ public sealed partial class FirstHeartGetTaskRewardReq : pb::IMessage<FirstHeart
   public static pb::MessageParser<FirstHeartGetTaskRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[224]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37493,7 +36262,7 @@ public sealed partial class FirstHeartGetTaskRewardResp : pb::IMessage<FirstHear
   public static pb::MessageParser<FirstHeartGetTaskRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[225]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37618,7 +36387,7 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
   public static pb::MessageParser<FirstHeartTaskCfgData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[226]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37630,9 +36399,6 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
 
   public FirstHeartTaskCfgData(FirstHeartTaskCfgData other) : this() {
     cfgData_ = other.cfgData_.Clone();
-    getRewards_ = other.getRewards_.Clone();
-    scores_ = other.scores_;
-    tasks_ = other.tasks_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -37648,31 +36414,6 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
     get { return cfgData_; }
   }
 
-  public const int GetRewardsFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_getRewards_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> getRewards_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> GetRewards {
-    get { return getRewards_; }
-  }
-
-  public const int ScoresFieldNumber = 3;
-  private long scores_;
-  public long Scores {
-    get { return scores_; }
-    set {
-      scores_ = value;
-    }
-  }
-
-  public const int TasksFieldNumber = 4;
-  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
-      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 34);
-  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
-  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
-    get { return tasks_; }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as FirstHeartTaskCfgData);
   }
@@ -37685,18 +36426,12 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       return true;
     }
     if (!CfgData.Equals(other.CfgData)) return false;
-    if (!GetRewards.Equals(other.GetRewards)) return false;
-    if (Scores != other.Scores) return false;
-    if (!Tasks.Equals(other.Tasks)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= CfgData.GetHashCode();
-    hash ^= GetRewards.GetHashCode();
-    if (Scores != 0L) hash ^= Scores.GetHashCode();
-    hash ^= Tasks.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -37713,12 +36448,6 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cfgData_.WriteTo(ref output, _map_cfgData_codec);
-    getRewards_.WriteTo(ref output, _map_getRewards_codec);
-    if (Scores != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Scores);
-    }
-    tasks_.WriteTo(ref output, _map_tasks_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -37727,11 +36456,6 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
   public int CalculateSize() {
     int size = 0;
     size += cfgData_.CalculateSize(_map_cfgData_codec);
-    size += getRewards_.CalculateSize(_map_getRewards_codec);
-    if (Scores != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Scores);
-    }
-    size += tasks_.CalculateSize(_map_tasks_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -37743,11 +36467,6 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       return;
     }
     cfgData_.MergeFrom(other.cfgData_);
-    getRewards_.MergeFrom(other.getRewards_);
-    if (other.Scores != 0L) {
-      Scores = other.Scores;
-    }
-    tasks_.MergeFrom(other.tasks_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -37770,18 +36489,6 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
           cfgData_.AddEntriesFrom(ref input, _map_cfgData_codec);
           break;
         }
-        case 18: {
-          getRewards_.AddEntriesFrom(ref input, _map_getRewards_codec);
-          break;
-        }
-        case 24: {
-          Scores = input.ReadInt64();
-          break;
-        }
-        case 34: {
-          tasks_.AddEntriesFrom(ref input, _map_tasks_codec);
-          break;
-        }
       }
     }
   }
@@ -37797,7 +36504,7 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
   public static pb::MessageParser<FirstHeartTaskInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37922,7 +36629,7 @@ public sealed partial class FlyingDragonAssistProduceRes : pb::IMessage<FlyingDr
   public static pb::MessageParser<FlyingDragonAssistProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38047,7 +36754,7 @@ public sealed partial class FlyingDragonCeremonyThumbsUpRes : pb::IMessage<Flyin
   public static pb::MessageParser<FlyingDragonCeremonyThumbsUpRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38172,7 +36879,7 @@ public sealed partial class FlyingDragonCompleteProduceRes : pb::IMessage<Flying
   public static pb::MessageParser<FlyingDragonCompleteProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38297,7 +37004,7 @@ public sealed partial class FlyingDragonProductNotify : pb::IMessage<FlyingDrago
   public static pb::MessageParser<FlyingDragonProductNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38428,7 +37135,7 @@ public sealed partial class FlyingDragonSelfAccelerateRes : pb::IMessage<FlyingD
   public static pb::MessageParser<FlyingDragonSelfAccelerateRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38553,7 +37260,7 @@ public sealed partial class FlyingDragonStartProduceReq : pb::IMessage<FlyingDra
   public static pb::MessageParser<FlyingDragonStartProduceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38678,7 +37385,7 @@ public sealed partial class FlyingDragonStartProduceRes : pb::IMessage<FlyingDra
   public static pb::MessageParser<FlyingDragonStartProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38803,7 +37510,7 @@ public sealed partial class FriendSystemInfo : pb::IMessage<FriendSystemInfo>
   public static pb::MessageParser<FriendSystemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38902,7 +37609,7 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
   public static pb::MessageParser<FunctionOpenInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39020,7 +37727,7 @@ public sealed partial class GID : pb::IMessage<GID>
   public static pb::MessageParser<GID> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39119,7 +37826,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
   public static pb::MessageParser<GameData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39131,25 +37838,21 @@ public sealed partial class GameData : pb::IMessage<GameData>
 
   public GameData(GameData other) : this() {
     aggregateNpcGrowth_ = other.aggregateNpcGrowth_;
-    bool_ = other.bool_;
     clearNpcGrowth_ = other.clearNpcGrowth_;
     command_ = other.command_;
     defaults_ = other.defaults_;
     derived_ = other.derived_;
     extData_ = other.extData_;
     findItems_ = other.findItems_;
-    float_ = other.float_;
     int_ = other.int_;
     itemName_ = other.itemName_;
     jobAttributes_ = other.jobAttributes_;
     mapName_ = other.mapName_;
     maps_ = other.maps_.Clone();
     number_ = other.number_;
-    pairs_ = other.pairs_;
     row_ = other.row_;
     skillTemplate_ = other.skillTemplate_;
     skillTemplateTable_ = other.skillTemplateTable_;
-    string_ = other.string_;
     table_ = other.table_;
     tableHasRow_ = other.tableHasRow_;
     text_ = other.text_;
@@ -39170,16 +37873,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int BoolFieldNumber = 2;
-  private long bool_;
-  public long Bool {
-    get { return bool_; }
-    set {
-      bool_ = value;
-    }
-  }
-
-  public const int ClearNpcGrowthFieldNumber = 3;
+  public const int ClearNpcGrowthFieldNumber = 2;
   private long clearNpcGrowth_;
   public long ClearNpcGrowth {
     get { return clearNpcGrowth_; }
@@ -39188,7 +37882,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int CommandFieldNumber = 4;
+  public const int CommandFieldNumber = 3;
   private long command_;
   public long Command {
     get { return command_; }
@@ -39197,7 +37891,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int DefaultsFieldNumber = 5;
+  public const int DefaultsFieldNumber = 4;
   private long defaults_;
   public long Defaults {
     get { return defaults_; }
@@ -39206,7 +37900,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int DerivedFieldNumber = 6;
+  public const int DerivedFieldNumber = 5;
   private long derived_;
   public long Derived {
     get { return derived_; }
@@ -39215,7 +37909,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ExtDataFieldNumber = 7;
+  public const int ExtDataFieldNumber = 6;
   private long extData_;
   public long ExtData {
     get { return extData_; }
@@ -39224,7 +37918,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int FindItemsFieldNumber = 8;
+  public const int FindItemsFieldNumber = 7;
   private long findItems_;
   public long FindItems {
     get { return findItems_; }
@@ -39233,16 +37927,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int FloatFieldNumber = 9;
-  private long float_;
-  public long Float {
-    get { return float_; }
-    set {
-      float_ = value;
-    }
-  }
-
-  public const int IntFieldNumber = 10;
+  public const int IntFieldNumber = 8;
   private long int_;
   public long Int {
     get { return int_; }
@@ -39251,7 +37936,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ItemNameFieldNumber = 11;
+  public const int ItemNameFieldNumber = 9;
   private long itemName_;
   public long ItemName {
     get { return itemName_; }
@@ -39260,7 +37945,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int JobAttributesFieldNumber = 12;
+  public const int JobAttributesFieldNumber = 10;
   private long jobAttributes_;
   public long JobAttributes {
     get { return jobAttributes_; }
@@ -39269,7 +37954,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int MapNameFieldNumber = 13;
+  public const int MapNameFieldNumber = 11;
   private long mapName_;
   public long MapName {
     get { return mapName_; }
@@ -39278,15 +37963,15 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int MapsFieldNumber = 14;
+  public const int MapsFieldNumber = 12;
   private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_maps_codec
-      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 114);
+      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 98);
   private readonly pbc::MapField<long, global::Clientromsg.MapInfo> maps_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
   public pbc::MapField<long, global::Clientromsg.MapInfo> Maps {
     get { return maps_; }
   }
 
-  public const int NumberFieldNumber = 15;
+  public const int NumberFieldNumber = 13;
   private long number_;
   public long Number {
     get { return number_; }
@@ -39295,16 +37980,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int PairsFieldNumber = 16;
-  private long pairs_;
-  public long Pairs {
-    get { return pairs_; }
-    set {
-      pairs_ = value;
-    }
-  }
-
-  public const int RowFieldNumber = 17;
+  public const int RowFieldNumber = 14;
   private long row_;
   public long Row {
     get { return row_; }
@@ -39313,7 +37989,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int SkillTemplateFieldNumber = 18;
+  public const int SkillTemplateFieldNumber = 15;
   private long skillTemplate_;
   public long SkillTemplate {
     get { return skillTemplate_; }
@@ -39322,7 +37998,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int SkillTemplateTableFieldNumber = 19;
+  public const int SkillTemplateTableFieldNumber = 16;
   private long skillTemplateTable_;
   public long SkillTemplateTable {
     get { return skillTemplateTable_; }
@@ -39331,16 +38007,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int StringFieldNumber = 20;
-  private long string_;
-  public long String {
-    get { return string_; }
-    set {
-      string_ = value;
-    }
-  }
-
-  public const int TableFieldNumber = 21;
+  public const int TableFieldNumber = 17;
   private long table_;
   public long Table {
     get { return table_; }
@@ -39349,7 +38016,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TableHasRowFieldNumber = 22;
+  public const int TableHasRowFieldNumber = 18;
   private long tableHasRow_;
   public long TableHasRow {
     get { return tableHasRow_; }
@@ -39358,7 +38025,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TextFieldNumber = 23;
+  public const int TextFieldNumber = 19;
   private long text_;
   public long Text {
     get { return text_; }
@@ -39367,7 +38034,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TextOfFieldNumber = 24;
+  public const int TextOfFieldNumber = 20;
   private long textOf_;
   public long TextOf {
     get { return textOf_; }
@@ -39388,25 +38055,21 @@ public sealed partial class GameData : pb::IMessage<GameData>
       return true;
     }
     if (AggregateNpcGrowth != other.AggregateNpcGrowth) return false;
-    if (Bool != other.Bool) return false;
     if (ClearNpcGrowth != other.ClearNpcGrowth) return false;
     if (Command != other.Command) return false;
     if (Defaults != other.Defaults) return false;
     if (Derived != other.Derived) return false;
     if (ExtData != other.ExtData) return false;
     if (FindItems != other.FindItems) return false;
-    if (Float != other.Float) return false;
     if (Int != other.Int) return false;
     if (ItemName != other.ItemName) return false;
     if (JobAttributes != other.JobAttributes) return false;
     if (MapName != other.MapName) return false;
     if (!Maps.Equals(other.Maps)) return false;
     if (Number != other.Number) return false;
-    if (Pairs != other.Pairs) return false;
     if (Row != other.Row) return false;
     if (SkillTemplate != other.SkillTemplate) return false;
     if (SkillTemplateTable != other.SkillTemplateTable) return false;
-    if (String != other.String) return false;
     if (Table != other.Table) return false;
     if (TableHasRow != other.TableHasRow) return false;
     if (Text != other.Text) return false;
@@ -39417,25 +38080,21 @@ public sealed partial class GameData : pb::IMessage<GameData>
   public override int GetHashCode() {
     int hash = 1;
     if (AggregateNpcGrowth != 0L) hash ^= AggregateNpcGrowth.GetHashCode();
-    if (Bool != 0L) hash ^= Bool.GetHashCode();
     if (ClearNpcGrowth != 0L) hash ^= ClearNpcGrowth.GetHashCode();
     if (Command != 0L) hash ^= Command.GetHashCode();
     if (Defaults != 0L) hash ^= Defaults.GetHashCode();
     if (Derived != 0L) hash ^= Derived.GetHashCode();
     if (ExtData != 0L) hash ^= ExtData.GetHashCode();
     if (FindItems != 0L) hash ^= FindItems.GetHashCode();
-    if (Float != 0L) hash ^= Float.GetHashCode();
     if (Int != 0L) hash ^= Int.GetHashCode();
     if (ItemName != 0L) hash ^= ItemName.GetHashCode();
     if (JobAttributes != 0L) hash ^= JobAttributes.GetHashCode();
     if (MapName != 0L) hash ^= MapName.GetHashCode();
     hash ^= Maps.GetHashCode();
     if (Number != 0L) hash ^= Number.GetHashCode();
-    if (Pairs != 0L) hash ^= Pairs.GetHashCode();
     if (Row != 0L) hash ^= Row.GetHashCode();
     if (SkillTemplate != 0L) hash ^= SkillTemplate.GetHashCode();
     if (SkillTemplateTable != 0L) hash ^= SkillTemplateTable.GetHashCode();
-    if (String != 0L) hash ^= String.GetHashCode();
     if (Table != 0L) hash ^= Table.GetHashCode();
     if (TableHasRow != 0L) hash ^= TableHasRow.GetHashCode();
     if (Text != 0L) hash ^= Text.GetHashCode();
@@ -39459,93 +38118,77 @@ public sealed partial class GameData : pb::IMessage<GameData>
       output.WriteRawTag(8);
       output.WriteInt64(AggregateNpcGrowth);
     }
-    if (Bool != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Bool);
-    }
     if (ClearNpcGrowth != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(ClearNpcGrowth);
     }
     if (Command != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt64(Command);
     }
     if (Defaults != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(32);
       output.WriteInt64(Defaults);
     }
     if (Derived != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(40);
       output.WriteInt64(Derived);
     }
     if (ExtData != 0L) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(48);
       output.WriteInt64(ExtData);
     }
     if (FindItems != 0L) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(56);
       output.WriteInt64(FindItems);
     }
-    if (Float != 0L) {
-      output.WriteRawTag(72);
-      output.WriteInt64(Float);
-    }
     if (Int != 0L) {
-      output.WriteRawTag(80);
+      output.WriteRawTag(64);
       output.WriteInt64(Int);
     }
     if (ItemName != 0L) {
-      output.WriteRawTag(88);
+      output.WriteRawTag(72);
       output.WriteInt64(ItemName);
     }
     if (JobAttributes != 0L) {
-      output.WriteRawTag(96);
+      output.WriteRawTag(80);
       output.WriteInt64(JobAttributes);
     }
     if (MapName != 0L) {
-      output.WriteRawTag(104);
+      output.WriteRawTag(88);
       output.WriteInt64(MapName);
     }
     maps_.WriteTo(ref output, _map_maps_codec);
     if (Number != 0L) {
-      output.WriteRawTag(120);
+      output.WriteRawTag(104);
       output.WriteInt64(Number);
     }
-    if (Pairs != 0L) {
-      output.WriteRawTag(128, 1);
-      output.WriteInt64(Pairs);
-    }
     if (Row != 0L) {
-      output.WriteRawTag(136, 1);
+      output.WriteRawTag(112);
       output.WriteInt64(Row);
     }
     if (SkillTemplate != 0L) {
-      output.WriteRawTag(144, 1);
+      output.WriteRawTag(120);
       output.WriteInt64(SkillTemplate);
     }
     if (SkillTemplateTable != 0L) {
-      output.WriteRawTag(152, 1);
+      output.WriteRawTag(128, 1);
       output.WriteInt64(SkillTemplateTable);
     }
-    if (String != 0L) {
-      output.WriteRawTag(160, 1);
-      output.WriteInt64(String);
-    }
     if (Table != 0L) {
-      output.WriteRawTag(168, 1);
+      output.WriteRawTag(136, 1);
       output.WriteInt64(Table);
     }
     if (TableHasRow != 0L) {
-      output.WriteRawTag(176, 1);
+      output.WriteRawTag(144, 1);
       output.WriteInt64(TableHasRow);
     }
     if (Text != 0L) {
-      output.WriteRawTag(184, 1);
+      output.WriteRawTag(152, 1);
       output.WriteInt64(Text);
     }
     if (TextOf != 0L) {
-      output.WriteRawTag(192, 1);
+      output.WriteRawTag(160, 1);
       output.WriteInt64(TextOf);
     }
     if (_unknownFields != null) {
@@ -39557,9 +38200,6 @@ public sealed partial class GameData : pb::IMessage<GameData>
     int size = 0;
     if (AggregateNpcGrowth != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(AggregateNpcGrowth);
-    }
-    if (Bool != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Bool);
     }
     if (ClearNpcGrowth != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ClearNpcGrowth);
@@ -39579,9 +38219,6 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (FindItems != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(FindItems);
     }
-    if (Float != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Float);
-    }
     if (Int != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Int);
     }
@@ -39598,20 +38235,14 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (Number != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Number);
     }
-    if (Pairs != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Pairs);
-    }
     if (Row != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Row);
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Row);
     }
     if (SkillTemplate != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplate);
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplate);
     }
     if (SkillTemplateTable != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplateTable);
-    }
-    if (String != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(String);
     }
     if (Table != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(Table);
@@ -39638,9 +38269,6 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.AggregateNpcGrowth != 0L) {
       AggregateNpcGrowth = other.AggregateNpcGrowth;
     }
-    if (other.Bool != 0L) {
-      Bool = other.Bool;
-    }
     if (other.ClearNpcGrowth != 0L) {
       ClearNpcGrowth = other.ClearNpcGrowth;
     }
@@ -39659,9 +38287,6 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.FindItems != 0L) {
       FindItems = other.FindItems;
     }
-    if (other.Float != 0L) {
-      Float = other.Float;
-    }
     if (other.Int != 0L) {
       Int = other.Int;
     }
@@ -39678,9 +38303,6 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.Number != 0L) {
       Number = other.Number;
     }
-    if (other.Pairs != 0L) {
-      Pairs = other.Pairs;
-    }
     if (other.Row != 0L) {
       Row = other.Row;
     }
@@ -39689,9 +38311,6 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
     if (other.SkillTemplateTable != 0L) {
       SkillTemplateTable = other.SkillTemplateTable;
-    }
-    if (other.String != 0L) {
-      String = other.String;
     }
     if (other.Table != 0L) {
       Table = other.Table;
@@ -39728,94 +38347,78 @@ public sealed partial class GameData : pb::IMessage<GameData>
           break;
         }
         case 16: {
-          Bool = input.ReadInt64();
-          break;
-        }
-        case 24: {
           ClearNpcGrowth = input.ReadInt64();
           break;
         }
-        case 32: {
+        case 24: {
           Command = input.ReadInt64();
           break;
         }
-        case 40: {
+        case 32: {
           Defaults = input.ReadInt64();
           break;
         }
-        case 48: {
+        case 40: {
           Derived = input.ReadInt64();
           break;
         }
-        case 56: {
+        case 48: {
           ExtData = input.ReadInt64();
           break;
         }
-        case 64: {
+        case 56: {
           FindItems = input.ReadInt64();
           break;
         }
-        case 72: {
-          Float = input.ReadInt64();
-          break;
-        }
-        case 80: {
+        case 64: {
           Int = input.ReadInt64();
           break;
         }
-        case 88: {
+        case 72: {
           ItemName = input.ReadInt64();
           break;
         }
-        case 96: {
+        case 80: {
           JobAttributes = input.ReadInt64();
           break;
         }
-        case 104: {
+        case 88: {
           MapName = input.ReadInt64();
           break;
         }
-        case 114: {
+        case 98: {
           maps_.AddEntriesFrom(ref input, _map_maps_codec);
           break;
         }
-        case 120: {
+        case 104: {
           Number = input.ReadInt64();
           break;
         }
-        case 128: {
-          Pairs = input.ReadInt64();
-          break;
-        }
-        case 136: {
+        case 112: {
           Row = input.ReadInt64();
           break;
         }
-        case 144: {
+        case 120: {
           SkillTemplate = input.ReadInt64();
           break;
         }
-        case 152: {
+        case 128: {
           SkillTemplateTable = input.ReadInt64();
           break;
         }
-        case 160: {
-          String = input.ReadInt64();
-          break;
-        }
-        case 168: {
+        case 136: {
           Table = input.ReadInt64();
           break;
         }
-        case 176: {
+        case 144: {
           TableHasRow = input.ReadInt64();
           break;
         }
-        case 184: {
+        case 152: {
           Text = input.ReadInt64();
           break;
         }
-        case 192: {
+        case 160: {
           TextOf = input.ReadInt64();
           break;
         }
@@ -39834,7 +38437,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   public static pb::MessageParser<GatherJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39845,20 +38448,11 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   }
 
   public GatherJobInfo(GatherJobInfo other) : this() {
-    itemDetails_ = other.itemDetails_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GatherJobInfo Clone() {
     return new GatherJobInfo(this);
-  }
-
-  public const int ItemDetailsFieldNumber = 1;
-  private static readonly pbc::MapField<long, int>.Codec _map_itemDetails_codec
-      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 10);
-  private readonly pbc::MapField<long, int> itemDetails_ = new pbc::MapField<long, int>();
-  public pbc::MapField<long, int> ItemDetails {
-    get { return itemDetails_; }
   }
 
   public override bool Equals(object other) {
@@ -39872,13 +38466,11 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!ItemDetails.Equals(other.ItemDetails)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= ItemDetails.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -39894,7 +38486,6 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    itemDetails_.WriteTo(ref output, _map_itemDetails_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -39902,7 +38493,6 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += itemDetails_.CalculateSize(_map_itemDetails_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -39913,7 +38503,6 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
     if (other == null) {
       return;
     }
-    itemDetails_.MergeFrom(other.itemDetails_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -39932,10 +38521,6 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          itemDetails_.AddEntriesFrom(ref input, _map_itemDetails_codec);
-          break;
-        }
       }
     }
   }
@@ -39951,7 +38536,7 @@ public sealed partial class GenerateAFKDropSnapshotRsp : pb::IMessage<GenerateAF
   public static pb::MessageParser<GenerateAFKDropSnapshotRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40076,7 +38661,7 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   public static pb::MessageParser<GenreInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40096,10 +38681,10 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   }
 
   public const int SystemMapFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec _map_systemMap_codec
-      = new pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PlanBaseProperty.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.PlanBaseProperty> systemMap_ = new pbc::MapField<int, global::Romsg.PlanBaseProperty>();
-  public pbc::MapField<int, global::Romsg.PlanBaseProperty> SystemMap {
+  private static readonly pbc::MapField<int, long>.Codec _map_systemMap_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
+  private readonly pbc::MapField<int, long> systemMap_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> SystemMap {
     get { return systemMap_; }
   }
 
@@ -40193,7 +38778,7 @@ public sealed partial class GetDungeonStatisticsInDungeonResp : pb::IMessage<Get
   public static pb::MessageParser<GetDungeonStatisticsInDungeonResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40350,7 +38935,7 @@ public sealed partial class GetEliteGroupDataRes : pb::IMessage<GetEliteGroupDat
   public static pb::MessageParser<GetEliteGroupDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40467,7 +39052,7 @@ public sealed partial class GetGuildCampFireRsp : pb::IMessage<GetGuildCampFireR
   public static pb::MessageParser<GetGuildCampFireRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40617,7 +39202,7 @@ public sealed partial class GetGuildItemDataResp : pb::IMessage<GetGuildItemData
   public static pb::MessageParser<GetGuildItemDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40774,7 +39359,7 @@ public sealed partial class GetGuildWartimeToolBelongListRsp : pb::IMessage<GetG
   public static pb::MessageParser<GetGuildWartimeToolBelongListRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40917,7 +39502,7 @@ public sealed partial class GetRechargeFirstAwardResp : pb::IMessage<GetRecharge
   public static pb::MessageParser<GetRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41061,7 +39646,7 @@ public sealed partial class GetTeamListReq : pb::IMessage<GetTeamListReq>
   public static pb::MessageParser<GetTeamListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41212,7 +39797,7 @@ public sealed partial class GetTeamListResp : pb::IMessage<GetTeamListResp>
   public static pb::MessageParser<GetTeamListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41329,7 +39914,7 @@ public sealed partial class GlobalInfo : pb::IMessage<GlobalInfo>
   public static pb::MessageParser<GlobalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41428,7 +40013,7 @@ public sealed partial class GlobalObjectNotify : pb::IMessage<GlobalObjectNotify
   public static pb::MessageParser<GlobalObjectNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41527,7 +40112,7 @@ public sealed partial class GlorySync : pb::IMessage<GlorySync>
   public static pb::MessageParser<GlorySync> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41626,7 +40211,7 @@ public sealed partial class GmBanInfo : pb::IMessage<GmBanInfo>
   public static pb::MessageParser<GmBanInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41725,7 +40310,7 @@ public sealed partial class GmBanInfoIncrement : pb::IMessage<GmBanInfoIncrement
   public static pb::MessageParser<GmBanInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41824,7 +40409,7 @@ public sealed partial class GrowthClassGetRankRewardReq : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41949,7 +40534,7 @@ public sealed partial class GrowthClassGetRankRewardRsp : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42100,7 +40685,7 @@ public sealed partial class GuardianEffectNotifyAck : pb::IMessage<GuardianEffec
   public static pb::MessageParser<GuardianEffectNotifyAck> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42251,7 +40836,7 @@ public sealed partial class GuideInfo : pb::IMessage<GuideInfo>
   public static pb::MessageParser<GuideInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42350,7 +40935,7 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   public static pb::MessageParser<GuildActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42361,31 +40946,11 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   }
 
   public GuildActivityInfo(GuildActivityInfo other) : this() {
-    curActivity_ = other.curActivity_;
-    lastWeekActivity_ = other.lastWeekActivity_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildActivityInfo Clone() {
     return new GuildActivityInfo(this);
-  }
-
-  public const int CurActivityFieldNumber = 1;
-  private long curActivity_;
-  public long CurActivity {
-    get { return curActivity_; }
-    set {
-      curActivity_ = value;
-    }
-  }
-
-  public const int LastWeekActivityFieldNumber = 2;
-  private long lastWeekActivity_;
-  public long LastWeekActivity {
-    get { return lastWeekActivity_; }
-    set {
-      lastWeekActivity_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -42399,15 +40964,11 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (CurActivity != other.CurActivity) return false;
-    if (LastWeekActivity != other.LastWeekActivity) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CurActivity != 0L) hash ^= CurActivity.GetHashCode();
-    if (LastWeekActivity != 0L) hash ^= LastWeekActivity.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -42423,14 +40984,6 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurActivity != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CurActivity);
-    }
-    if (LastWeekActivity != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(LastWeekActivity);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -42438,12 +40991,6 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (CurActivity != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurActivity);
-    }
-    if (LastWeekActivity != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastWeekActivity);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -42453,12 +41000,6 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   public void MergeFrom(GuildActivityInfo other) {
     if (other == null) {
       return;
-    }
-    if (other.CurActivity != 0L) {
-      CurActivity = other.CurActivity;
-    }
-    if (other.LastWeekActivity != 0L) {
-      LastWeekActivity = other.LastWeekActivity;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -42478,14 +41019,6 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          CurActivity = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          LastWeekActivity = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -42501,7 +41034,7 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   public static pb::MessageParser<GuildApplyEnterInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42512,61 +41045,11 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   }
 
   public GuildApplyEnterInfo(GuildApplyEnterInfo other) : this() {
-    applyTime_ = other.applyTime_;
-    career_ = other.career_;
-    level_ = other.level_;
-    name_ = other.name_;
-    playerID_ = other.playerID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildApplyEnterInfo Clone() {
     return new GuildApplyEnterInfo(this);
-  }
-
-  public const int ApplyTimeFieldNumber = 1;
-  private long applyTime_;
-  public long ApplyTime {
-    get { return applyTime_; }
-    set {
-      applyTime_ = value;
-    }
-  }
-
-  public const int CareerFieldNumber = 2;
-  private int career_;
-  public int Career {
-    get { return career_; }
-    set {
-      career_ = value;
-    }
-  }
-
-  public const int LevelFieldNumber = 3;
-  private int level_;
-  public int Level {
-    get { return level_; }
-    set {
-      level_ = value;
-    }
-  }
-
-  public const int NameFieldNumber = 4;
-  private string name_ = "";
-  public string Name {
-    get { return name_; }
-    set {
-      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int PlayerIDFieldNumber = 5;
-  private long playerID_;
-  public long PlayerID {
-    get { return playerID_; }
-    set {
-      playerID_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -42580,21 +41063,11 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (ApplyTime != other.ApplyTime) return false;
-    if (Career != other.Career) return false;
-    if (Level != other.Level) return false;
-    if (Name != other.Name) return false;
-    if (PlayerID != other.PlayerID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ApplyTime != 0L) hash ^= ApplyTime.GetHashCode();
-    if (Career != 0) hash ^= Career.GetHashCode();
-    if (Level != 0) hash ^= Level.GetHashCode();
-    if (Name.Length != 0) hash ^= Name.GetHashCode();
-    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -42610,26 +41083,6 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ApplyTime != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(ApplyTime);
-    }
-    if (Career != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(Career);
-    }
-    if (Level != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(Level);
-    }
-    if (Name.Length != 0) {
-      output.WriteRawTag(34);
-      output.WriteString(Name);
-    }
-    if (PlayerID != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(PlayerID);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -42637,21 +41090,6 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
 
   public int CalculateSize() {
     int size = 0;
-    if (ApplyTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ApplyTime);
-    }
-    if (Career != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
-    }
-    if (Level != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
-    }
-    if (Name.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
-    }
-    if (PlayerID != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -42661,21 +41099,6 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   public void MergeFrom(GuildApplyEnterInfo other) {
     if (other == null) {
       return;
-    }
-    if (other.ApplyTime != 0L) {
-      ApplyTime = other.ApplyTime;
-    }
-    if (other.Career != 0) {
-      Career = other.Career;
-    }
-    if (other.Level != 0) {
-      Level = other.Level;
-    }
-    if (other.Name.Length != 0) {
-      Name = other.Name;
-    }
-    if (other.PlayerID != 0L) {
-      PlayerID = other.PlayerID;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -42695,26 +41118,6 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          ApplyTime = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          Career = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          Level = input.ReadInt32();
-          break;
-        }
-        case 34: {
-          Name = input.ReadString();
-          break;
-        }
-        case 40: {
-          PlayerID = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -42730,7 +41133,7 @@ public sealed partial class GuildAttackCityBuildReq : pb::IMessage<GuildAttackCi
   public static pb::MessageParser<GuildAttackCityBuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42887,7 +41290,7 @@ public sealed partial class GuildAttackCityBuildResp : pb::IMessage<GuildAttackC
   public static pb::MessageParser<GuildAttackCityBuildResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43044,7 +41447,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public static pb::MessageParser<GuildBaseInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43057,7 +41460,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public GuildBaseInfoChangeNtf(GuildBaseInfoChangeNtf other) : this() {
     activity_ = other.activity_ != null ? other.activity_.Clone() : null;
     autoAcceptApply_ = other.autoAcceptApply_;
-    base_ = other.base_;
     broadEmailLimit_ = other.broadEmailLimit_;
     build_ = other.build_ != null ? other.build_.Clone() : null;
     guildBonusData_ = other.guildBonusData_ != null ? other.guildBonusData_.Clone() : null;
@@ -43096,16 +41498,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int BaseFieldNumber = 3;
-  private long base_;
-  public long Base {
-    get { return base_; }
-    set {
-      base_ = value;
-    }
-  }
-
-  public const int BroadEmailLimitFieldNumber = 4;
+  public const int BroadEmailLimitFieldNumber = 3;
   private int broadEmailLimit_;
   public int BroadEmailLimit {
     get { return broadEmailLimit_; }
@@ -43114,7 +41507,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int BuildFieldNumber = 5;
+  public const int BuildFieldNumber = 4;
   private global::Romsg.GuildBuilding build_;
   public global::Romsg.GuildBuilding Build {
     get { return build_; }
@@ -43123,7 +41516,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int GuildBonusDataFieldNumber = 6;
+  public const int GuildBonusDataFieldNumber = 5;
   private global::Romsg.GuildBonusInfo guildBonusData_;
   public global::Romsg.GuildBonusInfo GuildBonusData {
     get { return guildBonusData_; }
@@ -43132,7 +41525,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int IsLeagueEliteFieldNumber = 7;
+  public const int IsLeagueEliteFieldNumber = 6;
   private bool isLeagueElite_;
   public bool IsLeagueElite {
     get { return isLeagueElite_; }
@@ -43141,7 +41534,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ItemsFieldNumber = 8;
+  public const int ItemsFieldNumber = 7;
   private global::Romsg.GuildItemData items_;
   public global::Romsg.GuildItemData Items {
     get { return items_; }
@@ -43150,7 +41543,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int JoinLevelLimitFieldNumber = 9;
+  public const int JoinLevelLimitFieldNumber = 8;
   private int joinLevelLimit_;
   public int JoinLevelLimit {
     get { return joinLevelLimit_; }
@@ -43159,7 +41552,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int NextBroadEmailTimeFieldNumber = 10;
+  public const int NextBroadEmailTimeFieldNumber = 9;
   private long nextBroadEmailTime_;
   public long NextBroadEmailTime {
     get { return nextBroadEmailTime_; }
@@ -43168,7 +41561,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int PeachFieldNumber = 11;
+  public const int PeachFieldNumber = 10;
   private global::Romsg.GuildPeachInfo peach_;
   public global::Romsg.GuildPeachInfo Peach {
     get { return peach_; }
@@ -43177,7 +41570,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ResourceFieldNumber = 12;
+  public const int ResourceFieldNumber = 11;
   private global::Romsg.GuildResource resource_;
   public global::Romsg.GuildResource Resource {
     get { return resource_; }
@@ -43186,15 +41579,15 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ShopCommodityDataFieldNumber = 13;
+  public const int ShopCommodityDataFieldNumber = 12;
   private static readonly pb::FieldCodec<long> _repeated_shopCommodityData_codec
-      = pb::FieldCodec.ForInt64(106);
+      = pb::FieldCodec.ForInt64(98);
   private readonly pbc::RepeatedField<long> shopCommodityData_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> ShopCommodityData {
     get { return shopCommodityData_; }
   }
 
-  public const int TpFieldNumber = 14;
+  public const int TpFieldNumber = 13;
   private long tp_;
   public long Tp {
     get { return tp_; }
@@ -43203,7 +41596,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int Types_FieldNumber = 15;
+  public const int Types_FieldNumber = 14;
   private global::Romsg.DungeonBaseInfoNotify types_;
   public global::Romsg.DungeonBaseInfoNotify Types_ {
     get { return types_; }
@@ -43212,9 +41605,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int UnLockHeadIconDataFieldNumber = 16;
+  public const int UnLockHeadIconDataFieldNumber = 15;
   private static readonly pb::FieldCodec<long> _repeated_unLockHeadIconData_codec
-      = pb::FieldCodec.ForInt64(130);
+      = pb::FieldCodec.ForInt64(122);
   private readonly pbc::RepeatedField<long> unLockHeadIconData_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> UnLockHeadIconData {
     get { return unLockHeadIconData_; }
@@ -43233,7 +41626,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (!object.Equals(Activity, other.Activity)) return false;
     if (AutoAcceptApply != other.AutoAcceptApply) return false;
-    if (Base != other.Base) return false;
     if (BroadEmailLimit != other.BroadEmailLimit) return false;
     if (!object.Equals(Build, other.Build)) return false;
     if (!object.Equals(GuildBonusData, other.GuildBonusData)) return false;
@@ -43254,7 +41646,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     int hash = 1;
     if (activity_ != null) hash ^= Activity.GetHashCode();
     if (AutoAcceptApply != false) hash ^= AutoAcceptApply.GetHashCode();
-    if (Base != 0L) hash ^= Base.GetHashCode();
     if (BroadEmailLimit != 0) hash ^= BroadEmailLimit.GetHashCode();
     if (build_ != null) hash ^= Build.GetHashCode();
     if (guildBonusData_ != null) hash ^= GuildBonusData.GetHashCode();
@@ -43291,53 +41682,49 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       output.WriteRawTag(16);
       output.WriteBool(AutoAcceptApply);
     }
-    if (Base != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Base);
-    }
     if (BroadEmailLimit != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt32(BroadEmailLimit);
     }
     if (build_ != null) {
-      output.WriteRawTag(42);
+      output.WriteRawTag(34);
       output.WriteMessage(Build);
     }
     if (guildBonusData_ != null) {
-      output.WriteRawTag(50);
+      output.WriteRawTag(42);
       output.WriteMessage(GuildBonusData);
     }
     if (IsLeagueElite != false) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(48);
       output.WriteBool(IsLeagueElite);
     }
     if (items_ != null) {
-      output.WriteRawTag(66);
+      output.WriteRawTag(58);
       output.WriteMessage(Items);
     }
     if (JoinLevelLimit != 0) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(64);
       output.WriteInt32(JoinLevelLimit);
     }
     if (NextBroadEmailTime != 0L) {
-      output.WriteRawTag(80);
+      output.WriteRawTag(72);
       output.WriteInt64(NextBroadEmailTime);
     }
     if (peach_ != null) {
-      output.WriteRawTag(90);
+      output.WriteRawTag(82);
       output.WriteMessage(Peach);
     }
     if (resource_ != null) {
-      output.WriteRawTag(98);
+      output.WriteRawTag(90);
       output.WriteMessage(Resource);
     }
     shopCommodityData_.WriteTo(ref output, _repeated_shopCommodityData_codec);
     if (Tp != 0L) {
-      output.WriteRawTag(112);
+      output.WriteRawTag(104);
       output.WriteInt64(Tp);
     }
     if (types_ != null) {
-      output.WriteRawTag(122);
+      output.WriteRawTag(114);
       output.WriteMessage(Types_);
     }
     unLockHeadIconData_.WriteTo(ref output, _repeated_unLockHeadIconData_codec);
@@ -43353,9 +41740,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (AutoAcceptApply != false) {
       size += 1 + 1;
-    }
-    if (Base != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Base);
     }
     if (BroadEmailLimit != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(BroadEmailLimit);
@@ -43410,9 +41794,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (other.AutoAcceptApply != false) {
       AutoAcceptApply = other.AutoAcceptApply;
-    }
-    if (other.Base != 0L) {
-      Base = other.Base;
     }
     if (other.BroadEmailLimit != 0) {
       BroadEmailLimit = other.BroadEmailLimit;
@@ -43497,78 +41878,74 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
           break;
         }
         case 24: {
-          Base = input.ReadInt64();
-          break;
-        }
-        case 32: {
           BroadEmailLimit = input.ReadInt32();
           break;
         }
-        case 42: {
+        case 34: {
           if (build_ == null) {
             Build = new global::Romsg.GuildBuilding();
           }
           input.ReadMessage(Build);
           break;
         }
-        case 50: {
+        case 42: {
           if (guildBonusData_ == null) {
             GuildBonusData = new global::Romsg.GuildBonusInfo();
           }
           input.ReadMessage(GuildBonusData);
           break;
         }
-        case 56: {
+        case 48: {
           IsLeagueElite = input.ReadBool();
           break;
         }
-        case 66: {
+        case 58: {
           if (items_ == null) {
             Items = new global::Romsg.GuildItemData();
           }
           input.ReadMessage(Items);
           break;
         }
-        case 72: {
+        case 64: {
           JoinLevelLimit = input.ReadInt32();
           break;
         }
-        case 80: {
+        case 72: {
           NextBroadEmailTime = input.ReadInt64();
           break;
         }
-        case 90: {
+        case 82: {
           if (peach_ == null) {
             Peach = new global::Romsg.GuildPeachInfo();
           }
           input.ReadMessage(Peach);
           break;
         }
-        case 98: {
+        case 90: {
           if (resource_ == null) {
             Resource = new global::Romsg.GuildResource();
           }
           input.ReadMessage(Resource);
           break;
         }
-        case 106:
-        case 104: {
+        case 98:
+        case 96: {
           shopCommodityData_.AddEntriesFrom(ref input, _repeated_shopCommodityData_codec);
           break;
         }
-        case 112: {
+        case 104: {
           Tp = input.ReadInt64();
           break;
         }
-        case 122: {
+        case 114: {
           if (types_ == null) {
             Types_ = new global::Romsg.DungeonBaseInfoNotify();
           }
           input.ReadMessage(Types_);
           break;
         }
-        case 130:
-        case 128: {
+        case 122:
+        case 120: {
           unLockHeadIconData_.AddEntriesFrom(ref input, _repeated_unLockHeadIconData_codec);
           break;
         }
@@ -43587,7 +41964,7 @@ public sealed partial class GuildBonusInfo : pb::IMessage<GuildBonusInfo>
   public static pb::MessageParser<GuildBonusInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43730,7 +42107,7 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
   public static pb::MessageParser<GuildBroadEmailReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43855,7 +42232,7 @@ public sealed partial class GuildBroadEmailResp : pb::IMessage<GuildBroadEmailRe
   public static pb::MessageParser<GuildBroadEmailResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44032,7 +42409,7 @@ public sealed partial class GuildBuildLevelUpReq : pb::IMessage<GuildBuildLevelU
   public static pb::MessageParser<GuildBuildLevelUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44157,7 +42534,7 @@ public sealed partial class GuildBuildLevelUpResp : pb::IMessage<GuildBuildLevel
   public static pb::MessageParser<GuildBuildLevelUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44334,7 +42711,7 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   public static pb::MessageParser<GuildBuilding> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44345,41 +42722,11 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   }
 
   public GuildBuilding(GuildBuilding other) : this() {
-    buildingID_ = other.buildingID_;
-    endLevelUpTime_ = other.endLevelUpTime_;
-    level_ = other.level_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildBuilding Clone() {
     return new GuildBuilding(this);
-  }
-
-  public const int BuildingIDFieldNumber = 1;
-  private long buildingID_;
-  public long BuildingID {
-    get { return buildingID_; }
-    set {
-      buildingID_ = value;
-    }
-  }
-
-  public const int EndLevelUpTimeFieldNumber = 2;
-  private long endLevelUpTime_;
-  public long EndLevelUpTime {
-    get { return endLevelUpTime_; }
-    set {
-      endLevelUpTime_ = value;
-    }
-  }
-
-  public const int LevelFieldNumber = 3;
-  private long level_;
-  public long Level {
-    get { return level_; }
-    set {
-      level_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -44393,17 +42740,11 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (BuildingID != other.BuildingID) return false;
-    if (EndLevelUpTime != other.EndLevelUpTime) return false;
-    if (Level != other.Level) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (BuildingID != 0L) hash ^= BuildingID.GetHashCode();
-    if (EndLevelUpTime != 0L) hash ^= EndLevelUpTime.GetHashCode();
-    if (Level != 0L) hash ^= Level.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -44419,18 +42760,6 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (BuildingID != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(BuildingID);
-    }
-    if (EndLevelUpTime != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(EndLevelUpTime);
-    }
-    if (Level != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Level);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -44438,15 +42767,6 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
 
   public int CalculateSize() {
     int size = 0;
-    if (BuildingID != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BuildingID);
-    }
-    if (EndLevelUpTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EndLevelUpTime);
-    }
-    if (Level != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Level);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -44456,15 +42776,6 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   public void MergeFrom(GuildBuilding other) {
     if (other == null) {
       return;
-    }
-    if (other.BuildingID != 0L) {
-      BuildingID = other.BuildingID;
-    }
-    if (other.EndLevelUpTime != 0L) {
-      EndLevelUpTime = other.EndLevelUpTime;
-    }
-    if (other.Level != 0L) {
-      Level = other.Level;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -44484,18 +42795,6 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          BuildingID = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          EndLevelUpTime = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Level = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -44511,7 +42810,7 @@ public sealed partial class GuildCampFireAddAccelerantReq : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44662,7 +42961,7 @@ public sealed partial class GuildCampFireAddAccelerantRsp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44787,7 +43086,7 @@ public sealed partial class GuildCampFireBossDeadNotify : pb::IMessage<GuildCamp
   public static pb::MessageParser<GuildCampFireBossDeadNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44886,7 +43185,7 @@ public sealed partial class GuildCampFireCreateMonsterFruitNotify : pb::IMessage
   public static pb::MessageParser<GuildCampFireCreateMonsterFruitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45035,7 +43334,7 @@ public sealed partial class GuildCampFireFinishNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireFinishNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45134,7 +43433,7 @@ public sealed partial class GuildCampFireHurrayNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireHurrayNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45259,7 +43558,7 @@ public sealed partial class GuildCampFireLuckyPlayerInfo : pb::IMessage<GuildCam
   public static pb::MessageParser<GuildCampFireLuckyPlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45455,7 +43754,7 @@ public sealed partial class GuildCampFireLuckyPlayerNotify : pb::IMessage<GuildC
   public static pb::MessageParser<GuildCampFireLuckyPlayerNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45598,7 +43897,7 @@ public sealed partial class GuildCampFireShowInfo : pb::IMessage<GuildCampFireSh
   public static pb::MessageParser<GuildCampFireShowInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45775,7 +44074,7 @@ public sealed partial class GuildCampFireStageInfo : pb::IMessage<GuildCampFireS
   public static pb::MessageParser<GuildCampFireStageInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46010,7 +44309,7 @@ public sealed partial class GuildCancleCreateResp : pb::IMessage<GuildCancleCrea
   public static pb::MessageParser<GuildCancleCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46135,7 +44434,7 @@ public sealed partial class GuildCatShopDepartResp : pb::IMessage<GuildCatShopDe
   public static pb::MessageParser<GuildCatShopDepartResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46318,7 +44617,7 @@ public sealed partial class GuildCatShopHelpNotify : pb::IMessage<GuildCatShopHe
   public static pb::MessageParser<GuildCatShopHelpNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46443,7 +44742,7 @@ public sealed partial class GuildCatShopItemHelpListResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46638,7 +44937,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpOtherReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46815,7 +45114,7 @@ public sealed partial class GuildCatShopItemHelpOtherResp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCatShopItemHelpOtherResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47044,7 +45343,7 @@ public sealed partial class GuildCatShopItemHelpSku : pb::IMessage<GuildCatShopI
   public static pb::MessageParser<GuildCatShopItemHelpSku> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47221,7 +45520,7 @@ public sealed partial class GuildCatShopItemSubmitReq : pb::IMessage<GuildCatSho
   public static pb::MessageParser<GuildCatShopItemSubmitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47372,7 +45671,7 @@ public sealed partial class GuildCatShopItemSubmitResp : pb::IMessage<GuildCatSh
   public static pb::MessageParser<GuildCatShopItemSubmitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47659,7 +45958,7 @@ public sealed partial class GuildCatShopItemWantHelpReq : pb::IMessage<GuildCatS
   public static pb::MessageParser<GuildCatShopItemWantHelpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47836,7 +46135,7 @@ public sealed partial class GuildCatShopItemWantHelpResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemWantHelpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48045,7 +46344,7 @@ public sealed partial class GuildCatShopRefreshReq : pb::IMessage<GuildCatShopRe
   public static pb::MessageParser<GuildCatShopRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48170,7 +46469,7 @@ public sealed partial class GuildCatShopRefreshResp : pb::IMessage<GuildCatShopR
   public static pb::MessageParser<GuildCatShopRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48295,7 +46594,7 @@ public sealed partial class GuildCatShopShowResp : pb::IMessage<GuildCatShopShow
   public static pb::MessageParser<GuildCatShopShowResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48595,7 +46894,7 @@ public sealed partial class GuildChangeOfficialReq : pb::IMessage<GuildChangeOff
   public static pb::MessageParser<GuildChangeOfficialReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48772,7 +47071,7 @@ public sealed partial class GuildChangeOfficialResp : pb::IMessage<GuildChangeOf
   public static pb::MessageParser<GuildChangeOfficialResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48975,7 +47274,7 @@ public sealed partial class GuildConveneNtf : pb::IMessage<GuildConveneNtf>
   public static pb::MessageParser<GuildConveneNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49126,7 +47425,7 @@ public sealed partial class GuildConveneRes : pb::IMessage<GuildConveneRes>
   public static pb::MessageParser<GuildConveneRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49251,7 +47550,7 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   public static pb::MessageParser<GuildCreateHelperInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49262,12 +47561,6 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   }
 
   public GuildCreateHelperInfo(GuildCreateHelperInfo other) : this() {
-    bornAreaId_ = other.bornAreaId_;
-    career_ = other.career_;
-    createTime_ = other.createTime_;
-    isOnline_ = other.isOnline_;
-    level_ = other.level_;
-    name_ = other.name_;
     playerID_ = other.playerID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -49276,61 +47569,7 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
     return new GuildCreateHelperInfo(this);
   }
 
-  public const int BornAreaIdFieldNumber = 1;
-  private long bornAreaId_;
-  public long BornAreaId {
-    get { return bornAreaId_; }
-    set {
-      bornAreaId_ = value;
-    }
-  }
-
-  public const int CareerFieldNumber = 2;
-  private int career_;
-  public int Career {
-    get { return career_; }
-    set {
-      career_ = value;
-    }
-  }
-
-  public const int CreateTimeFieldNumber = 3;
-  private long createTime_;
-  public long CreateTime {
-    get { return createTime_; }
-    set {
-      createTime_ = value;
-    }
-  }
-
-  public const int IsOnlineFieldNumber = 4;
-  private bool isOnline_;
-  public bool IsOnline {
-    get { return isOnline_; }
-    set {
-      isOnline_ = value;
-    }
-  }
-
-  public const int LevelFieldNumber = 5;
-  private int level_;
-  public int Level {
-    get { return level_; }
-    set {
-      level_ = value;
-    }
-  }
-
-  public const int NameFieldNumber = 6;
-  private string name_ = "";
-  public string Name {
-    get { return name_; }
-    set {
-      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int PlayerIDFieldNumber = 7;
+  public const int PlayerIDFieldNumber = 1;
   private long playerID_;
   public long PlayerID {
     get { return playerID_; }
@@ -49350,24 +47589,12 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (BornAreaId != other.BornAreaId) return false;
-    if (Career != other.Career) return false;
-    if (CreateTime != other.CreateTime) return false;
-    if (IsOnline != other.IsOnline) return false;
-    if (Level != other.Level) return false;
-    if (Name != other.Name) return false;
     if (PlayerID != other.PlayerID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (BornAreaId != 0L) hash ^= BornAreaId.GetHashCode();
-    if (Career != 0) hash ^= Career.GetHashCode();
-    if (CreateTime != 0L) hash ^= CreateTime.GetHashCode();
-    if (IsOnline != false) hash ^= IsOnline.GetHashCode();
-    if (Level != 0) hash ^= Level.GetHashCode();
-    if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -49384,32 +47611,8 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (BornAreaId != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(BornAreaId);
-    }
-    if (Career != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(Career);
-    }
-    if (CreateTime != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(CreateTime);
-    }
-    if (IsOnline != false) {
-      output.WriteRawTag(32);
-      output.WriteBool(IsOnline);
-    }
-    if (Level != 0) {
-      output.WriteRawTag(40);
-      output.WriteInt32(Level);
-    }
-    if (Name.Length != 0) {
-      output.WriteRawTag(50);
-      output.WriteString(Name);
-    }
     if (PlayerID != 0L) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(8);
       output.WriteInt64(PlayerID);
     }
     if (_unknownFields != null) {
@@ -49419,24 +47622,6 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
 
   public int CalculateSize() {
     int size = 0;
-    if (BornAreaId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BornAreaId);
-    }
-    if (Career != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
-    }
-    if (CreateTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CreateTime);
-    }
-    if (IsOnline != false) {
-      size += 1 + 1;
-    }
-    if (Level != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
-    }
-    if (Name.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
-    }
     if (PlayerID != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
     }
@@ -49449,24 +47634,6 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   public void MergeFrom(GuildCreateHelperInfo other) {
     if (other == null) {
       return;
-    }
-    if (other.BornAreaId != 0L) {
-      BornAreaId = other.BornAreaId;
-    }
-    if (other.Career != 0) {
-      Career = other.Career;
-    }
-    if (other.CreateTime != 0L) {
-      CreateTime = other.CreateTime;
-    }
-    if (other.IsOnline != false) {
-      IsOnline = other.IsOnline;
-    }
-    if (other.Level != 0) {
-      Level = other.Level;
-    }
-    if (other.Name.Length != 0) {
-      Name = other.Name;
     }
     if (other.PlayerID != 0L) {
       PlayerID = other.PlayerID;
@@ -49490,30 +47657,6 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          BornAreaId = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          Career = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          CreateTime = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          IsOnline = input.ReadBool();
-          break;
-        }
-        case 40: {
-          Level = input.ReadInt32();
-          break;
-        }
-        case 50: {
-          Name = input.ReadString();
-          break;
-        }
-        case 56: {
           PlayerID = input.ReadInt64();
           break;
         }
@@ -49532,7 +47675,7 @@ public sealed partial class GuildCreateHelperLeaveReq : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperLeaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49657,7 +47800,7 @@ public sealed partial class GuildCreateHelperLeaveResp : pb::IMessage<GuildCreat
   public static pb::MessageParser<GuildCreateHelperLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49808,7 +47951,7 @@ public sealed partial class GuildCreateHelperListReq : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49933,7 +48076,7 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50103,7 +48246,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   public static pb::MessageParser<GuildCreateHelperMemberChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50292,7 +48435,7 @@ public sealed partial class GuildCreateHelperOpeReq : pb::IMessage<GuildCreateHe
   public static pb::MessageParser<GuildCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50410,7 +48553,7 @@ public sealed partial class GuildCreateHelperOpeResp : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50554,7 +48697,7 @@ public sealed partial class GuildCreateReq : pb::IMessage<GuildCreateReq>
   public static pb::MessageParser<GuildCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50789,7 +48932,7 @@ public sealed partial class GuildCreateResp : pb::IMessage<GuildCreateResp>
   public static pb::MessageParser<GuildCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50914,7 +49057,7 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
   public static pb::MessageParser<GuildDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51091,7 +49234,7 @@ public sealed partial class GuildDetailInfoReq : pb::IMessage<GuildDetailInfoReq
   public static pb::MessageParser<GuildDetailInfoReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51216,7 +49359,7 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
   public static pb::MessageParser<GuildDetailInfoResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51437,7 +49580,7 @@ public sealed partial class GuildDraculaSelectBrideNtf : pb::IMessage<GuildDracu
   public static pb::MessageParser<GuildDraculaSelectBrideNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51594,7 +49737,7 @@ public sealed partial class GuildDraculaWeddingCompleteNtf : pb::IMessage<GuildD
   public static pb::MessageParser<GuildDraculaWeddingCompleteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51835,7 +49978,7 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   public static pb::MessageParser<GuildDraculaWeddingStateNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51846,41 +49989,11 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   }
 
   public GuildDraculaWeddingStateNtf(GuildDraculaWeddingStateNtf other) : this() {
-    brideEntity_ = other.brideEntity_ != null ? other.brideEntity_.Clone() : null;
-    bridePlayerId_ = other.bridePlayerId_;
-    stage2SceneId_ = other.stage2SceneId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildDraculaWeddingStateNtf Clone() {
     return new GuildDraculaWeddingStateNtf(this);
-  }
-
-  public const int BrideEntityFieldNumber = 1;
-  private global::Romsg.EntityBase brideEntity_;
-  public global::Romsg.EntityBase BrideEntity {
-    get { return brideEntity_; }
-    set {
-      brideEntity_ = value;
-    }
-  }
-
-  public const int BridePlayerIdFieldNumber = 2;
-  private long bridePlayerId_;
-  public long BridePlayerId {
-    get { return bridePlayerId_; }
-    set {
-      bridePlayerId_ = value;
-    }
-  }
-
-  public const int Stage2SceneIdFieldNumber = 3;
-  private long stage2SceneId_;
-  public long Stage2SceneId {
-    get { return stage2SceneId_; }
-    set {
-      stage2SceneId_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -51894,17 +50007,11 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!object.Equals(BrideEntity, other.BrideEntity)) return false;
-    if (BridePlayerId != other.BridePlayerId) return false;
-    if (Stage2SceneId != other.Stage2SceneId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (brideEntity_ != null) hash ^= BrideEntity.GetHashCode();
-    if (BridePlayerId != 0L) hash ^= BridePlayerId.GetHashCode();
-    if (Stage2SceneId != 0L) hash ^= Stage2SceneId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -51920,18 +50027,6 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (brideEntity_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(BrideEntity);
-    }
-    if (BridePlayerId != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(BridePlayerId);
-    }
-    if (Stage2SceneId != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Stage2SceneId);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -51939,15 +50034,6 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
 
   public int CalculateSize() {
     int size = 0;
-    if (brideEntity_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BrideEntity);
-    }
-    if (BridePlayerId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BridePlayerId);
-    }
-    if (Stage2SceneId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Stage2SceneId);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -51957,18 +50043,6 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   public void MergeFrom(GuildDraculaWeddingStateNtf other) {
     if (other == null) {
       return;
-    }
-    if (other.brideEntity_ != null) {
-      if (brideEntity_ == null) {
-        BrideEntity = new global::Romsg.EntityBase();
-      }
-      BrideEntity.MergeFrom(other.BrideEntity);
-    }
-    if (other.BridePlayerId != 0L) {
-      BridePlayerId = other.BridePlayerId;
-    }
-    if (other.Stage2SceneId != 0L) {
-      Stage2SceneId = other.Stage2SceneId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -51988,21 +50062,6 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          if (brideEntity_ == null) {
-            BrideEntity = new global::Romsg.EntityBase();
-          }
-          input.ReadMessage(BrideEntity);
-          break;
-        }
-        case 16: {
-          BridePlayerId = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Stage2SceneId = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -52018,7 +50077,7 @@ public sealed partial class GuildDungeonChallengeOpenReq : pb::IMessage<GuildDun
   public static pb::MessageParser<GuildDungeonChallengeOpenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52169,7 +50228,7 @@ public sealed partial class GuildDungeonChallengeOpenResp : pb::IMessage<GuildDu
   public static pb::MessageParser<GuildDungeonChallengeOpenResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52346,7 +50405,7 @@ public sealed partial class GuildDungeonChallengeResp : pb::IMessage<GuildDungeo
   public static pb::MessageParser<GuildDungeonChallengeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52503,7 +50562,7 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
   public static pb::MessageParser<GuildEditResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52926,7 +50985,7 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
   public static pb::MessageParser<GuildEnterApplyChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53076,7 +51135,7 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
   public static pb::MessageParser<GuildEnterApplyOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53246,7 +51305,7 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   public static pb::MessageParser<GuildEnterApplyOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53442,7 +51501,7 @@ public sealed partial class GuildEnterApplyReq : pb::IMessage<GuildEnterApplyReq
   public static pb::MessageParser<GuildEnterApplyReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53612,7 +51671,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
   public static pb::MessageParser<GuildEnterApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53808,7 +51867,7 @@ public sealed partial class GuildEnterHomeResp : pb::IMessage<GuildEnterHomeResp
   public static pb::MessageParser<GuildEnterHomeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53959,7 +52018,7 @@ public sealed partial class GuildEventData : pb::IMessage<GuildEventData>
   public static pb::MessageParser<GuildEventData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54161,7 +52220,7 @@ public sealed partial class GuildEventReq : pb::IMessage<GuildEventReq>
   public static pb::MessageParser<GuildEventReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54383,7 +52442,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
   public static pb::MessageParser<GuildEventResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54709,7 +52768,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   public static pb::MessageParser<GuildFullInfoNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55690,7 +53749,7 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
   public static pb::MessageParser<GuildInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55893,7 +53952,7 @@ public sealed partial class GuildInviteAckReq : pb::IMessage<GuildInviteAckReq>
   public static pb::MessageParser<GuildInviteAckReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56070,7 +54129,7 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
   public static pb::MessageParser<GuildInviteAckResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56247,7 +54306,7 @@ public sealed partial class GuildInviteNtf : pb::IMessage<GuildInviteNtf>
   public static pb::MessageParser<GuildInviteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56430,7 +54489,7 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
   public static pb::MessageParser<GuildInviteReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56574,7 +54633,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   public static pb::MessageParser<GuildInviteResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56744,7 +54803,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
   public static pb::MessageParser<GuildItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56861,7 +54920,7 @@ public sealed partial class GuildItemDataIncrement : pb::IMessage<GuildItemDataI
   public static pb::MessageParser<GuildItemDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56960,7 +55019,7 @@ public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
   public static pb::MessageParser<GuildManagerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57111,7 +55170,7 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
   public static pb::MessageParser<GuildManagerInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57210,7 +55269,7 @@ public sealed partial class GuildMemberIDListReq : pb::IMessage<GuildMemberIDLis
   public static pb::MessageParser<GuildMemberIDListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57335,7 +55394,7 @@ public sealed partial class GuildMemberIDListResp : pb::IMessage<GuildMemberIDLi
   public static pb::MessageParser<GuildMemberIDListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57479,7 +55538,7 @@ public sealed partial class GuildMemberInfo : pb::IMessage<GuildMemberInfo>
   public static pb::MessageParser<GuildMemberInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57838,7 +55897,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public static pb::MessageParser<GuildMemberInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58013,7 +56072,7 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
   public static pb::MessageParser<GuildMemberKickReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58157,7 +56216,7 @@ public sealed partial class GuildMemberKickResp : pb::IMessage<GuildMemberKickRe
   public static pb::MessageParser<GuildMemberKickResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58301,7 +56360,7 @@ public sealed partial class GuildMemberLeaveResp : pb::IMessage<GuildMemberLeave
   public static pb::MessageParser<GuildMemberLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58426,7 +56485,7 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   public static pb::MessageParser<GuildMergeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58437,80 +56496,11 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   }
 
   public GuildMergeInfo(GuildMergeInfo other) : this() {
-    activity_ = other.activity_;
-    buildind_ = other.buildind_.Clone();
-    guid_ = other.guid_;
-    iconInfo_ = other.iconInfo_ != null ? other.iconInfo_.Clone() : null;
-    level_ = other.level_;
-    memberCount_ = other.memberCount_;
-    name_ = other.name_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildMergeInfo Clone() {
     return new GuildMergeInfo(this);
-  }
-
-  public const int ActivityFieldNumber = 1;
-  private int activity_;
-  public int Activity {
-    get { return activity_; }
-    set {
-      activity_ = value;
-    }
-  }
-
-  public const int BuildindFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_buildind_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> buildind_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Buildind {
-    get { return buildind_; }
-  }
-
-  public const int GuidFieldNumber = 3;
-  private long guid_;
-  public long Guid {
-    get { return guid_; }
-    set {
-      guid_ = value;
-    }
-  }
-
-  public const int IconInfoFieldNumber = 4;
-  private global::Romsg.GuildHeadIcon iconInfo_;
-  public global::Romsg.GuildHeadIcon IconInfo {
-    get { return iconInfo_; }
-    set {
-      iconInfo_ = value;
-    }
-  }
-
-  public const int LevelFieldNumber = 5;
-  private int level_;
-  public int Level {
-    get { return level_; }
-    set {
-      level_ = value;
-    }
-  }
-
-  public const int MemberCountFieldNumber = 6;
-  private int memberCount_;
-  public int MemberCount {
-    get { return memberCount_; }
-    set {
-      memberCount_ = value;
-    }
-  }
-
-  public const int NameFieldNumber = 7;
-  private string name_ = "";
-  public string Name {
-    get { return name_; }
-    set {
-      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
   }
 
   public override bool Equals(object other) {
@@ -58524,25 +56514,11 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Activity != other.Activity) return false;
-    if(!buildind_.Equals(other.buildind_)) return false;
-    if (Guid != other.Guid) return false;
-    if (!object.Equals(IconInfo, other.IconInfo)) return false;
-    if (Level != other.Level) return false;
-    if (MemberCount != other.MemberCount) return false;
-    if (Name != other.Name) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Activity != 0) hash ^= Activity.GetHashCode();
-    hash ^= buildind_.GetHashCode();
-    if (Guid != 0L) hash ^= Guid.GetHashCode();
-    if (iconInfo_ != null) hash ^= IconInfo.GetHashCode();
-    if (Level != 0) hash ^= Level.GetHashCode();
-    if (MemberCount != 0) hash ^= MemberCount.GetHashCode();
-    if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -58558,31 +56534,6 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Activity != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(Activity);
-    }
-    buildind_.WriteTo(ref output, _repeated_buildind_codec);
-    if (Guid != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Guid);
-    }
-    if (iconInfo_ != null) {
-      output.WriteRawTag(34);
-      output.WriteMessage(IconInfo);
-    }
-    if (Level != 0) {
-      output.WriteRawTag(40);
-      output.WriteInt32(Level);
-    }
-    if (MemberCount != 0) {
-      output.WriteRawTag(48);
-      output.WriteInt32(MemberCount);
-    }
-    if (Name.Length != 0) {
-      output.WriteRawTag(58);
-      output.WriteString(Name);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -58590,25 +56541,6 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (Activity != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Activity);
-    }
-    size += buildind_.CalculateSize(_repeated_buildind_codec);
-    if (Guid != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
-    }
-    if (iconInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(IconInfo);
-    }
-    if (Level != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
-    }
-    if (MemberCount != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MemberCount);
-    }
-    if (Name.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -58618,28 +56550,6 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   public void MergeFrom(GuildMergeInfo other) {
     if (other == null) {
       return;
-    }
-    if (other.Activity != 0) {
-      Activity = other.Activity;
-    }
-    buildind_.Add(other.buildind_);
-    if (other.Guid != 0L) {
-      Guid = other.Guid;
-    }
-    if (other.iconInfo_ != null) {
-      if (iconInfo_ == null) {
-        IconInfo = new global::Romsg.GuildHeadIcon();
-      }
-      IconInfo.MergeFrom(other.IconInfo);
-    }
-    if (other.Level != 0) {
-      Level = other.Level;
-    }
-    if (other.MemberCount != 0) {
-      MemberCount = other.MemberCount;
-    }
-    if (other.Name.Length != 0) {
-      Name = other.Name;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -58659,38 +56569,6 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Activity = input.ReadInt32();
-          break;
-        }
-        case 18:
-        case 16: {
-          buildind_.AddEntriesFrom(ref input, _repeated_buildind_codec);
-          break;
-        }
-        case 24: {
-          Guid = input.ReadInt64();
-          break;
-        }
-        case 34: {
-          if (iconInfo_ == null) {
-            IconInfo = new global::Romsg.GuildHeadIcon();
-          }
-          input.ReadMessage(IconInfo);
-          break;
-        }
-        case 40: {
-          Level = input.ReadInt32();
-          break;
-        }
-        case 48: {
-          MemberCount = input.ReadInt32();
-          break;
-        }
-        case 58: {
-          Name = input.ReadString();
-          break;
-        }
       }
     }
   }
@@ -58706,7 +56584,7 @@ public sealed partial class GuildMoneyRankResp : pb::IMessage<GuildMoneyRankResp
   public static pb::MessageParser<GuildMoneyRankResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58824,7 +56702,7 @@ public sealed partial class GuildNotify : pb::IMessage<GuildNotify>
   public static pb::MessageParser<GuildNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58923,7 +56801,7 @@ public sealed partial class GuildPeachApplyResp : pb::IMessage<GuildPeachApplyRe
   public static pb::MessageParser<GuildPeachApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59048,7 +56926,7 @@ public sealed partial class GuildPeachInfo : pb::IMessage<GuildPeachInfo>
   public static pb::MessageParser<GuildPeachInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59322,7 +57200,7 @@ public sealed partial class GuildPeachReq : pb::IMessage<GuildPeachReq>
   public static pb::MessageParser<GuildPeachReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59447,7 +57325,7 @@ public sealed partial class GuildPeachResp : pb::IMessage<GuildPeachResp>
   public static pb::MessageParser<GuildPeachResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59598,7 +57476,7 @@ public sealed partial class GuildRecommendListReq : pb::IMessage<GuildRecommendL
   public static pb::MessageParser<GuildRecommendListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59801,7 +57679,7 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
   public static pb::MessageParser<GuildRecommendListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59996,7 +57874,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   public static pb::MessageParser<GuildRedotNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60179,7 +58057,7 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   public static pb::MessageParser<GuildResource> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60190,61 +58068,11 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   }
 
   public GuildResource(GuildResource other) : this() {
-    auctionMaterials_ = other.auctionMaterials_;
-    contribute_ = other.contribute_;
-    materials_ = other.materials_;
-    money_ = other.money_;
-    reputation_ = other.reputation_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildResource Clone() {
     return new GuildResource(this);
-  }
-
-  public const int AuctionMaterialsFieldNumber = 1;
-  private long auctionMaterials_;
-  public long AuctionMaterials {
-    get { return auctionMaterials_; }
-    set {
-      auctionMaterials_ = value;
-    }
-  }
-
-  public const int ContributeFieldNumber = 2;
-  private long contribute_;
-  public long Contribute {
-    get { return contribute_; }
-    set {
-      contribute_ = value;
-    }
-  }
-
-  public const int MaterialsFieldNumber = 3;
-  private long materials_;
-  public long Materials {
-    get { return materials_; }
-    set {
-      materials_ = value;
-    }
-  }
-
-  public const int MoneyFieldNumber = 4;
-  private long money_;
-  public long Money {
-    get { return money_; }
-    set {
-      money_ = value;
-    }
-  }
-
-  public const int ReputationFieldNumber = 5;
-  private long reputation_;
-  public long Reputation {
-    get { return reputation_; }
-    set {
-      reputation_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -60258,21 +58086,11 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (AuctionMaterials != other.AuctionMaterials) return false;
-    if (Contribute != other.Contribute) return false;
-    if (Materials != other.Materials) return false;
-    if (Money != other.Money) return false;
-    if (Reputation != other.Reputation) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (AuctionMaterials != 0L) hash ^= AuctionMaterials.GetHashCode();
-    if (Contribute != 0L) hash ^= Contribute.GetHashCode();
-    if (Materials != 0L) hash ^= Materials.GetHashCode();
-    if (Money != 0L) hash ^= Money.GetHashCode();
-    if (Reputation != 0L) hash ^= Reputation.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -60288,26 +58106,6 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AuctionMaterials != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(AuctionMaterials);
-    }
-    if (Contribute != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Contribute);
-    }
-    if (Materials != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Materials);
-    }
-    if (Money != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(Money);
-    }
-    if (Reputation != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(Reputation);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -60315,21 +58113,6 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
 
   public int CalculateSize() {
     int size = 0;
-    if (AuctionMaterials != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(AuctionMaterials);
-    }
-    if (Contribute != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Contribute);
-    }
-    if (Materials != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Materials);
-    }
-    if (Money != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Money);
-    }
-    if (Reputation != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Reputation);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -60339,21 +58122,6 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   public void MergeFrom(GuildResource other) {
     if (other == null) {
       return;
-    }
-    if (other.AuctionMaterials != 0L) {
-      AuctionMaterials = other.AuctionMaterials;
-    }
-    if (other.Contribute != 0L) {
-      Contribute = other.Contribute;
-    }
-    if (other.Materials != 0L) {
-      Materials = other.Materials;
-    }
-    if (other.Money != 0L) {
-      Money = other.Money;
-    }
-    if (other.Reputation != 0L) {
-      Reputation = other.Reputation;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -60373,26 +58141,6 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          AuctionMaterials = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          Contribute = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Materials = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          Money = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          Reputation = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -60408,7 +58156,7 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
   public static pb::MessageParser<GuildVehicleUseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60533,7 +58281,7 @@ public sealed partial class GuildVehicleUseRsp : pb::IMessage<GuildVehicleUseRsp
   public static pb::MessageParser<GuildVehicleUseRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60658,7 +58406,7 @@ public sealed partial class GuildWartimeInfoIncrement : pb::IMessage<GuildWartim
   public static pb::MessageParser<GuildWartimeInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60757,7 +58505,7 @@ public sealed partial class GuildWartimeItem : pb::IMessage<GuildWartimeItem>
   public static pb::MessageParser<GuildWartimeItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60908,7 +58656,7 @@ public sealed partial class GuildWartimeItemPermissionClient : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeItemPermissionClient> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61051,7 +58799,7 @@ public sealed partial class GuildWartimeStoreItemAddResp : pb::IMessage<GuildWar
   public static pb::MessageParser<GuildWartimeStoreItemAddResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61176,7 +58924,7 @@ public sealed partial class GuildWartimeStoreItemCancelUseResp : pb::IMessage<Gu
   public static pb::MessageParser<GuildWartimeStoreItemCancelUseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61333,7 +59081,7 @@ public sealed partial class GuildWartimeStoreItemNtf : pb::IMessage<GuildWartime
   public static pb::MessageParser<GuildWartimeStoreItemNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61451,7 +59199,7 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeStorePrepayReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61576,7 +59324,7 @@ public sealed partial class GuildWartimeStorePrepayResp : pb::IMessage<GuildWart
   public static pb::MessageParser<GuildWartimeStorePrepayResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61733,7 +59481,7 @@ public sealed partial class GuildWartimeToolBelongDetailInfo : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeToolBelongDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61916,7 +59664,7 @@ public sealed partial class GuildWartimeToolBelongInfo : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeToolBelongInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62067,7 +59815,7 @@ public sealed partial class GuildWartimeToolBelongInfoChangeNtf : pb::IMessage<G
   public static pb::MessageParser<GuildWartimeToolBelongInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62185,7 +59933,7 @@ public sealed partial class GuildWartimeToolBelongOperReq : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62362,7 +60110,7 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62565,7 +60313,7 @@ public sealed partial class GuildWartimeToolExchangeOperReq : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62742,7 +60490,7 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62945,7 +60693,7 @@ public sealed partial class GuildWartimeToolRolePermissionNtf : pb::IMessage<Gui
   public static pb::MessageParser<GuildWartimeToolRolePermissionNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63096,7 +60844,7 @@ public sealed partial class HasClientSDKInfo : pb::IMessage<HasClientSDKInfo>
   public static pb::MessageParser<HasClientSDKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63195,7 +60943,7 @@ public sealed partial class HeroPosActionInfo : pb::IMessage<HeroPosActionInfo>
   public static pb::MessageParser<HeroPosActionInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63346,7 +61094,7 @@ public sealed partial class HeroPosAndSyStatInfo : pb::IMessage<HeroPosAndSyStat
   public static pb::MessageParser<HeroPosAndSyStatInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63489,7 +61237,7 @@ public sealed partial class HeroicSpiritChallengeReq : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63614,7 +61362,7 @@ public sealed partial class HeroicSpiritChallengeRes : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63739,7 +61487,7 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
   public static pb::MessageParser<HeroicSpiritPrayRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63864,7 +61612,7 @@ public sealed partial class InStatus : pb::IMessage<InStatus>
   public static pb::MessageParser<InStatus> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63963,7 +61711,7 @@ public sealed partial class InventoryGridPlan : pb::IMessage<InventoryGridPlan>
   public static pb::MessageParser<InventoryGridPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64062,7 +61810,7 @@ public sealed partial class InviteCreateHelperNotify : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64291,7 +62039,7 @@ public sealed partial class InviteCreateHelperOpeReq : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64442,7 +62190,7 @@ public sealed partial class InviteCreateHelperOpeRes : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64567,7 +62315,7 @@ public sealed partial class InviteCreateHelperTokenReq : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64692,7 +62440,7 @@ public sealed partial class InviteCreateHelperTokenRes : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64843,7 +62591,7 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
   public static pb::MessageParser<InviteIntoTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64968,7 +62716,7 @@ public sealed partial class InviteIntoTeamResp : pb::IMessage<InviteIntoTeamResp
   public static pb::MessageParser<InviteIntoTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65093,7 +62841,7 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65270,7 +63018,7 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65447,7 +63195,7 @@ public sealed partial class InviteeResp : pb::IMessage<InviteeResp>
   public static pb::MessageParser<InviteeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65598,7 +63346,7 @@ public sealed partial class InviteeRespResp : pb::IMessage<InviteeRespResp>
   public static pb::MessageParser<InviteeRespResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65749,7 +63497,7 @@ public sealed partial class ItemControlServer : pb::IMessage<ItemControlServer>
   public static pb::MessageParser<ItemControlServer> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65848,7 +63596,7 @@ public sealed partial class ItemControlServerIncrement : pb::IMessage<ItemContro
   public static pb::MessageParser<ItemControlServerIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65947,7 +63695,7 @@ public sealed partial class ItemExchangeReq : pb::IMessage<ItemExchangeReq>
   public static pb::MessageParser<ItemExchangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66098,7 +63846,7 @@ public sealed partial class ItemExchangeResp : pb::IMessage<ItemExchangeResp>
   public static pb::MessageParser<ItemExchangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66223,7 +63971,7 @@ public sealed partial class ItemProcessResult : pb::IMessage<ItemProcessResult>
   public static pb::MessageParser<ItemProcessResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66600,7 +64348,7 @@ public sealed partial class ItemStruct : pb::IMessage<ItemStruct>
   public static pb::MessageParser<ItemStruct> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66751,7 +64499,7 @@ public sealed partial class LeaseCareerSpecialItemReq : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66876,7 +64624,7 @@ public sealed partial class LeaseCareerSpecialItemRsp : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67001,7 +64749,7 @@ public sealed partial class LeaveTeamResp : pb::IMessage<LeaveTeamResp>
   public static pb::MessageParser<LeaveTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67126,7 +64874,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
   public static pb::MessageParser<LibraryCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67329,7 +65077,7 @@ public sealed partial class LibraryCardUnlockReq : pb::IMessage<LibraryCardUnloc
   public static pb::MessageParser<LibraryCardUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67480,7 +65228,7 @@ public sealed partial class LibraryCardUnlockResp : pb::IMessage<LibraryCardUnlo
   public static pb::MessageParser<LibraryCardUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67631,7 +65379,7 @@ public sealed partial class LibraryInfo : pb::IMessage<LibraryInfo>
   public static pb::MessageParser<LibraryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67730,7 +65478,7 @@ public sealed partial class LibraryMonsterUnlockReq : pb::IMessage<LibraryMonste
   public static pb::MessageParser<LibraryMonsterUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67855,7 +65603,7 @@ public sealed partial class LibraryMonsterUnlockResp : pb::IMessage<LibraryMonst
   public static pb::MessageParser<LibraryMonsterUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67980,7 +65728,7 @@ public sealed partial class LibrarySwitchThemeReq : pb::IMessage<LibrarySwitchTh
   public static pb::MessageParser<LibrarySwitchThemeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68105,7 +65853,7 @@ public sealed partial class LibrarySwitchThemeResp : pb::IMessage<LibrarySwitchT
   public static pb::MessageParser<LibrarySwitchThemeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68256,7 +66004,7 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
   public static pb::MessageParser<LifeJobTitleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68268,8 +66016,6 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
 
   public LifeJobTitleInfo(LifeJobTitleInfo other) : this() {
     jobLevel_ = other.jobLevel_;
-    jobTitleDetail_ = other.jobTitleDetail_.Clone();
-    skillExtraSkill_ = other.skillExtraSkill_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -68286,22 +66032,6 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     }
   }
 
-  public const int JobTitleDetailFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.LifeJobTitleSkillInfo> _repeated_jobTitleDetail_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.LifeJobTitleSkillInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> jobTitleDetail_ = new pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo>();
-  public pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> JobTitleDetail {
-    get { return jobTitleDetail_; }
-  }
-
-  public const int SkillExtraSkillFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_skillExtraSkill_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> skillExtraSkill_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> SkillExtraSkill {
-    get { return skillExtraSkill_; }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as LifeJobTitleInfo);
   }
@@ -68314,16 +66044,12 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       return true;
     }
     if (JobLevel != other.JobLevel) return false;
-    if(!jobTitleDetail_.Equals(other.jobTitleDetail_)) return false;
-    if(!skillExtraSkill_.Equals(other.skillExtraSkill_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (JobLevel != 0) hash ^= JobLevel.GetHashCode();
-    hash ^= jobTitleDetail_.GetHashCode();
-    hash ^= skillExtraSkill_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -68343,8 +66069,6 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       output.WriteRawTag(8);
       output.WriteInt32(JobLevel);
     }
-    jobTitleDetail_.WriteTo(ref output, _repeated_jobTitleDetail_codec);
-    skillExtraSkill_.WriteTo(ref output, _repeated_skillExtraSkill_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -68355,8 +66079,6 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (JobLevel != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(JobLevel);
     }
-    size += jobTitleDetail_.CalculateSize(_repeated_jobTitleDetail_codec);
-    size += skillExtraSkill_.CalculateSize(_repeated_skillExtraSkill_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -68370,8 +66092,6 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (other.JobLevel != 0) {
       JobLevel = other.JobLevel;
     }
-    jobTitleDetail_.Add(other.jobTitleDetail_);
-    skillExtraSkill_.Add(other.skillExtraSkill_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -68394,15 +66114,6 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
           JobLevel = input.ReadInt32();
           break;
         }
-        case 18: {
-          jobTitleDetail_.AddEntriesFrom(ref input, _repeated_jobTitleDetail_codec);
-          break;
-        }
-        case 26:
-        case 24: {
-          skillExtraSkill_.AddEntriesFrom(ref input, _repeated_skillExtraSkill_codec);
-          break;
-        }
       }
     }
   }
@@ -68418,7 +66129,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   public static pb::MessageParser<LifeJobTitleSkillInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68620,7 +66331,7 @@ public sealed partial class LifeJobToolsInfo : pb::IMessage<LifeJobToolsInfo>
   public static pb::MessageParser<LifeJobToolsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68719,7 +66430,7 @@ public sealed partial class LifejobInfo : pb::IMessage<LifejobInfo>
   public static pb::MessageParser<LifejobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68818,7 +66529,7 @@ public sealed partial class LongSet : pb::IMessage<LongSet>
   public static pb::MessageParser<LongSet> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68917,7 +66628,7 @@ public sealed partial class LotteryData : pb::IMessage<LotteryData>
   public static pb::MessageParser<LotteryData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69016,7 +66727,7 @@ public sealed partial class LotteryItemData : pb::IMessage<LotteryItemData>
   public static pb::MessageParser<LotteryItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69245,7 +66956,7 @@ public sealed partial class LotteryModuleDailyCount : pb::IMessage<LotteryModule
   public static pb::MessageParser<LotteryModuleDailyCount> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69370,7 +67081,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   public static pb::MessageParser<LotteryPityRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69381,51 +67092,11 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   public LotteryPityRecord(LotteryPityRecord other) : this() {
-    hitPityCount_ = other.hitPityCount_;
-    mustCount_ = other.mustCount_;
-    pityCount_ = other.pityCount_;
-    totalCount_ = other.totalCount_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public LotteryPityRecord Clone() {
     return new LotteryPityRecord(this);
-  }
-
-  public const int HitPityCountFieldNumber = 1;
-  private long hitPityCount_;
-  public long HitPityCount {
-    get { return hitPityCount_; }
-    set {
-      hitPityCount_ = value;
-    }
-  }
-
-  public const int MustCountFieldNumber = 2;
-  private int mustCount_;
-  public int MustCount {
-    get { return mustCount_; }
-    set {
-      mustCount_ = value;
-    }
-  }
-
-  public const int PityCountFieldNumber = 3;
-  private int pityCount_;
-  public int PityCount {
-    get { return pityCount_; }
-    set {
-      pityCount_ = value;
-    }
-  }
-
-  public const int TotalCountFieldNumber = 4;
-  private long totalCount_;
-  public long TotalCount {
-    get { return totalCount_; }
-    set {
-      totalCount_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -69439,19 +67110,11 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (HitPityCount != other.HitPityCount) return false;
-    if (MustCount != other.MustCount) return false;
-    if (PityCount != other.PityCount) return false;
-    if (TotalCount != other.TotalCount) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (HitPityCount != 0L) hash ^= HitPityCount.GetHashCode();
-    if (MustCount != 0) hash ^= MustCount.GetHashCode();
-    if (PityCount != 0) hash ^= PityCount.GetHashCode();
-    if (TotalCount != 0L) hash ^= TotalCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -69467,22 +67130,6 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HitPityCount != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(HitPityCount);
-    }
-    if (MustCount != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(MustCount);
-    }
-    if (PityCount != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(PityCount);
-    }
-    if (TotalCount != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(TotalCount);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -69490,18 +67137,6 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
 
   public int CalculateSize() {
     int size = 0;
-    if (HitPityCount != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HitPityCount);
-    }
-    if (MustCount != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MustCount);
-    }
-    if (PityCount != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(PityCount);
-    }
-    if (TotalCount != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TotalCount);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -69511,18 +67146,6 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   public void MergeFrom(LotteryPityRecord other) {
     if (other == null) {
       return;
-    }
-    if (other.HitPityCount != 0L) {
-      HitPityCount = other.HitPityCount;
-    }
-    if (other.MustCount != 0) {
-      MustCount = other.MustCount;
-    }
-    if (other.PityCount != 0) {
-      PityCount = other.PityCount;
-    }
-    if (other.TotalCount != 0L) {
-      TotalCount = other.TotalCount;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -69542,22 +67165,6 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          HitPityCount = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          MustCount = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          PityCount = input.ReadInt32();
-          break;
-        }
-        case 32: {
-          TotalCount = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -69573,7 +67180,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public static pb::MessageParser<LotteryPoolData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69586,7 +67193,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public LotteryPoolData(LotteryPoolData other) : this() {
     dailyCount_ = other.dailyCount_;
     isOpen_ = other.isOpen_;
-    maxDrawTypeOpen_ = other.maxDrawTypeOpen_;
     poolId_ = other.poolId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -69613,16 +67219,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int MaxDrawTypeOpenFieldNumber = 3;
-  private bool maxDrawTypeOpen_;
-  public bool MaxDrawTypeOpen {
-    get { return maxDrawTypeOpen_; }
-    set {
-      maxDrawTypeOpen_ = value;
-    }
-  }
-
-  public const int PoolIdFieldNumber = 4;
+  public const int PoolIdFieldNumber = 3;
   private int poolId_;
   public int PoolId {
     get { return poolId_; }
@@ -69644,7 +67241,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (DailyCount != other.DailyCount) return false;
     if (IsOpen != other.IsOpen) return false;
-    if (MaxDrawTypeOpen != other.MaxDrawTypeOpen) return false;
     if (PoolId != other.PoolId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -69653,7 +67249,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     int hash = 1;
     if (DailyCount != 0L) hash ^= DailyCount.GetHashCode();
     if (IsOpen != false) hash ^= IsOpen.GetHashCode();
-    if (MaxDrawTypeOpen != false) hash ^= MaxDrawTypeOpen.GetHashCode();
     if (PoolId != 0) hash ^= PoolId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -69678,12 +67273,8 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       output.WriteRawTag(16);
       output.WriteBool(IsOpen);
     }
-    if (MaxDrawTypeOpen != false) {
-      output.WriteRawTag(24);
-      output.WriteBool(MaxDrawTypeOpen);
-    }
     if (PoolId != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt32(PoolId);
     }
     if (_unknownFields != null) {
@@ -69697,9 +67288,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DailyCount);
     }
     if (IsOpen != false) {
-      size += 1 + 1;
-    }
-    if (MaxDrawTypeOpen != false) {
       size += 1 + 1;
     }
     if (PoolId != 0) {
@@ -69720,9 +67308,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (other.IsOpen != false) {
       IsOpen = other.IsOpen;
-    }
-    if (other.MaxDrawTypeOpen != false) {
-      MaxDrawTypeOpen = other.MaxDrawTypeOpen;
     }
     if (other.PoolId != 0) {
       PoolId = other.PoolId;
@@ -69754,10 +67339,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
           break;
         }
         case 24: {
-          MaxDrawTypeOpen = input.ReadBool();
-          break;
-        }
-        case 32: {
           PoolId = input.ReadInt32();
           break;
         }
@@ -69776,7 +67357,7 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
   public static pb::MessageParser<LotteryReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69927,7 +67508,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   public static pb::MessageParser<LotteryResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70147,7 +67728,7 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
   public static pb::MessageParser<MGGuildInfoRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70278,7 +67859,7 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
   public static pb::MessageParser<MGGuildListRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70447,7 +68028,7 @@ public sealed partial class MailItemList : pb::IMessage<MailItemList>
   public static pb::MessageParser<MailItemList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70564,7 +68145,7 @@ public sealed partial class MapNotify : pb::IMessage<MapNotify>
   public static pb::MessageParser<MapNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70663,7 +68244,7 @@ public sealed partial class MarkNotify : pb::IMessage<MarkNotify>
   public static pb::MessageParser<MarkNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70762,7 +68343,7 @@ public sealed partial class MatchInfo : pb::IMessage<MatchInfo>
   public static pb::MessageParser<MatchInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70861,7 +68442,7 @@ public sealed partial class MedicinesAutoUseSetRes : pb::IMessage<MedicinesAutoU
   public static pb::MessageParser<MedicinesAutoUseSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71012,7 +68593,7 @@ public sealed partial class MergeGuildDetailDataReq : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71163,7 +68744,7 @@ public sealed partial class MergeGuildDetailDataRes : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71481,7 +69062,7 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
   public static pb::MessageParser<MergeGuildOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71632,7 +69213,7 @@ public sealed partial class MergeGuildOpeRes : pb::IMessage<MergeGuildOpeRes>
   public static pb::MessageParser<MergeGuildOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71783,7 +69364,7 @@ public sealed partial class MountEtchant : pb::IMessage<MountEtchant>
   public static pb::MessageParser<MountEtchant> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71901,7 +69482,7 @@ public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantInc
   public static pb::MessageParser<MountEtchantIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72000,7 +69581,7 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
   public static pb::MessageParser<MountEtchantRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72177,7 +69758,7 @@ public sealed partial class MountEtchantRefreshResp : pb::IMessage<MountEtchantR
   public static pb::MessageParser<MountEtchantRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72360,7 +69941,7 @@ public sealed partial class MountEtchantSaveReq : pb::IMessage<MountEtchantSaveR
   public static pb::MessageParser<MountEtchantSaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72563,7 +70144,7 @@ public sealed partial class MountEtchantSaveResp : pb::IMessage<MountEtchantSave
   public static pb::MessageParser<MountEtchantSaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72688,7 +70269,7 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
   public static pb::MessageParser<MountInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72839,7 +70420,7 @@ public sealed partial class MountSetEtchantPlanReq : pb::IMessage<MountSetEtchan
   public static pb::MessageParser<MountSetEtchantPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72990,7 +70571,7 @@ public sealed partial class MountSetEtchantPlanResp : pb::IMessage<MountSetEtcha
   public static pb::MessageParser<MountSetEtchantPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73115,7 +70696,7 @@ public sealed partial class MsgDSInfo : pb::IMessage<MsgDSInfo>
   public static pb::MessageParser<MsgDSInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73266,7 +70847,7 @@ public sealed partial class NewActivityInfo : pb::IMessage<NewActivityInfo>
   public static pb::MessageParser<NewActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73365,7 +70946,7 @@ public sealed partial class NotifyInvitee : pb::IMessage<NotifyInvitee>
   public static pb::MessageParser<NotifyInvitee> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73522,7 +71103,7 @@ public sealed partial class OfflineInfo : pb::IMessage<OfflineInfo>
   public static pb::MessageParser<OfflineInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73621,7 +71202,7 @@ public sealed partial class OnePieceInfo : pb::IMessage<OnePieceInfo>
   public static pb::MessageParser<OnePieceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73720,7 +71301,7 @@ public sealed partial class PanelHeldItem : pb::IMessage<PanelHeldItem>
   public static pb::MessageParser<PanelHeldItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73819,7 +71400,7 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
   public static pb::MessageParser<PanelItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73970,7 +71551,7 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
   public static pb::MessageParser<ParagonLevelRune> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74127,7 +71708,7 @@ public sealed partial class PauseHighMultiplierTimeRsp : pb::IMessage<PauseHighM
   public static pb::MessageParser<PauseHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74304,7 +71885,7 @@ public sealed partial class PayInfo : pb::IMessage<PayInfo>
   public static pb::MessageParser<PayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74403,7 +71984,7 @@ public sealed partial class PayResultReq : pb::IMessage<PayResultReq>
   public static pb::MessageParser<PayResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74528,7 +72109,7 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
   public static pb::MessageParser<PayResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74679,7 +72260,7 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
   public static pb::MessageParser<PersonalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75043,7 +72624,7 @@ public sealed partial class PersonalUpvoteList : pb::IMessage<PersonalUpvoteList
   public static pb::MessageParser<PersonalUpvoteList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75160,7 +72741,7 @@ public sealed partial class PetInfo : pb::IMessage<PetInfo>
   public static pb::MessageParser<PetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75259,7 +72840,7 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
   public static pb::MessageParser<PlanBasePropertyIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75358,7 +72939,7 @@ public sealed partial class PlayerActivityStates : pb::IMessage<PlayerActivitySt
   public static pb::MessageParser<PlayerActivityStates> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75489,7 +73070,7 @@ public sealed partial class PlayerActivityUpdateStateNotify : pb::IMessage<Playe
   public static pb::MessageParser<PlayerActivityUpdateStateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75620,7 +73201,7 @@ public sealed partial class PlayerGetMountScoreAwardReq : pb::IMessage<PlayerGet
   public static pb::MessageParser<PlayerGetMountScoreAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75738,7 +73319,7 @@ public sealed partial class PlayerGetMountScoreAwardResp : pb::IMessage<PlayerGe
   public static pb::MessageParser<PlayerGetMountScoreAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75882,7 +73463,7 @@ public sealed partial class PlayerHistoryInfo : pb::IMessage<PlayerHistoryInfo>
   public static pb::MessageParser<PlayerHistoryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76085,7 +73666,7 @@ public sealed partial class PlayerMountUnLockNtf : pb::IMessage<PlayerMountUnLoc
   public static pb::MessageParser<PlayerMountUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76236,7 +73817,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   public static pb::MessageParser<PlayerMountsSetCfgReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76387,7 +73968,7 @@ public sealed partial class PlayerMountsSetCfgResp : pb::IMessage<PlayerMountsSe
   public static pb::MessageParser<PlayerMountsSetCfgResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76564,7 +74145,7 @@ public sealed partial class PlayerRiderMountReq : pb::IMessage<PlayerRiderMountR
   public static pb::MessageParser<PlayerRiderMountReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76689,7 +74270,7 @@ public sealed partial class PlayerRiderMountResp : pb::IMessage<PlayerRiderMount
   public static pb::MessageParser<PlayerRiderMountResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76840,7 +74421,7 @@ public sealed partial class PlotActingEndReq : pb::IMessage<PlotActingEndReq>
   public static pb::MessageParser<PlotActingEndReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76965,7 +74546,7 @@ public sealed partial class PresetSkillOnlyBuff : pb::IMessage<PresetSkillOnlyBu
   public static pb::MessageParser<PresetSkillOnlyBuff> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77161,7 +74742,7 @@ public sealed partial class PresetSkillOnlyBuffNtf : pb::IMessage<PresetSkillOnl
   public static pb::MessageParser<PresetSkillOnlyBuffNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77304,7 +74885,7 @@ public sealed partial class PrimarySkillNtf : pb::IMessage<PrimarySkillNtf>
   public static pb::MessageParser<PrimarySkillNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77481,7 +75062,7 @@ public sealed partial class PullCreateHelperApplyRes : pb::IMessage<PullCreateHe
   public static pb::MessageParser<PullCreateHelperApplyRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77599,7 +75180,7 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
   public static pb::MessageParser<PullMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77762,7 +75343,7 @@ public sealed partial class PullRecommendMergeGuildDataRes : pb::IMessage<PullRe
   public static pb::MessageParser<PullRecommendMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77906,7 +75487,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeReq : pb::IMessage<Quer
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78057,7 +75638,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeResp : pb::IMessage<Que
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78201,7 +75782,7 @@ public sealed partial class QueryDungeonResultReq : pb::IMessage<QueryDungeonRes
   public static pb::MessageParser<QueryDungeonResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78319,7 +75900,7 @@ public sealed partial class QueryDungeonResultResp : pb::IMessage<QueryDungeonRe
   public static pb::MessageParser<QueryDungeonResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78437,7 +76018,7 @@ public sealed partial class QuestionnaireData : pb::IMessage<QuestionnaireData>
   public static pb::MessageParser<QuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78536,7 +76117,7 @@ public sealed partial class QuickCreateEliteTeamRes : pb::IMessage<QuickCreateEl
   public static pb::MessageParser<QuickCreateEliteTeamRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78661,7 +76242,7 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78786,7 +76367,7 @@ public sealed partial class QuickJoinEliteGroupRes : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78943,7 +76524,7 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
   public static pb::MessageParser<RallyTeamMemberResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79146,7 +76727,7 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
   public static pb::MessageParser<RallyTeamMemberResponseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79323,7 +76904,7 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
   public static pb::MessageParser<RallyTeamNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79474,7 +77055,7 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
   public static pb::MessageParser<RallyTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79599,7 +77180,7 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
   public static pb::MessageParser<RallyTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79750,7 +77331,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardReq : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79875,7 +77456,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardRes : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80026,7 +77607,7 @@ public sealed partial class ReceiveOfflineRewardRsp : pb::IMessage<ReceiveOfflin
   public static pb::MessageParser<ReceiveOfflineRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80151,7 +77732,7 @@ public sealed partial class RefineTotemAttrReq : pb::IMessage<RefineTotemAttrReq
   public static pb::MessageParser<RefineTotemAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80328,7 +77909,7 @@ public sealed partial class RefineTotemAttrResp : pb::IMessage<RefineTotemAttrRe
   public static pb::MessageParser<RefineTotemAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80531,7 +78112,7 @@ public sealed partial class RefineTotemSkillReq : pb::IMessage<RefineTotemSkillR
   public static pb::MessageParser<RefineTotemSkillReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80708,7 +78289,7 @@ public sealed partial class RefineTotemSkillResp : pb::IMessage<RefineTotemSkill
   public static pb::MessageParser<RefineTotemSkillResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80911,7 +78492,7 @@ public sealed partial class RefreshSocialOutfitRes : pb::IMessage<RefreshSocialO
   public static pb::MessageParser<RefreshSocialOutfitRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81036,7 +78617,7 @@ public sealed partial class ResultNotify : pb::IMessage<ResultNotify>
   public static pb::MessageParser<ResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81135,7 +78716,7 @@ public sealed partial class ReviveInfo : pb::IMessage<ReviveInfo>
   public static pb::MessageParser<ReviveInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81234,7 +78815,7 @@ public sealed partial class Role : pb::IMessage<Role>
   public static pb::MessageParser<Role> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81723,7 +79304,7 @@ public sealed partial class RoleGmtData : pb::IMessage<RoleGmtData>
   public static pb::MessageParser<RoleGmtData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81822,7 +79403,7 @@ public sealed partial class RoleLoadFinishedRequest : pb::IMessage<RoleLoadFinis
   public static pb::MessageParser<RoleLoadFinishedRequest> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81921,7 +79502,7 @@ public sealed partial class RoleSkillPlayEffectInfo : pb::IMessage<RoleSkillPlay
   public static pb::MessageParser<RoleSkillPlayEffectInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82072,7 +79653,7 @@ public sealed partial class RoomQuitNotify : pb::IMessage<RoomQuitNotify>
   public static pb::MessageParser<RoomQuitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82197,7 +79778,7 @@ public sealed partial class RpcValues : pb::IMessage<RpcValues>
   public static pb::MessageParser<RpcValues> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82296,7 +79877,7 @@ public sealed partial class SaveMergeMemberReq : pb::IMessage<SaveMergeMemberReq
   public static pb::MessageParser<SaveMergeMemberReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82440,7 +80021,7 @@ public sealed partial class SaveMergeMemberRes : pb::IMessage<SaveMergeMemberRes
   public static pb::MessageParser<SaveMergeMemberRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82610,7 +80191,7 @@ public sealed partial class ScenePointNotify : pb::IMessage<ScenePointNotify>
   public static pb::MessageParser<ScenePointNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82709,7 +80290,7 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
   public static pb::MessageParser<SceneStatisticsInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82808,7 +80389,7 @@ public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
   public static pb::MessageParser<SeasonInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82907,7 +80488,7 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
   public static pb::MessageParser<SeasonInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83006,7 +80587,7 @@ public sealed partial class SeasonPageGetDataResp : pb::IMessage<SeasonPageGetDa
   public static pb::MessageParser<SeasonPageGetDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83175,7 +80756,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeReq : pb::IMessage<SeasonPa
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83326,7 +80907,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeResp : pb::IMessage<SeasonP
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83451,7 +81032,7 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
   public static pb::MessageParser<SeasonPageReceiveRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83569,7 +81150,7 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
   public static pb::MessageParser<SeasonPageReceiveRankRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83713,7 +81294,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   public static pb::MessageParser<SeasonRefineGiveUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83864,7 +81445,7 @@ public sealed partial class SeasonRefineGiveUpResp : pb::IMessage<SeasonRefineGi
   public static pb::MessageParser<SeasonRefineGiveUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83989,7 +81570,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   public static pb::MessageParser<SeasonRefineRecastReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84140,7 +81721,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   public static pb::MessageParser<SeasonRefineRecastResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84291,7 +81872,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   public static pb::MessageParser<SeasonRefineSelectAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84468,7 +82049,7 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
   public static pb::MessageParser<SeasonRefineSelectAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84619,7 +82200,7 @@ public sealed partial class SeasonReward : pb::IMessage<SeasonReward>
   public static pb::MessageParser<SeasonReward> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84744,7 +82325,7 @@ public sealed partial class SeasonStageTimeInfo : pb::IMessage<SeasonStageTimeIn
   public static pb::MessageParser<SeasonStageTimeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84921,7 +82502,7 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   public static pb::MessageParser<SeasonStateChangeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85072,7 +82653,7 @@ public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalen
   public static pb::MessageParser<SeasonTalentPlanIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85171,7 +82752,7 @@ public sealed partial class SeasonTalentSetCurPlanReq : pb::IMessage<SeasonTalen
   public static pb::MessageParser<SeasonTalentSetCurPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85296,7 +82877,7 @@ public sealed partial class SeasonTalentSetCurPlanResp : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetCurPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85453,7 +83034,7 @@ public sealed partial class SeasonTalentSetPlanNameReq : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85604,7 +83185,7 @@ public sealed partial class SeasonTalentSetPlanNameResp : pb::IMessage<SeasonTal
   public static pb::MessageParser<SeasonTalentSetPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85761,7 +83342,7 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
   public static pb::MessageParser<SeasonTalentUpgradeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85886,7 +83467,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   public static pb::MessageParser<SeasonTalentUpgradeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86037,7 +83618,7 @@ public sealed partial class SeasonTimeInfoNotify : pb::IMessage<SeasonTimeInfoNo
   public static pb::MessageParser<SeasonTimeInfoNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86258,7 +83839,7 @@ public sealed partial class SetClimTowerPetsReq : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86375,7 +83956,7 @@ public sealed partial class SetClimTowerPetsRes : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86518,7 +84099,7 @@ public sealed partial class SetDownEmblemReq : pb::IMessage<SetDownEmblemReq>
   public static pb::MessageParser<SetDownEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86643,7 +84224,7 @@ public sealed partial class SetDownEmblemResp : pb::IMessage<SetDownEmblemResp>
   public static pb::MessageParser<SetDownEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86820,7 +84401,7 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
   public static pb::MessageParser<SetHighMagnificationRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86971,7 +84552,7 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
   public static pb::MessageParser<SetIdleEmojiReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87096,7 +84677,7 @@ public sealed partial class SetIdleEmojiRsp : pb::IMessage<SetIdleEmojiRsp>
   public static pb::MessageParser<SetIdleEmojiRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87247,7 +84828,7 @@ public sealed partial class SetMonsterCollectionReq : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87398,7 +84979,7 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87575,7 +85156,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   public static pb::MessageParser<SetUpEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87726,7 +85307,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   public static pb::MessageParser<SetUpEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87929,7 +85510,7 @@ public sealed partial class SetUpTotemReq : pb::IMessage<SetUpTotemReq>
   public static pb::MessageParser<SetUpTotemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88080,7 +85661,7 @@ public sealed partial class SetUpTotemResp : pb::IMessage<SetUpTotemResp>
   public static pb::MessageParser<SetUpTotemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88283,7 +85864,7 @@ public sealed partial class ShopCommodityInfo : pb::IMessage<ShopCommodityInfo>
   public static pb::MessageParser<ShopCommodityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88434,7 +86015,7 @@ public sealed partial class ShopInfo : pb::IMessage<ShopInfo>
   public static pb::MessageParser<ShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88533,7 +86114,7 @@ public sealed partial class SiegeData : pb::IMessage<SiegeData>
   public static pb::MessageParser<SiegeData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88632,7 +86213,7 @@ public sealed partial class SiegeResultNotify : pb::IMessage<SiegeResultNotify>
   public static pb::MessageParser<SiegeResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88731,7 +86312,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88875,7 +86456,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateResp : pb::IMessage<SkillG
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89000,7 +86581,7 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   public static pb::MessageParser<SkillLoadReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89229,7 +86810,7 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
   public static pb::MessageParser<SkillLoadResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89380,7 +86961,7 @@ public sealed partial class SkillResetReq : pb::IMessage<SkillResetReq>
   public static pb::MessageParser<SkillResetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89505,7 +87086,7 @@ public sealed partial class SkillResetResp : pb::IMessage<SkillResetResp>
   public static pb::MessageParser<SkillResetResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89656,7 +87237,7 @@ public sealed partial class SkillSwitchGenreReq : pb::IMessage<SkillSwitchGenreR
   public static pb::MessageParser<SkillSwitchGenreReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89781,7 +87362,7 @@ public sealed partial class SkillSwitchGenreResp : pb::IMessage<SkillSwitchGenre
   public static pb::MessageParser<SkillSwitchGenreResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89906,7 +87487,7 @@ public sealed partial class SpuPriceInfo : pb::IMessage<SpuPriceInfo>
   public static pb::MessageParser<SpuPriceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90005,7 +87586,7 @@ public sealed partial class SpuPriceInfoIncrement : pb::IMessage<SpuPriceInfoInc
   public static pb::MessageParser<SpuPriceInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90104,7 +87685,7 @@ public sealed partial class StageNotify : pb::IMessage<StageNotify>
   public static pb::MessageParser<StageNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90203,7 +87784,7 @@ public sealed partial class StageRewardBatchGainReq : pb::IMessage<StageRewardBa
   public static pb::MessageParser<StageRewardBatchGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90321,7 +87902,7 @@ public sealed partial class StageRewardBatchGainResp : pb::IMessage<StageRewardB
   public static pb::MessageParser<StageRewardBatchGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90478,7 +88059,7 @@ public sealed partial class StageRewardGainReq : pb::IMessage<StageRewardGainReq
   public static pb::MessageParser<StageRewardGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90603,7 +88184,7 @@ public sealed partial class StageRewardGainResp : pb::IMessage<StageRewardGainRe
   public static pb::MessageParser<StageRewardGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90754,7 +88335,7 @@ public sealed partial class StartHighMultiplierTimeRsp : pb::IMessage<StartHighM
   public static pb::MessageParser<StartHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90905,7 +88486,7 @@ public sealed partial class StorageHoleInfo : pb::IMessage<StorageHoleInfo>
   public static pb::MessageParser<StorageHoleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91004,7 +88585,7 @@ public sealed partial class StrategyItemInfo : pb::IMessage<StrategyItemInfo>
   public static pb::MessageParser<StrategyItemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91103,7 +88684,7 @@ public sealed partial class StrategyItemInfoIncrement : pb::IMessage<StrategyIte
   public static pb::MessageParser<StrategyItemInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91202,7 +88783,7 @@ public sealed partial class SuspendReasonRes : pb::IMessage<SuspendReasonRes>
   public static pb::MessageParser<SuspendReasonRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91327,7 +88908,7 @@ public sealed partial class SwitchPlanReq : pb::IMessage<SwitchPlanReq>
   public static pb::MessageParser<SwitchPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91452,7 +89033,7 @@ public sealed partial class SwitchPlanResp : pb::IMessage<SwitchPlanResp>
   public static pb::MessageParser<SwitchPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91629,7 +89210,7 @@ public sealed partial class SyncGuildDataOnceReq : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91754,7 +89335,7 @@ public sealed partial class SyncGuildDataOnceRes : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91853,7 +89434,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
   public static pb::MessageParser<SystemBoardCastMsgNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92048,7 +89629,7 @@ public sealed partial class SystemResetInfo : pb::IMessage<SystemResetInfo>
   public static pb::MessageParser<SystemResetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92147,7 +89728,7 @@ public sealed partial class TakeActivityBonusRes : pb::IMessage<TakeActivityBonu
   public static pb::MessageParser<TakeActivityBonusRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92290,7 +89871,7 @@ public sealed partial class TeamConfirmRemindersNotify : pb::IMessage<TeamConfir
   public static pb::MessageParser<TeamConfirmRemindersNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92415,7 +89996,7 @@ public sealed partial class TeamConfirmRemindersReq : pb::IMessage<TeamConfirmRe
   public static pb::MessageParser<TeamConfirmRemindersReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92566,7 +90147,7 @@ public sealed partial class TeamConfirmRemindersResp : pb::IMessage<TeamConfirmR
   public static pb::MessageParser<TeamConfirmRemindersResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92691,7 +90272,7 @@ public sealed partial class TeamCreateReq : pb::IMessage<TeamCreateReq>
   public static pb::MessageParser<TeamCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92946,7 +90527,7 @@ public sealed partial class TeamCreateResp : pb::IMessage<TeamCreateResp>
   public static pb::MessageParser<TeamCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93123,7 +90704,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
   public static pb::MessageParser<TeamDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93290,7 +90871,7 @@ public sealed partial class TeamEnterReadyQueueNotify : pb::IMessage<TeamEnterRe
   public static pb::MessageParser<TeamEnterReadyQueueNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93543,7 +91124,7 @@ public sealed partial class TeamFlagInfo : pb::IMessage<TeamFlagInfo>
   public static pb::MessageParser<TeamFlagInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93642,7 +91223,7 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
   public static pb::MessageParser<TeamFollowOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93793,7 +91374,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
   public static pb::MessageParser<TeamFollowOperResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93970,7 +91551,7 @@ public sealed partial class TeamInviteListReq : pb::IMessage<TeamInviteListReq>
   public static pb::MessageParser<TeamInviteListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94069,7 +91650,7 @@ public sealed partial class TeamInviteListResp : pb::IMessage<TeamInviteListResp
   public static pb::MessageParser<TeamInviteListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94212,7 +91793,7 @@ public sealed partial class TeamInvitePlayerInfo : pb::IMessage<TeamInvitePlayer
   public static pb::MessageParser<TeamInvitePlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94441,7 +92022,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
   public static pb::MessageParser<TeamMemberBattleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94696,7 +92277,7 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
   public static pb::MessageParser<TeamMemberBattleInfoChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94847,7 +92428,7 @@ public sealed partial class TeamMemberChangeResp : pb::IMessage<TeamMemberChange
   public static pb::MessageParser<TeamMemberChangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94990,7 +92571,7 @@ public sealed partial class TeamMemberDetailInfo : pb::IMessage<TeamMemberDetail
   public static pb::MessageParser<TeamMemberDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95537,7 +93118,7 @@ public sealed partial class TeamMemberIndexChangeRes : pb::IMessage<TeamMemberIn
   public static pb::MessageParser<TeamMemberIndexChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95654,7 +93235,7 @@ public sealed partial class TeamOperateNotify : pb::IMessage<TeamOperateNotify>
   public static pb::MessageParser<TeamOperateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95805,7 +93386,7 @@ public sealed partial class TeamOperateReq : pb::IMessage<TeamOperateReq>
   public static pb::MessageParser<TeamOperateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95956,7 +93537,7 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
   public static pb::MessageParser<TeamOperateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96133,7 +93714,7 @@ public sealed partial class TeamRecruitReq : pb::IMessage<TeamRecruitReq>
   public static pb::MessageParser<TeamRecruitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96258,7 +93839,7 @@ public sealed partial class TeamRecruitResp : pb::IMessage<TeamRecruitResp>
   public static pb::MessageParser<TeamRecruitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96383,7 +93964,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   public static pb::MessageParser<TeamSetFlagReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96534,7 +94115,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   public static pb::MessageParser<TeamSetFlagResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96737,7 +94318,7 @@ public sealed partial class TeamTargetAndEnemy : pb::IMessage<TeamTargetAndEnemy
   public static pb::MessageParser<TeamTargetAndEnemy> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96881,7 +94462,7 @@ public sealed partial class TeamTotalDetailInfo : pb::IMessage<TeamTotalDetailIn
   public static pb::MessageParser<TeamTotalDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97030,7 +94611,7 @@ public sealed partial class TeamTotalSimpleInfo : pb::IMessage<TeamTotalSimpleIn
   public static pb::MessageParser<TeamTotalSimpleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97179,7 +94760,7 @@ public sealed partial class TeleportResponse : pb::IMessage<TeleportResponse>
   public static pb::MessageParser<TeleportResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97278,7 +94859,7 @@ public sealed partial class TerritoryAutoBidCancelReq : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97403,7 +94984,7 @@ public sealed partial class TerritoryAutoBidCancelRes : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97502,7 +95083,7 @@ public sealed partial class TerritoryAutoBidSetReq : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97705,7 +95286,7 @@ public sealed partial class TerritoryAutoBidSetRes : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97804,7 +95385,7 @@ public sealed partial class TerritoryAutoBidSettingChangeNtf : pb::IMessage<Terr
   public static pb::MessageParser<TerritoryAutoBidSettingChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98033,7 +95614,7 @@ public sealed partial class TerritoryFatigueInfo : pb::IMessage<TerritoryFatigue
   public static pb::MessageParser<TerritoryFatigueInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98288,7 +95869,7 @@ public sealed partial class TitleLevelRsp : pb::IMessage<TitleLevelRsp>
   public static pb::MessageParser<TitleLevelRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98439,7 +96020,7 @@ public sealed partial class ToSceneEnterDungeonResult : pb::IMessage<ToSceneEnte
   public static pb::MessageParser<ToSceneEnterDungeonResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98590,7 +96171,7 @@ public sealed partial class TotemAppraiseReq : pb::IMessage<TotemAppraiseReq>
   public static pb::MessageParser<TotemAppraiseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98708,7 +96289,7 @@ public sealed partial class TotemAppraiseResp : pb::IMessage<TotemAppraiseResp>
   public static pb::MessageParser<TotemAppraiseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98851,7 +96432,7 @@ public sealed partial class TotemChangeTotemNameResp : pb::IMessage<TotemChangeT
   public static pb::MessageParser<TotemChangeTotemNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98976,7 +96557,7 @@ public sealed partial class TotemInfo : pb::IMessage<TotemInfo>
   public static pb::MessageParser<TotemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99075,7 +96656,7 @@ public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement
   public static pb::MessageParser<TotemPlanIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99174,7 +96755,7 @@ public sealed partial class TotemSwapResp : pb::IMessage<TotemSwapResp>
   public static pb::MessageParser<TotemSwapResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99299,7 +96880,7 @@ public sealed partial class TradeApprovalListIncrement : pb::IMessage<TradeAppro
   public static pb::MessageParser<TradeApprovalListIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99398,7 +96979,7 @@ public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoI
   public static pb::MessageParser<TradeCareInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99497,7 +97078,7 @@ public sealed partial class TrainingAimAwardReq : pb::IMessage<TrainingAimAwardR
   public static pb::MessageParser<TrainingAimAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99615,7 +97196,7 @@ public sealed partial class TrainingAimAwardResp : pb::IMessage<TrainingAimAward
   public static pb::MessageParser<TrainingAimAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99740,7 +97321,7 @@ public sealed partial class TrainingChallengeModeResp : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99865,7 +97446,7 @@ public sealed partial class TrainingChallengeReconnectRes : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingChallengeReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100016,7 +97597,7 @@ public sealed partial class TrainingChallengeResetRes : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeResetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100141,7 +97722,7 @@ public sealed partial class TrainingExitChallengeModeResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingExitChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100266,7 +97847,7 @@ public sealed partial class TrainingGroundInfo : pb::IMessage<TrainingGroundInfo
   public static pb::MessageParser<TrainingGroundInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100365,7 +97946,7 @@ public sealed partial class TrainingReconnectRes : pb::IMessage<TrainingReconnec
   public static pb::MessageParser<TrainingReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[631]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100568,7 +98149,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrReq : pb::IMessage<Training
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[632]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100745,7 +98326,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[633]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100870,7 +98451,7 @@ public sealed partial class TreasureInfo : pb::IMessage<TreasureInfo>
   public static pb::MessageParser<TreasureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[631]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[634]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100969,7 +98550,7 @@ public sealed partial class UnLockHeadIcon : pb::IMessage<UnLockHeadIcon>
   public static pb::MessageParser<UnLockHeadIcon> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[632]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[635]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101120,7 +98701,7 @@ public sealed partial class UpdateCurPersonalPlanReq : pb::IMessage<UpdateCurPer
   public static pb::MessageParser<UpdateCurPersonalPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[633]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[636]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101245,7 +98826,7 @@ public sealed partial class UpdateCurPersonalPlanResp : pb::IMessage<UpdateCurPe
   public static pb::MessageParser<UpdateCurPersonalPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[634]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[637]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101396,7 +98977,7 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
   public static pb::MessageParser<UpdateGuideReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[635]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[638]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101533,7 +99114,7 @@ public sealed partial class UpdateInfoFightSingle : pb::IMessage<UpdateInfoFight
   public static pb::MessageParser<UpdateInfoFightSingle> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[636]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[639]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101658,7 +99239,7 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
   public static pb::MessageParser<UpdatePersonalAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[637]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[640]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101809,7 +99390,7 @@ public sealed partial class UpdatePersonalAppearanceResp : pb::IMessage<UpdatePe
   public static pb::MessageParser<UpdatePersonalAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[638]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[641]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101966,7 +99547,7 @@ public sealed partial class UpdatePersonalPlanNameReq : pb::IMessage<UpdatePerso
   public static pb::MessageParser<UpdatePersonalPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[639]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[642]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102117,7 +99698,7 @@ public sealed partial class UpdatePersonalPlanNameResp : pb::IMessage<UpdatePers
   public static pb::MessageParser<UpdatePersonalPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[640]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[643]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102274,7 +99855,7 @@ public sealed partial class UpdateRechargeFirstAwardResp : pb::IMessage<UpdateRe
   public static pb::MessageParser<UpdateRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[641]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[644]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102399,7 +99980,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
   public static pb::MessageParser<UpgradeEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[642]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[645]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102562,7 +100143,7 @@ public sealed partial class UpgradeEmblemResp : pb::IMessage<UpgradeEmblemResp>
   public static pb::MessageParser<UpgradeEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[643]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[646]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102713,7 +100294,7 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
   public static pb::MessageParser<UpgradeTotemSystemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[644]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[647]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102850,7 +100431,7 @@ public sealed partial class UpgradeTotemSystemResp : pb::IMessage<UpgradeTotemSy
   public static pb::MessageParser<UpgradeTotemSystemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[645]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[648]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102994,7 +100575,7 @@ public sealed partial class UpvotePersonalReq : pb::IMessage<UpvotePersonalReq>
   public static pb::MessageParser<UpvotePersonalReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[646]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[649]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103119,7 +100700,7 @@ public sealed partial class UpvotePersonalResp : pb::IMessage<UpvotePersonalResp
   public static pb::MessageParser<UpvotePersonalResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[647]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[650]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103276,7 +100857,7 @@ public sealed partial class UserTradeInfo : pb::IMessage<UserTradeInfo>
   public static pb::MessageParser<UserTradeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[648]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[651]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103375,7 +100956,7 @@ public sealed partial class WardRobeApplyAppearancePlanReq : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[649]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[652]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103500,7 +101081,7 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[650]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[653]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103651,7 +101232,7 @@ public sealed partial class WardRobeInfo : pb::IMessage<WardRobeInfo>
   public static pb::MessageParser<WardRobeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[651]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[654]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103750,7 +101331,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[652]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[655]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103875,7 +101456,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceResp : pb::IMessage<Wa
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[653]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[656]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104000,7 +101581,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[654]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[657]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104151,7 +101732,7 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[655]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[658]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104302,7 +101883,7 @@ public sealed partial class WardRobeSetLikeReq : pb::IMessage<WardRobeSetLikeReq
   public static pb::MessageParser<WardRobeSetLikeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[656]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[659]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104453,7 +102034,7 @@ public sealed partial class WardRobeSetLikeResp : pb::IMessage<WardRobeSetLikeRe
   public static pb::MessageParser<WardRobeSetLikeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[657]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[660]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104578,7 +102159,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   public static pb::MessageParser<WardRobeUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[658]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[661]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104703,7 +102284,7 @@ public sealed partial class WardRobeUseAppearanceAttrReq : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[659]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[662]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104828,7 +102409,7 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[660]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[663]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104979,7 +102560,7 @@ public sealed partial class WardRobeUseAppearanceReq : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[661]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[664]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105097,7 +102678,7 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[662]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[665]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105248,7 +102829,7 @@ public sealed partial class WildAFKInfoRsp : pb::IMessage<WildAFKInfoRsp>
   public static pb::MessageParser<WildAFKInfoRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[663]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[666]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105373,7 +102954,7 @@ public sealed partial class WizardInfo : pb::IMessage<WizardInfo>
   public static pb::MessageParser<WizardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[664]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[667]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105464,6 +103045,204 @@ public sealed partial class WizardInfo : pb::IMessage<WizardInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class copySaleHistoryInfo : pb::IMessage<copySaleHistoryInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<copySaleHistoryInfo> _parser = new pb::MessageParser<copySaleHistoryInfo>(() => new copySaleHistoryInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<copySaleHistoryInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[668]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public copySaleHistoryInfo() {
+  }
+
+  public copySaleHistoryInfo(copySaleHistoryInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public copySaleHistoryInfo Clone() {
+    return new copySaleHistoryInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as copySaleHistoryInfo);
+  }
+
+  public bool Equals(copySaleHistoryInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(copySaleHistoryInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class copySaleHistoryInfoIncrement : pb::IMessage<copySaleHistoryInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<copySaleHistoryInfoIncrement> _parser = new pb::MessageParser<copySaleHistoryInfoIncrement>(() => new copySaleHistoryInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<copySaleHistoryInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[669]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public copySaleHistoryInfoIncrement() {
+  }
+
+  public copySaleHistoryInfoIncrement(copySaleHistoryInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public copySaleHistoryInfoIncrement Clone() {
+    return new copySaleHistoryInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as copySaleHistoryInfoIncrement);
+  }
+
+  public bool Equals(copySaleHistoryInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(copySaleHistoryInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class vector2 : pb::IMessage<vector2>
     , pb::IBufferMessage
 {
@@ -105472,7 +103251,7 @@ public sealed partial class vector2 : pb::IMessage<vector2>
   public static pb::MessageParser<vector2> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[665]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[670]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105571,7 +103350,7 @@ public sealed partial class vector2Increment : pb::IMessage<vector2Increment>
   public static pb::MessageParser<vector2Increment> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[666]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[671]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

@@ -176,26 +176,20 @@ public static partial class MGDBReflection {
           "YW1lGAEgASgJEh8KBXBvd2VyGAIgASgLMhAucm9tc2cuUG93ZXJVbml0EjkK",
           "C3NldFVwRW1ibGVtGAMgAygLMiQucm9tc2cuREJFbWJsZW1QbGFuLlNldFVw",
           "RW1ibGVtRW50cnkaMgoQU2V0VXBFbWJsZW1FbnRyeRILCgNrZXkYASABKAUS",
-          "DQoFdmFsdWUYAiABKAM6AjgBInYKEERCRXF1aXBDcmFmdEluZm8SEgoKY3Jh",
-          "ZnRDb3VudBgBIAEoAxIRCgllcXVpcFR5cGUYAiABKAUSFwoPb3JhbmdlR3Vh",
-          "cmFudGVlGAMgASgFEgwKBHJhbmsYBCABKAUSFAoMcmVkR3VhcmFudGVlGAUg",
-          "ASgFIvsECgtEQkVxdWlwSW5mbxI0CgljcmFmdEluZm8YASADKAsyIS5yb21z",
-          "Zy5EQkVxdWlwSW5mby5DcmFmdEluZm9FbnRyeRI+Cg5jcmFmdFJhbmtDb3Vu",
-          "dBgCIAMoCzImLnJvbXNnLkRCRXF1aXBJbmZvLkNyYWZ0UmFua0NvdW50RW50",
-          "cnkSGAoQY3VycmVudEVxdWlwUGxhbhgDIAEoBRI2CgplcXVpcFBsYW5zGAQg",
-          "AygLMiIucm9tc2cuREJFcXVpcEluZm8uRXF1aXBQbGFuc0VudHJ5Eg4KBmlu",
-          "aXRlZBgFIAEoCBIsCgVpdGVtcxgGIAMoCzIdLnJvbXNnLkRCRXF1aXBJbmZv",
-          "Lkl0ZW1zRW50cnkSEwoLaXRlbXNSZWZpbmUYByADKAUSFQoNaXRlbXNTdHJl",
-          "bmd0aBgIIAMoBRIWCg5yZWZpbmVFZmZlY3RMdhgJIAEoBRIWCg5yZWZpbmVM",
-          "dWNreUFkZBgKIAMoBRpJCg5DcmFmdEluZm9FbnRyeRILCgNrZXkYASABKAUS",
-          "JgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkVxdWlwQ3JhZnRJbmZvOgI4ARo1",
-          "ChNDcmFmdFJhbmtDb3VudEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEaRQoPRXF1aXBQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIhCgV2",
-          "YWx1ZRgCIAEoCzISLnJvbXNnLkRCRXF1aXBQbGFuOgI4ARpBCgpJdGVtc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1C",
-          "YXNlSW5mbzoCOAEilgEKC0RCRXF1aXBQbGFuEj4KDml0ZW1zRXF1aXBHcmlk",
-          "GAEgAygLMiYucm9tc2cuREJFcXVpcFBsYW4uSXRlbXNFcXVpcEdyaWRFbnRy",
-          "eRIQCghwbGFuTmFtZRgCIAEoCRo1ChNJdGVtc0VxdWlwR3JpZEVudHJ5EgsK",
+          "DQoFdmFsdWUYAiABKAM6AjgBIkcKEERCRXF1aXBDcmFmdEluZm8SEgoKY3Jh",
+          "ZnRDb3VudBgBIAEoAxIRCgllcXVpcFR5cGUYAiABKAUSDAoEcmFuaxgDIAEo",
+          "BSKuAwoLREJFcXVpcEluZm8SNAoJY3JhZnRJbmZvGAEgAygLMiEucm9tc2cu",
+          "REJFcXVpcEluZm8uQ3JhZnRJbmZvRW50cnkSPgoOY3JhZnRSYW5rQ291bnQY",
+          "AiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5DcmFmdFJhbmtDb3VudEVudHJ5",
+          "EhgKEGN1cnJlbnRFcXVpcFBsYW4YAyABKAUSNgoKZXF1aXBQbGFucxgEIAMo",
+          "CzIiLnJvbXNnLkRCRXF1aXBJbmZvLkVxdWlwUGxhbnNFbnRyeRIOCgZpbml0",
+          "ZWQYBSABKAgaSQoOQ3JhZnRJbmZvRW50cnkSCwoDa2V5GAEgASgFEiYKBXZh",
+          "bHVlGAIgASgLMhcucm9tc2cuREJFcXVpcENyYWZ0SW5mbzoCOAEaNQoTQ3Jh",
+          "ZnRSYW5rQ291bnRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBGkUKD0VxdWlwUGxhbnNFbnRyeRILCgNrZXkYASABKAUSIQoFdmFsdWUY",
+          "AiABKAsyEi5yb21zZy5EQkVxdWlwUGxhbjoCOAEihAEKC0RCRXF1aXBQbGFu",
+          "Ej4KDml0ZW1zRXF1aXBHcmlkGAEgAygLMiYucm9tc2cuREJFcXVpcFBsYW4u",
+          "SXRlbXNFcXVpcEdyaWRFbnRyeRo1ChNJdGVtc0VxdWlwR3JpZEVudHJ5EgsK",
           "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiGAoWREJHZW5yZU15UmVj",
           "b21tZW5kUGxhbiITChFEQkdtdEFyZWFNYWlsSW5mbyIUChJEQkdtdEJyb2Fk",
           "Y2FzdEluZm8iGAoWREJHbXRIb3RmaXhWZXJzaW9uSW5mbyIWChREQkdtdExl",
@@ -221,48 +215,40 @@ public static partial class MGDBReflection {
           "DURCU3RvcmFnZVBhY2sSNAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0",
           "b3JhZ2VQYWNrLkNhcmRJbmZvRW50cnkaTQoNQ2FyZEluZm9FbnRyeRILCgNr",
           "ZXkYASABKAUSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNr",
-          "Q2FyZEluZm86AjgBIqcBChVEQlN0b3JhZ2VQYWNrQ2FyZEluZm8SRAoMY2Fy",
-          "ZFNsb3RJbmZvGAEgAygLMi4ucm9tc2cuREJTdG9yYWdlUGFja0NhcmRJbmZv",
-          "LkNhcmRTbG90SW5mb0VudHJ5GkgKEUNhcmRTbG90SW5mb0VudHJ5EgsKA2tl",
-          "eRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoC",
-          "OAEiDwoNREJUZXN0X0xheWVyMiINCgtEQlRlc3RfTm9kZSL1BAoPREJVc2Vy",
-          "R2VucmVEYXRhEjgKCWNhcmRpdGVtcxgBIAMoCzIlLnJvbXNnLkRCVXNlckdl",
-          "bnJlRGF0YS5DYXJkaXRlbXNFbnRyeRI6CgplbWJsZWl0ZW1zGAIgAygLMiYu",
-          "cm9tc2cuREJVc2VyR2VucmVEYXRhLkVtYmxlaXRlbXNFbnRyeRI6CgplcXVp",
-          "cGl0ZW1zGAMgAygLMiYucm9tc2cuREJVc2VyR2VucmVEYXRhLkVxdWlwaXRl",
-          "bXNFbnRyeRILCgNqb2IYBCABKAUSDwoHbGlzdFBldBgFIAMoAxIKCgJsdhgG",
-          "IAEoBRILCgNzZXgYByABKAUSOgoKdG90ZW1pdGVtcxgIIAMoCzImLnJvbXNn",
-          "LkRCVXNlckdlbnJlRGF0YS5Ub3RlbWl0ZW1zRW50cnkSDgoGdXNlcklkGAkg",
-          "ASgDEg4KBnpvbmVpZBgKIAEoBRpFCg5DYXJkaXRlbXNFbnRyeRILCgNrZXkY",
-          "ASABKAMSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgB",
-          "GkYKD0VtYmxlaXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiAB",
-          "KAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBGkYKD0VxdWlwaXRlbXNFbnRy",
-          "eRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFz",
-          "ZUluZm86AjgBGkYKD1RvdGVtaXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoF",
-          "dmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBIg4KDEVkaXRv",
-          "ckJhc2VVSSIXChVJdGVtQ29udHJvbFNlcnZlckluZm8iqAEKGFBsYW5HZW5y",
-          "ZUNvbmNyZXRlQW5kSW5mbxISCgpjb21taXRUaW1lGAEgASgDEhQKDGhhdmVD",
-          "b21taXRlZBgCIAEoCBIPCgdub3RXb3JrGAMgASgIEhUKDXBsYW5CZWdpblRp",
-          "bWUYBCABKAMSJwoFcGxhbnMYBSABKAsyGC5yb21zZy5HZW5yZVBsYW5Db25j",
-          "cmV0ZRIRCglyb3VnZUluZm8YBiABKAMiEgoQUGxheWVyU2hpZWxkSW5mbyKI",
-          "AQoMUmVzdHJpY3RJbmZvEg0KBWNvdW50GAEgASgDEhcKD2hpc3RvcnlVc2VD",
-          "b3VudBgCIAEoAxIKCgJpZBgDIAEoBRIXCg9sYXN0UmVjb3ZlclRpbWUYBCAB",
-          "KAMSEgoKbGltaXRDb3VudBgFIAEoAxIXCg9uZXh0UmVjb3ZlclRpbWUYBiAB",
-          "KAMiEwoRVHJhZGVBcHByb3ZhbExpc3QiIwoNVHJhZGVDYXJlSW5mbxISCgpp",
-          "dGVtSWRMaXN0GAEgAygDKo4BChhEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGUS",
-          "JgoiREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX05vdEZpbmlzaBAAEiMKH0RC",
-          "TXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9GaW5pc2gQARIlCiFEQk11bHRpRHVu",
-          "Z2Vvbkhvbm9yU3RhdGVfUmVjZWl2ZWQQAiqNAQoLRURhaWx5U3RhdGUSJwoj",
-          "RURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlTdGF0ZU5vbmUQABIqCiZFRGFp",
-          "bHlTdGF0ZV9FZGFpbHlBY3Rpdml0eVN0YXRlUnVubmluZxABEikKJUVEYWls",
-          "eVN0YXRlX0VkYWlseUFjdGl2aXR5U3RhdGVGaW5pc2gQAiqfAQoWRUdtdExl",
-          "YWRlckJvYXJkQmFuVHlwZRIfChtFR210TGVhZGVyQm9hcmRCYW5UeXBlX05v",
-          "bmUQABIfChtFR210TGVhZGVyQm9hcmRCYW5UeXBlX0l0ZW0QARIhCh1FR210",
-          "TGVhZGVyQm9hcmRCYW5UeXBlX1BsYXllchACEiAKHEVHbXRMZWFkZXJCb2Fy",
-          "ZEJhblR5cGVfR3VpbGQQA2IGcHJvdG8z"));
+          "Q2FyZEluZm86AjgBIhcKFURCU3RvcmFnZVBhY2tDYXJkSW5mbyIPCg1EQlRl",
+          "c3RfTGF5ZXIyIg0KC0RCVGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGES",
+          "OAoJY2FyZGl0ZW1zGAEgAygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNh",
+          "cmRpdGVtc0VudHJ5EjoKCmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVz",
+          "ZXJHZW5yZURhdGEuRW1ibGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyAD",
+          "KAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsK",
+          "A2pvYhgEIAEoBRIPCgdsaXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3Nl",
+          "eBgHIAEoBRI6Cgp0b3RlbWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2Vu",
+          "cmVEYXRhLlRvdGVtaXRlbXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9u",
+          "ZWlkGAogASgFGkUKDkNhcmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2",
+          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVp",
+          "dGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNn",
+          "Lkl0ZW1CYXNlSW5mbzoCOAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgB",
+          "IAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEa",
+          "RgoPVG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEo",
+          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcK",
+          "FUl0ZW1Db250cm9sU2VydmVySW5mbyJpChhQbGFuR2VucmVDb25jcmV0ZUFu",
+          "ZEluZm8SFAoMaGF2ZUNvbW1pdGVkGAEgASgDEhUKDXBsYW5CZWdpblRpbWUY",
+          "AiABKAMSDQoFcGxhbnMYAyABKAMSEQoJcm91Z2VJbmZvGAQgASgDIhIKEFBs",
+          "YXllclNoaWVsZEluZm8iiAEKDFJlc3RyaWN0SW5mbxINCgVjb3VudBgBIAEo",
+          "AxIXCg9oaXN0b3J5VXNlQ291bnQYAiABKAMSCgoCaWQYAyABKAUSFwoPbGFz",
+          "dFJlY292ZXJUaW1lGAQgASgDEhIKCmxpbWl0Q291bnQYBSABKAMSFwoPbmV4",
+          "dFJlY292ZXJUaW1lGAYgASgDIhMKEVRyYWRlQXBwcm92YWxMaXN0IiMKDVRy",
+          "YWRlQ2FyZUluZm8SEgoKaXRlbUlkTGlzdBgBIAMoAyqOAQoYREJNdWx0aUR1",
+          "bmdlb25Ib25vclN0YXRlEiYKIkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9O",
+          "b3RGaW5pc2gQABIjCh9EQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVfRmluaXNo",
+          "EAESJQohREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX1JlY2VpdmVkEAIqnwEK",
+          "FkVHbXRMZWFkZXJCb2FyZEJhblR5cGUSHwobRUdtdExlYWRlckJvYXJkQmFu",
+          "VHlwZV9Ob25lEAASHwobRUdtdExlYWRlckJvYXJkQmFuVHlwZV9JdGVtEAES",
+          "IQodRUdtdExlYWRlckJvYXJkQmFuVHlwZV9QbGF5ZXIQAhIgChxFR210TGVh",
+          "ZGVyQm9hcmRCYW5UeXBlX0d1aWxkEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EDailyState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer1), global::Romsg.DBTest_Layer1.Parser, new[]{ "L1S1Str", "L1N1Node", "L1N2RepeatedLayer2", "L1N3MapLayer2", "L1Oneofn4N1Int", "L1Oneofn4N2Int", "L1Oneofn5N1Node", "L1Oneofn5N2Layer2", "L1Oneofn5N3Layer2", "L1N6Layer2" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotInfo), global::Romsg.DBSlotInfo.Parser, new[]{ "SlotId", "IncubateInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -286,9 +272,9 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlan), global::Romsg.SeasonTalentPlan.Parser, new[]{ "TalentNodes", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecord), global::Romsg.DragonIslandHistoryRecord.Parser, new[]{ "ResultType", "RankId", "NetScoreDelta", "ProtectScoreDelta", "Ranking", "KillCount", "NearDeathCount", "AssistCount", "IsMvp", "TitleList", "ResultId", "NewNetScore", "IsNegativePlay", "ProtectConsumed" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlan), global::Romsg.DBEmblemPlan.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "OrangeGuarantee", "Rank", "RedGuarantee" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "Rank" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlan), global::Romsg.DBGenreMyRecommendPlan.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaMailInfo), global::Romsg.DBGmtAreaMailInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtBroadcastInfo), global::Romsg.DBGmtBroadcastInfo.Parser, null, null, null, null, null),
@@ -305,13 +291,13 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonTalentNode), global::Romsg.DBSeasonTalentNode.Parser, new[]{ "CurrentLevel", "IsActivated", "Level", "TalentId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBServerInfo), global::Romsg.DBServerInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePack), global::Romsg.DBStoragePack.Parser, new[]{ "CardInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer2), global::Romsg.DBTest_Layer2.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Node), global::Romsg.DBTest_Node.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserGenreData), global::Romsg.DBUserGenreData.Parser, new[]{ "Carditems", "Embleitems", "Equipitems", "Job", "ListPet", "Lv", "Sex", "Totemitems", "UserId", "Zoneid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUI), global::Romsg.EditorBaseUI.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfo), global::Romsg.ItemControlServerInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "CommitTime", "HaveCommited", "NotWork", "PlanBeginTime", "Plans", "RougeInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "HaveCommited", "PlanBeginTime", "Plans", "RougeInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerShieldInfo), global::Romsg.PlayerShieldInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfo), global::Romsg.RestrictInfo.Parser, new[]{ "Count", "HistoryUseCount", "Id", "LastRecoverTime", "LimitCount", "NextRecoverTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalList), global::Romsg.TradeApprovalList.Parser, null, null, null, null, null),
@@ -518,9 +504,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
   public DBEquipCraftInfo(DBEquipCraftInfo other) : this() {
     craftCount_ = other.craftCount_;
     equipType_ = other.equipType_;
-    orangeGuarantee_ = other.orangeGuarantee_;
     rank_ = other.rank_;
-    redGuarantee_ = other.redGuarantee_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -546,30 +530,12 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
   }
 
-  public const int OrangeGuaranteeFieldNumber = 3;
-  private int orangeGuarantee_;
-  public int OrangeGuarantee {
-    get { return orangeGuarantee_; }
-    set {
-      orangeGuarantee_ = value;
-    }
-  }
-
-  public const int RankFieldNumber = 4;
+  public const int RankFieldNumber = 3;
   private int rank_;
   public int Rank {
     get { return rank_; }
     set {
       rank_ = value;
-    }
-  }
-
-  public const int RedGuaranteeFieldNumber = 5;
-  private int redGuarantee_;
-  public int RedGuarantee {
-    get { return redGuarantee_; }
-    set {
-      redGuarantee_ = value;
     }
   }
 
@@ -586,9 +552,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
     if (CraftCount != other.CraftCount) return false;
     if (EquipType != other.EquipType) return false;
-    if (OrangeGuarantee != other.OrangeGuarantee) return false;
     if (Rank != other.Rank) return false;
-    if (RedGuarantee != other.RedGuarantee) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -596,9 +560,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     int hash = 1;
     if (CraftCount != 0L) hash ^= CraftCount.GetHashCode();
     if (EquipType != 0) hash ^= EquipType.GetHashCode();
-    if (OrangeGuarantee != 0) hash ^= OrangeGuarantee.GetHashCode();
     if (Rank != 0) hash ^= Rank.GetHashCode();
-    if (RedGuarantee != 0) hash ^= RedGuarantee.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -622,17 +584,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
       output.WriteRawTag(16);
       output.WriteInt32(EquipType);
     }
-    if (OrangeGuarantee != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(OrangeGuarantee);
-    }
     if (Rank != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt32(Rank);
-    }
-    if (RedGuarantee != 0) {
-      output.WriteRawTag(40);
-      output.WriteInt32(RedGuarantee);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -647,14 +601,8 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     if (EquipType != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
-    if (OrangeGuarantee != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(OrangeGuarantee);
-    }
     if (Rank != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Rank);
-    }
-    if (RedGuarantee != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RedGuarantee);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -672,14 +620,8 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
-    if (other.OrangeGuarantee != 0) {
-      OrangeGuarantee = other.OrangeGuarantee;
-    }
     if (other.Rank != 0) {
       Rank = other.Rank;
-    }
-    if (other.RedGuarantee != 0) {
-      RedGuarantee = other.RedGuarantee;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -708,15 +650,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
           break;
         }
         case 24: {
-          OrangeGuarantee = input.ReadInt32();
-          break;
-        }
-        case 32: {
           Rank = input.ReadInt32();
-          break;
-        }
-        case 40: {
-          RedGuarantee = input.ReadInt32();
           break;
         }
       }
@@ -750,11 +684,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     currentEquipPlan_ = other.currentEquipPlan_;
     equipPlans_ = other.equipPlans_.Clone();
     inited_ = other.inited_;
-    items_ = other.items_.Clone();
-    itemsRefine_ = other.itemsRefine_.Clone();
-    itemsStrength_ = other.itemsStrength_.Clone();
-    refineEffectLv_ = other.refineEffectLv_;
-    refineLuckyAdd_ = other.refineLuckyAdd_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -804,47 +733,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     }
   }
 
-  public const int ItemsFieldNumber = 6;
-  private static readonly pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec _map_items_codec
-      = new pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.ItemBaseInfo.Parser), 50);
-  private readonly pbc::MapField<long, global::Romsg.ItemBaseInfo> items_ = new pbc::MapField<long, global::Romsg.ItemBaseInfo>();
-  public pbc::MapField<long, global::Romsg.ItemBaseInfo> Items {
-    get { return items_; }
-  }
-
-  public const int ItemsRefineFieldNumber = 7;
-  private static readonly pb::FieldCodec<int> _repeated_itemsRefine_codec
-      = pb::FieldCodec.ForInt32(58);
-  private readonly pbc::RepeatedField<int> itemsRefine_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ItemsRefine {
-    get { return itemsRefine_; }
-  }
-
-  public const int ItemsStrengthFieldNumber = 8;
-  private static readonly pb::FieldCodec<int> _repeated_itemsStrength_codec
-      = pb::FieldCodec.ForInt32(66);
-  private readonly pbc::RepeatedField<int> itemsStrength_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ItemsStrength {
-    get { return itemsStrength_; }
-  }
-
-  public const int RefineEffectLvFieldNumber = 9;
-  private int refineEffectLv_;
-  public int RefineEffectLv {
-    get { return refineEffectLv_; }
-    set {
-      refineEffectLv_ = value;
-    }
-  }
-
-  public const int RefineLuckyAddFieldNumber = 10;
-  private static readonly pb::FieldCodec<int> _repeated_refineLuckyAdd_codec
-      = pb::FieldCodec.ForInt32(82);
-  private readonly pbc::RepeatedField<int> refineLuckyAdd_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> RefineLuckyAdd {
-    get { return refineLuckyAdd_; }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as DBEquipInfo);
   }
@@ -861,11 +749,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (CurrentEquipPlan != other.CurrentEquipPlan) return false;
     if (!EquipPlans.Equals(other.EquipPlans)) return false;
     if (Inited != other.Inited) return false;
-    if (!Items.Equals(other.Items)) return false;
-    if(!itemsRefine_.Equals(other.itemsRefine_)) return false;
-    if(!itemsStrength_.Equals(other.itemsStrength_)) return false;
-    if (RefineEffectLv != other.RefineEffectLv) return false;
-    if(!refineLuckyAdd_.Equals(other.refineLuckyAdd_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -876,11 +759,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (CurrentEquipPlan != 0) hash ^= CurrentEquipPlan.GetHashCode();
     hash ^= EquipPlans.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
-    hash ^= Items.GetHashCode();
-    hash ^= itemsRefine_.GetHashCode();
-    hash ^= itemsStrength_.GetHashCode();
-    if (RefineEffectLv != 0) hash ^= RefineEffectLv.GetHashCode();
-    hash ^= refineLuckyAdd_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -907,14 +785,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
       output.WriteRawTag(40);
       output.WriteBool(Inited);
     }
-    items_.WriteTo(ref output, _map_items_codec);
-    itemsRefine_.WriteTo(ref output, _repeated_itemsRefine_codec);
-    itemsStrength_.WriteTo(ref output, _repeated_itemsStrength_codec);
-    if (RefineEffectLv != 0) {
-      output.WriteRawTag(72);
-      output.WriteInt32(RefineEffectLv);
-    }
-    refineLuckyAdd_.WriteTo(ref output, _repeated_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -931,13 +801,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (Inited != false) {
       size += 1 + 1;
     }
-    size += items_.CalculateSize(_map_items_codec);
-    size += itemsRefine_.CalculateSize(_repeated_itemsRefine_codec);
-    size += itemsStrength_.CalculateSize(_repeated_itemsStrength_codec);
-    if (RefineEffectLv != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineEffectLv);
-    }
-    size += refineLuckyAdd_.CalculateSize(_repeated_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -957,13 +820,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (other.Inited != false) {
       Inited = other.Inited;
     }
-    items_.MergeFrom(other.items_);
-    itemsRefine_.Add(other.itemsRefine_);
-    itemsStrength_.Add(other.itemsStrength_);
-    if (other.RefineEffectLv != 0) {
-      RefineEffectLv = other.RefineEffectLv;
-    }
-    refineLuckyAdd_.Add(other.refineLuckyAdd_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -1002,29 +858,6 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
           Inited = input.ReadBool();
           break;
         }
-        case 50: {
-          items_.AddEntriesFrom(ref input, _map_items_codec);
-          break;
-        }
-        case 58:
-        case 56: {
-          itemsRefine_.AddEntriesFrom(ref input, _repeated_itemsRefine_codec);
-          break;
-        }
-        case 66:
-        case 64: {
-          itemsStrength_.AddEntriesFrom(ref input, _repeated_itemsStrength_codec);
-          break;
-        }
-        case 72: {
-          RefineEffectLv = input.ReadInt32();
-          break;
-        }
-        case 82:
-        case 80: {
-          refineLuckyAdd_.AddEntriesFrom(ref input, _repeated_refineLuckyAdd_codec);
-          break;
-        }
       }
     }
   }
@@ -1052,7 +885,6 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
 
   public DBEquipPlan(DBEquipPlan other) : this() {
     itemsEquipGrid_ = other.itemsEquipGrid_.Clone();
-    planName_ = other.planName_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -1068,15 +900,6 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
     get { return itemsEquipGrid_; }
   }
 
-  public const int PlanNameFieldNumber = 2;
-  private string planName_ = "";
-  public string PlanName {
-    get { return planName_; }
-    set {
-      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as DBEquipPlan);
   }
@@ -1089,14 +912,12 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
       return true;
     }
     if (!ItemsEquipGrid.Equals(other.ItemsEquipGrid)) return false;
-    if (PlanName != other.PlanName) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= ItemsEquipGrid.GetHashCode();
-    if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1113,10 +934,6 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     itemsEquipGrid_.WriteTo(ref output, _map_itemsEquipGrid_codec);
-    if (PlanName.Length != 0) {
-      output.WriteRawTag(18);
-      output.WriteString(PlanName);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1125,9 +942,6 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
   public int CalculateSize() {
     int size = 0;
     size += itemsEquipGrid_.CalculateSize(_map_itemsEquipGrid_codec);
-    if (PlanName.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1139,9 +953,6 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
       return;
     }
     itemsEquipGrid_.MergeFrom(other.itemsEquipGrid_);
-    if (other.PlanName.Length != 0) {
-      PlanName = other.PlanName;
-    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -1162,10 +973,6 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
           break;
         case 10: {
           itemsEquipGrid_.AddEntriesFrom(ref input, _map_itemsEquipGrid_codec);
-          break;
-        }
-        case 18: {
-          PlanName = input.ReadString();
           break;
         }
       }
@@ -3110,20 +2917,11 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
   }
 
   public DBStoragePackCardInfo(DBStoragePackCardInfo other) : this() {
-    cardSlotInfo_ = other.cardSlotInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBStoragePackCardInfo Clone() {
     return new DBStoragePackCardInfo(this);
-  }
-
-  public const int CardSlotInfoFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.ItemBaseInfo>.Codec _map_cardSlotInfo_codec
-      = new pbc::MapField<int, global::Romsg.ItemBaseInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ItemBaseInfo.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.ItemBaseInfo> cardSlotInfo_ = new pbc::MapField<int, global::Romsg.ItemBaseInfo>();
-  public pbc::MapField<int, global::Romsg.ItemBaseInfo> CardSlotInfo {
-    get { return cardSlotInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -3137,13 +2935,11 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!CardSlotInfo.Equals(other.CardSlotInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= CardSlotInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -3159,7 +2955,6 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    cardSlotInfo_.WriteTo(ref output, _map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -3167,7 +2962,6 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
 
   public int CalculateSize() {
     int size = 0;
-    size += cardSlotInfo_.CalculateSize(_map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -3178,7 +2972,6 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
     if (other == null) {
       return;
     }
-    cardSlotInfo_.MergeFrom(other.cardSlotInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -3197,10 +2990,6 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          cardSlotInfo_.AddEntriesFrom(ref input, _map_cardSlotInfo_codec);
-          break;
-        }
       }
     }
   }
@@ -3943,11 +3732,9 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   }
 
   public PlanGenreConcreteAndInfo(PlanGenreConcreteAndInfo other) : this() {
-    commitTime_ = other.commitTime_;
     haveCommited_ = other.haveCommited_;
-    notWork_ = other.notWork_;
     planBeginTime_ = other.planBeginTime_;
-    plans_ = other.plans_ != null ? other.plans_.Clone() : null;
+    plans_ = other.plans_;
     rougeInfo_ = other.rougeInfo_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -3956,34 +3743,16 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     return new PlanGenreConcreteAndInfo(this);
   }
 
-  public const int CommitTimeFieldNumber = 1;
-  private long commitTime_;
-  public long CommitTime {
-    get { return commitTime_; }
-    set {
-      commitTime_ = value;
-    }
-  }
-
-  public const int HaveCommitedFieldNumber = 2;
-  private bool haveCommited_;
-  public bool HaveCommited {
+  public const int HaveCommitedFieldNumber = 1;
+  private long haveCommited_;
+  public long HaveCommited {
     get { return haveCommited_; }
     set {
       haveCommited_ = value;
     }
   }
 
-  public const int NotWorkFieldNumber = 3;
-  private bool notWork_;
-  public bool NotWork {
-    get { return notWork_; }
-    set {
-      notWork_ = value;
-    }
-  }
-
-  public const int PlanBeginTimeFieldNumber = 4;
+  public const int PlanBeginTimeFieldNumber = 2;
   private long planBeginTime_;
   public long PlanBeginTime {
     get { return planBeginTime_; }
@@ -3992,16 +3761,16 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     }
   }
 
-  public const int PlansFieldNumber = 5;
-  private global::Romsg.GenrePlanConcrete plans_;
-  public global::Romsg.GenrePlanConcrete Plans {
+  public const int PlansFieldNumber = 3;
+  private long plans_;
+  public long Plans {
     get { return plans_; }
     set {
       plans_ = value;
     }
   }
 
-  public const int RougeInfoFieldNumber = 6;
+  public const int RougeInfoFieldNumber = 4;
   private long rougeInfo_;
   public long RougeInfo {
     get { return rougeInfo_; }
@@ -4021,22 +3790,18 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (CommitTime != other.CommitTime) return false;
     if (HaveCommited != other.HaveCommited) return false;
-    if (NotWork != other.NotWork) return false;
     if (PlanBeginTime != other.PlanBeginTime) return false;
-    if (!object.Equals(Plans, other.Plans)) return false;
+    if (Plans != other.Plans) return false;
     if (RougeInfo != other.RougeInfo) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CommitTime != 0L) hash ^= CommitTime.GetHashCode();
-    if (HaveCommited != false) hash ^= HaveCommited.GetHashCode();
-    if (NotWork != false) hash ^= NotWork.GetHashCode();
+    if (HaveCommited != 0L) hash ^= HaveCommited.GetHashCode();
     if (PlanBeginTime != 0L) hash ^= PlanBeginTime.GetHashCode();
-    if (plans_ != null) hash ^= Plans.GetHashCode();
+    if (Plans != 0L) hash ^= Plans.GetHashCode();
     if (RougeInfo != 0L) hash ^= RougeInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -4053,28 +3818,20 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CommitTime != 0L) {
+    if (HaveCommited != 0L) {
       output.WriteRawTag(8);
-      output.WriteInt64(CommitTime);
-    }
-    if (HaveCommited != false) {
-      output.WriteRawTag(16);
-      output.WriteBool(HaveCommited);
-    }
-    if (NotWork != false) {
-      output.WriteRawTag(24);
-      output.WriteBool(NotWork);
+      output.WriteInt64(HaveCommited);
     }
     if (PlanBeginTime != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(16);
       output.WriteInt64(PlanBeginTime);
     }
-    if (plans_ != null) {
-      output.WriteRawTag(42);
-      output.WriteMessage(Plans);
+    if (Plans != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Plans);
     }
     if (RougeInfo != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(32);
       output.WriteInt64(RougeInfo);
     }
     if (_unknownFields != null) {
@@ -4084,20 +3841,14 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
 
   public int CalculateSize() {
     int size = 0;
-    if (CommitTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CommitTime);
-    }
-    if (HaveCommited != false) {
-      size += 1 + 1;
-    }
-    if (NotWork != false) {
-      size += 1 + 1;
+    if (HaveCommited != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HaveCommited);
     }
     if (PlanBeginTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlanBeginTime);
     }
-    if (plans_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Plans);
+    if (Plans != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Plans);
     }
     if (RougeInfo != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(RougeInfo);
@@ -4112,23 +3863,14 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (other == null) {
       return;
     }
-    if (other.CommitTime != 0L) {
-      CommitTime = other.CommitTime;
-    }
-    if (other.HaveCommited != false) {
+    if (other.HaveCommited != 0L) {
       HaveCommited = other.HaveCommited;
-    }
-    if (other.NotWork != false) {
-      NotWork = other.NotWork;
     }
     if (other.PlanBeginTime != 0L) {
       PlanBeginTime = other.PlanBeginTime;
     }
-    if (other.plans_ != null) {
-      if (plans_ == null) {
-        Plans = new global::Romsg.GenrePlanConcrete();
-      }
-      Plans.MergeFrom(other.Plans);
+    if (other.Plans != 0L) {
+      Plans = other.Plans;
     }
     if (other.RougeInfo != 0L) {
       RougeInfo = other.RougeInfo;
@@ -4152,29 +3894,18 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          CommitTime = input.ReadInt64();
+          HaveCommited = input.ReadInt64();
           break;
         }
         case 16: {
-          HaveCommited = input.ReadBool();
-          break;
-        }
-        case 24: {
-          NotWork = input.ReadBool();
-          break;
-        }
-        case 32: {
           PlanBeginTime = input.ReadInt64();
           break;
         }
-        case 42: {
-          if (plans_ == null) {
-            Plans = new global::Romsg.GenrePlanConcrete();
-          }
-          input.ReadMessage(Plans);
+        case 24: {
+          Plans = input.ReadInt64();
           break;
         }
-        case 48: {
+        case 32: {
           RougeInfo = input.ReadInt64();
           break;
         }

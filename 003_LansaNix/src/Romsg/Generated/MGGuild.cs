@@ -100,18 +100,15 @@ public static partial class MGGuildReflection {
           "R3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfRmlyZXdvcmtzEAMqdwoVR3VpbGRD",
           "YW1wRmlyZVNob3dUeXBlEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9Ob25l",
           "EAASHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX1Nob3cQARIeChpHdWlsZENh",
-          "bXBGaXJlU2hvd1R5cGVfRHJhdxACKnoKFUd1aWxkQ2F0U2hvcEl0ZW1TdGF0",
-          "dRIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU05vbmUQABIfChtHdWlsZENh",
-          "dFNob3BJdGVtU3RhdHVfU0RvbmUQARIfChtHdWlsZENhdFNob3BJdGVtU3Rh",
-          "dHVfU0hlbHAQAiptChNHdWlsZExlYWd1ZVJhbmtMaWZ0EhwKGEd1aWxkTGVh",
-          "Z3VlUmFua0xpZnRfTm9uZRAAEhoKFkd1aWxkTGVhZ3VlUmFua0xpZnRfVXAQ",
-          "ARIcChhHdWlsZExlYWd1ZVJhbmtMaWZ0X0Rvd24QAipyCgtHdWlsZFN0YXR1",
-          "cxIUChBHdWlsZFN0YXR1c19Ob25lEAASGQoVR3VpbGRTdGF0dXNfUHJlQ3Jl",
-          "YXRlEAESFgoSR3VpbGRTdGF0dXNfTm9ybWFsEAISGgoWR3VpbGRTdGF0dXNf",
-          "UmV2b2x1dGlvbhADYgZwcm90bzM="));
+          "bXBGaXJlU2hvd1R5cGVfRHJhdxACKm0KE0d1aWxkTGVhZ3VlUmFua0xpZnQS",
+          "HAoYR3VpbGRMZWFndWVSYW5rTGlmdF9Ob25lEAASGgoWR3VpbGRMZWFndWVS",
+          "YW5rTGlmdF9VcBABEhwKGEd1aWxkTGVhZ3VlUmFua0xpZnRfRG93bhACKnIK",
+          "C0d1aWxkU3RhdHVzEhQKEEd1aWxkU3RhdHVzX05vbmUQABIZChVHdWlsZFN0",
+          "YXR1c19QcmVDcmVhdGUQARIWChJHdWlsZFN0YXR1c19Ob3JtYWwQAhIaChZH",
+          "dWlsZFN0YXR1c19SZXZvbHV0aW9uEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildMember), global::Romsg.DBGuildMember.Parser, new[]{ "PlayerID", "Name", "Level", "FightPower", "Career", "CurContribute", "HistoryContribute", "OfflineTime", "Title", "ActivityInfo", "BaseActivity", "EnterTime", "LastWeekContribute", "LastWeekContribute2", "LastGuildId", "MapId", "ContributeMoney", "BonusItems", "SnapshotPBonusData", "HasSendActivityBonus", "TotalActive", "CreateAccountTime", "BornAreaId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEditReq), global::Romsg.GuildEditReq.Parser, new[]{ "Tp", "Announce", "Name", "Icon", "Right", "IsCheck", "GuildId", "Notice", "AutoAcceptApply", "AutoCreateHelper", "JoinLevelLimit", "CantBeInvited", "IsOpeRecruit", "Language" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPlayerDataSyn), global::Romsg.GuildPlayerDataSyn.Parser, new[]{ "PlayerID", "GuildID", "GuildName", "Official", "Icon", "Contribute", "Right", "WartimeUseToolPermission", "GuildLeaderId", "GuildLeaderName", "GuildLeaderJob", "Status" }, null, null, null, null),

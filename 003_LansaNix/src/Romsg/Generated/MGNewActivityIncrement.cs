@@ -11590,7 +11590,663 @@ public sealed partial class PlayerActivityInfoIncrement : pb::IMessage<PlayerAct
   }
 
 }
-public sealed partial class PlayerActivityParamIncrement {
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PlayerActivityParamIncrement : pb::IMessage<PlayerActivityParamIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PlayerActivityParamIncrement> _parser = new pb::MessageParser<PlayerActivityParamIncrement>(() => new PlayerActivityParamIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PlayerActivityParamIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGNewActivityIncrementReflection.Descriptor.MessageTypes[18]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PlayerActivityParamIncrement() {
+  }
+
+  public PlayerActivityParamIncrement(PlayerActivityParamIncrement other) : this() {
+    taskRenewSegmentTimes_ = other.taskRenewSegmentTimes_.Clone();
+    switch (other.ValCase) {
+      case ValOneofCase.SevenDay:
+        SevenDay = other.SevenDay.Clone();
+        break;
+      case ValOneofCase.SeasonEve:
+        SeasonEve = other.SeasonEve.Clone();
+        break;
+      case ValOneofCase.PronteraDefense:
+        PronteraDefense = other.PronteraDefense.Clone();
+        break;
+      case ValOneofCase.FragmentGather:
+        FragmentGather = other.FragmentGather.Clone();
+        break;
+      case ValOneofCase.Racing:
+        Racing = other.Racing.Clone();
+        break;
+      case ValOneofCase.LevelAward:
+        LevelAward = other.LevelAward.Clone();
+        break;
+      case ValOneofCase.FunctionPreview:
+        FunctionPreview = other.FunctionPreview.Clone();
+        break;
+      case ValOneofCase.WorldExploration:
+        WorldExploration = other.WorldExploration.Clone();
+        break;
+      case ValOneofCase.Journey:
+        Journey = other.Journey.Clone();
+        break;
+      case ValOneofCase.MonthCard:
+        MonthCard = other.MonthCard.Clone();
+        break;
+      case ValOneofCase.TerritoryWar:
+        TerritoryWar = other.TerritoryWar.Clone();
+        break;
+      case ValOneofCase.RainbowKoi:
+        RainbowKoi = other.RainbowKoi.Clone();
+        break;
+      case ValOneofCase.RunRingTask:
+        RunRingTask = other.RunRingTask.Clone();
+        break;
+      case ValOneofCase.BattlePass:
+        BattlePass = other.BattlePass.Clone();
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PlayerActivityParamIncrement Clone() {
+    return new PlayerActivityParamIncrement(this);
+  }
+
+  public const int TaskRenewSegmentTimesFieldNumber = 100;
+  private static readonly pbc::MapField<long, global::Romsg.PlayerActivityParamIncrement.Types.taskRenewSegmentTimesFieldIncrement>.Codec _map_taskRenewSegmentTimes_codec
+      = new pbc::MapField<long, global::Romsg.PlayerActivityParamIncrement.Types.taskRenewSegmentTimesFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.PlayerActivityParamIncrement.Types.taskRenewSegmentTimesFieldIncrement.Parser), 802);
+  private readonly pbc::MapField<long, global::Romsg.PlayerActivityParamIncrement.Types.taskRenewSegmentTimesFieldIncrement> taskRenewSegmentTimes_ = new pbc::MapField<long, global::Romsg.PlayerActivityParamIncrement.Types.taskRenewSegmentTimesFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.PlayerActivityParamIncrement.Types.taskRenewSegmentTimesFieldIncrement> TaskRenewSegmentTimes {
+    get { return taskRenewSegmentTimes_; }
+  }
+
+  public const int SevenDayFieldNumber = 10;
+  public global::Romsg.PlayerActivityParamIncrement.Types.sevenDayFieldIncrement SevenDay {
+    get { return valCase_ == ValOneofCase.SevenDay ? (global::Romsg.PlayerActivityParamIncrement.Types.sevenDayFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.SevenDay;
+    }
+  }
+
+  public const int SeasonEveFieldNumber = 20;
+  public global::Romsg.PlayerActivityParamIncrement.Types.seasonEveFieldIncrement SeasonEve {
+    get { return valCase_ == ValOneofCase.SeasonEve ? (global::Romsg.PlayerActivityParamIncrement.Types.seasonEveFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.SeasonEve;
+    }
+  }
+
+  public const int PronteraDefenseFieldNumber = 30;
+  public global::Romsg.PlayerActivityParamIncrement.Types.pronteraDefenseFieldIncrement PronteraDefense {
+    get { return valCase_ == ValOneofCase.PronteraDefense ? (global::Romsg.PlayerActivityParamIncrement.Types.pronteraDefenseFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.PronteraDefense;
+    }
+  }
+
+  public const int FragmentGatherFieldNumber = 40;
+  public global::Romsg.PlayerActivityParamIncrement.Types.fragmentGatherFieldIncrement FragmentGather {
+    get { return valCase_ == ValOneofCase.FragmentGather ? (global::Romsg.PlayerActivityParamIncrement.Types.fragmentGatherFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.FragmentGather;
+    }
+  }
+
+  public const int RacingFieldNumber = 50;
+  public global::Romsg.PlayerActivityParamIncrement.Types.racingFieldIncrement Racing {
+    get { return valCase_ == ValOneofCase.Racing ? (global::Romsg.PlayerActivityParamIncrement.Types.racingFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.Racing;
+    }
+  }
+
+  public const int LevelAwardFieldNumber = 60;
+  public global::Romsg.PlayerActivityParamIncrement.Types.levelAwardFieldIncrement LevelAward {
+    get { return valCase_ == ValOneofCase.LevelAward ? (global::Romsg.PlayerActivityParamIncrement.Types.levelAwardFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.LevelAward;
+    }
+  }
+
+  public const int FunctionPreviewFieldNumber = 70;
+  public global::Romsg.PlayerActivityParamIncrement.Types.functionPreviewFieldIncrement FunctionPreview {
+    get { return valCase_ == ValOneofCase.FunctionPreview ? (global::Romsg.PlayerActivityParamIncrement.Types.functionPreviewFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.FunctionPreview;
+    }
+  }
+
+  public const int WorldExplorationFieldNumber = 80;
+  public global::Romsg.PlayerActivityParamIncrement.Types.worldExplorationFieldIncrement WorldExploration {
+    get { return valCase_ == ValOneofCase.WorldExploration ? (global::Romsg.PlayerActivityParamIncrement.Types.worldExplorationFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.WorldExploration;
+    }
+  }
+
+  public const int JourneyFieldNumber = 90;
+  public global::Romsg.PlayerActivityParamIncrement.Types.journeyFieldIncrement Journey {
+    get { return valCase_ == ValOneofCase.Journey ? (global::Romsg.PlayerActivityParamIncrement.Types.journeyFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.Journey;
+    }
+  }
+
+  public const int MonthCardFieldNumber = 110;
+  public global::Romsg.PlayerActivityParamIncrement.Types.monthCardFieldIncrement MonthCard {
+    get { return valCase_ == ValOneofCase.MonthCard ? (global::Romsg.PlayerActivityParamIncrement.Types.monthCardFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.MonthCard;
+    }
+  }
+
+  public const int TerritoryWarFieldNumber = 120;
+  public global::Romsg.PlayerActivityParamIncrement.Types.territoryWarFieldIncrement TerritoryWar {
+    get { return valCase_ == ValOneofCase.TerritoryWar ? (global::Romsg.PlayerActivityParamIncrement.Types.territoryWarFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.TerritoryWar;
+    }
+  }
+
+  public const int RainbowKoiFieldNumber = 130;
+  public global::Romsg.PlayerActivityParamIncrement.Types.rainbowKoiFieldIncrement RainbowKoi {
+    get { return valCase_ == ValOneofCase.RainbowKoi ? (global::Romsg.PlayerActivityParamIncrement.Types.rainbowKoiFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.RainbowKoi;
+    }
+  }
+
+  public const int RunRingTaskFieldNumber = 140;
+  public global::Romsg.PlayerActivityParamIncrement.Types.runRingTaskFieldIncrement RunRingTask {
+    get { return valCase_ == ValOneofCase.RunRingTask ? (global::Romsg.PlayerActivityParamIncrement.Types.runRingTaskFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.RunRingTask;
+    }
+  }
+
+  public const int BattlePassFieldNumber = 150;
+  public global::Romsg.PlayerActivityParamIncrement.Types.battlePassFieldIncrement BattlePass {
+    get { return valCase_ == ValOneofCase.BattlePass ? (global::Romsg.PlayerActivityParamIncrement.Types.battlePassFieldIncrement) val_ : null; }
+    set {
+      val_ = value;
+      valCase_ = value == null ? ValOneofCase.None : ValOneofCase.BattlePass;
+    }
+  }
+
+  private object val_;
+  /// <summary>Enum of possible cases for the "val" oneof.</summary>
+  public enum ValOneofCase {
+    None = 0,
+    SevenDay = 10,
+    SeasonEve = 20,
+    PronteraDefense = 30,
+    FragmentGather = 40,
+    Racing = 50,
+    LevelAward = 60,
+    FunctionPreview = 70,
+    WorldExploration = 80,
+    Journey = 90,
+    MonthCard = 110,
+    TerritoryWar = 120,
+    RainbowKoi = 130,
+    RunRingTask = 140,
+    BattlePass = 150,
+  }
+  private ValOneofCase valCase_ = ValOneofCase.None;
+  public ValOneofCase ValCase {
+    get { return valCase_; }
+  }
+
+  public void ClearVal() {
+    valCase_ = ValOneofCase.None;
+    val_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PlayerActivityParamIncrement);
+  }
+
+  public bool Equals(PlayerActivityParamIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!TaskRenewSegmentTimes.Equals(other.TaskRenewSegmentTimes)) return false;
+    if (!object.Equals(SevenDay, other.SevenDay)) return false;
+    if (!object.Equals(SeasonEve, other.SeasonEve)) return false;
+    if (!object.Equals(PronteraDefense, other.PronteraDefense)) return false;
+    if (!object.Equals(FragmentGather, other.FragmentGather)) return false;
+    if (!object.Equals(Racing, other.Racing)) return false;
+    if (!object.Equals(LevelAward, other.LevelAward)) return false;
+    if (!object.Equals(FunctionPreview, other.FunctionPreview)) return false;
+    if (!object.Equals(WorldExploration, other.WorldExploration)) return false;
+    if (!object.Equals(Journey, other.Journey)) return false;
+    if (!object.Equals(MonthCard, other.MonthCard)) return false;
+    if (!object.Equals(TerritoryWar, other.TerritoryWar)) return false;
+    if (!object.Equals(RainbowKoi, other.RainbowKoi)) return false;
+    if (!object.Equals(RunRingTask, other.RunRingTask)) return false;
+    if (!object.Equals(BattlePass, other.BattlePass)) return false;
+    if (ValCase != other.ValCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= TaskRenewSegmentTimes.GetHashCode();
+    if (valCase_ == ValOneofCase.SevenDay) hash ^= SevenDay.GetHashCode();
+    if (valCase_ == ValOneofCase.SeasonEve) hash ^= SeasonEve.GetHashCode();
+    if (valCase_ == ValOneofCase.PronteraDefense) hash ^= PronteraDefense.GetHashCode();
+    if (valCase_ == ValOneofCase.FragmentGather) hash ^= FragmentGather.GetHashCode();
+    if (valCase_ == ValOneofCase.Racing) hash ^= Racing.GetHashCode();
+    if (valCase_ == ValOneofCase.LevelAward) hash ^= LevelAward.GetHashCode();
+    if (valCase_ == ValOneofCase.FunctionPreview) hash ^= FunctionPreview.GetHashCode();
+    if (valCase_ == ValOneofCase.WorldExploration) hash ^= WorldExploration.GetHashCode();
+    if (valCase_ == ValOneofCase.Journey) hash ^= Journey.GetHashCode();
+    if (valCase_ == ValOneofCase.MonthCard) hash ^= MonthCard.GetHashCode();
+    if (valCase_ == ValOneofCase.TerritoryWar) hash ^= TerritoryWar.GetHashCode();
+    if (valCase_ == ValOneofCase.RainbowKoi) hash ^= RainbowKoi.GetHashCode();
+    if (valCase_ == ValOneofCase.RunRingTask) hash ^= RunRingTask.GetHashCode();
+    if (valCase_ == ValOneofCase.BattlePass) hash ^= BattlePass.GetHashCode();
+    hash ^= (int) valCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valCase_ == ValOneofCase.SevenDay) {
+      output.WriteRawTag(82);
+      output.WriteMessage(SevenDay);
+    }
+    if (valCase_ == ValOneofCase.SeasonEve) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(SeasonEve);
+    }
+    if (valCase_ == ValOneofCase.PronteraDefense) {
+      output.WriteRawTag(242, 1);
+      output.WriteMessage(PronteraDefense);
+    }
+    if (valCase_ == ValOneofCase.FragmentGather) {
+      output.WriteRawTag(194, 2);
+      output.WriteMessage(FragmentGather);
+    }
+    if (valCase_ == ValOneofCase.Racing) {
+      output.WriteRawTag(146, 3);
+      output.WriteMessage(Racing);
+    }
+    if (valCase_ == ValOneofCase.LevelAward) {
+      output.WriteRawTag(226, 3);
+      output.WriteMessage(LevelAward);
+    }
+    if (valCase_ == ValOneofCase.FunctionPreview) {
+      output.WriteRawTag(178, 4);
+      output.WriteMessage(FunctionPreview);
+    }
+    if (valCase_ == ValOneofCase.WorldExploration) {
+      output.WriteRawTag(130, 5);
+      output.WriteMessage(WorldExploration);
+    }
+    if (valCase_ == ValOneofCase.Journey) {
+      output.WriteRawTag(210, 5);
+      output.WriteMessage(Journey);
+    }
+    taskRenewSegmentTimes_.WriteTo(ref output, _map_taskRenewSegmentTimes_codec);
+    if (valCase_ == ValOneofCase.MonthCard) {
+      output.WriteRawTag(242, 6);
+      output.WriteMessage(MonthCard);
+    }
+    if (valCase_ == ValOneofCase.TerritoryWar) {
+      output.WriteRawTag(194, 7);
+      output.WriteMessage(TerritoryWar);
+    }
+    if (valCase_ == ValOneofCase.RainbowKoi) {
+      output.WriteRawTag(146, 8);
+      output.WriteMessage(RainbowKoi);
+    }
+    if (valCase_ == ValOneofCase.RunRingTask) {
+      output.WriteRawTag(226, 8);
+      output.WriteMessage(RunRingTask);
+    }
+    if (valCase_ == ValOneofCase.BattlePass) {
+      output.WriteRawTag(178, 9);
+      output.WriteMessage(BattlePass);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += taskRenewSegmentTimes_.CalculateSize(_map_taskRenewSegmentTimes_codec);
+    if (valCase_ == ValOneofCase.SevenDay) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(SevenDay);
+    }
+    if (valCase_ == ValOneofCase.SeasonEve) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SeasonEve);
+    }
+    if (valCase_ == ValOneofCase.PronteraDefense) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(PronteraDefense);
+    }
+    if (valCase_ == ValOneofCase.FragmentGather) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(FragmentGather);
+    }
+    if (valCase_ == ValOneofCase.Racing) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Racing);
+    }
+    if (valCase_ == ValOneofCase.LevelAward) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(LevelAward);
+    }
+    if (valCase_ == ValOneofCase.FunctionPreview) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(FunctionPreview);
+    }
+    if (valCase_ == ValOneofCase.WorldExploration) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(WorldExploration);
+    }
+    if (valCase_ == ValOneofCase.Journey) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Journey);
+    }
+    if (valCase_ == ValOneofCase.MonthCard) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(MonthCard);
+    }
+    if (valCase_ == ValOneofCase.TerritoryWar) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(TerritoryWar);
+    }
+    if (valCase_ == ValOneofCase.RainbowKoi) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(RainbowKoi);
+    }
+    if (valCase_ == ValOneofCase.RunRingTask) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(RunRingTask);
+    }
+    if (valCase_ == ValOneofCase.BattlePass) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(BattlePass);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PlayerActivityParamIncrement other) {
+    if (other == null) {
+      return;
+    }
+    taskRenewSegmentTimes_.MergeFrom(other.taskRenewSegmentTimes_);
+    switch (other.ValCase) {
+      case ValOneofCase.SevenDay:
+        if (SevenDay == null) {
+          SevenDay = new global::Romsg.PlayerActivityParamIncrement.Types.sevenDayFieldIncrement();
+        }
+        SevenDay.MergeFrom(other.SevenDay);
+        break;
+      case ValOneofCase.SeasonEve:
+        if (SeasonEve == null) {
+          SeasonEve = new global::Romsg.PlayerActivityParamIncrement.Types.seasonEveFieldIncrement();
+        }
+        SeasonEve.MergeFrom(other.SeasonEve);
+        break;
+      case ValOneofCase.PronteraDefense:
+        if (PronteraDefense == null) {
+          PronteraDefense = new global::Romsg.PlayerActivityParamIncrement.Types.pronteraDefenseFieldIncrement();
+        }
+        PronteraDefense.MergeFrom(other.PronteraDefense);
+        break;
+      case ValOneofCase.FragmentGather:
+        if (FragmentGather == null) {
+          FragmentGather = new global::Romsg.PlayerActivityParamIncrement.Types.fragmentGatherFieldIncrement();
+        }
+        FragmentGather.MergeFrom(other.FragmentGather);
+        break;
+      case ValOneofCase.Racing:
+        if (Racing == null) {
+          Racing = new global::Romsg.PlayerActivityParamIncrement.Types.racingFieldIncrement();
+        }
+        Racing.MergeFrom(other.Racing);
+        break;
+      case ValOneofCase.LevelAward:
+        if (LevelAward == null) {
+          LevelAward = new global::Romsg.PlayerActivityParamIncrement.Types.levelAwardFieldIncrement();
+        }
+        LevelAward.MergeFrom(other.LevelAward);
+        break;
+      case ValOneofCase.FunctionPreview:
+        if (FunctionPreview == null) {
+          FunctionPreview = new global::Romsg.PlayerActivityParamIncrement.Types.functionPreviewFieldIncrement();
+        }
+        FunctionPreview.MergeFrom(other.FunctionPreview);
+        break;
+      case ValOneofCase.WorldExploration:
+        if (WorldExploration == null) {
+          WorldExploration = new global::Romsg.PlayerActivityParamIncrement.Types.worldExplorationFieldIncrement();
+        }
+        WorldExploration.MergeFrom(other.WorldExploration);
+        break;
+      case ValOneofCase.Journey:
+        if (Journey == null) {
+          Journey = new global::Romsg.PlayerActivityParamIncrement.Types.journeyFieldIncrement();
+        }
+        Journey.MergeFrom(other.Journey);
+        break;
+      case ValOneofCase.MonthCard:
+        if (MonthCard == null) {
+          MonthCard = new global::Romsg.PlayerActivityParamIncrement.Types.monthCardFieldIncrement();
+        }
+        MonthCard.MergeFrom(other.MonthCard);
+        break;
+      case ValOneofCase.TerritoryWar:
+        if (TerritoryWar == null) {
+          TerritoryWar = new global::Romsg.PlayerActivityParamIncrement.Types.territoryWarFieldIncrement();
+        }
+        TerritoryWar.MergeFrom(other.TerritoryWar);
+        break;
+      case ValOneofCase.RainbowKoi:
+        if (RainbowKoi == null) {
+          RainbowKoi = new global::Romsg.PlayerActivityParamIncrement.Types.rainbowKoiFieldIncrement();
+        }
+        RainbowKoi.MergeFrom(other.RainbowKoi);
+        break;
+      case ValOneofCase.RunRingTask:
+        if (RunRingTask == null) {
+          RunRingTask = new global::Romsg.PlayerActivityParamIncrement.Types.runRingTaskFieldIncrement();
+        }
+        RunRingTask.MergeFrom(other.RunRingTask);
+        break;
+      case ValOneofCase.BattlePass:
+        if (BattlePass == null) {
+          BattlePass = new global::Romsg.PlayerActivityParamIncrement.Types.battlePassFieldIncrement();
+        }
+        BattlePass.MergeFrom(other.BattlePass);
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 82: {
+          global::Romsg.PlayerActivityParamIncrement.Types.sevenDayFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.sevenDayFieldIncrement();
+          if (valCase_ == ValOneofCase.SevenDay) {
+            subBuilder.MergeFrom(SevenDay);
+          }
+          input.ReadMessage(subBuilder);
+          SevenDay = subBuilder;
+          break;
+        }
+        case 162: {
+          global::Romsg.PlayerActivityParamIncrement.Types.seasonEveFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.seasonEveFieldIncrement();
+          if (valCase_ == ValOneofCase.SeasonEve) {
+            subBuilder.MergeFrom(SeasonEve);
+          }
+          input.ReadMessage(subBuilder);
+          SeasonEve = subBuilder;
+          break;
+        }
+        case 242: {
+          global::Romsg.PlayerActivityParamIncrement.Types.pronteraDefenseFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.pronteraDefenseFieldIncrement();
+          if (valCase_ == ValOneofCase.PronteraDefense) {
+            subBuilder.MergeFrom(PronteraDefense);
+          }
+          input.ReadMessage(subBuilder);
+          PronteraDefense = subBuilder;
+          break;
+        }
+        case 322: {
+          global::Romsg.PlayerActivityParamIncrement.Types.fragmentGatherFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.fragmentGatherFieldIncrement();
+          if (valCase_ == ValOneofCase.FragmentGather) {
+            subBuilder.MergeFrom(FragmentGather);
+          }
+          input.ReadMessage(subBuilder);
+          FragmentGather = subBuilder;
+          break;
+        }
+        case 402: {
+          global::Romsg.PlayerActivityParamIncrement.Types.racingFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.racingFieldIncrement();
+          if (valCase_ == ValOneofCase.Racing) {
+            subBuilder.MergeFrom(Racing);
+          }
+          input.ReadMessage(subBuilder);
+          Racing = subBuilder;
+          break;
+        }
+        case 482: {
+          global::Romsg.PlayerActivityParamIncrement.Types.levelAwardFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.levelAwardFieldIncrement();
+          if (valCase_ == ValOneofCase.LevelAward) {
+            subBuilder.MergeFrom(LevelAward);
+          }
+          input.ReadMessage(subBuilder);
+          LevelAward = subBuilder;
+          break;
+        }
+        case 562: {
+          global::Romsg.PlayerActivityParamIncrement.Types.functionPreviewFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.functionPreviewFieldIncrement();
+          if (valCase_ == ValOneofCase.FunctionPreview) {
+            subBuilder.MergeFrom(FunctionPreview);
+          }
+          input.ReadMessage(subBuilder);
+          FunctionPreview = subBuilder;
+          break;
+        }
+        case 642: {
+          global::Romsg.PlayerActivityParamIncrement.Types.worldExplorationFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.worldExplorationFieldIncrement();
+          if (valCase_ == ValOneofCase.WorldExploration) {
+            subBuilder.MergeFrom(WorldExploration);
+          }
+          input.ReadMessage(subBuilder);
+          WorldExploration = subBuilder;
+          break;
+        }
+        case 722: {
+          global::Romsg.PlayerActivityParamIncrement.Types.journeyFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.journeyFieldIncrement();
+          if (valCase_ == ValOneofCase.Journey) {
+            subBuilder.MergeFrom(Journey);
+          }
+          input.ReadMessage(subBuilder);
+          Journey = subBuilder;
+          break;
+        }
+        case 802: {
+          taskRenewSegmentTimes_.AddEntriesFrom(ref input, _map_taskRenewSegmentTimes_codec);
+          break;
+        }
+        case 882: {
+          global::Romsg.PlayerActivityParamIncrement.Types.monthCardFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.monthCardFieldIncrement();
+          if (valCase_ == ValOneofCase.MonthCard) {
+            subBuilder.MergeFrom(MonthCard);
+          }
+          input.ReadMessage(subBuilder);
+          MonthCard = subBuilder;
+          break;
+        }
+        case 962: {
+          global::Romsg.PlayerActivityParamIncrement.Types.territoryWarFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.territoryWarFieldIncrement();
+          if (valCase_ == ValOneofCase.TerritoryWar) {
+            subBuilder.MergeFrom(TerritoryWar);
+          }
+          input.ReadMessage(subBuilder);
+          TerritoryWar = subBuilder;
+          break;
+        }
+        case 1042: {
+          global::Romsg.PlayerActivityParamIncrement.Types.rainbowKoiFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.rainbowKoiFieldIncrement();
+          if (valCase_ == ValOneofCase.RainbowKoi) {
+            subBuilder.MergeFrom(RainbowKoi);
+          }
+          input.ReadMessage(subBuilder);
+          RainbowKoi = subBuilder;
+          break;
+        }
+        case 1122: {
+          global::Romsg.PlayerActivityParamIncrement.Types.runRingTaskFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.runRingTaskFieldIncrement();
+          if (valCase_ == ValOneofCase.RunRingTask) {
+            subBuilder.MergeFrom(RunRingTask);
+          }
+          input.ReadMessage(subBuilder);
+          RunRingTask = subBuilder;
+          break;
+        }
+        case 1202: {
+          global::Romsg.PlayerActivityParamIncrement.Types.battlePassFieldIncrement subBuilder = new global::Romsg.PlayerActivityParamIncrement.Types.battlePassFieldIncrement();
+          if (valCase_ == ValOneofCase.BattlePass) {
+            subBuilder.MergeFrom(BattlePass);
+          }
+          input.ReadMessage(subBuilder);
+          BattlePass = subBuilder;
+          break;
+        }
+      }
+    }
+  }
+  /// <summary>Container for nested types declared in the PlayerActivityParamIncrement message type.</summary>
   public static partial class Types {
     [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
     public sealed partial class taskRenewSegmentTimesFieldIncrement : pb::IMessage<taskRenewSegmentTimesFieldIncrement>
@@ -14576,6 +15232,7 @@ public sealed partial class PlayerActivityParamIncrement {
     }
 
   }
+
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]

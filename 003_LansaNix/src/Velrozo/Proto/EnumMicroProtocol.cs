@@ -18,10 +18,10 @@ public sealed class EnumMicroProtocol : IMessage<EnumMicroProtocol>, IMessage, I
     public static MessageParser<EnumMicroProtocol> Parser => _parser;
 
     /// <summary>
-    /// Position 10 in the file descriptor's message list. Reordering the messages in the schema
+    /// Position 8 in the file descriptor's message list. Reordering the messages in the schema
     /// shifts this index.
     /// </summary>
-    public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[10];
+    public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[8];
 
     MessageDescriptor IMessage.Descriptor => Descriptor;
 

@@ -15,7 +15,7 @@ namespace Velrozo.Proto
         /// This index selects this message from the file descriptor's list. It must stay in step
         /// with the position of MsDeregistration in the .proto file.
         /// </summary>
-        public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[7];
+        public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[5];
         MessageDescriptor IMessage.Descriptor => Descriptor;
 
         private UnknownFieldSet _unknownFields;
@@ -260,7 +260,7 @@ namespace Velrozo.Proto
         /// This index into the file descriptor's message list must match MsDeregistrationAck's
         /// position in the .proto file.
         /// </summary>
-        public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[8];
+        public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[6];
         MessageDescriptor IMessage.Descriptor => Descriptor;
 
         private UnknownFieldSet _unknownFields;
@@ -454,7 +454,7 @@ namespace Velrozo.Proto
         /// <summary>
         /// This index must match StatefulMsg's position in the .proto file's message list.
         /// </summary>
-        public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[9];
+        public static MessageDescriptor Descriptor => CommonServiceReflection.Descriptor.MessageTypes[7];
         MessageDescriptor IMessage.Descriptor => Descriptor;
 
         private UnknownFieldSet _unknownFields;
