@@ -29,7 +29,7 @@ public sealed class BattleGloryRankRewardResp
 
     [DebuggerNonUserCode]
     public static Google.Protobuf.Reflection.MessageDescriptor Descriptor =>
-        MGSeasonPageReflection.Descriptor.MessageTypes[10];
+        MGSeasonPageReflection.Descriptor.MessageTypes[0];
 
     [DebuggerNonUserCode]
     Google.Protobuf.Reflection.MessageDescriptor IMessage.Descriptor => Descriptor;

@@ -28,7 +28,7 @@ public sealed class DBPetSetUpPlanIncrement : pb::IMessage<DBPetSetUpPlanIncreme
   public static pbr::MessageDescriptor Descriptor {
     // The index ties this type to its position in the MGDBIncrement file descriptor. It must be
     // changed together with the descriptor.
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[109]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[11]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

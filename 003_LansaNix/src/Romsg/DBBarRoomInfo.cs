@@ -33,7 +33,7 @@ public sealed partial class DBBarRoomInfo : pb::IMessage<DBBarRoomInfo>
   public static pbr::MessageDescriptor Descriptor {
     // Looked up by position in the shared reflection descriptor, so this index only holds while
     // this message keeps that position among the message types there.
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[85]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[7]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -22,9 +22,9 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // The index 192 selects this message by its position among the message types declared in
+      // The index 14 selects this message by its position among the message types declared in
       // MGDBReflection's file descriptor. Adding or reordering messages there shifts this index.
-      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[192]; }
+      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[14]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

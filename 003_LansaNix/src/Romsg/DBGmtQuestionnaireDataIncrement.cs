@@ -20,7 +20,7 @@ namespace Romsg {
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[73]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[1]; }
     }
 
     [DebuggerNonUserCode]

@@ -28,9 +28,9 @@ public sealed class DBGmtSystemCloseInfoIncrement : pb::IMessage<DBGmtSystemClos
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // The descriptor is looked up by its position in the file's message list, so index 75 has to
+      // The descriptor is looked up by its position in the file's message list, so index 2 has to
       // match the order of declarations in the reflection descriptor.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[75]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[2]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

@@ -32,9 +32,9 @@ namespace Romsg {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // The index 81 must match this message's position in the file descriptor. Reordering the
+      // The index 5 must match this message's position in the file descriptor. Reordering the
       // message declarations without regenerating would bind the wrong descriptor.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[81]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[5]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

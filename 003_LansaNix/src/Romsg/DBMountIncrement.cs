@@ -20,7 +20,7 @@ namespace Romsg {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static pbr::MessageDescriptor Descriptor {
-            get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[91]; }
+            get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[6]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -18,9 +18,9 @@ namespace Romsg
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static pbr::MessageDescriptor Descriptor
         {
-            // The index 94 is this message's position in the file descriptor's message list. It
+            // The index 10 is this message's position in the file descriptor's message list. It
             // must match the order of the declarations in the .proto file.
-            get { return MGDBIncrementReflection.Descriptor.MessageTypes[94]; }
+            get { return MGDBIncrementReflection.Descriptor.MessageTypes[10]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]

@@ -19,7 +19,7 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE0079:Remove unnecessary suppression", Justification = "protoc version")]
     public static pbr::MessageDescriptor Descriptor {
-      get { return MGDBIncrementReflection.Descriptor.MessageTypes[93]; }
+      get { return MGDBIncrementReflection.Descriptor.MessageTypes[9]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

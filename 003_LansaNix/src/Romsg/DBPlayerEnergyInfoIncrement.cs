@@ -26,9 +26,9 @@ namespace Romsg {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // Index 111 is this message's position in the file descriptor's message list. If messages
+      // Index 13 is this message's position in the file descriptor's message list. If messages
       // are reordered in the schema, this number must change with them.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[111]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[13]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

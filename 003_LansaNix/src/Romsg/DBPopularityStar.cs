@@ -32,7 +32,7 @@ public sealed partial class DBPopularityStar : pb::IMessage<DBPopularityStar>
   public static pbr::MessageDescriptor Descriptor {
     // Position-based lookup in the shared reflection descriptor; it assumes this message keeps
     // that position among the message types there.
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[86]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[8]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

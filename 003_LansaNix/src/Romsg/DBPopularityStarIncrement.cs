@@ -32,7 +32,7 @@ namespace Romsg {
     public static pbr::MessageDescriptor Descriptor {
       // This index into the file's message list must match this message's position in the
       // reflection descriptor, or the wrong descriptor is returned.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[117]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[14]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

@@ -18,7 +18,7 @@ namespace Romsg
         [System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static MessageDescriptor Descriptor
         {
-            get { return MGDBIncrementReflection.Descriptor.MessageTypes[129]; }
+            get { return MGDBIncrementReflection.Descriptor.MessageTypes[15]; }
         }
 
         [System.Diagnostics.DebuggerNonUserCode]

@@ -16,7 +16,7 @@ public sealed class DBSeasonRefineIncrement : IMessage<DBSeasonRefineIncrement>,
 
     [GeneratedCode("protoc", null)]
     public static Google.Protobuf.Reflection.MessageDescriptor Descriptor =>
-        MGDBIncrementReflection.Descriptor.MessageTypes[131];
+        MGDBIncrementReflection.Descriptor.MessageTypes[16];
 
     [GeneratedCode("protoc", null)]
     Google.Protobuf.Reflection.MessageDescriptor Google.Protobuf.IMessage.Descriptor => Descriptor;

@@ -18,7 +18,7 @@ public sealed class DBTMMarketDataIncrement : IMessage<DBTMMarketDataIncrement>,
 
 	[DebuggerNonUserCode]
 	[GeneratedCode("protoc", null)]
-	public static MessageDescriptor Descriptor => MGDBIncrementReflection.Descriptor.MessageTypes[170];
+	public static MessageDescriptor Descriptor => MGDBIncrementReflection.Descriptor.MessageTypes[17];
 
 	[DebuggerNonUserCode]
 	[GeneratedCode("protoc", null)]

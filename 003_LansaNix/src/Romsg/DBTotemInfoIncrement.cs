@@ -24,7 +24,7 @@ public sealed partial class DBTotemInfoIncrement : pb::IMessage<DBTotemInfoIncre
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[173]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[18]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

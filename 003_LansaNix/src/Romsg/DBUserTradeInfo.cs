@@ -23,9 +23,9 @@ public sealed class DBUserTradeInfo : pb::IMessage<DBUserTradeInfo>
     private pb::UnknownFieldSet _unknownFields;
     public static pb::MessageParser<DBUserTradeInfo> Parser { get { return _parser; } }
     public static pbr::MessageDescriptor Descriptor {
-      // Index 167 into the file descriptor's message list. It has to stay in step with the order
+      // Index 10 into the file descriptor's message list. It has to stay in step with the order
       // of message declarations in the schema.
-      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[167]; }
+      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[10]; }
     }
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }

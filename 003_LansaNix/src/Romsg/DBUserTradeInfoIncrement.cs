@@ -27,7 +27,7 @@ public sealed class DBUserTradeInfoIncrement : IMessage<DBUserTradeInfoIncrement
     public static MessageParser<DBUserTradeInfoIncrement> Parser => _parser;
 
     [DebuggerNonUserCode, GeneratedCode("protoc", null)]
-    public static MessageDescriptor Descriptor => MGDBIncrementReflection.Descriptor.MessageTypes[176];
+    public static MessageDescriptor Descriptor => MGDBIncrementReflection.Descriptor.MessageTypes[19];
 
     [DebuggerNonUserCode, GeneratedCode("protoc", null)]
     MessageDescriptor IMessage.Descriptor => Descriptor;

@@ -32,7 +32,7 @@ public sealed partial class DragonIslandHistoryRecord : pb::IMessage<DragonIslan
     public static pbr::MessageDescriptor Descriptor {
       // The index picks this type from the descriptor list in MGDBReflection, so it has to stay in
       // step with the message order in that file.
-      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[254]; }
+      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[20]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -62,9 +62,9 @@ public sealed class DragonIslandSettleNtf : Google.Protobuf.IMessage<DragonIslan
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static global::Google.Protobuf.Reflection.MessageDescriptor Descriptor {
-      // Index 2 is this message's position among the message types in the generated file
+      // Index 0 is this message's position among the message types in the generated file
       // descriptor. Reordering messages in the schema file changes the index.
-      get { return global::Romsg.MGDragonIslandReflection.Descriptor.MessageTypes[2]; }
+      get { return global::Romsg.MGDragonIslandReflection.Descriptor.MessageTypes[0]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

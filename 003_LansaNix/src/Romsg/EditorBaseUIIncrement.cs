@@ -27,10 +27,10 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", "34.0")]
     public static pbr::MessageDescriptor Descriptor {
-      // The index 182 is this message's position among the message types in the MGDBIncrement
+      // The index 20 is this message's position among the message types in the MGDBIncrement
       // descriptor. It has to match the declaration order there, or reflection and JSON formatting
       // will resolve to a different message.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[182]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[20]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {

@@ -47,7 +47,7 @@ public sealed class ErrorParam : pb::IMessage<ErrorParam>
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE0079:Remove unnecessary suppression", Justification = "generated code")]
   public static pbr::MessageDescriptor Descriptor {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    get { return global::Romsg.APIErrorReflection.Descriptor.MessageTypes[1]; }
+    get { return global::Romsg.APIErrorReflection.Descriptor.MessageTypes[0]; }
   }
 
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE0079:Remove unnecessary suppression", Justification = "generated code")]

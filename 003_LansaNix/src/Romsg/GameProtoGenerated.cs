@@ -18,10 +18,10 @@ public sealed class EquipmentCardRemoveReq : IMessage<EquipmentCardRemoveReq>, I
 
     public static MessageParser<EquipmentCardRemoveReq> Parser => _parser;
     /// <summary>
-    /// Index 3 must match this message's position in the file descriptor; reordering the message
+    /// Index 0 must match this message's position in the file descriptor; reordering the message
     /// types there changes what this returns.
     /// </summary>
-    public static MessageDescriptor Descriptor => MGStorageHoleReflection.Descriptor.MessageTypes[3];
+    public static MessageDescriptor Descriptor => MGStorageHoleReflection.Descriptor.MessageTypes[0];
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
     public const int EquipPosFieldNumber = 1;
@@ -142,9 +142,9 @@ public sealed class EquipmentCardRemoveResp : IMessage<EquipmentCardRemoveResp>,
 
     public static MessageParser<EquipmentCardRemoveResp> Parser => _parser;
     /// <summary>
-    /// Index 4 in the shared descriptor; must track the declaration order of message types.
+    /// Index 1 in the shared descriptor; must track the declaration order of message types.
     /// </summary>
-    public static MessageDescriptor Descriptor => MGStorageHoleReflection.Descriptor.MessageTypes[4];
+    public static MessageDescriptor Descriptor => MGStorageHoleReflection.Descriptor.MessageTypes[1];
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
     public const int ResultFieldNumber = 1;
@@ -257,9 +257,9 @@ public sealed class EquipmentCardTransferReq : IMessage<EquipmentCardTransferReq
 
     public static MessageParser<EquipmentCardTransferReq> Parser => _parser;
     /// <summary>
-    /// Index 5 in the shared descriptor; must track the declaration order of message types.
+    /// Index 2 in the shared descriptor; must track the declaration order of message types.
     /// </summary>
-    public static MessageDescriptor Descriptor => MGStorageHoleReflection.Descriptor.MessageTypes[5];
+    public static MessageDescriptor Descriptor => MGStorageHoleReflection.Descriptor.MessageTypes[2];
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
     public const int SrcEquipPosFieldNumber = 1;

@@ -30,7 +30,7 @@ namespace Romsg {
     public static pbr::MessageDescriptor Descriptor {
       // This index points into the file descriptor's message list. It stays valid only while the
       // message order in the schema is unchanged.
-      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[153]; }
+      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[9]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCode]

@@ -32,10 +32,10 @@ namespace Romsg {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // The index 192 is this message's position in the file descriptor. It must match the order
+      // The index 22 is this message's position in the file descriptor. It must match the order
       // of messages in the generated reflection class, or reflection and JSON formatting will use
       // the wrong type.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[192]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[22]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -30,7 +30,7 @@ public sealed partial class GmtLeaderBoardBanInfoIncrement : pb::IMessage<GmtLea
   public static pbr::MessageDescriptor Descriptor {
     // The index is this message's position among the message types of the reflection descriptor,
     // so it must follow any change to that order.
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[194]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[23]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -17,8 +17,8 @@ public sealed class GuildDungeonChallengeSync : pb::IMessage<GuildDungeonChallen
 
   public static pb::MessageParser<GuildDungeonChallengeSync> Parser { get { return _parser; } }
   public static pbr::MessageDescriptor Descriptor {
-    // Index 149 must match this message's position in the MGGuild descriptor.
-    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[149]; }
+    // Index 2 must match this message's position in the MGGuild descriptor.
+    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[2]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

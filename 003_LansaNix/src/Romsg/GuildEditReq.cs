@@ -25,7 +25,7 @@ public sealed class GuildEditReq : IMessage<GuildEditReq>, IMessage, System.IEqu
     public static MessageDescriptor Descriptor {
       // The index is this message's position among the file descriptor's top-level message types,
       // so reordering the messages in the .proto shifts it.
-      get { return MGGuildReflection.Descriptor.MessageTypes[129]; }
+      get { return MGGuildReflection.Descriptor.MessageTypes[0]; }
     }
 
     [DebuggerNonUserCode]

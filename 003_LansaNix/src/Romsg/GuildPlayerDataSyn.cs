@@ -17,9 +17,9 @@ public sealed class GuildPlayerDataSyn : pb::IMessage<GuildPlayerDataSyn>, pb::I
 
   public static pb::MessageParser<GuildPlayerDataSyn> Parser { get { return _parser; } }
   public static pbr::MessageDescriptor Descriptor {
-    // Index 148 is this message's position in the MGGuild descriptor; it must match the order of
+    // Index 1 is this message's position in the MGGuild descriptor; it must match the order of
     // message types there or reflection and JSON output pick the wrong type.
-    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[148]; }
+    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[1]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

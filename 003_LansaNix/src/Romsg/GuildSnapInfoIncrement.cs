@@ -27,9 +27,9 @@ namespace Romsg {
     public static pb::MessageParser<GuildSnapInfoIncrement> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      // Index 38 must match this message's position in the file descriptor. If the order of
+      // Index 0 must match this message's position in the file descriptor. If the order of
       // messages in that file changes, this index has to change with it.
-      get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[38]; }
+      get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[0]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {

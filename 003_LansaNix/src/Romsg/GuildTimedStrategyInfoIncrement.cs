@@ -16,9 +16,9 @@ public sealed class GuildTimedStrategyInfoIncrement : pb::IMessage<GuildTimedStr
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public static pbr::MessageDescriptor Descriptor {
-    // The index 40 ties this type to its position in the file descriptor; it must track the order
+    // The index 2 ties this type to its position in the file descriptor; it must track the order
     // of messages declared there.
-    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[40]; }
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[2]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

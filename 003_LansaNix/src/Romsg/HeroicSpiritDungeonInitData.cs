@@ -38,7 +38,7 @@ public sealed class HeroicSpiritDungeonInitData : pb::IMessage<HeroicSpiritDunge
       // The index is this type's position among the message types in the MGHeroicSpirit
       // descriptor, so reordering messages in that schema would bind this class to the wrong
       // descriptor.
-      get { return global::Romsg.MGHeroicSpiritReflection.Descriptor.MessageTypes[4]; }
+      get { return global::Romsg.MGHeroicSpiritReflection.Descriptor.MessageTypes[0]; }
     }
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]

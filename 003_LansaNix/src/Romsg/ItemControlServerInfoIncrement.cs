@@ -21,9 +21,9 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // The index 199 has to match this message's position among the file's message types in
+      // The index 24 has to match this message's position among the file's message types in
       // MGDBIncrementReflection.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[199]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[24]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

@@ -26,7 +26,7 @@ public sealed class LeaderBoardUserDada : pb::IMessage<LeaderBoardUserDada>
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   [global::System.CodeDom.Compiler.GeneratedCode("protoc", "34.2")]
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[6]; }
+    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[0]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

@@ -14,7 +14,7 @@ public sealed partial class LibraryClaimBookRewardResp : pb::IMessage<LibraryCla
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public static pbr::MessageDescriptor Descriptor {
-      get { return global::Romsg.MGLibraryReflection.Descriptor.MessageTypes[10]; }
+      get { return global::Romsg.MGLibraryReflection.Descriptor.MessageTypes[0]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -25,9 +25,9 @@ public sealed class LibraryCardInfoIncrement : Google.Protobuf.IMessage<LibraryC
   [System.Diagnostics.DebuggerNonUserCode]
   [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public static Google.Protobuf.Reflection.MessageDescriptor Descriptor {
-    // Index 201 is this message's position in the descriptor's message list. Reflection and JSON
+    // Index 25 is this message's position in the descriptor's message list. Reflection and JSON
     // formatting resolve the type through it, so it must stay in step with that list.
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[201]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[25]; }
   }
 
   [System.Diagnostics.DebuggerNonUserCode]
@@ -425,9 +425,9 @@ public sealed class LibraryMonsterInfoIncrement : Google.Protobuf.IMessage<Libra
   [System.Diagnostics.DebuggerNonUserCode]
   [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public static Google.Protobuf.Reflection.MessageDescriptor Descriptor {
-    // Index 202 is this message's position in the descriptor's message list and must match that
+    // Index 26 is this message's position in the descriptor's message list and must match that
     // ordering.
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[202]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[26]; }
   }
 
   [System.Diagnostics.DebuggerNonUserCode]

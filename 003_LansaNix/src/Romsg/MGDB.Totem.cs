@@ -20,7 +20,7 @@ public sealed class ShoppingCartItem : IMessage<ShoppingCartItem>, IEquatable<Sh
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
-    public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[76];
+    public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[3];
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
@@ -208,7 +208,7 @@ public sealed class DBTotemInfo : IMessage<DBTotemInfo>, IEquatable<DBTotemInfo>
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
-    public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[77];
+    public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[5];
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
@@ -438,7 +438,7 @@ public sealed class TotemPlan : IMessage<TotemPlan>, IEquatable<TotemPlan>, IDee
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
-    public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[78];
+    public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[6];
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]

@@ -38,7 +38,7 @@ namespace Romsg
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]
-        public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[196];
+        public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[15];
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]
@@ -333,7 +333,7 @@ namespace Romsg
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]
-        public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[197];
+        public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[16];
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]
@@ -469,7 +469,7 @@ namespace Romsg
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]
-        public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[198];
+        public static MessageDescriptor Descriptor => MGDBReflection.Descriptor.MessageTypes[17];
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]

@@ -23,7 +23,7 @@ namespace Romsg {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[197]; }
+      get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[3]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
@@ -225,7 +225,7 @@ namespace Romsg {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[198]; }
+      get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[5]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
@@ -393,7 +393,7 @@ namespace Romsg {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[199]; }
+      get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[6]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Runtime.CompilerServices.CompilerGeneratedAttribute]

@@ -24,10 +24,10 @@ namespace Romsg
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static pbr::MessageDescriptor Descriptor
         {
-            // Index 2 is this message's position in the file descriptor's message list. Reordering
+            // Index 0 is this message's position in the file descriptor's message list. Reordering
             // or inserting messages ahead of it in the schema shifts the index, so it must change
             // with the schema.
-            get { return global::Romsg.MGMoverReflection.Descriptor.MessageTypes[2]; }
+            get { return global::Romsg.MGMoverReflection.Descriptor.MessageTypes[0]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]
@@ -507,9 +507,9 @@ namespace Romsg
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static pbr::MessageDescriptor Descriptor
         {
-            // Index 3 is this message's position in the file descriptor's message list, directly
+            // Index 1 is this message's position in the file descriptor's message list, directly
             // after MoverTargetStart.
-            get { return global::Romsg.MGMoverReflection.Descriptor.MessageTypes[3]; }
+            get { return global::Romsg.MGMoverReflection.Descriptor.MessageTypes[1]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]

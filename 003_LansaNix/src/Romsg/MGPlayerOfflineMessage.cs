@@ -38,7 +38,7 @@ public sealed class GuildAuctionBonusOfflineMsg :
     /// The index picks this message's position in the file descriptor and must stay in step with
     /// the declared order of messages.
     /// </summary>
-    public static MessageDescriptor Descriptor => MGPlayerOfflineMessageReflection.Descriptor.MessageTypes[7];
+    public static MessageDescriptor Descriptor => MGPlayerOfflineMessageReflection.Descriptor.MessageTypes[0];
 
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
@@ -229,7 +229,7 @@ public sealed class BattleGlorySeasonRankMsg :
 
     public static MessageParser<BattleGlorySeasonRankMsg> Parser => _parser;
 
-    public static MessageDescriptor Descriptor => MGPlayerOfflineMessageReflection.Descriptor.MessageTypes[8];
+    public static MessageDescriptor Descriptor => MGPlayerOfflineMessageReflection.Descriptor.MessageTypes[1];
 
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
@@ -376,7 +376,7 @@ public sealed class AuctionJoinBiddingHistoryOfflineMsg :
 
     public static MessageParser<AuctionJoinBiddingHistoryOfflineMsg> Parser => _parser;
 
-    public static MessageDescriptor Descriptor => MGPlayerOfflineMessageReflection.Descriptor.MessageTypes[9];
+    public static MessageDescriptor Descriptor => MGPlayerOfflineMessageReflection.Descriptor.MessageTypes[2];
 
     MessageDescriptor IMessage.Descriptor => Descriptor;
 

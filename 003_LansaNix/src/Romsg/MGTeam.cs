@@ -22,7 +22,7 @@ namespace Romsg
             // The index is this message's position in the descriptor's message list. Reordering or
             // inserting messages in the schema shifts it, so it must be regenerated together with
             // the schema.
-            get { return global::Romsg.MGTeamReflection.Descriptor.MessageTypes[9]; }
+            get { return global::Romsg.MGTeamReflection.Descriptor.MessageTypes[0]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]
@@ -330,9 +330,9 @@ namespace Romsg
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static pbr::MessageDescriptor Descriptor
         {
-            // Position 10 in the descriptor's message list. Like the index above, it is only valid
+            // Position 1 in the descriptor's message list. Like the index above, it is only valid
             // for the current message order.
-            get { return global::Romsg.MGTeamReflection.Descriptor.MessageTypes[10]; }
+            get { return global::Romsg.MGTeamReflection.Descriptor.MessageTypes[1]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]

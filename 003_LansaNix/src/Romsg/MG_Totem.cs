@@ -35,7 +35,7 @@ namespace Romsg {
     public static pbr::MessageDescriptor Descriptor {
       // The index is this message's position among the types declared in the MGTotem descriptor;
       // it must stay in step with that declaration order.
-      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[11]; }
+      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[0]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -279,7 +279,7 @@ namespace Romsg {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
       // Position among the MGTotem message types; must follow the declaration order.
-      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[12]; }
+      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[1]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -468,7 +468,7 @@ namespace Romsg {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
       // Position among the MGTotem message types; must follow the declaration order.
-      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[13]; }
+      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[2]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -685,7 +685,7 @@ namespace Romsg {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
       // Position among the MGTotem message types; must follow the declaration order.
-      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[14]; }
+      get { return global::Romsg.MGTotemReflection.Descriptor.MessageTypes[3]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

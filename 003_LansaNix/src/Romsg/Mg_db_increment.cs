@@ -27,9 +27,9 @@ public sealed partial class LotteryPityRecordIncrement : pb::IMessage<LotteryPit
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE0079:Remove unnecessary suppression", Justification = "protoc version")]
   public static pbr::MessageDescriptor Descriptor {
-    // The descriptor is looked up by position in the file's message list. Index 208 must match
+    // The descriptor is looked up by position in the file's message list. Index 27 must match
     // where this type is declared in the schema.
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[208]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[27]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -380,9 +380,9 @@ public sealed partial class LotteryPoolDataIncrement : pb::IMessage<LotteryPoolD
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE0079:Remove unnecessary suppression", Justification = "protoc version")]
   public static pbr::MessageDescriptor Descriptor {
-    // Index 209 places this message directly after LotteryPityRecordIncrement in the file's
+    // Index 28 places this message directly after LotteryPityRecordIncrement in the file's
     // message list.
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[209]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[28]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

@@ -27,7 +27,7 @@ namespace Romsg {
     public static pbr::MessageDescriptor Descriptor {
       // The index selects this type's descriptor from the file descriptor's message list and has
       // to stay in line with the order of messages there.
-      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[65]; }
+      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[0]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCode]
@@ -234,7 +234,7 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCode]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[66]; }
+      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[1]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCode]
@@ -524,7 +524,7 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCode]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[67]; }
+      get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[2]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCode]

@@ -25,7 +25,7 @@ namespace Romsg {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
       // The index must match this message's position in the reflection descriptor's message list.
-      get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[34]; }
+      get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[0]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -30,7 +30,7 @@ public sealed class PropertyIncrement : pb::IMessage<PropertyIncrement>
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGeneratedAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[40]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[1]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGeneratedAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -30,7 +30,7 @@ namespace Romsg {
     public static pbr::MessageDescriptor Descriptor {
       // The index picks this type's entry in the file descriptor's message list. It has to match
       // the position of the message in the schema it was built from.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[224]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[29]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

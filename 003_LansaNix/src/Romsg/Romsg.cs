@@ -26,7 +26,7 @@ namespace Romsg {
         public static pbr::MessageDescriptor Descriptor {
           // The descriptor is looked up by position in the file's message list; this index must
           // match the order of declarations in the schema the reflection class was built from.
-          get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[174]; }
+          get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[11]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -274,7 +274,7 @@ namespace Romsg {
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static pbr::MessageDescriptor Descriptor {
-          get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[175]; }
+          get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[12]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -587,9 +587,9 @@ namespace Romsg {
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static pbr::MessageDescriptor Descriptor {
-          // Index 176 follows 174 and 175 for the two preceding message types; the three must keep
+          // Index 13 follows 174 and 175 for the two preceding message types; the three must keep
           // this order relative to the schema.
-          get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[176]; }
+          get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[13]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

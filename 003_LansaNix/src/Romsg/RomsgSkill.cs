@@ -20,7 +20,7 @@ public sealed class SkillPlanChangeNameReq : IMessage<SkillPlanChangeNameReq>, I
     /// The index selects this message's descriptor by its position in the file descriptor. It must
     /// follow the order of the message declarations in the schema.
     /// </summary>
-    public static MessageDescriptor Descriptor => MGSkillGrowthReflection.Descriptor.MessageTypes[15];
+    public static MessageDescriptor Descriptor => MGSkillGrowthReflection.Descriptor.MessageTypes[0];
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
     // 构造函数
@@ -210,10 +210,10 @@ public sealed class SkillPlanChangeNameResp : IMessage<SkillPlanChangeNameResp>,
 
     public static MessageParser<SkillPlanChangeNameResp> Parser => _parser;
     /// <summary>
-    /// Index 16 places this reply right after the rename request, at index 15, in the descriptor's
+    /// Index 1 places this reply right after the rename request, at index 15, in the descriptor's
     /// message list.
     /// </summary>
-    public static MessageDescriptor Descriptor => MGSkillGrowthReflection.Descriptor.MessageTypes[16];
+    public static MessageDescriptor Descriptor => MGSkillGrowthReflection.Descriptor.MessageTypes[1];
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
     // 构造函数
@@ -427,10 +427,10 @@ public sealed class SkillQueueUpdateReq : IMessage<SkillQueueUpdateReq>, IMessag
 
     public static MessageParser<SkillQueueUpdateReq> Parser => _parser;
     /// <summary>
-    /// Index 17 is this message's position in MGSkillGrowthReflection's message list. Reordering
+    /// Index 4 is this message's position in MGSkillGrowthReflection's message list. Reordering
     /// the schema would make it point at a different message.
     /// </summary>
-    public static MessageDescriptor Descriptor => MGSkillGrowthReflection.Descriptor.MessageTypes[17];
+    public static MessageDescriptor Descriptor => MGSkillGrowthReflection.Descriptor.MessageTypes[4];
     MessageDescriptor IMessage.Descriptor => Descriptor;
 
     // 构造函数

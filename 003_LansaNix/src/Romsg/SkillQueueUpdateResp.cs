@@ -22,7 +22,7 @@ namespace Romsg
         public static global::Google.Protobuf.Reflection.MessageDescriptor Descriptor {
             // The descriptor is looked up by its position in the file's message list. Reordering
             // the messages in the schema changes which index is correct.
-            get { return global::Romsg.MGSkillGrowthReflection.Descriptor.MessageTypes[18]; }
+            get { return global::Romsg.MGSkillGrowthReflection.Descriptor.MessageTypes[5]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]

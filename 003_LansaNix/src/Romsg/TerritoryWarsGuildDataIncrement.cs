@@ -25,9 +25,9 @@ namespace Romsg
     [global::System.Diagnostics.DebuggerNonUserCode]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // Index 58 is this message's position in the file descriptor. It only resolves correctly
+      // Index 7 is this message's position in the file descriptor. It only resolves correctly
       // while the message order in that descriptor is unchanged.
-      get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[58]; }
+      get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[7]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCode]

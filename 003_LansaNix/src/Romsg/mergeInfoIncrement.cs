@@ -28,7 +28,7 @@ public sealed class mergeInfoIncrement : pb::IMessage<mergeInfoIncrement>
     // This index must match the message's position in the file descriptor that
     // MGGuildIncrementReflection builds. If messages are reordered without updating it, reflection
     // and JSON formatting will use the wrong type.
-    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[50]; }
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[3]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGenerated]

@@ -25,9 +25,9 @@ namespace Romsg {
     public static pb::MessageParser<GenrePlanConcreteIncrement> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      // Position 191 in the file descriptor's message list. It must keep matching the declaration
+      // Position 21 in the file descriptor's message list. It must keep matching the declaration
       // order in the schema, or reflection and JSON formatting will describe the wrong message.
-      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[191]; }
+      get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[21]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {

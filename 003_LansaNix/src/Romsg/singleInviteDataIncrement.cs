@@ -25,7 +25,7 @@ public sealed partial class singleInviteDataIncrement : pb::IMessage<singleInvit
   public static pbr::MessageDescriptor Descriptor {
     // The index selects this message's position among the types declared in the MGGuildIncrement
     // descriptor and must match that declaration order.
-    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[55]; }
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[6]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.Runtime.CompilerServices.CompilerGeneratedAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -43,1172 +43,1150 @@ public static partial class MGBaseReflection {
           "dHJ5Ei4KDHByb2dyZXNzSW5mbxgFIAMoCzIYLnJvbXNnLkFkdmVudHVyZVBy",
           "b2dyZXNzGlUKEk5lZWRTZWxlY3RNYXBFbnRyeRILCgNrZXkYASABKAMSLgoF",
           "dmFsdWUYAiABKAsyHy5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVjdEluZm86",
-          "AjgBIiMKEUFkdmVudHVyZUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAyIcChpB",
-          "ZHZlbnR1cmVDYXJkSW5mb0luY3JlbWVudCIaChhBZHZlbnR1cmVDYXJkTGli",
-          "cmFyeUluZm8iIwohQWR2ZW50dXJlQ2FyZExpYnJhcnlJbmZvSW5jcmVtZW50",
-          "IogBChhBZHZlbnR1cmVFdmVudFNlbGVjdEluZm8SDQoFY2FyZHMYASADKAMS",
-          "EwoLY2hvb3NlQ291bnQYAiABKAUSDwoHZW5kVGltZRgDIAEoAxIRCglvcGVy",
-          "YXRlSWQYBCABKAMSDgoGcG9vbElkGAUgASgFEhQKDHJlZnJlc2hDb3VudBgG",
-          "IAEoBSI8ChdBZHZlbnR1cmVFdmVudFNlbGVjdFJlcRIOCgZjYXJkSWQYASAD",
-          "KAMSEQoJb3BlcmF0ZUlkGAIgASgDIlcKGEFkdmVudHVyZUV2ZW50U2VsZWN0",
-          "UmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVj",
-          "dFJlcRIOCgZyZXN1bHQYAiABKAUilAEKFUFkdmVudHVyZUZ1bmN0aW9uSW5m",
-          "bxI0CgRkZWNrGAEgAygLMiYucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZv",
-          "LkRlY2tFbnRyeRpFCglEZWNrRW50cnkSCwoDa2V5GAEgASgDEicKBXZhbHVl",
-          "GAIgASgLMhgucm9tc2cuQWR2ZW50dXJlQ2FyZERlY2s6AjgBIj4KEUFkdmVu",
-          "dHVyZVByb2dyZXNzEhMKC2FkdmVudHVyZUlkGAEgASgFEhQKDHRyaWdnZXJU",
-          "aW1lcxgCIAEoAyIcChpBZHZlbnR1cmVQcm9ncmVzc0luY3JlbWVudCIoChNB",
-          "ZHZlbnR1cmVSZWZyZXNoUmVxEhEKCW9wZXJhdGVJZBgBIAEoAyJPChRBZHZl",
-          "bnR1cmVSZWZyZXNoUmVzcBInCgNyZXEYASABKAsyGi5yb21zZy5BZHZlbnR1",
-          "cmVSZWZyZXNoUmVxEg4KBnJlc3VsdBgCIAEoBSIkChJBZmtEdW5nZW9uU3Rh",
-          "cnRSc3ASDgoGcmVzdWx0GAEgASgFIlgKE0FwcGx5TGlzdE9wZXJhdGVSZXES",
-          "LQoIb3BlclR5cGUYASABKA4yGy5yb21zZy5BcHBseUxpc3RPcGVyYXRlVHlw",
-          "ZRISCgp0YXJnZXRHdWlkGAIgASgDIiYKFEFwcGx5TGlzdE9wZXJhdGVSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBSKgAQoaQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRS",
-          "ZXESDgoGYXJlYUlkGAEgASgDEkEKCHN0YWdlSWRzGAIgAygLMi8ucm9tc2cu",
-          "QXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRSZXEuU3RhZ2VJZHNFbnRyeRovCg1T",
-          "dGFnZUlkc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
-          "TQobQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRSZXNwEi4KA3JlcRgBIAEoCzIh",
-          "LnJvbXNnLkFyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVxIqkBCh1BcmVhQ29u",
-          "Y3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcRIRCgltb25zdGVySWQYASABKAMSRAoI",
-          "c3RhZ2VJZHMYAiADKAsyMi5yb21zZy5BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJB",
-          "d2FyZFJlcS5TdGFnZUlkc0VudHJ5Gi8KDVN0YWdlSWRzRW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJTCh5BcmVhQ29uY3VyR2Fpbk1v",
-          "bnN0ZXJBd2FyZFJlc3ASMQoDcmVxGAEgASgLMiQucm9tc2cuQXJlYUNvbmN1",
-          "ckdhaW5Nb25zdGVyQXdhcmRSZXEiEAoOQXJlYUNvbmN1ckluZm8iigEKCEFy",
-          "ZWFJbmZvEjcKDGNsYWltZWRBd2FyZBgBIAMoCzIhLnJvbXNnLkFyZWFJbmZv",
-          "LkNsYWltZWRBd2FyZEVudHJ5EhAKCGN1clNjb3JlGAIgASgDGjMKEUNsYWlt",
-          "ZWRBd2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
-          "EwoRQXVjdGlvblRpbWVOb3RpZnkiGQoXQXdhcmRDaGVja0RhdGFJbmNyZW1l",
-          "bnQiDQoLQmFycm9vbUluZm8iDAoKQmF0dGxlRGF0YSKSAQoYQmF0dGxlR2xv",
-          "cnlSYW5rUmV3YXJkUmVxEkMKCnJhbmtSZXdhcmQYASADKAsyLy5yb21zZy5C",
-          "YXR0bGVHbG9yeVJhbmtSZXdhcmRSZXEuUmFua1Jld2FyZEVudHJ5GjEKD1Jh",
-          "bmtSZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
-          "IhAKDkJhdHRsZVBhc3NJbmZvIt8BChRCcm9hZENhc3RNZW1iZXJMZWF2ZRIM",
-          "CgRndWlkGAEgASgDEiQKCWxlYXZlVHlwZRgCIAEoDjIRLnJvbXNnLkVMZWF2",
-          "ZVR5cGUSQQoLbWVtYmVySW5kZXgYAyADKAsyLC5yb21zZy5Ccm9hZENhc3RN",
-          "ZW1iZXJMZWF2ZS5NZW1iZXJJbmRleEVudHJ5EgwKBG5hbWUYBCABKAkSDgoG",
-          "dGVhbUlkGAUgASgDGjIKEE1lbWJlckluZGV4RW50cnkSCwoDa2V5GAEgASgD",
-          "Eg0KBXZhbHVlGAIgASgFOgI4ASJtChdCcm9hZENhc3ROZXdNZW1iZXJFbnRl",
-          "chIvCgpkZXRhaWxJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFp",
-          "bEluZm8SIQoIdGVhbVR5cGUYAiABKA4yDy5yb21zZy5UZWFtVHlwZSIWChRC",
-          "dWlsZERpc2Nvbm5lY3RTdGF0ZSIOCgxCdWlsZEpvYkluZm8iDwoNQnVsbGV0",
-          "TnBjVHlwZSI6ChRCdXlHdWlsZENvbW1vZGl0eVJlcRITCgtjb21tb2RpdHlJ",
-          "ZBgBIAEoBRINCgVjb3VudBgCIAEoAyJKChRCdXlHdWlsZENvbW1vZGl0eVJl",
-          "cxITCgtjb21tb2RpdHlJZBgBIAEoAxINCgVjb3VudBgCIAEoAxIOCgZyZXN1",
-          "bHQYAyABKAUiDAoKQ01EU2NlbmVJZCISChBDTURTY2VuZVJlc3VsdElkImMK",
-          "EkNhbXBGaXJlUGxheWVySW5mbxIUCgxhZGRTZWVkQ291bnQYASABKAUSGgoS",
-          "YnViYmxlc1Jld2FyZENvdW50GAIgASgFEhsKE2ZpcmVCbGVzc2luZ0VuZFRp",
-          "bWUYAyABKAUiOwofQ2FuY2VsTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIY",
-          "ChBjYXJ0UmVtb3VsZENmZ0lkGAEgASgDIjIKH0NhbmNlbExlYXNlQ2FyZWVy",
-          "U3BlY2lhbEl0ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSJSChlDYXN1YWxCYXR0",
-          "bGVIaXN0b3J5UmVjb3JkEhIKCmJhdHRsZVRpbWUYASABKAMSDwoHb3V0Y29t",
-          "ZRgCIAEoBRIQCghyZXN1bHRJZBgDIAEoCSISChBDYXN1YWxCYXR0bGVJbmZv",
-          "IhEKD0NjQ29tcG9zaXRlSXRlbSJ2ChFDaGFuZ2VUZWFtSW5mb1JlcRITCgtp",
-          "c0F1dG9BZ3JlZRgBIAEoCBIWCg5taW5CYXR0bGVQb2ludBgCIAEoAxIQCgh0",
-          "YXJnZXRJZBgDIAEoAxIQCgh0ZWFtRGVzYxgEIAEoCRIQCgh0ZWFtTmFtZRgF",
-          "IAEoCSIkChJDaGFuZ2VUZWFtSW5mb1Jlc3ASDgoGcmVzdWx0GAEgASgFIt0B",
-          "ChhDaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXESLQoJY2hhdFN0YXRlGAEgASgO",
-          "Mhoucm9tc2cuVGVhbU1lbWJlckNoYXRTdGF0ZRIyCgllT3BlclR5cGUYAiAB",
-          "KA4yHy5yb21zZy5FVGVhbU1lbWJlclN0YXRlT3BlckVudW0SFwoPaXNGb3Ji",
-          "aWRkZW5DaGF0GAMgASgIEhIKCm1lbWJlckd1aWQYBCABKAMSMQoLb25saW5l",
-          "U3RhdGUYBSABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25saW5lU3RhdGUiWgoZ",
-          "Q2hhbmdlVGVhbU1lbWJlclN0YXRlUmVzcBItCgRpbmZvGAEgASgLMh8ucm9t",
-          "c2cuQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVxEg4KBnJlc3VsdBgCIAEoBSI2",
-          "ChFDaGFuZ2VUZWFtVHlwZVJlcRIhCgh0ZWFtVHlwZRgBIAEoDjIPLnJvbXNn",
-          "LlRlYW1UeXBlIlcKEkNoYW5nZVRlYW1UeXBlUmVzcBIMCgRndWlkGAEgASgD",
-          "EhEKCW5ld1RlYW1JZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSEAoIdGVhbVR5",
-          "cGUYBCABKAMiDwoNQ2hhcmFjdGVySXRlbSIRCg9DaGFyYWN0ZXJTdGF0dXMi",
-          "SAoQQ2hpY2tlbkZvbGxvd1JlcRIWCg5mb2xsb3dlZFJvbGVJZBgBIAEoAxIO",
-          "CgZyb2xlSWQYAiABKAUSDAoEdHlwZRgDIAEoAyIYChZDaGlja2VuU2Vhc29u",
-          "U3RhdGlzdGljIhMKEUNoaWNrZW5VcGRhdGVEYXRhIh8KDENsYWltTWFpbFJl",
-          "cRIPCgdtYWlsVWlkGAEgAygDIi8KDENsYWltTWFpbFJzcBIPCgdtYWlsVWlk",
-          "GAEgAygDEg4KBnJlc3VsdBgCIAEoBSILCglDbGFzc0luZm8iOgoWQ2xpZW50",
-          "Q3VzdG9tSnVtcE1hcFJlcRIPCgdwb2ludElkGAEgASgDEg8KB3NjZW5lSWQY",
-          "AiABKAMiKQoXQ2xpZW50Q3VzdG9tSnVtcE1hcFJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIg8KDUNsaWVudFNES0luZm8i0AEKEkNsaW1Ub3dlckVuZE5vdGlmeRIX",
-          "Cg9jbGltVG93ZXJSZXN1bHQYASABKAgSDwoHY3VyVGltZRgCIAEoAxIQCghk",
-          "dXJhdGlvbhgDIAEoBRITCgtpc05ld1JlY29yZBgEIAEoCBINCgVsYXllchgF",
-          "IAEoBRIcChRwYXNzZWRNYXhMYXllckNvbmZJRBgGIAEoAxIOCgZyZXN1bHQY",
-          "ByABKAUSLAoMcmV3YXJkTm90aWZ5GAggASgLMhYucm9tc2cuR2V0UmV3YXJk",
-          "Tm90aWZ5Ip4BChBDbGltVG93ZXJJbmZvUnNwEg4KBmN1ckRheRgBIAEoAxIU",
-          "CgxkdXJhdGlvblRpbWUYAiABKAMSFwoPbGFzdExheWVyQ29uZklEGAMgASgD",
-          "Eg0KBWxheWVyGAQgASgFEhwKFHBhc3NlZE1heExheWVyQ29uZklEGAUgASgD",
-          "Eg4KBnBldElkcxgGIAMoAxIOCgZyZXN1bHQYByABKAUiOQoRQ2xpbVRvd2Vy",
-          "U3RhcnRSZXESFQoNaXNJbkNsaW1Ub3dlchgBIAEoCBINCgVsYXllchgCIAEo",
-          "CSIjChFDbGltVG93ZXJTdGFydFJlcxIOCgZyZXN1bHQYASABKAUiIwoRQ2xp",
-          "bVRvd2VyU3dlZXBSZXMSDgoGcmVzdWx0GAEgASgFIk0KIUNsaW1iVG93ZXJD",
-          "bGFpbUZpcnN0UGFzc1Jld2FyZFJlcxIYChBjbGFpbWVkVXBUb0xheWVyGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBSKTAQoXQ2xpbWJUb3dlckZpcnN0UGFzc0Rh",
-          "dGESDgoGZ2VuZGVyGAEgASgFEhQKDGhhc0ZpcnN0UGFzcxgCIAEoCBILCgNq",
-          "b2IYAyABKAUSDQoFbGF5ZXIYBCABKAUSEAoIcGFzc1RpbWUYBSABKAMSEAoI",
-          "cGxheWVySWQYBiABKAMSEgoKcGxheWVyTmFtZRgHIAEoCSI1Ch1DbGltYlRv",
-          "d2VyU3luY1BldERlYWRTdGF0ZVJlcxIUCgxwZXREZWFkU3RhdGUYASADKAMi",
-          "CQoHQ21kRW51bSIKCghDb2RlSW5mbyJACg9Db21iaW5lVG90ZW1SZXESFQoN",
-          "bGVmdFRvdGVtR3VpZBgBIAEoAxIWCg5yaWdodFRvdGVtR3VpZBgCIAEoAyI4",
-          "ChBDb21iaW5lVG90ZW1SZXNwEhQKDG5ld1RvdGVtR3VpZBgBIAEoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiEwoRQ29tbWFuZE1hcmtOb3RpZnkiFAoSQ29tbWFuZFNr",
-          "aWxsTm90aWZ5IiIKEUNvbmZpcm1Db252ZW5lUmVxEg0KBXRva2VuGAEgASgD",
-          "IiMKEUNvbmZpcm1Db252ZW5lUmVzEg4KBnJlc3VsdBgBIAEoBSIbChlDcmVh",
-          "dGVEdW5nZW9uUmVzdWx0Tm90aWZ5Ik8KF0NyZWF0ZUhlbHBlckFwcGx5T3Bl",
-          "UmVxEg0KBWFncmVlGAEgASgIEg8KB2lzQmF0Y2gYAiABKAMSFAoMcGxheWVy",
-          "SURMaXN0GAMgAygDIl8KF0NyZWF0ZUhlbHBlckFwcGx5T3BlUmVzEg0KBWFn",
-          "cmVlGAEgASgDEg8KB2lzQmF0Y2gYAiABKAMSFAoMcGxheWVySURMaXN0GAMg",
-          "AygDEg4KBnJlc3VsdBgEIAEoBSJOChZDcmVhdGVNb25zdGVyRnJ1aXRJbmZv",
-          "EiMKDmNyZWF0ZVBvc2l0aW9uGAEgASgLMgsucm9tc2cuVmVjMxIPCgducGNH",
-          "dWlkGAIgASgDIjYKDkNyZWF0ZU9yZGVyUmVxEhAKCGNoYXJnZUlkGAEgASgD",
-          "EhIKCmNoYXJnZVR5cGUYAiABKAMiewoPQ3JlYXRlT3JkZXJSZXNwEhAKCGNo",
-          "YXJnZUlkGAEgASgDEhIKCmNoYXJnZVR5cGUYAiABKAMSDgoGZXJyTXNnGAMg",
-          "ASgJEhEKCW9yZGVyRGF0YRgEIAEoCRIPCgdvcmRlcklkGAUgASgJEg4KBnJl",
-          "c3VsdBgGIAEoAyINCgtDdXJyZW50UGxhbiLeAgocREJBZHZlbnR1cmVHcm91",
-          "cFJlbGF0aW9uRGF0YRIYChBhZHZlbnR1cmVHcm91cElkGAEgASgDEhsKE2F2",
-          "YWlsYWJsZWJhY2tncm91bmQYAiADKAMSEwoLY2hhdEdyb3VwaWQYAyABKAkS",
-          "MwoKY3JlYXRlVHlwZRgEIAEoDjIfLnJvbXNnLkFkdmVudHVyZUdyb3VwQ3Jl",
-          "YXRlVHlwZRINCgVsZXZlbBgFIAEoBRIVCg1sb2NrQXBwbHlUaW1lGAYgASgD",
-          "Eh4KFm1hbmFnZXJMZWF2ZVB1bmlzaFRpbWUYByABKAMSDQoFb3duZXIYCCAB",
-          "KAMSHAoUc29jaWFsTW9uZXlXZWVrTGltaXQYCSABKAMSKwoGc3RhdHVzGAog",
-          "ASgOMhsucm9tc2cuQWR2ZW50dXJlR3JvdXBTdGF0dXMSHQoVdGFrZW5Hcm91",
-          "cFJld2FyZExldmVsGAsgAygDIn4KD0RCQWR2ZW50dXJlSW5mbxIbChNjdXJB",
-          "Y3RpdmVGdW5jdGlvbklkGAEgASgDEhkKEWN1ckFjdGl2ZVNvdXJjZUlkGAIg",
-          "ASgDEjMKDWZ1bmN0aW9uSW5mb3MYAyADKAsyHC5yb21zZy5BZHZlbnR1cmVG",
-          "dW5jdGlvbkluZm8iPwoQREJBcHBlYXJhbmNlSW5mbxIUCgxhcHBlYXJhbmNl",
-          "SWQYASABKAUSFQoNb3ZlcmR1ZVRpbWVNcxgCIAEoAyJWChBEQkFwcGVhcmFu",
-          "Y2VQbGFuEhMKC2FwcGVhcmFuY2VzGAEgAygFEg0KBWluZGV4GAIgASgFEhAK",
-          "CGlzVW5sb2NrGAMgASgIEgwKBG5hbWUYBCABKAkihQEKEERCQXJlYUNvbmN1",
-          "ckluZm8SPQoLbW9uc3RlckluZm8YASADKAsyKC5yb21zZy5EQkFyZWFDb25j",
-          "dXJJbmZvLk1vbnN0ZXJJbmZvRW50cnkaMgoQTW9uc3RlckluZm9FbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIskCCglEQkF1Y3Rpb24S",
-          "WAocZ3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtcxgBIAMoCzIyLnJvbXNn",
-          "LkRCQXVjdGlvbi5HdWlsZEhpc3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkS",
-          "HAoUZ3VpbGRIaXN0b3J5T2xkZXN0SWQYAiABKAMSMgoJcHJlQnV5TnVtGAMg",
-          "AygLMh8ucm9tc2cuREJBdWN0aW9uLlByZUJ1eU51bUVudHJ5Gl4KIUd1aWxk",
-          "SGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNFbnRyeRILCgNrZXkYASABKAMSKAoF",
-          "dmFsdWUYAiABKAsyGS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW06AjgBGjAK",
-          "DlByZUJ1eU51bUVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoC",
-          "OAEi5QEKEURCQmF0dGxlR2xvcnlJbmZvEhEKCWN1clJhbmtJZBgBIAEoAxIU",
-          "CgxkYXlHYWluU2NvcmUYAiABKAMSFQoNaXNTcGVjaWFsUmFuaxgDIAEoCBJS",
-          "ChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBCADKAsyMy5yb21zZy5EQkJhdHRs",
-          "ZUdsb3J5SW5mby5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRo8ChpSYW5r",
-          "UmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAU6AjgBIjoKD0RCQ2FyZWVyU3BlY2lhbBISCgptb3VudHNTbG90GAEg",
-          "ASgDEhMKC3BlbmRhbnRTbG90GAIgASgDImMKEkRCQ2FzdWFsQmF0dGxlSW5m",
-          "bxISCgpiZXN0UmVjb3JkGAEgASgDEhUKDWxpZmV0aW1lVG90YWwYAiABKAMS",
-          "CwoDbW1yGAMgASgFEhUKDXJlY2VudFJlY29yZHMYBCADKAMiFwoVREJDaGlj",
-          "a2VuQ2FyZWVyUmVjb3JkIjUKDURCQ2hpY2tlbkluZm8SFAoMY2hpY2tlblRp",
-          "bWVzGAEgASgFEg4KBnJhbmtJZBgCIAEoBSLZAQoLREJDbGltVG93ZXISFQoN",
-          "Y2hhbGxlbmdlVGltZRgBIAEoAxIOCgZjdXJEYXkYAiABKAMSEgoKaXNDYW5T",
-          "d2VlcBgDIAEoCBIUCgxpc05ld2JlZUluaXQYBCABKAgSFwoPbGFzdExheWVy",
-          "Q29uZklEGAUgASgDEhMKC2xheWVyQ29uZklEGAYgASgDEg4KBnBldElkcxgH",
-          "IAMoBRIWCg5yZW1haW5EdXJhdGlvbhgIIAEoBRIjChtzZXJ2ZXJGaXJzdFBh",
-          "c3NDbGFpbWVkTGF5ZXIYCSABKAMiFQoTREJEYWlseUFjdGl2aXR5RGF0YSKq",
-          "AQoTREJEYWlseUFjdGl2aXR5SW5mbxJCCgxhY3Rpdml0eURhdGEYASADKAsy",
-          "LC5yb21zZy5EQkRhaWx5QWN0aXZpdHlJbmZvLkFjdGl2aXR5RGF0YUVudHJ5",
-          "Gk8KEUFjdGl2aXR5RGF0YUVudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1ZRgC",
-          "IAEoCzIaLnJvbXNnLkRCRGFpbHlBY3Rpdml0eURhdGE6AjgBIj4KEkRCRHJh",
-          "Z29uSXNsYW5kSW5mbxIYChByYW5rQXdhcmRDbGFpbWVkGAEgAygIEg4KBnJh",
-          "bmtJZBgCIAEoBSI8ChVEQkR1bmdlb25FbW9qaUluc3RhbGwSEQoJZHVuZ2Vv",
-          "bklkGAEgASgFEhAKCGVtb2ppSWRzGAIgAygFIsoBChNEQkR1bmdlb25SZXN1",
-          "bHREYXRhEhIKCmNyZWF0ZVRpbWUYASABKAMSFgoOZHVuZ2VvbkVudHJ5SWQY",
-          "AiABKAUSEQoJZHVuZ2VvbklkGAMgASgDEhAKCG1ldGFEYXRhGAQgAygDEhAK",
-          "CHJlc3VsdElkGAUgASgJEhAKCHNlcnZlcklkGAYgASgFEi0KCXNuYXBzaG90",
-          "cxgHIAMoCzIaLnJvbXNnLkR1bmdlb25TbmFwc2hvdERhdGESDwoHd2luQ2Ft",
-          "cBgIIAEoAyJcCgxEQkVtYmxlbUluZm8SEwoLY3VycmVudFBsYW4YASABKAUS",
-          "JwoKZW1ibGVQbGFucxgCIAMoCzITLnJvbXNnLkRCRW1ibGVtUGxhbhIOCgZp",
-          "bml0ZWQYAyABKAgiFwoVREJFbWJsZW1QbGFuSW5jcmVtZW50IrgBCgtEQkVt",
-          "b2ppSW5mbxIcChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAEoAxJACg9lbW9q",
-          "aUV4cGlyZVRpbWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5FbW9qaUV4",
-          "cGlyZVRpbWVFbnRyeRIRCgllbW9qaUluZm8YAyADKAMaNgoURW1vamlFeHBp",
-          "cmVUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASI8",
-          "Cg9EQkVtb2ppUGxheUluZm8SFAoMZW1vamlVbmxvY2tzGAEgASgDEhMKC2lk",
-          "bGVFbW9qaUlEGAIgASgFIhYKFERCRXF1aXBQbGFuSW5jcmVtZW50IrACChxE",
-          "QkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhEksKDGFjdGl2aXR5RGF0YRgB",
-          "IAMoCzI1LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGEuQWN0",
-          "aXZpdHlEYXRhRW50cnkSRQoJZ2V0THZUaW1lGAIgAygLMjIucm9tc2cuREJG",
-          "aXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5HZXRMdlRpbWVFbnRyeRpKChFB",
-          "Y3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSJAoFdmFsdWUYAiABKAsy",
-          "FS5yb21zZy5EQkFjdGl2aXR5RGF0YToCOAEaMAoOR2V0THZUaW1lRW50cnkS",
-          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKOAQoHREJHZW5yZRIT",
-          "CgtjdXJyZW50UGxhbhgBIAEoBRINCgVnZW5yZRgCIAEoAxIiCghnZW5yZU1h",
-          "cBgDIAEoCzIQLnJvbXNnLkdlbnJlSW5mbxIOCgZpbml0ZWQYBCABKAgSEwoL",
-          "bXlSZWNvbW1lbmQYBSABKAMSFgoOb3RoZXJSZWNvbW1lbmQYBiABKAMiQAoL",
-          "REJHZW5yZVBsYW4SHwoFcG93ZXIYASABKAsyEC5yb21zZy5Qb3dlclVuaXQS",
-          "EAoIcHJvcGVydHkYAiADKAMiGAoWREJHbXRBcmVhRGF0YUluY3JlbWVudCIY",
-          "ChZEQkdtdFF1ZXN0aW9ubmFpcmVJbmZvIiEKH0RCR210UXVlc3Rpb25uYWly",
-          "ZUluZm9JbmNyZW1lbnQi1gEKEURCR3Jvd3RoQ2xhc3NJbmZvEh0KFW1vZHVs",
-          "ZVRhc2tDb21wbGV0ZU51bRgBIAMoBRIbChNtb2R1bGVVbmxvY2tlZFN0YWdl",
-          "GAIgAygFEhQKDHJhbmtQcm9ncmVzcxgDIAEoBRI8CgpyYW5rUmV3YXJkGAQg",
-          "AygLMigucm9tc2cuREJHcm93dGhDbGFzc0luZm8uUmFua1Jld2FyZEVudHJ5",
-          "GjEKD1JhbmtSZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBIg0KC0RCR3VpZGVJbmZvIkwKD0RCR3VpbGRCdWlsZGluZxISCgpi",
-          "dWlsZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxl",
-          "dmVsGAMgASgDItcBChJEQkd1aWxkQ2F0U2hvcEluZm8SEAoIY3VyUm91bmQY",
-          "ASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIYChBoZWxwZXJPdGhlckNvdW50",
-          "GAMgASgDEhIKCmlzQXdhcmRHb3QYBCABKAgSFwoPbGFzdFJlZmxlc2hUaW1l",
-          "GAUgASgDEhAKCHBsYXllcklEGAYgASgDEhQKDHJlZnJlc2hUaW1lcxgHIAEo",
-          "AxIbChNyZXFIZWxwZXJPdGhlckNvdW50GAggASgDEg8KB3NrdURhdGEYCSAD",
-          "KAMiEwoRREJHdWlsZENhdFNob3BTa3UiFgoUREJHdWlsZERhdGFJbmNyZW1l",
-          "bnQiygEKEkRCSGVyb2ljU3Bpcml0SW5mbxJLChFmaW5pc2hlZENoYWxsZW5n",
-          "ZRgBIAMoCzIwLnJvbXNnLkRCSGVyb2ljU3Bpcml0SW5mby5GaW5pc2hlZENo",
-          "YWxsZW5nZUVudHJ5EhkKEWxhdGVzdENoYWxsZW5nZUlkGAIgASgDEhIKCm9k",
-          "aW5TdGF0dWUYAyABKAMaOAoWRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIigKEERCSW5zZXJ0Q2FyZElu",
-          "Zm8SFAoMY2FyZFNsb3RJbmZvGAEgAygDIskCCg1EQkxpYnJhcnlJbmZvEi4K",
-          "BWNhcmRzGAEgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5DYXJkc0VudHJ5",
-          "EjQKCG1vbnN0ZXJzGAIgAygLMiIucm9tc2cuREJMaWJyYXJ5SW5mby5Nb25z",
-          "dGVyc0VudHJ5EhUKDW92ZXJ2aWV3VGhlbWUYAyABKAMSLgoFcGFnZXMYBCAD",
-          "KAsyHy5yb21zZy5EQkxpYnJhcnlJbmZvLlBhZ2VzRW50cnkaLAoKQ2FyZHNF",
-          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGi8KDU1vbnN0",
-          "ZXJzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARosCgpQ",
-          "YWdlc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEi1AQK",
-          "DURCTGlmZUpvYkluZm8SPgoNYWN0aXZlTGlmZWpvYhgBIAMoCzInLnJvbXNn",
-          "LkRCTGlmZUpvYkluZm8uQWN0aXZlTGlmZWpvYkVudHJ5EloKG2dlbmVyYWxD",
-          "b2xsZWN0aW9uVGltZXNCeU1hcBgCIAMoCzI1LnJvbXNnLkRCTGlmZUpvYklu",
-          "Zm8uR2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwRW50cnkSQAoObGlmZUpv",
-          "YkluZm9NYXAYAyADKAsyKC5yb21zZy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JJ",
-          "bmZvTWFwRW50cnkSRgoRbGlmZUpvYlVuTG9ja0Ryb3AYBCADKAsyKy5yb21z",
-          "Zy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSFgoObWFn",
-          "aWNGb29kVGltZXMYBSADKAMaNAoSQWN0aXZlTGlmZWpvYkVudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaQgogR2VuZXJhbENvbGxlY3Rp",
-          "b25UaW1lc0J5TWFwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
-          "OgI4ARpRChNMaWZlSm9iSW5mb01hcEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2",
-          "YWx1ZRgCIAEoCzIaLnJvbXNnLkRCTGlmZUpvYkluZm9EZXRhaWw6AjgBGjgK",
-          "FkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgFOgI4ASLOAQoTREJMaWZlSm9iSW5mb0RldGFpbBImCglidWlsZElu",
-          "Zm8YASABKAsyEy5yb21zZy5CdWlsZEpvYkluZm8SKAoKZ2F0aGVySW5mbxgC",
-          "IAEoCzIULnJvbXNnLkdhdGhlckpvYkluZm8SDQoFam9iSWQYAyABKAMSKgoJ",
-          "dGl0bGVJbmZvGAQgASgLMhcucm9tc2cuTGlmZUpvYlRpdGxlSW5mbxIqCgl0",
-          "b29sc0luZm8YBSABKAsyFy5yb21zZy5MaWZlSm9iVG9vbHNJbmZvIo0BChZE",
-          "QkxpZmVKb2JJbmZvSW5jcmVtZW50EhUKDWFjdGl2ZUxpZmVqb2IYASADKAMS",
-          "LAoObGlmZUpvYkluZm9NYXAYAiADKAsyFC5yb21zZy5EQkxpZmVKb2JJbmZv",
-          "EhkKEWxpZmVKb2JVbkxvY2tEcm9wGAMgAygDEhMKC3N5bmNBbGxNYXJrGAQg",
-          "ASgIIrwCCg1EQkxvdHRlcnlEYXRhEjMKC2RhaWx5UmVjb3JkGAEgAygLMh4u",
-          "cm9tc2cuTG90dGVyeU1vZHVsZURhaWx5Q291bnQSOgoLbG90dGVyeVBvb2wY",
-          "AiADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLkxvdHRlcnlQb29sRW50cnkS",
-          "OgoLcGl0eVJlY29yZHMYAyADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLlBp",
-          "dHlSZWNvcmRzRW50cnkaSgoQTG90dGVyeVBvb2xFbnRyeRILCgNrZXkYASAB",
-          "KAMSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9vbERhdGE6AjgB",
-          "GjIKEFBpdHlSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ASLQAQoHREJNb3VudBI0CgtldENoYW50SW5mbxgBIAMoCzIfLnJv",
-          "bXNnLkRCTW91bnQuRXRDaGFudEluZm9FbnRyeRIPCgdtb3VudElkGAIgASgD",
-          "EhUKDW92ZXJkdWVUaW1lTXMYAyABKAMSDAoEdHlwZRgEIAEoBRIQCgh1bmlx",
-          "dWVJZBgFIAEoBRpHChBFdENoYW50SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIi",
-          "CgV2YWx1ZRgCIAEoCzITLnJvbXNnLk1vdW50RXRjaGFudDoCOAEikAEKDERC",
-          "TW91bnRzSW5mbxIQCghtb3VudElkcxgBIAEoAxIvCgZtb3VudHMYAiADKAsy",
-          "Hy5yb21zZy5EQk1vdW50c0luZm8uTW91bnRzRW50cnkaPQoLTW91bnRzRW50",
-          "cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuREJNb3Vu",
-          "dDoCOAEiHgocREJNdWx0aUR1bmdlb25Ib25vckluY3JlbWVudCLrAQoSREJN",
-          "dWx0aUR1bmdlb25JbmZvEj8KC2R1bmdlb25JbmZvGAEgAygLMioucm9tc2cu",
-          "REJNdWx0aUR1bmdlb25JbmZvLkR1bmdlb25JbmZvRW50cnkSEwoLZmlyc3RT",
-          "ZXR0ZWQYAiABKAgSEwoLam9iUG9zaXRpb24YAyABKAMSHwoXbXVsdGlEdW5n",
-          "ZW9uVW5sb2NrSW5kZXgYBCADKAMaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNr",
-          "ZXkYASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2Vv",
-          "bjoCOAEi3gIKEURCTmV3QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgB",
-          "IAMoCzIqLnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0Vu",
-          "dHJ5EkoKEWFjdGl2aXR5VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdB",
-          "Y3Rpdml0eUluZm8uQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rp",
-          "dml0aWVzGAMgASgDGkoKEUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCQWN0aXZpdHlEYXRhOgI4ARpY",
-          "ChZBY3Rpdml0eVR5cGVTdGF0ZUVudHJ5EgsKA2tleRgBIAEoAxItCgV2YWx1",
-          "ZRgCIAEoCzIeLnJvbXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRlOgI4ASI9",
-          "CgxEQk9kaW5TdGF0dWUSDgoGY3VyRXhwGAEgASgDEg0KBWN1ckx2GAIgASgD",
-          "Eg4KBmluaXRlZBgDIAEoBSKWAQoOREJPbmVQaWVjZUluZm8SSQoSZHVuZ2Vv",
-          "bk1pblBhc3NUaW1lGAEgAygLMi0ucm9tc2cuREJPbmVQaWVjZUluZm8uRHVu",
-          "Z2Vvbk1pblBhc3NUaW1lRW50cnkaOQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5AQoOREJQYXJh",
-          "Z29uTGV2ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhwGAIgASgDEhAK",
-          "CGV4dHJhQWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMSCgoCbHYYBSAB",
-          "KAUSDwoHbHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByADKAsyJC5yb21z",
-          "Zy5EQlBhcmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5SdW5lZ3JvdXBF",
-          "bnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5QYXJh",
-          "Z29uTGV2ZWxSdW5lOgI4ASLGAgoOREJQZXJzb25hbEluZm8SEQoJY3VyUGxh",
-          "bklkGAEgASgFEjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNnLkRCUGVyc29u",
-          "YWxJbmZvLlBsYW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9zGAMgAygLMiYu",
-          "cm9tc2cuREJQZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRyeRITCgt1cHZv",
-          "dGVUaW1lcxgEIAMoAxpFCg5QbGFuSW5mb3NFbnRyeRILCgNrZXkYASABKAUS",
-          "IgoFdmFsdWUYAiABKAsyEy5yb21zZy5QZXJzb25hbEluZm86AjgBGk8KEFVu",
-          "bG9ja0luZm9zRW50cnkSCwoDa2V5GAEgASgFEioKBXZhbHVlGAIgASgLMhsu",
-          "cm9tc2cuREJQZXJzb25hbFVubG9ja0luZm86AjgBIikKFERCUGVyc29uYWxV",
-          "bmxvY2tJbmZvEhEKCXVubG9ja01hcBgBIAMoCCKBBAoJREJQZXRJbmZvEhMK",
-          "C2N1cnJlbnRQbGFuGAEgASgFEhcKD2luY3ViYXRpb25Db3VudBgCIAEoAxIV",
-          "Cg1pbmN1YmF0aW9uRXhwGAMgASgDEhQKDGluY3ViYXRpb25MdhgEIAEoBRI8",
-          "Cg5pbmN1YmF0aW9uU2xvdBgFIAMoCzIkLnJvbXNnLkRCUGV0SW5mby5JbmN1",
-          "YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRlZBgGIAEoCBIuCgdsaXN0UGV0GAcg",
-          "AygLMh0ucm9tc2cuREJQZXRJbmZvLkxpc3RQZXRFbnRyeRIWCg5vbk9wZW5V",
-          "SVJvb21MdhgIIAEoBRIMCgRwZXRzGAkgASgDEjQKCnNldHVwUGxhbnMYCiAD",
-          "KAsyIC5yb21zZy5EQlBldEluZm8uU2V0dXBQbGFuc0VudHJ5GjUKE0luY3Vi",
-          "YXRpb25TbG90RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ARo+CgxMaXN0UGV0RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgL",
-          "Mg4ucm9tc2cuUGV0RGF0YToCOAEaSAoPU2V0dXBQbGFuc0VudHJ5EgsKA2tl",
-          "eRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCUGV0U2V0VXBQbGFu",
-          "OgI4ASIXChVEQlBsYXllckluZm9JbmNyZW1lbnQiFQoTREJRdWVzdGlvbm5h",
-          "aXJlRGF0YSKcAQoOREJSZXN0cmljdEluZm8SPwoNcmVzdHJpY3RDb3VudBgB",
-          "IAMoCzIoLnJvbXNnLkRCUmVzdHJpY3RJbmZvLlJlc3RyaWN0Q291bnRFbnRy",
-          "eRpJChJSZXN0cmljdENvdW50RW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVl",
-          "GAIgASgLMhMucm9tc2cuUmVzdHJpY3RJbmZvOgI4ASLFAgoVREJSb2xlQWNo",
-          "aWV2ZW1lbnRJbmZvElQKFGFjaGlldmVtZW50TGV2ZWxJbmZvGAEgAygLMjYu",
-          "cm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJbmZvLkFjaGlldmVtZW50TGV2ZWxJ",
-          "bmZvRW50cnkSNgoFaW5mb3MYAiADKAsyJy5yb21zZy5EQlJvbGVBY2hpZXZl",
-          "bWVudEluZm8uSW5mb3NFbnRyeRpYChlBY2hpZXZlbWVudExldmVsSW5mb0Vu",
-          "dHJ5EgsKA2tleRgBIAEoBRIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLkFjaGll",
-          "dmVtZW50TGV2ZWxJbmZvOgI4ARpECgpJbmZvc0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkFjaGlldmVtZW50SW5mbzoCOAEi",
-          "6wMKD0RCUm9sZUd1aWxkSW5mbxIcChRhY3RpdmVSZXdhcmRSZWNlaXZlZBgB",
-          "IAMoAxIVCg1jYW50QmVJbnZpdGVkGAIgASgIEi4KC2NhdFNob3BJbmZvGAMg",
-          "ASgLMhkucm9tc2cuREJHdWlsZENhdFNob3BJbmZvEicKCWd1aWxkSWNvbhgE",
-          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDwoHZ3VpbGRJZBgFIAEoAxIV",
-          "Cg1ndWlsZExlYWRlcklkGAYgASgDEhYKDmd1aWxkTGVhZGVySm9iGAcgASgF",
-          "EhcKD2d1aWxkTGVhZGVyTmFtZRgIIAEoCRIRCglndWlsZE5hbWUYCSABKAkS",
-          "GQoRaGlzdG9yeUNvbnRyaWJ1dGUYCiABKAMSFQoNaG9ub3JPZmZpY2lhbBgL",
-          "IAEoAxIaChJpc0NhdFNob3BBbGxTdWJtaXQYDCABKAgSEwoLbGFzdEd1aWxk",
-          "SWQYDSABKAMSHAoUbXVsdGlBcHBsaWNhdGlvblRpbWUYDiABKAMSEAoIb2Zm",
-          "aWNpYWwYDyABKAMSEgoKcHVuaXNoVGltZRgQIAEoAxInCgVyaWdodBgRIAEo",
-          "CzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0Eg4KBnN0YXR1cxgSIAEoBSLV",
-          "AgoPREJSb2xlU2llZ2VEYXRhEjAKC2ZhdGlndWVJbmZvGAEgASgLMhsucm9t",
-          "c2cuVGVycml0b3J5RmF0aWd1ZUluZm8SRgoQZ3VpbGRWYWxvclBvaW50cxgC",
-          "IAMoCzIsLnJvbXNnLkRCUm9sZVNpZWdlRGF0YS5HdWlsZFZhbG9yUG9pbnRz",
-          "RW50cnkSKAoMaGlzdG9yeUhvbm9yGAMgASgLMhIucm9tc2cuUGxheWVySG9u",
-          "b3ISEwoLaG9ub3JQb2ludHMYBCABKAMSHAoUaXNSb3lhbFF1YWxpZmljYXRp",
-          "b24YBSABKAgSHQoVaXNTZW5pb3JRdWFsaWZpY2F0aW9uGAYgASgIEhMKC3Zh",
-          "bG9yUG9pbnRzGAcgASgDGjcKFUd1aWxkVmFsb3JQb2ludHNFbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIg0KC0RCU2NlbmVJbmZvIhYK",
-          "FERCU2NlbmVJbmZvSW5jcmVtZW50IjAKDERCU2Vhc29uSW5mbxIPCgdjdXJy",
-          "ZW50GAEgASgDEg8KB2hpc3RvcnkYAiADKAMiDgoMREJTZWFzb25QYWdlIqQB",
-          "ChVEQlNlYXNvblBhZ2VJbmNyZW1lbnQSIAoYaGlzdG9yeUZ1bmN0aW9uU2Nv",
-          "cmVEYXRhGAEgAygDEhYKDmhvbm9yQmFkZ2VEYXRhGAIgAygDEh0KFW1haWxS",
-          "ZXdhcmRSZWNlaXZlSW5mbxgDIAMoAxIdChVyYW5rUmV3YXJkUmVjZWl2ZUlu",
-          "Zm8YBCADKAMSEwoLc3luY0FsbE1hcmsYBSABKAgingEKDkRCU2Vhc29uUmVm",
-          "aW5lEjkKCmVxdWlwUGFydHMYASADKAsyJS5yb21zZy5EQlNlYXNvblJlZmlu",
-          "ZS5FcXVpcFBhcnRzRW50cnkaUQoPRXF1aXBQYXJ0c0VudHJ5EgsKA2tleRgB",
-          "IAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1",
-          "aXBQYXJ0OgI4ASKTAQoXREJTZWFzb25SZWZpbmVFcXVpcFBhcnQSRAoLcmVm",
-          "aW5lU2xvdHMYASADKAsyLy5yb21zZy5EQlNlYXNvblJlZmluZUVxdWlwUGFy",
-          "dC5SZWZpbmVTbG90c0VudHJ5GjIKEFJlZmluZVNsb3RzRW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIiCiBEQlNlYXNvblJlZmluZUVx",
-          "dWlwUGFydEluY3JlbWVudCJBChJEQlNlYXNvblJlZmluZVNsb3QSEgoKYWN0",
-          "aXZlQXR0chgBIAEoAxIXCg9jYW5TZWxlY3RlZEF0dHIYAiADKAUiaAoKREJT",
-          "aG9wSW5mbxIaChJjb2xsZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9k",
-          "aXR5QnV5VGltZXMYAiADKAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJz",
-          "aW9uGAMgASgFIusBCgtEQlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJ",
-          "ZBgBIAEoBRIYChBjdXJyZW50UGxhbkluZGV4GAIgASgJEhQKDG1heFBsYW5D",
-          "b3VudBgDIAEoBRIrChBvcmlnaW5Ta2lsbFdoZWVsGAQgASgLMhEucm9tc2cu",
-          "U2tpbGxXaGVlbBIqChBza2lsbEFzc2lnblBsYW5zGAUgAygLMhAucm9tc2cu",
-          "U2tpbGxQbGFuEhEKCXNraWxsTGlzdBgGIAMoBRIlCgpza2lsbFdoZWVsGAcg",
-          "ASgLMhEucm9tc2cuU2tpbGxXaGVlbCJcCg5EQlNsb3RJdGVtSW5mbxIUCgxp",
-          "dGVtQmluZEluZm8YASABKAMSDgoGaXRlbUlkGAIgASgFEhEKCXN0YXJMZXZl",
-          "bBgDIAEoAxIRCgl0cmVhc3VyZWQYBCABKAMiogIKDkRCU29jaWFsT3V0Zml0",
-          "Ek8KFXNvY2lhbE91dGZpdENvbnRhaW5lchgBIAMoCzIwLnJvbXNnLkRCU29j",
-          "aWFsT3V0Zml0LlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5EkcKEXNvY2lh",
-          "bE91dGZpdEVxdWlwGAIgAygLMiwucm9tc2cuREJTb2NpYWxPdXRmaXQuU29j",
-          "aWFsT3V0Zml0RXF1aXBFbnRyeRo8ChpTb2NpYWxPdXRmaXRDb250YWluZXJF",
-          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjgKFlNvY2lh",
-          "bE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
-          "OgI4ASI0ChFEQlN0YWdlUmV3YXJkSW5mbxIfChdhbGxTdGFnZVJld2FyZHNG",
-          "aW5pc2hlZBgBIAMoAyJvCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgL",
-          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSJgoJ",
-          "d2Vla01vbmV5GAMgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyIskBChFEQlN0",
-          "b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZpbml0ZWQY",
-          "AiABKAgSQAoMc3RvcmFnZVBsYW5zGAMgAygLMioucm9tc2cuREJTdG9yYWdl",
-          "SG9sZUluZm8uU3RvcmFnZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBsYW5zRW50",
-          "cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJTdG9y",
-          "YWdlUGxhbkluZm86AjgBIhgKFkRCU3RvcmFnZVBhY2tJbmNyZW1lbnQiUAoR",
-          "REJTdG9yYWdlUGxhbkluZm8SKQoIY2FyZEluZm8YASADKAsyFy5yb21zZy5E",
-          "Qkluc2VydENhcmRJbmZvEhAKCHBsYW5OYW1lGAIgASgJIoABCgpEQlRhc2tJ",
-          "bmZvEhcKD2NvbXBsZXRlVGFza051bRgBIAEoAxIrCgVpbmZvcxgCIAMoCzIc",
-          "LnJvbXNnLkRCVGFza0luZm8uSW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsK",
-          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiHgoLREJUaXRsZUluZm8S",
-          "DwoHdGl0bGVJZBgBIAEoAyIWChREQlRyYWluaW5nR3JvdW5kSW5mbyJTCg5E",
-          "QlRyZWFzdXJlSW5mbxIPCgdldmVudElkGAEgASgDEg8KB2dyb3VwSWQYAiAB",
-          "KAMSDgoGaXRlbUlkGAMgASgDEg8KB3BvaW50SWQYBCABKAMiqgQKDkRCV2Fy",
-          "ZFJvYmVJbmZvEk8KFWFsbExpZ2h0VXBBcHBlYXJhbmNlcxgBIAMoCzIwLnJv",
-          "bXNnLkRCV2FyZFJvYmVJbmZvLkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5",
-          "EkMKD2FwcGVhcmFuY2VQbGFucxgCIAMoCzIqLnJvbXNnLkRCV2FyZFJvYmVJ",
-          "bmZvLkFwcGVhcmFuY2VQbGFuc0VudHJ5Eh0KFWN1clVzZUFwcGVhcmFuY2VB",
-          "dHRycxgDIAMoAxJHChFjdXJVc2VBcHBlYXJhbmNlcxgEIAMoCzIsLnJvbXNn",
-          "LkRCV2FyZFJvYmVJbmZvLkN1clVzZUFwcGVhcmFuY2VzRW50cnkSDgoGaXNJ",
-          "bml0GAUgASgIEhYKDmxpa2VBcHBlYXJhbmNlGAYgAygDEhAKCHdhcmRyb2Jl",
-          "GAcgASgDGlUKGkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgB",
-          "IAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZUluZm86",
-          "AjgBGk8KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2",
-          "YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZVBsYW46AjgBGjgKFkN1",
-          "clVzZUFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgFOgI4ASLIAwoNREJXaWxkQUZLSW5mbxIvCg9jdXJyZW50U25hcHNob3QY",
-          "ASABKAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSRAoQZGFpbHlEcm9wUmVj",
-          "b3JkcxgCIAMoCzIqLnJvbXNnLkRCV2lsZEFGS0luZm8uRGFpbHlEcm9wUmVj",
-          "b3Jkc0VudHJ5Eh4KFmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQYAyABKAMSIQoZ",
-          "aGlnaE11bHRpcGxpZXJUaW1lU2Vjb25kcxgEIAEoAxIbChNpc0hpZ2hNYWdu",
-          "aWZpY2F0aW9uGAUgASgIEg4KBmlzSW5pdBgGIAEoCBITCgtpc1N1c3BlbmRl",
-          "ZBgHIAEoCBIZChFtb25zdGVyQ29sbGVjdGlvbhgIIAEoAxIwChBwcmV2aW91",
-          "c1NuYXBzaG90GAkgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBzaG90Eh0KFXN1",
-          "bUhpZ2hNdWx0aXBsaWVyVGltZRgKIAEoBRIWCg50b2RheUtpbGxDb3VudBgL",
-          "IAEoAxo3ChVEYWlseURyb3BSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgDEg0K",
-          "BXZhbHVlGAIgASgDOgI4ASIOCgxEQldpemFyZEluZm8iFAoSRGFpbHlBRktE",
-          "cm9wUmVjb3JkIhMKEURhaWx5QWN0aXZpdHlJbmZvImAKEERhbWFnZVJlc3Vs",
-          "dEluZm8SDAoEZHN0cxgBIAMoAxIaChJlbnN1cmVSb3dzRnJvbURzdHMYAiAB",
-          "KAMSEQoJc2Vzc2lvbklkGAMgASgDEg8KB3NraWxsSUQYBCABKAUiOAoVRGVs",
-          "RW1vamlDb2xsZWN0aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoGcmVzdWx0",
-          "GAIgASgFIiYKFERpc2Nvbm5lY3RDbGllbnRJbmZvEg4KBnJlYXNvbhgBIAEo",
-          "BSIgCh5EcmFnb25Jc2xhbmRDbGFpbVJhbmtSZXdhcmRSZXEiMwoeRHJhZ29u",
-          "SXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVzEhEKCWVycm9yQ29kZRgBIAEoBSIS",
-          "ChBEcmFnb25Jc2xhbmRJbmZvIh0KG0RyYWdvbklzbGFuZFNlYXNvblN0YXRp",
-          "c3RpYyIpChREdW5nZW9uQ2FsbE1lbWJlclJlcRIRCglkdW5nZW9uSUQYASAB",
-          "KAUiOQoURHVuZ2VvbkNhbGxNZW1iZXJSc3ASEQoJZHVuZ2VvbklEGAEgASgD",
-          "Eg4KBnJlc3VsdBgCIAEoBSI9ChZEdW5nZW9uRW1vamlJbnN0YWxsUmVxEhEK",
-          "CWR1bmdlb25JZBgBIAEoAxIQCghlbW9qaUlkcxgCIAMoAyIpChdEdW5nZW9u",
-          "RW1vamlJbnN0YWxsUmVzcBIOCgZyZXN1bHQYASABKAUiYQoaRHVuZ2VvblBs",
-          "YXllclN0YXRpc3RpY3NOdGYSEAoIcGxheWVySWQYASABKAMSMQoOc3RhdGlz",
-          "dGljc0luZm8YAiABKAsyGS5yb21zZy5Sb2xlU3RhdGlzdGljc0luZm8iVQoT",
-          "RHVuZ2VvblJlc3VsdE5vdGlmeRIQCghyZXN1bHRJZBgBIAEoCRIsCgpyZXN1",
-          "bHRJbmZvGAIgASgLMhgucm9tc2cuRHVuZ2VvblJlc3VsdEluZm8iOwojRHVu",
-          "Z2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb25SZXESFAoMc3RhaXN0aWNz",
-          "SWRzGAEgAygDInoKJER1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9u",
-          "UmVzcBJCChFkdW5nZW9uU3RhdGlzdGljcxgBIAMoCzInLnJvbXNnLkR1bmdl",
-          "b25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSIb",
-          "ChlEdW5nZW9uVGl0bGVEYXRhSW5jcmVtZW50IjgKDUVkaXRvclRlYW1SZXES",
-          "EgoKaW5kZXhGaXJzdBgBIAEoBRITCgtpbmRleFNlY29uZBgCIAEoBSJbCg5F",
-          "ZGl0b3JUZWFtUmVzcBISCgppbmRleEZpcnN0GAEgASgDEhMKC2luZGV4U2Vj",
-          "b25kGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSIT",
-          "ChFFZmZlY3RpdmVCaW5kVHlwZSJcCgpFbGl0ZUdyb3VwEhQKDGVsaXRVbml0",
-          "RGF0YRgBIAMoAxInCglsYWJlbFR5cGUYAiABKA4yFC5yb21zZy5FbnVtTGFi",
-          "ZWxUeXBlEg8KB3ZlcnNpb24YAyABKAUiRQoWRWxpdGVHcm91cENoYW5nZU5v",
-          "dGlmeRIrChBjdXJyZW50RWxpdGVEYXRhGAEgAygLMhEucm9tc2cuRWxpdGVH",
-          "cm91cCIsCglFbGl0ZVVuaXQSDQoFaW5kZXgYASABKAUSEAoIcGxheWVySWQY",
-          "AiABKAMiKQoSRW1ibGVTd2l0Y2hQbGFuUmVxEhMKC3RhcmdldEluZGV4GAEg",
-          "ASgFIjoKE0VtYmxlU3dpdGNoUGxhblJlc3ASEwoLY3VycmVudFBsYW4YASAB",
-          "KAUSDgoGcmVzdWx0GAIgASgFIgwKCkVtYmxlbUluZm8iPAoXRW1ibGVtUGxh",
-          "bkNoYW5nZU5hbWVSZXESDAoEbmFtZRgBIAEoCRITCgt0YXJnZXRJbmRleBgC",
-          "IAEoBSIqChhFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIjgKFEVtb2ppSW52aXRlQWNjZXB0UmVxEg8KB2Vtb2ppSWQYASABKAUS",
-          "DwoHb3duZXJJZBgCIAEoAyImChRFbW9qaUludml0ZUFjY2VwdFJzcBIOCgZy",
-          "ZXN1bHQYASABKAUiWQoORW1vamlJbnZpdGVOdGYSDwoHZW1vamlJZBgBIAEo",
-          "AxISCgpleHBpcmVUaW1lGAIgASgDEg8KB293bmVySWQYAyABKAMSEQoJb3du",
-          "ZXJOYW1lGAQgASgJIjgKFEVtb2ppSW52aXRlUmVmdXNlUmVxEg8KB2Vtb2pp",
-          "SWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyImChRFbW9qaUludml0ZVJlZnVz",
-          "ZVJzcBIOCgZyZXN1bHQYASABKAUiMAoORW1vamlJbnZpdGVSZXESDwoHZW1v",
-          "amlJZBgBIAEoBRINCgV1dWlkcxgCIAMoAyJhChZFbW9qaUludml0ZVJlc3Bv",
-          "bnNlTnRmEg8KB2Vtb2ppSWQYASABKAUSEQoJZXJyb3JDb2RlGAIgASgFEhEK",
-          "CWludml0ZWVJZBgDIAEoAxIQCghpc0FjY2VwdBgEIAEoCCJYCg5FbW9qaUlu",
-          "dml0ZVJzcBIPCgdlbW9qaUlkGAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMS",
-          "EQoJaW52aXRlZUlkGAMgAygEEg4KBnJlc3VsdBgEIAEoBSIPCg1FbW9qaVBs",
-          "YXlJbmZvIiQKEUVtb2ppU3RhcnRQbGF5UmVxEg8KB2Vtb2ppSWQYASABKAUi",
-          "IwoRRW1vamlTdGFydFBsYXlSc3ASDgoGcmVzdWx0GAEgASgFIhIKEEVtb2pp",
-          "U3RvcFBsYXlSc3AiHgoMRW50ZXJUZWFtUmVxEg4KBnRlYW1JZBgBIAEoAyIv",
-          "Cg1FbnRlclRlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiAB",
-          "KAMiGAoWRW50aXR5RGFtYWdlU2hvd1Jlc3VsdCJoChNFbnRpdHlSb2xlU2tp",
-          "bGxJbmZvEhAKCGFjdGlvbk1zGAEgASgFEgwKBGZhY2UYAiABKAISDwoHc2tp",
-          "bGxJRBgDIAEoBRINCgVzcmNJRBgEIAEoAxIRCglzdGFydFRpbWUYBSABKAMi",
-          "MwoURXF1aXBTb2NpYWxPdXRmaXRSZXESDQoFY2ZnSWQYASABKAMSDAoEdHlw",
-          "ZRgCIAEoBSIjChRFcXVpcFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUi",
-          "TwoWRXF1aXBtZW50Q2FyZEluc2VydFJlcRIQCghjYXJkR3VpZBgBIAEoAxIQ",
-          "CghlcXVpcFBvcxgCIAEoBRIRCglzbG90SW5kZXgYAyABKAMihwEKF0VxdWlw",
-          "bWVudENhcmRJbnNlcnRSZXNwEhAKCGNhcmRHdWlkGAEgASgDEiUKCGNhcmRJ",
-          "bmZvGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhAKCGVxdWlwUG9zGAMg",
-          "ASgDEg4KBnJlc3VsdBgEIAEoBRIRCglzbG90SW5kZXgYBSABKAMihAIKGUVx",
-          "dWlwbWVudENhcmRUcmFuc2ZlclJlc3ASKQoMZGVzdENhcmRJbmZvGAEgASgL",
-          "MhMucm9tc2cuSXRlbUJhc2VJbmZvEioKDGRlc3RFcXVpcFBvcxgCIAEoDjIU",
-          "LnJvbXNnLkVxdWlwR3JpZFR5cGUSFQoNZGVzdEVxdWlwU2xvdBgDIAEoBRIO",
-          "CgZyZXN1bHQYBCABKAUSKAoLc3JjQ2FyZEluZm8YBSABKAsyEy5yb21zZy5J",
-          "dGVtQmFzZUluZm8SKQoLc3JjRXF1aXBQb3MYBiABKA4yFC5yb21zZy5FcXVp",
-          "cEdyaWRUeXBlEhQKDHNyY0VxdWlwU2xvdBgHIAEoBSIPCg1FcXVpcG1lbnRJ",
-          "bmZvIhkKF0V4dHJhVmFsdWVEYXRhSW5jcmVtZW50Ig8KDUZhdGlndWVOb3Rp",
-          "ZnkiEAoORmlyc3RIZWFydERhdGEiPQobRmlyc3RIZWFydEdldFNjb3JlUmV3",
-          "YXJkUmVxEhAKCHJld2FyZElkGAEgASgDEgwKBHR5cGUYAiABKAMiLgocRmly",
-          "c3RIZWFydEdldFNjb3JlUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUiOgoa",
-          "Rmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXESDgoGdGFza0lkGAEgASgDEgwK",
-          "BHR5cGUYAiABKAMiLQobRmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSKDAQoVRmlyc3RIZWFydFRhc2tDZmdEYXRhEjoKB2Nm",
-          "Z0RhdGEYASADKAsyKS5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuQ2Zn",
-          "RGF0YUVudHJ5Gi4KDENmZ0RhdGFFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
-          "dWUYAiABKAM6AjgBIiQKEkZpcnN0SGVhcnRUYXNrSW5mbxIOCgZ0YXNrSWQY",
-          "ASABKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0UHJvZHVjZVJlcxIOCgZyZXN1",
-          "bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2VyZW1vbnlUaHVtYnNVcFJlcxIO",
-          "CgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJhZ29uQ29tcGxldGVQcm9kdWNl",
-          "UmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlpbmdEcmFnb25Qcm9kdWN0Tm90",
-          "aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNl",
-          "SW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNjZWxlcmF0ZVJlcxIOCgZyZXN1",
-          "bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVxEhgKEGV4",
-          "dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5aW5nRHJhZ29uU3RhcnRQcm9k",
-          "dWNlUmVzEg4KBnJlc3VsdBgBIAEoBSISChBGcmllbmRTeXN0ZW1JbmZvIi0K",
-          "EEZ1bmN0aW9uT3BlbkluZm8SGQoRZnVuY3Rpb25PcGVuSW5mb3MYASADKAgi",
-          "BQoDR0lEItsDCghHYW1lRGF0YRIaChJhZ2dyZWdhdGVOcGNHcm93dGgYASAB",
-          "KAMSFgoOY2xlYXJOcGNHcm93dGgYAiABKAMSDwoHY29tbWFuZBgDIAEoAxIQ",
-          "CghkZWZhdWx0cxgEIAEoAxIPCgdkZXJpdmVkGAUgASgDEg8KB2V4dERhdGEY",
-          "BiABKAMSEQoJZmluZEl0ZW1zGAcgASgDEgsKA2ludBgIIAEoAxIQCghpdGVt",
-          "TmFtZRgJIAEoAxIVCg1qb2JBdHRyaWJ1dGVzGAogASgDEg8KB21hcE5hbWUY",
-          "CyABKAMSJwoEbWFwcxgMIAMoCzIZLnJvbXNnLkdhbWVEYXRhLk1hcHNFbnRy",
-          "eRIOCgZudW1iZXIYDSABKAMSCwoDcm93GA4gASgDEhUKDXNraWxsVGVtcGxh",
-          "dGUYDyABKAMSGgoSc2tpbGxUZW1wbGF0ZVRhYmxlGBAgASgDEg0KBXRhYmxl",
-          "GBEgASgDEhMKC3RhYmxlSGFzUm93GBIgASgDEgwKBHRleHQYEyABKAMSDgoG",
-          "dGV4dE9mGBQgASgDGkEKCU1hcHNFbnRyeRILCgNrZXkYASABKAMSIwoFdmFs",
-          "dWUYAiABKAsyFC5jbGllbnRyb21zZy5NYXBJbmZvOgI4ASIPCg1HYXRoZXJK",
-          "b2JJbmZvIiwKGkdlbmVyYXRlQUZLRHJvcFNuYXBzaG90UnNwEg4KBnJlc3Vs",
-          "dBgBIAEoBSJxCglHZW5yZUluZm8SMgoJc3lzdGVtTWFwGAEgAygLMh8ucm9t",
-          "c2cuR2VucmVJbmZvLlN5c3RlbU1hcEVudHJ5GjAKDlN5c3RlbU1hcEVudHJ5",
-          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEidwohR2V0RHVuZ2Vv",
-          "blN0YXRpc3RpY3NJbkR1bmdlb25SZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNz",
-          "GAEgASgLMicucm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdl",
-          "b24SDgoGcmVzdWx0GAIgASgFIkEKFEdldEVsaXRlR3JvdXBEYXRhUmVzEikK",
-          "DmVsaXRlR3JvdXBEYXRhGAEgAygLMhEucm9tc2cuRWxpdGVHcm91cCJcChNH",
-          "ZXRHdWlsZENhbXBGaXJlUnNwEjMKDG5vd1N0YWdlSW5mbxgBIAEoCzIdLnJv",
-          "bXNnLkd1aWxkQ2FtcEZpcmVTdGFnZUluZm8SEAoIc2hvd0xpc3QYAiADKAMi",
-          "SgoUR2V0R3VpbGRJdGVtRGF0YVJlc3ASIgoEaW5mbxgBIAEoCzIULnJvbXNn",
-          "Lkd1aWxkSXRlbURhdGESDgoGcmVzdWx0GAIgASgFInoKIEdldEd1aWxkV2Fy",
-          "dGltZVRvb2xCZWxvbmdMaXN0UnNwEkYKFWl0ZW1QZXJtaXNzaW9uQWxsRGF0",
-          "YRgBIAMoCzInLnJvbXNnLkd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xp",
-          "ZW50Eg4KBnJlc3VsdBgCIAEoBSI7ChlHZXRSZWNoYXJnZUZpcnN0QXdhcmRS",
-          "ZXNwEg4KBmlkTGlzdBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiNAoOR2V0VGVh",
-          "bUxpc3RSZXESEAoIYXJlYUluZm8YASABKAkSEAoIdGFyZ2V0SWQYAiABKAMi",
-          "OwoPR2V0VGVhbUxpc3RSZXNwEigKBGxpc3QYASADKAsyGi5yb21zZy5UZWFt",
-          "VG90YWxTaW1wbGVJbmZvIgwKCkdsb2JhbEluZm8iFAoSR2xvYmFsT2JqZWN0",
-          "Tm90aWZ5IgsKCUdsb3J5U3luYyILCglHbUJhbkluZm8iFAoSR21CYW5JbmZv",
-          "SW5jcmVtZW50Ii0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJlcRIOCgZy",
-          "YW5rSWQYASABKAUiPQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUnNwEg4K",
-          "BnJhbmtJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiQgoXR3VhcmRpYW5FZmZl",
-          "Y3ROb3RpZnlBY2sSDgoGY2FzdGVyGAEgASgDEhcKD3Byb3ZpZGVyU2tpbGxJ",
-          "ZBgCIAEoBSILCglHdWlkZUluZm8iEwoRR3VpbGRBY3Rpdml0eUluZm8iFQoT",
-          "R3VpbGRBcHBseUVudGVySW5mbyJBChdHdWlsZEF0dGFja0NpdHlCdWlsZFJl",
-          "cRIMCgRmYWNlGAEgASgDEhgKA3BvcxgCIAEoCzILLnJvbXNnLlZlYzMiUQoY",
-          "R3VpbGRBdHRhY2tDaXR5QnVpbGRSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21z",
-          "Zy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSL4AwoWR3VpbGRC",
-          "YXNlSW5mb0NoYW5nZU50ZhIqCghhY3Rpdml0eRgBIAEoCzIYLnJvbXNnLkd1",
-          "aWxkQWN0aXZpdHlJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIXCg9i",
-          "cm9hZEVtYWlsTGltaXQYAyABKAUSIwoFYnVpbGQYBCABKAsyFC5yb21zZy5H",
-          "dWlsZEJ1aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAUgASgLMhUucm9tc2cu",
-          "R3VpbGRCb251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgGIAEoCBIjCgVpdGVt",
-          "cxgHIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGlt",
-          "aXQYCCABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAkgASgDEiQKBXBlYWNo",
-          "GAogASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UYCyAB",
-          "KAsyFC5yb21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRh",
-          "GAwgAygDEgoKAnRwGA0gASgDEisKBXR5cGVzGA4gASgLMhwucm9tc2cuRHVu",
-          "Z2VvbkJhc2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgPIAMo",
-          "AyJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251c0l0ZW1zGAEgAygLMhMucm9t",
-          "c2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRBY3Rpdml0eUJvbnVzGAIgASgI",
-          "IiEKEkd1aWxkQnJvYWRFbWFpbFJlcRILCgNyZXEYASABKAMiWgoTR3VpbGRC",
-          "cm9hZEVtYWlsUmVzcBIXCg9icm9hZEVtYWlsTGltaXQYASABKAUSGgoSbmV4",
-          "dEJyb2FkRW1haWxUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIqChRHdWls",
-          "ZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWlsZGluZ0lEGAEgASgDIlMKFUd1aWxk",
-          "QnVpbGRMZXZlbFVwUmVzcBISCgpidWlsZGluZ0lEGAEgASgDEhYKDmVuZExl",
-          "dmVsVXBUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoAyIPCg1HdWlsZEJ1aWxk",
-          "aW5nIksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFjY2Vs",
-          "ZWFudENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3VpbGRD",
-          "YW1wRmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0KG0d1",
-          "aWxkQ2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJlQ3Jl",
-          "YXRlTW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEoCzIL",
-          "LnJvbXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVNb25z",
-          "dGVyRnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnkiTwoZ",
-          "R3VpbGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEgASgO",
-          "Mh4ucm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRDYW1w",
-          "RmlyZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJYm9u",
-          "dXNTaG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgEIAEo",
-          "AyJtCh5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdhcmRM",
-          "ZXZlbBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3VpbGRD",
-          "YW1wRmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hvd0lu",
-          "Zm8SDQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMSKgoE",
-          "dHlwZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKaAQoW",
-          "R3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIWCg5u",
-          "b3dIZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIcLnJv",
-          "bXNnLkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEoBRIR",
-          "CglzdGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUKBWF3",
-          "YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJkSWQY",
-          "AiABKAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBOb3Rp",
-          "ZnkSEgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRlbUhl",
-          "bHBMaXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhlckNv",
-          "dW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4ucm9t",
-          "c2cuR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9wSXRl",
-          "bUhlbHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXllcklE",
-          "GAIgASgDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0ZW1I",
-          "ZWxwT3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIgASgF",
-          "EhAKCHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJbmRl",
-          "eBgFIAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRhGAEg",
-          "ASgDEhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAkiQQoZ",
-          "R3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEgASgD",
-          "EhAKCHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3VibWl0",
-          "UmVzcBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRkYXRh",
-          "GAMgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVscGVy",
-          "T3RoZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5kZXgY",
-          "BiABKAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRTaG9w",
-          "SXRlbVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXNDYW5j",
-          "bGUYAiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hvcEl0",
-          "ZW1XYW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3VpbGRD",
-          "YXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoGcmVz",
-          "dWx0GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hvcFJl",
-          "ZnJlc2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNob3BS",
-          "ZWZyZXNoUmVzcBIOCgZyZXN1bHQYASABKAUiugEKFEd1aWxkQ2F0U2hvcFNo",
-          "b3dSZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiABKAMS",
-          "FgoOaGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIU",
-          "CgxyZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQYBiAB",
-          "KAMSDgoGcmVzdWx0GAcgASgFEg8KB3NrdURhdGEYCCADKAMiVQoWR3VpbGRD",
-          "aGFuZ2VPZmZpY2lhbFJlcRIRCglyZXNldEVsaXQYASABKAMSEwoLdGFyT2Zm",
-          "aWNpYWwYAiABKAUSEwoLdGFyUGxheWVySUQYAyABKAMiZgoXR3VpbGRDaGFu",
-          "Z2VPZmZpY2lhbFJlc3ASEQoJcmVzZXRFbGl0GAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBRITCgt0YXJPZmZpY2lhbBgDIAEoAxITCgt0YXJQbGF5ZXJJRBgEIAEo",
-          "AyIyCg9HdWlsZENvbnZlbmVOdGYSEAoIcGxheWVySWQYASABKAMSDQoFdG9r",
-          "ZW4YAiABKAMiIQoPR3VpbGRDb252ZW5lUmVzEg4KBnJlc3VsdBgBIAEoBSIp",
-          "ChVHdWlsZENyZWF0ZUhlbHBlckluZm8SEAoIcGxheWVySUQYASABKAMiLAoZ",
-          "R3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWlsZElkGAEgASgDIj0K",
-          "Gkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1aWxkSWQYASABKAMS",
-          "DgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVscGVyTGlzdFJlcRIS",
-          "CgpzZWFyY2hOYW1lGAEgASgJIk0KGUd1aWxkQ3JlYXRlSGVscGVyTGlzdFJl",
-          "c3ASDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUSEgoKc2VhcmNoTmFt",
-          "ZRgDIAEoAyKLAQogR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VOdGYS",
-          "KgoEaW5mbxgBIAEoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5mbxIO",
-          "CgZzdGF0dXMYAiABKAMSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9u",
-          "QmFzZUluZm9Ob3RpZnkiKwoXR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXESEAoI",
-          "Z3VpbGRJZHMYASADKAMiQAoYR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNwEhQK",
-          "DGhlbHBlclJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAMigQEKDkd1aWxk",
-          "Q3JlYXRlUmVxEhAKCGFubm91bmNlGAEgASgJEhgKEGF1dG9DcmVhdGVIZWxw",
-          "ZXIYAiABKAgSIgoEaWNvbhgDIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24S",
-          "DAoEbmFtZRgEIAEoCRIRCglvbmx5Q2hlY2sYBSABKAgiIQoPR3VpbGRDcmVh",
-          "dGVSZXNwEg4KBnJlc3VsdBgBIAEoBSI8Cg9HdWlsZERldGFpbEluZm8SDAoE",
-          "Z3VpZBgBIAEoAxINCgVsZXZlbBgCIAEoAxIMCgRuYW1lGAMgASgDIiUKEkd1",
-          "aWxkRGV0YWlsSW5mb1JlcRIPCgdndWlsZElkGAEgASgDIpABChNHdWlsZERl",
-          "dGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0YRgBIAMoAxIPCgdndWlsZElkGAIg",
-          "ASgDEhkKEXBsYXllckhpc3RvcnlEYXRhGAMgAygDEg4KBnJlc3VsdBgEIAEo",
-          "BRIqCgxzbmFwc2hvdERhdGEYBSABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZv",
-          "IlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJyaWRlTnRmEiYKC2JyaWRlRW50aXR5",
-          "GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBsYXllcklkGAIg",
-          "ASgDIrMBCh5HdWlsZERyYWN1bGFXZWRkaW5nQ29tcGxldGVOdGYSJgoLYnJp",
-          "ZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUKDWJyaWRlUGxh",
-          "eWVySWQYAiABKAMSKAoNcmVzY3VlckVudGl0eRgDIAEoCzIRLnJvbXNnLkVu",
-          "dGl0eUJhc2USFwoPcmVzY3VlclBsYXllcklkGAQgASgDEg8KB3dpbkNhbXAY",
-          "BSABKAUiHQobR3VpbGREcmFjdWxhV2VkZGluZ1N0YXRlTnRmIkEKHEd1aWxk",
-          "RHVuZ2VvbkNoYWxsZW5nZU9wZW5SZXESEgoKZGlmZmljdWx0eRgBIAEoBRIN",
-          "CgVzdGFnZRgCIAEoBSJSCh1HdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVz",
-          "cBISCgpkaWZmaWN1bHR5GAEgASgDEg4KBnJlc3VsdBgCIAEoBRINCgVzdGFn",
-          "ZRgDIAEoAyJbChlHdWlsZER1bmdlb25DaGFsbGVuZ2VSZXNwEi4KBGRhdGEY",
-          "ASABKAsyIC5yb21zZy5HdWlsZER1bmdlb25DaGFsbGVuZ2VTeW5jEg4KBnJl",
-          "c3VsdBgCIAEoBSKgAgoNR3VpbGRFZGl0UmVzcBIQCghhbm5vdW5jZRgBIAEo",
-          "CRIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSGAoQYXV0b0NyZWF0ZUhlbHBl",
-          "chgDIAEoCBIVCg1jYW50QmVJbnZpdGVkGAQgASgDEiIKBGljb24YBSABKAsy",
-          "FC5yb21zZy5HdWlsZEhlYWRJY29uEhQKDGlzT3BlUmVjcnVpdBgGIAEoCBIW",
-          "Cg5qb2luTGV2ZWxMaW1pdBgHIAEoBRIMCgRuYW1lGAggASgJEg4KBm5vdGlj",
-          "ZRgJIAEoCRIOCgZyZXN1bHQYCiABKAUSJwoFcmlnaHQYCyABKAsyGC5yb21z",
-          "Zy5HdWlsZE9mZmljYWxSaWdodBIKCgJ0cBgMIAEoBSJXChhHdWlsZEVudGVy",
-          "QXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVzGAIgASgL",
-          "Mhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IkoKFUd1aWxkRW50ZXJB",
-          "cHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgDEhEK",
-          "CXBsYXllcklkcxgDIAMoAyJWChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0K",
-          "BWFncmVlGAEgASgDEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEoAxIO",
-          "CgZyZXN1bHQYBCABKAUiSgoSR3VpbGRFbnRlckFwcGx5UmVxEhIKCmJhdGNo",
-          "QXBwbHkYASABKAMSDgoGY2FuY2VsGAIgASgIEhAKCGd1aWxkSWRzGAMgAygD",
-          "Il4KE0d1aWxkRW50ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQYASADKAMS",
-          "EgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZjYW5jZWwYAyABKAMSDgoGcmVzdWx0",
-          "GAQgASgFIjoKEkd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNjZW5lSWQY",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRhEhIKCmV2",
-          "ZW50Q2ZnSUQYASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5MYW5ndWFn",
-          "ZURhdGESEAoIcGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJnCg1HdWls",
-          "ZEV2ZW50UmVxEg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgCIAEoAxIN",
-          "CgVnZXRVcBgDIAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZhbGlkVHlw",
-          "ZRgFIAMoAyKoAQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASABKAMSDQoF",
-          "ZGF0YXMYAiADKAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVwGAQgASgD",
-          "EhEKCWxhc3RJbmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgDEg4KBnJl",
-          "c3VsdBgHIAEoBRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJIAEoCCLF",
-          "BwoQR3VpbGRGdWxsSW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsyGC5y",
-          "b21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRIjCglh",
-          "cHBseUluZm8YAyADKAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0b0FjY2Vw",
-          "dEFwcGx5GAQgASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgSFwoPYnJv",
-          "YWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0KFWNyZWF0",
-          "ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJFbmRUaW1l",
-          "GAkgASgDEhgKEGNyZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3JlYXRlVGlt",
-          "ZRgLIAEoAxIMCgRndWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgNIAMoAxIm",
-          "CghpY29uSW5mbxgOIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDgoGaXNK",
-          "b2luGA8gASgIEhUKDWlzTGVhZ3VlRWxpdGUYECABKAgSDQoFaXRlbXMYESAB",
-          "KAMSFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENoYW5nZU5hbWVU",
-          "aW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQgASgFEg0KBWxl",
-          "dmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEoAxIWCg5tYXhN",
-          "ZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZvGBggAygLMhEucm9tc2cu",
-          "TWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5leHRCcm9hZEVtYWlsVGlt",
-          "ZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2ZmaWNhbFJpZ2h0GBwgASgL",
-          "Mhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJcGVhY2hJbmZvGB0gASgL",
-          "MhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVuZGluZ01lcmdlR3VpbGRJ",
-          "ZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJvbXNnLkd1aWxkUmVzb3Vy",
-          "Y2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMSEAoIc2hvcnRVaWQYISAB",
-          "KAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3VpbGRTdGF0dXMSGgoSdW5M",
-          "b2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxkSW5mbxIQCghhbm5vdW5j",
-          "ZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVsGAMgASgDEgwKBG5hbWUY",
-          "BCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEgASgIEg8K",
-          "B2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJbnZpdGVB",
-          "Y2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIPCgdndWlsZElEGAIgASgDEg4KBnJl",
-          "c3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEgASgLMhQu",
-          "cm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxINCgV0b2tl",
-          "bhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEgASgDEhMK",
-          "C3RhclBsYXllcklEGAIgAygDIkgKD0d1aWxkSW52aXRlUmVzcBIUCgxpbnZp",
-          "dGVSZXN1bHQYASADKAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1bHQYAyAB",
-          "KAUiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNnLkRC",
-          "SXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiNwoQR3VpbGRN",
-          "YW5hZ2VySW5mbxIQCghwbGF5ZXJJRBgBIAEoAxIRCglyaWdodFR5cGUYAiAB",
-          "KAUiGwoZR3VpbGRNYW5hZ2VySW5mb0luY3JlbWVudCInChRHdWlsZE1lbWJl",
-          "cklETGlzdFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVtYmVySURM",
-          "aXN0UmVzcBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0GAIgASgF",
-          "ItYBCg9HdWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUKDWN1ckNv",
-          "bnRyaWJ1dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhpc3RvcnlD",
-          "b250cmlidXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSABKAUSDQoF",
-          "bGV2ZWwYBiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgIIAEoBRIT",
-          "CgtvZmZsaW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKQAQoYR3Vp",
-          "bGRNZW1iZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5yb21zZy5H",
-          "dWlsZE1lbWJlckluZm8SIQoGc3RhdHVzGAIgASgOMhEucm9tc2cuQ2hhbmdl",
-          "VHlwZRIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05v",
-          "dGlmeSJAChJHdWlsZE1lbWJlcktpY2tSZXESFAoMaWZTaW5nbGVLaWNrGAEg",
-          "ASgDEhQKDHRhclBsYXllcklEcxgCIAMoAyI7ChNHdWlsZE1lbWJlcktpY2tS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoU",
-          "R3VpbGRNZW1iZXJMZWF2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIhAKDkd1aWxk",
-          "TWVyZ2VJbmZvIi8KEkd1aWxkTW9uZXlSYW5rUmVzcBIZChFwbGF5ZXJIaXN0",
-          "b3J5RGF0YRgBIAMoAyINCgtHdWlsZE5vdGlmeSIlChNHdWlsZFBlYWNoQXBw",
-          "bHlSZXNwEg4KBnJlc3VsdBgBIAEoAyKkAQoOR3VpbGRQZWFjaEluZm8SEAoI",
-          "Y2FuUGVhY2gYASABKAgSEgoKaXNQZWFjaGluZxgCIAEoCBIRCgluZWVkQ291",
-          "bnQYAyABKAUSFQoNbmV4dFBlYWNoVGltZRgEIAEoAxIUCgxwZWFjaEVuZFRp",
-          "bWUYBSABKAMSFAoMcGVhY2hPd25lcklEGAYgASgDEhYKDnBlYWNoUGxheWVy",
-          "SURzGAcgAygDIiEKDUd1aWxkUGVhY2hSZXESEAoIaXNDYW5jbGUYASABKAgi",
-          "MgoOR3VpbGRQZWFjaFJlc3ASEAoIaXNDYW5jbGUYASABKAgSDgoGcmVzdWx0",
-          "GAIgASgFImcKFUd1aWxkUmVjb21tZW5kTGlzdFJlcRINCgVjb3VudBgBIAEo",
-          "BRIRCglpc0NhbkpvaW4YAiABKAgSGAoQbGFzdEd1aWxkU2hvcnRJZBgDIAEo",
-          "AxISCgpzZWFyY2hOYW1lGAQgASgJIncKFkd1aWxkUmVjb21tZW5kTGlzdFJl",
-          "c3ASIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJbmZvEg4KBnJlc3Vs",
-          "dBgCIAEoAxISCgpzZWFyY2hOYW1lGAMgASgDEhcKD3RvdGFsR3VpbGRDb3Vu",
-          "dBgEIAEoAyJiChBHdWlsZFJlZG90Tm90aWZ5EhIKCmNoYW5nZVR5cGUYASAB",
-          "KAMSDQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5n",
-          "ZW9uQmFzZUluZm9Ob3RpZnkiDwoNR3VpbGRSZXNvdXJjZSIpChJHdWlsZFZl",
-          "aGljbGVVc2VSZXESEwoLdmVoaWNsZUl0ZW0YASABKAMiJAoSR3VpbGRWZWhp",
-          "Y2xlVXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIbChlHdWlsZFdhcnRpbWVJbmZv",
-          "SW5jcmVtZW50IjUKEEd1aWxkV2FydGltZUl0ZW0SEQoJaXRlbUNvdW50GAEg",
-          "ASgFEg4KBml0ZW1JZBgCIAEoBSKBAQogR3VpbGRXYXJ0aW1lSXRlbVBlcm1p",
-          "c3Npb25DbGllbnQSMwoIaW5mb0xpc3QYASADKAsyIS5yb21zZy5HdWlsZFdh",
-          "cnRpbWVUb29sQmVsb25nSW5mbxIoCgh0b29sVHlwZRgCIAEoDjIWLnJvbXNn",
-          "LldhcnRpbWVUb29sVHlwZSIuChxHdWlsZFdhcnRpbWVTdG9yZUl0ZW1BZGRS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSJbCiJHdWlsZFdhcnRpbWVTdG9yZUl0ZW1D",
-          "YW5jZWxVc2VSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRp",
-          "bWVJdGVtEg4KBnJlc3VsdBgCIAEoBSIwChhHdWlsZFdhcnRpbWVTdG9yZUl0",
-          "ZW1OdGYSFAoMd2FydGltZUl0ZW1zGAEgAygDIioKGkd1aWxkV2FydGltZVN0",
-          "b3JlUHJlcGF5UmVxEgwKBGl0ZW0YASABKAMiWgobR3VpbGRXYXJ0aW1lU3Rv",
-          "cmVQcmVwYXlSZXNwEisKCnByZXBheUl0ZW0YASABKAsyFy5yb21zZy5HdWls",
-          "ZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSKZAQogR3VpbGRXYXJ0aW1l",
-          "VG9vbEJlbG9uZ0RldGFpbEluZm8SEAoIYmFnSW5kZXgYASABKAUSOQoOdG9v",
-          "bEJlbG9uZ0luZm8YAiABKAsyIS5yb21zZy5HdWlsZFdhcnRpbWVUb29sQmVs",
-          "b25nSW5mbxIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29s",
-          "VHlwZSJKChpHdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mbxITCgtyb2xlR3Vp",
-          "bGRJZBgBIAEoAxIXCg9yb2xlVXNpbmdUb29sSWQYAiABKAMiNwojR3VpbGRX",
-          "YXJ0aW1lVG9vbEJlbG9uZ0luZm9DaGFuZ2VOdGYSEAoIaW5mb0xpc3QYASAD",
-          "KAMicAodR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ09wZXJSZXESEAoIYmFnSW5k",
-          "ZXgYASABKAUSEwoLcm9sZUd1aWxkSWQYAiABKAMSKAoIdG9vbFR5cGUYAyAB",
-          "KA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiaAodR3VpbGRXYXJ0aW1lVG9v",
-          "bEJlbG9uZ09wZXJSc3ASEAoIYmFnSW5kZXgYASABKAMSDgoGcmVzdWx0GAIg",
-          "ASgFEhMKC3JvbGVHdWlsZElkGAMgASgDEhAKCHRvb2xUeXBlGAQgASgDIngK",
-          "H0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSZXESEwoLc3JjQmFnSW5k",
-          "ZXgYASABKAUSFgoOdGFyZ2V0QmFnSW5kZXgYAiABKAUSKAoIdG9vbFR5cGUY",
-          "AyABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUicAofR3VpbGRXYXJ0aW1l",
-          "VG9vbEV4Y2hhbmdlT3BlclJzcBIOCgZyZXN1bHQYASABKAUSEwoLc3JjQmFn",
-          "SW5kZXgYAiABKAMSFgoOdGFyZ2V0QmFnSW5kZXgYAyABKAMSEAoIdG9vbFR5",
-          "cGUYBCABKAMiZgohR3VpbGRXYXJ0aW1lVG9vbFJvbGVQZXJtaXNzaW9uTnRm",
-          "EhcKD3JvbGVVc2luZ1Rvb2xJZBgBIAEoAxIoCgh0b29sVHlwZRgCIAEoDjIW",
-          "LnJvbXNnLldhcnRpbWVUb29sVHlwZSISChBIYXNDbGllbnRTREtJbmZvIjwK",
-          "EUhlcm9Qb3NBY3Rpb25JbmZvEhIKCmFjdGlvbk5hbWUYASABKAUSEwoLYWN0",
-          "aW9uVmFsdWUYAiABKAMiVgoUSGVyb1Bvc0FuZFN5U3RhdEluZm8SKQoHYWN0",
-          "aW9ucxgBIAMoCzIYLnJvbXNnLkhlcm9Qb3NBY3Rpb25JbmZvEhMKC3F1ZXJ5",
-          "UmVhc29uGAIgASgFIi8KGEhlcm9pY1NwaXJpdENoYWxsZW5nZVJlcRITCgtj",
-          "aGFsbGVuZ2VJZBgBIAEoAyInChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXMS",
-          "CwoDZXJyGAEgASgFIiIKE0hlcm9pY1NwaXJpdFByYXlSZXMSCwoDZXJyGAEg",
-          "ASgDIgoKCEluU3RhdHVzIhMKEUludmVudG9yeUdyaWRQbGFuInQKGEludml0",
-          "ZUNyZWF0ZUhlbHBlck5vdGlmeRIPCgdndWlsZElkGAEgASgDEhEKCWd1aWxk",
-          "TmFtZRgCIAEoCRITCgtoZWxwZXJDb3VudBgDIAEoBRIQCghwbGF5ZXJJZBgE",
-          "IAEoAxINCgV0b2tlbhgFIAEoAyI4ChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVS",
-          "ZXESDQoFYWdyZWUYASABKAgSDQoFdG9rZW4YAiABKAMiKgoYSW52aXRlQ3Jl",
-          "YXRlSGVscGVyT3BlUmVzEg4KBnJlc3VsdBgBIAEoBSI0ChpJbnZpdGVDcmVh",
-          "dGVIZWxwZXJUb2tlblJlcRIWCg5pbnZpdGVQbGF5ZXJJZBgBIAEoAyI7ChpJ",
-          "bnZpdGVDcmVhdGVIZWxwZXJUb2tlblJlcxIOCgZyZXN1bHQYASABKAUSDQoF",
-          "dG9rZW4YAiABKAMiIQoRSW52aXRlSW50b1RlYW1SZXESDAoEZ3VpZBgBIAEo",
-          "CSIkChJJbnZpdGVJbnRvVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIkkKE0lu",
-          "dml0ZU1lcmdlR3VpbGRSZXESEAoIYW5ub3VuY2UYASABKAkSDwoHZ3VpbGRp",
-          "ZBgCIAEoAxIPCgdpc0FncmVlGAMgASgIIkcKE0ludml0ZU1lcmdlR3VpbGRS",
-          "ZXMSDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgDEg4KBnJlc3Vs",
-          "dBgDIAEoBSIuCgtJbnZpdGVlUmVzcBIPCgdpc0FncmVlGAEgASgIEg4KBnRl",
-          "YW1JZBgCIAEoAyIxCg9JbnZpdGVlUmVzcFJlc3ASDgoGcmVzdWx0GAEgASgF",
-          "Eg4KBnRlYW1JZBgCIAEoAyITChFJdGVtQ29udHJvbFNlcnZlciIcChpJdGVt",
-          "Q29udHJvbFNlcnZlckluY3JlbWVudCIwCg9JdGVtRXhjaGFuZ2VSZXESDQoF",
-          "Y291bnQYASABKAMSDgoGaXRlbUlkGAIgASgDIiIKEEl0ZW1FeGNoYW5nZVJl",
-          "c3ASDgoGcmVzdWx0GAEgASgFIsYCChFJdGVtUHJvY2Vzc1Jlc3VsdBISCgpx",
-          "aXJCYWdGdWxsGAEgASgDEg8KB3FpckluQ2QYAiABKAMSLwoNcWlySW52YWxp",
-          "ZENtZBgDIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhcKD3Fpcklu",
-          "dmFsaWRQYXJhbRgEIAEoAxIsCgpxaXJOb0NvdW50GAUgASgLMhgucm9tc2cu",
-          "SXRlbVByb2Nlc3NSZXN1bHQSFgoOcWlyTm90RXhpdEl0ZW0YBiABKAMSFwoP",
-          "cWlyTm90UGVybWl0VXNlGAcgASgDEhgKEHFpck5vdFJlbGlmZVRpbWUYCCAB",
-          "KAMSLgoMcWlyU3VjY2VlZGVkGAkgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NS",
-          "ZXN1bHQSGQoRcWlyU3VjY2Vzc0FuZEZ1bGwYCiABKAMiKgoKSXRlbVN0cnVj",
-          "dBINCgVjb3VudBgBIAEoAxINCgVlbnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVl",
-          "clNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZ",
-          "TGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2RlGAEgASgFIh8K",
-          "DUxlYXZlVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIlwKD0xpYnJhcnlDYXJk",
-          "SW5mbxIOCgZjYXJkSWQYASABKAMSFgoOdHJlYXN1cmVVbmxvY2sYAiABKAgS",
-          "EQoJdHJlYXN1cmVkGAMgASgFEg4KBnVubG9jaxgEIAEoCCI6ChRMaWJyYXJ5",
-          "Q2FyZFVubG9ja1JlcRIOCgZjYXJkSWQYASABKAUSEgoKaXNUcmVhc3VyZRgC",
-          "IAEoCCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEgASgD",
-          "Eg4KBnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9u",
-          "c3RlclVubG9ja1JlcRIRCgltb25zdGVySWQYASABKAUiKgoYTGlicmFyeU1v",
-          "bnN0ZXJVbmxvY2tSZXNwEg4KBnJlc3VsdBgBIAEoBSIoChVMaWJyYXJ5U3dp",
-          "dGNoVGhlbWVSZXESDwoHdGhlbWVJZBgBIAEoAyI5ChZMaWJyYXJ5U3dpdGNo",
-          "VGhlbWVSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aGVtZUlkGAIgASgDIiQK",
-          "EExpZmVKb2JUaXRsZUluZm8SEAoIam9iTGV2ZWwYASABKAUijAEKFUxpZmVK",
-          "b2JUaXRsZVNraWxsSW5mbxItCglleHRyYUluZm8YASABKAsyGi5yb21zZy5N",
-          "VlBSZXBvcnRQbGF5ZXJJbmZvEhYKDm9wdGlvbmFsU2tpbGxzGAIgAygFEhUK",
-          "DW9yaWdpbmFsU2tpbGwYAyABKAUSFQoNc2VsZWN0ZWRTa2lsbBgEIAEoBSIS",
-          "ChBMaWZlSm9iVG9vbHNJbmZvIg0KC0xpZmVqb2JJbmZvIgkKB0xvbmdTZXQi",
-          "DQoLTG90dGVyeURhdGEiZQoPTG90dGVyeUl0ZW1EYXRhEhAKCGlzQnJva2Vu",
-          "GAEgASgIEg0KBWlzUGV0GAIgASgIEhEKCWl0ZW1Db3VudBgDIAEoBRIOCgZp",
-          "dGVtSWQYBCABKAUSDgoGcG9vbElkGAUgASgDIigKF0xvdHRlcnlNb2R1bGVE",
-          "YWlseUNvdW50Eg0KBWNvdW50GAEgASgDIhMKEUxvdHRlcnlQaXR5UmVjb3Jk",
-          "IkUKD0xvdHRlcnlQb29sRGF0YRISCgpkYWlseUNvdW50GAEgASgDEg4KBmlz",
-          "T3BlbhgCIAEoCBIOCgZwb29sSWQYAyABKAUiKgoKTG90dGVyeVJlcRIOCgZw",
-          "b29sSWQYASABKAUSDAoEdHlwZRgCIAEoBSKUAQoLTG90dGVyeVJlc3ASKAoI",
-          "aXRlbUxpc3QYASADKAsyFi5yb21zZy5Mb3R0ZXJ5SXRlbURhdGESEwoLcGl0",
-          "eVJlY29yZHMYAiADKAMSKAoIcG9vbERhdGEYAyABKAsyFi5yb21zZy5Mb3R0",
-          "ZXJ5UG9vbERhdGESDgoGcmVzdWx0GAQgASgFEgwKBHR5cGUYBSABKAMiOwoO",
-          "TUdHdWlsZEluZm9SZXMSKQoJZ3VpbGRJbmZvGAEgASgLMhYucm9tc2cuR3Vp",
-          "bGREZXRhaWxJbmZvIlUKDk1HR3VpbGRMaXN0UmVzEiAKBmd1aWxkcxgBIAMo",
-          "CzIQLnJvbXNnLkd1aWxkSW5mbxITCgttZW1iZXJDb3VudBgCIAEoBRIMCgR0",
-          "eXBlGAMgASgFIjIKDE1haWxJdGVtTGlzdBIiCgVpdGVtcxgBIAMoCzITLnJv",
-          "bXNnLkl0ZW1CYXNlSW5mbyILCglNYXBOb3RpZnkiDAoKTWFya05vdGlmeSIL",
-          "CglNYXRjaEluZm8iPAoWTWVkaWNpbmVzQXV0b1VzZVNldFJlcxISCgphdXRv",
-          "VXNlU2V0GAEgASgDEg4KBnJlc3VsdBgCIAEoAyI8ChdNZXJnZUd1aWxkRGV0",
-          "YWlsRGF0YVJlcRIPCgdndWlsZGlkGAEgASgDEhAKCGlzSW52aXRlGAIgASgI",
-          "IooCChdNZXJnZUd1aWxkRGV0YWlsRGF0YVJlcxIQCghhbm5vdW5jZRgBIAEo",
-          "CRIVCg1jYW5NZXJnZUNvdW50GAIgASgFEi8KEGludml0ZWRHdWlsZERhdGEY",
-          "AyABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIVCg1sYXN0TWVyZ2VUaW1l",
-          "GAQgASgDEhEKCW1lbWJlcmlkcxgFIAMoAxIrCgxuZXdHdWlsZERhdGEYBiAB",
-          "KAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIOCgZyZXN1bHQYByABKAUSLgoP",
-          "dGFyZ2V0R3VpbGREYXRhGAggASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8i",
-          "NAoQTWVyZ2VHdWlsZE9wZVJlcRIPCgdndWlsZGlkGAEgASgDEg8KB2lzQWdy",
-          "ZWUYAiABKAgiMwoQTWVyZ2VHdWlsZE9wZVJlcxIPCgdndWlsZGlkGAEgASgD",
-          "Eg4KBnJlc3VsdBgCIAEoBSIjCgxNb3VudEV0Y2hhbnQSEwoLZXRDaGFudERh",
-          "dGEYASADKAUiFwoVTW91bnRFdGNoYW50SW5jcmVtZW50IkcKFk1vdW50RXRj",
-          "aGFudFJlZnJlc2hSZXESDwoHbW91bnRJZBgBIAEoAxIMCgRwYXJ0GAIgASgF",
-          "Eg4KBnBsYW5JZBgDIAEoBSJkChdNb3VudEV0Y2hhbnRSZWZyZXNoUmVzcBIN",
-          "CgVjZmdJZBgBIAEoBRIqCgNyZXEYAiABKAsyHS5yb21zZy5Nb3VudEV0Y2hh",
-          "bnRSZWZyZXNoUmVxEg4KBnJlc3VsdBgDIAEoBSJTChNNb3VudEV0Y2hhbnRT",
-          "YXZlUmVxEg0KBWNmZ0lkGAEgASgFEg8KB21vdW50SWQYAiABKAUSDAoEcGFy",
-          "dBgDIAEoBRIOCgZwbGFuSWQYBCABKAUiJgoUTW91bnRFdGNoYW50U2F2ZVJl",
-          "c3ASDgoGcmVzdWx0GAEgASgFIi4KCU1vdW50SW5mbxIQCghpc1JpZGluZxgB",
-          "IAEoAxIPCgdtb3VudElkGAIgASgDIjkKFk1vdW50U2V0RXRjaGFudFBsYW5S",
-          "ZXESDwoHbW91bnRJZBgBIAEoBRIOCgZwbGFuSWQYAiABKAUiKQoXTW91bnRT",
-          "ZXRFdGNoYW50UGxhblJlc3ASDgoGcmVzdWx0GAEgASgFIiUKCU1zZ0RTSW5m",
-          "bxIMCgRkYXRhGAEgASgMEgoKAmlkGAIgASgDIhEKD05ld0FjdGl2aXR5SW5m",
-          "byJcCg1Ob3RpZnlJbnZpdGVlEhIKCmludml0ZUd1aWQYASABKAMSNwoTdGVh",
-          "bVRvdGFsU2ltcGxlSW5mbxgCIAEoCzIaLnJvbXNnLlRlYW1Ub3RhbFNpbXBs",
-          "ZUluZm8iDQoLT2ZmbGluZUluZm8iDgoMT25lUGllY2VJbmZvIg8KDVBhbmVs",
-          "SGVsZEl0ZW0iMAoJUGFuZWxJdGVtEhEKCWRyb3BwZWRCeRgBIAEoAxIQCgh2",
-          "YXJpYW50cxgCIAEoAyJFChBQYXJhZ29uTGV2ZWxSdW5lEg4KBnBvaW50cxgB",
-          "IAEoAxIhCgRydW5lGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvImcKGlBh",
-          "dXNlSGlnaE11bHRpcGxpZXJUaW1lUnNwEhsKE2NvbnN1bWVkVGltZVNlY29u",
-          "ZHMYASABKAMSHAoUcmVtYWluaW5nVGltZVNlY29uZHMYAiABKAMSDgoGcmVz",
-          "dWx0GAMgASgFIgkKB1BheUluZm8iHwoMUGF5UmVzdWx0UmVxEg8KB29yZGVy",
-          "SWQYASABKAkiMAoNUGF5UmVzdWx0UmVzcBIPCgdvcmRlcklkGAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoBSLpAQoMUGVyc29uYWxJbmZvEhUKDWF2YXRhckZyYW1l",
-          "SWQYASABKAUSEAoIYXZhdGFySWQYAiABKAUSFAoMYmFja2dyb3VuZElkGAMg",
-          "ASgFEhIKCmRlY2FsSW5mb3MYBCADKAMSDAoEbW9vZBgFIAEoBRIXCg9wZXJz",
-          "b25hbFRpdGxlSWQYBiABKAUSEAoIcGxhbk5hbWUYByABKAkSEQoJcm9sZUlu",
-          "Zm9zGAggAygDEhsKE3Nob3djYXNlVmlzaWJsZUxpc3QYCSADKAUSDAoEc2ln",
-          "bhgKIAEoCRIPCgd0aGVtZUlkGAsgASgFIncKElBlcnNvbmFsVXB2b3RlTGlz",
-          "dBIzCgVpbmZvcxgBIAMoCzIkLnJvbXNnLlBlcnNvbmFsVXB2b3RlTGlzdC5J",
-          "bmZvc0VudHJ5GiwKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgDOgI4ASIJCgdQZXRJbmZvIhsKGVBsYW5CYXNlUHJvcGVydHlJbmNy",
-          "ZW1lbnQiVwoUUGxheWVyQWN0aXZpdHlTdGF0ZXMSPwoUYWN0aXZpdHlUZXJy",
-          "aXRvcnlXYXIYASABKAsyIS5yb21zZy5QbGF5ZXJBY3Rpdml0eVRlcnJpdG9y",
-          "eVdhciJNCh9QbGF5ZXJBY3Rpdml0eVVwZGF0ZVN0YXRlTm90aWZ5EioKBXN0",
-          "YXRlGAEgASgLMhsucm9tc2cuUGxheWVyQWN0aXZpdHlTdGF0ZXMiLAobUGxh",
-          "eWVyR2V0TW91bnRTY29yZUF3YXJkUmVxEg0KBWluZGV4GAEgAygDIj0KHFBs",
-          "YXllckdldE1vdW50U2NvcmVBd2FyZFJlc3ASDQoFaW5kZXgYASADKAMSDgoG",
-          "cmVzdWx0GAIgASgFImsKEVBsYXllckhpc3RvcnlJbmZvEhcKD2NvbnRyaWJ1",
-          "dGVNb25leRgBIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgCIAEoBRIQCghv",
-          "ZmZpY2lhbBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAyI4ChRQbGF5ZXJNb3Vu",
-          "dFVuTG9ja050ZhIPCgdlbmRUaW1lGAEgASgDEg8KB3JpZGVySWQYAiABKAUi",
-          "NAoVUGxheWVyTW91bnRzU2V0Q2ZnUmVxEg8KB21vdW50SWQYASABKAMSCgoC",
-          "dHAYAiABKAUiSwoWUGxheWVyTW91bnRzU2V0Q2ZnUmVzcBIQCghjaGFuZ2VU",
-          "cBgBIAEoBRIPCgdtb3VudElkGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIhChNQ",
-          "bGF5ZXJSaWRlck1vdW50UmVxEgoKAnRwGAEgASgFIjIKFFBsYXllclJpZGVy",
-          "TW91bnRSZXNwEg4KBnJlc3VsdBgBIAEoBRIKCgJ0cBgCIAEoBSIiChBQbG90",
-          "QWN0aW5nRW5kUmVxEg4KBnBsb3RJZBgBIAEoAyJZChNQcmVzZXRTa2lsbE9u",
-          "bHlCdWZmEhEKCWJhdGNoRGF0YRgBIAMoBRIPCgdndWlsZElkGAIgASgDEg4K",
-          "BmxhbmRJZBgDIAEoBRIOCgZyb2xlSWQYBCABKAMiVwoWUHJlc2V0U2tpbGxP",
-          "bmx5QnVmZk50ZhISCgphcHBlbmRPbmx5GAEgASgIEikKBWluZm9zGAIgAygL",
-          "Mhoucm9tc2cuUHJlc2V0U2tpbGxPbmx5QnVmZiI/Cg9QcmltYXJ5U2tpbGxO",
-          "dGYSDAoEZnJlZRgBIAEoAxIPCgdwcmVzc2VkGAIgASgIEg0KBXNraWxsGAMg",
-          "ASgDIjkKGFB1bGxDcmVhdGVIZWxwZXJBcHBseVJlcxIdChVjcmVhdGVIZWxw",
-          "ZXJBcHBseURhdGEYASADKAMiTwoVUHVsbE1lcmdlR3VpbGREYXRhUmVzEhIK",
-          "CnJlY3ZJbnZpdGUYASADKAMSDgoGcmVzdWx0GAIgASgFEhIKCnNlbmRJbnZp",
-          "dGUYAyADKAMiPgoeUHVsbFJlY29tbWVuZE1lcmdlR3VpbGREYXRhUmVzEgwK",
-          "BGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFIkYKIFF1ZXJ5Q2xpbWJUb3dl",
-          "ckZpcnN0UGFzc1JhbmdlUmVxEhAKCG1heExheWVyGAEgASgDEhAKCG1pbkxh",
-          "eWVyGAIgASgDIkQKIVF1ZXJ5Q2xpbWJUb3dlckZpcnN0UGFzc1JhbmdlUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUSDwoHcmVzdWx0cxgCIAMoAyIqChVRdWVyeUR1",
-          "bmdlb25SZXN1bHRSZXESEQoJcmVzdWx0SWRzGAEgAygDIikKFlF1ZXJ5RHVu",
-          "Z2VvblJlc3VsdFJlc3ASDwoHcmVzdWx0cxgBIAMoAyITChFRdWVzdGlvbm5h",
-          "aXJlRGF0YSIpChdRdWlja0NyZWF0ZUVsaXRlVGVhbVJlcxIOCgZyZXN1bHQY",
-          "ASABKAUiMgoWUXVpY2tKb2luRWxpdGVHcm91cFJlcRIYChBjdXJyZW50RWxp",
-          "dGVEYXRhGAEgASgDIlUKFlF1aWNrSm9pbkVsaXRlR3JvdXBSZXMSKwoQY3Vy",
-          "cmVudEVsaXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3JvdXASDgoGcmVz",
-          "dWx0GAIgASgFInkKF1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlEhIKCmludml0",
-          "ZUd1aWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIQCghvcGVyR3VpZBgDIAEo",
-          "AxInCglyYWxseVR5cGUYBCABKA4yFC5yb21zZy5SYWxseVRlYW1UeXBlIlEK",
-          "G1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlUmVzcBIPCgdpc0FncmVlGAEgASgD",
-          "EhEKCXJhbGx5VHlwZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiNgoPUmFsbHlU",
-          "ZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEgASgDEhEKCXJhbGx5VHlwZRgCIAEo",
-          "AyIhCgxSYWxseVRlYW1SZXESEQoJcmFsbHlUeXBlGAEgASgDIjIKDVJhbGx5",
-          "VGVhbVJlc3ASEQoJcmFsbHlUeXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIz",
-          "Ch9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVxEhAKCHJld2FyZElk",
-          "GAEgASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVSZXdhcmRSZXMSDgoG",
-          "cmVzdWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikKF1JlY2VpdmVPZmZs",
-          "aW5lUmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJSZWZpbmVUb3RlbUF0",
-          "dHJSZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3VpZBgCIAEoAxIQCgh0",
-          "b3RlbVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJSZXNwEg4KBmF0dHJJ",
-          "ZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMgASgDEhAK",
-          "CHRvdGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tpbGxSZXESFQoNc2tp",
-          "bGxCb29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Q",
-          "b3MYAyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFEhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90ZW1HdWlkGAMgASgD",
-          "EhAKCHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2NpYWxPdXRmaXRSZXMS",
-          "CwoDZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpSZXZpdmVJbmZvIucB",
-          "CgRSb2xlEg8KB2FjY291bnQYASABKAkSDAoEYXJlYRgCIAEoAxIOCgZjYXJl",
-          "ZXIYAyABKAUSEgoKY3JlYXRlVGltZRgEIAEoAxIMCgRmYWNlGAUgASgCEgwK",
-          "BGhhaXIYBiABKAUSCgoCaWQYByABKAkSFQoNbGFzdExvZ2luVGltZRgIIAEo",
-          "AxINCgVsZXZlbBgJIAEoBRIMCgRuYW1lGAogASgJEhIKCnNjZW5lRW50cnkY",
-          "CyABKAMSCwoDc2V4GAwgASgFEgkKAXgYDSABKAISCQoBeRgOIAEoAhIJCgF6",
-          "GA8gASgCIg0KC1JvbGVHbXREYXRhIhkKF1JvbGVMb2FkRmluaXNoZWRSZXF1",
-          "ZXN0Ij4KF1JvbGVTa2lsbFBsYXlFZmZlY3RJbmZvEhAKCGVmZmVjdElkGAEg",
-          "ASgFEhEKCXRpY2tQb2ludBgCIAEoAyIgCg5Sb29tUXVpdE5vdGlmeRIOCgZy",
-          "b29tSWQYASABKAMiCwoJUnBjVmFsdWVzIjgKElNhdmVNZXJnZU1lbWJlclJl",
-          "cRIPCgdndWlsZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAyJIChJTYXZl",
-          "TWVyZ2VNZW1iZXJSZXMSDwoHZ3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMY",
-          "AiADKAMSDgoGcmVzdWx0GAMgASgFIhIKEFNjZW5lUG9pbnROb3RpZnkiHgoc",
-          "U2NlbmVTdGF0aXN0aWNzSW5mb0luY3JlbWVudCIMCgpTZWFzb25JbmZvIhUK",
-          "E1NlYXNvbkluZm9JbmNyZW1lbnQiqgEKFVNlYXNvblBhZ2VHZXREYXRhUmVz",
-          "cBI+CglyYW5rU2NvcmUYASADKAsyKy5yb21zZy5TZWFzb25QYWdlR2V0RGF0",
-          "YVJlc3AuUmFua1Njb3JlRW50cnkSDgoGcmVzdWx0GAIgASgFEg8KB3N0YWdl",
-          "SUQYAyABKAMaMAoOUmFua1Njb3JlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgDOgI4ASI7ChxTZWFzb25QYWdlUHV0T25Ib25vckJhZGdlUmVx",
-          "EgoKAmlkGAEgASgDEg8KB2lzUHV0T24YAiABKAgiLwodU2Vhc29uUGFnZVB1",
-          "dE9uSG9ub3JCYWRnZVJlc3ASDgoGcmVzdWx0GAEgASgFIjQKHlNlYXNvblBh",
-          "Z2VSZWNlaXZlUmFua1Jld2FyZFJlcRISCgpyYW5rUmV3YXJkGAEgAygDIkgK",
-          "H1NlYXNvblBhZ2VSZWNlaXZlUmFua1Jld2FyZFJlc3ASFQoNcmVjZWl2ZVJl",
-          "c3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiPAoVU2Vhc29uUmVmaW5lR2l2",
-          "ZVVwUmVxEhEKCWVxdWlwVHlwZRgBIAEoCRIQCghyZWZpbmVJZBgCIAEoBSIo",
-          "ChZTZWFzb25SZWZpbmVHaXZlVXBSZXNwEg4KBnJlc3VsdBgBIAEoBSI8ChVT",
-          "ZWFzb25SZWZpbmVSZWNhc3RSZXESEQoJZXF1aXBUeXBlGAEgASgJEhAKCHJl",
-          "ZmluZUlkGAIgASgFIjsKFlNlYXNvblJlZmluZVJlY2FzdFJlc3ASEQoJZXF1",
-          "aXBUeXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJRChlTZWFzb25SZWZpbmVT",
-          "ZWxlY3RBdHRyUmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIPCgdncm91cElkGAIg",
-          "ASgJEhAKCHJlZmluZUlkGAMgASgFIj8KGlNlYXNvblJlZmluZVNlbGVjdEF0",
-          "dHJSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiLAoM",
-          "U2Vhc29uUmV3YXJkEhwKFHNlcmlhbGl6ZVRvQnl0ZUFycmF5GAEgASgDIkoK",
-          "E1NlYXNvblN0YWdlVGltZUluZm8SDwoHZW5kVGltZRgBIAEoAxIPCgdzdGFn",
-          "ZUlkGAIgASgDEhEKCXN0YXJ0VGltZRgDIAEoAyJJChdTZWFzb25TdGF0ZUNo",
-          "YW5nZU5vdGlmeRIWCg5uZXdTZWFzb25TdGF0ZRgBIAEoAxIWCg5vbGRTZWFz",
-          "b25TdGF0ZRgCIAEoAyIbChlTZWFzb25UYWxlbnRQbGFuSW5jcmVtZW50IisK",
-          "GVNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcGxhbklkGAEgASgDIlsK",
-          "GlNlYXNvblRhbGVudFNldEN1clBsYW5SZXNwEi0KA3JlcRgBIAEoCzIgLnJv",
-          "bXNnLlNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcmVzdWx0GAIgASgF",
-          "Ij4KGlNlYXNvblRhbGVudFNldFBsYW5OYW1lUmVxEg4KBnBsYW5JZBgBIAEo",
-          "AxIQCghwbGFuTmFtZRgCIAEoCSJdChtTZWFzb25UYWxlbnRTZXRQbGFuTmFt",
-          "ZVJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuU2Vhc29uVGFsZW50U2V0UGxh",
-          "bk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIioKFlNlYXNvblRhbGVudFVwZ3Jh",
-          "ZGVSZXESEAoIdGFsZW50SWQYASABKAkiOwoXU2Vhc29uVGFsZW50VXBncmFk",
-          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFEhAKCHRhbGVudElkGAIgASgDIp4CChRT",
-          "ZWFzb25UaW1lSW5mb05vdGlmeRIcChRzZWFzb25CcmVha1N0YXJ0VGltZRgB",
-          "IAEoAxIXCg9zZWFzb25TdGFydFRpbWUYAiABKAMSGwoTc2VydmVyTWF0Y2hV",
-          "cENpcmNsZRgDIAEoAxIZChFzaG93Q291bnREb3duVGltZRgEIAEoAxJFCg1z",
-          "dGFnZVRpbWVJbmZvGAUgAygLMi4ucm9tc2cuU2Vhc29uVGltZUluZm9Ob3Rp",
-          "ZnkuU3RhZ2VUaW1lSW5mb0VudHJ5GlAKElN0YWdlVGltZUluZm9FbnRyeRIL",
-          "CgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5TZWFzb25TdGFn",
-          "ZVRpbWVJbmZvOgI4ASIzChNTZXRDbGltVG93ZXJQZXRzUmVxEhwKBHBldHMY",
-          "ASADKAsyDi5yb21zZy5QZXRJbmZvIkMKE1NldENsaW1Ub3dlclBldHNSZXMS",
-          "HAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldEluZm8SDgoGcmVzdWx0GAIgASgF",
-          "IiUKEFNldERvd25FbWJsZW1SZXESEQoJZW1ibGVtUG9zGAEgASgFIkoKEVNl",
-          "dERvd25FbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJZW1ibGVt",
-          "UG9zGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI5ChdTZXRIaWdoTWFnbmlmaWNh",
-          "dGlvblJzcBIOCgZyZXN1bHQYASABKAUSDgoGc3RhdHVzGAIgASgDIiIKD1Nl",
-          "dElkbGVFbW9qaVJlcRIPCgdlbW9qaUlkGAEgASgDIjIKD1NldElkbGVFbW9q",
-          "aVJzcBIPCgdlbW9qaUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI7ChdTZXRN",
-          "b25zdGVyQ29sbGVjdGlvblJlcRINCgVpc0FkZBgBIAEoCBIRCgltb25zdGVy",
-          "SWQYAiABKAMiSwoXU2V0TW9uc3RlckNvbGxlY3Rpb25Sc3ASDQoFaXNBZGQY",
-          "ASABKAMSEQoJbW9uc3RlcklkGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI3Cg5T",
-          "ZXRVcEVtYmxlbVJlcRISCgplbWJsZW1HdWlkGAEgASgJEhEKCWVtYmxlbVBv",
-          "cxgCIAEoAyJfCg9TZXRVcEVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgBIAEo",
-          "AxIRCgllbWJsZW1Qb3MYAiABKAMSFQoNb2xkRW1ibGVtR3VpZBgDIAEoAxIO",
-          "CgZyZXN1bHQYBCABKAUiNAoNU2V0VXBUb3RlbVJlcRIRCgl0b3RlbUd1aWQY",
-          "ASABKAMSEAoIdG90ZW1Qb3MYAiABKAUiWwoOU2V0VXBUb3RlbVJlc3ASFAoM",
-          "b2xkVG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBRIRCgl0b3RlbUd1",
-          "aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiOgoRU2hvcENvbW1vZGl0eUlu",
-          "Zm8SEAoIYnV5Y291bnQYASABKAMSEwoLY29tbW9kaXR5aWQYAiABKAMiCgoI",
-          "U2hvcEluZm8iCwoJU2llZ2VEYXRhIhMKEVNpZWdlUmVzdWx0Tm90aWZ5IkIK",
-          "HVNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRlUmVxEhMKC2xldmVsVXBMaXN0",
-          "GAEgAygDEgwKBHBsYW4YAiABKAUiMAoeU2tpbGxHcm93dGhTa2lsbFBsYW5V",
-          "cGRhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJmCgxTa2lsbExvYWRSZXESDAoE",
-          "aW5mbxgBIAEoAxIQCghpc01hbnVhbBgCIAEoCBIOCgZvcFR5cGUYAyABKAUS",
-          "EwoLcmVwbGFjZUluZm8YBCABKAMSEQoJc29ja2V0TnVtGAUgASgFIjEKDVNr",
-          "aWxsTG9hZFJlc3ASEAoIaXNNYW51YWwYASABKAMSDgoGcmVzdWx0GAIgASgF",
-          "Ih0KDVNraWxsUmVzZXRSZXESDAoEcGxhbhgBIAEoBSIuCg5Ta2lsbFJlc2V0",
-          "UmVzcBIMCgRwbGFuGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIkChNTa2lsbFN3",
-          "aXRjaEdlbnJlUmVxEg0KBWdlbnJlGAEgASgFIiYKFFNraWxsU3dpdGNoR2Vu",
-          "cmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxTcHVQcmljZUluZm8iFwoVU3B1",
-          "UHJpY2VJbmZvSW5jcmVtZW50Ig0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3",
-          "YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3",
-          "YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJl",
-          "d2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdh",
-          "cmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWlu",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFy",
-          "dEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25k",
-          "cxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIhIK",
-          "EFN0cmF0ZWd5SXRlbUluZm8iGwoZU3RyYXRlZ3lJdGVtSW5mb0luY3JlbWVu",
-          "dCIiChBTdXNwZW5kUmVhc29uUmVzEg4KBnJlYXNvbhgBIAEoCSIdCg1Td2l0",
-          "Y2hQbGFuUmVxEgwKBHBsYW4YASABKAUiPAoOU3dpdGNoUGxhblJlc3ASDAoE",
-          "ZmxhZxgBIAEoBRIMCgRwbGFuGAIgASgDEg4KBnJlc3VsdBgDIAEoBSInChRT",
-          "eW5jR3VpbGREYXRhT25jZVJlcRIPCgdndWlsZGlkGAEgASgDIhYKFFN5bmNH",
-          "dWlsZERhdGFPbmNlUmVzIoQBChVTeXN0ZW1Cb2FyZENhc3RNc2dOdGYSDgoG",
-          "Y2hhdElkGAEgASgFEicKCXBhcmFtTGlzdBgCIAMoCzIULnJvbXNnLkNoYXRQ",
-          "YXJhbWV0ZXISEAoIcGxheWVySWQYAyABKAMSIAoGc291cmNlGAQgASgOMhAu",
-          "cm9tc2cuTXNnU291cmNlIhEKD1N5c3RlbVJlc2V0SW5mbyJNChRUYWtlQWN0",
-          "aXZpdHlCb251c1JlcxIlCghiYXNlSW5mbxgBIAMoCzITLnJvbXNnLkl0ZW1C",
-          "YXNlSW5mbxIOCgZyZXN1bHQYAiABKAUiMAoaVGVhbUNvbmZpcm1SZW1pbmRl",
-          "cnNOb3RpZnkSEgoKbWVtYmVyR3VpZBgBIAEoAyJCChdUZWFtQ29uZmlybVJl",
-          "bWluZGVyc1JlcRIQCghwbGF5ZXJJZBgBIAEoAxIVCg1yZW1pbmRlcnNHdWlk",
-          "GAIgASgDIioKGFRlYW1Db25maXJtUmVtaW5kZXJzUmVzcBIOCgZyZXN1bHQY",
-          "ASABKAUilAEKDVRlYW1DcmVhdGVSZXESEgoKbGltaXRTY29yZRgBIAEoAxIS",
-          "CgpwbGF5Qm9va0lkGAIgASgDEhAKCHRhcmdldElkGAMgASgDEhQKDHRlYW1B",
-          "cmVhSW5mbxgEIAEoCRIQCgh0ZWFtRGVzYxgFIAEoCRIhCgh0ZWFtVHlwZRgG",
-          "IAEoDjIPLnJvbXNnLlRlYW1UeXBlIlMKDlRlYW1DcmVhdGVSZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMSIQoIdGVhbVR5cGUYAyABKA4y",
-          "Dy5yb21zZy5UZWFtVHlwZSLNAQoOVGVhbURldGFpbEluZm8SOwoLYXBwbHll",
-          "ckxpc3QYASADKAsyJi5yb21zZy5UZWFtRGV0YWlsSW5mby5BcHBseWVyTGlz",
-          "dEVudHJ5EiUKCGZsYWdMaXN0GAIgAygLMhMucm9tc2cuVGVhbUZsYWdJbmZv",
-          "EiMKBGluZm8YAyABKAsyFS5yb21zZy5UZWFtU2ltcGxlSW5mbxoyChBBcHBs",
-          "eWVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
-          "lwIKGVRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnkSDgoGY2FuY2VsGAEgASgI",
-          "EhcKD2NhbmNlbEVycm9yQ29kZRgCIAEoBRIUCgxjYW5jZWxSb2xlSWQYAyAB",
-          "KAMSEQoJZHVuZ2VvbklkGAQgASgDEi8KD2R1bmdlb25Jbml0RGF0YRgFIAEo",
-          "CzIWLnJvbXNnLkR1bmdlb25Jbml0RGF0YRJECgpyZWFkeVF1ZXVlGAYgAygL",
-          "MjAucm9tc2cuVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeS5SZWFkeVF1ZXVl",
-          "RW50cnkaMQoPUmVhZHlRdWV1ZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
-          "ZRgCIAEoCDoCOAEiDgoMVGVhbUZsYWdJbmZvIjMKEVRlYW1Gb2xsb3dPcGVy",
-          "UmVxEhAKCGlzRm9sbG93GAEgASgIEgwKBHR5cGUYAiABKAMiRAoSVGVhbUZv",
-          "bGxvd09wZXJSZXNwEhAKCGlzRm9sbG93GAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BRIMCgR0eXBlGAMgASgDIhMKEVRlYW1JbnZpdGVMaXN0UmVxIk8KElRlYW1J",
-          "bnZpdGVMaXN0UmVzcBIpCgRsaXN0GAEgAygLMhsucm9tc2cuVGVhbUludml0",
-          "ZVBsYXllckluZm8SDgoGcmVzdWx0GAIgASgFImoKFFRlYW1JbnZpdGVQbGF5",
-          "ZXJJbmZvEgwKBGd1aWQYASABKAMSGgoSaXNSZWNlbnRseVNhbWVUZWFtGAIg",
-          "ASgIEgsKA2pvYhgDIAEoBRINCgVsZXZlbBgEIAEoBRIMCgRuYW1lGAUgASgJ",
-          "IosBChRUZWFtTWVtYmVyQmF0dGxlSW5mbxIRCglocFBlcmNlbnQYASABKAUS",
-          "EgoKbWF4SHBWYWx1ZRgCIAEoAxISCgptYXhNcFZhbHVlGAMgASgDEhEKCW1w",
-          "UGVyY2VudBgEIAEoBRIYChBwbGF5ZXJMaWZlU3RhdHVzGAUgASgDEgsKA3Bv",
-          "cxgGIAEoAyJBCh1UZWFtTWVtYmVyQmF0dGxlSW5mb0NoYW5nZVJlcxISCgpi",
-          "YXR0bGVJbmZvGAEgASgDEgwKBGd1aWQYAiABKAMitwEKFFRlYW1NZW1iZXJD",
-          "aGFuZ2VSZXNwEj8KCm1lbWJlckxpc3QYASADKAsyKy5yb21zZy5UZWFtTWVt",
-          "YmVyQ2hhbmdlUmVzcC5NZW1iZXJMaXN0RW50cnkSDgoGdGVhbUlkGAIgASgD",
-          "Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFsdWUYAiAB",
-          "KAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEioQMKFFRlYW1N",
-          "ZW1iZXJEZXRhaWxJbmZvEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5U",
-          "ZWFtTWVtYmVyQmF0dGxlSW5mbxItCgljaGF0U3RhdGUYAiABKA4yGi5yb21z",
-          "Zy5UZWFtTWVtYmVyQ2hhdFN0YXRlEg4KBmdlbmRlchgDIAEoBRIMCgRndWlk",
-          "GAQgASgDEhEKCWd1aWxkTmFtZRgFIAEoCRIQCghpc0ZvbGxvdxgGIAEoCBIX",
-          "Cg9pc0ZvcmJpZGRlbkNoYXQYByABKAgSCwoDam9iGAggASgFEhQKDGpvaW5U",
-          "ZWFtVGltZRgJIAEoAxINCgVsZXZlbBgKIAEoBRIOCgZsaW5lSWQYCyABKAUS",
-          "DQoFbWFwSWQYDCABKAUSGQoRbXVsdGlEdW5nZW9uQnl0ZXMYDSABKAwSDAoE",
-          "bmFtZRgOIAEoCRIxCgtvbmxpbmVTdGF0ZRgPIAEoDjIcLnJvbXNnLlRlYW1N",
-          "ZW1iZXJPbmxpbmVTdGF0ZRIRCgl0ZWFtSW5kZXgYECABKAUSDQoFdGl0bGUY",
-          "ESABKAMilQEKGFRlYW1NZW1iZXJJbmRleENoYW5nZVJlcxJFCgttZW1iZXJJ",
-          "bmRleBgBIAMoCzIwLnJvbXNnLlRlYW1NZW1iZXJJbmRleENoYW5nZVJlcy5N",
-          "ZW1iZXJJbmRleEVudHJ5GjIKEE1lbWJlckluZGV4RW50cnkSCwoDa2V5GAEg",
-          "ASgDEg0KBXZhbHVlGAIgASgFOgI4ASJPChFUZWFtT3BlcmF0ZU5vdGlmeRIm",
-          "CgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoKdGFy",
-          "Z2V0R3VpZBgCIAEoAyJMCg5UZWFtT3BlcmF0ZVJlcRImCgRvcGVyGAEgASgO",
-          "Mhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEo",
-          "AyJDCg9UZWFtT3BlcmF0ZVJlc3ASDAoEb3BlchgBIAEoAxIOCgZyZXN1bHQY",
-          "AiABKAUSEgoKdGFyZ2V0R3VpZBgDIAEoAyIhCg5UZWFtUmVjcnVpdFJlcRIP",
-          "Cgdjb250ZW50GAEgASgJIiEKD1RlYW1SZWNydWl0UmVzcBIOCgZyZXN1bHQY",
-          "ASABKAUiMAoOVGVhbVNldEZsYWdSZXESEAoIZmxhZ0luZm8YASABKAMSDAoE",
-          "c2xvdBgCIAEoAyJTCg9UZWFtU2V0RmxhZ1Jlc3ASEAoIZmxhZ0luZm8YASAB",
-          "KAMSEAoIb3Blckd1aWQYAiABKAMSDgoGcmVzdWx0GAMgASgFEgwKBHNsb3QY",
-          "BCABKAMiQwoSVGVhbVRhcmdldEFuZEVuZW15EhYKDmxlYWRlclRhcmdldElk",
-          "GAEgASgDEhUKDXRlYW1FbmVteUxpc3QYAiADKAMiygEKE1RlYW1Ub3RhbERl",
-          "dGFpbEluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1EZXRhaWxJbmZv",
-          "Ej4KCm1lbWJlckxpc3QYAiADKAsyKi5yb21zZy5UZWFtVG90YWxEZXRhaWxJ",
-          "bmZvLk1lbWJlckxpc3RFbnRyeRpOCg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5",
-          "GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFp",
-          "bEluZm86AjgBImEKE1RlYW1Ub3RhbFNpbXBsZUluZm8SIwoEaW5mbxgBIAEo",
-          "CzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvEiUKCm1lbWJlckxpc3QYAiADKAsy",
-          "ES5yb21zZy5NZW1iZXJJbmZvIhIKEFRlbGVwb3J0UmVzcG9uc2UiKwoZVGVy",
-          "cml0b3J5QXV0b0JpZENhbmNlbFJlcRIOCgZ6b25lSWQYASABKAMiGwoZVGVy",
-          "cml0b3J5QXV0b0JpZENhbmNlbFJlcyJbChZUZXJyaXRvcnlBdXRvQmlkU2V0",
-          "UmVxEhIKCmluaXRpYWxCaWQYASABKAMSDgoGbWF4QmlkGAIgASgDEg0KBXN0",
-          "eWxlGAMgASgFEg4KBnpvbmVJZBgEIAEoBSIYChZUZXJyaXRvcnlBdXRvQmlk",
-          "U2V0UmVzIrMBCiBUZXJyaXRvcnlBdXRvQmlkU2V0dGluZ0NoYW5nZU50ZhIS",
-          "Cgppbml0aWFsQmlkGAEgASgDEi4KCGlzQWN0aXZlGAIgASgOMhwucm9tc2cu",
-          "VGVycml0b3J5QXV0b0JpZFN0YXRlEg4KBm1heEJpZBgDIAEoAxIrCgVzdHls",
-          "ZRgEIAEoDjIcLnJvbXNnLlRlcnJpdG9yeUF1dG9CaWRTdHlsZRIOCgZ6b25l",
-          "SWQYBSABKAMivQEKFFRlcnJpdG9yeUZhdGlndWVJbmZvEhcKD2ZhdGlndWVC",
-          "dWZmUGlsZRgBIAEoBRIYChBmYXRpZ3VlRW50ZXJUaW1lGAIgASgDEh4KFmZh",
-          "dGlndWVLaWxsUGxheWVyQ291bnQYAyABKAUSGAoQZmF0aWd1ZUxlYXZlVGlt",
-          "ZRgEIAEoAxIbChNsYXN0QWRkQnVmZlBpbGVUaW1lGAUgASgDEhsKE2xhc3RE",
-          "ZWxCdWZmUGlsZVRpbWUYBiABKAMiMAoNVGl0bGVMZXZlbFJzcBIOCgZyZXN1",
-          "bHQYASABKAUSDwoHdGl0bGVJZBgCIAEoAyI/ChlUb1NjZW5lRW50ZXJEdW5n",
-          "ZW9uUmVzdWx0EhEKCWR1bmdlb25JZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgD",
-          "IiUKEFRvdGVtQXBwcmFpc2VSZXESEQoJaXRlbUd1aWRzGAEgAygDIlAKEVRv",
-          "dGVtQXBwcmFpc2VSZXNwEisKDmFwcHJhaXNlUmVzdWx0GAEgAygLMhMucm9t",
-          "c2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIqChhUb3RlbUNoYW5n",
-          "ZVRvdGVtTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFIgsKCVRvdGVtSW5mbyIU",
-          "ChJUb3RlbVBsYW5JbmNyZW1lbnQiHwoNVG90ZW1Td2FwUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiHAoaVHJhZGVBcHByb3ZhbExpc3RJbmNyZW1lbnQiGAoWVHJh",
-          "ZGVDYXJlSW5mb0luY3JlbWVudCIqChNUcmFpbmluZ0FpbUF3YXJkUmVxEhMK",
-          "C2FpbUF3YXJkSWRzGAEgAygDIiYKFFRyYWluaW5nQWltQXdhcmRSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSIrChlUcmFpbmluZ0NoYWxsZW5nZU1vZGVSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSJFCh1UcmFpbmluZ0NoYWxsZW5nZVJlY29ubmVjdFJl",
-          "cxIPCgdlbmRUaW1lGAEgASgDEhMKC3RvdGFsRGFtYWdlGAIgASgDIisKGVRy",
-          "YWluaW5nQ2hhbGxlbmdlUmVzZXRSZXMSDgoGcmVzdWx0GAEgASgFIi8KHVRy",
-          "YWluaW5nRXhpdENoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIU",
-          "ChJUcmFpbmluZ0dyb3VuZEluZm8iVAoUVHJhaW5pbmdSZWNvbm5lY3RSZXMS",
-          "DAoEYm9keRgBIAEoBRILCgNlbGUYAiABKAUSEwoLaXNDaGFsbGVuZ2UYAyAB",
-          "KAUSDAoEcmFjZRgEIAEoBSJPChxUcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRy",
-          "UmVxEhAKCGJvZHlUeXBlGAEgASgFEg8KB2VsZW1lbnQYAiABKAUSDAoEcmFj",
-          "ZRgDIAEoBSIvCh1UcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUiDgoMVHJlYXN1cmVJbmZvIjAKDlVuTG9ja0hlYWRJY29u",
-          "EgoKAmlkGAEgASgFEhIKCnJlbW92ZXRpbWUYAiABKAMiKgoYVXBkYXRlQ3Vy",
-          "UGVyc29uYWxQbGFuUmVxEg4KBnBsYW5JZBgBIAEoBSI7ChlVcGRhdGVDdXJQ",
-          "ZXJzb25hbFBsYW5SZXNwEg4KBnBsYW5JZBgBIAEoAxIOCgZyZXN1bHQYAiAB",
-          "KAUiMwoOVXBkYXRlR3VpZGVSZXESEAoIZ3VpZGVJZHMYASADKAMSDwoHcmVj",
-          "b3JkcxgCIAMoAyIlChVVcGRhdGVJbmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgB",
-          "IAEoAyI7ChtVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDAoEaW5mbxgB",
-          "IAEoAxIOCgZwbGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBlYXJh",
-          "bmNlUmVzcBIvCgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25hbEFw",
-          "cGVhcmFuY2VSZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFs",
-          "UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIgASgJ",
-          "IlsKGlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIg",
-          "LnJvbXNnLlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0GAIg",
-          "ASgFIjIKHFVwZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFy",
-          "Z2VJZBgBIAEoAyJYChBVcGdyYWRlRW1ibGVtUmVxEhoKEmNvbnN1bWVFbWJs",
-          "ZW1HdWlkcxgBIAMoAxIUCgxjb25zdW1lSXRlbXMYAiADKAMSEgoKZW1ibGVt",
-          "R3VpZBgDIAEoAyI3ChFVcGdyYWRlRW1ibGVtUmVzcBISCgplbWJsZW1HdWlk",
-          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBSJBChVVcGdyYWRlVG90ZW1TeXN0ZW1S",
-          "ZXESFAoMY29uc3VtZUl0ZW1zGAEgAygDEhIKCnRvdGVtR3VpZHMYAiADKAMi",
-          "OwoWVXBncmFkZVRvdGVtU3lzdGVtUmVzcBIRCglnYWluSXRlbXMYASADKAUS",
-          "DgoGcmVzdWx0GAIgASgFIiMKEVVwdm90ZVBlcnNvbmFsUmVxEg4KBnJvbGVJ",
-          "ZBgBIAEoAyJLChJVcHZvdGVQZXJzb25hbFJlc3ASJQoDcmVxGAEgASgLMhgu",
-          "cm9tc2cuVXB2b3RlUGVyc29uYWxSZXESDgoGcmVzdWx0GAIgASgFIg8KDVVz",
-          "ZXJUcmFkZUluZm8iLwoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVx",
-          "Eg0KBWluZGV4GAEgASgFIj0KHldhcmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxh",
-          "blJlcxILCgNyZXEYASABKAMSDgoGcmVzdWx0GAIgASgFIg4KDFdhcmRSb2Jl",
-          "SW5mbyI5CiFXYXJkUm9iZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VSZXESFAoM",
-          "YXBwZWFyYW5jZUlkGAEgASgJIjQKIldhcmRSb2JlUmVkZWVtVW5sb2NrQXBw",
-          "ZWFyYW5jZVJlc3ASDgoGcmVzdWx0GAEgASgFIkMKHVdhcmRSb2JlU2F2ZUFw",
-          "cGVhcmFuY2VQbGFuUmVxEhMKC2FwcGVhcmFuY2VzGAEgASgDEg0KBWluZGV4",
-          "GAIgASgFIjwKHVdhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVzEgsKA3Jl",
-          "cRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVx",
-          "EhMKC2FwcHJlYW5jZUlkGAEgASgFEg4KBm9wVHlwZRgCIAEoBSIlChNXYXJk",
-          "Um9iZVNldExpa2VSZXNwEg4KBnJlc3VsdBgBIAEoBSIpChFXYXJkUm9iZVVu",
-          "TG9ja050ZhIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAocV2FyZFJvYmVVc2VB",
-          "cHBlYXJhbmNlQXR0clJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiOwocV2Fy",
-          "ZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJlcxILCgNyZXEYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFIjEKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcRIVCg1hcHBl",
-          "YXJhbmNlSWRzGAEgAygDIjcKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcxIL",
-          "CgNyZXEYASABKAMSDgoGcmVzdWx0GAIgASgFIiQKDldpbGRBRktJbmZvUnNw",
-          "EhIKCmN1ckFma1RpbWUYASABKAMiDAoKV2l6YXJkSW5mbyIVChNjb3B5U2Fs",
-          "ZUhpc3RvcnlJbmZvIh4KHGNvcHlTYWxlSGlzdG9yeUluZm9JbmNyZW1lbnQi",
-          "CQoHdmVjdG9yMiISChB2ZWN0b3IySW5jcmVtZW50KpYBChRBcHBseUxpc3RP",
+          "AjgBIiMKEUFkdmVudHVyZUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAyKIAQoY",
+          "QWR2ZW50dXJlRXZlbnRTZWxlY3RJbmZvEg0KBWNhcmRzGAEgAygDEhMKC2No",
+          "b29zZUNvdW50GAIgASgFEg8KB2VuZFRpbWUYAyABKAMSEQoJb3BlcmF0ZUlk",
+          "GAQgASgDEg4KBnBvb2xJZBgFIAEoBRIUCgxyZWZyZXNoQ291bnQYBiABKAUi",
+          "PAoXQWR2ZW50dXJlRXZlbnRTZWxlY3RSZXESDgoGY2FyZElkGAEgAygDEhEK",
+          "CW9wZXJhdGVJZBgCIAEoAyJXChhBZHZlbnR1cmVFdmVudFNlbGVjdFJlc3AS",
+          "KwoDcmVxGAEgASgLMh4ucm9tc2cuQWR2ZW50dXJlRXZlbnRTZWxlY3RSZXES",
+          "DgoGcmVzdWx0GAIgASgFIpQBChVBZHZlbnR1cmVGdW5jdGlvbkluZm8SNAoE",
+          "ZGVjaxgBIAMoCzImLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mby5EZWNr",
+          "RW50cnkaRQoJRGVja0VudHJ5EgsKA2tleRgBIAEoAxInCgV2YWx1ZRgCIAEo",
+          "CzIYLnJvbXNnLkFkdmVudHVyZUNhcmREZWNrOgI4ASI+ChFBZHZlbnR1cmVQ",
+          "cm9ncmVzcxITCgthZHZlbnR1cmVJZBgBIAEoBRIUCgx0cmlnZ2VyVGltZXMY",
+          "AiABKAMiKAoTQWR2ZW50dXJlUmVmcmVzaFJlcRIRCglvcGVyYXRlSWQYASAB",
+          "KAMiTwoUQWR2ZW50dXJlUmVmcmVzaFJlc3ASJwoDcmVxGAEgASgLMhoucm9t",
+          "c2cuQWR2ZW50dXJlUmVmcmVzaFJlcRIOCgZyZXN1bHQYAiABKAUiJAoSQWZr",
+          "RHVuZ2VvblN0YXJ0UnNwEg4KBnJlc3VsdBgBIAEoBSJYChNBcHBseUxpc3RP",
+          "cGVyYXRlUmVxEi0KCG9wZXJUeXBlGAEgASgOMhsucm9tc2cuQXBwbHlMaXN0",
+          "T3BlcmF0ZVR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyImChRBcHBseUxpc3RP",
+          "cGVyYXRlUmVzcBIOCgZyZXN1bHQYASABKAUioAEKGkFyZWFDb25jdXJHYWlu",
+          "QXJlYUF3YXJkUmVxEg4KBmFyZWFJZBgBIAEoAxJBCghzdGFnZUlkcxgCIAMo",
+          "CzIvLnJvbXNnLkFyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVxLlN0YWdlSWRz",
+          "RW50cnkaLwoNU3RhZ2VJZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAM6AjgBIk0KG0FyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVzcBIuCgNy",
+          "ZXEYASABKAsyIS5yb21zZy5BcmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcSKp",
+          "AQodQXJlYUNvbmN1ckdhaW5Nb25zdGVyQXdhcmRSZXESEQoJbW9uc3Rlcklk",
+          "GAEgASgDEkQKCHN0YWdlSWRzGAIgAygLMjIucm9tc2cuQXJlYUNvbmN1ckdh",
+          "aW5Nb25zdGVyQXdhcmRSZXEuU3RhZ2VJZHNFbnRyeRovCg1TdGFnZUlkc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiUwoeQXJlYUNv",
+          "bmN1ckdhaW5Nb25zdGVyQXdhcmRSZXNwEjEKA3JlcRgBIAEoCzIkLnJvbXNn",
+          "LkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVxIhAKDkFyZWFDb25jdXJJ",
+          "bmZvIooBCghBcmVhSW5mbxI3CgxjbGFpbWVkQXdhcmQYASADKAsyIS5yb21z",
+          "Zy5BcmVhSW5mby5DbGFpbWVkQXdhcmRFbnRyeRIQCghjdXJTY29yZRgCIAEo",
+          "AxozChFDbGFpbWVkQXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAg6AjgBIhMKEUF1Y3Rpb25UaW1lTm90aWZ5Ig0KC0JhcnJvb21JbmZv",
+          "IgwKCkJhdHRsZURhdGEikgEKGEJhdHRsZUdsb3J5UmFua1Jld2FyZFJlcRJD",
+          "CgpyYW5rUmV3YXJkGAEgAygLMi8ucm9tc2cuQmF0dGxlR2xvcnlSYW5rUmV3",
+          "YXJkUmVxLlJhbmtSZXdhcmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50cnkSCwoD",
+          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIQCg5CYXR0bGVQYXNzSW5m",
+          "byLfAQoUQnJvYWRDYXN0TWVtYmVyTGVhdmUSDAoEZ3VpZBgBIAEoAxIkCgls",
+          "ZWF2ZVR5cGUYAiABKA4yES5yb21zZy5FTGVhdmVUeXBlEkEKC21lbWJlcklu",
+          "ZGV4GAMgAygLMiwucm9tc2cuQnJvYWRDYXN0TWVtYmVyTGVhdmUuTWVtYmVy",
+          "SW5kZXhFbnRyeRIMCgRuYW1lGAQgASgJEg4KBnRlYW1JZBgFIAEoAxoyChBN",
+          "ZW1iZXJJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToC",
+          "OAEibQoXQnJvYWRDYXN0TmV3TWVtYmVyRW50ZXISLwoKZGV0YWlsSW5mbxgB",
+          "IAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvEiEKCHRlYW1UeXBl",
+          "GAIgASgOMg8ucm9tc2cuVGVhbVR5cGUiFgoUQnVpbGREaXNjb25uZWN0U3Rh",
+          "dGUiDgoMQnVpbGRKb2JJbmZvIg8KDUJ1bGxldE5wY1R5cGUiOgoUQnV5R3Vp",
+          "bGRDb21tb2RpdHlSZXESEwoLY29tbW9kaXR5SWQYASABKAUSDQoFY291bnQY",
+          "AiABKAMiSgoUQnV5R3VpbGRDb21tb2RpdHlSZXMSEwoLY29tbW9kaXR5SWQY",
+          "ASABKAMSDQoFY291bnQYAiABKAMSDgoGcmVzdWx0GAMgASgFIgwKCkNNRFNj",
+          "ZW5lSWQiEgoQQ01EU2NlbmVSZXN1bHRJZCJjChJDYW1wRmlyZVBsYXllcklu",
+          "Zm8SFAoMYWRkU2VlZENvdW50GAEgASgFEhoKEmJ1YmJsZXNSZXdhcmRDb3Vu",
+          "dBgCIAEoBRIbChNmaXJlQmxlc3NpbmdFbmRUaW1lGAMgASgFIjsKH0NhbmNl",
+          "bExlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQY2FydFJlbW91bGRDZmdJ",
+          "ZBgBIAEoAyIyCh9DYW5jZWxMZWFzZUNhcmVlclNwZWNpYWxJdGVtUnNwEg8K",
+          "B2VyckNvZGUYASABKAUiUgoZQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZBIS",
+          "CgpiYXR0bGVUaW1lGAEgASgDEg8KB291dGNvbWUYAiABKAUSEAoIcmVzdWx0",
+          "SWQYAyABKAkiEgoQQ2FzdWFsQmF0dGxlSW5mbyIRCg9DY0NvbXBvc2l0ZUl0",
+          "ZW0idgoRQ2hhbmdlVGVhbUluZm9SZXESEwoLaXNBdXRvQWdyZWUYASABKAgS",
+          "FgoObWluQmF0dGxlUG9pbnQYAiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSEAoI",
+          "dGVhbURlc2MYBCABKAkSEAoIdGVhbU5hbWUYBSABKAkiJAoSQ2hhbmdlVGVh",
+          "bUluZm9SZXNwEg4KBnJlc3VsdBgBIAEoBSLdAQoYQ2hhbmdlVGVhbU1lbWJl",
+          "clN0YXRlUmVxEi0KCWNoYXRTdGF0ZRgBIAEoDjIaLnJvbXNnLlRlYW1NZW1i",
+          "ZXJDaGF0U3RhdGUSMgoJZU9wZXJUeXBlGAIgASgOMh8ucm9tc2cuRVRlYW1N",
+          "ZW1iZXJTdGF0ZU9wZXJFbnVtEhcKD2lzRm9yYmlkZGVuQ2hhdBgDIAEoCBIS",
+          "CgptZW1iZXJHdWlkGAQgASgDEjEKC29ubGluZVN0YXRlGAUgASgOMhwucm9t",
+          "c2cuVGVhbU1lbWJlck9ubGluZVN0YXRlIloKGUNoYW5nZVRlYW1NZW1iZXJT",
+          "dGF0ZVJlc3ASLQoEaW5mbxgBIAEoCzIfLnJvbXNnLkNoYW5nZVRlYW1NZW1i",
+          "ZXJTdGF0ZVJlcRIOCgZyZXN1bHQYAiABKAUiNgoRQ2hhbmdlVGVhbVR5cGVS",
+          "ZXESIQoIdGVhbVR5cGUYASABKA4yDy5yb21zZy5UZWFtVHlwZSJXChJDaGFu",
+          "Z2VUZWFtVHlwZVJlc3ASDAoEZ3VpZBgBIAEoAxIRCgluZXdUZWFtSWQYAiAB",
+          "KAMSDgoGcmVzdWx0GAMgASgFEhAKCHRlYW1UeXBlGAQgASgDIg8KDUNoYXJh",
+          "Y3Rlckl0ZW0iEQoPQ2hhcmFjdGVyU3RhdHVzIkgKEENoaWNrZW5Gb2xsb3dS",
+          "ZXESFgoOZm9sbG93ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlkGAIgASgFEgwK",
+          "BHR5cGUYAyABKAMiGAoWQ2hpY2tlblNlYXNvblN0YXRpc3RpYyITChFDaGlj",
+          "a2VuVXBkYXRlRGF0YSIfCgxDbGFpbU1haWxSZXESDwoHbWFpbFVpZBgBIAMo",
+          "AyIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIOCgZyZXN1bHQY",
+          "AiABKAUiCwoJQ2xhc3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1bXBNYXBSZXES",
+          "DwoHcG9pbnRJZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIikKF0NsaWVudEN1",
+          "c3RvbUp1bXBNYXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1DbGllbnRTREtJ",
+          "bmZvItABChJDbGltVG93ZXJFbmROb3RpZnkSFwoPY2xpbVRvd2VyUmVzdWx0",
+          "GAEgASgIEg8KB2N1clRpbWUYAiABKAMSEAoIZHVyYXRpb24YAyABKAUSEwoL",
+          "aXNOZXdSZWNvcmQYBCABKAgSDQoFbGF5ZXIYBSABKAUSHAoUcGFzc2VkTWF4",
+          "TGF5ZXJDb25mSUQYBiABKAMSDgoGcmVzdWx0GAcgASgFEiwKDHJld2FyZE5v",
+          "dGlmeRgIIAEoCzIWLnJvbXNnLkdldFJld2FyZE5vdGlmeSKeAQoQQ2xpbVRv",
+          "d2VySW5mb1JzcBIOCgZjdXJEYXkYASABKAMSFAoMZHVyYXRpb25UaW1lGAIg",
+          "ASgDEhcKD2xhc3RMYXllckNvbmZJRBgDIAEoAxINCgVsYXllchgEIAEoBRIc",
+          "ChRwYXNzZWRNYXhMYXllckNvbmZJRBgFIAEoAxIOCgZwZXRJZHMYBiADKAMS",
+          "DgoGcmVzdWx0GAcgASgFIjkKEUNsaW1Ub3dlclN0YXJ0UmVxEhUKDWlzSW5D",
+          "bGltVG93ZXIYASABKAgSDQoFbGF5ZXIYAiABKAkiIwoRQ2xpbVRvd2VyU3Rh",
+          "cnRSZXMSDgoGcmVzdWx0GAEgASgFIiMKEUNsaW1Ub3dlclN3ZWVwUmVzEg4K",
+          "BnJlc3VsdBgBIAEoBSJNCiFDbGltYlRvd2VyQ2xhaW1GaXJzdFBhc3NSZXdh",
+          "cmRSZXMSGAoQY2xhaW1lZFVwVG9MYXllchgBIAEoAxIOCgZyZXN1bHQYAiAB",
+          "KAUikwEKF0NsaW1iVG93ZXJGaXJzdFBhc3NEYXRhEg4KBmdlbmRlchgBIAEo",
+          "BRIUCgxoYXNGaXJzdFBhc3MYAiABKAgSCwoDam9iGAMgASgFEg0KBWxheWVy",
+          "GAQgASgFEhAKCHBhc3NUaW1lGAUgASgDEhAKCHBsYXllcklkGAYgASgDEhIK",
+          "CnBsYXllck5hbWUYByABKAkiNQodQ2xpbWJUb3dlclN5bmNQZXREZWFkU3Rh",
+          "dGVSZXMSFAoMcGV0RGVhZFN0YXRlGAEgAygDIgkKB0NtZEVudW0iCgoIQ29k",
+          "ZUluZm8iQAoPQ29tYmluZVRvdGVtUmVxEhUKDWxlZnRUb3RlbUd1aWQYASAB",
+          "KAMSFgoOcmlnaHRUb3RlbUd1aWQYAiABKAMiOAoQQ29tYmluZVRvdGVtUmVz",
+          "cBIUCgxuZXdUb3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIhMKEUNv",
+          "bW1hbmRNYXJrTm90aWZ5IhQKEkNvbW1hbmRTa2lsbE5vdGlmeSIiChFDb25m",
+          "aXJtQ29udmVuZVJlcRINCgV0b2tlbhgBIAEoAyIjChFDb25maXJtQ29udmVu",
+          "ZVJlcxIOCgZyZXN1bHQYASABKAUiGwoZQ3JlYXRlRHVuZ2VvblJlc3VsdE5v",
+          "dGlmeSJPChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEo",
+          "CBIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAyJfChdD",
+          "cmVhdGVIZWxwZXJBcHBseU9wZVJlcxINCgVhZ3JlZRgBIAEoAxIPCgdpc0Jh",
+          "dGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAxIOCgZyZXN1bHQYBCAB",
+          "KAUiTgoWQ3JlYXRlTW9uc3RlckZydWl0SW5mbxIjCg5jcmVhdGVQb3NpdGlv",
+          "bhgBIAEoCzILLnJvbXNnLlZlYzMSDwoHbnBjR3VpZBgCIAEoAyI2Cg5DcmVh",
+          "dGVPcmRlclJlcRIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIg",
+          "ASgDInsKD0NyZWF0ZU9yZGVyUmVzcBIQCghjaGFyZ2VJZBgBIAEoAxISCgpj",
+          "aGFyZ2VUeXBlGAIgASgDEg4KBmVyck1zZxgDIAEoCRIRCglvcmRlckRhdGEY",
+          "BCABKAkSDwoHb3JkZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiABKAMiDQoLQ3Vy",
+          "cmVudFBsYW4i3gIKHERCQWR2ZW50dXJlR3JvdXBSZWxhdGlvbkRhdGESGAoQ",
+          "YWR2ZW50dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFpbGFibGViYWNrZ3JvdW5k",
+          "GAIgAygDEhMKC2NoYXRHcm91cGlkGAMgASgJEjMKCmNyZWF0ZVR5cGUYBCAB",
+          "KA4yHy5yb21zZy5BZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUSDQoFbGV2ZWwY",
+          "BSABKAUSFQoNbG9ja0FwcGx5VGltZRgGIAEoAxIeChZtYW5hZ2VyTGVhdmVQ",
+          "dW5pc2hUaW1lGAcgASgDEg0KBW93bmVyGAggASgDEhwKFHNvY2lhbE1vbmV5",
+          "V2Vla0xpbWl0GAkgASgDEisKBnN0YXR1cxgKIAEoDjIbLnJvbXNnLkFkdmVu",
+          "dHVyZUdyb3VwU3RhdHVzEh0KFXRha2VuR3JvdXBSZXdhcmRMZXZlbBgLIAMo",
+          "AyJ+Cg9EQkFkdmVudHVyZUluZm8SGwoTY3VyQWN0aXZlRnVuY3Rpb25JZBgB",
+          "IAEoAxIZChFjdXJBY3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1mdW5jdGlvbklu",
+          "Zm9zGAMgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvIj8KEERC",
+          "QXBwZWFyYW5jZUluZm8SFAoMYXBwZWFyYW5jZUlkGAEgASgFEhUKDW92ZXJk",
+          "dWVUaW1lTXMYAiABKAMiVgoQREJBcHBlYXJhbmNlUGxhbhITCgthcHBlYXJh",
+          "bmNlcxgBIAMoBRINCgVpbmRleBgCIAEoBRIQCghpc1VubG9jaxgDIAEoCBIM",
+          "CgRuYW1lGAQgASgJIoUBChBEQkFyZWFDb25jdXJJbmZvEj0KC21vbnN0ZXJJ",
+          "bmZvGAEgAygLMigucm9tc2cuREJBcmVhQ29uY3VySW5mby5Nb25zdGVySW5m",
+          "b0VudHJ5GjIKEE1vbnN0ZXJJbmZvRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgDOgI4ASLJAgoJREJBdWN0aW9uElgKHGd1aWxkSGlzdG9yeUpv",
+          "aW5BdWN0aW9uSXRlbXMYASADKAsyMi5yb21zZy5EQkF1Y3Rpb24uR3VpbGRI",
+          "aXN0b3J5Sm9pbkF1Y3Rpb25JdGVtc0VudHJ5EhwKFGd1aWxkSGlzdG9yeU9s",
+          "ZGVzdElkGAIgASgDEjIKCXByZUJ1eU51bRgDIAMoCzIfLnJvbXNnLkRCQXVj",
+          "dGlvbi5QcmVCdXlOdW1FbnRyeRpeCiFHdWlsZEhpc3RvcnlKb2luQXVjdGlv",
+          "bkl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9t",
+          "c2cuSGlzdG9yeUF1Y3Rpb25JdGVtOgI4ARowCg5QcmVCdXlOdW1FbnRyeRIL",
+          "CgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgBIuUBChFEQkJhdHRsZUds",
+          "b3J5SW5mbxIRCgljdXJSYW5rSWQYASABKAMSFAoMZGF5R2FpblNjb3JlGAIg",
+          "ASgDEhUKDWlzU3BlY2lhbFJhbmsYAyABKAgSUgoVcmFua1Jld2FyZFJlY2Vp",
+          "dmVJbmZvGAQgAygLMjMucm9tc2cuREJCYXR0bGVHbG9yeUluZm8uUmFua1Jl",
+          "d2FyZFJlY2VpdmVJbmZvRW50cnkaPAoaUmFua1Jld2FyZFJlY2VpdmVJbmZv",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASI6Cg9EQkNh",
+          "cmVlclNwZWNpYWwSEgoKbW91bnRzU2xvdBgBIAEoAxITCgtwZW5kYW50U2xv",
+          "dBgCIAEoAyJjChJEQkNhc3VhbEJhdHRsZUluZm8SEgoKYmVzdFJlY29yZBgB",
+          "IAEoAxIVCg1saWZldGltZVRvdGFsGAIgASgDEgsKA21tchgDIAEoBRIVCg1y",
+          "ZWNlbnRSZWNvcmRzGAQgAygDIhcKFURCQ2hpY2tlbkNhcmVlclJlY29yZCI1",
+          "Cg1EQkNoaWNrZW5JbmZvEhQKDGNoaWNrZW5UaW1lcxgBIAEoBRIOCgZyYW5r",
+          "SWQYAiABKAUi2QEKC0RCQ2xpbVRvd2VyEhUKDWNoYWxsZW5nZVRpbWUYASAB",
+          "KAMSDgoGY3VyRGF5GAIgASgDEhIKCmlzQ2FuU3dlZXAYAyABKAgSFAoMaXNO",
+          "ZXdiZWVJbml0GAQgASgIEhcKD2xhc3RMYXllckNvbmZJRBgFIAEoAxITCgts",
+          "YXllckNvbmZJRBgGIAEoAxIOCgZwZXRJZHMYByADKAUSFgoOcmVtYWluRHVy",
+          "YXRpb24YCCABKAUSIwobc2VydmVyRmlyc3RQYXNzQ2xhaW1lZExheWVyGAkg",
+          "ASgDIhUKE0RCRGFpbHlBY3Rpdml0eURhdGEiqgEKE0RCRGFpbHlBY3Rpdml0",
+          "eUluZm8SQgoMYWN0aXZpdHlEYXRhGAEgAygLMiwucm9tc2cuREJEYWlseUFj",
+          "dGl2aXR5SW5mby5BY3Rpdml0eURhdGFFbnRyeRpPChFBY3Rpdml0eURhdGFF",
+          "bnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkRh",
+          "aWx5QWN0aXZpdHlEYXRhOgI4ASI+ChJEQkRyYWdvbklzbGFuZEluZm8SGAoQ",
+          "cmFua0F3YXJkQ2xhaW1lZBgBIAMoCBIOCgZyYW5rSWQYAiABKAUiPAoVREJE",
+          "dW5nZW9uRW1vamlJbnN0YWxsEhEKCWR1bmdlb25JZBgBIAEoBRIQCghlbW9q",
+          "aUlkcxgCIAMoBSLKAQoTREJEdW5nZW9uUmVzdWx0RGF0YRISCgpjcmVhdGVU",
+          "aW1lGAEgASgDEhYKDmR1bmdlb25FbnRyeUlkGAIgASgFEhEKCWR1bmdlb25J",
+          "ZBgDIAEoAxIQCghtZXRhRGF0YRgEIAMoAxIQCghyZXN1bHRJZBgFIAEoCRIQ",
+          "CghzZXJ2ZXJJZBgGIAEoBRItCglzbmFwc2hvdHMYByADKAsyGi5yb21zZy5E",
+          "dW5nZW9uU25hcHNob3REYXRhEg8KB3dpbkNhbXAYCCABKAMiXAoMREJFbWJs",
+          "ZW1JbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMYAiAD",
+          "KAsyEy5yb21zZy5EQkVtYmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIrgBCgtE",
+          "QkVtb2ppSW5mbxIcChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAEoAxJACg9l",
+          "bW9qaUV4cGlyZVRpbWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5FbW9q",
+          "aUV4cGlyZVRpbWVFbnRyeRIRCgllbW9qaUluZm8YAyADKAMaNgoURW1vamlF",
+          "eHBpcmVUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
+          "ASI8Cg9EQkVtb2ppUGxheUluZm8SFAoMZW1vamlVbmxvY2tzGAEgASgDEhMK",
+          "C2lkbGVFbW9qaUlEGAIgASgFIrACChxEQkZpcnN0SGVhcnRUYXNrQWN0aXZp",
+          "dHlEYXRhEksKDGFjdGl2aXR5RGF0YRgBIAMoCzI1LnJvbXNnLkRCRmlyc3RI",
+          "ZWFydFRhc2tBY3Rpdml0eURhdGEuQWN0aXZpdHlEYXRhRW50cnkSRQoJZ2V0",
+          "THZUaW1lGAIgAygLMjIucm9tc2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5",
+          "RGF0YS5HZXRMdlRpbWVFbnRyeRpKChFBY3Rpdml0eURhdGFFbnRyeRILCgNr",
+          "ZXkYASABKAMSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQkFjdGl2aXR5RGF0",
+          "YToCOAEaMAoOR2V0THZUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ASKOAQoHREJHZW5yZRITCgtjdXJyZW50UGxhbhgBIAEoBRIN",
+          "CgVnZW5yZRgCIAEoAxIiCghnZW5yZU1hcBgDIAEoCzIQLnJvbXNnLkdlbnJl",
+          "SW5mbxIOCgZpbml0ZWQYBCABKAgSEwoLbXlSZWNvbW1lbmQYBSABKAMSFgoO",
+          "b3RoZXJSZWNvbW1lbmQYBiABKAMiQAoLREJHZW5yZVBsYW4SHwoFcG93ZXIY",
+          "ASABKAsyEC5yb21zZy5Qb3dlclVuaXQSEAoIcHJvcGVydHkYAiADKAMiGAoW",
+          "REJHbXRBcmVhRGF0YUluY3JlbWVudCLWAQoRREJHcm93dGhDbGFzc0luZm8S",
+          "HQoVbW9kdWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsKE21vZHVsZVVubG9j",
+          "a2VkU3RhZ2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMgASgFEjwKCnJhbmtS",
+          "ZXdhcmQYBCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNzSW5mby5SYW5rUmV3",
+          "YXJkRW50cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEiDQoLREJHdWlkZUluZm8iTAoPREJHdWlsZEJ1aWxk",
+          "aW5nEhIKCmJ1aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiAB",
+          "KAMSDQoFbGV2ZWwYAyABKAMi1wEKEkRCR3VpbGRDYXRTaG9wSW5mbxIQCghj",
+          "dXJSb3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhgKEGhlbHBlck90",
+          "aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIXCg9sYXN0UmVm",
+          "bGVzaFRpbWUYBSABKAMSEAoIcGxheWVySUQYBiABKAMSFAoMcmVmcmVzaFRp",
+          "bWVzGAcgASgDEhsKE3JlcUhlbHBlck90aGVyQ291bnQYCCABKAMSDwoHc2t1",
+          "RGF0YRgJIAMoAyITChFEQkd1aWxkQ2F0U2hvcFNrdSIWChREQkd1aWxkRGF0",
+          "YUluY3JlbWVudCLKAQoSREJIZXJvaWNTcGlyaXRJbmZvEksKEWZpbmlzaGVk",
+          "Q2hhbGxlbmdlGAEgAygLMjAucm9tc2cuREJIZXJvaWNTcGlyaXRJbmZvLkZp",
+          "bmlzaGVkQ2hhbGxlbmdlRW50cnkSGQoRbGF0ZXN0Q2hhbGxlbmdlSWQYAiAB",
+          "KAMSEgoKb2RpblN0YXR1ZRgDIAEoAxo4ChZGaW5pc2hlZENoYWxsZW5nZUVu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiKAoQREJJbnNl",
+          "cnRDYXJkSW5mbxIUCgxjYXJkU2xvdEluZm8YASADKAMiyQIKDURCTGlicmFy",
+          "eUluZm8SLgoFY2FyZHMYASADKAsyHy5yb21zZy5EQkxpYnJhcnlJbmZvLkNh",
+          "cmRzRW50cnkSNAoIbW9uc3RlcnMYAiADKAsyIi5yb21zZy5EQkxpYnJhcnlJ",
+          "bmZvLk1vbnN0ZXJzRW50cnkSFQoNb3ZlcnZpZXdUaGVtZRgDIAEoAxIuCgVw",
+          "YWdlcxgEIAMoCzIfLnJvbXNnLkRCTGlicmFyeUluZm8uUGFnZXNFbnRyeRos",
+          "CgpDYXJkc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEa",
+          "LwoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6",
+          "AjgBGiwKClBhZ2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgD",
+          "OgI4ASLUBAoNREJMaWZlSm9iSW5mbxI+Cg1hY3RpdmVMaWZlam9iGAEgAygL",
+          "Micucm9tc2cuREJMaWZlSm9iSW5mby5BY3RpdmVMaWZlam9iRW50cnkSWgob",
+          "Z2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwGAIgAygLMjUucm9tc2cuREJM",
+          "aWZlSm9iSW5mby5HZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBFbnRyeRJA",
+          "Cg5saWZlSm9iSW5mb01hcBgDIAMoCzIoLnJvbXNnLkRCTGlmZUpvYkluZm8u",
+          "TGlmZUpvYkluZm9NYXBFbnRyeRJGChFsaWZlSm9iVW5Mb2NrRHJvcBgEIAMo",
+          "CzIrLnJvbXNnLkRCTGlmZUpvYkluZm8uTGlmZUpvYlVuTG9ja0Ryb3BFbnRy",
+          "eRIWCg5tYWdpY0Zvb2RUaW1lcxgFIAMoAxo0ChJBY3RpdmVMaWZlam9iRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARpCCiBHZW5lcmFs",
+          "Q29sbGVjdGlvblRpbWVzQnlNYXBFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
+          "dWUYAiABKAM6AjgBGlEKE0xpZmVKb2JJbmZvTWFwRW50cnkSCwoDa2V5GAEg",
+          "ASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuREJMaWZlSm9iSW5mb0RldGFp",
+          "bDoCOAEaOAoWTGlmZUpvYlVuTG9ja0Ryb3BFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAU6AjgBIs4BChNEQkxpZmVKb2JJbmZvRGV0YWlsEiYK",
+          "CWJ1aWxkSW5mbxgBIAEoCzITLnJvbXNnLkJ1aWxkSm9iSW5mbxIoCgpnYXRo",
+          "ZXJJbmZvGAIgASgLMhQucm9tc2cuR2F0aGVySm9iSW5mbxINCgVqb2JJZBgD",
+          "IAEoAxIqCgl0aXRsZUluZm8YBCABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJ",
+          "bmZvEioKCXRvb2xzSW5mbxgFIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0lu",
+          "Zm8ijQEKFkRCTGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpv",
+          "YhgBIAMoAxIsCg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlm",
+          "ZUpvYkluZm8SGQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0Fs",
+          "bE1hcmsYBCABKAgivAIKDURCTG90dGVyeURhdGESMwoLZGFpbHlSZWNvcmQY",
+          "ASADKAsyHi5yb21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3VudBI6Cgtsb3R0",
+          "ZXJ5UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuTG90dGVyeVBv",
+          "b2xFbnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNnLkRCTG90dGVy",
+          "eURhdGEuUGl0eVJlY29yZHNFbnRyeRpKChBMb3R0ZXJ5UG9vbEVudHJ5EgsK",
+          "A2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29s",
+          "RGF0YToCOAEaMgoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSDQoF",
+          "dmFsdWUYAiABKAM6AjgBItABCgdEQk1vdW50EjQKC2V0Q2hhbnRJbmZvGAEg",
+          "AygLMh8ucm9tc2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5Eg8KB21vdW50",
+          "SWQYAiABKAMSFQoNb3ZlcmR1ZVRpbWVNcxgDIAEoAxIMCgR0eXBlGAQgASgF",
+          "EhAKCHVuaXF1ZUlkGAUgASgFGkcKEEV0Q2hhbnRJbmZvRW50cnkSCwoDa2V5",
+          "GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuTW91bnRFdGNoYW50OgI4",
+          "ASKQAQoMREJNb3VudHNJbmZvEhAKCG1vdW50SWRzGAEgASgDEi8KBm1vdW50",
+          "cxgCIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5mby5Nb3VudHNFbnRyeRo9CgtN",
+          "b3VudHNFbnRyeRILCgNrZXkYASABKAUSHQoFdmFsdWUYAiABKAsyDi5yb21z",
+          "Zy5EQk1vdW50OgI4ASLrAQoSREJNdWx0aUR1bmdlb25JbmZvEj8KC2R1bmdl",
+          "b25JbmZvGAEgAygLMioucm9tc2cuREJNdWx0aUR1bmdlb25JbmZvLkR1bmdl",
+          "b25JbmZvRW50cnkSEwoLZmlyc3RTZXR0ZWQYAiABKAgSEwoLam9iUG9zaXRp",
+          "b24YAyABKAMSHwoXbXVsdGlEdW5nZW9uVW5sb2NrSW5kZXgYBCADKAMaSQoQ",
+          "RHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUYAiABKAsy",
+          "FS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEi3gIKEURCTmV3QWN0aXZpdHlJ",
+          "bmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIqLnJvbXNnLkRCTmV3QWN0aXZp",
+          "dHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoKEWFjdGl2aXR5VHlwZVN0YXRl",
+          "GAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0eUluZm8uQWN0aXZpdHlUeXBl",
+          "U3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0aWVzGAMgASgDGkoKEUFjdGl2aXR5",
+          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNn",
+          "LkRCQWN0aXZpdHlEYXRhOgI4ARpYChZBY3Rpdml0eVR5cGVTdGF0ZUVudHJ5",
+          "EgsKA2tleRgBIAEoAxItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLlBsYXllckFj",
+          "dGl2aXR5VHlwZVN0YXRlOgI4ASI9CgxEQk9kaW5TdGF0dWUSDgoGY3VyRXhw",
+          "GAEgASgDEg0KBWN1ckx2GAIgASgDEg4KBmluaXRlZBgDIAEoBSKWAQoOREJP",
+          "bmVQaWVjZUluZm8SSQoSZHVuZ2Vvbk1pblBhc3NUaW1lGAEgAygLMi0ucm9t",
+          "c2cuREJPbmVQaWVjZUluZm8uRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkaOQoX",
+          "RHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ASL5AQoOREJQYXJhZ29uTGV2ZWwSEwoLYWN0aXZlR3JvdXAY",
+          "ASADKAUSCwoDZXhwGAIgASgDEhAKCGV4dHJhQWRkGAMgASgDEhIKCmxlZnRQ",
+          "b2ludHMYBCABKAMSCgoCbHYYBSABKAUSDwoHbHZQb3dlchgGIAEoBRI3Cgly",
+          "dW5lZ3JvdXAYByADKAsyJC5yb21zZy5EQlBhcmFnb25MZXZlbC5SdW5lZ3Jv",
+          "dXBFbnRyeRpJCg5SdW5lZ3JvdXBFbnRyeRILCgNrZXkYASABKAUSJgoFdmFs",
+          "dWUYAiABKAsyFy5yb21zZy5QYXJhZ29uTGV2ZWxSdW5lOgI4ASLGAgoOREJQ",
+          "ZXJzb25hbEluZm8SEQoJY3VyUGxhbklkGAEgASgFEjcKCXBsYW5JbmZvcxgC",
+          "IAMoCzIkLnJvbXNnLkRCUGVyc29uYWxJbmZvLlBsYW5JbmZvc0VudHJ5EjsK",
+          "C3VubG9ja0luZm9zGAMgAygLMiYucm9tc2cuREJQZXJzb25hbEluZm8uVW5s",
+          "b2NrSW5mb3NFbnRyeRITCgt1cHZvdGVUaW1lcxgEIAMoAxpFCg5QbGFuSW5m",
+          "b3NFbnRyeRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5Q",
+          "ZXJzb25hbEluZm86AjgBGk8KEFVubG9ja0luZm9zRW50cnkSCwoDa2V5GAEg",
+          "ASgFEioKBXZhbHVlGAIgASgLMhsucm9tc2cuREJQZXJzb25hbFVubG9ja0lu",
+          "Zm86AjgBIikKFERCUGVyc29uYWxVbmxvY2tJbmZvEhEKCXVubG9ja01hcBgB",
+          "IAMoCCKBBAoJREJQZXRJbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEhcKD2lu",
+          "Y3ViYXRpb25Db3VudBgCIAEoAxIVCg1pbmN1YmF0aW9uRXhwGAMgASgDEhQK",
+          "DGluY3ViYXRpb25MdhgEIAEoBRI8Cg5pbmN1YmF0aW9uU2xvdBgFIAMoCzIk",
+          "LnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRl",
+          "ZBgGIAEoCBIuCgdsaXN0UGV0GAcgAygLMh0ucm9tc2cuREJQZXRJbmZvLkxp",
+          "c3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21MdhgIIAEoBRIMCgRwZXRzGAkg",
+          "ASgDEjQKCnNldHVwUGxhbnMYCiADKAsyIC5yb21zZy5EQlBldEluZm8uU2V0",
+          "dXBQbGFuc0VudHJ5GjUKE0luY3ViYXRpb25TbG90RW50cnkSCwoDa2V5GAEg",
+          "ASgDEg0KBXZhbHVlGAIgASgDOgI4ARo+CgxMaXN0UGV0RW50cnkSCwoDa2V5",
+          "GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuUGV0RGF0YToCOAEaSAoP",
+          "U2V0dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIV",
+          "LnJvbXNnLkRCUGV0U2V0VXBQbGFuOgI4ASIXChVEQlBsYXllckluZm9JbmNy",
+          "ZW1lbnQiFQoTREJRdWVzdGlvbm5haXJlRGF0YSKcAQoOREJSZXN0cmljdElu",
+          "Zm8SPwoNcmVzdHJpY3RDb3VudBgBIAMoCzIoLnJvbXNnLkRCUmVzdHJpY3RJ",
+          "bmZvLlJlc3RyaWN0Q291bnRFbnRyeRpJChJSZXN0cmljdENvdW50RW50cnkS",
+          "CwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuUmVzdHJpY3RJ",
+          "bmZvOgI4ASLFAgoVREJSb2xlQWNoaWV2ZW1lbnRJbmZvElQKFGFjaGlldmVt",
+          "ZW50TGV2ZWxJbmZvGAEgAygLMjYucm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJ",
+          "bmZvLkFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSNgoFaW5mb3MYAiADKAsy",
+          "Jy5yb21zZy5EQlJvbGVBY2hpZXZlbWVudEluZm8uSW5mb3NFbnRyeRpYChlB",
+          "Y2hpZXZlbWVudExldmVsSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIqCgV2YWx1",
+          "ZRgCIAEoCzIbLnJvbXNnLkFjaGlldmVtZW50TGV2ZWxJbmZvOgI4ARpECgpJ",
+          "bmZvc0VudHJ5EgsKA2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNn",
+          "LkFjaGlldmVtZW50SW5mbzoCOAEi6wMKD0RCUm9sZUd1aWxkSW5mbxIcChRh",
+          "Y3RpdmVSZXdhcmRSZWNlaXZlZBgBIAMoAxIVCg1jYW50QmVJbnZpdGVkGAIg",
+          "ASgIEi4KC2NhdFNob3BJbmZvGAMgASgLMhkucm9tc2cuREJHdWlsZENhdFNo",
+          "b3BJbmZvEicKCWd1aWxkSWNvbhgEIAEoCzIULnJvbXNnLkd1aWxkSGVhZElj",
+          "b24SDwoHZ3VpbGRJZBgFIAEoAxIVCg1ndWlsZExlYWRlcklkGAYgASgDEhYK",
+          "Dmd1aWxkTGVhZGVySm9iGAcgASgFEhcKD2d1aWxkTGVhZGVyTmFtZRgIIAEo",
+          "CRIRCglndWlsZE5hbWUYCSABKAkSGQoRaGlzdG9yeUNvbnRyaWJ1dGUYCiAB",
+          "KAMSFQoNaG9ub3JPZmZpY2lhbBgLIAEoAxIaChJpc0NhdFNob3BBbGxTdWJt",
+          "aXQYDCABKAgSEwoLbGFzdEd1aWxkSWQYDSABKAMSHAoUbXVsdGlBcHBsaWNh",
+          "dGlvblRpbWUYDiABKAMSEAoIb2ZmaWNpYWwYDyABKAMSEgoKcHVuaXNoVGlt",
+          "ZRgQIAEoAxInCgVyaWdodBgRIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJp",
+          "Z2h0Eg4KBnN0YXR1cxgSIAEoBSLVAgoPREJSb2xlU2llZ2VEYXRhEjAKC2Zh",
+          "dGlndWVJbmZvGAEgASgLMhsucm9tc2cuVGVycml0b3J5RmF0aWd1ZUluZm8S",
+          "RgoQZ3VpbGRWYWxvclBvaW50cxgCIAMoCzIsLnJvbXNnLkRCUm9sZVNpZWdl",
+          "RGF0YS5HdWlsZFZhbG9yUG9pbnRzRW50cnkSKAoMaGlzdG9yeUhvbm9yGAMg",
+          "ASgLMhIucm9tc2cuUGxheWVySG9ub3ISEwoLaG9ub3JQb2ludHMYBCABKAMS",
+          "HAoUaXNSb3lhbFF1YWxpZmljYXRpb24YBSABKAgSHQoVaXNTZW5pb3JRdWFs",
+          "aWZpY2F0aW9uGAYgASgIEhMKC3ZhbG9yUG9pbnRzGAcgASgDGjcKFUd1aWxk",
+          "VmFsb3JQb2ludHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBIg0KC0RCU2NlbmVJbmZvIhYKFERCU2NlbmVJbmZvSW5jcmVtZW50IjAK",
+          "DERCU2Vhc29uSW5mbxIPCgdjdXJyZW50GAEgASgDEg8KB2hpc3RvcnkYAiAD",
+          "KAMiDgoMREJTZWFzb25QYWdlIqQBChVEQlNlYXNvblBhZ2VJbmNyZW1lbnQS",
+          "IAoYaGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygDEhYKDmhvbm9yQmFk",
+          "Z2VEYXRhGAIgAygDEh0KFW1haWxSZXdhcmRSZWNlaXZlSW5mbxgDIAMoAxId",
+          "ChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBCADKAMSEwoLc3luY0FsbE1hcmsY",
+          "BSABKAgingEKDkRCU2Vhc29uUmVmaW5lEjkKCmVxdWlwUGFydHMYASADKAsy",
+          "JS5yb21zZy5EQlNlYXNvblJlZmluZS5FcXVpcFBhcnRzRW50cnkaUQoPRXF1",
+          "aXBQYXJ0c0VudHJ5EgsKA2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJv",
+          "bXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0OgI4ASKTAQoXREJTZWFzb25S",
+          "ZWZpbmVFcXVpcFBhcnQSRAoLcmVmaW5lU2xvdHMYASADKAsyLy5yb21zZy5E",
+          "QlNlYXNvblJlZmluZUVxdWlwUGFydC5SZWZpbmVTbG90c0VudHJ5GjIKEFJl",
+          "ZmluZVNsb3RzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
+          "ASJBChJEQlNlYXNvblJlZmluZVNsb3QSEgoKYWN0aXZlQXR0chgBIAEoAxIX",
+          "Cg9jYW5TZWxlY3RlZEF0dHIYAiADKAUiaAoKREJTaG9wSW5mbxIaChJjb2xs",
+          "ZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9kaXR5QnV5VGltZXMYAiAD",
+          "KAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJzaW9uGAMgASgFIusBCgtE",
+          "QlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJZBgBIAEoBRIYChBjdXJy",
+          "ZW50UGxhbkluZGV4GAIgASgJEhQKDG1heFBsYW5Db3VudBgDIAEoBRIrChBv",
+          "cmlnaW5Ta2lsbFdoZWVsGAQgASgLMhEucm9tc2cuU2tpbGxXaGVlbBIqChBz",
+          "a2lsbEFzc2lnblBsYW5zGAUgAygLMhAucm9tc2cuU2tpbGxQbGFuEhEKCXNr",
+          "aWxsTGlzdBgGIAMoBRIlCgpza2lsbFdoZWVsGAcgASgLMhEucm9tc2cuU2tp",
+          "bGxXaGVlbCJcCg5EQlNsb3RJdGVtSW5mbxIUCgxpdGVtQmluZEluZm8YASAB",
+          "KAMSDgoGaXRlbUlkGAIgASgFEhEKCXN0YXJMZXZlbBgDIAEoAxIRCgl0cmVh",
+          "c3VyZWQYBCABKAMiogIKDkRCU29jaWFsT3V0Zml0Ek8KFXNvY2lhbE91dGZp",
+          "dENvbnRhaW5lchgBIAMoCzIwLnJvbXNnLkRCU29jaWFsT3V0Zml0LlNvY2lh",
+          "bE91dGZpdENvbnRhaW5lckVudHJ5EkcKEXNvY2lhbE91dGZpdEVxdWlwGAIg",
+          "AygLMiwucm9tc2cuREJTb2NpYWxPdXRmaXQuU29jaWFsT3V0Zml0RXF1aXBF",
+          "bnRyeRo8ChpTb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAM6AjgBGjgKFlNvY2lhbE91dGZpdEVxdWlwRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASI0ChFEQlN0YWdl",
+          "UmV3YXJkSW5mbxIfChdhbGxTdGFnZVJld2FyZHNGaW5pc2hlZBgBIAMoAyJv",
+          "CgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgLMhMucm9tc2cuTG9uZ0xv",
+          "bmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSJgoJd2Vla01vbmV5GAMgASgL",
+          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyIskBChFEQlN0b3JhZ2VIb2xlSW5mbxIT",
+          "CgtjdXJyZW50UGxhbhgBIAEoBRIOCgZpbml0ZWQYAiABKAgSQAoMc3RvcmFn",
+          "ZVBsYW5zGAMgAygLMioucm9tc2cuREJTdG9yYWdlSG9sZUluZm8uU3RvcmFn",
+          "ZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBsYW5zRW50cnkSCwoDa2V5GAEgASgF",
+          "EicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJTdG9yYWdlUGxhbkluZm86AjgB",
+          "IlAKEURCU3RvcmFnZVBsYW5JbmZvEikKCGNhcmRJbmZvGAEgAygLMhcucm9t",
+          "c2cuREJJbnNlcnRDYXJkSW5mbxIQCghwbGFuTmFtZRgCIAEoCSKAAQoKREJU",
+          "YXNrSW5mbxIXCg9jb21wbGV0ZVRhc2tOdW0YASABKAMSKwoFaW5mb3MYAiAD",
+          "KAsyHC5yb21zZy5EQlRhc2tJbmZvLkluZm9zRW50cnkaLAoKSW5mb3NFbnRy",
+          "eRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIh4KC0RCVGl0bGVJ",
+          "bmZvEg8KB3RpdGxlSWQYASABKAMiFgoUREJUcmFpbmluZ0dyb3VuZEluZm8i",
+          "UwoOREJUcmVhc3VyZUluZm8SDwoHZXZlbnRJZBgBIAEoAxIPCgdncm91cElk",
+          "GAIgASgDEg4KBml0ZW1JZBgDIAEoAxIPCgdwb2ludElkGAQgASgDIqoECg5E",
+          "QldhcmRSb2JlSW5mbxJPChVhbGxMaWdodFVwQXBwZWFyYW5jZXMYASADKAsy",
+          "MC5yb21zZy5EQldhcmRSb2JlSW5mby5BbGxMaWdodFVwQXBwZWFyYW5jZXNF",
+          "bnRyeRJDCg9hcHBlYXJhbmNlUGxhbnMYAiADKAsyKi5yb21zZy5EQldhcmRS",
+          "b2JlSW5mby5BcHBlYXJhbmNlUGxhbnNFbnRyeRIdChVjdXJVc2VBcHBlYXJh",
+          "bmNlQXR0cnMYAyADKAMSRwoRY3VyVXNlQXBwZWFyYW5jZXMYBCADKAsyLC5y",
+          "b21zZy5EQldhcmRSb2JlSW5mby5DdXJVc2VBcHBlYXJhbmNlc0VudHJ5Eg4K",
+          "BmlzSW5pdBgFIAEoCBIWCg5saWtlQXBwZWFyYW5jZRgGIAMoAxIQCgh3YXJk",
+          "cm9iZRgHIAEoAxpVChpBbGxMaWdodFVwQXBwZWFyYW5jZXNFbnRyeRILCgNr",
+          "ZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVhcmFuY2VJ",
+          "bmZvOgI4ARpPChRBcHBlYXJhbmNlUGxhbnNFbnRyeRILCgNrZXkYASABKAUS",
+          "JgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVhcmFuY2VQbGFuOgI4ARo4",
+          "ChZDdXJVc2VBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
+          "ZRgCIAEoBToCOAEiyAMKDURCV2lsZEFGS0luZm8SLwoPY3VycmVudFNuYXBz",
+          "aG90GAEgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBzaG90EkQKEGRhaWx5RHJv",
+          "cFJlY29yZHMYAiADKAsyKi5yb21zZy5EQldpbGRBRktJbmZvLkRhaWx5RHJv",
+          "cFJlY29yZHNFbnRyeRIeChZoaWdoTXVsdGlwbGllclBhdXNlZEF0GAMgASgD",
+          "EiEKGWhpZ2hNdWx0aXBsaWVyVGltZVNlY29uZHMYBCABKAMSGwoTaXNIaWdo",
+          "TWFnbmlmaWNhdGlvbhgFIAEoCBIOCgZpc0luaXQYBiABKAgSEwoLaXNTdXNw",
+          "ZW5kZWQYByABKAgSGQoRbW9uc3RlckNvbGxlY3Rpb24YCCABKAMSMAoQcHJl",
+          "dmlvdXNTbmFwc2hvdBgJIAEoCzIWLnJvbXNnLkFGS0Ryb3BTbmFwc2hvdBId",
+          "ChVzdW1IaWdoTXVsdGlwbGllclRpbWUYCiABKAUSFgoOdG9kYXlLaWxsQ291",
+          "bnQYCyABKAMaNwoVRGFpbHlEcm9wUmVjb3Jkc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxINCgV2YWx1ZRgCIAEoAzoCOAEiDgoMREJXaXphcmRJbmZvIhQKEkRhaWx5",
+          "QUZLRHJvcFJlY29yZCITChFEYWlseUFjdGl2aXR5SW5mbyJgChBEYW1hZ2VS",
+          "ZXN1bHRJbmZvEgwKBGRzdHMYASADKAMSGgoSZW5zdXJlUm93c0Zyb21Ec3Rz",
+          "GAIgASgDEhEKCXNlc3Npb25JZBgDIAEoAxIPCgdza2lsbElEGAQgASgFIjgK",
+          "FURlbEVtb2ppQ29sbGVjdGlvblJzcBIPCgdlbW9qaUlkGAEgASgFEg4KBnJl",
+          "c3VsdBgCIAEoBSImChREaXNjb25uZWN0Q2xpZW50SW5mbxIOCgZyZWFzb24Y",
+          "ASABKAUiIAoeRHJhZ29uSXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVxIjMKHkRy",
+          "YWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcxIRCgllcnJvckNvZGUYASAB",
+          "KAUiEgoQRHJhZ29uSXNsYW5kSW5mbyIdChtEcmFnb25Jc2xhbmRTZWFzb25T",
+          "dGF0aXN0aWMiKQoURHVuZ2VvbkNhbGxNZW1iZXJSZXESEQoJZHVuZ2VvbklE",
+          "GAEgASgFIjkKFER1bmdlb25DYWxsTWVtYmVyUnNwEhEKCWR1bmdlb25JRBgB",
+          "IAEoAxIOCgZyZXN1bHQYAiABKAUiPQoWRHVuZ2VvbkVtb2ppSW5zdGFsbFJl",
+          "cRIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1vamlJZHMYAiADKAMiKQoXRHVu",
+          "Z2VvbkVtb2ppSW5zdGFsbFJlc3ASDgoGcmVzdWx0GAEgASgFImEKGkR1bmdl",
+          "b25QbGF5ZXJTdGF0aXN0aWNzTnRmEhAKCHBsYXllcklkGAEgASgDEjEKDnN0",
+          "YXRpc3RpY3NJbmZvGAIgASgLMhkucm9tc2cuUm9sZVN0YXRpc3RpY3NJbmZv",
+          "IlUKE0R1bmdlb25SZXN1bHROb3RpZnkSEAoIcmVzdWx0SWQYASABKAkSLAoK",
+          "cmVzdWx0SW5mbxgCIAEoCzIYLnJvbXNnLkR1bmdlb25SZXN1bHRJbmZvIjsK",
+          "I0R1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVxEhQKDHN0YWlz",
+          "dGljc0lkcxgBIAMoAyJ6CiREdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVu",
+          "Z2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MYASADKAsyJy5yb21zZy5E",
+          "dW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvbhIOCgZyZXN1bHQYAiAB",
+          "KAUiOAoNRWRpdG9yVGVhbVJlcRISCgppbmRleEZpcnN0GAEgASgFEhMKC2lu",
+          "ZGV4U2Vjb25kGAIgASgFIlsKDkVkaXRvclRlYW1SZXNwEhIKCmluZGV4Rmly",
+          "c3QYASABKAMSEwoLaW5kZXhTZWNvbmQYAiABKAMSEAoIb3Blckd1aWQYAyAB",
+          "KAMSDgoGcmVzdWx0GAQgASgFIhMKEUVmZmVjdGl2ZUJpbmRUeXBlIlwKCkVs",
+          "aXRlR3JvdXASFAoMZWxpdFVuaXREYXRhGAEgAygDEicKCWxhYmVsVHlwZRgC",
+          "IAEoDjIULnJvbXNnLkVudW1MYWJlbFR5cGUSDwoHdmVyc2lvbhgDIAEoBSJF",
+          "ChZFbGl0ZUdyb3VwQ2hhbmdlTm90aWZ5EisKEGN1cnJlbnRFbGl0ZURhdGEY",
+          "ASADKAsyES5yb21zZy5FbGl0ZUdyb3VwIiwKCUVsaXRlVW5pdBINCgVpbmRl",
+          "eBgBIAEoBRIQCghwbGF5ZXJJZBgCIAEoAyIpChJFbWJsZVN3aXRjaFBsYW5S",
+          "ZXESEwoLdGFyZ2V0SW5kZXgYASABKAUiOgoTRW1ibGVTd2l0Y2hQbGFuUmVz",
+          "cBITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZyZXN1bHQYAiABKAUiDAoKRW1i",
+          "bGVtSW5mbyI8ChdFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlcRIMCgRuYW1lGAEg",
+          "ASgJEhMKC3RhcmdldEluZGV4GAIgASgFIioKGEVtYmxlbVBsYW5DaGFuZ2VO",
+          "YW1lUmVzcBIOCgZyZXN1bHQYASABKAUiOAoURW1vamlJbnZpdGVBY2NlcHRS",
+          "ZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2pp",
+          "SW52aXRlQWNjZXB0UnNwEg4KBnJlc3VsdBgBIAEoBSJZCg5FbW9qaUludml0",
+          "ZU50ZhIPCgdlbW9qaUlkGAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMSDwoH",
+          "b3duZXJJZBgDIAEoAxIRCglvd25lck5hbWUYBCABKAkiOAoURW1vamlJbnZp",
+          "dGVSZWZ1c2VSZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgD",
+          "IiYKFEVtb2ppSW52aXRlUmVmdXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIwCg5F",
+          "bW9qaUludml0ZVJlcRIPCgdlbW9qaUlkGAEgASgFEg0KBXV1aWRzGAIgAygD",
+          "ImEKFkVtb2ppSW52aXRlUmVzcG9uc2VOdGYSDwoHZW1vamlJZBgBIAEoBRIR",
+          "CgllcnJvckNvZGUYAiABKAUSEQoJaW52aXRlZUlkGAMgASgDEhAKCGlzQWNj",
+          "ZXB0GAQgASgIIlgKDkVtb2ppSW52aXRlUnNwEg8KB2Vtb2ppSWQYASABKAMS",
+          "EgoKZXhwaXJlVGltZRgCIAEoAxIRCglpbnZpdGVlSWQYAyADKAQSDgoGcmVz",
+          "dWx0GAQgASgFIg8KDUVtb2ppUGxheUluZm8iJAoRRW1vamlTdGFydFBsYXlS",
+          "ZXESDwoHZW1vamlJZBgBIAEoBSIjChFFbW9qaVN0YXJ0UGxheVJzcBIOCgZy",
+          "ZXN1bHQYASABKAUiEgoQRW1vamlTdG9wUGxheVJzcCIeCgxFbnRlclRlYW1S",
+          "ZXESDgoGdGVhbUlkGAEgASgDIi8KDUVudGVyVGVhbVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFEg4KBnRlYW1JZBgCIAEoAyIYChZFbnRpdHlEYW1hZ2VTaG93UmVz",
+          "dWx0ImgKE0VudGl0eVJvbGVTa2lsbEluZm8SEAoIYWN0aW9uTXMYASABKAUS",
+          "DAoEZmFjZRgCIAEoAhIPCgdza2lsbElEGAMgASgFEg0KBXNyY0lEGAQgASgD",
+          "EhEKCXN0YXJ0VGltZRgFIAEoAyIzChRFcXVpcFNvY2lhbE91dGZpdFJlcRIN",
+          "CgVjZmdJZBgBIAEoAxIMCgR0eXBlGAIgASgFIiMKFEVxdWlwU29jaWFsT3V0",
+          "Zml0UmVzEgsKA2VychgBIAEoBSJPChZFcXVpcG1lbnRDYXJkSW5zZXJ0UmVx",
+          "EhAKCGNhcmRHdWlkGAEgASgDEhAKCGVxdWlwUG9zGAIgASgFEhEKCXNsb3RJ",
+          "bmRleBgDIAEoAyKHAQoXRXF1aXBtZW50Q2FyZEluc2VydFJlc3ASEAoIY2Fy",
+          "ZEd1aWQYASABKAMSJQoIY2FyZEluZm8YAiABKAsyEy5yb21zZy5JdGVtQmFz",
+          "ZUluZm8SEAoIZXF1aXBQb3MYAyABKAMSDgoGcmVzdWx0GAQgASgFEhEKCXNs",
+          "b3RJbmRleBgFIAEoAyKEAgoZRXF1aXBtZW50Q2FyZFRyYW5zZmVyUmVzcBIp",
+          "CgxkZXN0Q2FyZEluZm8YASABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKgoM",
+          "ZGVzdEVxdWlwUG9zGAIgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIVCg1k",
+          "ZXN0RXF1aXBTbG90GAMgASgFEg4KBnJlc3VsdBgEIAEoBRIoCgtzcmNDYXJk",
+          "SW5mbxgFIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIpCgtzcmNFcXVpcFBv",
+          "cxgGIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5cGUSFAoMc3JjRXF1aXBTbG90",
+          "GAcgASgFIg8KDUVxdWlwbWVudEluZm8iDwoNRmF0aWd1ZU5vdGlmeSIQCg5G",
+          "aXJzdEhlYXJ0RGF0YSI9ChtGaXJzdEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXES",
+          "EAoIcmV3YXJkSWQYASABKAMSDAoEdHlwZRgCIAEoAyIuChxGaXJzdEhlYXJ0",
+          "R2V0U2NvcmVSZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSI6ChpGaXJzdEhl",
+          "YXJ0R2V0VGFza1Jld2FyZFJlcRIOCgZ0YXNrSWQYASABKAMSDAoEdHlwZRgC",
+          "IAEoAyItChtGaXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFIoMBChVGaXJzdEhlYXJ0VGFza0NmZ0RhdGESOgoHY2ZnRGF0YRgB",
+          "IAMoCzIpLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5DZmdEYXRhRW50",
+          "cnkaLgoMQ2ZnRGF0YUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEiJAoSRmlyc3RIZWFydFRhc2tJbmZvEg4KBnRhc2tJZBgBIAEoAyIu",
+          "ChxGbHlpbmdEcmFnb25Bc3Npc3RQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEo",
+          "BSIxCh9GbHlpbmdEcmFnb25DZXJlbW9ueVRodW1ic1VwUmVzEg4KBnJlc3Vs",
+          "dBgBIAEoBSIwCh5GbHlpbmdEcmFnb25Db21wbGV0ZVByb2R1Y2VSZXMSDgoG",
+          "cmVzdWx0GAEgASgFIkkKGUZseWluZ0RyYWdvblByb2R1Y3ROb3RpZnkSLAoE",
+          "aW5mbxgBIAEoCzIeLnJvbXNnLkZseWluZ0RyYWdvblByb2R1Y2VJbmZvIi8K",
+          "HUZseWluZ0RyYWdvblNlbGZBY2NlbGVyYXRlUmVzEg4KBnJlc3VsdBgBIAEo",
+          "BSI3ChtGbHlpbmdEcmFnb25TdGFydFByb2R1Y2VSZXESGAoQZXh0cmFSZXdh",
+          "cmRJbmRleBgBIAEoBSItChtGbHlpbmdEcmFnb25TdGFydFByb2R1Y2VSZXMS",
+          "DgoGcmVzdWx0GAEgASgFIhIKEEZyaWVuZFN5c3RlbUluZm8iLQoQRnVuY3Rp",
+          "b25PcGVuSW5mbxIZChFmdW5jdGlvbk9wZW5JbmZvcxgBIAMoCCIFCgNHSUQi",
+          "2wMKCEdhbWVEYXRhEhoKEmFnZ3JlZ2F0ZU5wY0dyb3d0aBgBIAEoAxIWCg5j",
+          "bGVhck5wY0dyb3d0aBgCIAEoAxIPCgdjb21tYW5kGAMgASgDEhAKCGRlZmF1",
+          "bHRzGAQgASgDEg8KB2Rlcml2ZWQYBSABKAMSDwoHZXh0RGF0YRgGIAEoAxIR",
+          "CglmaW5kSXRlbXMYByABKAMSCwoDaW50GAggASgDEhAKCGl0ZW1OYW1lGAkg",
+          "ASgDEhUKDWpvYkF0dHJpYnV0ZXMYCiABKAMSDwoHbWFwTmFtZRgLIAEoAxIn",
+          "CgRtYXBzGAwgAygLMhkucm9tc2cuR2FtZURhdGEuTWFwc0VudHJ5Eg4KBm51",
+          "bWJlchgNIAEoAxILCgNyb3cYDiABKAMSFQoNc2tpbGxUZW1wbGF0ZRgPIAEo",
+          "AxIaChJza2lsbFRlbXBsYXRlVGFibGUYECABKAMSDQoFdGFibGUYESABKAMS",
+          "EwoLdGFibGVIYXNSb3cYEiABKAMSDAoEdGV4dBgTIAEoAxIOCgZ0ZXh0T2YY",
+          "FCABKAMaQQoJTWFwc0VudHJ5EgsKA2tleRgBIAEoAxIjCgV2YWx1ZRgCIAEo",
+          "CzIULmNsaWVudHJvbXNnLk1hcEluZm86AjgBIg8KDUdhdGhlckpvYkluZm8i",
+          "LAoaR2VuZXJhdGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0GAEgASgF",
+          "InEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASADKAsyHy5yb21zZy5HZW5y",
+          "ZUluZm8uU3lzdGVtTWFwRW50cnkaMAoOU3lzdGVtTWFwRW50cnkSCwoDa2V5",
+          "GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJ3CiFHZXREdW5nZW9uU3RhdGlz",
+          "dGljc0luRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MYASABKAsy",
+          "Jy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvbhIOCgZy",
+          "ZXN1bHQYAiABKAUiQQoUR2V0RWxpdGVHcm91cERhdGFSZXMSKQoOZWxpdGVH",
+          "cm91cERhdGEYASADKAsyES5yb21zZy5FbGl0ZUdyb3VwIlwKE0dldEd1aWxk",
+          "Q2FtcEZpcmVSc3ASMwoMbm93U3RhZ2VJbmZvGAEgASgLMh0ucm9tc2cuR3Vp",
+          "bGRDYW1wRmlyZVN0YWdlSW5mbxIQCghzaG93TGlzdBgCIAMoAyJKChRHZXRH",
+          "dWlsZEl0ZW1EYXRhUmVzcBIiCgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRJ",
+          "dGVtRGF0YRIOCgZyZXN1bHQYAiABKAUiegogR2V0R3VpbGRXYXJ0aW1lVG9v",
+          "bEJlbG9uZ0xpc3RSc3ASRgoVaXRlbVBlcm1pc3Npb25BbGxEYXRhGAEgAygL",
+          "Micucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25DbGllbnQSDgoG",
+          "cmVzdWx0GAIgASgFIjsKGUdldFJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASDgoG",
+          "aWRMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI0Cg5HZXRUZWFtTGlzdFJl",
+          "cRIQCghhcmVhSW5mbxgBIAEoCRIQCgh0YXJnZXRJZBgCIAEoAyI7Cg9HZXRU",
+          "ZWFtTGlzdFJlc3ASKAoEbGlzdBgBIAMoCzIaLnJvbXNnLlRlYW1Ub3RhbFNp",
+          "bXBsZUluZm8iDAoKR2xvYmFsSW5mbyIUChJHbG9iYWxPYmplY3ROb3RpZnki",
+          "CwoJR2xvcnlTeW5jIi0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJlcRIO",
+          "CgZyYW5rSWQYASABKAUiPQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUnNw",
+          "Eg4KBnJhbmtJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiQgoXR3VhcmRpYW5F",
+          "ZmZlY3ROb3RpZnlBY2sSDgoGY2FzdGVyGAEgASgDEhcKD3Byb3ZpZGVyU2tp",
+          "bGxJZBgCIAEoBSILCglHdWlkZUluZm8iEwoRR3VpbGRBY3Rpdml0eUluZm8i",
+          "FQoTR3VpbGRBcHBseUVudGVySW5mbyJBChdHdWlsZEF0dGFja0NpdHlCdWls",
+          "ZFJlcRIMCgRmYWNlGAEgASgDEhgKA3BvcxgCIAEoCzILLnJvbXNnLlZlYzMi",
+          "UQoYR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXNwEiUKBGl0ZW0YASABKAsyFy5y",
+          "b21zZy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSL4AwoWR3Vp",
+          "bGRCYXNlSW5mb0NoYW5nZU50ZhIqCghhY3Rpdml0eRgBIAEoCzIYLnJvbXNn",
+          "Lkd1aWxkQWN0aXZpdHlJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIX",
+          "Cg9icm9hZEVtYWlsTGltaXQYAyABKAUSIwoFYnVpbGQYBCABKAsyFC5yb21z",
+          "Zy5HdWlsZEJ1aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAUgASgLMhUucm9t",
+          "c2cuR3VpbGRCb251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgGIAEoCBIjCgVp",
+          "dGVtcxgHIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVs",
+          "TGltaXQYCCABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAkgASgDEiQKBXBl",
+          "YWNoGAogASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UY",
+          "CyABKAsyFC5yb21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlE",
+          "YXRhGAwgAygDEgoKAnRwGA0gASgDEisKBXR5cGVzGA4gASgLMhwucm9tc2cu",
+          "RHVuZ2VvbkJhc2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgP",
+          "IAMoAyJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251c0l0ZW1zGAEgAygLMhMu",
+          "cm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRBY3Rpdml0eUJvbnVzGAIg",
+          "ASgIIiEKEkd1aWxkQnJvYWRFbWFpbFJlcRILCgNyZXEYASABKAMiWgoTR3Vp",
+          "bGRCcm9hZEVtYWlsUmVzcBIXCg9icm9hZEVtYWlsTGltaXQYASABKAUSGgoS",
+          "bmV4dEJyb2FkRW1haWxUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIqChRH",
+          "dWlsZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWlsZGluZ0lEGAEgASgDIlMKFUd1",
+          "aWxkQnVpbGRMZXZlbFVwUmVzcBISCgpidWlsZGluZ0lEGAEgASgDEhYKDmVu",
+          "ZExldmVsVXBUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoAyIPCg1HdWlsZEJ1",
+          "aWxkaW5nIksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFj",
+          "Y2VsZWFudENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3Vp",
+          "bGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0K",
+          "G0d1aWxkQ2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJl",
+          "Q3JlYXRlTW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEo",
+          "CzILLnJvbXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVN",
+          "b25zdGVyRnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnki",
+          "TwoZR3VpbGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEg",
+          "ASgOMh4ucm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRD",
+          "YW1wRmlyZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJ",
+          "Ym9udXNTaG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgE",
+          "IAEoAyJtCh5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdh",
+          "cmRMZXZlbBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3Vp",
+          "bGRDYW1wRmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hv",
+          "d0luZm8SDQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMS",
+          "KgoEdHlwZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKa",
+          "AQoWR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIW",
+          "Cg5ub3dIZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIc",
+          "LnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEo",
+          "BRIRCglzdGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUK",
+          "BWF3YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJk",
+          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBO",
+          "b3RpZnkSEgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRl",
+          "bUhlbHBMaXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhl",
+          "ckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4u",
+          "cm9tc2cuR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9w",
+          "SXRlbUhlbHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXll",
+          "cklEGAIgASgDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0",
+          "ZW1IZWxwT3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIg",
+          "ASgFEhAKCHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJ",
+          "bmRleBgFIAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRh",
+          "GAEgASgDEhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAki",
+          "QQoZR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEg",
+          "ASgDEhAKCHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3Vi",
+          "bWl0UmVzcBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRk",
+          "YXRhGAMgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVs",
+          "cGVyT3RoZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5k",
+          "ZXgYBiABKAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRT",
+          "aG9wSXRlbVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXND",
+          "YW5jbGUYAiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hv",
+          "cEl0ZW1XYW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3Vp",
+          "bGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hv",
+          "cFJlZnJlc2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNo",
+          "b3BSZWZyZXNoUmVzcBIOCgZyZXN1bHQYASABKAUiugEKFEd1aWxkQ2F0U2hv",
+          "cFNob3dSZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiAB",
+          "KAMSFgoOaGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEo",
+          "CBIUCgxyZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQY",
+          "BiABKAMSDgoGcmVzdWx0GAcgASgFEg8KB3NrdURhdGEYCCADKAMiVQoWR3Vp",
+          "bGRDaGFuZ2VPZmZpY2lhbFJlcRIRCglyZXNldEVsaXQYASABKAMSEwoLdGFy",
+          "T2ZmaWNpYWwYAiABKAUSEwoLdGFyUGxheWVySUQYAyABKAMiZgoXR3VpbGRD",
+          "aGFuZ2VPZmZpY2lhbFJlc3ASEQoJcmVzZXRFbGl0GAEgASgDEg4KBnJlc3Vs",
+          "dBgCIAEoBRITCgt0YXJPZmZpY2lhbBgDIAEoAxITCgt0YXJQbGF5ZXJJRBgE",
+          "IAEoAyIyCg9HdWlsZENvbnZlbmVOdGYSEAoIcGxheWVySWQYASABKAMSDQoF",
+          "dG9rZW4YAiABKAMiIQoPR3VpbGRDb252ZW5lUmVzEg4KBnJlc3VsdBgBIAEo",
+          "BSIpChVHdWlsZENyZWF0ZUhlbHBlckluZm8SEAoIcGxheWVySUQYASABKAMi",
+          "LAoZR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWlsZElkGAEgASgD",
+          "Ij0KGkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1aWxkSWQYASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVscGVyTGlzdFJl",
+          "cRISCgpzZWFyY2hOYW1lGAEgASgJIk0KGUd1aWxkQ3JlYXRlSGVscGVyTGlz",
+          "dFJlc3ASDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUSEgoKc2VhcmNo",
+          "TmFtZRgDIAEoAyKLAQogR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VO",
+          "dGYSKgoEaW5mbxgBIAEoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5m",
+          "bxIOCgZzdGF0dXMYAiABKAMSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5n",
+          "ZW9uQmFzZUluZm9Ob3RpZnkiKwoXR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXES",
+          "EAoIZ3VpbGRJZHMYASADKAMiQAoYR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNw",
+          "EhQKDGhlbHBlclJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAMigQEKDkd1",
+          "aWxkQ3JlYXRlUmVxEhAKCGFubm91bmNlGAEgASgJEhgKEGF1dG9DcmVhdGVI",
+          "ZWxwZXIYAiABKAgSIgoEaWNvbhgDIAEoCzIULnJvbXNnLkd1aWxkSGVhZElj",
+          "b24SDAoEbmFtZRgEIAEoCRIRCglvbmx5Q2hlY2sYBSABKAgiIQoPR3VpbGRD",
+          "cmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSI8Cg9HdWlsZERldGFpbEluZm8S",
+          "DAoEZ3VpZBgBIAEoAxINCgVsZXZlbBgCIAEoAxIMCgRuYW1lGAMgASgDIiUK",
+          "Ekd1aWxkRGV0YWlsSW5mb1JlcRIPCgdndWlsZElkGAEgASgDIpABChNHdWls",
+          "ZERldGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0YRgBIAMoAxIPCgdndWlsZElk",
+          "GAIgASgDEhkKEXBsYXllckhpc3RvcnlEYXRhGAMgAygDEg4KBnJlc3VsdBgE",
+          "IAEoBRIqCgxzbmFwc2hvdERhdGEYBSABKAsyFC5yb21zZy5HdWlsZFNuYXBJ",
+          "bmZvIlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJyaWRlTnRmEiYKC2JyaWRlRW50",
+          "aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBsYXllcklk",
+          "GAIgASgDIrMBCh5HdWlsZERyYWN1bGFXZWRkaW5nQ29tcGxldGVOdGYSJgoL",
+          "YnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUKDWJyaWRl",
+          "UGxheWVySWQYAiABKAMSKAoNcmVzY3VlckVudGl0eRgDIAEoCzIRLnJvbXNn",
+          "LkVudGl0eUJhc2USFwoPcmVzY3VlclBsYXllcklkGAQgASgDEg8KB3dpbkNh",
+          "bXAYBSABKAUiHQobR3VpbGREcmFjdWxhV2VkZGluZ1N0YXRlTnRmIkEKHEd1",
+          "aWxkRHVuZ2VvbkNoYWxsZW5nZU9wZW5SZXESEgoKZGlmZmljdWx0eRgBIAEo",
+          "BRINCgVzdGFnZRgCIAEoBSJSCh1HdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVu",
+          "UmVzcBISCgpkaWZmaWN1bHR5GAEgASgDEg4KBnJlc3VsdBgCIAEoBRINCgVz",
+          "dGFnZRgDIAEoAyJbChlHdWlsZER1bmdlb25DaGFsbGVuZ2VSZXNwEi4KBGRh",
+          "dGEYASABKAsyIC5yb21zZy5HdWlsZER1bmdlb25DaGFsbGVuZ2VTeW5jEg4K",
+          "BnJlc3VsdBgCIAEoBSKgAgoNR3VpbGRFZGl0UmVzcBIQCghhbm5vdW5jZRgB",
+          "IAEoCRIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSGAoQYXV0b0NyZWF0ZUhl",
+          "bHBlchgDIAEoCBIVCg1jYW50QmVJbnZpdGVkGAQgASgDEiIKBGljb24YBSAB",
+          "KAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhQKDGlzT3BlUmVjcnVpdBgGIAEo",
+          "CBIWCg5qb2luTGV2ZWxMaW1pdBgHIAEoBRIMCgRuYW1lGAggASgJEg4KBm5v",
+          "dGljZRgJIAEoCRIOCgZyZXN1bHQYCiABKAUSJwoFcmlnaHQYCyABKAsyGC5y",
+          "b21zZy5HdWlsZE9mZmljYWxSaWdodBIKCgJ0cBgMIAEoBSJXChhHdWlsZEVu",
+          "dGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVzGAIg",
+          "ASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IkoKFUd1aWxkRW50",
+          "ZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgD",
+          "EhEKCXBsYXllcklkcxgDIAMoAyJWChZHdWlsZEVudGVyQXBwbHlPcGVSZXNw",
+          "Eg0KBWFncmVlGAEgASgDEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEo",
+          "AxIOCgZyZXN1bHQYBCABKAUiSgoSR3VpbGRFbnRlckFwcGx5UmVxEhIKCmJh",
+          "dGNoQXBwbHkYASABKAMSDgoGY2FuY2VsGAIgASgIEhAKCGd1aWxkSWRzGAMg",
+          "AygDIl4KE0d1aWxkRW50ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQYASAD",
+          "KAMSEgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZjYW5jZWwYAyABKAMSDgoGcmVz",
+          "dWx0GAQgASgFIjoKEkd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNjZW5l",
+          "SWQYASABKAMSDgoGcmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRhEhIK",
+          "CmV2ZW50Q2ZnSUQYASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5MYW5n",
+          "dWFnZURhdGESEAoIcGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJnCg1H",
+          "dWlsZEV2ZW50UmVxEg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgCIAEo",
+          "AxINCgVnZXRVcBgDIAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZhbGlk",
+          "VHlwZRgFIAMoAyKoAQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASABKAMS",
+          "DQoFZGF0YXMYAiADKAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVwGAQg",
+          "ASgDEhEKCWxhc3RJbmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgDEg4K",
+          "BnJlc3VsdBgHIAEoBRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJIAEo",
+          "CCLFBwoQR3VpbGRGdWxsSW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsy",
+          "GC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRIj",
+          "CglhcHBseUluZm8YAyADKAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0b0Fj",
+          "Y2VwdEFwcGx5GAQgASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgSFwoP",
+          "YnJvYWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0KFWNy",
+          "ZWF0ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJFbmRU",
+          "aW1lGAkgASgDEhgKEGNyZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3JlYXRl",
+          "VGltZRgLIAEoAxIMCgRndWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgNIAMo",
+          "AxImCghpY29uSW5mbxgOIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDgoG",
+          "aXNKb2luGA8gASgIEhUKDWlzTGVhZ3VlRWxpdGUYECABKAgSDQoFaXRlbXMY",
+          "ESABKAMSFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENoYW5nZU5h",
+          "bWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQgASgFEg0K",
+          "BWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEoAxIWCg5t",
+          "YXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZvGBggAygLMhEucm9t",
+          "c2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5leHRCcm9hZEVtYWls",
+          "VGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2ZmaWNhbFJpZ2h0GBwg",
+          "ASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJcGVhY2hJbmZvGB0g",
+          "ASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVuZGluZ01lcmdlR3Vp",
+          "bGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJvbXNnLkd1aWxkUmVz",
+          "b3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMSEAoIc2hvcnRVaWQY",
+          "ISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3VpbGRTdGF0dXMSGgoS",
+          "dW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxkSW5mbxIQCghhbm5v",
+          "dW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVsGAMgASgDEgwKBG5h",
+          "bWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEgASgI",
+          "Eg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJbnZp",
+          "dGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIPCgdndWlsZElEGAIgASgDEg4K",
+          "BnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEgASgL",
+          "MhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxINCgV0",
+          "b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEgASgD",
+          "EhMKC3RhclBsYXllcklEGAIgAygDIkgKD0d1aWxkSW52aXRlUmVzcBIUCgxp",
+          "bnZpdGVSZXN1bHQYASADKAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1bHQY",
+          "AyABKAUiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNn",
+          "LkRCSXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoUR3Vp",
+          "bGRNZW1iZXJJRExpc3RSZXESDwoHZ3VpbGRJRBgBIAEoAyI9ChVHdWlsZE1l",
+          "bWJlcklETGlzdFJlc3ASFAoMcGxheWVySURMaXN0GAEgAygDEg4KBnJlc3Vs",
+          "dBgCIAEoBSLWAQoPR3VpbGRNZW1iZXJJbmZvEg4KBmNhcmVlchgBIAEoBRIV",
+          "Cg1jdXJDb250cmlidXRlGAIgASgDEhEKCWVudGVyVGltZRgDIAEoAxIZChFo",
+          "aXN0b3J5Q29udHJpYnV0ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAUg",
+          "ASgFEg0KBWxldmVsGAYgASgFEgwKBG5hbWUYByABKAkSEAoIb2ZmaWNpYWwY",
+          "CCABKAUSEwoLb2ZmbGluZVRpbWUYCSABKAMSEAoIcGxheWVySUQYCiABKAMi",
+          "kAEKGEd1aWxkTWVtYmVySW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygLMhYu",
+          "cm9tc2cuR3VpbGRNZW1iZXJJbmZvEiEKBnN0YXR1cxgCIAEoDjIRLnJvbXNn",
+          "LkNoYW5nZVR5cGUSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9uQmFz",
+          "ZUluZm9Ob3RpZnkiQAoSR3VpbGRNZW1iZXJLaWNrUmVxEhQKDGlmU2luZ2xl",
+          "S2ljaxgBIAEoAxIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiOwoTR3VpbGRNZW1i",
+          "ZXJLaWNrUmVzcBIOCgZyZXN1bHQYASABKAUSFAoMdGFyUGxheWVySURzGAIg",
+          "AygDIiYKFEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIQ",
+          "Cg5HdWlsZE1lcmdlSW5mbyIvChJHdWlsZE1vbmV5UmFua1Jlc3ASGQoRcGxh",
+          "eWVySGlzdG9yeURhdGEYASADKAMiDQoLR3VpbGROb3RpZnkiJQoTR3VpbGRQ",
+          "ZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMipAEKDkd1aWxkUGVhY2hJ",
+          "bmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVhY2hpbmcYAiABKAgSEQoJ",
+          "bmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRpbWUYBCABKAMSFAoMcGVh",
+          "Y2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJRBgGIAEoAxIWCg5wZWFj",
+          "aFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNoUmVxEhAKCGlzQ2FuY2xl",
+          "GAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlzQ2FuY2xlGAEgASgIEg4K",
+          "BnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVuZExpc3RSZXESDQoFY291",
+          "bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgKEGxhc3RHdWlsZFNob3J0",
+          "SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ3ChZHdWlsZFJlY29tbWVu",
+          "ZExpc3RSZXNwEiAKBmd1aWxkcxgBIAMoCzIQLnJvbXNnLkd1aWxkSW5mbxIO",
+          "CgZyZXN1bHQYAiABKAMSEgoKc2VhcmNoTmFtZRgDIAEoAxIXCg90b3RhbEd1",
+          "aWxkQ291bnQYBCABKAMiYgoQR3VpbGRSZWRvdE5vdGlmeRISCgpjaGFuZ2VU",
+          "eXBlGAEgASgDEg0KBWNvdW50GAIgASgFEisKBXR5cGVzGAMgASgLMhwucm9t",
+          "c2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5Ig8KDUd1aWxkUmVzb3VyY2UiKQoS",
+          "R3VpbGRWZWhpY2xlVXNlUmVxEhMKC3ZlaGljbGVJdGVtGAEgASgDIiQKEkd1",
+          "aWxkVmVoaWNsZVVzZVJzcBIOCgZyZXN1bHQYASABKAUiGwoZR3VpbGRXYXJ0",
+          "aW1lSW5mb0luY3JlbWVudCI1ChBHdWlsZFdhcnRpbWVJdGVtEhEKCWl0ZW1D",
+          "b3VudBgBIAEoBRIOCgZpdGVtSWQYAiABKAUigQEKIEd1aWxkV2FydGltZUl0",
+          "ZW1QZXJtaXNzaW9uQ2xpZW50EjMKCGluZm9MaXN0GAEgAygLMiEucm9tc2cu",
+          "R3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAiABKA4y",
+          "Fi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiLgocR3VpbGRXYXJ0aW1lU3RvcmVJ",
+          "dGVtQWRkUmVzcBIOCgZyZXN1bHQYASABKAUiWwoiR3VpbGRXYXJ0aW1lU3Rv",
+          "cmVJdGVtQ2FuY2VsVXNlUmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3Vp",
+          "bGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUiMAoYR3VpbGRXYXJ0aW1l",
+          "U3RvcmVJdGVtTnRmEhQKDHdhcnRpbWVJdGVtcxgBIAMoAyIqChpHdWlsZFdh",
+          "cnRpbWVTdG9yZVByZXBheVJlcRIMCgRpdGVtGAEgASgDIloKG0d1aWxkV2Fy",
+          "dGltZVN0b3JlUHJlcGF5UmVzcBIrCgpwcmVwYXlJdGVtGAEgASgLMhcucm9t",
+          "c2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUimQEKIEd1aWxk",
+          "V2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvEhAKCGJhZ0luZGV4GAEgASgF",
+          "EjkKDnRvb2xCZWxvbmdJbmZvGAIgASgLMiEucm9tc2cuR3VpbGRXYXJ0aW1l",
+          "VG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0",
+          "aW1lVG9vbFR5cGUiSgoaR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SEwoL",
+          "cm9sZUd1aWxkSWQYASABKAMSFwoPcm9sZVVzaW5nVG9vbElkGAIgASgDIjcK",
+          "I0d1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvQ2hhbmdlTnRmEhAKCGluZm9M",
+          "aXN0GAEgAygDInAKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUmVxEhAK",
+          "CGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElkGAIgASgDEigKCHRvb2xU",
+          "eXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlImgKHUd1aWxkV2Fy",
+          "dGltZVRvb2xCZWxvbmdPcGVyUnNwEhAKCGJhZ0luZGV4GAEgASgDEg4KBnJl",
+          "c3VsdBgCIAEoBRITCgtyb2xlR3VpbGRJZBgDIAEoAxIQCgh0b29sVHlwZRgE",
+          "IAEoAyJ4Ch9HdWlsZFdhcnRpbWVUb29sRXhjaGFuZ2VPcGVyUmVxEhMKC3Ny",
+          "Y0JhZ0luZGV4GAEgASgFEhYKDnRhcmdldEJhZ0luZGV4GAIgASgFEigKCHRv",
+          "b2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlInAKH0d1aWxk",
+          "V2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoGcmVzdWx0GAEgASgFEhMK",
+          "C3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJhZ0luZGV4GAMgASgDEhAK",
+          "CHRvb2xUeXBlGAQgASgDImYKIUd1aWxkV2FydGltZVRvb2xSb2xlUGVybWlz",
+          "c2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASABKAMSKAoIdG9vbFR5cGUY",
+          "AiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiEgoQSGFzQ2xpZW50U0RL",
+          "SW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgphY3Rpb25OYW1lGAEgASgF",
+          "EhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Qb3NBbmRTeVN0YXRJbmZv",
+          "EikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJvUG9zQWN0aW9uSW5mbxIT",
+          "CgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VS",
+          "ZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVyb2ljU3Bpcml0Q2hhbGxl",
+          "bmdlUmVzEgsKA2VychgBIAEoBSIiChNIZXJvaWNTcGlyaXRQcmF5UmVzEgsK",
+          "A2VychgBIAEoAyIKCghJblN0YXR1cyITChFJbnZlbnRvcnlHcmlkUGxhbiJ0",
+          "ChhJbnZpdGVDcmVhdGVIZWxwZXJOb3RpZnkSDwoHZ3VpbGRJZBgBIAEoAxIR",
+          "CglndWlsZE5hbWUYAiABKAkSEwoLaGVscGVyQ291bnQYAyABKAUSEAoIcGxh",
+          "eWVySWQYBCABKAMSDQoFdG9rZW4YBSABKAMiOAoYSW52aXRlQ3JlYXRlSGVs",
+          "cGVyT3BlUmVxEg0KBWFncmVlGAEgASgIEg0KBXRva2VuGAIgASgDIioKGElu",
+          "dml0ZUNyZWF0ZUhlbHBlck9wZVJlcxIOCgZyZXN1bHQYASABKAUiNAoaSW52",
+          "aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXESFgoOaW52aXRlUGxheWVySWQYASAB",
+          "KAMiOwoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXMSDgoGcmVzdWx0GAEg",
+          "ASgFEg0KBXRva2VuGAIgASgDIiEKEUludml0ZUludG9UZWFtUmVxEgwKBGd1",
+          "aWQYASABKAkiJAoSSW52aXRlSW50b1RlYW1SZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSJJChNJbnZpdGVNZXJnZUd1aWxkUmVxEhAKCGFubm91bmNlGAEgASgJEg8K",
+          "B2d1aWxkaWQYAiABKAMSDwoHaXNBZ3JlZRgDIAEoCCJHChNJbnZpdGVNZXJn",
+          "ZUd1aWxkUmVzEg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIO",
+          "CgZyZXN1bHQYAyABKAUiLgoLSW52aXRlZVJlc3ASDwoHaXNBZ3JlZRgBIAEo",
+          "CBIOCgZ0ZWFtSWQYAiABKAMiMQoPSW52aXRlZVJlc3BSZXNwEg4KBnJlc3Vs",
+          "dBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiMAoPSXRlbUV4Y2hhbmdlUmVxEg0K",
+          "BWNvdW50GAEgASgDEg4KBml0ZW1JZBgCIAEoAyIiChBJdGVtRXhjaGFuZ2VS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSLGAgoRSXRlbVByb2Nlc3NSZXN1bHQSEgoK",
+          "cWlyQmFnRnVsbBgBIAEoAxIPCgdxaXJJbkNkGAIgASgDEi8KDXFpckludmFs",
+          "aWRDbWQYAyABKAsyGC5yb21zZy5JdGVtUHJvY2Vzc1Jlc3VsdBIXCg9xaXJJ",
+          "bnZhbGlkUGFyYW0YBCABKAMSLAoKcWlyTm9Db3VudBgFIAEoCzIYLnJvbXNn",
+          "Lkl0ZW1Qcm9jZXNzUmVzdWx0EhYKDnFpck5vdEV4aXRJdGVtGAYgASgDEhcK",
+          "D3Fpck5vdFBlcm1pdFVzZRgHIAEoAxIYChBxaXJOb3RSZWxpZmVUaW1lGAgg",
+          "ASgDEi4KDHFpclN1Y2NlZWRlZBgJIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNz",
+          "UmVzdWx0EhkKEXFpclN1Y2Nlc3NBbmRGdWxsGAogASgDIioKCkl0ZW1TdHJ1",
+          "Y3QSDQoFY291bnQYASABKAMSDQoFZW50cnkYAiABKAMiNQoZTGVhc2VDYXJl",
+          "ZXJTcGVjaWFsSXRlbVJlcRIYChBjYXJ0UmVtb3VsZENmZ0lkGAEgASgDIiwK",
+          "GUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSIf",
+          "Cg1MZWF2ZVRlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBSJcCg9MaWJyYXJ5Q2Fy",
+          "ZEluZm8SDgoGY2FyZElkGAEgASgDEhYKDnRyZWFzdXJlVW5sb2NrGAIgASgI",
+          "EhEKCXRyZWFzdXJlZBgDIAEoBRIOCgZ1bmxvY2sYBCABKAgiOgoUTGlicmFy",
+          "eUNhcmRVbmxvY2tSZXESDgoGY2FyZElkGAEgASgFEhIKCmlzVHJlYXN1cmUY",
+          "AiABKAgiNwoVTGlicmFyeUNhcmRVbmxvY2tSZXNwEg4KBmNhcmRJZBgBIAEo",
+          "AxIOCgZyZXN1bHQYAiABKAUiDQoLTGlicmFyeUluZm8iLAoXTGlicmFyeU1v",
+          "bnN0ZXJVbmxvY2tSZXESEQoJbW9uc3RlcklkGAEgASgFIioKGExpYnJhcnlN",
+          "b25zdGVyVW5sb2NrUmVzcBIOCgZyZXN1bHQYASABKAUiKAoVTGlicmFyeVN3",
+          "aXRjaFRoZW1lUmVxEg8KB3RoZW1lSWQYASABKAMiOQoWTGlicmFyeVN3aXRj",
+          "aFRoZW1lUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHdGhlbWVJZBgCIAEoAyIk",
+          "ChBMaWZlSm9iVGl0bGVJbmZvEhAKCGpvYkxldmVsGAEgASgFIowBChVMaWZl",
+          "Sm9iVGl0bGVTa2lsbEluZm8SLQoJZXh0cmFJbmZvGAEgASgLMhoucm9tc2cu",
+          "TVZQUmVwb3J0UGxheWVySW5mbxIWCg5vcHRpb25hbFNraWxscxgCIAMoBRIV",
+          "Cg1vcmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwYBCABKAUi",
+          "EgoQTGlmZUpvYlRvb2xzSW5mbyINCgtMaWZlam9iSW5mbyIJCgdMb25nU2V0",
+          "Ig0KC0xvdHRlcnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0YRIQCghpc0Jyb2tl",
+          "bhgBIAEoCBINCgVpc1BldBgCIAEoCBIRCglpdGVtQ291bnQYAyABKAUSDgoG",
+          "aXRlbUlkGAQgASgFEg4KBnBvb2xJZBgFIAEoAyIoChdMb3R0ZXJ5TW9kdWxl",
+          "RGFpbHlDb3VudBINCgVjb3VudBgBIAEoAyITChFMb3R0ZXJ5UGl0eVJlY29y",
+          "ZCJFCg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIOCgZp",
+          "c09wZW4YAiABKAgSDgoGcG9vbElkGAMgASgFIioKCkxvdHRlcnlSZXESDgoG",
+          "cG9vbElkGAEgASgFEgwKBHR5cGUYAiABKAUilAEKC0xvdHRlcnlSZXNwEigK",
+          "CGl0ZW1MaXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEhMKC3Bp",
+          "dHlSZWNvcmRzGAIgAygDEigKCHBvb2xEYXRhGAMgASgLMhYucm9tc2cuTG90",
+          "dGVyeVBvb2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIMCgR0eXBlGAUgASgDIjsK",
+          "Dk1HR3VpbGRJbmZvUmVzEikKCWd1aWxkSW5mbxgBIAEoCzIWLnJvbXNnLkd1",
+          "aWxkRGV0YWlsSW5mbyJVCg5NR0d1aWxkTGlzdFJlcxIgCgZndWlsZHMYASAD",
+          "KAsyEC5yb21zZy5HdWlsZEluZm8SEwoLbWVtYmVyQ291bnQYAiABKAUSDAoE",
+          "dHlwZRgDIAEoBSIyCgxNYWlsSXRlbUxpc3QSIgoFaXRlbXMYASADKAsyEy5y",
+          "b21zZy5JdGVtQmFzZUluZm8iCwoJTWFwTm90aWZ5IgwKCk1hcmtOb3RpZnki",
+          "CwoJTWF0Y2hJbmZvIjwKFk1lZGljaW5lc0F1dG9Vc2VTZXRSZXMSEgoKYXV0",
+          "b1VzZVNldBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiPAoXTWVyZ2VHdWlsZERl",
+          "dGFpbERhdGFSZXESDwoHZ3VpbGRpZBgBIAEoAxIQCghpc0ludml0ZRgCIAEo",
+          "CCKKAgoXTWVyZ2VHdWlsZERldGFpbERhdGFSZXMSEAoIYW5ub3VuY2UYASAB",
+          "KAkSFQoNY2FuTWVyZ2VDb3VudBgCIAEoBRIvChBpbnZpdGVkR3VpbGREYXRh",
+          "GAMgASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8SFQoNbGFzdE1lcmdlVGlt",
+          "ZRgEIAEoAxIRCgltZW1iZXJpZHMYBSADKAMSKwoMbmV3R3VpbGREYXRhGAYg",
+          "ASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8SDgoGcmVzdWx0GAcgASgFEi4K",
+          "D3RhcmdldEd1aWxkRGF0YRgIIAEoCzIVLnJvbXNnLkd1aWxkTWVyZ2VJbmZv",
+          "IjQKEE1lcmdlR3VpbGRPcGVSZXESDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0Fn",
+          "cmVlGAIgASgIIjMKEE1lcmdlR3VpbGRPcGVSZXMSDwoHZ3VpbGRpZBgBIAEo",
+          "AxIOCgZyZXN1bHQYAiABKAUiIwoMTW91bnRFdGNoYW50EhMKC2V0Q2hhbnRE",
+          "YXRhGAEgAygFIkcKFk1vdW50RXRjaGFudFJlZnJlc2hSZXESDwoHbW91bnRJ",
+          "ZBgBIAEoAxIMCgRwYXJ0GAIgASgFEg4KBnBsYW5JZBgDIAEoBSJkChdNb3Vu",
+          "dEV0Y2hhbnRSZWZyZXNoUmVzcBINCgVjZmdJZBgBIAEoBRIqCgNyZXEYAiAB",
+          "KAsyHS5yb21zZy5Nb3VudEV0Y2hhbnRSZWZyZXNoUmVxEg4KBnJlc3VsdBgD",
+          "IAEoBSJTChNNb3VudEV0Y2hhbnRTYXZlUmVxEg0KBWNmZ0lkGAEgASgFEg8K",
+          "B21vdW50SWQYAiABKAUSDAoEcGFydBgDIAEoBRIOCgZwbGFuSWQYBCABKAUi",
+          "JgoUTW91bnRFdGNoYW50U2F2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIi4KCU1v",
+          "dW50SW5mbxIQCghpc1JpZGluZxgBIAEoAxIPCgdtb3VudElkGAIgASgDIjkK",
+          "Fk1vdW50U2V0RXRjaGFudFBsYW5SZXESDwoHbW91bnRJZBgBIAEoBRIOCgZw",
+          "bGFuSWQYAiABKAUiKQoXTW91bnRTZXRFdGNoYW50UGxhblJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFIiUKCU1zZ0RTSW5mbxIMCgRkYXRhGAEgASgMEgoKAmlkGAIg",
+          "ASgDIhEKD05ld0FjdGl2aXR5SW5mbyJcCg1Ob3RpZnlJbnZpdGVlEhIKCmlu",
+          "dml0ZUd1aWQYASABKAMSNwoTdGVhbVRvdGFsU2ltcGxlSW5mbxgCIAEoCzIa",
+          "LnJvbXNnLlRlYW1Ub3RhbFNpbXBsZUluZm8iDQoLT2ZmbGluZUluZm8iDgoM",
+          "T25lUGllY2VJbmZvIg8KDVBhbmVsSGVsZEl0ZW0iMAoJUGFuZWxJdGVtEhEK",
+          "CWRyb3BwZWRCeRgBIAEoAxIQCgh2YXJpYW50cxgCIAEoAyJFChBQYXJhZ29u",
+          "TGV2ZWxSdW5lEg4KBnBvaW50cxgBIAEoAxIhCgRydW5lGAIgASgLMhMucm9t",
+          "c2cuSXRlbUJhc2VJbmZvImcKGlBhdXNlSGlnaE11bHRpcGxpZXJUaW1lUnNw",
+          "EhsKE2NvbnN1bWVkVGltZVNlY29uZHMYASABKAMSHAoUcmVtYWluaW5nVGlt",
+          "ZVNlY29uZHMYAiABKAMSDgoGcmVzdWx0GAMgASgFIgkKB1BheUluZm8iHwoM",
+          "UGF5UmVzdWx0UmVxEg8KB29yZGVySWQYASABKAkiMAoNUGF5UmVzdWx0UmVz",
+          "cBIPCgdvcmRlcklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSLpAQoMUGVyc29u",
+          "YWxJbmZvEhUKDWF2YXRhckZyYW1lSWQYASABKAUSEAoIYXZhdGFySWQYAiAB",
+          "KAUSFAoMYmFja2dyb3VuZElkGAMgASgFEhIKCmRlY2FsSW5mb3MYBCADKAMS",
+          "DAoEbW9vZBgFIAEoBRIXCg9wZXJzb25hbFRpdGxlSWQYBiABKAUSEAoIcGxh",
+          "bk5hbWUYByABKAkSEQoJcm9sZUluZm9zGAggAygDEhsKE3Nob3djYXNlVmlz",
+          "aWJsZUxpc3QYCSADKAUSDAoEc2lnbhgKIAEoCRIPCgd0aGVtZUlkGAsgASgF",
+          "IncKElBlcnNvbmFsVXB2b3RlTGlzdBIzCgVpbmZvcxgBIAMoCzIkLnJvbXNn",
+          "LlBlcnNvbmFsVXB2b3RlTGlzdC5JbmZvc0VudHJ5GiwKCkluZm9zRW50cnkS",
+          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIJCgdQZXRJbmZvIlcK",
+          "FFBsYXllckFjdGl2aXR5U3RhdGVzEj8KFGFjdGl2aXR5VGVycml0b3J5V2Fy",
+          "GAEgASgLMiEucm9tc2cuUGxheWVyQWN0aXZpdHlUZXJyaXRvcnlXYXIiTQof",
+          "UGxheWVyQWN0aXZpdHlVcGRhdGVTdGF0ZU5vdGlmeRIqCgVzdGF0ZRgBIAEo",
+          "CzIbLnJvbXNnLlBsYXllckFjdGl2aXR5U3RhdGVzIiwKG1BsYXllckdldE1v",
+          "dW50U2NvcmVBd2FyZFJlcRINCgVpbmRleBgBIAMoAyI9ChxQbGF5ZXJHZXRN",
+          "b3VudFNjb3JlQXdhcmRSZXNwEg0KBWluZGV4GAEgAygDEg4KBnJlc3VsdBgC",
+          "IAEoBSJrChFQbGF5ZXJIaXN0b3J5SW5mbxIXCg9jb250cmlidXRlTW9uZXkY",
+          "ASABKAMSGQoRaGlzdG9yeUNvbnRyaWJ1dGUYAiABKAUSEAoIb2ZmaWNpYWwY",
+          "AyABKAUSEAoIcGxheWVySWQYBCABKAMiOAoUUGxheWVyTW91bnRVbkxvY2tO",
+          "dGYSDwoHZW5kVGltZRgBIAEoAxIPCgdyaWRlcklkGAIgASgFIjQKFVBsYXll",
+          "ck1vdW50c1NldENmZ1JlcRIPCgdtb3VudElkGAEgASgDEgoKAnRwGAIgASgF",
+          "IksKFlBsYXllck1vdW50c1NldENmZ1Jlc3ASEAoIY2hhbmdlVHAYASABKAUS",
+          "DwoHbW91bnRJZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiIQoTUGxheWVyUmlk",
+          "ZXJNb3VudFJlcRIKCgJ0cBgBIAEoBSIyChRQbGF5ZXJSaWRlck1vdW50UmVz",
+          "cBIOCgZyZXN1bHQYASABKAUSCgoCdHAYAiABKAUiIgoQUGxvdEFjdGluZ0Vu",
+          "ZFJlcRIOCgZwbG90SWQYASABKAMiWQoTUHJlc2V0U2tpbGxPbmx5QnVmZhIR",
+          "CgliYXRjaERhdGEYASADKAUSDwoHZ3VpbGRJZBgCIAEoAxIOCgZsYW5kSWQY",
+          "AyABKAUSDgoGcm9sZUlkGAQgASgDIlcKFlByZXNldFNraWxsT25seUJ1ZmZO",
+          "dGYSEgoKYXBwZW5kT25seRgBIAEoCBIpCgVpbmZvcxgCIAMoCzIaLnJvbXNn",
+          "LlByZXNldFNraWxsT25seUJ1ZmYiPwoPUHJpbWFyeVNraWxsTnRmEgwKBGZy",
+          "ZWUYASABKAMSDwoHcHJlc3NlZBgCIAEoCBINCgVza2lsbBgDIAEoAyI5ChhQ",
+          "dWxsQ3JlYXRlSGVscGVyQXBwbHlSZXMSHQoVY3JlYXRlSGVscGVyQXBwbHlE",
+          "YXRhGAEgAygDIk8KFVB1bGxNZXJnZUd1aWxkRGF0YVJlcxISCgpyZWN2SW52",
+          "aXRlGAEgAygDEg4KBnJlc3VsdBgCIAEoBRISCgpzZW5kSW52aXRlGAMgAygD",
+          "Ij4KHlB1bGxSZWNvbW1lbmRNZXJnZUd1aWxkRGF0YVJlcxIMCgRkYXRhGAEg",
+          "AygDEg4KBnJlc3VsdBgCIAEoBSJGCiBRdWVyeUNsaW1iVG93ZXJGaXJzdFBh",
+          "c3NSYW5nZVJlcRIQCghtYXhMYXllchgBIAEoAxIQCghtaW5MYXllchgCIAEo",
+          "AyJECiFRdWVyeUNsaW1iVG93ZXJGaXJzdFBhc3NSYW5nZVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFEg8KB3Jlc3VsdHMYAiADKAMiKgoVUXVlcnlEdW5nZW9uUmVz",
+          "dWx0UmVxEhEKCXJlc3VsdElkcxgBIAMoAyIpChZRdWVyeUR1bmdlb25SZXN1",
+          "bHRSZXNwEg8KB3Jlc3VsdHMYASADKAMiEwoRUXVlc3Rpb25uYWlyZURhdGEi",
+          "KQoXUXVpY2tDcmVhdGVFbGl0ZVRlYW1SZXMSDgoGcmVzdWx0GAEgASgFIjIK",
+          "FlF1aWNrSm9pbkVsaXRlR3JvdXBSZXESGAoQY3VycmVudEVsaXRlRGF0YRgB",
+          "IAEoAyJVChZRdWlja0pvaW5FbGl0ZUdyb3VwUmVzEisKEGN1cnJlbnRFbGl0",
+          "ZURhdGEYASABKAsyES5yb21zZy5FbGl0ZUdyb3VwEg4KBnJlc3VsdBgCIAEo",
+          "BSJ5ChdSYWxseVRlYW1NZW1iZXJSZXNwb25zZRISCgppbnZpdGVHdWlkGAEg",
+          "ASgDEg8KB2lzQWdyZWUYAiABKAMSEAoIb3Blckd1aWQYAyABKAMSJwoJcmFs",
+          "bHlUeXBlGAQgASgOMhQucm9tc2cuUmFsbHlUZWFtVHlwZSJRChtSYWxseVRl",
+          "YW1NZW1iZXJSZXNwb25zZVJlc3ASDwoHaXNBZ3JlZRgBIAEoAxIRCglyYWxs",
+          "eVR5cGUYAiABKAMSDgoGcmVzdWx0GAMgASgFIjYKD1JhbGx5VGVhbU5vdGlm",
+          "eRIQCghvcGVyR3VpZBgBIAEoAxIRCglyYWxseVR5cGUYAiABKAMiIQoMUmFs",
+          "bHlUZWFtUmVxEhEKCXJhbGx5VHlwZRgBIAEoAyIyCg1SYWxseVRlYW1SZXNw",
+          "EhEKCXJhbGx5VHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMwofUmVjZWl2",
+          "ZUd1aWxkV2Vla0FjdGl2ZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAyJD",
+          "Ch9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVzEg4KBnJlc3VsdBgB",
+          "IAEoBRIQCghyZXdhcmRJZBgCIAEoAyIpChdSZWNlaXZlT2ZmbGluZVJld2Fy",
+          "ZFJzcBIOCgZyZXN1bHQYASABKAUiSQoSUmVmaW5lVG90ZW1BdHRyUmVxEg4K",
+          "BmF0dHJJZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MY",
+          "AyABKAUiWgoTUmVmaW5lVG90ZW1BdHRyUmVzcBIOCgZhdHRySWQYASABKAMS",
+          "DgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBv",
+          "cxgEIAEoAyJRChNSZWZpbmVUb3RlbVNraWxsUmVxEhUKDXNraWxsQm9va0d1",
+          "aWQYASABKAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgF",
+          "ImIKFFJlZmluZVRvdGVtU2tpbGxSZXNwEg4KBnJlc3VsdBgBIAEoBRIVCg1z",
+          "a2lsbEJvb2tHdWlkGAIgASgDEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3Rl",
+          "bVBvcxgEIAEoAyIlChZSZWZyZXNoU29jaWFsT3V0Zml0UmVzEgsKA2VychgB",
+          "IAEoBSIOCgxSZXN1bHROb3RpZnkiDAoKUmV2aXZlSW5mbyLnAQoEUm9sZRIP",
+          "CgdhY2NvdW50GAEgASgJEgwKBGFyZWEYAiABKAMSDgoGY2FyZWVyGAMgASgF",
+          "EhIKCmNyZWF0ZVRpbWUYBCABKAMSDAoEZmFjZRgFIAEoAhIMCgRoYWlyGAYg",
+          "ASgFEgoKAmlkGAcgASgJEhUKDWxhc3RMb2dpblRpbWUYCCABKAMSDQoFbGV2",
+          "ZWwYCSABKAUSDAoEbmFtZRgKIAEoCRISCgpzY2VuZUVudHJ5GAsgASgDEgsK",
+          "A3NleBgMIAEoBRIJCgF4GA0gASgCEgkKAXkYDiABKAISCQoBehgPIAEoAiIN",
+          "CgtSb2xlR210RGF0YSIZChdSb2xlTG9hZEZpbmlzaGVkUmVxdWVzdCI+ChdS",
+          "b2xlU2tpbGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJZBgBIAEoBRIRCgl0",
+          "aWNrUG9pbnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkSDgoGcm9vbUlkGAEg",
+          "ASgDIgsKCVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1iZXJSZXESDwoHZ3Vp",
+          "bGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoSU2F2ZU1lcmdlTWVt",
+          "YmVyUmVzEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygDEg4K",
+          "BnJlc3VsdBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5IqoBChVTZWFzb25Q",
+          "YWdlR2V0RGF0YVJlc3ASPgoJcmFua1Njb3JlGAEgAygLMisucm9tc2cuU2Vh",
+          "c29uUGFnZUdldERhdGFSZXNwLlJhbmtTY29yZUVudHJ5Eg4KBnJlc3VsdBgC",
+          "IAEoBRIPCgdzdGFnZUlEGAMgASgDGjAKDlJhbmtTY29yZUVudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiOwocU2Vhc29uUGFnZVB1dE9u",
+          "SG9ub3JCYWRnZVJlcRIKCgJpZBgBIAEoAxIPCgdpc1B1dE9uGAIgASgIIi8K",
+          "HVNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSI0Ch5TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXESEgoKcmFua1Jl",
+          "d2FyZBgBIAMoAyJICh9TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXNw",
+          "EhUKDXJlY2VpdmVSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgFIjwKFVNl",
+          "YXNvblJlZmluZUdpdmVVcFJlcRIRCgllcXVpcFR5cGUYASABKAkSEAoIcmVm",
+          "aW5lSWQYAiABKAUiKAoWU2Vhc29uUmVmaW5lR2l2ZVVwUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUiPAoVU2Vhc29uUmVmaW5lUmVjYXN0UmVxEhEKCWVxdWlwVHlw",
+          "ZRgBIAEoCRIQCghyZWZpbmVJZBgCIAEoBSI7ChZTZWFzb25SZWZpbmVSZWNh",
+          "c3RSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiUQoZ",
+          "U2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlcRIRCgllcXVpcFR5cGUYASABKAUS",
+          "DwoHZ3JvdXBJZBgCIAEoCRIQCghyZWZpbmVJZBgDIAEoBSI/ChpTZWFzb25S",
+          "ZWZpbmVTZWxlY3RBdHRyUmVzcBIRCgllcXVpcFR5cGUYASABKAMSDgoGcmVz",
+          "dWx0GAIgASgFIiwKDFNlYXNvblJld2FyZBIcChRzZXJpYWxpemVUb0J5dGVB",
+          "cnJheRgBIAEoAyJKChNTZWFzb25TdGFnZVRpbWVJbmZvEg8KB2VuZFRpbWUY",
+          "ASABKAMSDwoHc3RhZ2VJZBgCIAEoAxIRCglzdGFydFRpbWUYAyABKAMiSQoX",
+          "U2Vhc29uU3RhdGVDaGFuZ2VOb3RpZnkSFgoObmV3U2Vhc29uU3RhdGUYASAB",
+          "KAMSFgoOb2xkU2Vhc29uU3RhdGUYAiABKAMiKwoZU2Vhc29uVGFsZW50U2V0",
+          "Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50U2V0",
+          "Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFsZW50",
+          "U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFsZW50",
+          "U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1lGAIg",
+          "ASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEYASAB",
+          "KAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZyZXN1",
+          "bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxlbnRJ",
+          "ZBgBIAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJbmZvTm90",
+          "aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNvblN0",
+          "YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgDEhkK",
+          "EXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8YBSAD",
+          "KAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJbmZv",
+          "RW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIpCgV2",
+          "YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgBIjMK",
+          "E1NldENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBl",
+          "dEluZm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygLMg4u",
+          "cm9tc2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVtYmxl",
+          "bVJlcRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJlc3AS",
+          "EgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoGcmVz",
+          "dWx0GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJlc3Vs",
+          "dBgBIAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRsZUVtb2ppUmVxEg8K",
+          "B2Vtb2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2ppSWQY",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0aW9u",
+          "UmVxEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdTZXRN",
+          "b25zdGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEoAxIRCgltb25zdGVy",
+          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVxEhIK",
+          "CmVtYmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIgASgDIl8KD1NldFVw",
+          "RW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgC",
+          "IAEoAxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSI0",
+          "Cg1TZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3RlbVBv",
+          "cxgCIAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQYASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3Rl",
+          "bVBvcxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3VudBgB",
+          "IAEoAxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglTaWVn",
+          "ZURhdGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhTa2ls",
+          "bFBsYW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxhbhgC",
+          "IAEoBSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAKCGlz",
+          "TWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5mbxgE",
+          "IAEoAxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQCghp",
+          "c01hbnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNldFJl",
+          "cRIMCgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4YASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXESDQoF",
+          "Z2VucmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFIg0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3YXJkQmF0Y2hHYWlu",
+          "UmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3YXJkQmF0Y2hHYWlu",
+          "UmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJld2FyZEJhdGNoR2Fp",
+          "blJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdhcmRHYWluUmVxEg8K",
+          "B3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWluUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFydEhpZ2hNdWx0aXBs",
+          "aWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25kcxgBIAEoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIiIKEFN1c3BlbmRSZWFz",
+          "b25SZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoEcGxh",
+          "bhgBIAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwKBHBs",
+          "YW4YAiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFPbmNl",
+          "UmVxEg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VSZXMi",
+          "hAEKFVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUSJwoJ",
+          "cGFyYW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghwbGF5",
+          "ZXJJZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3VyY2Ui",
+          "EQoPU3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVzEiUK",
+          "CGJhc2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3Vs",
+          "dBgCIAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05vdGlmeRISCgptZW1i",
+          "ZXJHdWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAKCHBs",
+          "YXllcklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVhbUNv",
+          "bmZpcm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVhbUNy",
+          "ZWF0ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQYAiAB",
+          "KAMSEAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJEhAK",
+          "CHRlYW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cuVGVh",
+          "bVR5cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRl",
+          "YW1JZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1UeXBl",
+          "Is0BCg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzImLnJv",
+          "bXNnLlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxhZ0xp",
+          "c3QYAiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEoCzIV",
+          "LnJvbXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkSCwoD",
+          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVyUmVh",
+          "ZHlRdWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JD",
+          "b2RlGAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQY",
+          "BCABKAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2Vv",
+          "bkluaXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50",
+          "ZXJSZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1",
+          "ZXVlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxU",
+          "ZWFtRmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cY",
+          "ASABKAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3ASEAoI",
+          "aXNGb2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyABKAMi",
+          "EwoRVGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikK",
+          "BGxpc3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZy",
+          "ZXN1bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgB",
+          "IAEoAxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgF",
+          "Eg0KBWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1iZXJC",
+          "YXR0bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIg",
+          "ASgDEhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEhgK",
+          "EHBsYXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYgASgDIkEKHVRlYW1N",
+          "ZW1iZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRsZUluZm8YASABKAMS",
+          "DAoEZ3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5nZVJlc3ASPwoKbWVt",
+          "YmVyTGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJDaGFuZ2VSZXNwLk1l",
+          "bWJlckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoPTWVtYmVyTGlzdEVu",
+          "dHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLlRlYW1N",
+          "ZW1iZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJlckRldGFpbEluZm8S",
+          "LwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJ",
+          "bmZvEi0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJDaGF0",
+          "U3RhdGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCABKAMSEQoJZ3VpbGRO",
+          "YW1lGAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lzRm9yYmlkZGVuQ2hh",
+          "dBgHIAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1UaW1lGAkgASgDEg0K",
+          "BWxldmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVtYXBJZBgMIAEoBRIZ",
+          "ChFtdWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1lGA4gASgJEjEKC29u",
+          "bGluZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0YXRl",
+          "EhEKCXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEoAyKVAQoYVGVhbU1l",
+          "bWJlckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4GAEgAygLMjAucm9t",
+          "c2cuVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJlckluZGV4RW50cnka",
+          "MgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
+          "KAU6AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9wZXIYASABKA4yGC5y",
+          "b21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkwK",
+          "DlRlYW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3Bl",
+          "cmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMKD1RlYW1PcGVyYXRl",
+          "UmVzcBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEoBRISCgp0YXJnZXRH",
+          "dWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2NvbnRlbnQYASABKAki",
+          "IQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEoBSIwCg5UZWFtU2V0",
+          "RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90GAIgASgDIlMKD1Rl",
+          "YW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQCghvcGVyR3VpZBgC",
+          "IAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEoAyJDChJUZWFtVGFy",
+          "Z2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASABKAMSFQoNdGVhbUVu",
+          "ZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWlsSW5mbxIjCgRpbmZv",
+          "GAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoKbWVtYmVyTGlzdBgC",
+          "IAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8uTWVtYmVyTGlzdEVu",
+          "dHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFsdWUY",
+          "AiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEiYQoTVGVh",
+          "bVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbVNp",
+          "bXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJvbXNnLk1lbWJlcklu",
+          "Zm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlkQ2Fu",
+          "Y2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlkQ2Fu",
+          "Y2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlhbEJp",
+          "ZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoGem9u",
+          "ZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRlcnJp",
+          "dG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQYASAB",
+          "KAMSLgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRvQmlk",
+          "U3RhdGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9tc2cu",
+          "VGVycml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoUVGVy",
+          "cml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgFEhgK",
+          "EGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5ZXJD",
+          "b3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xhc3RB",
+          "ZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGltZRgG",
+          "IAEoAyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aXRs",
+          "ZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJZHVu",
+          "Z2VvbklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHByYWlz",
+          "ZVJlcRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJlc3AS",
+          "KwoOYXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8S",
+          "DgoGcmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVzcBIO",
+          "CgZyZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIh8KDVRvdGVtU3dhcFJlc3AS",
+          "DgoGcmVzdWx0GAEgASgFIioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoLYWlt",
+          "QXdhcmRJZHMYASADKAMiJgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFIisKGVRyYWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFIkUKHVRyYWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVzEg8K",
+          "B2VuZFRpbWUYASABKAMSEwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJhaW5p",
+          "bmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJhaW5p",
+          "bmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQKElRy",
+          "YWluaW5nR3JvdW5kSW5mbyJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIMCgRi",
+          "b2R5GAEgASgFEgsKA2VsZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEoBRIM",
+          "CgRyYWNlGAQgASgFIk8KHFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXES",
+          "EAoIYm9keVR5cGUYASABKAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNlGAMg",
+          "ASgFIi8KHVRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJlc3Vs",
+          "dBgBIAEoBSIOCgxUcmVhc3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24SCgoC",
+          "aWQYASABKAUSEgoKcmVtb3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQZXJz",
+          "b25hbFBsYW5SZXESDgoGcGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBlcnNv",
+          "bmFsUGxhblJlc3ASDgoGcGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIz",
+          "Cg5VcGRhdGVHdWlkZVJlcRIQCghndWlkZUlkcxgBIAMoAxIPCgdyZWNvcmRz",
+          "GAIgAygDIiUKFVVwZGF0ZUluZm9GaWdodFNpbmdsZRIMCgRyb2xlGAEgASgD",
+          "IjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIMCgRpbmZvGAEgASgD",
+          "Eg4KBnBsYW5JZBgCIAEoBSJfChxVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VS",
+          "ZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNnLlVwZGF0ZVBlcnNvbmFsQXBwZWFy",
+          "YW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiPQoZVXBkYXRlUGVyc29uYWxQbGFu",
+          "TmFtZVJlcRIOCgZwbGFuSWQYASABKAUSEAoIcGxhbk5hbWUYAiABKAkiWwoa",
+          "VXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlc3ASLQoDcmVxGAEgASgLMiAucm9t",
+          "c2cuVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiABKAUi",
+          "MgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBISCgpyZWNoYXJnZUlk",
+          "GAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29uc3VtZUVtYmxlbUd1",
+          "aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVtcxgCIAMoAxISCgplbWJsZW1HdWlk",
+          "GAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgFIkEKFVVwZ3JhZGVUb3RlbVN5c3RlbVJlcRIU",
+          "Cgxjb25zdW1lSXRlbXMYASADKAMSEgoKdG90ZW1HdWlkcxgCIAMoAyI7ChZV",
+          "cGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEKCWdhaW5JdGVtcxgBIAMoBRIOCgZy",
+          "ZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVyc29uYWxSZXESDgoGcm9sZUlkGAEg",
+          "ASgDIksKElVwdm90ZVBlcnNvbmFsUmVzcBIlCgNyZXEYASABKAsyGC5yb21z",
+          "Zy5VcHZvdGVQZXJzb25hbFJlcRIOCgZyZXN1bHQYAiABKAUiDwoNVXNlclRy",
+          "YWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXESDQoF",
+          "aW5kZXgYASABKAUiPQoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVz",
+          "EgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDgoMV2FyZFJvYmVJbmZv",
+          "IjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlcRIUCgxhcHBl",
+          "YXJhbmNlSWQYASABKAkiNAoiV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBlYXJh",
+          "bmNlUmVzcBIOCgZyZXN1bHQYASABKAUiQwodV2FyZFJvYmVTYXZlQXBwZWFy",
+          "YW5jZVBsYW5SZXESEwoLYXBwZWFyYW5jZXMYASABKAMSDQoFaW5kZXgYAiAB",
+          "KAUiPAodV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXMSCwoDcmVxGAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoL",
+          "YXBwcmVhbmNlSWQYASABKAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2Jl",
+          "U2V0TGlrZVJlc3ASDgoGcmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2Nr",
+          "TnRmEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI0ChxXYXJkUm9iZVVzZUFwcGVh",
+          "cmFuY2VBdHRyUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI7ChxXYXJkUm9i",
+          "ZVVzZUFwcGVhcmFuY2VBdHRyUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQY",
+          "AiABKAUiMQoYV2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVxEhUKDWFwcGVhcmFu",
+          "Y2VJZHMYASADKAMiNwoYV2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVzEgsKA3Jl",
+          "cRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiJAoOV2lsZEFGS0luZm9Sc3ASEgoK",
+          "Y3VyQWZrVGltZRgBIAEoAyIMCgpXaXphcmRJbmZvKpYBChRBcHBseUxpc3RP",
           "cGVyYXRlVHlwZRIdChlBcHBseUxpc3RPcGVyYXRlVHlwZV9Ob25lEAASHgoa",
           "QXBwbHlMaXN0T3BlcmF0ZVR5cGVfQWdyZWUQARIeChpBcHBseUxpc3RPcGVy",
           "YXRlVHlwZV9DbGVhchACEh8KG0FwcGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVz",
@@ -1233,15 +1211,11 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AddEmojiCollectionRsp), global::Romsg.AddEmojiCollectionRsp.Parser, new[]{ "EmojiId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeck), global::Romsg.AdventureCardDeck.Parser, new[]{ "Cards", "CreateTime", "FunctionId", "NeedSelectMap", "ProgressInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardInfo), global::Romsg.AdventureCardInfo.Parser, new[]{ "CardId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardInfoIncrement), global::Romsg.AdventureCardInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardLibraryInfo), global::Romsg.AdventureCardLibraryInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardLibraryInfoIncrement), global::Romsg.AdventureCardLibraryInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureEventSelectInfo), global::Romsg.AdventureEventSelectInfo.Parser, new[]{ "Cards", "ChooseCount", "EndTime", "OperateId", "PoolId", "RefreshCount" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureEventSelectReq), global::Romsg.AdventureEventSelectReq.Parser, new[]{ "CardId", "OperateId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureEventSelectResp), global::Romsg.AdventureEventSelectResp.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureFunctionInfo), global::Romsg.AdventureFunctionInfo.Parser, new[]{ "Deck" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureProgress), global::Romsg.AdventureProgress.Parser, new[]{ "AdventureId", "TriggerTimes" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureProgressIncrement), global::Romsg.AdventureProgressIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureRefreshReq), global::Romsg.AdventureRefreshReq.Parser, new[]{ "OperateId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureRefreshResp), global::Romsg.AdventureRefreshResp.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AfkDungeonStartRsp), global::Romsg.AfkDungeonStartRsp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1254,7 +1228,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurInfo), global::Romsg.AreaConcurInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfo), global::Romsg.AreaInfo.Parser, new[]{ "ClaimedAward", "CurScore" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AuctionTimeNotify), global::Romsg.AuctionTimeNotify.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardCheckDataIncrement), global::Romsg.AwardCheckDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BarroomInfo), global::Romsg.BarroomInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BattleData), global::Romsg.BattleData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BattleGloryRankRewardReq), global::Romsg.BattleGloryRankRewardReq.Parser, new[]{ "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1332,16 +1305,12 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstall), global::Romsg.DBDungeonEmojiInstall.Parser, new[]{ "DungeonId", "EmojiIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanIncrement), global::Romsg.DBEmblemPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanIncrement), global::Romsg.DBEquipPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityData), global::Romsg.DBFirstHeartTaskActivityData.Parser, new[]{ "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CurrentPlan", "Genre", "GenreMap", "Inited", "MyRecommend", "OtherRecommend" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaDataIncrement), global::Romsg.DBGmtAreaDataIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfo), global::Romsg.DBGmtQuestionnaireInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfoIncrement), global::Romsg.DBGmtQuestionnaireInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuilding), global::Romsg.DBGuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
@@ -1357,7 +1326,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorIncrement), global::Romsg.DBMultiDungeonHonorIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState", "NewActivities" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
@@ -1379,7 +1347,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "HistoryFunctionScoreData", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo", "SyncAllMark" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefine), global::Romsg.DBSeasonRefine.Parser, new[]{ "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPart), global::Romsg.DBSeasonRefineEquipPart.Parser, new[]{ "RefineSlots" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPartIncrement), global::Romsg.DBSeasonRefineEquipPartIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineSlot), global::Romsg.DBSeasonRefineSlot.Parser, new[]{ "ActiveAttr", "CanSelectedAttr" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBShopInfo), global::Romsg.DBShopInfo.Parser, new[]{ "CollectCommodities", "CommodityBuyTimes", "ShoppingCartProtocolVersion" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSkillData), global::Romsg.DBSkillData.Parser, new[]{ "CurrentAtkSkillId", "CurrentPlanIndex", "MaxPlanCount", "OriginSkillWheel", "SkillAssignPlans", "SkillList", "SkillWheel" }, null, null, null, null),
@@ -1388,7 +1355,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStageRewardInfo), global::Romsg.DBStageRewardInfo.Parser, new[]{ "AllStageRewardsFinished" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "WeekMoney" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStorageHoleInfo), global::Romsg.DBStorageHoleInfo.Parser, new[]{ "CurrentPlan", "Inited", "StoragePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackIncrement), global::Romsg.DBStoragePackIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfo), global::Romsg.DBStoragePlanInfo.Parser, new[]{ "CardInfo", "PlanName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTitleInfo), global::Romsg.DBTitleInfo.Parser, new[]{ "TitleId" }, null, null, null, null),
@@ -1414,7 +1380,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonResultNotify), global::Romsg.DungeonResultNotify.Parser, new[]{ "ResultId", "ResultInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsInfoWithDungeonReq), global::Romsg.DungeonStatisticsInfoWithDungeonReq.Parser, new[]{ "StaisticsIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsInfoWithDungeonResp), global::Romsg.DungeonStatisticsInfoWithDungeonResp.Parser, new[]{ "DungeonStatistics", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonTitleDataIncrement), global::Romsg.DungeonTitleDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorTeamReq), global::Romsg.EditorTeamReq.Parser, new[]{ "IndexFirst", "IndexSecond" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorTeamResp), global::Romsg.EditorTeamResp.Parser, new[]{ "IndexFirst", "IndexSecond", "OperGuid", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EffectiveBindType), global::Romsg.EffectiveBindType.Parser, null, null, null, null, null),
@@ -1448,7 +1413,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipmentCardInsertResp), global::Romsg.EquipmentCardInsertResp.Parser, new[]{ "CardGuid", "CardInfo", "EquipPos", "Result", "SlotIndex" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipmentCardTransferResp), global::Romsg.EquipmentCardTransferResp.Parser, new[]{ "DestCardInfo", "DestEquipPos", "DestEquipSlot", "Result", "SrcCardInfo", "SrcEquipPos", "SrcEquipSlot" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipmentInfo), global::Romsg.EquipmentInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ExtraValueDataIncrement), global::Romsg.ExtraValueDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FatigueNotify), global::Romsg.FatigueNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartData), global::Romsg.FirstHeartData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetScoreRewardReq), global::Romsg.FirstHeartGetScoreRewardReq.Parser, new[]{ "RewardId", "Type" }, null, null, null, null),
@@ -1482,8 +1446,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GlobalInfo), global::Romsg.GlobalInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GlobalObjectNotify), global::Romsg.GlobalObjectNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GlorySync), global::Romsg.GlorySync.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmBanInfo), global::Romsg.GmBanInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmBanInfoIncrement), global::Romsg.GmBanInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GrowthClassGetRankRewardReq), global::Romsg.GrowthClassGetRankRewardReq.Parser, new[]{ "RankId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GrowthClassGetRankRewardRsp), global::Romsg.GrowthClassGetRankRewardRsp.Parser, new[]{ "RankId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuardianEffectNotifyAck), global::Romsg.GuardianEffectNotifyAck.Parser, new[]{ "Caster", "ProviderSkillId" }, null, null, null, null),
@@ -1565,8 +1527,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteResp), global::Romsg.GuildInviteResp.Parser, new[]{ "InviteResult", "IsBatch", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildItemData), global::Romsg.GuildItemData.Parser, new[]{ "Items" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildItemDataIncrement), global::Romsg.GuildItemDataIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfo), global::Romsg.GuildManagerInfo.Parser, new[]{ "PlayerID", "RightType" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfoIncrement), global::Romsg.GuildManagerInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListReq), global::Romsg.GuildMemberIDListReq.Parser, new[]{ "GuildID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListResp), global::Romsg.GuildMemberIDListResp.Parser, new[]{ "PlayerIDList", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberInfo), global::Romsg.GuildMemberInfo.Parser, new[]{ "Career", "CurContribute", "EnterTime", "HistoryContribute", "LastWeekActivity", "Level", "Name", "Official", "OfflineTime", "PlayerID" }, null, null, null, null),
@@ -1622,8 +1582,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.InviteMergeGuildRes), global::Romsg.InviteMergeGuildRes.Parser, new[]{ "Guildid", "IsAgree", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.InviteeResp), global::Romsg.InviteeResp.Parser, new[]{ "IsAgree", "TeamId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.InviteeRespResp), global::Romsg.InviteeRespResp.Parser, new[]{ "Result", "TeamId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServer), global::Romsg.ItemControlServer.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerIncrement), global::Romsg.ItemControlServerIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemExchangeReq), global::Romsg.ItemExchangeReq.Parser, new[]{ "Count", "ItemId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemExchangeResp), global::Romsg.ItemExchangeResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemProcessResult), global::Romsg.ItemProcessResult.Parser, new[]{ "QirBagFull", "QirInCd", "QirInvalidCmd", "QirInvalidParam", "QirNoCount", "QirNotExitItem", "QirNotPermitUse", "QirNotRelifeTime", "QirSucceeded", "QirSuccessAndFull" }, null, null, null, null),
@@ -1663,7 +1621,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MergeGuildOpeReq), global::Romsg.MergeGuildOpeReq.Parser, new[]{ "Guildid", "IsAgree" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MergeGuildOpeRes), global::Romsg.MergeGuildOpeRes.Parser, new[]{ "Guildid", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchant), global::Romsg.MountEtchant.Parser, new[]{ "EtChantData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantIncrement), global::Romsg.MountEtchantIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantRefreshReq), global::Romsg.MountEtchantRefreshReq.Parser, new[]{ "MountId", "Part", "PlanId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantRefreshResp), global::Romsg.MountEtchantRefreshResp.Parser, new[]{ "CfgId", "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantSaveReq), global::Romsg.MountEtchantSaveReq.Parser, new[]{ "CfgId", "MountId", "Part", "PlanId" }, null, null, null, null),
@@ -1686,7 +1643,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PersonalInfo), global::Romsg.PersonalInfo.Parser, new[]{ "AvatarFrameId", "AvatarId", "BackgroundId", "DecalInfos", "Mood", "PersonalTitleId", "PlanName", "RoleInfos", "ShowcaseVisibleList", "Sign", "ThemeId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PersonalUpvoteList), global::Romsg.PersonalUpvoteList.Parser, new[]{ "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PetInfo), global::Romsg.PetInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyIncrement), global::Romsg.PlanBasePropertyIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerActivityStates), global::Romsg.PlayerActivityStates.Parser, new[]{ "ActivityTerritoryWar" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerActivityUpdateStateNotify), global::Romsg.PlayerActivityUpdateStateNotify.Parser, new[]{ "State" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerGetMountScoreAwardReq), global::Romsg.PlayerGetMountScoreAwardReq.Parser, new[]{ "Index" }, null, null, null, null),
@@ -1736,9 +1692,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SaveMergeMemberReq), global::Romsg.SaveMergeMemberReq.Parser, new[]{ "Guildid", "Memberids" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SaveMergeMemberRes), global::Romsg.SaveMergeMemberRes.Parser, new[]{ "Guildid", "Memberids", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ScenePointNotify), global::Romsg.ScenePointNotify.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneStatisticsInfoIncrement), global::Romsg.SceneStatisticsInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfo), global::Romsg.SeasonInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfoIncrement), global::Romsg.SeasonInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageGetDataResp), global::Romsg.SeasonPageGetDataResp.Parser, new[]{ "RankScore", "Result", "StageID" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPagePutOnHonorBadgeReq), global::Romsg.SeasonPagePutOnHonorBadgeReq.Parser, new[]{ "Id", "IsPutOn" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPagePutOnHonorBadgeResp), global::Romsg.SeasonPagePutOnHonorBadgeResp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1753,7 +1706,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonReward), global::Romsg.SeasonReward.Parser, new[]{ "SerializeToByteArray" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonStageTimeInfo), global::Romsg.SeasonStageTimeInfo.Parser, new[]{ "EndTime", "StageId", "StartTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonStateChangeNotify), global::Romsg.SeasonStateChangeNotify.Parser, new[]{ "NewSeasonState", "OldSeasonState" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlanIncrement), global::Romsg.SeasonTalentPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentSetCurPlanReq), global::Romsg.SeasonTalentSetCurPlanReq.Parser, new[]{ "PlanId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentSetCurPlanResp), global::Romsg.SeasonTalentSetCurPlanResp.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentSetPlanNameReq), global::Romsg.SeasonTalentSetPlanNameReq.Parser, new[]{ "PlanId", "PlanName" }, null, null, null, null),
@@ -1786,8 +1738,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillResetResp), global::Romsg.SkillResetResp.Parser, new[]{ "Plan", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillSwitchGenreReq), global::Romsg.SkillSwitchGenreReq.Parser, new[]{ "Genre" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillSwitchGenreResp), global::Romsg.SkillSwitchGenreResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfo), global::Romsg.SpuPriceInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfoIncrement), global::Romsg.SpuPriceInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StageNotify), global::Romsg.StageNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StageRewardBatchGainReq), global::Romsg.StageRewardBatchGainReq.Parser, new[]{ "StageIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StageRewardBatchGainResp), global::Romsg.StageRewardBatchGainResp.Parser, new[]{ "Req", "Result" }, null, null, null, null),
@@ -1795,8 +1745,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StageRewardGainResp), global::Romsg.StageRewardGainResp.Parser, new[]{ "Result", "StageId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StartHighMultiplierTimeRsp), global::Romsg.StartHighMultiplierTimeRsp.Parser, new[]{ "RemainingTimeSeconds", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StorageHoleInfo), global::Romsg.StorageHoleInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfo), global::Romsg.StrategyItemInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfoIncrement), global::Romsg.StrategyItemInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SuspendReasonRes), global::Romsg.SuspendReasonRes.Parser, new[]{ "Reason" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SwitchPlanReq), global::Romsg.SwitchPlanReq.Parser, new[]{ "Plan" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SwitchPlanResp), global::Romsg.SwitchPlanResp.Parser, new[]{ "Flag", "Plan", "Result" }, null, null, null, null),
@@ -1846,10 +1794,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemAppraiseResp), global::Romsg.TotemAppraiseResp.Parser, new[]{ "AppraiseResult", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemChangeTotemNameResp), global::Romsg.TotemChangeTotemNameResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemInfo), global::Romsg.TotemInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemPlanIncrement), global::Romsg.TotemPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemSwapResp), global::Romsg.TotemSwapResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalListIncrement), global::Romsg.TradeApprovalListIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfoIncrement), global::Romsg.TradeCareInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TrainingAimAwardReq), global::Romsg.TrainingAimAwardReq.Parser, new[]{ "AimAwardIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TrainingAimAwardResp), global::Romsg.TrainingAimAwardResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TrainingChallengeModeResp), global::Romsg.TrainingChallengeModeResp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1893,11 +1838,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeUseAppearanceReq), global::Romsg.WardRobeUseAppearanceReq.Parser, new[]{ "AppearanceIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeUseAppearanceRes), global::Romsg.WardRobeUseAppearanceRes.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WildAFKInfoRsp), global::Romsg.WildAFKInfoRsp.Parser, new[]{ "CurAfkTime" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WizardInfo), global::Romsg.WizardInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfo), global::Romsg.copySaleHistoryInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfoIncrement), global::Romsg.copySaleHistoryInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2), global::Romsg.vector2.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2Increment), global::Romsg.vector2Increment.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WizardInfo), global::Romsg.WizardInfo.Parser, null, null, null, null, null)
         }));
   }
 
@@ -2895,303 +2836,6 @@ public sealed partial class AdventureCardInfo : pb::IMessage<AdventureCardInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureCardInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<AdventureCardInfoIncrement> _parser = new pb::MessageParser<AdventureCardInfoIncrement>(() => new AdventureCardInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<AdventureCardInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[7]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public AdventureCardInfoIncrement() {
-  }
-
-  public AdventureCardInfoIncrement(AdventureCardInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public AdventureCardInfoIncrement Clone() {
-    return new AdventureCardInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as AdventureCardInfoIncrement);
-  }
-
-  public bool Equals(AdventureCardInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(AdventureCardInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class AdventureCardLibraryInfo : pb::IMessage<AdventureCardLibraryInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<AdventureCardLibraryInfo> _parser = new pb::MessageParser<AdventureCardLibraryInfo>(() => new AdventureCardLibraryInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<AdventureCardLibraryInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[8]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public AdventureCardLibraryInfo() {
-  }
-
-  public AdventureCardLibraryInfo(AdventureCardLibraryInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public AdventureCardLibraryInfo Clone() {
-    return new AdventureCardLibraryInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as AdventureCardLibraryInfo);
-  }
-
-  public bool Equals(AdventureCardLibraryInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(AdventureCardLibraryInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class AdventureCardLibraryInfoIncrement : pb::IMessage<AdventureCardLibraryInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<AdventureCardLibraryInfoIncrement> _parser = new pb::MessageParser<AdventureCardLibraryInfoIncrement>(() => new AdventureCardLibraryInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<AdventureCardLibraryInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[9]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public AdventureCardLibraryInfoIncrement() {
-  }
-
-  public AdventureCardLibraryInfoIncrement(AdventureCardLibraryInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public AdventureCardLibraryInfoIncrement Clone() {
-    return new AdventureCardLibraryInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as AdventureCardLibraryInfoIncrement);
-  }
-
-  public bool Equals(AdventureCardLibraryInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(AdventureCardLibraryInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEventSelectInfo>
     , pb::IBufferMessage
 {
@@ -3200,7 +2844,7 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
   public static pb::MessageParser<AdventureEventSelectInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[10]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[7]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3448,7 +3092,7 @@ public sealed partial class AdventureEventSelectReq : pb::IMessage<AdventureEven
   public static pb::MessageParser<AdventureEventSelectReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[11]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[8]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3592,7 +3236,7 @@ public sealed partial class AdventureEventSelectResp : pb::IMessage<AdventureEve
   public static pb::MessageParser<AdventureEventSelectResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[12]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[9]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3749,7 +3393,7 @@ public sealed partial class AdventureFunctionInfo : pb::IMessage<AdventureFuncti
   public static pb::MessageParser<AdventureFunctionInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[13]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[10]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3866,7 +3510,7 @@ public sealed partial class AdventureProgress : pb::IMessage<AdventureProgress>
   public static pb::MessageParser<AdventureProgress> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[14]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[11]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4009,105 +3653,6 @@ public sealed partial class AdventureProgress : pb::IMessage<AdventureProgress>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureProgressIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<AdventureProgressIncrement> _parser = new pb::MessageParser<AdventureProgressIncrement>(() => new AdventureProgressIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<AdventureProgressIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[15]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public AdventureProgressIncrement() {
-  }
-
-  public AdventureProgressIncrement(AdventureProgressIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public AdventureProgressIncrement Clone() {
-    return new AdventureProgressIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as AdventureProgressIncrement);
-  }
-
-  public bool Equals(AdventureProgressIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(AdventureProgressIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class AdventureRefreshReq : pb::IMessage<AdventureRefreshReq>
     , pb::IBufferMessage
 {
@@ -4116,7 +3661,7 @@ public sealed partial class AdventureRefreshReq : pb::IMessage<AdventureRefreshR
   public static pb::MessageParser<AdventureRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[16]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[12]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4241,7 +3786,7 @@ public sealed partial class AdventureRefreshResp : pb::IMessage<AdventureRefresh
   public static pb::MessageParser<AdventureRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[17]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[13]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4398,7 +3943,7 @@ public sealed partial class AfkDungeonStartRsp : pb::IMessage<AfkDungeonStartRsp
   public static pb::MessageParser<AfkDungeonStartRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[18]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[14]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4523,7 +4068,7 @@ public sealed partial class ApplyListOperateReq : pb::IMessage<ApplyListOperateR
   public static pb::MessageParser<ApplyListOperateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[19]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[15]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4674,7 +4219,7 @@ public sealed partial class ApplyListOperateResp : pb::IMessage<ApplyListOperate
   public static pb::MessageParser<ApplyListOperateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[20]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[16]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4799,7 +4344,7 @@ public sealed partial class AreaConcurGainAreaAwardReq : pb::IMessage<AreaConcur
   public static pb::MessageParser<AreaConcurGainAreaAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[21]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[17]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4942,7 +4487,7 @@ public sealed partial class AreaConcurGainAreaAwardResp : pb::IMessage<AreaConcu
   public static pb::MessageParser<AreaConcurGainAreaAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[22]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[18]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5073,7 +4618,7 @@ public sealed partial class AreaConcurGainMonsterAwardReq : pb::IMessage<AreaCon
   public static pb::MessageParser<AreaConcurGainMonsterAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[23]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[19]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5216,7 +4761,7 @@ public sealed partial class AreaConcurGainMonsterAwardResp : pb::IMessage<AreaCo
   public static pb::MessageParser<AreaConcurGainMonsterAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[24]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[20]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5347,7 +4892,7 @@ public sealed partial class AreaConcurInfo : pb::IMessage<AreaConcurInfo>
   public static pb::MessageParser<AreaConcurInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[25]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[21]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5446,7 +4991,7 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   public static pb::MessageParser<AreaInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[26]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[22]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5589,7 +5134,7 @@ public sealed partial class AuctionTimeNotify : pb::IMessage<AuctionTimeNotify>
   public static pb::MessageParser<AuctionTimeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[27]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[23]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5680,105 +5225,6 @@ public sealed partial class AuctionTimeNotify : pb::IMessage<AuctionTimeNotify>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDataIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<AwardCheckDataIncrement> _parser = new pb::MessageParser<AwardCheckDataIncrement>(() => new AwardCheckDataIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<AwardCheckDataIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[28]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public AwardCheckDataIncrement() {
-  }
-
-  public AwardCheckDataIncrement(AwardCheckDataIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public AwardCheckDataIncrement Clone() {
-    return new AwardCheckDataIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as AwardCheckDataIncrement);
-  }
-
-  public bool Equals(AwardCheckDataIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(AwardCheckDataIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class BarroomInfo : pb::IMessage<BarroomInfo>
     , pb::IBufferMessage
 {
@@ -5787,7 +5233,7 @@ public sealed partial class BarroomInfo : pb::IMessage<BarroomInfo>
   public static pb::MessageParser<BarroomInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[29]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[24]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5886,7 +5332,7 @@ public sealed partial class BattleData : pb::IMessage<BattleData>
   public static pb::MessageParser<BattleData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[30]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[25]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -5985,7 +5431,7 @@ public sealed partial class BattleGloryRankRewardReq : pb::IMessage<BattleGloryR
   public static pb::MessageParser<BattleGloryRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[31]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[26]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6102,7 +5548,7 @@ public sealed partial class BattlePassInfo : pb::IMessage<BattlePassInfo>
   public static pb::MessageParser<BattlePassInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[32]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[27]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6201,7 +5647,7 @@ public sealed partial class BroadCastMemberLeave : pb::IMessage<BroadCastMemberL
   public static pb::MessageParser<BroadCastMemberLeave> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[33]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[28]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6422,7 +5868,7 @@ public sealed partial class BroadCastNewMemberEnter : pb::IMessage<BroadCastNewM
   public static pb::MessageParser<BroadCastNewMemberEnter> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[34]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[29]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6579,7 +6025,7 @@ public sealed partial class BuildDisconnectState : pb::IMessage<BuildDisconnectS
   public static pb::MessageParser<BuildDisconnectState> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[35]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[30]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6678,7 +6124,7 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
   public static pb::MessageParser<BuildJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[36]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[31]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6777,7 +6223,7 @@ public sealed partial class BulletNpcType : pb::IMessage<BulletNpcType>
   public static pb::MessageParser<BulletNpcType> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[37]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[32]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -6876,7 +6322,7 @@ public sealed partial class BuyGuildCommodityReq : pb::IMessage<BuyGuildCommodit
   public static pb::MessageParser<BuyGuildCommodityReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[38]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[33]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7027,7 +6473,7 @@ public sealed partial class BuyGuildCommodityRes : pb::IMessage<BuyGuildCommodit
   public static pb::MessageParser<BuyGuildCommodityRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[39]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[34]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7204,7 +6650,7 @@ public sealed partial class CMDSceneId : pb::IMessage<CMDSceneId>
   public static pb::MessageParser<CMDSceneId> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[40]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[35]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7303,7 +6749,7 @@ public sealed partial class CMDSceneResultId : pb::IMessage<CMDSceneResultId>
   public static pb::MessageParser<CMDSceneResultId> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[41]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[36]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7402,7 +6848,7 @@ public sealed partial class CampFirePlayerInfo : pb::IMessage<CampFirePlayerInfo
   public static pb::MessageParser<CampFirePlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[42]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[37]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7579,7 +7025,7 @@ public sealed partial class CancelLeaseCareerSpecialItemReq : pb::IMessage<Cance
   public static pb::MessageParser<CancelLeaseCareerSpecialItemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[43]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[38]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7704,7 +7150,7 @@ public sealed partial class CancelLeaseCareerSpecialItemRsp : pb::IMessage<Cance
   public static pb::MessageParser<CancelLeaseCareerSpecialItemRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[44]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[39]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -7829,7 +7275,7 @@ public sealed partial class CasualBattleHistoryRecord : pb::IMessage<CasualBattl
   public static pb::MessageParser<CasualBattleHistoryRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[45]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[40]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8006,7 +7452,7 @@ public sealed partial class CasualBattleInfo : pb::IMessage<CasualBattleInfo>
   public static pb::MessageParser<CasualBattleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[46]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[41]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8105,7 +7551,7 @@ public sealed partial class CcCompositeItem : pb::IMessage<CcCompositeItem>
   public static pb::MessageParser<CcCompositeItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[47]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[42]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8204,7 +7650,7 @@ public sealed partial class ChangeTeamInfoReq : pb::IMessage<ChangeTeamInfoReq>
   public static pb::MessageParser<ChangeTeamInfoReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[48]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[43]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8433,7 +7879,7 @@ public sealed partial class ChangeTeamInfoResp : pb::IMessage<ChangeTeamInfoResp
   public static pb::MessageParser<ChangeTeamInfoResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[49]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[44]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8558,7 +8004,7 @@ public sealed partial class ChangeTeamMemberStateReq : pb::IMessage<ChangeTeamMe
   public static pb::MessageParser<ChangeTeamMemberStateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[50]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[45]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8787,7 +8233,7 @@ public sealed partial class ChangeTeamMemberStateResp : pb::IMessage<ChangeTeamM
   public static pb::MessageParser<ChangeTeamMemberStateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[51]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[46]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -8944,7 +8390,7 @@ public sealed partial class ChangeTeamTypeReq : pb::IMessage<ChangeTeamTypeReq>
   public static pb::MessageParser<ChangeTeamTypeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[52]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[47]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9069,7 +8515,7 @@ public sealed partial class ChangeTeamTypeResp : pb::IMessage<ChangeTeamTypeResp
   public static pb::MessageParser<ChangeTeamTypeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[53]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[48]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9272,7 +8718,7 @@ public sealed partial class CharacterItem : pb::IMessage<CharacterItem>
   public static pb::MessageParser<CharacterItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[54]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[49]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9371,7 +8817,7 @@ public sealed partial class CharacterStatus : pb::IMessage<CharacterStatus>
   public static pb::MessageParser<CharacterStatus> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[55]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[50]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9470,7 +8916,7 @@ public sealed partial class ChickenFollowReq : pb::IMessage<ChickenFollowReq>
   public static pb::MessageParser<ChickenFollowReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[56]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[51]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9647,7 +9093,7 @@ public sealed partial class ChickenSeasonStatistic : pb::IMessage<ChickenSeasonS
   public static pb::MessageParser<ChickenSeasonStatistic> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[57]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[52]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9746,7 +9192,7 @@ public sealed partial class ChickenUpdateData : pb::IMessage<ChickenUpdateData>
   public static pb::MessageParser<ChickenUpdateData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[58]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[53]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9845,7 +9291,7 @@ public sealed partial class ClaimMailReq : pb::IMessage<ClaimMailReq>
   public static pb::MessageParser<ClaimMailReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[59]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[54]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -9963,7 +9409,7 @@ public sealed partial class ClaimMailRsp : pb::IMessage<ClaimMailRsp>
   public static pb::MessageParser<ClaimMailRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[60]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[55]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10107,7 +9553,7 @@ public sealed partial class ClassInfo : pb::IMessage<ClassInfo>
   public static pb::MessageParser<ClassInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[61]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[56]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10206,7 +9652,7 @@ public sealed partial class ClientCustomJumpMapReq : pb::IMessage<ClientCustomJu
   public static pb::MessageParser<ClientCustomJumpMapReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[62]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[57]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10357,7 +9803,7 @@ public sealed partial class ClientCustomJumpMapResp : pb::IMessage<ClientCustomJ
   public static pb::MessageParser<ClientCustomJumpMapResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[63]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[58]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10482,7 +9928,7 @@ public sealed partial class ClientSDKInfo : pb::IMessage<ClientSDKInfo>
   public static pb::MessageParser<ClientSDKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[64]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[59]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10581,7 +10027,7 @@ public sealed partial class ClimTowerEndNotify : pb::IMessage<ClimTowerEndNotify
   public static pb::MessageParser<ClimTowerEndNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[65]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[60]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -10894,7 +10340,7 @@ public sealed partial class ClimTowerInfoRsp : pb::IMessage<ClimTowerInfoRsp>
   public static pb::MessageParser<ClimTowerInfoRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[66]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[61]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -11168,7 +10614,7 @@ public sealed partial class ClimTowerStartReq : pb::IMessage<ClimTowerStartReq>
   public static pb::MessageParser<ClimTowerStartReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[67]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[62]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -11319,7 +10765,7 @@ public sealed partial class ClimTowerStartRes : pb::IMessage<ClimTowerStartRes>
   public static pb::MessageParser<ClimTowerStartRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[68]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[63]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -11444,7 +10890,7 @@ public sealed partial class ClimTowerSweepRes : pb::IMessage<ClimTowerSweepRes>
   public static pb::MessageParser<ClimTowerSweepRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[69]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[64]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -11569,7 +11015,7 @@ public sealed partial class ClimbTowerClaimFirstPassRewardRes : pb::IMessage<Cli
   public static pb::MessageParser<ClimbTowerClaimFirstPassRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[70]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[65]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -11720,7 +11166,7 @@ public sealed partial class ClimbTowerFirstPassData : pb::IMessage<ClimbTowerFir
   public static pb::MessageParser<ClimbTowerFirstPassData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[71]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[66]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12001,7 +11447,7 @@ public sealed partial class ClimbTowerSyncPetDeadStateRes : pb::IMessage<ClimbTo
   public static pb::MessageParser<ClimbTowerSyncPetDeadStateRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[72]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[67]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12119,7 +11565,7 @@ public sealed partial class CmdEnum : pb::IMessage<CmdEnum>
   public static pb::MessageParser<CmdEnum> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[73]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[68]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12218,7 +11664,7 @@ public sealed partial class CodeInfo : pb::IMessage<CodeInfo>
   public static pb::MessageParser<CodeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[74]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[69]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12317,7 +11763,7 @@ public sealed partial class CombineTotemReq : pb::IMessage<CombineTotemReq>
   public static pb::MessageParser<CombineTotemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[75]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[70]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12468,7 +11914,7 @@ public sealed partial class CombineTotemResp : pb::IMessage<CombineTotemResp>
   public static pb::MessageParser<CombineTotemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[76]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[71]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12619,7 +12065,7 @@ public sealed partial class CommandMarkNotify : pb::IMessage<CommandMarkNotify>
   public static pb::MessageParser<CommandMarkNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[77]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[72]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12718,7 +12164,7 @@ public sealed partial class CommandSkillNotify : pb::IMessage<CommandSkillNotify
   public static pb::MessageParser<CommandSkillNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[78]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[73]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12817,7 +12263,7 @@ public sealed partial class ConfirmConveneReq : pb::IMessage<ConfirmConveneReq>
   public static pb::MessageParser<ConfirmConveneReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[79]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[74]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12942,7 +12388,7 @@ public sealed partial class ConfirmConveneRes : pb::IMessage<ConfirmConveneRes>
   public static pb::MessageParser<ConfirmConveneRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[80]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[75]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13067,7 +12513,7 @@ public sealed partial class CreateDungeonResultNotify : pb::IMessage<CreateDunge
   public static pb::MessageParser<CreateDungeonResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[81]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[76]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13166,7 +12612,7 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
   public static pb::MessageParser<CreateHelperApplyOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[82]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[77]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13336,7 +12782,7 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
   public static pb::MessageParser<CreateHelperApplyOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[83]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[78]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13532,7 +12978,7 @@ public sealed partial class CreateMonsterFruitInfo : pb::IMessage<CreateMonsterF
   public static pb::MessageParser<CreateMonsterFruitInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[84]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[79]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13689,7 +13135,7 @@ public sealed partial class CreateOrderReq : pb::IMessage<CreateOrderReq>
   public static pb::MessageParser<CreateOrderReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[85]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[80]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13840,7 +13286,7 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
   public static pb::MessageParser<CreateOrderResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[86]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[81]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14095,7 +13541,7 @@ public sealed partial class CurrentPlan : pb::IMessage<CurrentPlan>
   public static pb::MessageParser<CurrentPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[87]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[82]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14194,7 +13640,7 @@ public sealed partial class DBAdventureGroupRelationData : pb::IMessage<DBAdvent
   public static pb::MessageParser<DBAdventureGroupRelationData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[88]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[83]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14565,7 +14011,7 @@ public sealed partial class DBAdventureInfo : pb::IMessage<DBAdventureInfo>
   public static pb::MessageParser<DBAdventureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[89]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[84]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14734,7 +14180,7 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
   public static pb::MessageParser<DBAppearanceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[90]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[85]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14885,7 +14331,7 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
   public static pb::MessageParser<DBAppearancePlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[91]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[86]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15081,7 +14527,7 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   public static pb::MessageParser<DBAreaConcurInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[92]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[87]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15198,7 +14644,7 @@ public sealed partial class DBAuction : pb::IMessage<DBAuction>
   public static pb::MessageParser<DBAuction> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[93]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[88]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15359,7 +14805,7 @@ public sealed partial class DBBattleGloryInfo : pb::IMessage<DBBattleGloryInfo>
   public static pb::MessageParser<DBBattleGloryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[94]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[89]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15554,7 +15000,7 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
   public static pb::MessageParser<DBCareerSpecial> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[95]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[90]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15705,7 +15151,7 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
   public static pb::MessageParser<DBCasualBattleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[96]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[91]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15901,7 +15347,7 @@ public sealed partial class DBChickenCareerRecord : pb::IMessage<DBChickenCareer
   public static pb::MessageParser<DBChickenCareerRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[97]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[92]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16000,7 +15446,7 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   public static pb::MessageParser<DBChickenInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[98]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[93]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16151,7 +15597,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
   public static pb::MessageParser<DBClimTower> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[99]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[94]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16477,7 +15923,7 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   public static pb::MessageParser<DBDailyActivityData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[100]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[95]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16576,7 +16022,7 @@ public sealed partial class DBDailyActivityInfo : pb::IMessage<DBDailyActivityIn
   public static pb::MessageParser<DBDailyActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[101]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[96]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16693,7 +16139,7 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   public static pb::MessageParser<DBDragonIslandInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[102]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[97]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16837,7 +16283,7 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
   public static pb::MessageParser<DBDungeonEmojiInstall> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[103]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[98]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16981,7 +16427,7 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
   public static pb::MessageParser<DBDungeonResultData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[104]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[99]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17273,7 +16719,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
   public static pb::MessageParser<DBEmblemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[105]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[100]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17434,105 +16880,6 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBEmblemPlanIncrement> _parser = new pb::MessageParser<DBEmblemPlanIncrement>(() => new DBEmblemPlanIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBEmblemPlanIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[106]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBEmblemPlanIncrement() {
-  }
-
-  public DBEmblemPlanIncrement(DBEmblemPlanIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBEmblemPlanIncrement Clone() {
-    return new DBEmblemPlanIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBEmblemPlanIncrement);
-  }
-
-  public bool Equals(DBEmblemPlanIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBEmblemPlanIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     , pb::IBufferMessage
 {
@@ -17541,7 +16888,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   public static pb::MessageParser<DBEmojiInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[107]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[101]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17703,7 +17050,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   public static pb::MessageParser<DBEmojiPlayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[108]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[102]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17846,105 +17193,6 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBEquipPlanIncrement> _parser = new pb::MessageParser<DBEquipPlanIncrement>(() => new DBEquipPlanIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBEquipPlanIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[109]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBEquipPlanIncrement() {
-  }
-
-  public DBEquipPlanIncrement(DBEquipPlanIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBEquipPlanIncrement Clone() {
-    return new DBEquipPlanIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBEquipPlanIncrement);
-  }
-
-  public bool Equals(DBEquipPlanIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBEquipPlanIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBFirstHeartTaskActivityData : pb::IMessage<DBFirstHeartTaskActivityData>
     , pb::IBufferMessage
 {
@@ -17953,7 +17201,7 @@ public sealed partial class DBFirstHeartTaskActivityData : pb::IMessage<DBFirstH
   public static pb::MessageParser<DBFirstHeartTaskActivityData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[110]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[103]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18088,7 +17336,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   public static pb::MessageParser<DBGenre> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[111]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[104]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18349,7 +17597,7 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
   public static pb::MessageParser<DBGenrePlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[112]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[105]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18499,7 +17747,7 @@ public sealed partial class DBGmtAreaDataIncrement : pb::IMessage<DBGmtAreaDataI
   public static pb::MessageParser<DBGmtAreaDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[113]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[106]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18590,204 +17838,6 @@ public sealed partial class DBGmtAreaDataIncrement : pb::IMessage<DBGmtAreaDataI
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBGmtQuestionnaireInfo : pb::IMessage<DBGmtQuestionnaireInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBGmtQuestionnaireInfo> _parser = new pb::MessageParser<DBGmtQuestionnaireInfo>(() => new DBGmtQuestionnaireInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBGmtQuestionnaireInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[114]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBGmtQuestionnaireInfo() {
-  }
-
-  public DBGmtQuestionnaireInfo(DBGmtQuestionnaireInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBGmtQuestionnaireInfo Clone() {
-    return new DBGmtQuestionnaireInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBGmtQuestionnaireInfo);
-  }
-
-  public bool Equals(DBGmtQuestionnaireInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBGmtQuestionnaireInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBGmtQuestionnaireInfoIncrement : pb::IMessage<DBGmtQuestionnaireInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBGmtQuestionnaireInfoIncrement> _parser = new pb::MessageParser<DBGmtQuestionnaireInfoIncrement>(() => new DBGmtQuestionnaireInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBGmtQuestionnaireInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[115]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBGmtQuestionnaireInfoIncrement() {
-  }
-
-  public DBGmtQuestionnaireInfoIncrement(DBGmtQuestionnaireInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBGmtQuestionnaireInfoIncrement Clone() {
-    return new DBGmtQuestionnaireInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBGmtQuestionnaireInfoIncrement);
-  }
-
-  public bool Equals(DBGmtQuestionnaireInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBGmtQuestionnaireInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
     , pb::IBufferMessage
 {
@@ -18796,7 +17846,7 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
   public static pb::MessageParser<DBGrowthClassInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[116]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[107]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18977,7 +18027,7 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   public static pb::MessageParser<DBGuideInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[117]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[108]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19076,7 +18126,7 @@ public sealed partial class DBGuildBuilding : pb::IMessage<DBGuildBuilding>
   public static pb::MessageParser<DBGuildBuilding> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[118]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[109]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19253,7 +18303,7 @@ public sealed partial class DBGuildCatShopInfo : pb::IMessage<DBGuildCatShopInfo
   public static pb::MessageParser<DBGuildCatShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[119]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[110]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19579,7 +18629,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   public static pb::MessageParser<DBGuildCatShopSku> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[120]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[111]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19678,7 +18728,7 @@ public sealed partial class DBGuildDataIncrement : pb::IMessage<DBGuildDataIncre
   public static pb::MessageParser<DBGuildDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[121]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[112]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19777,7 +18827,7 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
   public static pb::MessageParser<DBHeroicSpiritInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[122]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[113]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19946,7 +18996,7 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   public static pb::MessageParser<DBInsertCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[123]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[114]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20064,7 +19114,7 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
   public static pb::MessageParser<DBLibraryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[124]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[115]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20243,7 +19293,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
   public static pb::MessageParser<DBLifeJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[125]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[116]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20433,7 +19483,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
   public static pb::MessageParser<DBLifeJobInfoDetail> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[126]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[117]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20686,7 +19736,7 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
   public static pb::MessageParser<DBLifeJobInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[127]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[118]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20867,7 +19917,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
   public static pb::MessageParser<DBLotteryData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[128]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[119]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21020,7 +20070,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   public static pb::MessageParser<DBMount> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[129]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[120]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21241,7 +20291,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   public static pb::MessageParser<DBMountsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[130]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[121]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21376,105 +20426,6 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiDungeonHonorIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBMultiDungeonHonorIncrement> _parser = new pb::MessageParser<DBMultiDungeonHonorIncrement>(() => new DBMultiDungeonHonorIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBMultiDungeonHonorIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[131]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBMultiDungeonHonorIncrement() {
-  }
-
-  public DBMultiDungeonHonorIncrement(DBMultiDungeonHonorIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBMultiDungeonHonorIncrement Clone() {
-    return new DBMultiDungeonHonorIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBMultiDungeonHonorIncrement);
-  }
-
-  public bool Equals(DBMultiDungeonHonorIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBMultiDungeonHonorIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo>
     , pb::IBufferMessage
 {
@@ -21483,7 +20434,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
   public static pb::MessageParser<DBMultiDungeonInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[132]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[122]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21671,7 +20622,7 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
   public static pb::MessageParser<DBNewActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[133]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[123]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21832,7 +20783,7 @@ public sealed partial class DBOdinStatue : pb::IMessage<DBOdinStatue>
   public static pb::MessageParser<DBOdinStatue> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[134]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[124]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22009,7 +20960,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   public static pb::MessageParser<DBOnePieceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[135]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[125]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22126,7 +21077,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
   public static pb::MessageParser<DBParagonLevel> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[136]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[126]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22392,7 +21343,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
   public static pb::MessageParser<DBPersonalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[137]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[127]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22572,7 +21523,7 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
   public static pb::MessageParser<DBPersonalUnlockInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[138]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[128]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22690,7 +21641,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
   public static pb::MessageParser<DBPetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[139]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[129]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23025,7 +21976,7 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
   public static pb::MessageParser<DBPlayerInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[140]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[130]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23124,7 +22075,7 @@ public sealed partial class DBQuestionnaireData : pb::IMessage<DBQuestionnaireDa
   public static pb::MessageParser<DBQuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[141]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[131]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23223,7 +22174,7 @@ public sealed partial class DBRestrictInfo : pb::IMessage<DBRestrictInfo>
   public static pb::MessageParser<DBRestrictInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[142]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[132]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23340,7 +22291,7 @@ public sealed partial class DBRoleAchievementInfo : pb::IMessage<DBRoleAchieveme
   public static pb::MessageParser<DBRoleAchievementInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[143]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[133]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23475,7 +22426,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
   public static pb::MessageParser<DBRoleGuildInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[144]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[134]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24053,7 +23004,7 @@ public sealed partial class DBRoleSiegeData : pb::IMessage<DBRoleSiegeData>
   public static pb::MessageParser<DBRoleSiegeData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[145]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[135]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24338,7 +23289,7 @@ public sealed partial class DBSceneInfo : pb::IMessage<DBSceneInfo>
   public static pb::MessageParser<DBSceneInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[146]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[136]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24437,7 +23388,7 @@ public sealed partial class DBSceneInfoIncrement : pb::IMessage<DBSceneInfoIncre
   public static pb::MessageParser<DBSceneInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[147]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[137]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24536,7 +23487,7 @@ public sealed partial class DBSeasonInfo : pb::IMessage<DBSeasonInfo>
   public static pb::MessageParser<DBSeasonInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[148]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[138]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24680,7 +23631,7 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   public static pb::MessageParser<DBSeasonPage> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[149]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[139]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24779,7 +23730,7 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
   public static pb::MessageParser<DBSeasonPageIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[150]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[140]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24980,7 +23931,7 @@ public sealed partial class DBSeasonRefine : pb::IMessage<DBSeasonRefine>
   public static pb::MessageParser<DBSeasonRefine> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[151]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[141]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25097,7 +24048,7 @@ public sealed partial class DBSeasonRefineEquipPart : pb::IMessage<DBSeasonRefin
   public static pb::MessageParser<DBSeasonRefineEquipPart> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[152]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[142]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25206,105 +24157,6 @@ public sealed partial class DBSeasonRefineEquipPart : pb::IMessage<DBSeasonRefin
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSeasonRefineEquipPartIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBSeasonRefineEquipPartIncrement> _parser = new pb::MessageParser<DBSeasonRefineEquipPartIncrement>(() => new DBSeasonRefineEquipPartIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBSeasonRefineEquipPartIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[153]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBSeasonRefineEquipPartIncrement() {
-  }
-
-  public DBSeasonRefineEquipPartIncrement(DBSeasonRefineEquipPartIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBSeasonRefineEquipPartIncrement Clone() {
-    return new DBSeasonRefineEquipPartIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBSeasonRefineEquipPartIncrement);
-  }
-
-  public bool Equals(DBSeasonRefineEquipPartIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBSeasonRefineEquipPartIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot>
     , pb::IBufferMessage
 {
@@ -25313,7 +24165,7 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
   public static pb::MessageParser<DBSeasonRefineSlot> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[154]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[143]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25457,7 +24309,7 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
   public static pb::MessageParser<DBShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[155]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[144]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25620,7 +24472,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
   public static pb::MessageParser<DBSkillData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[156]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[145]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25898,7 +24750,7 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
   public static pb::MessageParser<DBSlotItemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[157]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[146]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26101,7 +24953,7 @@ public sealed partial class DBSocialOutfit : pb::IMessage<DBSocialOutfit>
   public static pb::MessageParser<DBSocialOutfit> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[158]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[147]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26236,7 +25088,7 @@ public sealed partial class DBStageRewardInfo : pb::IMessage<DBStageRewardInfo>
   public static pb::MessageParser<DBStageRewardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[159]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[148]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26354,7 +25206,7 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
   public static pb::MessageParser<DBStallsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[160]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[149]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26543,7 +25395,7 @@ public sealed partial class DBStorageHoleInfo : pb::IMessage<DBStorageHoleInfo>
   public static pb::MessageParser<DBStorageHoleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[161]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[150]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26704,105 +25556,6 @@ public sealed partial class DBStorageHoleInfo : pb::IMessage<DBStorageHoleInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBStoragePackIncrement> _parser = new pb::MessageParser<DBStoragePackIncrement>(() => new DBStoragePackIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBStoragePackIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[162]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBStoragePackIncrement() {
-  }
-
-  public DBStoragePackIncrement(DBStoragePackIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBStoragePackIncrement Clone() {
-    return new DBStoragePackIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBStoragePackIncrement);
-  }
-
-  public bool Equals(DBStoragePackIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBStoragePackIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
     , pb::IBufferMessage
 {
@@ -26811,7 +25564,7 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
   public static pb::MessageParser<DBStoragePlanInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[163]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[151]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26954,7 +25707,7 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   public static pb::MessageParser<DBTaskInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[164]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[152]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27097,7 +25850,7 @@ public sealed partial class DBTitleInfo : pb::IMessage<DBTitleInfo>
   public static pb::MessageParser<DBTitleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[165]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[153]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27222,7 +25975,7 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public static pb::MessageParser<DBTrainingGroundInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[166]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[154]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27321,7 +26074,7 @@ public sealed partial class DBTreasureInfo : pb::IMessage<DBTreasureInfo>
   public static pb::MessageParser<DBTreasureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[167]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[155]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27524,7 +26277,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
   public static pb::MessageParser<DBWardRobeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[168]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[156]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27767,7 +26520,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
   public static pb::MessageParser<DBWildAFKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[169]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[157]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28156,7 +26909,7 @@ public sealed partial class DBWizardInfo : pb::IMessage<DBWizardInfo>
   public static pb::MessageParser<DBWizardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[170]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[158]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28255,7 +27008,7 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
   public static pb::MessageParser<DailyAFKDropRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[171]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[159]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28354,7 +27107,7 @@ public sealed partial class DailyActivityInfo : pb::IMessage<DailyActivityInfo>
   public static pb::MessageParser<DailyActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[172]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[160]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28453,7 +27206,7 @@ public sealed partial class DamageResultInfo : pb::IMessage<DamageResultInfo>
   public static pb::MessageParser<DamageResultInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[173]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[161]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28649,7 +27402,7 @@ public sealed partial class DelEmojiCollectionRsp : pb::IMessage<DelEmojiCollect
   public static pb::MessageParser<DelEmojiCollectionRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[174]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[162]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28800,7 +27553,7 @@ public sealed partial class DisconnectClientInfo : pb::IMessage<DisconnectClient
   public static pb::MessageParser<DisconnectClientInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[175]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[163]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28925,7 +27678,7 @@ public sealed partial class DragonIslandClaimRankRewardReq : pb::IMessage<Dragon
   public static pb::MessageParser<DragonIslandClaimRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[176]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[164]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29024,7 +27777,7 @@ public sealed partial class DragonIslandClaimRankRewardRes : pb::IMessage<Dragon
   public static pb::MessageParser<DragonIslandClaimRankRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[177]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[165]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29149,7 +27902,7 @@ public sealed partial class DragonIslandInfo : pb::IMessage<DragonIslandInfo>
   public static pb::MessageParser<DragonIslandInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[178]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[166]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29248,7 +28001,7 @@ public sealed partial class DragonIslandSeasonStatistic : pb::IMessage<DragonIsl
   public static pb::MessageParser<DragonIslandSeasonStatistic> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[179]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[167]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29347,7 +28100,7 @@ public sealed partial class DungeonCallMemberReq : pb::IMessage<DungeonCallMembe
   public static pb::MessageParser<DungeonCallMemberReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[180]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[168]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29472,7 +28225,7 @@ public sealed partial class DungeonCallMemberRsp : pb::IMessage<DungeonCallMembe
   public static pb::MessageParser<DungeonCallMemberRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[181]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[169]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29623,7 +28376,7 @@ public sealed partial class DungeonEmojiInstallReq : pb::IMessage<DungeonEmojiIn
   public static pb::MessageParser<DungeonEmojiInstallReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[182]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[170]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29767,7 +28520,7 @@ public sealed partial class DungeonEmojiInstallResp : pb::IMessage<DungeonEmojiI
   public static pb::MessageParser<DungeonEmojiInstallResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[183]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[171]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29892,7 +28645,7 @@ public sealed partial class DungeonPlayerStatisticsNtf : pb::IMessage<DungeonPla
   public static pb::MessageParser<DungeonPlayerStatisticsNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[184]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[172]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30049,7 +28802,7 @@ public sealed partial class DungeonResultNotify : pb::IMessage<DungeonResultNoti
   public static pb::MessageParser<DungeonResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[185]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[173]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30206,7 +28959,7 @@ public sealed partial class DungeonStatisticsInfoWithDungeonReq : pb::IMessage<D
   public static pb::MessageParser<DungeonStatisticsInfoWithDungeonReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[186]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[174]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30324,7 +29077,7 @@ public sealed partial class DungeonStatisticsInfoWithDungeonResp : pb::IMessage<
   public static pb::MessageParser<DungeonStatisticsInfoWithDungeonResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[187]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[175]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30459,105 +29212,6 @@ public sealed partial class DungeonStatisticsInfoWithDungeonResp : pb::IMessage<
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitleDataIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DungeonTitleDataIncrement> _parser = new pb::MessageParser<DungeonTitleDataIncrement>(() => new DungeonTitleDataIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DungeonTitleDataIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[188]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DungeonTitleDataIncrement() {
-  }
-
-  public DungeonTitleDataIncrement(DungeonTitleDataIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DungeonTitleDataIncrement Clone() {
-    return new DungeonTitleDataIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DungeonTitleDataIncrement);
-  }
-
-  public bool Equals(DungeonTitleDataIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DungeonTitleDataIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class EditorTeamReq : pb::IMessage<EditorTeamReq>
     , pb::IBufferMessage
 {
@@ -30566,7 +29220,7 @@ public sealed partial class EditorTeamReq : pb::IMessage<EditorTeamReq>
   public static pb::MessageParser<EditorTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[189]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[176]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30717,7 +29371,7 @@ public sealed partial class EditorTeamResp : pb::IMessage<EditorTeamResp>
   public static pb::MessageParser<EditorTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[190]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[177]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30920,7 +29574,7 @@ public sealed partial class EffectiveBindType : pb::IMessage<EffectiveBindType>
   public static pb::MessageParser<EffectiveBindType> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[191]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[178]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31019,7 +29673,7 @@ public sealed partial class EliteGroup : pb::IMessage<EliteGroup>
   public static pb::MessageParser<EliteGroup> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[192]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[179]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31189,7 +29843,7 @@ public sealed partial class EliteGroupChangeNotify : pb::IMessage<EliteGroupChan
   public static pb::MessageParser<EliteGroupChangeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[193]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[180]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31306,7 +29960,7 @@ public sealed partial class EliteUnit : pb::IMessage<EliteUnit>
   public static pb::MessageParser<EliteUnit> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[194]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[181]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31457,7 +30111,7 @@ public sealed partial class EmbleSwitchPlanReq : pb::IMessage<EmbleSwitchPlanReq
   public static pb::MessageParser<EmbleSwitchPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[195]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[182]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31582,7 +30236,7 @@ public sealed partial class EmbleSwitchPlanResp : pb::IMessage<EmbleSwitchPlanRe
   public static pb::MessageParser<EmbleSwitchPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[196]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[183]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31733,7 +30387,7 @@ public sealed partial class EmblemInfo : pb::IMessage<EmblemInfo>
   public static pb::MessageParser<EmblemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[197]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[184]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31832,7 +30486,7 @@ public sealed partial class EmblemPlanChangeNameReq : pb::IMessage<EmblemPlanCha
   public static pb::MessageParser<EmblemPlanChangeNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[198]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[185]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31983,7 +30637,7 @@ public sealed partial class EmblemPlanChangeNameResp : pb::IMessage<EmblemPlanCh
   public static pb::MessageParser<EmblemPlanChangeNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[199]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[186]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32108,7 +30762,7 @@ public sealed partial class EmojiInviteAcceptReq : pb::IMessage<EmojiInviteAccep
   public static pb::MessageParser<EmojiInviteAcceptReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[200]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[187]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32259,7 +30913,7 @@ public sealed partial class EmojiInviteAcceptRsp : pb::IMessage<EmojiInviteAccep
   public static pb::MessageParser<EmojiInviteAcceptRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[201]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[188]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32384,7 +31038,7 @@ public sealed partial class EmojiInviteNtf : pb::IMessage<EmojiInviteNtf>
   public static pb::MessageParser<EmojiInviteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[202]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[189]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32587,7 +31241,7 @@ public sealed partial class EmojiInviteRefuseReq : pb::IMessage<EmojiInviteRefus
   public static pb::MessageParser<EmojiInviteRefuseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[203]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[190]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32738,7 +31392,7 @@ public sealed partial class EmojiInviteRefuseRsp : pb::IMessage<EmojiInviteRefus
   public static pb::MessageParser<EmojiInviteRefuseRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[204]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[191]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32863,7 +31517,7 @@ public sealed partial class EmojiInviteReq : pb::IMessage<EmojiInviteReq>
   public static pb::MessageParser<EmojiInviteReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[205]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[192]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33007,7 +31661,7 @@ public sealed partial class EmojiInviteResponseNtf : pb::IMessage<EmojiInviteRes
   public static pb::MessageParser<EmojiInviteResponseNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[206]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[193]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33210,7 +31864,7 @@ public sealed partial class EmojiInviteRsp : pb::IMessage<EmojiInviteRsp>
   public static pb::MessageParser<EmojiInviteRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[207]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[194]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33406,7 +32060,7 @@ public sealed partial class EmojiPlayInfo : pb::IMessage<EmojiPlayInfo>
   public static pb::MessageParser<EmojiPlayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[208]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[195]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33505,7 +32159,7 @@ public sealed partial class EmojiStartPlayReq : pb::IMessage<EmojiStartPlayReq>
   public static pb::MessageParser<EmojiStartPlayReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[209]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[196]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33630,7 +32284,7 @@ public sealed partial class EmojiStartPlayRsp : pb::IMessage<EmojiStartPlayRsp>
   public static pb::MessageParser<EmojiStartPlayRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[210]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[197]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33755,7 +32409,7 @@ public sealed partial class EmojiStopPlayRsp : pb::IMessage<EmojiStopPlayRsp>
   public static pb::MessageParser<EmojiStopPlayRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[211]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[198]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33854,7 +32508,7 @@ public sealed partial class EnterTeamReq : pb::IMessage<EnterTeamReq>
   public static pb::MessageParser<EnterTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[212]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[199]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33979,7 +32633,7 @@ public sealed partial class EnterTeamResp : pb::IMessage<EnterTeamResp>
   public static pb::MessageParser<EnterTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[213]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[200]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34130,7 +32784,7 @@ public sealed partial class EntityDamageShowResult : pb::IMessage<EntityDamageSh
   public static pb::MessageParser<EntityDamageShowResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[214]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[201]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34229,7 +32883,7 @@ public sealed partial class EntityRoleSkillInfo : pb::IMessage<EntityRoleSkillIn
   public static pb::MessageParser<EntityRoleSkillInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[215]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[202]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34458,7 +33112,7 @@ public sealed partial class EquipSocialOutfitReq : pb::IMessage<EquipSocialOutfi
   public static pb::MessageParser<EquipSocialOutfitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[216]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[203]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34609,7 +33263,7 @@ public sealed partial class EquipSocialOutfitRes : pb::IMessage<EquipSocialOutfi
   public static pb::MessageParser<EquipSocialOutfitRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[217]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[204]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34734,7 +33388,7 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
   public static pb::MessageParser<EquipmentCardInsertReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[218]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[205]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34911,7 +33565,7 @@ public sealed partial class EquipmentCardInsertResp : pb::IMessage<EquipmentCard
   public static pb::MessageParser<EquipmentCardInsertResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[219]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[206]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35146,7 +33800,7 @@ public sealed partial class EquipmentCardTransferResp : pb::IMessage<EquipmentCa
   public static pb::MessageParser<EquipmentCardTransferResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[220]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[207]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35439,7 +34093,7 @@ public sealed partial class EquipmentInfo : pb::IMessage<EquipmentInfo>
   public static pb::MessageParser<EquipmentInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[221]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[208]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35530,105 +34184,6 @@ public sealed partial class EquipmentInfo : pb::IMessage<EquipmentInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDataIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ExtraValueDataIncrement> _parser = new pb::MessageParser<ExtraValueDataIncrement>(() => new ExtraValueDataIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ExtraValueDataIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[222]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ExtraValueDataIncrement() {
-  }
-
-  public ExtraValueDataIncrement(ExtraValueDataIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ExtraValueDataIncrement Clone() {
-    return new ExtraValueDataIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ExtraValueDataIncrement);
-  }
-
-  public bool Equals(ExtraValueDataIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ExtraValueDataIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class FatigueNotify : pb::IMessage<FatigueNotify>
     , pb::IBufferMessage
 {
@@ -35637,7 +34192,7 @@ public sealed partial class FatigueNotify : pb::IMessage<FatigueNotify>
   public static pb::MessageParser<FatigueNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[223]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[209]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35736,7 +34291,7 @@ public sealed partial class FirstHeartData : pb::IMessage<FirstHeartData>
   public static pb::MessageParser<FirstHeartData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[224]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[210]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35835,7 +34390,7 @@ public sealed partial class FirstHeartGetScoreRewardReq : pb::IMessage<FirstHear
   public static pb::MessageParser<FirstHeartGetScoreRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[225]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[211]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35986,7 +34541,7 @@ public sealed partial class FirstHeartGetScoreRewardResp : pb::IMessage<FirstHea
   public static pb::MessageParser<FirstHeartGetScoreRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[226]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[212]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36111,7 +34666,7 @@ public sealed partial class FirstHeartGetTaskRewardReq : pb::IMessage<FirstHeart
   public static pb::MessageParser<FirstHeartGetTaskRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[213]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36262,7 +34817,7 @@ public sealed partial class FirstHeartGetTaskRewardResp : pb::IMessage<FirstHear
   public static pb::MessageParser<FirstHeartGetTaskRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[214]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36387,7 +34942,7 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
   public static pb::MessageParser<FirstHeartTaskCfgData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[215]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36504,7 +35059,7 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
   public static pb::MessageParser<FirstHeartTaskInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[216]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36629,7 +35184,7 @@ public sealed partial class FlyingDragonAssistProduceRes : pb::IMessage<FlyingDr
   public static pb::MessageParser<FlyingDragonAssistProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[217]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36754,7 +35309,7 @@ public sealed partial class FlyingDragonCeremonyThumbsUpRes : pb::IMessage<Flyin
   public static pb::MessageParser<FlyingDragonCeremonyThumbsUpRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[218]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36879,7 +35434,7 @@ public sealed partial class FlyingDragonCompleteProduceRes : pb::IMessage<Flying
   public static pb::MessageParser<FlyingDragonCompleteProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[219]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37004,7 +35559,7 @@ public sealed partial class FlyingDragonProductNotify : pb::IMessage<FlyingDrago
   public static pb::MessageParser<FlyingDragonProductNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[220]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37135,7 +35690,7 @@ public sealed partial class FlyingDragonSelfAccelerateRes : pb::IMessage<FlyingD
   public static pb::MessageParser<FlyingDragonSelfAccelerateRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[221]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37260,7 +35815,7 @@ public sealed partial class FlyingDragonStartProduceReq : pb::IMessage<FlyingDra
   public static pb::MessageParser<FlyingDragonStartProduceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[222]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37385,7 +35940,7 @@ public sealed partial class FlyingDragonStartProduceRes : pb::IMessage<FlyingDra
   public static pb::MessageParser<FlyingDragonStartProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[223]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37510,7 +36065,7 @@ public sealed partial class FriendSystemInfo : pb::IMessage<FriendSystemInfo>
   public static pb::MessageParser<FriendSystemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[224]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37609,7 +36164,7 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
   public static pb::MessageParser<FunctionOpenInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[225]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37727,7 +36282,7 @@ public sealed partial class GID : pb::IMessage<GID>
   public static pb::MessageParser<GID> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[226]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37826,7 +36381,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
   public static pb::MessageParser<GameData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38437,7 +36992,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   public static pb::MessageParser<GatherJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38536,7 +37091,7 @@ public sealed partial class GenerateAFKDropSnapshotRsp : pb::IMessage<GenerateAF
   public static pb::MessageParser<GenerateAFKDropSnapshotRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38661,7 +37216,7 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   public static pb::MessageParser<GenreInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38778,7 +37333,7 @@ public sealed partial class GetDungeonStatisticsInDungeonResp : pb::IMessage<Get
   public static pb::MessageParser<GetDungeonStatisticsInDungeonResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38935,7 +37490,7 @@ public sealed partial class GetEliteGroupDataRes : pb::IMessage<GetEliteGroupDat
   public static pb::MessageParser<GetEliteGroupDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39052,7 +37607,7 @@ public sealed partial class GetGuildCampFireRsp : pb::IMessage<GetGuildCampFireR
   public static pb::MessageParser<GetGuildCampFireRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39202,7 +37757,7 @@ public sealed partial class GetGuildItemDataResp : pb::IMessage<GetGuildItemData
   public static pb::MessageParser<GetGuildItemDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39359,7 +37914,7 @@ public sealed partial class GetGuildWartimeToolBelongListRsp : pb::IMessage<GetG
   public static pb::MessageParser<GetGuildWartimeToolBelongListRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39502,7 +38057,7 @@ public sealed partial class GetRechargeFirstAwardResp : pb::IMessage<GetRecharge
   public static pb::MessageParser<GetRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39646,7 +38201,7 @@ public sealed partial class GetTeamListReq : pb::IMessage<GetTeamListReq>
   public static pb::MessageParser<GetTeamListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39797,7 +38352,7 @@ public sealed partial class GetTeamListResp : pb::IMessage<GetTeamListResp>
   public static pb::MessageParser<GetTeamListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39914,7 +38469,7 @@ public sealed partial class GlobalInfo : pb::IMessage<GlobalInfo>
   public static pb::MessageParser<GlobalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40013,7 +38568,7 @@ public sealed partial class GlobalObjectNotify : pb::IMessage<GlobalObjectNotify
   public static pb::MessageParser<GlobalObjectNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40112,7 +38667,7 @@ public sealed partial class GlorySync : pb::IMessage<GlorySync>
   public static pb::MessageParser<GlorySync> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40203,204 +38758,6 @@ public sealed partial class GlorySync : pb::IMessage<GlorySync>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GmBanInfo : pb::IMessage<GmBanInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GmBanInfo> _parser = new pb::MessageParser<GmBanInfo>(() => new GmBanInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GmBanInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GmBanInfo() {
-  }
-
-  public GmBanInfo(GmBanInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GmBanInfo Clone() {
-    return new GmBanInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GmBanInfo);
-  }
-
-  public bool Equals(GmBanInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GmBanInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GmBanInfoIncrement : pb::IMessage<GmBanInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GmBanInfoIncrement> _parser = new pb::MessageParser<GmBanInfoIncrement>(() => new GmBanInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GmBanInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GmBanInfoIncrement() {
-  }
-
-  public GmBanInfoIncrement(GmBanInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GmBanInfoIncrement Clone() {
-    return new GmBanInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GmBanInfoIncrement);
-  }
-
-  public bool Equals(GmBanInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GmBanInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class GrowthClassGetRankRewardReq : pb::IMessage<GrowthClassGetRankRewardReq>
     , pb::IBufferMessage
 {
@@ -40409,7 +38766,7 @@ public sealed partial class GrowthClassGetRankRewardReq : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40534,7 +38891,7 @@ public sealed partial class GrowthClassGetRankRewardRsp : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40685,7 +39042,7 @@ public sealed partial class GuardianEffectNotifyAck : pb::IMessage<GuardianEffec
   public static pb::MessageParser<GuardianEffectNotifyAck> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40836,7 +39193,7 @@ public sealed partial class GuideInfo : pb::IMessage<GuideInfo>
   public static pb::MessageParser<GuideInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40935,7 +39292,7 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   public static pb::MessageParser<GuildActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41034,7 +39391,7 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   public static pb::MessageParser<GuildApplyEnterInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41133,7 +39490,7 @@ public sealed partial class GuildAttackCityBuildReq : pb::IMessage<GuildAttackCi
   public static pb::MessageParser<GuildAttackCityBuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41290,7 +39647,7 @@ public sealed partial class GuildAttackCityBuildResp : pb::IMessage<GuildAttackC
   public static pb::MessageParser<GuildAttackCityBuildResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41447,7 +39804,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public static pb::MessageParser<GuildBaseInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41964,7 +40321,7 @@ public sealed partial class GuildBonusInfo : pb::IMessage<GuildBonusInfo>
   public static pb::MessageParser<GuildBonusInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42107,7 +40464,7 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
   public static pb::MessageParser<GuildBroadEmailReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42232,7 +40589,7 @@ public sealed partial class GuildBroadEmailResp : pb::IMessage<GuildBroadEmailRe
   public static pb::MessageParser<GuildBroadEmailResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42409,7 +40766,7 @@ public sealed partial class GuildBuildLevelUpReq : pb::IMessage<GuildBuildLevelU
   public static pb::MessageParser<GuildBuildLevelUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42534,7 +40891,7 @@ public sealed partial class GuildBuildLevelUpResp : pb::IMessage<GuildBuildLevel
   public static pb::MessageParser<GuildBuildLevelUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42711,7 +41068,7 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   public static pb::MessageParser<GuildBuilding> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42810,7 +41167,7 @@ public sealed partial class GuildCampFireAddAccelerantReq : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42961,7 +41318,7 @@ public sealed partial class GuildCampFireAddAccelerantRsp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43086,7 +41443,7 @@ public sealed partial class GuildCampFireBossDeadNotify : pb::IMessage<GuildCamp
   public static pb::MessageParser<GuildCampFireBossDeadNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43185,7 +41542,7 @@ public sealed partial class GuildCampFireCreateMonsterFruitNotify : pb::IMessage
   public static pb::MessageParser<GuildCampFireCreateMonsterFruitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43334,7 +41691,7 @@ public sealed partial class GuildCampFireFinishNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireFinishNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43433,7 +41790,7 @@ public sealed partial class GuildCampFireHurrayNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireHurrayNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43558,7 +41915,7 @@ public sealed partial class GuildCampFireLuckyPlayerInfo : pb::IMessage<GuildCam
   public static pb::MessageParser<GuildCampFireLuckyPlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43754,7 +42111,7 @@ public sealed partial class GuildCampFireLuckyPlayerNotify : pb::IMessage<GuildC
   public static pb::MessageParser<GuildCampFireLuckyPlayerNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43897,7 +42254,7 @@ public sealed partial class GuildCampFireShowInfo : pb::IMessage<GuildCampFireSh
   public static pb::MessageParser<GuildCampFireShowInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44074,7 +42431,7 @@ public sealed partial class GuildCampFireStageInfo : pb::IMessage<GuildCampFireS
   public static pb::MessageParser<GuildCampFireStageInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44309,7 +42666,7 @@ public sealed partial class GuildCancleCreateResp : pb::IMessage<GuildCancleCrea
   public static pb::MessageParser<GuildCancleCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44434,7 +42791,7 @@ public sealed partial class GuildCatShopDepartResp : pb::IMessage<GuildCatShopDe
   public static pb::MessageParser<GuildCatShopDepartResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44617,7 +42974,7 @@ public sealed partial class GuildCatShopHelpNotify : pb::IMessage<GuildCatShopHe
   public static pb::MessageParser<GuildCatShopHelpNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44742,7 +43099,7 @@ public sealed partial class GuildCatShopItemHelpListResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44937,7 +43294,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpOtherReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45114,7 +43471,7 @@ public sealed partial class GuildCatShopItemHelpOtherResp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCatShopItemHelpOtherResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45343,7 +43700,7 @@ public sealed partial class GuildCatShopItemHelpSku : pb::IMessage<GuildCatShopI
   public static pb::MessageParser<GuildCatShopItemHelpSku> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45520,7 +43877,7 @@ public sealed partial class GuildCatShopItemSubmitReq : pb::IMessage<GuildCatSho
   public static pb::MessageParser<GuildCatShopItemSubmitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45671,7 +44028,7 @@ public sealed partial class GuildCatShopItemSubmitResp : pb::IMessage<GuildCatSh
   public static pb::MessageParser<GuildCatShopItemSubmitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45958,7 +44315,7 @@ public sealed partial class GuildCatShopItemWantHelpReq : pb::IMessage<GuildCatS
   public static pb::MessageParser<GuildCatShopItemWantHelpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46135,7 +44492,7 @@ public sealed partial class GuildCatShopItemWantHelpResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemWantHelpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46344,7 +44701,7 @@ public sealed partial class GuildCatShopRefreshReq : pb::IMessage<GuildCatShopRe
   public static pb::MessageParser<GuildCatShopRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46469,7 +44826,7 @@ public sealed partial class GuildCatShopRefreshResp : pb::IMessage<GuildCatShopR
   public static pb::MessageParser<GuildCatShopRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46594,7 +44951,7 @@ public sealed partial class GuildCatShopShowResp : pb::IMessage<GuildCatShopShow
   public static pb::MessageParser<GuildCatShopShowResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46894,7 +45251,7 @@ public sealed partial class GuildChangeOfficialReq : pb::IMessage<GuildChangeOff
   public static pb::MessageParser<GuildChangeOfficialReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47071,7 +45428,7 @@ public sealed partial class GuildChangeOfficialResp : pb::IMessage<GuildChangeOf
   public static pb::MessageParser<GuildChangeOfficialResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47274,7 +45631,7 @@ public sealed partial class GuildConveneNtf : pb::IMessage<GuildConveneNtf>
   public static pb::MessageParser<GuildConveneNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47425,7 +45782,7 @@ public sealed partial class GuildConveneRes : pb::IMessage<GuildConveneRes>
   public static pb::MessageParser<GuildConveneRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47550,7 +45907,7 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   public static pb::MessageParser<GuildCreateHelperInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47675,7 +46032,7 @@ public sealed partial class GuildCreateHelperLeaveReq : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperLeaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47800,7 +46157,7 @@ public sealed partial class GuildCreateHelperLeaveResp : pb::IMessage<GuildCreat
   public static pb::MessageParser<GuildCreateHelperLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47951,7 +46308,7 @@ public sealed partial class GuildCreateHelperListReq : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48076,7 +46433,7 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48246,7 +46603,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   public static pb::MessageParser<GuildCreateHelperMemberChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48435,7 +46792,7 @@ public sealed partial class GuildCreateHelperOpeReq : pb::IMessage<GuildCreateHe
   public static pb::MessageParser<GuildCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48553,7 +46910,7 @@ public sealed partial class GuildCreateHelperOpeResp : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48697,7 +47054,7 @@ public sealed partial class GuildCreateReq : pb::IMessage<GuildCreateReq>
   public static pb::MessageParser<GuildCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48932,7 +47289,7 @@ public sealed partial class GuildCreateResp : pb::IMessage<GuildCreateResp>
   public static pb::MessageParser<GuildCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49057,7 +47414,7 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
   public static pb::MessageParser<GuildDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49234,7 +47591,7 @@ public sealed partial class GuildDetailInfoReq : pb::IMessage<GuildDetailInfoReq
   public static pb::MessageParser<GuildDetailInfoReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49359,7 +47716,7 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
   public static pb::MessageParser<GuildDetailInfoResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49580,7 +47937,7 @@ public sealed partial class GuildDraculaSelectBrideNtf : pb::IMessage<GuildDracu
   public static pb::MessageParser<GuildDraculaSelectBrideNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49737,7 +48094,7 @@ public sealed partial class GuildDraculaWeddingCompleteNtf : pb::IMessage<GuildD
   public static pb::MessageParser<GuildDraculaWeddingCompleteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49978,7 +48335,7 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   public static pb::MessageParser<GuildDraculaWeddingStateNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50077,7 +48434,7 @@ public sealed partial class GuildDungeonChallengeOpenReq : pb::IMessage<GuildDun
   public static pb::MessageParser<GuildDungeonChallengeOpenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50228,7 +48585,7 @@ public sealed partial class GuildDungeonChallengeOpenResp : pb::IMessage<GuildDu
   public static pb::MessageParser<GuildDungeonChallengeOpenResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50405,7 +48762,7 @@ public sealed partial class GuildDungeonChallengeResp : pb::IMessage<GuildDungeo
   public static pb::MessageParser<GuildDungeonChallengeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50562,7 +48919,7 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
   public static pb::MessageParser<GuildEditResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50985,7 +49342,7 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
   public static pb::MessageParser<GuildEnterApplyChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51135,7 +49492,7 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
   public static pb::MessageParser<GuildEnterApplyOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51305,7 +49662,7 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   public static pb::MessageParser<GuildEnterApplyOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51501,7 +49858,7 @@ public sealed partial class GuildEnterApplyReq : pb::IMessage<GuildEnterApplyReq
   public static pb::MessageParser<GuildEnterApplyReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51671,7 +50028,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
   public static pb::MessageParser<GuildEnterApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51867,7 +50224,7 @@ public sealed partial class GuildEnterHomeResp : pb::IMessage<GuildEnterHomeResp
   public static pb::MessageParser<GuildEnterHomeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52018,7 +50375,7 @@ public sealed partial class GuildEventData : pb::IMessage<GuildEventData>
   public static pb::MessageParser<GuildEventData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52220,7 +50577,7 @@ public sealed partial class GuildEventReq : pb::IMessage<GuildEventReq>
   public static pb::MessageParser<GuildEventReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52442,7 +50799,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
   public static pb::MessageParser<GuildEventResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52768,7 +51125,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   public static pb::MessageParser<GuildFullInfoNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53749,7 +52106,7 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
   public static pb::MessageParser<GuildInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53952,7 +52309,7 @@ public sealed partial class GuildInviteAckReq : pb::IMessage<GuildInviteAckReq>
   public static pb::MessageParser<GuildInviteAckReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54129,7 +52486,7 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
   public static pb::MessageParser<GuildInviteAckResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54306,7 +52663,7 @@ public sealed partial class GuildInviteNtf : pb::IMessage<GuildInviteNtf>
   public static pb::MessageParser<GuildInviteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54489,7 +52846,7 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
   public static pb::MessageParser<GuildInviteReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54633,7 +52990,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   public static pb::MessageParser<GuildInviteResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54803,7 +53160,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
   public static pb::MessageParser<GuildItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54920,7 +53277,7 @@ public sealed partial class GuildItemDataIncrement : pb::IMessage<GuildItemDataI
   public static pb::MessageParser<GuildItemDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55011,256 +53368,6 @@ public sealed partial class GuildItemDataIncrement : pb::IMessage<GuildItemDataI
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GuildManagerInfo> _parser = new pb::MessageParser<GuildManagerInfo>(() => new GuildManagerInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GuildManagerInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GuildManagerInfo() {
-  }
-
-  public GuildManagerInfo(GuildManagerInfo other) : this() {
-    playerID_ = other.playerID_;
-    rightType_ = other.rightType_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GuildManagerInfo Clone() {
-    return new GuildManagerInfo(this);
-  }
-
-  public const int PlayerIDFieldNumber = 1;
-  private long playerID_;
-  public long PlayerID {
-    get { return playerID_; }
-    set {
-      playerID_ = value;
-    }
-  }
-
-  public const int RightTypeFieldNumber = 2;
-  private int rightType_;
-  public int RightType {
-    get { return rightType_; }
-    set {
-      rightType_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GuildManagerInfo);
-  }
-
-  public bool Equals(GuildManagerInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (PlayerID != other.PlayerID) return false;
-    if (RightType != other.RightType) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
-    if (RightType != 0) hash ^= RightType.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (PlayerID != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(PlayerID);
-    }
-    if (RightType != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(RightType);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (PlayerID != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
-    }
-    if (RightType != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RightType);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GuildManagerInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.PlayerID != 0L) {
-      PlayerID = other.PlayerID;
-    }
-    if (other.RightType != 0) {
-      RightType = other.RightType;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          PlayerID = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          RightType = input.ReadInt32();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManagerInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GuildManagerInfoIncrement> _parser = new pb::MessageParser<GuildManagerInfoIncrement>(() => new GuildManagerInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GuildManagerInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GuildManagerInfoIncrement() {
-  }
-
-  public GuildManagerInfoIncrement(GuildManagerInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GuildManagerInfoIncrement Clone() {
-    return new GuildManagerInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GuildManagerInfoIncrement);
-  }
-
-  public bool Equals(GuildManagerInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GuildManagerInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class GuildMemberIDListReq : pb::IMessage<GuildMemberIDListReq>
     , pb::IBufferMessage
 {
@@ -55269,7 +53376,7 @@ public sealed partial class GuildMemberIDListReq : pb::IMessage<GuildMemberIDLis
   public static pb::MessageParser<GuildMemberIDListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55394,7 +53501,7 @@ public sealed partial class GuildMemberIDListResp : pb::IMessage<GuildMemberIDLi
   public static pb::MessageParser<GuildMemberIDListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55538,7 +53645,7 @@ public sealed partial class GuildMemberInfo : pb::IMessage<GuildMemberInfo>
   public static pb::MessageParser<GuildMemberInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55897,7 +54004,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public static pb::MessageParser<GuildMemberInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56072,7 +54179,7 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
   public static pb::MessageParser<GuildMemberKickReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56216,7 +54323,7 @@ public sealed partial class GuildMemberKickResp : pb::IMessage<GuildMemberKickRe
   public static pb::MessageParser<GuildMemberKickResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56360,7 +54467,7 @@ public sealed partial class GuildMemberLeaveResp : pb::IMessage<GuildMemberLeave
   public static pb::MessageParser<GuildMemberLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56485,7 +54592,7 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   public static pb::MessageParser<GuildMergeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56584,7 +54691,7 @@ public sealed partial class GuildMoneyRankResp : pb::IMessage<GuildMoneyRankResp
   public static pb::MessageParser<GuildMoneyRankResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56702,7 +54809,7 @@ public sealed partial class GuildNotify : pb::IMessage<GuildNotify>
   public static pb::MessageParser<GuildNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56801,7 +54908,7 @@ public sealed partial class GuildPeachApplyResp : pb::IMessage<GuildPeachApplyRe
   public static pb::MessageParser<GuildPeachApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56926,7 +55033,7 @@ public sealed partial class GuildPeachInfo : pb::IMessage<GuildPeachInfo>
   public static pb::MessageParser<GuildPeachInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57200,7 +55307,7 @@ public sealed partial class GuildPeachReq : pb::IMessage<GuildPeachReq>
   public static pb::MessageParser<GuildPeachReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57325,7 +55432,7 @@ public sealed partial class GuildPeachResp : pb::IMessage<GuildPeachResp>
   public static pb::MessageParser<GuildPeachResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57476,7 +55583,7 @@ public sealed partial class GuildRecommendListReq : pb::IMessage<GuildRecommendL
   public static pb::MessageParser<GuildRecommendListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57679,7 +55786,7 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
   public static pb::MessageParser<GuildRecommendListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57874,7 +55981,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   public static pb::MessageParser<GuildRedotNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58057,7 +56164,7 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   public static pb::MessageParser<GuildResource> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58156,7 +56263,7 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
   public static pb::MessageParser<GuildVehicleUseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58281,7 +56388,7 @@ public sealed partial class GuildVehicleUseRsp : pb::IMessage<GuildVehicleUseRsp
   public static pb::MessageParser<GuildVehicleUseRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58406,7 +56513,7 @@ public sealed partial class GuildWartimeInfoIncrement : pb::IMessage<GuildWartim
   public static pb::MessageParser<GuildWartimeInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58505,7 +56612,7 @@ public sealed partial class GuildWartimeItem : pb::IMessage<GuildWartimeItem>
   public static pb::MessageParser<GuildWartimeItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58656,7 +56763,7 @@ public sealed partial class GuildWartimeItemPermissionClient : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeItemPermissionClient> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58799,7 +56906,7 @@ public sealed partial class GuildWartimeStoreItemAddResp : pb::IMessage<GuildWar
   public static pb::MessageParser<GuildWartimeStoreItemAddResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58924,7 +57031,7 @@ public sealed partial class GuildWartimeStoreItemCancelUseResp : pb::IMessage<Gu
   public static pb::MessageParser<GuildWartimeStoreItemCancelUseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59081,7 +57188,7 @@ public sealed partial class GuildWartimeStoreItemNtf : pb::IMessage<GuildWartime
   public static pb::MessageParser<GuildWartimeStoreItemNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59199,7 +57306,7 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeStorePrepayReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59324,7 +57431,7 @@ public sealed partial class GuildWartimeStorePrepayResp : pb::IMessage<GuildWart
   public static pb::MessageParser<GuildWartimeStorePrepayResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59481,7 +57588,7 @@ public sealed partial class GuildWartimeToolBelongDetailInfo : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeToolBelongDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59664,7 +57771,7 @@ public sealed partial class GuildWartimeToolBelongInfo : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeToolBelongInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59815,7 +57922,7 @@ public sealed partial class GuildWartimeToolBelongInfoChangeNtf : pb::IMessage<G
   public static pb::MessageParser<GuildWartimeToolBelongInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59933,7 +58040,7 @@ public sealed partial class GuildWartimeToolBelongOperReq : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60110,7 +58217,7 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60313,7 +58420,7 @@ public sealed partial class GuildWartimeToolExchangeOperReq : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60490,7 +58597,7 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60693,7 +58800,7 @@ public sealed partial class GuildWartimeToolRolePermissionNtf : pb::IMessage<Gui
   public static pb::MessageParser<GuildWartimeToolRolePermissionNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60844,7 +58951,7 @@ public sealed partial class HasClientSDKInfo : pb::IMessage<HasClientSDKInfo>
   public static pb::MessageParser<HasClientSDKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60943,7 +59050,7 @@ public sealed partial class HeroPosActionInfo : pb::IMessage<HeroPosActionInfo>
   public static pb::MessageParser<HeroPosActionInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61094,7 +59201,7 @@ public sealed partial class HeroPosAndSyStatInfo : pb::IMessage<HeroPosAndSyStat
   public static pb::MessageParser<HeroPosAndSyStatInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61237,7 +59344,7 @@ public sealed partial class HeroicSpiritChallengeReq : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61362,7 +59469,7 @@ public sealed partial class HeroicSpiritChallengeRes : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61487,7 +59594,7 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
   public static pb::MessageParser<HeroicSpiritPrayRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61612,7 +59719,7 @@ public sealed partial class InStatus : pb::IMessage<InStatus>
   public static pb::MessageParser<InStatus> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61711,7 +59818,7 @@ public sealed partial class InventoryGridPlan : pb::IMessage<InventoryGridPlan>
   public static pb::MessageParser<InventoryGridPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61810,7 +59917,7 @@ public sealed partial class InviteCreateHelperNotify : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62039,7 +60146,7 @@ public sealed partial class InviteCreateHelperOpeReq : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62190,7 +60297,7 @@ public sealed partial class InviteCreateHelperOpeRes : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62315,7 +60422,7 @@ public sealed partial class InviteCreateHelperTokenReq : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62440,7 +60547,7 @@ public sealed partial class InviteCreateHelperTokenRes : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62591,7 +60698,7 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
   public static pb::MessageParser<InviteIntoTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62716,7 +60823,7 @@ public sealed partial class InviteIntoTeamResp : pb::IMessage<InviteIntoTeamResp
   public static pb::MessageParser<InviteIntoTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62841,7 +60948,7 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63018,7 +61125,7 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63195,7 +61302,7 @@ public sealed partial class InviteeResp : pb::IMessage<InviteeResp>
   public static pb::MessageParser<InviteeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63346,7 +61453,7 @@ public sealed partial class InviteeRespResp : pb::IMessage<InviteeRespResp>
   public static pb::MessageParser<InviteeRespResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63489,204 +61596,6 @@ public sealed partial class InviteeRespResp : pb::IMessage<InviteeRespResp>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ItemControlServer : pb::IMessage<ItemControlServer>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ItemControlServer> _parser = new pb::MessageParser<ItemControlServer>(() => new ItemControlServer());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ItemControlServer> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ItemControlServer() {
-  }
-
-  public ItemControlServer(ItemControlServer other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ItemControlServer Clone() {
-    return new ItemControlServer(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ItemControlServer);
-  }
-
-  public bool Equals(ItemControlServer other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ItemControlServer other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ItemControlServerIncrement : pb::IMessage<ItemControlServerIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ItemControlServerIncrement> _parser = new pb::MessageParser<ItemControlServerIncrement>(() => new ItemControlServerIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ItemControlServerIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ItemControlServerIncrement() {
-  }
-
-  public ItemControlServerIncrement(ItemControlServerIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ItemControlServerIncrement Clone() {
-    return new ItemControlServerIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ItemControlServerIncrement);
-  }
-
-  public bool Equals(ItemControlServerIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ItemControlServerIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class ItemExchangeReq : pb::IMessage<ItemExchangeReq>
     , pb::IBufferMessage
 {
@@ -63695,7 +61604,7 @@ public sealed partial class ItemExchangeReq : pb::IMessage<ItemExchangeReq>
   public static pb::MessageParser<ItemExchangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63846,7 +61755,7 @@ public sealed partial class ItemExchangeResp : pb::IMessage<ItemExchangeResp>
   public static pb::MessageParser<ItemExchangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63971,7 +61880,7 @@ public sealed partial class ItemProcessResult : pb::IMessage<ItemProcessResult>
   public static pb::MessageParser<ItemProcessResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64348,7 +62257,7 @@ public sealed partial class ItemStruct : pb::IMessage<ItemStruct>
   public static pb::MessageParser<ItemStruct> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64499,7 +62408,7 @@ public sealed partial class LeaseCareerSpecialItemReq : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64624,7 +62533,7 @@ public sealed partial class LeaseCareerSpecialItemRsp : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64749,7 +62658,7 @@ public sealed partial class LeaveTeamResp : pb::IMessage<LeaveTeamResp>
   public static pb::MessageParser<LeaveTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64874,7 +62783,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
   public static pb::MessageParser<LibraryCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65077,7 +62986,7 @@ public sealed partial class LibraryCardUnlockReq : pb::IMessage<LibraryCardUnloc
   public static pb::MessageParser<LibraryCardUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65228,7 +63137,7 @@ public sealed partial class LibraryCardUnlockResp : pb::IMessage<LibraryCardUnlo
   public static pb::MessageParser<LibraryCardUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65379,7 +63288,7 @@ public sealed partial class LibraryInfo : pb::IMessage<LibraryInfo>
   public static pb::MessageParser<LibraryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65478,7 +63387,7 @@ public sealed partial class LibraryMonsterUnlockReq : pb::IMessage<LibraryMonste
   public static pb::MessageParser<LibraryMonsterUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65603,7 +63512,7 @@ public sealed partial class LibraryMonsterUnlockResp : pb::IMessage<LibraryMonst
   public static pb::MessageParser<LibraryMonsterUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65728,7 +63637,7 @@ public sealed partial class LibrarySwitchThemeReq : pb::IMessage<LibrarySwitchTh
   public static pb::MessageParser<LibrarySwitchThemeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65853,7 +63762,7 @@ public sealed partial class LibrarySwitchThemeResp : pb::IMessage<LibrarySwitchT
   public static pb::MessageParser<LibrarySwitchThemeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66004,7 +63913,7 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
   public static pb::MessageParser<LifeJobTitleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66129,7 +64038,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   public static pb::MessageParser<LifeJobTitleSkillInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66331,7 +64240,7 @@ public sealed partial class LifeJobToolsInfo : pb::IMessage<LifeJobToolsInfo>
   public static pb::MessageParser<LifeJobToolsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66430,7 +64339,7 @@ public sealed partial class LifejobInfo : pb::IMessage<LifejobInfo>
   public static pb::MessageParser<LifejobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66529,7 +64438,7 @@ public sealed partial class LongSet : pb::IMessage<LongSet>
   public static pb::MessageParser<LongSet> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66628,7 +64537,7 @@ public sealed partial class LotteryData : pb::IMessage<LotteryData>
   public static pb::MessageParser<LotteryData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66727,7 +64636,7 @@ public sealed partial class LotteryItemData : pb::IMessage<LotteryItemData>
   public static pb::MessageParser<LotteryItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66956,7 +64865,7 @@ public sealed partial class LotteryModuleDailyCount : pb::IMessage<LotteryModule
   public static pb::MessageParser<LotteryModuleDailyCount> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67081,7 +64990,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   public static pb::MessageParser<LotteryPityRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67180,7 +65089,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public static pb::MessageParser<LotteryPoolData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67357,7 +65266,7 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
   public static pb::MessageParser<LotteryReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67508,7 +65417,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   public static pb::MessageParser<LotteryResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67728,7 +65637,7 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
   public static pb::MessageParser<MGGuildInfoRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67859,7 +65768,7 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
   public static pb::MessageParser<MGGuildListRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68028,7 +65937,7 @@ public sealed partial class MailItemList : pb::IMessage<MailItemList>
   public static pb::MessageParser<MailItemList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68145,7 +66054,7 @@ public sealed partial class MapNotify : pb::IMessage<MapNotify>
   public static pb::MessageParser<MapNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68244,7 +66153,7 @@ public sealed partial class MarkNotify : pb::IMessage<MarkNotify>
   public static pb::MessageParser<MarkNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68343,7 +66252,7 @@ public sealed partial class MatchInfo : pb::IMessage<MatchInfo>
   public static pb::MessageParser<MatchInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68442,7 +66351,7 @@ public sealed partial class MedicinesAutoUseSetRes : pb::IMessage<MedicinesAutoU
   public static pb::MessageParser<MedicinesAutoUseSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68593,7 +66502,7 @@ public sealed partial class MergeGuildDetailDataReq : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68744,7 +66653,7 @@ public sealed partial class MergeGuildDetailDataRes : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69062,7 +66971,7 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
   public static pb::MessageParser<MergeGuildOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69213,7 +67122,7 @@ public sealed partial class MergeGuildOpeRes : pb::IMessage<MergeGuildOpeRes>
   public static pb::MessageParser<MergeGuildOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69364,7 +67273,7 @@ public sealed partial class MountEtchant : pb::IMessage<MountEtchant>
   public static pb::MessageParser<MountEtchant> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69474,105 +67383,6 @@ public sealed partial class MountEtchant : pb::IMessage<MountEtchant>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<MountEtchantIncrement> _parser = new pb::MessageParser<MountEtchantIncrement>(() => new MountEtchantIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<MountEtchantIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public MountEtchantIncrement() {
-  }
-
-  public MountEtchantIncrement(MountEtchantIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public MountEtchantIncrement Clone() {
-    return new MountEtchantIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as MountEtchantIncrement);
-  }
-
-  public bool Equals(MountEtchantIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(MountEtchantIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRefreshReq>
     , pb::IBufferMessage
 {
@@ -69581,7 +67391,7 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
   public static pb::MessageParser<MountEtchantRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69758,7 +67568,7 @@ public sealed partial class MountEtchantRefreshResp : pb::IMessage<MountEtchantR
   public static pb::MessageParser<MountEtchantRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69941,7 +67751,7 @@ public sealed partial class MountEtchantSaveReq : pb::IMessage<MountEtchantSaveR
   public static pb::MessageParser<MountEtchantSaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70144,7 +67954,7 @@ public sealed partial class MountEtchantSaveResp : pb::IMessage<MountEtchantSave
   public static pb::MessageParser<MountEtchantSaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70269,7 +68079,7 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
   public static pb::MessageParser<MountInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70420,7 +68230,7 @@ public sealed partial class MountSetEtchantPlanReq : pb::IMessage<MountSetEtchan
   public static pb::MessageParser<MountSetEtchantPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70571,7 +68381,7 @@ public sealed partial class MountSetEtchantPlanResp : pb::IMessage<MountSetEtcha
   public static pb::MessageParser<MountSetEtchantPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70696,7 +68506,7 @@ public sealed partial class MsgDSInfo : pb::IMessage<MsgDSInfo>
   public static pb::MessageParser<MsgDSInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70847,7 +68657,7 @@ public sealed partial class NewActivityInfo : pb::IMessage<NewActivityInfo>
   public static pb::MessageParser<NewActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70946,7 +68756,7 @@ public sealed partial class NotifyInvitee : pb::IMessage<NotifyInvitee>
   public static pb::MessageParser<NotifyInvitee> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71103,7 +68913,7 @@ public sealed partial class OfflineInfo : pb::IMessage<OfflineInfo>
   public static pb::MessageParser<OfflineInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71202,7 +69012,7 @@ public sealed partial class OnePieceInfo : pb::IMessage<OnePieceInfo>
   public static pb::MessageParser<OnePieceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71301,7 +69111,7 @@ public sealed partial class PanelHeldItem : pb::IMessage<PanelHeldItem>
   public static pb::MessageParser<PanelHeldItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71400,7 +69210,7 @@ public sealed partial class PanelItem : pb::IMessage<PanelItem>
   public static pb::MessageParser<PanelItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71551,7 +69361,7 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
   public static pb::MessageParser<ParagonLevelRune> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71708,7 +69518,7 @@ public sealed partial class PauseHighMultiplierTimeRsp : pb::IMessage<PauseHighM
   public static pb::MessageParser<PauseHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71885,7 +69695,7 @@ public sealed partial class PayInfo : pb::IMessage<PayInfo>
   public static pb::MessageParser<PayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71984,7 +69794,7 @@ public sealed partial class PayResultReq : pb::IMessage<PayResultReq>
   public static pb::MessageParser<PayResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72109,7 +69919,7 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
   public static pb::MessageParser<PayResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72260,7 +70070,7 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
   public static pb::MessageParser<PersonalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72624,7 +70434,7 @@ public sealed partial class PersonalUpvoteList : pb::IMessage<PersonalUpvoteList
   public static pb::MessageParser<PersonalUpvoteList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72741,7 +70551,7 @@ public sealed partial class PetInfo : pb::IMessage<PetInfo>
   public static pb::MessageParser<PetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72832,105 +70642,6 @@ public sealed partial class PetInfo : pb::IMessage<PetInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePropertyIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<PlanBasePropertyIncrement> _parser = new pb::MessageParser<PlanBasePropertyIncrement>(() => new PlanBasePropertyIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<PlanBasePropertyIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public PlanBasePropertyIncrement() {
-  }
-
-  public PlanBasePropertyIncrement(PlanBasePropertyIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public PlanBasePropertyIncrement Clone() {
-    return new PlanBasePropertyIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as PlanBasePropertyIncrement);
-  }
-
-  public bool Equals(PlanBasePropertyIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(PlanBasePropertyIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class PlayerActivityStates : pb::IMessage<PlayerActivityStates>
     , pb::IBufferMessage
 {
@@ -72939,7 +70650,7 @@ public sealed partial class PlayerActivityStates : pb::IMessage<PlayerActivitySt
   public static pb::MessageParser<PlayerActivityStates> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73070,7 +70781,7 @@ public sealed partial class PlayerActivityUpdateStateNotify : pb::IMessage<Playe
   public static pb::MessageParser<PlayerActivityUpdateStateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73201,7 +70912,7 @@ public sealed partial class PlayerGetMountScoreAwardReq : pb::IMessage<PlayerGet
   public static pb::MessageParser<PlayerGetMountScoreAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73319,7 +71030,7 @@ public sealed partial class PlayerGetMountScoreAwardResp : pb::IMessage<PlayerGe
   public static pb::MessageParser<PlayerGetMountScoreAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73463,7 +71174,7 @@ public sealed partial class PlayerHistoryInfo : pb::IMessage<PlayerHistoryInfo>
   public static pb::MessageParser<PlayerHistoryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73666,7 +71377,7 @@ public sealed partial class PlayerMountUnLockNtf : pb::IMessage<PlayerMountUnLoc
   public static pb::MessageParser<PlayerMountUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73817,7 +71528,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   public static pb::MessageParser<PlayerMountsSetCfgReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73968,7 +71679,7 @@ public sealed partial class PlayerMountsSetCfgResp : pb::IMessage<PlayerMountsSe
   public static pb::MessageParser<PlayerMountsSetCfgResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74145,7 +71856,7 @@ public sealed partial class PlayerRiderMountReq : pb::IMessage<PlayerRiderMountR
   public static pb::MessageParser<PlayerRiderMountReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74270,7 +71981,7 @@ public sealed partial class PlayerRiderMountResp : pb::IMessage<PlayerRiderMount
   public static pb::MessageParser<PlayerRiderMountResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74421,7 +72132,7 @@ public sealed partial class PlotActingEndReq : pb::IMessage<PlotActingEndReq>
   public static pb::MessageParser<PlotActingEndReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74546,7 +72257,7 @@ public sealed partial class PresetSkillOnlyBuff : pb::IMessage<PresetSkillOnlyBu
   public static pb::MessageParser<PresetSkillOnlyBuff> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74742,7 +72453,7 @@ public sealed partial class PresetSkillOnlyBuffNtf : pb::IMessage<PresetSkillOnl
   public static pb::MessageParser<PresetSkillOnlyBuffNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74885,7 +72596,7 @@ public sealed partial class PrimarySkillNtf : pb::IMessage<PrimarySkillNtf>
   public static pb::MessageParser<PrimarySkillNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75062,7 +72773,7 @@ public sealed partial class PullCreateHelperApplyRes : pb::IMessage<PullCreateHe
   public static pb::MessageParser<PullCreateHelperApplyRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75180,7 +72891,7 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
   public static pb::MessageParser<PullMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75343,7 +73054,7 @@ public sealed partial class PullRecommendMergeGuildDataRes : pb::IMessage<PullRe
   public static pb::MessageParser<PullRecommendMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75487,7 +73198,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeReq : pb::IMessage<Quer
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75638,7 +73349,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeResp : pb::IMessage<Que
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75782,7 +73493,7 @@ public sealed partial class QueryDungeonResultReq : pb::IMessage<QueryDungeonRes
   public static pb::MessageParser<QueryDungeonResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75900,7 +73611,7 @@ public sealed partial class QueryDungeonResultResp : pb::IMessage<QueryDungeonRe
   public static pb::MessageParser<QueryDungeonResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76018,7 +73729,7 @@ public sealed partial class QuestionnaireData : pb::IMessage<QuestionnaireData>
   public static pb::MessageParser<QuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76117,7 +73828,7 @@ public sealed partial class QuickCreateEliteTeamRes : pb::IMessage<QuickCreateEl
   public static pb::MessageParser<QuickCreateEliteTeamRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76242,7 +73953,7 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76367,7 +74078,7 @@ public sealed partial class QuickJoinEliteGroupRes : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76524,7 +74235,7 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
   public static pb::MessageParser<RallyTeamMemberResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76727,7 +74438,7 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
   public static pb::MessageParser<RallyTeamMemberResponseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76904,7 +74615,7 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
   public static pb::MessageParser<RallyTeamNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77055,7 +74766,7 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
   public static pb::MessageParser<RallyTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77180,7 +74891,7 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
   public static pb::MessageParser<RallyTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77331,7 +75042,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardReq : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77456,7 +75167,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardRes : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77607,7 +75318,7 @@ public sealed partial class ReceiveOfflineRewardRsp : pb::IMessage<ReceiveOfflin
   public static pb::MessageParser<ReceiveOfflineRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77732,7 +75443,7 @@ public sealed partial class RefineTotemAttrReq : pb::IMessage<RefineTotemAttrReq
   public static pb::MessageParser<RefineTotemAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77909,7 +75620,7 @@ public sealed partial class RefineTotemAttrResp : pb::IMessage<RefineTotemAttrRe
   public static pb::MessageParser<RefineTotemAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78112,7 +75823,7 @@ public sealed partial class RefineTotemSkillReq : pb::IMessage<RefineTotemSkillR
   public static pb::MessageParser<RefineTotemSkillReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78289,7 +76000,7 @@ public sealed partial class RefineTotemSkillResp : pb::IMessage<RefineTotemSkill
   public static pb::MessageParser<RefineTotemSkillResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78492,7 +76203,7 @@ public sealed partial class RefreshSocialOutfitRes : pb::IMessage<RefreshSocialO
   public static pb::MessageParser<RefreshSocialOutfitRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78617,7 +76328,7 @@ public sealed partial class ResultNotify : pb::IMessage<ResultNotify>
   public static pb::MessageParser<ResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78716,7 +76427,7 @@ public sealed partial class ReviveInfo : pb::IMessage<ReviveInfo>
   public static pb::MessageParser<ReviveInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78815,7 +76526,7 @@ public sealed partial class Role : pb::IMessage<Role>
   public static pb::MessageParser<Role> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79304,7 +77015,7 @@ public sealed partial class RoleGmtData : pb::IMessage<RoleGmtData>
   public static pb::MessageParser<RoleGmtData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79403,7 +77114,7 @@ public sealed partial class RoleLoadFinishedRequest : pb::IMessage<RoleLoadFinis
   public static pb::MessageParser<RoleLoadFinishedRequest> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79502,7 +77213,7 @@ public sealed partial class RoleSkillPlayEffectInfo : pb::IMessage<RoleSkillPlay
   public static pb::MessageParser<RoleSkillPlayEffectInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79653,7 +77364,7 @@ public sealed partial class RoomQuitNotify : pb::IMessage<RoomQuitNotify>
   public static pb::MessageParser<RoomQuitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79778,7 +77489,7 @@ public sealed partial class RpcValues : pb::IMessage<RpcValues>
   public static pb::MessageParser<RpcValues> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79877,7 +77588,7 @@ public sealed partial class SaveMergeMemberReq : pb::IMessage<SaveMergeMemberReq
   public static pb::MessageParser<SaveMergeMemberReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80021,7 +77732,7 @@ public sealed partial class SaveMergeMemberRes : pb::IMessage<SaveMergeMemberRes
   public static pb::MessageParser<SaveMergeMemberRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80191,7 +77902,7 @@ public sealed partial class ScenePointNotify : pb::IMessage<ScenePointNotify>
   public static pb::MessageParser<ScenePointNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80282,303 +77993,6 @@ public sealed partial class ScenePointNotify : pb::IMessage<ScenePointNotify>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneStatisticsInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<SceneStatisticsInfoIncrement> _parser = new pb::MessageParser<SceneStatisticsInfoIncrement>(() => new SceneStatisticsInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<SceneStatisticsInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public SceneStatisticsInfoIncrement() {
-  }
-
-  public SceneStatisticsInfoIncrement(SceneStatisticsInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public SceneStatisticsInfoIncrement Clone() {
-    return new SceneStatisticsInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as SceneStatisticsInfoIncrement);
-  }
-
-  public bool Equals(SceneStatisticsInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(SceneStatisticsInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<SeasonInfo> _parser = new pb::MessageParser<SeasonInfo>(() => new SeasonInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<SeasonInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public SeasonInfo() {
-  }
-
-  public SeasonInfo(SeasonInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public SeasonInfo Clone() {
-    return new SeasonInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as SeasonInfo);
-  }
-
-  public bool Equals(SeasonInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(SeasonInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<SeasonInfoIncrement> _parser = new pb::MessageParser<SeasonInfoIncrement>(() => new SeasonInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<SeasonInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public SeasonInfoIncrement() {
-  }
-
-  public SeasonInfoIncrement(SeasonInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public SeasonInfoIncrement Clone() {
-    return new SeasonInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as SeasonInfoIncrement);
-  }
-
-  public bool Equals(SeasonInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(SeasonInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class SeasonPageGetDataResp : pb::IMessage<SeasonPageGetDataResp>
     , pb::IBufferMessage
 {
@@ -80587,7 +78001,7 @@ public sealed partial class SeasonPageGetDataResp : pb::IMessage<SeasonPageGetDa
   public static pb::MessageParser<SeasonPageGetDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80756,7 +78170,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeReq : pb::IMessage<SeasonPa
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80907,7 +78321,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeResp : pb::IMessage<SeasonP
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81032,7 +78446,7 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
   public static pb::MessageParser<SeasonPageReceiveRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81150,7 +78564,7 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
   public static pb::MessageParser<SeasonPageReceiveRankRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81294,7 +78708,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   public static pb::MessageParser<SeasonRefineGiveUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81445,7 +78859,7 @@ public sealed partial class SeasonRefineGiveUpResp : pb::IMessage<SeasonRefineGi
   public static pb::MessageParser<SeasonRefineGiveUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81570,7 +78984,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   public static pb::MessageParser<SeasonRefineRecastReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81721,7 +79135,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   public static pb::MessageParser<SeasonRefineRecastResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81872,7 +79286,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   public static pb::MessageParser<SeasonRefineSelectAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82049,7 +79463,7 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
   public static pb::MessageParser<SeasonRefineSelectAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82200,7 +79614,7 @@ public sealed partial class SeasonReward : pb::IMessage<SeasonReward>
   public static pb::MessageParser<SeasonReward> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82325,7 +79739,7 @@ public sealed partial class SeasonStageTimeInfo : pb::IMessage<SeasonStageTimeIn
   public static pb::MessageParser<SeasonStageTimeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82502,7 +79916,7 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   public static pb::MessageParser<SeasonStateChangeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82645,105 +80059,6 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalentPlanIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<SeasonTalentPlanIncrement> _parser = new pb::MessageParser<SeasonTalentPlanIncrement>(() => new SeasonTalentPlanIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<SeasonTalentPlanIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public SeasonTalentPlanIncrement() {
-  }
-
-  public SeasonTalentPlanIncrement(SeasonTalentPlanIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public SeasonTalentPlanIncrement Clone() {
-    return new SeasonTalentPlanIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as SeasonTalentPlanIncrement);
-  }
-
-  public bool Equals(SeasonTalentPlanIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(SeasonTalentPlanIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class SeasonTalentSetCurPlanReq : pb::IMessage<SeasonTalentSetCurPlanReq>
     , pb::IBufferMessage
 {
@@ -82752,7 +80067,7 @@ public sealed partial class SeasonTalentSetCurPlanReq : pb::IMessage<SeasonTalen
   public static pb::MessageParser<SeasonTalentSetCurPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82877,7 +80192,7 @@ public sealed partial class SeasonTalentSetCurPlanResp : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetCurPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83034,7 +80349,7 @@ public sealed partial class SeasonTalentSetPlanNameReq : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83185,7 +80500,7 @@ public sealed partial class SeasonTalentSetPlanNameResp : pb::IMessage<SeasonTal
   public static pb::MessageParser<SeasonTalentSetPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83342,7 +80657,7 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
   public static pb::MessageParser<SeasonTalentUpgradeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83467,7 +80782,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   public static pb::MessageParser<SeasonTalentUpgradeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83618,7 +80933,7 @@ public sealed partial class SeasonTimeInfoNotify : pb::IMessage<SeasonTimeInfoNo
   public static pb::MessageParser<SeasonTimeInfoNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83839,7 +81154,7 @@ public sealed partial class SetClimTowerPetsReq : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83956,7 +81271,7 @@ public sealed partial class SetClimTowerPetsRes : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84099,7 +81414,7 @@ public sealed partial class SetDownEmblemReq : pb::IMessage<SetDownEmblemReq>
   public static pb::MessageParser<SetDownEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84224,7 +81539,7 @@ public sealed partial class SetDownEmblemResp : pb::IMessage<SetDownEmblemResp>
   public static pb::MessageParser<SetDownEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84401,7 +81716,7 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
   public static pb::MessageParser<SetHighMagnificationRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84552,7 +81867,7 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
   public static pb::MessageParser<SetIdleEmojiReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84677,7 +81992,7 @@ public sealed partial class SetIdleEmojiRsp : pb::IMessage<SetIdleEmojiRsp>
   public static pb::MessageParser<SetIdleEmojiRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84828,7 +82143,7 @@ public sealed partial class SetMonsterCollectionReq : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84979,7 +82294,7 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85156,7 +82471,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   public static pb::MessageParser<SetUpEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85307,7 +82622,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   public static pb::MessageParser<SetUpEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85510,7 +82825,7 @@ public sealed partial class SetUpTotemReq : pb::IMessage<SetUpTotemReq>
   public static pb::MessageParser<SetUpTotemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85661,7 +82976,7 @@ public sealed partial class SetUpTotemResp : pb::IMessage<SetUpTotemResp>
   public static pb::MessageParser<SetUpTotemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85864,7 +83179,7 @@ public sealed partial class ShopCommodityInfo : pb::IMessage<ShopCommodityInfo>
   public static pb::MessageParser<ShopCommodityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86015,7 +83330,7 @@ public sealed partial class ShopInfo : pb::IMessage<ShopInfo>
   public static pb::MessageParser<ShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86114,7 +83429,7 @@ public sealed partial class SiegeData : pb::IMessage<SiegeData>
   public static pb::MessageParser<SiegeData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86213,7 +83528,7 @@ public sealed partial class SiegeResultNotify : pb::IMessage<SiegeResultNotify>
   public static pb::MessageParser<SiegeResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86312,7 +83627,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86456,7 +83771,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateResp : pb::IMessage<SkillG
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86581,7 +83896,7 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   public static pb::MessageParser<SkillLoadReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86810,7 +84125,7 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
   public static pb::MessageParser<SkillLoadResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86961,7 +84276,7 @@ public sealed partial class SkillResetReq : pb::IMessage<SkillResetReq>
   public static pb::MessageParser<SkillResetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87086,7 +84401,7 @@ public sealed partial class SkillResetResp : pb::IMessage<SkillResetResp>
   public static pb::MessageParser<SkillResetResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87237,7 +84552,7 @@ public sealed partial class SkillSwitchGenreReq : pb::IMessage<SkillSwitchGenreR
   public static pb::MessageParser<SkillSwitchGenreReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87362,7 +84677,7 @@ public sealed partial class SkillSwitchGenreResp : pb::IMessage<SkillSwitchGenre
   public static pb::MessageParser<SkillSwitchGenreResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87479,204 +84794,6 @@ public sealed partial class SkillSwitchGenreResp : pb::IMessage<SkillSwitchGenre
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class SpuPriceInfo : pb::IMessage<SpuPriceInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<SpuPriceInfo> _parser = new pb::MessageParser<SpuPriceInfo>(() => new SpuPriceInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<SpuPriceInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public SpuPriceInfo() {
-  }
-
-  public SpuPriceInfo(SpuPriceInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public SpuPriceInfo Clone() {
-    return new SpuPriceInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as SpuPriceInfo);
-  }
-
-  public bool Equals(SpuPriceInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(SpuPriceInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class SpuPriceInfoIncrement : pb::IMessage<SpuPriceInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<SpuPriceInfoIncrement> _parser = new pb::MessageParser<SpuPriceInfoIncrement>(() => new SpuPriceInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<SpuPriceInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public SpuPriceInfoIncrement() {
-  }
-
-  public SpuPriceInfoIncrement(SpuPriceInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public SpuPriceInfoIncrement Clone() {
-    return new SpuPriceInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as SpuPriceInfoIncrement);
-  }
-
-  public bool Equals(SpuPriceInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(SpuPriceInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class StageNotify : pb::IMessage<StageNotify>
     , pb::IBufferMessage
 {
@@ -87685,7 +84802,7 @@ public sealed partial class StageNotify : pb::IMessage<StageNotify>
   public static pb::MessageParser<StageNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87784,7 +84901,7 @@ public sealed partial class StageRewardBatchGainReq : pb::IMessage<StageRewardBa
   public static pb::MessageParser<StageRewardBatchGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87902,7 +85019,7 @@ public sealed partial class StageRewardBatchGainResp : pb::IMessage<StageRewardB
   public static pb::MessageParser<StageRewardBatchGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88059,7 +85176,7 @@ public sealed partial class StageRewardGainReq : pb::IMessage<StageRewardGainReq
   public static pb::MessageParser<StageRewardGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88184,7 +85301,7 @@ public sealed partial class StageRewardGainResp : pb::IMessage<StageRewardGainRe
   public static pb::MessageParser<StageRewardGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88335,7 +85452,7 @@ public sealed partial class StartHighMultiplierTimeRsp : pb::IMessage<StartHighM
   public static pb::MessageParser<StartHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88486,7 +85603,7 @@ public sealed partial class StorageHoleInfo : pb::IMessage<StorageHoleInfo>
   public static pb::MessageParser<StorageHoleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88577,204 +85694,6 @@ public sealed partial class StorageHoleInfo : pb::IMessage<StorageHoleInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class StrategyItemInfo : pb::IMessage<StrategyItemInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<StrategyItemInfo> _parser = new pb::MessageParser<StrategyItemInfo>(() => new StrategyItemInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<StrategyItemInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public StrategyItemInfo() {
-  }
-
-  public StrategyItemInfo(StrategyItemInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public StrategyItemInfo Clone() {
-    return new StrategyItemInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as StrategyItemInfo);
-  }
-
-  public bool Equals(StrategyItemInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(StrategyItemInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class StrategyItemInfoIncrement : pb::IMessage<StrategyItemInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<StrategyItemInfoIncrement> _parser = new pb::MessageParser<StrategyItemInfoIncrement>(() => new StrategyItemInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<StrategyItemInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public StrategyItemInfoIncrement() {
-  }
-
-  public StrategyItemInfoIncrement(StrategyItemInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public StrategyItemInfoIncrement Clone() {
-    return new StrategyItemInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as StrategyItemInfoIncrement);
-  }
-
-  public bool Equals(StrategyItemInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(StrategyItemInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class SuspendReasonRes : pb::IMessage<SuspendReasonRes>
     , pb::IBufferMessage
 {
@@ -88783,7 +85702,7 @@ public sealed partial class SuspendReasonRes : pb::IMessage<SuspendReasonRes>
   public static pb::MessageParser<SuspendReasonRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88908,7 +85827,7 @@ public sealed partial class SwitchPlanReq : pb::IMessage<SwitchPlanReq>
   public static pb::MessageParser<SwitchPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89033,7 +85952,7 @@ public sealed partial class SwitchPlanResp : pb::IMessage<SwitchPlanResp>
   public static pb::MessageParser<SwitchPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89210,7 +86129,7 @@ public sealed partial class SyncGuildDataOnceReq : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89335,7 +86254,7 @@ public sealed partial class SyncGuildDataOnceRes : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89434,7 +86353,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
   public static pb::MessageParser<SystemBoardCastMsgNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89629,7 +86548,7 @@ public sealed partial class SystemResetInfo : pb::IMessage<SystemResetInfo>
   public static pb::MessageParser<SystemResetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89728,7 +86647,7 @@ public sealed partial class TakeActivityBonusRes : pb::IMessage<TakeActivityBonu
   public static pb::MessageParser<TakeActivityBonusRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89871,7 +86790,7 @@ public sealed partial class TeamConfirmRemindersNotify : pb::IMessage<TeamConfir
   public static pb::MessageParser<TeamConfirmRemindersNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89996,7 +86915,7 @@ public sealed partial class TeamConfirmRemindersReq : pb::IMessage<TeamConfirmRe
   public static pb::MessageParser<TeamConfirmRemindersReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90147,7 +87066,7 @@ public sealed partial class TeamConfirmRemindersResp : pb::IMessage<TeamConfirmR
   public static pb::MessageParser<TeamConfirmRemindersResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90272,7 +87191,7 @@ public sealed partial class TeamCreateReq : pb::IMessage<TeamCreateReq>
   public static pb::MessageParser<TeamCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90527,7 +87446,7 @@ public sealed partial class TeamCreateResp : pb::IMessage<TeamCreateResp>
   public static pb::MessageParser<TeamCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90704,7 +87623,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
   public static pb::MessageParser<TeamDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90871,7 +87790,7 @@ public sealed partial class TeamEnterReadyQueueNotify : pb::IMessage<TeamEnterRe
   public static pb::MessageParser<TeamEnterReadyQueueNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91124,7 +88043,7 @@ public sealed partial class TeamFlagInfo : pb::IMessage<TeamFlagInfo>
   public static pb::MessageParser<TeamFlagInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91223,7 +88142,7 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
   public static pb::MessageParser<TeamFollowOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91374,7 +88293,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
   public static pb::MessageParser<TeamFollowOperResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91551,7 +88470,7 @@ public sealed partial class TeamInviteListReq : pb::IMessage<TeamInviteListReq>
   public static pb::MessageParser<TeamInviteListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91650,7 +88569,7 @@ public sealed partial class TeamInviteListResp : pb::IMessage<TeamInviteListResp
   public static pb::MessageParser<TeamInviteListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91793,7 +88712,7 @@ public sealed partial class TeamInvitePlayerInfo : pb::IMessage<TeamInvitePlayer
   public static pb::MessageParser<TeamInvitePlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92022,7 +88941,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
   public static pb::MessageParser<TeamMemberBattleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92277,7 +89196,7 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
   public static pb::MessageParser<TeamMemberBattleInfoChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92428,7 +89347,7 @@ public sealed partial class TeamMemberChangeResp : pb::IMessage<TeamMemberChange
   public static pb::MessageParser<TeamMemberChangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92571,7 +89490,7 @@ public sealed partial class TeamMemberDetailInfo : pb::IMessage<TeamMemberDetail
   public static pb::MessageParser<TeamMemberDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93118,7 +90037,7 @@ public sealed partial class TeamMemberIndexChangeRes : pb::IMessage<TeamMemberIn
   public static pb::MessageParser<TeamMemberIndexChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93235,7 +90154,7 @@ public sealed partial class TeamOperateNotify : pb::IMessage<TeamOperateNotify>
   public static pb::MessageParser<TeamOperateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93386,7 +90305,7 @@ public sealed partial class TeamOperateReq : pb::IMessage<TeamOperateReq>
   public static pb::MessageParser<TeamOperateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93537,7 +90456,7 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
   public static pb::MessageParser<TeamOperateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93714,7 +90633,7 @@ public sealed partial class TeamRecruitReq : pb::IMessage<TeamRecruitReq>
   public static pb::MessageParser<TeamRecruitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93839,7 +90758,7 @@ public sealed partial class TeamRecruitResp : pb::IMessage<TeamRecruitResp>
   public static pb::MessageParser<TeamRecruitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93964,7 +90883,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   public static pb::MessageParser<TeamSetFlagReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94115,7 +91034,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   public static pb::MessageParser<TeamSetFlagResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94318,7 +91237,7 @@ public sealed partial class TeamTargetAndEnemy : pb::IMessage<TeamTargetAndEnemy
   public static pb::MessageParser<TeamTargetAndEnemy> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94462,7 +91381,7 @@ public sealed partial class TeamTotalDetailInfo : pb::IMessage<TeamTotalDetailIn
   public static pb::MessageParser<TeamTotalDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94611,7 +91530,7 @@ public sealed partial class TeamTotalSimpleInfo : pb::IMessage<TeamTotalSimpleIn
   public static pb::MessageParser<TeamTotalSimpleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94760,7 +91679,7 @@ public sealed partial class TeleportResponse : pb::IMessage<TeleportResponse>
   public static pb::MessageParser<TeleportResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94859,7 +91778,7 @@ public sealed partial class TerritoryAutoBidCancelReq : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94984,7 +91903,7 @@ public sealed partial class TerritoryAutoBidCancelRes : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95083,7 +92002,7 @@ public sealed partial class TerritoryAutoBidSetReq : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95286,7 +92205,7 @@ public sealed partial class TerritoryAutoBidSetRes : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95385,7 +92304,7 @@ public sealed partial class TerritoryAutoBidSettingChangeNtf : pb::IMessage<Terr
   public static pb::MessageParser<TerritoryAutoBidSettingChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95614,7 +92533,7 @@ public sealed partial class TerritoryFatigueInfo : pb::IMessage<TerritoryFatigue
   public static pb::MessageParser<TerritoryFatigueInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95869,7 +92788,7 @@ public sealed partial class TitleLevelRsp : pb::IMessage<TitleLevelRsp>
   public static pb::MessageParser<TitleLevelRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96020,7 +92939,7 @@ public sealed partial class ToSceneEnterDungeonResult : pb::IMessage<ToSceneEnte
   public static pb::MessageParser<ToSceneEnterDungeonResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96171,7 +93090,7 @@ public sealed partial class TotemAppraiseReq : pb::IMessage<TotemAppraiseReq>
   public static pb::MessageParser<TotemAppraiseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96289,7 +93208,7 @@ public sealed partial class TotemAppraiseResp : pb::IMessage<TotemAppraiseResp>
   public static pb::MessageParser<TotemAppraiseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96432,7 +93351,7 @@ public sealed partial class TotemChangeTotemNameResp : pb::IMessage<TotemChangeT
   public static pb::MessageParser<TotemChangeTotemNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96557,7 +93476,7 @@ public sealed partial class TotemInfo : pb::IMessage<TotemInfo>
   public static pb::MessageParser<TotemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96648,105 +93567,6 @@ public sealed partial class TotemInfo : pb::IMessage<TotemInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<TotemPlanIncrement> _parser = new pb::MessageParser<TotemPlanIncrement>(() => new TotemPlanIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<TotemPlanIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public TotemPlanIncrement() {
-  }
-
-  public TotemPlanIncrement(TotemPlanIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public TotemPlanIncrement Clone() {
-    return new TotemPlanIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as TotemPlanIncrement);
-  }
-
-  public bool Equals(TotemPlanIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(TotemPlanIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class TotemSwapResp : pb::IMessage<TotemSwapResp>
     , pb::IBufferMessage
 {
@@ -96755,7 +93575,7 @@ public sealed partial class TotemSwapResp : pb::IMessage<TotemSwapResp>
   public static pb::MessageParser<TotemSwapResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96872,204 +93692,6 @@ public sealed partial class TotemSwapResp : pb::IMessage<TotemSwapResp>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TradeApprovalListIncrement : pb::IMessage<TradeApprovalListIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<TradeApprovalListIncrement> _parser = new pb::MessageParser<TradeApprovalListIncrement>(() => new TradeApprovalListIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<TradeApprovalListIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public TradeApprovalListIncrement() {
-  }
-
-  public TradeApprovalListIncrement(TradeApprovalListIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public TradeApprovalListIncrement Clone() {
-    return new TradeApprovalListIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as TradeApprovalListIncrement);
-  }
-
-  public bool Equals(TradeApprovalListIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(TradeApprovalListIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<TradeCareInfoIncrement> _parser = new pb::MessageParser<TradeCareInfoIncrement>(() => new TradeCareInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<TradeCareInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public TradeCareInfoIncrement() {
-  }
-
-  public TradeCareInfoIncrement(TradeCareInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public TradeCareInfoIncrement Clone() {
-    return new TradeCareInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as TradeCareInfoIncrement);
-  }
-
-  public bool Equals(TradeCareInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(TradeCareInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class TrainingAimAwardReq : pb::IMessage<TrainingAimAwardReq>
     , pb::IBufferMessage
 {
@@ -97078,7 +93700,7 @@ public sealed partial class TrainingAimAwardReq : pb::IMessage<TrainingAimAwardR
   public static pb::MessageParser<TrainingAimAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97196,7 +93818,7 @@ public sealed partial class TrainingAimAwardResp : pb::IMessage<TrainingAimAward
   public static pb::MessageParser<TrainingAimAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97321,7 +93943,7 @@ public sealed partial class TrainingChallengeModeResp : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97446,7 +94068,7 @@ public sealed partial class TrainingChallengeReconnectRes : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingChallengeReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97597,7 +94219,7 @@ public sealed partial class TrainingChallengeResetRes : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeResetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97722,7 +94344,7 @@ public sealed partial class TrainingExitChallengeModeResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingExitChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97847,7 +94469,7 @@ public sealed partial class TrainingGroundInfo : pb::IMessage<TrainingGroundInfo
   public static pb::MessageParser<TrainingGroundInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97946,7 +94568,7 @@ public sealed partial class TrainingReconnectRes : pb::IMessage<TrainingReconnec
   public static pb::MessageParser<TrainingReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[631]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98149,7 +94771,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrReq : pb::IMessage<Training
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[632]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98326,7 +94948,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[633]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98451,7 +95073,7 @@ public sealed partial class TreasureInfo : pb::IMessage<TreasureInfo>
   public static pb::MessageParser<TreasureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[634]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98550,7 +95172,7 @@ public sealed partial class UnLockHeadIcon : pb::IMessage<UnLockHeadIcon>
   public static pb::MessageParser<UnLockHeadIcon> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[635]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98701,7 +95323,7 @@ public sealed partial class UpdateCurPersonalPlanReq : pb::IMessage<UpdateCurPer
   public static pb::MessageParser<UpdateCurPersonalPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[636]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98826,7 +95448,7 @@ public sealed partial class UpdateCurPersonalPlanResp : pb::IMessage<UpdateCurPe
   public static pb::MessageParser<UpdateCurPersonalPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[637]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98977,7 +95599,7 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
   public static pb::MessageParser<UpdateGuideReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[638]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99114,7 +95736,7 @@ public sealed partial class UpdateInfoFightSingle : pb::IMessage<UpdateInfoFight
   public static pb::MessageParser<UpdateInfoFightSingle> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[639]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99239,7 +95861,7 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
   public static pb::MessageParser<UpdatePersonalAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[640]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99390,7 +96012,7 @@ public sealed partial class UpdatePersonalAppearanceResp : pb::IMessage<UpdatePe
   public static pb::MessageParser<UpdatePersonalAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[641]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99547,7 +96169,7 @@ public sealed partial class UpdatePersonalPlanNameReq : pb::IMessage<UpdatePerso
   public static pb::MessageParser<UpdatePersonalPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[642]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99698,7 +96320,7 @@ public sealed partial class UpdatePersonalPlanNameResp : pb::IMessage<UpdatePers
   public static pb::MessageParser<UpdatePersonalPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[643]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99855,7 +96477,7 @@ public sealed partial class UpdateRechargeFirstAwardResp : pb::IMessage<UpdateRe
   public static pb::MessageParser<UpdateRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[644]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99980,7 +96602,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
   public static pb::MessageParser<UpgradeEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[645]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100143,7 +96765,7 @@ public sealed partial class UpgradeEmblemResp : pb::IMessage<UpgradeEmblemResp>
   public static pb::MessageParser<UpgradeEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[646]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100294,7 +96916,7 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
   public static pb::MessageParser<UpgradeTotemSystemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[647]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100431,7 +97053,7 @@ public sealed partial class UpgradeTotemSystemResp : pb::IMessage<UpgradeTotemSy
   public static pb::MessageParser<UpgradeTotemSystemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[648]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100575,7 +97197,7 @@ public sealed partial class UpvotePersonalReq : pb::IMessage<UpvotePersonalReq>
   public static pb::MessageParser<UpvotePersonalReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[649]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100700,7 +97322,7 @@ public sealed partial class UpvotePersonalResp : pb::IMessage<UpvotePersonalResp
   public static pb::MessageParser<UpvotePersonalResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[650]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100857,7 +97479,7 @@ public sealed partial class UserTradeInfo : pb::IMessage<UserTradeInfo>
   public static pb::MessageParser<UserTradeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[651]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100956,7 +97578,7 @@ public sealed partial class WardRobeApplyAppearancePlanReq : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[652]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101081,7 +97703,7 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[653]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101232,7 +97854,7 @@ public sealed partial class WardRobeInfo : pb::IMessage<WardRobeInfo>
   public static pb::MessageParser<WardRobeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[654]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101331,7 +97953,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[655]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101456,7 +98078,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceResp : pb::IMessage<Wa
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[656]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101581,7 +98203,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[657]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101732,7 +98354,7 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[658]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101883,7 +98505,7 @@ public sealed partial class WardRobeSetLikeReq : pb::IMessage<WardRobeSetLikeReq
   public static pb::MessageParser<WardRobeSetLikeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[659]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102034,7 +98656,7 @@ public sealed partial class WardRobeSetLikeResp : pb::IMessage<WardRobeSetLikeRe
   public static pb::MessageParser<WardRobeSetLikeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[660]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102159,7 +98781,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   public static pb::MessageParser<WardRobeUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[661]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102284,7 +98906,7 @@ public sealed partial class WardRobeUseAppearanceAttrReq : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[662]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102409,7 +99031,7 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[663]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102560,7 +99182,7 @@ public sealed partial class WardRobeUseAppearanceReq : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[664]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[631]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102678,7 +99300,7 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[665]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[632]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102829,7 +99451,7 @@ public sealed partial class WildAFKInfoRsp : pb::IMessage<WildAFKInfoRsp>
   public static pb::MessageParser<WildAFKInfoRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[666]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[633]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102954,7 +99576,7 @@ public sealed partial class WizardInfo : pb::IMessage<WizardInfo>
   public static pb::MessageParser<WizardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[667]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[634]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103017,402 +99639,6 @@ public sealed partial class WizardInfo : pb::IMessage<WizardInfo>
   }
 
   public void MergeFrom(WizardInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class copySaleHistoryInfo : pb::IMessage<copySaleHistoryInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<copySaleHistoryInfo> _parser = new pb::MessageParser<copySaleHistoryInfo>(() => new copySaleHistoryInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<copySaleHistoryInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[668]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public copySaleHistoryInfo() {
-  }
-
-  public copySaleHistoryInfo(copySaleHistoryInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public copySaleHistoryInfo Clone() {
-    return new copySaleHistoryInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as copySaleHistoryInfo);
-  }
-
-  public bool Equals(copySaleHistoryInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(copySaleHistoryInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class copySaleHistoryInfoIncrement : pb::IMessage<copySaleHistoryInfoIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<copySaleHistoryInfoIncrement> _parser = new pb::MessageParser<copySaleHistoryInfoIncrement>(() => new copySaleHistoryInfoIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<copySaleHistoryInfoIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[669]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public copySaleHistoryInfoIncrement() {
-  }
-
-  public copySaleHistoryInfoIncrement(copySaleHistoryInfoIncrement other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public copySaleHistoryInfoIncrement Clone() {
-    return new copySaleHistoryInfoIncrement(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as copySaleHistoryInfoIncrement);
-  }
-
-  public bool Equals(copySaleHistoryInfoIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(copySaleHistoryInfoIncrement other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class vector2 : pb::IMessage<vector2>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<vector2> _parser = new pb::MessageParser<vector2>(() => new vector2());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<vector2> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[670]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public vector2() {
-  }
-
-  public vector2(vector2 other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public vector2 Clone() {
-    return new vector2(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as vector2);
-  }
-
-  public bool Equals(vector2 other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(vector2 other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class vector2Increment : pb::IMessage<vector2Increment>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<vector2Increment> _parser = new pb::MessageParser<vector2Increment>(() => new vector2Increment());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<vector2Increment> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[671]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public vector2Increment() {
-  }
-
-  public vector2Increment(vector2Increment other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public vector2Increment Clone() {
-    return new vector2Increment(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as vector2Increment);
-  }
-
-  public bool Equals(vector2Increment other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(vector2Increment other) {
     if (other == null) {
       return;
     }

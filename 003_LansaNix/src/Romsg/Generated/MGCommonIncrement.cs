@@ -15,59 +15,109 @@ public static partial class MGCommonIncrementReflection {
   static MGCommonIncrementReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChlNR19Db21tb25fSW5jcmVtZW50LnByb3RvEgVyb21zZyKjAgobQ2FtcFN0",
-          "YXRpc3RpY3NJbmZvSW5jcmVtZW50Eg4KBmNhbXBJZBgKIAEoAxJECglleHRy",
-          "YURhdGEYFCADKAsyMS5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9JbmNyZW1l",
-          "bnQuRXh0cmFEYXRhRW50cnkSSAoLa2lsbE5wY0RhdGEYHiADKAsyMy5yb21z",
-          "Zy5DYW1wU3RhdGlzdGljc0luZm9JbmNyZW1lbnQuS2lsbE5wY0RhdGFFbnRy",
-          "eRowCg5FeHRyYURhdGFFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBGjIKEEtpbGxOcGNEYXRhRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
-          "bHVlGAIgASgDOgI4ASKFAgoYRHVuZ2VvblJvbGVJbmZvSW5jcmVtZW50EhAK",
-          "CHJvbGVCYXNlGAogASgDEhMKC3RvdGFsRGFtYWdlGBQgASgDEhUKDXRvdGFs",
-          "QmVEYW1hZ2UYHiABKAMSEQoJdG90YWxDdXJlGCggASgDEhIKCnRvdGFsc2Nv",
-          "cmUYMiABKAMSQQoJZGljUGFyYW1zGDwgAygLMi4ucm9tc2cuRHVuZ2VvblJv",
-          "bGVJbmZvSW5jcmVtZW50LkRpY1BhcmFtc0VudHJ5Eg8KB2d1aWxkSWQYRiAB",
-          "KAMaMAoORGljUGFyYW1zRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ASKdAwojRHVuZ2VvblN0YXRpc3RpY3NNb2R1bGVSc3BJbmNyZW1l",
-          "bnQSDgoGcmVzdWx0GAogASgFEhQKDHN0YXRpc3RpY3NJZBgUIAEoAxJYCg9z",
-          "Y2VuZVN0YXRpc3RpY3MYHiADKAsyPy5yb21zZy5EdW5nZW9uU3RhdGlzdGlj",
-          "c01vZHVsZVJzcEluY3JlbWVudC5TY2VuZVN0YXRpc3RpY3NFbnRyeRIRCglk",
-          "dW5nZW9uSWQYKCABKAUSFgoOc3RhdGlzdGljc1RpbWUYMiABKAMSWgoQZHVu",
-          "Z2VvblRpdGxlRGF0YRg8IAMoCzJALnJvbXNnLkR1bmdlb25TdGF0aXN0aWNz",
-          "TW9kdWxlUnNwSW5jcmVtZW50LkR1bmdlb25UaXRsZURhdGFFbnRyeRo2ChRT",
-          "Y2VuZVN0YXRpc3RpY3NFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBGjcKFUR1bmdlb25UaXRsZURhdGFFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAM6AjgBImQKGU9ialNjb3JlQmFzZUluZm9JbmNyZW1l",
-          "bnQSCgoCaWQYCiABKAMSDAoEYXJlYRgUIAEoBRIMCgRuYW1lGB4gASgJEgsK",
-          "A2pvYhgoIAEoBRISCgpyZXdhcmREYXRhGDIgASgDIn8KEVByb3BlcnR5SW5j",
-          "cmVtZW50EgwKBG5hbWUYCiABKAkSEgoKcHJvcGVydHlJZBgyIAEoBRIMCgRk",
-          "YXRhGDwgASgDEhAKCGJhc2VEYXRhGEYgASgDEgwKBHZpNjQYFCABKAMSDAoE",
-          "dmQ2NBgeIAEoARIMCgR2c3RyGCggASgJIhYKFEFsbFByb3BlcnR5SW5jcmVt",
-          "ZW50Ih4KHEF3YXJkQ29uZGl0aW9uUGFyYW1JbmNyZW1lbnQiHAoaRHVuZ2Vv",
-          "blJlc3VsdEluZm9JbmNyZW1lbnQiHwodR3ZlSHVudGluZ01hdGNoR3JvdXBJ",
-          "bmNyZW1lbnQiFwoVSXRlbUJhc2VJbmZvSW5jcmVtZW50IhsKGUxlYWd1ZVJl",
-          "c3VsdEluZm9JbmNyZW1lbnQiFwoVTG9uZ0xvbmdQYWlySW5jcmVtZW50IhQK",
-          "ElBvd2VyVW5pdEluY3JlbWVudCIdChtSb2xlUHVibGljQmFzZUluZm9JbmNy",
-          "ZW1lbnQiFgoUVGltZVNlZ21lbnRJbmNyZW1lbnQiDwoNVmVjM0luY3JlbWVu",
-          "dGIGcHJvdG8z"));
+          "ChlNR19Db21tb25fSW5jcmVtZW50LnByb3RvEgVyb21zZxoPTUdfQ29tbW9u",
+          "LnByb3RvIs4CChlPYmpTY29yZUJhc2VJbmZvSW5jcmVtZW50Eg8KAmlkGAog",
+          "ASgDSACIAQESEQoEYXJlYRgUIAEoBUgBiAEBEhEKBG5hbWUYHiABKAlIAogB",
+          "ARIQCgNqb2IYKCABKAVIA4gBARJNCgpyZXdhcmREYXRhGDIgASgLMjkucm9t",
+          "c2cuT2JqU2NvcmVCYXNlSW5mb0luY3JlbWVudC5yZXdhcmREYXRhRmllbGRJ",
+          "bmNyZW1lbnQaeAoYcmV3YXJkRGF0YUZpZWxkSW5jcmVtZW50EiQKA2FsbBgB",
+          "IAEoCzIVLnJvbXNnLkF3YXJkQ2hlY2tEYXRhSAASLQoDaW5jGAIgASgLMh4u",
+          "cm9tc2cuQXdhcmRDaGVja0RhdGFJbmNyZW1lbnRIAEIHCgV2YWx1ZUIFCgNf",
+          "aWRCBwoFX2FyZWFCBwoFX25hbWVCBgoEX2pvYiLOAQoRUHJvcGVydHlJbmNy",
+          "ZW1lbnQSEQoEbmFtZRgKIAEoCUgBiAEBEhcKCnByb3BlcnR5SWQYMiABKAVI",
+          "AogBARIRCgRkYXRhGDwgASgDSAOIAQESFQoIYmFzZURhdGEYRiABKANIBIgB",
+          "ARIOCgR2aTY0GBQgASgDSAASDgoEdmQ2NBgeIAEoAUgAEg4KBHZzdHIYKCAB",
+          "KAlIAEIFCgN2YWxCBwoFX25hbWVCDQoLX3Byb3BlcnR5SWRCBwoFX2RhdGFC",
+          "CwoJX2Jhc2VEYXRhIhYKFEFsbFByb3BlcnR5SW5jcmVtZW50IhkKF0F3YXJk",
+          "Q2hlY2tEYXRhSW5jcmVtZW50Ih4KHEF3YXJkQ29uZGl0aW9uUGFyYW1JbmNy",
+          "ZW1lbnQiHAoaRHVuZ2VvblJlc3VsdEluZm9JbmNyZW1lbnQiwQUKG0NhbXBT",
+          "dGF0aXN0aWNzSW5mb0luY3JlbWVudBITCgZjYW1wSWQYCiABKANIAIgBARJE",
+          "CglleHRyYURhdGEYFCADKAsyMS5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9J",
+          "bmNyZW1lbnQuRXh0cmFEYXRhRW50cnkSSAoLa2lsbE5wY0RhdGEYHiADKAsy",
+          "My5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9JbmNyZW1lbnQuS2lsbE5wY0Rh",
+          "dGFFbnRyeRqGAQoXZXh0cmFEYXRhRmllbGRJbmNyZW1lbnQSJAoDYWxsGAEg",
+          "ASgLMhUucm9tc2cuRXh0cmFWYWx1ZURhdGFIABItCgNpbmMYAiABKAsyHi5y",
+          "b21zZy5FeHRyYVZhbHVlRGF0YUluY3JlbWVudEgAEg0KA2RlbBgDIAEoCEgA",
+          "QgcKBXZhbHVlGogBChlraWxsTnBjRGF0YUZpZWxkSW5jcmVtZW50EiQKA2Fs",
+          "bBgBIAEoCzIVLnJvbXNnLkV4dHJhVmFsdWVEYXRhSAASLQoDaW5jGAIgASgL",
+          "Mh4ucm9tc2cuRXh0cmFWYWx1ZURhdGFJbmNyZW1lbnRIABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZRpsCg5FeHRyYURhdGFFbnRyeRILCgNrZXkYASABKAUS",
+          "SQoFdmFsdWUYAiABKAsyOi5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9JbmNy",
+          "ZW1lbnQuZXh0cmFEYXRhRmllbGRJbmNyZW1lbnQ6AjgBGnAKEEtpbGxOcGNE",
+          "YXRhRW50cnkSCwoDa2V5GAEgASgFEksKBXZhbHVlGAIgASgLMjwucm9tc2cu",
+          "Q2FtcFN0YXRpc3RpY3NJbmZvSW5jcmVtZW50LmtpbGxOcGNEYXRhRmllbGRJ",
+          "bmNyZW1lbnQ6AjgBQgkKB19jYW1wSWQiGwoZRHVuZ2VvblRpdGxlRGF0YUlu",
+          "Y3JlbWVudCIZChdFeHRyYVZhbHVlRGF0YUluY3JlbWVudCIfCh1HdmVIdW50",
+          "aW5nTWF0Y2hHcm91cEluY3JlbWVudCIXChVJdGVtQmFzZUluZm9JbmNyZW1l",
+          "bnQiGwoZTGVhZ3VlUmVzdWx0SW5mb0luY3JlbWVudCIXChVMb25nTG9uZ1Bh",
+          "aXJJbmNyZW1lbnQipwUKGER1bmdlb25Sb2xlSW5mb0luY3JlbWVudBJICghy",
+          "b2xlQmFzZRgKIAEoCzI2LnJvbXNnLkR1bmdlb25Sb2xlSW5mb0luY3JlbWVu",
+          "dC5yb2xlQmFzZUZpZWxkSW5jcmVtZW50EhgKC3RvdGFsRGFtYWdlGBQgASgD",
+          "SACIAQESGgoNdG90YWxCZURhbWFnZRgeIAEoA0gBiAEBEhYKCXRvdGFsQ3Vy",
+          "ZRgoIAEoA0gCiAEBEhcKCnRvdGFsc2NvcmUYMiABKANIA4gBARJBCglkaWNQ",
+          "YXJhbXMYPCADKAsyLi5yb21zZy5EdW5nZW9uUm9sZUluZm9JbmNyZW1lbnQu",
+          "RGljUGFyYW1zRW50cnkSFAoHZ3VpbGRJZBhGIAEoA0gEiAEBGnoKFnJvbGVC",
+          "YXNlRmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cuT2JqU2Nv",
+          "cmVCYXNlSW5mb0gAEi8KA2luYxgCIAEoCzIgLnJvbXNnLk9ialNjb3JlQmFz",
+          "ZUluZm9JbmNyZW1lbnRIAEIHCgV2YWx1ZRpPChdkaWNQYXJhbXNGaWVsZElu",
+          "Y3JlbWVudBINCgNhbGwYASABKANIABINCgNpbmMYAiABKANIABINCgNkZWwY",
+          "AyABKAhIAEIHCgV2YWx1ZRppCg5EaWNQYXJhbXNFbnRyeRILCgNrZXkYASAB",
+          "KAUSRgoFdmFsdWUYAiABKAsyNy5yb21zZy5EdW5nZW9uUm9sZUluZm9JbmNy",
+          "ZW1lbnQuZGljUGFyYW1zRmllbGRJbmNyZW1lbnQ6AjgBQg4KDF90b3RhbERh",
+          "bWFnZUIQCg5fdG90YWxCZURhbWFnZUIMCgpfdG90YWxDdXJlQg0KC190b3Rh",
+          "bHNjb3JlQgoKCF9ndWlsZElkIhQKElBvd2VyVW5pdEluY3JlbWVudCIdChtS",
+          "b2xlUHVibGljQmFzZUluZm9JbmNyZW1lbnQiHgocU2NlbmVTdGF0aXN0aWNz",
+          "SW5mb0luY3JlbWVudCIWChRUaW1lU2VnbWVudEluY3JlbWVudCKyBwojRHVu",
+          "Z2VvblN0YXRpc3RpY3NNb2R1bGVSc3BJbmNyZW1lbnQSEwoGcmVzdWx0GAog",
+          "ASgFSACIAQESGQoMc3RhdGlzdGljc0lkGBQgASgDSAGIAQESWAoPc2NlbmVT",
+          "dGF0aXN0aWNzGB4gAygLMj8ucm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NNb2R1",
+          "bGVSc3BJbmNyZW1lbnQuU2NlbmVTdGF0aXN0aWNzRW50cnkSFgoJZHVuZ2Vv",
+          "bklkGCggASgFSAKIAQESGwoOc3RhdGlzdGljc1RpbWUYMiABKANIA4gBARJa",
+          "ChBkdW5nZW9uVGl0bGVEYXRhGDwgAygLMkAucm9tc2cuRHVuZ2VvblN0YXRp",
+          "c3RpY3NNb2R1bGVSc3BJbmNyZW1lbnQuRHVuZ2VvblRpdGxlRGF0YUVudHJ5",
+          "GpYBCh1zY2VuZVN0YXRpc3RpY3NGaWVsZEluY3JlbWVudBIpCgNhbGwYASAB",
+          "KAsyGi5yb21zZy5TY2VuZVN0YXRpc3RpY3NJbmZvSAASMgoDaW5jGAIgASgL",
+          "MiMucm9tc2cuU2NlbmVTdGF0aXN0aWNzSW5mb0luY3JlbWVudEgAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlGpEBCh5kdW5nZW9uVGl0bGVEYXRhRmllbGRJ",
+          "bmNyZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cuRHVuZ2VvblRpdGxlRGF0",
+          "YUgAEi8KA2luYxgCIAEoCzIgLnJvbXNnLkR1bmdlb25UaXRsZURhdGFJbmNy",
+          "ZW1lbnRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRqAAQoUU2NlbmVTdGF0",
+          "aXN0aWNzRW50cnkSCwoDa2V5GAEgASgDElcKBXZhbHVlGAIgASgLMkgucm9t",
+          "c2cuRHVuZ2VvblN0YXRpc3RpY3NNb2R1bGVSc3BJbmNyZW1lbnQuc2NlbmVT",
+          "dGF0aXN0aWNzRmllbGRJbmNyZW1lbnQ6AjgBGoIBChVEdW5nZW9uVGl0bGVE",
+          "YXRhRW50cnkSCwoDa2V5GAEgASgDElgKBXZhbHVlGAIgASgLMkkucm9tc2cu",
+          "RHVuZ2VvblN0YXRpc3RpY3NNb2R1bGVSc3BJbmNyZW1lbnQuZHVuZ2VvblRp",
+          "dGxlRGF0YUZpZWxkSW5jcmVtZW50OgI4AUIJCgdfcmVzdWx0Qg8KDV9zdGF0",
+          "aXN0aWNzSWRCDAoKX2R1bmdlb25JZEIRCg9fc3RhdGlzdGljc1RpbWUiDwoN",
+          "VmVjM0luY3JlbWVudGIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { },
+        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoIncrement), global::Romsg.CampStatisticsInfoIncrement.Parser, new[]{ "CampId", "ExtraData", "KillNpcData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonRoleInfoIncrement), global::Romsg.DungeonRoleInfoIncrement.Parser, new[]{ "RoleBase", "TotalDamage", "TotalBeDamage", "TotalCure", "Totalscore", "DicParams", "GuildId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Parser, new[]{ "Result", "StatisticsId", "SceneStatistics", "DungeonId", "StatisticsTime", "DungeonTitleData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ObjScoreBaseInfoIncrement), global::Romsg.ObjScoreBaseInfoIncrement.Parser, new[]{ "Id", "Area", "Name", "Job", "RewardData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PropertyIncrement), global::Romsg.PropertyIncrement.Parser, new[]{ "Name", "PropertyId", "Data", "BaseData", "Vi64", "Vd64", "Vstr" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ObjScoreBaseInfoIncrement), global::Romsg.ObjScoreBaseInfoIncrement.Parser, new[]{ "Id", "Area", "Name", "Job", "RewardData" }, new[]{ "Id", "Area", "Name", "Job" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ObjScoreBaseInfoIncrement.Types.rewardDataFieldIncrement), global::Romsg.ObjScoreBaseInfoIncrement.Types.rewardDataFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PropertyIncrement), global::Romsg.PropertyIncrement.Parser, new[]{ "Name", "PropertyId", "Data", "BaseData", "Vi64", "Vd64", "Vstr" }, new[]{ "Val", "Name", "PropertyId", "Data", "BaseData" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AllPropertyIncrement), global::Romsg.AllPropertyIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardCheckDataIncrement), global::Romsg.AwardCheckDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardConditionParamIncrement), global::Romsg.AwardConditionParamIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonResultInfoIncrement), global::Romsg.DungeonResultInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoIncrement), global::Romsg.CampStatisticsInfoIncrement.Parser, new[]{ "CampId", "ExtraData", "KillNpcData" }, new[]{ "CampId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoIncrement.Types.extraDataFieldIncrement), global::Romsg.CampStatisticsInfoIncrement.Types.extraDataFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoIncrement.Types.killNpcDataFieldIncrement), global::Romsg.CampStatisticsInfoIncrement.Types.killNpcDataFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonTitleDataIncrement), global::Romsg.DungeonTitleDataIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ExtraValueDataIncrement), global::Romsg.ExtraValueDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GveHuntingMatchGroupIncrement), global::Romsg.GveHuntingMatchGroupIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBaseInfoIncrement), global::Romsg.ItemBaseInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfoIncrement), global::Romsg.LeagueResultInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LongLongPairIncrement), global::Romsg.LongLongPairIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonRoleInfoIncrement), global::Romsg.DungeonRoleInfoIncrement.Parser, new[]{ "RoleBase", "TotalDamage", "TotalBeDamage", "TotalCure", "Totalscore", "DicParams", "GuildId" }, new[]{ "TotalDamage", "TotalBeDamage", "TotalCure", "Totalscore", "GuildId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonRoleInfoIncrement.Types.roleBaseFieldIncrement), global::Romsg.DungeonRoleInfoIncrement.Types.roleBaseFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonRoleInfoIncrement.Types.dicParamsFieldIncrement), global::Romsg.DungeonRoleInfoIncrement.Types.dicParamsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PowerUnitIncrement), global::Romsg.PowerUnitIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RolePublicBaseInfoIncrement), global::Romsg.RolePublicBaseInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneStatisticsInfoIncrement), global::Romsg.SceneStatisticsInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TimeSegmentIncrement), global::Romsg.TimeSegmentIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Parser, new[]{ "Result", "StatisticsId", "SceneStatistics", "DungeonId", "StatisticsTime", "DungeonTitleData" }, new[]{ "Result", "StatisticsId", "DungeonId", "StatisticsTime" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement.Types.sceneStatisticsFieldIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Types.sceneStatisticsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement.Types.dungeonTitleDataFieldIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Types.dungeonTitleDataFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3Increment), global::Romsg.Vec3Increment.Parser, null, null, null, null, null)
         }));
   }
@@ -83,7 +133,7 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
   public static pb::MessageParser<AllPropertyIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[5]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[2]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -174,6 +224,105 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDataIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AwardCheckDataIncrement> _parser = new pb::MessageParser<AwardCheckDataIncrement>(() => new AwardCheckDataIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AwardCheckDataIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[3]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AwardCheckDataIncrement() {
+  }
+
+  public AwardCheckDataIncrement(AwardCheckDataIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AwardCheckDataIncrement Clone() {
+    return new AwardCheckDataIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AwardCheckDataIncrement);
+  }
+
+  public bool Equals(AwardCheckDataIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AwardCheckDataIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardConditionParamIncrement>
     , pb::IBufferMessage
 {
@@ -182,7 +331,7 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
   public static pb::MessageParser<AwardConditionParamIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[6]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[4]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -281,7 +430,7 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
   public static pb::MessageParser<DungeonResultInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[7]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[5]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -372,6 +521,204 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitleDataIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DungeonTitleDataIncrement> _parser = new pb::MessageParser<DungeonTitleDataIncrement>(() => new DungeonTitleDataIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DungeonTitleDataIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[7]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DungeonTitleDataIncrement() {
+  }
+
+  public DungeonTitleDataIncrement(DungeonTitleDataIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DungeonTitleDataIncrement Clone() {
+    return new DungeonTitleDataIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DungeonTitleDataIncrement);
+  }
+
+  public bool Equals(DungeonTitleDataIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DungeonTitleDataIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDataIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ExtraValueDataIncrement> _parser = new pb::MessageParser<ExtraValueDataIncrement>(() => new ExtraValueDataIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ExtraValueDataIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[8]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ExtraValueDataIncrement() {
+  }
+
+  public ExtraValueDataIncrement(ExtraValueDataIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ExtraValueDataIncrement Clone() {
+    return new ExtraValueDataIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ExtraValueDataIncrement);
+  }
+
+  public bool Equals(ExtraValueDataIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ExtraValueDataIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHuntingMatchGroupIncrement>
     , pb::IBufferMessage
 {
@@ -380,7 +727,7 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
   public static pb::MessageParser<GveHuntingMatchGroupIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[8]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[9]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -479,7 +826,7 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
   public static pb::MessageParser<ItemBaseInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[9]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[10]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -578,7 +925,7 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
   public static pb::MessageParser<LeagueResultInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[10]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[11]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -677,7 +1024,7 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
   public static pb::MessageParser<LongLongPairIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[11]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[12]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -776,7 +1123,7 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
   public static pb::MessageParser<PowerUnitIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[12]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[14]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -875,7 +1222,7 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
   public static pb::MessageParser<RolePublicBaseInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[13]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[15]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -966,6 +1313,105 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneStatisticsInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SceneStatisticsInfoIncrement> _parser = new pb::MessageParser<SceneStatisticsInfoIncrement>(() => new SceneStatisticsInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SceneStatisticsInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[16]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SceneStatisticsInfoIncrement() {
+  }
+
+  public SceneStatisticsInfoIncrement(SceneStatisticsInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SceneStatisticsInfoIncrement Clone() {
+    return new SceneStatisticsInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SceneStatisticsInfoIncrement);
+  }
+
+  public bool Equals(SceneStatisticsInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SceneStatisticsInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncrement>
     , pb::IBufferMessage
 {
@@ -974,7 +1420,7 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
   public static pb::MessageParser<TimeSegmentIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[14]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[17]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -1073,7 +1519,7 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
   public static pb::MessageParser<Vec3Increment> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[15]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[19]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

@@ -15,209 +15,1012 @@ public static partial class MGDBIncrementReflection {
   static MGDBIncrementReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChVNR19EQl9JbmNyZW1lbnQucHJvdG8SBXJvbXNnGgtNR19EQi5wcm90byKy",
-          "AwoaQWR2ZW50dXJlQ2FyZERlY2tJbmNyZW1lbnQSOwoFY2FyZHMYCiADKAsy",
-          "LC5yb21zZy5BZHZlbnR1cmVDYXJkRGVja0luY3JlbWVudC5DYXJkc0VudHJ5",
-          "EhIKCmZ1bmN0aW9uSWQYFCABKAMSSwoNbmVlZFNlbGVjdE1hcBgeIAMoCzI0",
-          "LnJvbXNnLkFkdmVudHVyZUNhcmREZWNrSW5jcmVtZW50Lk5lZWRTZWxlY3RN",
-          "YXBFbnRyeRJJCgxwcm9ncmVzc0luZm8YKCADKAsyMy5yb21zZy5BZHZlbnR1",
-          "cmVDYXJkRGVja0luY3JlbWVudC5Qcm9ncmVzc0luZm9FbnRyeRISCgpjcmVh",
-          "dGVUaW1lGDIgASgDGiwKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgDOgI4ARo0ChJOZWVkU2VsZWN0TWFwRW50cnkSCwoDa2V5GAEg",
-          "ASgDEg0KBXZhbHVlGAIgASgDOgI4ARozChFQcm9ncmVzc0luZm9FbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIvQBCiFBZHZlbnR1cmVF",
-          "dmVudFNlbGVjdEluZm9JbmNyZW1lbnQSEQoJb3BlcmF0ZUlkGAogASgDEg4K",
-          "BnBvb2xJZBgUIAEoBRIUCgxyZWZyZXNoQ291bnQYHiABKAUSEwoLY2hvb3Nl",
-          "Q291bnQYKCABKAUSQgoFY2FyZHMYMiADKAsyMy5yb21zZy5BZHZlbnR1cmVF",
-          "dmVudFNlbGVjdEluZm9JbmNyZW1lbnQuQ2FyZHNFbnRyeRIPCgdlbmRUaW1l",
-          "GDwgASgDGiwKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ASKBAgoeQWR2ZW50dXJlRnVuY3Rpb25JbmZvSW5jcmVtZW50Ej0K",
-          "BGRlY2sYCiADKAsyLy5yb21zZy5BZHZlbnR1cmVGdW5jdGlvbkluZm9JbmNy",
-          "ZW1lbnQuRGVja0VudHJ5EkMKB2xpYnJhcnkYFCADKAsyMi5yb21zZy5BZHZl",
-          "bnR1cmVGdW5jdGlvbkluZm9JbmNyZW1lbnQuTGlicmFyeUVudHJ5GisKCURl",
-          "Y2tFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGi4KDExp",
-          "YnJhcnlFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIrAB",
-          "ChtBcmVhQ29uY3VyQXJlYUluZm9JbmNyZW1lbnQSEAoIY3VyU2NvcmUYCiAB",
-          "KAMSSgoMY2xhaW1lZEF3YXJkGBQgAygLMjQucm9tc2cuQXJlYUNvbmN1ckFy",
-          "ZWFJbmZvSW5jcmVtZW50LkNsYWltZWRBd2FyZEVudHJ5GjMKEUNsYWltZWRB",
-          "d2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiRgoa",
-          "QXJlYUNvbmN1ck1hcEluZm9JbmNyZW1lbnQSEAoIY3VyU2NvcmUYCiABKAMS",
-          "FgoOaXNDbGFpbWVkQXdhcmQYFCABKAgimwEKFUJ1aWxkSm9iSW5mb0luY3Jl",
-          "bWVudBJACgpyZWNpcGVMaXN0GAogAygLMiwucm9tc2cuQnVpbGRKb2JJbmZv",
-          "SW5jcmVtZW50LlJlY2lwZUxpc3RFbnRyeRINCgVidWZmcxgUIAEoAxoxCg9S",
-          "ZWNpcGVMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASLYAQoeREJDaGlja2VuQ2FyZWVyUmVjb3JkSW5jcmVtZW50EhAKCHVzZVRp",
-          "bWVzGAogASgFEhcKD2ZpcnN0UGxhY2VDb3VudBgUIAEoBRJTCg9tYXhSZWNv",
-          "cmRWYWx1ZXMYHiADKAsyOi5yb21zZy5EQkNoaWNrZW5DYXJlZXJSZWNvcmRJ",
-          "bmNyZW1lbnQuTWF4UmVjb3JkVmFsdWVzRW50cnkaNgoUTWF4UmVjb3JkVmFs",
-          "dWVzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJ/ChlE",
-          "QkVxdWlwQ3JhZnRJbmZvSW5jcmVtZW50EgwKBHJhbmsYCiABKAUSEQoJZXF1",
-          "aXBUeXBlGBQgASgFEhcKD29yYW5nZUd1YXJhbnRlZRgeIAEoBRIUCgxyZWRH",
-          "dWFyYW50ZWUYKCABKAUSEgoKY3JhZnRDb3VudBgyIAEoBSLBAQofREJHbXRR",
-          "dWVzdGlvbm5haXJlRGF0YUluY3JlbWVudBJgChVnbXRRdWVzdGlvbm5haXJl",
-          "SW5mb3MYCiADKAsyQS5yb21zZy5EQkdtdFF1ZXN0aW9ubmFpcmVEYXRhSW5j",
-          "cmVtZW50LkdtdFF1ZXN0aW9ubmFpcmVJbmZvc0VudHJ5GjwKGkdtdFF1ZXN0",
-          "aW9ubmFpcmVJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEi4QEKHURCR210U3lzdGVtQ2xvc2VJbmZvSW5jcmVtZW50EloKE3N1",
-          "YlN5c3RlbUNsb3NlSW5mb3MYCiADKAsyPS5yb21zZy5EQkdtdFN5c3RlbUNs",
-          "b3NlSW5mb0luY3JlbWVudC5TdWJTeXN0ZW1DbG9zZUluZm9zRW50cnkSFwoP",
-          "b3BlcmF0aW9uU291cmNlGBQgASgFEg8KB2FsbENvc2UYHiABKAgaOgoYU3Vi",
-          "U3lzdGVtQ2xvc2VJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEitwEKFkRCSW5uZXJHbURhdGFJbmNyZW1lbnQSDgoGYXJlYUlk",
-          "GAogASgDEhQKDGdtVGltZU9mZnNldBgUIAEoAxI3CgViYW5HbRgeIAMoCzIo",
-          "LnJvbXNnLkRCSW5uZXJHbURhdGFJbmNyZW1lbnQuQmFuR21FbnRyeRIQCghp",
-          "c0JhbkFsbBgoIAEoCBosCgpCYW5HbUVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEi4AEKEERCTW91bnRJbmNyZW1lbnQSDwoHbW91bnRJ",
-          "ZBgKIAEoAxIVCg1vdmVyZHVlVGltZU1zGBQgASgDEgwKBHR5cGUYHiABKAUS",
-          "EAoIdW5pcXVlSWQYKCABKAMSEQoJZXRDaGFudElkGDIgASgFEj0KC2V0Q2hh",
-          "bnRJbmZvGDwgAygLMigucm9tc2cuREJNb3VudEluY3JlbWVudC5FdENoYW50",
-          "SW5mb0VudHJ5GjIKEEV0Q2hhbnRJbmZvRW50cnkSCwoDa2V5GAEgASgFEg0K",
-          "BXZhbHVlGAIgASgDOgI4ASJEChdEQk11bHRpRHVuZ2VvbkluY3JlbWVudBIW",
-          "Cg5tdWx0aUR1bmdlb25JZBgKIAEoBRIRCglhd2FyZEluZm8YFCABKAMi0gEK",
-          "IERCTXVsdGlEdW5nZW9uQXdhcmRJbmZvSW5jcmVtZW50Eg8KB2lzRmlyc3QY",
-          "CiABKAUSOQoOZmlyc3RQYXNzU3RhdGUYFCABKA4yIS5yb21zZy5NdWx0aUR1",
-          "bmdlb25GaXJzdFBhc3NTdGF0ZRISCgpmYXN0UmVjb3JkGB4gASgDEhMKC3Rv",
-          "dGFsTnVtYmVyGCggASgFEhEKCXVzZU51bWJlchgyIAEoBRIXCg9zYWNyZWRC",
-          "bGVzc2luZ3MYPCABKAMSDQoFaG9ub3IYRiABKAMiqAIKF0RCUGV0U2V0VXBQ",
-          "bGFuSW5jcmVtZW50EkAKCXNldFVwUGV0cxgKIAMoCzItLnJvbXNnLkRCUGV0",
-          "U2V0VXBQbGFuSW5jcmVtZW50LlNldFVwUGV0c0VudHJ5EkQKC3N1cHBvcnRQ",
-          "ZXRzGBQgAygLMi8ucm9tc2cuREJQZXRTZXRVcFBsYW5JbmNyZW1lbnQuU3Vw",
-          "cG9ydFBldHNFbnRyeRIQCghwbGFuTmFtZRgeIAEoCRINCgVwb3dlchgoIAEo",
-          "AxowCg5TZXRVcFBldHNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBGjIKEFN1cHBvcnRQZXRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
-          "bHVlGAIgASgDOgI4ASK0AgobREJQbGF5ZXJFbmVyZ3lJbmZvSW5jcmVtZW50",
-          "EkwKDWVuZXJneUluZm9NYXAYCiADKAsyNS5yb21zZy5EQlBsYXllckVuZXJn",
-          "eUluZm9JbmNyZW1lbnQuRW5lcmd5SW5mb01hcEVudHJ5ElYKEmxhc3RSZWNv",
-          "dmVyVGltZU1hcBgUIAMoCzI6LnJvbXNnLkRCUGxheWVyRW5lcmd5SW5mb0lu",
-          "Y3JlbWVudC5MYXN0UmVjb3ZlclRpbWVNYXBFbnRyeRo0ChJFbmVyZ3lJbmZv",
-          "TWFwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo5ChdM",
-          "YXN0UmVjb3ZlclRpbWVNYXBFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAM6AjgBInAKGURCUG9wdWxhcml0eVN0YXJJbmNyZW1lbnQSEQoJYWZm",
-          "ZWN0aW9uGBQgASgFEhIKCnBvcHVsYXJpdHkYHiABKAUSGAoQcG9wdWxhcml0",
-          "eVdlZWtseRgoIAEoBRISCgp1cGRhdGVUaW1lGDIgASgDIroBChVEQlNlYXNv",
-          "bkluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFy",
-          "axgCIAEoCBIPCgdjdXJyZW50GAogASgDEjoKB2hpc3RvcnkYHiADKAsyKS5y",
-          "b21zZy5EQlNlYXNvbkluZm9JbmNyZW1lbnQuSGlzdG9yeUVudHJ5Gi4KDEhp",
-          "c3RvcnlFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIrYB",
-          "ChdEQlNlYXNvblJlZmluZUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMK",
-          "C3N5bmNBbGxNYXJrGAIgASgIEkIKCmVxdWlwUGFydHMYCiADKAsyLi5yb21z",
-          "Zy5EQlNlYXNvblJlZmluZUluY3JlbWVudC5FcXVpcFBhcnRzRW50cnkaMQoP",
-          "RXF1aXBQYXJ0c0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoC",
-          "OAEitQIKF0RCVE1NYXJrZXREYXRhSW5jcmVtZW50EkQKC2NhcmVTa3VOdW1z",
-          "GB4gAygLMi8ucm9tc2cuREJUTU1hcmtldERhdGFJbmNyZW1lbnQuQ2FyZVNr",
-          "dU51bXNFbnRyeRIRCglwcmljZUluZm8YMiABKAMSUgoSc3B1Q29weVNhbGVI",
-          "aXN0b3J5GDwgAygLMjYucm9tc2cuREJUTU1hcmtldERhdGFJbmNyZW1lbnQu",
-          "U3B1Q29weVNhbGVIaXN0b3J5RW50cnkaMgoQQ2FyZVNrdU51bXNFbnRyeRIL",
-          "CgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgBGjkKF1NwdUNvcHlTYWxl",
-          "SGlzdG9yeUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
-          "7AEKFERCVG90ZW1JbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoL",
-          "c3luY0FsbE1hcmsYAiABKAgSFQoNdG90ZW1Ub3RhbEV4cBgKIAEoAxI/Cgp0",
-          "b3RlbVBsYW5zGBQgAygLMisucm9tc2cuREJUb3RlbUluZm9JbmNyZW1lbnQu",
-          "VG90ZW1QbGFuc0VudHJ5EhMKC2N1cnJlbnRQbGFuGB4gASgFEg4KBmluaXRl",
-          "ZBgoIAEoCBoxCg9Ub3RlbVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
-          "bHVlGAIgASgDOgI4ASLDBwoYREJVc2VyVHJhZGVJbmZvSW5jcmVtZW50Eg8K",
-          "B3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSQwoKdHJhZGVU",
-          "aW1lcxgKIAMoCzIvLnJvbXNnLkRCVXNlclRyYWRlSW5mb0luY3JlbWVudC5U",
-          "cmFkZVRpbWVzRW50cnkSUwoSYXR0ZW50aW9uSXRlbVR5cGVzGBQgAygLMjcu",
-          "cm9tc2cuREJVc2VyVHJhZGVJbmZvSW5jcmVtZW50LkF0dGVudGlvbkl0ZW1U",
-          "eXBlc0VudHJ5ElcKFGF0dGVudGlvblVuaXF1ZUl0ZW1zGB4gAygLMjkucm9t",
-          "c2cuREJVc2VyVHJhZGVJbmZvSW5jcmVtZW50LkF0dGVudGlvblVuaXF1ZUl0",
-          "ZW1zRW50cnkSFwoPbGFzdFJlZnJlc2hUaW1lGCggASgDEhEKCXN0YWxsc051",
-          "bRgyIAEoBRITCgtjcmVkaXRQb2ludBg8IAEoBRJJCg1zZXJpYWxOdW1iZXJz",
-          "GEYgAygLMjIucm9tc2cuREJVc2VyVHJhZGVJbmZvSW5jcmVtZW50LlNlcmlh",
-          "bE51bWJlcnNFbnRyeRI/Cghza3VRdWV1ZRhQIAMoCzItLnJvbXNnLkRCVXNl",
-          "clRyYWRlSW5mb0luY3JlbWVudC5Ta3VRdWV1ZUVudHJ5Eh0KFWxhc3RDbGll",
-          "bnRSZWZyZXNoVGltZRhaIAEoAxIUCgx0cmFkZUFwcG92YWwYZCABKAMSGgoS",
-          "bG93Q3JlZGl0QWxlcnRTZW50GG4gASgIEh8KF2F1dG9SZW1vdmVkRm9yTG93",
-          "Q3JlZGl0GHggASgIEiIKGWF1dG9SZW1vdmVkRm9yRnVuY3Rpb25CYW4YggEg",
-          "ASgIEhkKEGNyZWRpdFNjb3JlUmF0aW8YjAEgASgFGjEKD1RyYWRlVGltZXNF",
-          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjkKF0F0dGVu",
-          "dGlvbkl0ZW1UeXBlc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEaOwoZQXR0ZW50aW9uVW5pcXVlSXRlbXNFbnRyeRILCgNrZXkYASAB",
-          "KAkSDQoFdmFsdWUYAiABKAM6AjgBGjQKElNlcmlhbE51bWJlcnNFbnRyeRIL",
-          "CgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgBGi8KDVNrdVF1ZXVlRW50",
-          "cnkSCwoDa2V5GAEgASgJEg0KBXZhbHVlGAIgASgDOgI4ASKrAQoVRWRpdG9y",
-          "QmFzZVVJSW5jcmVtZW50Ei0KCWVJdGVtVHlwZRgKIAEoDjIaLnJvbXNnLkVQ",
-          "ZXJzb25hbEVkaXRvclR5cGUSFQoNa0l0ZW1Qb3NpdGlvbhgUIAEoAxISCgpp",
-          "SXRlbUluZGV4GB4gASgFEhEKCWtSb3RhdGlvbhgoIAEoAxISCgprSXRlbVNj",
-          "YWxlGDIgASgDEhEKCWlIYW5kbGVJZBg8IAEoAyK8AQoaR2VucmVQbGFuQ29u",
-          "Y3JldGVJbmNyZW1lbnQSEQoJZXF1aXBQbGFuGAogASgDEhEKCXRvdGVtUGxh",
-          "bhgUIAEoAxIQCghjYXJkUGxhbhgeIAEoAxIRCgllbWJsZVBsYW4YKCABKAMS",
-          "DwoHcGV0UGxhbhgyIAEoAxIRCglza2lsbFBsYW4YPCABKAMSFQoNYXR0clBv",
-          "aW50UGxhbhhGIAEoAxIYChBzZWFzb25UYWxlbnRQbGFuGFAgASgDIqUBChxH",
-          "ZW5yZVJvdWdlUmVjb21tZW5kSW5jcmVtZW50EhIKCnNlZWtVc2VySWQYCiAB",
-          "KAMSDgoGem9uZUlkGBQgASgFEhAKCHBsYW5OYW1lGB4gASgJEhMKC3BsYW5F",
-          "eHBsYWluGCggASgJEg0KBXBvd2VyGDIgASgDEhcKD3Jlc3BvbnNlclVzZXJJ",
-          "ZBg8IAEoAxISCgpyZXNwb25zZUlkGEYgASgDItMBCh5HbXRMZWFkZXJCb2Fy",
-          "ZEJhbkluZm9JbmNyZW1lbnQSDwoHYmFuVHlwZRgKIAEoAxIxCgp0YXJnZXRU",
-          "eXBlGBQgASgOMh0ucm9tc2cuRUdtdExlYWRlckJvYXJkQmFuVHlwZRINCgVi",
-          "YW5JZBgeIAEoAxIVCg1sZWFkZXJCb2FyZElkGCggASgDEhIKCmNyZWF0ZVRp",
-          "bWUYMiABKAMSDwoHYmFuVGltZRg8IAEoAxISCgpiYW5HdWlsZElkGEYgASgD",
-          "Eg4KBnJlYXNvbhhQIAEoCSK/AQoeSXRlbUNvbnRyb2xTZXJ2ZXJJbmZvSW5j",
-          "cmVtZW50EksKC2l0ZW1Db250cm9sGAogAygLMjYucm9tc2cuSXRlbUNvbnRy",
-          "b2xTZXJ2ZXJJbmZvSW5jcmVtZW50Lkl0ZW1Db250cm9sRW50cnkSDgoGcmVh",
-          "c29uGBQgASgFEgwKBHRpbWUYHiABKAMaMgoQSXRlbUNvbnRyb2xFbnRyeRIL",
-          "CgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIncKGExpYnJhcnlDYXJk",
-          "SW5mb0luY3JlbWVudBIOCgZjYXJkSWQYCiABKAUSDgoGdW5sb2NrGBQgASgI",
-          "EhAKCGNhcmRTdGFyGB4gASgFEhEKCXRyZWFzdXJlZBgoIAEoAxIWCg50cmVh",
-          "c3VyZVVubG9jaxgyIAEoCCJTChtMaWJyYXJ5TW9uc3RlckluZm9JbmNyZW1l",
-          "bnQSEQoJbW9uc3RlcklkGAogASgFEhEKCWtpbGxDb3VudBgUIAEoBRIOCgZ1",
-          "bmxvY2sYHiABKAgibAoaTG90dGVyeVBpdHlSZWNvcmRJbmNyZW1lbnQSEQoJ",
-          "cGl0eUNvdW50GAogASgFEhEKCW11c3RDb3VudBgUIAEoBRISCgp0b3RhbENv",
-          "dW50GB4gASgFEhQKDGhpdFBpdHlDb3VudBgoIAEoBSJ6ChhMb3R0ZXJ5UG9v",
-          "bERhdGFJbmNyZW1lbnQSDgoGcG9vbElkGAogASgFEhEKCWZyZWVDb3VudBgU",
-          "IAEoBRISCgpkYWlseUNvdW50GB4gASgFEg4KBmlzT3BlbhgoIAEoCBIXCg9t",
-          "YXhEcmF3VHlwZU9wZW4YPCABKAgikQEKFVJlc3RyaWN0SW5mb0luY3JlbWVu",
-          "dBIKCgJpZBgKIAEoBRINCgVjb3VudBgUIAEoAxIXCg9sYXN0UmVjb3ZlclRp",
-          "bWUYHiABKAMSFwoPaGlzdG9yeVVzZUNvdW50GCggASgDEhcKD25leHRSZWNv",
-          "dmVyVGltZRgyIAEoAxISCgpsaW1pdENvdW50GDwgASgDIhYKFERCRXF1aXBJ",
-          "bmZvSW5jcmVtZW50IigKJkRCTXVsdGlEdW5nZW9uU2FjcmVkQmxlc3Npbmdz",
-          "SW5jcmVtZW50Ko4BChNFUGVyc29uYWxFZGl0b3JUeXBlEhwKGEVQZXJzb25h",
-          "bEVkaXRvclR5cGVfTm9uZRAAEh4KGkVQZXJzb25hbEVkaXRvclR5cGVfRGVj",
-          "YWxzEAESHAoYRVBlcnNvbmFsRWRpdG9yVHlwZV9Sb2xlEAISGwoXRVBlcnNv",
-          "bmFsRWRpdG9yVHlwZV9QZXQQAyqaAQoaTXVsdGlEdW5nZW9uRmlyc3RQYXNz",
-          "U3RhdGUSJgoiTXVsdGlEdW5nZW9uRmlyc3RQYXNzU3RhdGVfTm90UGFzcxAA",
-          "EicKI011bHRpRHVuZ2VvbkZpcnN0UGFzc1N0YXRlX0p1c3RQYXNzEAESKwon",
-          "TXVsdGlEdW5nZW9uRmlyc3RQYXNzU3RhdGVfUGFzc0xvbmdUaW1lEAJiBnBy",
-          "b3RvMw=="));
+          "ChVNR19EQl9JbmNyZW1lbnQucHJvdG8SBXJvbXNnGg1NR19CYXNlLnByb3Rv",
+          "Gg9NR19Db21tb24ucHJvdG8aGU1HX0NvbW1vbl9JbmNyZW1lbnQucHJvdG8a",
+          "C01HX0RCLnByb3RvGhRNR19Ta2lsbEdyb3d0aC5wcm90bxoeTUdfU2tpbGxH",
+          "cm93dGhfSW5jcmVtZW50LnByb3RvGg1NR19UZWFtLnByb3RvIswIChpBZHZl",
+          "bnR1cmVDYXJkRGVja0luY3JlbWVudBI7CgVjYXJkcxgKIAMoCzIsLnJvbXNn",
+          "LkFkdmVudHVyZUNhcmREZWNrSW5jcmVtZW50LkNhcmRzRW50cnkSFwoKZnVu",
+          "Y3Rpb25JZBgUIAEoA0gAiAEBEksKDW5lZWRTZWxlY3RNYXAYHiADKAsyNC5y",
+          "b21zZy5BZHZlbnR1cmVDYXJkRGVja0luY3JlbWVudC5OZWVkU2VsZWN0TWFw",
+          "RW50cnkSSQoMcHJvZ3Jlc3NJbmZvGCggAygLMjMucm9tc2cuQWR2ZW50dXJl",
+          "Q2FyZERlY2tJbmNyZW1lbnQuUHJvZ3Jlc3NJbmZvRW50cnkSFwoKY3JlYXRl",
+          "VGltZRgyIAEoA0gBiAEBGogBChNjYXJkc0ZpZWxkSW5jcmVtZW50EicKA2Fs",
+          "bBgBIAEoCzIYLnJvbXNnLkFkdmVudHVyZUNhcmRJbmZvSAASMAoDaW5jGAIg",
+          "ASgLMiEucm9tc2cuQWR2ZW50dXJlQ2FyZEluZm9JbmNyZW1lbnRIABINCgNk",
+          "ZWwYAyABKAhIAEIHCgV2YWx1ZRqeAQobbmVlZFNlbGVjdE1hcEZpZWxkSW5j",
+          "cmVtZW50Ei4KA2FsbBgBIAEoCzIfLnJvbXNnLkFkdmVudHVyZUV2ZW50U2Vs",
+          "ZWN0SW5mb0gAEjcKA2luYxgCIAEoCzIoLnJvbXNnLkFkdmVudHVyZUV2ZW50",
+          "U2VsZWN0SW5mb0luY3JlbWVudEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVl",
+          "Go8BChpwcm9ncmVzc0luZm9GaWVsZEluY3JlbWVudBInCgNhbGwYASABKAsy",
+          "GC5yb21zZy5BZHZlbnR1cmVQcm9ncmVzc0gAEjAKA2luYxgCIAEoCzIhLnJv",
+          "bXNnLkFkdmVudHVyZVByb2dyZXNzSW5jcmVtZW50SAASDQoDZGVsGAMgASgI",
+          "SABCBwoFdmFsdWUaYwoKQ2FyZHNFbnRyeRILCgNrZXkYASABKAMSRAoFdmFs",
+          "dWUYAiABKAsyNS5yb21zZy5BZHZlbnR1cmVDYXJkRGVja0luY3JlbWVudC5j",
+          "YXJkc0ZpZWxkSW5jcmVtZW50OgI4ARpzChJOZWVkU2VsZWN0TWFwRW50cnkS",
+          "CwoDa2V5GAEgASgDEkwKBXZhbHVlGAIgASgLMj0ucm9tc2cuQWR2ZW50dXJl",
+          "Q2FyZERlY2tJbmNyZW1lbnQubmVlZFNlbGVjdE1hcEZpZWxkSW5jcmVtZW50",
+          "OgI4ARpxChFQcm9ncmVzc0luZm9FbnRyeRILCgNrZXkYASABKAMSSwoFdmFs",
+          "dWUYAiABKAsyPC5yb21zZy5BZHZlbnR1cmVDYXJkRGVja0luY3JlbWVudC5w",
+          "cm9ncmVzc0luZm9GaWVsZEluY3JlbWVudDoCOAFCDQoLX2Z1bmN0aW9uSWRC",
+          "DQoLX2NyZWF0ZVRpbWUiswMKH0RCR210UXVlc3Rpb25uYWlyZURhdGFJbmNy",
+          "ZW1lbnQSYAoVZ210UXVlc3Rpb25uYWlyZUluZm9zGAogAygLMkEucm9tc2cu",
+          "REJHbXRRdWVzdGlvbm5haXJlRGF0YUluY3JlbWVudC5HbXRRdWVzdGlvbm5h",
+          "aXJlSW5mb3NFbnRyeRqiAQojZ210UXVlc3Rpb25uYWlyZUluZm9zRmllbGRJ",
+          "bmNyZW1lbnQSLAoDYWxsGAEgASgLMh0ucm9tc2cuREJHbXRRdWVzdGlvbm5h",
+          "aXJlSW5mb0gAEjUKA2luYxgCIAEoCzImLnJvbXNnLkRCR210UXVlc3Rpb25u",
+          "YWlyZUluZm9JbmNyZW1lbnRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRqI",
+          "AQoaR210UXVlc3Rpb25uYWlyZUluZm9zRW50cnkSCwoDa2V5GAEgASgDElkK",
+          "BXZhbHVlGAIgASgLMkoucm9tc2cuREJHbXRRdWVzdGlvbm5haXJlRGF0YUlu",
+          "Y3JlbWVudC5nbXRRdWVzdGlvbm5haXJlSW5mb3NGaWVsZEluY3JlbWVudDoC",
+          "OAEirwMKHURCR210U3lzdGVtQ2xvc2VJbmZvSW5jcmVtZW50EloKE3N1YlN5",
+          "c3RlbUNsb3NlSW5mb3MYCiADKAsyPS5yb21zZy5EQkdtdFN5c3RlbUNsb3Nl",
+          "SW5mb0luY3JlbWVudC5TdWJTeXN0ZW1DbG9zZUluZm9zRW50cnkSHAoPb3Bl",
+          "cmF0aW9uU291cmNlGBQgASgFSACIAQESFAoHYWxsQ29zZRgeIAEoCEgBiAEB",
+          "GlkKIXN1YlN5c3RlbUNsb3NlSW5mb3NGaWVsZEluY3JlbWVudBINCgNhbGwY",
+          "ASABKAVIABINCgNpbmMYAiABKAVIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
+          "ZRqCAQoYU3ViU3lzdGVtQ2xvc2VJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxJV",
+          "CgV2YWx1ZRgCIAEoCzJGLnJvbXNnLkRCR210U3lzdGVtQ2xvc2VJbmZvSW5j",
+          "cmVtZW50LnN1YlN5c3RlbUNsb3NlSW5mb3NGaWVsZEluY3JlbWVudDoCOAFC",
+          "EgoQX29wZXJhdGlvblNvdXJjZUIKCghfYWxsQ29zZSLeAwohQWR2ZW50dXJl",
+          "RXZlbnRTZWxlY3RJbmZvSW5jcmVtZW50EhYKCW9wZXJhdGVJZBgKIAEoA0gA",
+          "iAEBEhMKBnBvb2xJZBgUIAEoBUgBiAEBEhkKDHJlZnJlc2hDb3VudBgeIAEo",
+          "BUgCiAEBEhgKC2Nob29zZUNvdW50GCggASgFSAOIAQESQgoFY2FyZHMYMiAD",
+          "KAsyMy5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVjdEluZm9JbmNyZW1lbnQu",
+          "Q2FyZHNFbnRyeRIUCgdlbmRUaW1lGDwgASgDSASIAQEaSwoTY2FyZHNGaWVs",
+          "ZEluY3JlbWVudBINCgNhbGwYASABKANIABINCgNpbmMYAiABKANIABINCgNk",
+          "ZWwYAyABKAhIAEIHCgV2YWx1ZRpqCgpDYXJkc0VudHJ5EgsKA2tleRgBIAEo",
+          "BRJLCgV2YWx1ZRgCIAEoCzI8LnJvbXNnLkFkdmVudHVyZUV2ZW50U2VsZWN0",
+          "SW5mb0luY3JlbWVudC5jYXJkc0ZpZWxkSW5jcmVtZW50OgI4AUIMCgpfb3Bl",
+          "cmF0ZUlkQgkKB19wb29sSWRCDwoNX3JlZnJlc2hDb3VudEIOCgxfY2hvb3Nl",
+          "Q291bnRCCgoIX2VuZFRpbWUinQUKHkFkdmVudHVyZUZ1bmN0aW9uSW5mb0lu",
+          "Y3JlbWVudBI9CgRkZWNrGAogAygLMi8ucm9tc2cuQWR2ZW50dXJlRnVuY3Rp",
+          "b25JbmZvSW5jcmVtZW50LkRlY2tFbnRyeRJDCgdsaWJyYXJ5GBQgAygLMjIu",
+          "cm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvSW5jcmVtZW50LkxpYnJhcnlF",
+          "bnRyeRqHAQoSZGVja0ZpZWxkSW5jcmVtZW50EicKA2FsbBgBIAEoCzIYLnJv",
+          "bXNnLkFkdmVudHVyZUNhcmREZWNrSAASMAoDaW5jGAIgASgLMiEucm9tc2cu",
+          "QWR2ZW50dXJlQ2FyZERlY2tJbmNyZW1lbnRIABINCgNkZWwYAyABKAhIAEIH",
+          "CgV2YWx1ZRqYAQoVbGlicmFyeUZpZWxkSW5jcmVtZW50Ei4KA2FsbBgBIAEo",
+          "CzIfLnJvbXNnLkFkdmVudHVyZUNhcmRMaWJyYXJ5SW5mb0gAEjcKA2luYxgC",
+          "IAEoCzIoLnJvbXNnLkFkdmVudHVyZUNhcmRMaWJyYXJ5SW5mb0luY3JlbWVu",
+          "dEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGmUKCURlY2tFbnRyeRILCgNr",
+          "ZXkYASABKAMSRwoFdmFsdWUYAiABKAsyOC5yb21zZy5BZHZlbnR1cmVGdW5j",
+          "dGlvbkluZm9JbmNyZW1lbnQuZGVja0ZpZWxkSW5jcmVtZW50OgI4ARprCgxM",
+          "aWJyYXJ5RW50cnkSCwoDa2V5GAEgASgDEkoKBXZhbHVlGAIgASgLMjsucm9t",
+          "c2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvSW5jcmVtZW50LmxpYnJhcnlGaWVs",
+          "ZEluY3JlbWVudDoCOAEinAMKFkRCSW5uZXJHbURhdGFJbmNyZW1lbnQSEwoG",
+          "YXJlYUlkGAogASgDSACIAQESGQoMZ21UaW1lT2Zmc2V0GBQgASgDSAGIAQES",
+          "NwoFYmFuR20YHiADKAsyKC5yb21zZy5EQklubmVyR21EYXRhSW5jcmVtZW50",
+          "LkJhbkdtRW50cnkSFQoIaXNCYW5BbGwYKCABKAhIAogBARp4ChNiYW5HbUZp",
+          "ZWxkSW5jcmVtZW50Eh8KA2FsbBgBIAEoCzIQLnJvbXNnLkdtQmFuSW5mb0gA",
+          "EigKA2luYxgCIAEoCzIZLnJvbXNnLkdtQmFuSW5mb0luY3JlbWVudEgAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlGl8KCkJhbkdtRW50cnkSCwoDa2V5GAEg",
+          "ASgDEkAKBXZhbHVlGAIgASgLMjEucm9tc2cuREJJbm5lckdtRGF0YUluY3Jl",
+          "bWVudC5iYW5HbUZpZWxkSW5jcmVtZW50OgI4AUIJCgdfYXJlYUlkQg8KDV9n",
+          "bVRpbWVPZmZzZXRCCwoJX2lzQmFuQWxsIvUDChBEQk1vdW50SW5jcmVtZW50",
+          "EhQKB21vdW50SWQYCiABKANIAIgBARIaCg1vdmVyZHVlVGltZU1zGBQgASgD",
+          "SAGIAQESEQoEdHlwZRgeIAEoBUgCiAEBEhUKCHVuaXF1ZUlkGCggASgDSAOI",
+          "AQESFgoJZXRDaGFudElkGDIgASgFSASIAQESPQoLZXRDaGFudEluZm8YPCAD",
+          "KAsyKC5yb21zZy5EQk1vdW50SW5jcmVtZW50LkV0Q2hhbnRJbmZvRW50cnka",
+          "hAEKGWV0Q2hhbnRJbmZvRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMu",
+          "cm9tc2cuTW91bnRFdGNoYW50SAASKwoDaW5jGAIgASgLMhwucm9tc2cuTW91",
+          "bnRFdGNoYW50SW5jcmVtZW50SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUa",
+          "ZQoQRXRDaGFudEluZm9FbnRyeRILCgNrZXkYASABKAUSQAoFdmFsdWUYAiAB",
+          "KAsyMS5yb21zZy5EQk1vdW50SW5jcmVtZW50LmV0Q2hhbnRJbmZvRmllbGRJ",
+          "bmNyZW1lbnQ6AjgBQgoKCF9tb3VudElkQhAKDl9vdmVyZHVlVGltZU1zQgcK",
+          "BV90eXBlQgsKCV91bmlxdWVJZEIMCgpfZXRDaGFudElkIpYCChtBcmVhQ29u",
+          "Y3VyQXJlYUluZm9JbmNyZW1lbnQSFQoIY3VyU2NvcmUYCiABKANIAIgBARJK",
+          "CgxjbGFpbWVkQXdhcmQYFCADKAsyNC5yb21zZy5BcmVhQ29uY3VyQXJlYUlu",
+          "Zm9JbmNyZW1lbnQuQ2xhaW1lZEF3YXJkRW50cnkaUgoaY2xhaW1lZEF3YXJk",
+          "RmllbGRJbmNyZW1lbnQSDQoDYWxsGAEgASgISAASDQoDaW5jGAIgASgISAAS",
+          "DQoDZGVsGAMgASgISABCBwoFdmFsdWUaMwoRQ2xhaW1lZEF3YXJkRW50cnkS",
+          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4AUILCglfY3VyU2NvcmUi",
+          "cAoaQXJlYUNvbmN1ck1hcEluZm9JbmNyZW1lbnQSFQoIY3VyU2NvcmUYCiAB",
+          "KANIAIgBARIbCg5pc0NsYWltZWRBd2FyZBgUIAEoCEgBiAEBQgsKCV9jdXJT",
+          "Y29yZUIRCg9faXNDbGFpbWVkQXdhcmQi6gMKF0RCTXVsdGlEdW5nZW9uSW5j",
+          "cmVtZW50EhsKDm11bHRpRHVuZ2VvbklkGAogASgFSACIAQESSQoJYXdhcmRJ",
+          "bmZvGBQgASgLMjYucm9tc2cuREJNdWx0aUR1bmdlb25JbmNyZW1lbnQuYXdh",
+          "cmRJbmZvRmllbGRJbmNyZW1lbnQaSAoXYXdhcmRJbmZvUmVwZWF0ZWRPcmln",
+          "aW4SLQoFdmFsdWUYASADKAsyHi5yb21zZy5EQk11bHRpRHVuZ2VvbkF3YXJk",
+          "SW5mbxpUChphd2FyZEluZm9SZXBlYXRlZEluY3JlbWVudBI2CgV2YWx1ZRgB",
+          "IAMoCzInLnJvbXNnLkRCTXVsdGlEdW5nZW9uQXdhcmRJbmZvSW5jcmVtZW50",
+          "GrMBChdhd2FyZEluZm9GaWVsZEluY3JlbWVudBJFCgNhbGwYASABKAsyNi5y",
+          "b21zZy5EQk11bHRpRHVuZ2VvbkluY3JlbWVudC5hd2FyZEluZm9SZXBlYXRl",
+          "ZE9yaWdpbkgAEkgKA2luYxgCIAEoCzI5LnJvbXNnLkRCTXVsdGlEdW5nZW9u",
+          "SW5jcmVtZW50LmF3YXJkSW5mb1JlcGVhdGVkSW5jcmVtZW50SABCBwoFdmFs",
+          "dWVCEQoPX211bHRpRHVuZ2VvbklkIrwECiBEQk11bHRpRHVuZ2VvbkF3YXJk",
+          "SW5mb0luY3JlbWVudBIUCgdpc0ZpcnN0GAogASgFSACIAQESOQoOZmlyc3RQ",
+          "YXNzU3RhdGUYFCABKA4yIS5yb21zZy5NdWx0aUR1bmdlb25GaXJzdFBhc3NT",
+          "dGF0ZRIXCgpmYXN0UmVjb3JkGB4gASgDSAGIAQESGAoLdG90YWxOdW1iZXIY",
+          "KCABKAVIAogBARIWCgl1c2VOdW1iZXIYMiABKAVIA4gBARIXCg9zYWNyZWRC",
+          "bGVzc2luZ3MYPCABKAMSDQoFaG9ub3IYRiABKAMamwEKHXNhY3JlZEJsZXNz",
+          "aW5nc0ZpZWxkSW5jcmVtZW50EjMKA2FsbBgBIAEoCzIkLnJvbXNnLkRCTXVs",
+          "dGlEdW5nZW9uU2FjcmVkQmxlc3NpbmdzSAASPAoDaW5jGAIgASgLMi0ucm9t",
+          "c2cuREJNdWx0aUR1bmdlb25TYWNyZWRCbGVzc2luZ3NJbmNyZW1lbnRIAEIH",
+          "CgV2YWx1ZRp9ChNob25vckZpZWxkSW5jcmVtZW50EikKA2FsbBgBIAEoCzIa",
+          "LnJvbXNnLkRCTXVsdGlEdW5nZW9uSG9ub3JIABIyCgNpbmMYAiABKAsyIy5y",
+          "b21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9ySW5jcmVtZW50SABCBwoFdmFsdWVC",
+          "CgoIX2lzRmlyc3RCDQoLX2Zhc3RSZWNvcmRCDgoMX3RvdGFsTnVtYmVyQgwK",
+          "Cl91c2VOdW1iZXIi7wUKF0RCUGV0U2V0VXBQbGFuSW5jcmVtZW50EkAKCXNl",
+          "dFVwUGV0cxgKIAMoCzItLnJvbXNnLkRCUGV0U2V0VXBQbGFuSW5jcmVtZW50",
+          "LlNldFVwUGV0c0VudHJ5EkQKC3N1cHBvcnRQZXRzGBQgAygLMi8ucm9tc2cu",
+          "REJQZXRTZXRVcFBsYW5JbmNyZW1lbnQuU3VwcG9ydFBldHNFbnRyeRIVCghw",
+          "bGFuTmFtZRgeIAEoCUgAiAEBEkEKBXBvd2VyGCggASgLMjIucm9tc2cuREJQ",
+          "ZXRTZXRVcFBsYW5JbmNyZW1lbnQucG93ZXJGaWVsZEluY3JlbWVudBpPChdz",
+          "ZXRVcFBldHNGaWVsZEluY3JlbWVudBINCgNhbGwYASABKAVIABINCgNpbmMY",
+          "AiABKAVIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRpRChlzdXBwb3J0UGV0",
+          "c0ZpZWxkSW5jcmVtZW50Eg0KA2FsbBgBIAEoBUgAEg0KA2luYxgCIAEoBUgA",
+          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGmkKE3Bvd2VyRmllbGRJbmNyZW1l",
+          "bnQSHwoDYWxsGAEgASgLMhAucm9tc2cuUG93ZXJVbml0SAASKAoDaW5jGAIg",
+          "ASgLMhkucm9tc2cuUG93ZXJVbml0SW5jcmVtZW50SABCBwoFdmFsdWUaaAoO",
+          "U2V0VXBQZXRzRW50cnkSCwoDa2V5GAEgASgFEkUKBXZhbHVlGAIgASgLMjYu",
+          "cm9tc2cuREJQZXRTZXRVcFBsYW5JbmNyZW1lbnQuc2V0VXBQZXRzRmllbGRJ",
+          "bmNyZW1lbnQ6AjgBGmwKEFN1cHBvcnRQZXRzRW50cnkSCwoDa2V5GAEgASgF",
+          "EkcKBXZhbHVlGAIgASgLMjgucm9tc2cuREJQZXRTZXRVcFBsYW5JbmNyZW1l",
+          "bnQuc3VwcG9ydFBldHNGaWVsZEluY3JlbWVudDoCOAFCCwoJX3BsYW5OYW1l",
+          "IssEChVCdWlsZEpvYkluZm9JbmNyZW1lbnQSQAoKcmVjaXBlTGlzdBgKIAMo",
+          "CzIsLnJvbXNnLkJ1aWxkSm9iSW5mb0luY3JlbWVudC5SZWNpcGVMaXN0RW50",
+          "cnkSPwoFYnVmZnMYFCABKAsyMC5yb21zZy5CdWlsZEpvYkluZm9JbmNyZW1l",
+          "bnQuYnVmZnNGaWVsZEluY3JlbWVudBpQChhyZWNpcGVMaXN0RmllbGRJbmNy",
+          "ZW1lbnQSDQoDYWxsGAEgASgISAASDQoDaW5jGAIgASgISAASDQoDZGVsGAMg",
+          "ASgISABCBwoFdmFsdWUaJAoTYnVmZnNSZXBlYXRlZE9yaWdpbhINCgV2YWx1",
+          "ZRgBIAMoAxonChZidWZmc1JlcGVhdGVkSW5jcmVtZW50Eg0KBXZhbHVlGAEg",
+          "AygDGqMBChNidWZmc0ZpZWxkSW5jcmVtZW50Ej8KA2FsbBgBIAEoCzIwLnJv",
+          "bXNnLkJ1aWxkSm9iSW5mb0luY3JlbWVudC5idWZmc1JlcGVhdGVkT3JpZ2lu",
+          "SAASQgoDaW5jGAIgASgLMjMucm9tc2cuQnVpbGRKb2JJbmZvSW5jcmVtZW50",
+          "LmJ1ZmZzUmVwZWF0ZWRJbmNyZW1lbnRIAEIHCgV2YWx1ZRpoCg9SZWNpcGVM",
+          "aXN0RW50cnkSCwoDa2V5GAEgASgDEkQKBXZhbHVlGAIgASgLMjUucm9tc2cu",
+          "QnVpbGRKb2JJbmZvSW5jcmVtZW50LnJlY2lwZUxpc3RGaWVsZEluY3JlbWVu",
+          "dDoCOAEi6AQKG0RCUGxheWVyRW5lcmd5SW5mb0luY3JlbWVudBJMCg1lbmVy",
+          "Z3lJbmZvTWFwGAogAygLMjUucm9tc2cuREJQbGF5ZXJFbmVyZ3lJbmZvSW5j",
+          "cmVtZW50LkVuZXJneUluZm9NYXBFbnRyeRJWChJsYXN0UmVjb3ZlclRpbWVN",
+          "YXAYFCADKAsyOi5yb21zZy5EQlBsYXllckVuZXJneUluZm9JbmNyZW1lbnQu",
+          "TGFzdFJlY292ZXJUaW1lTWFwRW50cnkaUwobZW5lcmd5SW5mb01hcEZpZWxk",
+          "SW5jcmVtZW50Eg0KA2FsbBgBIAEoA0gAEg0KA2luYxgCIAEoA0gAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlGlgKIGxhc3RSZWNvdmVyVGltZU1hcEZpZWxk",
+          "SW5jcmVtZW50Eg0KA2FsbBgBIAEoA0gAEg0KA2luYxgCIAEoA0gAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlGnQKEkVuZXJneUluZm9NYXBFbnRyeRILCgNr",
+          "ZXkYASABKAMSTQoFdmFsdWUYAiABKAsyPi5yb21zZy5EQlBsYXllckVuZXJn",
+          "eUluZm9JbmNyZW1lbnQuZW5lcmd5SW5mb01hcEZpZWxkSW5jcmVtZW50OgI4",
+          "ARp+ChdMYXN0UmVjb3ZlclRpbWVNYXBFbnRyeRILCgNrZXkYASABKAMSUgoF",
+          "dmFsdWUYAiABKAsyQy5yb21zZy5EQlBsYXllckVuZXJneUluZm9JbmNyZW1l",
+          "bnQubGFzdFJlY292ZXJUaW1lTWFwRmllbGRJbmNyZW1lbnQ6AjgBIsUBChlE",
+          "QlBvcHVsYXJpdHlTdGFySW5jcmVtZW50EhYKCWFmZmVjdGlvbhgUIAEoBUgA",
+          "iAEBEhcKCnBvcHVsYXJpdHkYHiABKAVIAYgBARIdChBwb3B1bGFyaXR5V2Vl",
+          "a2x5GCggASgFSAKIAQESFwoKdXBkYXRlVGltZRgyIAEoA0gDiAEBQgwKCl9h",
+          "ZmZlY3Rpb25CDQoLX3BvcHVsYXJpdHlCEwoRX3BvcHVsYXJpdHlXZWVrbHlC",
+          "DQoLX3VwZGF0ZVRpbWUijwQKFURCU2Vhc29uSW5mb0luY3JlbWVudBIPCgd2",
+          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEkMKB2N1cnJlbnQY",
+          "CiABKAsyMi5yb21zZy5EQlNlYXNvbkluZm9JbmNyZW1lbnQuY3VycmVudEZp",
+          "ZWxkSW5jcmVtZW50EjoKB2hpc3RvcnkYHiADKAsyKS5yb21zZy5EQlNlYXNv",
+          "bkluZm9JbmNyZW1lbnQuSGlzdG9yeUVudHJ5Gm0KFWN1cnJlbnRGaWVsZElu",
+          "Y3JlbWVudBIgCgNhbGwYASABKAsyES5yb21zZy5TZWFzb25JbmZvSAASKQoD",
+          "aW5jGAIgASgLMhoucm9tc2cuU2Vhc29uSW5mb0luY3JlbWVudEgAQgcKBXZh",
+          "bHVlGnwKFWhpc3RvcnlGaWVsZEluY3JlbWVudBIgCgNhbGwYASABKAsyES5y",
+          "b21zZy5TZWFzb25JbmZvSAASKQoDaW5jGAIgASgLMhoucm9tc2cuU2Vhc29u",
+          "SW5mb0luY3JlbWVudEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGmIKDEhp",
+          "c3RvcnlFbnRyeRILCgNrZXkYASABKAUSQQoFdmFsdWUYAiABKAsyMi5yb21z",
+          "Zy5EQlNlYXNvbkluZm9JbmNyZW1lbnQuaGlzdG9yeUZpZWxkSW5jcmVtZW50",
+          "OgI4ASLSAgoXREJTZWFzb25SZWZpbmVJbmNyZW1lbnQSDwoHdmVyc2lvbhgB",
+          "IAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJCCgplcXVpcFBhcnRzGAogAygL",
+          "Mi4ucm9tc2cuREJTZWFzb25SZWZpbmVJbmNyZW1lbnQuRXF1aXBQYXJ0c0Vu",
+          "dHJ5GpkBChhlcXVpcFBhcnRzRmllbGRJbmNyZW1lbnQSLQoDYWxsGAEgASgL",
+          "Mh4ucm9tc2cuREJTZWFzb25SZWZpbmVFcXVpcFBhcnRIABI2CgNpbmMYAiAB",
+          "KAsyJy5yb21zZy5EQlNlYXNvblJlZmluZUVxdWlwUGFydEluY3JlbWVudEgA",
+          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGjEKD0VxdWlwUGFydHNFbnRyeRIL",
+          "CgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIpkFChdEQlRNTWFya2V0",
+          "RGF0YUluY3JlbWVudBJECgtjYXJlU2t1TnVtcxgeIAMoCzIvLnJvbXNnLkRC",
+          "VE1NYXJrZXREYXRhSW5jcmVtZW50LkNhcmVTa3VOdW1zRW50cnkSEQoJcHJp",
+          "Y2VJbmZvGDIgASgDElIKEnNwdUNvcHlTYWxlSGlzdG9yeRg8IAMoCzI2LnJv",
+          "bXNnLkRCVE1NYXJrZXREYXRhSW5jcmVtZW50LlNwdUNvcHlTYWxlSGlzdG9y",
+          "eUVudHJ5GlEKGWNhcmVTa3VOdW1zRmllbGRJbmNyZW1lbnQSDQoDYWxsGAEg",
+          "ASgDSAASDQoDaW5jGAIgASgDSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUa",
+          "cwoXcHJpY2VJbmZvRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMucm9t",
+          "c2cuU3B1UHJpY2VJbmZvSAASKwoDaW5jGAIgASgLMhwucm9tc2cuU3B1UHJp",
+          "Y2VJbmZvSW5jcmVtZW50SABCBwoFdmFsdWUamQEKIHNwdUNvcHlTYWxlSGlz",
+          "dG9yeUZpZWxkSW5jcmVtZW50EikKA2FsbBgBIAEoCzIaLnJvbXNnLmNvcHlT",
+          "YWxlSGlzdG9yeUluZm9IABIyCgNpbmMYAiABKAsyIy5yb21zZy5jb3B5U2Fs",
+          "ZUhpc3RvcnlJbmZvSW5jcmVtZW50SAASDQoDZGVsGAMgASgISABCBwoFdmFs",
+          "dWUaMgoQQ2FyZVNrdU51bXNFbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUY",
+          "AiABKAM6AjgBGjkKF1NwdUNvcHlTYWxlSGlzdG9yeUVudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi3QMKFERCVG90ZW1JbmZvSW5jcmVt",
+          "ZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSGgoN",
+          "dG90ZW1Ub3RhbEV4cBgKIAEoA0gAiAEBEj8KCnRvdGVtUGxhbnMYFCADKAsy",
+          "Ky5yb21zZy5EQlRvdGVtSW5mb0luY3JlbWVudC5Ub3RlbVBsYW5zRW50cnkS",
+          "GAoLY3VycmVudFBsYW4YHiABKAVIAYgBARITCgZpbml0ZWQYKCABKAhIAogB",
+          "ARp9Chh0b3RlbVBsYW5zRmllbGRJbmNyZW1lbnQSHwoDYWxsGAEgASgLMhAu",
+          "cm9tc2cuVG90ZW1QbGFuSAASKAoDaW5jGAIgASgLMhkucm9tc2cuVG90ZW1Q",
+          "bGFuSW5jcmVtZW50SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUaZwoPVG90",
+          "ZW1QbGFuc0VudHJ5EgsKA2tleRgBIAEoBRJDCgV2YWx1ZRgCIAEoCzI0LnJv",
+          "bXNnLkRCVG90ZW1JbmZvSW5jcmVtZW50LnRvdGVtUGxhbnNGaWVsZEluY3Jl",
+          "bWVudDoCOAFCEAoOX3RvdGVtVG90YWxFeHBCDgoMX2N1cnJlbnRQbGFuQgkK",
+          "B19pbml0ZWQigw4KGERCVXNlclRyYWRlSW5mb0luY3JlbWVudBIPCgd2ZXJz",
+          "aW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEkMKCnRyYWRlVGltZXMY",
+          "CiADKAsyLy5yb21zZy5EQlVzZXJUcmFkZUluZm9JbmNyZW1lbnQuVHJhZGVU",
+          "aW1lc0VudHJ5ElMKEmF0dGVudGlvbkl0ZW1UeXBlcxgUIAMoCzI3LnJvbXNn",
+          "LkRCVXNlclRyYWRlSW5mb0luY3JlbWVudC5BdHRlbnRpb25JdGVtVHlwZXNF",
+          "bnRyeRJXChRhdHRlbnRpb25VbmlxdWVJdGVtcxgeIAMoCzI5LnJvbXNnLkRC",
+          "VXNlclRyYWRlSW5mb0luY3JlbWVudC5BdHRlbnRpb25VbmlxdWVJdGVtc0Vu",
+          "dHJ5EhwKD2xhc3RSZWZyZXNoVGltZRgoIAEoA0gAiAEBEhYKCXN0YWxsc051",
+          "bRgyIAEoBUgBiAEBEhgKC2NyZWRpdFBvaW50GDwgASgFSAKIAQESSQoNc2Vy",
+          "aWFsTnVtYmVycxhGIAMoCzIyLnJvbXNnLkRCVXNlclRyYWRlSW5mb0luY3Jl",
+          "bWVudC5TZXJpYWxOdW1iZXJzRW50cnkSPwoIc2t1UXVldWUYUCADKAsyLS5y",
+          "b21zZy5EQlVzZXJUcmFkZUluZm9JbmNyZW1lbnQuU2t1UXVldWVFbnRyeRIi",
+          "ChVsYXN0Q2xpZW50UmVmcmVzaFRpbWUYWiABKANIA4gBARIUCgx0cmFkZUFw",
+          "cG92YWwYZCABKAMSHwoSbG93Q3JlZGl0QWxlcnRTZW50GG4gASgISASIAQES",
+          "JAoXYXV0b1JlbW92ZWRGb3JMb3dDcmVkaXQYeCABKAhIBYgBARInChlhdXRv",
+          "UmVtb3ZlZEZvckZ1bmN0aW9uQmFuGIIBIAEoCEgGiAEBEh4KEGNyZWRpdFNj",
+          "b3JlUmF0aW8YjAEgASgFSAeIAQEaUAoYdHJhZGVUaW1lc0ZpZWxkSW5jcmVt",
+          "ZW50Eg0KA2FsbBgBIAEoBUgAEg0KA2luYxgCIAEoBUgAEg0KA2RlbBgDIAEo",
+          "CEgAQgcKBXZhbHVlGo0BCiBhdHRlbnRpb25JdGVtVHlwZXNGaWVsZEluY3Jl",
+          "bWVudBIjCgNhbGwYASABKAsyFC5yb21zZy5UcmFkZUNhcmVJbmZvSAASLAoD",
+          "aW5jGAIgASgLMh0ucm9tc2cuVHJhZGVDYXJlSW5mb0luY3JlbWVudEgAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlGloKImF0dGVudGlvblVuaXF1ZUl0ZW1z",
+          "RmllbGRJbmNyZW1lbnQSDQoDYWxsGAEgASgDSAASDQoDaW5jGAIgASgDSAAS",
+          "DQoDZGVsGAMgASgISABCBwoFdmFsdWUaUwobc2VyaWFsTnVtYmVyc0ZpZWxk",
+          "SW5jcmVtZW50Eg0KA2FsbBgBIAEoA0gAEg0KA2luYxgCIAEoA0gAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlGk4KFnNrdVF1ZXVlRmllbGRJbmNyZW1lbnQS",
+          "DQoDYWxsGAEgASgDSAASDQoDaW5jGAIgASgDSAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUagAEKGnRyYWRlQXBwb3ZhbEZpZWxkSW5jcmVtZW50EicKA2Fs",
+          "bBgBIAEoCzIYLnJvbXNnLlRyYWRlQXBwcm92YWxMaXN0SAASMAoDaW5jGAIg",
+          "ASgLMiEucm9tc2cuVHJhZGVBcHByb3ZhbExpc3RJbmNyZW1lbnRIAEIHCgV2",
+          "YWx1ZRoxCg9UcmFkZVRpbWVzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVl",
+          "GAIgASgDOgI4ARo5ChdBdHRlbnRpb25JdGVtVHlwZXNFbnRyeRILCgNrZXkY",
+          "ASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjsKGUF0dGVudGlvblVuaXF1ZUl0",
+          "ZW1zRW50cnkSCwoDa2V5GAEgASgJEg0KBXZhbHVlGAIgASgDOgI4ARo0ChJT",
+          "ZXJpYWxOdW1iZXJzRW50cnkSCwoDa2V5GAEgASgJEg0KBXZhbHVlGAIgASgD",
+          "OgI4ARovCg1Ta3VRdWV1ZUVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgC",
+          "IAEoAzoCOAFCEgoQX2xhc3RSZWZyZXNoVGltZUIMCgpfc3RhbGxzTnVtQg4K",
+          "DF9jcmVkaXRQb2ludEIYChZfbGFzdENsaWVudFJlZnJlc2hUaW1lQhUKE19s",
+          "b3dDcmVkaXRBbGVydFNlbnRCGgoYX2F1dG9SZW1vdmVkRm9yTG93Q3JlZGl0",
+          "QhwKGl9hdXRvUmVtb3ZlZEZvckZ1bmN0aW9uQmFuQhMKEV9jcmVkaXRTY29y",
+          "ZVJhdGlvIr8FChVFZGl0b3JCYXNlVUlJbmNyZW1lbnQSLQoJZUl0ZW1UeXBl",
+          "GAogASgOMhoucm9tc2cuRVBlcnNvbmFsRWRpdG9yVHlwZRJPCg1rSXRlbVBv",
+          "c2l0aW9uGBQgASgLMjgucm9tc2cuRWRpdG9yQmFzZVVJSW5jcmVtZW50LmtJ",
+          "dGVtUG9zaXRpb25GaWVsZEluY3JlbWVudBIXCgppSXRlbUluZGV4GB4gASgF",
+          "SACIAQESRwoJa1JvdGF0aW9uGCggASgLMjQucm9tc2cuRWRpdG9yQmFzZVVJ",
+          "SW5jcmVtZW50LmtSb3RhdGlvbkZpZWxkSW5jcmVtZW50EkkKCmtJdGVtU2Nh",
+          "bGUYMiABKAsyNS5yb21zZy5FZGl0b3JCYXNlVUlJbmNyZW1lbnQua0l0ZW1T",
+          "Y2FsZUZpZWxkSW5jcmVtZW50EhYKCWlIYW5kbGVJZBg8IAEoA0gBiAEBGm0K",
+          "G2tJdGVtUG9zaXRpb25GaWVsZEluY3JlbWVudBIdCgNhbGwYASABKAsyDi5y",
+          "b21zZy52ZWN0b3IySAASJgoDaW5jGAIgASgLMhcucm9tc2cudmVjdG9yMklu",
+          "Y3JlbWVudEgAQgcKBXZhbHVlGmkKF2tSb3RhdGlvbkZpZWxkSW5jcmVtZW50",
+          "Eh0KA2FsbBgBIAEoCzIOLnJvbXNnLnZlY3RvcjJIABImCgNpbmMYAiABKAsy",
+          "Fy5yb21zZy52ZWN0b3IySW5jcmVtZW50SABCBwoFdmFsdWUaagoYa0l0ZW1T",
+          "Y2FsZUZpZWxkSW5jcmVtZW50Eh0KA2FsbBgBIAEoCzIOLnJvbXNnLnZlY3Rv",
+          "cjJIABImCgNpbmMYAiABKAsyFy5yb21zZy52ZWN0b3IySW5jcmVtZW50SABC",
+          "BwoFdmFsdWVCDQoLX2lJdGVtSW5kZXhCDAoKX2lIYW5kbGVJZCLVDAoaR2Vu",
+          "cmVQbGFuQ29uY3JldGVJbmNyZW1lbnQSTAoJZXF1aXBQbGFuGAogASgLMjku",
+          "cm9tc2cuR2VucmVQbGFuQ29uY3JldGVJbmNyZW1lbnQuZXF1aXBQbGFuRmll",
+          "bGRJbmNyZW1lbnQSTAoJdG90ZW1QbGFuGBQgASgLMjkucm9tc2cuR2VucmVQ",
+          "bGFuQ29uY3JldGVJbmNyZW1lbnQudG90ZW1QbGFuRmllbGRJbmNyZW1lbnQS",
+          "SgoIY2FyZFBsYW4YHiABKAsyOC5yb21zZy5HZW5yZVBsYW5Db25jcmV0ZUlu",
+          "Y3JlbWVudC5jYXJkUGxhbkZpZWxkSW5jcmVtZW50EkwKCWVtYmxlUGxhbhgo",
+          "IAEoCzI5LnJvbXNnLkdlbnJlUGxhbkNvbmNyZXRlSW5jcmVtZW50LmVtYmxl",
+          "UGxhbkZpZWxkSW5jcmVtZW50EkgKB3BldFBsYW4YMiABKAsyNy5yb21zZy5H",
+          "ZW5yZVBsYW5Db25jcmV0ZUluY3JlbWVudC5wZXRQbGFuRmllbGRJbmNyZW1l",
+          "bnQSTAoJc2tpbGxQbGFuGDwgASgLMjkucm9tc2cuR2VucmVQbGFuQ29uY3Jl",
+          "dGVJbmNyZW1lbnQuc2tpbGxQbGFuRmllbGRJbmNyZW1lbnQSVAoNYXR0clBv",
+          "aW50UGxhbhhGIAEoCzI9LnJvbXNnLkdlbnJlUGxhbkNvbmNyZXRlSW5jcmVt",
+          "ZW50LmF0dHJQb2ludFBsYW5GaWVsZEluY3JlbWVudBJaChBzZWFzb25UYWxl",
+          "bnRQbGFuGFAgASgLMkAucm9tc2cuR2VucmVQbGFuQ29uY3JldGVJbmNyZW1l",
+          "bnQuc2Vhc29uVGFsZW50UGxhbkZpZWxkSW5jcmVtZW50GnEKF2VxdWlwUGxh",
+          "bkZpZWxkSW5jcmVtZW50EiEKA2FsbBgBIAEoCzISLnJvbXNnLkRCRXF1aXBQ",
+          "bGFuSAASKgoDaW5jGAIgASgLMhsucm9tc2cuREJFcXVpcFBsYW5JbmNyZW1l",
+          "bnRIAEIHCgV2YWx1ZRptChd0b3RlbVBsYW5GaWVsZEluY3JlbWVudBIfCgNh",
+          "bGwYASABKAsyEC5yb21zZy5Ub3RlbVBsYW5IABIoCgNpbmMYAiABKAsyGS5y",
+          "b21zZy5Ub3RlbVBsYW5JbmNyZW1lbnRIAEIHCgV2YWx1ZRp0ChZjYXJkUGxh",
+          "bkZpZWxkSW5jcmVtZW50EiMKA2FsbBgBIAEoCzIULnJvbXNnLkRCU3RvcmFn",
+          "ZVBhY2tIABIsCgNpbmMYAiABKAsyHS5yb21zZy5EQlN0b3JhZ2VQYWNrSW5j",
+          "cmVtZW50SABCBwoFdmFsdWUacwoXZW1ibGVQbGFuRmllbGRJbmNyZW1lbnQS",
+          "IgoDYWxsGAEgASgLMhMucm9tc2cuREJFbWJsZW1QbGFuSAASKwoDaW5jGAIg",
+          "ASgLMhwucm9tc2cuREJFbWJsZW1QbGFuSW5jcmVtZW50SABCBwoFdmFsdWUa",
+          "dQoVcGV0UGxhbkZpZWxkSW5jcmVtZW50EiQKA2FsbBgBIAEoCzIVLnJvbXNn",
+          "LkRCUGV0U2V0VXBQbGFuSAASLQoDaW5jGAIgASgLMh4ucm9tc2cuREJQZXRT",
+          "ZXRVcFBsYW5JbmNyZW1lbnRIAEIHCgV2YWx1ZRptChdza2lsbFBsYW5GaWVs",
+          "ZEluY3JlbWVudBIfCgNhbGwYASABKAsyEC5yb21zZy5Ta2lsbFBsYW5IABIo",
+          "CgNpbmMYAiABKAsyGS5yb21zZy5Ta2lsbFBsYW5JbmNyZW1lbnRIAEIHCgV2",
+          "YWx1ZRp/ChthdHRyUG9pbnRQbGFuRmllbGRJbmNyZW1lbnQSJgoDYWxsGAEg",
+          "ASgLMhcucm9tc2cuUGxhbkJhc2VQcm9wZXJ0eUgAEi8KA2luYxgCIAEoCzIg",
+          "LnJvbXNnLlBsYW5CYXNlUHJvcGVydHlJbmNyZW1lbnRIAEIHCgV2YWx1ZRqC",
+          "AQoec2Vhc29uVGFsZW50UGxhbkZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEo",
+          "CzIXLnJvbXNnLlNlYXNvblRhbGVudFBsYW5IABIvCgNpbmMYAiABKAsyIC5y",
+          "b21zZy5TZWFzb25UYWxlbnRQbGFuSW5jcmVtZW50SABCBwoFdmFsdWUiwQMK",
+          "HEdlbnJlUm91Z2VSZWNvbW1lbmRJbmNyZW1lbnQSFwoKc2Vla1VzZXJJZBgK",
+          "IAEoA0gAiAEBEhMKBnpvbmVJZBgUIAEoBUgBiAEBEhUKCHBsYW5OYW1lGB4g",
+          "ASgJSAKIAQESGAoLcGxhbkV4cGxhaW4YKCABKAlIA4gBARJGCgVwb3dlchgy",
+          "IAEoCzI3LnJvbXNnLkdlbnJlUm91Z2VSZWNvbW1lbmRJbmNyZW1lbnQucG93",
+          "ZXJGaWVsZEluY3JlbWVudBIcCg9yZXNwb25zZXJVc2VySWQYPCABKANIBIgB",
+          "ARIXCgpyZXNwb25zZUlkGEYgASgDSAWIAQEaaQoTcG93ZXJGaWVsZEluY3Jl",
+          "bWVudBIfCgNhbGwYASABKAsyEC5yb21zZy5Qb3dlclVuaXRIABIoCgNpbmMY",
+          "AiABKAsyGS5yb21zZy5Qb3dlclVuaXRJbmNyZW1lbnRIAEIHCgV2YWx1ZUIN",
+          "Cgtfc2Vla1VzZXJJZEIJCgdfem9uZUlkQgsKCV9wbGFuTmFtZUIOCgxfcGxh",
+          "bkV4cGxhaW5CEgoQX3Jlc3BvbnNlclVzZXJJZEINCgtfcmVzcG9uc2VJZCLT",
+          "AgoeR210TGVhZGVyQm9hcmRCYW5JbmZvSW5jcmVtZW50EhQKB2JhblR5cGUY",
+          "CiABKANIAIgBARIxCgp0YXJnZXRUeXBlGBQgASgOMh0ucm9tc2cuRUdtdExl",
+          "YWRlckJvYXJkQmFuVHlwZRISCgViYW5JZBgeIAEoA0gBiAEBEhoKDWxlYWRl",
+          "ckJvYXJkSWQYKCABKANIAogBARIXCgpjcmVhdGVUaW1lGDIgASgDSAOIAQES",
+          "FAoHYmFuVGltZRg8IAEoA0gEiAEBEhcKCmJhbkd1aWxkSWQYRiABKANIBYgB",
+          "ARITCgZyZWFzb24YUCABKAlIBogBAUIKCghfYmFuVHlwZUIICgZfYmFuSWRC",
+          "EAoOX2xlYWRlckJvYXJkSWRCDQoLX2NyZWF0ZVRpbWVCCgoIX2JhblRpbWVC",
+          "DQoLX2Jhbkd1aWxkSWRCCQoHX3JlYXNvbiKvAwoeSXRlbUNvbnRyb2xTZXJ2",
+          "ZXJJbmZvSW5jcmVtZW50EksKC2l0ZW1Db250cm9sGAogAygLMjYucm9tc2cu",
+          "SXRlbUNvbnRyb2xTZXJ2ZXJJbmZvSW5jcmVtZW50Lkl0ZW1Db250cm9sRW50",
+          "cnkSEwoGcmVhc29uGBQgASgFSACIAQESEQoEdGltZRgeIAEoA0gBiAEBGo4B",
+          "ChlpdGVtQ29udHJvbEZpZWxkSW5jcmVtZW50EicKA2FsbBgBIAEoCzIYLnJv",
+          "bXNnLkl0ZW1Db250cm9sU2VydmVySAASMAoDaW5jGAIgASgLMiEucm9tc2cu",
+          "SXRlbUNvbnRyb2xTZXJ2ZXJJbmNyZW1lbnRIABINCgNkZWwYAyABKAhIAEIH",
+          "CgV2YWx1ZRpzChBJdGVtQ29udHJvbEVudHJ5EgsKA2tleRgBIAEoBRJOCgV2",
+          "YWx1ZRgCIAEoCzI/LnJvbXNnLkl0ZW1Db250cm9sU2VydmVySW5mb0luY3Jl",
+          "bWVudC5pdGVtQ29udHJvbEZpZWxkSW5jcmVtZW50OgI4AUIJCgdfcmVhc29u",
+          "QgcKBV90aW1lItQBChhMaWJyYXJ5Q2FyZEluZm9JbmNyZW1lbnQSEwoGY2Fy",
+          "ZElkGAogASgFSACIAQESEwoGdW5sb2NrGBQgASgISAGIAQESFQoIY2FyZFN0",
+          "YXIYHiABKAVIAogBARIWCgl0cmVhc3VyZWQYKCABKANIA4gBARIbCg50cmVh",
+          "c3VyZVVubG9jaxgyIAEoCEgEiAEBQgkKB19jYXJkSWRCCQoHX3VubG9ja0IL",
+          "CglfY2FyZFN0YXJCDAoKX3RyZWFzdXJlZEIRCg9fdHJlYXN1cmVVbmxvY2si",
+          "iQEKG0xpYnJhcnlNb25zdGVySW5mb0luY3JlbWVudBIWCgltb25zdGVySWQY",
+          "CiABKAVIAIgBARIWCglraWxsQ291bnQYFCABKAVIAYgBARITCgZ1bmxvY2sY",
+          "HiABKAhIAogBAUIMCgpfbW9uc3RlcklkQgwKCl9raWxsQ291bnRCCQoHX3Vu",
+          "bG9jayK8AQoaTG90dGVyeVBpdHlSZWNvcmRJbmNyZW1lbnQSFgoJcGl0eUNv",
+          "dW50GAogASgFSACIAQESFgoJbXVzdENvdW50GBQgASgFSAGIAQESFwoKdG90",
+          "YWxDb3VudBgeIAEoBUgCiAEBEhkKDGhpdFBpdHlDb3VudBgoIAEoBUgDiAEB",
+          "QgwKCl9waXR5Q291bnRCDAoKX211c3RDb3VudEINCgtfdG90YWxDb3VudEIP",
+          "Cg1faGl0UGl0eUNvdW50ItoBChhMb3R0ZXJ5UG9vbERhdGFJbmNyZW1lbnQS",
+          "EwoGcG9vbElkGAogASgFSACIAQESFgoJZnJlZUNvdW50GBQgASgFSAGIAQES",
+          "FwoKZGFpbHlDb3VudBgeIAEoBUgCiAEBEhMKBmlzT3BlbhgoIAEoCEgDiAEB",
+          "EhwKD21heERyYXdUeXBlT3Blbhg8IAEoCEgEiAEBQgkKB19wb29sSWRCDAoK",
+          "X2ZyZWVDb3VudEINCgtfZGFpbHlDb3VudEIJCgdfaXNPcGVuQhIKEF9tYXhE",
+          "cmF3VHlwZU9wZW4iiwIKFVJlc3RyaWN0SW5mb0luY3JlbWVudBIPCgJpZBgK",
+          "IAEoBUgAiAEBEhIKBWNvdW50GBQgASgDSAGIAQESHAoPbGFzdFJlY292ZXJU",
+          "aW1lGB4gASgDSAKIAQESHAoPaGlzdG9yeVVzZUNvdW50GCggASgDSAOIAQES",
+          "HAoPbmV4dFJlY292ZXJUaW1lGDIgASgDSASIAQESFwoKbGltaXRDb3VudBg8",
+          "IAEoA0gFiAEBQgUKA19pZEIICgZfY291bnRCEgoQX2xhc3RSZWNvdmVyVGlt",
+          "ZUISChBfaGlzdG9yeVVzZUNvdW50QhIKEF9uZXh0UmVjb3ZlclRpbWVCDQoL",
+          "X2xpbWl0Q291bnQiHAoaQWR2ZW50dXJlQ2FyZEluZm9JbmNyZW1lbnQiGgoY",
+          "QWR2ZW50dXJlQ2FyZExpYnJhcnlJbmZvIiMKIUFkdmVudHVyZUNhcmRMaWJy",
+          "YXJ5SW5mb0luY3JlbWVudCIcChpBZHZlbnR1cmVQcm9ncmVzc0luY3JlbWVu",
+          "dCIXChVEQkVtYmxlbVBsYW5JbmNyZW1lbnQiFgoUREJFcXVpcEluZm9JbmNy",
+          "ZW1lbnQinwMKHkRCQ2hpY2tlbkNhcmVlclJlY29yZEluY3JlbWVudBIVCgh1",
+          "c2VUaW1lcxgKIAEoBUgAiAEBEhwKD2ZpcnN0UGxhY2VDb3VudBgUIAEoBUgB",
+          "iAEBElMKD21heFJlY29yZFZhbHVlcxgeIAMoCzI6LnJvbXNnLkRCQ2hpY2tl",
+          "bkNhcmVlclJlY29yZEluY3JlbWVudC5NYXhSZWNvcmRWYWx1ZXNFbnRyeRpV",
+          "Ch1tYXhSZWNvcmRWYWx1ZXNGaWVsZEluY3JlbWVudBINCgNhbGwYASABKANI",
+          "ABINCgNpbmMYAiABKANIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRp7ChRN",
+          "YXhSZWNvcmRWYWx1ZXNFbnRyeRILCgNrZXkYASABKAUSUgoFdmFsdWUYAiAB",
+          "KAsyQy5yb21zZy5EQkNoaWNrZW5DYXJlZXJSZWNvcmRJbmNyZW1lbnQubWF4",
+          "UmVjb3JkVmFsdWVzRmllbGRJbmNyZW1lbnQ6AjgBQgsKCV91c2VUaW1lc0IS",
+          "ChBfZmlyc3RQbGFjZUNvdW50IhYKFERCRXF1aXBQbGFuSW5jcmVtZW50IhgK",
+          "FkRCR210UXVlc3Rpb25uYWlyZUluZm8iIQofREJHbXRRdWVzdGlvbm5haXJl",
+          "SW5mb0luY3JlbWVudCIeChxEQk11bHRpRHVuZ2Vvbkhvbm9ySW5jcmVtZW50",
+          "IigKJkRCTXVsdGlEdW5nZW9uU2FjcmVkQmxlc3NpbmdzSW5jcmVtZW50IiIK",
+          "IERCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0SW5jcmVtZW50IhgKFkRCU3RvcmFn",
+          "ZVBhY2tJbmNyZW1lbnQiCwoJR21CYW5JbmZvIhQKEkdtQmFuSW5mb0luY3Jl",
+          "bWVudCITChFJdGVtQ29udHJvbFNlcnZlciIcChpJdGVtQ29udHJvbFNlcnZl",
+          "ckluY3JlbWVudCIXChVNb3VudEV0Y2hhbnRJbmNyZW1lbnQi4wEKGURCRXF1",
+          "aXBDcmFmdEluZm9JbmNyZW1lbnQSEQoEcmFuaxgKIAEoBUgAiAEBEhYKCWVx",
+          "dWlwVHlwZRgUIAEoBUgBiAEBEhwKD29yYW5nZUd1YXJhbnRlZRgeIAEoBUgC",
+          "iAEBEhkKDHJlZEd1YXJhbnRlZRgoIAEoBUgDiAEBEhcKCmNyYWZ0Q291bnQY",
+          "MiABKAVIBIgBAUIHCgVfcmFua0IMCgpfZXF1aXBUeXBlQhIKEF9vcmFuZ2VH",
+          "dWFyYW50ZWVCDwoNX3JlZEd1YXJhbnRlZUINCgtfY3JhZnRDb3VudCIbChlQ",
+          "bGFuQmFzZVByb3BlcnR5SW5jcmVtZW50IgwKClNlYXNvbkluZm8iFQoTU2Vh",
+          "c29uSW5mb0luY3JlbWVudCIbChlTZWFzb25UYWxlbnRQbGFuSW5jcmVtZW50",
+          "Ig4KDFNwdVByaWNlSW5mbyIXChVTcHVQcmljZUluZm9JbmNyZW1lbnQiFAoS",
+          "VG90ZW1QbGFuSW5jcmVtZW50IhwKGlRyYWRlQXBwcm92YWxMaXN0SW5jcmVt",
+          "ZW50IhgKFlRyYWRlQ2FyZUluZm9JbmNyZW1lbnQiFQoTY29weVNhbGVIaXN0",
+          "b3J5SW5mbyIeChxjb3B5U2FsZUhpc3RvcnlJbmZvSW5jcmVtZW50IgkKB3Zl",
+          "Y3RvcjIiEgoQdmVjdG9yMkluY3JlbWVudCqOAQoTRVBlcnNvbmFsRWRpdG9y",
+          "VHlwZRIcChhFUGVyc29uYWxFZGl0b3JUeXBlX05vbmUQABIeChpFUGVyc29u",
+          "YWxFZGl0b3JUeXBlX0RlY2FscxABEhwKGEVQZXJzb25hbEVkaXRvclR5cGVf",
+          "Um9sZRACEhsKF0VQZXJzb25hbEVkaXRvclR5cGVfUGV0EANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.MGDBReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.EPersonalEditorType), typeof(global::Romsg.MultiDungeonFirstPassState), }, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeckIncrement), global::Romsg.AdventureCardDeckIncrement.Parser, new[]{ "Cards", "FunctionId", "NeedSelectMap", "ProgressInfo", "CreateTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureEventSelectInfoIncrement), global::Romsg.AdventureEventSelectInfoIncrement.Parser, new[]{ "OperateId", "PoolId", "RefreshCount", "ChooseCount", "Cards", "EndTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureFunctionInfoIncrement), global::Romsg.AdventureFunctionInfoIncrement.Parser, new[]{ "Deck", "Library" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurAreaInfoIncrement), global::Romsg.AreaConcurAreaInfoIncrement.Parser, new[]{ "CurScore", "ClaimedAward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurMapInfoIncrement), global::Romsg.AreaConcurMapInfoIncrement.Parser, new[]{ "CurScore", "IsClaimedAward" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfoIncrement), global::Romsg.BuildJobInfoIncrement.Parser, new[]{ "RecipeList", "Buffs" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordIncrement), global::Romsg.DBChickenCareerRecordIncrement.Parser, new[]{ "UseTimes", "FirstPlaceCount", "MaxRecordValues" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfoIncrement), global::Romsg.DBEquipCraftInfoIncrement.Parser, new[]{ "Rank", "EquipType", "OrangeGuarantee", "RedGuarantee", "CraftCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireDataIncrement), global::Romsg.DBGmtQuestionnaireDataIncrement.Parser, new[]{ "GmtQuestionnaireInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtSystemCloseInfoIncrement), global::Romsg.DBGmtSystemCloseInfoIncrement.Parser, new[]{ "SubSystemCloseInfos", "OperationSource", "AllCose" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInnerGmDataIncrement), global::Romsg.DBInnerGmDataIncrement.Parser, new[]{ "AreaId", "GmTimeOffset", "BanGm", "IsBanAll" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountIncrement), global::Romsg.DBMountIncrement.Parser, new[]{ "MountId", "OverdueTimeMs", "Type", "UniqueId", "EtChantId", "EtChantInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonIncrement), global::Romsg.DBMultiDungeonIncrement.Parser, new[]{ "MultiDungeonId", "AwardInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonAwardInfoIncrement), global::Romsg.DBMultiDungeonAwardInfoIncrement.Parser, new[]{ "IsFirst", "FirstPassState", "FastRecord", "TotalNumber", "UseNumber", "SacredBlessings", "Honor" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetSetUpPlanIncrement), global::Romsg.DBPetSetUpPlanIncrement.Parser, new[]{ "SetUpPets", "SupportPets", "PlanName", "Power" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerEnergyInfoIncrement), global::Romsg.DBPlayerEnergyInfoIncrement.Parser, new[]{ "EnergyInfoMap", "LastRecoverTimeMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPopularityStarIncrement), global::Romsg.DBPopularityStarIncrement.Parser, new[]{ "Affection", "Popularity", "PopularityWeekly", "UpdateTime" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfoIncrement), global::Romsg.DBSeasonInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "Current", "History" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineIncrement), global::Romsg.DBSeasonRefineIncrement.Parser, new[]{ "Version", "SyncAllMark", "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTMMarketDataIncrement), global::Romsg.DBTMMarketDataIncrement.Parser, new[]{ "CareSkuNums", "PriceInfo", "SpuCopySaleHistory" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTotemInfoIncrement), global::Romsg.DBTotemInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "TotemTotalExp", "TotemPlans", "CurrentPlan", "Inited" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement), global::Romsg.DBUserTradeInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "TradeTimes", "AttentionItemTypes", "AttentionUniqueItems", "LastRefreshTime", "StallsNum", "CreditPoint", "SerialNumbers", "SkuQueue", "LastClientRefreshTime", "TradeAppoval", "LowCreditAlertSent", "AutoRemovedForLowCredit", "AutoRemovedForFunctionBan", "CreditScoreRatio" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUIIncrement), global::Romsg.EditorBaseUIIncrement.Parser, new[]{ "EItemType", "KItemPosition", "IItemIndex", "KRotation", "KItemScale", "IHandleId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement), global::Romsg.GenrePlanConcreteIncrement.Parser, new[]{ "EquipPlan", "TotemPlan", "CardPlan", "EmblePlan", "PetPlan", "SkillPlan", "AttrPointPlan", "SeasonTalentPlan" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreRougeRecommendIncrement), global::Romsg.GenreRougeRecommendIncrement.Parser, new[]{ "SeekUserId", "ZoneId", "PlanName", "PlanExplain", "Power", "ResponserUserId", "ResponseId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmtLeaderBoardBanInfoIncrement), global::Romsg.GmtLeaderBoardBanInfoIncrement.Parser, new[]{ "BanType", "TargetType", "BanId", "LeaderBoardId", "CreateTime", "BanTime", "BanGuildId", "Reason" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfoIncrement), global::Romsg.ItemControlServerInfoIncrement.Parser, new[]{ "ItemControl", "Reason", "Time" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryCardInfoIncrement), global::Romsg.LibraryCardInfoIncrement.Parser, new[]{ "CardId", "Unlock", "CardStar", "Treasured", "TreasureUnlock" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterInfoIncrement), global::Romsg.LibraryMonsterInfoIncrement.Parser, new[]{ "MonsterId", "KillCount", "Unlock" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecordIncrement), global::Romsg.LotteryPityRecordIncrement.Parser, new[]{ "PityCount", "MustCount", "TotalCount", "HitPityCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolDataIncrement), global::Romsg.LotteryPoolDataIncrement.Parser, new[]{ "PoolId", "FreeCount", "DailyCount", "IsOpen", "MaxDrawTypeOpen" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfoIncrement), global::Romsg.RestrictInfoIncrement.Parser, new[]{ "Id", "Count", "LastRecoverTime", "HistoryUseCount", "NextRecoverTime", "LimitCount" }, null, null, null, null),
+        new pbr::FileDescriptor[] { global::Romsg.MGBaseReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGCommonIncrementReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGSkillGrowthIncrementReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, },
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.EPersonalEditorType), }, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeckIncrement), global::Romsg.AdventureCardDeckIncrement.Parser, new[]{ "Cards", "FunctionId", "NeedSelectMap", "ProgressInfo", "CreateTime" }, new[]{ "FunctionId", "CreateTime" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeckIncrement.Types.cardsFieldIncrement), global::Romsg.AdventureCardDeckIncrement.Types.cardsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeckIncrement.Types.needSelectMapFieldIncrement), global::Romsg.AdventureCardDeckIncrement.Types.needSelectMapFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardDeckIncrement.Types.progressInfoFieldIncrement), global::Romsg.AdventureCardDeckIncrement.Types.progressInfoFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireDataIncrement), global::Romsg.DBGmtQuestionnaireDataIncrement.Parser, new[]{ "GmtQuestionnaireInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireDataIncrement.Types.gmtQuestionnaireInfosFieldIncrement), global::Romsg.DBGmtQuestionnaireDataIncrement.Types.gmtQuestionnaireInfosFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtSystemCloseInfoIncrement), global::Romsg.DBGmtSystemCloseInfoIncrement.Parser, new[]{ "SubSystemCloseInfos", "OperationSource", "AllCose" }, new[]{ "OperationSource", "AllCose" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtSystemCloseInfoIncrement.Types.subSystemCloseInfosFieldIncrement), global::Romsg.DBGmtSystemCloseInfoIncrement.Types.subSystemCloseInfosFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureEventSelectInfoIncrement), global::Romsg.AdventureEventSelectInfoIncrement.Parser, new[]{ "OperateId", "PoolId", "RefreshCount", "ChooseCount", "Cards", "EndTime" }, new[]{ "OperateId", "PoolId", "RefreshCount", "ChooseCount", "EndTime" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureEventSelectInfoIncrement.Types.cardsFieldIncrement), global::Romsg.AdventureEventSelectInfoIncrement.Types.cardsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureFunctionInfoIncrement), global::Romsg.AdventureFunctionInfoIncrement.Parser, new[]{ "Deck", "Library" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureFunctionInfoIncrement.Types.deckFieldIncrement), global::Romsg.AdventureFunctionInfoIncrement.Types.deckFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureFunctionInfoIncrement.Types.libraryFieldIncrement), global::Romsg.AdventureFunctionInfoIncrement.Types.libraryFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInnerGmDataIncrement), global::Romsg.DBInnerGmDataIncrement.Parser, new[]{ "AreaId", "GmTimeOffset", "BanGm", "IsBanAll" }, new[]{ "AreaId", "GmTimeOffset", "IsBanAll" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInnerGmDataIncrement.Types.banGmFieldIncrement), global::Romsg.DBInnerGmDataIncrement.Types.banGmFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountIncrement), global::Romsg.DBMountIncrement.Parser, new[]{ "MountId", "OverdueTimeMs", "Type", "UniqueId", "EtChantId", "EtChantInfo" }, new[]{ "MountId", "OverdueTimeMs", "Type", "UniqueId", "EtChantId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountIncrement.Types.etChantInfoFieldIncrement), global::Romsg.DBMountIncrement.Types.etChantInfoFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurAreaInfoIncrement), global::Romsg.AreaConcurAreaInfoIncrement.Parser, new[]{ "CurScore", "ClaimedAward" }, new[]{ "CurScore" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurAreaInfoIncrement.Types.claimedAwardFieldIncrement), global::Romsg.AreaConcurAreaInfoIncrement.Types.claimedAwardFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurMapInfoIncrement), global::Romsg.AreaConcurMapInfoIncrement.Parser, new[]{ "CurScore", "IsClaimedAward" }, new[]{ "CurScore", "IsClaimedAward" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonIncrement), global::Romsg.DBMultiDungeonIncrement.Parser, new[]{ "MultiDungeonId", "AwardInfo" }, new[]{ "MultiDungeonId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonIncrement.Types.awardInfoRepeatedOrigin), global::Romsg.DBMultiDungeonIncrement.Types.awardInfoRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonIncrement.Types.awardInfoRepeatedIncrement), global::Romsg.DBMultiDungeonIncrement.Types.awardInfoRepeatedIncrement.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonIncrement.Types.awardInfoFieldIncrement), global::Romsg.DBMultiDungeonIncrement.Types.awardInfoFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonAwardInfoIncrement), global::Romsg.DBMultiDungeonAwardInfoIncrement.Parser, new[]{ "IsFirst", "FirstPassState", "FastRecord", "TotalNumber", "UseNumber", "SacredBlessings", "Honor" }, new[]{ "IsFirst", "FastRecord", "TotalNumber", "UseNumber" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonAwardInfoIncrement.Types.sacredBlessingsFieldIncrement), global::Romsg.DBMultiDungeonAwardInfoIncrement.Types.sacredBlessingsFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonAwardInfoIncrement.Types.honorFieldIncrement), global::Romsg.DBMultiDungeonAwardInfoIncrement.Types.honorFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetSetUpPlanIncrement), global::Romsg.DBPetSetUpPlanIncrement.Parser, new[]{ "SetUpPets", "SupportPets", "PlanName", "Power" }, new[]{ "PlanName" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetSetUpPlanIncrement.Types.setUpPetsFieldIncrement), global::Romsg.DBPetSetUpPlanIncrement.Types.setUpPetsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetSetUpPlanIncrement.Types.supportPetsFieldIncrement), global::Romsg.DBPetSetUpPlanIncrement.Types.supportPetsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetSetUpPlanIncrement.Types.powerFieldIncrement), global::Romsg.DBPetSetUpPlanIncrement.Types.powerFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfoIncrement), global::Romsg.BuildJobInfoIncrement.Parser, new[]{ "RecipeList", "Buffs" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfoIncrement.Types.recipeListFieldIncrement), global::Romsg.BuildJobInfoIncrement.Types.recipeListFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfoIncrement.Types.buffsRepeatedOrigin), global::Romsg.BuildJobInfoIncrement.Types.buffsRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfoIncrement.Types.buffsRepeatedIncrement), global::Romsg.BuildJobInfoIncrement.Types.buffsRepeatedIncrement.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfoIncrement.Types.buffsFieldIncrement), global::Romsg.BuildJobInfoIncrement.Types.buffsFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerEnergyInfoIncrement), global::Romsg.DBPlayerEnergyInfoIncrement.Parser, new[]{ "EnergyInfoMap", "LastRecoverTimeMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerEnergyInfoIncrement.Types.energyInfoMapFieldIncrement), global::Romsg.DBPlayerEnergyInfoIncrement.Types.energyInfoMapFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerEnergyInfoIncrement.Types.lastRecoverTimeMapFieldIncrement), global::Romsg.DBPlayerEnergyInfoIncrement.Types.lastRecoverTimeMapFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPopularityStarIncrement), global::Romsg.DBPopularityStarIncrement.Parser, new[]{ "Affection", "Popularity", "PopularityWeekly", "UpdateTime" }, new[]{ "Affection", "Popularity", "PopularityWeekly", "UpdateTime" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfoIncrement), global::Romsg.DBSeasonInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "Current", "History" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfoIncrement.Types.currentFieldIncrement), global::Romsg.DBSeasonInfoIncrement.Types.currentFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfoIncrement.Types.historyFieldIncrement), global::Romsg.DBSeasonInfoIncrement.Types.historyFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineIncrement), global::Romsg.DBSeasonRefineIncrement.Parser, new[]{ "Version", "SyncAllMark", "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineIncrement.Types.equipPartsFieldIncrement), global::Romsg.DBSeasonRefineIncrement.Types.equipPartsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTMMarketDataIncrement), global::Romsg.DBTMMarketDataIncrement.Parser, new[]{ "CareSkuNums", "PriceInfo", "SpuCopySaleHistory" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTMMarketDataIncrement.Types.careSkuNumsFieldIncrement), global::Romsg.DBTMMarketDataIncrement.Types.careSkuNumsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTMMarketDataIncrement.Types.priceInfoFieldIncrement), global::Romsg.DBTMMarketDataIncrement.Types.priceInfoFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTMMarketDataIncrement.Types.spuCopySaleHistoryFieldIncrement), global::Romsg.DBTMMarketDataIncrement.Types.spuCopySaleHistoryFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTotemInfoIncrement), global::Romsg.DBTotemInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "TotemTotalExp", "TotemPlans", "CurrentPlan", "Inited" }, new[]{ "TotemTotalExp", "CurrentPlan", "Inited" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTotemInfoIncrement.Types.totemPlansFieldIncrement), global::Romsg.DBTotemInfoIncrement.Types.totemPlansFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement), global::Romsg.DBUserTradeInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "TradeTimes", "AttentionItemTypes", "AttentionUniqueItems", "LastRefreshTime", "StallsNum", "CreditPoint", "SerialNumbers", "SkuQueue", "LastClientRefreshTime", "TradeAppoval", "LowCreditAlertSent", "AutoRemovedForLowCredit", "AutoRemovedForFunctionBan", "CreditScoreRatio" }, new[]{ "LastRefreshTime", "StallsNum", "CreditPoint", "LastClientRefreshTime", "LowCreditAlertSent", "AutoRemovedForLowCredit", "AutoRemovedForFunctionBan", "CreditScoreRatio" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement.Types.tradeTimesFieldIncrement), global::Romsg.DBUserTradeInfoIncrement.Types.tradeTimesFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement.Types.attentionItemTypesFieldIncrement), global::Romsg.DBUserTradeInfoIncrement.Types.attentionItemTypesFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement.Types.attentionUniqueItemsFieldIncrement), global::Romsg.DBUserTradeInfoIncrement.Types.attentionUniqueItemsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement.Types.serialNumbersFieldIncrement), global::Romsg.DBUserTradeInfoIncrement.Types.serialNumbersFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement.Types.skuQueueFieldIncrement), global::Romsg.DBUserTradeInfoIncrement.Types.skuQueueFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserTradeInfoIncrement.Types.tradeAppovalFieldIncrement), global::Romsg.DBUserTradeInfoIncrement.Types.tradeAppovalFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          null, null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUIIncrement), global::Romsg.EditorBaseUIIncrement.Parser, new[]{ "EItemType", "KItemPosition", "IItemIndex", "KRotation", "KItemScale", "IHandleId" }, new[]{ "IItemIndex", "IHandleId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUIIncrement.Types.kItemPositionFieldIncrement), global::Romsg.EditorBaseUIIncrement.Types.kItemPositionFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUIIncrement.Types.kRotationFieldIncrement), global::Romsg.EditorBaseUIIncrement.Types.kRotationFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUIIncrement.Types.kItemScaleFieldIncrement), global::Romsg.EditorBaseUIIncrement.Types.kItemScaleFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement), global::Romsg.GenrePlanConcreteIncrement.Parser, new[]{ "EquipPlan", "TotemPlan", "CardPlan", "EmblePlan", "PetPlan", "SkillPlan", "AttrPointPlan", "SeasonTalentPlan" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.equipPlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.equipPlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.totemPlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.totemPlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.cardPlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.cardPlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.emblePlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.emblePlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.petPlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.petPlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.skillPlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.skillPlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.attrPointPlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.attrPointPlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenrePlanConcreteIncrement.Types.seasonTalentPlanFieldIncrement), global::Romsg.GenrePlanConcreteIncrement.Types.seasonTalentPlanFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreRougeRecommendIncrement), global::Romsg.GenreRougeRecommendIncrement.Parser, new[]{ "SeekUserId", "ZoneId", "PlanName", "PlanExplain", "Power", "ResponserUserId", "ResponseId" }, new[]{ "SeekUserId", "ZoneId", "PlanName", "PlanExplain", "ResponserUserId", "ResponseId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreRougeRecommendIncrement.Types.powerFieldIncrement), global::Romsg.GenreRougeRecommendIncrement.Types.powerFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmtLeaderBoardBanInfoIncrement), global::Romsg.GmtLeaderBoardBanInfoIncrement.Parser, new[]{ "BanType", "TargetType", "BanId", "LeaderBoardId", "CreateTime", "BanTime", "BanGuildId", "Reason" }, new[]{ "BanType", "BanId", "LeaderBoardId", "CreateTime", "BanTime", "BanGuildId", "Reason" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfoIncrement), global::Romsg.ItemControlServerInfoIncrement.Parser, new[]{ "ItemControl", "Reason", "Time" }, new[]{ "Reason", "Time" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfoIncrement.Types.itemControlFieldIncrement), global::Romsg.ItemControlServerInfoIncrement.Types.itemControlFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryCardInfoIncrement), global::Romsg.LibraryCardInfoIncrement.Parser, new[]{ "CardId", "Unlock", "CardStar", "Treasured", "TreasureUnlock" }, new[]{ "CardId", "Unlock", "CardStar", "Treasured", "TreasureUnlock" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterInfoIncrement), global::Romsg.LibraryMonsterInfoIncrement.Parser, new[]{ "MonsterId", "KillCount", "Unlock" }, new[]{ "MonsterId", "KillCount", "Unlock" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecordIncrement), global::Romsg.LotteryPityRecordIncrement.Parser, new[]{ "PityCount", "MustCount", "TotalCount", "HitPityCount" }, new[]{ "PityCount", "MustCount", "TotalCount", "HitPityCount" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolDataIncrement), global::Romsg.LotteryPoolDataIncrement.Parser, new[]{ "PoolId", "FreeCount", "DailyCount", "IsOpen", "MaxDrawTypeOpen" }, new[]{ "PoolId", "FreeCount", "DailyCount", "IsOpen", "MaxDrawTypeOpen" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfoIncrement), global::Romsg.RestrictInfoIncrement.Parser, new[]{ "Id", "Count", "LastRecoverTime", "HistoryUseCount", "NextRecoverTime", "LimitCount" }, new[]{ "Id", "Count", "LastRecoverTime", "HistoryUseCount", "NextRecoverTime", "LimitCount" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardInfoIncrement), global::Romsg.AdventureCardInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardLibraryInfo), global::Romsg.AdventureCardLibraryInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardLibraryInfoIncrement), global::Romsg.AdventureCardLibraryInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureProgressIncrement), global::Romsg.AdventureProgressIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanIncrement), global::Romsg.DBEmblemPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfoIncrement), global::Romsg.DBEquipInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonSacredBlessingsIncrement), global::Romsg.DBMultiDungeonSacredBlessingsIncrement.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordIncrement), global::Romsg.DBChickenCareerRecordIncrement.Parser, new[]{ "UseTimes", "FirstPlaceCount", "MaxRecordValues" }, new[]{ "UseTimes", "FirstPlaceCount" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordIncrement.Types.maxRecordValuesFieldIncrement), global::Romsg.DBChickenCareerRecordIncrement.Types.maxRecordValuesFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanIncrement), global::Romsg.DBEquipPlanIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfo), global::Romsg.DBGmtQuestionnaireInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfoIncrement), global::Romsg.DBGmtQuestionnaireInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorIncrement), global::Romsg.DBMultiDungeonHonorIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonSacredBlessingsIncrement), global::Romsg.DBMultiDungeonSacredBlessingsIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPartIncrement), global::Romsg.DBSeasonRefineEquipPartIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackIncrement), global::Romsg.DBStoragePackIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmBanInfo), global::Romsg.GmBanInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmBanInfoIncrement), global::Romsg.GmBanInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServer), global::Romsg.ItemControlServer.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerIncrement), global::Romsg.ItemControlServerIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantIncrement), global::Romsg.MountEtchantIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfoIncrement), global::Romsg.DBEquipCraftInfoIncrement.Parser, new[]{ "Rank", "EquipType", "OrangeGuarantee", "RedGuarantee", "CraftCount" }, new[]{ "Rank", "EquipType", "OrangeGuarantee", "RedGuarantee", "CraftCount" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyIncrement), global::Romsg.PlanBasePropertyIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfo), global::Romsg.SeasonInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfoIncrement), global::Romsg.SeasonInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlanIncrement), global::Romsg.SeasonTalentPlanIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfo), global::Romsg.SpuPriceInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfoIncrement), global::Romsg.SpuPriceInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemPlanIncrement), global::Romsg.TotemPlanIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalListIncrement), global::Romsg.TradeApprovalListIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfoIncrement), global::Romsg.TradeCareInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfo), global::Romsg.copySaleHistoryInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfoIncrement), global::Romsg.copySaleHistoryInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2), global::Romsg.vector2.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2Increment), global::Romsg.vector2Increment.Parser, null, null, null, null, null)
         }));
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureCardInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AdventureCardInfoIncrement> _parser = new pb::MessageParser<AdventureCardInfoIncrement>(() => new AdventureCardInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AdventureCardInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[30]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AdventureCardInfoIncrement() {
+  }
+
+  public AdventureCardInfoIncrement(AdventureCardInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AdventureCardInfoIncrement Clone() {
+    return new AdventureCardInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AdventureCardInfoIncrement);
+  }
+
+  public bool Equals(AdventureCardInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AdventureCardInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AdventureCardLibraryInfo : pb::IMessage<AdventureCardLibraryInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AdventureCardLibraryInfo> _parser = new pb::MessageParser<AdventureCardLibraryInfo>(() => new AdventureCardLibraryInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AdventureCardLibraryInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[31]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AdventureCardLibraryInfo() {
+  }
+
+  public AdventureCardLibraryInfo(AdventureCardLibraryInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AdventureCardLibraryInfo Clone() {
+    return new AdventureCardLibraryInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AdventureCardLibraryInfo);
+  }
+
+  public bool Equals(AdventureCardLibraryInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AdventureCardLibraryInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AdventureCardLibraryInfoIncrement : pb::IMessage<AdventureCardLibraryInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AdventureCardLibraryInfoIncrement> _parser = new pb::MessageParser<AdventureCardLibraryInfoIncrement>(() => new AdventureCardLibraryInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AdventureCardLibraryInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[32]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AdventureCardLibraryInfoIncrement() {
+  }
+
+  public AdventureCardLibraryInfoIncrement(AdventureCardLibraryInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AdventureCardLibraryInfoIncrement Clone() {
+    return new AdventureCardLibraryInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AdventureCardLibraryInfoIncrement);
+  }
+
+  public bool Equals(AdventureCardLibraryInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AdventureCardLibraryInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureProgressIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AdventureProgressIncrement> _parser = new pb::MessageParser<AdventureProgressIncrement>(() => new AdventureProgressIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AdventureProgressIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[33]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AdventureProgressIncrement() {
+  }
+
+  public AdventureProgressIncrement(AdventureProgressIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AdventureProgressIncrement Clone() {
+    return new AdventureProgressIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AdventureProgressIncrement);
+  }
+
+  public bool Equals(AdventureProgressIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AdventureProgressIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBEmblemPlanIncrement> _parser = new pb::MessageParser<DBEmblemPlanIncrement>(() => new DBEmblemPlanIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBEmblemPlanIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[34]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBEmblemPlanIncrement() {
+  }
+
+  public DBEmblemPlanIncrement(DBEmblemPlanIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBEmblemPlanIncrement Clone() {
+    return new DBEmblemPlanIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBEmblemPlanIncrement);
+  }
+
+  public bool Equals(DBEmblemPlanIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBEmblemPlanIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
   }
 
 }
@@ -231,7 +1034,7 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
   public static pb::MessageParser<DBEquipInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[32]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[35]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -322,6 +1125,402 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBEquipPlanIncrement> _parser = new pb::MessageParser<DBEquipPlanIncrement>(() => new DBEquipPlanIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBEquipPlanIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[37]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBEquipPlanIncrement() {
+  }
+
+  public DBEquipPlanIncrement(DBEquipPlanIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBEquipPlanIncrement Clone() {
+    return new DBEquipPlanIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBEquipPlanIncrement);
+  }
+
+  public bool Equals(DBEquipPlanIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBEquipPlanIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBGmtQuestionnaireInfo : pb::IMessage<DBGmtQuestionnaireInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBGmtQuestionnaireInfo> _parser = new pb::MessageParser<DBGmtQuestionnaireInfo>(() => new DBGmtQuestionnaireInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBGmtQuestionnaireInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[38]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBGmtQuestionnaireInfo() {
+  }
+
+  public DBGmtQuestionnaireInfo(DBGmtQuestionnaireInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBGmtQuestionnaireInfo Clone() {
+    return new DBGmtQuestionnaireInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBGmtQuestionnaireInfo);
+  }
+
+  public bool Equals(DBGmtQuestionnaireInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBGmtQuestionnaireInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBGmtQuestionnaireInfoIncrement : pb::IMessage<DBGmtQuestionnaireInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBGmtQuestionnaireInfoIncrement> _parser = new pb::MessageParser<DBGmtQuestionnaireInfoIncrement>(() => new DBGmtQuestionnaireInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBGmtQuestionnaireInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[39]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBGmtQuestionnaireInfoIncrement() {
+  }
+
+  public DBGmtQuestionnaireInfoIncrement(DBGmtQuestionnaireInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBGmtQuestionnaireInfoIncrement Clone() {
+    return new DBGmtQuestionnaireInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBGmtQuestionnaireInfoIncrement);
+  }
+
+  public bool Equals(DBGmtQuestionnaireInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBGmtQuestionnaireInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiDungeonHonorIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBMultiDungeonHonorIncrement> _parser = new pb::MessageParser<DBMultiDungeonHonorIncrement>(() => new DBMultiDungeonHonorIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBMultiDungeonHonorIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[40]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBMultiDungeonHonorIncrement() {
+  }
+
+  public DBMultiDungeonHonorIncrement(DBMultiDungeonHonorIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBMultiDungeonHonorIncrement Clone() {
+    return new DBMultiDungeonHonorIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBMultiDungeonHonorIncrement);
+  }
+
+  public bool Equals(DBMultiDungeonHonorIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBMultiDungeonHonorIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessage<DBMultiDungeonSacredBlessingsIncrement>
     , pb::IBufferMessage
 {
@@ -330,7 +1529,7 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
   public static pb::MessageParser<DBMultiDungeonSacredBlessingsIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[33]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[41]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -393,6 +1592,1986 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
   }
 
   public void MergeFrom(DBMultiDungeonSacredBlessingsIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSeasonRefineEquipPartIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBSeasonRefineEquipPartIncrement> _parser = new pb::MessageParser<DBSeasonRefineEquipPartIncrement>(() => new DBSeasonRefineEquipPartIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBSeasonRefineEquipPartIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[42]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBSeasonRefineEquipPartIncrement() {
+  }
+
+  public DBSeasonRefineEquipPartIncrement(DBSeasonRefineEquipPartIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBSeasonRefineEquipPartIncrement Clone() {
+    return new DBSeasonRefineEquipPartIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBSeasonRefineEquipPartIncrement);
+  }
+
+  public bool Equals(DBSeasonRefineEquipPartIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBSeasonRefineEquipPartIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBStoragePackIncrement> _parser = new pb::MessageParser<DBStoragePackIncrement>(() => new DBStoragePackIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBStoragePackIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[43]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBStoragePackIncrement() {
+  }
+
+  public DBStoragePackIncrement(DBStoragePackIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBStoragePackIncrement Clone() {
+    return new DBStoragePackIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBStoragePackIncrement);
+  }
+
+  public bool Equals(DBStoragePackIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBStoragePackIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GmBanInfo : pb::IMessage<GmBanInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GmBanInfo> _parser = new pb::MessageParser<GmBanInfo>(() => new GmBanInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GmBanInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[44]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GmBanInfo() {
+  }
+
+  public GmBanInfo(GmBanInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GmBanInfo Clone() {
+    return new GmBanInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GmBanInfo);
+  }
+
+  public bool Equals(GmBanInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GmBanInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GmBanInfoIncrement : pb::IMessage<GmBanInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GmBanInfoIncrement> _parser = new pb::MessageParser<GmBanInfoIncrement>(() => new GmBanInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GmBanInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[45]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GmBanInfoIncrement() {
+  }
+
+  public GmBanInfoIncrement(GmBanInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GmBanInfoIncrement Clone() {
+    return new GmBanInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GmBanInfoIncrement);
+  }
+
+  public bool Equals(GmBanInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GmBanInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ItemControlServer : pb::IMessage<ItemControlServer>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ItemControlServer> _parser = new pb::MessageParser<ItemControlServer>(() => new ItemControlServer());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ItemControlServer> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[46]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ItemControlServer() {
+  }
+
+  public ItemControlServer(ItemControlServer other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ItemControlServer Clone() {
+    return new ItemControlServer(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ItemControlServer);
+  }
+
+  public bool Equals(ItemControlServer other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ItemControlServer other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ItemControlServerIncrement : pb::IMessage<ItemControlServerIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ItemControlServerIncrement> _parser = new pb::MessageParser<ItemControlServerIncrement>(() => new ItemControlServerIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ItemControlServerIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[47]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ItemControlServerIncrement() {
+  }
+
+  public ItemControlServerIncrement(ItemControlServerIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ItemControlServerIncrement Clone() {
+    return new ItemControlServerIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ItemControlServerIncrement);
+  }
+
+  public bool Equals(ItemControlServerIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ItemControlServerIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<MountEtchantIncrement> _parser = new pb::MessageParser<MountEtchantIncrement>(() => new MountEtchantIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<MountEtchantIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[48]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public MountEtchantIncrement() {
+  }
+
+  public MountEtchantIncrement(MountEtchantIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public MountEtchantIncrement Clone() {
+    return new MountEtchantIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as MountEtchantIncrement);
+  }
+
+  public bool Equals(MountEtchantIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(MountEtchantIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePropertyIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PlanBasePropertyIncrement> _parser = new pb::MessageParser<PlanBasePropertyIncrement>(() => new PlanBasePropertyIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PlanBasePropertyIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[50]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PlanBasePropertyIncrement() {
+  }
+
+  public PlanBasePropertyIncrement(PlanBasePropertyIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PlanBasePropertyIncrement Clone() {
+    return new PlanBasePropertyIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PlanBasePropertyIncrement);
+  }
+
+  public bool Equals(PlanBasePropertyIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PlanBasePropertyIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SeasonInfo> _parser = new pb::MessageParser<SeasonInfo>(() => new SeasonInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SeasonInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[51]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SeasonInfo() {
+  }
+
+  public SeasonInfo(SeasonInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SeasonInfo Clone() {
+    return new SeasonInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SeasonInfo);
+  }
+
+  public bool Equals(SeasonInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SeasonInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SeasonInfoIncrement> _parser = new pb::MessageParser<SeasonInfoIncrement>(() => new SeasonInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SeasonInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[52]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SeasonInfoIncrement() {
+  }
+
+  public SeasonInfoIncrement(SeasonInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SeasonInfoIncrement Clone() {
+    return new SeasonInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SeasonInfoIncrement);
+  }
+
+  public bool Equals(SeasonInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SeasonInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalentPlanIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SeasonTalentPlanIncrement> _parser = new pb::MessageParser<SeasonTalentPlanIncrement>(() => new SeasonTalentPlanIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SeasonTalentPlanIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[53]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SeasonTalentPlanIncrement() {
+  }
+
+  public SeasonTalentPlanIncrement(SeasonTalentPlanIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SeasonTalentPlanIncrement Clone() {
+    return new SeasonTalentPlanIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SeasonTalentPlanIncrement);
+  }
+
+  public bool Equals(SeasonTalentPlanIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SeasonTalentPlanIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SpuPriceInfo : pb::IMessage<SpuPriceInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SpuPriceInfo> _parser = new pb::MessageParser<SpuPriceInfo>(() => new SpuPriceInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SpuPriceInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[54]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SpuPriceInfo() {
+  }
+
+  public SpuPriceInfo(SpuPriceInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SpuPriceInfo Clone() {
+    return new SpuPriceInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SpuPriceInfo);
+  }
+
+  public bool Equals(SpuPriceInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SpuPriceInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SpuPriceInfoIncrement : pb::IMessage<SpuPriceInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SpuPriceInfoIncrement> _parser = new pb::MessageParser<SpuPriceInfoIncrement>(() => new SpuPriceInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SpuPriceInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[55]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SpuPriceInfoIncrement() {
+  }
+
+  public SpuPriceInfoIncrement(SpuPriceInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SpuPriceInfoIncrement Clone() {
+    return new SpuPriceInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SpuPriceInfoIncrement);
+  }
+
+  public bool Equals(SpuPriceInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SpuPriceInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TotemPlanIncrement> _parser = new pb::MessageParser<TotemPlanIncrement>(() => new TotemPlanIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TotemPlanIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[56]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TotemPlanIncrement() {
+  }
+
+  public TotemPlanIncrement(TotemPlanIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TotemPlanIncrement Clone() {
+    return new TotemPlanIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TotemPlanIncrement);
+  }
+
+  public bool Equals(TotemPlanIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TotemPlanIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TradeApprovalListIncrement : pb::IMessage<TradeApprovalListIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TradeApprovalListIncrement> _parser = new pb::MessageParser<TradeApprovalListIncrement>(() => new TradeApprovalListIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TradeApprovalListIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[57]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TradeApprovalListIncrement() {
+  }
+
+  public TradeApprovalListIncrement(TradeApprovalListIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TradeApprovalListIncrement Clone() {
+    return new TradeApprovalListIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TradeApprovalListIncrement);
+  }
+
+  public bool Equals(TradeApprovalListIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TradeApprovalListIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TradeCareInfoIncrement> _parser = new pb::MessageParser<TradeCareInfoIncrement>(() => new TradeCareInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TradeCareInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[58]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TradeCareInfoIncrement() {
+  }
+
+  public TradeCareInfoIncrement(TradeCareInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TradeCareInfoIncrement Clone() {
+    return new TradeCareInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TradeCareInfoIncrement);
+  }
+
+  public bool Equals(TradeCareInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TradeCareInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class copySaleHistoryInfo : pb::IMessage<copySaleHistoryInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<copySaleHistoryInfo> _parser = new pb::MessageParser<copySaleHistoryInfo>(() => new copySaleHistoryInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<copySaleHistoryInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[59]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public copySaleHistoryInfo() {
+  }
+
+  public copySaleHistoryInfo(copySaleHistoryInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public copySaleHistoryInfo Clone() {
+    return new copySaleHistoryInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as copySaleHistoryInfo);
+  }
+
+  public bool Equals(copySaleHistoryInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(copySaleHistoryInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class copySaleHistoryInfoIncrement : pb::IMessage<copySaleHistoryInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<copySaleHistoryInfoIncrement> _parser = new pb::MessageParser<copySaleHistoryInfoIncrement>(() => new copySaleHistoryInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<copySaleHistoryInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[60]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public copySaleHistoryInfoIncrement() {
+  }
+
+  public copySaleHistoryInfoIncrement(copySaleHistoryInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public copySaleHistoryInfoIncrement Clone() {
+    return new copySaleHistoryInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as copySaleHistoryInfoIncrement);
+  }
+
+  public bool Equals(copySaleHistoryInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(copySaleHistoryInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class vector2 : pb::IMessage<vector2>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<vector2> _parser = new pb::MessageParser<vector2>(() => new vector2());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<vector2> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[61]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public vector2() {
+  }
+
+  public vector2(vector2 other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public vector2 Clone() {
+    return new vector2(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as vector2);
+  }
+
+  public bool Equals(vector2 other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(vector2 other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class vector2Increment : pb::IMessage<vector2Increment>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<vector2Increment> _parser = new pb::MessageParser<vector2Increment>(() => new vector2Increment());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<vector2Increment> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[62]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public vector2Increment() {
+  }
+
+  public vector2Increment(vector2Increment other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public vector2Increment Clone() {
+    return new vector2Increment(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as vector2Increment);
+  }
+
+  public bool Equals(vector2Increment other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(vector2Increment other) {
     if (other == null) {
       return;
     }

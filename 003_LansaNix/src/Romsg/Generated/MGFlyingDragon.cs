@@ -22,52 +22,51 @@ public static partial class MGFlyingDragonReflection {
   static MGFlyingDragonReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChVNR19GbHlpbmdEcmFnb24ucHJvdG8SBXJvbXNnIjIKG0ZseWluZ0RyYWdv",
-          "blF1ZXJ5UHJvZHVjZVJlcRITCgtwbGFjZUhvbGRlchgBIAEoBSJLChtGbHlp",
-          "bmdEcmFnb25RdWVyeVByb2R1Y2VSZXMSLAoEaW5mbxgBIAEoCzIeLnJvbXNn",
-          "LkZseWluZ0RyYWdvblByb2R1Y2VJbmZvIs0BChdGbHlpbmdEcmFnb25Qcm9k",
-          "dWNlSW5mbxIwCgZzdGF0dXMYASABKA4yIC5yb21zZy5GbHlpbmdEcmFnb25Q",
-          "cm9kdWN0U3RhdHVzEicKC3Byb2R1Y3RJbmZvGAIgASgLMhIucm9tc2cuUHJv",
-          "ZHVjdEluZm8SKQoMY2VyZW1vbnlJbmZvGAMgASgLMhMucm9tc2cuQ2VyZW1v",
-          "bnlJbmZvEhcKD3Byb2Nlc3NVbmlxdWVJZBgEIAEoAxITCgtvd25lclJvbGVJ",
-          "ZBgFIAEoAyLsAQoMQ2VyZW1vbnlJbmZvEhMKC2NhblRodW1ic1VwGAEgASgD",
-          "EhkKEWNlcmVtb255U3RhcnRUaW1lGAIgASgDEhkKEWlzQWxyZWFkeVRodW1i",
-          "c1VwGAMgASgDEhwKFHRodW1ic1VwRW5kVGltZVN0YW1wGAQgASgDEj0KDXRo",
-          "dW1ic1VwUm9sZXMYBSADKAsyJi5yb21zZy5DZXJlbW9ueUluZm8uVGh1bWJz",
-          "VXBSb2xlc0VudHJ5GjQKElRodW1ic1VwUm9sZXNFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIl4KDkRCQ2VyZW1vbnlJbmZvEhMKC2Nh",
-          "blRodW1ic1VwGAEgASgIEhkKEWNlcmVtb255U3RhcnRUaW1lGAIgASgDEhwK",
-          "FHRodW1ic1VwRW5kVGltZVN0YW1wGAMgASgDIoICChlEQkZseWluZ0RyYWdv",
-          "blByb2R1Y2VJbmZvEikKDGNlcmVtb255SW5mbxgBIAEoCzITLnJvbXNnLkNl",
-          "cmVtb255SW5mbxITCgtvd25lclJvbGVJZBgCIAEoAxIXCg9wcm9jZXNzVW5p",
-          "cXVlSWQYAyABKAMSEwoLcHJvZHVjdEluZm8YBCABKAMSRAoKc3RhcnRSb2xl",
-          "cxgFIAMoCzIwLnJvbXNnLkRCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8uU3Rh",
-          "cnRSb2xlc0VudHJ5GjEKD1N0YXJ0Um9sZXNFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAM6AjgBIlgKDURCUHJvZHVjdEluZm8SGAoQZXh0cmFS",
-          "ZXdhcmRJbmRleBgBIAEoBRIQCghvcmlJdGVtcxgCIAMoAxIbChNwcm9jZXNz",
-          "RW5kVGltZVN0YW1wGAMgASgDInIKC1Byb2R1Y3RJbmZvEhgKEGV4dHJhUmV3",
-          "YXJkSW5kZXgYASABKAMSEwoLaGFzQXNzaXN0ZWQYAiABKAMSGwoTcHJvY2Vz",
-          "c0VuZFRpbWVTdGFtcBgDIAEoAxIXCg9yZWxlYXNlUHJvZ3Jlc3MYBCABKAUq",
-          "jgEKGUZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXMSIgoeRmx5aW5nRHJhZ29u",
-          "UHJvZHVjdFN0YXR1c19JZGxlEAASJQohRmx5aW5nRHJhZ29uUHJvZHVjdFN0",
-          "YXR1c19Qcm9kdWN0EAESJgoiRmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1c19D",
-          "ZXJlbW9ueRACYgZwcm90bzM="));
+          "ChVNR19GbHlpbmdEcmFnb24ucHJvdG8SBXJvbXNnIuwBCgxDZXJlbW9ueUlu",
+          "Zm8SEwoLY2FuVGh1bWJzVXAYASABKAMSGQoRY2VyZW1vbnlTdGFydFRpbWUY",
+          "AiABKAMSGQoRaXNBbHJlYWR5VGh1bWJzVXAYAyABKAMSHAoUdGh1bWJzVXBF",
+          "bmRUaW1lU3RhbXAYBCABKAMSPQoNdGh1bWJzVXBSb2xlcxgFIAMoCzImLnJv",
+          "bXNnLkNlcmVtb255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJz",
+          "VXBSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
+          "XgoOREJDZXJlbW9ueUluZm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2Vy",
+          "ZW1vbnlTdGFydFRpbWUYAiABKAMSHAoUdGh1bWJzVXBFbmRUaW1lU3RhbXAY",
+          "AyABKAMiggIKGURCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8SKQoMY2VyZW1v",
+          "bnlJbmZvGAEgASgLMhMucm9tc2cuQ2VyZW1vbnlJbmZvEhMKC293bmVyUm9s",
+          "ZUlkGAIgASgDEhcKD3Byb2Nlc3NVbmlxdWVJZBgDIAEoAxITCgtwcm9kdWN0",
+          "SW5mbxgEIAEoAxJECgpzdGFydFJvbGVzGAUgAygLMjAucm9tc2cuREJGbHlp",
+          "bmdEcmFnb25Qcm9kdWNlSW5mby5TdGFydFJvbGVzRW50cnkaMQoPU3RhcnRS",
+          "b2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiWAoN",
+          "REJQcm9kdWN0SW5mbxIYChBleHRyYVJld2FyZEluZGV4GAEgASgFEhAKCG9y",
+          "aUl0ZW1zGAIgAygDEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyABKAMiMgob",
+          "Rmx5aW5nRHJhZ29uUXVlcnlQcm9kdWNlUmVxEhMKC3BsYWNlSG9sZGVyGAEg",
+          "ASgFIksKG0ZseWluZ0RyYWdvblF1ZXJ5UHJvZHVjZVJlcxIsCgRpbmZvGAEg",
+          "ASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8i5wEKF0ZseWlu",
+          "Z0RyYWdvblByb2R1Y2VJbmZvEjAKBnN0YXR1cxgBIAEoDjIgLnJvbXNnLkZs",
+          "eWluZ0RyYWdvblByb2R1Y3RTdGF0dXMSKQoLcHJvZHVjdEluZm8YAiABKAsy",
+          "Ei5yb21zZy5Qcm9kdWN0SW5mb0gAEisKDGNlcmVtb255SW5mbxgDIAEoCzIT",
+          "LnJvbXNnLkNlcmVtb255SW5mb0gAEhcKD3Byb2Nlc3NVbmlxdWVJZBgEIAEo",
+          "AxITCgtvd25lclJvbGVJZBgFIAEoA0IUChJwcm9kdWNlUHJvY2Vzc0RhdGEi",
+          "cgoLUHJvZHVjdEluZm8SGAoQZXh0cmFSZXdhcmRJbmRleBgBIAEoAxITCgto",
+          "YXNBc3Npc3RlZBgCIAEoAxIbChNwcm9jZXNzRW5kVGltZVN0YW1wGAMgASgD",
+          "EhcKD3JlbGVhc2VQcm9ncmVzcxgEIAEoBSqOAQoZRmx5aW5nRHJhZ29uUHJv",
+          "ZHVjdFN0YXR1cxIiCh5GbHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzX0lkbGUQ",
+          "ABIlCiFGbHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzX1Byb2R1Y3QQARImCiJG",
+          "bHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzX0NlcmVtb255EAJiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.FlyingDragonProductStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceReq), global::Romsg.FlyingDragonQueryProduceReq.Parser, new[]{ "PlaceHolder" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceRes), global::Romsg.FlyingDragonQueryProduceRes.Parser, new[]{ "Info" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonProduceInfo), global::Romsg.FlyingDragonProduceInfo.Parser, new[]{ "Status", "ProductInfo", "CeremonyInfo", "ProcessUniqueId", "OwnerRoleId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CeremonyInfo), global::Romsg.CeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "IsAlreadyThumbsUp", "ThumbsUpEndTimeStamp", "ThumbsUpRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCeremonyInfo), global::Romsg.DBCeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "ThumbsUpEndTimeStamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFlyingDragonProduceInfo), global::Romsg.DBFlyingDragonProduceInfo.Parser, new[]{ "CeremonyInfo", "OwnerRoleId", "ProcessUniqueId", "ProductInfo", "StartRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBProductInfo), global::Romsg.DBProductInfo.Parser, new[]{ "ExtraRewardIndex", "OriItems", "ProcessEndTimeStamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceReq), global::Romsg.FlyingDragonQueryProduceReq.Parser, new[]{ "PlaceHolder" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceRes), global::Romsg.FlyingDragonQueryProduceRes.Parser, new[]{ "Info" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonProduceInfo), global::Romsg.FlyingDragonProduceInfo.Parser, new[]{ "Status", "ProductInfo", "CeremonyInfo", "ProcessUniqueId", "OwnerRoleId" }, new[]{ "ProduceProcessData" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ProductInfo), global::Romsg.ProductInfo.Parser, new[]{ "ExtraRewardIndex", "HasAssisted", "ProcessEndTimeStamp", "ReleaseProgress" }, null, null, null, null)
         }));
   }
 
 }
-
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     , pb::IBufferMessage
@@ -77,7 +76,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   public static pb::MessageParser<CeremonyInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[3]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[0]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -298,7 +297,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
   public static pb::MessageParser<DBCeremonyInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[4]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[1]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -475,7 +474,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   public static pb::MessageParser<DBFlyingDragonProduceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[5]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[2]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -702,7 +701,7 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
   public static pb::MessageParser<DBProductInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[6]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[3]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

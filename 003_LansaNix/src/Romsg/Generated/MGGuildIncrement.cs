@@ -15,67 +15,609 @@ public static partial class MGGuildIncrementReflection {
   static MGGuildIncrementReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChhNR19HdWlsZF9JbmNyZW1lbnQucHJvdG8SBXJvbXNnIrACCh1EQkVudGVy",
-          "R3VpbGRBcHB5SW5mb0luY3JlbWVudBIQCghwbGF5ZXJJRBgKIAEoAxIMCgRu",
-          "YW1lGBQgASgJEg0KBWxldmVsGB4gASgDEg0KBXRpdGxlGCggASgDEhIKCmZp",
-          "Z2h0UG93ZXIYMiABKAMSEQoJYXBwbHlUaW1lGDwgASgDEhkKEWhpc3RvcnlD",
-          "b250cmlidXRlGEYgASgDEg4KBmNhcmVlchhQIAEoAxIdChVsYXN0Q29udHJp",
-          "YnV0ZUd1aWxkSUQYWiABKAMSGgoSbGFzdFNob3dDYXRTaG9wRGF5GGQgASgD",
-          "EhQKDGJhc2VBY3Rpdml0eRhuIAEoAxIZChFjcmVhdGVBY2NvdW50VGltZRh4",
-          "IAEoBRITCgpib3JuQXJlYUlkGIIBIAEoAyJXCiFEQkd1aWxkQWN0aXZpdHlQ",
-          "bGF5U3RhdGVJbmNyZW1lbnQSEAoIb3BlblRpbWUYCiABKAMSDwoHZW5kVGlt",
-          "ZRgUIAEoAxIPCgdpc1N0YXJ0GB4gASgIIngKGERCR3VpbGRCdWlsZGluZ0lu",
-          "Y3JlbWVudBISCgpidWlsZGluZ0lEGAogASgDEg0KBWxldmVsGBQgASgDEhYK",
-          "DmVuZExldmVsVXBUaW1lGB4gASgDEg8KB29wZU5hbWUYKCABKAkSEAoIcGxh",
-          "eWVyaWQYMiABKAMizgEKIERCR3VpbGRDcmVhdGVIZWxwZXJJbmZvSW5jcmVt",
-          "ZW50EhAKCHBsYXllcklEGAogASgDEgwKBG5hbWUYFCABKAkSDQoFbGV2ZWwY",
-          "HiABKAMSEgoKZmlnaHRQb3dlchgoIAEoAxISCgpjcmVhdGVUaW1lGDIgASgD",
-          "Eg4KBmNhcmVlchg8IAEoAxIUCgxiYXNlQWN0aXZpdHkYRiABKAMSGQoRY3Jl",
-          "YXRlQWNjb3VudFRpbWUYUCABKAUSEgoKYm9ybkFyZWFJZBhaIAEoAyK4AwoW",
-          "R3VpbGRTbmFwSW5mb0luY3JlbWVudBIMCgRndWlkGAogASgDEgwKBG5hbWUY",
-          "FCABKAkSDQoFbGV2ZWwYHiABKAUSEAoIYW5ub3VuY2UYKCABKAkSFAoMaGlz",
-          "dG9yeU5hbWVzGDIgASgDEhAKCGFjdGl2aXR5GDwgASgDEhMKC21lbWJlckNv",
-          "dW50GEYgASgDEhgKEHRvdGFsTWVtYmVyQ291bnQYUCABKAMSDAoEaWNvbhha",
-          "IAEoAxISCgpsZWFkZXJOYW1lGGQgASgJEhEKCWlzQXBwbHllZBhuIAEoCBIW",
-          "Cg5zdHJhdGVnaXN0TmFtZRh4IAEoCRIRCghsZWFkZXJJZBiCASABKAMSEwoK",
-          "Z3VpbGRQb3dlchiMASABKAMSDgoFaG9ub3IYlgEgASgDEg8KBmFyZWFJZBig",
-          "ASABKAUSFwoOam9pbkxldmVsTGltaXQYqgEgASgFEhMKCnJlcHV0YXRpb24Y",
-          "tAEgASgDEhkKEGd1aWxkTWFuYWdlckRhdGEYvgEgASgDEhgKD2F1dG9BY2Nl",
-          "cHRBcHBseRjIASABKAgSEQoIc2hvcnRVaWQY0gEgASgDIvcDCh9HdWlsZFRp",
-          "bWVkU3RyYXRlZ3lJbmZvSW5jcmVtZW50Ek4KDHN0cmF0ZWd5UG9vbBgKIAMo",
-          "CzI4LnJvbXNnLkd1aWxkVGltZWRTdHJhdGVneUluZm9JbmNyZW1lbnQuU3Ry",
-          "YXRlZ3lQb29sRW50cnkSUAoNc3RyYXRlZ3lJdGVtcxgUIAMoCzI5LnJvbXNn",
-          "Lkd1aWxkVGltZWRTdHJhdGVneUluZm9JbmNyZW1lbnQuU3RyYXRlZ3lJdGVt",
-          "c0VudHJ5EkwKC3N0YWdlVW5sb2NrGB4gAygLMjcucm9tc2cuR3VpbGRUaW1l",
-          "ZFN0cmF0ZWd5SW5mb0luY3JlbWVudC5TdGFnZVVubG9ja0VudHJ5EhcKD3dl",
-          "ZWtseURyYXdDb3VudBgoIAEoAxIVCg1sYXN0UmVzZXRUaW1lGDIgASgDEhUK",
-          "DW5leHRSZXNldFRpbWUYPCABKAMaMwoRU3RyYXRlZ3lQb29sRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo0ChJTdHJhdGVneUl0ZW1z",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARoyChBTdGFn",
-          "ZVVubG9ja0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
-          "XAoSbWVyZ2VJbmZvSW5jcmVtZW50Eg8KB2d1aWxkSWQYCiABKAMSEAoIcmVj",
-          "dlRpbWUYFCABKAMSEAoIYW5ub3VuY2UYHiABKAkSEQoJbWVtYmVyaWRzGCgg",
-          "ASgDIjsKGXNpbmdsZUludml0ZURhdGFJbmNyZW1lbnQSDAoEdGltZRgKIAEo",
-          "AxIQCghwbGF5ZXJJRBgUIAEoAyKXAgofVGVycml0b3J5V2Fyc0d1aWxkRGF0",
-          "YUluY3JlbWVudBIOCgZ6b25lSWQYCiABKAUSFgoOYXVjdGlvblN0YXRlSWQY",
-          "HiABKAUSUAoNb2NjdXB5V2Fyem9uZRgoIAMoCzI5LnJvbXNnLlRlcnJpdG9y",
-          "eVdhcnNHdWlsZERhdGFJbmNyZW1lbnQuT2NjdXB5V2Fyem9uZUVudHJ5EhkK",
-          "EWF1Y3Rpb25GaW5pc2hUaW1lGDIgASgDEhUKDWZhaWxlZFN0YXRlSWQYPCAB",
-          "KAUSEgoKZ3VpbGRTY29yZRhGIAEoAxo0ChJPY2N1cHlXYXJ6b25lRW50cnkS",
-          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4AWIGcHJvdG8z"));
+          "ChhNR19HdWlsZF9JbmNyZW1lbnQucHJvdG8SBXJvbXNnGg9NR19Db21tb24u",
+          "cHJvdG8aDk1HX0d1aWxkLnByb3RvIs8OChZHdWlsZFNuYXBJbmZvSW5jcmVt",
+          "ZW50EhEKBGd1aWQYCiABKANIAIgBARIRCgRuYW1lGBQgASgJSAGIAQESEgoF",
+          "bGV2ZWwYHiABKAVIAogBARIVCghhbm5vdW5jZRgoIAEoCUgDiAEBEk4KDGhp",
+          "c3RvcnlOYW1lcxgyIAEoCzI4LnJvbXNnLkd1aWxkU25hcEluZm9JbmNyZW1l",
+          "bnQuaGlzdG9yeU5hbWVzRmllbGRJbmNyZW1lbnQSFQoIYWN0aXZpdHkYPCAB",
+          "KANIBIgBARIYCgttZW1iZXJDb3VudBhGIAEoA0gFiAEBEh0KEHRvdGFsTWVt",
+          "YmVyQ291bnQYUCABKANIBogBARI+CgRpY29uGFogASgLMjAucm9tc2cuR3Vp",
+          "bGRTbmFwSW5mb0luY3JlbWVudC5pY29uRmllbGRJbmNyZW1lbnQSFwoKbGVh",
+          "ZGVyTmFtZRhkIAEoCUgHiAEBEhYKCWlzQXBwbHllZBhuIAEoCEgIiAEBEhsK",
+          "DnN0cmF0ZWdpc3ROYW1lGHggASgJSAmIAQESFgoIbGVhZGVySWQYggEgASgD",
+          "SAqIAQESGAoKZ3VpbGRQb3dlchiMASABKANIC4gBARJBCgVob25vchiWASAB",
+          "KAsyMS5yb21zZy5HdWlsZFNuYXBJbmZvSW5jcmVtZW50Lmhvbm9yRmllbGRJ",
+          "bmNyZW1lbnQSFAoGYXJlYUlkGKABIAEoBUgMiAEBEhwKDmpvaW5MZXZlbExp",
+          "bWl0GKoBIAEoBUgNiAEBEhgKCnJlcHV0YXRpb24YtAEgASgDSA6IAQESVwoQ",
+          "Z3VpbGRNYW5hZ2VyRGF0YRi+ASABKAsyPC5yb21zZy5HdWlsZFNuYXBJbmZv",
+          "SW5jcmVtZW50Lmd1aWxkTWFuYWdlckRhdGFGaWVsZEluY3JlbWVudBIdCg9h",
+          "dXRvQWNjZXB0QXBwbHkYyAEgASgISA+IAQESFgoIc2hvcnRVaWQY0gEgASgD",
+          "SBCIAQEaKwoaaGlzdG9yeU5hbWVzUmVwZWF0ZWRPcmlnaW4SDQoFdmFsdWUY",
+          "ASADKAkaLgodaGlzdG9yeU5hbWVzUmVwZWF0ZWRJbmNyZW1lbnQSDQoFdmFs",
+          "dWUYASADKAkaugEKGmhpc3RvcnlOYW1lc0ZpZWxkSW5jcmVtZW50EkcKA2Fs",
+          "bBgBIAEoCzI4LnJvbXNnLkd1aWxkU25hcEluZm9JbmNyZW1lbnQuaGlzdG9y",
+          "eU5hbWVzUmVwZWF0ZWRPcmlnaW5IABJKCgNpbmMYAiABKAsyOy5yb21zZy5H",
+          "dWlsZFNuYXBJbmZvSW5jcmVtZW50Lmhpc3RvcnlOYW1lc1JlcGVhdGVkSW5j",
+          "cmVtZW50SABCBwoFdmFsdWUacAoSaWNvbkZpZWxkSW5jcmVtZW50EiMKA2Fs",
+          "bBgBIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb25IABIsCgNpbmMYAiABKAsy",
+          "HS5yb21zZy5HdWlsZEhlYWRJY29uSW5jcmVtZW50SABCBwoFdmFsdWUaeQoT",
+          "aG9ub3JGaWVsZEluY3JlbWVudBInCgNhbGwYASABKAsyGC5yb21zZy5HdWls",
+          "ZEhpc3RvcnlIb25vckgAEjAKA2luYxgCIAEoCzIhLnJvbXNnLkd1aWxkSGlz",
+          "dG9yeUhvbm9ySW5jcmVtZW50SABCBwoFdmFsdWUaSAoeZ3VpbGRNYW5hZ2Vy",
+          "RGF0YVJlcGVhdGVkT3JpZ2luEiYKBXZhbHVlGAEgAygLMhcucm9tc2cuR3Vp",
+          "bGRNYW5hZ2VySW5mbxpUCiFndWlsZE1hbmFnZXJEYXRhUmVwZWF0ZWRJbmNy",
+          "ZW1lbnQSLwoFdmFsdWUYASADKAsyIC5yb21zZy5HdWlsZE1hbmFnZXJJbmZv",
+          "SW5jcmVtZW50GsYBCh5ndWlsZE1hbmFnZXJEYXRhRmllbGRJbmNyZW1lbnQS",
+          "SwoDYWxsGAEgASgLMjwucm9tc2cuR3VpbGRTbmFwSW5mb0luY3JlbWVudC5n",
+          "dWlsZE1hbmFnZXJEYXRhUmVwZWF0ZWRPcmlnaW5IABJOCgNpbmMYAiABKAsy",
+          "Py5yb21zZy5HdWlsZFNuYXBJbmZvSW5jcmVtZW50Lmd1aWxkTWFuYWdlckRh",
+          "dGFSZXBlYXRlZEluY3JlbWVudEgAQgcKBXZhbHVlQgcKBV9ndWlkQgcKBV9u",
+          "YW1lQggKBl9sZXZlbEILCglfYW5ub3VuY2VCCwoJX2FjdGl2aXR5Qg4KDF9t",
+          "ZW1iZXJDb3VudEITChFfdG90YWxNZW1iZXJDb3VudEINCgtfbGVhZGVyTmFt",
+          "ZUIMCgpfaXNBcHBseWVkQhEKD19zdHJhdGVnaXN0TmFtZUILCglfbGVhZGVy",
+          "SWRCDQoLX2d1aWxkUG93ZXJCCQoHX2FyZWFJZEIRCg9fam9pbkxldmVsTGlt",
+          "aXRCDQoLX3JlcHV0YXRpb25CEgoQX2F1dG9BY2NlcHRBcHBseUILCglfc2hv",
+          "cnRVaWQiwAQKHURCRW50ZXJHdWlsZEFwcHlJbmZvSW5jcmVtZW50EhUKCHBs",
+          "YXllcklEGAogASgDSACIAQESEQoEbmFtZRgUIAEoCUgBiAEBEhIKBWxldmVs",
+          "GB4gASgDSAKIAQESEgoFdGl0bGUYKCABKANIA4gBARIXCgpmaWdodFBvd2Vy",
+          "GDIgASgDSASIAQESFgoJYXBwbHlUaW1lGDwgASgDSAWIAQESHgoRaGlzdG9y",
+          "eUNvbnRyaWJ1dGUYRiABKANIBogBARITCgZjYXJlZXIYUCABKANIB4gBARIi",
+          "ChVsYXN0Q29udHJpYnV0ZUd1aWxkSUQYWiABKANICIgBARIfChJsYXN0U2hv",
+          "d0NhdFNob3BEYXkYZCABKANICYgBARIZCgxiYXNlQWN0aXZpdHkYbiABKANI",
+          "CogBARIeChFjcmVhdGVBY2NvdW50VGltZRh4IAEoBUgLiAEBEhgKCmJvcm5B",
+          "cmVhSWQYggEgASgDSAyIAQFCCwoJX3BsYXllcklEQgcKBV9uYW1lQggKBl9s",
+          "ZXZlbEIICgZfdGl0bGVCDQoLX2ZpZ2h0UG93ZXJCDAoKX2FwcGx5VGltZUIU",
+          "ChJfaGlzdG9yeUNvbnRyaWJ1dGVCCQoHX2NhcmVlckIYChZfbGFzdENvbnRy",
+          "aWJ1dGVHdWlsZElEQhUKE19sYXN0U2hvd0NhdFNob3BEYXlCDwoNX2Jhc2VB",
+          "Y3Rpdml0eUIUChJfY3JlYXRlQWNjb3VudFRpbWVCDQoLX2Jvcm5BcmVhSWQi",
+          "vwgKH0d1aWxkVGltZWRTdHJhdGVneUluZm9JbmNyZW1lbnQSTgoMc3RyYXRl",
+          "Z3lQb29sGAogAygLMjgucm9tc2cuR3VpbGRUaW1lZFN0cmF0ZWd5SW5mb0lu",
+          "Y3JlbWVudC5TdHJhdGVneVBvb2xFbnRyeRJQCg1zdHJhdGVneUl0ZW1zGBQg",
+          "AygLMjkucm9tc2cuR3VpbGRUaW1lZFN0cmF0ZWd5SW5mb0luY3JlbWVudC5T",
+          "dHJhdGVneUl0ZW1zRW50cnkSTAoLc3RhZ2VVbmxvY2sYHiADKAsyNy5yb21z",
+          "Zy5HdWlsZFRpbWVkU3RyYXRlZ3lJbmZvSW5jcmVtZW50LlN0YWdlVW5sb2Nr",
+          "RW50cnkSHAoPd2Vla2x5RHJhd0NvdW50GCggASgDSACIAQESGgoNbGFzdFJl",
+          "c2V0VGltZRgyIAEoA0gBiAEBEhoKDW5leHRSZXNldFRpbWUYPCABKANIAogB",
+          "ARpSChpzdHJhdGVneVBvb2xGaWVsZEluY3JlbWVudBINCgNhbGwYASABKAhI",
+          "ABINCgNpbmMYAiABKAhIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRqOAQob",
+          "c3RyYXRlZ3lJdGVtc0ZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIXLnJv",
+          "bXNnLlN0cmF0ZWd5SXRlbUluZm9IABIvCgNpbmMYAiABKAsyIC5yb21zZy5T",
+          "dHJhdGVneUl0ZW1JbmZvSW5jcmVtZW50SAASDQoDZGVsGAMgASgISABCBwoF",
+          "dmFsdWUaUQoZc3RhZ2VVbmxvY2tGaWVsZEluY3JlbWVudBINCgNhbGwYASAB",
+          "KANIABINCgNpbmMYAiABKANIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRp2",
+          "ChFTdHJhdGVneVBvb2xFbnRyeRILCgNrZXkYASABKAMSUAoFdmFsdWUYAiAB",
+          "KAsyQS5yb21zZy5HdWlsZFRpbWVkU3RyYXRlZ3lJbmZvSW5jcmVtZW50LnN0",
+          "cmF0ZWd5UG9vbEZpZWxkSW5jcmVtZW50OgI4ARp4ChJTdHJhdGVneUl0ZW1z",
+          "RW50cnkSCwoDa2V5GAEgASgDElEKBXZhbHVlGAIgASgLMkIucm9tc2cuR3Vp",
+          "bGRUaW1lZFN0cmF0ZWd5SW5mb0luY3JlbWVudC5zdHJhdGVneUl0ZW1zRmll",
+          "bGRJbmNyZW1lbnQ6AjgBGnQKEFN0YWdlVW5sb2NrRW50cnkSCwoDa2V5GAEg",
+          "ASgDEk8KBXZhbHVlGAIgASgLMkAucm9tc2cuR3VpbGRUaW1lZFN0cmF0ZWd5",
+          "SW5mb0luY3JlbWVudC5zdGFnZVVubG9ja0ZpZWxkSW5jcmVtZW50OgI4AUIS",
+          "ChBfd2Vla2x5RHJhd0NvdW50QhAKDl9sYXN0UmVzZXRUaW1lQhAKDl9uZXh0",
+          "UmVzZXRUaW1lIscDChJtZXJnZUluZm9JbmNyZW1lbnQSFAoHZ3VpbGRJZBgK",
+          "IAEoA0gAiAEBEhUKCHJlY3ZUaW1lGBQgASgDSAGIAQESFQoIYW5ub3VuY2UY",
+          "HiABKAlIAogBARJECgltZW1iZXJpZHMYKCABKAsyMS5yb21zZy5tZXJnZUlu",
+          "Zm9JbmNyZW1lbnQubWVtYmVyaWRzRmllbGRJbmNyZW1lbnQaKAoXbWVtYmVy",
+          "aWRzUmVwZWF0ZWRPcmlnaW4SDQoFdmFsdWUYASADKAMaKwoabWVtYmVyaWRz",
+          "UmVwZWF0ZWRJbmNyZW1lbnQSDQoFdmFsdWUYASADKAMaqQEKF21lbWJlcmlk",
+          "c0ZpZWxkSW5jcmVtZW50EkAKA2FsbBgBIAEoCzIxLnJvbXNnLm1lcmdlSW5m",
+          "b0luY3JlbWVudC5tZW1iZXJpZHNSZXBlYXRlZE9yaWdpbkgAEkMKA2luYxgC",
+          "IAEoCzI0LnJvbXNnLm1lcmdlSW5mb0luY3JlbWVudC5tZW1iZXJpZHNSZXBl",
+          "YXRlZEluY3JlbWVudEgAQgcKBXZhbHVlQgoKCF9ndWlsZElkQgsKCV9yZWN2",
+          "VGltZUILCglfYW5ub3VuY2UiiwEKIURCR3VpbGRBY3Rpdml0eVBsYXlTdGF0",
+          "ZUluY3JlbWVudBIVCghvcGVuVGltZRgKIAEoA0gAiAEBEhQKB2VuZFRpbWUY",
+          "FCABKANIAYgBARIUCgdpc1N0YXJ0GB4gASgISAKIAQFCCwoJX29wZW5UaW1l",
+          "QgoKCF9lbmRUaW1lQgoKCF9pc1N0YXJ0ItYBChhEQkd1aWxkQnVpbGRpbmdJ",
+          "bmNyZW1lbnQSFwoKYnVpbGRpbmdJRBgKIAEoA0gAiAEBEhIKBWxldmVsGBQg",
+          "ASgDSAGIAQESGwoOZW5kTGV2ZWxVcFRpbWUYHiABKANIAogBARIUCgdvcGVO",
+          "YW1lGCggASgJSAOIAQESFQoIcGxheWVyaWQYMiABKANIBIgBAUINCgtfYnVp",
+          "bGRpbmdJREIICgZfbGV2ZWxCEQoPX2VuZExldmVsVXBUaW1lQgoKCF9vcGVO",
+          "YW1lQgsKCV9wbGF5ZXJpZCJbChlzaW5nbGVJbnZpdGVEYXRhSW5jcmVtZW50",
+          "EhEKBHRpbWUYCiABKANIAIgBARIVCghwbGF5ZXJJRBgUIAEoA0gBiAEBQgcK",
+          "BV90aW1lQgsKCV9wbGF5ZXJJRCKeBAofVGVycml0b3J5V2Fyc0d1aWxkRGF0",
+          "YUluY3JlbWVudBITCgZ6b25lSWQYCiABKAVIAIgBARIbCg5hdWN0aW9uU3Rh",
+          "dGVJZBgeIAEoBUgBiAEBElAKDW9jY3VweVdhcnpvbmUYKCADKAsyOS5yb21z",
+          "Zy5UZXJyaXRvcnlXYXJzR3VpbGREYXRhSW5jcmVtZW50Lk9jY3VweVdhcnpv",
+          "bmVFbnRyeRIeChFhdWN0aW9uRmluaXNoVGltZRgyIAEoA0gCiAEBEhoKDWZh",
+          "aWxlZFN0YXRlSWQYPCABKAVIA4gBARIXCgpndWlsZFNjb3JlGEYgASgDSASI",
+          "AQEaUwobb2NjdXB5V2Fyem9uZUZpZWxkSW5jcmVtZW50Eg0KA2FsbBgBIAEo",
+          "CEgAEg0KA2luYxgCIAEoCEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGngK",
+          "Ek9jY3VweVdhcnpvbmVFbnRyeRILCgNrZXkYASABKAUSUQoFdmFsdWUYAiAB",
+          "KAsyQi5yb21zZy5UZXJyaXRvcnlXYXJzR3VpbGREYXRhSW5jcmVtZW50Lm9j",
+          "Y3VweVdhcnpvbmVGaWVsZEluY3JlbWVudDoCOAFCCQoHX3pvbmVJZEIRCg9f",
+          "YXVjdGlvblN0YXRlSWRCFAoSX2F1Y3Rpb25GaW5pc2hUaW1lQhAKDl9mYWls",
+          "ZWRTdGF0ZUlkQg0KC19ndWlsZFNjb3JlIjcKEEd1aWxkTWFuYWdlckluZm8S",
+          "EAoIcGxheWVySUQYASABKAMSEQoJcmlnaHRUeXBlGAIgASgFIhsKGUd1aWxk",
+          "TWFuYWdlckluZm9JbmNyZW1lbnQi+gIKIERCR3VpbGRDcmVhdGVIZWxwZXJJ",
+          "bmZvSW5jcmVtZW50EhUKCHBsYXllcklEGAogASgDSACIAQESEQoEbmFtZRgU",
+          "IAEoCUgBiAEBEhIKBWxldmVsGB4gASgDSAKIAQESFwoKZmlnaHRQb3dlchgo",
+          "IAEoA0gDiAEBEhcKCmNyZWF0ZVRpbWUYMiABKANIBIgBARITCgZjYXJlZXIY",
+          "PCABKANIBYgBARIZCgxiYXNlQWN0aXZpdHkYRiABKANIBogBARIeChFjcmVh",
+          "dGVBY2NvdW50VGltZRhQIAEoBUgHiAEBEhcKCmJvcm5BcmVhSWQYWiABKANI",
+          "CIgBAUILCglfcGxheWVySURCBwoFX25hbWVCCAoGX2xldmVsQg0KC19maWdo",
+          "dFBvd2VyQg0KC19jcmVhdGVUaW1lQgkKB19jYXJlZXJCDwoNX2Jhc2VBY3Rp",
+          "dml0eUIUChJfY3JlYXRlQWNjb3VudFRpbWVCDQoLX2Jvcm5BcmVhSWQiEgoQ",
+          "U3RyYXRlZ3lJdGVtSW5mbyIbChlTdHJhdGVneUl0ZW1JbmZvSW5jcmVtZW50",
+          "YgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { },
+        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEnterGuildAppyInfoIncrement), global::Romsg.DBEnterGuildAppyInfoIncrement.Parser, new[]{ "PlayerID", "Name", "Level", "Title", "FightPower", "ApplyTime", "HistoryContribute", "Career", "LastContributeGuildID", "LastShowCatShopDay", "BaseActivity", "CreateAccountTime", "BornAreaId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildActivityPlayStateIncrement), global::Romsg.DBGuildActivityPlayStateIncrement.Parser, new[]{ "OpenTime", "EndTime", "IsStart" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuildingIncrement), global::Romsg.DBGuildBuildingIncrement.Parser, new[]{ "BuildingID", "Level", "EndLevelUpTime", "OpeName", "Playerid" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCreateHelperInfoIncrement), global::Romsg.DBGuildCreateHelperInfoIncrement.Parser, new[]{ "PlayerID", "Name", "Level", "FightPower", "CreateTime", "Career", "BaseActivity", "CreateAccountTime", "BornAreaId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement), global::Romsg.GuildSnapInfoIncrement.Parser, new[]{ "Guid", "Name", "Level", "Announce", "HistoryNames", "Activity", "MemberCount", "TotalMemberCount", "Icon", "LeaderName", "IsApplyed", "StrategistName", "LeaderId", "GuildPower", "Honor", "AreaId", "JoinLevelLimit", "Reputation", "GuildManagerData", "AutoAcceptApply", "ShortUid" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildTimedStrategyInfoIncrement), global::Romsg.GuildTimedStrategyInfoIncrement.Parser, new[]{ "StrategyPool", "StrategyItems", "StageUnlock", "WeeklyDrawCount", "LastResetTime", "NextResetTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.mergeInfoIncrement), global::Romsg.mergeInfoIncrement.Parser, new[]{ "GuildId", "RecvTime", "Announce", "Memberids" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.singleInviteDataIncrement), global::Romsg.singleInviteDataIncrement.Parser, new[]{ "Time", "PlayerID" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildDataIncrement), global::Romsg.TerritoryWarsGuildDataIncrement.Parser, new[]{ "ZoneId", "AuctionStateId", "OccupyWarzone", "AuctionFinishTime", "FailedStateId", "GuildScore" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, })
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement), global::Romsg.GuildSnapInfoIncrement.Parser, new[]{ "Guid", "Name", "Level", "Announce", "HistoryNames", "Activity", "MemberCount", "TotalMemberCount", "Icon", "LeaderName", "IsApplyed", "StrategistName", "LeaderId", "GuildPower", "Honor", "AreaId", "JoinLevelLimit", "Reputation", "GuildManagerData", "AutoAcceptApply", "ShortUid" }, new[]{ "Guid", "Name", "Level", "Announce", "Activity", "MemberCount", "TotalMemberCount", "LeaderName", "IsApplyed", "StrategistName", "LeaderId", "GuildPower", "AreaId", "JoinLevelLimit", "Reputation", "AutoAcceptApply", "ShortUid" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.historyNamesRepeatedOrigin), global::Romsg.GuildSnapInfoIncrement.Types.historyNamesRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.historyNamesRepeatedIncrement), global::Romsg.GuildSnapInfoIncrement.Types.historyNamesRepeatedIncrement.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.historyNamesFieldIncrement), global::Romsg.GuildSnapInfoIncrement.Types.historyNamesFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.iconFieldIncrement), global::Romsg.GuildSnapInfoIncrement.Types.iconFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.honorFieldIncrement), global::Romsg.GuildSnapInfoIncrement.Types.honorFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.guildManagerDataRepeatedOrigin), global::Romsg.GuildSnapInfoIncrement.Types.guildManagerDataRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.guildManagerDataRepeatedIncrement), global::Romsg.GuildSnapInfoIncrement.Types.guildManagerDataRepeatedIncrement.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfoIncrement.Types.guildManagerDataFieldIncrement), global::Romsg.GuildSnapInfoIncrement.Types.guildManagerDataFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEnterGuildAppyInfoIncrement), global::Romsg.DBEnterGuildAppyInfoIncrement.Parser, new[]{ "PlayerID", "Name", "Level", "Title", "FightPower", "ApplyTime", "HistoryContribute", "Career", "LastContributeGuildID", "LastShowCatShopDay", "BaseActivity", "CreateAccountTime", "BornAreaId" }, new[]{ "PlayerID", "Name", "Level", "Title", "FightPower", "ApplyTime", "HistoryContribute", "Career", "LastContributeGuildID", "LastShowCatShopDay", "BaseActivity", "CreateAccountTime", "BornAreaId" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildTimedStrategyInfoIncrement), global::Romsg.GuildTimedStrategyInfoIncrement.Parser, new[]{ "StrategyPool", "StrategyItems", "StageUnlock", "WeeklyDrawCount", "LastResetTime", "NextResetTime" }, new[]{ "WeeklyDrawCount", "LastResetTime", "NextResetTime" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildTimedStrategyInfoIncrement.Types.strategyPoolFieldIncrement), global::Romsg.GuildTimedStrategyInfoIncrement.Types.strategyPoolFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildTimedStrategyInfoIncrement.Types.strategyItemsFieldIncrement), global::Romsg.GuildTimedStrategyInfoIncrement.Types.strategyItemsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildTimedStrategyInfoIncrement.Types.stageUnlockFieldIncrement), global::Romsg.GuildTimedStrategyInfoIncrement.Types.stageUnlockFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.mergeInfoIncrement), global::Romsg.mergeInfoIncrement.Parser, new[]{ "GuildId", "RecvTime", "Announce", "Memberids" }, new[]{ "GuildId", "RecvTime", "Announce" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.mergeInfoIncrement.Types.memberidsRepeatedOrigin), global::Romsg.mergeInfoIncrement.Types.memberidsRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.mergeInfoIncrement.Types.memberidsRepeatedIncrement), global::Romsg.mergeInfoIncrement.Types.memberidsRepeatedIncrement.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.mergeInfoIncrement.Types.memberidsFieldIncrement), global::Romsg.mergeInfoIncrement.Types.memberidsFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildActivityPlayStateIncrement), global::Romsg.DBGuildActivityPlayStateIncrement.Parser, new[]{ "OpenTime", "EndTime", "IsStart" }, new[]{ "OpenTime", "EndTime", "IsStart" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuildingIncrement), global::Romsg.DBGuildBuildingIncrement.Parser, new[]{ "BuildingID", "Level", "EndLevelUpTime", "OpeName", "Playerid" }, new[]{ "BuildingID", "Level", "EndLevelUpTime", "OpeName", "Playerid" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.singleInviteDataIncrement), global::Romsg.singleInviteDataIncrement.Parser, new[]{ "Time", "PlayerID" }, new[]{ "Time", "PlayerID" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildDataIncrement), global::Romsg.TerritoryWarsGuildDataIncrement.Parser, new[]{ "ZoneId", "AuctionStateId", "OccupyWarzone", "AuctionFinishTime", "FailedStateId", "GuildScore" }, new[]{ "ZoneId", "AuctionStateId", "AuctionFinishTime", "FailedStateId", "GuildScore" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildDataIncrement.Types.occupyWarzoneFieldIncrement), global::Romsg.TerritoryWarsGuildDataIncrement.Types.occupyWarzoneFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfo), global::Romsg.GuildManagerInfo.Parser, new[]{ "PlayerID", "RightType" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfoIncrement), global::Romsg.GuildManagerInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCreateHelperInfoIncrement), global::Romsg.DBGuildCreateHelperInfoIncrement.Parser, new[]{ "PlayerID", "Name", "Level", "FightPower", "CreateTime", "Career", "BaseActivity", "CreateAccountTime", "BornAreaId" }, new[]{ "PlayerID", "Name", "Level", "FightPower", "CreateTime", "Career", "BaseActivity", "CreateAccountTime", "BornAreaId" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfo), global::Romsg.StrategyItemInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfoIncrement), global::Romsg.StrategyItemInfoIncrement.Parser, null, null, null, null, null)
         }));
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildManagerInfo> _parser = new pb::MessageParser<GuildManagerInfo>(() => new GuildManagerInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildManagerInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[8]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildManagerInfo() {
+  }
+
+  public GuildManagerInfo(GuildManagerInfo other) : this() {
+    playerID_ = other.playerID_;
+    rightType_ = other.rightType_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildManagerInfo Clone() {
+    return new GuildManagerInfo(this);
+  }
+
+  public const int PlayerIDFieldNumber = 1;
+  private long playerID_;
+  public long PlayerID {
+    get { return playerID_; }
+    set {
+      playerID_ = value;
+    }
+  }
+
+  public const int RightTypeFieldNumber = 2;
+  private int rightType_;
+  public int RightType {
+    get { return rightType_; }
+    set {
+      rightType_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildManagerInfo);
+  }
+
+  public bool Equals(GuildManagerInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (PlayerID != other.PlayerID) return false;
+    if (RightType != other.RightType) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
+    if (RightType != 0) hash ^= RightType.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (PlayerID != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(PlayerID);
+    }
+    if (RightType != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(RightType);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (PlayerID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
+    }
+    if (RightType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RightType);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildManagerInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.PlayerID != 0L) {
+      PlayerID = other.PlayerID;
+    }
+    if (other.RightType != 0) {
+      RightType = other.RightType;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          PlayerID = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          RightType = input.ReadInt32();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManagerInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildManagerInfoIncrement> _parser = new pb::MessageParser<GuildManagerInfoIncrement>(() => new GuildManagerInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildManagerInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[9]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildManagerInfoIncrement() {
+  }
+
+  public GuildManagerInfoIncrement(GuildManagerInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildManagerInfoIncrement Clone() {
+    return new GuildManagerInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildManagerInfoIncrement);
+  }
+
+  public bool Equals(GuildManagerInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildManagerInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class StrategyItemInfo : pb::IMessage<StrategyItemInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<StrategyItemInfo> _parser = new pb::MessageParser<StrategyItemInfo>(() => new StrategyItemInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<StrategyItemInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[11]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public StrategyItemInfo() {
+  }
+
+  public StrategyItemInfo(StrategyItemInfo other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public StrategyItemInfo Clone() {
+    return new StrategyItemInfo(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as StrategyItemInfo);
+  }
+
+  public bool Equals(StrategyItemInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(StrategyItemInfo other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class StrategyItemInfoIncrement : pb::IMessage<StrategyItemInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<StrategyItemInfoIncrement> _parser = new pb::MessageParser<StrategyItemInfoIncrement>(() => new StrategyItemInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<StrategyItemInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[12]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public StrategyItemInfoIncrement() {
+  }
+
+  public StrategyItemInfoIncrement(StrategyItemInfoIncrement other) : this() {
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public StrategyItemInfoIncrement Clone() {
+    return new StrategyItemInfoIncrement(this);
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as StrategyItemInfoIncrement);
+  }
+
+  public bool Equals(StrategyItemInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(StrategyItemInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+      }
+    }
   }
 
 }

@@ -23,34 +23,35 @@ public static partial class MGLeaderBoardClientReflection {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
           "ChpNR19MZWFkZXJCb2FyZENsaWVudC5wcm90bxIFcm9tc2caD01HX0NvbW1v",
-          "bi5wcm90bxoMTUdfUGV0LnByb3RvIkgKDUVxdWlwTWV0YURhdGESDgoGdXNl",
-          "cklkGAEgASgDEhEKCWNyYWZ0TmFtZRgCIAEoCRIUCgxpdGVtQmFzZUluZm8Y",
-          "AyABKAwijQIKE0xlYWRlckJvYXJkVXNlckRhZGESMwoHZ3ZlRGF0YRgBIAEo",
-          "CzIiLnJvbXNnLkd1aWxkTGVhZGVyQm9hcmRHdmVVc2VyRGF0YRI8Cg5jbGlt",
-          "YlRvd2VyRGF0YRgCIAEoCzIkLnJvbXNnLkNsaW1iVG93ZXJMZWFkZXJCb2Fy",
-          "ZFVzZXJEYXRhEikKDnVzZXJDb21tb25EYXRhGAMgASgLMhEucm9tc2cuQ29t",
-          "bW9uZGF0YRIrCg10b3RlbU1ldGFEYXRhGAQgASgLMhQucm9tc2cuVG90ZW1N",
-          "ZXRhRGF0YRIrCg1lcXVpcE1ldGFEYXRhGAUgASgLMhQucm9tc2cuRXF1aXBN",
-          "ZXRhRGF0YSKRAQodQ2xpbWJUb3dlckxlYWRlckJvYXJkVXNlckRhdGESFAoM",
-          "Y29tcGxldGVUaW1lGAEgASgDEhQKDGR1cmF0aW9uVGltZRgCIAEoBRIgCghw",
-          "ZXREYXRhcxgDIAMoCzIOLnJvbXNnLlBldERhdGESDgoGcGV0SWRzGAQgAygF",
-          "EhIKCnRvd2VyTGF5ZXIYBSABKAUiJAoKQ29tbW9uZGF0YRIWCg51c2VyRGVm",
-          "aW5lRGF0YRgBIAMoAyKEAgobR3VpbGRMZWFkZXJCb2FyZEd2ZVVzZXJEYXRh",
-          "Eg8KB2d1aWxkSWQYASABKAMSEgoKZ3VpbGRMZXZlbBgCIAEoBRIRCglndWls",
-          "ZE5hbWUYAyABKAkSFAoMZ3VpbGRPd25lcklkGAQgASgDEhUKDWd1aWxkT3du",
-          "ZXJKb2IYBSABKAUSFgoOZ3VpbGRPd25lck5hbWUYBiABKAkSJgoIaGVhZElj",
-          "b24YByABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhYKDm1heE1lbWJlckNv",
-          "dW50GAggASgDEhMKC21lbWJlckNvdW50GAkgASgFEhMKC3JlY3J1aXRJbmZv",
-          "GAogASgJIg8KDVRvdGVtTWV0YURhdGFiBnByb3RvMw=="));
+          "bi5wcm90bxoMTUdfUGV0LnByb3RvIp4CChNMZWFkZXJCb2FyZFVzZXJEYWRh",
+          "EjUKB2d2ZURhdGEYASABKAsyIi5yb21zZy5HdWlsZExlYWRlckJvYXJkR3Zl",
+          "VXNlckRhdGFIABI+Cg5jbGltYlRvd2VyRGF0YRgCIAEoCzIkLnJvbXNnLkNs",
+          "aW1iVG93ZXJMZWFkZXJCb2FyZFVzZXJEYXRhSAASKwoOdXNlckNvbW1vbkRh",
+          "dGEYAyABKAsyES5yb21zZy5Db21tb25kYXRhSAASLQoNdG90ZW1NZXRhRGF0",
+          "YRgEIAEoCzIULnJvbXNnLlRvdGVtTWV0YURhdGFIABItCg1lcXVpcE1ldGFE",
+          "YXRhGAUgASgLMhQucm9tc2cuRXF1aXBNZXRhRGF0YUgAQgUKA3ZhbCKRAQod",
+          "Q2xpbWJUb3dlckxlYWRlckJvYXJkVXNlckRhdGESFAoMY29tcGxldGVUaW1l",
+          "GAEgASgDEhQKDGR1cmF0aW9uVGltZRgCIAEoBRIgCghwZXREYXRhcxgDIAMo",
+          "CzIOLnJvbXNnLlBldERhdGESDgoGcGV0SWRzGAQgAygFEhIKCnRvd2VyTGF5",
+          "ZXIYBSABKAUiJAoKQ29tbW9uZGF0YRIWCg51c2VyRGVmaW5lRGF0YRgBIAMo",
+          "AyKEAgobR3VpbGRMZWFkZXJCb2FyZEd2ZVVzZXJEYXRhEg8KB2d1aWxkSWQY",
+          "ASABKAMSEgoKZ3VpbGRMZXZlbBgCIAEoBRIRCglndWlsZE5hbWUYAyABKAkS",
+          "FAoMZ3VpbGRPd25lcklkGAQgASgDEhUKDWd1aWxkT3duZXJKb2IYBSABKAUS",
+          "FgoOZ3VpbGRPd25lck5hbWUYBiABKAkSJgoIaGVhZEljb24YByABKAsyFC5y",
+          "b21zZy5HdWlsZEhlYWRJY29uEhYKDm1heE1lbWJlckNvdW50GAggASgDEhMK",
+          "C21lbWJlckNvdW50GAkgASgFEhMKC3JlY3J1aXRJbmZvGAogASgJIg8KDVRv",
+          "dGVtTWV0YURhdGEiSAoNRXF1aXBNZXRhRGF0YRIOCgZ1c2VySWQYASABKAMS",
+          "EQoJY3JhZnROYW1lGAIgASgJEhQKDGl0ZW1CYXNlSW5mbxgDIAEoDGIGcHJv",
+          "dG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipMetaData), global::Romsg.EquipMetaData.Parser, new[]{ "UserId", "CraftName", "ItemBaseInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeaderBoardUserDada), global::Romsg.LeaderBoardUserDada.Parser, new[]{ "GveData", "ClimbTowerData", "UserCommonData", "TotemMetaData", "EquipMetaData" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeaderBoardUserDada), global::Romsg.LeaderBoardUserDada.Parser, new[]{ "GveData", "ClimbTowerData", "UserCommonData", "TotemMetaData", "EquipMetaData" }, new[]{ "Val" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ClimbTowerLeaderBoardUserData), global::Romsg.ClimbTowerLeaderBoardUserData.Parser, new[]{ "CompleteTime", "DurationTime", "PetDatas", "PetIds", "TowerLayer" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Commondata), global::Romsg.Commondata.Parser, new[]{ "UserDefineData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeaderBoardGveUserData), global::Romsg.GuildLeaderBoardGveUserData.Parser, new[]{ "GuildId", "GuildLevel", "GuildName", "GuildOwnerId", "GuildOwnerJob", "GuildOwnerName", "HeadIcon", "MaxMemberCount", "MemberCount", "RecruitInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemMetaData), global::Romsg.TotemMetaData.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemMetaData), global::Romsg.TotemMetaData.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EquipMetaData), global::Romsg.EquipMetaData.Parser, new[]{ "UserId", "CraftName", "ItemBaseInfo" }, null, null, null, null)
         }));
   }
 
@@ -65,7 +66,7 @@ public sealed partial class ClimbTowerLeaderBoardUserData : pb::IMessage<ClimbTo
   public static pb::MessageParser<ClimbTowerLeaderBoardUserData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[2]; }
+    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[1]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -279,7 +280,7 @@ public sealed partial class Commondata : pb::IMessage<Commondata>
   public static pb::MessageParser<Commondata> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[3]; }
+    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[2]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -397,7 +398,7 @@ public sealed partial class GuildLeaderBoardGveUserData : pb::IMessage<GuildLead
   public static pb::MessageParser<GuildLeaderBoardGveUserData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[4]; }
+    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[3]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -762,7 +763,7 @@ public sealed partial class TotemMetaData : pb::IMessage<TotemMetaData>
   public static pb::MessageParser<TotemMetaData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[5]; }
+    get { return global::Romsg.MGLeaderBoardClientReflection.Descriptor.MessageTypes[4]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
