@@ -29,1181 +29,1308 @@ public static partial class MGBaseReflection {
           "b3RvGhBNR19EdW5nZW9uLnByb3RvGg9NR19FbnRpdHkucHJvdG8aFU1HX0Zs",
           "eWluZ0RyYWdvbi5wcm90bxoOTUdfR3VpbGQucHJvdG8aGk1HX0d1aWxkVm9p",
           "Y2VDaGFubmVsLnByb3RvGgxNR19NVlAucHJvdG8aFE1HX05ld0FjdGl2aXR5",
-          "LnByb3RvGgxNR19QZXQucHJvdG8aFE1HX1NjZW5lU3RyZWFtLnByb3RvGhRN",
-          "R19Ta2lsbEdyb3d0aC5wcm90bxoNTUdfVGVhbS5wcm90byI7Cg9BRktEcm9w",
-          "U25hcHNob3QSFQoNaXRlbURyb3BDb3VudBgBIAMoAxIRCgl0aW1lc3RhbXAY",
-          "AiABKAMiXQoLQVBJRXJyb3JNc2cSEQoJZXJyb3JDb2RlGAEgASgFEiYKC2Vy",
-          "cm9yUGFyYW1zGAIgAygLMhEucm9tc2cuRXJyb3JQYXJhbRITCgtvcmlnaW5N",
-          "c2dJZBgDIAEoDSIOCgxBY3Rpdml0eUluZm8iEAoOQWN0aXZpdHlOb3RpZnki",
-          "OAoVQWRkRW1vamlDb2xsZWN0aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoG",
-          "cmVzdWx0GAIgASgFIq8CChFBZHZlbnR1cmVDYXJkRGVjaxInCgVjYXJkcxgB",
-          "IAMoCzIYLnJvbXNnLkFkdmVudHVyZUNhcmRJbmZvEhIKCmNyZWF0ZVRpbWUY",
-          "AiABKAMSEgoKZnVuY3Rpb25JZBgDIAEoAxJCCg1uZWVkU2VsZWN0TWFwGAQg",
-          "AygLMisucm9tc2cuQWR2ZW50dXJlQ2FyZERlY2suTmVlZFNlbGVjdE1hcEVu",
-          "dHJ5Ei4KDHByb2dyZXNzSW5mbxgFIAMoCzIYLnJvbXNnLkFkdmVudHVyZVBy",
-          "b2dyZXNzGlUKEk5lZWRTZWxlY3RNYXBFbnRyeRILCgNrZXkYASABKAMSLgoF",
-          "dmFsdWUYAiABKAsyHy5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVjdEluZm86",
-          "AjgBIiMKEUFkdmVudHVyZUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAyKIAQoY",
-          "QWR2ZW50dXJlRXZlbnRTZWxlY3RJbmZvEg0KBWNhcmRzGAEgAygDEhMKC2No",
-          "b29zZUNvdW50GAIgASgFEg8KB2VuZFRpbWUYAyABKAMSEQoJb3BlcmF0ZUlk",
-          "GAQgASgDEg4KBnBvb2xJZBgFIAEoBRIUCgxyZWZyZXNoQ291bnQYBiABKAUi",
-          "PAoXQWR2ZW50dXJlRXZlbnRTZWxlY3RSZXESDgoGY2FyZElkGAEgAygDEhEK",
-          "CW9wZXJhdGVJZBgCIAEoAyJXChhBZHZlbnR1cmVFdmVudFNlbGVjdFJlc3AS",
-          "KwoDcmVxGAEgASgLMh4ucm9tc2cuQWR2ZW50dXJlRXZlbnRTZWxlY3RSZXES",
-          "DgoGcmVzdWx0GAIgASgFIpQBChVBZHZlbnR1cmVGdW5jdGlvbkluZm8SNAoE",
-          "ZGVjaxgBIAMoCzImLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mby5EZWNr",
-          "RW50cnkaRQoJRGVja0VudHJ5EgsKA2tleRgBIAEoAxInCgV2YWx1ZRgCIAEo",
-          "CzIYLnJvbXNnLkFkdmVudHVyZUNhcmREZWNrOgI4ASI+ChFBZHZlbnR1cmVQ",
-          "cm9ncmVzcxITCgthZHZlbnR1cmVJZBgBIAEoBRIUCgx0cmlnZ2VyVGltZXMY",
-          "AiABKAMiKAoTQWR2ZW50dXJlUmVmcmVzaFJlcRIRCglvcGVyYXRlSWQYASAB",
-          "KAMiTwoUQWR2ZW50dXJlUmVmcmVzaFJlc3ASJwoDcmVxGAEgASgLMhoucm9t",
-          "c2cuQWR2ZW50dXJlUmVmcmVzaFJlcRIOCgZyZXN1bHQYAiABKAUiJAoSQWZr",
-          "RHVuZ2VvblN0YXJ0UnNwEg4KBnJlc3VsdBgBIAEoBSJYChNBcHBseUxpc3RP",
-          "cGVyYXRlUmVxEi0KCG9wZXJUeXBlGAEgASgOMhsucm9tc2cuQXBwbHlMaXN0",
-          "T3BlcmF0ZVR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyImChRBcHBseUxpc3RP",
-          "cGVyYXRlUmVzcBIOCgZyZXN1bHQYASABKAUioAEKGkFyZWFDb25jdXJHYWlu",
-          "QXJlYUF3YXJkUmVxEg4KBmFyZWFJZBgBIAEoAxJBCghzdGFnZUlkcxgCIAMo",
-          "CzIvLnJvbXNnLkFyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVxLlN0YWdlSWRz",
-          "RW50cnkaLwoNU3RhZ2VJZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAM6AjgBIk0KG0FyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVzcBIuCgNy",
-          "ZXEYASABKAsyIS5yb21zZy5BcmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcSKp",
-          "AQodQXJlYUNvbmN1ckdhaW5Nb25zdGVyQXdhcmRSZXESEQoJbW9uc3Rlcklk",
-          "GAEgASgDEkQKCHN0YWdlSWRzGAIgAygLMjIucm9tc2cuQXJlYUNvbmN1ckdh",
-          "aW5Nb25zdGVyQXdhcmRSZXEuU3RhZ2VJZHNFbnRyeRovCg1TdGFnZUlkc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiUwoeQXJlYUNv",
-          "bmN1ckdhaW5Nb25zdGVyQXdhcmRSZXNwEjEKA3JlcRgBIAEoCzIkLnJvbXNn",
-          "LkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVxIhAKDkFyZWFDb25jdXJJ",
-          "bmZvIooBCghBcmVhSW5mbxI3CgxjbGFpbWVkQXdhcmQYASADKAsyIS5yb21z",
-          "Zy5BcmVhSW5mby5DbGFpbWVkQXdhcmRFbnRyeRIQCghjdXJTY29yZRgCIAEo",
-          "AxozChFDbGFpbWVkQXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAg6AjgBIhMKEUF1Y3Rpb25UaW1lTm90aWZ5Ig0KC0JhcnJvb21JbmZv",
-          "IgwKCkJhdHRsZURhdGEikgEKGEJhdHRsZUdsb3J5UmFua1Jld2FyZFJlcRJD",
-          "CgpyYW5rUmV3YXJkGAEgAygLMi8ucm9tc2cuQmF0dGxlR2xvcnlSYW5rUmV3",
-          "YXJkUmVxLlJhbmtSZXdhcmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIQCg5CYXR0bGVQYXNzSW5m",
-          "byLfAQoUQnJvYWRDYXN0TWVtYmVyTGVhdmUSDAoEZ3VpZBgBIAEoAxIkCgls",
-          "ZWF2ZVR5cGUYAiABKA4yES5yb21zZy5FTGVhdmVUeXBlEkEKC21lbWJlcklu",
-          "ZGV4GAMgAygLMiwucm9tc2cuQnJvYWRDYXN0TWVtYmVyTGVhdmUuTWVtYmVy",
-          "SW5kZXhFbnRyeRIMCgRuYW1lGAQgASgJEg4KBnRlYW1JZBgFIAEoAxoyChBN",
-          "ZW1iZXJJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToC",
-          "OAEibQoXQnJvYWRDYXN0TmV3TWVtYmVyRW50ZXISLwoKZGV0YWlsSW5mbxgB",
-          "IAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvEiEKCHRlYW1UeXBl",
-          "GAIgASgOMg8ucm9tc2cuVGVhbVR5cGUiFgoUQnVpbGREaXNjb25uZWN0U3Rh",
-          "dGUiDgoMQnVpbGRKb2JJbmZvIg8KDUJ1bGxldE5wY1R5cGUiOgoUQnV5R3Vp",
-          "bGRDb21tb2RpdHlSZXESEwoLY29tbW9kaXR5SWQYASABKAUSDQoFY291bnQY",
-          "AiABKAMiSgoUQnV5R3VpbGRDb21tb2RpdHlSZXMSEwoLY29tbW9kaXR5SWQY",
-          "ASABKAMSDQoFY291bnQYAiABKAMSDgoGcmVzdWx0GAMgASgFIgwKCkNNRFNj",
-          "ZW5lSWQiEgoQQ01EU2NlbmVSZXN1bHRJZCJjChJDYW1wRmlyZVBsYXllcklu",
-          "Zm8SFAoMYWRkU2VlZENvdW50GAEgASgFEhoKEmJ1YmJsZXNSZXdhcmRDb3Vu",
-          "dBgCIAEoBRIbChNmaXJlQmxlc3NpbmdFbmRUaW1lGAMgASgFIjsKH0NhbmNl",
-          "bExlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQY2FydFJlbW91bGRDZmdJ",
-          "ZBgBIAEoAyIyCh9DYW5jZWxMZWFzZUNhcmVlclNwZWNpYWxJdGVtUnNwEg8K",
-          "B2VyckNvZGUYASABKAUiUgoZQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZBIS",
-          "CgpiYXR0bGVUaW1lGAEgASgDEg8KB291dGNvbWUYAiABKAUSEAoIcmVzdWx0",
-          "SWQYAyABKAkiEgoQQ2FzdWFsQmF0dGxlSW5mbyIRCg9DY0NvbXBvc2l0ZUl0",
-          "ZW0idgoRQ2hhbmdlVGVhbUluZm9SZXESEwoLaXNBdXRvQWdyZWUYASABKAgS",
-          "FgoObWluQmF0dGxlUG9pbnQYAiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSEAoI",
-          "dGVhbURlc2MYBCABKAkSEAoIdGVhbU5hbWUYBSABKAkiJAoSQ2hhbmdlVGVh",
-          "bUluZm9SZXNwEg4KBnJlc3VsdBgBIAEoBSLdAQoYQ2hhbmdlVGVhbU1lbWJl",
-          "clN0YXRlUmVxEi0KCWNoYXRTdGF0ZRgBIAEoDjIaLnJvbXNnLlRlYW1NZW1i",
-          "ZXJDaGF0U3RhdGUSMgoJZU9wZXJUeXBlGAIgASgOMh8ucm9tc2cuRVRlYW1N",
-          "ZW1iZXJTdGF0ZU9wZXJFbnVtEhcKD2lzRm9yYmlkZGVuQ2hhdBgDIAEoCBIS",
-          "CgptZW1iZXJHdWlkGAQgASgDEjEKC29ubGluZVN0YXRlGAUgASgOMhwucm9t",
-          "c2cuVGVhbU1lbWJlck9ubGluZVN0YXRlIloKGUNoYW5nZVRlYW1NZW1iZXJT",
-          "dGF0ZVJlc3ASLQoEaW5mbxgBIAEoCzIfLnJvbXNnLkNoYW5nZVRlYW1NZW1i",
-          "ZXJTdGF0ZVJlcRIOCgZyZXN1bHQYAiABKAUiNgoRQ2hhbmdlVGVhbVR5cGVS",
-          "ZXESIQoIdGVhbVR5cGUYASABKA4yDy5yb21zZy5UZWFtVHlwZSJXChJDaGFu",
-          "Z2VUZWFtVHlwZVJlc3ASDAoEZ3VpZBgBIAEoAxIRCgluZXdUZWFtSWQYAiAB",
-          "KAMSDgoGcmVzdWx0GAMgASgFEhAKCHRlYW1UeXBlGAQgASgDIg8KDUNoYXJh",
-          "Y3Rlckl0ZW0iEQoPQ2hhcmFjdGVyU3RhdHVzIkgKEENoaWNrZW5Gb2xsb3dS",
-          "ZXESFgoOZm9sbG93ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlkGAIgASgFEgwK",
-          "BHR5cGUYAyABKAMiGAoWQ2hpY2tlblNlYXNvblN0YXRpc3RpYyITChFDaGlj",
-          "a2VuVXBkYXRlRGF0YSIfCgxDbGFpbU1haWxSZXESDwoHbWFpbFVpZBgBIAMo",
-          "AyIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIOCgZyZXN1bHQY",
-          "AiABKAUiCwoJQ2xhc3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1bXBNYXBSZXES",
-          "DwoHcG9pbnRJZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIikKF0NsaWVudEN1",
-          "c3RvbUp1bXBNYXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1DbGllbnRTREtJ",
-          "bmZvItABChJDbGltVG93ZXJFbmROb3RpZnkSFwoPY2xpbVRvd2VyUmVzdWx0",
-          "GAEgASgIEg8KB2N1clRpbWUYAiABKAMSEAoIZHVyYXRpb24YAyABKAUSEwoL",
-          "aXNOZXdSZWNvcmQYBCABKAgSDQoFbGF5ZXIYBSABKAUSHAoUcGFzc2VkTWF4",
-          "TGF5ZXJDb25mSUQYBiABKAMSDgoGcmVzdWx0GAcgASgFEiwKDHJld2FyZE5v",
-          "dGlmeRgIIAEoCzIWLnJvbXNnLkdldFJld2FyZE5vdGlmeSKeAQoQQ2xpbVRv",
-          "d2VySW5mb1JzcBIOCgZjdXJEYXkYASABKAMSFAoMZHVyYXRpb25UaW1lGAIg",
-          "ASgDEhcKD2xhc3RMYXllckNvbmZJRBgDIAEoAxINCgVsYXllchgEIAEoBRIc",
-          "ChRwYXNzZWRNYXhMYXllckNvbmZJRBgFIAEoAxIOCgZwZXRJZHMYBiADKAMS",
-          "DgoGcmVzdWx0GAcgASgFIjkKEUNsaW1Ub3dlclN0YXJ0UmVxEhUKDWlzSW5D",
-          "bGltVG93ZXIYASABKAgSDQoFbGF5ZXIYAiABKAkiIwoRQ2xpbVRvd2VyU3Rh",
-          "cnRSZXMSDgoGcmVzdWx0GAEgASgFIiMKEUNsaW1Ub3dlclN3ZWVwUmVzEg4K",
-          "BnJlc3VsdBgBIAEoBSJNCiFDbGltYlRvd2VyQ2xhaW1GaXJzdFBhc3NSZXdh",
-          "cmRSZXMSGAoQY2xhaW1lZFVwVG9MYXllchgBIAEoAxIOCgZyZXN1bHQYAiAB",
-          "KAUikwEKF0NsaW1iVG93ZXJGaXJzdFBhc3NEYXRhEg4KBmdlbmRlchgBIAEo",
-          "BRIUCgxoYXNGaXJzdFBhc3MYAiABKAgSCwoDam9iGAMgASgFEg0KBWxheWVy",
-          "GAQgASgFEhAKCHBhc3NUaW1lGAUgASgDEhAKCHBsYXllcklkGAYgASgDEhIK",
-          "CnBsYXllck5hbWUYByABKAkiNQodQ2xpbWJUb3dlclN5bmNQZXREZWFkU3Rh",
-          "dGVSZXMSFAoMcGV0RGVhZFN0YXRlGAEgAygDIgkKB0NtZEVudW0iCgoIQ29k",
-          "ZUluZm8iQAoPQ29tYmluZVRvdGVtUmVxEhUKDWxlZnRUb3RlbUd1aWQYASAB",
-          "KAMSFgoOcmlnaHRUb3RlbUd1aWQYAiABKAMiOAoQQ29tYmluZVRvdGVtUmVz",
-          "cBIUCgxuZXdUb3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIhMKEUNv",
-          "bW1hbmRNYXJrTm90aWZ5IhQKEkNvbW1hbmRTa2lsbE5vdGlmeSIiChFDb25m",
-          "aXJtQ29udmVuZVJlcRINCgV0b2tlbhgBIAEoAyIjChFDb25maXJtQ29udmVu",
-          "ZVJlcxIOCgZyZXN1bHQYASABKAUiGwoZQ3JlYXRlRHVuZ2VvblJlc3VsdE5v",
-          "dGlmeSJPChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEo",
-          "CBIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAyJfChdD",
-          "cmVhdGVIZWxwZXJBcHBseU9wZVJlcxINCgVhZ3JlZRgBIAEoAxIPCgdpc0Jh",
-          "dGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAxIOCgZyZXN1bHQYBCAB",
-          "KAUiTgoWQ3JlYXRlTW9uc3RlckZydWl0SW5mbxIjCg5jcmVhdGVQb3NpdGlv",
-          "bhgBIAEoCzILLnJvbXNnLlZlYzMSDwoHbnBjR3VpZBgCIAEoAyI2Cg5DcmVh",
-          "dGVPcmRlclJlcRIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIg",
-          "ASgDInsKD0NyZWF0ZU9yZGVyUmVzcBIQCghjaGFyZ2VJZBgBIAEoAxISCgpj",
-          "aGFyZ2VUeXBlGAIgASgDEg4KBmVyck1zZxgDIAEoCRIRCglvcmRlckRhdGEY",
-          "BCABKAkSDwoHb3JkZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiABKAMiDQoLQ3Vy",
-          "cmVudFBsYW4i3gIKHERCQWR2ZW50dXJlR3JvdXBSZWxhdGlvbkRhdGESGAoQ",
-          "YWR2ZW50dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFpbGFibGViYWNrZ3JvdW5k",
-          "GAIgAygDEhMKC2NoYXRHcm91cGlkGAMgASgJEjMKCmNyZWF0ZVR5cGUYBCAB",
-          "KA4yHy5yb21zZy5BZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUSDQoFbGV2ZWwY",
-          "BSABKAUSFQoNbG9ja0FwcGx5VGltZRgGIAEoAxIeChZtYW5hZ2VyTGVhdmVQ",
-          "dW5pc2hUaW1lGAcgASgDEg0KBW93bmVyGAggASgDEhwKFHNvY2lhbE1vbmV5",
-          "V2Vla0xpbWl0GAkgASgDEisKBnN0YXR1cxgKIAEoDjIbLnJvbXNnLkFkdmVu",
-          "dHVyZUdyb3VwU3RhdHVzEh0KFXRha2VuR3JvdXBSZXdhcmRMZXZlbBgLIAMo",
-          "AyJ+Cg9EQkFkdmVudHVyZUluZm8SGwoTY3VyQWN0aXZlRnVuY3Rpb25JZBgB",
-          "IAEoAxIZChFjdXJBY3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1mdW5jdGlvbklu",
-          "Zm9zGAMgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvIj8KEERC",
-          "QXBwZWFyYW5jZUluZm8SFAoMYXBwZWFyYW5jZUlkGAEgASgFEhUKDW92ZXJk",
-          "dWVUaW1lTXMYAiABKAMiVgoQREJBcHBlYXJhbmNlUGxhbhITCgthcHBlYXJh",
-          "bmNlcxgBIAMoBRINCgVpbmRleBgCIAEoBRIQCghpc1VubG9jaxgDIAEoCBIM",
-          "CgRuYW1lGAQgASgJIoUBChBEQkFyZWFDb25jdXJJbmZvEj0KC21vbnN0ZXJJ",
-          "bmZvGAEgAygLMigucm9tc2cuREJBcmVhQ29uY3VySW5mby5Nb25zdGVySW5m",
-          "b0VudHJ5GjIKEE1vbnN0ZXJJbmZvRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgDOgI4ASLJAgoJREJBdWN0aW9uElgKHGd1aWxkSGlzdG9yeUpv",
-          "aW5BdWN0aW9uSXRlbXMYASADKAsyMi5yb21zZy5EQkF1Y3Rpb24uR3VpbGRI",
-          "aXN0b3J5Sm9pbkF1Y3Rpb25JdGVtc0VudHJ5EhwKFGd1aWxkSGlzdG9yeU9s",
-          "ZGVzdElkGAIgASgDEjIKCXByZUJ1eU51bRgDIAMoCzIfLnJvbXNnLkRCQXVj",
-          "dGlvbi5QcmVCdXlOdW1FbnRyeRpeCiFHdWlsZEhpc3RvcnlKb2luQXVjdGlv",
-          "bkl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9t",
-          "c2cuSGlzdG9yeUF1Y3Rpb25JdGVtOgI4ARowCg5QcmVCdXlOdW1FbnRyeRIL",
-          "CgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgBIuUBChFEQkJhdHRsZUds",
-          "b3J5SW5mbxIRCgljdXJSYW5rSWQYASABKAMSFAoMZGF5R2FpblNjb3JlGAIg",
-          "ASgDEhUKDWlzU3BlY2lhbFJhbmsYAyABKAgSUgoVcmFua1Jld2FyZFJlY2Vp",
-          "dmVJbmZvGAQgAygLMjMucm9tc2cuREJCYXR0bGVHbG9yeUluZm8uUmFua1Jl",
-          "d2FyZFJlY2VpdmVJbmZvRW50cnkaPAoaUmFua1Jld2FyZFJlY2VpdmVJbmZv",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASI6Cg9EQkNh",
-          "cmVlclNwZWNpYWwSEgoKbW91bnRzU2xvdBgBIAEoAxITCgtwZW5kYW50U2xv",
-          "dBgCIAEoAyJjChJEQkNhc3VhbEJhdHRsZUluZm8SEgoKYmVzdFJlY29yZBgB",
-          "IAEoAxIVCg1saWZldGltZVRvdGFsGAIgASgDEgsKA21tchgDIAEoBRIVCg1y",
-          "ZWNlbnRSZWNvcmRzGAQgAygDIhcKFURCQ2hpY2tlbkNhcmVlclJlY29yZCI1",
-          "Cg1EQkNoaWNrZW5JbmZvEhQKDGNoaWNrZW5UaW1lcxgBIAEoBRIOCgZyYW5r",
-          "SWQYAiABKAUi2QEKC0RCQ2xpbVRvd2VyEhUKDWNoYWxsZW5nZVRpbWUYASAB",
-          "KAMSDgoGY3VyRGF5GAIgASgDEhIKCmlzQ2FuU3dlZXAYAyABKAgSFAoMaXNO",
-          "ZXdiZWVJbml0GAQgASgIEhcKD2xhc3RMYXllckNvbmZJRBgFIAEoAxITCgts",
-          "YXllckNvbmZJRBgGIAEoAxIOCgZwZXRJZHMYByADKAUSFgoOcmVtYWluRHVy",
-          "YXRpb24YCCABKAUSIwobc2VydmVyRmlyc3RQYXNzQ2xhaW1lZExheWVyGAkg",
-          "ASgDIhUKE0RCRGFpbHlBY3Rpdml0eURhdGEiqgEKE0RCRGFpbHlBY3Rpdml0",
-          "eUluZm8SQgoMYWN0aXZpdHlEYXRhGAEgAygLMiwucm9tc2cuREJEYWlseUFj",
-          "dGl2aXR5SW5mby5BY3Rpdml0eURhdGFFbnRyeRpPChFBY3Rpdml0eURhdGFF",
-          "bnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkRh",
-          "aWx5QWN0aXZpdHlEYXRhOgI4ASI+ChJEQkRyYWdvbklzbGFuZEluZm8SGAoQ",
-          "cmFua0F3YXJkQ2xhaW1lZBgBIAMoCBIOCgZyYW5rSWQYAiABKAUiPAoVREJE",
-          "dW5nZW9uRW1vamlJbnN0YWxsEhEKCWR1bmdlb25JZBgBIAEoBRIQCghlbW9q",
-          "aUlkcxgCIAMoBSLKAQoTREJEdW5nZW9uUmVzdWx0RGF0YRISCgpjcmVhdGVU",
-          "aW1lGAEgASgDEhYKDmR1bmdlb25FbnRyeUlkGAIgASgFEhEKCWR1bmdlb25J",
-          "ZBgDIAEoAxIQCghtZXRhRGF0YRgEIAMoAxIQCghyZXN1bHRJZBgFIAEoCRIQ",
-          "CghzZXJ2ZXJJZBgGIAEoBRItCglzbmFwc2hvdHMYByADKAsyGi5yb21zZy5E",
-          "dW5nZW9uU25hcHNob3REYXRhEg8KB3dpbkNhbXAYCCABKAMiXAoMREJFbWJs",
-          "ZW1JbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMYAiAD",
-          "KAsyEy5yb21zZy5EQkVtYmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIrgBCgtE",
-          "QkVtb2ppSW5mbxIcChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAEoAxJACg9l",
-          "bW9qaUV4cGlyZVRpbWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5FbW9q",
-          "aUV4cGlyZVRpbWVFbnRyeRIRCgllbW9qaUluZm8YAyADKAMaNgoURW1vamlF",
-          "eHBpcmVUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASI8Cg9EQkVtb2ppUGxheUluZm8SFAoMZW1vamlVbmxvY2tzGAEgASgDEhMK",
-          "C2lkbGVFbW9qaUlEGAIgASgFIrACChxEQkZpcnN0SGVhcnRUYXNrQWN0aXZp",
-          "dHlEYXRhEksKDGFjdGl2aXR5RGF0YRgBIAMoCzI1LnJvbXNnLkRCRmlyc3RI",
-          "ZWFydFRhc2tBY3Rpdml0eURhdGEuQWN0aXZpdHlEYXRhRW50cnkSRQoJZ2V0",
-          "THZUaW1lGAIgAygLMjIucm9tc2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5",
-          "RGF0YS5HZXRMdlRpbWVFbnRyeRpKChFBY3Rpdml0eURhdGFFbnRyeRILCgNr",
-          "ZXkYASABKAMSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQkFjdGl2aXR5RGF0",
-          "YToCOAEaMAoOR2V0THZUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgDOgI4ASKOAQoHREJHZW5yZRITCgtjdXJyZW50UGxhbhgBIAEoBRIN",
-          "CgVnZW5yZRgCIAEoAxIiCghnZW5yZU1hcBgDIAEoCzIQLnJvbXNnLkdlbnJl",
-          "SW5mbxIOCgZpbml0ZWQYBCABKAgSEwoLbXlSZWNvbW1lbmQYBSABKAMSFgoO",
-          "b3RoZXJSZWNvbW1lbmQYBiABKAMiQAoLREJHZW5yZVBsYW4SHwoFcG93ZXIY",
-          "ASABKAsyEC5yb21zZy5Qb3dlclVuaXQSEAoIcHJvcGVydHkYAiADKAMiGAoW",
-          "REJHbXRBcmVhRGF0YUluY3JlbWVudCLWAQoRREJHcm93dGhDbGFzc0luZm8S",
-          "HQoVbW9kdWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsKE21vZHVsZVVubG9j",
-          "a2VkU3RhZ2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMgASgFEjwKCnJhbmtS",
-          "ZXdhcmQYBCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNzSW5mby5SYW5rUmV3",
-          "YXJkRW50cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEiDQoLREJHdWlkZUluZm8iTAoPREJHdWlsZEJ1aWxk",
-          "aW5nEhIKCmJ1aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiAB",
-          "KAMSDQoFbGV2ZWwYAyABKAMi1wEKEkRCR3VpbGRDYXRTaG9wSW5mbxIQCghj",
-          "dXJSb3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhgKEGhlbHBlck90",
-          "aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIXCg9sYXN0UmVm",
-          "bGVzaFRpbWUYBSABKAMSEAoIcGxheWVySUQYBiABKAMSFAoMcmVmcmVzaFRp",
-          "bWVzGAcgASgDEhsKE3JlcUhlbHBlck90aGVyQ291bnQYCCABKAMSDwoHc2t1",
-          "RGF0YRgJIAMoAyITChFEQkd1aWxkQ2F0U2hvcFNrdSIWChREQkd1aWxkRGF0",
-          "YUluY3JlbWVudCLKAQoSREJIZXJvaWNTcGlyaXRJbmZvEksKEWZpbmlzaGVk",
-          "Q2hhbGxlbmdlGAEgAygLMjAucm9tc2cuREJIZXJvaWNTcGlyaXRJbmZvLkZp",
-          "bmlzaGVkQ2hhbGxlbmdlRW50cnkSGQoRbGF0ZXN0Q2hhbGxlbmdlSWQYAiAB",
-          "KAMSEgoKb2RpblN0YXR1ZRgDIAEoAxo4ChZGaW5pc2hlZENoYWxsZW5nZUVu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiKAoQREJJbnNl",
-          "cnRDYXJkSW5mbxIUCgxjYXJkU2xvdEluZm8YASADKAMiyQIKDURCTGlicmFy",
-          "eUluZm8SLgoFY2FyZHMYASADKAsyHy5yb21zZy5EQkxpYnJhcnlJbmZvLkNh",
-          "cmRzRW50cnkSNAoIbW9uc3RlcnMYAiADKAsyIi5yb21zZy5EQkxpYnJhcnlJ",
-          "bmZvLk1vbnN0ZXJzRW50cnkSFQoNb3ZlcnZpZXdUaGVtZRgDIAEoAxIuCgVw",
-          "YWdlcxgEIAMoCzIfLnJvbXNnLkRCTGlicmFyeUluZm8uUGFnZXNFbnRyeRos",
-          "CgpDYXJkc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEa",
-          "LwoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6",
-          "AjgBGiwKClBhZ2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgD",
-          "OgI4ASLUBAoNREJMaWZlSm9iSW5mbxI+Cg1hY3RpdmVMaWZlam9iGAEgAygL",
-          "Micucm9tc2cuREJMaWZlSm9iSW5mby5BY3RpdmVMaWZlam9iRW50cnkSWgob",
-          "Z2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwGAIgAygLMjUucm9tc2cuREJM",
-          "aWZlSm9iSW5mby5HZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBFbnRyeRJA",
-          "Cg5saWZlSm9iSW5mb01hcBgDIAMoCzIoLnJvbXNnLkRCTGlmZUpvYkluZm8u",
-          "TGlmZUpvYkluZm9NYXBFbnRyeRJGChFsaWZlSm9iVW5Mb2NrRHJvcBgEIAMo",
-          "CzIrLnJvbXNnLkRCTGlmZUpvYkluZm8uTGlmZUpvYlVuTG9ja0Ryb3BFbnRy",
-          "eRIWCg5tYWdpY0Zvb2RUaW1lcxgFIAMoAxo0ChJBY3RpdmVMaWZlam9iRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARpCCiBHZW5lcmFs",
-          "Q29sbGVjdGlvblRpbWVzQnlNYXBFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
-          "dWUYAiABKAM6AjgBGlEKE0xpZmVKb2JJbmZvTWFwRW50cnkSCwoDa2V5GAEg",
-          "ASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuREJMaWZlSm9iSW5mb0RldGFp",
-          "bDoCOAEaOAoWTGlmZUpvYlVuTG9ja0Ryb3BFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAU6AjgBIs4BChNEQkxpZmVKb2JJbmZvRGV0YWlsEiYK",
-          "CWJ1aWxkSW5mbxgBIAEoCzITLnJvbXNnLkJ1aWxkSm9iSW5mbxIoCgpnYXRo",
-          "ZXJJbmZvGAIgASgLMhQucm9tc2cuR2F0aGVySm9iSW5mbxINCgVqb2JJZBgD",
-          "IAEoAxIqCgl0aXRsZUluZm8YBCABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJ",
-          "bmZvEioKCXRvb2xzSW5mbxgFIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0lu",
-          "Zm8ijQEKFkRCTGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpv",
-          "YhgBIAMoAxIsCg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlm",
-          "ZUpvYkluZm8SGQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0Fs",
-          "bE1hcmsYBCABKAgivAIKDURCTG90dGVyeURhdGESMwoLZGFpbHlSZWNvcmQY",
-          "ASADKAsyHi5yb21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3VudBI6Cgtsb3R0",
-          "ZXJ5UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuTG90dGVyeVBv",
-          "b2xFbnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNnLkRCTG90dGVy",
-          "eURhdGEuUGl0eVJlY29yZHNFbnRyeRpKChBMb3R0ZXJ5UG9vbEVudHJ5EgsK",
-          "A2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29s",
-          "RGF0YToCOAEaMgoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSDQoF",
-          "dmFsdWUYAiABKAM6AjgBItABCgdEQk1vdW50EjQKC2V0Q2hhbnRJbmZvGAEg",
-          "AygLMh8ucm9tc2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5Eg8KB21vdW50",
-          "SWQYAiABKAMSFQoNb3ZlcmR1ZVRpbWVNcxgDIAEoAxIMCgR0eXBlGAQgASgF",
-          "EhAKCHVuaXF1ZUlkGAUgASgFGkcKEEV0Q2hhbnRJbmZvRW50cnkSCwoDa2V5",
-          "GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuTW91bnRFdGNoYW50OgI4",
-          "ASKQAQoMREJNb3VudHNJbmZvEhAKCG1vdW50SWRzGAEgASgDEi8KBm1vdW50",
-          "cxgCIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5mby5Nb3VudHNFbnRyeRo9CgtN",
-          "b3VudHNFbnRyeRILCgNrZXkYASABKAUSHQoFdmFsdWUYAiABKAsyDi5yb21z",
-          "Zy5EQk1vdW50OgI4ASLrAQoSREJNdWx0aUR1bmdlb25JbmZvEj8KC2R1bmdl",
-          "b25JbmZvGAEgAygLMioucm9tc2cuREJNdWx0aUR1bmdlb25JbmZvLkR1bmdl",
-          "b25JbmZvRW50cnkSEwoLZmlyc3RTZXR0ZWQYAiABKAgSEwoLam9iUG9zaXRp",
-          "b24YAyABKAMSHwoXbXVsdGlEdW5nZW9uVW5sb2NrSW5kZXgYBCADKAMaSQoQ",
-          "RHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUYAiABKAsy",
-          "FS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEi3gIKEURCTmV3QWN0aXZpdHlJ",
-          "bmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIqLnJvbXNnLkRCTmV3QWN0aXZp",
-          "dHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoKEWFjdGl2aXR5VHlwZVN0YXRl",
-          "GAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0eUluZm8uQWN0aXZpdHlUeXBl",
-          "U3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0aWVzGAMgASgDGkoKEUFjdGl2aXR5",
-          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNn",
-          "LkRCQWN0aXZpdHlEYXRhOgI4ARpYChZBY3Rpdml0eVR5cGVTdGF0ZUVudHJ5",
-          "EgsKA2tleRgBIAEoAxItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLlBsYXllckFj",
-          "dGl2aXR5VHlwZVN0YXRlOgI4ASI9CgxEQk9kaW5TdGF0dWUSDgoGY3VyRXhw",
-          "GAEgASgDEg0KBWN1ckx2GAIgASgDEg4KBmluaXRlZBgDIAEoBSKWAQoOREJP",
-          "bmVQaWVjZUluZm8SSQoSZHVuZ2Vvbk1pblBhc3NUaW1lGAEgAygLMi0ucm9t",
-          "c2cuREJPbmVQaWVjZUluZm8uRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkaOQoX",
-          "RHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgDOgI4ASL5AQoOREJQYXJhZ29uTGV2ZWwSEwoLYWN0aXZlR3JvdXAY",
-          "ASADKAUSCwoDZXhwGAIgASgDEhAKCGV4dHJhQWRkGAMgASgDEhIKCmxlZnRQ",
-          "b2ludHMYBCABKAMSCgoCbHYYBSABKAUSDwoHbHZQb3dlchgGIAEoBRI3Cgly",
-          "dW5lZ3JvdXAYByADKAsyJC5yb21zZy5EQlBhcmFnb25MZXZlbC5SdW5lZ3Jv",
-          "dXBFbnRyeRpJCg5SdW5lZ3JvdXBFbnRyeRILCgNrZXkYASABKAUSJgoFdmFs",
-          "dWUYAiABKAsyFy5yb21zZy5QYXJhZ29uTGV2ZWxSdW5lOgI4ASLGAgoOREJQ",
-          "ZXJzb25hbEluZm8SEQoJY3VyUGxhbklkGAEgASgFEjcKCXBsYW5JbmZvcxgC",
-          "IAMoCzIkLnJvbXNnLkRCUGVyc29uYWxJbmZvLlBsYW5JbmZvc0VudHJ5EjsK",
-          "C3VubG9ja0luZm9zGAMgAygLMiYucm9tc2cuREJQZXJzb25hbEluZm8uVW5s",
-          "b2NrSW5mb3NFbnRyeRITCgt1cHZvdGVUaW1lcxgEIAMoAxpFCg5QbGFuSW5m",
-          "b3NFbnRyeRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5Q",
-          "ZXJzb25hbEluZm86AjgBGk8KEFVubG9ja0luZm9zRW50cnkSCwoDa2V5GAEg",
-          "ASgFEioKBXZhbHVlGAIgASgLMhsucm9tc2cuREJQZXJzb25hbFVubG9ja0lu",
-          "Zm86AjgBIikKFERCUGVyc29uYWxVbmxvY2tJbmZvEhEKCXVubG9ja01hcBgB",
-          "IAMoCCKBBAoJREJQZXRJbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEhcKD2lu",
-          "Y3ViYXRpb25Db3VudBgCIAEoAxIVCg1pbmN1YmF0aW9uRXhwGAMgASgDEhQK",
-          "DGluY3ViYXRpb25MdhgEIAEoBRI8Cg5pbmN1YmF0aW9uU2xvdBgFIAMoCzIk",
-          "LnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRl",
-          "ZBgGIAEoCBIuCgdsaXN0UGV0GAcgAygLMh0ucm9tc2cuREJQZXRJbmZvLkxp",
-          "c3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21MdhgIIAEoBRIMCgRwZXRzGAkg",
-          "ASgDEjQKCnNldHVwUGxhbnMYCiADKAsyIC5yb21zZy5EQlBldEluZm8uU2V0",
-          "dXBQbGFuc0VudHJ5GjUKE0luY3ViYXRpb25TbG90RW50cnkSCwoDa2V5GAEg",
-          "ASgDEg0KBXZhbHVlGAIgASgDOgI4ARo+CgxMaXN0UGV0RW50cnkSCwoDa2V5",
-          "GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuUGV0RGF0YToCOAEaSAoP",
-          "U2V0dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIV",
-          "LnJvbXNnLkRCUGV0U2V0VXBQbGFuOgI4ASIXChVEQlBsYXllckluZm9JbmNy",
-          "ZW1lbnQiFQoTREJRdWVzdGlvbm5haXJlRGF0YSKcAQoOREJSZXN0cmljdElu",
-          "Zm8SPwoNcmVzdHJpY3RDb3VudBgBIAMoCzIoLnJvbXNnLkRCUmVzdHJpY3RJ",
-          "bmZvLlJlc3RyaWN0Q291bnRFbnRyeRpJChJSZXN0cmljdENvdW50RW50cnkS",
-          "CwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuUmVzdHJpY3RJ",
-          "bmZvOgI4ASLFAgoVREJSb2xlQWNoaWV2ZW1lbnRJbmZvElQKFGFjaGlldmVt",
-          "ZW50TGV2ZWxJbmZvGAEgAygLMjYucm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJ",
-          "bmZvLkFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSNgoFaW5mb3MYAiADKAsy",
-          "Jy5yb21zZy5EQlJvbGVBY2hpZXZlbWVudEluZm8uSW5mb3NFbnRyeRpYChlB",
-          "Y2hpZXZlbWVudExldmVsSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIqCgV2YWx1",
-          "ZRgCIAEoCzIbLnJvbXNnLkFjaGlldmVtZW50TGV2ZWxJbmZvOgI4ARpECgpJ",
-          "bmZvc0VudHJ5EgsKA2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNn",
-          "LkFjaGlldmVtZW50SW5mbzoCOAEi6wMKD0RCUm9sZUd1aWxkSW5mbxIcChRh",
-          "Y3RpdmVSZXdhcmRSZWNlaXZlZBgBIAMoAxIVCg1jYW50QmVJbnZpdGVkGAIg",
-          "ASgIEi4KC2NhdFNob3BJbmZvGAMgASgLMhkucm9tc2cuREJHdWlsZENhdFNo",
-          "b3BJbmZvEicKCWd1aWxkSWNvbhgEIAEoCzIULnJvbXNnLkd1aWxkSGVhZElj",
-          "b24SDwoHZ3VpbGRJZBgFIAEoAxIVCg1ndWlsZExlYWRlcklkGAYgASgDEhYK",
-          "Dmd1aWxkTGVhZGVySm9iGAcgASgFEhcKD2d1aWxkTGVhZGVyTmFtZRgIIAEo",
-          "CRIRCglndWlsZE5hbWUYCSABKAkSGQoRaGlzdG9yeUNvbnRyaWJ1dGUYCiAB",
-          "KAMSFQoNaG9ub3JPZmZpY2lhbBgLIAEoAxIaChJpc0NhdFNob3BBbGxTdWJt",
-          "aXQYDCABKAgSEwoLbGFzdEd1aWxkSWQYDSABKAMSHAoUbXVsdGlBcHBsaWNh",
-          "dGlvblRpbWUYDiABKAMSEAoIb2ZmaWNpYWwYDyABKAMSEgoKcHVuaXNoVGlt",
-          "ZRgQIAEoAxInCgVyaWdodBgRIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJp",
-          "Z2h0Eg4KBnN0YXR1cxgSIAEoBSLVAgoPREJSb2xlU2llZ2VEYXRhEjAKC2Zh",
-          "dGlndWVJbmZvGAEgASgLMhsucm9tc2cuVGVycml0b3J5RmF0aWd1ZUluZm8S",
-          "RgoQZ3VpbGRWYWxvclBvaW50cxgCIAMoCzIsLnJvbXNnLkRCUm9sZVNpZWdl",
-          "RGF0YS5HdWlsZFZhbG9yUG9pbnRzRW50cnkSKAoMaGlzdG9yeUhvbm9yGAMg",
-          "ASgLMhIucm9tc2cuUGxheWVySG9ub3ISEwoLaG9ub3JQb2ludHMYBCABKAMS",
-          "HAoUaXNSb3lhbFF1YWxpZmljYXRpb24YBSABKAgSHQoVaXNTZW5pb3JRdWFs",
-          "aWZpY2F0aW9uGAYgASgIEhMKC3ZhbG9yUG9pbnRzGAcgASgDGjcKFUd1aWxk",
-          "VmFsb3JQb2ludHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIg0KC0RCU2NlbmVJbmZvIhYKFERCU2NlbmVJbmZvSW5jcmVtZW50IjAK",
-          "DERCU2Vhc29uSW5mbxIPCgdjdXJyZW50GAEgASgDEg8KB2hpc3RvcnkYAiAD",
-          "KAMiDgoMREJTZWFzb25QYWdlIqQBChVEQlNlYXNvblBhZ2VJbmNyZW1lbnQS",
-          "IAoYaGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygDEhYKDmhvbm9yQmFk",
-          "Z2VEYXRhGAIgAygDEh0KFW1haWxSZXdhcmRSZWNlaXZlSW5mbxgDIAMoAxId",
-          "ChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBCADKAMSEwoLc3luY0FsbE1hcmsY",
-          "BSABKAgingEKDkRCU2Vhc29uUmVmaW5lEjkKCmVxdWlwUGFydHMYASADKAsy",
-          "JS5yb21zZy5EQlNlYXNvblJlZmluZS5FcXVpcFBhcnRzRW50cnkaUQoPRXF1",
-          "aXBQYXJ0c0VudHJ5EgsKA2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJv",
-          "bXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0OgI4ASKTAQoXREJTZWFzb25S",
-          "ZWZpbmVFcXVpcFBhcnQSRAoLcmVmaW5lU2xvdHMYASADKAsyLy5yb21zZy5E",
-          "QlNlYXNvblJlZmluZUVxdWlwUGFydC5SZWZpbmVTbG90c0VudHJ5GjIKEFJl",
-          "ZmluZVNsb3RzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASJBChJEQlNlYXNvblJlZmluZVNsb3QSEgoKYWN0aXZlQXR0chgBIAEoAxIX",
-          "Cg9jYW5TZWxlY3RlZEF0dHIYAiADKAUiaAoKREJTaG9wSW5mbxIaChJjb2xs",
-          "ZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9kaXR5QnV5VGltZXMYAiAD",
-          "KAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJzaW9uGAMgASgFIusBCgtE",
-          "QlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJZBgBIAEoBRIYChBjdXJy",
-          "ZW50UGxhbkluZGV4GAIgASgJEhQKDG1heFBsYW5Db3VudBgDIAEoBRIrChBv",
-          "cmlnaW5Ta2lsbFdoZWVsGAQgASgLMhEucm9tc2cuU2tpbGxXaGVlbBIqChBz",
-          "a2lsbEFzc2lnblBsYW5zGAUgAygLMhAucm9tc2cuU2tpbGxQbGFuEhEKCXNr",
-          "aWxsTGlzdBgGIAMoBRIlCgpza2lsbFdoZWVsGAcgASgLMhEucm9tc2cuU2tp",
-          "bGxXaGVlbCJcCg5EQlNsb3RJdGVtSW5mbxIUCgxpdGVtQmluZEluZm8YASAB",
-          "KAMSDgoGaXRlbUlkGAIgASgFEhEKCXN0YXJMZXZlbBgDIAEoAxIRCgl0cmVh",
-          "c3VyZWQYBCABKAMiogIKDkRCU29jaWFsT3V0Zml0Ek8KFXNvY2lhbE91dGZp",
-          "dENvbnRhaW5lchgBIAMoCzIwLnJvbXNnLkRCU29jaWFsT3V0Zml0LlNvY2lh",
-          "bE91dGZpdENvbnRhaW5lckVudHJ5EkcKEXNvY2lhbE91dGZpdEVxdWlwGAIg",
-          "AygLMiwucm9tc2cuREJTb2NpYWxPdXRmaXQuU29jaWFsT3V0Zml0RXF1aXBF",
-          "bnRyeRo8ChpTb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRILCgNrZXkYASAB",
-          "KAUSDQoFdmFsdWUYAiABKAM6AjgBGjgKFlNvY2lhbE91dGZpdEVxdWlwRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASI0ChFEQlN0YWdl",
-          "UmV3YXJkSW5mbxIfChdhbGxTdGFnZVJld2FyZHNGaW5pc2hlZBgBIAMoAyJv",
-          "CgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgLMhMucm9tc2cuTG9uZ0xv",
-          "bmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSJgoJd2Vla01vbmV5GAMgASgL",
-          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyIskBChFEQlN0b3JhZ2VIb2xlSW5mbxIT",
-          "CgtjdXJyZW50UGxhbhgBIAEoBRIOCgZpbml0ZWQYAiABKAgSQAoMc3RvcmFn",
-          "ZVBsYW5zGAMgAygLMioucm9tc2cuREJTdG9yYWdlSG9sZUluZm8uU3RvcmFn",
-          "ZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBsYW5zRW50cnkSCwoDa2V5GAEgASgF",
-          "EicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJTdG9yYWdlUGxhbkluZm86AjgB",
-          "IlAKEURCU3RvcmFnZVBsYW5JbmZvEikKCGNhcmRJbmZvGAEgAygLMhcucm9t",
-          "c2cuREJJbnNlcnRDYXJkSW5mbxIQCghwbGFuTmFtZRgCIAEoCSKAAQoKREJU",
-          "YXNrSW5mbxIXCg9jb21wbGV0ZVRhc2tOdW0YASABKAMSKwoFaW5mb3MYAiAD",
-          "KAsyHC5yb21zZy5EQlRhc2tJbmZvLkluZm9zRW50cnkaLAoKSW5mb3NFbnRy",
-          "eRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIh4KC0RCVGl0bGVJ",
-          "bmZvEg8KB3RpdGxlSWQYASABKAMiFgoUREJUcmFpbmluZ0dyb3VuZEluZm8i",
-          "UwoOREJUcmVhc3VyZUluZm8SDwoHZXZlbnRJZBgBIAEoAxIPCgdncm91cElk",
-          "GAIgASgDEg4KBml0ZW1JZBgDIAEoAxIPCgdwb2ludElkGAQgASgDIqoECg5E",
-          "QldhcmRSb2JlSW5mbxJPChVhbGxMaWdodFVwQXBwZWFyYW5jZXMYASADKAsy",
-          "MC5yb21zZy5EQldhcmRSb2JlSW5mby5BbGxMaWdodFVwQXBwZWFyYW5jZXNF",
-          "bnRyeRJDCg9hcHBlYXJhbmNlUGxhbnMYAiADKAsyKi5yb21zZy5EQldhcmRS",
-          "b2JlSW5mby5BcHBlYXJhbmNlUGxhbnNFbnRyeRIdChVjdXJVc2VBcHBlYXJh",
-          "bmNlQXR0cnMYAyADKAMSRwoRY3VyVXNlQXBwZWFyYW5jZXMYBCADKAsyLC5y",
-          "b21zZy5EQldhcmRSb2JlSW5mby5DdXJVc2VBcHBlYXJhbmNlc0VudHJ5Eg4K",
-          "BmlzSW5pdBgFIAEoCBIWCg5saWtlQXBwZWFyYW5jZRgGIAMoAxIQCgh3YXJk",
-          "cm9iZRgHIAEoAxpVChpBbGxMaWdodFVwQXBwZWFyYW5jZXNFbnRyeRILCgNr",
-          "ZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVhcmFuY2VJ",
-          "bmZvOgI4ARpPChRBcHBlYXJhbmNlUGxhbnNFbnRyeRILCgNrZXkYASABKAUS",
-          "JgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVhcmFuY2VQbGFuOgI4ARo4",
-          "ChZDdXJVc2VBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
-          "ZRgCIAEoBToCOAEiyAMKDURCV2lsZEFGS0luZm8SLwoPY3VycmVudFNuYXBz",
-          "aG90GAEgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBzaG90EkQKEGRhaWx5RHJv",
-          "cFJlY29yZHMYAiADKAsyKi5yb21zZy5EQldpbGRBRktJbmZvLkRhaWx5RHJv",
-          "cFJlY29yZHNFbnRyeRIeChZoaWdoTXVsdGlwbGllclBhdXNlZEF0GAMgASgD",
-          "EiEKGWhpZ2hNdWx0aXBsaWVyVGltZVNlY29uZHMYBCABKAMSGwoTaXNIaWdo",
-          "TWFnbmlmaWNhdGlvbhgFIAEoCBIOCgZpc0luaXQYBiABKAgSEwoLaXNTdXNw",
-          "ZW5kZWQYByABKAgSGQoRbW9uc3RlckNvbGxlY3Rpb24YCCABKAMSMAoQcHJl",
-          "dmlvdXNTbmFwc2hvdBgJIAEoCzIWLnJvbXNnLkFGS0Ryb3BTbmFwc2hvdBId",
-          "ChVzdW1IaWdoTXVsdGlwbGllclRpbWUYCiABKAUSFgoOdG9kYXlLaWxsQ291",
-          "bnQYCyABKAMaNwoVRGFpbHlEcm9wUmVjb3Jkc0VudHJ5EgsKA2tleRgBIAEo",
-          "AxINCgV2YWx1ZRgCIAEoAzoCOAEiDgoMREJXaXphcmRJbmZvIhQKEkRhaWx5",
-          "QUZLRHJvcFJlY29yZCITChFEYWlseUFjdGl2aXR5SW5mbyJgChBEYW1hZ2VS",
-          "ZXN1bHRJbmZvEgwKBGRzdHMYASADKAMSGgoSZW5zdXJlUm93c0Zyb21Ec3Rz",
-          "GAIgASgDEhEKCXNlc3Npb25JZBgDIAEoAxIPCgdza2lsbElEGAQgASgFIjgK",
-          "FURlbEVtb2ppQ29sbGVjdGlvblJzcBIPCgdlbW9qaUlkGAEgASgFEg4KBnJl",
-          "c3VsdBgCIAEoBSImChREaXNjb25uZWN0Q2xpZW50SW5mbxIOCgZyZWFzb24Y",
-          "ASABKAUiIAoeRHJhZ29uSXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVxIjMKHkRy",
-          "YWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcxIRCgllcnJvckNvZGUYASAB",
-          "KAUiEgoQRHJhZ29uSXNsYW5kSW5mbyIdChtEcmFnb25Jc2xhbmRTZWFzb25T",
-          "dGF0aXN0aWMiKQoURHVuZ2VvbkNhbGxNZW1iZXJSZXESEQoJZHVuZ2VvbklE",
-          "GAEgASgFIjkKFER1bmdlb25DYWxsTWVtYmVyUnNwEhEKCWR1bmdlb25JRBgB",
-          "IAEoAxIOCgZyZXN1bHQYAiABKAUiPQoWRHVuZ2VvbkVtb2ppSW5zdGFsbFJl",
-          "cRIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1vamlJZHMYAiADKAMiKQoXRHVu",
-          "Z2VvbkVtb2ppSW5zdGFsbFJlc3ASDgoGcmVzdWx0GAEgASgFImEKGkR1bmdl",
-          "b25QbGF5ZXJTdGF0aXN0aWNzTnRmEhAKCHBsYXllcklkGAEgASgDEjEKDnN0",
-          "YXRpc3RpY3NJbmZvGAIgASgLMhkucm9tc2cuUm9sZVN0YXRpc3RpY3NJbmZv",
-          "IlUKE0R1bmdlb25SZXN1bHROb3RpZnkSEAoIcmVzdWx0SWQYASABKAkSLAoK",
-          "cmVzdWx0SW5mbxgCIAEoCzIYLnJvbXNnLkR1bmdlb25SZXN1bHRJbmZvIjsK",
-          "I0R1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVxEhQKDHN0YWlz",
-          "dGljc0lkcxgBIAMoAyJ6CiREdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVu",
-          "Z2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MYASADKAsyJy5yb21zZy5E",
-          "dW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvbhIOCgZyZXN1bHQYAiAB",
-          "KAUiOAoNRWRpdG9yVGVhbVJlcRISCgppbmRleEZpcnN0GAEgASgFEhMKC2lu",
-          "ZGV4U2Vjb25kGAIgASgFIlsKDkVkaXRvclRlYW1SZXNwEhIKCmluZGV4Rmly",
-          "c3QYASABKAMSEwoLaW5kZXhTZWNvbmQYAiABKAMSEAoIb3Blckd1aWQYAyAB",
-          "KAMSDgoGcmVzdWx0GAQgASgFIhMKEUVmZmVjdGl2ZUJpbmRUeXBlIlwKCkVs",
-          "aXRlR3JvdXASFAoMZWxpdFVuaXREYXRhGAEgAygDEicKCWxhYmVsVHlwZRgC",
-          "IAEoDjIULnJvbXNnLkVudW1MYWJlbFR5cGUSDwoHdmVyc2lvbhgDIAEoBSJF",
-          "ChZFbGl0ZUdyb3VwQ2hhbmdlTm90aWZ5EisKEGN1cnJlbnRFbGl0ZURhdGEY",
-          "ASADKAsyES5yb21zZy5FbGl0ZUdyb3VwIiwKCUVsaXRlVW5pdBINCgVpbmRl",
-          "eBgBIAEoBRIQCghwbGF5ZXJJZBgCIAEoAyIpChJFbWJsZVN3aXRjaFBsYW5S",
-          "ZXESEwoLdGFyZ2V0SW5kZXgYASABKAUiOgoTRW1ibGVTd2l0Y2hQbGFuUmVz",
-          "cBITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZyZXN1bHQYAiABKAUiDAoKRW1i",
-          "bGVtSW5mbyI8ChdFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlcRIMCgRuYW1lGAEg",
-          "ASgJEhMKC3RhcmdldEluZGV4GAIgASgFIioKGEVtYmxlbVBsYW5DaGFuZ2VO",
-          "YW1lUmVzcBIOCgZyZXN1bHQYASABKAUiOAoURW1vamlJbnZpdGVBY2NlcHRS",
-          "ZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2pp",
-          "SW52aXRlQWNjZXB0UnNwEg4KBnJlc3VsdBgBIAEoBSJZCg5FbW9qaUludml0",
-          "ZU50ZhIPCgdlbW9qaUlkGAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMSDwoH",
-          "b3duZXJJZBgDIAEoAxIRCglvd25lck5hbWUYBCABKAkiOAoURW1vamlJbnZp",
-          "dGVSZWZ1c2VSZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgD",
-          "IiYKFEVtb2ppSW52aXRlUmVmdXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIwCg5F",
-          "bW9qaUludml0ZVJlcRIPCgdlbW9qaUlkGAEgASgFEg0KBXV1aWRzGAIgAygD",
-          "ImEKFkVtb2ppSW52aXRlUmVzcG9uc2VOdGYSDwoHZW1vamlJZBgBIAEoBRIR",
-          "CgllcnJvckNvZGUYAiABKAUSEQoJaW52aXRlZUlkGAMgASgDEhAKCGlzQWNj",
-          "ZXB0GAQgASgIIlgKDkVtb2ppSW52aXRlUnNwEg8KB2Vtb2ppSWQYASABKAMS",
-          "EgoKZXhwaXJlVGltZRgCIAEoAxIRCglpbnZpdGVlSWQYAyADKAQSDgoGcmVz",
-          "dWx0GAQgASgFIg8KDUVtb2ppUGxheUluZm8iJAoRRW1vamlTdGFydFBsYXlS",
-          "ZXESDwoHZW1vamlJZBgBIAEoBSIjChFFbW9qaVN0YXJ0UGxheVJzcBIOCgZy",
-          "ZXN1bHQYASABKAUiEgoQRW1vamlTdG9wUGxheVJzcCIeCgxFbnRlclRlYW1S",
-          "ZXESDgoGdGVhbUlkGAEgASgDIi8KDUVudGVyVGVhbVJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFEg4KBnRlYW1JZBgCIAEoAyIYChZFbnRpdHlEYW1hZ2VTaG93UmVz",
-          "dWx0ImgKE0VudGl0eVJvbGVTa2lsbEluZm8SEAoIYWN0aW9uTXMYASABKAUS",
-          "DAoEZmFjZRgCIAEoAhIPCgdza2lsbElEGAMgASgFEg0KBXNyY0lEGAQgASgD",
-          "EhEKCXN0YXJ0VGltZRgFIAEoAyIzChRFcXVpcFNvY2lhbE91dGZpdFJlcRIN",
-          "CgVjZmdJZBgBIAEoAxIMCgR0eXBlGAIgASgFIiMKFEVxdWlwU29jaWFsT3V0",
-          "Zml0UmVzEgsKA2VychgBIAEoBSJPChZFcXVpcG1lbnRDYXJkSW5zZXJ0UmVx",
-          "EhAKCGNhcmRHdWlkGAEgASgDEhAKCGVxdWlwUG9zGAIgASgFEhEKCXNsb3RJ",
-          "bmRleBgDIAEoAyKHAQoXRXF1aXBtZW50Q2FyZEluc2VydFJlc3ASEAoIY2Fy",
-          "ZEd1aWQYASABKAMSJQoIY2FyZEluZm8YAiABKAsyEy5yb21zZy5JdGVtQmFz",
-          "ZUluZm8SEAoIZXF1aXBQb3MYAyABKAMSDgoGcmVzdWx0GAQgASgFEhEKCXNs",
-          "b3RJbmRleBgFIAEoAyKEAgoZRXF1aXBtZW50Q2FyZFRyYW5zZmVyUmVzcBIp",
-          "CgxkZXN0Q2FyZEluZm8YASABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKgoM",
-          "ZGVzdEVxdWlwUG9zGAIgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIVCg1k",
-          "ZXN0RXF1aXBTbG90GAMgASgFEg4KBnJlc3VsdBgEIAEoBRIoCgtzcmNDYXJk",
-          "SW5mbxgFIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIpCgtzcmNFcXVpcFBv",
-          "cxgGIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5cGUSFAoMc3JjRXF1aXBTbG90",
-          "GAcgASgFIg8KDUVxdWlwbWVudEluZm8iDwoNRmF0aWd1ZU5vdGlmeSIQCg5G",
-          "aXJzdEhlYXJ0RGF0YSI9ChtGaXJzdEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXES",
-          "EAoIcmV3YXJkSWQYASABKAMSDAoEdHlwZRgCIAEoAyIuChxGaXJzdEhlYXJ0",
-          "R2V0U2NvcmVSZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSI6ChpGaXJzdEhl",
-          "YXJ0R2V0VGFza1Jld2FyZFJlcRIOCgZ0YXNrSWQYASABKAMSDAoEdHlwZRgC",
-          "IAEoAyItChtGaXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFIoMBChVGaXJzdEhlYXJ0VGFza0NmZ0RhdGESOgoHY2ZnRGF0YRgB",
-          "IAMoCzIpLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5DZmdEYXRhRW50",
-          "cnkaLgoMQ2ZnRGF0YUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEiJAoSRmlyc3RIZWFydFRhc2tJbmZvEg4KBnRhc2tJZBgBIAEoAyIu",
-          "ChxGbHlpbmdEcmFnb25Bc3Npc3RQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEo",
-          "BSIxCh9GbHlpbmdEcmFnb25DZXJlbW9ueVRodW1ic1VwUmVzEg4KBnJlc3Vs",
-          "dBgBIAEoBSIwCh5GbHlpbmdEcmFnb25Db21wbGV0ZVByb2R1Y2VSZXMSDgoG",
-          "cmVzdWx0GAEgASgFIkkKGUZseWluZ0RyYWdvblByb2R1Y3ROb3RpZnkSLAoE",
-          "aW5mbxgBIAEoCzIeLnJvbXNnLkZseWluZ0RyYWdvblByb2R1Y2VJbmZvIi8K",
-          "HUZseWluZ0RyYWdvblNlbGZBY2NlbGVyYXRlUmVzEg4KBnJlc3VsdBgBIAEo",
-          "BSI3ChtGbHlpbmdEcmFnb25TdGFydFByb2R1Y2VSZXESGAoQZXh0cmFSZXdh",
-          "cmRJbmRleBgBIAEoBSItChtGbHlpbmdEcmFnb25TdGFydFByb2R1Y2VSZXMS",
-          "DgoGcmVzdWx0GAEgASgFIhIKEEZyaWVuZFN5c3RlbUluZm8iLQoQRnVuY3Rp",
-          "b25PcGVuSW5mbxIZChFmdW5jdGlvbk9wZW5JbmZvcxgBIAMoCCIFCgNHSUQi",
-          "2wMKCEdhbWVEYXRhEhoKEmFnZ3JlZ2F0ZU5wY0dyb3d0aBgBIAEoAxIWCg5j",
-          "bGVhck5wY0dyb3d0aBgCIAEoAxIPCgdjb21tYW5kGAMgASgDEhAKCGRlZmF1",
-          "bHRzGAQgASgDEg8KB2Rlcml2ZWQYBSABKAMSDwoHZXh0RGF0YRgGIAEoAxIR",
-          "CglmaW5kSXRlbXMYByABKAMSCwoDaW50GAggASgDEhAKCGl0ZW1OYW1lGAkg",
-          "ASgDEhUKDWpvYkF0dHJpYnV0ZXMYCiABKAMSDwoHbWFwTmFtZRgLIAEoAxIn",
-          "CgRtYXBzGAwgAygLMhkucm9tc2cuR2FtZURhdGEuTWFwc0VudHJ5Eg4KBm51",
-          "bWJlchgNIAEoAxILCgNyb3cYDiABKAMSFQoNc2tpbGxUZW1wbGF0ZRgPIAEo",
-          "AxIaChJza2lsbFRlbXBsYXRlVGFibGUYECABKAMSDQoFdGFibGUYESABKAMS",
-          "EwoLdGFibGVIYXNSb3cYEiABKAMSDAoEdGV4dBgTIAEoAxIOCgZ0ZXh0T2YY",
-          "FCABKAMaQQoJTWFwc0VudHJ5EgsKA2tleRgBIAEoAxIjCgV2YWx1ZRgCIAEo",
-          "CzIULmNsaWVudHJvbXNnLk1hcEluZm86AjgBIg8KDUdhdGhlckpvYkluZm8i",
-          "LAoaR2VuZXJhdGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0GAEgASgF",
-          "InEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASADKAsyHy5yb21zZy5HZW5y",
-          "ZUluZm8uU3lzdGVtTWFwRW50cnkaMAoOU3lzdGVtTWFwRW50cnkSCwoDa2V5",
-          "GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJ3CiFHZXREdW5nZW9uU3RhdGlz",
-          "dGljc0luRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MYASABKAsy",
-          "Jy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvbhIOCgZy",
-          "ZXN1bHQYAiABKAUiQQoUR2V0RWxpdGVHcm91cERhdGFSZXMSKQoOZWxpdGVH",
-          "cm91cERhdGEYASADKAsyES5yb21zZy5FbGl0ZUdyb3VwIlwKE0dldEd1aWxk",
-          "Q2FtcEZpcmVSc3ASMwoMbm93U3RhZ2VJbmZvGAEgASgLMh0ucm9tc2cuR3Vp",
-          "bGRDYW1wRmlyZVN0YWdlSW5mbxIQCghzaG93TGlzdBgCIAMoAyJKChRHZXRH",
-          "dWlsZEl0ZW1EYXRhUmVzcBIiCgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRJ",
-          "dGVtRGF0YRIOCgZyZXN1bHQYAiABKAUiegogR2V0R3VpbGRXYXJ0aW1lVG9v",
-          "bEJlbG9uZ0xpc3RSc3ASRgoVaXRlbVBlcm1pc3Npb25BbGxEYXRhGAEgAygL",
-          "Micucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25DbGllbnQSDgoG",
-          "cmVzdWx0GAIgASgFIjsKGUdldFJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASDgoG",
-          "aWRMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI0Cg5HZXRUZWFtTGlzdFJl",
-          "cRIQCghhcmVhSW5mbxgBIAEoCRIQCgh0YXJnZXRJZBgCIAEoAyI7Cg9HZXRU",
-          "ZWFtTGlzdFJlc3ASKAoEbGlzdBgBIAMoCzIaLnJvbXNnLlRlYW1Ub3RhbFNp",
-          "bXBsZUluZm8iDAoKR2xvYmFsSW5mbyIUChJHbG9iYWxPYmplY3ROb3RpZnki",
-          "CwoJR2xvcnlTeW5jIi0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJlcRIO",
-          "CgZyYW5rSWQYASABKAUiPQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUnNw",
-          "Eg4KBnJhbmtJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiQgoXR3VhcmRpYW5F",
-          "ZmZlY3ROb3RpZnlBY2sSDgoGY2FzdGVyGAEgASgDEhcKD3Byb3ZpZGVyU2tp",
-          "bGxJZBgCIAEoBSILCglHdWlkZUluZm8iEwoRR3VpbGRBY3Rpdml0eUluZm8i",
-          "FQoTR3VpbGRBcHBseUVudGVySW5mbyJBChdHdWlsZEF0dGFja0NpdHlCdWls",
-          "ZFJlcRIMCgRmYWNlGAEgASgDEhgKA3BvcxgCIAEoCzILLnJvbXNnLlZlYzMi",
-          "UQoYR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXNwEiUKBGl0ZW0YASABKAsyFy5y",
-          "b21zZy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSL4AwoWR3Vp",
-          "bGRCYXNlSW5mb0NoYW5nZU50ZhIqCghhY3Rpdml0eRgBIAEoCzIYLnJvbXNn",
-          "Lkd1aWxkQWN0aXZpdHlJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIX",
-          "Cg9icm9hZEVtYWlsTGltaXQYAyABKAUSIwoFYnVpbGQYBCABKAsyFC5yb21z",
-          "Zy5HdWlsZEJ1aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAUgASgLMhUucm9t",
-          "c2cuR3VpbGRCb251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgGIAEoCBIjCgVp",
-          "dGVtcxgHIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVs",
-          "TGltaXQYCCABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAkgASgDEiQKBXBl",
-          "YWNoGAogASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UY",
-          "CyABKAsyFC5yb21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlE",
-          "YXRhGAwgAygDEgoKAnRwGA0gASgDEisKBXR5cGVzGA4gASgLMhwucm9tc2cu",
-          "RHVuZ2VvbkJhc2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgP",
-          "IAMoAyJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251c0l0ZW1zGAEgAygLMhMu",
-          "cm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRBY3Rpdml0eUJvbnVzGAIg",
-          "ASgIIiEKEkd1aWxkQnJvYWRFbWFpbFJlcRILCgNyZXEYASABKAMiWgoTR3Vp",
-          "bGRCcm9hZEVtYWlsUmVzcBIXCg9icm9hZEVtYWlsTGltaXQYASABKAUSGgoS",
-          "bmV4dEJyb2FkRW1haWxUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIqChRH",
-          "dWlsZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWlsZGluZ0lEGAEgASgDIlMKFUd1",
-          "aWxkQnVpbGRMZXZlbFVwUmVzcBISCgpidWlsZGluZ0lEGAEgASgDEhYKDmVu",
-          "ZExldmVsVXBUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoAyIPCg1HdWlsZEJ1",
-          "aWxkaW5nIksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFj",
-          "Y2VsZWFudENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3Vp",
-          "bGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0K",
-          "G0d1aWxkQ2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJl",
-          "Q3JlYXRlTW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEo",
-          "CzILLnJvbXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVN",
-          "b25zdGVyRnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnki",
-          "TwoZR3VpbGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEg",
-          "ASgOMh4ucm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRD",
-          "YW1wRmlyZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJ",
-          "Ym9udXNTaG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgE",
-          "IAEoAyJtCh5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdh",
-          "cmRMZXZlbBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3Vp",
-          "bGRDYW1wRmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hv",
-          "d0luZm8SDQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMS",
-          "KgoEdHlwZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKa",
-          "AQoWR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIW",
-          "Cg5ub3dIZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIc",
-          "LnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEo",
-          "BRIRCglzdGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUK",
-          "BWF3YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJk",
-          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBO",
-          "b3RpZnkSEgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRl",
-          "bUhlbHBMaXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhl",
-          "ckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4u",
-          "cm9tc2cuR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9w",
-          "SXRlbUhlbHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXll",
-          "cklEGAIgASgDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0",
-          "ZW1IZWxwT3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIg",
-          "ASgFEhAKCHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJ",
-          "bmRleBgFIAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRh",
-          "GAEgASgDEhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAki",
-          "QQoZR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEg",
-          "ASgDEhAKCHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3Vi",
-          "bWl0UmVzcBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRk",
-          "YXRhGAMgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVs",
-          "cGVyT3RoZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5k",
-          "ZXgYBiABKAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRT",
-          "aG9wSXRlbVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXND",
-          "YW5jbGUYAiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hv",
-          "cEl0ZW1XYW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3Vp",
-          "bGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoG",
-          "cmVzdWx0GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hv",
-          "cFJlZnJlc2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNo",
-          "b3BSZWZyZXNoUmVzcBIOCgZyZXN1bHQYASABKAUiugEKFEd1aWxkQ2F0U2hv",
-          "cFNob3dSZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiAB",
-          "KAMSFgoOaGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEo",
-          "CBIUCgxyZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQY",
-          "BiABKAMSDgoGcmVzdWx0GAcgASgFEg8KB3NrdURhdGEYCCADKAMiVQoWR3Vp",
-          "bGRDaGFuZ2VPZmZpY2lhbFJlcRIRCglyZXNldEVsaXQYASABKAMSEwoLdGFy",
-          "T2ZmaWNpYWwYAiABKAUSEwoLdGFyUGxheWVySUQYAyABKAMiZgoXR3VpbGRD",
-          "aGFuZ2VPZmZpY2lhbFJlc3ASEQoJcmVzZXRFbGl0GAEgASgDEg4KBnJlc3Vs",
-          "dBgCIAEoBRITCgt0YXJPZmZpY2lhbBgDIAEoAxITCgt0YXJQbGF5ZXJJRBgE",
-          "IAEoAyIyCg9HdWlsZENvbnZlbmVOdGYSEAoIcGxheWVySWQYASABKAMSDQoF",
-          "dG9rZW4YAiABKAMiIQoPR3VpbGRDb252ZW5lUmVzEg4KBnJlc3VsdBgBIAEo",
-          "BSIpChVHdWlsZENyZWF0ZUhlbHBlckluZm8SEAoIcGxheWVySUQYASABKAMi",
-          "LAoZR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWlsZElkGAEgASgD",
-          "Ij0KGkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1aWxkSWQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVscGVyTGlzdFJl",
-          "cRISCgpzZWFyY2hOYW1lGAEgASgJIk0KGUd1aWxkQ3JlYXRlSGVscGVyTGlz",
-          "dFJlc3ASDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUSEgoKc2VhcmNo",
-          "TmFtZRgDIAEoAyKLAQogR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VO",
-          "dGYSKgoEaW5mbxgBIAEoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5m",
-          "bxIOCgZzdGF0dXMYAiABKAMSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5n",
-          "ZW9uQmFzZUluZm9Ob3RpZnkiKwoXR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXES",
-          "EAoIZ3VpbGRJZHMYASADKAMiQAoYR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNw",
-          "EhQKDGhlbHBlclJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAMigQEKDkd1",
-          "aWxkQ3JlYXRlUmVxEhAKCGFubm91bmNlGAEgASgJEhgKEGF1dG9DcmVhdGVI",
-          "ZWxwZXIYAiABKAgSIgoEaWNvbhgDIAEoCzIULnJvbXNnLkd1aWxkSGVhZElj",
-          "b24SDAoEbmFtZRgEIAEoCRIRCglvbmx5Q2hlY2sYBSABKAgiIQoPR3VpbGRD",
-          "cmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSI8Cg9HdWlsZERldGFpbEluZm8S",
-          "DAoEZ3VpZBgBIAEoAxINCgVsZXZlbBgCIAEoAxIMCgRuYW1lGAMgASgDIiUK",
-          "Ekd1aWxkRGV0YWlsSW5mb1JlcRIPCgdndWlsZElkGAEgASgDIpABChNHdWls",
-          "ZERldGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0YRgBIAMoAxIPCgdndWlsZElk",
-          "GAIgASgDEhkKEXBsYXllckhpc3RvcnlEYXRhGAMgAygDEg4KBnJlc3VsdBgE",
-          "IAEoBRIqCgxzbmFwc2hvdERhdGEYBSABKAsyFC5yb21zZy5HdWlsZFNuYXBJ",
-          "bmZvIlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJyaWRlTnRmEiYKC2JyaWRlRW50",
-          "aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBsYXllcklk",
-          "GAIgASgDIrMBCh5HdWlsZERyYWN1bGFXZWRkaW5nQ29tcGxldGVOdGYSJgoL",
-          "YnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUKDWJyaWRl",
-          "UGxheWVySWQYAiABKAMSKAoNcmVzY3VlckVudGl0eRgDIAEoCzIRLnJvbXNn",
-          "LkVudGl0eUJhc2USFwoPcmVzY3VlclBsYXllcklkGAQgASgDEg8KB3dpbkNh",
-          "bXAYBSABKAUiHQobR3VpbGREcmFjdWxhV2VkZGluZ1N0YXRlTnRmIkEKHEd1",
-          "aWxkRHVuZ2VvbkNoYWxsZW5nZU9wZW5SZXESEgoKZGlmZmljdWx0eRgBIAEo",
-          "BRINCgVzdGFnZRgCIAEoBSJSCh1HdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVu",
-          "UmVzcBISCgpkaWZmaWN1bHR5GAEgASgDEg4KBnJlc3VsdBgCIAEoBRINCgVz",
-          "dGFnZRgDIAEoAyJbChlHdWlsZER1bmdlb25DaGFsbGVuZ2VSZXNwEi4KBGRh",
-          "dGEYASABKAsyIC5yb21zZy5HdWlsZER1bmdlb25DaGFsbGVuZ2VTeW5jEg4K",
-          "BnJlc3VsdBgCIAEoBSKgAgoNR3VpbGRFZGl0UmVzcBIQCghhbm5vdW5jZRgB",
-          "IAEoCRIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSGAoQYXV0b0NyZWF0ZUhl",
-          "bHBlchgDIAEoCBIVCg1jYW50QmVJbnZpdGVkGAQgASgDEiIKBGljb24YBSAB",
-          "KAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhQKDGlzT3BlUmVjcnVpdBgGIAEo",
-          "CBIWCg5qb2luTGV2ZWxMaW1pdBgHIAEoBRIMCgRuYW1lGAggASgJEg4KBm5v",
-          "dGljZRgJIAEoCRIOCgZyZXN1bHQYCiABKAUSJwoFcmlnaHQYCyABKAsyGC5y",
-          "b21zZy5HdWlsZE9mZmljYWxSaWdodBIKCgJ0cBgMIAEoBSJXChhHdWlsZEVu",
-          "dGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVzGAIg",
-          "ASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IkoKFUd1aWxkRW50",
-          "ZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgD",
-          "EhEKCXBsYXllcklkcxgDIAMoAyJWChZHdWlsZEVudGVyQXBwbHlPcGVSZXNw",
-          "Eg0KBWFncmVlGAEgASgDEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEo",
-          "AxIOCgZyZXN1bHQYBCABKAUiSgoSR3VpbGRFbnRlckFwcGx5UmVxEhIKCmJh",
-          "dGNoQXBwbHkYASABKAMSDgoGY2FuY2VsGAIgASgIEhAKCGd1aWxkSWRzGAMg",
-          "AygDIl4KE0d1aWxkRW50ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQYASAD",
-          "KAMSEgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZjYW5jZWwYAyABKAMSDgoGcmVz",
-          "dWx0GAQgASgFIjoKEkd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNjZW5l",
-          "SWQYASABKAMSDgoGcmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRhEhIK",
-          "CmV2ZW50Q2ZnSUQYASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5MYW5n",
-          "dWFnZURhdGESEAoIcGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJnCg1H",
-          "dWlsZEV2ZW50UmVxEg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgCIAEo",
-          "AxINCgVnZXRVcBgDIAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZhbGlk",
-          "VHlwZRgFIAMoAyKoAQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASABKAMS",
-          "DQoFZGF0YXMYAiADKAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVwGAQg",
-          "ASgDEhEKCWxhc3RJbmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgDEg4K",
-          "BnJlc3VsdBgHIAEoBRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJIAEo",
-          "CCLFBwoQR3VpbGRGdWxsSW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsy",
-          "GC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRIj",
-          "CglhcHBseUluZm8YAyADKAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0b0Fj",
-          "Y2VwdEFwcGx5GAQgASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgSFwoP",
-          "YnJvYWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0KFWNy",
-          "ZWF0ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJFbmRU",
-          "aW1lGAkgASgDEhgKEGNyZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3JlYXRl",
-          "VGltZRgLIAEoAxIMCgRndWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgNIAMo",
-          "AxImCghpY29uSW5mbxgOIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDgoG",
-          "aXNKb2luGA8gASgIEhUKDWlzTGVhZ3VlRWxpdGUYECABKAgSDQoFaXRlbXMY",
-          "ESABKAMSFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENoYW5nZU5h",
-          "bWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQgASgFEg0K",
-          "BWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEoAxIWCg5t",
-          "YXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZvGBggAygLMhEucm9t",
-          "c2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5leHRCcm9hZEVtYWls",
-          "VGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2ZmaWNhbFJpZ2h0GBwg",
-          "ASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJcGVhY2hJbmZvGB0g",
-          "ASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVuZGluZ01lcmdlR3Vp",
-          "bGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJvbXNnLkd1aWxkUmVz",
-          "b3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMSEAoIc2hvcnRVaWQY",
-          "ISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3VpbGRTdGF0dXMSGgoS",
-          "dW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxkSW5mbxIQCghhbm5v",
-          "dW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVsGAMgASgDEgwKBG5h",
-          "bWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEgASgI",
-          "Eg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJbnZp",
-          "dGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIPCgdndWlsZElEGAIgASgDEg4K",
-          "BnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEgASgL",
-          "MhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxINCgV0",
-          "b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEgASgD",
-          "EhMKC3RhclBsYXllcklEGAIgAygDIkgKD0d1aWxkSW52aXRlUmVzcBIUCgxp",
-          "bnZpdGVSZXN1bHQYASADKAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1bHQY",
-          "AyABKAUiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNn",
-          "LkRCSXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoUR3Vp",
-          "bGRNZW1iZXJJRExpc3RSZXESDwoHZ3VpbGRJRBgBIAEoAyI9ChVHdWlsZE1l",
-          "bWJlcklETGlzdFJlc3ASFAoMcGxheWVySURMaXN0GAEgAygDEg4KBnJlc3Vs",
-          "dBgCIAEoBSLWAQoPR3VpbGRNZW1iZXJJbmZvEg4KBmNhcmVlchgBIAEoBRIV",
-          "Cg1jdXJDb250cmlidXRlGAIgASgDEhEKCWVudGVyVGltZRgDIAEoAxIZChFo",
-          "aXN0b3J5Q29udHJpYnV0ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAUg",
-          "ASgFEg0KBWxldmVsGAYgASgFEgwKBG5hbWUYByABKAkSEAoIb2ZmaWNpYWwY",
-          "CCABKAUSEwoLb2ZmbGluZVRpbWUYCSABKAMSEAoIcGxheWVySUQYCiABKAMi",
-          "kAEKGEd1aWxkTWVtYmVySW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygLMhYu",
-          "cm9tc2cuR3VpbGRNZW1iZXJJbmZvEiEKBnN0YXR1cxgCIAEoDjIRLnJvbXNn",
-          "LkNoYW5nZVR5cGUSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9uQmFz",
-          "ZUluZm9Ob3RpZnkiQAoSR3VpbGRNZW1iZXJLaWNrUmVxEhQKDGlmU2luZ2xl",
-          "S2ljaxgBIAEoAxIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiOwoTR3VpbGRNZW1i",
-          "ZXJLaWNrUmVzcBIOCgZyZXN1bHQYASABKAUSFAoMdGFyUGxheWVySURzGAIg",
-          "AygDIiYKFEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIQ",
-          "Cg5HdWlsZE1lcmdlSW5mbyIvChJHdWlsZE1vbmV5UmFua1Jlc3ASGQoRcGxh",
-          "eWVySGlzdG9yeURhdGEYASADKAMiDQoLR3VpbGROb3RpZnkiJQoTR3VpbGRQ",
-          "ZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMipAEKDkd1aWxkUGVhY2hJ",
-          "bmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVhY2hpbmcYAiABKAgSEQoJ",
-          "bmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRpbWUYBCABKAMSFAoMcGVh",
-          "Y2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJRBgGIAEoAxIWCg5wZWFj",
-          "aFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNoUmVxEhAKCGlzQ2FuY2xl",
-          "GAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlzQ2FuY2xlGAEgASgIEg4K",
-          "BnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVuZExpc3RSZXESDQoFY291",
-          "bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgKEGxhc3RHdWlsZFNob3J0",
-          "SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ3ChZHdWlsZFJlY29tbWVu",
-          "ZExpc3RSZXNwEiAKBmd1aWxkcxgBIAMoCzIQLnJvbXNnLkd1aWxkSW5mbxIO",
-          "CgZyZXN1bHQYAiABKAMSEgoKc2VhcmNoTmFtZRgDIAEoAxIXCg90b3RhbEd1",
-          "aWxkQ291bnQYBCABKAMiYgoQR3VpbGRSZWRvdE5vdGlmeRISCgpjaGFuZ2VU",
-          "eXBlGAEgASgDEg0KBWNvdW50GAIgASgFEisKBXR5cGVzGAMgASgLMhwucm9t",
-          "c2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5Ig8KDUd1aWxkUmVzb3VyY2UiKQoS",
-          "R3VpbGRWZWhpY2xlVXNlUmVxEhMKC3ZlaGljbGVJdGVtGAEgASgDIiQKEkd1",
-          "aWxkVmVoaWNsZVVzZVJzcBIOCgZyZXN1bHQYASABKAUiGwoZR3VpbGRXYXJ0",
-          "aW1lSW5mb0luY3JlbWVudCI1ChBHdWlsZFdhcnRpbWVJdGVtEhEKCWl0ZW1D",
-          "b3VudBgBIAEoBRIOCgZpdGVtSWQYAiABKAUigQEKIEd1aWxkV2FydGltZUl0",
-          "ZW1QZXJtaXNzaW9uQ2xpZW50EjMKCGluZm9MaXN0GAEgAygLMiEucm9tc2cu",
-          "R3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAiABKA4y",
-          "Fi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiLgocR3VpbGRXYXJ0aW1lU3RvcmVJ",
-          "dGVtQWRkUmVzcBIOCgZyZXN1bHQYASABKAUiWwoiR3VpbGRXYXJ0aW1lU3Rv",
-          "cmVJdGVtQ2FuY2VsVXNlUmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3Vp",
-          "bGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUiMAoYR3VpbGRXYXJ0aW1l",
-          "U3RvcmVJdGVtTnRmEhQKDHdhcnRpbWVJdGVtcxgBIAMoAyIqChpHdWlsZFdh",
-          "cnRpbWVTdG9yZVByZXBheVJlcRIMCgRpdGVtGAEgASgDIloKG0d1aWxkV2Fy",
-          "dGltZVN0b3JlUHJlcGF5UmVzcBIrCgpwcmVwYXlJdGVtGAEgASgLMhcucm9t",
-          "c2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUimQEKIEd1aWxk",
-          "V2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvEhAKCGJhZ0luZGV4GAEgASgF",
-          "EjkKDnRvb2xCZWxvbmdJbmZvGAIgASgLMiEucm9tc2cuR3VpbGRXYXJ0aW1l",
-          "VG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0",
-          "aW1lVG9vbFR5cGUiSgoaR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SEwoL",
-          "cm9sZUd1aWxkSWQYASABKAMSFwoPcm9sZVVzaW5nVG9vbElkGAIgASgDIjcK",
-          "I0d1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvQ2hhbmdlTnRmEhAKCGluZm9M",
-          "aXN0GAEgAygDInAKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUmVxEhAK",
-          "CGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElkGAIgASgDEigKCHRvb2xU",
-          "eXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlImgKHUd1aWxkV2Fy",
-          "dGltZVRvb2xCZWxvbmdPcGVyUnNwEhAKCGJhZ0luZGV4GAEgASgDEg4KBnJl",
-          "c3VsdBgCIAEoBRITCgtyb2xlR3VpbGRJZBgDIAEoAxIQCgh0b29sVHlwZRgE",
-          "IAEoAyJ4Ch9HdWlsZFdhcnRpbWVUb29sRXhjaGFuZ2VPcGVyUmVxEhMKC3Ny",
-          "Y0JhZ0luZGV4GAEgASgFEhYKDnRhcmdldEJhZ0luZGV4GAIgASgFEigKCHRv",
-          "b2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlInAKH0d1aWxk",
-          "V2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoGcmVzdWx0GAEgASgFEhMK",
-          "C3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJhZ0luZGV4GAMgASgDEhAK",
-          "CHRvb2xUeXBlGAQgASgDImYKIUd1aWxkV2FydGltZVRvb2xSb2xlUGVybWlz",
-          "c2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASABKAMSKAoIdG9vbFR5cGUY",
-          "AiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiEgoQSGFzQ2xpZW50U0RL",
-          "SW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgphY3Rpb25OYW1lGAEgASgF",
-          "EhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Qb3NBbmRTeVN0YXRJbmZv",
-          "EikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJvUG9zQWN0aW9uSW5mbxIT",
-          "CgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VS",
-          "ZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVyb2ljU3Bpcml0Q2hhbGxl",
-          "bmdlUmVzEgsKA2VychgBIAEoBSIiChNIZXJvaWNTcGlyaXRQcmF5UmVzEgsK",
-          "A2VychgBIAEoAyIKCghJblN0YXR1cyITChFJbnZlbnRvcnlHcmlkUGxhbiJ0",
-          "ChhJbnZpdGVDcmVhdGVIZWxwZXJOb3RpZnkSDwoHZ3VpbGRJZBgBIAEoAxIR",
-          "CglndWlsZE5hbWUYAiABKAkSEwoLaGVscGVyQ291bnQYAyABKAUSEAoIcGxh",
-          "eWVySWQYBCABKAMSDQoFdG9rZW4YBSABKAMiOAoYSW52aXRlQ3JlYXRlSGVs",
-          "cGVyT3BlUmVxEg0KBWFncmVlGAEgASgIEg0KBXRva2VuGAIgASgDIioKGElu",
-          "dml0ZUNyZWF0ZUhlbHBlck9wZVJlcxIOCgZyZXN1bHQYASABKAUiNAoaSW52",
-          "aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXESFgoOaW52aXRlUGxheWVySWQYASAB",
-          "KAMiOwoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXMSDgoGcmVzdWx0GAEg",
-          "ASgFEg0KBXRva2VuGAIgASgDIiEKEUludml0ZUludG9UZWFtUmVxEgwKBGd1",
-          "aWQYASABKAkiJAoSSW52aXRlSW50b1RlYW1SZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSJJChNJbnZpdGVNZXJnZUd1aWxkUmVxEhAKCGFubm91bmNlGAEgASgJEg8K",
-          "B2d1aWxkaWQYAiABKAMSDwoHaXNBZ3JlZRgDIAEoCCJHChNJbnZpdGVNZXJn",
-          "ZUd1aWxkUmVzEg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIO",
-          "CgZyZXN1bHQYAyABKAUiLgoLSW52aXRlZVJlc3ASDwoHaXNBZ3JlZRgBIAEo",
-          "CBIOCgZ0ZWFtSWQYAiABKAMiMQoPSW52aXRlZVJlc3BSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiMAoPSXRlbUV4Y2hhbmdlUmVxEg0K",
-          "BWNvdW50GAEgASgDEg4KBml0ZW1JZBgCIAEoAyIiChBJdGVtRXhjaGFuZ2VS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSLGAgoRSXRlbVByb2Nlc3NSZXN1bHQSEgoK",
-          "cWlyQmFnRnVsbBgBIAEoAxIPCgdxaXJJbkNkGAIgASgDEi8KDXFpckludmFs",
-          "aWRDbWQYAyABKAsyGC5yb21zZy5JdGVtUHJvY2Vzc1Jlc3VsdBIXCg9xaXJJ",
-          "bnZhbGlkUGFyYW0YBCABKAMSLAoKcWlyTm9Db3VudBgFIAEoCzIYLnJvbXNn",
-          "Lkl0ZW1Qcm9jZXNzUmVzdWx0EhYKDnFpck5vdEV4aXRJdGVtGAYgASgDEhcK",
-          "D3Fpck5vdFBlcm1pdFVzZRgHIAEoAxIYChBxaXJOb3RSZWxpZmVUaW1lGAgg",
-          "ASgDEi4KDHFpclN1Y2NlZWRlZBgJIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNz",
-          "UmVzdWx0EhkKEXFpclN1Y2Nlc3NBbmRGdWxsGAogASgDIioKCkl0ZW1TdHJ1",
-          "Y3QSDQoFY291bnQYASABKAMSDQoFZW50cnkYAiABKAMiNQoZTGVhc2VDYXJl",
-          "ZXJTcGVjaWFsSXRlbVJlcRIYChBjYXJ0UmVtb3VsZENmZ0lkGAEgASgDIiwK",
-          "GUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSIf",
-          "Cg1MZWF2ZVRlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBSJcCg9MaWJyYXJ5Q2Fy",
-          "ZEluZm8SDgoGY2FyZElkGAEgASgDEhYKDnRyZWFzdXJlVW5sb2NrGAIgASgI",
-          "EhEKCXRyZWFzdXJlZBgDIAEoBRIOCgZ1bmxvY2sYBCABKAgiOgoUTGlicmFy",
-          "eUNhcmRVbmxvY2tSZXESDgoGY2FyZElkGAEgASgFEhIKCmlzVHJlYXN1cmUY",
-          "AiABKAgiNwoVTGlicmFyeUNhcmRVbmxvY2tSZXNwEg4KBmNhcmRJZBgBIAEo",
-          "AxIOCgZyZXN1bHQYAiABKAUiDQoLTGlicmFyeUluZm8iLAoXTGlicmFyeU1v",
-          "bnN0ZXJVbmxvY2tSZXESEQoJbW9uc3RlcklkGAEgASgFIioKGExpYnJhcnlN",
-          "b25zdGVyVW5sb2NrUmVzcBIOCgZyZXN1bHQYASABKAUiKAoVTGlicmFyeVN3",
-          "aXRjaFRoZW1lUmVxEg8KB3RoZW1lSWQYASABKAMiOQoWTGlicmFyeVN3aXRj",
-          "aFRoZW1lUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHdGhlbWVJZBgCIAEoAyIk",
-          "ChBMaWZlSm9iVGl0bGVJbmZvEhAKCGpvYkxldmVsGAEgASgFIowBChVMaWZl",
-          "Sm9iVGl0bGVTa2lsbEluZm8SLQoJZXh0cmFJbmZvGAEgASgLMhoucm9tc2cu",
-          "TVZQUmVwb3J0UGxheWVySW5mbxIWCg5vcHRpb25hbFNraWxscxgCIAMoBRIV",
-          "Cg1vcmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwYBCABKAUi",
-          "EgoQTGlmZUpvYlRvb2xzSW5mbyINCgtMaWZlam9iSW5mbyIJCgdMb25nU2V0",
-          "Ig0KC0xvdHRlcnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0YRIQCghpc0Jyb2tl",
-          "bhgBIAEoCBINCgVpc1BldBgCIAEoCBIRCglpdGVtQ291bnQYAyABKAUSDgoG",
-          "aXRlbUlkGAQgASgFEg4KBnBvb2xJZBgFIAEoAyIoChdMb3R0ZXJ5TW9kdWxl",
-          "RGFpbHlDb3VudBINCgVjb3VudBgBIAEoAyITChFMb3R0ZXJ5UGl0eVJlY29y",
-          "ZCJFCg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIOCgZp",
-          "c09wZW4YAiABKAgSDgoGcG9vbElkGAMgASgFIioKCkxvdHRlcnlSZXESDgoG",
-          "cG9vbElkGAEgASgFEgwKBHR5cGUYAiABKAUilAEKC0xvdHRlcnlSZXNwEigK",
-          "CGl0ZW1MaXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEhMKC3Bp",
-          "dHlSZWNvcmRzGAIgAygDEigKCHBvb2xEYXRhGAMgASgLMhYucm9tc2cuTG90",
-          "dGVyeVBvb2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIMCgR0eXBlGAUgASgDIjsK",
-          "Dk1HR3VpbGRJbmZvUmVzEikKCWd1aWxkSW5mbxgBIAEoCzIWLnJvbXNnLkd1",
-          "aWxkRGV0YWlsSW5mbyJVCg5NR0d1aWxkTGlzdFJlcxIgCgZndWlsZHMYASAD",
-          "KAsyEC5yb21zZy5HdWlsZEluZm8SEwoLbWVtYmVyQ291bnQYAiABKAUSDAoE",
-          "dHlwZRgDIAEoBSIyCgxNYWlsSXRlbUxpc3QSIgoFaXRlbXMYASADKAsyEy5y",
-          "b21zZy5JdGVtQmFzZUluZm8iCwoJTWFwTm90aWZ5IgwKCk1hcmtOb3RpZnki",
-          "CwoJTWF0Y2hJbmZvIjwKFk1lZGljaW5lc0F1dG9Vc2VTZXRSZXMSEgoKYXV0",
-          "b1VzZVNldBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiPAoXTWVyZ2VHdWlsZERl",
-          "dGFpbERhdGFSZXESDwoHZ3VpbGRpZBgBIAEoAxIQCghpc0ludml0ZRgCIAEo",
-          "CCKKAgoXTWVyZ2VHdWlsZERldGFpbERhdGFSZXMSEAoIYW5ub3VuY2UYASAB",
-          "KAkSFQoNY2FuTWVyZ2VDb3VudBgCIAEoBRIvChBpbnZpdGVkR3VpbGREYXRh",
-          "GAMgASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8SFQoNbGFzdE1lcmdlVGlt",
-          "ZRgEIAEoAxIRCgltZW1iZXJpZHMYBSADKAMSKwoMbmV3R3VpbGREYXRhGAYg",
-          "ASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8SDgoGcmVzdWx0GAcgASgFEi4K",
-          "D3RhcmdldEd1aWxkRGF0YRgIIAEoCzIVLnJvbXNnLkd1aWxkTWVyZ2VJbmZv",
-          "IjQKEE1lcmdlR3VpbGRPcGVSZXESDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0Fn",
-          "cmVlGAIgASgIIjMKEE1lcmdlR3VpbGRPcGVSZXMSDwoHZ3VpbGRpZBgBIAEo",
-          "AxIOCgZyZXN1bHQYAiABKAUiIwoMTW91bnRFdGNoYW50EhMKC2V0Q2hhbnRE",
-          "YXRhGAEgAygFIkcKFk1vdW50RXRjaGFudFJlZnJlc2hSZXESDwoHbW91bnRJ",
-          "ZBgBIAEoAxIMCgRwYXJ0GAIgASgFEg4KBnBsYW5JZBgDIAEoBSJkChdNb3Vu",
-          "dEV0Y2hhbnRSZWZyZXNoUmVzcBINCgVjZmdJZBgBIAEoBRIqCgNyZXEYAiAB",
-          "KAsyHS5yb21zZy5Nb3VudEV0Y2hhbnRSZWZyZXNoUmVxEg4KBnJlc3VsdBgD",
-          "IAEoBSJTChNNb3VudEV0Y2hhbnRTYXZlUmVxEg0KBWNmZ0lkGAEgASgFEg8K",
-          "B21vdW50SWQYAiABKAUSDAoEcGFydBgDIAEoBRIOCgZwbGFuSWQYBCABKAUi",
-          "JgoUTW91bnRFdGNoYW50U2F2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIi4KCU1v",
-          "dW50SW5mbxIQCghpc1JpZGluZxgBIAEoAxIPCgdtb3VudElkGAIgASgDIjkK",
-          "Fk1vdW50U2V0RXRjaGFudFBsYW5SZXESDwoHbW91bnRJZBgBIAEoBRIOCgZw",
-          "bGFuSWQYAiABKAUiKQoXTW91bnRTZXRFdGNoYW50UGxhblJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFIiUKCU1zZ0RTSW5mbxIMCgRkYXRhGAEgASgMEgoKAmlkGAIg",
-          "ASgDIhEKD05ld0FjdGl2aXR5SW5mbyJcCg1Ob3RpZnlJbnZpdGVlEhIKCmlu",
-          "dml0ZUd1aWQYASABKAMSNwoTdGVhbVRvdGFsU2ltcGxlSW5mbxgCIAEoCzIa",
-          "LnJvbXNnLlRlYW1Ub3RhbFNpbXBsZUluZm8iDQoLT2ZmbGluZUluZm8iDgoM",
-          "T25lUGllY2VJbmZvIg8KDVBhbmVsSGVsZEl0ZW0iMAoJUGFuZWxJdGVtEhEK",
-          "CWRyb3BwZWRCeRgBIAEoAxIQCgh2YXJpYW50cxgCIAEoAyJFChBQYXJhZ29u",
-          "TGV2ZWxSdW5lEg4KBnBvaW50cxgBIAEoAxIhCgRydW5lGAIgASgLMhMucm9t",
-          "c2cuSXRlbUJhc2VJbmZvImcKGlBhdXNlSGlnaE11bHRpcGxpZXJUaW1lUnNw",
-          "EhsKE2NvbnN1bWVkVGltZVNlY29uZHMYASABKAMSHAoUcmVtYWluaW5nVGlt",
-          "ZVNlY29uZHMYAiABKAMSDgoGcmVzdWx0GAMgASgFIgkKB1BheUluZm8iHwoM",
-          "UGF5UmVzdWx0UmVxEg8KB29yZGVySWQYASABKAkiMAoNUGF5UmVzdWx0UmVz",
-          "cBIPCgdvcmRlcklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSLpAQoMUGVyc29u",
-          "YWxJbmZvEhUKDWF2YXRhckZyYW1lSWQYASABKAUSEAoIYXZhdGFySWQYAiAB",
-          "KAUSFAoMYmFja2dyb3VuZElkGAMgASgFEhIKCmRlY2FsSW5mb3MYBCADKAMS",
-          "DAoEbW9vZBgFIAEoBRIXCg9wZXJzb25hbFRpdGxlSWQYBiABKAUSEAoIcGxh",
-          "bk5hbWUYByABKAkSEQoJcm9sZUluZm9zGAggAygDEhsKE3Nob3djYXNlVmlz",
-          "aWJsZUxpc3QYCSADKAUSDAoEc2lnbhgKIAEoCRIPCgd0aGVtZUlkGAsgASgF",
-          "IncKElBlcnNvbmFsVXB2b3RlTGlzdBIzCgVpbmZvcxgBIAMoCzIkLnJvbXNn",
-          "LlBlcnNvbmFsVXB2b3RlTGlzdC5JbmZvc0VudHJ5GiwKCkluZm9zRW50cnkS",
-          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIJCgdQZXRJbmZvIlcK",
-          "FFBsYXllckFjdGl2aXR5U3RhdGVzEj8KFGFjdGl2aXR5VGVycml0b3J5V2Fy",
-          "GAEgASgLMiEucm9tc2cuUGxheWVyQWN0aXZpdHlUZXJyaXRvcnlXYXIiTQof",
-          "UGxheWVyQWN0aXZpdHlVcGRhdGVTdGF0ZU5vdGlmeRIqCgVzdGF0ZRgBIAEo",
-          "CzIbLnJvbXNnLlBsYXllckFjdGl2aXR5U3RhdGVzIiwKG1BsYXllckdldE1v",
-          "dW50U2NvcmVBd2FyZFJlcRINCgVpbmRleBgBIAMoAyI9ChxQbGF5ZXJHZXRN",
-          "b3VudFNjb3JlQXdhcmRSZXNwEg0KBWluZGV4GAEgAygDEg4KBnJlc3VsdBgC",
-          "IAEoBSJrChFQbGF5ZXJIaXN0b3J5SW5mbxIXCg9jb250cmlidXRlTW9uZXkY",
-          "ASABKAMSGQoRaGlzdG9yeUNvbnRyaWJ1dGUYAiABKAUSEAoIb2ZmaWNpYWwY",
-          "AyABKAUSEAoIcGxheWVySWQYBCABKAMiOAoUUGxheWVyTW91bnRVbkxvY2tO",
-          "dGYSDwoHZW5kVGltZRgBIAEoAxIPCgdyaWRlcklkGAIgASgFIjQKFVBsYXll",
-          "ck1vdW50c1NldENmZ1JlcRIPCgdtb3VudElkGAEgASgDEgoKAnRwGAIgASgF",
-          "IksKFlBsYXllck1vdW50c1NldENmZ1Jlc3ASEAoIY2hhbmdlVHAYASABKAUS",
-          "DwoHbW91bnRJZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiIQoTUGxheWVyUmlk",
-          "ZXJNb3VudFJlcRIKCgJ0cBgBIAEoBSIyChRQbGF5ZXJSaWRlck1vdW50UmVz",
-          "cBIOCgZyZXN1bHQYASABKAUSCgoCdHAYAiABKAUiIgoQUGxvdEFjdGluZ0Vu",
-          "ZFJlcRIOCgZwbG90SWQYASABKAMiWQoTUHJlc2V0U2tpbGxPbmx5QnVmZhIR",
-          "CgliYXRjaERhdGEYASADKAUSDwoHZ3VpbGRJZBgCIAEoAxIOCgZsYW5kSWQY",
-          "AyABKAUSDgoGcm9sZUlkGAQgASgDIlcKFlByZXNldFNraWxsT25seUJ1ZmZO",
-          "dGYSEgoKYXBwZW5kT25seRgBIAEoCBIpCgVpbmZvcxgCIAMoCzIaLnJvbXNn",
-          "LlByZXNldFNraWxsT25seUJ1ZmYiPwoPUHJpbWFyeVNraWxsTnRmEgwKBGZy",
-          "ZWUYASABKAMSDwoHcHJlc3NlZBgCIAEoCBINCgVza2lsbBgDIAEoAyI5ChhQ",
-          "dWxsQ3JlYXRlSGVscGVyQXBwbHlSZXMSHQoVY3JlYXRlSGVscGVyQXBwbHlE",
-          "YXRhGAEgAygDIk8KFVB1bGxNZXJnZUd1aWxkRGF0YVJlcxISCgpyZWN2SW52",
-          "aXRlGAEgAygDEg4KBnJlc3VsdBgCIAEoBRISCgpzZW5kSW52aXRlGAMgAygD",
-          "Ij4KHlB1bGxSZWNvbW1lbmRNZXJnZUd1aWxkRGF0YVJlcxIMCgRkYXRhGAEg",
-          "AygDEg4KBnJlc3VsdBgCIAEoBSJGCiBRdWVyeUNsaW1iVG93ZXJGaXJzdFBh",
-          "c3NSYW5nZVJlcRIQCghtYXhMYXllchgBIAEoAxIQCghtaW5MYXllchgCIAEo",
-          "AyJECiFRdWVyeUNsaW1iVG93ZXJGaXJzdFBhc3NSYW5nZVJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFEg8KB3Jlc3VsdHMYAiADKAMiKgoVUXVlcnlEdW5nZW9uUmVz",
-          "dWx0UmVxEhEKCXJlc3VsdElkcxgBIAMoAyIpChZRdWVyeUR1bmdlb25SZXN1",
-          "bHRSZXNwEg8KB3Jlc3VsdHMYASADKAMiEwoRUXVlc3Rpb25uYWlyZURhdGEi",
-          "KQoXUXVpY2tDcmVhdGVFbGl0ZVRlYW1SZXMSDgoGcmVzdWx0GAEgASgFIjIK",
-          "FlF1aWNrSm9pbkVsaXRlR3JvdXBSZXESGAoQY3VycmVudEVsaXRlRGF0YRgB",
-          "IAEoAyJVChZRdWlja0pvaW5FbGl0ZUdyb3VwUmVzEisKEGN1cnJlbnRFbGl0",
-          "ZURhdGEYASABKAsyES5yb21zZy5FbGl0ZUdyb3VwEg4KBnJlc3VsdBgCIAEo",
-          "BSJ5ChdSYWxseVRlYW1NZW1iZXJSZXNwb25zZRISCgppbnZpdGVHdWlkGAEg",
-          "ASgDEg8KB2lzQWdyZWUYAiABKAMSEAoIb3Blckd1aWQYAyABKAMSJwoJcmFs",
-          "bHlUeXBlGAQgASgOMhQucm9tc2cuUmFsbHlUZWFtVHlwZSJRChtSYWxseVRl",
-          "YW1NZW1iZXJSZXNwb25zZVJlc3ASDwoHaXNBZ3JlZRgBIAEoAxIRCglyYWxs",
-          "eVR5cGUYAiABKAMSDgoGcmVzdWx0GAMgASgFIjYKD1JhbGx5VGVhbU5vdGlm",
-          "eRIQCghvcGVyR3VpZBgBIAEoAxIRCglyYWxseVR5cGUYAiABKAMiIQoMUmFs",
-          "bHlUZWFtUmVxEhEKCXJhbGx5VHlwZRgBIAEoAyIyCg1SYWxseVRlYW1SZXNw",
-          "EhEKCXJhbGx5VHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMwofUmVjZWl2",
-          "ZUd1aWxkV2Vla0FjdGl2ZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAyJD",
-          "Ch9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVzEg4KBnJlc3VsdBgB",
-          "IAEoBRIQCghyZXdhcmRJZBgCIAEoAyIpChdSZWNlaXZlT2ZmbGluZVJld2Fy",
-          "ZFJzcBIOCgZyZXN1bHQYASABKAUiSQoSUmVmaW5lVG90ZW1BdHRyUmVxEg4K",
-          "BmF0dHJJZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MY",
-          "AyABKAUiWgoTUmVmaW5lVG90ZW1BdHRyUmVzcBIOCgZhdHRySWQYASABKAMS",
-          "DgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBv",
-          "cxgEIAEoAyJRChNSZWZpbmVUb3RlbVNraWxsUmVxEhUKDXNraWxsQm9va0d1",
-          "aWQYASABKAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgF",
-          "ImIKFFJlZmluZVRvdGVtU2tpbGxSZXNwEg4KBnJlc3VsdBgBIAEoBRIVCg1z",
-          "a2lsbEJvb2tHdWlkGAIgASgDEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3Rl",
-          "bVBvcxgEIAEoAyIlChZSZWZyZXNoU29jaWFsT3V0Zml0UmVzEgsKA2VychgB",
-          "IAEoBSIOCgxSZXN1bHROb3RpZnkiDAoKUmV2aXZlSW5mbyLnAQoEUm9sZRIP",
-          "CgdhY2NvdW50GAEgASgJEgwKBGFyZWEYAiABKAMSDgoGY2FyZWVyGAMgASgF",
-          "EhIKCmNyZWF0ZVRpbWUYBCABKAMSDAoEZmFjZRgFIAEoAhIMCgRoYWlyGAYg",
-          "ASgFEgoKAmlkGAcgASgJEhUKDWxhc3RMb2dpblRpbWUYCCABKAMSDQoFbGV2",
-          "ZWwYCSABKAUSDAoEbmFtZRgKIAEoCRISCgpzY2VuZUVudHJ5GAsgASgDEgsK",
-          "A3NleBgMIAEoBRIJCgF4GA0gASgCEgkKAXkYDiABKAISCQoBehgPIAEoAiIN",
-          "CgtSb2xlR210RGF0YSIZChdSb2xlTG9hZEZpbmlzaGVkUmVxdWVzdCI+ChdS",
-          "b2xlU2tpbGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJZBgBIAEoBRIRCgl0",
-          "aWNrUG9pbnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkSDgoGcm9vbUlkGAEg",
-          "ASgDIgsKCVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1iZXJSZXESDwoHZ3Vp",
-          "bGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoSU2F2ZU1lcmdlTWVt",
-          "YmVyUmVzEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygDEg4K",
-          "BnJlc3VsdBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5IqoBChVTZWFzb25Q",
-          "YWdlR2V0RGF0YVJlc3ASPgoJcmFua1Njb3JlGAEgAygLMisucm9tc2cuU2Vh",
-          "c29uUGFnZUdldERhdGFSZXNwLlJhbmtTY29yZUVudHJ5Eg4KBnJlc3VsdBgC",
-          "IAEoBRIPCgdzdGFnZUlEGAMgASgDGjAKDlJhbmtTY29yZUVudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiOwocU2Vhc29uUGFnZVB1dE9u",
-          "SG9ub3JCYWRnZVJlcRIKCgJpZBgBIAEoAxIPCgdpc1B1dE9uGAIgASgIIi8K",
-          "HVNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSI0Ch5TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXESEgoKcmFua1Jl",
-          "d2FyZBgBIAMoAyJICh9TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXNw",
-          "EhUKDXJlY2VpdmVSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgFIjwKFVNl",
-          "YXNvblJlZmluZUdpdmVVcFJlcRIRCgllcXVpcFR5cGUYASABKAkSEAoIcmVm",
-          "aW5lSWQYAiABKAUiKAoWU2Vhc29uUmVmaW5lR2l2ZVVwUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiPAoVU2Vhc29uUmVmaW5lUmVjYXN0UmVxEhEKCWVxdWlwVHlw",
-          "ZRgBIAEoCRIQCghyZWZpbmVJZBgCIAEoBSI7ChZTZWFzb25SZWZpbmVSZWNh",
-          "c3RSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiUQoZ",
-          "U2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlcRIRCgllcXVpcFR5cGUYASABKAUS",
-          "DwoHZ3JvdXBJZBgCIAEoCRIQCghyZWZpbmVJZBgDIAEoBSI/ChpTZWFzb25S",
-          "ZWZpbmVTZWxlY3RBdHRyUmVzcBIRCgllcXVpcFR5cGUYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFIiwKDFNlYXNvblJld2FyZBIcChRzZXJpYWxpemVUb0J5dGVB",
-          "cnJheRgBIAEoAyJKChNTZWFzb25TdGFnZVRpbWVJbmZvEg8KB2VuZFRpbWUY",
-          "ASABKAMSDwoHc3RhZ2VJZBgCIAEoAxIRCglzdGFydFRpbWUYAyABKAMiSQoX",
-          "U2Vhc29uU3RhdGVDaGFuZ2VOb3RpZnkSFgoObmV3U2Vhc29uU3RhdGUYASAB",
-          "KAMSFgoOb2xkU2Vhc29uU3RhdGUYAiABKAMiKwoZU2Vhc29uVGFsZW50U2V0",
-          "Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50U2V0",
-          "Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFsZW50",
-          "U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFsZW50",
-          "U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1lGAIg",
-          "ASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEYASAB",
-          "KAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZyZXN1",
-          "bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxlbnRJ",
-          "ZBgBIAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1bHQY",
-          "ASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJbmZvTm90",
-          "aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNvblN0",
-          "YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgDEhkK",
-          "EXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8YBSAD",
-          "KAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJbmZv",
-          "RW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIpCgV2",
-          "YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgBIjMK",
-          "E1NldENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBl",
-          "dEluZm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygLMg4u",
-          "cm9tc2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVtYmxl",
-          "bVJlcRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJlc3AS",
-          "EgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoGcmVz",
-          "dWx0GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJlc3Vs",
-          "dBgBIAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRsZUVtb2ppUmVxEg8K",
-          "B2Vtb2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2ppSWQY",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0aW9u",
-          "UmVxEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdTZXRN",
-          "b25zdGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEoAxIRCgltb25zdGVy",
-          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVxEhIK",
-          "CmVtYmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIgASgDIl8KD1NldFVw",
-          "RW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgC",
-          "IAEoAxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSI0",
-          "Cg1TZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3RlbVBv",
-          "cxgCIAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3Rl",
-          "bVBvcxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3VudBgB",
-          "IAEoAxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglTaWVn",
-          "ZURhdGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhTa2ls",
-          "bFBsYW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxhbhgC",
-          "IAEoBSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAKCGlz",
-          "TWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5mbxgE",
-          "IAEoAxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQCghp",
-          "c01hbnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNldFJl",
-          "cRIMCgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4YASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXESDQoF",
-          "Z2VucmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFIg0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3YXJkQmF0Y2hHYWlu",
-          "UmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3YXJkQmF0Y2hHYWlu",
-          "UmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJld2FyZEJhdGNoR2Fp",
-          "blJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdhcmRHYWluUmVxEg8K",
-          "B3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWluUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFydEhpZ2hNdWx0aXBs",
-          "aWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25kcxgBIAEoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIiIKEFN1c3BlbmRSZWFz",
-          "b25SZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoEcGxh",
-          "bhgBIAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwKBHBs",
-          "YW4YAiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFPbmNl",
-          "UmVxEg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VSZXMi",
-          "hAEKFVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUSJwoJ",
-          "cGFyYW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghwbGF5",
-          "ZXJJZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3VyY2Ui",
-          "EQoPU3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVzEiUK",
-          "CGJhc2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3Vs",
-          "dBgCIAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05vdGlmeRISCgptZW1i",
-          "ZXJHdWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAKCHBs",
-          "YXllcklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVhbUNv",
-          "bmZpcm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVhbUNy",
-          "ZWF0ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQYAiAB",
-          "KAMSEAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJEhAK",
-          "CHRlYW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cuVGVh",
-          "bVR5cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRl",
-          "YW1JZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1UeXBl",
-          "Is0BCg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzImLnJv",
-          "bXNnLlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxhZ0xp",
-          "c3QYAiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEoCzIV",
-          "LnJvbXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVyUmVh",
-          "ZHlRdWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JD",
-          "b2RlGAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQY",
-          "BCABKAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2Vv",
-          "bkluaXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50",
-          "ZXJSZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1",
-          "ZXVlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxU",
-          "ZWFtRmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cY",
-          "ASABKAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3ASEAoI",
-          "aXNGb2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyABKAMi",
-          "EwoRVGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikK",
-          "BGxpc3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZy",
-          "ZXN1bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgB",
-          "IAEoAxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgF",
-          "Eg0KBWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1iZXJC",
-          "YXR0bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIg",
-          "ASgDEhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEhgK",
-          "EHBsYXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYgASgDIkEKHVRlYW1N",
-          "ZW1iZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRsZUluZm8YASABKAMS",
-          "DAoEZ3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5nZVJlc3ASPwoKbWVt",
-          "YmVyTGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJDaGFuZ2VSZXNwLk1l",
-          "bWJlckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoPTWVtYmVyTGlzdEVu",
-          "dHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLlRlYW1N",
-          "ZW1iZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJlckRldGFpbEluZm8S",
-          "LwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJ",
-          "bmZvEi0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJDaGF0",
-          "U3RhdGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCABKAMSEQoJZ3VpbGRO",
-          "YW1lGAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lzRm9yYmlkZGVuQ2hh",
-          "dBgHIAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1UaW1lGAkgASgDEg0K",
-          "BWxldmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVtYXBJZBgMIAEoBRIZ",
-          "ChFtdWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1lGA4gASgJEjEKC29u",
-          "bGluZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0YXRl",
-          "EhEKCXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEoAyKVAQoYVGVhbU1l",
-          "bWJlckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4GAEgAygLMjAucm9t",
-          "c2cuVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJlckluZGV4RW50cnka",
-          "MgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
-          "KAU6AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9wZXIYASABKA4yGC5y",
-          "b21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkwK",
-          "DlRlYW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3Bl",
-          "cmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMKD1RlYW1PcGVyYXRl",
-          "UmVzcBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEoBRISCgp0YXJnZXRH",
-          "dWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2NvbnRlbnQYASABKAki",
-          "IQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEoBSIwCg5UZWFtU2V0",
-          "RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90GAIgASgDIlMKD1Rl",
-          "YW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQCghvcGVyR3VpZBgC",
-          "IAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEoAyJDChJUZWFtVGFy",
-          "Z2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASABKAMSFQoNdGVhbUVu",
-          "ZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWlsSW5mbxIjCgRpbmZv",
-          "GAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoKbWVtYmVyTGlzdBgC",
-          "IAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8uTWVtYmVyTGlzdEVu",
-          "dHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFsdWUY",
-          "AiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEiYQoTVGVh",
-          "bVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbVNp",
-          "bXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJvbXNnLk1lbWJlcklu",
-          "Zm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlkQ2Fu",
-          "Y2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlkQ2Fu",
-          "Y2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlhbEJp",
-          "ZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoGem9u",
-          "ZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRlcnJp",
-          "dG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQYASAB",
-          "KAMSLgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRvQmlk",
-          "U3RhdGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9tc2cu",
-          "VGVycml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoUVGVy",
-          "cml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgFEhgK",
-          "EGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5ZXJD",
-          "b3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xhc3RB",
-          "ZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGltZRgG",
-          "IAEoAyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aXRs",
-          "ZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJZHVu",
-          "Z2VvbklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHByYWlz",
-          "ZVJlcRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJlc3AS",
-          "KwoOYXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8S",
-          "DgoGcmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVzcBIO",
-          "CgZyZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIh8KDVRvdGVtU3dhcFJlc3AS",
-          "DgoGcmVzdWx0GAEgASgFIioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoLYWlt",
-          "QXdhcmRJZHMYASADKAMiJgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFIisKGVRyYWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFIkUKHVRyYWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVzEg8K",
-          "B2VuZFRpbWUYASABKAMSEwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJhaW5p",
-          "bmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJhaW5p",
-          "bmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQKElRy",
-          "YWluaW5nR3JvdW5kSW5mbyJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIMCgRi",
-          "b2R5GAEgASgFEgsKA2VsZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEoBRIM",
-          "CgRyYWNlGAQgASgFIk8KHFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXES",
-          "EAoIYm9keVR5cGUYASABKAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNlGAMg",
-          "ASgFIi8KHVRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBSIOCgxUcmVhc3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24SCgoC",
-          "aWQYASABKAUSEgoKcmVtb3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQZXJz",
-          "b25hbFBsYW5SZXESDgoGcGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBlcnNv",
-          "bmFsUGxhblJlc3ASDgoGcGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIz",
-          "Cg5VcGRhdGVHdWlkZVJlcRIQCghndWlkZUlkcxgBIAMoAxIPCgdyZWNvcmRz",
-          "GAIgAygDIiUKFVVwZGF0ZUluZm9GaWdodFNpbmdsZRIMCgRyb2xlGAEgASgD",
-          "IjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIMCgRpbmZvGAEgASgD",
-          "Eg4KBnBsYW5JZBgCIAEoBSJfChxVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VS",
-          "ZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNnLlVwZGF0ZVBlcnNvbmFsQXBwZWFy",
-          "YW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiPQoZVXBkYXRlUGVyc29uYWxQbGFu",
-          "TmFtZVJlcRIOCgZwbGFuSWQYASABKAUSEAoIcGxhbk5hbWUYAiABKAkiWwoa",
-          "VXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlc3ASLQoDcmVxGAEgASgLMiAucm9t",
-          "c2cuVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiABKAUi",
-          "MgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBISCgpyZWNoYXJnZUlk",
-          "GAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29uc3VtZUVtYmxlbUd1",
-          "aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVtcxgCIAMoAxISCgplbWJsZW1HdWlk",
-          "GAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFIkEKFVVwZ3JhZGVUb3RlbVN5c3RlbVJlcRIU",
-          "Cgxjb25zdW1lSXRlbXMYASADKAMSEgoKdG90ZW1HdWlkcxgCIAMoAyI7ChZV",
-          "cGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEKCWdhaW5JdGVtcxgBIAMoBRIOCgZy",
-          "ZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVyc29uYWxSZXESDgoGcm9sZUlkGAEg",
-          "ASgDIksKElVwdm90ZVBlcnNvbmFsUmVzcBIlCgNyZXEYASABKAsyGC5yb21z",
-          "Zy5VcHZvdGVQZXJzb25hbFJlcRIOCgZyZXN1bHQYAiABKAUiDwoNVXNlclRy",
-          "YWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXESDQoF",
-          "aW5kZXgYASABKAUiPQoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVz",
-          "EgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDgoMV2FyZFJvYmVJbmZv",
-          "IjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlcRIUCgxhcHBl",
-          "YXJhbmNlSWQYASABKAkiNAoiV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBlYXJh",
-          "bmNlUmVzcBIOCgZyZXN1bHQYASABKAUiQwodV2FyZFJvYmVTYXZlQXBwZWFy",
-          "YW5jZVBsYW5SZXESEwoLYXBwZWFyYW5jZXMYASABKAMSDQoFaW5kZXgYAiAB",
-          "KAUiPAodV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXMSCwoDcmVxGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoL",
-          "YXBwcmVhbmNlSWQYASABKAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2Jl",
-          "U2V0TGlrZVJlc3ASDgoGcmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2Nr",
-          "TnRmEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI0ChxXYXJkUm9iZVVzZUFwcGVh",
-          "cmFuY2VBdHRyUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI7ChxXYXJkUm9i",
-          "ZVVzZUFwcGVhcmFuY2VBdHRyUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQY",
-          "AiABKAUiMQoYV2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVxEhUKDWFwcGVhcmFu",
-          "Y2VJZHMYASADKAMiNwoYV2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVzEgsKA3Jl",
-          "cRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiJAoOV2lsZEFGS0luZm9Sc3ASEgoK",
-          "Y3VyQWZrVGltZRgBIAEoAyIMCgpXaXphcmRJbmZvKpYBChRBcHBseUxpc3RP",
-          "cGVyYXRlVHlwZRIdChlBcHBseUxpc3RPcGVyYXRlVHlwZV9Ob25lEAASHgoa",
-          "QXBwbHlMaXN0T3BlcmF0ZVR5cGVfQWdyZWUQARIeChpBcHBseUxpc3RPcGVy",
-          "YXRlVHlwZV9DbGVhchACEh8KG0FwcGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVz",
-          "ZRADKi4KDUVudW1MYWJlbFR5cGUSHQoZRW51bUxhYmVsVHlwZV9MZWFndWVM",
-          "YWJlbBAAKnAKCU1zZ1NvdXJjZRISCg5Nc2dTb3VyY2VfTm9uZRAAEhAKDE1z",
-          "Z1NvdXJjZV9HbRABEhQKEE1zZ1NvdXJjZV9TeXN0ZW0QAhIUChBNc2dTb3Vy",
-          "Y2VfUGxheWVyEAMSEQoNTXNnU291cmNlX05wYxAEKnwKFVRlcnJpdG9yeUF1",
-          "dG9CaWRTdGF0ZRIeChpUZXJyaXRvcnlBdXRvQmlkU3RhdGVfTm9uZRAAEiAK",
-          "HFRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9BY3RpdmUQARIhCh1UZXJyaXRvcnlB",
-          "dXRvQmlkU3RhdGVfRXZpY3RlZBACKrIBChVUZXJyaXRvcnlBdXRvQmlkU3R5",
-          "bGUSIgoeVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNOb25lEAASKAokVGVy",
-          "cml0b3J5QXV0b0JpZFN0eWxlX1RhYnNBZ2dyZXNzaXZlEAESJAogVGVycml0",
-          "b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhZHkQAhIlCiFUZXJyaXRvcnlBdXRv",
-          "QmlkU3R5bGVfVGFic1N0ZWFsdGgQA2IGcHJvdG8z"));
+          "LnByb3RvGgxNR19QZXQucHJvdG8aFE1HX1NjZW5lU3RyZWFtLnByb3RvGhNN",
+          "R19TZWFzb25QYWdlLnByb3RvGhRNR19Ta2lsbEdyb3d0aC5wcm90bxoNTUdf",
+          "VGFzay5wcm90bxoNTUdfVGVhbS5wcm90bxoUY2xpZW50MnNlcnZpY2UucHJv",
+          "dG8iOwoPQUZLRHJvcFNuYXBzaG90EhUKDWl0ZW1Ecm9wQ291bnQYASADKAMS",
+          "EQoJdGltZXN0YW1wGAIgASgDIl0KC0FQSUVycm9yTXNnEhEKCWVycm9yQ29k",
+          "ZRgBIAEoBRImCgtlcnJvclBhcmFtcxgCIAMoCzIRLnJvbXNnLkVycm9yUGFy",
+          "YW0SEwoLb3JpZ2luTXNnSWQYAyABKA0iDgoMQWN0aXZpdHlJbmZvIhAKDkFj",
+          "dGl2aXR5Tm90aWZ5IjgKFUFkZEVtb2ppQ29sbGVjdGlvblJzcBIPCgdlbW9q",
+          "aUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSKvAgoRQWR2ZW50dXJlQ2FyZERl",
+          "Y2sSJwoFY2FyZHMYASADKAsyGC5yb21zZy5BZHZlbnR1cmVDYXJkSW5mbxIS",
+          "CgpjcmVhdGVUaW1lGAIgASgDEhIKCmZ1bmN0aW9uSWQYAyABKAMSQgoNbmVl",
+          "ZFNlbGVjdE1hcBgEIAMoCzIrLnJvbXNnLkFkdmVudHVyZUNhcmREZWNrLk5l",
+          "ZWRTZWxlY3RNYXBFbnRyeRIuCgxwcm9ncmVzc0luZm8YBSADKAsyGC5yb21z",
+          "Zy5BZHZlbnR1cmVQcm9ncmVzcxpVChJOZWVkU2VsZWN0TWFwRW50cnkSCwoD",
+          "a2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuQWR2ZW50dXJlRXZl",
+          "bnRTZWxlY3RJbmZvOgI4ASIjChFBZHZlbnR1cmVDYXJkSW5mbxIOCgZjYXJk",
+          "SWQYASABKAMiiAEKGEFkdmVudHVyZUV2ZW50U2VsZWN0SW5mbxINCgVjYXJk",
+          "cxgBIAMoAxITCgtjaG9vc2VDb3VudBgCIAEoBRIPCgdlbmRUaW1lGAMgASgD",
+          "EhEKCW9wZXJhdGVJZBgEIAEoAxIOCgZwb29sSWQYBSABKAUSFAoMcmVmcmVz",
+          "aENvdW50GAYgASgFIjwKF0FkdmVudHVyZUV2ZW50U2VsZWN0UmVxEg4KBmNh",
+          "cmRJZBgBIAMoAxIRCglvcGVyYXRlSWQYAiABKAMiVwoYQWR2ZW50dXJlRXZl",
+          "bnRTZWxlY3RSZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLkFkdmVudHVyZUV2",
+          "ZW50U2VsZWN0UmVxEg4KBnJlc3VsdBgCIAEoBSKUAQoVQWR2ZW50dXJlRnVu",
+          "Y3Rpb25JbmZvEjQKBGRlY2sYASADKAsyJi5yb21zZy5BZHZlbnR1cmVGdW5j",
+          "dGlvbkluZm8uRGVja0VudHJ5GkUKCURlY2tFbnRyeRILCgNrZXkYASABKAMS",
+          "JwoFdmFsdWUYAiABKAsyGC5yb21zZy5BZHZlbnR1cmVDYXJkRGVjazoCOAEi",
+          "PgoRQWR2ZW50dXJlUHJvZ3Jlc3MSEwoLYWR2ZW50dXJlSWQYASABKAUSFAoM",
+          "dHJpZ2dlclRpbWVzGAIgASgDIigKE0FkdmVudHVyZVJlZnJlc2hSZXESEQoJ",
+          "b3BlcmF0ZUlkGAEgASgDIk8KFEFkdmVudHVyZVJlZnJlc2hSZXNwEicKA3Jl",
+          "cRgBIAEoCzIaLnJvbXNnLkFkdmVudHVyZVJlZnJlc2hSZXESDgoGcmVzdWx0",
+          "GAIgASgFIiQKEkFma0R1bmdlb25TdGFydFJzcBIOCgZyZXN1bHQYASABKAUi",
+          "WAoTQXBwbHlMaXN0T3BlcmF0ZVJlcRItCghvcGVyVHlwZRgBIAEoDjIbLnJv",
+          "bXNnLkFwcGx5TGlzdE9wZXJhdGVUeXBlEhIKCnRhcmdldEd1aWQYAiABKAMi",
+          "JgoUQXBwbHlMaXN0T3BlcmF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFIqABChpB",
+          "cmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcRIOCgZhcmVhSWQYASABKAMSQQoI",
+          "c3RhZ2VJZHMYAiADKAsyLy5yb21zZy5BcmVhQ29uY3VyR2FpbkFyZWFBd2Fy",
+          "ZFJlcS5TdGFnZUlkc0VudHJ5Gi8KDVN0YWdlSWRzRW50cnkSCwoDa2V5GAEg",
+          "ASgDEg0KBXZhbHVlGAIgASgDOgI4ASJNChtBcmVhQ29uY3VyR2FpbkFyZWFB",
+          "d2FyZFJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuQXJlYUNvbmN1ckdhaW5B",
+          "cmVhQXdhcmRSZXEiqQEKHUFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVx",
+          "EhEKCW1vbnN0ZXJJZBgBIAEoAxJECghzdGFnZUlkcxgCIAMoCzIyLnJvbXNn",
+          "LkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVxLlN0YWdlSWRzRW50cnka",
+          "LwoNU3RhZ2VJZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBIlMKHkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVzcBIxCgNyZXEY",
+          "ASABKAsyJC5yb21zZy5BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcSIQ",
+          "Cg5BcmVhQ29uY3VySW5mbyIKCghBcmVhSW5mbyITChFBdWN0aW9uVGltZU5v",
+          "dGlmeSINCgtCYXJyb29tSW5mbyIMCgpCYXR0bGVEYXRhIpIBChhCYXR0bGVH",
+          "bG9yeVJhbmtSZXdhcmRSZXESQwoKcmFua1Jld2FyZBgBIAMoCzIvLnJvbXNn",
+          "LkJhdHRsZUdsb3J5UmFua1Jld2FyZFJlcS5SYW5rUmV3YXJkRW50cnkaMQoP",
+          "UmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoC",
+          "OAEiEAoOQmF0dGxlUGFzc0luZm8i3wEKFEJyb2FkQ2FzdE1lbWJlckxlYXZl",
+          "EgwKBGd1aWQYASABKAMSJAoJbGVhdmVUeXBlGAIgASgOMhEucm9tc2cuRUxl",
+          "YXZlVHlwZRJBCgttZW1iZXJJbmRleBgDIAMoCzIsLnJvbXNnLkJyb2FkQ2Fz",
+          "dE1lbWJlckxlYXZlLk1lbWJlckluZGV4RW50cnkSDAoEbmFtZRgEIAEoCRIO",
+          "CgZ0ZWFtSWQYBSABKAMaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASAB",
+          "KAMSDQoFdmFsdWUYAiABKAU6AjgBIm0KF0Jyb2FkQ2FzdE5ld01lbWJlckVu",
+          "dGVyEi8KCmRldGFpbEluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0",
+          "YWlsSW5mbxIhCgh0ZWFtVHlwZRgCIAEoDjIPLnJvbXNnLlRlYW1UeXBlIhYK",
+          "FEJ1aWxkRGlzY29ubmVjdFN0YXRlInoKDEJ1aWxkSm9iSW5mbxI3CgpyZWNp",
+          "cGVMaXN0GAEgAygLMiMucm9tc2cuQnVpbGRKb2JJbmZvLlJlY2lwZUxpc3RF",
+          "bnRyeRoxCg9SZWNpcGVMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgIOgI4ASIPCg1CdWxsZXROcGNUeXBlIjoKFEJ1eUd1aWxkQ29tbW9k",
+          "aXR5UmVxEhMKC2NvbW1vZGl0eUlkGAEgASgFEg0KBWNvdW50GAIgASgDIkoK",
+          "FEJ1eUd1aWxkQ29tbW9kaXR5UmVzEhMKC2NvbW1vZGl0eUlkGAEgASgDEg0K",
+          "BWNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBSIMCgpDTURTY2VuZUlkIhIK",
+          "EENNRFNjZW5lUmVzdWx0SWQiYwoSQ2FtcEZpcmVQbGF5ZXJJbmZvEhQKDGFk",
+          "ZFNlZWRDb3VudBgBIAEoBRIaChJidWJibGVzUmV3YXJkQ291bnQYAiABKAUS",
+          "GwoTZmlyZUJsZXNzaW5nRW5kVGltZRgDIAEoBSI7Ch9DYW5jZWxMZWFzZUNh",
+          "cmVlclNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMi",
+          "MgofQ2FuY2VsTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2Rl",
+          "GAEgASgFIlIKGUNhc3VhbEJhdHRsZUhpc3RvcnlSZWNvcmQSEgoKYmF0dGxl",
+          "VGltZRgBIAEoAxIPCgdvdXRjb21lGAIgASgFEhAKCHJlc3VsdElkGAMgASgJ",
+          "IhIKEENhc3VhbEJhdHRsZUluZm8iEQoPQ2NDb21wb3NpdGVJdGVtInYKEUNo",
+          "YW5nZVRlYW1JbmZvUmVxEhMKC2lzQXV0b0FncmVlGAEgASgIEhYKDm1pbkJh",
+          "dHRsZVBvaW50GAIgASgDEhAKCHRhcmdldElkGAMgASgDEhAKCHRlYW1EZXNj",
+          "GAQgASgJEhAKCHRlYW1OYW1lGAUgASgJIiQKEkNoYW5nZVRlYW1JbmZvUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUi3QEKGENoYW5nZVRlYW1NZW1iZXJTdGF0ZVJl",
+          "cRItCgljaGF0U3RhdGUYASABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0",
+          "YXRlEjIKCWVPcGVyVHlwZRgCIAEoDjIfLnJvbXNnLkVUZWFtTWVtYmVyU3Rh",
+          "dGVPcGVyRW51bRIXCg9pc0ZvcmJpZGRlbkNoYXQYAyABKAgSEgoKbWVtYmVy",
+          "R3VpZBgEIAEoAxIxCgtvbmxpbmVTdGF0ZRgFIAEoDjIcLnJvbXNnLlRlYW1N",
+          "ZW1iZXJPbmxpbmVTdGF0ZSJaChlDaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXNw",
+          "Ei0KBGluZm8YASABKAsyHy5yb21zZy5DaGFuZ2VUZWFtTWVtYmVyU3RhdGVS",
+          "ZXESDgoGcmVzdWx0GAIgASgFIjYKEUNoYW5nZVRlYW1UeXBlUmVxEiEKCHRl",
+          "YW1UeXBlGAEgASgOMg8ucm9tc2cuVGVhbVR5cGUiVwoSQ2hhbmdlVGVhbVR5",
+          "cGVSZXNwEgwKBGd1aWQYASABKAMSEQoJbmV3VGVhbUlkGAIgASgDEg4KBnJl",
+          "c3VsdBgDIAEoBRIQCgh0ZWFtVHlwZRgEIAEoAyIPCg1DaGFyYWN0ZXJJdGVt",
+          "IhEKD0NoYXJhY3RlclN0YXR1cyJIChBDaGlja2VuRm9sbG93UmVxEhYKDmZv",
+          "bGxvd2VkUm9sZUlkGAEgASgDEg4KBnJvbGVJZBgCIAEoBRIMCgR0eXBlGAMg",
+          "ASgDIhgKFkNoaWNrZW5TZWFzb25TdGF0aXN0aWMiEwoRQ2hpY2tlblVwZGF0",
+          "ZURhdGEiHwoMQ2xhaW1NYWlsUmVxEg8KB21haWxVaWQYASADKAMiLwoMQ2xh",
+          "aW1NYWlsUnNwEg8KB21haWxVaWQYASADKAMSDgoGcmVzdWx0GAIgASgFIgsK",
+          "CUNsYXNzSW5mbyI6ChZDbGllbnRDdXN0b21KdW1wTWFwUmVxEg8KB3BvaW50",
+          "SWQYASABKAMSDwoHc2NlbmVJZBgCIAEoAyIpChdDbGllbnRDdXN0b21KdW1w",
+          "TWFwUmVzcBIOCgZyZXN1bHQYASABKAUiDwoNQ2xpZW50U0RLSW5mbyLQAQoS",
+          "Q2xpbVRvd2VyRW5kTm90aWZ5EhcKD2NsaW1Ub3dlclJlc3VsdBgBIAEoCBIP",
+          "CgdjdXJUaW1lGAIgASgDEhAKCGR1cmF0aW9uGAMgASgFEhMKC2lzTmV3UmVj",
+          "b3JkGAQgASgIEg0KBWxheWVyGAUgASgFEhwKFHBhc3NlZE1heExheWVyQ29u",
+          "ZklEGAYgASgDEg4KBnJlc3VsdBgHIAEoBRIsCgxyZXdhcmROb3RpZnkYCCAB",
+          "KAsyFi5yb21zZy5HZXRSZXdhcmROb3RpZnkingEKEENsaW1Ub3dlckluZm9S",
+          "c3ASDgoGY3VyRGF5GAEgASgDEhQKDGR1cmF0aW9uVGltZRgCIAEoAxIXCg9s",
+          "YXN0TGF5ZXJDb25mSUQYAyABKAMSDQoFbGF5ZXIYBCABKAUSHAoUcGFzc2Vk",
+          "TWF4TGF5ZXJDb25mSUQYBSABKAMSDgoGcGV0SWRzGAYgAygDEg4KBnJlc3Vs",
+          "dBgHIAEoBSI5ChFDbGltVG93ZXJTdGFydFJlcRIVCg1pc0luQ2xpbVRvd2Vy",
+          "GAEgASgIEg0KBWxheWVyGAIgASgJIiMKEUNsaW1Ub3dlclN0YXJ0UmVzEg4K",
+          "BnJlc3VsdBgBIAEoBSIjChFDbGltVG93ZXJTd2VlcFJlcxIOCgZyZXN1bHQY",
+          "ASABKAUiTQohQ2xpbWJUb3dlckNsYWltRmlyc3RQYXNzUmV3YXJkUmVzEhgK",
+          "EGNsYWltZWRVcFRvTGF5ZXIYASABKAMSDgoGcmVzdWx0GAIgASgFIpMBChdD",
+          "bGltYlRvd2VyRmlyc3RQYXNzRGF0YRIOCgZnZW5kZXIYASABKAUSFAoMaGFz",
+          "Rmlyc3RQYXNzGAIgASgIEgsKA2pvYhgDIAEoBRINCgVsYXllchgEIAEoBRIQ",
+          "CghwYXNzVGltZRgFIAEoAxIQCghwbGF5ZXJJZBgGIAEoAxISCgpwbGF5ZXJO",
+          "YW1lGAcgASgJIjUKHUNsaW1iVG93ZXJTeW5jUGV0RGVhZFN0YXRlUmVzEhQK",
+          "DHBldERlYWRTdGF0ZRgBIAMoAyIJCgdDbWRFbnVtIgoKCENvZGVJbmZvIkAK",
+          "D0NvbWJpbmVUb3RlbVJlcRIVCg1sZWZ0VG90ZW1HdWlkGAEgASgDEhYKDnJp",
+          "Z2h0VG90ZW1HdWlkGAIgASgDIjgKEENvbWJpbmVUb3RlbVJlc3ASFAoMbmV3",
+          "VG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSITChFDb21tYW5kTWFy",
+          "a05vdGlmeSIUChJDb21tYW5kU2tpbGxOb3RpZnkiIgoRQ29uZmlybUNvbnZl",
+          "bmVSZXESDQoFdG9rZW4YASABKAMiIwoRQ29uZmlybUNvbnZlbmVSZXMSDgoG",
+          "cmVzdWx0GAEgASgFIhsKGUNyZWF0ZUR1bmdlb25SZXN1bHROb3RpZnkiTwoX",
+          "Q3JlYXRlSGVscGVyQXBwbHlPcGVSZXESDQoFYWdyZWUYASABKAgSDwoHaXNC",
+          "YXRjaBgCIAEoAxIUCgxwbGF5ZXJJRExpc3QYAyADKAMiXwoXQ3JlYXRlSGVs",
+          "cGVyQXBwbHlPcGVSZXMSDQoFYWdyZWUYASABKAMSDwoHaXNCYXRjaBgCIAEo",
+          "AxIUCgxwbGF5ZXJJRExpc3QYAyADKAMSDgoGcmVzdWx0GAQgASgFIk4KFkNy",
+          "ZWF0ZU1vbnN0ZXJGcnVpdEluZm8SIwoOY3JlYXRlUG9zaXRpb24YASABKAsy",
+          "Cy5yb21zZy5WZWMzEg8KB25wY0d1aWQYAiABKAMiNgoOQ3JlYXRlT3JkZXJS",
+          "ZXESEAoIY2hhcmdlSWQYASABKAMSEgoKY2hhcmdlVHlwZRgCIAEoAyJ7Cg9D",
+          "cmVhdGVPcmRlclJlc3ASEAoIY2hhcmdlSWQYASABKAMSEgoKY2hhcmdlVHlw",
+          "ZRgCIAEoAxIOCgZlcnJNc2cYAyABKAkSEQoJb3JkZXJEYXRhGAQgASgJEg8K",
+          "B29yZGVySWQYBSABKAkSDgoGcmVzdWx0GAYgASgDIg0KC0N1cnJlbnRQbGFu",
+          "It4CChxEQkFkdmVudHVyZUdyb3VwUmVsYXRpb25EYXRhEhgKEGFkdmVudHVy",
+          "ZUdyb3VwSWQYASABKAMSGwoTYXZhaWxhYmxlYmFja2dyb3VuZBgCIAMoAxIT",
+          "CgtjaGF0R3JvdXBpZBgDIAEoCRIzCgpjcmVhdGVUeXBlGAQgASgOMh8ucm9t",
+          "c2cuQWR2ZW50dXJlR3JvdXBDcmVhdGVUeXBlEg0KBWxldmVsGAUgASgFEhUK",
+          "DWxvY2tBcHBseVRpbWUYBiABKAMSHgoWbWFuYWdlckxlYXZlUHVuaXNoVGlt",
+          "ZRgHIAEoAxINCgVvd25lchgIIAEoAxIcChRzb2NpYWxNb25leVdlZWtMaW1p",
+          "dBgJIAEoAxIrCgZzdGF0dXMYCiABKA4yGy5yb21zZy5BZHZlbnR1cmVHcm91",
+          "cFN0YXR1cxIdChV0YWtlbkdyb3VwUmV3YXJkTGV2ZWwYCyADKAMifgoPREJB",
+          "ZHZlbnR1cmVJbmZvEhsKE2N1ckFjdGl2ZUZ1bmN0aW9uSWQYASABKAMSGQoR",
+          "Y3VyQWN0aXZlU291cmNlSWQYAiABKAMSMwoNZnVuY3Rpb25JbmZvcxgDIAMo",
+          "CzIcLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mbyI/ChBEQkFwcGVhcmFu",
+          "Y2VJbmZvEhQKDGFwcGVhcmFuY2VJZBgBIAEoBRIVCg1vdmVyZHVlVGltZU1z",
+          "GAIgASgDIlYKEERCQXBwZWFyYW5jZVBsYW4SEwoLYXBwZWFyYW5jZXMYASAD",
+          "KAUSDQoFaW5kZXgYAiABKAUSEAoIaXNVbmxvY2sYAyABKAgSDAoEbmFtZRgE",
+          "IAEoCSL9AgoQREJBcmVhQ29uY3VySW5mbxI3CghhcmVhSW5mbxgBIAMoCzIl",
+          "LnJvbXNnLkRCQXJlYUNvbmN1ckluZm8uQXJlYUluZm9FbnRyeRI1CgdtYXBJ",
+          "bmZvGAIgAygLMiQucm9tc2cuREJBcmVhQ29uY3VySW5mby5NYXBJbmZvRW50",
+          "cnkSPQoLbW9uc3RlckluZm8YAyADKAsyKC5yb21zZy5EQkFyZWFDb25jdXJJ",
+          "bmZvLk1vbnN0ZXJJbmZvRW50cnkaQAoNQXJlYUluZm9FbnRyeRILCgNrZXkY",
+          "ASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5BcmVhSW5mbzoCOAEaRAoM",
+          "TWFwSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIjCgV2YWx1ZRgCIAEoCzIULmNs",
+          "aWVudHJvbXNnLk1hcEluZm86AjgBGjIKEE1vbnN0ZXJJbmZvRW50cnkSCwoD",
+          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLJAgoJREJBdWN0aW9uElgK",
+          "HGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXMYASADKAsyMi5yb21zZy5E",
+          "QkF1Y3Rpb24uR3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtc0VudHJ5EhwK",
+          "FGd1aWxkSGlzdG9yeU9sZGVzdElkGAIgASgDEjIKCXByZUJ1eU51bRgDIAMo",
+          "CzIfLnJvbXNnLkRCQXVjdGlvbi5QcmVCdXlOdW1FbnRyeRpeCiFHdWlsZEhp",
+          "c3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEigKBXZh",
+          "bHVlGAIgASgLMhkucm9tc2cuSGlzdG9yeUF1Y3Rpb25JdGVtOgI4ARowCg5Q",
+          "cmVCdXlOdW1FbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgB",
+          "IuUBChFEQkJhdHRsZUdsb3J5SW5mbxIRCgljdXJSYW5rSWQYASABKAMSFAoM",
+          "ZGF5R2FpblNjb3JlGAIgASgDEhUKDWlzU3BlY2lhbFJhbmsYAyABKAgSUgoV",
+          "cmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygLMjMucm9tc2cuREJCYXR0bGVH",
+          "bG9yeUluZm8uUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaPAoaUmFua1Jl",
+          "d2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgFOgI4ASI6Cg9EQkNhcmVlclNwZWNpYWwSEgoKbW91bnRzU2xvdBgBIAEo",
+          "AxITCgtwZW5kYW50U2xvdBgCIAEoAyJjChJEQkNhc3VhbEJhdHRsZUluZm8S",
+          "EgoKYmVzdFJlY29yZBgBIAEoAxIVCg1saWZldGltZVRvdGFsGAIgASgDEgsK",
+          "A21tchgDIAEoBRIVCg1yZWNlbnRSZWNvcmRzGAQgAygDIhcKFURCQ2hpY2tl",
+          "bkNhcmVlclJlY29yZCKxAgoNREJDaGlja2VuSW5mbxIVCg1jYXJlZXJMaWJy",
+          "YXJ5GAEgAygFEjMKDWNhcmVlclJlY29yZHMYAiADKAsyHC5yb21zZy5EQkNo",
+          "aWNrZW5DYXJlZXJSZWNvcmQSFAoMY2hpY2tlblRpbWVzGAMgASgFEg4KBnJh",
+          "bmtJZBgEIAEoBRI2Cg9zZWFzb25TdGF0aXN0aWMYBSADKAsyHS5yb21zZy5D",
+          "aGlja2VuU2Vhc29uU3RhdGlzdGljEhQKDHNraWxsTGlicmFyeRgGIAMoBRIa",
+          "ChJzb2xvU3RhdGlzdGljc1RpbWUYByADKAUSFgoOc3RhdGlzdGljc1RpbWUY",
+          "CCADKAUSLAoKdXBkYXRlRGF0YRgJIAMoCzIYLnJvbXNnLkNoaWNrZW5VcGRh",
+          "dGVEYXRhIuACCgtEQkNsaW1Ub3dlchIVCg1jaGFsbGVuZ2VUaW1lGAEgASgD",
+          "EhQKDGNvbXBsZXRlVGltZRgCIAEoAxIOCgZjdXJEYXkYAyABKAMSEgoKaXND",
+          "YW5Td2VlcBgEIAEoCBIUCgxpc05ld2JlZUluaXQYBSABKAgSFwoPbGFzdExh",
+          "eWVyQ29uZklEGAYgASgDEhMKC2xheWVyQ29uZklEGAcgASgDEg4KBnBldElk",
+          "cxgIIAMoBRIWCg5yZW1haW5EdXJhdGlvbhgJIAEoBRI6CgxyZXdhcmRSZWNv",
+          "cmQYCiADKAsyJC5yb21zZy5EQkNsaW1Ub3dlci5SZXdhcmRSZWNvcmRFbnRy",
+          "eRIjChtzZXJ2ZXJGaXJzdFBhc3NDbGFpbWVkTGF5ZXIYCyABKAMaMwoRUmV3",
+          "YXJkUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4",
+          "ASLSAgoTREJEYWlseUFjdGl2aXR5RGF0YRISCgphY3Rpdml0eUlkGAEgASgF",
+          "Ei8KDGFjdGl2aXR5SW5mbxgCIAEoCzIZLnJvbXNnLlBsYXllckFjdGl2aXR5",
+          "SW5mbxIpCg1hY3Rpdml0eVN0YXRlGAMgASgOMhIucm9tc2cuRURhaWx5U3Rh",
+          "dGUSDwoHZW5kVGltZRgEIAEoAxIXCg9sYXN0UmVmcmVzaFRpbWUYBSABKAMS",
+          "EQoJc3RhcnRUaW1lGAYgASgDEhkKEXRhc2tDb21wbGV0ZVRpbWVzGAcgASgD",
+          "EjQKBXRhc2tzGAggAygLMiUucm9tc2cuREJEYWlseUFjdGl2aXR5RGF0YS5U",
+          "YXNrc0VudHJ5Gj0KClRhc2tzRW50cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVl",
+          "GAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBIqoBChNEQkRhaWx5QWN0aXZp",
+          "dHlJbmZvEkIKDGFjdGl2aXR5RGF0YRgBIAMoCzIsLnJvbXNnLkRCRGFpbHlB",
+          "Y3Rpdml0eUluZm8uQWN0aXZpdHlEYXRhRW50cnkaTwoRQWN0aXZpdHlEYXRh",
+          "RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuREJE",
+          "YWlseUFjdGl2aXR5RGF0YToCOAEitAEKEkRCRHJhZ29uSXNsYW5kSW5mbxIY",
+          "ChByYW5rQXdhcmRDbGFpbWVkGAEgAygIEg4KBnJhbmtJZBgCIAEoBRI3Cg1y",
+          "ZWNlbnRSZWNvcmRzGAMgAygLMiAucm9tc2cuRHJhZ29uSXNsYW5kSGlzdG9y",
+          "eVJlY29yZBI7Cg9zZWFzb25TdGF0aXN0aWMYBCADKAsyIi5yb21zZy5EcmFn",
+          "b25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiPAoVREJEdW5nZW9uRW1vamlJbnN0",
+          "YWxsEhEKCWR1bmdlb25JZBgBIAEoBRIQCghlbW9qaUlkcxgCIAMoBSLKAQoT",
+          "REJEdW5nZW9uUmVzdWx0RGF0YRISCgpjcmVhdGVUaW1lGAEgASgDEhYKDmR1",
+          "bmdlb25FbnRyeUlkGAIgASgFEhEKCWR1bmdlb25JZBgDIAEoAxIQCghtZXRh",
+          "RGF0YRgEIAMoAxIQCghyZXN1bHRJZBgFIAEoCRIQCghzZXJ2ZXJJZBgGIAEo",
+          "BRItCglzbmFwc2hvdHMYByADKAsyGi5yb21zZy5EdW5nZW9uU25hcHNob3RE",
+          "YXRhEg8KB3dpbkNhbXAYCCABKAMiXAoMREJFbWJsZW1JbmZvEhMKC2N1cnJl",
+          "bnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMYAiADKAsyEy5yb21zZy5EQkVt",
+          "YmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIrgBCgtEQkVtb2ppSW5mbxIcChRk",
+          "dW5nZW9uRW1vamlJbnN0YWxscxgBIAEoAxJACg9lbW9qaUV4cGlyZVRpbWUY",
+          "AiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5FbW9qaUV4cGlyZVRpbWVFbnRy",
+          "eRIRCgllbW9qaUluZm8YAyADKAMaNgoURW1vamlFeHBpcmVUaW1lRW50cnkS",
+          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJWCg9EQkVtb2ppUGxh",
+          "eUluZm8SGAoQZW1vamlDb2xsZWN0aW9ucxgBIAMoBRIUCgxlbW9qaVVubG9j",
+          "a3MYAiABKAMSEwoLaWRsZUVtb2ppSUQYAyABKAUisAIKHERCRmlyc3RIZWFy",
+          "dFRhc2tBY3Rpdml0eURhdGESSwoMYWN0aXZpdHlEYXRhGAEgAygLMjUucm9t",
+          "c2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5BY3Rpdml0eURhdGFF",
+          "bnRyeRJFCglnZXRMdlRpbWUYAiADKAsyMi5yb21zZy5EQkZpcnN0SGVhcnRU",
+          "YXNrQWN0aXZpdHlEYXRhLkdldEx2VGltZUVudHJ5GkoKEUFjdGl2aXR5RGF0",
+          "YUVudHJ5EgsKA2tleRgBIAEoAxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRC",
+          "QWN0aXZpdHlEYXRhOgI4ARowCg5HZXRMdlRpbWVFbnRyeRILCgNrZXkYASAB",
+          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIvEBCgdEQkdlbnJlEiMKCGNvZGVJbmZv",
+          "GAEgASgLMhEuZXptc2cuTWFpbEhlYWRlchITCgtjdXJyZW50UGxhbhgCIAEo",
+          "BRINCgVnZW5yZRgDIAEoAxIiCghnZW5yZU1hcBgEIAEoCzIQLnJvbXNnLkdl",
+          "bnJlSW5mbxIOCgZpbml0ZWQYBSABKAgSFgoOaXNOZXdTZWFzb25OdGYYBiAB",
+          "KAgSEwoLbXlSZWNvbW1lbmQYByABKAMSFgoOb3RoZXJSZWNvbW1lbmQYCCAB",
+          "KAMSEgoKcmVzcG9uc2VJZBgJIAEoBRIQCghzZWVrZXJJZBgKIAEoAyJACgtE",
+          "QkdlbnJlUGxhbhIfCgVwb3dlchgBIAEoCzIQLnJvbXNnLlBvd2VyVW5pdBIQ",
+          "Cghwcm9wZXJ0eRgCIAMoAyIYChZEQkdtdEFyZWFEYXRhSW5jcmVtZW50ItYB",
+          "ChFEQkdyb3d0aENsYXNzSW5mbxIdChVtb2R1bGVUYXNrQ29tcGxldGVOdW0Y",
+          "ASADKAUSGwoTbW9kdWxlVW5sb2NrZWRTdGFnZRgCIAMoBRIUCgxyYW5rUHJv",
+          "Z3Jlc3MYAyABKAUSPAoKcmFua1Jld2FyZBgEIAMoCzIoLnJvbXNnLkRCR3Jv",
+          "d3RoQ2xhc3NJbmZvLlJhbmtSZXdhcmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJCCgtEQkd1aWRl",
+          "SW5mbxIYChBmaW5pc2hlZEd1aWRlSWRzGAEgAygDEhkKEWd1aWRlRmluaXNo",
+          "UmVjb3JkGAIgAygFIkwKD0RCR3VpbGRCdWlsZGluZxISCgpidWlsZGluZ0lE",
+          "GAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxldmVsGAMgASgD",
+          "ItcBChJEQkd1aWxkQ2F0U2hvcEluZm8SEAoIY3VyUm91bmQYASABKAMSEgoK",
+          "ZGF5VmVyc2lvbhgCIAEoAxIYChBoZWxwZXJPdGhlckNvdW50GAMgASgDEhIK",
+          "CmlzQXdhcmRHb3QYBCABKAgSFwoPbGFzdFJlZmxlc2hUaW1lGAUgASgDEhAK",
+          "CHBsYXllcklEGAYgASgDEhQKDHJlZnJlc2hUaW1lcxgHIAEoAxIbChNyZXFI",
+          "ZWxwZXJPdGhlckNvdW50GAggASgDEg8KB3NrdURhdGEYCSADKAMimgEKEURC",
+          "R3VpbGRDYXRTaG9wU2t1Eg0KBWNmZ0lkGAEgASgDEhAKCGhlbHBlcklkGAIg",
+          "ASgDEhIKCmhlbHBlck5hbWUYAyABKAkSDQoFaW5kZXgYBCABKAMSEwoLcmVx",
+          "SGVscFRpbWUYBSABKAMSLAoGc3RhdHVzGAYgASgOMhwucm9tc2cuR3VpbGRD",
+          "YXRTaG9wSXRlbVN0YXR1IhYKFERCR3VpbGREYXRhSW5jcmVtZW50IsoBChJE",
+          "Qkhlcm9pY1NwaXJpdEluZm8SSwoRZmluaXNoZWRDaGFsbGVuZ2UYASADKAsy",
+          "MC5yb21zZy5EQkhlcm9pY1NwaXJpdEluZm8uRmluaXNoZWRDaGFsbGVuZ2VF",
+          "bnRyeRIZChFsYXRlc3RDaGFsbGVuZ2VJZBgCIAEoAxISCgpvZGluU3RhdHVl",
+          "GAMgASgDGjgKFkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSCwoDa2V5GAEgASgD",
+          "Eg0KBXZhbHVlGAIgASgFOgI4ASJaChBEQkluc2VydENhcmRJbmZvEhQKDGNh",
+          "cmRTbG90SW5mbxgBIAMoAxILCgNrZXkYAiABKAMSIwoFdmFsdWUYAyABKAsy",
+          "FC5yb21zZy5FcXVpcENhcmRJbmZvIskCCg1EQkxpYnJhcnlJbmZvEi4KBWNh",
+          "cmRzGAEgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5DYXJkc0VudHJ5EjQK",
+          "CG1vbnN0ZXJzGAIgAygLMiIucm9tc2cuREJMaWJyYXJ5SW5mby5Nb25zdGVy",
+          "c0VudHJ5EhUKDW92ZXJ2aWV3VGhlbWUYAyABKAMSLgoFcGFnZXMYBCADKAsy",
+          "Hy5yb21zZy5EQkxpYnJhcnlJbmZvLlBhZ2VzRW50cnkaLAoKQ2FyZHNFbnRy",
+          "eRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGi8KDU1vbnN0ZXJz",
+          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARosCgpQYWdl",
+          "c0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEi1AQKDURC",
+          "TGlmZUpvYkluZm8SPgoNYWN0aXZlTGlmZWpvYhgBIAMoCzInLnJvbXNnLkRC",
+          "TGlmZUpvYkluZm8uQWN0aXZlTGlmZWpvYkVudHJ5EloKG2dlbmVyYWxDb2xs",
+          "ZWN0aW9uVGltZXNCeU1hcBgCIAMoCzI1LnJvbXNnLkRCTGlmZUpvYkluZm8u",
+          "R2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwRW50cnkSQAoObGlmZUpvYklu",
+          "Zm9NYXAYAyADKAsyKC5yb21zZy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JJbmZv",
+          "TWFwRW50cnkSRgoRbGlmZUpvYlVuTG9ja0Ryb3AYBCADKAsyKy5yb21zZy5E",
+          "QkxpZmVKb2JJbmZvLkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSFgoObWFnaWNG",
+          "b29kVGltZXMYBSADKAMaNAoSQWN0aXZlTGlmZWpvYkVudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaQgogR2VuZXJhbENvbGxlY3Rpb25U",
+          "aW1lc0J5TWFwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
+          "ARpRChNMaWZlSm9iSW5mb01hcEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1",
+          "ZRgCIAEoCzIaLnJvbXNnLkRCTGlmZUpvYkluZm9EZXRhaWw6AjgBGjgKFkxp",
+          "ZmVKb2JVbkxvY2tEcm9wRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgFOgI4ASLwAQoTREJMaWZlSm9iSW5mb0RldGFpbBImCglidWlsZEluZm8Y",
+          "ASABKAsyEy5yb21zZy5CdWlsZEpvYkluZm8SKAoKZ2F0aGVySW5mbxgCIAEo",
+          "CzIULnJvbXNnLkdhdGhlckpvYkluZm8SDgoGam9iRXhwGAMgASgDEg0KBWpv",
+          "YklkGAQgASgDEhAKCGpvYkxldmVsGAUgASgDEioKCXRpdGxlSW5mbxgGIAEo",
+          "CzIXLnJvbXNnLkxpZmVKb2JUaXRsZUluZm8SKgoJdG9vbHNJbmZvGAcgASgL",
+          "Mhcucm9tc2cuTGlmZUpvYlRvb2xzSW5mbyKWAgoWREJMaWZlSm9iSW5mb0lu",
+          "Y3JlbWVudBIVCg1hY3RpdmVMaWZlam9iGAEgAygDEiwKDmxpZmVKb2JJbmZv",
+          "TWFwGAIgAygLMhQucm9tc2cuREJMaWZlSm9iSW5mbxIZChFsaWZlSm9iVW5M",
+          "b2NrRHJvcBgDIAMoAxITCgtzeW5jQWxsTWFyaxgEIAEoCBoqChthY3RpdmVM",
+          "aWZlam9iRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGisKHGxpZmVKb2JJ",
+          "bmZvTWFwRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGi4KH2xpZmVKb2JV",
+          "bkxvY2tEcm9wRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIIrwCCg1EQkxv",
+          "dHRlcnlEYXRhEjMKC2RhaWx5UmVjb3JkGAEgAygLMh4ucm9tc2cuTG90dGVy",
+          "eU1vZHVsZURhaWx5Q291bnQSOgoLbG90dGVyeVBvb2wYAiADKAsyJS5yb21z",
+          "Zy5EQkxvdHRlcnlEYXRhLkxvdHRlcnlQb29sRW50cnkSOgoLcGl0eVJlY29y",
+          "ZHMYAyADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLlBpdHlSZWNvcmRzRW50",
+          "cnkaSgoQTG90dGVyeVBvb2xFbnRyeRILCgNrZXkYASABKAMSJQoFdmFsdWUY",
+          "AiABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9vbERhdGE6AjgBGjIKEFBpdHlSZWNv",
+          "cmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASLjAQoH",
+          "REJNb3VudBIRCglldENoYW50SWQYASABKAUSNAoLZXRDaGFudEluZm8YAiAD",
+          "KAsyHy5yb21zZy5EQk1vdW50LkV0Q2hhbnRJbmZvRW50cnkSDwoHbW91bnRJ",
+          "ZBgDIAEoAxIVCg1vdmVyZHVlVGltZU1zGAQgASgDEgwKBHR5cGUYBSABKAUS",
+          "EAoIdW5pcXVlSWQYBiABKAUaRwoQRXRDaGFudEluZm9FbnRyeRILCgNrZXkY",
+          "ASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5Nb3VudEV0Y2hhbnQ6AjgB",
+          "IpABCgxEQk1vdW50c0luZm8SEAoIbW91bnRJZHMYASABKAMSLwoGbW91bnRz",
+          "GAIgAygLMh8ucm9tc2cuREJNb3VudHNJbmZvLk1vdW50c0VudHJ5Gj0KC01v",
+          "dW50c0VudHJ5EgsKA2tleRgBIAEoBRIdCgV2YWx1ZRgCIAEoCzIOLnJvbXNn",
+          "LkRCTW91bnQ6AjgBIusBChJEQk11bHRpRHVuZ2VvbkluZm8SPwoLZHVuZ2Vv",
+          "bkluZm8YASADKAsyKi5yb21zZy5EQk11bHRpRHVuZ2VvbkluZm8uRHVuZ2Vv",
+          "bkluZm9FbnRyeRITCgtmaXJzdFNldHRlZBgCIAEoCBITCgtqb2JQb3NpdGlv",
+          "bhgDIAEoAxIfChdtdWx0aUR1bmdlb25VbmxvY2tJbmRleBgEIAMoAxpJChBE",
+          "dW5nZW9uSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIV",
+          "LnJvbXNnLkRCTXVsdGlEdW5nZW9uOgI4ASLeAgoRREJOZXdBY3Rpdml0eUlu",
+          "Zm8SQAoMYWN0aXZpdHlJbmZvGAEgAygLMioucm9tc2cuREJOZXdBY3Rpdml0",
+          "eUluZm8uQWN0aXZpdHlJbmZvRW50cnkSSgoRYWN0aXZpdHlUeXBlU3RhdGUY",
+          "AiADKAsyLy5yb21zZy5EQk5ld0FjdGl2aXR5SW5mby5BY3Rpdml0eVR5cGVT",
+          "dGF0ZUVudHJ5EhUKDW5ld0FjdGl2aXRpZXMYAyABKAMaSgoRQWN0aXZpdHlJ",
+          "bmZvRW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUucm9tc2cu",
+          "REJBY3Rpdml0eURhdGE6AjgBGlgKFkFjdGl2aXR5VHlwZVN0YXRlRW50cnkS",
+          "CwoDa2V5GAEgASgDEi0KBXZhbHVlGAIgASgLMh4ucm9tc2cuUGxheWVyQWN0",
+          "aXZpdHlUeXBlU3RhdGU6AjgBIj0KDERCT2RpblN0YXR1ZRIOCgZjdXJFeHAY",
+          "ASABKAMSDQoFY3VyTHYYAiABKAMSDgoGaW5pdGVkGAMgASgFIq0BCg5EQk9u",
+          "ZVBpZWNlSW5mbxJJChJkdW5nZW9uTWluUGFzc1RpbWUYASADKAsyLS5yb21z",
+          "Zy5EQk9uZVBpZWNlSW5mby5EdW5nZW9uTWluUGFzc1RpbWVFbnRyeRIVCg1u",
+          "cGNQdW5pc2hUaW1lGAIgAygFGjkKF0R1bmdlb25NaW5QYXNzVGltZUVudHJ5",
+          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi+QEKDkRCUGFyYWdv",
+          "bkxldmVsEhMKC2FjdGl2ZUdyb3VwGAEgAygFEgsKA2V4cBgCIAEoAxIQCghl",
+          "eHRyYUFkZBgDIAEoAxISCgpsZWZ0UG9pbnRzGAQgASgDEgoKAmx2GAUgASgF",
+          "Eg8KB2x2UG93ZXIYBiABKAUSNwoJcnVuZWdyb3VwGAcgAygLMiQucm9tc2cu",
+          "REJQYXJhZ29uTGV2ZWwuUnVuZWdyb3VwRW50cnkaSQoOUnVuZWdyb3VwRW50",
+          "cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuUGFyYWdv",
+          "bkxldmVsUnVuZToCOAEixgIKDkRCUGVyc29uYWxJbmZvEhEKCWN1clBsYW5J",
+          "ZBgBIAEoBRI3CglwbGFuSW5mb3MYAiADKAsyJC5yb21zZy5EQlBlcnNvbmFs",
+          "SW5mby5QbGFuSW5mb3NFbnRyeRI7Cgt1bmxvY2tJbmZvcxgDIAMoCzImLnJv",
+          "bXNnLkRCUGVyc29uYWxJbmZvLlVubG9ja0luZm9zRW50cnkSEwoLdXB2b3Rl",
+          "VGltZXMYBCADKAMaRQoOUGxhbkluZm9zRW50cnkSCwoDa2V5GAEgASgFEiIK",
+          "BXZhbHVlGAIgASgLMhMucm9tc2cuUGVyc29uYWxJbmZvOgI4ARpPChBVbmxv",
+          "Y2tJbmZvc0VudHJ5EgsKA2tleRgBIAEoBRIqCgV2YWx1ZRgCIAEoCzIbLnJv",
+          "bXNnLkRCUGVyc29uYWxVbmxvY2tJbmZvOgI4ASIpChREQlBlcnNvbmFsVW5s",
+          "b2NrSW5mbxIRCgl1bmxvY2tNYXAYASADKAgirgQKCURCUGV0SW5mbxITCgtj",
+          "dXJyZW50UGxhbhgBIAEoBRIXCg9pbmN1YmF0aW9uQ291bnQYAiABKAMSFQoN",
+          "aW5jdWJhdGlvbkV4cBgDIAEoAxIZChFpbmN1YmF0aW9uSGlzdG9yeRgEIAMo",
+          "AxIUCgxpbmN1YmF0aW9uTHYYBSABKAUSPAoOaW5jdWJhdGlvblNsb3QYBiAD",
+          "KAsyJC5yb21zZy5EQlBldEluZm8uSW5jdWJhdGlvblNsb3RFbnRyeRIOCgZp",
+          "bml0ZWQYByABKAgSLgoHbGlzdFBldBgIIAMoCzIdLnJvbXNnLkRCUGV0SW5m",
+          "by5MaXN0UGV0RW50cnkSFgoOb25PcGVuVUlSb29tTHYYCSABKAUSDAoEcGV0",
+          "cxgKIAEoAxI0CgpzZXR1cFBsYW5zGAsgAygLMiAucm9tc2cuREJQZXRJbmZv",
+          "LlNldHVwUGxhbnNFbnRyeRIQCghza2lwQW5pbRgMIAEoCBo1ChNJbmN1YmF0",
+          "aW9uU2xvdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEa",
+          "PgoMTGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRIdCgV2YWx1ZRgCIAEoCzIO",
+          "LnJvbXNnLlBldERhdGE6AjgBGkgKD1NldHVwUGxhbnNFbnRyeRILCgNrZXkY",
+          "ASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQlBldFNldFVwUGxhbjoC",
+          "OAEiFwoVREJQbGF5ZXJJbmZvSW5jcmVtZW50IhUKE0RCUXVlc3Rpb25uYWly",
+          "ZURhdGEinAEKDkRCUmVzdHJpY3RJbmZvEj8KDXJlc3RyaWN0Q291bnQYASAD",
+          "KAsyKC5yb21zZy5EQlJlc3RyaWN0SW5mby5SZXN0cmljdENvdW50RW50cnka",
+          "SQoSUmVzdHJpY3RDb3VudEVudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgC",
+          "IAEoCzITLnJvbXNnLlJlc3RyaWN0SW5mbzoCOAEixQIKFURCUm9sZUFjaGll",
+          "dmVtZW50SW5mbxJUChRhY2hpZXZlbWVudExldmVsSW5mbxgBIAMoCzI2LnJv",
+          "bXNnLkRCUm9sZUFjaGlldmVtZW50SW5mby5BY2hpZXZlbWVudExldmVsSW5m",
+          "b0VudHJ5EjYKBWluZm9zGAIgAygLMicucm9tc2cuREJSb2xlQWNoaWV2ZW1l",
+          "bnRJbmZvLkluZm9zRW50cnkaWAoZQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRy",
+          "eRILCgNrZXkYASABKAUSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5BY2hpZXZl",
+          "bWVudExldmVsSW5mbzoCOAEaRAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMS",
+          "JQoFdmFsdWUYAiABKAsyFi5yb21zZy5BY2hpZXZlbWVudEluZm86AjgBIusD",
+          "Cg9EQlJvbGVHdWlsZEluZm8SHAoUYWN0aXZlUmV3YXJkUmVjZWl2ZWQYASAD",
+          "KAMSFQoNY2FudEJlSW52aXRlZBgCIAEoCBIuCgtjYXRTaG9wSW5mbxgDIAEo",
+          "CzIZLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mbxInCglndWlsZEljb24YBCAB",
+          "KAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg8KB2d1aWxkSWQYBSABKAMSFQoN",
+          "Z3VpbGRMZWFkZXJJZBgGIAEoAxIWCg5ndWlsZExlYWRlckpvYhgHIAEoBRIX",
+          "Cg9ndWlsZExlYWRlck5hbWUYCCABKAkSEQoJZ3VpbGROYW1lGAkgASgJEhkK",
+          "EWhpc3RvcnlDb250cmlidXRlGAogASgDEhUKDWhvbm9yT2ZmaWNpYWwYCyAB",
+          "KAMSGgoSaXNDYXRTaG9wQWxsU3VibWl0GAwgASgIEhMKC2xhc3RHdWlsZElk",
+          "GA0gASgDEhwKFG11bHRpQXBwbGljYXRpb25UaW1lGA4gASgDEhAKCG9mZmlj",
+          "aWFsGA8gASgDEhIKCnB1bmlzaFRpbWUYECABKAMSJwoFcmlnaHQYESABKAsy",
+          "GC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIOCgZzdGF0dXMYEiABKAUi1QIK",
+          "D0RCUm9sZVNpZWdlRGF0YRIwCgtmYXRpZ3VlSW5mbxgBIAEoCzIbLnJvbXNn",
+          "LlRlcnJpdG9yeUZhdGlndWVJbmZvEkYKEGd1aWxkVmFsb3JQb2ludHMYAiAD",
+          "KAsyLC5yb21zZy5EQlJvbGVTaWVnZURhdGEuR3VpbGRWYWxvclBvaW50c0Vu",
+          "dHJ5EigKDGhpc3RvcnlIb25vchgDIAEoCzISLnJvbXNnLlBsYXllckhvbm9y",
+          "EhMKC2hvbm9yUG9pbnRzGAQgASgDEhwKFGlzUm95YWxRdWFsaWZpY2F0aW9u",
+          "GAUgASgIEh0KFWlzU2VuaW9yUXVhbGlmaWNhdGlvbhgGIAEoCBITCgt2YWxv",
+          "clBvaW50cxgHIAEoAxo3ChVHdWlsZFZhbG9yUG9pbnRzRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASINCgtEQlNjZW5lSW5mbyIWChRE",
+          "QlNjZW5lSW5mb0luY3JlbWVudCIwCgxEQlNlYXNvbkluZm8SDwoHY3VycmVu",
+          "dBgBIAEoAxIPCgdoaXN0b3J5GAIgAygDIuQDCgxEQlNlYXNvblBhZ2USSwoY",
+          "aGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygLMikucm9tc2cuU2Vhc29u",
+          "UGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRJCCg9oaXN0b3J5U25hcHNo",
+          "b3QYAiABKAsyKS5yb21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2Nv",
+          "cmVEYXRhEj8KDmhvbm9yQmFkZ2VEYXRhGAMgAygLMicucm9tc2cuREJTZWFz",
+          "b25QYWdlLkhvbm9yQmFkZ2VEYXRhRW50cnkSHQoVbWFpbFJld2FyZFJlY2Vp",
+          "dmVJbmZvGAQgAygDEk0KFXJhbmtSZXdhcmRSZWNlaXZlSW5mbxgFIAMoCzIu",
+          "LnJvbXNnLkRCU2Vhc29uUGFnZS5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRy",
+          "eRpWChNIb25vckJhZGdlRGF0YUVudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1",
+          "ZRgCIAEoCzIfLnJvbXNnLlNlYXNvblBhZ2VIb25vckJhZGdlRGF0YToCOAEa",
+          "PAoaUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgFEg0K",
+          "BXZhbHVlGAIgASgDOgI4ASLwAgoVREJTZWFzb25QYWdlSW5jcmVtZW50EiAK",
+          "GGhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRgBIAMoAxIWCg5ob25vckJhZGdl",
+          "RGF0YRgCIAMoAxIdChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YAyADKAMSHQoV",
+          "cmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygDEhMKC3N5bmNBbGxNYXJrGAUg",
+          "ASgIGjUKJmhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUZpZWxkSW5jcmVtZW50",
+          "EgsKA2RlbBgBIAEoCBorChxob25vckJhZGdlRGF0YUZpZWxkSW5jcmVtZW50",
+          "EgsKA2RlbBgBIAEoCBoyCiNtYWlsUmV3YXJkUmVjZWl2ZUluZm9GaWVsZElu",
+          "Y3JlbWVudBILCgNkZWwYASABKAgaMgojcmFua1Jld2FyZFJlY2VpdmVJbmZv",
+          "RmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIIp4BCg5EQlNlYXNvblJlZmlu",
+          "ZRI5CgplcXVpcFBhcnRzGAEgAygLMiUucm9tc2cuREJTZWFzb25SZWZpbmUu",
+          "RXF1aXBQYXJ0c0VudHJ5GlEKD0VxdWlwUGFydHNFbnRyeRILCgNrZXkYASAB",
+          "KAUSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5EQlNlYXNvblJlZmluZUVxdWlw",
+          "UGFydDoCOAEikwEKF0RCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0EkQKC3JlZmlu",
+          "ZVNsb3RzGAEgAygLMi8ucm9tc2cuREJTZWFzb25SZWZpbmVFcXVpcFBhcnQu",
+          "UmVmaW5lU2xvdHNFbnRyeRoyChBSZWZpbmVTbG90c0VudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiQQoSREJTZWFzb25SZWZpbmVTbG90",
+          "EhIKCmFjdGl2ZUF0dHIYASABKAMSFwoPY2FuU2VsZWN0ZWRBdHRyGAIgAygF",
+          "ImgKCkRCU2hvcEluZm8SGgoSY29sbGVjdENvbW1vZGl0aWVzGAEgAygIEhkK",
+          "EWNvbW1vZGl0eUJ1eVRpbWVzGAIgAygFEiMKG3Nob3BwaW5nQ2FydFByb3Rv",
+          "Y29sVmVyc2lvbhgDIAEoBSLrAQoLREJTa2lsbERhdGESGQoRY3VycmVudEF0",
+          "a1NraWxsSWQYASABKAUSGAoQY3VycmVudFBsYW5JbmRleBgCIAEoCRIUCgxt",
+          "YXhQbGFuQ291bnQYAyABKAUSKwoQb3JpZ2luU2tpbGxXaGVlbBgEIAEoCzIR",
+          "LnJvbXNnLlNraWxsV2hlZWwSKgoQc2tpbGxBc3NpZ25QbGFucxgFIAMoCzIQ",
+          "LnJvbXNnLlNraWxsUGxhbhIRCglza2lsbExpc3QYBiADKAUSJQoKc2tpbGxX",
+          "aGVlbBgHIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwiXAoOREJTbG90SXRlbUlu",
+          "Zm8SFAoMaXRlbUJpbmRJbmZvGAEgASgDEg4KBml0ZW1JZBgCIAEoBRIRCglz",
+          "dGFyTGV2ZWwYAyABKAMSEQoJdHJlYXN1cmVkGAQgASgDIqICCg5EQlNvY2lh",
+          "bE91dGZpdBJPChVzb2NpYWxPdXRmaXRDb250YWluZXIYASADKAsyMC5yb21z",
+          "Zy5EQlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRJH",
+          "ChFzb2NpYWxPdXRmaXRFcXVpcBgCIAMoCzIsLnJvbXNnLkRCU29jaWFsT3V0",
+          "Zml0LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaPAoaU29jaWFsT3V0Zml0Q29u",
+          "dGFpbmVyRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARo4",
+          "ChZTb2NpYWxPdXRmaXRFcXVpcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
+          "ZRgCIAEoAzoCOAEiNAoRREJTdGFnZVJld2FyZEluZm8SHwoXYWxsU3RhZ2VS",
+          "ZXdhcmRzRmluaXNoZWQYASADKAMimgEKDERCU3RhbGxzSW5mbxIjCgZjdXJU",
+          "YXgYASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXISEgoKbmVlZE5vdGlmeRgC",
+          "IAEoCBISCgpzdGFsbEVuZFRzGAMgASgDEhUKDXN0YWxsc1NjZW5lSUQYBCAB",
+          "KAUSJgoJd2Vla01vbmV5GAUgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyIskB",
+          "ChFEQlN0b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZp",
+          "bml0ZWQYAiABKAgSQAoMc3RvcmFnZVBsYW5zGAMgAygLMioucm9tc2cuREJT",
+          "dG9yYWdlSG9sZUluZm8uU3RvcmFnZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBs",
+          "YW5zRW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cu",
+          "REJTdG9yYWdlUGxhbkluZm86AjgBIlAKEURCU3RvcmFnZVBsYW5JbmZvEikK",
+          "CGNhcmRJbmZvGAEgAygLMhcucm9tc2cuREJJbnNlcnRDYXJkSW5mbxIQCghw",
+          "bGFuTmFtZRgCIAEoCSKbAgoKREJUYXNrSW5mbxIXCg9jb21wbGV0ZVRhc2tO",
+          "dW0YASABKAMSKwoFaW5mb3MYAiADKAsyHC5yb21zZy5EQlRhc2tJbmZvLklu",
+          "Zm9zRW50cnkSOQoMc2VsZWN0QnJhbmNoGAMgAygLMiMucm9tc2cuREJUYXNr",
+          "SW5mby5TZWxlY3RCcmFuY2hFbnRyeRIYChB3YWl0U2VsZWN0QnJhbmNoGAQg",
+          "AygDGj0KCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVlGAIgASgL",
+          "Mg8ucm9tc2cuVGFza0luZm86AjgBGjMKEVNlbGVjdEJyYW5jaEVudHJ5EgsK",
+          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiHgoLREJUaXRsZUluZm8S",
+          "DwoHdGl0bGVJZBgBIAEoAyI/ChREQlRyYWluaW5nR3JvdW5kSW5mbxIXCg9j",
+          "bGFpbWVkQXdhcmRJZHMYASADKAMSDgoGbWF4RHBzGAIgASgFIlMKDkRCVHJl",
+          "YXN1cmVJbmZvEg8KB2V2ZW50SWQYASABKAMSDwoHZ3JvdXBJZBgCIAEoAxIO",
+          "CgZpdGVtSWQYAyABKAMSDwoHcG9pbnRJZBgEIAEoAyKqBAoOREJXYXJkUm9i",
+          "ZUluZm8STwoVYWxsTGlnaHRVcEFwcGVhcmFuY2VzGAEgAygLMjAucm9tc2cu",
+          "REJXYXJkUm9iZUluZm8uQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50cnkSQwoP",
+          "YXBwZWFyYW5jZVBsYW5zGAIgAygLMioucm9tc2cuREJXYXJkUm9iZUluZm8u",
+          "QXBwZWFyYW5jZVBsYW5zRW50cnkSHQoVY3VyVXNlQXBwZWFyYW5jZUF0dHJz",
+          "GAMgAygDEkcKEWN1clVzZUFwcGVhcmFuY2VzGAQgAygLMiwucm9tc2cuREJX",
+          "YXJkUm9iZUluZm8uQ3VyVXNlQXBwZWFyYW5jZXNFbnRyeRIOCgZpc0luaXQY",
+          "BSABKAgSFgoObGlrZUFwcGVhcmFuY2UYBiADKAMSEAoId2FyZHJvYmUYByAB",
+          "KAMaVQoaQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgF",
+          "EiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlSW5mbzoCOAEa",
+          "TwoUQXBwZWFyYW5jZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVl",
+          "GAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlUGxhbjoCOAEaOAoWQ3VyVXNl",
+          "QXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6",
+          "AjgBIsgDCg1EQldpbGRBRktJbmZvEi8KD2N1cnJlbnRTbmFwc2hvdBgBIAEo",
+          "CzIWLnJvbXNnLkFGS0Ryb3BTbmFwc2hvdBJEChBkYWlseURyb3BSZWNvcmRz",
+          "GAIgAygLMioucm9tc2cuREJXaWxkQUZLSW5mby5EYWlseURyb3BSZWNvcmRz",
+          "RW50cnkSHgoWaGlnaE11bHRpcGxpZXJQYXVzZWRBdBgDIAEoAxIhChloaWdo",
+          "TXVsdGlwbGllclRpbWVTZWNvbmRzGAQgASgDEhsKE2lzSGlnaE1hZ25pZmlj",
+          "YXRpb24YBSABKAgSDgoGaXNJbml0GAYgASgIEhMKC2lzU3VzcGVuZGVkGAcg",
+          "ASgIEhkKEW1vbnN0ZXJDb2xsZWN0aW9uGAggASgDEjAKEHByZXZpb3VzU25h",
+          "cHNob3QYCSABKAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSHQoVc3VtSGln",
+          "aE11bHRpcGxpZXJUaW1lGAogASgFEhYKDnRvZGF5S2lsbENvdW50GAsgASgD",
+          "GjcKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
+          "dWUYAiABKAM6AjgBIg4KDERCV2l6YXJkSW5mbyIUChJEYWlseUFGS0Ryb3BS",
+          "ZWNvcmQiEwoRRGFpbHlBY3Rpdml0eUluZm8iYAoQRGFtYWdlUmVzdWx0SW5m",
+          "bxIMCgRkc3RzGAEgAygDEhoKEmVuc3VyZVJvd3NGcm9tRHN0cxgCIAEoAxIR",
+          "CglzZXNzaW9uSWQYAyABKAMSDwoHc2tpbGxJRBgEIAEoBSI4ChVEZWxFbW9q",
+          "aUNvbGxlY3Rpb25Sc3ASDwoHZW1vamlJZBgBIAEoBRIOCgZyZXN1bHQYAiAB",
+          "KAUiJgoURGlzY29ubmVjdENsaWVudEluZm8SDgoGcmVhc29uGAEgASgFIiAK",
+          "HkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcSIzCh5EcmFnb25Jc2xh",
+          "bmRDbGFpbVJhbmtSZXdhcmRSZXMSEQoJZXJyb3JDb2RlGAEgASgFIhIKEERy",
+          "YWdvbklzbGFuZEluZm8iHQobRHJhZ29uSXNsYW5kU2Vhc29uU3RhdGlzdGlj",
+          "IikKFER1bmdlb25DYWxsTWVtYmVyUmVxEhEKCWR1bmdlb25JRBgBIAEoBSI5",
+          "ChREdW5nZW9uQ2FsbE1lbWJlclJzcBIRCglkdW5nZW9uSUQYASABKAMSDgoG",
+          "cmVzdWx0GAIgASgFIj0KFkR1bmdlb25FbW9qaUluc3RhbGxSZXESEQoJZHVu",
+          "Z2VvbklkGAEgASgDEhAKCGVtb2ppSWRzGAIgAygDIikKF0R1bmdlb25FbW9q",
+          "aUluc3RhbGxSZXNwEg4KBnJlc3VsdBgBIAEoBSJhChpEdW5nZW9uUGxheWVy",
+          "U3RhdGlzdGljc050ZhIQCghwbGF5ZXJJZBgBIAEoAxIxCg5zdGF0aXN0aWNz",
+          "SW5mbxgCIAEoCzIZLnJvbXNnLlJvbGVTdGF0aXN0aWNzSW5mbyJVChNEdW5n",
+          "ZW9uUmVzdWx0Tm90aWZ5EhAKCHJlc3VsdElkGAEgASgJEiwKCnJlc3VsdElu",
+          "Zm8YAiABKAsyGC5yb21zZy5EdW5nZW9uUmVzdWx0SW5mbyI7CiNEdW5nZW9u",
+          "U3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvblJlcRIUCgxzdGFpc3RpY3NJZHMY",
+          "ASADKAMiegokRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb25SZXNw",
+          "EkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgAygLMicucm9tc2cuRHVuZ2VvblN0",
+          "YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIgASgFIjgKDUVk",
+          "aXRvclRlYW1SZXESEgoKaW5kZXhGaXJzdBgBIAEoBRITCgtpbmRleFNlY29u",
+          "ZBgCIAEoBSJbCg5FZGl0b3JUZWFtUmVzcBISCgppbmRleEZpcnN0GAEgASgD",
+          "EhMKC2luZGV4U2Vjb25kGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEg4KBnJl",
+          "c3VsdBgEIAEoBSITChFFZmZlY3RpdmVCaW5kVHlwZSJcCgpFbGl0ZUdyb3Vw",
+          "EhQKDGVsaXRVbml0RGF0YRgBIAMoAxInCglsYWJlbFR5cGUYAiABKA4yFC5y",
+          "b21zZy5FbnVtTGFiZWxUeXBlEg8KB3ZlcnNpb24YAyABKAUiRQoWRWxpdGVH",
+          "cm91cENoYW5nZU5vdGlmeRIrChBjdXJyZW50RWxpdGVEYXRhGAEgAygLMhEu",
+          "cm9tc2cuRWxpdGVHcm91cCIsCglFbGl0ZVVuaXQSDQoFaW5kZXgYASABKAUS",
+          "EAoIcGxheWVySWQYAiABKAMiKQoSRW1ibGVTd2l0Y2hQbGFuUmVxEhMKC3Rh",
+          "cmdldEluZGV4GAEgASgFIjoKE0VtYmxlU3dpdGNoUGxhblJlc3ASEwoLY3Vy",
+          "cmVudFBsYW4YASABKAUSDgoGcmVzdWx0GAIgASgFIgwKCkVtYmxlbUluZm8i",
+          "PAoXRW1ibGVtUGxhbkNoYW5nZU5hbWVSZXESDAoEbmFtZRgBIAEoCRITCgt0",
+          "YXJnZXRJbmRleBgCIAEoBSIqChhFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlc3AS",
+          "DgoGcmVzdWx0GAEgASgFIjgKFEVtb2ppSW52aXRlQWNjZXB0UmVxEg8KB2Vt",
+          "b2ppSWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyImChRFbW9qaUludml0ZUFj",
+          "Y2VwdFJzcBIOCgZyZXN1bHQYASABKAUiWQoORW1vamlJbnZpdGVOdGYSDwoH",
+          "ZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIgASgDEg8KB293bmVySWQY",
+          "AyABKAMSEQoJb3duZXJOYW1lGAQgASgJIjgKFEVtb2ppSW52aXRlUmVmdXNl",
+          "UmVxEg8KB2Vtb2ppSWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyImChRFbW9q",
+          "aUludml0ZVJlZnVzZVJzcBIOCgZyZXN1bHQYASABKAUiMAoORW1vamlJbnZp",
+          "dGVSZXESDwoHZW1vamlJZBgBIAEoBRINCgV1dWlkcxgCIAMoAyJhChZFbW9q",
+          "aUludml0ZVJlc3BvbnNlTnRmEg8KB2Vtb2ppSWQYASABKAUSEQoJZXJyb3JD",
+          "b2RlGAIgASgFEhEKCWludml0ZWVJZBgDIAEoAxIQCghpc0FjY2VwdBgEIAEo",
+          "CCJYCg5FbW9qaUludml0ZVJzcBIPCgdlbW9qaUlkGAEgASgDEhIKCmV4cGly",
+          "ZVRpbWUYAiABKAMSEQoJaW52aXRlZUlkGAMgAygEEg4KBnJlc3VsdBgEIAEo",
+          "BSIPCg1FbW9qaVBsYXlJbmZvIiQKEUVtb2ppU3RhcnRQbGF5UmVxEg8KB2Vt",
+          "b2ppSWQYASABKAUiIwoRRW1vamlTdGFydFBsYXlSc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIhIKEEVtb2ppU3RvcFBsYXlSc3AiHgoMRW50ZXJUZWFtUmVxEg4KBnRl",
+          "YW1JZBgBIAEoAyIvCg1FbnRlclRlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBRIO",
+          "CgZ0ZWFtSWQYAiABKAMiGAoWRW50aXR5RGFtYWdlU2hvd1Jlc3VsdCJoChNF",
+          "bnRpdHlSb2xlU2tpbGxJbmZvEhAKCGFjdGlvbk1zGAEgASgFEgwKBGZhY2UY",
+          "AiABKAISDwoHc2tpbGxJRBgDIAEoBRINCgVzcmNJRBgEIAEoAxIRCglzdGFy",
+          "dFRpbWUYBSABKAMiMwoURXF1aXBTb2NpYWxPdXRmaXRSZXESDQoFY2ZnSWQY",
+          "ASABKAMSDAoEdHlwZRgCIAEoBSIjChRFcXVpcFNvY2lhbE91dGZpdFJlcxIL",
+          "CgNlcnIYASABKAUiTwoWRXF1aXBtZW50Q2FyZEluc2VydFJlcRIQCghjYXJk",
+          "R3VpZBgBIAEoAxIQCghlcXVpcFBvcxgCIAEoBRIRCglzbG90SW5kZXgYAyAB",
+          "KAMihwEKF0VxdWlwbWVudENhcmRJbnNlcnRSZXNwEhAKCGNhcmRHdWlkGAEg",
+          "ASgDEiUKCGNhcmRJbmZvGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhAK",
+          "CGVxdWlwUG9zGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIRCglzbG90SW5kZXgY",
+          "BSABKAMihAIKGUVxdWlwbWVudENhcmRUcmFuc2ZlclJlc3ASKQoMZGVzdENh",
+          "cmRJbmZvGAEgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEioKDGRlc3RFcXVp",
+          "cFBvcxgCIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5cGUSFQoNZGVzdEVxdWlw",
+          "U2xvdBgDIAEoBRIOCgZyZXN1bHQYBCABKAUSKAoLc3JjQ2FyZEluZm8YBSAB",
+          "KAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKQoLc3JjRXF1aXBQb3MYBiABKA4y",
+          "FC5yb21zZy5FcXVpcEdyaWRUeXBlEhQKDHNyY0VxdWlwU2xvdBgHIAEoBSIP",
+          "Cg1FcXVpcG1lbnRJbmZvIg8KDUZhdGlndWVOb3RpZnkiEAoORmlyc3RIZWFy",
+          "dERhdGEiPQobRmlyc3RIZWFydEdldFNjb3JlUmV3YXJkUmVxEhAKCHJld2Fy",
+          "ZElkGAEgASgDEgwKBHR5cGUYAiABKAMiLgocRmlyc3RIZWFydEdldFNjb3Jl",
+          "UmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUiOgoaRmlyc3RIZWFydEdldFRh",
+          "c2tSZXdhcmRSZXESDgoGdGFza0lkGAEgASgDEgwKBHR5cGUYAiABKAMiLQob",
+          "Rmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSL/",
+          "AgoVRmlyc3RIZWFydFRhc2tDZmdEYXRhEjoKB2NmZ0RhdGEYASADKAsyKS5y",
+          "b21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuQ2ZnRGF0YUVudHJ5EkAKCmdl",
+          "dFJld2FyZHMYAiADKAsyLC5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEu",
+          "R2V0UmV3YXJkc0VudHJ5Eg4KBnNjb3JlcxgDIAEoAxI2CgV0YXNrcxgEIAMo",
+          "CzInLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5UYXNrc0VudHJ5Gi4K",
+          "DENmZ0RhdGFFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
+          "GjEKD0dldFJld2FyZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBGj0KClRhc2tzRW50cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVlGAIg",
+          "ASgLMg8ucm9tc2cuVGFza0luZm86AjgBIiQKEkZpcnN0SGVhcnRUYXNrSW5m",
+          "bxIOCgZ0YXNrSWQYASABKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0UHJvZHVj",
+          "ZVJlcxIOCgZyZXN1bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2VyZW1vbnlU",
+          "aHVtYnNVcFJlcxIOCgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJhZ29uQ29t",
+          "cGxldGVQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlpbmdEcmFn",
+          "b25Qcm9kdWN0Tm90aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5GbHlpbmdE",
+          "cmFnb25Qcm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNjZWxlcmF0",
+          "ZVJlcxIOCgZyZXN1bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3RhcnRQcm9k",
+          "dWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5aW5nRHJh",
+          "Z29uU3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSISChBGcmllbmRT",
+          "eXN0ZW1JbmZvIi0KEEZ1bmN0aW9uT3BlbkluZm8SGQoRZnVuY3Rpb25PcGVu",
+          "SW5mb3MYASADKAgiBQoDR0lEIpcECghHYW1lRGF0YRIaChJhZ2dyZWdhdGVO",
+          "cGNHcm93dGgYASABKAMSDAoEYm9vbBgCIAEoAxIWCg5jbGVhck5wY0dyb3d0",
+          "aBgDIAEoAxIPCgdjb21tYW5kGAQgASgDEhAKCGRlZmF1bHRzGAUgASgDEg8K",
+          "B2Rlcml2ZWQYBiABKAMSDwoHZXh0RGF0YRgHIAEoAxIRCglmaW5kSXRlbXMY",
+          "CCABKAMSDQoFZmxvYXQYCSABKAMSCwoDaW50GAogASgDEhAKCGl0ZW1OYW1l",
+          "GAsgASgDEhUKDWpvYkF0dHJpYnV0ZXMYDCABKAMSDwoHbWFwTmFtZRgNIAEo",
+          "AxInCgRtYXBzGA4gAygLMhkucm9tc2cuR2FtZURhdGEuTWFwc0VudHJ5Eg4K",
+          "Bm51bWJlchgPIAEoAxINCgVwYWlycxgQIAEoAxILCgNyb3cYESABKAMSFQoN",
+          "c2tpbGxUZW1wbGF0ZRgSIAEoAxIaChJza2lsbFRlbXBsYXRlVGFibGUYEyAB",
+          "KAMSDgoGc3RyaW5nGBQgASgDEg0KBXRhYmxlGBUgASgDEhMKC3RhYmxlSGFz",
+          "Um93GBYgASgDEgwKBHRleHQYFyABKAMSDgoGdGV4dE9mGBggASgDGkEKCU1h",
+          "cHNFbnRyeRILCgNrZXkYASABKAMSIwoFdmFsdWUYAiABKAsyFC5jbGllbnRy",
+          "b21zZy5NYXBJbmZvOgI4ASJ/Cg1HYXRoZXJKb2JJbmZvEjoKC2l0ZW1EZXRh",
+          "aWxzGAEgAygLMiUucm9tc2cuR2F0aGVySm9iSW5mby5JdGVtRGV0YWlsc0Vu",
+          "dHJ5GjIKEEl0ZW1EZXRhaWxzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgFOgI4ASIsChpHZW5lcmF0ZUFGS0Ryb3BTbmFwc2hvdFJzcBIOCgZy",
+          "ZXN1bHQYASABKAUiigEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASADKAsy",
+          "Hy5yb21zZy5HZW5yZUluZm8uU3lzdGVtTWFwRW50cnkaSQoOU3lzdGVtTWFw",
+          "RW50cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuUGxh",
+          "bkJhc2VQcm9wZXJ0eToCOAEidwohR2V0RHVuZ2VvblN0YXRpc3RpY3NJbkR1",
+          "bmdlb25SZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgASgLMicucm9tc2cu",
+          "RHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIg",
+          "ASgFIkEKFEdldEVsaXRlR3JvdXBEYXRhUmVzEikKDmVsaXRlR3JvdXBEYXRh",
+          "GAEgAygLMhEucm9tc2cuRWxpdGVHcm91cCJcChNHZXRHdWlsZENhbXBGaXJl",
+          "UnNwEjMKDG5vd1N0YWdlSW5mbxgBIAEoCzIdLnJvbXNnLkd1aWxkQ2FtcEZp",
+          "cmVTdGFnZUluZm8SEAoIc2hvd0xpc3QYAiADKAMiSgoUR2V0R3VpbGRJdGVt",
+          "RGF0YVJlc3ASIgoEaW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGES",
+          "DgoGcmVzdWx0GAIgASgFInoKIEdldEd1aWxkV2FydGltZVRvb2xCZWxvbmdM",
+          "aXN0UnNwEkYKFWl0ZW1QZXJtaXNzaW9uQWxsRGF0YRgBIAMoCzInLnJvbXNn",
+          "Lkd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50Eg4KBnJlc3VsdBgC",
+          "IAEoBSI7ChlHZXRSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEg4KBmlkTGlzdBgB",
+          "IAMoAxIOCgZyZXN1bHQYAiABKAUiNAoOR2V0VGVhbUxpc3RSZXESEAoIYXJl",
+          "YUluZm8YASABKAkSEAoIdGFyZ2V0SWQYAiABKAMiOwoPR2V0VGVhbUxpc3RS",
+          "ZXNwEigKBGxpc3QYASADKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJbmZv",
+          "IgwKCkdsb2JhbEluZm8iFAoSR2xvYmFsT2JqZWN0Tm90aWZ5IgsKCUdsb3J5",
+          "U3luYyItChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSZXESDgoGcmFua0lk",
+          "GAEgASgFIj0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJzcBIOCgZyYW5r",
+          "SWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90",
+          "aWZ5QWNrEg4KBmNhc3RlchgBIAEoAxIXCg9wcm92aWRlclNraWxsSWQYAiAB",
+          "KAUiCwoJR3VpZGVJbmZvIkIKEUd1aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFj",
+          "dGl2aXR5GAEgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYAiABKAMiZwoTR3Vp",
+          "bGRBcHBseUVudGVySW5mbxIRCglhcHBseVRpbWUYASABKAMSDgoGY2FyZWVy",
+          "GAIgASgFEg0KBWxldmVsGAMgASgFEgwKBG5hbWUYBCABKAkSEAoIcGxheWVy",
+          "SUQYBSABKAMiQQoXR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXESDAoEZmFjZRgB",
+          "IAEoAxIYCgNwb3MYAiABKAsyCy5yb21zZy5WZWMzIlEKGEd1aWxkQXR0YWNr",
+          "Q2l0eUJ1aWxkUmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0",
+          "aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUiwwkKFkd1aWxkQmFzZUluZm9DaGFu",
+          "Z2VOdGYSKgoIYWN0aXZpdHkYASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5",
+          "SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSDAoEYmFzZRgDIAEoAxIX",
+          "Cg9icm9hZEVtYWlsTGltaXQYBCABKAUSIwoFYnVpbGQYBSABKAsyFC5yb21z",
+          "Zy5HdWlsZEJ1aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAYgASgLMhUucm9t",
+          "c2cuR3VpbGRCb251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgHIAEoCBIjCgVp",
+          "dGVtcxgIIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVs",
+          "TGltaXQYCSABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAogASgDEiQKBXBl",
+          "YWNoGAsgASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UY",
+          "DCABKAsyFC5yb21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlE",
+          "YXRhGA0gAygDEgoKAnRwGA4gASgDEisKBXR5cGVzGA8gASgLMhwucm9tc2cu",
+          "RHVuZ2VvbkJhc2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgQ",
+          "IAMoAxr4AQoOQmFzZUNoYW5nZUluZm8SEAoIYW5ub3VuY2UYASABKAkSFAoM",
+          "aGlzdG9yeU5hbWVzGAIgAygJEhoKEmxhc3RDaGFuZ2VOYW1lVGltZRgDIAEo",
+          "AxIcChRsYXN0Q2hhbmdlTm90aWNlVGltZRgEIAEoBRINCgVsZXZlbBgFIAEo",
+          "BRIWCg5tYXhNZW1iZXJDb3VudBgGIAEoAxIMCgRuYW1lGAcgASgJEg4KBm5v",
+          "dGljZRgIIAEoCRIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGAkgASgDEiIKBnN0",
+          "YXR1cxgKIAEoDjISLnJvbXNnLkd1aWxkU3RhdHVzIr8DCgpDaGFuZ2VUeXBl",
+          "EiIKHkNoYW5nZVR5cGVfQ2hhbmdlQWN0aXZpdHlCb251cxAAEiQKIENoYW5n",
+          "ZVR5cGVfQ2hhbmdlQXV0b0FjY2VwdEFwcGx5EAESGQoVQ2hhbmdlVHlwZV9D",
+          "aGFuZ2VCYXNlEAISHwobQ2hhbmdlVHlwZV9DaGFuZ2VCcm9hZEVtYWlsEAMS",
+          "HQoZQ2hhbmdlVHlwZV9DaGFuZ2VCdWlsZGluZxAEEiIKHkNoYW5nZVR5cGVf",
+          "Q2hhbmdlR3VpbGRBY3Rpdml0eRAFEhkKFUNoYW5nZVR5cGVfQ2hhbmdlSXRl",
+          "bRAGEiMKH0NoYW5nZVR5cGVfQ2hhbmdlSm9pbkxldmVsTGltaXQQBxIgChxD",
+          "aGFuZ2VUeXBlX0NoYW5nZUxlYWd1ZUVsaXRlEAgSGgoWQ2hhbmdlVHlwZV9D",
+          "aGFuZ2VQZWFjaBAJEh0KGUNoYW5nZVR5cGVfQ2hhbmdlUmVzb3VyY2UQChIm",
+          "CiJDaGFuZ2VUeXBlX0NoYW5nZVNob3BDb21tb2RpdHlJbmZvEAsSIwofQ2hh",
+          "bmdlVHlwZV9DaGFuZ2VVbkxvY2tIZWFkSWNvbhAMIlcKDkd1aWxkQm9udXNJ",
+          "bmZvEicKCmJvbnVzSXRlbXMYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8S",
+          "HAoUaGFzU2VuZEFjdGl2aXR5Qm9udXMYAiABKAgiIQoSR3VpbGRCcm9hZEVt",
+          "YWlsUmVxEgsKA3JlcRgBIAEoAyJaChNHdWlsZEJyb2FkRW1haWxSZXNwEhcK",
+          "D2Jyb2FkRW1haWxMaW1pdBgBIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUY",
+          "AiABKAMSDgoGcmVzdWx0GAMgASgFIioKFEd1aWxkQnVpbGRMZXZlbFVwUmVx",
+          "EhIKCmJ1aWxkaW5nSUQYASABKAMiUwoVR3VpbGRCdWlsZExldmVsVXBSZXNw",
+          "EhIKCmJ1aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMS",
+          "DgoGcmVzdWx0GAMgASgDIkoKDUd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJ",
+          "RBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEo",
+          "AyJLCh1HdWlsZENhbXBGaXJlQWRkQWNjZWxlcmFudFJlcRIWCg5hY2NlbGVh",
+          "bnRDZmdJZBgBIAEoAxISCgpjYW1wRmlyZUlkGAIgASgDIi8KHUd1aWxkQ2Ft",
+          "cEZpcmVBZGRBY2NlbGVyYW50UnNwEg4KBnJlc3VsdBgBIAEoBSIdChtHdWls",
+          "ZENhbXBGaXJlQm9zc0RlYWROb3RpZnkieAolR3VpbGRDYW1wRmlyZUNyZWF0",
+          "ZU1vbnN0ZXJGcnVpdE5vdGlmeRIhCgxkZWFkUG9zaWl0b24YASABKAsyCy5y",
+          "b21zZy5WZWMzEiwKBWluZm9zGAIgAygLMh0ucm9tc2cuQ3JlYXRlTW9uc3Rl",
+          "ckZydWl0SW5mbyIbChlHdWlsZENhbXBGaXJlRmluaXNoTm90aWZ5Ik8KGUd1",
+          "aWxkQ2FtcEZpcmVIdXJyYXlOb3RpZnkSMgoKaHVycmF5VHlwZRgBIAEoDjIe",
+          "LnJvbXNnLkd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlImYKHEd1aWxkQ2FtcEZp",
+          "cmVMdWNreVBsYXllckluZm8SEQoJYXdhcmRMaXN0GAEgAygDEhEKCWJvbnVz",
+          "U2hvdxgCIAEoAxIOCgZidWZmSWQYAyABKAMSEAoIcGxheWVySWQYBCABKAMi",
+          "bQoeR3VpbGRDYW1wRmlyZUx1Y2t5UGxheWVyTm90aWZ5EhIKCmF3YXJkTGV2",
+          "ZWwYASABKAMSNwoKcGxheWVyTGlzdBgCIAMoCzIjLnJvbXNnLkd1aWxkQ2Ft",
+          "cEZpcmVMdWNreVBsYXllckluZm8iagoVR3VpbGRDYW1wRmlyZVNob3dJbmZv",
+          "Eg0KBXBhcmFtGAEgASgFEhYKDnN0YXJ0VGltZVN0YW1wGAIgASgDEioKBHR5",
+          "cGUYAyABKA4yHC5yb21zZy5HdWlsZENhbXBGaXJlU2hvd1R5cGUimgEKFkd1",
+          "aWxkQ2FtcEZpcmVTdGFnZUluZm8SEAoIYm9zc0RlYWQYASABKAgSFgoObm93",
+          "SGVuc2hpblR5cGUYAiABKAUSMQoLbm93U2hvd0luZm8YAyABKAsyHC5yb21z",
+          "Zy5HdWlsZENhbXBGaXJlU2hvd0luZm8SEAoIbm93U3RhZ2UYBCABKAUSEQoJ",
+          "c3RhcnRUaW1lGAUgASgDIicKFUd1aWxkQ2FuY2xlQ3JlYXRlUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAMiYAoWR3VpbGRDYXRTaG9wRGVwYXJ0UmVzcBIlCgVhd2Fy",
+          "ZBgBIAEoCzIWLnJvbXNnLkdldFJld2FyZE5vdGlmeRIPCgdhd2FyZElkGAIg",
+          "ASgDEg4KBnJlc3VsdBgDIAEoBSIsChZHdWlsZENhdFNob3BIZWxwTm90aWZ5",
+          "EhIKCmhlbHBlck5hbWUYASABKAkiiAEKHEd1aWxkQ2F0U2hvcEl0ZW1IZWxw",
+          "TGlzdFJlc3ASEgoKZGF5VmVyc2lvbhgBIAEoAxIWCg5oZWxwT3RoZXJDb3Vu",
+          "dBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSLAoEc2t1cxgEIAMoCzIeLnJvbXNn",
+          "Lkd1aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1IlYKHEd1aWxkQ2F0U2hvcEl0ZW1I",
+          "ZWxwT3RoZXJSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghwbGF5ZXJJRBgC",
+          "IAMoAxIQCghza3VJbmRleBgDIAEoAyJ0Ch1HdWlsZENhdFNob3BJdGVtSGVs",
+          "cE90aGVyUmVzcBIOCgZpdGVtSWQYASABKAUSDwoHaXRlbU51bRgCIAEoBRIQ",
+          "CghwbGF5ZXJJRBgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEAoIc2t1SW5kZXgY",
+          "BSABKAMiTQoXR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3USDAoEZGF0YRgBIAEo",
+          "AxIQCghwbGF5ZXJJRBgCIAEoAxISCgpwbGF5ZXJOYW1lGAMgASgJIkEKGUd1",
+          "aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQ",
+          "Cghza3VJbmRleBgCIAEoAyK8AQoaR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJl",
+          "c3ASDQoFYXdhcmQYASABKAMSEAoIY3VyUm91bmQYAiABKAMSJgoEZGF0YRgD",
+          "IAEoCzIYLnJvbXNnLkRCR3VpbGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90",
+          "aGVyQ291bnQYBCABKAMSDgoGcmVzdWx0GAUgASgFEhAKCHNrdUluZGV4GAYg",
+          "ASgDEhYKDnN1Ym1pdHRlZENvdW50GAcgASgFIlUKG0d1aWxkQ2F0U2hvcEl0",
+          "ZW1XYW50SGVscFJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCGlzQ2FuY2xl",
+          "GAIgASgIEhAKCHNrdUluZGV4GAMgASgDIoUBChxHdWlsZENhdFNob3BJdGVt",
+          "V2FudEhlbHBSZXNwEiYKBGRhdGEYASABKAsyGC5yb21zZy5EQkd1aWxkQ2F0",
+          "U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhlckNvdW50GAIgASgDEg4KBnJlc3Vs",
+          "dBgDIAEoBRIQCghza3VJbmRleBgEIAEoAyIsChZHdWlsZENhdFNob3BSZWZy",
+          "ZXNoUmVxEhIKCmRheVZlcnNpb24YASABKAMiKQoXR3VpbGRDYXRTaG9wUmVm",
+          "cmVzaFJlc3ASDgoGcmVzdWx0GAEgASgFIroBChRHdWlsZENhdFNob3BTaG93",
+          "UmVzcBIQCghjdXJSb3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhYK",
+          "DmhlbHBPdGhlckNvdW50GAMgASgDEhIKCmlzQXdhcmRHb3QYBCABKAgSFAoM",
+          "cmVmcmVzaFRpbWVzGAUgASgDEhkKEXJlcUhlbHBPdGhlckNvdW50GAYgASgD",
+          "Eg4KBnJlc3VsdBgHIAEoBRIPCgdza3VEYXRhGAggAygDIlUKFkd1aWxkQ2hh",
+          "bmdlT2ZmaWNpYWxSZXESEQoJcmVzZXRFbGl0GAEgASgDEhMKC3Rhck9mZmlj",
+          "aWFsGAIgASgFEhMKC3RhclBsYXllcklEGAMgASgDImYKF0d1aWxkQ2hhbmdl",
+          "T2ZmaWNpYWxSZXNwEhEKCXJlc2V0RWxpdBgBIAEoAxIOCgZyZXN1bHQYAiAB",
+          "KAUSEwoLdGFyT2ZmaWNpYWwYAyABKAMSEwoLdGFyUGxheWVySUQYBCABKAMi",
+          "MgoPR3VpbGRDb252ZW5lTnRmEhAKCHBsYXllcklkGAEgASgDEg0KBXRva2Vu",
+          "GAIgASgDIiEKD0d1aWxkQ29udmVuZVJlcxIOCgZyZXN1bHQYASABKAUikAEK",
+          "FUd1aWxkQ3JlYXRlSGVscGVySW5mbxISCgpib3JuQXJlYUlkGAEgASgDEg4K",
+          "BmNhcmVlchgCIAEoBRISCgpjcmVhdGVUaW1lGAMgASgDEhAKCGlzT25saW5l",
+          "GAQgASgIEg0KBWxldmVsGAUgASgFEgwKBG5hbWUYBiABKAkSEAoIcGxheWVy",
+          "SUQYByABKAMiLAoZR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWls",
+          "ZElkGAEgASgDIj0KGkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1",
+          "aWxkSWQYASABKAMSDgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVs",
+          "cGVyTGlzdFJlcRISCgpzZWFyY2hOYW1lGAEgASgJIpkBChlHdWlsZENyZWF0",
+          "ZUhlbHBlckxpc3RSZXNwEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgF",
+          "EhIKCnNlYXJjaE5hbWUYAyABKAMaSgoPR3VpbGRIZWxwZXJJbmZvEhIKCmZp",
+          "bmlzaFRpbWUYASABKAMSIwoFZ3VpbGQYAiABKAsyFC5yb21zZy5HdWlsZFNu",
+          "YXBJbmZvIsQBCiBHdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50ZhIq",
+          "CgRpbmZvGAEgASgLMhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEg4K",
+          "BnN0YXR1cxgCIAEoAxIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25C",
+          "YXNlSW5mb05vdGlmeSI3CgpDaGFuZ2VUeXBlEhIKDkNoYW5nZVR5cGVfQWRk",
+          "EAASFQoRQ2hhbmdlVHlwZV9EZWxldGUQASIrChdHdWlsZENyZWF0ZUhlbHBl",
+          "ck9wZVJlcRIQCghndWlsZElkcxgBIAMoAyJ2ChhHdWlsZENyZWF0ZUhlbHBl",
+          "ck9wZVJlc3ASFAoMaGVscGVyUmVzdWx0GAEgAygDEg4KBnJlc3VsdBgCIAEo",
+          "Axo0ChBoZWxwZXJSZXN1bHREYXRhEg8KB2d1aWxkSWQYASABKAMSDwoHc3Vj",
+          "Y2VzcxgCIAEoCCKBAQoOR3VpbGRDcmVhdGVSZXESEAoIYW5ub3VuY2UYASAB",
+          "KAkSGAoQYXV0b0NyZWF0ZUhlbHBlchgCIAEoCBIiCgRpY29uGAMgASgLMhQu",
+          "cm9tc2cuR3VpbGRIZWFkSWNvbhIMCgRuYW1lGAQgASgJEhEKCW9ubHlDaGVj",
+          "axgFIAEoCCIhCg9HdWlsZENyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFIjwK",
+          "D0d1aWxkRGV0YWlsSW5mbxIMCgRndWlkGAEgASgDEg0KBWxldmVsGAIgASgD",
+          "EgwKBG5hbWUYAyABKAMiJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8KB2d1aWxk",
+          "SWQYASABKAMikAEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASEQoJYnVpbGREYXRh",
+          "GAEgAygDEg8KB2d1aWxkSWQYAiABKAMSGQoRcGxheWVySGlzdG9yeURhdGEY",
+          "AyADKAMSDgoGcmVzdWx0GAQgASgFEioKDHNuYXBzaG90RGF0YRgFIAEoCzIU",
+          "LnJvbXNnLkd1aWxkU25hcEluZm8iWwoaR3VpbGREcmFjdWxhU2VsZWN0QnJp",
+          "ZGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNl",
+          "EhUKDWJyaWRlUGxheWVySWQYAiABKAMiswEKHkd1aWxkRHJhY3VsYVdlZGRp",
+          "bmdDb21wbGV0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVu",
+          "dGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIoCg1yZXNjdWVyRW50",
+          "aXR5GAMgASgLMhEucm9tc2cuRW50aXR5QmFzZRIXCg9yZXNjdWVyUGxheWVy",
+          "SWQYBCABKAMSDwoHd2luQ2FtcBgFIAEoBSJzChtHdWlsZERyYWN1bGFXZWRk",
+          "aW5nU3RhdGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRp",
+          "dHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMSFQoNc3RhZ2UyU2NlbmVJ",
+          "ZBgDIAEoAyJBChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVxEhIKCmRp",
+          "ZmZpY3VsdHkYASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGREdW5nZW9u",
+          "Q2hhbGxlbmdlT3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIOCgZyZXN1",
+          "bHQYAiABKAUSDQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9uQ2hhbGxl",
+          "bmdlUmVzcBIuCgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5nZW9uQ2hh",
+          "bGxlbmdlU3luYxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRpdFJlc3AS",
+          "EAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEhgK",
+          "EGF1dG9DcmVhdGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRlZBgEIAEo",
+          "AxIiCgRpY29uGAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIUCgxpc09w",
+          "ZVJlY3J1aXQYBiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUSDAoEbmFt",
+          "ZRgIIAEoCRIOCgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgFEicKBXJp",
+          "Z2h0GAsgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoCdHAYDCAB",
+          "KAUikAEKGEd1aWxkRW50ZXJBcHBseUNoYW5nZU50ZhIOCgZjaGFuZ2UYASAD",
+          "KAMSKwoFdHlwZXMYAiABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3Rp",
+          "ZnkiNwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5n",
+          "ZVR5cGVfRGVsZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVxEg0KBWFn",
+          "cmVlGAEgASgIEg8KB2lzQmF0Y2gYAiABKAMSEQoJcGxheWVySWRzGAMgAygD",
+          "IoQBChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEgASgDEgwK",
+          "BGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEoAxIOCgZyZXN1bHQYBCABKAUa",
+          "LAoIQXBwbHlSZXMSEAoIcGxheWVySWQYASABKAMSDgoGcmVzdWx0GAIgASgF",
+          "IkoKEkd1aWxkRW50ZXJBcHBseVJlcRISCgpiYXRjaEFwcGx5GAEgASgDEg4K",
+          "BmNhbmNlbBgCIAEoCBIQCghndWlsZElkcxgDIAMoAyKOAQoTR3VpbGRFbnRl",
+          "ckFwcGx5UmVzcBITCgthcHBseVJlc3VsdBgBIAMoAxISCgpiYXRjaEFwcGx5",
+          "GAIgASgDEg4KBmNhbmNlbBgDIAEoAxIOCgZyZXN1bHQYBCABKAUaLgoLQXBw",
+          "bHlSZXN1bHQSDwoHZ3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOgoS",
+          "R3VpbGRFbnRlckhvbWVSZXNwEhQKDGd1aWxkU2NlbmVJZBgBIAEoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiaAoOR3VpbGRFdmVudERhdGESEgoKZXZlbnRDZmdJRBgB",
+          "IAEoBRIiCgVwYXJhbRgCIAEoCzITLnJvbXNnLkxhbmd1YWdlRGF0YRIQCghw",
+          "bGF5ZXJJRBgDIAMoAxIMCgR0aW1lGAQgASgDImcKDUd1aWxkRXZlbnRSZXES",
+          "DQoFY291bnQYASABKAMSEQoJZnJvbUluZGV4GAIgASgDEg0KBWdldFVwGAMg",
+          "ASgIEhIKCm9ubHlTaG93TWUYBCABKAgSEQoJdmFsaWRUeXBlGAUgAygDItIB",
+          "Cg5HdWlsZEV2ZW50UmVzcBINCgVjb3VudBgBIAEoAxINCgVkYXRhcxgCIAMo",
+          "AxIRCglmcm9tSW5kZXgYAyABKAMSDQoFZ2V0VXAYBCABKAMSEQoJbGFzdElu",
+          "ZGV4GAUgASgDEhIKCm9ubHlTaG93TWUYBiABKAMSDgoGcmVzdWx0GAcgASgF",
+          "EhAKCHRvQm90dG9tGAggASgIEg0KBXRvVG9wGAkgASgIGigKCWV2ZW50RGF0",
+          "YRIMCgRkYXRhGAEgASgDEg0KBWluZGV4GAIgASgDIsUHChBHdWlsZEZ1bGxJ",
+          "bmZvTnRmEi4KDGFjdGl2aXR5SW5mbxgBIAEoCzIYLnJvbXNnLkd1aWxkQWN0",
+          "aXZpdHlJbmZvEhAKCGFubm91bmNlGAIgASgJEiMKCWFwcGx5SW5mbxgDIAMo",
+          "CzIQLnJvbXNnLkFwcGx5SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkYBCABKAgS",
+          "GAoQYXV0b0NyZWF0ZUhlbHBlchgFIAEoCBIXCg9icm9hZEVtYWlsTGltaXQY",
+          "BiABKAUSEAoIYnVpbGRpbmcYByADKAMSHQoVY3JlYXRlSGVscGVyQXBwbHlE",
+          "YXRhGAggAygDEhsKE2NyZWF0ZUhlbHBlckVuZFRpbWUYCSABKAMSGAoQY3Jl",
+          "YXRlSGVscGVySW5mbxgKIAMoAxISCgpjcmVhdGVUaW1lGAsgASgDEgwKBGd1",
+          "aWQYDCABKAMSFAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25JbmZvGA4g",
+          "ASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyABKAgSFQoN",
+          "aXNMZWFndWVFbGl0ZRgQIAEoCBINCgVpdGVtcxgRIAEoAxIWCg5qb2luTGV2",
+          "ZWxMaW1pdBgSIAEoBRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYEyABKAMSHAoU",
+          "bGFzdENoYW5nZU5vdGljZVRpbWUYFCABKAUSDQoFbGV2ZWwYFSABKAUSGgoS",
+          "bWF4Q3JlYXRlSGVscGVyTnVtGBYgASgDEhYKDm1heE1lbWJlckNvdW50GBcg",
+          "ASgDEiUKCm1lbWJlckluZm8YGCADKAsyES5yb21zZy5NZW1iZXJJbmZvEgwK",
+          "BG5hbWUYGSABKAkSGgoSbmV4dEJyb2FkRW1haWxUaW1lGBogASgDEg4KBm5v",
+          "dGljZRgbIAEoCRIuCgxvZmZpY2FsUmlnaHQYHCABKAsyGC5yb21zZy5HdWls",
+          "ZE9mZmljYWxSaWdodBIoCglwZWFjaEluZm8YHSABKAsyFS5yb21zZy5HdWls",
+          "ZFBlYWNoSW5mbxIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGB4gASgDEiYKCHJl",
+          "c291cmNlGB8gASgLMhQucm9tc2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29t",
+          "bW9kaXR5RGF0YRggIAMoAxIQCghzaG9ydFVpZBghIAEoAxIiCgZzdGF0dXMY",
+          "IiABKA4yEi5yb21zZy5HdWlsZFN0YXR1cxIaChJ1bkxvY2tIZWFkSWNvbkRh",
+          "dGEYIyADKAMiSAoJR3VpbGRJbmZvEhAKCGFubm91bmNlGAEgASgJEgwKBGd1",
+          "aWQYAiABKAMSDQoFbGV2ZWwYAyABKAMSDAoEbmFtZRgEIAEoAyJDChFHdWls",
+          "ZEludml0ZUFja1JlcRIOCgZhY2NlcHQYASABKAgSDwoHZ3VpbGRJRBgCIAEo",
+          "AxINCgV0b2tlbhgDIAEoAyJFChJHdWlsZEludml0ZUFja1Jlc3ASDgoGYWNj",
+          "ZXB0GAEgASgDEg8KB2d1aWxkSUQYAiABKAMSDgoGcmVzdWx0GAMgASgFIlUK",
+          "Dkd1aWxkSW52aXRlTnRmEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWlsZFNu",
+          "YXBJbmZvEhAKCHBsYXllcklkGAIgASgDEg0KBXRva2VuGAMgASgDIjYKDkd1",
+          "aWxkSW52aXRlUmVxEg8KB2lzQmF0Y2gYASABKAMSEwoLdGFyUGxheWVySUQY",
+          "AiADKAMigAEKD0d1aWxkSW52aXRlUmVzcBIUCgxpbnZpdGVSZXN1bHQYASAD",
+          "KAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1bHQYAyABKAUaNgoMSW52aXRl",
+          "UmVzdWx0Eg4KBnJlc3VsdBgBIAEoBRIWCg50YXJnZXRQbGF5ZXJJZBgCIAEo",
+          "AyIyCg1HdWlsZEl0ZW1EYXRhEiEKBWl0ZW1zGAEgAygLMhIucm9tc2cuREJJ",
+          "dGVtc0luZm8iGAoWR3VpbGRJdGVtRGF0YUluY3JlbWVudCInChRHdWlsZE1l",
+          "bWJlcklETGlzdFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVtYmVy",
+          "SURMaXN0UmVzcBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0GAIg",
+          "ASgFItYBCg9HdWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUKDWN1",
+          "ckNvbnRyaWJ1dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhpc3Rv",
+          "cnlDb250cmlidXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSABKAUS",
+          "DQoFbGV2ZWwYBiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgIIAEo",
+          "BRITCgtvZmZsaW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKOAgoY",
+          "R3VpbGRNZW1iZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5yb21z",
+          "Zy5HdWlsZE1lbWJlckluZm8SOgoGc3RhdHVzGAIgASgOMioucm9tc2cuR3Vp",
+          "bGRNZW1iZXJJbmZvQ2hhbmdlTnRmLkNoYW5nZVR5cGUSKwoFdHlwZXMYAyAB",
+          "KAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiYwoKQ2hhbmdlVHlw",
+          "ZRITCg9DaGFuZ2VUeXBlX0pvaW4QABITCg9DaGFuZ2VUeXBlX0tpY2sQARIU",
+          "ChBDaGFuZ2VUeXBlX0xlYXZlEAISFQoRQ2hhbmdlVHlwZV9VcGRhdGUQAyJA",
+          "ChJHdWlsZE1lbWJlcktpY2tSZXESFAoMaWZTaW5nbGVLaWNrGAEgASgDEhQK",
+          "DHRhclBsYXllcklEcxgCIAMoAyI7ChNHdWlsZE1lbWJlcktpY2tSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoUR3VpbGRN",
+          "ZW1iZXJMZWF2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIrIBCg5HdWlsZE1lcmdl",
+          "SW5mbxIQCghhY3Rpdml0eRgBIAEoBRImCghidWlsZGluZBgCIAMoCzIULnJv",
+          "bXNnLkd1aWxkQnVpbGRpbmcSDAoEZ3VpZBgDIAEoAxImCghpY29uSW5mbxgE",
+          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDQoFbGV2ZWwYBSABKAUSEwoL",
+          "bWVtYmVyQ291bnQYBiABKAUSDAoEbmFtZRgHIAEoCSIvChJHdWlsZE1vbmV5",
+          "UmFua1Jlc3ASGQoRcGxheWVySGlzdG9yeURhdGEYASADKAMiDQoLR3VpbGRO",
+          "b3RpZnkiJQoTR3VpbGRQZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMi",
+          "pAEKDkd1aWxkUGVhY2hJbmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVh",
+          "Y2hpbmcYAiABKAgSEQoJbmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRp",
+          "bWUYBCABKAMSFAoMcGVhY2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJ",
+          "RBgGIAEoAxIWCg5wZWFjaFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNo",
+          "UmVxEhAKCGlzQ2FuY2xlGAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlz",
+          "Q2FuY2xlGAEgASgIEg4KBnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVu",
+          "ZExpc3RSZXESDQoFY291bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgK",
+          "EGxhc3RHdWlsZFNob3J0SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ3",
+          "ChZHdWlsZFJlY29tbWVuZExpc3RSZXNwEiAKBmd1aWxkcxgBIAMoCzIQLnJv",
+          "bXNnLkd1aWxkSW5mbxIOCgZyZXN1bHQYAiABKAMSEgoKc2VhcmNoTmFtZRgD",
+          "IAEoAxIXCg90b3RhbEd1aWxkQ291bnQYBCABKAMijQEKEEd1aWxkUmVkb3RO",
+          "b3RpZnkSEgoKY2hhbmdlVHlwZRgBIAEoAxINCgVjb3VudBgCIAEoBRIrCgV0",
+          "eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05vdGlmeSIpCgpD",
+          "aGFuZ2VUeXBlEhsKF0NoYW5nZVR5cGVfQ3JlYXRlSGVscGVyEAAicwoNR3Vp",
+          "bGRSZXNvdXJjZRIYChBhdWN0aW9uTWF0ZXJpYWxzGAEgASgDEhIKCmNvbnRy",
+          "aWJ1dGUYAiABKAMSEQoJbWF0ZXJpYWxzGAMgASgDEg0KBW1vbmV5GAQgASgD",
+          "EhIKCnJlcHV0YXRpb24YBSABKAMiKQoSR3VpbGRWZWhpY2xlVXNlUmVxEhMK",
+          "C3ZlaGljbGVJdGVtGAEgASgDIiQKEkd1aWxkVmVoaWNsZVVzZVJzcBIOCgZy",
+          "ZXN1bHQYASABKAUiGwoZR3VpbGRXYXJ0aW1lSW5mb0luY3JlbWVudCI1ChBH",
+          "dWlsZFdhcnRpbWVJdGVtEhEKCWl0ZW1Db3VudBgBIAEoBRIOCgZpdGVtSWQY",
+          "AiABKAUigQEKIEd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50EjMK",
+          "CGluZm9MaXN0GAEgAygLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9u",
+          "Z0luZm8SKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5",
+          "cGUiLgocR3VpbGRXYXJ0aW1lU3RvcmVJdGVtQWRkUmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUiWwoiR3VpbGRXYXJ0aW1lU3RvcmVJdGVtQ2FuY2VsVXNlUmVzcBIl",
+          "CgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1",
+          "bHQYAiABKAUiMAoYR3VpbGRXYXJ0aW1lU3RvcmVJdGVtTnRmEhQKDHdhcnRp",
+          "bWVJdGVtcxgBIAMoAyIqChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIM",
+          "CgRpdGVtGAEgASgDIloKG0d1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVzcBIr",
+          "CgpwcmVwYXlJdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIO",
+          "CgZyZXN1bHQYAiABKAUimQEKIEd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRh",
+          "aWxJbmZvEhAKCGJhZ0luZGV4GAEgASgFEjkKDnRvb2xCZWxvbmdJbmZvGAIg",
+          "ASgLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9v",
+          "bFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiSgoaR3VpbGRX",
+          "YXJ0aW1lVG9vbEJlbG9uZ0luZm8SEwoLcm9sZUd1aWxkSWQYASABKAMSFwoP",
+          "cm9sZVVzaW5nVG9vbElkGAIgASgDIjcKI0d1aWxkV2FydGltZVRvb2xCZWxv",
+          "bmdJbmZvQ2hhbmdlTnRmEhAKCGluZm9MaXN0GAEgAygDInAKHUd1aWxkV2Fy",
+          "dGltZVRvb2xCZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEgASgFEhMKC3Jv",
+          "bGVHdWlsZElkGAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2Fy",
+          "dGltZVRvb2xUeXBlImgKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUnNw",
+          "EhAKCGJhZ0luZGV4GAEgASgDEg4KBnJlc3VsdBgCIAEoBRITCgtyb2xlR3Vp",
+          "bGRJZBgDIAEoAxIQCgh0b29sVHlwZRgEIAEoAyJ4Ch9HdWlsZFdhcnRpbWVU",
+          "b29sRXhjaGFuZ2VPcGVyUmVxEhMKC3NyY0JhZ0luZGV4GAEgASgFEhYKDnRh",
+          "cmdldEJhZ0luZGV4GAIgASgFEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cu",
+          "V2FydGltZVRvb2xUeXBlInAKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9w",
+          "ZXJSc3ASDgoGcmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYK",
+          "DnRhcmdldEJhZ0luZGV4GAMgASgDEhAKCHRvb2xUeXBlGAQgASgDImYKIUd1",
+          "aWxkV2FydGltZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdU",
+          "b29sSWQYASABKAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1l",
+          "VG9vbFR5cGUiEgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9u",
+          "SW5mbxISCgphY3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIgASgD",
+          "IlYKFEhlcm9Qb3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsyGC5y",
+          "b21zZy5IZXJvUG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEoBSIv",
+          "ChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQYASAB",
+          "KAMiJwoYSGVyb2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEoBSIi",
+          "ChNIZXJvaWNTcGlyaXRQcmF5UmVzEgsKA2VychgBIAEoAyIKCghJblN0YXR1",
+          "cyITChFJbnZlbnRvcnlHcmlkUGxhbiJ0ChhJbnZpdGVDcmVhdGVIZWxwZXJO",
+          "b3RpZnkSDwoHZ3VpbGRJZBgBIAEoAxIRCglndWlsZE5hbWUYAiABKAkSEwoL",
+          "aGVscGVyQ291bnQYAyABKAUSEAoIcGxheWVySWQYBCABKAMSDQoFdG9rZW4Y",
+          "BSABKAMiOAoYSW52aXRlQ3JlYXRlSGVscGVyT3BlUmVxEg0KBWFncmVlGAEg",
+          "ASgIEg0KBXRva2VuGAIgASgDIioKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJl",
+          "cxIOCgZyZXN1bHQYASABKAUiNAoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5S",
+          "ZXESFgoOaW52aXRlUGxheWVySWQYASABKAMiOwoaSW52aXRlQ3JlYXRlSGVs",
+          "cGVyVG9rZW5SZXMSDgoGcmVzdWx0GAEgASgFEg0KBXRva2VuGAIgASgDIiEK",
+          "EUludml0ZUludG9UZWFtUmVxEgwKBGd1aWQYASABKAkiJAoSSW52aXRlSW50",
+          "b1RlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBSJJChNJbnZpdGVNZXJnZUd1aWxk",
+          "UmVxEhAKCGFubm91bmNlGAEgASgJEg8KB2d1aWxkaWQYAiABKAMSDwoHaXNB",
+          "Z3JlZRgDIAEoCCJHChNJbnZpdGVNZXJnZUd1aWxkUmVzEg8KB2d1aWxkaWQY",
+          "ASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiLgoLSW52",
+          "aXRlZVJlc3ASDwoHaXNBZ3JlZRgBIAEoCBIOCgZ0ZWFtSWQYAiABKAMiMQoP",
+          "SW52aXRlZVJlc3BSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiAB",
+          "KAMiMAoPSXRlbUV4Y2hhbmdlUmVxEg0KBWNvdW50GAEgASgDEg4KBml0ZW1J",
+          "ZBgCIAEoAyIiChBJdGVtRXhjaGFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBSLG",
+          "AgoRSXRlbVByb2Nlc3NSZXN1bHQSEgoKcWlyQmFnRnVsbBgBIAEoAxIPCgdx",
+          "aXJJbkNkGAIgASgDEi8KDXFpckludmFsaWRDbWQYAyABKAsyGC5yb21zZy5J",
+          "dGVtUHJvY2Vzc1Jlc3VsdBIXCg9xaXJJbnZhbGlkUGFyYW0YBCABKAMSLAoK",
+          "cWlyTm9Db3VudBgFIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhYK",
+          "DnFpck5vdEV4aXRJdGVtGAYgASgDEhcKD3Fpck5vdFBlcm1pdFVzZRgHIAEo",
+          "AxIYChBxaXJOb3RSZWxpZmVUaW1lGAggASgDEi4KDHFpclN1Y2NlZWRlZBgJ",
+          "IAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhkKEXFpclN1Y2Nlc3NB",
+          "bmRGdWxsGAogASgDIioKCkl0ZW1TdHJ1Y3QSDQoFY291bnQYASABKAMSDQoF",
+          "ZW50cnkYAiABKAMiNQoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIYChBj",
+          "YXJ0UmVtb3VsZENmZ0lkGAEgASgDIiwKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0",
+          "ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSIfCg1MZWF2ZVRlYW1SZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBSJcCg9MaWJyYXJ5Q2FyZEluZm8SDgoGY2FyZElkGAEgASgD",
+          "EhYKDnRyZWFzdXJlVW5sb2NrGAIgASgIEhEKCXRyZWFzdXJlZBgDIAEoBRIO",
+          "CgZ1bmxvY2sYBCABKAgiOgoUTGlicmFyeUNhcmRVbmxvY2tSZXESDgoGY2Fy",
+          "ZElkGAEgASgFEhIKCmlzVHJlYXN1cmUYAiABKAgiNwoVTGlicmFyeUNhcmRV",
+          "bmxvY2tSZXNwEg4KBmNhcmRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDQoL",
+          "TGlicmFyeUluZm8iLAoXTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXESEQoJbW9u",
+          "c3RlcklkGAEgASgFIioKGExpYnJhcnlNb25zdGVyVW5sb2NrUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUiKAoVTGlicmFyeVN3aXRjaFRoZW1lUmVxEg8KB3RoZW1l",
+          "SWQYASABKAMiOQoWTGlicmFyeVN3aXRjaFRoZW1lUmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUSDwoHdGhlbWVJZBgCIAEoAyJzChBMaWZlSm9iVGl0bGVJbmZvEhAK",
+          "CGpvYkxldmVsGAEgASgFEjQKDmpvYlRpdGxlRGV0YWlsGAIgAygLMhwucm9t",
+          "c2cuTGlmZUpvYlRpdGxlU2tpbGxJbmZvEhcKD3NraWxsRXh0cmFTa2lsbBgD",
+          "IAMoAyKMAQoVTGlmZUpvYlRpdGxlU2tpbGxJbmZvEi0KCWV4dHJhSW5mbxgB",
+          "IAEoCzIaLnJvbXNnLk1WUFJlcG9ydFBsYXllckluZm8SFgoOb3B0aW9uYWxT",
+          "a2lsbHMYAiADKAUSFQoNb3JpZ2luYWxTa2lsbBgDIAEoBRIVCg1zZWxlY3Rl",
+          "ZFNraWxsGAQgASgFIhIKEExpZmVKb2JUb29sc0luZm8iDQoLTGlmZWpvYklu",
+          "Zm8iCQoHTG9uZ1NldCINCgtMb3R0ZXJ5RGF0YSJlCg9Mb3R0ZXJ5SXRlbURh",
+          "dGESEAoIaXNCcm9rZW4YASABKAgSDQoFaXNQZXQYAiABKAgSEQoJaXRlbUNv",
+          "dW50GAMgASgFEg4KBml0ZW1JZBgEIAEoBRIOCgZwb29sSWQYBSABKAMiKAoX",
+          "TG90dGVyeU1vZHVsZURhaWx5Q291bnQSDQoFY291bnQYASABKAMiYwoRTG90",
+          "dGVyeVBpdHlSZWNvcmQSFAoMaGl0UGl0eUNvdW50GAEgASgDEhEKCW11c3RD",
+          "b3VudBgCIAEoBRIRCglwaXR5Q291bnQYAyABKAUSEgoKdG90YWxDb3VudBgE",
+          "IAEoAyJeCg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIO",
+          "CgZpc09wZW4YAiABKAgSFwoPbWF4RHJhd1R5cGVPcGVuGAMgASgIEg4KBnBv",
+          "b2xJZBgEIAEoBSIqCgpMb3R0ZXJ5UmVxEg4KBnBvb2xJZBgBIAEoBRIMCgR0",
+          "eXBlGAIgASgFIpQBCgtMb3R0ZXJ5UmVzcBIoCghpdGVtTGlzdBgBIAMoCzIW",
+          "LnJvbXNnLkxvdHRlcnlJdGVtRGF0YRITCgtwaXR5UmVjb3JkcxgCIAMoAxIo",
+          "Cghwb29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YRIOCgZy",
+          "ZXN1bHQYBCABKAUSDAoEdHlwZRgFIAEoAyI7Cg5NR0d1aWxkSW5mb1JlcxIp",
+          "CglndWlsZEluZm8YASABKAsyFi5yb21zZy5HdWlsZERldGFpbEluZm8iVQoO",
+          "TUdHdWlsZExpc3RSZXMSIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJ",
+          "bmZvEhMKC21lbWJlckNvdW50GAIgASgFEgwKBHR5cGUYAyABKAUiMgoMTWFp",
+          "bEl0ZW1MaXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZv",
+          "IgsKCU1hcE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNoSW5mbyI8ChZN",
+          "ZWRpY2luZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQYASABKAMSDgoG",
+          "cmVzdWx0GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRhUmVxEg8KB2d1",
+          "aWxkaWQYASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01lcmdlR3VpbGRE",
+          "ZXRhaWxEYXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNhbk1lcmdlQ291",
+          "bnQYAiABKAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIVLnJvbXNnLkd1",
+          "aWxkTWVyZ2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMSEQoJbWVtYmVy",
+          "aWRzGAUgAygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJvbXNnLkd1aWxk",
+          "TWVyZ2VJbmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRHdWlsZERhdGEY",
+          "CCABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJnZUd1aWxkT3Bl",
+          "UmVxEg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoCCIzChBNZXJn",
+          "ZUd1aWxkT3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVzdWx0GAIgASgF",
+          "IiMKDE1vdW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMoBSJHChZNb3Vu",
+          "dEV0Y2hhbnRSZWZyZXNoUmVxEg8KB21vdW50SWQYASABKAMSDAoEcGFydBgC",
+          "IAEoBRIOCgZwbGFuSWQYAyABKAUiZAoXTW91bnRFdGNoYW50UmVmcmVzaFJl",
+          "c3ASDQoFY2ZnSWQYASABKAUSKgoDcmVxGAIgASgLMh0ucm9tc2cuTW91bnRF",
+          "dGNoYW50UmVmcmVzaFJlcRIOCgZyZXN1bHQYAyABKAUiUwoTTW91bnRFdGNo",
+          "YW50U2F2ZVJlcRINCgVjZmdJZBgBIAEoBRIPCgdtb3VudElkGAIgASgFEgwK",
+          "BHBhcnQYAyABKAUSDgoGcGxhbklkGAQgASgFIiYKFE1vdW50RXRjaGFudFNh",
+          "dmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIuCglNb3VudEluZm8SEAoIaXNSaWRp",
+          "bmcYASABKAMSDwoHbW91bnRJZBgCIAEoAyI5ChZNb3VudFNldEV0Y2hhbnRQ",
+          "bGFuUmVxEg8KB21vdW50SWQYASABKAUSDgoGcGxhbklkGAIgASgFIikKF01v",
+          "dW50U2V0RXRjaGFudFBsYW5SZXNwEg4KBnJlc3VsdBgBIAEoBSIlCglNc2dE",
+          "U0luZm8SDAoEZGF0YRgBIAEoDBIKCgJpZBgCIAEoAyIRCg9OZXdBY3Rpdml0",
+          "eUluZm8iXAoNTm90aWZ5SW52aXRlZRISCgppbnZpdGVHdWlkGAEgASgDEjcK",
+          "E3RlYW1Ub3RhbFNpbXBsZUluZm8YAiABKAsyGi5yb21zZy5UZWFtVG90YWxT",
+          "aW1wbGVJbmZvIg0KC09mZmxpbmVJbmZvIg4KDE9uZVBpZWNlSW5mbyIPCg1Q",
+          "YW5lbEhlbGRJdGVtIjAKCVBhbmVsSXRlbRIRCglkcm9wcGVkQnkYASABKAMS",
+          "EAoIdmFyaWFudHMYAiABKAMiRQoQUGFyYWdvbkxldmVsUnVuZRIOCgZwb2lu",
+          "dHMYASABKAMSIQoEcnVuZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbyJn",
+          "ChpQYXVzZUhpZ2hNdWx0aXBsaWVyVGltZVJzcBIbChNjb25zdW1lZFRpbWVT",
+          "ZWNvbmRzGAEgASgDEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAIgASgDEg4K",
+          "BnJlc3VsdBgDIAEoBSIJCgdQYXlJbmZvIh8KDFBheVJlc3VsdFJlcRIPCgdv",
+          "cmRlcklkGAEgASgJIjAKDVBheVJlc3VsdFJlc3ASDwoHb3JkZXJJZBgBIAEo",
+          "AxIOCgZyZXN1bHQYAiABKAUi6QEKDFBlcnNvbmFsSW5mbxIVCg1hdmF0YXJG",
+          "cmFtZUlkGAEgASgFEhAKCGF2YXRhcklkGAIgASgFEhQKDGJhY2tncm91bmRJ",
+          "ZBgDIAEoBRISCgpkZWNhbEluZm9zGAQgAygDEgwKBG1vb2QYBSABKAUSFwoP",
+          "cGVyc29uYWxUaXRsZUlkGAYgASgFEhAKCHBsYW5OYW1lGAcgASgJEhEKCXJv",
+          "bGVJbmZvcxgIIAMoAxIbChNzaG93Y2FzZVZpc2libGVMaXN0GAkgAygFEgwK",
+          "BHNpZ24YCiABKAkSDwoHdGhlbWVJZBgLIAEoBSJ3ChJQZXJzb25hbFVwdm90",
+          "ZUxpc3QSMwoFaW5mb3MYASADKAsyJC5yb21zZy5QZXJzb25hbFVwdm90ZUxp",
+          "c3QuSW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEiCQoHUGV0SW5mbyJXChRQbGF5ZXJBY3Rpdml0eVN0",
+          "YXRlcxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIhLnJvbXNnLlBs",
+          "YXllckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFjdGl2aXR5VXBk",
+          "YXRlU3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21zZy5QbGF5ZXJB",
+          "Y3Rpdml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXES",
+          "DQoFaW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVz",
+          "cBINCgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoRUGxheWVySGlz",
+          "dG9yeUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkKEWhpc3RvcnlD",
+          "b250cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAKCHBsYXllcklk",
+          "GAQgASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2VuZFRpbWUYASAB",
+          "KAMSDwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNTZXRDZmdSZXES",
+          "DwoHbW91bnRJZBgBIAEoAxIKCgJ0cBgCIAEoBSJLChZQbGF5ZXJNb3VudHNT",
+          "ZXRDZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50SWQYAiABKAMS",
+          "DgoGcmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRSZXESCgoCdHAY",
+          "ASABKAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVzdWx0GAEgASgF",
+          "EgoKAnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoGcGxvdElkGAEg",
+          "ASgDIlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hEYXRhGAEgAygF",
+          "Eg8KB2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4KBnJvbGVJZBgE",
+          "IAEoAyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFwcGVuZE9ubHkY",
+          "ASABKAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRTa2lsbE9ubHlC",
+          "dWZmIj8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgDEg8KB3ByZXNz",
+          "ZWQYAiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0ZUhlbHBlckFw",
+          "cGx5UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMoAyJPChVQdWxs",
+          "TWVyZ2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMoAxIOCgZyZXN1",
+          "bHQYAiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxsUmVjb21tZW5k",
+          "TWVyZ2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiAB",
+          "KAUiRgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4",
+          "TGF5ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVlcnlDbGltYlRv",
+          "d2VyRmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgdyZXN1",
+          "bHRzGAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIRCglyZXN1bHRJ",
+          "ZHMYASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIPCgdyZXN1bHRz",
+          "GAEgAygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxp",
+          "dGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pvaW5FbGl0ZUdy",
+          "b3VwUmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoWUXVpY2tKb2lu",
+          "RWxpdGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgLMhEucm9t",
+          "c2cuRWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlUZWFtTWVt",
+          "YmVyUmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0FncmVlGAIg",
+          "ASgDEhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEoDjIULnJv",
+          "bXNnLlJhbGx5VGVhbVR5cGUiUQobUmFsbHlUZWFtTWVtYmVyUmVzcG9uc2VS",
+          "ZXNwEg8KB2lzQWdyZWUYASABKAMSEQoJcmFsbHlUeXBlGAIgASgDEg4KBnJl",
+          "c3VsdBgDIAEoBSI2Cg9SYWxseVRlYW1Ob3RpZnkSEAoIb3Blckd1aWQYASAB",
+          "KAMSEQoJcmFsbHlUeXBlGAIgASgDIiEKDFJhbGx5VGVhbVJlcRIRCglyYWxs",
+          "eVR5cGUYASABKAMiMgoNUmFsbHlUZWFtUmVzcBIRCglyYWxseVR5cGUYASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgFIjMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVS",
+          "ZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMiQwofUmVjZWl2ZUd1aWxkV2Vl",
+          "a0FjdGl2ZVJld2FyZFJlcxIOCgZyZXN1bHQYASABKAUSEAoIcmV3YXJkSWQY",
+          "AiABKAMiKQoXUmVjZWl2ZU9mZmxpbmVSZXdhcmRSc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIkkKElJlZmluZVRvdGVtQXR0clJlcRIOCgZhdHRySWQYASABKAMSEQoJ",
+          "dG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgFIloKE1JlZmluZVRv",
+          "dGVtQXR0clJlc3ASDgoGYXR0cklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBRIR",
+          "Cgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiUQoTUmVmaW5l",
+          "VG90ZW1Ta2lsbFJlcRIVCg1za2lsbEJvb2tHdWlkGAEgASgDEhEKCXRvdGVt",
+          "R3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJiChRSZWZpbmVUb3RlbVNr",
+          "aWxsUmVzcBIOCgZyZXN1bHQYASABKAUSFQoNc2tpbGxCb29rR3VpZBgCIAEo",
+          "AxIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiJQoWUmVm",
+          "cmVzaFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiDgoMUmVzdWx0Tm90",
+          "aWZ5IgwKClJldml2ZUluZm8i5wEKBFJvbGUSDwoHYWNjb3VudBgBIAEoCRIM",
+          "CgRhcmVhGAIgASgDEg4KBmNhcmVlchgDIAEoBRISCgpjcmVhdGVUaW1lGAQg",
+          "ASgDEgwKBGZhY2UYBSABKAISDAoEaGFpchgGIAEoBRIKCgJpZBgHIAEoCRIV",
+          "Cg1sYXN0TG9naW5UaW1lGAggASgDEg0KBWxldmVsGAkgASgFEgwKBG5hbWUY",
+          "CiABKAkSEgoKc2NlbmVFbnRyeRgLIAEoAxILCgNzZXgYDCABKAUSCQoBeBgN",
+          "IAEoAhIJCgF5GA4gASgCEgkKAXoYDyABKAIiDQoLUm9sZUdtdERhdGEiLQoX",
+          "Um9sZUxvYWRGaW5pc2hlZFJlcXVlc3QaEgoQR2FtZVN0YXJ0UmVxdWVzdCI+",
+          "ChdSb2xlU2tpbGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJZBgBIAEoBRIR",
+          "Cgl0aWNrUG9pbnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkSDgoGcm9vbUlk",
+          "GAEgASgDIgsKCVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1iZXJSZXESDwoH",
+          "Z3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoSU2F2ZU1lcmdl",
+          "TWVtYmVyUmVzEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygD",
+          "Eg4KBnJlc3VsdBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5IqoBChVTZWFz",
+          "b25QYWdlR2V0RGF0YVJlc3ASPgoJcmFua1Njb3JlGAEgAygLMisucm9tc2cu",
+          "U2Vhc29uUGFnZUdldERhdGFSZXNwLlJhbmtTY29yZUVudHJ5Eg4KBnJlc3Vs",
+          "dBgCIAEoBRIPCgdzdGFnZUlEGAMgASgDGjAKDlJhbmtTY29yZUVudHJ5EgsK",
+          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiOwocU2Vhc29uUGFnZVB1",
+          "dE9uSG9ub3JCYWRnZVJlcRIKCgJpZBgBIAEoAxIPCgdpc1B1dE9uGAIgASgI",
+          "Ii8KHVNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoBSI0Ch5TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXESEgoKcmFu",
+          "a1Jld2FyZBgBIAMoAyJICh9TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRS",
+          "ZXNwEhUKDXJlY2VpdmVSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgFIjwK",
+          "FVNlYXNvblJlZmluZUdpdmVVcFJlcRIRCgllcXVpcFR5cGUYASABKAkSEAoI",
+          "cmVmaW5lSWQYAiADKAUiKAoWU2Vhc29uUmVmaW5lR2l2ZVVwUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUiPAoVU2Vhc29uUmVmaW5lUmVjYXN0UmVxEhEKCWVxdWlw",
+          "VHlwZRgBIAEoCRIQCghyZWZpbmVJZBgCIAMoBSI7ChZTZWFzb25SZWZpbmVS",
+          "ZWNhc3RSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
+          "UQoZU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlcRIRCgllcXVpcFR5cGUYASAD",
+          "KAUSDwoHZ3JvdXBJZBgCIAEoCRIQCghyZWZpbmVJZBgDIAEoBSI/ChpTZWFz",
+          "b25SZWZpbmVTZWxlY3RBdHRyUmVzcBIRCgllcXVpcFR5cGUYASABKAMSDgoG",
+          "cmVzdWx0GAIgASgFIiwKDFNlYXNvblJld2FyZBIcChRzZXJpYWxpemVUb0J5",
+          "dGVBcnJheRgBIAEoAyJKChNTZWFzb25TdGFnZVRpbWVJbmZvEg8KB2VuZFRp",
+          "bWUYASABKAMSDwoHc3RhZ2VJZBgCIAEoAxIRCglzdGFydFRpbWUYAyABKAMi",
+          "SQoXU2Vhc29uU3RhdGVDaGFuZ2VOb3RpZnkSFgoObmV3U2Vhc29uU3RhdGUY",
+          "ASABKAMSFgoOb2xkU2Vhc29uU3RhdGUYAiABKAMiKwoZU2Vhc29uVGFsZW50",
+          "U2V0Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50",
+          "U2V0Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFs",
+          "ZW50U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFs",
+          "ZW50U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1l",
+          "GAIgASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEY",
+          "ASABKAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZy",
+          "ZXN1bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxl",
+          "bnRJZBgBIAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJbmZv",
+          "Tm90aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNv",
+          "blN0YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgD",
+          "EhkKEXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8Y",
+          "BSADKAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJ",
+          "bmZvRW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIp",
+          "CgV2YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgB",
+          "IjMKE1NldENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNn",
+          "LlBldEluZm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygL",
+          "Mg4ucm9tc2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVt",
+          "YmxlbVJlcRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJl",
+          "c3ASEgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJl",
+          "c3VsdBgBIAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRsZUVtb2ppUmVx",
+          "Eg8KB2Vtb2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2pp",
+          "SWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0",
+          "aW9uUmVxEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdT",
+          "ZXRNb25zdGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEoAxIRCgltb25z",
+          "dGVySWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVx",
+          "EhIKCmVtYmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIgAygDIl8KD1Nl",
+          "dFVwRW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBv",
+          "cxgCIAEoAxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEo",
+          "BSI0Cg1TZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3Rl",
+          "bVBvcxgCIAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQY",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0",
+          "b3RlbVBvcxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3Vu",
+          "dBgBIAEoAxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglT",
+          "aWVnZURhdGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhT",
+          "a2lsbFBsYW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxh",
+          "bhgCIAEoBSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAK",
+          "CGlzTWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5m",
+          "bxgEIAEoAxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQ",
+          "Cghpc01hbnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNl",
+          "dFJlcRIMCgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4Y",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXES",
+          "DQoFZ2VucmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFIg0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3YXJkQmF0Y2hH",
+          "YWluUmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3YXJkQmF0Y2hH",
+          "YWluUmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJld2FyZEJhdGNo",
+          "R2FpblJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdhcmRHYWluUmVx",
+          "Eg8KB3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWluUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFydEhpZ2hNdWx0",
+          "aXBsaWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25kcxgBIAEoAxIO",
+          "CgZyZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIiIKEFN1c3BlbmRS",
+          "ZWFzb25SZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoE",
+          "cGxhbhgBIAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwK",
+          "BHBsYW4YAiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFP",
+          "bmNlUmVxEg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VS",
+          "ZXMihAEKFVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUS",
+          "JwoJcGFyYW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghw",
+          "bGF5ZXJJZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3Vy",
+          "Y2UiEQoPU3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVz",
+          "EiUKCGJhc2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJl",
+          "c3VsdBgCIAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05vdGlmeRISCgpt",
+          "ZW1iZXJHdWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAK",
+          "CHBsYXllcklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVh",
+          "bUNvbmZpcm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVh",
+          "bUNyZWF0ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQY",
+          "AiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJ",
+          "EhAKCHRlYW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cu",
+          "VGVhbVR5cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4K",
+          "BnRlYW1JZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1U",
+          "eXBlIs0BCg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzIm",
+          "LnJvbXNnLlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxh",
+          "Z0xpc3QYAiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEo",
+          "CzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkS",
+          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVy",
+          "UmVhZHlRdWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJy",
+          "b3JDb2RlGAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9u",
+          "SWQYBCABKAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVu",
+          "Z2VvbkluaXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFt",
+          "RW50ZXJSZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFk",
+          "eVF1ZXVlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIO",
+          "CgxUZWFtRmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xs",
+          "b3cYASABKAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3AS",
+          "EAoIaXNGb2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyAB",
+          "KAMiEwoRVGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNw",
+          "EikKBGxpc3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIO",
+          "CgZyZXN1bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllckluZm8SDAoEZ3Vp",
+          "ZBgBIAEoAxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMg",
+          "ASgFEg0KBWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1i",
+          "ZXJCYXR0bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVl",
+          "GAIgASgDEhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgF",
+          "EhgKEHBsYXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYgASgDIkEKHVRl",
+          "YW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRsZUluZm8YASAB",
+          "KAMSDAoEZ3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5nZVJlc3ASPwoK",
+          "bWVtYmVyTGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJDaGFuZ2VSZXNw",
+          "Lk1lbWJlckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoPTWVtYmVyTGlz",
+          "dEVudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLlRl",
+          "YW1NZW1iZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJlckRldGFpbElu",
+          "Zm8SLwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0",
+          "bGVJbmZvEi0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJD",
+          "aGF0U3RhdGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCABKAMSEQoJZ3Vp",
+          "bGROYW1lGAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lzRm9yYmlkZGVu",
+          "Q2hhdBgHIAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1UaW1lGAkgASgD",
+          "Eg0KBWxldmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVtYXBJZBgMIAEo",
+          "BRIZChFtdWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1lGA4gASgJEjEK",
+          "C29ubGluZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0",
+          "YXRlEhEKCXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEoAyKVAQoYVGVh",
+          "bU1lbWJlckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4GAEgAygLMjAu",
+          "cm9tc2cuVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJlckluZGV4RW50",
+          "cnkaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAU6AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9wZXIYASABKA4y",
+          "GC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgD",
+          "IkwKDlRlYW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFt",
+          "T3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMKD1RlYW1PcGVy",
+          "YXRlUmVzcBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEoBRISCgp0YXJn",
+          "ZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2NvbnRlbnQYASAB",
+          "KAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEoBSIwCg5UZWFt",
+          "U2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90GAIgASgDIlMK",
+          "D1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQCghvcGVyR3Vp",
+          "ZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEoAyJDChJUZWFt",
+          "VGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASABKAMSFQoNdGVh",
+          "bUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWlsSW5mbxIjCgRp",
+          "bmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoKbWVtYmVyTGlz",
+          "dBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8uTWVtYmVyTGlz",
+          "dEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFs",
+          "dWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEiYQoT",
+          "VGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVh",
+          "bVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJvbXNnLk1lbWJl",
+          "ckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlk",
+          "Q2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlk",
+          "Q2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlh",
+          "bEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoG",
+          "em9uZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRl",
+          "cnJpdG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQY",
+          "ASABKAMSLgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRv",
+          "QmlkU3RhdGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9t",
+          "c2cuVGVycml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoU",
+          "VGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgF",
+          "EhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5",
+          "ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xh",
+          "c3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGlt",
+          "ZRgGIAEoAyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0",
+          "aXRsZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJ",
+          "ZHVuZ2VvbklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHBy",
+          "YWlzZVJlcRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJl",
+          "c3ASKwoOYXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUlu",
+          "Zm8SDgoGcmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIh8KDVRvdGVtU3dhcFJl",
+          "c3ASDgoGcmVzdWx0GAEgASgFIioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoL",
+          "YWltQXdhcmRJZHMYASADKAMiJgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFIisKGVRyYWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFIkUKHVRyYWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVz",
+          "Eg8KB2VuZFRpbWUYASABKAMSEwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJh",
+          "aW5pbmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJh",
+          "aW5pbmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQK",
+          "ElRyYWluaW5nR3JvdW5kSW5mbyJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIM",
+          "CgRib2R5GAEgASgFEgsKA2VsZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEo",
+          "BRIMCgRyYWNlGAQgASgFIk8KHFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJS",
+          "ZXESEAoIYm9keVR5cGUYASABKAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNl",
+          "GAMgASgFIi8KHVRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBSIOCgxUcmVhc3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24S",
+          "CgoCaWQYASABKAUSEgoKcmVtb3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQ",
+          "ZXJzb25hbFBsYW5SZXESDgoGcGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBl",
+          "cnNvbmFsUGxhblJlc3ASDgoGcGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BSIzCg5VcGRhdGVHdWlkZVJlcRIQCghndWlkZUlkcxgBIAMoAxIPCgdyZWNv",
+          "cmRzGAIgAygDIiUKFVVwZGF0ZUluZm9GaWdodFNpbmdsZRIMCgRyb2xlGAEg",
+          "ASgDIjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIMCgRpbmZvGAEg",
+          "ASgDEg4KBnBsYW5JZBgCIAEoBSJfChxVcGRhdGVQZXJzb25hbEFwcGVhcmFu",
+          "Y2VSZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNnLlVwZGF0ZVBlcnNvbmFsQXBw",
+          "ZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiPQoZVXBkYXRlUGVyc29uYWxQ",
+          "bGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAUSEAoIcGxhbk5hbWUYAiABKAki",
+          "WwoaVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlc3ASLQoDcmVxGAEgASgLMiAu",
+          "cm9tc2cuVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiAB",
+          "KAUiMgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBISCgpyZWNoYXJn",
+          "ZUlkGAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29uc3VtZUVtYmxl",
+          "bUd1aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVtcxgCIAMoAxISCgplbWJsZW1H",
+          "dWlkGAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQY",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgFIkEKFVVwZ3JhZGVUb3RlbVN5c3RlbVJl",
+          "cRIUCgxjb25zdW1lSXRlbXMYASADKAMSEgoKdG90ZW1HdWlkcxgCIAMoAyI7",
+          "ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEKCWdhaW5JdGVtcxgBIAMoBRIO",
+          "CgZyZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVyc29uYWxSZXESDgoGcm9sZUlk",
+          "GAEgASgDIksKElVwdm90ZVBlcnNvbmFsUmVzcBIlCgNyZXEYASABKAsyGC5y",
+          "b21zZy5VcHZvdGVQZXJzb25hbFJlcRIOCgZyZXN1bHQYAiABKAUiDwoNVXNl",
+          "clRyYWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXES",
+          "DQoFaW5kZXgYASABKAUiPQoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFu",
+          "UmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDgoMV2FyZFJvYmVJ",
+          "bmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlcRIUCgxh",
+          "cHBlYXJhbmNlSWQYASABKAkiNAoiV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBl",
+          "YXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEKHVdhcmRSb2JlU2F2ZUFw",
+          "cGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2VzGAEgAygLMjUucm9tc2cu",
+          "V2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEuQXBwZWFyYW5jZXNFbnRy",
+          "eRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgB",
+          "IAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiPAodV2FyZFJvYmVTYXZlQXBwZWFy",
+          "YW5jZVBsYW5SZXMSCwoDcmVxGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI5ChJX",
+          "YXJkUm9iZVNldExpa2VSZXESEwoLYXBwcmVhbmNlSWQYASABKAUSDgoGb3BU",
+          "eXBlGAIgASgFIiUKE1dhcmRSb2JlU2V0TGlrZVJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIikKEVdhcmRSb2JlVW5Mb2NrTnRmEhQKDGFwcGVhcmFuY2VJZBgBIAEo",
+          "BSI0ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVxEhQKDGFwcGVhcmFu",
+          "Y2VJZBgBIAEoBSI7ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVzEgsK",
+          "A3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJvYmVVc2VBcHBl",
+          "YXJhbmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiNwoYV2FyZFJvYmVV",
+          "c2VBcHBlYXJhbmNlUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
+          "JAoOV2lsZEFGS0luZm9Sc3ASEgoKY3VyQWZrVGltZRgBIAEoAyIMCgpXaXph",
+          "cmRJbmZvKioKCkFjdGlvbk5hbWUSHAoYQWN0aW9uTmFtZV9TeVN0YXRDaGFu",
+          "Z2VkEAAqlgEKFEFwcGx5TGlzdE9wZXJhdGVUeXBlEh0KGUFwcGx5TGlzdE9w",
+          "ZXJhdGVUeXBlX05vbmUQABIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9BZ3Jl",
+          "ZRABEh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0NsZWFyEAISHwobQXBwbHlM",
+          "aXN0T3BlcmF0ZVR5cGVfUmVmdXNlEAMqJQoNQXVjdGlvblJlc3VsdBIUChBB",
+          "dWN0aW9uUmVzdWx0X09rEAAqIwoKRUNvbW1vbkNtZBIVChFFQ29tbW9uQ21k",
+          "X05vdGlmeRAAKiEKCkVudGl0eVR5cGUSEwoPRW50aXR5VHlwZV9Ecm9wEAAq",
+          "LgoNRW51bUxhYmVsVHlwZRIdChlFbnVtTGFiZWxUeXBlX0xlYWd1ZUxhYmVs",
+          "EAAqhQEKE0Vycm9yaW5mb1JlYXNvblR5cGUSHwobRXJyb3JpbmZvUmVhc29u",
+          "VHlwZV9GZWxsT3V0EAASKAokRXJyb3JpbmZvUmVhc29uVHlwZV9Ob0pvaW5l",
+          "ZEluc3RhbmNlEAESIwofRXJyb3JpbmZvUmVhc29uVHlwZV9Sb2xlTm90RGVh",
+          "ZBACKhoKB0V5ZVR5cGUSDwoLRXllVHlwZV9TcHkQACpwCglNc2dTb3VyY2US",
+          "EgoOTXNnU291cmNlX05vbmUQABIQCgxNc2dTb3VyY2VfR20QARIUChBNc2dT",
+          "b3VyY2VfU3lzdGVtEAISFAoQTXNnU291cmNlX1BsYXllchADEhEKDU1zZ1Nv",
+          "dXJjZV9OcGMQBCp8ChVUZXJyaXRvcnlBdXRvQmlkU3RhdGUSHgoaVGVycml0",
+          "b3J5QXV0b0JpZFN0YXRlX05vbmUQABIgChxUZXJyaXRvcnlBdXRvQmlkU3Rh",
+          "dGVfQWN0aXZlEAESIQodVGVycml0b3J5QXV0b0JpZFN0YXRlX0V2aWN0ZWQQ",
+          "AiqyAQoVVGVycml0b3J5QXV0b0JpZFN0eWxlEiIKHlRlcnJpdG9yeUF1dG9C",
+          "aWRTdHlsZV9UYWJzTm9uZRAAEigKJFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9U",
+          "YWJzQWdncmVzc2l2ZRABEiQKIFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJz",
+          "U3RlYWR5EAISJQohVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhbHRo",
+          "EANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityInfo), global::Romsg.ActivityInfo.Parser, null, null, null, null, null),
@@ -1226,7 +1353,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurGainMonsterAwardReq), global::Romsg.AreaConcurGainMonsterAwardReq.Parser, new[]{ "MonsterId", "StageIds" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurGainMonsterAwardResp), global::Romsg.AreaConcurGainMonsterAwardResp.Parser, new[]{ "Req" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurInfo), global::Romsg.AreaConcurInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfo), global::Romsg.AreaInfo.Parser, new[]{ "ClaimedAward", "CurScore" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfo), global::Romsg.AreaInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AuctionTimeNotify), global::Romsg.AuctionTimeNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BarroomInfo), global::Romsg.BarroomInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BattleData), global::Romsg.BattleData.Parser, null, null, null, null, null),
@@ -1235,7 +1362,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BroadCastMemberLeave), global::Romsg.BroadCastMemberLeave.Parser, new[]{ "Guid", "LeaveType", "MemberIndex", "Name", "TeamId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BroadCastNewMemberEnter), global::Romsg.BroadCastNewMemberEnter.Parser, new[]{ "DetailInfo", "TeamType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildDisconnectState), global::Romsg.BuildDisconnectState.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfo), global::Romsg.BuildJobInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuildJobInfo), global::Romsg.BuildJobInfo.Parser, new[]{ "RecipeList" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BulletNpcType), global::Romsg.BulletNpcType.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuyGuildCommodityReq), global::Romsg.BuyGuildCommodityReq.Parser, new[]{ "CommodityId", "Count" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BuyGuildCommodityRes), global::Romsg.BuyGuildCommodityRes.Parser, new[]{ "CommodityId", "Count", "Result" }, null, null, null, null),
@@ -1291,49 +1418,51 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAdventureInfo), global::Romsg.DBAdventureInfo.Parser, new[]{ "CurActiveFunctionId", "CurActiveSourceId", "FunctionInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearanceInfo), global::Romsg.DBAppearanceInfo.Parser, new[]{ "AppearanceId", "OverdueTimeMs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearancePlan), global::Romsg.DBAppearancePlan.Parser, new[]{ "Appearances", "Index", "IsUnlock", "Name" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAreaConcurInfo), global::Romsg.DBAreaConcurInfo.Parser, new[]{ "MonsterInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAreaConcurInfo), global::Romsg.DBAreaConcurInfo.Parser, new[]{ "AreaInfo", "MapInfo", "MonsterInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAuction), global::Romsg.DBAuction.Parser, new[]{ "GuildHistoryJoinAuctionItems", "GuildHistoryOldestId", "PreBuyNum" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBBattleGloryInfo), global::Romsg.DBBattleGloryInfo.Parser, new[]{ "CurRankId", "DayGainScore", "IsSpecialRank", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCareerSpecial), global::Romsg.DBCareerSpecial.Parser, new[]{ "MountsSlot", "PendantSlot" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCasualBattleInfo), global::Romsg.DBCasualBattleInfo.Parser, new[]{ "BestRecord", "LifetimeTotal", "Mmr", "RecentRecords" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecord), global::Romsg.DBChickenCareerRecord.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "ChickenTimes", "RankId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration", "ServerFirstPassClaimedLayer" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "CareerLibrary", "CareerRecords", "ChickenTimes", "RankId", "SeasonStatistic", "SkillLibrary", "SoloStatisticsTime", "StatisticsTime", "UpdateData" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CompleteTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration", "RewardRecord", "ServerFirstPassClaimedLayer" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, new[]{ "ActivityId", "ActivityInfo", "ActivityState", "EndTime", "LastRefreshTime", "StartTime", "TaskCompleteTimes", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityInfo), global::Romsg.DBDailyActivityInfo.Parser, new[]{ "ActivityData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstall), global::Romsg.DBDungeonEmojiInstall.Parser, new[]{ "DungeonId", "EmojiIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiCollections", "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityData), global::Romsg.DBFirstHeartTaskActivityData.Parser, new[]{ "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CurrentPlan", "Genre", "GenreMap", "Inited", "MyRecommend", "OtherRecommend" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CodeInfo", "CurrentPlan", "Genre", "GenreMap", "Inited", "IsNewSeasonNtf", "MyRecommend", "OtherRecommend", "ResponseId", "SeekerId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaDataIncrement), global::Romsg.DBGmtAreaDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, new[]{ "FinishedGuideIds", "GuideFinishRecord" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuilding), global::Romsg.DBGuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopInfo), global::Romsg.DBGuildCatShopInfo.Parser, new[]{ "CurRound", "DayVersion", "HelperOtherCount", "IsAwardGot", "LastRefleshTime", "PlayerID", "RefreshTimes", "ReqHelperOtherCount", "SkuData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopSku), global::Romsg.DBGuildCatShopSku.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopSku), global::Romsg.DBGuildCatShopSku.Parser, new[]{ "CfgId", "HelperId", "HelperName", "Index", "ReqHelpTime", "Status" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildDataIncrement), global::Romsg.DBGuildDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBHeroicSpiritInfo), global::Romsg.DBHeroicSpiritInfo.Parser, new[]{ "FinishedChallenge", "LatestChallengeId", "OdinStatue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo", "Key", "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLibraryInfo), global::Romsg.DBLibraryInfo.Parser, new[]{ "Cards", "Monsters", "OverviewTheme", "Pages" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfo), global::Romsg.DBLifeJobInfo.Parser, new[]{ "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobId", "TitleInfo", "ToolsInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement), global::Romsg.DBLifeJobInfoIncrement.Parser, new[]{ "ActiveLifejob", "LifeJobInfoMap", "LifeJobUnLockDrop", "SyncAllMark" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobExp", "JobId", "JobLevel", "TitleInfo", "ToolsInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement), global::Romsg.DBLifeJobInfoIncrement.Parser, new[]{ "ActiveLifejob", "LifeJobInfoMap", "LifeJobUnLockDrop", "SyncAllMark" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantId", "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState", "NewActivities" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevel), global::Romsg.DBParagonLevel.Parser, new[]{ "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfo), global::Romsg.DBPersonalInfo.Parser, new[]{ "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalUnlockInfo), global::Romsg.DBPersonalUnlockInfo.Parser, new[]{ "UnlockMap" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationHistory", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans", "SkipAnim" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerInfoIncrement), global::Romsg.DBPlayerInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRestrictInfo), global::Romsg.DBRestrictInfo.Parser, new[]{ "RestrictCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1343,8 +1472,11 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfo), global::Romsg.DBSceneInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfoIncrement), global::Romsg.DBSceneInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfo), global::Romsg.DBSeasonInfo.Parser, new[]{ "Current", "History" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "HistoryFunctionScoreData", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo", "SyncAllMark" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, new[]{ "HistoryFunctionScoreData", "HistorySnapshot", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "HistoryFunctionScoreData", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo", "SyncAllMark" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefine), global::Romsg.DBSeasonRefine.Parser, new[]{ "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPart), global::Romsg.DBSeasonRefineEquipPart.Parser, new[]{ "RefineSlots" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineSlot), global::Romsg.DBSeasonRefineSlot.Parser, new[]{ "ActiveAttr", "CanSelectedAttr" }, null, null, null, null),
@@ -1353,12 +1485,12 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotItemInfo), global::Romsg.DBSlotItemInfo.Parser, new[]{ "ItemBindInfo", "ItemId", "StarLevel", "Treasured" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSocialOutfit), global::Romsg.DBSocialOutfit.Parser, new[]{ "SocialOutfitContainer", "SocialOutfitEquip" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStageRewardInfo), global::Romsg.DBStageRewardInfo.Parser, new[]{ "AllStageRewardsFinished" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "WeekMoney" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "StallEndTs", "StallsSceneID", "WeekMoney" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStorageHoleInfo), global::Romsg.DBStorageHoleInfo.Parser, new[]{ "CurrentPlan", "Inited", "StoragePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfo), global::Romsg.DBStoragePlanInfo.Parser, new[]{ "CardInfo", "PlanName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos", "SelectBranch", "WaitSelectBranch" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTitleInfo), global::Romsg.DBTitleInfo.Parser, new[]{ "TitleId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, new[]{ "ClaimedAwardIds", "MaxDps" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTreasureInfo), global::Romsg.DBTreasureInfo.Parser, new[]{ "EventId", "GroupId", "ItemId", "PointId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWardRobeInfo), global::Romsg.DBWardRobeInfo.Parser, new[]{ "AllLightUpAppearances", "AppearancePlans", "CurUseAppearanceAttrs", "CurUseAppearances", "IsInit", "LikeAppearance", "Wardrobe" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWildAFKInfo), global::Romsg.DBWildAFKInfo.Parser, new[]{ "CurrentSnapshot", "DailyDropRecords", "HighMultiplierPausedAt", "HighMultiplierTimeSeconds", "IsHighMagnification", "IsInit", "IsSuspended", "MonsterCollection", "PreviousSnapshot", "SumHighMultiplierTime", "TodayKillCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1419,7 +1551,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetScoreRewardResp), global::Romsg.FirstHeartGetScoreRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardReq), global::Romsg.FirstHeartGetTaskRewardReq.Parser, new[]{ "TaskId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardResp), global::Romsg.FirstHeartGetTaskRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData", "GetRewards", "Scores", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskInfo), global::Romsg.FirstHeartTaskInfo.Parser, new[]{ "TaskId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonAssistProduceRes), global::Romsg.FlyingDragonAssistProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonCeremonyThumbsUpRes), global::Romsg.FlyingDragonCeremonyThumbsUpRes.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1431,8 +1563,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FriendSystemInfo), global::Romsg.FriendSystemInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FunctionOpenInfo), global::Romsg.FunctionOpenInfo.Parser, new[]{ "FunctionOpenInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GID), global::Romsg.GID.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GameData), global::Romsg.GameData.Parser, new[]{ "AggregateNpcGrowth", "ClearNpcGrowth", "Command", "Defaults", "Derived", "ExtData", "FindItems", "Int", "ItemName", "JobAttributes", "MapName", "Maps", "Number", "Row", "SkillTemplate", "SkillTemplateTable", "Table", "TableHasRow", "Text", "TextOf" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GameData), global::Romsg.GameData.Parser, new[]{ "AggregateNpcGrowth", "Bool", "ClearNpcGrowth", "Command", "Defaults", "Derived", "ExtData", "FindItems", "Float", "Int", "ItemName", "JobAttributes", "MapName", "Maps", "Number", "Pairs", "Row", "SkillTemplate", "SkillTemplateTable", "String", "Table", "TableHasRow", "Text", "TextOf" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, new[]{ "ItemDetails" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenerateAFKDropSnapshotRsp), global::Romsg.GenerateAFKDropSnapshotRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreInfo), global::Romsg.GenreInfo.Parser, new[]{ "SystemMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GetDungeonStatisticsInDungeonResp), global::Romsg.GetDungeonStatisticsInDungeonResp.Parser, new[]{ "DungeonStatistics", "Result" }, null, null, null, null),
@@ -1450,17 +1582,17 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GrowthClassGetRankRewardRsp), global::Romsg.GrowthClassGetRankRewardRsp.Parser, new[]{ "RankId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuardianEffectNotifyAck), global::Romsg.GuardianEffectNotifyAck.Parser, new[]{ "Caster", "ProviderSkillId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuideInfo), global::Romsg.GuideInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildActivityInfo), global::Romsg.GuildActivityInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildApplyEnterInfo), global::Romsg.GuildApplyEnterInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildActivityInfo), global::Romsg.GuildActivityInfo.Parser, new[]{ "CurActivity", "LastWeekActivity" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildApplyEnterInfo), global::Romsg.GuildApplyEnterInfo.Parser, new[]{ "ApplyTime", "Career", "Level", "Name", "PlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildReq), global::Romsg.GuildAttackCityBuildReq.Parser, new[]{ "Face", "Pos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildResp), global::Romsg.GuildAttackCityBuildResp.Parser, new[]{ "Item", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "Types_", "UnLockHeadIconData" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "Base", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "Types_", "UnLockHeadIconData" }, null, new[]{ typeof(global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType) }, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo), global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo.Parser, new[]{ "Announce", "HistoryNames", "LastChangeNameTime", "LastChangeNoticeTime", "Level", "MaxMemberCount", "Name", "Notice", "PendingMergeGuildId", "Status" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBonusInfo), global::Romsg.GuildBonusInfo.Parser, new[]{ "BonusItems", "HasSendActivityBonus" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailReq), global::Romsg.GuildBroadEmailReq.Parser, new[]{ "Req" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailResp), global::Romsg.GuildBroadEmailResp.Parser, new[]{ "BroadEmailLimit", "NextBroadEmailTime", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuildLevelUpReq), global::Romsg.GuildBuildLevelUpReq.Parser, new[]{ "BuildingID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuildLevelUpResp), global::Romsg.GuildBuildLevelUpResp.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuilding), global::Romsg.GuildBuilding.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBuilding), global::Romsg.GuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireAddAccelerantReq), global::Romsg.GuildCampFireAddAccelerantReq.Parser, new[]{ "AcceleantCfgId", "CampFireId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireAddAccelerantRsp), global::Romsg.GuildCampFireAddAccelerantRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCampFireBossDeadNotify), global::Romsg.GuildCampFireBossDeadNotify.Parser, null, null, null, null, null),
@@ -1489,14 +1621,14 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChangeOfficialResp), global::Romsg.GuildChangeOfficialResp.Parser, new[]{ "ResetElit", "Result", "TarOfficial", "TarPlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildConveneNtf), global::Romsg.GuildConveneNtf.Parser, new[]{ "PlayerId", "Token" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildConveneRes), global::Romsg.GuildConveneRes.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperInfo), global::Romsg.GuildCreateHelperInfo.Parser, new[]{ "PlayerID" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperInfo), global::Romsg.GuildCreateHelperInfo.Parser, new[]{ "BornAreaId", "Career", "CreateTime", "IsOnline", "Level", "Name", "PlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperLeaveReq), global::Romsg.GuildCreateHelperLeaveReq.Parser, new[]{ "GuildId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperLeaveResp), global::Romsg.GuildCreateHelperLeaveResp.Parser, new[]{ "GuildId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListReq), global::Romsg.GuildCreateHelperListReq.Parser, new[]{ "SearchName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListResp), global::Romsg.GuildCreateHelperListResp.Parser, new[]{ "Data", "Result", "SearchName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperMemberChangeNtf), global::Romsg.GuildCreateHelperMemberChangeNtf.Parser, new[]{ "Info", "Status", "Types_" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListResp), global::Romsg.GuildCreateHelperListResp.Parser, new[]{ "Data", "Result", "SearchName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo), global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo.Parser, new[]{ "FinishTime", "Guild" }, null, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperMemberChangeNtf), global::Romsg.GuildCreateHelperMemberChangeNtf.Parser, new[]{ "Info", "Status", "Types_" }, null, new[]{ typeof(global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType) }, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeReq), global::Romsg.GuildCreateHelperOpeReq.Parser, new[]{ "GuildIds" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp), global::Romsg.GuildCreateHelperOpeResp.Parser, new[]{ "HelperResult", "Result" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp), global::Romsg.GuildCreateHelperOpeResp.Parser, new[]{ "HelperResult", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData), global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData.Parser, new[]{ "GuildId", "Success" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateReq), global::Romsg.GuildCreateReq.Parser, new[]{ "Announce", "AutoCreateHelper", "Icon", "Name", "OnlyCheck" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateResp), global::Romsg.GuildCreateResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfo), global::Romsg.GuildDetailInfo.Parser, new[]{ "Guid", "Level", "Name" }, null, null, null, null),
@@ -1504,37 +1636,37 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfoResp), global::Romsg.GuildDetailInfoResp.Parser, new[]{ "BuildData", "GuildId", "PlayerHistoryData", "Result", "SnapshotData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaSelectBrideNtf), global::Romsg.GuildDraculaSelectBrideNtf.Parser, new[]{ "BrideEntity", "BridePlayerId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingCompleteNtf), global::Romsg.GuildDraculaWeddingCompleteNtf.Parser, new[]{ "BrideEntity", "BridePlayerId", "RescuerEntity", "RescuerPlayerId", "WinCamp" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingStateNtf), global::Romsg.GuildDraculaWeddingStateNtf.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaWeddingStateNtf), global::Romsg.GuildDraculaWeddingStateNtf.Parser, new[]{ "BrideEntity", "BridePlayerId", "Stage2SceneId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeOpenReq), global::Romsg.GuildDungeonChallengeOpenReq.Parser, new[]{ "Difficulty", "Stage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeOpenResp), global::Romsg.GuildDungeonChallengeOpenResp.Parser, new[]{ "Difficulty", "Result", "Stage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeResp), global::Romsg.GuildDungeonChallengeResp.Parser, new[]{ "Data", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEditResp), global::Romsg.GuildEditResp.Parser, new[]{ "Announce", "AutoAcceptApply", "AutoCreateHelper", "CantBeInvited", "Icon", "IsOpeRecruit", "JoinLevelLimit", "Name", "Notice", "Result", "Right", "Tp" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyChangeNtf), global::Romsg.GuildEnterApplyChangeNtf.Parser, new[]{ "Change", "Types_" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyChangeNtf), global::Romsg.GuildEnterApplyChangeNtf.Parser, new[]{ "Change", "Types_" }, null, new[]{ typeof(global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType) }, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeReq), global::Romsg.GuildEnterApplyOpeReq.Parser, new[]{ "Agree", "IsBatch", "PlayerIds" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeResp), global::Romsg.GuildEnterApplyOpeResp.Parser, new[]{ "Agree", "Data", "IsBatch", "Result" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeResp), global::Romsg.GuildEnterApplyOpeResp.Parser, new[]{ "Agree", "Data", "IsBatch", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes), global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes.Parser, new[]{ "PlayerId", "Result" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyReq), global::Romsg.GuildEnterApplyReq.Parser, new[]{ "BatchApply", "Cancel", "GuildIds" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyResp), global::Romsg.GuildEnterApplyResp.Parser, new[]{ "ApplyResult", "BatchApply", "Cancel", "Result" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyResp), global::Romsg.GuildEnterApplyResp.Parser, new[]{ "ApplyResult", "BatchApply", "Cancel", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyResp.Types.ApplyResult), global::Romsg.GuildEnterApplyResp.Types.ApplyResult.Parser, new[]{ "GuildId", "Result" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterHomeResp), global::Romsg.GuildEnterHomeResp.Parser, new[]{ "GuildSceneId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventData), global::Romsg.GuildEventData.Parser, new[]{ "EventCfgID", "Param", "PlayerID", "Time" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventReq), global::Romsg.GuildEventReq.Parser, new[]{ "Count", "FromIndex", "GetUp", "OnlyShowMe", "ValidType" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventResp), global::Romsg.GuildEventResp.Parser, new[]{ "Count", "Datas", "FromIndex", "GetUp", "LastIndex", "OnlyShowMe", "Result", "ToBottom", "ToTop" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventResp), global::Romsg.GuildEventResp.Parser, new[]{ "Count", "Datas", "FromIndex", "GetUp", "LastIndex", "OnlyShowMe", "Result", "ToBottom", "ToTop" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventResp.Types.eventData), global::Romsg.GuildEventResp.Types.eventData.Parser, new[]{ "Data", "Index" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildFullInfoNtf), global::Romsg.GuildFullInfoNtf.Parser, new[]{ "ActivityInfo", "Announce", "ApplyInfo", "AutoAcceptApply", "AutoCreateHelper", "BroadEmailLimit", "Building", "CreateHelperApplyData", "CreateHelperEndTime", "CreateHelperInfo", "CreateTime", "Guid", "HistoryNames", "IconInfo", "IsJoin", "IsLeagueElite", "Items", "JoinLevelLimit", "LastChangeNameTime", "LastChangeNoticeTime", "Level", "MaxCreateHelperNum", "MaxMemberCount", "MemberInfo", "Name", "NextBroadEmailTime", "Notice", "OfficalRight", "PeachInfo", "PendingMergeGuildId", "Resource", "ShopCommodityData", "ShortUid", "Status", "UnLockHeadIconData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInfo), global::Romsg.GuildInfo.Parser, new[]{ "Announce", "Guid", "Level", "Name" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteAckReq), global::Romsg.GuildInviteAckReq.Parser, new[]{ "Accept", "GuildID", "Token" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteAckResp), global::Romsg.GuildInviteAckResp.Parser, new[]{ "Accept", "GuildID", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteNtf), global::Romsg.GuildInviteNtf.Parser, new[]{ "Info", "PlayerId", "Token" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteReq), global::Romsg.GuildInviteReq.Parser, new[]{ "IsBatch", "TarPlayerID" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteResp), global::Romsg.GuildInviteResp.Parser, new[]{ "InviteResult", "IsBatch", "Result" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteResp), global::Romsg.GuildInviteResp.Parser, new[]{ "InviteResult", "IsBatch", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteResp.Types.InviteResult), global::Romsg.GuildInviteResp.Types.InviteResult.Parser, new[]{ "Result", "TargetPlayerId" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildItemData), global::Romsg.GuildItemData.Parser, new[]{ "Items" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildItemDataIncrement), global::Romsg.GuildItemDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListReq), global::Romsg.GuildMemberIDListReq.Parser, new[]{ "GuildID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListResp), global::Romsg.GuildMemberIDListResp.Parser, new[]{ "PlayerIDList", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberInfo), global::Romsg.GuildMemberInfo.Parser, new[]{ "Career", "CurContribute", "EnterTime", "HistoryContribute", "LastWeekActivity", "Level", "Name", "Official", "OfflineTime", "PlayerID" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberInfoChangeNtf), global::Romsg.GuildMemberInfoChangeNtf.Parser, new[]{ "Info", "Status", "Types_" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberInfoChangeNtf), global::Romsg.GuildMemberInfoChangeNtf.Parser, new[]{ "Info", "Status", "Types_" }, null, new[]{ typeof(global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType) }, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickReq), global::Romsg.GuildMemberKickReq.Parser, new[]{ "IfSingleKick", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickResp), global::Romsg.GuildMemberKickResp.Parser, new[]{ "Result", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberLeaveResp), global::Romsg.GuildMemberLeaveResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMergeInfo), global::Romsg.GuildMergeInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMergeInfo), global::Romsg.GuildMergeInfo.Parser, new[]{ "Activity", "Buildind", "Guid", "IconInfo", "Level", "MemberCount", "Name" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMoneyRankResp), global::Romsg.GuildMoneyRankResp.Parser, new[]{ "PlayerHistoryData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildNotify), global::Romsg.GuildNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPeachApplyResp), global::Romsg.GuildPeachApplyResp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1543,8 +1675,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPeachResp), global::Romsg.GuildPeachResp.Parser, new[]{ "IsCancle", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListReq), global::Romsg.GuildRecommendListReq.Parser, new[]{ "Count", "IsCanJoin", "LastGuildShortId", "SearchName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListResp), global::Romsg.GuildRecommendListResp.Parser, new[]{ "Guilds", "Result", "SearchName", "TotalGuildCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRedotNotify), global::Romsg.GuildRedotNotify.Parser, new[]{ "ChangeType", "Count", "Types_" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildResource), global::Romsg.GuildResource.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRedotNotify), global::Romsg.GuildRedotNotify.Parser, new[]{ "ChangeType", "Count", "Types_" }, null, new[]{ typeof(global::Romsg.GuildRedotNotify.Types.ChangeType) }, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildResource), global::Romsg.GuildResource.Parser, new[]{ "AuctionMaterials", "Contribute", "Materials", "Money", "Reputation" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseReq), global::Romsg.GuildVehicleUseReq.Parser, new[]{ "VehicleItem" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseRsp), global::Romsg.GuildVehicleUseRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildWartimeInfoIncrement), global::Romsg.GuildWartimeInfoIncrement.Parser, null, null, null, null, null),
@@ -1597,7 +1729,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterUnlockResp), global::Romsg.LibraryMonsterUnlockResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeReq), global::Romsg.LibrarySwitchThemeReq.Parser, new[]{ "ThemeId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeResp), global::Romsg.LibrarySwitchThemeResp.Parser, new[]{ "Result", "ThemeId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel", "JobTitleDetail", "SkillExtraSkill" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleSkillInfo), global::Romsg.LifeJobTitleSkillInfo.Parser, new[]{ "ExtraInfo", "OptionalSkills", "OriginalSkill", "SelectedSkill" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobToolsInfo), global::Romsg.LifeJobToolsInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifejobInfo), global::Romsg.LifejobInfo.Parser, null, null, null, null, null),
@@ -1605,8 +1737,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryData), global::Romsg.LotteryData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryItemData), global::Romsg.LotteryItemData.Parser, new[]{ "IsBroken", "IsPet", "ItemCount", "ItemId", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryModuleDailyCount), global::Romsg.LotteryModuleDailyCount.Parser, new[]{ "Count" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "PoolId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, new[]{ "HitPityCount", "MustCount", "PityCount", "TotalCount" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "MaxDrawTypeOpen", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryReq), global::Romsg.LotteryReq.Parser, new[]{ "PoolId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryResp), global::Romsg.LotteryResp.Parser, new[]{ "ItemList", "PityRecords", "PoolData", "Result", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildInfoRes), global::Romsg.MGGuildInfoRes.Parser, new[]{ "GuildInfo" }, null, null, null, null),
@@ -1685,7 +1817,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ReviveInfo), global::Romsg.ReviveInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Role), global::Romsg.Role.Parser, new[]{ "Account", "Area", "Career", "CreateTime", "Face", "Hair", "Id", "LastLoginTime", "Level", "Name", "SceneEntry", "Sex", "X", "Y", "Z" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleGmtData), global::Romsg.RoleGmtData.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleLoadFinishedRequest), global::Romsg.RoleLoadFinishedRequest.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleLoadFinishedRequest), global::Romsg.RoleLoadFinishedRequest.Parser, null, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleLoadFinishedRequest.Types.GameStartRequest), global::Romsg.RoleLoadFinishedRequest.Types.GameStartRequest.Parser, null, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleSkillPlayEffectInfo), global::Romsg.RoleSkillPlayEffectInfo.Parser, new[]{ "EffectId", "TickPoint" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoomQuitNotify), global::Romsg.RoomQuitNotify.Parser, new[]{ "RoomId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RpcValues), global::Romsg.RpcValues.Parser, null, null, null, null, null),
@@ -1828,7 +1960,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeInfo), global::Romsg.WardRobeInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeRedeemUnlockAppearanceReq), global::Romsg.WardRobeRedeemUnlockAppearanceReq.Parser, new[]{ "AppearanceId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeRedeemUnlockAppearanceResp), global::Romsg.WardRobeRedeemUnlockAppearanceResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeSaveAppearancePlanReq), global::Romsg.WardRobeSaveAppearancePlanReq.Parser, new[]{ "Appearances", "Index" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeSaveAppearancePlanReq), global::Romsg.WardRobeSaveAppearancePlanReq.Parser, new[]{ "Appearances", "Index" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeSaveAppearancePlanRes), global::Romsg.WardRobeSaveAppearancePlanRes.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeSetLikeReq), global::Romsg.WardRobeSetLikeReq.Parser, new[]{ "AppreanceId", "OpType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeSetLikeResp), global::Romsg.WardRobeSetLikeResp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1842,6 +1974,31 @@ public static partial class MGBaseReflection {
         }));
   }
 
+}
+public enum ActionName {
+  [pbr::OriginalName("ActionName_SyStatChanged")] SyStatChanged = 0,
+}
+
+public enum AuctionResult {
+  [pbr::OriginalName("AuctionResult_Ok")] Ok = 0,
+}
+
+public enum ECommonCmd {
+  [pbr::OriginalName("ECommonCmd_Notify")] Notify = 0,
+}
+
+public enum EntityType {
+  [pbr::OriginalName("EntityType_Drop")] Drop = 0,
+}
+
+public enum ErrorinfoReasonType {
+  [pbr::OriginalName("ErrorinfoReasonType_FellOut")] FellOut = 0,
+  [pbr::OriginalName("ErrorinfoReasonType_NoJoinedInstance")] NoJoinedInstance = 1,
+  [pbr::OriginalName("ErrorinfoReasonType_RoleNotDead")] RoleNotDead = 2,
+}
+
+public enum EyeType {
+  [pbr::OriginalName("EyeType_Spy")] Spy = 0,
 }
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
@@ -5002,30 +5159,11 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   }
 
   public AreaInfo(AreaInfo other) : this() {
-    claimedAward_ = other.claimedAward_.Clone();
-    curScore_ = other.curScore_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AreaInfo Clone() {
     return new AreaInfo(this);
-  }
-
-  public const int ClaimedAwardFieldNumber = 1;
-  private static readonly pbc::MapField<long, bool>.Codec _map_claimedAward_codec
-      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 10);
-  private readonly pbc::MapField<long, bool> claimedAward_ = new pbc::MapField<long, bool>();
-  public pbc::MapField<long, bool> ClaimedAward {
-    get { return claimedAward_; }
-  }
-
-  public const int CurScoreFieldNumber = 2;
-  private long curScore_;
-  public long CurScore {
-    get { return curScore_; }
-    set {
-      curScore_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -5039,15 +5177,11 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!ClaimedAward.Equals(other.ClaimedAward)) return false;
-    if (CurScore != other.CurScore) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= ClaimedAward.GetHashCode();
-    if (CurScore != 0L) hash ^= CurScore.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -5063,11 +5197,6 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    claimedAward_.WriteTo(ref output, _map_claimedAward_codec);
-    if (CurScore != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(CurScore);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -5075,10 +5204,6 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += claimedAward_.CalculateSize(_map_claimedAward_codec);
-    if (CurScore != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurScore);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -5088,10 +5213,6 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   public void MergeFrom(AreaInfo other) {
     if (other == null) {
       return;
-    }
-    claimedAward_.MergeFrom(other.claimedAward_);
-    if (other.CurScore != 0L) {
-      CurScore = other.CurScore;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -5111,14 +5232,6 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          claimedAward_.AddEntriesFrom(ref input, _map_claimedAward_codec);
-          break;
-        }
-        case 16: {
-          CurScore = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -6135,11 +6248,20 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
   }
 
   public BuildJobInfo(BuildJobInfo other) : this() {
+    recipeList_ = other.recipeList_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public BuildJobInfo Clone() {
     return new BuildJobInfo(this);
+  }
+
+  public const int RecipeListFieldNumber = 1;
+  private static readonly pbc::MapField<long, bool>.Codec _map_recipeList_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<long, bool> recipeList_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> RecipeList {
+    get { return recipeList_; }
   }
 
   public override bool Equals(object other) {
@@ -6153,11 +6275,13 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!RecipeList.Equals(other.RecipeList)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= RecipeList.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -6173,6 +6297,7 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    recipeList_.WriteTo(ref output, _map_recipeList_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -6180,6 +6305,7 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += recipeList_.CalculateSize(_map_recipeList_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -6190,6 +6316,7 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
     if (other == null) {
       return;
     }
+    recipeList_.MergeFrom(other.recipeList_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -6208,6 +6335,10 @@ public sealed partial class BuildJobInfo : pb::IMessage<BuildJobInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          recipeList_.AddEntriesFrom(ref input, _map_recipeList_codec);
+          break;
+        }
       }
     }
   }
@@ -14538,6 +14669,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   }
 
   public DBAreaConcurInfo(DBAreaConcurInfo other) : this() {
+    areaInfo_ = other.areaInfo_.Clone();
+    mapInfo_ = other.mapInfo_.Clone();
     monsterInfo_ = other.monsterInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -14546,9 +14679,25 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     return new DBAreaConcurInfo(this);
   }
 
-  public const int MonsterInfoFieldNumber = 1;
+  public const int AreaInfoFieldNumber = 1;
+  private static readonly pbc::MapField<long, global::Romsg.AreaInfo>.Codec _map_areaInfo_codec
+      = new pbc::MapField<long, global::Romsg.AreaInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AreaInfo.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.AreaInfo> areaInfo_ = new pbc::MapField<long, global::Romsg.AreaInfo>();
+  public pbc::MapField<long, global::Romsg.AreaInfo> AreaInfo {
+    get { return areaInfo_; }
+  }
+
+  public const int MapInfoFieldNumber = 2;
+  private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_mapInfo_codec
+      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 18);
+  private readonly pbc::MapField<long, global::Clientromsg.MapInfo> mapInfo_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
+  public pbc::MapField<long, global::Clientromsg.MapInfo> MapInfo {
+    get { return mapInfo_; }
+  }
+
+  public const int MonsterInfoFieldNumber = 3;
   private static readonly pbc::MapField<long, long>.Codec _map_monsterInfo_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
   private readonly pbc::MapField<long, long> monsterInfo_ = new pbc::MapField<long, long>();
   public pbc::MapField<long, long> MonsterInfo {
     get { return monsterInfo_; }
@@ -14565,12 +14714,16 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!AreaInfo.Equals(other.AreaInfo)) return false;
+    if (!MapInfo.Equals(other.MapInfo)) return false;
     if (!MonsterInfo.Equals(other.MonsterInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= AreaInfo.GetHashCode();
+    hash ^= MapInfo.GetHashCode();
     hash ^= MonsterInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -14587,6 +14740,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    areaInfo_.WriteTo(ref output, _map_areaInfo_codec);
+    mapInfo_.WriteTo(ref output, _map_mapInfo_codec);
     monsterInfo_.WriteTo(ref output, _map_monsterInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -14595,6 +14750,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += areaInfo_.CalculateSize(_map_areaInfo_codec);
+    size += mapInfo_.CalculateSize(_map_mapInfo_codec);
     size += monsterInfo_.CalculateSize(_map_monsterInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -14606,6 +14763,8 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
     if (other == null) {
       return;
     }
+    areaInfo_.MergeFrom(other.areaInfo_);
+    mapInfo_.MergeFrom(other.mapInfo_);
     monsterInfo_.MergeFrom(other.monsterInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -14626,6 +14785,14 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
+          areaInfo_.AddEntriesFrom(ref input, _map_areaInfo_codec);
+          break;
+        }
+        case 18: {
+          mapInfo_.AddEntriesFrom(ref input, _map_mapInfo_codec);
+          break;
+        }
+        case 26: {
           monsterInfo_.AddEntriesFrom(ref input, _map_monsterInfo_codec);
           break;
         }
@@ -15457,8 +15624,15 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   public DBChickenInfo(DBChickenInfo other) : this() {
+    careerLibrary_ = other.careerLibrary_.Clone();
+    careerRecords_ = other.careerRecords_.Clone();
     chickenTimes_ = other.chickenTimes_;
     rankId_ = other.rankId_;
+    seasonStatistic_ = other.seasonStatistic_.Clone();
+    skillLibrary_ = other.skillLibrary_.Clone();
+    soloStatisticsTime_ = other.soloStatisticsTime_.Clone();
+    statisticsTime_ = other.statisticsTime_.Clone();
+    updateData_ = other.updateData_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -15466,7 +15640,23 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     return new DBChickenInfo(this);
   }
 
-  public const int ChickenTimesFieldNumber = 1;
+  public const int CareerLibraryFieldNumber = 1;
+  private static readonly pb::FieldCodec<int> _repeated_careerLibrary_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> careerLibrary_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> CareerLibrary {
+    get { return careerLibrary_; }
+  }
+
+  public const int CareerRecordsFieldNumber = 2;
+  private static readonly pb::FieldCodec<global::Romsg.DBChickenCareerRecord> _repeated_careerRecords_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.DBChickenCareerRecord.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> careerRecords_ = new pbc::RepeatedField<global::Romsg.DBChickenCareerRecord>();
+  public pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> CareerRecords {
+    get { return careerRecords_; }
+  }
+
+  public const int ChickenTimesFieldNumber = 3;
   private int chickenTimes_;
   public int ChickenTimes {
     get { return chickenTimes_; }
@@ -15475,13 +15665,53 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     }
   }
 
-  public const int RankIdFieldNumber = 2;
+  public const int RankIdFieldNumber = 4;
   private int rankId_;
   public int RankId {
     get { return rankId_; }
     set {
       rankId_ = value;
     }
+  }
+
+  public const int SeasonStatisticFieldNumber = 5;
+  private static readonly pb::FieldCodec<global::Romsg.ChickenSeasonStatistic> _repeated_seasonStatistic_codec
+      = pb::FieldCodec.ForMessage(42, global::Romsg.ChickenSeasonStatistic.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic>();
+  public pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> SeasonStatistic {
+    get { return seasonStatistic_; }
+  }
+
+  public const int SkillLibraryFieldNumber = 6;
+  private static readonly pb::FieldCodec<int> _repeated_skillLibrary_codec
+      = pb::FieldCodec.ForInt32(50);
+  private readonly pbc::RepeatedField<int> skillLibrary_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> SkillLibrary {
+    get { return skillLibrary_; }
+  }
+
+  public const int SoloStatisticsTimeFieldNumber = 7;
+  private static readonly pb::FieldCodec<int> _repeated_soloStatisticsTime_codec
+      = pb::FieldCodec.ForInt32(58);
+  private readonly pbc::RepeatedField<int> soloStatisticsTime_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> SoloStatisticsTime {
+    get { return soloStatisticsTime_; }
+  }
+
+  public const int StatisticsTimeFieldNumber = 8;
+  private static readonly pb::FieldCodec<int> _repeated_statisticsTime_codec
+      = pb::FieldCodec.ForInt32(66);
+  private readonly pbc::RepeatedField<int> statisticsTime_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> StatisticsTime {
+    get { return statisticsTime_; }
+  }
+
+  public const int UpdateDataFieldNumber = 9;
+  private static readonly pb::FieldCodec<global::Romsg.ChickenUpdateData> _repeated_updateData_codec
+      = pb::FieldCodec.ForMessage(74, global::Romsg.ChickenUpdateData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.ChickenUpdateData> updateData_ = new pbc::RepeatedField<global::Romsg.ChickenUpdateData>();
+  public pbc::RepeatedField<global::Romsg.ChickenUpdateData> UpdateData {
+    get { return updateData_; }
   }
 
   public override bool Equals(object other) {
@@ -15495,15 +15725,29 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!careerLibrary_.Equals(other.careerLibrary_)) return false;
+    if(!careerRecords_.Equals(other.careerRecords_)) return false;
     if (ChickenTimes != other.ChickenTimes) return false;
     if (RankId != other.RankId) return false;
+    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
+    if(!skillLibrary_.Equals(other.skillLibrary_)) return false;
+    if(!soloStatisticsTime_.Equals(other.soloStatisticsTime_)) return false;
+    if(!statisticsTime_.Equals(other.statisticsTime_)) return false;
+    if(!updateData_.Equals(other.updateData_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= careerLibrary_.GetHashCode();
+    hash ^= careerRecords_.GetHashCode();
     if (ChickenTimes != 0) hash ^= ChickenTimes.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
+    hash ^= seasonStatistic_.GetHashCode();
+    hash ^= skillLibrary_.GetHashCode();
+    hash ^= soloStatisticsTime_.GetHashCode();
+    hash ^= statisticsTime_.GetHashCode();
+    hash ^= updateData_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -15519,14 +15763,21 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    careerLibrary_.WriteTo(ref output, _repeated_careerLibrary_codec);
+    careerRecords_.WriteTo(ref output, _repeated_careerRecords_codec);
     if (ChickenTimes != 0) {
-      output.WriteRawTag(8);
+      output.WriteRawTag(24);
       output.WriteInt32(ChickenTimes);
     }
     if (RankId != 0) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(32);
       output.WriteInt32(RankId);
     }
+    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
+    skillLibrary_.WriteTo(ref output, _repeated_skillLibrary_codec);
+    soloStatisticsTime_.WriteTo(ref output, _repeated_soloStatisticsTime_codec);
+    statisticsTime_.WriteTo(ref output, _repeated_statisticsTime_codec);
+    updateData_.WriteTo(ref output, _repeated_updateData_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -15534,12 +15785,19 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += careerLibrary_.CalculateSize(_repeated_careerLibrary_codec);
+    size += careerRecords_.CalculateSize(_repeated_careerRecords_codec);
     if (ChickenTimes != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChickenTimes);
     }
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
+    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
+    size += skillLibrary_.CalculateSize(_repeated_skillLibrary_codec);
+    size += soloStatisticsTime_.CalculateSize(_repeated_soloStatisticsTime_codec);
+    size += statisticsTime_.CalculateSize(_repeated_statisticsTime_codec);
+    size += updateData_.CalculateSize(_repeated_updateData_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -15550,12 +15808,19 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (other == null) {
       return;
     }
+    careerLibrary_.Add(other.careerLibrary_);
+    careerRecords_.Add(other.careerRecords_);
     if (other.ChickenTimes != 0) {
       ChickenTimes = other.ChickenTimes;
     }
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
+    seasonStatistic_.Add(other.seasonStatistic_);
+    skillLibrary_.Add(other.skillLibrary_);
+    soloStatisticsTime_.Add(other.soloStatisticsTime_);
+    statisticsTime_.Add(other.statisticsTime_);
+    updateData_.Add(other.updateData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -15574,12 +15839,44 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
         case 8: {
+          careerLibrary_.AddEntriesFrom(ref input, _repeated_careerLibrary_codec);
+          break;
+        }
+        case 18: {
+          careerRecords_.AddEntriesFrom(ref input, _repeated_careerRecords_codec);
+          break;
+        }
+        case 24: {
           ChickenTimes = input.ReadInt32();
           break;
         }
-        case 16: {
+        case 32: {
           RankId = input.ReadInt32();
+          break;
+        }
+        case 42: {
+          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
+          break;
+        }
+        case 50:
+        case 48: {
+          skillLibrary_.AddEntriesFrom(ref input, _repeated_skillLibrary_codec);
+          break;
+        }
+        case 58:
+        case 56: {
+          soloStatisticsTime_.AddEntriesFrom(ref input, _repeated_soloStatisticsTime_codec);
+          break;
+        }
+        case 66:
+        case 64: {
+          statisticsTime_.AddEntriesFrom(ref input, _repeated_statisticsTime_codec);
+          break;
+        }
+        case 74: {
+          updateData_.AddEntriesFrom(ref input, _repeated_updateData_codec);
           break;
         }
       }
@@ -15609,6 +15906,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
 
   public DBClimTower(DBClimTower other) : this() {
     challengeTime_ = other.challengeTime_;
+    completeTime_ = other.completeTime_;
     curDay_ = other.curDay_;
     isCanSweep_ = other.isCanSweep_;
     isNewbeeInit_ = other.isNewbeeInit_;
@@ -15616,6 +15914,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     layerConfID_ = other.layerConfID_;
     petIds_ = other.petIds_.Clone();
     remainDuration_ = other.remainDuration_;
+    rewardRecord_ = other.rewardRecord_.Clone();
     serverFirstPassClaimedLayer_ = other.serverFirstPassClaimedLayer_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -15633,7 +15932,16 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int CurDayFieldNumber = 2;
+  public const int CompleteTimeFieldNumber = 2;
+  private long completeTime_;
+  public long CompleteTime {
+    get { return completeTime_; }
+    set {
+      completeTime_ = value;
+    }
+  }
+
+  public const int CurDayFieldNumber = 3;
   private long curDay_;
   public long CurDay {
     get { return curDay_; }
@@ -15642,7 +15950,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int IsCanSweepFieldNumber = 3;
+  public const int IsCanSweepFieldNumber = 4;
   private bool isCanSweep_;
   public bool IsCanSweep {
     get { return isCanSweep_; }
@@ -15651,7 +15959,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int IsNewbeeInitFieldNumber = 4;
+  public const int IsNewbeeInitFieldNumber = 5;
   private bool isNewbeeInit_;
   public bool IsNewbeeInit {
     get { return isNewbeeInit_; }
@@ -15660,7 +15968,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int LastLayerConfIDFieldNumber = 5;
+  public const int LastLayerConfIDFieldNumber = 6;
   private long lastLayerConfID_;
   public long LastLayerConfID {
     get { return lastLayerConfID_; }
@@ -15669,7 +15977,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int LayerConfIDFieldNumber = 6;
+  public const int LayerConfIDFieldNumber = 7;
   private long layerConfID_;
   public long LayerConfID {
     get { return layerConfID_; }
@@ -15678,15 +15986,15 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int PetIdsFieldNumber = 7;
+  public const int PetIdsFieldNumber = 8;
   private static readonly pb::FieldCodec<int> _repeated_petIds_codec
-      = pb::FieldCodec.ForInt32(58);
+      = pb::FieldCodec.ForInt32(66);
   private readonly pbc::RepeatedField<int> petIds_ = new pbc::RepeatedField<int>();
   public pbc::RepeatedField<int> PetIds {
     get { return petIds_; }
   }
 
-  public const int RemainDurationFieldNumber = 8;
+  public const int RemainDurationFieldNumber = 9;
   private int remainDuration_;
   public int RemainDuration {
     get { return remainDuration_; }
@@ -15695,7 +16003,15 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
   }
 
-  public const int ServerFirstPassClaimedLayerFieldNumber = 9;
+  public const int RewardRecordFieldNumber = 10;
+  private static readonly pbc::MapField<long, bool>.Codec _map_rewardRecord_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 82);
+  private readonly pbc::MapField<long, bool> rewardRecord_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> RewardRecord {
+    get { return rewardRecord_; }
+  }
+
+  public const int ServerFirstPassClaimedLayerFieldNumber = 11;
   private long serverFirstPassClaimedLayer_;
   public long ServerFirstPassClaimedLayer {
     get { return serverFirstPassClaimedLayer_; }
@@ -15716,6 +16032,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
       return true;
     }
     if (ChallengeTime != other.ChallengeTime) return false;
+    if (CompleteTime != other.CompleteTime) return false;
     if (CurDay != other.CurDay) return false;
     if (IsCanSweep != other.IsCanSweep) return false;
     if (IsNewbeeInit != other.IsNewbeeInit) return false;
@@ -15723,6 +16040,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (LayerConfID != other.LayerConfID) return false;
     if(!petIds_.Equals(other.petIds_)) return false;
     if (RemainDuration != other.RemainDuration) return false;
+    if (!RewardRecord.Equals(other.RewardRecord)) return false;
     if (ServerFirstPassClaimedLayer != other.ServerFirstPassClaimedLayer) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -15730,6 +16048,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
   public override int GetHashCode() {
     int hash = 1;
     if (ChallengeTime != 0L) hash ^= ChallengeTime.GetHashCode();
+    if (CompleteTime != 0L) hash ^= CompleteTime.GetHashCode();
     if (CurDay != 0L) hash ^= CurDay.GetHashCode();
     if (IsCanSweep != false) hash ^= IsCanSweep.GetHashCode();
     if (IsNewbeeInit != false) hash ^= IsNewbeeInit.GetHashCode();
@@ -15737,6 +16056,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (LayerConfID != 0L) hash ^= LayerConfID.GetHashCode();
     hash ^= petIds_.GetHashCode();
     if (RemainDuration != 0) hash ^= RemainDuration.GetHashCode();
+    hash ^= RewardRecord.GetHashCode();
     if (ServerFirstPassClaimedLayer != 0L) hash ^= ServerFirstPassClaimedLayer.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -15757,33 +16077,38 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
       output.WriteRawTag(8);
       output.WriteInt64(ChallengeTime);
     }
-    if (CurDay != 0L) {
+    if (CompleteTime != 0L) {
       output.WriteRawTag(16);
+      output.WriteInt64(CompleteTime);
+    }
+    if (CurDay != 0L) {
+      output.WriteRawTag(24);
       output.WriteInt64(CurDay);
     }
     if (IsCanSweep != false) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(32);
       output.WriteBool(IsCanSweep);
     }
     if (IsNewbeeInit != false) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteBool(IsNewbeeInit);
     }
     if (LastLayerConfID != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(48);
       output.WriteInt64(LastLayerConfID);
     }
     if (LayerConfID != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(56);
       output.WriteInt64(LayerConfID);
     }
     petIds_.WriteTo(ref output, _repeated_petIds_codec);
     if (RemainDuration != 0) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(72);
       output.WriteInt32(RemainDuration);
     }
+    rewardRecord_.WriteTo(ref output, _map_rewardRecord_codec);
     if (ServerFirstPassClaimedLayer != 0L) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(88);
       output.WriteInt64(ServerFirstPassClaimedLayer);
     }
     if (_unknownFields != null) {
@@ -15795,6 +16120,9 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     int size = 0;
     if (ChallengeTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ChallengeTime);
+    }
+    if (CompleteTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTime);
     }
     if (CurDay != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurDay);
@@ -15815,6 +16143,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (RemainDuration != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RemainDuration);
     }
+    size += rewardRecord_.CalculateSize(_map_rewardRecord_codec);
     if (ServerFirstPassClaimedLayer != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ServerFirstPassClaimedLayer);
     }
@@ -15830,6 +16159,9 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     }
     if (other.ChallengeTime != 0L) {
       ChallengeTime = other.ChallengeTime;
+    }
+    if (other.CompleteTime != 0L) {
+      CompleteTime = other.CompleteTime;
     }
     if (other.CurDay != 0L) {
       CurDay = other.CurDay;
@@ -15850,6 +16182,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
     if (other.RemainDuration != 0) {
       RemainDuration = other.RemainDuration;
     }
+    rewardRecord_.MergeFrom(other.rewardRecord_);
     if (other.ServerFirstPassClaimedLayer != 0L) {
       ServerFirstPassClaimedLayer = other.ServerFirstPassClaimedLayer;
     }
@@ -15876,35 +16209,43 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
           break;
         }
         case 16: {
-          CurDay = input.ReadInt64();
+          CompleteTime = input.ReadInt64();
           break;
         }
         case 24: {
-          IsCanSweep = input.ReadBool();
+          CurDay = input.ReadInt64();
           break;
         }
         case 32: {
-          IsNewbeeInit = input.ReadBool();
+          IsCanSweep = input.ReadBool();
           break;
         }
         case 40: {
-          LastLayerConfID = input.ReadInt64();
+          IsNewbeeInit = input.ReadBool();
           break;
         }
         case 48: {
+          LastLayerConfID = input.ReadInt64();
+          break;
+        }
+        case 56: {
           LayerConfID = input.ReadInt64();
           break;
         }
-        case 58:
-        case 56: {
+        case 66:
+        case 64: {
           petIds_.AddEntriesFrom(ref input, _repeated_petIds_codec);
           break;
         }
-        case 64: {
+        case 72: {
           RemainDuration = input.ReadInt32();
           break;
         }
-        case 72: {
+        case 82: {
+          rewardRecord_.AddEntriesFrom(ref input, _map_rewardRecord_codec);
+          break;
+        }
+        case 88: {
           ServerFirstPassClaimedLayer = input.ReadInt64();
           break;
         }
@@ -15934,11 +16275,90 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   public DBDailyActivityData(DBDailyActivityData other) : this() {
+    activityId_ = other.activityId_;
+    activityInfo_ = other.activityInfo_ != null ? other.activityInfo_.Clone() : null;
+    activityState_ = other.activityState_;
+    endTime_ = other.endTime_;
+    lastRefreshTime_ = other.lastRefreshTime_;
+    startTime_ = other.startTime_;
+    taskCompleteTimes_ = other.taskCompleteTimes_;
+    tasks_ = other.tasks_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBDailyActivityData Clone() {
     return new DBDailyActivityData(this);
+  }
+
+  public const int ActivityIdFieldNumber = 1;
+  private int activityId_;
+  public int ActivityId {
+    get { return activityId_; }
+    set {
+      activityId_ = value;
+    }
+  }
+
+  public const int ActivityInfoFieldNumber = 2;
+  private global::Romsg.PlayerActivityInfo activityInfo_;
+  public global::Romsg.PlayerActivityInfo ActivityInfo {
+    get { return activityInfo_; }
+    set {
+      activityInfo_ = value;
+    }
+  }
+
+  public const int ActivityStateFieldNumber = 3;
+  private global::Romsg.EDailyState activityState_ = global::Romsg.EDailyState.EdailyActivityStateNone;
+  public global::Romsg.EDailyState ActivityState {
+    get { return activityState_; }
+    set {
+      activityState_ = value;
+    }
+  }
+
+  public const int EndTimeFieldNumber = 4;
+  private long endTime_;
+  public long EndTime {
+    get { return endTime_; }
+    set {
+      endTime_ = value;
+    }
+  }
+
+  public const int LastRefreshTimeFieldNumber = 5;
+  private long lastRefreshTime_;
+  public long LastRefreshTime {
+    get { return lastRefreshTime_; }
+    set {
+      lastRefreshTime_ = value;
+    }
+  }
+
+  public const int StartTimeFieldNumber = 6;
+  private long startTime_;
+  public long StartTime {
+    get { return startTime_; }
+    set {
+      startTime_ = value;
+    }
+  }
+
+  public const int TaskCompleteTimesFieldNumber = 7;
+  private long taskCompleteTimes_;
+  public long TaskCompleteTimes {
+    get { return taskCompleteTimes_; }
+    set {
+      taskCompleteTimes_ = value;
+    }
+  }
+
+  public const int TasksFieldNumber = 8;
+  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
+      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 66);
+  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
+  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
+    get { return tasks_; }
   }
 
   public override bool Equals(object other) {
@@ -15952,11 +16372,27 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (ActivityId != other.ActivityId) return false;
+    if (!object.Equals(ActivityInfo, other.ActivityInfo)) return false;
+    if (ActivityState != other.ActivityState) return false;
+    if (EndTime != other.EndTime) return false;
+    if (LastRefreshTime != other.LastRefreshTime) return false;
+    if (StartTime != other.StartTime) return false;
+    if (TaskCompleteTimes != other.TaskCompleteTimes) return false;
+    if (!Tasks.Equals(other.Tasks)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (ActivityId != 0) hash ^= ActivityId.GetHashCode();
+    if (activityInfo_ != null) hash ^= ActivityInfo.GetHashCode();
+    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) hash ^= ActivityState.GetHashCode();
+    if (EndTime != 0L) hash ^= EndTime.GetHashCode();
+    if (LastRefreshTime != 0L) hash ^= LastRefreshTime.GetHashCode();
+    if (StartTime != 0L) hash ^= StartTime.GetHashCode();
+    if (TaskCompleteTimes != 0L) hash ^= TaskCompleteTimes.GetHashCode();
+    hash ^= Tasks.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -15972,6 +16408,35 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ActivityId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ActivityId);
+    }
+    if (activityInfo_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(ActivityInfo);
+    }
+    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
+      output.WriteRawTag(24);
+      output.WriteEnum((int) ActivityState);
+    }
+    if (EndTime != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(EndTime);
+    }
+    if (LastRefreshTime != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(LastRefreshTime);
+    }
+    if (StartTime != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(StartTime);
+    }
+    if (TaskCompleteTimes != 0L) {
+      output.WriteRawTag(56);
+      output.WriteInt64(TaskCompleteTimes);
+    }
+    tasks_.WriteTo(ref output, _map_tasks_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -15979,6 +16444,28 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
 
   public int CalculateSize() {
     int size = 0;
+    if (ActivityId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ActivityId);
+    }
+    if (activityInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ActivityInfo);
+    }
+    if (ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ActivityState);
+    }
+    if (EndTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EndTime);
+    }
+    if (LastRefreshTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastRefreshTime);
+    }
+    if (StartTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StartTime);
+    }
+    if (TaskCompleteTimes != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TaskCompleteTimes);
+    }
+    size += tasks_.CalculateSize(_map_tasks_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -15989,6 +16476,31 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (other == null) {
       return;
     }
+    if (other.ActivityId != 0) {
+      ActivityId = other.ActivityId;
+    }
+    if (other.activityInfo_ != null) {
+      if (activityInfo_ == null) {
+        ActivityInfo = new global::Romsg.PlayerActivityInfo();
+      }
+      ActivityInfo.MergeFrom(other.ActivityInfo);
+    }
+    if (other.ActivityState != global::Romsg.EDailyState.EdailyActivityStateNone) {
+      ActivityState = other.ActivityState;
+    }
+    if (other.EndTime != 0L) {
+      EndTime = other.EndTime;
+    }
+    if (other.LastRefreshTime != 0L) {
+      LastRefreshTime = other.LastRefreshTime;
+    }
+    if (other.StartTime != 0L) {
+      StartTime = other.StartTime;
+    }
+    if (other.TaskCompleteTimes != 0L) {
+      TaskCompleteTimes = other.TaskCompleteTimes;
+    }
+    tasks_.MergeFrom(other.tasks_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -16007,6 +16519,41 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          ActivityId = input.ReadInt32();
+          break;
+        }
+        case 18: {
+          if (activityInfo_ == null) {
+            ActivityInfo = new global::Romsg.PlayerActivityInfo();
+          }
+          input.ReadMessage(ActivityInfo);
+          break;
+        }
+        case 24: {
+          ActivityState = (global::Romsg.EDailyState) input.ReadEnum();
+          break;
+        }
+        case 32: {
+          EndTime = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          LastRefreshTime = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          StartTime = input.ReadInt64();
+          break;
+        }
+        case 56: {
+          TaskCompleteTimes = input.ReadInt64();
+          break;
+        }
+        case 66: {
+          tasks_.AddEntriesFrom(ref input, _map_tasks_codec);
+          break;
+        }
       }
     }
   }
@@ -16152,6 +16699,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   public DBDragonIslandInfo(DBDragonIslandInfo other) : this() {
     rankAwardClaimed_ = other.rankAwardClaimed_.Clone();
     rankId_ = other.rankId_;
+    recentRecords_ = other.recentRecords_.Clone();
+    seasonStatistic_ = other.seasonStatistic_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -16176,6 +16725,22 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     }
   }
 
+  public const int RecentRecordsFieldNumber = 3;
+  private static readonly pb::FieldCodec<global::Romsg.DragonIslandHistoryRecord> _repeated_recentRecords_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.DragonIslandHistoryRecord.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> recentRecords_ = new pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord>();
+  public pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> RecentRecords {
+    get { return recentRecords_; }
+  }
+
+  public const int SeasonStatisticFieldNumber = 4;
+  private static readonly pb::FieldCodec<global::Romsg.DragonIslandSeasonStatistic> _repeated_seasonStatistic_codec
+      = pb::FieldCodec.ForMessage(34, global::Romsg.DragonIslandSeasonStatistic.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic>();
+  public pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> SeasonStatistic {
+    get { return seasonStatistic_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBDragonIslandInfo);
   }
@@ -16189,6 +16754,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     }
     if(!rankAwardClaimed_.Equals(other.rankAwardClaimed_)) return false;
     if (RankId != other.RankId) return false;
+    if(!recentRecords_.Equals(other.recentRecords_)) return false;
+    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -16196,6 +16763,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     int hash = 1;
     hash ^= rankAwardClaimed_.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
+    hash ^= recentRecords_.GetHashCode();
+    hash ^= seasonStatistic_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -16216,6 +16785,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
       output.WriteRawTag(16);
       output.WriteInt32(RankId);
     }
+    recentRecords_.WriteTo(ref output, _repeated_recentRecords_codec);
+    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -16227,6 +16798,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
+    size += recentRecords_.CalculateSize(_repeated_recentRecords_codec);
+    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -16241,6 +16814,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
+    recentRecords_.Add(other.recentRecords_);
+    seasonStatistic_.Add(other.seasonStatistic_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -16266,6 +16841,14 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
         }
         case 16: {
           RankId = input.ReadInt32();
+          break;
+        }
+        case 26: {
+          recentRecords_.AddEntriesFrom(ref input, _repeated_recentRecords_codec);
+          break;
+        }
+        case 34: {
+          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
           break;
         }
       }
@@ -17061,6 +17644,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   public DBEmojiPlayInfo(DBEmojiPlayInfo other) : this() {
+    emojiCollections_ = other.emojiCollections_.Clone();
     emojiUnlocks_ = other.emojiUnlocks_;
     idleEmojiID_ = other.idleEmojiID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -17070,7 +17654,15 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     return new DBEmojiPlayInfo(this);
   }
 
-  public const int EmojiUnlocksFieldNumber = 1;
+  public const int EmojiCollectionsFieldNumber = 1;
+  private static readonly pb::FieldCodec<int> _repeated_emojiCollections_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> emojiCollections_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> EmojiCollections {
+    get { return emojiCollections_; }
+  }
+
+  public const int EmojiUnlocksFieldNumber = 2;
   private long emojiUnlocks_;
   public long EmojiUnlocks {
     get { return emojiUnlocks_; }
@@ -17079,7 +17671,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     }
   }
 
-  public const int IdleEmojiIDFieldNumber = 2;
+  public const int IdleEmojiIDFieldNumber = 3;
   private int idleEmojiID_;
   public int IdleEmojiID {
     get { return idleEmojiID_; }
@@ -17099,6 +17691,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!emojiCollections_.Equals(other.emojiCollections_)) return false;
     if (EmojiUnlocks != other.EmojiUnlocks) return false;
     if (IdleEmojiID != other.IdleEmojiID) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -17106,6 +17699,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= emojiCollections_.GetHashCode();
     if (EmojiUnlocks != 0L) hash ^= EmojiUnlocks.GetHashCode();
     if (IdleEmojiID != 0) hash ^= IdleEmojiID.GetHashCode();
     if (_unknownFields != null) {
@@ -17123,12 +17717,13 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    emojiCollections_.WriteTo(ref output, _repeated_emojiCollections_codec);
     if (EmojiUnlocks != 0L) {
-      output.WriteRawTag(8);
+      output.WriteRawTag(16);
       output.WriteInt64(EmojiUnlocks);
     }
     if (IdleEmojiID != 0) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(24);
       output.WriteInt32(IdleEmojiID);
     }
     if (_unknownFields != null) {
@@ -17138,6 +17733,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += emojiCollections_.CalculateSize(_repeated_emojiCollections_codec);
     if (EmojiUnlocks != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmojiUnlocks);
     }
@@ -17154,6 +17750,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
     if (other == null) {
       return;
     }
+    emojiCollections_.Add(other.emojiCollections_);
     if (other.EmojiUnlocks != 0L) {
       EmojiUnlocks = other.EmojiUnlocks;
     }
@@ -17178,11 +17775,16 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
         case 8: {
-          EmojiUnlocks = input.ReadInt64();
+          emojiCollections_.AddEntriesFrom(ref input, _repeated_emojiCollections_codec);
           break;
         }
         case 16: {
+          EmojiUnlocks = input.ReadInt64();
+          break;
+        }
+        case 24: {
           IdleEmojiID = input.ReadInt32();
           break;
         }
@@ -17347,12 +17949,16 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   public DBGenre(DBGenre other) : this() {
+    codeInfo_ = other.codeInfo_ != null ? other.codeInfo_.Clone() : null;
     currentPlan_ = other.currentPlan_;
     genre_ = other.genre_;
     genreMap_ = other.genreMap_ != null ? other.genreMap_.Clone() : null;
     inited_ = other.inited_;
+    isNewSeasonNtf_ = other.isNewSeasonNtf_;
     myRecommend_ = other.myRecommend_;
     otherRecommend_ = other.otherRecommend_;
+    responseId_ = other.responseId_;
+    seekerId_ = other.seekerId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -17360,7 +17966,16 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     return new DBGenre(this);
   }
 
-  public const int CurrentPlanFieldNumber = 1;
+  public const int CodeInfoFieldNumber = 1;
+  private global::Norviro.MailHeader codeInfo_;
+  public global::Norviro.MailHeader CodeInfo {
+    get { return codeInfo_; }
+    set {
+      codeInfo_ = value;
+    }
+  }
+
+  public const int CurrentPlanFieldNumber = 2;
   private int currentPlan_;
   public int CurrentPlan {
     get { return currentPlan_; }
@@ -17369,7 +17984,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int GenreFieldNumber = 2;
+  public const int GenreFieldNumber = 3;
   private long genre_;
   public long Genre {
     get { return genre_; }
@@ -17378,7 +17993,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int GenreMapFieldNumber = 3;
+  public const int GenreMapFieldNumber = 4;
   private global::Romsg.GenreInfo genreMap_;
   public global::Romsg.GenreInfo GenreMap {
     get { return genreMap_; }
@@ -17387,7 +18002,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int InitedFieldNumber = 4;
+  public const int InitedFieldNumber = 5;
   private bool inited_;
   public bool Inited {
     get { return inited_; }
@@ -17396,7 +18011,16 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int MyRecommendFieldNumber = 5;
+  public const int IsNewSeasonNtfFieldNumber = 6;
+  private bool isNewSeasonNtf_;
+  public bool IsNewSeasonNtf {
+    get { return isNewSeasonNtf_; }
+    set {
+      isNewSeasonNtf_ = value;
+    }
+  }
+
+  public const int MyRecommendFieldNumber = 7;
   private long myRecommend_;
   public long MyRecommend {
     get { return myRecommend_; }
@@ -17405,12 +18029,30 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
   }
 
-  public const int OtherRecommendFieldNumber = 6;
+  public const int OtherRecommendFieldNumber = 8;
   private long otherRecommend_;
   public long OtherRecommend {
     get { return otherRecommend_; }
     set {
       otherRecommend_ = value;
+    }
+  }
+
+  public const int ResponseIdFieldNumber = 9;
+  private int responseId_;
+  public int ResponseId {
+    get { return responseId_; }
+    set {
+      responseId_ = value;
+    }
+  }
+
+  public const int SeekerIdFieldNumber = 10;
+  private long seekerId_;
+  public long SeekerId {
+    get { return seekerId_; }
+    set {
+      seekerId_ = value;
     }
   }
 
@@ -17425,23 +18067,31 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!object.Equals(CodeInfo, other.CodeInfo)) return false;
     if (CurrentPlan != other.CurrentPlan) return false;
     if (Genre != other.Genre) return false;
     if (!object.Equals(GenreMap, other.GenreMap)) return false;
     if (Inited != other.Inited) return false;
+    if (IsNewSeasonNtf != other.IsNewSeasonNtf) return false;
     if (MyRecommend != other.MyRecommend) return false;
     if (OtherRecommend != other.OtherRecommend) return false;
+    if (ResponseId != other.ResponseId) return false;
+    if (SeekerId != other.SeekerId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (codeInfo_ != null) hash ^= CodeInfo.GetHashCode();
     if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
     if (Genre != 0L) hash ^= Genre.GetHashCode();
     if (genreMap_ != null) hash ^= GenreMap.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
+    if (IsNewSeasonNtf != false) hash ^= IsNewSeasonNtf.GetHashCode();
     if (MyRecommend != 0L) hash ^= MyRecommend.GetHashCode();
     if (OtherRecommend != 0L) hash ^= OtherRecommend.GetHashCode();
+    if (ResponseId != 0) hash ^= ResponseId.GetHashCode();
+    if (SeekerId != 0L) hash ^= SeekerId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -17457,29 +18107,45 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (codeInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(CodeInfo);
+    }
     if (CurrentPlan != 0) {
-      output.WriteRawTag(8);
+      output.WriteRawTag(16);
       output.WriteInt32(CurrentPlan);
     }
     if (Genre != 0L) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(24);
       output.WriteInt64(Genre);
     }
     if (genreMap_ != null) {
-      output.WriteRawTag(26);
+      output.WriteRawTag(34);
       output.WriteMessage(GenreMap);
     }
     if (Inited != false) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteBool(Inited);
     }
+    if (IsNewSeasonNtf != false) {
+      output.WriteRawTag(48);
+      output.WriteBool(IsNewSeasonNtf);
+    }
     if (MyRecommend != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(56);
       output.WriteInt64(MyRecommend);
     }
     if (OtherRecommend != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(64);
       output.WriteInt64(OtherRecommend);
+    }
+    if (ResponseId != 0) {
+      output.WriteRawTag(72);
+      output.WriteInt32(ResponseId);
+    }
+    if (SeekerId != 0L) {
+      output.WriteRawTag(80);
+      output.WriteInt64(SeekerId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -17488,6 +18154,9 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
 
   public int CalculateSize() {
     int size = 0;
+    if (codeInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CodeInfo);
+    }
     if (CurrentPlan != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
     }
@@ -17500,11 +18169,20 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (Inited != false) {
       size += 1 + 1;
     }
+    if (IsNewSeasonNtf != false) {
+      size += 1 + 1;
+    }
     if (MyRecommend != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MyRecommend);
     }
     if (OtherRecommend != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OtherRecommend);
+    }
+    if (ResponseId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ResponseId);
+    }
+    if (SeekerId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SeekerId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -17515,6 +18193,12 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   public void MergeFrom(DBGenre other) {
     if (other == null) {
       return;
+    }
+    if (other.codeInfo_ != null) {
+      if (codeInfo_ == null) {
+        CodeInfo = new global::Norviro.MailHeader();
+      }
+      CodeInfo.MergeFrom(other.CodeInfo);
     }
     if (other.CurrentPlan != 0) {
       CurrentPlan = other.CurrentPlan;
@@ -17531,11 +18215,20 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (other.Inited != false) {
       Inited = other.Inited;
     }
+    if (other.IsNewSeasonNtf != false) {
+      IsNewSeasonNtf = other.IsNewSeasonNtf;
+    }
     if (other.MyRecommend != 0L) {
       MyRecommend = other.MyRecommend;
     }
     if (other.OtherRecommend != 0L) {
       OtherRecommend = other.OtherRecommend;
+    }
+    if (other.ResponseId != 0) {
+      ResponseId = other.ResponseId;
+    }
+    if (other.SeekerId != 0L) {
+      SeekerId = other.SeekerId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -17555,31 +18248,50 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          CurrentPlan = input.ReadInt32();
+        case 10: {
+          if (codeInfo_ == null) {
+            CodeInfo = new global::Norviro.MailHeader();
+          }
+          input.ReadMessage(CodeInfo);
           break;
         }
         case 16: {
+          CurrentPlan = input.ReadInt32();
+          break;
+        }
+        case 24: {
           Genre = input.ReadInt64();
           break;
         }
-        case 26: {
+        case 34: {
           if (genreMap_ == null) {
             GenreMap = new global::Romsg.GenreInfo();
           }
           input.ReadMessage(GenreMap);
           break;
         }
-        case 32: {
+        case 40: {
           Inited = input.ReadBool();
           break;
         }
-        case 40: {
+        case 48: {
+          IsNewSeasonNtf = input.ReadBool();
+          break;
+        }
+        case 56: {
           MyRecommend = input.ReadInt64();
           break;
         }
-        case 48: {
+        case 64: {
           OtherRecommend = input.ReadInt64();
+          break;
+        }
+        case 72: {
+          ResponseId = input.ReadInt32();
+          break;
+        }
+        case 80: {
+          SeekerId = input.ReadInt64();
           break;
         }
       }
@@ -18038,11 +18750,29 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   }
 
   public DBGuideInfo(DBGuideInfo other) : this() {
+    finishedGuideIds_ = other.finishedGuideIds_.Clone();
+    guideFinishRecord_ = other.guideFinishRecord_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBGuideInfo Clone() {
     return new DBGuideInfo(this);
+  }
+
+  public const int FinishedGuideIdsFieldNumber = 1;
+  private static readonly pb::FieldCodec<long> _repeated_finishedGuideIds_codec
+      = pb::FieldCodec.ForInt64(10);
+  private readonly pbc::RepeatedField<long> finishedGuideIds_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> FinishedGuideIds {
+    get { return finishedGuideIds_; }
+  }
+
+  public const int GuideFinishRecordFieldNumber = 2;
+  private static readonly pb::FieldCodec<int> _repeated_guideFinishRecord_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> guideFinishRecord_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> GuideFinishRecord {
+    get { return guideFinishRecord_; }
   }
 
   public override bool Equals(object other) {
@@ -18056,11 +18786,15 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!finishedGuideIds_.Equals(other.finishedGuideIds_)) return false;
+    if(!guideFinishRecord_.Equals(other.guideFinishRecord_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= finishedGuideIds_.GetHashCode();
+    hash ^= guideFinishRecord_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -18076,6 +18810,8 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    finishedGuideIds_.WriteTo(ref output, _repeated_finishedGuideIds_codec);
+    guideFinishRecord_.WriteTo(ref output, _repeated_guideFinishRecord_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -18083,6 +18819,8 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += finishedGuideIds_.CalculateSize(_repeated_finishedGuideIds_codec);
+    size += guideFinishRecord_.CalculateSize(_repeated_guideFinishRecord_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -18093,6 +18831,8 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
     if (other == null) {
       return;
     }
+    finishedGuideIds_.Add(other.finishedGuideIds_);
+    guideFinishRecord_.Add(other.guideFinishRecord_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -18111,6 +18851,16 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
+        case 8: {
+          finishedGuideIds_.AddEntriesFrom(ref input, _repeated_finishedGuideIds_codec);
+          break;
+        }
+        case 18:
+        case 16: {
+          guideFinishRecord_.AddEntriesFrom(ref input, _repeated_guideFinishRecord_codec);
+          break;
+        }
       }
     }
   }
@@ -18640,11 +19390,71 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   }
 
   public DBGuildCatShopSku(DBGuildCatShopSku other) : this() {
+    cfgId_ = other.cfgId_;
+    helperId_ = other.helperId_;
+    helperName_ = other.helperName_;
+    index_ = other.index_;
+    reqHelpTime_ = other.reqHelpTime_;
+    status_ = other.status_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBGuildCatShopSku Clone() {
     return new DBGuildCatShopSku(this);
+  }
+
+  public const int CfgIdFieldNumber = 1;
+  private long cfgId_;
+  public long CfgId {
+    get { return cfgId_; }
+    set {
+      cfgId_ = value;
+    }
+  }
+
+  public const int HelperIdFieldNumber = 2;
+  private long helperId_;
+  public long HelperId {
+    get { return helperId_; }
+    set {
+      helperId_ = value;
+    }
+  }
+
+  public const int HelperNameFieldNumber = 3;
+  private string helperName_ = "";
+  public string HelperName {
+    get { return helperName_; }
+    set {
+      helperName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int IndexFieldNumber = 4;
+  private long index_;
+  public long Index {
+    get { return index_; }
+    set {
+      index_ = value;
+    }
+  }
+
+  public const int ReqHelpTimeFieldNumber = 5;
+  private long reqHelpTime_;
+  public long ReqHelpTime {
+    get { return reqHelpTime_; }
+    set {
+      reqHelpTime_ = value;
+    }
+  }
+
+  public const int StatusFieldNumber = 6;
+  private global::Romsg.GuildCatShopItemStatu status_ = global::Romsg.GuildCatShopItemStatu.SNone;
+  public global::Romsg.GuildCatShopItemStatu Status {
+    get { return status_; }
+    set {
+      status_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -18658,11 +19468,23 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (CfgId != other.CfgId) return false;
+    if (HelperId != other.HelperId) return false;
+    if (HelperName != other.HelperName) return false;
+    if (Index != other.Index) return false;
+    if (ReqHelpTime != other.ReqHelpTime) return false;
+    if (Status != other.Status) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (CfgId != 0L) hash ^= CfgId.GetHashCode();
+    if (HelperId != 0L) hash ^= HelperId.GetHashCode();
+    if (HelperName.Length != 0) hash ^= HelperName.GetHashCode();
+    if (Index != 0L) hash ^= Index.GetHashCode();
+    if (ReqHelpTime != 0L) hash ^= ReqHelpTime.GetHashCode();
+    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) hash ^= Status.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -18678,6 +19500,30 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CfgId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CfgId);
+    }
+    if (HelperId != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(HelperId);
+    }
+    if (HelperName.Length != 0) {
+      output.WriteRawTag(26);
+      output.WriteString(HelperName);
+    }
+    if (Index != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(Index);
+    }
+    if (ReqHelpTime != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(ReqHelpTime);
+    }
+    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) {
+      output.WriteRawTag(48);
+      output.WriteEnum((int) Status);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -18685,6 +19531,24 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
 
   public int CalculateSize() {
     int size = 0;
+    if (CfgId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CfgId);
+    }
+    if (HelperId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HelperId);
+    }
+    if (HelperName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(HelperName);
+    }
+    if (Index != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Index);
+    }
+    if (ReqHelpTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ReqHelpTime);
+    }
+    if (Status != global::Romsg.GuildCatShopItemStatu.SNone) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -18694,6 +19558,24 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   public void MergeFrom(DBGuildCatShopSku other) {
     if (other == null) {
       return;
+    }
+    if (other.CfgId != 0L) {
+      CfgId = other.CfgId;
+    }
+    if (other.HelperId != 0L) {
+      HelperId = other.HelperId;
+    }
+    if (other.HelperName.Length != 0) {
+      HelperName = other.HelperName;
+    }
+    if (other.Index != 0L) {
+      Index = other.Index;
+    }
+    if (other.ReqHelpTime != 0L) {
+      ReqHelpTime = other.ReqHelpTime;
+    }
+    if (other.Status != global::Romsg.GuildCatShopItemStatu.SNone) {
+      Status = other.Status;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -18713,6 +19595,30 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          CfgId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          HelperId = input.ReadInt64();
+          break;
+        }
+        case 26: {
+          HelperName = input.ReadString();
+          break;
+        }
+        case 32: {
+          Index = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          ReqHelpTime = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          Status = (global::Romsg.GuildCatShopItemStatu) input.ReadEnum();
+          break;
+        }
       }
     }
   }
@@ -19008,6 +19914,8 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   public DBInsertCardInfo(DBInsertCardInfo other) : this() {
     cardSlotInfo_ = other.cardSlotInfo_.Clone();
+    key_ = other.key_;
+    value_ = other.value_ != null ? other.value_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -19023,6 +19931,24 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
     get { return cardSlotInfo_; }
   }
 
+  public const int KeyFieldNumber = 2;
+  private long key_;
+  public long Key {
+    get { return key_; }
+    set {
+      key_ = value;
+    }
+  }
+
+  public const int ValueFieldNumber = 3;
+  private global::Romsg.EquipCardInfo value_;
+  public global::Romsg.EquipCardInfo Value {
+    get { return value_; }
+    set {
+      value_ = value;
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBInsertCardInfo);
   }
@@ -19035,12 +19961,16 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
       return true;
     }
     if(!cardSlotInfo_.Equals(other.cardSlotInfo_)) return false;
+    if (Key != other.Key) return false;
+    if (!object.Equals(Value, other.Value)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= cardSlotInfo_.GetHashCode();
+    if (Key != 0L) hash ^= Key.GetHashCode();
+    if (value_ != null) hash ^= Value.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -19057,6 +19987,14 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cardSlotInfo_.WriteTo(ref output, _repeated_cardSlotInfo_codec);
+    if (Key != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Key);
+    }
+    if (value_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(Value);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -19065,6 +20003,12 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   public int CalculateSize() {
     int size = 0;
     size += cardSlotInfo_.CalculateSize(_repeated_cardSlotInfo_codec);
+    if (Key != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Key);
+    }
+    if (value_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Value);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -19076,6 +20020,15 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
       return;
     }
     cardSlotInfo_.Add(other.cardSlotInfo_);
+    if (other.Key != 0L) {
+      Key = other.Key;
+    }
+    if (other.value_ != null) {
+      if (value_ == null) {
+        Value = new global::Romsg.EquipCardInfo();
+      }
+      Value.MergeFrom(other.Value);
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -19097,6 +20050,17 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
         case 10:
         case 8: {
           cardSlotInfo_.AddEntriesFrom(ref input, _repeated_cardSlotInfo_codec);
+          break;
+        }
+        case 16: {
+          Key = input.ReadInt64();
+          break;
+        }
+        case 26: {
+          if (value_ == null) {
+            Value = new global::Romsg.EquipCardInfo();
+          }
+          input.ReadMessage(Value);
           break;
         }
       }
@@ -19496,7 +20460,9 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
   public DBLifeJobInfoDetail(DBLifeJobInfoDetail other) : this() {
     buildInfo_ = other.buildInfo_ != null ? other.buildInfo_.Clone() : null;
     gatherInfo_ = other.gatherInfo_ != null ? other.gatherInfo_.Clone() : null;
+    jobExp_ = other.jobExp_;
     jobId_ = other.jobId_;
+    jobLevel_ = other.jobLevel_;
     titleInfo_ = other.titleInfo_ != null ? other.titleInfo_.Clone() : null;
     toolsInfo_ = other.toolsInfo_ != null ? other.toolsInfo_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -19524,7 +20490,16 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int JobIdFieldNumber = 3;
+  public const int JobExpFieldNumber = 3;
+  private long jobExp_;
+  public long JobExp {
+    get { return jobExp_; }
+    set {
+      jobExp_ = value;
+    }
+  }
+
+  public const int JobIdFieldNumber = 4;
   private long jobId_;
   public long JobId {
     get { return jobId_; }
@@ -19533,7 +20508,16 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int TitleInfoFieldNumber = 4;
+  public const int JobLevelFieldNumber = 5;
+  private long jobLevel_;
+  public long JobLevel {
+    get { return jobLevel_; }
+    set {
+      jobLevel_ = value;
+    }
+  }
+
+  public const int TitleInfoFieldNumber = 6;
   private global::Romsg.LifeJobTitleInfo titleInfo_;
   public global::Romsg.LifeJobTitleInfo TitleInfo {
     get { return titleInfo_; }
@@ -19542,7 +20526,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
   }
 
-  public const int ToolsInfoFieldNumber = 5;
+  public const int ToolsInfoFieldNumber = 7;
   private global::Romsg.LifeJobToolsInfo toolsInfo_;
   public global::Romsg.LifeJobToolsInfo ToolsInfo {
     get { return toolsInfo_; }
@@ -19564,7 +20548,9 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     }
     if (!object.Equals(BuildInfo, other.BuildInfo)) return false;
     if (!object.Equals(GatherInfo, other.GatherInfo)) return false;
+    if (JobExp != other.JobExp) return false;
     if (JobId != other.JobId) return false;
+    if (JobLevel != other.JobLevel) return false;
     if (!object.Equals(TitleInfo, other.TitleInfo)) return false;
     if (!object.Equals(ToolsInfo, other.ToolsInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -19574,7 +20560,9 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     int hash = 1;
     if (buildInfo_ != null) hash ^= BuildInfo.GetHashCode();
     if (gatherInfo_ != null) hash ^= GatherInfo.GetHashCode();
+    if (JobExp != 0L) hash ^= JobExp.GetHashCode();
     if (JobId != 0L) hash ^= JobId.GetHashCode();
+    if (JobLevel != 0L) hash ^= JobLevel.GetHashCode();
     if (titleInfo_ != null) hash ^= TitleInfo.GetHashCode();
     if (toolsInfo_ != null) hash ^= ToolsInfo.GetHashCode();
     if (_unknownFields != null) {
@@ -19600,16 +20588,24 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
       output.WriteRawTag(18);
       output.WriteMessage(GatherInfo);
     }
-    if (JobId != 0L) {
+    if (JobExp != 0L) {
       output.WriteRawTag(24);
+      output.WriteInt64(JobExp);
+    }
+    if (JobId != 0L) {
+      output.WriteRawTag(32);
       output.WriteInt64(JobId);
     }
+    if (JobLevel != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(JobLevel);
+    }
     if (titleInfo_ != null) {
-      output.WriteRawTag(34);
+      output.WriteRawTag(50);
       output.WriteMessage(TitleInfo);
     }
     if (toolsInfo_ != null) {
-      output.WriteRawTag(42);
+      output.WriteRawTag(58);
       output.WriteMessage(ToolsInfo);
     }
     if (_unknownFields != null) {
@@ -19625,8 +20621,14 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     if (gatherInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(GatherInfo);
     }
+    if (JobExp != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobExp);
+    }
     if (JobId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobId);
+    }
+    if (JobLevel != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobLevel);
     }
     if (titleInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(TitleInfo);
@@ -19656,8 +20658,14 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
       }
       GatherInfo.MergeFrom(other.GatherInfo);
     }
+    if (other.JobExp != 0L) {
+      JobExp = other.JobExp;
+    }
     if (other.JobId != 0L) {
       JobId = other.JobId;
+    }
+    if (other.JobLevel != 0L) {
+      JobLevel = other.JobLevel;
     }
     if (other.titleInfo_ != null) {
       if (titleInfo_ == null) {
@@ -19704,17 +20712,25 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
           break;
         }
         case 24: {
+          JobExp = input.ReadInt64();
+          break;
+        }
+        case 32: {
           JobId = input.ReadInt64();
           break;
         }
-        case 34: {
+        case 40: {
+          JobLevel = input.ReadInt64();
+          break;
+        }
+        case 50: {
           if (titleInfo_ == null) {
             TitleInfo = new global::Romsg.LifeJobTitleInfo();
           }
           input.ReadMessage(TitleInfo);
           break;
         }
-        case 42: {
+        case 58: {
           if (toolsInfo_ == null) {
             ToolsInfo = new global::Romsg.LifeJobToolsInfo();
           }
@@ -19905,6 +20921,384 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       }
     }
   }
+  /// <summary>Container for nested types declared in the DBLifeJobInfoIncrement message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class activeLifejobFieldIncrement : pb::IMessage<activeLifejobFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<activeLifejobFieldIncrement> _parser = new pb::MessageParser<activeLifejobFieldIncrement>(() => new activeLifejobFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<activeLifejobFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public activeLifejobFieldIncrement() {
+      }
+
+      public activeLifejobFieldIncrement(activeLifejobFieldIncrement other) : this() {
+        del_ = other.del_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public activeLifejobFieldIncrement Clone() {
+        return new activeLifejobFieldIncrement(this);
+      }
+
+      public const int DelFieldNumber = 1;
+      private bool del_;
+      public bool Del {
+        get { return del_; }
+        set {
+          del_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as activeLifejobFieldIncrement);
+      }
+
+      public bool Equals(activeLifejobFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Del != other.Del) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Del != false) hash ^= Del.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Del != false) {
+          output.WriteRawTag(8);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Del != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(activeLifejobFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Del != false) {
+          Del = other.Del;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class lifeJobInfoMapFieldIncrement : pb::IMessage<lifeJobInfoMapFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<lifeJobInfoMapFieldIncrement> _parser = new pb::MessageParser<lifeJobInfoMapFieldIncrement>(() => new lifeJobInfoMapFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<lifeJobInfoMapFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[1]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public lifeJobInfoMapFieldIncrement() {
+      }
+
+      public lifeJobInfoMapFieldIncrement(lifeJobInfoMapFieldIncrement other) : this() {
+        del_ = other.del_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public lifeJobInfoMapFieldIncrement Clone() {
+        return new lifeJobInfoMapFieldIncrement(this);
+      }
+
+      public const int DelFieldNumber = 1;
+      private bool del_;
+      public bool Del {
+        get { return del_; }
+        set {
+          del_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as lifeJobInfoMapFieldIncrement);
+      }
+
+      public bool Equals(lifeJobInfoMapFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Del != other.Del) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Del != false) hash ^= Del.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Del != false) {
+          output.WriteRawTag(8);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Del != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(lifeJobInfoMapFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Del != false) {
+          Del = other.Del;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class lifeJobUnLockDropFieldIncrement : pb::IMessage<lifeJobUnLockDropFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<lifeJobUnLockDropFieldIncrement> _parser = new pb::MessageParser<lifeJobUnLockDropFieldIncrement>(() => new lifeJobUnLockDropFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<lifeJobUnLockDropFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[2]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public lifeJobUnLockDropFieldIncrement() {
+      }
+
+      public lifeJobUnLockDropFieldIncrement(lifeJobUnLockDropFieldIncrement other) : this() {
+        del_ = other.del_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public lifeJobUnLockDropFieldIncrement Clone() {
+        return new lifeJobUnLockDropFieldIncrement(this);
+      }
+
+      public const int DelFieldNumber = 1;
+      private bool del_;
+      public bool Del {
+        get { return del_; }
+        set {
+          del_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as lifeJobUnLockDropFieldIncrement);
+      }
+
+      public bool Equals(lifeJobUnLockDropFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Del != other.Del) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Del != false) hash ^= Del.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Del != false) {
+          output.WriteRawTag(8);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Del != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(lifeJobUnLockDropFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Del != false) {
+          Del = other.Del;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+  }
 
 }
 
@@ -20081,6 +21475,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   }
 
   public DBMount(DBMount other) : this() {
+    etChantId_ = other.etChantId_;
     etChantInfo_ = other.etChantInfo_.Clone();
     mountId_ = other.mountId_;
     overdueTimeMs_ = other.overdueTimeMs_;
@@ -20093,15 +21488,24 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     return new DBMount(this);
   }
 
-  public const int EtChantInfoFieldNumber = 1;
+  public const int EtChantIdFieldNumber = 1;
+  private int etChantId_;
+  public int EtChantId {
+    get { return etChantId_; }
+    set {
+      etChantId_ = value;
+    }
+  }
+
+  public const int EtChantInfoFieldNumber = 2;
   private static readonly pbc::MapField<int, global::Romsg.MountEtchant>.Codec _map_etChantInfo_codec
-      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 10);
+      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 18);
   private readonly pbc::MapField<int, global::Romsg.MountEtchant> etChantInfo_ = new pbc::MapField<int, global::Romsg.MountEtchant>();
   public pbc::MapField<int, global::Romsg.MountEtchant> EtChantInfo {
     get { return etChantInfo_; }
   }
 
-  public const int MountIdFieldNumber = 2;
+  public const int MountIdFieldNumber = 3;
   private long mountId_;
   public long MountId {
     get { return mountId_; }
@@ -20110,7 +21514,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int OverdueTimeMsFieldNumber = 3;
+  public const int OverdueTimeMsFieldNumber = 4;
   private long overdueTimeMs_;
   public long OverdueTimeMs {
     get { return overdueTimeMs_; }
@@ -20119,7 +21523,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int TypeFieldNumber = 4;
+  public const int TypeFieldNumber = 5;
   private int type_;
   public int Type {
     get { return type_; }
@@ -20128,7 +21532,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int UniqueIdFieldNumber = 5;
+  public const int UniqueIdFieldNumber = 6;
   private int uniqueId_;
   public int UniqueId {
     get { return uniqueId_; }
@@ -20148,6 +21552,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (EtChantId != other.EtChantId) return false;
     if (!EtChantInfo.Equals(other.EtChantInfo)) return false;
     if (MountId != other.MountId) return false;
     if (OverdueTimeMs != other.OverdueTimeMs) return false;
@@ -20158,6 +21563,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
 
   public override int GetHashCode() {
     int hash = 1;
+    if (EtChantId != 0) hash ^= EtChantId.GetHashCode();
     hash ^= EtChantInfo.GetHashCode();
     if (MountId != 0L) hash ^= MountId.GetHashCode();
     if (OverdueTimeMs != 0L) hash ^= OverdueTimeMs.GetHashCode();
@@ -20178,21 +21584,25 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (EtChantId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EtChantId);
+    }
     etChantInfo_.WriteTo(ref output, _map_etChantInfo_codec);
     if (MountId != 0L) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(24);
       output.WriteInt64(MountId);
     }
     if (OverdueTimeMs != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(32);
       output.WriteInt64(OverdueTimeMs);
     }
     if (Type != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteInt32(Type);
     }
     if (UniqueId != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(48);
       output.WriteInt32(UniqueId);
     }
     if (_unknownFields != null) {
@@ -20202,6 +21612,9 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
 
   public int CalculateSize() {
     int size = 0;
+    if (EtChantId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EtChantId);
+    }
     size += etChantInfo_.CalculateSize(_map_etChantInfo_codec);
     if (MountId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountId);
@@ -20224,6 +21637,9 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   public void MergeFrom(DBMount other) {
     if (other == null) {
       return;
+    }
+    if (other.EtChantId != 0) {
+      EtChantId = other.EtChantId;
     }
     etChantInfo_.MergeFrom(other.etChantInfo_);
     if (other.MountId != 0L) {
@@ -20256,23 +21672,27 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
+        case 8: {
+          EtChantId = input.ReadInt32();
+          break;
+        }
+        case 18: {
           etChantInfo_.AddEntriesFrom(ref input, _map_etChantInfo_codec);
           break;
         }
-        case 16: {
+        case 24: {
           MountId = input.ReadInt64();
           break;
         }
-        case 24: {
+        case 32: {
           OverdueTimeMs = input.ReadInt64();
           break;
         }
-        case 32: {
+        case 40: {
           Type = input.ReadInt32();
           break;
         }
-        case 40: {
+        case 48: {
           UniqueId = input.ReadInt32();
           break;
         }
@@ -20972,6 +22392,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
 
   public DBOnePieceInfo(DBOnePieceInfo other) : this() {
     dungeonMinPassTime_ = other.dungeonMinPassTime_.Clone();
+    npcPunishTime_ = other.npcPunishTime_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -20987,6 +22408,14 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
     get { return dungeonMinPassTime_; }
   }
 
+  public const int NpcPunishTimeFieldNumber = 2;
+  private static readonly pb::FieldCodec<int> _repeated_npcPunishTime_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> npcPunishTime_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> NpcPunishTime {
+    get { return npcPunishTime_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBOnePieceInfo);
   }
@@ -20999,12 +22428,14 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return true;
     }
     if (!DungeonMinPassTime.Equals(other.DungeonMinPassTime)) return false;
+    if(!npcPunishTime_.Equals(other.npcPunishTime_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= DungeonMinPassTime.GetHashCode();
+    hash ^= npcPunishTime_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -21021,6 +22452,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     dungeonMinPassTime_.WriteTo(ref output, _map_dungeonMinPassTime_codec);
+    npcPunishTime_.WriteTo(ref output, _repeated_npcPunishTime_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -21029,6 +22461,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   public int CalculateSize() {
     int size = 0;
     size += dungeonMinPassTime_.CalculateSize(_map_dungeonMinPassTime_codec);
+    size += npcPunishTime_.CalculateSize(_repeated_npcPunishTime_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -21040,6 +22473,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return;
     }
     dungeonMinPassTime_.MergeFrom(other.dungeonMinPassTime_);
+    npcPunishTime_.Add(other.npcPunishTime_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -21060,6 +22494,11 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
           break;
         case 10: {
           dungeonMinPassTime_.AddEntriesFrom(ref input, _map_dungeonMinPassTime_codec);
+          break;
+        }
+        case 18:
+        case 16: {
+          npcPunishTime_.AddEntriesFrom(ref input, _repeated_npcPunishTime_codec);
           break;
         }
       }
@@ -21655,6 +23094,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     currentPlan_ = other.currentPlan_;
     incubationCount_ = other.incubationCount_;
     incubationExp_ = other.incubationExp_;
+    incubationHistory_ = other.incubationHistory_.Clone();
     incubationLv_ = other.incubationLv_;
     incubationSlot_ = other.incubationSlot_.Clone();
     inited_ = other.inited_;
@@ -21662,6 +23102,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     onOpenUIRoomLv_ = other.onOpenUIRoomLv_;
     pets_ = other.pets_;
     setupPlans_ = other.setupPlans_.Clone();
+    skipAnim_ = other.skipAnim_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -21696,7 +23137,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int IncubationLvFieldNumber = 4;
+  public const int IncubationHistoryFieldNumber = 4;
+  private static readonly pb::FieldCodec<long> _repeated_incubationHistory_codec
+      = pb::FieldCodec.ForInt64(34);
+  private readonly pbc::RepeatedField<long> incubationHistory_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> IncubationHistory {
+    get { return incubationHistory_; }
+  }
+
+  public const int IncubationLvFieldNumber = 5;
   private int incubationLv_;
   public int IncubationLv {
     get { return incubationLv_; }
@@ -21705,15 +23154,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int IncubationSlotFieldNumber = 5;
+  public const int IncubationSlotFieldNumber = 6;
   private static readonly pbc::MapField<long, long>.Codec _map_incubationSlot_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 42);
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 50);
   private readonly pbc::MapField<long, long> incubationSlot_ = new pbc::MapField<long, long>();
   public pbc::MapField<long, long> IncubationSlot {
     get { return incubationSlot_; }
   }
 
-  public const int InitedFieldNumber = 6;
+  public const int InitedFieldNumber = 7;
   private bool inited_;
   public bool Inited {
     get { return inited_; }
@@ -21722,15 +23171,15 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int ListPetFieldNumber = 7;
+  public const int ListPetFieldNumber = 8;
   private static readonly pbc::MapField<int, global::Romsg.PetData>.Codec _map_listPet_codec
-      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 58);
+      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 66);
   private readonly pbc::MapField<int, global::Romsg.PetData> listPet_ = new pbc::MapField<int, global::Romsg.PetData>();
   public pbc::MapField<int, global::Romsg.PetData> ListPet {
     get { return listPet_; }
   }
 
-  public const int OnOpenUIRoomLvFieldNumber = 8;
+  public const int OnOpenUIRoomLvFieldNumber = 9;
   private int onOpenUIRoomLv_;
   public int OnOpenUIRoomLv {
     get { return onOpenUIRoomLv_; }
@@ -21739,7 +23188,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int PetsFieldNumber = 9;
+  public const int PetsFieldNumber = 10;
   private long pets_;
   public long Pets {
     get { return pets_; }
@@ -21748,12 +23197,21 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     }
   }
 
-  public const int SetupPlansFieldNumber = 10;
+  public const int SetupPlansFieldNumber = 11;
   private static readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec _map_setupPlans_codec
-      = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBPetSetUpPlan.Parser), 82);
+      = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBPetSetUpPlan.Parser), 90);
   private readonly pbc::MapField<int, global::Romsg.DBPetSetUpPlan> setupPlans_ = new pbc::MapField<int, global::Romsg.DBPetSetUpPlan>();
   public pbc::MapField<int, global::Romsg.DBPetSetUpPlan> SetupPlans {
     get { return setupPlans_; }
+  }
+
+  public const int SkipAnimFieldNumber = 12;
+  private bool skipAnim_;
+  public bool SkipAnim {
+    get { return skipAnim_; }
+    set {
+      skipAnim_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -21770,6 +23228,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (CurrentPlan != other.CurrentPlan) return false;
     if (IncubationCount != other.IncubationCount) return false;
     if (IncubationExp != other.IncubationExp) return false;
+    if(!incubationHistory_.Equals(other.incubationHistory_)) return false;
     if (IncubationLv != other.IncubationLv) return false;
     if (!IncubationSlot.Equals(other.IncubationSlot)) return false;
     if (Inited != other.Inited) return false;
@@ -21777,6 +23236,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (OnOpenUIRoomLv != other.OnOpenUIRoomLv) return false;
     if (Pets != other.Pets) return false;
     if (!SetupPlans.Equals(other.SetupPlans)) return false;
+    if (SkipAnim != other.SkipAnim) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -21785,6 +23245,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
     if (IncubationCount != 0L) hash ^= IncubationCount.GetHashCode();
     if (IncubationExp != 0L) hash ^= IncubationExp.GetHashCode();
+    hash ^= incubationHistory_.GetHashCode();
     if (IncubationLv != 0) hash ^= IncubationLv.GetHashCode();
     hash ^= IncubationSlot.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
@@ -21792,6 +23253,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (OnOpenUIRoomLv != 0) hash ^= OnOpenUIRoomLv.GetHashCode();
     if (Pets != 0L) hash ^= Pets.GetHashCode();
     hash ^= SetupPlans.GetHashCode();
+    if (SkipAnim != false) hash ^= SkipAnim.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -21819,25 +23281,30 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       output.WriteRawTag(24);
       output.WriteInt64(IncubationExp);
     }
+    incubationHistory_.WriteTo(ref output, _repeated_incubationHistory_codec);
     if (IncubationLv != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteInt32(IncubationLv);
     }
     incubationSlot_.WriteTo(ref output, _map_incubationSlot_codec);
     if (Inited != false) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(56);
       output.WriteBool(Inited);
     }
     listPet_.WriteTo(ref output, _map_listPet_codec);
     if (OnOpenUIRoomLv != 0) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(72);
       output.WriteInt32(OnOpenUIRoomLv);
     }
     if (Pets != 0L) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(80);
       output.WriteInt64(Pets);
     }
     setupPlans_.WriteTo(ref output, _map_setupPlans_codec);
+    if (SkipAnim != false) {
+      output.WriteRawTag(96);
+      output.WriteBool(SkipAnim);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -21854,6 +23321,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (IncubationExp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(IncubationExp);
     }
+    size += incubationHistory_.CalculateSize(_repeated_incubationHistory_codec);
     if (IncubationLv != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(IncubationLv);
     }
@@ -21869,6 +23337,9 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Pets);
     }
     size += setupPlans_.CalculateSize(_map_setupPlans_codec);
+    if (SkipAnim != false) {
+      size += 1 + 1;
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -21888,6 +23359,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
     if (other.IncubationExp != 0L) {
       IncubationExp = other.IncubationExp;
     }
+    incubationHistory_.Add(other.incubationHistory_);
     if (other.IncubationLv != 0) {
       IncubationLv = other.IncubationLv;
     }
@@ -21903,6 +23375,9 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
       Pets = other.Pets;
     }
     setupPlans_.MergeFrom(other.setupPlans_);
+    if (other.SkipAnim != false) {
+      SkipAnim = other.SkipAnim;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -21933,32 +23408,41 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
           IncubationExp = input.ReadInt64();
           break;
         }
+        case 34:
         case 32: {
+          incubationHistory_.AddEntriesFrom(ref input, _repeated_incubationHistory_codec);
+          break;
+        }
+        case 40: {
           IncubationLv = input.ReadInt32();
           break;
         }
-        case 42: {
+        case 50: {
           incubationSlot_.AddEntriesFrom(ref input, _map_incubationSlot_codec);
           break;
         }
-        case 48: {
+        case 56: {
           Inited = input.ReadBool();
           break;
         }
-        case 58: {
+        case 66: {
           listPet_.AddEntriesFrom(ref input, _map_listPet_codec);
           break;
         }
-        case 64: {
+        case 72: {
           OnOpenUIRoomLv = input.ReadInt32();
           break;
         }
-        case 72: {
+        case 80: {
           Pets = input.ReadInt64();
           break;
         }
-        case 82: {
+        case 90: {
           setupPlans_.AddEntriesFrom(ref input, _map_setupPlans_codec);
+          break;
+        }
+        case 96: {
+          SkipAnim = input.ReadBool();
           break;
         }
       }
@@ -23642,11 +25126,57 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   public DBSeasonPage(DBSeasonPage other) : this() {
+    historyFunctionScoreData_ = other.historyFunctionScoreData_.Clone();
+    historySnapshot_ = other.historySnapshot_ != null ? other.historySnapshot_.Clone() : null;
+    honorBadgeData_ = other.honorBadgeData_.Clone();
+    mailRewardReceiveInfo_ = other.mailRewardReceiveInfo_.Clone();
+    rankRewardReceiveInfo_ = other.rankRewardReceiveInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBSeasonPage Clone() {
     return new DBSeasonPage(this);
+  }
+
+  public const int HistoryFunctionScoreDataFieldNumber = 1;
+  private static readonly pb::FieldCodec<global::Romsg.SeasonPageHistoryFunctionScoreData> _repeated_historyFunctionScoreData_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.SeasonPageHistoryFunctionScoreData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> historyFunctionScoreData_ = new pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData>();
+  public pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> HistoryFunctionScoreData {
+    get { return historyFunctionScoreData_; }
+  }
+
+  public const int HistorySnapshotFieldNumber = 2;
+  private global::Romsg.SeasonPageHistoryFunctionScoreData historySnapshot_;
+  public global::Romsg.SeasonPageHistoryFunctionScoreData HistorySnapshot {
+    get { return historySnapshot_; }
+    set {
+      historySnapshot_ = value;
+    }
+  }
+
+  public const int HonorBadgeDataFieldNumber = 3;
+  private static readonly pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>.Codec _map_honorBadgeData_codec
+      = new pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.SeasonPageHonorBadgeData.Parser), 26);
+  private readonly pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData> honorBadgeData_ = new pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData>();
+  public pbc::MapField<long, global::Romsg.SeasonPageHonorBadgeData> HonorBadgeData {
+    get { return honorBadgeData_; }
+  }
+
+  public const int MailRewardReceiveInfoFieldNumber = 4;
+  private static readonly pb::FieldCodec<long> _repeated_mailRewardReceiveInfo_codec
+      = pb::FieldCodec.ForInt64(34);
+  private readonly pbc::RepeatedField<long> mailRewardReceiveInfo_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> MailRewardReceiveInfo {
+    get { return mailRewardReceiveInfo_; }
+  }
+
+  public const int RankRewardReceiveInfoFieldNumber = 5;
+  private static readonly pbc::MapField<int, long>.Codec _map_rankRewardReceiveInfo_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 42);
+  private readonly pbc::MapField<int, long> rankRewardReceiveInfo_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> RankRewardReceiveInfo {
+    get { return rankRewardReceiveInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -23660,11 +25190,21 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!historyFunctionScoreData_.Equals(other.historyFunctionScoreData_)) return false;
+    if (!object.Equals(HistorySnapshot, other.HistorySnapshot)) return false;
+    if (!HonorBadgeData.Equals(other.HonorBadgeData)) return false;
+    if(!mailRewardReceiveInfo_.Equals(other.mailRewardReceiveInfo_)) return false;
+    if (!RankRewardReceiveInfo.Equals(other.RankRewardReceiveInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= historyFunctionScoreData_.GetHashCode();
+    if (historySnapshot_ != null) hash ^= HistorySnapshot.GetHashCode();
+    hash ^= HonorBadgeData.GetHashCode();
+    hash ^= mailRewardReceiveInfo_.GetHashCode();
+    hash ^= RankRewardReceiveInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -23680,6 +25220,14 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    historyFunctionScoreData_.WriteTo(ref output, _repeated_historyFunctionScoreData_codec);
+    if (historySnapshot_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(HistorySnapshot);
+    }
+    honorBadgeData_.WriteTo(ref output, _map_honorBadgeData_codec);
+    mailRewardReceiveInfo_.WriteTo(ref output, _repeated_mailRewardReceiveInfo_codec);
+    rankRewardReceiveInfo_.WriteTo(ref output, _map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -23687,6 +25235,13 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
 
   public int CalculateSize() {
     int size = 0;
+    size += historyFunctionScoreData_.CalculateSize(_repeated_historyFunctionScoreData_codec);
+    if (historySnapshot_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(HistorySnapshot);
+    }
+    size += honorBadgeData_.CalculateSize(_map_honorBadgeData_codec);
+    size += mailRewardReceiveInfo_.CalculateSize(_repeated_mailRewardReceiveInfo_codec);
+    size += rankRewardReceiveInfo_.CalculateSize(_map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -23697,6 +25252,16 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (other == null) {
       return;
     }
+    historyFunctionScoreData_.Add(other.historyFunctionScoreData_);
+    if (other.historySnapshot_ != null) {
+      if (historySnapshot_ == null) {
+        HistorySnapshot = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+      }
+      HistorySnapshot.MergeFrom(other.HistorySnapshot);
+    }
+    honorBadgeData_.MergeFrom(other.honorBadgeData_);
+    mailRewardReceiveInfo_.Add(other.mailRewardReceiveInfo_);
+    rankRewardReceiveInfo_.MergeFrom(other.rankRewardReceiveInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -23715,6 +25280,30 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          historyFunctionScoreData_.AddEntriesFrom(ref input, _repeated_historyFunctionScoreData_codec);
+          break;
+        }
+        case 18: {
+          if (historySnapshot_ == null) {
+            HistorySnapshot = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+          }
+          input.ReadMessage(HistorySnapshot);
+          break;
+        }
+        case 26: {
+          honorBadgeData_.AddEntriesFrom(ref input, _map_honorBadgeData_codec);
+          break;
+        }
+        case 34:
+        case 32: {
+          mailRewardReceiveInfo_.AddEntriesFrom(ref input, _repeated_mailRewardReceiveInfo_codec);
+          break;
+        }
+        case 42: {
+          rankRewardReceiveInfo_.AddEntriesFrom(ref input, _map_rankRewardReceiveInfo_codec);
+          break;
+        }
       }
     }
   }
@@ -23918,6 +25507,509 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         }
       }
     }
+  }
+  /// <summary>Container for nested types declared in the DBSeasonPageIncrement message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class historyFunctionScoreDataFieldIncrement : pb::IMessage<historyFunctionScoreDataFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<historyFunctionScoreDataFieldIncrement> _parser = new pb::MessageParser<historyFunctionScoreDataFieldIncrement>(() => new historyFunctionScoreDataFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<historyFunctionScoreDataFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public historyFunctionScoreDataFieldIncrement() {
+      }
+
+      public historyFunctionScoreDataFieldIncrement(historyFunctionScoreDataFieldIncrement other) : this() {
+        del_ = other.del_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public historyFunctionScoreDataFieldIncrement Clone() {
+        return new historyFunctionScoreDataFieldIncrement(this);
+      }
+
+      public const int DelFieldNumber = 1;
+      private bool del_;
+      public bool Del {
+        get { return del_; }
+        set {
+          del_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as historyFunctionScoreDataFieldIncrement);
+      }
+
+      public bool Equals(historyFunctionScoreDataFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Del != other.Del) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Del != false) hash ^= Del.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Del != false) {
+          output.WriteRawTag(8);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Del != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(historyFunctionScoreDataFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Del != false) {
+          Del = other.Del;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class honorBadgeDataFieldIncrement : pb::IMessage<honorBadgeDataFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<honorBadgeDataFieldIncrement> _parser = new pb::MessageParser<honorBadgeDataFieldIncrement>(() => new honorBadgeDataFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<honorBadgeDataFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[1]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public honorBadgeDataFieldIncrement() {
+      }
+
+      public honorBadgeDataFieldIncrement(honorBadgeDataFieldIncrement other) : this() {
+        del_ = other.del_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public honorBadgeDataFieldIncrement Clone() {
+        return new honorBadgeDataFieldIncrement(this);
+      }
+
+      public const int DelFieldNumber = 1;
+      private bool del_;
+      public bool Del {
+        get { return del_; }
+        set {
+          del_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as honorBadgeDataFieldIncrement);
+      }
+
+      public bool Equals(honorBadgeDataFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Del != other.Del) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Del != false) hash ^= Del.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Del != false) {
+          output.WriteRawTag(8);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Del != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(honorBadgeDataFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Del != false) {
+          Del = other.Del;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class mailRewardReceiveInfoFieldIncrement : pb::IMessage<mailRewardReceiveInfoFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<mailRewardReceiveInfoFieldIncrement> _parser = new pb::MessageParser<mailRewardReceiveInfoFieldIncrement>(() => new mailRewardReceiveInfoFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<mailRewardReceiveInfoFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[2]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public mailRewardReceiveInfoFieldIncrement() {
+      }
+
+      public mailRewardReceiveInfoFieldIncrement(mailRewardReceiveInfoFieldIncrement other) : this() {
+        del_ = other.del_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public mailRewardReceiveInfoFieldIncrement Clone() {
+        return new mailRewardReceiveInfoFieldIncrement(this);
+      }
+
+      public const int DelFieldNumber = 1;
+      private bool del_;
+      public bool Del {
+        get { return del_; }
+        set {
+          del_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as mailRewardReceiveInfoFieldIncrement);
+      }
+
+      public bool Equals(mailRewardReceiveInfoFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Del != other.Del) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Del != false) hash ^= Del.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Del != false) {
+          output.WriteRawTag(8);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Del != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(mailRewardReceiveInfoFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Del != false) {
+          Del = other.Del;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class rankRewardReceiveInfoFieldIncrement : pb::IMessage<rankRewardReceiveInfoFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<rankRewardReceiveInfoFieldIncrement> _parser = new pb::MessageParser<rankRewardReceiveInfoFieldIncrement>(() => new rankRewardReceiveInfoFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<rankRewardReceiveInfoFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[3]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public rankRewardReceiveInfoFieldIncrement() {
+      }
+
+      public rankRewardReceiveInfoFieldIncrement(rankRewardReceiveInfoFieldIncrement other) : this() {
+        del_ = other.del_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public rankRewardReceiveInfoFieldIncrement Clone() {
+        return new rankRewardReceiveInfoFieldIncrement(this);
+      }
+
+      public const int DelFieldNumber = 1;
+      private bool del_;
+      public bool Del {
+        get { return del_; }
+        set {
+          del_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as rankRewardReceiveInfoFieldIncrement);
+      }
+
+      public bool Equals(rankRewardReceiveInfoFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Del != other.Del) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Del != false) hash ^= Del.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Del != false) {
+          output.WriteRawTag(8);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Del != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(rankRewardReceiveInfoFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Del != false) {
+          Del = other.Del;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
   }
 
 }
@@ -25219,6 +27311,8 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
   public DBStallsInfo(DBStallsInfo other) : this() {
     curTax_ = other.curTax_ != null ? other.curTax_.Clone() : null;
     needNotify_ = other.needNotify_;
+    stallEndTs_ = other.stallEndTs_;
+    stallsSceneID_ = other.stallsSceneID_;
     weekMoney_ = other.weekMoney_ != null ? other.weekMoney_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -25245,7 +27339,25 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
   }
 
-  public const int WeekMoneyFieldNumber = 3;
+  public const int StallEndTsFieldNumber = 3;
+  private long stallEndTs_;
+  public long StallEndTs {
+    get { return stallEndTs_; }
+    set {
+      stallEndTs_ = value;
+    }
+  }
+
+  public const int StallsSceneIDFieldNumber = 4;
+  private int stallsSceneID_;
+  public int StallsSceneID {
+    get { return stallsSceneID_; }
+    set {
+      stallsSceneID_ = value;
+    }
+  }
+
+  public const int WeekMoneyFieldNumber = 5;
   private global::Romsg.LongLongPair weekMoney_;
   public global::Romsg.LongLongPair WeekMoney {
     get { return weekMoney_; }
@@ -25267,6 +27379,8 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (!object.Equals(CurTax, other.CurTax)) return false;
     if (NeedNotify != other.NeedNotify) return false;
+    if (StallEndTs != other.StallEndTs) return false;
+    if (StallsSceneID != other.StallsSceneID) return false;
     if (!object.Equals(WeekMoney, other.WeekMoney)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -25275,6 +27389,8 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     int hash = 1;
     if (curTax_ != null) hash ^= CurTax.GetHashCode();
     if (NeedNotify != false) hash ^= NeedNotify.GetHashCode();
+    if (StallEndTs != 0L) hash ^= StallEndTs.GetHashCode();
+    if (StallsSceneID != 0) hash ^= StallsSceneID.GetHashCode();
     if (weekMoney_ != null) hash ^= WeekMoney.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -25299,8 +27415,16 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
       output.WriteRawTag(16);
       output.WriteBool(NeedNotify);
     }
+    if (StallEndTs != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(StallEndTs);
+    }
+    if (StallsSceneID != 0) {
+      output.WriteRawTag(32);
+      output.WriteInt32(StallsSceneID);
+    }
     if (weekMoney_ != null) {
-      output.WriteRawTag(26);
+      output.WriteRawTag(42);
       output.WriteMessage(WeekMoney);
     }
     if (_unknownFields != null) {
@@ -25315,6 +27439,12 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (NeedNotify != false) {
       size += 1 + 1;
+    }
+    if (StallEndTs != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StallEndTs);
+    }
+    if (StallsSceneID != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(StallsSceneID);
     }
     if (weekMoney_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(WeekMoney);
@@ -25337,6 +27467,12 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
     }
     if (other.NeedNotify != false) {
       NeedNotify = other.NeedNotify;
+    }
+    if (other.StallEndTs != 0L) {
+      StallEndTs = other.StallEndTs;
+    }
+    if (other.StallsSceneID != 0) {
+      StallsSceneID = other.StallsSceneID;
     }
     if (other.weekMoney_ != null) {
       if (weekMoney_ == null) {
@@ -25373,7 +27509,15 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
           NeedNotify = input.ReadBool();
           break;
         }
-        case 26: {
+        case 24: {
+          StallEndTs = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          StallsSceneID = input.ReadInt32();
+          break;
+        }
+        case 42: {
           if (weekMoney_ == null) {
             WeekMoney = new global::Romsg.LongLongPair();
           }
@@ -25720,6 +27864,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   public DBTaskInfo(DBTaskInfo other) : this() {
     completeTaskNum_ = other.completeTaskNum_;
     infos_ = other.infos_.Clone();
+    selectBranch_ = other.selectBranch_.Clone();
+    waitSelectBranch_ = other.waitSelectBranch_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -25737,11 +27883,27 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   }
 
   public const int InfosFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_infos_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> infos_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> Infos {
+  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_infos_codec
+      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 18);
+  private readonly pbc::MapField<long, global::Romsg.TaskInfo> infos_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
+  public pbc::MapField<long, global::Romsg.TaskInfo> Infos {
     get { return infos_; }
+  }
+
+  public const int SelectBranchFieldNumber = 3;
+  private static readonly pbc::MapField<long, long>.Codec _map_selectBranch_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
+  private readonly pbc::MapField<long, long> selectBranch_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> SelectBranch {
+    get { return selectBranch_; }
+  }
+
+  public const int WaitSelectBranchFieldNumber = 4;
+  private static readonly pb::FieldCodec<long> _repeated_waitSelectBranch_codec
+      = pb::FieldCodec.ForInt64(34);
+  private readonly pbc::RepeatedField<long> waitSelectBranch_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> WaitSelectBranch {
+    get { return waitSelectBranch_; }
   }
 
   public override bool Equals(object other) {
@@ -25757,6 +27919,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     }
     if (CompleteTaskNum != other.CompleteTaskNum) return false;
     if (!Infos.Equals(other.Infos)) return false;
+    if (!SelectBranch.Equals(other.SelectBranch)) return false;
+    if(!waitSelectBranch_.Equals(other.waitSelectBranch_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -25764,6 +27928,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     int hash = 1;
     if (CompleteTaskNum != 0L) hash ^= CompleteTaskNum.GetHashCode();
     hash ^= Infos.GetHashCode();
+    hash ^= SelectBranch.GetHashCode();
+    hash ^= waitSelectBranch_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -25784,6 +27950,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       output.WriteInt64(CompleteTaskNum);
     }
     infos_.WriteTo(ref output, _map_infos_codec);
+    selectBranch_.WriteTo(ref output, _map_selectBranch_codec);
+    waitSelectBranch_.WriteTo(ref output, _repeated_waitSelectBranch_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -25795,6 +27963,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTaskNum);
     }
     size += infos_.CalculateSize(_map_infos_codec);
+    size += selectBranch_.CalculateSize(_map_selectBranch_codec);
+    size += waitSelectBranch_.CalculateSize(_repeated_waitSelectBranch_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -25809,6 +27979,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
       CompleteTaskNum = other.CompleteTaskNum;
     }
     infos_.MergeFrom(other.infos_);
+    selectBranch_.MergeFrom(other.selectBranch_);
+    waitSelectBranch_.Add(other.waitSelectBranch_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -25833,6 +28005,15 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
         }
         case 18: {
           infos_.AddEntriesFrom(ref input, _map_infos_codec);
+          break;
+        }
+        case 26: {
+          selectBranch_.AddEntriesFrom(ref input, _map_selectBranch_codec);
+          break;
+        }
+        case 34:
+        case 32: {
+          waitSelectBranch_.AddEntriesFrom(ref input, _repeated_waitSelectBranch_codec);
           break;
         }
       }
@@ -25986,11 +28167,30 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   }
 
   public DBTrainingGroundInfo(DBTrainingGroundInfo other) : this() {
+    claimedAwardIds_ = other.claimedAwardIds_.Clone();
+    maxDps_ = other.maxDps_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBTrainingGroundInfo Clone() {
     return new DBTrainingGroundInfo(this);
+  }
+
+  public const int ClaimedAwardIdsFieldNumber = 1;
+  private static readonly pb::FieldCodec<long> _repeated_claimedAwardIds_codec
+      = pb::FieldCodec.ForInt64(10);
+  private readonly pbc::RepeatedField<long> claimedAwardIds_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> ClaimedAwardIds {
+    get { return claimedAwardIds_; }
+  }
+
+  public const int MaxDpsFieldNumber = 2;
+  private int maxDps_;
+  public int MaxDps {
+    get { return maxDps_; }
+    set {
+      maxDps_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -26004,11 +28204,15 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if(!claimedAwardIds_.Equals(other.claimedAwardIds_)) return false;
+    if (MaxDps != other.MaxDps) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= claimedAwardIds_.GetHashCode();
+    if (MaxDps != 0) hash ^= MaxDps.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -26024,6 +28228,11 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    claimedAwardIds_.WriteTo(ref output, _repeated_claimedAwardIds_codec);
+    if (MaxDps != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(MaxDps);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -26031,6 +28240,10 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
 
   public int CalculateSize() {
     int size = 0;
+    size += claimedAwardIds_.CalculateSize(_repeated_claimedAwardIds_codec);
+    if (MaxDps != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MaxDps);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -26040,6 +28253,10 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public void MergeFrom(DBTrainingGroundInfo other) {
     if (other == null) {
       return;
+    }
+    claimedAwardIds_.Add(other.claimedAwardIds_);
+    if (other.MaxDps != 0) {
+      MaxDps = other.MaxDps;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -26059,6 +28276,15 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
+        case 8: {
+          claimedAwardIds_.AddEntriesFrom(ref input, _repeated_claimedAwardIds_codec);
+          break;
+        }
+        case 16: {
+          MaxDps = input.ReadInt32();
+          break;
+        }
       }
     }
   }
@@ -34954,6 +37180,9 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
 
   public FirstHeartTaskCfgData(FirstHeartTaskCfgData other) : this() {
     cfgData_ = other.cfgData_.Clone();
+    getRewards_ = other.getRewards_.Clone();
+    scores_ = other.scores_;
+    tasks_ = other.tasks_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -34969,6 +37198,31 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
     get { return cfgData_; }
   }
 
+  public const int GetRewardsFieldNumber = 2;
+  private static readonly pbc::MapField<long, long>.Codec _map_getRewards_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
+  private readonly pbc::MapField<long, long> getRewards_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> GetRewards {
+    get { return getRewards_; }
+  }
+
+  public const int ScoresFieldNumber = 3;
+  private long scores_;
+  public long Scores {
+    get { return scores_; }
+    set {
+      scores_ = value;
+    }
+  }
+
+  public const int TasksFieldNumber = 4;
+  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
+      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 34);
+  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
+  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
+    get { return tasks_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as FirstHeartTaskCfgData);
   }
@@ -34981,12 +37235,18 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       return true;
     }
     if (!CfgData.Equals(other.CfgData)) return false;
+    if (!GetRewards.Equals(other.GetRewards)) return false;
+    if (Scores != other.Scores) return false;
+    if (!Tasks.Equals(other.Tasks)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= CfgData.GetHashCode();
+    hash ^= GetRewards.GetHashCode();
+    if (Scores != 0L) hash ^= Scores.GetHashCode();
+    hash ^= Tasks.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -35003,6 +37263,12 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cfgData_.WriteTo(ref output, _map_cfgData_codec);
+    getRewards_.WriteTo(ref output, _map_getRewards_codec);
+    if (Scores != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Scores);
+    }
+    tasks_.WriteTo(ref output, _map_tasks_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -35011,6 +37277,11 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
   public int CalculateSize() {
     int size = 0;
     size += cfgData_.CalculateSize(_map_cfgData_codec);
+    size += getRewards_.CalculateSize(_map_getRewards_codec);
+    if (Scores != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Scores);
+    }
+    size += tasks_.CalculateSize(_map_tasks_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -35022,6 +37293,11 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       return;
     }
     cfgData_.MergeFrom(other.cfgData_);
+    getRewards_.MergeFrom(other.getRewards_);
+    if (other.Scores != 0L) {
+      Scores = other.Scores;
+    }
+    tasks_.MergeFrom(other.tasks_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -35042,6 +37318,18 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
           break;
         case 10: {
           cfgData_.AddEntriesFrom(ref input, _map_cfgData_codec);
+          break;
+        }
+        case 18: {
+          getRewards_.AddEntriesFrom(ref input, _map_getRewards_codec);
+          break;
+        }
+        case 24: {
+          Scores = input.ReadInt64();
+          break;
+        }
+        case 34: {
+          tasks_.AddEntriesFrom(ref input, _map_tasks_codec);
           break;
         }
       }
@@ -36393,21 +38681,25 @@ public sealed partial class GameData : pb::IMessage<GameData>
 
   public GameData(GameData other) : this() {
     aggregateNpcGrowth_ = other.aggregateNpcGrowth_;
+    bool_ = other.bool_;
     clearNpcGrowth_ = other.clearNpcGrowth_;
     command_ = other.command_;
     defaults_ = other.defaults_;
     derived_ = other.derived_;
     extData_ = other.extData_;
     findItems_ = other.findItems_;
+    float_ = other.float_;
     int_ = other.int_;
     itemName_ = other.itemName_;
     jobAttributes_ = other.jobAttributes_;
     mapName_ = other.mapName_;
     maps_ = other.maps_.Clone();
     number_ = other.number_;
+    pairs_ = other.pairs_;
     row_ = other.row_;
     skillTemplate_ = other.skillTemplate_;
     skillTemplateTable_ = other.skillTemplateTable_;
+    string_ = other.string_;
     table_ = other.table_;
     tableHasRow_ = other.tableHasRow_;
     text_ = other.text_;
@@ -36428,7 +38720,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ClearNpcGrowthFieldNumber = 2;
+  public const int BoolFieldNumber = 2;
+  private long bool_;
+  public long Bool {
+    get { return bool_; }
+    set {
+      bool_ = value;
+    }
+  }
+
+  public const int ClearNpcGrowthFieldNumber = 3;
   private long clearNpcGrowth_;
   public long ClearNpcGrowth {
     get { return clearNpcGrowth_; }
@@ -36437,7 +38738,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int CommandFieldNumber = 3;
+  public const int CommandFieldNumber = 4;
   private long command_;
   public long Command {
     get { return command_; }
@@ -36446,7 +38747,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int DefaultsFieldNumber = 4;
+  public const int DefaultsFieldNumber = 5;
   private long defaults_;
   public long Defaults {
     get { return defaults_; }
@@ -36455,7 +38756,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int DerivedFieldNumber = 5;
+  public const int DerivedFieldNumber = 6;
   private long derived_;
   public long Derived {
     get { return derived_; }
@@ -36464,7 +38765,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ExtDataFieldNumber = 6;
+  public const int ExtDataFieldNumber = 7;
   private long extData_;
   public long ExtData {
     get { return extData_; }
@@ -36473,7 +38774,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int FindItemsFieldNumber = 7;
+  public const int FindItemsFieldNumber = 8;
   private long findItems_;
   public long FindItems {
     get { return findItems_; }
@@ -36482,7 +38783,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int IntFieldNumber = 8;
+  public const int FloatFieldNumber = 9;
+  private long float_;
+  public long Float {
+    get { return float_; }
+    set {
+      float_ = value;
+    }
+  }
+
+  public const int IntFieldNumber = 10;
   private long int_;
   public long Int {
     get { return int_; }
@@ -36491,7 +38801,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int ItemNameFieldNumber = 9;
+  public const int ItemNameFieldNumber = 11;
   private long itemName_;
   public long ItemName {
     get { return itemName_; }
@@ -36500,7 +38810,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int JobAttributesFieldNumber = 10;
+  public const int JobAttributesFieldNumber = 12;
   private long jobAttributes_;
   public long JobAttributes {
     get { return jobAttributes_; }
@@ -36509,7 +38819,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int MapNameFieldNumber = 11;
+  public const int MapNameFieldNumber = 13;
   private long mapName_;
   public long MapName {
     get { return mapName_; }
@@ -36518,15 +38828,15 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int MapsFieldNumber = 12;
+  public const int MapsFieldNumber = 14;
   private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_maps_codec
-      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 98);
+      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 114);
   private readonly pbc::MapField<long, global::Clientromsg.MapInfo> maps_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
   public pbc::MapField<long, global::Clientromsg.MapInfo> Maps {
     get { return maps_; }
   }
 
-  public const int NumberFieldNumber = 13;
+  public const int NumberFieldNumber = 15;
   private long number_;
   public long Number {
     get { return number_; }
@@ -36535,7 +38845,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int RowFieldNumber = 14;
+  public const int PairsFieldNumber = 16;
+  private long pairs_;
+  public long Pairs {
+    get { return pairs_; }
+    set {
+      pairs_ = value;
+    }
+  }
+
+  public const int RowFieldNumber = 17;
   private long row_;
   public long Row {
     get { return row_; }
@@ -36544,7 +38863,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int SkillTemplateFieldNumber = 15;
+  public const int SkillTemplateFieldNumber = 18;
   private long skillTemplate_;
   public long SkillTemplate {
     get { return skillTemplate_; }
@@ -36553,7 +38872,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int SkillTemplateTableFieldNumber = 16;
+  public const int SkillTemplateTableFieldNumber = 19;
   private long skillTemplateTable_;
   public long SkillTemplateTable {
     get { return skillTemplateTable_; }
@@ -36562,7 +38881,16 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TableFieldNumber = 17;
+  public const int StringFieldNumber = 20;
+  private long string_;
+  public long String {
+    get { return string_; }
+    set {
+      string_ = value;
+    }
+  }
+
+  public const int TableFieldNumber = 21;
   private long table_;
   public long Table {
     get { return table_; }
@@ -36571,7 +38899,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TableHasRowFieldNumber = 18;
+  public const int TableHasRowFieldNumber = 22;
   private long tableHasRow_;
   public long TableHasRow {
     get { return tableHasRow_; }
@@ -36580,7 +38908,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TextFieldNumber = 19;
+  public const int TextFieldNumber = 23;
   private long text_;
   public long Text {
     get { return text_; }
@@ -36589,7 +38917,7 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
   }
 
-  public const int TextOfFieldNumber = 20;
+  public const int TextOfFieldNumber = 24;
   private long textOf_;
   public long TextOf {
     get { return textOf_; }
@@ -36610,21 +38938,25 @@ public sealed partial class GameData : pb::IMessage<GameData>
       return true;
     }
     if (AggregateNpcGrowth != other.AggregateNpcGrowth) return false;
+    if (Bool != other.Bool) return false;
     if (ClearNpcGrowth != other.ClearNpcGrowth) return false;
     if (Command != other.Command) return false;
     if (Defaults != other.Defaults) return false;
     if (Derived != other.Derived) return false;
     if (ExtData != other.ExtData) return false;
     if (FindItems != other.FindItems) return false;
+    if (Float != other.Float) return false;
     if (Int != other.Int) return false;
     if (ItemName != other.ItemName) return false;
     if (JobAttributes != other.JobAttributes) return false;
     if (MapName != other.MapName) return false;
     if (!Maps.Equals(other.Maps)) return false;
     if (Number != other.Number) return false;
+    if (Pairs != other.Pairs) return false;
     if (Row != other.Row) return false;
     if (SkillTemplate != other.SkillTemplate) return false;
     if (SkillTemplateTable != other.SkillTemplateTable) return false;
+    if (String != other.String) return false;
     if (Table != other.Table) return false;
     if (TableHasRow != other.TableHasRow) return false;
     if (Text != other.Text) return false;
@@ -36635,21 +38967,25 @@ public sealed partial class GameData : pb::IMessage<GameData>
   public override int GetHashCode() {
     int hash = 1;
     if (AggregateNpcGrowth != 0L) hash ^= AggregateNpcGrowth.GetHashCode();
+    if (Bool != 0L) hash ^= Bool.GetHashCode();
     if (ClearNpcGrowth != 0L) hash ^= ClearNpcGrowth.GetHashCode();
     if (Command != 0L) hash ^= Command.GetHashCode();
     if (Defaults != 0L) hash ^= Defaults.GetHashCode();
     if (Derived != 0L) hash ^= Derived.GetHashCode();
     if (ExtData != 0L) hash ^= ExtData.GetHashCode();
     if (FindItems != 0L) hash ^= FindItems.GetHashCode();
+    if (Float != 0L) hash ^= Float.GetHashCode();
     if (Int != 0L) hash ^= Int.GetHashCode();
     if (ItemName != 0L) hash ^= ItemName.GetHashCode();
     if (JobAttributes != 0L) hash ^= JobAttributes.GetHashCode();
     if (MapName != 0L) hash ^= MapName.GetHashCode();
     hash ^= Maps.GetHashCode();
     if (Number != 0L) hash ^= Number.GetHashCode();
+    if (Pairs != 0L) hash ^= Pairs.GetHashCode();
     if (Row != 0L) hash ^= Row.GetHashCode();
     if (SkillTemplate != 0L) hash ^= SkillTemplate.GetHashCode();
     if (SkillTemplateTable != 0L) hash ^= SkillTemplateTable.GetHashCode();
+    if (String != 0L) hash ^= String.GetHashCode();
     if (Table != 0L) hash ^= Table.GetHashCode();
     if (TableHasRow != 0L) hash ^= TableHasRow.GetHashCode();
     if (Text != 0L) hash ^= Text.GetHashCode();
@@ -36673,77 +39009,93 @@ public sealed partial class GameData : pb::IMessage<GameData>
       output.WriteRawTag(8);
       output.WriteInt64(AggregateNpcGrowth);
     }
-    if (ClearNpcGrowth != 0L) {
+    if (Bool != 0L) {
       output.WriteRawTag(16);
+      output.WriteInt64(Bool);
+    }
+    if (ClearNpcGrowth != 0L) {
+      output.WriteRawTag(24);
       output.WriteInt64(ClearNpcGrowth);
     }
     if (Command != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(32);
       output.WriteInt64(Command);
     }
     if (Defaults != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(40);
       output.WriteInt64(Defaults);
     }
     if (Derived != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(48);
       output.WriteInt64(Derived);
     }
     if (ExtData != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(56);
       output.WriteInt64(ExtData);
     }
     if (FindItems != 0L) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(64);
       output.WriteInt64(FindItems);
     }
+    if (Float != 0L) {
+      output.WriteRawTag(72);
+      output.WriteInt64(Float);
+    }
     if (Int != 0L) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(80);
       output.WriteInt64(Int);
     }
     if (ItemName != 0L) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(88);
       output.WriteInt64(ItemName);
     }
     if (JobAttributes != 0L) {
-      output.WriteRawTag(80);
+      output.WriteRawTag(96);
       output.WriteInt64(JobAttributes);
     }
     if (MapName != 0L) {
-      output.WriteRawTag(88);
+      output.WriteRawTag(104);
       output.WriteInt64(MapName);
     }
     maps_.WriteTo(ref output, _map_maps_codec);
     if (Number != 0L) {
-      output.WriteRawTag(104);
+      output.WriteRawTag(120);
       output.WriteInt64(Number);
     }
+    if (Pairs != 0L) {
+      output.WriteRawTag(128, 1);
+      output.WriteInt64(Pairs);
+    }
     if (Row != 0L) {
-      output.WriteRawTag(112);
+      output.WriteRawTag(136, 1);
       output.WriteInt64(Row);
     }
     if (SkillTemplate != 0L) {
-      output.WriteRawTag(120);
+      output.WriteRawTag(144, 1);
       output.WriteInt64(SkillTemplate);
     }
     if (SkillTemplateTable != 0L) {
-      output.WriteRawTag(128, 1);
+      output.WriteRawTag(152, 1);
       output.WriteInt64(SkillTemplateTable);
     }
+    if (String != 0L) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(String);
+    }
     if (Table != 0L) {
-      output.WriteRawTag(136, 1);
+      output.WriteRawTag(168, 1);
       output.WriteInt64(Table);
     }
     if (TableHasRow != 0L) {
-      output.WriteRawTag(144, 1);
+      output.WriteRawTag(176, 1);
       output.WriteInt64(TableHasRow);
     }
     if (Text != 0L) {
-      output.WriteRawTag(152, 1);
+      output.WriteRawTag(184, 1);
       output.WriteInt64(Text);
     }
     if (TextOf != 0L) {
-      output.WriteRawTag(160, 1);
+      output.WriteRawTag(192, 1);
       output.WriteInt64(TextOf);
     }
     if (_unknownFields != null) {
@@ -36755,6 +39107,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     int size = 0;
     if (AggregateNpcGrowth != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(AggregateNpcGrowth);
+    }
+    if (Bool != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Bool);
     }
     if (ClearNpcGrowth != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ClearNpcGrowth);
@@ -36774,6 +39129,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (FindItems != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(FindItems);
     }
+    if (Float != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Float);
+    }
     if (Int != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Int);
     }
@@ -36790,14 +39148,20 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (Number != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Number);
     }
+    if (Pairs != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Pairs);
+    }
     if (Row != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Row);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Row);
     }
     if (SkillTemplate != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplate);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplate);
     }
     if (SkillTemplateTable != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplateTable);
+    }
+    if (String != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(String);
     }
     if (Table != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(Table);
@@ -36824,6 +39188,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.AggregateNpcGrowth != 0L) {
       AggregateNpcGrowth = other.AggregateNpcGrowth;
     }
+    if (other.Bool != 0L) {
+      Bool = other.Bool;
+    }
     if (other.ClearNpcGrowth != 0L) {
       ClearNpcGrowth = other.ClearNpcGrowth;
     }
@@ -36842,6 +39209,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.FindItems != 0L) {
       FindItems = other.FindItems;
     }
+    if (other.Float != 0L) {
+      Float = other.Float;
+    }
     if (other.Int != 0L) {
       Int = other.Int;
     }
@@ -36858,6 +39228,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     if (other.Number != 0L) {
       Number = other.Number;
     }
+    if (other.Pairs != 0L) {
+      Pairs = other.Pairs;
+    }
     if (other.Row != 0L) {
       Row = other.Row;
     }
@@ -36866,6 +39239,9 @@ public sealed partial class GameData : pb::IMessage<GameData>
     }
     if (other.SkillTemplateTable != 0L) {
       SkillTemplateTable = other.SkillTemplateTable;
+    }
+    if (other.String != 0L) {
+      String = other.String;
     }
     if (other.Table != 0L) {
       Table = other.Table;
@@ -36902,78 +39278,94 @@ public sealed partial class GameData : pb::IMessage<GameData>
           break;
         }
         case 16: {
-          ClearNpcGrowth = input.ReadInt64();
+          Bool = input.ReadInt64();
           break;
         }
         case 24: {
-          Command = input.ReadInt64();
+          ClearNpcGrowth = input.ReadInt64();
           break;
         }
         case 32: {
-          Defaults = input.ReadInt64();
+          Command = input.ReadInt64();
           break;
         }
         case 40: {
-          Derived = input.ReadInt64();
+          Defaults = input.ReadInt64();
           break;
         }
         case 48: {
-          ExtData = input.ReadInt64();
+          Derived = input.ReadInt64();
           break;
         }
         case 56: {
-          FindItems = input.ReadInt64();
+          ExtData = input.ReadInt64();
           break;
         }
         case 64: {
-          Int = input.ReadInt64();
+          FindItems = input.ReadInt64();
           break;
         }
         case 72: {
-          ItemName = input.ReadInt64();
+          Float = input.ReadInt64();
           break;
         }
         case 80: {
-          JobAttributes = input.ReadInt64();
+          Int = input.ReadInt64();
           break;
         }
         case 88: {
-          MapName = input.ReadInt64();
+          ItemName = input.ReadInt64();
           break;
         }
-        case 98: {
-          maps_.AddEntriesFrom(ref input, _map_maps_codec);
+        case 96: {
+          JobAttributes = input.ReadInt64();
           break;
         }
         case 104: {
-          Number = input.ReadInt64();
+          MapName = input.ReadInt64();
           break;
         }
-        case 112: {
-          Row = input.ReadInt64();
+        case 114: {
+          maps_.AddEntriesFrom(ref input, _map_maps_codec);
           break;
         }
         case 120: {
-          SkillTemplate = input.ReadInt64();
+          Number = input.ReadInt64();
           break;
         }
         case 128: {
-          SkillTemplateTable = input.ReadInt64();
+          Pairs = input.ReadInt64();
           break;
         }
         case 136: {
-          Table = input.ReadInt64();
+          Row = input.ReadInt64();
           break;
         }
         case 144: {
-          TableHasRow = input.ReadInt64();
+          SkillTemplate = input.ReadInt64();
           break;
         }
         case 152: {
-          Text = input.ReadInt64();
+          SkillTemplateTable = input.ReadInt64();
           break;
         }
         case 160: {
+          String = input.ReadInt64();
+          break;
+        }
+        case 168: {
+          Table = input.ReadInt64();
+          break;
+        }
+        case 176: {
+          TableHasRow = input.ReadInt64();
+          break;
+        }
+        case 184: {
+          Text = input.ReadInt64();
+          break;
+        }
+        case 192: {
           TextOf = input.ReadInt64();
           break;
         }
@@ -37003,11 +39395,20 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   }
 
   public GatherJobInfo(GatherJobInfo other) : this() {
+    itemDetails_ = other.itemDetails_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GatherJobInfo Clone() {
     return new GatherJobInfo(this);
+  }
+
+  public const int ItemDetailsFieldNumber = 1;
+  private static readonly pbc::MapField<long, int>.Codec _map_itemDetails_codec
+      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<long, int> itemDetails_ = new pbc::MapField<long, int>();
+  public pbc::MapField<long, int> ItemDetails {
+    get { return itemDetails_; }
   }
 
   public override bool Equals(object other) {
@@ -37021,11 +39422,13 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!ItemDetails.Equals(other.ItemDetails)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= ItemDetails.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -37041,6 +39444,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    itemDetails_.WriteTo(ref output, _map_itemDetails_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -37048,6 +39452,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += itemDetails_.CalculateSize(_map_itemDetails_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -37058,6 +39463,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
     if (other == null) {
       return;
     }
+    itemDetails_.MergeFrom(other.itemDetails_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -37076,6 +39482,10 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          itemDetails_.AddEntriesFrom(ref input, _map_itemDetails_codec);
+          break;
+        }
       }
     }
   }
@@ -37236,10 +39646,10 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   }
 
   public const int SystemMapFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_systemMap_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> systemMap_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> SystemMap {
+  private static readonly pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec _map_systemMap_codec
+      = new pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PlanBaseProperty.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.PlanBaseProperty> systemMap_ = new pbc::MapField<int, global::Romsg.PlanBaseProperty>();
+  public pbc::MapField<int, global::Romsg.PlanBaseProperty> SystemMap {
     get { return systemMap_; }
   }
 
@@ -39303,11 +41713,31 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   }
 
   public GuildActivityInfo(GuildActivityInfo other) : this() {
+    curActivity_ = other.curActivity_;
+    lastWeekActivity_ = other.lastWeekActivity_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildActivityInfo Clone() {
     return new GuildActivityInfo(this);
+  }
+
+  public const int CurActivityFieldNumber = 1;
+  private long curActivity_;
+  public long CurActivity {
+    get { return curActivity_; }
+    set {
+      curActivity_ = value;
+    }
+  }
+
+  public const int LastWeekActivityFieldNumber = 2;
+  private long lastWeekActivity_;
+  public long LastWeekActivity {
+    get { return lastWeekActivity_; }
+    set {
+      lastWeekActivity_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -39321,11 +41751,15 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (CurActivity != other.CurActivity) return false;
+    if (LastWeekActivity != other.LastWeekActivity) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (CurActivity != 0L) hash ^= CurActivity.GetHashCode();
+    if (LastWeekActivity != 0L) hash ^= LastWeekActivity.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -39341,6 +41775,14 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CurActivity != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CurActivity);
+    }
+    if (LastWeekActivity != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(LastWeekActivity);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -39348,6 +41790,12 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
 
   public int CalculateSize() {
     int size = 0;
+    if (CurActivity != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurActivity);
+    }
+    if (LastWeekActivity != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastWeekActivity);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -39357,6 +41805,12 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   public void MergeFrom(GuildActivityInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.CurActivity != 0L) {
+      CurActivity = other.CurActivity;
+    }
+    if (other.LastWeekActivity != 0L) {
+      LastWeekActivity = other.LastWeekActivity;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -39376,6 +41830,14 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          CurActivity = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          LastWeekActivity = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -39402,11 +41864,61 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   }
 
   public GuildApplyEnterInfo(GuildApplyEnterInfo other) : this() {
+    applyTime_ = other.applyTime_;
+    career_ = other.career_;
+    level_ = other.level_;
+    name_ = other.name_;
+    playerID_ = other.playerID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildApplyEnterInfo Clone() {
     return new GuildApplyEnterInfo(this);
+  }
+
+  public const int ApplyTimeFieldNumber = 1;
+  private long applyTime_;
+  public long ApplyTime {
+    get { return applyTime_; }
+    set {
+      applyTime_ = value;
+    }
+  }
+
+  public const int CareerFieldNumber = 2;
+  private int career_;
+  public int Career {
+    get { return career_; }
+    set {
+      career_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 3;
+  private int level_;
+  public int Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
+  }
+
+  public const int NameFieldNumber = 4;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int PlayerIDFieldNumber = 5;
+  private long playerID_;
+  public long PlayerID {
+    get { return playerID_; }
+    set {
+      playerID_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -39420,11 +41932,21 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (ApplyTime != other.ApplyTime) return false;
+    if (Career != other.Career) return false;
+    if (Level != other.Level) return false;
+    if (Name != other.Name) return false;
+    if (PlayerID != other.PlayerID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (ApplyTime != 0L) hash ^= ApplyTime.GetHashCode();
+    if (Career != 0) hash ^= Career.GetHashCode();
+    if (Level != 0) hash ^= Level.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
+    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -39440,6 +41962,26 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ApplyTime != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(ApplyTime);
+    }
+    if (Career != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(Career);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(24);
+      output.WriteInt32(Level);
+    }
+    if (Name.Length != 0) {
+      output.WriteRawTag(34);
+      output.WriteString(Name);
+    }
+    if (PlayerID != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(PlayerID);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -39447,6 +41989,21 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
 
   public int CalculateSize() {
     int size = 0;
+    if (ApplyTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ApplyTime);
+    }
+    if (Career != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
+    }
+    if (Level != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
+    if (PlayerID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -39456,6 +42013,21 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   public void MergeFrom(GuildApplyEnterInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.ApplyTime != 0L) {
+      ApplyTime = other.ApplyTime;
+    }
+    if (other.Career != 0) {
+      Career = other.Career;
+    }
+    if (other.Level != 0) {
+      Level = other.Level;
+    }
+    if (other.Name.Length != 0) {
+      Name = other.Name;
+    }
+    if (other.PlayerID != 0L) {
+      PlayerID = other.PlayerID;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -39475,6 +42047,26 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          ApplyTime = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Career = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 34: {
+          Name = input.ReadString();
+          break;
+        }
+        case 40: {
+          PlayerID = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -39817,6 +42409,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public GuildBaseInfoChangeNtf(GuildBaseInfoChangeNtf other) : this() {
     activity_ = other.activity_ != null ? other.activity_.Clone() : null;
     autoAcceptApply_ = other.autoAcceptApply_;
+    base_ = other.base_;
     broadEmailLimit_ = other.broadEmailLimit_;
     build_ = other.build_ != null ? other.build_.Clone() : null;
     guildBonusData_ = other.guildBonusData_ != null ? other.guildBonusData_.Clone() : null;
@@ -39855,7 +42448,16 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int BroadEmailLimitFieldNumber = 3;
+  public const int BaseFieldNumber = 3;
+  private long base_;
+  public long Base {
+    get { return base_; }
+    set {
+      base_ = value;
+    }
+  }
+
+  public const int BroadEmailLimitFieldNumber = 4;
   private int broadEmailLimit_;
   public int BroadEmailLimit {
     get { return broadEmailLimit_; }
@@ -39864,7 +42466,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int BuildFieldNumber = 4;
+  public const int BuildFieldNumber = 5;
   private global::Romsg.GuildBuilding build_;
   public global::Romsg.GuildBuilding Build {
     get { return build_; }
@@ -39873,7 +42475,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int GuildBonusDataFieldNumber = 5;
+  public const int GuildBonusDataFieldNumber = 6;
   private global::Romsg.GuildBonusInfo guildBonusData_;
   public global::Romsg.GuildBonusInfo GuildBonusData {
     get { return guildBonusData_; }
@@ -39882,7 +42484,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int IsLeagueEliteFieldNumber = 6;
+  public const int IsLeagueEliteFieldNumber = 7;
   private bool isLeagueElite_;
   public bool IsLeagueElite {
     get { return isLeagueElite_; }
@@ -39891,7 +42493,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ItemsFieldNumber = 7;
+  public const int ItemsFieldNumber = 8;
   private global::Romsg.GuildItemData items_;
   public global::Romsg.GuildItemData Items {
     get { return items_; }
@@ -39900,7 +42502,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int JoinLevelLimitFieldNumber = 8;
+  public const int JoinLevelLimitFieldNumber = 9;
   private int joinLevelLimit_;
   public int JoinLevelLimit {
     get { return joinLevelLimit_; }
@@ -39909,7 +42511,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int NextBroadEmailTimeFieldNumber = 9;
+  public const int NextBroadEmailTimeFieldNumber = 10;
   private long nextBroadEmailTime_;
   public long NextBroadEmailTime {
     get { return nextBroadEmailTime_; }
@@ -39918,7 +42520,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int PeachFieldNumber = 10;
+  public const int PeachFieldNumber = 11;
   private global::Romsg.GuildPeachInfo peach_;
   public global::Romsg.GuildPeachInfo Peach {
     get { return peach_; }
@@ -39927,7 +42529,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ResourceFieldNumber = 11;
+  public const int ResourceFieldNumber = 12;
   private global::Romsg.GuildResource resource_;
   public global::Romsg.GuildResource Resource {
     get { return resource_; }
@@ -39936,15 +42538,15 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int ShopCommodityDataFieldNumber = 12;
+  public const int ShopCommodityDataFieldNumber = 13;
   private static readonly pb::FieldCodec<long> _repeated_shopCommodityData_codec
-      = pb::FieldCodec.ForInt64(98);
+      = pb::FieldCodec.ForInt64(106);
   private readonly pbc::RepeatedField<long> shopCommodityData_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> ShopCommodityData {
     get { return shopCommodityData_; }
   }
 
-  public const int TpFieldNumber = 13;
+  public const int TpFieldNumber = 14;
   private long tp_;
   public long Tp {
     get { return tp_; }
@@ -39953,7 +42555,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int Types_FieldNumber = 14;
+  public const int Types_FieldNumber = 15;
   private global::Romsg.DungeonBaseInfoNotify types_;
   public global::Romsg.DungeonBaseInfoNotify Types_ {
     get { return types_; }
@@ -39962,9 +42564,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int UnLockHeadIconDataFieldNumber = 15;
+  public const int UnLockHeadIconDataFieldNumber = 16;
   private static readonly pb::FieldCodec<long> _repeated_unLockHeadIconData_codec
-      = pb::FieldCodec.ForInt64(122);
+      = pb::FieldCodec.ForInt64(130);
   private readonly pbc::RepeatedField<long> unLockHeadIconData_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> UnLockHeadIconData {
     get { return unLockHeadIconData_; }
@@ -39983,6 +42585,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (!object.Equals(Activity, other.Activity)) return false;
     if (AutoAcceptApply != other.AutoAcceptApply) return false;
+    if (Base != other.Base) return false;
     if (BroadEmailLimit != other.BroadEmailLimit) return false;
     if (!object.Equals(Build, other.Build)) return false;
     if (!object.Equals(GuildBonusData, other.GuildBonusData)) return false;
@@ -40003,6 +42606,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     int hash = 1;
     if (activity_ != null) hash ^= Activity.GetHashCode();
     if (AutoAcceptApply != false) hash ^= AutoAcceptApply.GetHashCode();
+    if (Base != 0L) hash ^= Base.GetHashCode();
     if (BroadEmailLimit != 0) hash ^= BroadEmailLimit.GetHashCode();
     if (build_ != null) hash ^= Build.GetHashCode();
     if (guildBonusData_ != null) hash ^= GuildBonusData.GetHashCode();
@@ -40039,49 +42643,53 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       output.WriteRawTag(16);
       output.WriteBool(AutoAcceptApply);
     }
-    if (BroadEmailLimit != 0) {
+    if (Base != 0L) {
       output.WriteRawTag(24);
+      output.WriteInt64(Base);
+    }
+    if (BroadEmailLimit != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(BroadEmailLimit);
     }
     if (build_ != null) {
-      output.WriteRawTag(34);
+      output.WriteRawTag(42);
       output.WriteMessage(Build);
     }
     if (guildBonusData_ != null) {
-      output.WriteRawTag(42);
+      output.WriteRawTag(50);
       output.WriteMessage(GuildBonusData);
     }
     if (IsLeagueElite != false) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(56);
       output.WriteBool(IsLeagueElite);
     }
     if (items_ != null) {
-      output.WriteRawTag(58);
+      output.WriteRawTag(66);
       output.WriteMessage(Items);
     }
     if (JoinLevelLimit != 0) {
-      output.WriteRawTag(64);
+      output.WriteRawTag(72);
       output.WriteInt32(JoinLevelLimit);
     }
     if (NextBroadEmailTime != 0L) {
-      output.WriteRawTag(72);
+      output.WriteRawTag(80);
       output.WriteInt64(NextBroadEmailTime);
     }
     if (peach_ != null) {
-      output.WriteRawTag(82);
+      output.WriteRawTag(90);
       output.WriteMessage(Peach);
     }
     if (resource_ != null) {
-      output.WriteRawTag(90);
+      output.WriteRawTag(98);
       output.WriteMessage(Resource);
     }
     shopCommodityData_.WriteTo(ref output, _repeated_shopCommodityData_codec);
     if (Tp != 0L) {
-      output.WriteRawTag(104);
+      output.WriteRawTag(112);
       output.WriteInt64(Tp);
     }
     if (types_ != null) {
-      output.WriteRawTag(114);
+      output.WriteRawTag(122);
       output.WriteMessage(Types_);
     }
     unLockHeadIconData_.WriteTo(ref output, _repeated_unLockHeadIconData_codec);
@@ -40097,6 +42705,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (AutoAcceptApply != false) {
       size += 1 + 1;
+    }
+    if (Base != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Base);
     }
     if (BroadEmailLimit != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(BroadEmailLimit);
@@ -40151,6 +42762,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (other.AutoAcceptApply != false) {
       AutoAcceptApply = other.AutoAcceptApply;
+    }
+    if (other.Base != 0L) {
+      Base = other.Base;
     }
     if (other.BroadEmailLimit != 0) {
       BroadEmailLimit = other.BroadEmailLimit;
@@ -40235,79 +42849,453 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
           break;
         }
         case 24: {
+          Base = input.ReadInt64();
+          break;
+        }
+        case 32: {
           BroadEmailLimit = input.ReadInt32();
           break;
         }
-        case 34: {
+        case 42: {
           if (build_ == null) {
             Build = new global::Romsg.GuildBuilding();
           }
           input.ReadMessage(Build);
           break;
         }
-        case 42: {
+        case 50: {
           if (guildBonusData_ == null) {
             GuildBonusData = new global::Romsg.GuildBonusInfo();
           }
           input.ReadMessage(GuildBonusData);
           break;
         }
-        case 48: {
+        case 56: {
           IsLeagueElite = input.ReadBool();
           break;
         }
-        case 58: {
+        case 66: {
           if (items_ == null) {
             Items = new global::Romsg.GuildItemData();
           }
           input.ReadMessage(Items);
           break;
         }
-        case 64: {
+        case 72: {
           JoinLevelLimit = input.ReadInt32();
           break;
         }
-        case 72: {
+        case 80: {
           NextBroadEmailTime = input.ReadInt64();
           break;
         }
-        case 82: {
+        case 90: {
           if (peach_ == null) {
             Peach = new global::Romsg.GuildPeachInfo();
           }
           input.ReadMessage(Peach);
           break;
         }
-        case 90: {
+        case 98: {
           if (resource_ == null) {
             Resource = new global::Romsg.GuildResource();
           }
           input.ReadMessage(Resource);
           break;
         }
-        case 98:
-        case 96: {
+        case 106:
+        case 104: {
           shopCommodityData_.AddEntriesFrom(ref input, _repeated_shopCommodityData_codec);
           break;
         }
-        case 104: {
+        case 112: {
           Tp = input.ReadInt64();
           break;
         }
-        case 114: {
+        case 122: {
           if (types_ == null) {
             Types_ = new global::Romsg.DungeonBaseInfoNotify();
           }
           input.ReadMessage(Types_);
           break;
         }
-        case 122:
-        case 120: {
+        case 130:
+        case 128: {
           unLockHeadIconData_.AddEntriesFrom(ref input, _repeated_unLockHeadIconData_codec);
           break;
         }
       }
     }
+  }
+  /// <summary>Container for nested types declared in the GuildBaseInfoChangeNtf message type.</summary>
+  public static partial class Types {
+    public enum ChangeType {
+      [pbr::OriginalName("ChangeType_ChangeActivityBonus")] ChangeActivityBonus = 0,
+      [pbr::OriginalName("ChangeType_ChangeAutoAcceptApply")] ChangeAutoAcceptApply = 1,
+      [pbr::OriginalName("ChangeType_ChangeBase")] ChangeBase = 2,
+      [pbr::OriginalName("ChangeType_ChangeBroadEmail")] ChangeBroadEmail = 3,
+      [pbr::OriginalName("ChangeType_ChangeBuilding")] ChangeBuilding = 4,
+      [pbr::OriginalName("ChangeType_ChangeGuildActivity")] ChangeGuildActivity = 5,
+      [pbr::OriginalName("ChangeType_ChangeItem")] ChangeItem = 6,
+      [pbr::OriginalName("ChangeType_ChangeJoinLevelLimit")] ChangeJoinLevelLimit = 7,
+      [pbr::OriginalName("ChangeType_ChangeLeagueElite")] ChangeLeagueElite = 8,
+      [pbr::OriginalName("ChangeType_ChangePeach")] ChangePeach = 9,
+      [pbr::OriginalName("ChangeType_ChangeResource")] ChangeResource = 10,
+      [pbr::OriginalName("ChangeType_ChangeShopCommodityInfo")] ChangeShopCommodityInfo = 11,
+      [pbr::OriginalName("ChangeType_ChangeUnLockHeadIcon")] ChangeUnLockHeadIcon = 12,
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class BaseChangeInfo : pb::IMessage<BaseChangeInfo>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<BaseChangeInfo> _parser = new pb::MessageParser<BaseChangeInfo>(() => new BaseChangeInfo());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<BaseChangeInfo> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildBaseInfoChangeNtf.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public BaseChangeInfo() {
+      }
+
+      public BaseChangeInfo(BaseChangeInfo other) : this() {
+        announce_ = other.announce_;
+        historyNames_ = other.historyNames_.Clone();
+        lastChangeNameTime_ = other.lastChangeNameTime_;
+        lastChangeNoticeTime_ = other.lastChangeNoticeTime_;
+        level_ = other.level_;
+        maxMemberCount_ = other.maxMemberCount_;
+        name_ = other.name_;
+        notice_ = other.notice_;
+        pendingMergeGuildId_ = other.pendingMergeGuildId_;
+        status_ = other.status_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public BaseChangeInfo Clone() {
+        return new BaseChangeInfo(this);
+      }
+
+      public const int AnnounceFieldNumber = 1;
+      private string announce_ = "";
+      public string Announce {
+        get { return announce_; }
+        set {
+          announce_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        }
+      }
+
+      public const int HistoryNamesFieldNumber = 2;
+      private static readonly pb::FieldCodec<string> _repeated_historyNames_codec
+          = pb::FieldCodec.ForString(18);
+      private readonly pbc::RepeatedField<string> historyNames_ = new pbc::RepeatedField<string>();
+      public pbc::RepeatedField<string> HistoryNames {
+        get { return historyNames_; }
+      }
+
+      public const int LastChangeNameTimeFieldNumber = 3;
+      private long lastChangeNameTime_;
+      public long LastChangeNameTime {
+        get { return lastChangeNameTime_; }
+        set {
+          lastChangeNameTime_ = value;
+        }
+      }
+
+      public const int LastChangeNoticeTimeFieldNumber = 4;
+      private int lastChangeNoticeTime_;
+      public int LastChangeNoticeTime {
+        get { return lastChangeNoticeTime_; }
+        set {
+          lastChangeNoticeTime_ = value;
+        }
+      }
+
+      public const int LevelFieldNumber = 5;
+      private int level_;
+      public int Level {
+        get { return level_; }
+        set {
+          level_ = value;
+        }
+      }
+
+      public const int MaxMemberCountFieldNumber = 6;
+      private long maxMemberCount_;
+      public long MaxMemberCount {
+        get { return maxMemberCount_; }
+        set {
+          maxMemberCount_ = value;
+        }
+      }
+
+      public const int NameFieldNumber = 7;
+      private string name_ = "";
+      public string Name {
+        get { return name_; }
+        set {
+          name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        }
+      }
+
+      public const int NoticeFieldNumber = 8;
+      private string notice_ = "";
+      public string Notice {
+        get { return notice_; }
+        set {
+          notice_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        }
+      }
+
+      public const int PendingMergeGuildIdFieldNumber = 9;
+      private long pendingMergeGuildId_;
+      public long PendingMergeGuildId {
+        get { return pendingMergeGuildId_; }
+        set {
+          pendingMergeGuildId_ = value;
+        }
+      }
+
+      public const int StatusFieldNumber = 10;
+      private global::Romsg.GuildStatus status_ = global::Romsg.GuildStatus.None;
+      public global::Romsg.GuildStatus Status {
+        get { return status_; }
+        set {
+          status_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as BaseChangeInfo);
+      }
+
+      public bool Equals(BaseChangeInfo other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Announce != other.Announce) return false;
+        if(!historyNames_.Equals(other.historyNames_)) return false;
+        if (LastChangeNameTime != other.LastChangeNameTime) return false;
+        if (LastChangeNoticeTime != other.LastChangeNoticeTime) return false;
+        if (Level != other.Level) return false;
+        if (MaxMemberCount != other.MaxMemberCount) return false;
+        if (Name != other.Name) return false;
+        if (Notice != other.Notice) return false;
+        if (PendingMergeGuildId != other.PendingMergeGuildId) return false;
+        if (Status != other.Status) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Announce.Length != 0) hash ^= Announce.GetHashCode();
+        hash ^= historyNames_.GetHashCode();
+        if (LastChangeNameTime != 0L) hash ^= LastChangeNameTime.GetHashCode();
+        if (LastChangeNoticeTime != 0) hash ^= LastChangeNoticeTime.GetHashCode();
+        if (Level != 0) hash ^= Level.GetHashCode();
+        if (MaxMemberCount != 0L) hash ^= MaxMemberCount.GetHashCode();
+        if (Name.Length != 0) hash ^= Name.GetHashCode();
+        if (Notice.Length != 0) hash ^= Notice.GetHashCode();
+        if (PendingMergeGuildId != 0L) hash ^= PendingMergeGuildId.GetHashCode();
+        if (Status != global::Romsg.GuildStatus.None) hash ^= Status.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Announce.Length != 0) {
+          output.WriteRawTag(10);
+          output.WriteString(Announce);
+        }
+        historyNames_.WriteTo(ref output, _repeated_historyNames_codec);
+        if (LastChangeNameTime != 0L) {
+          output.WriteRawTag(24);
+          output.WriteInt64(LastChangeNameTime);
+        }
+        if (LastChangeNoticeTime != 0) {
+          output.WriteRawTag(32);
+          output.WriteInt32(LastChangeNoticeTime);
+        }
+        if (Level != 0) {
+          output.WriteRawTag(40);
+          output.WriteInt32(Level);
+        }
+        if (MaxMemberCount != 0L) {
+          output.WriteRawTag(48);
+          output.WriteInt64(MaxMemberCount);
+        }
+        if (Name.Length != 0) {
+          output.WriteRawTag(58);
+          output.WriteString(Name);
+        }
+        if (Notice.Length != 0) {
+          output.WriteRawTag(66);
+          output.WriteString(Notice);
+        }
+        if (PendingMergeGuildId != 0L) {
+          output.WriteRawTag(72);
+          output.WriteInt64(PendingMergeGuildId);
+        }
+        if (Status != global::Romsg.GuildStatus.None) {
+          output.WriteRawTag(80);
+          output.WriteEnum((int) Status);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Announce.Length != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeStringSize(Announce);
+        }
+        size += historyNames_.CalculateSize(_repeated_historyNames_codec);
+        if (LastChangeNameTime != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastChangeNameTime);
+        }
+        if (LastChangeNoticeTime != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeInt32Size(LastChangeNoticeTime);
+        }
+        if (Level != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+        }
+        if (MaxMemberCount != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(MaxMemberCount);
+        }
+        if (Name.Length != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+        }
+        if (Notice.Length != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeStringSize(Notice);
+        }
+        if (PendingMergeGuildId != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(PendingMergeGuildId);
+        }
+        if (Status != global::Romsg.GuildStatus.None) {
+          size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(BaseChangeInfo other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Announce.Length != 0) {
+          Announce = other.Announce;
+        }
+        historyNames_.Add(other.historyNames_);
+        if (other.LastChangeNameTime != 0L) {
+          LastChangeNameTime = other.LastChangeNameTime;
+        }
+        if (other.LastChangeNoticeTime != 0) {
+          LastChangeNoticeTime = other.LastChangeNoticeTime;
+        }
+        if (other.Level != 0) {
+          Level = other.Level;
+        }
+        if (other.MaxMemberCount != 0L) {
+          MaxMemberCount = other.MaxMemberCount;
+        }
+        if (other.Name.Length != 0) {
+          Name = other.Name;
+        }
+        if (other.Notice.Length != 0) {
+          Notice = other.Notice;
+        }
+        if (other.PendingMergeGuildId != 0L) {
+          PendingMergeGuildId = other.PendingMergeGuildId;
+        }
+        if (other.Status != global::Romsg.GuildStatus.None) {
+          Status = other.Status;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 10: {
+              Announce = input.ReadString();
+              break;
+            }
+            case 18: {
+              historyNames_.AddEntriesFrom(ref input, _repeated_historyNames_codec);
+              break;
+            }
+            case 24: {
+              LastChangeNameTime = input.ReadInt64();
+              break;
+            }
+            case 32: {
+              LastChangeNoticeTime = input.ReadInt32();
+              break;
+            }
+            case 40: {
+              Level = input.ReadInt32();
+              break;
+            }
+            case 48: {
+              MaxMemberCount = input.ReadInt64();
+              break;
+            }
+            case 58: {
+              Name = input.ReadString();
+              break;
+            }
+            case 66: {
+              Notice = input.ReadString();
+              break;
+            }
+            case 72: {
+              PendingMergeGuildId = input.ReadInt64();
+              break;
+            }
+            case 80: {
+              Status = (global::Romsg.GuildStatus) input.ReadEnum();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
   }
 
 }
@@ -41079,11 +44067,41 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   }
 
   public GuildBuilding(GuildBuilding other) : this() {
+    buildingID_ = other.buildingID_;
+    endLevelUpTime_ = other.endLevelUpTime_;
+    level_ = other.level_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildBuilding Clone() {
     return new GuildBuilding(this);
+  }
+
+  public const int BuildingIDFieldNumber = 1;
+  private long buildingID_;
+  public long BuildingID {
+    get { return buildingID_; }
+    set {
+      buildingID_ = value;
+    }
+  }
+
+  public const int EndLevelUpTimeFieldNumber = 2;
+  private long endLevelUpTime_;
+  public long EndLevelUpTime {
+    get { return endLevelUpTime_; }
+    set {
+      endLevelUpTime_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 3;
+  private long level_;
+  public long Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -41097,11 +44115,17 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (BuildingID != other.BuildingID) return false;
+    if (EndLevelUpTime != other.EndLevelUpTime) return false;
+    if (Level != other.Level) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (BuildingID != 0L) hash ^= BuildingID.GetHashCode();
+    if (EndLevelUpTime != 0L) hash ^= EndLevelUpTime.GetHashCode();
+    if (Level != 0L) hash ^= Level.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -41117,6 +44141,18 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (BuildingID != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(BuildingID);
+    }
+    if (EndLevelUpTime != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(EndLevelUpTime);
+    }
+    if (Level != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Level);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -41124,6 +44160,15 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
 
   public int CalculateSize() {
     int size = 0;
+    if (BuildingID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BuildingID);
+    }
+    if (EndLevelUpTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EndLevelUpTime);
+    }
+    if (Level != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Level);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -41133,6 +44178,15 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   public void MergeFrom(GuildBuilding other) {
     if (other == null) {
       return;
+    }
+    if (other.BuildingID != 0L) {
+      BuildingID = other.BuildingID;
+    }
+    if (other.EndLevelUpTime != 0L) {
+      EndLevelUpTime = other.EndLevelUpTime;
+    }
+    if (other.Level != 0L) {
+      Level = other.Level;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -41152,6 +44206,18 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          BuildingID = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          EndLevelUpTime = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Level = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -43306,7 +46372,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
 
   public GuildCatShopItemHelpOtherReq(GuildCatShopItemHelpOtherReq other) : this() {
     dayVersion_ = other.dayVersion_;
-    playerID_ = other.playerID_;
+    playerID_ = other.playerID_.Clone();
     skuIndex_ = other.skuIndex_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -43325,12 +46391,11 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   }
 
   public const int PlayerIDFieldNumber = 2;
-  private long playerID_;
-  public long PlayerID {
+  private static readonly pb::FieldCodec<long> _repeated_playerID_codec
+      = pb::FieldCodec.ForInt64(18);
+  private readonly pbc::RepeatedField<long> playerID_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> PlayerID {
     get { return playerID_; }
-    set {
-      playerID_ = value;
-    }
   }
 
   public const int SkuIndexFieldNumber = 3;
@@ -43354,7 +46419,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
       return true;
     }
     if (DayVersion != other.DayVersion) return false;
-    if (PlayerID != other.PlayerID) return false;
+    if(!playerID_.Equals(other.playerID_)) return false;
     if (SkuIndex != other.SkuIndex) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -43362,7 +46427,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   public override int GetHashCode() {
     int hash = 1;
     if (DayVersion != 0L) hash ^= DayVersion.GetHashCode();
-    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
+    hash ^= playerID_.GetHashCode();
     if (SkuIndex != 0L) hash ^= SkuIndex.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -43383,10 +46448,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
       output.WriteRawTag(8);
       output.WriteInt64(DayVersion);
     }
-    if (PlayerID != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(PlayerID);
-    }
+    playerID_.WriteTo(ref output, _repeated_playerID_codec);
     if (SkuIndex != 0L) {
       output.WriteRawTag(24);
       output.WriteInt64(SkuIndex);
@@ -43401,9 +46463,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
     if (DayVersion != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DayVersion);
     }
-    if (PlayerID != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
-    }
+    size += playerID_.CalculateSize(_repeated_playerID_codec);
     if (SkuIndex != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkuIndex);
     }
@@ -43420,9 +46480,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
     if (other.DayVersion != 0L) {
       DayVersion = other.DayVersion;
     }
-    if (other.PlayerID != 0L) {
-      PlayerID = other.PlayerID;
-    }
+    playerID_.Add(other.playerID_);
     if (other.SkuIndex != 0L) {
       SkuIndex = other.SkuIndex;
     }
@@ -43448,8 +46506,9 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
           DayVersion = input.ReadInt64();
           break;
         }
+        case 18:
         case 16: {
-          PlayerID = input.ReadInt64();
+          playerID_.AddEntriesFrom(ref input, _repeated_playerID_codec);
           break;
         }
         case 24: {
@@ -45918,6 +48977,12 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   }
 
   public GuildCreateHelperInfo(GuildCreateHelperInfo other) : this() {
+    bornAreaId_ = other.bornAreaId_;
+    career_ = other.career_;
+    createTime_ = other.createTime_;
+    isOnline_ = other.isOnline_;
+    level_ = other.level_;
+    name_ = other.name_;
     playerID_ = other.playerID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -45926,7 +48991,61 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
     return new GuildCreateHelperInfo(this);
   }
 
-  public const int PlayerIDFieldNumber = 1;
+  public const int BornAreaIdFieldNumber = 1;
+  private long bornAreaId_;
+  public long BornAreaId {
+    get { return bornAreaId_; }
+    set {
+      bornAreaId_ = value;
+    }
+  }
+
+  public const int CareerFieldNumber = 2;
+  private int career_;
+  public int Career {
+    get { return career_; }
+    set {
+      career_ = value;
+    }
+  }
+
+  public const int CreateTimeFieldNumber = 3;
+  private long createTime_;
+  public long CreateTime {
+    get { return createTime_; }
+    set {
+      createTime_ = value;
+    }
+  }
+
+  public const int IsOnlineFieldNumber = 4;
+  private bool isOnline_;
+  public bool IsOnline {
+    get { return isOnline_; }
+    set {
+      isOnline_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 5;
+  private int level_;
+  public int Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
+  }
+
+  public const int NameFieldNumber = 6;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int PlayerIDFieldNumber = 7;
   private long playerID_;
   public long PlayerID {
     get { return playerID_; }
@@ -45946,12 +49065,24 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (BornAreaId != other.BornAreaId) return false;
+    if (Career != other.Career) return false;
+    if (CreateTime != other.CreateTime) return false;
+    if (IsOnline != other.IsOnline) return false;
+    if (Level != other.Level) return false;
+    if (Name != other.Name) return false;
     if (PlayerID != other.PlayerID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (BornAreaId != 0L) hash ^= BornAreaId.GetHashCode();
+    if (Career != 0) hash ^= Career.GetHashCode();
+    if (CreateTime != 0L) hash ^= CreateTime.GetHashCode();
+    if (IsOnline != false) hash ^= IsOnline.GetHashCode();
+    if (Level != 0) hash ^= Level.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -45968,8 +49099,32 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (PlayerID != 0L) {
+    if (BornAreaId != 0L) {
       output.WriteRawTag(8);
+      output.WriteInt64(BornAreaId);
+    }
+    if (Career != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(Career);
+    }
+    if (CreateTime != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(CreateTime);
+    }
+    if (IsOnline != false) {
+      output.WriteRawTag(32);
+      output.WriteBool(IsOnline);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(Level);
+    }
+    if (Name.Length != 0) {
+      output.WriteRawTag(50);
+      output.WriteString(Name);
+    }
+    if (PlayerID != 0L) {
+      output.WriteRawTag(56);
       output.WriteInt64(PlayerID);
     }
     if (_unknownFields != null) {
@@ -45979,6 +49134,24 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
 
   public int CalculateSize() {
     int size = 0;
+    if (BornAreaId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BornAreaId);
+    }
+    if (Career != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
+    }
+    if (CreateTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CreateTime);
+    }
+    if (IsOnline != false) {
+      size += 1 + 1;
+    }
+    if (Level != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
     if (PlayerID != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
     }
@@ -45991,6 +49164,24 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   public void MergeFrom(GuildCreateHelperInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.BornAreaId != 0L) {
+      BornAreaId = other.BornAreaId;
+    }
+    if (other.Career != 0) {
+      Career = other.Career;
+    }
+    if (other.CreateTime != 0L) {
+      CreateTime = other.CreateTime;
+    }
+    if (other.IsOnline != false) {
+      IsOnline = other.IsOnline;
+    }
+    if (other.Level != 0) {
+      Level = other.Level;
+    }
+    if (other.Name.Length != 0) {
+      Name = other.Name;
     }
     if (other.PlayerID != 0L) {
       PlayerID = other.PlayerID;
@@ -46014,6 +49205,30 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
+          BornAreaId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Career = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          CreateTime = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          IsOnline = input.ReadBool();
+          break;
+        }
+        case 40: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 50: {
+          Name = input.ReadString();
+          break;
+        }
+        case 56: {
           PlayerID = input.ReadInt64();
           break;
         }
@@ -46591,6 +49806,166 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
       }
     }
   }
+  /// <summary>Container for nested types declared in the GuildCreateHelperListResp message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class GuildHelperInfo : pb::IMessage<GuildHelperInfo>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<GuildHelperInfo> _parser = new pb::MessageParser<GuildHelperInfo>(() => new GuildHelperInfo());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<GuildHelperInfo> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildCreateHelperListResp.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public GuildHelperInfo() {
+      }
+
+      public GuildHelperInfo(GuildHelperInfo other) : this() {
+        finishTime_ = other.finishTime_;
+        guild_ = other.guild_ != null ? other.guild_.Clone() : null;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public GuildHelperInfo Clone() {
+        return new GuildHelperInfo(this);
+      }
+
+      public const int FinishTimeFieldNumber = 1;
+      private long finishTime_;
+      public long FinishTime {
+        get { return finishTime_; }
+        set {
+          finishTime_ = value;
+        }
+      }
+
+      public const int GuildFieldNumber = 2;
+      private global::Romsg.GuildSnapInfo guild_;
+      public global::Romsg.GuildSnapInfo Guild {
+        get { return guild_; }
+        set {
+          guild_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as GuildHelperInfo);
+      }
+
+      public bool Equals(GuildHelperInfo other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (FinishTime != other.FinishTime) return false;
+        if (!object.Equals(Guild, other.Guild)) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (FinishTime != 0L) hash ^= FinishTime.GetHashCode();
+        if (guild_ != null) hash ^= Guild.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (FinishTime != 0L) {
+          output.WriteRawTag(8);
+          output.WriteInt64(FinishTime);
+        }
+        if (guild_ != null) {
+          output.WriteRawTag(18);
+          output.WriteMessage(Guild);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (FinishTime != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(FinishTime);
+        }
+        if (guild_ != null) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(Guild);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(GuildHelperInfo other) {
+        if (other == null) {
+          return;
+        }
+        if (other.FinishTime != 0L) {
+          FinishTime = other.FinishTime;
+        }
+        if (other.guild_ != null) {
+          if (guild_ == null) {
+            Guild = new global::Romsg.GuildSnapInfo();
+          }
+          Guild.MergeFrom(other.Guild);
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              FinishTime = input.ReadInt64();
+              break;
+            }
+            case 18: {
+              if (guild_ == null) {
+                Guild = new global::Romsg.GuildSnapInfo();
+              }
+              input.ReadMessage(Guild);
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+  }
 
 }
 
@@ -46779,6 +50154,14 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
         }
       }
     }
+  }
+  /// <summary>Container for nested types declared in the GuildCreateHelperMemberChangeNtf message type.</summary>
+  public static partial class Types {
+    public enum ChangeType {
+      [pbr::OriginalName("ChangeType_Add")] Add = 0,
+      [pbr::OriginalName("ChangeType_Delete")] Delete = 1,
+    }
+
   }
 
 }
@@ -47041,6 +50424,160 @@ public sealed partial class GuildCreateHelperOpeResp : pb::IMessage<GuildCreateH
         }
       }
     }
+  }
+  /// <summary>Container for nested types declared in the GuildCreateHelperOpeResp message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class helperResultData : pb::IMessage<helperResultData>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<helperResultData> _parser = new pb::MessageParser<helperResultData>(() => new helperResultData());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<helperResultData> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildCreateHelperOpeResp.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public helperResultData() {
+      }
+
+      public helperResultData(helperResultData other) : this() {
+        guildId_ = other.guildId_;
+        success_ = other.success_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public helperResultData Clone() {
+        return new helperResultData(this);
+      }
+
+      public const int GuildIdFieldNumber = 1;
+      private long guildId_;
+      public long GuildId {
+        get { return guildId_; }
+        set {
+          guildId_ = value;
+        }
+      }
+
+      public const int SuccessFieldNumber = 2;
+      private bool success_;
+      public bool Success {
+        get { return success_; }
+        set {
+          success_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as helperResultData);
+      }
+
+      public bool Equals(helperResultData other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (GuildId != other.GuildId) return false;
+        if (Success != other.Success) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (GuildId != 0L) hash ^= GuildId.GetHashCode();
+        if (Success != false) hash ^= Success.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (GuildId != 0L) {
+          output.WriteRawTag(8);
+          output.WriteInt64(GuildId);
+        }
+        if (Success != false) {
+          output.WriteRawTag(16);
+          output.WriteBool(Success);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (GuildId != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildId);
+        }
+        if (Success != false) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(helperResultData other) {
+        if (other == null) {
+          return;
+        }
+        if (other.GuildId != 0L) {
+          GuildId = other.GuildId;
+        }
+        if (other.Success != false) {
+          Success = other.Success;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              GuildId = input.ReadInt64();
+              break;
+            }
+            case 16: {
+              Success = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
   }
 
 }
@@ -48346,11 +51883,41 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   }
 
   public GuildDraculaWeddingStateNtf(GuildDraculaWeddingStateNtf other) : this() {
+    brideEntity_ = other.brideEntity_ != null ? other.brideEntity_.Clone() : null;
+    bridePlayerId_ = other.bridePlayerId_;
+    stage2SceneId_ = other.stage2SceneId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildDraculaWeddingStateNtf Clone() {
     return new GuildDraculaWeddingStateNtf(this);
+  }
+
+  public const int BrideEntityFieldNumber = 1;
+  private global::Romsg.EntityBase brideEntity_;
+  public global::Romsg.EntityBase BrideEntity {
+    get { return brideEntity_; }
+    set {
+      brideEntity_ = value;
+    }
+  }
+
+  public const int BridePlayerIdFieldNumber = 2;
+  private long bridePlayerId_;
+  public long BridePlayerId {
+    get { return bridePlayerId_; }
+    set {
+      bridePlayerId_ = value;
+    }
+  }
+
+  public const int Stage2SceneIdFieldNumber = 3;
+  private long stage2SceneId_;
+  public long Stage2SceneId {
+    get { return stage2SceneId_; }
+    set {
+      stage2SceneId_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -48364,11 +51931,17 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!object.Equals(BrideEntity, other.BrideEntity)) return false;
+    if (BridePlayerId != other.BridePlayerId) return false;
+    if (Stage2SceneId != other.Stage2SceneId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (brideEntity_ != null) hash ^= BrideEntity.GetHashCode();
+    if (BridePlayerId != 0L) hash ^= BridePlayerId.GetHashCode();
+    if (Stage2SceneId != 0L) hash ^= Stage2SceneId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -48384,6 +51957,18 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (brideEntity_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(BrideEntity);
+    }
+    if (BridePlayerId != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(BridePlayerId);
+    }
+    if (Stage2SceneId != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Stage2SceneId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -48391,6 +51976,15 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
 
   public int CalculateSize() {
     int size = 0;
+    if (brideEntity_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BrideEntity);
+    }
+    if (BridePlayerId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BridePlayerId);
+    }
+    if (Stage2SceneId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Stage2SceneId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -48400,6 +51994,18 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   public void MergeFrom(GuildDraculaWeddingStateNtf other) {
     if (other == null) {
       return;
+    }
+    if (other.brideEntity_ != null) {
+      if (brideEntity_ == null) {
+        BrideEntity = new global::Romsg.EntityBase();
+      }
+      BrideEntity.MergeFrom(other.BrideEntity);
+    }
+    if (other.BridePlayerId != 0L) {
+      BridePlayerId = other.BridePlayerId;
+    }
+    if (other.Stage2SceneId != 0L) {
+      Stage2SceneId = other.Stage2SceneId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -48419,6 +52025,21 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          if (brideEntity_ == null) {
+            BrideEntity = new global::Romsg.EntityBase();
+          }
+          input.ReadMessage(BrideEntity);
+          break;
+        }
+        case 16: {
+          BridePlayerId = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Stage2SceneId = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -49480,6 +53101,14 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
       }
     }
   }
+  /// <summary>Container for nested types declared in the GuildEnterApplyChangeNtf message type.</summary>
+  public static partial class Types {
+    public enum ChangeType {
+      [pbr::OriginalName("ChangeType_Add")] Add = 0,
+      [pbr::OriginalName("ChangeType_Delete")] Delete = 1,
+    }
+
+  }
 
 }
 
@@ -49846,6 +53475,160 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
       }
     }
   }
+  /// <summary>Container for nested types declared in the GuildEnterApplyOpeResp message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class ApplyRes : pb::IMessage<ApplyRes>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<ApplyRes> _parser = new pb::MessageParser<ApplyRes>(() => new ApplyRes());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<ApplyRes> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildEnterApplyOpeResp.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public ApplyRes() {
+      }
+
+      public ApplyRes(ApplyRes other) : this() {
+        playerId_ = other.playerId_;
+        result_ = other.result_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public ApplyRes Clone() {
+        return new ApplyRes(this);
+      }
+
+      public const int PlayerIdFieldNumber = 1;
+      private long playerId_;
+      public long PlayerId {
+        get { return playerId_; }
+        set {
+          playerId_ = value;
+        }
+      }
+
+      public const int ResultFieldNumber = 2;
+      private int result_;
+      public int Result {
+        get { return result_; }
+        set {
+          result_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as ApplyRes);
+      }
+
+      public bool Equals(ApplyRes other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (PlayerId != other.PlayerId) return false;
+        if (Result != other.Result) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (PlayerId != 0L) hash ^= PlayerId.GetHashCode();
+        if (Result != 0) hash ^= Result.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (PlayerId != 0L) {
+          output.WriteRawTag(8);
+          output.WriteInt64(PlayerId);
+        }
+        if (Result != 0) {
+          output.WriteRawTag(16);
+          output.WriteInt32(Result);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (PlayerId != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerId);
+        }
+        if (Result != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(ApplyRes other) {
+        if (other == null) {
+          return;
+        }
+        if (other.PlayerId != 0L) {
+          PlayerId = other.PlayerId;
+        }
+        if (other.Result != 0) {
+          Result = other.Result;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              PlayerId = input.ReadInt64();
+              break;
+            }
+            case 16: {
+              Result = input.ReadInt32();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+  }
 
 }
 
@@ -50211,6 +53994,160 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
         }
       }
     }
+  }
+  /// <summary>Container for nested types declared in the GuildEnterApplyResp message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class ApplyResult : pb::IMessage<ApplyResult>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<ApplyResult> _parser = new pb::MessageParser<ApplyResult>(() => new ApplyResult());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<ApplyResult> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildEnterApplyResp.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public ApplyResult() {
+      }
+
+      public ApplyResult(ApplyResult other) : this() {
+        guildId_ = other.guildId_;
+        result_ = other.result_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public ApplyResult Clone() {
+        return new ApplyResult(this);
+      }
+
+      public const int GuildIdFieldNumber = 1;
+      private long guildId_;
+      public long GuildId {
+        get { return guildId_; }
+        set {
+          guildId_ = value;
+        }
+      }
+
+      public const int ResultFieldNumber = 2;
+      private int result_;
+      public int Result {
+        get { return result_; }
+        set {
+          result_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as ApplyResult);
+      }
+
+      public bool Equals(ApplyResult other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (GuildId != other.GuildId) return false;
+        if (Result != other.Result) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (GuildId != 0L) hash ^= GuildId.GetHashCode();
+        if (Result != 0) hash ^= Result.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (GuildId != 0L) {
+          output.WriteRawTag(8);
+          output.WriteInt64(GuildId);
+        }
+        if (Result != 0) {
+          output.WriteRawTag(16);
+          output.WriteInt32(Result);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (GuildId != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildId);
+        }
+        if (Result != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(ApplyResult other) {
+        if (other == null) {
+          return;
+        }
+        if (other.GuildId != 0L) {
+          GuildId = other.GuildId;
+        }
+        if (other.Result != 0) {
+          Result = other.Result;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              GuildId = input.ReadInt64();
+              break;
+            }
+            case 16: {
+              Result = input.ReadInt32();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
   }
 
 }
@@ -51113,6 +55050,160 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
       }
     }
   }
+  /// <summary>Container for nested types declared in the GuildEventResp message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class eventData : pb::IMessage<eventData>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<eventData> _parser = new pb::MessageParser<eventData>(() => new eventData());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<eventData> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildEventResp.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public eventData() {
+      }
+
+      public eventData(eventData other) : this() {
+        data_ = other.data_;
+        index_ = other.index_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public eventData Clone() {
+        return new eventData(this);
+      }
+
+      public const int DataFieldNumber = 1;
+      private long data_;
+      public long Data {
+        get { return data_; }
+        set {
+          data_ = value;
+        }
+      }
+
+      public const int IndexFieldNumber = 2;
+      private long index_;
+      public long Index {
+        get { return index_; }
+        set {
+          index_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as eventData);
+      }
+
+      public bool Equals(eventData other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Data != other.Data) return false;
+        if (Index != other.Index) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Data != 0L) hash ^= Data.GetHashCode();
+        if (Index != 0L) hash ^= Index.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Data != 0L) {
+          output.WriteRawTag(8);
+          output.WriteInt64(Data);
+        }
+        if (Index != 0L) {
+          output.WriteRawTag(16);
+          output.WriteInt64(Index);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Data != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(Data);
+        }
+        if (Index != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(Index);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(eventData other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Data != 0L) {
+          Data = other.Data;
+        }
+        if (other.Index != 0L) {
+          Index = other.Index;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Data = input.ReadInt64();
+              break;
+            }
+            case 16: {
+              Index = input.ReadInt64();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+  }
 
 }
 
@@ -51283,10 +55374,10 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int HistoryNamesFieldNumber = 13;
-  private static readonly pb::FieldCodec<long> _repeated_historyNames_codec
-      = pb::FieldCodec.ForInt64(106);
-  private readonly pbc::RepeatedField<long> historyNames_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> HistoryNames {
+  private static readonly pb::FieldCodec<string> _repeated_historyNames_codec
+      = pb::FieldCodec.ForString(106);
+  private readonly pbc::RepeatedField<string> historyNames_ = new pbc::RepeatedField<string>();
+  public pbc::RepeatedField<string> HistoryNames {
     get { return historyNames_; }
   }
 
@@ -51984,8 +56075,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
           Guid = input.ReadInt64();
           break;
         }
-        case 106:
-        case 104: {
+        case 106: {
           historyNames_.AddEntriesFrom(ref input, _repeated_historyNames_codec);
           break;
         }
@@ -53148,6 +57238,160 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
       }
     }
   }
+  /// <summary>Container for nested types declared in the GuildInviteResp message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class InviteResult : pb::IMessage<InviteResult>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<InviteResult> _parser = new pb::MessageParser<InviteResult>(() => new InviteResult());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<InviteResult> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildInviteResp.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public InviteResult() {
+      }
+
+      public InviteResult(InviteResult other) : this() {
+        result_ = other.result_;
+        targetPlayerId_ = other.targetPlayerId_;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public InviteResult Clone() {
+        return new InviteResult(this);
+      }
+
+      public const int ResultFieldNumber = 1;
+      private int result_;
+      public int Result {
+        get { return result_; }
+        set {
+          result_ = value;
+        }
+      }
+
+      public const int TargetPlayerIdFieldNumber = 2;
+      private long targetPlayerId_;
+      public long TargetPlayerId {
+        get { return targetPlayerId_; }
+        set {
+          targetPlayerId_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as InviteResult);
+      }
+
+      public bool Equals(InviteResult other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (Result != other.Result) return false;
+        if (TargetPlayerId != other.TargetPlayerId) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (Result != 0) hash ^= Result.GetHashCode();
+        if (TargetPlayerId != 0L) hash ^= TargetPlayerId.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (Result != 0) {
+          output.WriteRawTag(8);
+          output.WriteInt32(Result);
+        }
+        if (TargetPlayerId != 0L) {
+          output.WriteRawTag(16);
+          output.WriteInt64(TargetPlayerId);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (Result != 0) {
+          size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
+        }
+        if (TargetPlayerId != 0L) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(TargetPlayerId);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(InviteResult other) {
+        if (other == null) {
+          return;
+        }
+        if (other.Result != 0) {
+          Result = other.Result;
+        }
+        if (other.TargetPlayerId != 0L) {
+          TargetPlayerId = other.TargetPlayerId;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              Result = input.ReadInt32();
+              break;
+            }
+            case 16: {
+              TargetPlayerId = input.ReadInt64();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+  }
 
 }
 
@@ -54034,8 +58278,8 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   }
 
   public const int StatusFieldNumber = 2;
-  private global::Romsg.ChangeType status_ = global::Romsg.ChangeType.ChangeApplyAdd;
-  public global::Romsg.ChangeType Status {
+  private global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType status_ = global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join;
+  public global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType Status {
     get { return status_; }
     set {
       status_ = value;
@@ -54071,7 +58315,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public override int GetHashCode() {
     int hash = 1;
     hash ^= info_.GetHashCode();
-    if (Status != global::Romsg.ChangeType.ChangeApplyAdd) hash ^= Status.GetHashCode();
+    if (Status != global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join) hash ^= Status.GetHashCode();
     if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -54089,7 +58333,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     info_.WriteTo(ref output, _repeated_info_codec);
-    if (Status != global::Romsg.ChangeType.ChangeApplyAdd) {
+    if (Status != global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join) {
       output.WriteRawTag(16);
       output.WriteEnum((int) Status);
     }
@@ -54105,7 +58349,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public int CalculateSize() {
     int size = 0;
     size += info_.CalculateSize(_repeated_info_codec);
-    if (Status != global::Romsg.ChangeType.ChangeApplyAdd) {
+    if (Status != global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
     }
     if (types_ != null) {
@@ -54122,7 +58366,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
       return;
     }
     info_.Add(other.info_);
-    if (other.Status != global::Romsg.ChangeType.ChangeApplyAdd) {
+    if (other.Status != global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join) {
       Status = other.Status;
     }
     if (other.types_ != null) {
@@ -54154,7 +58398,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
           break;
         }
         case 16: {
-          Status = (global::Romsg.ChangeType) input.ReadEnum();
+          Status = (global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType) input.ReadEnum();
           break;
         }
         case 26: {
@@ -54166,6 +58410,16 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
         }
       }
     }
+  }
+  /// <summary>Container for nested types declared in the GuildMemberInfoChangeNtf message type.</summary>
+  public static partial class Types {
+    public enum ChangeType {
+      [pbr::OriginalName("ChangeType_Join")] Join = 0,
+      [pbr::OriginalName("ChangeType_Kick")] Kick = 1,
+      [pbr::OriginalName("ChangeType_Leave")] Leave = 2,
+      [pbr::OriginalName("ChangeType_Update")] Update = 3,
+    }
+
   }
 
 }
@@ -54603,11 +58857,80 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   }
 
   public GuildMergeInfo(GuildMergeInfo other) : this() {
+    activity_ = other.activity_;
+    buildind_ = other.buildind_.Clone();
+    guid_ = other.guid_;
+    iconInfo_ = other.iconInfo_ != null ? other.iconInfo_.Clone() : null;
+    level_ = other.level_;
+    memberCount_ = other.memberCount_;
+    name_ = other.name_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildMergeInfo Clone() {
     return new GuildMergeInfo(this);
+  }
+
+  public const int ActivityFieldNumber = 1;
+  private int activity_;
+  public int Activity {
+    get { return activity_; }
+    set {
+      activity_ = value;
+    }
+  }
+
+  public const int BuildindFieldNumber = 2;
+  private static readonly pb::FieldCodec<global::Romsg.GuildBuilding> _repeated_buildind_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.GuildBuilding.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildBuilding> buildind_ = new pbc::RepeatedField<global::Romsg.GuildBuilding>();
+  public pbc::RepeatedField<global::Romsg.GuildBuilding> Buildind {
+    get { return buildind_; }
+  }
+
+  public const int GuidFieldNumber = 3;
+  private long guid_;
+  public long Guid {
+    get { return guid_; }
+    set {
+      guid_ = value;
+    }
+  }
+
+  public const int IconInfoFieldNumber = 4;
+  private global::Romsg.GuildHeadIcon iconInfo_;
+  public global::Romsg.GuildHeadIcon IconInfo {
+    get { return iconInfo_; }
+    set {
+      iconInfo_ = value;
+    }
+  }
+
+  public const int LevelFieldNumber = 5;
+  private int level_;
+  public int Level {
+    get { return level_; }
+    set {
+      level_ = value;
+    }
+  }
+
+  public const int MemberCountFieldNumber = 6;
+  private int memberCount_;
+  public int MemberCount {
+    get { return memberCount_; }
+    set {
+      memberCount_ = value;
+    }
+  }
+
+  public const int NameFieldNumber = 7;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
   }
 
   public override bool Equals(object other) {
@@ -54621,11 +58944,25 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (Activity != other.Activity) return false;
+    if(!buildind_.Equals(other.buildind_)) return false;
+    if (Guid != other.Guid) return false;
+    if (!object.Equals(IconInfo, other.IconInfo)) return false;
+    if (Level != other.Level) return false;
+    if (MemberCount != other.MemberCount) return false;
+    if (Name != other.Name) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (Activity != 0) hash ^= Activity.GetHashCode();
+    hash ^= buildind_.GetHashCode();
+    if (Guid != 0L) hash ^= Guid.GetHashCode();
+    if (iconInfo_ != null) hash ^= IconInfo.GetHashCode();
+    if (Level != 0) hash ^= Level.GetHashCode();
+    if (MemberCount != 0) hash ^= MemberCount.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -54641,6 +58978,31 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Activity != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(Activity);
+    }
+    buildind_.WriteTo(ref output, _repeated_buildind_codec);
+    if (Guid != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Guid);
+    }
+    if (iconInfo_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(IconInfo);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(Level);
+    }
+    if (MemberCount != 0) {
+      output.WriteRawTag(48);
+      output.WriteInt32(MemberCount);
+    }
+    if (Name.Length != 0) {
+      output.WriteRawTag(58);
+      output.WriteString(Name);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -54648,6 +59010,25 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
 
   public int CalculateSize() {
     int size = 0;
+    if (Activity != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Activity);
+    }
+    size += buildind_.CalculateSize(_repeated_buildind_codec);
+    if (Guid != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
+    }
+    if (iconInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(IconInfo);
+    }
+    if (Level != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (MemberCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MemberCount);
+    }
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -54657,6 +59038,28 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   public void MergeFrom(GuildMergeInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.Activity != 0) {
+      Activity = other.Activity;
+    }
+    buildind_.Add(other.buildind_);
+    if (other.Guid != 0L) {
+      Guid = other.Guid;
+    }
+    if (other.iconInfo_ != null) {
+      if (iconInfo_ == null) {
+        IconInfo = new global::Romsg.GuildHeadIcon();
+      }
+      IconInfo.MergeFrom(other.IconInfo);
+    }
+    if (other.Level != 0) {
+      Level = other.Level;
+    }
+    if (other.MemberCount != 0) {
+      MemberCount = other.MemberCount;
+    }
+    if (other.Name.Length != 0) {
+      Name = other.Name;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -54676,6 +59079,37 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          Activity = input.ReadInt32();
+          break;
+        }
+        case 18: {
+          buildind_.AddEntriesFrom(ref input, _repeated_buildind_codec);
+          break;
+        }
+        case 24: {
+          Guid = input.ReadInt64();
+          break;
+        }
+        case 34: {
+          if (iconInfo_ == null) {
+            IconInfo = new global::Romsg.GuildHeadIcon();
+          }
+          input.ReadMessage(IconInfo);
+          break;
+        }
+        case 40: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 48: {
+          MemberCount = input.ReadInt32();
+          break;
+        }
+        case 58: {
+          Name = input.ReadString();
+          break;
+        }
       }
     }
   }
@@ -56152,6 +60586,13 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
       }
     }
   }
+  /// <summary>Container for nested types declared in the GuildRedotNotify message type.</summary>
+  public static partial class Types {
+    public enum ChangeType {
+      [pbr::OriginalName("ChangeType_CreateHelper")] CreateHelper = 0,
+    }
+
+  }
 
 }
 
@@ -56175,11 +60616,61 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   }
 
   public GuildResource(GuildResource other) : this() {
+    auctionMaterials_ = other.auctionMaterials_;
+    contribute_ = other.contribute_;
+    materials_ = other.materials_;
+    money_ = other.money_;
+    reputation_ = other.reputation_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildResource Clone() {
     return new GuildResource(this);
+  }
+
+  public const int AuctionMaterialsFieldNumber = 1;
+  private long auctionMaterials_;
+  public long AuctionMaterials {
+    get { return auctionMaterials_; }
+    set {
+      auctionMaterials_ = value;
+    }
+  }
+
+  public const int ContributeFieldNumber = 2;
+  private long contribute_;
+  public long Contribute {
+    get { return contribute_; }
+    set {
+      contribute_ = value;
+    }
+  }
+
+  public const int MaterialsFieldNumber = 3;
+  private long materials_;
+  public long Materials {
+    get { return materials_; }
+    set {
+      materials_ = value;
+    }
+  }
+
+  public const int MoneyFieldNumber = 4;
+  private long money_;
+  public long Money {
+    get { return money_; }
+    set {
+      money_ = value;
+    }
+  }
+
+  public const int ReputationFieldNumber = 5;
+  private long reputation_;
+  public long Reputation {
+    get { return reputation_; }
+    set {
+      reputation_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -56193,11 +60684,21 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (AuctionMaterials != other.AuctionMaterials) return false;
+    if (Contribute != other.Contribute) return false;
+    if (Materials != other.Materials) return false;
+    if (Money != other.Money) return false;
+    if (Reputation != other.Reputation) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (AuctionMaterials != 0L) hash ^= AuctionMaterials.GetHashCode();
+    if (Contribute != 0L) hash ^= Contribute.GetHashCode();
+    if (Materials != 0L) hash ^= Materials.GetHashCode();
+    if (Money != 0L) hash ^= Money.GetHashCode();
+    if (Reputation != 0L) hash ^= Reputation.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -56213,6 +60714,26 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (AuctionMaterials != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(AuctionMaterials);
+    }
+    if (Contribute != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Contribute);
+    }
+    if (Materials != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Materials);
+    }
+    if (Money != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(Money);
+    }
+    if (Reputation != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(Reputation);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -56220,6 +60741,21 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
 
   public int CalculateSize() {
     int size = 0;
+    if (AuctionMaterials != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(AuctionMaterials);
+    }
+    if (Contribute != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Contribute);
+    }
+    if (Materials != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Materials);
+    }
+    if (Money != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Money);
+    }
+    if (Reputation != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Reputation);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -56229,6 +60765,21 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   public void MergeFrom(GuildResource other) {
     if (other == null) {
       return;
+    }
+    if (other.AuctionMaterials != 0L) {
+      AuctionMaterials = other.AuctionMaterials;
+    }
+    if (other.Contribute != 0L) {
+      Contribute = other.Contribute;
+    }
+    if (other.Materials != 0L) {
+      Materials = other.Materials;
+    }
+    if (other.Money != 0L) {
+      Money = other.Money;
+    }
+    if (other.Reputation != 0L) {
+      Reputation = other.Reputation;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -56248,6 +60799,26 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          AuctionMaterials = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Contribute = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Materials = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          Money = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          Reputation = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -63925,6 +68496,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
 
   public LifeJobTitleInfo(LifeJobTitleInfo other) : this() {
     jobLevel_ = other.jobLevel_;
+    jobTitleDetail_ = other.jobTitleDetail_.Clone();
+    skillExtraSkill_ = other.skillExtraSkill_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -63941,6 +68514,22 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     }
   }
 
+  public const int JobTitleDetailFieldNumber = 2;
+  private static readonly pb::FieldCodec<global::Romsg.LifeJobTitleSkillInfo> _repeated_jobTitleDetail_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.LifeJobTitleSkillInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> jobTitleDetail_ = new pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo>();
+  public pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> JobTitleDetail {
+    get { return jobTitleDetail_; }
+  }
+
+  public const int SkillExtraSkillFieldNumber = 3;
+  private static readonly pb::FieldCodec<long> _repeated_skillExtraSkill_codec
+      = pb::FieldCodec.ForInt64(26);
+  private readonly pbc::RepeatedField<long> skillExtraSkill_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> SkillExtraSkill {
+    get { return skillExtraSkill_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as LifeJobTitleInfo);
   }
@@ -63953,12 +68542,16 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       return true;
     }
     if (JobLevel != other.JobLevel) return false;
+    if(!jobTitleDetail_.Equals(other.jobTitleDetail_)) return false;
+    if(!skillExtraSkill_.Equals(other.skillExtraSkill_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (JobLevel != 0) hash ^= JobLevel.GetHashCode();
+    hash ^= jobTitleDetail_.GetHashCode();
+    hash ^= skillExtraSkill_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -63978,6 +68571,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       output.WriteRawTag(8);
       output.WriteInt32(JobLevel);
     }
+    jobTitleDetail_.WriteTo(ref output, _repeated_jobTitleDetail_codec);
+    skillExtraSkill_.WriteTo(ref output, _repeated_skillExtraSkill_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -63988,6 +68583,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (JobLevel != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(JobLevel);
     }
+    size += jobTitleDetail_.CalculateSize(_repeated_jobTitleDetail_codec);
+    size += skillExtraSkill_.CalculateSize(_repeated_skillExtraSkill_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -64001,6 +68598,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (other.JobLevel != 0) {
       JobLevel = other.JobLevel;
     }
+    jobTitleDetail_.Add(other.jobTitleDetail_);
+    skillExtraSkill_.Add(other.skillExtraSkill_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -64021,6 +68620,15 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
           break;
         case 8: {
           JobLevel = input.ReadInt32();
+          break;
+        }
+        case 18: {
+          jobTitleDetail_.AddEntriesFrom(ref input, _repeated_jobTitleDetail_codec);
+          break;
+        }
+        case 26:
+        case 24: {
+          skillExtraSkill_.AddEntriesFrom(ref input, _repeated_skillExtraSkill_codec);
           break;
         }
       }
@@ -65001,11 +69609,51 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   public LotteryPityRecord(LotteryPityRecord other) : this() {
+    hitPityCount_ = other.hitPityCount_;
+    mustCount_ = other.mustCount_;
+    pityCount_ = other.pityCount_;
+    totalCount_ = other.totalCount_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public LotteryPityRecord Clone() {
     return new LotteryPityRecord(this);
+  }
+
+  public const int HitPityCountFieldNumber = 1;
+  private long hitPityCount_;
+  public long HitPityCount {
+    get { return hitPityCount_; }
+    set {
+      hitPityCount_ = value;
+    }
+  }
+
+  public const int MustCountFieldNumber = 2;
+  private int mustCount_;
+  public int MustCount {
+    get { return mustCount_; }
+    set {
+      mustCount_ = value;
+    }
+  }
+
+  public const int PityCountFieldNumber = 3;
+  private int pityCount_;
+  public int PityCount {
+    get { return pityCount_; }
+    set {
+      pityCount_ = value;
+    }
+  }
+
+  public const int TotalCountFieldNumber = 4;
+  private long totalCount_;
+  public long TotalCount {
+    get { return totalCount_; }
+    set {
+      totalCount_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -65019,11 +69667,19 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (HitPityCount != other.HitPityCount) return false;
+    if (MustCount != other.MustCount) return false;
+    if (PityCount != other.PityCount) return false;
+    if (TotalCount != other.TotalCount) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HitPityCount != 0L) hash ^= HitPityCount.GetHashCode();
+    if (MustCount != 0) hash ^= MustCount.GetHashCode();
+    if (PityCount != 0) hash ^= PityCount.GetHashCode();
+    if (TotalCount != 0L) hash ^= TotalCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -65039,6 +69695,22 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HitPityCount != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(HitPityCount);
+    }
+    if (MustCount != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(MustCount);
+    }
+    if (PityCount != 0) {
+      output.WriteRawTag(24);
+      output.WriteInt32(PityCount);
+    }
+    if (TotalCount != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(TotalCount);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -65046,6 +69718,18 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
 
   public int CalculateSize() {
     int size = 0;
+    if (HitPityCount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HitPityCount);
+    }
+    if (MustCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MustCount);
+    }
+    if (PityCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(PityCount);
+    }
+    if (TotalCount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TotalCount);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -65055,6 +69739,18 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   public void MergeFrom(LotteryPityRecord other) {
     if (other == null) {
       return;
+    }
+    if (other.HitPityCount != 0L) {
+      HitPityCount = other.HitPityCount;
+    }
+    if (other.MustCount != 0) {
+      MustCount = other.MustCount;
+    }
+    if (other.PityCount != 0) {
+      PityCount = other.PityCount;
+    }
+    if (other.TotalCount != 0L) {
+      TotalCount = other.TotalCount;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -65074,6 +69770,22 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          HitPityCount = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          MustCount = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          PityCount = input.ReadInt32();
+          break;
+        }
+        case 32: {
+          TotalCount = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -65102,6 +69814,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public LotteryPoolData(LotteryPoolData other) : this() {
     dailyCount_ = other.dailyCount_;
     isOpen_ = other.isOpen_;
+    maxDrawTypeOpen_ = other.maxDrawTypeOpen_;
     poolId_ = other.poolId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -65128,7 +69841,16 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int PoolIdFieldNumber = 3;
+  public const int MaxDrawTypeOpenFieldNumber = 3;
+  private bool maxDrawTypeOpen_;
+  public bool MaxDrawTypeOpen {
+    get { return maxDrawTypeOpen_; }
+    set {
+      maxDrawTypeOpen_ = value;
+    }
+  }
+
+  public const int PoolIdFieldNumber = 4;
   private int poolId_;
   public int PoolId {
     get { return poolId_; }
@@ -65150,6 +69872,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (DailyCount != other.DailyCount) return false;
     if (IsOpen != other.IsOpen) return false;
+    if (MaxDrawTypeOpen != other.MaxDrawTypeOpen) return false;
     if (PoolId != other.PoolId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -65158,6 +69881,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     int hash = 1;
     if (DailyCount != 0L) hash ^= DailyCount.GetHashCode();
     if (IsOpen != false) hash ^= IsOpen.GetHashCode();
+    if (MaxDrawTypeOpen != false) hash ^= MaxDrawTypeOpen.GetHashCode();
     if (PoolId != 0) hash ^= PoolId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -65182,8 +69906,12 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       output.WriteRawTag(16);
       output.WriteBool(IsOpen);
     }
-    if (PoolId != 0) {
+    if (MaxDrawTypeOpen != false) {
       output.WriteRawTag(24);
+      output.WriteBool(MaxDrawTypeOpen);
+    }
+    if (PoolId != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(PoolId);
     }
     if (_unknownFields != null) {
@@ -65197,6 +69925,9 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DailyCount);
     }
     if (IsOpen != false) {
+      size += 1 + 1;
+    }
+    if (MaxDrawTypeOpen != false) {
       size += 1 + 1;
     }
     if (PoolId != 0) {
@@ -65217,6 +69948,9 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (other.IsOpen != false) {
       IsOpen = other.IsOpen;
+    }
+    if (other.MaxDrawTypeOpen != false) {
+      MaxDrawTypeOpen = other.MaxDrawTypeOpen;
     }
     if (other.PoolId != 0) {
       PoolId = other.PoolId;
@@ -65248,6 +69982,10 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
           break;
         }
         case 24: {
+          MaxDrawTypeOpen = input.ReadBool();
+          break;
+        }
+        case 32: {
           PoolId = input.ReadInt32();
           break;
         }
@@ -77201,6 +81939,108 @@ public sealed partial class RoleLoadFinishedRequest : pb::IMessage<RoleLoadFinis
       }
     }
   }
+  /// <summary>Container for nested types declared in the RoleLoadFinishedRequest message type.</summary>
+  public static partial class Types {
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class GameStartRequest : pb::IMessage<GameStartRequest>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<GameStartRequest> _parser = new pb::MessageParser<GameStartRequest>(() => new GameStartRequest());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<GameStartRequest> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.RoleLoadFinishedRequest.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public GameStartRequest() {
+      }
+
+      public GameStartRequest(GameStartRequest other) : this() {
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public GameStartRequest Clone() {
+        return new GameStartRequest(this);
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as GameStartRequest);
+      }
+
+      public bool Equals(GameStartRequest other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(GameStartRequest other) {
+        if (other == null) {
+          return;
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+          }
+        }
+      }
+
+    }
+
+  }
 
 }
 
@@ -78720,7 +83560,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
 
   public SeasonRefineGiveUpReq(SeasonRefineGiveUpReq other) : this() {
     equipType_ = other.equipType_;
-    refineId_ = other.refineId_;
+    refineId_ = other.refineId_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -78738,12 +83578,11 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   }
 
   public const int RefineIdFieldNumber = 2;
-  private int refineId_;
-  public int RefineId {
+  private static readonly pb::FieldCodec<int> _repeated_refineId_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> refineId_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> RefineId {
     get { return refineId_; }
-    set {
-      refineId_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -78758,14 +83597,14 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
       return true;
     }
     if (EquipType != other.EquipType) return false;
-    if (RefineId != other.RefineId) return false;
+    if(!refineId_.Equals(other.refineId_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (EquipType.Length != 0) hash ^= EquipType.GetHashCode();
-    if (RefineId != 0) hash ^= RefineId.GetHashCode();
+    hash ^= refineId_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -78785,10 +83624,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
       output.WriteRawTag(10);
       output.WriteString(EquipType);
     }
-    if (RefineId != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(RefineId);
-    }
+    refineId_.WriteTo(ref output, _repeated_refineId_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -78799,9 +83635,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
     if (EquipType.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(EquipType);
     }
-    if (RefineId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineId);
-    }
+    size += refineId_.CalculateSize(_repeated_refineId_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -78815,9 +83649,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
     if (other.EquipType.Length != 0) {
       EquipType = other.EquipType;
     }
-    if (other.RefineId != 0) {
-      RefineId = other.RefineId;
-    }
+    refineId_.Add(other.refineId_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -78840,8 +83672,9 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
           EquipType = input.ReadString();
           break;
         }
+        case 18:
         case 16: {
-          RefineId = input.ReadInt32();
+          refineId_.AddEntriesFrom(ref input, _repeated_refineId_codec);
           break;
         }
       }
@@ -78996,7 +83829,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
 
   public SeasonRefineRecastReq(SeasonRefineRecastReq other) : this() {
     equipType_ = other.equipType_;
-    refineId_ = other.refineId_;
+    refineId_ = other.refineId_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -79014,12 +83847,11 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   }
 
   public const int RefineIdFieldNumber = 2;
-  private int refineId_;
-  public int RefineId {
+  private static readonly pb::FieldCodec<int> _repeated_refineId_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> refineId_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> RefineId {
     get { return refineId_; }
-    set {
-      refineId_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -79034,14 +83866,14 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
       return true;
     }
     if (EquipType != other.EquipType) return false;
-    if (RefineId != other.RefineId) return false;
+    if(!refineId_.Equals(other.refineId_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (EquipType.Length != 0) hash ^= EquipType.GetHashCode();
-    if (RefineId != 0) hash ^= RefineId.GetHashCode();
+    hash ^= refineId_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -79061,10 +83893,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
       output.WriteRawTag(10);
       output.WriteString(EquipType);
     }
-    if (RefineId != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(RefineId);
-    }
+    refineId_.WriteTo(ref output, _repeated_refineId_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -79075,9 +83904,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
     if (EquipType.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(EquipType);
     }
-    if (RefineId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineId);
-    }
+    size += refineId_.CalculateSize(_repeated_refineId_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -79091,9 +83918,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
     if (other.EquipType.Length != 0) {
       EquipType = other.EquipType;
     }
-    if (other.RefineId != 0) {
-      RefineId = other.RefineId;
-    }
+    refineId_.Add(other.refineId_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -79116,8 +83941,9 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
           EquipType = input.ReadString();
           break;
         }
+        case 18:
         case 16: {
-          RefineId = input.ReadInt32();
+          refineId_.AddEntriesFrom(ref input, _repeated_refineId_codec);
           break;
         }
       }
@@ -79297,7 +84123,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   }
 
   public SeasonRefineSelectAttrReq(SeasonRefineSelectAttrReq other) : this() {
-    equipType_ = other.equipType_;
+    equipType_ = other.equipType_.Clone();
     groupId_ = other.groupId_;
     refineId_ = other.refineId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -79308,12 +84134,11 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   }
 
   public const int EquipTypeFieldNumber = 1;
-  private int equipType_;
-  public int EquipType {
+  private static readonly pb::FieldCodec<int> _repeated_equipType_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> equipType_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> EquipType {
     get { return equipType_; }
-    set {
-      equipType_ = value;
-    }
   }
 
   public const int GroupIdFieldNumber = 2;
@@ -79345,7 +84170,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (EquipType != other.EquipType) return false;
+    if(!equipType_.Equals(other.equipType_)) return false;
     if (GroupId != other.GroupId) return false;
     if (RefineId != other.RefineId) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -79353,7 +84178,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EquipType != 0) hash ^= EquipType.GetHashCode();
+    hash ^= equipType_.GetHashCode();
     if (GroupId.Length != 0) hash ^= GroupId.GetHashCode();
     if (RefineId != 0) hash ^= RefineId.GetHashCode();
     if (_unknownFields != null) {
@@ -79371,10 +84196,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EquipType != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(EquipType);
-    }
+    equipType_.WriteTo(ref output, _repeated_equipType_codec);
     if (GroupId.Length != 0) {
       output.WriteRawTag(18);
       output.WriteString(GroupId);
@@ -79390,9 +84212,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
 
   public int CalculateSize() {
     int size = 0;
-    if (EquipType != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
-    }
+    size += equipType_.CalculateSize(_repeated_equipType_codec);
     if (GroupId.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(GroupId);
     }
@@ -79409,9 +84229,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
     if (other == null) {
       return;
     }
-    if (other.EquipType != 0) {
-      EquipType = other.EquipType;
-    }
+    equipType_.Add(other.equipType_);
     if (other.GroupId.Length != 0) {
       GroupId = other.GroupId;
     }
@@ -79436,8 +84254,9 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10:
         case 8: {
-          EquipType = input.ReadInt32();
+          equipType_.AddEntriesFrom(ref input, _repeated_equipType_codec);
           break;
         }
         case 18: {
@@ -82483,7 +87302,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
 
   public SetUpEmblemReq(SetUpEmblemReq other) : this() {
     emblemGuid_ = other.emblemGuid_;
-    emblemPos_ = other.emblemPos_;
+    emblemPos_ = other.emblemPos_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -82501,12 +87320,11 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   }
 
   public const int EmblemPosFieldNumber = 2;
-  private long emblemPos_;
-  public long EmblemPos {
+  private static readonly pb::FieldCodec<long> _repeated_emblemPos_codec
+      = pb::FieldCodec.ForInt64(18);
+  private readonly pbc::RepeatedField<long> emblemPos_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> EmblemPos {
     get { return emblemPos_; }
-    set {
-      emblemPos_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -82521,14 +87339,14 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
       return true;
     }
     if (EmblemGuid != other.EmblemGuid) return false;
-    if (EmblemPos != other.EmblemPos) return false;
+    if(!emblemPos_.Equals(other.emblemPos_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (EmblemGuid.Length != 0) hash ^= EmblemGuid.GetHashCode();
-    if (EmblemPos != 0L) hash ^= EmblemPos.GetHashCode();
+    hash ^= emblemPos_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -82548,10 +87366,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
       output.WriteRawTag(10);
       output.WriteString(EmblemGuid);
     }
-    if (EmblemPos != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(EmblemPos);
-    }
+    emblemPos_.WriteTo(ref output, _repeated_emblemPos_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -82562,9 +87377,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
     if (EmblemGuid.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(EmblemGuid);
     }
-    if (EmblemPos != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemPos);
-    }
+    size += emblemPos_.CalculateSize(_repeated_emblemPos_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -82578,9 +87391,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
     if (other.EmblemGuid.Length != 0) {
       EmblemGuid = other.EmblemGuid;
     }
-    if (other.EmblemPos != 0L) {
-      EmblemPos = other.EmblemPos;
-    }
+    emblemPos_.Add(other.emblemPos_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -82603,8 +87414,9 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
           EmblemGuid = input.ReadString();
           break;
         }
+        case 18:
         case 16: {
-          EmblemPos = input.ReadInt64();
+          emblemPos_.AddEntriesFrom(ref input, _repeated_emblemPos_codec);
           break;
         }
       }
@@ -98214,7 +103026,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
   }
 
   public WardRobeSaveAppearancePlanReq(WardRobeSaveAppearancePlanReq other) : this() {
-    appearances_ = other.appearances_;
+    appearances_ = other.appearances_.Clone();
     index_ = other.index_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -98224,12 +103036,11 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
   }
 
   public const int AppearancesFieldNumber = 1;
-  private long appearances_;
-  public long Appearances {
+  private static readonly pbc::MapField<int, int>.Codec _map_appearances_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> appearances_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> Appearances {
     get { return appearances_; }
-    set {
-      appearances_ = value;
-    }
   }
 
   public const int IndexFieldNumber = 2;
@@ -98252,14 +103063,14 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Appearances != other.Appearances) return false;
+    if (!Appearances.Equals(other.Appearances)) return false;
     if (Index != other.Index) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Appearances != 0L) hash ^= Appearances.GetHashCode();
+    hash ^= Appearances.GetHashCode();
     if (Index != 0) hash ^= Index.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -98276,10 +103087,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Appearances != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Appearances);
-    }
+    appearances_.WriteTo(ref output, _map_appearances_codec);
     if (Index != 0) {
       output.WriteRawTag(16);
       output.WriteInt32(Index);
@@ -98291,9 +103099,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
 
   public int CalculateSize() {
     int size = 0;
-    if (Appearances != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Appearances);
-    }
+    size += appearances_.CalculateSize(_map_appearances_codec);
     if (Index != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Index);
     }
@@ -98307,9 +103113,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
     if (other == null) {
       return;
     }
-    if (other.Appearances != 0L) {
-      Appearances = other.Appearances;
-    }
+    appearances_.MergeFrom(other.appearances_);
     if (other.Index != 0) {
       Index = other.Index;
     }
@@ -98331,8 +103135,8 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Appearances = input.ReadInt64();
+        case 10: {
+          appearances_.AddEntriesFrom(ref input, _map_appearances_codec);
           break;
         }
         case 16: {

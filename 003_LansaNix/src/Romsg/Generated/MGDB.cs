@@ -158,39 +158,45 @@ public static partial class MGDBReflection {
           "bhIQCghwbGFuTmFtZRgBIAEoCRIfCgVwb3dlchgCIAEoCzIQLnJvbXNnLlBv",
           "d2VyVW5pdBI5CgtzZXRVcEVtYmxlbRgDIAMoCzIkLnJvbXNnLkRCRW1ibGVt",
           "UGxhbi5TZXRVcEVtYmxlbUVudHJ5GjIKEFNldFVwRW1ibGVtRW50cnkSCwoD",
-          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJHChBEQkVxdWlwQ3JhZnRJ",
-          "bmZvEhIKCmNyYWZ0Q291bnQYASABKAMSEQoJZXF1aXBUeXBlGAIgASgFEgwK",
-          "BHJhbmsYAyABKAUirgMKC0RCRXF1aXBJbmZvEjQKCWNyYWZ0SW5mbxgBIAMo",
-          "CzIhLnJvbXNnLkRCRXF1aXBJbmZvLkNyYWZ0SW5mb0VudHJ5Ej4KDmNyYWZ0",
-          "UmFua0NvdW50GAIgAygLMiYucm9tc2cuREJFcXVpcEluZm8uQ3JhZnRSYW5r",
-          "Q291bnRFbnRyeRIYChBjdXJyZW50RXF1aXBQbGFuGAMgASgFEjYKCmVxdWlw",
-          "UGxhbnMYBCADKAsyIi5yb21zZy5EQkVxdWlwSW5mby5FcXVpcFBsYW5zRW50",
-          "cnkSDgoGaW5pdGVkGAUgASgIGkkKDkNyYWZ0SW5mb0VudHJ5EgsKA2tleRgB",
-          "IAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCRXF1aXBDcmFmdEluZm86",
-          "AjgBGjUKE0NyYWZ0UmFua0NvdW50RW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgDOgI4ARpFCg9FcXVpcFBsYW5zRW50cnkSCwoDa2V5GAEgASgF",
-          "EiEKBXZhbHVlGAIgASgLMhIucm9tc2cuREJFcXVpcFBsYW46AjgBIr0GCgtE",
-          "Qkl0ZW1zSW5mbxIdChRybzNEZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSMgoI",
-          "cGFja0luZm8YASADKAsyIC5yb21zZy5EQkl0ZW1zSW5mby5QYWNrSW5mb0Vu",
-          "dHJ5Ei4KDXF1aWNrVXNlSW5mb3MYAiADKAsyFy5yb21zZy5RdWlja1VzZVNh",
-          "dmVJbmZvEh4KB2l0ZW1DZHMYAyABKAsyDS5yb21zZy5DZERhdGESHwoIc2hh",
-          "cmVDZHMYBCABKAsyDS5yb21zZy5DZERhdGESMgoIdXNlVGltZXMYBSADKAsy",
-          "IC5yb21zZy5EQkl0ZW1zSW5mby5Vc2VUaW1lc0VudHJ5EjQKEG1lZGljaW5l",
-          "c0F1dG9Vc2UYBiABKAsyGi5yb21zZy5NZWRpY2luZXNBdXRvVXNlU2V0EhYK",
-          "DmN1cnJlbnRBcnJvd0lEGAcgASgDEjkKFGF1dG9EZWNvbXBvc2VTZXR0aW5n",
-          "GAggASgLMhsucm9tc2cuQXV0b0RlY29tcG9zZVNldHRpbmcSDgoGZmxvd0lk",
-          "GAkgASgDEjIKCGN1cnJlbmN5GAogAygLMiAucm9tc2cuREJJdGVtc0luZm8u",
-          "Q3VycmVuY3lFbnRyeRIpCgtzdG9yYWdlUGFjaxgLIAEoCzIULnJvbXNnLkRC",
-          "U3RvcmFnZVBhY2sSNAoJZ3VpZFRvTmV3GAwgAygLMiEucm9tc2cuREJJdGVt",
-          "c0luZm8uR3VpZFRvTmV3RW50cnkSMAoQc2hvcnRjdXRCYXJJbmZvcxgNIAMo",
-          "CzIWLnJvbXNnLlNob3J0Y3V0QmFySW5mbxpCCg1QYWNrSW5mb0VudHJ5EgsK",
-          "A2tleRgBIAEoBRIgCgV2YWx1ZRgCIAEoCzIRLnJvbXNnLkRCUGFja0luZm86",
-          "AjgBGi8KDVVzZVRpbWVzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgFOgI4ARovCg1DdXJyZW5jeUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
-          "ZRgCIAEoAzoCOAEaMAoOR3VpZFRvTmV3RW50cnkSCwoDa2V5GAEgASgDEg0K",
-          "BXZhbHVlGAIgASgIOgI4ASKEAQoLREJFcXVpcFBsYW4SPgoOaXRlbXNFcXVp",
-          "cEdyaWQYASADKAsyJi5yb21zZy5EQkVxdWlwUGxhbi5JdGVtc0VxdWlwR3Jp",
-          "ZEVudHJ5GjUKE0l0ZW1zRXF1aXBHcmlkRW50cnkSCwoDa2V5GAEgASgDEg0K",
+          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJ2ChBEQkVxdWlwQ3JhZnRJ",
+          "bmZvEhIKCmNyYWZ0Q291bnQYASABKAMSEQoJZXF1aXBUeXBlGAIgASgFEhcK",
+          "D29yYW5nZUd1YXJhbnRlZRgDIAEoBRIMCgRyYW5rGAQgASgFEhQKDHJlZEd1",
+          "YXJhbnRlZRgFIAEoBSL7BAoLREJFcXVpcEluZm8SNAoJY3JhZnRJbmZvGAEg",
+          "AygLMiEucm9tc2cuREJFcXVpcEluZm8uQ3JhZnRJbmZvRW50cnkSPgoOY3Jh",
+          "ZnRSYW5rQ291bnQYAiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5DcmFmdFJh",
+          "bmtDb3VudEVudHJ5EhgKEGN1cnJlbnRFcXVpcFBsYW4YAyABKAUSNgoKZXF1",
+          "aXBQbGFucxgEIAMoCzIiLnJvbXNnLkRCRXF1aXBJbmZvLkVxdWlwUGxhbnNF",
+          "bnRyeRIOCgZpbml0ZWQYBSABKAgSLAoFaXRlbXMYBiADKAsyHS5yb21zZy5E",
+          "QkVxdWlwSW5mby5JdGVtc0VudHJ5EhMKC2l0ZW1zUmVmaW5lGAcgAygFEhUK",
+          "DWl0ZW1zU3RyZW5ndGgYCCADKAUSFgoOcmVmaW5lRWZmZWN0THYYCSABKAUS",
+          "FgoOcmVmaW5lTHVja3lBZGQYCiADKAUaSQoOQ3JhZnRJbmZvRW50cnkSCwoD",
+          "a2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJFcXVpcENyYWZ0",
+          "SW5mbzoCOAEaNQoTQ3JhZnRSYW5rQ291bnRFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAM6AjgBGkUKD0VxdWlwUGxhbnNFbnRyeRILCgNrZXkY",
+          "ASABKAUSIQoFdmFsdWUYAiABKAsyEi5yb21zZy5EQkVxdWlwUGxhbjoCOAEa",
+          "QQoKSXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiABKAsyEy5y",
+          "b21zZy5JdGVtQmFzZUluZm86AjgBIr0GCgtEQkl0ZW1zSW5mbxIdChRybzNE",
+          "ZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSMgoIcGFja0luZm8YASADKAsyIC5y",
+          "b21zZy5EQkl0ZW1zSW5mby5QYWNrSW5mb0VudHJ5Ei4KDXF1aWNrVXNlSW5m",
+          "b3MYAiADKAsyFy5yb21zZy5RdWlja1VzZVNhdmVJbmZvEh4KB2l0ZW1DZHMY",
+          "AyABKAsyDS5yb21zZy5DZERhdGESHwoIc2hhcmVDZHMYBCABKAsyDS5yb21z",
+          "Zy5DZERhdGESMgoIdXNlVGltZXMYBSADKAsyIC5yb21zZy5EQkl0ZW1zSW5m",
+          "by5Vc2VUaW1lc0VudHJ5EjQKEG1lZGljaW5lc0F1dG9Vc2UYBiABKAsyGi5y",
+          "b21zZy5NZWRpY2luZXNBdXRvVXNlU2V0EhYKDmN1cnJlbnRBcnJvd0lEGAcg",
+          "ASgDEjkKFGF1dG9EZWNvbXBvc2VTZXR0aW5nGAggASgLMhsucm9tc2cuQXV0",
+          "b0RlY29tcG9zZVNldHRpbmcSDgoGZmxvd0lkGAkgASgDEjIKCGN1cnJlbmN5",
+          "GAogAygLMiAucm9tc2cuREJJdGVtc0luZm8uQ3VycmVuY3lFbnRyeRIpCgtz",
+          "dG9yYWdlUGFjaxgLIAEoCzIULnJvbXNnLkRCU3RvcmFnZVBhY2sSNAoJZ3Vp",
+          "ZFRvTmV3GAwgAygLMiEucm9tc2cuREJJdGVtc0luZm8uR3VpZFRvTmV3RW50",
+          "cnkSMAoQc2hvcnRjdXRCYXJJbmZvcxgNIAMoCzIWLnJvbXNnLlNob3J0Y3V0",
+          "QmFySW5mbxpCCg1QYWNrSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIgCgV2YWx1",
+          "ZRgCIAEoCzIRLnJvbXNnLkRCUGFja0luZm86AjgBGi8KDVVzZVRpbWVzRW50",
+          "cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARovCg1DdXJyZW5j",
+          "eUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEaMAoOR3Vp",
+          "ZFRvTmV3RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASKW",
+          "AQoLREJFcXVpcFBsYW4SPgoOaXRlbXNFcXVpcEdyaWQYASADKAsyJi5yb21z",
+          "Zy5EQkVxdWlwUGxhbi5JdGVtc0VxdWlwR3JpZEVudHJ5EhAKCHBsYW5OYW1l",
+          "GAIgASgJGjUKE0l0ZW1zRXF1aXBHcmlkRW50cnkSCwoDa2V5GAEgASgDEg0K",
           "BXZhbHVlGAIgASgDOgI4ASIYChZEQkdlbnJlTXlSZWNvbW1lbmRQbGFuIhMK",
           "EURCR210QXJlYU1haWxJbmZvIhQKEkRCR210QnJvYWRjYXN0SW5mbyIYChZE",
           "QkdtdEhvdGZpeFZlcnNpb25JbmZvIhYKFERCR210TGVhZGVyQm9hcmRJbmZv",
@@ -216,40 +222,47 @@ public static partial class MGDBReflection {
           "axI0CghjYXJkSW5mbxgBIAMoCzIiLnJvbXNnLkRCU3RvcmFnZVBhY2suQ2Fy",
           "ZEluZm9FbnRyeRpNCg1DYXJkSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIrCgV2",
           "YWx1ZRgCIAEoCzIcLnJvbXNnLkRCU3RvcmFnZVBhY2tDYXJkSW5mbzoCOAEi",
-          "FwoVREJTdG9yYWdlUGFja0NhcmRJbmZvIg8KDURCVGVzdF9MYXllcjIiDQoL",
-          "REJUZXN0X05vZGUi9QQKD0RCVXNlckdlbnJlRGF0YRI4CgljYXJkaXRlbXMY",
-          "ASADKAsyJS5yb21zZy5EQlVzZXJHZW5yZURhdGEuQ2FyZGl0ZW1zRW50cnkS",
-          "OgoKZW1ibGVpdGVtcxgCIAMoCzImLnJvbXNnLkRCVXNlckdlbnJlRGF0YS5F",
-          "bWJsZWl0ZW1zRW50cnkSOgoKZXF1aXBpdGVtcxgDIAMoCzImLnJvbXNnLkRC",
-          "VXNlckdlbnJlRGF0YS5FcXVpcGl0ZW1zRW50cnkSCwoDam9iGAQgASgFEg8K",
-          "B2xpc3RQZXQYBSADKAMSCgoCbHYYBiABKAUSCwoDc2V4GAcgASgFEjoKCnRv",
-          "dGVtaXRlbXMYCCADKAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuVG90ZW1p",
-          "dGVtc0VudHJ5Eg4KBnVzZXJJZBgJIAEoAxIOCgZ6b25laWQYCiABKAUaRQoO",
-          "Q2FyZGl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMu",
-          "cm9tc2cuSXRlbUJhc2VJbmZvOgI4ARpGCg9FbWJsZWl0ZW1zRW50cnkSCwoD",
-          "a2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZv",
-          "OgI4ARpGCg9FcXVpcGl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVl",
-          "GAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARpGCg9Ub3RlbWl0ZW1z",
-          "RW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRl",
-          "bUJhc2VJbmZvOgI4ASIOCgxFZGl0b3JCYXNlVUkiFwoVSXRlbUNvbnRyb2xT",
-          "ZXJ2ZXJJbmZvImkKGFBsYW5HZW5yZUNvbmNyZXRlQW5kSW5mbxIUCgxoYXZl",
-          "Q29tbWl0ZWQYASABKAMSFQoNcGxhbkJlZ2luVGltZRgCIAEoAxINCgVwbGFu",
-          "cxgDIAEoAxIRCglyb3VnZUluZm8YBCABKAMiEgoQUGxheWVyU2hpZWxkSW5m",
-          "byKIAQoMUmVzdHJpY3RJbmZvEg0KBWNvdW50GAEgASgDEhcKD2hpc3RvcnlV",
-          "c2VDb3VudBgCIAEoAxIKCgJpZBgDIAEoBRIXCg9sYXN0UmVjb3ZlclRpbWUY",
-          "BCABKAMSEgoKbGltaXRDb3VudBgFIAEoAxIXCg9uZXh0UmVjb3ZlclRpbWUY",
-          "BiABKAMiEwoRVHJhZGVBcHByb3ZhbExpc3QiIwoNVHJhZGVDYXJlSW5mbxIS",
-          "CgppdGVtSWRMaXN0GAEgAygDKo4BChhEQk11bHRpRHVuZ2Vvbkhvbm9yU3Rh",
-          "dGUSJgoiREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX05vdEZpbmlzaBAAEiMK",
-          "H0RCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9GaW5pc2gQARIlCiFEQk11bHRp",
-          "RHVuZ2Vvbkhvbm9yU3RhdGVfUmVjZWl2ZWQQAiqfAQoWRUdtdExlYWRlckJv",
-          "YXJkQmFuVHlwZRIfChtFR210TGVhZGVyQm9hcmRCYW5UeXBlX05vbmUQABIf",
-          "ChtFR210TGVhZGVyQm9hcmRCYW5UeXBlX0l0ZW0QARIhCh1FR210TGVhZGVy",
-          "Qm9hcmRCYW5UeXBlX1BsYXllchACEiAKHEVHbXRMZWFkZXJCb2FyZEJhblR5",
-          "cGVfR3VpbGQQA2IGcHJvdG8z"));
+          "pwEKFURCU3RvcmFnZVBhY2tDYXJkSW5mbxJECgxjYXJkU2xvdEluZm8YASAD",
+          "KAsyLi5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm8uQ2FyZFNsb3RJbmZv",
+          "RW50cnkaSAoRQ2FyZFNsb3RJbmZvRW50cnkSCwoDa2V5GAEgASgFEiIKBXZh",
+          "bHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ASIPCg1EQlRlc3Rf",
+          "TGF5ZXIyIg0KC0RCVGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGESOAoJ",
+          "Y2FyZGl0ZW1zGAEgAygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNhcmRp",
+          "dGVtc0VudHJ5EjoKCmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVzZXJH",
+          "ZW5yZURhdGEuRW1ibGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyADKAsy",
+          "Ji5yb21zZy5EQlVzZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsKA2pv",
+          "YhgEIAEoBRIPCgdsaXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3NleBgH",
+          "IAEoBRI6Cgp0b3RlbWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2VucmVE",
+          "YXRhLlRvdGVtaXRlbXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9uZWlk",
+          "GAogASgFGkUKDkNhcmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1",
+          "ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVpdGVt",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0",
+          "ZW1CYXNlSW5mbzoCOAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoP",
+          "VG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzIT",
+          "LnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcKFUl0",
+          "ZW1Db250cm9sU2VydmVySW5mbyKOAQoYUGxhbkdlbnJlQ29uY3JldGVBbmRJ",
+          "bmZvEhIKCmNvbW1pdFRpbWUYASABKAMSFAoMaGF2ZUNvbW1pdGVkGAIgASgD",
+          "Eg8KB25vdFdvcmsYAyABKAgSFQoNcGxhbkJlZ2luVGltZRgEIAEoAxINCgVw",
+          "bGFucxgFIAEoAxIRCglyb3VnZUluZm8YBiABKAMiEgoQUGxheWVyU2hpZWxk",
+          "SW5mbyKIAQoMUmVzdHJpY3RJbmZvEg0KBWNvdW50GAEgASgDEhcKD2hpc3Rv",
+          "cnlVc2VDb3VudBgCIAEoAxIKCgJpZBgDIAEoBRIXCg9sYXN0UmVjb3ZlclRp",
+          "bWUYBCABKAMSEgoKbGltaXRDb3VudBgFIAEoAxIXCg9uZXh0UmVjb3ZlclRp",
+          "bWUYBiABKAMiEwoRVHJhZGVBcHByb3ZhbExpc3QiIwoNVHJhZGVDYXJlSW5m",
+          "bxISCgppdGVtSWRMaXN0GAEgAygDKo4BChhEQk11bHRpRHVuZ2Vvbkhvbm9y",
+          "U3RhdGUSJgoiREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX05vdEZpbmlzaBAA",
+          "EiMKH0RCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9GaW5pc2gQARIlCiFEQk11",
+          "bHRpRHVuZ2Vvbkhvbm9yU3RhdGVfUmVjZWl2ZWQQAiqNAQoLRURhaWx5U3Rh",
+          "dGUSJwojRURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlTdGF0ZU5vbmUQABIq",
+          "CiZFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0eVN0YXRlUnVubmluZxABEikK",
+          "JUVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5U3RhdGVGaW5pc2gQAiqfAQoW",
+          "RUdtdExlYWRlckJvYXJkQmFuVHlwZRIfChtFR210TGVhZGVyQm9hcmRCYW5U",
+          "eXBlX05vbmUQABIfChtFR210TGVhZGVyQm9hcmRCYW5UeXBlX0l0ZW0QARIh",
+          "Ch1FR210TGVhZGVyQm9hcmRCYW5UeXBlX1BsYXllchACEiAKHEVHbXRMZWFk",
+          "ZXJCb2FyZEJhblR5cGVfR3VpbGQQA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EDailyState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotInfo), global::Romsg.DBSlotInfo.Parser, new[]{ "SlotId", "IncubateInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBIncubateInfo), global::Romsg.DBIncubateInfo.Parser, new[]{ "IncubateTime", "AccTime", "AwardType", "AwardId", "AwardCount" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetSetUpPlan), global::Romsg.DBPetSetUpPlan.Parser, new[]{ "SetUpPets", "SupportPets", "PlanName", "Power" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -272,10 +285,10 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlan), global::Romsg.SeasonTalentPlan.Parser, new[]{ "TalentNodes", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecord), global::Romsg.DragonIslandHistoryRecord.Parser, new[]{ "ResultType", "RankId", "NetScoreDelta", "ProtectScoreDelta", "Ranking", "KillCount", "NearDeathCount", "AssistCount", "IsMvp", "TitleList", "ResultId", "NewNetScore", "IsNegativePlay", "ProtectConsumed" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlan), global::Romsg.DBEmblemPlan.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "Rank" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "OrangeGuarantee", "Rank", "RedGuarantee" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlan), global::Romsg.DBGenreMyRecommendPlan.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaMailInfo), global::Romsg.DBGmtAreaMailInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtBroadcastInfo), global::Romsg.DBGmtBroadcastInfo.Parser, null, null, null, null, null),
@@ -292,13 +305,13 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonTalentNode), global::Romsg.DBSeasonTalentNode.Parser, new[]{ "CurrentLevel", "IsActivated", "Level", "TalentId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBServerInfo), global::Romsg.DBServerInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePack), global::Romsg.DBStoragePack.Parser, new[]{ "CardInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer2), global::Romsg.DBTest_Layer2.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Node), global::Romsg.DBTest_Node.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserGenreData), global::Romsg.DBUserGenreData.Parser, new[]{ "Carditems", "Embleitems", "Equipitems", "Job", "ListPet", "Lv", "Sex", "Totemitems", "UserId", "Zoneid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUI), global::Romsg.EditorBaseUI.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfo), global::Romsg.ItemControlServerInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "HaveCommited", "PlanBeginTime", "Plans", "RougeInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "CommitTime", "HaveCommited", "NotWork", "PlanBeginTime", "Plans", "RougeInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerShieldInfo), global::Romsg.PlayerShieldInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfo), global::Romsg.RestrictInfo.Parser, new[]{ "Count", "HistoryUseCount", "Id", "LastRecoverTime", "LimitCount", "NextRecoverTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalList), global::Romsg.TradeApprovalList.Parser, null, null, null, null, null),
@@ -505,7 +518,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
   public DBEquipCraftInfo(DBEquipCraftInfo other) : this() {
     craftCount_ = other.craftCount_;
     equipType_ = other.equipType_;
+    orangeGuarantee_ = other.orangeGuarantee_;
     rank_ = other.rank_;
+    redGuarantee_ = other.redGuarantee_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -531,12 +546,30 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
   }
 
-  public const int RankFieldNumber = 3;
+  public const int OrangeGuaranteeFieldNumber = 3;
+  private int orangeGuarantee_;
+  public int OrangeGuarantee {
+    get { return orangeGuarantee_; }
+    set {
+      orangeGuarantee_ = value;
+    }
+  }
+
+  public const int RankFieldNumber = 4;
   private int rank_;
   public int Rank {
     get { return rank_; }
     set {
       rank_ = value;
+    }
+  }
+
+  public const int RedGuaranteeFieldNumber = 5;
+  private int redGuarantee_;
+  public int RedGuarantee {
+    get { return redGuarantee_; }
+    set {
+      redGuarantee_ = value;
     }
   }
 
@@ -553,7 +586,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
     if (CraftCount != other.CraftCount) return false;
     if (EquipType != other.EquipType) return false;
+    if (OrangeGuarantee != other.OrangeGuarantee) return false;
     if (Rank != other.Rank) return false;
+    if (RedGuarantee != other.RedGuarantee) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -561,7 +596,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     int hash = 1;
     if (CraftCount != 0L) hash ^= CraftCount.GetHashCode();
     if (EquipType != 0) hash ^= EquipType.GetHashCode();
+    if (OrangeGuarantee != 0) hash ^= OrangeGuarantee.GetHashCode();
     if (Rank != 0) hash ^= Rank.GetHashCode();
+    if (RedGuarantee != 0) hash ^= RedGuarantee.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -585,9 +622,17 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
       output.WriteRawTag(16);
       output.WriteInt32(EquipType);
     }
-    if (Rank != 0) {
+    if (OrangeGuarantee != 0) {
       output.WriteRawTag(24);
+      output.WriteInt32(OrangeGuarantee);
+    }
+    if (Rank != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(Rank);
+    }
+    if (RedGuarantee != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(RedGuarantee);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -602,8 +647,14 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     if (EquipType != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
+    if (OrangeGuarantee != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(OrangeGuarantee);
+    }
     if (Rank != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Rank);
+    }
+    if (RedGuarantee != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RedGuarantee);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -621,8 +672,14 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
+    if (other.OrangeGuarantee != 0) {
+      OrangeGuarantee = other.OrangeGuarantee;
+    }
     if (other.Rank != 0) {
       Rank = other.Rank;
+    }
+    if (other.RedGuarantee != 0) {
+      RedGuarantee = other.RedGuarantee;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -651,7 +708,15 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
           break;
         }
         case 24: {
+          OrangeGuarantee = input.ReadInt32();
+          break;
+        }
+        case 32: {
           Rank = input.ReadInt32();
+          break;
+        }
+        case 40: {
+          RedGuarantee = input.ReadInt32();
           break;
         }
       }
@@ -685,6 +750,11 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     currentEquipPlan_ = other.currentEquipPlan_;
     equipPlans_ = other.equipPlans_.Clone();
     inited_ = other.inited_;
+    items_ = other.items_.Clone();
+    itemsRefine_ = other.itemsRefine_.Clone();
+    itemsStrength_ = other.itemsStrength_.Clone();
+    refineEffectLv_ = other.refineEffectLv_;
+    refineLuckyAdd_ = other.refineLuckyAdd_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -734,6 +804,47 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     }
   }
 
+  public const int ItemsFieldNumber = 6;
+  private static readonly pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec _map_items_codec
+      = new pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.ItemBaseInfo.Parser), 50);
+  private readonly pbc::MapField<long, global::Romsg.ItemBaseInfo> items_ = new pbc::MapField<long, global::Romsg.ItemBaseInfo>();
+  public pbc::MapField<long, global::Romsg.ItemBaseInfo> Items {
+    get { return items_; }
+  }
+
+  public const int ItemsRefineFieldNumber = 7;
+  private static readonly pb::FieldCodec<int> _repeated_itemsRefine_codec
+      = pb::FieldCodec.ForInt32(58);
+  private readonly pbc::RepeatedField<int> itemsRefine_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> ItemsRefine {
+    get { return itemsRefine_; }
+  }
+
+  public const int ItemsStrengthFieldNumber = 8;
+  private static readonly pb::FieldCodec<int> _repeated_itemsStrength_codec
+      = pb::FieldCodec.ForInt32(66);
+  private readonly pbc::RepeatedField<int> itemsStrength_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> ItemsStrength {
+    get { return itemsStrength_; }
+  }
+
+  public const int RefineEffectLvFieldNumber = 9;
+  private int refineEffectLv_;
+  public int RefineEffectLv {
+    get { return refineEffectLv_; }
+    set {
+      refineEffectLv_ = value;
+    }
+  }
+
+  public const int RefineLuckyAddFieldNumber = 10;
+  private static readonly pb::FieldCodec<int> _repeated_refineLuckyAdd_codec
+      = pb::FieldCodec.ForInt32(82);
+  private readonly pbc::RepeatedField<int> refineLuckyAdd_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> RefineLuckyAdd {
+    get { return refineLuckyAdd_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBEquipInfo);
   }
@@ -750,6 +861,11 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (CurrentEquipPlan != other.CurrentEquipPlan) return false;
     if (!EquipPlans.Equals(other.EquipPlans)) return false;
     if (Inited != other.Inited) return false;
+    if (!Items.Equals(other.Items)) return false;
+    if(!itemsRefine_.Equals(other.itemsRefine_)) return false;
+    if(!itemsStrength_.Equals(other.itemsStrength_)) return false;
+    if (RefineEffectLv != other.RefineEffectLv) return false;
+    if(!refineLuckyAdd_.Equals(other.refineLuckyAdd_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -760,6 +876,11 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (CurrentEquipPlan != 0) hash ^= CurrentEquipPlan.GetHashCode();
     hash ^= EquipPlans.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
+    hash ^= Items.GetHashCode();
+    hash ^= itemsRefine_.GetHashCode();
+    hash ^= itemsStrength_.GetHashCode();
+    if (RefineEffectLv != 0) hash ^= RefineEffectLv.GetHashCode();
+    hash ^= refineLuckyAdd_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -786,6 +907,14 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
       output.WriteRawTag(40);
       output.WriteBool(Inited);
     }
+    items_.WriteTo(ref output, _map_items_codec);
+    itemsRefine_.WriteTo(ref output, _repeated_itemsRefine_codec);
+    itemsStrength_.WriteTo(ref output, _repeated_itemsStrength_codec);
+    if (RefineEffectLv != 0) {
+      output.WriteRawTag(72);
+      output.WriteInt32(RefineEffectLv);
+    }
+    refineLuckyAdd_.WriteTo(ref output, _repeated_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -802,6 +931,13 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (Inited != false) {
       size += 1 + 1;
     }
+    size += items_.CalculateSize(_map_items_codec);
+    size += itemsRefine_.CalculateSize(_repeated_itemsRefine_codec);
+    size += itemsStrength_.CalculateSize(_repeated_itemsStrength_codec);
+    if (RefineEffectLv != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineEffectLv);
+    }
+    size += refineLuckyAdd_.CalculateSize(_repeated_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -821,6 +957,13 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (other.Inited != false) {
       Inited = other.Inited;
     }
+    items_.MergeFrom(other.items_);
+    itemsRefine_.Add(other.itemsRefine_);
+    itemsStrength_.Add(other.itemsStrength_);
+    if (other.RefineEffectLv != 0) {
+      RefineEffectLv = other.RefineEffectLv;
+    }
+    refineLuckyAdd_.Add(other.refineLuckyAdd_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -859,6 +1002,29 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
           Inited = input.ReadBool();
           break;
         }
+        case 50: {
+          items_.AddEntriesFrom(ref input, _map_items_codec);
+          break;
+        }
+        case 58:
+        case 56: {
+          itemsRefine_.AddEntriesFrom(ref input, _repeated_itemsRefine_codec);
+          break;
+        }
+        case 66:
+        case 64: {
+          itemsStrength_.AddEntriesFrom(ref input, _repeated_itemsStrength_codec);
+          break;
+        }
+        case 72: {
+          RefineEffectLv = input.ReadInt32();
+          break;
+        }
+        case 82:
+        case 80: {
+          refineLuckyAdd_.AddEntriesFrom(ref input, _repeated_refineLuckyAdd_codec);
+          break;
+        }
       }
     }
   }
@@ -886,6 +1052,7 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
 
   public DBEquipPlan(DBEquipPlan other) : this() {
     itemsEquipGrid_ = other.itemsEquipGrid_.Clone();
+    planName_ = other.planName_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -901,6 +1068,15 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
     get { return itemsEquipGrid_; }
   }
 
+  public const int PlanNameFieldNumber = 2;
+  private string planName_ = "";
+  public string PlanName {
+    get { return planName_; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBEquipPlan);
   }
@@ -913,12 +1089,14 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
       return true;
     }
     if (!ItemsEquipGrid.Equals(other.ItemsEquipGrid)) return false;
+    if (PlanName != other.PlanName) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= ItemsEquipGrid.GetHashCode();
+    if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -935,6 +1113,10 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     itemsEquipGrid_.WriteTo(ref output, _map_itemsEquipGrid_codec);
+    if (PlanName.Length != 0) {
+      output.WriteRawTag(18);
+      output.WriteString(PlanName);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -943,6 +1125,9 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
   public int CalculateSize() {
     int size = 0;
     size += itemsEquipGrid_.CalculateSize(_map_itemsEquipGrid_codec);
+    if (PlanName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -954,6 +1139,9 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
       return;
     }
     itemsEquipGrid_.MergeFrom(other.itemsEquipGrid_);
+    if (other.PlanName.Length != 0) {
+      PlanName = other.PlanName;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -974,6 +1162,10 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
           break;
         case 10: {
           itemsEquipGrid_.AddEntriesFrom(ref input, _map_itemsEquipGrid_codec);
+          break;
+        }
+        case 18: {
+          PlanName = input.ReadString();
           break;
         }
       }
@@ -2918,11 +3110,20 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
   }
 
   public DBStoragePackCardInfo(DBStoragePackCardInfo other) : this() {
+    cardSlotInfo_ = other.cardSlotInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBStoragePackCardInfo Clone() {
     return new DBStoragePackCardInfo(this);
+  }
+
+  public const int CardSlotInfoFieldNumber = 1;
+  private static readonly pbc::MapField<int, global::Romsg.ItemBaseInfo>.Codec _map_cardSlotInfo_codec
+      = new pbc::MapField<int, global::Romsg.ItemBaseInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ItemBaseInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.ItemBaseInfo> cardSlotInfo_ = new pbc::MapField<int, global::Romsg.ItemBaseInfo>();
+  public pbc::MapField<int, global::Romsg.ItemBaseInfo> CardSlotInfo {
+    get { return cardSlotInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -2936,11 +3137,13 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!CardSlotInfo.Equals(other.CardSlotInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= CardSlotInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2956,6 +3159,7 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    cardSlotInfo_.WriteTo(ref output, _map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2963,6 +3167,7 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
 
   public int CalculateSize() {
     int size = 0;
+    size += cardSlotInfo_.CalculateSize(_map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2973,6 +3178,7 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
     if (other == null) {
       return;
     }
+    cardSlotInfo_.MergeFrom(other.cardSlotInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -2991,6 +3197,10 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          cardSlotInfo_.AddEntriesFrom(ref input, _map_cardSlotInfo_codec);
+          break;
+        }
       }
     }
   }
@@ -3733,7 +3943,9 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   }
 
   public PlanGenreConcreteAndInfo(PlanGenreConcreteAndInfo other) : this() {
+    commitTime_ = other.commitTime_;
     haveCommited_ = other.haveCommited_;
+    notWork_ = other.notWork_;
     planBeginTime_ = other.planBeginTime_;
     plans_ = other.plans_;
     rougeInfo_ = other.rougeInfo_;
@@ -3744,7 +3956,16 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     return new PlanGenreConcreteAndInfo(this);
   }
 
-  public const int HaveCommitedFieldNumber = 1;
+  public const int CommitTimeFieldNumber = 1;
+  private long commitTime_;
+  public long CommitTime {
+    get { return commitTime_; }
+    set {
+      commitTime_ = value;
+    }
+  }
+
+  public const int HaveCommitedFieldNumber = 2;
   private long haveCommited_;
   public long HaveCommited {
     get { return haveCommited_; }
@@ -3753,7 +3974,16 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     }
   }
 
-  public const int PlanBeginTimeFieldNumber = 2;
+  public const int NotWorkFieldNumber = 3;
+  private bool notWork_;
+  public bool NotWork {
+    get { return notWork_; }
+    set {
+      notWork_ = value;
+    }
+  }
+
+  public const int PlanBeginTimeFieldNumber = 4;
   private long planBeginTime_;
   public long PlanBeginTime {
     get { return planBeginTime_; }
@@ -3762,7 +3992,7 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     }
   }
 
-  public const int PlansFieldNumber = 3;
+  public const int PlansFieldNumber = 5;
   private long plans_;
   public long Plans {
     get { return plans_; }
@@ -3771,7 +4001,7 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     }
   }
 
-  public const int RougeInfoFieldNumber = 4;
+  public const int RougeInfoFieldNumber = 6;
   private long rougeInfo_;
   public long RougeInfo {
     get { return rougeInfo_; }
@@ -3791,7 +4021,9 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (CommitTime != other.CommitTime) return false;
     if (HaveCommited != other.HaveCommited) return false;
+    if (NotWork != other.NotWork) return false;
     if (PlanBeginTime != other.PlanBeginTime) return false;
     if (Plans != other.Plans) return false;
     if (RougeInfo != other.RougeInfo) return false;
@@ -3800,7 +4032,9 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
 
   public override int GetHashCode() {
     int hash = 1;
+    if (CommitTime != 0L) hash ^= CommitTime.GetHashCode();
     if (HaveCommited != 0L) hash ^= HaveCommited.GetHashCode();
+    if (NotWork != false) hash ^= NotWork.GetHashCode();
     if (PlanBeginTime != 0L) hash ^= PlanBeginTime.GetHashCode();
     if (Plans != 0L) hash ^= Plans.GetHashCode();
     if (RougeInfo != 0L) hash ^= RougeInfo.GetHashCode();
@@ -3819,20 +4053,28 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HaveCommited != 0L) {
+    if (CommitTime != 0L) {
       output.WriteRawTag(8);
+      output.WriteInt64(CommitTime);
+    }
+    if (HaveCommited != 0L) {
+      output.WriteRawTag(16);
       output.WriteInt64(HaveCommited);
     }
+    if (NotWork != false) {
+      output.WriteRawTag(24);
+      output.WriteBool(NotWork);
+    }
     if (PlanBeginTime != 0L) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(32);
       output.WriteInt64(PlanBeginTime);
     }
     if (Plans != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(40);
       output.WriteInt64(Plans);
     }
     if (RougeInfo != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(48);
       output.WriteInt64(RougeInfo);
     }
     if (_unknownFields != null) {
@@ -3842,8 +4084,14 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
 
   public int CalculateSize() {
     int size = 0;
+    if (CommitTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CommitTime);
+    }
     if (HaveCommited != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(HaveCommited);
+    }
+    if (NotWork != false) {
+      size += 1 + 1;
     }
     if (PlanBeginTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlanBeginTime);
@@ -3864,8 +4112,14 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (other == null) {
       return;
     }
+    if (other.CommitTime != 0L) {
+      CommitTime = other.CommitTime;
+    }
     if (other.HaveCommited != 0L) {
       HaveCommited = other.HaveCommited;
+    }
+    if (other.NotWork != false) {
+      NotWork = other.NotWork;
     }
     if (other.PlanBeginTime != 0L) {
       PlanBeginTime = other.PlanBeginTime;
@@ -3895,18 +4149,26 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          HaveCommited = input.ReadInt64();
+          CommitTime = input.ReadInt64();
           break;
         }
         case 16: {
-          PlanBeginTime = input.ReadInt64();
+          HaveCommited = input.ReadInt64();
           break;
         }
         case 24: {
-          Plans = input.ReadInt64();
+          NotWork = input.ReadBool();
           break;
         }
         case 32: {
+          PlanBeginTime = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          Plans = input.ReadInt64();
+          break;
+        }
+        case 48: {
           RougeInfo = input.ReadInt64();
           break;
         }

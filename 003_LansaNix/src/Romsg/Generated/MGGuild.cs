@@ -109,15 +109,17 @@ public static partial class MGGuildReflection {
           "cGVfRmlyZXdvcmtzEAMqdwoVR3VpbGRDYW1wRmlyZVNob3dUeXBlEh4KGkd1",
           "aWxkQ2FtcEZpcmVTaG93VHlwZV9Ob25lEAASHgoaR3VpbGRDYW1wRmlyZVNo",
           "b3dUeXBlX1Nob3cQARIeChpHdWlsZENhbXBGaXJlU2hvd1R5cGVfRHJhdxAC",
-          "Km0KE0d1aWxkTGVhZ3VlUmFua0xpZnQSHAoYR3VpbGRMZWFndWVSYW5rTGlm",
-          "dF9Ob25lEAASGgoWR3VpbGRMZWFndWVSYW5rTGlmdF9VcBABEhwKGEd1aWxk",
-          "TGVhZ3VlUmFua0xpZnRfRG93bhACKnIKC0d1aWxkU3RhdHVzEhQKEEd1aWxk",
-          "U3RhdHVzX05vbmUQABIZChVHdWlsZFN0YXR1c19QcmVDcmVhdGUQARIWChJH",
-          "dWlsZFN0YXR1c19Ob3JtYWwQAhIaChZHdWlsZFN0YXR1c19SZXZvbHV0aW9u",
-          "EANiBnByb3RvMw=="));
+          "KnoKFUd1aWxkQ2F0U2hvcEl0ZW1TdGF0dRIfChtHdWlsZENhdFNob3BJdGVt",
+          "U3RhdHVfU05vbmUQABIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU0RvbmUQ",
+          "ARIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU0hlbHAQAiptChNHdWlsZExl",
+          "YWd1ZVJhbmtMaWZ0EhwKGEd1aWxkTGVhZ3VlUmFua0xpZnRfTm9uZRAAEhoK",
+          "Fkd1aWxkTGVhZ3VlUmFua0xpZnRfVXAQARIcChhHdWlsZExlYWd1ZVJhbmtM",
+          "aWZ0X0Rvd24QAipyCgtHdWlsZFN0YXR1cxIUChBHdWlsZFN0YXR1c19Ob25l",
+          "EAASGQoVR3VpbGRTdGF0dXNfUHJlQ3JlYXRlEAESFgoSR3VpbGRTdGF0dXNf",
+          "Tm9ybWFsEAISGgoWR3VpbGRTdGF0dXNfUmV2b2x1dGlvbhADYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEditReq), global::Romsg.GuildEditReq.Parser, new[]{ "Tp", "Announce", "Name", "Icon", "Right", "IsCheck", "GuildId", "Notice", "AutoAcceptApply", "AutoCreateHelper", "JoinLevelLimit", "CantBeInvited", "IsOpeRecruit", "Language" }, null, new[]{ typeof(global::Romsg.GuildEditReq.Types.EditType) }, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPlayerDataSyn), global::Romsg.GuildPlayerDataSyn.Parser, new[]{ "PlayerID", "GuildID", "GuildName", "Official", "Icon", "Contribute", "Right", "WartimeUseToolPermission", "GuildLeaderId", "GuildLeaderName", "GuildLeaderJob", "Status" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeSync), global::Romsg.GuildDungeonChallengeSync.Parser, new[]{ "DataInfo", "DungeonNtf", "CurDifficulty", "CurStage", "RecommendDifficulty", "LockState" }, null, null, null, null),

@@ -22,12 +22,18 @@ public static partial class MGMailReflection {
   static MGMailReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "Cg1NR19NYWlsLnByb3RvEgVyb21zZ2IGcHJvdG8z"));
+          "Cg1NR19NYWlsLnByb3RvEgVyb21zZypDCghNYWlsVHlwZRIaChZNYWlsVHlw",
+          "ZV9NYWlsVHlwZUd1aWxkEAASGwoXTWFpbFR5cGVfTWFpbFR5cGVTeXN0ZW0Q",
+          "AWIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.MailType), }, null, null));
   }
 
+}
+public enum MailType {
+  [pbr::OriginalName("MailType_MailTypeGuild")] MailTypeGuild = 0,
+  [pbr::OriginalName("MailType_MailTypeSystem")] MailTypeSystem = 1,
 }
 
 }

@@ -30,15 +30,16 @@ public static partial class MGSeasonPageReflection {
           "eUZ1bmN0aW9uU2NvcmVEYXRhElMKDWZ1bmN0aW9uU2NvcmUYASADKAsyPC5y",
           "b21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhLkZ1bmN0",
           "aW9uU2NvcmVFbnRyeRo0ChJGdW5jdGlvblNjb3JlRW50cnkSCwoDa2V5GAEg",
-          "ASgDEg0KBXZhbHVlGAIgASgDOgI4ASJjChhTZWFzb25QYWdlSG9ub3JCYWRn",
+          "ASgDEg0KBXZhbHVlGAIgASgDOgI4ASJ0ChhTZWFzb25QYWdlSG9ub3JCYWRn",
           "ZURhdGESFQoNZ2V0UGxheUJvb2tJZBgBIAEoAxITCgtnZXRTZWFzb25JZBgC",
-          "IAEoAxIPCgdnZXRUaW1lGAMgASgDEgoKAmlkGAQgASgFYgZwcm90bzM="));
+          "IAEoAxIPCgdnZXRUaW1lGAMgASgDEgoKAmlkGAQgASgFEg8KB2lzUHV0T24Y",
+          "BSABKAhiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BattleGloryRankRewardResp), global::Romsg.BattleGloryRankRewardResp.Parser, new[]{ "Result", "ReceiveResult" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageHistoryFunctionScoreData), global::Romsg.SeasonPageHistoryFunctionScoreData.Parser, new[]{ "FunctionScore" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageHonorBadgeData), global::Romsg.SeasonPageHonorBadgeData.Parser, new[]{ "GetPlayBookId", "GetSeasonId", "GetTime", "Id" }, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageHonorBadgeData), global::Romsg.SeasonPageHonorBadgeData.Parser, new[]{ "GetPlayBookId", "GetSeasonId", "GetTime", "Id", "IsPutOn" }, null, null, null, null)
         }));
   }
 
@@ -185,6 +186,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     getSeasonId_ = other.getSeasonId_;
     getTime_ = other.getTime_;
     id_ = other.id_;
+    isPutOn_ = other.isPutOn_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -228,6 +230,15 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     }
   }
 
+  public const int IsPutOnFieldNumber = 5;
+  private bool isPutOn_;
+  public bool IsPutOn {
+    get { return isPutOn_; }
+    set {
+      isPutOn_ = value;
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as SeasonPageHonorBadgeData);
   }
@@ -243,6 +254,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     if (GetSeasonId != other.GetSeasonId) return false;
     if (GetTime != other.GetTime) return false;
     if (Id != other.Id) return false;
+    if (IsPutOn != other.IsPutOn) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -252,6 +264,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     if (GetSeasonId != 0L) hash ^= GetSeasonId.GetHashCode();
     if (GetTime != 0L) hash ^= GetTime.GetHashCode();
     if (Id != 0) hash ^= Id.GetHashCode();
+    if (IsPutOn != false) hash ^= IsPutOn.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -283,6 +296,10 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
       output.WriteRawTag(32);
       output.WriteInt32(Id);
     }
+    if (IsPutOn != false) {
+      output.WriteRawTag(40);
+      output.WriteBool(IsPutOn);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -301,6 +318,9 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     }
     if (Id != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Id);
+    }
+    if (IsPutOn != false) {
+      size += 1 + 1;
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -323,6 +343,9 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     }
     if (other.Id != 0) {
       Id = other.Id;
+    }
+    if (other.IsPutOn != false) {
+      IsPutOn = other.IsPutOn;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -356,6 +379,10 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
         }
         case 32: {
           Id = input.ReadInt32();
+          break;
+        }
+        case 40: {
+          IsPutOn = input.ReadBool();
           break;
         }
       }

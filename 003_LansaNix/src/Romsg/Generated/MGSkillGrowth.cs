@@ -43,23 +43,23 @@ public static partial class MGSkillGrowthReflection {
           "T3BlcmF0aW9uEhIKCnF1ZXVlSW5kZXgYAyABKAUSHgoEaW5mbxgEIAEoCzIQ",
           "LnJvbXNnLlNraWxsRGF0YSI0ChRTa2lsbFF1ZXVlVXBkYXRlUmVzcBIOCgZy",
           "ZXN1bHQYASABKAUSDAoEcGxhbhgCIAEoBSIwCglTa2lsbERhdGESDwoHc2tp",
-          "bGxJZBgBIAEoBRISCgpza2lsbExldmVsGAIgASgFIpYDCglTa2lsbFBsYW4S",
+          "bGxJZBgBIAEoBRISCgpza2lsbExldmVsGAIgASgFIqQDCglTa2lsbFBsYW4S",
           "JwoNYXV0b0xvYWRTa2lsbBgBIAMoCzIQLnJvbXNnLlNraWxsRGF0YRIQCghp",
           "c1VubG9jaxgCIAEoCBIpCg9tYW51YWxMb2FkU2tpbGwYAyADKAsyEC5yb21z",
-          "Zy5Ta2lsbERhdGESOAoMc2tpbGxBc3NpZ25zGAQgAygLMiIucm9tc2cuU2tp",
-          "bGxQbGFuLlNraWxsQXNzaWduc0VudHJ5EhIKCnNraWxsR2VucmUYBSABKAMS",
-          "EwoLc2tpbGxQb2ludHMYBiADKAUSNAoKc2tpbGxRdWV1ZRgHIAMoCzIgLnJv",
-          "bXNnLlNraWxsUGxhbi5Ta2lsbFF1ZXVlRW50cnkaRQoRU2tpbGxBc3NpZ25z",
-          "RW50cnkSCwoDa2V5GAEgASgFEh8KBXZhbHVlGAIgASgLMhAucm9tc2cuU2tp",
-          "bGxEYXRhOgI4ARpDCg9Ta2lsbFF1ZXVlRW50cnkSCwoDa2V5GAEgASgFEh8K",
-          "BXZhbHVlGAIgASgLMhAucm9tc2cuU2tpbGxEYXRhOgI4ASptChNFU2tpbGxE",
-          "aXNhYmxlUmVhc29uEh4KGkVTa2lsbERpc2FibGVSZWFzb25fTm9ybWFsEAAS",
-          "NgoyRVNraWxsRGlzYWJsZVJlYXNvbl9UZW5EdW5nZW9uUmV2aXZlQ291bnRO",
-          "b3RFbm91Z2gQFCq5AQoSU2tpbGxMb2FkT3BlcmF0aW9uEiYKIlNraWxsTG9h",
-          "ZE9wZXJhdGlvbl9Ta2lsbExvYWRPcE5vbmUQABImCiJTa2lsbExvYWRPcGVy",
-          "YXRpb25fU2tpbGxMb2FkT3BMb2FkEAESKAokU2tpbGxMb2FkT3BlcmF0aW9u",
-          "X1NraWxsTG9hZE9wVW5sb2FkEAISKQolU2tpbGxMb2FkT3BlcmF0aW9uX1Nr",
-          "aWxsTG9hZE9wUmVwbGFjZRADYgZwcm90bzM="));
+          "Zy5Ta2lsbERhdGESDAoEbmFtZRgEIAEoCRI4Cgxza2lsbEFzc2lnbnMYBSAD",
+          "KAsyIi5yb21zZy5Ta2lsbFBsYW4uU2tpbGxBc3NpZ25zRW50cnkSEgoKc2tp",
+          "bGxHZW5yZRgGIAEoAxITCgtza2lsbFBvaW50cxgHIAMoBRI0Cgpza2lsbFF1",
+          "ZXVlGAggAygLMiAucm9tc2cuU2tpbGxQbGFuLlNraWxsUXVldWVFbnRyeRpF",
+          "ChFTa2lsbEFzc2lnbnNFbnRyeRILCgNrZXkYASABKAUSHwoFdmFsdWUYAiAB",
+          "KAsyEC5yb21zZy5Ta2lsbERhdGE6AjgBGkMKD1NraWxsUXVldWVFbnRyeRIL",
+          "CgNrZXkYASABKAUSHwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ta2lsbERhdGE6",
+          "AjgBKm0KE0VTa2lsbERpc2FibGVSZWFzb24SHgoaRVNraWxsRGlzYWJsZVJl",
+          "YXNvbl9Ob3JtYWwQABI2CjJFU2tpbGxEaXNhYmxlUmVhc29uX1RlbkR1bmdl",
+          "b25SZXZpdmVDb3VudE5vdEVub3VnaBAUKrkBChJTa2lsbExvYWRPcGVyYXRp",
+          "b24SJgoiU2tpbGxMb2FkT3BlcmF0aW9uX1NraWxsTG9hZE9wTm9uZRAAEiYK",
+          "IlNraWxsTG9hZE9wZXJhdGlvbl9Ta2lsbExvYWRPcExvYWQQARIoCiRTa2ls",
+          "bExvYWRPcGVyYXRpb25fU2tpbGxMb2FkT3BVbmxvYWQQAhIpCiVTa2lsbExv",
+          "YWRPcGVyYXRpb25fU2tpbGxMb2FkT3BSZXBsYWNlEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ESkillDisableReason), typeof(global::Romsg.SkillLoadOperation), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -70,7 +70,7 @@ public static partial class MGSkillGrowthReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillQueueUpdateReq), global::Romsg.SkillQueueUpdateReq.Parser, new[]{ "Plan", "OpType", "QueueIndex", "Info" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillQueueUpdateResp), global::Romsg.SkillQueueUpdateResp.Parser, new[]{ "Result", "Plan" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillData), global::Romsg.SkillData.Parser, new[]{ "SkillId", "SkillLevel" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlan), global::Romsg.SkillPlan.Parser, new[]{ "AutoLoadSkill", "IsUnlock", "ManualLoadSkill", "SkillAssigns", "SkillGenre", "SkillPoints", "SkillQueue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, })
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlan), global::Romsg.SkillPlan.Parser, new[]{ "AutoLoadSkill", "IsUnlock", "ManualLoadSkill", "Name", "SkillAssigns", "SkillGenre", "SkillPoints", "SkillQueue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, })
         }));
   }
 
@@ -250,6 +250,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     autoLoadSkill_ = other.autoLoadSkill_.Clone();
     isUnlock_ = other.isUnlock_;
     manualLoadSkill_ = other.manualLoadSkill_.Clone();
+    name_ = other.name_;
     skillAssigns_ = other.skillAssigns_.Clone();
     skillGenre_ = other.skillGenre_;
     skillPoints_ = other.skillPoints_.Clone();
@@ -286,15 +287,24 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     get { return manualLoadSkill_; }
   }
 
-  public const int SkillAssignsFieldNumber = 4;
+  public const int NameFieldNumber = 4;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int SkillAssignsFieldNumber = 5;
   private static readonly pbc::MapField<int, global::Romsg.SkillData>.Codec _map_skillAssigns_codec
-      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 34);
+      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 42);
   private readonly pbc::MapField<int, global::Romsg.SkillData> skillAssigns_ = new pbc::MapField<int, global::Romsg.SkillData>();
   public pbc::MapField<int, global::Romsg.SkillData> SkillAssigns {
     get { return skillAssigns_; }
   }
 
-  public const int SkillGenreFieldNumber = 5;
+  public const int SkillGenreFieldNumber = 6;
   private long skillGenre_;
   public long SkillGenre {
     get { return skillGenre_; }
@@ -303,17 +313,17 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     }
   }
 
-  public const int SkillPointsFieldNumber = 6;
+  public const int SkillPointsFieldNumber = 7;
   private static readonly pb::FieldCodec<int> _repeated_skillPoints_codec
-      = pb::FieldCodec.ForInt32(50);
+      = pb::FieldCodec.ForInt32(58);
   private readonly pbc::RepeatedField<int> skillPoints_ = new pbc::RepeatedField<int>();
   public pbc::RepeatedField<int> SkillPoints {
     get { return skillPoints_; }
   }
 
-  public const int SkillQueueFieldNumber = 7;
+  public const int SkillQueueFieldNumber = 8;
   private static readonly pbc::MapField<int, global::Romsg.SkillData>.Codec _map_skillQueue_codec
-      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 58);
+      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 66);
   private readonly pbc::MapField<int, global::Romsg.SkillData> skillQueue_ = new pbc::MapField<int, global::Romsg.SkillData>();
   public pbc::MapField<int, global::Romsg.SkillData> SkillQueue {
     get { return skillQueue_; }
@@ -333,6 +343,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     if(!autoLoadSkill_.Equals(other.autoLoadSkill_)) return false;
     if (IsUnlock != other.IsUnlock) return false;
     if(!manualLoadSkill_.Equals(other.manualLoadSkill_)) return false;
+    if (Name != other.Name) return false;
     if (!SkillAssigns.Equals(other.SkillAssigns)) return false;
     if (SkillGenre != other.SkillGenre) return false;
     if(!skillPoints_.Equals(other.skillPoints_)) return false;
@@ -345,6 +356,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     hash ^= autoLoadSkill_.GetHashCode();
     if (IsUnlock != false) hash ^= IsUnlock.GetHashCode();
     hash ^= manualLoadSkill_.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
     hash ^= SkillAssigns.GetHashCode();
     if (SkillGenre != 0L) hash ^= SkillGenre.GetHashCode();
     hash ^= skillPoints_.GetHashCode();
@@ -370,9 +382,13 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       output.WriteBool(IsUnlock);
     }
     manualLoadSkill_.WriteTo(ref output, _repeated_manualLoadSkill_codec);
+    if (Name.Length != 0) {
+      output.WriteRawTag(34);
+      output.WriteString(Name);
+    }
     skillAssigns_.WriteTo(ref output, _map_skillAssigns_codec);
     if (SkillGenre != 0L) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(48);
       output.WriteInt64(SkillGenre);
     }
     skillPoints_.WriteTo(ref output, _repeated_skillPoints_codec);
@@ -389,6 +405,9 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       size += 1 + 1;
     }
     size += manualLoadSkill_.CalculateSize(_repeated_manualLoadSkill_codec);
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
     size += skillAssigns_.CalculateSize(_map_skillAssigns_codec);
     if (SkillGenre != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkillGenre);
@@ -410,6 +429,9 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       IsUnlock = other.IsUnlock;
     }
     manualLoadSkill_.Add(other.manualLoadSkill_);
+    if (other.Name.Length != 0) {
+      Name = other.Name;
+    }
     skillAssigns_.MergeFrom(other.skillAssigns_);
     if (other.SkillGenre != 0L) {
       SkillGenre = other.SkillGenre;
@@ -447,19 +469,23 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
           break;
         }
         case 34: {
+          Name = input.ReadString();
+          break;
+        }
+        case 42: {
           skillAssigns_.AddEntriesFrom(ref input, _map_skillAssigns_codec);
           break;
         }
-        case 40: {
+        case 48: {
           SkillGenre = input.ReadInt64();
           break;
         }
-        case 50:
-        case 48: {
+        case 58:
+        case 56: {
           skillPoints_.AddEntriesFrom(ref input, _repeated_skillPoints_codec);
           break;
         }
-        case 58: {
+        case 66: {
           skillQueue_.AddEntriesFrom(ref input, _map_skillQueue_codec);
           break;
         }

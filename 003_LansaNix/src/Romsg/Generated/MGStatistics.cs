@@ -22,12 +22,32 @@ public static partial class MGStatisticsReflection {
   static MGStatisticsReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChNNR19TdGF0aXN0aWNzLnByb3RvEgVyb21zZ2IGcHJvdG8z"));
+          "ChNNR19TdGF0aXN0aWNzLnByb3RvEgVyb21zZyqfAwoTU3RhdGlzdGljc0V4",
+          "dHJhVHlwZRImCiJTdGF0aXN0aWNzRXh0cmFUeXBlX0JhdHRsZUJlRGFtYWdl",
+          "EAASKQolU3RhdGlzdGljc0V4dHJhVHlwZV9CYXR0bGVEYW1hZ2VDb3VudBAB",
+          "EicKI1N0YXRpc3RpY3NFeHRyYVR5cGVfQmF0dGxlSGVhbENvdW50EAISLAoo",
+          "U3RhdGlzdGljc0V4dHJhVHlwZV9CYXR0bGVLaWxsRW5lbXlDb3VudBADEjQK",
+          "MFN0YXRpc3RpY3NFeHRyYVR5cGVfQmF0dGxlVGVycml0b3J5TWFjaGluZURh",
+          "bWFnZRAEEjIKLlN0YXRpc3RpY3NFeHRyYVR5cGVfQmF0dGxlVGVycml0b3J5",
+          "TWFjaGluZUtpbGwQBRI1CjFTdGF0aXN0aWNzRXh0cmFUeXBlX0ZvbGxvd2lu",
+          "Z1dhckFzc2lzdFBsYXllckNvdW50EAYSPQo5U3RhdGlzdGljc0V4dHJhVHlw",
+          "ZV9UZXJyaXRvcnlDZW50ZXJNYWNoaW5lQ3VtdWxhdGl2ZVNjb3JlEAdiBnBy",
+          "b3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.StatisticsExtraType), }, null, null));
   }
 
+}
+public enum StatisticsExtraType {
+  [pbr::OriginalName("StatisticsExtraType_BattleBeDamage")] BattleBeDamage = 0,
+  [pbr::OriginalName("StatisticsExtraType_BattleDamageCount")] BattleDamageCount = 1,
+  [pbr::OriginalName("StatisticsExtraType_BattleHealCount")] BattleHealCount = 2,
+  [pbr::OriginalName("StatisticsExtraType_BattleKillEnemyCount")] BattleKillEnemyCount = 3,
+  [pbr::OriginalName("StatisticsExtraType_BattleTerritoryMachineDamage")] BattleTerritoryMachineDamage = 4,
+  [pbr::OriginalName("StatisticsExtraType_BattleTerritoryMachineKill")] BattleTerritoryMachineKill = 5,
+  [pbr::OriginalName("StatisticsExtraType_FollowingWarAssistPlayerCount")] FollowingWarAssistPlayerCount = 6,
+  [pbr::OriginalName("StatisticsExtraType_TerritoryCenterMachineCumulativeScore")] TerritoryCenterMachineCumulativeScore = 7,
 }
 
 }
