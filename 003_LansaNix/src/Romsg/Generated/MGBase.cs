@@ -28,1308 +28,1352 @@ public static partial class MGBaseReflection {
           "b3RvGg1NR19DaGF0LnByb3RvGg9NR19Db21tb24ucHJvdG8aC01HX0RCLnBy",
           "b3RvGhBNR19EdW5nZW9uLnByb3RvGg9NR19FbnRpdHkucHJvdG8aFU1HX0Zs",
           "eWluZ0RyYWdvbi5wcm90bxoOTUdfR3VpbGQucHJvdG8aGk1HX0d1aWxkVm9p",
-          "Y2VDaGFubmVsLnByb3RvGgxNR19NVlAucHJvdG8aFE1HX05ld0FjdGl2aXR5",
-          "LnByb3RvGgxNR19QZXQucHJvdG8aFE1HX1NjZW5lU3RyZWFtLnByb3RvGhNN",
-          "R19TZWFzb25QYWdlLnByb3RvGhRNR19Ta2lsbEdyb3d0aC5wcm90bxoNTUdf",
-          "VGFzay5wcm90bxoNTUdfVGVhbS5wcm90bxoUY2xpZW50MnNlcnZpY2UucHJv",
-          "dG8iOwoPQUZLRHJvcFNuYXBzaG90EhUKDWl0ZW1Ecm9wQ291bnQYASADKAMS",
-          "EQoJdGltZXN0YW1wGAIgASgDIl0KC0FQSUVycm9yTXNnEhEKCWVycm9yQ29k",
-          "ZRgBIAEoBRImCgtlcnJvclBhcmFtcxgCIAMoCzIRLnJvbXNnLkVycm9yUGFy",
-          "YW0SEwoLb3JpZ2luTXNnSWQYAyABKA0iDgoMQWN0aXZpdHlJbmZvIhAKDkFj",
-          "dGl2aXR5Tm90aWZ5IjgKFUFkZEVtb2ppQ29sbGVjdGlvblJzcBIPCgdlbW9q",
-          "aUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSKvAgoRQWR2ZW50dXJlQ2FyZERl",
-          "Y2sSJwoFY2FyZHMYASADKAsyGC5yb21zZy5BZHZlbnR1cmVDYXJkSW5mbxIS",
-          "CgpjcmVhdGVUaW1lGAIgASgDEhIKCmZ1bmN0aW9uSWQYAyABKAMSQgoNbmVl",
-          "ZFNlbGVjdE1hcBgEIAMoCzIrLnJvbXNnLkFkdmVudHVyZUNhcmREZWNrLk5l",
-          "ZWRTZWxlY3RNYXBFbnRyeRIuCgxwcm9ncmVzc0luZm8YBSADKAsyGC5yb21z",
-          "Zy5BZHZlbnR1cmVQcm9ncmVzcxpVChJOZWVkU2VsZWN0TWFwRW50cnkSCwoD",
-          "a2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuQWR2ZW50dXJlRXZl",
-          "bnRTZWxlY3RJbmZvOgI4ASIjChFBZHZlbnR1cmVDYXJkSW5mbxIOCgZjYXJk",
-          "SWQYASABKAMiiAEKGEFkdmVudHVyZUV2ZW50U2VsZWN0SW5mbxINCgVjYXJk",
-          "cxgBIAMoAxITCgtjaG9vc2VDb3VudBgCIAEoBRIPCgdlbmRUaW1lGAMgASgD",
-          "EhEKCW9wZXJhdGVJZBgEIAEoAxIOCgZwb29sSWQYBSABKAUSFAoMcmVmcmVz",
-          "aENvdW50GAYgASgFIjwKF0FkdmVudHVyZUV2ZW50U2VsZWN0UmVxEg4KBmNh",
-          "cmRJZBgBIAMoAxIRCglvcGVyYXRlSWQYAiABKAMiVwoYQWR2ZW50dXJlRXZl",
-          "bnRTZWxlY3RSZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLkFkdmVudHVyZUV2",
-          "ZW50U2VsZWN0UmVxEg4KBnJlc3VsdBgCIAEoBSKUAQoVQWR2ZW50dXJlRnVu",
-          "Y3Rpb25JbmZvEjQKBGRlY2sYASADKAsyJi5yb21zZy5BZHZlbnR1cmVGdW5j",
-          "dGlvbkluZm8uRGVja0VudHJ5GkUKCURlY2tFbnRyeRILCgNrZXkYASABKAMS",
-          "JwoFdmFsdWUYAiABKAsyGC5yb21zZy5BZHZlbnR1cmVDYXJkRGVjazoCOAEi",
-          "PgoRQWR2ZW50dXJlUHJvZ3Jlc3MSEwoLYWR2ZW50dXJlSWQYASABKAUSFAoM",
-          "dHJpZ2dlclRpbWVzGAIgASgDIigKE0FkdmVudHVyZVJlZnJlc2hSZXESEQoJ",
-          "b3BlcmF0ZUlkGAEgASgDIk8KFEFkdmVudHVyZVJlZnJlc2hSZXNwEicKA3Jl",
-          "cRgBIAEoCzIaLnJvbXNnLkFkdmVudHVyZVJlZnJlc2hSZXESDgoGcmVzdWx0",
-          "GAIgASgFIiQKEkFma0R1bmdlb25TdGFydFJzcBIOCgZyZXN1bHQYASABKAUi",
-          "WAoTQXBwbHlMaXN0T3BlcmF0ZVJlcRItCghvcGVyVHlwZRgBIAEoDjIbLnJv",
-          "bXNnLkFwcGx5TGlzdE9wZXJhdGVUeXBlEhIKCnRhcmdldEd1aWQYAiABKAMi",
-          "JgoUQXBwbHlMaXN0T3BlcmF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFIqABChpB",
-          "cmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcRIOCgZhcmVhSWQYASABKAMSQQoI",
-          "c3RhZ2VJZHMYAiADKAsyLy5yb21zZy5BcmVhQ29uY3VyR2FpbkFyZWFBd2Fy",
-          "ZFJlcS5TdGFnZUlkc0VudHJ5Gi8KDVN0YWdlSWRzRW50cnkSCwoDa2V5GAEg",
-          "ASgDEg0KBXZhbHVlGAIgASgDOgI4ASJNChtBcmVhQ29uY3VyR2FpbkFyZWFB",
-          "d2FyZFJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuQXJlYUNvbmN1ckdhaW5B",
-          "cmVhQXdhcmRSZXEiqQEKHUFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVx",
-          "EhEKCW1vbnN0ZXJJZBgBIAEoAxJECghzdGFnZUlkcxgCIAMoCzIyLnJvbXNn",
-          "LkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVxLlN0YWdlSWRzRW50cnka",
-          "LwoNU3RhZ2VJZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIlMKHkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVzcBIxCgNyZXEY",
-          "ASABKAsyJC5yb21zZy5BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcSIQ",
-          "Cg5BcmVhQ29uY3VySW5mbyIKCghBcmVhSW5mbyITChFBdWN0aW9uVGltZU5v",
-          "dGlmeSINCgtCYXJyb29tSW5mbyIMCgpCYXR0bGVEYXRhIpIBChhCYXR0bGVH",
-          "bG9yeVJhbmtSZXdhcmRSZXESQwoKcmFua1Jld2FyZBgBIAMoCzIvLnJvbXNn",
-          "LkJhdHRsZUdsb3J5UmFua1Jld2FyZFJlcS5SYW5rUmV3YXJkRW50cnkaMQoP",
-          "UmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoC",
-          "OAEiEAoOQmF0dGxlUGFzc0luZm8i3wEKFEJyb2FkQ2FzdE1lbWJlckxlYXZl",
-          "EgwKBGd1aWQYASABKAMSJAoJbGVhdmVUeXBlGAIgASgOMhEucm9tc2cuRUxl",
-          "YXZlVHlwZRJBCgttZW1iZXJJbmRleBgDIAMoCzIsLnJvbXNnLkJyb2FkQ2Fz",
-          "dE1lbWJlckxlYXZlLk1lbWJlckluZGV4RW50cnkSDAoEbmFtZRgEIAEoCRIO",
-          "CgZ0ZWFtSWQYBSABKAMaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAU6AjgBIm0KF0Jyb2FkQ2FzdE5ld01lbWJlckVu",
-          "dGVyEi8KCmRldGFpbEluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0",
-          "YWlsSW5mbxIhCgh0ZWFtVHlwZRgCIAEoDjIPLnJvbXNnLlRlYW1UeXBlIhYK",
-          "FEJ1aWxkRGlzY29ubmVjdFN0YXRlInoKDEJ1aWxkSm9iSW5mbxI3CgpyZWNp",
-          "cGVMaXN0GAEgAygLMiMucm9tc2cuQnVpbGRKb2JJbmZvLlJlY2lwZUxpc3RF",
-          "bnRyeRoxCg9SZWNpcGVMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgIOgI4ASIPCg1CdWxsZXROcGNUeXBlIjoKFEJ1eUd1aWxkQ29tbW9k",
-          "aXR5UmVxEhMKC2NvbW1vZGl0eUlkGAEgASgFEg0KBWNvdW50GAIgASgDIkoK",
-          "FEJ1eUd1aWxkQ29tbW9kaXR5UmVzEhMKC2NvbW1vZGl0eUlkGAEgASgDEg0K",
-          "BWNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBSIMCgpDTURTY2VuZUlkIhIK",
-          "EENNRFNjZW5lUmVzdWx0SWQiYwoSQ2FtcEZpcmVQbGF5ZXJJbmZvEhQKDGFk",
-          "ZFNlZWRDb3VudBgBIAEoBRIaChJidWJibGVzUmV3YXJkQ291bnQYAiABKAUS",
-          "GwoTZmlyZUJsZXNzaW5nRW5kVGltZRgDIAEoBSI7Ch9DYW5jZWxMZWFzZUNh",
-          "cmVlclNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMi",
-          "MgofQ2FuY2VsTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2Rl",
-          "GAEgASgFIlIKGUNhc3VhbEJhdHRsZUhpc3RvcnlSZWNvcmQSEgoKYmF0dGxl",
-          "VGltZRgBIAEoAxIPCgdvdXRjb21lGAIgASgFEhAKCHJlc3VsdElkGAMgASgJ",
-          "IhIKEENhc3VhbEJhdHRsZUluZm8iEQoPQ2NDb21wb3NpdGVJdGVtInYKEUNo",
-          "YW5nZVRlYW1JbmZvUmVxEhMKC2lzQXV0b0FncmVlGAEgASgIEhYKDm1pbkJh",
-          "dHRsZVBvaW50GAIgASgDEhAKCHRhcmdldElkGAMgASgDEhAKCHRlYW1EZXNj",
-          "GAQgASgJEhAKCHRlYW1OYW1lGAUgASgJIiQKEkNoYW5nZVRlYW1JbmZvUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUi3QEKGENoYW5nZVRlYW1NZW1iZXJTdGF0ZVJl",
-          "cRItCgljaGF0U3RhdGUYASABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0",
-          "YXRlEjIKCWVPcGVyVHlwZRgCIAEoDjIfLnJvbXNnLkVUZWFtTWVtYmVyU3Rh",
-          "dGVPcGVyRW51bRIXCg9pc0ZvcmJpZGRlbkNoYXQYAyABKAgSEgoKbWVtYmVy",
-          "R3VpZBgEIAEoAxIxCgtvbmxpbmVTdGF0ZRgFIAEoDjIcLnJvbXNnLlRlYW1N",
-          "ZW1iZXJPbmxpbmVTdGF0ZSJaChlDaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXNw",
-          "Ei0KBGluZm8YASABKAsyHy5yb21zZy5DaGFuZ2VUZWFtTWVtYmVyU3RhdGVS",
-          "ZXESDgoGcmVzdWx0GAIgASgFIjYKEUNoYW5nZVRlYW1UeXBlUmVxEiEKCHRl",
-          "YW1UeXBlGAEgASgOMg8ucm9tc2cuVGVhbVR5cGUiVwoSQ2hhbmdlVGVhbVR5",
-          "cGVSZXNwEgwKBGd1aWQYASABKAMSEQoJbmV3VGVhbUlkGAIgASgDEg4KBnJl",
-          "c3VsdBgDIAEoBRIQCgh0ZWFtVHlwZRgEIAEoAyIPCg1DaGFyYWN0ZXJJdGVt",
-          "IhEKD0NoYXJhY3RlclN0YXR1cyJIChBDaGlja2VuRm9sbG93UmVxEhYKDmZv",
-          "bGxvd2VkUm9sZUlkGAEgASgDEg4KBnJvbGVJZBgCIAEoBRIMCgR0eXBlGAMg",
-          "ASgDIhgKFkNoaWNrZW5TZWFzb25TdGF0aXN0aWMiEwoRQ2hpY2tlblVwZGF0",
-          "ZURhdGEiHwoMQ2xhaW1NYWlsUmVxEg8KB21haWxVaWQYASADKAMiLwoMQ2xh",
-          "aW1NYWlsUnNwEg8KB21haWxVaWQYASADKAMSDgoGcmVzdWx0GAIgASgFIgsK",
-          "CUNsYXNzSW5mbyI6ChZDbGllbnRDdXN0b21KdW1wTWFwUmVxEg8KB3BvaW50",
-          "SWQYASABKAMSDwoHc2NlbmVJZBgCIAEoAyIpChdDbGllbnRDdXN0b21KdW1w",
-          "TWFwUmVzcBIOCgZyZXN1bHQYASABKAUiDwoNQ2xpZW50U0RLSW5mbyLQAQoS",
-          "Q2xpbVRvd2VyRW5kTm90aWZ5EhcKD2NsaW1Ub3dlclJlc3VsdBgBIAEoCBIP",
-          "CgdjdXJUaW1lGAIgASgDEhAKCGR1cmF0aW9uGAMgASgFEhMKC2lzTmV3UmVj",
-          "b3JkGAQgASgIEg0KBWxheWVyGAUgASgFEhwKFHBhc3NlZE1heExheWVyQ29u",
-          "ZklEGAYgASgDEg4KBnJlc3VsdBgHIAEoBRIsCgxyZXdhcmROb3RpZnkYCCAB",
-          "KAsyFi5yb21zZy5HZXRSZXdhcmROb3RpZnkingEKEENsaW1Ub3dlckluZm9S",
-          "c3ASDgoGY3VyRGF5GAEgASgDEhQKDGR1cmF0aW9uVGltZRgCIAEoAxIXCg9s",
-          "YXN0TGF5ZXJDb25mSUQYAyABKAMSDQoFbGF5ZXIYBCABKAUSHAoUcGFzc2Vk",
-          "TWF4TGF5ZXJDb25mSUQYBSABKAMSDgoGcGV0SWRzGAYgAygDEg4KBnJlc3Vs",
-          "dBgHIAEoBSI5ChFDbGltVG93ZXJTdGFydFJlcRIVCg1pc0luQ2xpbVRvd2Vy",
-          "GAEgASgIEg0KBWxheWVyGAIgASgJIiMKEUNsaW1Ub3dlclN0YXJ0UmVzEg4K",
-          "BnJlc3VsdBgBIAEoBSIjChFDbGltVG93ZXJTd2VlcFJlcxIOCgZyZXN1bHQY",
-          "ASABKAUiTQohQ2xpbWJUb3dlckNsYWltRmlyc3RQYXNzUmV3YXJkUmVzEhgK",
-          "EGNsYWltZWRVcFRvTGF5ZXIYASABKAMSDgoGcmVzdWx0GAIgASgFIpMBChdD",
-          "bGltYlRvd2VyRmlyc3RQYXNzRGF0YRIOCgZnZW5kZXIYASABKAUSFAoMaGFz",
-          "Rmlyc3RQYXNzGAIgASgIEgsKA2pvYhgDIAEoBRINCgVsYXllchgEIAEoBRIQ",
-          "CghwYXNzVGltZRgFIAEoAxIQCghwbGF5ZXJJZBgGIAEoAxISCgpwbGF5ZXJO",
-          "YW1lGAcgASgJIjUKHUNsaW1iVG93ZXJTeW5jUGV0RGVhZFN0YXRlUmVzEhQK",
-          "DHBldERlYWRTdGF0ZRgBIAMoAyIJCgdDbWRFbnVtIgoKCENvZGVJbmZvIkAK",
-          "D0NvbWJpbmVUb3RlbVJlcRIVCg1sZWZ0VG90ZW1HdWlkGAEgASgDEhYKDnJp",
-          "Z2h0VG90ZW1HdWlkGAIgASgDIjgKEENvbWJpbmVUb3RlbVJlc3ASFAoMbmV3",
-          "VG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSITChFDb21tYW5kTWFy",
-          "a05vdGlmeSIUChJDb21tYW5kU2tpbGxOb3RpZnkiIgoRQ29uZmlybUNvbnZl",
-          "bmVSZXESDQoFdG9rZW4YASABKAMiIwoRQ29uZmlybUNvbnZlbmVSZXMSDgoG",
-          "cmVzdWx0GAEgASgFIhsKGUNyZWF0ZUR1bmdlb25SZXN1bHROb3RpZnkiTwoX",
-          "Q3JlYXRlSGVscGVyQXBwbHlPcGVSZXESDQoFYWdyZWUYASABKAgSDwoHaXNC",
-          "YXRjaBgCIAEoAxIUCgxwbGF5ZXJJRExpc3QYAyADKAMiXwoXQ3JlYXRlSGVs",
-          "cGVyQXBwbHlPcGVSZXMSDQoFYWdyZWUYASABKAMSDwoHaXNCYXRjaBgCIAEo",
-          "AxIUCgxwbGF5ZXJJRExpc3QYAyADKAMSDgoGcmVzdWx0GAQgASgFIk4KFkNy",
-          "ZWF0ZU1vbnN0ZXJGcnVpdEluZm8SIwoOY3JlYXRlUG9zaXRpb24YASABKAsy",
-          "Cy5yb21zZy5WZWMzEg8KB25wY0d1aWQYAiABKAMiNgoOQ3JlYXRlT3JkZXJS",
-          "ZXESEAoIY2hhcmdlSWQYASABKAMSEgoKY2hhcmdlVHlwZRgCIAEoAyJ7Cg9D",
-          "cmVhdGVPcmRlclJlc3ASEAoIY2hhcmdlSWQYASABKAMSEgoKY2hhcmdlVHlw",
-          "ZRgCIAEoAxIOCgZlcnJNc2cYAyABKAkSEQoJb3JkZXJEYXRhGAQgASgJEg8K",
-          "B29yZGVySWQYBSABKAkSDgoGcmVzdWx0GAYgASgDIg0KC0N1cnJlbnRQbGFu",
-          "It4CChxEQkFkdmVudHVyZUdyb3VwUmVsYXRpb25EYXRhEhgKEGFkdmVudHVy",
-          "ZUdyb3VwSWQYASABKAMSGwoTYXZhaWxhYmxlYmFja2dyb3VuZBgCIAMoAxIT",
-          "CgtjaGF0R3JvdXBpZBgDIAEoCRIzCgpjcmVhdGVUeXBlGAQgASgOMh8ucm9t",
-          "c2cuQWR2ZW50dXJlR3JvdXBDcmVhdGVUeXBlEg0KBWxldmVsGAUgASgFEhUK",
-          "DWxvY2tBcHBseVRpbWUYBiABKAMSHgoWbWFuYWdlckxlYXZlUHVuaXNoVGlt",
-          "ZRgHIAEoAxINCgVvd25lchgIIAEoAxIcChRzb2NpYWxNb25leVdlZWtMaW1p",
-          "dBgJIAEoAxIrCgZzdGF0dXMYCiABKA4yGy5yb21zZy5BZHZlbnR1cmVHcm91",
-          "cFN0YXR1cxIdChV0YWtlbkdyb3VwUmV3YXJkTGV2ZWwYCyADKAMifgoPREJB",
-          "ZHZlbnR1cmVJbmZvEhsKE2N1ckFjdGl2ZUZ1bmN0aW9uSWQYASABKAMSGQoR",
-          "Y3VyQWN0aXZlU291cmNlSWQYAiABKAMSMwoNZnVuY3Rpb25JbmZvcxgDIAMo",
-          "CzIcLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mbyI/ChBEQkFwcGVhcmFu",
-          "Y2VJbmZvEhQKDGFwcGVhcmFuY2VJZBgBIAEoBRIVCg1vdmVyZHVlVGltZU1z",
-          "GAIgASgDIlYKEERCQXBwZWFyYW5jZVBsYW4SEwoLYXBwZWFyYW5jZXMYASAD",
-          "KAUSDQoFaW5kZXgYAiABKAUSEAoIaXNVbmxvY2sYAyABKAgSDAoEbmFtZRgE",
-          "IAEoCSL9AgoQREJBcmVhQ29uY3VySW5mbxI3CghhcmVhSW5mbxgBIAMoCzIl",
-          "LnJvbXNnLkRCQXJlYUNvbmN1ckluZm8uQXJlYUluZm9FbnRyeRI1CgdtYXBJ",
-          "bmZvGAIgAygLMiQucm9tc2cuREJBcmVhQ29uY3VySW5mby5NYXBJbmZvRW50",
-          "cnkSPQoLbW9uc3RlckluZm8YAyADKAsyKC5yb21zZy5EQkFyZWFDb25jdXJJ",
-          "bmZvLk1vbnN0ZXJJbmZvRW50cnkaQAoNQXJlYUluZm9FbnRyeRILCgNrZXkY",
-          "ASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5BcmVhSW5mbzoCOAEaRAoM",
-          "TWFwSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIjCgV2YWx1ZRgCIAEoCzIULmNs",
-          "aWVudHJvbXNnLk1hcEluZm86AjgBGjIKEE1vbnN0ZXJJbmZvRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLJAgoJREJBdWN0aW9uElgK",
-          "HGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXMYASADKAsyMi5yb21zZy5E",
-          "QkF1Y3Rpb24uR3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtc0VudHJ5EhwK",
-          "FGd1aWxkSGlzdG9yeU9sZGVzdElkGAIgASgDEjIKCXByZUJ1eU51bRgDIAMo",
-          "CzIfLnJvbXNnLkRCQXVjdGlvbi5QcmVCdXlOdW1FbnRyeRpeCiFHdWlsZEhp",
-          "c3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEigKBXZh",
-          "bHVlGAIgASgLMhkucm9tc2cuSGlzdG9yeUF1Y3Rpb25JdGVtOgI4ARowCg5Q",
-          "cmVCdXlOdW1FbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgB",
-          "IuUBChFEQkJhdHRsZUdsb3J5SW5mbxIRCgljdXJSYW5rSWQYASABKAMSFAoM",
-          "ZGF5R2FpblNjb3JlGAIgASgDEhUKDWlzU3BlY2lhbFJhbmsYAyABKAgSUgoV",
-          "cmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygLMjMucm9tc2cuREJCYXR0bGVH",
-          "bG9yeUluZm8uUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaPAoaUmFua1Jl",
-          "d2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgFOgI4ASI6Cg9EQkNhcmVlclNwZWNpYWwSEgoKbW91bnRzU2xvdBgBIAEo",
-          "AxITCgtwZW5kYW50U2xvdBgCIAEoAyJjChJEQkNhc3VhbEJhdHRsZUluZm8S",
-          "EgoKYmVzdFJlY29yZBgBIAEoAxIVCg1saWZldGltZVRvdGFsGAIgASgDEgsK",
-          "A21tchgDIAEoBRIVCg1yZWNlbnRSZWNvcmRzGAQgAygDIhcKFURCQ2hpY2tl",
-          "bkNhcmVlclJlY29yZCKxAgoNREJDaGlja2VuSW5mbxIVCg1jYXJlZXJMaWJy",
-          "YXJ5GAEgAygFEjMKDWNhcmVlclJlY29yZHMYAiADKAsyHC5yb21zZy5EQkNo",
-          "aWNrZW5DYXJlZXJSZWNvcmQSFAoMY2hpY2tlblRpbWVzGAMgASgFEg4KBnJh",
-          "bmtJZBgEIAEoBRI2Cg9zZWFzb25TdGF0aXN0aWMYBSADKAsyHS5yb21zZy5D",
-          "aGlja2VuU2Vhc29uU3RhdGlzdGljEhQKDHNraWxsTGlicmFyeRgGIAMoBRIa",
-          "ChJzb2xvU3RhdGlzdGljc1RpbWUYByADKAUSFgoOc3RhdGlzdGljc1RpbWUY",
-          "CCADKAUSLAoKdXBkYXRlRGF0YRgJIAMoCzIYLnJvbXNnLkNoaWNrZW5VcGRh",
-          "dGVEYXRhIuACCgtEQkNsaW1Ub3dlchIVCg1jaGFsbGVuZ2VUaW1lGAEgASgD",
-          "EhQKDGNvbXBsZXRlVGltZRgCIAEoAxIOCgZjdXJEYXkYAyABKAMSEgoKaXND",
-          "YW5Td2VlcBgEIAEoCBIUCgxpc05ld2JlZUluaXQYBSABKAgSFwoPbGFzdExh",
-          "eWVyQ29uZklEGAYgASgDEhMKC2xheWVyQ29uZklEGAcgASgDEg4KBnBldElk",
-          "cxgIIAMoBRIWCg5yZW1haW5EdXJhdGlvbhgJIAEoBRI6CgxyZXdhcmRSZWNv",
-          "cmQYCiADKAsyJC5yb21zZy5EQkNsaW1Ub3dlci5SZXdhcmRSZWNvcmRFbnRy",
-          "eRIjChtzZXJ2ZXJGaXJzdFBhc3NDbGFpbWVkTGF5ZXIYCyABKAMaMwoRUmV3",
-          "YXJkUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4",
-          "ASLSAgoTREJEYWlseUFjdGl2aXR5RGF0YRISCgphY3Rpdml0eUlkGAEgASgF",
-          "Ei8KDGFjdGl2aXR5SW5mbxgCIAEoCzIZLnJvbXNnLlBsYXllckFjdGl2aXR5",
-          "SW5mbxIpCg1hY3Rpdml0eVN0YXRlGAMgASgOMhIucm9tc2cuRURhaWx5U3Rh",
-          "dGUSDwoHZW5kVGltZRgEIAEoAxIXCg9sYXN0UmVmcmVzaFRpbWUYBSABKAMS",
-          "EQoJc3RhcnRUaW1lGAYgASgDEhkKEXRhc2tDb21wbGV0ZVRpbWVzGAcgASgD",
-          "EjQKBXRhc2tzGAggAygLMiUucm9tc2cuREJEYWlseUFjdGl2aXR5RGF0YS5U",
-          "YXNrc0VudHJ5Gj0KClRhc2tzRW50cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVl",
-          "GAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBIqoBChNEQkRhaWx5QWN0aXZp",
-          "dHlJbmZvEkIKDGFjdGl2aXR5RGF0YRgBIAMoCzIsLnJvbXNnLkRCRGFpbHlB",
-          "Y3Rpdml0eUluZm8uQWN0aXZpdHlEYXRhRW50cnkaTwoRQWN0aXZpdHlEYXRh",
-          "RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuREJE",
-          "YWlseUFjdGl2aXR5RGF0YToCOAEitAEKEkRCRHJhZ29uSXNsYW5kSW5mbxIY",
-          "ChByYW5rQXdhcmRDbGFpbWVkGAEgAygIEg4KBnJhbmtJZBgCIAEoBRI3Cg1y",
-          "ZWNlbnRSZWNvcmRzGAMgAygLMiAucm9tc2cuRHJhZ29uSXNsYW5kSGlzdG9y",
-          "eVJlY29yZBI7Cg9zZWFzb25TdGF0aXN0aWMYBCADKAsyIi5yb21zZy5EcmFn",
-          "b25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiPAoVREJEdW5nZW9uRW1vamlJbnN0",
-          "YWxsEhEKCWR1bmdlb25JZBgBIAEoBRIQCghlbW9qaUlkcxgCIAMoBSLKAQoT",
-          "REJEdW5nZW9uUmVzdWx0RGF0YRISCgpjcmVhdGVUaW1lGAEgASgDEhYKDmR1",
-          "bmdlb25FbnRyeUlkGAIgASgFEhEKCWR1bmdlb25JZBgDIAEoAxIQCghtZXRh",
-          "RGF0YRgEIAMoAxIQCghyZXN1bHRJZBgFIAEoCRIQCghzZXJ2ZXJJZBgGIAEo",
-          "BRItCglzbmFwc2hvdHMYByADKAsyGi5yb21zZy5EdW5nZW9uU25hcHNob3RE",
-          "YXRhEg8KB3dpbkNhbXAYCCABKAMiXAoMREJFbWJsZW1JbmZvEhMKC2N1cnJl",
-          "bnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMYAiADKAsyEy5yb21zZy5EQkVt",
-          "YmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIrgBCgtEQkVtb2ppSW5mbxIcChRk",
-          "dW5nZW9uRW1vamlJbnN0YWxscxgBIAEoAxJACg9lbW9qaUV4cGlyZVRpbWUY",
-          "AiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5FbW9qaUV4cGlyZVRpbWVFbnRy",
-          "eRIRCgllbW9qaUluZm8YAyADKAMaNgoURW1vamlFeHBpcmVUaW1lRW50cnkS",
-          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJWCg9EQkVtb2ppUGxh",
-          "eUluZm8SGAoQZW1vamlDb2xsZWN0aW9ucxgBIAMoBRIUCgxlbW9qaVVubG9j",
-          "a3MYAiABKAMSEwoLaWRsZUVtb2ppSUQYAyABKAUisAIKHERCRmlyc3RIZWFy",
-          "dFRhc2tBY3Rpdml0eURhdGESSwoMYWN0aXZpdHlEYXRhGAEgAygLMjUucm9t",
-          "c2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5BY3Rpdml0eURhdGFF",
-          "bnRyeRJFCglnZXRMdlRpbWUYAiADKAsyMi5yb21zZy5EQkZpcnN0SGVhcnRU",
-          "YXNrQWN0aXZpdHlEYXRhLkdldEx2VGltZUVudHJ5GkoKEUFjdGl2aXR5RGF0",
-          "YUVudHJ5EgsKA2tleRgBIAEoAxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRC",
-          "QWN0aXZpdHlEYXRhOgI4ARowCg5HZXRMdlRpbWVFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIvEBCgdEQkdlbnJlEiMKCGNvZGVJbmZv",
-          "GAEgASgLMhEuZXptc2cuTWFpbEhlYWRlchITCgtjdXJyZW50UGxhbhgCIAEo",
-          "BRINCgVnZW5yZRgDIAEoAxIiCghnZW5yZU1hcBgEIAEoCzIQLnJvbXNnLkdl",
-          "bnJlSW5mbxIOCgZpbml0ZWQYBSABKAgSFgoOaXNOZXdTZWFzb25OdGYYBiAB",
-          "KAgSEwoLbXlSZWNvbW1lbmQYByABKAMSFgoOb3RoZXJSZWNvbW1lbmQYCCAB",
-          "KAMSEgoKcmVzcG9uc2VJZBgJIAEoBRIQCghzZWVrZXJJZBgKIAEoAyJACgtE",
-          "QkdlbnJlUGxhbhIfCgVwb3dlchgBIAEoCzIQLnJvbXNnLlBvd2VyVW5pdBIQ",
-          "Cghwcm9wZXJ0eRgCIAMoAyIYChZEQkdtdEFyZWFEYXRhSW5jcmVtZW50ItYB",
-          "ChFEQkdyb3d0aENsYXNzSW5mbxIdChVtb2R1bGVUYXNrQ29tcGxldGVOdW0Y",
-          "ASADKAUSGwoTbW9kdWxlVW5sb2NrZWRTdGFnZRgCIAMoBRIUCgxyYW5rUHJv",
-          "Z3Jlc3MYAyABKAUSPAoKcmFua1Jld2FyZBgEIAMoCzIoLnJvbXNnLkRCR3Jv",
-          "d3RoQ2xhc3NJbmZvLlJhbmtSZXdhcmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJCCgtEQkd1aWRl",
-          "SW5mbxIYChBmaW5pc2hlZEd1aWRlSWRzGAEgAygDEhkKEWd1aWRlRmluaXNo",
-          "UmVjb3JkGAIgAygFIkwKD0RCR3VpbGRCdWlsZGluZxISCgpidWlsZGluZ0lE",
-          "GAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxldmVsGAMgASgD",
-          "ItcBChJEQkd1aWxkQ2F0U2hvcEluZm8SEAoIY3VyUm91bmQYASABKAMSEgoK",
-          "ZGF5VmVyc2lvbhgCIAEoAxIYChBoZWxwZXJPdGhlckNvdW50GAMgASgDEhIK",
-          "CmlzQXdhcmRHb3QYBCABKAgSFwoPbGFzdFJlZmxlc2hUaW1lGAUgASgDEhAK",
-          "CHBsYXllcklEGAYgASgDEhQKDHJlZnJlc2hUaW1lcxgHIAEoAxIbChNyZXFI",
-          "ZWxwZXJPdGhlckNvdW50GAggASgDEg8KB3NrdURhdGEYCSADKAMimgEKEURC",
-          "R3VpbGRDYXRTaG9wU2t1Eg0KBWNmZ0lkGAEgASgDEhAKCGhlbHBlcklkGAIg",
-          "ASgDEhIKCmhlbHBlck5hbWUYAyABKAkSDQoFaW5kZXgYBCABKAMSEwoLcmVx",
-          "SGVscFRpbWUYBSABKAMSLAoGc3RhdHVzGAYgASgOMhwucm9tc2cuR3VpbGRD",
-          "YXRTaG9wSXRlbVN0YXR1IhYKFERCR3VpbGREYXRhSW5jcmVtZW50IsoBChJE",
-          "Qkhlcm9pY1NwaXJpdEluZm8SSwoRZmluaXNoZWRDaGFsbGVuZ2UYASADKAsy",
-          "MC5yb21zZy5EQkhlcm9pY1NwaXJpdEluZm8uRmluaXNoZWRDaGFsbGVuZ2VF",
-          "bnRyeRIZChFsYXRlc3RDaGFsbGVuZ2VJZBgCIAEoAxISCgpvZGluU3RhdHVl",
-          "GAMgASgDGjgKFkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSCwoDa2V5GAEgASgD",
-          "Eg0KBXZhbHVlGAIgASgFOgI4ASJaChBEQkluc2VydENhcmRJbmZvEhQKDGNh",
-          "cmRTbG90SW5mbxgBIAMoAxILCgNrZXkYAiABKAMSIwoFdmFsdWUYAyABKAsy",
-          "FC5yb21zZy5FcXVpcENhcmRJbmZvIskCCg1EQkxpYnJhcnlJbmZvEi4KBWNh",
-          "cmRzGAEgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5DYXJkc0VudHJ5EjQK",
-          "CG1vbnN0ZXJzGAIgAygLMiIucm9tc2cuREJMaWJyYXJ5SW5mby5Nb25zdGVy",
-          "c0VudHJ5EhUKDW92ZXJ2aWV3VGhlbWUYAyABKAMSLgoFcGFnZXMYBCADKAsy",
-          "Hy5yb21zZy5EQkxpYnJhcnlJbmZvLlBhZ2VzRW50cnkaLAoKQ2FyZHNFbnRy",
-          "eRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGi8KDU1vbnN0ZXJz",
-          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARosCgpQYWdl",
-          "c0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEi1AQKDURC",
-          "TGlmZUpvYkluZm8SPgoNYWN0aXZlTGlmZWpvYhgBIAMoCzInLnJvbXNnLkRC",
-          "TGlmZUpvYkluZm8uQWN0aXZlTGlmZWpvYkVudHJ5EloKG2dlbmVyYWxDb2xs",
-          "ZWN0aW9uVGltZXNCeU1hcBgCIAMoCzI1LnJvbXNnLkRCTGlmZUpvYkluZm8u",
-          "R2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwRW50cnkSQAoObGlmZUpvYklu",
-          "Zm9NYXAYAyADKAsyKC5yb21zZy5EQkxpZmVKb2JJbmZvLkxpZmVKb2JJbmZv",
-          "TWFwRW50cnkSRgoRbGlmZUpvYlVuTG9ja0Ryb3AYBCADKAsyKy5yb21zZy5E",
-          "QkxpZmVKb2JJbmZvLkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSFgoObWFnaWNG",
-          "b29kVGltZXMYBSADKAMaNAoSQWN0aXZlTGlmZWpvYkVudHJ5EgsKA2tleRgB",
-          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaQgogR2VuZXJhbENvbGxlY3Rpb25U",
-          "aW1lc0J5TWFwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ARpRChNMaWZlSm9iSW5mb01hcEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1",
-          "ZRgCIAEoCzIaLnJvbXNnLkRCTGlmZUpvYkluZm9EZXRhaWw6AjgBGjgKFkxp",
-          "ZmVKb2JVbkxvY2tEcm9wRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgFOgI4ASLwAQoTREJMaWZlSm9iSW5mb0RldGFpbBImCglidWlsZEluZm8Y",
-          "ASABKAsyEy5yb21zZy5CdWlsZEpvYkluZm8SKAoKZ2F0aGVySW5mbxgCIAEo",
-          "CzIULnJvbXNnLkdhdGhlckpvYkluZm8SDgoGam9iRXhwGAMgASgDEg0KBWpv",
-          "YklkGAQgASgDEhAKCGpvYkxldmVsGAUgASgDEioKCXRpdGxlSW5mbxgGIAEo",
-          "CzIXLnJvbXNnLkxpZmVKb2JUaXRsZUluZm8SKgoJdG9vbHNJbmZvGAcgASgL",
-          "Mhcucm9tc2cuTGlmZUpvYlRvb2xzSW5mbyKWAgoWREJMaWZlSm9iSW5mb0lu",
-          "Y3JlbWVudBIVCg1hY3RpdmVMaWZlam9iGAEgAygDEiwKDmxpZmVKb2JJbmZv",
-          "TWFwGAIgAygLMhQucm9tc2cuREJMaWZlSm9iSW5mbxIZChFsaWZlSm9iVW5M",
-          "b2NrRHJvcBgDIAMoAxITCgtzeW5jQWxsTWFyaxgEIAEoCBoqChthY3RpdmVM",
-          "aWZlam9iRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGisKHGxpZmVKb2JJ",
-          "bmZvTWFwRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGi4KH2xpZmVKb2JV",
-          "bkxvY2tEcm9wRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIIrwCCg1EQkxv",
-          "dHRlcnlEYXRhEjMKC2RhaWx5UmVjb3JkGAEgAygLMh4ucm9tc2cuTG90dGVy",
-          "eU1vZHVsZURhaWx5Q291bnQSOgoLbG90dGVyeVBvb2wYAiADKAsyJS5yb21z",
-          "Zy5EQkxvdHRlcnlEYXRhLkxvdHRlcnlQb29sRW50cnkSOgoLcGl0eVJlY29y",
-          "ZHMYAyADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLlBpdHlSZWNvcmRzRW50",
-          "cnkaSgoQTG90dGVyeVBvb2xFbnRyeRILCgNrZXkYASABKAMSJQoFdmFsdWUY",
-          "AiABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9vbERhdGE6AjgBGjIKEFBpdHlSZWNv",
-          "cmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASLjAQoH",
-          "REJNb3VudBIRCglldENoYW50SWQYASABKAUSNAoLZXRDaGFudEluZm8YAiAD",
-          "KAsyHy5yb21zZy5EQk1vdW50LkV0Q2hhbnRJbmZvRW50cnkSDwoHbW91bnRJ",
-          "ZBgDIAEoAxIVCg1vdmVyZHVlVGltZU1zGAQgASgDEgwKBHR5cGUYBSABKAUS",
-          "EAoIdW5pcXVlSWQYBiABKAUaRwoQRXRDaGFudEluZm9FbnRyeRILCgNrZXkY",
-          "ASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5Nb3VudEV0Y2hhbnQ6AjgB",
-          "IpABCgxEQk1vdW50c0luZm8SEAoIbW91bnRJZHMYASABKAMSLwoGbW91bnRz",
-          "GAIgAygLMh8ucm9tc2cuREJNb3VudHNJbmZvLk1vdW50c0VudHJ5Gj0KC01v",
-          "dW50c0VudHJ5EgsKA2tleRgBIAEoBRIdCgV2YWx1ZRgCIAEoCzIOLnJvbXNn",
-          "LkRCTW91bnQ6AjgBIusBChJEQk11bHRpRHVuZ2VvbkluZm8SPwoLZHVuZ2Vv",
-          "bkluZm8YASADKAsyKi5yb21zZy5EQk11bHRpRHVuZ2VvbkluZm8uRHVuZ2Vv",
-          "bkluZm9FbnRyeRITCgtmaXJzdFNldHRlZBgCIAEoCBITCgtqb2JQb3NpdGlv",
-          "bhgDIAEoAxIfChdtdWx0aUR1bmdlb25VbmxvY2tJbmRleBgEIAMoAxpJChBE",
-          "dW5nZW9uSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIV",
-          "LnJvbXNnLkRCTXVsdGlEdW5nZW9uOgI4ASLeAgoRREJOZXdBY3Rpdml0eUlu",
-          "Zm8SQAoMYWN0aXZpdHlJbmZvGAEgAygLMioucm9tc2cuREJOZXdBY3Rpdml0",
-          "eUluZm8uQWN0aXZpdHlJbmZvRW50cnkSSgoRYWN0aXZpdHlUeXBlU3RhdGUY",
-          "AiADKAsyLy5yb21zZy5EQk5ld0FjdGl2aXR5SW5mby5BY3Rpdml0eVR5cGVT",
-          "dGF0ZUVudHJ5EhUKDW5ld0FjdGl2aXRpZXMYAyABKAMaSgoRQWN0aXZpdHlJ",
-          "bmZvRW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUucm9tc2cu",
-          "REJBY3Rpdml0eURhdGE6AjgBGlgKFkFjdGl2aXR5VHlwZVN0YXRlRW50cnkS",
-          "CwoDa2V5GAEgASgDEi0KBXZhbHVlGAIgASgLMh4ucm9tc2cuUGxheWVyQWN0",
-          "aXZpdHlUeXBlU3RhdGU6AjgBIj0KDERCT2RpblN0YXR1ZRIOCgZjdXJFeHAY",
-          "ASABKAMSDQoFY3VyTHYYAiABKAMSDgoGaW5pdGVkGAMgASgFIq0BCg5EQk9u",
-          "ZVBpZWNlSW5mbxJJChJkdW5nZW9uTWluUGFzc1RpbWUYASADKAsyLS5yb21z",
-          "Zy5EQk9uZVBpZWNlSW5mby5EdW5nZW9uTWluUGFzc1RpbWVFbnRyeRIVCg1u",
-          "cGNQdW5pc2hUaW1lGAIgAygFGjkKF0R1bmdlb25NaW5QYXNzVGltZUVudHJ5",
-          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi+QEKDkRCUGFyYWdv",
-          "bkxldmVsEhMKC2FjdGl2ZUdyb3VwGAEgAygFEgsKA2V4cBgCIAEoAxIQCghl",
-          "eHRyYUFkZBgDIAEoAxISCgpsZWZ0UG9pbnRzGAQgASgDEgoKAmx2GAUgASgF",
-          "Eg8KB2x2UG93ZXIYBiABKAUSNwoJcnVuZWdyb3VwGAcgAygLMiQucm9tc2cu",
-          "REJQYXJhZ29uTGV2ZWwuUnVuZWdyb3VwRW50cnkaSQoOUnVuZWdyb3VwRW50",
-          "cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuUGFyYWdv",
-          "bkxldmVsUnVuZToCOAEixgIKDkRCUGVyc29uYWxJbmZvEhEKCWN1clBsYW5J",
-          "ZBgBIAEoBRI3CglwbGFuSW5mb3MYAiADKAsyJC5yb21zZy5EQlBlcnNvbmFs",
-          "SW5mby5QbGFuSW5mb3NFbnRyeRI7Cgt1bmxvY2tJbmZvcxgDIAMoCzImLnJv",
-          "bXNnLkRCUGVyc29uYWxJbmZvLlVubG9ja0luZm9zRW50cnkSEwoLdXB2b3Rl",
-          "VGltZXMYBCADKAMaRQoOUGxhbkluZm9zRW50cnkSCwoDa2V5GAEgASgFEiIK",
-          "BXZhbHVlGAIgASgLMhMucm9tc2cuUGVyc29uYWxJbmZvOgI4ARpPChBVbmxv",
-          "Y2tJbmZvc0VudHJ5EgsKA2tleRgBIAEoBRIqCgV2YWx1ZRgCIAEoCzIbLnJv",
-          "bXNnLkRCUGVyc29uYWxVbmxvY2tJbmZvOgI4ASIpChREQlBlcnNvbmFsVW5s",
-          "b2NrSW5mbxIRCgl1bmxvY2tNYXAYASADKAgirgQKCURCUGV0SW5mbxITCgtj",
-          "dXJyZW50UGxhbhgBIAEoBRIXCg9pbmN1YmF0aW9uQ291bnQYAiABKAMSFQoN",
-          "aW5jdWJhdGlvbkV4cBgDIAEoAxIZChFpbmN1YmF0aW9uSGlzdG9yeRgEIAMo",
-          "AxIUCgxpbmN1YmF0aW9uTHYYBSABKAUSPAoOaW5jdWJhdGlvblNsb3QYBiAD",
-          "KAsyJC5yb21zZy5EQlBldEluZm8uSW5jdWJhdGlvblNsb3RFbnRyeRIOCgZp",
-          "bml0ZWQYByABKAgSLgoHbGlzdFBldBgIIAMoCzIdLnJvbXNnLkRCUGV0SW5m",
-          "by5MaXN0UGV0RW50cnkSFgoOb25PcGVuVUlSb29tTHYYCSABKAUSDAoEcGV0",
-          "cxgKIAEoAxI0CgpzZXR1cFBsYW5zGAsgAygLMiAucm9tc2cuREJQZXRJbmZv",
-          "LlNldHVwUGxhbnNFbnRyeRIQCghza2lwQW5pbRgMIAEoCBo1ChNJbmN1YmF0",
-          "aW9uU2xvdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEa",
-          "PgoMTGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRIdCgV2YWx1ZRgCIAEoCzIO",
-          "LnJvbXNnLlBldERhdGE6AjgBGkgKD1NldHVwUGxhbnNFbnRyeRILCgNrZXkY",
-          "ASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQlBldFNldFVwUGxhbjoC",
-          "OAEiFwoVREJQbGF5ZXJJbmZvSW5jcmVtZW50IhUKE0RCUXVlc3Rpb25uYWly",
-          "ZURhdGEinAEKDkRCUmVzdHJpY3RJbmZvEj8KDXJlc3RyaWN0Q291bnQYASAD",
-          "KAsyKC5yb21zZy5EQlJlc3RyaWN0SW5mby5SZXN0cmljdENvdW50RW50cnka",
-          "SQoSUmVzdHJpY3RDb3VudEVudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgC",
-          "IAEoCzITLnJvbXNnLlJlc3RyaWN0SW5mbzoCOAEixQIKFURCUm9sZUFjaGll",
-          "dmVtZW50SW5mbxJUChRhY2hpZXZlbWVudExldmVsSW5mbxgBIAMoCzI2LnJv",
-          "bXNnLkRCUm9sZUFjaGlldmVtZW50SW5mby5BY2hpZXZlbWVudExldmVsSW5m",
-          "b0VudHJ5EjYKBWluZm9zGAIgAygLMicucm9tc2cuREJSb2xlQWNoaWV2ZW1l",
-          "bnRJbmZvLkluZm9zRW50cnkaWAoZQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRy",
-          "eRILCgNrZXkYASABKAUSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5BY2hpZXZl",
-          "bWVudExldmVsSW5mbzoCOAEaRAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMS",
-          "JQoFdmFsdWUYAiABKAsyFi5yb21zZy5BY2hpZXZlbWVudEluZm86AjgBIusD",
-          "Cg9EQlJvbGVHdWlsZEluZm8SHAoUYWN0aXZlUmV3YXJkUmVjZWl2ZWQYASAD",
-          "KAMSFQoNY2FudEJlSW52aXRlZBgCIAEoCBIuCgtjYXRTaG9wSW5mbxgDIAEo",
-          "CzIZLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mbxInCglndWlsZEljb24YBCAB",
-          "KAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg8KB2d1aWxkSWQYBSABKAMSFQoN",
-          "Z3VpbGRMZWFkZXJJZBgGIAEoAxIWCg5ndWlsZExlYWRlckpvYhgHIAEoBRIX",
-          "Cg9ndWlsZExlYWRlck5hbWUYCCABKAkSEQoJZ3VpbGROYW1lGAkgASgJEhkK",
-          "EWhpc3RvcnlDb250cmlidXRlGAogASgDEhUKDWhvbm9yT2ZmaWNpYWwYCyAB",
-          "KAMSGgoSaXNDYXRTaG9wQWxsU3VibWl0GAwgASgIEhMKC2xhc3RHdWlsZElk",
-          "GA0gASgDEhwKFG11bHRpQXBwbGljYXRpb25UaW1lGA4gASgDEhAKCG9mZmlj",
-          "aWFsGA8gASgDEhIKCnB1bmlzaFRpbWUYECABKAMSJwoFcmlnaHQYESABKAsy",
-          "GC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIOCgZzdGF0dXMYEiABKAUi1QIK",
-          "D0RCUm9sZVNpZWdlRGF0YRIwCgtmYXRpZ3VlSW5mbxgBIAEoCzIbLnJvbXNn",
-          "LlRlcnJpdG9yeUZhdGlndWVJbmZvEkYKEGd1aWxkVmFsb3JQb2ludHMYAiAD",
-          "KAsyLC5yb21zZy5EQlJvbGVTaWVnZURhdGEuR3VpbGRWYWxvclBvaW50c0Vu",
-          "dHJ5EigKDGhpc3RvcnlIb25vchgDIAEoCzISLnJvbXNnLlBsYXllckhvbm9y",
-          "EhMKC2hvbm9yUG9pbnRzGAQgASgDEhwKFGlzUm95YWxRdWFsaWZpY2F0aW9u",
-          "GAUgASgIEh0KFWlzU2VuaW9yUXVhbGlmaWNhdGlvbhgGIAEoCBITCgt2YWxv",
-          "clBvaW50cxgHIAEoAxo3ChVHdWlsZFZhbG9yUG9pbnRzRW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASINCgtEQlNjZW5lSW5mbyIWChRE",
-          "QlNjZW5lSW5mb0luY3JlbWVudCIwCgxEQlNlYXNvbkluZm8SDwoHY3VycmVu",
-          "dBgBIAEoAxIPCgdoaXN0b3J5GAIgAygDIuQDCgxEQlNlYXNvblBhZ2USSwoY",
-          "aGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygLMikucm9tc2cuU2Vhc29u",
-          "UGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRJCCg9oaXN0b3J5U25hcHNo",
-          "b3QYAiABKAsyKS5yb21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2Nv",
-          "cmVEYXRhEj8KDmhvbm9yQmFkZ2VEYXRhGAMgAygLMicucm9tc2cuREJTZWFz",
-          "b25QYWdlLkhvbm9yQmFkZ2VEYXRhRW50cnkSHQoVbWFpbFJld2FyZFJlY2Vp",
-          "dmVJbmZvGAQgAygDEk0KFXJhbmtSZXdhcmRSZWNlaXZlSW5mbxgFIAMoCzIu",
-          "LnJvbXNnLkRCU2Vhc29uUGFnZS5SYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRy",
-          "eRpWChNIb25vckJhZGdlRGF0YUVudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1",
-          "ZRgCIAEoCzIfLnJvbXNnLlNlYXNvblBhZ2VIb25vckJhZGdlRGF0YToCOAEa",
-          "PAoaUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgFEg0K",
-          "BXZhbHVlGAIgASgDOgI4ASLwAgoVREJTZWFzb25QYWdlSW5jcmVtZW50EiAK",
-          "GGhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRgBIAMoAxIWCg5ob25vckJhZGdl",
-          "RGF0YRgCIAMoAxIdChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YAyADKAMSHQoV",
-          "cmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygDEhMKC3N5bmNBbGxNYXJrGAUg",
-          "ASgIGjUKJmhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUZpZWxkSW5jcmVtZW50",
-          "EgsKA2RlbBgBIAEoCBorChxob25vckJhZGdlRGF0YUZpZWxkSW5jcmVtZW50",
-          "EgsKA2RlbBgBIAEoCBoyCiNtYWlsUmV3YXJkUmVjZWl2ZUluZm9GaWVsZElu",
-          "Y3JlbWVudBILCgNkZWwYASABKAgaMgojcmFua1Jld2FyZFJlY2VpdmVJbmZv",
-          "RmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIIp4BCg5EQlNlYXNvblJlZmlu",
-          "ZRI5CgplcXVpcFBhcnRzGAEgAygLMiUucm9tc2cuREJTZWFzb25SZWZpbmUu",
-          "RXF1aXBQYXJ0c0VudHJ5GlEKD0VxdWlwUGFydHNFbnRyeRILCgNrZXkYASAB",
-          "KAUSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5EQlNlYXNvblJlZmluZUVxdWlw",
-          "UGFydDoCOAEikwEKF0RCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0EkQKC3JlZmlu",
-          "ZVNsb3RzGAEgAygLMi8ucm9tc2cuREJTZWFzb25SZWZpbmVFcXVpcFBhcnQu",
-          "UmVmaW5lU2xvdHNFbnRyeRoyChBSZWZpbmVTbG90c0VudHJ5EgsKA2tleRgB",
-          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiQQoSREJTZWFzb25SZWZpbmVTbG90",
-          "EhIKCmFjdGl2ZUF0dHIYASABKAMSFwoPY2FuU2VsZWN0ZWRBdHRyGAIgAygF",
-          "ImgKCkRCU2hvcEluZm8SGgoSY29sbGVjdENvbW1vZGl0aWVzGAEgAygIEhkK",
-          "EWNvbW1vZGl0eUJ1eVRpbWVzGAIgAygFEiMKG3Nob3BwaW5nQ2FydFByb3Rv",
-          "Y29sVmVyc2lvbhgDIAEoBSLrAQoLREJTa2lsbERhdGESGQoRY3VycmVudEF0",
-          "a1NraWxsSWQYASABKAUSGAoQY3VycmVudFBsYW5JbmRleBgCIAEoCRIUCgxt",
-          "YXhQbGFuQ291bnQYAyABKAUSKwoQb3JpZ2luU2tpbGxXaGVlbBgEIAEoCzIR",
-          "LnJvbXNnLlNraWxsV2hlZWwSKgoQc2tpbGxBc3NpZ25QbGFucxgFIAMoCzIQ",
-          "LnJvbXNnLlNraWxsUGxhbhIRCglza2lsbExpc3QYBiADKAUSJQoKc2tpbGxX",
-          "aGVlbBgHIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwiXAoOREJTbG90SXRlbUlu",
-          "Zm8SFAoMaXRlbUJpbmRJbmZvGAEgASgDEg4KBml0ZW1JZBgCIAEoBRIRCglz",
-          "dGFyTGV2ZWwYAyABKAMSEQoJdHJlYXN1cmVkGAQgASgDIqICCg5EQlNvY2lh",
-          "bE91dGZpdBJPChVzb2NpYWxPdXRmaXRDb250YWluZXIYASADKAsyMC5yb21z",
-          "Zy5EQlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRJH",
-          "ChFzb2NpYWxPdXRmaXRFcXVpcBgCIAMoCzIsLnJvbXNnLkRCU29jaWFsT3V0",
-          "Zml0LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaPAoaU29jaWFsT3V0Zml0Q29u",
-          "dGFpbmVyRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARo4",
-          "ChZTb2NpYWxPdXRmaXRFcXVpcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
-          "ZRgCIAEoAzoCOAEiNAoRREJTdGFnZVJld2FyZEluZm8SHwoXYWxsU3RhZ2VS",
-          "ZXdhcmRzRmluaXNoZWQYASADKAMimgEKDERCU3RhbGxzSW5mbxIjCgZjdXJU",
-          "YXgYASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXISEgoKbmVlZE5vdGlmeRgC",
-          "IAEoCBISCgpzdGFsbEVuZFRzGAMgASgDEhUKDXN0YWxsc1NjZW5lSUQYBCAB",
-          "KAUSJgoJd2Vla01vbmV5GAUgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyIskB",
-          "ChFEQlN0b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZp",
-          "bml0ZWQYAiABKAgSQAoMc3RvcmFnZVBsYW5zGAMgAygLMioucm9tc2cuREJT",
-          "dG9yYWdlSG9sZUluZm8uU3RvcmFnZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBs",
-          "YW5zRW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cu",
-          "REJTdG9yYWdlUGxhbkluZm86AjgBIlAKEURCU3RvcmFnZVBsYW5JbmZvEikK",
-          "CGNhcmRJbmZvGAEgAygLMhcucm9tc2cuREJJbnNlcnRDYXJkSW5mbxIQCghw",
-          "bGFuTmFtZRgCIAEoCSKbAgoKREJUYXNrSW5mbxIXCg9jb21wbGV0ZVRhc2tO",
-          "dW0YASABKAMSKwoFaW5mb3MYAiADKAsyHC5yb21zZy5EQlRhc2tJbmZvLklu",
-          "Zm9zRW50cnkSOQoMc2VsZWN0QnJhbmNoGAMgAygLMiMucm9tc2cuREJUYXNr",
-          "SW5mby5TZWxlY3RCcmFuY2hFbnRyeRIYChB3YWl0U2VsZWN0QnJhbmNoGAQg",
-          "AygDGj0KCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVlGAIgASgL",
-          "Mg8ucm9tc2cuVGFza0luZm86AjgBGjMKEVNlbGVjdEJyYW5jaEVudHJ5EgsK",
-          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiHgoLREJUaXRsZUluZm8S",
-          "DwoHdGl0bGVJZBgBIAEoAyI/ChREQlRyYWluaW5nR3JvdW5kSW5mbxIXCg9j",
-          "bGFpbWVkQXdhcmRJZHMYASADKAMSDgoGbWF4RHBzGAIgASgFIlMKDkRCVHJl",
-          "YXN1cmVJbmZvEg8KB2V2ZW50SWQYASABKAMSDwoHZ3JvdXBJZBgCIAEoAxIO",
-          "CgZpdGVtSWQYAyABKAMSDwoHcG9pbnRJZBgEIAEoAyKqBAoOREJXYXJkUm9i",
-          "ZUluZm8STwoVYWxsTGlnaHRVcEFwcGVhcmFuY2VzGAEgAygLMjAucm9tc2cu",
-          "REJXYXJkUm9iZUluZm8uQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50cnkSQwoP",
-          "YXBwZWFyYW5jZVBsYW5zGAIgAygLMioucm9tc2cuREJXYXJkUm9iZUluZm8u",
-          "QXBwZWFyYW5jZVBsYW5zRW50cnkSHQoVY3VyVXNlQXBwZWFyYW5jZUF0dHJz",
-          "GAMgAygDEkcKEWN1clVzZUFwcGVhcmFuY2VzGAQgAygLMiwucm9tc2cuREJX",
-          "YXJkUm9iZUluZm8uQ3VyVXNlQXBwZWFyYW5jZXNFbnRyeRIOCgZpc0luaXQY",
-          "BSABKAgSFgoObGlrZUFwcGVhcmFuY2UYBiADKAMSEAoId2FyZHJvYmUYByAB",
-          "KAMaVQoaQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgF",
-          "EiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlSW5mbzoCOAEa",
-          "TwoUQXBwZWFyYW5jZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVl",
-          "GAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlUGxhbjoCOAEaOAoWQ3VyVXNl",
-          "QXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6",
-          "AjgBIsgDCg1EQldpbGRBRktJbmZvEi8KD2N1cnJlbnRTbmFwc2hvdBgBIAEo",
-          "CzIWLnJvbXNnLkFGS0Ryb3BTbmFwc2hvdBJEChBkYWlseURyb3BSZWNvcmRz",
-          "GAIgAygLMioucm9tc2cuREJXaWxkQUZLSW5mby5EYWlseURyb3BSZWNvcmRz",
-          "RW50cnkSHgoWaGlnaE11bHRpcGxpZXJQYXVzZWRBdBgDIAEoAxIhChloaWdo",
-          "TXVsdGlwbGllclRpbWVTZWNvbmRzGAQgASgDEhsKE2lzSGlnaE1hZ25pZmlj",
-          "YXRpb24YBSABKAgSDgoGaXNJbml0GAYgASgIEhMKC2lzU3VzcGVuZGVkGAcg",
-          "ASgIEhkKEW1vbnN0ZXJDb2xsZWN0aW9uGAggASgDEjAKEHByZXZpb3VzU25h",
-          "cHNob3QYCSABKAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSHQoVc3VtSGln",
-          "aE11bHRpcGxpZXJUaW1lGAogASgFEhYKDnRvZGF5S2lsbENvdW50GAsgASgD",
-          "GjcKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
-          "dWUYAiABKAM6AjgBIg4KDERCV2l6YXJkSW5mbyIUChJEYWlseUFGS0Ryb3BS",
-          "ZWNvcmQiEwoRRGFpbHlBY3Rpdml0eUluZm8iYAoQRGFtYWdlUmVzdWx0SW5m",
-          "bxIMCgRkc3RzGAEgAygDEhoKEmVuc3VyZVJvd3NGcm9tRHN0cxgCIAEoAxIR",
-          "CglzZXNzaW9uSWQYAyABKAMSDwoHc2tpbGxJRBgEIAEoBSI4ChVEZWxFbW9q",
-          "aUNvbGxlY3Rpb25Sc3ASDwoHZW1vamlJZBgBIAEoBRIOCgZyZXN1bHQYAiAB",
-          "KAUiJgoURGlzY29ubmVjdENsaWVudEluZm8SDgoGcmVhc29uGAEgASgFIiAK",
-          "HkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcSIzCh5EcmFnb25Jc2xh",
-          "bmRDbGFpbVJhbmtSZXdhcmRSZXMSEQoJZXJyb3JDb2RlGAEgASgFIhIKEERy",
-          "YWdvbklzbGFuZEluZm8iHQobRHJhZ29uSXNsYW5kU2Vhc29uU3RhdGlzdGlj",
-          "IikKFER1bmdlb25DYWxsTWVtYmVyUmVxEhEKCWR1bmdlb25JRBgBIAEoBSI5",
-          "ChREdW5nZW9uQ2FsbE1lbWJlclJzcBIRCglkdW5nZW9uSUQYASABKAMSDgoG",
-          "cmVzdWx0GAIgASgFIj0KFkR1bmdlb25FbW9qaUluc3RhbGxSZXESEQoJZHVu",
-          "Z2VvbklkGAEgASgDEhAKCGVtb2ppSWRzGAIgAygDIikKF0R1bmdlb25FbW9q",
-          "aUluc3RhbGxSZXNwEg4KBnJlc3VsdBgBIAEoBSJhChpEdW5nZW9uUGxheWVy",
-          "U3RhdGlzdGljc050ZhIQCghwbGF5ZXJJZBgBIAEoAxIxCg5zdGF0aXN0aWNz",
-          "SW5mbxgCIAEoCzIZLnJvbXNnLlJvbGVTdGF0aXN0aWNzSW5mbyJVChNEdW5n",
-          "ZW9uUmVzdWx0Tm90aWZ5EhAKCHJlc3VsdElkGAEgASgJEiwKCnJlc3VsdElu",
-          "Zm8YAiABKAsyGC5yb21zZy5EdW5nZW9uUmVzdWx0SW5mbyI7CiNEdW5nZW9u",
-          "U3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvblJlcRIUCgxzdGFpc3RpY3NJZHMY",
-          "ASADKAMiegokRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb25SZXNw",
-          "EkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgAygLMicucm9tc2cuRHVuZ2VvblN0",
-          "YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIgASgFIjgKDUVk",
-          "aXRvclRlYW1SZXESEgoKaW5kZXhGaXJzdBgBIAEoBRITCgtpbmRleFNlY29u",
-          "ZBgCIAEoBSJbCg5FZGl0b3JUZWFtUmVzcBISCgppbmRleEZpcnN0GAEgASgD",
-          "EhMKC2luZGV4U2Vjb25kGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEg4KBnJl",
-          "c3VsdBgEIAEoBSITChFFZmZlY3RpdmVCaW5kVHlwZSJcCgpFbGl0ZUdyb3Vw",
-          "EhQKDGVsaXRVbml0RGF0YRgBIAMoAxInCglsYWJlbFR5cGUYAiABKA4yFC5y",
-          "b21zZy5FbnVtTGFiZWxUeXBlEg8KB3ZlcnNpb24YAyABKAUiRQoWRWxpdGVH",
-          "cm91cENoYW5nZU5vdGlmeRIrChBjdXJyZW50RWxpdGVEYXRhGAEgAygLMhEu",
-          "cm9tc2cuRWxpdGVHcm91cCIsCglFbGl0ZVVuaXQSDQoFaW5kZXgYASABKAUS",
-          "EAoIcGxheWVySWQYAiABKAMiKQoSRW1ibGVTd2l0Y2hQbGFuUmVxEhMKC3Rh",
-          "cmdldEluZGV4GAEgASgFIjoKE0VtYmxlU3dpdGNoUGxhblJlc3ASEwoLY3Vy",
-          "cmVudFBsYW4YASABKAUSDgoGcmVzdWx0GAIgASgFIgwKCkVtYmxlbUluZm8i",
-          "PAoXRW1ibGVtUGxhbkNoYW5nZU5hbWVSZXESDAoEbmFtZRgBIAEoCRITCgt0",
-          "YXJnZXRJbmRleBgCIAEoBSIqChhFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlc3AS",
-          "DgoGcmVzdWx0GAEgASgFIjgKFEVtb2ppSW52aXRlQWNjZXB0UmVxEg8KB2Vt",
-          "b2ppSWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyImChRFbW9qaUludml0ZUFj",
-          "Y2VwdFJzcBIOCgZyZXN1bHQYASABKAUiWQoORW1vamlJbnZpdGVOdGYSDwoH",
-          "ZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIgASgDEg8KB293bmVySWQY",
-          "AyABKAMSEQoJb3duZXJOYW1lGAQgASgJIjgKFEVtb2ppSW52aXRlUmVmdXNl",
-          "UmVxEg8KB2Vtb2ppSWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyImChRFbW9q",
-          "aUludml0ZVJlZnVzZVJzcBIOCgZyZXN1bHQYASABKAUiMAoORW1vamlJbnZp",
-          "dGVSZXESDwoHZW1vamlJZBgBIAEoBRINCgV1dWlkcxgCIAMoAyJhChZFbW9q",
-          "aUludml0ZVJlc3BvbnNlTnRmEg8KB2Vtb2ppSWQYASABKAUSEQoJZXJyb3JD",
-          "b2RlGAIgASgFEhEKCWludml0ZWVJZBgDIAEoAxIQCghpc0FjY2VwdBgEIAEo",
-          "CCJYCg5FbW9qaUludml0ZVJzcBIPCgdlbW9qaUlkGAEgASgDEhIKCmV4cGly",
-          "ZVRpbWUYAiABKAMSEQoJaW52aXRlZUlkGAMgAygEEg4KBnJlc3VsdBgEIAEo",
-          "BSIPCg1FbW9qaVBsYXlJbmZvIiQKEUVtb2ppU3RhcnRQbGF5UmVxEg8KB2Vt",
-          "b2ppSWQYASABKAUiIwoRRW1vamlTdGFydFBsYXlSc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIhIKEEVtb2ppU3RvcFBsYXlSc3AiHgoMRW50ZXJUZWFtUmVxEg4KBnRl",
-          "YW1JZBgBIAEoAyIvCg1FbnRlclRlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBRIO",
-          "CgZ0ZWFtSWQYAiABKAMiGAoWRW50aXR5RGFtYWdlU2hvd1Jlc3VsdCJoChNF",
-          "bnRpdHlSb2xlU2tpbGxJbmZvEhAKCGFjdGlvbk1zGAEgASgFEgwKBGZhY2UY",
-          "AiABKAISDwoHc2tpbGxJRBgDIAEoBRINCgVzcmNJRBgEIAEoAxIRCglzdGFy",
-          "dFRpbWUYBSABKAMiMwoURXF1aXBTb2NpYWxPdXRmaXRSZXESDQoFY2ZnSWQY",
-          "ASABKAMSDAoEdHlwZRgCIAEoBSIjChRFcXVpcFNvY2lhbE91dGZpdFJlcxIL",
-          "CgNlcnIYASABKAUiTwoWRXF1aXBtZW50Q2FyZEluc2VydFJlcRIQCghjYXJk",
-          "R3VpZBgBIAEoAxIQCghlcXVpcFBvcxgCIAEoBRIRCglzbG90SW5kZXgYAyAB",
-          "KAMihwEKF0VxdWlwbWVudENhcmRJbnNlcnRSZXNwEhAKCGNhcmRHdWlkGAEg",
-          "ASgDEiUKCGNhcmRJbmZvGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhAK",
-          "CGVxdWlwUG9zGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIRCglzbG90SW5kZXgY",
-          "BSABKAMihAIKGUVxdWlwbWVudENhcmRUcmFuc2ZlclJlc3ASKQoMZGVzdENh",
-          "cmRJbmZvGAEgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvEioKDGRlc3RFcXVp",
-          "cFBvcxgCIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5cGUSFQoNZGVzdEVxdWlw",
-          "U2xvdBgDIAEoBRIOCgZyZXN1bHQYBCABKAUSKAoLc3JjQ2FyZEluZm8YBSAB",
-          "KAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKQoLc3JjRXF1aXBQb3MYBiABKA4y",
-          "FC5yb21zZy5FcXVpcEdyaWRUeXBlEhQKDHNyY0VxdWlwU2xvdBgHIAEoBSIP",
-          "Cg1FcXVpcG1lbnRJbmZvIg8KDUZhdGlndWVOb3RpZnkiEAoORmlyc3RIZWFy",
-          "dERhdGEiPQobRmlyc3RIZWFydEdldFNjb3JlUmV3YXJkUmVxEhAKCHJld2Fy",
-          "ZElkGAEgASgDEgwKBHR5cGUYAiABKAMiLgocRmlyc3RIZWFydEdldFNjb3Jl",
-          "UmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUiOgoaRmlyc3RIZWFydEdldFRh",
-          "c2tSZXdhcmRSZXESDgoGdGFza0lkGAEgASgDEgwKBHR5cGUYAiABKAMiLQob",
-          "Rmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSL/",
-          "AgoVRmlyc3RIZWFydFRhc2tDZmdEYXRhEjoKB2NmZ0RhdGEYASADKAsyKS5y",
-          "b21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuQ2ZnRGF0YUVudHJ5EkAKCmdl",
-          "dFJld2FyZHMYAiADKAsyLC5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEu",
-          "R2V0UmV3YXJkc0VudHJ5Eg4KBnNjb3JlcxgDIAEoAxI2CgV0YXNrcxgEIAMo",
-          "CzInLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5UYXNrc0VudHJ5Gi4K",
-          "DENmZ0RhdGFFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
-          "GjEKD0dldFJld2FyZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBGj0KClRhc2tzRW50cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVlGAIg",
-          "ASgLMg8ucm9tc2cuVGFza0luZm86AjgBIiQKEkZpcnN0SGVhcnRUYXNrSW5m",
-          "bxIOCgZ0YXNrSWQYASABKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0UHJvZHVj",
-          "ZVJlcxIOCgZyZXN1bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2VyZW1vbnlU",
-          "aHVtYnNVcFJlcxIOCgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJhZ29uQ29t",
-          "cGxldGVQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlpbmdEcmFn",
-          "b25Qcm9kdWN0Tm90aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5GbHlpbmdE",
-          "cmFnb25Qcm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNjZWxlcmF0",
-          "ZVJlcxIOCgZyZXN1bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3RhcnRQcm9k",
-          "dWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5aW5nRHJh",
-          "Z29uU3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSISChBGcmllbmRT",
-          "eXN0ZW1JbmZvIi0KEEZ1bmN0aW9uT3BlbkluZm8SGQoRZnVuY3Rpb25PcGVu",
-          "SW5mb3MYASADKAgiBQoDR0lEIpcECghHYW1lRGF0YRIaChJhZ2dyZWdhdGVO",
-          "cGNHcm93dGgYASABKAMSDAoEYm9vbBgCIAEoAxIWCg5jbGVhck5wY0dyb3d0",
-          "aBgDIAEoAxIPCgdjb21tYW5kGAQgASgDEhAKCGRlZmF1bHRzGAUgASgDEg8K",
-          "B2Rlcml2ZWQYBiABKAMSDwoHZXh0RGF0YRgHIAEoAxIRCglmaW5kSXRlbXMY",
-          "CCABKAMSDQoFZmxvYXQYCSABKAMSCwoDaW50GAogASgDEhAKCGl0ZW1OYW1l",
-          "GAsgASgDEhUKDWpvYkF0dHJpYnV0ZXMYDCABKAMSDwoHbWFwTmFtZRgNIAEo",
-          "AxInCgRtYXBzGA4gAygLMhkucm9tc2cuR2FtZURhdGEuTWFwc0VudHJ5Eg4K",
-          "Bm51bWJlchgPIAEoAxINCgVwYWlycxgQIAEoAxILCgNyb3cYESABKAMSFQoN",
-          "c2tpbGxUZW1wbGF0ZRgSIAEoAxIaChJza2lsbFRlbXBsYXRlVGFibGUYEyAB",
-          "KAMSDgoGc3RyaW5nGBQgASgDEg0KBXRhYmxlGBUgASgDEhMKC3RhYmxlSGFz",
-          "Um93GBYgASgDEgwKBHRleHQYFyABKAMSDgoGdGV4dE9mGBggASgDGkEKCU1h",
-          "cHNFbnRyeRILCgNrZXkYASABKAMSIwoFdmFsdWUYAiABKAsyFC5jbGllbnRy",
-          "b21zZy5NYXBJbmZvOgI4ASJ/Cg1HYXRoZXJKb2JJbmZvEjoKC2l0ZW1EZXRh",
-          "aWxzGAEgAygLMiUucm9tc2cuR2F0aGVySm9iSW5mby5JdGVtRGV0YWlsc0Vu",
-          "dHJ5GjIKEEl0ZW1EZXRhaWxzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgFOgI4ASIsChpHZW5lcmF0ZUFGS0Ryb3BTbmFwc2hvdFJzcBIOCgZy",
-          "ZXN1bHQYASABKAUiigEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASADKAsy",
-          "Hy5yb21zZy5HZW5yZUluZm8uU3lzdGVtTWFwRW50cnkaSQoOU3lzdGVtTWFw",
-          "RW50cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuUGxh",
-          "bkJhc2VQcm9wZXJ0eToCOAEidwohR2V0RHVuZ2VvblN0YXRpc3RpY3NJbkR1",
-          "bmdlb25SZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgASgLMicucm9tc2cu",
-          "RHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIg",
-          "ASgFIkEKFEdldEVsaXRlR3JvdXBEYXRhUmVzEikKDmVsaXRlR3JvdXBEYXRh",
-          "GAEgAygLMhEucm9tc2cuRWxpdGVHcm91cCJcChNHZXRHdWlsZENhbXBGaXJl",
-          "UnNwEjMKDG5vd1N0YWdlSW5mbxgBIAEoCzIdLnJvbXNnLkd1aWxkQ2FtcEZp",
-          "cmVTdGFnZUluZm8SEAoIc2hvd0xpc3QYAiADKAMiSgoUR2V0R3VpbGRJdGVt",
-          "RGF0YVJlc3ASIgoEaW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGES",
-          "DgoGcmVzdWx0GAIgASgFInoKIEdldEd1aWxkV2FydGltZVRvb2xCZWxvbmdM",
-          "aXN0UnNwEkYKFWl0ZW1QZXJtaXNzaW9uQWxsRGF0YRgBIAMoCzInLnJvbXNn",
-          "Lkd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50Eg4KBnJlc3VsdBgC",
-          "IAEoBSI7ChlHZXRSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEg4KBmlkTGlzdBgB",
-          "IAMoAxIOCgZyZXN1bHQYAiABKAUiNAoOR2V0VGVhbUxpc3RSZXESEAoIYXJl",
-          "YUluZm8YASABKAkSEAoIdGFyZ2V0SWQYAiABKAMiOwoPR2V0VGVhbUxpc3RS",
-          "ZXNwEigKBGxpc3QYASADKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJbmZv",
-          "IgwKCkdsb2JhbEluZm8iFAoSR2xvYmFsT2JqZWN0Tm90aWZ5IgsKCUdsb3J5",
-          "U3luYyItChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSZXESDgoGcmFua0lk",
-          "GAEgASgFIj0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJzcBIOCgZyYW5r",
-          "SWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90",
-          "aWZ5QWNrEg4KBmNhc3RlchgBIAEoAxIXCg9wcm92aWRlclNraWxsSWQYAiAB",
-          "KAUiCwoJR3VpZGVJbmZvIkIKEUd1aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFj",
-          "dGl2aXR5GAEgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYAiABKAMiZwoTR3Vp",
-          "bGRBcHBseUVudGVySW5mbxIRCglhcHBseVRpbWUYASABKAMSDgoGY2FyZWVy",
-          "GAIgASgFEg0KBWxldmVsGAMgASgFEgwKBG5hbWUYBCABKAkSEAoIcGxheWVy",
-          "SUQYBSABKAMiQQoXR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXESDAoEZmFjZRgB",
-          "IAEoAxIYCgNwb3MYAiABKAsyCy5yb21zZy5WZWMzIlEKGEd1aWxkQXR0YWNr",
-          "Q2l0eUJ1aWxkUmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0",
-          "aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUiwwkKFkd1aWxkQmFzZUluZm9DaGFu",
-          "Z2VOdGYSKgoIYWN0aXZpdHkYASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5",
-          "SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSDAoEYmFzZRgDIAEoAxIX",
-          "Cg9icm9hZEVtYWlsTGltaXQYBCABKAUSIwoFYnVpbGQYBSABKAsyFC5yb21z",
-          "Zy5HdWlsZEJ1aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAYgASgLMhUucm9t",
-          "c2cuR3VpbGRCb251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgHIAEoCBIjCgVp",
-          "dGVtcxgIIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVs",
-          "TGltaXQYCSABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAogASgDEiQKBXBl",
-          "YWNoGAsgASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UY",
-          "DCABKAsyFC5yb21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlE",
-          "YXRhGA0gAygDEgoKAnRwGA4gASgDEisKBXR5cGVzGA8gASgLMhwucm9tc2cu",
-          "RHVuZ2VvbkJhc2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgQ",
-          "IAMoAxr4AQoOQmFzZUNoYW5nZUluZm8SEAoIYW5ub3VuY2UYASABKAkSFAoM",
-          "aGlzdG9yeU5hbWVzGAIgAygJEhoKEmxhc3RDaGFuZ2VOYW1lVGltZRgDIAEo",
-          "AxIcChRsYXN0Q2hhbmdlTm90aWNlVGltZRgEIAEoBRINCgVsZXZlbBgFIAEo",
-          "BRIWCg5tYXhNZW1iZXJDb3VudBgGIAEoAxIMCgRuYW1lGAcgASgJEg4KBm5v",
-          "dGljZRgIIAEoCRIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGAkgASgDEiIKBnN0",
-          "YXR1cxgKIAEoDjISLnJvbXNnLkd1aWxkU3RhdHVzIr8DCgpDaGFuZ2VUeXBl",
-          "EiIKHkNoYW5nZVR5cGVfQ2hhbmdlQWN0aXZpdHlCb251cxAAEiQKIENoYW5n",
-          "ZVR5cGVfQ2hhbmdlQXV0b0FjY2VwdEFwcGx5EAESGQoVQ2hhbmdlVHlwZV9D",
-          "aGFuZ2VCYXNlEAISHwobQ2hhbmdlVHlwZV9DaGFuZ2VCcm9hZEVtYWlsEAMS",
-          "HQoZQ2hhbmdlVHlwZV9DaGFuZ2VCdWlsZGluZxAEEiIKHkNoYW5nZVR5cGVf",
-          "Q2hhbmdlR3VpbGRBY3Rpdml0eRAFEhkKFUNoYW5nZVR5cGVfQ2hhbmdlSXRl",
-          "bRAGEiMKH0NoYW5nZVR5cGVfQ2hhbmdlSm9pbkxldmVsTGltaXQQBxIgChxD",
-          "aGFuZ2VUeXBlX0NoYW5nZUxlYWd1ZUVsaXRlEAgSGgoWQ2hhbmdlVHlwZV9D",
-          "aGFuZ2VQZWFjaBAJEh0KGUNoYW5nZVR5cGVfQ2hhbmdlUmVzb3VyY2UQChIm",
-          "CiJDaGFuZ2VUeXBlX0NoYW5nZVNob3BDb21tb2RpdHlJbmZvEAsSIwofQ2hh",
-          "bmdlVHlwZV9DaGFuZ2VVbkxvY2tIZWFkSWNvbhAMIlcKDkd1aWxkQm9udXNJ",
-          "bmZvEicKCmJvbnVzSXRlbXMYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8S",
-          "HAoUaGFzU2VuZEFjdGl2aXR5Qm9udXMYAiABKAgiIQoSR3VpbGRCcm9hZEVt",
-          "YWlsUmVxEgsKA3JlcRgBIAEoAyJaChNHdWlsZEJyb2FkRW1haWxSZXNwEhcK",
-          "D2Jyb2FkRW1haWxMaW1pdBgBIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUY",
-          "AiABKAMSDgoGcmVzdWx0GAMgASgFIioKFEd1aWxkQnVpbGRMZXZlbFVwUmVx",
-          "EhIKCmJ1aWxkaW5nSUQYASABKAMiUwoVR3VpbGRCdWlsZExldmVsVXBSZXNw",
-          "EhIKCmJ1aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMS",
-          "DgoGcmVzdWx0GAMgASgDIkoKDUd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJ",
-          "RBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEo",
-          "AyJLCh1HdWlsZENhbXBGaXJlQWRkQWNjZWxlcmFudFJlcRIWCg5hY2NlbGVh",
-          "bnRDZmdJZBgBIAEoAxISCgpjYW1wRmlyZUlkGAIgASgDIi8KHUd1aWxkQ2Ft",
-          "cEZpcmVBZGRBY2NlbGVyYW50UnNwEg4KBnJlc3VsdBgBIAEoBSIdChtHdWls",
-          "ZENhbXBGaXJlQm9zc0RlYWROb3RpZnkieAolR3VpbGRDYW1wRmlyZUNyZWF0",
-          "ZU1vbnN0ZXJGcnVpdE5vdGlmeRIhCgxkZWFkUG9zaWl0b24YASABKAsyCy5y",
-          "b21zZy5WZWMzEiwKBWluZm9zGAIgAygLMh0ucm9tc2cuQ3JlYXRlTW9uc3Rl",
-          "ckZydWl0SW5mbyIbChlHdWlsZENhbXBGaXJlRmluaXNoTm90aWZ5Ik8KGUd1",
-          "aWxkQ2FtcEZpcmVIdXJyYXlOb3RpZnkSMgoKaHVycmF5VHlwZRgBIAEoDjIe",
-          "LnJvbXNnLkd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlImYKHEd1aWxkQ2FtcEZp",
-          "cmVMdWNreVBsYXllckluZm8SEQoJYXdhcmRMaXN0GAEgAygDEhEKCWJvbnVz",
-          "U2hvdxgCIAEoAxIOCgZidWZmSWQYAyABKAMSEAoIcGxheWVySWQYBCABKAMi",
-          "bQoeR3VpbGRDYW1wRmlyZUx1Y2t5UGxheWVyTm90aWZ5EhIKCmF3YXJkTGV2",
-          "ZWwYASABKAMSNwoKcGxheWVyTGlzdBgCIAMoCzIjLnJvbXNnLkd1aWxkQ2Ft",
-          "cEZpcmVMdWNreVBsYXllckluZm8iagoVR3VpbGRDYW1wRmlyZVNob3dJbmZv",
-          "Eg0KBXBhcmFtGAEgASgFEhYKDnN0YXJ0VGltZVN0YW1wGAIgASgDEioKBHR5",
-          "cGUYAyABKA4yHC5yb21zZy5HdWlsZENhbXBGaXJlU2hvd1R5cGUimgEKFkd1",
-          "aWxkQ2FtcEZpcmVTdGFnZUluZm8SEAoIYm9zc0RlYWQYASABKAgSFgoObm93",
-          "SGVuc2hpblR5cGUYAiABKAUSMQoLbm93U2hvd0luZm8YAyABKAsyHC5yb21z",
-          "Zy5HdWlsZENhbXBGaXJlU2hvd0luZm8SEAoIbm93U3RhZ2UYBCABKAUSEQoJ",
-          "c3RhcnRUaW1lGAUgASgDIicKFUd1aWxkQ2FuY2xlQ3JlYXRlUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAMiYAoWR3VpbGRDYXRTaG9wRGVwYXJ0UmVzcBIlCgVhd2Fy",
-          "ZBgBIAEoCzIWLnJvbXNnLkdldFJld2FyZE5vdGlmeRIPCgdhd2FyZElkGAIg",
-          "ASgDEg4KBnJlc3VsdBgDIAEoBSIsChZHdWlsZENhdFNob3BIZWxwTm90aWZ5",
-          "EhIKCmhlbHBlck5hbWUYASABKAkiiAEKHEd1aWxkQ2F0U2hvcEl0ZW1IZWxw",
-          "TGlzdFJlc3ASEgoKZGF5VmVyc2lvbhgBIAEoAxIWCg5oZWxwT3RoZXJDb3Vu",
-          "dBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSLAoEc2t1cxgEIAMoCzIeLnJvbXNn",
-          "Lkd1aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1IlYKHEd1aWxkQ2F0U2hvcEl0ZW1I",
-          "ZWxwT3RoZXJSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghwbGF5ZXJJRBgC",
-          "IAMoAxIQCghza3VJbmRleBgDIAEoAyJ0Ch1HdWlsZENhdFNob3BJdGVtSGVs",
-          "cE90aGVyUmVzcBIOCgZpdGVtSWQYASABKAUSDwoHaXRlbU51bRgCIAEoBRIQ",
-          "CghwbGF5ZXJJRBgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEAoIc2t1SW5kZXgY",
-          "BSABKAMiTQoXR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3USDAoEZGF0YRgBIAEo",
-          "AxIQCghwbGF5ZXJJRBgCIAEoAxISCgpwbGF5ZXJOYW1lGAMgASgJIkEKGUd1",
-          "aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQ",
-          "Cghza3VJbmRleBgCIAEoAyK8AQoaR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJl",
-          "c3ASDQoFYXdhcmQYASABKAMSEAoIY3VyUm91bmQYAiABKAMSJgoEZGF0YRgD",
-          "IAEoCzIYLnJvbXNnLkRCR3VpbGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90",
-          "aGVyQ291bnQYBCABKAMSDgoGcmVzdWx0GAUgASgFEhAKCHNrdUluZGV4GAYg",
-          "ASgDEhYKDnN1Ym1pdHRlZENvdW50GAcgASgFIlUKG0d1aWxkQ2F0U2hvcEl0",
-          "ZW1XYW50SGVscFJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCGlzQ2FuY2xl",
-          "GAIgASgIEhAKCHNrdUluZGV4GAMgASgDIoUBChxHdWlsZENhdFNob3BJdGVt",
-          "V2FudEhlbHBSZXNwEiYKBGRhdGEYASABKAsyGC5yb21zZy5EQkd1aWxkQ2F0",
-          "U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhlckNvdW50GAIgASgDEg4KBnJlc3Vs",
-          "dBgDIAEoBRIQCghza3VJbmRleBgEIAEoAyIsChZHdWlsZENhdFNob3BSZWZy",
-          "ZXNoUmVxEhIKCmRheVZlcnNpb24YASABKAMiKQoXR3VpbGRDYXRTaG9wUmVm",
-          "cmVzaFJlc3ASDgoGcmVzdWx0GAEgASgFIroBChRHdWlsZENhdFNob3BTaG93",
-          "UmVzcBIQCghjdXJSb3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhYK",
-          "DmhlbHBPdGhlckNvdW50GAMgASgDEhIKCmlzQXdhcmRHb3QYBCABKAgSFAoM",
-          "cmVmcmVzaFRpbWVzGAUgASgDEhkKEXJlcUhlbHBPdGhlckNvdW50GAYgASgD",
-          "Eg4KBnJlc3VsdBgHIAEoBRIPCgdza3VEYXRhGAggAygDIlUKFkd1aWxkQ2hh",
-          "bmdlT2ZmaWNpYWxSZXESEQoJcmVzZXRFbGl0GAEgASgDEhMKC3Rhck9mZmlj",
-          "aWFsGAIgASgFEhMKC3RhclBsYXllcklEGAMgASgDImYKF0d1aWxkQ2hhbmdl",
-          "T2ZmaWNpYWxSZXNwEhEKCXJlc2V0RWxpdBgBIAEoAxIOCgZyZXN1bHQYAiAB",
-          "KAUSEwoLdGFyT2ZmaWNpYWwYAyABKAMSEwoLdGFyUGxheWVySUQYBCABKAMi",
-          "MgoPR3VpbGRDb252ZW5lTnRmEhAKCHBsYXllcklkGAEgASgDEg0KBXRva2Vu",
-          "GAIgASgDIiEKD0d1aWxkQ29udmVuZVJlcxIOCgZyZXN1bHQYASABKAUikAEK",
-          "FUd1aWxkQ3JlYXRlSGVscGVySW5mbxISCgpib3JuQXJlYUlkGAEgASgDEg4K",
-          "BmNhcmVlchgCIAEoBRISCgpjcmVhdGVUaW1lGAMgASgDEhAKCGlzT25saW5l",
-          "GAQgASgIEg0KBWxldmVsGAUgASgFEgwKBG5hbWUYBiABKAkSEAoIcGxheWVy",
-          "SUQYByABKAMiLAoZR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWls",
-          "ZElkGAEgASgDIj0KGkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1",
-          "aWxkSWQYASABKAMSDgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVs",
-          "cGVyTGlzdFJlcRISCgpzZWFyY2hOYW1lGAEgASgJIpkBChlHdWlsZENyZWF0",
-          "ZUhlbHBlckxpc3RSZXNwEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgF",
-          "EhIKCnNlYXJjaE5hbWUYAyABKAMaSgoPR3VpbGRIZWxwZXJJbmZvEhIKCmZp",
-          "bmlzaFRpbWUYASABKAMSIwoFZ3VpbGQYAiABKAsyFC5yb21zZy5HdWlsZFNu",
-          "YXBJbmZvIsQBCiBHdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50ZhIq",
-          "CgRpbmZvGAEgASgLMhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEg4K",
-          "BnN0YXR1cxgCIAEoAxIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25C",
-          "YXNlSW5mb05vdGlmeSI3CgpDaGFuZ2VUeXBlEhIKDkNoYW5nZVR5cGVfQWRk",
-          "EAASFQoRQ2hhbmdlVHlwZV9EZWxldGUQASIrChdHdWlsZENyZWF0ZUhlbHBl",
-          "ck9wZVJlcRIQCghndWlsZElkcxgBIAMoAyJ2ChhHdWlsZENyZWF0ZUhlbHBl",
-          "ck9wZVJlc3ASFAoMaGVscGVyUmVzdWx0GAEgAygDEg4KBnJlc3VsdBgCIAEo",
-          "Axo0ChBoZWxwZXJSZXN1bHREYXRhEg8KB2d1aWxkSWQYASABKAMSDwoHc3Vj",
-          "Y2VzcxgCIAEoCCKBAQoOR3VpbGRDcmVhdGVSZXESEAoIYW5ub3VuY2UYASAB",
-          "KAkSGAoQYXV0b0NyZWF0ZUhlbHBlchgCIAEoCBIiCgRpY29uGAMgASgLMhQu",
-          "cm9tc2cuR3VpbGRIZWFkSWNvbhIMCgRuYW1lGAQgASgJEhEKCW9ubHlDaGVj",
-          "axgFIAEoCCIhCg9HdWlsZENyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFIjwK",
-          "D0d1aWxkRGV0YWlsSW5mbxIMCgRndWlkGAEgASgDEg0KBWxldmVsGAIgASgD",
-          "EgwKBG5hbWUYAyABKAMiJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8KB2d1aWxk",
-          "SWQYASABKAMikAEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASEQoJYnVpbGREYXRh",
-          "GAEgAygDEg8KB2d1aWxkSWQYAiABKAMSGQoRcGxheWVySGlzdG9yeURhdGEY",
-          "AyADKAMSDgoGcmVzdWx0GAQgASgFEioKDHNuYXBzaG90RGF0YRgFIAEoCzIU",
-          "LnJvbXNnLkd1aWxkU25hcEluZm8iWwoaR3VpbGREcmFjdWxhU2VsZWN0QnJp",
-          "ZGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNl",
-          "EhUKDWJyaWRlUGxheWVySWQYAiABKAMiswEKHkd1aWxkRHJhY3VsYVdlZGRp",
-          "bmdDb21wbGV0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVu",
-          "dGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIoCg1yZXNjdWVyRW50",
-          "aXR5GAMgASgLMhEucm9tc2cuRW50aXR5QmFzZRIXCg9yZXNjdWVyUGxheWVy",
-          "SWQYBCABKAMSDwoHd2luQ2FtcBgFIAEoBSJzChtHdWlsZERyYWN1bGFXZWRk",
-          "aW5nU3RhdGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRp",
-          "dHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMSFQoNc3RhZ2UyU2NlbmVJ",
-          "ZBgDIAEoAyJBChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVxEhIKCmRp",
-          "ZmZpY3VsdHkYASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGREdW5nZW9u",
-          "Q2hhbGxlbmdlT3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUSDQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9uQ2hhbGxl",
-          "bmdlUmVzcBIuCgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5nZW9uQ2hh",
-          "bGxlbmdlU3luYxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRpdFJlc3AS",
-          "EAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEhgK",
-          "EGF1dG9DcmVhdGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRlZBgEIAEo",
-          "AxIiCgRpY29uGAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIUCgxpc09w",
-          "ZVJlY3J1aXQYBiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUSDAoEbmFt",
-          "ZRgIIAEoCRIOCgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgFEicKBXJp",
-          "Z2h0GAsgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoCdHAYDCAB",
-          "KAUikAEKGEd1aWxkRW50ZXJBcHBseUNoYW5nZU50ZhIOCgZjaGFuZ2UYASAD",
-          "KAMSKwoFdHlwZXMYAiABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3Rp",
+          "Y2VDaGFubmVsLnByb3RvGgxNR19NVlAucHJvdG8aFU1HX011bHRpRHVuZ2Vv",
+          "bi5wcm90bxoUTUdfTmV3QWN0aXZpdHkucHJvdG8aDE1HX1BldC5wcm90bxoU",
+          "TUdfU2NlbmVTdHJlYW0ucHJvdG8aE01HX1NlYXNvblBhZ2UucHJvdG8aFE1H",
+          "X1NraWxsR3Jvd3RoLnByb3RvGg1NR19UYXNrLnByb3RvGg1NR19UZWFtLnBy",
+          "b3RvGhRjbGllbnQyc2VydmljZS5wcm90byI7Cg9BRktEcm9wU25hcHNob3QS",
+          "FQoNaXRlbURyb3BDb3VudBgBIAMoAxIRCgl0aW1lc3RhbXAYAiABKAMiXQoL",
+          "QVBJRXJyb3JNc2cSEQoJZXJyb3JDb2RlGAEgASgFEiYKC2Vycm9yUGFyYW1z",
+          "GAIgAygLMhEucm9tc2cuRXJyb3JQYXJhbRITCgtvcmlnaW5Nc2dJZBgDIAEo",
+          "DSIOCgxBY3Rpdml0eUluZm8iEAoOQWN0aXZpdHlOb3RpZnkiOAoVQWRkRW1v",
+          "amlDb2xsZWN0aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoGcmVzdWx0GAIg",
+          "ASgFIq8CChFBZHZlbnR1cmVDYXJkRGVjaxInCgVjYXJkcxgBIAMoCzIYLnJv",
+          "bXNnLkFkdmVudHVyZUNhcmRJbmZvEhIKCmNyZWF0ZVRpbWUYAiABKAMSEgoK",
+          "ZnVuY3Rpb25JZBgDIAEoAxJCCg1uZWVkU2VsZWN0TWFwGAQgAygLMisucm9t",
+          "c2cuQWR2ZW50dXJlQ2FyZERlY2suTmVlZFNlbGVjdE1hcEVudHJ5Ei4KDHBy",
+          "b2dyZXNzSW5mbxgFIAMoCzIYLnJvbXNnLkFkdmVudHVyZVByb2dyZXNzGlUK",
+          "Ek5lZWRTZWxlY3RNYXBFbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiAB",
+          "KAsyHy5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVjdEluZm86AjgBIiMKEUFk",
+          "dmVudHVyZUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAyKIAQoYQWR2ZW50dXJl",
+          "RXZlbnRTZWxlY3RJbmZvEg0KBWNhcmRzGAEgAygDEhMKC2Nob29zZUNvdW50",
+          "GAIgASgFEg8KB2VuZFRpbWUYAyABKAMSEQoJb3BlcmF0ZUlkGAQgASgDEg4K",
+          "BnBvb2xJZBgFIAEoBRIUCgxyZWZyZXNoQ291bnQYBiABKAUiPAoXQWR2ZW50",
+          "dXJlRXZlbnRTZWxlY3RSZXESDgoGY2FyZElkGAEgAygDEhEKCW9wZXJhdGVJ",
+          "ZBgCIAEoAyJXChhBZHZlbnR1cmVFdmVudFNlbGVjdFJlc3ASKwoDcmVxGAEg",
+          "ASgLMh4ucm9tc2cuQWR2ZW50dXJlRXZlbnRTZWxlY3RSZXESDgoGcmVzdWx0",
+          "GAIgASgFIpQBChVBZHZlbnR1cmVGdW5jdGlvbkluZm8SNAoEZGVjaxgBIAMo",
+          "CzImLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mby5EZWNrRW50cnkaRQoJ",
+          "RGVja0VudHJ5EgsKA2tleRgBIAEoAxInCgV2YWx1ZRgCIAEoCzIYLnJvbXNn",
+          "LkFkdmVudHVyZUNhcmREZWNrOgI4ASI+ChFBZHZlbnR1cmVQcm9ncmVzcxIT",
+          "CgthZHZlbnR1cmVJZBgBIAEoBRIUCgx0cmlnZ2VyVGltZXMYAiABKAMiKAoT",
+          "QWR2ZW50dXJlUmVmcmVzaFJlcRIRCglvcGVyYXRlSWQYASABKAMiTwoUQWR2",
+          "ZW50dXJlUmVmcmVzaFJlc3ASJwoDcmVxGAEgASgLMhoucm9tc2cuQWR2ZW50",
+          "dXJlUmVmcmVzaFJlcRIOCgZyZXN1bHQYAiABKAUiJAoSQWZrRHVuZ2VvblN0",
+          "YXJ0UnNwEg4KBnJlc3VsdBgBIAEoBSJYChNBcHBseUxpc3RPcGVyYXRlUmVx",
+          "Ei0KCG9wZXJUeXBlGAEgASgOMhsucm9tc2cuQXBwbHlMaXN0T3BlcmF0ZVR5",
+          "cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyImChRBcHBseUxpc3RPcGVyYXRlUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUioAEKGkFyZWFDb25jdXJHYWluQXJlYUF3YXJk",
+          "UmVxEg4KBmFyZWFJZBgBIAEoAxJBCghzdGFnZUlkcxgCIAMoCzIvLnJvbXNn",
+          "LkFyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVxLlN0YWdlSWRzRW50cnkaLwoN",
+          "U3RhZ2VJZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
+          "Ik0KG0FyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVzcBIuCgNyZXEYASABKAsy",
+          "IS5yb21zZy5BcmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcSKpAQodQXJlYUNv",
+          "bmN1ckdhaW5Nb25zdGVyQXdhcmRSZXESEQoJbW9uc3RlcklkGAEgASgDEkQK",
+          "CHN0YWdlSWRzGAIgAygLMjIucm9tc2cuQXJlYUNvbmN1ckdhaW5Nb25zdGVy",
+          "QXdhcmRSZXEuU3RhZ2VJZHNFbnRyeRovCg1TdGFnZUlkc0VudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiUwoeQXJlYUNvbmN1ckdhaW5N",
+          "b25zdGVyQXdhcmRSZXNwEjEKA3JlcRgBIAEoCzIkLnJvbXNnLkFyZWFDb25j",
+          "dXJHYWluTW9uc3RlckF3YXJkUmVxIhAKDkFyZWFDb25jdXJJbmZvIooBCghB",
+          "cmVhSW5mbxI3CgxjbGFpbWVkQXdhcmQYASADKAsyIS5yb21zZy5BcmVhSW5m",
+          "by5DbGFpbWVkQXdhcmRFbnRyeRIQCghjdXJTY29yZRgCIAEoAxozChFDbGFp",
+          "bWVkQXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgB",
+          "IhMKEUF1Y3Rpb25UaW1lTm90aWZ5Ig0KC0JhcnJvb21JbmZvIgwKCkJhdHRs",
+          "ZURhdGEikgEKGEJhdHRsZUdsb3J5UmFua1Jld2FyZFJlcRJDCgpyYW5rUmV3",
+          "YXJkGAEgAygLMi8ucm9tc2cuQmF0dGxlR2xvcnlSYW5rUmV3YXJkUmVxLlJh",
+          "bmtSZXdhcmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50cnkSCwoDa2V5GAEgASgD",
+          "Eg0KBXZhbHVlGAIgASgDOgI4ASIQCg5CYXR0bGVQYXNzSW5mbyLfAQoUQnJv",
+          "YWRDYXN0TWVtYmVyTGVhdmUSDAoEZ3VpZBgBIAEoAxIkCglsZWF2ZVR5cGUY",
+          "AiABKA4yES5yb21zZy5FTGVhdmVUeXBlEkEKC21lbWJlckluZGV4GAMgAygL",
+          "Miwucm9tc2cuQnJvYWRDYXN0TWVtYmVyTGVhdmUuTWVtYmVySW5kZXhFbnRy",
+          "eRIMCgRuYW1lGAQgASgJEg4KBnRlYW1JZBgFIAEoAxoyChBNZW1iZXJJbmRl",
+          "eEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEibQoXQnJv",
+          "YWRDYXN0TmV3TWVtYmVyRW50ZXISLwoKZGV0YWlsSW5mbxgBIAEoCzIbLnJv",
+          "bXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvEiEKCHRlYW1UeXBlGAIgASgOMg8u",
+          "cm9tc2cuVGVhbVR5cGUiFgoUQnVpbGREaXNjb25uZWN0U3RhdGUiegoMQnVp",
+          "bGRKb2JJbmZvEjcKCnJlY2lwZUxpc3QYASADKAsyIy5yb21zZy5CdWlsZEpv",
+          "YkluZm8uUmVjaXBlTGlzdEVudHJ5GjEKD1JlY2lwZUxpc3RFbnRyeRILCgNr",
+          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBIg8KDUJ1bGxldE5wY1R5cGUi",
+          "OgoUQnV5R3VpbGRDb21tb2RpdHlSZXESEwoLY29tbW9kaXR5SWQYASABKAUS",
+          "DQoFY291bnQYAiABKAMiSgoUQnV5R3VpbGRDb21tb2RpdHlSZXMSEwoLY29t",
+          "bW9kaXR5SWQYASABKAMSDQoFY291bnQYAiABKAMSDgoGcmVzdWx0GAMgASgF",
+          "IgwKCkNNRFNjZW5lSWQiEgoQQ01EU2NlbmVSZXN1bHRJZCJjChJDYW1wRmly",
+          "ZVBsYXllckluZm8SFAoMYWRkU2VlZENvdW50GAEgASgFEhoKEmJ1YmJsZXNS",
+          "ZXdhcmRDb3VudBgCIAEoBRIbChNmaXJlQmxlc3NpbmdFbmRUaW1lGAMgASgF",
+          "IjsKH0NhbmNlbExlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQY2FydFJl",
+          "bW91bGRDZmdJZBgBIAEoAyIyCh9DYW5jZWxMZWFzZUNhcmVlclNwZWNpYWxJ",
+          "dGVtUnNwEg8KB2VyckNvZGUYASABKAUiUgoZQ2FzdWFsQmF0dGxlSGlzdG9y",
+          "eVJlY29yZBISCgpiYXR0bGVUaW1lGAEgASgDEg8KB291dGNvbWUYAiABKAUS",
+          "EAoIcmVzdWx0SWQYAyABKAkiEgoQQ2FzdWFsQmF0dGxlSW5mbyIRCg9DY0Nv",
+          "bXBvc2l0ZUl0ZW0idgoRQ2hhbmdlVGVhbUluZm9SZXESEwoLaXNBdXRvQWdy",
+          "ZWUYASABKAgSFgoObWluQmF0dGxlUG9pbnQYAiABKAMSEAoIdGFyZ2V0SWQY",
+          "AyABKAMSEAoIdGVhbURlc2MYBCABKAkSEAoIdGVhbU5hbWUYBSABKAkiJAoS",
+          "Q2hhbmdlVGVhbUluZm9SZXNwEg4KBnJlc3VsdBgBIAEoBSLdAQoYQ2hhbmdl",
+          "VGVhbU1lbWJlclN0YXRlUmVxEi0KCWNoYXRTdGF0ZRgBIAEoDjIaLnJvbXNn",
+          "LlRlYW1NZW1iZXJDaGF0U3RhdGUSMgoJZU9wZXJUeXBlGAIgASgOMh8ucm9t",
+          "c2cuRVRlYW1NZW1iZXJTdGF0ZU9wZXJFbnVtEhcKD2lzRm9yYmlkZGVuQ2hh",
+          "dBgDIAEoCBISCgptZW1iZXJHdWlkGAQgASgDEjEKC29ubGluZVN0YXRlGAUg",
+          "ASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0YXRlIloKGUNoYW5nZVRl",
+          "YW1NZW1iZXJTdGF0ZVJlc3ASLQoEaW5mbxgBIAEoCzIfLnJvbXNnLkNoYW5n",
+          "ZVRlYW1NZW1iZXJTdGF0ZVJlcRIOCgZyZXN1bHQYAiABKAUiNgoRQ2hhbmdl",
+          "VGVhbVR5cGVSZXESIQoIdGVhbVR5cGUYASABKA4yDy5yb21zZy5UZWFtVHlw",
+          "ZSJXChJDaGFuZ2VUZWFtVHlwZVJlc3ASDAoEZ3VpZBgBIAEoAxIRCgluZXdU",
+          "ZWFtSWQYAiABKAMSDgoGcmVzdWx0GAMgASgFEhAKCHRlYW1UeXBlGAQgASgD",
+          "Ig8KDUNoYXJhY3Rlckl0ZW0iEQoPQ2hhcmFjdGVyU3RhdHVzIkgKEENoaWNr",
+          "ZW5Gb2xsb3dSZXESFgoOZm9sbG93ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlk",
+          "GAIgASgFEgwKBHR5cGUYAyABKAMiGAoWQ2hpY2tlblNlYXNvblN0YXRpc3Rp",
+          "YyITChFDaGlja2VuVXBkYXRlRGF0YSIfCgxDbGFpbU1haWxSZXESDwoHbWFp",
+          "bFVpZBgBIAMoAyIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIO",
+          "CgZyZXN1bHQYAiABKAUiCwoJQ2xhc3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1",
+          "bXBNYXBSZXESDwoHcG9pbnRJZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIikK",
+          "F0NsaWVudEN1c3RvbUp1bXBNYXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1D",
+          "bGllbnRTREtJbmZvItABChJDbGltVG93ZXJFbmROb3RpZnkSFwoPY2xpbVRv",
+          "d2VyUmVzdWx0GAEgASgIEg8KB2N1clRpbWUYAiABKAMSEAoIZHVyYXRpb24Y",
+          "AyABKAUSEwoLaXNOZXdSZWNvcmQYBCABKAgSDQoFbGF5ZXIYBSABKAUSHAoU",
+          "cGFzc2VkTWF4TGF5ZXJDb25mSUQYBiABKAMSDgoGcmVzdWx0GAcgASgFEiwK",
+          "DHJld2FyZE5vdGlmeRgIIAEoCzIWLnJvbXNnLkdldFJld2FyZE5vdGlmeSKe",
+          "AQoQQ2xpbVRvd2VySW5mb1JzcBIOCgZjdXJEYXkYASABKAMSFAoMZHVyYXRp",
+          "b25UaW1lGAIgASgDEhcKD2xhc3RMYXllckNvbmZJRBgDIAEoAxINCgVsYXll",
+          "chgEIAEoBRIcChRwYXNzZWRNYXhMYXllckNvbmZJRBgFIAEoAxIOCgZwZXRJ",
+          "ZHMYBiADKAMSDgoGcmVzdWx0GAcgASgFIjkKEUNsaW1Ub3dlclN0YXJ0UmVx",
+          "EhUKDWlzSW5DbGltVG93ZXIYASABKAgSDQoFbGF5ZXIYAiABKAkiIwoRQ2xp",
+          "bVRvd2VyU3RhcnRSZXMSDgoGcmVzdWx0GAEgASgFIiMKEUNsaW1Ub3dlclN3",
+          "ZWVwUmVzEg4KBnJlc3VsdBgBIAEoBSJNCiFDbGltYlRvd2VyQ2xhaW1GaXJz",
+          "dFBhc3NSZXdhcmRSZXMSGAoQY2xhaW1lZFVwVG9MYXllchgBIAEoAxIOCgZy",
+          "ZXN1bHQYAiABKAUikwEKF0NsaW1iVG93ZXJGaXJzdFBhc3NEYXRhEg4KBmdl",
+          "bmRlchgBIAEoBRIUCgxoYXNGaXJzdFBhc3MYAiABKAgSCwoDam9iGAMgASgF",
+          "Eg0KBWxheWVyGAQgASgFEhAKCHBhc3NUaW1lGAUgASgDEhAKCHBsYXllcklk",
+          "GAYgASgDEhIKCnBsYXllck5hbWUYByABKAkiNQodQ2xpbWJUb3dlclN5bmNQ",
+          "ZXREZWFkU3RhdGVSZXMSFAoMcGV0RGVhZFN0YXRlGAEgAygDIgkKB0NtZEVu",
+          "dW0iCgoIQ29kZUluZm8iQAoPQ29tYmluZVRvdGVtUmVxEhUKDWxlZnRUb3Rl",
+          "bUd1aWQYASABKAMSFgoOcmlnaHRUb3RlbUd1aWQYAiABKAMiOAoQQ29tYmlu",
+          "ZVRvdGVtUmVzcBIUCgxuZXdUb3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIg",
+          "ASgFIhMKEUNvbW1hbmRNYXJrTm90aWZ5IhQKEkNvbW1hbmRTa2lsbE5vdGlm",
+          "eSIiChFDb25maXJtQ29udmVuZVJlcRINCgV0b2tlbhgBIAEoAyIjChFDb25m",
+          "aXJtQ29udmVuZVJlcxIOCgZyZXN1bHQYASABKAUiGwoZQ3JlYXRlRHVuZ2Vv",
+          "blJlc3VsdE5vdGlmeSJPChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcRINCgVh",
+          "Z3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgD",
+          "IAMoAyJfChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcxINCgVhZ3JlZRgBIAEo",
+          "AxIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAxIOCgZy",
+          "ZXN1bHQYBCABKAUiTgoWQ3JlYXRlTW9uc3RlckZydWl0SW5mbxIjCg5jcmVh",
+          "dGVQb3NpdGlvbhgBIAEoCzILLnJvbXNnLlZlYzMSDwoHbnBjR3VpZBgCIAEo",
+          "AyI2Cg5DcmVhdGVPcmRlclJlcRIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFy",
+          "Z2VUeXBlGAIgASgDInsKD0NyZWF0ZU9yZGVyUmVzcBIQCghjaGFyZ2VJZBgB",
+          "IAEoAxISCgpjaGFyZ2VUeXBlGAIgASgDEg4KBmVyck1zZxgDIAEoCRIRCglv",
+          "cmRlckRhdGEYBCABKAkSDwoHb3JkZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiAB",
+          "KAMiDQoLQ3VycmVudFBsYW4i3gIKHERCQWR2ZW50dXJlR3JvdXBSZWxhdGlv",
+          "bkRhdGESGAoQYWR2ZW50dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFpbGFibGVi",
+          "YWNrZ3JvdW5kGAIgAygDEhMKC2NoYXRHcm91cGlkGAMgASgJEjMKCmNyZWF0",
+          "ZVR5cGUYBCABKA4yHy5yb21zZy5BZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUS",
+          "DQoFbGV2ZWwYBSABKAUSFQoNbG9ja0FwcGx5VGltZRgGIAEoAxIeChZtYW5h",
+          "Z2VyTGVhdmVQdW5pc2hUaW1lGAcgASgDEg0KBW93bmVyGAggASgDEhwKFHNv",
+          "Y2lhbE1vbmV5V2Vla0xpbWl0GAkgASgDEisKBnN0YXR1cxgKIAEoDjIbLnJv",
+          "bXNnLkFkdmVudHVyZUdyb3VwU3RhdHVzEh0KFXRha2VuR3JvdXBSZXdhcmRM",
+          "ZXZlbBgLIAMoAyJ+Cg9EQkFkdmVudHVyZUluZm8SGwoTY3VyQWN0aXZlRnVu",
+          "Y3Rpb25JZBgBIAEoAxIZChFjdXJBY3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1m",
+          "dW5jdGlvbkluZm9zGAMgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25J",
+          "bmZvIj8KEERCQXBwZWFyYW5jZUluZm8SFAoMYXBwZWFyYW5jZUlkGAEgASgF",
+          "EhUKDW92ZXJkdWVUaW1lTXMYAiABKAMiVgoQREJBcHBlYXJhbmNlUGxhbhIT",
+          "CgthcHBlYXJhbmNlcxgBIAMoBRINCgVpbmRleBgCIAEoBRIQCghpc1VubG9j",
+          "axgDIAEoCBIMCgRuYW1lGAQgASgJIv0CChBEQkFyZWFDb25jdXJJbmZvEjcK",
+          "CGFyZWFJbmZvGAEgAygLMiUucm9tc2cuREJBcmVhQ29uY3VySW5mby5BcmVh",
+          "SW5mb0VudHJ5EjUKB21hcEluZm8YAiADKAsyJC5yb21zZy5EQkFyZWFDb25j",
+          "dXJJbmZvLk1hcEluZm9FbnRyeRI9Cgttb25zdGVySW5mbxgDIAMoCzIoLnJv",
+          "bXNnLkRCQXJlYUNvbmN1ckluZm8uTW9uc3RlckluZm9FbnRyeRpACg1BcmVh",
+          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNn",
+          "LkFyZWFJbmZvOgI4ARpECgxNYXBJbmZvRW50cnkSCwoDa2V5GAEgASgDEiMK",
+          "BXZhbHVlGAIgASgLMhQuY2xpZW50cm9tc2cuTWFwSW5mbzoCOAEaMgoQTW9u",
+          "c3RlckluZm9FbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
+          "IskCCglEQkF1Y3Rpb24SWAocZ3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVt",
+          "cxgBIAMoCzIyLnJvbXNnLkRCQXVjdGlvbi5HdWlsZEhpc3RvcnlKb2luQXVj",
+          "dGlvbkl0ZW1zRW50cnkSHAoUZ3VpbGRIaXN0b3J5T2xkZXN0SWQYAiABKAMS",
+          "MgoJcHJlQnV5TnVtGAMgAygLMh8ucm9tc2cuREJBdWN0aW9uLlByZUJ1eU51",
+          "bUVudHJ5Gl4KIUd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNFbnRyeRIL",
+          "CgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5IaXN0b3J5QXVj",
+          "dGlvbkl0ZW06AjgBGjAKDlByZUJ1eU51bUVudHJ5EgsKA2tleRgBIAEoCRIN",
+          "CgV2YWx1ZRgCIAEoAzoCOAEi5QEKEURCQmF0dGxlR2xvcnlJbmZvEhEKCWN1",
+          "clJhbmtJZBgBIAEoAxIUCgxkYXlHYWluU2NvcmUYAiABKAMSFQoNaXNTcGVj",
+          "aWFsUmFuaxgDIAEoCBJSChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBCADKAsy",
+          "My5yb21zZy5EQkJhdHRsZUdsb3J5SW5mby5SYW5rUmV3YXJkUmVjZWl2ZUlu",
+          "Zm9FbnRyeRo8ChpSYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNrZXkY",
+          "ASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIjoKD0RCQ2FyZWVyU3BlY2lhbBIS",
+          "Cgptb3VudHNTbG90GAEgASgDEhMKC3BlbmRhbnRTbG90GAIgASgDImMKEkRC",
+          "Q2FzdWFsQmF0dGxlSW5mbxISCgpiZXN0UmVjb3JkGAEgASgDEhUKDWxpZmV0",
+          "aW1lVG90YWwYAiABKAMSCwoDbW1yGAMgASgFEhUKDXJlY2VudFJlY29yZHMY",
+          "BCADKAMiFwoVREJDaGlja2VuQ2FyZWVyUmVjb3JkIrECCg1EQkNoaWNrZW5J",
+          "bmZvEhUKDWNhcmVlckxpYnJhcnkYASADKAUSMwoNY2FyZWVyUmVjb3JkcxgC",
+          "IAMoCzIcLnJvbXNnLkRCQ2hpY2tlbkNhcmVlclJlY29yZBIUCgxjaGlja2Vu",
+          "VGltZXMYAyABKAUSDgoGcmFua0lkGAQgASgFEjYKD3NlYXNvblN0YXRpc3Rp",
+          "YxgFIAMoCzIdLnJvbXNnLkNoaWNrZW5TZWFzb25TdGF0aXN0aWMSFAoMc2tp",
+          "bGxMaWJyYXJ5GAYgAygFEhoKEnNvbG9TdGF0aXN0aWNzVGltZRgHIAMoBRIW",
+          "Cg5zdGF0aXN0aWNzVGltZRgIIAMoBRIsCgp1cGRhdGVEYXRhGAkgAygLMhgu",
+          "cm9tc2cuQ2hpY2tlblVwZGF0ZURhdGEi4AIKC0RCQ2xpbVRvd2VyEhUKDWNo",
+          "YWxsZW5nZVRpbWUYASABKAMSFAoMY29tcGxldGVUaW1lGAIgASgDEg4KBmN1",
+          "ckRheRgDIAEoAxISCgppc0NhblN3ZWVwGAQgASgIEhQKDGlzTmV3YmVlSW5p",
+          "dBgFIAEoCBIXCg9sYXN0TGF5ZXJDb25mSUQYBiABKAMSEwoLbGF5ZXJDb25m",
+          "SUQYByABKAMSDgoGcGV0SWRzGAggAygFEhYKDnJlbWFpbkR1cmF0aW9uGAkg",
+          "ASgFEjoKDHJld2FyZFJlY29yZBgKIAMoCzIkLnJvbXNnLkRCQ2xpbVRvd2Vy",
+          "LlJld2FyZFJlY29yZEVudHJ5EiMKG3NlcnZlckZpcnN0UGFzc0NsYWltZWRM",
+          "YXllchgLIAEoAxozChFSZXdhcmRSZWNvcmRFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAg6AjgBItICChNEQkRhaWx5QWN0aXZpdHlEYXRhEhIK",
+          "CmFjdGl2aXR5SWQYASABKAUSLwoMYWN0aXZpdHlJbmZvGAIgASgLMhkucm9t",
+          "c2cuUGxheWVyQWN0aXZpdHlJbmZvEikKDWFjdGl2aXR5U3RhdGUYAyABKA4y",
+          "Ei5yb21zZy5FRGFpbHlTdGF0ZRIPCgdlbmRUaW1lGAQgASgDEhcKD2xhc3RS",
+          "ZWZyZXNoVGltZRgFIAEoAxIRCglzdGFydFRpbWUYBiABKAMSGQoRdGFza0Nv",
+          "bXBsZXRlVGltZXMYByABKAMSNAoFdGFza3MYCCADKAsyJS5yb21zZy5EQkRh",
+          "aWx5QWN0aXZpdHlEYXRhLlRhc2tzRW50cnkaPQoKVGFza3NFbnRyeRILCgNr",
+          "ZXkYASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5UYXNrSW5mbzoCOAEi",
+          "qgEKE0RCRGFpbHlBY3Rpdml0eUluZm8SQgoMYWN0aXZpdHlEYXRhGAEgAygL",
+          "Miwucm9tc2cuREJEYWlseUFjdGl2aXR5SW5mby5BY3Rpdml0eURhdGFFbnRy",
+          "eRpPChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUY",
+          "AiABKAsyGi5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhOgI4ASK0AQoSREJE",
+          "cmFnb25Jc2xhbmRJbmZvEhgKEHJhbmtBd2FyZENsYWltZWQYASADKAgSDgoG",
+          "cmFua0lkGAIgASgFEjcKDXJlY2VudFJlY29yZHMYAyADKAsyIC5yb21zZy5E",
+          "cmFnb25Jc2xhbmRIaXN0b3J5UmVjb3JkEjsKD3NlYXNvblN0YXRpc3RpYxgE",
+          "IAMoCzIiLnJvbXNnLkRyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyI8ChVE",
+          "QkR1bmdlb25FbW9qaUluc3RhbGwSEQoJZHVuZ2VvbklkGAEgASgFEhAKCGVt",
+          "b2ppSWRzGAIgAygFIsoBChNEQkR1bmdlb25SZXN1bHREYXRhEhIKCmNyZWF0",
+          "ZVRpbWUYASABKAMSFgoOZHVuZ2VvbkVudHJ5SWQYAiABKAUSEQoJZHVuZ2Vv",
+          "bklkGAMgASgDEhAKCG1ldGFEYXRhGAQgAygDEhAKCHJlc3VsdElkGAUgASgJ",
+          "EhAKCHNlcnZlcklkGAYgASgFEi0KCXNuYXBzaG90cxgHIAMoCzIaLnJvbXNn",
+          "LkR1bmdlb25TbmFwc2hvdERhdGESDwoHd2luQ2FtcBgIIAEoAyJcCgxEQkVt",
+          "YmxlbUluZm8SEwoLY3VycmVudFBsYW4YASABKAUSJwoKZW1ibGVQbGFucxgC",
+          "IAMoCzITLnJvbXNnLkRCRW1ibGVtUGxhbhIOCgZpbml0ZWQYAyABKAgiwQIK",
+          "C0RCRW1vamlJbmZvEkoKFGR1bmdlb25FbW9qaUluc3RhbGxzGAEgAygLMiwu",
+          "cm9tc2cuREJFbW9qaUluZm8uRHVuZ2VvbkVtb2ppSW5zdGFsbHNFbnRyeRJA",
+          "Cg9lbW9qaUV4cGlyZVRpbWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5F",
+          "bW9qaUV4cGlyZVRpbWVFbnRyeRIRCgllbW9qaUluZm8YAyADKAMaWQoZRHVu",
+          "Z2VvbkVtb2ppSW5zdGFsbHNFbnRyeRILCgNrZXkYASABKAMSKwoFdmFsdWUY",
+          "AiABKAsyHC5yb21zZy5EQkR1bmdlb25FbW9qaUluc3RhbGw6AjgBGjYKFEVt",
+          "b2ppRXhwaXJlVGltZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEiVgoPREJFbW9qaVBsYXlJbmZvEhgKEGVtb2ppQ29sbGVjdGlvbnMY",
+          "ASADKAUSFAoMZW1vamlVbmxvY2tzGAIgAygDEhMKC2lkbGVFbW9qaUlEGAMg",
+          "ASgFIrACChxEQkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhEksKDGFjdGl2",
+          "aXR5RGF0YRgBIAMoCzI1LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0",
+          "eURhdGEuQWN0aXZpdHlEYXRhRW50cnkSRQoJZ2V0THZUaW1lGAIgAygLMjIu",
+          "cm9tc2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5HZXRMdlRpbWVF",
+          "bnRyeRpKChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSJAoFdmFs",
+          "dWUYAiABKAsyFS5yb21zZy5EQkFjdGl2aXR5RGF0YToCOAEaMAoOR2V0THZU",
+          "aW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLxAQoH",
+          "REJHZW5yZRIjCghjb2RlSW5mbxgBIAEoCzIRLmV6bXNnLk1haWxIZWFkZXIS",
+          "EwoLY3VycmVudFBsYW4YAiABKAUSDQoFZ2VucmUYAyABKAMSIgoIZ2VucmVN",
+          "YXAYBCABKAsyEC5yb21zZy5HZW5yZUluZm8SDgoGaW5pdGVkGAUgASgIEhYK",
+          "DmlzTmV3U2Vhc29uTnRmGAYgASgIEhMKC215UmVjb21tZW5kGAcgASgDEhYK",
+          "Dm90aGVyUmVjb21tZW5kGAggASgDEhIKCnJlc3BvbnNlSWQYCSABKAUSEAoI",
+          "c2Vla2VySWQYCiABKAMiQAoLREJHZW5yZVBsYW4SHwoFcG93ZXIYASABKAsy",
+          "EC5yb21zZy5Qb3dlclVuaXQSEAoIcHJvcGVydHkYAiADKAMiGAoWREJHbXRB",
+          "cmVhRGF0YUluY3JlbWVudCLWAQoRREJHcm93dGhDbGFzc0luZm8SHQoVbW9k",
+          "dWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsKE21vZHVsZVVubG9ja2VkU3Rh",
+          "Z2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMgASgFEjwKCnJhbmtSZXdhcmQY",
+          "BCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNzSW5mby5SYW5rUmV3YXJkRW50",
+          "cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEiQgoLREJHdWlkZUluZm8SGAoQZmluaXNoZWRHdWlkZUlkcxgB",
+          "IAMoAxIZChFndWlkZUZpbmlzaFJlY29yZBgCIAMoBSJMCg9EQkd1aWxkQnVp",
+          "bGRpbmcSEgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgC",
+          "IAEoAxINCgVsZXZlbBgDIAEoAyLXAQoSREJHdWlsZENhdFNob3BJbmZvEhAK",
+          "CGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiABKAMSGAoQaGVscGVy",
+          "T3RoZXJDb3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhcKD2xhc3RS",
+          "ZWZsZXNoVGltZRgFIAEoAxIQCghwbGF5ZXJJRBgGIAEoAxIUCgxyZWZyZXNo",
+          "VGltZXMYByABKAMSGwoTcmVxSGVscGVyT3RoZXJDb3VudBgIIAEoAxIPCgdz",
+          "a3VEYXRhGAkgAygDIpoBChFEQkd1aWxkQ2F0U2hvcFNrdRINCgVjZmdJZBgB",
+          "IAEoAxIQCghoZWxwZXJJZBgCIAEoAxISCgpoZWxwZXJOYW1lGAMgASgJEg0K",
+          "BWluZGV4GAQgASgDEhMKC3JlcUhlbHBUaW1lGAUgASgDEiwKBnN0YXR1cxgG",
+          "IAEoDjIcLnJvbXNnLkd1aWxkQ2F0U2hvcEl0ZW1TdGF0dSIWChREQkd1aWxk",
+          "RGF0YUluY3JlbWVudCLKAQoSREJIZXJvaWNTcGlyaXRJbmZvEksKEWZpbmlz",
+          "aGVkQ2hhbGxlbmdlGAEgAygLMjAucm9tc2cuREJIZXJvaWNTcGlyaXRJbmZv",
+          "LkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSGQoRbGF0ZXN0Q2hhbGxlbmdlSWQY",
+          "AiABKAMSEgoKb2RpblN0YXR1ZRgDIAEoAxo4ChZGaW5pc2hlZENoYWxsZW5n",
+          "ZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiWgoQREJJ",
+          "bnNlcnRDYXJkSW5mbxIUCgxjYXJkU2xvdEluZm8YASADKAMSCwoDa2V5GAIg",
+          "ASgDEiMKBXZhbHVlGAMgASgLMhQucm9tc2cuRXF1aXBDYXJkSW5mbyLJAgoN",
+          "REJMaWJyYXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJvbXNnLkRCTGlicmFy",
+          "eUluZm8uQ2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMoCzIiLnJvbXNnLkRC",
+          "TGlicmFyeUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVydmlld1RoZW1lGAMg",
+          "ASgDEi4KBXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5QYWdl",
+          "c0VudHJ5GiwKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
+          "ASgDOgI4ARovCg1Nb25zdGVyc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
+          "ZRgCIAEoAzoCOAEaLAoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFs",
+          "dWUYAiABKAM6AjgBItQECg1EQkxpZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVq",
+          "b2IYASADKAsyJy5yb21zZy5EQkxpZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JF",
+          "bnRyeRJaChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAYAiADKAsyNS5y",
+          "b21zZy5EQkxpZmVKb2JJbmZvLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1h",
+          "cEVudHJ5EkAKDmxpZmVKb2JJbmZvTWFwGAMgAygLMigucm9tc2cuREJMaWZl",
+          "Sm9iSW5mby5MaWZlSm9iSW5mb01hcEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tE",
+          "cm9wGAQgAygLMisucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iVW5Mb2Nr",
+          "RHJvcEVudHJ5EhYKDm1hZ2ljRm9vZFRpbWVzGAUgAygDGjQKEkFjdGl2ZUxp",
+          "ZmVqb2JFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGkIK",
+          "IEdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EgsKA2tleRgBIAEo",
+          "AxINCgV2YWx1ZRgCIAEoAzoCOAEaUQoTTGlmZUpvYkluZm9NYXBFbnRyeRIL",
+          "CgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkxpZmVKb2JJ",
+          "bmZvRGV0YWlsOgI4ARo4ChZMaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi8AEKE0RCTGlmZUpvYkluZm9E",
+          "ZXRhaWwSJgoJYnVpbGRJbmZvGAEgASgLMhMucm9tc2cuQnVpbGRKb2JJbmZv",
+          "EigKCmdhdGhlckluZm8YAiABKAsyFC5yb21zZy5HYXRoZXJKb2JJbmZvEg4K",
+          "BmpvYkV4cBgDIAEoAxINCgVqb2JJZBgEIAEoAxIQCghqb2JMZXZlbBgFIAEo",
+          "AxIqCgl0aXRsZUluZm8YBiABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJbmZv",
+          "EioKCXRvb2xzSW5mbxgHIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0luZm8i",
+          "lgIKFkRCTGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpvYhgB",
+          "IAMoAxIsCg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlmZUpv",
+          "YkluZm8SGQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0FsbE1h",
+          "cmsYBCABKAgaKgobYWN0aXZlTGlmZWpvYkZpZWxkSW5jcmVtZW50EgsKA2Rl",
+          "bBgBIAEoCBorChxsaWZlSm9iSW5mb01hcEZpZWxkSW5jcmVtZW50EgsKA2Rl",
+          "bBgBIAEoCBouCh9saWZlSm9iVW5Mb2NrRHJvcEZpZWxkSW5jcmVtZW50EgsK",
+          "A2RlbBgBIAEoCCK8AgoNREJMb3R0ZXJ5RGF0YRIzCgtkYWlseVJlY29yZBgB",
+          "IAMoCzIeLnJvbXNnLkxvdHRlcnlNb2R1bGVEYWlseUNvdW50EjoKC2xvdHRl",
+          "cnlQb29sGAIgAygLMiUucm9tc2cuREJMb3R0ZXJ5RGF0YS5Mb3R0ZXJ5UG9v",
+          "bEVudHJ5EjoKC3BpdHlSZWNvcmRzGAMgAygLMiUucm9tc2cuREJMb3R0ZXJ5",
+          "RGF0YS5QaXR5UmVjb3Jkc0VudHJ5GkoKEExvdHRlcnlQb29sRW50cnkSCwoD",
+          "a2V5GAEgASgDEiUKBXZhbHVlGAIgASgLMhYucm9tc2cuTG90dGVyeVBvb2xE",
+          "YXRhOgI4ARoyChBQaXR5UmVjb3Jkc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEi4wEKB0RCTW91bnQSEQoJZXRDaGFudElkGAEgASgF",
+          "EjQKC2V0Q2hhbnRJbmZvGAIgAygLMh8ucm9tc2cuREJNb3VudC5FdENoYW50",
+          "SW5mb0VudHJ5Eg8KB21vdW50SWQYAyABKAMSFQoNb3ZlcmR1ZVRpbWVNcxgE",
+          "IAEoAxIMCgR0eXBlGAUgASgFEhAKCHVuaXF1ZUlkGAYgASgFGkcKEEV0Q2hh",
+          "bnRJbmZvRW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9t",
+          "c2cuTW91bnRFdGNoYW50OgI4ASL2AQoMREJNb3VudHNJbmZvEjMKCG1vdW50",
+          "SWRzGAEgAygLMiEucm9tc2cuREJNb3VudHNJbmZvLk1vdW50SWRzRW50cnkS",
+          "LwoGbW91bnRzGAIgAygLMh8ucm9tc2cuREJNb3VudHNJbmZvLk1vdW50c0Vu",
+          "dHJ5GkEKDU1vdW50SWRzRW50cnkSCwoDa2V5GAEgASgFEh8KBXZhbHVlGAIg",
+          "ASgLMhAucm9tc2cuTW91bnRJbmZvOgI4ARo9CgtNb3VudHNFbnRyeRILCgNr",
+          "ZXkYASABKAUSHQoFdmFsdWUYAiABKAsyDi5yb21zZy5EQk1vdW50OgI4ASLr",
+          "AQoSREJNdWx0aUR1bmdlb25JbmZvEj8KC2R1bmdlb25JbmZvGAEgAygLMiou",
+          "cm9tc2cuREJNdWx0aUR1bmdlb25JbmZvLkR1bmdlb25JbmZvRW50cnkSEwoL",
+          "Zmlyc3RTZXR0ZWQYAiABKAgSEwoLam9iUG9zaXRpb24YAyABKAMSHwoXbXVs",
+          "dGlEdW5nZW9uVW5sb2NrSW5kZXgYBCADKAMaSQoQRHVuZ2VvbkluZm9FbnRy",
+          "eRILCgNrZXkYASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQk11bHRp",
+          "RHVuZ2VvbjoCOAEi3gIKEURCTmV3QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5",
+          "SW5mbxgBIAMoCzIqLnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5",
+          "SW5mb0VudHJ5EkoKEWFjdGl2aXR5VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cu",
+          "REJOZXdBY3Rpdml0eUluZm8uQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRIVCg1u",
+          "ZXdBY3Rpdml0aWVzGAMgASgDGkoKEUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tl",
+          "eRgBIAEoAxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCQWN0aXZpdHlEYXRh",
+          "OgI4ARpYChZBY3Rpdml0eVR5cGVTdGF0ZUVudHJ5EgsKA2tleRgBIAEoAxIt",
+          "CgV2YWx1ZRgCIAEoCzIeLnJvbXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRl",
+          "OgI4ASI9CgxEQk9kaW5TdGF0dWUSDgoGY3VyRXhwGAEgASgDEg0KBWN1ckx2",
+          "GAIgASgDEg4KBmluaXRlZBgDIAEoBSKtAQoOREJPbmVQaWVjZUluZm8SSQoS",
+          "ZHVuZ2Vvbk1pblBhc3NUaW1lGAEgAygLMi0ucm9tc2cuREJPbmVQaWVjZUlu",
+          "Zm8uRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSFQoNbnBjUHVuaXNoVGltZRgC",
+          "IAMoBRo5ChdEdW5nZW9uTWluUGFzc1RpbWVFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAM6AjgBIvkBCg5EQlBhcmFnb25MZXZlbBITCgthY3Rp",
+          "dmVHcm91cBgBIAMoBRILCgNleHAYAiABKAMSEAoIZXh0cmFBZGQYAyABKAMS",
+          "EgoKbGVmdFBvaW50cxgEIAEoAxIKCgJsdhgFIAEoBRIPCgdsdlBvd2VyGAYg",
+          "ASgFEjcKCXJ1bmVncm91cBgHIAMoCzIkLnJvbXNnLkRCUGFyYWdvbkxldmVs",
+          "LlJ1bmVncm91cEVudHJ5GkkKDlJ1bmVncm91cEVudHJ5EgsKA2tleRgBIAEo",
+          "BRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLlBhcmFnb25MZXZlbFJ1bmU6AjgB",
+          "IsYCCg5EQlBlcnNvbmFsSW5mbxIRCgljdXJQbGFuSWQYASABKAUSNwoJcGxh",
+          "bkluZm9zGAIgAygLMiQucm9tc2cuREJQZXJzb25hbEluZm8uUGxhbkluZm9z",
+          "RW50cnkSOwoLdW5sb2NrSW5mb3MYAyADKAsyJi5yb21zZy5EQlBlcnNvbmFs",
+          "SW5mby5VbmxvY2tJbmZvc0VudHJ5EhMKC3Vwdm90ZVRpbWVzGAQgAygDGkUK",
+          "DlBsYW5JbmZvc0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzIT",
+          "LnJvbXNnLlBlcnNvbmFsSW5mbzoCOAEaTwoQVW5sb2NrSW5mb3NFbnRyeRIL",
+          "CgNrZXkYASABKAUSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5EQlBlcnNvbmFs",
+          "VW5sb2NrSW5mbzoCOAEiKQoUREJQZXJzb25hbFVubG9ja0luZm8SEQoJdW5s",
+          "b2NrTWFwGAEgAygIIq4ECglEQlBldEluZm8SEwoLY3VycmVudFBsYW4YASAB",
+          "KAUSFwoPaW5jdWJhdGlvbkNvdW50GAIgASgDEhUKDWluY3ViYXRpb25FeHAY",
+          "AyABKAMSGQoRaW5jdWJhdGlvbkhpc3RvcnkYBCADKAMSFAoMaW5jdWJhdGlv",
+          "bkx2GAUgASgFEjwKDmluY3ViYXRpb25TbG90GAYgAygLMiQucm9tc2cuREJQ",
+          "ZXRJbmZvLkluY3ViYXRpb25TbG90RW50cnkSDgoGaW5pdGVkGAcgASgIEi4K",
+          "B2xpc3RQZXQYCCADKAsyHS5yb21zZy5EQlBldEluZm8uTGlzdFBldEVudHJ5",
+          "EhYKDm9uT3BlblVJUm9vbUx2GAkgASgFEgwKBHBldHMYCiABKAMSNAoKc2V0",
+          "dXBQbGFucxgLIAMoCzIgLnJvbXNnLkRCUGV0SW5mby5TZXR1cFBsYW5zRW50",
+          "cnkSEAoIc2tpcEFuaW0YDCABKAgaNQoTSW5jdWJhdGlvblNsb3RFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGj4KDExpc3RQZXRFbnRy",
+          "eRILCgNrZXkYASABKAUSHQoFdmFsdWUYAiABKAsyDi5yb21zZy5QZXREYXRh",
+          "OgI4ARpICg9TZXR1cFBsYW5zRW50cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVl",
+          "GAIgASgLMhUucm9tc2cuREJQZXRTZXRVcFBsYW46AjgBIocNChVEQlBsYXll",
+          "ckluZm9JbmNyZW1lbnQSFAoMYWN0aXZpdHlJbmZvGAEgASgDEhQKDGFjdGl2",
+          "aXR5VGFzaxgCIAEoAxIRCglhZHZlbnR1cmUYAyABKAMSNQoSYWR2ZW50dXJl",
+          "R3JvdXBEYXRhGAQgASgLMhkucm9tc2cuQWR2ZW50dXJlR3JvdXBEYXRhEhYK",
+          "DmFyZWFDb25jdXJJbmZvGAUgASgDEg8KB2F1Y3Rpb24YBiABKAMSEwoLYmFy",
+          "cm9vbUluZm8YByABKAMSEgoKYmF0dGxlRGF0YRgIIAEoAxITCgtiYXR0bGVH",
+          "bG9yeRgJIAEoAxIWCg5iYXR0bGVQYXNzSW5mbxgKIAEoAxIVCg1jYXJlZXJT",
+          "cGVjaWFsGAsgASgDEhgKEGNhc3VhbEJhdHRsZUluZm8YDCABKAMSJwoLY2hp",
+          "Y2tlbkluZm8YDSABKAsyEi5yb21zZy5DaGlja2VuSW5mbxIRCgljbGFzc0lu",
+          "Zm8YDiABKAMSKwoNY2xpZW50U0RLSW5mbxgPIAEoCzIULnJvbXNnLkNsaWVu",
+          "dFNES0luZm8SGQoRZGFpbHlBY3Rpdml0eUluZm8YECABKAMSGAoQZHJhZ29u",
+          "SXNsYW5kSW5mbxgRIAEoAxISCgplbWJsZW1JbmZvGBIgASgDEhUKDWVtb2pp",
+          "UGxheUluZm8YEyABKAMSFgoOZmlyc3RIZWFydERhdGEYFCABKAMSGAoQZnJp",
+          "ZW5kU3lzdGVtSW5mbxgVIAEoAxIxChBmdW5jdGlvbk9wZW5JbmZvGBYgASgL",
+          "Mhcucm9tc2cuRnVuY3Rpb25PcGVuSW5mbxIUCgxnYW1lTG9jYXRpb24YFyAB",
+          "KAMSEQoJZ2VucmVJbmZvGBggASgDEhEKCWd1aWRlSW5mbxgZIAEoAxIYChBo",
+          "YXNDbGllbnRTREtJbmZvGBogASgIEhcKD2hhc0dhbWVMb2NhdGlvbhgbIAEo",
+          "CBIWCg5oYXNOZXdSb2xlRmxhZxgcIAEoCBIUCgxoZXJvaWNTcGlyaXQYHSAB",
+          "KAMSEwoLbGlicmFyeUluZm8YHiABKAMSEwoLbGlmZWpvYkluZm8YHyABKAMS",
+          "EwoLbG90dGVyeURhdGEYICABKAMSEwoLbWFpbFBlcnNpc3QYISABKAMSEQoJ",
+          "bWF0Y2hJbmZvGCIgASgDEjEKEG11bHRpRHVuZ2VvbkluZm8YIyABKAsyFy5y",
+          "b21zZy5NdWx0aUR1bmdlb25JbmZvEhcKD25ld0FjdGl2aXR5SW5mbxgkIAEo",
+          "AxITCgtuZXdSb2xlRmxhZxglIAEoAxITCgtvZmZsaW5lSW5mbxgmIAEoAxIU",
+          "CgxvbmVQaWVjZUluZm8YJyABKAMSFAoMcGFyYWdvbkxldmVsGCggASgDEg8K",
+          "B3BheUluZm8YKSABKAMSKQoMcGVyc29uYWxJbmZvGCogASgLMhMucm9tc2cu",
+          "UGVyc29uYWxJbmZvEg8KB3BldEluZm8YKyABKAMSFwoPcG9wdWxhcml0eVZh",
+          "bHVlGCwgASgDEhkKEXF1ZXN0aW9ubmFpcmVEYXRhGC0gASgDEikKDHJlc3Ry",
+          "aWN0SW5mbxguIAEoCzITLnJvbXNnLlJlc3RyaWN0SW5mbxISCgpyZXZpdmVJ",
+          "bmZvGC8gASgDEhMKC3JvbGVHbXREYXRhGDAgASgDEhIKCnNlYXNvbkluZm8Y",
+          "MSABKAMSEgoKc2Vhc29uUGFnZRgyIAEoAxIUCgxzZWFzb25SZWZpbmUYMyAB",
+          "KAMSFAoMc2Vhc29uVGFsZW50GDQgASgDEhAKCHNob3BJbmZvGDUgASgDEhEK",
+          "CXNpZWdlRGF0YRg2IAEoAxIxChBzb2NpYWxPdXRmaXREYXRhGDcgASgLMhcu",
+          "cm9tc2cuU29jaWFsT3V0Zml0RGF0YRISCgpzdGFsbHNJbmZvGDggASgDEhcK",
+          "D3N0b3JhZ2VIb2xlSW5mbxg5IAEoAxIXCg9zeXN0ZW1SZXNldEluZm8YOiAB",
+          "KAMSFAoMc3lzdGVtU3dpdGNoGDsgASgDEhEKCXRvdGVtSW5mbxg8IAEoAxIR",
+          "Cgl0cmFkZUxvY2sYPSABKAMSGgoSdHJhaW5pbmdHcm91bmRJbmZvGD4gASgD",
+          "EhQKDHRyZWFzdXJlSW5mbxg/IAEoAxIVCg11c2VyVHJhZGVJbmZvGEAgASgD",
+          "EhQKDHdhcmRSb2JlSW5mbxhBIAEoAxISCgp3aXphcmRJbmZvGEIgASgDIhUK",
+          "E0RCUXVlc3Rpb25uYWlyZURhdGEinAEKDkRCUmVzdHJpY3RJbmZvEj8KDXJl",
+          "c3RyaWN0Q291bnQYASADKAsyKC5yb21zZy5EQlJlc3RyaWN0SW5mby5SZXN0",
+          "cmljdENvdW50RW50cnkaSQoSUmVzdHJpY3RDb3VudEVudHJ5EgsKA2tleRgB",
+          "IAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLlJlc3RyaWN0SW5mbzoCOAEi",
+          "xQIKFURCUm9sZUFjaGlldmVtZW50SW5mbxJUChRhY2hpZXZlbWVudExldmVs",
+          "SW5mbxgBIAMoCzI2LnJvbXNnLkRCUm9sZUFjaGlldmVtZW50SW5mby5BY2hp",
+          "ZXZlbWVudExldmVsSW5mb0VudHJ5EjYKBWluZm9zGAIgAygLMicucm9tc2cu",
+          "REJSb2xlQWNoaWV2ZW1lbnRJbmZvLkluZm9zRW50cnkaWAoZQWNoaWV2ZW1l",
+          "bnRMZXZlbEluZm9FbnRyeRILCgNrZXkYASABKAUSKgoFdmFsdWUYAiABKAsy",
+          "Gy5yb21zZy5BY2hpZXZlbWVudExldmVsSW5mbzoCOAEaRAoKSW5mb3NFbnRy",
+          "eRILCgNrZXkYASABKAMSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5BY2hpZXZl",
+          "bWVudEluZm86AjgBIusDCg9EQlJvbGVHdWlsZEluZm8SHAoUYWN0aXZlUmV3",
+          "YXJkUmVjZWl2ZWQYASADKAMSFQoNY2FudEJlSW52aXRlZBgCIAEoCBIuCgtj",
+          "YXRTaG9wSW5mbxgDIAEoCzIZLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mbxIn",
+          "CglndWlsZEljb24YBCABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg8KB2d1",
+          "aWxkSWQYBSABKAMSFQoNZ3VpbGRMZWFkZXJJZBgGIAEoAxIWCg5ndWlsZExl",
+          "YWRlckpvYhgHIAEoBRIXCg9ndWlsZExlYWRlck5hbWUYCCABKAkSEQoJZ3Vp",
+          "bGROYW1lGAkgASgJEhkKEWhpc3RvcnlDb250cmlidXRlGAogASgDEhUKDWhv",
+          "bm9yT2ZmaWNpYWwYCyABKAMSGgoSaXNDYXRTaG9wQWxsU3VibWl0GAwgASgI",
+          "EhMKC2xhc3RHdWlsZElkGA0gASgDEhwKFG11bHRpQXBwbGljYXRpb25UaW1l",
+          "GA4gASgDEhAKCG9mZmljaWFsGA8gASgDEhIKCnB1bmlzaFRpbWUYECABKAMS",
+          "JwoFcmlnaHQYESABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIOCgZz",
+          "dGF0dXMYEiABKAUi1QIKD0RCUm9sZVNpZWdlRGF0YRIwCgtmYXRpZ3VlSW5m",
+          "bxgBIAEoCzIbLnJvbXNnLlRlcnJpdG9yeUZhdGlndWVJbmZvEkYKEGd1aWxk",
+          "VmFsb3JQb2ludHMYAiADKAsyLC5yb21zZy5EQlJvbGVTaWVnZURhdGEuR3Vp",
+          "bGRWYWxvclBvaW50c0VudHJ5EigKDGhpc3RvcnlIb25vchgDIAEoCzISLnJv",
+          "bXNnLlBsYXllckhvbm9yEhMKC2hvbm9yUG9pbnRzGAQgASgDEhwKFGlzUm95",
+          "YWxRdWFsaWZpY2F0aW9uGAUgASgIEh0KFWlzU2VuaW9yUXVhbGlmaWNhdGlv",
+          "bhgGIAEoCBITCgt2YWxvclBvaW50cxgHIAEoAxo3ChVHdWlsZFZhbG9yUG9p",
+          "bnRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASINCgtE",
+          "QlNjZW5lSW5mbyIWChREQlNjZW5lSW5mb0luY3JlbWVudCIwCgxEQlNlYXNv",
+          "bkluZm8SDwoHY3VycmVudBgBIAEoAxIPCgdoaXN0b3J5GAIgAygDIuQDCgxE",
+          "QlNlYXNvblBhZ2USSwoYaGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygL",
+          "Mikucm9tc2cuU2Vhc29uUGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRJC",
+          "Cg9oaXN0b3J5U25hcHNob3QYAiABKAsyKS5yb21zZy5TZWFzb25QYWdlSGlz",
+          "dG9yeUZ1bmN0aW9uU2NvcmVEYXRhEj8KDmhvbm9yQmFkZ2VEYXRhGAMgAygL",
+          "Micucm9tc2cuREJTZWFzb25QYWdlLkhvbm9yQmFkZ2VEYXRhRW50cnkSHQoV",
+          "bWFpbFJld2FyZFJlY2VpdmVJbmZvGAQgAygDEk0KFXJhbmtSZXdhcmRSZWNl",
+          "aXZlSW5mbxgFIAMoCzIuLnJvbXNnLkRCU2Vhc29uUGFnZS5SYW5rUmV3YXJk",
+          "UmVjZWl2ZUluZm9FbnRyeRpWChNIb25vckJhZGdlRGF0YUVudHJ5EgsKA2tl",
+          "eRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNnLlNlYXNvblBhZ2VIb25v",
+          "ckJhZGdlRGF0YToCOAEaPAoaUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkS",
+          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASLwAgoVREJTZWFzb25Q",
+          "YWdlSW5jcmVtZW50EiAKGGhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRgBIAMo",
+          "AxIWCg5ob25vckJhZGdlRGF0YRgCIAMoAxIdChVtYWlsUmV3YXJkUmVjZWl2",
+          "ZUluZm8YAyADKAMSHQoVcmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygDEhMK",
+          "C3N5bmNBbGxNYXJrGAUgASgIGjUKJmhpc3RvcnlGdW5jdGlvblNjb3JlRGF0",
+          "YUZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEoCBorChxob25vckJhZGdlRGF0",
+          "YUZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEoCBoyCiNtYWlsUmV3YXJkUmVj",
+          "ZWl2ZUluZm9GaWVsZEluY3JlbWVudBILCgNkZWwYASABKAgaMgojcmFua1Jl",
+          "d2FyZFJlY2VpdmVJbmZvRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIIp4B",
+          "Cg5EQlNlYXNvblJlZmluZRI5CgplcXVpcFBhcnRzGAEgAygLMiUucm9tc2cu",
+          "REJTZWFzb25SZWZpbmUuRXF1aXBQYXJ0c0VudHJ5GlEKD0VxdWlwUGFydHNF",
+          "bnRyeRILCgNrZXkYASABKAUSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5EQlNl",
+          "YXNvblJlZmluZUVxdWlwUGFydDoCOAEikwEKF0RCU2Vhc29uUmVmaW5lRXF1",
+          "aXBQYXJ0EkQKC3JlZmluZVNsb3RzGAEgAygLMi8ucm9tc2cuREJTZWFzb25S",
+          "ZWZpbmVFcXVpcFBhcnQuUmVmaW5lU2xvdHNFbnRyeRoyChBSZWZpbmVTbG90",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiQQoSREJT",
+          "ZWFzb25SZWZpbmVTbG90EhIKCmFjdGl2ZUF0dHIYASABKAMSFwoPY2FuU2Vs",
+          "ZWN0ZWRBdHRyGAIgAygFImgKCkRCU2hvcEluZm8SGgoSY29sbGVjdENvbW1v",
+          "ZGl0aWVzGAEgAygIEhkKEWNvbW1vZGl0eUJ1eVRpbWVzGAIgAygFEiMKG3No",
+          "b3BwaW5nQ2FydFByb3RvY29sVmVyc2lvbhgDIAEoBSLrAQoLREJTa2lsbERh",
+          "dGESGQoRY3VycmVudEF0a1NraWxsSWQYASABKAUSGAoQY3VycmVudFBsYW5J",
+          "bmRleBgCIAEoCRIUCgxtYXhQbGFuQ291bnQYAyABKAUSKwoQb3JpZ2luU2tp",
+          "bGxXaGVlbBgEIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwSKgoQc2tpbGxBc3Np",
+          "Z25QbGFucxgFIAMoCzIQLnJvbXNnLlNraWxsUGxhbhIRCglza2lsbExpc3QY",
+          "BiADKAUSJQoKc2tpbGxXaGVlbBgHIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwi",
+          "XAoOREJTbG90SXRlbUluZm8SFAoMaXRlbUJpbmRJbmZvGAEgASgDEg4KBml0",
+          "ZW1JZBgCIAEoBRIRCglzdGFyTGV2ZWwYAyABKAMSEQoJdHJlYXN1cmVkGAQg",
+          "ASgDIqICCg5EQlNvY2lhbE91dGZpdBJPChVzb2NpYWxPdXRmaXRDb250YWlu",
+          "ZXIYASADKAsyMC5yb21zZy5EQlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRD",
+          "b250YWluZXJFbnRyeRJHChFzb2NpYWxPdXRmaXRFcXVpcBgCIAMoCzIsLnJv",
+          "bXNnLkRCU29jaWFsT3V0Zml0LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaPAoa",
+          "U29jaWFsT3V0Zml0Q29udGFpbmVyRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
+          "bHVlGAIgASgDOgI4ARo4ChZTb2NpYWxPdXRmaXRFcXVpcEVudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiNAoRREJTdGFnZVJld2FyZElu",
+          "Zm8SHwoXYWxsU3RhZ2VSZXdhcmRzRmluaXNoZWQYASADKAMimgEKDERCU3Rh",
+          "bGxzSW5mbxIjCgZjdXJUYXgYASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXIS",
+          "EgoKbmVlZE5vdGlmeRgCIAEoCBISCgpzdGFsbEVuZFRzGAMgASgDEhUKDXN0",
+          "YWxsc1NjZW5lSUQYBCABKAUSJgoJd2Vla01vbmV5GAUgASgLMhMucm9tc2cu",
+          "TG9uZ0xvbmdQYWlyIskBChFEQlN0b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50",
+          "UGxhbhgBIAEoBRIOCgZpbml0ZWQYAiABKAgSQAoMc3RvcmFnZVBsYW5zGAMg",
+          "AygLMioucm9tc2cuREJTdG9yYWdlSG9sZUluZm8uU3RvcmFnZVBsYW5zRW50",
+          "cnkaTQoRU3RvcmFnZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVl",
+          "GAIgASgLMhgucm9tc2cuREJTdG9yYWdlUGxhbkluZm86AjgBIlAKEURCU3Rv",
+          "cmFnZVBsYW5JbmZvEikKCGNhcmRJbmZvGAEgAygLMhcucm9tc2cuREJJbnNl",
+          "cnRDYXJkSW5mbxIQCghwbGFuTmFtZRgCIAEoCSKbAgoKREJUYXNrSW5mbxIX",
+          "Cg9jb21wbGV0ZVRhc2tOdW0YASABKAMSKwoFaW5mb3MYAiADKAsyHC5yb21z",
+          "Zy5EQlRhc2tJbmZvLkluZm9zRW50cnkSOQoMc2VsZWN0QnJhbmNoGAMgAygL",
+          "MiMucm9tc2cuREJUYXNrSW5mby5TZWxlY3RCcmFuY2hFbnRyeRIYChB3YWl0",
+          "U2VsZWN0QnJhbmNoGAQgAygDGj0KCkluZm9zRW50cnkSCwoDa2V5GAEgASgD",
+          "Eh4KBXZhbHVlGAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBGjMKEVNlbGVj",
+          "dEJyYW5jaEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
+          "HgoLREJUaXRsZUluZm8SDwoHdGl0bGVJZBgBIAEoAyI/ChREQlRyYWluaW5n",
+          "R3JvdW5kSW5mbxIXCg9jbGFpbWVkQXdhcmRJZHMYASADKAMSDgoGbWF4RHBz",
+          "GAIgASgFIlMKDkRCVHJlYXN1cmVJbmZvEg8KB2V2ZW50SWQYASABKAMSDwoH",
+          "Z3JvdXBJZBgCIAEoAxIOCgZpdGVtSWQYAyABKAMSDwoHcG9pbnRJZBgEIAEo",
+          "AyKqBAoOREJXYXJkUm9iZUluZm8STwoVYWxsTGlnaHRVcEFwcGVhcmFuY2Vz",
+          "GAEgAygLMjAucm9tc2cuREJXYXJkUm9iZUluZm8uQWxsTGlnaHRVcEFwcGVh",
+          "cmFuY2VzRW50cnkSQwoPYXBwZWFyYW5jZVBsYW5zGAIgAygLMioucm9tc2cu",
+          "REJXYXJkUm9iZUluZm8uQXBwZWFyYW5jZVBsYW5zRW50cnkSHQoVY3VyVXNl",
+          "QXBwZWFyYW5jZUF0dHJzGAMgAygDEkcKEWN1clVzZUFwcGVhcmFuY2VzGAQg",
+          "AygLMiwucm9tc2cuREJXYXJkUm9iZUluZm8uQ3VyVXNlQXBwZWFyYW5jZXNF",
+          "bnRyeRIOCgZpc0luaXQYBSABKAgSFgoObGlrZUFwcGVhcmFuY2UYBiADKAMS",
+          "EAoId2FyZHJvYmUYByABKAMaVQoaQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50",
+          "cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJBcHBl",
+          "YXJhbmNlSW5mbzoCOAEaTwoUQXBwZWFyYW5jZVBsYW5zRW50cnkSCwoDa2V5",
+          "GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlUGxh",
+          "bjoCOAEaOAoWQ3VyVXNlQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUS",
+          "DQoFdmFsdWUYAiABKAU6AjgBIsgDCg1EQldpbGRBRktJbmZvEi8KD2N1cnJl",
+          "bnRTbmFwc2hvdBgBIAEoCzIWLnJvbXNnLkFGS0Ryb3BTbmFwc2hvdBJEChBk",
+          "YWlseURyb3BSZWNvcmRzGAIgAygLMioucm9tc2cuREJXaWxkQUZLSW5mby5E",
+          "YWlseURyb3BSZWNvcmRzRW50cnkSHgoWaGlnaE11bHRpcGxpZXJQYXVzZWRB",
+          "dBgDIAEoAxIhChloaWdoTXVsdGlwbGllclRpbWVTZWNvbmRzGAQgASgDEhsK",
+          "E2lzSGlnaE1hZ25pZmljYXRpb24YBSABKAgSDgoGaXNJbml0GAYgASgIEhMK",
+          "C2lzU3VzcGVuZGVkGAcgASgIEhkKEW1vbnN0ZXJDb2xsZWN0aW9uGAggASgD",
+          "EjAKEHByZXZpb3VzU25hcHNob3QYCSABKAsyFi5yb21zZy5BRktEcm9wU25h",
+          "cHNob3QSHQoVc3VtSGlnaE11bHRpcGxpZXJUaW1lGAogASgFEhYKDnRvZGF5",
+          "S2lsbENvdW50GAsgASgDGjcKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNr",
+          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIg4KDERCV2l6YXJkSW5mbyIU",
+          "ChJEYWlseUFGS0Ryb3BSZWNvcmQiEwoRRGFpbHlBY3Rpdml0eUluZm8iYAoQ",
+          "RGFtYWdlUmVzdWx0SW5mbxIMCgRkc3RzGAEgAygDEhoKEmVuc3VyZVJvd3NG",
+          "cm9tRHN0cxgCIAEoAxIRCglzZXNzaW9uSWQYAyABKAMSDwoHc2tpbGxJRBgE",
+          "IAEoBSI4ChVEZWxFbW9qaUNvbGxlY3Rpb25Sc3ASDwoHZW1vamlJZBgBIAEo",
+          "BRIOCgZyZXN1bHQYAiABKAUiJgoURGlzY29ubmVjdENsaWVudEluZm8SDgoG",
+          "cmVhc29uGAEgASgFIiAKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJl",
+          "cSIzCh5EcmFnb25Jc2xhbmRDbGFpbVJhbmtSZXdhcmRSZXMSEQoJZXJyb3JD",
+          "b2RlGAEgASgFIhIKEERyYWdvbklzbGFuZEluZm8iHQobRHJhZ29uSXNsYW5k",
+          "U2Vhc29uU3RhdGlzdGljIikKFER1bmdlb25DYWxsTWVtYmVyUmVxEhEKCWR1",
+          "bmdlb25JRBgBIAEoBSI5ChREdW5nZW9uQ2FsbE1lbWJlclJzcBIRCglkdW5n",
+          "ZW9uSUQYASABKAMSDgoGcmVzdWx0GAIgASgFIj0KFkR1bmdlb25FbW9qaUlu",
+          "c3RhbGxSZXESEQoJZHVuZ2VvbklkGAEgASgDEhAKCGVtb2ppSWRzGAIgAygD",
+          "IikKF0R1bmdlb25FbW9qaUluc3RhbGxSZXNwEg4KBnJlc3VsdBgBIAEoBSJh",
+          "ChpEdW5nZW9uUGxheWVyU3RhdGlzdGljc050ZhIQCghwbGF5ZXJJZBgBIAEo",
+          "AxIxCg5zdGF0aXN0aWNzSW5mbxgCIAEoCzIZLnJvbXNnLlJvbGVTdGF0aXN0",
+          "aWNzSW5mbyJVChNEdW5nZW9uUmVzdWx0Tm90aWZ5EhAKCHJlc3VsdElkGAEg",
+          "ASgJEiwKCnJlc3VsdEluZm8YAiABKAsyGC5yb21zZy5EdW5nZW9uUmVzdWx0",
+          "SW5mbyI7CiNEdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvblJlcRIU",
+          "CgxzdGFpc3RpY3NJZHMYASADKAMiegokRHVuZ2VvblN0YXRpc3RpY3NJbmZv",
+          "V2l0aER1bmdlb25SZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgAygLMicu",
+          "cm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVz",
+          "dWx0GAIgASgFIjgKDUVkaXRvclRlYW1SZXESEgoKaW5kZXhGaXJzdBgBIAEo",
+          "BRITCgtpbmRleFNlY29uZBgCIAEoBSJbCg5FZGl0b3JUZWFtUmVzcBISCgpp",
+          "bmRleEZpcnN0GAEgASgDEhMKC2luZGV4U2Vjb25kGAIgASgDEhAKCG9wZXJH",
+          "dWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSITChFFZmZlY3RpdmVCaW5kVHlw",
+          "ZSJcCgpFbGl0ZUdyb3VwEhQKDGVsaXRVbml0RGF0YRgBIAMoAxInCglsYWJl",
+          "bFR5cGUYAiABKA4yFC5yb21zZy5FbnVtTGFiZWxUeXBlEg8KB3ZlcnNpb24Y",
+          "AyABKAUiRQoWRWxpdGVHcm91cENoYW5nZU5vdGlmeRIrChBjdXJyZW50RWxp",
+          "dGVEYXRhGAEgAygLMhEucm9tc2cuRWxpdGVHcm91cCIsCglFbGl0ZVVuaXQS",
+          "DQoFaW5kZXgYASABKAUSEAoIcGxheWVySWQYAiABKAMiKQoSRW1ibGVTd2l0",
+          "Y2hQbGFuUmVxEhMKC3RhcmdldEluZGV4GAEgASgFIjoKE0VtYmxlU3dpdGNo",
+          "UGxhblJlc3ASEwoLY3VycmVudFBsYW4YASABKAUSDgoGcmVzdWx0GAIgASgF",
+          "IgwKCkVtYmxlbUluZm8iPAoXRW1ibGVtUGxhbkNoYW5nZU5hbWVSZXESDAoE",
+          "bmFtZRgBIAEoCRITCgt0YXJnZXRJbmRleBgCIAEoBSIqChhFbWJsZW1QbGFu",
+          "Q2hhbmdlTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFIjgKFEVtb2ppSW52aXRl",
+          "QWNjZXB0UmVxEg8KB2Vtb2ppSWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyIm",
+          "ChRFbW9qaUludml0ZUFjY2VwdFJzcBIOCgZyZXN1bHQYASABKAUiWQoORW1v",
+          "amlJbnZpdGVOdGYSDwoHZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIg",
+          "ASgDEg8KB293bmVySWQYAyABKAMSEQoJb3duZXJOYW1lGAQgASgJIjgKFEVt",
+          "b2ppSW52aXRlUmVmdXNlUmVxEg8KB2Vtb2ppSWQYASABKAUSDwoHb3duZXJJ",
+          "ZBgCIAEoAyImChRFbW9qaUludml0ZVJlZnVzZVJzcBIOCgZyZXN1bHQYASAB",
+          "KAUiMAoORW1vamlJbnZpdGVSZXESDwoHZW1vamlJZBgBIAEoBRINCgV1dWlk",
+          "cxgCIAMoAyJhChZFbW9qaUludml0ZVJlc3BvbnNlTnRmEg8KB2Vtb2ppSWQY",
+          "ASABKAUSEQoJZXJyb3JDb2RlGAIgASgFEhEKCWludml0ZWVJZBgDIAEoAxIQ",
+          "Cghpc0FjY2VwdBgEIAEoCCJYCg5FbW9qaUludml0ZVJzcBIPCgdlbW9qaUlk",
+          "GAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMSEQoJaW52aXRlZUlkGAMgAygE",
+          "Eg4KBnJlc3VsdBgEIAEoBSIPCg1FbW9qaVBsYXlJbmZvIiQKEUVtb2ppU3Rh",
+          "cnRQbGF5UmVxEg8KB2Vtb2ppSWQYASABKAUiIwoRRW1vamlTdGFydFBsYXlS",
+          "c3ASDgoGcmVzdWx0GAEgASgFIhIKEEVtb2ppU3RvcFBsYXlSc3AiHgoMRW50",
+          "ZXJUZWFtUmVxEg4KBnRlYW1JZBgBIAEoAyIvCg1FbnRlclRlYW1SZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiGAoWRW50aXR5RGFtYWdl",
+          "U2hvd1Jlc3VsdCJoChNFbnRpdHlSb2xlU2tpbGxJbmZvEhAKCGFjdGlvbk1z",
+          "GAEgASgFEgwKBGZhY2UYAiABKAISDwoHc2tpbGxJRBgDIAEoBRINCgVzcmNJ",
+          "RBgEIAEoAxIRCglzdGFydFRpbWUYBSABKAMiMwoURXF1aXBTb2NpYWxPdXRm",
+          "aXRSZXESDQoFY2ZnSWQYASABKAMSDAoEdHlwZRgCIAEoBSIjChRFcXVpcFNv",
+          "Y2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiTwoWRXF1aXBtZW50Q2FyZElu",
+          "c2VydFJlcRIQCghjYXJkR3VpZBgBIAEoAxIQCghlcXVpcFBvcxgCIAEoBRIR",
+          "CglzbG90SW5kZXgYAyABKAMihwEKF0VxdWlwbWVudENhcmRJbnNlcnRSZXNw",
+          "EhAKCGNhcmRHdWlkGAEgASgDEiUKCGNhcmRJbmZvGAIgASgLMhMucm9tc2cu",
+          "SXRlbUJhc2VJbmZvEhAKCGVxdWlwUG9zGAMgASgDEg4KBnJlc3VsdBgEIAEo",
+          "BRIRCglzbG90SW5kZXgYBSABKAMihAIKGUVxdWlwbWVudENhcmRUcmFuc2Zl",
+          "clJlc3ASKQoMZGVzdENhcmRJbmZvGAEgASgLMhMucm9tc2cuSXRlbUJhc2VJ",
+          "bmZvEioKDGRlc3RFcXVpcFBvcxgCIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5",
+          "cGUSFQoNZGVzdEVxdWlwU2xvdBgDIAEoBRIOCgZyZXN1bHQYBCABKAUSKAoL",
+          "c3JjQ2FyZEluZm8YBSABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKQoLc3Jj",
+          "RXF1aXBQb3MYBiABKA4yFC5yb21zZy5FcXVpcEdyaWRUeXBlEhQKDHNyY0Vx",
+          "dWlwU2xvdBgHIAEoBSIPCg1FcXVpcG1lbnRJbmZvIg8KDUZhdGlndWVOb3Rp",
+          "ZnkiEAoORmlyc3RIZWFydERhdGEiPQobRmlyc3RIZWFydEdldFNjb3JlUmV3",
+          "YXJkUmVxEhAKCHJld2FyZElkGAEgASgDEgwKBHR5cGUYAiABKAMiLgocRmly",
+          "c3RIZWFydEdldFNjb3JlUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUiOgoa",
+          "Rmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXESDgoGdGFza0lkGAEgASgDEgwK",
+          "BHR5cGUYAiABKAMiLQobRmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSL/AgoVRmlyc3RIZWFydFRhc2tDZmdEYXRhEjoKB2Nm",
+          "Z0RhdGEYASADKAsyKS5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuQ2Zn",
+          "RGF0YUVudHJ5EkAKCmdldFJld2FyZHMYAiADKAsyLC5yb21zZy5GaXJzdEhl",
+          "YXJ0VGFza0NmZ0RhdGEuR2V0UmV3YXJkc0VudHJ5Eg4KBnNjb3JlcxgDIAEo",
+          "AxI2CgV0YXNrcxgEIAMoCzInLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0",
+          "YS5UYXNrc0VudHJ5Gi4KDENmZ0RhdGFFbnRyeRILCgNrZXkYASABKAMSDQoF",
+          "dmFsdWUYAiABKAM6AjgBGjEKD0dldFJld2FyZHNFbnRyeRILCgNrZXkYASAB",
+          "KAMSDQoFdmFsdWUYAiABKAM6AjgBGj0KClRhc2tzRW50cnkSCwoDa2V5GAEg",
+          "ASgDEh4KBXZhbHVlGAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBIiQKEkZp",
+          "cnN0SGVhcnRUYXNrSW5mbxIOCgZ0YXNrSWQYASABKAMiLgocRmx5aW5nRHJh",
+          "Z29uQXNzaXN0UHJvZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiMQofRmx5aW5n",
+          "RHJhZ29uQ2VyZW1vbnlUaHVtYnNVcFJlcxIOCgZyZXN1bHQYASABKAUiMAoe",
+          "Rmx5aW5nRHJhZ29uQ29tcGxldGVQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEo",
+          "BSJJChlGbHlpbmdEcmFnb25Qcm9kdWN0Tm90aWZ5EiwKBGluZm8YASABKAsy",
+          "Hi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFn",
+          "b25TZWxmQWNjZWxlcmF0ZVJlcxIOCgZyZXN1bHQYASABKAUiNwobRmx5aW5n",
+          "RHJhZ29uU3RhcnRQcm9kdWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASAB",
+          "KAUiLQobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgB",
+          "IAEoBSISChBGcmllbmRTeXN0ZW1JbmZvIi0KEEZ1bmN0aW9uT3BlbkluZm8S",
+          "GQoRZnVuY3Rpb25PcGVuSW5mb3MYASADKAgiBQoDR0lEIpcECghHYW1lRGF0",
+          "YRIaChJhZ2dyZWdhdGVOcGNHcm93dGgYASABKAMSDAoEYm9vbBgCIAEoAxIW",
+          "Cg5jbGVhck5wY0dyb3d0aBgDIAEoAxIPCgdjb21tYW5kGAQgASgDEhAKCGRl",
+          "ZmF1bHRzGAUgASgDEg8KB2Rlcml2ZWQYBiABKAMSDwoHZXh0RGF0YRgHIAEo",
+          "AxIRCglmaW5kSXRlbXMYCCABKAMSDQoFZmxvYXQYCSABKAMSCwoDaW50GAog",
+          "ASgDEhAKCGl0ZW1OYW1lGAsgASgDEhUKDWpvYkF0dHJpYnV0ZXMYDCABKAMS",
+          "DwoHbWFwTmFtZRgNIAEoAxInCgRtYXBzGA4gAygLMhkucm9tc2cuR2FtZURh",
+          "dGEuTWFwc0VudHJ5Eg4KBm51bWJlchgPIAEoAxINCgVwYWlycxgQIAEoAxIL",
+          "CgNyb3cYESABKAMSFQoNc2tpbGxUZW1wbGF0ZRgSIAEoAxIaChJza2lsbFRl",
+          "bXBsYXRlVGFibGUYEyABKAMSDgoGc3RyaW5nGBQgASgDEg0KBXRhYmxlGBUg",
+          "ASgDEhMKC3RhYmxlSGFzUm93GBYgASgDEgwKBHRleHQYFyABKAMSDgoGdGV4",
+          "dE9mGBggASgDGkEKCU1hcHNFbnRyeRILCgNrZXkYASABKAMSIwoFdmFsdWUY",
+          "AiABKAsyFC5jbGllbnRyb21zZy5NYXBJbmZvOgI4ASJ/Cg1HYXRoZXJKb2JJ",
+          "bmZvEjoKC2l0ZW1EZXRhaWxzGAEgAygLMiUucm9tc2cuR2F0aGVySm9iSW5m",
+          "by5JdGVtRGV0YWlsc0VudHJ5GjIKEEl0ZW1EZXRhaWxzRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASIsChpHZW5lcmF0ZUFGS0Ryb3BT",
+          "bmFwc2hvdFJzcBIOCgZyZXN1bHQYASABKAUicQoJR2VucmVJbmZvEjIKCXN5",
+          "c3RlbU1hcBgBIAMoCzIfLnJvbXNnLkdlbnJlSW5mby5TeXN0ZW1NYXBFbnRy",
+          "eRowCg5TeXN0ZW1NYXBFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBIncKIUdldER1bmdlb25TdGF0aXN0aWNzSW5EdW5nZW9uUmVzcBJC",
+          "ChFkdW5nZW9uU3RhdGlzdGljcxgBIAEoCzInLnJvbXNnLkR1bmdlb25TdGF0",
+          "aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSJBChRHZXRF",
+          "bGl0ZUdyb3VwRGF0YVJlcxIpCg5lbGl0ZUdyb3VwRGF0YRgBIAMoCzIRLnJv",
+          "bXNnLkVsaXRlR3JvdXAiXAoTR2V0R3VpbGRDYW1wRmlyZVJzcBIzCgxub3dT",
+          "dGFnZUluZm8YASABKAsyHS5yb21zZy5HdWlsZENhbXBGaXJlU3RhZ2VJbmZv",
+          "EhAKCHNob3dMaXN0GAIgAygDIkoKFEdldEd1aWxkSXRlbURhdGFSZXNwEiIK",
+          "BGluZm8YASABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEg4KBnJlc3VsdBgC",
+          "IAEoBSJ6CiBHZXRHdWlsZFdhcnRpbWVUb29sQmVsb25nTGlzdFJzcBJGChVp",
+          "dGVtUGVybWlzc2lvbkFsbERhdGEYASADKAsyJy5yb21zZy5HdWlsZFdhcnRp",
+          "bWVJdGVtUGVybWlzc2lvbkNsaWVudBIOCgZyZXN1bHQYAiABKAUiOwoZR2V0",
+          "UmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIOCgZpZExpc3QYASADKAMSDgoGcmVz",
+          "dWx0GAIgASgFIjQKDkdldFRlYW1MaXN0UmVxEhAKCGFyZWFJbmZvGAEgASgJ",
+          "EhAKCHRhcmdldElkGAIgASgDIjsKD0dldFRlYW1MaXN0UmVzcBIoCgRsaXN0",
+          "GAEgAygLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyIMCgpHbG9iYWxJ",
+          "bmZvIhQKEkdsb2JhbE9iamVjdE5vdGlmeSILCglHbG9yeVN5bmMiLQobR3Jv",
+          "d3RoQ2xhc3NHZXRSYW5rUmV3YXJkUmVxEg4KBnJhbmtJZBgBIAEoBSI9ChtH",
+          "cm93dGhDbGFzc0dldFJhbmtSZXdhcmRSc3ASDgoGcmFua0lkGAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoBSJCChdHdWFyZGlhbkVmZmVjdE5vdGlmeUFjaxIOCgZj",
+          "YXN0ZXIYASABKAMSFwoPcHJvdmlkZXJTa2lsbElkGAIgASgFIgsKCUd1aWRl",
+          "SW5mbyJCChFHdWlsZEFjdGl2aXR5SW5mbxITCgtjdXJBY3Rpdml0eRgBIAEo",
+          "AxIYChBsYXN0V2Vla0FjdGl2aXR5GAIgASgDImcKE0d1aWxkQXBwbHlFbnRl",
+          "ckluZm8SEQoJYXBwbHlUaW1lGAEgASgDEg4KBmNhcmVlchgCIAEoBRINCgVs",
+          "ZXZlbBgDIAEoBRIMCgRuYW1lGAQgASgJEhAKCHBsYXllcklEGAUgASgDIkEK",
+          "F0d1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVxEgwKBGZhY2UYASABKAMSGAoDcG9z",
+          "GAIgASgLMgsucm9tc2cuVmVjMyJRChhHdWlsZEF0dGFja0NpdHlCdWlsZFJl",
+          "c3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoG",
+          "cmVzdWx0GAIgASgFIsMJChZHdWlsZEJhc2VJbmZvQ2hhbmdlTnRmEioKCGFj",
+          "dGl2aXR5GAEgASgLMhgucm9tc2cuR3VpbGRBY3Rpdml0eUluZm8SFwoPYXV0",
+          "b0FjY2VwdEFwcGx5GAIgASgIEgwKBGJhc2UYAyABKAMSFwoPYnJvYWRFbWFp",
+          "bExpbWl0GAQgASgFEiMKBWJ1aWxkGAUgASgLMhQucm9tc2cuR3VpbGRCdWls",
+          "ZGluZxItCg5ndWlsZEJvbnVzRGF0YRgGIAEoCzIVLnJvbXNnLkd1aWxkQm9u",
+          "dXNJbmZvEhUKDWlzTGVhZ3VlRWxpdGUYByABKAgSIwoFaXRlbXMYCCABKAsy",
+          "FC5yb21zZy5HdWlsZEl0ZW1EYXRhEhYKDmpvaW5MZXZlbExpbWl0GAkgASgF",
+          "EhoKEm5leHRCcm9hZEVtYWlsVGltZRgKIAEoAxIkCgVwZWFjaBgLIAEoCzIV",
+          "LnJvbXNnLkd1aWxkUGVhY2hJbmZvEiYKCHJlc291cmNlGAwgASgLMhQucm9t",
+          "c2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29tbW9kaXR5RGF0YRgNIAMoAxIK",
+          "CgJ0cBgOIAEoAxIrCgV0eXBlcxgPIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNl",
+          "SW5mb05vdGlmeRIaChJ1bkxvY2tIZWFkSWNvbkRhdGEYECADKAMa+AEKDkJh",
+          "c2VDaGFuZ2VJbmZvEhAKCGFubm91bmNlGAEgASgJEhQKDGhpc3RvcnlOYW1l",
+          "cxgCIAMoCRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYAyABKAMSHAoUbGFzdENo",
+          "YW5nZU5vdGljZVRpbWUYBCABKAUSDQoFbGV2ZWwYBSABKAUSFgoObWF4TWVt",
+          "YmVyQ291bnQYBiABKAMSDAoEbmFtZRgHIAEoCRIOCgZub3RpY2UYCCABKAkS",
+          "GwoTcGVuZGluZ01lcmdlR3VpbGRJZBgJIAEoAxIiCgZzdGF0dXMYCiABKA4y",
+          "Ei5yb21zZy5HdWlsZFN0YXR1cyK/AwoKQ2hhbmdlVHlwZRIiCh5DaGFuZ2VU",
+          "eXBlX0NoYW5nZUFjdGl2aXR5Qm9udXMQABIkCiBDaGFuZ2VUeXBlX0NoYW5n",
+          "ZUF1dG9BY2NlcHRBcHBseRABEhkKFUNoYW5nZVR5cGVfQ2hhbmdlQmFzZRAC",
+          "Eh8KG0NoYW5nZVR5cGVfQ2hhbmdlQnJvYWRFbWFpbBADEh0KGUNoYW5nZVR5",
+          "cGVfQ2hhbmdlQnVpbGRpbmcQBBIiCh5DaGFuZ2VUeXBlX0NoYW5nZUd1aWxk",
+          "QWN0aXZpdHkQBRIZChVDaGFuZ2VUeXBlX0NoYW5nZUl0ZW0QBhIjCh9DaGFu",
+          "Z2VUeXBlX0NoYW5nZUpvaW5MZXZlbExpbWl0EAcSIAocQ2hhbmdlVHlwZV9D",
+          "aGFuZ2VMZWFndWVFbGl0ZRAIEhoKFkNoYW5nZVR5cGVfQ2hhbmdlUGVhY2gQ",
+          "CRIdChlDaGFuZ2VUeXBlX0NoYW5nZVJlc291cmNlEAoSJgoiQ2hhbmdlVHlw",
+          "ZV9DaGFuZ2VTaG9wQ29tbW9kaXR5SW5mbxALEiMKH0NoYW5nZVR5cGVfQ2hh",
+          "bmdlVW5Mb2NrSGVhZEljb24QDCJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251",
+          "c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRB",
+          "Y3Rpdml0eUJvbnVzGAIgASgIIiEKEkd1aWxkQnJvYWRFbWFpbFJlcRILCgNy",
+          "ZXEYASABKAMiWgoTR3VpbGRCcm9hZEVtYWlsUmVzcBIXCg9icm9hZEVtYWls",
+          "TGltaXQYASABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAIgASgDEg4KBnJl",
+          "c3VsdBgDIAEoBSIqChRHdWlsZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWlsZGlu",
+          "Z0lEGAEgASgDIlMKFUd1aWxkQnVpbGRMZXZlbFVwUmVzcBISCgpidWlsZGlu",
+          "Z0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg4KBnJlc3VsdBgD",
+          "IAEoAyJKCg1HdWlsZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQYASABKAMSFgoO",
+          "ZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2ZWwYAyABKAMiSwodR3VpbGRD",
+          "YW1wRmlyZUFkZEFjY2VsZXJhbnRSZXESFgoOYWNjZWxlYW50Q2ZnSWQYASAB",
+          "KAMSEgoKY2FtcEZpcmVJZBgCIAEoAyIvCh1HdWlsZENhbXBGaXJlQWRkQWNj",
+          "ZWxlcmFudFJzcBIOCgZyZXN1bHQYASABKAUiHQobR3VpbGRDYW1wRmlyZUJv",
+          "c3NEZWFkTm90aWZ5IngKJUd1aWxkQ2FtcEZpcmVDcmVhdGVNb25zdGVyRnJ1",
+          "aXROb3RpZnkSIQoMZGVhZFBvc2lpdG9uGAEgASgLMgsucm9tc2cuVmVjMxIs",
+          "CgVpbmZvcxgCIAMoCzIdLnJvbXNnLkNyZWF0ZU1vbnN0ZXJGcnVpdEluZm8i",
+          "GwoZR3VpbGRDYW1wRmlyZUZpbmlzaE5vdGlmeSJPChlHdWlsZENhbXBGaXJl",
+          "SHVycmF5Tm90aWZ5EjIKCmh1cnJheVR5cGUYASABKA4yHi5yb21zZy5HdWls",
+          "ZENhbXBGaXJlSHVycmF5VHlwZSJmChxHdWlsZENhbXBGaXJlTHVja3lQbGF5",
+          "ZXJJbmZvEhEKCWF3YXJkTGlzdBgBIAMoAxIRCglib251c1Nob3cYAiABKAMS",
+          "DgoGYnVmZklkGAMgASgDEhAKCHBsYXllcklkGAQgASgDIm0KHkd1aWxkQ2Ft",
+          "cEZpcmVMdWNreVBsYXllck5vdGlmeRISCgphd2FyZExldmVsGAEgASgDEjcK",
+          "CnBsYXllckxpc3QYAiADKAsyIy5yb21zZy5HdWlsZENhbXBGaXJlTHVja3lQ",
+          "bGF5ZXJJbmZvImoKFUd1aWxkQ2FtcEZpcmVTaG93SW5mbxINCgVwYXJhbRgB",
+          "IAEoBRIWCg5zdGFydFRpbWVTdGFtcBgCIAEoAxIqCgR0eXBlGAMgASgOMhwu",
+          "cm9tc2cuR3VpbGRDYW1wRmlyZVNob3dUeXBlIpoBChZHdWlsZENhbXBGaXJl",
+          "U3RhZ2VJbmZvEhAKCGJvc3NEZWFkGAEgASgIEhYKDm5vd0hlbnNoaW5UeXBl",
+          "GAIgASgFEjEKC25vd1Nob3dJbmZvGAMgASgLMhwucm9tc2cuR3VpbGRDYW1w",
+          "RmlyZVNob3dJbmZvEhAKCG5vd1N0YWdlGAQgASgFEhEKCXN0YXJ0VGltZRgF",
+          "IAEoAyInChVHdWlsZENhbmNsZUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgD",
+          "ImAKFkd1aWxkQ2F0U2hvcERlcGFydFJlc3ASJQoFYXdhcmQYASABKAsyFi5y",
+          "b21zZy5HZXRSZXdhcmROb3RpZnkSDwoHYXdhcmRJZBgCIAEoAxIOCgZyZXN1",
+          "bHQYAyABKAUiLAoWR3VpbGRDYXRTaG9wSGVscE5vdGlmeRISCgpoZWxwZXJO",
+          "YW1lGAEgASgJIogBChxHdWlsZENhdFNob3BJdGVtSGVscExpc3RSZXNwEhIK",
+          "CmRheVZlcnNpb24YASABKAMSFgoOaGVscE90aGVyQ291bnQYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFEiwKBHNrdXMYBCADKAsyHi5yb21zZy5HdWlsZENhdFNo",
+          "b3BJdGVtSGVscFNrdSJWChxHdWlsZENhdFNob3BJdGVtSGVscE90aGVyUmVx",
+          "EhIKCmRheVZlcnNpb24YASABKAMSEAoIcGxheWVySUQYAiADKAMSEAoIc2t1",
+          "SW5kZXgYAyABKAMidAodR3VpbGRDYXRTaG9wSXRlbUhlbHBPdGhlclJlc3AS",
+          "DgoGaXRlbUlkGAEgASgFEg8KB2l0ZW1OdW0YAiABKAUSEAoIcGxheWVySUQY",
+          "AyABKAMSDgoGcmVzdWx0GAQgASgFEhAKCHNrdUluZGV4GAUgASgDIk0KF0d1",
+          "aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1EgwKBGRhdGEYASABKAMSEAoIcGxheWVy",
+          "SUQYAiABKAMSEgoKcGxheWVyTmFtZRgDIAEoCSJBChlHdWlsZENhdFNob3BJ",
+          "dGVtU3VibWl0UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIc2t1SW5kZXgY",
+          "AiABKAMivAEKGkd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXNwEg0KBWF3YXJk",
+          "GAEgASgDEhAKCGN1clJvdW5kGAIgASgDEiYKBGRhdGEYAyABKAsyGC5yb21z",
+          "Zy5EQkd1aWxkQ2F0U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhlckNvdW50GAQg",
+          "ASgDEg4KBnJlc3VsdBgFIAEoBRIQCghza3VJbmRleBgGIAEoAxIWCg5zdWJt",
+          "aXR0ZWRDb3VudBgHIAEoBSJVChtHdWlsZENhdFNob3BJdGVtV2FudEhlbHBS",
+          "ZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghpc0NhbmNsZRgCIAEoCBIQCghz",
+          "a3VJbmRleBgDIAEoAyKFAQocR3VpbGRDYXRTaG9wSXRlbVdhbnRIZWxwUmVz",
+          "cBImCgRkYXRhGAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoT",
+          "cmVxSGVscGVyT3RoZXJDb3VudBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSEAoI",
+          "c2t1SW5kZXgYBCABKAMiLAoWR3VpbGRDYXRTaG9wUmVmcmVzaFJlcRISCgpk",
+          "YXlWZXJzaW9uGAEgASgDIikKF0d1aWxkQ2F0U2hvcFJlZnJlc2hSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSK6AQoUR3VpbGRDYXRTaG9wU2hvd1Jlc3ASEAoIY3Vy",
+          "Um91bmQYASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIWCg5oZWxwT3RoZXJD",
+          "b3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhQKDHJlZnJlc2hUaW1l",
+          "cxgFIAEoAxIZChFyZXFIZWxwT3RoZXJDb3VudBgGIAEoAxIOCgZyZXN1bHQY",
+          "ByABKAUSDwoHc2t1RGF0YRgIIAMoAyJVChZHdWlsZENoYW5nZU9mZmljaWFs",
+          "UmVxEhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lhbBgCIAEoBRIT",
+          "Cgt0YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9mZmljaWFsUmVz",
+          "cBIRCglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rhck9m",
+          "ZmljaWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIKD0d1aWxkQ29u",
+          "dmVuZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIhCg9H",
+          "dWlsZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVHdWlsZENyZWF0",
+          "ZUhlbHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZjYXJlZXIYAiAB",
+          "KAUSEgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgEIAEoCBINCgVs",
+          "ZXZlbBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklEGAcgASgDIiwK",
+          "GUd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJZBgBIAEoAyI9",
+          "ChpHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWlsZElkGAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBlckxpc3RSZXES",
+          "EgoKc2VhcmNoTmFtZRgBIAEoCSKZAQoZR3VpbGRDcmVhdGVIZWxwZXJMaXN0",
+          "UmVzcBIMCgRkYXRhGAEgAygDEg4KBnJlc3VsdBgCIAEoBRISCgpzZWFyY2hO",
+          "YW1lGAMgASgDGkoKD0d1aWxkSGVscGVySW5mbxISCgpmaW5pc2hUaW1lGAEg",
+          "ASgDEiMKBWd1aWxkGAIgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbyLEAQog",
+          "R3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VOdGYSKgoEaW5mbxgBIAEo",
+          "CzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5mbxIOCgZzdGF0dXMYAiAB",
+          "KAMSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3Rp",
           "ZnkiNwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5n",
-          "ZVR5cGVfRGVsZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVxEg0KBWFn",
-          "cmVlGAEgASgIEg8KB2lzQmF0Y2gYAiABKAMSEQoJcGxheWVySWRzGAMgAygD",
-          "IoQBChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEgASgDEgwK",
-          "BGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEoAxIOCgZyZXN1bHQYBCABKAUa",
-          "LAoIQXBwbHlSZXMSEAoIcGxheWVySWQYASABKAMSDgoGcmVzdWx0GAIgASgF",
-          "IkoKEkd1aWxkRW50ZXJBcHBseVJlcRISCgpiYXRjaEFwcGx5GAEgASgDEg4K",
-          "BmNhbmNlbBgCIAEoCBIQCghndWlsZElkcxgDIAMoAyKOAQoTR3VpbGRFbnRl",
-          "ckFwcGx5UmVzcBITCgthcHBseVJlc3VsdBgBIAMoAxISCgpiYXRjaEFwcGx5",
-          "GAIgASgDEg4KBmNhbmNlbBgDIAEoAxIOCgZyZXN1bHQYBCABKAUaLgoLQXBw",
-          "bHlSZXN1bHQSDwoHZ3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOgoS",
-          "R3VpbGRFbnRlckhvbWVSZXNwEhQKDGd1aWxkU2NlbmVJZBgBIAEoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiaAoOR3VpbGRFdmVudERhdGESEgoKZXZlbnRDZmdJRBgB",
-          "IAEoBRIiCgVwYXJhbRgCIAEoCzITLnJvbXNnLkxhbmd1YWdlRGF0YRIQCghw",
-          "bGF5ZXJJRBgDIAMoAxIMCgR0aW1lGAQgASgDImcKDUd1aWxkRXZlbnRSZXES",
-          "DQoFY291bnQYASABKAMSEQoJZnJvbUluZGV4GAIgASgDEg0KBWdldFVwGAMg",
-          "ASgIEhIKCm9ubHlTaG93TWUYBCABKAgSEQoJdmFsaWRUeXBlGAUgAygDItIB",
-          "Cg5HdWlsZEV2ZW50UmVzcBINCgVjb3VudBgBIAEoAxINCgVkYXRhcxgCIAMo",
-          "AxIRCglmcm9tSW5kZXgYAyABKAMSDQoFZ2V0VXAYBCABKAMSEQoJbGFzdElu",
-          "ZGV4GAUgASgDEhIKCm9ubHlTaG93TWUYBiABKAMSDgoGcmVzdWx0GAcgASgF",
-          "EhAKCHRvQm90dG9tGAggASgIEg0KBXRvVG9wGAkgASgIGigKCWV2ZW50RGF0",
-          "YRIMCgRkYXRhGAEgASgDEg0KBWluZGV4GAIgASgDIsUHChBHdWlsZEZ1bGxJ",
-          "bmZvTnRmEi4KDGFjdGl2aXR5SW5mbxgBIAEoCzIYLnJvbXNnLkd1aWxkQWN0",
-          "aXZpdHlJbmZvEhAKCGFubm91bmNlGAIgASgJEiMKCWFwcGx5SW5mbxgDIAMo",
-          "CzIQLnJvbXNnLkFwcGx5SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkYBCABKAgS",
-          "GAoQYXV0b0NyZWF0ZUhlbHBlchgFIAEoCBIXCg9icm9hZEVtYWlsTGltaXQY",
-          "BiABKAUSEAoIYnVpbGRpbmcYByADKAMSHQoVY3JlYXRlSGVscGVyQXBwbHlE",
-          "YXRhGAggAygDEhsKE2NyZWF0ZUhlbHBlckVuZFRpbWUYCSABKAMSGAoQY3Jl",
-          "YXRlSGVscGVySW5mbxgKIAMoAxISCgpjcmVhdGVUaW1lGAsgASgDEgwKBGd1",
-          "aWQYDCABKAMSFAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25JbmZvGA4g",
-          "ASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyABKAgSFQoN",
-          "aXNMZWFndWVFbGl0ZRgQIAEoCBINCgVpdGVtcxgRIAEoAxIWCg5qb2luTGV2",
-          "ZWxMaW1pdBgSIAEoBRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYEyABKAMSHAoU",
-          "bGFzdENoYW5nZU5vdGljZVRpbWUYFCABKAUSDQoFbGV2ZWwYFSABKAUSGgoS",
-          "bWF4Q3JlYXRlSGVscGVyTnVtGBYgASgDEhYKDm1heE1lbWJlckNvdW50GBcg",
-          "ASgDEiUKCm1lbWJlckluZm8YGCADKAsyES5yb21zZy5NZW1iZXJJbmZvEgwK",
-          "BG5hbWUYGSABKAkSGgoSbmV4dEJyb2FkRW1haWxUaW1lGBogASgDEg4KBm5v",
-          "dGljZRgbIAEoCRIuCgxvZmZpY2FsUmlnaHQYHCABKAsyGC5yb21zZy5HdWls",
-          "ZE9mZmljYWxSaWdodBIoCglwZWFjaEluZm8YHSABKAsyFS5yb21zZy5HdWls",
-          "ZFBlYWNoSW5mbxIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGB4gASgDEiYKCHJl",
-          "c291cmNlGB8gASgLMhQucm9tc2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29t",
-          "bW9kaXR5RGF0YRggIAMoAxIQCghzaG9ydFVpZBghIAEoAxIiCgZzdGF0dXMY",
-          "IiABKA4yEi5yb21zZy5HdWlsZFN0YXR1cxIaChJ1bkxvY2tIZWFkSWNvbkRh",
-          "dGEYIyADKAMiSAoJR3VpbGRJbmZvEhAKCGFubm91bmNlGAEgASgJEgwKBGd1",
-          "aWQYAiABKAMSDQoFbGV2ZWwYAyABKAMSDAoEbmFtZRgEIAEoAyJDChFHdWls",
-          "ZEludml0ZUFja1JlcRIOCgZhY2NlcHQYASABKAgSDwoHZ3VpbGRJRBgCIAEo",
-          "AxINCgV0b2tlbhgDIAEoAyJFChJHdWlsZEludml0ZUFja1Jlc3ASDgoGYWNj",
-          "ZXB0GAEgASgDEg8KB2d1aWxkSUQYAiABKAMSDgoGcmVzdWx0GAMgASgFIlUK",
-          "Dkd1aWxkSW52aXRlTnRmEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWlsZFNu",
-          "YXBJbmZvEhAKCHBsYXllcklkGAIgASgDEg0KBXRva2VuGAMgASgDIjYKDkd1",
-          "aWxkSW52aXRlUmVxEg8KB2lzQmF0Y2gYASABKAMSEwoLdGFyUGxheWVySUQY",
-          "AiADKAMigAEKD0d1aWxkSW52aXRlUmVzcBIUCgxpbnZpdGVSZXN1bHQYASAD",
-          "KAMSDwoHaXNCYXRjaBgCIAEoAxIOCgZyZXN1bHQYAyABKAUaNgoMSW52aXRl",
-          "UmVzdWx0Eg4KBnJlc3VsdBgBIAEoBRIWCg50YXJnZXRQbGF5ZXJJZBgCIAEo",
-          "AyIyCg1HdWlsZEl0ZW1EYXRhEiEKBWl0ZW1zGAEgAygLMhIucm9tc2cuREJJ",
-          "dGVtc0luZm8iGAoWR3VpbGRJdGVtRGF0YUluY3JlbWVudCInChRHdWlsZE1l",
-          "bWJlcklETGlzdFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVtYmVy",
-          "SURMaXN0UmVzcBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0GAIg",
-          "ASgFItYBCg9HdWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUKDWN1",
-          "ckNvbnRyaWJ1dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhpc3Rv",
-          "cnlDb250cmlidXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSABKAUS",
-          "DQoFbGV2ZWwYBiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgIIAEo",
-          "BRITCgtvZmZsaW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKOAgoY",
-          "R3VpbGRNZW1iZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5yb21z",
-          "Zy5HdWlsZE1lbWJlckluZm8SOgoGc3RhdHVzGAIgASgOMioucm9tc2cuR3Vp",
-          "bGRNZW1iZXJJbmZvQ2hhbmdlTnRmLkNoYW5nZVR5cGUSKwoFdHlwZXMYAyAB",
-          "KAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiYwoKQ2hhbmdlVHlw",
-          "ZRITCg9DaGFuZ2VUeXBlX0pvaW4QABITCg9DaGFuZ2VUeXBlX0tpY2sQARIU",
-          "ChBDaGFuZ2VUeXBlX0xlYXZlEAISFQoRQ2hhbmdlVHlwZV9VcGRhdGUQAyJA",
-          "ChJHdWlsZE1lbWJlcktpY2tSZXESFAoMaWZTaW5nbGVLaWNrGAEgASgDEhQK",
-          "DHRhclBsYXllcklEcxgCIAMoAyI7ChNHdWlsZE1lbWJlcktpY2tSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoUR3VpbGRN",
-          "ZW1iZXJMZWF2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIrIBCg5HdWlsZE1lcmdl",
-          "SW5mbxIQCghhY3Rpdml0eRgBIAEoBRImCghidWlsZGluZBgCIAMoCzIULnJv",
-          "bXNnLkd1aWxkQnVpbGRpbmcSDAoEZ3VpZBgDIAEoAxImCghpY29uSW5mbxgE",
-          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDQoFbGV2ZWwYBSABKAUSEwoL",
-          "bWVtYmVyQ291bnQYBiABKAUSDAoEbmFtZRgHIAEoCSIvChJHdWlsZE1vbmV5",
-          "UmFua1Jlc3ASGQoRcGxheWVySGlzdG9yeURhdGEYASADKAMiDQoLR3VpbGRO",
-          "b3RpZnkiJQoTR3VpbGRQZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMi",
-          "pAEKDkd1aWxkUGVhY2hJbmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVh",
-          "Y2hpbmcYAiABKAgSEQoJbmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRp",
-          "bWUYBCABKAMSFAoMcGVhY2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJ",
-          "RBgGIAEoAxIWCg5wZWFjaFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNo",
-          "UmVxEhAKCGlzQ2FuY2xlGAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlz",
-          "Q2FuY2xlGAEgASgIEg4KBnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVu",
-          "ZExpc3RSZXESDQoFY291bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgK",
-          "EGxhc3RHdWlsZFNob3J0SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ3",
-          "ChZHdWlsZFJlY29tbWVuZExpc3RSZXNwEiAKBmd1aWxkcxgBIAMoCzIQLnJv",
-          "bXNnLkd1aWxkSW5mbxIOCgZyZXN1bHQYAiABKAMSEgoKc2VhcmNoTmFtZRgD",
-          "IAEoAxIXCg90b3RhbEd1aWxkQ291bnQYBCABKAMijQEKEEd1aWxkUmVkb3RO",
-          "b3RpZnkSEgoKY2hhbmdlVHlwZRgBIAEoAxINCgVjb3VudBgCIAEoBRIrCgV0",
-          "eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05vdGlmeSIpCgpD",
-          "aGFuZ2VUeXBlEhsKF0NoYW5nZVR5cGVfQ3JlYXRlSGVscGVyEAAicwoNR3Vp",
-          "bGRSZXNvdXJjZRIYChBhdWN0aW9uTWF0ZXJpYWxzGAEgASgDEhIKCmNvbnRy",
-          "aWJ1dGUYAiABKAMSEQoJbWF0ZXJpYWxzGAMgASgDEg0KBW1vbmV5GAQgASgD",
-          "EhIKCnJlcHV0YXRpb24YBSABKAMiKQoSR3VpbGRWZWhpY2xlVXNlUmVxEhMK",
-          "C3ZlaGljbGVJdGVtGAEgASgDIiQKEkd1aWxkVmVoaWNsZVVzZVJzcBIOCgZy",
-          "ZXN1bHQYASABKAUiGwoZR3VpbGRXYXJ0aW1lSW5mb0luY3JlbWVudCI1ChBH",
-          "dWlsZFdhcnRpbWVJdGVtEhEKCWl0ZW1Db3VudBgBIAEoBRIOCgZpdGVtSWQY",
-          "AiABKAUigQEKIEd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50EjMK",
-          "CGluZm9MaXN0GAEgAygLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9u",
-          "Z0luZm8SKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5",
-          "cGUiLgocR3VpbGRXYXJ0aW1lU3RvcmVJdGVtQWRkUmVzcBIOCgZyZXN1bHQY",
-          "ASABKAUiWwoiR3VpbGRXYXJ0aW1lU3RvcmVJdGVtQ2FuY2VsVXNlUmVzcBIl",
-          "CgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1",
-          "bHQYAiABKAUiMAoYR3VpbGRXYXJ0aW1lU3RvcmVJdGVtTnRmEhQKDHdhcnRp",
-          "bWVJdGVtcxgBIAMoAyIqChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIM",
-          "CgRpdGVtGAEgASgDIloKG0d1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVzcBIr",
-          "CgpwcmVwYXlJdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIO",
-          "CgZyZXN1bHQYAiABKAUimQEKIEd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRh",
-          "aWxJbmZvEhAKCGJhZ0luZGV4GAEgASgFEjkKDnRvb2xCZWxvbmdJbmZvGAIg",
-          "ASgLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9v",
-          "bFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiSgoaR3VpbGRX",
-          "YXJ0aW1lVG9vbEJlbG9uZ0luZm8SEwoLcm9sZUd1aWxkSWQYASABKAMSFwoP",
-          "cm9sZVVzaW5nVG9vbElkGAIgASgDIjcKI0d1aWxkV2FydGltZVRvb2xCZWxv",
-          "bmdJbmZvQ2hhbmdlTnRmEhAKCGluZm9MaXN0GAEgAygDInAKHUd1aWxkV2Fy",
-          "dGltZVRvb2xCZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEgASgFEhMKC3Jv",
-          "bGVHdWlsZElkGAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2Fy",
-          "dGltZVRvb2xUeXBlImgKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUnNw",
-          "EhAKCGJhZ0luZGV4GAEgASgDEg4KBnJlc3VsdBgCIAEoBRITCgtyb2xlR3Vp",
-          "bGRJZBgDIAEoAxIQCgh0b29sVHlwZRgEIAEoAyJ4Ch9HdWlsZFdhcnRpbWVU",
-          "b29sRXhjaGFuZ2VPcGVyUmVxEhMKC3NyY0JhZ0luZGV4GAEgASgFEhYKDnRh",
-          "cmdldEJhZ0luZGV4GAIgASgFEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cu",
-          "V2FydGltZVRvb2xUeXBlInAKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9w",
-          "ZXJSc3ASDgoGcmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYK",
-          "DnRhcmdldEJhZ0luZGV4GAMgASgDEhAKCHRvb2xUeXBlGAQgASgDImYKIUd1",
-          "aWxkV2FydGltZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdU",
-          "b29sSWQYASABKAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1l",
-          "VG9vbFR5cGUiEgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9u",
-          "SW5mbxISCgphY3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIgASgD",
-          "IlYKFEhlcm9Qb3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsyGC5y",
-          "b21zZy5IZXJvUG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEoBSIv",
-          "ChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQYASAB",
-          "KAMiJwoYSGVyb2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEoBSIi",
-          "ChNIZXJvaWNTcGlyaXRQcmF5UmVzEgsKA2VychgBIAEoAyIKCghJblN0YXR1",
-          "cyITChFJbnZlbnRvcnlHcmlkUGxhbiJ0ChhJbnZpdGVDcmVhdGVIZWxwZXJO",
-          "b3RpZnkSDwoHZ3VpbGRJZBgBIAEoAxIRCglndWlsZE5hbWUYAiABKAkSEwoL",
-          "aGVscGVyQ291bnQYAyABKAUSEAoIcGxheWVySWQYBCABKAMSDQoFdG9rZW4Y",
-          "BSABKAMiOAoYSW52aXRlQ3JlYXRlSGVscGVyT3BlUmVxEg0KBWFncmVlGAEg",
-          "ASgIEg0KBXRva2VuGAIgASgDIioKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJl",
-          "cxIOCgZyZXN1bHQYASABKAUiNAoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5S",
-          "ZXESFgoOaW52aXRlUGxheWVySWQYASABKAMiOwoaSW52aXRlQ3JlYXRlSGVs",
-          "cGVyVG9rZW5SZXMSDgoGcmVzdWx0GAEgASgFEg0KBXRva2VuGAIgASgDIiEK",
-          "EUludml0ZUludG9UZWFtUmVxEgwKBGd1aWQYASABKAkiJAoSSW52aXRlSW50",
-          "b1RlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBSJJChNJbnZpdGVNZXJnZUd1aWxk",
-          "UmVxEhAKCGFubm91bmNlGAEgASgJEg8KB2d1aWxkaWQYAiABKAMSDwoHaXNB",
-          "Z3JlZRgDIAEoCCJHChNJbnZpdGVNZXJnZUd1aWxkUmVzEg8KB2d1aWxkaWQY",
-          "ASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiLgoLSW52",
-          "aXRlZVJlc3ASDwoHaXNBZ3JlZRgBIAEoCBIOCgZ0ZWFtSWQYAiABKAMiMQoP",
-          "SW52aXRlZVJlc3BSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiAB",
-          "KAMiMAoPSXRlbUV4Y2hhbmdlUmVxEg0KBWNvdW50GAEgASgDEg4KBml0ZW1J",
-          "ZBgCIAEoAyIiChBJdGVtRXhjaGFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBSLG",
-          "AgoRSXRlbVByb2Nlc3NSZXN1bHQSEgoKcWlyQmFnRnVsbBgBIAEoAxIPCgdx",
-          "aXJJbkNkGAIgASgDEi8KDXFpckludmFsaWRDbWQYAyABKAsyGC5yb21zZy5J",
-          "dGVtUHJvY2Vzc1Jlc3VsdBIXCg9xaXJJbnZhbGlkUGFyYW0YBCABKAMSLAoK",
-          "cWlyTm9Db3VudBgFIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhYK",
-          "DnFpck5vdEV4aXRJdGVtGAYgASgDEhcKD3Fpck5vdFBlcm1pdFVzZRgHIAEo",
-          "AxIYChBxaXJOb3RSZWxpZmVUaW1lGAggASgDEi4KDHFpclN1Y2NlZWRlZBgJ",
-          "IAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhkKEXFpclN1Y2Nlc3NB",
-          "bmRGdWxsGAogASgDIioKCkl0ZW1TdHJ1Y3QSDQoFY291bnQYASABKAMSDQoF",
-          "ZW50cnkYAiABKAMiNQoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIYChBj",
-          "YXJ0UmVtb3VsZENmZ0lkGAEgASgDIiwKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0",
-          "ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSIfCg1MZWF2ZVRlYW1SZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBSJcCg9MaWJyYXJ5Q2FyZEluZm8SDgoGY2FyZElkGAEgASgD",
-          "EhYKDnRyZWFzdXJlVW5sb2NrGAIgASgIEhEKCXRyZWFzdXJlZBgDIAEoBRIO",
-          "CgZ1bmxvY2sYBCABKAgiOgoUTGlicmFyeUNhcmRVbmxvY2tSZXESDgoGY2Fy",
-          "ZElkGAEgASgFEhIKCmlzVHJlYXN1cmUYAiABKAgiNwoVTGlicmFyeUNhcmRV",
-          "bmxvY2tSZXNwEg4KBmNhcmRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDQoL",
-          "TGlicmFyeUluZm8iLAoXTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXESEQoJbW9u",
-          "c3RlcklkGAEgASgFIioKGExpYnJhcnlNb25zdGVyVW5sb2NrUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUiKAoVTGlicmFyeVN3aXRjaFRoZW1lUmVxEg8KB3RoZW1l",
-          "SWQYASABKAMiOQoWTGlicmFyeVN3aXRjaFRoZW1lUmVzcBIOCgZyZXN1bHQY",
-          "ASABKAUSDwoHdGhlbWVJZBgCIAEoAyJzChBMaWZlSm9iVGl0bGVJbmZvEhAK",
-          "CGpvYkxldmVsGAEgASgFEjQKDmpvYlRpdGxlRGV0YWlsGAIgAygLMhwucm9t",
-          "c2cuTGlmZUpvYlRpdGxlU2tpbGxJbmZvEhcKD3NraWxsRXh0cmFTa2lsbBgD",
-          "IAMoAyKMAQoVTGlmZUpvYlRpdGxlU2tpbGxJbmZvEi0KCWV4dHJhSW5mbxgB",
-          "IAEoCzIaLnJvbXNnLk1WUFJlcG9ydFBsYXllckluZm8SFgoOb3B0aW9uYWxT",
-          "a2lsbHMYAiADKAUSFQoNb3JpZ2luYWxTa2lsbBgDIAEoBRIVCg1zZWxlY3Rl",
-          "ZFNraWxsGAQgASgFIhIKEExpZmVKb2JUb29sc0luZm8iDQoLTGlmZWpvYklu",
-          "Zm8iCQoHTG9uZ1NldCINCgtMb3R0ZXJ5RGF0YSJlCg9Mb3R0ZXJ5SXRlbURh",
-          "dGESEAoIaXNCcm9rZW4YASABKAgSDQoFaXNQZXQYAiABKAgSEQoJaXRlbUNv",
-          "dW50GAMgASgFEg4KBml0ZW1JZBgEIAEoBRIOCgZwb29sSWQYBSABKAMiKAoX",
-          "TG90dGVyeU1vZHVsZURhaWx5Q291bnQSDQoFY291bnQYASABKAMiYwoRTG90",
-          "dGVyeVBpdHlSZWNvcmQSFAoMaGl0UGl0eUNvdW50GAEgASgDEhEKCW11c3RD",
-          "b3VudBgCIAEoBRIRCglwaXR5Q291bnQYAyABKAUSEgoKdG90YWxDb3VudBgE",
-          "IAEoAyJeCg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIO",
-          "CgZpc09wZW4YAiABKAgSFwoPbWF4RHJhd1R5cGVPcGVuGAMgASgIEg4KBnBv",
-          "b2xJZBgEIAEoBSIqCgpMb3R0ZXJ5UmVxEg4KBnBvb2xJZBgBIAEoBRIMCgR0",
-          "eXBlGAIgASgFIpQBCgtMb3R0ZXJ5UmVzcBIoCghpdGVtTGlzdBgBIAMoCzIW",
-          "LnJvbXNnLkxvdHRlcnlJdGVtRGF0YRITCgtwaXR5UmVjb3JkcxgCIAMoAxIo",
-          "Cghwb29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YRIOCgZy",
-          "ZXN1bHQYBCABKAUSDAoEdHlwZRgFIAEoAyI7Cg5NR0d1aWxkSW5mb1JlcxIp",
-          "CglndWlsZEluZm8YASABKAsyFi5yb21zZy5HdWlsZERldGFpbEluZm8iVQoO",
-          "TUdHdWlsZExpc3RSZXMSIAoGZ3VpbGRzGAEgAygLMhAucm9tc2cuR3VpbGRJ",
-          "bmZvEhMKC21lbWJlckNvdW50GAIgASgFEgwKBHR5cGUYAyABKAUiMgoMTWFp",
-          "bEl0ZW1MaXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZv",
-          "IgsKCU1hcE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNoSW5mbyI8ChZN",
-          "ZWRpY2luZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQYASABKAMSDgoG",
-          "cmVzdWx0GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRhUmVxEg8KB2d1",
-          "aWxkaWQYASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01lcmdlR3VpbGRE",
-          "ZXRhaWxEYXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNhbk1lcmdlQ291",
-          "bnQYAiABKAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIVLnJvbXNnLkd1",
-          "aWxkTWVyZ2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMSEQoJbWVtYmVy",
-          "aWRzGAUgAygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJvbXNnLkd1aWxk",
-          "TWVyZ2VJbmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRHdWlsZERhdGEY",
-          "CCABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJnZUd1aWxkT3Bl",
-          "UmVxEg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoCCIzChBNZXJn",
-          "ZUd1aWxkT3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVzdWx0GAIgASgF",
-          "IiMKDE1vdW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMoBSJHChZNb3Vu",
-          "dEV0Y2hhbnRSZWZyZXNoUmVxEg8KB21vdW50SWQYASABKAMSDAoEcGFydBgC",
-          "IAEoBRIOCgZwbGFuSWQYAyABKAUiZAoXTW91bnRFdGNoYW50UmVmcmVzaFJl",
-          "c3ASDQoFY2ZnSWQYASABKAUSKgoDcmVxGAIgASgLMh0ucm9tc2cuTW91bnRF",
-          "dGNoYW50UmVmcmVzaFJlcRIOCgZyZXN1bHQYAyABKAUiUwoTTW91bnRFdGNo",
-          "YW50U2F2ZVJlcRINCgVjZmdJZBgBIAEoBRIPCgdtb3VudElkGAIgASgFEgwK",
-          "BHBhcnQYAyABKAUSDgoGcGxhbklkGAQgASgFIiYKFE1vdW50RXRjaGFudFNh",
-          "dmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIuCglNb3VudEluZm8SEAoIaXNSaWRp",
-          "bmcYASABKAMSDwoHbW91bnRJZBgCIAEoAyI5ChZNb3VudFNldEV0Y2hhbnRQ",
-          "bGFuUmVxEg8KB21vdW50SWQYASABKAUSDgoGcGxhbklkGAIgASgFIikKF01v",
-          "dW50U2V0RXRjaGFudFBsYW5SZXNwEg4KBnJlc3VsdBgBIAEoBSIlCglNc2dE",
-          "U0luZm8SDAoEZGF0YRgBIAEoDBIKCgJpZBgCIAEoAyIRCg9OZXdBY3Rpdml0",
-          "eUluZm8iXAoNTm90aWZ5SW52aXRlZRISCgppbnZpdGVHdWlkGAEgASgDEjcK",
-          "E3RlYW1Ub3RhbFNpbXBsZUluZm8YAiABKAsyGi5yb21zZy5UZWFtVG90YWxT",
-          "aW1wbGVJbmZvIg0KC09mZmxpbmVJbmZvIg4KDE9uZVBpZWNlSW5mbyIPCg1Q",
-          "YW5lbEhlbGRJdGVtIjAKCVBhbmVsSXRlbRIRCglkcm9wcGVkQnkYASABKAMS",
-          "EAoIdmFyaWFudHMYAiABKAMiRQoQUGFyYWdvbkxldmVsUnVuZRIOCgZwb2lu",
-          "dHMYASABKAMSIQoEcnVuZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbyJn",
-          "ChpQYXVzZUhpZ2hNdWx0aXBsaWVyVGltZVJzcBIbChNjb25zdW1lZFRpbWVT",
-          "ZWNvbmRzGAEgASgDEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAIgASgDEg4K",
-          "BnJlc3VsdBgDIAEoBSIJCgdQYXlJbmZvIh8KDFBheVJlc3VsdFJlcRIPCgdv",
-          "cmRlcklkGAEgASgJIjAKDVBheVJlc3VsdFJlc3ASDwoHb3JkZXJJZBgBIAEo",
-          "AxIOCgZyZXN1bHQYAiABKAUi6QEKDFBlcnNvbmFsSW5mbxIVCg1hdmF0YXJG",
-          "cmFtZUlkGAEgASgFEhAKCGF2YXRhcklkGAIgASgFEhQKDGJhY2tncm91bmRJ",
-          "ZBgDIAEoBRISCgpkZWNhbEluZm9zGAQgAygDEgwKBG1vb2QYBSABKAUSFwoP",
-          "cGVyc29uYWxUaXRsZUlkGAYgASgFEhAKCHBsYW5OYW1lGAcgASgJEhEKCXJv",
-          "bGVJbmZvcxgIIAMoAxIbChNzaG93Y2FzZVZpc2libGVMaXN0GAkgAygFEgwK",
-          "BHNpZ24YCiABKAkSDwoHdGhlbWVJZBgLIAEoBSJ3ChJQZXJzb25hbFVwdm90",
-          "ZUxpc3QSMwoFaW5mb3MYASADKAsyJC5yb21zZy5QZXJzb25hbFVwdm90ZUxp",
-          "c3QuSW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEiCQoHUGV0SW5mbyJXChRQbGF5ZXJBY3Rpdml0eVN0",
-          "YXRlcxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIhLnJvbXNnLlBs",
-          "YXllckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFjdGl2aXR5VXBk",
-          "YXRlU3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21zZy5QbGF5ZXJB",
-          "Y3Rpdml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXES",
-          "DQoFaW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVz",
-          "cBINCgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoRUGxheWVySGlz",
-          "dG9yeUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkKEWhpc3RvcnlD",
-          "b250cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAKCHBsYXllcklk",
-          "GAQgASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2VuZFRpbWUYASAB",
-          "KAMSDwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNTZXRDZmdSZXES",
-          "DwoHbW91bnRJZBgBIAEoAxIKCgJ0cBgCIAEoBSJLChZQbGF5ZXJNb3VudHNT",
-          "ZXRDZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50SWQYAiABKAMS",
-          "DgoGcmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRSZXESCgoCdHAY",
-          "ASABKAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVzdWx0GAEgASgF",
-          "EgoKAnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoGcGxvdElkGAEg",
-          "ASgDIlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hEYXRhGAEgAygF",
-          "Eg8KB2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4KBnJvbGVJZBgE",
-          "IAEoAyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFwcGVuZE9ubHkY",
-          "ASABKAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRTa2lsbE9ubHlC",
-          "dWZmIj8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgDEg8KB3ByZXNz",
-          "ZWQYAiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0ZUhlbHBlckFw",
-          "cGx5UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMoAyJPChVQdWxs",
-          "TWVyZ2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMoAxIOCgZyZXN1",
-          "bHQYAiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxsUmVjb21tZW5k",
-          "TWVyZ2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiAB",
-          "KAUiRgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4",
-          "TGF5ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVlcnlDbGltYlRv",
-          "d2VyRmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgdyZXN1",
-          "bHRzGAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIRCglyZXN1bHRJ",
-          "ZHMYASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIPCgdyZXN1bHRz",
-          "GAEgAygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxp",
-          "dGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pvaW5FbGl0ZUdy",
-          "b3VwUmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoWUXVpY2tKb2lu",
-          "RWxpdGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgLMhEucm9t",
-          "c2cuRWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlUZWFtTWVt",
-          "YmVyUmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0FncmVlGAIg",
-          "ASgDEhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEoDjIULnJv",
-          "bXNnLlJhbGx5VGVhbVR5cGUiUQobUmFsbHlUZWFtTWVtYmVyUmVzcG9uc2VS",
-          "ZXNwEg8KB2lzQWdyZWUYASABKAMSEQoJcmFsbHlUeXBlGAIgASgDEg4KBnJl",
-          "c3VsdBgDIAEoBSI2Cg9SYWxseVRlYW1Ob3RpZnkSEAoIb3Blckd1aWQYASAB",
-          "KAMSEQoJcmFsbHlUeXBlGAIgASgDIiEKDFJhbGx5VGVhbVJlcRIRCglyYWxs",
-          "eVR5cGUYASABKAMiMgoNUmFsbHlUZWFtUmVzcBIRCglyYWxseVR5cGUYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFIjMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVS",
-          "ZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMiQwofUmVjZWl2ZUd1aWxkV2Vl",
-          "a0FjdGl2ZVJld2FyZFJlcxIOCgZyZXN1bHQYASABKAUSEAoIcmV3YXJkSWQY",
-          "AiABKAMiKQoXUmVjZWl2ZU9mZmxpbmVSZXdhcmRSc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIkkKElJlZmluZVRvdGVtQXR0clJlcRIOCgZhdHRySWQYASABKAMSEQoJ",
-          "dG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgFIloKE1JlZmluZVRv",
-          "dGVtQXR0clJlc3ASDgoGYXR0cklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBRIR",
-          "Cgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiUQoTUmVmaW5l",
-          "VG90ZW1Ta2lsbFJlcRIVCg1za2lsbEJvb2tHdWlkGAEgASgDEhEKCXRvdGVt",
-          "R3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJiChRSZWZpbmVUb3RlbVNr",
-          "aWxsUmVzcBIOCgZyZXN1bHQYASABKAUSFQoNc2tpbGxCb29rR3VpZBgCIAEo",
-          "AxIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiJQoWUmVm",
-          "cmVzaFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiDgoMUmVzdWx0Tm90",
-          "aWZ5IgwKClJldml2ZUluZm8i5wEKBFJvbGUSDwoHYWNjb3VudBgBIAEoCRIM",
-          "CgRhcmVhGAIgASgDEg4KBmNhcmVlchgDIAEoBRISCgpjcmVhdGVUaW1lGAQg",
-          "ASgDEgwKBGZhY2UYBSABKAISDAoEaGFpchgGIAEoBRIKCgJpZBgHIAEoCRIV",
-          "Cg1sYXN0TG9naW5UaW1lGAggASgDEg0KBWxldmVsGAkgASgFEgwKBG5hbWUY",
-          "CiABKAkSEgoKc2NlbmVFbnRyeRgLIAEoAxILCgNzZXgYDCABKAUSCQoBeBgN",
-          "IAEoAhIJCgF5GA4gASgCEgkKAXoYDyABKAIiDQoLUm9sZUdtdERhdGEiLQoX",
-          "Um9sZUxvYWRGaW5pc2hlZFJlcXVlc3QaEgoQR2FtZVN0YXJ0UmVxdWVzdCI+",
-          "ChdSb2xlU2tpbGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJZBgBIAEoBRIR",
-          "Cgl0aWNrUG9pbnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkSDgoGcm9vbUlk",
-          "GAEgASgDIgsKCVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1iZXJSZXESDwoH",
-          "Z3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoSU2F2ZU1lcmdl",
-          "TWVtYmVyUmVzEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygD",
-          "Eg4KBnJlc3VsdBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5IqoBChVTZWFz",
-          "b25QYWdlR2V0RGF0YVJlc3ASPgoJcmFua1Njb3JlGAEgAygLMisucm9tc2cu",
-          "U2Vhc29uUGFnZUdldERhdGFSZXNwLlJhbmtTY29yZUVudHJ5Eg4KBnJlc3Vs",
-          "dBgCIAEoBRIPCgdzdGFnZUlEGAMgASgDGjAKDlJhbmtTY29yZUVudHJ5EgsK",
-          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiOwocU2Vhc29uUGFnZVB1",
-          "dE9uSG9ub3JCYWRnZVJlcRIKCgJpZBgBIAEoAxIPCgdpc1B1dE9uGAIgASgI",
-          "Ii8KHVNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoBSI0Ch5TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXESEgoKcmFu",
-          "a1Jld2FyZBgBIAMoAyJICh9TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRS",
-          "ZXNwEhUKDXJlY2VpdmVSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgFIjwK",
-          "FVNlYXNvblJlZmluZUdpdmVVcFJlcRIRCgllcXVpcFR5cGUYASABKAkSEAoI",
-          "cmVmaW5lSWQYAiADKAUiKAoWU2Vhc29uUmVmaW5lR2l2ZVVwUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUiPAoVU2Vhc29uUmVmaW5lUmVjYXN0UmVxEhEKCWVxdWlw",
-          "VHlwZRgBIAEoCRIQCghyZWZpbmVJZBgCIAMoBSI7ChZTZWFzb25SZWZpbmVS",
-          "ZWNhc3RSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
-          "UQoZU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlcRIRCgllcXVpcFR5cGUYASAD",
-          "KAUSDwoHZ3JvdXBJZBgCIAEoCRIQCghyZWZpbmVJZBgDIAEoBSI/ChpTZWFz",
-          "b25SZWZpbmVTZWxlY3RBdHRyUmVzcBIRCgllcXVpcFR5cGUYASABKAMSDgoG",
-          "cmVzdWx0GAIgASgFIiwKDFNlYXNvblJld2FyZBIcChRzZXJpYWxpemVUb0J5",
-          "dGVBcnJheRgBIAEoAyJKChNTZWFzb25TdGFnZVRpbWVJbmZvEg8KB2VuZFRp",
-          "bWUYASABKAMSDwoHc3RhZ2VJZBgCIAEoAxIRCglzdGFydFRpbWUYAyABKAMi",
-          "SQoXU2Vhc29uU3RhdGVDaGFuZ2VOb3RpZnkSFgoObmV3U2Vhc29uU3RhdGUY",
-          "ASABKAMSFgoOb2xkU2Vhc29uU3RhdGUYAiABKAMiKwoZU2Vhc29uVGFsZW50",
-          "U2V0Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50",
-          "U2V0Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFs",
-          "ZW50U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFs",
-          "ZW50U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1l",
-          "GAIgASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEY",
-          "ASABKAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZy",
-          "ZXN1bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxl",
-          "bnRJZBgBIAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJbmZv",
-          "Tm90aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNv",
-          "blN0YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgD",
-          "EhkKEXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8Y",
-          "BSADKAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJ",
-          "bmZvRW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIp",
-          "CgV2YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgB",
-          "IjMKE1NldENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNn",
-          "LlBldEluZm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygL",
-          "Mg4ucm9tc2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVt",
-          "YmxlbVJlcRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJl",
-          "c3ASEgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoG",
-          "cmVzdWx0GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJl",
-          "c3VsdBgBIAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRsZUVtb2ppUmVx",
-          "Eg8KB2Vtb2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2pp",
-          "SWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0",
-          "aW9uUmVxEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdT",
-          "ZXRNb25zdGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEoAxIRCgltb25z",
-          "dGVySWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVx",
-          "EhIKCmVtYmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIgAygDIl8KD1Nl",
-          "dFVwRW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBv",
-          "cxgCIAEoAxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEo",
-          "BSI0Cg1TZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3Rl",
-          "bVBvcxgCIAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQY",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0",
-          "b3RlbVBvcxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3Vu",
-          "dBgBIAEoAxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglT",
-          "aWVnZURhdGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhT",
-          "a2lsbFBsYW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxh",
-          "bhgCIAEoBSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAK",
-          "CGlzTWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5m",
-          "bxgEIAEoAxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQ",
-          "Cghpc01hbnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNl",
-          "dFJlcRIMCgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4Y",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXES",
-          "DQoFZ2VucmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFIg0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3YXJkQmF0Y2hH",
-          "YWluUmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3YXJkQmF0Y2hH",
-          "YWluUmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJld2FyZEJhdGNo",
-          "R2FpblJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdhcmRHYWluUmVx",
-          "Eg8KB3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWluUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFydEhpZ2hNdWx0",
-          "aXBsaWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25kcxgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIiIKEFN1c3BlbmRS",
-          "ZWFzb25SZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoE",
-          "cGxhbhgBIAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwK",
-          "BHBsYW4YAiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFP",
-          "bmNlUmVxEg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VS",
-          "ZXMihAEKFVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUS",
-          "JwoJcGFyYW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghw",
-          "bGF5ZXJJZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3Vy",
-          "Y2UiEQoPU3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVz",
-          "EiUKCGJhc2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJl",
-          "c3VsdBgCIAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05vdGlmeRISCgpt",
-          "ZW1iZXJHdWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAK",
-          "CHBsYXllcklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVh",
-          "bUNvbmZpcm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVh",
-          "bUNyZWF0ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQY",
-          "AiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJ",
-          "EhAKCHRlYW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cu",
-          "VGVhbVR5cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4K",
-          "BnRlYW1JZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1U",
-          "eXBlIs0BCg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzIm",
-          "LnJvbXNnLlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxh",
-          "Z0xpc3QYAiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEo",
-          "CzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkS",
-          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVy",
-          "UmVhZHlRdWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJy",
-          "b3JDb2RlGAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9u",
-          "SWQYBCABKAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVu",
-          "Z2VvbkluaXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFt",
-          "RW50ZXJSZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFk",
-          "eVF1ZXVlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIO",
-          "CgxUZWFtRmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xs",
-          "b3cYASABKAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3AS",
-          "EAoIaXNGb2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyAB",
-          "KAMiEwoRVGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNw",
-          "EikKBGxpc3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIO",
-          "CgZyZXN1bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllckluZm8SDAoEZ3Vp",
-          "ZBgBIAEoAxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMg",
-          "ASgFEg0KBWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1i",
-          "ZXJCYXR0bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVl",
-          "GAIgASgDEhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgF",
-          "EhgKEHBsYXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYgASgDIkEKHVRl",
-          "YW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRsZUluZm8YASAB",
-          "KAMSDAoEZ3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5nZVJlc3ASPwoK",
-          "bWVtYmVyTGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJDaGFuZ2VSZXNw",
-          "Lk1lbWJlckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoPTWVtYmVyTGlz",
-          "dEVudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLlRl",
-          "YW1NZW1iZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJlckRldGFpbElu",
-          "Zm8SLwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0",
-          "bGVJbmZvEi0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRlYW1NZW1iZXJD",
-          "aGF0U3RhdGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCABKAMSEQoJZ3Vp",
-          "bGROYW1lGAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lzRm9yYmlkZGVu",
-          "Q2hhdBgHIAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1UaW1lGAkgASgD",
-          "Eg0KBWxldmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVtYXBJZBgMIAEo",
-          "BRIZChFtdWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1lGA4gASgJEjEK",
-          "C29ubGluZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0",
-          "YXRlEhEKCXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEoAyKVAQoYVGVh",
-          "bU1lbWJlckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4GAEgAygLMjAu",
-          "cm9tc2cuVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJlckluZGV4RW50",
-          "cnkaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAU6AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9wZXIYASABKA4y",
-          "GC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgD",
-          "IkwKDlRlYW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFt",
-          "T3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMKD1RlYW1PcGVy",
-          "YXRlUmVzcBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEoBRISCgp0YXJn",
-          "ZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2NvbnRlbnQYASAB",
-          "KAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEoBSIwCg5UZWFt",
-          "U2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90GAIgASgDIlMK",
-          "D1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQCghvcGVyR3Vp",
-          "ZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEoAyJDChJUZWFt",
-          "VGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASABKAMSFQoNdGVh",
-          "bUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWlsSW5mbxIjCgRp",
-          "bmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoKbWVtYmVyTGlz",
-          "dBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8uTWVtYmVyTGlz",
-          "dEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFs",
-          "dWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEiYQoT",
-          "VGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVh",
-          "bVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJvbXNnLk1lbWJl",
-          "ckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlk",
-          "Q2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlk",
-          "Q2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlh",
-          "bEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoG",
-          "em9uZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRl",
-          "cnJpdG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQY",
-          "ASABKAMSLgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRv",
-          "QmlkU3RhdGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9t",
-          "c2cuVGVycml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoU",
-          "VGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgF",
-          "EhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5",
-          "ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xh",
-          "c3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGlt",
-          "ZRgGIAEoAyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0",
-          "aXRsZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJ",
-          "ZHVuZ2VvbklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHBy",
-          "YWlzZVJlcRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJl",
-          "c3ASKwoOYXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUlu",
-          "Zm8SDgoGcmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIh8KDVRvdGVtU3dhcFJl",
-          "c3ASDgoGcmVzdWx0GAEgASgFIioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoL",
-          "YWltQXdhcmRJZHMYASADKAMiJgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIisKGVRyYWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIkUKHVRyYWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVz",
-          "Eg8KB2VuZFRpbWUYASABKAMSEwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJh",
-          "aW5pbmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJh",
-          "aW5pbmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQK",
-          "ElRyYWluaW5nR3JvdW5kSW5mbyJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIM",
-          "CgRib2R5GAEgASgFEgsKA2VsZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEo",
-          "BRIMCgRyYWNlGAQgASgFIk8KHFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJS",
-          "ZXESEAoIYm9keVR5cGUYASABKAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNl",
-          "GAMgASgFIi8KHVRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBSIOCgxUcmVhc3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24S",
-          "CgoCaWQYASABKAUSEgoKcmVtb3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQ",
-          "ZXJzb25hbFBsYW5SZXESDgoGcGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBl",
-          "cnNvbmFsUGxhblJlc3ASDgoGcGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BSIzCg5VcGRhdGVHdWlkZVJlcRIQCghndWlkZUlkcxgBIAMoAxIPCgdyZWNv",
-          "cmRzGAIgAygDIiUKFVVwZGF0ZUluZm9GaWdodFNpbmdsZRIMCgRyb2xlGAEg",
-          "ASgDIjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIMCgRpbmZvGAEg",
-          "ASgDEg4KBnBsYW5JZBgCIAEoBSJfChxVcGRhdGVQZXJzb25hbEFwcGVhcmFu",
-          "Y2VSZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNnLlVwZGF0ZVBlcnNvbmFsQXBw",
-          "ZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiPQoZVXBkYXRlUGVyc29uYWxQ",
-          "bGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAUSEAoIcGxhbk5hbWUYAiABKAki",
-          "WwoaVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlc3ASLQoDcmVxGAEgASgLMiAu",
-          "cm9tc2cuVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiAB",
-          "KAUiMgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBISCgpyZWNoYXJn",
-          "ZUlkGAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29uc3VtZUVtYmxl",
-          "bUd1aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVtcxgCIAMoAxISCgplbWJsZW1H",
-          "dWlkGAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQY",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgFIkEKFVVwZ3JhZGVUb3RlbVN5c3RlbVJl",
-          "cRIUCgxjb25zdW1lSXRlbXMYASADKAMSEgoKdG90ZW1HdWlkcxgCIAMoAyI7",
-          "ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEKCWdhaW5JdGVtcxgBIAMoBRIO",
-          "CgZyZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVyc29uYWxSZXESDgoGcm9sZUlk",
-          "GAEgASgDIksKElVwdm90ZVBlcnNvbmFsUmVzcBIlCgNyZXEYASABKAsyGC5y",
-          "b21zZy5VcHZvdGVQZXJzb25hbFJlcRIOCgZyZXN1bHQYAiABKAUiDwoNVXNl",
-          "clRyYWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXES",
-          "DQoFaW5kZXgYASABKAUiPQoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFu",
-          "UmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDgoMV2FyZFJvYmVJ",
-          "bmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlcRIUCgxh",
-          "cHBlYXJhbmNlSWQYASABKAkiNAoiV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBl",
-          "YXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEKHVdhcmRSb2JlU2F2ZUFw",
-          "cGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2VzGAEgAygLMjUucm9tc2cu",
-          "V2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEuQXBwZWFyYW5jZXNFbnRy",
-          "eRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgB",
-          "IAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiPAodV2FyZFJvYmVTYXZlQXBwZWFy",
-          "YW5jZVBsYW5SZXMSCwoDcmVxGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI5ChJX",
-          "YXJkUm9iZVNldExpa2VSZXESEwoLYXBwcmVhbmNlSWQYASABKAUSDgoGb3BU",
-          "eXBlGAIgASgFIiUKE1dhcmRSb2JlU2V0TGlrZVJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIikKEVdhcmRSb2JlVW5Mb2NrTnRmEhQKDGFwcGVhcmFuY2VJZBgBIAEo",
-          "BSI0ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVxEhQKDGFwcGVhcmFu",
-          "Y2VJZBgBIAEoBSI7ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVzEgsK",
-          "A3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJvYmVVc2VBcHBl",
-          "YXJhbmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiNwoYV2FyZFJvYmVV",
-          "c2VBcHBlYXJhbmNlUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
-          "JAoOV2lsZEFGS0luZm9Sc3ASEgoKY3VyQWZrVGltZRgBIAEoAyIMCgpXaXph",
-          "cmRJbmZvKioKCkFjdGlvbk5hbWUSHAoYQWN0aW9uTmFtZV9TeVN0YXRDaGFu",
-          "Z2VkEAAqlgEKFEFwcGx5TGlzdE9wZXJhdGVUeXBlEh0KGUFwcGx5TGlzdE9w",
-          "ZXJhdGVUeXBlX05vbmUQABIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9BZ3Jl",
-          "ZRABEh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0NsZWFyEAISHwobQXBwbHlM",
-          "aXN0T3BlcmF0ZVR5cGVfUmVmdXNlEAMqJQoNQXVjdGlvblJlc3VsdBIUChBB",
-          "dWN0aW9uUmVzdWx0X09rEAAqIwoKRUNvbW1vbkNtZBIVChFFQ29tbW9uQ21k",
-          "X05vdGlmeRAAKiEKCkVudGl0eVR5cGUSEwoPRW50aXR5VHlwZV9Ecm9wEAAq",
-          "LgoNRW51bUxhYmVsVHlwZRIdChlFbnVtTGFiZWxUeXBlX0xlYWd1ZUxhYmVs",
-          "EAAqhQEKE0Vycm9yaW5mb1JlYXNvblR5cGUSHwobRXJyb3JpbmZvUmVhc29u",
-          "VHlwZV9GZWxsT3V0EAASKAokRXJyb3JpbmZvUmVhc29uVHlwZV9Ob0pvaW5l",
-          "ZEluc3RhbmNlEAESIwofRXJyb3JpbmZvUmVhc29uVHlwZV9Sb2xlTm90RGVh",
-          "ZBACKhoKB0V5ZVR5cGUSDwoLRXllVHlwZV9TcHkQACpwCglNc2dTb3VyY2US",
-          "EgoOTXNnU291cmNlX05vbmUQABIQCgxNc2dTb3VyY2VfR20QARIUChBNc2dT",
-          "b3VyY2VfU3lzdGVtEAISFAoQTXNnU291cmNlX1BsYXllchADEhEKDU1zZ1Nv",
-          "dXJjZV9OcGMQBCp8ChVUZXJyaXRvcnlBdXRvQmlkU3RhdGUSHgoaVGVycml0",
-          "b3J5QXV0b0JpZFN0YXRlX05vbmUQABIgChxUZXJyaXRvcnlBdXRvQmlkU3Rh",
-          "dGVfQWN0aXZlEAESIQodVGVycml0b3J5QXV0b0JpZFN0YXRlX0V2aWN0ZWQQ",
-          "AiqyAQoVVGVycml0b3J5QXV0b0JpZFN0eWxlEiIKHlRlcnJpdG9yeUF1dG9C",
-          "aWRTdHlsZV9UYWJzTm9uZRAAEigKJFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9U",
-          "YWJzQWdncmVzc2l2ZRABEiQKIFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJz",
-          "U3RlYWR5EAISJQohVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhbHRo",
-          "EANiBnByb3RvMw=="));
+          "ZVR5cGVfRGVsZXRlEAEiKwoXR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXESEAoI",
+          "Z3VpbGRJZHMYASADKAMidgoYR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNwEhQK",
+          "DGhlbHBlclJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAMaNAoQaGVscGVy",
+          "UmVzdWx0RGF0YRIPCgdndWlsZElkGAEgASgDEg8KB3N1Y2Nlc3MYAiABKAgi",
+          "gQEKDkd1aWxkQ3JlYXRlUmVxEhAKCGFubm91bmNlGAEgASgJEhgKEGF1dG9D",
+          "cmVhdGVIZWxwZXIYAiABKAgSIgoEaWNvbhgDIAEoCzIULnJvbXNnLkd1aWxk",
+          "SGVhZEljb24SDAoEbmFtZRgEIAEoCRIRCglvbmx5Q2hlY2sYBSABKAgiIQoP",
+          "R3VpbGRDcmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSI8Cg9HdWlsZERldGFp",
+          "bEluZm8SDAoEZ3VpZBgBIAEoAxINCgVsZXZlbBgCIAEoAxIMCgRuYW1lGAMg",
+          "ASgDIiUKEkd1aWxkRGV0YWlsSW5mb1JlcRIPCgdndWlsZElkGAEgASgDIpAB",
+          "ChNHdWlsZERldGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0YRgBIAMoAxIPCgdn",
+          "dWlsZElkGAIgASgDEhkKEXBsYXllckhpc3RvcnlEYXRhGAMgAygDEg4KBnJl",
+          "c3VsdBgEIAEoBRIqCgxzbmFwc2hvdERhdGEYBSABKAsyFC5yb21zZy5HdWls",
+          "ZFNuYXBJbmZvIlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJyaWRlTnRmEiYKC2Jy",
+          "aWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBs",
+          "YXllcklkGAIgASgDIrMBCh5HdWlsZERyYWN1bGFXZWRkaW5nQ29tcGxldGVO",
+          "dGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUK",
+          "DWJyaWRlUGxheWVySWQYAiABKAMSKAoNcmVzY3VlckVudGl0eRgDIAEoCzIR",
+          "LnJvbXNnLkVudGl0eUJhc2USFwoPcmVzY3VlclBsYXllcklkGAQgASgDEg8K",
+          "B3dpbkNhbXAYBSABKAUicwobR3VpbGREcmFjdWxhV2VkZGluZ1N0YXRlTnRm",
+          "EiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1i",
+          "cmlkZVBsYXllcklkGAIgASgDEhUKDXN0YWdlMlNjZW5lSWQYAyABKAMiQQoc",
+          "R3VpbGREdW5nZW9uQ2hhbGxlbmdlT3BlblJlcRISCgpkaWZmaWN1bHR5GAEg",
+          "ASgFEg0KBXN0YWdlGAIgASgFIlIKHUd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9w",
+          "ZW5SZXNwEhIKCmRpZmZpY3VsdHkYASABKAMSDgoGcmVzdWx0GAIgASgFEg0K",
+          "BXN0YWdlGAMgASgDIlsKGUd1aWxkRHVuZ2VvbkNoYWxsZW5nZVJlc3ASLgoE",
+          "ZGF0YRgBIAEoCzIgLnJvbXNnLkd1aWxkRHVuZ2VvbkNoYWxsZW5nZVN5bmMS",
+          "DgoGcmVzdWx0GAIgASgFIqACCg1HdWlsZEVkaXRSZXNwEhAKCGFubm91bmNl",
+          "GAEgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIYChBhdXRvQ3JlYXRl",
+          "SGVscGVyGAMgASgIEhUKDWNhbnRCZUludml0ZWQYBCABKAMSIgoEaWNvbhgF",
+          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SFAoMaXNPcGVSZWNydWl0GAYg",
+          "ASgIEhYKDmpvaW5MZXZlbExpbWl0GAcgASgFEgwKBG5hbWUYCCABKAkSDgoG",
+          "bm90aWNlGAkgASgJEg4KBnJlc3VsdBgKIAEoBRInCgVyaWdodBgLIAEoCzIY",
+          "LnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EgoKAnRwGAwgASgFIpABChhHdWls",
+          "ZEVudGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVz",
+          "GAIgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IjcKCkNoYW5n",
+          "ZVR5cGUSEgoOQ2hhbmdlVHlwZV9BZGQQABIVChFDaGFuZ2VUeXBlX0RlbGV0",
+          "ZRABIkoKFUd1aWxkRW50ZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIP",
+          "Cgdpc0JhdGNoGAIgASgDEhEKCXBsYXllcklkcxgDIAMoAyKEAQoWR3VpbGRF",
+          "bnRlckFwcGx5T3BlUmVzcBINCgVhZ3JlZRgBIAEoAxIMCgRkYXRhGAIgAygD",
+          "Eg8KB2lzQmF0Y2gYAyABKAMSDgoGcmVzdWx0GAQgASgFGiwKCEFwcGx5UmVz",
+          "EhAKCHBsYXllcklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJKChJHdWlsZEVu",
+          "dGVyQXBwbHlSZXESEgoKYmF0Y2hBcHBseRgBIAEoAxIOCgZjYW5jZWwYAiAB",
+          "KAgSEAoIZ3VpbGRJZHMYAyADKAMijgEKE0d1aWxkRW50ZXJBcHBseVJlc3AS",
+          "EwoLYXBwbHlSZXN1bHQYASADKAMSEgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZj",
+          "YW5jZWwYAyABKAMSDgoGcmVzdWx0GAQgASgFGi4KC0FwcGx5UmVzdWx0Eg8K",
+          "B2d1aWxkSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjoKEkd1aWxkRW50ZXJI",
+          "b21lUmVzcBIUCgxndWlsZFNjZW5lSWQYASABKAMSDgoGcmVzdWx0GAIgASgF",
+          "ImgKDkd1aWxkRXZlbnREYXRhEhIKCmV2ZW50Q2ZnSUQYASABKAUSIgoFcGFy",
+          "YW0YAiABKAsyEy5yb21zZy5MYW5ndWFnZURhdGESEAoIcGxheWVySUQYAyAD",
+          "KAMSDAoEdGltZRgEIAEoAyJnCg1HdWlsZEV2ZW50UmVxEg0KBWNvdW50GAEg",
+          "ASgDEhEKCWZyb21JbmRleBgCIAEoAxINCgVnZXRVcBgDIAEoCBISCgpvbmx5",
+          "U2hvd01lGAQgASgIEhEKCXZhbGlkVHlwZRgFIAMoAyLSAQoOR3VpbGRFdmVu",
+          "dFJlc3ASDQoFY291bnQYASABKAMSDQoFZGF0YXMYAiADKAMSEQoJZnJvbUlu",
+          "ZGV4GAMgASgDEg0KBWdldFVwGAQgASgDEhEKCWxhc3RJbmRleBgFIAEoAxIS",
+          "Cgpvbmx5U2hvd01lGAYgASgDEg4KBnJlc3VsdBgHIAEoBRIQCgh0b0JvdHRv",
+          "bRgIIAEoCBINCgV0b1RvcBgJIAEoCBooCglldmVudERhdGESDAoEZGF0YRgB",
+          "IAEoAxINCgVpbmRleBgCIAEoAyLFBwoQR3VpbGRGdWxsSW5mb050ZhIuCgxh",
+          "Y3Rpdml0eUluZm8YASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQ",
+          "Cghhbm5vdW5jZRgCIAEoCRIjCglhcHBseUluZm8YAyADKAsyEC5yb21zZy5B",
+          "cHBseUluZm8SFwoPYXV0b0FjY2VwdEFwcGx5GAQgASgIEhgKEGF1dG9DcmVh",
+          "dGVIZWxwZXIYBSABKAgSFwoPYnJvYWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1",
+          "aWxkaW5nGAcgAygDEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIb",
+          "ChNjcmVhdGVIZWxwZXJFbmRUaW1lGAkgASgDEhgKEGNyZWF0ZUhlbHBlcklu",
+          "Zm8YCiADKAMSEgoKY3JlYXRlVGltZRgLIAEoAxIMCgRndWlkGAwgASgDEhQK",
+          "DGhpc3RvcnlOYW1lcxgNIAMoCRImCghpY29uSW5mbxgOIAEoCzIULnJvbXNn",
+          "Lkd1aWxkSGVhZEljb24SDgoGaXNKb2luGA8gASgIEhUKDWlzTGVhZ3VlRWxp",
+          "dGUYECABKAgSDQoFaXRlbXMYESABKAMSFgoOam9pbkxldmVsTGltaXQYEiAB",
+          "KAUSGgoSbGFzdENoYW5nZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VO",
+          "b3RpY2VUaW1lGBQgASgFEg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhl",
+          "bHBlck51bRgWIAEoAxIWCg5tYXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1i",
+          "ZXJJbmZvGBggAygLMhEucm9tc2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJ",
+          "EhoKEm5leHRCcm9hZEVtYWlsVGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkS",
+          "LgoMb2ZmaWNhbFJpZ2h0GBwgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmln",
+          "aHQSKAoJcGVhY2hJbmZvGB0gASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8S",
+          "GwoTcGVuZGluZ01lcmdlR3VpbGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEo",
+          "CzIULnJvbXNnLkd1aWxkUmVzb3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEY",
+          "ICADKAMSEAoIc2hvcnRVaWQYISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9t",
+          "c2cuR3VpbGRTdGF0dXMSGgoSdW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgK",
+          "CUd1aWxkSW5mbxIQCghhbm5vdW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0K",
+          "BWxldmVsGAMgASgDEgwKBG5hbWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tS",
+          "ZXESDgoGYWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4Y",
+          "AyABKAMiRQoSR3VpbGRJbnZpdGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIP",
+          "CgdndWlsZElEGAIgASgDEg4KBnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0",
+          "ZU50ZhIiCgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghw",
+          "bGF5ZXJJZBgCIAEoAxINCgV0b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJl",
+          "cRIPCgdpc0JhdGNoGAEgASgDEhMKC3RhclBsYXllcklEGAIgAygDIoABCg9H",
+          "dWlsZEludml0ZVJlc3ASFAoMaW52aXRlUmVzdWx0GAEgAygDEg8KB2lzQmF0",
+          "Y2gYAiABKAMSDgoGcmVzdWx0GAMgASgFGjYKDEludml0ZVJlc3VsdBIOCgZy",
+          "ZXN1bHQYASABKAUSFgoOdGFyZ2V0UGxheWVySWQYAiABKAMiMgoNR3VpbGRJ",
+          "dGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNnLkRCSXRlbXNJbmZvIhgK",
+          "Fkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoUR3VpbGRNZW1iZXJJRExpc3RS",
+          "ZXESDwoHZ3VpbGRJRBgBIAEoAyI9ChVHdWlsZE1lbWJlcklETGlzdFJlc3AS",
+          "FAoMcGxheWVySURMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSLWAQoPR3Vp",
+          "bGRNZW1iZXJJbmZvEg4KBmNhcmVlchgBIAEoBRIVCg1jdXJDb250cmlidXRl",
+          "GAIgASgDEhEKCWVudGVyVGltZRgDIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0",
+          "ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAUgASgFEg0KBWxldmVsGAYg",
+          "ASgFEgwKBG5hbWUYByABKAkSEAoIb2ZmaWNpYWwYCCABKAUSEwoLb2ZmbGlu",
+          "ZVRpbWUYCSABKAMSEAoIcGxheWVySUQYCiABKAMijgIKGEd1aWxkTWVtYmVy",
+          "SW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygLMhYucm9tc2cuR3VpbGRNZW1i",
+          "ZXJJbmZvEjoKBnN0YXR1cxgCIAEoDjIqLnJvbXNnLkd1aWxkTWVtYmVySW5m",
+          "b0NoYW5nZU50Zi5DaGFuZ2VUeXBlEisKBXR5cGVzGAMgASgLMhwucm9tc2cu",
+          "RHVuZ2VvbkJhc2VJbmZvTm90aWZ5ImMKCkNoYW5nZVR5cGUSEwoPQ2hhbmdl",
+          "VHlwZV9Kb2luEAASEwoPQ2hhbmdlVHlwZV9LaWNrEAESFAoQQ2hhbmdlVHlw",
+          "ZV9MZWF2ZRACEhUKEUNoYW5nZVR5cGVfVXBkYXRlEAMiQAoSR3VpbGRNZW1i",
+          "ZXJLaWNrUmVxEhQKDGlmU2luZ2xlS2ljaxgBIAEoAxIUCgx0YXJQbGF5ZXJJ",
+          "RHMYAiADKAMiOwoTR3VpbGRNZW1iZXJLaWNrUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAUSFAoMdGFyUGxheWVySURzGAIgAygDIiYKFEd1aWxkTWVtYmVyTGVhdmVS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSKyAQoOR3VpbGRNZXJnZUluZm8SEAoIYWN0",
+          "aXZpdHkYASABKAUSJgoIYnVpbGRpbmQYAiADKAsyFC5yb21zZy5HdWlsZEJ1",
+          "aWxkaW5nEgwKBGd1aWQYAyABKAMSJgoIaWNvbkluZm8YBCABKAsyFC5yb21z",
+          "Zy5HdWlsZEhlYWRJY29uEg0KBWxldmVsGAUgASgFEhMKC21lbWJlckNvdW50",
+          "GAYgASgFEgwKBG5hbWUYByABKAkiLwoSR3VpbGRNb25leVJhbmtSZXNwEhkK",
+          "EXBsYXllckhpc3RvcnlEYXRhGAEgAygDIg0KC0d1aWxkTm90aWZ5IiUKE0d1",
+          "aWxkUGVhY2hBcHBseVJlc3ASDgoGcmVzdWx0GAEgASgDIqQBCg5HdWlsZFBl",
+          "YWNoSW5mbxIQCghjYW5QZWFjaBgBIAEoCBISCgppc1BlYWNoaW5nGAIgASgI",
+          "EhEKCW5lZWRDb3VudBgDIAEoBRIVCg1uZXh0UGVhY2hUaW1lGAQgASgDEhQK",
+          "DHBlYWNoRW5kVGltZRgFIAEoAxIUCgxwZWFjaE93bmVySUQYBiABKAMSFgoO",
+          "cGVhY2hQbGF5ZXJJRHMYByADKAMiIQoNR3VpbGRQZWFjaFJlcRIQCghpc0Nh",
+          "bmNsZRgBIAEoCCIyCg5HdWlsZFBlYWNoUmVzcBIQCghpc0NhbmNsZRgBIAEo",
+          "CBIOCgZyZXN1bHQYAiABKAUiZwoVR3VpbGRSZWNvbW1lbmRMaXN0UmVxEg0K",
+          "BWNvdW50GAEgASgFEhEKCWlzQ2FuSm9pbhgCIAEoCBIYChBsYXN0R3VpbGRT",
+          "aG9ydElkGAMgASgDEhIKCnNlYXJjaE5hbWUYBCABKAkidwoWR3VpbGRSZWNv",
+          "bW1lbmRMaXN0UmVzcBIgCgZndWlsZHMYASADKAsyEC5yb21zZy5HdWlsZElu",
+          "Zm8SDgoGcmVzdWx0GAIgASgDEhIKCnNlYXJjaE5hbWUYAyABKAMSFwoPdG90",
+          "YWxHdWlsZENvdW50GAQgASgDIo0BChBHdWlsZFJlZG90Tm90aWZ5EhIKCmNo",
+          "YW5nZVR5cGUYASABKAMSDQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsy",
+          "HC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiKQoKQ2hhbmdlVHlwZRIb",
+          "ChdDaGFuZ2VUeXBlX0NyZWF0ZUhlbHBlchAAInMKDUd1aWxkUmVzb3VyY2US",
+          "GAoQYXVjdGlvbk1hdGVyaWFscxgBIAEoAxISCgpjb250cmlidXRlGAIgASgD",
+          "EhEKCW1hdGVyaWFscxgDIAEoAxINCgVtb25leRgEIAEoAxISCgpyZXB1dGF0",
+          "aW9uGAUgASgDIikKEkd1aWxkVmVoaWNsZVVzZVJlcRITCgt2ZWhpY2xlSXRl",
+          "bRgBIAEoAyIkChJHdWlsZFZlaGljbGVVc2VSc3ASDgoGcmVzdWx0GAEgASgF",
+          "IhsKGUd1aWxkV2FydGltZUluZm9JbmNyZW1lbnQiNQoQR3VpbGRXYXJ0aW1l",
+          "SXRlbRIRCglpdGVtQ291bnQYASABKAUSDgoGaXRlbUlkGAIgASgFIoEBCiBH",
+          "dWlsZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIzCghpbmZvTGlzdBgB",
+          "IAMoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRv",
+          "b2xUeXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIi4KHEd1aWxk",
+          "V2FydGltZVN0b3JlSXRlbUFkZFJlc3ASDgoGcmVzdWx0GAEgASgFIlsKIkd1",
+          "aWxkV2FydGltZVN0b3JlSXRlbUNhbmNlbFVzZVJlc3ASJQoEaXRlbRgBIAEo",
+          "CzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIjAK",
+          "GEd1aWxkV2FydGltZVN0b3JlSXRlbU50ZhIUCgx3YXJ0aW1lSXRlbXMYASAD",
+          "KAMiKgoaR3VpbGRXYXJ0aW1lU3RvcmVQcmVwYXlSZXESDAoEaXRlbRgBIAEo",
+          "AyJaChtHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlc3ASKwoKcHJlcGF5SXRl",
+          "bRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIg",
+          "ASgFIpkBCiBHdWlsZFdhcnRpbWVUb29sQmVsb25nRGV0YWlsSW5mbxIQCghi",
+          "YWdJbmRleBgBIAEoBRI5Cg50b29sQmVsb25nSW5mbxgCIAEoCzIhLnJvbXNn",
+          "Lkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAMgASgO",
+          "MhYucm9tc2cuV2FydGltZVRvb2xUeXBlIkoKGkd1aWxkV2FydGltZVRvb2xC",
+          "ZWxvbmdJbmZvEhMKC3JvbGVHdWlsZElkGAEgASgDEhcKD3JvbGVVc2luZ1Rv",
+          "b2xJZBgCIAEoAyI3CiNHdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mb0NoYW5n",
+          "ZU50ZhIQCghpbmZvTGlzdBgBIAMoAyJwCh1HdWlsZFdhcnRpbWVUb29sQmVs",
+          "b25nT3BlclJlcRIQCghiYWdJbmRleBgBIAEoBRITCgtyb2xlR3VpbGRJZBgC",
+          "IAEoAxIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlw",
+          "ZSJoCh1HdWlsZFdhcnRpbWVUb29sQmVsb25nT3BlclJzcBIQCghiYWdJbmRl",
+          "eBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEwoLcm9sZUd1aWxkSWQYAyABKAMS",
+          "EAoIdG9vbFR5cGUYBCABKAMieAofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdl",
+          "T3BlclJlcRITCgtzcmNCYWdJbmRleBgBIAEoBRIWCg50YXJnZXRCYWdJbmRl",
+          "eBgCIAEoBRIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29s",
+          "VHlwZSJwCh9HdWlsZFdhcnRpbWVUb29sRXhjaGFuZ2VPcGVyUnNwEg4KBnJl",
+          "c3VsdBgBIAEoBRITCgtzcmNCYWdJbmRleBgCIAEoAxIWCg50YXJnZXRCYWdJ",
+          "bmRleBgDIAEoAxIQCgh0b29sVHlwZRgEIAEoAyJmCiFHdWlsZFdhcnRpbWVU",
+          "b29sUm9sZVBlcm1pc3Npb25OdGYSFwoPcm9sZVVzaW5nVG9vbElkGAEgASgD",
+          "EigKCHRvb2xUeXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIhIK",
+          "EEhhc0NsaWVudFNES0luZm8iPAoRSGVyb1Bvc0FjdGlvbkluZm8SEgoKYWN0",
+          "aW9uTmFtZRgBIAEoBRITCgthY3Rpb25WYWx1ZRgCIAEoAyJWChRIZXJvUG9z",
+          "QW5kU3lTdGF0SW5mbxIpCgdhY3Rpb25zGAEgAygLMhgucm9tc2cuSGVyb1Bv",
+          "c0FjdGlvbkluZm8SEwoLcXVlcnlSZWFzb24YAiABKAUiLwoYSGVyb2ljU3Bp",
+          "cml0Q2hhbGxlbmdlUmVxEhMKC2NoYWxsZW5nZUlkGAEgASgDIicKGEhlcm9p",
+          "Y1NwaXJpdENoYWxsZW5nZVJlcxILCgNlcnIYASABKAUiIgoTSGVyb2ljU3Bp",
+          "cml0UHJheVJlcxILCgNlcnIYASABKAMiCgoISW5TdGF0dXMiEwoRSW52ZW50",
+          "b3J5R3JpZFBsYW4idAoYSW52aXRlQ3JlYXRlSGVscGVyTm90aWZ5Eg8KB2d1",
+          "aWxkSWQYASABKAMSEQoJZ3VpbGROYW1lGAIgASgJEhMKC2hlbHBlckNvdW50",
+          "GAMgASgFEhAKCHBsYXllcklkGAQgASgDEg0KBXRva2VuGAUgASgDIjgKGElu",
+          "dml0ZUNyZWF0ZUhlbHBlck9wZVJlcRINCgVhZ3JlZRgBIAEoCBINCgV0b2tl",
+          "bhgCIAEoAyIqChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVSZXMSDgoGcmVzdWx0",
+          "GAEgASgFIjQKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVxEhYKDmludml0",
+          "ZVBsYXllcklkGAEgASgDIjsKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVz",
+          "Eg4KBnJlc3VsdBgBIAEoBRINCgV0b2tlbhgCIAEoAyIhChFJbnZpdGVJbnRv",
+          "VGVhbVJlcRIMCgRndWlkGAEgASgJIiQKEkludml0ZUludG9UZWFtUmVzcBIO",
+          "CgZyZXN1bHQYASABKAUiSQoTSW52aXRlTWVyZ2VHdWlsZFJlcRIQCghhbm5v",
+          "dW5jZRgBIAEoCRIPCgdndWlsZGlkGAIgASgDEg8KB2lzQWdyZWUYAyABKAgi",
+          "RwoTSW52aXRlTWVyZ2VHdWlsZFJlcxIPCgdndWlsZGlkGAEgASgDEg8KB2lz",
+          "QWdyZWUYAiABKAMSDgoGcmVzdWx0GAMgASgFIi4KC0ludml0ZWVSZXNwEg8K",
+          "B2lzQWdyZWUYASABKAgSDgoGdGVhbUlkGAIgASgDIjEKD0ludml0ZWVSZXNw",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDIjAKD0l0ZW1F",
+          "eGNoYW5nZVJlcRINCgVjb3VudBgBIAEoAxIOCgZpdGVtSWQYAiABKAMiIgoQ",
+          "SXRlbUV4Y2hhbmdlUmVzcBIOCgZyZXN1bHQYASABKAUixgIKEUl0ZW1Qcm9j",
+          "ZXNzUmVzdWx0EhIKCnFpckJhZ0Z1bGwYASABKAMSDwoHcWlySW5DZBgCIAEo",
+          "AxIvCg1xaXJJbnZhbGlkQ21kGAMgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NS",
+          "ZXN1bHQSFwoPcWlySW52YWxpZFBhcmFtGAQgASgDEiwKCnFpck5vQ291bnQY",
+          "BSABKAsyGC5yb21zZy5JdGVtUHJvY2Vzc1Jlc3VsdBIWCg5xaXJOb3RFeGl0",
+          "SXRlbRgGIAEoAxIXCg9xaXJOb3RQZXJtaXRVc2UYByABKAMSGAoQcWlyTm90",
+          "UmVsaWZlVGltZRgIIAEoAxIuCgxxaXJTdWNjZWVkZWQYCSABKAsyGC5yb21z",
+          "Zy5JdGVtUHJvY2Vzc1Jlc3VsdBIZChFxaXJTdWNjZXNzQW5kRnVsbBgKIAEo",
+          "AyIqCgpJdGVtU3RydWN0Eg0KBWNvdW50GAEgASgDEg0KBWVudHJ5GAIgASgD",
+          "IjUKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQY2FydFJlbW91bGRD",
+          "ZmdJZBgBIAEoAyIsChlMZWFzZUNhcmVlclNwZWNpYWxJdGVtUnNwEg8KB2Vy",
+          "ckNvZGUYASABKAUiHwoNTGVhdmVUZWFtUmVzcBIOCgZyZXN1bHQYASABKAUi",
+          "XAoPTGlicmFyeUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAxIWCg50cmVhc3Vy",
+          "ZVVubG9jaxgCIAEoCBIRCgl0cmVhc3VyZWQYAyABKAUSDgoGdW5sb2NrGAQg",
+          "ASgIIjoKFExpYnJhcnlDYXJkVW5sb2NrUmVxEg4KBmNhcmRJZBgBIAEoBRIS",
+          "Cgppc1RyZWFzdXJlGAIgASgIIjcKFUxpYnJhcnlDYXJkVW5sb2NrUmVzcBIO",
+          "CgZjYXJkSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIg0KC0xpYnJhcnlJbmZv",
+          "IiwKF0xpYnJhcnlNb25zdGVyVW5sb2NrUmVxEhEKCW1vbnN0ZXJJZBgBIAEo",
+          "BSIqChhMaWJyYXJ5TW9uc3RlclVubG9ja1Jlc3ASDgoGcmVzdWx0GAEgASgF",
+          "IigKFUxpYnJhcnlTd2l0Y2hUaGVtZVJlcRIPCgd0aGVtZUlkGAEgASgDIjkK",
+          "FkxpYnJhcnlTd2l0Y2hUaGVtZVJlc3ASDgoGcmVzdWx0GAEgASgFEg8KB3Ro",
+          "ZW1lSWQYAiABKAMicwoQTGlmZUpvYlRpdGxlSW5mbxIQCghqb2JMZXZlbBgB",
+          "IAEoBRI0Cg5qb2JUaXRsZURldGFpbBgCIAMoCzIcLnJvbXNnLkxpZmVKb2JU",
+          "aXRsZVNraWxsSW5mbxIXCg9za2lsbEV4dHJhU2tpbGwYAyADKAMijAEKFUxp",
+          "ZmVKb2JUaXRsZVNraWxsSW5mbxItCglleHRyYUluZm8YASABKAsyGi5yb21z",
+          "Zy5NVlBSZXBvcnRQbGF5ZXJJbmZvEhYKDm9wdGlvbmFsU2tpbGxzGAIgAygF",
+          "EhUKDW9yaWdpbmFsU2tpbGwYAyABKAUSFQoNc2VsZWN0ZWRTa2lsbBgEIAEo",
+          "BSISChBMaWZlSm9iVG9vbHNJbmZvIg0KC0xpZmVqb2JJbmZvIgkKB0xvbmdT",
+          "ZXQiDQoLTG90dGVyeURhdGEiZQoPTG90dGVyeUl0ZW1EYXRhEhAKCGlzQnJv",
+          "a2VuGAEgASgIEg0KBWlzUGV0GAIgASgIEhEKCWl0ZW1Db3VudBgDIAEoBRIO",
+          "CgZpdGVtSWQYBCABKAUSDgoGcG9vbElkGAUgASgDIigKF0xvdHRlcnlNb2R1",
+          "bGVEYWlseUNvdW50Eg0KBWNvdW50GAEgASgDImMKEUxvdHRlcnlQaXR5UmVj",
+          "b3JkEhQKDGhpdFBpdHlDb3VudBgBIAEoAxIRCgltdXN0Q291bnQYAiABKAUS",
+          "EQoJcGl0eUNvdW50GAMgASgFEhIKCnRvdGFsQ291bnQYBCABKAMiRQoPTG90",
+          "dGVyeVBvb2xEYXRhEhIKCmRhaWx5Q291bnQYASABKAMSDgoGaXNPcGVuGAIg",
+          "ASgIEg4KBnBvb2xJZBgDIAEoBSIqCgpMb3R0ZXJ5UmVxEg4KBnBvb2xJZBgB",
+          "IAEoBRIMCgR0eXBlGAIgASgFIpQBCgtMb3R0ZXJ5UmVzcBIoCghpdGVtTGlz",
+          "dBgBIAMoCzIWLnJvbXNnLkxvdHRlcnlJdGVtRGF0YRITCgtwaXR5UmVjb3Jk",
+          "cxgCIAMoAxIoCghwb29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29s",
+          "RGF0YRIOCgZyZXN1bHQYBCABKAUSDAoEdHlwZRgFIAEoAyI7Cg5NR0d1aWxk",
+          "SW5mb1JlcxIpCglndWlsZEluZm8YASABKAsyFi5yb21zZy5HdWlsZERldGFp",
+          "bEluZm8iVQoOTUdHdWlsZExpc3RSZXMSIAoGZ3VpbGRzGAEgAygLMhAucm9t",
+          "c2cuR3VpbGRJbmZvEhMKC21lbWJlckNvdW50GAIgASgFEgwKBHR5cGUYAyAB",
+          "KAUiMgoMTWFpbEl0ZW1MaXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRl",
+          "bUJhc2VJbmZvIgsKCU1hcE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNo",
+          "SW5mbyI8ChZNZWRpY2luZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQY",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRh",
+          "UmVxEg8KB2d1aWxkaWQYASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01l",
+          "cmdlR3VpbGREZXRhaWxEYXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNh",
+          "bk1lcmdlQ291bnQYAiABKAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIV",
+          "LnJvbXNnLkd1aWxkTWVyZ2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMS",
+          "EQoJbWVtYmVyaWRzGAUgAygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJv",
+          "bXNnLkd1aWxkTWVyZ2VJbmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRH",
+          "dWlsZERhdGEYCCABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJn",
+          "ZUd1aWxkT3BlUmVxEg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEo",
+          "CCIzChBNZXJnZUd1aWxkT3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVz",
+          "dWx0GAIgASgFIiMKDE1vdW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMo",
+          "BSJHChZNb3VudEV0Y2hhbnRSZWZyZXNoUmVxEg8KB21vdW50SWQYASABKAMS",
+          "DAoEcGFydBgCIAEoBRIOCgZwbGFuSWQYAyABKAUiZAoXTW91bnRFdGNoYW50",
+          "UmVmcmVzaFJlc3ASDQoFY2ZnSWQYASABKAUSKgoDcmVxGAIgASgLMh0ucm9t",
+          "c2cuTW91bnRFdGNoYW50UmVmcmVzaFJlcRIOCgZyZXN1bHQYAyABKAUiUwoT",
+          "TW91bnRFdGNoYW50U2F2ZVJlcRINCgVjZmdJZBgBIAEoBRIPCgdtb3VudElk",
+          "GAIgASgFEgwKBHBhcnQYAyABKAUSDgoGcGxhbklkGAQgASgFIiYKFE1vdW50",
+          "RXRjaGFudFNhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIuCglNb3VudEluZm8S",
+          "EAoIaXNSaWRpbmcYASABKAMSDwoHbW91bnRJZBgCIAEoAyI5ChZNb3VudFNl",
+          "dEV0Y2hhbnRQbGFuUmVxEg8KB21vdW50SWQYASABKAUSDgoGcGxhbklkGAIg",
+          "ASgFIikKF01vdW50U2V0RXRjaGFudFBsYW5SZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSIlCglNc2dEU0luZm8SDAoEZGF0YRgBIAEoDBIKCgJpZBgCIAEoAyIRCg9O",
+          "ZXdBY3Rpdml0eUluZm8iXAoNTm90aWZ5SW52aXRlZRISCgppbnZpdGVHdWlk",
+          "GAEgASgDEjcKE3RlYW1Ub3RhbFNpbXBsZUluZm8YAiABKAsyGi5yb21zZy5U",
+          "ZWFtVG90YWxTaW1wbGVJbmZvIg0KC09mZmxpbmVJbmZvIg4KDE9uZVBpZWNl",
+          "SW5mbyIPCg1QYW5lbEhlbGRJdGVtIjAKCVBhbmVsSXRlbRIRCglkcm9wcGVk",
+          "QnkYASABKAMSEAoIdmFyaWFudHMYAiABKAMiRQoQUGFyYWdvbkxldmVsUnVu",
+          "ZRIOCgZwb2ludHMYASABKAMSIQoEcnVuZRgCIAEoCzITLnJvbXNnLkl0ZW1C",
+          "YXNlSW5mbyJnChpQYXVzZUhpZ2hNdWx0aXBsaWVyVGltZVJzcBIbChNjb25z",
+          "dW1lZFRpbWVTZWNvbmRzGAEgASgDEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRz",
+          "GAIgASgDEg4KBnJlc3VsdBgDIAEoBSIJCgdQYXlJbmZvIh8KDFBheVJlc3Vs",
+          "dFJlcRIPCgdvcmRlcklkGAEgASgJIjAKDVBheVJlc3VsdFJlc3ASDwoHb3Jk",
+          "ZXJJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUi6QEKDFBlcnNvbmFsSW5mbxIV",
+          "Cg1hdmF0YXJGcmFtZUlkGAEgASgFEhAKCGF2YXRhcklkGAIgASgFEhQKDGJh",
+          "Y2tncm91bmRJZBgDIAEoBRISCgpkZWNhbEluZm9zGAQgAygDEgwKBG1vb2QY",
+          "BSABKAUSFwoPcGVyc29uYWxUaXRsZUlkGAYgASgFEhAKCHBsYW5OYW1lGAcg",
+          "ASgJEhEKCXJvbGVJbmZvcxgIIAMoAxIbChNzaG93Y2FzZVZpc2libGVMaXN0",
+          "GAkgAygFEgwKBHNpZ24YCiABKAkSDwoHdGhlbWVJZBgLIAEoBSJ3ChJQZXJz",
+          "b25hbFVwdm90ZUxpc3QSMwoFaW5mb3MYASADKAsyJC5yb21zZy5QZXJzb25h",
+          "bFVwdm90ZUxpc3QuSW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiCQoHUGV0SW5mbyJXChRQbGF5ZXJB",
+          "Y3Rpdml0eVN0YXRlcxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIh",
+          "LnJvbXNnLlBsYXllckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFj",
+          "dGl2aXR5VXBkYXRlU3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21z",
+          "Zy5QbGF5ZXJBY3Rpdml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3Jl",
+          "QXdhcmRSZXESDQoFaW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29y",
+          "ZUF3YXJkUmVzcBINCgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoR",
+          "UGxheWVySGlzdG9yeUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkK",
+          "EWhpc3RvcnlDb250cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAK",
+          "CHBsYXllcklkGAQgASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2Vu",
+          "ZFRpbWUYASABKAMSDwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNT",
+          "ZXRDZmdSZXESDwoHbW91bnRJZBgBIAEoAxIKCgJ0cBgCIAEoBSJLChZQbGF5",
+          "ZXJNb3VudHNTZXRDZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50",
+          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRS",
+          "ZXESCgoCdHAYASABKAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFEgoKAnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoG",
+          "cGxvdElkGAEgASgDIlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hE",
+          "YXRhGAEgAygFEg8KB2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4K",
+          "BnJvbGVJZBgEIAEoAyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFw",
+          "cGVuZE9ubHkYASABKAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRT",
+          "a2lsbE9ubHlCdWZmIj8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgD",
+          "Eg8KB3ByZXNzZWQYAiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0",
+          "ZUhlbHBlckFwcGx5UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMo",
+          "AyJPChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMo",
+          "AxIOCgZyZXN1bHQYAiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxs",
+          "UmVjb21tZW5kTWVyZ2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiRgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VS",
+          "ZXESEAoIbWF4TGF5ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVl",
+          "cnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BRIPCgdyZXN1bHRzGAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIR",
+          "CglyZXN1bHRJZHMYASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIP",
+          "CgdyZXN1bHRzGAEgAygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNr",
+          "Q3JlYXRlRWxpdGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pv",
+          "aW5FbGl0ZUdyb3VwUmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoW",
+          "UXVpY2tKb2luRWxpdGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEg",
+          "ASgLMhEucm9tc2cuRWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFs",
+          "bHlUZWFtTWVtYmVyUmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdp",
+          "c0FncmVlGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgE",
+          "IAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiUQobUmFsbHlUZWFtTWVtYmVy",
+          "UmVzcG9uc2VSZXNwEg8KB2lzQWdyZWUYASABKAMSEQoJcmFsbHlUeXBlGAIg",
+          "ASgDEg4KBnJlc3VsdBgDIAEoBSI2Cg9SYWxseVRlYW1Ob3RpZnkSEAoIb3Bl",
+          "ckd1aWQYASABKAMSEQoJcmFsbHlUeXBlGAIgASgDIiEKDFJhbGx5VGVhbVJl",
+          "cRIRCglyYWxseVR5cGUYASABKAMiMgoNUmFsbHlUZWFtUmVzcBIRCglyYWxs",
+          "eVR5cGUYASABKAMSDgoGcmVzdWx0GAIgASgFIjMKH1JlY2VpdmVHdWlsZFdl",
+          "ZWtBY3RpdmVSZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMiQwofUmVjZWl2",
+          "ZUd1aWxkV2Vla0FjdGl2ZVJld2FyZFJlcxIOCgZyZXN1bHQYASABKAUSEAoI",
+          "cmV3YXJkSWQYAiABKAMiKQoXUmVjZWl2ZU9mZmxpbmVSZXdhcmRSc3ASDgoG",
+          "cmVzdWx0GAEgASgFIkkKElJlZmluZVRvdGVtQXR0clJlcRIOCgZhdHRySWQY",
+          "ASABKAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgFIloK",
+          "E1JlZmluZVRvdGVtQXR0clJlc3ASDgoGYXR0cklkGAEgASgDEg4KBnJlc3Vs",
+          "dBgCIAEoBRIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMi",
+          "UQoTUmVmaW5lVG90ZW1Ta2lsbFJlcRIVCg1za2lsbEJvb2tHdWlkGAEgASgD",
+          "EhEKCXRvdGVtR3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJiChRSZWZp",
+          "bmVUb3RlbVNraWxsUmVzcBIOCgZyZXN1bHQYASABKAUSFQoNc2tpbGxCb29r",
+          "R3VpZBgCIAEoAxIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCAB",
+          "KAMiJQoWUmVmcmVzaFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiDgoM",
+          "UmVzdWx0Tm90aWZ5IgwKClJldml2ZUluZm8i5wEKBFJvbGUSDwoHYWNjb3Vu",
+          "dBgBIAEoCRIMCgRhcmVhGAIgASgDEg4KBmNhcmVlchgDIAEoBRISCgpjcmVh",
+          "dGVUaW1lGAQgASgDEgwKBGZhY2UYBSABKAISDAoEaGFpchgGIAEoBRIKCgJp",
+          "ZBgHIAEoCRIVCg1sYXN0TG9naW5UaW1lGAggASgDEg0KBWxldmVsGAkgASgF",
+          "EgwKBG5hbWUYCiABKAkSEgoKc2NlbmVFbnRyeRgLIAEoAxILCgNzZXgYDCAB",
+          "KAUSCQoBeBgNIAEoAhIJCgF5GA4gASgCEgkKAXoYDyABKAIiDQoLUm9sZUdt",
+          "dERhdGEiLQoXUm9sZUxvYWRGaW5pc2hlZFJlcXVlc3QaEgoQR2FtZVN0YXJ0",
+          "UmVxdWVzdCI+ChdSb2xlU2tpbGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJ",
+          "ZBgBIAEoBRIRCgl0aWNrUG9pbnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkS",
+          "DgoGcm9vbUlkGAEgASgDIgsKCVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1i",
+          "ZXJSZXESDwoHZ3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoS",
+          "U2F2ZU1lcmdlTWVtYmVyUmVzEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVy",
+          "aWRzGAIgAygDEg4KBnJlc3VsdBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5",
+          "IqoBChVTZWFzb25QYWdlR2V0RGF0YVJlc3ASPgoJcmFua1Njb3JlGAEgAygL",
+          "Misucm9tc2cuU2Vhc29uUGFnZUdldERhdGFSZXNwLlJhbmtTY29yZUVudHJ5",
+          "Eg4KBnJlc3VsdBgCIAEoBRIPCgdzdGFnZUlEGAMgASgDGjAKDlJhbmtTY29y",
+          "ZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiOwocU2Vh",
+          "c29uUGFnZVB1dE9uSG9ub3JCYWRnZVJlcRIKCgJpZBgBIAEoAxIPCgdpc1B1",
+          "dE9uGAIgASgIIi8KHVNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSI0Ch5TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRS",
+          "ZXESEgoKcmFua1Jld2FyZBgBIAMoAyJICh9TZWFzb25QYWdlUmVjZWl2ZVJh",
+          "bmtSZXdhcmRSZXNwEhUKDXJlY2VpdmVSZXN1bHQYASADKAMSDgoGcmVzdWx0",
+          "GAIgASgFIjwKFVNlYXNvblJlZmluZUdpdmVVcFJlcRIRCgllcXVpcFR5cGUY",
+          "ASABKAkSEAoIcmVmaW5lSWQYAiADKAUiKAoWU2Vhc29uUmVmaW5lR2l2ZVVw",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUiPAoVU2Vhc29uUmVmaW5lUmVjYXN0UmVx",
+          "EhEKCWVxdWlwVHlwZRgBIAEoCRIQCghyZWZpbmVJZBgCIAMoBSI7ChZTZWFz",
+          "b25SZWZpbmVSZWNhc3RSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1",
+          "bHQYAiABKAUiUQoZU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlcRIRCgllcXVp",
+          "cFR5cGUYASADKAUSDwoHZ3JvdXBJZBgCIAEoCRIQCghyZWZpbmVJZBgDIAEo",
+          "BSI/ChpTZWFzb25SZWZpbmVTZWxlY3RBdHRyUmVzcBIRCgllcXVpcFR5cGUY",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgFIiwKDFNlYXNvblJld2FyZBIcChRzZXJp",
+          "YWxpemVUb0J5dGVBcnJheRgBIAEoAyJKChNTZWFzb25TdGFnZVRpbWVJbmZv",
+          "Eg8KB2VuZFRpbWUYASABKAMSDwoHc3RhZ2VJZBgCIAEoAxIRCglzdGFydFRp",
+          "bWUYAyABKAMiSQoXU2Vhc29uU3RhdGVDaGFuZ2VOb3RpZnkSFgoObmV3U2Vh",
+          "c29uU3RhdGUYASABKAMSFgoOb2xkU2Vhc29uU3RhdGUYAiABKAMiKwoZU2Vh",
+          "c29uVGFsZW50U2V0Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vh",
+          "c29uVGFsZW50U2V0Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cu",
+          "U2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoa",
+          "U2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAK",
+          "CHBsYW5OYW1lGAIgASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVz",
+          "cBIuCgNyZXEYASABKAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFt",
+          "ZVJlcRIOCgZyZXN1bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJl",
+          "cRIQCgh0YWxlbnRJZBgBIAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNv",
+          "blRpbWVJbmZvTm90aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgD",
+          "EhcKD3NlYXNvblN0YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2ly",
+          "Y2xlGAMgASgDEhkKEXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdl",
+          "VGltZUluZm8YBSADKAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5T",
+          "dGFnZVRpbWVJbmZvRW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tl",
+          "eRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGlt",
+          "ZUluZm86AjgBIjMKE1NldENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMo",
+          "CzIOLnJvbXNnLlBldEluZm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRw",
+          "ZXRzGAEgAygLMg4ucm9tc2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQ",
+          "U2V0RG93bkVtYmxlbVJlcRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93",
+          "bkVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MY",
+          "AiABKAMSDgoGcmVzdWx0GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9u",
+          "UnNwEg4KBnJlc3VsdBgBIAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRs",
+          "ZUVtb2ppUmVxEg8KB2Vtb2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNw",
+          "Eg8KB2Vtb2ppSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0",
+          "ZXJDb2xsZWN0aW9uUmVxEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgC",
+          "IAEoAyJLChdTZXRNb25zdGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEo",
+          "AxIRCgltb25zdGVySWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVw",
+          "RW1ibGVtUmVxEhIKCmVtYmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIg",
+          "AygDIl8KD1NldFVwRW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEK",
+          "CWVtYmxlbVBvcxgCIAEoAxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJl",
+          "c3VsdBgEIAEoBSI0Cg1TZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEo",
+          "AxIQCgh0b3RlbVBvcxgCIAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRU",
+          "b3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgD",
+          "IAEoAxIQCgh0b3RlbVBvcxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQ",
+          "CghidXljb3VudBgBIAEoAxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9w",
+          "SW5mbyILCglTaWVnZURhdGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tp",
+          "bGxHcm93dGhTa2lsbFBsYW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASAD",
+          "KAMSDAoEcGxhbhgCIAEoBSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZv",
+          "GAEgASgDEhAKCGlzTWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgty",
+          "ZXBsYWNlSW5mbxgEIAEoAxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxM",
+          "b2FkUmVzcBIQCghpc01hbnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoN",
+          "U2tpbGxSZXNldFJlcRIMCgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNw",
+          "EgwKBHBsYW4YASABKAMSDgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNo",
+          "R2VucmVSZXESDQoFZ2VucmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJl",
+          "c3ASDgoGcmVzdWx0GAEgASgFIg0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3",
+          "YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3",
+          "YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJl",
+          "d2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdh",
+          "cmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWlu",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFy",
+          "dEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25k",
+          "cxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIiIK",
+          "EFN1c3BlbmRSZWFzb25SZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBs",
+          "YW5SZXESDAoEcGxhbhgBIAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFn",
+          "GAEgASgFEgwKBHBsYW4YAiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNH",
+          "dWlsZERhdGFPbmNlUmVxEg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxk",
+          "RGF0YU9uY2VSZXMihAEKFVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0",
+          "SWQYASABKAUSJwoJcGFyYW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFt",
+          "ZXRlchIQCghwbGF5ZXJJZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21z",
+          "Zy5Nc2dTb3VyY2UiEQoPU3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0",
+          "eUJvbnVzUmVzEiUKCGJhc2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJ",
+          "bmZvEg4KBnJlc3VsdBgCIAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05v",
+          "dGlmeRISCgptZW1iZXJHdWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5k",
+          "ZXJzUmVxEhAKCHBsYXllcklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiAB",
+          "KAMiKgoYVGVhbUNvbmZpcm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSKUAQoNVGVhbUNyZWF0ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBs",
+          "YXlCb29rSWQYAiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJ",
+          "bmZvGAQgASgJEhAKCHRlYW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgO",
+          "Mg8ucm9tc2cuVGVhbVR5cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFEg4KBnRlYW1JZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJv",
+          "bXNnLlRlYW1UeXBlIs0BCg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlz",
+          "dBgBIAMoCzImLnJvbXNnLlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50",
+          "cnkSJQoIZmxhZ0xpc3QYAiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoE",
+          "aW5mbxgDIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJM",
+          "aXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZ",
+          "VGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoP",
+          "Y2FuY2VsRXJyb3JDb2RlGAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIR",
+          "CglkdW5nZW9uSWQYBCABKAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYu",
+          "cm9tc2cuRHVuZ2VvbkluaXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5y",
+          "b21zZy5UZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRy",
+          "eRoxCg9SZWFkeVF1ZXVlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgIOgI4ASIOCgxUZWFtRmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXES",
+          "EAoIaXNGb2xsb3cYASABKAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93",
+          "T3BlclJlc3ASEAoIaXNGb2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwK",
+          "BHR5cGUYAyABKAMiEwoRVGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0",
+          "ZUxpc3RSZXNwEikKBGxpc3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxh",
+          "eWVySW5mbxIOCgZyZXN1bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllcklu",
+          "Zm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgS",
+          "CwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEK",
+          "FFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgpt",
+          "YXhIcFZhbHVlGAIgASgDEhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJj",
+          "ZW50GAQgASgFEhgKEHBsYXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYg",
+          "ASgDIkEKHVRlYW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRs",
+          "ZUluZm8YASABKAMSDAoEZ3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5n",
+          "ZVJlc3ASPwoKbWVtYmVyTGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJD",
+          "aGFuZ2VSZXNwLk1lbWJlckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoP",
+          "TWVtYmVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIb",
+          "LnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJl",
+          "ckRldGFpbEluZm8SLwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1N",
+          "ZW1iZXJCYXR0bGVJbmZvEi0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRl",
+          "YW1NZW1iZXJDaGF0U3RhdGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCAB",
+          "KAMSEQoJZ3VpbGROYW1lGAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lz",
+          "Rm9yYmlkZGVuQ2hhdBgHIAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1U",
+          "aW1lGAkgASgDEg0KBWxldmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVt",
+          "YXBJZBgMIAEoBRIZChFtdWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1l",
+          "GA4gASgJEjEKC29ubGluZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJl",
+          "ck9ubGluZVN0YXRlEhEKCXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEo",
+          "AyKVAQoYVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4",
+          "GAEgAygLMjAucm9tc2cuVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJl",
+          "ckluZGV4RW50cnkaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAU6AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9w",
+          "ZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRH",
+          "dWlkGAIgASgDIkwKDlRlYW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5y",
+          "b21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMK",
+          "D1RlYW1PcGVyYXRlUmVzcBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BRISCgp0YXJnZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2Nv",
+          "bnRlbnQYASABKAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSIwCg5UZWFtU2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90",
+          "GAIgASgDIlMKD1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQ",
+          "CghvcGVyR3VpZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEo",
+          "AyJDChJUZWFtVGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASAB",
+          "KAMSFQoNdGVhbUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWls",
+          "SW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoK",
+          "bWVtYmVyTGlzdBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8u",
+          "TWVtYmVyTGlzdEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASAB",
+          "KAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5m",
+          "bzoCOAEiYQoTVGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUu",
+          "cm9tc2cuVGVhbVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJv",
+          "bXNnLk1lbWJlckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRv",
+          "cnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRv",
+          "cnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXES",
+          "EgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUY",
+          "AyABKAUSDgoGem9uZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRS",
+          "ZXMiswEKIFRlcnJpdG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmlu",
+          "aXRpYWxCaWQYASABKAMSLgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJy",
+          "aXRvcnlBdXRvQmlkU3RhdGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQg",
+          "ASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgF",
+          "IAEoAyK9AQoUVGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQ",
+          "aWxlGAEgASgFEhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1",
+          "ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQg",
+          "ASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1",
+          "ZmZQaWxlVGltZRgGIAEoAyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgB",
+          "IAEoBRIPCgd0aXRsZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25S",
+          "ZXN1bHQSEQoJZHVuZ2VvbklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQ",
+          "VG90ZW1BcHByYWlzZVJlcRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1B",
+          "cHByYWlzZVJlc3ASKwoOYXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5J",
+          "dGVtQmFzZUluZm8SDgoGcmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90",
+          "ZW1OYW1lUmVzcBIOCgZyZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIh8KDVRv",
+          "dGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEgASgFIioKE1RyYWluaW5nQWltQXdh",
+          "cmRSZXESEwoLYWltQXdhcmRJZHMYASADKAMiJgoUVHJhaW5pbmdBaW1Bd2Fy",
+          "ZFJlc3ASDgoGcmVzdWx0GAEgASgFIisKGVRyYWluaW5nQ2hhbGxlbmdlTW9k",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUKHVRyYWluaW5nQ2hhbGxlbmdlUmVj",
+          "b25uZWN0UmVzEg8KB2VuZFRpbWUYASABKAMSEwoLdG90YWxEYW1hZ2UYAiAB",
+          "KAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZyZXN1bHQYASAB",
+          "KAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFIhQKElRyYWluaW5nR3JvdW5kSW5mbyJUChRUcmFpbmluZ1JlY29u",
+          "bmVjdFJlcxIMCgRib2R5GAEgASgFEgsKA2VsZRgCIAEoBRITCgtpc0NoYWxs",
+          "ZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgFIk8KHFRyYWluaW5nVXBkYXRlV29v",
+          "ZE5wY0F0dHJSZXESEAoIYm9keVR5cGUYASABKAUSDwoHZWxlbWVudBgCIAEo",
+          "BRIMCgRyYWNlGAMgASgFIi8KHVRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxUcmVhc3VyZUluZm8iMAoOVW5Mb2Nr",
+          "SGVhZEljb24SCgoCaWQYASABKAUSEgoKcmVtb3ZldGltZRgCIAEoAyIqChhV",
+          "cGRhdGVDdXJQZXJzb25hbFBsYW5SZXESDgoGcGxhbklkGAEgASgFIjsKGVVw",
+          "ZGF0ZUN1clBlcnNvbmFsUGxhblJlc3ASDgoGcGxhbklkGAEgASgDEg4KBnJl",
+          "c3VsdBgCIAEoBSIzCg5VcGRhdGVHdWlkZVJlcRIQCghndWlkZUlkcxgBIAMo",
+          "AxIPCgdyZWNvcmRzGAIgAygDIiUKFVVwZGF0ZUluZm9GaWdodFNpbmdsZRIM",
+          "CgRyb2xlGAEgASgDIjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIM",
+          "CgRpbmZvGAEgASgDEg4KBnBsYW5JZBgCIAEoBSJfChxVcGRhdGVQZXJzb25h",
+          "bEFwcGVhcmFuY2VSZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNnLlVwZGF0ZVBl",
+          "cnNvbmFsQXBwZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiPQoZVXBkYXRl",
+          "UGVyc29uYWxQbGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAUSEAoIcGxhbk5h",
+          "bWUYAiABKAkiWwoaVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlc3ASLQoDcmVx",
+          "GAEgASgLMiAucm9tc2cuVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZy",
+          "ZXN1bHQYAiABKAUiMgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIS",
+          "CgpyZWNoYXJnZUlkGAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29u",
+          "c3VtZUVtYmxlbUd1aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVtcxgCIAMoAxIS",
+          "CgplbWJsZW1HdWlkGAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVt",
+          "YmxlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkEKFVVwZ3JhZGVUb3Rl",
+          "bVN5c3RlbVJlcRIUCgxjb25zdW1lSXRlbXMYASADKAMSEgoKdG90ZW1HdWlk",
+          "cxgCIAMoAyI7ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEKCWdhaW5JdGVt",
+          "cxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVyc29uYWxSZXES",
+          "DgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBlcnNvbmFsUmVzcBIlCgNyZXEY",
+          "ASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25hbFJlcRIOCgZyZXN1bHQYAiAB",
+          "KAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5QXBwZWFyYW5j",
+          "ZVBsYW5SZXESDQoFaW5kZXgYASABKAUiPQoeV2FyZFJvYmVBcHBseUFwcGVh",
+          "cmFuY2VQbGFuUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDgoM",
+          "V2FyZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5j",
+          "ZVJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAkiNAoiV2FyZFJvYmVSZWRlZW1V",
+          "bmxvY2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEKHVdhcmRS",
+          "b2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2VzGAEgAygL",
+          "MjUucm9tc2cuV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEuQXBwZWFy",
+          "YW5jZXNFbnRyeRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNlc0VudHJ5",
+          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiPAodV2FyZFJvYmVT",
+          "YXZlQXBwZWFyYW5jZVBsYW5SZXMSCwoDcmVxGAEgASgDEg4KBnJlc3VsdBgC",
+          "IAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoLYXBwcmVhbmNlSWQYASAB",
+          "KAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2JlU2V0TGlrZVJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2NrTnRmEhQKDGFwcGVhcmFu",
+          "Y2VJZBgBIAEoBSI0ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVxEhQK",
+          "DGFwcGVhcmFuY2VJZBgBIAEoBSI7ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VB",
+          "dHRyUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJv",
+          "YmVVc2VBcHBlYXJhbmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiNwoY",
+          "V2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1",
+          "bHQYAiABKAUiJAoOV2lsZEFGS0luZm9Sc3ASEgoKY3VyQWZrVGltZRgBIAEo",
+          "AyIMCgpXaXphcmRJbmZvKioKCkFjdGlvbk5hbWUSHAoYQWN0aW9uTmFtZV9T",
+          "eVN0YXRDaGFuZ2VkEAAqlgEKFEFwcGx5TGlzdE9wZXJhdGVUeXBlEh0KGUFw",
+          "cGx5TGlzdE9wZXJhdGVUeXBlX05vbmUQABIeChpBcHBseUxpc3RPcGVyYXRl",
+          "VHlwZV9BZ3JlZRABEh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0NsZWFyEAIS",
+          "HwobQXBwbHlMaXN0T3BlcmF0ZVR5cGVfUmVmdXNlEAMqJQoNQXVjdGlvblJl",
+          "c3VsdBIUChBBdWN0aW9uUmVzdWx0X09rEAAqIwoKRUNvbW1vbkNtZBIVChFF",
+          "Q29tbW9uQ21kX05vdGlmeRAAKiEKCkVudGl0eVR5cGUSEwoPRW50aXR5VHlw",
+          "ZV9Ecm9wEAAqLgoNRW51bUxhYmVsVHlwZRIdChlFbnVtTGFiZWxUeXBlX0xl",
+          "YWd1ZUxhYmVsEAAqhQEKE0Vycm9yaW5mb1JlYXNvblR5cGUSHwobRXJyb3Jp",
+          "bmZvUmVhc29uVHlwZV9GZWxsT3V0EAASKAokRXJyb3JpbmZvUmVhc29uVHlw",
+          "ZV9Ob0pvaW5lZEluc3RhbmNlEAESIwofRXJyb3JpbmZvUmVhc29uVHlwZV9S",
+          "b2xlTm90RGVhZBACKhoKB0V5ZVR5cGUSDwoLRXllVHlwZV9TcHkQACpwCglN",
+          "c2dTb3VyY2USEgoOTXNnU291cmNlX05vbmUQABIQCgxNc2dTb3VyY2VfR20Q",
+          "ARIUChBNc2dTb3VyY2VfU3lzdGVtEAISFAoQTXNnU291cmNlX1BsYXllchAD",
+          "EhEKDU1zZ1NvdXJjZV9OcGMQBCp8ChVUZXJyaXRvcnlBdXRvQmlkU3RhdGUS",
+          "HgoaVGVycml0b3J5QXV0b0JpZFN0YXRlX05vbmUQABIgChxUZXJyaXRvcnlB",
+          "dXRvQmlkU3RhdGVfQWN0aXZlEAESIQodVGVycml0b3J5QXV0b0JpZFN0YXRl",
+          "X0V2aWN0ZWQQAiqyAQoVVGVycml0b3J5QXV0b0JpZFN0eWxlEiIKHlRlcnJp",
+          "dG9yeUF1dG9CaWRTdHlsZV9UYWJzTm9uZRAAEigKJFRlcnJpdG9yeUF1dG9C",
+          "aWRTdHlsZV9UYWJzQWdncmVzc2l2ZRABEiQKIFRlcnJpdG9yeUF1dG9CaWRT",
+          "dHlsZV9UYWJzU3RlYWR5EAISJQohVGVycml0b3J5QXV0b0JpZFN0eWxlX1Rh",
+          "YnNTdGVhbHRoEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
+        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null),
@@ -1353,7 +1397,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurGainMonsterAwardReq), global::Romsg.AreaConcurGainMonsterAwardReq.Parser, new[]{ "MonsterId", "StageIds" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurGainMonsterAwardResp), global::Romsg.AreaConcurGainMonsterAwardResp.Parser, new[]{ "Req" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurInfo), global::Romsg.AreaConcurInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfo), global::Romsg.AreaInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfo), global::Romsg.AreaInfo.Parser, new[]{ "ClaimedAward", "CurScore" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AuctionTimeNotify), global::Romsg.AuctionTimeNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BarroomInfo), global::Romsg.BarroomInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BattleData), global::Romsg.BattleData.Parser, null, null, null, null, null),
@@ -1432,7 +1476,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstall), global::Romsg.DBDungeonEmojiInstall.Parser, new[]{ "DungeonId", "EmojiIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiCollections", "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityData), global::Romsg.DBFirstHeartTaskActivityData.Parser, new[]{ "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CodeInfo", "CurrentPlan", "Genre", "GenreMap", "Inited", "IsNewSeasonNtf", "MyRecommend", "OtherRecommend", "ResponseId", "SeekerId" }, null, null, null, null),
@@ -1454,7 +1498,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantId", "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState", "NewActivities" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
@@ -1463,7 +1507,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfo), global::Romsg.DBPersonalInfo.Parser, new[]{ "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalUnlockInfo), global::Romsg.DBPersonalUnlockInfo.Parser, new[]{ "UnlockMap" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationHistory", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans", "SkipAnim" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerInfoIncrement), global::Romsg.DBPlayerInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerInfoIncrement), global::Romsg.DBPlayerInfoIncrement.Parser, new[]{ "ActivityInfo", "ActivityTask", "Adventure", "AdventureGroupData", "AreaConcurInfo", "Auction", "BarroomInfo", "BattleData", "BattleGlory", "BattlePassInfo", "CareerSpecial", "CasualBattleInfo", "ChickenInfo", "ClassInfo", "ClientSDKInfo", "DailyActivityInfo", "DragonIslandInfo", "EmblemInfo", "EmojiPlayInfo", "FirstHeartData", "FriendSystemInfo", "FunctionOpenInfo", "GameLocation", "GenreInfo", "GuideInfo", "HasClientSDKInfo", "HasGameLocation", "HasNewRoleFlag", "HeroicSpirit", "LibraryInfo", "LifejobInfo", "LotteryData", "MailPersist", "MatchInfo", "MultiDungeonInfo", "NewActivityInfo", "NewRoleFlag", "OfflineInfo", "OnePieceInfo", "ParagonLevel", "PayInfo", "PersonalInfo", "PetInfo", "PopularityValue", "QuestionnaireData", "RestrictInfo", "ReviveInfo", "RoleGmtData", "SeasonInfo", "SeasonPage", "SeasonRefine", "SeasonTalent", "ShopInfo", "SiegeData", "SocialOutfitData", "StallsInfo", "StorageHoleInfo", "SystemResetInfo", "SystemSwitch", "TotemInfo", "TradeLock", "TrainingGroundInfo", "TreasureInfo", "UserTradeInfo", "WardRobeInfo", "WizardInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRestrictInfo), global::Romsg.DBRestrictInfo.Parser, new[]{ "RestrictCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleAchievementInfo), global::Romsg.DBRoleAchievementInfo.Parser, new[]{ "AchievementLevelInfo", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -1738,7 +1782,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryItemData), global::Romsg.LotteryItemData.Parser, new[]{ "IsBroken", "IsPet", "ItemCount", "ItemId", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryModuleDailyCount), global::Romsg.LotteryModuleDailyCount.Parser, new[]{ "Count" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, new[]{ "HitPityCount", "MustCount", "PityCount", "TotalCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "MaxDrawTypeOpen", "PoolId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryReq), global::Romsg.LotteryReq.Parser, new[]{ "PoolId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryResp), global::Romsg.LotteryResp.Parser, new[]{ "ItemList", "PityRecords", "PoolData", "Result", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildInfoRes), global::Romsg.MGGuildInfoRes.Parser, new[]{ "GuildInfo" }, null, null, null, null),
@@ -5159,11 +5203,30 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   }
 
   public AreaInfo(AreaInfo other) : this() {
+    claimedAward_ = other.claimedAward_.Clone();
+    curScore_ = other.curScore_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AreaInfo Clone() {
     return new AreaInfo(this);
+  }
+
+  public const int ClaimedAwardFieldNumber = 1;
+  private static readonly pbc::MapField<long, bool>.Codec _map_claimedAward_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<long, bool> claimedAward_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> ClaimedAward {
+    get { return claimedAward_; }
+  }
+
+  public const int CurScoreFieldNumber = 2;
+  private long curScore_;
+  public long CurScore {
+    get { return curScore_; }
+    set {
+      curScore_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -5177,11 +5240,15 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!ClaimedAward.Equals(other.ClaimedAward)) return false;
+    if (CurScore != other.CurScore) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= ClaimedAward.GetHashCode();
+    if (CurScore != 0L) hash ^= CurScore.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -5197,6 +5264,11 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    claimedAward_.WriteTo(ref output, _map_claimedAward_codec);
+    if (CurScore != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(CurScore);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -5204,6 +5276,10 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
 
   public int CalculateSize() {
     int size = 0;
+    size += claimedAward_.CalculateSize(_map_claimedAward_codec);
+    if (CurScore != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurScore);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -5213,6 +5289,10 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
   public void MergeFrom(AreaInfo other) {
     if (other == null) {
       return;
+    }
+    claimedAward_.MergeFrom(other.claimedAward_);
+    if (other.CurScore != 0L) {
+      CurScore = other.CurScore;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -5232,6 +5312,14 @@ public sealed partial class AreaInfo : pb::IMessage<AreaInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          claimedAward_.AddEntriesFrom(ref input, _map_claimedAward_codec);
+          break;
+        }
+        case 16: {
+          CurScore = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -17482,7 +17570,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   public DBEmojiInfo(DBEmojiInfo other) : this() {
-    dungeonEmojiInstalls_ = other.dungeonEmojiInstalls_;
+    dungeonEmojiInstalls_ = other.dungeonEmojiInstalls_.Clone();
     emojiExpireTime_ = other.emojiExpireTime_.Clone();
     emojiInfo_ = other.emojiInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -17493,12 +17581,11 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   public const int DungeonEmojiInstallsFieldNumber = 1;
-  private long dungeonEmojiInstalls_;
-  public long DungeonEmojiInstalls {
+  private static readonly pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>.Codec _map_dungeonEmojiInstalls_codec
+      = new pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBDungeonEmojiInstall.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall> dungeonEmojiInstalls_ = new pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall>();
+  public pbc::MapField<long, global::Romsg.DBDungeonEmojiInstall> DungeonEmojiInstalls {
     get { return dungeonEmojiInstalls_; }
-    set {
-      dungeonEmojiInstalls_ = value;
-    }
   }
 
   public const int EmojiExpireTimeFieldNumber = 2;
@@ -17528,7 +17615,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (DungeonEmojiInstalls != other.DungeonEmojiInstalls) return false;
+    if (!DungeonEmojiInstalls.Equals(other.DungeonEmojiInstalls)) return false;
     if (!EmojiExpireTime.Equals(other.EmojiExpireTime)) return false;
     if(!emojiInfo_.Equals(other.emojiInfo_)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -17536,7 +17623,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (DungeonEmojiInstalls != 0L) hash ^= DungeonEmojiInstalls.GetHashCode();
+    hash ^= DungeonEmojiInstalls.GetHashCode();
     hash ^= EmojiExpireTime.GetHashCode();
     hash ^= emojiInfo_.GetHashCode();
     if (_unknownFields != null) {
@@ -17554,10 +17641,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (DungeonEmojiInstalls != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(DungeonEmojiInstalls);
-    }
+    dungeonEmojiInstalls_.WriteTo(ref output, _map_dungeonEmojiInstalls_codec);
     emojiExpireTime_.WriteTo(ref output, _map_emojiExpireTime_codec);
     emojiInfo_.WriteTo(ref output, _repeated_emojiInfo_codec);
     if (_unknownFields != null) {
@@ -17567,9 +17651,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (DungeonEmojiInstalls != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DungeonEmojiInstalls);
-    }
+    size += dungeonEmojiInstalls_.CalculateSize(_map_dungeonEmojiInstalls_codec);
     size += emojiExpireTime_.CalculateSize(_map_emojiExpireTime_codec);
     size += emojiInfo_.CalculateSize(_repeated_emojiInfo_codec);
     if (_unknownFields != null) {
@@ -17582,9 +17664,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
     if (other == null) {
       return;
     }
-    if (other.DungeonEmojiInstalls != 0L) {
-      DungeonEmojiInstalls = other.DungeonEmojiInstalls;
-    }
+    dungeonEmojiInstalls_.MergeFrom(other.dungeonEmojiInstalls_);
     emojiExpireTime_.MergeFrom(other.emojiExpireTime_);
     emojiInfo_.Add(other.emojiInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -17605,8 +17685,8 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          DungeonEmojiInstalls = input.ReadInt64();
+        case 10: {
+          dungeonEmojiInstalls_.AddEntriesFrom(ref input, _map_dungeonEmojiInstalls_codec);
           break;
         }
         case 18: {
@@ -17645,7 +17725,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
 
   public DBEmojiPlayInfo(DBEmojiPlayInfo other) : this() {
     emojiCollections_ = other.emojiCollections_.Clone();
-    emojiUnlocks_ = other.emojiUnlocks_;
+    emojiUnlocks_ = other.emojiUnlocks_.Clone();
     idleEmojiID_ = other.idleEmojiID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -17663,12 +17743,11 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   public const int EmojiUnlocksFieldNumber = 2;
-  private long emojiUnlocks_;
-  public long EmojiUnlocks {
+  private static readonly pb::FieldCodec<long> _repeated_emojiUnlocks_codec
+      = pb::FieldCodec.ForInt64(18);
+  private readonly pbc::RepeatedField<long> emojiUnlocks_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> EmojiUnlocks {
     get { return emojiUnlocks_; }
-    set {
-      emojiUnlocks_ = value;
-    }
   }
 
   public const int IdleEmojiIDFieldNumber = 3;
@@ -17692,7 +17771,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
       return true;
     }
     if(!emojiCollections_.Equals(other.emojiCollections_)) return false;
-    if (EmojiUnlocks != other.EmojiUnlocks) return false;
+    if(!emojiUnlocks_.Equals(other.emojiUnlocks_)) return false;
     if (IdleEmojiID != other.IdleEmojiID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -17700,7 +17779,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   public override int GetHashCode() {
     int hash = 1;
     hash ^= emojiCollections_.GetHashCode();
-    if (EmojiUnlocks != 0L) hash ^= EmojiUnlocks.GetHashCode();
+    hash ^= emojiUnlocks_.GetHashCode();
     if (IdleEmojiID != 0) hash ^= IdleEmojiID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -17718,10 +17797,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     emojiCollections_.WriteTo(ref output, _repeated_emojiCollections_codec);
-    if (EmojiUnlocks != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(EmojiUnlocks);
-    }
+    emojiUnlocks_.WriteTo(ref output, _repeated_emojiUnlocks_codec);
     if (IdleEmojiID != 0) {
       output.WriteRawTag(24);
       output.WriteInt32(IdleEmojiID);
@@ -17734,9 +17810,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   public int CalculateSize() {
     int size = 0;
     size += emojiCollections_.CalculateSize(_repeated_emojiCollections_codec);
-    if (EmojiUnlocks != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmojiUnlocks);
-    }
+    size += emojiUnlocks_.CalculateSize(_repeated_emojiUnlocks_codec);
     if (IdleEmojiID != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(IdleEmojiID);
     }
@@ -17751,9 +17825,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
       return;
     }
     emojiCollections_.Add(other.emojiCollections_);
-    if (other.EmojiUnlocks != 0L) {
-      EmojiUnlocks = other.EmojiUnlocks;
-    }
+    emojiUnlocks_.Add(other.emojiUnlocks_);
     if (other.IdleEmojiID != 0) {
       IdleEmojiID = other.IdleEmojiID;
     }
@@ -17780,8 +17852,9 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
           emojiCollections_.AddEntriesFrom(ref input, _repeated_emojiCollections_codec);
           break;
         }
+        case 18:
         case 16: {
-          EmojiUnlocks = input.ReadInt64();
+          emojiUnlocks_.AddEntriesFrom(ref input, _repeated_emojiUnlocks_codec);
           break;
         }
         case 24: {
@@ -21722,7 +21795,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   public DBMountsInfo(DBMountsInfo other) : this() {
-    mountIds_ = other.mountIds_;
+    mountIds_ = other.mountIds_.Clone();
     mounts_ = other.mounts_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -21732,12 +21805,11 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   public const int MountIdsFieldNumber = 1;
-  private long mountIds_;
-  public long MountIds {
+  private static readonly pbc::MapField<int, global::Romsg.MountInfo>.Codec _map_mountIds_codec
+      = new pbc::MapField<int, global::Romsg.MountInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.MountInfo> mountIds_ = new pbc::MapField<int, global::Romsg.MountInfo>();
+  public pbc::MapField<int, global::Romsg.MountInfo> MountIds {
     get { return mountIds_; }
-    set {
-      mountIds_ = value;
-    }
   }
 
   public const int MountsFieldNumber = 2;
@@ -21759,14 +21831,14 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (MountIds != other.MountIds) return false;
+    if (!MountIds.Equals(other.MountIds)) return false;
     if (!Mounts.Equals(other.Mounts)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (MountIds != 0L) hash ^= MountIds.GetHashCode();
+    hash ^= MountIds.GetHashCode();
     hash ^= Mounts.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -21783,10 +21855,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (MountIds != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(MountIds);
-    }
+    mountIds_.WriteTo(ref output, _map_mountIds_codec);
     mounts_.WriteTo(ref output, _map_mounts_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -21795,9 +21864,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (MountIds != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountIds);
-    }
+    size += mountIds_.CalculateSize(_map_mountIds_codec);
     size += mounts_.CalculateSize(_map_mounts_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -21809,9 +21876,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
     if (other == null) {
       return;
     }
-    if (other.MountIds != 0L) {
-      MountIds = other.MountIds;
-    }
+    mountIds_.MergeFrom(other.mountIds_);
     mounts_.MergeFrom(other.mounts_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -21831,8 +21896,8 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          MountIds = input.ReadInt64();
+        case 10: {
+          mountIds_.AddEntriesFrom(ref input, _map_mountIds_codec);
           break;
         }
         case 18: {
@@ -23471,11 +23536,671 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
   }
 
   public DBPlayerInfoIncrement(DBPlayerInfoIncrement other) : this() {
+    activityInfo_ = other.activityInfo_;
+    activityTask_ = other.activityTask_;
+    adventure_ = other.adventure_;
+    adventureGroupData_ = other.adventureGroupData_ != null ? other.adventureGroupData_.Clone() : null;
+    areaConcurInfo_ = other.areaConcurInfo_;
+    auction_ = other.auction_;
+    barroomInfo_ = other.barroomInfo_;
+    battleData_ = other.battleData_;
+    battleGlory_ = other.battleGlory_;
+    battlePassInfo_ = other.battlePassInfo_;
+    careerSpecial_ = other.careerSpecial_;
+    casualBattleInfo_ = other.casualBattleInfo_;
+    chickenInfo_ = other.chickenInfo_ != null ? other.chickenInfo_.Clone() : null;
+    classInfo_ = other.classInfo_;
+    clientSDKInfo_ = other.clientSDKInfo_ != null ? other.clientSDKInfo_.Clone() : null;
+    dailyActivityInfo_ = other.dailyActivityInfo_;
+    dragonIslandInfo_ = other.dragonIslandInfo_;
+    emblemInfo_ = other.emblemInfo_;
+    emojiPlayInfo_ = other.emojiPlayInfo_;
+    firstHeartData_ = other.firstHeartData_;
+    friendSystemInfo_ = other.friendSystemInfo_;
+    functionOpenInfo_ = other.functionOpenInfo_ != null ? other.functionOpenInfo_.Clone() : null;
+    gameLocation_ = other.gameLocation_;
+    genreInfo_ = other.genreInfo_;
+    guideInfo_ = other.guideInfo_;
+    hasClientSDKInfo_ = other.hasClientSDKInfo_;
+    hasGameLocation_ = other.hasGameLocation_;
+    hasNewRoleFlag_ = other.hasNewRoleFlag_;
+    heroicSpirit_ = other.heroicSpirit_;
+    libraryInfo_ = other.libraryInfo_;
+    lifejobInfo_ = other.lifejobInfo_;
+    lotteryData_ = other.lotteryData_;
+    mailPersist_ = other.mailPersist_;
+    matchInfo_ = other.matchInfo_;
+    multiDungeonInfo_ = other.multiDungeonInfo_ != null ? other.multiDungeonInfo_.Clone() : null;
+    newActivityInfo_ = other.newActivityInfo_;
+    newRoleFlag_ = other.newRoleFlag_;
+    offlineInfo_ = other.offlineInfo_;
+    onePieceInfo_ = other.onePieceInfo_;
+    paragonLevel_ = other.paragonLevel_;
+    payInfo_ = other.payInfo_;
+    personalInfo_ = other.personalInfo_ != null ? other.personalInfo_.Clone() : null;
+    petInfo_ = other.petInfo_;
+    popularityValue_ = other.popularityValue_;
+    questionnaireData_ = other.questionnaireData_;
+    restrictInfo_ = other.restrictInfo_ != null ? other.restrictInfo_.Clone() : null;
+    reviveInfo_ = other.reviveInfo_;
+    roleGmtData_ = other.roleGmtData_;
+    seasonInfo_ = other.seasonInfo_;
+    seasonPage_ = other.seasonPage_;
+    seasonRefine_ = other.seasonRefine_;
+    seasonTalent_ = other.seasonTalent_;
+    shopInfo_ = other.shopInfo_;
+    siegeData_ = other.siegeData_;
+    socialOutfitData_ = other.socialOutfitData_ != null ? other.socialOutfitData_.Clone() : null;
+    stallsInfo_ = other.stallsInfo_;
+    storageHoleInfo_ = other.storageHoleInfo_;
+    systemResetInfo_ = other.systemResetInfo_;
+    systemSwitch_ = other.systemSwitch_;
+    totemInfo_ = other.totemInfo_;
+    tradeLock_ = other.tradeLock_;
+    trainingGroundInfo_ = other.trainingGroundInfo_;
+    treasureInfo_ = other.treasureInfo_;
+    userTradeInfo_ = other.userTradeInfo_;
+    wardRobeInfo_ = other.wardRobeInfo_;
+    wizardInfo_ = other.wizardInfo_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBPlayerInfoIncrement Clone() {
     return new DBPlayerInfoIncrement(this);
+  }
+
+  public const int ActivityInfoFieldNumber = 1;
+  private long activityInfo_;
+  public long ActivityInfo {
+    get { return activityInfo_; }
+    set {
+      activityInfo_ = value;
+    }
+  }
+
+  public const int ActivityTaskFieldNumber = 2;
+  private long activityTask_;
+  public long ActivityTask {
+    get { return activityTask_; }
+    set {
+      activityTask_ = value;
+    }
+  }
+
+  public const int AdventureFieldNumber = 3;
+  private long adventure_;
+  public long Adventure {
+    get { return adventure_; }
+    set {
+      adventure_ = value;
+    }
+  }
+
+  public const int AdventureGroupDataFieldNumber = 4;
+  private global::Romsg.AdventureGroupData adventureGroupData_;
+  public global::Romsg.AdventureGroupData AdventureGroupData {
+    get { return adventureGroupData_; }
+    set {
+      adventureGroupData_ = value;
+    }
+  }
+
+  public const int AreaConcurInfoFieldNumber = 5;
+  private long areaConcurInfo_;
+  public long AreaConcurInfo {
+    get { return areaConcurInfo_; }
+    set {
+      areaConcurInfo_ = value;
+    }
+  }
+
+  public const int AuctionFieldNumber = 6;
+  private long auction_;
+  public long Auction {
+    get { return auction_; }
+    set {
+      auction_ = value;
+    }
+  }
+
+  public const int BarroomInfoFieldNumber = 7;
+  private long barroomInfo_;
+  public long BarroomInfo {
+    get { return barroomInfo_; }
+    set {
+      barroomInfo_ = value;
+    }
+  }
+
+  public const int BattleDataFieldNumber = 8;
+  private long battleData_;
+  public long BattleData {
+    get { return battleData_; }
+    set {
+      battleData_ = value;
+    }
+  }
+
+  public const int BattleGloryFieldNumber = 9;
+  private long battleGlory_;
+  public long BattleGlory {
+    get { return battleGlory_; }
+    set {
+      battleGlory_ = value;
+    }
+  }
+
+  public const int BattlePassInfoFieldNumber = 10;
+  private long battlePassInfo_;
+  public long BattlePassInfo {
+    get { return battlePassInfo_; }
+    set {
+      battlePassInfo_ = value;
+    }
+  }
+
+  public const int CareerSpecialFieldNumber = 11;
+  private long careerSpecial_;
+  public long CareerSpecial {
+    get { return careerSpecial_; }
+    set {
+      careerSpecial_ = value;
+    }
+  }
+
+  public const int CasualBattleInfoFieldNumber = 12;
+  private long casualBattleInfo_;
+  public long CasualBattleInfo {
+    get { return casualBattleInfo_; }
+    set {
+      casualBattleInfo_ = value;
+    }
+  }
+
+  public const int ChickenInfoFieldNumber = 13;
+  private global::Romsg.ChickenInfo chickenInfo_;
+  public global::Romsg.ChickenInfo ChickenInfo {
+    get { return chickenInfo_; }
+    set {
+      chickenInfo_ = value;
+    }
+  }
+
+  public const int ClassInfoFieldNumber = 14;
+  private long classInfo_;
+  public long ClassInfo {
+    get { return classInfo_; }
+    set {
+      classInfo_ = value;
+    }
+  }
+
+  public const int ClientSDKInfoFieldNumber = 15;
+  private global::Romsg.ClientSDKInfo clientSDKInfo_;
+  public global::Romsg.ClientSDKInfo ClientSDKInfo {
+    get { return clientSDKInfo_; }
+    set {
+      clientSDKInfo_ = value;
+    }
+  }
+
+  public const int DailyActivityInfoFieldNumber = 16;
+  private long dailyActivityInfo_;
+  public long DailyActivityInfo {
+    get { return dailyActivityInfo_; }
+    set {
+      dailyActivityInfo_ = value;
+    }
+  }
+
+  public const int DragonIslandInfoFieldNumber = 17;
+  private long dragonIslandInfo_;
+  public long DragonIslandInfo {
+    get { return dragonIslandInfo_; }
+    set {
+      dragonIslandInfo_ = value;
+    }
+  }
+
+  public const int EmblemInfoFieldNumber = 18;
+  private long emblemInfo_;
+  public long EmblemInfo {
+    get { return emblemInfo_; }
+    set {
+      emblemInfo_ = value;
+    }
+  }
+
+  public const int EmojiPlayInfoFieldNumber = 19;
+  private long emojiPlayInfo_;
+  public long EmojiPlayInfo {
+    get { return emojiPlayInfo_; }
+    set {
+      emojiPlayInfo_ = value;
+    }
+  }
+
+  public const int FirstHeartDataFieldNumber = 20;
+  private long firstHeartData_;
+  public long FirstHeartData {
+    get { return firstHeartData_; }
+    set {
+      firstHeartData_ = value;
+    }
+  }
+
+  public const int FriendSystemInfoFieldNumber = 21;
+  private long friendSystemInfo_;
+  public long FriendSystemInfo {
+    get { return friendSystemInfo_; }
+    set {
+      friendSystemInfo_ = value;
+    }
+  }
+
+  public const int FunctionOpenInfoFieldNumber = 22;
+  private global::Romsg.FunctionOpenInfo functionOpenInfo_;
+  public global::Romsg.FunctionOpenInfo FunctionOpenInfo {
+    get { return functionOpenInfo_; }
+    set {
+      functionOpenInfo_ = value;
+    }
+  }
+
+  public const int GameLocationFieldNumber = 23;
+  private long gameLocation_;
+  public long GameLocation {
+    get { return gameLocation_; }
+    set {
+      gameLocation_ = value;
+    }
+  }
+
+  public const int GenreInfoFieldNumber = 24;
+  private long genreInfo_;
+  public long GenreInfo {
+    get { return genreInfo_; }
+    set {
+      genreInfo_ = value;
+    }
+  }
+
+  public const int GuideInfoFieldNumber = 25;
+  private long guideInfo_;
+  public long GuideInfo {
+    get { return guideInfo_; }
+    set {
+      guideInfo_ = value;
+    }
+  }
+
+  public const int HasClientSDKInfoFieldNumber = 26;
+  private bool hasClientSDKInfo_;
+  public bool HasClientSDKInfo {
+    get { return hasClientSDKInfo_; }
+    set {
+      hasClientSDKInfo_ = value;
+    }
+  }
+
+  public const int HasGameLocationFieldNumber = 27;
+  private bool hasGameLocation_;
+  public bool HasGameLocation {
+    get { return hasGameLocation_; }
+    set {
+      hasGameLocation_ = value;
+    }
+  }
+
+  public const int HasNewRoleFlagFieldNumber = 28;
+  private bool hasNewRoleFlag_;
+  public bool HasNewRoleFlag {
+    get { return hasNewRoleFlag_; }
+    set {
+      hasNewRoleFlag_ = value;
+    }
+  }
+
+  public const int HeroicSpiritFieldNumber = 29;
+  private long heroicSpirit_;
+  public long HeroicSpirit {
+    get { return heroicSpirit_; }
+    set {
+      heroicSpirit_ = value;
+    }
+  }
+
+  public const int LibraryInfoFieldNumber = 30;
+  private long libraryInfo_;
+  public long LibraryInfo {
+    get { return libraryInfo_; }
+    set {
+      libraryInfo_ = value;
+    }
+  }
+
+  public const int LifejobInfoFieldNumber = 31;
+  private long lifejobInfo_;
+  public long LifejobInfo {
+    get { return lifejobInfo_; }
+    set {
+      lifejobInfo_ = value;
+    }
+  }
+
+  public const int LotteryDataFieldNumber = 32;
+  private long lotteryData_;
+  public long LotteryData {
+    get { return lotteryData_; }
+    set {
+      lotteryData_ = value;
+    }
+  }
+
+  public const int MailPersistFieldNumber = 33;
+  private long mailPersist_;
+  public long MailPersist {
+    get { return mailPersist_; }
+    set {
+      mailPersist_ = value;
+    }
+  }
+
+  public const int MatchInfoFieldNumber = 34;
+  private long matchInfo_;
+  public long MatchInfo {
+    get { return matchInfo_; }
+    set {
+      matchInfo_ = value;
+    }
+  }
+
+  public const int MultiDungeonInfoFieldNumber = 35;
+  private global::Romsg.MultiDungeonInfo multiDungeonInfo_;
+  public global::Romsg.MultiDungeonInfo MultiDungeonInfo {
+    get { return multiDungeonInfo_; }
+    set {
+      multiDungeonInfo_ = value;
+    }
+  }
+
+  public const int NewActivityInfoFieldNumber = 36;
+  private long newActivityInfo_;
+  public long NewActivityInfo {
+    get { return newActivityInfo_; }
+    set {
+      newActivityInfo_ = value;
+    }
+  }
+
+  public const int NewRoleFlagFieldNumber = 37;
+  private long newRoleFlag_;
+  public long NewRoleFlag {
+    get { return newRoleFlag_; }
+    set {
+      newRoleFlag_ = value;
+    }
+  }
+
+  public const int OfflineInfoFieldNumber = 38;
+  private long offlineInfo_;
+  public long OfflineInfo {
+    get { return offlineInfo_; }
+    set {
+      offlineInfo_ = value;
+    }
+  }
+
+  public const int OnePieceInfoFieldNumber = 39;
+  private long onePieceInfo_;
+  public long OnePieceInfo {
+    get { return onePieceInfo_; }
+    set {
+      onePieceInfo_ = value;
+    }
+  }
+
+  public const int ParagonLevelFieldNumber = 40;
+  private long paragonLevel_;
+  public long ParagonLevel {
+    get { return paragonLevel_; }
+    set {
+      paragonLevel_ = value;
+    }
+  }
+
+  public const int PayInfoFieldNumber = 41;
+  private long payInfo_;
+  public long PayInfo {
+    get { return payInfo_; }
+    set {
+      payInfo_ = value;
+    }
+  }
+
+  public const int PersonalInfoFieldNumber = 42;
+  private global::Romsg.PersonalInfo personalInfo_;
+  public global::Romsg.PersonalInfo PersonalInfo {
+    get { return personalInfo_; }
+    set {
+      personalInfo_ = value;
+    }
+  }
+
+  public const int PetInfoFieldNumber = 43;
+  private long petInfo_;
+  public long PetInfo {
+    get { return petInfo_; }
+    set {
+      petInfo_ = value;
+    }
+  }
+
+  public const int PopularityValueFieldNumber = 44;
+  private long popularityValue_;
+  public long PopularityValue {
+    get { return popularityValue_; }
+    set {
+      popularityValue_ = value;
+    }
+  }
+
+  public const int QuestionnaireDataFieldNumber = 45;
+  private long questionnaireData_;
+  public long QuestionnaireData {
+    get { return questionnaireData_; }
+    set {
+      questionnaireData_ = value;
+    }
+  }
+
+  public const int RestrictInfoFieldNumber = 46;
+  private global::Romsg.RestrictInfo restrictInfo_;
+  public global::Romsg.RestrictInfo RestrictInfo {
+    get { return restrictInfo_; }
+    set {
+      restrictInfo_ = value;
+    }
+  }
+
+  public const int ReviveInfoFieldNumber = 47;
+  private long reviveInfo_;
+  public long ReviveInfo {
+    get { return reviveInfo_; }
+    set {
+      reviveInfo_ = value;
+    }
+  }
+
+  public const int RoleGmtDataFieldNumber = 48;
+  private long roleGmtData_;
+  public long RoleGmtData {
+    get { return roleGmtData_; }
+    set {
+      roleGmtData_ = value;
+    }
+  }
+
+  public const int SeasonInfoFieldNumber = 49;
+  private long seasonInfo_;
+  public long SeasonInfo {
+    get { return seasonInfo_; }
+    set {
+      seasonInfo_ = value;
+    }
+  }
+
+  public const int SeasonPageFieldNumber = 50;
+  private long seasonPage_;
+  public long SeasonPage {
+    get { return seasonPage_; }
+    set {
+      seasonPage_ = value;
+    }
+  }
+
+  public const int SeasonRefineFieldNumber = 51;
+  private long seasonRefine_;
+  public long SeasonRefine {
+    get { return seasonRefine_; }
+    set {
+      seasonRefine_ = value;
+    }
+  }
+
+  public const int SeasonTalentFieldNumber = 52;
+  private long seasonTalent_;
+  public long SeasonTalent {
+    get { return seasonTalent_; }
+    set {
+      seasonTalent_ = value;
+    }
+  }
+
+  public const int ShopInfoFieldNumber = 53;
+  private long shopInfo_;
+  public long ShopInfo {
+    get { return shopInfo_; }
+    set {
+      shopInfo_ = value;
+    }
+  }
+
+  public const int SiegeDataFieldNumber = 54;
+  private long siegeData_;
+  public long SiegeData {
+    get { return siegeData_; }
+    set {
+      siegeData_ = value;
+    }
+  }
+
+  public const int SocialOutfitDataFieldNumber = 55;
+  private global::Romsg.SocialOutfitData socialOutfitData_;
+  public global::Romsg.SocialOutfitData SocialOutfitData {
+    get { return socialOutfitData_; }
+    set {
+      socialOutfitData_ = value;
+    }
+  }
+
+  public const int StallsInfoFieldNumber = 56;
+  private long stallsInfo_;
+  public long StallsInfo {
+    get { return stallsInfo_; }
+    set {
+      stallsInfo_ = value;
+    }
+  }
+
+  public const int StorageHoleInfoFieldNumber = 57;
+  private long storageHoleInfo_;
+  public long StorageHoleInfo {
+    get { return storageHoleInfo_; }
+    set {
+      storageHoleInfo_ = value;
+    }
+  }
+
+  public const int SystemResetInfoFieldNumber = 58;
+  private long systemResetInfo_;
+  public long SystemResetInfo {
+    get { return systemResetInfo_; }
+    set {
+      systemResetInfo_ = value;
+    }
+  }
+
+  public const int SystemSwitchFieldNumber = 59;
+  private long systemSwitch_;
+  public long SystemSwitch {
+    get { return systemSwitch_; }
+    set {
+      systemSwitch_ = value;
+    }
+  }
+
+  public const int TotemInfoFieldNumber = 60;
+  private long totemInfo_;
+  public long TotemInfo {
+    get { return totemInfo_; }
+    set {
+      totemInfo_ = value;
+    }
+  }
+
+  public const int TradeLockFieldNumber = 61;
+  private long tradeLock_;
+  public long TradeLock {
+    get { return tradeLock_; }
+    set {
+      tradeLock_ = value;
+    }
+  }
+
+  public const int TrainingGroundInfoFieldNumber = 62;
+  private long trainingGroundInfo_;
+  public long TrainingGroundInfo {
+    get { return trainingGroundInfo_; }
+    set {
+      trainingGroundInfo_ = value;
+    }
+  }
+
+  public const int TreasureInfoFieldNumber = 63;
+  private long treasureInfo_;
+  public long TreasureInfo {
+    get { return treasureInfo_; }
+    set {
+      treasureInfo_ = value;
+    }
+  }
+
+  public const int UserTradeInfoFieldNumber = 64;
+  private long userTradeInfo_;
+  public long UserTradeInfo {
+    get { return userTradeInfo_; }
+    set {
+      userTradeInfo_ = value;
+    }
+  }
+
+  public const int WardRobeInfoFieldNumber = 65;
+  private long wardRobeInfo_;
+  public long WardRobeInfo {
+    get { return wardRobeInfo_; }
+    set {
+      wardRobeInfo_ = value;
+    }
+  }
+
+  public const int WizardInfoFieldNumber = 66;
+  private long wizardInfo_;
+  public long WizardInfo {
+    get { return wizardInfo_; }
+    set {
+      wizardInfo_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -23489,11 +24214,143 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (ActivityInfo != other.ActivityInfo) return false;
+    if (ActivityTask != other.ActivityTask) return false;
+    if (Adventure != other.Adventure) return false;
+    if (!object.Equals(AdventureGroupData, other.AdventureGroupData)) return false;
+    if (AreaConcurInfo != other.AreaConcurInfo) return false;
+    if (Auction != other.Auction) return false;
+    if (BarroomInfo != other.BarroomInfo) return false;
+    if (BattleData != other.BattleData) return false;
+    if (BattleGlory != other.BattleGlory) return false;
+    if (BattlePassInfo != other.BattlePassInfo) return false;
+    if (CareerSpecial != other.CareerSpecial) return false;
+    if (CasualBattleInfo != other.CasualBattleInfo) return false;
+    if (!object.Equals(ChickenInfo, other.ChickenInfo)) return false;
+    if (ClassInfo != other.ClassInfo) return false;
+    if (!object.Equals(ClientSDKInfo, other.ClientSDKInfo)) return false;
+    if (DailyActivityInfo != other.DailyActivityInfo) return false;
+    if (DragonIslandInfo != other.DragonIslandInfo) return false;
+    if (EmblemInfo != other.EmblemInfo) return false;
+    if (EmojiPlayInfo != other.EmojiPlayInfo) return false;
+    if (FirstHeartData != other.FirstHeartData) return false;
+    if (FriendSystemInfo != other.FriendSystemInfo) return false;
+    if (!object.Equals(FunctionOpenInfo, other.FunctionOpenInfo)) return false;
+    if (GameLocation != other.GameLocation) return false;
+    if (GenreInfo != other.GenreInfo) return false;
+    if (GuideInfo != other.GuideInfo) return false;
+    if (HasClientSDKInfo != other.HasClientSDKInfo) return false;
+    if (HasGameLocation != other.HasGameLocation) return false;
+    if (HasNewRoleFlag != other.HasNewRoleFlag) return false;
+    if (HeroicSpirit != other.HeroicSpirit) return false;
+    if (LibraryInfo != other.LibraryInfo) return false;
+    if (LifejobInfo != other.LifejobInfo) return false;
+    if (LotteryData != other.LotteryData) return false;
+    if (MailPersist != other.MailPersist) return false;
+    if (MatchInfo != other.MatchInfo) return false;
+    if (!object.Equals(MultiDungeonInfo, other.MultiDungeonInfo)) return false;
+    if (NewActivityInfo != other.NewActivityInfo) return false;
+    if (NewRoleFlag != other.NewRoleFlag) return false;
+    if (OfflineInfo != other.OfflineInfo) return false;
+    if (OnePieceInfo != other.OnePieceInfo) return false;
+    if (ParagonLevel != other.ParagonLevel) return false;
+    if (PayInfo != other.PayInfo) return false;
+    if (!object.Equals(PersonalInfo, other.PersonalInfo)) return false;
+    if (PetInfo != other.PetInfo) return false;
+    if (PopularityValue != other.PopularityValue) return false;
+    if (QuestionnaireData != other.QuestionnaireData) return false;
+    if (!object.Equals(RestrictInfo, other.RestrictInfo)) return false;
+    if (ReviveInfo != other.ReviveInfo) return false;
+    if (RoleGmtData != other.RoleGmtData) return false;
+    if (SeasonInfo != other.SeasonInfo) return false;
+    if (SeasonPage != other.SeasonPage) return false;
+    if (SeasonRefine != other.SeasonRefine) return false;
+    if (SeasonTalent != other.SeasonTalent) return false;
+    if (ShopInfo != other.ShopInfo) return false;
+    if (SiegeData != other.SiegeData) return false;
+    if (!object.Equals(SocialOutfitData, other.SocialOutfitData)) return false;
+    if (StallsInfo != other.StallsInfo) return false;
+    if (StorageHoleInfo != other.StorageHoleInfo) return false;
+    if (SystemResetInfo != other.SystemResetInfo) return false;
+    if (SystemSwitch != other.SystemSwitch) return false;
+    if (TotemInfo != other.TotemInfo) return false;
+    if (TradeLock != other.TradeLock) return false;
+    if (TrainingGroundInfo != other.TrainingGroundInfo) return false;
+    if (TreasureInfo != other.TreasureInfo) return false;
+    if (UserTradeInfo != other.UserTradeInfo) return false;
+    if (WardRobeInfo != other.WardRobeInfo) return false;
+    if (WizardInfo != other.WizardInfo) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (ActivityInfo != 0L) hash ^= ActivityInfo.GetHashCode();
+    if (ActivityTask != 0L) hash ^= ActivityTask.GetHashCode();
+    if (Adventure != 0L) hash ^= Adventure.GetHashCode();
+    if (adventureGroupData_ != null) hash ^= AdventureGroupData.GetHashCode();
+    if (AreaConcurInfo != 0L) hash ^= AreaConcurInfo.GetHashCode();
+    if (Auction != 0L) hash ^= Auction.GetHashCode();
+    if (BarroomInfo != 0L) hash ^= BarroomInfo.GetHashCode();
+    if (BattleData != 0L) hash ^= BattleData.GetHashCode();
+    if (BattleGlory != 0L) hash ^= BattleGlory.GetHashCode();
+    if (BattlePassInfo != 0L) hash ^= BattlePassInfo.GetHashCode();
+    if (CareerSpecial != 0L) hash ^= CareerSpecial.GetHashCode();
+    if (CasualBattleInfo != 0L) hash ^= CasualBattleInfo.GetHashCode();
+    if (chickenInfo_ != null) hash ^= ChickenInfo.GetHashCode();
+    if (ClassInfo != 0L) hash ^= ClassInfo.GetHashCode();
+    if (clientSDKInfo_ != null) hash ^= ClientSDKInfo.GetHashCode();
+    if (DailyActivityInfo != 0L) hash ^= DailyActivityInfo.GetHashCode();
+    if (DragonIslandInfo != 0L) hash ^= DragonIslandInfo.GetHashCode();
+    if (EmblemInfo != 0L) hash ^= EmblemInfo.GetHashCode();
+    if (EmojiPlayInfo != 0L) hash ^= EmojiPlayInfo.GetHashCode();
+    if (FirstHeartData != 0L) hash ^= FirstHeartData.GetHashCode();
+    if (FriendSystemInfo != 0L) hash ^= FriendSystemInfo.GetHashCode();
+    if (functionOpenInfo_ != null) hash ^= FunctionOpenInfo.GetHashCode();
+    if (GameLocation != 0L) hash ^= GameLocation.GetHashCode();
+    if (GenreInfo != 0L) hash ^= GenreInfo.GetHashCode();
+    if (GuideInfo != 0L) hash ^= GuideInfo.GetHashCode();
+    if (HasClientSDKInfo != false) hash ^= HasClientSDKInfo.GetHashCode();
+    if (HasGameLocation != false) hash ^= HasGameLocation.GetHashCode();
+    if (HasNewRoleFlag != false) hash ^= HasNewRoleFlag.GetHashCode();
+    if (HeroicSpirit != 0L) hash ^= HeroicSpirit.GetHashCode();
+    if (LibraryInfo != 0L) hash ^= LibraryInfo.GetHashCode();
+    if (LifejobInfo != 0L) hash ^= LifejobInfo.GetHashCode();
+    if (LotteryData != 0L) hash ^= LotteryData.GetHashCode();
+    if (MailPersist != 0L) hash ^= MailPersist.GetHashCode();
+    if (MatchInfo != 0L) hash ^= MatchInfo.GetHashCode();
+    if (multiDungeonInfo_ != null) hash ^= MultiDungeonInfo.GetHashCode();
+    if (NewActivityInfo != 0L) hash ^= NewActivityInfo.GetHashCode();
+    if (NewRoleFlag != 0L) hash ^= NewRoleFlag.GetHashCode();
+    if (OfflineInfo != 0L) hash ^= OfflineInfo.GetHashCode();
+    if (OnePieceInfo != 0L) hash ^= OnePieceInfo.GetHashCode();
+    if (ParagonLevel != 0L) hash ^= ParagonLevel.GetHashCode();
+    if (PayInfo != 0L) hash ^= PayInfo.GetHashCode();
+    if (personalInfo_ != null) hash ^= PersonalInfo.GetHashCode();
+    if (PetInfo != 0L) hash ^= PetInfo.GetHashCode();
+    if (PopularityValue != 0L) hash ^= PopularityValue.GetHashCode();
+    if (QuestionnaireData != 0L) hash ^= QuestionnaireData.GetHashCode();
+    if (restrictInfo_ != null) hash ^= RestrictInfo.GetHashCode();
+    if (ReviveInfo != 0L) hash ^= ReviveInfo.GetHashCode();
+    if (RoleGmtData != 0L) hash ^= RoleGmtData.GetHashCode();
+    if (SeasonInfo != 0L) hash ^= SeasonInfo.GetHashCode();
+    if (SeasonPage != 0L) hash ^= SeasonPage.GetHashCode();
+    if (SeasonRefine != 0L) hash ^= SeasonRefine.GetHashCode();
+    if (SeasonTalent != 0L) hash ^= SeasonTalent.GetHashCode();
+    if (ShopInfo != 0L) hash ^= ShopInfo.GetHashCode();
+    if (SiegeData != 0L) hash ^= SiegeData.GetHashCode();
+    if (socialOutfitData_ != null) hash ^= SocialOutfitData.GetHashCode();
+    if (StallsInfo != 0L) hash ^= StallsInfo.GetHashCode();
+    if (StorageHoleInfo != 0L) hash ^= StorageHoleInfo.GetHashCode();
+    if (SystemResetInfo != 0L) hash ^= SystemResetInfo.GetHashCode();
+    if (SystemSwitch != 0L) hash ^= SystemSwitch.GetHashCode();
+    if (TotemInfo != 0L) hash ^= TotemInfo.GetHashCode();
+    if (TradeLock != 0L) hash ^= TradeLock.GetHashCode();
+    if (TrainingGroundInfo != 0L) hash ^= TrainingGroundInfo.GetHashCode();
+    if (TreasureInfo != 0L) hash ^= TreasureInfo.GetHashCode();
+    if (UserTradeInfo != 0L) hash ^= UserTradeInfo.GetHashCode();
+    if (WardRobeInfo != 0L) hash ^= WardRobeInfo.GetHashCode();
+    if (WizardInfo != 0L) hash ^= WizardInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -23509,6 +24366,270 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ActivityInfo != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(ActivityInfo);
+    }
+    if (ActivityTask != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(ActivityTask);
+    }
+    if (Adventure != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Adventure);
+    }
+    if (adventureGroupData_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(AdventureGroupData);
+    }
+    if (AreaConcurInfo != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(AreaConcurInfo);
+    }
+    if (Auction != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(Auction);
+    }
+    if (BarroomInfo != 0L) {
+      output.WriteRawTag(56);
+      output.WriteInt64(BarroomInfo);
+    }
+    if (BattleData != 0L) {
+      output.WriteRawTag(64);
+      output.WriteInt64(BattleData);
+    }
+    if (BattleGlory != 0L) {
+      output.WriteRawTag(72);
+      output.WriteInt64(BattleGlory);
+    }
+    if (BattlePassInfo != 0L) {
+      output.WriteRawTag(80);
+      output.WriteInt64(BattlePassInfo);
+    }
+    if (CareerSpecial != 0L) {
+      output.WriteRawTag(88);
+      output.WriteInt64(CareerSpecial);
+    }
+    if (CasualBattleInfo != 0L) {
+      output.WriteRawTag(96);
+      output.WriteInt64(CasualBattleInfo);
+    }
+    if (chickenInfo_ != null) {
+      output.WriteRawTag(106);
+      output.WriteMessage(ChickenInfo);
+    }
+    if (ClassInfo != 0L) {
+      output.WriteRawTag(112);
+      output.WriteInt64(ClassInfo);
+    }
+    if (clientSDKInfo_ != null) {
+      output.WriteRawTag(122);
+      output.WriteMessage(ClientSDKInfo);
+    }
+    if (DailyActivityInfo != 0L) {
+      output.WriteRawTag(128, 1);
+      output.WriteInt64(DailyActivityInfo);
+    }
+    if (DragonIslandInfo != 0L) {
+      output.WriteRawTag(136, 1);
+      output.WriteInt64(DragonIslandInfo);
+    }
+    if (EmblemInfo != 0L) {
+      output.WriteRawTag(144, 1);
+      output.WriteInt64(EmblemInfo);
+    }
+    if (EmojiPlayInfo != 0L) {
+      output.WriteRawTag(152, 1);
+      output.WriteInt64(EmojiPlayInfo);
+    }
+    if (FirstHeartData != 0L) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(FirstHeartData);
+    }
+    if (FriendSystemInfo != 0L) {
+      output.WriteRawTag(168, 1);
+      output.WriteInt64(FriendSystemInfo);
+    }
+    if (functionOpenInfo_ != null) {
+      output.WriteRawTag(178, 1);
+      output.WriteMessage(FunctionOpenInfo);
+    }
+    if (GameLocation != 0L) {
+      output.WriteRawTag(184, 1);
+      output.WriteInt64(GameLocation);
+    }
+    if (GenreInfo != 0L) {
+      output.WriteRawTag(192, 1);
+      output.WriteInt64(GenreInfo);
+    }
+    if (GuideInfo != 0L) {
+      output.WriteRawTag(200, 1);
+      output.WriteInt64(GuideInfo);
+    }
+    if (HasClientSDKInfo != false) {
+      output.WriteRawTag(208, 1);
+      output.WriteBool(HasClientSDKInfo);
+    }
+    if (HasGameLocation != false) {
+      output.WriteRawTag(216, 1);
+      output.WriteBool(HasGameLocation);
+    }
+    if (HasNewRoleFlag != false) {
+      output.WriteRawTag(224, 1);
+      output.WriteBool(HasNewRoleFlag);
+    }
+    if (HeroicSpirit != 0L) {
+      output.WriteRawTag(232, 1);
+      output.WriteInt64(HeroicSpirit);
+    }
+    if (LibraryInfo != 0L) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt64(LibraryInfo);
+    }
+    if (LifejobInfo != 0L) {
+      output.WriteRawTag(248, 1);
+      output.WriteInt64(LifejobInfo);
+    }
+    if (LotteryData != 0L) {
+      output.WriteRawTag(128, 2);
+      output.WriteInt64(LotteryData);
+    }
+    if (MailPersist != 0L) {
+      output.WriteRawTag(136, 2);
+      output.WriteInt64(MailPersist);
+    }
+    if (MatchInfo != 0L) {
+      output.WriteRawTag(144, 2);
+      output.WriteInt64(MatchInfo);
+    }
+    if (multiDungeonInfo_ != null) {
+      output.WriteRawTag(154, 2);
+      output.WriteMessage(MultiDungeonInfo);
+    }
+    if (NewActivityInfo != 0L) {
+      output.WriteRawTag(160, 2);
+      output.WriteInt64(NewActivityInfo);
+    }
+    if (NewRoleFlag != 0L) {
+      output.WriteRawTag(168, 2);
+      output.WriteInt64(NewRoleFlag);
+    }
+    if (OfflineInfo != 0L) {
+      output.WriteRawTag(176, 2);
+      output.WriteInt64(OfflineInfo);
+    }
+    if (OnePieceInfo != 0L) {
+      output.WriteRawTag(184, 2);
+      output.WriteInt64(OnePieceInfo);
+    }
+    if (ParagonLevel != 0L) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt64(ParagonLevel);
+    }
+    if (PayInfo != 0L) {
+      output.WriteRawTag(200, 2);
+      output.WriteInt64(PayInfo);
+    }
+    if (personalInfo_ != null) {
+      output.WriteRawTag(210, 2);
+      output.WriteMessage(PersonalInfo);
+    }
+    if (PetInfo != 0L) {
+      output.WriteRawTag(216, 2);
+      output.WriteInt64(PetInfo);
+    }
+    if (PopularityValue != 0L) {
+      output.WriteRawTag(224, 2);
+      output.WriteInt64(PopularityValue);
+    }
+    if (QuestionnaireData != 0L) {
+      output.WriteRawTag(232, 2);
+      output.WriteInt64(QuestionnaireData);
+    }
+    if (restrictInfo_ != null) {
+      output.WriteRawTag(242, 2);
+      output.WriteMessage(RestrictInfo);
+    }
+    if (ReviveInfo != 0L) {
+      output.WriteRawTag(248, 2);
+      output.WriteInt64(ReviveInfo);
+    }
+    if (RoleGmtData != 0L) {
+      output.WriteRawTag(128, 3);
+      output.WriteInt64(RoleGmtData);
+    }
+    if (SeasonInfo != 0L) {
+      output.WriteRawTag(136, 3);
+      output.WriteInt64(SeasonInfo);
+    }
+    if (SeasonPage != 0L) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt64(SeasonPage);
+    }
+    if (SeasonRefine != 0L) {
+      output.WriteRawTag(152, 3);
+      output.WriteInt64(SeasonRefine);
+    }
+    if (SeasonTalent != 0L) {
+      output.WriteRawTag(160, 3);
+      output.WriteInt64(SeasonTalent);
+    }
+    if (ShopInfo != 0L) {
+      output.WriteRawTag(168, 3);
+      output.WriteInt64(ShopInfo);
+    }
+    if (SiegeData != 0L) {
+      output.WriteRawTag(176, 3);
+      output.WriteInt64(SiegeData);
+    }
+    if (socialOutfitData_ != null) {
+      output.WriteRawTag(186, 3);
+      output.WriteMessage(SocialOutfitData);
+    }
+    if (StallsInfo != 0L) {
+      output.WriteRawTag(192, 3);
+      output.WriteInt64(StallsInfo);
+    }
+    if (StorageHoleInfo != 0L) {
+      output.WriteRawTag(200, 3);
+      output.WriteInt64(StorageHoleInfo);
+    }
+    if (SystemResetInfo != 0L) {
+      output.WriteRawTag(208, 3);
+      output.WriteInt64(SystemResetInfo);
+    }
+    if (SystemSwitch != 0L) {
+      output.WriteRawTag(216, 3);
+      output.WriteInt64(SystemSwitch);
+    }
+    if (TotemInfo != 0L) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt64(TotemInfo);
+    }
+    if (TradeLock != 0L) {
+      output.WriteRawTag(232, 3);
+      output.WriteInt64(TradeLock);
+    }
+    if (TrainingGroundInfo != 0L) {
+      output.WriteRawTag(240, 3);
+      output.WriteInt64(TrainingGroundInfo);
+    }
+    if (TreasureInfo != 0L) {
+      output.WriteRawTag(248, 3);
+      output.WriteInt64(TreasureInfo);
+    }
+    if (UserTradeInfo != 0L) {
+      output.WriteRawTag(128, 4);
+      output.WriteInt64(UserTradeInfo);
+    }
+    if (WardRobeInfo != 0L) {
+      output.WriteRawTag(136, 4);
+      output.WriteInt64(WardRobeInfo);
+    }
+    if (WizardInfo != 0L) {
+      output.WriteRawTag(144, 4);
+      output.WriteInt64(WizardInfo);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -23516,6 +24637,204 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
 
   public int CalculateSize() {
     int size = 0;
+    if (ActivityInfo != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ActivityInfo);
+    }
+    if (ActivityTask != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ActivityTask);
+    }
+    if (Adventure != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Adventure);
+    }
+    if (adventureGroupData_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(AdventureGroupData);
+    }
+    if (AreaConcurInfo != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(AreaConcurInfo);
+    }
+    if (Auction != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Auction);
+    }
+    if (BarroomInfo != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BarroomInfo);
+    }
+    if (BattleData != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BattleData);
+    }
+    if (BattleGlory != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BattleGlory);
+    }
+    if (BattlePassInfo != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BattlePassInfo);
+    }
+    if (CareerSpecial != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CareerSpecial);
+    }
+    if (CasualBattleInfo != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CasualBattleInfo);
+    }
+    if (chickenInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ChickenInfo);
+    }
+    if (ClassInfo != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ClassInfo);
+    }
+    if (clientSDKInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ClientSDKInfo);
+    }
+    if (DailyActivityInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(DailyActivityInfo);
+    }
+    if (DragonIslandInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(DragonIslandInfo);
+    }
+    if (EmblemInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(EmblemInfo);
+    }
+    if (EmojiPlayInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(EmojiPlayInfo);
+    }
+    if (FirstHeartData != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(FirstHeartData);
+    }
+    if (FriendSystemInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(FriendSystemInfo);
+    }
+    if (functionOpenInfo_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(FunctionOpenInfo);
+    }
+    if (GameLocation != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(GameLocation);
+    }
+    if (GenreInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(GenreInfo);
+    }
+    if (GuideInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(GuideInfo);
+    }
+    if (HasClientSDKInfo != false) {
+      size += 2 + 1;
+    }
+    if (HasGameLocation != false) {
+      size += 2 + 1;
+    }
+    if (HasNewRoleFlag != false) {
+      size += 2 + 1;
+    }
+    if (HeroicSpirit != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(HeroicSpirit);
+    }
+    if (LibraryInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LibraryInfo);
+    }
+    if (LifejobInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LifejobInfo);
+    }
+    if (LotteryData != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LotteryData);
+    }
+    if (MailPersist != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(MailPersist);
+    }
+    if (MatchInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(MatchInfo);
+    }
+    if (multiDungeonInfo_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(MultiDungeonInfo);
+    }
+    if (NewActivityInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(NewActivityInfo);
+    }
+    if (NewRoleFlag != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(NewRoleFlag);
+    }
+    if (OfflineInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(OfflineInfo);
+    }
+    if (OnePieceInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(OnePieceInfo);
+    }
+    if (ParagonLevel != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(ParagonLevel);
+    }
+    if (PayInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(PayInfo);
+    }
+    if (personalInfo_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(PersonalInfo);
+    }
+    if (PetInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(PetInfo);
+    }
+    if (PopularityValue != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(PopularityValue);
+    }
+    if (QuestionnaireData != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(QuestionnaireData);
+    }
+    if (restrictInfo_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(RestrictInfo);
+    }
+    if (ReviveInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(ReviveInfo);
+    }
+    if (RoleGmtData != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(RoleGmtData);
+    }
+    if (SeasonInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SeasonInfo);
+    }
+    if (SeasonPage != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SeasonPage);
+    }
+    if (SeasonRefine != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SeasonRefine);
+    }
+    if (SeasonTalent != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SeasonTalent);
+    }
+    if (ShopInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(ShopInfo);
+    }
+    if (SiegeData != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SiegeData);
+    }
+    if (socialOutfitData_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SocialOutfitData);
+    }
+    if (StallsInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(StallsInfo);
+    }
+    if (StorageHoleInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(StorageHoleInfo);
+    }
+    if (SystemResetInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SystemResetInfo);
+    }
+    if (SystemSwitch != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SystemSwitch);
+    }
+    if (TotemInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TotemInfo);
+    }
+    if (TradeLock != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TradeLock);
+    }
+    if (TrainingGroundInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TrainingGroundInfo);
+    }
+    if (TreasureInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TreasureInfo);
+    }
+    if (UserTradeInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(UserTradeInfo);
+    }
+    if (WardRobeInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(WardRobeInfo);
+    }
+    if (WizardInfo != 0L) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(WizardInfo);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -23525,6 +24844,228 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
   public void MergeFrom(DBPlayerInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.ActivityInfo != 0L) {
+      ActivityInfo = other.ActivityInfo;
+    }
+    if (other.ActivityTask != 0L) {
+      ActivityTask = other.ActivityTask;
+    }
+    if (other.Adventure != 0L) {
+      Adventure = other.Adventure;
+    }
+    if (other.adventureGroupData_ != null) {
+      if (adventureGroupData_ == null) {
+        AdventureGroupData = new global::Romsg.AdventureGroupData();
+      }
+      AdventureGroupData.MergeFrom(other.AdventureGroupData);
+    }
+    if (other.AreaConcurInfo != 0L) {
+      AreaConcurInfo = other.AreaConcurInfo;
+    }
+    if (other.Auction != 0L) {
+      Auction = other.Auction;
+    }
+    if (other.BarroomInfo != 0L) {
+      BarroomInfo = other.BarroomInfo;
+    }
+    if (other.BattleData != 0L) {
+      BattleData = other.BattleData;
+    }
+    if (other.BattleGlory != 0L) {
+      BattleGlory = other.BattleGlory;
+    }
+    if (other.BattlePassInfo != 0L) {
+      BattlePassInfo = other.BattlePassInfo;
+    }
+    if (other.CareerSpecial != 0L) {
+      CareerSpecial = other.CareerSpecial;
+    }
+    if (other.CasualBattleInfo != 0L) {
+      CasualBattleInfo = other.CasualBattleInfo;
+    }
+    if (other.chickenInfo_ != null) {
+      if (chickenInfo_ == null) {
+        ChickenInfo = new global::Romsg.ChickenInfo();
+      }
+      ChickenInfo.MergeFrom(other.ChickenInfo);
+    }
+    if (other.ClassInfo != 0L) {
+      ClassInfo = other.ClassInfo;
+    }
+    if (other.clientSDKInfo_ != null) {
+      if (clientSDKInfo_ == null) {
+        ClientSDKInfo = new global::Romsg.ClientSDKInfo();
+      }
+      ClientSDKInfo.MergeFrom(other.ClientSDKInfo);
+    }
+    if (other.DailyActivityInfo != 0L) {
+      DailyActivityInfo = other.DailyActivityInfo;
+    }
+    if (other.DragonIslandInfo != 0L) {
+      DragonIslandInfo = other.DragonIslandInfo;
+    }
+    if (other.EmblemInfo != 0L) {
+      EmblemInfo = other.EmblemInfo;
+    }
+    if (other.EmojiPlayInfo != 0L) {
+      EmojiPlayInfo = other.EmojiPlayInfo;
+    }
+    if (other.FirstHeartData != 0L) {
+      FirstHeartData = other.FirstHeartData;
+    }
+    if (other.FriendSystemInfo != 0L) {
+      FriendSystemInfo = other.FriendSystemInfo;
+    }
+    if (other.functionOpenInfo_ != null) {
+      if (functionOpenInfo_ == null) {
+        FunctionOpenInfo = new global::Romsg.FunctionOpenInfo();
+      }
+      FunctionOpenInfo.MergeFrom(other.FunctionOpenInfo);
+    }
+    if (other.GameLocation != 0L) {
+      GameLocation = other.GameLocation;
+    }
+    if (other.GenreInfo != 0L) {
+      GenreInfo = other.GenreInfo;
+    }
+    if (other.GuideInfo != 0L) {
+      GuideInfo = other.GuideInfo;
+    }
+    if (other.HasClientSDKInfo != false) {
+      HasClientSDKInfo = other.HasClientSDKInfo;
+    }
+    if (other.HasGameLocation != false) {
+      HasGameLocation = other.HasGameLocation;
+    }
+    if (other.HasNewRoleFlag != false) {
+      HasNewRoleFlag = other.HasNewRoleFlag;
+    }
+    if (other.HeroicSpirit != 0L) {
+      HeroicSpirit = other.HeroicSpirit;
+    }
+    if (other.LibraryInfo != 0L) {
+      LibraryInfo = other.LibraryInfo;
+    }
+    if (other.LifejobInfo != 0L) {
+      LifejobInfo = other.LifejobInfo;
+    }
+    if (other.LotteryData != 0L) {
+      LotteryData = other.LotteryData;
+    }
+    if (other.MailPersist != 0L) {
+      MailPersist = other.MailPersist;
+    }
+    if (other.MatchInfo != 0L) {
+      MatchInfo = other.MatchInfo;
+    }
+    if (other.multiDungeonInfo_ != null) {
+      if (multiDungeonInfo_ == null) {
+        MultiDungeonInfo = new global::Romsg.MultiDungeonInfo();
+      }
+      MultiDungeonInfo.MergeFrom(other.MultiDungeonInfo);
+    }
+    if (other.NewActivityInfo != 0L) {
+      NewActivityInfo = other.NewActivityInfo;
+    }
+    if (other.NewRoleFlag != 0L) {
+      NewRoleFlag = other.NewRoleFlag;
+    }
+    if (other.OfflineInfo != 0L) {
+      OfflineInfo = other.OfflineInfo;
+    }
+    if (other.OnePieceInfo != 0L) {
+      OnePieceInfo = other.OnePieceInfo;
+    }
+    if (other.ParagonLevel != 0L) {
+      ParagonLevel = other.ParagonLevel;
+    }
+    if (other.PayInfo != 0L) {
+      PayInfo = other.PayInfo;
+    }
+    if (other.personalInfo_ != null) {
+      if (personalInfo_ == null) {
+        PersonalInfo = new global::Romsg.PersonalInfo();
+      }
+      PersonalInfo.MergeFrom(other.PersonalInfo);
+    }
+    if (other.PetInfo != 0L) {
+      PetInfo = other.PetInfo;
+    }
+    if (other.PopularityValue != 0L) {
+      PopularityValue = other.PopularityValue;
+    }
+    if (other.QuestionnaireData != 0L) {
+      QuestionnaireData = other.QuestionnaireData;
+    }
+    if (other.restrictInfo_ != null) {
+      if (restrictInfo_ == null) {
+        RestrictInfo = new global::Romsg.RestrictInfo();
+      }
+      RestrictInfo.MergeFrom(other.RestrictInfo);
+    }
+    if (other.ReviveInfo != 0L) {
+      ReviveInfo = other.ReviveInfo;
+    }
+    if (other.RoleGmtData != 0L) {
+      RoleGmtData = other.RoleGmtData;
+    }
+    if (other.SeasonInfo != 0L) {
+      SeasonInfo = other.SeasonInfo;
+    }
+    if (other.SeasonPage != 0L) {
+      SeasonPage = other.SeasonPage;
+    }
+    if (other.SeasonRefine != 0L) {
+      SeasonRefine = other.SeasonRefine;
+    }
+    if (other.SeasonTalent != 0L) {
+      SeasonTalent = other.SeasonTalent;
+    }
+    if (other.ShopInfo != 0L) {
+      ShopInfo = other.ShopInfo;
+    }
+    if (other.SiegeData != 0L) {
+      SiegeData = other.SiegeData;
+    }
+    if (other.socialOutfitData_ != null) {
+      if (socialOutfitData_ == null) {
+        SocialOutfitData = new global::Romsg.SocialOutfitData();
+      }
+      SocialOutfitData.MergeFrom(other.SocialOutfitData);
+    }
+    if (other.StallsInfo != 0L) {
+      StallsInfo = other.StallsInfo;
+    }
+    if (other.StorageHoleInfo != 0L) {
+      StorageHoleInfo = other.StorageHoleInfo;
+    }
+    if (other.SystemResetInfo != 0L) {
+      SystemResetInfo = other.SystemResetInfo;
+    }
+    if (other.SystemSwitch != 0L) {
+      SystemSwitch = other.SystemSwitch;
+    }
+    if (other.TotemInfo != 0L) {
+      TotemInfo = other.TotemInfo;
+    }
+    if (other.TradeLock != 0L) {
+      TradeLock = other.TradeLock;
+    }
+    if (other.TrainingGroundInfo != 0L) {
+      TrainingGroundInfo = other.TrainingGroundInfo;
+    }
+    if (other.TreasureInfo != 0L) {
+      TreasureInfo = other.TreasureInfo;
+    }
+    if (other.UserTradeInfo != 0L) {
+      UserTradeInfo = other.UserTradeInfo;
+    }
+    if (other.WardRobeInfo != 0L) {
+      WardRobeInfo = other.WardRobeInfo;
+    }
+    if (other.WizardInfo != 0L) {
+      WizardInfo = other.WizardInfo;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -23544,6 +25085,294 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          ActivityInfo = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          ActivityTask = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Adventure = input.ReadInt64();
+          break;
+        }
+        case 34: {
+          if (adventureGroupData_ == null) {
+            AdventureGroupData = new global::Romsg.AdventureGroupData();
+          }
+          input.ReadMessage(AdventureGroupData);
+          break;
+        }
+        case 40: {
+          AreaConcurInfo = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          Auction = input.ReadInt64();
+          break;
+        }
+        case 56: {
+          BarroomInfo = input.ReadInt64();
+          break;
+        }
+        case 64: {
+          BattleData = input.ReadInt64();
+          break;
+        }
+        case 72: {
+          BattleGlory = input.ReadInt64();
+          break;
+        }
+        case 80: {
+          BattlePassInfo = input.ReadInt64();
+          break;
+        }
+        case 88: {
+          CareerSpecial = input.ReadInt64();
+          break;
+        }
+        case 96: {
+          CasualBattleInfo = input.ReadInt64();
+          break;
+        }
+        case 106: {
+          if (chickenInfo_ == null) {
+            ChickenInfo = new global::Romsg.ChickenInfo();
+          }
+          input.ReadMessage(ChickenInfo);
+          break;
+        }
+        case 112: {
+          ClassInfo = input.ReadInt64();
+          break;
+        }
+        case 122: {
+          if (clientSDKInfo_ == null) {
+            ClientSDKInfo = new global::Romsg.ClientSDKInfo();
+          }
+          input.ReadMessage(ClientSDKInfo);
+          break;
+        }
+        case 128: {
+          DailyActivityInfo = input.ReadInt64();
+          break;
+        }
+        case 136: {
+          DragonIslandInfo = input.ReadInt64();
+          break;
+        }
+        case 144: {
+          EmblemInfo = input.ReadInt64();
+          break;
+        }
+        case 152: {
+          EmojiPlayInfo = input.ReadInt64();
+          break;
+        }
+        case 160: {
+          FirstHeartData = input.ReadInt64();
+          break;
+        }
+        case 168: {
+          FriendSystemInfo = input.ReadInt64();
+          break;
+        }
+        case 178: {
+          if (functionOpenInfo_ == null) {
+            FunctionOpenInfo = new global::Romsg.FunctionOpenInfo();
+          }
+          input.ReadMessage(FunctionOpenInfo);
+          break;
+        }
+        case 184: {
+          GameLocation = input.ReadInt64();
+          break;
+        }
+        case 192: {
+          GenreInfo = input.ReadInt64();
+          break;
+        }
+        case 200: {
+          GuideInfo = input.ReadInt64();
+          break;
+        }
+        case 208: {
+          HasClientSDKInfo = input.ReadBool();
+          break;
+        }
+        case 216: {
+          HasGameLocation = input.ReadBool();
+          break;
+        }
+        case 224: {
+          HasNewRoleFlag = input.ReadBool();
+          break;
+        }
+        case 232: {
+          HeroicSpirit = input.ReadInt64();
+          break;
+        }
+        case 240: {
+          LibraryInfo = input.ReadInt64();
+          break;
+        }
+        case 248: {
+          LifejobInfo = input.ReadInt64();
+          break;
+        }
+        case 256: {
+          LotteryData = input.ReadInt64();
+          break;
+        }
+        case 264: {
+          MailPersist = input.ReadInt64();
+          break;
+        }
+        case 272: {
+          MatchInfo = input.ReadInt64();
+          break;
+        }
+        case 282: {
+          if (multiDungeonInfo_ == null) {
+            MultiDungeonInfo = new global::Romsg.MultiDungeonInfo();
+          }
+          input.ReadMessage(MultiDungeonInfo);
+          break;
+        }
+        case 288: {
+          NewActivityInfo = input.ReadInt64();
+          break;
+        }
+        case 296: {
+          NewRoleFlag = input.ReadInt64();
+          break;
+        }
+        case 304: {
+          OfflineInfo = input.ReadInt64();
+          break;
+        }
+        case 312: {
+          OnePieceInfo = input.ReadInt64();
+          break;
+        }
+        case 320: {
+          ParagonLevel = input.ReadInt64();
+          break;
+        }
+        case 328: {
+          PayInfo = input.ReadInt64();
+          break;
+        }
+        case 338: {
+          if (personalInfo_ == null) {
+            PersonalInfo = new global::Romsg.PersonalInfo();
+          }
+          input.ReadMessage(PersonalInfo);
+          break;
+        }
+        case 344: {
+          PetInfo = input.ReadInt64();
+          break;
+        }
+        case 352: {
+          PopularityValue = input.ReadInt64();
+          break;
+        }
+        case 360: {
+          QuestionnaireData = input.ReadInt64();
+          break;
+        }
+        case 370: {
+          if (restrictInfo_ == null) {
+            RestrictInfo = new global::Romsg.RestrictInfo();
+          }
+          input.ReadMessage(RestrictInfo);
+          break;
+        }
+        case 376: {
+          ReviveInfo = input.ReadInt64();
+          break;
+        }
+        case 384: {
+          RoleGmtData = input.ReadInt64();
+          break;
+        }
+        case 392: {
+          SeasonInfo = input.ReadInt64();
+          break;
+        }
+        case 400: {
+          SeasonPage = input.ReadInt64();
+          break;
+        }
+        case 408: {
+          SeasonRefine = input.ReadInt64();
+          break;
+        }
+        case 416: {
+          SeasonTalent = input.ReadInt64();
+          break;
+        }
+        case 424: {
+          ShopInfo = input.ReadInt64();
+          break;
+        }
+        case 432: {
+          SiegeData = input.ReadInt64();
+          break;
+        }
+        case 442: {
+          if (socialOutfitData_ == null) {
+            SocialOutfitData = new global::Romsg.SocialOutfitData();
+          }
+          input.ReadMessage(SocialOutfitData);
+          break;
+        }
+        case 448: {
+          StallsInfo = input.ReadInt64();
+          break;
+        }
+        case 456: {
+          StorageHoleInfo = input.ReadInt64();
+          break;
+        }
+        case 464: {
+          SystemResetInfo = input.ReadInt64();
+          break;
+        }
+        case 472: {
+          SystemSwitch = input.ReadInt64();
+          break;
+        }
+        case 480: {
+          TotemInfo = input.ReadInt64();
+          break;
+        }
+        case 488: {
+          TradeLock = input.ReadInt64();
+          break;
+        }
+        case 496: {
+          TrainingGroundInfo = input.ReadInt64();
+          break;
+        }
+        case 504: {
+          TreasureInfo = input.ReadInt64();
+          break;
+        }
+        case 512: {
+          UserTradeInfo = input.ReadInt64();
+          break;
+        }
+        case 520: {
+          WardRobeInfo = input.ReadInt64();
+          break;
+        }
+        case 528: {
+          WizardInfo = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -39646,10 +41475,10 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   }
 
   public const int SystemMapFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec _map_systemMap_codec
-      = new pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PlanBaseProperty.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.PlanBaseProperty> systemMap_ = new pbc::MapField<int, global::Romsg.PlanBaseProperty>();
-  public pbc::MapField<int, global::Romsg.PlanBaseProperty> SystemMap {
+  private static readonly pbc::MapField<int, long>.Codec _map_systemMap_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
+  private readonly pbc::MapField<int, long> systemMap_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> SystemMap {
     get { return systemMap_; }
   }
 
@@ -69814,7 +71643,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public LotteryPoolData(LotteryPoolData other) : this() {
     dailyCount_ = other.dailyCount_;
     isOpen_ = other.isOpen_;
-    maxDrawTypeOpen_ = other.maxDrawTypeOpen_;
     poolId_ = other.poolId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -69841,16 +71669,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int MaxDrawTypeOpenFieldNumber = 3;
-  private bool maxDrawTypeOpen_;
-  public bool MaxDrawTypeOpen {
-    get { return maxDrawTypeOpen_; }
-    set {
-      maxDrawTypeOpen_ = value;
-    }
-  }
-
-  public const int PoolIdFieldNumber = 4;
+  public const int PoolIdFieldNumber = 3;
   private int poolId_;
   public int PoolId {
     get { return poolId_; }
@@ -69872,7 +71691,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (DailyCount != other.DailyCount) return false;
     if (IsOpen != other.IsOpen) return false;
-    if (MaxDrawTypeOpen != other.MaxDrawTypeOpen) return false;
     if (PoolId != other.PoolId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -69881,7 +71699,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     int hash = 1;
     if (DailyCount != 0L) hash ^= DailyCount.GetHashCode();
     if (IsOpen != false) hash ^= IsOpen.GetHashCode();
-    if (MaxDrawTypeOpen != false) hash ^= MaxDrawTypeOpen.GetHashCode();
     if (PoolId != 0) hash ^= PoolId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -69906,12 +71723,8 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       output.WriteRawTag(16);
       output.WriteBool(IsOpen);
     }
-    if (MaxDrawTypeOpen != false) {
-      output.WriteRawTag(24);
-      output.WriteBool(MaxDrawTypeOpen);
-    }
     if (PoolId != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt32(PoolId);
     }
     if (_unknownFields != null) {
@@ -69925,9 +71738,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DailyCount);
     }
     if (IsOpen != false) {
-      size += 1 + 1;
-    }
-    if (MaxDrawTypeOpen != false) {
       size += 1 + 1;
     }
     if (PoolId != 0) {
@@ -69948,9 +71758,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (other.IsOpen != false) {
       IsOpen = other.IsOpen;
-    }
-    if (other.MaxDrawTypeOpen != false) {
-      MaxDrawTypeOpen = other.MaxDrawTypeOpen;
     }
     if (other.PoolId != 0) {
       PoolId = other.PoolId;
@@ -69982,10 +71789,6 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
           break;
         }
         case 24: {
-          MaxDrawTypeOpen = input.ReadBool();
-          break;
-        }
-        case 32: {
           PoolId = input.ReadInt32();
           break;
         }

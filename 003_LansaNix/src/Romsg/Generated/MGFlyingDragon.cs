@@ -27,7 +27,7 @@ public static partial class MGFlyingDragonReflection {
           "AiABKAMSGQoRaXNBbHJlYWR5VGh1bWJzVXAYAyABKAMSHAoUdGh1bWJzVXBF",
           "bmRUaW1lU3RhbXAYBCABKAMSPQoNdGh1bWJzVXBSb2xlcxgFIAMoCzImLnJv",
           "bXNnLkNlcmVtb255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJz",
-          "VXBSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
+          "VXBSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
           "XgoOREJDZXJlbW9ueUluZm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2Vy",
           "ZW1vbnlTdGFydFRpbWUYAiABKAMSHAoUdGh1bWJzVXBFbmRUaW1lU3RhbXAY",
           "AyABKAMiggIKGURCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8SKQoMY2VyZW1v",
@@ -136,10 +136,10 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   public const int ThumbsUpRolesFieldNumber = 5;
-  private static readonly pbc::MapField<long, long>.Codec _map_thumbsUpRoles_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 42);
-  private readonly pbc::MapField<long, long> thumbsUpRoles_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> ThumbsUpRoles {
+  private static readonly pbc::MapField<long, bool>.Codec _map_thumbsUpRoles_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 42);
+  private readonly pbc::MapField<long, bool> thumbsUpRoles_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> ThumbsUpRoles {
     get { return thumbsUpRoles_; }
   }
 

@@ -48,7 +48,7 @@ public static partial class MGSkillGrowthReflection {
           "c1VubG9jaxgCIAEoCBIpCg9tYW51YWxMb2FkU2tpbGwYAyADKAsyEC5yb21z",
           "Zy5Ta2lsbERhdGESDAoEbmFtZRgEIAEoCRI4Cgxza2lsbEFzc2lnbnMYBSAD",
           "KAsyIi5yb21zZy5Ta2lsbFBsYW4uU2tpbGxBc3NpZ25zRW50cnkSEgoKc2tp",
-          "bGxHZW5yZRgGIAEoAxITCgtza2lsbFBvaW50cxgHIAMoBRI0Cgpza2lsbFF1",
+          "bGxHZW5yZRgGIAEoBRITCgtza2lsbFBvaW50cxgHIAMoBRI0Cgpza2lsbFF1",
           "ZXVlGAggAygLMiAucm9tc2cuU2tpbGxQbGFuLlNraWxsUXVldWVFbnRyeRpF",
           "ChFTa2lsbEFzc2lnbnNFbnRyeRILCgNrZXkYASABKAUSHwoFdmFsdWUYAiAB",
           "KAsyEC5yb21zZy5Ta2lsbERhdGE6AjgBGkMKD1NraWxsUXVldWVFbnRyeRIL",
@@ -305,8 +305,8 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
   }
 
   public const int SkillGenreFieldNumber = 6;
-  private long skillGenre_;
-  public long SkillGenre {
+  private int skillGenre_;
+  public int SkillGenre {
     get { return skillGenre_; }
     set {
       skillGenre_ = value;
@@ -358,7 +358,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     hash ^= manualLoadSkill_.GetHashCode();
     if (Name.Length != 0) hash ^= Name.GetHashCode();
     hash ^= SkillAssigns.GetHashCode();
-    if (SkillGenre != 0L) hash ^= SkillGenre.GetHashCode();
+    if (SkillGenre != 0) hash ^= SkillGenre.GetHashCode();
     hash ^= skillPoints_.GetHashCode();
     hash ^= SkillQueue.GetHashCode();
     if (_unknownFields != null) {
@@ -387,9 +387,9 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       output.WriteString(Name);
     }
     skillAssigns_.WriteTo(ref output, _map_skillAssigns_codec);
-    if (SkillGenre != 0L) {
+    if (SkillGenre != 0) {
       output.WriteRawTag(48);
-      output.WriteInt64(SkillGenre);
+      output.WriteInt32(SkillGenre);
     }
     skillPoints_.WriteTo(ref output, _repeated_skillPoints_codec);
     skillQueue_.WriteTo(ref output, _map_skillQueue_codec);
@@ -409,8 +409,8 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
     }
     size += skillAssigns_.CalculateSize(_map_skillAssigns_codec);
-    if (SkillGenre != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkillGenre);
+    if (SkillGenre != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SkillGenre);
     }
     size += skillPoints_.CalculateSize(_repeated_skillPoints_codec);
     size += skillQueue_.CalculateSize(_map_skillQueue_codec);
@@ -433,7 +433,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       Name = other.Name;
     }
     skillAssigns_.MergeFrom(other.skillAssigns_);
-    if (other.SkillGenre != 0L) {
+    if (other.SkillGenre != 0) {
       SkillGenre = other.SkillGenre;
     }
     skillPoints_.Add(other.skillPoints_);
@@ -477,7 +477,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
           break;
         }
         case 48: {
-          SkillGenre = input.ReadInt64();
+          SkillGenre = input.ReadInt32();
           break;
         }
         case 58:
