@@ -629,749 +629,730 @@ public static partial class MGBaseReflection {
           "RHJhZ29uU3RhcnRQcm9kdWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASAB",
           "KAUiLQobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgB",
           "IAEoBSISChBGcmllbmRTeXN0ZW1JbmZvIi0KEEZ1bmN0aW9uT3BlbkluZm8S",
-          "GQoRZnVuY3Rpb25PcGVuSW5mb3MYASADKAgiBQoDR0lEIpcECghHYW1lRGF0",
-          "YRIaChJhZ2dyZWdhdGVOcGNHcm93dGgYASABKAMSDAoEYm9vbBgCIAEoAxIW",
-          "Cg5jbGVhck5wY0dyb3d0aBgDIAEoAxIPCgdjb21tYW5kGAQgASgDEhAKCGRl",
-          "ZmF1bHRzGAUgASgDEg8KB2Rlcml2ZWQYBiABKAMSDwoHZXh0RGF0YRgHIAEo",
-          "AxIRCglmaW5kSXRlbXMYCCABKAMSDQoFZmxvYXQYCSABKAMSCwoDaW50GAog",
-          "ASgDEhAKCGl0ZW1OYW1lGAsgASgDEhUKDWpvYkF0dHJpYnV0ZXMYDCABKAMS",
-          "DwoHbWFwTmFtZRgNIAEoAxInCgRtYXBzGA4gAygLMhkucm9tc2cuR2FtZURh",
-          "dGEuTWFwc0VudHJ5Eg4KBm51bWJlchgPIAEoAxINCgVwYWlycxgQIAEoAxIL",
-          "CgNyb3cYESABKAMSFQoNc2tpbGxUZW1wbGF0ZRgSIAEoAxIaChJza2lsbFRl",
-          "bXBsYXRlVGFibGUYEyABKAMSDgoGc3RyaW5nGBQgASgDEg0KBXRhYmxlGBUg",
-          "ASgDEhMKC3RhYmxlSGFzUm93GBYgASgDEgwKBHRleHQYFyABKAMSDgoGdGV4",
-          "dE9mGBggASgDGkEKCU1hcHNFbnRyeRILCgNrZXkYASABKAMSIwoFdmFsdWUY",
-          "AiABKAsyFC5jbGllbnRyb21zZy5NYXBJbmZvOgI4ASJ/Cg1HYXRoZXJKb2JJ",
-          "bmZvEjoKC2l0ZW1EZXRhaWxzGAEgAygLMiUucm9tc2cuR2F0aGVySm9iSW5m",
-          "by5JdGVtRGV0YWlsc0VudHJ5GjIKEEl0ZW1EZXRhaWxzRW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASIsChpHZW5lcmF0ZUFGS0Ryb3BT",
-          "bmFwc2hvdFJzcBIOCgZyZXN1bHQYASABKAUicQoJR2VucmVJbmZvEjIKCXN5",
-          "c3RlbU1hcBgBIAMoCzIfLnJvbXNnLkdlbnJlSW5mby5TeXN0ZW1NYXBFbnRy",
-          "eRowCg5TeXN0ZW1NYXBFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBIncKIUdldER1bmdlb25TdGF0aXN0aWNzSW5EdW5nZW9uUmVzcBJC",
-          "ChFkdW5nZW9uU3RhdGlzdGljcxgBIAEoCzInLnJvbXNnLkR1bmdlb25TdGF0",
-          "aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSJBChRHZXRF",
-          "bGl0ZUdyb3VwRGF0YVJlcxIpCg5lbGl0ZUdyb3VwRGF0YRgBIAMoCzIRLnJv",
-          "bXNnLkVsaXRlR3JvdXAiXAoTR2V0R3VpbGRDYW1wRmlyZVJzcBIzCgxub3dT",
-          "dGFnZUluZm8YASABKAsyHS5yb21zZy5HdWlsZENhbXBGaXJlU3RhZ2VJbmZv",
-          "EhAKCHNob3dMaXN0GAIgAygDIkoKFEdldEd1aWxkSXRlbURhdGFSZXNwEiIK",
-          "BGluZm8YASABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEg4KBnJlc3VsdBgC",
-          "IAEoBSJ6CiBHZXRHdWlsZFdhcnRpbWVUb29sQmVsb25nTGlzdFJzcBJGChVp",
-          "dGVtUGVybWlzc2lvbkFsbERhdGEYASADKAsyJy5yb21zZy5HdWlsZFdhcnRp",
-          "bWVJdGVtUGVybWlzc2lvbkNsaWVudBIOCgZyZXN1bHQYAiABKAUiOwoZR2V0",
-          "UmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIOCgZpZExpc3QYASADKAMSDgoGcmVz",
-          "dWx0GAIgASgFIjQKDkdldFRlYW1MaXN0UmVxEhAKCGFyZWFJbmZvGAEgASgJ",
-          "EhAKCHRhcmdldElkGAIgASgDIjsKD0dldFRlYW1MaXN0UmVzcBIoCgRsaXN0",
-          "GAEgAygLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyIMCgpHbG9iYWxJ",
-          "bmZvIhQKEkdsb2JhbE9iamVjdE5vdGlmeSILCglHbG9yeVN5bmMiLQobR3Jv",
-          "d3RoQ2xhc3NHZXRSYW5rUmV3YXJkUmVxEg4KBnJhbmtJZBgBIAEoBSI9ChtH",
-          "cm93dGhDbGFzc0dldFJhbmtSZXdhcmRSc3ASDgoGcmFua0lkGAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoBSJCChdHdWFyZGlhbkVmZmVjdE5vdGlmeUFjaxIOCgZj",
-          "YXN0ZXIYASABKAMSFwoPcHJvdmlkZXJTa2lsbElkGAIgASgFIgsKCUd1aWRl",
-          "SW5mbyJCChFHdWlsZEFjdGl2aXR5SW5mbxITCgtjdXJBY3Rpdml0eRgBIAEo",
-          "AxIYChBsYXN0V2Vla0FjdGl2aXR5GAIgASgDImcKE0d1aWxkQXBwbHlFbnRl",
-          "ckluZm8SEQoJYXBwbHlUaW1lGAEgASgDEg4KBmNhcmVlchgCIAEoBRINCgVs",
-          "ZXZlbBgDIAEoBRIMCgRuYW1lGAQgASgJEhAKCHBsYXllcklEGAUgASgDIkEK",
-          "F0d1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVxEgwKBGZhY2UYASABKAMSGAoDcG9z",
-          "GAIgASgLMgsucm9tc2cuVmVjMyJRChhHdWlsZEF0dGFja0NpdHlCdWlsZFJl",
-          "c3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoG",
-          "cmVzdWx0GAIgASgFIsMJChZHdWlsZEJhc2VJbmZvQ2hhbmdlTnRmEioKCGFj",
-          "dGl2aXR5GAEgASgLMhgucm9tc2cuR3VpbGRBY3Rpdml0eUluZm8SFwoPYXV0",
-          "b0FjY2VwdEFwcGx5GAIgASgIEgwKBGJhc2UYAyABKAMSFwoPYnJvYWRFbWFp",
-          "bExpbWl0GAQgASgFEiMKBWJ1aWxkGAUgASgLMhQucm9tc2cuR3VpbGRCdWls",
-          "ZGluZxItCg5ndWlsZEJvbnVzRGF0YRgGIAEoCzIVLnJvbXNnLkd1aWxkQm9u",
-          "dXNJbmZvEhUKDWlzTGVhZ3VlRWxpdGUYByABKAgSIwoFaXRlbXMYCCABKAsy",
-          "FC5yb21zZy5HdWlsZEl0ZW1EYXRhEhYKDmpvaW5MZXZlbExpbWl0GAkgASgF",
-          "EhoKEm5leHRCcm9hZEVtYWlsVGltZRgKIAEoAxIkCgVwZWFjaBgLIAEoCzIV",
-          "LnJvbXNnLkd1aWxkUGVhY2hJbmZvEiYKCHJlc291cmNlGAwgASgLMhQucm9t",
-          "c2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29tbW9kaXR5RGF0YRgNIAMoAxIK",
-          "CgJ0cBgOIAEoAxIrCgV0eXBlcxgPIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNl",
-          "SW5mb05vdGlmeRIaChJ1bkxvY2tIZWFkSWNvbkRhdGEYECADKAMa+AEKDkJh",
-          "c2VDaGFuZ2VJbmZvEhAKCGFubm91bmNlGAEgASgJEhQKDGhpc3RvcnlOYW1l",
-          "cxgCIAMoCRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYAyABKAMSHAoUbGFzdENo",
-          "YW5nZU5vdGljZVRpbWUYBCABKAUSDQoFbGV2ZWwYBSABKAUSFgoObWF4TWVt",
-          "YmVyQ291bnQYBiABKAMSDAoEbmFtZRgHIAEoCRIOCgZub3RpY2UYCCABKAkS",
-          "GwoTcGVuZGluZ01lcmdlR3VpbGRJZBgJIAEoAxIiCgZzdGF0dXMYCiABKA4y",
-          "Ei5yb21zZy5HdWlsZFN0YXR1cyK/AwoKQ2hhbmdlVHlwZRIiCh5DaGFuZ2VU",
-          "eXBlX0NoYW5nZUFjdGl2aXR5Qm9udXMQABIkCiBDaGFuZ2VUeXBlX0NoYW5n",
-          "ZUF1dG9BY2NlcHRBcHBseRABEhkKFUNoYW5nZVR5cGVfQ2hhbmdlQmFzZRAC",
-          "Eh8KG0NoYW5nZVR5cGVfQ2hhbmdlQnJvYWRFbWFpbBADEh0KGUNoYW5nZVR5",
-          "cGVfQ2hhbmdlQnVpbGRpbmcQBBIiCh5DaGFuZ2VUeXBlX0NoYW5nZUd1aWxk",
-          "QWN0aXZpdHkQBRIZChVDaGFuZ2VUeXBlX0NoYW5nZUl0ZW0QBhIjCh9DaGFu",
-          "Z2VUeXBlX0NoYW5nZUpvaW5MZXZlbExpbWl0EAcSIAocQ2hhbmdlVHlwZV9D",
-          "aGFuZ2VMZWFndWVFbGl0ZRAIEhoKFkNoYW5nZVR5cGVfQ2hhbmdlUGVhY2gQ",
-          "CRIdChlDaGFuZ2VUeXBlX0NoYW5nZVJlc291cmNlEAoSJgoiQ2hhbmdlVHlw",
-          "ZV9DaGFuZ2VTaG9wQ29tbW9kaXR5SW5mbxALEiMKH0NoYW5nZVR5cGVfQ2hh",
-          "bmdlVW5Mb2NrSGVhZEljb24QDCJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251",
-          "c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRB",
-          "Y3Rpdml0eUJvbnVzGAIgASgIIiEKEkd1aWxkQnJvYWRFbWFpbFJlcRILCgNy",
-          "ZXEYASABKAMiWgoTR3VpbGRCcm9hZEVtYWlsUmVzcBIXCg9icm9hZEVtYWls",
-          "TGltaXQYASABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAIgASgDEg4KBnJl",
-          "c3VsdBgDIAEoBSIqChRHdWlsZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWlsZGlu",
-          "Z0lEGAEgASgDIlMKFUd1aWxkQnVpbGRMZXZlbFVwUmVzcBISCgpidWlsZGlu",
-          "Z0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg4KBnJlc3VsdBgD",
-          "IAEoAyJKCg1HdWlsZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQYASABKAMSFgoO",
-          "ZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2ZWwYAyABKAMiSwodR3VpbGRD",
-          "YW1wRmlyZUFkZEFjY2VsZXJhbnRSZXESFgoOYWNjZWxlYW50Q2ZnSWQYASAB",
-          "KAMSEgoKY2FtcEZpcmVJZBgCIAEoAyIvCh1HdWlsZENhbXBGaXJlQWRkQWNj",
-          "ZWxlcmFudFJzcBIOCgZyZXN1bHQYASABKAUiHQobR3VpbGRDYW1wRmlyZUJv",
-          "c3NEZWFkTm90aWZ5IngKJUd1aWxkQ2FtcEZpcmVDcmVhdGVNb25zdGVyRnJ1",
-          "aXROb3RpZnkSIQoMZGVhZFBvc2lpdG9uGAEgASgLMgsucm9tc2cuVmVjMxIs",
-          "CgVpbmZvcxgCIAMoCzIdLnJvbXNnLkNyZWF0ZU1vbnN0ZXJGcnVpdEluZm8i",
-          "GwoZR3VpbGRDYW1wRmlyZUZpbmlzaE5vdGlmeSJPChlHdWlsZENhbXBGaXJl",
-          "SHVycmF5Tm90aWZ5EjIKCmh1cnJheVR5cGUYASABKA4yHi5yb21zZy5HdWls",
-          "ZENhbXBGaXJlSHVycmF5VHlwZSJmChxHdWlsZENhbXBGaXJlTHVja3lQbGF5",
-          "ZXJJbmZvEhEKCWF3YXJkTGlzdBgBIAMoAxIRCglib251c1Nob3cYAiABKAMS",
-          "DgoGYnVmZklkGAMgASgDEhAKCHBsYXllcklkGAQgASgDIm0KHkd1aWxkQ2Ft",
-          "cEZpcmVMdWNreVBsYXllck5vdGlmeRISCgphd2FyZExldmVsGAEgASgDEjcK",
-          "CnBsYXllckxpc3QYAiADKAsyIy5yb21zZy5HdWlsZENhbXBGaXJlTHVja3lQ",
-          "bGF5ZXJJbmZvImoKFUd1aWxkQ2FtcEZpcmVTaG93SW5mbxINCgVwYXJhbRgB",
-          "IAEoBRIWCg5zdGFydFRpbWVTdGFtcBgCIAEoAxIqCgR0eXBlGAMgASgOMhwu",
-          "cm9tc2cuR3VpbGRDYW1wRmlyZVNob3dUeXBlIpoBChZHdWlsZENhbXBGaXJl",
-          "U3RhZ2VJbmZvEhAKCGJvc3NEZWFkGAEgASgIEhYKDm5vd0hlbnNoaW5UeXBl",
-          "GAIgASgFEjEKC25vd1Nob3dJbmZvGAMgASgLMhwucm9tc2cuR3VpbGRDYW1w",
-          "RmlyZVNob3dJbmZvEhAKCG5vd1N0YWdlGAQgASgFEhEKCXN0YXJ0VGltZRgF",
-          "IAEoAyInChVHdWlsZENhbmNsZUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgD",
-          "ImAKFkd1aWxkQ2F0U2hvcERlcGFydFJlc3ASJQoFYXdhcmQYASABKAsyFi5y",
-          "b21zZy5HZXRSZXdhcmROb3RpZnkSDwoHYXdhcmRJZBgCIAEoAxIOCgZyZXN1",
-          "bHQYAyABKAUiLAoWR3VpbGRDYXRTaG9wSGVscE5vdGlmeRISCgpoZWxwZXJO",
-          "YW1lGAEgASgJIogBChxHdWlsZENhdFNob3BJdGVtSGVscExpc3RSZXNwEhIK",
-          "CmRheVZlcnNpb24YASABKAMSFgoOaGVscE90aGVyQ291bnQYAiABKAMSDgoG",
-          "cmVzdWx0GAMgASgFEiwKBHNrdXMYBCADKAsyHi5yb21zZy5HdWlsZENhdFNo",
-          "b3BJdGVtSGVscFNrdSJWChxHdWlsZENhdFNob3BJdGVtSGVscE90aGVyUmVx",
-          "EhIKCmRheVZlcnNpb24YASABKAMSEAoIcGxheWVySUQYAiADKAMSEAoIc2t1",
-          "SW5kZXgYAyABKAMidAodR3VpbGRDYXRTaG9wSXRlbUhlbHBPdGhlclJlc3AS",
-          "DgoGaXRlbUlkGAEgASgFEg8KB2l0ZW1OdW0YAiABKAUSEAoIcGxheWVySUQY",
-          "AyABKAMSDgoGcmVzdWx0GAQgASgFEhAKCHNrdUluZGV4GAUgASgDIk0KF0d1",
-          "aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1EgwKBGRhdGEYASABKAMSEAoIcGxheWVy",
-          "SUQYAiABKAMSEgoKcGxheWVyTmFtZRgDIAEoCSJBChlHdWlsZENhdFNob3BJ",
-          "dGVtU3VibWl0UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIc2t1SW5kZXgY",
-          "AiABKAMivAEKGkd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXNwEg0KBWF3YXJk",
-          "GAEgASgDEhAKCGN1clJvdW5kGAIgASgDEiYKBGRhdGEYAyABKAsyGC5yb21z",
-          "Zy5EQkd1aWxkQ2F0U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhlckNvdW50GAQg",
-          "ASgDEg4KBnJlc3VsdBgFIAEoBRIQCghza3VJbmRleBgGIAEoAxIWCg5zdWJt",
-          "aXR0ZWRDb3VudBgHIAEoBSJVChtHdWlsZENhdFNob3BJdGVtV2FudEhlbHBS",
-          "ZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghpc0NhbmNsZRgCIAEoCBIQCghz",
-          "a3VJbmRleBgDIAEoAyKFAQocR3VpbGRDYXRTaG9wSXRlbVdhbnRIZWxwUmVz",
-          "cBImCgRkYXRhGAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoT",
-          "cmVxSGVscGVyT3RoZXJDb3VudBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSEAoI",
-          "c2t1SW5kZXgYBCABKAMiLAoWR3VpbGRDYXRTaG9wUmVmcmVzaFJlcRISCgpk",
-          "YXlWZXJzaW9uGAEgASgDIikKF0d1aWxkQ2F0U2hvcFJlZnJlc2hSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSK6AQoUR3VpbGRDYXRTaG9wU2hvd1Jlc3ASEAoIY3Vy",
-          "Um91bmQYASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIWCg5oZWxwT3RoZXJD",
-          "b3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhQKDHJlZnJlc2hUaW1l",
-          "cxgFIAEoAxIZChFyZXFIZWxwT3RoZXJDb3VudBgGIAEoAxIOCgZyZXN1bHQY",
-          "ByABKAUSDwoHc2t1RGF0YRgIIAMoAyJVChZHdWlsZENoYW5nZU9mZmljaWFs",
-          "UmVxEhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lhbBgCIAEoBRIT",
-          "Cgt0YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9mZmljaWFsUmVz",
-          "cBIRCglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rhck9m",
-          "ZmljaWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIKD0d1aWxkQ29u",
-          "dmVuZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIhCg9H",
-          "dWlsZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVHdWlsZENyZWF0",
-          "ZUhlbHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZjYXJlZXIYAiAB",
-          "KAUSEgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgEIAEoCBINCgVs",
-          "ZXZlbBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklEGAcgASgDIiwK",
-          "GUd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJZBgBIAEoAyI9",
-          "ChpHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWlsZElkGAEgASgD",
-          "Eg4KBnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBlckxpc3RSZXES",
-          "EgoKc2VhcmNoTmFtZRgBIAEoCSKZAQoZR3VpbGRDcmVhdGVIZWxwZXJMaXN0",
-          "UmVzcBIMCgRkYXRhGAEgAygDEg4KBnJlc3VsdBgCIAEoBRISCgpzZWFyY2hO",
-          "YW1lGAMgASgDGkoKD0d1aWxkSGVscGVySW5mbxISCgpmaW5pc2hUaW1lGAEg",
-          "ASgDEiMKBWd1aWxkGAIgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbyLEAQog",
-          "R3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VOdGYSKgoEaW5mbxgBIAEo",
-          "CzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5mbxIOCgZzdGF0dXMYAiAB",
-          "KAMSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3Rp",
-          "ZnkiNwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5n",
-          "ZVR5cGVfRGVsZXRlEAEiKwoXR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXESEAoI",
-          "Z3VpbGRJZHMYASADKAMidgoYR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNwEhQK",
-          "DGhlbHBlclJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAMaNAoQaGVscGVy",
-          "UmVzdWx0RGF0YRIPCgdndWlsZElkGAEgASgDEg8KB3N1Y2Nlc3MYAiABKAgi",
-          "gQEKDkd1aWxkQ3JlYXRlUmVxEhAKCGFubm91bmNlGAEgASgJEhgKEGF1dG9D",
-          "cmVhdGVIZWxwZXIYAiABKAgSIgoEaWNvbhgDIAEoCzIULnJvbXNnLkd1aWxk",
-          "SGVhZEljb24SDAoEbmFtZRgEIAEoCRIRCglvbmx5Q2hlY2sYBSABKAgiIQoP",
-          "R3VpbGRDcmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSI8Cg9HdWlsZERldGFp",
-          "bEluZm8SDAoEZ3VpZBgBIAEoAxINCgVsZXZlbBgCIAEoAxIMCgRuYW1lGAMg",
-          "ASgDIiUKEkd1aWxkRGV0YWlsSW5mb1JlcRIPCgdndWlsZElkGAEgASgDIpAB",
-          "ChNHdWlsZERldGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0YRgBIAMoAxIPCgdn",
-          "dWlsZElkGAIgASgDEhkKEXBsYXllckhpc3RvcnlEYXRhGAMgAygDEg4KBnJl",
-          "c3VsdBgEIAEoBRIqCgxzbmFwc2hvdERhdGEYBSABKAsyFC5yb21zZy5HdWls",
-          "ZFNuYXBJbmZvIlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJyaWRlTnRmEiYKC2Jy",
-          "aWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBs",
-          "YXllcklkGAIgASgDIrMBCh5HdWlsZERyYWN1bGFXZWRkaW5nQ29tcGxldGVO",
+          "GQoRZnVuY3Rpb25PcGVuSW5mb3MYASADKAgiBQoDR0lEIn8KDUdhdGhlckpv",
+          "YkluZm8SOgoLaXRlbURldGFpbHMYASADKAsyJS5yb21zZy5HYXRoZXJKb2JJ",
+          "bmZvLkl0ZW1EZXRhaWxzRW50cnkaMgoQSXRlbURldGFpbHNFbnRyeRILCgNr",
+          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIiwKGkdlbmVyYXRlQUZLRHJv",
+          "cFNuYXBzaG90UnNwEg4KBnJlc3VsdBgBIAEoBSJxCglHZW5yZUluZm8SMgoJ",
+          "c3lzdGVtTWFwGAEgAygLMh8ucm9tc2cuR2VucmVJbmZvLlN5c3RlbU1hcEVu",
+          "dHJ5GjAKDlN5c3RlbU1hcEVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEidwohR2V0RHVuZ2VvblN0YXRpc3RpY3NJbkR1bmdlb25SZXNw",
+          "EkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgASgLMicucm9tc2cuRHVuZ2VvblN0",
+          "YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIgASgFIkEKFEdl",
+          "dEVsaXRlR3JvdXBEYXRhUmVzEikKDmVsaXRlR3JvdXBEYXRhGAEgAygLMhEu",
+          "cm9tc2cuRWxpdGVHcm91cCJcChNHZXRHdWlsZENhbXBGaXJlUnNwEjMKDG5v",
+          "d1N0YWdlSW5mbxgBIAEoCzIdLnJvbXNnLkd1aWxkQ2FtcEZpcmVTdGFnZUlu",
+          "Zm8SEAoIc2hvd0xpc3QYAiADKAMiSgoUR2V0R3VpbGRJdGVtRGF0YVJlc3AS",
+          "IgoEaW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESDgoGcmVzdWx0",
+          "GAIgASgFInoKIEdldEd1aWxkV2FydGltZVRvb2xCZWxvbmdMaXN0UnNwEkYK",
+          "FWl0ZW1QZXJtaXNzaW9uQWxsRGF0YRgBIAMoCzInLnJvbXNnLkd1aWxkV2Fy",
+          "dGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50Eg4KBnJlc3VsdBgCIAEoBSI7ChlH",
+          "ZXRSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEg4KBmlkTGlzdBgBIAMoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiNAoOR2V0VGVhbUxpc3RSZXESEAoIYXJlYUluZm8YASAB",
+          "KAkSEAoIdGFyZ2V0SWQYAiABKAMiOwoPR2V0VGVhbUxpc3RSZXNwEigKBGxp",
+          "c3QYASADKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJbmZvIgwKCkdsb2Jh",
+          "bEluZm8iFAoSR2xvYmFsT2JqZWN0Tm90aWZ5IgsKCUdsb3J5U3luYyItChtH",
+          "cm93dGhDbGFzc0dldFJhbmtSZXdhcmRSZXESDgoGcmFua0lkGAEgASgFIj0K",
+          "G0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJzcBIOCgZyYW5rSWQYASABKAMS",
+          "DgoGcmVzdWx0GAIgASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90aWZ5QWNrEg4K",
+          "BmNhc3RlchgBIAEoAxIXCg9wcm92aWRlclNraWxsSWQYAiABKAUiCwoJR3Vp",
+          "ZGVJbmZvIkIKEUd1aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFjdGl2aXR5GAEg",
+          "ASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYAiABKAMiZwoTR3VpbGRBcHBseUVu",
+          "dGVySW5mbxIRCglhcHBseVRpbWUYASABKAMSDgoGY2FyZWVyGAIgASgFEg0K",
+          "BWxldmVsGAMgASgFEgwKBG5hbWUYBCABKAkSEAoIcGxheWVySUQYBSABKAMi",
+          "QQoXR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXESDAoEZmFjZRgBIAEoAxIYCgNw",
+          "b3MYAiABKAsyCy5yb21zZy5WZWMzIlEKGEd1aWxkQXR0YWNrQ2l0eUJ1aWxk",
+          "UmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIO",
+          "CgZyZXN1bHQYAiABKAUiwwkKFkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYSKgoI",
+          "YWN0aXZpdHkYASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIXCg9h",
+          "dXRvQWNjZXB0QXBwbHkYAiABKAgSDAoEYmFzZRgDIAEoAxIXCg9icm9hZEVt",
+          "YWlsTGltaXQYBCABKAUSIwoFYnVpbGQYBSABKAsyFC5yb21zZy5HdWlsZEJ1",
+          "aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAYgASgLMhUucm9tc2cuR3VpbGRC",
+          "b251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgHIAEoCBIjCgVpdGVtcxgIIAEo",
+          "CzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYCSAB",
+          "KAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAogASgDEiQKBXBlYWNoGAsgASgL",
+          "MhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UYDCABKAsyFC5y",
+          "b21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRhGA0gAygD",
+          "EgoKAnRwGA4gASgDEisKBXR5cGVzGA8gASgLMhwucm9tc2cuRHVuZ2VvbkJh",
+          "c2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgQIAMoAxr4AQoO",
+          "QmFzZUNoYW5nZUluZm8SEAoIYW5ub3VuY2UYASABKAkSFAoMaGlzdG9yeU5h",
+          "bWVzGAIgAygJEhoKEmxhc3RDaGFuZ2VOYW1lVGltZRgDIAEoAxIcChRsYXN0",
+          "Q2hhbmdlTm90aWNlVGltZRgEIAEoBRINCgVsZXZlbBgFIAEoBRIWCg5tYXhN",
+          "ZW1iZXJDb3VudBgGIAEoAxIMCgRuYW1lGAcgASgJEg4KBm5vdGljZRgIIAEo",
+          "CRIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGAkgASgDEiIKBnN0YXR1cxgKIAEo",
+          "DjISLnJvbXNnLkd1aWxkU3RhdHVzIr8DCgpDaGFuZ2VUeXBlEiIKHkNoYW5n",
+          "ZVR5cGVfQ2hhbmdlQWN0aXZpdHlCb251cxAAEiQKIENoYW5nZVR5cGVfQ2hh",
+          "bmdlQXV0b0FjY2VwdEFwcGx5EAESGQoVQ2hhbmdlVHlwZV9DaGFuZ2VCYXNl",
+          "EAISHwobQ2hhbmdlVHlwZV9DaGFuZ2VCcm9hZEVtYWlsEAMSHQoZQ2hhbmdl",
+          "VHlwZV9DaGFuZ2VCdWlsZGluZxAEEiIKHkNoYW5nZVR5cGVfQ2hhbmdlR3Vp",
+          "bGRBY3Rpdml0eRAFEhkKFUNoYW5nZVR5cGVfQ2hhbmdlSXRlbRAGEiMKH0No",
+          "YW5nZVR5cGVfQ2hhbmdlSm9pbkxldmVsTGltaXQQBxIgChxDaGFuZ2VUeXBl",
+          "X0NoYW5nZUxlYWd1ZUVsaXRlEAgSGgoWQ2hhbmdlVHlwZV9DaGFuZ2VQZWFj",
+          "aBAJEh0KGUNoYW5nZVR5cGVfQ2hhbmdlUmVzb3VyY2UQChImCiJDaGFuZ2VU",
+          "eXBlX0NoYW5nZVNob3BDb21tb2RpdHlJbmZvEAsSIwofQ2hhbmdlVHlwZV9D",
+          "aGFuZ2VVbkxvY2tIZWFkSWNvbhAMIlcKDkd1aWxkQm9udXNJbmZvEicKCmJv",
+          "bnVzSXRlbXMYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SHAoUaGFzU2Vu",
+          "ZEFjdGl2aXR5Qm9udXMYAiABKAgiIQoSR3VpbGRCcm9hZEVtYWlsUmVxEgsK",
+          "A3JlcRgBIAEoAyJaChNHdWlsZEJyb2FkRW1haWxSZXNwEhcKD2Jyb2FkRW1h",
+          "aWxMaW1pdBgBIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFIioKFEd1aWxkQnVpbGRMZXZlbFVwUmVxEhIKCmJ1aWxk",
+          "aW5nSUQYASABKAMiUwoVR3VpbGRCdWlsZExldmVsVXBSZXNwEhIKCmJ1aWxk",
+          "aW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDgoGcmVzdWx0",
+          "GAMgASgDIkoKDUd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJRBgBIAEoAxIW",
+          "Cg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEoAyJLCh1HdWls",
+          "ZENhbXBGaXJlQWRkQWNjZWxlcmFudFJlcRIWCg5hY2NlbGVhbnRDZmdJZBgB",
+          "IAEoAxISCgpjYW1wRmlyZUlkGAIgASgDIi8KHUd1aWxkQ2FtcEZpcmVBZGRB",
+          "Y2NlbGVyYW50UnNwEg4KBnJlc3VsdBgBIAEoBSIdChtHdWlsZENhbXBGaXJl",
+          "Qm9zc0RlYWROb3RpZnkieAolR3VpbGRDYW1wRmlyZUNyZWF0ZU1vbnN0ZXJG",
+          "cnVpdE5vdGlmeRIhCgxkZWFkUG9zaWl0b24YASABKAsyCy5yb21zZy5WZWMz",
+          "EiwKBWluZm9zGAIgAygLMh0ucm9tc2cuQ3JlYXRlTW9uc3RlckZydWl0SW5m",
+          "byIbChlHdWlsZENhbXBGaXJlRmluaXNoTm90aWZ5Ik8KGUd1aWxkQ2FtcEZp",
+          "cmVIdXJyYXlOb3RpZnkSMgoKaHVycmF5VHlwZRgBIAEoDjIeLnJvbXNnLkd1",
+          "aWxkQ2FtcEZpcmVIdXJyYXlUeXBlImYKHEd1aWxkQ2FtcEZpcmVMdWNreVBs",
+          "YXllckluZm8SEQoJYXdhcmRMaXN0GAEgAygDEhEKCWJvbnVzU2hvdxgCIAEo",
+          "AxIOCgZidWZmSWQYAyABKAMSEAoIcGxheWVySWQYBCABKAMibQoeR3VpbGRD",
+          "YW1wRmlyZUx1Y2t5UGxheWVyTm90aWZ5EhIKCmF3YXJkTGV2ZWwYASABKAMS",
+          "NwoKcGxheWVyTGlzdBgCIAMoCzIjLnJvbXNnLkd1aWxkQ2FtcEZpcmVMdWNr",
+          "eVBsYXllckluZm8iagoVR3VpbGRDYW1wRmlyZVNob3dJbmZvEg0KBXBhcmFt",
+          "GAEgASgFEhYKDnN0YXJ0VGltZVN0YW1wGAIgASgDEioKBHR5cGUYAyABKA4y",
+          "HC5yb21zZy5HdWlsZENhbXBGaXJlU2hvd1R5cGUimgEKFkd1aWxkQ2FtcEZp",
+          "cmVTdGFnZUluZm8SEAoIYm9zc0RlYWQYASABKAgSFgoObm93SGVuc2hpblR5",
+          "cGUYAiABKAUSMQoLbm93U2hvd0luZm8YAyABKAsyHC5yb21zZy5HdWlsZENh",
+          "bXBGaXJlU2hvd0luZm8SEAoIbm93U3RhZ2UYBCABKAUSEQoJc3RhcnRUaW1l",
+          "GAUgASgDIicKFUd1aWxkQ2FuY2xlQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAMiYAoWR3VpbGRDYXRTaG9wRGVwYXJ0UmVzcBIlCgVhd2FyZBgBIAEoCzIW",
+          "LnJvbXNnLkdldFJld2FyZE5vdGlmeRIPCgdhd2FyZElkGAIgASgDEg4KBnJl",
+          "c3VsdBgDIAEoBSIsChZHdWlsZENhdFNob3BIZWxwTm90aWZ5EhIKCmhlbHBl",
+          "ck5hbWUYASABKAkiiAEKHEd1aWxkQ2F0U2hvcEl0ZW1IZWxwTGlzdFJlc3AS",
+          "EgoKZGF5VmVyc2lvbhgBIAEoAxIWCg5oZWxwT3RoZXJDb3VudBgCIAEoAxIO",
+          "CgZyZXN1bHQYAyABKAUSLAoEc2t1cxgEIAMoCzIeLnJvbXNnLkd1aWxkQ2F0",
+          "U2hvcEl0ZW1IZWxwU2t1IlYKHEd1aWxkQ2F0U2hvcEl0ZW1IZWxwT3RoZXJS",
+          "ZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghwbGF5ZXJJRBgCIAMoAxIQCghz",
+          "a3VJbmRleBgDIAEoAyJ0Ch1HdWlsZENhdFNob3BJdGVtSGVscE90aGVyUmVz",
+          "cBIOCgZpdGVtSWQYASABKAUSDwoHaXRlbU51bRgCIAEoBRIQCghwbGF5ZXJJ",
+          "RBgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEAoIc2t1SW5kZXgYBSABKAMiTQoX",
+          "R3VpbGRDYXRTaG9wSXRlbUhlbHBTa3USDAoEZGF0YRgBIAEoAxIQCghwbGF5",
+          "ZXJJRBgCIAEoAxISCgpwbGF5ZXJOYW1lGAMgASgJIkEKGUd1aWxkQ2F0U2hv",
+          "cEl0ZW1TdWJtaXRSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghza3VJbmRl",
+          "eBgCIAEoAyK8AQoaR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlc3ASDQoFYXdh",
+          "cmQYASABKAMSEAoIY3VyUm91bmQYAiABKAMSJgoEZGF0YRgDIAEoCzIYLnJv",
+          "bXNnLkRCR3VpbGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQY",
+          "BCABKAMSDgoGcmVzdWx0GAUgASgFEhAKCHNrdUluZGV4GAYgASgDEhYKDnN1",
+          "Ym1pdHRlZENvdW50GAcgASgFIlUKG0d1aWxkQ2F0U2hvcEl0ZW1XYW50SGVs",
+          "cFJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCGlzQ2FuY2xlGAIgASgIEhAK",
+          "CHNrdUluZGV4GAMgASgDIoUBChxHdWlsZENhdFNob3BJdGVtV2FudEhlbHBS",
+          "ZXNwEiYKBGRhdGEYASABKAsyGC5yb21zZy5EQkd1aWxkQ2F0U2hvcFNrdRIb",
+          "ChNyZXFIZWxwZXJPdGhlckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIQ",
+          "Cghza3VJbmRleBgEIAEoAyIsChZHdWlsZENhdFNob3BSZWZyZXNoUmVxEhIK",
+          "CmRheVZlcnNpb24YASABKAMiKQoXR3VpbGRDYXRTaG9wUmVmcmVzaFJlc3AS",
+          "DgoGcmVzdWx0GAEgASgFIroBChRHdWlsZENhdFNob3BTaG93UmVzcBIQCghj",
+          "dXJSb3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhYKDmhlbHBPdGhl",
+          "ckNvdW50GAMgASgDEhIKCmlzQXdhcmRHb3QYBCABKAgSFAoMcmVmcmVzaFRp",
+          "bWVzGAUgASgDEhkKEXJlcUhlbHBPdGhlckNvdW50GAYgASgDEg4KBnJlc3Vs",
+          "dBgHIAEoBRIPCgdza3VEYXRhGAggAygDIlUKFkd1aWxkQ2hhbmdlT2ZmaWNp",
+          "YWxSZXESEQoJcmVzZXRFbGl0GAEgASgDEhMKC3Rhck9mZmljaWFsGAIgASgF",
+          "EhMKC3RhclBsYXllcklEGAMgASgDImYKF0d1aWxkQ2hhbmdlT2ZmaWNpYWxS",
+          "ZXNwEhEKCXJlc2V0RWxpdBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEwoLdGFy",
+          "T2ZmaWNpYWwYAyABKAMSEwoLdGFyUGxheWVySUQYBCABKAMiMgoPR3VpbGRD",
+          "b252ZW5lTnRmEhAKCHBsYXllcklkGAEgASgDEg0KBXRva2VuGAIgASgDIiEK",
+          "D0d1aWxkQ29udmVuZVJlcxIOCgZyZXN1bHQYASABKAUikAEKFUd1aWxkQ3Jl",
+          "YXRlSGVscGVySW5mbxISCgpib3JuQXJlYUlkGAEgASgDEg4KBmNhcmVlchgC",
+          "IAEoBRISCgpjcmVhdGVUaW1lGAMgASgDEhAKCGlzT25saW5lGAQgASgIEg0K",
+          "BWxldmVsGAUgASgFEgwKBG5hbWUYBiABKAkSEAoIcGxheWVySUQYByABKAMi",
+          "LAoZR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWlsZElkGAEgASgD",
+          "Ij0KGkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1aWxkSWQYASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVscGVyTGlzdFJl",
+          "cRISCgpzZWFyY2hOYW1lGAEgASgJIpkBChlHdWlsZENyZWF0ZUhlbHBlckxp",
+          "c3RSZXNwEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFEhIKCnNlYXJj",
+          "aE5hbWUYAyABKAMaSgoPR3VpbGRIZWxwZXJJbmZvEhIKCmZpbmlzaFRpbWUY",
+          "ASABKAMSIwoFZ3VpbGQYAiABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvIsQB",
+          "CiBHdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50ZhIqCgRpbmZvGAEg",
+          "ASgLMhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEg4KBnN0YXR1cxgC",
+          "IAEoAxIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05v",
+          "dGlmeSI3CgpDaGFuZ2VUeXBlEhIKDkNoYW5nZVR5cGVfQWRkEAASFQoRQ2hh",
+          "bmdlVHlwZV9EZWxldGUQASIrChdHdWlsZENyZWF0ZUhlbHBlck9wZVJlcRIQ",
+          "CghndWlsZElkcxgBIAMoAyJ2ChhHdWlsZENyZWF0ZUhlbHBlck9wZVJlc3AS",
+          "FAoMaGVscGVyUmVzdWx0GAEgAygDEg4KBnJlc3VsdBgCIAEoAxo0ChBoZWxw",
+          "ZXJSZXN1bHREYXRhEg8KB2d1aWxkSWQYASABKAMSDwoHc3VjY2VzcxgCIAEo",
+          "CCKBAQoOR3VpbGRDcmVhdGVSZXESEAoIYW5ub3VuY2UYASABKAkSGAoQYXV0",
+          "b0NyZWF0ZUhlbHBlchgCIAEoCBIiCgRpY29uGAMgASgLMhQucm9tc2cuR3Vp",
+          "bGRIZWFkSWNvbhIMCgRuYW1lGAQgASgJEhEKCW9ubHlDaGVjaxgFIAEoCCIh",
+          "Cg9HdWlsZENyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFIjwKD0d1aWxkRGV0",
+          "YWlsSW5mbxIMCgRndWlkGAEgASgDEg0KBWxldmVsGAIgASgDEgwKBG5hbWUY",
+          "AyABKAMiJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8KB2d1aWxkSWQYASABKAMi",
+          "kAEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASEQoJYnVpbGREYXRhGAEgAygDEg8K",
+          "B2d1aWxkSWQYAiABKAMSGQoRcGxheWVySGlzdG9yeURhdGEYAyADKAMSDgoG",
+          "cmVzdWx0GAQgASgFEioKDHNuYXBzaG90RGF0YRgFIAEoCzIULnJvbXNnLkd1",
+          "aWxkU25hcEluZm8iWwoaR3VpbGREcmFjdWxhU2VsZWN0QnJpZGVOdGYSJgoL",
+          "YnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUKDWJyaWRl",
+          "UGxheWVySWQYAiABKAMiswEKHkd1aWxkRHJhY3VsYVdlZGRpbmdDb21wbGV0",
+          "ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2US",
+          "FQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIoCg1yZXNjdWVyRW50aXR5GAMgASgL",
+          "MhEucm9tc2cuRW50aXR5QmFzZRIXCg9yZXNjdWVyUGxheWVySWQYBCABKAMS",
+          "DwoHd2luQ2FtcBgFIAEoBSJzChtHdWlsZERyYWN1bGFXZWRkaW5nU3RhdGVO",
           "dGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUK",
-          "DWJyaWRlUGxheWVySWQYAiABKAMSKAoNcmVzY3VlckVudGl0eRgDIAEoCzIR",
-          "LnJvbXNnLkVudGl0eUJhc2USFwoPcmVzY3VlclBsYXllcklkGAQgASgDEg8K",
-          "B3dpbkNhbXAYBSABKAUicwobR3VpbGREcmFjdWxhV2VkZGluZ1N0YXRlTnRm",
-          "EiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1i",
-          "cmlkZVBsYXllcklkGAIgASgDEhUKDXN0YWdlMlNjZW5lSWQYAyABKAMiQQoc",
-          "R3VpbGREdW5nZW9uQ2hhbGxlbmdlT3BlblJlcRISCgpkaWZmaWN1bHR5GAEg",
-          "ASgFEg0KBXN0YWdlGAIgASgFIlIKHUd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9w",
-          "ZW5SZXNwEhIKCmRpZmZpY3VsdHkYASABKAMSDgoGcmVzdWx0GAIgASgFEg0K",
-          "BXN0YWdlGAMgASgDIlsKGUd1aWxkRHVuZ2VvbkNoYWxsZW5nZVJlc3ASLgoE",
-          "ZGF0YRgBIAEoCzIgLnJvbXNnLkd1aWxkRHVuZ2VvbkNoYWxsZW5nZVN5bmMS",
-          "DgoGcmVzdWx0GAIgASgFIqACCg1HdWlsZEVkaXRSZXNwEhAKCGFubm91bmNl",
-          "GAEgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIYChBhdXRvQ3JlYXRl",
-          "SGVscGVyGAMgASgIEhUKDWNhbnRCZUludml0ZWQYBCABKAMSIgoEaWNvbhgF",
-          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SFAoMaXNPcGVSZWNydWl0GAYg",
-          "ASgIEhYKDmpvaW5MZXZlbExpbWl0GAcgASgFEgwKBG5hbWUYCCABKAkSDgoG",
-          "bm90aWNlGAkgASgJEg4KBnJlc3VsdBgKIAEoBRInCgVyaWdodBgLIAEoCzIY",
-          "LnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EgoKAnRwGAwgASgFIpABChhHdWls",
-          "ZEVudGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEgAygDEisKBXR5cGVz",
-          "GAIgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5IjcKCkNoYW5n",
-          "ZVR5cGUSEgoOQ2hhbmdlVHlwZV9BZGQQABIVChFDaGFuZ2VUeXBlX0RlbGV0",
-          "ZRABIkoKFUd1aWxkRW50ZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIP",
-          "Cgdpc0JhdGNoGAIgASgDEhEKCXBsYXllcklkcxgDIAMoAyKEAQoWR3VpbGRF",
-          "bnRlckFwcGx5T3BlUmVzcBINCgVhZ3JlZRgBIAEoAxIMCgRkYXRhGAIgAygD",
-          "Eg8KB2lzQmF0Y2gYAyABKAMSDgoGcmVzdWx0GAQgASgFGiwKCEFwcGx5UmVz",
-          "EhAKCHBsYXllcklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJKChJHdWlsZEVu",
-          "dGVyQXBwbHlSZXESEgoKYmF0Y2hBcHBseRgBIAEoAxIOCgZjYW5jZWwYAiAB",
-          "KAgSEAoIZ3VpbGRJZHMYAyADKAMijgEKE0d1aWxkRW50ZXJBcHBseVJlc3AS",
-          "EwoLYXBwbHlSZXN1bHQYASADKAMSEgoKYmF0Y2hBcHBseRgCIAEoAxIOCgZj",
-          "YW5jZWwYAyABKAMSDgoGcmVzdWx0GAQgASgFGi4KC0FwcGx5UmVzdWx0Eg8K",
-          "B2d1aWxkSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjoKEkd1aWxkRW50ZXJI",
-          "b21lUmVzcBIUCgxndWlsZFNjZW5lSWQYASABKAMSDgoGcmVzdWx0GAIgASgF",
-          "ImgKDkd1aWxkRXZlbnREYXRhEhIKCmV2ZW50Q2ZnSUQYASABKAUSIgoFcGFy",
-          "YW0YAiABKAsyEy5yb21zZy5MYW5ndWFnZURhdGESEAoIcGxheWVySUQYAyAD",
-          "KAMSDAoEdGltZRgEIAEoAyJnCg1HdWlsZEV2ZW50UmVxEg0KBWNvdW50GAEg",
-          "ASgDEhEKCWZyb21JbmRleBgCIAEoAxINCgVnZXRVcBgDIAEoCBISCgpvbmx5",
-          "U2hvd01lGAQgASgIEhEKCXZhbGlkVHlwZRgFIAMoAyLSAQoOR3VpbGRFdmVu",
-          "dFJlc3ASDQoFY291bnQYASABKAMSDQoFZGF0YXMYAiADKAMSEQoJZnJvbUlu",
-          "ZGV4GAMgASgDEg0KBWdldFVwGAQgASgDEhEKCWxhc3RJbmRleBgFIAEoAxIS",
-          "Cgpvbmx5U2hvd01lGAYgASgDEg4KBnJlc3VsdBgHIAEoBRIQCgh0b0JvdHRv",
-          "bRgIIAEoCBINCgV0b1RvcBgJIAEoCBooCglldmVudERhdGESDAoEZGF0YRgB",
-          "IAEoAxINCgVpbmRleBgCIAEoAyLFBwoQR3VpbGRGdWxsSW5mb050ZhIuCgxh",
-          "Y3Rpdml0eUluZm8YASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQ",
-          "Cghhbm5vdW5jZRgCIAEoCRIjCglhcHBseUluZm8YAyADKAsyEC5yb21zZy5B",
-          "cHBseUluZm8SFwoPYXV0b0FjY2VwdEFwcGx5GAQgASgIEhgKEGF1dG9DcmVh",
-          "dGVIZWxwZXIYBSABKAgSFwoPYnJvYWRFbWFpbExpbWl0GAYgASgFEhAKCGJ1",
-          "aWxkaW5nGAcgAygDEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgIIAMoAxIb",
-          "ChNjcmVhdGVIZWxwZXJFbmRUaW1lGAkgASgDEhgKEGNyZWF0ZUhlbHBlcklu",
-          "Zm8YCiADKAMSEgoKY3JlYXRlVGltZRgLIAEoAxIMCgRndWlkGAwgASgDEhQK",
-          "DGhpc3RvcnlOYW1lcxgNIAMoCRImCghpY29uSW5mbxgOIAEoCzIULnJvbXNn",
-          "Lkd1aWxkSGVhZEljb24SDgoGaXNKb2luGA8gASgIEhUKDWlzTGVhZ3VlRWxp",
-          "dGUYECABKAgSDQoFaXRlbXMYESABKAMSFgoOam9pbkxldmVsTGltaXQYEiAB",
-          "KAUSGgoSbGFzdENoYW5nZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VO",
-          "b3RpY2VUaW1lGBQgASgFEg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhl",
-          "bHBlck51bRgWIAEoAxIWCg5tYXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1i",
-          "ZXJJbmZvGBggAygLMhEucm9tc2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJ",
-          "EhoKEm5leHRCcm9hZEVtYWlsVGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkS",
-          "LgoMb2ZmaWNhbFJpZ2h0GBwgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmln",
-          "aHQSKAoJcGVhY2hJbmZvGB0gASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8S",
-          "GwoTcGVuZGluZ01lcmdlR3VpbGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEo",
-          "CzIULnJvbXNnLkd1aWxkUmVzb3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEY",
-          "ICADKAMSEAoIc2hvcnRVaWQYISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9t",
-          "c2cuR3VpbGRTdGF0dXMSGgoSdW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgK",
-          "CUd1aWxkSW5mbxIQCghhbm5vdW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0K",
-          "BWxldmVsGAMgASgDEgwKBG5hbWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tS",
-          "ZXESDgoGYWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4Y",
-          "AyABKAMiRQoSR3VpbGRJbnZpdGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoAxIP",
-          "CgdndWlsZElEGAIgASgDEg4KBnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0",
-          "ZU50ZhIiCgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghw",
-          "bGF5ZXJJZBgCIAEoAxINCgV0b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJl",
-          "cRIPCgdpc0JhdGNoGAEgASgDEhMKC3RhclBsYXllcklEGAIgAygDIoABCg9H",
-          "dWlsZEludml0ZVJlc3ASFAoMaW52aXRlUmVzdWx0GAEgAygDEg8KB2lzQmF0",
-          "Y2gYAiABKAMSDgoGcmVzdWx0GAMgASgFGjYKDEludml0ZVJlc3VsdBIOCgZy",
-          "ZXN1bHQYASABKAUSFgoOdGFyZ2V0UGxheWVySWQYAiABKAMiMgoNR3VpbGRJ",
-          "dGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNnLkRCSXRlbXNJbmZvIhgK",
-          "Fkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoUR3VpbGRNZW1iZXJJRExpc3RS",
-          "ZXESDwoHZ3VpbGRJRBgBIAEoAyI9ChVHdWlsZE1lbWJlcklETGlzdFJlc3AS",
-          "FAoMcGxheWVySURMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSLWAQoPR3Vp",
-          "bGRNZW1iZXJJbmZvEg4KBmNhcmVlchgBIAEoBRIVCg1jdXJDb250cmlidXRl",
-          "GAIgASgDEhEKCWVudGVyVGltZRgDIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0",
-          "ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAUgASgFEg0KBWxldmVsGAYg",
-          "ASgFEgwKBG5hbWUYByABKAkSEAoIb2ZmaWNpYWwYCCABKAUSEwoLb2ZmbGlu",
-          "ZVRpbWUYCSABKAMSEAoIcGxheWVySUQYCiABKAMijgIKGEd1aWxkTWVtYmVy",
-          "SW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygLMhYucm9tc2cuR3VpbGRNZW1i",
-          "ZXJJbmZvEjoKBnN0YXR1cxgCIAEoDjIqLnJvbXNnLkd1aWxkTWVtYmVySW5m",
-          "b0NoYW5nZU50Zi5DaGFuZ2VUeXBlEisKBXR5cGVzGAMgASgLMhwucm9tc2cu",
-          "RHVuZ2VvbkJhc2VJbmZvTm90aWZ5ImMKCkNoYW5nZVR5cGUSEwoPQ2hhbmdl",
-          "VHlwZV9Kb2luEAASEwoPQ2hhbmdlVHlwZV9LaWNrEAESFAoQQ2hhbmdlVHlw",
-          "ZV9MZWF2ZRACEhUKEUNoYW5nZVR5cGVfVXBkYXRlEAMiQAoSR3VpbGRNZW1i",
-          "ZXJLaWNrUmVxEhQKDGlmU2luZ2xlS2ljaxgBIAEoAxIUCgx0YXJQbGF5ZXJJ",
-          "RHMYAiADKAMiOwoTR3VpbGRNZW1iZXJLaWNrUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUSFAoMdGFyUGxheWVySURzGAIgAygDIiYKFEd1aWxkTWVtYmVyTGVhdmVS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSKyAQoOR3VpbGRNZXJnZUluZm8SEAoIYWN0",
-          "aXZpdHkYASABKAUSJgoIYnVpbGRpbmQYAiADKAsyFC5yb21zZy5HdWlsZEJ1",
-          "aWxkaW5nEgwKBGd1aWQYAyABKAMSJgoIaWNvbkluZm8YBCABKAsyFC5yb21z",
-          "Zy5HdWlsZEhlYWRJY29uEg0KBWxldmVsGAUgASgFEhMKC21lbWJlckNvdW50",
-          "GAYgASgFEgwKBG5hbWUYByABKAkiLwoSR3VpbGRNb25leVJhbmtSZXNwEhkK",
-          "EXBsYXllckhpc3RvcnlEYXRhGAEgAygDIg0KC0d1aWxkTm90aWZ5IiUKE0d1",
-          "aWxkUGVhY2hBcHBseVJlc3ASDgoGcmVzdWx0GAEgASgDIqQBCg5HdWlsZFBl",
-          "YWNoSW5mbxIQCghjYW5QZWFjaBgBIAEoCBISCgppc1BlYWNoaW5nGAIgASgI",
-          "EhEKCW5lZWRDb3VudBgDIAEoBRIVCg1uZXh0UGVhY2hUaW1lGAQgASgDEhQK",
-          "DHBlYWNoRW5kVGltZRgFIAEoAxIUCgxwZWFjaE93bmVySUQYBiABKAMSFgoO",
-          "cGVhY2hQbGF5ZXJJRHMYByADKAMiIQoNR3VpbGRQZWFjaFJlcRIQCghpc0Nh",
-          "bmNsZRgBIAEoCCIyCg5HdWlsZFBlYWNoUmVzcBIQCghpc0NhbmNsZRgBIAEo",
-          "CBIOCgZyZXN1bHQYAiABKAUiZwoVR3VpbGRSZWNvbW1lbmRMaXN0UmVxEg0K",
-          "BWNvdW50GAEgASgFEhEKCWlzQ2FuSm9pbhgCIAEoCBIYChBsYXN0R3VpbGRT",
-          "aG9ydElkGAMgASgDEhIKCnNlYXJjaE5hbWUYBCABKAkidwoWR3VpbGRSZWNv",
-          "bW1lbmRMaXN0UmVzcBIgCgZndWlsZHMYASADKAsyEC5yb21zZy5HdWlsZElu",
-          "Zm8SDgoGcmVzdWx0GAIgASgDEhIKCnNlYXJjaE5hbWUYAyABKAMSFwoPdG90",
-          "YWxHdWlsZENvdW50GAQgASgDIo0BChBHdWlsZFJlZG90Tm90aWZ5EhIKCmNo",
-          "YW5nZVR5cGUYASABKAMSDQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsy",
-          "HC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiKQoKQ2hhbmdlVHlwZRIb",
-          "ChdDaGFuZ2VUeXBlX0NyZWF0ZUhlbHBlchAAInMKDUd1aWxkUmVzb3VyY2US",
-          "GAoQYXVjdGlvbk1hdGVyaWFscxgBIAEoAxISCgpjb250cmlidXRlGAIgASgD",
-          "EhEKCW1hdGVyaWFscxgDIAEoAxINCgVtb25leRgEIAEoAxISCgpyZXB1dGF0",
-          "aW9uGAUgASgDIikKEkd1aWxkVmVoaWNsZVVzZVJlcRITCgt2ZWhpY2xlSXRl",
-          "bRgBIAEoAyIkChJHdWlsZFZlaGljbGVVc2VSc3ASDgoGcmVzdWx0GAEgASgF",
-          "IhsKGUd1aWxkV2FydGltZUluZm9JbmNyZW1lbnQiNQoQR3VpbGRXYXJ0aW1l",
-          "SXRlbRIRCglpdGVtQ291bnQYASABKAUSDgoGaXRlbUlkGAIgASgFIoEBCiBH",
-          "dWlsZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIzCghpbmZvTGlzdBgB",
-          "IAMoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRv",
-          "b2xUeXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIi4KHEd1aWxk",
-          "V2FydGltZVN0b3JlSXRlbUFkZFJlc3ASDgoGcmVzdWx0GAEgASgFIlsKIkd1",
-          "aWxkV2FydGltZVN0b3JlSXRlbUNhbmNlbFVzZVJlc3ASJQoEaXRlbRgBIAEo",
-          "CzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIjAK",
-          "GEd1aWxkV2FydGltZVN0b3JlSXRlbU50ZhIUCgx3YXJ0aW1lSXRlbXMYASAD",
-          "KAMiKgoaR3VpbGRXYXJ0aW1lU3RvcmVQcmVwYXlSZXESDAoEaXRlbRgBIAEo",
-          "AyJaChtHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlc3ASKwoKcHJlcGF5SXRl",
-          "bRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIg",
-          "ASgFIpkBCiBHdWlsZFdhcnRpbWVUb29sQmVsb25nRGV0YWlsSW5mbxIQCghi",
-          "YWdJbmRleBgBIAEoBRI5Cg50b29sQmVsb25nSW5mbxgCIAEoCzIhLnJvbXNn",
-          "Lkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAMgASgO",
-          "MhYucm9tc2cuV2FydGltZVRvb2xUeXBlIkoKGkd1aWxkV2FydGltZVRvb2xC",
-          "ZWxvbmdJbmZvEhMKC3JvbGVHdWlsZElkGAEgASgDEhcKD3JvbGVVc2luZ1Rv",
-          "b2xJZBgCIAEoAyI3CiNHdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mb0NoYW5n",
-          "ZU50ZhIQCghpbmZvTGlzdBgBIAMoAyJwCh1HdWlsZFdhcnRpbWVUb29sQmVs",
-          "b25nT3BlclJlcRIQCghiYWdJbmRleBgBIAEoBRITCgtyb2xlR3VpbGRJZBgC",
-          "IAEoAxIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlw",
-          "ZSJoCh1HdWlsZFdhcnRpbWVUb29sQmVsb25nT3BlclJzcBIQCghiYWdJbmRl",
-          "eBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEwoLcm9sZUd1aWxkSWQYAyABKAMS",
-          "EAoIdG9vbFR5cGUYBCABKAMieAofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdl",
-          "T3BlclJlcRITCgtzcmNCYWdJbmRleBgBIAEoBRIWCg50YXJnZXRCYWdJbmRl",
-          "eBgCIAEoBRIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29s",
-          "VHlwZSJwCh9HdWlsZFdhcnRpbWVUb29sRXhjaGFuZ2VPcGVyUnNwEg4KBnJl",
-          "c3VsdBgBIAEoBRITCgtzcmNCYWdJbmRleBgCIAEoAxIWCg50YXJnZXRCYWdJ",
-          "bmRleBgDIAEoAxIQCgh0b29sVHlwZRgEIAEoAyJmCiFHdWlsZFdhcnRpbWVU",
-          "b29sUm9sZVBlcm1pc3Npb25OdGYSFwoPcm9sZVVzaW5nVG9vbElkGAEgASgD",
-          "EigKCHRvb2xUeXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIhIK",
-          "EEhhc0NsaWVudFNES0luZm8iPAoRSGVyb1Bvc0FjdGlvbkluZm8SEgoKYWN0",
-          "aW9uTmFtZRgBIAEoBRITCgthY3Rpb25WYWx1ZRgCIAEoAyJWChRIZXJvUG9z",
-          "QW5kU3lTdGF0SW5mbxIpCgdhY3Rpb25zGAEgAygLMhgucm9tc2cuSGVyb1Bv",
-          "c0FjdGlvbkluZm8SEwoLcXVlcnlSZWFzb24YAiABKAUiLwoYSGVyb2ljU3Bp",
-          "cml0Q2hhbGxlbmdlUmVxEhMKC2NoYWxsZW5nZUlkGAEgASgDIicKGEhlcm9p",
-          "Y1NwaXJpdENoYWxsZW5nZVJlcxILCgNlcnIYASABKAUiIgoTSGVyb2ljU3Bp",
-          "cml0UHJheVJlcxILCgNlcnIYASABKAMiCgoISW5TdGF0dXMiEwoRSW52ZW50",
-          "b3J5R3JpZFBsYW4idAoYSW52aXRlQ3JlYXRlSGVscGVyTm90aWZ5Eg8KB2d1",
-          "aWxkSWQYASABKAMSEQoJZ3VpbGROYW1lGAIgASgJEhMKC2hlbHBlckNvdW50",
-          "GAMgASgFEhAKCHBsYXllcklkGAQgASgDEg0KBXRva2VuGAUgASgDIjgKGElu",
-          "dml0ZUNyZWF0ZUhlbHBlck9wZVJlcRINCgVhZ3JlZRgBIAEoCBINCgV0b2tl",
-          "bhgCIAEoAyIqChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVSZXMSDgoGcmVzdWx0",
-          "GAEgASgFIjQKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVxEhYKDmludml0",
-          "ZVBsYXllcklkGAEgASgDIjsKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVz",
-          "Eg4KBnJlc3VsdBgBIAEoBRINCgV0b2tlbhgCIAEoAyIhChFJbnZpdGVJbnRv",
-          "VGVhbVJlcRIMCgRndWlkGAEgASgJIiQKEkludml0ZUludG9UZWFtUmVzcBIO",
-          "CgZyZXN1bHQYASABKAUiSQoTSW52aXRlTWVyZ2VHdWlsZFJlcRIQCghhbm5v",
-          "dW5jZRgBIAEoCRIPCgdndWlsZGlkGAIgASgDEg8KB2lzQWdyZWUYAyABKAgi",
-          "RwoTSW52aXRlTWVyZ2VHdWlsZFJlcxIPCgdndWlsZGlkGAEgASgDEg8KB2lz",
-          "QWdyZWUYAiABKAMSDgoGcmVzdWx0GAMgASgFIi4KC0ludml0ZWVSZXNwEg8K",
-          "B2lzQWdyZWUYASABKAgSDgoGdGVhbUlkGAIgASgDIjEKD0ludml0ZWVSZXNw",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDIjAKD0l0ZW1F",
-          "eGNoYW5nZVJlcRINCgVjb3VudBgBIAEoAxIOCgZpdGVtSWQYAiABKAMiIgoQ",
-          "SXRlbUV4Y2hhbmdlUmVzcBIOCgZyZXN1bHQYASABKAUixgIKEUl0ZW1Qcm9j",
-          "ZXNzUmVzdWx0EhIKCnFpckJhZ0Z1bGwYASABKAMSDwoHcWlySW5DZBgCIAEo",
-          "AxIvCg1xaXJJbnZhbGlkQ21kGAMgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NS",
-          "ZXN1bHQSFwoPcWlySW52YWxpZFBhcmFtGAQgASgDEiwKCnFpck5vQ291bnQY",
-          "BSABKAsyGC5yb21zZy5JdGVtUHJvY2Vzc1Jlc3VsdBIWCg5xaXJOb3RFeGl0",
-          "SXRlbRgGIAEoAxIXCg9xaXJOb3RQZXJtaXRVc2UYByABKAMSGAoQcWlyTm90",
-          "UmVsaWZlVGltZRgIIAEoAxIuCgxxaXJTdWNjZWVkZWQYCSABKAsyGC5yb21z",
-          "Zy5JdGVtUHJvY2Vzc1Jlc3VsdBIZChFxaXJTdWNjZXNzQW5kRnVsbBgKIAEo",
-          "AyIqCgpJdGVtU3RydWN0Eg0KBWNvdW50GAEgASgDEg0KBWVudHJ5GAIgASgD",
-          "IjUKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQY2FydFJlbW91bGRD",
-          "ZmdJZBgBIAEoAyIsChlMZWFzZUNhcmVlclNwZWNpYWxJdGVtUnNwEg8KB2Vy",
-          "ckNvZGUYASABKAUiHwoNTGVhdmVUZWFtUmVzcBIOCgZyZXN1bHQYASABKAUi",
-          "XAoPTGlicmFyeUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAxIWCg50cmVhc3Vy",
-          "ZVVubG9jaxgCIAEoCBIRCgl0cmVhc3VyZWQYAyABKAUSDgoGdW5sb2NrGAQg",
-          "ASgIIjoKFExpYnJhcnlDYXJkVW5sb2NrUmVxEg4KBmNhcmRJZBgBIAEoBRIS",
-          "Cgppc1RyZWFzdXJlGAIgASgIIjcKFUxpYnJhcnlDYXJkVW5sb2NrUmVzcBIO",
-          "CgZjYXJkSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIg0KC0xpYnJhcnlJbmZv",
-          "IiwKF0xpYnJhcnlNb25zdGVyVW5sb2NrUmVxEhEKCW1vbnN0ZXJJZBgBIAEo",
-          "BSIqChhMaWJyYXJ5TW9uc3RlclVubG9ja1Jlc3ASDgoGcmVzdWx0GAEgASgF",
-          "IigKFUxpYnJhcnlTd2l0Y2hUaGVtZVJlcRIPCgd0aGVtZUlkGAEgASgDIjkK",
-          "FkxpYnJhcnlTd2l0Y2hUaGVtZVJlc3ASDgoGcmVzdWx0GAEgASgFEg8KB3Ro",
-          "ZW1lSWQYAiABKAMicwoQTGlmZUpvYlRpdGxlSW5mbxIQCghqb2JMZXZlbBgB",
-          "IAEoBRI0Cg5qb2JUaXRsZURldGFpbBgCIAMoCzIcLnJvbXNnLkxpZmVKb2JU",
-          "aXRsZVNraWxsSW5mbxIXCg9za2lsbEV4dHJhU2tpbGwYAyADKAMijAEKFUxp",
-          "ZmVKb2JUaXRsZVNraWxsSW5mbxItCglleHRyYUluZm8YASABKAsyGi5yb21z",
-          "Zy5NVlBSZXBvcnRQbGF5ZXJJbmZvEhYKDm9wdGlvbmFsU2tpbGxzGAIgAygF",
-          "EhUKDW9yaWdpbmFsU2tpbGwYAyABKAUSFQoNc2VsZWN0ZWRTa2lsbBgEIAEo",
-          "BSISChBMaWZlSm9iVG9vbHNJbmZvIg0KC0xpZmVqb2JJbmZvIgkKB0xvbmdT",
-          "ZXQiDQoLTG90dGVyeURhdGEiZQoPTG90dGVyeUl0ZW1EYXRhEhAKCGlzQnJv",
-          "a2VuGAEgASgIEg0KBWlzUGV0GAIgASgIEhEKCWl0ZW1Db3VudBgDIAEoBRIO",
-          "CgZpdGVtSWQYBCABKAUSDgoGcG9vbElkGAUgASgDIigKF0xvdHRlcnlNb2R1",
-          "bGVEYWlseUNvdW50Eg0KBWNvdW50GAEgASgDImMKEUxvdHRlcnlQaXR5UmVj",
-          "b3JkEhQKDGhpdFBpdHlDb3VudBgBIAEoAxIRCgltdXN0Q291bnQYAiABKAUS",
-          "EQoJcGl0eUNvdW50GAMgASgFEhIKCnRvdGFsQ291bnQYBCABKAMiRQoPTG90",
-          "dGVyeVBvb2xEYXRhEhIKCmRhaWx5Q291bnQYASABKAMSDgoGaXNPcGVuGAIg",
-          "ASgIEg4KBnBvb2xJZBgDIAEoBSIqCgpMb3R0ZXJ5UmVxEg4KBnBvb2xJZBgB",
-          "IAEoBRIMCgR0eXBlGAIgASgFIpQBCgtMb3R0ZXJ5UmVzcBIoCghpdGVtTGlz",
-          "dBgBIAMoCzIWLnJvbXNnLkxvdHRlcnlJdGVtRGF0YRITCgtwaXR5UmVjb3Jk",
-          "cxgCIAMoAxIoCghwb29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29s",
-          "RGF0YRIOCgZyZXN1bHQYBCABKAUSDAoEdHlwZRgFIAEoAyI7Cg5NR0d1aWxk",
-          "SW5mb1JlcxIpCglndWlsZEluZm8YASABKAsyFi5yb21zZy5HdWlsZERldGFp",
-          "bEluZm8iVQoOTUdHdWlsZExpc3RSZXMSIAoGZ3VpbGRzGAEgAygLMhAucm9t",
-          "c2cuR3VpbGRJbmZvEhMKC21lbWJlckNvdW50GAIgASgFEgwKBHR5cGUYAyAB",
-          "KAUiMgoMTWFpbEl0ZW1MaXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRl",
-          "bUJhc2VJbmZvIgsKCU1hcE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNo",
-          "SW5mbyI8ChZNZWRpY2luZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQY",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRh",
-          "UmVxEg8KB2d1aWxkaWQYASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01l",
-          "cmdlR3VpbGREZXRhaWxEYXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNh",
-          "bk1lcmdlQ291bnQYAiABKAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIV",
-          "LnJvbXNnLkd1aWxkTWVyZ2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMS",
-          "EQoJbWVtYmVyaWRzGAUgAygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJv",
-          "bXNnLkd1aWxkTWVyZ2VJbmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRH",
-          "dWlsZERhdGEYCCABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJn",
-          "ZUd1aWxkT3BlUmVxEg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEo",
-          "CCIzChBNZXJnZUd1aWxkT3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFIiMKDE1vdW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMo",
-          "BSJHChZNb3VudEV0Y2hhbnRSZWZyZXNoUmVxEg8KB21vdW50SWQYASABKAMS",
-          "DAoEcGFydBgCIAEoBRIOCgZwbGFuSWQYAyABKAUiZAoXTW91bnRFdGNoYW50",
-          "UmVmcmVzaFJlc3ASDQoFY2ZnSWQYASABKAUSKgoDcmVxGAIgASgLMh0ucm9t",
-          "c2cuTW91bnRFdGNoYW50UmVmcmVzaFJlcRIOCgZyZXN1bHQYAyABKAUiUwoT",
-          "TW91bnRFdGNoYW50U2F2ZVJlcRINCgVjZmdJZBgBIAEoBRIPCgdtb3VudElk",
-          "GAIgASgFEgwKBHBhcnQYAyABKAUSDgoGcGxhbklkGAQgASgFIiYKFE1vdW50",
-          "RXRjaGFudFNhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIuCglNb3VudEluZm8S",
-          "EAoIaXNSaWRpbmcYASABKAMSDwoHbW91bnRJZBgCIAEoAyI5ChZNb3VudFNl",
-          "dEV0Y2hhbnRQbGFuUmVxEg8KB21vdW50SWQYASABKAUSDgoGcGxhbklkGAIg",
-          "ASgFIikKF01vdW50U2V0RXRjaGFudFBsYW5SZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSIlCglNc2dEU0luZm8SDAoEZGF0YRgBIAEoDBIKCgJpZBgCIAEoAyIRCg9O",
-          "ZXdBY3Rpdml0eUluZm8iXAoNTm90aWZ5SW52aXRlZRISCgppbnZpdGVHdWlk",
-          "GAEgASgDEjcKE3RlYW1Ub3RhbFNpbXBsZUluZm8YAiABKAsyGi5yb21zZy5U",
-          "ZWFtVG90YWxTaW1wbGVJbmZvIg0KC09mZmxpbmVJbmZvIg4KDE9uZVBpZWNl",
-          "SW5mbyIPCg1QYW5lbEhlbGRJdGVtIjAKCVBhbmVsSXRlbRIRCglkcm9wcGVk",
-          "QnkYASABKAMSEAoIdmFyaWFudHMYAiABKAMiRQoQUGFyYWdvbkxldmVsUnVu",
-          "ZRIOCgZwb2ludHMYASABKAMSIQoEcnVuZRgCIAEoCzITLnJvbXNnLkl0ZW1C",
-          "YXNlSW5mbyJnChpQYXVzZUhpZ2hNdWx0aXBsaWVyVGltZVJzcBIbChNjb25z",
-          "dW1lZFRpbWVTZWNvbmRzGAEgASgDEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRz",
-          "GAIgASgDEg4KBnJlc3VsdBgDIAEoBSIJCgdQYXlJbmZvIh8KDFBheVJlc3Vs",
-          "dFJlcRIPCgdvcmRlcklkGAEgASgJIjAKDVBheVJlc3VsdFJlc3ASDwoHb3Jk",
-          "ZXJJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUi6QEKDFBlcnNvbmFsSW5mbxIV",
-          "Cg1hdmF0YXJGcmFtZUlkGAEgASgFEhAKCGF2YXRhcklkGAIgASgFEhQKDGJh",
-          "Y2tncm91bmRJZBgDIAEoBRISCgpkZWNhbEluZm9zGAQgAygDEgwKBG1vb2QY",
-          "BSABKAUSFwoPcGVyc29uYWxUaXRsZUlkGAYgASgFEhAKCHBsYW5OYW1lGAcg",
-          "ASgJEhEKCXJvbGVJbmZvcxgIIAMoAxIbChNzaG93Y2FzZVZpc2libGVMaXN0",
-          "GAkgAygFEgwKBHNpZ24YCiABKAkSDwoHdGhlbWVJZBgLIAEoBSJ3ChJQZXJz",
-          "b25hbFVwdm90ZUxpc3QSMwoFaW5mb3MYASADKAsyJC5yb21zZy5QZXJzb25h",
-          "bFVwdm90ZUxpc3QuSW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsKA2tleRgB",
-          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiCQoHUGV0SW5mbyJXChRQbGF5ZXJB",
-          "Y3Rpdml0eVN0YXRlcxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIh",
-          "LnJvbXNnLlBsYXllckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFj",
-          "dGl2aXR5VXBkYXRlU3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21z",
-          "Zy5QbGF5ZXJBY3Rpdml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3Jl",
-          "QXdhcmRSZXESDQoFaW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29y",
-          "ZUF3YXJkUmVzcBINCgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoR",
-          "UGxheWVySGlzdG9yeUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkK",
-          "EWhpc3RvcnlDb250cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAK",
-          "CHBsYXllcklkGAQgASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2Vu",
-          "ZFRpbWUYASABKAMSDwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNT",
-          "ZXRDZmdSZXESDwoHbW91bnRJZBgBIAEoAxIKCgJ0cBgCIAEoBSJLChZQbGF5",
-          "ZXJNb3VudHNTZXRDZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50",
-          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRS",
-          "ZXESCgoCdHAYASABKAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFEgoKAnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoG",
-          "cGxvdElkGAEgASgDIlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hE",
-          "YXRhGAEgAygFEg8KB2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4K",
-          "BnJvbGVJZBgEIAEoAyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFw",
-          "cGVuZE9ubHkYASABKAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRT",
-          "a2lsbE9ubHlCdWZmIj8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgD",
-          "Eg8KB3ByZXNzZWQYAiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0",
-          "ZUhlbHBlckFwcGx5UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMo",
-          "AyJPChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMo",
-          "AxIOCgZyZXN1bHQYAiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxs",
-          "UmVjb21tZW5kTWVyZ2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiRgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VS",
-          "ZXESEAoIbWF4TGF5ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVl",
-          "cnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BRIPCgdyZXN1bHRzGAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIR",
-          "CglyZXN1bHRJZHMYASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIP",
-          "CgdyZXN1bHRzGAEgAygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNr",
-          "Q3JlYXRlRWxpdGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pv",
-          "aW5FbGl0ZUdyb3VwUmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoW",
-          "UXVpY2tKb2luRWxpdGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEg",
-          "ASgLMhEucm9tc2cuRWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFs",
-          "bHlUZWFtTWVtYmVyUmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdp",
-          "c0FncmVlGAIgASgDEhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgE",
-          "IAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiUQobUmFsbHlUZWFtTWVtYmVy",
-          "UmVzcG9uc2VSZXNwEg8KB2lzQWdyZWUYASABKAMSEQoJcmFsbHlUeXBlGAIg",
-          "ASgDEg4KBnJlc3VsdBgDIAEoBSI2Cg9SYWxseVRlYW1Ob3RpZnkSEAoIb3Bl",
-          "ckd1aWQYASABKAMSEQoJcmFsbHlUeXBlGAIgASgDIiEKDFJhbGx5VGVhbVJl",
-          "cRIRCglyYWxseVR5cGUYASABKAMiMgoNUmFsbHlUZWFtUmVzcBIRCglyYWxs",
-          "eVR5cGUYASABKAMSDgoGcmVzdWx0GAIgASgFIjMKH1JlY2VpdmVHdWlsZFdl",
-          "ZWtBY3RpdmVSZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMiQwofUmVjZWl2",
-          "ZUd1aWxkV2Vla0FjdGl2ZVJld2FyZFJlcxIOCgZyZXN1bHQYASABKAUSEAoI",
-          "cmV3YXJkSWQYAiABKAMiKQoXUmVjZWl2ZU9mZmxpbmVSZXdhcmRSc3ASDgoG",
-          "cmVzdWx0GAEgASgFIkkKElJlZmluZVRvdGVtQXR0clJlcRIOCgZhdHRySWQY",
-          "ASABKAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgFIloK",
-          "E1JlZmluZVRvdGVtQXR0clJlc3ASDgoGYXR0cklkGAEgASgDEg4KBnJlc3Vs",
-          "dBgCIAEoBRIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMi",
-          "UQoTUmVmaW5lVG90ZW1Ta2lsbFJlcRIVCg1za2lsbEJvb2tHdWlkGAEgASgD",
-          "EhEKCXRvdGVtR3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJiChRSZWZp",
-          "bmVUb3RlbVNraWxsUmVzcBIOCgZyZXN1bHQYASABKAUSFQoNc2tpbGxCb29r",
-          "R3VpZBgCIAEoAxIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCAB",
-          "KAMiJQoWUmVmcmVzaFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiDgoM",
-          "UmVzdWx0Tm90aWZ5IgwKClJldml2ZUluZm8i5wEKBFJvbGUSDwoHYWNjb3Vu",
-          "dBgBIAEoCRIMCgRhcmVhGAIgASgDEg4KBmNhcmVlchgDIAEoBRISCgpjcmVh",
-          "dGVUaW1lGAQgASgDEgwKBGZhY2UYBSABKAISDAoEaGFpchgGIAEoBRIKCgJp",
-          "ZBgHIAEoCRIVCg1sYXN0TG9naW5UaW1lGAggASgDEg0KBWxldmVsGAkgASgF",
-          "EgwKBG5hbWUYCiABKAkSEgoKc2NlbmVFbnRyeRgLIAEoAxILCgNzZXgYDCAB",
-          "KAUSCQoBeBgNIAEoAhIJCgF5GA4gASgCEgkKAXoYDyABKAIiDQoLUm9sZUdt",
-          "dERhdGEiLQoXUm9sZUxvYWRGaW5pc2hlZFJlcXVlc3QaEgoQR2FtZVN0YXJ0",
-          "UmVxdWVzdCI+ChdSb2xlU2tpbGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJ",
-          "ZBgBIAEoBRIRCgl0aWNrUG9pbnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkS",
-          "DgoGcm9vbUlkGAEgASgDIgsKCVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1i",
-          "ZXJSZXESDwoHZ3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoS",
-          "U2F2ZU1lcmdlTWVtYmVyUmVzEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVy",
-          "aWRzGAIgAygDEg4KBnJlc3VsdBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5",
-          "IqoBChVTZWFzb25QYWdlR2V0RGF0YVJlc3ASPgoJcmFua1Njb3JlGAEgAygL",
-          "Misucm9tc2cuU2Vhc29uUGFnZUdldERhdGFSZXNwLlJhbmtTY29yZUVudHJ5",
-          "Eg4KBnJlc3VsdBgCIAEoBRIPCgdzdGFnZUlEGAMgASgDGjAKDlJhbmtTY29y",
-          "ZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiOwocU2Vh",
-          "c29uUGFnZVB1dE9uSG9ub3JCYWRnZVJlcRIKCgJpZBgBIAEoAxIPCgdpc1B1",
-          "dE9uGAIgASgIIi8KHVNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSI0Ch5TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRS",
-          "ZXESEgoKcmFua1Jld2FyZBgBIAMoAyJICh9TZWFzb25QYWdlUmVjZWl2ZVJh",
-          "bmtSZXdhcmRSZXNwEhUKDXJlY2VpdmVSZXN1bHQYASADKAMSDgoGcmVzdWx0",
-          "GAIgASgFIjwKFVNlYXNvblJlZmluZUdpdmVVcFJlcRIRCgllcXVpcFR5cGUY",
-          "ASABKAkSEAoIcmVmaW5lSWQYAiADKAUiKAoWU2Vhc29uUmVmaW5lR2l2ZVVw",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUiPAoVU2Vhc29uUmVmaW5lUmVjYXN0UmVx",
-          "EhEKCWVxdWlwVHlwZRgBIAEoCRIQCghyZWZpbmVJZBgCIAMoBSI7ChZTZWFz",
-          "b25SZWZpbmVSZWNhc3RSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUiUQoZU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlcRIRCgllcXVp",
-          "cFR5cGUYASADKAUSDwoHZ3JvdXBJZBgCIAEoCRIQCghyZWZpbmVJZBgDIAEo",
-          "BSI/ChpTZWFzb25SZWZpbmVTZWxlY3RBdHRyUmVzcBIRCgllcXVpcFR5cGUY",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgFIiwKDFNlYXNvblJld2FyZBIcChRzZXJp",
-          "YWxpemVUb0J5dGVBcnJheRgBIAEoAyJKChNTZWFzb25TdGFnZVRpbWVJbmZv",
-          "Eg8KB2VuZFRpbWUYASABKAMSDwoHc3RhZ2VJZBgCIAEoAxIRCglzdGFydFRp",
-          "bWUYAyABKAMiSQoXU2Vhc29uU3RhdGVDaGFuZ2VOb3RpZnkSFgoObmV3U2Vh",
-          "c29uU3RhdGUYASABKAMSFgoOb2xkU2Vhc29uU3RhdGUYAiABKAMiKwoZU2Vh",
-          "c29uVGFsZW50U2V0Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vh",
-          "c29uVGFsZW50U2V0Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cu",
-          "U2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoa",
-          "U2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAK",
-          "CHBsYW5OYW1lGAIgASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVz",
-          "cBIuCgNyZXEYASABKAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFt",
-          "ZVJlcRIOCgZyZXN1bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJl",
-          "cRIQCgh0YWxlbnRJZBgBIAEoCSI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNv",
-          "blRpbWVJbmZvTm90aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgD",
-          "EhcKD3NlYXNvblN0YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2ly",
-          "Y2xlGAMgASgDEhkKEXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdl",
-          "VGltZUluZm8YBSADKAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5T",
-          "dGFnZVRpbWVJbmZvRW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tl",
-          "eRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGlt",
-          "ZUluZm86AjgBIjMKE1NldENsaW1Ub3dlclBldHNSZXESHAoEcGV0cxgBIAMo",
-          "CzIOLnJvbXNnLlBldEluZm8iQwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIcCgRw",
-          "ZXRzGAEgAygLMg4ucm9tc2cuUGV0SW5mbxIOCgZyZXN1bHQYAiABKAUiJQoQ",
-          "U2V0RG93bkVtYmxlbVJlcRIRCgllbWJsZW1Qb3MYASABKAUiSgoRU2V0RG93",
-          "bkVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MY",
-          "AiABKAMSDgoGcmVzdWx0GAMgASgFIjkKF1NldEhpZ2hNYWduaWZpY2F0aW9u",
-          "UnNwEg4KBnJlc3VsdBgBIAEoBRIOCgZzdGF0dXMYAiABKAMiIgoPU2V0SWRs",
-          "ZUVtb2ppUmVxEg8KB2Vtb2ppSWQYASABKAMiMgoPU2V0SWRsZUVtb2ppUnNw",
-          "Eg8KB2Vtb2ppSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjsKF1NldE1vbnN0",
-          "ZXJDb2xsZWN0aW9uUmVxEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgC",
-          "IAEoAyJLChdTZXRNb25zdGVyQ29sbGVjdGlvblJzcBINCgVpc0FkZBgBIAEo",
-          "AxIRCgltb25zdGVySWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIjcKDlNldFVw",
-          "RW1ibGVtUmVxEhIKCmVtYmxlbUd1aWQYASABKAkSEQoJZW1ibGVtUG9zGAIg",
-          "AygDIl8KD1NldFVwRW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEK",
-          "CWVtYmxlbVBvcxgCIAEoAxIVCg1vbGRFbWJsZW1HdWlkGAMgASgDEg4KBnJl",
-          "c3VsdBgEIAEoBSI0Cg1TZXRVcFRvdGVtUmVxEhEKCXRvdGVtR3VpZBgBIAEo",
-          "AxIQCgh0b3RlbVBvcxgCIAEoBSJbCg5TZXRVcFRvdGVtUmVzcBIUCgxvbGRU",
-          "b3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgD",
-          "IAEoAxIQCgh0b3RlbVBvcxgEIAEoAyI6ChFTaG9wQ29tbW9kaXR5SW5mbxIQ",
-          "CghidXljb3VudBgBIAEoAxITCgtjb21tb2RpdHlpZBgCIAEoAyIKCghTaG9w",
-          "SW5mbyILCglTaWVnZURhdGEiEwoRU2llZ2VSZXN1bHROb3RpZnkiQgodU2tp",
-          "bGxHcm93dGhTa2lsbFBsYW5VcGRhdGVSZXESEwoLbGV2ZWxVcExpc3QYASAD",
-          "KAMSDAoEcGxhbhgCIAEoBSIwCh5Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0",
-          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFImYKDFNraWxsTG9hZFJlcRIMCgRpbmZv",
-          "GAEgASgDEhAKCGlzTWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRITCgty",
-          "ZXBsYWNlSW5mbxgEIAEoAxIRCglzb2NrZXROdW0YBSABKAUiMQoNU2tpbGxM",
-          "b2FkUmVzcBIQCghpc01hbnVhbBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiHQoN",
-          "U2tpbGxSZXNldFJlcRIMCgRwbGFuGAEgASgFIi4KDlNraWxsUmVzZXRSZXNw",
-          "EgwKBHBsYW4YASABKAMSDgoGcmVzdWx0GAIgASgFIiQKE1NraWxsU3dpdGNo",
-          "R2VucmVSZXESDQoFZ2VucmUYASABKAUiJgoUU2tpbGxTd2l0Y2hHZW5yZVJl",
-          "c3ASDgoGcmVzdWx0GAEgASgFIg0KC1N0YWdlTm90aWZ5IisKF1N0YWdlUmV3",
-          "YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRzGAEgAygDIlcKGFN0YWdlUmV3",
-          "YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5TdGFnZVJl",
-          "d2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3RhZ2VSZXdh",
-          "cmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdhcmRHYWlu",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJKChpTdGFy",
-          "dEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1lU2Vjb25k",
-          "cxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJbmZvIiIK",
-          "EFN1c3BlbmRSZWFzb25SZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3aXRjaFBs",
-          "YW5SZXESDAoEcGxhbhgBIAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIMCgRmbGFn",
-          "GAEgASgFEgwKBHBsYW4YAiABKAMSDgoGcmVzdWx0GAMgASgFIicKFFN5bmNH",
-          "dWlsZERhdGFPbmNlUmVxEg8KB2d1aWxkaWQYASABKAMiFgoUU3luY0d1aWxk",
-          "RGF0YU9uY2VSZXMihAEKFVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIOCgZjaGF0",
-          "SWQYASABKAUSJwoJcGFyYW1MaXN0GAIgAygLMhQucm9tc2cuQ2hhdFBhcmFt",
-          "ZXRlchIQCghwbGF5ZXJJZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4yEC5yb21z",
-          "Zy5Nc2dTb3VyY2UiEQoPU3lzdGVtUmVzZXRJbmZvIk0KFFRha2VBY3Rpdml0",
-          "eUJvbnVzUmVzEiUKCGJhc2VJbmZvGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJ",
-          "bmZvEg4KBnJlc3VsdBgCIAEoBSIwChpUZWFtQ29uZmlybVJlbWluZGVyc05v",
-          "dGlmeRISCgptZW1iZXJHdWlkGAEgASgDIkIKF1RlYW1Db25maXJtUmVtaW5k",
-          "ZXJzUmVxEhAKCHBsYXllcklkGAEgASgDEhUKDXJlbWluZGVyc0d1aWQYAiAB",
-          "KAMiKgoYVGVhbUNvbmZpcm1SZW1pbmRlcnNSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSKUAQoNVGVhbUNyZWF0ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgDEhIKCnBs",
-          "YXlCb29rSWQYAiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVhbUFyZWFJ",
-          "bmZvGAQgASgJEhAKCHRlYW1EZXNjGAUgASgJEiEKCHRlYW1UeXBlGAYgASgO",
-          "Mg8ucm9tc2cuVGVhbVR5cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFEg4KBnRlYW1JZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEoDjIPLnJv",
-          "bXNnLlRlYW1UeXBlIs0BCg5UZWFtRGV0YWlsSW5mbxI7CgthcHBseWVyTGlz",
-          "dBgBIAMoCzImLnJvbXNnLlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJMaXN0RW50",
-          "cnkSJQoIZmxhZ0xpc3QYAiADKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SIwoE",
-          "aW5mbxgDIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFwcGx5ZXJM",
-          "aXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASKXAgoZ",
-          "VGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeRIOCgZjYW5jZWwYASABKAgSFwoP",
-          "Y2FuY2VsRXJyb3JDb2RlGAIgASgFEhQKDGNhbmNlbFJvbGVJZBgDIAEoAxIR",
-          "CglkdW5nZW9uSWQYBCABKAMSLwoPZHVuZ2VvbkluaXREYXRhGAUgASgLMhYu",
-          "cm9tc2cuRHVuZ2VvbkluaXREYXRhEkQKCnJlYWR5UXVldWUYBiADKAsyMC5y",
-          "b21zZy5UZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVldWVFbnRy",
-          "eRoxCg9SZWFkeVF1ZXVlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgIOgI4ASIOCgxUZWFtRmxhZ0luZm8iMwoRVGVhbUZvbGxvd09wZXJSZXES",
-          "EAoIaXNGb2xsb3cYASABKAgSDAoEdHlwZRgCIAEoAyJEChJUZWFtRm9sbG93",
-          "T3BlclJlc3ASEAoIaXNGb2xsb3cYASABKAMSDgoGcmVzdWx0GAIgASgFEgwK",
-          "BHR5cGUYAyABKAMiEwoRVGVhbUludml0ZUxpc3RSZXEiTwoSVGVhbUludml0",
-          "ZUxpc3RSZXNwEikKBGxpc3QYASADKAsyGy5yb21zZy5UZWFtSW52aXRlUGxh",
-          "eWVySW5mbxIOCgZyZXN1bHQYAiABKAUiagoUVGVhbUludml0ZVBsYXllcklu",
-          "Zm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2VudGx5U2FtZVRlYW0YAiABKAgS",
-          "CwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgFEgwKBG5hbWUYBSABKAkiiwEK",
-          "FFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhwUGVyY2VudBgBIAEoBRISCgpt",
-          "YXhIcFZhbHVlGAIgASgDEhIKCm1heE1wVmFsdWUYAyABKAMSEQoJbXBQZXJj",
-          "ZW50GAQgASgFEhgKEHBsYXllckxpZmVTdGF0dXMYBSABKAMSCwoDcG9zGAYg",
-          "ASgDIkEKHVRlYW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEhIKCmJhdHRs",
-          "ZUluZm8YASABKAMSDAoEZ3VpZBgCIAEoAyK3AQoUVGVhbU1lbWJlckNoYW5n",
-          "ZVJlc3ASPwoKbWVtYmVyTGlzdBgBIAMoCzIrLnJvbXNnLlRlYW1NZW1iZXJD",
-          "aGFuZ2VSZXNwLk1lbWJlckxpc3RFbnRyeRIOCgZ0ZWFtSWQYAiABKAMaTgoP",
-          "TWVtYmVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIb",
-          "LnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvOgI4ASKhAwoUVGVhbU1lbWJl",
-          "ckRldGFpbEluZm8SLwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1N",
-          "ZW1iZXJCYXR0bGVJbmZvEi0KCWNoYXRTdGF0ZRgCIAEoDjIaLnJvbXNnLlRl",
-          "YW1NZW1iZXJDaGF0U3RhdGUSDgoGZ2VuZGVyGAMgASgFEgwKBGd1aWQYBCAB",
-          "KAMSEQoJZ3VpbGROYW1lGAUgASgJEhAKCGlzRm9sbG93GAYgASgIEhcKD2lz",
-          "Rm9yYmlkZGVuQ2hhdBgHIAEoCBILCgNqb2IYCCABKAUSFAoMam9pblRlYW1U",
-          "aW1lGAkgASgDEg0KBWxldmVsGAogASgFEg4KBmxpbmVJZBgLIAEoBRINCgVt",
-          "YXBJZBgMIAEoBRIZChFtdWx0aUR1bmdlb25CeXRlcxgNIAEoDBIMCgRuYW1l",
-          "GA4gASgJEjEKC29ubGluZVN0YXRlGA8gASgOMhwucm9tc2cuVGVhbU1lbWJl",
-          "ck9ubGluZVN0YXRlEhEKCXRlYW1JbmRleBgQIAEoBRINCgV0aXRsZRgRIAEo",
-          "AyKVAQoYVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzEkUKC21lbWJlckluZGV4",
-          "GAEgAygLMjAucm9tc2cuVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzLk1lbWJl",
-          "ckluZGV4RW50cnkaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAU6AjgBIk8KEVRlYW1PcGVyYXRlTm90aWZ5EiYKBG9w",
-          "ZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRH",
-          "dWlkGAIgASgDIkwKDlRlYW1PcGVyYXRlUmVxEiYKBG9wZXIYASABKA4yGC5y",
-          "b21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkMK",
-          "D1RlYW1PcGVyYXRlUmVzcBIMCgRvcGVyGAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BRISCgp0YXJnZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2Nv",
-          "bnRlbnQYASABKAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSIwCg5UZWFtU2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90",
-          "GAIgASgDIlMKD1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQ",
-          "CghvcGVyR3VpZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEo",
-          "AyJDChJUZWFtVGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASAB",
-          "KAMSFQoNdGVhbUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWls",
-          "SW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoK",
-          "bWVtYmVyTGlzdBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8u",
-          "TWVtYmVyTGlzdEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASAB",
-          "KAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5m",
-          "bzoCOAEiYQoTVGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUu",
-          "cm9tc2cuVGVhbVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJv",
-          "bXNnLk1lbWJlckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRv",
-          "cnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRv",
-          "cnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXES",
-          "EgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUY",
-          "AyABKAUSDgoGem9uZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRS",
-          "ZXMiswEKIFRlcnJpdG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmlu",
-          "aXRpYWxCaWQYASABKAMSLgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJy",
-          "aXRvcnlBdXRvQmlkU3RhdGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQg",
-          "ASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgF",
-          "IAEoAyK9AQoUVGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQ",
-          "aWxlGAEgASgFEhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1",
-          "ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQg",
-          "ASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1",
-          "ZmZQaWxlVGltZRgGIAEoAyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgB",
-          "IAEoBRIPCgd0aXRsZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25S",
-          "ZXN1bHQSEQoJZHVuZ2VvbklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQ",
-          "VG90ZW1BcHByYWlzZVJlcRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1B",
-          "cHByYWlzZVJlc3ASKwoOYXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5J",
-          "dGVtQmFzZUluZm8SDgoGcmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90",
-          "ZW1OYW1lUmVzcBIOCgZyZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIh8KDVRv",
-          "dGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEgASgFIioKE1RyYWluaW5nQWltQXdh",
-          "cmRSZXESEwoLYWltQXdhcmRJZHMYASADKAMiJgoUVHJhaW5pbmdBaW1Bd2Fy",
-          "ZFJlc3ASDgoGcmVzdWx0GAEgASgFIisKGVRyYWluaW5nQ2hhbGxlbmdlTW9k",
-          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUKHVRyYWluaW5nQ2hhbGxlbmdlUmVj",
-          "b25uZWN0UmVzEg8KB2VuZFRpbWUYASABKAMSEwoLdG90YWxEYW1hZ2UYAiAB",
-          "KAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZyZXN1bHQYASAB",
-          "KAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFIhQKElRyYWluaW5nR3JvdW5kSW5mbyJUChRUcmFpbmluZ1JlY29u",
-          "bmVjdFJlcxIMCgRib2R5GAEgASgFEgsKA2VsZRgCIAEoBRITCgtpc0NoYWxs",
-          "ZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgFIk8KHFRyYWluaW5nVXBkYXRlV29v",
-          "ZE5wY0F0dHJSZXESEAoIYm9keVR5cGUYASABKAUSDwoHZWxlbWVudBgCIAEo",
-          "BRIMCgRyYWNlGAMgASgFIi8KHVRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxUcmVhc3VyZUluZm8iMAoOVW5Mb2Nr",
-          "SGVhZEljb24SCgoCaWQYASABKAUSEgoKcmVtb3ZldGltZRgCIAEoAyIqChhV",
-          "cGRhdGVDdXJQZXJzb25hbFBsYW5SZXESDgoGcGxhbklkGAEgASgFIjsKGVVw",
-          "ZGF0ZUN1clBlcnNvbmFsUGxhblJlc3ASDgoGcGxhbklkGAEgASgDEg4KBnJl",
-          "c3VsdBgCIAEoBSIzCg5VcGRhdGVHdWlkZVJlcRIQCghndWlkZUlkcxgBIAMo",
-          "AxIPCgdyZWNvcmRzGAIgAygDIiUKFVVwZGF0ZUluZm9GaWdodFNpbmdsZRIM",
-          "CgRyb2xlGAEgASgDIjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIM",
-          "CgRpbmZvGAEgASgDEg4KBnBsYW5JZBgCIAEoBSJfChxVcGRhdGVQZXJzb25h",
-          "bEFwcGVhcmFuY2VSZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNnLlVwZGF0ZVBl",
-          "cnNvbmFsQXBwZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiPQoZVXBkYXRl",
-          "UGVyc29uYWxQbGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAUSEAoIcGxhbk5h",
-          "bWUYAiABKAkiWwoaVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlc3ASLQoDcmVx",
-          "GAEgASgLMiAucm9tc2cuVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZy",
-          "ZXN1bHQYAiABKAUiMgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIS",
-          "CgpyZWNoYXJnZUlkGAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29u",
-          "c3VtZUVtYmxlbUd1aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVtcxgCIAMoAxIS",
-          "CgplbWJsZW1HdWlkGAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVt",
-          "YmxlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkEKFVVwZ3JhZGVUb3Rl",
-          "bVN5c3RlbVJlcRIUCgxjb25zdW1lSXRlbXMYASADKAMSEgoKdG90ZW1HdWlk",
-          "cxgCIAMoAyI7ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEKCWdhaW5JdGVt",
-          "cxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVyc29uYWxSZXES",
-          "DgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBlcnNvbmFsUmVzcBIlCgNyZXEY",
-          "ASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25hbFJlcRIOCgZyZXN1bHQYAiAB",
-          "KAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5QXBwZWFyYW5j",
-          "ZVBsYW5SZXESDQoFaW5kZXgYASABKAUiPQoeV2FyZFJvYmVBcHBseUFwcGVh",
-          "cmFuY2VQbGFuUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDgoM",
-          "V2FyZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5j",
-          "ZVJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAkiNAoiV2FyZFJvYmVSZWRlZW1V",
-          "bmxvY2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEKHVdhcmRS",
-          "b2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2VzGAEgAygL",
-          "MjUucm9tc2cuV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEuQXBwZWFy",
-          "YW5jZXNFbnRyeRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNlc0VudHJ5",
-          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiPAodV2FyZFJvYmVT",
-          "YXZlQXBwZWFyYW5jZVBsYW5SZXMSCwoDcmVxGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoLYXBwcmVhbmNlSWQYASAB",
-          "KAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2JlU2V0TGlrZVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2NrTnRmEhQKDGFwcGVhcmFu",
-          "Y2VJZBgBIAEoBSI0ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVxEhQK",
-          "DGFwcGVhcmFuY2VJZBgBIAEoBSI7ChxXYXJkUm9iZVVzZUFwcGVhcmFuY2VB",
-          "dHRyUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJv",
-          "YmVVc2VBcHBlYXJhbmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiNwoY",
-          "V2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVzEgsKA3JlcRgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUiJAoOV2lsZEFGS0luZm9Sc3ASEgoKY3VyQWZrVGltZRgBIAEo",
-          "AyIMCgpXaXphcmRJbmZvKioKCkFjdGlvbk5hbWUSHAoYQWN0aW9uTmFtZV9T",
-          "eVN0YXRDaGFuZ2VkEAAqlgEKFEFwcGx5TGlzdE9wZXJhdGVUeXBlEh0KGUFw",
-          "cGx5TGlzdE9wZXJhdGVUeXBlX05vbmUQABIeChpBcHBseUxpc3RPcGVyYXRl",
-          "VHlwZV9BZ3JlZRABEh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0NsZWFyEAIS",
-          "HwobQXBwbHlMaXN0T3BlcmF0ZVR5cGVfUmVmdXNlEAMqJQoNQXVjdGlvblJl",
-          "c3VsdBIUChBBdWN0aW9uUmVzdWx0X09rEAAqIwoKRUNvbW1vbkNtZBIVChFF",
-          "Q29tbW9uQ21kX05vdGlmeRAAKiEKCkVudGl0eVR5cGUSEwoPRW50aXR5VHlw",
-          "ZV9Ecm9wEAAqLgoNRW51bUxhYmVsVHlwZRIdChlFbnVtTGFiZWxUeXBlX0xl",
-          "YWd1ZUxhYmVsEAAqhQEKE0Vycm9yaW5mb1JlYXNvblR5cGUSHwobRXJyb3Jp",
-          "bmZvUmVhc29uVHlwZV9GZWxsT3V0EAASKAokRXJyb3JpbmZvUmVhc29uVHlw",
-          "ZV9Ob0pvaW5lZEluc3RhbmNlEAESIwofRXJyb3JpbmZvUmVhc29uVHlwZV9S",
-          "b2xlTm90RGVhZBACKhoKB0V5ZVR5cGUSDwoLRXllVHlwZV9TcHkQACpwCglN",
-          "c2dTb3VyY2USEgoOTXNnU291cmNlX05vbmUQABIQCgxNc2dTb3VyY2VfR20Q",
-          "ARIUChBNc2dTb3VyY2VfU3lzdGVtEAISFAoQTXNnU291cmNlX1BsYXllchAD",
-          "EhEKDU1zZ1NvdXJjZV9OcGMQBCp8ChVUZXJyaXRvcnlBdXRvQmlkU3RhdGUS",
-          "HgoaVGVycml0b3J5QXV0b0JpZFN0YXRlX05vbmUQABIgChxUZXJyaXRvcnlB",
-          "dXRvQmlkU3RhdGVfQWN0aXZlEAESIQodVGVycml0b3J5QXV0b0JpZFN0YXRl",
-          "X0V2aWN0ZWQQAiqyAQoVVGVycml0b3J5QXV0b0JpZFN0eWxlEiIKHlRlcnJp",
-          "dG9yeUF1dG9CaWRTdHlsZV9UYWJzTm9uZRAAEigKJFRlcnJpdG9yeUF1dG9C",
-          "aWRTdHlsZV9UYWJzQWdncmVzc2l2ZRABEiQKIFRlcnJpdG9yeUF1dG9CaWRT",
-          "dHlsZV9UYWJzU3RlYWR5EAISJQohVGVycml0b3J5QXV0b0JpZFN0eWxlX1Rh",
-          "YnNTdGVhbHRoEANiBnByb3RvMw=="));
+          "DWJyaWRlUGxheWVySWQYAiABKAMSFQoNc3RhZ2UyU2NlbmVJZBgDIAEoAyJB",
+          "ChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVxEhIKCmRpZmZpY3VsdHkY",
+          "ASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGREdW5nZW9uQ2hhbGxlbmdl",
+          "T3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIOCgZyZXN1bHQYAiABKAUS",
+          "DQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9uQ2hhbGxlbmdlUmVzcBIu",
+          "CgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5nZW9uQ2hhbGxlbmdlU3lu",
+          "YxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRpdFJlc3ASEAoIYW5ub3Vu",
+          "Y2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEhgKEGF1dG9DcmVh",
+          "dGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRlZBgEIAEoAxIiCgRpY29u",
+          "GAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIUCgxpc09wZVJlY3J1aXQY",
+          "BiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUSDAoEbmFtZRgIIAEoCRIO",
+          "CgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgFEicKBXJpZ2h0GAsgASgL",
+          "Mhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoCdHAYDCABKAUikAEKGEd1",
+          "aWxkRW50ZXJBcHBseUNoYW5nZU50ZhIOCgZjaGFuZ2UYASADKAMSKwoFdHlw",
+          "ZXMYAiABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiNwoKQ2hh",
+          "bmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5nZVR5cGVfRGVs",
+          "ZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVxEg0KBWFncmVlGAEgASgI",
+          "Eg8KB2lzQmF0Y2gYAiABKAMSEQoJcGxheWVySWRzGAMgAygDIoQBChZHdWls",
+          "ZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEgASgDEgwKBGRhdGEYAiAD",
+          "KAMSDwoHaXNCYXRjaBgDIAEoAxIOCgZyZXN1bHQYBCABKAUaLAoIQXBwbHlS",
+          "ZXMSEAoIcGxheWVySWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkoKEkd1aWxk",
+          "RW50ZXJBcHBseVJlcRISCgpiYXRjaEFwcGx5GAEgASgDEg4KBmNhbmNlbBgC",
+          "IAEoCBIQCghndWlsZElkcxgDIAMoAyKOAQoTR3VpbGRFbnRlckFwcGx5UmVz",
+          "cBITCgthcHBseVJlc3VsdBgBIAMoAxISCgpiYXRjaEFwcGx5GAIgASgDEg4K",
+          "BmNhbmNlbBgDIAEoAxIOCgZyZXN1bHQYBCABKAUaLgoLQXBwbHlSZXN1bHQS",
+          "DwoHZ3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOgoSR3VpbGRFbnRl",
+          "ckhvbWVSZXNwEhQKDGd1aWxkU2NlbmVJZBgBIAEoAxIOCgZyZXN1bHQYAiAB",
+          "KAUiaAoOR3VpbGRFdmVudERhdGESEgoKZXZlbnRDZmdJRBgBIAEoBRIiCgVw",
+          "YXJhbRgCIAEoCzITLnJvbXNnLkxhbmd1YWdlRGF0YRIQCghwbGF5ZXJJRBgD",
+          "IAMoAxIMCgR0aW1lGAQgASgDImcKDUd1aWxkRXZlbnRSZXESDQoFY291bnQY",
+          "ASABKAMSEQoJZnJvbUluZGV4GAIgASgDEg0KBWdldFVwGAMgASgIEhIKCm9u",
+          "bHlTaG93TWUYBCABKAgSEQoJdmFsaWRUeXBlGAUgAygDItIBCg5HdWlsZEV2",
+          "ZW50UmVzcBINCgVjb3VudBgBIAEoAxINCgVkYXRhcxgCIAMoAxIRCglmcm9t",
+          "SW5kZXgYAyABKAMSDQoFZ2V0VXAYBCABKAMSEQoJbGFzdEluZGV4GAUgASgD",
+          "EhIKCm9ubHlTaG93TWUYBiABKAMSDgoGcmVzdWx0GAcgASgFEhAKCHRvQm90",
+          "dG9tGAggASgIEg0KBXRvVG9wGAkgASgIGigKCWV2ZW50RGF0YRIMCgRkYXRh",
+          "GAEgASgDEg0KBWluZGV4GAIgASgDIsUHChBHdWlsZEZ1bGxJbmZvTnRmEi4K",
+          "DGFjdGl2aXR5SW5mbxgBIAEoCzIYLnJvbXNnLkd1aWxkQWN0aXZpdHlJbmZv",
+          "EhAKCGFubm91bmNlGAIgASgJEiMKCWFwcGx5SW5mbxgDIAMoCzIQLnJvbXNn",
+          "LkFwcGx5SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkYBCABKAgSGAoQYXV0b0Ny",
+          "ZWF0ZUhlbHBlchgFIAEoCBIXCg9icm9hZEVtYWlsTGltaXQYBiABKAUSEAoI",
+          "YnVpbGRpbmcYByADKAMSHQoVY3JlYXRlSGVscGVyQXBwbHlEYXRhGAggAygD",
+          "EhsKE2NyZWF0ZUhlbHBlckVuZFRpbWUYCSABKAMSGAoQY3JlYXRlSGVscGVy",
+          "SW5mbxgKIAMoAxISCgpjcmVhdGVUaW1lGAsgASgDEgwKBGd1aWQYDCABKAMS",
+          "FAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25JbmZvGA4gASgLMhQucm9t",
+          "c2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyABKAgSFQoNaXNMZWFndWVF",
+          "bGl0ZRgQIAEoCBINCgVpdGVtcxgRIAEoAxIWCg5qb2luTGV2ZWxMaW1pdBgS",
+          "IAEoBRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYEyABKAMSHAoUbGFzdENoYW5n",
+          "ZU5vdGljZVRpbWUYFCABKAUSDQoFbGV2ZWwYFSABKAUSGgoSbWF4Q3JlYXRl",
+          "SGVscGVyTnVtGBYgASgDEhYKDm1heE1lbWJlckNvdW50GBcgASgDEiUKCm1l",
+          "bWJlckluZm8YGCADKAsyES5yb21zZy5NZW1iZXJJbmZvEgwKBG5hbWUYGSAB",
+          "KAkSGgoSbmV4dEJyb2FkRW1haWxUaW1lGBogASgDEg4KBm5vdGljZRgbIAEo",
+          "CRIuCgxvZmZpY2FsUmlnaHQYHCABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxS",
+          "aWdodBIoCglwZWFjaEluZm8YHSABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5m",
+          "bxIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGB4gASgDEiYKCHJlc291cmNlGB8g",
+          "ASgLMhQucm9tc2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29tbW9kaXR5RGF0",
+          "YRggIAMoAxIQCghzaG9ydFVpZBghIAEoAxIiCgZzdGF0dXMYIiABKA4yEi5y",
+          "b21zZy5HdWlsZFN0YXR1cxIaChJ1bkxvY2tIZWFkSWNvbkRhdGEYIyADKAMi",
+          "SAoJR3VpbGRJbmZvEhAKCGFubm91bmNlGAEgASgJEgwKBGd1aWQYAiABKAMS",
+          "DQoFbGV2ZWwYAyABKAMSDAoEbmFtZRgEIAEoAyJDChFHdWlsZEludml0ZUFj",
+          "a1JlcRIOCgZhY2NlcHQYASABKAgSDwoHZ3VpbGRJRBgCIAEoAxINCgV0b2tl",
+          "bhgDIAEoAyJFChJHdWlsZEludml0ZUFja1Jlc3ASDgoGYWNjZXB0GAEgASgD",
+          "Eg8KB2d1aWxkSUQYAiABKAMSDgoGcmVzdWx0GAMgASgFIlUKDkd1aWxkSW52",
+          "aXRlTnRmEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvEhAK",
+          "CHBsYXllcklkGAIgASgDEg0KBXRva2VuGAMgASgDIjYKDkd1aWxkSW52aXRl",
+          "UmVxEg8KB2lzQmF0Y2gYASABKAMSEwoLdGFyUGxheWVySUQYAiADKAMigAEK",
+          "D0d1aWxkSW52aXRlUmVzcBIUCgxpbnZpdGVSZXN1bHQYASADKAMSDwoHaXNC",
+          "YXRjaBgCIAEoAxIOCgZyZXN1bHQYAyABKAUaNgoMSW52aXRlUmVzdWx0Eg4K",
+          "BnJlc3VsdBgBIAEoBRIWCg50YXJnZXRQbGF5ZXJJZBgCIAEoAyIyCg1HdWls",
+          "ZEl0ZW1EYXRhEiEKBWl0ZW1zGAEgAygLMhIucm9tc2cuREJJdGVtc0luZm8i",
+          "GAoWR3VpbGRJdGVtRGF0YUluY3JlbWVudCInChRHdWlsZE1lbWJlcklETGlz",
+          "dFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVtYmVySURMaXN0UmVz",
+          "cBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0GAIgASgFItYBCg9H",
+          "dWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUKDWN1ckNvbnRyaWJ1",
+          "dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhpc3RvcnlDb250cmli",
+          "dXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSABKAUSDQoFbGV2ZWwY",
+          "BiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgIIAEoBRITCgtvZmZs",
+          "aW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKOAgoYR3VpbGRNZW1i",
+          "ZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5yb21zZy5HdWlsZE1l",
+          "bWJlckluZm8SOgoGc3RhdHVzGAIgASgOMioucm9tc2cuR3VpbGRNZW1iZXJJ",
+          "bmZvQ2hhbmdlTnRmLkNoYW5nZVR5cGUSKwoFdHlwZXMYAyABKAsyHC5yb21z",
+          "Zy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiYwoKQ2hhbmdlVHlwZRITCg9DaGFu",
+          "Z2VUeXBlX0pvaW4QABITCg9DaGFuZ2VUeXBlX0tpY2sQARIUChBDaGFuZ2VU",
+          "eXBlX0xlYXZlEAISFQoRQ2hhbmdlVHlwZV9VcGRhdGUQAyJAChJHdWlsZE1l",
+          "bWJlcktpY2tSZXESFAoMaWZTaW5nbGVLaWNrGAEgASgDEhQKDHRhclBsYXll",
+          "cklEcxgCIAMoAyI7ChNHdWlsZE1lbWJlcktpY2tSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoUR3VpbGRNZW1iZXJMZWF2",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIrIBCg5HdWlsZE1lcmdlSW5mbxIQCghh",
+          "Y3Rpdml0eRgBIAEoBRImCghidWlsZGluZBgCIAMoCzIULnJvbXNnLkd1aWxk",
+          "QnVpbGRpbmcSDAoEZ3VpZBgDIAEoAxImCghpY29uSW5mbxgEIAEoCzIULnJv",
+          "bXNnLkd1aWxkSGVhZEljb24SDQoFbGV2ZWwYBSABKAUSEwoLbWVtYmVyQ291",
+          "bnQYBiABKAUSDAoEbmFtZRgHIAEoCSIvChJHdWlsZE1vbmV5UmFua1Jlc3AS",
+          "GQoRcGxheWVySGlzdG9yeURhdGEYASADKAMiDQoLR3VpbGROb3RpZnkiJQoT",
+          "R3VpbGRQZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMipAEKDkd1aWxk",
+          "UGVhY2hJbmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVhY2hpbmcYAiAB",
+          "KAgSEQoJbmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRpbWUYBCABKAMS",
+          "FAoMcGVhY2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJRBgGIAEoAxIW",
+          "Cg5wZWFjaFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNoUmVxEhAKCGlz",
+          "Q2FuY2xlGAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlzQ2FuY2xlGAEg",
+          "ASgIEg4KBnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVuZExpc3RSZXES",
+          "DQoFY291bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgKEGxhc3RHdWls",
+          "ZFNob3J0SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ3ChZHdWlsZFJl",
+          "Y29tbWVuZExpc3RSZXNwEiAKBmd1aWxkcxgBIAMoCzIQLnJvbXNnLkd1aWxk",
+          "SW5mbxIOCgZyZXN1bHQYAiABKAMSEgoKc2VhcmNoTmFtZRgDIAEoAxIXCg90",
+          "b3RhbEd1aWxkQ291bnQYBCABKAMijQEKEEd1aWxkUmVkb3ROb3RpZnkSEgoK",
+          "Y2hhbmdlVHlwZRgBIAEoAxINCgVjb3VudBgCIAEoBRIrCgV0eXBlcxgDIAEo",
+          "CzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05vdGlmeSIpCgpDaGFuZ2VUeXBl",
+          "EhsKF0NoYW5nZVR5cGVfQ3JlYXRlSGVscGVyEAAicwoNR3VpbGRSZXNvdXJj",
+          "ZRIYChBhdWN0aW9uTWF0ZXJpYWxzGAEgASgDEhIKCmNvbnRyaWJ1dGUYAiAB",
+          "KAMSEQoJbWF0ZXJpYWxzGAMgASgDEg0KBW1vbmV5GAQgASgDEhIKCnJlcHV0",
+          "YXRpb24YBSABKAMiKQoSR3VpbGRWZWhpY2xlVXNlUmVxEhMKC3ZlaGljbGVJ",
+          "dGVtGAEgASgDIiQKEkd1aWxkVmVoaWNsZVVzZVJzcBIOCgZyZXN1bHQYASAB",
+          "KAUiGwoZR3VpbGRXYXJ0aW1lSW5mb0luY3JlbWVudCI1ChBHdWlsZFdhcnRp",
+          "bWVJdGVtEhEKCWl0ZW1Db3VudBgBIAEoBRIOCgZpdGVtSWQYAiABKAUigQEK",
+          "IEd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50EjMKCGluZm9MaXN0",
+          "GAEgAygLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoI",
+          "dG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiLgocR3Vp",
+          "bGRXYXJ0aW1lU3RvcmVJdGVtQWRkUmVzcBIOCgZyZXN1bHQYASABKAUiWwoi",
+          "R3VpbGRXYXJ0aW1lU3RvcmVJdGVtQ2FuY2VsVXNlUmVzcBIlCgRpdGVtGAEg",
+          "ASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUi",
+          "MAoYR3VpbGRXYXJ0aW1lU3RvcmVJdGVtTnRmEhQKDHdhcnRpbWVJdGVtcxgB",
+          "IAMoAyIqChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIMCgRpdGVtGAEg",
+          "ASgDIloKG0d1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVzcBIrCgpwcmVwYXlJ",
+          "dGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQY",
+          "AiABKAUimQEKIEd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvEhAK",
+          "CGJhZ0luZGV4GAEgASgFEjkKDnRvb2xCZWxvbmdJbmZvGAIgASgLMiEucm9t",
+          "c2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAyAB",
+          "KA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiSgoaR3VpbGRXYXJ0aW1lVG9v",
+          "bEJlbG9uZ0luZm8SEwoLcm9sZUd1aWxkSWQYASABKAMSFwoPcm9sZVVzaW5n",
+          "VG9vbElkGAIgASgDIjcKI0d1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvQ2hh",
+          "bmdlTnRmEhAKCGluZm9MaXN0GAEgAygDInAKHUd1aWxkV2FydGltZVRvb2xC",
+          "ZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElk",
+          "GAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xU",
+          "eXBlImgKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUnNwEhAKCGJhZ0lu",
+          "ZGV4GAEgASgDEg4KBnJlc3VsdBgCIAEoBRITCgtyb2xlR3VpbGRJZBgDIAEo",
+          "AxIQCgh0b29sVHlwZRgEIAEoAyJ4Ch9HdWlsZFdhcnRpbWVUb29sRXhjaGFu",
+          "Z2VPcGVyUmVxEhMKC3NyY0JhZ0luZGV4GAEgASgFEhYKDnRhcmdldEJhZ0lu",
+          "ZGV4GAIgASgFEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRv",
+          "b2xUeXBlInAKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoG",
+          "cmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJh",
+          "Z0luZGV4GAMgASgDEhAKCHRvb2xUeXBlGAQgASgDImYKIUd1aWxkV2FydGlt",
+          "ZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASAB",
+          "KAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUi",
+          "EgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgph",
+          "Y3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Q",
+          "b3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJv",
+          "UG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNT",
+          "cGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVy",
+          "b2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEoBSIiChNIZXJvaWNT",
+          "cGlyaXRQcmF5UmVzEgsKA2VychgBIAEoAyIKCghJblN0YXR1cyITChFJbnZl",
+          "bnRvcnlHcmlkUGxhbiJ0ChhJbnZpdGVDcmVhdGVIZWxwZXJOb3RpZnkSDwoH",
+          "Z3VpbGRJZBgBIAEoAxIRCglndWlsZE5hbWUYAiABKAkSEwoLaGVscGVyQ291",
+          "bnQYAyABKAUSEAoIcGxheWVySWQYBCABKAMSDQoFdG9rZW4YBSABKAMiOAoY",
+          "SW52aXRlQ3JlYXRlSGVscGVyT3BlUmVxEg0KBWFncmVlGAEgASgIEg0KBXRv",
+          "a2VuGAIgASgDIioKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJlcxIOCgZyZXN1",
+          "bHQYASABKAUiNAoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXESFgoOaW52",
+          "aXRlUGxheWVySWQYASABKAMiOwoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5S",
+          "ZXMSDgoGcmVzdWx0GAEgASgFEg0KBXRva2VuGAIgASgDIiEKEUludml0ZUlu",
+          "dG9UZWFtUmVxEgwKBGd1aWQYASABKAkiJAoSSW52aXRlSW50b1RlYW1SZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBSJJChNJbnZpdGVNZXJnZUd1aWxkUmVxEhAKCGFu",
+          "bm91bmNlGAEgASgJEg8KB2d1aWxkaWQYAiABKAMSDwoHaXNBZ3JlZRgDIAEo",
+          "CCJHChNJbnZpdGVNZXJnZUd1aWxkUmVzEg8KB2d1aWxkaWQYASABKAMSDwoH",
+          "aXNBZ3JlZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiLgoLSW52aXRlZVJlc3AS",
+          "DwoHaXNBZ3JlZRgBIAEoCBIOCgZ0ZWFtSWQYAiABKAMiMQoPSW52aXRlZVJl",
+          "c3BSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiMAoPSXRl",
+          "bUV4Y2hhbmdlUmVxEg0KBWNvdW50GAEgASgDEg4KBml0ZW1JZBgCIAEoAyIi",
+          "ChBJdGVtRXhjaGFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBSLGAgoRSXRlbVBy",
+          "b2Nlc3NSZXN1bHQSEgoKcWlyQmFnRnVsbBgBIAEoAxIPCgdxaXJJbkNkGAIg",
+          "ASgDEi8KDXFpckludmFsaWRDbWQYAyABKAsyGC5yb21zZy5JdGVtUHJvY2Vz",
+          "c1Jlc3VsdBIXCg9xaXJJbnZhbGlkUGFyYW0YBCABKAMSLAoKcWlyTm9Db3Vu",
+          "dBgFIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhYKDnFpck5vdEV4",
+          "aXRJdGVtGAYgASgDEhcKD3Fpck5vdFBlcm1pdFVzZRgHIAEoAxIYChBxaXJO",
+          "b3RSZWxpZmVUaW1lGAggASgDEi4KDHFpclN1Y2NlZWRlZBgJIAEoCzIYLnJv",
+          "bXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhkKEXFpclN1Y2Nlc3NBbmRGdWxsGAog",
+          "ASgDIioKCkl0ZW1TdHJ1Y3QSDQoFY291bnQYASABKAMSDQoFZW50cnkYAiAB",
+          "KAMiNQoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIYChBjYXJ0UmVtb3Vs",
+          "ZENmZ0lkGAEgASgDIiwKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1Sc3ASDwoH",
+          "ZXJyQ29kZRgBIAEoBSIfCg1MZWF2ZVRlYW1SZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSJcCg9MaWJyYXJ5Q2FyZEluZm8SDgoGY2FyZElkGAEgASgDEhYKDnRyZWFz",
+          "dXJlVW5sb2NrGAIgASgIEhEKCXRyZWFzdXJlZBgDIAEoBRIOCgZ1bmxvY2sY",
+          "BCABKAgiOgoUTGlicmFyeUNhcmRVbmxvY2tSZXESDgoGY2FyZElkGAEgASgF",
+          "EhIKCmlzVHJlYXN1cmUYAiABKAgiNwoVTGlicmFyeUNhcmRVbmxvY2tSZXNw",
+          "Eg4KBmNhcmRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDQoLTGlicmFyeUlu",
+          "Zm8iLAoXTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXESEQoJbW9uc3RlcklkGAEg",
+          "ASgFIioKGExpYnJhcnlNb25zdGVyVW5sb2NrUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAUiKAoVTGlicmFyeVN3aXRjaFRoZW1lUmVxEg8KB3RoZW1lSWQYASABKAMi",
+          "OQoWTGlicmFyeVN3aXRjaFRoZW1lUmVzcBIOCgZyZXN1bHQYASABKAUSDwoH",
+          "dGhlbWVJZBgCIAEoAyJzChBMaWZlSm9iVGl0bGVJbmZvEhAKCGpvYkxldmVs",
+          "GAEgASgFEjQKDmpvYlRpdGxlRGV0YWlsGAIgAygLMhwucm9tc2cuTGlmZUpv",
+          "YlRpdGxlU2tpbGxJbmZvEhcKD3NraWxsRXh0cmFTa2lsbBgDIAMoAyKMAQoV",
+          "TGlmZUpvYlRpdGxlU2tpbGxJbmZvEi0KCWV4dHJhSW5mbxgBIAEoCzIaLnJv",
+          "bXNnLk1WUFJlcG9ydFBsYXllckluZm8SFgoOb3B0aW9uYWxTa2lsbHMYAiAD",
+          "KAUSFQoNb3JpZ2luYWxTa2lsbBgDIAEoBRIVCg1zZWxlY3RlZFNraWxsGAQg",
+          "ASgFIhIKEExpZmVKb2JUb29sc0luZm8iDQoLTGlmZWpvYkluZm8iCQoHTG9u",
+          "Z1NldCINCgtMb3R0ZXJ5RGF0YSJlCg9Mb3R0ZXJ5SXRlbURhdGESEAoIaXNC",
+          "cm9rZW4YASABKAgSDQoFaXNQZXQYAiABKAgSEQoJaXRlbUNvdW50GAMgASgF",
+          "Eg4KBml0ZW1JZBgEIAEoBRIOCgZwb29sSWQYBSABKAMiKAoXTG90dGVyeU1v",
+          "ZHVsZURhaWx5Q291bnQSDQoFY291bnQYASABKAMiYwoRTG90dGVyeVBpdHlS",
+          "ZWNvcmQSFAoMaGl0UGl0eUNvdW50GAEgASgDEhEKCW11c3RDb3VudBgCIAEo",
+          "BRIRCglwaXR5Q291bnQYAyABKAUSEgoKdG90YWxDb3VudBgEIAEoAyJFCg9M",
+          "b3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIOCgZpc09wZW4Y",
+          "AiABKAgSDgoGcG9vbElkGAMgASgFIioKCkxvdHRlcnlSZXESDgoGcG9vbElk",
+          "GAEgASgFEgwKBHR5cGUYAiABKAUilAEKC0xvdHRlcnlSZXNwEigKCGl0ZW1M",
+          "aXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEhMKC3BpdHlSZWNv",
+          "cmRzGAIgAygDEigKCHBvb2xEYXRhGAMgASgLMhYucm9tc2cuTG90dGVyeVBv",
+          "b2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIMCgR0eXBlGAUgASgDIjsKDk1HR3Vp",
+          "bGRJbmZvUmVzEikKCWd1aWxkSW5mbxgBIAEoCzIWLnJvbXNnLkd1aWxkRGV0",
+          "YWlsSW5mbyJVCg5NR0d1aWxkTGlzdFJlcxIgCgZndWlsZHMYASADKAsyEC5y",
+          "b21zZy5HdWlsZEluZm8SEwoLbWVtYmVyQ291bnQYAiABKAUSDAoEdHlwZRgD",
+          "IAEoBSIyCgxNYWlsSXRlbUxpc3QSIgoFaXRlbXMYASADKAsyEy5yb21zZy5J",
+          "dGVtQmFzZUluZm8iCwoJTWFwTm90aWZ5IgwKCk1hcmtOb3RpZnkiCwoJTWF0",
+          "Y2hJbmZvIjwKFk1lZGljaW5lc0F1dG9Vc2VTZXRSZXMSEgoKYXV0b1VzZVNl",
+          "dBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiPAoXTWVyZ2VHdWlsZERldGFpbERh",
+          "dGFSZXESDwoHZ3VpbGRpZBgBIAEoAxIQCghpc0ludml0ZRgCIAEoCCKKAgoX",
+          "TWVyZ2VHdWlsZERldGFpbERhdGFSZXMSEAoIYW5ub3VuY2UYASABKAkSFQoN",
+          "Y2FuTWVyZ2VDb3VudBgCIAEoBRIvChBpbnZpdGVkR3VpbGREYXRhGAMgASgL",
+          "MhUucm9tc2cuR3VpbGRNZXJnZUluZm8SFQoNbGFzdE1lcmdlVGltZRgEIAEo",
+          "AxIRCgltZW1iZXJpZHMYBSADKAMSKwoMbmV3R3VpbGREYXRhGAYgASgLMhUu",
+          "cm9tc2cuR3VpbGRNZXJnZUluZm8SDgoGcmVzdWx0GAcgASgFEi4KD3Rhcmdl",
+          "dEd1aWxkRGF0YRgIIAEoCzIVLnJvbXNnLkd1aWxkTWVyZ2VJbmZvIjQKEE1l",
+          "cmdlR3VpbGRPcGVSZXESDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0FncmVlGAIg",
+          "ASgIIjMKEE1lcmdlR3VpbGRPcGVSZXMSDwoHZ3VpbGRpZBgBIAEoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiIwoMTW91bnRFdGNoYW50EhMKC2V0Q2hhbnREYXRhGAEg",
+          "AygFIkcKFk1vdW50RXRjaGFudFJlZnJlc2hSZXESDwoHbW91bnRJZBgBIAEo",
+          "AxIMCgRwYXJ0GAIgASgFEg4KBnBsYW5JZBgDIAEoBSJkChdNb3VudEV0Y2hh",
+          "bnRSZWZyZXNoUmVzcBINCgVjZmdJZBgBIAEoBRIqCgNyZXEYAiABKAsyHS5y",
+          "b21zZy5Nb3VudEV0Y2hhbnRSZWZyZXNoUmVxEg4KBnJlc3VsdBgDIAEoBSJT",
+          "ChNNb3VudEV0Y2hhbnRTYXZlUmVxEg0KBWNmZ0lkGAEgASgFEg8KB21vdW50",
+          "SWQYAiABKAUSDAoEcGFydBgDIAEoBRIOCgZwbGFuSWQYBCABKAUiJgoUTW91",
+          "bnRFdGNoYW50U2F2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIi4KCU1vdW50SW5m",
+          "bxIQCghpc1JpZGluZxgBIAEoAxIPCgdtb3VudElkGAIgASgDIjkKFk1vdW50",
+          "U2V0RXRjaGFudFBsYW5SZXESDwoHbW91bnRJZBgBIAEoBRIOCgZwbGFuSWQY",
+          "AiABKAUiKQoXTW91bnRTZXRFdGNoYW50UGxhblJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIiUKCU1zZ0RTSW5mbxIMCgRkYXRhGAEgASgMEgoKAmlkGAIgASgDIhEK",
+          "D05ld0FjdGl2aXR5SW5mbyJcCg1Ob3RpZnlJbnZpdGVlEhIKCmludml0ZUd1",
+          "aWQYASABKAMSNwoTdGVhbVRvdGFsU2ltcGxlSW5mbxgCIAEoCzIaLnJvbXNn",
+          "LlRlYW1Ub3RhbFNpbXBsZUluZm8iDQoLT2ZmbGluZUluZm8iDgoMT25lUGll",
+          "Y2VJbmZvIkUKEFBhcmFnb25MZXZlbFJ1bmUSDgoGcG9pbnRzGAEgASgDEiEK",
+          "BHJ1bmUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8iZwoaUGF1c2VIaWdo",
+          "TXVsdGlwbGllclRpbWVSc3ASGwoTY29uc3VtZWRUaW1lU2Vjb25kcxgBIAEo",
+          "AxIcChRyZW1haW5pbmdUaW1lU2Vjb25kcxgCIAEoAxIOCgZyZXN1bHQYAyAB",
+          "KAUiCQoHUGF5SW5mbyIfCgxQYXlSZXN1bHRSZXESDwoHb3JkZXJJZBgBIAEo",
+          "CSIwCg1QYXlSZXN1bHRSZXNwEg8KB29yZGVySWQYASABKAMSDgoGcmVzdWx0",
+          "GAIgASgFIukBCgxQZXJzb25hbEluZm8SFQoNYXZhdGFyRnJhbWVJZBgBIAEo",
+          "BRIQCghhdmF0YXJJZBgCIAEoBRIUCgxiYWNrZ3JvdW5kSWQYAyABKAUSEgoK",
+          "ZGVjYWxJbmZvcxgEIAMoAxIMCgRtb29kGAUgASgFEhcKD3BlcnNvbmFsVGl0",
+          "bGVJZBgGIAEoBRIQCghwbGFuTmFtZRgHIAEoCRIRCglyb2xlSW5mb3MYCCAD",
+          "KAMSGwoTc2hvd2Nhc2VWaXNpYmxlTGlzdBgJIAMoBRIMCgRzaWduGAogASgJ",
+          "Eg8KB3RoZW1lSWQYCyABKAUidwoSUGVyc29uYWxVcHZvdGVMaXN0EjMKBWlu",
+          "Zm9zGAEgAygLMiQucm9tc2cuUGVyc29uYWxVcHZvdGVMaXN0LkluZm9zRW50",
+          "cnkaLAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBIgkKB1BldEluZm8iVwoUUGxheWVyQWN0aXZpdHlTdGF0ZXMSPwoUYWN0",
+          "aXZpdHlUZXJyaXRvcnlXYXIYASABKAsyIS5yb21zZy5QbGF5ZXJBY3Rpdml0",
+          "eVRlcnJpdG9yeVdhciJNCh9QbGF5ZXJBY3Rpdml0eVVwZGF0ZVN0YXRlTm90",
+          "aWZ5EioKBXN0YXRlGAEgASgLMhsucm9tc2cuUGxheWVyQWN0aXZpdHlTdGF0",
+          "ZXMiLAobUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVxEg0KBWluZGV4GAEg",
+          "AygDIj0KHFBsYXllckdldE1vdW50U2NvcmVBd2FyZFJlc3ASDQoFaW5kZXgY",
+          "ASADKAMSDgoGcmVzdWx0GAIgASgFImsKEVBsYXllckhpc3RvcnlJbmZvEhcK",
+          "D2NvbnRyaWJ1dGVNb25leRgBIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgC",
+          "IAEoBRIQCghvZmZpY2lhbBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAyI4ChRQ",
+          "bGF5ZXJNb3VudFVuTG9ja050ZhIPCgdlbmRUaW1lGAEgASgDEg8KB3JpZGVy",
+          "SWQYAiABKAUiNAoVUGxheWVyTW91bnRzU2V0Q2ZnUmVxEg8KB21vdW50SWQY",
+          "ASABKAMSCgoCdHAYAiABKAUiSwoWUGxheWVyTW91bnRzU2V0Q2ZnUmVzcBIQ",
+          "CghjaGFuZ2VUcBgBIAEoBRIPCgdtb3VudElkGAIgASgDEg4KBnJlc3VsdBgD",
+          "IAEoBSIhChNQbGF5ZXJSaWRlck1vdW50UmVxEgoKAnRwGAEgASgFIjIKFFBs",
+          "YXllclJpZGVyTW91bnRSZXNwEg4KBnJlc3VsdBgBIAEoBRIKCgJ0cBgCIAEo",
+          "BSIiChBQbG90QWN0aW5nRW5kUmVxEg4KBnBsb3RJZBgBIAEoAyJZChNQcmVz",
+          "ZXRTa2lsbE9ubHlCdWZmEhEKCWJhdGNoRGF0YRgBIAMoBRIPCgdndWlsZElk",
+          "GAIgASgDEg4KBmxhbmRJZBgDIAEoBRIOCgZyb2xlSWQYBCABKAMiVwoWUHJl",
+          "c2V0U2tpbGxPbmx5QnVmZk50ZhISCgphcHBlbmRPbmx5GAEgASgIEikKBWlu",
+          "Zm9zGAIgAygLMhoucm9tc2cuUHJlc2V0U2tpbGxPbmx5QnVmZiI/Cg9Qcmlt",
+          "YXJ5U2tpbGxOdGYSDAoEZnJlZRgBIAEoAxIPCgdwcmVzc2VkGAIgASgIEg0K",
+          "BXNraWxsGAMgASgDIjkKGFB1bGxDcmVhdGVIZWxwZXJBcHBseVJlcxIdChVj",
+          "cmVhdGVIZWxwZXJBcHBseURhdGEYASADKAMiTwoVUHVsbE1lcmdlR3VpbGRE",
+          "YXRhUmVzEhIKCnJlY3ZJbnZpdGUYASADKAMSDgoGcmVzdWx0GAIgASgFEhIK",
+          "CnNlbmRJbnZpdGUYAyADKAMiPgoeUHVsbFJlY29tbWVuZE1lcmdlR3VpbGRE",
+          "YXRhUmVzEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFIkYKIFF1ZXJ5",
+          "Q2xpbWJUb3dlckZpcnN0UGFzc1JhbmdlUmVxEhAKCG1heExheWVyGAEgASgD",
+          "EhAKCG1pbkxheWVyGAIgASgDIkQKIVF1ZXJ5Q2xpbWJUb3dlckZpcnN0UGFz",
+          "c1JhbmdlUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHcmVzdWx0cxgCIAMoAyIq",
+          "ChVRdWVyeUR1bmdlb25SZXN1bHRSZXESEQoJcmVzdWx0SWRzGAEgAygDIikK",
+          "FlF1ZXJ5RHVuZ2VvblJlc3VsdFJlc3ASDwoHcmVzdWx0cxgBIAMoAyITChFR",
+          "dWVzdGlvbm5haXJlRGF0YSIpChdRdWlja0NyZWF0ZUVsaXRlVGVhbVJlcxIO",
+          "CgZyZXN1bHQYASABKAUiMgoWUXVpY2tKb2luRWxpdGVHcm91cFJlcRIYChBj",
+          "dXJyZW50RWxpdGVEYXRhGAEgASgDIlUKFlF1aWNrSm9pbkVsaXRlR3JvdXBS",
+          "ZXMSKwoQY3VycmVudEVsaXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3Jv",
+          "dXASDgoGcmVzdWx0GAIgASgFInkKF1JhbGx5VGVhbU1lbWJlclJlc3BvbnNl",
+          "EhIKCmludml0ZUd1aWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIQCghvcGVy",
+          "R3VpZBgDIAEoAxInCglyYWxseVR5cGUYBCABKA4yFC5yb21zZy5SYWxseVRl",
+          "YW1UeXBlIlEKG1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlUmVzcBIPCgdpc0Fn",
+          "cmVlGAEgASgDEhEKCXJhbGx5VHlwZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUi",
+          "NgoPUmFsbHlUZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEgASgDEhEKCXJhbGx5",
+          "VHlwZRgCIAEoAyIhCgxSYWxseVRlYW1SZXESEQoJcmFsbHlUeXBlGAEgASgD",
+          "IjIKDVJhbGx5VGVhbVJlc3ASEQoJcmFsbHlUeXBlGAEgASgDEg4KBnJlc3Vs",
+          "dBgCIAEoBSIzCh9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVxEhAK",
+          "CHJld2FyZElkGAEgASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVSZXdh",
+          "cmRSZXMSDgoGcmVzdWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikKF1Jl",
+          "Y2VpdmVPZmZsaW5lUmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJSZWZp",
+          "bmVUb3RlbUF0dHJSZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3VpZBgC",
+          "IAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJSZXNw",
+          "Eg4KBmF0dHJJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlk",
+          "GAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tpbGxS",
+          "ZXESFQoNc2tpbGxCb29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMS",
+          "EAoIdG90ZW1Qb3MYAyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFEhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90ZW1H",
+          "dWlkGAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2NpYWxP",
+          "dXRmaXRSZXMSCwoDZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpSZXZp",
+          "dmVJbmZvIg0KC1JvbGVHbXREYXRhIi0KF1JvbGVMb2FkRmluaXNoZWRSZXF1",
+          "ZXN0GhIKEEdhbWVTdGFydFJlcXVlc3QiPgoXUm9sZVNraWxsUGxheUVmZmVj",
+          "dEluZm8SEAoIZWZmZWN0SWQYASABKAUSEQoJdGlja1BvaW50GAIgASgDIiAK",
+          "DlJvb21RdWl0Tm90aWZ5Eg4KBnJvb21JZBgBIAEoAyILCglScGNWYWx1ZXMi",
+          "OAoSU2F2ZU1lcmdlTWVtYmVyUmVxEg8KB2d1aWxkaWQYASABKAMSEQoJbWVt",
+          "YmVyaWRzGAIgAygDIkgKElNhdmVNZXJnZU1lbWJlclJlcxIPCgdndWlsZGlk",
+          "GAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAxIOCgZyZXN1bHQYAyABKAUiEgoQ",
+          "U2NlbmVQb2ludE5vdGlmeSKqAQoVU2Vhc29uUGFnZUdldERhdGFSZXNwEj4K",
+          "CXJhbmtTY29yZRgBIAMoCzIrLnJvbXNnLlNlYXNvblBhZ2VHZXREYXRhUmVz",
+          "cC5SYW5rU2NvcmVFbnRyeRIOCgZyZXN1bHQYAiABKAUSDwoHc3RhZ2VJRBgD",
+          "IAEoAxowCg5SYW5rU2NvcmVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAM6AjgBIjsKHFNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXESCgoC",
+          "aWQYASABKAMSDwoHaXNQdXRPbhgCIAEoCCIvCh1TZWFzb25QYWdlUHV0T25I",
+          "b25vckJhZGdlUmVzcBIOCgZyZXN1bHQYASABKAUiNAoeU2Vhc29uUGFnZVJl",
+          "Y2VpdmVSYW5rUmV3YXJkUmVxEhIKCnJhbmtSZXdhcmQYASADKAMiSAofU2Vh",
+          "c29uUGFnZVJlY2VpdmVSYW5rUmV3YXJkUmVzcBIVCg1yZWNlaXZlUmVzdWx0",
+          "GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI8ChVTZWFzb25SZWZpbmVHaXZlVXBS",
+          "ZXESEQoJZXF1aXBUeXBlGAEgASgJEhAKCHJlZmluZUlkGAIgAygFIigKFlNl",
+          "YXNvblJlZmluZUdpdmVVcFJlc3ASDgoGcmVzdWx0GAEgASgFIjwKFVNlYXNv",
+          "blJlZmluZVJlY2FzdFJlcRIRCgllcXVpcFR5cGUYASABKAkSEAoIcmVmaW5l",
+          "SWQYAiADKAUiOwoWU2Vhc29uUmVmaW5lUmVjYXN0UmVzcBIRCgllcXVpcFR5",
+          "cGUYASABKAMSDgoGcmVzdWx0GAIgASgFIlEKGVNlYXNvblJlZmluZVNlbGVj",
+          "dEF0dHJSZXESEQoJZXF1aXBUeXBlGAEgAygFEg8KB2dyb3VwSWQYAiABKAkS",
+          "EAoIcmVmaW5lSWQYAyABKAUiPwoaU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJl",
+          "c3ASEQoJZXF1aXBUeXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIsCgxTZWFz",
+          "b25SZXdhcmQSHAoUc2VyaWFsaXplVG9CeXRlQXJyYXkYASABKAMiSgoTU2Vh",
+          "c29uU3RhZ2VUaW1lSW5mbxIPCgdlbmRUaW1lGAEgASgDEg8KB3N0YWdlSWQY",
+          "AiABKAMSEQoJc3RhcnRUaW1lGAMgASgDIkkKF1NlYXNvblN0YXRlQ2hhbmdl",
+          "Tm90aWZ5EhYKDm5ld1NlYXNvblN0YXRlGAEgASgDEhYKDm9sZFNlYXNvblN0",
+          "YXRlGAIgASgDIisKGVNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcGxh",
+          "bklkGAEgASgDIlsKGlNlYXNvblRhbGVudFNldEN1clBsYW5SZXNwEi0KA3Jl",
+          "cRgBIAEoCzIgLnJvbXNnLlNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoG",
+          "cmVzdWx0GAIgASgFIj4KGlNlYXNvblRhbGVudFNldFBsYW5OYW1lUmVxEg4K",
+          "BnBsYW5JZBgBIAEoAxIQCghwbGFuTmFtZRgCIAEoCSJdChtTZWFzb25UYWxl",
+          "bnRTZXRQbGFuTmFtZVJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuU2Vhc29u",
+          "VGFsZW50U2V0UGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIioKFlNlYXNv",
+          "blRhbGVudFVwZ3JhZGVSZXESEAoIdGFsZW50SWQYASABKAkiOwoXU2Vhc29u",
+          "VGFsZW50VXBncmFkZVJlc3ASDgoGcmVzdWx0GAEgASgFEhAKCHRhbGVudElk",
+          "GAIgASgDIp4CChRTZWFzb25UaW1lSW5mb05vdGlmeRIcChRzZWFzb25CcmVh",
+          "a1N0YXJ0VGltZRgBIAEoAxIXCg9zZWFzb25TdGFydFRpbWUYAiABKAMSGwoT",
+          "c2VydmVyTWF0Y2hVcENpcmNsZRgDIAEoAxIZChFzaG93Q291bnREb3duVGlt",
+          "ZRgEIAEoAxJFCg1zdGFnZVRpbWVJbmZvGAUgAygLMi4ucm9tc2cuU2Vhc29u",
+          "VGltZUluZm9Ob3RpZnkuU3RhZ2VUaW1lSW5mb0VudHJ5GlAKElN0YWdlVGlt",
+          "ZUluZm9FbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21z",
+          "Zy5TZWFzb25TdGFnZVRpbWVJbmZvOgI4ASIzChNTZXRDbGltVG93ZXJQZXRz",
+          "UmVxEhwKBHBldHMYASADKAsyDi5yb21zZy5QZXRJbmZvIkMKE1NldENsaW1U",
+          "b3dlclBldHNSZXMSHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldEluZm8SDgoG",
+          "cmVzdWx0GAIgASgFIiUKEFNldERvd25FbWJsZW1SZXESEQoJZW1ibGVtUG9z",
+          "GAEgASgFIkoKEVNldERvd25FbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASAB",
+          "KAMSEQoJZW1ibGVtUG9zGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI5ChdTZXRI",
+          "aWdoTWFnbmlmaWNhdGlvblJzcBIOCgZyZXN1bHQYASABKAUSDgoGc3RhdHVz",
+          "GAIgASgDIiIKD1NldElkbGVFbW9qaVJlcRIPCgdlbW9qaUlkGAEgASgDIjIK",
+          "D1NldElkbGVFbW9qaVJzcBIPCgdlbW9qaUlkGAEgASgDEg4KBnJlc3VsdBgC",
+          "IAEoBSI7ChdTZXRNb25zdGVyQ29sbGVjdGlvblJlcRINCgVpc0FkZBgBIAEo",
+          "CBIRCgltb25zdGVySWQYAiABKAMiSwoXU2V0TW9uc3RlckNvbGxlY3Rpb25S",
+          "c3ASDQoFaXNBZGQYASABKAMSEQoJbW9uc3RlcklkGAIgASgDEg4KBnJlc3Vs",
+          "dBgDIAEoBSI3Cg5TZXRVcEVtYmxlbVJlcRISCgplbWJsZW1HdWlkGAEgASgJ",
+          "EhEKCWVtYmxlbVBvcxgCIAMoAyJfCg9TZXRVcEVtYmxlbVJlc3ASEgoKZW1i",
+          "bGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSFQoNb2xkRW1ibGVt",
+          "R3VpZBgDIAEoAxIOCgZyZXN1bHQYBCABKAUiNAoNU2V0VXBUb3RlbVJlcRIR",
+          "Cgl0b3RlbUd1aWQYASABKAMSEAoIdG90ZW1Qb3MYAiABKAUiWwoOU2V0VXBU",
+          "b3RlbVJlc3ASFAoMb2xkVG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BRIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiOgoRU2hv",
+          "cENvbW1vZGl0eUluZm8SEAoIYnV5Y291bnQYASABKAMSEwoLY29tbW9kaXR5",
+          "aWQYAiABKAMiCgoIU2hvcEluZm8iCwoJU2llZ2VEYXRhIhMKEVNpZWdlUmVz",
+          "dWx0Tm90aWZ5IkIKHVNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRlUmVxEhMK",
+          "C2xldmVsVXBMaXN0GAEgAygDEgwKBHBsYW4YAiABKAUiMAoeU2tpbGxHcm93",
+          "dGhTa2lsbFBsYW5VcGRhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJmCgxTa2ls",
+          "bExvYWRSZXESDAoEaW5mbxgBIAEoAxIQCghpc01hbnVhbBgCIAEoCBIOCgZv",
+          "cFR5cGUYAyABKAUSEwoLcmVwbGFjZUluZm8YBCABKAMSEQoJc29ja2V0TnVt",
+          "GAUgASgFIjEKDVNraWxsTG9hZFJlc3ASEAoIaXNNYW51YWwYASABKAMSDgoG",
+          "cmVzdWx0GAIgASgFIh0KDVNraWxsUmVzZXRSZXESDAoEcGxhbhgBIAEoBSIu",
+          "Cg5Ta2lsbFJlc2V0UmVzcBIMCgRwbGFuGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BSIkChNTa2lsbFN3aXRjaEdlbnJlUmVxEg0KBWdlbnJlGAEgASgFIiYKFFNr",
+          "aWxsU3dpdGNoR2VucmVSZXNwEg4KBnJlc3VsdBgBIAEoBSINCgtTdGFnZU5v",
+          "dGlmeSIrChdTdGFnZVJld2FyZEJhdGNoR2FpblJlcRIQCghzdGFnZUlkcxgB",
+          "IAMoAyJXChhTdGFnZVJld2FyZEJhdGNoR2FpblJlc3ASKwoDcmVxGAEgASgL",
+          "Mh4ucm9tc2cuU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXESDgoGcmVzdWx0GAIg",
+          "ASgFIiUKElN0YWdlUmV3YXJkR2FpblJlcRIPCgdzdGFnZUlkGAEgASgFIjYK",
+          "E1N0YWdlUmV3YXJkR2FpblJlc3ASDgoGcmVzdWx0GAEgASgFEg8KB3N0YWdl",
+          "SWQYAiABKAMiSgoaU3RhcnRIaWdoTXVsdGlwbGllclRpbWVSc3ASHAoUcmVt",
+          "YWluaW5nVGltZVNlY29uZHMYASABKAMSDgoGcmVzdWx0GAIgASgFIhEKD1N0",
+          "b3JhZ2VIb2xlSW5mbyIiChBTdXNwZW5kUmVhc29uUmVzEg4KBnJlYXNvbhgB",
+          "IAEoCSIdCg1Td2l0Y2hQbGFuUmVxEgwKBHBsYW4YASABKAUiPAoOU3dpdGNo",
+          "UGxhblJlc3ASDAoEZmxhZxgBIAEoBRIMCgRwbGFuGAIgASgDEg4KBnJlc3Vs",
+          "dBgDIAEoBSInChRTeW5jR3VpbGREYXRhT25jZVJlcRIPCgdndWlsZGlkGAEg",
+          "ASgDIhYKFFN5bmNHdWlsZERhdGFPbmNlUmVzIoQBChVTeXN0ZW1Cb2FyZENh",
+          "c3RNc2dOdGYSDgoGY2hhdElkGAEgASgFEicKCXBhcmFtTGlzdBgCIAMoCzIU",
+          "LnJvbXNnLkNoYXRQYXJhbWV0ZXISEAoIcGxheWVySWQYAyABKAMSIAoGc291",
+          "cmNlGAQgASgOMhAucm9tc2cuTXNnU291cmNlIhEKD1N5c3RlbVJlc2V0SW5m",
+          "byJNChRUYWtlQWN0aXZpdHlCb251c1JlcxIlCghiYXNlSW5mbxgBIAMoCzIT",
+          "LnJvbXNnLkl0ZW1CYXNlSW5mbxIOCgZyZXN1bHQYAiABKAUiMAoaVGVhbUNv",
+          "bmZpcm1SZW1pbmRlcnNOb3RpZnkSEgoKbWVtYmVyR3VpZBgBIAEoAyJCChdU",
+          "ZWFtQ29uZmlybVJlbWluZGVyc1JlcRIQCghwbGF5ZXJJZBgBIAEoAxIVCg1y",
+          "ZW1pbmRlcnNHdWlkGAIgASgDIioKGFRlYW1Db25maXJtUmVtaW5kZXJzUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUilAEKDVRlYW1DcmVhdGVSZXESEgoKbGltaXRT",
+          "Y29yZRgBIAEoAxISCgpwbGF5Qm9va0lkGAIgASgDEhAKCHRhcmdldElkGAMg",
+          "ASgDEhQKDHRlYW1BcmVhSW5mbxgEIAEoCRIQCgh0ZWFtRGVzYxgFIAEoCRIh",
+          "Cgh0ZWFtVHlwZRgGIAEoDjIPLnJvbXNnLlRlYW1UeXBlIlMKDlRlYW1DcmVh",
+          "dGVSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMSIQoIdGVh",
+          "bVR5cGUYAyABKA4yDy5yb21zZy5UZWFtVHlwZSLNAQoOVGVhbURldGFpbElu",
+          "Zm8SOwoLYXBwbHllckxpc3QYASADKAsyJi5yb21zZy5UZWFtRGV0YWlsSW5m",
+          "by5BcHBseWVyTGlzdEVudHJ5EiUKCGZsYWdMaXN0GAIgAygLMhMucm9tc2cu",
+          "VGVhbUZsYWdJbmZvEiMKBGluZm8YAyABKAsyFS5yb21zZy5UZWFtU2ltcGxl",
+          "SW5mbxoyChBBcHBseWVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
+          "ZRgCIAEoAzoCOAEilwIKGVRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnkSDgoG",
+          "Y2FuY2VsGAEgASgIEhcKD2NhbmNlbEVycm9yQ29kZRgCIAEoBRIUCgxjYW5j",
+          "ZWxSb2xlSWQYAyABKAMSEQoJZHVuZ2VvbklkGAQgASgDEi8KD2R1bmdlb25J",
+          "bml0RGF0YRgFIAEoCzIWLnJvbXNnLkR1bmdlb25Jbml0RGF0YRJECgpyZWFk",
+          "eVF1ZXVlGAYgAygLMjAucm9tc2cuVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlm",
+          "eS5SZWFkeVF1ZXVlRW50cnkaMQoPUmVhZHlRdWV1ZUVudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEiDgoMVGVhbUZsYWdJbmZvIjMKEVRl",
+          "YW1Gb2xsb3dPcGVyUmVxEhAKCGlzRm9sbG93GAEgASgIEgwKBHR5cGUYAiAB",
+          "KAMiRAoSVGVhbUZvbGxvd09wZXJSZXNwEhAKCGlzRm9sbG93GAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoBRIMCgR0eXBlGAMgASgDIhMKEVRlYW1JbnZpdGVMaXN0",
+          "UmVxIk8KElRlYW1JbnZpdGVMaXN0UmVzcBIpCgRsaXN0GAEgAygLMhsucm9t",
+          "c2cuVGVhbUludml0ZVBsYXllckluZm8SDgoGcmVzdWx0GAIgASgFImoKFFRl",
+          "YW1JbnZpdGVQbGF5ZXJJbmZvEgwKBGd1aWQYASABKAMSGgoSaXNSZWNlbnRs",
+          "eVNhbWVUZWFtGAIgASgIEgsKA2pvYhgDIAEoBRINCgVsZXZlbBgEIAEoBRIM",
+          "CgRuYW1lGAUgASgJIosBChRUZWFtTWVtYmVyQmF0dGxlSW5mbxIRCglocFBl",
+          "cmNlbnQYASABKAUSEgoKbWF4SHBWYWx1ZRgCIAEoAxISCgptYXhNcFZhbHVl",
+          "GAMgASgDEhEKCW1wUGVyY2VudBgEIAEoBRIYChBwbGF5ZXJMaWZlU3RhdHVz",
+          "GAUgASgDEgsKA3BvcxgGIAEoAyJBCh1UZWFtTWVtYmVyQmF0dGxlSW5mb0No",
+          "YW5nZVJlcxISCgpiYXR0bGVJbmZvGAEgASgDEgwKBGd1aWQYAiABKAMitwEK",
+          "FFRlYW1NZW1iZXJDaGFuZ2VSZXNwEj8KCm1lbWJlckxpc3QYASADKAsyKy5y",
+          "b21zZy5UZWFtTWVtYmVyQ2hhbmdlUmVzcC5NZW1iZXJMaXN0RW50cnkSDgoG",
+          "dGVhbUlkGAIgASgDGk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMS",
+          "KgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoC",
+          "OAEioQMKFFRlYW1NZW1iZXJEZXRhaWxJbmZvEi8KCmJhdHRsZUluZm8YASAB",
+          "KAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0dGxlSW5mbxItCgljaGF0U3RhdGUY",
+          "AiABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0YXRlEg4KBmdlbmRlchgD",
+          "IAEoBRIMCgRndWlkGAQgASgDEhEKCWd1aWxkTmFtZRgFIAEoCRIQCghpc0Zv",
+          "bGxvdxgGIAEoCBIXCg9pc0ZvcmJpZGRlbkNoYXQYByABKAgSCwoDam9iGAgg",
+          "ASgFEhQKDGpvaW5UZWFtVGltZRgJIAEoAxINCgVsZXZlbBgKIAEoBRIOCgZs",
+          "aW5lSWQYCyABKAUSDQoFbWFwSWQYDCABKAUSGQoRbXVsdGlEdW5nZW9uQnl0",
+          "ZXMYDSABKAwSDAoEbmFtZRgOIAEoCRIxCgtvbmxpbmVTdGF0ZRgPIAEoDjIc",
+          "LnJvbXNnLlRlYW1NZW1iZXJPbmxpbmVTdGF0ZRIRCgl0ZWFtSW5kZXgYECAB",
+          "KAUSDQoFdGl0bGUYESABKAMilQEKGFRlYW1NZW1iZXJJbmRleENoYW5nZVJl",
+          "cxJFCgttZW1iZXJJbmRleBgBIAMoCzIwLnJvbXNnLlRlYW1NZW1iZXJJbmRl",
+          "eENoYW5nZVJlcy5NZW1iZXJJbmRleEVudHJ5GjIKEE1lbWJlckluZGV4RW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASJPChFUZWFtT3Bl",
+          "cmF0ZU5vdGlmeRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlv",
+          "blR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJMCg5UZWFtT3BlcmF0ZVJlcRIm",
+          "CgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoKdGFy",
+          "Z2V0R3VpZBgCIAEoAyJDCg9UZWFtT3BlcmF0ZVJlc3ASDAoEb3BlchgBIAEo",
+          "AxIOCgZyZXN1bHQYAiABKAUSEgoKdGFyZ2V0R3VpZBgDIAEoAyIhCg5UZWFt",
+          "UmVjcnVpdFJlcRIPCgdjb250ZW50GAEgASgJIiEKD1RlYW1SZWNydWl0UmVz",
+          "cBIOCgZyZXN1bHQYASABKAUiMAoOVGVhbVNldEZsYWdSZXESEAoIZmxhZ0lu",
+          "Zm8YASABKAMSDAoEc2xvdBgCIAEoAyJTCg9UZWFtU2V0RmxhZ1Jlc3ASEAoI",
+          "ZmxhZ0luZm8YASABKAMSEAoIb3Blckd1aWQYAiABKAMSDgoGcmVzdWx0GAMg",
+          "ASgFEgwKBHNsb3QYBCABKAMiQwoSVGVhbVRhcmdldEFuZEVuZW15EhYKDmxl",
+          "YWRlclRhcmdldElkGAEgASgDEhUKDXRlYW1FbmVteUxpc3QYAiADKAMiygEK",
+          "E1RlYW1Ub3RhbERldGFpbEluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRl",
+          "YW1EZXRhaWxJbmZvEj4KCm1lbWJlckxpc3QYAiADKAsyKi5yb21zZy5UZWFt",
+          "VG90YWxEZXRhaWxJbmZvLk1lbWJlckxpc3RFbnRyeRpOCg9NZW1iZXJMaXN0",
+          "RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9tc2cuVGVh",
+          "bU1lbWJlckRldGFpbEluZm86AjgBImEKE1RlYW1Ub3RhbFNpbXBsZUluZm8S",
+          "IwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvEiUKCm1lbWJl",
+          "ckxpc3QYAiADKAsyES5yb21zZy5NZW1iZXJJbmZvIhIKEFRlbGVwb3J0UmVz",
+          "cG9uc2UiKwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcRIOCgZ6b25lSWQY",
+          "ASABKAMiGwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcyJbChZUZXJyaXRv",
+          "cnlBdXRvQmlkU2V0UmVxEhIKCmluaXRpYWxCaWQYASABKAMSDgoGbWF4Qmlk",
+          "GAIgASgDEg0KBXN0eWxlGAMgASgFEg4KBnpvbmVJZBgEIAEoBSIYChZUZXJy",
+          "aXRvcnlBdXRvQmlkU2V0UmVzIrMBCiBUZXJyaXRvcnlBdXRvQmlkU2V0dGlu",
+          "Z0NoYW5nZU50ZhISCgppbml0aWFsQmlkGAEgASgDEi4KCGlzQWN0aXZlGAIg",
+          "ASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0YXRlEg4KBm1heEJpZBgD",
+          "IAEoAxIrCgVzdHlsZRgEIAEoDjIcLnJvbXNnLlRlcnJpdG9yeUF1dG9CaWRT",
+          "dHlsZRIOCgZ6b25lSWQYBSABKAMivQEKFFRlcnJpdG9yeUZhdGlndWVJbmZv",
+          "EhcKD2ZhdGlndWVCdWZmUGlsZRgBIAEoBRIYChBmYXRpZ3VlRW50ZXJUaW1l",
+          "GAIgASgDEh4KFmZhdGlndWVLaWxsUGxheWVyQ291bnQYAyABKAUSGAoQZmF0",
+          "aWd1ZUxlYXZlVGltZRgEIAEoAxIbChNsYXN0QWRkQnVmZlBpbGVUaW1lGAUg",
+          "ASgDEhsKE2xhc3REZWxCdWZmUGlsZVRpbWUYBiABKAMiMAoNVGl0bGVMZXZl",
+          "bFJzcBIOCgZyZXN1bHQYASABKAUSDwoHdGl0bGVJZBgCIAEoAyI/ChlUb1Nj",
+          "ZW5lRW50ZXJEdW5nZW9uUmVzdWx0EhEKCWR1bmdlb25JZBgBIAEoAxIPCgdz",
+          "Y2VuZUlkGAIgASgDIiUKEFRvdGVtQXBwcmFpc2VSZXESEQoJaXRlbUd1aWRz",
+          "GAEgAygDIlAKEVRvdGVtQXBwcmFpc2VSZXNwEisKDmFwcHJhaXNlUmVzdWx0",
+          "GAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIq",
+          "ChhUb3RlbUNoYW5nZVRvdGVtTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFIgsK",
+          "CVRvdGVtSW5mbyIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIq",
+          "ChNUcmFpbmluZ0FpbUF3YXJkUmVxEhMKC2FpbUF3YXJkSWRzGAEgAygDIiYK",
+          "FFRyYWluaW5nQWltQXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSIrChlUcmFp",
+          "bmluZ0NoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJFCh1UcmFp",
+          "bmluZ0NoYWxsZW5nZVJlY29ubmVjdFJlcxIPCgdlbmRUaW1lGAEgASgDEhMK",
+          "C3RvdGFsRGFtYWdlGAIgASgDIisKGVRyYWluaW5nQ2hhbGxlbmdlUmVzZXRS",
+          "ZXMSDgoGcmVzdWx0GAEgASgFIi8KHVRyYWluaW5nRXhpdENoYWxsZW5nZU1v",
+          "ZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIUChJUcmFpbmluZ0dyb3VuZEluZm8i",
+          "VAoUVHJhaW5pbmdSZWNvbm5lY3RSZXMSDAoEYm9keRgBIAEoBRILCgNlbGUY",
+          "AiABKAUSEwoLaXNDaGFsbGVuZ2UYAyABKAUSDAoEcmFjZRgEIAEoBSJPChxU",
+          "cmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVxEhAKCGJvZHlUeXBlGAEgASgF",
+          "Eg8KB2VsZW1lbnQYAiABKAUSDAoEcmFjZRgDIAEoBSIvCh1UcmFpbmluZ1Vw",
+          "ZGF0ZVdvb2ROcGNBdHRyUmVzcBIOCgZyZXN1bHQYASABKAUiDgoMVHJlYXN1",
+          "cmVJbmZvIjAKDlVuTG9ja0hlYWRJY29uEgoKAmlkGAEgASgFEhIKCnJlbW92",
+          "ZXRpbWUYAiABKAMiKgoYVXBkYXRlQ3VyUGVyc29uYWxQbGFuUmVxEg4KBnBs",
+          "YW5JZBgBIAEoBSI7ChlVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXNwEg4KBnBs",
+          "YW5JZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMwoOVXBkYXRlR3VpZGVSZXES",
+          "EAoIZ3VpZGVJZHMYASADKAMSDwoHcmVjb3JkcxgCIAMoAyIlChVVcGRhdGVJ",
+          "bmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgBIAEoAyI7ChtVcGRhdGVQZXJzb25h",
+          "bEFwcGVhcmFuY2VSZXESDAoEaW5mbxgBIAEoAxIOCgZwbGFuSWQYAiABKAUi",
+          "XwocVXBkYXRlUGVyc29uYWxBcHBlYXJhbmNlUmVzcBIvCgNyZXEYASABKAsy",
+          "Ii5yb21zZy5VcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDgoGcmVzdWx0",
+          "GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcGxhbklk",
+          "GAEgASgFEhAKCHBsYW5OYW1lGAIgASgJIlsKGlVwZGF0ZVBlcnNvbmFsUGxh",
+          "bk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIgLnJvbXNnLlVwZGF0ZVBlcnNvbmFs",
+          "UGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIjIKHFVwZGF0ZVJlY2hhcmdl",
+          "Rmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFyZ2VJZBgBIAEoAyJYChBVcGdyYWRl",
+          "RW1ibGVtUmVxEhoKEmNvbnN1bWVFbWJsZW1HdWlkcxgBIAMoAxIUCgxjb25z",
+          "dW1lSXRlbXMYAiADKAMSEgoKZW1ibGVtR3VpZBgDIAEoAyI3ChFVcGdyYWRl",
+          "RW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BSJBChVVcGdyYWRlVG90ZW1TeXN0ZW1SZXESFAoMY29uc3VtZUl0ZW1zGAEg",
+          "AygDEhIKCnRvdGVtR3VpZHMYAiADKAMiOwoWVXBncmFkZVRvdGVtU3lzdGVt",
+          "UmVzcBIRCglnYWluSXRlbXMYASADKAUSDgoGcmVzdWx0GAIgASgFIiMKEVVw",
+          "dm90ZVBlcnNvbmFsUmVxEg4KBnJvbGVJZBgBIAEoAyJLChJVcHZvdGVQZXJz",
+          "b25hbFJlc3ASJQoDcmVxGAEgASgLMhgucm9tc2cuVXB2b3RlUGVyc29uYWxS",
+          "ZXESDgoGcmVzdWx0GAIgASgFIg8KDVVzZXJUcmFkZUluZm8iLwoeV2FyZFJv",
+          "YmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg0KBWluZGV4GAEgASgFIj0KHldh",
+          "cmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcxILCgNyZXEYASABKAMSDgoG",
+          "cmVzdWx0GAIgASgFIg4KDFdhcmRSb2JlSW5mbyI5CiFXYXJkUm9iZVJlZGVl",
+          "bVVubG9ja0FwcGVhcmFuY2VSZXESFAoMYXBwZWFyYW5jZUlkGAEgASgJIjQK",
+          "IldhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFIq4BCh1XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcRJKCgth",
+          "cHBlYXJhbmNlcxgBIAMoCzI1LnJvbXNnLldhcmRSb2JlU2F2ZUFwcGVhcmFu",
+          "Y2VQbGFuUmVxLkFwcGVhcmFuY2VzRW50cnkSDQoFaW5kZXgYAiABKAUaMgoQ",
+          "QXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6",
+          "AjgBIjwKHVdhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVzEgsKA3JlcRgB",
+          "IAEoAxIOCgZyZXN1bHQYAiABKAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVxEhMK",
+          "C2FwcHJlYW5jZUlkGAEgASgFEg4KBm9wVHlwZRgCIAEoBSIlChNXYXJkUm9i",
+          "ZVNldExpa2VSZXNwEg4KBnJlc3VsdBgBIAEoBSIpChFXYXJkUm9iZVVuTG9j",
+          "a050ZhIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAocV2FyZFJvYmVVc2VBcHBl",
+          "YXJhbmNlQXR0clJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiOwocV2FyZFJv",
+          "YmVVc2VBcHBlYXJhbmNlQXR0clJlcxILCgNyZXEYASABKAMSDgoGcmVzdWx0",
+          "GAIgASgFIjEKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcRIVCg1hcHBlYXJh",
+          "bmNlSWRzGAEgAygDIjcKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcxILCgNy",
+          "ZXEYASABKAMSDgoGcmVzdWx0GAIgASgFIiQKDldpbGRBRktJbmZvUnNwEhIK",
+          "CmN1ckFma1RpbWUYASABKAMiDAoKV2l6YXJkSW5mbyoqCgpBY3Rpb25OYW1l",
+          "EhwKGEFjdGlvbk5hbWVfU3lTdGF0Q2hhbmdlZBAAKpYBChRBcHBseUxpc3RP",
+          "cGVyYXRlVHlwZRIdChlBcHBseUxpc3RPcGVyYXRlVHlwZV9Ob25lEAASHgoa",
+          "QXBwbHlMaXN0T3BlcmF0ZVR5cGVfQWdyZWUQARIeChpBcHBseUxpc3RPcGVy",
+          "YXRlVHlwZV9DbGVhchACEh8KG0FwcGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVz",
+          "ZRADKiUKDUF1Y3Rpb25SZXN1bHQSFAoQQXVjdGlvblJlc3VsdF9PaxAAKiMK",
+          "CkVDb21tb25DbWQSFQoRRUNvbW1vbkNtZF9Ob3RpZnkQACohCgpFbnRpdHlU",
+          "eXBlEhMKD0VudGl0eVR5cGVfRHJvcBAAKi4KDUVudW1MYWJlbFR5cGUSHQoZ",
+          "RW51bUxhYmVsVHlwZV9MZWFndWVMYWJlbBAAKoUBChNFcnJvcmluZm9SZWFz",
+          "b25UeXBlEh8KG0Vycm9yaW5mb1JlYXNvblR5cGVfRmVsbE91dBAAEigKJEVy",
+          "cm9yaW5mb1JlYXNvblR5cGVfTm9Kb2luZWRJbnN0YW5jZRABEiMKH0Vycm9y",
+          "aW5mb1JlYXNvblR5cGVfUm9sZU5vdERlYWQQAioaCgdFeWVUeXBlEg8KC0V5",
+          "ZVR5cGVfU3B5EAAqcAoJTXNnU291cmNlEhIKDk1zZ1NvdXJjZV9Ob25lEAAS",
+          "EAoMTXNnU291cmNlX0dtEAESFAoQTXNnU291cmNlX1N5c3RlbRACEhQKEE1z",
+          "Z1NvdXJjZV9QbGF5ZXIQAxIRCg1Nc2dTb3VyY2VfTnBjEAQqfAoVVGVycml0",
+          "b3J5QXV0b0JpZFN0YXRlEh4KGlRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9Ob25l",
+          "EAASIAocVGVycml0b3J5QXV0b0JpZFN0YXRlX0FjdGl2ZRABEiEKHVRlcnJp",
+          "dG9yeUF1dG9CaWRTdGF0ZV9FdmljdGVkEAIqsgEKFVRlcnJpdG9yeUF1dG9C",
+          "aWRTdHlsZRIiCh5UZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic05vbmUQABIo",
+          "CiRUZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic0FnZ3Jlc3NpdmUQARIkCiBU",
+          "ZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic1N0ZWFkeRACEiUKIVRlcnJpdG9y",
+          "eUF1dG9CaWRTdHlsZV9UYWJzU3RlYWx0aBADYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -1607,7 +1588,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FriendSystemInfo), global::Romsg.FriendSystemInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FunctionOpenInfo), global::Romsg.FunctionOpenInfo.Parser, new[]{ "FunctionOpenInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GID), global::Romsg.GID.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GameData), global::Romsg.GameData.Parser, new[]{ "AggregateNpcGrowth", "Bool", "ClearNpcGrowth", "Command", "Defaults", "Derived", "ExtData", "FindItems", "Float", "Int", "ItemName", "JobAttributes", "MapName", "Maps", "Number", "Pairs", "Row", "SkillTemplate", "SkillTemplateTable", "String", "Table", "TableHasRow", "Text", "TextOf" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, new[]{ "ItemDetails" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenerateAFKDropSnapshotRsp), global::Romsg.GenerateAFKDropSnapshotRsp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreInfo), global::Romsg.GenreInfo.Parser, new[]{ "SystemMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1809,8 +1789,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.NotifyInvitee), global::Romsg.NotifyInvitee.Parser, new[]{ "InviteGuid", "TeamTotalSimpleInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OfflineInfo), global::Romsg.OfflineInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OnePieceInfo), global::Romsg.OnePieceInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PanelHeldItem), global::Romsg.PanelHeldItem.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PanelItem), global::Romsg.PanelItem.Parser, new[]{ "DroppedBy", "Variants" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ParagonLevelRune), global::Romsg.ParagonLevelRune.Parser, new[]{ "Points", "Rune" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PauseHighMultiplierTimeRsp), global::Romsg.PauseHighMultiplierTimeRsp.Parser, new[]{ "ConsumedTimeSeconds", "RemainingTimeSeconds", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PayInfo), global::Romsg.PayInfo.Parser, null, null, null, null, null),
@@ -1859,7 +1837,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RefreshSocialOutfitRes), global::Romsg.RefreshSocialOutfitRes.Parser, new[]{ "Err" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ResultNotify), global::Romsg.ResultNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ReviveInfo), global::Romsg.ReviveInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Role), global::Romsg.Role.Parser, new[]{ "Account", "Area", "Career", "CreateTime", "Face", "Hair", "Id", "LastLoginTime", "Level", "Name", "SceneEntry", "Sex", "X", "Y", "Z" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleGmtData), global::Romsg.RoleGmtData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleLoadFinishedRequest), global::Romsg.RoleLoadFinishedRequest.Parser, null, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleLoadFinishedRequest.Types.GameStartRequest), global::Romsg.RoleLoadFinishedRequest.Types.GameStartRequest.Parser, null, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleSkillPlayEffectInfo), global::Romsg.RoleSkillPlayEffectInfo.Parser, new[]{ "EffectId", "TickPoint" }, null, null, null, null),
@@ -40490,721 +40467,6 @@ public sealed partial class GID : pb::IMessage<GID>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GameData : pb::IMessage<GameData>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GameData> _parser = new pb::MessageParser<GameData>(() => new GameData());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GameData> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GameData() {
-  }
-
-  public GameData(GameData other) : this() {
-    aggregateNpcGrowth_ = other.aggregateNpcGrowth_;
-    bool_ = other.bool_;
-    clearNpcGrowth_ = other.clearNpcGrowth_;
-    command_ = other.command_;
-    defaults_ = other.defaults_;
-    derived_ = other.derived_;
-    extData_ = other.extData_;
-    findItems_ = other.findItems_;
-    float_ = other.float_;
-    int_ = other.int_;
-    itemName_ = other.itemName_;
-    jobAttributes_ = other.jobAttributes_;
-    mapName_ = other.mapName_;
-    maps_ = other.maps_.Clone();
-    number_ = other.number_;
-    pairs_ = other.pairs_;
-    row_ = other.row_;
-    skillTemplate_ = other.skillTemplate_;
-    skillTemplateTable_ = other.skillTemplateTable_;
-    string_ = other.string_;
-    table_ = other.table_;
-    tableHasRow_ = other.tableHasRow_;
-    text_ = other.text_;
-    textOf_ = other.textOf_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GameData Clone() {
-    return new GameData(this);
-  }
-
-  public const int AggregateNpcGrowthFieldNumber = 1;
-  private long aggregateNpcGrowth_;
-  public long AggregateNpcGrowth {
-    get { return aggregateNpcGrowth_; }
-    set {
-      aggregateNpcGrowth_ = value;
-    }
-  }
-
-  public const int BoolFieldNumber = 2;
-  private long bool_;
-  public long Bool {
-    get { return bool_; }
-    set {
-      bool_ = value;
-    }
-  }
-
-  public const int ClearNpcGrowthFieldNumber = 3;
-  private long clearNpcGrowth_;
-  public long ClearNpcGrowth {
-    get { return clearNpcGrowth_; }
-    set {
-      clearNpcGrowth_ = value;
-    }
-  }
-
-  public const int CommandFieldNumber = 4;
-  private long command_;
-  public long Command {
-    get { return command_; }
-    set {
-      command_ = value;
-    }
-  }
-
-  public const int DefaultsFieldNumber = 5;
-  private long defaults_;
-  public long Defaults {
-    get { return defaults_; }
-    set {
-      defaults_ = value;
-    }
-  }
-
-  public const int DerivedFieldNumber = 6;
-  private long derived_;
-  public long Derived {
-    get { return derived_; }
-    set {
-      derived_ = value;
-    }
-  }
-
-  public const int ExtDataFieldNumber = 7;
-  private long extData_;
-  public long ExtData {
-    get { return extData_; }
-    set {
-      extData_ = value;
-    }
-  }
-
-  public const int FindItemsFieldNumber = 8;
-  private long findItems_;
-  public long FindItems {
-    get { return findItems_; }
-    set {
-      findItems_ = value;
-    }
-  }
-
-  public const int FloatFieldNumber = 9;
-  private long float_;
-  public long Float {
-    get { return float_; }
-    set {
-      float_ = value;
-    }
-  }
-
-  public const int IntFieldNumber = 10;
-  private long int_;
-  public long Int {
-    get { return int_; }
-    set {
-      int_ = value;
-    }
-  }
-
-  public const int ItemNameFieldNumber = 11;
-  private long itemName_;
-  public long ItemName {
-    get { return itemName_; }
-    set {
-      itemName_ = value;
-    }
-  }
-
-  public const int JobAttributesFieldNumber = 12;
-  private long jobAttributes_;
-  public long JobAttributes {
-    get { return jobAttributes_; }
-    set {
-      jobAttributes_ = value;
-    }
-  }
-
-  public const int MapNameFieldNumber = 13;
-  private long mapName_;
-  public long MapName {
-    get { return mapName_; }
-    set {
-      mapName_ = value;
-    }
-  }
-
-  public const int MapsFieldNumber = 14;
-  private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_maps_codec
-      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 114);
-  private readonly pbc::MapField<long, global::Clientromsg.MapInfo> maps_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
-  public pbc::MapField<long, global::Clientromsg.MapInfo> Maps {
-    get { return maps_; }
-  }
-
-  public const int NumberFieldNumber = 15;
-  private long number_;
-  public long Number {
-    get { return number_; }
-    set {
-      number_ = value;
-    }
-  }
-
-  public const int PairsFieldNumber = 16;
-  private long pairs_;
-  public long Pairs {
-    get { return pairs_; }
-    set {
-      pairs_ = value;
-    }
-  }
-
-  public const int RowFieldNumber = 17;
-  private long row_;
-  public long Row {
-    get { return row_; }
-    set {
-      row_ = value;
-    }
-  }
-
-  public const int SkillTemplateFieldNumber = 18;
-  private long skillTemplate_;
-  public long SkillTemplate {
-    get { return skillTemplate_; }
-    set {
-      skillTemplate_ = value;
-    }
-  }
-
-  public const int SkillTemplateTableFieldNumber = 19;
-  private long skillTemplateTable_;
-  public long SkillTemplateTable {
-    get { return skillTemplateTable_; }
-    set {
-      skillTemplateTable_ = value;
-    }
-  }
-
-  public const int StringFieldNumber = 20;
-  private long string_;
-  public long String {
-    get { return string_; }
-    set {
-      string_ = value;
-    }
-  }
-
-  public const int TableFieldNumber = 21;
-  private long table_;
-  public long Table {
-    get { return table_; }
-    set {
-      table_ = value;
-    }
-  }
-
-  public const int TableHasRowFieldNumber = 22;
-  private long tableHasRow_;
-  public long TableHasRow {
-    get { return tableHasRow_; }
-    set {
-      tableHasRow_ = value;
-    }
-  }
-
-  public const int TextFieldNumber = 23;
-  private long text_;
-  public long Text {
-    get { return text_; }
-    set {
-      text_ = value;
-    }
-  }
-
-  public const int TextOfFieldNumber = 24;
-  private long textOf_;
-  public long TextOf {
-    get { return textOf_; }
-    set {
-      textOf_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GameData);
-  }
-
-  public bool Equals(GameData other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (AggregateNpcGrowth != other.AggregateNpcGrowth) return false;
-    if (Bool != other.Bool) return false;
-    if (ClearNpcGrowth != other.ClearNpcGrowth) return false;
-    if (Command != other.Command) return false;
-    if (Defaults != other.Defaults) return false;
-    if (Derived != other.Derived) return false;
-    if (ExtData != other.ExtData) return false;
-    if (FindItems != other.FindItems) return false;
-    if (Float != other.Float) return false;
-    if (Int != other.Int) return false;
-    if (ItemName != other.ItemName) return false;
-    if (JobAttributes != other.JobAttributes) return false;
-    if (MapName != other.MapName) return false;
-    if (!Maps.Equals(other.Maps)) return false;
-    if (Number != other.Number) return false;
-    if (Pairs != other.Pairs) return false;
-    if (Row != other.Row) return false;
-    if (SkillTemplate != other.SkillTemplate) return false;
-    if (SkillTemplateTable != other.SkillTemplateTable) return false;
-    if (String != other.String) return false;
-    if (Table != other.Table) return false;
-    if (TableHasRow != other.TableHasRow) return false;
-    if (Text != other.Text) return false;
-    if (TextOf != other.TextOf) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (AggregateNpcGrowth != 0L) hash ^= AggregateNpcGrowth.GetHashCode();
-    if (Bool != 0L) hash ^= Bool.GetHashCode();
-    if (ClearNpcGrowth != 0L) hash ^= ClearNpcGrowth.GetHashCode();
-    if (Command != 0L) hash ^= Command.GetHashCode();
-    if (Defaults != 0L) hash ^= Defaults.GetHashCode();
-    if (Derived != 0L) hash ^= Derived.GetHashCode();
-    if (ExtData != 0L) hash ^= ExtData.GetHashCode();
-    if (FindItems != 0L) hash ^= FindItems.GetHashCode();
-    if (Float != 0L) hash ^= Float.GetHashCode();
-    if (Int != 0L) hash ^= Int.GetHashCode();
-    if (ItemName != 0L) hash ^= ItemName.GetHashCode();
-    if (JobAttributes != 0L) hash ^= JobAttributes.GetHashCode();
-    if (MapName != 0L) hash ^= MapName.GetHashCode();
-    hash ^= Maps.GetHashCode();
-    if (Number != 0L) hash ^= Number.GetHashCode();
-    if (Pairs != 0L) hash ^= Pairs.GetHashCode();
-    if (Row != 0L) hash ^= Row.GetHashCode();
-    if (SkillTemplate != 0L) hash ^= SkillTemplate.GetHashCode();
-    if (SkillTemplateTable != 0L) hash ^= SkillTemplateTable.GetHashCode();
-    if (String != 0L) hash ^= String.GetHashCode();
-    if (Table != 0L) hash ^= Table.GetHashCode();
-    if (TableHasRow != 0L) hash ^= TableHasRow.GetHashCode();
-    if (Text != 0L) hash ^= Text.GetHashCode();
-    if (TextOf != 0L) hash ^= TextOf.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AggregateNpcGrowth != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(AggregateNpcGrowth);
-    }
-    if (Bool != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Bool);
-    }
-    if (ClearNpcGrowth != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(ClearNpcGrowth);
-    }
-    if (Command != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(Command);
-    }
-    if (Defaults != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(Defaults);
-    }
-    if (Derived != 0L) {
-      output.WriteRawTag(48);
-      output.WriteInt64(Derived);
-    }
-    if (ExtData != 0L) {
-      output.WriteRawTag(56);
-      output.WriteInt64(ExtData);
-    }
-    if (FindItems != 0L) {
-      output.WriteRawTag(64);
-      output.WriteInt64(FindItems);
-    }
-    if (Float != 0L) {
-      output.WriteRawTag(72);
-      output.WriteInt64(Float);
-    }
-    if (Int != 0L) {
-      output.WriteRawTag(80);
-      output.WriteInt64(Int);
-    }
-    if (ItemName != 0L) {
-      output.WriteRawTag(88);
-      output.WriteInt64(ItemName);
-    }
-    if (JobAttributes != 0L) {
-      output.WriteRawTag(96);
-      output.WriteInt64(JobAttributes);
-    }
-    if (MapName != 0L) {
-      output.WriteRawTag(104);
-      output.WriteInt64(MapName);
-    }
-    maps_.WriteTo(ref output, _map_maps_codec);
-    if (Number != 0L) {
-      output.WriteRawTag(120);
-      output.WriteInt64(Number);
-    }
-    if (Pairs != 0L) {
-      output.WriteRawTag(128, 1);
-      output.WriteInt64(Pairs);
-    }
-    if (Row != 0L) {
-      output.WriteRawTag(136, 1);
-      output.WriteInt64(Row);
-    }
-    if (SkillTemplate != 0L) {
-      output.WriteRawTag(144, 1);
-      output.WriteInt64(SkillTemplate);
-    }
-    if (SkillTemplateTable != 0L) {
-      output.WriteRawTag(152, 1);
-      output.WriteInt64(SkillTemplateTable);
-    }
-    if (String != 0L) {
-      output.WriteRawTag(160, 1);
-      output.WriteInt64(String);
-    }
-    if (Table != 0L) {
-      output.WriteRawTag(168, 1);
-      output.WriteInt64(Table);
-    }
-    if (TableHasRow != 0L) {
-      output.WriteRawTag(176, 1);
-      output.WriteInt64(TableHasRow);
-    }
-    if (Text != 0L) {
-      output.WriteRawTag(184, 1);
-      output.WriteInt64(Text);
-    }
-    if (TextOf != 0L) {
-      output.WriteRawTag(192, 1);
-      output.WriteInt64(TextOf);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (AggregateNpcGrowth != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(AggregateNpcGrowth);
-    }
-    if (Bool != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Bool);
-    }
-    if (ClearNpcGrowth != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ClearNpcGrowth);
-    }
-    if (Command != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Command);
-    }
-    if (Defaults != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Defaults);
-    }
-    if (Derived != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Derived);
-    }
-    if (ExtData != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ExtData);
-    }
-    if (FindItems != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(FindItems);
-    }
-    if (Float != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Float);
-    }
-    if (Int != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Int);
-    }
-    if (ItemName != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ItemName);
-    }
-    if (JobAttributes != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobAttributes);
-    }
-    if (MapName != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MapName);
-    }
-    size += maps_.CalculateSize(_map_maps_codec);
-    if (Number != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Number);
-    }
-    if (Pairs != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Pairs);
-    }
-    if (Row != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Row);
-    }
-    if (SkillTemplate != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplate);
-    }
-    if (SkillTemplateTable != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SkillTemplateTable);
-    }
-    if (String != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(String);
-    }
-    if (Table != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Table);
-    }
-    if (TableHasRow != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TableHasRow);
-    }
-    if (Text != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Text);
-    }
-    if (TextOf != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TextOf);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GameData other) {
-    if (other == null) {
-      return;
-    }
-    if (other.AggregateNpcGrowth != 0L) {
-      AggregateNpcGrowth = other.AggregateNpcGrowth;
-    }
-    if (other.Bool != 0L) {
-      Bool = other.Bool;
-    }
-    if (other.ClearNpcGrowth != 0L) {
-      ClearNpcGrowth = other.ClearNpcGrowth;
-    }
-    if (other.Command != 0L) {
-      Command = other.Command;
-    }
-    if (other.Defaults != 0L) {
-      Defaults = other.Defaults;
-    }
-    if (other.Derived != 0L) {
-      Derived = other.Derived;
-    }
-    if (other.ExtData != 0L) {
-      ExtData = other.ExtData;
-    }
-    if (other.FindItems != 0L) {
-      FindItems = other.FindItems;
-    }
-    if (other.Float != 0L) {
-      Float = other.Float;
-    }
-    if (other.Int != 0L) {
-      Int = other.Int;
-    }
-    if (other.ItemName != 0L) {
-      ItemName = other.ItemName;
-    }
-    if (other.JobAttributes != 0L) {
-      JobAttributes = other.JobAttributes;
-    }
-    if (other.MapName != 0L) {
-      MapName = other.MapName;
-    }
-    maps_.MergeFrom(other.maps_);
-    if (other.Number != 0L) {
-      Number = other.Number;
-    }
-    if (other.Pairs != 0L) {
-      Pairs = other.Pairs;
-    }
-    if (other.Row != 0L) {
-      Row = other.Row;
-    }
-    if (other.SkillTemplate != 0L) {
-      SkillTemplate = other.SkillTemplate;
-    }
-    if (other.SkillTemplateTable != 0L) {
-      SkillTemplateTable = other.SkillTemplateTable;
-    }
-    if (other.String != 0L) {
-      String = other.String;
-    }
-    if (other.Table != 0L) {
-      Table = other.Table;
-    }
-    if (other.TableHasRow != 0L) {
-      TableHasRow = other.TableHasRow;
-    }
-    if (other.Text != 0L) {
-      Text = other.Text;
-    }
-    if (other.TextOf != 0L) {
-      TextOf = other.TextOf;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          AggregateNpcGrowth = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          Bool = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          ClearNpcGrowth = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          Command = input.ReadInt64();
-          break;
-        }
-        case 40: {
-          Defaults = input.ReadInt64();
-          break;
-        }
-        case 48: {
-          Derived = input.ReadInt64();
-          break;
-        }
-        case 56: {
-          ExtData = input.ReadInt64();
-          break;
-        }
-        case 64: {
-          FindItems = input.ReadInt64();
-          break;
-        }
-        case 72: {
-          Float = input.ReadInt64();
-          break;
-        }
-        case 80: {
-          Int = input.ReadInt64();
-          break;
-        }
-        case 88: {
-          ItemName = input.ReadInt64();
-          break;
-        }
-        case 96: {
-          JobAttributes = input.ReadInt64();
-          break;
-        }
-        case 104: {
-          MapName = input.ReadInt64();
-          break;
-        }
-        case 114: {
-          maps_.AddEntriesFrom(ref input, _map_maps_codec);
-          break;
-        }
-        case 120: {
-          Number = input.ReadInt64();
-          break;
-        }
-        case 128: {
-          Pairs = input.ReadInt64();
-          break;
-        }
-        case 136: {
-          Row = input.ReadInt64();
-          break;
-        }
-        case 144: {
-          SkillTemplate = input.ReadInt64();
-          break;
-        }
-        case 152: {
-          SkillTemplateTable = input.ReadInt64();
-          break;
-        }
-        case 160: {
-          String = input.ReadInt64();
-          break;
-        }
-        case 168: {
-          Table = input.ReadInt64();
-          break;
-        }
-        case 176: {
-          TableHasRow = input.ReadInt64();
-          break;
-        }
-        case 184: {
-          Text = input.ReadInt64();
-          break;
-        }
-        case 192: {
-          TextOf = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
     , pb::IBufferMessage
 {
@@ -41213,7 +40475,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   public static pb::MessageParser<GatherJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41330,7 +40592,7 @@ public sealed partial class GenerateAFKDropSnapshotRsp : pb::IMessage<GenerateAF
   public static pb::MessageParser<GenerateAFKDropSnapshotRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41455,7 +40717,7 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   public static pb::MessageParser<GenreInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41572,7 +40834,7 @@ public sealed partial class GetDungeonStatisticsInDungeonResp : pb::IMessage<Get
   public static pb::MessageParser<GetDungeonStatisticsInDungeonResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41729,7 +40991,7 @@ public sealed partial class GetEliteGroupDataRes : pb::IMessage<GetEliteGroupDat
   public static pb::MessageParser<GetEliteGroupDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41846,7 +41108,7 @@ public sealed partial class GetGuildCampFireRsp : pb::IMessage<GetGuildCampFireR
   public static pb::MessageParser<GetGuildCampFireRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41996,7 +41258,7 @@ public sealed partial class GetGuildItemDataResp : pb::IMessage<GetGuildItemData
   public static pb::MessageParser<GetGuildItemDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42153,7 +41415,7 @@ public sealed partial class GetGuildWartimeToolBelongListRsp : pb::IMessage<GetG
   public static pb::MessageParser<GetGuildWartimeToolBelongListRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42296,7 +41558,7 @@ public sealed partial class GetRechargeFirstAwardResp : pb::IMessage<GetRecharge
   public static pb::MessageParser<GetRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42440,7 +41702,7 @@ public sealed partial class GetTeamListReq : pb::IMessage<GetTeamListReq>
   public static pb::MessageParser<GetTeamListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42591,7 +41853,7 @@ public sealed partial class GetTeamListResp : pb::IMessage<GetTeamListResp>
   public static pb::MessageParser<GetTeamListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42708,7 +41970,7 @@ public sealed partial class GlobalInfo : pb::IMessage<GlobalInfo>
   public static pb::MessageParser<GlobalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42807,7 +42069,7 @@ public sealed partial class GlobalObjectNotify : pb::IMessage<GlobalObjectNotify
   public static pb::MessageParser<GlobalObjectNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42906,7 +42168,7 @@ public sealed partial class GlorySync : pb::IMessage<GlorySync>
   public static pb::MessageParser<GlorySync> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43005,7 +42267,7 @@ public sealed partial class GrowthClassGetRankRewardReq : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43130,7 +42392,7 @@ public sealed partial class GrowthClassGetRankRewardRsp : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43281,7 +42543,7 @@ public sealed partial class GuardianEffectNotifyAck : pb::IMessage<GuardianEffec
   public static pb::MessageParser<GuardianEffectNotifyAck> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43432,7 +42694,7 @@ public sealed partial class GuideInfo : pb::IMessage<GuideInfo>
   public static pb::MessageParser<GuideInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43531,7 +42793,7 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   public static pb::MessageParser<GuildActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43682,7 +42944,7 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   public static pb::MessageParser<GuildApplyEnterInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43911,7 +43173,7 @@ public sealed partial class GuildAttackCityBuildReq : pb::IMessage<GuildAttackCi
   public static pb::MessageParser<GuildAttackCityBuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44068,7 +43330,7 @@ public sealed partial class GuildAttackCityBuildResp : pb::IMessage<GuildAttackC
   public static pb::MessageParser<GuildAttackCityBuildResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44225,7 +43487,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public static pb::MessageParser<GuildBaseInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45138,7 +44400,7 @@ public sealed partial class GuildBonusInfo : pb::IMessage<GuildBonusInfo>
   public static pb::MessageParser<GuildBonusInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45281,7 +44543,7 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
   public static pb::MessageParser<GuildBroadEmailReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45406,7 +44668,7 @@ public sealed partial class GuildBroadEmailResp : pb::IMessage<GuildBroadEmailRe
   public static pb::MessageParser<GuildBroadEmailResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45583,7 +44845,7 @@ public sealed partial class GuildBuildLevelUpReq : pb::IMessage<GuildBuildLevelU
   public static pb::MessageParser<GuildBuildLevelUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45708,7 +44970,7 @@ public sealed partial class GuildBuildLevelUpResp : pb::IMessage<GuildBuildLevel
   public static pb::MessageParser<GuildBuildLevelUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45885,7 +45147,7 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   public static pb::MessageParser<GuildBuilding> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46062,7 +45324,7 @@ public sealed partial class GuildCampFireAddAccelerantReq : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46213,7 +45475,7 @@ public sealed partial class GuildCampFireAddAccelerantRsp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46338,7 +45600,7 @@ public sealed partial class GuildCampFireBossDeadNotify : pb::IMessage<GuildCamp
   public static pb::MessageParser<GuildCampFireBossDeadNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46437,7 +45699,7 @@ public sealed partial class GuildCampFireCreateMonsterFruitNotify : pb::IMessage
   public static pb::MessageParser<GuildCampFireCreateMonsterFruitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46586,7 +45848,7 @@ public sealed partial class GuildCampFireFinishNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireFinishNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46685,7 +45947,7 @@ public sealed partial class GuildCampFireHurrayNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireHurrayNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46810,7 +46072,7 @@ public sealed partial class GuildCampFireLuckyPlayerInfo : pb::IMessage<GuildCam
   public static pb::MessageParser<GuildCampFireLuckyPlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47006,7 +46268,7 @@ public sealed partial class GuildCampFireLuckyPlayerNotify : pb::IMessage<GuildC
   public static pb::MessageParser<GuildCampFireLuckyPlayerNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47149,7 +46411,7 @@ public sealed partial class GuildCampFireShowInfo : pb::IMessage<GuildCampFireSh
   public static pb::MessageParser<GuildCampFireShowInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47326,7 +46588,7 @@ public sealed partial class GuildCampFireStageInfo : pb::IMessage<GuildCampFireS
   public static pb::MessageParser<GuildCampFireStageInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47561,7 +46823,7 @@ public sealed partial class GuildCancleCreateResp : pb::IMessage<GuildCancleCrea
   public static pb::MessageParser<GuildCancleCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47686,7 +46948,7 @@ public sealed partial class GuildCatShopDepartResp : pb::IMessage<GuildCatShopDe
   public static pb::MessageParser<GuildCatShopDepartResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47869,7 +47131,7 @@ public sealed partial class GuildCatShopHelpNotify : pb::IMessage<GuildCatShopHe
   public static pb::MessageParser<GuildCatShopHelpNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47994,7 +47256,7 @@ public sealed partial class GuildCatShopItemHelpListResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48189,7 +47451,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpOtherReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48359,7 +47621,7 @@ public sealed partial class GuildCatShopItemHelpOtherResp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCatShopItemHelpOtherResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48588,7 +47850,7 @@ public sealed partial class GuildCatShopItemHelpSku : pb::IMessage<GuildCatShopI
   public static pb::MessageParser<GuildCatShopItemHelpSku> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48765,7 +48027,7 @@ public sealed partial class GuildCatShopItemSubmitReq : pb::IMessage<GuildCatSho
   public static pb::MessageParser<GuildCatShopItemSubmitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48916,7 +48178,7 @@ public sealed partial class GuildCatShopItemSubmitResp : pb::IMessage<GuildCatSh
   public static pb::MessageParser<GuildCatShopItemSubmitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49203,7 +48465,7 @@ public sealed partial class GuildCatShopItemWantHelpReq : pb::IMessage<GuildCatS
   public static pb::MessageParser<GuildCatShopItemWantHelpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49380,7 +48642,7 @@ public sealed partial class GuildCatShopItemWantHelpResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemWantHelpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49589,7 +48851,7 @@ public sealed partial class GuildCatShopRefreshReq : pb::IMessage<GuildCatShopRe
   public static pb::MessageParser<GuildCatShopRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49714,7 +48976,7 @@ public sealed partial class GuildCatShopRefreshResp : pb::IMessage<GuildCatShopR
   public static pb::MessageParser<GuildCatShopRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49839,7 +49101,7 @@ public sealed partial class GuildCatShopShowResp : pb::IMessage<GuildCatShopShow
   public static pb::MessageParser<GuildCatShopShowResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50139,7 +49401,7 @@ public sealed partial class GuildChangeOfficialReq : pb::IMessage<GuildChangeOff
   public static pb::MessageParser<GuildChangeOfficialReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50316,7 +49578,7 @@ public sealed partial class GuildChangeOfficialResp : pb::IMessage<GuildChangeOf
   public static pb::MessageParser<GuildChangeOfficialResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50519,7 +49781,7 @@ public sealed partial class GuildConveneNtf : pb::IMessage<GuildConveneNtf>
   public static pb::MessageParser<GuildConveneNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50670,7 +49932,7 @@ public sealed partial class GuildConveneRes : pb::IMessage<GuildConveneRes>
   public static pb::MessageParser<GuildConveneRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50795,7 +50057,7 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   public static pb::MessageParser<GuildCreateHelperInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51076,7 +50338,7 @@ public sealed partial class GuildCreateHelperLeaveReq : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperLeaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51201,7 +50463,7 @@ public sealed partial class GuildCreateHelperLeaveResp : pb::IMessage<GuildCreat
   public static pb::MessageParser<GuildCreateHelperLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51352,7 +50614,7 @@ public sealed partial class GuildCreateHelperListReq : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51477,7 +50739,7 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51807,7 +51069,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   public static pb::MessageParser<GuildCreateHelperMemberChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52004,7 +51266,7 @@ public sealed partial class GuildCreateHelperOpeReq : pb::IMessage<GuildCreateHe
   public static pb::MessageParser<GuildCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52122,7 +51384,7 @@ public sealed partial class GuildCreateHelperOpeResp : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52420,7 +51682,7 @@ public sealed partial class GuildCreateReq : pb::IMessage<GuildCreateReq>
   public static pb::MessageParser<GuildCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52655,7 +51917,7 @@ public sealed partial class GuildCreateResp : pb::IMessage<GuildCreateResp>
   public static pb::MessageParser<GuildCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52780,7 +52042,7 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
   public static pb::MessageParser<GuildDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52957,7 +52219,7 @@ public sealed partial class GuildDetailInfoReq : pb::IMessage<GuildDetailInfoReq
   public static pb::MessageParser<GuildDetailInfoReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53082,7 +52344,7 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
   public static pb::MessageParser<GuildDetailInfoResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53303,7 +52565,7 @@ public sealed partial class GuildDraculaSelectBrideNtf : pb::IMessage<GuildDracu
   public static pb::MessageParser<GuildDraculaSelectBrideNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53460,7 +52722,7 @@ public sealed partial class GuildDraculaWeddingCompleteNtf : pb::IMessage<GuildD
   public static pb::MessageParser<GuildDraculaWeddingCompleteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53701,7 +52963,7 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   public static pb::MessageParser<GuildDraculaWeddingStateNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53884,7 +53146,7 @@ public sealed partial class GuildDungeonChallengeOpenReq : pb::IMessage<GuildDun
   public static pb::MessageParser<GuildDungeonChallengeOpenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54035,7 +53297,7 @@ public sealed partial class GuildDungeonChallengeOpenResp : pb::IMessage<GuildDu
   public static pb::MessageParser<GuildDungeonChallengeOpenResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54212,7 +53474,7 @@ public sealed partial class GuildDungeonChallengeResp : pb::IMessage<GuildDungeo
   public static pb::MessageParser<GuildDungeonChallengeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54369,7 +53631,7 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
   public static pb::MessageParser<GuildEditResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54792,7 +54054,7 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
   public static pb::MessageParser<GuildEnterApplyChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54950,7 +54212,7 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
   public static pb::MessageParser<GuildEnterApplyOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55120,7 +54382,7 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   public static pb::MessageParser<GuildEnterApplyOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55470,7 +54732,7 @@ public sealed partial class GuildEnterApplyReq : pb::IMessage<GuildEnterApplyReq
   public static pb::MessageParser<GuildEnterApplyReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55640,7 +54902,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
   public static pb::MessageParser<GuildEnterApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55990,7 +55252,7 @@ public sealed partial class GuildEnterHomeResp : pb::IMessage<GuildEnterHomeResp
   public static pb::MessageParser<GuildEnterHomeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56141,7 +55403,7 @@ public sealed partial class GuildEventData : pb::IMessage<GuildEventData>
   public static pb::MessageParser<GuildEventData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56343,7 +55605,7 @@ public sealed partial class GuildEventReq : pb::IMessage<GuildEventReq>
   public static pb::MessageParser<GuildEventReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56565,7 +55827,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
   public static pb::MessageParser<GuildEventResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57045,7 +56307,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   public static pb::MessageParser<GuildFullInfoNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58025,7 +57287,7 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
   public static pb::MessageParser<GuildInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58228,7 +57490,7 @@ public sealed partial class GuildInviteAckReq : pb::IMessage<GuildInviteAckReq>
   public static pb::MessageParser<GuildInviteAckReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58405,7 +57667,7 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
   public static pb::MessageParser<GuildInviteAckResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58582,7 +57844,7 @@ public sealed partial class GuildInviteNtf : pb::IMessage<GuildInviteNtf>
   public static pb::MessageParser<GuildInviteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58765,7 +58027,7 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
   public static pb::MessageParser<GuildInviteReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58909,7 +58171,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   public static pb::MessageParser<GuildInviteResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59233,7 +58495,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
   public static pb::MessageParser<GuildItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59350,7 +58612,7 @@ public sealed partial class GuildItemDataIncrement : pb::IMessage<GuildItemDataI
   public static pb::MessageParser<GuildItemDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59449,7 +58711,7 @@ public sealed partial class GuildMemberIDListReq : pb::IMessage<GuildMemberIDLis
   public static pb::MessageParser<GuildMemberIDListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59574,7 +58836,7 @@ public sealed partial class GuildMemberIDListResp : pb::IMessage<GuildMemberIDLi
   public static pb::MessageParser<GuildMemberIDListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59718,7 +58980,7 @@ public sealed partial class GuildMemberInfo : pb::IMessage<GuildMemberInfo>
   public static pb::MessageParser<GuildMemberInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60077,7 +59339,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public static pb::MessageParser<GuildMemberInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60262,7 +59524,7 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
   public static pb::MessageParser<GuildMemberKickReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60406,7 +59668,7 @@ public sealed partial class GuildMemberKickResp : pb::IMessage<GuildMemberKickRe
   public static pb::MessageParser<GuildMemberKickResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60550,7 +59812,7 @@ public sealed partial class GuildMemberLeaveResp : pb::IMessage<GuildMemberLeave
   public static pb::MessageParser<GuildMemberLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60675,7 +59937,7 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   public static pb::MessageParser<GuildMergeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60954,7 +60216,7 @@ public sealed partial class GuildMoneyRankResp : pb::IMessage<GuildMoneyRankResp
   public static pb::MessageParser<GuildMoneyRankResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61072,7 +60334,7 @@ public sealed partial class GuildNotify : pb::IMessage<GuildNotify>
   public static pb::MessageParser<GuildNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61171,7 +60433,7 @@ public sealed partial class GuildPeachApplyResp : pb::IMessage<GuildPeachApplyRe
   public static pb::MessageParser<GuildPeachApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61296,7 +60558,7 @@ public sealed partial class GuildPeachInfo : pb::IMessage<GuildPeachInfo>
   public static pb::MessageParser<GuildPeachInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61570,7 +60832,7 @@ public sealed partial class GuildPeachReq : pb::IMessage<GuildPeachReq>
   public static pb::MessageParser<GuildPeachReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61695,7 +60957,7 @@ public sealed partial class GuildPeachResp : pb::IMessage<GuildPeachResp>
   public static pb::MessageParser<GuildPeachResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61846,7 +61108,7 @@ public sealed partial class GuildRecommendListReq : pb::IMessage<GuildRecommendL
   public static pb::MessageParser<GuildRecommendListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62049,7 +61311,7 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
   public static pb::MessageParser<GuildRecommendListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62244,7 +61506,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   public static pb::MessageParser<GuildRedotNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62434,7 +61696,7 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   public static pb::MessageParser<GuildResource> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62663,7 +61925,7 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
   public static pb::MessageParser<GuildVehicleUseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62788,7 +62050,7 @@ public sealed partial class GuildVehicleUseRsp : pb::IMessage<GuildVehicleUseRsp
   public static pb::MessageParser<GuildVehicleUseRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62913,7 +62175,7 @@ public sealed partial class GuildWartimeInfoIncrement : pb::IMessage<GuildWartim
   public static pb::MessageParser<GuildWartimeInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63012,7 +62274,7 @@ public sealed partial class GuildWartimeItem : pb::IMessage<GuildWartimeItem>
   public static pb::MessageParser<GuildWartimeItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63163,7 +62425,7 @@ public sealed partial class GuildWartimeItemPermissionClient : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeItemPermissionClient> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63306,7 +62568,7 @@ public sealed partial class GuildWartimeStoreItemAddResp : pb::IMessage<GuildWar
   public static pb::MessageParser<GuildWartimeStoreItemAddResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63431,7 +62693,7 @@ public sealed partial class GuildWartimeStoreItemCancelUseResp : pb::IMessage<Gu
   public static pb::MessageParser<GuildWartimeStoreItemCancelUseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63588,7 +62850,7 @@ public sealed partial class GuildWartimeStoreItemNtf : pb::IMessage<GuildWartime
   public static pb::MessageParser<GuildWartimeStoreItemNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63706,7 +62968,7 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeStorePrepayReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63831,7 +63093,7 @@ public sealed partial class GuildWartimeStorePrepayResp : pb::IMessage<GuildWart
   public static pb::MessageParser<GuildWartimeStorePrepayResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63988,7 +63250,7 @@ public sealed partial class GuildWartimeToolBelongDetailInfo : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeToolBelongDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64171,7 +63433,7 @@ public sealed partial class GuildWartimeToolBelongInfo : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeToolBelongInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64322,7 +63584,7 @@ public sealed partial class GuildWartimeToolBelongInfoChangeNtf : pb::IMessage<G
   public static pb::MessageParser<GuildWartimeToolBelongInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64440,7 +63702,7 @@ public sealed partial class GuildWartimeToolBelongOperReq : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64617,7 +63879,7 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64820,7 +64082,7 @@ public sealed partial class GuildWartimeToolExchangeOperReq : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64997,7 +64259,7 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65200,7 +64462,7 @@ public sealed partial class GuildWartimeToolRolePermissionNtf : pb::IMessage<Gui
   public static pb::MessageParser<GuildWartimeToolRolePermissionNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65351,7 +64613,7 @@ public sealed partial class HasClientSDKInfo : pb::IMessage<HasClientSDKInfo>
   public static pb::MessageParser<HasClientSDKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65450,7 +64712,7 @@ public sealed partial class HeroPosActionInfo : pb::IMessage<HeroPosActionInfo>
   public static pb::MessageParser<HeroPosActionInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65601,7 +64863,7 @@ public sealed partial class HeroPosAndSyStatInfo : pb::IMessage<HeroPosAndSyStat
   public static pb::MessageParser<HeroPosAndSyStatInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65744,7 +65006,7 @@ public sealed partial class HeroicSpiritChallengeReq : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65869,7 +65131,7 @@ public sealed partial class HeroicSpiritChallengeRes : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65994,7 +65256,7 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
   public static pb::MessageParser<HeroicSpiritPrayRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66119,7 +65381,7 @@ public sealed partial class InStatus : pb::IMessage<InStatus>
   public static pb::MessageParser<InStatus> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66218,7 +65480,7 @@ public sealed partial class InventoryGridPlan : pb::IMessage<InventoryGridPlan>
   public static pb::MessageParser<InventoryGridPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66317,7 +65579,7 @@ public sealed partial class InviteCreateHelperNotify : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66546,7 +65808,7 @@ public sealed partial class InviteCreateHelperOpeReq : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66697,7 +65959,7 @@ public sealed partial class InviteCreateHelperOpeRes : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66822,7 +66084,7 @@ public sealed partial class InviteCreateHelperTokenReq : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66947,7 +66209,7 @@ public sealed partial class InviteCreateHelperTokenRes : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67098,7 +66360,7 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
   public static pb::MessageParser<InviteIntoTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67223,7 +66485,7 @@ public sealed partial class InviteIntoTeamResp : pb::IMessage<InviteIntoTeamResp
   public static pb::MessageParser<InviteIntoTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67348,7 +66610,7 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67525,7 +66787,7 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67702,7 +66964,7 @@ public sealed partial class InviteeResp : pb::IMessage<InviteeResp>
   public static pb::MessageParser<InviteeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67853,7 +67115,7 @@ public sealed partial class InviteeRespResp : pb::IMessage<InviteeRespResp>
   public static pb::MessageParser<InviteeRespResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68004,7 +67266,7 @@ public sealed partial class ItemExchangeReq : pb::IMessage<ItemExchangeReq>
   public static pb::MessageParser<ItemExchangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68155,7 +67417,7 @@ public sealed partial class ItemExchangeResp : pb::IMessage<ItemExchangeResp>
   public static pb::MessageParser<ItemExchangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68280,7 +67542,7 @@ public sealed partial class ItemProcessResult : pb::IMessage<ItemProcessResult>
   public static pb::MessageParser<ItemProcessResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68657,7 +67919,7 @@ public sealed partial class ItemStruct : pb::IMessage<ItemStruct>
   public static pb::MessageParser<ItemStruct> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68808,7 +68070,7 @@ public sealed partial class LeaseCareerSpecialItemReq : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68933,7 +68195,7 @@ public sealed partial class LeaseCareerSpecialItemRsp : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69058,7 +68320,7 @@ public sealed partial class LeaveTeamResp : pb::IMessage<LeaveTeamResp>
   public static pb::MessageParser<LeaveTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69183,7 +68445,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
   public static pb::MessageParser<LibraryCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69386,7 +68648,7 @@ public sealed partial class LibraryCardUnlockReq : pb::IMessage<LibraryCardUnloc
   public static pb::MessageParser<LibraryCardUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69537,7 +68799,7 @@ public sealed partial class LibraryCardUnlockResp : pb::IMessage<LibraryCardUnlo
   public static pb::MessageParser<LibraryCardUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69688,7 +68950,7 @@ public sealed partial class LibraryInfo : pb::IMessage<LibraryInfo>
   public static pb::MessageParser<LibraryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69787,7 +69049,7 @@ public sealed partial class LibraryMonsterUnlockReq : pb::IMessage<LibraryMonste
   public static pb::MessageParser<LibraryMonsterUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69912,7 +69174,7 @@ public sealed partial class LibraryMonsterUnlockResp : pb::IMessage<LibraryMonst
   public static pb::MessageParser<LibraryMonsterUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70037,7 +69299,7 @@ public sealed partial class LibrarySwitchThemeReq : pb::IMessage<LibrarySwitchTh
   public static pb::MessageParser<LibrarySwitchThemeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70162,7 +69424,7 @@ public sealed partial class LibrarySwitchThemeResp : pb::IMessage<LibrarySwitchT
   public static pb::MessageParser<LibrarySwitchThemeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70313,7 +69575,7 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
   public static pb::MessageParser<LifeJobTitleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70475,7 +69737,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   public static pb::MessageParser<LifeJobTitleSkillInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70677,7 +69939,7 @@ public sealed partial class LifeJobToolsInfo : pb::IMessage<LifeJobToolsInfo>
   public static pb::MessageParser<LifeJobToolsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70776,7 +70038,7 @@ public sealed partial class LifejobInfo : pb::IMessage<LifejobInfo>
   public static pb::MessageParser<LifejobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70875,7 +70137,7 @@ public sealed partial class LongSet : pb::IMessage<LongSet>
   public static pb::MessageParser<LongSet> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70974,7 +70236,7 @@ public sealed partial class LotteryData : pb::IMessage<LotteryData>
   public static pb::MessageParser<LotteryData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71073,7 +70335,7 @@ public sealed partial class LotteryItemData : pb::IMessage<LotteryItemData>
   public static pb::MessageParser<LotteryItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71302,7 +70564,7 @@ public sealed partial class LotteryModuleDailyCount : pb::IMessage<LotteryModule
   public static pb::MessageParser<LotteryModuleDailyCount> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71427,7 +70689,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   public static pb::MessageParser<LotteryPityRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71630,7 +70892,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public static pb::MessageParser<LotteryPoolData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71807,7 +71069,7 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
   public static pb::MessageParser<LotteryReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71958,7 +71220,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   public static pb::MessageParser<LotteryResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72178,7 +71440,7 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
   public static pb::MessageParser<MGGuildInfoRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72309,7 +71571,7 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
   public static pb::MessageParser<MGGuildListRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72478,7 +71740,7 @@ public sealed partial class MailItemList : pb::IMessage<MailItemList>
   public static pb::MessageParser<MailItemList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72595,7 +71857,7 @@ public sealed partial class MapNotify : pb::IMessage<MapNotify>
   public static pb::MessageParser<MapNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72694,7 +71956,7 @@ public sealed partial class MarkNotify : pb::IMessage<MarkNotify>
   public static pb::MessageParser<MarkNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72793,7 +72055,7 @@ public sealed partial class MatchInfo : pb::IMessage<MatchInfo>
   public static pb::MessageParser<MatchInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72892,7 +72154,7 @@ public sealed partial class MedicinesAutoUseSetRes : pb::IMessage<MedicinesAutoU
   public static pb::MessageParser<MedicinesAutoUseSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73043,7 +72305,7 @@ public sealed partial class MergeGuildDetailDataReq : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73194,7 +72456,7 @@ public sealed partial class MergeGuildDetailDataRes : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73512,7 +72774,7 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
   public static pb::MessageParser<MergeGuildOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73663,7 +72925,7 @@ public sealed partial class MergeGuildOpeRes : pb::IMessage<MergeGuildOpeRes>
   public static pb::MessageParser<MergeGuildOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73814,7 +73076,7 @@ public sealed partial class MountEtchant : pb::IMessage<MountEtchant>
   public static pb::MessageParser<MountEtchant> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73932,7 +73194,7 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
   public static pb::MessageParser<MountEtchantRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74109,7 +73371,7 @@ public sealed partial class MountEtchantRefreshResp : pb::IMessage<MountEtchantR
   public static pb::MessageParser<MountEtchantRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74292,7 +73554,7 @@ public sealed partial class MountEtchantSaveReq : pb::IMessage<MountEtchantSaveR
   public static pb::MessageParser<MountEtchantSaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74495,7 +73757,7 @@ public sealed partial class MountEtchantSaveResp : pb::IMessage<MountEtchantSave
   public static pb::MessageParser<MountEtchantSaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74620,7 +73882,7 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
   public static pb::MessageParser<MountInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74771,7 +74033,7 @@ public sealed partial class MountSetEtchantPlanReq : pb::IMessage<MountSetEtchan
   public static pb::MessageParser<MountSetEtchantPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74922,7 +74184,7 @@ public sealed partial class MountSetEtchantPlanResp : pb::IMessage<MountSetEtcha
   public static pb::MessageParser<MountSetEtchantPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75047,7 +74309,7 @@ public sealed partial class MsgDSInfo : pb::IMessage<MsgDSInfo>
   public static pb::MessageParser<MsgDSInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75198,7 +74460,7 @@ public sealed partial class NewActivityInfo : pb::IMessage<NewActivityInfo>
   public static pb::MessageParser<NewActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75297,7 +74559,7 @@ public sealed partial class NotifyInvitee : pb::IMessage<NotifyInvitee>
   public static pb::MessageParser<NotifyInvitee> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75454,7 +74716,7 @@ public sealed partial class OfflineInfo : pb::IMessage<OfflineInfo>
   public static pb::MessageParser<OfflineInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75553,7 +74815,7 @@ public sealed partial class OnePieceInfo : pb::IMessage<OnePieceInfo>
   public static pb::MessageParser<OnePieceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75644,256 +74906,6 @@ public sealed partial class OnePieceInfo : pb::IMessage<OnePieceInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class PanelHeldItem : pb::IMessage<PanelHeldItem>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<PanelHeldItem> _parser = new pb::MessageParser<PanelHeldItem>(() => new PanelHeldItem());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<PanelHeldItem> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public PanelHeldItem() {
-  }
-
-  public PanelHeldItem(PanelHeldItem other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public PanelHeldItem Clone() {
-    return new PanelHeldItem(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as PanelHeldItem);
-  }
-
-  public bool Equals(PanelHeldItem other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(PanelHeldItem other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class PanelItem : pb::IMessage<PanelItem>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<PanelItem> _parser = new pb::MessageParser<PanelItem>(() => new PanelItem());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<PanelItem> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public PanelItem() {
-  }
-
-  public PanelItem(PanelItem other) : this() {
-    droppedBy_ = other.droppedBy_;
-    variants_ = other.variants_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public PanelItem Clone() {
-    return new PanelItem(this);
-  }
-
-  public const int DroppedByFieldNumber = 1;
-  private long droppedBy_;
-  public long DroppedBy {
-    get { return droppedBy_; }
-    set {
-      droppedBy_ = value;
-    }
-  }
-
-  public const int VariantsFieldNumber = 2;
-  private long variants_;
-  public long Variants {
-    get { return variants_; }
-    set {
-      variants_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as PanelItem);
-  }
-
-  public bool Equals(PanelItem other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (DroppedBy != other.DroppedBy) return false;
-    if (Variants != other.Variants) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (DroppedBy != 0L) hash ^= DroppedBy.GetHashCode();
-    if (Variants != 0L) hash ^= Variants.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (DroppedBy != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(DroppedBy);
-    }
-    if (Variants != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Variants);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (DroppedBy != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DroppedBy);
-    }
-    if (Variants != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Variants);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(PanelItem other) {
-    if (other == null) {
-      return;
-    }
-    if (other.DroppedBy != 0L) {
-      DroppedBy = other.DroppedBy;
-    }
-    if (other.Variants != 0L) {
-      Variants = other.Variants;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          DroppedBy = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          Variants = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
     , pb::IBufferMessage
 {
@@ -75902,7 +74914,7 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
   public static pb::MessageParser<ParagonLevelRune> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76059,7 +75071,7 @@ public sealed partial class PauseHighMultiplierTimeRsp : pb::IMessage<PauseHighM
   public static pb::MessageParser<PauseHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76236,7 +75248,7 @@ public sealed partial class PayInfo : pb::IMessage<PayInfo>
   public static pb::MessageParser<PayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76335,7 +75347,7 @@ public sealed partial class PayResultReq : pb::IMessage<PayResultReq>
   public static pb::MessageParser<PayResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76460,7 +75472,7 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
   public static pb::MessageParser<PayResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76611,7 +75623,7 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
   public static pb::MessageParser<PersonalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76975,7 +75987,7 @@ public sealed partial class PersonalUpvoteList : pb::IMessage<PersonalUpvoteList
   public static pb::MessageParser<PersonalUpvoteList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77092,7 +76104,7 @@ public sealed partial class PetInfo : pb::IMessage<PetInfo>
   public static pb::MessageParser<PetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77191,7 +76203,7 @@ public sealed partial class PlayerActivityStates : pb::IMessage<PlayerActivitySt
   public static pb::MessageParser<PlayerActivityStates> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77322,7 +76334,7 @@ public sealed partial class PlayerActivityUpdateStateNotify : pb::IMessage<Playe
   public static pb::MessageParser<PlayerActivityUpdateStateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77453,7 +76465,7 @@ public sealed partial class PlayerGetMountScoreAwardReq : pb::IMessage<PlayerGet
   public static pb::MessageParser<PlayerGetMountScoreAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77571,7 +76583,7 @@ public sealed partial class PlayerGetMountScoreAwardResp : pb::IMessage<PlayerGe
   public static pb::MessageParser<PlayerGetMountScoreAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77715,7 +76727,7 @@ public sealed partial class PlayerHistoryInfo : pb::IMessage<PlayerHistoryInfo>
   public static pb::MessageParser<PlayerHistoryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77918,7 +76930,7 @@ public sealed partial class PlayerMountUnLockNtf : pb::IMessage<PlayerMountUnLoc
   public static pb::MessageParser<PlayerMountUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78069,7 +77081,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   public static pb::MessageParser<PlayerMountsSetCfgReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78220,7 +77232,7 @@ public sealed partial class PlayerMountsSetCfgResp : pb::IMessage<PlayerMountsSe
   public static pb::MessageParser<PlayerMountsSetCfgResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78397,7 +77409,7 @@ public sealed partial class PlayerRiderMountReq : pb::IMessage<PlayerRiderMountR
   public static pb::MessageParser<PlayerRiderMountReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78522,7 +77534,7 @@ public sealed partial class PlayerRiderMountResp : pb::IMessage<PlayerRiderMount
   public static pb::MessageParser<PlayerRiderMountResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78673,7 +77685,7 @@ public sealed partial class PlotActingEndReq : pb::IMessage<PlotActingEndReq>
   public static pb::MessageParser<PlotActingEndReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78798,7 +77810,7 @@ public sealed partial class PresetSkillOnlyBuff : pb::IMessage<PresetSkillOnlyBu
   public static pb::MessageParser<PresetSkillOnlyBuff> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78994,7 +78006,7 @@ public sealed partial class PresetSkillOnlyBuffNtf : pb::IMessage<PresetSkillOnl
   public static pb::MessageParser<PresetSkillOnlyBuffNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79137,7 +78149,7 @@ public sealed partial class PrimarySkillNtf : pb::IMessage<PrimarySkillNtf>
   public static pb::MessageParser<PrimarySkillNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79314,7 +78326,7 @@ public sealed partial class PullCreateHelperApplyRes : pb::IMessage<PullCreateHe
   public static pb::MessageParser<PullCreateHelperApplyRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79432,7 +78444,7 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
   public static pb::MessageParser<PullMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79595,7 +78607,7 @@ public sealed partial class PullRecommendMergeGuildDataRes : pb::IMessage<PullRe
   public static pb::MessageParser<PullRecommendMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79739,7 +78751,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeReq : pb::IMessage<Quer
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79890,7 +78902,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeResp : pb::IMessage<Que
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80034,7 +79046,7 @@ public sealed partial class QueryDungeonResultReq : pb::IMessage<QueryDungeonRes
   public static pb::MessageParser<QueryDungeonResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80152,7 +79164,7 @@ public sealed partial class QueryDungeonResultResp : pb::IMessage<QueryDungeonRe
   public static pb::MessageParser<QueryDungeonResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80270,7 +79282,7 @@ public sealed partial class QuestionnaireData : pb::IMessage<QuestionnaireData>
   public static pb::MessageParser<QuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80369,7 +79381,7 @@ public sealed partial class QuickCreateEliteTeamRes : pb::IMessage<QuickCreateEl
   public static pb::MessageParser<QuickCreateEliteTeamRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80494,7 +79506,7 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80619,7 +79631,7 @@ public sealed partial class QuickJoinEliteGroupRes : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80776,7 +79788,7 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
   public static pb::MessageParser<RallyTeamMemberResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80979,7 +79991,7 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
   public static pb::MessageParser<RallyTeamMemberResponseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81156,7 +80168,7 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
   public static pb::MessageParser<RallyTeamNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81307,7 +80319,7 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
   public static pb::MessageParser<RallyTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81432,7 +80444,7 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
   public static pb::MessageParser<RallyTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81583,7 +80595,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardReq : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81708,7 +80720,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardRes : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81859,7 +80871,7 @@ public sealed partial class ReceiveOfflineRewardRsp : pb::IMessage<ReceiveOfflin
   public static pb::MessageParser<ReceiveOfflineRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81984,7 +80996,7 @@ public sealed partial class RefineTotemAttrReq : pb::IMessage<RefineTotemAttrReq
   public static pb::MessageParser<RefineTotemAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82161,7 +81173,7 @@ public sealed partial class RefineTotemAttrResp : pb::IMessage<RefineTotemAttrRe
   public static pb::MessageParser<RefineTotemAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82364,7 +81376,7 @@ public sealed partial class RefineTotemSkillReq : pb::IMessage<RefineTotemSkillR
   public static pb::MessageParser<RefineTotemSkillReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82541,7 +81553,7 @@ public sealed partial class RefineTotemSkillResp : pb::IMessage<RefineTotemSkill
   public static pb::MessageParser<RefineTotemSkillResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82744,7 +81756,7 @@ public sealed partial class RefreshSocialOutfitRes : pb::IMessage<RefreshSocialO
   public static pb::MessageParser<RefreshSocialOutfitRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82869,7 +81881,7 @@ public sealed partial class ResultNotify : pb::IMessage<ResultNotify>
   public static pb::MessageParser<ResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82968,7 +81980,7 @@ public sealed partial class ReviveInfo : pb::IMessage<ReviveInfo>
   public static pb::MessageParser<ReviveInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83059,495 +82071,6 @@ public sealed partial class ReviveInfo : pb::IMessage<ReviveInfo>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class Role : pb::IMessage<Role>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<Role> _parser = new pb::MessageParser<Role>(() => new Role());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<Role> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public Role() {
-  }
-
-  public Role(Role other) : this() {
-    account_ = other.account_;
-    area_ = other.area_;
-    career_ = other.career_;
-    createTime_ = other.createTime_;
-    face_ = other.face_;
-    hair_ = other.hair_;
-    id_ = other.id_;
-    lastLoginTime_ = other.lastLoginTime_;
-    level_ = other.level_;
-    name_ = other.name_;
-    sceneEntry_ = other.sceneEntry_;
-    sex_ = other.sex_;
-    x_ = other.x_;
-    y_ = other.y_;
-    z_ = other.z_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public Role Clone() {
-    return new Role(this);
-  }
-
-  public const int AccountFieldNumber = 1;
-  private string account_ = "";
-  public string Account {
-    get { return account_; }
-    set {
-      account_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int AreaFieldNumber = 2;
-  private long area_;
-  public long Area {
-    get { return area_; }
-    set {
-      area_ = value;
-    }
-  }
-
-  public const int CareerFieldNumber = 3;
-  private int career_;
-  public int Career {
-    get { return career_; }
-    set {
-      career_ = value;
-    }
-  }
-
-  public const int CreateTimeFieldNumber = 4;
-  private long createTime_;
-  public long CreateTime {
-    get { return createTime_; }
-    set {
-      createTime_ = value;
-    }
-  }
-
-  public const int FaceFieldNumber = 5;
-  private float face_;
-  public float Face {
-    get { return face_; }
-    set {
-      face_ = value;
-    }
-  }
-
-  public const int HairFieldNumber = 6;
-  private int hair_;
-  public int Hair {
-    get { return hair_; }
-    set {
-      hair_ = value;
-    }
-  }
-
-  public const int IdFieldNumber = 7;
-  private string id_ = "";
-  public string Id {
-    get { return id_; }
-    set {
-      id_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int LastLoginTimeFieldNumber = 8;
-  private long lastLoginTime_;
-  public long LastLoginTime {
-    get { return lastLoginTime_; }
-    set {
-      lastLoginTime_ = value;
-    }
-  }
-
-  public const int LevelFieldNumber = 9;
-  private int level_;
-  public int Level {
-    get { return level_; }
-    set {
-      level_ = value;
-    }
-  }
-
-  public const int NameFieldNumber = 10;
-  private string name_ = "";
-  public string Name {
-    get { return name_; }
-    set {
-      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int SceneEntryFieldNumber = 11;
-  private long sceneEntry_;
-  public long SceneEntry {
-    get { return sceneEntry_; }
-    set {
-      sceneEntry_ = value;
-    }
-  }
-
-  public const int SexFieldNumber = 12;
-  private int sex_;
-  public int Sex {
-    get { return sex_; }
-    set {
-      sex_ = value;
-    }
-  }
-
-  public const int XFieldNumber = 13;
-  private float x_;
-  public float X {
-    get { return x_; }
-    set {
-      x_ = value;
-    }
-  }
-
-  public const int YFieldNumber = 14;
-  private float y_;
-  public float Y {
-    get { return y_; }
-    set {
-      y_ = value;
-    }
-  }
-
-  public const int ZFieldNumber = 15;
-  private float z_;
-  public float Z {
-    get { return z_; }
-    set {
-      z_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as Role);
-  }
-
-  public bool Equals(Role other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Account != other.Account) return false;
-    if (Area != other.Area) return false;
-    if (Career != other.Career) return false;
-    if (CreateTime != other.CreateTime) return false;
-    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Face, other.Face)) return false;
-    if (Hair != other.Hair) return false;
-    if (Id != other.Id) return false;
-    if (LastLoginTime != other.LastLoginTime) return false;
-    if (Level != other.Level) return false;
-    if (Name != other.Name) return false;
-    if (SceneEntry != other.SceneEntry) return false;
-    if (Sex != other.Sex) return false;
-    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(X, other.X)) return false;
-    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Y, other.Y)) return false;
-    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Z, other.Z)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Account.Length != 0) hash ^= Account.GetHashCode();
-    if (Area != 0L) hash ^= Area.GetHashCode();
-    if (Career != 0) hash ^= Career.GetHashCode();
-    if (CreateTime != 0L) hash ^= CreateTime.GetHashCode();
-    if (Face != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Face);
-    if (Hair != 0) hash ^= Hair.GetHashCode();
-    if (Id.Length != 0) hash ^= Id.GetHashCode();
-    if (LastLoginTime != 0L) hash ^= LastLoginTime.GetHashCode();
-    if (Level != 0) hash ^= Level.GetHashCode();
-    if (Name.Length != 0) hash ^= Name.GetHashCode();
-    if (SceneEntry != 0L) hash ^= SceneEntry.GetHashCode();
-    if (Sex != 0) hash ^= Sex.GetHashCode();
-    if (X != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(X);
-    if (Y != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Y);
-    if (Z != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Z);
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Account.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(Account);
-    }
-    if (Area != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Area);
-    }
-    if (Career != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(Career);
-    }
-    if (CreateTime != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(CreateTime);
-    }
-    if (Face != 0F) {
-      output.WriteRawTag(45);
-      output.WriteFloat(Face);
-    }
-    if (Hair != 0) {
-      output.WriteRawTag(48);
-      output.WriteInt32(Hair);
-    }
-    if (Id.Length != 0) {
-      output.WriteRawTag(58);
-      output.WriteString(Id);
-    }
-    if (LastLoginTime != 0L) {
-      output.WriteRawTag(64);
-      output.WriteInt64(LastLoginTime);
-    }
-    if (Level != 0) {
-      output.WriteRawTag(72);
-      output.WriteInt32(Level);
-    }
-    if (Name.Length != 0) {
-      output.WriteRawTag(82);
-      output.WriteString(Name);
-    }
-    if (SceneEntry != 0L) {
-      output.WriteRawTag(88);
-      output.WriteInt64(SceneEntry);
-    }
-    if (Sex != 0) {
-      output.WriteRawTag(96);
-      output.WriteInt32(Sex);
-    }
-    if (X != 0F) {
-      output.WriteRawTag(109);
-      output.WriteFloat(X);
-    }
-    if (Y != 0F) {
-      output.WriteRawTag(117);
-      output.WriteFloat(Y);
-    }
-    if (Z != 0F) {
-      output.WriteRawTag(125);
-      output.WriteFloat(Z);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Account.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Account);
-    }
-    if (Area != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Area);
-    }
-    if (Career != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Career);
-    }
-    if (CreateTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CreateTime);
-    }
-    if (Face != 0F) {
-      size += 1 + 4;
-    }
-    if (Hair != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Hair);
-    }
-    if (Id.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Id);
-    }
-    if (LastLoginTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastLoginTime);
-    }
-    if (Level != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
-    }
-    if (Name.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
-    }
-    if (SceneEntry != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SceneEntry);
-    }
-    if (Sex != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Sex);
-    }
-    if (X != 0F) {
-      size += 1 + 4;
-    }
-    if (Y != 0F) {
-      size += 1 + 4;
-    }
-    if (Z != 0F) {
-      size += 1 + 4;
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(Role other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Account.Length != 0) {
-      Account = other.Account;
-    }
-    if (other.Area != 0L) {
-      Area = other.Area;
-    }
-    if (other.Career != 0) {
-      Career = other.Career;
-    }
-    if (other.CreateTime != 0L) {
-      CreateTime = other.CreateTime;
-    }
-    if (other.Face != 0F) {
-      Face = other.Face;
-    }
-    if (other.Hair != 0) {
-      Hair = other.Hair;
-    }
-    if (other.Id.Length != 0) {
-      Id = other.Id;
-    }
-    if (other.LastLoginTime != 0L) {
-      LastLoginTime = other.LastLoginTime;
-    }
-    if (other.Level != 0) {
-      Level = other.Level;
-    }
-    if (other.Name.Length != 0) {
-      Name = other.Name;
-    }
-    if (other.SceneEntry != 0L) {
-      SceneEntry = other.SceneEntry;
-    }
-    if (other.Sex != 0) {
-      Sex = other.Sex;
-    }
-    if (other.X != 0F) {
-      X = other.X;
-    }
-    if (other.Y != 0F) {
-      Y = other.Y;
-    }
-    if (other.Z != 0F) {
-      Z = other.Z;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          Account = input.ReadString();
-          break;
-        }
-        case 16: {
-          Area = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Career = input.ReadInt32();
-          break;
-        }
-        case 32: {
-          CreateTime = input.ReadInt64();
-          break;
-        }
-        case 45: {
-          Face = input.ReadFloat();
-          break;
-        }
-        case 48: {
-          Hair = input.ReadInt32();
-          break;
-        }
-        case 58: {
-          Id = input.ReadString();
-          break;
-        }
-        case 64: {
-          LastLoginTime = input.ReadInt64();
-          break;
-        }
-        case 72: {
-          Level = input.ReadInt32();
-          break;
-        }
-        case 82: {
-          Name = input.ReadString();
-          break;
-        }
-        case 88: {
-          SceneEntry = input.ReadInt64();
-          break;
-        }
-        case 96: {
-          Sex = input.ReadInt32();
-          break;
-        }
-        case 109: {
-          X = input.ReadFloat();
-          break;
-        }
-        case 117: {
-          Y = input.ReadFloat();
-          break;
-        }
-        case 125: {
-          Z = input.ReadFloat();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class RoleGmtData : pb::IMessage<RoleGmtData>
     , pb::IBufferMessage
 {
@@ -83556,7 +82079,7 @@ public sealed partial class RoleGmtData : pb::IMessage<RoleGmtData>
   public static pb::MessageParser<RoleGmtData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83655,7 +82178,7 @@ public sealed partial class RoleLoadFinishedRequest : pb::IMessage<RoleLoadFinis
   public static pb::MessageParser<RoleLoadFinishedRequest> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83856,7 +82379,7 @@ public sealed partial class RoleSkillPlayEffectInfo : pb::IMessage<RoleSkillPlay
   public static pb::MessageParser<RoleSkillPlayEffectInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84007,7 +82530,7 @@ public sealed partial class RoomQuitNotify : pb::IMessage<RoomQuitNotify>
   public static pb::MessageParser<RoomQuitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84132,7 +82655,7 @@ public sealed partial class RpcValues : pb::IMessage<RpcValues>
   public static pb::MessageParser<RpcValues> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84231,7 +82754,7 @@ public sealed partial class SaveMergeMemberReq : pb::IMessage<SaveMergeMemberReq
   public static pb::MessageParser<SaveMergeMemberReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84375,7 +82898,7 @@ public sealed partial class SaveMergeMemberRes : pb::IMessage<SaveMergeMemberRes
   public static pb::MessageParser<SaveMergeMemberRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84545,7 +83068,7 @@ public sealed partial class ScenePointNotify : pb::IMessage<ScenePointNotify>
   public static pb::MessageParser<ScenePointNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84644,7 +83167,7 @@ public sealed partial class SeasonPageGetDataResp : pb::IMessage<SeasonPageGetDa
   public static pb::MessageParser<SeasonPageGetDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84813,7 +83336,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeReq : pb::IMessage<SeasonPa
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84964,7 +83487,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeResp : pb::IMessage<SeasonP
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85089,7 +83612,7 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
   public static pb::MessageParser<SeasonPageReceiveRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85207,7 +83730,7 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
   public static pb::MessageParser<SeasonPageReceiveRankRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85351,7 +83874,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   public static pb::MessageParser<SeasonRefineGiveUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85495,7 +84018,7 @@ public sealed partial class SeasonRefineGiveUpResp : pb::IMessage<SeasonRefineGi
   public static pb::MessageParser<SeasonRefineGiveUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85620,7 +84143,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   public static pb::MessageParser<SeasonRefineRecastReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85764,7 +84287,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   public static pb::MessageParser<SeasonRefineRecastResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85915,7 +84438,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   public static pb::MessageParser<SeasonRefineSelectAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86085,7 +84608,7 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
   public static pb::MessageParser<SeasonRefineSelectAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86236,7 +84759,7 @@ public sealed partial class SeasonReward : pb::IMessage<SeasonReward>
   public static pb::MessageParser<SeasonReward> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86361,7 +84884,7 @@ public sealed partial class SeasonStageTimeInfo : pb::IMessage<SeasonStageTimeIn
   public static pb::MessageParser<SeasonStageTimeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86538,7 +85061,7 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   public static pb::MessageParser<SeasonStateChangeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86689,7 +85212,7 @@ public sealed partial class SeasonTalentSetCurPlanReq : pb::IMessage<SeasonTalen
   public static pb::MessageParser<SeasonTalentSetCurPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86814,7 +85337,7 @@ public sealed partial class SeasonTalentSetCurPlanResp : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetCurPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86971,7 +85494,7 @@ public sealed partial class SeasonTalentSetPlanNameReq : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87122,7 +85645,7 @@ public sealed partial class SeasonTalentSetPlanNameResp : pb::IMessage<SeasonTal
   public static pb::MessageParser<SeasonTalentSetPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87279,7 +85802,7 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
   public static pb::MessageParser<SeasonTalentUpgradeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87404,7 +85927,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   public static pb::MessageParser<SeasonTalentUpgradeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87555,7 +86078,7 @@ public sealed partial class SeasonTimeInfoNotify : pb::IMessage<SeasonTimeInfoNo
   public static pb::MessageParser<SeasonTimeInfoNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87776,7 +86299,7 @@ public sealed partial class SetClimTowerPetsReq : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87893,7 +86416,7 @@ public sealed partial class SetClimTowerPetsRes : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88036,7 +86559,7 @@ public sealed partial class SetDownEmblemReq : pb::IMessage<SetDownEmblemReq>
   public static pb::MessageParser<SetDownEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88161,7 +86684,7 @@ public sealed partial class SetDownEmblemResp : pb::IMessage<SetDownEmblemResp>
   public static pb::MessageParser<SetDownEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88338,7 +86861,7 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
   public static pb::MessageParser<SetHighMagnificationRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88489,7 +87012,7 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
   public static pb::MessageParser<SetIdleEmojiReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88614,7 +87137,7 @@ public sealed partial class SetIdleEmojiRsp : pb::IMessage<SetIdleEmojiRsp>
   public static pb::MessageParser<SetIdleEmojiRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88765,7 +87288,7 @@ public sealed partial class SetMonsterCollectionReq : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88916,7 +87439,7 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89093,7 +87616,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   public static pb::MessageParser<SetUpEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89237,7 +87760,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   public static pb::MessageParser<SetUpEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89440,7 +87963,7 @@ public sealed partial class SetUpTotemReq : pb::IMessage<SetUpTotemReq>
   public static pb::MessageParser<SetUpTotemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89591,7 +88114,7 @@ public sealed partial class SetUpTotemResp : pb::IMessage<SetUpTotemResp>
   public static pb::MessageParser<SetUpTotemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89794,7 +88317,7 @@ public sealed partial class ShopCommodityInfo : pb::IMessage<ShopCommodityInfo>
   public static pb::MessageParser<ShopCommodityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89945,7 +88468,7 @@ public sealed partial class ShopInfo : pb::IMessage<ShopInfo>
   public static pb::MessageParser<ShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90044,7 +88567,7 @@ public sealed partial class SiegeData : pb::IMessage<SiegeData>
   public static pb::MessageParser<SiegeData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90143,7 +88666,7 @@ public sealed partial class SiegeResultNotify : pb::IMessage<SiegeResultNotify>
   public static pb::MessageParser<SiegeResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90242,7 +88765,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90386,7 +88909,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateResp : pb::IMessage<SkillG
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90511,7 +89034,7 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   public static pb::MessageParser<SkillLoadReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90740,7 +89263,7 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
   public static pb::MessageParser<SkillLoadResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90891,7 +89414,7 @@ public sealed partial class SkillResetReq : pb::IMessage<SkillResetReq>
   public static pb::MessageParser<SkillResetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91016,7 +89539,7 @@ public sealed partial class SkillResetResp : pb::IMessage<SkillResetResp>
   public static pb::MessageParser<SkillResetResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91167,7 +89690,7 @@ public sealed partial class SkillSwitchGenreReq : pb::IMessage<SkillSwitchGenreR
   public static pb::MessageParser<SkillSwitchGenreReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91292,7 +89815,7 @@ public sealed partial class SkillSwitchGenreResp : pb::IMessage<SkillSwitchGenre
   public static pb::MessageParser<SkillSwitchGenreResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91417,7 +89940,7 @@ public sealed partial class StageNotify : pb::IMessage<StageNotify>
   public static pb::MessageParser<StageNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91516,7 +90039,7 @@ public sealed partial class StageRewardBatchGainReq : pb::IMessage<StageRewardBa
   public static pb::MessageParser<StageRewardBatchGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91634,7 +90157,7 @@ public sealed partial class StageRewardBatchGainResp : pb::IMessage<StageRewardB
   public static pb::MessageParser<StageRewardBatchGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91791,7 +90314,7 @@ public sealed partial class StageRewardGainReq : pb::IMessage<StageRewardGainReq
   public static pb::MessageParser<StageRewardGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91916,7 +90439,7 @@ public sealed partial class StageRewardGainResp : pb::IMessage<StageRewardGainRe
   public static pb::MessageParser<StageRewardGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92067,7 +90590,7 @@ public sealed partial class StartHighMultiplierTimeRsp : pb::IMessage<StartHighM
   public static pb::MessageParser<StartHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92218,7 +90741,7 @@ public sealed partial class StorageHoleInfo : pb::IMessage<StorageHoleInfo>
   public static pb::MessageParser<StorageHoleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92317,7 +90840,7 @@ public sealed partial class SuspendReasonRes : pb::IMessage<SuspendReasonRes>
   public static pb::MessageParser<SuspendReasonRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92442,7 +90965,7 @@ public sealed partial class SwitchPlanReq : pb::IMessage<SwitchPlanReq>
   public static pb::MessageParser<SwitchPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92567,7 +91090,7 @@ public sealed partial class SwitchPlanResp : pb::IMessage<SwitchPlanResp>
   public static pb::MessageParser<SwitchPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92744,7 +91267,7 @@ public sealed partial class SyncGuildDataOnceReq : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92869,7 +91392,7 @@ public sealed partial class SyncGuildDataOnceRes : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92968,7 +91491,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
   public static pb::MessageParser<SystemBoardCastMsgNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93163,7 +91686,7 @@ public sealed partial class SystemResetInfo : pb::IMessage<SystemResetInfo>
   public static pb::MessageParser<SystemResetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93262,7 +91785,7 @@ public sealed partial class TakeActivityBonusRes : pb::IMessage<TakeActivityBonu
   public static pb::MessageParser<TakeActivityBonusRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93405,7 +91928,7 @@ public sealed partial class TeamConfirmRemindersNotify : pb::IMessage<TeamConfir
   public static pb::MessageParser<TeamConfirmRemindersNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93530,7 +92053,7 @@ public sealed partial class TeamConfirmRemindersReq : pb::IMessage<TeamConfirmRe
   public static pb::MessageParser<TeamConfirmRemindersReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93681,7 +92204,7 @@ public sealed partial class TeamConfirmRemindersResp : pb::IMessage<TeamConfirmR
   public static pb::MessageParser<TeamConfirmRemindersResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93806,7 +92329,7 @@ public sealed partial class TeamCreateReq : pb::IMessage<TeamCreateReq>
   public static pb::MessageParser<TeamCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94061,7 +92584,7 @@ public sealed partial class TeamCreateResp : pb::IMessage<TeamCreateResp>
   public static pb::MessageParser<TeamCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94238,7 +92761,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
   public static pb::MessageParser<TeamDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94405,7 +92928,7 @@ public sealed partial class TeamEnterReadyQueueNotify : pb::IMessage<TeamEnterRe
   public static pb::MessageParser<TeamEnterReadyQueueNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94658,7 +93181,7 @@ public sealed partial class TeamFlagInfo : pb::IMessage<TeamFlagInfo>
   public static pb::MessageParser<TeamFlagInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94757,7 +93280,7 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
   public static pb::MessageParser<TeamFollowOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94908,7 +93431,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
   public static pb::MessageParser<TeamFollowOperResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95085,7 +93608,7 @@ public sealed partial class TeamInviteListReq : pb::IMessage<TeamInviteListReq>
   public static pb::MessageParser<TeamInviteListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95184,7 +93707,7 @@ public sealed partial class TeamInviteListResp : pb::IMessage<TeamInviteListResp
   public static pb::MessageParser<TeamInviteListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95327,7 +93850,7 @@ public sealed partial class TeamInvitePlayerInfo : pb::IMessage<TeamInvitePlayer
   public static pb::MessageParser<TeamInvitePlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95556,7 +94079,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
   public static pb::MessageParser<TeamMemberBattleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95811,7 +94334,7 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
   public static pb::MessageParser<TeamMemberBattleInfoChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95962,7 +94485,7 @@ public sealed partial class TeamMemberChangeResp : pb::IMessage<TeamMemberChange
   public static pb::MessageParser<TeamMemberChangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96105,7 +94628,7 @@ public sealed partial class TeamMemberDetailInfo : pb::IMessage<TeamMemberDetail
   public static pb::MessageParser<TeamMemberDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96652,7 +95175,7 @@ public sealed partial class TeamMemberIndexChangeRes : pb::IMessage<TeamMemberIn
   public static pb::MessageParser<TeamMemberIndexChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96769,7 +95292,7 @@ public sealed partial class TeamOperateNotify : pb::IMessage<TeamOperateNotify>
   public static pb::MessageParser<TeamOperateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96920,7 +95443,7 @@ public sealed partial class TeamOperateReq : pb::IMessage<TeamOperateReq>
   public static pb::MessageParser<TeamOperateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97071,7 +95594,7 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
   public static pb::MessageParser<TeamOperateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97248,7 +95771,7 @@ public sealed partial class TeamRecruitReq : pb::IMessage<TeamRecruitReq>
   public static pb::MessageParser<TeamRecruitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97373,7 +95896,7 @@ public sealed partial class TeamRecruitResp : pb::IMessage<TeamRecruitResp>
   public static pb::MessageParser<TeamRecruitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97498,7 +96021,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   public static pb::MessageParser<TeamSetFlagReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97649,7 +96172,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   public static pb::MessageParser<TeamSetFlagResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97852,7 +96375,7 @@ public sealed partial class TeamTargetAndEnemy : pb::IMessage<TeamTargetAndEnemy
   public static pb::MessageParser<TeamTargetAndEnemy> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97996,7 +96519,7 @@ public sealed partial class TeamTotalDetailInfo : pb::IMessage<TeamTotalDetailIn
   public static pb::MessageParser<TeamTotalDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98145,7 +96668,7 @@ public sealed partial class TeamTotalSimpleInfo : pb::IMessage<TeamTotalSimpleIn
   public static pb::MessageParser<TeamTotalSimpleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98294,7 +96817,7 @@ public sealed partial class TeleportResponse : pb::IMessage<TeleportResponse>
   public static pb::MessageParser<TeleportResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98393,7 +96916,7 @@ public sealed partial class TerritoryAutoBidCancelReq : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98518,7 +97041,7 @@ public sealed partial class TerritoryAutoBidCancelRes : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98617,7 +97140,7 @@ public sealed partial class TerritoryAutoBidSetReq : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98820,7 +97343,7 @@ public sealed partial class TerritoryAutoBidSetRes : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98919,7 +97442,7 @@ public sealed partial class TerritoryAutoBidSettingChangeNtf : pb::IMessage<Terr
   public static pb::MessageParser<TerritoryAutoBidSettingChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99148,7 +97671,7 @@ public sealed partial class TerritoryFatigueInfo : pb::IMessage<TerritoryFatigue
   public static pb::MessageParser<TerritoryFatigueInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99403,7 +97926,7 @@ public sealed partial class TitleLevelRsp : pb::IMessage<TitleLevelRsp>
   public static pb::MessageParser<TitleLevelRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99554,7 +98077,7 @@ public sealed partial class ToSceneEnterDungeonResult : pb::IMessage<ToSceneEnte
   public static pb::MessageParser<ToSceneEnterDungeonResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99705,7 +98228,7 @@ public sealed partial class TotemAppraiseReq : pb::IMessage<TotemAppraiseReq>
   public static pb::MessageParser<TotemAppraiseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99823,7 +98346,7 @@ public sealed partial class TotemAppraiseResp : pb::IMessage<TotemAppraiseResp>
   public static pb::MessageParser<TotemAppraiseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99966,7 +98489,7 @@ public sealed partial class TotemChangeTotemNameResp : pb::IMessage<TotemChangeT
   public static pb::MessageParser<TotemChangeTotemNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100091,7 +98614,7 @@ public sealed partial class TotemInfo : pb::IMessage<TotemInfo>
   public static pb::MessageParser<TotemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100190,7 +98713,7 @@ public sealed partial class TotemSwapResp : pb::IMessage<TotemSwapResp>
   public static pb::MessageParser<TotemSwapResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100315,7 +98838,7 @@ public sealed partial class TrainingAimAwardReq : pb::IMessage<TrainingAimAwardR
   public static pb::MessageParser<TrainingAimAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100433,7 +98956,7 @@ public sealed partial class TrainingAimAwardResp : pb::IMessage<TrainingAimAward
   public static pb::MessageParser<TrainingAimAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100558,7 +99081,7 @@ public sealed partial class TrainingChallengeModeResp : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100683,7 +99206,7 @@ public sealed partial class TrainingChallengeReconnectRes : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingChallengeReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100834,7 +99357,7 @@ public sealed partial class TrainingChallengeResetRes : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeResetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100959,7 +99482,7 @@ public sealed partial class TrainingExitChallengeModeResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingExitChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101084,7 +99607,7 @@ public sealed partial class TrainingGroundInfo : pb::IMessage<TrainingGroundInfo
   public static pb::MessageParser<TrainingGroundInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101183,7 +99706,7 @@ public sealed partial class TrainingReconnectRes : pb::IMessage<TrainingReconnec
   public static pb::MessageParser<TrainingReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101386,7 +99909,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrReq : pb::IMessage<Training
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101563,7 +100086,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101688,7 +100211,7 @@ public sealed partial class TreasureInfo : pb::IMessage<TreasureInfo>
   public static pb::MessageParser<TreasureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101787,7 +100310,7 @@ public sealed partial class UnLockHeadIcon : pb::IMessage<UnLockHeadIcon>
   public static pb::MessageParser<UnLockHeadIcon> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101938,7 +100461,7 @@ public sealed partial class UpdateCurPersonalPlanReq : pb::IMessage<UpdateCurPer
   public static pb::MessageParser<UpdateCurPersonalPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102063,7 +100586,7 @@ public sealed partial class UpdateCurPersonalPlanResp : pb::IMessage<UpdateCurPe
   public static pb::MessageParser<UpdateCurPersonalPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102214,7 +100737,7 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
   public static pb::MessageParser<UpdateGuideReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102351,7 +100874,7 @@ public sealed partial class UpdateInfoFightSingle : pb::IMessage<UpdateInfoFight
   public static pb::MessageParser<UpdateInfoFightSingle> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102476,7 +100999,7 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
   public static pb::MessageParser<UpdatePersonalAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102627,7 +101150,7 @@ public sealed partial class UpdatePersonalAppearanceResp : pb::IMessage<UpdatePe
   public static pb::MessageParser<UpdatePersonalAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102784,7 +101307,7 @@ public sealed partial class UpdatePersonalPlanNameReq : pb::IMessage<UpdatePerso
   public static pb::MessageParser<UpdatePersonalPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102935,7 +101458,7 @@ public sealed partial class UpdatePersonalPlanNameResp : pb::IMessage<UpdatePers
   public static pb::MessageParser<UpdatePersonalPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103092,7 +101615,7 @@ public sealed partial class UpdateRechargeFirstAwardResp : pb::IMessage<UpdateRe
   public static pb::MessageParser<UpdateRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103217,7 +101740,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
   public static pb::MessageParser<UpgradeEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103380,7 +101903,7 @@ public sealed partial class UpgradeEmblemResp : pb::IMessage<UpgradeEmblemResp>
   public static pb::MessageParser<UpgradeEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103531,7 +102054,7 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
   public static pb::MessageParser<UpgradeTotemSystemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103668,7 +102191,7 @@ public sealed partial class UpgradeTotemSystemResp : pb::IMessage<UpgradeTotemSy
   public static pb::MessageParser<UpgradeTotemSystemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103812,7 +102335,7 @@ public sealed partial class UpvotePersonalReq : pb::IMessage<UpvotePersonalReq>
   public static pb::MessageParser<UpvotePersonalReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103937,7 +102460,7 @@ public sealed partial class UpvotePersonalResp : pb::IMessage<UpvotePersonalResp
   public static pb::MessageParser<UpvotePersonalResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104094,7 +102617,7 @@ public sealed partial class UserTradeInfo : pb::IMessage<UserTradeInfo>
   public static pb::MessageParser<UserTradeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104193,7 +102716,7 @@ public sealed partial class WardRobeApplyAppearancePlanReq : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104318,7 +102841,7 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104469,7 +102992,7 @@ public sealed partial class WardRobeInfo : pb::IMessage<WardRobeInfo>
   public static pb::MessageParser<WardRobeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104568,7 +103091,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104693,7 +103216,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceResp : pb::IMessage<Wa
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104818,7 +103341,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104961,7 +103484,7 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105112,7 +103635,7 @@ public sealed partial class WardRobeSetLikeReq : pb::IMessage<WardRobeSetLikeReq
   public static pb::MessageParser<WardRobeSetLikeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105263,7 +103786,7 @@ public sealed partial class WardRobeSetLikeResp : pb::IMessage<WardRobeSetLikeRe
   public static pb::MessageParser<WardRobeSetLikeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105388,7 +103911,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   public static pb::MessageParser<WardRobeUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105513,7 +104036,7 @@ public sealed partial class WardRobeUseAppearanceAttrReq : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105638,7 +104161,7 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105789,7 +104312,7 @@ public sealed partial class WardRobeUseAppearanceReq : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[631]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -105907,7 +104430,7 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[632]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -106058,7 +104581,7 @@ public sealed partial class WildAFKInfoRsp : pb::IMessage<WildAFKInfoRsp>
   public static pb::MessageParser<WildAFKInfoRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[633]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -106183,7 +104706,7 @@ public sealed partial class WizardInfo : pb::IMessage<WizardInfo>
   public static pb::MessageParser<WizardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[634]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
