@@ -30,1331 +30,1345 @@ public static partial class MGBaseReflection {
           "eWluZ0RyYWdvbi5wcm90bxoOTUdfR3VpbGQucHJvdG8aGk1HX0d1aWxkVm9p",
           "Y2VDaGFubmVsLnByb3RvGgxNR19NVlAucHJvdG8aFU1HX011bHRpRHVuZ2Vv",
           "bi5wcm90bxoUTUdfTmV3QWN0aXZpdHkucHJvdG8aDE1HX1BldC5wcm90bxoU",
-          "TUdfU2NlbmVTdHJlYW0ucHJvdG8aE01HX1NlYXNvblBhZ2UucHJvdG8aFE1H",
-          "X1NraWxsR3Jvd3RoLnByb3RvGg1NR19UYXNrLnByb3RvGg1NR19UZWFtLnBy",
-          "b3RvGhRjbGllbnQyc2VydmljZS5wcm90byI7Cg9BRktEcm9wU25hcHNob3QS",
-          "FQoNaXRlbURyb3BDb3VudBgBIAMoAxIRCgl0aW1lc3RhbXAYAiABKAMiXQoL",
-          "QVBJRXJyb3JNc2cSEQoJZXJyb3JDb2RlGAEgASgFEiYKC2Vycm9yUGFyYW1z",
-          "GAIgAygLMhEucm9tc2cuRXJyb3JQYXJhbRITCgtvcmlnaW5Nc2dJZBgDIAEo",
-          "DSIOCgxBY3Rpdml0eUluZm8iEAoOQWN0aXZpdHlOb3RpZnkiOAoVQWRkRW1v",
-          "amlDb2xsZWN0aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoGcmVzdWx0GAIg",
-          "ASgFIq8CChFBZHZlbnR1cmVDYXJkRGVjaxInCgVjYXJkcxgBIAMoCzIYLnJv",
-          "bXNnLkFkdmVudHVyZUNhcmRJbmZvEhIKCmNyZWF0ZVRpbWUYAiABKAMSEgoK",
-          "ZnVuY3Rpb25JZBgDIAEoAxJCCg1uZWVkU2VsZWN0TWFwGAQgAygLMisucm9t",
-          "c2cuQWR2ZW50dXJlQ2FyZERlY2suTmVlZFNlbGVjdE1hcEVudHJ5Ei4KDHBy",
-          "b2dyZXNzSW5mbxgFIAMoCzIYLnJvbXNnLkFkdmVudHVyZVByb2dyZXNzGlUK",
-          "Ek5lZWRTZWxlY3RNYXBFbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiAB",
-          "KAsyHy5yb21zZy5BZHZlbnR1cmVFdmVudFNlbGVjdEluZm86AjgBIiMKEUFk",
-          "dmVudHVyZUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoAyKIAQoYQWR2ZW50dXJl",
-          "RXZlbnRTZWxlY3RJbmZvEg0KBWNhcmRzGAEgAygDEhMKC2Nob29zZUNvdW50",
-          "GAIgASgFEg8KB2VuZFRpbWUYAyABKAMSEQoJb3BlcmF0ZUlkGAQgASgDEg4K",
-          "BnBvb2xJZBgFIAEoBRIUCgxyZWZyZXNoQ291bnQYBiABKAUiPAoXQWR2ZW50",
-          "dXJlRXZlbnRTZWxlY3RSZXESDgoGY2FyZElkGAEgAygDEhEKCW9wZXJhdGVJ",
-          "ZBgCIAEoAyJXChhBZHZlbnR1cmVFdmVudFNlbGVjdFJlc3ASKwoDcmVxGAEg",
-          "ASgLMh4ucm9tc2cuQWR2ZW50dXJlRXZlbnRTZWxlY3RSZXESDgoGcmVzdWx0",
-          "GAIgASgFIpQBChVBZHZlbnR1cmVGdW5jdGlvbkluZm8SNAoEZGVjaxgBIAMo",
-          "CzImLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mby5EZWNrRW50cnkaRQoJ",
-          "RGVja0VudHJ5EgsKA2tleRgBIAEoAxInCgV2YWx1ZRgCIAEoCzIYLnJvbXNn",
-          "LkFkdmVudHVyZUNhcmREZWNrOgI4ASI+ChFBZHZlbnR1cmVQcm9ncmVzcxIT",
-          "CgthZHZlbnR1cmVJZBgBIAEoBRIUCgx0cmlnZ2VyVGltZXMYAiABKAMiKAoT",
-          "QWR2ZW50dXJlUmVmcmVzaFJlcRIRCglvcGVyYXRlSWQYASABKAMiTwoUQWR2",
-          "ZW50dXJlUmVmcmVzaFJlc3ASJwoDcmVxGAEgASgLMhoucm9tc2cuQWR2ZW50",
-          "dXJlUmVmcmVzaFJlcRIOCgZyZXN1bHQYAiABKAUiJAoSQWZrRHVuZ2VvblN0",
-          "YXJ0UnNwEg4KBnJlc3VsdBgBIAEoBSJYChNBcHBseUxpc3RPcGVyYXRlUmVx",
-          "Ei0KCG9wZXJUeXBlGAEgASgOMhsucm9tc2cuQXBwbHlMaXN0T3BlcmF0ZVR5",
-          "cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyImChRBcHBseUxpc3RPcGVyYXRlUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUioAEKGkFyZWFDb25jdXJHYWluQXJlYUF3YXJk",
-          "UmVxEg4KBmFyZWFJZBgBIAEoAxJBCghzdGFnZUlkcxgCIAMoCzIvLnJvbXNn",
-          "LkFyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVxLlN0YWdlSWRzRW50cnkaLwoN",
-          "U3RhZ2VJZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
-          "Ik0KG0FyZWFDb25jdXJHYWluQXJlYUF3YXJkUmVzcBIuCgNyZXEYASABKAsy",
-          "IS5yb21zZy5BcmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcSKpAQodQXJlYUNv",
-          "bmN1ckdhaW5Nb25zdGVyQXdhcmRSZXESEQoJbW9uc3RlcklkGAEgASgDEkQK",
-          "CHN0YWdlSWRzGAIgAygLMjIucm9tc2cuQXJlYUNvbmN1ckdhaW5Nb25zdGVy",
-          "QXdhcmRSZXEuU3RhZ2VJZHNFbnRyeRovCg1TdGFnZUlkc0VudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiUwoeQXJlYUNvbmN1ckdhaW5N",
-          "b25zdGVyQXdhcmRSZXNwEjEKA3JlcRgBIAEoCzIkLnJvbXNnLkFyZWFDb25j",
-          "dXJHYWluTW9uc3RlckF3YXJkUmVxIhAKDkFyZWFDb25jdXJJbmZvIooBCghB",
-          "cmVhSW5mbxI3CgxjbGFpbWVkQXdhcmQYASADKAsyIS5yb21zZy5BcmVhSW5m",
-          "by5DbGFpbWVkQXdhcmRFbnRyeRIQCghjdXJTY29yZRgCIAEoAxozChFDbGFp",
-          "bWVkQXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgB",
-          "IhMKEUF1Y3Rpb25UaW1lTm90aWZ5Ig0KC0JhcnJvb21JbmZvIgwKCkJhdHRs",
-          "ZURhdGEikgEKGEJhdHRsZUdsb3J5UmFua1Jld2FyZFJlcRJDCgpyYW5rUmV3",
-          "YXJkGAEgAygLMi8ucm9tc2cuQmF0dGxlR2xvcnlSYW5rUmV3YXJkUmVxLlJh",
-          "bmtSZXdhcmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50cnkSCwoDa2V5GAEgASgD",
-          "Eg0KBXZhbHVlGAIgASgDOgI4ASIQCg5CYXR0bGVQYXNzSW5mbyLfAQoUQnJv",
-          "YWRDYXN0TWVtYmVyTGVhdmUSDAoEZ3VpZBgBIAEoAxIkCglsZWF2ZVR5cGUY",
-          "AiABKA4yES5yb21zZy5FTGVhdmVUeXBlEkEKC21lbWJlckluZGV4GAMgAygL",
-          "Miwucm9tc2cuQnJvYWRDYXN0TWVtYmVyTGVhdmUuTWVtYmVySW5kZXhFbnRy",
-          "eRIMCgRuYW1lGAQgASgJEg4KBnRlYW1JZBgFIAEoAxoyChBNZW1iZXJJbmRl",
-          "eEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEibQoXQnJv",
-          "YWRDYXN0TmV3TWVtYmVyRW50ZXISLwoKZGV0YWlsSW5mbxgBIAEoCzIbLnJv",
-          "bXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvEiEKCHRlYW1UeXBlGAIgASgOMg8u",
-          "cm9tc2cuVGVhbVR5cGUiFgoUQnVpbGREaXNjb25uZWN0U3RhdGUiegoMQnVp",
-          "bGRKb2JJbmZvEjcKCnJlY2lwZUxpc3QYASADKAsyIy5yb21zZy5CdWlsZEpv",
-          "YkluZm8uUmVjaXBlTGlzdEVudHJ5GjEKD1JlY2lwZUxpc3RFbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBIg8KDUJ1bGxldE5wY1R5cGUi",
-          "OgoUQnV5R3VpbGRDb21tb2RpdHlSZXESEwoLY29tbW9kaXR5SWQYASABKAUS",
-          "DQoFY291bnQYAiABKAMiSgoUQnV5R3VpbGRDb21tb2RpdHlSZXMSEwoLY29t",
-          "bW9kaXR5SWQYASABKAMSDQoFY291bnQYAiABKAMSDgoGcmVzdWx0GAMgASgF",
-          "IgwKCkNNRFNjZW5lSWQiEgoQQ01EU2NlbmVSZXN1bHRJZCJjChJDYW1wRmly",
-          "ZVBsYXllckluZm8SFAoMYWRkU2VlZENvdW50GAEgASgFEhoKEmJ1YmJsZXNS",
-          "ZXdhcmRDb3VudBgCIAEoBRIbChNmaXJlQmxlc3NpbmdFbmRUaW1lGAMgASgF",
-          "IjsKH0NhbmNlbExlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQY2FydFJl",
-          "bW91bGRDZmdJZBgBIAEoAyIyCh9DYW5jZWxMZWFzZUNhcmVlclNwZWNpYWxJ",
-          "dGVtUnNwEg8KB2VyckNvZGUYASABKAUiUgoZQ2FzdWFsQmF0dGxlSGlzdG9y",
-          "eVJlY29yZBISCgpiYXR0bGVUaW1lGAEgASgDEg8KB291dGNvbWUYAiABKAUS",
-          "EAoIcmVzdWx0SWQYAyABKAkiEgoQQ2FzdWFsQmF0dGxlSW5mbyIRCg9DY0Nv",
-          "bXBvc2l0ZUl0ZW0idgoRQ2hhbmdlVGVhbUluZm9SZXESEwoLaXNBdXRvQWdy",
-          "ZWUYASABKAgSFgoObWluQmF0dGxlUG9pbnQYAiABKAMSEAoIdGFyZ2V0SWQY",
-          "AyABKAMSEAoIdGVhbURlc2MYBCABKAkSEAoIdGVhbU5hbWUYBSABKAkiJAoS",
-          "Q2hhbmdlVGVhbUluZm9SZXNwEg4KBnJlc3VsdBgBIAEoBSLdAQoYQ2hhbmdl",
-          "VGVhbU1lbWJlclN0YXRlUmVxEi0KCWNoYXRTdGF0ZRgBIAEoDjIaLnJvbXNn",
-          "LlRlYW1NZW1iZXJDaGF0U3RhdGUSMgoJZU9wZXJUeXBlGAIgASgOMh8ucm9t",
-          "c2cuRVRlYW1NZW1iZXJTdGF0ZU9wZXJFbnVtEhcKD2lzRm9yYmlkZGVuQ2hh",
-          "dBgDIAEoCBISCgptZW1iZXJHdWlkGAQgASgDEjEKC29ubGluZVN0YXRlGAUg",
-          "ASgOMhwucm9tc2cuVGVhbU1lbWJlck9ubGluZVN0YXRlIloKGUNoYW5nZVRl",
-          "YW1NZW1iZXJTdGF0ZVJlc3ASLQoEaW5mbxgBIAEoCzIfLnJvbXNnLkNoYW5n",
-          "ZVRlYW1NZW1iZXJTdGF0ZVJlcRIOCgZyZXN1bHQYAiABKAUiNgoRQ2hhbmdl",
-          "VGVhbVR5cGVSZXESIQoIdGVhbVR5cGUYASABKA4yDy5yb21zZy5UZWFtVHlw",
-          "ZSJXChJDaGFuZ2VUZWFtVHlwZVJlc3ASDAoEZ3VpZBgBIAEoAxIRCgluZXdU",
-          "ZWFtSWQYAiABKAMSDgoGcmVzdWx0GAMgASgFEhAKCHRlYW1UeXBlGAQgASgD",
-          "Ig8KDUNoYXJhY3Rlckl0ZW0iEQoPQ2hhcmFjdGVyU3RhdHVzIkgKEENoaWNr",
-          "ZW5Gb2xsb3dSZXESFgoOZm9sbG93ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlk",
-          "GAIgASgFEgwKBHR5cGUYAyABKAMiGAoWQ2hpY2tlblNlYXNvblN0YXRpc3Rp",
-          "YyITChFDaGlja2VuVXBkYXRlRGF0YSIfCgxDbGFpbU1haWxSZXESDwoHbWFp",
-          "bFVpZBgBIAMoAyIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIO",
-          "CgZyZXN1bHQYAiABKAUiCwoJQ2xhc3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1",
-          "bXBNYXBSZXESDwoHcG9pbnRJZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIikK",
-          "F0NsaWVudEN1c3RvbUp1bXBNYXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1D",
-          "bGllbnRTREtJbmZvItABChJDbGltVG93ZXJFbmROb3RpZnkSFwoPY2xpbVRv",
-          "d2VyUmVzdWx0GAEgASgIEg8KB2N1clRpbWUYAiABKAMSEAoIZHVyYXRpb24Y",
-          "AyABKAUSEwoLaXNOZXdSZWNvcmQYBCABKAgSDQoFbGF5ZXIYBSABKAUSHAoU",
-          "cGFzc2VkTWF4TGF5ZXJDb25mSUQYBiABKAMSDgoGcmVzdWx0GAcgASgFEiwK",
-          "DHJld2FyZE5vdGlmeRgIIAEoCzIWLnJvbXNnLkdldFJld2FyZE5vdGlmeSKe",
-          "AQoQQ2xpbVRvd2VySW5mb1JzcBIOCgZjdXJEYXkYASABKAMSFAoMZHVyYXRp",
-          "b25UaW1lGAIgASgDEhcKD2xhc3RMYXllckNvbmZJRBgDIAEoAxINCgVsYXll",
-          "chgEIAEoBRIcChRwYXNzZWRNYXhMYXllckNvbmZJRBgFIAEoAxIOCgZwZXRJ",
-          "ZHMYBiADKAMSDgoGcmVzdWx0GAcgASgFIjkKEUNsaW1Ub3dlclN0YXJ0UmVx",
-          "EhUKDWlzSW5DbGltVG93ZXIYASABKAgSDQoFbGF5ZXIYAiABKAkiIwoRQ2xp",
-          "bVRvd2VyU3RhcnRSZXMSDgoGcmVzdWx0GAEgASgFIiMKEUNsaW1Ub3dlclN3",
-          "ZWVwUmVzEg4KBnJlc3VsdBgBIAEoBSJNCiFDbGltYlRvd2VyQ2xhaW1GaXJz",
-          "dFBhc3NSZXdhcmRSZXMSGAoQY2xhaW1lZFVwVG9MYXllchgBIAEoAxIOCgZy",
-          "ZXN1bHQYAiABKAUikwEKF0NsaW1iVG93ZXJGaXJzdFBhc3NEYXRhEg4KBmdl",
-          "bmRlchgBIAEoBRIUCgxoYXNGaXJzdFBhc3MYAiABKAgSCwoDam9iGAMgASgF",
-          "Eg0KBWxheWVyGAQgASgFEhAKCHBhc3NUaW1lGAUgASgDEhAKCHBsYXllcklk",
-          "GAYgASgDEhIKCnBsYXllck5hbWUYByABKAkiNQodQ2xpbWJUb3dlclN5bmNQ",
-          "ZXREZWFkU3RhdGVSZXMSFAoMcGV0RGVhZFN0YXRlGAEgAygDIgkKB0NtZEVu",
-          "dW0iCgoIQ29kZUluZm8iQAoPQ29tYmluZVRvdGVtUmVxEhUKDWxlZnRUb3Rl",
-          "bUd1aWQYASABKAMSFgoOcmlnaHRUb3RlbUd1aWQYAiABKAMiOAoQQ29tYmlu",
-          "ZVRvdGVtUmVzcBIUCgxuZXdUb3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIg",
-          "ASgFIhMKEUNvbW1hbmRNYXJrTm90aWZ5IhQKEkNvbW1hbmRTa2lsbE5vdGlm",
-          "eSIiChFDb25maXJtQ29udmVuZVJlcRINCgV0b2tlbhgBIAEoAyIjChFDb25m",
-          "aXJtQ29udmVuZVJlcxIOCgZyZXN1bHQYASABKAUiGwoZQ3JlYXRlRHVuZ2Vv",
-          "blJlc3VsdE5vdGlmeSJPChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcRINCgVh",
-          "Z3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgD",
-          "IAMoAyJfChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcxINCgVhZ3JlZRgBIAEo",
-          "AxIPCgdpc0JhdGNoGAIgASgDEhQKDHBsYXllcklETGlzdBgDIAMoAxIOCgZy",
-          "ZXN1bHQYBCABKAUiTgoWQ3JlYXRlTW9uc3RlckZydWl0SW5mbxIjCg5jcmVh",
-          "dGVQb3NpdGlvbhgBIAEoCzILLnJvbXNnLlZlYzMSDwoHbnBjR3VpZBgCIAEo",
-          "AyI2Cg5DcmVhdGVPcmRlclJlcRIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFy",
-          "Z2VUeXBlGAIgASgDInsKD0NyZWF0ZU9yZGVyUmVzcBIQCghjaGFyZ2VJZBgB",
-          "IAEoAxISCgpjaGFyZ2VUeXBlGAIgASgDEg4KBmVyck1zZxgDIAEoCRIRCglv",
-          "cmRlckRhdGEYBCABKAkSDwoHb3JkZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiAB",
-          "KAMiDQoLQ3VycmVudFBsYW4i3gIKHERCQWR2ZW50dXJlR3JvdXBSZWxhdGlv",
-          "bkRhdGESGAoQYWR2ZW50dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFpbGFibGVi",
-          "YWNrZ3JvdW5kGAIgAygDEhMKC2NoYXRHcm91cGlkGAMgASgJEjMKCmNyZWF0",
-          "ZVR5cGUYBCABKA4yHy5yb21zZy5BZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUS",
-          "DQoFbGV2ZWwYBSABKAUSFQoNbG9ja0FwcGx5VGltZRgGIAEoAxIeChZtYW5h",
-          "Z2VyTGVhdmVQdW5pc2hUaW1lGAcgASgDEg0KBW93bmVyGAggASgDEhwKFHNv",
-          "Y2lhbE1vbmV5V2Vla0xpbWl0GAkgASgDEisKBnN0YXR1cxgKIAEoDjIbLnJv",
-          "bXNnLkFkdmVudHVyZUdyb3VwU3RhdHVzEh0KFXRha2VuR3JvdXBSZXdhcmRM",
-          "ZXZlbBgLIAMoAyJ+Cg9EQkFkdmVudHVyZUluZm8SGwoTY3VyQWN0aXZlRnVu",
-          "Y3Rpb25JZBgBIAEoAxIZChFjdXJBY3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1m",
-          "dW5jdGlvbkluZm9zGAMgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25J",
-          "bmZvIj8KEERCQXBwZWFyYW5jZUluZm8SFAoMYXBwZWFyYW5jZUlkGAEgASgF",
-          "EhUKDW92ZXJkdWVUaW1lTXMYAiABKAMiVgoQREJBcHBlYXJhbmNlUGxhbhIT",
-          "CgthcHBlYXJhbmNlcxgBIAMoBRINCgVpbmRleBgCIAEoBRIQCghpc1VubG9j",
-          "axgDIAEoCBIMCgRuYW1lGAQgASgJIv0CChBEQkFyZWFDb25jdXJJbmZvEjcK",
-          "CGFyZWFJbmZvGAEgAygLMiUucm9tc2cuREJBcmVhQ29uY3VySW5mby5BcmVh",
-          "SW5mb0VudHJ5EjUKB21hcEluZm8YAiADKAsyJC5yb21zZy5EQkFyZWFDb25j",
-          "dXJJbmZvLk1hcEluZm9FbnRyeRI9Cgttb25zdGVySW5mbxgDIAMoCzIoLnJv",
-          "bXNnLkRCQXJlYUNvbmN1ckluZm8uTW9uc3RlckluZm9FbnRyeRpACg1BcmVh",
-          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNn",
-          "LkFyZWFJbmZvOgI4ARpECgxNYXBJbmZvRW50cnkSCwoDa2V5GAEgASgDEiMK",
-          "BXZhbHVlGAIgASgLMhQuY2xpZW50cm9tc2cuTWFwSW5mbzoCOAEaMgoQTW9u",
-          "c3RlckluZm9FbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
-          "IskCCglEQkF1Y3Rpb24SWAocZ3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVt",
-          "cxgBIAMoCzIyLnJvbXNnLkRCQXVjdGlvbi5HdWlsZEhpc3RvcnlKb2luQXVj",
-          "dGlvbkl0ZW1zRW50cnkSHAoUZ3VpbGRIaXN0b3J5T2xkZXN0SWQYAiABKAMS",
-          "MgoJcHJlQnV5TnVtGAMgAygLMh8ucm9tc2cuREJBdWN0aW9uLlByZUJ1eU51",
-          "bUVudHJ5Gl4KIUd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNFbnRyeRIL",
-          "CgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5IaXN0b3J5QXVj",
-          "dGlvbkl0ZW06AjgBGjAKDlByZUJ1eU51bUVudHJ5EgsKA2tleRgBIAEoCRIN",
-          "CgV2YWx1ZRgCIAEoAzoCOAEi5QEKEURCQmF0dGxlR2xvcnlJbmZvEhEKCWN1",
-          "clJhbmtJZBgBIAEoAxIUCgxkYXlHYWluU2NvcmUYAiABKAMSFQoNaXNTcGVj",
-          "aWFsUmFuaxgDIAEoCBJSChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBCADKAsy",
-          "My5yb21zZy5EQkJhdHRsZUdsb3J5SW5mby5SYW5rUmV3YXJkUmVjZWl2ZUlu",
-          "Zm9FbnRyeRo8ChpSYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNrZXkY",
-          "ASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIjoKD0RCQ2FyZWVyU3BlY2lhbBIS",
-          "Cgptb3VudHNTbG90GAEgASgDEhMKC3BlbmRhbnRTbG90GAIgASgDImMKEkRC",
-          "Q2FzdWFsQmF0dGxlSW5mbxISCgpiZXN0UmVjb3JkGAEgASgDEhUKDWxpZmV0",
-          "aW1lVG90YWwYAiABKAMSCwoDbW1yGAMgASgFEhUKDXJlY2VudFJlY29yZHMY",
-          "BCADKAMiFwoVREJDaGlja2VuQ2FyZWVyUmVjb3JkIrECCg1EQkNoaWNrZW5J",
-          "bmZvEhUKDWNhcmVlckxpYnJhcnkYASADKAUSMwoNY2FyZWVyUmVjb3JkcxgC",
-          "IAMoCzIcLnJvbXNnLkRCQ2hpY2tlbkNhcmVlclJlY29yZBIUCgxjaGlja2Vu",
-          "VGltZXMYAyABKAUSDgoGcmFua0lkGAQgASgFEjYKD3NlYXNvblN0YXRpc3Rp",
-          "YxgFIAMoCzIdLnJvbXNnLkNoaWNrZW5TZWFzb25TdGF0aXN0aWMSFAoMc2tp",
-          "bGxMaWJyYXJ5GAYgAygFEhoKEnNvbG9TdGF0aXN0aWNzVGltZRgHIAMoBRIW",
-          "Cg5zdGF0aXN0aWNzVGltZRgIIAMoBRIsCgp1cGRhdGVEYXRhGAkgAygLMhgu",
-          "cm9tc2cuQ2hpY2tlblVwZGF0ZURhdGEi4AIKC0RCQ2xpbVRvd2VyEhUKDWNo",
-          "YWxsZW5nZVRpbWUYASABKAMSFAoMY29tcGxldGVUaW1lGAIgASgDEg4KBmN1",
-          "ckRheRgDIAEoAxISCgppc0NhblN3ZWVwGAQgASgIEhQKDGlzTmV3YmVlSW5p",
-          "dBgFIAEoCBIXCg9sYXN0TGF5ZXJDb25mSUQYBiABKAMSEwoLbGF5ZXJDb25m",
-          "SUQYByABKAMSDgoGcGV0SWRzGAggAygFEhYKDnJlbWFpbkR1cmF0aW9uGAkg",
-          "ASgFEjoKDHJld2FyZFJlY29yZBgKIAMoCzIkLnJvbXNnLkRCQ2xpbVRvd2Vy",
-          "LlJld2FyZFJlY29yZEVudHJ5EiMKG3NlcnZlckZpcnN0UGFzc0NsYWltZWRM",
-          "YXllchgLIAEoAxozChFSZXdhcmRSZWNvcmRFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAg6AjgBItICChNEQkRhaWx5QWN0aXZpdHlEYXRhEhIK",
-          "CmFjdGl2aXR5SWQYASABKAUSLwoMYWN0aXZpdHlJbmZvGAIgASgLMhkucm9t",
-          "c2cuUGxheWVyQWN0aXZpdHlJbmZvEikKDWFjdGl2aXR5U3RhdGUYAyABKA4y",
-          "Ei5yb21zZy5FRGFpbHlTdGF0ZRIPCgdlbmRUaW1lGAQgASgDEhcKD2xhc3RS",
-          "ZWZyZXNoVGltZRgFIAEoAxIRCglzdGFydFRpbWUYBiABKAMSGQoRdGFza0Nv",
-          "bXBsZXRlVGltZXMYByABKAMSNAoFdGFza3MYCCADKAsyJS5yb21zZy5EQkRh",
-          "aWx5QWN0aXZpdHlEYXRhLlRhc2tzRW50cnkaPQoKVGFza3NFbnRyeRILCgNr",
-          "ZXkYASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5UYXNrSW5mbzoCOAEi",
-          "qgEKE0RCRGFpbHlBY3Rpdml0eUluZm8SQgoMYWN0aXZpdHlEYXRhGAEgAygL",
-          "Miwucm9tc2cuREJEYWlseUFjdGl2aXR5SW5mby5BY3Rpdml0eURhdGFFbnRy",
-          "eRpPChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUY",
-          "AiABKAsyGi5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhOgI4ASK0AQoSREJE",
-          "cmFnb25Jc2xhbmRJbmZvEhgKEHJhbmtBd2FyZENsYWltZWQYASADKAgSDgoG",
-          "cmFua0lkGAIgASgFEjcKDXJlY2VudFJlY29yZHMYAyADKAsyIC5yb21zZy5E",
-          "cmFnb25Jc2xhbmRIaXN0b3J5UmVjb3JkEjsKD3NlYXNvblN0YXRpc3RpYxgE",
-          "IAMoCzIiLnJvbXNnLkRyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyI8ChVE",
-          "QkR1bmdlb25FbW9qaUluc3RhbGwSEQoJZHVuZ2VvbklkGAEgASgFEhAKCGVt",
-          "b2ppSWRzGAIgAygFIsoBChNEQkR1bmdlb25SZXN1bHREYXRhEhIKCmNyZWF0",
-          "ZVRpbWUYASABKAMSFgoOZHVuZ2VvbkVudHJ5SWQYAiABKAUSEQoJZHVuZ2Vv",
-          "bklkGAMgASgDEhAKCG1ldGFEYXRhGAQgAygDEhAKCHJlc3VsdElkGAUgASgJ",
-          "EhAKCHNlcnZlcklkGAYgASgFEi0KCXNuYXBzaG90cxgHIAMoCzIaLnJvbXNn",
-          "LkR1bmdlb25TbmFwc2hvdERhdGESDwoHd2luQ2FtcBgIIAEoAyJcCgxEQkVt",
-          "YmxlbUluZm8SEwoLY3VycmVudFBsYW4YASABKAUSJwoKZW1ibGVQbGFucxgC",
-          "IAMoCzITLnJvbXNnLkRCRW1ibGVtUGxhbhIOCgZpbml0ZWQYAyABKAgiwQIK",
-          "C0RCRW1vamlJbmZvEkoKFGR1bmdlb25FbW9qaUluc3RhbGxzGAEgAygLMiwu",
-          "cm9tc2cuREJFbW9qaUluZm8uRHVuZ2VvbkVtb2ppSW5zdGFsbHNFbnRyeRJA",
-          "Cg9lbW9qaUV4cGlyZVRpbWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5F",
-          "bW9qaUV4cGlyZVRpbWVFbnRyeRIRCgllbW9qaUluZm8YAyADKAMaWQoZRHVu",
-          "Z2VvbkVtb2ppSW5zdGFsbHNFbnRyeRILCgNrZXkYASABKAMSKwoFdmFsdWUY",
-          "AiABKAsyHC5yb21zZy5EQkR1bmdlb25FbW9qaUluc3RhbGw6AjgBGjYKFEVt",
-          "b2ppRXhwaXJlVGltZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEiVgoPREJFbW9qaVBsYXlJbmZvEhgKEGVtb2ppQ29sbGVjdGlvbnMY",
-          "ASADKAUSFAoMZW1vamlVbmxvY2tzGAIgAygDEhMKC2lkbGVFbW9qaUlEGAMg",
-          "ASgFIrACChxEQkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhEksKDGFjdGl2",
-          "aXR5RGF0YRgBIAMoCzI1LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0",
-          "eURhdGEuQWN0aXZpdHlEYXRhRW50cnkSRQoJZ2V0THZUaW1lGAIgAygLMjIu",
-          "cm9tc2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5HZXRMdlRpbWVF",
-          "bnRyeRpKChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSJAoFdmFs",
-          "dWUYAiABKAsyFS5yb21zZy5EQkFjdGl2aXR5RGF0YToCOAEaMAoOR2V0THZU",
-          "aW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLxAQoH",
-          "REJHZW5yZRIjCghjb2RlSW5mbxgBIAEoCzIRLmV6bXNnLk1haWxIZWFkZXIS",
-          "EwoLY3VycmVudFBsYW4YAiABKAUSDQoFZ2VucmUYAyABKAMSIgoIZ2VucmVN",
-          "YXAYBCABKAsyEC5yb21zZy5HZW5yZUluZm8SDgoGaW5pdGVkGAUgASgIEhYK",
-          "DmlzTmV3U2Vhc29uTnRmGAYgASgIEhMKC215UmVjb21tZW5kGAcgASgDEhYK",
-          "Dm90aGVyUmVjb21tZW5kGAggASgDEhIKCnJlc3BvbnNlSWQYCSABKAUSEAoI",
-          "c2Vla2VySWQYCiABKAMiQAoLREJHZW5yZVBsYW4SHwoFcG93ZXIYASABKAsy",
-          "EC5yb21zZy5Qb3dlclVuaXQSEAoIcHJvcGVydHkYAiADKAMiGAoWREJHbXRB",
-          "cmVhRGF0YUluY3JlbWVudCLWAQoRREJHcm93dGhDbGFzc0luZm8SHQoVbW9k",
-          "dWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsKE21vZHVsZVVubG9ja2VkU3Rh",
-          "Z2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMgASgFEjwKCnJhbmtSZXdhcmQY",
-          "BCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNzSW5mby5SYW5rUmV3YXJkRW50",
-          "cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEiQgoLREJHdWlkZUluZm8SGAoQZmluaXNoZWRHdWlkZUlkcxgB",
-          "IAMoAxIZChFndWlkZUZpbmlzaFJlY29yZBgCIAMoBSJMCg9EQkd1aWxkQnVp",
-          "bGRpbmcSEgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgC",
-          "IAEoAxINCgVsZXZlbBgDIAEoAyLXAQoSREJHdWlsZENhdFNob3BJbmZvEhAK",
-          "CGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiABKAMSGAoQaGVscGVy",
-          "T3RoZXJDb3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhcKD2xhc3RS",
-          "ZWZsZXNoVGltZRgFIAEoAxIQCghwbGF5ZXJJRBgGIAEoAxIUCgxyZWZyZXNo",
-          "VGltZXMYByABKAMSGwoTcmVxSGVscGVyT3RoZXJDb3VudBgIIAEoAxIPCgdz",
-          "a3VEYXRhGAkgAygDIpoBChFEQkd1aWxkQ2F0U2hvcFNrdRINCgVjZmdJZBgB",
-          "IAEoAxIQCghoZWxwZXJJZBgCIAEoAxISCgpoZWxwZXJOYW1lGAMgASgJEg0K",
-          "BWluZGV4GAQgASgDEhMKC3JlcUhlbHBUaW1lGAUgASgDEiwKBnN0YXR1cxgG",
-          "IAEoDjIcLnJvbXNnLkd1aWxkQ2F0U2hvcEl0ZW1TdGF0dSIWChREQkd1aWxk",
-          "RGF0YUluY3JlbWVudCLKAQoSREJIZXJvaWNTcGlyaXRJbmZvEksKEWZpbmlz",
-          "aGVkQ2hhbGxlbmdlGAEgAygLMjAucm9tc2cuREJIZXJvaWNTcGlyaXRJbmZv",
-          "LkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSGQoRbGF0ZXN0Q2hhbGxlbmdlSWQY",
-          "AiABKAMSEgoKb2RpblN0YXR1ZRgDIAEoAxo4ChZGaW5pc2hlZENoYWxsZW5n",
-          "ZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiWgoQREJJ",
-          "bnNlcnRDYXJkSW5mbxIUCgxjYXJkU2xvdEluZm8YASADKAMSCwoDa2V5GAIg",
-          "ASgDEiMKBXZhbHVlGAMgASgLMhQucm9tc2cuRXF1aXBDYXJkSW5mbyLJAgoN",
-          "REJMaWJyYXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJvbXNnLkRCTGlicmFy",
-          "eUluZm8uQ2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMoCzIiLnJvbXNnLkRC",
-          "TGlicmFyeUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVydmlld1RoZW1lGAMg",
-          "ASgDEi4KBXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5QYWdl",
-          "c0VudHJ5GiwKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ARovCg1Nb25zdGVyc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
-          "ZRgCIAEoAzoCOAEaLAoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFs",
-          "dWUYAiABKAM6AjgBItQECg1EQkxpZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVq",
-          "b2IYASADKAsyJy5yb21zZy5EQkxpZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JF",
-          "bnRyeRJaChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAYAiADKAsyNS5y",
-          "b21zZy5EQkxpZmVKb2JJbmZvLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1h",
-          "cEVudHJ5EkAKDmxpZmVKb2JJbmZvTWFwGAMgAygLMigucm9tc2cuREJMaWZl",
-          "Sm9iSW5mby5MaWZlSm9iSW5mb01hcEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tE",
-          "cm9wGAQgAygLMisucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iVW5Mb2Nr",
-          "RHJvcEVudHJ5EhYKDm1hZ2ljRm9vZFRpbWVzGAUgAygDGjQKEkFjdGl2ZUxp",
-          "ZmVqb2JFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGkIK",
-          "IEdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EgsKA2tleRgBIAEo",
-          "AxINCgV2YWx1ZRgCIAEoAzoCOAEaUQoTTGlmZUpvYkluZm9NYXBFbnRyeRIL",
-          "CgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkxpZmVKb2JJ",
-          "bmZvRGV0YWlsOgI4ARo4ChZMaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi8AEKE0RCTGlmZUpvYkluZm9E",
-          "ZXRhaWwSJgoJYnVpbGRJbmZvGAEgASgLMhMucm9tc2cuQnVpbGRKb2JJbmZv",
-          "EigKCmdhdGhlckluZm8YAiABKAsyFC5yb21zZy5HYXRoZXJKb2JJbmZvEg4K",
-          "BmpvYkV4cBgDIAEoAxINCgVqb2JJZBgEIAEoAxIQCghqb2JMZXZlbBgFIAEo",
-          "AxIqCgl0aXRsZUluZm8YBiABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJbmZv",
-          "EioKCXRvb2xzSW5mbxgHIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0luZm8i",
-          "lgIKFkRCTGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpvYhgB",
-          "IAMoAxIsCg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlmZUpv",
-          "YkluZm8SGQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0FsbE1h",
-          "cmsYBCABKAgaKgobYWN0aXZlTGlmZWpvYkZpZWxkSW5jcmVtZW50EgsKA2Rl",
-          "bBgBIAEoCBorChxsaWZlSm9iSW5mb01hcEZpZWxkSW5jcmVtZW50EgsKA2Rl",
-          "bBgBIAEoCBouCh9saWZlSm9iVW5Mb2NrRHJvcEZpZWxkSW5jcmVtZW50EgsK",
-          "A2RlbBgBIAEoCCK8AgoNREJMb3R0ZXJ5RGF0YRIzCgtkYWlseVJlY29yZBgB",
-          "IAMoCzIeLnJvbXNnLkxvdHRlcnlNb2R1bGVEYWlseUNvdW50EjoKC2xvdHRl",
-          "cnlQb29sGAIgAygLMiUucm9tc2cuREJMb3R0ZXJ5RGF0YS5Mb3R0ZXJ5UG9v",
-          "bEVudHJ5EjoKC3BpdHlSZWNvcmRzGAMgAygLMiUucm9tc2cuREJMb3R0ZXJ5",
-          "RGF0YS5QaXR5UmVjb3Jkc0VudHJ5GkoKEExvdHRlcnlQb29sRW50cnkSCwoD",
-          "a2V5GAEgASgDEiUKBXZhbHVlGAIgASgLMhYucm9tc2cuTG90dGVyeVBvb2xE",
-          "YXRhOgI4ARoyChBQaXR5UmVjb3Jkc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEi4wEKB0RCTW91bnQSEQoJZXRDaGFudElkGAEgASgF",
-          "EjQKC2V0Q2hhbnRJbmZvGAIgAygLMh8ucm9tc2cuREJNb3VudC5FdENoYW50",
-          "SW5mb0VudHJ5Eg8KB21vdW50SWQYAyABKAMSFQoNb3ZlcmR1ZVRpbWVNcxgE",
-          "IAEoAxIMCgR0eXBlGAUgASgFEhAKCHVuaXF1ZUlkGAYgASgFGkcKEEV0Q2hh",
-          "bnRJbmZvRW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9t",
-          "c2cuTW91bnRFdGNoYW50OgI4ASL2AQoMREJNb3VudHNJbmZvEjMKCG1vdW50",
-          "SWRzGAEgAygLMiEucm9tc2cuREJNb3VudHNJbmZvLk1vdW50SWRzRW50cnkS",
-          "LwoGbW91bnRzGAIgAygLMh8ucm9tc2cuREJNb3VudHNJbmZvLk1vdW50c0Vu",
-          "dHJ5GkEKDU1vdW50SWRzRW50cnkSCwoDa2V5GAEgASgFEh8KBXZhbHVlGAIg",
-          "ASgLMhAucm9tc2cuTW91bnRJbmZvOgI4ARo9CgtNb3VudHNFbnRyeRILCgNr",
-          "ZXkYASABKAUSHQoFdmFsdWUYAiABKAsyDi5yb21zZy5EQk1vdW50OgI4ASLr",
-          "AQoSREJNdWx0aUR1bmdlb25JbmZvEj8KC2R1bmdlb25JbmZvGAEgAygLMiou",
-          "cm9tc2cuREJNdWx0aUR1bmdlb25JbmZvLkR1bmdlb25JbmZvRW50cnkSEwoL",
-          "Zmlyc3RTZXR0ZWQYAiABKAgSEwoLam9iUG9zaXRpb24YAyABKAMSHwoXbXVs",
-          "dGlEdW5nZW9uVW5sb2NrSW5kZXgYBCADKAMaSQoQRHVuZ2VvbkluZm9FbnRy",
-          "eRILCgNrZXkYASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQk11bHRp",
-          "RHVuZ2VvbjoCOAEi3gIKEURCTmV3QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5",
-          "SW5mbxgBIAMoCzIqLnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5",
-          "SW5mb0VudHJ5EkoKEWFjdGl2aXR5VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cu",
-          "REJOZXdBY3Rpdml0eUluZm8uQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRIVCg1u",
-          "ZXdBY3Rpdml0aWVzGAMgASgDGkoKEUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tl",
-          "eRgBIAEoAxIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCQWN0aXZpdHlEYXRh",
-          "OgI4ARpYChZBY3Rpdml0eVR5cGVTdGF0ZUVudHJ5EgsKA2tleRgBIAEoAxIt",
-          "CgV2YWx1ZRgCIAEoCzIeLnJvbXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRl",
-          "OgI4ASI9CgxEQk9kaW5TdGF0dWUSDgoGY3VyRXhwGAEgASgDEg0KBWN1ckx2",
-          "GAIgASgDEg4KBmluaXRlZBgDIAEoBSKtAQoOREJPbmVQaWVjZUluZm8SSQoS",
-          "ZHVuZ2Vvbk1pblBhc3NUaW1lGAEgAygLMi0ucm9tc2cuREJPbmVQaWVjZUlu",
-          "Zm8uRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSFQoNbnBjUHVuaXNoVGltZRgC",
-          "IAMoBRo5ChdEdW5nZW9uTWluUGFzc1RpbWVFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAM6AjgBIvkBCg5EQlBhcmFnb25MZXZlbBITCgthY3Rp",
-          "dmVHcm91cBgBIAMoBRILCgNleHAYAiABKAMSEAoIZXh0cmFBZGQYAyABKAMS",
-          "EgoKbGVmdFBvaW50cxgEIAEoAxIKCgJsdhgFIAEoBRIPCgdsdlBvd2VyGAYg",
-          "ASgFEjcKCXJ1bmVncm91cBgHIAMoCzIkLnJvbXNnLkRCUGFyYWdvbkxldmVs",
-          "LlJ1bmVncm91cEVudHJ5GkkKDlJ1bmVncm91cEVudHJ5EgsKA2tleRgBIAEo",
-          "BRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLlBhcmFnb25MZXZlbFJ1bmU6AjgB",
-          "IsYCCg5EQlBlcnNvbmFsSW5mbxIRCgljdXJQbGFuSWQYASABKAUSNwoJcGxh",
-          "bkluZm9zGAIgAygLMiQucm9tc2cuREJQZXJzb25hbEluZm8uUGxhbkluZm9z",
-          "RW50cnkSOwoLdW5sb2NrSW5mb3MYAyADKAsyJi5yb21zZy5EQlBlcnNvbmFs",
-          "SW5mby5VbmxvY2tJbmZvc0VudHJ5EhMKC3Vwdm90ZVRpbWVzGAQgAygDGkUK",
-          "DlBsYW5JbmZvc0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzIT",
-          "LnJvbXNnLlBlcnNvbmFsSW5mbzoCOAEaTwoQVW5sb2NrSW5mb3NFbnRyeRIL",
-          "CgNrZXkYASABKAUSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5EQlBlcnNvbmFs",
-          "VW5sb2NrSW5mbzoCOAEiKQoUREJQZXJzb25hbFVubG9ja0luZm8SEQoJdW5s",
-          "b2NrTWFwGAEgAygIIq4ECglEQlBldEluZm8SEwoLY3VycmVudFBsYW4YASAB",
-          "KAUSFwoPaW5jdWJhdGlvbkNvdW50GAIgASgDEhUKDWluY3ViYXRpb25FeHAY",
-          "AyABKAMSGQoRaW5jdWJhdGlvbkhpc3RvcnkYBCADKAMSFAoMaW5jdWJhdGlv",
-          "bkx2GAUgASgFEjwKDmluY3ViYXRpb25TbG90GAYgAygLMiQucm9tc2cuREJQ",
-          "ZXRJbmZvLkluY3ViYXRpb25TbG90RW50cnkSDgoGaW5pdGVkGAcgASgIEi4K",
-          "B2xpc3RQZXQYCCADKAsyHS5yb21zZy5EQlBldEluZm8uTGlzdFBldEVudHJ5",
-          "EhYKDm9uT3BlblVJUm9vbUx2GAkgASgFEgwKBHBldHMYCiABKAMSNAoKc2V0",
-          "dXBQbGFucxgLIAMoCzIgLnJvbXNnLkRCUGV0SW5mby5TZXR1cFBsYW5zRW50",
-          "cnkSEAoIc2tpcEFuaW0YDCABKAgaNQoTSW5jdWJhdGlvblNsb3RFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGj4KDExpc3RQZXRFbnRy",
-          "eRILCgNrZXkYASABKAUSHQoFdmFsdWUYAiABKAsyDi5yb21zZy5QZXREYXRh",
-          "OgI4ARpICg9TZXR1cFBsYW5zRW50cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVl",
-          "GAIgASgLMhUucm9tc2cuREJQZXRTZXRVcFBsYW46AjgBIocNChVEQlBsYXll",
-          "ckluZm9JbmNyZW1lbnQSFAoMYWN0aXZpdHlJbmZvGAEgASgDEhQKDGFjdGl2",
-          "aXR5VGFzaxgCIAEoAxIRCglhZHZlbnR1cmUYAyABKAMSNQoSYWR2ZW50dXJl",
-          "R3JvdXBEYXRhGAQgASgLMhkucm9tc2cuQWR2ZW50dXJlR3JvdXBEYXRhEhYK",
-          "DmFyZWFDb25jdXJJbmZvGAUgASgDEg8KB2F1Y3Rpb24YBiABKAMSEwoLYmFy",
-          "cm9vbUluZm8YByABKAMSEgoKYmF0dGxlRGF0YRgIIAEoAxITCgtiYXR0bGVH",
-          "bG9yeRgJIAEoAxIWCg5iYXR0bGVQYXNzSW5mbxgKIAEoAxIVCg1jYXJlZXJT",
-          "cGVjaWFsGAsgASgDEhgKEGNhc3VhbEJhdHRsZUluZm8YDCABKAMSJwoLY2hp",
-          "Y2tlbkluZm8YDSABKAsyEi5yb21zZy5DaGlja2VuSW5mbxIRCgljbGFzc0lu",
-          "Zm8YDiABKAMSKwoNY2xpZW50U0RLSW5mbxgPIAEoCzIULnJvbXNnLkNsaWVu",
-          "dFNES0luZm8SGQoRZGFpbHlBY3Rpdml0eUluZm8YECABKAMSGAoQZHJhZ29u",
-          "SXNsYW5kSW5mbxgRIAEoAxISCgplbWJsZW1JbmZvGBIgASgDEhUKDWVtb2pp",
-          "UGxheUluZm8YEyABKAMSFgoOZmlyc3RIZWFydERhdGEYFCABKAMSGAoQZnJp",
-          "ZW5kU3lzdGVtSW5mbxgVIAEoAxIxChBmdW5jdGlvbk9wZW5JbmZvGBYgASgL",
-          "Mhcucm9tc2cuRnVuY3Rpb25PcGVuSW5mbxIUCgxnYW1lTG9jYXRpb24YFyAB",
-          "KAMSEQoJZ2VucmVJbmZvGBggASgDEhEKCWd1aWRlSW5mbxgZIAEoAxIYChBo",
-          "YXNDbGllbnRTREtJbmZvGBogASgIEhcKD2hhc0dhbWVMb2NhdGlvbhgbIAEo",
-          "CBIWCg5oYXNOZXdSb2xlRmxhZxgcIAEoCBIUCgxoZXJvaWNTcGlyaXQYHSAB",
-          "KAMSEwoLbGlicmFyeUluZm8YHiABKAMSEwoLbGlmZWpvYkluZm8YHyABKAMS",
-          "EwoLbG90dGVyeURhdGEYICABKAMSEwoLbWFpbFBlcnNpc3QYISABKAMSEQoJ",
-          "bWF0Y2hJbmZvGCIgASgDEjEKEG11bHRpRHVuZ2VvbkluZm8YIyABKAsyFy5y",
-          "b21zZy5NdWx0aUR1bmdlb25JbmZvEhcKD25ld0FjdGl2aXR5SW5mbxgkIAEo",
-          "AxITCgtuZXdSb2xlRmxhZxglIAEoAxITCgtvZmZsaW5lSW5mbxgmIAEoAxIU",
-          "CgxvbmVQaWVjZUluZm8YJyABKAMSFAoMcGFyYWdvbkxldmVsGCggASgDEg8K",
-          "B3BheUluZm8YKSABKAMSKQoMcGVyc29uYWxJbmZvGCogASgLMhMucm9tc2cu",
-          "UGVyc29uYWxJbmZvEg8KB3BldEluZm8YKyABKAMSFwoPcG9wdWxhcml0eVZh",
-          "bHVlGCwgASgDEhkKEXF1ZXN0aW9ubmFpcmVEYXRhGC0gASgDEikKDHJlc3Ry",
-          "aWN0SW5mbxguIAEoCzITLnJvbXNnLlJlc3RyaWN0SW5mbxISCgpyZXZpdmVJ",
-          "bmZvGC8gASgDEhMKC3JvbGVHbXREYXRhGDAgASgDEhIKCnNlYXNvbkluZm8Y",
-          "MSABKAMSEgoKc2Vhc29uUGFnZRgyIAEoAxIUCgxzZWFzb25SZWZpbmUYMyAB",
-          "KAMSFAoMc2Vhc29uVGFsZW50GDQgASgDEhAKCHNob3BJbmZvGDUgASgDEhEK",
-          "CXNpZWdlRGF0YRg2IAEoAxIxChBzb2NpYWxPdXRmaXREYXRhGDcgASgLMhcu",
-          "cm9tc2cuU29jaWFsT3V0Zml0RGF0YRISCgpzdGFsbHNJbmZvGDggASgDEhcK",
-          "D3N0b3JhZ2VIb2xlSW5mbxg5IAEoAxIXCg9zeXN0ZW1SZXNldEluZm8YOiAB",
-          "KAMSFAoMc3lzdGVtU3dpdGNoGDsgASgDEhEKCXRvdGVtSW5mbxg8IAEoAxIR",
-          "Cgl0cmFkZUxvY2sYPSABKAMSGgoSdHJhaW5pbmdHcm91bmRJbmZvGD4gASgD",
-          "EhQKDHRyZWFzdXJlSW5mbxg/IAEoAxIVCg11c2VyVHJhZGVJbmZvGEAgASgD",
-          "EhQKDHdhcmRSb2JlSW5mbxhBIAEoAxISCgp3aXphcmRJbmZvGEIgASgDIhUK",
-          "E0RCUXVlc3Rpb25uYWlyZURhdGEinAEKDkRCUmVzdHJpY3RJbmZvEj8KDXJl",
-          "c3RyaWN0Q291bnQYASADKAsyKC5yb21zZy5EQlJlc3RyaWN0SW5mby5SZXN0",
-          "cmljdENvdW50RW50cnkaSQoSUmVzdHJpY3RDb3VudEVudHJ5EgsKA2tleRgB",
-          "IAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLlJlc3RyaWN0SW5mbzoCOAEi",
-          "xQIKFURCUm9sZUFjaGlldmVtZW50SW5mbxJUChRhY2hpZXZlbWVudExldmVs",
-          "SW5mbxgBIAMoCzI2LnJvbXNnLkRCUm9sZUFjaGlldmVtZW50SW5mby5BY2hp",
-          "ZXZlbWVudExldmVsSW5mb0VudHJ5EjYKBWluZm9zGAIgAygLMicucm9tc2cu",
-          "REJSb2xlQWNoaWV2ZW1lbnRJbmZvLkluZm9zRW50cnkaWAoZQWNoaWV2ZW1l",
-          "bnRMZXZlbEluZm9FbnRyeRILCgNrZXkYASABKAUSKgoFdmFsdWUYAiABKAsy",
-          "Gy5yb21zZy5BY2hpZXZlbWVudExldmVsSW5mbzoCOAEaRAoKSW5mb3NFbnRy",
-          "eRILCgNrZXkYASABKAMSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5BY2hpZXZl",
-          "bWVudEluZm86AjgBIusDCg9EQlJvbGVHdWlsZEluZm8SHAoUYWN0aXZlUmV3",
-          "YXJkUmVjZWl2ZWQYASADKAMSFQoNY2FudEJlSW52aXRlZBgCIAEoCBIuCgtj",
-          "YXRTaG9wSW5mbxgDIAEoCzIZLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mbxIn",
-          "CglndWlsZEljb24YBCABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg8KB2d1",
-          "aWxkSWQYBSABKAMSFQoNZ3VpbGRMZWFkZXJJZBgGIAEoAxIWCg5ndWlsZExl",
-          "YWRlckpvYhgHIAEoBRIXCg9ndWlsZExlYWRlck5hbWUYCCABKAkSEQoJZ3Vp",
-          "bGROYW1lGAkgASgJEhkKEWhpc3RvcnlDb250cmlidXRlGAogASgDEhUKDWhv",
-          "bm9yT2ZmaWNpYWwYCyABKAMSGgoSaXNDYXRTaG9wQWxsU3VibWl0GAwgASgI",
-          "EhMKC2xhc3RHdWlsZElkGA0gASgDEhwKFG11bHRpQXBwbGljYXRpb25UaW1l",
-          "GA4gASgDEhAKCG9mZmljaWFsGA8gASgDEhIKCnB1bmlzaFRpbWUYECABKAMS",
-          "JwoFcmlnaHQYESABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIOCgZz",
-          "dGF0dXMYEiABKAUi1QIKD0RCUm9sZVNpZWdlRGF0YRIwCgtmYXRpZ3VlSW5m",
-          "bxgBIAEoCzIbLnJvbXNnLlRlcnJpdG9yeUZhdGlndWVJbmZvEkYKEGd1aWxk",
-          "VmFsb3JQb2ludHMYAiADKAsyLC5yb21zZy5EQlJvbGVTaWVnZURhdGEuR3Vp",
-          "bGRWYWxvclBvaW50c0VudHJ5EigKDGhpc3RvcnlIb25vchgDIAEoCzISLnJv",
-          "bXNnLlBsYXllckhvbm9yEhMKC2hvbm9yUG9pbnRzGAQgASgDEhwKFGlzUm95",
-          "YWxRdWFsaWZpY2F0aW9uGAUgASgIEh0KFWlzU2VuaW9yUXVhbGlmaWNhdGlv",
-          "bhgGIAEoCBITCgt2YWxvclBvaW50cxgHIAEoAxo3ChVHdWlsZFZhbG9yUG9p",
-          "bnRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASINCgtE",
-          "QlNjZW5lSW5mbyIWChREQlNjZW5lSW5mb0luY3JlbWVudCIwCgxEQlNlYXNv",
-          "bkluZm8SDwoHY3VycmVudBgBIAEoAxIPCgdoaXN0b3J5GAIgAygDIuQDCgxE",
-          "QlNlYXNvblBhZ2USSwoYaGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygL",
-          "Mikucm9tc2cuU2Vhc29uUGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRJC",
-          "Cg9oaXN0b3J5U25hcHNob3QYAiABKAsyKS5yb21zZy5TZWFzb25QYWdlSGlz",
-          "dG9yeUZ1bmN0aW9uU2NvcmVEYXRhEj8KDmhvbm9yQmFkZ2VEYXRhGAMgAygL",
-          "Micucm9tc2cuREJTZWFzb25QYWdlLkhvbm9yQmFkZ2VEYXRhRW50cnkSHQoV",
-          "bWFpbFJld2FyZFJlY2VpdmVJbmZvGAQgAygDEk0KFXJhbmtSZXdhcmRSZWNl",
-          "aXZlSW5mbxgFIAMoCzIuLnJvbXNnLkRCU2Vhc29uUGFnZS5SYW5rUmV3YXJk",
-          "UmVjZWl2ZUluZm9FbnRyeRpWChNIb25vckJhZGdlRGF0YUVudHJ5EgsKA2tl",
-          "eRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNnLlNlYXNvblBhZ2VIb25v",
-          "ckJhZGdlRGF0YToCOAEaPAoaUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkS",
-          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASLwAgoVREJTZWFzb25Q",
-          "YWdlSW5jcmVtZW50EiAKGGhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRgBIAMo",
-          "AxIWCg5ob25vckJhZGdlRGF0YRgCIAMoAxIdChVtYWlsUmV3YXJkUmVjZWl2",
-          "ZUluZm8YAyADKAMSHQoVcmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygDEhMK",
-          "C3N5bmNBbGxNYXJrGAUgASgIGjUKJmhpc3RvcnlGdW5jdGlvblNjb3JlRGF0",
-          "YUZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEoCBorChxob25vckJhZGdlRGF0",
-          "YUZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEoCBoyCiNtYWlsUmV3YXJkUmVj",
-          "ZWl2ZUluZm9GaWVsZEluY3JlbWVudBILCgNkZWwYASABKAgaMgojcmFua1Jl",
-          "d2FyZFJlY2VpdmVJbmZvRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIIp4B",
-          "Cg5EQlNlYXNvblJlZmluZRI5CgplcXVpcFBhcnRzGAEgAygLMiUucm9tc2cu",
-          "REJTZWFzb25SZWZpbmUuRXF1aXBQYXJ0c0VudHJ5GlEKD0VxdWlwUGFydHNF",
-          "bnRyeRILCgNrZXkYASABKAUSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5EQlNl",
-          "YXNvblJlZmluZUVxdWlwUGFydDoCOAEikwEKF0RCU2Vhc29uUmVmaW5lRXF1",
-          "aXBQYXJ0EkQKC3JlZmluZVNsb3RzGAEgAygLMi8ucm9tc2cuREJTZWFzb25S",
-          "ZWZpbmVFcXVpcFBhcnQuUmVmaW5lU2xvdHNFbnRyeRoyChBSZWZpbmVTbG90",
-          "c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiQQoSREJT",
-          "ZWFzb25SZWZpbmVTbG90EhIKCmFjdGl2ZUF0dHIYASABKAMSFwoPY2FuU2Vs",
-          "ZWN0ZWRBdHRyGAIgAygFImgKCkRCU2hvcEluZm8SGgoSY29sbGVjdENvbW1v",
-          "ZGl0aWVzGAEgAygIEhkKEWNvbW1vZGl0eUJ1eVRpbWVzGAIgAygFEiMKG3No",
-          "b3BwaW5nQ2FydFByb3RvY29sVmVyc2lvbhgDIAEoBSLrAQoLREJTa2lsbERh",
-          "dGESGQoRY3VycmVudEF0a1NraWxsSWQYASABKAUSGAoQY3VycmVudFBsYW5J",
-          "bmRleBgCIAEoCRIUCgxtYXhQbGFuQ291bnQYAyABKAUSKwoQb3JpZ2luU2tp",
-          "bGxXaGVlbBgEIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwSKgoQc2tpbGxBc3Np",
-          "Z25QbGFucxgFIAMoCzIQLnJvbXNnLlNraWxsUGxhbhIRCglza2lsbExpc3QY",
-          "BiADKAUSJQoKc2tpbGxXaGVlbBgHIAEoCzIRLnJvbXNnLlNraWxsV2hlZWwi",
-          "XAoOREJTbG90SXRlbUluZm8SFAoMaXRlbUJpbmRJbmZvGAEgASgDEg4KBml0",
-          "ZW1JZBgCIAEoBRIRCglzdGFyTGV2ZWwYAyABKAMSEQoJdHJlYXN1cmVkGAQg",
-          "ASgDIqICCg5EQlNvY2lhbE91dGZpdBJPChVzb2NpYWxPdXRmaXRDb250YWlu",
-          "ZXIYASADKAsyMC5yb21zZy5EQlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRD",
-          "b250YWluZXJFbnRyeRJHChFzb2NpYWxPdXRmaXRFcXVpcBgCIAMoCzIsLnJv",
-          "bXNnLkRCU29jaWFsT3V0Zml0LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaPAoa",
-          "U29jaWFsT3V0Zml0Q29udGFpbmVyRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
-          "bHVlGAIgASgDOgI4ARo4ChZTb2NpYWxPdXRmaXRFcXVpcEVudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiNAoRREJTdGFnZVJld2FyZElu",
-          "Zm8SHwoXYWxsU3RhZ2VSZXdhcmRzRmluaXNoZWQYASADKAMimgEKDERCU3Rh",
-          "bGxzSW5mbxIjCgZjdXJUYXgYASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXIS",
-          "EgoKbmVlZE5vdGlmeRgCIAEoCBISCgpzdGFsbEVuZFRzGAMgASgDEhUKDXN0",
-          "YWxsc1NjZW5lSUQYBCABKAUSJgoJd2Vla01vbmV5GAUgASgLMhMucm9tc2cu",
-          "TG9uZ0xvbmdQYWlyIskBChFEQlN0b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50",
-          "UGxhbhgBIAEoBRIOCgZpbml0ZWQYAiABKAgSQAoMc3RvcmFnZVBsYW5zGAMg",
-          "AygLMioucm9tc2cuREJTdG9yYWdlSG9sZUluZm8uU3RvcmFnZVBsYW5zRW50",
-          "cnkaTQoRU3RvcmFnZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVl",
-          "GAIgASgLMhgucm9tc2cuREJTdG9yYWdlUGxhbkluZm86AjgBIlAKEURCU3Rv",
-          "cmFnZVBsYW5JbmZvEikKCGNhcmRJbmZvGAEgAygLMhcucm9tc2cuREJJbnNl",
-          "cnRDYXJkSW5mbxIQCghwbGFuTmFtZRgCIAEoCSKbAgoKREJUYXNrSW5mbxIX",
-          "Cg9jb21wbGV0ZVRhc2tOdW0YASABKAMSKwoFaW5mb3MYAiADKAsyHC5yb21z",
-          "Zy5EQlRhc2tJbmZvLkluZm9zRW50cnkSOQoMc2VsZWN0QnJhbmNoGAMgAygL",
-          "MiMucm9tc2cuREJUYXNrSW5mby5TZWxlY3RCcmFuY2hFbnRyeRIYChB3YWl0",
-          "U2VsZWN0QnJhbmNoGAQgAygDGj0KCkluZm9zRW50cnkSCwoDa2V5GAEgASgD",
-          "Eh4KBXZhbHVlGAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBGjMKEVNlbGVj",
-          "dEJyYW5jaEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
-          "HgoLREJUaXRsZUluZm8SDwoHdGl0bGVJZBgBIAEoAyI/ChREQlRyYWluaW5n",
-          "R3JvdW5kSW5mbxIXCg9jbGFpbWVkQXdhcmRJZHMYASADKAMSDgoGbWF4RHBz",
-          "GAIgASgFIlMKDkRCVHJlYXN1cmVJbmZvEg8KB2V2ZW50SWQYASABKAMSDwoH",
-          "Z3JvdXBJZBgCIAEoAxIOCgZpdGVtSWQYAyABKAMSDwoHcG9pbnRJZBgEIAEo",
-          "AyKqBAoOREJXYXJkUm9iZUluZm8STwoVYWxsTGlnaHRVcEFwcGVhcmFuY2Vz",
-          "GAEgAygLMjAucm9tc2cuREJXYXJkUm9iZUluZm8uQWxsTGlnaHRVcEFwcGVh",
-          "cmFuY2VzRW50cnkSQwoPYXBwZWFyYW5jZVBsYW5zGAIgAygLMioucm9tc2cu",
-          "REJXYXJkUm9iZUluZm8uQXBwZWFyYW5jZVBsYW5zRW50cnkSHQoVY3VyVXNl",
-          "QXBwZWFyYW5jZUF0dHJzGAMgAygDEkcKEWN1clVzZUFwcGVhcmFuY2VzGAQg",
-          "AygLMiwucm9tc2cuREJXYXJkUm9iZUluZm8uQ3VyVXNlQXBwZWFyYW5jZXNF",
-          "bnRyeRIOCgZpc0luaXQYBSABKAgSFgoObGlrZUFwcGVhcmFuY2UYBiADKAMS",
-          "EAoId2FyZHJvYmUYByABKAMaVQoaQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50",
-          "cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJBcHBl",
-          "YXJhbmNlSW5mbzoCOAEaTwoUQXBwZWFyYW5jZVBsYW5zRW50cnkSCwoDa2V5",
-          "GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlUGxh",
-          "bjoCOAEaOAoWQ3VyVXNlQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUS",
-          "DQoFdmFsdWUYAiABKAU6AjgBIsgDCg1EQldpbGRBRktJbmZvEi8KD2N1cnJl",
-          "bnRTbmFwc2hvdBgBIAEoCzIWLnJvbXNnLkFGS0Ryb3BTbmFwc2hvdBJEChBk",
-          "YWlseURyb3BSZWNvcmRzGAIgAygLMioucm9tc2cuREJXaWxkQUZLSW5mby5E",
-          "YWlseURyb3BSZWNvcmRzRW50cnkSHgoWaGlnaE11bHRpcGxpZXJQYXVzZWRB",
-          "dBgDIAEoAxIhChloaWdoTXVsdGlwbGllclRpbWVTZWNvbmRzGAQgASgDEhsK",
-          "E2lzSGlnaE1hZ25pZmljYXRpb24YBSABKAgSDgoGaXNJbml0GAYgASgIEhMK",
-          "C2lzU3VzcGVuZGVkGAcgASgIEhkKEW1vbnN0ZXJDb2xsZWN0aW9uGAggASgD",
-          "EjAKEHByZXZpb3VzU25hcHNob3QYCSABKAsyFi5yb21zZy5BRktEcm9wU25h",
-          "cHNob3QSHQoVc3VtSGlnaE11bHRpcGxpZXJUaW1lGAogASgFEhYKDnRvZGF5",
-          "S2lsbENvdW50GAsgASgDGjcKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIg4KDERCV2l6YXJkSW5mbyIU",
-          "ChJEYWlseUFGS0Ryb3BSZWNvcmQiEwoRRGFpbHlBY3Rpdml0eUluZm8iYAoQ",
-          "RGFtYWdlUmVzdWx0SW5mbxIMCgRkc3RzGAEgAygDEhoKEmVuc3VyZVJvd3NG",
-          "cm9tRHN0cxgCIAEoAxIRCglzZXNzaW9uSWQYAyABKAMSDwoHc2tpbGxJRBgE",
-          "IAEoBSI4ChVEZWxFbW9qaUNvbGxlY3Rpb25Sc3ASDwoHZW1vamlJZBgBIAEo",
-          "BRIOCgZyZXN1bHQYAiABKAUiJgoURGlzY29ubmVjdENsaWVudEluZm8SDgoG",
-          "cmVhc29uGAEgASgFIiAKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJl",
-          "cSIzCh5EcmFnb25Jc2xhbmRDbGFpbVJhbmtSZXdhcmRSZXMSEQoJZXJyb3JD",
-          "b2RlGAEgASgFIhIKEERyYWdvbklzbGFuZEluZm8iHQobRHJhZ29uSXNsYW5k",
-          "U2Vhc29uU3RhdGlzdGljIikKFER1bmdlb25DYWxsTWVtYmVyUmVxEhEKCWR1",
-          "bmdlb25JRBgBIAEoBSI5ChREdW5nZW9uQ2FsbE1lbWJlclJzcBIRCglkdW5n",
-          "ZW9uSUQYASABKAMSDgoGcmVzdWx0GAIgASgFIj0KFkR1bmdlb25FbW9qaUlu",
-          "c3RhbGxSZXESEQoJZHVuZ2VvbklkGAEgASgDEhAKCGVtb2ppSWRzGAIgAygD",
-          "IikKF0R1bmdlb25FbW9qaUluc3RhbGxSZXNwEg4KBnJlc3VsdBgBIAEoBSJh",
-          "ChpEdW5nZW9uUGxheWVyU3RhdGlzdGljc050ZhIQCghwbGF5ZXJJZBgBIAEo",
-          "AxIxCg5zdGF0aXN0aWNzSW5mbxgCIAEoCzIZLnJvbXNnLlJvbGVTdGF0aXN0",
-          "aWNzSW5mbyJVChNEdW5nZW9uUmVzdWx0Tm90aWZ5EhAKCHJlc3VsdElkGAEg",
-          "ASgJEiwKCnJlc3VsdEluZm8YAiABKAsyGC5yb21zZy5EdW5nZW9uUmVzdWx0",
-          "SW5mbyI7CiNEdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvblJlcRIU",
-          "CgxzdGFpc3RpY3NJZHMYASADKAMiegokRHVuZ2VvblN0YXRpc3RpY3NJbmZv",
-          "V2l0aER1bmdlb25SZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgAygLMicu",
-          "cm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVz",
-          "dWx0GAIgASgFIjgKDUVkaXRvclRlYW1SZXESEgoKaW5kZXhGaXJzdBgBIAEo",
-          "BRITCgtpbmRleFNlY29uZBgCIAEoBSJbCg5FZGl0b3JUZWFtUmVzcBISCgpp",
-          "bmRleEZpcnN0GAEgASgDEhMKC2luZGV4U2Vjb25kGAIgASgDEhAKCG9wZXJH",
-          "dWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSITChFFZmZlY3RpdmVCaW5kVHlw",
-          "ZSJcCgpFbGl0ZUdyb3VwEhQKDGVsaXRVbml0RGF0YRgBIAMoAxInCglsYWJl",
-          "bFR5cGUYAiABKA4yFC5yb21zZy5FbnVtTGFiZWxUeXBlEg8KB3ZlcnNpb24Y",
-          "AyABKAUiRQoWRWxpdGVHcm91cENoYW5nZU5vdGlmeRIrChBjdXJyZW50RWxp",
-          "dGVEYXRhGAEgAygLMhEucm9tc2cuRWxpdGVHcm91cCIsCglFbGl0ZVVuaXQS",
-          "DQoFaW5kZXgYASABKAUSEAoIcGxheWVySWQYAiABKAMiKQoSRW1ibGVTd2l0",
-          "Y2hQbGFuUmVxEhMKC3RhcmdldEluZGV4GAEgASgFIjoKE0VtYmxlU3dpdGNo",
-          "UGxhblJlc3ASEwoLY3VycmVudFBsYW4YASABKAUSDgoGcmVzdWx0GAIgASgF",
-          "IgwKCkVtYmxlbUluZm8iPAoXRW1ibGVtUGxhbkNoYW5nZU5hbWVSZXESDAoE",
-          "bmFtZRgBIAEoCRITCgt0YXJnZXRJbmRleBgCIAEoBSIqChhFbWJsZW1QbGFu",
-          "Q2hhbmdlTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFIjgKFEVtb2ppSW52aXRl",
-          "QWNjZXB0UmVxEg8KB2Vtb2ppSWQYASABKAUSDwoHb3duZXJJZBgCIAEoAyIm",
-          "ChRFbW9qaUludml0ZUFjY2VwdFJzcBIOCgZyZXN1bHQYASABKAUiWQoORW1v",
-          "amlJbnZpdGVOdGYSDwoHZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIg",
-          "ASgDEg8KB293bmVySWQYAyABKAMSEQoJb3duZXJOYW1lGAQgASgJIjgKFEVt",
-          "b2ppSW52aXRlUmVmdXNlUmVxEg8KB2Vtb2ppSWQYASABKAUSDwoHb3duZXJJ",
-          "ZBgCIAEoAyImChRFbW9qaUludml0ZVJlZnVzZVJzcBIOCgZyZXN1bHQYASAB",
-          "KAUiMAoORW1vamlJbnZpdGVSZXESDwoHZW1vamlJZBgBIAEoBRINCgV1dWlk",
-          "cxgCIAMoAyJhChZFbW9qaUludml0ZVJlc3BvbnNlTnRmEg8KB2Vtb2ppSWQY",
-          "ASABKAUSEQoJZXJyb3JDb2RlGAIgASgFEhEKCWludml0ZWVJZBgDIAEoAxIQ",
-          "Cghpc0FjY2VwdBgEIAEoCCJYCg5FbW9qaUludml0ZVJzcBIPCgdlbW9qaUlk",
-          "GAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMSEQoJaW52aXRlZUlkGAMgAygE",
-          "Eg4KBnJlc3VsdBgEIAEoBSIPCg1FbW9qaVBsYXlJbmZvIiQKEUVtb2ppU3Rh",
-          "cnRQbGF5UmVxEg8KB2Vtb2ppSWQYASABKAUiIwoRRW1vamlTdGFydFBsYXlS",
-          "c3ASDgoGcmVzdWx0GAEgASgFIhIKEEVtb2ppU3RvcFBsYXlSc3AiHgoMRW50",
-          "ZXJUZWFtUmVxEg4KBnRlYW1JZBgBIAEoAyIvCg1FbnRlclRlYW1SZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiGAoWRW50aXR5RGFtYWdl",
-          "U2hvd1Jlc3VsdCJoChNFbnRpdHlSb2xlU2tpbGxJbmZvEhAKCGFjdGlvbk1z",
-          "GAEgASgFEgwKBGZhY2UYAiABKAISDwoHc2tpbGxJRBgDIAEoBRINCgVzcmNJ",
-          "RBgEIAEoAxIRCglzdGFydFRpbWUYBSABKAMiMwoURXF1aXBTb2NpYWxPdXRm",
-          "aXRSZXESDQoFY2ZnSWQYASABKAMSDAoEdHlwZRgCIAEoBSIjChRFcXVpcFNv",
-          "Y2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiTwoWRXF1aXBtZW50Q2FyZElu",
-          "c2VydFJlcRIQCghjYXJkR3VpZBgBIAEoAxIQCghlcXVpcFBvcxgCIAEoBRIR",
-          "CglzbG90SW5kZXgYAyABKAMihwEKF0VxdWlwbWVudENhcmRJbnNlcnRSZXNw",
-          "EhAKCGNhcmRHdWlkGAEgASgDEiUKCGNhcmRJbmZvGAIgASgLMhMucm9tc2cu",
-          "SXRlbUJhc2VJbmZvEhAKCGVxdWlwUG9zGAMgASgDEg4KBnJlc3VsdBgEIAEo",
-          "BRIRCglzbG90SW5kZXgYBSABKAMihAIKGUVxdWlwbWVudENhcmRUcmFuc2Zl",
-          "clJlc3ASKQoMZGVzdENhcmRJbmZvGAEgASgLMhMucm9tc2cuSXRlbUJhc2VJ",
-          "bmZvEioKDGRlc3RFcXVpcFBvcxgCIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5",
-          "cGUSFQoNZGVzdEVxdWlwU2xvdBgDIAEoBRIOCgZyZXN1bHQYBCABKAUSKAoL",
-          "c3JjQ2FyZEluZm8YBSABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKQoLc3Jj",
-          "RXF1aXBQb3MYBiABKA4yFC5yb21zZy5FcXVpcEdyaWRUeXBlEhQKDHNyY0Vx",
-          "dWlwU2xvdBgHIAEoBSIPCg1FcXVpcG1lbnRJbmZvIg8KDUZhdGlndWVOb3Rp",
-          "ZnkiEAoORmlyc3RIZWFydERhdGEiPQobRmlyc3RIZWFydEdldFNjb3JlUmV3",
-          "YXJkUmVxEhAKCHJld2FyZElkGAEgASgDEgwKBHR5cGUYAiABKAMiLgocRmly",
-          "c3RIZWFydEdldFNjb3JlUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUiOgoa",
-          "Rmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXESDgoGdGFza0lkGAEgASgDEgwK",
-          "BHR5cGUYAiABKAMiLQobRmlyc3RIZWFydEdldFRhc2tSZXdhcmRSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSL/AgoVRmlyc3RIZWFydFRhc2tDZmdEYXRhEjoKB2Nm",
-          "Z0RhdGEYASADKAsyKS5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuQ2Zn",
-          "RGF0YUVudHJ5EkAKCmdldFJld2FyZHMYAiADKAsyLC5yb21zZy5GaXJzdEhl",
-          "YXJ0VGFza0NmZ0RhdGEuR2V0UmV3YXJkc0VudHJ5Eg4KBnNjb3JlcxgDIAEo",
-          "AxI2CgV0YXNrcxgEIAMoCzInLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0",
-          "YS5UYXNrc0VudHJ5Gi4KDENmZ0RhdGFFbnRyeRILCgNrZXkYASABKAMSDQoF",
-          "dmFsdWUYAiABKAM6AjgBGjEKD0dldFJld2FyZHNFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAM6AjgBGj0KClRhc2tzRW50cnkSCwoDa2V5GAEg",
-          "ASgDEh4KBXZhbHVlGAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBIiQKEkZp",
-          "cnN0SGVhcnRUYXNrSW5mbxIOCgZ0YXNrSWQYASABKAMiLgocRmx5aW5nRHJh",
-          "Z29uQXNzaXN0UHJvZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiMQofRmx5aW5n",
-          "RHJhZ29uQ2VyZW1vbnlUaHVtYnNVcFJlcxIOCgZyZXN1bHQYASABKAUiMAoe",
-          "Rmx5aW5nRHJhZ29uQ29tcGxldGVQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEo",
-          "BSJJChlGbHlpbmdEcmFnb25Qcm9kdWN0Tm90aWZ5EiwKBGluZm8YASABKAsy",
-          "Hi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFn",
-          "b25TZWxmQWNjZWxlcmF0ZVJlcxIOCgZyZXN1bHQYASABKAUiNwobRmx5aW5n",
-          "RHJhZ29uU3RhcnRQcm9kdWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASAB",
-          "KAUiLQobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgB",
-          "IAEoBSISChBGcmllbmRTeXN0ZW1JbmZvIi0KEEZ1bmN0aW9uT3BlbkluZm8S",
-          "GQoRZnVuY3Rpb25PcGVuSW5mb3MYASADKAgiBQoDR0lEIn8KDUdhdGhlckpv",
-          "YkluZm8SOgoLaXRlbURldGFpbHMYASADKAsyJS5yb21zZy5HYXRoZXJKb2JJ",
-          "bmZvLkl0ZW1EZXRhaWxzRW50cnkaMgoQSXRlbURldGFpbHNFbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIiwKGkdlbmVyYXRlQUZLRHJv",
-          "cFNuYXBzaG90UnNwEg4KBnJlc3VsdBgBIAEoBSJxCglHZW5yZUluZm8SMgoJ",
-          "c3lzdGVtTWFwGAEgAygLMh8ucm9tc2cuR2VucmVJbmZvLlN5c3RlbU1hcEVu",
-          "dHJ5GjAKDlN5c3RlbU1hcEVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEidwohR2V0RHVuZ2VvblN0YXRpc3RpY3NJbkR1bmdlb25SZXNw",
-          "EkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgASgLMicucm9tc2cuRHVuZ2VvblN0",
-          "YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIgASgFIkEKFEdl",
-          "dEVsaXRlR3JvdXBEYXRhUmVzEikKDmVsaXRlR3JvdXBEYXRhGAEgAygLMhEu",
-          "cm9tc2cuRWxpdGVHcm91cCJcChNHZXRHdWlsZENhbXBGaXJlUnNwEjMKDG5v",
-          "d1N0YWdlSW5mbxgBIAEoCzIdLnJvbXNnLkd1aWxkQ2FtcEZpcmVTdGFnZUlu",
-          "Zm8SEAoIc2hvd0xpc3QYAiADKAMiSgoUR2V0R3VpbGRJdGVtRGF0YVJlc3AS",
-          "IgoEaW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESDgoGcmVzdWx0",
-          "GAIgASgFInoKIEdldEd1aWxkV2FydGltZVRvb2xCZWxvbmdMaXN0UnNwEkYK",
-          "FWl0ZW1QZXJtaXNzaW9uQWxsRGF0YRgBIAMoCzInLnJvbXNnLkd1aWxkV2Fy",
-          "dGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50Eg4KBnJlc3VsdBgCIAEoBSI7ChlH",
-          "ZXRSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEg4KBmlkTGlzdBgBIAMoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiNAoOR2V0VGVhbUxpc3RSZXESEAoIYXJlYUluZm8YASAB",
-          "KAkSEAoIdGFyZ2V0SWQYAiABKAMiOwoPR2V0VGVhbUxpc3RSZXNwEigKBGxp",
-          "c3QYASADKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJbmZvIgwKCkdsb2Jh",
-          "bEluZm8iFAoSR2xvYmFsT2JqZWN0Tm90aWZ5IgsKCUdsb3J5U3luYyItChtH",
-          "cm93dGhDbGFzc0dldFJhbmtSZXdhcmRSZXESDgoGcmFua0lkGAEgASgFIj0K",
-          "G0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJzcBIOCgZyYW5rSWQYASABKAMS",
-          "DgoGcmVzdWx0GAIgASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90aWZ5QWNrEg4K",
-          "BmNhc3RlchgBIAEoAxIXCg9wcm92aWRlclNraWxsSWQYAiABKAUiCwoJR3Vp",
-          "ZGVJbmZvIkIKEUd1aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFjdGl2aXR5GAEg",
-          "ASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYAiABKAMiZwoTR3VpbGRBcHBseUVu",
-          "dGVySW5mbxIRCglhcHBseVRpbWUYASABKAMSDgoGY2FyZWVyGAIgASgFEg0K",
-          "BWxldmVsGAMgASgFEgwKBG5hbWUYBCABKAkSEAoIcGxheWVySUQYBSABKAMi",
-          "QQoXR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXESDAoEZmFjZRgBIAEoAxIYCgNw",
-          "b3MYAiABKAsyCy5yb21zZy5WZWMzIlEKGEd1aWxkQXR0YWNrQ2l0eUJ1aWxk",
-          "UmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIO",
-          "CgZyZXN1bHQYAiABKAUiwwkKFkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYSKgoI",
-          "YWN0aXZpdHkYASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIXCg9h",
-          "dXRvQWNjZXB0QXBwbHkYAiABKAgSDAoEYmFzZRgDIAEoAxIXCg9icm9hZEVt",
-          "YWlsTGltaXQYBCABKAUSIwoFYnVpbGQYBSABKAsyFC5yb21zZy5HdWlsZEJ1",
-          "aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAYgASgLMhUucm9tc2cuR3VpbGRC",
-          "b251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgHIAEoCBIjCgVpdGVtcxgIIAEo",
-          "CzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYCSAB",
-          "KAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAogASgDEiQKBXBlYWNoGAsgASgL",
-          "MhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UYDCABKAsyFC5y",
-          "b21zZy5HdWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRhGA0gAygD",
-          "EgoKAnRwGA4gASgDEisKBXR5cGVzGA8gASgLMhwucm9tc2cuRHVuZ2VvbkJh",
-          "c2VJbmZvTm90aWZ5EhoKEnVuTG9ja0hlYWRJY29uRGF0YRgQIAMoAxr4AQoO",
-          "QmFzZUNoYW5nZUluZm8SEAoIYW5ub3VuY2UYASABKAkSFAoMaGlzdG9yeU5h",
-          "bWVzGAIgAygJEhoKEmxhc3RDaGFuZ2VOYW1lVGltZRgDIAEoAxIcChRsYXN0",
-          "Q2hhbmdlTm90aWNlVGltZRgEIAEoBRINCgVsZXZlbBgFIAEoBRIWCg5tYXhN",
-          "ZW1iZXJDb3VudBgGIAEoAxIMCgRuYW1lGAcgASgJEg4KBm5vdGljZRgIIAEo",
-          "CRIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGAkgASgDEiIKBnN0YXR1cxgKIAEo",
-          "DjISLnJvbXNnLkd1aWxkU3RhdHVzIr8DCgpDaGFuZ2VUeXBlEiIKHkNoYW5n",
-          "ZVR5cGVfQ2hhbmdlQWN0aXZpdHlCb251cxAAEiQKIENoYW5nZVR5cGVfQ2hh",
-          "bmdlQXV0b0FjY2VwdEFwcGx5EAESGQoVQ2hhbmdlVHlwZV9DaGFuZ2VCYXNl",
-          "EAISHwobQ2hhbmdlVHlwZV9DaGFuZ2VCcm9hZEVtYWlsEAMSHQoZQ2hhbmdl",
-          "VHlwZV9DaGFuZ2VCdWlsZGluZxAEEiIKHkNoYW5nZVR5cGVfQ2hhbmdlR3Vp",
-          "bGRBY3Rpdml0eRAFEhkKFUNoYW5nZVR5cGVfQ2hhbmdlSXRlbRAGEiMKH0No",
-          "YW5nZVR5cGVfQ2hhbmdlSm9pbkxldmVsTGltaXQQBxIgChxDaGFuZ2VUeXBl",
-          "X0NoYW5nZUxlYWd1ZUVsaXRlEAgSGgoWQ2hhbmdlVHlwZV9DaGFuZ2VQZWFj",
-          "aBAJEh0KGUNoYW5nZVR5cGVfQ2hhbmdlUmVzb3VyY2UQChImCiJDaGFuZ2VU",
-          "eXBlX0NoYW5nZVNob3BDb21tb2RpdHlJbmZvEAsSIwofQ2hhbmdlVHlwZV9D",
-          "aGFuZ2VVbkxvY2tIZWFkSWNvbhAMIlcKDkd1aWxkQm9udXNJbmZvEicKCmJv",
-          "bnVzSXRlbXMYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SHAoUaGFzU2Vu",
-          "ZEFjdGl2aXR5Qm9udXMYAiABKAgiIQoSR3VpbGRCcm9hZEVtYWlsUmVxEgsK",
-          "A3JlcRgBIAEoAyJaChNHdWlsZEJyb2FkRW1haWxSZXNwEhcKD2Jyb2FkRW1h",
-          "aWxMaW1pdBgBIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYAiABKAMSDgoG",
-          "cmVzdWx0GAMgASgFIioKFEd1aWxkQnVpbGRMZXZlbFVwUmVxEhIKCmJ1aWxk",
-          "aW5nSUQYASABKAMiUwoVR3VpbGRCdWlsZExldmVsVXBSZXNwEhIKCmJ1aWxk",
-          "aW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDgoGcmVzdWx0",
-          "GAMgASgDIkoKDUd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJRBgBIAEoAxIW",
-          "Cg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEoAyJLCh1HdWls",
-          "ZENhbXBGaXJlQWRkQWNjZWxlcmFudFJlcRIWCg5hY2NlbGVhbnRDZmdJZBgB",
-          "IAEoAxISCgpjYW1wRmlyZUlkGAIgASgDIi8KHUd1aWxkQ2FtcEZpcmVBZGRB",
-          "Y2NlbGVyYW50UnNwEg4KBnJlc3VsdBgBIAEoBSIdChtHdWlsZENhbXBGaXJl",
-          "Qm9zc0RlYWROb3RpZnkieAolR3VpbGRDYW1wRmlyZUNyZWF0ZU1vbnN0ZXJG",
-          "cnVpdE5vdGlmeRIhCgxkZWFkUG9zaWl0b24YASABKAsyCy5yb21zZy5WZWMz",
-          "EiwKBWluZm9zGAIgAygLMh0ucm9tc2cuQ3JlYXRlTW9uc3RlckZydWl0SW5m",
-          "byIbChlHdWlsZENhbXBGaXJlRmluaXNoTm90aWZ5Ik8KGUd1aWxkQ2FtcEZp",
-          "cmVIdXJyYXlOb3RpZnkSMgoKaHVycmF5VHlwZRgBIAEoDjIeLnJvbXNnLkd1",
-          "aWxkQ2FtcEZpcmVIdXJyYXlUeXBlImYKHEd1aWxkQ2FtcEZpcmVMdWNreVBs",
-          "YXllckluZm8SEQoJYXdhcmRMaXN0GAEgAygDEhEKCWJvbnVzU2hvdxgCIAEo",
-          "AxIOCgZidWZmSWQYAyABKAMSEAoIcGxheWVySWQYBCABKAMibQoeR3VpbGRD",
-          "YW1wRmlyZUx1Y2t5UGxheWVyTm90aWZ5EhIKCmF3YXJkTGV2ZWwYASABKAMS",
-          "NwoKcGxheWVyTGlzdBgCIAMoCzIjLnJvbXNnLkd1aWxkQ2FtcEZpcmVMdWNr",
-          "eVBsYXllckluZm8iagoVR3VpbGRDYW1wRmlyZVNob3dJbmZvEg0KBXBhcmFt",
-          "GAEgASgFEhYKDnN0YXJ0VGltZVN0YW1wGAIgASgDEioKBHR5cGUYAyABKA4y",
-          "HC5yb21zZy5HdWlsZENhbXBGaXJlU2hvd1R5cGUimgEKFkd1aWxkQ2FtcEZp",
-          "cmVTdGFnZUluZm8SEAoIYm9zc0RlYWQYASABKAgSFgoObm93SGVuc2hpblR5",
-          "cGUYAiABKAUSMQoLbm93U2hvd0luZm8YAyABKAsyHC5yb21zZy5HdWlsZENh",
-          "bXBGaXJlU2hvd0luZm8SEAoIbm93U3RhZ2UYBCABKAUSEQoJc3RhcnRUaW1l",
-          "GAUgASgDIicKFUd1aWxkQ2FuY2xlQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAMiYAoWR3VpbGRDYXRTaG9wRGVwYXJ0UmVzcBIlCgVhd2FyZBgBIAEoCzIW",
-          "LnJvbXNnLkdldFJld2FyZE5vdGlmeRIPCgdhd2FyZElkGAIgASgDEg4KBnJl",
-          "c3VsdBgDIAEoBSIsChZHdWlsZENhdFNob3BIZWxwTm90aWZ5EhIKCmhlbHBl",
-          "ck5hbWUYASABKAkiiAEKHEd1aWxkQ2F0U2hvcEl0ZW1IZWxwTGlzdFJlc3AS",
-          "EgoKZGF5VmVyc2lvbhgBIAEoAxIWCg5oZWxwT3RoZXJDb3VudBgCIAEoAxIO",
-          "CgZyZXN1bHQYAyABKAUSLAoEc2t1cxgEIAMoCzIeLnJvbXNnLkd1aWxkQ2F0",
-          "U2hvcEl0ZW1IZWxwU2t1IlYKHEd1aWxkQ2F0U2hvcEl0ZW1IZWxwT3RoZXJS",
-          "ZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghwbGF5ZXJJRBgCIAMoAxIQCghz",
-          "a3VJbmRleBgDIAEoAyJ0Ch1HdWlsZENhdFNob3BJdGVtSGVscE90aGVyUmVz",
-          "cBIOCgZpdGVtSWQYASABKAUSDwoHaXRlbU51bRgCIAEoBRIQCghwbGF5ZXJJ",
-          "RBgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEAoIc2t1SW5kZXgYBSABKAMiTQoX",
-          "R3VpbGRDYXRTaG9wSXRlbUhlbHBTa3USDAoEZGF0YRgBIAEoAxIQCghwbGF5",
-          "ZXJJRBgCIAEoAxISCgpwbGF5ZXJOYW1lGAMgASgJIkEKGUd1aWxkQ2F0U2hv",
-          "cEl0ZW1TdWJtaXRSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghza3VJbmRl",
-          "eBgCIAEoAyK8AQoaR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlc3ASDQoFYXdh",
-          "cmQYASABKAMSEAoIY3VyUm91bmQYAiABKAMSJgoEZGF0YRgDIAEoCzIYLnJv",
-          "bXNnLkRCR3VpbGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQY",
-          "BCABKAMSDgoGcmVzdWx0GAUgASgFEhAKCHNrdUluZGV4GAYgASgDEhYKDnN1",
-          "Ym1pdHRlZENvdW50GAcgASgFIlUKG0d1aWxkQ2F0U2hvcEl0ZW1XYW50SGVs",
-          "cFJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCGlzQ2FuY2xlGAIgASgIEhAK",
-          "CHNrdUluZGV4GAMgASgDIoUBChxHdWlsZENhdFNob3BJdGVtV2FudEhlbHBS",
-          "ZXNwEiYKBGRhdGEYASABKAsyGC5yb21zZy5EQkd1aWxkQ2F0U2hvcFNrdRIb",
-          "ChNyZXFIZWxwZXJPdGhlckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIQ",
-          "Cghza3VJbmRleBgEIAEoAyIsChZHdWlsZENhdFNob3BSZWZyZXNoUmVxEhIK",
-          "CmRheVZlcnNpb24YASABKAMiKQoXR3VpbGRDYXRTaG9wUmVmcmVzaFJlc3AS",
-          "DgoGcmVzdWx0GAEgASgFIroBChRHdWlsZENhdFNob3BTaG93UmVzcBIQCghj",
-          "dXJSb3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhYKDmhlbHBPdGhl",
-          "ckNvdW50GAMgASgDEhIKCmlzQXdhcmRHb3QYBCABKAgSFAoMcmVmcmVzaFRp",
-          "bWVzGAUgASgDEhkKEXJlcUhlbHBPdGhlckNvdW50GAYgASgDEg4KBnJlc3Vs",
-          "dBgHIAEoBRIPCgdza3VEYXRhGAggAygDIlUKFkd1aWxkQ2hhbmdlT2ZmaWNp",
-          "YWxSZXESEQoJcmVzZXRFbGl0GAEgASgDEhMKC3Rhck9mZmljaWFsGAIgASgF",
-          "EhMKC3RhclBsYXllcklEGAMgASgDImYKF0d1aWxkQ2hhbmdlT2ZmaWNpYWxS",
-          "ZXNwEhEKCXJlc2V0RWxpdBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEwoLdGFy",
-          "T2ZmaWNpYWwYAyABKAMSEwoLdGFyUGxheWVySUQYBCABKAMiMgoPR3VpbGRD",
-          "b252ZW5lTnRmEhAKCHBsYXllcklkGAEgASgDEg0KBXRva2VuGAIgASgDIiEK",
-          "D0d1aWxkQ29udmVuZVJlcxIOCgZyZXN1bHQYASABKAUikAEKFUd1aWxkQ3Jl",
-          "YXRlSGVscGVySW5mbxISCgpib3JuQXJlYUlkGAEgASgDEg4KBmNhcmVlchgC",
-          "IAEoBRISCgpjcmVhdGVUaW1lGAMgASgDEhAKCGlzT25saW5lGAQgASgIEg0K",
-          "BWxldmVsGAUgASgFEgwKBG5hbWUYBiABKAkSEAoIcGxheWVySUQYByABKAMi",
-          "LAoZR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIPCgdndWlsZElkGAEgASgD",
-          "Ij0KGkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNwEg8KB2d1aWxkSWQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3JlYXRlSGVscGVyTGlzdFJl",
-          "cRISCgpzZWFyY2hOYW1lGAEgASgJIpkBChlHdWlsZENyZWF0ZUhlbHBlckxp",
-          "c3RSZXNwEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFEhIKCnNlYXJj",
-          "aE5hbWUYAyABKAMaSgoPR3VpbGRIZWxwZXJJbmZvEhIKCmZpbmlzaFRpbWUY",
-          "ASABKAMSIwoFZ3VpbGQYAiABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvIsQB",
-          "CiBHdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50ZhIqCgRpbmZvGAEg",
-          "ASgLMhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEg4KBnN0YXR1cxgC",
-          "IAEoAxIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05v",
-          "dGlmeSI3CgpDaGFuZ2VUeXBlEhIKDkNoYW5nZVR5cGVfQWRkEAASFQoRQ2hh",
-          "bmdlVHlwZV9EZWxldGUQASIrChdHdWlsZENyZWF0ZUhlbHBlck9wZVJlcRIQ",
-          "CghndWlsZElkcxgBIAMoAyJ2ChhHdWlsZENyZWF0ZUhlbHBlck9wZVJlc3AS",
-          "FAoMaGVscGVyUmVzdWx0GAEgAygDEg4KBnJlc3VsdBgCIAEoAxo0ChBoZWxw",
-          "ZXJSZXN1bHREYXRhEg8KB2d1aWxkSWQYASABKAMSDwoHc3VjY2VzcxgCIAEo",
-          "CCKBAQoOR3VpbGRDcmVhdGVSZXESEAoIYW5ub3VuY2UYASABKAkSGAoQYXV0",
-          "b0NyZWF0ZUhlbHBlchgCIAEoCBIiCgRpY29uGAMgASgLMhQucm9tc2cuR3Vp",
-          "bGRIZWFkSWNvbhIMCgRuYW1lGAQgASgJEhEKCW9ubHlDaGVjaxgFIAEoCCIh",
-          "Cg9HdWlsZENyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFIjwKD0d1aWxkRGV0",
-          "YWlsSW5mbxIMCgRndWlkGAEgASgDEg0KBWxldmVsGAIgASgDEgwKBG5hbWUY",
-          "AyABKAMiJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8KB2d1aWxkSWQYASABKAMi",
-          "kAEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASEQoJYnVpbGREYXRhGAEgAygDEg8K",
-          "B2d1aWxkSWQYAiABKAMSGQoRcGxheWVySGlzdG9yeURhdGEYAyADKAMSDgoG",
-          "cmVzdWx0GAQgASgFEioKDHNuYXBzaG90RGF0YRgFIAEoCzIULnJvbXNnLkd1",
-          "aWxkU25hcEluZm8iWwoaR3VpbGREcmFjdWxhU2VsZWN0QnJpZGVOdGYSJgoL",
-          "YnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUKDWJyaWRl",
-          "UGxheWVySWQYAiABKAMiswEKHkd1aWxkRHJhY3VsYVdlZGRpbmdDb21wbGV0",
-          "ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2US",
-          "FQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIoCg1yZXNjdWVyRW50aXR5GAMgASgL",
-          "MhEucm9tc2cuRW50aXR5QmFzZRIXCg9yZXNjdWVyUGxheWVySWQYBCABKAMS",
-          "DwoHd2luQ2FtcBgFIAEoBSJzChtHdWlsZERyYWN1bGFXZWRkaW5nU3RhdGVO",
-          "dGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUK",
-          "DWJyaWRlUGxheWVySWQYAiABKAMSFQoNc3RhZ2UyU2NlbmVJZBgDIAEoAyJB",
-          "ChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVxEhIKCmRpZmZpY3VsdHkY",
-          "ASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGREdW5nZW9uQ2hhbGxlbmdl",
-          "T3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIOCgZyZXN1bHQYAiABKAUS",
-          "DQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9uQ2hhbGxlbmdlUmVzcBIu",
-          "CgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5nZW9uQ2hhbGxlbmdlU3lu",
-          "YxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRpdFJlc3ASEAoIYW5ub3Vu",
-          "Y2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEhgKEGF1dG9DcmVh",
-          "dGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRlZBgEIAEoAxIiCgRpY29u",
-          "GAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIUCgxpc09wZVJlY3J1aXQY",
-          "BiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUSDAoEbmFtZRgIIAEoCRIO",
-          "CgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgFEicKBXJpZ2h0GAsgASgL",
-          "Mhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoCdHAYDCABKAUikAEKGEd1",
-          "aWxkRW50ZXJBcHBseUNoYW5nZU50ZhIOCgZjaGFuZ2UYASADKAMSKwoFdHlw",
-          "ZXMYAiABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiNwoKQ2hh",
-          "bmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5nZVR5cGVfRGVs",
-          "ZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVxEg0KBWFncmVlGAEgASgI",
-          "Eg8KB2lzQmF0Y2gYAiABKAMSEQoJcGxheWVySWRzGAMgAygDIoQBChZHdWls",
-          "ZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEgASgDEgwKBGRhdGEYAiAD",
-          "KAMSDwoHaXNCYXRjaBgDIAEoAxIOCgZyZXN1bHQYBCABKAUaLAoIQXBwbHlS",
-          "ZXMSEAoIcGxheWVySWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkoKEkd1aWxk",
-          "RW50ZXJBcHBseVJlcRISCgpiYXRjaEFwcGx5GAEgASgDEg4KBmNhbmNlbBgC",
-          "IAEoCBIQCghndWlsZElkcxgDIAMoAyKOAQoTR3VpbGRFbnRlckFwcGx5UmVz",
-          "cBITCgthcHBseVJlc3VsdBgBIAMoAxISCgpiYXRjaEFwcGx5GAIgASgDEg4K",
-          "BmNhbmNlbBgDIAEoAxIOCgZyZXN1bHQYBCABKAUaLgoLQXBwbHlSZXN1bHQS",
-          "DwoHZ3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOgoSR3VpbGRFbnRl",
-          "ckhvbWVSZXNwEhQKDGd1aWxkU2NlbmVJZBgBIAEoAxIOCgZyZXN1bHQYAiAB",
-          "KAUiaAoOR3VpbGRFdmVudERhdGESEgoKZXZlbnRDZmdJRBgBIAEoBRIiCgVw",
-          "YXJhbRgCIAEoCzITLnJvbXNnLkxhbmd1YWdlRGF0YRIQCghwbGF5ZXJJRBgD",
-          "IAMoAxIMCgR0aW1lGAQgASgDImcKDUd1aWxkRXZlbnRSZXESDQoFY291bnQY",
-          "ASABKAMSEQoJZnJvbUluZGV4GAIgASgDEg0KBWdldFVwGAMgASgIEhIKCm9u",
-          "bHlTaG93TWUYBCABKAgSEQoJdmFsaWRUeXBlGAUgAygDItIBCg5HdWlsZEV2",
-          "ZW50UmVzcBINCgVjb3VudBgBIAEoAxINCgVkYXRhcxgCIAMoAxIRCglmcm9t",
-          "SW5kZXgYAyABKAMSDQoFZ2V0VXAYBCABKAMSEQoJbGFzdEluZGV4GAUgASgD",
-          "EhIKCm9ubHlTaG93TWUYBiABKAMSDgoGcmVzdWx0GAcgASgFEhAKCHRvQm90",
-          "dG9tGAggASgIEg0KBXRvVG9wGAkgASgIGigKCWV2ZW50RGF0YRIMCgRkYXRh",
-          "GAEgASgDEg0KBWluZGV4GAIgASgDIsUHChBHdWlsZEZ1bGxJbmZvTnRmEi4K",
-          "DGFjdGl2aXR5SW5mbxgBIAEoCzIYLnJvbXNnLkd1aWxkQWN0aXZpdHlJbmZv",
-          "EhAKCGFubm91bmNlGAIgASgJEiMKCWFwcGx5SW5mbxgDIAMoCzIQLnJvbXNn",
-          "LkFwcGx5SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkYBCABKAgSGAoQYXV0b0Ny",
-          "ZWF0ZUhlbHBlchgFIAEoCBIXCg9icm9hZEVtYWlsTGltaXQYBiABKAUSEAoI",
-          "YnVpbGRpbmcYByADKAMSHQoVY3JlYXRlSGVscGVyQXBwbHlEYXRhGAggAygD",
-          "EhsKE2NyZWF0ZUhlbHBlckVuZFRpbWUYCSABKAMSGAoQY3JlYXRlSGVscGVy",
-          "SW5mbxgKIAMoAxISCgpjcmVhdGVUaW1lGAsgASgDEgwKBGd1aWQYDCABKAMS",
-          "FAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25JbmZvGA4gASgLMhQucm9t",
-          "c2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyABKAgSFQoNaXNMZWFndWVF",
-          "bGl0ZRgQIAEoCBINCgVpdGVtcxgRIAEoAxIWCg5qb2luTGV2ZWxMaW1pdBgS",
-          "IAEoBRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYEyABKAMSHAoUbGFzdENoYW5n",
-          "ZU5vdGljZVRpbWUYFCABKAUSDQoFbGV2ZWwYFSABKAUSGgoSbWF4Q3JlYXRl",
-          "SGVscGVyTnVtGBYgASgDEhYKDm1heE1lbWJlckNvdW50GBcgASgDEiUKCm1l",
-          "bWJlckluZm8YGCADKAsyES5yb21zZy5NZW1iZXJJbmZvEgwKBG5hbWUYGSAB",
-          "KAkSGgoSbmV4dEJyb2FkRW1haWxUaW1lGBogASgDEg4KBm5vdGljZRgbIAEo",
-          "CRIuCgxvZmZpY2FsUmlnaHQYHCABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxS",
-          "aWdodBIoCglwZWFjaEluZm8YHSABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5m",
-          "bxIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGB4gASgDEiYKCHJlc291cmNlGB8g",
-          "ASgLMhQucm9tc2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29tbW9kaXR5RGF0",
-          "YRggIAMoAxIQCghzaG9ydFVpZBghIAEoAxIiCgZzdGF0dXMYIiABKA4yEi5y",
-          "b21zZy5HdWlsZFN0YXR1cxIaChJ1bkxvY2tIZWFkSWNvbkRhdGEYIyADKAMi",
-          "SAoJR3VpbGRJbmZvEhAKCGFubm91bmNlGAEgASgJEgwKBGd1aWQYAiABKAMS",
-          "DQoFbGV2ZWwYAyABKAMSDAoEbmFtZRgEIAEoAyJDChFHdWlsZEludml0ZUFj",
-          "a1JlcRIOCgZhY2NlcHQYASABKAgSDwoHZ3VpbGRJRBgCIAEoAxINCgV0b2tl",
-          "bhgDIAEoAyJFChJHdWlsZEludml0ZUFja1Jlc3ASDgoGYWNjZXB0GAEgASgD",
-          "Eg8KB2d1aWxkSUQYAiABKAMSDgoGcmVzdWx0GAMgASgFIlUKDkd1aWxkSW52",
-          "aXRlTnRmEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvEhAK",
-          "CHBsYXllcklkGAIgASgDEg0KBXRva2VuGAMgASgDIjYKDkd1aWxkSW52aXRl",
-          "UmVxEg8KB2lzQmF0Y2gYASABKAMSEwoLdGFyUGxheWVySUQYAiADKAMigAEK",
-          "D0d1aWxkSW52aXRlUmVzcBIUCgxpbnZpdGVSZXN1bHQYASADKAMSDwoHaXNC",
-          "YXRjaBgCIAEoAxIOCgZyZXN1bHQYAyABKAUaNgoMSW52aXRlUmVzdWx0Eg4K",
-          "BnJlc3VsdBgBIAEoBRIWCg50YXJnZXRQbGF5ZXJJZBgCIAEoAyIyCg1HdWls",
-          "ZEl0ZW1EYXRhEiEKBWl0ZW1zGAEgAygLMhIucm9tc2cuREJJdGVtc0luZm8i",
-          "GAoWR3VpbGRJdGVtRGF0YUluY3JlbWVudCInChRHdWlsZE1lbWJlcklETGlz",
-          "dFJlcRIPCgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVtYmVySURMaXN0UmVz",
-          "cBIUCgxwbGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0GAIgASgFItYBCg9H",
-          "dWlsZE1lbWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUKDWN1ckNvbnRyaWJ1",
-          "dGUYAiABKAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhpc3RvcnlDb250cmli",
-          "dXRlGAQgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSABKAUSDQoFbGV2ZWwY",
-          "BiABKAUSDAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgIIAEoBRITCgtvZmZs",
-          "aW5lVGltZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyKOAgoYR3VpbGRNZW1i",
-          "ZXJJbmZvQ2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5yb21zZy5HdWlsZE1l",
-          "bWJlckluZm8SOgoGc3RhdHVzGAIgASgOMioucm9tc2cuR3VpbGRNZW1iZXJJ",
-          "bmZvQ2hhbmdlTnRmLkNoYW5nZVR5cGUSKwoFdHlwZXMYAyABKAsyHC5yb21z",
-          "Zy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiYwoKQ2hhbmdlVHlwZRITCg9DaGFu",
-          "Z2VUeXBlX0pvaW4QABITCg9DaGFuZ2VUeXBlX0tpY2sQARIUChBDaGFuZ2VU",
-          "eXBlX0xlYXZlEAISFQoRQ2hhbmdlVHlwZV9VcGRhdGUQAyJAChJHdWlsZE1l",
-          "bWJlcktpY2tSZXESFAoMaWZTaW5nbGVLaWNrGAEgASgDEhQKDHRhclBsYXll",
-          "cklEcxgCIAMoAyI7ChNHdWlsZE1lbWJlcktpY2tSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoBRIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoUR3VpbGRNZW1iZXJMZWF2",
-          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIrIBCg5HdWlsZE1lcmdlSW5mbxIQCghh",
-          "Y3Rpdml0eRgBIAEoBRImCghidWlsZGluZBgCIAMoCzIULnJvbXNnLkd1aWxk",
-          "QnVpbGRpbmcSDAoEZ3VpZBgDIAEoAxImCghpY29uSW5mbxgEIAEoCzIULnJv",
-          "bXNnLkd1aWxkSGVhZEljb24SDQoFbGV2ZWwYBSABKAUSEwoLbWVtYmVyQ291",
-          "bnQYBiABKAUSDAoEbmFtZRgHIAEoCSIvChJHdWlsZE1vbmV5UmFua1Jlc3AS",
-          "GQoRcGxheWVySGlzdG9yeURhdGEYASADKAMiDQoLR3VpbGROb3RpZnkiJQoT",
-          "R3VpbGRQZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMipAEKDkd1aWxk",
-          "UGVhY2hJbmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVhY2hpbmcYAiAB",
-          "KAgSEQoJbmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRpbWUYBCABKAMS",
-          "FAoMcGVhY2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJRBgGIAEoAxIW",
-          "Cg5wZWFjaFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNoUmVxEhAKCGlz",
-          "Q2FuY2xlGAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlzQ2FuY2xlGAEg",
-          "ASgIEg4KBnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVuZExpc3RSZXES",
-          "DQoFY291bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgKEGxhc3RHdWls",
-          "ZFNob3J0SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ3ChZHdWlsZFJl",
-          "Y29tbWVuZExpc3RSZXNwEiAKBmd1aWxkcxgBIAMoCzIQLnJvbXNnLkd1aWxk",
-          "SW5mbxIOCgZyZXN1bHQYAiABKAMSEgoKc2VhcmNoTmFtZRgDIAEoAxIXCg90",
-          "b3RhbEd1aWxkQ291bnQYBCABKAMijQEKEEd1aWxkUmVkb3ROb3RpZnkSEgoK",
-          "Y2hhbmdlVHlwZRgBIAEoAxINCgVjb3VudBgCIAEoBRIrCgV0eXBlcxgDIAEo",
-          "CzIcLnJvbXNnLkR1bmdlb25CYXNlSW5mb05vdGlmeSIpCgpDaGFuZ2VUeXBl",
-          "EhsKF0NoYW5nZVR5cGVfQ3JlYXRlSGVscGVyEAAicwoNR3VpbGRSZXNvdXJj",
-          "ZRIYChBhdWN0aW9uTWF0ZXJpYWxzGAEgASgDEhIKCmNvbnRyaWJ1dGUYAiAB",
-          "KAMSEQoJbWF0ZXJpYWxzGAMgASgDEg0KBW1vbmV5GAQgASgDEhIKCnJlcHV0",
-          "YXRpb24YBSABKAMiKQoSR3VpbGRWZWhpY2xlVXNlUmVxEhMKC3ZlaGljbGVJ",
-          "dGVtGAEgASgDIiQKEkd1aWxkVmVoaWNsZVVzZVJzcBIOCgZyZXN1bHQYASAB",
-          "KAUiGwoZR3VpbGRXYXJ0aW1lSW5mb0luY3JlbWVudCI1ChBHdWlsZFdhcnRp",
-          "bWVJdGVtEhEKCWl0ZW1Db3VudBgBIAEoBRIOCgZpdGVtSWQYAiABKAUigQEK",
-          "IEd1aWxkV2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50EjMKCGluZm9MaXN0",
-          "GAEgAygLMiEucm9tc2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoI",
-          "dG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiLgocR3Vp",
-          "bGRXYXJ0aW1lU3RvcmVJdGVtQWRkUmVzcBIOCgZyZXN1bHQYASABKAUiWwoi",
-          "R3VpbGRXYXJ0aW1lU3RvcmVJdGVtQ2FuY2VsVXNlUmVzcBIlCgRpdGVtGAEg",
-          "ASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQYAiABKAUi",
-          "MAoYR3VpbGRXYXJ0aW1lU3RvcmVJdGVtTnRmEhQKDHdhcnRpbWVJdGVtcxgB",
-          "IAMoAyIqChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIMCgRpdGVtGAEg",
-          "ASgDIloKG0d1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVzcBIrCgpwcmVwYXlJ",
-          "dGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQY",
-          "AiABKAUimQEKIEd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvEhAK",
-          "CGJhZ0luZGV4GAEgASgFEjkKDnRvb2xCZWxvbmdJbmZvGAIgASgLMiEucm9t",
-          "c2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAyAB",
-          "KA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiSgoaR3VpbGRXYXJ0aW1lVG9v",
-          "bEJlbG9uZ0luZm8SEwoLcm9sZUd1aWxkSWQYASABKAMSFwoPcm9sZVVzaW5n",
-          "VG9vbElkGAIgASgDIjcKI0d1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvQ2hh",
-          "bmdlTnRmEhAKCGluZm9MaXN0GAEgAygDInAKHUd1aWxkV2FydGltZVRvb2xC",
-          "ZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElk",
-          "GAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xU",
-          "eXBlImgKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUnNwEhAKCGJhZ0lu",
-          "ZGV4GAEgASgDEg4KBnJlc3VsdBgCIAEoBRITCgtyb2xlR3VpbGRJZBgDIAEo",
-          "AxIQCgh0b29sVHlwZRgEIAEoAyJ4Ch9HdWlsZFdhcnRpbWVUb29sRXhjaGFu",
-          "Z2VPcGVyUmVxEhMKC3NyY0JhZ0luZGV4GAEgASgFEhYKDnRhcmdldEJhZ0lu",
-          "ZGV4GAIgASgFEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRv",
-          "b2xUeXBlInAKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoG",
-          "cmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJh",
-          "Z0luZGV4GAMgASgDEhAKCHRvb2xUeXBlGAQgASgDImYKIUd1aWxkV2FydGlt",
-          "ZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASAB",
-          "KAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUi",
-          "EgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgph",
-          "Y3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Q",
-          "b3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJv",
-          "UG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNT",
-          "cGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVy",
-          "b2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEoBSIiChNIZXJvaWNT",
-          "cGlyaXRQcmF5UmVzEgsKA2VychgBIAEoAyIKCghJblN0YXR1cyITChFJbnZl",
-          "bnRvcnlHcmlkUGxhbiJ0ChhJbnZpdGVDcmVhdGVIZWxwZXJOb3RpZnkSDwoH",
-          "Z3VpbGRJZBgBIAEoAxIRCglndWlsZE5hbWUYAiABKAkSEwoLaGVscGVyQ291",
-          "bnQYAyABKAUSEAoIcGxheWVySWQYBCABKAMSDQoFdG9rZW4YBSABKAMiOAoY",
-          "SW52aXRlQ3JlYXRlSGVscGVyT3BlUmVxEg0KBWFncmVlGAEgASgIEg0KBXRv",
-          "a2VuGAIgASgDIioKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJlcxIOCgZyZXN1",
-          "bHQYASABKAUiNAoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXESFgoOaW52",
-          "aXRlUGxheWVySWQYASABKAMiOwoaSW52aXRlQ3JlYXRlSGVscGVyVG9rZW5S",
-          "ZXMSDgoGcmVzdWx0GAEgASgFEg0KBXRva2VuGAIgASgDIiEKEUludml0ZUlu",
-          "dG9UZWFtUmVxEgwKBGd1aWQYASABKAkiJAoSSW52aXRlSW50b1RlYW1SZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBSJJChNJbnZpdGVNZXJnZUd1aWxkUmVxEhAKCGFu",
-          "bm91bmNlGAEgASgJEg8KB2d1aWxkaWQYAiABKAMSDwoHaXNBZ3JlZRgDIAEo",
-          "CCJHChNJbnZpdGVNZXJnZUd1aWxkUmVzEg8KB2d1aWxkaWQYASABKAMSDwoH",
-          "aXNBZ3JlZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiLgoLSW52aXRlZVJlc3AS",
-          "DwoHaXNBZ3JlZRgBIAEoCBIOCgZ0ZWFtSWQYAiABKAMiMQoPSW52aXRlZVJl",
-          "c3BSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMiMAoPSXRl",
-          "bUV4Y2hhbmdlUmVxEg0KBWNvdW50GAEgASgDEg4KBml0ZW1JZBgCIAEoAyIi",
-          "ChBJdGVtRXhjaGFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBSLGAgoRSXRlbVBy",
-          "b2Nlc3NSZXN1bHQSEgoKcWlyQmFnRnVsbBgBIAEoAxIPCgdxaXJJbkNkGAIg",
-          "ASgDEi8KDXFpckludmFsaWRDbWQYAyABKAsyGC5yb21zZy5JdGVtUHJvY2Vz",
-          "c1Jlc3VsdBIXCg9xaXJJbnZhbGlkUGFyYW0YBCABKAMSLAoKcWlyTm9Db3Vu",
-          "dBgFIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhYKDnFpck5vdEV4",
-          "aXRJdGVtGAYgASgDEhcKD3Fpck5vdFBlcm1pdFVzZRgHIAEoAxIYChBxaXJO",
-          "b3RSZWxpZmVUaW1lGAggASgDEi4KDHFpclN1Y2NlZWRlZBgJIAEoCzIYLnJv",
-          "bXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhkKEXFpclN1Y2Nlc3NBbmRGdWxsGAog",
-          "ASgDIioKCkl0ZW1TdHJ1Y3QSDQoFY291bnQYASABKAMSDQoFZW50cnkYAiAB",
-          "KAMiNQoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJlcRIYChBjYXJ0UmVtb3Vs",
-          "ZENmZ0lkGAEgASgDIiwKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1Sc3ASDwoH",
-          "ZXJyQ29kZRgBIAEoBSIfCg1MZWF2ZVRlYW1SZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSJcCg9MaWJyYXJ5Q2FyZEluZm8SDgoGY2FyZElkGAEgASgDEhYKDnRyZWFz",
-          "dXJlVW5sb2NrGAIgASgIEhEKCXRyZWFzdXJlZBgDIAEoBRIOCgZ1bmxvY2sY",
-          "BCABKAgiOgoUTGlicmFyeUNhcmRVbmxvY2tSZXESDgoGY2FyZElkGAEgASgF",
-          "EhIKCmlzVHJlYXN1cmUYAiABKAgiNwoVTGlicmFyeUNhcmRVbmxvY2tSZXNw",
-          "Eg4KBmNhcmRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiDQoLTGlicmFyeUlu",
-          "Zm8iLAoXTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXESEQoJbW9uc3RlcklkGAEg",
-          "ASgFIioKGExpYnJhcnlNb25zdGVyVW5sb2NrUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUiKAoVTGlicmFyeVN3aXRjaFRoZW1lUmVxEg8KB3RoZW1lSWQYASABKAMi",
-          "OQoWTGlicmFyeVN3aXRjaFRoZW1lUmVzcBIOCgZyZXN1bHQYASABKAUSDwoH",
-          "dGhlbWVJZBgCIAEoAyJzChBMaWZlSm9iVGl0bGVJbmZvEhAKCGpvYkxldmVs",
-          "GAEgASgFEjQKDmpvYlRpdGxlRGV0YWlsGAIgAygLMhwucm9tc2cuTGlmZUpv",
-          "YlRpdGxlU2tpbGxJbmZvEhcKD3NraWxsRXh0cmFTa2lsbBgDIAMoAyKMAQoV",
-          "TGlmZUpvYlRpdGxlU2tpbGxJbmZvEi0KCWV4dHJhSW5mbxgBIAEoCzIaLnJv",
-          "bXNnLk1WUFJlcG9ydFBsYXllckluZm8SFgoOb3B0aW9uYWxTa2lsbHMYAiAD",
-          "KAUSFQoNb3JpZ2luYWxTa2lsbBgDIAEoBRIVCg1zZWxlY3RlZFNraWxsGAQg",
-          "ASgFIhIKEExpZmVKb2JUb29sc0luZm8iDQoLTGlmZWpvYkluZm8iCQoHTG9u",
-          "Z1NldCINCgtMb3R0ZXJ5RGF0YSJlCg9Mb3R0ZXJ5SXRlbURhdGESEAoIaXNC",
-          "cm9rZW4YASABKAgSDQoFaXNQZXQYAiABKAgSEQoJaXRlbUNvdW50GAMgASgF",
-          "Eg4KBml0ZW1JZBgEIAEoBRIOCgZwb29sSWQYBSABKAMiKAoXTG90dGVyeU1v",
-          "ZHVsZURhaWx5Q291bnQSDQoFY291bnQYASABKAMiYwoRTG90dGVyeVBpdHlS",
-          "ZWNvcmQSFAoMaGl0UGl0eUNvdW50GAEgASgDEhEKCW11c3RDb3VudBgCIAEo",
-          "BRIRCglwaXR5Q291bnQYAyABKAUSEgoKdG90YWxDb3VudBgEIAEoAyJFCg9M",
-          "b3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgBIAEoAxIOCgZpc09wZW4Y",
-          "AiABKAgSDgoGcG9vbElkGAMgASgFIioKCkxvdHRlcnlSZXESDgoGcG9vbElk",
-          "GAEgASgFEgwKBHR5cGUYAiABKAUilAEKC0xvdHRlcnlSZXNwEigKCGl0ZW1M",
-          "aXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEhMKC3BpdHlSZWNv",
-          "cmRzGAIgAygDEigKCHBvb2xEYXRhGAMgASgLMhYucm9tc2cuTG90dGVyeVBv",
-          "b2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIMCgR0eXBlGAUgASgDIjsKDk1HR3Vp",
-          "bGRJbmZvUmVzEikKCWd1aWxkSW5mbxgBIAEoCzIWLnJvbXNnLkd1aWxkRGV0",
-          "YWlsSW5mbyJVCg5NR0d1aWxkTGlzdFJlcxIgCgZndWlsZHMYASADKAsyEC5y",
-          "b21zZy5HdWlsZEluZm8SEwoLbWVtYmVyQ291bnQYAiABKAUSDAoEdHlwZRgD",
-          "IAEoBSIyCgxNYWlsSXRlbUxpc3QSIgoFaXRlbXMYASADKAsyEy5yb21zZy5J",
-          "dGVtQmFzZUluZm8iCwoJTWFwTm90aWZ5IgwKCk1hcmtOb3RpZnkiCwoJTWF0",
-          "Y2hJbmZvIjwKFk1lZGljaW5lc0F1dG9Vc2VTZXRSZXMSEgoKYXV0b1VzZVNl",
-          "dBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiPAoXTWVyZ2VHdWlsZERldGFpbERh",
-          "dGFSZXESDwoHZ3VpbGRpZBgBIAEoAxIQCghpc0ludml0ZRgCIAEoCCKKAgoX",
-          "TWVyZ2VHdWlsZERldGFpbERhdGFSZXMSEAoIYW5ub3VuY2UYASABKAkSFQoN",
-          "Y2FuTWVyZ2VDb3VudBgCIAEoBRIvChBpbnZpdGVkR3VpbGREYXRhGAMgASgL",
-          "MhUucm9tc2cuR3VpbGRNZXJnZUluZm8SFQoNbGFzdE1lcmdlVGltZRgEIAEo",
-          "AxIRCgltZW1iZXJpZHMYBSADKAMSKwoMbmV3R3VpbGREYXRhGAYgASgLMhUu",
-          "cm9tc2cuR3VpbGRNZXJnZUluZm8SDgoGcmVzdWx0GAcgASgFEi4KD3Rhcmdl",
-          "dEd1aWxkRGF0YRgIIAEoCzIVLnJvbXNnLkd1aWxkTWVyZ2VJbmZvIjQKEE1l",
-          "cmdlR3VpbGRPcGVSZXESDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0FncmVlGAIg",
-          "ASgIIjMKEE1lcmdlR3VpbGRPcGVSZXMSDwoHZ3VpbGRpZBgBIAEoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiIwoMTW91bnRFdGNoYW50EhMKC2V0Q2hhbnREYXRhGAEg",
-          "AygFIkcKFk1vdW50RXRjaGFudFJlZnJlc2hSZXESDwoHbW91bnRJZBgBIAEo",
-          "AxIMCgRwYXJ0GAIgASgFEg4KBnBsYW5JZBgDIAEoBSJkChdNb3VudEV0Y2hh",
-          "bnRSZWZyZXNoUmVzcBINCgVjZmdJZBgBIAEoBRIqCgNyZXEYAiABKAsyHS5y",
-          "b21zZy5Nb3VudEV0Y2hhbnRSZWZyZXNoUmVxEg4KBnJlc3VsdBgDIAEoBSJT",
-          "ChNNb3VudEV0Y2hhbnRTYXZlUmVxEg0KBWNmZ0lkGAEgASgFEg8KB21vdW50",
-          "SWQYAiABKAUSDAoEcGFydBgDIAEoBRIOCgZwbGFuSWQYBCABKAUiJgoUTW91",
-          "bnRFdGNoYW50U2F2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIi4KCU1vdW50SW5m",
-          "bxIQCghpc1JpZGluZxgBIAEoAxIPCgdtb3VudElkGAIgASgDIjkKFk1vdW50",
-          "U2V0RXRjaGFudFBsYW5SZXESDwoHbW91bnRJZBgBIAEoBRIOCgZwbGFuSWQY",
-          "AiABKAUiKQoXTW91bnRTZXRFdGNoYW50UGxhblJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIiUKCU1zZ0RTSW5mbxIMCgRkYXRhGAEgASgMEgoKAmlkGAIgASgDIhEK",
-          "D05ld0FjdGl2aXR5SW5mbyJcCg1Ob3RpZnlJbnZpdGVlEhIKCmludml0ZUd1",
-          "aWQYASABKAMSNwoTdGVhbVRvdGFsU2ltcGxlSW5mbxgCIAEoCzIaLnJvbXNn",
-          "LlRlYW1Ub3RhbFNpbXBsZUluZm8iDQoLT2ZmbGluZUluZm8iDgoMT25lUGll",
-          "Y2VJbmZvIkUKEFBhcmFnb25MZXZlbFJ1bmUSDgoGcG9pbnRzGAEgASgDEiEK",
-          "BHJ1bmUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8iZwoaUGF1c2VIaWdo",
-          "TXVsdGlwbGllclRpbWVSc3ASGwoTY29uc3VtZWRUaW1lU2Vjb25kcxgBIAEo",
-          "AxIcChRyZW1haW5pbmdUaW1lU2Vjb25kcxgCIAEoAxIOCgZyZXN1bHQYAyAB",
-          "KAUiCQoHUGF5SW5mbyIfCgxQYXlSZXN1bHRSZXESDwoHb3JkZXJJZBgBIAEo",
-          "CSIwCg1QYXlSZXN1bHRSZXNwEg8KB29yZGVySWQYASABKAMSDgoGcmVzdWx0",
-          "GAIgASgFIukBCgxQZXJzb25hbEluZm8SFQoNYXZhdGFyRnJhbWVJZBgBIAEo",
-          "BRIQCghhdmF0YXJJZBgCIAEoBRIUCgxiYWNrZ3JvdW5kSWQYAyABKAUSEgoK",
-          "ZGVjYWxJbmZvcxgEIAMoAxIMCgRtb29kGAUgASgFEhcKD3BlcnNvbmFsVGl0",
-          "bGVJZBgGIAEoBRIQCghwbGFuTmFtZRgHIAEoCRIRCglyb2xlSW5mb3MYCCAD",
-          "KAMSGwoTc2hvd2Nhc2VWaXNpYmxlTGlzdBgJIAMoBRIMCgRzaWduGAogASgJ",
-          "Eg8KB3RoZW1lSWQYCyABKAUidwoSUGVyc29uYWxVcHZvdGVMaXN0EjMKBWlu",
-          "Zm9zGAEgAygLMiQucm9tc2cuUGVyc29uYWxVcHZvdGVMaXN0LkluZm9zRW50",
-          "cnkaLAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIgkKB1BldEluZm8iVwoUUGxheWVyQWN0aXZpdHlTdGF0ZXMSPwoUYWN0",
-          "aXZpdHlUZXJyaXRvcnlXYXIYASABKAsyIS5yb21zZy5QbGF5ZXJBY3Rpdml0",
-          "eVRlcnJpdG9yeVdhciJNCh9QbGF5ZXJBY3Rpdml0eVVwZGF0ZVN0YXRlTm90",
-          "aWZ5EioKBXN0YXRlGAEgASgLMhsucm9tc2cuUGxheWVyQWN0aXZpdHlTdGF0",
-          "ZXMiLAobUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVxEg0KBWluZGV4GAEg",
-          "AygDIj0KHFBsYXllckdldE1vdW50U2NvcmVBd2FyZFJlc3ASDQoFaW5kZXgY",
-          "ASADKAMSDgoGcmVzdWx0GAIgASgFImsKEVBsYXllckhpc3RvcnlJbmZvEhcK",
-          "D2NvbnRyaWJ1dGVNb25leRgBIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgC",
-          "IAEoBRIQCghvZmZpY2lhbBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAyI4ChRQ",
-          "bGF5ZXJNb3VudFVuTG9ja050ZhIPCgdlbmRUaW1lGAEgASgDEg8KB3JpZGVy",
-          "SWQYAiABKAUiNAoVUGxheWVyTW91bnRzU2V0Q2ZnUmVxEg8KB21vdW50SWQY",
-          "ASABKAMSCgoCdHAYAiABKAUiSwoWUGxheWVyTW91bnRzU2V0Q2ZnUmVzcBIQ",
-          "CghjaGFuZ2VUcBgBIAEoBRIPCgdtb3VudElkGAIgASgDEg4KBnJlc3VsdBgD",
-          "IAEoBSIhChNQbGF5ZXJSaWRlck1vdW50UmVxEgoKAnRwGAEgASgFIjIKFFBs",
-          "YXllclJpZGVyTW91bnRSZXNwEg4KBnJlc3VsdBgBIAEoBRIKCgJ0cBgCIAEo",
-          "BSIiChBQbG90QWN0aW5nRW5kUmVxEg4KBnBsb3RJZBgBIAEoAyJZChNQcmVz",
-          "ZXRTa2lsbE9ubHlCdWZmEhEKCWJhdGNoRGF0YRgBIAMoBRIPCgdndWlsZElk",
-          "GAIgASgDEg4KBmxhbmRJZBgDIAEoBRIOCgZyb2xlSWQYBCABKAMiVwoWUHJl",
-          "c2V0U2tpbGxPbmx5QnVmZk50ZhISCgphcHBlbmRPbmx5GAEgASgIEikKBWlu",
-          "Zm9zGAIgAygLMhoucm9tc2cuUHJlc2V0U2tpbGxPbmx5QnVmZiI/Cg9Qcmlt",
-          "YXJ5U2tpbGxOdGYSDAoEZnJlZRgBIAEoAxIPCgdwcmVzc2VkGAIgASgIEg0K",
-          "BXNraWxsGAMgASgDIjkKGFB1bGxDcmVhdGVIZWxwZXJBcHBseVJlcxIdChVj",
-          "cmVhdGVIZWxwZXJBcHBseURhdGEYASADKAMiTwoVUHVsbE1lcmdlR3VpbGRE",
-          "YXRhUmVzEhIKCnJlY3ZJbnZpdGUYASADKAMSDgoGcmVzdWx0GAIgASgFEhIK",
-          "CnNlbmRJbnZpdGUYAyADKAMiPgoeUHVsbFJlY29tbWVuZE1lcmdlR3VpbGRE",
-          "YXRhUmVzEgwKBGRhdGEYASADKAMSDgoGcmVzdWx0GAIgASgFIkYKIFF1ZXJ5",
-          "Q2xpbWJUb3dlckZpcnN0UGFzc1JhbmdlUmVxEhAKCG1heExheWVyGAEgASgD",
-          "EhAKCG1pbkxheWVyGAIgASgDIkQKIVF1ZXJ5Q2xpbWJUb3dlckZpcnN0UGFz",
-          "c1JhbmdlUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHcmVzdWx0cxgCIAMoAyIq",
-          "ChVRdWVyeUR1bmdlb25SZXN1bHRSZXESEQoJcmVzdWx0SWRzGAEgAygDIikK",
-          "FlF1ZXJ5RHVuZ2VvblJlc3VsdFJlc3ASDwoHcmVzdWx0cxgBIAMoAyITChFR",
-          "dWVzdGlvbm5haXJlRGF0YSIpChdRdWlja0NyZWF0ZUVsaXRlVGVhbVJlcxIO",
-          "CgZyZXN1bHQYASABKAUiMgoWUXVpY2tKb2luRWxpdGVHcm91cFJlcRIYChBj",
-          "dXJyZW50RWxpdGVEYXRhGAEgASgDIlUKFlF1aWNrSm9pbkVsaXRlR3JvdXBS",
-          "ZXMSKwoQY3VycmVudEVsaXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3Jv",
-          "dXASDgoGcmVzdWx0GAIgASgFInkKF1JhbGx5VGVhbU1lbWJlclJlc3BvbnNl",
-          "EhIKCmludml0ZUd1aWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoAxIQCghvcGVy",
-          "R3VpZBgDIAEoAxInCglyYWxseVR5cGUYBCABKA4yFC5yb21zZy5SYWxseVRl",
-          "YW1UeXBlIlEKG1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlUmVzcBIPCgdpc0Fn",
-          "cmVlGAEgASgDEhEKCXJhbGx5VHlwZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUi",
-          "NgoPUmFsbHlUZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEgASgDEhEKCXJhbGx5",
-          "VHlwZRgCIAEoAyIhCgxSYWxseVRlYW1SZXESEQoJcmFsbHlUeXBlGAEgASgD",
-          "IjIKDVJhbGx5VGVhbVJlc3ASEQoJcmFsbHlUeXBlGAEgASgDEg4KBnJlc3Vs",
-          "dBgCIAEoBSIzCh9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVxEhAK",
-          "CHJld2FyZElkGAEgASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVSZXdh",
-          "cmRSZXMSDgoGcmVzdWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikKF1Jl",
-          "Y2VpdmVPZmZsaW5lUmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJSZWZp",
-          "bmVUb3RlbUF0dHJSZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3VpZBgC",
-          "IAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJSZXNw",
-          "Eg4KBmF0dHJJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlk",
-          "GAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tpbGxS",
-          "ZXESFQoNc2tpbGxCb29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMS",
-          "EAoIdG90ZW1Qb3MYAyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFEhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90ZW1H",
-          "dWlkGAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2NpYWxP",
-          "dXRmaXRSZXMSCwoDZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpSZXZp",
-          "dmVJbmZvIg0KC1JvbGVHbXREYXRhIi0KF1JvbGVMb2FkRmluaXNoZWRSZXF1",
-          "ZXN0GhIKEEdhbWVTdGFydFJlcXVlc3QiPgoXUm9sZVNraWxsUGxheUVmZmVj",
-          "dEluZm8SEAoIZWZmZWN0SWQYASABKAUSEQoJdGlja1BvaW50GAIgASgDIiAK",
-          "DlJvb21RdWl0Tm90aWZ5Eg4KBnJvb21JZBgBIAEoAyILCglScGNWYWx1ZXMi",
-          "OAoSU2F2ZU1lcmdlTWVtYmVyUmVxEg8KB2d1aWxkaWQYASABKAMSEQoJbWVt",
-          "YmVyaWRzGAIgAygDIkgKElNhdmVNZXJnZU1lbWJlclJlcxIPCgdndWlsZGlk",
-          "GAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAxIOCgZyZXN1bHQYAyABKAUiEgoQ",
-          "U2NlbmVQb2ludE5vdGlmeSKqAQoVU2Vhc29uUGFnZUdldERhdGFSZXNwEj4K",
-          "CXJhbmtTY29yZRgBIAMoCzIrLnJvbXNnLlNlYXNvblBhZ2VHZXREYXRhUmVz",
-          "cC5SYW5rU2NvcmVFbnRyeRIOCgZyZXN1bHQYAiABKAUSDwoHc3RhZ2VJRBgD",
-          "IAEoAxowCg5SYW5rU2NvcmVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAM6AjgBIjsKHFNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXESCgoC",
-          "aWQYASABKAMSDwoHaXNQdXRPbhgCIAEoCCIvCh1TZWFzb25QYWdlUHV0T25I",
-          "b25vckJhZGdlUmVzcBIOCgZyZXN1bHQYASABKAUiNAoeU2Vhc29uUGFnZVJl",
-          "Y2VpdmVSYW5rUmV3YXJkUmVxEhIKCnJhbmtSZXdhcmQYASADKAMiSAofU2Vh",
-          "c29uUGFnZVJlY2VpdmVSYW5rUmV3YXJkUmVzcBIVCg1yZWNlaXZlUmVzdWx0",
-          "GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI8ChVTZWFzb25SZWZpbmVHaXZlVXBS",
-          "ZXESEQoJZXF1aXBUeXBlGAEgASgJEhAKCHJlZmluZUlkGAIgAygFIigKFlNl",
-          "YXNvblJlZmluZUdpdmVVcFJlc3ASDgoGcmVzdWx0GAEgASgFIjwKFVNlYXNv",
-          "blJlZmluZVJlY2FzdFJlcRIRCgllcXVpcFR5cGUYASABKAkSEAoIcmVmaW5l",
-          "SWQYAiADKAUiOwoWU2Vhc29uUmVmaW5lUmVjYXN0UmVzcBIRCgllcXVpcFR5",
-          "cGUYASABKAMSDgoGcmVzdWx0GAIgASgFIlEKGVNlYXNvblJlZmluZVNlbGVj",
-          "dEF0dHJSZXESEQoJZXF1aXBUeXBlGAEgAygFEg8KB2dyb3VwSWQYAiABKAkS",
-          "EAoIcmVmaW5lSWQYAyABKAUiPwoaU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJl",
-          "c3ASEQoJZXF1aXBUeXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIsCgxTZWFz",
-          "b25SZXdhcmQSHAoUc2VyaWFsaXplVG9CeXRlQXJyYXkYASABKAMiSgoTU2Vh",
-          "c29uU3RhZ2VUaW1lSW5mbxIPCgdlbmRUaW1lGAEgASgDEg8KB3N0YWdlSWQY",
-          "AiABKAMSEQoJc3RhcnRUaW1lGAMgASgDIkkKF1NlYXNvblN0YXRlQ2hhbmdl",
-          "Tm90aWZ5EhYKDm5ld1NlYXNvblN0YXRlGAEgASgDEhYKDm9sZFNlYXNvblN0",
-          "YXRlGAIgASgDIisKGVNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcGxh",
-          "bklkGAEgASgDIlsKGlNlYXNvblRhbGVudFNldEN1clBsYW5SZXNwEi0KA3Jl",
-          "cRgBIAEoCzIgLnJvbXNnLlNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoG",
-          "cmVzdWx0GAIgASgFIj4KGlNlYXNvblRhbGVudFNldFBsYW5OYW1lUmVxEg4K",
-          "BnBsYW5JZBgBIAEoAxIQCghwbGFuTmFtZRgCIAEoCSJdChtTZWFzb25UYWxl",
-          "bnRTZXRQbGFuTmFtZVJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuU2Vhc29u",
-          "VGFsZW50U2V0UGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIioKFlNlYXNv",
-          "blRhbGVudFVwZ3JhZGVSZXESEAoIdGFsZW50SWQYASABKAkiOwoXU2Vhc29u",
-          "VGFsZW50VXBncmFkZVJlc3ASDgoGcmVzdWx0GAEgASgFEhAKCHRhbGVudElk",
-          "GAIgASgDIp4CChRTZWFzb25UaW1lSW5mb05vdGlmeRIcChRzZWFzb25CcmVh",
-          "a1N0YXJ0VGltZRgBIAEoAxIXCg9zZWFzb25TdGFydFRpbWUYAiABKAMSGwoT",
-          "c2VydmVyTWF0Y2hVcENpcmNsZRgDIAEoAxIZChFzaG93Q291bnREb3duVGlt",
-          "ZRgEIAEoAxJFCg1zdGFnZVRpbWVJbmZvGAUgAygLMi4ucm9tc2cuU2Vhc29u",
-          "VGltZUluZm9Ob3RpZnkuU3RhZ2VUaW1lSW5mb0VudHJ5GlAKElN0YWdlVGlt",
-          "ZUluZm9FbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21z",
-          "Zy5TZWFzb25TdGFnZVRpbWVJbmZvOgI4ASIzChNTZXRDbGltVG93ZXJQZXRz",
-          "UmVxEhwKBHBldHMYASADKAsyDi5yb21zZy5QZXRJbmZvIkMKE1NldENsaW1U",
-          "b3dlclBldHNSZXMSHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldEluZm8SDgoG",
-          "cmVzdWx0GAIgASgFIiUKEFNldERvd25FbWJsZW1SZXESEQoJZW1ibGVtUG9z",
-          "GAEgASgFIkoKEVNldERvd25FbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASAB",
-          "KAMSEQoJZW1ibGVtUG9zGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI5ChdTZXRI",
-          "aWdoTWFnbmlmaWNhdGlvblJzcBIOCgZyZXN1bHQYASABKAUSDgoGc3RhdHVz",
-          "GAIgASgDIiIKD1NldElkbGVFbW9qaVJlcRIPCgdlbW9qaUlkGAEgASgDIjIK",
-          "D1NldElkbGVFbW9qaVJzcBIPCgdlbW9qaUlkGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBSI7ChdTZXRNb25zdGVyQ29sbGVjdGlvblJlcRINCgVpc0FkZBgBIAEo",
-          "CBIRCgltb25zdGVySWQYAiABKAMiSwoXU2V0TW9uc3RlckNvbGxlY3Rpb25S",
-          "c3ASDQoFaXNBZGQYASABKAMSEQoJbW9uc3RlcklkGAIgASgDEg4KBnJlc3Vs",
-          "dBgDIAEoBSI3Cg5TZXRVcEVtYmxlbVJlcRISCgplbWJsZW1HdWlkGAEgASgJ",
-          "EhEKCWVtYmxlbVBvcxgCIAMoAyJfCg9TZXRVcEVtYmxlbVJlc3ASEgoKZW1i",
-          "bGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSFQoNb2xkRW1ibGVt",
-          "R3VpZBgDIAEoAxIOCgZyZXN1bHQYBCABKAUiNAoNU2V0VXBUb3RlbVJlcRIR",
-          "Cgl0b3RlbUd1aWQYASABKAMSEAoIdG90ZW1Qb3MYAiABKAUiWwoOU2V0VXBU",
-          "b3RlbVJlc3ASFAoMb2xkVG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BRIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiOgoRU2hv",
-          "cENvbW1vZGl0eUluZm8SEAoIYnV5Y291bnQYASABKAMSEwoLY29tbW9kaXR5",
-          "aWQYAiABKAMiCgoIU2hvcEluZm8iCwoJU2llZ2VEYXRhIhMKEVNpZWdlUmVz",
-          "dWx0Tm90aWZ5IkIKHVNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRlUmVxEhMK",
-          "C2xldmVsVXBMaXN0GAEgAygDEgwKBHBsYW4YAiABKAUiMAoeU2tpbGxHcm93",
-          "dGhTa2lsbFBsYW5VcGRhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJmCgxTa2ls",
-          "bExvYWRSZXESDAoEaW5mbxgBIAEoAxIQCghpc01hbnVhbBgCIAEoCBIOCgZv",
-          "cFR5cGUYAyABKAUSEwoLcmVwbGFjZUluZm8YBCABKAMSEQoJc29ja2V0TnVt",
-          "GAUgASgFIjEKDVNraWxsTG9hZFJlc3ASEAoIaXNNYW51YWwYASABKAMSDgoG",
-          "cmVzdWx0GAIgASgFIh0KDVNraWxsUmVzZXRSZXESDAoEcGxhbhgBIAEoBSIu",
-          "Cg5Ta2lsbFJlc2V0UmVzcBIMCgRwbGFuGAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BSIkChNTa2lsbFN3aXRjaEdlbnJlUmVxEg0KBWdlbnJlGAEgASgFIiYKFFNr",
-          "aWxsU3dpdGNoR2VucmVSZXNwEg4KBnJlc3VsdBgBIAEoBSINCgtTdGFnZU5v",
-          "dGlmeSIrChdTdGFnZVJld2FyZEJhdGNoR2FpblJlcRIQCghzdGFnZUlkcxgB",
-          "IAMoAyJXChhTdGFnZVJld2FyZEJhdGNoR2FpblJlc3ASKwoDcmVxGAEgASgL",
-          "Mh4ucm9tc2cuU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXESDgoGcmVzdWx0GAIg",
-          "ASgFIiUKElN0YWdlUmV3YXJkR2FpblJlcRIPCgdzdGFnZUlkGAEgASgFIjYK",
-          "E1N0YWdlUmV3YXJkR2FpblJlc3ASDgoGcmVzdWx0GAEgASgFEg8KB3N0YWdl",
-          "SWQYAiABKAMiSgoaU3RhcnRIaWdoTXVsdGlwbGllclRpbWVSc3ASHAoUcmVt",
-          "YWluaW5nVGltZVNlY29uZHMYASABKAMSDgoGcmVzdWx0GAIgASgFIhEKD1N0",
-          "b3JhZ2VIb2xlSW5mbyIiChBTdXNwZW5kUmVhc29uUmVzEg4KBnJlYXNvbhgB",
-          "IAEoCSIdCg1Td2l0Y2hQbGFuUmVxEgwKBHBsYW4YASABKAUiPAoOU3dpdGNo",
-          "UGxhblJlc3ASDAoEZmxhZxgBIAEoBRIMCgRwbGFuGAIgASgDEg4KBnJlc3Vs",
-          "dBgDIAEoBSInChRTeW5jR3VpbGREYXRhT25jZVJlcRIPCgdndWlsZGlkGAEg",
-          "ASgDIhYKFFN5bmNHdWlsZERhdGFPbmNlUmVzIoQBChVTeXN0ZW1Cb2FyZENh",
-          "c3RNc2dOdGYSDgoGY2hhdElkGAEgASgFEicKCXBhcmFtTGlzdBgCIAMoCzIU",
-          "LnJvbXNnLkNoYXRQYXJhbWV0ZXISEAoIcGxheWVySWQYAyABKAMSIAoGc291",
-          "cmNlGAQgASgOMhAucm9tc2cuTXNnU291cmNlIhEKD1N5c3RlbVJlc2V0SW5m",
-          "byJNChRUYWtlQWN0aXZpdHlCb251c1JlcxIlCghiYXNlSW5mbxgBIAMoCzIT",
-          "LnJvbXNnLkl0ZW1CYXNlSW5mbxIOCgZyZXN1bHQYAiABKAUiMAoaVGVhbUNv",
-          "bmZpcm1SZW1pbmRlcnNOb3RpZnkSEgoKbWVtYmVyR3VpZBgBIAEoAyJCChdU",
-          "ZWFtQ29uZmlybVJlbWluZGVyc1JlcRIQCghwbGF5ZXJJZBgBIAEoAxIVCg1y",
-          "ZW1pbmRlcnNHdWlkGAIgASgDIioKGFRlYW1Db25maXJtUmVtaW5kZXJzUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUilAEKDVRlYW1DcmVhdGVSZXESEgoKbGltaXRT",
-          "Y29yZRgBIAEoAxISCgpwbGF5Qm9va0lkGAIgASgDEhAKCHRhcmdldElkGAMg",
-          "ASgDEhQKDHRlYW1BcmVhSW5mbxgEIAEoCRIQCgh0ZWFtRGVzYxgFIAEoCRIh",
-          "Cgh0ZWFtVHlwZRgGIAEoDjIPLnJvbXNnLlRlYW1UeXBlIlMKDlRlYW1DcmVh",
-          "dGVSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMSIQoIdGVh",
-          "bVR5cGUYAyABKA4yDy5yb21zZy5UZWFtVHlwZSLNAQoOVGVhbURldGFpbElu",
-          "Zm8SOwoLYXBwbHllckxpc3QYASADKAsyJi5yb21zZy5UZWFtRGV0YWlsSW5m",
-          "by5BcHBseWVyTGlzdEVudHJ5EiUKCGZsYWdMaXN0GAIgAygLMhMucm9tc2cu",
-          "VGVhbUZsYWdJbmZvEiMKBGluZm8YAyABKAsyFS5yb21zZy5UZWFtU2ltcGxl",
-          "SW5mbxoyChBBcHBseWVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
-          "ZRgCIAEoAzoCOAEilwIKGVRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnkSDgoG",
-          "Y2FuY2VsGAEgASgIEhcKD2NhbmNlbEVycm9yQ29kZRgCIAEoBRIUCgxjYW5j",
-          "ZWxSb2xlSWQYAyABKAMSEQoJZHVuZ2VvbklkGAQgASgDEi8KD2R1bmdlb25J",
-          "bml0RGF0YRgFIAEoCzIWLnJvbXNnLkR1bmdlb25Jbml0RGF0YRJECgpyZWFk",
-          "eVF1ZXVlGAYgAygLMjAucm9tc2cuVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlm",
-          "eS5SZWFkeVF1ZXVlRW50cnkaMQoPUmVhZHlRdWV1ZUVudHJ5EgsKA2tleRgB",
-          "IAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEiDgoMVGVhbUZsYWdJbmZvIjMKEVRl",
-          "YW1Gb2xsb3dPcGVyUmVxEhAKCGlzRm9sbG93GAEgASgIEgwKBHR5cGUYAiAB",
-          "KAMiRAoSVGVhbUZvbGxvd09wZXJSZXNwEhAKCGlzRm9sbG93GAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoBRIMCgR0eXBlGAMgASgDIhMKEVRlYW1JbnZpdGVMaXN0",
-          "UmVxIk8KElRlYW1JbnZpdGVMaXN0UmVzcBIpCgRsaXN0GAEgAygLMhsucm9t",
-          "c2cuVGVhbUludml0ZVBsYXllckluZm8SDgoGcmVzdWx0GAIgASgFImoKFFRl",
-          "YW1JbnZpdGVQbGF5ZXJJbmZvEgwKBGd1aWQYASABKAMSGgoSaXNSZWNlbnRs",
-          "eVNhbWVUZWFtGAIgASgIEgsKA2pvYhgDIAEoBRINCgVsZXZlbBgEIAEoBRIM",
-          "CgRuYW1lGAUgASgJIosBChRUZWFtTWVtYmVyQmF0dGxlSW5mbxIRCglocFBl",
-          "cmNlbnQYASABKAUSEgoKbWF4SHBWYWx1ZRgCIAEoAxISCgptYXhNcFZhbHVl",
-          "GAMgASgDEhEKCW1wUGVyY2VudBgEIAEoBRIYChBwbGF5ZXJMaWZlU3RhdHVz",
-          "GAUgASgDEgsKA3BvcxgGIAEoAyJBCh1UZWFtTWVtYmVyQmF0dGxlSW5mb0No",
-          "YW5nZVJlcxISCgpiYXR0bGVJbmZvGAEgASgDEgwKBGd1aWQYAiABKAMitwEK",
-          "FFRlYW1NZW1iZXJDaGFuZ2VSZXNwEj8KCm1lbWJlckxpc3QYASADKAsyKy5y",
-          "b21zZy5UZWFtTWVtYmVyQ2hhbmdlUmVzcC5NZW1iZXJMaXN0RW50cnkSDgoG",
-          "dGVhbUlkGAIgASgDGk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASABKAMS",
-          "KgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoC",
-          "OAEioQMKFFRlYW1NZW1iZXJEZXRhaWxJbmZvEi8KCmJhdHRsZUluZm8YASAB",
-          "KAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0dGxlSW5mbxItCgljaGF0U3RhdGUY",
-          "AiABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0YXRlEg4KBmdlbmRlchgD",
-          "IAEoBRIMCgRndWlkGAQgASgDEhEKCWd1aWxkTmFtZRgFIAEoCRIQCghpc0Zv",
-          "bGxvdxgGIAEoCBIXCg9pc0ZvcmJpZGRlbkNoYXQYByABKAgSCwoDam9iGAgg",
-          "ASgFEhQKDGpvaW5UZWFtVGltZRgJIAEoAxINCgVsZXZlbBgKIAEoBRIOCgZs",
-          "aW5lSWQYCyABKAUSDQoFbWFwSWQYDCABKAUSGQoRbXVsdGlEdW5nZW9uQnl0",
-          "ZXMYDSABKAwSDAoEbmFtZRgOIAEoCRIxCgtvbmxpbmVTdGF0ZRgPIAEoDjIc",
-          "LnJvbXNnLlRlYW1NZW1iZXJPbmxpbmVTdGF0ZRIRCgl0ZWFtSW5kZXgYECAB",
-          "KAUSDQoFdGl0bGUYESABKAMilQEKGFRlYW1NZW1iZXJJbmRleENoYW5nZVJl",
-          "cxJFCgttZW1iZXJJbmRleBgBIAMoCzIwLnJvbXNnLlRlYW1NZW1iZXJJbmRl",
-          "eENoYW5nZVJlcy5NZW1iZXJJbmRleEVudHJ5GjIKEE1lbWJlckluZGV4RW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASJPChFUZWFtT3Bl",
-          "cmF0ZU5vdGlmeRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlv",
-          "blR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJMCg5UZWFtT3BlcmF0ZVJlcRIm",
-          "CgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoKdGFy",
-          "Z2V0R3VpZBgCIAEoAyJDCg9UZWFtT3BlcmF0ZVJlc3ASDAoEb3BlchgBIAEo",
-          "AxIOCgZyZXN1bHQYAiABKAUSEgoKdGFyZ2V0R3VpZBgDIAEoAyIhCg5UZWFt",
-          "UmVjcnVpdFJlcRIPCgdjb250ZW50GAEgASgJIiEKD1RlYW1SZWNydWl0UmVz",
-          "cBIOCgZyZXN1bHQYASABKAUiMAoOVGVhbVNldEZsYWdSZXESEAoIZmxhZ0lu",
-          "Zm8YASABKAMSDAoEc2xvdBgCIAEoAyJTCg9UZWFtU2V0RmxhZ1Jlc3ASEAoI",
-          "ZmxhZ0luZm8YASABKAMSEAoIb3Blckd1aWQYAiABKAMSDgoGcmVzdWx0GAMg",
-          "ASgFEgwKBHNsb3QYBCABKAMiQwoSVGVhbVRhcmdldEFuZEVuZW15EhYKDmxl",
-          "YWRlclRhcmdldElkGAEgASgDEhUKDXRlYW1FbmVteUxpc3QYAiADKAMiygEK",
-          "E1RlYW1Ub3RhbERldGFpbEluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRl",
-          "YW1EZXRhaWxJbmZvEj4KCm1lbWJlckxpc3QYAiADKAsyKi5yb21zZy5UZWFt",
-          "VG90YWxEZXRhaWxJbmZvLk1lbWJlckxpc3RFbnRyeRpOCg9NZW1iZXJMaXN0",
-          "RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9tc2cuVGVh",
-          "bU1lbWJlckRldGFpbEluZm86AjgBImEKE1RlYW1Ub3RhbFNpbXBsZUluZm8S",
-          "IwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvEiUKCm1lbWJl",
-          "ckxpc3QYAiADKAsyES5yb21zZy5NZW1iZXJJbmZvIhIKEFRlbGVwb3J0UmVz",
-          "cG9uc2UiKwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcRIOCgZ6b25lSWQY",
-          "ASABKAMiGwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcyJbChZUZXJyaXRv",
-          "cnlBdXRvQmlkU2V0UmVxEhIKCmluaXRpYWxCaWQYASABKAMSDgoGbWF4Qmlk",
-          "GAIgASgDEg0KBXN0eWxlGAMgASgFEg4KBnpvbmVJZBgEIAEoBSIYChZUZXJy",
-          "aXRvcnlBdXRvQmlkU2V0UmVzIrMBCiBUZXJyaXRvcnlBdXRvQmlkU2V0dGlu",
-          "Z0NoYW5nZU50ZhISCgppbml0aWFsQmlkGAEgASgDEi4KCGlzQWN0aXZlGAIg",
-          "ASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0YXRlEg4KBm1heEJpZBgD",
-          "IAEoAxIrCgVzdHlsZRgEIAEoDjIcLnJvbXNnLlRlcnJpdG9yeUF1dG9CaWRT",
-          "dHlsZRIOCgZ6b25lSWQYBSABKAMivQEKFFRlcnJpdG9yeUZhdGlndWVJbmZv",
-          "EhcKD2ZhdGlndWVCdWZmUGlsZRgBIAEoBRIYChBmYXRpZ3VlRW50ZXJUaW1l",
-          "GAIgASgDEh4KFmZhdGlndWVLaWxsUGxheWVyQ291bnQYAyABKAUSGAoQZmF0",
-          "aWd1ZUxlYXZlVGltZRgEIAEoAxIbChNsYXN0QWRkQnVmZlBpbGVUaW1lGAUg",
-          "ASgDEhsKE2xhc3REZWxCdWZmUGlsZVRpbWUYBiABKAMiMAoNVGl0bGVMZXZl",
-          "bFJzcBIOCgZyZXN1bHQYASABKAUSDwoHdGl0bGVJZBgCIAEoAyI/ChlUb1Nj",
-          "ZW5lRW50ZXJEdW5nZW9uUmVzdWx0EhEKCWR1bmdlb25JZBgBIAEoAxIPCgdz",
-          "Y2VuZUlkGAIgASgDIiUKEFRvdGVtQXBwcmFpc2VSZXESEQoJaXRlbUd1aWRz",
-          "GAEgAygDIlAKEVRvdGVtQXBwcmFpc2VSZXNwEisKDmFwcHJhaXNlUmVzdWx0",
-          "GAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIq",
-          "ChhUb3RlbUNoYW5nZVRvdGVtTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFIgsK",
-          "CVRvdGVtSW5mbyIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIq",
-          "ChNUcmFpbmluZ0FpbUF3YXJkUmVxEhMKC2FpbUF3YXJkSWRzGAEgAygDIiYK",
-          "FFRyYWluaW5nQWltQXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSIrChlUcmFp",
-          "bmluZ0NoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJFCh1UcmFp",
-          "bmluZ0NoYWxsZW5nZVJlY29ubmVjdFJlcxIPCgdlbmRUaW1lGAEgASgDEhMK",
-          "C3RvdGFsRGFtYWdlGAIgASgDIisKGVRyYWluaW5nQ2hhbGxlbmdlUmVzZXRS",
-          "ZXMSDgoGcmVzdWx0GAEgASgFIi8KHVRyYWluaW5nRXhpdENoYWxsZW5nZU1v",
-          "ZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIUChJUcmFpbmluZ0dyb3VuZEluZm8i",
-          "VAoUVHJhaW5pbmdSZWNvbm5lY3RSZXMSDAoEYm9keRgBIAEoBRILCgNlbGUY",
-          "AiABKAUSEwoLaXNDaGFsbGVuZ2UYAyABKAUSDAoEcmFjZRgEIAEoBSJPChxU",
-          "cmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVxEhAKCGJvZHlUeXBlGAEgASgF",
-          "Eg8KB2VsZW1lbnQYAiABKAUSDAoEcmFjZRgDIAEoBSIvCh1UcmFpbmluZ1Vw",
-          "ZGF0ZVdvb2ROcGNBdHRyUmVzcBIOCgZyZXN1bHQYASABKAUiDgoMVHJlYXN1",
-          "cmVJbmZvIjAKDlVuTG9ja0hlYWRJY29uEgoKAmlkGAEgASgFEhIKCnJlbW92",
-          "ZXRpbWUYAiABKAMiKgoYVXBkYXRlQ3VyUGVyc29uYWxQbGFuUmVxEg4KBnBs",
-          "YW5JZBgBIAEoBSI7ChlVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXNwEg4KBnBs",
-          "YW5JZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMwoOVXBkYXRlR3VpZGVSZXES",
-          "EAoIZ3VpZGVJZHMYASADKAMSDwoHcmVjb3JkcxgCIAMoAyIlChVVcGRhdGVJ",
-          "bmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgBIAEoAyI7ChtVcGRhdGVQZXJzb25h",
-          "bEFwcGVhcmFuY2VSZXESDAoEaW5mbxgBIAEoAxIOCgZwbGFuSWQYAiABKAUi",
-          "XwocVXBkYXRlUGVyc29uYWxBcHBlYXJhbmNlUmVzcBIvCgNyZXEYASABKAsy",
-          "Ii5yb21zZy5VcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDgoGcmVzdWx0",
-          "GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcGxhbklk",
-          "GAEgASgFEhAKCHBsYW5OYW1lGAIgASgJIlsKGlVwZGF0ZVBlcnNvbmFsUGxh",
-          "bk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIgLnJvbXNnLlVwZGF0ZVBlcnNvbmFs",
-          "UGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIjIKHFVwZGF0ZVJlY2hhcmdl",
-          "Rmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFyZ2VJZBgBIAEoAyJYChBVcGdyYWRl",
-          "RW1ibGVtUmVxEhoKEmNvbnN1bWVFbWJsZW1HdWlkcxgBIAMoAxIUCgxjb25z",
-          "dW1lSXRlbXMYAiADKAMSEgoKZW1ibGVtR3VpZBgDIAEoAyI3ChFVcGdyYWRl",
-          "RW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BSJBChVVcGdyYWRlVG90ZW1TeXN0ZW1SZXESFAoMY29uc3VtZUl0ZW1zGAEg",
-          "AygDEhIKCnRvdGVtR3VpZHMYAiADKAMiOwoWVXBncmFkZVRvdGVtU3lzdGVt",
-          "UmVzcBIRCglnYWluSXRlbXMYASADKAUSDgoGcmVzdWx0GAIgASgFIiMKEVVw",
-          "dm90ZVBlcnNvbmFsUmVxEg4KBnJvbGVJZBgBIAEoAyJLChJVcHZvdGVQZXJz",
-          "b25hbFJlc3ASJQoDcmVxGAEgASgLMhgucm9tc2cuVXB2b3RlUGVyc29uYWxS",
-          "ZXESDgoGcmVzdWx0GAIgASgFIg8KDVVzZXJUcmFkZUluZm8iLwoeV2FyZFJv",
-          "YmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg0KBWluZGV4GAEgASgFIj0KHldh",
-          "cmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcxILCgNyZXEYASABKAMSDgoG",
-          "cmVzdWx0GAIgASgFIg4KDFdhcmRSb2JlSW5mbyI5CiFXYXJkUm9iZVJlZGVl",
-          "bVVubG9ja0FwcGVhcmFuY2VSZXESFAoMYXBwZWFyYW5jZUlkGAEgASgJIjQK",
-          "IldhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFIq4BCh1XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcRJKCgth",
-          "cHBlYXJhbmNlcxgBIAMoCzI1LnJvbXNnLldhcmRSb2JlU2F2ZUFwcGVhcmFu",
-          "Y2VQbGFuUmVxLkFwcGVhcmFuY2VzRW50cnkSDQoFaW5kZXgYAiABKAUaMgoQ",
-          "QXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6",
-          "AjgBIjwKHVdhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVzEgsKA3JlcRgB",
-          "IAEoAxIOCgZyZXN1bHQYAiABKAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVxEhMK",
-          "C2FwcHJlYW5jZUlkGAEgASgFEg4KBm9wVHlwZRgCIAEoBSIlChNXYXJkUm9i",
-          "ZVNldExpa2VSZXNwEg4KBnJlc3VsdBgBIAEoBSIpChFXYXJkUm9iZVVuTG9j",
-          "a050ZhIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAocV2FyZFJvYmVVc2VBcHBl",
-          "YXJhbmNlQXR0clJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiOwocV2FyZFJv",
-          "YmVVc2VBcHBlYXJhbmNlQXR0clJlcxILCgNyZXEYASABKAMSDgoGcmVzdWx0",
-          "GAIgASgFIjEKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcRIVCg1hcHBlYXJh",
-          "bmNlSWRzGAEgAygDIjcKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcxILCgNy",
-          "ZXEYASABKAMSDgoGcmVzdWx0GAIgASgFIiQKDldpbGRBRktJbmZvUnNwEhIK",
-          "CmN1ckFma1RpbWUYASABKAMiDAoKV2l6YXJkSW5mbyoqCgpBY3Rpb25OYW1l",
-          "EhwKGEFjdGlvbk5hbWVfU3lTdGF0Q2hhbmdlZBAAKpYBChRBcHBseUxpc3RP",
-          "cGVyYXRlVHlwZRIdChlBcHBseUxpc3RPcGVyYXRlVHlwZV9Ob25lEAASHgoa",
-          "QXBwbHlMaXN0T3BlcmF0ZVR5cGVfQWdyZWUQARIeChpBcHBseUxpc3RPcGVy",
-          "YXRlVHlwZV9DbGVhchACEh8KG0FwcGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVz",
-          "ZRADKiUKDUF1Y3Rpb25SZXN1bHQSFAoQQXVjdGlvblJlc3VsdF9PaxAAKiMK",
-          "CkVDb21tb25DbWQSFQoRRUNvbW1vbkNtZF9Ob3RpZnkQACohCgpFbnRpdHlU",
-          "eXBlEhMKD0VudGl0eVR5cGVfRHJvcBAAKi4KDUVudW1MYWJlbFR5cGUSHQoZ",
-          "RW51bUxhYmVsVHlwZV9MZWFndWVMYWJlbBAAKoUBChNFcnJvcmluZm9SZWFz",
-          "b25UeXBlEh8KG0Vycm9yaW5mb1JlYXNvblR5cGVfRmVsbE91dBAAEigKJEVy",
-          "cm9yaW5mb1JlYXNvblR5cGVfTm9Kb2luZWRJbnN0YW5jZRABEiMKH0Vycm9y",
-          "aW5mb1JlYXNvblR5cGVfUm9sZU5vdERlYWQQAioaCgdFeWVUeXBlEg8KC0V5",
-          "ZVR5cGVfU3B5EAAqcAoJTXNnU291cmNlEhIKDk1zZ1NvdXJjZV9Ob25lEAAS",
-          "EAoMTXNnU291cmNlX0dtEAESFAoQTXNnU291cmNlX1N5c3RlbRACEhQKEE1z",
-          "Z1NvdXJjZV9QbGF5ZXIQAxIRCg1Nc2dTb3VyY2VfTnBjEAQqfAoVVGVycml0",
-          "b3J5QXV0b0JpZFN0YXRlEh4KGlRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9Ob25l",
-          "EAASIAocVGVycml0b3J5QXV0b0JpZFN0YXRlX0FjdGl2ZRABEiEKHVRlcnJp",
-          "dG9yeUF1dG9CaWRTdGF0ZV9FdmljdGVkEAIqsgEKFVRlcnJpdG9yeUF1dG9C",
-          "aWRTdHlsZRIiCh5UZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic05vbmUQABIo",
-          "CiRUZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic0FnZ3Jlc3NpdmUQARIkCiBU",
-          "ZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic1N0ZWFkeRACEiUKIVRlcnJpdG9y",
-          "eUF1dG9CaWRTdHlsZV9UYWJzU3RlYWx0aBADYgZwcm90bzM="));
+          "TUdfU2NlbmVTdHJlYW0ucHJvdG8aD01HX1NlYXNvbi5wcm90bxoTTUdfU2Vh",
+          "c29uUGFnZS5wcm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8aDU1HX1Rhc2su",
+          "cHJvdG8aDU1HX1RlYW0ucHJvdG8aFGNsaWVudDJzZXJ2aWNlLnByb3RvIjsK",
+          "D0FGS0Ryb3BTbmFwc2hvdBIVCg1pdGVtRHJvcENvdW50GAEgAygDEhEKCXRp",
+          "bWVzdGFtcBgCIAEoAyJdCgtBUElFcnJvck1zZxIRCgllcnJvckNvZGUYASAB",
+          "KAUSJgoLZXJyb3JQYXJhbXMYAiADKAsyES5yb21zZy5FcnJvclBhcmFtEhMK",
+          "C29yaWdpbk1zZ0lkGAMgASgNIg4KDEFjdGl2aXR5SW5mbyIQCg5BY3Rpdml0",
+          "eU5vdGlmeSI4ChVBZGRFbW9qaUNvbGxlY3Rpb25Sc3ASDwoHZW1vamlJZBgB",
+          "IAEoBRIOCgZyZXN1bHQYAiABKAUirwIKEUFkdmVudHVyZUNhcmREZWNrEicK",
+          "BWNhcmRzGAEgAygLMhgucm9tc2cuQWR2ZW50dXJlQ2FyZEluZm8SEgoKY3Jl",
+          "YXRlVGltZRgCIAEoAxISCgpmdW5jdGlvbklkGAMgASgDEkIKDW5lZWRTZWxl",
+          "Y3RNYXAYBCADKAsyKy5yb21zZy5BZHZlbnR1cmVDYXJkRGVjay5OZWVkU2Vs",
+          "ZWN0TWFwRW50cnkSLgoMcHJvZ3Jlc3NJbmZvGAUgAygLMhgucm9tc2cuQWR2",
+          "ZW50dXJlUHJvZ3Jlc3MaVQoSTmVlZFNlbGVjdE1hcEVudHJ5EgsKA2tleRgB",
+          "IAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNnLkFkdmVudHVyZUV2ZW50U2Vs",
+          "ZWN0SW5mbzoCOAEiIwoRQWR2ZW50dXJlQ2FyZEluZm8SDgoGY2FyZElkGAEg",
+          "ASgDIogBChhBZHZlbnR1cmVFdmVudFNlbGVjdEluZm8SDQoFY2FyZHMYASAD",
+          "KAMSEwoLY2hvb3NlQ291bnQYAiABKAUSDwoHZW5kVGltZRgDIAEoAxIRCglv",
+          "cGVyYXRlSWQYBCABKAMSDgoGcG9vbElkGAUgASgFEhQKDHJlZnJlc2hDb3Vu",
+          "dBgGIAEoBSI8ChdBZHZlbnR1cmVFdmVudFNlbGVjdFJlcRIOCgZjYXJkSWQY",
+          "ASADKAMSEQoJb3BlcmF0ZUlkGAIgASgDIlcKGEFkdmVudHVyZUV2ZW50U2Vs",
+          "ZWN0UmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5BZHZlbnR1cmVFdmVudFNl",
+          "bGVjdFJlcRIOCgZyZXN1bHQYAiABKAUilAEKFUFkdmVudHVyZUZ1bmN0aW9u",
+          "SW5mbxI0CgRkZWNrGAEgAygLMiYucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25J",
+          "bmZvLkRlY2tFbnRyeRpFCglEZWNrRW50cnkSCwoDa2V5GAEgASgDEicKBXZh",
+          "bHVlGAIgASgLMhgucm9tc2cuQWR2ZW50dXJlQ2FyZERlY2s6AjgBIj4KEUFk",
+          "dmVudHVyZVByb2dyZXNzEhMKC2FkdmVudHVyZUlkGAEgASgFEhQKDHRyaWdn",
+          "ZXJUaW1lcxgCIAEoAyIoChNBZHZlbnR1cmVSZWZyZXNoUmVxEhEKCW9wZXJh",
+          "dGVJZBgBIAEoAyJPChRBZHZlbnR1cmVSZWZyZXNoUmVzcBInCgNyZXEYASAB",
+          "KAsyGi5yb21zZy5BZHZlbnR1cmVSZWZyZXNoUmVxEg4KBnJlc3VsdBgCIAEo",
+          "BSIkChJBZmtEdW5nZW9uU3RhcnRSc3ASDgoGcmVzdWx0GAEgASgFIlgKE0Fw",
+          "cGx5TGlzdE9wZXJhdGVSZXESLQoIb3BlclR5cGUYASABKA4yGy5yb21zZy5B",
+          "cHBseUxpc3RPcGVyYXRlVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIiYKFEFw",
+          "cGx5TGlzdE9wZXJhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSKgAQoaQXJlYUNv",
+          "bmN1ckdhaW5BcmVhQXdhcmRSZXESDgoGYXJlYUlkGAEgASgDEkEKCHN0YWdl",
+          "SWRzGAIgAygLMi8ucm9tc2cuQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRSZXEu",
+          "U3RhZ2VJZHNFbnRyeRovCg1TdGFnZUlkc0VudHJ5EgsKA2tleRgBIAEoAxIN",
+          "CgV2YWx1ZRgCIAEoAzoCOAEiTQobQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRS",
+          "ZXNwEi4KA3JlcRgBIAEoCzIhLnJvbXNnLkFyZWFDb25jdXJHYWluQXJlYUF3",
+          "YXJkUmVxIqkBCh1BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcRIRCglt",
+          "b25zdGVySWQYASABKAMSRAoIc3RhZ2VJZHMYAiADKAsyMi5yb21zZy5BcmVh",
+          "Q29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcS5TdGFnZUlkc0VudHJ5Gi8KDVN0",
+          "YWdlSWRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJT",
+          "Ch5BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlc3ASMQoDcmVxGAEgASgL",
+          "MiQucm9tc2cuQXJlYUNvbmN1ckdhaW5Nb25zdGVyQXdhcmRSZXEiEAoOQXJl",
+          "YUNvbmN1ckluZm8iigEKCEFyZWFJbmZvEjcKDGNsYWltZWRBd2FyZBgBIAMo",
+          "CzIhLnJvbXNnLkFyZWFJbmZvLkNsYWltZWRBd2FyZEVudHJ5EhAKCGN1clNj",
+          "b3JlGAIgASgDGjMKEUNsYWltZWRBd2FyZEVudHJ5EgsKA2tleRgBIAEoAxIN",
+          "CgV2YWx1ZRgCIAEoCDoCOAEiEwoRQXVjdGlvblRpbWVOb3RpZnkiDQoLQmFy",
+          "cm9vbUluZm8iDAoKQmF0dGxlRGF0YSKSAQoYQmF0dGxlR2xvcnlSYW5rUmV3",
+          "YXJkUmVxEkMKCnJhbmtSZXdhcmQYASADKAsyLy5yb21zZy5CYXR0bGVHbG9y",
+          "eVJhbmtSZXdhcmRSZXEuUmFua1Jld2FyZEVudHJ5GjEKD1JhbmtSZXdhcmRF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIhAKDkJhdHRs",
+          "ZVBhc3NJbmZvIt8BChRCcm9hZENhc3RNZW1iZXJMZWF2ZRIMCgRndWlkGAEg",
+          "ASgDEiQKCWxlYXZlVHlwZRgCIAEoDjIRLnJvbXNnLkVMZWF2ZVR5cGUSQQoL",
+          "bWVtYmVySW5kZXgYAyADKAsyLC5yb21zZy5Ccm9hZENhc3RNZW1iZXJMZWF2",
+          "ZS5NZW1iZXJJbmRleEVudHJ5EgwKBG5hbWUYBCABKAkSDgoGdGVhbUlkGAUg",
+          "ASgDGjIKEE1lbWJlckluZGV4RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgFOgI4ASJtChdCcm9hZENhc3ROZXdNZW1iZXJFbnRlchIvCgpkZXRh",
+          "aWxJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm8SIQoI",
+          "dGVhbVR5cGUYAiABKA4yDy5yb21zZy5UZWFtVHlwZSIWChRCdWlsZERpc2Nv",
+          "bm5lY3RTdGF0ZSJ6CgxCdWlsZEpvYkluZm8SNwoKcmVjaXBlTGlzdBgBIAMo",
+          "CzIjLnJvbXNnLkJ1aWxkSm9iSW5mby5SZWNpcGVMaXN0RW50cnkaMQoPUmVj",
+          "aXBlTGlzdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
+          "DwoNQnVsbGV0TnBjVHlwZSI6ChRCdXlHdWlsZENvbW1vZGl0eVJlcRITCgtj",
+          "b21tb2RpdHlJZBgBIAEoBRINCgVjb3VudBgCIAEoAyJKChRCdXlHdWlsZENv",
+          "bW1vZGl0eVJlcxITCgtjb21tb2RpdHlJZBgBIAEoAxINCgVjb3VudBgCIAEo",
+          "AxIOCgZyZXN1bHQYAyABKAUiDAoKQ01EU2NlbmVJZCISChBDTURTY2VuZVJl",
+          "c3VsdElkImMKEkNhbXBGaXJlUGxheWVySW5mbxIUCgxhZGRTZWVkQ291bnQY",
+          "ASABKAUSGgoSYnViYmxlc1Jld2FyZENvdW50GAIgASgFEhsKE2ZpcmVCbGVz",
+          "c2luZ0VuZFRpbWUYAyABKAUiOwofQ2FuY2VsTGVhc2VDYXJlZXJTcGVjaWFs",
+          "SXRlbVJlcRIYChBjYXJ0UmVtb3VsZENmZ0lkGAEgASgDIjIKH0NhbmNlbExl",
+          "YXNlQ2FyZWVyU3BlY2lhbEl0ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSJSChlD",
+          "YXN1YWxCYXR0bGVIaXN0b3J5UmVjb3JkEhIKCmJhdHRsZVRpbWUYASABKAMS",
+          "DwoHb3V0Y29tZRgCIAEoBRIQCghyZXN1bHRJZBgDIAEoCSISChBDYXN1YWxC",
+          "YXR0bGVJbmZvIhEKD0NjQ29tcG9zaXRlSXRlbSJ2ChFDaGFuZ2VUZWFtSW5m",
+          "b1JlcRITCgtpc0F1dG9BZ3JlZRgBIAEoCBIWCg5taW5CYXR0bGVQb2ludBgC",
+          "IAEoAxIQCgh0YXJnZXRJZBgDIAEoAxIQCgh0ZWFtRGVzYxgEIAEoCRIQCgh0",
+          "ZWFtTmFtZRgFIAEoCSIkChJDaGFuZ2VUZWFtSW5mb1Jlc3ASDgoGcmVzdWx0",
+          "GAEgASgFIt0BChhDaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXESLQoJY2hhdFN0",
+          "YXRlGAEgASgOMhoucm9tc2cuVGVhbU1lbWJlckNoYXRTdGF0ZRIyCgllT3Bl",
+          "clR5cGUYAiABKA4yHy5yb21zZy5FVGVhbU1lbWJlclN0YXRlT3BlckVudW0S",
+          "FwoPaXNGb3JiaWRkZW5DaGF0GAMgASgIEhIKCm1lbWJlckd1aWQYBCABKAMS",
+          "MQoLb25saW5lU3RhdGUYBSABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25saW5l",
+          "U3RhdGUiWgoZQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVzcBItCgRpbmZvGAEg",
+          "ASgLMh8ucm9tc2cuQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVxEg4KBnJlc3Vs",
+          "dBgCIAEoBSI2ChFDaGFuZ2VUZWFtVHlwZVJlcRIhCgh0ZWFtVHlwZRgBIAEo",
+          "DjIPLnJvbXNnLlRlYW1UeXBlImgKEkNoYW5nZVRlYW1UeXBlUmVzcBIMCgRn",
+          "dWlkGAEgASgDEhEKCW5ld1RlYW1JZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUS",
+          "IQoIdGVhbVR5cGUYBCABKA4yDy5yb21zZy5UZWFtVHlwZSIPCg1DaGFyYWN0",
+          "ZXJJdGVtIhEKD0NoYXJhY3RlclN0YXR1cyJIChBDaGlja2VuRm9sbG93UmVx",
+          "EhYKDmZvbGxvd2VkUm9sZUlkGAEgASgDEg4KBnJvbGVJZBgCIAEoBRIMCgR0",
+          "eXBlGAMgASgDIhgKFkNoaWNrZW5TZWFzb25TdGF0aXN0aWMiEwoRQ2hpY2tl",
+          "blVwZGF0ZURhdGEiHwoMQ2xhaW1NYWlsUmVxEg8KB21haWxVaWQYASADKAMi",
+          "LwoMQ2xhaW1NYWlsUnNwEg8KB21haWxVaWQYASADKAMSDgoGcmVzdWx0GAIg",
+          "ASgFIgsKCUNsYXNzSW5mbyI6ChZDbGllbnRDdXN0b21KdW1wTWFwUmVxEg8K",
+          "B3BvaW50SWQYASABKAMSDwoHc2NlbmVJZBgCIAEoAyIpChdDbGllbnRDdXN0",
+          "b21KdW1wTWFwUmVzcBIOCgZyZXN1bHQYASABKAUiDwoNQ2xpZW50U0RLSW5m",
+          "byLQAQoSQ2xpbVRvd2VyRW5kTm90aWZ5EhcKD2NsaW1Ub3dlclJlc3VsdBgB",
+          "IAEoCBIPCgdjdXJUaW1lGAIgASgDEhAKCGR1cmF0aW9uGAMgASgFEhMKC2lz",
+          "TmV3UmVjb3JkGAQgASgIEg0KBWxheWVyGAUgASgFEhwKFHBhc3NlZE1heExh",
+          "eWVyQ29uZklEGAYgASgDEg4KBnJlc3VsdBgHIAEoBRIsCgxyZXdhcmROb3Rp",
+          "ZnkYCCABKAsyFi5yb21zZy5HZXRSZXdhcmROb3RpZnkingEKEENsaW1Ub3dl",
+          "ckluZm9Sc3ASDgoGY3VyRGF5GAEgASgDEhQKDGR1cmF0aW9uVGltZRgCIAEo",
+          "AxIXCg9sYXN0TGF5ZXJDb25mSUQYAyABKAMSDQoFbGF5ZXIYBCABKAUSHAoU",
+          "cGFzc2VkTWF4TGF5ZXJDb25mSUQYBSABKAMSDgoGcGV0SWRzGAYgAygDEg4K",
+          "BnJlc3VsdBgHIAEoBSI5ChFDbGltVG93ZXJTdGFydFJlcRIVCg1pc0luQ2xp",
+          "bVRvd2VyGAEgASgIEg0KBWxheWVyGAIgASgDIiMKEUNsaW1Ub3dlclN0YXJ0",
+          "UmVzEg4KBnJlc3VsdBgBIAEoBSIjChFDbGltVG93ZXJTd2VlcFJlcxIOCgZy",
+          "ZXN1bHQYASABKAUiTQohQ2xpbWJUb3dlckNsYWltRmlyc3RQYXNzUmV3YXJk",
+          "UmVzEhgKEGNsYWltZWRVcFRvTGF5ZXIYASABKAMSDgoGcmVzdWx0GAIgASgF",
+          "IpMBChdDbGltYlRvd2VyRmlyc3RQYXNzRGF0YRIOCgZnZW5kZXIYASABKAUS",
+          "FAoMaGFzRmlyc3RQYXNzGAIgASgIEgsKA2pvYhgDIAEoBRINCgVsYXllchgE",
+          "IAEoBRIQCghwYXNzVGltZRgFIAEoAxIQCghwbGF5ZXJJZBgGIAEoAxISCgpw",
+          "bGF5ZXJOYW1lGAcgASgJIjUKHUNsaW1iVG93ZXJTeW5jUGV0RGVhZFN0YXRl",
+          "UmVzEhQKDHBldERlYWRTdGF0ZRgBIAMoAyIJCgdDbWRFbnVtIgoKCENvZGVJ",
+          "bmZvIkAKD0NvbWJpbmVUb3RlbVJlcRIVCg1sZWZ0VG90ZW1HdWlkGAEgASgD",
+          "EhYKDnJpZ2h0VG90ZW1HdWlkGAIgASgDIjgKEENvbWJpbmVUb3RlbVJlc3AS",
+          "FAoMbmV3VG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSITChFDb21t",
+          "YW5kTWFya05vdGlmeSIUChJDb21tYW5kU2tpbGxOb3RpZnkiIgoRQ29uZmly",
+          "bUNvbnZlbmVSZXESDQoFdG9rZW4YASABKAMiIwoRQ29uZmlybUNvbnZlbmVS",
+          "ZXMSDgoGcmVzdWx0GAEgASgFIhsKGUNyZWF0ZUR1bmdlb25SZXN1bHROb3Rp",
+          "ZnkiTwoXQ3JlYXRlSGVscGVyQXBwbHlPcGVSZXESDQoFYWdyZWUYASABKAgS",
+          "DwoHaXNCYXRjaBgCIAEoCBIUCgxwbGF5ZXJJRExpc3QYAyADKAMiXwoXQ3Jl",
+          "YXRlSGVscGVyQXBwbHlPcGVSZXMSDQoFYWdyZWUYASABKAgSDwoHaXNCYXRj",
+          "aBgCIAEoCBIUCgxwbGF5ZXJJRExpc3QYAyADKAMSDgoGcmVzdWx0GAQgASgF",
+          "Ik4KFkNyZWF0ZU1vbnN0ZXJGcnVpdEluZm8SIwoOY3JlYXRlUG9zaXRpb24Y",
+          "ASABKAsyCy5yb21zZy5WZWMzEg8KB25wY0d1aWQYAiABKAMiNgoOQ3JlYXRl",
+          "T3JkZXJSZXESEAoIY2hhcmdlSWQYASABKAMSEgoKY2hhcmdlVHlwZRgCIAEo",
+          "AyJ7Cg9DcmVhdGVPcmRlclJlc3ASEAoIY2hhcmdlSWQYASABKAMSEgoKY2hh",
+          "cmdlVHlwZRgCIAEoAxIOCgZlcnJNc2cYAyABKAkSEQoJb3JkZXJEYXRhGAQg",
+          "ASgJEg8KB29yZGVySWQYBSABKAkSDgoGcmVzdWx0GAYgASgFIg0KC0N1cnJl",
+          "bnRQbGFuIt4CChxEQkFkdmVudHVyZUdyb3VwUmVsYXRpb25EYXRhEhgKEGFk",
+          "dmVudHVyZUdyb3VwSWQYASABKAMSGwoTYXZhaWxhYmxlYmFja2dyb3VuZBgC",
+          "IAMoAxITCgtjaGF0R3JvdXBpZBgDIAEoCRIzCgpjcmVhdGVUeXBlGAQgASgO",
+          "Mh8ucm9tc2cuQWR2ZW50dXJlR3JvdXBDcmVhdGVUeXBlEg0KBWxldmVsGAUg",
+          "ASgFEhUKDWxvY2tBcHBseVRpbWUYBiABKAMSHgoWbWFuYWdlckxlYXZlUHVu",
+          "aXNoVGltZRgHIAEoAxINCgVvd25lchgIIAEoAxIcChRzb2NpYWxNb25leVdl",
+          "ZWtMaW1pdBgJIAEoAxIrCgZzdGF0dXMYCiABKA4yGy5yb21zZy5BZHZlbnR1",
+          "cmVHcm91cFN0YXR1cxIdChV0YWtlbkdyb3VwUmV3YXJkTGV2ZWwYCyADKAMi",
+          "fgoPREJBZHZlbnR1cmVJbmZvEhsKE2N1ckFjdGl2ZUZ1bmN0aW9uSWQYASAB",
+          "KAMSGQoRY3VyQWN0aXZlU291cmNlSWQYAiABKAMSMwoNZnVuY3Rpb25JbmZv",
+          "cxgDIAMoCzIcLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mbyI/ChBEQkFw",
+          "cGVhcmFuY2VJbmZvEhQKDGFwcGVhcmFuY2VJZBgBIAEoCRIVCg1vdmVyZHVl",
+          "VGltZU1zGAIgASgDIlYKEERCQXBwZWFyYW5jZVBsYW4SEwoLYXBwZWFyYW5j",
+          "ZXMYASADKAUSDQoFaW5kZXgYAiABKAUSEAoIaXNVbmxvY2sYAyABKAgSDAoE",
+          "bmFtZRgEIAEoCSL9AgoQREJBcmVhQ29uY3VySW5mbxI3CghhcmVhSW5mbxgB",
+          "IAMoCzIlLnJvbXNnLkRCQXJlYUNvbmN1ckluZm8uQXJlYUluZm9FbnRyeRI1",
+          "CgdtYXBJbmZvGAIgAygLMiQucm9tc2cuREJBcmVhQ29uY3VySW5mby5NYXBJ",
+          "bmZvRW50cnkSPQoLbW9uc3RlckluZm8YAyADKAsyKC5yb21zZy5EQkFyZWFD",
+          "b25jdXJJbmZvLk1vbnN0ZXJJbmZvRW50cnkaQAoNQXJlYUluZm9FbnRyeRIL",
+          "CgNrZXkYASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5BcmVhSW5mbzoC",
+          "OAEaRAoMTWFwSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIjCgV2YWx1ZRgCIAEo",
+          "CzIULmNsaWVudHJvbXNnLk1hcEluZm86AjgBGjIKEE1vbnN0ZXJJbmZvRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLJAgoJREJBdWN0",
+          "aW9uElgKHGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXMYASADKAsyMi5y",
+          "b21zZy5EQkF1Y3Rpb24uR3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtc0Vu",
+          "dHJ5EhwKFGd1aWxkSGlzdG9yeU9sZGVzdElkGAIgASgDEjIKCXByZUJ1eU51",
+          "bRgDIAMoCzIfLnJvbXNnLkRCQXVjdGlvbi5QcmVCdXlOdW1FbnRyeRpeCiFH",
+          "dWlsZEhpc3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSCwoDa2V5GAEgASgD",
+          "EigKBXZhbHVlGAIgASgLMhkucm9tc2cuSGlzdG9yeUF1Y3Rpb25JdGVtOgI4",
+          "ARowCg5QcmVCdXlOdW1FbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBIuUBChFEQkJhdHRsZUdsb3J5SW5mbxIRCgljdXJSYW5rSWQYASAB",
+          "KAMSFAoMZGF5R2FpblNjb3JlGAIgASgDEhUKDWlzU3BlY2lhbFJhbmsYAyAB",
+          "KAgSUgoVcmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygLMjMucm9tc2cuREJC",
+          "YXR0bGVHbG9yeUluZm8uUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaPAoa",
+          "UmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgFOgI4ASI6Cg9EQkNhcmVlclNwZWNpYWwSEgoKbW91bnRzU2xv",
+          "dBgBIAEoAxITCgtwZW5kYW50U2xvdBgCIAEoAyJjChJEQkNhc3VhbEJhdHRs",
+          "ZUluZm8SEgoKYmVzdFJlY29yZBgBIAEoAxIVCg1saWZldGltZVRvdGFsGAIg",
+          "ASgDEgsKA21tchgDIAEoBRIVCg1yZWNlbnRSZWNvcmRzGAQgAygDIhcKFURC",
+          "Q2hpY2tlbkNhcmVlclJlY29yZCKxAgoNREJDaGlja2VuSW5mbxIVCg1jYXJl",
+          "ZXJMaWJyYXJ5GAEgAygFEjMKDWNhcmVlclJlY29yZHMYAiADKAsyHC5yb21z",
+          "Zy5EQkNoaWNrZW5DYXJlZXJSZWNvcmQSFAoMY2hpY2tlblRpbWVzGAMgASgF",
+          "Eg4KBnJhbmtJZBgEIAEoBRI2Cg9zZWFzb25TdGF0aXN0aWMYBSADKAsyHS5y",
+          "b21zZy5DaGlja2VuU2Vhc29uU3RhdGlzdGljEhQKDHNraWxsTGlicmFyeRgG",
+          "IAMoBRIaChJzb2xvU3RhdGlzdGljc1RpbWUYByADKAUSFgoOc3RhdGlzdGlj",
+          "c1RpbWUYCCADKAUSLAoKdXBkYXRlRGF0YRgJIAMoCzIYLnJvbXNnLkNoaWNr",
+          "ZW5VcGRhdGVEYXRhIuACCgtEQkNsaW1Ub3dlchIVCg1jaGFsbGVuZ2VUaW1l",
+          "GAEgASgDEhQKDGNvbXBsZXRlVGltZRgCIAEoAxIOCgZjdXJEYXkYAyABKAMS",
+          "EgoKaXNDYW5Td2VlcBgEIAEoCBIUCgxpc05ld2JlZUluaXQYBSABKAgSFwoP",
+          "bGFzdExheWVyQ29uZklEGAYgASgDEhMKC2xheWVyQ29uZklEGAcgASgDEg4K",
+          "BnBldElkcxgIIAMoBRIWCg5yZW1haW5EdXJhdGlvbhgJIAEoBRI6CgxyZXdh",
+          "cmRSZWNvcmQYCiADKAsyJC5yb21zZy5EQkNsaW1Ub3dlci5SZXdhcmRSZWNv",
+          "cmRFbnRyeRIjChtzZXJ2ZXJGaXJzdFBhc3NDbGFpbWVkTGF5ZXIYCyABKAMa",
+          "MwoRUmV3YXJkUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgIOgI4ASLSAgoTREJEYWlseUFjdGl2aXR5RGF0YRISCgphY3Rpdml0eUlk",
+          "GAEgASgFEi8KDGFjdGl2aXR5SW5mbxgCIAEoCzIZLnJvbXNnLlBsYXllckFj",
+          "dGl2aXR5SW5mbxIpCg1hY3Rpdml0eVN0YXRlGAMgASgOMhIucm9tc2cuRURh",
+          "aWx5U3RhdGUSDwoHZW5kVGltZRgEIAEoAxIXCg9sYXN0UmVmcmVzaFRpbWUY",
+          "BSABKAMSEQoJc3RhcnRUaW1lGAYgASgDEhkKEXRhc2tDb21wbGV0ZVRpbWVz",
+          "GAcgASgFEjQKBXRhc2tzGAggAygLMiUucm9tc2cuREJEYWlseUFjdGl2aXR5",
+          "RGF0YS5UYXNrc0VudHJ5Gj0KClRhc2tzRW50cnkSCwoDa2V5GAEgASgDEh4K",
+          "BXZhbHVlGAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBIqoBChNEQkRhaWx5",
+          "QWN0aXZpdHlJbmZvEkIKDGFjdGl2aXR5RGF0YRgBIAMoCzIsLnJvbXNnLkRC",
+          "RGFpbHlBY3Rpdml0eUluZm8uQWN0aXZpdHlEYXRhRW50cnkaTwoRQWN0aXZp",
+          "dHlEYXRhRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9t",
+          "c2cuREJEYWlseUFjdGl2aXR5RGF0YToCOAEitAEKEkRCRHJhZ29uSXNsYW5k",
+          "SW5mbxIYChByYW5rQXdhcmRDbGFpbWVkGAEgAygIEg4KBnJhbmtJZBgCIAEo",
+          "BRI3Cg1yZWNlbnRSZWNvcmRzGAMgAygLMiAucm9tc2cuRHJhZ29uSXNsYW5k",
+          "SGlzdG9yeVJlY29yZBI7Cg9zZWFzb25TdGF0aXN0aWMYBCADKAsyIi5yb21z",
+          "Zy5EcmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiPAoVREJEdW5nZW9uRW1v",
+          "amlJbnN0YWxsEhEKCWR1bmdlb25JZBgBIAEoAxIQCghlbW9qaUlkcxgCIAMo",
+          "BSLKAQoTREJEdW5nZW9uUmVzdWx0RGF0YRISCgpjcmVhdGVUaW1lGAEgASgD",
+          "EhYKDmR1bmdlb25FbnRyeUlkGAIgASgFEhEKCWR1bmdlb25JZBgDIAEoAxIQ",
+          "CghtZXRhRGF0YRgEIAMoAxIQCghyZXN1bHRJZBgFIAEoCRIQCghzZXJ2ZXJJ",
+          "ZBgGIAEoBRItCglzbmFwc2hvdHMYByADKAsyGi5yb21zZy5EdW5nZW9uU25h",
+          "cHNob3REYXRhEg8KB3dpbkNhbXAYCCABKAMiXAoMREJFbWJsZW1JbmZvEhMK",
+          "C2N1cnJlbnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMYAiADKAsyEy5yb21z",
+          "Zy5EQkVtYmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIsECCgtEQkVtb2ppSW5m",
+          "bxJKChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAMoCzIsLnJvbXNnLkRCRW1v",
+          "amlJbmZvLkR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkSQAoPZW1vamlFeHBp",
+          "cmVUaW1lGAIgAygLMicucm9tc2cuREJFbW9qaUluZm8uRW1vamlFeHBpcmVU",
+          "aW1lRW50cnkSEQoJZW1vamlJbmZvGAMgAygDGlkKGUR1bmdlb25FbW9qaUlu",
+          "c3RhbGxzRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVlGAIgASgLMhwucm9t",
+          "c2cuREJEdW5nZW9uRW1vamlJbnN0YWxsOgI4ARo2ChRFbW9qaUV4cGlyZVRp",
+          "bWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIlYKD0RC",
+          "RW1vamlQbGF5SW5mbxIYChBlbW9qaUNvbGxlY3Rpb25zGAEgAygFEhQKDGVt",
+          "b2ppVW5sb2NrcxgCIAMoAxITCgtpZGxlRW1vamlJRBgDIAEoBSKwAgocREJG",
+          "aXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YRJLCgxhY3Rpdml0eURhdGEYASAD",
+          "KAsyNS5yb21zZy5EQkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhLkFjdGl2",
+          "aXR5RGF0YUVudHJ5EkUKCWdldEx2VGltZRgCIAMoCzIyLnJvbXNnLkRCRmly",
+          "c3RIZWFydFRhc2tBY3Rpdml0eURhdGEuR2V0THZUaW1lRW50cnkaSgoRQWN0",
+          "aXZpdHlEYXRhRW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUu",
+          "cm9tc2cuREJBY3Rpdml0eURhdGE6AjgBGjAKDkdldEx2VGltZUVudHJ5EgsK",
+          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi8QEKB0RCR2VucmUSIwoI",
+          "Y29kZUluZm8YASABKAsyES5lem1zZy5NYWlsSGVhZGVyEhMKC2N1cnJlbnRQ",
+          "bGFuGAIgASgFEg0KBWdlbnJlGAMgASgDEiIKCGdlbnJlTWFwGAQgASgLMhAu",
+          "cm9tc2cuR2VucmVJbmZvEg4KBmluaXRlZBgFIAEoCBIWCg5pc05ld1NlYXNv",
+          "bk50ZhgGIAEoCBITCgtteVJlY29tbWVuZBgHIAEoAxIWCg5vdGhlclJlY29t",
+          "bWVuZBgIIAEoAxISCgpyZXNwb25zZUlkGAkgASgFEhAKCHNlZWtlcklkGAog",
+          "ASgDIkAKC0RCR2VucmVQbGFuEh8KBXBvd2VyGAEgASgLMhAucm9tc2cuUG93",
+          "ZXJVbml0EhAKCHByb3BlcnR5GAIgAygDIhgKFkRCR210QXJlYURhdGFJbmNy",
+          "ZW1lbnQi1gEKEURCR3Jvd3RoQ2xhc3NJbmZvEh0KFW1vZHVsZVRhc2tDb21w",
+          "bGV0ZU51bRgBIAMoBRIbChNtb2R1bGVVbmxvY2tlZFN0YWdlGAIgAygFEhQK",
+          "DHJhbmtQcm9ncmVzcxgDIAEoBRI8CgpyYW5rUmV3YXJkGAQgAygLMigucm9t",
+          "c2cuREJHcm93dGhDbGFzc0luZm8uUmFua1Jld2FyZEVudHJ5GjEKD1JhbmtS",
+          "ZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIkIK",
+          "C0RCR3VpZGVJbmZvEhgKEGZpbmlzaGVkR3VpZGVJZHMYASADKAMSGQoRZ3Vp",
+          "ZGVGaW5pc2hSZWNvcmQYAiADKAUiTAoPREJHdWlsZEJ1aWxkaW5nEhIKCmJ1",
+          "aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2",
+          "ZWwYAyABKAMi1wEKEkRCR3VpbGRDYXRTaG9wSW5mbxIQCghjdXJSb3VuZBgB",
+          "IAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhgKEGhlbHBlck90aGVyQ291bnQY",
+          "AyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIXCg9sYXN0UmVmbGVzaFRpbWUY",
+          "BSABKAMSEAoIcGxheWVySUQYBiABKAMSFAoMcmVmcmVzaFRpbWVzGAcgASgD",
+          "EhsKE3JlcUhlbHBlck90aGVyQ291bnQYCCABKAMSDwoHc2t1RGF0YRgJIAMo",
+          "AyKaAQoRREJHdWlsZENhdFNob3BTa3USDQoFY2ZnSWQYASABKAMSEAoIaGVs",
+          "cGVySWQYAiABKAMSEgoKaGVscGVyTmFtZRgDIAEoCRINCgVpbmRleBgEIAEo",
+          "AxITCgtyZXFIZWxwVGltZRgFIAEoAxIsCgZzdGF0dXMYBiABKA4yHC5yb21z",
+          "Zy5HdWlsZENhdFNob3BJdGVtU3RhdHUiFgoUREJHdWlsZERhdGFJbmNyZW1l",
+          "bnQi3wEKEkRCSGVyb2ljU3Bpcml0SW5mbxJLChFmaW5pc2hlZENoYWxsZW5n",
+          "ZRgBIAMoCzIwLnJvbXNnLkRCSGVyb2ljU3Bpcml0SW5mby5GaW5pc2hlZENo",
+          "YWxsZW5nZUVudHJ5EhkKEWxhdGVzdENoYWxsZW5nZUlkGAIgASgDEicKCm9k",
+          "aW5TdGF0dWUYAyABKAsyEy5yb21zZy5EQk9kaW5TdGF0dWUaOAoWRmluaXNo",
+          "ZWRDaGFsbGVuZ2VFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6",
+          "AjgBIloKEERCSW5zZXJ0Q2FyZEluZm8SFAoMY2FyZFNsb3RJbmZvGAEgAygD",
+          "EgsKA2tleRgCIAEoAxIjCgV2YWx1ZRgDIAEoCzIULnJvbXNnLkVxdWlwQ2Fy",
+          "ZEluZm8iyQIKDURCTGlicmFyeUluZm8SLgoFY2FyZHMYASADKAsyHy5yb21z",
+          "Zy5EQkxpYnJhcnlJbmZvLkNhcmRzRW50cnkSNAoIbW9uc3RlcnMYAiADKAsy",
+          "Ii5yb21zZy5EQkxpYnJhcnlJbmZvLk1vbnN0ZXJzRW50cnkSFQoNb3ZlcnZp",
+          "ZXdUaGVtZRgDIAEoAxIuCgVwYWdlcxgEIAMoCzIfLnJvbXNnLkRCTGlicmFy",
+          "eUluZm8uUGFnZXNFbnRyeRosCgpDYXJkc0VudHJ5EgsKA2tleRgBIAEoBRIN",
+          "CgV2YWx1ZRgCIAEoAzoCOAEaLwoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAM6AjgBGiwKClBhZ2VzRW50cnkSCwoDa2V5GAEg",
+          "ASgFEg0KBXZhbHVlGAIgASgDOgI4ASLUBAoNREJMaWZlSm9iSW5mbxI+Cg1h",
+          "Y3RpdmVMaWZlam9iGAEgAygLMicucm9tc2cuREJMaWZlSm9iSW5mby5BY3Rp",
+          "dmVMaWZlam9iRW50cnkSWgobZ2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFw",
+          "GAIgAygLMjUucm9tc2cuREJMaWZlSm9iSW5mby5HZW5lcmFsQ29sbGVjdGlv",
+          "blRpbWVzQnlNYXBFbnRyeRJACg5saWZlSm9iSW5mb01hcBgDIAMoCzIoLnJv",
+          "bXNnLkRCTGlmZUpvYkluZm8uTGlmZUpvYkluZm9NYXBFbnRyeRJGChFsaWZl",
+          "Sm9iVW5Mb2NrRHJvcBgEIAMoCzIrLnJvbXNnLkRCTGlmZUpvYkluZm8uTGlm",
+          "ZUpvYlVuTG9ja0Ryb3BFbnRyeRIWCg5tYWdpY0Zvb2RUaW1lcxgFIAMoAxo0",
+          "ChJBY3RpdmVMaWZlam9iRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgDOgI4ARpCCiBHZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGlEKE0xpZmVKb2JJbmZv",
+          "TWFwRW50cnkSCwoDa2V5GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cu",
+          "REJMaWZlSm9iSW5mb0RldGFpbDoCOAEaOAoWTGlmZUpvYlVuTG9ja0Ryb3BF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIvABChNEQkxp",
+          "ZmVKb2JJbmZvRGV0YWlsEiYKCWJ1aWxkSW5mbxgBIAEoCzITLnJvbXNnLkJ1",
+          "aWxkSm9iSW5mbxIoCgpnYXRoZXJJbmZvGAIgASgLMhQucm9tc2cuR2F0aGVy",
+          "Sm9iSW5mbxIOCgZqb2JFeHAYAyABKAMSDQoFam9iSWQYBCABKAMSEAoIam9i",
+          "TGV2ZWwYBSABKAUSKgoJdGl0bGVJbmZvGAYgASgLMhcucm9tc2cuTGlmZUpv",
+          "YlRpdGxlSW5mbxIqCgl0b29sc0luZm8YByABKAsyFy5yb21zZy5MaWZlSm9i",
+          "VG9vbHNJbmZvIpYCChZEQkxpZmVKb2JJbmZvSW5jcmVtZW50EhUKDWFjdGl2",
+          "ZUxpZmVqb2IYASADKAMSLAoObGlmZUpvYkluZm9NYXAYAiADKAsyFC5yb21z",
+          "Zy5EQkxpZmVKb2JJbmZvEhkKEWxpZmVKb2JVbkxvY2tEcm9wGAMgAygDEhMK",
+          "C3N5bmNBbGxNYXJrGAQgASgIGioKG2FjdGl2ZUxpZmVqb2JGaWVsZEluY3Jl",
+          "bWVudBILCgNkZWwYASABKAgaKwocbGlmZUpvYkluZm9NYXBGaWVsZEluY3Jl",
+          "bWVudBILCgNkZWwYASABKAgaLgofbGlmZUpvYlVuTG9ja0Ryb3BGaWVsZElu",
+          "Y3JlbWVudBILCgNkZWwYASABKAgivAIKDURCTG90dGVyeURhdGESMwoLZGFp",
+          "bHlSZWNvcmQYASADKAsyHi5yb21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3Vu",
+          "dBI6Cgtsb3R0ZXJ5UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEu",
+          "TG90dGVyeVBvb2xFbnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNn",
+          "LkRCTG90dGVyeURhdGEuUGl0eVJlY29yZHNFbnRyeRpKChBMb3R0ZXJ5UG9v",
+          "bEVudHJ5EgsKA2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxv",
+          "dHRlcnlQb29sRGF0YToCOAEaMgoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkY",
+          "ASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIuMBCgdEQk1vdW50EhEKCWV0Q2hh",
+          "bnRJZBgBIAEoBRI0CgtldENoYW50SW5mbxgCIAMoCzIfLnJvbXNnLkRCTW91",
+          "bnQuRXRDaGFudEluZm9FbnRyeRIPCgdtb3VudElkGAMgASgDEhUKDW92ZXJk",
+          "dWVUaW1lTXMYBCABKAMSDAoEdHlwZRgFIAEoBRIQCgh1bmlxdWVJZBgGIAEo",
+          "BRpHChBFdENoYW50SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgC",
+          "IAEoCzITLnJvbXNnLk1vdW50RXRjaGFudDoCOAEi9gEKDERCTW91bnRzSW5m",
+          "bxIzCghtb3VudElkcxgBIAMoCzIhLnJvbXNnLkRCTW91bnRzSW5mby5Nb3Vu",
+          "dElkc0VudHJ5Ei8KBm1vdW50cxgCIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5m",
+          "by5Nb3VudHNFbnRyeRpBCg1Nb3VudElkc0VudHJ5EgsKA2tleRgBIAEoBRIf",
+          "CgV2YWx1ZRgCIAEoCzIQLnJvbXNnLk1vdW50SW5mbzoCOAEaPQoLTW91bnRz",
+          "RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuREJN",
+          "b3VudDoCOAEi6wEKEkRCTXVsdGlEdW5nZW9uSW5mbxI/CgtkdW5nZW9uSW5m",
+          "bxgBIAMoCzIqLnJvbXNnLkRCTXVsdGlEdW5nZW9uSW5mby5EdW5nZW9uSW5m",
+          "b0VudHJ5EhMKC2ZpcnN0U2V0dGVkGAIgASgIEhMKC2pvYlBvc2l0aW9uGAMg",
+          "ASgDEh8KF211bHRpRHVuZ2VvblVubG9ja0luZGV4GAQgAygDGkkKEER1bmdl",
+          "b25JbmZvRW50cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVlGAIgASgLMhUucm9t",
+          "c2cuREJNdWx0aUR1bmdlb246AjgBIt4CChFEQk5ld0FjdGl2aXR5SW5mbxJA",
+          "CgxhY3Rpdml0eUluZm8YASADKAsyKi5yb21zZy5EQk5ld0FjdGl2aXR5SW5m",
+          "by5BY3Rpdml0eUluZm9FbnRyeRJKChFhY3Rpdml0eVR5cGVTdGF0ZRgCIAMo",
+          "CzIvLnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5VHlwZVN0YXRl",
+          "RW50cnkSFQoNbmV3QWN0aXZpdGllcxgDIAEoAxpKChFBY3Rpdml0eUluZm9F",
+          "bnRyeRILCgNrZXkYASABKAMSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQkFj",
+          "dGl2aXR5RGF0YToCOAEaWAoWQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRILCgNr",
+          "ZXkYASABKAMSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5QbGF5ZXJBY3Rpdml0",
+          "eVR5cGVTdGF0ZToCOAEiPQoMREJPZGluU3RhdHVlEg4KBmN1ckV4cBgBIAEo",
+          "AxINCgVjdXJMdhgCIAEoAxIOCgZpbml0ZWQYAyABKAUirQEKDkRCT25lUGll",
+          "Y2VJbmZvEkkKEmR1bmdlb25NaW5QYXNzVGltZRgBIAMoCzItLnJvbXNnLkRC",
+          "T25lUGllY2VJbmZvLkR1bmdlb25NaW5QYXNzVGltZUVudHJ5EhUKDW5wY1B1",
+          "bmlzaFRpbWUYAiADKAUaOQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoD",
+          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5AQoOREJQYXJhZ29uTGV2",
+          "ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhwGAIgASgDEhAKCGV4dHJh",
+          "QWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMSCgoCbHYYBSABKAUSDwoH",
+          "bHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByADKAsyJC5yb21zZy5EQlBh",
+          "cmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5SdW5lZ3JvdXBFbnRyeRIL",
+          "CgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5QYXJhZ29uTGV2",
+          "ZWxSdW5lOgI4ASLGAgoOREJQZXJzb25hbEluZm8SEQoJY3VyUGxhbklkGAEg",
+          "ASgFEjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNnLkRCUGVyc29uYWxJbmZv",
+          "LlBsYW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9zGAMgAygLMiYucm9tc2cu",
+          "REJQZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRyeRITCgt1cHZvdGVUaW1l",
+          "cxgEIAMoAxpFCg5QbGFuSW5mb3NFbnRyeRILCgNrZXkYASABKAUSIgoFdmFs",
+          "dWUYAiABKAsyEy5yb21zZy5QZXJzb25hbEluZm86AjgBGk8KEFVubG9ja0lu",
+          "Zm9zRW50cnkSCwoDa2V5GAEgASgFEioKBXZhbHVlGAIgASgLMhsucm9tc2cu",
+          "REJQZXJzb25hbFVubG9ja0luZm86AjgBIikKFERCUGVyc29uYWxVbmxvY2tJ",
+          "bmZvEhEKCXVubG9ja01hcBgBIAMoCCKuBAoJREJQZXRJbmZvEhMKC2N1cnJl",
+          "bnRQbGFuGAEgASgFEhcKD2luY3ViYXRpb25Db3VudBgCIAEoAxIVCg1pbmN1",
+          "YmF0aW9uRXhwGAMgASgDEhkKEWluY3ViYXRpb25IaXN0b3J5GAQgAygDEhQK",
+          "DGluY3ViYXRpb25MdhgFIAEoBRI8Cg5pbmN1YmF0aW9uU2xvdBgGIAMoCzIk",
+          "LnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRl",
+          "ZBgHIAEoCBIuCgdsaXN0UGV0GAggAygLMh0ucm9tc2cuREJQZXRJbmZvLkxp",
+          "c3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21MdhgJIAEoBRIMCgRwZXRzGAog",
+          "ASgDEjQKCnNldHVwUGxhbnMYCyADKAsyIC5yb21zZy5EQlBldEluZm8uU2V0",
+          "dXBQbGFuc0VudHJ5EhAKCHNraXBBbmltGAwgASgIGjUKE0luY3ViYXRpb25T",
+          "bG90RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo+CgxM",
+          "aXN0UGV0RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9t",
+          "c2cuUGV0RGF0YToCOAEaSAoPU2V0dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEo",
+          "BRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCUGV0U2V0VXBQbGFuOgI4ASKH",
+          "DQoVREJQbGF5ZXJJbmZvSW5jcmVtZW50EhQKDGFjdGl2aXR5SW5mbxgBIAEo",
+          "AxIUCgxhY3Rpdml0eVRhc2sYAiABKAMSEQoJYWR2ZW50dXJlGAMgASgDEjUK",
+          "EmFkdmVudHVyZUdyb3VwRGF0YRgEIAEoCzIZLnJvbXNnLkFkdmVudHVyZUdy",
+          "b3VwRGF0YRIWCg5hcmVhQ29uY3VySW5mbxgFIAEoAxIPCgdhdWN0aW9uGAYg",
+          "ASgDEhMKC2JhcnJvb21JbmZvGAcgASgDEhIKCmJhdHRsZURhdGEYCCABKAMS",
+          "EwoLYmF0dGxlR2xvcnkYCSABKAMSFgoOYmF0dGxlUGFzc0luZm8YCiABKAMS",
+          "FQoNY2FyZWVyU3BlY2lhbBgLIAEoAxIYChBjYXN1YWxCYXR0bGVJbmZvGAwg",
+          "ASgDEicKC2NoaWNrZW5JbmZvGA0gASgLMhIucm9tc2cuQ2hpY2tlbkluZm8S",
+          "EQoJY2xhc3NJbmZvGA4gASgDEisKDWNsaWVudFNES0luZm8YDyABKAsyFC5y",
+          "b21zZy5DbGllbnRTREtJbmZvEhkKEWRhaWx5QWN0aXZpdHlJbmZvGBAgASgD",
+          "EhgKEGRyYWdvbklzbGFuZEluZm8YESABKAMSEgoKZW1ibGVtSW5mbxgSIAEo",
+          "AxIVCg1lbW9qaVBsYXlJbmZvGBMgASgDEhYKDmZpcnN0SGVhcnREYXRhGBQg",
+          "ASgDEhgKEGZyaWVuZFN5c3RlbUluZm8YFSABKAMSMQoQZnVuY3Rpb25PcGVu",
+          "SW5mbxgWIAEoCzIXLnJvbXNnLkZ1bmN0aW9uT3BlbkluZm8SFAoMZ2FtZUxv",
+          "Y2F0aW9uGBcgASgDEhEKCWdlbnJlSW5mbxgYIAEoAxIRCglndWlkZUluZm8Y",
+          "GSABKAMSGAoQaGFzQ2xpZW50U0RLSW5mbxgaIAEoCBIXCg9oYXNHYW1lTG9j",
+          "YXRpb24YGyABKAgSFgoOaGFzTmV3Um9sZUZsYWcYHCABKAgSFAoMaGVyb2lj",
+          "U3Bpcml0GB0gASgDEhMKC2xpYnJhcnlJbmZvGB4gASgDEhMKC2xpZmVqb2JJ",
+          "bmZvGB8gASgDEhMKC2xvdHRlcnlEYXRhGCAgASgDEhMKC21haWxQZXJzaXN0",
+          "GCEgASgDEhEKCW1hdGNoSW5mbxgiIAEoAxIxChBtdWx0aUR1bmdlb25JbmZv",
+          "GCMgASgLMhcucm9tc2cuTXVsdGlEdW5nZW9uSW5mbxIXCg9uZXdBY3Rpdml0",
+          "eUluZm8YJCABKAMSEwoLbmV3Um9sZUZsYWcYJSABKAMSEwoLb2ZmbGluZUlu",
+          "Zm8YJiABKAMSFAoMb25lUGllY2VJbmZvGCcgASgDEhQKDHBhcmFnb25MZXZl",
+          "bBgoIAEoAxIPCgdwYXlJbmZvGCkgASgDEikKDHBlcnNvbmFsSW5mbxgqIAEo",
+          "CzITLnJvbXNnLlBlcnNvbmFsSW5mbxIPCgdwZXRJbmZvGCsgASgDEhcKD3Bv",
+          "cHVsYXJpdHlWYWx1ZRgsIAEoAxIZChFxdWVzdGlvbm5haXJlRGF0YRgtIAEo",
+          "AxIpCgxyZXN0cmljdEluZm8YLiABKAsyEy5yb21zZy5SZXN0cmljdEluZm8S",
+          "EgoKcmV2aXZlSW5mbxgvIAEoAxITCgtyb2xlR210RGF0YRgwIAEoAxISCgpz",
+          "ZWFzb25JbmZvGDEgASgDEhIKCnNlYXNvblBhZ2UYMiABKAMSFAoMc2Vhc29u",
+          "UmVmaW5lGDMgASgDEhQKDHNlYXNvblRhbGVudBg0IAEoAxIQCghzaG9wSW5m",
+          "bxg1IAEoAxIRCglzaWVnZURhdGEYNiABKAMSMQoQc29jaWFsT3V0Zml0RGF0",
+          "YRg3IAEoCzIXLnJvbXNnLlNvY2lhbE91dGZpdERhdGESEgoKc3RhbGxzSW5m",
+          "bxg4IAEoAxIXCg9zdG9yYWdlSG9sZUluZm8YOSABKAMSFwoPc3lzdGVtUmVz",
+          "ZXRJbmZvGDogASgDEhQKDHN5c3RlbVN3aXRjaBg7IAEoAxIRCgl0b3RlbUlu",
+          "Zm8YPCABKAMSEQoJdHJhZGVMb2NrGD0gASgDEhoKEnRyYWluaW5nR3JvdW5k",
+          "SW5mbxg+IAEoAxIUCgx0cmVhc3VyZUluZm8YPyABKAMSFQoNdXNlclRyYWRl",
+          "SW5mbxhAIAEoAxIUCgx3YXJkUm9iZUluZm8YQSABKAMSEgoKd2l6YXJkSW5m",
+          "bxhCIAEoAyIVChNEQlF1ZXN0aW9ubmFpcmVEYXRhIpwBCg5EQlJlc3RyaWN0",
+          "SW5mbxI/Cg1yZXN0cmljdENvdW50GAEgAygLMigucm9tc2cuREJSZXN0cmlj",
+          "dEluZm8uUmVzdHJpY3RDb3VudEVudHJ5GkkKElJlc3RyaWN0Q291bnRFbnRy",
+          "eRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5SZXN0cmlj",
+          "dEluZm86AjgBIsUCChVEQlJvbGVBY2hpZXZlbWVudEluZm8SVAoUYWNoaWV2",
+          "ZW1lbnRMZXZlbEluZm8YASADKAsyNi5yb21zZy5EQlJvbGVBY2hpZXZlbWVu",
+          "dEluZm8uQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRyeRI2CgVpbmZvcxgCIAMo",
+          "CzInLnJvbXNnLkRCUm9sZUFjaGlldmVtZW50SW5mby5JbmZvc0VudHJ5GlgK",
+          "GUFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSCwoDa2V5GAEgASgFEioKBXZh",
+          "bHVlGAIgASgLMhsucm9tc2cuQWNoaWV2ZW1lbnRMZXZlbEluZm86AjgBGkQK",
+          "CkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiUKBXZhbHVlGAIgASgLMhYucm9t",
+          "c2cuQWNoaWV2ZW1lbnRJbmZvOgI4ASLrAwoPREJSb2xlR3VpbGRJbmZvEhwK",
+          "FGFjdGl2ZVJld2FyZFJlY2VpdmVkGAEgAygDEhUKDWNhbnRCZUludml0ZWQY",
+          "AiABKAgSLgoLY2F0U2hvcEluZm8YAyABKAsyGS5yb21zZy5EQkd1aWxkQ2F0",
+          "U2hvcEluZm8SJwoJZ3VpbGRJY29uGAQgASgLMhQucm9tc2cuR3VpbGRIZWFk",
+          "SWNvbhIPCgdndWlsZElkGAUgASgDEhUKDWd1aWxkTGVhZGVySWQYBiABKAMS",
+          "FgoOZ3VpbGRMZWFkZXJKb2IYByABKAUSFwoPZ3VpbGRMZWFkZXJOYW1lGAgg",
+          "ASgJEhEKCWd1aWxkTmFtZRgJIAEoCRIZChFoaXN0b3J5Q29udHJpYnV0ZRgK",
+          "IAEoAxIVCg1ob25vck9mZmljaWFsGAsgASgDEhoKEmlzQ2F0U2hvcEFsbFN1",
+          "Ym1pdBgMIAEoCBITCgtsYXN0R3VpbGRJZBgNIAEoAxIcChRtdWx0aUFwcGxp",
+          "Y2F0aW9uVGltZRgOIAEoAxIQCghvZmZpY2lhbBgPIAEoAxISCgpwdW5pc2hU",
+          "aW1lGBAgASgDEicKBXJpZ2h0GBEgASgLMhgucm9tc2cuR3VpbGRPZmZpY2Fs",
+          "UmlnaHQSDgoGc3RhdHVzGBIgASgFItUCCg9EQlJvbGVTaWVnZURhdGESMAoL",
+          "ZmF0aWd1ZUluZm8YASABKAsyGy5yb21zZy5UZXJyaXRvcnlGYXRpZ3VlSW5m",
+          "bxJGChBndWlsZFZhbG9yUG9pbnRzGAIgAygLMiwucm9tc2cuREJSb2xlU2ll",
+          "Z2VEYXRhLkd1aWxkVmFsb3JQb2ludHNFbnRyeRIoCgxoaXN0b3J5SG9ub3IY",
+          "AyABKAsyEi5yb21zZy5QbGF5ZXJIb25vchITCgtob25vclBvaW50cxgEIAEo",
+          "AxIcChRpc1JveWFsUXVhbGlmaWNhdGlvbhgFIAEoCBIdChVpc1NlbmlvclF1",
+          "YWxpZmljYXRpb24YBiABKAgSEwoLdmFsb3JQb2ludHMYByABKAMaNwoVR3Vp",
+          "bGRWYWxvclBvaW50c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEiDQoLREJTY2VuZUluZm8iFgoUREJTY2VuZUluZm9JbmNyZW1lbnQi",
+          "MAoMREJTZWFzb25JbmZvEg8KB2N1cnJlbnQYASABKAMSDwoHaGlzdG9yeRgC",
+          "IAMoAyLkAwoMREJTZWFzb25QYWdlEksKGGhpc3RvcnlGdW5jdGlvblNjb3Jl",
+          "RGF0YRgBIAMoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0b3J5RnVuY3Rpb25T",
+          "Y29yZURhdGESQgoPaGlzdG9yeVNuYXBzaG90GAIgASgLMikucm9tc2cuU2Vh",
+          "c29uUGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRI/Cg5ob25vckJhZGdl",
+          "RGF0YRgDIAMoCzInLnJvbXNnLkRCU2Vhc29uUGFnZS5Ib25vckJhZGdlRGF0",
+          "YUVudHJ5Eh0KFW1haWxSZXdhcmRSZWNlaXZlSW5mbxgEIAMoAxJNChVyYW5r",
+          "UmV3YXJkUmVjZWl2ZUluZm8YBSADKAsyLi5yb21zZy5EQlNlYXNvblBhZ2Uu",
+          "UmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaVgoTSG9ub3JCYWRnZURhdGFF",
+          "bnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiABKAsyHy5yb21zZy5TZWFz",
+          "b25QYWdlSG9ub3JCYWRnZURhdGE6AjgBGjwKGlJhbmtSZXdhcmRSZWNlaXZl",
+          "SW5mb0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEi8AIK",
+          "FURCU2Vhc29uUGFnZUluY3JlbWVudBIgChhoaXN0b3J5RnVuY3Rpb25TY29y",
+          "ZURhdGEYASADKAMSFgoOaG9ub3JCYWRnZURhdGEYAiADKAMSHQoVbWFpbFJl",
+          "d2FyZFJlY2VpdmVJbmZvGAMgAygDEh0KFXJhbmtSZXdhcmRSZWNlaXZlSW5m",
+          "bxgEIAMoAxITCgtzeW5jQWxsTWFyaxgFIAEoCBo1CiZoaXN0b3J5RnVuY3Rp",
+          "b25TY29yZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwYASABKAgaKwocaG9u",
+          "b3JCYWRnZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwYASABKAgaMgojbWFp",
+          "bFJld2FyZFJlY2VpdmVJbmZvRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgI",
+          "GjIKI3JhbmtSZXdhcmRSZWNlaXZlSW5mb0ZpZWxkSW5jcmVtZW50EgsKA2Rl",
+          "bBgBIAEoCCKeAQoOREJTZWFzb25SZWZpbmUSOQoKZXF1aXBQYXJ0cxgBIAMo",
+          "CzIlLnJvbXNnLkRCU2Vhc29uUmVmaW5lLkVxdWlwUGFydHNFbnRyeRpRCg9F",
+          "cXVpcFBhcnRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZhbHVlGAIgASgLMh4u",
+          "cm9tc2cuREJTZWFzb25SZWZpbmVFcXVpcFBhcnQ6AjgBIpMBChdEQlNlYXNv",
+          "blJlZmluZUVxdWlwUGFydBJECgtyZWZpbmVTbG90cxgBIAMoCzIvLnJvbXNn",
+          "LkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0LlJlZmluZVNsb3RzRW50cnkaMgoQ",
+          "UmVmaW5lU2xvdHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBIkEKEkRCU2Vhc29uUmVmaW5lU2xvdBISCgphY3RpdmVBdHRyGAEgASgJ",
+          "EhcKD2NhblNlbGVjdGVkQXR0chgCIAMoBSJoCgpEQlNob3BJbmZvEhoKEmNv",
+          "bGxlY3RDb21tb2RpdGllcxgBIAMoCBIZChFjb21tb2RpdHlCdXlUaW1lcxgC",
+          "IAMoBRIjChtzaG9wcGluZ0NhcnRQcm90b2NvbFZlcnNpb24YAyABKAUi6wEK",
+          "C0RCU2tpbGxEYXRhEhkKEWN1cnJlbnRBdGtTa2lsbElkGAEgASgFEhgKEGN1",
+          "cnJlbnRQbGFuSW5kZXgYAiABKAUSFAoMbWF4UGxhbkNvdW50GAMgASgFEisK",
+          "EG9yaWdpblNraWxsV2hlZWwYBCABKAsyES5yb21zZy5Ta2lsbFdoZWVsEioK",
+          "EHNraWxsQXNzaWduUGxhbnMYBSADKAsyEC5yb21zZy5Ta2lsbFBsYW4SEQoJ",
+          "c2tpbGxMaXN0GAYgAygFEiUKCnNraWxsV2hlZWwYByABKAsyES5yb21zZy5T",
+          "a2lsbFdoZWVsIlwKDkRCU2xvdEl0ZW1JbmZvEhQKDGl0ZW1CaW5kSW5mbxgB",
+          "IAEoAxIOCgZpdGVtSWQYAiABKAUSEQoJc3RhckxldmVsGAMgASgDEhEKCXRy",
+          "ZWFzdXJlZBgEIAEoAyKiAgoOREJTb2NpYWxPdXRmaXQSTwoVc29jaWFsT3V0",
+          "Zml0Q29udGFpbmVyGAEgAygLMjAucm9tc2cuREJTb2NpYWxPdXRmaXQuU29j",
+          "aWFsT3V0Zml0Q29udGFpbmVyRW50cnkSRwoRc29jaWFsT3V0Zml0RXF1aXAY",
+          "AiADKAsyLC5yb21zZy5EQlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRFcXVp",
+          "cEVudHJ5GjwKGlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5EgsKA2tleRgB",
+          "IAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEaOAoWU29jaWFsT3V0Zml0RXF1aXBF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIjQKEURCU3Rh",
+          "Z2VSZXdhcmRJbmZvEh8KF2FsbFN0YWdlUmV3YXJkc0ZpbmlzaGVkGAEgAygD",
+          "IpoBCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgLMhMucm9tc2cuTG9u",
+          "Z0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSEgoKc3RhbGxFbmRUcxgD",
+          "IAEoAxIVCg1zdGFsbHNTY2VuZUlEGAQgASgFEiYKCXdlZWtNb25leRgFIAEo",
+          "CzITLnJvbXNnLkxvbmdMb25nUGFpciLJAQoRREJTdG9yYWdlSG9sZUluZm8S",
+          "EwoLY3VycmVudFBsYW4YASABKAUSDgoGaW5pdGVkGAIgASgIEkAKDHN0b3Jh",
+          "Z2VQbGFucxgDIAMoCzIqLnJvbXNnLkRCU3RvcmFnZUhvbGVJbmZvLlN0b3Jh",
+          "Z2VQbGFuc0VudHJ5Gk0KEVN0b3JhZ2VQbGFuc0VudHJ5EgsKA2tleRgBIAEo",
+          "BRInCgV2YWx1ZRgCIAEoCzIYLnJvbXNnLkRCU3RvcmFnZVBsYW5JbmZvOgI4",
+          "ASJQChFEQlN0b3JhZ2VQbGFuSW5mbxIpCghjYXJkSW5mbxgBIAMoCzIXLnJv",
+          "bXNnLkRCSW5zZXJ0Q2FyZEluZm8SEAoIcGxhbk5hbWUYAiABKAkimwIKCkRC",
+          "VGFza0luZm8SFwoPY29tcGxldGVUYXNrTnVtGAEgASgDEisKBWluZm9zGAIg",
+          "AygLMhwucm9tc2cuREJUYXNrSW5mby5JbmZvc0VudHJ5EjkKDHNlbGVjdEJy",
+          "YW5jaBgDIAMoCzIjLnJvbXNnLkRCVGFza0luZm8uU2VsZWN0QnJhbmNoRW50",
+          "cnkSGAoQd2FpdFNlbGVjdEJyYW5jaBgEIAMoAxo9CgpJbmZvc0VudHJ5EgsK",
+          "A2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLlRhc2tJbmZvOgI4",
+          "ARozChFTZWxlY3RCcmFuY2hFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAM6AjgBIh4KC0RCVGl0bGVJbmZvEg8KB3RpdGxlSWQYASABKAMiPwoU",
+          "REJUcmFpbmluZ0dyb3VuZEluZm8SFwoPY2xhaW1lZEF3YXJkSWRzGAEgAygD",
+          "Eg4KBm1heERwcxgCIAEoAyJTCg5EQlRyZWFzdXJlSW5mbxIPCgdldmVudElk",
+          "GAEgASgDEg8KB2dyb3VwSWQYAiABKAMSDgoGaXRlbUlkGAMgASgDEg8KB3Bv",
+          "aW50SWQYBCABKAMiqgQKDkRCV2FyZFJvYmVJbmZvEk8KFWFsbExpZ2h0VXBB",
+          "cHBlYXJhbmNlcxgBIAMoCzIwLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFsbExp",
+          "Z2h0VXBBcHBlYXJhbmNlc0VudHJ5EkMKD2FwcGVhcmFuY2VQbGFucxgCIAMo",
+          "CzIqLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFwcGVhcmFuY2VQbGFuc0VudHJ5",
+          "Eh0KFWN1clVzZUFwcGVhcmFuY2VBdHRycxgDIAMoAxJHChFjdXJVc2VBcHBl",
+          "YXJhbmNlcxgEIAMoCzIsLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkN1clVzZUFw",
+          "cGVhcmFuY2VzRW50cnkSDgoGaXNJbml0GAUgASgIEhYKDmxpa2VBcHBlYXJh",
+          "bmNlGAYgAygDEhAKCHdhcmRyb2JlGAcgASgDGlUKGkFsbExpZ2h0VXBBcHBl",
+          "YXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJv",
+          "bXNnLkRCQXBwZWFyYW5jZUluZm86AjgBGk8KFEFwcGVhcmFuY2VQbGFuc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBw",
+          "ZWFyYW5jZVBsYW46AjgBGjgKFkN1clVzZUFwcGVhcmFuY2VzRW50cnkSCwoD",
+          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASLIAwoNREJXaWxkQUZLSW5m",
+          "bxIvCg9jdXJyZW50U25hcHNob3QYASABKAsyFi5yb21zZy5BRktEcm9wU25h",
+          "cHNob3QSRAoQZGFpbHlEcm9wUmVjb3JkcxgCIAMoCzIqLnJvbXNnLkRCV2ls",
+          "ZEFGS0luZm8uRGFpbHlEcm9wUmVjb3Jkc0VudHJ5Eh4KFmhpZ2hNdWx0aXBs",
+          "aWVyUGF1c2VkQXQYAyABKAMSIQoZaGlnaE11bHRpcGxpZXJUaW1lU2Vjb25k",
+          "cxgEIAEoAxIbChNpc0hpZ2hNYWduaWZpY2F0aW9uGAUgASgIEg4KBmlzSW5p",
+          "dBgGIAEoCBITCgtpc1N1c3BlbmRlZBgHIAEoCBIZChFtb25zdGVyQ29sbGVj",
+          "dGlvbhgIIAEoAxIwChBwcmV2aW91c1NuYXBzaG90GAkgASgLMhYucm9tc2cu",
+          "QUZLRHJvcFNuYXBzaG90Eh0KFXN1bUhpZ2hNdWx0aXBsaWVyVGltZRgKIAEo",
+          "BRIWCg50b2RheUtpbGxDb3VudBgLIAEoBRo3ChVEYWlseURyb3BSZWNvcmRz",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIOCgxEQldp",
+          "emFyZEluZm8iFAoSRGFpbHlBRktEcm9wUmVjb3JkIhMKEURhaWx5QWN0aXZp",
+          "dHlJbmZvImAKEERhbWFnZVJlc3VsdEluZm8SDAoEZHN0cxgBIAMoAxIaChJl",
+          "bnN1cmVSb3dzRnJvbURzdHMYAiABKAMSEQoJc2Vzc2lvbklkGAMgASgDEg8K",
+          "B3NraWxsSUQYBCABKAUiOAoVRGVsRW1vamlDb2xsZWN0aW9uUnNwEg8KB2Vt",
+          "b2ppSWQYASABKAUSDgoGcmVzdWx0GAIgASgFIiYKFERpc2Nvbm5lY3RDbGll",
+          "bnRJbmZvEg4KBnJlYXNvbhgBIAEoBSIgCh5EcmFnb25Jc2xhbmRDbGFpbVJh",
+          "bmtSZXdhcmRSZXEiMwoeRHJhZ29uSXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVz",
+          "EhEKCWVycm9yQ29kZRgBIAEoBSISChBEcmFnb25Jc2xhbmRJbmZvIh0KG0Ry",
+          "YWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyIpChREdW5nZW9uQ2FsbE1lbWJl",
+          "clJlcRIRCglkdW5nZW9uSUQYASABKAUiOQoURHVuZ2VvbkNhbGxNZW1iZXJS",
+          "c3ASEQoJZHVuZ2VvbklEGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI9ChZEdW5n",
+          "ZW9uRW1vamlJbnN0YWxsUmVxEhEKCWR1bmdlb25JZBgBIAEoAxIQCghlbW9q",
+          "aUlkcxgCIAMoAyIpChdEdW5nZW9uRW1vamlJbnN0YWxsUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUiYQoaRHVuZ2VvblBsYXllclN0YXRpc3RpY3NOdGYSEAoIcGxh",
+          "eWVySWQYASABKAMSMQoOc3RhdGlzdGljc0luZm8YAiABKAsyGS5yb21zZy5S",
+          "b2xlU3RhdGlzdGljc0luZm8iVQoTRHVuZ2VvblJlc3VsdE5vdGlmeRIQCghy",
+          "ZXN1bHRJZBgBIAEoCRIsCgpyZXN1bHRJbmZvGAIgASgLMhgucm9tc2cuRHVu",
+          "Z2VvblJlc3VsdEluZm8iOwojRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1",
+          "bmdlb25SZXESFAoMc3RhaXN0aWNzSWRzGAEgAygDInoKJER1bmdlb25TdGF0",
+          "aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVzcBJCChFkdW5nZW9uU3RhdGlzdGlj",
+          "cxgBIAMoCzInLnJvbXNnLkR1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5n",
+          "ZW9uEg4KBnJlc3VsdBgCIAEoBSI4Cg1FZGl0b3JUZWFtUmVxEhIKCmluZGV4",
+          "Rmlyc3QYASABKAUSEwoLaW5kZXhTZWNvbmQYAiABKAUiWwoORWRpdG9yVGVh",
+          "bVJlc3ASEgoKaW5kZXhGaXJzdBgBIAEoAxITCgtpbmRleFNlY29uZBgCIAEo",
+          "AxIQCghvcGVyR3VpZBgDIAEoAxIOCgZyZXN1bHQYBCABKAUiEwoRRWZmZWN0",
+          "aXZlQmluZFR5cGUiXAoKRWxpdGVHcm91cBIUCgxlbGl0VW5pdERhdGEYASAD",
+          "KAMSJwoJbGFiZWxUeXBlGAIgASgOMhQucm9tc2cuRW51bUxhYmVsVHlwZRIP",
+          "Cgd2ZXJzaW9uGAMgASgFIkUKFkVsaXRlR3JvdXBDaGFuZ2VOb3RpZnkSKwoQ",
+          "Y3VycmVudEVsaXRlRGF0YRgBIAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiLAoJ",
+          "RWxpdGVVbml0Eg0KBWluZGV4GAEgASgFEhAKCHBsYXllcklkGAIgASgDIikK",
+          "EkVtYmxlU3dpdGNoUGxhblJlcRITCgt0YXJnZXRJbmRleBgBIAEoBSI6ChNF",
+          "bWJsZVN3aXRjaFBsYW5SZXNwEhMKC2N1cnJlbnRQbGFuGAEgASgFEg4KBnJl",
+          "c3VsdBgCIAEoBSIMCgpFbWJsZW1JbmZvIjwKF0VtYmxlbVBsYW5DaGFuZ2VO",
+          "YW1lUmVxEgwKBG5hbWUYASABKAkSEwoLdGFyZ2V0SW5kZXgYAiABKAUiKgoY",
+          "RW1ibGVtUGxhbkNoYW5nZU5hbWVSZXNwEg4KBnJlc3VsdBgBIAEoBSI4ChRF",
+          "bW9qaUludml0ZUFjY2VwdFJlcRIPCgdlbW9qaUlkGAEgASgFEg8KB293bmVy",
+          "SWQYAiABKAMiJgoURW1vamlJbnZpdGVBY2NlcHRSc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIlkKDkVtb2ppSW52aXRlTnRmEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhw",
+          "aXJlVGltZRgCIAEoAxIPCgdvd25lcklkGAMgASgDEhEKCW93bmVyTmFtZRgE",
+          "IAEoCSI4ChRFbW9qaUludml0ZVJlZnVzZVJlcRIPCgdlbW9qaUlkGAEgASgF",
+          "Eg8KB293bmVySWQYAiABKAMiJgoURW1vamlJbnZpdGVSZWZ1c2VSc3ASDgoG",
+          "cmVzdWx0GAEgASgFIjAKDkVtb2ppSW52aXRlUmVxEg8KB2Vtb2ppSWQYASAB",
+          "KAUSDQoFdXVpZHMYAiADKAMiYQoWRW1vamlJbnZpdGVSZXNwb25zZU50ZhIP",
+          "CgdlbW9qaUlkGAEgASgFEhEKCWVycm9yQ29kZRgCIAEoBRIRCglpbnZpdGVl",
+          "SWQYAyABKAMSEAoIaXNBY2NlcHQYBCABKAgiWAoORW1vamlJbnZpdGVSc3AS",
+          "DwoHZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIgASgDEhEKCWludml0",
+          "ZWVJZBgDIAMoBBIOCgZyZXN1bHQYBCABKAUiDwoNRW1vamlQbGF5SW5mbyIk",
+          "ChFFbW9qaVN0YXJ0UGxheVJlcRIPCgdlbW9qaUlkGAEgASgFIiMKEUVtb2pp",
+          "U3RhcnRQbGF5UnNwEg4KBnJlc3VsdBgBIAEoBSISChBFbW9qaVN0b3BQbGF5",
+          "UnNwIh4KDEVudGVyVGVhbVJlcRIOCgZ0ZWFtSWQYASABKAMiLwoNRW50ZXJU",
+          "ZWFtUmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDIhgKFkVu",
+          "dGl0eURhbWFnZVNob3dSZXN1bHQiaAoTRW50aXR5Um9sZVNraWxsSW5mbxIQ",
+          "CghhY3Rpb25NcxgBIAEoBRIMCgRmYWNlGAIgASgCEg8KB3NraWxsSUQYAyAB",
+          "KAUSDQoFc3JjSUQYBCABKAMSEQoJc3RhcnRUaW1lGAUgASgDIjMKFEVxdWlw",
+          "U29jaWFsT3V0Zml0UmVxEg0KBWNmZ0lkGAEgASgDEgwKBHR5cGUYAiABKAUi",
+          "IwoURXF1aXBTb2NpYWxPdXRmaXRSZXMSCwoDZXJyGAEgASgFIk8KFkVxdWlw",
+          "bWVudENhcmRJbnNlcnRSZXESEAoIY2FyZEd1aWQYASABKAMSEAoIZXF1aXBQ",
+          "b3MYAiABKAUSEQoJc2xvdEluZGV4GAMgASgDIocBChdFcXVpcG1lbnRDYXJk",
+          "SW5zZXJ0UmVzcBIQCghjYXJkR3VpZBgBIAEoAxIlCghjYXJkSW5mbxgCIAEo",
+          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIQCghlcXVpcFBvcxgDIAEoAxIOCgZy",
+          "ZXN1bHQYBCABKAUSEQoJc2xvdEluZGV4GAUgASgDIoQCChlFcXVpcG1lbnRD",
+          "YXJkVHJhbnNmZXJSZXNwEikKDGRlc3RDYXJkSW5mbxgBIAEoCzITLnJvbXNn",
+          "Lkl0ZW1CYXNlSW5mbxIqCgxkZXN0RXF1aXBQb3MYAiABKA4yFC5yb21zZy5F",
+          "cXVpcEdyaWRUeXBlEhUKDWRlc3RFcXVpcFNsb3QYAyABKAUSDgoGcmVzdWx0",
+          "GAQgASgFEigKC3NyY0NhcmRJbmZvGAUgASgLMhMucm9tc2cuSXRlbUJhc2VJ",
+          "bmZvEikKC3NyY0VxdWlwUG9zGAYgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlw",
+          "ZRIUCgxzcmNFcXVpcFNsb3QYByABKAUiDwoNRXF1aXBtZW50SW5mbyIPCg1G",
+          "YXRpZ3VlTm90aWZ5IhAKDkZpcnN0SGVhcnREYXRhIj0KG0ZpcnN0SGVhcnRH",
+          "ZXRTY29yZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAxIMCgR0eXBlGAIg",
+          "ASgDIi4KHEZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFIjoKGkZpcnN0SGVhcnRHZXRUYXNrUmV3YXJkUmVxEg4KBnRhc2tJ",
+          "ZBgBIAEoAxIMCgR0eXBlGAIgASgDIi0KG0ZpcnN0SGVhcnRHZXRUYXNrUmV3",
+          "YXJkUmVzcBIOCgZyZXN1bHQYASABKAUi/wIKFUZpcnN0SGVhcnRUYXNrQ2Zn",
+          "RGF0YRI6CgdjZmdEYXRhGAEgAygLMikucm9tc2cuRmlyc3RIZWFydFRhc2tD",
+          "ZmdEYXRhLkNmZ0RhdGFFbnRyeRJACgpnZXRSZXdhcmRzGAIgAygLMiwucm9t",
+          "c2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLkdldFJld2FyZHNFbnRyeRIOCgZz",
+          "Y29yZXMYAyABKAMSNgoFdGFza3MYBCADKAsyJy5yb21zZy5GaXJzdEhlYXJ0",
+          "VGFza0NmZ0RhdGEuVGFza3NFbnRyeRouCgxDZmdEYXRhRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARoxCg9HZXRSZXdhcmRzRW50cnkS",
+          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo9CgpUYXNrc0VudHJ5",
+          "EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLlRhc2tJbmZv",
+          "OgI4ASIkChJGaXJzdEhlYXJ0VGFza0luZm8SDgoGdGFza0lkGAEgASgDIi4K",
+          "HEZseWluZ0RyYWdvbkFzc2lzdFByb2R1Y2VSZXMSDgoGcmVzdWx0GAEgASgF",
+          "IjEKH0ZseWluZ0RyYWdvbkNlcmVtb255VGh1bWJzVXBSZXMSDgoGcmVzdWx0",
+          "GAEgASgFIjAKHkZseWluZ0RyYWdvbkNvbXBsZXRlUHJvZHVjZVJlcxIOCgZy",
+          "ZXN1bHQYASABKAUiSQoZRmx5aW5nRHJhZ29uUHJvZHVjdE5vdGlmeRIsCgRp",
+          "bmZvGAEgASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8iLwod",
+          "Rmx5aW5nRHJhZ29uU2VsZkFjY2VsZXJhdGVSZXMSDgoGcmVzdWx0GAEgASgF",
+          "IjcKG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcRIYChBleHRyYVJld2Fy",
+          "ZEluZGV4GAEgASgFIi0KG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcxIO",
+          "CgZyZXN1bHQYASABKAUiEgoQRnJpZW5kU3lzdGVtSW5mbyItChBGdW5jdGlv",
+          "bk9wZW5JbmZvEhkKEWZ1bmN0aW9uT3BlbkluZm9zGAEgAygIIgUKA0dJRCJ/",
+          "Cg1HYXRoZXJKb2JJbmZvEjoKC2l0ZW1EZXRhaWxzGAEgAygLMiUucm9tc2cu",
+          "R2F0aGVySm9iSW5mby5JdGVtRGV0YWlsc0VudHJ5GjIKEEl0ZW1EZXRhaWxz",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASIsChpHZW5l",
+          "cmF0ZUFGS0Ryb3BTbmFwc2hvdFJzcBIOCgZyZXN1bHQYASABKAUicQoJR2Vu",
+          "cmVJbmZvEjIKCXN5c3RlbU1hcBgBIAMoCzIfLnJvbXNnLkdlbnJlSW5mby5T",
+          "eXN0ZW1NYXBFbnRyeRowCg5TeXN0ZW1NYXBFbnRyeRILCgNrZXkYASABKAUS",
+          "DQoFdmFsdWUYAiABKAM6AjgBIncKIUdldER1bmdlb25TdGF0aXN0aWNzSW5E",
+          "dW5nZW9uUmVzcBJCChFkdW5nZW9uU3RhdGlzdGljcxgBIAEoCzInLnJvbXNn",
+          "LkR1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgC",
+          "IAEoBSJBChRHZXRFbGl0ZUdyb3VwRGF0YVJlcxIpCg5lbGl0ZUdyb3VwRGF0",
+          "YRgBIAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiXAoTR2V0R3VpbGRDYW1wRmly",
+          "ZVJzcBIzCgxub3dTdGFnZUluZm8YASABKAsyHS5yb21zZy5HdWlsZENhbXBG",
+          "aXJlU3RhZ2VJbmZvEhAKCHNob3dMaXN0GAIgAygDIkoKFEdldEd1aWxkSXRl",
+          "bURhdGFSZXNwEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRh",
+          "Eg4KBnJlc3VsdBgCIAEoBSJ6CiBHZXRHdWlsZFdhcnRpbWVUb29sQmVsb25n",
+          "TGlzdFJzcBJGChVpdGVtUGVybWlzc2lvbkFsbERhdGEYASADKAsyJy5yb21z",
+          "Zy5HdWlsZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIOCgZyZXN1bHQY",
+          "AiABKAUiOwoZR2V0UmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIOCgZpZExpc3QY",
+          "ASADKAMSDgoGcmVzdWx0GAIgASgFIjQKDkdldFRlYW1MaXN0UmVxEhAKCGFy",
+          "ZWFJbmZvGAEgASgJEhAKCHRhcmdldElkGAIgASgDIjsKD0dldFRlYW1MaXN0",
+          "UmVzcBIoCgRsaXN0GAEgAygLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5m",
+          "byIMCgpHbG9iYWxJbmZvIhQKEkdsb2JhbE9iamVjdE5vdGlmeSILCglHbG9y",
+          "eVN5bmMiLQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUmVxEg4KBnJhbmtJ",
+          "ZBgBIAEoBSI9ChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSc3ASDgoGcmFu",
+          "a0lkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJCChdHdWFyZGlhbkVmZmVjdE5v",
+          "dGlmeUFjaxIOCgZjYXN0ZXIYASABKAMSFwoPcHJvdmlkZXJTa2lsbElkGAIg",
+          "ASgFIgsKCUd1aWRlSW5mbyJCChFHdWlsZEFjdGl2aXR5SW5mbxITCgtjdXJB",
+          "Y3Rpdml0eRgBIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAIgASgDImcKE0d1",
+          "aWxkQXBwbHlFbnRlckluZm8SEQoJYXBwbHlUaW1lGAEgASgDEg4KBmNhcmVl",
+          "chgCIAEoBRINCgVsZXZlbBgDIAEoBRIMCgRuYW1lGAQgASgJEhAKCHBsYXll",
+          "cklEGAUgASgDIkEKF0d1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVxEgwKBGZhY2UY",
+          "ASABKAMSGAoDcG9zGAIgASgLMgsucm9tc2cuVmVjMyJRChhHdWlsZEF0dGFj",
+          "a0NpdHlCdWlsZFJlc3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2Fy",
+          "dGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIpsKChZHdWlsZEJhc2VJbmZvQ2hh",
+          "bmdlTnRmEioKCGFjdGl2aXR5GAEgASgLMhgucm9tc2cuR3VpbGRBY3Rpdml0",
+          "eUluZm8SFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEjoKBGJhc2UYAyABKAsy",
+          "LC5yb21zZy5HdWlsZEJhc2VJbmZvQ2hhbmdlTnRmLkJhc2VDaGFuZ2VJbmZv",
+          "EhcKD2Jyb2FkRW1haWxMaW1pdBgEIAEoBRIjCgVidWlsZBgFIAEoCzIULnJv",
+          "bXNnLkd1aWxkQnVpbGRpbmcSLQoOZ3VpbGRCb251c0RhdGEYBiABKAsyFS5y",
+          "b21zZy5HdWlsZEJvbnVzSW5mbxIVCg1pc0xlYWd1ZUVsaXRlGAcgASgIEiMK",
+          "BWl0ZW1zGAggASgLMhQucm9tc2cuR3VpbGRJdGVtRGF0YRIWCg5qb2luTGV2",
+          "ZWxMaW1pdBgJIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYCiABKAMSJAoF",
+          "cGVhY2gYCyABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5mbxImCghyZXNvdXJj",
+          "ZRgMIAEoCzIULnJvbXNnLkd1aWxkUmVzb3VyY2USGQoRc2hvcENvbW1vZGl0",
+          "eURhdGEYDSADKAMSNAoCdHAYDiABKA4yKC5yb21zZy5HdWlsZEJhc2VJbmZv",
+          "Q2hhbmdlTnRmLkNoYW5nZVR5cGUSKwoFdHlwZXMYDyABKAsyHC5yb21zZy5E",
+          "dW5nZW9uQmFzZUluZm9Ob3RpZnkSGgoSdW5Mb2NrSGVhZEljb25EYXRhGBAg",
+          "AygDGvgBCg5CYXNlQ2hhbmdlSW5mbxIQCghhbm5vdW5jZRgBIAEoCRIUCgxo",
+          "aXN0b3J5TmFtZXMYAiADKAkSGgoSbGFzdENoYW5nZU5hbWVUaW1lGAMgASgD",
+          "EhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGAQgASgFEg0KBWxldmVsGAUgASgF",
+          "EhYKDm1heE1lbWJlckNvdW50GAYgASgDEgwKBG5hbWUYByABKAkSDgoGbm90",
+          "aWNlGAggASgJEhsKE3BlbmRpbmdNZXJnZUd1aWxkSWQYCSABKAMSIgoGc3Rh",
+          "dHVzGAogASgOMhIucm9tc2cuR3VpbGRTdGF0dXMivwMKCkNoYW5nZVR5cGUS",
+          "IgoeQ2hhbmdlVHlwZV9DaGFuZ2VBY3Rpdml0eUJvbnVzEAASJAogQ2hhbmdl",
+          "VHlwZV9DaGFuZ2VBdXRvQWNjZXB0QXBwbHkQARIZChVDaGFuZ2VUeXBlX0No",
+          "YW5nZUJhc2UQAhIfChtDaGFuZ2VUeXBlX0NoYW5nZUJyb2FkRW1haWwQAxId",
+          "ChlDaGFuZ2VUeXBlX0NoYW5nZUJ1aWxkaW5nEAQSIgoeQ2hhbmdlVHlwZV9D",
+          "aGFuZ2VHdWlsZEFjdGl2aXR5EAUSGQoVQ2hhbmdlVHlwZV9DaGFuZ2VJdGVt",
+          "EAYSIwofQ2hhbmdlVHlwZV9DaGFuZ2VKb2luTGV2ZWxMaW1pdBAHEiAKHENo",
+          "YW5nZVR5cGVfQ2hhbmdlTGVhZ3VlRWxpdGUQCBIaChZDaGFuZ2VUeXBlX0No",
+          "YW5nZVBlYWNoEAkSHQoZQ2hhbmdlVHlwZV9DaGFuZ2VSZXNvdXJjZRAKEiYK",
+          "IkNoYW5nZVR5cGVfQ2hhbmdlU2hvcENvbW1vZGl0eUluZm8QCxIjCh9DaGFu",
+          "Z2VUeXBlX0NoYW5nZVVuTG9ja0hlYWRJY29uEAwiVwoOR3VpbGRCb251c0lu",
+          "Zm8SJwoKYm9udXNJdGVtcxgBIAMoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIc",
+          "ChRoYXNTZW5kQWN0aXZpdHlCb251cxgCIAEoCCIhChJHdWlsZEJyb2FkRW1h",
+          "aWxSZXESCwoDcmVxGAEgASgDIloKE0d1aWxkQnJvYWRFbWFpbFJlc3ASFwoP",
+          "YnJvYWRFbWFpbExpbWl0GAEgASgFEhoKEm5leHRCcm9hZEVtYWlsVGltZRgC",
+          "IAEoAxIOCgZyZXN1bHQYAyABKAUiKgoUR3VpbGRCdWlsZExldmVsVXBSZXES",
+          "EgoKYnVpbGRpbmdJRBgBIAEoAyJTChVHdWlsZEJ1aWxkTGV2ZWxVcFJlc3AS",
+          "EgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxIO",
+          "CgZyZXN1bHQYAyABKAMiSgoNR3VpbGRCdWlsZGluZxISCgpidWlsZGluZ0lE",
+          "GAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxldmVsGAMgASgD",
+          "IksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFjY2VsZWFu",
+          "dENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3VpbGRDYW1w",
+          "RmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0KG0d1aWxk",
+          "Q2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJlQ3JlYXRl",
+          "TW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEoCzILLnJv",
+          "bXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVNb25zdGVy",
+          "RnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnkiTwoZR3Vp",
+          "bGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEgASgOMh4u",
+          "cm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRDYW1wRmly",
+          "ZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJYm9udXNT",
+          "aG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgEIAEoAyJt",
+          "Ch5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdhcmRMZXZl",
+          "bBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3VpbGRDYW1w",
+          "RmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hvd0luZm8S",
+          "DQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMSKgoEdHlw",
+          "ZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKaAQoWR3Vp",
+          "bGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIWCg5ub3dI",
+          "ZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIcLnJvbXNn",
+          "Lkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEoBRIRCglz",
+          "dGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUKBWF3YXJk",
+          "GAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJkSWQYAiAB",
+          "KAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBOb3RpZnkS",
+          "EgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRlbUhlbHBM",
+          "aXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhlckNvdW50",
+          "GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4ucm9tc2cu",
+          "R3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9wSXRlbUhl",
+          "bHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXllcklEGAIg",
+          "AygDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0ZW1IZWxw",
+          "T3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIgASgFEhAK",
+          "CHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJbmRleBgF",
+          "IAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRhGAEgASgD",
+          "EhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAkiQQoZR3Vp",
+          "bGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAK",
+          "CHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3VibWl0UmVz",
+          "cBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRkYXRhGAMg",
+          "ASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVscGVyT3Ro",
+          "ZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5kZXgYBiAB",
+          "KAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRTaG9wSXRl",
+          "bVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXNDYW5jbGUY",
+          "AiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hvcEl0ZW1X",
+          "YW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3VpbGRDYXRT",
+          "aG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoGcmVzdWx0",
+          "GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hvcFJlZnJl",
+          "c2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNob3BSZWZy",
+          "ZXNoUmVzcBIOCgZyZXN1bHQYASABKAUiugEKFEd1aWxkQ2F0U2hvcFNob3dS",
+          "ZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiABKAMSFgoO",
+          "aGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIUCgxy",
+          "ZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQYBiABKAMS",
+          "DgoGcmVzdWx0GAcgASgFEg8KB3NrdURhdGEYCCADKAMiVQoWR3VpbGRDaGFu",
+          "Z2VPZmZpY2lhbFJlcRIRCglyZXNldEVsaXQYASABKAMSEwoLdGFyT2ZmaWNp",
+          "YWwYAiABKAUSEwoLdGFyUGxheWVySUQYAyABKAMiZgoXR3VpbGRDaGFuZ2VP",
+          "ZmZpY2lhbFJlc3ASEQoJcmVzZXRFbGl0GAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BRITCgt0YXJPZmZpY2lhbBgDIAEoAxITCgt0YXJQbGF5ZXJJRBgEIAEoAyIy",
+          "Cg9HdWlsZENvbnZlbmVOdGYSEAoIcGxheWVySWQYASABKAMSDQoFdG9rZW4Y",
+          "AiABKAMiIQoPR3VpbGRDb252ZW5lUmVzEg4KBnJlc3VsdBgBIAEoBSKQAQoV",
+          "R3VpbGRDcmVhdGVIZWxwZXJJbmZvEhIKCmJvcm5BcmVhSWQYASABKAMSDgoG",
+          "Y2FyZWVyGAIgASgFEhIKCmNyZWF0ZVRpbWUYAyABKAMSEAoIaXNPbmxpbmUY",
+          "BCABKAgSDQoFbGV2ZWwYBSABKAUSDAoEbmFtZRgGIAEoCRIQCghwbGF5ZXJJ",
+          "RBgHIAEoAyIsChlHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVxEg8KB2d1aWxk",
+          "SWQYASABKAMiPQoaR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlc3ASDwoHZ3Vp",
+          "bGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiLgoYR3VpbGRDcmVhdGVIZWxw",
+          "ZXJMaXN0UmVxEhIKCnNlYXJjaE5hbWUYASABKAkimQEKGUd1aWxkQ3JlYXRl",
+          "SGVscGVyTGlzdFJlc3ASDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUS",
+          "EgoKc2VhcmNoTmFtZRgDIAEoCRpKCg9HdWlsZEhlbHBlckluZm8SEgoKZmlu",
+          "aXNoVGltZRgBIAEoAxIjCgVndWlsZBgCIAEoCzIULnJvbXNnLkd1aWxkU25h",
+          "cEluZm8i+AEKIEd1aWxkQ3JlYXRlSGVscGVyTWVtYmVyQ2hhbmdlTnRmEioK",
+          "BGluZm8YASABKAsyHC5yb21zZy5HdWlsZENyZWF0ZUhlbHBlckluZm8SQgoG",
+          "c3RhdHVzGAIgASgOMjIucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJD",
+          "aGFuZ2VOdGYuQ2hhbmdlVHlwZRIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1",
+          "bmdlb25CYXNlSW5mb05vdGlmeSI3CgpDaGFuZ2VUeXBlEhIKDkNoYW5nZVR5",
+          "cGVfQWRkEAASFQoRQ2hhbmdlVHlwZV9EZWxldGUQASIrChdHdWlsZENyZWF0",
+          "ZUhlbHBlck9wZVJlcRIQCghndWlsZElkcxgBIAMoAyJ2ChhHdWlsZENyZWF0",
+          "ZUhlbHBlck9wZVJlc3ASFAoMaGVscGVyUmVzdWx0GAEgAygDEg4KBnJlc3Vs",
+          "dBgCIAEoAxo0ChBoZWxwZXJSZXN1bHREYXRhEg8KB2d1aWxkSWQYASABKAMS",
+          "DwoHc3VjY2VzcxgCIAEoCCKBAQoOR3VpbGRDcmVhdGVSZXESEAoIYW5ub3Vu",
+          "Y2UYASABKAkSGAoQYXV0b0NyZWF0ZUhlbHBlchgCIAEoCBIiCgRpY29uGAMg",
+          "ASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIMCgRuYW1lGAQgASgJEhEKCW9u",
+          "bHlDaGVjaxgFIAEoCCIhCg9HdWlsZENyZWF0ZVJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIjwKD0d1aWxkRGV0YWlsSW5mbxIMCgRndWlkGAEgASgDEg0KBWxldmVs",
+          "GAIgASgDEgwKBG5hbWUYAyABKAMiJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8K",
+          "B2d1aWxkSWQYASABKAMikAEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASEQoJYnVp",
+          "bGREYXRhGAEgAygDEg8KB2d1aWxkSWQYAiABKAMSGQoRcGxheWVySGlzdG9y",
+          "eURhdGEYAyADKAMSDgoGcmVzdWx0GAQgASgFEioKDHNuYXBzaG90RGF0YRgF",
+          "IAEoCzIULnJvbXNnLkd1aWxkU25hcEluZm8iWwoaR3VpbGREcmFjdWxhU2Vs",
+          "ZWN0QnJpZGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRp",
+          "dHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMiswEKHkd1aWxkRHJhY3Vs",
+          "YVdlZGRpbmdDb21wbGV0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJv",
+          "bXNnLkVudGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIoCg1yZXNj",
+          "dWVyRW50aXR5GAMgASgLMhEucm9tc2cuRW50aXR5QmFzZRIXCg9yZXNjdWVy",
+          "UGxheWVySWQYBCABKAMSDwoHd2luQ2FtcBgFIAEoBSJzChtHdWlsZERyYWN1",
+          "bGFXZWRkaW5nU3RhdGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21z",
+          "Zy5FbnRpdHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMSFQoNc3RhZ2Uy",
+          "U2NlbmVJZBgDIAEoAyJBChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVx",
+          "EhIKCmRpZmZpY3VsdHkYASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGRE",
+          "dW5nZW9uQ2hhbGxlbmdlT3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIO",
+          "CgZyZXN1bHQYAiABKAUSDQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9u",
+          "Q2hhbGxlbmdlUmVzcBIuCgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5n",
+          "ZW9uQ2hhbGxlbmdlU3luYxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRp",
+          "dFJlc3ASEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIg",
+          "ASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRl",
+          "ZBgEIAEoCBIiCgRpY29uGAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIU",
+          "Cgxpc09wZVJlY3J1aXQYBiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUS",
+          "DAoEbmFtZRgIIAEoCRIOCgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgF",
+          "EicKBXJpZ2h0GAsgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoC",
+          "dHAYDCABKAUikAEKGEd1aWxkRW50ZXJBcHBseUNoYW5nZU50ZhIOCgZjaGFu",
+          "Z2UYASADKAMSKwoFdHlwZXMYAiABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUlu",
+          "Zm9Ob3RpZnkiNwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUK",
+          "EUNoYW5nZVR5cGVfRGVsZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVx",
+          "Eg0KBWFncmVlGAEgASgIEg8KB2lzQmF0Y2gYAiABKAgSEQoJcGxheWVySWRz",
+          "GAMgAygDIoQBChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEg",
+          "ASgIEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEoCBIOCgZyZXN1bHQY",
+          "BCABKAUaLAoIQXBwbHlSZXMSEAoIcGxheWVySWQYASABKAMSDgoGcmVzdWx0",
+          "GAIgASgFIkoKEkd1aWxkRW50ZXJBcHBseVJlcRISCgpiYXRjaEFwcGx5GAEg",
+          "ASgDEg4KBmNhbmNlbBgCIAEoCBIQCghndWlsZElkcxgDIAMoAyKOAQoTR3Vp",
+          "bGRFbnRlckFwcGx5UmVzcBITCgthcHBseVJlc3VsdBgBIAMoAxISCgpiYXRj",
+          "aEFwcGx5GAIgASgDEg4KBmNhbmNlbBgDIAEoCBIOCgZyZXN1bHQYBCABKAUa",
+          "LgoLQXBwbHlSZXN1bHQSDwoHZ3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiAB",
+          "KAUiOgoSR3VpbGRFbnRlckhvbWVSZXNwEhQKDGd1aWxkU2NlbmVJZBgBIAEo",
+          "AxIOCgZyZXN1bHQYAiABKAUiaAoOR3VpbGRFdmVudERhdGESEgoKZXZlbnRD",
+          "ZmdJRBgBIAEoBRIiCgVwYXJhbRgCIAEoCzITLnJvbXNnLkxhbmd1YWdlRGF0",
+          "YRIQCghwbGF5ZXJJRBgDIAMoAxIMCgR0aW1lGAQgASgDImcKDUd1aWxkRXZl",
+          "bnRSZXESDQoFY291bnQYASABKAMSEQoJZnJvbUluZGV4GAIgASgDEg0KBWdl",
+          "dFVwGAMgASgIEhIKCm9ubHlTaG93TWUYBCABKAgSEQoJdmFsaWRUeXBlGAUg",
+          "AygDItIBCg5HdWlsZEV2ZW50UmVzcBINCgVjb3VudBgBIAEoAxINCgVkYXRh",
+          "cxgCIAMoAxIRCglmcm9tSW5kZXgYAyABKAMSDQoFZ2V0VXAYBCABKAgSEQoJ",
+          "bGFzdEluZGV4GAUgASgDEhIKCm9ubHlTaG93TWUYBiABKAgSDgoGcmVzdWx0",
+          "GAcgASgFEhAKCHRvQm90dG9tGAggASgIEg0KBXRvVG9wGAkgASgIGigKCWV2",
+          "ZW50RGF0YRIMCgRkYXRhGAEgASgDEg0KBWluZGV4GAIgASgDItsHChBHdWls",
+          "ZEZ1bGxJbmZvTnRmEi4KDGFjdGl2aXR5SW5mbxgBIAEoCzIYLnJvbXNnLkd1",
+          "aWxkQWN0aXZpdHlJbmZvEhAKCGFubm91bmNlGAIgASgJEiMKCWFwcGx5SW5m",
+          "bxgDIAMoCzIQLnJvbXNnLkFwcGx5SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkY",
+          "BCABKAgSGAoQYXV0b0NyZWF0ZUhlbHBlchgFIAEoCBIXCg9icm9hZEVtYWls",
+          "TGltaXQYBiABKAUSEAoIYnVpbGRpbmcYByADKAMSHQoVY3JlYXRlSGVscGVy",
+          "QXBwbHlEYXRhGAggAygDEhsKE2NyZWF0ZUhlbHBlckVuZFRpbWUYCSABKAMS",
+          "GAoQY3JlYXRlSGVscGVySW5mbxgKIAMoAxISCgpjcmVhdGVUaW1lGAsgASgD",
+          "EgwKBGd1aWQYDCABKAMSFAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25J",
+          "bmZvGA4gASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyAB",
+          "KAgSFQoNaXNMZWFndWVFbGl0ZRgQIAEoCBIjCgVpdGVtcxgRIAEoCzIULnJv",
+          "bXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoS",
+          "bGFzdENoYW5nZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VU",
+          "aW1lGBQgASgFEg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51",
+          "bRgWIAEoAxIWCg5tYXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZv",
+          "GBggAygLMhEucm9tc2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5l",
+          "eHRCcm9hZEVtYWlsVGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2Zm",
+          "aWNhbFJpZ2h0GBwgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJ",
+          "cGVhY2hJbmZvGB0gASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVu",
+          "ZGluZ01lcmdlR3VpbGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJv",
+          "bXNnLkd1aWxkUmVzb3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMS",
+          "EAoIc2hvcnRVaWQYISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3Vp",
+          "bGRTdGF0dXMSGgoSdW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxk",
+          "SW5mbxIQCghhbm5vdW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVs",
+          "GAMgASgDEgwKBG5hbWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoG",
+          "YWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMi",
+          "RQoSR3VpbGRJbnZpdGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoCBIPCgdndWls",
+          "ZElEGAIgASgDEg4KBnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIi",
+          "CgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJ",
+          "ZBgCIAEoAxINCgV0b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdp",
+          "c0JhdGNoGAEgASgIEhMKC3RhclBsYXllcklEGAIgAygDIoABCg9HdWlsZElu",
+          "dml0ZVJlc3ASFAoMaW52aXRlUmVzdWx0GAEgAygDEg8KB2lzQmF0Y2gYAiAB",
+          "KAgSDgoGcmVzdWx0GAMgASgFGjYKDEludml0ZVJlc3VsdBIOCgZyZXN1bHQY",
+          "ASABKAUSFgoOdGFyZ2V0UGxheWVySWQYAiABKAMiMgoNR3VpbGRJdGVtRGF0",
+          "YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNnLkRCSXRlbXNJbmZvIhgKFkd1aWxk",
+          "SXRlbURhdGFJbmNyZW1lbnQiJwoUR3VpbGRNZW1iZXJJRExpc3RSZXESDwoH",
+          "Z3VpbGRJRBgBIAEoAyI9ChVHdWlsZE1lbWJlcklETGlzdFJlc3ASFAoMcGxh",
+          "eWVySURMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSLWAQoPR3VpbGRNZW1i",
+          "ZXJJbmZvEg4KBmNhcmVlchgBIAEoBRIVCg1jdXJDb250cmlidXRlGAIgASgD",
+          "EhEKCWVudGVyVGltZRgDIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgEIAEo",
+          "AxIYChBsYXN0V2Vla0FjdGl2aXR5GAUgASgFEg0KBWxldmVsGAYgASgFEgwK",
+          "BG5hbWUYByABKAkSEAoIb2ZmaWNpYWwYCCABKAUSEwoLb2ZmbGluZVRpbWUY",
+          "CSABKAMSEAoIcGxheWVySUQYCiABKAMijgIKGEd1aWxkTWVtYmVySW5mb0No",
+          "YW5nZU50ZhIkCgRpbmZvGAEgAygLMhYucm9tc2cuR3VpbGRNZW1iZXJJbmZv",
+          "EjoKBnN0YXR1cxgCIAEoDjIqLnJvbXNnLkd1aWxkTWVtYmVySW5mb0NoYW5n",
+          "ZU50Zi5DaGFuZ2VUeXBlEisKBXR5cGVzGAMgASgLMhwucm9tc2cuRHVuZ2Vv",
+          "bkJhc2VJbmZvTm90aWZ5ImMKCkNoYW5nZVR5cGUSEwoPQ2hhbmdlVHlwZV9K",
+          "b2luEAASEwoPQ2hhbmdlVHlwZV9LaWNrEAESFAoQQ2hhbmdlVHlwZV9MZWF2",
+          "ZRACEhUKEUNoYW5nZVR5cGVfVXBkYXRlEAMiQAoSR3VpbGRNZW1iZXJLaWNr",
+          "UmVxEhQKDGlmU2luZ2xlS2ljaxgBIAEoAxIUCgx0YXJQbGF5ZXJJRHMYAiAD",
+          "KAMiOwoTR3VpbGRNZW1iZXJLaWNrUmVzcBIOCgZyZXN1bHQYASABKAUSFAoM",
+          "dGFyUGxheWVySURzGAIgAygDIiYKFEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSKyAQoOR3VpbGRNZXJnZUluZm8SEAoIYWN0aXZpdHkY",
+          "ASABKAUSJgoIYnVpbGRpbmQYAiADKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5n",
+          "EgwKBGd1aWQYAyABKAMSJgoIaWNvbkluZm8YBCABKAsyFC5yb21zZy5HdWls",
+          "ZEhlYWRJY29uEg0KBWxldmVsGAUgASgFEhMKC21lbWJlckNvdW50GAYgASgF",
+          "EgwKBG5hbWUYByABKAkiLwoSR3VpbGRNb25leVJhbmtSZXNwEhkKEXBsYXll",
+          "ckhpc3RvcnlEYXRhGAEgAygDIg0KC0d1aWxkTm90aWZ5IiUKE0d1aWxkUGVh",
+          "Y2hBcHBseVJlc3ASDgoGcmVzdWx0GAEgASgDIqQBCg5HdWlsZFBlYWNoSW5m",
+          "bxIQCghjYW5QZWFjaBgBIAEoCBISCgppc1BlYWNoaW5nGAIgASgIEhEKCW5l",
+          "ZWRDb3VudBgDIAEoBRIVCg1uZXh0UGVhY2hUaW1lGAQgASgDEhQKDHBlYWNo",
+          "RW5kVGltZRgFIAEoAxIUCgxwZWFjaE93bmVySUQYBiABKAMSFgoOcGVhY2hQ",
+          "bGF5ZXJJRHMYByADKAMiIQoNR3VpbGRQZWFjaFJlcRIQCghpc0NhbmNsZRgB",
+          "IAEoCCIyCg5HdWlsZFBlYWNoUmVzcBIQCghpc0NhbmNsZRgBIAEoCBIOCgZy",
+          "ZXN1bHQYAiABKAUiZwoVR3VpbGRSZWNvbW1lbmRMaXN0UmVxEg0KBWNvdW50",
+          "GAEgASgFEhEKCWlzQ2FuSm9pbhgCIAEoCBIYChBsYXN0R3VpbGRTaG9ydElk",
+          "GAMgASgDEhIKCnNlYXJjaE5hbWUYBCABKAkidwoWR3VpbGRSZWNvbW1lbmRM",
+          "aXN0UmVzcBIgCgZndWlsZHMYASADKAsyEC5yb21zZy5HdWlsZEluZm8SDgoG",
+          "cmVzdWx0GAIgASgDEhIKCnNlYXJjaE5hbWUYAyABKAkSFwoPdG90YWxHdWls",
+          "ZENvdW50GAQgASgDIrEBChBHdWlsZFJlZG90Tm90aWZ5EjYKCmNoYW5nZVR5",
+          "cGUYASABKA4yIi5yb21zZy5HdWlsZFJlZG90Tm90aWZ5LkNoYW5nZVR5cGUS",
+          "DQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9u",
+          "QmFzZUluZm9Ob3RpZnkiKQoKQ2hhbmdlVHlwZRIbChdDaGFuZ2VUeXBlX0Ny",
+          "ZWF0ZUhlbHBlchAAInMKDUd1aWxkUmVzb3VyY2USGAoQYXVjdGlvbk1hdGVy",
+          "aWFscxgBIAEoAxISCgpjb250cmlidXRlGAIgASgDEhEKCW1hdGVyaWFscxgD",
+          "IAEoAxINCgVtb25leRgEIAEoAxISCgpyZXB1dGF0aW9uGAUgASgDIikKEkd1",
+          "aWxkVmVoaWNsZVVzZVJlcRITCgt2ZWhpY2xlSXRlbRgBIAEoAyIkChJHdWls",
+          "ZFZlaGljbGVVc2VSc3ASDgoGcmVzdWx0GAEgASgFIhsKGUd1aWxkV2FydGlt",
+          "ZUluZm9JbmNyZW1lbnQiNQoQR3VpbGRXYXJ0aW1lSXRlbRIRCglpdGVtQ291",
+          "bnQYASABKAUSDgoGaXRlbUlkGAIgASgFIoEBCiBHdWlsZFdhcnRpbWVJdGVt",
+          "UGVybWlzc2lvbkNsaWVudBIzCghpbmZvTGlzdBgBIAMoCzIhLnJvbXNnLkd1",
+          "aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAIgASgOMhYu",
+          "cm9tc2cuV2FydGltZVRvb2xUeXBlIi4KHEd1aWxkV2FydGltZVN0b3JlSXRl",
+          "bUFkZFJlc3ASDgoGcmVzdWx0GAEgASgFIlsKIkd1aWxkV2FydGltZVN0b3Jl",
+          "SXRlbUNhbmNlbFVzZVJlc3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxk",
+          "V2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIjAKGEd1aWxkV2FydGltZVN0",
+          "b3JlSXRlbU50ZhIUCgx3YXJ0aW1lSXRlbXMYASADKAMiKgoaR3VpbGRXYXJ0",
+          "aW1lU3RvcmVQcmVwYXlSZXESDAoEaXRlbRgBIAEoAyJaChtHdWlsZFdhcnRp",
+          "bWVTdG9yZVByZXBheVJlc3ASKwoKcHJlcGF5SXRlbRgBIAEoCzIXLnJvbXNn",
+          "Lkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIpkBCiBHdWlsZFdh",
+          "cnRpbWVUb29sQmVsb25nRGV0YWlsSW5mbxIQCghiYWdJbmRleBgBIAEoBRI5",
+          "Cg50b29sQmVsb25nSW5mbxgCIAEoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRv",
+          "b2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGlt",
+          "ZVRvb2xUeXBlIkoKGkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEhMKC3Jv",
+          "bGVHdWlsZElkGAEgASgDEhcKD3JvbGVVc2luZ1Rvb2xJZBgCIAEoAyI3CiNH",
+          "dWlsZFdhcnRpbWVUb29sQmVsb25nSW5mb0NoYW5nZU50ZhIQCghpbmZvTGlz",
+          "dBgBIAMoAyJwCh1HdWlsZFdhcnRpbWVUb29sQmVsb25nT3BlclJlcRIQCghi",
+          "YWdJbmRleBgBIAEoBRITCgtyb2xlR3VpbGRJZBgCIAEoAxIoCgh0b29sVHlw",
+          "ZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSKAAQodR3VpbGRXYXJ0",
+          "aW1lVG9vbEJlbG9uZ09wZXJSc3ASEAoIYmFnSW5kZXgYASABKAMSDgoGcmVz",
+          "dWx0GAIgASgFEhMKC3JvbGVHdWlsZElkGAMgASgDEigKCHRvb2xUeXBlGAQg",
+          "ASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIngKH0d1aWxkV2FydGltZVRv",
+          "b2xFeGNoYW5nZU9wZXJSZXESEwoLc3JjQmFnSW5kZXgYASABKAUSFgoOdGFy",
+          "Z2V0QmFnSW5kZXgYAiABKAUSKAoIdG9vbFR5cGUYAyABKA4yFi5yb21zZy5X",
+          "YXJ0aW1lVG9vbFR5cGUiiAEKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9w",
+          "ZXJSc3ASDgoGcmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYK",
+          "DnRhcmdldEJhZ0luZGV4GAMgASgDEigKCHRvb2xUeXBlGAQgASgOMhYucm9t",
+          "c2cuV2FydGltZVRvb2xUeXBlImYKIUd1aWxkV2FydGltZVRvb2xSb2xlUGVy",
+          "bWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASABKAMSKAoIdG9vbFR5",
+          "cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiEgoQSGFzQ2xpZW50",
+          "U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgphY3Rpb25OYW1lGAEg",
+          "ASgFEhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Qb3NBbmRTeVN0YXRJ",
+          "bmZvEikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJvUG9zQWN0aW9uSW5m",
+          "bxITCgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNTcGlyaXRDaGFsbGVu",
+          "Z2VSZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVyb2ljU3Bpcml0Q2hh",
+          "bGxlbmdlUmVzEgsKA2VychgBIAEoBSI2ChNIZXJvaWNTcGlyaXRQcmF5UmVz",
+          "Eh8KA2VychgBIAEoDjISLnJvbXNnLkdhbWVTdnJDb2RlIgoKCEluU3RhdHVz",
+          "IhMKEUludmVudG9yeUdyaWRQbGFuInQKGEludml0ZUNyZWF0ZUhlbHBlck5v",
+          "dGlmeRIPCgdndWlsZElkGAEgASgDEhEKCWd1aWxkTmFtZRgCIAEoCRITCgto",
+          "ZWxwZXJDb3VudBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAxINCgV0b2tlbhgF",
+          "IAEoAyI4ChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVSZXESDQoFYWdyZWUYASAB",
+          "KAgSDQoFdG9rZW4YAiABKAMiKgoYSW52aXRlQ3JlYXRlSGVscGVyT3BlUmVz",
+          "Eg4KBnJlc3VsdBgBIAEoBSI0ChpJbnZpdGVDcmVhdGVIZWxwZXJUb2tlblJl",
+          "cRIWCg5pbnZpdGVQbGF5ZXJJZBgBIAEoAyI7ChpJbnZpdGVDcmVhdGVIZWxw",
+          "ZXJUb2tlblJlcxIOCgZyZXN1bHQYASABKAUSDQoFdG9rZW4YAiABKAMiIQoR",
+          "SW52aXRlSW50b1RlYW1SZXESDAoEZ3VpZBgBIAEoAyIkChJJbnZpdGVJbnRv",
+          "VGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIkkKE0ludml0ZU1lcmdlR3VpbGRS",
+          "ZXESEAoIYW5ub3VuY2UYASABKAkSDwoHZ3VpbGRpZBgCIAEoBRIPCgdpc0Fn",
+          "cmVlGAMgASgIIkcKE0ludml0ZU1lcmdlR3VpbGRSZXMSDwoHZ3VpbGRpZBgB",
+          "IAEoAxIPCgdpc0FncmVlGAIgASgIEg4KBnJlc3VsdBgDIAEoBSIuCgtJbnZp",
+          "dGVlUmVzcBIPCgdpc0FncmVlGAEgASgIEg4KBnRlYW1JZBgCIAEoAyIxCg9J",
+          "bnZpdGVlUmVzcFJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEo",
+          "AyIwCg9JdGVtRXhjaGFuZ2VSZXESDQoFY291bnQYASABKAMSDgoGaXRlbUlk",
+          "GAIgASgDIiIKEEl0ZW1FeGNoYW5nZVJlc3ASDgoGcmVzdWx0GAEgASgFIsYC",
+          "ChFJdGVtUHJvY2Vzc1Jlc3VsdBISCgpxaXJCYWdGdWxsGAEgASgDEg8KB3Fp",
+          "ckluQ2QYAiABKAMSLwoNcWlySW52YWxpZENtZBgDIAEoCzIYLnJvbXNnLkl0",
+          "ZW1Qcm9jZXNzUmVzdWx0EhcKD3FpckludmFsaWRQYXJhbRgEIAEoAxIsCgpx",
+          "aXJOb0NvdW50GAUgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NSZXN1bHQSFgoO",
+          "cWlyTm90RXhpdEl0ZW0YBiABKAMSFwoPcWlyTm90UGVybWl0VXNlGAcgASgD",
+          "EhgKEHFpck5vdFJlbGlmZVRpbWUYCCABKAMSLgoMcWlyU3VjY2VlZGVkGAkg",
+          "ASgLMhgucm9tc2cuSXRlbVByb2Nlc3NSZXN1bHQSGQoRcWlyU3VjY2Vzc0Fu",
+          "ZEZ1bGwYCiABKAMiKgoKSXRlbVN0cnVjdBINCgVjb3VudBgBIAEoAxINCgVl",
+          "bnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVlclNwZWNpYWxJdGVtUmVxEhgKEGNh",
+          "cnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZTGVhc2VDYXJlZXJTcGVjaWFsSXRl",
+          "bVJzcBIPCgdlcnJDb2RlGAEgASgFIh8KDUxlYXZlVGVhbVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFIlwKD0xpYnJhcnlDYXJkSW5mbxIOCgZjYXJkSWQYASABKAUS",
+          "FgoOdHJlYXN1cmVVbmxvY2sYAiABKAgSEQoJdHJlYXN1cmVkGAMgASgFEg4K",
+          "BnVubG9jaxgEIAEoCCI6ChRMaWJyYXJ5Q2FyZFVubG9ja1JlcRIOCgZjYXJk",
+          "SWQYASABKAUSEgoKaXNUcmVhc3VyZRgCIAEoCCI3ChVMaWJyYXJ5Q2FyZFVu",
+          "bG9ja1Jlc3ASDgoGY2FyZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSINCgtM",
+          "aWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9uc3RlclVubG9ja1JlcRIRCgltb25z",
+          "dGVySWQYASABKAUiKgoYTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBSIoChVMaWJyYXJ5U3dpdGNoVGhlbWVSZXESDwoHdGhlbWVJ",
+          "ZBgBIAEoAyI5ChZMaWJyYXJ5U3dpdGNoVGhlbWVSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoBRIPCgd0aGVtZUlkGAIgASgDInMKEExpZmVKb2JUaXRsZUluZm8SEAoI",
+          "am9iTGV2ZWwYASABKAUSNAoOam9iVGl0bGVEZXRhaWwYAiADKAsyHC5yb21z",
+          "Zy5MaWZlSm9iVGl0bGVTa2lsbEluZm8SFwoPc2tpbGxFeHRyYVNraWxsGAMg",
+          "AygDIowBChVMaWZlSm9iVGl0bGVTa2lsbEluZm8SLQoJZXh0cmFJbmZvGAEg",
+          "ASgLMhoucm9tc2cuTVZQUmVwb3J0UGxheWVySW5mbxIWCg5vcHRpb25hbFNr",
+          "aWxscxgCIAMoBRIVCg1vcmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVk",
+          "U2tpbGwYBCABKAUiEgoQTGlmZUpvYlRvb2xzSW5mbyINCgtMaWZlam9iSW5m",
+          "byIJCgdMb25nU2V0Ig0KC0xvdHRlcnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0",
+          "YRIQCghpc0Jyb2tlbhgBIAEoCBINCgVpc1BldBgCIAEoCBIRCglpdGVtQ291",
+          "bnQYAyABKAUSDgoGaXRlbUlkGAQgASgFEg4KBnBvb2xJZBgFIAEoAyIoChdM",
+          "b3R0ZXJ5TW9kdWxlRGFpbHlDb3VudBINCgVjb3VudBgBIAEoAyJjChFMb3R0",
+          "ZXJ5UGl0eVJlY29yZBIUCgxoaXRQaXR5Q291bnQYASABKAMSEQoJbXVzdENv",
+          "dW50GAIgASgFEhEKCXBpdHlDb3VudBgDIAEoBRISCgp0b3RhbENvdW50GAQg",
+          "ASgDIkUKD0xvdHRlcnlQb29sRGF0YRISCgpkYWlseUNvdW50GAEgASgDEg4K",
+          "BmlzT3BlbhgCIAEoCBIOCgZwb29sSWQYAyABKAUiKgoKTG90dGVyeVJlcRIO",
+          "CgZwb29sSWQYASABKAUSDAoEdHlwZRgCIAEoBSKUAQoLTG90dGVyeVJlc3AS",
+          "KAoIaXRlbUxpc3QYASADKAsyFi5yb21zZy5Mb3R0ZXJ5SXRlbURhdGESEwoL",
+          "cGl0eVJlY29yZHMYAiADKAMSKAoIcG9vbERhdGEYAyABKAsyFi5yb21zZy5M",
+          "b3R0ZXJ5UG9vbERhdGESDgoGcmVzdWx0GAQgASgFEgwKBHR5cGUYBSABKAMi",
+          "OwoOTUdHdWlsZEluZm9SZXMSKQoJZ3VpbGRJbmZvGAEgASgLMhYucm9tc2cu",
+          "R3VpbGREZXRhaWxJbmZvIlUKDk1HR3VpbGRMaXN0UmVzEiAKBmd1aWxkcxgB",
+          "IAMoCzIQLnJvbXNnLkd1aWxkSW5mbxITCgttZW1iZXJDb3VudBgCIAEoBRIM",
+          "CgR0eXBlGAMgASgFIjIKDE1haWxJdGVtTGlzdBIiCgVpdGVtcxgBIAMoCzIT",
+          "LnJvbXNnLkl0ZW1CYXNlSW5mbyILCglNYXBOb3RpZnkiDAoKTWFya05vdGlm",
+          "eSILCglNYXRjaEluZm8iPAoWTWVkaWNpbmVzQXV0b1VzZVNldFJlcxISCgph",
+          "dXRvVXNlU2V0GAEgASgDEg4KBnJlc3VsdBgCIAEoAyI8ChdNZXJnZUd1aWxk",
+          "RGV0YWlsRGF0YVJlcRIPCgdndWlsZGlkGAEgASgDEhAKCGlzSW52aXRlGAIg",
+          "ASgIIooCChdNZXJnZUd1aWxkRGV0YWlsRGF0YVJlcxIQCghhbm5vdW5jZRgB",
+          "IAEoCRIVCg1jYW5NZXJnZUNvdW50GAIgASgFEi8KEGludml0ZWRHdWlsZERh",
+          "dGEYAyABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIVCg1sYXN0TWVyZ2VU",
+          "aW1lGAQgASgDEhEKCW1lbWJlcmlkcxgFIAMoAxIrCgxuZXdHdWlsZERhdGEY",
+          "BiABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIOCgZyZXN1bHQYByABKAUS",
+          "LgoPdGFyZ2V0R3VpbGREYXRhGAggASgLMhUucm9tc2cuR3VpbGRNZXJnZUlu",
+          "Zm8iNAoQTWVyZ2VHdWlsZE9wZVJlcRIPCgdndWlsZGlkGAEgASgFEg8KB2lz",
+          "QWdyZWUYAiABKAgiMwoQTWVyZ2VHdWlsZE9wZVJlcxIPCgdndWlsZGlkGAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoBSIjCgxNb3VudEV0Y2hhbnQSEwoLZXRDaGFu",
+          "dERhdGEYASADKAUiRwoWTW91bnRFdGNoYW50UmVmcmVzaFJlcRIPCgdtb3Vu",
+          "dElkGAEgASgFEgwKBHBhcnQYAiABKAUSDgoGcGxhbklkGAMgASgFImQKF01v",
+          "dW50RXRjaGFudFJlZnJlc2hSZXNwEg0KBWNmZ0lkGAEgASgFEioKA3JlcRgC",
+          "IAEoCzIdLnJvbXNnLk1vdW50RXRjaGFudFJlZnJlc2hSZXESDgoGcmVzdWx0",
+          "GAMgASgFIlMKE01vdW50RXRjaGFudFNhdmVSZXESDQoFY2ZnSWQYASABKAUS",
+          "DwoHbW91bnRJZBgCIAEoBRIMCgRwYXJ0GAMgASgFEg4KBnBsYW5JZBgEIAEo",
+          "BSImChRNb3VudEV0Y2hhbnRTYXZlUmVzcBIOCgZyZXN1bHQYASABKAUiLgoJ",
+          "TW91bnRJbmZvEhAKCGlzUmlkaW5nGAEgASgIEg8KB21vdW50SWQYAiABKAMi",
+          "OQoWTW91bnRTZXRFdGNoYW50UGxhblJlcRIPCgdtb3VudElkGAEgASgFEg4K",
+          "BnBsYW5JZBgCIAEoBSIpChdNb3VudFNldEV0Y2hhbnRQbGFuUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUiJQoJTXNnRFNJbmZvEgwKBGRhdGEYASABKAwSCgoCaWQY",
+          "AiABKAMiEQoPTmV3QWN0aXZpdHlJbmZvIlwKDU5vdGlmeUludml0ZWUSEgoK",
+          "aW52aXRlR3VpZBgBIAEoAxI3ChN0ZWFtVG90YWxTaW1wbGVJbmZvGAIgASgL",
+          "Mhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyINCgtPZmZsaW5lSW5mbyIO",
+          "CgxPbmVQaWVjZUluZm8iRQoQUGFyYWdvbkxldmVsUnVuZRIOCgZwb2ludHMY",
+          "ASABKAMSIQoEcnVuZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbyJnChpQ",
+          "YXVzZUhpZ2hNdWx0aXBsaWVyVGltZVJzcBIbChNjb25zdW1lZFRpbWVTZWNv",
+          "bmRzGAEgASgDEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAIgASgDEg4KBnJl",
+          "c3VsdBgDIAEoBSIJCgdQYXlJbmZvIh8KDFBheVJlc3VsdFJlcRIPCgdvcmRl",
+          "cklkGAEgASgJIjAKDVBheVJlc3VsdFJlc3ASDwoHb3JkZXJJZBgBIAEoCRIO",
+          "CgZyZXN1bHQYAiABKAUi6QEKDFBlcnNvbmFsSW5mbxIVCg1hdmF0YXJGcmFt",
+          "ZUlkGAEgASgFEhAKCGF2YXRhcklkGAIgASgFEhQKDGJhY2tncm91bmRJZBgD",
+          "IAEoBRISCgpkZWNhbEluZm9zGAQgAygDEgwKBG1vb2QYBSABKAUSFwoPcGVy",
+          "c29uYWxUaXRsZUlkGAYgASgFEhAKCHBsYW5OYW1lGAcgASgJEhEKCXJvbGVJ",
+          "bmZvcxgIIAMoAxIbChNzaG93Y2FzZVZpc2libGVMaXN0GAkgAygFEgwKBHNp",
+          "Z24YCiABKAkSDwoHdGhlbWVJZBgLIAEoBSJ3ChJQZXJzb25hbFVwdm90ZUxp",
+          "c3QSMwoFaW5mb3MYASADKAsyJC5yb21zZy5QZXJzb25hbFVwdm90ZUxpc3Qu",
+          "SW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
+          "ZRgCIAEoAzoCOAEiCQoHUGV0SW5mbyJXChRQbGF5ZXJBY3Rpdml0eVN0YXRl",
+          "cxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIhLnJvbXNnLlBsYXll",
+          "ckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFjdGl2aXR5VXBkYXRl",
+          "U3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21zZy5QbGF5ZXJBY3Rp",
+          "dml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXESDQoF",
+          "aW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVzcBIN",
+          "CgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoRUGxheWVySGlzdG9y",
+          "eUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkKEWhpc3RvcnlDb250",
+          "cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAKCHBsYXllcklkGAQg",
+          "ASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2VuZFRpbWUYASABKAMS",
+          "DwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNTZXRDZmdSZXESDwoH",
+          "bW91bnRJZBgBIAEoBRIKCgJ0cBgCIAEoBSJLChZQbGF5ZXJNb3VudHNTZXRD",
+          "ZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50SWQYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRSZXESCgoCdHAYASAB",
+          "KAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVzdWx0GAEgASgFEgoK",
+          "AnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoGcGxvdElkGAEgASgD",
+          "IlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hEYXRhGAEgAygFEg8K",
+          "B2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4KBnJvbGVJZBgEIAEo",
+          "AyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFwcGVuZE9ubHkYASAB",
+          "KAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRTa2lsbE9ubHlCdWZm",
+          "Ij8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgDEg8KB3ByZXNzZWQY",
+          "AiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0ZUhlbHBlckFwcGx5",
+          "UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMoAyJPChVQdWxsTWVy",
+          "Z2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMoAxIOCgZyZXN1bHQY",
+          "AiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxsUmVjb21tZW5kTWVy",
+          "Z2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUi",
+          "RgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4TGF5",
+          "ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVlcnlDbGltYlRvd2Vy",
+          "Rmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgdyZXN1bHRz",
+          "GAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIRCglyZXN1bHRJZHMY",
+          "ASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIPCgdyZXN1bHRzGAEg",
+          "AygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxpdGVU",
+          "ZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pvaW5FbGl0ZUdyb3Vw",
+          "UmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoWUXVpY2tKb2luRWxp",
+          "dGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgLMhEucm9tc2cu",
+          "RWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlUZWFtTWVtYmVy",
+          "UmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgI",
+          "EhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEoDjIULnJvbXNn",
+          "LlJhbGx5VGVhbVR5cGUiZwobUmFsbHlUZWFtTWVtYmVyUmVzcG9uc2VSZXNw",
+          "Eg8KB2lzQWdyZWUYASABKAgSJwoJcmFsbHlUeXBlGAIgASgOMhQucm9tc2cu",
+          "UmFsbHlUZWFtVHlwZRIOCgZyZXN1bHQYAyABKAUiNgoPUmFsbHlUZWFtTm90",
+          "aWZ5EhAKCG9wZXJHdWlkGAEgASgDEhEKCXJhbGx5VHlwZRgCIAEoAyI3CgxS",
+          "YWxseVRlYW1SZXESJwoJcmFsbHlUeXBlGAEgASgOMhQucm9tc2cuUmFsbHlU",
+          "ZWFtVHlwZSIyCg1SYWxseVRlYW1SZXNwEhEKCXJhbGx5VHlwZRgBIAEoAxIO",
+          "CgZyZXN1bHQYAiABKAUiMwofUmVjZWl2ZUd1aWxkV2Vla0FjdGl2ZVJld2Fy",
+          "ZFJlcRIQCghyZXdhcmRJZBgBIAEoAyJDCh9SZWNlaXZlR3VpbGRXZWVrQWN0",
+          "aXZlUmV3YXJkUmVzEg4KBnJlc3VsdBgBIAEoBRIQCghyZXdhcmRJZBgCIAEo",
+          "AyIpChdSZWNlaXZlT2ZmbGluZVJld2FyZFJzcBIOCgZyZXN1bHQYASABKAUi",
+          "SQoSUmVmaW5lVG90ZW1BdHRyUmVxEg4KBmF0dHJJZBgBIAEoAxIRCgl0b3Rl",
+          "bUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MYAyABKAUiWgoTUmVmaW5lVG90ZW1B",
+          "dHRyUmVzcBIOCgZhdHRySWQYASABKAMSDgoGcmVzdWx0GAIgASgFEhEKCXRv",
+          "dGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBvcxgEIAEoAyJRChNSZWZpbmVUb3Rl",
+          "bVNraWxsUmVxEhUKDXNraWxsQm9va0d1aWQYASABKAMSEQoJdG90ZW1HdWlk",
+          "GAIgASgDEhAKCHRvdGVtUG9zGAMgASgFImIKFFJlZmluZVRvdGVtU2tpbGxS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBRIVCg1za2lsbEJvb2tHdWlkGAIgASgDEhEK",
+          "CXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBvcxgEIAEoAyIlChZSZWZyZXNo",
+          "U29jaWFsT3V0Zml0UmVzEgsKA2VychgBIAEoBSIOCgxSZXN1bHROb3RpZnki",
+          "DAoKUmV2aXZlSW5mbyINCgtSb2xlR210RGF0YSItChdSb2xlTG9hZEZpbmlz",
+          "aGVkUmVxdWVzdBoSChBHYW1lU3RhcnRSZXF1ZXN0Ij4KF1JvbGVTa2lsbFBs",
+          "YXlFZmZlY3RJbmZvEhAKCGVmZmVjdElkGAEgASgFEhEKCXRpY2tQb2ludBgC",
+          "IAEoAyIgCg5Sb29tUXVpdE5vdGlmeRIOCgZyb29tSWQYASABKAMiCwoJUnBj",
+          "VmFsdWVzIjgKElNhdmVNZXJnZU1lbWJlclJlcRIPCgdndWlsZGlkGAEgASgD",
+          "EhEKCW1lbWJlcmlkcxgCIAMoAyJIChJTYXZlTWVyZ2VNZW1iZXJSZXMSDwoH",
+          "Z3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMSDgoGcmVzdWx0GAMg",
+          "ASgFIhIKEFNjZW5lUG9pbnROb3RpZnkiqgEKFVNlYXNvblBhZ2VHZXREYXRh",
+          "UmVzcBI+CglyYW5rU2NvcmUYASADKAsyKy5yb21zZy5TZWFzb25QYWdlR2V0",
+          "RGF0YVJlc3AuUmFua1Njb3JlRW50cnkSDgoGcmVzdWx0GAIgASgFEg8KB3N0",
+          "YWdlSUQYAyABKAMaMAoOUmFua1Njb3JlRW50cnkSCwoDa2V5GAEgASgDEg0K",
+          "BXZhbHVlGAIgASgDOgI4ASI7ChxTZWFzb25QYWdlUHV0T25Ib25vckJhZGdl",
+          "UmVxEgoKAmlkGAEgASgDEg8KB2lzUHV0T24YAiABKAgiLwodU2Vhc29uUGFn",
+          "ZVB1dE9uSG9ub3JCYWRnZVJlc3ASDgoGcmVzdWx0GAEgASgFIjQKHlNlYXNv",
+          "blBhZ2VSZWNlaXZlUmFua1Jld2FyZFJlcRISCgpyYW5rUmV3YXJkGAEgAygD",
+          "IkgKH1NlYXNvblBhZ2VSZWNlaXZlUmFua1Jld2FyZFJlc3ASFQoNcmVjZWl2",
+          "ZVJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiPAoVU2Vhc29uUmVmaW5l",
+          "R2l2ZVVwUmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIQCghyZWZpbmVJZBgCIAMo",
+          "BSIoChZTZWFzb25SZWZpbmVHaXZlVXBSZXNwEg4KBnJlc3VsdBgBIAEoBSI8",
+          "ChVTZWFzb25SZWZpbmVSZWNhc3RSZXESEQoJZXF1aXBUeXBlGAEgASgFEhAK",
+          "CHJlZmluZUlkGAIgAygFIjsKFlNlYXNvblJlZmluZVJlY2FzdFJlc3ASEQoJ",
+          "ZXF1aXBUeXBlGAEgASgJEg4KBnJlc3VsdBgCIAEoBSJRChlTZWFzb25SZWZp",
+          "bmVTZWxlY3RBdHRyUmVxEhEKCWVxdWlwVHlwZRgBIAMoBRIPCgdncm91cElk",
+          "GAIgASgJEhAKCHJlZmluZUlkGAMgASgFIj8KGlNlYXNvblJlZmluZVNlbGVj",
+          "dEF0dHJSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
+          "LAoMU2Vhc29uUmV3YXJkEhwKFHNlcmlhbGl6ZVRvQnl0ZUFycmF5GAEgASgD",
+          "IkoKE1NlYXNvblN0YWdlVGltZUluZm8SDwoHZW5kVGltZRgBIAEoAxIPCgdz",
+          "dGFnZUlkGAIgASgDEhEKCXN0YXJ0VGltZRgDIAEoAyJxChdTZWFzb25TdGF0",
+          "ZUNoYW5nZU5vdGlmeRIqCg5uZXdTZWFzb25TdGF0ZRgBIAEoCzISLnJvbXNn",
+          "LlNlYXNvblN0YXRlEioKDm9sZFNlYXNvblN0YXRlGAIgASgLMhIucm9tc2cu",
+          "U2Vhc29uU3RhdGUiKwoZU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIOCgZw",
+          "bGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlc3ASLQoD",
+          "cmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIO",
+          "CgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXES",
+          "DgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1lGAIgASgJIl0KG1NlYXNvblRh",
+          "bGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEYASABKAsyIS5yb21zZy5TZWFz",
+          "b25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiABKAUiKgoWU2Vh",
+          "c29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxlbnRJZBgBIAEoAyI7ChdTZWFz",
+          "b25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1bHQYASABKAUSEAoIdGFsZW50",
+          "SWQYAiABKAkingIKFFNlYXNvblRpbWVJbmZvTm90aWZ5EhwKFHNlYXNvbkJy",
+          "ZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNvblN0YXJ0VGltZRgCIAEoAxIb",
+          "ChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgDEhkKEXNob3dDb3VudERvd25U",
+          "aW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8YBSADKAsyLi5yb21zZy5TZWFz",
+          "b25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJbmZvRW50cnkaUAoSU3RhZ2VU",
+          "aW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJv",
+          "bXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgBIjMKE1NldENsaW1Ub3dlclBl",
+          "dHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldEluZm8iQwoTU2V0Q2xp",
+          "bVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygLMg4ucm9tc2cuUGV0SW5mbxIO",
+          "CgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVtYmxlbVJlcRIRCgllbWJsZW1Q",
+          "b3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgB",
+          "IAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoGcmVzdWx0GAMgASgFIjkKF1Nl",
+          "dEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJlc3VsdBgBIAEoBRIOCgZzdGF0",
+          "dXMYAiABKAgiIgoPU2V0SWRsZUVtb2ppUmVxEg8KB2Vtb2ppSWQYASABKAUi",
+          "MgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2ppSWQYASABKAMSDgoGcmVzdWx0",
+          "GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0aW9uUmVxEg0KBWlzQWRkGAEg",
+          "ASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdTZXRNb25zdGVyQ29sbGVjdGlv",
+          "blJzcBINCgVpc0FkZBgBIAEoCBIRCgltb25zdGVySWQYAiABKAMSDgoGcmVz",
+          "dWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVxEhIKCmVtYmxlbUd1aWQYASAB",
+          "KAMSEQoJZW1ibGVtUG9zGAIgAygDIl8KD1NldFVwRW1ibGVtUmVzcBISCgpl",
+          "bWJsZW1HdWlkGAEgASgJEhEKCWVtYmxlbVBvcxgCIAEoAxIVCg1vbGRFbWJs",
+          "ZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSI0Cg1TZXRVcFRvdGVtUmVx",
+          "EhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3RlbVBvcxgCIAEoBSJbCg5TZXRV",
+          "cFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIg",
+          "ASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBvcxgEIAEoAyI6ChFT",
+          "aG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3VudBgBIAEoAxITCgtjb21tb2Rp",
+          "dHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglTaWVnZURhdGEiEwoRU2llZ2VS",
+          "ZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhTa2lsbFBsYW5VcGRhdGVSZXES",
+          "EwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxhbhgCIAEoBSIwCh5Ta2lsbEdy",
+          "b3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFImYKDFNr",
+          "aWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAKCGlzTWFudWFsGAIgASgIEg4K",
+          "Bm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5mbxgEIAEoAxIRCglzb2NrZXRO",
+          "dW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQCghpc01hbnVhbBgBIAEoCBIO",
+          "CgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNldFJlcRIMCgRwbGFuGAEgASgF",
+          "Ii4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4YASABKAMSDgoGcmVzdWx0GAIg",
+          "ASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXESDQoFZ2VucmUYASABKAUiJgoU",
+          "U2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVzdWx0GAEgASgFIg0KC1N0YWdl",
+          "Tm90aWZ5IisKF1N0YWdlUmV3YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRz",
+          "GAEgAygDIlcKGFN0YWdlUmV3YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASAB",
+          "KAsyHi5yb21zZy5TdGFnZVJld2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQY",
+          "AiABKAUiJQoSU3RhZ2VSZXdhcmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUi",
+          "NgoTU3RhZ2VSZXdhcmRHYWluUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3Rh",
+          "Z2VJZBgCIAEoAyJKChpTdGFydEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRy",
+          "ZW1haW5pbmdUaW1lU2Vjb25kcxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoP",
+          "U3RvcmFnZUhvbGVJbmZvIiIKEFN1c3BlbmRSZWFzb25SZXMSDgoGcmVhc29u",
+          "GAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoEcGxhbhgBIAEoBSI8Cg5Td2l0",
+          "Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwKBHBsYW4YAiABKAMSDgoGcmVz",
+          "dWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFPbmNlUmVxEg8KB2d1aWxkaWQY",
+          "ASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VSZXMihAEKFVN5c3RlbUJvYXJk",
+          "Q2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUSJwoJcGFyYW1MaXN0GAIgAygL",
+          "MhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghwbGF5ZXJJZBgDIAEoAxIgCgZz",
+          "b3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3VyY2UiEQoPU3lzdGVtUmVzZXRJ",
+          "bmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVzEiUKCGJhc2VJbmZvGAEgAygL",
+          "MhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIwChpUZWFt",
+          "Q29uZmlybVJlbWluZGVyc05vdGlmeRISCgptZW1iZXJHdWlkGAEgASgDIkIK",
+          "F1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAKCHBsYXllcklkGAEgASgDEhUK",
+          "DXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVhbUNvbmZpcm1SZW1pbmRlcnNS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVhbUNyZWF0ZVJlcRISCgpsaW1p",
+          "dFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQYAiABKAMSEAoIdGFyZ2V0SWQY",
+          "AyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJEhAKCHRlYW1EZXNjGAUgASgJ",
+          "EiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cuVGVhbVR5cGUiUwoOVGVhbUNy",
+          "ZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAxIhCgh0",
+          "ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1UeXBlIs0BCg5UZWFtRGV0YWls",
+          "SW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzImLnJvbXNnLlRlYW1EZXRhaWxJ",
+          "bmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxhZ0xpc3QYAiADKAsyEy5yb21z",
+          "Zy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEoCzIVLnJvbXNnLlRlYW1TaW1w",
+          "bGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeRIO",
+          "CgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JDb2RlGAIgASgFEhQKDGNh",
+          "bmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQYBCABKAMSLwoPZHVuZ2Vv",
+          "bkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2VvbkluaXREYXRhEkQKCnJl",
+          "YWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50ZXJSZWFkeVF1ZXVlTm90",
+          "aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1ZXVlRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxUZWFtRmxhZ0luZm8iMwoR",
+          "VGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cYASABKAgSDAoEdHlwZRgC",
+          "IAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3ASEAoIaXNGb2xsb3cYASABKAgS",
+          "DgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyABKAMiEwoRVGVhbUludml0ZUxp",
+          "c3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikKBGxpc3QYASADKAsyGy5y",
+          "b21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZyZXN1bHQYAiABKAUiagoU",
+          "VGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2Vu",
+          "dGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgF",
+          "EgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhw",
+          "UGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIgASgDEhIKCm1heE1wVmFs",
+          "dWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEhgKEHBsYXllckxpZmVTdGF0",
+          "dXMYBSABKAMSCwoDcG9zGAYgASgDIl4KHVRlYW1NZW1iZXJCYXR0bGVJbmZv",
+          "Q2hhbmdlUmVzEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVt",
+          "YmVyQmF0dGxlSW5mbxIMCgRndWlkGAIgASgDIrcBChRUZWFtTWVtYmVyQ2hh",
+          "bmdlUmVzcBI/CgptZW1iZXJMaXN0GAEgAygLMisucm9tc2cuVGVhbU1lbWJl",
+          "ckNoYW5nZVJlc3AuTWVtYmVyTGlzdEVudHJ5Eg4KBnRlYW1JZBgCIAEoAxpO",
+          "Cg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgL",
+          "Mhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgBIqEDChRUZWFtTWVt",
+          "YmVyRGV0YWlsSW5mbxIvCgpiYXR0bGVJbmZvGAEgASgLMhsucm9tc2cuVGVh",
+          "bU1lbWJlckJhdHRsZUluZm8SLQoJY2hhdFN0YXRlGAIgASgOMhoucm9tc2cu",
+          "VGVhbU1lbWJlckNoYXRTdGF0ZRIOCgZnZW5kZXIYAyABKAUSDAoEZ3VpZBgE",
+          "IAEoAxIRCglndWlsZE5hbWUYBSABKAkSEAoIaXNGb2xsb3cYBiABKAgSFwoP",
+          "aXNGb3JiaWRkZW5DaGF0GAcgASgIEgsKA2pvYhgIIAEoBRIUCgxqb2luVGVh",
+          "bVRpbWUYCSABKAMSDQoFbGV2ZWwYCiABKAUSDgoGbGluZUlkGAsgASgFEg0K",
+          "BW1hcElkGAwgASgFEhkKEW11bHRpRHVuZ2VvbkJ5dGVzGA0gASgMEgwKBG5h",
+          "bWUYDiABKAkSMQoLb25saW5lU3RhdGUYDyABKA4yHC5yb21zZy5UZWFtTWVt",
+          "YmVyT25saW5lU3RhdGUSEQoJdGVhbUluZGV4GBAgASgFEg0KBXRpdGxlGBEg",
+          "ASgDIpUBChhUZWFtTWVtYmVySW5kZXhDaGFuZ2VSZXMSRQoLbWVtYmVySW5k",
+          "ZXgYASADKAsyMC5yb21zZy5UZWFtTWVtYmVySW5kZXhDaGFuZ2VSZXMuTWVt",
+          "YmVySW5kZXhFbnRyeRoyChBNZW1iZXJJbmRleEVudHJ5EgsKA2tleRgBIAEo",
+          "AxINCgV2YWx1ZRgCIAEoBToCOAEiTwoRVGVhbU9wZXJhdGVOb3RpZnkSJgoE",
+          "b3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRhcmdl",
+          "dEd1aWQYAiABKAMiTAoOVGVhbU9wZXJhdGVSZXESJgoEb3BlchgBIAEoDjIY",
+          "LnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRhcmdldEd1aWQYAiABKAMi",
+          "XQoPVGVhbU9wZXJhdGVSZXNwEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFt",
+          "T3BlcmF0aW9uVHlwZRIOCgZyZXN1bHQYAiABKAUSEgoKdGFyZ2V0R3VpZBgD",
+          "IAEoAyIhCg5UZWFtUmVjcnVpdFJlcRIPCgdjb250ZW50GAEgASgJIiEKD1Rl",
+          "YW1SZWNydWl0UmVzcBIOCgZyZXN1bHQYASABKAUiMAoOVGVhbVNldEZsYWdS",
+          "ZXESEAoIZmxhZ0luZm8YASABKAMSDAoEc2xvdBgCIAEoBSJTCg9UZWFtU2V0",
+          "RmxhZ1Jlc3ASEAoIZmxhZ0luZm8YASABKAMSEAoIb3Blckd1aWQYAiABKAMS",
+          "DgoGcmVzdWx0GAMgASgFEgwKBHNsb3QYBCABKAMiQwoSVGVhbVRhcmdldEFu",
+          "ZEVuZW15EhYKDmxlYWRlclRhcmdldElkGAEgASgDEhUKDXRlYW1FbmVteUxp",
+          "c3QYAiADKAMiygEKE1RlYW1Ub3RhbERldGFpbEluZm8SIwoEaW5mbxgBIAEo",
+          "CzIVLnJvbXNnLlRlYW1EZXRhaWxJbmZvEj4KCm1lbWJlckxpc3QYAiADKAsy",
+          "Ki5yb21zZy5UZWFtVG90YWxEZXRhaWxJbmZvLk1lbWJlckxpc3RFbnRyeRpO",
+          "Cg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgL",
+          "Mhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgBImEKE1RlYW1Ub3Rh",
+          "bFNpbXBsZUluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJ",
+          "bmZvEiUKCm1lbWJlckxpc3QYAiADKAsyES5yb21zZy5NZW1iZXJJbmZvIhIK",
+          "EFRlbGVwb3J0UmVzcG9uc2UiKwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJl",
+          "cRIOCgZ6b25lSWQYASABKAMiGwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJl",
+          "cyJbChZUZXJyaXRvcnlBdXRvQmlkU2V0UmVxEhIKCmluaXRpYWxCaWQYASAB",
+          "KAMSDgoGbWF4QmlkGAIgASgDEg0KBXN0eWxlGAMgASgFEg4KBnpvbmVJZBgE",
+          "IAEoBSIYChZUZXJyaXRvcnlBdXRvQmlkU2V0UmVzIrMBCiBUZXJyaXRvcnlB",
+          "dXRvQmlkU2V0dGluZ0NoYW5nZU50ZhISCgppbml0aWFsQmlkGAEgASgDEi4K",
+          "CGlzQWN0aXZlGAIgASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0YXRl",
+          "Eg4KBm1heEJpZBgDIAEoAxIrCgVzdHlsZRgEIAEoDjIcLnJvbXNnLlRlcnJp",
+          "dG9yeUF1dG9CaWRTdHlsZRIOCgZ6b25lSWQYBSABKAMivQEKFFRlcnJpdG9y",
+          "eUZhdGlndWVJbmZvEhcKD2ZhdGlndWVCdWZmUGlsZRgBIAEoBRIYChBmYXRp",
+          "Z3VlRW50ZXJUaW1lGAIgASgDEh4KFmZhdGlndWVLaWxsUGxheWVyQ291bnQY",
+          "AyABKAUSGAoQZmF0aWd1ZUxlYXZlVGltZRgEIAEoAxIbChNsYXN0QWRkQnVm",
+          "ZlBpbGVUaW1lGAUgASgDEhsKE2xhc3REZWxCdWZmUGlsZVRpbWUYBiABKAMi",
+          "MAoNVGl0bGVMZXZlbFJzcBIOCgZyZXN1bHQYASABKAUSDwoHdGl0bGVJZBgC",
+          "IAEoAyI/ChlUb1NjZW5lRW50ZXJEdW5nZW9uUmVzdWx0EhEKCWR1bmdlb25J",
+          "ZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIiUKEFRvdGVtQXBwcmFpc2VSZXES",
+          "EQoJaXRlbUd1aWRzGAEgAygDIlAKEVRvdGVtQXBwcmFpc2VSZXNwEisKDmFw",
+          "cHJhaXNlUmVzdWx0GAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJl",
+          "c3VsdBgCIAEoBSIqChhUb3RlbUNoYW5nZVRvdGVtTmFtZVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFIgsKCVRvdGVtSW5mbyIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBSIqChNUcmFpbmluZ0FpbUF3YXJkUmVxEhMKC2FpbUF3YXJk",
+          "SWRzGAEgAygDIiYKFFRyYWluaW5nQWltQXdhcmRSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoBSIrChlUcmFpbmluZ0NoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoBSJFCh1UcmFpbmluZ0NoYWxsZW5nZVJlY29ubmVjdFJlcxIPCgdlbmRU",
+          "aW1lGAEgASgDEhMKC3RvdGFsRGFtYWdlGAIgASgDIisKGVRyYWluaW5nQ2hh",
+          "bGxlbmdlUmVzZXRSZXMSDgoGcmVzdWx0GAEgASgFIi8KHVRyYWluaW5nRXhp",
+          "dENoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIUChJUcmFpbmlu",
+          "Z0dyb3VuZEluZm8iVAoUVHJhaW5pbmdSZWNvbm5lY3RSZXMSDAoEYm9keRgB",
+          "IAEoBRILCgNlbGUYAiABKAUSEwoLaXNDaGFsbGVuZ2UYAyABKAUSDAoEcmFj",
+          "ZRgEIAEoBSJPChxUcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVxEhAKCGJv",
+          "ZHlUeXBlGAEgASgFEg8KB2VsZW1lbnQYAiABKAUSDAoEcmFjZRgDIAEoBSIv",
+          "Ch1UcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAUiDgoMVHJlYXN1cmVJbmZvIjAKDlVuTG9ja0hlYWRJY29uEgoKAmlkGAEg",
+          "ASgFEhIKCnJlbW92ZXRpbWUYAiABKAMiKgoYVXBkYXRlQ3VyUGVyc29uYWxQ",
+          "bGFuUmVxEg4KBnBsYW5JZBgBIAEoBSI7ChlVcGRhdGVDdXJQZXJzb25hbFBs",
+          "YW5SZXNwEg4KBnBsYW5JZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMwoOVXBk",
+          "YXRlR3VpZGVSZXESEAoIZ3VpZGVJZHMYASADKAMSDwoHcmVjb3JkcxgCIAMo",
+          "AyIlChVVcGRhdGVJbmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgBIAEoAyI7ChtV",
+          "cGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDAoEaW5mbxgBIAEoAxIOCgZw",
+          "bGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBlYXJhbmNlUmVzcBIv",
+          "CgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VS",
+          "ZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVS",
+          "ZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIgASgJIlsKGlVwZGF0",
+          "ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIgLnJvbXNnLlVw",
+          "ZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIjIKHFVw",
+          "ZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFyZ2VJZBgBIAEo",
+          "AyJYChBVcGdyYWRlRW1ibGVtUmVxEhoKEmNvbnN1bWVFbWJsZW1HdWlkcxgB",
+          "IAMoAxIUCgxjb25zdW1lSXRlbXMYAiADKAMSEgoKZW1ibGVtR3VpZBgDIAEo",
+          "AyI3ChFVcGdyYWRlRW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoBSJBChVVcGdyYWRlVG90ZW1TeXN0ZW1SZXESFAoMY29u",
+          "c3VtZUl0ZW1zGAEgAygDEhIKCnRvdGVtR3VpZHMYAiADKAMiOwoWVXBncmFk",
+          "ZVRvdGVtU3lzdGVtUmVzcBIRCglnYWluSXRlbXMYASADKAUSDgoGcmVzdWx0",
+          "GAIgASgFIiMKEVVwdm90ZVBlcnNvbmFsUmVxEg4KBnJvbGVJZBgBIAEoAyJL",
+          "ChJVcHZvdGVQZXJzb25hbFJlc3ASJQoDcmVxGAEgASgLMhgucm9tc2cuVXB2",
+          "b3RlUGVyc29uYWxSZXESDgoGcmVzdWx0GAIgASgFIg8KDVVzZXJUcmFkZUlu",
+          "Zm8iLwoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg0KBWluZGV4",
+          "GAEgASgFImQKHldhcmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcxIyCgNy",
+          "ZXEYASABKAsyJS5yb21zZy5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5S",
+          "ZXESDgoGcmVzdWx0GAIgASgFIg4KDFdhcmRSb2JlSW5mbyI5CiFXYXJkUm9i",
+          "ZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VSZXESFAoMYXBwZWFyYW5jZUlkGAEg",
+          "ASgFIjQKIldhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFIq4BCh1XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJl",
+          "cRJKCgthcHBlYXJhbmNlcxgBIAMoCzI1LnJvbXNnLldhcmRSb2JlU2F2ZUFw",
+          "cGVhcmFuY2VQbGFuUmVxLkFwcGVhcmFuY2VzRW50cnkSDQoFaW5kZXgYAiAB",
+          "KAUaMgoQQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUY",
+          "AiABKAU6AjgBImIKHVdhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVzEjEK",
+          "A3JlcRgBIAEoCzIkLnJvbXNnLldhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFu",
+          "UmVxEg4KBnJlc3VsdBgCIAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoL",
+          "YXBwcmVhbmNlSWQYASABKAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2Jl",
+          "U2V0TGlrZVJlc3ASDgoGcmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2Nr",
+          "TnRmEhQKDGFwcGVhcmFuY2VJZBgBIAEoCSI0ChxXYXJkUm9iZVVzZUFwcGVh",
+          "cmFuY2VBdHRyUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSJgChxXYXJkUm9i",
+          "ZVVzZUFwcGVhcmFuY2VBdHRyUmVzEjAKA3JlcRgBIAEoCzIjLnJvbXNnLldh",
+          "cmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJSZXESDgoGcmVzdWx0GAIgASgFIjEK",
+          "GFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcRIVCg1hcHBlYXJhbmNlSWRzGAEg",
+          "AygDIlgKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcxIsCgNyZXEYASABKAsy",
+          "Hy5yb21zZy5XYXJkUm9iZVVzZUFwcGVhcmFuY2VSZXESDgoGcmVzdWx0GAIg",
+          "ASgFIiQKDldpbGRBRktJbmZvUnNwEhIKCmN1ckFma1RpbWUYASABKAMiDAoK",
+          "V2l6YXJkSW5mbyoqCgpBY3Rpb25OYW1lEhwKGEFjdGlvbk5hbWVfU3lTdGF0",
+          "Q2hhbmdlZBAAKpYBChRBcHBseUxpc3RPcGVyYXRlVHlwZRIdChlBcHBseUxp",
+          "c3RPcGVyYXRlVHlwZV9Ob25lEAASHgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVf",
+          "QWdyZWUQARIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9DbGVhchACEh8KG0Fw",
+          "cGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVzZRADKiUKDUF1Y3Rpb25SZXN1bHQS",
+          "FAoQQXVjdGlvblJlc3VsdF9PaxAAKiMKCkVDb21tb25DbWQSFQoRRUNvbW1v",
+          "bkNtZF9Ob3RpZnkQACohCgpFbnRpdHlUeXBlEhMKD0VudGl0eVR5cGVfRHJv",
+          "cBAAKi4KDUVudW1MYWJlbFR5cGUSHQoZRW51bUxhYmVsVHlwZV9MZWFndWVM",
+          "YWJlbBAAKoUBChNFcnJvcmluZm9SZWFzb25UeXBlEh8KG0Vycm9yaW5mb1Jl",
+          "YXNvblR5cGVfRmVsbE91dBAAEigKJEVycm9yaW5mb1JlYXNvblR5cGVfTm9K",
+          "b2luZWRJbnN0YW5jZRABEiMKH0Vycm9yaW5mb1JlYXNvblR5cGVfUm9sZU5v",
+          "dERlYWQQAioaCgdFeWVUeXBlEg8KC0V5ZVR5cGVfU3B5EAAqcAoJTXNnU291",
+          "cmNlEhIKDk1zZ1NvdXJjZV9Ob25lEAASEAoMTXNnU291cmNlX0dtEAESFAoQ",
+          "TXNnU291cmNlX1N5c3RlbRACEhQKEE1zZ1NvdXJjZV9QbGF5ZXIQAxIRCg1N",
+          "c2dTb3VyY2VfTnBjEAQqfAoVVGVycml0b3J5QXV0b0JpZFN0YXRlEh4KGlRl",
+          "cnJpdG9yeUF1dG9CaWRTdGF0ZV9Ob25lEAASIAocVGVycml0b3J5QXV0b0Jp",
+          "ZFN0YXRlX0FjdGl2ZRABEiEKHVRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9Fdmlj",
+          "dGVkEAIqsgEKFVRlcnJpdG9yeUF1dG9CaWRTdHlsZRIiCh5UZXJyaXRvcnlB",
+          "dXRvQmlkU3R5bGVfVGFic05vbmUQABIoCiRUZXJyaXRvcnlBdXRvQmlkU3R5",
+          "bGVfVGFic0FnZ3Jlc3NpdmUQARIkCiBUZXJyaXRvcnlBdXRvQmlkU3R5bGVf",
+          "VGFic1N0ZWFkeRACEiUKIVRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzU3Rl",
+          "YWx0aBADYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
+        new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null),
@@ -8761,8 +8775,8 @@ public sealed partial class ChangeTeamTypeResp : pb::IMessage<ChangeTeamTypeResp
   }
 
   public const int TeamTypeFieldNumber = 4;
-  private long teamType_;
-  public long TeamType {
+  private global::Romsg.TeamType teamType_ = global::Romsg.TeamType.None;
+  public global::Romsg.TeamType TeamType {
     get { return teamType_; }
     set {
       teamType_ = value;
@@ -8792,7 +8806,7 @@ public sealed partial class ChangeTeamTypeResp : pb::IMessage<ChangeTeamTypeResp
     if (Guid != 0L) hash ^= Guid.GetHashCode();
     if (NewTeamId != 0L) hash ^= NewTeamId.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (TeamType != 0L) hash ^= TeamType.GetHashCode();
+    if (TeamType != global::Romsg.TeamType.None) hash ^= TeamType.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -8820,9 +8834,9 @@ public sealed partial class ChangeTeamTypeResp : pb::IMessage<ChangeTeamTypeResp
       output.WriteRawTag(24);
       output.WriteInt32(Result);
     }
-    if (TeamType != 0L) {
+    if (TeamType != global::Romsg.TeamType.None) {
       output.WriteRawTag(32);
-      output.WriteInt64(TeamType);
+      output.WriteEnum((int) TeamType);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -8840,8 +8854,8 @@ public sealed partial class ChangeTeamTypeResp : pb::IMessage<ChangeTeamTypeResp
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (TeamType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TeamType);
+    if (TeamType != global::Romsg.TeamType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) TeamType);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -8862,7 +8876,7 @@ public sealed partial class ChangeTeamTypeResp : pb::IMessage<ChangeTeamTypeResp
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.TeamType != 0L) {
+    if (other.TeamType != global::Romsg.TeamType.None) {
       TeamType = other.TeamType;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -8896,7 +8910,7 @@ public sealed partial class ChangeTeamTypeResp : pb::IMessage<ChangeTeamTypeResp
           break;
         }
         case 32: {
-          TeamType = input.ReadInt64();
+          TeamType = (global::Romsg.TeamType) input.ReadEnum();
           break;
         }
       }
@@ -10840,11 +10854,11 @@ public sealed partial class ClimTowerStartReq : pb::IMessage<ClimTowerStartReq>
   }
 
   public const int LayerFieldNumber = 2;
-  private string layer_ = "";
-  public string Layer {
+  private long layer_;
+  public long Layer {
     get { return layer_; }
     set {
-      layer_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      layer_ = value;
     }
   }
 
@@ -10867,7 +10881,7 @@ public sealed partial class ClimTowerStartReq : pb::IMessage<ClimTowerStartReq>
   public override int GetHashCode() {
     int hash = 1;
     if (IsInClimTower != false) hash ^= IsInClimTower.GetHashCode();
-    if (Layer.Length != 0) hash ^= Layer.GetHashCode();
+    if (Layer != 0L) hash ^= Layer.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -10887,9 +10901,9 @@ public sealed partial class ClimTowerStartReq : pb::IMessage<ClimTowerStartReq>
       output.WriteRawTag(8);
       output.WriteBool(IsInClimTower);
     }
-    if (Layer.Length != 0) {
-      output.WriteRawTag(18);
-      output.WriteString(Layer);
+    if (Layer != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Layer);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -10901,8 +10915,8 @@ public sealed partial class ClimTowerStartReq : pb::IMessage<ClimTowerStartReq>
     if (IsInClimTower != false) {
       size += 1 + 1;
     }
-    if (Layer.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Layer);
+    if (Layer != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Layer);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -10917,7 +10931,7 @@ public sealed partial class ClimTowerStartReq : pb::IMessage<ClimTowerStartReq>
     if (other.IsInClimTower != false) {
       IsInClimTower = other.IsInClimTower;
     }
-    if (other.Layer.Length != 0) {
+    if (other.Layer != 0L) {
       Layer = other.Layer;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -10942,8 +10956,8 @@ public sealed partial class ClimTowerStartReq : pb::IMessage<ClimTowerStartReq>
           IsInClimTower = input.ReadBool();
           break;
         }
-        case 18: {
-          Layer = input.ReadString();
+        case 16: {
+          Layer = input.ReadInt64();
           break;
         }
       }
@@ -12839,8 +12853,8 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
   }
 
   public const int IsBatchFieldNumber = 2;
-  private long isBatch_;
-  public long IsBatch {
+  private bool isBatch_;
+  public bool IsBatch {
     get { return isBatch_; }
     set {
       isBatch_ = value;
@@ -12875,7 +12889,7 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
   public override int GetHashCode() {
     int hash = 1;
     if (Agree != false) hash ^= Agree.GetHashCode();
-    if (IsBatch != 0L) hash ^= IsBatch.GetHashCode();
+    if (IsBatch != false) hash ^= IsBatch.GetHashCode();
     hash ^= playerIDList_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -12896,9 +12910,9 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
       output.WriteRawTag(8);
       output.WriteBool(Agree);
     }
-    if (IsBatch != 0L) {
+    if (IsBatch != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(IsBatch);
+      output.WriteBool(IsBatch);
     }
     playerIDList_.WriteTo(ref output, _repeated_playerIDList_codec);
     if (_unknownFields != null) {
@@ -12911,8 +12925,8 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
     if (Agree != false) {
       size += 1 + 1;
     }
-    if (IsBatch != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsBatch);
+    if (IsBatch != false) {
+      size += 1 + 1;
     }
     size += playerIDList_.CalculateSize(_repeated_playerIDList_codec);
     if (_unknownFields != null) {
@@ -12928,7 +12942,7 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
     if (other.Agree != false) {
       Agree = other.Agree;
     }
-    if (other.IsBatch != 0L) {
+    if (other.IsBatch != false) {
       IsBatch = other.IsBatch;
     }
     playerIDList_.Add(other.playerIDList_);
@@ -12955,7 +12969,7 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
           break;
         }
         case 16: {
-          IsBatch = input.ReadInt64();
+          IsBatch = input.ReadBool();
           break;
         }
         case 26:
@@ -13001,8 +13015,8 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
   }
 
   public const int AgreeFieldNumber = 1;
-  private long agree_;
-  public long Agree {
+  private bool agree_;
+  public bool Agree {
     get { return agree_; }
     set {
       agree_ = value;
@@ -13010,8 +13024,8 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
   }
 
   public const int IsBatchFieldNumber = 2;
-  private long isBatch_;
-  public long IsBatch {
+  private bool isBatch_;
+  public bool IsBatch {
     get { return isBatch_; }
     set {
       isBatch_ = value;
@@ -13055,8 +13069,8 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Agree != 0L) hash ^= Agree.GetHashCode();
-    if (IsBatch != 0L) hash ^= IsBatch.GetHashCode();
+    if (Agree != false) hash ^= Agree.GetHashCode();
+    if (IsBatch != false) hash ^= IsBatch.GetHashCode();
     hash ^= playerIDList_.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
@@ -13074,13 +13088,13 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Agree != 0L) {
+    if (Agree != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(Agree);
+      output.WriteBool(Agree);
     }
-    if (IsBatch != 0L) {
+    if (IsBatch != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(IsBatch);
+      output.WriteBool(IsBatch);
     }
     playerIDList_.WriteTo(ref output, _repeated_playerIDList_codec);
     if (Result != 0) {
@@ -13094,11 +13108,11 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
 
   public int CalculateSize() {
     int size = 0;
-    if (Agree != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Agree);
+    if (Agree != false) {
+      size += 1 + 1;
     }
-    if (IsBatch != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsBatch);
+    if (IsBatch != false) {
+      size += 1 + 1;
     }
     size += playerIDList_.CalculateSize(_repeated_playerIDList_codec);
     if (Result != 0) {
@@ -13114,10 +13128,10 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
     if (other == null) {
       return;
     }
-    if (other.Agree != 0L) {
+    if (other.Agree != false) {
       Agree = other.Agree;
     }
-    if (other.IsBatch != 0L) {
+    if (other.IsBatch != false) {
       IsBatch = other.IsBatch;
     }
     playerIDList_.Add(other.playerIDList_);
@@ -13143,11 +13157,11 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Agree = input.ReadInt64();
+          Agree = input.ReadBool();
           break;
         }
         case 16: {
-          IsBatch = input.ReadInt64();
+          IsBatch = input.ReadBool();
           break;
         }
         case 26:
@@ -13552,8 +13566,8 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
   }
 
   public const int ResultFieldNumber = 6;
-  private long result_;
-  public long Result {
+  private int result_;
+  public int Result {
     get { return result_; }
     set {
       result_ = value;
@@ -13587,7 +13601,7 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
     if (ErrMsg.Length != 0) hash ^= ErrMsg.GetHashCode();
     if (OrderData.Length != 0) hash ^= OrderData.GetHashCode();
     if (OrderId.Length != 0) hash ^= OrderId.GetHashCode();
-    if (Result != 0L) hash ^= Result.GetHashCode();
+    if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -13623,9 +13637,9 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
       output.WriteRawTag(42);
       output.WriteString(OrderId);
     }
-    if (Result != 0L) {
+    if (Result != 0) {
       output.WriteRawTag(48);
-      output.WriteInt64(Result);
+      output.WriteInt32(Result);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -13649,8 +13663,8 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
     if (OrderId.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(OrderId);
     }
-    if (Result != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Result);
+    if (Result != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -13677,7 +13691,7 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
     if (other.OrderId.Length != 0) {
       OrderId = other.OrderId;
     }
-    if (other.Result != 0L) {
+    if (other.Result != 0) {
       Result = other.Result;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -13719,7 +13733,7 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
           break;
         }
         case 48: {
-          Result = input.ReadInt64();
+          Result = input.ReadInt32();
           break;
         }
       }
@@ -14397,11 +14411,11 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
   }
 
   public const int AppearanceIdFieldNumber = 1;
-  private int appearanceId_;
-  public int AppearanceId {
+  private string appearanceId_ = "";
+  public string AppearanceId {
     get { return appearanceId_; }
     set {
-      appearanceId_ = value;
+      appearanceId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -14432,7 +14446,7 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (AppearanceId != 0) hash ^= AppearanceId.GetHashCode();
+    if (AppearanceId.Length != 0) hash ^= AppearanceId.GetHashCode();
     if (OverdueTimeMs != 0L) hash ^= OverdueTimeMs.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -14449,9 +14463,9 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AppearanceId != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(AppearanceId);
+    if (AppearanceId.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(AppearanceId);
     }
     if (OverdueTimeMs != 0L) {
       output.WriteRawTag(16);
@@ -14464,8 +14478,8 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (AppearanceId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(AppearanceId);
+    if (AppearanceId.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(AppearanceId);
     }
     if (OverdueTimeMs != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OverdueTimeMs);
@@ -14480,7 +14494,7 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
     if (other == null) {
       return;
     }
-    if (other.AppearanceId != 0) {
+    if (other.AppearanceId.Length != 0) {
       AppearanceId = other.AppearanceId;
     }
     if (other.OverdueTimeMs != 0L) {
@@ -14504,8 +14518,8 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          AppearanceId = input.ReadInt32();
+        case 10: {
+          AppearanceId = input.ReadString();
           break;
         }
         case 16: {
@@ -16410,8 +16424,8 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   public const int TaskCompleteTimesFieldNumber = 7;
-  private long taskCompleteTimes_;
-  public long TaskCompleteTimes {
+  private int taskCompleteTimes_;
+  public int TaskCompleteTimes {
     get { return taskCompleteTimes_; }
     set {
       taskCompleteTimes_ = value;
@@ -16456,7 +16470,7 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (EndTime != 0L) hash ^= EndTime.GetHashCode();
     if (LastRefreshTime != 0L) hash ^= LastRefreshTime.GetHashCode();
     if (StartTime != 0L) hash ^= StartTime.GetHashCode();
-    if (TaskCompleteTimes != 0L) hash ^= TaskCompleteTimes.GetHashCode();
+    if (TaskCompleteTimes != 0) hash ^= TaskCompleteTimes.GetHashCode();
     hash ^= Tasks.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -16497,9 +16511,9 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
       output.WriteRawTag(48);
       output.WriteInt64(StartTime);
     }
-    if (TaskCompleteTimes != 0L) {
+    if (TaskCompleteTimes != 0) {
       output.WriteRawTag(56);
-      output.WriteInt64(TaskCompleteTimes);
+      output.WriteInt32(TaskCompleteTimes);
     }
     tasks_.WriteTo(ref output, _map_tasks_codec);
     if (_unknownFields != null) {
@@ -16527,8 +16541,8 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (StartTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(StartTime);
     }
-    if (TaskCompleteTimes != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TaskCompleteTimes);
+    if (TaskCompleteTimes != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(TaskCompleteTimes);
     }
     size += tasks_.CalculateSize(_map_tasks_codec);
     if (_unknownFields != null) {
@@ -16562,7 +16576,7 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
     if (other.StartTime != 0L) {
       StartTime = other.StartTime;
     }
-    if (other.TaskCompleteTimes != 0L) {
+    if (other.TaskCompleteTimes != 0) {
       TaskCompleteTimes = other.TaskCompleteTimes;
     }
     tasks_.MergeFrom(other.tasks_);
@@ -16612,7 +16626,7 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
           break;
         }
         case 56: {
-          TaskCompleteTimes = input.ReadInt64();
+          TaskCompleteTimes = input.ReadInt32();
           break;
         }
         case 66: {
@@ -16952,8 +16966,8 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
   }
 
   public const int DungeonIdFieldNumber = 1;
-  private int dungeonId_;
-  public int DungeonId {
+  private long dungeonId_;
+  public long DungeonId {
     get { return dungeonId_; }
     set {
       dungeonId_ = value;
@@ -16986,7 +17000,7 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
 
   public override int GetHashCode() {
     int hash = 1;
-    if (DungeonId != 0) hash ^= DungeonId.GetHashCode();
+    if (DungeonId != 0L) hash ^= DungeonId.GetHashCode();
     hash ^= emojiIds_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -17003,9 +17017,9 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (DungeonId != 0) {
+    if (DungeonId != 0L) {
       output.WriteRawTag(8);
-      output.WriteInt32(DungeonId);
+      output.WriteInt64(DungeonId);
     }
     emojiIds_.WriteTo(ref output, _repeated_emojiIds_codec);
     if (_unknownFields != null) {
@@ -17015,8 +17029,8 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
 
   public int CalculateSize() {
     int size = 0;
-    if (DungeonId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(DungeonId);
+    if (DungeonId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DungeonId);
     }
     size += emojiIds_.CalculateSize(_repeated_emojiIds_codec);
     if (_unknownFields != null) {
@@ -17029,7 +17043,7 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
     if (other == null) {
       return;
     }
-    if (other.DungeonId != 0) {
+    if (other.DungeonId != 0L) {
       DungeonId = other.DungeonId;
     }
     emojiIds_.Add(other.emojiIds_);
@@ -17052,7 +17066,7 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          DungeonId = input.ReadInt32();
+          DungeonId = input.ReadInt64();
           break;
         }
         case 18:
@@ -19796,7 +19810,7 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
   public DBHeroicSpiritInfo(DBHeroicSpiritInfo other) : this() {
     finishedChallenge_ = other.finishedChallenge_.Clone();
     latestChallengeId_ = other.latestChallengeId_;
-    odinStatue_ = other.odinStatue_;
+    odinStatue_ = other.odinStatue_ != null ? other.odinStatue_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -19822,8 +19836,8 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
   }
 
   public const int OdinStatueFieldNumber = 3;
-  private long odinStatue_;
-  public long OdinStatue {
+  private global::Romsg.DBOdinStatue odinStatue_;
+  public global::Romsg.DBOdinStatue OdinStatue {
     get { return odinStatue_; }
     set {
       odinStatue_ = value;
@@ -19843,7 +19857,7 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
     }
     if (!FinishedChallenge.Equals(other.FinishedChallenge)) return false;
     if (LatestChallengeId != other.LatestChallengeId) return false;
-    if (OdinStatue != other.OdinStatue) return false;
+    if (!object.Equals(OdinStatue, other.OdinStatue)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -19851,7 +19865,7 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
     int hash = 1;
     hash ^= FinishedChallenge.GetHashCode();
     if (LatestChallengeId != 0L) hash ^= LatestChallengeId.GetHashCode();
-    if (OdinStatue != 0L) hash ^= OdinStatue.GetHashCode();
+    if (odinStatue_ != null) hash ^= OdinStatue.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -19872,9 +19886,9 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
       output.WriteRawTag(16);
       output.WriteInt64(LatestChallengeId);
     }
-    if (OdinStatue != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(OdinStatue);
+    if (odinStatue_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(OdinStatue);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -19887,8 +19901,8 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
     if (LatestChallengeId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(LatestChallengeId);
     }
-    if (OdinStatue != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(OdinStatue);
+    if (odinStatue_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(OdinStatue);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -19904,8 +19918,11 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
     if (other.LatestChallengeId != 0L) {
       LatestChallengeId = other.LatestChallengeId;
     }
-    if (other.OdinStatue != 0L) {
-      OdinStatue = other.OdinStatue;
+    if (other.odinStatue_ != null) {
+      if (odinStatue_ == null) {
+        OdinStatue = new global::Romsg.DBOdinStatue();
+      }
+      OdinStatue.MergeFrom(other.OdinStatue);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -19933,8 +19950,11 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
           LatestChallengeId = input.ReadInt64();
           break;
         }
-        case 24: {
-          OdinStatue = input.ReadInt64();
+        case 26: {
+          if (odinStatue_ == null) {
+            OdinStatue = new global::Romsg.DBOdinStatue();
+          }
+          input.ReadMessage(OdinStatue);
           break;
         }
       }
@@ -20559,8 +20579,8 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
   }
 
   public const int JobLevelFieldNumber = 5;
-  private long jobLevel_;
-  public long JobLevel {
+  private int jobLevel_;
+  public int JobLevel {
     get { return jobLevel_; }
     set {
       jobLevel_ = value;
@@ -20612,7 +20632,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     if (gatherInfo_ != null) hash ^= GatherInfo.GetHashCode();
     if (JobExp != 0L) hash ^= JobExp.GetHashCode();
     if (JobId != 0L) hash ^= JobId.GetHashCode();
-    if (JobLevel != 0L) hash ^= JobLevel.GetHashCode();
+    if (JobLevel != 0) hash ^= JobLevel.GetHashCode();
     if (titleInfo_ != null) hash ^= TitleInfo.GetHashCode();
     if (toolsInfo_ != null) hash ^= ToolsInfo.GetHashCode();
     if (_unknownFields != null) {
@@ -20646,9 +20666,9 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
       output.WriteRawTag(32);
       output.WriteInt64(JobId);
     }
-    if (JobLevel != 0L) {
+    if (JobLevel != 0) {
       output.WriteRawTag(40);
-      output.WriteInt64(JobLevel);
+      output.WriteInt32(JobLevel);
     }
     if (titleInfo_ != null) {
       output.WriteRawTag(50);
@@ -20677,8 +20697,8 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     if (JobId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobId);
     }
-    if (JobLevel != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobLevel);
+    if (JobLevel != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(JobLevel);
     }
     if (titleInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(TitleInfo);
@@ -20714,7 +20734,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
     if (other.JobId != 0L) {
       JobId = other.JobId;
     }
-    if (other.JobLevel != 0L) {
+    if (other.JobLevel != 0) {
       JobLevel = other.JobLevel;
     }
     if (other.titleInfo_ != null) {
@@ -20770,7 +20790,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
           break;
         }
         case 40: {
-          JobLevel = input.ReadInt64();
+          JobLevel = input.ReadInt32();
           break;
         }
         case 50: {
@@ -28084,11 +28104,11 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
   }
 
   public const int ActiveAttrFieldNumber = 1;
-  private long activeAttr_;
-  public long ActiveAttr {
+  private string activeAttr_ = "";
+  public string ActiveAttr {
     get { return activeAttr_; }
     set {
-      activeAttr_ = value;
+      activeAttr_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -28118,7 +28138,7 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ActiveAttr != 0L) hash ^= ActiveAttr.GetHashCode();
+    if (ActiveAttr.Length != 0) hash ^= ActiveAttr.GetHashCode();
     hash ^= canSelectedAttr_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -28135,9 +28155,9 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ActiveAttr != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(ActiveAttr);
+    if (ActiveAttr.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(ActiveAttr);
     }
     canSelectedAttr_.WriteTo(ref output, _repeated_canSelectedAttr_codec);
     if (_unknownFields != null) {
@@ -28147,8 +28167,8 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
 
   public int CalculateSize() {
     int size = 0;
-    if (ActiveAttr != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ActiveAttr);
+    if (ActiveAttr.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(ActiveAttr);
     }
     size += canSelectedAttr_.CalculateSize(_repeated_canSelectedAttr_codec);
     if (_unknownFields != null) {
@@ -28161,7 +28181,7 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
     if (other == null) {
       return;
     }
-    if (other.ActiveAttr != 0L) {
+    if (other.ActiveAttr.Length != 0) {
       ActiveAttr = other.ActiveAttr;
     }
     canSelectedAttr_.Add(other.canSelectedAttr_);
@@ -28183,8 +28203,8 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          ActiveAttr = input.ReadInt64();
+        case 10: {
+          ActiveAttr = input.ReadString();
           break;
         }
         case 18:
@@ -28405,11 +28425,11 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
   }
 
   public const int CurrentPlanIndexFieldNumber = 2;
-  private string currentPlanIndex_ = "";
-  public string CurrentPlanIndex {
+  private int currentPlanIndex_;
+  public int CurrentPlanIndex {
     get { return currentPlanIndex_; }
     set {
-      currentPlanIndex_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      currentPlanIndex_ = value;
     }
   }
 
@@ -28480,7 +28500,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
   public override int GetHashCode() {
     int hash = 1;
     if (CurrentAtkSkillId != 0) hash ^= CurrentAtkSkillId.GetHashCode();
-    if (CurrentPlanIndex.Length != 0) hash ^= CurrentPlanIndex.GetHashCode();
+    if (CurrentPlanIndex != 0) hash ^= CurrentPlanIndex.GetHashCode();
     if (MaxPlanCount != 0) hash ^= MaxPlanCount.GetHashCode();
     if (originSkillWheel_ != null) hash ^= OriginSkillWheel.GetHashCode();
     hash ^= skillAssignPlans_.GetHashCode();
@@ -28505,9 +28525,9 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
       output.WriteRawTag(8);
       output.WriteInt32(CurrentAtkSkillId);
     }
-    if (CurrentPlanIndex.Length != 0) {
-      output.WriteRawTag(18);
-      output.WriteString(CurrentPlanIndex);
+    if (CurrentPlanIndex != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(CurrentPlanIndex);
     }
     if (MaxPlanCount != 0) {
       output.WriteRawTag(24);
@@ -28533,8 +28553,8 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
     if (CurrentAtkSkillId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentAtkSkillId);
     }
-    if (CurrentPlanIndex.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(CurrentPlanIndex);
+    if (CurrentPlanIndex != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlanIndex);
     }
     if (MaxPlanCount != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(MaxPlanCount);
@@ -28560,7 +28580,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
     if (other.CurrentAtkSkillId != 0) {
       CurrentAtkSkillId = other.CurrentAtkSkillId;
     }
-    if (other.CurrentPlanIndex.Length != 0) {
+    if (other.CurrentPlanIndex != 0) {
       CurrentPlanIndex = other.CurrentPlanIndex;
     }
     if (other.MaxPlanCount != 0) {
@@ -28602,8 +28622,8 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
           CurrentAtkSkillId = input.ReadInt32();
           break;
         }
-        case 18: {
-          CurrentPlanIndex = input.ReadString();
+        case 16: {
+          CurrentPlanIndex = input.ReadInt32();
           break;
         }
         case 24: {
@@ -29991,8 +30011,8 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   }
 
   public const int MaxDpsFieldNumber = 2;
-  private int maxDps_;
-  public int MaxDps {
+  private long maxDps_;
+  public long MaxDps {
     get { return maxDps_; }
     set {
       maxDps_ = value;
@@ -30018,7 +30038,7 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public override int GetHashCode() {
     int hash = 1;
     hash ^= claimedAwardIds_.GetHashCode();
-    if (MaxDps != 0) hash ^= MaxDps.GetHashCode();
+    if (MaxDps != 0L) hash ^= MaxDps.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -30035,9 +30055,9 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     claimedAwardIds_.WriteTo(ref output, _repeated_claimedAwardIds_codec);
-    if (MaxDps != 0) {
+    if (MaxDps != 0L) {
       output.WriteRawTag(16);
-      output.WriteInt32(MaxDps);
+      output.WriteInt64(MaxDps);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -30047,8 +30067,8 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public int CalculateSize() {
     int size = 0;
     size += claimedAwardIds_.CalculateSize(_repeated_claimedAwardIds_codec);
-    if (MaxDps != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MaxDps);
+    if (MaxDps != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MaxDps);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -30061,7 +30081,7 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
       return;
     }
     claimedAwardIds_.Add(other.claimedAwardIds_);
-    if (other.MaxDps != 0) {
+    if (other.MaxDps != 0L) {
       MaxDps = other.MaxDps;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -30088,7 +30108,7 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
           break;
         }
         case 16: {
-          MaxDps = input.ReadInt32();
+          MaxDps = input.ReadInt64();
           break;
         }
       }
@@ -30671,8 +30691,8 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
   }
 
   public const int TodayKillCountFieldNumber = 11;
-  private long todayKillCount_;
-  public long TodayKillCount {
+  private int todayKillCount_;
+  public int TodayKillCount {
     get { return todayKillCount_; }
     set {
       todayKillCount_ = value;
@@ -30716,7 +30736,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     if (MonsterCollection != 0L) hash ^= MonsterCollection.GetHashCode();
     if (previousSnapshot_ != null) hash ^= PreviousSnapshot.GetHashCode();
     if (SumHighMultiplierTime != 0) hash ^= SumHighMultiplierTime.GetHashCode();
-    if (TodayKillCount != 0L) hash ^= TodayKillCount.GetHashCode();
+    if (TodayKillCount != 0) hash ^= TodayKillCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -30769,9 +30789,9 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
       output.WriteRawTag(80);
       output.WriteInt32(SumHighMultiplierTime);
     }
-    if (TodayKillCount != 0L) {
+    if (TodayKillCount != 0) {
       output.WriteRawTag(88);
-      output.WriteInt64(TodayKillCount);
+      output.WriteInt32(TodayKillCount);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -30808,8 +30828,8 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     if (SumHighMultiplierTime != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(SumHighMultiplierTime);
     }
-    if (TodayKillCount != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TodayKillCount);
+    if (TodayKillCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(TodayKillCount);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -30855,7 +30875,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     if (other.SumHighMultiplierTime != 0) {
       SumHighMultiplierTime = other.SumHighMultiplierTime;
     }
-    if (other.TodayKillCount != 0L) {
+    if (other.TodayKillCount != 0) {
       TodayKillCount = other.TodayKillCount;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -30923,7 +30943,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
           break;
         }
         case 88: {
-          TodayKillCount = input.ReadInt64();
+          TodayKillCount = input.ReadInt32();
           break;
         }
       }
@@ -43500,7 +43520,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public GuildBaseInfoChangeNtf(GuildBaseInfoChangeNtf other) : this() {
     activity_ = other.activity_ != null ? other.activity_.Clone() : null;
     autoAcceptApply_ = other.autoAcceptApply_;
-    base_ = other.base_;
+    base_ = other.base_ != null ? other.base_.Clone() : null;
     broadEmailLimit_ = other.broadEmailLimit_;
     build_ = other.build_ != null ? other.build_.Clone() : null;
     guildBonusData_ = other.guildBonusData_ != null ? other.guildBonusData_.Clone() : null;
@@ -43540,8 +43560,8 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   }
 
   public const int BaseFieldNumber = 3;
-  private long base_;
-  public long Base {
+  private global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo base_;
+  public global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo Base {
     get { return base_; }
     set {
       base_ = value;
@@ -43638,8 +43658,8 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   }
 
   public const int TpFieldNumber = 14;
-  private long tp_;
-  public long Tp {
+  private global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType tp_ = global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus;
+  public global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType Tp {
     get { return tp_; }
     set {
       tp_ = value;
@@ -43676,7 +43696,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
     if (!object.Equals(Activity, other.Activity)) return false;
     if (AutoAcceptApply != other.AutoAcceptApply) return false;
-    if (Base != other.Base) return false;
+    if (!object.Equals(Base, other.Base)) return false;
     if (BroadEmailLimit != other.BroadEmailLimit) return false;
     if (!object.Equals(Build, other.Build)) return false;
     if (!object.Equals(GuildBonusData, other.GuildBonusData)) return false;
@@ -43697,7 +43717,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     int hash = 1;
     if (activity_ != null) hash ^= Activity.GetHashCode();
     if (AutoAcceptApply != false) hash ^= AutoAcceptApply.GetHashCode();
-    if (Base != 0L) hash ^= Base.GetHashCode();
+    if (base_ != null) hash ^= Base.GetHashCode();
     if (BroadEmailLimit != 0) hash ^= BroadEmailLimit.GetHashCode();
     if (build_ != null) hash ^= Build.GetHashCode();
     if (guildBonusData_ != null) hash ^= GuildBonusData.GetHashCode();
@@ -43708,7 +43728,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (peach_ != null) hash ^= Peach.GetHashCode();
     if (resource_ != null) hash ^= Resource.GetHashCode();
     hash ^= shopCommodityData_.GetHashCode();
-    if (Tp != 0L) hash ^= Tp.GetHashCode();
+    if (Tp != global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus) hash ^= Tp.GetHashCode();
     if (types_ != null) hash ^= Types_.GetHashCode();
     hash ^= unLockHeadIconData_.GetHashCode();
     if (_unknownFields != null) {
@@ -43734,9 +43754,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       output.WriteRawTag(16);
       output.WriteBool(AutoAcceptApply);
     }
-    if (Base != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Base);
+    if (base_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(Base);
     }
     if (BroadEmailLimit != 0) {
       output.WriteRawTag(32);
@@ -43775,9 +43795,9 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       output.WriteMessage(Resource);
     }
     shopCommodityData_.WriteTo(ref output, _repeated_shopCommodityData_codec);
-    if (Tp != 0L) {
+    if (Tp != global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus) {
       output.WriteRawTag(112);
-      output.WriteInt64(Tp);
+      output.WriteEnum((int) Tp);
     }
     if (types_ != null) {
       output.WriteRawTag(122);
@@ -43797,8 +43817,8 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (AutoAcceptApply != false) {
       size += 1 + 1;
     }
-    if (Base != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Base);
+    if (base_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Base);
     }
     if (BroadEmailLimit != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(BroadEmailLimit);
@@ -43828,8 +43848,8 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Resource);
     }
     size += shopCommodityData_.CalculateSize(_repeated_shopCommodityData_codec);
-    if (Tp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Tp);
+    if (Tp != global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Tp);
     }
     if (types_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
@@ -43854,8 +43874,11 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (other.AutoAcceptApply != false) {
       AutoAcceptApply = other.AutoAcceptApply;
     }
-    if (other.Base != 0L) {
-      Base = other.Base;
+    if (other.base_ != null) {
+      if (base_ == null) {
+        Base = new global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo();
+      }
+      Base.MergeFrom(other.Base);
     }
     if (other.BroadEmailLimit != 0) {
       BroadEmailLimit = other.BroadEmailLimit;
@@ -43900,7 +43923,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       Resource.MergeFrom(other.Resource);
     }
     shopCommodityData_.Add(other.shopCommodityData_);
-    if (other.Tp != 0L) {
+    if (other.Tp != global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus) {
       Tp = other.Tp;
     }
     if (other.types_ != null) {
@@ -43939,8 +43962,11 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
           AutoAcceptApply = input.ReadBool();
           break;
         }
-        case 24: {
-          Base = input.ReadInt64();
+        case 26: {
+          if (base_ == null) {
+            Base = new global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo();
+          }
+          input.ReadMessage(Base);
           break;
         }
         case 32: {
@@ -44000,7 +44026,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
           break;
         }
         case 112: {
-          Tp = input.ReadInt64();
+          Tp = (global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType) input.ReadEnum();
           break;
         }
         case 122: {
@@ -50778,11 +50804,11 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
   }
 
   public const int SearchNameFieldNumber = 3;
-  private long searchName_;
-  public long SearchName {
+  private string searchName_ = "";
+  public string SearchName {
     get { return searchName_; }
     set {
-      searchName_ = value;
+      searchName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -50807,7 +50833,7 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
     int hash = 1;
     hash ^= data_.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (SearchName != 0L) hash ^= SearchName.GetHashCode();
+    if (SearchName.Length != 0) hash ^= SearchName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -50828,9 +50854,9 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
       output.WriteRawTag(16);
       output.WriteInt32(Result);
     }
-    if (SearchName != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(SearchName);
+    if (SearchName.Length != 0) {
+      output.WriteRawTag(26);
+      output.WriteString(SearchName);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -50843,8 +50869,8 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (SearchName != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SearchName);
+    if (SearchName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(SearchName);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -50860,7 +50886,7 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.SearchName != 0L) {
+    if (other.SearchName.Length != 0) {
       SearchName = other.SearchName;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -50890,8 +50916,8 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
           Result = input.ReadInt32();
           break;
         }
-        case 24: {
-          SearchName = input.ReadInt64();
+        case 26: {
+          SearchName = input.ReadString();
           break;
         }
       }
@@ -51100,8 +51126,8 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   }
 
   public const int StatusFieldNumber = 2;
-  private long status_;
-  public long Status {
+  private global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType status_ = global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add;
+  public global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType Status {
     get { return status_; }
     set {
       status_ = value;
@@ -51137,7 +51163,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   public override int GetHashCode() {
     int hash = 1;
     if (info_ != null) hash ^= Info.GetHashCode();
-    if (Status != 0L) hash ^= Status.GetHashCode();
+    if (Status != global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add) hash ^= Status.GetHashCode();
     if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -51158,9 +51184,9 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
       output.WriteRawTag(10);
       output.WriteMessage(Info);
     }
-    if (Status != 0L) {
+    if (Status != global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add) {
       output.WriteRawTag(16);
-      output.WriteInt64(Status);
+      output.WriteEnum((int) Status);
     }
     if (types_ != null) {
       output.WriteRawTag(26);
@@ -51176,8 +51202,8 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     if (info_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Info);
     }
-    if (Status != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Status);
+    if (Status != global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
     }
     if (types_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
@@ -51198,7 +51224,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
       }
       Info.MergeFrom(other.Info);
     }
-    if (other.Status != 0L) {
+    if (other.Status != global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add) {
       Status = other.Status;
     }
     if (other.types_ != null) {
@@ -51233,7 +51259,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
           break;
         }
         case 16: {
-          Status = input.ReadInt64();
+          Status = (global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType) input.ReadEnum();
           break;
         }
         case 26: {
@@ -53689,8 +53715,8 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
   }
 
   public const int CantBeInvitedFieldNumber = 4;
-  private long cantBeInvited_;
-  public long CantBeInvited {
+  private bool cantBeInvited_;
+  public bool CantBeInvited {
     get { return cantBeInvited_; }
     set {
       cantBeInvited_ = value;
@@ -53800,7 +53826,7 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
     if (Announce.Length != 0) hash ^= Announce.GetHashCode();
     if (AutoAcceptApply != false) hash ^= AutoAcceptApply.GetHashCode();
     if (AutoCreateHelper != false) hash ^= AutoCreateHelper.GetHashCode();
-    if (CantBeInvited != 0L) hash ^= CantBeInvited.GetHashCode();
+    if (CantBeInvited != false) hash ^= CantBeInvited.GetHashCode();
     if (icon_ != null) hash ^= Icon.GetHashCode();
     if (IsOpeRecruit != false) hash ^= IsOpeRecruit.GetHashCode();
     if (JoinLevelLimit != 0) hash ^= JoinLevelLimit.GetHashCode();
@@ -53836,9 +53862,9 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
       output.WriteRawTag(24);
       output.WriteBool(AutoCreateHelper);
     }
-    if (CantBeInvited != 0L) {
+    if (CantBeInvited != false) {
       output.WriteRawTag(32);
-      output.WriteInt64(CantBeInvited);
+      output.WriteBool(CantBeInvited);
     }
     if (icon_ != null) {
       output.WriteRawTag(42);
@@ -53888,8 +53914,8 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
     if (AutoCreateHelper != false) {
       size += 1 + 1;
     }
-    if (CantBeInvited != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CantBeInvited);
+    if (CantBeInvited != false) {
+      size += 1 + 1;
     }
     if (icon_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Icon);
@@ -53934,7 +53960,7 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
     if (other.AutoCreateHelper != false) {
       AutoCreateHelper = other.AutoCreateHelper;
     }
-    if (other.CantBeInvited != 0L) {
+    if (other.CantBeInvited != false) {
       CantBeInvited = other.CantBeInvited;
     }
     if (other.icon_ != null) {
@@ -53998,7 +54024,7 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
           break;
         }
         case 32: {
-          CantBeInvited = input.ReadInt64();
+          CantBeInvited = input.ReadBool();
           break;
         }
         case 42: {
@@ -54243,8 +54269,8 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
   }
 
   public const int IsBatchFieldNumber = 2;
-  private long isBatch_;
-  public long IsBatch {
+  private bool isBatch_;
+  public bool IsBatch {
     get { return isBatch_; }
     set {
       isBatch_ = value;
@@ -54279,7 +54305,7 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
   public override int GetHashCode() {
     int hash = 1;
     if (Agree != false) hash ^= Agree.GetHashCode();
-    if (IsBatch != 0L) hash ^= IsBatch.GetHashCode();
+    if (IsBatch != false) hash ^= IsBatch.GetHashCode();
     hash ^= playerIds_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -54300,9 +54326,9 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
       output.WriteRawTag(8);
       output.WriteBool(Agree);
     }
-    if (IsBatch != 0L) {
+    if (IsBatch != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(IsBatch);
+      output.WriteBool(IsBatch);
     }
     playerIds_.WriteTo(ref output, _repeated_playerIds_codec);
     if (_unknownFields != null) {
@@ -54315,8 +54341,8 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
     if (Agree != false) {
       size += 1 + 1;
     }
-    if (IsBatch != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsBatch);
+    if (IsBatch != false) {
+      size += 1 + 1;
     }
     size += playerIds_.CalculateSize(_repeated_playerIds_codec);
     if (_unknownFields != null) {
@@ -54332,7 +54358,7 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
     if (other.Agree != false) {
       Agree = other.Agree;
     }
-    if (other.IsBatch != 0L) {
+    if (other.IsBatch != false) {
       IsBatch = other.IsBatch;
     }
     playerIds_.Add(other.playerIds_);
@@ -54359,7 +54385,7 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
           break;
         }
         case 16: {
-          IsBatch = input.ReadInt64();
+          IsBatch = input.ReadBool();
           break;
         }
         case 26:
@@ -54405,8 +54431,8 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   }
 
   public const int AgreeFieldNumber = 1;
-  private long agree_;
-  public long Agree {
+  private bool agree_;
+  public bool Agree {
     get { return agree_; }
     set {
       agree_ = value;
@@ -54422,8 +54448,8 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   }
 
   public const int IsBatchFieldNumber = 3;
-  private long isBatch_;
-  public long IsBatch {
+  private bool isBatch_;
+  public bool IsBatch {
     get { return isBatch_; }
     set {
       isBatch_ = value;
@@ -54459,9 +54485,9 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Agree != 0L) hash ^= Agree.GetHashCode();
+    if (Agree != false) hash ^= Agree.GetHashCode();
     hash ^= data_.GetHashCode();
-    if (IsBatch != 0L) hash ^= IsBatch.GetHashCode();
+    if (IsBatch != false) hash ^= IsBatch.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -54478,14 +54504,14 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Agree != 0L) {
+    if (Agree != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(Agree);
+      output.WriteBool(Agree);
     }
     data_.WriteTo(ref output, _repeated_data_codec);
-    if (IsBatch != 0L) {
+    if (IsBatch != false) {
       output.WriteRawTag(24);
-      output.WriteInt64(IsBatch);
+      output.WriteBool(IsBatch);
     }
     if (Result != 0) {
       output.WriteRawTag(32);
@@ -54498,12 +54524,12 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
 
   public int CalculateSize() {
     int size = 0;
-    if (Agree != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Agree);
+    if (Agree != false) {
+      size += 1 + 1;
     }
     size += data_.CalculateSize(_repeated_data_codec);
-    if (IsBatch != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsBatch);
+    if (IsBatch != false) {
+      size += 1 + 1;
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -54518,11 +54544,11 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
     if (other == null) {
       return;
     }
-    if (other.Agree != 0L) {
+    if (other.Agree != false) {
       Agree = other.Agree;
     }
     data_.Add(other.data_);
-    if (other.IsBatch != 0L) {
+    if (other.IsBatch != false) {
       IsBatch = other.IsBatch;
     }
     if (other.Result != 0) {
@@ -54547,7 +54573,7 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Agree = input.ReadInt64();
+          Agree = input.ReadBool();
           break;
         }
         case 18:
@@ -54556,7 +54582,7 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
           break;
         }
         case 24: {
-          IsBatch = input.ReadInt64();
+          IsBatch = input.ReadBool();
           break;
         }
         case 32: {
@@ -54942,8 +54968,8 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
   }
 
   public const int CancelFieldNumber = 3;
-  private long cancel_;
-  public long Cancel {
+  private bool cancel_;
+  public bool Cancel {
     get { return cancel_; }
     set {
       cancel_ = value;
@@ -54981,7 +55007,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
     int hash = 1;
     hash ^= applyResult_.GetHashCode();
     if (BatchApply != 0L) hash ^= BatchApply.GetHashCode();
-    if (Cancel != 0L) hash ^= Cancel.GetHashCode();
+    if (Cancel != false) hash ^= Cancel.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -55003,9 +55029,9 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
       output.WriteRawTag(16);
       output.WriteInt64(BatchApply);
     }
-    if (Cancel != 0L) {
+    if (Cancel != false) {
       output.WriteRawTag(24);
-      output.WriteInt64(Cancel);
+      output.WriteBool(Cancel);
     }
     if (Result != 0) {
       output.WriteRawTag(32);
@@ -55022,8 +55048,8 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
     if (BatchApply != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(BatchApply);
     }
-    if (Cancel != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Cancel);
+    if (Cancel != false) {
+      size += 1 + 1;
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -55042,7 +55068,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
     if (other.BatchApply != 0L) {
       BatchApply = other.BatchApply;
     }
-    if (other.Cancel != 0L) {
+    if (other.Cancel != false) {
       Cancel = other.Cancel;
     }
     if (other.Result != 0) {
@@ -55076,7 +55102,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
           break;
         }
         case 24: {
-          Cancel = input.ReadInt64();
+          Cancel = input.ReadBool();
           break;
         }
         case 32: {
@@ -55881,8 +55907,8 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
   }
 
   public const int GetUpFieldNumber = 4;
-  private long getUp_;
-  public long GetUp {
+  private bool getUp_;
+  public bool GetUp {
     get { return getUp_; }
     set {
       getUp_ = value;
@@ -55899,8 +55925,8 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
   }
 
   public const int OnlyShowMeFieldNumber = 6;
-  private long onlyShowMe_;
-  public long OnlyShowMe {
+  private bool onlyShowMe_;
+  public bool OnlyShowMe {
     get { return onlyShowMe_; }
     set {
       onlyShowMe_ = value;
@@ -55962,9 +55988,9 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
     if (Count != 0L) hash ^= Count.GetHashCode();
     hash ^= datas_.GetHashCode();
     if (FromIndex != 0L) hash ^= FromIndex.GetHashCode();
-    if (GetUp != 0L) hash ^= GetUp.GetHashCode();
+    if (GetUp != false) hash ^= GetUp.GetHashCode();
     if (LastIndex != 0L) hash ^= LastIndex.GetHashCode();
-    if (OnlyShowMe != 0L) hash ^= OnlyShowMe.GetHashCode();
+    if (OnlyShowMe != false) hash ^= OnlyShowMe.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (ToBottom != false) hash ^= ToBottom.GetHashCode();
     if (ToTop != false) hash ^= ToTop.GetHashCode();
@@ -55992,17 +56018,17 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
       output.WriteRawTag(24);
       output.WriteInt64(FromIndex);
     }
-    if (GetUp != 0L) {
+    if (GetUp != false) {
       output.WriteRawTag(32);
-      output.WriteInt64(GetUp);
+      output.WriteBool(GetUp);
     }
     if (LastIndex != 0L) {
       output.WriteRawTag(40);
       output.WriteInt64(LastIndex);
     }
-    if (OnlyShowMe != 0L) {
+    if (OnlyShowMe != false) {
       output.WriteRawTag(48);
-      output.WriteInt64(OnlyShowMe);
+      output.WriteBool(OnlyShowMe);
     }
     if (Result != 0) {
       output.WriteRawTag(56);
@@ -56030,14 +56056,14 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
     if (FromIndex != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(FromIndex);
     }
-    if (GetUp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GetUp);
+    if (GetUp != false) {
+      size += 1 + 1;
     }
     if (LastIndex != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(LastIndex);
     }
-    if (OnlyShowMe != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(OnlyShowMe);
+    if (OnlyShowMe != false) {
+      size += 1 + 1;
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -56065,13 +56091,13 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
     if (other.FromIndex != 0L) {
       FromIndex = other.FromIndex;
     }
-    if (other.GetUp != 0L) {
+    if (other.GetUp != false) {
       GetUp = other.GetUp;
     }
     if (other.LastIndex != 0L) {
       LastIndex = other.LastIndex;
     }
-    if (other.OnlyShowMe != 0L) {
+    if (other.OnlyShowMe != false) {
       OnlyShowMe = other.OnlyShowMe;
     }
     if (other.Result != 0) {
@@ -56115,7 +56141,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
           break;
         }
         case 32: {
-          GetUp = input.ReadInt64();
+          GetUp = input.ReadBool();
           break;
         }
         case 40: {
@@ -56123,7 +56149,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
           break;
         }
         case 48: {
-          OnlyShowMe = input.ReadInt64();
+          OnlyShowMe = input.ReadBool();
           break;
         }
         case 56: {
@@ -56334,7 +56360,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
     iconInfo_ = other.iconInfo_ != null ? other.iconInfo_.Clone() : null;
     isJoin_ = other.isJoin_;
     isLeagueElite_ = other.isLeagueElite_;
-    items_ = other.items_;
+    items_ = other.items_ != null ? other.items_.Clone() : null;
     joinLevelLimit_ = other.joinLevelLimit_;
     lastChangeNameTime_ = other.lastChangeNameTime_;
     lastChangeNoticeTime_ = other.lastChangeNoticeTime_;
@@ -56500,8 +56526,8 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int ItemsFieldNumber = 17;
-  private long items_;
-  public long Items {
+  private global::Romsg.GuildItemData items_;
+  public global::Romsg.GuildItemData Items {
     get { return items_; }
     set {
       items_ = value;
@@ -56694,7 +56720,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
     if (!object.Equals(IconInfo, other.IconInfo)) return false;
     if (IsJoin != other.IsJoin) return false;
     if (IsLeagueElite != other.IsLeagueElite) return false;
-    if (Items != other.Items) return false;
+    if (!object.Equals(Items, other.Items)) return false;
     if (JoinLevelLimit != other.JoinLevelLimit) return false;
     if (LastChangeNameTime != other.LastChangeNameTime) return false;
     if (LastChangeNoticeTime != other.LastChangeNoticeTime) return false;
@@ -56734,7 +56760,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
     if (iconInfo_ != null) hash ^= IconInfo.GetHashCode();
     if (IsJoin != false) hash ^= IsJoin.GetHashCode();
     if (IsLeagueElite != false) hash ^= IsLeagueElite.GetHashCode();
-    if (Items != 0L) hash ^= Items.GetHashCode();
+    if (items_ != null) hash ^= Items.GetHashCode();
     if (JoinLevelLimit != 0) hash ^= JoinLevelLimit.GetHashCode();
     if (LastChangeNameTime != 0L) hash ^= LastChangeNameTime.GetHashCode();
     if (LastChangeNoticeTime != 0) hash ^= LastChangeNoticeTime.GetHashCode();
@@ -56817,9 +56843,9 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
       output.WriteRawTag(128, 1);
       output.WriteBool(IsLeagueElite);
     }
-    if (Items != 0L) {
-      output.WriteRawTag(136, 1);
-      output.WriteInt64(Items);
+    if (items_ != null) {
+      output.WriteRawTag(138, 1);
+      output.WriteMessage(Items);
     }
     if (JoinLevelLimit != 0) {
       output.WriteRawTag(144, 1);
@@ -56929,8 +56955,8 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
     if (IsLeagueElite != false) {
       size += 2 + 1;
     }
-    if (Items != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Items);
+    if (items_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Items);
     }
     if (JoinLevelLimit != 0) {
       size += 2 + pb::CodedOutputStream.ComputeInt32Size(JoinLevelLimit);
@@ -57034,8 +57060,11 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
     if (other.IsLeagueElite != false) {
       IsLeagueElite = other.IsLeagueElite;
     }
-    if (other.Items != 0L) {
-      Items = other.Items;
+    if (other.items_ != null) {
+      if (items_ == null) {
+        Items = new global::Romsg.GuildItemData();
+      }
+      Items.MergeFrom(other.Items);
     }
     if (other.JoinLevelLimit != 0) {
       JoinLevelLimit = other.JoinLevelLimit;
@@ -57185,8 +57214,11 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
           IsLeagueElite = input.ReadBool();
           break;
         }
-        case 136: {
-          Items = input.ReadInt64();
+        case 138: {
+          if (items_ == null) {
+            Items = new global::Romsg.GuildItemData();
+          }
+          input.ReadMessage(Items);
           break;
         }
         case 144: {
@@ -57689,8 +57721,8 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
   }
 
   public const int AcceptFieldNumber = 1;
-  private long accept_;
-  public long Accept {
+  private bool accept_;
+  public bool Accept {
     get { return accept_; }
     set {
       accept_ = value;
@@ -57734,7 +57766,7 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Accept != 0L) hash ^= Accept.GetHashCode();
+    if (Accept != false) hash ^= Accept.GetHashCode();
     if (GuildID != 0L) hash ^= GuildID.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
@@ -57752,9 +57784,9 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Accept != 0L) {
+    if (Accept != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(Accept);
+      output.WriteBool(Accept);
     }
     if (GuildID != 0L) {
       output.WriteRawTag(16);
@@ -57771,8 +57803,8 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
 
   public int CalculateSize() {
     int size = 0;
-    if (Accept != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Accept);
+    if (Accept != false) {
+      size += 1 + 1;
     }
     if (GuildID != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildID);
@@ -57790,7 +57822,7 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
     if (other == null) {
       return;
     }
-    if (other.Accept != 0L) {
+    if (other.Accept != false) {
       Accept = other.Accept;
     }
     if (other.GuildID != 0L) {
@@ -57818,7 +57850,7 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Accept = input.ReadInt64();
+          Accept = input.ReadBool();
           break;
         }
         case 16: {
@@ -58048,8 +58080,8 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
   }
 
   public const int IsBatchFieldNumber = 1;
-  private long isBatch_;
-  public long IsBatch {
+  private bool isBatch_;
+  public bool IsBatch {
     get { return isBatch_; }
     set {
       isBatch_ = value;
@@ -58082,7 +58114,7 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (IsBatch != 0L) hash ^= IsBatch.GetHashCode();
+    if (IsBatch != false) hash ^= IsBatch.GetHashCode();
     hash ^= tarPlayerID_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -58099,9 +58131,9 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (IsBatch != 0L) {
+    if (IsBatch != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(IsBatch);
+      output.WriteBool(IsBatch);
     }
     tarPlayerID_.WriteTo(ref output, _repeated_tarPlayerID_codec);
     if (_unknownFields != null) {
@@ -58111,8 +58143,8 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (IsBatch != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsBatch);
+    if (IsBatch != false) {
+      size += 1 + 1;
     }
     size += tarPlayerID_.CalculateSize(_repeated_tarPlayerID_codec);
     if (_unknownFields != null) {
@@ -58125,7 +58157,7 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
     if (other == null) {
       return;
     }
-    if (other.IsBatch != 0L) {
+    if (other.IsBatch != false) {
       IsBatch = other.IsBatch;
     }
     tarPlayerID_.Add(other.tarPlayerID_);
@@ -58148,7 +58180,7 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          IsBatch = input.ReadInt64();
+          IsBatch = input.ReadBool();
           break;
         }
         case 18:
@@ -58201,8 +58233,8 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   }
 
   public const int IsBatchFieldNumber = 2;
-  private long isBatch_;
-  public long IsBatch {
+  private bool isBatch_;
+  public bool IsBatch {
     get { return isBatch_; }
     set {
       isBatch_ = value;
@@ -58238,7 +58270,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   public override int GetHashCode() {
     int hash = 1;
     hash ^= inviteResult_.GetHashCode();
-    if (IsBatch != 0L) hash ^= IsBatch.GetHashCode();
+    if (IsBatch != false) hash ^= IsBatch.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -58256,9 +58288,9 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     inviteResult_.WriteTo(ref output, _repeated_inviteResult_codec);
-    if (IsBatch != 0L) {
+    if (IsBatch != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(IsBatch);
+      output.WriteBool(IsBatch);
     }
     if (Result != 0) {
       output.WriteRawTag(24);
@@ -58272,8 +58304,8 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   public int CalculateSize() {
     int size = 0;
     size += inviteResult_.CalculateSize(_repeated_inviteResult_codec);
-    if (IsBatch != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsBatch);
+    if (IsBatch != false) {
+      size += 1 + 1;
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -58289,7 +58321,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
       return;
     }
     inviteResult_.Add(other.inviteResult_);
-    if (other.IsBatch != 0L) {
+    if (other.IsBatch != false) {
       IsBatch = other.IsBatch;
     }
     if (other.Result != 0) {
@@ -58319,7 +58351,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
           break;
         }
         case 16: {
-          IsBatch = input.ReadInt64();
+          IsBatch = input.ReadBool();
           break;
         }
         case 24: {
@@ -61351,11 +61383,11 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
   }
 
   public const int SearchNameFieldNumber = 3;
-  private long searchName_;
-  public long SearchName {
+  private string searchName_ = "";
+  public string SearchName {
     get { return searchName_; }
     set {
-      searchName_ = value;
+      searchName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -61390,7 +61422,7 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
     int hash = 1;
     hash ^= guilds_.GetHashCode();
     if (Result != 0L) hash ^= Result.GetHashCode();
-    if (SearchName != 0L) hash ^= SearchName.GetHashCode();
+    if (SearchName.Length != 0) hash ^= SearchName.GetHashCode();
     if (TotalGuildCount != 0L) hash ^= TotalGuildCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -61412,9 +61444,9 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
       output.WriteRawTag(16);
       output.WriteInt64(Result);
     }
-    if (SearchName != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(SearchName);
+    if (SearchName.Length != 0) {
+      output.WriteRawTag(26);
+      output.WriteString(SearchName);
     }
     if (TotalGuildCount != 0L) {
       output.WriteRawTag(32);
@@ -61431,8 +61463,8 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
     if (Result != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Result);
     }
-    if (SearchName != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SearchName);
+    if (SearchName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(SearchName);
     }
     if (TotalGuildCount != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(TotalGuildCount);
@@ -61451,7 +61483,7 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
     if (other.Result != 0L) {
       Result = other.Result;
     }
-    if (other.SearchName != 0L) {
+    if (other.SearchName.Length != 0) {
       SearchName = other.SearchName;
     }
     if (other.TotalGuildCount != 0L) {
@@ -61483,8 +61515,8 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
           Result = input.ReadInt64();
           break;
         }
-        case 24: {
-          SearchName = input.ReadInt64();
+        case 26: {
+          SearchName = input.ReadString();
           break;
         }
         case 32: {
@@ -61528,8 +61560,8 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   }
 
   public const int ChangeTypeFieldNumber = 1;
-  private long changeType_;
-  public long ChangeType {
+  private global::Romsg.GuildRedotNotify.Types.ChangeType changeType_ = global::Romsg.GuildRedotNotify.Types.ChangeType.CreateHelper;
+  public global::Romsg.GuildRedotNotify.Types.ChangeType ChangeType {
     get { return changeType_; }
     set {
       changeType_ = value;
@@ -61573,7 +61605,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ChangeType != 0L) hash ^= ChangeType.GetHashCode();
+    if (ChangeType != global::Romsg.GuildRedotNotify.Types.ChangeType.CreateHelper) hash ^= ChangeType.GetHashCode();
     if (Count != 0) hash ^= Count.GetHashCode();
     if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
@@ -61591,9 +61623,9 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ChangeType != 0L) {
+    if (ChangeType != global::Romsg.GuildRedotNotify.Types.ChangeType.CreateHelper) {
       output.WriteRawTag(8);
-      output.WriteInt64(ChangeType);
+      output.WriteEnum((int) ChangeType);
     }
     if (Count != 0) {
       output.WriteRawTag(16);
@@ -61610,8 +61642,8 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
 
   public int CalculateSize() {
     int size = 0;
-    if (ChangeType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ChangeType);
+    if (ChangeType != global::Romsg.GuildRedotNotify.Types.ChangeType.CreateHelper) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ChangeType);
     }
     if (Count != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Count);
@@ -61629,7 +61661,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     if (other == null) {
       return;
     }
-    if (other.ChangeType != 0L) {
+    if (other.ChangeType != global::Romsg.GuildRedotNotify.Types.ChangeType.CreateHelper) {
       ChangeType = other.ChangeType;
     }
     if (other.Count != 0) {
@@ -61660,7 +61692,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          ChangeType = input.ReadInt64();
+          ChangeType = (global::Romsg.GuildRedotNotify.Types.ChangeType) input.ReadEnum();
           break;
         }
         case 16: {
@@ -63929,8 +63961,8 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
   }
 
   public const int ToolTypeFieldNumber = 4;
-  private long toolType_;
-  public long ToolType {
+  private global::Romsg.WartimeToolType toolType_ = global::Romsg.WartimeToolType.None;
+  public global::Romsg.WartimeToolType ToolType {
     get { return toolType_; }
     set {
       toolType_ = value;
@@ -63960,7 +63992,7 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
     if (BagIndex != 0L) hash ^= BagIndex.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (RoleGuildId != 0L) hash ^= RoleGuildId.GetHashCode();
-    if (ToolType != 0L) hash ^= ToolType.GetHashCode();
+    if (ToolType != global::Romsg.WartimeToolType.None) hash ^= ToolType.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -63988,9 +64020,9 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
       output.WriteRawTag(24);
       output.WriteInt64(RoleGuildId);
     }
-    if (ToolType != 0L) {
+    if (ToolType != global::Romsg.WartimeToolType.None) {
       output.WriteRawTag(32);
-      output.WriteInt64(ToolType);
+      output.WriteEnum((int) ToolType);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -64008,8 +64040,8 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
     if (RoleGuildId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(RoleGuildId);
     }
-    if (ToolType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ToolType);
+    if (ToolType != global::Romsg.WartimeToolType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ToolType);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -64030,7 +64062,7 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
     if (other.RoleGuildId != 0L) {
       RoleGuildId = other.RoleGuildId;
     }
-    if (other.ToolType != 0L) {
+    if (other.ToolType != global::Romsg.WartimeToolType.None) {
       ToolType = other.ToolType;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -64064,7 +64096,7 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
           break;
         }
         case 32: {
-          ToolType = input.ReadInt64();
+          ToolType = (global::Romsg.WartimeToolType) input.ReadEnum();
           break;
         }
       }
@@ -64309,8 +64341,8 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
   }
 
   public const int ToolTypeFieldNumber = 4;
-  private long toolType_;
-  public long ToolType {
+  private global::Romsg.WartimeToolType toolType_ = global::Romsg.WartimeToolType.None;
+  public global::Romsg.WartimeToolType ToolType {
     get { return toolType_; }
     set {
       toolType_ = value;
@@ -64340,7 +64372,7 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
     if (Result != 0) hash ^= Result.GetHashCode();
     if (SrcBagIndex != 0L) hash ^= SrcBagIndex.GetHashCode();
     if (TargetBagIndex != 0L) hash ^= TargetBagIndex.GetHashCode();
-    if (ToolType != 0L) hash ^= ToolType.GetHashCode();
+    if (ToolType != global::Romsg.WartimeToolType.None) hash ^= ToolType.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -64368,9 +64400,9 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
       output.WriteRawTag(24);
       output.WriteInt64(TargetBagIndex);
     }
-    if (ToolType != 0L) {
+    if (ToolType != global::Romsg.WartimeToolType.None) {
       output.WriteRawTag(32);
-      output.WriteInt64(ToolType);
+      output.WriteEnum((int) ToolType);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -64388,8 +64420,8 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
     if (TargetBagIndex != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(TargetBagIndex);
     }
-    if (ToolType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ToolType);
+    if (ToolType != global::Romsg.WartimeToolType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ToolType);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -64410,7 +64442,7 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
     if (other.TargetBagIndex != 0L) {
       TargetBagIndex = other.TargetBagIndex;
     }
-    if (other.ToolType != 0L) {
+    if (other.ToolType != global::Romsg.WartimeToolType.None) {
       ToolType = other.ToolType;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -64444,7 +64476,7 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
           break;
         }
         case 32: {
-          ToolType = input.ReadInt64();
+          ToolType = (global::Romsg.WartimeToolType) input.ReadEnum();
           break;
         }
       }
@@ -65276,8 +65308,8 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
   }
 
   public const int ErrFieldNumber = 1;
-  private long err_;
-  public long Err {
+  private global::Romsg.GameSvrCode err_ = global::Romsg.GameSvrCode.OK;
+  public global::Romsg.GameSvrCode Err {
     get { return err_; }
     set {
       err_ = value;
@@ -65301,7 +65333,7 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Err != 0L) hash ^= Err.GetHashCode();
+    if (Err != global::Romsg.GameSvrCode.OK) hash ^= Err.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -65317,9 +65349,9 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Err != 0L) {
+    if (Err != global::Romsg.GameSvrCode.OK) {
       output.WriteRawTag(8);
-      output.WriteInt64(Err);
+      output.WriteEnum((int) Err);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -65328,8 +65360,8 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
 
   public int CalculateSize() {
     int size = 0;
-    if (Err != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Err);
+    if (Err != global::Romsg.GameSvrCode.OK) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Err);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -65341,7 +65373,7 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
     if (other == null) {
       return;
     }
-    if (other.Err != 0L) {
+    if (other.Err != global::Romsg.GameSvrCode.OK) {
       Err = other.Err;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -65363,7 +65395,7 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Err = input.ReadInt64();
+          Err = (global::Romsg.GameSvrCode) input.ReadEnum();
           break;
         }
       }
@@ -66380,11 +66412,11 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
   }
 
   public const int GuidFieldNumber = 1;
-  private string guid_ = "";
-  public string Guid {
+  private long guid_;
+  public long Guid {
     get { return guid_; }
     set {
-      guid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      guid_ = value;
     }
   }
 
@@ -66405,7 +66437,7 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Guid.Length != 0) hash ^= Guid.GetHashCode();
+    if (Guid != 0L) hash ^= Guid.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -66421,9 +66453,9 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Guid.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(Guid);
+    if (Guid != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(Guid);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -66432,8 +66464,8 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (Guid.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Guid);
+    if (Guid != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -66445,7 +66477,7 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
     if (other == null) {
       return;
     }
-    if (other.Guid.Length != 0) {
+    if (other.Guid != 0L) {
       Guid = other.Guid;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -66466,8 +66498,8 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          Guid = input.ReadString();
+        case 8: {
+          Guid = input.ReadInt64();
           break;
         }
       }
@@ -66641,8 +66673,8 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
   }
 
   public const int GuildidFieldNumber = 2;
-  private long guildid_;
-  public long Guildid {
+  private int guildid_;
+  public int Guildid {
     get { return guildid_; }
     set {
       guildid_ = value;
@@ -66678,7 +66710,7 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
   public override int GetHashCode() {
     int hash = 1;
     if (Announce.Length != 0) hash ^= Announce.GetHashCode();
-    if (Guildid != 0L) hash ^= Guildid.GetHashCode();
+    if (Guildid != 0) hash ^= Guildid.GetHashCode();
     if (IsAgree != false) hash ^= IsAgree.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -66699,9 +66731,9 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
       output.WriteRawTag(10);
       output.WriteString(Announce);
     }
-    if (Guildid != 0L) {
+    if (Guildid != 0) {
       output.WriteRawTag(16);
-      output.WriteInt64(Guildid);
+      output.WriteInt32(Guildid);
     }
     if (IsAgree != false) {
       output.WriteRawTag(24);
@@ -66717,8 +66749,8 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
     if (Announce.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(Announce);
     }
-    if (Guildid != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guildid);
+    if (Guildid != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Guildid);
     }
     if (IsAgree != false) {
       size += 1 + 1;
@@ -66736,7 +66768,7 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
     if (other.Announce.Length != 0) {
       Announce = other.Announce;
     }
-    if (other.Guildid != 0L) {
+    if (other.Guildid != 0) {
       Guildid = other.Guildid;
     }
     if (other.IsAgree != false) {
@@ -66765,7 +66797,7 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
           break;
         }
         case 16: {
-          Guildid = input.ReadInt64();
+          Guildid = input.ReadInt32();
           break;
         }
         case 24: {
@@ -66818,8 +66850,8 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
   }
 
   public const int IsAgreeFieldNumber = 2;
-  private long isAgree_;
-  public long IsAgree {
+  private bool isAgree_;
+  public bool IsAgree {
     get { return isAgree_; }
     set {
       isAgree_ = value;
@@ -66855,7 +66887,7 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
   public override int GetHashCode() {
     int hash = 1;
     if (Guildid != 0L) hash ^= Guildid.GetHashCode();
-    if (IsAgree != 0L) hash ^= IsAgree.GetHashCode();
+    if (IsAgree != false) hash ^= IsAgree.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -66876,9 +66908,9 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
       output.WriteRawTag(8);
       output.WriteInt64(Guildid);
     }
-    if (IsAgree != 0L) {
+    if (IsAgree != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(IsAgree);
+      output.WriteBool(IsAgree);
     }
     if (Result != 0) {
       output.WriteRawTag(24);
@@ -66894,8 +66926,8 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
     if (Guildid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guildid);
     }
-    if (IsAgree != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsAgree);
+    if (IsAgree != false) {
+      size += 1 + 1;
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -66913,7 +66945,7 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
     if (other.Guildid != 0L) {
       Guildid = other.Guildid;
     }
-    if (other.IsAgree != 0L) {
+    if (other.IsAgree != false) {
       IsAgree = other.IsAgree;
     }
     if (other.Result != 0) {
@@ -66942,7 +66974,7 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
           break;
         }
         case 16: {
-          IsAgree = input.ReadInt64();
+          IsAgree = input.ReadBool();
           break;
         }
         case 24: {
@@ -68468,8 +68500,8 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
   }
 
   public const int CardIdFieldNumber = 1;
-  private long cardId_;
-  public long CardId {
+  private int cardId_;
+  public int CardId {
     get { return cardId_; }
     set {
       cardId_ = value;
@@ -68523,7 +68555,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CardId != 0L) hash ^= CardId.GetHashCode();
+    if (CardId != 0) hash ^= CardId.GetHashCode();
     if (TreasureUnlock != false) hash ^= TreasureUnlock.GetHashCode();
     if (Treasured != 0) hash ^= Treasured.GetHashCode();
     if (Unlock != false) hash ^= Unlock.GetHashCode();
@@ -68542,9 +68574,9 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CardId != 0L) {
+    if (CardId != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(CardId);
+      output.WriteInt32(CardId);
     }
     if (TreasureUnlock != false) {
       output.WriteRawTag(16);
@@ -68565,8 +68597,8 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (CardId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CardId);
+    if (CardId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CardId);
     }
     if (TreasureUnlock != false) {
       size += 1 + 1;
@@ -68587,7 +68619,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     if (other == null) {
       return;
     }
-    if (other.CardId != 0L) {
+    if (other.CardId != 0) {
       CardId = other.CardId;
     }
     if (other.TreasureUnlock != false) {
@@ -68618,7 +68650,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          CardId = input.ReadInt64();
+          CardId = input.ReadInt32();
           break;
         }
         case 16: {
@@ -72795,8 +72827,8 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
   }
 
   public const int GuildidFieldNumber = 1;
-  private long guildid_;
-  public long Guildid {
+  private int guildid_;
+  public int Guildid {
     get { return guildid_; }
     set {
       guildid_ = value;
@@ -72830,7 +72862,7 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Guildid != 0L) hash ^= Guildid.GetHashCode();
+    if (Guildid != 0) hash ^= Guildid.GetHashCode();
     if (IsAgree != false) hash ^= IsAgree.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -72847,9 +72879,9 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Guildid != 0L) {
+    if (Guildid != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(Guildid);
+      output.WriteInt32(Guildid);
     }
     if (IsAgree != false) {
       output.WriteRawTag(16);
@@ -72862,8 +72894,8 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (Guildid != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guildid);
+    if (Guildid != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Guildid);
     }
     if (IsAgree != false) {
       size += 1 + 1;
@@ -72878,7 +72910,7 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
     if (other == null) {
       return;
     }
-    if (other.Guildid != 0L) {
+    if (other.Guildid != 0) {
       Guildid = other.Guildid;
     }
     if (other.IsAgree != false) {
@@ -72903,7 +72935,7 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Guildid = input.ReadInt64();
+          Guildid = input.ReadInt32();
           break;
         }
         case 16: {
@@ -73216,8 +73248,8 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
   }
 
   public const int MountIdFieldNumber = 1;
-  private long mountId_;
-  public long MountId {
+  private int mountId_;
+  public int MountId {
     get { return mountId_; }
     set {
       mountId_ = value;
@@ -73261,7 +73293,7 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
 
   public override int GetHashCode() {
     int hash = 1;
-    if (MountId != 0L) hash ^= MountId.GetHashCode();
+    if (MountId != 0) hash ^= MountId.GetHashCode();
     if (Part != 0) hash ^= Part.GetHashCode();
     if (PlanId != 0) hash ^= PlanId.GetHashCode();
     if (_unknownFields != null) {
@@ -73279,9 +73311,9 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (MountId != 0L) {
+    if (MountId != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(MountId);
+      output.WriteInt32(MountId);
     }
     if (Part != 0) {
       output.WriteRawTag(16);
@@ -73298,8 +73330,8 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
 
   public int CalculateSize() {
     int size = 0;
-    if (MountId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountId);
+    if (MountId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MountId);
     }
     if (Part != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Part);
@@ -73317,7 +73349,7 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
     if (other == null) {
       return;
     }
-    if (other.MountId != 0L) {
+    if (other.MountId != 0) {
       MountId = other.MountId;
     }
     if (other.Part != 0) {
@@ -73345,7 +73377,7 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          MountId = input.ReadInt64();
+          MountId = input.ReadInt32();
           break;
         }
         case 16: {
@@ -73903,8 +73935,8 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
   }
 
   public const int IsRidingFieldNumber = 1;
-  private long isRiding_;
-  public long IsRiding {
+  private bool isRiding_;
+  public bool IsRiding {
     get { return isRiding_; }
     set {
       isRiding_ = value;
@@ -73938,7 +73970,7 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (IsRiding != 0L) hash ^= IsRiding.GetHashCode();
+    if (IsRiding != false) hash ^= IsRiding.GetHashCode();
     if (MountId != 0L) hash ^= MountId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -73955,9 +73987,9 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (IsRiding != 0L) {
+    if (IsRiding != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(IsRiding);
+      output.WriteBool(IsRiding);
     }
     if (MountId != 0L) {
       output.WriteRawTag(16);
@@ -73970,8 +74002,8 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (IsRiding != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsRiding);
+    if (IsRiding != false) {
+      size += 1 + 1;
     }
     if (MountId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountId);
@@ -73986,7 +74018,7 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
     if (other == null) {
       return;
     }
-    if (other.IsRiding != 0L) {
+    if (other.IsRiding != false) {
       IsRiding = other.IsRiding;
     }
     if (other.MountId != 0L) {
@@ -74011,7 +74043,7 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          IsRiding = input.ReadInt64();
+          IsRiding = input.ReadBool();
           break;
         }
         case 16: {
@@ -75493,11 +75525,11 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
   }
 
   public const int OrderIdFieldNumber = 1;
-  private long orderId_;
-  public long OrderId {
+  private string orderId_ = "";
+  public string OrderId {
     get { return orderId_; }
     set {
-      orderId_ = value;
+      orderId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -75528,7 +75560,7 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (OrderId != 0L) hash ^= OrderId.GetHashCode();
+    if (OrderId.Length != 0) hash ^= OrderId.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -75545,9 +75577,9 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (OrderId != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(OrderId);
+    if (OrderId.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(OrderId);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -75560,8 +75592,8 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
 
   public int CalculateSize() {
     int size = 0;
-    if (OrderId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(OrderId);
+    if (OrderId.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(OrderId);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -75576,7 +75608,7 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
     if (other == null) {
       return;
     }
-    if (other.OrderId != 0L) {
+    if (other.OrderId.Length != 0) {
       OrderId = other.OrderId;
     }
     if (other.Result != 0) {
@@ -75600,8 +75632,8 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          OrderId = input.ReadInt64();
+        case 10: {
+          OrderId = input.ReadString();
           break;
         }
         case 16: {
@@ -77102,8 +77134,8 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   }
 
   public const int MountIdFieldNumber = 1;
-  private long mountId_;
-  public long MountId {
+  private int mountId_;
+  public int MountId {
     get { return mountId_; }
     set {
       mountId_ = value;
@@ -77137,7 +77169,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
 
   public override int GetHashCode() {
     int hash = 1;
-    if (MountId != 0L) hash ^= MountId.GetHashCode();
+    if (MountId != 0) hash ^= MountId.GetHashCode();
     if (Tp != 0) hash ^= Tp.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -77154,9 +77186,9 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (MountId != 0L) {
+    if (MountId != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(MountId);
+      output.WriteInt32(MountId);
     }
     if (Tp != 0) {
       output.WriteRawTag(16);
@@ -77169,8 +77201,8 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
 
   public int CalculateSize() {
     int size = 0;
-    if (MountId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountId);
+    if (MountId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MountId);
     }
     if (Tp != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Tp);
@@ -77185,7 +77217,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
     if (other == null) {
       return;
     }
-    if (other.MountId != 0L) {
+    if (other.MountId != 0) {
       MountId = other.MountId;
     }
     if (other.Tp != 0) {
@@ -77210,7 +77242,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          MountId = input.ReadInt64();
+          MountId = input.ReadInt32();
           break;
         }
         case 16: {
@@ -79820,8 +79852,8 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
   }
 
   public const int IsAgreeFieldNumber = 2;
-  private long isAgree_;
-  public long IsAgree {
+  private bool isAgree_;
+  public bool IsAgree {
     get { return isAgree_; }
     set {
       isAgree_ = value;
@@ -79867,7 +79899,7 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
   public override int GetHashCode() {
     int hash = 1;
     if (InviteGuid != 0L) hash ^= InviteGuid.GetHashCode();
-    if (IsAgree != 0L) hash ^= IsAgree.GetHashCode();
+    if (IsAgree != false) hash ^= IsAgree.GetHashCode();
     if (OperGuid != 0L) hash ^= OperGuid.GetHashCode();
     if (RallyType != global::Romsg.RallyTeamType.None) hash ^= RallyType.GetHashCode();
     if (_unknownFields != null) {
@@ -79889,9 +79921,9 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
       output.WriteRawTag(8);
       output.WriteInt64(InviteGuid);
     }
-    if (IsAgree != 0L) {
+    if (IsAgree != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(IsAgree);
+      output.WriteBool(IsAgree);
     }
     if (OperGuid != 0L) {
       output.WriteRawTag(24);
@@ -79911,8 +79943,8 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
     if (InviteGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(InviteGuid);
     }
-    if (IsAgree != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsAgree);
+    if (IsAgree != false) {
+      size += 1 + 1;
     }
     if (OperGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OperGuid);
@@ -79933,7 +79965,7 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
     if (other.InviteGuid != 0L) {
       InviteGuid = other.InviteGuid;
     }
-    if (other.IsAgree != 0L) {
+    if (other.IsAgree != false) {
       IsAgree = other.IsAgree;
     }
     if (other.OperGuid != 0L) {
@@ -79965,7 +79997,7 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
           break;
         }
         case 16: {
-          IsAgree = input.ReadInt64();
+          IsAgree = input.ReadBool();
           break;
         }
         case 24: {
@@ -80013,8 +80045,8 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
   }
 
   public const int IsAgreeFieldNumber = 1;
-  private long isAgree_;
-  public long IsAgree {
+  private bool isAgree_;
+  public bool IsAgree {
     get { return isAgree_; }
     set {
       isAgree_ = value;
@@ -80022,8 +80054,8 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
   }
 
   public const int RallyTypeFieldNumber = 2;
-  private long rallyType_;
-  public long RallyType {
+  private global::Romsg.RallyTeamType rallyType_ = global::Romsg.RallyTeamType.None;
+  public global::Romsg.RallyTeamType RallyType {
     get { return rallyType_; }
     set {
       rallyType_ = value;
@@ -80058,8 +80090,8 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
 
   public override int GetHashCode() {
     int hash = 1;
-    if (IsAgree != 0L) hash ^= IsAgree.GetHashCode();
-    if (RallyType != 0L) hash ^= RallyType.GetHashCode();
+    if (IsAgree != false) hash ^= IsAgree.GetHashCode();
+    if (RallyType != global::Romsg.RallyTeamType.None) hash ^= RallyType.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -80076,13 +80108,13 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (IsAgree != 0L) {
+    if (IsAgree != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(IsAgree);
+      output.WriteBool(IsAgree);
     }
-    if (RallyType != 0L) {
+    if (RallyType != global::Romsg.RallyTeamType.None) {
       output.WriteRawTag(16);
-      output.WriteInt64(RallyType);
+      output.WriteEnum((int) RallyType);
     }
     if (Result != 0) {
       output.WriteRawTag(24);
@@ -80095,11 +80127,11 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
 
   public int CalculateSize() {
     int size = 0;
-    if (IsAgree != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsAgree);
+    if (IsAgree != false) {
+      size += 1 + 1;
     }
-    if (RallyType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(RallyType);
+    if (RallyType != global::Romsg.RallyTeamType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) RallyType);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -80114,10 +80146,10 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
     if (other == null) {
       return;
     }
-    if (other.IsAgree != 0L) {
+    if (other.IsAgree != false) {
       IsAgree = other.IsAgree;
     }
-    if (other.RallyType != 0L) {
+    if (other.RallyType != global::Romsg.RallyTeamType.None) {
       RallyType = other.RallyType;
     }
     if (other.Result != 0) {
@@ -80142,11 +80174,11 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          IsAgree = input.ReadInt64();
+          IsAgree = input.ReadBool();
           break;
         }
         case 16: {
-          RallyType = input.ReadInt64();
+          RallyType = (global::Romsg.RallyTeamType) input.ReadEnum();
           break;
         }
         case 24: {
@@ -80339,8 +80371,8 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
   }
 
   public const int RallyTypeFieldNumber = 1;
-  private long rallyType_;
-  public long RallyType {
+  private global::Romsg.RallyTeamType rallyType_ = global::Romsg.RallyTeamType.None;
+  public global::Romsg.RallyTeamType RallyType {
     get { return rallyType_; }
     set {
       rallyType_ = value;
@@ -80364,7 +80396,7 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (RallyType != 0L) hash ^= RallyType.GetHashCode();
+    if (RallyType != global::Romsg.RallyTeamType.None) hash ^= RallyType.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -80380,9 +80412,9 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (RallyType != 0L) {
+    if (RallyType != global::Romsg.RallyTeamType.None) {
       output.WriteRawTag(8);
-      output.WriteInt64(RallyType);
+      output.WriteEnum((int) RallyType);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -80391,8 +80423,8 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (RallyType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(RallyType);
+    if (RallyType != global::Romsg.RallyTeamType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) RallyType);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -80404,7 +80436,7 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
     if (other == null) {
       return;
     }
-    if (other.RallyType != 0L) {
+    if (other.RallyType != global::Romsg.RallyTeamType.None) {
       RallyType = other.RallyType;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -80426,7 +80458,7 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          RallyType = input.ReadInt64();
+          RallyType = (global::Romsg.RallyTeamType) input.ReadEnum();
           break;
         }
       }
@@ -83895,11 +83927,11 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   }
 
   public const int EquipTypeFieldNumber = 1;
-  private string equipType_ = "";
-  public string EquipType {
+  private int equipType_;
+  public int EquipType {
     get { return equipType_; }
     set {
-      equipType_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      equipType_ = value;
     }
   }
 
@@ -83929,7 +83961,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EquipType.Length != 0) hash ^= EquipType.GetHashCode();
+    if (EquipType != 0) hash ^= EquipType.GetHashCode();
     hash ^= refineId_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -83946,9 +83978,9 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EquipType.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(EquipType);
+    if (EquipType != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EquipType);
     }
     refineId_.WriteTo(ref output, _repeated_refineId_codec);
     if (_unknownFields != null) {
@@ -83958,8 +83990,8 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
 
   public int CalculateSize() {
     int size = 0;
-    if (EquipType.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(EquipType);
+    if (EquipType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
     size += refineId_.CalculateSize(_repeated_refineId_codec);
     if (_unknownFields != null) {
@@ -83972,7 +84004,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
     if (other == null) {
       return;
     }
-    if (other.EquipType.Length != 0) {
+    if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
     refineId_.Add(other.refineId_);
@@ -83994,8 +84026,8 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          EquipType = input.ReadString();
+        case 8: {
+          EquipType = input.ReadInt32();
           break;
         }
         case 18:
@@ -84164,11 +84196,11 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   }
 
   public const int EquipTypeFieldNumber = 1;
-  private string equipType_ = "";
-  public string EquipType {
+  private int equipType_;
+  public int EquipType {
     get { return equipType_; }
     set {
-      equipType_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      equipType_ = value;
     }
   }
 
@@ -84198,7 +84230,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EquipType.Length != 0) hash ^= EquipType.GetHashCode();
+    if (EquipType != 0) hash ^= EquipType.GetHashCode();
     hash ^= refineId_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -84215,9 +84247,9 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EquipType.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(EquipType);
+    if (EquipType != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EquipType);
     }
     refineId_.WriteTo(ref output, _repeated_refineId_codec);
     if (_unknownFields != null) {
@@ -84227,8 +84259,8 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
 
   public int CalculateSize() {
     int size = 0;
-    if (EquipType.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(EquipType);
+    if (EquipType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
     size += refineId_.CalculateSize(_repeated_refineId_codec);
     if (_unknownFields != null) {
@@ -84241,7 +84273,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
     if (other == null) {
       return;
     }
-    if (other.EquipType.Length != 0) {
+    if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
     refineId_.Add(other.refineId_);
@@ -84263,8 +84295,8 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          EquipType = input.ReadString();
+        case 8: {
+          EquipType = input.ReadInt32();
           break;
         }
         case 18:
@@ -84308,11 +84340,11 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   }
 
   public const int EquipTypeFieldNumber = 1;
-  private long equipType_;
-  public long EquipType {
+  private string equipType_ = "";
+  public string EquipType {
     get { return equipType_; }
     set {
-      equipType_ = value;
+      equipType_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -84343,7 +84375,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EquipType != 0L) hash ^= EquipType.GetHashCode();
+    if (EquipType.Length != 0) hash ^= EquipType.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -84360,9 +84392,9 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EquipType != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(EquipType);
+    if (EquipType.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(EquipType);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -84375,8 +84407,8 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
 
   public int CalculateSize() {
     int size = 0;
-    if (EquipType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EquipType);
+    if (EquipType.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(EquipType);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -84391,7 +84423,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
     if (other == null) {
       return;
     }
-    if (other.EquipType != 0L) {
+    if (other.EquipType.Length != 0) {
       EquipType = other.EquipType;
     }
     if (other.Result != 0) {
@@ -84415,8 +84447,8 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          EquipType = input.ReadInt64();
+        case 10: {
+          EquipType = input.ReadString();
           break;
         }
         case 16: {
@@ -85072,8 +85104,8 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   }
 
   public SeasonStateChangeNotify(SeasonStateChangeNotify other) : this() {
-    newSeasonState_ = other.newSeasonState_;
-    oldSeasonState_ = other.oldSeasonState_;
+    newSeasonState_ = other.newSeasonState_ != null ? other.newSeasonState_.Clone() : null;
+    oldSeasonState_ = other.oldSeasonState_ != null ? other.oldSeasonState_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -85082,8 +85114,8 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   }
 
   public const int NewSeasonStateFieldNumber = 1;
-  private long newSeasonState_;
-  public long NewSeasonState {
+  private global::Romsg.SeasonState newSeasonState_;
+  public global::Romsg.SeasonState NewSeasonState {
     get { return newSeasonState_; }
     set {
       newSeasonState_ = value;
@@ -85091,8 +85123,8 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   }
 
   public const int OldSeasonStateFieldNumber = 2;
-  private long oldSeasonState_;
-  public long OldSeasonState {
+  private global::Romsg.SeasonState oldSeasonState_;
+  public global::Romsg.SeasonState OldSeasonState {
     get { return oldSeasonState_; }
     set {
       oldSeasonState_ = value;
@@ -85110,15 +85142,15 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (NewSeasonState != other.NewSeasonState) return false;
-    if (OldSeasonState != other.OldSeasonState) return false;
+    if (!object.Equals(NewSeasonState, other.NewSeasonState)) return false;
+    if (!object.Equals(OldSeasonState, other.OldSeasonState)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (NewSeasonState != 0L) hash ^= NewSeasonState.GetHashCode();
-    if (OldSeasonState != 0L) hash ^= OldSeasonState.GetHashCode();
+    if (newSeasonState_ != null) hash ^= NewSeasonState.GetHashCode();
+    if (oldSeasonState_ != null) hash ^= OldSeasonState.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -85134,13 +85166,13 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (NewSeasonState != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(NewSeasonState);
+    if (newSeasonState_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(NewSeasonState);
     }
-    if (OldSeasonState != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(OldSeasonState);
+    if (oldSeasonState_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(OldSeasonState);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -85149,11 +85181,11 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
 
   public int CalculateSize() {
     int size = 0;
-    if (NewSeasonState != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(NewSeasonState);
+    if (newSeasonState_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(NewSeasonState);
     }
-    if (OldSeasonState != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(OldSeasonState);
+    if (oldSeasonState_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(OldSeasonState);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -85165,11 +85197,17 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
     if (other == null) {
       return;
     }
-    if (other.NewSeasonState != 0L) {
-      NewSeasonState = other.NewSeasonState;
+    if (other.newSeasonState_ != null) {
+      if (newSeasonState_ == null) {
+        NewSeasonState = new global::Romsg.SeasonState();
+      }
+      NewSeasonState.MergeFrom(other.NewSeasonState);
     }
-    if (other.OldSeasonState != 0L) {
-      OldSeasonState = other.OldSeasonState;
+    if (other.oldSeasonState_ != null) {
+      if (oldSeasonState_ == null) {
+        OldSeasonState = new global::Romsg.SeasonState();
+      }
+      OldSeasonState.MergeFrom(other.OldSeasonState);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -85189,12 +85227,18 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          NewSeasonState = input.ReadInt64();
+        case 10: {
+          if (newSeasonState_ == null) {
+            NewSeasonState = new global::Romsg.SeasonState();
+          }
+          input.ReadMessage(NewSeasonState);
           break;
         }
-        case 16: {
-          OldSeasonState = input.ReadInt64();
+        case 18: {
+          if (oldSeasonState_ == null) {
+            OldSeasonState = new global::Romsg.SeasonState();
+          }
+          input.ReadMessage(OldSeasonState);
           break;
         }
       }
@@ -85822,11 +85866,11 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
   }
 
   public const int TalentIdFieldNumber = 1;
-  private string talentId_ = "";
-  public string TalentId {
+  private long talentId_;
+  public long TalentId {
     get { return talentId_; }
     set {
-      talentId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      talentId_ = value;
     }
   }
 
@@ -85847,7 +85891,7 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
 
   public override int GetHashCode() {
     int hash = 1;
-    if (TalentId.Length != 0) hash ^= TalentId.GetHashCode();
+    if (TalentId != 0L) hash ^= TalentId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -85863,9 +85907,9 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (TalentId.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(TalentId);
+    if (TalentId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(TalentId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -85874,8 +85918,8 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
 
   public int CalculateSize() {
     int size = 0;
-    if (TalentId.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(TalentId);
+    if (TalentId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TalentId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -85887,7 +85931,7 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
     if (other == null) {
       return;
     }
-    if (other.TalentId.Length != 0) {
+    if (other.TalentId != 0L) {
       TalentId = other.TalentId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -85908,8 +85952,8 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          TalentId = input.ReadString();
+        case 8: {
+          TalentId = input.ReadInt64();
           break;
         }
       }
@@ -85957,11 +86001,11 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   }
 
   public const int TalentIdFieldNumber = 2;
-  private long talentId_;
-  public long TalentId {
+  private string talentId_ = "";
+  public string TalentId {
     get { return talentId_; }
     set {
-      talentId_ = value;
+      talentId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -85984,7 +86028,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   public override int GetHashCode() {
     int hash = 1;
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (TalentId != 0L) hash ^= TalentId.GetHashCode();
+    if (TalentId.Length != 0) hash ^= TalentId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -86004,9 +86048,9 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
       output.WriteRawTag(8);
       output.WriteInt32(Result);
     }
-    if (TalentId != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(TalentId);
+    if (TalentId.Length != 0) {
+      output.WriteRawTag(18);
+      output.WriteString(TalentId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -86018,8 +86062,8 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (TalentId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TalentId);
+    if (TalentId.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(TalentId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -86034,7 +86078,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.TalentId != 0L) {
+    if (other.TalentId.Length != 0) {
       TalentId = other.TalentId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -86059,8 +86103,8 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
           Result = input.ReadInt32();
           break;
         }
-        case 16: {
-          TalentId = input.ReadInt64();
+        case 18: {
+          TalentId = input.ReadString();
           break;
         }
       }
@@ -86891,8 +86935,8 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
   }
 
   public const int StatusFieldNumber = 2;
-  private long status_;
-  public long Status {
+  private bool status_;
+  public bool Status {
     get { return status_; }
     set {
       status_ = value;
@@ -86918,7 +86962,7 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
   public override int GetHashCode() {
     int hash = 1;
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (Status != 0L) hash ^= Status.GetHashCode();
+    if (Status != false) hash ^= Status.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -86938,9 +86982,9 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
       output.WriteRawTag(8);
       output.WriteInt32(Result);
     }
-    if (Status != 0L) {
+    if (Status != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(Status);
+      output.WriteBool(Status);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -86952,8 +86996,8 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (Status != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Status);
+    if (Status != false) {
+      size += 1 + 1;
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -86968,7 +87012,7 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.Status != 0L) {
+    if (other.Status != false) {
       Status = other.Status;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -86994,7 +87038,7 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
           break;
         }
         case 16: {
-          Status = input.ReadInt64();
+          Status = input.ReadBool();
           break;
         }
       }
@@ -87032,8 +87076,8 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
   }
 
   public const int EmojiIdFieldNumber = 1;
-  private long emojiId_;
-  public long EmojiId {
+  private int emojiId_;
+  public int EmojiId {
     get { return emojiId_; }
     set {
       emojiId_ = value;
@@ -87057,7 +87101,7 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EmojiId != 0L) hash ^= EmojiId.GetHashCode();
+    if (EmojiId != 0) hash ^= EmojiId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -87073,9 +87117,9 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EmojiId != 0L) {
+    if (EmojiId != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(EmojiId);
+      output.WriteInt32(EmojiId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -87084,8 +87128,8 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (EmojiId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmojiId);
+    if (EmojiId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EmojiId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -87097,7 +87141,7 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
     if (other == null) {
       return;
     }
-    if (other.EmojiId != 0L) {
+    if (other.EmojiId != 0) {
       EmojiId = other.EmojiId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -87119,7 +87163,7 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          EmojiId = input.ReadInt64();
+          EmojiId = input.ReadInt32();
           break;
         }
       }
@@ -87461,8 +87505,8 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
   }
 
   public const int IsAddFieldNumber = 1;
-  private long isAdd_;
-  public long IsAdd {
+  private bool isAdd_;
+  public bool IsAdd {
     get { return isAdd_; }
     set {
       isAdd_ = value;
@@ -87506,7 +87550,7 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
 
   public override int GetHashCode() {
     int hash = 1;
-    if (IsAdd != 0L) hash ^= IsAdd.GetHashCode();
+    if (IsAdd != false) hash ^= IsAdd.GetHashCode();
     if (MonsterId != 0L) hash ^= MonsterId.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
@@ -87524,9 +87568,9 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (IsAdd != 0L) {
+    if (IsAdd != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(IsAdd);
+      output.WriteBool(IsAdd);
     }
     if (MonsterId != 0L) {
       output.WriteRawTag(16);
@@ -87543,8 +87587,8 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
 
   public int CalculateSize() {
     int size = 0;
-    if (IsAdd != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsAdd);
+    if (IsAdd != false) {
+      size += 1 + 1;
     }
     if (MonsterId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MonsterId);
@@ -87562,7 +87606,7 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
     if (other == null) {
       return;
     }
-    if (other.IsAdd != 0L) {
+    if (other.IsAdd != false) {
       IsAdd = other.IsAdd;
     }
     if (other.MonsterId != 0L) {
@@ -87590,7 +87634,7 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          IsAdd = input.ReadInt64();
+          IsAdd = input.ReadBool();
           break;
         }
         case 16: {
@@ -87637,11 +87681,11 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   }
 
   public const int EmblemGuidFieldNumber = 1;
-  private string emblemGuid_ = "";
-  public string EmblemGuid {
+  private long emblemGuid_;
+  public long EmblemGuid {
     get { return emblemGuid_; }
     set {
-      emblemGuid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      emblemGuid_ = value;
     }
   }
 
@@ -87671,7 +87715,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EmblemGuid.Length != 0) hash ^= EmblemGuid.GetHashCode();
+    if (EmblemGuid != 0L) hash ^= EmblemGuid.GetHashCode();
     hash ^= emblemPos_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -87688,9 +87732,9 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EmblemGuid.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(EmblemGuid);
+    if (EmblemGuid != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(EmblemGuid);
     }
     emblemPos_.WriteTo(ref output, _repeated_emblemPos_codec);
     if (_unknownFields != null) {
@@ -87700,8 +87744,8 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (EmblemGuid.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(EmblemGuid);
+    if (EmblemGuid != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemGuid);
     }
     size += emblemPos_.CalculateSize(_repeated_emblemPos_codec);
     if (_unknownFields != null) {
@@ -87714,7 +87758,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
     if (other == null) {
       return;
     }
-    if (other.EmblemGuid.Length != 0) {
+    if (other.EmblemGuid != 0L) {
       EmblemGuid = other.EmblemGuid;
     }
     emblemPos_.Add(other.emblemPos_);
@@ -87736,8 +87780,8 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          EmblemGuid = input.ReadString();
+        case 8: {
+          EmblemGuid = input.ReadInt64();
           break;
         }
         case 18:
@@ -87783,11 +87827,11 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   }
 
   public const int EmblemGuidFieldNumber = 1;
-  private long emblemGuid_;
-  public long EmblemGuid {
+  private string emblemGuid_ = "";
+  public string EmblemGuid {
     get { return emblemGuid_; }
     set {
-      emblemGuid_ = value;
+      emblemGuid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -87838,7 +87882,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EmblemGuid != 0L) hash ^= EmblemGuid.GetHashCode();
+    if (EmblemGuid.Length != 0) hash ^= EmblemGuid.GetHashCode();
     if (EmblemPos != 0L) hash ^= EmblemPos.GetHashCode();
     if (OldEmblemGuid != 0L) hash ^= OldEmblemGuid.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
@@ -87857,9 +87901,9 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EmblemGuid != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(EmblemGuid);
+    if (EmblemGuid.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(EmblemGuid);
     }
     if (EmblemPos != 0L) {
       output.WriteRawTag(16);
@@ -87880,8 +87924,8 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
 
   public int CalculateSize() {
     int size = 0;
-    if (EmblemGuid != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemGuid);
+    if (EmblemGuid.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(EmblemGuid);
     }
     if (EmblemPos != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemPos);
@@ -87902,7 +87946,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
     if (other == null) {
       return;
     }
-    if (other.EmblemGuid != 0L) {
+    if (other.EmblemGuid.Length != 0) {
       EmblemGuid = other.EmblemGuid;
     }
     if (other.EmblemPos != 0L) {
@@ -87932,8 +87976,8 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          EmblemGuid = input.ReadInt64();
+        case 10: {
+          EmblemGuid = input.ReadString();
           break;
         }
         case 16: {
@@ -89284,8 +89328,8 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
   }
 
   public const int IsManualFieldNumber = 1;
-  private long isManual_;
-  public long IsManual {
+  private bool isManual_;
+  public bool IsManual {
     get { return isManual_; }
     set {
       isManual_ = value;
@@ -89319,7 +89363,7 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (IsManual != 0L) hash ^= IsManual.GetHashCode();
+    if (IsManual != false) hash ^= IsManual.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -89336,9 +89380,9 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (IsManual != 0L) {
+    if (IsManual != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(IsManual);
+      output.WriteBool(IsManual);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -89351,8 +89395,8 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
 
   public int CalculateSize() {
     int size = 0;
-    if (IsManual != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsManual);
+    if (IsManual != false) {
+      size += 1 + 1;
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -89367,7 +89411,7 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
     if (other == null) {
       return;
     }
-    if (other.IsManual != 0L) {
+    if (other.IsManual != false) {
       IsManual = other.IsManual;
     }
     if (other.Result != 0) {
@@ -89392,7 +89436,7 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          IsManual = input.ReadInt64();
+          IsManual = input.ReadBool();
           break;
         }
         case 16: {
@@ -93453,8 +93497,8 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
   }
 
   public const int IsFollowFieldNumber = 1;
-  private long isFollow_;
-  public long IsFollow {
+  private bool isFollow_;
+  public bool IsFollow {
     get { return isFollow_; }
     set {
       isFollow_ = value;
@@ -93498,7 +93542,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
 
   public override int GetHashCode() {
     int hash = 1;
-    if (IsFollow != 0L) hash ^= IsFollow.GetHashCode();
+    if (IsFollow != false) hash ^= IsFollow.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (Type != 0L) hash ^= Type.GetHashCode();
     if (_unknownFields != null) {
@@ -93516,9 +93560,9 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (IsFollow != 0L) {
+    if (IsFollow != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(IsFollow);
+      output.WriteBool(IsFollow);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -93535,8 +93579,8 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
 
   public int CalculateSize() {
     int size = 0;
-    if (IsFollow != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsFollow);
+    if (IsFollow != false) {
+      size += 1 + 1;
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -93554,7 +93598,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
     if (other == null) {
       return;
     }
-    if (other.IsFollow != 0L) {
+    if (other.IsFollow != false) {
       IsFollow = other.IsFollow;
     }
     if (other.Result != 0) {
@@ -93582,7 +93626,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          IsFollow = input.ReadInt64();
+          IsFollow = input.ReadBool();
           break;
         }
         case 16: {
@@ -94345,7 +94389,7 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
   }
 
   public TeamMemberBattleInfoChangeRes(TeamMemberBattleInfoChangeRes other) : this() {
-    battleInfo_ = other.battleInfo_;
+    battleInfo_ = other.battleInfo_ != null ? other.battleInfo_.Clone() : null;
     guid_ = other.guid_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -94355,8 +94399,8 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
   }
 
   public const int BattleInfoFieldNumber = 1;
-  private long battleInfo_;
-  public long BattleInfo {
+  private global::Romsg.TeamMemberBattleInfo battleInfo_;
+  public global::Romsg.TeamMemberBattleInfo BattleInfo {
     get { return battleInfo_; }
     set {
       battleInfo_ = value;
@@ -94383,14 +94427,14 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (BattleInfo != other.BattleInfo) return false;
+    if (!object.Equals(BattleInfo, other.BattleInfo)) return false;
     if (Guid != other.Guid) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (BattleInfo != 0L) hash ^= BattleInfo.GetHashCode();
+    if (battleInfo_ != null) hash ^= BattleInfo.GetHashCode();
     if (Guid != 0L) hash ^= Guid.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -94407,9 +94451,9 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (BattleInfo != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(BattleInfo);
+    if (battleInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(BattleInfo);
     }
     if (Guid != 0L) {
       output.WriteRawTag(16);
@@ -94422,8 +94466,8 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
 
   public int CalculateSize() {
     int size = 0;
-    if (BattleInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BattleInfo);
+    if (battleInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BattleInfo);
     }
     if (Guid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
@@ -94438,8 +94482,11 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
     if (other == null) {
       return;
     }
-    if (other.BattleInfo != 0L) {
-      BattleInfo = other.BattleInfo;
+    if (other.battleInfo_ != null) {
+      if (battleInfo_ == null) {
+        BattleInfo = new global::Romsg.TeamMemberBattleInfo();
+      }
+      BattleInfo.MergeFrom(other.BattleInfo);
     }
     if (other.Guid != 0L) {
       Guid = other.Guid;
@@ -94462,8 +94509,11 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          BattleInfo = input.ReadInt64();
+        case 10: {
+          if (battleInfo_ == null) {
+            BattleInfo = new global::Romsg.TeamMemberBattleInfo();
+          }
+          input.ReadMessage(BattleInfo);
           break;
         }
         case 16: {
@@ -95616,8 +95666,8 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
   }
 
   public const int OperFieldNumber = 1;
-  private long oper_;
-  public long Oper {
+  private global::Romsg.TeamOperationType oper_ = global::Romsg.TeamOperationType.TeamOperTypeNone;
+  public global::Romsg.TeamOperationType Oper {
     get { return oper_; }
     set {
       oper_ = value;
@@ -95661,7 +95711,7 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Oper != 0L) hash ^= Oper.GetHashCode();
+    if (Oper != global::Romsg.TeamOperationType.TeamOperTypeNone) hash ^= Oper.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (TargetGuid != 0L) hash ^= TargetGuid.GetHashCode();
     if (_unknownFields != null) {
@@ -95679,9 +95729,9 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Oper != 0L) {
+    if (Oper != global::Romsg.TeamOperationType.TeamOperTypeNone) {
       output.WriteRawTag(8);
-      output.WriteInt64(Oper);
+      output.WriteEnum((int) Oper);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -95698,8 +95748,8 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
 
   public int CalculateSize() {
     int size = 0;
-    if (Oper != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Oper);
+    if (Oper != global::Romsg.TeamOperationType.TeamOperTypeNone) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Oper);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -95717,7 +95767,7 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
     if (other == null) {
       return;
     }
-    if (other.Oper != 0L) {
+    if (other.Oper != global::Romsg.TeamOperationType.TeamOperTypeNone) {
       Oper = other.Oper;
     }
     if (other.Result != 0) {
@@ -95745,7 +95795,7 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Oper = input.ReadInt64();
+          Oper = (global::Romsg.TeamOperationType) input.ReadEnum();
           break;
         }
         case 16: {
@@ -96051,8 +96101,8 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   }
 
   public const int SlotFieldNumber = 2;
-  private long slot_;
-  public long Slot {
+  private int slot_;
+  public int Slot {
     get { return slot_; }
     set {
       slot_ = value;
@@ -96078,7 +96128,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   public override int GetHashCode() {
     int hash = 1;
     if (FlagInfo != 0L) hash ^= FlagInfo.GetHashCode();
-    if (Slot != 0L) hash ^= Slot.GetHashCode();
+    if (Slot != 0) hash ^= Slot.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -96098,9 +96148,9 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
       output.WriteRawTag(8);
       output.WriteInt64(FlagInfo);
     }
-    if (Slot != 0L) {
+    if (Slot != 0) {
       output.WriteRawTag(16);
-      output.WriteInt64(Slot);
+      output.WriteInt32(Slot);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -96112,8 +96162,8 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
     if (FlagInfo != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(FlagInfo);
     }
-    if (Slot != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Slot);
+    if (Slot != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Slot);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -96128,7 +96178,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
     if (other.FlagInfo != 0L) {
       FlagInfo = other.FlagInfo;
     }
-    if (other.Slot != 0L) {
+    if (other.Slot != 0) {
       Slot = other.Slot;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -96154,7 +96204,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
           break;
         }
         case 16: {
-          Slot = input.ReadInt64();
+          Slot = input.ReadInt32();
           break;
         }
       }
@@ -102852,7 +102902,7 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
   }
 
   public WardRobeApplyAppearancePlanRes(WardRobeApplyAppearancePlanRes other) : this() {
-    req_ = other.req_;
+    req_ = other.req_ != null ? other.req_.Clone() : null;
     result_ = other.result_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -102862,8 +102912,8 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
   }
 
   public const int ReqFieldNumber = 1;
-  private long req_;
-  public long Req {
+  private global::Romsg.WardRobeApplyAppearancePlanReq req_;
+  public global::Romsg.WardRobeApplyAppearancePlanReq Req {
     get { return req_; }
     set {
       req_ = value;
@@ -102890,14 +102940,14 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Req != other.Req) return false;
+    if (!object.Equals(Req, other.Req)) return false;
     if (Result != other.Result) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Req != 0L) hash ^= Req.GetHashCode();
+    if (req_ != null) hash ^= Req.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -102914,9 +102964,9 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Req != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Req);
+    if (req_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Req);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -102929,8 +102979,8 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
 
   public int CalculateSize() {
     int size = 0;
-    if (Req != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Req);
+    if (req_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Req);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -102945,8 +102995,11 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
     if (other == null) {
       return;
     }
-    if (other.Req != 0L) {
-      Req = other.Req;
+    if (other.req_ != null) {
+      if (req_ == null) {
+        Req = new global::Romsg.WardRobeApplyAppearancePlanReq();
+      }
+      Req.MergeFrom(other.Req);
     }
     if (other.Result != 0) {
       Result = other.Result;
@@ -102969,8 +103022,11 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Req = input.ReadInt64();
+        case 10: {
+          if (req_ == null) {
+            Req = new global::Romsg.WardRobeApplyAppearancePlanReq();
+          }
+          input.ReadMessage(Req);
           break;
         }
         case 16: {
@@ -103111,11 +103167,11 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
   }
 
   public const int AppearanceIdFieldNumber = 1;
-  private string appearanceId_ = "";
-  public string AppearanceId {
+  private int appearanceId_;
+  public int AppearanceId {
     get { return appearanceId_; }
     set {
-      appearanceId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      appearanceId_ = value;
     }
   }
 
@@ -103136,7 +103192,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
 
   public override int GetHashCode() {
     int hash = 1;
-    if (AppearanceId.Length != 0) hash ^= AppearanceId.GetHashCode();
+    if (AppearanceId != 0) hash ^= AppearanceId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -103152,9 +103208,9 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AppearanceId.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(AppearanceId);
+    if (AppearanceId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(AppearanceId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -103163,8 +103219,8 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
 
   public int CalculateSize() {
     int size = 0;
-    if (AppearanceId.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(AppearanceId);
+    if (AppearanceId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(AppearanceId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -103176,7 +103232,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
     if (other == null) {
       return;
     }
-    if (other.AppearanceId.Length != 0) {
+    if (other.AppearanceId != 0) {
       AppearanceId = other.AppearanceId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -103197,8 +103253,8 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          AppearanceId = input.ReadString();
+        case 8: {
+          AppearanceId = input.ReadInt32();
           break;
         }
       }
@@ -103495,7 +103551,7 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
   }
 
   public WardRobeSaveAppearancePlanRes(WardRobeSaveAppearancePlanRes other) : this() {
-    req_ = other.req_;
+    req_ = other.req_ != null ? other.req_.Clone() : null;
     result_ = other.result_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -103505,8 +103561,8 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
   }
 
   public const int ReqFieldNumber = 1;
-  private long req_;
-  public long Req {
+  private global::Romsg.WardRobeSaveAppearancePlanReq req_;
+  public global::Romsg.WardRobeSaveAppearancePlanReq Req {
     get { return req_; }
     set {
       req_ = value;
@@ -103533,14 +103589,14 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Req != other.Req) return false;
+    if (!object.Equals(Req, other.Req)) return false;
     if (Result != other.Result) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Req != 0L) hash ^= Req.GetHashCode();
+    if (req_ != null) hash ^= Req.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -103557,9 +103613,9 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Req != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Req);
+    if (req_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Req);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -103572,8 +103628,8 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
 
   public int CalculateSize() {
     int size = 0;
-    if (Req != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Req);
+    if (req_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Req);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -103588,8 +103644,11 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
     if (other == null) {
       return;
     }
-    if (other.Req != 0L) {
-      Req = other.Req;
+    if (other.req_ != null) {
+      if (req_ == null) {
+        Req = new global::Romsg.WardRobeSaveAppearancePlanReq();
+      }
+      Req.MergeFrom(other.Req);
     }
     if (other.Result != 0) {
       Result = other.Result;
@@ -103612,8 +103671,11 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Req = input.ReadInt64();
+        case 10: {
+          if (req_ == null) {
+            Req = new global::Romsg.WardRobeSaveAppearancePlanReq();
+          }
+          input.ReadMessage(Req);
           break;
         }
         case 16: {
@@ -103931,11 +103993,11 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   }
 
   public const int AppearanceIdFieldNumber = 1;
-  private int appearanceId_;
-  public int AppearanceId {
+  private string appearanceId_ = "";
+  public string AppearanceId {
     get { return appearanceId_; }
     set {
-      appearanceId_ = value;
+      appearanceId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
     }
   }
 
@@ -103956,7 +104018,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (AppearanceId != 0) hash ^= AppearanceId.GetHashCode();
+    if (AppearanceId.Length != 0) hash ^= AppearanceId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -103972,9 +104034,9 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AppearanceId != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(AppearanceId);
+    if (AppearanceId.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(AppearanceId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -103983,8 +104045,8 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
 
   public int CalculateSize() {
     int size = 0;
-    if (AppearanceId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(AppearanceId);
+    if (AppearanceId.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(AppearanceId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -103996,7 +104058,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
     if (other == null) {
       return;
     }
-    if (other.AppearanceId != 0) {
+    if (other.AppearanceId.Length != 0) {
       AppearanceId = other.AppearanceId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -104017,8 +104079,8 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          AppearanceId = input.ReadInt32();
+        case 10: {
+          AppearanceId = input.ReadString();
           break;
         }
       }
@@ -104172,7 +104234,7 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
   }
 
   public WardRobeUseAppearanceAttrRes(WardRobeUseAppearanceAttrRes other) : this() {
-    req_ = other.req_;
+    req_ = other.req_ != null ? other.req_.Clone() : null;
     result_ = other.result_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -104182,8 +104244,8 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
   }
 
   public const int ReqFieldNumber = 1;
-  private long req_;
-  public long Req {
+  private global::Romsg.WardRobeUseAppearanceAttrReq req_;
+  public global::Romsg.WardRobeUseAppearanceAttrReq Req {
     get { return req_; }
     set {
       req_ = value;
@@ -104210,14 +104272,14 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Req != other.Req) return false;
+    if (!object.Equals(Req, other.Req)) return false;
     if (Result != other.Result) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Req != 0L) hash ^= Req.GetHashCode();
+    if (req_ != null) hash ^= Req.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -104234,9 +104296,9 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Req != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Req);
+    if (req_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Req);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -104249,8 +104311,8 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
 
   public int CalculateSize() {
     int size = 0;
-    if (Req != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Req);
+    if (req_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Req);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -104265,8 +104327,11 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
     if (other == null) {
       return;
     }
-    if (other.Req != 0L) {
-      Req = other.Req;
+    if (other.req_ != null) {
+      if (req_ == null) {
+        Req = new global::Romsg.WardRobeUseAppearanceAttrReq();
+      }
+      Req.MergeFrom(other.Req);
     }
     if (other.Result != 0) {
       Result = other.Result;
@@ -104289,8 +104354,11 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Req = input.ReadInt64();
+        case 10: {
+          if (req_ == null) {
+            Req = new global::Romsg.WardRobeUseAppearanceAttrReq();
+          }
+          input.ReadMessage(Req);
           break;
         }
         case 16: {
@@ -104441,7 +104509,7 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
   }
 
   public WardRobeUseAppearanceRes(WardRobeUseAppearanceRes other) : this() {
-    req_ = other.req_;
+    req_ = other.req_ != null ? other.req_.Clone() : null;
     result_ = other.result_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -104451,8 +104519,8 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
   }
 
   public const int ReqFieldNumber = 1;
-  private long req_;
-  public long Req {
+  private global::Romsg.WardRobeUseAppearanceReq req_;
+  public global::Romsg.WardRobeUseAppearanceReq Req {
     get { return req_; }
     set {
       req_ = value;
@@ -104479,14 +104547,14 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Req != other.Req) return false;
+    if (!object.Equals(Req, other.Req)) return false;
     if (Result != other.Result) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Req != 0L) hash ^= Req.GetHashCode();
+    if (req_ != null) hash ^= Req.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -104503,9 +104571,9 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Req != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Req);
+    if (req_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Req);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -104518,8 +104586,8 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
 
   public int CalculateSize() {
     int size = 0;
-    if (Req != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Req);
+    if (req_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Req);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -104534,8 +104602,11 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
     if (other == null) {
       return;
     }
-    if (other.Req != 0L) {
-      Req = other.Req;
+    if (other.req_ != null) {
+      if (req_ == null) {
+        Req = new global::Romsg.WardRobeUseAppearanceReq();
+      }
+      Req.MergeFrom(other.Req);
     }
     if (other.Result != 0) {
       Result = other.Result;
@@ -104558,8 +104629,11 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Req = input.ReadInt64();
+        case 10: {
+          if (req_ == null) {
+            Req = new global::Romsg.WardRobeUseAppearanceReq();
+          }
+          input.ReadMessage(Req);
           break;
         }
         case 16: {

@@ -23,35 +23,35 @@ public static partial class MGFlyingDragonReflection {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
           "ChVNR19GbHlpbmdEcmFnb24ucHJvdG8SBXJvbXNnIuwBCgxDZXJlbW9ueUlu",
-          "Zm8SEwoLY2FuVGh1bWJzVXAYASABKAMSGQoRY2VyZW1vbnlTdGFydFRpbWUY",
-          "AiABKAMSGQoRaXNBbHJlYWR5VGh1bWJzVXAYAyABKAMSHAoUdGh1bWJzVXBF",
+          "Zm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2VyZW1vbnlTdGFydFRpbWUY",
+          "AiABKAMSGQoRaXNBbHJlYWR5VGh1bWJzVXAYAyABKAgSHAoUdGh1bWJzVXBF",
           "bmRUaW1lU3RhbXAYBCABKAMSPQoNdGh1bWJzVXBSb2xlcxgFIAMoCzImLnJv",
           "bXNnLkNlcmVtb255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJz",
           "VXBSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
           "XgoOREJDZXJlbW9ueUluZm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2Vy",
           "ZW1vbnlTdGFydFRpbWUYAiABKAMSHAoUdGh1bWJzVXBFbmRUaW1lU3RhbXAY",
-          "AyABKAMiggIKGURCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8SKQoMY2VyZW1v",
-          "bnlJbmZvGAEgASgLMhMucm9tc2cuQ2VyZW1vbnlJbmZvEhMKC293bmVyUm9s",
-          "ZUlkGAIgASgDEhcKD3Byb2Nlc3NVbmlxdWVJZBgDIAEoAxITCgtwcm9kdWN0",
-          "SW5mbxgEIAEoAxJECgpzdGFydFJvbGVzGAUgAygLMjAucm9tc2cuREJGbHlp",
-          "bmdEcmFnb25Qcm9kdWNlSW5mby5TdGFydFJvbGVzRW50cnkaMQoPU3RhcnRS",
-          "b2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiWAoN",
-          "REJQcm9kdWN0SW5mbxIYChBleHRyYVJld2FyZEluZGV4GAEgASgFEhAKCG9y",
-          "aUl0ZW1zGAIgAygDEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyABKAMiMgob",
-          "Rmx5aW5nRHJhZ29uUXVlcnlQcm9kdWNlUmVxEhMKC3BsYWNlSG9sZGVyGAEg",
-          "ASgFIksKG0ZseWluZ0RyYWdvblF1ZXJ5UHJvZHVjZVJlcxIsCgRpbmZvGAEg",
-          "ASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8i5wEKF0ZseWlu",
-          "Z0RyYWdvblByb2R1Y2VJbmZvEjAKBnN0YXR1cxgBIAEoDjIgLnJvbXNnLkZs",
-          "eWluZ0RyYWdvblByb2R1Y3RTdGF0dXMSKQoLcHJvZHVjdEluZm8YAiABKAsy",
-          "Ei5yb21zZy5Qcm9kdWN0SW5mb0gAEisKDGNlcmVtb255SW5mbxgDIAEoCzIT",
-          "LnJvbXNnLkNlcmVtb255SW5mb0gAEhcKD3Byb2Nlc3NVbmlxdWVJZBgEIAEo",
-          "AxITCgtvd25lclJvbGVJZBgFIAEoA0IUChJwcm9kdWNlUHJvY2Vzc0RhdGEi",
-          "cgoLUHJvZHVjdEluZm8SGAoQZXh0cmFSZXdhcmRJbmRleBgBIAEoAxITCgto",
-          "YXNBc3Npc3RlZBgCIAEoAxIbChNwcm9jZXNzRW5kVGltZVN0YW1wGAMgASgD",
-          "EhcKD3JlbGVhc2VQcm9ncmVzcxgEIAEoBSqOAQoZRmx5aW5nRHJhZ29uUHJv",
-          "ZHVjdFN0YXR1cxIiCh5GbHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzX0lkbGUQ",
-          "ABIlCiFGbHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzX1Byb2R1Y3QQARImCiJG",
-          "bHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzX0NlcmVtb255EAJiBnByb3RvMw=="));
+          "AyABKAMihAIKGURCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8SKwoMY2VyZW1v",
+          "bnlJbmZvGAEgASgLMhUucm9tc2cuREJDZXJlbW9ueUluZm8SEwoLb3duZXJS",
+          "b2xlSWQYAiABKAMSFwoPcHJvY2Vzc1VuaXF1ZUlkGAMgASgDEhMKC3Byb2R1",
+          "Y3RJbmZvGAQgASgDEkQKCnN0YXJ0Um9sZXMYBSADKAsyMC5yb21zZy5EQkZs",
+          "eWluZ0RyYWdvblByb2R1Y2VJbmZvLlN0YXJ0Um9sZXNFbnRyeRoxCg9TdGFy",
+          "dFJvbGVzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJY",
+          "Cg1EQlByb2R1Y3RJbmZvEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUSEAoI",
+          "b3JpSXRlbXMYAiADKAMSGwoTcHJvY2Vzc0VuZFRpbWVTdGFtcBgDIAEoAyIy",
+          "ChtGbHlpbmdEcmFnb25RdWVyeVByb2R1Y2VSZXESEwoLcGxhY2VIb2xkZXIY",
+          "ASABKAUiSwobRmx5aW5nRHJhZ29uUXVlcnlQcm9kdWNlUmVzEiwKBGluZm8Y",
+          "ASABKAsyHi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNlSW5mbyLnAQoXRmx5",
+          "aW5nRHJhZ29uUHJvZHVjZUluZm8SMAoGc3RhdHVzGAEgASgOMiAucm9tc2cu",
+          "Rmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1cxIpCgtwcm9kdWN0SW5mbxgCIAEo",
+          "CzISLnJvbXNnLlByb2R1Y3RJbmZvSAASKwoMY2VyZW1vbnlJbmZvGAMgASgL",
+          "MhMucm9tc2cuQ2VyZW1vbnlJbmZvSAASFwoPcHJvY2Vzc1VuaXF1ZUlkGAQg",
+          "ASgDEhMKC293bmVyUm9sZUlkGAUgASgDQhQKEnByb2R1Y2VQcm9jZXNzRGF0",
+          "YSJyCgtQcm9kdWN0SW5mbxIYChBleHRyYVJld2FyZEluZGV4GAEgASgDEhMK",
+          "C2hhc0Fzc2lzdGVkGAIgASgIEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyAB",
+          "KAMSFwoPcmVsZWFzZVByb2dyZXNzGAQgASgFKo4BChlGbHlpbmdEcmFnb25Q",
+          "cm9kdWN0U3RhdHVzEiIKHkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfSWRs",
+          "ZRAAEiUKIUZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfUHJvZHVjdBABEiYK",
+          "IkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfQ2VyZW1vbnkQAmIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.FlyingDragonProductStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -100,8 +100,8 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   public const int CanThumbsUpFieldNumber = 1;
-  private long canThumbsUp_;
-  public long CanThumbsUp {
+  private bool canThumbsUp_;
+  public bool CanThumbsUp {
     get { return canThumbsUp_; }
     set {
       canThumbsUp_ = value;
@@ -118,8 +118,8 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   public const int IsAlreadyThumbsUpFieldNumber = 3;
-  private long isAlreadyThumbsUp_;
-  public long IsAlreadyThumbsUp {
+  private bool isAlreadyThumbsUp_;
+  public bool IsAlreadyThumbsUp {
     get { return isAlreadyThumbsUp_; }
     set {
       isAlreadyThumbsUp_ = value;
@@ -164,9 +164,9 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CanThumbsUp != 0L) hash ^= CanThumbsUp.GetHashCode();
+    if (CanThumbsUp != false) hash ^= CanThumbsUp.GetHashCode();
     if (CeremonyStartTime != 0L) hash ^= CeremonyStartTime.GetHashCode();
-    if (IsAlreadyThumbsUp != 0L) hash ^= IsAlreadyThumbsUp.GetHashCode();
+    if (IsAlreadyThumbsUp != false) hash ^= IsAlreadyThumbsUp.GetHashCode();
     if (ThumbsUpEndTimeStamp != 0L) hash ^= ThumbsUpEndTimeStamp.GetHashCode();
     hash ^= ThumbsUpRoles.GetHashCode();
     if (_unknownFields != null) {
@@ -184,17 +184,17 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CanThumbsUp != 0L) {
+    if (CanThumbsUp != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(CanThumbsUp);
+      output.WriteBool(CanThumbsUp);
     }
     if (CeremonyStartTime != 0L) {
       output.WriteRawTag(16);
       output.WriteInt64(CeremonyStartTime);
     }
-    if (IsAlreadyThumbsUp != 0L) {
+    if (IsAlreadyThumbsUp != false) {
       output.WriteRawTag(24);
-      output.WriteInt64(IsAlreadyThumbsUp);
+      output.WriteBool(IsAlreadyThumbsUp);
     }
     if (ThumbsUpEndTimeStamp != 0L) {
       output.WriteRawTag(32);
@@ -208,14 +208,14 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (CanThumbsUp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CanThumbsUp);
+    if (CanThumbsUp != false) {
+      size += 1 + 1;
     }
     if (CeremonyStartTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CeremonyStartTime);
     }
-    if (IsAlreadyThumbsUp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsAlreadyThumbsUp);
+    if (IsAlreadyThumbsUp != false) {
+      size += 1 + 1;
     }
     if (ThumbsUpEndTimeStamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ThumbsUpEndTimeStamp);
@@ -231,13 +231,13 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     if (other == null) {
       return;
     }
-    if (other.CanThumbsUp != 0L) {
+    if (other.CanThumbsUp != false) {
       CanThumbsUp = other.CanThumbsUp;
     }
     if (other.CeremonyStartTime != 0L) {
       CeremonyStartTime = other.CeremonyStartTime;
     }
-    if (other.IsAlreadyThumbsUp != 0L) {
+    if (other.IsAlreadyThumbsUp != false) {
       IsAlreadyThumbsUp = other.IsAlreadyThumbsUp;
     }
     if (other.ThumbsUpEndTimeStamp != 0L) {
@@ -263,7 +263,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          CanThumbsUp = input.ReadInt64();
+          CanThumbsUp = input.ReadBool();
           break;
         }
         case 16: {
@@ -271,7 +271,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
           break;
         }
         case 24: {
-          IsAlreadyThumbsUp = input.ReadInt64();
+          IsAlreadyThumbsUp = input.ReadBool();
           break;
         }
         case 32: {
@@ -498,8 +498,8 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   }
 
   public const int CeremonyInfoFieldNumber = 1;
-  private global::Romsg.CeremonyInfo ceremonyInfo_;
-  public global::Romsg.CeremonyInfo CeremonyInfo {
+  private global::Romsg.DBCeremonyInfo ceremonyInfo_;
+  public global::Romsg.DBCeremonyInfo CeremonyInfo {
     get { return ceremonyInfo_; }
     set {
       ceremonyInfo_ = value;
@@ -631,7 +631,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     }
     if (other.ceremonyInfo_ != null) {
       if (ceremonyInfo_ == null) {
-        CeremonyInfo = new global::Romsg.CeremonyInfo();
+        CeremonyInfo = new global::Romsg.DBCeremonyInfo();
       }
       CeremonyInfo.MergeFrom(other.CeremonyInfo);
     }
@@ -665,7 +665,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
           break;
         case 10: {
           if (ceremonyInfo_ == null) {
-            CeremonyInfo = new global::Romsg.CeremonyInfo();
+            CeremonyInfo = new global::Romsg.DBCeremonyInfo();
           }
           input.ReadMessage(CeremonyInfo);
           break;
@@ -903,8 +903,8 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
   }
 
   public const int HasAssistedFieldNumber = 2;
-  private long hasAssisted_;
-  public long HasAssisted {
+  private bool hasAssisted_;
+  public bool HasAssisted {
     get { return hasAssisted_; }
     set {
       hasAssisted_ = value;
@@ -950,7 +950,7 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
   public override int GetHashCode() {
     int hash = 1;
     if (ExtraRewardIndex != 0L) hash ^= ExtraRewardIndex.GetHashCode();
-    if (HasAssisted != 0L) hash ^= HasAssisted.GetHashCode();
+    if (HasAssisted != false) hash ^= HasAssisted.GetHashCode();
     if (ProcessEndTimeStamp != 0L) hash ^= ProcessEndTimeStamp.GetHashCode();
     if (ReleaseProgress != 0) hash ^= ReleaseProgress.GetHashCode();
     if (_unknownFields != null) {
@@ -972,9 +972,9 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
       output.WriteRawTag(8);
       output.WriteInt64(ExtraRewardIndex);
     }
-    if (HasAssisted != 0L) {
+    if (HasAssisted != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(HasAssisted);
+      output.WriteBool(HasAssisted);
     }
     if (ProcessEndTimeStamp != 0L) {
       output.WriteRawTag(24);
@@ -994,8 +994,8 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
     if (ExtraRewardIndex != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ExtraRewardIndex);
     }
-    if (HasAssisted != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HasAssisted);
+    if (HasAssisted != false) {
+      size += 1 + 1;
     }
     if (ProcessEndTimeStamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ProcessEndTimeStamp);
@@ -1016,7 +1016,7 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
     if (other.ExtraRewardIndex != 0L) {
       ExtraRewardIndex = other.ExtraRewardIndex;
     }
-    if (other.HasAssisted != 0L) {
+    if (other.HasAssisted != false) {
       HasAssisted = other.HasAssisted;
     }
     if (other.ProcessEndTimeStamp != 0L) {
@@ -1048,7 +1048,7 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
           break;
         }
         case 16: {
-          HasAssisted = input.ReadInt64();
+          HasAssisted = input.ReadBool();
           break;
         }
         case 24: {
