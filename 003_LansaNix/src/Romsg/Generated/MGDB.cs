@@ -158,104 +158,109 @@ public static partial class MGDBReflection {
           "bhIQCghwbGFuTmFtZRgBIAEoCRIfCgVwb3dlchgCIAEoCzIQLnJvbXNnLlBv",
           "d2VyVW5pdBI5CgtzZXRVcEVtYmxlbRgDIAMoCzIkLnJvbXNnLkRCRW1ibGVt",
           "UGxhbi5TZXRVcEVtYmxlbUVudHJ5GjIKEFNldFVwRW1ibGVtRW50cnkSCwoD",
-          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJHChBEQkVxdWlwQ3JhZnRJ",
-          "bmZvEhIKCmNyYWZ0Q291bnQYASABKAMSEQoJZXF1aXBUeXBlGAIgASgFEgwK",
-          "BHJhbmsYAyABKAUi+wQKC0RCRXF1aXBJbmZvEjQKCWNyYWZ0SW5mbxgBIAMo",
-          "CzIhLnJvbXNnLkRCRXF1aXBJbmZvLkNyYWZ0SW5mb0VudHJ5Ej4KDmNyYWZ0",
-          "UmFua0NvdW50GAIgAygLMiYucm9tc2cuREJFcXVpcEluZm8uQ3JhZnRSYW5r",
-          "Q291bnRFbnRyeRIYChBjdXJyZW50RXF1aXBQbGFuGAMgASgFEjYKCmVxdWlw",
-          "UGxhbnMYBCADKAsyIi5yb21zZy5EQkVxdWlwSW5mby5FcXVpcFBsYW5zRW50",
-          "cnkSDgoGaW5pdGVkGAUgASgIEiwKBWl0ZW1zGAYgAygLMh0ucm9tc2cuREJF",
-          "cXVpcEluZm8uSXRlbXNFbnRyeRITCgtpdGVtc1JlZmluZRgHIAMoBRIVCg1p",
-          "dGVtc1N0cmVuZ3RoGAggAygFEhYKDnJlZmluZUVmZmVjdEx2GAkgASgFEhYK",
-          "DnJlZmluZUx1Y2t5QWRkGAogAygFGkkKDkNyYWZ0SW5mb0VudHJ5EgsKA2tl",
-          "eRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCRXF1aXBDcmFmdElu",
-          "Zm86AjgBGjUKE0NyYWZ0UmFua0NvdW50RW50cnkSCwoDa2V5GAEgASgDEg0K",
-          "BXZhbHVlGAIgASgDOgI4ARpFCg9FcXVpcFBsYW5zRW50cnkSCwoDa2V5GAEg",
-          "ASgFEiEKBXZhbHVlGAIgASgLMhIucm9tc2cuREJFcXVpcFBsYW46AjgBGkEK",
-          "Ckl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9t",
-          "c2cuSXRlbUJhc2VJbmZvOgI4ASK9BgoLREJJdGVtc0luZm8SHQoUcm8zRGVm",
-          "aW5lU3luY1ZlcnNpb24Yjk4gASgDEjIKCHBhY2tJbmZvGAEgAygLMiAucm9t",
-          "c2cuREJJdGVtc0luZm8uUGFja0luZm9FbnRyeRIuCg1xdWlja1VzZUluZm9z",
-          "GAIgAygLMhcucm9tc2cuUXVpY2tVc2VTYXZlSW5mbxIeCgdpdGVtQ2RzGAMg",
-          "ASgLMg0ucm9tc2cuQ2REYXRhEh8KCHNoYXJlQ2RzGAQgASgLMg0ucm9tc2cu",
-          "Q2REYXRhEjIKCHVzZVRpbWVzGAUgAygLMiAucm9tc2cuREJJdGVtc0luZm8u",
-          "VXNlVGltZXNFbnRyeRI0ChBtZWRpY2luZXNBdXRvVXNlGAYgASgLMhoucm9t",
-          "c2cuTWVkaWNpbmVzQXV0b1VzZVNldBIWCg5jdXJyZW50QXJyb3dJRBgHIAEo",
-          "AxI5ChRhdXRvRGVjb21wb3NlU2V0dGluZxgIIAEoCzIbLnJvbXNnLkF1dG9E",
-          "ZWNvbXBvc2VTZXR0aW5nEg4KBmZsb3dJZBgJIAEoAxIyCghjdXJyZW5jeRgK",
-          "IAMoCzIgLnJvbXNnLkRCSXRlbXNJbmZvLkN1cnJlbmN5RW50cnkSKQoLc3Rv",
-          "cmFnZVBhY2sYCyABKAsyFC5yb21zZy5EQlN0b3JhZ2VQYWNrEjQKCWd1aWRU",
-          "b05ldxgMIAMoCzIhLnJvbXNnLkRCSXRlbXNJbmZvLkd1aWRUb05ld0VudHJ5",
-          "EjAKEHNob3J0Y3V0QmFySW5mb3MYDSADKAsyFi5yb21zZy5TaG9ydGN1dEJh",
-          "ckluZm8aQgoNUGFja0luZm9FbnRyeRILCgNrZXkYASABKAUSIAoFdmFsdWUY",
-          "AiABKAsyES5yb21zZy5EQlBhY2tJbmZvOgI4ARovCg1Vc2VUaW1lc0VudHJ5",
-          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaLwoNQ3VycmVuY3lF",
-          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjAKDkd1aWRU",
-          "b05ld0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEilgEK",
-          "C0RCRXF1aXBQbGFuEj4KDml0ZW1zRXF1aXBHcmlkGAEgAygLMiYucm9tc2cu",
-          "REJFcXVpcFBsYW4uSXRlbXNFcXVpcEdyaWRFbnRyeRIQCghwbGFuTmFtZRgC",
-          "IAEoCRo1ChNJdGVtc0VxdWlwR3JpZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEiGAoWREJHZW5yZU15UmVjb21tZW5kUGxhbiITChFE",
-          "QkdtdEFyZWFNYWlsSW5mbyIUChJEQkdtdEJyb2FkY2FzdEluZm8iGAoWREJH",
-          "bXRIb3RmaXhWZXJzaW9uSW5mbyIWChREQkdtdExlYWRlckJvYXJkSW5mbyIb",
-          "ChlEQkdtdFBsYXllckZvcmJpZENoYXRJbmZvIhUKE0RCR210UG9wdXBJbWFn",
-          "ZUluZm8iGAoWREJHbXRRdWVzdGlvbm5haXJlRGF0YSIWChREQkdtdFN5c3Rl",
-          "bUNsb3NlSW5mbyIcChpEQkxlYWRlckJvYXJkTGFzdENsb3NlVGltZSKmAQoT",
-          "REJNdWx0aUR1bmdlb25Ib25vchI8Cglob25vckluZm8YASADKAsyKS5yb21z",
-          "Zy5EQk11bHRpRHVuZ2Vvbkhvbm9yLkhvbm9ySW5mb0VudHJ5GlEKDkhvbm9y",
-          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoDjIfLnJvbXNn",
-          "LkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZToCOAEiogEKHURCTXVsdGlEdW5n",
-          "ZW9uU2FjcmVkQmxlc3NpbmdzEh8KF2ZpcnN0UGFzc1RlYW1MZWFkZXJOYW1l",
-          "GAEgASgJEhcKD2ZpcnN0VW5sb2NrVGltZRgCIAEoAxIRCglpc05lZWRUaXAY",
-          "AyABKAgSFAoMdGVhbUxlYWRlcklkGAQgASgDEh4KFnVubG9ja1NhY3JlZEJs",
-          "ZXNzaW5nSUQYBSABKAUi/wEKCkRCUGFja0luZm8SKwoFaXRlbXMYASADKAsy",
-          "HC5yb21zZy5EQlBhY2tJbmZvLkl0ZW1zRW50cnkSFAoMcGFja0NhcGFjaXR5",
-          "GAIgASgFEjcKC3NvcnRlZEluZGV4GAMgAygLMiIucm9tc2cuREJQYWNrSW5m",
-          "by5Tb3J0ZWRJbmRleEVudHJ5GkEKCkl0ZW1zRW50cnkSCwoDa2V5GAEgASgD",
-          "EiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARoyChBT",
-          "b3J0ZWRJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoC",
-          "OAEiYAoSREJTZWFzb25UYWxlbnROb2RlEhQKDGN1cnJlbnRMZXZlbBgBIAEo",
-          "AxITCgtpc0FjdGl2YXRlZBgCIAEoCBINCgVsZXZlbBgDIAEoAxIQCgh0YWxl",
-          "bnRJZBgEIAEoAyIOCgxEQlNlcnZlckluZm8ilAEKDURCU3RvcmFnZVBhY2sS",
-          "NAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0b3JhZ2VQYWNrLkNhcmRJ",
-          "bmZvRW50cnkaTQoNQ2FyZEluZm9FbnRyeRILCgNrZXkYASABKAUSKwoFdmFs",
-          "dWUYAiABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm86AjgBIhcK",
-          "FURCU3RvcmFnZVBhY2tDYXJkSW5mbyIPCg1EQlRlc3RfTGF5ZXIyIg0KC0RC",
-          "VGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGESOAoJY2FyZGl0ZW1zGAEg",
-          "AygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNhcmRpdGVtc0VudHJ5EjoK",
-          "CmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuRW1i",
-          "bGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyADKAsyJi5yb21zZy5EQlVz",
-          "ZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsKA2pvYhgEIAEoBRIPCgds",
-          "aXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3NleBgHIAEoBRI6Cgp0b3Rl",
-          "bWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2VucmVEYXRhLlRvdGVtaXRl",
-          "bXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9uZWlkGAogASgFGkUKDkNh",
-          "cmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJv",
-          "bXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVpdGVtc0VudHJ5EgsKA2tl",
-          "eRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoC",
-          "OAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgC",
-          "IAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPVG90ZW1pdGVtc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1C",
-          "YXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcKFUl0ZW1Db250cm9sU2Vy",
-          "dmVySW5mbyKoAQoYUGxhbkdlbnJlQ29uY3JldGVBbmRJbmZvEhIKCmNvbW1p",
-          "dFRpbWUYASABKAMSFAoMaGF2ZUNvbW1pdGVkGAIgASgIEg8KB25vdFdvcmsY",
-          "AyABKAgSFQoNcGxhbkJlZ2luVGltZRgEIAEoAxInCgVwbGFucxgFIAEoCzIY",
-          "LnJvbXNnLkdlbnJlUGxhbkNvbmNyZXRlEhEKCXJvdWdlSW5mbxgGIAEoAyIS",
-          "ChBQbGF5ZXJTaGllbGRJbmZvIogBCgxSZXN0cmljdEluZm8SDQoFY291bnQY",
-          "ASABKAMSFwoPaGlzdG9yeVVzZUNvdW50GAIgASgDEgoKAmlkGAMgASgFEhcK",
-          "D2xhc3RSZWNvdmVyVGltZRgEIAEoAxISCgpsaW1pdENvdW50GAUgASgDEhcK",
-          "D25leHRSZWNvdmVyVGltZRgGIAEoAyITChFUcmFkZUFwcHJvdmFsTGlzdCIj",
-          "Cg1UcmFkZUNhcmVJbmZvEhIKCml0ZW1JZExpc3QYASADKAMqjgEKGERCTXVs",
-          "dGlEdW5nZW9uSG9ub3JTdGF0ZRImCiJEQk11bHRpRHVuZ2Vvbkhvbm9yU3Rh",
-          "dGVfTm90RmluaXNoEAASIwofREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX0Zp",
-          "bmlzaBABEiUKIURCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9SZWNlaXZlZBAC",
-          "Ko0BCgtFRGFpbHlTdGF0ZRInCiNFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0",
-          "eVN0YXRlTm9uZRAAEioKJkVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5U3Rh",
-          "dGVSdW5uaW5nEAESKQolRURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlTdGF0",
-          "ZUZpbmlzaBACKp8BChZFR210TGVhZGVyQm9hcmRCYW5UeXBlEh8KG0VHbXRM",
-          "ZWFkZXJCb2FyZEJhblR5cGVfTm9uZRAAEh8KG0VHbXRMZWFkZXJCb2FyZEJh",
-          "blR5cGVfSXRlbRABEiEKHUVHbXRMZWFkZXJCb2FyZEJhblR5cGVfUGxheWVy",
-          "EAISIAocRUdtdExlYWRlckJvYXJkQmFuVHlwZV9HdWlsZBADYgZwcm90bzM="));
+          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJ2ChBEQkVxdWlwQ3JhZnRJ",
+          "bmZvEhIKCmNyYWZ0Q291bnQYASABKAMSEQoJZXF1aXBUeXBlGAIgASgFEhcK",
+          "D29yYW5nZUd1YXJhbnRlZRgDIAEoBRIMCgRyYW5rGAQgASgFEhQKDHJlZEd1",
+          "YXJhbnRlZRgFIAEoBSL7BAoLREJFcXVpcEluZm8SNAoJY3JhZnRJbmZvGAEg",
+          "AygLMiEucm9tc2cuREJFcXVpcEluZm8uQ3JhZnRJbmZvRW50cnkSPgoOY3Jh",
+          "ZnRSYW5rQ291bnQYAiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5DcmFmdFJh",
+          "bmtDb3VudEVudHJ5EhgKEGN1cnJlbnRFcXVpcFBsYW4YAyABKAUSNgoKZXF1",
+          "aXBQbGFucxgEIAMoCzIiLnJvbXNnLkRCRXF1aXBJbmZvLkVxdWlwUGxhbnNF",
+          "bnRyeRIOCgZpbml0ZWQYBSABKAgSLAoFaXRlbXMYBiADKAsyHS5yb21zZy5E",
+          "QkVxdWlwSW5mby5JdGVtc0VudHJ5EhMKC2l0ZW1zUmVmaW5lGAcgAygFEhUK",
+          "DWl0ZW1zU3RyZW5ndGgYCCADKAUSFgoOcmVmaW5lRWZmZWN0THYYCSABKAUS",
+          "FgoOcmVmaW5lTHVja3lBZGQYCiADKAUaSQoOQ3JhZnRJbmZvRW50cnkSCwoD",
+          "a2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJFcXVpcENyYWZ0",
+          "SW5mbzoCOAEaNQoTQ3JhZnRSYW5rQ291bnRFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAM6AjgBGkUKD0VxdWlwUGxhbnNFbnRyeRILCgNrZXkY",
+          "ASABKAUSIQoFdmFsdWUYAiABKAsyEi5yb21zZy5EQkVxdWlwUGxhbjoCOAEa",
+          "QQoKSXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiABKAsyEy5y",
+          "b21zZy5JdGVtQmFzZUluZm86AjgBIr0GCgtEQkl0ZW1zSW5mbxIdChRybzNE",
+          "ZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSMgoIcGFja0luZm8YASADKAsyIC5y",
+          "b21zZy5EQkl0ZW1zSW5mby5QYWNrSW5mb0VudHJ5Ei4KDXF1aWNrVXNlSW5m",
+          "b3MYAiADKAsyFy5yb21zZy5RdWlja1VzZVNhdmVJbmZvEh4KB2l0ZW1DZHMY",
+          "AyABKAsyDS5yb21zZy5DZERhdGESHwoIc2hhcmVDZHMYBCABKAsyDS5yb21z",
+          "Zy5DZERhdGESMgoIdXNlVGltZXMYBSADKAsyIC5yb21zZy5EQkl0ZW1zSW5m",
+          "by5Vc2VUaW1lc0VudHJ5EjQKEG1lZGljaW5lc0F1dG9Vc2UYBiABKAsyGi5y",
+          "b21zZy5NZWRpY2luZXNBdXRvVXNlU2V0EhYKDmN1cnJlbnRBcnJvd0lEGAcg",
+          "ASgDEjkKFGF1dG9EZWNvbXBvc2VTZXR0aW5nGAggASgLMhsucm9tc2cuQXV0",
+          "b0RlY29tcG9zZVNldHRpbmcSDgoGZmxvd0lkGAkgASgDEjIKCGN1cnJlbmN5",
+          "GAogAygLMiAucm9tc2cuREJJdGVtc0luZm8uQ3VycmVuY3lFbnRyeRIpCgtz",
+          "dG9yYWdlUGFjaxgLIAEoCzIULnJvbXNnLkRCU3RvcmFnZVBhY2sSNAoJZ3Vp",
+          "ZFRvTmV3GAwgAygLMiEucm9tc2cuREJJdGVtc0luZm8uR3VpZFRvTmV3RW50",
+          "cnkSMAoQc2hvcnRjdXRCYXJJbmZvcxgNIAMoCzIWLnJvbXNnLlNob3J0Y3V0",
+          "QmFySW5mbxpCCg1QYWNrSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIgCgV2YWx1",
+          "ZRgCIAEoCzIRLnJvbXNnLkRCUGFja0luZm86AjgBGi8KDVVzZVRpbWVzRW50",
+          "cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARovCg1DdXJyZW5j",
+          "eUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEaMAoOR3Vp",
+          "ZFRvTmV3RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASKW",
+          "AQoLREJFcXVpcFBsYW4SPgoOaXRlbXNFcXVpcEdyaWQYASADKAsyJi5yb21z",
+          "Zy5EQkVxdWlwUGxhbi5JdGVtc0VxdWlwR3JpZEVudHJ5EhAKCHBsYW5OYW1l",
+          "GAIgASgJGjUKE0l0ZW1zRXF1aXBHcmlkRW50cnkSCwoDa2V5GAEgASgDEg0K",
+          "BXZhbHVlGAIgASgDOgI4ASIYChZEQkdlbnJlTXlSZWNvbW1lbmRQbGFuIhMK",
+          "EURCR210QXJlYU1haWxJbmZvIhQKEkRCR210QnJvYWRjYXN0SW5mbyIYChZE",
+          "QkdtdEhvdGZpeFZlcnNpb25JbmZvIhYKFERCR210TGVhZGVyQm9hcmRJbmZv",
+          "IhsKGURCR210UGxheWVyRm9yYmlkQ2hhdEluZm8iFQoTREJHbXRQb3B1cElt",
+          "YWdlSW5mbyIYChZEQkdtdFF1ZXN0aW9ubmFpcmVEYXRhIhYKFERCR210U3lz",
+          "dGVtQ2xvc2VJbmZvIhwKGkRCTGVhZGVyQm9hcmRMYXN0Q2xvc2VUaW1lIqYB",
+          "ChNEQk11bHRpRHVuZ2Vvbkhvbm9yEjwKCWhvbm9ySW5mbxgBIAMoCzIpLnJv",
+          "bXNnLkRCTXVsdGlEdW5nZW9uSG9ub3IuSG9ub3JJbmZvRW50cnkaUQoOSG9u",
+          "b3JJbmZvRW50cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgOMh8ucm9t",
+          "c2cuREJNdWx0aUR1bmdlb25Ib25vclN0YXRlOgI4ASKiAQodREJNdWx0aUR1",
+          "bmdlb25TYWNyZWRCbGVzc2luZ3MSHwoXZmlyc3RQYXNzVGVhbUxlYWRlck5h",
+          "bWUYASABKAkSFwoPZmlyc3RVbmxvY2tUaW1lGAIgASgDEhEKCWlzTmVlZFRp",
+          "cBgDIAEoCBIUCgx0ZWFtTGVhZGVySWQYBCABKAMSHgoWdW5sb2NrU2FjcmVk",
+          "Qmxlc3NpbmdJRBgFIAEoBSL/AQoKREJQYWNrSW5mbxIrCgVpdGVtcxgBIAMo",
+          "CzIcLnJvbXNnLkRCUGFja0luZm8uSXRlbXNFbnRyeRIUCgxwYWNrQ2FwYWNp",
+          "dHkYAiABKAUSNwoLc29ydGVkSW5kZXgYAyADKAsyIi5yb21zZy5EQlBhY2tJ",
+          "bmZvLlNvcnRlZEluZGV4RW50cnkaQQoKSXRlbXNFbnRyeRILCgNrZXkYASAB",
+          "KAMSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBGjIK",
+          "EFNvcnRlZEluZGV4RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
+          "OgI4ASJgChJEQlNlYXNvblRhbGVudE5vZGUSFAoMY3VycmVudExldmVsGAEg",
+          "ASgDEhMKC2lzQWN0aXZhdGVkGAIgASgIEg0KBWxldmVsGAMgASgDEhAKCHRh",
+          "bGVudElkGAQgASgDIg4KDERCU2VydmVySW5mbyKUAQoNREJTdG9yYWdlUGFj",
+          "axI0CghjYXJkSW5mbxgBIAMoCzIiLnJvbXNnLkRCU3RvcmFnZVBhY2suQ2Fy",
+          "ZEluZm9FbnRyeRpNCg1DYXJkSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIrCgV2",
+          "YWx1ZRgCIAEoCzIcLnJvbXNnLkRCU3RvcmFnZVBhY2tDYXJkSW5mbzoCOAEi",
+          "pwEKFURCU3RvcmFnZVBhY2tDYXJkSW5mbxJECgxjYXJkU2xvdEluZm8YASAD",
+          "KAsyLi5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm8uQ2FyZFNsb3RJbmZv",
+          "RW50cnkaSAoRQ2FyZFNsb3RJbmZvRW50cnkSCwoDa2V5GAEgASgFEiIKBXZh",
+          "bHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ASIPCg1EQlRlc3Rf",
+          "TGF5ZXIyIg0KC0RCVGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGESOAoJ",
+          "Y2FyZGl0ZW1zGAEgAygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNhcmRp",
+          "dGVtc0VudHJ5EjoKCmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVzZXJH",
+          "ZW5yZURhdGEuRW1ibGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyADKAsy",
+          "Ji5yb21zZy5EQlVzZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsKA2pv",
+          "YhgEIAEoBRIPCgdsaXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3NleBgH",
+          "IAEoBRI6Cgp0b3RlbWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2VucmVE",
+          "YXRhLlRvdGVtaXRlbXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9uZWlk",
+          "GAogASgFGkUKDkNhcmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1",
+          "ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVpdGVt",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0",
+          "ZW1CYXNlSW5mbzoCOAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoP",
+          "VG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzIT",
+          "LnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcKFUl0",
+          "ZW1Db250cm9sU2VydmVySW5mbyKoAQoYUGxhbkdlbnJlQ29uY3JldGVBbmRJ",
+          "bmZvEhIKCmNvbW1pdFRpbWUYASABKAMSFAoMaGF2ZUNvbW1pdGVkGAIgASgI",
+          "Eg8KB25vdFdvcmsYAyABKAgSFQoNcGxhbkJlZ2luVGltZRgEIAEoAxInCgVw",
+          "bGFucxgFIAEoCzIYLnJvbXNnLkdlbnJlUGxhbkNvbmNyZXRlEhEKCXJvdWdl",
+          "SW5mbxgGIAEoAyISChBQbGF5ZXJTaGllbGRJbmZvIogBCgxSZXN0cmljdElu",
+          "Zm8SDQoFY291bnQYASABKAMSFwoPaGlzdG9yeVVzZUNvdW50GAIgASgDEgoK",
+          "AmlkGAMgASgFEhcKD2xhc3RSZWNvdmVyVGltZRgEIAEoAxISCgpsaW1pdENv",
+          "dW50GAUgASgDEhcKD25leHRSZWNvdmVyVGltZRgGIAEoAyITChFUcmFkZUFw",
+          "cHJvdmFsTGlzdCIjCg1UcmFkZUNhcmVJbmZvEhIKCml0ZW1JZExpc3QYASAD",
+          "KAMqjgEKGERCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZRImCiJEQk11bHRpRHVu",
+          "Z2Vvbkhvbm9yU3RhdGVfTm90RmluaXNoEAASIwofREJNdWx0aUR1bmdlb25I",
+          "b25vclN0YXRlX0ZpbmlzaBABEiUKIURCTXVsdGlEdW5nZW9uSG9ub3JTdGF0",
+          "ZV9SZWNlaXZlZBACKo0BCgtFRGFpbHlTdGF0ZRInCiNFRGFpbHlTdGF0ZV9F",
+          "ZGFpbHlBY3Rpdml0eVN0YXRlTm9uZRAAEioKJkVEYWlseVN0YXRlX0VkYWls",
+          "eUFjdGl2aXR5U3RhdGVSdW5uaW5nEAESKQolRURhaWx5U3RhdGVfRWRhaWx5",
+          "QWN0aXZpdHlTdGF0ZUZpbmlzaBACKp8BChZFR210TGVhZGVyQm9hcmRCYW5U",
+          "eXBlEh8KG0VHbXRMZWFkZXJCb2FyZEJhblR5cGVfTm9uZRAAEh8KG0VHbXRM",
+          "ZWFkZXJCb2FyZEJhblR5cGVfSXRlbRABEiEKHUVHbXRMZWFkZXJCb2FyZEJh",
+          "blR5cGVfUGxheWVyEAISIAocRUdtdExlYWRlckJvYXJkQmFuVHlwZV9HdWls",
+          "ZBADYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EDailyState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -281,7 +286,7 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlan), global::Romsg.SeasonTalentPlan.Parser, new[]{ "TalentNodes", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecord), global::Romsg.DragonIslandHistoryRecord.Parser, new[]{ "ResultType", "RankId", "NetScoreDelta", "ProtectScoreDelta", "Ranking", "KillCount", "NearDeathCount", "AssistCount", "IsMvp", "TitleList", "ResultId", "NewNetScore", "IsNegativePlay", "ProtectConsumed" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlan), global::Romsg.DBEmblemPlan.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "Rank" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "OrangeGuarantee", "Rank", "RedGuarantee" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -301,7 +306,7 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonTalentNode), global::Romsg.DBSeasonTalentNode.Parser, new[]{ "CurrentLevel", "IsActivated", "Level", "TalentId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBServerInfo), global::Romsg.DBServerInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePack), global::Romsg.DBStoragePack.Parser, new[]{ "CardInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer2), global::Romsg.DBTest_Layer2.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Node), global::Romsg.DBTest_Node.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserGenreData), global::Romsg.DBUserGenreData.Parser, new[]{ "Carditems", "Embleitems", "Equipitems", "Job", "ListPet", "Lv", "Sex", "Totemitems", "UserId", "Zoneid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
@@ -514,7 +519,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
   public DBEquipCraftInfo(DBEquipCraftInfo other) : this() {
     craftCount_ = other.craftCount_;
     equipType_ = other.equipType_;
+    orangeGuarantee_ = other.orangeGuarantee_;
     rank_ = other.rank_;
+    redGuarantee_ = other.redGuarantee_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -540,12 +547,30 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
   }
 
-  public const int RankFieldNumber = 3;
+  public const int OrangeGuaranteeFieldNumber = 3;
+  private int orangeGuarantee_;
+  public int OrangeGuarantee {
+    get { return orangeGuarantee_; }
+    set {
+      orangeGuarantee_ = value;
+    }
+  }
+
+  public const int RankFieldNumber = 4;
   private int rank_;
   public int Rank {
     get { return rank_; }
     set {
       rank_ = value;
+    }
+  }
+
+  public const int RedGuaranteeFieldNumber = 5;
+  private int redGuarantee_;
+  public int RedGuarantee {
+    get { return redGuarantee_; }
+    set {
+      redGuarantee_ = value;
     }
   }
 
@@ -562,7 +587,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
     if (CraftCount != other.CraftCount) return false;
     if (EquipType != other.EquipType) return false;
+    if (OrangeGuarantee != other.OrangeGuarantee) return false;
     if (Rank != other.Rank) return false;
+    if (RedGuarantee != other.RedGuarantee) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -570,7 +597,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     int hash = 1;
     if (CraftCount != 0L) hash ^= CraftCount.GetHashCode();
     if (EquipType != 0) hash ^= EquipType.GetHashCode();
+    if (OrangeGuarantee != 0) hash ^= OrangeGuarantee.GetHashCode();
     if (Rank != 0) hash ^= Rank.GetHashCode();
+    if (RedGuarantee != 0) hash ^= RedGuarantee.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -594,9 +623,17 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
       output.WriteRawTag(16);
       output.WriteInt32(EquipType);
     }
-    if (Rank != 0) {
+    if (OrangeGuarantee != 0) {
       output.WriteRawTag(24);
+      output.WriteInt32(OrangeGuarantee);
+    }
+    if (Rank != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(Rank);
+    }
+    if (RedGuarantee != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(RedGuarantee);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -611,8 +648,14 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     if (EquipType != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
+    if (OrangeGuarantee != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(OrangeGuarantee);
+    }
     if (Rank != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Rank);
+    }
+    if (RedGuarantee != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RedGuarantee);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -630,8 +673,14 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
+    if (other.OrangeGuarantee != 0) {
+      OrangeGuarantee = other.OrangeGuarantee;
+    }
     if (other.Rank != 0) {
       Rank = other.Rank;
+    }
+    if (other.RedGuarantee != 0) {
+      RedGuarantee = other.RedGuarantee;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -660,7 +709,15 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
           break;
         }
         case 24: {
+          OrangeGuarantee = input.ReadInt32();
+          break;
+        }
+        case 32: {
           Rank = input.ReadInt32();
+          break;
+        }
+        case 40: {
+          RedGuarantee = input.ReadInt32();
           break;
         }
       }
@@ -3054,11 +3111,20 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
   }
 
   public DBStoragePackCardInfo(DBStoragePackCardInfo other) : this() {
+    cardSlotInfo_ = other.cardSlotInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBStoragePackCardInfo Clone() {
     return new DBStoragePackCardInfo(this);
+  }
+
+  public const int CardSlotInfoFieldNumber = 1;
+  private static readonly pbc::MapField<int, global::Romsg.ItemBaseInfo>.Codec _map_cardSlotInfo_codec
+      = new pbc::MapField<int, global::Romsg.ItemBaseInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ItemBaseInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.ItemBaseInfo> cardSlotInfo_ = new pbc::MapField<int, global::Romsg.ItemBaseInfo>();
+  public pbc::MapField<int, global::Romsg.ItemBaseInfo> CardSlotInfo {
+    get { return cardSlotInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -3072,11 +3138,13 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!CardSlotInfo.Equals(other.CardSlotInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= CardSlotInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -3092,6 +3160,7 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    cardSlotInfo_.WriteTo(ref output, _map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -3099,6 +3168,7 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
 
   public int CalculateSize() {
     int size = 0;
+    size += cardSlotInfo_.CalculateSize(_map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -3109,6 +3179,7 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
     if (other == null) {
       return;
     }
+    cardSlotInfo_.MergeFrom(other.cardSlotInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -3127,6 +3198,10 @@ public sealed partial class DBStoragePackCardInfo : pb::IMessage<DBStoragePackCa
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          cardSlotInfo_.AddEntriesFrom(ref input, _map_cardSlotInfo_codec);
+          break;
+        }
       }
     }
   }

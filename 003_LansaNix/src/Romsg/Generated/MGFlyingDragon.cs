@@ -28,35 +28,38 @@ public static partial class MGFlyingDragonReflection {
           "bmRUaW1lU3RhbXAYBCABKAMSPQoNdGh1bWJzVXBSb2xlcxgFIAMoCzImLnJv",
           "bXNnLkNlcmVtb255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJz",
           "VXBSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
-          "XgoOREJDZXJlbW9ueUluZm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2Vy",
-          "ZW1vbnlTdGFydFRpbWUYAiABKAMSHAoUdGh1bWJzVXBFbmRUaW1lU3RhbXAY",
-          "AyABKAMihAIKGURCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8SKwoMY2VyZW1v",
-          "bnlJbmZvGAEgASgLMhUucm9tc2cuREJDZXJlbW9ueUluZm8SEwoLb3duZXJS",
-          "b2xlSWQYAiABKAMSFwoPcHJvY2Vzc1VuaXF1ZUlkGAMgASgDEhMKC3Byb2R1",
-          "Y3RJbmZvGAQgASgDEkQKCnN0YXJ0Um9sZXMYBSADKAsyMC5yb21zZy5EQkZs",
-          "eWluZ0RyYWdvblByb2R1Y2VJbmZvLlN0YXJ0Um9sZXNFbnRyeRoxCg9TdGFy",
-          "dFJvbGVzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJY",
-          "Cg1EQlByb2R1Y3RJbmZvEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUSEAoI",
-          "b3JpSXRlbXMYAiADKAMSGwoTcHJvY2Vzc0VuZFRpbWVTdGFtcBgDIAEoAyIy",
-          "ChtGbHlpbmdEcmFnb25RdWVyeVByb2R1Y2VSZXESEwoLcGxhY2VIb2xkZXIY",
-          "ASABKAUiSwobRmx5aW5nRHJhZ29uUXVlcnlQcm9kdWNlUmVzEiwKBGluZm8Y",
-          "ASABKAsyHi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNlSW5mbyLnAQoXRmx5",
-          "aW5nRHJhZ29uUHJvZHVjZUluZm8SMAoGc3RhdHVzGAEgASgOMiAucm9tc2cu",
-          "Rmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1cxIpCgtwcm9kdWN0SW5mbxgCIAEo",
-          "CzISLnJvbXNnLlByb2R1Y3RJbmZvSAASKwoMY2VyZW1vbnlJbmZvGAMgASgL",
-          "MhMucm9tc2cuQ2VyZW1vbnlJbmZvSAASFwoPcHJvY2Vzc1VuaXF1ZUlkGAQg",
-          "ASgDEhMKC293bmVyUm9sZUlkGAUgASgDQhQKEnByb2R1Y2VQcm9jZXNzRGF0",
-          "YSJyCgtQcm9kdWN0SW5mbxIYChBleHRyYVJld2FyZEluZGV4GAEgASgDEhMK",
-          "C2hhc0Fzc2lzdGVkGAIgASgIEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyAB",
-          "KAMSFwoPcmVsZWFzZVByb2dyZXNzGAQgASgFKo4BChlGbHlpbmdEcmFnb25Q",
-          "cm9kdWN0U3RhdHVzEiIKHkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfSWRs",
-          "ZRAAEiUKIUZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfUHJvZHVjdBABEiYK",
-          "IkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfQ2VyZW1vbnkQAmIGcHJvdG8z"));
+          "1QEKDkRCQ2VyZW1vbnlJbmZvEhMKC2NhblRodW1ic1VwGAEgASgIEhkKEWNl",
+          "cmVtb255U3RhcnRUaW1lGAIgASgDEhwKFHRodW1ic1VwRW5kVGltZVN0YW1w",
+          "GAMgASgDEj8KDXRodW1ic1VwUm9sZXMYBCADKAsyKC5yb21zZy5EQkNlcmVt",
+          "b255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJzVXBSb2xlc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEihAIKGURCRmx5",
+          "aW5nRHJhZ29uUHJvZHVjZUluZm8SKwoMY2VyZW1vbnlJbmZvGAEgASgLMhUu",
+          "cm9tc2cuREJDZXJlbW9ueUluZm8SEwoLb3duZXJSb2xlSWQYAiABKAMSFwoP",
+          "cHJvY2Vzc1VuaXF1ZUlkGAMgASgDEhMKC3Byb2R1Y3RJbmZvGAQgASgDEkQK",
+          "CnN0YXJ0Um9sZXMYBSADKAsyMC5yb21zZy5EQkZseWluZ0RyYWdvblByb2R1",
+          "Y2VJbmZvLlN0YXJ0Um9sZXNFbnRyeRoxCg9TdGFydFJvbGVzRW50cnkSCwoD",
+          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJYCg1EQlByb2R1Y3RJbmZv",
+          "EhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUSEAoIb3JpSXRlbXMYAiADKAMS",
+          "GwoTcHJvY2Vzc0VuZFRpbWVTdGFtcBgDIAEoAyIyChtGbHlpbmdEcmFnb25R",
+          "dWVyeVByb2R1Y2VSZXESEwoLcGxhY2VIb2xkZXIYASABKAUiSwobRmx5aW5n",
+          "RHJhZ29uUXVlcnlQcm9kdWNlUmVzEiwKBGluZm8YASABKAsyHi5yb21zZy5G",
+          "bHlpbmdEcmFnb25Qcm9kdWNlSW5mbyLnAQoXRmx5aW5nRHJhZ29uUHJvZHVj",
+          "ZUluZm8SMAoGc3RhdHVzGAEgASgOMiAucm9tc2cuRmx5aW5nRHJhZ29uUHJv",
+          "ZHVjdFN0YXR1cxIpCgtwcm9kdWN0SW5mbxgCIAEoCzISLnJvbXNnLlByb2R1",
+          "Y3RJbmZvSAASKwoMY2VyZW1vbnlJbmZvGAMgASgLMhMucm9tc2cuQ2VyZW1v",
+          "bnlJbmZvSAASFwoPcHJvY2Vzc1VuaXF1ZUlkGAQgASgDEhMKC293bmVyUm9s",
+          "ZUlkGAUgASgDQhQKEnByb2R1Y2VQcm9jZXNzRGF0YSJyCgtQcm9kdWN0SW5m",
+          "bxIYChBleHRyYVJld2FyZEluZGV4GAEgASgDEhMKC2hhc0Fzc2lzdGVkGAIg",
+          "ASgIEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyABKAMSFwoPcmVsZWFzZVBy",
+          "b2dyZXNzGAQgASgFKo4BChlGbHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzEiIK",
+          "HkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfSWRsZRAAEiUKIUZseWluZ0Ry",
+          "YWdvblByb2R1Y3RTdGF0dXNfUHJvZHVjdBABEiYKIkZseWluZ0RyYWdvblBy",
+          "b2R1Y3RTdGF0dXNfQ2VyZW1vbnkQAmIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.FlyingDragonProductStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CeremonyInfo), global::Romsg.CeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "IsAlreadyThumbsUp", "ThumbsUpEndTimeStamp", "ThumbsUpRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCeremonyInfo), global::Romsg.DBCeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "ThumbsUpEndTimeStamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCeremonyInfo), global::Romsg.DBCeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "ThumbsUpEndTimeStamp", "ThumbsUpRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFlyingDragonProduceInfo), global::Romsg.DBFlyingDragonProduceInfo.Parser, new[]{ "CeremonyInfo", "OwnerRoleId", "ProcessUniqueId", "ProductInfo", "StartRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBProductInfo), global::Romsg.DBProductInfo.Parser, new[]{ "ExtraRewardIndex", "OriItems", "ProcessEndTimeStamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceReq), global::Romsg.FlyingDragonQueryProduceReq.Parser, new[]{ "PlaceHolder" }, null, null, null, null),
@@ -311,6 +314,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     canThumbsUp_ = other.canThumbsUp_;
     ceremonyStartTime_ = other.ceremonyStartTime_;
     thumbsUpEndTimeStamp_ = other.thumbsUpEndTimeStamp_;
+    thumbsUpRoles_ = other.thumbsUpRoles_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -345,6 +349,14 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     }
   }
 
+  public const int ThumbsUpRolesFieldNumber = 4;
+  private static readonly pbc::MapField<long, bool>.Codec _map_thumbsUpRoles_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 34);
+  private readonly pbc::MapField<long, bool> thumbsUpRoles_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> ThumbsUpRoles {
+    get { return thumbsUpRoles_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBCeremonyInfo);
   }
@@ -359,6 +371,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     if (CanThumbsUp != other.CanThumbsUp) return false;
     if (CeremonyStartTime != other.CeremonyStartTime) return false;
     if (ThumbsUpEndTimeStamp != other.ThumbsUpEndTimeStamp) return false;
+    if (!ThumbsUpRoles.Equals(other.ThumbsUpRoles)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -367,6 +380,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     if (CanThumbsUp != false) hash ^= CanThumbsUp.GetHashCode();
     if (CeremonyStartTime != 0L) hash ^= CeremonyStartTime.GetHashCode();
     if (ThumbsUpEndTimeStamp != 0L) hash ^= ThumbsUpEndTimeStamp.GetHashCode();
+    hash ^= ThumbsUpRoles.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -394,6 +408,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
       output.WriteRawTag(24);
       output.WriteInt64(ThumbsUpEndTimeStamp);
     }
+    thumbsUpRoles_.WriteTo(ref output, _map_thumbsUpRoles_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -410,6 +425,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     if (ThumbsUpEndTimeStamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ThumbsUpEndTimeStamp);
     }
+    size += thumbsUpRoles_.CalculateSize(_map_thumbsUpRoles_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -429,6 +445,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     if (other.ThumbsUpEndTimeStamp != 0L) {
       ThumbsUpEndTimeStamp = other.ThumbsUpEndTimeStamp;
     }
+    thumbsUpRoles_.MergeFrom(other.thumbsUpRoles_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -457,6 +474,10 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
         }
         case 24: {
           ThumbsUpEndTimeStamp = input.ReadInt64();
+          break;
+        }
+        case 34: {
+          thumbsUpRoles_.AddEntriesFrom(ref input, _map_thumbsUpRoles_codec);
           break;
         }
       }
