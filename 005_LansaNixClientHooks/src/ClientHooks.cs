@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using HappyEngine.Base;
-using XLua;
+using LuaTable = Obf_R.Obf_ff;
+using LuaFunction = Obf_R.Obf_Ef;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -76,14 +77,14 @@ namespace LansaNix.ClientHooks
             try
             {
                 LuaTable global = PassChallenges.Global;
-                LuaTable dbManager = global?.Get<LuaTable>("Lua_DBManager");
-                LuaTable manager = dbManager?.Get<LuaFunction>("GetInstance")?.Call(dbManager)?.FirstOrDefault() as LuaTable;
+                LuaTable dbManager = global?.Obf_RuA<LuaTable>("Lua_DBManager");
+                LuaTable manager = dbManager?.Obf_RuA<LuaFunction>("GetInstance")?.Obf_HuA(dbManager)?.FirstOrDefault() as LuaTable;
                 LuaTable config = manager == null ? null : PassChallenges.Values(manager, "m_kCFG_NPCConfig");
                 if (config == null) return;
                 // The stage-4 row is looked up with rawget, so an existing row stops the copy.
                 // Once the rows are added, every later check returns here.
-                if (global.GetInPath<LuaFunction>("rawget").Call(config, TreeStageBase + 4).FirstOrDefault() != null) return;
-                LuaTable existing = config.Get<long, LuaTable>(TreeRow);
+                if (global.Obf_LuA<LuaFunction>("rawget").Obf_HuA(config, TreeStageBase + 4).FirstOrDefault() != null) return;
+                LuaTable existing = config.Obf_ruA<long, LuaTable>(TreeRow);
                 // Without the source row there is nothing to copy, so the check repeats five
                 // seconds later.
                 if (existing == null) return;
@@ -92,7 +93,7 @@ namespace LansaNix.ClientHooks
                 for (long slot = 2; slot <= 4; slot++)
                 {
                     LuaTable copy = PassChallenges.Row();
-                    global.GetInPath<LuaFunction>("table.shallowCopy").Call(existing, copy);
+                    global.Obf_LuA<LuaFunction>("table.shallowCopy").Obf_HuA(existing, copy);
                     PassChallenges.RawSet(copy, "_iID", TreeStageBase + slot);
                     PassChallenges.RawSet(copy, "_iUnitID", TreeUnitBase + slot);
                     PassChallenges.RawSet(config, TreeStageBase + slot, copy);
@@ -112,21 +113,21 @@ namespace LansaNix.ClientHooks
         {
             LuaTable global = PassChallenges.Global;
             // The loaded module table is tried first, then the global of the same name.
-            return global?.GetInPath<LuaTable>("package.loaded.lua_ut_helper") ?? global?.GetInPath<LuaTable>("Lua_UT_Helper");
+            return global?.Obf_LuA<LuaTable>("package.loaded.lua_ut_helper") ?? global?.Obf_LuA<LuaTable>("Lua_UT_Helper");
         }
 
         private static object WorldBind(object given)
         {
             if (given != null) return given;
-            LuaTable bindType = PassChallenges.Global?.GetInPath<LuaTable>("enum_GfxBindType");
+            LuaTable bindType = PassChallenges.Global?.Obf_LuA<LuaTable>("enum_GfxBindType");
             // With no enum table, bind type 0 is passed. If the table exists but has no NotFollow
             // key, 2 is used.
             if (bindType == null) return 0L;
-            foreach (object key in bindType.GetKeys().Cast<object>())
+            foreach (object key in bindType.Obf_PuA().Cast<object>())
             {
                 // Compared by string form because the enum keys come from Lua and their type is
                 // not fixed.
-                if ((key?.ToString() ?? "") == "NotFollow") return bindType.Get(key);
+                if ((key?.ToString() ?? "") == "NotFollow") return bindType.Obf_NuA(key);
             }
             return 2L;
         }
@@ -135,8 +136,8 @@ namespace LansaNix.ClientHooks
         {
             try
             {
-                object player = PassChallenges.Global?.GetInPath<LuaFunction>("LC_UnitManager.GetLocalPlayer")?.Call()?.FirstOrDefault();
-                Transform o = (player as LuaTable)?.Get<object>("transform") as Transform;
+                object player = PassChallenges.Global?.Obf_LuA<LuaFunction>("LC_UnitManager.GetLocalPlayer")?.Obf_HuA()?.FirstOrDefault();
+                Transform o = (player as LuaTable)?.Obf_RuA<object>("transform") as Transform;
                 return o == null ? (Vector3?)null : o.position;
             }
             catch (Exception e) { Debug.LogWarning("[LansaNix.PlazaFx] herói: " + e.Message); return null; }
@@ -146,7 +147,7 @@ namespace LansaNix.ClientHooks
         {
             try
             {
-                object h = Helper()?.Get<LuaFunction>("GetMeshY")?.Call((double)x, (double)y, (double)z)?.FirstOrDefault();
+                object h = Helper()?.Obf_RuA<LuaFunction>("GetMeshY")?.Obf_HuA((double)x, (double)y, (double)z)?.FirstOrDefault();
                 // When GetMeshY returns nothing or throws, the given y is kept as the height.
                 return h == null ? y : Convert.ToSingle(h, System.Globalization.CultureInfo.InvariantCulture);
             }
@@ -159,29 +160,29 @@ namespace LansaNix.ClientHooks
             {
                 LuaTable global = PassChallenges.Global;
                 LuaTable helper = Helper();
-                LuaFunction table = helper?.Get<LuaFunction>("GetGfxParamTable");
-                LuaFunction show = helper?.Get<LuaFunction>("ActionGfxShowNew");
-                LuaFunction vector = global?.GetInPath<LuaFunction>("Vector3.New");
+                LuaFunction table = helper?.Obf_RuA<LuaFunction>("GetGfxParamTable");
+                LuaFunction show = helper?.Obf_RuA<LuaFunction>("ActionGfxShowNew");
+                LuaFunction vector = global?.Obf_LuA<LuaFunction>("Vector3.New");
                 // Returns a status string instead of throwing, so callers can show why nothing
                 // played.
                 if (table == null || show == null || vector == null) return "sem Lua_UT_Helper ou Vector3";
-                LuaTable param = table.Call()?.FirstOrDefault() as LuaTable;
+                LuaTable param = table.Obf_HuA()?.FirstOrDefault() as LuaTable;
                 if (param == null) return "sem tabela de parâmetros";
                 // sem bind dado, fixa no mundo (NotFollow)
                 object fixation = WorldBind(bind);
                 LuaTable effect = PassChallenges.Row("m_kGfxName", gfx, "m_fGfxTime", (double)seconds, "m_fGfxSpeed", 1.0, "m_kBindName", "", "m_kBindType", fixation);
-                param.Set("effectTable", effect);
-                param.Set("iLevel", 1L);
-                param.Set("fScale", (double)scale);
-                param.Set("bindName", "");
+                param.Obf_luA("effectTable", effect);
+                param.Obf_luA("iLevel", 1L);
+                param.Obf_luA("fScale", (double)scale);
+                param.Obf_luA("bindName", "");
                 // The group is set only when the enum value exists, and otherwise the parameter
                 // table's default stays.
-                object friend = global.GetInPath<object>("enum_CampGourpType.Friend");
-                if (friend != null) param.Set("iGroup", friend);
-                object pos = vector.Call((double)x, (double)y, (double)z)?.FirstOrDefault();
+                object friend = global.Obf_LuA<object>("enum_CampGourpType.Friend");
+                if (friend != null) param.Obf_luA("iGroup", friend);
+                object pos = vector.Obf_HuA((double)x, (double)y, (double)z)?.FirstOrDefault();
                 // The direction is fixed along +z, so effects are never turned to face anything.
-                object dir = vector.Call(0.0, 0.0, 1.0)?.FirstOrDefault();
-                show.Call(param, pos, dir, null);
+                object dir = vector.Obf_HuA(0.0, 0.0, 1.0)?.FirstOrDefault();
+                show.Obf_HuA(param, pos, dir, null);
                 return "tocado (fixação " + fixation + ")";
             }
             catch (Exception e) { Debug.LogWarning("[LansaNix.PlazaFx] " + e.Message); return "erro: " + e.Message; }
@@ -345,7 +346,8 @@ namespace LansaNix.ClientHooks
                 {
                     // If the confirmation handler throws, the game quits straight away with no
                     // prompt.
-                    SingletonMonoBehaviour<LA_LuaManager>.Instance.Call("GameLogic", "OnWindowCloseButtonClick");
+                    LA_LuaManager lua = SingletonMonoBehaviour<LA_LuaManager>.Instance;
+                    lua.Obf_OD(lua.Obf_jD().Obf_PTA().Obf_RuA<LuaTable>("GameLogic"), "OnWindowCloseButtonClick", new object[0]);
                 }
                 catch (Exception e) { Debug.LogError("[LansaNix.QuitButton] confirm popup failed, quitting: " + e); Application.Quit(); }
             }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
-using LuaRuntime;
+using LuaTable = Obf_R.Obf_ff;
+using LuaClosure = Obf_R.Obf_Ef;
+using LuaEnv = Obf_R.Obf_Cf;
 using UnityEngine;
 
 namespace LansaNix.ClientHooks
@@ -65,8 +67,8 @@ namespace LansaNix.ClientHooks
             _env = env;
             _global = global;
             _whiteColor = null;
-            _next = global?.RawGetRef<LuaClosure>("next");
-            _rawEqual = global?.RawGetRef<LuaClosure>("rawequal");
+            _next = global?.Obf_RuA<LuaClosure>("next");
+            _rawEqual = global?.Obf_RuA<LuaClosure>("rawequal");
             // Install clears all state, so closures, tables and queues from an earlier LuaEnv are
             // never reused.
             _origSetImage = _origUpdateGuild = _origRefreshAll = null;
@@ -81,7 +83,7 @@ namespace LansaNix.ClientHooks
             try
             {
                 LuaTable hudHelper = LuaPatches.Module(manager, global, "lc_hudhelper");
-                LuaClosure mapLimit = hudHelper?.RawGetRef<LuaClosure>("GetMapLimitParam");
+                LuaClosure mapLimit = hudHelper?.Obf_RuA<LuaClosure>("GetMapLimitParam");
                 // Everything else depends on this hook. Without it, Install returns early, and
                 // Tick stays idle because _origMapLimit is null.
                 if (mapLimit == null)
@@ -90,7 +92,7 @@ namespace LansaNix.ClientHooks
                     return;
                 }
                 _origMapLimit = mapLimit;
-                hudHelper.Set<string, MapLimitMethod>("GetMapLimitParam", MapLimitWrapper);
+                hudHelper.Obf_luA<string, MapLimitMethod>("GetMapLimitParam", MapLimitWrapper);
                 PreloadAtlas();
                 HookModules();
                 UnityEngine.Debug.Log("[LansaNix.GuildOverhead] installed (guild=" + _hookedGuild + ", plate=" + _hookedPlate + ")");
@@ -133,8 +135,8 @@ namespace LansaNix.ClientHooks
 
         private static void PreloadAtlas()
         {
-            LuaTable resourceUtils = _global?.RawGetRef<LuaTable>("Lua_UT_ResourceUtils");
-            LuaClosure load = resourceUtils?.RawGetRef<LuaClosure>("LoadUObjectToIDWithTag");
+            LuaTable resourceUtils = _global?.Obf_RuA<LuaTable>("Lua_UT_ResourceUtils");
+            LuaClosure load = resourceUtils?.Obf_RuA<LuaClosure>("LoadUObjectToIDWithTag");
             if (load == null)
             {
                 return;
@@ -145,7 +147,7 @@ namespace LansaNix.ClientHooks
             {
                 try
                 {
-                    load.Call(new object[] { atlasName, AtlasLoaded });
+                    load.Obf_HuA(new object[] { atlasName, AtlasLoaded });
                 }
                 catch (Exception ex)
                 {
@@ -167,27 +169,27 @@ namespace LansaNix.ClientHooks
             if (!_hookedGuild)
             {
                 LuaTable guildModule = LuaPatches.Module(_manager, _global, "lc_hudelement_guild");
-                LuaClosure refreshAll = guildModule?.RawGetRef<LuaClosure>("RefreshAll");
+                LuaClosure refreshAll = guildModule?.Obf_RuA<LuaClosure>("RefreshAll");
                 if (refreshAll != null)
                 {
                     _origRefreshAll = refreshAll;
-                    guildModule.Set<string, SelfMethod>("RefreshAll", RefreshAllWrapper);
+                    guildModule.Obf_luA<string, SelfMethod>("RefreshAll", RefreshAllWrapper);
                     _hookedGuild = true;
                 }
             }
             if (!_hookedPlate)
             {
                 LuaTable plateModule = LuaPatches.Module(_manager, _global, "lc_meshui_nameplate");
-                LuaClosure updateGuild = plateModule?.RawGetRef<LuaClosure>("UpdateGuildState");
+                LuaClosure updateGuild = plateModule?.Obf_RuA<LuaClosure>("UpdateGuildState");
                 if (updateGuild != null)
                 {
                     _origUpdateGuild = updateGuild;
-                    plateModule.Set<string, SelfMethod>("UpdateGuildState", UpdateGuildWrapper);
-                    LuaClosure setImage = plateModule.RawGetRef<LuaClosure>("SetImage");
+                    plateModule.Obf_luA<string, SelfMethod>("UpdateGuildState", UpdateGuildWrapper);
+                    LuaClosure setImage = plateModule.Obf_RuA<LuaClosure>("SetImage");
                     if (setImage != null)
                     {
                         _origSetImage = setImage;
-                        plateModule.Set<string, SetImageMethod>("SetImage", SetImageWrapper);
+                        plateModule.Obf_luA<string, SetImageMethod>("SetImage", SetImageWrapper);
                     }
                     PatchPropertyHandler(plateModule);
                     _hookedPlate = true;
@@ -202,21 +204,21 @@ namespace LansaNix.ClientHooks
             {
                 return;
             }
-            LuaTable handler = plate.RawGetRef<LuaTable>("PropertyHandlers")?.Get<long, LuaTable>(guildDisplay);
+            LuaTable handler = plate.Obf_RuA<LuaTable>("PropertyHandlers")?.Obf_ruA<long, LuaTable>(guildDisplay);
             if (handler == null)
             {
                 return;
             }
             // Slot 1 of the GuildDisplay handler is replaced as well. Property changes then reach
             // the wrapper, not the original function the table held.
-            handler.Set<long, SelfMethod>(1L, UpdateGuildWrapper);
+            handler.Obf_luA<long, SelfMethod>(1L, UpdateGuildWrapper);
         }
 
         private static object OnGetMapLimitParam(object a1, object a2)
         {
             // Only the original's first result is passed back to Lua. Any further results are
             // dropped.
-            object[] results = _origMapLimit?.Call(new object[] { a1, a2 });
+            object[] results = _origMapLimit?.Obf_HuA(new object[] { a1, a2 });
             object result = results != null && results.Length != 0 ? results[0] : null;
             LuaTable param = result as LuaTable;
             if (param != null)
@@ -229,11 +231,11 @@ namespace LansaNix.ClientHooks
                     {
                         // Whatever the map limit said, ShowGuildName and ShowGuildIcon are forced
                         // true in the returned table.
-                        param.Set<long, bool>(showName, true);
+                        param.Obf_luA<long, bool>(showName, true);
                     }
                     if (showIcon != long.MinValue)
                     {
-                        param.Set<long, bool>(showIcon, true);
+                        param.Obf_luA<long, bool>(showIcon, true);
                     }
                 }
                 catch (Exception ex)
@@ -246,7 +248,7 @@ namespace LansaNix.ClientHooks
 
         private static void OnRefreshAll(LuaTable self)
         {
-            _origRefreshAll?.Call(new object[] { self });
+            _origRefreshAll?.Obf_HuA(new object[] { self });
             if (self == null)
             {
                 return;
@@ -283,20 +285,20 @@ namespace LansaNix.ClientHooks
                 return;
             }
             LuaTable setting = CallTable(self, "GetCachedSetting");
-            LuaTable context = self.RawGetRef<LuaTable>("m_kContext");
+            LuaTable context = self.Obf_RuA<LuaTable>("m_kContext");
             // Name info counts as shown when the setting is missing or not a bool. Selecting or
             // hovering the unit overrides a hidden setting.
             bool showNameInfo = true;
             if (setting != null)
             {
-                object value = setting.RawGetRef<object>("bIsShowNameInfo");
+                object value = setting.Obf_RuA<object>("bIsShowNameInfo");
                 if (value is bool)
                 {
                     showNameInfo = (bool)value;
                 }
             }
             bool focused = context != null
-                && (IsTruthy(context.RawGetRef<object>("bSelected")) || IsTruthy(context.RawGetRef<object>("bIsOnHover")));
+                && (IsTruthy(context.Obf_RuA<object>("bSelected")) || IsTruthy(context.Obf_RuA<object>("bIsOnHover")));
             if (!showNameInfo && !focused)
             {
                 return;
@@ -311,23 +313,23 @@ namespace LansaNix.ClientHooks
             {
                 return;
             }
-            object[] dbResults = _global.GetInPath<LuaClosure>("Lua_DBManager.GetInstance")
-                ?.Call(new object[] { _global.RawGetRef<object>("Lua_DBManager") });
+            object[] dbResults = _global.Obf_LuA<LuaClosure>("Lua_DBManager.GetInstance")
+                ?.Obf_HuA(new object[] { _global.Obf_RuA<object>("Lua_DBManager") });
             LuaTable db = dbResults != null && dbResults.Length != 0 ? dbResults[0] as LuaTable : null;
-            LuaTable iconConfig = db?.RawGetRef<LuaTable>("m_kCFG_GuildIconConfig");
+            LuaTable iconConfig = db?.Obf_RuA<LuaTable>("m_kCFG_GuildIconConfig");
             if (iconConfig == null)
             {
                 return;
             }
-            string iconSprite = CallOne(iconConfig, "GetSmallIcon", icon.RawGetRef<object>("iconType")) as string;
+            string iconSprite = CallOne(iconConfig, "GetSmallIcon", icon.Obf_RuA<object>("iconType")) as string;
             // The frame sprite also comes from GetSmallIcon, given backgroundType instead of
             // iconType.
-            string frameSprite = CallOne(iconConfig, "GetSmallIcon", icon.RawGetRef<object>("backgroundType")) as string;
+            string frameSprite = CallOne(iconConfig, "GetSmallIcon", icon.Obf_RuA<object>("backgroundType")) as string;
             if (string.IsNullOrEmpty(iconSprite) || string.IsNullOrEmpty(frameSprite))
             {
                 return;
             }
-            string uuid = unit.RawGetRef<object>("m_kUUID")?.ToString();
+            string uuid = unit.Obf_RuA<object>("m_kUUID")?.ToString();
             if (!string.IsNullOrEmpty(uuid))
             {
                 // The key joins both sprite names, e.g. "a|b". The first sighting of a UUID only
@@ -340,7 +342,7 @@ namespace LansaNix.ClientHooks
                 }
                 LastEmblem[uuid] = emblem;
             }
-            LuaClosure setProperty = self.RawGetRef<LuaClosure>("SetProperty");
+            LuaClosure setProperty = self.Obf_RuA<LuaClosure>("SetProperty");
             if (setProperty == null)
             {
                 return;
@@ -353,10 +355,10 @@ namespace LansaNix.ClientHooks
                 return;
             }
             // Both sprites are set before ShowGuildIcon turns on.
-            setProperty.Call(new object[] { self, iconProp, iconSprite });
-            setProperty.Call(new object[] { self, frameProp, frameSprite });
-            setProperty.Call(new object[] { self, showIconProp, true });
-            LuaTable meshes = self.RawGetRef<LuaTable>("m_kMeshUI");
+            setProperty.Obf_HuA(new object[] { self, iconProp, iconSprite });
+            setProperty.Obf_HuA(new object[] { self, frameProp, frameSprite });
+            setProperty.Obf_HuA(new object[] { self, showIconProp, true });
+            LuaTable meshes = self.Obf_RuA<LuaTable>("m_kMeshUI");
             if (meshes == null || _next == null)
             {
                 return;
@@ -366,7 +368,7 @@ namespace LansaNix.ClientHooks
             // returned key ends it.
             for (int i = 0; i < 32; i++)
             {
-                object[] entry = _next.Call(new object[] { meshes, key });
+                object[] entry = _next.Obf_HuA(new object[] { meshes, key });
                 if (entry == null || entry.Length < 2 || entry[0] == null)
                 {
                     break;
@@ -376,27 +378,27 @@ namespace LansaNix.ClientHooks
                 if (mesh != null && HasGuildArea(mesh))
                 {
                     PatchPropertyHandler(mesh);
-                    mesh.RawGetRef<LuaClosure>("UpdateGuildState")?.Call(new object[] { mesh });
+                    mesh.Obf_RuA<LuaClosure>("UpdateGuildState")?.Obf_HuA(new object[] { mesh });
                 }
             }
         }
 
         private static void OnUpdateGuildState(LuaTable self)
         {
-            _origUpdateGuild?.Call(new object[] { self });
+            _origUpdateGuild?.Obf_HuA(new object[] { self });
             if (self == null)
             {
                 return;
             }
             try
             {
-                LuaTable hud = self.RawGetRef<LuaTable>("m_kHud");
-                LuaTable nodes = self.RawGetRef<LuaTable>("Node");
+                LuaTable hud = self.Obf_RuA<LuaTable>("m_kHud");
+                LuaTable nodes = self.Obf_RuA<LuaTable>("Node");
                 if (hud == null || nodes == null)
                 {
                     return;
                 }
-                long areaNode = LuaPatches.ToLong(nodes.RawGetRef<object>("Layout_GuildArea"));
+                long areaNode = LuaPatches.ToLong(nodes.Obf_RuA<object>("Layout_GuildArea"));
                 long showIconProp = HudProp("ShowGuildIcon");
                 if (areaNode == long.MinValue || showIconProp == long.MinValue)
                 {
@@ -404,7 +406,7 @@ namespace LansaNix.ClientHooks
                 }
                 object shown = CallOne(hud, "GetProperty", showIconProp);
                 bool visible = shown is bool && (bool)shown;
-                LuaClosure setActive = self.RawGetRef<LuaClosure>("SetActive");
+                LuaClosure setActive = self.Obf_RuA<LuaClosure>("SetActive");
                 if (setActive == null)
                 {
                     return;
@@ -413,13 +415,13 @@ namespace LansaNix.ClientHooks
                 // Tick reveals it once the new sprite has been applied.
                 if (!visible || !ContainsTable(PendingRedraw, self))
                 {
-                    setActive.Call(new object[] { self, areaNode, visible });
+                    setActive.Obf_HuA(new object[] { self, areaNode, visible });
                 }
-                long frameNode = LuaPatches.ToLong(nodes.RawGetRef<object>("Image_GuildBg"));
+                long frameNode = LuaPatches.ToLong(nodes.Obf_RuA<object>("Image_GuildBg"));
                 // The frame image is always activated, whatever the area's visibility.
                 if (frameNode != long.MinValue)
                 {
-                    setActive.Call(new object[] { self, frameNode, true });
+                    setActive.Obf_HuA(new object[] { self, frameNode, true });
                 }
             }
             catch (Exception ex)
@@ -434,19 +436,19 @@ namespace LansaNix.ClientHooks
             long iconNode = long.MinValue;
             long frameNode = long.MinValue;
             long areaNode = long.MinValue;
-            LuaTable nodes = self?.RawGetRef<LuaTable>("Node");
+            LuaTable nodes = self?.Obf_RuA<LuaTable>("Node");
             if (nodes != null)
             {
-                iconNode = LuaPatches.ToLong(nodes.RawGetRef<object>("Image_Guild"));
-                frameNode = LuaPatches.ToLong(nodes.RawGetRef<object>("Image_GuildBg"));
-                areaNode = LuaPatches.ToLong(nodes.RawGetRef<object>("Layout_GuildArea"));
+                iconNode = LuaPatches.ToLong(nodes.Obf_RuA<object>("Image_Guild"));
+                frameNode = LuaPatches.ToLong(nodes.Obf_RuA<object>("Image_GuildBg"));
+                areaNode = LuaPatches.ToLong(nodes.Obf_RuA<object>("Layout_GuildArea"));
             }
             // Node ids are read before the original call, so a failure can still be classed as a
             // guild node.
             bool guildNode = node != long.MinValue && (node == iconNode || node == frameNode);
             try
             {
-                _origSetImage?.Call(new object[] { self, nodeObj, idObj });
+                _origSetImage?.Obf_HuA(new object[] { self, nodeObj, idObj });
             }
             catch (Exception)
             {
@@ -467,7 +469,7 @@ namespace LansaNix.ClientHooks
             RemoveRetry(self, node);
             try
             {
-                LuaTable hud = self.RawGetRef<LuaTable>("m_kHud");
+                LuaTable hud = self.Obf_RuA<LuaTable>("m_kHud");
                 long showIconProp = HudProp("ShowGuildIcon");
                 if (areaNode == long.MinValue || hud == null || showIconProp == long.MinValue)
                 {
@@ -482,18 +484,18 @@ namespace LansaNix.ClientHooks
                 LuaTable white = WhiteTable();
                 if (white != null)
                 {
-                    self.RawGetRef<LuaClosure>("SetColor")?.Call(new object[] { self, node, white });
+                    self.Obf_RuA<LuaClosure>("SetColor")?.Obf_HuA(new object[] { self, node, white });
                     // The frame node takes GuildFrameColor. Any other guild node (the icon) takes
                     // GuildIconColor.
                     long colorProp = HudProp(node == frameNode ? "GuildFrameColor" : "GuildIconColor");
                     if (colorProp != long.MinValue)
                     {
-                        hud.RawGetRef<LuaClosure>("SetProperty")?.Call(new object[] { hud, colorProp, white });
+                        hud.Obf_RuA<LuaClosure>("SetProperty")?.Obf_HuA(new object[] { hud, colorProp, white });
                     }
                 }
                 // Hide the area now and show it again on the next Tick. The redraw then happens
                 // after the sprite and colour changes.
-                self.RawGetRef<LuaClosure>("SetActive")?.Call(new object[] { self, areaNode, false });
+                self.Obf_RuA<LuaClosure>("SetActive")?.Obf_HuA(new object[] { self, areaNode, false });
                 AddUnique(PendingRedraw, self);
             }
             catch (Exception ex)
@@ -516,7 +518,7 @@ namespace LansaNix.ClientHooks
             {
                 try
                 {
-                    LuaTable meshes = overhead?.RawGetRef<LuaTable>("m_kMeshUI");
+                    LuaTable meshes = overhead?.Obf_RuA<LuaTable>("m_kMeshUI");
                     if (meshes == null)
                     {
                         continue;
@@ -524,7 +526,7 @@ namespace LansaNix.ClientHooks
                     object key = null;
                     for (int i = 0; i < 32; i++)
                     {
-                        object[] entry = _next.Call(new object[] { meshes, key });
+                        object[] entry = _next.Obf_HuA(new object[] { meshes, key });
                         if (entry == null || entry.Length < 2 || entry[0] == null)
                         {
                             break;
@@ -535,25 +537,25 @@ namespace LansaNix.ClientHooks
                         // path out of this branch breaks the loop.
                         if (mesh != null && HasGuildArea(mesh))
                         {
-                            overhead.RawGetRef<LuaClosure>("TryRemoveMeshUI")?.Call(new object[] { overhead, key });
-                            object[] attached = overhead.RawGetRef<LuaClosure>("TryAttachMeshUI")?.Call(new object[] { overhead, key });
+                            overhead.Obf_RuA<LuaClosure>("TryRemoveMeshUI")?.Obf_HuA(new object[] { overhead, key });
+                            object[] attached = overhead.Obf_RuA<LuaClosure>("TryAttachMeshUI")?.Obf_HuA(new object[] { overhead, key });
                             LuaTable rebuilt = attached != null && attached.Length != 0 ? attached[0] as LuaTable : null;
                             if (rebuilt == null)
                             {
                                 // If TryAttachMeshUI returns nothing, read the rebuilt mesh back
                                 // from m_kMeshUI under the same key.
-                                rebuilt = overhead.RawGetRef<LuaTable>("m_kMeshUI")?.Get<object, LuaTable>(key);
+                                rebuilt = overhead.Obf_RuA<LuaTable>("m_kMeshUI")?.Obf_ruA<object, LuaTable>(key);
                             }
                             if (rebuilt == null)
                             {
                                 break;
                             }
-                            LuaClosure updateGuild = rebuilt.RawGetRef<LuaClosure>("UpdateGuildState");
+                            LuaClosure updateGuild = rebuilt.Obf_RuA<LuaClosure>("UpdateGuildState");
                             if (updateGuild == null)
                             {
                                 break;
                             }
-                            updateGuild.Call(new object[] { rebuilt });
+                            updateGuild.Obf_HuA(new object[] { rebuilt });
                             break;
                         }
                     }
@@ -584,9 +586,9 @@ namespace LansaNix.ClientHooks
             {
                 try
                 {
-                    LuaTable hud = mesh?.RawGetRef<LuaTable>("m_kHud");
-                    LuaTable nodes = mesh?.RawGetRef<LuaTable>("Node");
-                    long areaNode = nodes != null ? LuaPatches.ToLong(nodes.RawGetRef<object>("Layout_GuildArea")) : long.MinValue;
+                    LuaTable hud = mesh?.Obf_RuA<LuaTable>("m_kHud");
+                    LuaTable nodes = mesh?.Obf_RuA<LuaTable>("Node");
+                    long areaNode = nodes != null ? LuaPatches.ToLong(nodes.Obf_RuA<object>("Layout_GuildArea")) : long.MinValue;
                     bool visible = false;
                     if (hud != null && areaNode != long.MinValue)
                     {
@@ -597,7 +599,7 @@ namespace LansaNix.ClientHooks
                     // deactivated it.
                     if (visible)
                     {
-                        mesh.RawGetRef<LuaClosure>("SetActive")?.Call(new object[] { mesh, areaNode, true });
+                        mesh.Obf_RuA<LuaClosure>("SetActive")?.Obf_HuA(new object[] { mesh, areaNode, true });
                     }
                 }
                 catch (Exception ex)
@@ -621,8 +623,8 @@ namespace LansaNix.ClientHooks
             {
                 try
                 {
-                    LuaTable spriteNames = retry.Mesh?.RawGetRef<LuaTable>("m_kSpriteNameMap");
-                    string currentName = spriteNames?.Get<long, string>(retry.Node);
+                    LuaTable spriteNames = retry.Mesh?.Obf_RuA<LuaTable>("m_kSpriteNameMap");
+                    string currentName = spriteNames?.Obf_ruA<long, string>(retry.Node);
                     if (retry.Attempts > 30 || !string.Equals(currentName, retry.ExpectedName, StringComparison.Ordinal))
                     {
                         PendingRetry.Remove(retry);
@@ -641,8 +643,8 @@ namespace LansaNix.ClientHooks
 
         private static void QueueRetry(LuaTable mesh, long node, object id)
         {
-            LuaTable spriteNames = mesh?.RawGetRef<LuaTable>("m_kSpriteNameMap");
-            string expectedName = spriteNames?.Get<long, string>(node);
+            LuaTable spriteNames = mesh?.Obf_RuA<LuaTable>("m_kSpriteNameMap");
+            string expectedName = spriteNames?.Obf_ruA<long, string>(node);
             for (int i = 0; i < PendingRetry.Count; i++)
             {
                 RetryEntry retry = PendingRetry[i];
@@ -685,19 +687,19 @@ namespace LansaNix.ClientHooks
             {
                 return null;
             }
-            LuaTable color = _env.NewTable();
-            color.Set<string, double>("r", 1d);
-            color.Set<string, double>("g", 1d);
-            color.Set<string, double>("b", 1d);
-            color.Set<string, double>("a", 1d);
+            LuaTable color = _env.Obf_wTA();
+            color.Obf_luA<string, double>("r", 1d);
+            color.Obf_luA<string, double>("g", 1d);
+            color.Obf_luA<string, double>("b", 1d);
+            color.Obf_luA<string, double>("a", 1d);
             _whiteColor = color;
             return color;
         }
 
         private static bool HasGuildArea(LuaTable mesh)
         {
-            LuaTable nodes = mesh?.RawGetRef<LuaTable>("Node");
-            return nodes != null && nodes.RawGetRef<object>("Layout_GuildArea") != null;
+            LuaTable nodes = mesh?.Obf_RuA<LuaTable>("Node");
+            return nodes != null && nodes.Obf_RuA<object>("Layout_GuildArea") != null;
         }
 
         /// <summary>
@@ -708,7 +710,7 @@ namespace LansaNix.ClientHooks
         {
             if (_global != null)
             {
-                return LuaPatches.ToLong(_global.GetInPath<object>("enum_HudProperty." + name));
+                return LuaPatches.ToLong(_global.Obf_LuA<object>("enum_HudProperty." + name));
             }
             return long.MinValue;
         }
@@ -717,14 +719,14 @@ namespace LansaNix.ClientHooks
         {
             if (_global != null)
             {
-                return LuaPatches.ToLong(_global.GetInPath<object>("enum_unitAttrClientMap." + name));
+                return LuaPatches.ToLong(_global.Obf_LuA<object>("enum_unitAttrClientMap." + name));
             }
             return long.MinValue;
         }
 
         private static LuaTable CallTable(LuaTable target, string method)
         {
-            object[] results = target?.RawGetRef<LuaClosure>(method)?.Call(new object[] { target });
+            object[] results = target?.Obf_RuA<LuaClosure>(method)?.Obf_HuA(new object[] { target });
             if (results == null || results.Length == 0)
             {
                 return null;
@@ -734,7 +736,7 @@ namespace LansaNix.ClientHooks
 
         private static object CallOne(LuaTable target, string method, object arg)
         {
-            object[] results = target?.RawGetRef<LuaClosure>(method)?.Call(new object[] { target, arg });
+            object[] results = target?.Obf_RuA<LuaClosure>(method)?.Obf_HuA(new object[] { target, arg });
             if (results == null || results.Length == 0)
             {
                 return null;
@@ -773,7 +775,7 @@ namespace LansaNix.ClientHooks
             {
                 return false;
             }
-            object[] results = _rawEqual.Call(new object[] { a, b });
+            object[] results = _rawEqual.Obf_HuA(new object[] { a, b });
             if (results == null || results.Length == 0)
             {
                 return false;

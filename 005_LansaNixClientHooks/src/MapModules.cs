@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using Obf_R;
+using Table = Obf_R.Obf_ff;
+using Function = Obf_R.Obf_Ef;
 
 namespace LansaNix.ClientHooks
 {
@@ -87,9 +89,9 @@ namespace LansaNix.ClientHooks
 
             try
             {
-                Table loaded = global.Index<Table>("package.loaded");
-                Function pack = global.Index<Function>("table.pack");
-                Function rawset = global.Index<Function>("rawset");
+                Table loaded = global.Obf_LuA<Table>("package.loaded");
+                Function pack = global.Obf_LuA<Function>("table.pack");
+                Function rawset = global.Obf_LuA<Function>("rawset");
                 if (loaded == null || pack == null || rawset == null)
                 {
                     return;
@@ -103,13 +105,13 @@ namespace LansaNix.ClientHooks
                 {
                     // Any non-null entry, even one of an unexpected shape, counts as present and
                     // is kept unchanged.
-                    if (loaded.Get<object>(module.Name) != null)
+                    if (loaded.Obf_RuA<object>(module.Name) != null)
                     {
                         continue;
                     }
                     // Build runs only for missing names, so a malformed camera string in an
                     // already shipped module is never parsed.
-                    loaded.Set<string, object>(module.Name, Build(module, pack, rawset));
+                    loaded.Obf_luA<string, object>(module.Name, Build(module, pack, rawset));
                     added.Add(module.Name);
                 }
                 Debug.Log("[LansaNix.MapModules] " + added.Count + " map module(s) the build does not ship added to package.loaded"
@@ -133,19 +135,19 @@ namespace LansaNix.ClientHooks
         {
             Table t = NewTable(pack, rawset);
             // MapId is stored as a long, so the id stays an integer rather than becoming a double.
-            t.Set<string, object>("kMapId", module.MapId);
+            t.Obf_luA<string, object>("kMapId", module.MapId);
             // For example, "sc_pm_saima_001" gives "map/bin/sc_pm_saima_001.bin".
-            t.Set<string, object>("kNavMeshExporter", "map/bin/" + module.Name + ".bin");
-            t.Set<string, object>("ItemName", module.Name);
+            t.Obf_luA<string, object>("kNavMeshExporter", "map/bin/" + module.Name + ".bin");
+            t.Obf_luA<string, object>("ItemName", module.Name);
 
             Table cams = NewTable(pack, rawset);
             for (int i = 0; i < module.Cameras.Length; i++)
             {
                 // Camera keys start at 0, not at the 1 usual for Lua arrays; for one camera the
                 // only key is 0.
-                cams.Set<long, object>(i, Camera(module.Name, module.Cameras[i], pack, rawset));
+                cams.Obf_luA<long, object>(i, Camera(module.Name, module.Cameras[i], pack, rawset));
             }
-            t.Set<string, object>("MiniMapInfo", cams);
+            t.Obf_luA<string, object>("MiniMapInfo", cams);
             return t;
         }
 
@@ -165,20 +167,20 @@ namespace LansaNix.ClientHooks
             }
 
             Table t = NewTable(pack, rawset);
-            t.Set<string, object>("CamPixelWidth", Number(n[0]));
-            t.Set<string, object>("CamPixelHeight", Number(n[1]));
+            t.Obf_luA<string, object>("CamPixelWidth", Number(n[0]));
+            t.Obf_luA<string, object>("CamPixelHeight", Number(n[1]));
             Table m = NewTable(pack, rawset);
             for (int i = 0; i < 16; i++)
             {
                 // Matrix entries n[2] through n[17] go to keys 0 to 15, in the order they appear
                 // in the string.
-                m.Set<long, object>(i, Number(n[2 + i]));
+                m.Obf_luA<long, object>(i, Number(n[2 + i]));
             }
-            t.Set<string, object>("P", m);
-            t.Set<string, object>("CameraPos", Fields(pack, rawset, "x", n[18], "y", n[19], "z", n[20]));
-            t.Set<string, object>("CameraRotation", Fields(pack, rawset, "x", n[21], "y", n[22], "z", n[23], "w", n[24]));
-            t.Set<string, object>("CameraOrthographicSize", Number(n[25]));
-            t.Set<string, object>("CameraAspect", Number(n[26]));
+            t.Obf_luA<string, object>("P", m);
+            t.Obf_luA<string, object>("CameraPos", Fields(pack, rawset, "x", n[18], "y", n[19], "z", n[20]));
+            t.Obf_luA<string, object>("CameraRotation", Fields(pack, rawset, "x", n[21], "y", n[22], "z", n[23], "w", n[24]));
+            t.Obf_luA<string, object>("CameraOrthographicSize", Number(n[25]));
+            t.Obf_luA<string, object>("CameraAspect", Number(n[26]));
             return t;
         }
 
@@ -188,7 +190,7 @@ namespace LansaNix.ClientHooks
             // Fields are read as name, value pairs; an odd trailing name with no value is ignored.
             for (int i = 0; i + 1 < pairs.Length; i += 2)
             {
-                t.Set<string, object>(pairs[i], Number(pairs[i + 1]));
+                t.Obf_luA<string, object>(pairs[i], Number(pairs[i + 1]));
             }
             return t;
         }
@@ -212,11 +214,11 @@ namespace LansaNix.ClientHooks
         {
             // Calling table.pack with no arguments yields a fresh table; it comes back wrapped in
             // an object array, so element 0 is taken.
-            Table t = (Table)((object[])pack.Invoke1())[0];
+            Table t = (Table)((object[])pack.Obf_HuA())[0];
             // rawset bypasses metamethods, so these fields are cleared directly even if the table
             // carries a metatable.
-            rawset.Invoke1(t, "n", null);
-            rawset.Invoke1(t, "__paramslen", null);
+            rawset.Obf_HuA(t, "n", null);
+            rawset.Obf_HuA(t, "__paramslen", null);
             return t;
         }
     }

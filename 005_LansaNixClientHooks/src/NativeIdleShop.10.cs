@@ -2,12 +2,7 @@ namespace LansaNix.ClientHooks;
 
 using System;
 using System.Linq;
-using Obf_K;
 using Obf_R;
-using Obf_S;
-using Obf_T;
-using Obf_TB;
-using Obf_V;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -3,7 +3,8 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using XLua;
+using LuaTable = Obf_R.Obf_ff;
+using LuaFunction = Obf_R.Obf_Ef;
 
 namespace LansaNix.ClientHooks;
 
@@ -24,7 +25,7 @@ public static partial class NativeIdleShop
 		PassChallenges.Text(texts, text + 1, offer.description);
 		// Row 3 of the item table is the template. Copying it keeps every field the game reads,
 		// and only the fields below are changed.
-		var item = StoreCopy(items.Get<long, LuaTable>(3));
+		var item = StoreCopy(items.Obf_ruA<long, LuaTable>(3));
 		PassChallenges.RawSet(item, "_iID", id);
 		PassChallenges.RawSet(item, "_iName", PassChallenges.List(text));
 		PassChallenges.RawSet(item, "_iDescription", PassChallenges.List(text + 1));
@@ -41,31 +42,31 @@ public static partial class NativeIdleShop
 		var controller = StoreConfig();
 		var shops = controller == null ? null : PassChallenges.Values(controller, "m_kCFG_ShopConfig");
 		var commodities = controller == null ? null : PassChallenges.Values(controller, "m_kCFG_ShopCommodityConfig");
-		var texts = _global?.Get<LuaTable>("LanguageKV");
+		var texts = _global?.Obf_RuA<LuaTable>("LanguageKV");
 		if (shops == null || commodities == null || texts == null) return;
-		var raw = _global.GetInPath<LuaFunction>("rawget");
+		var raw = _global.Obf_LuA<LuaFunction>("rawget");
 		// The shop is skipped only when both the shop row and the first offer row are already
 		// present, so a table that lost either one is rebuilt on the next open.
-		if (((object[])raw.Call(shops, (long)book.shopId)).FirstOrDefault() != null &&
-			((object[])raw.Call(commodities, book.offers[0].id)).FirstOrDefault() != null) return;
+		if (((object[])raw.Obf_HuA(shops, (long)book.shopId)).FirstOrDefault() != null &&
+			((object[])raw.Obf_HuA(commodities, book.offers[0].id)).FirstOrDefault() != null) return;
 		var textId = 99140010900L;
 		PassChallenges.Text(texts, textId, "Loja de Votos");
 		// Shop 1301 and commodity 13101 are templates. Each copy takes its fields, and id, class,
 		// price and limits are then overwritten.
-		var shop = StoreCopy(shops.Get<long, LuaTable>(1301));
+		var shop = StoreCopy(shops.Obf_ruA<long, LuaTable>(1301));
 		// The id, shop id and class id all carry the same value, so the tab and its goods match on
 		// a single number.
 		foreach (var key in new[] { "_iID", "_iShopId", "_iClassID" })
 			PassChallenges.RawSet(shop, key, (long)book.shopId);
 		PassChallenges.RawSet(shop, "_iShopName", PassChallenges.List(textId));
-		PassChallenges.RawSet(shop, "_iFunctionId", _global.GetInPath<object>("enum_FunctionType.Shop"));
+		PassChallenges.RawSet(shop, "_iFunctionId", _global.Obf_LuA<object>("enum_FunctionType.Shop"));
 		PassChallenges.RawSet(shop, "_kCurrencyDisplay", PassChallenges.List((long)book.pointItem));
 		PassChallenges.RawSet(shops, (long)book.shopId, shop);
 		long index = 0;
 		var items = PassChallenges.Values(controller, "m_kCFG_ItemConfig");
 		foreach (var offer in book.offers)
 		{
-			var item = StoreCopy(commodities.Get<long, LuaTable>(13101));
+			var item = StoreCopy(commodities.Obf_ruA<long, LuaTable>(13101));
 			PassChallenges.RawSet(item, "_iID", offer.id);
 			PassChallenges.RawSet(item, "_iClassID", (long)book.shopId);
 			// VoteItem runs before the sort id is incremented, so item and text ids start at index
@@ -85,8 +86,8 @@ public static partial class NativeIdleShop
 		// with the injected rows included.
 		foreach (var name in new[] { "m_kCFG_ShopConfig", "m_kCFG_ShopCommodityConfig" })
 		{
-			var source = controller.Get<LuaTable>(name);
-			source?.Get<LuaFunction>("OnInitDatas")?.Call(source);
+			var source = controller.Obf_RuA<LuaTable>(name);
+			source?.Obf_RuA<LuaFunction>("OnInitDatas")?.Obf_HuA(source);
 		}
 		Debug.Log("[LansaNix.VoteShop] loja " + book.shopId + " com " + book.offers.Length + " ofertas");
 	}
@@ -101,16 +102,16 @@ public static partial class NativeIdleShop
 		var controller = StoreConfig();
 		var shops = controller == null ? null : PassChallenges.Values(controller, "m_kCFG_ShopConfig");
 		var commodities = controller == null ? null : PassChallenges.Values(controller, "m_kCFG_ShopCommodityConfig");
-		var texts = _global?.Get<LuaTable>("LanguageKV");
+		var texts = _global?.Obf_RuA<LuaTable>("LanguageKV");
 		if (shops == null || commodities == null || texts == null) return;
-		var raw = _global.GetInPath<LuaFunction>("rawget");
+		var raw = _global.Obf_LuA<LuaFunction>("rawget");
 		var key = book == null ? "" : book.shopId + ":" + string.Join(",",
 			book.offers.Select(o => o.id + "/" + o.price + "/" + o.limit));
 		// The store is rebuilt when the offer key changes, meaning shop id or any offer's id,
 		// price or limit, or when its rows have gone from the tables. With no event book the key
 		// is empty, so a closed shop clears its goods once and then returns early.
-		if (key == _eventShopKey && (book == null || ((object[])raw.Call(shops, book.shopId)).FirstOrDefault() != null &&
-			((object[])raw.Call(commodities, book.offers[0].id)).FirstOrDefault() != null)) return;
+		if (key == _eventShopKey && (book == null || ((object[])raw.Obf_HuA(shops, book.shopId)).FirstOrDefault() != null &&
+			((object[])raw.Obf_HuA(commodities, book.offers[0].id)).FirstOrDefault() != null)) return;
 		// Goods from the last build are removed before any new ones are written, so offers dropped
 		// from the book never stay in the commodity table.
 		foreach (var id in EventGoods) PassChallenges.RawSet(commodities, id, null);
@@ -120,17 +121,17 @@ public static partial class NativeIdleShop
 		{
 			long textId = 99140010950;
 			PassChallenges.Text(texts, textId, string.IsNullOrEmpty(book.name) ? "Loja do Evento" : book.name);
-			var shop = StoreCopy(shops.Get<long, LuaTable>(1301));
+			var shop = StoreCopy(shops.Obf_ruA<long, LuaTable>(1301));
 			foreach (var field in new[] { "_iID", "_iShopId", "_iClassID" })
 				PassChallenges.RawSet(shop, field, (long)book.shopId);
 			PassChallenges.RawSet(shop, "_iShopName", PassChallenges.List(textId));
-			PassChallenges.RawSet(shop, "_iFunctionId", _global.GetInPath<object>("enum_FunctionType.Shop"));
+			PassChallenges.RawSet(shop, "_iFunctionId", _global.Obf_LuA<object>("enum_FunctionType.Shop"));
 			PassChallenges.RawSet(shop, "_kCurrencyDisplay", PassChallenges.List(book.pointItem));
 			PassChallenges.RawSet(shops, book.shopId, shop);
 			long index = 0;
 			foreach (var offer in book.offers)
 			{
-				var item = StoreCopy(commodities.Get<long, LuaTable>(13101));
+				var item = StoreCopy(commodities.Obf_ruA<long, LuaTable>(13101));
 				PassChallenges.RawSet(item, "_iID", offer.id);
 				PassChallenges.RawSet(item, "_iClassID", (long)book.shopId);
 				PassChallenges.RawSet(item, "_iItemId", offer.item);
@@ -149,8 +150,8 @@ public static partial class NativeIdleShop
 		}
 		foreach (var name in new[] { "m_kCFG_ShopConfig", "m_kCFG_ShopCommodityConfig" })
 		{
-			var source = controller.Get<LuaTable>(name);
-			source?.Get<LuaFunction>("OnInitDatas")?.Call(source);
+			var source = controller.Obf_RuA<LuaTable>(name);
+			source?.Obf_RuA<LuaFunction>("OnInitDatas")?.Obf_HuA(source);
 		}
 		Debug.Log("[LansaNix.EventShop] " + (book != null ? "loja " + book.shopId + " (" + book.theme + ") com " + book.offers.Length + " ofertas" : "fechada"));
 		}
@@ -179,13 +180,13 @@ public static partial class NativeIdleShop
 			// The check only runs while the store is visible on this shop. If the top icon already
 			// shows item_<pointItem>, the refresh is skipped, so the panel is not redrawn on every
 			// tick.
-			if (!(_storeController.Get<LuaFunction>("IsVisible")?.Call(_storeController)?.FirstOrDefault() is true) ||
-				LuaPatches.ToLong(_storeController.Get<object>("m_iCurOpenShopID")) != book.shopId) return;
+			if (!(_storeController.Obf_RuA<LuaFunction>("IsVisible")?.Obf_HuA(_storeController)?.FirstOrDefault() is true) ||
+				LuaPatches.ToLong(_storeController.Obf_RuA<object>("m_iCurOpenShopID")) != book.shopId) return;
 			var panel = GameObject.Find("UI_Com_TopCoinPanel(Clone)");
 			var coin = panel == null ? null : panel.GetComponentsInChildren<Image>(true)
 				.FirstOrDefault(i => i.name == "ResIcon_Img" && i.gameObject.activeInHierarchy);
 			if (coin != null && coin.sprite != null && coin.sprite.name == "item_" + book.pointItem) return;
-			_storeController.Get<LuaFunction>("RefreshCoinPanel")?.Call(_storeController, PassChallenges.List(book.pointItem));
+			_storeController.Obf_RuA<LuaFunction>("RefreshCoinPanel")?.Obf_HuA(_storeController, PassChallenges.List(book.pointItem));
 		}
 		catch (Exception err) { Debug.LogWarning("[LansaNix.EventShop] moeda do topo: " + err.Message); }
 	}
@@ -197,13 +198,13 @@ public static partial class NativeIdleShop
 		if (book == null || !book.points || _storeController == null) return;
 		try
 		{
-			if (!(_storeController.Get<LuaFunction>("IsVisible")?.Call(_storeController)?.FirstOrDefault() is true) ||
-				LuaPatches.ToLong(_storeController.Get<object>("m_iCurOpenShopID")) != book.shopId) return;
+			if (!(_storeController.Obf_RuA<LuaFunction>("IsVisible")?.Obf_HuA(_storeController)?.FirstOrDefault() is true) ||
+				LuaPatches.ToLong(_storeController.Obf_RuA<object>("m_iCurOpenShopID")) != book.shopId) return;
 			var panel = GameObject.Find("UI_Com_TopCoinPanel(Clone)");
 			var coin = panel == null ? null : panel.GetComponentsInChildren<Image>(true)
 				.FirstOrDefault(i => i.name == "ResIcon_Img" && i.gameObject.activeInHierarchy);
 			if (coin != null && coin.sprite != null && coin.sprite.name == "item_" + book.pointItem) return;
-			_storeController.Get<LuaFunction>("RefreshCoinPanel")?.Call(_storeController, PassChallenges.List((long)book.pointItem));
+			_storeController.Obf_RuA<LuaFunction>("RefreshCoinPanel")?.Obf_HuA(_storeController, PassChallenges.List((long)book.pointItem));
 		}
 		catch (Exception err) { Debug.LogWarning("[LansaNix.VoteShop] moeda do topo: " + err.Message); }
 	}
@@ -212,11 +213,11 @@ public static partial class NativeIdleShop
 	{
 		var nameId = StoreTextBase + id;
 		PassChallenges.Text(texts, nameId, name);
-		var shop = StoreCopy(shops.Get<long, LuaTable>(1301));
+		var shop = StoreCopy(shops.Obf_ruA<long, LuaTable>(1301));
 		foreach (var field in new[] { "_iID", "_iShopId", "_iClassID" })
 			PassChallenges.RawSet(shop, field, id);
 		PassChallenges.RawSet(shop, "_iShopName", PassChallenges.List(nameId));
-		PassChallenges.RawSet(shop, "_iFunctionId", _global.GetInPath<object>("enum_FunctionType.Shop"));
+		PassChallenges.RawSet(shop, "_iFunctionId", _global.Obf_LuA<object>("enum_FunctionType.Shop"));
 		PassChallenges.RawSet(shop, "_kCurrencyDisplay", PassChallenges.List((long)_premiumRuleCurrency));
 		PassChallenges.RawSet(shops, id, shop);
 	}
@@ -235,14 +236,14 @@ public static partial class NativeIdleShop
 		PassChallenges.Text(texts, textId, offer.name);
 		PassChallenges.Text(texts, textId + 1, offer.description +
 			(string.IsNullOrEmpty(offer.status) ? "" : "\n" + offer.status));
-		var item = StoreCopy(items.Get<long, LuaTable>(3));
+		var item = StoreCopy(items.Obf_ruA<long, LuaTable>(3));
 		PassChallenges.RawSet(item, "_iID", itemId);
 		PassChallenges.RawSet(item, "_iName", PassChallenges.List(textId));
 		PassChallenges.RawSet(item, "_iDescription", PassChallenges.List(textId + 1));
 		PassChallenges.RawSet(item, "_iQuality", buff ? 2L : 5L);
 		PassChallenges.RawSet(item, "_kIcon", offer.icon + (offer.icon.EndsWith(".png", StringComparison.OrdinalIgnoreCase) ? "" : ".png"));
 		PassChallenges.RawSet(items, itemId, item);
-		var commodity = StoreCopy(commodities.Get<long, LuaTable>(13101));
+		var commodity = StoreCopy(commodities.Obf_ruA<long, LuaTable>(13101));
 		PassChallenges.RawSet(commodity, "_iID", commodityId);
 		PassChallenges.RawSet(commodity, "_iClassID", buff ? BuffShopId : PremiumShopId);
 		PassChallenges.RawSet(commodity, "_iItemId", itemId);
@@ -261,8 +262,8 @@ public static partial class NativeIdleShop
 
 	static StoreOffer WidgetOffer(LuaTable self)
 	{
-		var cfg = self.Get<LuaTable>("m_kCommodityData")?.Get<LuaTable>("cfg");
-		return cfg != null && StoreProducts.TryGetValue(LuaPatches.ToLong(cfg.Get<object>("_iID")), out var offer)
+		var cfg = self.Obf_RuA<LuaTable>("m_kCommodityData")?.Obf_RuA<LuaTable>("cfg");
+		return cfg != null && StoreProducts.TryGetValue(LuaPatches.ToLong(cfg.Obf_RuA<object>("_iID")), out var offer)
 			? offer : null;
 	}
 
@@ -276,8 +277,8 @@ public static partial class NativeIdleShop
 		StoreInitialize(self);
 		// When a tab was requested, the native open gets no init or jump data, and the jump param
 		// set in StoreInitialize takes over.
-		if (_storeRequestedShop > 0) _storeOpened.Call(self);
-		else _storeOpened.Call(self, initData, jumpParam);
+		if (_storeRequestedShop > 0) _storeOpened.Obf_HuA(self);
+		else _storeOpened.Obf_HuA(self, initData, jumpParam);
 		_storeController = self;
 		Send("premium:catalog");
 	}
@@ -288,7 +289,7 @@ public static partial class NativeIdleShop
 		InjectStore();
 		EnsureSupplyMana();
 		StoreInitialize(self);
-		_storeReopened?.Call(self);
+		_storeReopened?.Obf_HuA(self);
 		Send("premium:catalog");
 	}
 
@@ -296,7 +297,7 @@ public static partial class NativeIdleShop
 	{
 		_storeController = self;
 		if (_storeRequestedShop <= 0) return;
-		var normalShop = _global.GetInPath<object>("enum_ShopType.NormalShop");
+		var normalShop = _global.Obf_LuA<object>("enum_ShopType.NormalShop");
 		// The init data is cleared and the jump param is aimed at the requested shop, for both the
 		// main and the sub shop.
 		PassChallenges.RawSet(self, "m_kInitData", null);
@@ -309,14 +310,14 @@ public static partial class NativeIdleShop
 		// Selection waits until the panel is visible and its title widget exists. The request is
 		// cleared before the toggle call, so it is applied only once.
 		if (_storeRequestedShop <= 0 || _storeController == null ||
-			!(_storeController.Get<LuaFunction>("IsVisible")?.Call(_storeController)?.FirstOrDefault() is true) ||
-			_storeController.Get<object>("m_PanTitleWidget") == null) return;
+			!(_storeController.Obf_RuA<LuaFunction>("IsVisible")?.Obf_HuA(_storeController)?.FirstOrDefault() is true) ||
+			_storeController.Obf_RuA<object>("m_PanTitleWidget") == null) return;
 		var shop = _storeRequestedShop;
 		_storeRequestedShop = 0;
 		PassChallenges.RawSet(_storeController, "m_iCurOpenShopID", shop);
 		PassChallenges.RawSet(_storeController, "m_iCurOpenSubShopID", shop);
-		_storeController.Get<LuaFunction>("SelectShopTypeToggle")
-			.Call(_storeController, _global.GetInPath<object>("enum_ShopType.NormalShop"), true);
+		_storeController.Obf_RuA<LuaFunction>("SelectShopTypeToggle")
+			.Obf_HuA(_storeController, _global.Obf_LuA<object>("enum_ShopType.NormalShop"), true);
 		Debug.Log("[LansaNix.PremiumShop] categoria selecionada=" + shop);
 	}
 
@@ -325,9 +326,9 @@ public static partial class NativeIdleShop
 		CloseStoreBuyTips();
 		// If the native close is missing, this throws instead of dropping the controller while the
 		// panel is still open.
-		var close = self.Get<LuaFunction>("CloseSelf")
+		var close = self.Obf_RuA<LuaFunction>("CloseSelf")
 			?? throw new InvalidOperationException("Fechamento da loja original indisponível.");
-		close.Call(self);
+		close.Obf_HuA(self);
 		_storeController = null;
 		_storeRequestedShop = 0;
 		Debug.Log("[LansaNix.PremiumShop] loja original fechada");
@@ -338,15 +339,15 @@ public static partial class NativeIdleShop
 		var offer = WidgetOffer(self);
 		if (offer != null)
 		{
-			var info = self.Get<LuaTable>("m_kCommodityData");
-			var buyed = info?.Get<LuaTable>("shopBuyedInfo");
-			var cfg = info?.Get<LuaTable>("cfg");
+			var info = self.Obf_RuA<LuaTable>("m_kCommodityData");
+			var buyed = info?.Obf_RuA<LuaTable>("shopBuyedInfo");
+			var cfg = info?.Obf_RuA<LuaTable>("cfg");
 			// The bought flag is written before the native refresh so the widget draws sold out
 			// from offer.available: 1 when unavailable, 0 otherwise.
 			if (buyed != null)
-				PassChallenges.RawSet(buyed, cfg.Get<object>("_iID"), offer.available ? 0L : 1L);
+				PassChallenges.RawSet(buyed, cfg.Obf_RuA<object>("_iID"), offer.available ? 0L : 1L);
 		}
-		_storeWidgetRefresh.Call(self);
+		_storeWidgetRefresh.Obf_HuA(self);
 		// The status text replaces the limit label only after the native refresh, which would
 		// otherwise overwrite it.
 		if (offer != null) StoreText(self, "m_kTTXT_Limited", offer.available ? "" : offer.status);
@@ -356,13 +357,13 @@ public static partial class NativeIdleShop
 	static void StoreBuy(LuaTable self)
 	{
 		var offer = WidgetOffer(self);
-		if (offer == null) { _storeBuy.Call(self); return; }
+		if (offer == null) { _storeBuy.Obf_HuA(self); return; }
 		BuyStoreOffer(offer);
 	}
 
 	static void StoreBuyInit(LuaTable self)
 	{
-		_storeBuyInit.Call(self);
+		_storeBuyInit.Obf_HuA(self);
 		if (WidgetOffer(self) != null) TrackStoreArt(self);
 	}
 
@@ -375,29 +376,29 @@ public static partial class NativeIdleShop
 			BuyMonthlyCash(offer);
 			return;
 		}
-		_storeCardClick.Call(self);
+		_storeCardClick.Obf_HuA(self);
 	}
 
 	static void RefreshNativeStore()
 	{
-		if (_storeController?.Get<LuaFunction>("IsVisible")?.Call(_storeController)?.FirstOrDefault() is true)
+		if (_storeController?.Obf_RuA<LuaFunction>("IsVisible")?.Obf_HuA(_storeController)?.FirstOrDefault() is true)
 		{
-			var currentShop = _storeController.Get<object>("m_iCurOpenShopType");
+			var currentShop = _storeController.Obf_RuA<object>("m_iCurOpenShopType");
 			if (currentShop != null)
-				_storeController.Get<LuaFunction>("SelectShopTypeToggle").Call(_storeController, currentShop, true);
+				_storeController.Obf_RuA<LuaFunction>("SelectShopTypeToggle").Obf_HuA(_storeController, currentShop, true);
 			BetaBanner(_storeController);
 		}
 	}
 
 	static void StoreItemsRefresh(LuaTable self, LuaTable config)
 	{
-		_storeItemsRefresh?.Call(self, config);
+		_storeItemsRefresh?.Obf_HuA(self, config);
 		BetaBanner(self);
 	}
 
 	static void BetaBanner(LuaTable self)
 	{
-		var shop = LuaPatches.ToLong(self.Get<object>("m_iCurOpenShopID"));
+		var shop = LuaPatches.ToLong(self.Obf_RuA<object>("m_iCurOpenShopID"));
 		// The banner is shown only on the premium and buff tabs, and only once beta reward data
 		// has arrived.
 		if (_betaReward == null || shop != PremiumShopId && shop != BuffShopId) return;
@@ -409,21 +410,21 @@ public static partial class NativeIdleShop
 
 	static void StoreText(LuaTable self, string field, string text)
 	{
-		var widget = self.Get<LuaTable>("View")?.Get<object>(field);
-		if (widget is LuaTable table) table.Get<LuaFunction>("SetText")?.Call(table, text);
+		var widget = self.Obf_RuA<LuaTable>("View")?.Obf_RuA<object>(field);
+		if (widget is LuaTable table) table.Obf_RuA<LuaFunction>("SetText")?.Obf_HuA(table, text);
 		else if (widget is TMP_Text tmp) tmp.text = text;
 	}
 
 	static void CloseStoreBuyTips()
 	{
-		var manager = _global?.Get<LuaTable>("Lua_UIManagerNewIns");
-		manager?.Get<LuaFunction>("ClosePanel")?.Call(manager, _global.GetInPath<object>("UILayers.POPUP"),
-			_global.GetInPath<object>("UINames.UI_Com_Shop_BuyTipsPanel"));
+		var manager = _global?.Obf_RuA<LuaTable>("Lua_UIManagerNewIns");
+		manager?.Obf_RuA<LuaFunction>("ClosePanel")?.Obf_HuA(manager, _global.Obf_LuA<object>("UILayers.POPUP"),
+			_global.Obf_LuA<object>("UINames.UI_Com_Shop_BuyTipsPanel"));
 	}
 
 	static void StoreTip(string message)
 	{
-		if (!string.IsNullOrEmpty(message)) _global?.GetInPath<LuaFunction>("LC_TipHelper.PopCommonTips")?.Call(message);
+		if (!string.IsNullOrEmpty(message)) _global?.Obf_LuA<LuaFunction>("LC_TipHelper.PopCommonTips")?.Obf_HuA(message);
 	}
 
 	static void TrackStoreArt(LuaTable self)

@@ -1,10 +1,4 @@
-using Happyengine.Base;
 using HappyEngine.Base;
-using Happyengine.Event;
-using Happyengine.Network;
-using Happyengine.Network.Protocol;
-using I_ClientPublic;
-using MapBaseDefine;
 using Newtonsoft.Json;
 using Obf_R;
 using RO3;

@@ -4,14 +4,10 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Happyengine.Base;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UI;
-using EventLottery;
-using PandoObject;
 
 namespace LansaNix.ClientHooks
 {

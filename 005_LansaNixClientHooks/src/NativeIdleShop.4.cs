@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Obf_R;
-using Happyengine.Base.Runtime;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,6 +6,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using Ref3 = Obf_R.Obf_ff;
+using Ref3Func = Obf_R.Obf_Ef;
 
 namespace LansaNix.ClientHooks;
 
@@ -112,12 +114,12 @@ public static partial class NativeIdleShop
     // Se o alvo do automático ainda é um MVP, solta a mira.
     private static void ClearStaleMvpTarget()
     {
-        var info = _autoDal?.Ref<Ref3Func>("GetAutoBattleInfo")?.Call(new object[] { _autoDal })?.FirstOrDefault();
+        var info = _autoDal?.Obf_RuA<Ref3Func>("GetAutoBattleInfo")?.Obf_HuA(new object[] { _autoDal })?.FirstOrDefault();
         // A target that is not a number, such as the empty one after a release, leaves things as
         // they are.
-        if (!long.TryParse((info as Ref3)?.Ref<object>("monsterIds") as string, out var currentId)) return;
+        if (!long.TryParse((info as Ref3)?.Obf_RuA<object>("monsterIds") as string, out var currentId)) return;
         var npcs = GameConfig("m_kCFG_NPCConfig");
-        if (npcs?.Ref<Ref3Func>("IsMVP")?.Call(new object[] { npcs, currentId })?.FirstOrDefault() is true)
+        if (npcs?.Obf_RuA<Ref3Func>("IsMVP")?.Obf_HuA(new object[] { npcs, currentId })?.FirstOrDefault() is true)
             ReleaseAutoTarget();
     }
 
@@ -127,10 +129,10 @@ public static partial class NativeIdleShop
         // Auto is switched on before reading its info, which is then assumed present.
         if (!AutoEnabled()) ToggleIdle(); // liga o auto: mirar sem lutar não serve
         var target = _mvpFightNpc.ToString();
-        var info = _autoDal!.Ref<Ref3Func>("GetAutoBattleInfo")!.Call(new object[] { _autoDal })?.FirstOrDefault();
+        var info = _autoDal!.Obf_RuA<Ref3Func>("GetAutoBattleInfo")!.Obf_HuA(new object[] { _autoDal })?.FirstOrDefault();
         // Sent only when the target differs, so repeated aims do not restart the auto battle.
-        if ((info as Ref3)?.Ref<object>("monsterIds") as string != target)
-            _autoDal.Ref<Ref3Func>("SetMonsterIdAndStartAutoBattle")!.Call(new object[] { _autoDal, target });
+        if ((info as Ref3)?.Obf_RuA<object>("monsterIds") as string != target)
+            _autoDal.Obf_RuA<Ref3Func>("SetMonsterIdAndStartAutoBattle")!.Obf_HuA(new object[] { _autoDal, target });
     }
 
     // Encerra o modo de MVP e solta a mira. Sem efeito fora dele.
@@ -146,7 +148,7 @@ public static partial class NativeIdleShop
     private static void ReleaseAutoTarget()
     {
         if (AutoEnabled())
-            _autoDal!.Ref<Ref3Func>("SetMonsterIdAndStartAutoBattle")!.Call(new object[] { _autoDal, "" });
+            _autoDal!.Obf_RuA<Ref3Func>("SetMonsterIdAndStartAutoBattle")!.Obf_HuA(new object[] { _autoDal, "" });
         else
             PrepareHunt();
     }
@@ -164,9 +166,9 @@ public static partial class NativeIdleShop
             _mapOpen = _mapAttaching = true;
             _mapOpenedAt = Time.realtimeSinceStartup;
             ListMvps(_huntList.FirstOrDefault(hunt => hunt.id == id));
-            var manager = _global!.Ref<Ref3>("Lua_UIManagerNewIns")!;
-            manager.Ref<Ref3Func>("OpenPanelDefault")!.Call(new object[] { manager,
-                _global.RefPath<object>("UINames.UI_Sys_BigMapPanel"), MapPanelOpened });
+            var manager = _global!.Obf_RuA<Ref3>("Lua_UIManagerNewIns")!;
+            manager.Obf_RuA<Ref3Func>("OpenPanelDefault")!.Obf_HuA(new object[] { manager,
+                _global.Obf_LuA<object>("UINames.UI_Sys_BigMapPanel"), MapPanelOpened });
         }
         catch (Exception ex)
         {
@@ -180,11 +182,11 @@ public static partial class NativeIdleShop
     // A vista do mapa grande: entre todas as vistas, a que não é a do minimapa.
     private static Ref3? BigMapView()
     {
-        var factory = _global!.Ref<Ref3>("LC_MapViewFactory");
+        var factory = _global!.Obf_RuA<Ref3>("LC_MapViewFactory");
         if (factory is null) return null;
-        var mini = factory.Ref<Ref3Func>("GetMiniMapView")?.Call(Array.Empty<object>())?.FirstOrDefault() as Ref3;
-        var all = factory.Ref<Ref3Func>("GetAllMapView")?.Call(Array.Empty<object>())?.FirstOrDefault() as Ref3;
-        var next = _global.Ref<Ref3Func>("next");
+        var mini = factory.Obf_RuA<Ref3Func>("GetMiniMapView")?.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() as Ref3;
+        var all = factory.Obf_RuA<Ref3Func>("GetAllMapView")?.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() as Ref3;
+        var next = _global.Obf_RuA<Ref3Func>("next");
         if (all is null || next is null) return null;
         Ref3? big = null;
         object? key = null;
@@ -192,7 +194,7 @@ public static partial class NativeIdleShop
         // minimap wins.
         for (var i = 0; i < 16; i++)
         {
-            var pair = next.Call(new object[] { all, key });
+            var pair = next.Obf_HuA(new object[] { all, key });
             // A nil key ends the table walk.
             if (pair is null || pair.Length < 2 || pair[0] is null) break;
             key = pair[0];
@@ -204,9 +206,9 @@ public static partial class NativeIdleShop
     // Uma tabela de configuração do jogo, pelo gerenciador de banco do cliente.
     private static Ref3? GameConfig(string table)
     {
-        var dbManager = _global?.Ref<Ref3>("Lua_DBManager");
-        var db = dbManager?.Ref<Ref3Func>("GetInstance")?.Call(new object[] { dbManager })?.FirstOrDefault() as Ref3;
-        return db?.Ref<Ref3>(table);
+        var dbManager = _global?.Obf_RuA<Ref3>("Lua_DBManager");
+        var db = dbManager?.Obf_RuA<Ref3Func>("GetInstance")?.Obf_HuA(new object[] { dbManager })?.FirstOrDefault() as Ref3;
+        return db?.Obf_RuA<Ref3>(table);
     }
 
     // Substitui IsShowInNPCList: com o mapa aberto, os MVPs da caça entram
@@ -215,7 +217,7 @@ public static partial class NativeIdleShop
     {
         // Only while the map is open. Elsewhere the game's own rule applies.
         if (_mapOpen && _mvpInList.Contains(LuaPatches.ToLong(npc))) return true;
-        return _showInList!.Call(new object[] { self, npc })?.FirstOrDefault();
+        return _showInList!.Obf_HuA(new object[] { self, npc })?.FirstOrDefault();
     }
 
     // Põe os MVPs da caça no começo da lista de monstros do mapa.
@@ -230,14 +232,14 @@ public static partial class NativeIdleShop
             // ShowsInMapList can call it for everything else.
             if (_showInList is null && list is not null)
             {
-                _showInList = list.Ref<Ref3Func>("IsShowInNPCList");
-                list.Set<string, ShowInList>("IsShowInNPCList", MapShowsMvp);
+                _showInList = list.Obf_RuA<Ref3Func>("IsShowInNPCList");
+                list.Obf_luA<string, ShowInList>("IsShowInNPCList", MapShowsMvp);
             }
             var maps = GameConfig("m_kCFG_MapConfig");
-            var entry = maps?.Ref<Ref3Func>("GetAllMonster")?.Call(new object[] { maps, hunt!.id })?.FirstOrDefault() as Ref3;
+            var entry = maps?.Obf_RuA<Ref3Func>("GetAllMonster")?.Obf_HuA(new object[] { maps, hunt!.id })?.FirstOrDefault() as Ref3;
             if (entry is null) return;
-            var insert = _global!.RefPath<Ref3Func>("table.insert")!;
-            var pack = _global.RefPath<Ref3Func>("table.pack")!;
+            var insert = _global!.Obf_LuA<Ref3Func>("table.insert")!;
+            var pack = _global.Obf_LuA<Ref3Func>("table.pack")!;
             // Reversed, because each row goes in at index 1. This leaves the MVPs on top in their
             // own order.
             foreach (var mvp in mvps.Reverse())
@@ -245,9 +247,9 @@ public static partial class NativeIdleShop
                 // The set is never cleared here, so reopening a map does not insert the same MVP
                 // twice.
                 if (!_mvpInList.Add(mvp.npc)) continue;
-                if (pack.Call(Array.Empty<object>())?.FirstOrDefault() is not Ref3 row) continue;
-                row.Set<string, object>("m_iNpcId", mvp.npc);
-                insert.Call(new object[] { entry, 1, row });
+                if (pack.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() is not Ref3 row) continue;
+                row.Obf_luA<string, object>("m_iNpcId", mvp.npc);
+                insert.Obf_HuA(new object[] { entry, 1, row });
             }
         }
         catch (Exception ex)
@@ -309,7 +311,7 @@ public static partial class NativeIdleShop
         if (_mapDots == null || points.Length < 2) return;
         // Posição do mundo → posição no mapa, pela própria vista do mapa.
         var bigMap = BigMapView();
-        var toMap = bigMap?.Ref<Ref3Func>("GetMapOffsetPos");
+        var toMap = bigMap?.Obf_RuA<Ref3Func>("GetMapOffsetPos");
         if (toMap is null)
         { Debug.LogWarning("[LansaNix.IdleUI] mapa nativo: sem a vista do mapa"); return; }
         // Drawing again replaces the earlier dots.
@@ -323,7 +325,7 @@ public static partial class NativeIdleShop
         dots.anchorMin = Vector2.zero;
         dots.anchorMax = Vector2.one;
         dots.offsetMin = dots.offsetMax = Vector2.zero;
-        var half = bigMap!.Ref<Ref3Func>("GetHalfMapSize")?.Call(new object[] { bigMap })?.FirstOrDefault();
+        var half = bigMap!.Obf_RuA<Ref3Func>("GetHalfMapSize")?.Obf_HuA(new object[] { bigMap })?.FirstOrDefault();
         // A zero or negative half size would divide by zero in the anchor below.
         if (half is not Vector2Int { x: > 0, y: > 0 } size)
         { Debug.LogWarning("[LansaNix.IdleUI] mapa nativo: sem o tamanho do mapa: " + half); return; }
@@ -332,7 +334,7 @@ public static partial class NativeIdleShop
         for (var i = 0; i + 1 < points.Length; i += 2)
         {
             // Points come as x,z pairs, the same as the MVP spots.
-            var pos = toMap.Call(new object[] { bigMap, (float)points[i], (float)points[i + 1] });
+            var pos = toMap.Obf_HuA(new object[] { bigMap, (float)points[i], (float)points[i + 1] });
             if (pos is not { Length: >= 2 }) continue;
             // The anchor is the offset from the map centre over the full map size, plus 0.5. With
             // a half size of 500x400 and an offset of (250, -200), the anchor is (0.75, 0.25).
@@ -342,7 +344,7 @@ public static partial class NativeIdleShop
         }
         foreach (var mvp in mvps)
         {
-            var pos = toMap.Call(new object[] { bigMap, (float)mvp.x, (float)mvp.z });
+            var pos = toMap.Obf_HuA(new object[] { bigMap, (float)mvp.x, (float)mvp.z });
             if (pos is not { Length: >= 2 }) continue;
             var mark = MapMark(dots, "RO3_MvpMark", new Vector2(
                 0.5f + X(pos) / (2f * size.x), 0.5f + Y(pos) / (2f * size.y)),
@@ -384,7 +386,7 @@ public static partial class NativeIdleShop
     private static void ConfigureMapPanel(Ref3 panel)
     {
         void Set(string method, object? value) =>
-            panel.Ref<Ref3Func>(method)?.Call(new object[] { panel, value });
+            panel.Obf_RuA<Ref3Func>(method)?.Obf_HuA(new object[] { panel, value });
         // The player's own marker only makes sense when the hunt map is the current scene.
         var self = _mapSelected == _huntScene;
         _mapPanel = panel;
@@ -392,7 +394,7 @@ public static partial class NativeIdleShop
         Set("SetFlyBtnShow", false);
         Set("SetWorldMapBtnShow", false);
         Set("SetSelfNodeShow", self);
-        Set("SetOpenType", _global!.RefPath<object>("enum_BigMapOpenType.WorldMapBigMap"));
+        Set("SetOpenType", _global!.Obf_LuA<object>("enum_BigMapOpenType.WorldMapBigMap"));
         Set("SetInitOpenMapInfo", true);
         Set("SetCoordinateShow", false);
         Debug.Log($"[LansaNix.IdleUI] mapa de caça: painel configurado, mapa={_mapSelected}");
@@ -415,9 +417,9 @@ public static partial class NativeIdleShop
         _mvpClocks.Clear();
         _mapPanel = null;
         _mapDots = null;
-        var manager = _global?.Ref<Ref3>("Lua_UIManagerNewIns");
-        manager?.Ref<Ref3Func>("ClosePanelDefault")?.Call(new object[] { manager,
-            _global!.RefPath<object>("UINames.UI_Sys_BigMapPanel") });
+        var manager = _global?.Obf_RuA<Ref3>("Lua_UIManagerNewIns");
+        manager?.Obf_RuA<Ref3Func>("ClosePanelDefault")?.Obf_HuA(new object[] { manager,
+            _global!.Obf_LuA<object>("UINames.UI_Sys_BigMapPanel") });
     }
 
     // Espera a aba Monstro do mapa grande aparecer; com a moldura achada,

@@ -2,7 +2,8 @@ namespace LansaNix.ClientHooks
 {
     using System;
     using System.Collections.Generic;
-    using LuaRuntime;
+    using LuaTable = Obf_R.Obf_ff;
+    using LuaFunction = Obf_R.Obf_Ef;
     using UnityEngine;
 
     // Lets the client's server-day and level gates follow the server's own open-function state
@@ -79,8 +80,8 @@ namespace LansaNix.ClientHooks
             _gatesOpen = _contentOpen = false;
             _nextProbe = float.MinValue;
 
-            LuaFunction progress = functionHelper?.Get<LuaFunction>("GetFunctionProgressByDefine");
-            LuaFunction isOpen = functionHelper?.Get<LuaFunction>("CheckFunctionIsOpen");
+            LuaFunction progress = functionHelper?.Obf_RuA<LuaFunction>("GetFunctionProgressByDefine");
+            LuaFunction isOpen = functionHelper?.Obf_RuA<LuaFunction>("CheckFunctionIsOpen");
             // Both originals are needed: progress backs every wrapper and Gate, and isOpen backs
             // ServerSaysOpen. Without them nothing is wrapped and Probe returns early.
             if (progress == null || isOpen == null)
@@ -93,20 +94,20 @@ namespace LansaNix.ClientHooks
             _isOpen = isOpen;
             // The original is kept in _progress first, so FunctionProgress can call it without
             // re-entering the wrapper.
-            functionHelper.Set<string, Progress>("GetFunctionProgressByDefine", ProgressWrapper);
+            functionHelper.Obf_luA<string, Progress>("GetFunctionProgressByDefine", ProgressWrapper);
 
             string cond;
             try
             {
-                LuaTable checks = conditionDefine?.Get<LuaTable>("m_kCheckFunctionGroup");
-                _serverDay = checks?.Get<long, LuaFunction>(ServerDay);
-                _playBook = checks?.Get<long, LuaFunction>(PlayBookSeconds);
+                LuaTable checks = conditionDefine?.Obf_RuA<LuaTable>("m_kCheckFunctionGroup");
+                _serverDay = checks?.Obf_ruA<long, LuaFunction>(ServerDay);
+                _playBook = checks?.Obf_ruA<long, LuaFunction>(PlayBookSeconds);
                 // A checker is only replaced where one exists, so a missing key never gains a
                 // wrapper whose original is null.
                 if (_serverDay != null)
-                    checks.Set<long, Check>(ServerDay, ServerDayWrapper);
+                    checks.Obf_luA<long, Check>(ServerDay, ServerDayWrapper);
                 if (_playBook != null)
-                    checks.Set<long, Check>(PlayBookSeconds, PlayBookWrapper);
+                    checks.Obf_luA<long, Check>(PlayBookSeconds, PlayBookWrapper);
                 cond = checks == null
                     ? "not found (LC_ConditionDefine.m_kCheckFunctionGroup missing)"
                     : "3031 " + (_serverDay != null ? "wrapped" : "missing") + ", 3030 " + (_playBook != null ? "wrapped" : "missing");
@@ -128,15 +129,15 @@ namespace LansaNix.ClientHooks
         {
             try
             {
-                LuaFunction stage = seasonHelper?.Get<LuaFunction>("GetCurrentStageId");
-                LuaFunction list = seasonHelper?.Get<LuaFunction>("GetStageList");
+                LuaFunction stage = seasonHelper?.Obf_RuA<LuaFunction>("GetCurrentStageId");
+                LuaFunction list = seasonHelper?.Obf_RuA<LuaFunction>("GetStageList");
                 // Both are needed: the wrapper falls back to GetCurrentStageId and picks among
                 // GetStageList's entries.
                 if (stage == null || list == null)
                     return "not wrapped (LC_SeasonHelper methods missing)";
                 _stage = stage;
                 _stageList = list;
-                seasonHelper.Set<string, Stage>("GetCurrentStageId", StageWrapper);
+                seasonHelper.Obf_luA<string, Stage>("GetCurrentStageId", StageWrapper);
                 return "wrapped";
             }
             catch (Exception e)
@@ -151,19 +152,19 @@ namespace LansaNix.ClientHooks
         {
             // The original is always called, even when the gates are closed, so its side effects
             // and return value are kept.
-            object working = First(_stage.Call());
+            object working = First(_stage.Obf_HuA());
             if (!_contentOpen && !_gatesOpen)
                 return working;
             try
             {
-                LuaTable sl = First(_stageList.Call()) as LuaTable;
+                LuaTable sl = First(_stageList.Obf_HuA()) as LuaTable;
                 List<long> stages = new List<long>();
                 // The stage list is read as a 1-based Lua array and ends at the first missing or
                 // non-positive entry. A nil list leaves the list empty, and the client's stage is
                 // returned.
                 for (long i = 1; sl != null; i++)
                 {
-                    long stage = LuaPatches.ToLong(sl.Get<long, object>(i));
+                    long stage = LuaPatches.ToLong(sl.Obf_ruA<long, object>(i));
                     if (stage <= 0)
                         break;
                     stages.Add(stage);
@@ -194,13 +195,13 @@ namespace LansaNix.ClientHooks
         // does a page's first activity entry load anything?
         static bool HasActivities(long stage)
         {
-            LuaTable db = _global?.Get<LuaTable>("Lua_DBManager");
-            LuaTable multiverse = (First(db?.Get<LuaFunction>("GetInstance")?.Call(db)) as LuaTable)
-                ?.Get<LuaTable>("m_kCFG_MultiverseStage");
-            LuaTable list = First(multiverse?.Get<LuaFunction>("GetStageActivityIDList")?.Call(multiverse, stage)) as LuaTable;
+            LuaTable db = _global?.Obf_RuA<LuaTable>("Lua_DBManager");
+            LuaTable multiverse = (First(db?.Obf_RuA<LuaFunction>("GetInstance")?.Obf_HuA(db)) as LuaTable)
+                ?.Obf_RuA<LuaTable>("m_kCFG_MultiverseStage");
+            LuaTable list = First(multiverse?.Obf_RuA<LuaFunction>("GetStageActivityIDList")?.Obf_HuA(multiverse, stage)) as LuaTable;
             // Only the first entry is checked. An empty list, or a first id of zero or below,
             // counts as loading nothing.
-            return list != null && LuaPatches.ToLong(list.Get<long, object>(1L)) > 0;
+            return list != null && LuaPatches.ToLong(list.Obf_ruA<long, object>(1L)) > 0;
         }
 
         static object First(object[] result) => result == null || result.Length == 0 ? null : result[0];
@@ -215,7 +216,7 @@ namespace LansaNix.ClientHooks
                 return true;
             }
             // If the original was never installed, the chapter counts as closed.
-            object[] result = _chapter?.Call((object)phase);
+            object[] result = _chapter?.Obf_HuA((object)phase);
             return result != null && result.Length > 0 && result[0] is bool open && open;
         }
 
@@ -223,11 +224,11 @@ namespace LansaNix.ClientHooks
         {
             try
             {
-                LuaFunction chapter = exploration?.Get<LuaFunction>("IsChapterInActivityTime");
+                LuaFunction chapter = exploration?.Obf_RuA<LuaFunction>("IsChapterInActivityTime");
                 if (chapter == null)
                     return "not wrapped (LC_SeasonExplorationHelper.IsChapterInActivityTime missing)";
                 _chapter = chapter;
-                exploration.Set<string, Phase>("IsChapterInActivityTime", PhaseWrapper);
+                exploration.Obf_luA<string, Phase>("IsChapterInActivityTime", PhaseWrapper);
                 return "wrapped";
             }
             catch (Exception e)
@@ -257,7 +258,7 @@ namespace LansaNix.ClientHooks
                 Once("progress: " + e.GetType().Name + ": " + e.Message);
             }
             // A missing or nil result reads as 0, the same value a reached gate gives.
-            object[] result = _progress.Call(functionId, conditionType); // not the wrapper
+            object[] result = _progress.Obf_HuA(functionId, conditionType); // not the wrapper
             return result == null || result.Length == 0 || result[0] == null ? 0L : result[0];
         }
 
@@ -270,7 +271,7 @@ namespace LansaNix.ClientHooks
 
         static bool Checked(LuaFunction original, object env, object input)
         {
-            object[] result = original?.Call(env, input);
+            object[] result = original?.Obf_HuA(env, input);
             return result != null && result.Length > 0 && result[0] is bool b && b;
         }
 
@@ -279,7 +280,7 @@ namespace LansaNix.ClientHooks
         {
             // The second argument false is passed through to the client's CheckFunctionIsOpen
             // unchanged.
-            object[] result = _isOpen?.Call(functionId, false);
+            object[] result = _isOpen?.Obf_HuA(functionId, false);
             return result != null && result.Length > 0 && result[0] is bool b && b;
         }
 
@@ -312,7 +313,7 @@ namespace LansaNix.ClientHooks
                 {
                     // Keys are copied into a list first, so the Lua table is not enumerated while
                     // ServerSaysOpen calls into Lua.
-                    foreach (long id in new List<long>(open.GetKeys<long>()))
+                    foreach (long id in new List<long>(open.Obf_quA<long>()))
                     {
                         // Once a flag is set its test is skipped. An unknown day count (MinValue)
                         // never opens the day gates. For example, a gate of day 30 with open day
@@ -360,7 +361,7 @@ namespace LansaNix.ClientHooks
             // single condition type, so the key needs no type.
             if (cache.TryGetValue(functionId, out long value))
                 return value;
-            object[] result = _progress.Call(functionId, conditionType);
+            object[] result = _progress.Obf_HuA(functionId, conditionType);
             value = result != null && result.Length > 0 ? LuaPatches.ToLong(result[0]) : 0;
             cache[functionId] = value;
             return value;
@@ -370,19 +371,19 @@ namespace LansaNix.ClientHooks
         /// MinValue stands for an unknown day count. Probe then skips the day test.
         /// </summary>
         static long OpenDayCount() =>
-            Asset("ServerInfo") is LuaTable info ? LuaPatches.ToLong(info.Get<object>("iOpenDayCount")) : long.MinValue;
+            Asset("ServerInfo") is LuaTable info ? LuaPatches.ToLong(info.Obf_RuA<object>("iOpenDayCount")) : long.MinValue;
 
         static LuaTable Asset(string name)
         {
             LuaTable global = _global;
-            LuaTable assets = global?.Get<LuaTable>("LC_AssetManagerIns");
-            LuaFunction exec = assets?.Get<LuaFunction>("ExecCmd");
-            object selectOnly = global?.GetInPath<object>("enum_AssetManager_Cmd.SelectOnly");
+            LuaTable assets = global?.Obf_RuA<LuaTable>("LC_AssetManagerIns");
+            LuaFunction exec = assets?.Obf_RuA<LuaFunction>("ExecCmd");
+            object selectOnly = global?.Obf_LuA<object>("enum_AssetManager_Cmd.SelectOnly");
             // Both the command function and the SelectOnly enum value are needed. If either is
             // missing, the asset reads as absent.
             if (exec == null || selectOnly == null)
                 return null;
-            object[] result = exec.Call(assets, selectOnly, name);
+            object[] result = exec.Obf_HuA(assets, selectOnly, name);
             return result != null && result.Length > 0 ? result[0] as LuaTable : null;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Obf_R;
-using Obf_Z;
 using UnityEngine;
 
 namespace LansaNix.ClientHooks

@@ -1,7 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using HappyEngine.Base;
-using LuaRuntime;
+using LuaTable = Obf_R.Obf_ff;
+using LuaFunction = Obf_R.Obf_Ef;
 using UnityEngine;
 
 namespace LansaNix.ClientHooks;
@@ -29,7 +30,7 @@ internal static class VoiceSettings {
     if (nowMs - _lastPoll < PollMs) return;
     _lastPoll = nowMs;
     try {
-      var global = SingletonMonoBehaviour<LA_LuaManager>.Instance?.GetLuaEnv()?.GetGlobalTable();
+      var global = SingletonMonoBehaviour<LA_LuaManager>.Instance?.Obf_jD()?.Obf_PTA();
       if (global == null) return;
       var scale = Master(global);
       // Minimize-Mute only silences voice when the option reads exactly 1 and the window is
@@ -46,14 +47,14 @@ internal static class VoiceSettings {
   }
 
   private static float Master(LuaTable global) {
-    var audio = global.Get<object>("AD_WwiseManager") as LuaTable;
+    var audio = global.Obf_RuA<object>("AD_WwiseManager") as LuaTable;
     // When the audio table or its volume is unavailable, the current scale is kept rather than
     // reset.
     if (audio == null) return VoiceAudio.OutputScale;
-    var muted = audio.Get<LuaFunction>("GetMuteState")?.Call(new object[] { audio, MasterRtpc });
+    var muted = audio.Obf_RuA<LuaFunction>("GetMuteState")?.Obf_HuA(new object[] { audio, MasterRtpc });
     // A muted master overrides any volume value.
     if (muted != null && muted.Length != 0 && muted[0] is bool mutedValue && mutedValue) return 0f;
-    var volume = audio.Get<LuaFunction>("GetVolume")?.Call(new object[] { audio, MasterRtpc });
+    var volume = audio.Obf_RuA<LuaFunction>("GetVolume")?.Obf_HuA(new object[] { audio, MasterRtpc });
     if (volume == null || volume.Length == 0 || volume[0] == null) return VoiceAudio.OutputScale;
     var value = Convert.ToDouble(volume[0]);
     // Volumes above 1 are taken as percentages, so 80 becomes 0.8; values of 1 or less are used as
@@ -63,10 +64,10 @@ internal static class VoiceSettings {
   }
 
   private static bool MinimizeMuteOn(LuaTable global) {
-    var getValue = global.GetInPath<LuaFunction>("package.loaded.lc_settinghelper.GetValue");
-    var kind = global.GetInPath<object>("enum_SettingItemType.MinimizeMute");
+    var getValue = global.Obf_LuA<LuaFunction>("package.loaded.lc_settinghelper.GetValue");
+    var kind = global.Obf_LuA<object>("enum_SettingItemType.MinimizeMute");
     // GetValue is only called when the setting enum exists.
-    var result = kind == null ? null : getValue?.Call(new object[] { kind });
+    var result = kind == null ? null : getValue?.Obf_HuA(new object[] { kind });
     return result != null && result.Length != 0 && result[0] != null && Convert.ToDouble(result[0]) == 1;
   }
 
