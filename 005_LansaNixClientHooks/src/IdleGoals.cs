@@ -76,7 +76,7 @@ public static class IdleGoals
         var _g = PassChallenges.Global;
         if (_g == null) { return false; }
         var dbm = PassChallenges.Configs();
-        var texts = _g.Get<Obf_R.Obf_ff>("LanguageKV");
+        var texts = _g.Obf_RuA<Obf_R.Obf_ff>("LanguageKV");
         return dbm != null && texts != null && Inject(dbm, texts);
     }
 
@@ -243,10 +243,10 @@ public static class IdleGoals
         try
         {
             // rawget, since __index hands back an empty array for a row that is not there.
-            var raw = PassChallenges.Global?.Get<Obf_R.Obf_Ef>("rawget");
+            var raw = PassChallenges.Global?.Obf_RuA<Obf_R.Obf_Ef>("rawget");
             var rows = PassChallenges.Values(dbm, "m_kCFG_DailyActivityConfig");
             // Only the first line's row is checked, so it stands in for all of them.
-            var entry = rows == null ? null : raw?.Call(rows, (long)_lines[0].row) as object[];
+            var entry = rows == null ? null : raw?.Obf_HuA(rows, (long)_lines[0].row) as object[];
             return entry != null && entry.Length > 0 && entry[0] != null;
         }
         catch (Exception e) { Debug.LogWarning("[LansaNix.Goals] row check: " + e.Message); return false; }

@@ -65,7 +65,7 @@ public static class IdleGuide
         }
         var _g = PassChallenges.Global;
         var dbm = PassChallenges.Configs();
-        var texts = _g?.Get<Obf_R.Obf_ff>("LanguageKV");
+        var texts = _g?.Obf_RuA<Obf_R.Obf_ff>("LanguageKV");
         var becomeStronger = dbm == null ? null : PassChallenges.Values(dbm, "m_kCFG_BecomeStrongerConfig");
         var tasks = dbm == null ? null : PassChallenges.Values(dbm, "m_kCFG_TaskConfig");
         if (texts == null || becomeStronger == null || tasks == null)
@@ -88,10 +88,10 @@ public static class IdleGuide
             "_kIcon", "becomestronger_icon_growingup02.png",
             "_kIconLight", "becomestronger_icon_growingup01_02.png"));
         // The cached id list is dropped so it is rebuilt with our entry.
-        var def = dbm.Get<Obf_R.Obf_ff>("m_kCFG_BecomeStrongerConfig");
+        var def = dbm.Obf_RuA<Obf_R.Obf_ff>("m_kCFG_BecomeStrongerConfig");
         // If this entry is missing, the call is skipped and any existing cached list stays as it
         // was.
-        def?.Set<string, object>("m_kAllIDList", null);
+        def?.Obf_luA<string, object>("m_kAllIDList", null);
 
         foreach (var step in _view.steps)
         {
@@ -211,13 +211,13 @@ public static class IdleGuide
     internal static void Patch(LA_LuaManager manager, Obf_R.Obf_ff global)
     {
         // If the helper is not yet on the global table, the Lua module is loaded by name.
-        var helper = global.Get<Obf_R.Obf_ff>("LC_BecomeStrongerHelper") ?? LuaPatches.Module(manager, global, "lc_becomestrongerhelper");
-        _originalJump = helper?.Get<object>("DoJumpByStrongerID") as Obf_R.Obf_Ef;
+        var helper = global.Obf_RuA<Obf_R.Obf_ff>("LC_BecomeStrongerHelper") ?? LuaPatches.Module(manager, global, "lc_becomestrongerhelper");
+        _originalJump = helper?.Obf_RuA<object>("DoJumpByStrongerID") as Obf_R.Obf_Ef;
         if (_originalJump != null)
         {
             // The handler is swapped in only when the original was found, so Jump always has a
             // handler to pass on to.
-            helper.Set<string, JumpMethod>("DoJumpByStrongerID", JumpHandler);
+            helper.Obf_luA<string, JumpMethod>("DoJumpByStrongerID", JumpHandler);
         }
         Debug.Log("[LansaNix.Guide] go " + (_originalJump != null ? "wrapped" : "NOT found"));
     }
@@ -250,7 +250,7 @@ public static class IdleGuide
         if (step == null)
         {
             // If the helper was never wrapped, _originalJump is null and nothing runs.
-            _originalJump?.Call(self, task);
+            _originalJump?.Obf_HuA(self, task);
             return;
         }
         Debug.Log("[LansaNix.Guide] go " + step.task + " -> " + step.go);

@@ -1,7 +1,6 @@
 using System.Reflection;
 using System.Linq;
 using System;
-using LA_NetP2P;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using HappyEngine.Base;
 using Newtonsoft.Json;
 using Obf_R;
-using RO3;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;

@@ -145,10 +145,10 @@ namespace Obf_R
         }
 
         /// <summary>Get(string): the field converted to T.</summary>
-        public T Obf_RuA<T>(string key) => (T)To(Lookup(key), typeof(T), Env);
+        public T Obf_RuA<T>(string key, T fallback = default) => Lookup(key) == null ? fallback : (T)To(Lookup(key), typeof(T), Env);
 
         /// <summary>Get(key): the field converted to TValue.</summary>
-        public TValue Obf_ruA<TKey, TValue>(TKey key) => (TValue)To(Lookup(key), typeof(TValue), Env);
+        public TValue Obf_ruA<TKey, TValue>(TKey key, TValue fallback = default) => Lookup(key) == null ? fallback : (TValue)To(Lookup(key), typeof(TValue), Env);
 
         /// <summary>Set(key, value).</summary>
         public void Obf_luA<TKey, TValue>(TKey key, TValue value) => RawSet(key, value);

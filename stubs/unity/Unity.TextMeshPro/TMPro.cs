@@ -92,6 +92,7 @@ namespace TMPro
         public TMP_FontAsset font { get; set; }
         public Material fontSharedMaterial { get; set; }
         public Material fontMaterial { get => fontSharedMaterial; set => fontSharedMaterial = value; }
+        public Material[] fontSharedMaterials { get => fontSharedMaterial == null ? new Material[0] : new[] { fontSharedMaterial }; set => fontSharedMaterial = value.Length > 0 ? value[0] : null; }
         public Vector4 margin { get; set; }
         public bool richText { get; set; } = true;
         public bool autoSizeTextContainer { get; set; }
@@ -203,6 +204,8 @@ namespace TMPro
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public enum InputType { Standard, AutoCorrect, Password }
+        public InputType inputType { get; set; }
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
         public class SelectionEvent : UnityEvent<string> { }

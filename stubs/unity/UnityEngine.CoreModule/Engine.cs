@@ -157,6 +157,8 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5;
         public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000;
         public Color backgroundColor { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 p) => p;
         public Vector3 ScreenToWorldPoint(Vector3 p) => p;
@@ -169,6 +171,8 @@ namespace UnityEngine
         public Material sharedMaterial { get => material; set => material = value; }
         public Material[] sharedMaterials { get => material == null ? new Material[0] : new[] { material }; set => material = value.FirstOrDefault(); }
         public int sortingOrder { get; set; }
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public class Animator : Behaviour
@@ -264,5 +268,16 @@ namespace UnityEngine.InputSystem
     public class Keyboard
     {
         public static Keyboard current { get; set; }
+        public Controls.KeyControl jKey { get; } = new Controls.KeyControl();
+        public Controls.KeyControl uKey { get; } = new Controls.KeyControl();
+    }
+}
+
+namespace UnityEngine.InputSystem.Controls
+{
+    public class KeyControl
+    {
+        public bool wasPressedThisFrame { get; set; }
+        public bool isPressed { get; set; }
     }
 }

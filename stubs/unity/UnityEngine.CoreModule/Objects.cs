@@ -118,6 +118,7 @@ namespace UnityEngine
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public int layer { get; set; }
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
         public string tag { get; set; } = "Untagged";
 
         public void SetActive(bool value)
@@ -395,6 +396,8 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string path) => Find(path);
+        public void Rotate(float x, float y, float z) => localEulerAngles += new Vector3(x, y, z);
+        public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
 
         public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();
 

@@ -132,6 +132,10 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
+        readonly HashSet<string> _keywords = new HashSet<string>();
+        public void EnableKeyword(string keyword) => _keywords.Add(keyword);
+        public void DisableKeyword(string keyword) => _keywords.Remove(keyword);
+        public bool IsKeywordEnabled(string keyword) => _keywords.Contains(keyword);
         public bool HasProperty(string name) => _values.ContainsKey(name) || name == "_MainTex" || name == "_Color";
         public Texture GetTexture(string name) => name == "_MainTex" ? mainTexture : _values.TryGetValue(name, out object v) ? v as Texture : null;
         public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; else _values[name] = value; }
@@ -150,6 +154,7 @@ namespace UnityEngine
         public float pixelsPerUnit { get; internal set; } = 100;
         public Vector4 border { get; internal set; }
         public bool packed { get; internal set; }
+        public SpritePackingRotation packingRotation { get; internal set; }
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);

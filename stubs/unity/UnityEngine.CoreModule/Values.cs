@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine value types (vectors, colours, rects) and Mathf.
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -30,7 +31,8 @@ namespace UnityEngine
         public bool Equals(Vector2 o) => this == o;
         public override bool Equals(object o) => o is Vector2 v && this == v;
         public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2;
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+        public override string ToString() => ToString("F2");
+        public string ToString(string format) => "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ")";
     }
 
     public struct Vector2Int
@@ -64,7 +66,9 @@ namespace UnityEngine
         public bool Equals(Vector3 o) => this == o;
         public override bool Equals(object o) => o is Vector3 v && this == v;
         public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+        public float sqrMagnitude => x * x + y * y + z * z;
+        public override string ToString() => ToString("F2");
+        public string ToString(string format) => "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
     }
 
     public struct Vector4
@@ -73,6 +77,10 @@ namespace UnityEngine
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Vector4 zero => new Vector4(0, 0, 0, 0);
         public static Vector4 one => new Vector4(1, 1, 1, 1);
+        public static bool operator ==(Vector4 a, Vector4 b) => a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w;
+        public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
+        public override bool Equals(object o) => o is Vector4 v && this == v;
+        public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2 ^ w.GetHashCode() >> 1;
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
     }
 
@@ -110,7 +118,8 @@ namespace UnityEngine
         public bool Equals(Color o) => this == o;
         public override bool Equals(object o) => o is Color c && this == c;
         public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1;
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+        public override string ToString() => ToString("F3");
+        public string ToString(string format) => "RGBA(" + string.Join(", ", new[] { r, g, b, a }.Select(v => v.ToString(format, CultureInfo.InvariantCulture))) + ")";
     }
 
     public struct Color32
@@ -138,7 +147,9 @@ namespace UnityEngine
         public Vector2 max => new Vector2(xMax, yMax);
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => Contains((Vector2)p);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+        public override string ToString() => ToString("F2");
+        public string ToString(string format) => "(x:" + x.ToString(format, CultureInfo.InvariantCulture) + ", y:" + y.ToString(format, CultureInfo.InvariantCulture)
+            + ", width:" + width.ToString(format, CultureInfo.InvariantCulture) + ", height:" + height.ToString(format, CultureInfo.InvariantCulture) + ")";
     }
 
     public struct Bounds

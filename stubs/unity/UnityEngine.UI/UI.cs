@@ -88,6 +88,7 @@ namespace UnityEngine.UI
         public int fillOrigin { get; set; }
         public bool fillClockwise { get; set; } = true;
         public float pixelsPerUnitMultiplier { get; set; } = 1;
+        public float alphaHitTestMinimumThreshold { get; set; }
         public override void SetNativeSize()
         {
             if (sprite != null) rectTransform.sizeDelta = sprite.rect.size;
@@ -123,6 +124,9 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public Transition transition { get; set; } = Transition.ColorTint;
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public bool IsInteractable() => interactable && isActiveAndEnabled;
@@ -159,8 +163,26 @@ namespace UnityEngine.UI
         public bool allowSwitchOff { get; set; }
     }
 
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color selectedColor { get; set; }
+        public Color disabledColor { get; set; }
+        public float colorMultiplier { get; set; }
+        public float fadeDuration { get; set; }
+        public static ColorBlock defaultColorBlock => new ColorBlock
+        {
+            normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f),
+            selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f,
+        };
+    }
+
     public class Slider : Selectable
     {
+        public RectTransform fillRect { get; set; }
+        public RectTransform handleRect { get; set; }
         public class SliderEvent : UnityEvent<float> { }
         float _value;
         public float minValue { get; set; }
@@ -184,6 +206,8 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IScrollHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public MovementType movementType { get; set; } = MovementType.Elastic;
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
@@ -220,6 +244,7 @@ namespace UnityEngine.UI
     {
         public string text { get; set; } = "";
         public int characterLimit { get; set; }
+        public bool isFocused { get; set; }
     }
 
     public interface ILayoutElement { }
