@@ -129,7 +129,7 @@ namespace LansaNix.ClientHooks
                 GoalTracker.Patch(manager, global);
                 IdleGuide.Patch(manager, global);
                 PassChallenges.Install(global);
-                TitleButton.Install(manager, global);
+                TitleStats.Install(manager, global);
                 NativeIdleShop.DummyInstall(manager, global);
                 ItemLinkTip.Install(manager, global);
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
-using LansaNix.Client.Assets;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

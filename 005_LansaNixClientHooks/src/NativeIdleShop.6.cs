@@ -242,7 +242,7 @@ public static partial class NativeIdleShop
             var pack = _global.Obf_LuA<Ref3Func>("table.pack")!;
             // Reversed, because each row goes in at index 1. This leaves the MVPs on top in their
             // own order.
-            foreach (var mvp in mvps.Reverse())
+            foreach (var mvp in Enumerable.Reverse(mvps))
             {
                 // The set is never cleared here, so reopening a map does not insert the same MVP
                 // twice.
@@ -306,6 +306,7 @@ public static partial class NativeIdleShop
 
     private static void DrawSpawnDots(int[] points, MvpSpot[] mvps)
     {
+        static float X(object[] pair) => Convert.ToSingle(pair[0]);
         static float Y(object[] pair) => Convert.ToSingle(pair[1]);
         // At least one x,z pair is needed. An odd trailing value is ignored by the loop.
         if (_mapDots == null || points.Length < 2) return;

@@ -411,7 +411,7 @@ public static partial class NativeIdleShop
         _status = Label(root, "Carregando os mapas...", new(0, -240), new(CardWidth, 30), 22, NativeIdleTheme.Ink);
         // O painel é reconstruído: as referências da tela anterior não valem mais.
         _selection = _character = null;
-        _packages = _buy = _idleState = _toggle = null;
+        _packages = null; _buy = _toggle = null; _idleState = null;
     }
 
     private static void PaintHunts()

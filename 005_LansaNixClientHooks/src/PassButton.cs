@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using LansaNix.Client.Assets;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -81,7 +81,7 @@ namespace LansaNix.ClientHooks
                 VersionLabel.Tick();
                 PassChallenges.Tick();
                 PassButton.Tick();
-                TitleButton.Tick();
+                TitleStats.Tick();
                 BuildButton.Tick();
                 FeedbackButton.Tick();
                 DeviceReport.Tick();
