@@ -410,7 +410,7 @@ public static partial class ServerHost
             // 503 both during startup and during shutdown.
             if (HttpMethods.IsPost(context.Request.Method) &&
                 app.Services.GetRequiredService<GameLoop>().Phase !=
-                GameLoopRunPhase.Running)
+                GameLoopPhase.Running)
             {
                 context.Response.StatusCode = StatusCodes.Status503ServiceUnavailable;
                 // Returning without calling next ends the request here; no later middleware or
@@ -679,7 +679,7 @@ public static partial class ServerHost
         // it; otherwise the friend list's length.
         questTasks.LoadFriendCount = async s =>
             s.Role is { } role
-                ? (await social.LoadSocialAsync([role.Id], waitForStoreLoad: false)).GetValueOrDefault(role.Id)?.Friends.Length
+                ? (await social.LoadSocialAsync([role.Id], force: false)).GetValueOrDefault(role.Id)?.Friends.Length
                 : null;
         // Adding a friend is the credit (design 0.7 §25.20); the backward
         // echo is the premise. Accepting the Token counts it too (0.6.86):

@@ -24,5 +24,5 @@ public readonly struct DatabaseOpenMeasurement : IDisposable
         _start,
         ServerMetrics.LoopOwner == _owner,
         Environment.CurrentManagedThreadId,
-        marshaled: false);
+        commit: false);
 }

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Diagnostics.Tracing;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Diagnostics.State;
 using LansaNix.Server.Game;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;

@@ -7,7 +7,6 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Game;
-using LansaNix.Server.Ids;
 
 namespace LansaNix.Server.Http;
 

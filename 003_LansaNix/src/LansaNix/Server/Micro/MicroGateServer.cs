@@ -5,6 +5,7 @@ using MessagePack;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Velrozo.Proto;
+using LansaNix.Server.Diagnostics;
 using LansaNix.Server.Game;
 using LansaNix.Server.Net;
 
@@ -36,6 +37,19 @@ public sealed partial class MicroGateServer : GateListener
     private readonly GameLoop? _loop;
     private long _nextSessionId;
     private readonly LogThrottle _closedLog;
+
+    public MicroGateServer(IOptions<ServerOptions> options, GateCrypto crypto, MicroServiceRouter router,
+        MicroSessions sessions, ILogger<MicroGateServer> log, GameLoop? loop = null, ServerMetrics? metrics = null)
+        : base(options.Value.ListenAddress(), options.Value.MicroGatePort, log, metrics)
+    {
+        _options = options;
+        _crypto = crypto;
+        _router = router;
+        _sessions = sessions;
+        _loop = loop;
+        _closedLog = new LogThrottle();
+    }
+
     protected override string Name => "MicroGate";
     protected override bool IsSignedIn(VelrozoChannel channel) => (channel.Session as MicroSession)?.Account != null;
 

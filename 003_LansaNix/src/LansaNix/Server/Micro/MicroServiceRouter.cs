@@ -153,7 +153,7 @@ public sealed partial class MicroServiceRouter
     }
 
     /// <summary>The <c>Ret</c> pair of a reply: success and a message.</summary>
-    public static object?[] Ret(bool ok, string message = "") => [ok, message];
+    public static object?[] Ret(bool ok = true, string message = "") => [ok, message];
 
     /// <summary>
     /// Every failure reply has the same shape, a map with only Ret = [false, message].

@@ -7,7 +7,7 @@ using Microsoft.Extensions.Logging;
 using Google.Protobuf;
 
 using LansaNix.Server.Diagnostics;
-using LansaNix.Server.Game.GameLoop;
+using static LansaNix.Server.Game.GameLoop;
 using LansaNix.Server.Micro;
 
 namespace LansaNix.Server.Net;

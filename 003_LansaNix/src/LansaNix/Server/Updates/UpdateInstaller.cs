@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Mods;
 
 namespace LansaNix.Server.Updates;
 

@@ -673,6 +673,45 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         }
     }
 
+    /// <summary>
+    /// The background half of <see cref="DownloadAsync"/>: download and check the digest, unpack
+    /// into the release's own staging folder, check the files and their version, then record the
+    /// package as staged. A failure leaves the job "failed" with its reason; a cancel leaves it idle.
+    /// </summary>
+    private async Task RunDownloadAsync(string admin, ReleaseInfo release, ReleaseAsset asset, CancellationToken ct)
+    {
+        var archive = Path.Combine(_paths.Downloads, asset.Name);
+        try
+        {
+            Directory.CreateDirectory(_paths.Staging);
+            Directory.CreateDirectory(_paths.Downloads);
+            DeleteOtherStaging(release.Tag, asset.Name);
+            await UpdatePackage.DownloadAsync(_http, asset, archive, UserAgent,
+                new InlineProgress(done => SetJob(job => job with { Done = done })), ct);
+            SetJob(job => job with { Phase = "extracting" });
+            var folder = UpdatePackage.Extract(archive, _platform!, Path.Combine(_paths.Staging, release.Tag));
+            SetJob(job => job with { Phase = "checking" });
+            var version = UpdatePackage.Check(folder, _platform!, release.Version);
+            var staged = new StagedRecord(release.Tag, version, folder, asset.Size, asset.Sha256, Now, _platformName!, archive);
+            UpdateInstaller.WriteJson(_paths.Staged, staged);
+            lock (_gate)
+            {
+                _staged = staged;
+                _job = UpdateJob.Idle;
+            }
+            await AuditAsync(admin, "download of " + release.Tag + " checked and staged in " + folder);
+        }
+        catch (OperationCanceledException)
+        {
+            SetJob(_ => UpdateJob.Idle);
+        }
+        catch (Exception ex) when (ex is UpdateException or IOException or UnauthorizedAccessException or System.Net.Http.HttpRequestException or InvalidDataException)
+        {
+            LogDownloadFailed(_log, ex, release.Tag);
+            SetJob(job => job with { Phase = "failed", Message = ex.Message });
+        }
+    }
+
     private void DeleteOtherStaging(string tag, string archive)
     {
         foreach (var item in Directory.EnumerateDirectories(_paths.Staging))
