@@ -100,8 +100,8 @@ public static class ClientScenes
         // read failure leaves the old report in place.
         File.WriteAllText(outFile, JsonSerializer.Serialize(new
         {
-            missing,
-            unloadableModules = unloadableModules ?? Array.Empty<string>()
+            Missing = missing,
+            UnloadableModules = unloadableModules ?? Array.Empty<string>()
         }, Indented));
         return missing;
     }

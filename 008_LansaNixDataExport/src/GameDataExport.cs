@@ -8,6 +8,8 @@ public static class GameDataExport
     public const int FormatVersion = 1;
     // Data folder names
     public static readonly string[] Folders = ["config", "sceneeditor", "skills", "nav"];
+    // Data files at the top of the data folder (export.json aside)
+    public static readonly string[] TopFiles = ["msgtable.tsv", "loc_en.tsv", ClientScenes.FileName];
     public sealed record Options
     {
         // Translations to translate the messages with
@@ -53,7 +55,9 @@ public static class GameDataExport
         // Number of exported tables
         int ConfigTables,
         // Quick fingerprint to detect that export is up to date
-        string? Quick = null);
+        string? Quick = null,
+        // Tables whose scripts could not be exported
+        string[]? FailedTables = null);
     // Path to the client's Lua payload
     public static string LuaPayloadDir(string clientDir) => Path.Combine(clientDir, "ro3_Data", "StreamingAssets", "Recovery", "LuaPayload");
     // Path to VFS directory that has game's asset metadatas
@@ -149,7 +153,9 @@ public static class GameDataExport
         return stamp.Fingerprint == Fingerprint(clientDir);
     }
     // Returns a list of path to navigation map .asset files from the client
-    public static List<string> NavSourceFiles(string clientDir)
+    public static List<string> NavSourceFiles(string clientDir) => ServerSourceFiles(clientDir, walkMapIcons: false);
+    // The client's VFS files the server's data needs: the walk maps, and with walkMapIcons the panel's pictures too
+    public static List<string> ServerSourceFiles(string clientDir, bool walkMapIcons)
     {
         // temporary work folder
         var workDir = Directory.CreateTempSubdirectory("lansanix-navsources-");
@@ -171,9 +177,12 @@ public static class GameDataExport
             File.WriteAllText(mapResource, json);
             // Recorded paths are in VFS, so sources are returned as client paths
             using var vfs = new Vfs(VfsDir(clientDir));
+            var names = NavExporter.NavNames(mapResource).Select(NavExporter.FileName);
+            if (walkMapIcons)
+                names = names.Concat(PictureNames(exporter, luac));
             // Names that have no VFS source file are dropped. The result is deduplicated
             // case-insensitively and then sorted ordinally, so the output order is stable.
-            return [.. NavExporter.NavNames(mapResource).Select(n => vfs.SourceFile(NavExporter.FileName(n)))
+            return [.. names.Select(vfs.SourceFile)
                 .OfType<string>().Select(f => "ro3_Data/StreamingAssets/VFS/" + f).Distinct(StringComparer.OrdinalIgnoreCase).Order(StringComparer.Ordinal)];
         }
         // remove temp data
@@ -181,6 +190,33 @@ public static class GameDataExport
         { 
             workDir.Delete(true); 
         }
+    }
+    // The tables and columns that name the panel's pictures (items, monsters, classes, maps, skills)
+    private static readonly (string Table, string[] Columns)[] Pictures =
+    [
+        ("ItemConfig", ["_kIcon", "_kPic"]), ("NPCConfig", ["_kHeadIcon"]), ("JobConfig", ["_kIcon", "_kBigIcon"]),
+        ("MapConfig", ["_kBgImage"]), ("SkillConfig", ["_kIcon"]),
+    ];
+    // The panel's pictures as VFS names: each picture the tables name is a .png
+    private static List<string> PictureNames(LuaConfigExporter exporter, string luac)
+    {
+        var names = new List<string>();
+        foreach (var (table, columns) in Pictures)
+        {
+            // A table the scripts lack or cannot give names no pictures
+            if (!exporter.TryExport(Path.Combine(luac, "Config", "DataConfig", table + ".luac"), out string json, out _))
+                continue;
+            using var rows = JsonDocument.Parse(json);
+            if (rows.RootElement.ValueKind != JsonValueKind.Object)
+                continue;
+            foreach (var row in rows.RootElement.EnumerateObject())
+                foreach (string column in columns)
+                    if (row.Value.ValueKind == JsonValueKind.Object && row.Value.TryGetProperty(column, out var value))
+                        foreach (var picture in value.ValueKind == JsonValueKind.Array ? value.EnumerateArray().ToList() : [value])
+                            if (picture.ValueKind == JsonValueKind.String && picture.GetString() is { Length: > 0 } name)
+                                names.Add(name + ".png");
+        }
+        return names;
     }
     // Decodes lua data and exports tables from the scripts
     public static Result Run(string clientDir, string dataDir, Options? options = null)
@@ -214,7 +250,10 @@ public static class GameDataExport
             throw new ExportException("No game script could be read from the game folder.");
         
         // Run export steps
+        int tableErrors = errors.Count;
         (int tables, _) = stage("Exporting the game tables", Path.Combine(export, "config"), "Config\\DataConfig", "Config\\ComplexConfig");
+        // Each error of the table stage starts with the table's name
+        string[] failedTables = [.. errors.Skip(tableErrors).Select(e => e[..e.IndexOf(':')])];
         // English texts are written to the config folder and are published with the tables.
         // Chinese texts go to the work folder only, because they are just an input for the text
         // map.
@@ -246,6 +285,8 @@ public static class GameDataExport
             nav = NavExporter.Export(resource, VfsDir(clientDir), Path.Combine(export, "nav"),
                 (done, total) => options.Progress?.Invoke("Exporting the walk maps", done, total), vfs);
             vfsFilesRead = vfs.FilesRead;
+            ClientScenes.Write(resource, vfs, Path.Combine(export, ClientScenes.FileName),
+                ClientScenes.UnloadableModules(LuaPayloadDir(clientDir), Path.Combine(export, "config")));
         }
         log($"nav: {nav.Names} names, extracted {nav.Extracted}, missing {nav.Missing.Count} {string.Join(" ", nav.Missing)}");
         if (nav.Extracted == 0)
@@ -266,12 +307,12 @@ public static class GameDataExport
             if (Directory.Exists(source)) Directory.Move(source, target);
         }
 
-        // Move the message table and the text map into the data folder
-        foreach (string file in new[] { "msgtable.tsv", "loc_en.tsv" })
+        // Move the message table, the text map and the scene report into the data folder
+        foreach (string file in TopFiles)
             File.Move(Path.Combine(export, file), Path.Combine(dataDir, file), true);
 
         // Write the stamp and remove the work folder
-        var stamp = new Stamp(FormatVersion, fingerprint, Path.GetFullPath(clientDir), DateTime.UtcNow, messages, nav.Extracted, tables, QuickFingerprint(clientDir));
+        var stamp = new Stamp(FormatVersion, fingerprint, Path.GetFullPath(clientDir), DateTime.UtcNow, messages, nav.Extracted, tables, QuickFingerprint(clientDir), failedTables);
         File.WriteAllText(Path.Combine(dataDir, "export.json"),
             JsonSerializer.Serialize(stamp, new JsonSerializerOptions { WriteIndented = true }));
         Directory.Delete(workDir, true);

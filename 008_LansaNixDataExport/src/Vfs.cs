@@ -74,6 +74,13 @@ public sealed class Vfs : IDisposable
             : (e.VfsHash ^ e.Dyn).ToString("x") + ".bytes";
     }
 
+    // Whether the VFS index names the asset, whether or not its file is there
+    public bool Has(string name)
+    {
+        ulong h = LowerHash(name);
+        return _bytes.ContainsKey(h) || _bundles.ContainsKey(h);
+    }
+
     public void Dispose()
     {
         foreach (var c in _containers.Values) c.Handle.Dispose();
