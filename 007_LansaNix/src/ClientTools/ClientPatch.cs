@@ -54,6 +54,8 @@ public static class ClientPatch
             throw new FileNotFoundException("The client hooks are missing.", hooksDll);
         if (!Directory.Exists(managed))
             throw new DirectoryNotFoundException($"{ManagedFolder} not found in {clientDir}");
+        if (purchaseUrl is not null && !OpenUrlPatch.IsPurchaseUrl(purchaseUrl))
+            throw new ArgumentException($"'{purchaseUrl}' is not an http or https address", nameof(purchaseUrl));
         Directory.CreateDirectory(backup);
 
         // Nothing is written into the game until every module has been patched in memory.

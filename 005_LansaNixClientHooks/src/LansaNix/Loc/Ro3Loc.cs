@@ -6,11 +6,11 @@ using UnityEngine;
 namespace LansaNix.Loc
 {
     /// <summary>
-    /// The client's text through the map LansaNix writes (loc_en.tsv, in lansanix beside the data
-    /// folder): one "text&lt;TAB&gt;shown text" per line, where the first column is the client's own
-    /// text or the number of a text id. Text without an entry is shown as it is. The patched TMPro
-    /// setters call Map, TMPro Awake MapAwake, the HUD word cells MapHud and LanguageMain's text by
-    /// id Sid.
+    /// The client's text through the map the data export writes (loc_en.tsv, copied into lansanix
+    /// beside the data folder): one "client text&lt;TAB&gt;English text" per line, with backslashes,
+    /// tabs and line breaks written as \\, \t, \n and \r. Text without an entry is shown as it
+    /// is. The patched TMPro setters call Map, TMPro Awake MapAwake, the HUD word cells MapHud and
+    /// LanguageMain's text by id Sid.
     /// </summary>
     public static class Ro3Loc
     {
@@ -29,7 +29,7 @@ namespace LansaNix.Loc
                         foreach (var line in File.ReadAllLines(path))
                         {
                             var tab = line.IndexOf('\t');
-                            if (tab <= 0 || line.StartsWith("#", StringComparison.Ordinal)) continue;
+                            if (tab <= 0) continue;
                             _map[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
                         }
                     Debug.Log("[LansaNix.Loc] " + _map.Count + " texts from " + path);
@@ -39,8 +39,17 @@ namespace LansaNix.Loc
             }
         }
 
-        // Line breaks and tabs inside a text are written as \n and \t.
-        private static string Unescape(string text) => text.Replace("\\n", "\n").Replace("\\t", "\t");
+        private static string Unescape(string text)
+        {
+            var plain = new System.Text.StringBuilder(text.Length);
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] != '\\' || i + 1 == text.Length) { plain.Append(text[i]); continue; }
+                char next = text[++i];
+                plain.Append(next == 't' ? '\t' : next == 'n' ? '\n' : next == 'r' ? '\r' : next);
+            }
+            return plain.ToString();
+        }
 
         public static string Map(string text) =>
             string.IsNullOrEmpty(text) ? text : Table.TryGetValue(text, out var shown) ? shown : text;
@@ -49,8 +58,7 @@ namespace LansaNix.Loc
 
         public static string MapHud(string text) => Map(text);
 
-        /// <summary>The text of an id: by its id first, else by the text itself.</summary>
-        public static string Sid(string text, long id) =>
-            Table.TryGetValue(id.ToString(System.Globalization.CultureInfo.InvariantCulture), out var shown) ? shown : Map(text);
+        /// <summary>The text the game found for a text id.</summary>
+        public static string Sid(string text, long id) => Map(text);
     }
 }
