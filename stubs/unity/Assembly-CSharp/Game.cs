@@ -100,8 +100,16 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
         return function.Obf_HuA(args ?? new object[0]);
     }
 
-    /// <summary>require(name).</summary>
-    public object[] Obf_MD(string name) => Obf_Dc?.Obf_PTA().Obf_RuA<Obf_Ef>("require")?.Obf_HuA(name);
+    /// <summary>require(name); a module that cannot be loaded gives nothing.</summary>
+    public object[] Obf_MD(string name)
+    {
+        try { return Obf_Dc?.Obf_PTA().Obf_RuA<Obf_Ef>("require")?.Obf_HuA(name); }
+        catch (Exception e)
+        {
+            Debug.LogWarning("LuaManager: require " + name + ": " + e.Message);
+            return null;
+        }
+    }
 }
 
 /// <summary>The game's connection to the game gate.</summary>

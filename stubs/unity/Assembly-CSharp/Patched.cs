@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace HUDUber
 {
-    /// <summary>A HUD image: its sprite is written into the HUD's dynamic texture.</summary>
+    /// <summary>A HUD image: its sprite's texture is written into the HUD's dynamic texture.</summary>
     public class Image
     {
         public Sprite m_sprite;
@@ -26,10 +26,8 @@ namespace HUDUber
                 Dynamic = null;
                 return;
             }
-            Rect r = m_sprite.textureRect;
-            // The sprite's region of its texture.
-            Dynamic = new Texture2D((int)r.width, (int)r.height);
-            Dynamic.SetPixels(0, 0, (int)r.width, (int)r.height, source.GetPixels((int)r.x, (int)r.y, (int)r.width, (int)r.height));
+            Dynamic = new Texture2D(source.width, source.height);
+            Dynamic.SetPixels(source.GetPixels());
             Dynamic.Apply();
         }
     }

@@ -281,7 +281,10 @@ namespace UnityEngine
 
 namespace UnityEngine.U2D
 {
-    /// <summary>Stand-in atlas: holds its page texture and binds its sprites to it when loaded.</summary>
+    /// <summary>
+    /// Stand-in atlas: its page texture and the packed sprites it binds. The packed sprites in the
+    /// scene stay without a texture; GetSprite gives a copy bound to the page.
+    /// </summary>
     public class SpriteAtlas : Object
     {
         readonly List<Sprite> _sprites = new List<Sprite>();
@@ -290,11 +293,13 @@ namespace UnityEngine.U2D
         {
             this.name = name;
             Page = page;
-            foreach (Sprite s in sprites) { s.texture = page; _sprites.Add(s); }
+            _sprites.AddRange(sprites);
         }
         public int spriteCount => _sprites.Count;
         public bool CanBindTo(Sprite sprite) => _sprites.Contains(sprite);
-        public Sprite GetSprite(string name) => _sprites.FirstOrDefault(s => s.name == name);
+        public Sprite GetSprite(string name) => _sprites.Where(s => s.name == name)
+            .Select(s => new Sprite { name = s.name + "(Clone)", texture = Page, rect = s.rect, textureRect = s.textureRect, pivot = s.pivot, packed = true })
+            .FirstOrDefault();
         public int GetSprites(Sprite[] sprites)
         {
             int n = Math.Min(sprites.Length, _sprites.Count);

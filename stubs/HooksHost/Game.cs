@@ -1,0 +1,136 @@
+// Stand-in for the game's running of its patched modules (see Program.cs).
+using System.Text;
+using ChatAdapters;
+using HappyEngine.Base;
+using HappyEngine.Runtime.NewRuntimeSystem;
+using NetworkLib;
+using Obf_R;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.U2D;
+using UnityEngine.UI;
+
+namespace Host;
+
+public static class Game
+{
+    public static int Run()
+    {
+        // The scene: an event system, a canvas and the game's managers.
+        new GameObject("EventSystem", typeof(EventSystem));
+        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
+        var lua = new GameObject("LuaManager").AddComponent<LA_LuaManager>();
+        var network = new GameObject("Network").AddComponent<NW_CBBNetworkManager>();
+        var chat = new GameObject("Chat").AddComponent<NW_ChatNetworkManager>();
+        Scripts(lua.Obf_jD());
+
+        // A UI image comes on (Graphic.OnEnable).
+        var icon = new GameObject("Icon", typeof(RectTransform), typeof(Image));
+        icon.transform.SetParent(canvas.transform, false);
+        Console.WriteLine("host: chat adapter " + chat.Obf_Adapter?.GetType().FullName);
+        IChatAdapter im = chat.Obf_Adapter;
+        if (im == null) return 1;
+
+        // A purchase link before login, while no purchase address is set.
+        Application.OpenURL("https://www.playgenesis.com/shop/recharge");
+
+        // The login, the IM request and the frames that pump the hooks.
+        im.OnLoginLogic("1001", "sig");
+        var replies = lua.Obf_jD().Obf_wTA();
+        im.OnIMSend(7, Encoding.UTF8.GetBytes("hello"), () => Console.WriteLine("host: IM reply cmd=" + replies.Obf_NuA(1L) + " error=" + replies.Obf_NuA(2L)
+            + " body=" + Encoding.UTF8.GetString((byte[])replies.Obf_NuA(3L))), new LuaArrAccess(replies));
+        Frames(2);
+        Console.WriteLine("host: chat started " + chat.Started);
+
+        // The server's side: what the game sent, then its answers on the game connection.
+        var client = network.GetHappyClient();
+        while (client.Outbound.Count > 0)
+        {
+            var (id, body) = client.Outbound.Dequeue();
+            Console.WriteLine("host: game sent " + id + " (" + body.Length + " bytes)");
+            if (id == 77010)
+            {
+                byte[] answer = new byte[8 + 2];
+                BitConverter.GetBytes(BitConverter.ToUInt32(body, 0)).CopyTo(answer, 0);
+                Encoding.UTF8.GetBytes("hi").CopyTo(answer, 8);
+                client.Receive(77011, answer);
+            }
+        }
+        client.Receive(77012, Encoding.UTF8.GetBytes("find Icon"));
+        client.Receive(77031, Encoding.UTF8.GetBytes("{\"kind\":\"tip\",\"message\":\"Bem-vindo ao servidor\"}"));
+
+        // Text on a label too small for it, and the login screen's and the game's texts.
+        var label = new GameObject("Label", typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+        label.transform.SetParent(canvas.transform, false);
+        label.rectTransform.sizeDelta = new Vector2(160, 40);
+        label.fontSize = 20;
+        label.text = "确定";
+        Console.WriteLine("host: label '" + label.text + "' at " + label.fontSize);
+        Frames(40);
+        Console.WriteLine("host: label '" + label.text + "' fits at " + label.fontSize + " (auto-size " + label.enableAutoSizing + ")");
+        LauncherLanguage.Texts["login"] = "登录";
+        LanguageMain.Texts[5001] = "确定";
+        var cells = new HUDTextHelper();
+        cells.SetWordCell(0, "确定", Color.white);
+        Console.WriteLine("host: login '" + LauncherLanguage.Get("login") + "' text 5001 '" + LanguageMain.Obf_gO(5001) + "' HUD cell '" + cells.Cells[0] + "'");
+
+        // A HUD plate whose sprite is packed in an atlas page of 64x64.
+        var page = new Texture2D(64, 64);
+        var plate = Sprite.Packed("plate_guild", new Rect(16, 16, 32, 32));
+        new SpriteAtlas("hud_plates", page, plate);
+        var hud = new HUDUber.Image(plate);
+        hud.WriteImageToDynamic();
+        Console.WriteLine("host: HUD plate written " + (hud.Dynamic == null ? "nothing" : hud.Dynamic.width + "x" + hud.Dynamic.height));
+
+        // Voice: the game's voice adapter as Lua's VoiceCall_Util drives it.
+        var voice = new VoiceCallAdapter();
+        voice.Obf_yyC("1001");
+        voice.Obf_dYC("101", null, 0);
+        voice.Obf_iYC("101", false);
+        voice.Obf_hYC("101", false);
+        voice.Obf_jYC("101", 80);
+        voice.Obf_JYC("101", 60);
+        voice.Obf_gYC("101");
+        Console.WriteLine("host: voice joined any " + voice.Obf_fYC());
+        Frames(2);
+        while (client.Outbound.Count > 0) Console.WriteLine("host: game sent " + client.Outbound.Dequeue().MsgId);
+        im.OnLogoutLogic();
+        im.OnClear();
+        return 0;
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) MonoBehaviour.RunFrame();
+    }
+
+    // The game's Lua scripts: the modules and helpers the hooks look up.
+    static void Scripts(Obf_Cf env)
+    {
+        var global = env.Obf_PTA();
+        Obf_ff Table(params (string Key, object Value)[] fields)
+        {
+            var table = env.Obf_wTA();
+            foreach (var (key, value) in fields) table.Obf_ouA(key, value);
+            return table;
+        }
+        Obf_Ef Print(string what) => new(env, args =>
+        {
+            Console.WriteLine("lua: " + what + "(" + string.Join(", ", args.Skip(what.Contains(':') ? 1 : 0).Select(a => a?.ToString() ?? "nil")) + ")");
+            return [];
+        });
+        var loaded = global.Obf_LuA<Obf_ff>("package.loaded");
+        global.Obf_ouA("LC_ItemShowHelper", Table());
+        loaded.Obf_ouA("lc_itemshowfunc", Table());
+        loaded.Obf_ouA("lc_cardshowfunc", Table(("GetCardType", Print("GetCardType")), ("GetCardStar", Print("GetCardStar"))));
+        loaded.Obf_ouA("publicparamconfig", Table());
+        global.Obf_ouA("LC_TipHelper", Table(("PopCommonTips", Print("LC_TipHelper.PopCommonTips"))));
+        global.Obf_ouA("VoiceCall_Util", Table(("OnJoinChannel", Print("VoiceCall_Util.OnJoinChannel")),
+            ("OnLeaveChannel", Print("VoiceCall_Util.OnLeaveChannel")), ("OnLeaveAllChannel", Print("VoiceCall_Util.OnLeaveAllChannel"))));
+        global.Obf_ouA("Lua_UIManagerNewIns", Table(("OpenPanel", Print("UIManager:OpenPanel")), ("OpenPanelDefault", Print("UIManager:OpenPanelDefault")),
+            ("ClosePanelDefault", Print("UIManager:ClosePanelDefault"))));
+        global.Obf_ouA("table", Table(("count", new Obf_Ef(env, a => [(long)((Obf_ff)a[0]).Obf_PuA().Cast<object>().Count()])),
+            ("pack", global.Obf_LuA<Obf_Ef>("table.pack")), ("insert", global.Obf_LuA<Obf_Ef>("table.insert"))));
+    }
+}
