@@ -15,7 +15,7 @@ namespace Host;
 
 public static class Game
 {
-    public static int Run()
+    public static int Run(byte[] voiceTicket)
     {
         // The scene: an event system, a canvas and the game's managers.
         new GameObject("EventSystem", typeof(EventSystem));
@@ -83,26 +83,39 @@ public static class Game
         hud.WriteImageToDynamic();
         Console.WriteLine("host: HUD plate written " + (hud.Dynamic == null ? "nothing" : hud.Dynamic.width + "x" + hud.Dynamic.height));
 
-        // Voice: the game's voice adapter as Lua's VoiceCall_Util drives it.
+        // Voice: the game's voice adapter as Lua's VoiceCall_Util drives it, mic and speaker
+        // muted (the sound devices are the game machine's).
         var voice = new VoiceCallAdapter();
         voice.Obf_yyC("1001");
         voice.Obf_dYC("101", null, 0);
-        voice.Obf_iYC("101", false);
-        voice.Obf_hYC("101", false);
+        voice.Obf_iYC("101", true);
+        voice.Obf_hYC("101", true);
         voice.Obf_jYC("101", 80);
         voice.Obf_JYC("101", 60);
-        voice.Obf_gYC("101");
         Console.WriteLine("host: voice joined any " + voice.Obf_fYC());
         Frames(2);
-        while (client.Outbound.Count > 0) Console.WriteLine("host: game sent " + client.Outbound.Dequeue().MsgId);
+        while (client.Outbound.Count > 0)
+        {
+            var (id, _) = client.Outbound.Dequeue();
+            Console.WriteLine("host: game sent " + id);
+            // The server's answer: the voice relay's ticket, when there is one.
+            if (id == 77015 && voiceTicket != null) client.Receive(77016, voiceTicket);
+        }
+        if (voiceTicket != null) Frames(100, 20);
+        voice.Obf_gYC("101");
+        Frames(voiceTicket != null ? 10 : 1, 20);
         im.OnLogoutLogic();
         im.OnClear();
         return 0;
     }
 
-    static void Frames(int count)
+    static void Frames(int count, int milliseconds = 0)
     {
-        for (int i = 0; i < count; i++) MonoBehaviour.RunFrame();
+        for (int i = 0; i < count; i++)
+        {
+            MonoBehaviour.RunFrame();
+            Thread.Sleep(milliseconds);
+        }
     }
 
     // The game's Lua scripts: the modules and helpers the hooks look up.
