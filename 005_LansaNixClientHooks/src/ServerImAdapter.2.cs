@@ -17,10 +17,10 @@ namespace LansaNix.ClientHooks
             _installFrame = Time.frameCount;
             NW_ChatNetworkManager chat = SingletonMonoBehaviour<NW_ChatNetworkManager>.Instance;
             if (chat == null) return;
-            if (!(chat.Obf_Adapter is ServerImAdapter))
+            if (!(chat.Adapter is ServerImAdapter))
             {
-                chat.Obf_Adapter?.OnClear();
-                chat.Obf_Adapter = new ServerImAdapter();
+                chat.Adapter?.OnClear();
+                chat.Adapter = new ServerImAdapter();
                 Debug.Log("[LansaNix.Chat] IM over the game connection");
             }
             _installFrame = int.MaxValue;

@@ -28,8 +28,8 @@ public static class Game
         // A UI image comes on (Graphic.OnEnable).
         var icon = new GameObject("Icon", typeof(RectTransform), typeof(Image));
         icon.transform.SetParent(canvas.transform, false);
-        Console.WriteLine("host: chat adapter " + chat.Obf_Adapter?.GetType().FullName);
-        IChatAdapter im = chat.Obf_Adapter;
+        Console.WriteLine("host: chat adapter " + chat.Adapter?.GetType().FullName);
+        IChatAdapter im = chat.Adapter;
         if (im == null) return 1;
 
         // A purchase link before login, while no purchase address is set.

@@ -127,7 +127,7 @@ public class NW_CBBNetworkManager : SingletonMonoBehaviour<NW_CBBNetworkManager>
 public class NW_ChatNetworkManager : SingletonMonoBehaviour<NW_ChatNetworkManager>
 {
     /// <summary>The IM service in use.</summary>
-    public IChatAdapter Obf_Adapter;
+    public IChatAdapter Adapter;
     public bool Started { get; private set; }
 
     public void OnIMStart(bool start)
@@ -136,7 +136,7 @@ public class NW_ChatNetworkManager : SingletonMonoBehaviour<NW_ChatNetworkManage
         Debug.Log("Chat: IM " + (start ? "started" : "stopped"));
     }
 
-    void Update() => Obf_Adapter?.OnUpdate();
+    void Update() => Adapter?.OnUpdate();
 }
 
 /// <summary>The preview model renderer of the UI: camera offsets come from the delegates.</summary>

@@ -84,7 +84,7 @@ public static class LA_Utils
 namespace GME
 {
     /// <summary>The GME voice SDK's native entry points.</summary>
-    public static class Obf_Gme
+    public static class GmeNative
     {
         [DllImport("gmesdk")] public static extern IntPtr QAVSDK_Context_GetInstance();
         [DllImport("gmesdk")] public static extern int QAVSDK_Context_Init(IntPtr context, string appId, string userId);
@@ -102,7 +102,7 @@ namespace GME
     {
         internal readonly IntPtr Handle;
         ITMGContext(IntPtr handle) { Handle = handle; }
-        public static ITMGContext GetInstance() => new ITMGContext(Obf_Gme.QAVSDK_Context_GetInstance());
+        public static ITMGContext GetInstance() => new ITMGContext(GmeNative.QAVSDK_Context_GetInstance());
     }
 }
 
@@ -116,11 +116,11 @@ namespace NetworkLib
         string Obf_Zeb;
         Dictionary<string, bool> Obf_zeb;
         bool Obf_CEb;
-        readonly ITMGContext Obf_ctx;
+        readonly ITMGContext _context;
 
         public VoiceCallAdapter()
         {
-            Obf_ctx = ITMGContext.GetInstance();
+            _context = ITMGContext.GetInstance();
             Obf_zeb = new Dictionary<string, bool>();
         }
 
@@ -147,7 +147,7 @@ namespace NetworkLib
         {
             if (string.IsNullOrEmpty(userId)) return false;
             Obf_Zeb = userId;
-            return Obf_Gme.QAVSDK_Context_Init(Obf_ctx.Handle, "ro3", userId) == 0;
+            return GmeNative.QAVSDK_Context_Init(_context.Handle, "ro3", userId) == 0;
         }
 
         /// <summary>Forgets the user.</summary>
@@ -155,14 +155,14 @@ namespace NetworkLib
         {
             Obf_Zeb = null;
             Obf_zeb.Clear();
-            return Obf_Gme.QAVSDK_Context_Uninit(Obf_ctx.Handle) == 0;
+            return GmeNative.QAVSDK_Context_Uninit(_context.Handle) == 0;
         }
 
         /// <summary>JoinChannel(channel, auth, role).</summary>
         public bool Obf_dYC(string channel, byte[] auth, int role)
         {
             if (channel == null) return false;
-            return Obf_Gme.QAVSDK_Room_Enter(Obf_ctx.Handle, channel, auth, auth?.Length ?? 0) == 0;
+            return GmeNative.QAVSDK_Room_Enter(_context.Handle, channel, auth, auth?.Length ?? 0) == 0;
         }
 
         /// <summary>The SDK's answer to a join.</summary>
@@ -176,7 +176,7 @@ namespace NetworkLib
         public bool Obf_gYC(string channel)
         {
             if (channel == null) return false;
-            return Obf_Gme.QAVSDK_Room_Exit(Obf_ctx.Handle, channel) == 0;
+            return GmeNative.QAVSDK_Room_Exit(_context.Handle, channel) == 0;
         }
 
         /// <summary>The SDK's answer to a leave.</summary>
@@ -191,47 +191,47 @@ namespace NetworkLib
         public bool Obf_GYC()
         {
             Obf_CEb = true;
-            foreach (string channel in new List<string>(Obf_zeb.Keys)) Obf_Gme.QAVSDK_Room_Exit(Obf_ctx.Handle, channel);
+            foreach (string channel in new List<string>(Obf_zeb.Keys)) GmeNative.QAVSDK_Room_Exit(_context.Handle, channel);
             return true;
         }
 
         /// <summary>Whether any channel is joined.</summary>
-        public bool Obf_fYC() => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle) == 0 && Obf_zeb.Count > 0;
+        public bool Obf_fYC() => GmeNative.QAVSDK_Context_Poll(_context.Handle) == 0 && Obf_zeb.Count > 0;
 
-        public bool Obf_iYC(string channel, bool mute) => Obf_Gme.QAVSDK_Audio_EnableMic(Obf_ctx.Handle, channel, !mute) == 0;
-        public bool Obf_hYC(string channel, bool mute) => Obf_Gme.QAVSDK_Audio_EnableSpeaker(Obf_ctx.Handle, channel, !mute) == 0;
-        public bool Obf_jYC(string channel, int volume) => Obf_Gme.QAVSDK_Audio_SetVolume(Obf_ctx.Handle, channel, 0, volume) == 0;
-        public bool Obf_JYC(string channel, int volume) => Obf_Gme.QAVSDK_Audio_SetVolume(Obf_ctx.Handle, channel, 1, volume) == 0;
+        public bool Obf_iYC(string channel, bool mute) => GmeNative.QAVSDK_Audio_EnableMic(_context.Handle, channel, !mute) == 0;
+        public bool Obf_hYC(string channel, bool mute) => GmeNative.QAVSDK_Audio_EnableSpeaker(_context.Handle, channel, !mute) == 0;
+        public bool Obf_jYC(string channel, int volume) => GmeNative.QAVSDK_Audio_SetVolume(_context.Handle, channel, 0, volume) == 0;
+        public bool Obf_JYC(string channel, int volume) => GmeNative.QAVSDK_Audio_SetVolume(_context.Handle, channel, 1, volume) == 0;
 
         // The SDK's other calls, each of which reaches the native SDK.
-        public int Obf_YyC(string key) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public bool Obf_zyC() => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle) == 0;
-        public void Obf_ZyC() => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_aYC() => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_CYC(string channel) => Obf_Gme.QAVSDK_Room_Exit(Obf_ctx.Handle, channel);
-        public void Obf_eYC(string channel, string userId, int kind) => Obf_Gme.QAVSDK_Audio_SetVolume(Obf_ctx.Handle, channel, kind, 100);
-        public bool Obf_FYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle) == 0;
-        public bool Obf_HYC(string channel) => Obf_Gme.QAVSDK_Audio_EnableMic(Obf_ctx.Handle, channel, true) != 0;
-        public bool Obf_IYC(string channel) => Obf_Gme.QAVSDK_Audio_EnableSpeaker(Obf_ctx.Handle, channel, true) != 0;
-        public int Obf_kYC(string channel) => Obf_Gme.QAVSDK_Audio_SetVolume(Obf_ctx.Handle, channel, 0, -1);
-        public int Obf_KYC(string channel) => Obf_Gme.QAVSDK_Audio_SetVolume(Obf_ctx.Handle, channel, 1, -1);
-        public bool Obf_oYC(string channel, string userId) => Obf_Gme.QAVSDK_Audio_EnableSpeaker(Obf_ctx.Handle, channel, true) == 0;
-        public bool Obf_OYC(string channel, string userId) => Obf_Gme.QAVSDK_Audio_EnableSpeaker(Obf_ctx.Handle, channel, false) == 0;
-        public string Obf_pYC(string channel, string userId) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle).ToString();
-        public int Obf_TYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_uYC() => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_UYC() => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_vYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_VYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_wYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_WYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_xYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public void Obf_XYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_yYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_YYC(string channel, int value) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_zYC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_ZYC() => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_azC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
-        public int Obf_AzC(string channel) => Obf_Gme.QAVSDK_Context_Poll(Obf_ctx.Handle);
+        public int Obf_YyC(string key) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public bool Obf_zyC() => GmeNative.QAVSDK_Context_Poll(_context.Handle) == 0;
+        public void Obf_ZyC() => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_aYC() => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_CYC(string channel) => GmeNative.QAVSDK_Room_Exit(_context.Handle, channel);
+        public void Obf_eYC(string channel, string userId, int kind) => GmeNative.QAVSDK_Audio_SetVolume(_context.Handle, channel, kind, 100);
+        public bool Obf_FYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle) == 0;
+        public bool Obf_HYC(string channel) => GmeNative.QAVSDK_Audio_EnableMic(_context.Handle, channel, true) != 0;
+        public bool Obf_IYC(string channel) => GmeNative.QAVSDK_Audio_EnableSpeaker(_context.Handle, channel, true) != 0;
+        public int Obf_kYC(string channel) => GmeNative.QAVSDK_Audio_SetVolume(_context.Handle, channel, 0, -1);
+        public int Obf_KYC(string channel) => GmeNative.QAVSDK_Audio_SetVolume(_context.Handle, channel, 1, -1);
+        public bool Obf_oYC(string channel, string userId) => GmeNative.QAVSDK_Audio_EnableSpeaker(_context.Handle, channel, true) == 0;
+        public bool Obf_OYC(string channel, string userId) => GmeNative.QAVSDK_Audio_EnableSpeaker(_context.Handle, channel, false) == 0;
+        public string Obf_pYC(string channel, string userId) => GmeNative.QAVSDK_Context_Poll(_context.Handle).ToString();
+        public int Obf_TYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_uYC() => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_UYC() => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_vYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_VYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_wYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_WYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_xYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public void Obf_XYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_yYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_YYC(string channel, int value) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_zYC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_ZYC() => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_azC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
+        public int Obf_AzC(string channel) => GmeNative.QAVSDK_Context_Poll(_context.Handle);
     }
 }
