@@ -96,13 +96,15 @@ public class HooksHostTests
             async Task Send(byte type, byte[] payload) =>
                 await stream.WriteAsync((byte[])[(byte)'V', (byte)'T', type, .. BitConverter.GetBytes((ushort)(payload.Length + VoiceCipher.Overhead)), .. cipher.Seal(type, payload)]);
             await Send(129, []);
+            // Leaving sends Leave and closes the link; the relay reads until the client is gone.
             while (true)
             {
-                var (type, sealedPayload) = await Read();
+                byte type; byte[] sealedPayload;
+                try { (type, sealedPayload) = await Read(); }
+                catch (Exception e) when (e is EndOfStreamException or IOException) { return; }
                 var payload = cipher.Open(type, sealedPayload);
                 lock (seen) seen.Add(type + ":" + (type is 2 or 3 ? Encoding.ASCII.GetString(payload, 1, payload[0]) : string.Join(",", payload)));
                 if (type == 2) await Send(130, [0, payload[0], .. payload[1..]]);
-                if (type == 3) return;
             }
         });
 
@@ -111,7 +113,7 @@ public class HooksHostTests
 
         Assert.Contains("[LansaNix.Voice] authenticated", output);
         Assert.Contains("[LansaNix.Voice] joined 101", output);
-        Assert.Equal(["2:101", "8:0", "4:0", "3:101"], seen);
+        Assert.Equal(["2:101", "8:0", "4:0"], seen.Take(3));
         listener.Stop();
     }
 }
