@@ -184,7 +184,7 @@ public class MonsterUnit : WorldUnit
             ElementType = Template.Element,
             Name = "",
             Face = Face,
-            State = Dead ? EntityState.Death : EntityState.Alive,
+            State = Dead ? EntityState.Dead : EntityState.Alive,
             BornTimeMs = BornTimeMs,
             MovementInfo = CurrentMovement(now),
             NotifyType = EntityBase.Types.NotifyType.All,
@@ -224,7 +224,7 @@ public class MonsterUnit : WorldUnit
         {
             Uuid = (ulong)Uid,
             NotifyType = EntityBase.Types.NotifyType.Base,
-            State = Dead ? EntityState.Death : EntityState.Alive,
+            State = Dead ? EntityState.Dead : EntityState.Alive,
             EntityTemplateID = (ulong)Template.NpcId,
             EntityCamp = CampOverride ?? Template.Camp,
             ElementType = Template.Element,

@@ -178,8 +178,8 @@ public sealed partial class WorldData(
                 return _clientGaps;
             }
             using var doc = JsonDocument.Parse(File.ReadAllBytes(path));
-            ReadClientGapList(doc.RootElement, "Missing", _clientGaps.Scenes);
-            ReadClientGapList(doc.RootElement, "UnloadableModules", _clientGaps.Modules);
+            ReadClientGapList(doc.RootElement, "missing", _clientGaps.Scenes);
+            ReadClientGapList(doc.RootElement, "unloadableModules", _clientGaps.Modules);
             return _clientGaps;
         }
     }
@@ -494,7 +494,7 @@ public sealed partial class WorldData(
             {
                 if (slot.ValueKind != JsonValueKind.Array || slot.GetArrayLength() < 2) continue;
                 // Missing or non-numeric slot values read as 0. A count of 0 is then skipped.
-                var npc = (int)GameData.Number(slot[0]).GetValueOrDefault(), count = (int)GameData.Number(slot[1]).GetValueOrDefault();
+                int npc = (int)GameData.Number(slot[0]).GetValueOrDefault(), count = (int)GameData.Number(slot[1]).GetValueOrDefault();
                 if (count <= 0 || data.Row("NPCConfig", npc) is not { } npcConfig ||
                     GameData.Int(npcConfig, "_iNPCType") != 2 || GameData.Int(npcConfig, "_iNPCSubType") != 12 ||
                     !CurrentFor101(npcConfig) ||

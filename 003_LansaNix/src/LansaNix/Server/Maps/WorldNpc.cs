@@ -12,7 +12,7 @@ public sealed record WorldNpc(
     string Name,
     int Camp,
     float X, float Y, float Z, float Face,
-    JsonElement Entry)
+    JsonElement Entry = default)
 {
     /// <summary>Portal destination (map id + travel point), when this is a portal.</summary>
     public (long Map, int Travel)? Target

@@ -72,8 +72,8 @@ public readonly struct BattlePassConfig : IEquatable<BattlePassConfig>
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        HasXmlSpec: false,
-        IsSingle: false,
+        Optional: false,
+        Grouped: false,
         [new ConfigFieldInfo("_iExpCurrencyId", ConfigKind.Integral, false), new ConfigFieldInfo("_iID", ConfigKind.Integral, false), new ConfigFieldInfo("_iGiftItemId", ConfigKind.Integral, false), new ConfigFieldInfo("_iMaxLevel", ConfigKind.Integral, false), new ConfigFieldInfo("_iPremiumItemId", ConfigKind.Integral, false), new ConfigFieldInfo("_iPrivilegeIds", ConfigKind.Ints, false), new ConfigFieldInfo("_kBuyLevelConsume", ConfigKind.IntRows, false)]
     );
 

@@ -52,8 +52,8 @@ public readonly struct BattlePassPrivilegeConfig : IEquatable<BattlePassPrivileg
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        HasXmlSpec: false,
-        IsSingle: false,
+        Optional: false,
+        Grouped: false,
         [new ConfigFieldInfo("_iID", ConfigKind.Integral, false), new ConfigFieldInfo("_iPrivilegeType", ConfigKind.Integral, false), new ConfigFieldInfo("_kParams", ConfigKind.Ints, false)]
     );
 

@@ -61,8 +61,8 @@ public readonly struct BattlePassRewardConfig : IEquatable<BattlePassRewardConfi
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        HasXmlSpec: false,
-        IsSingle: false,
+        Optional: false,
+        Grouped: false,
         [new ConfigFieldInfo("_iActivityId", ConfigKind.Integral, false), new ConfigFieldInfo("_iExpRequired", ConfigKind.Integral, false), new ConfigFieldInfo("_iFreeReward", ConfigKind.Integral, false), new ConfigFieldInfo("_iLevel", ConfigKind.Integral, false), new ConfigFieldInfo("_iPremiumReward", ConfigKind.Integral, false)]
     );
 

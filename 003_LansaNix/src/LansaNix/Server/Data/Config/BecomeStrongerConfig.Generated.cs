@@ -48,8 +48,8 @@ public readonly struct BecomeStrongerConfig : IEquatable<BecomeStrongerConfig>
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        HasXmlSpec: false,
-        IsSingle: false,
+        Optional: false,
+        Grouped: false,
         [new ConfigFieldInfo("_iFunction", ConfigKind.Integral, false)]
     );
 

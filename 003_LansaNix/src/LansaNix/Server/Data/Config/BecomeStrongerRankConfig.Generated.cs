@@ -54,8 +54,8 @@ public readonly struct BecomeStrongerRankConfig : IEquatable<BecomeStrongerRankC
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        HasXmlSpec: false,
-        IsSingle: false,
+        Optional: false,
+        Grouped: false,
         [new ConfigFieldInfo("_iID", ConfigKind.Integral, false), new ConfigFieldInfo("_iReward", ConfigKind.Integral, false), new ConfigFieldInfo("_iStandard", ConfigKind.Integral, false)]
     );
 

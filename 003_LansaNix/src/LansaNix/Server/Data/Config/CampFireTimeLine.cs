@@ -28,8 +28,8 @@ public readonly record struct CampFireTimeLine(System.Text.Json.JsonElement Row)
     /// <summary>Schema descriptor for this table (field types, order, key).</summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        HasKey: false,
-        HasDictionaryBody: false,
+        Optional: false,
+        Grouped: false,
         Fields: new ConfigFieldInfo[]
         {
             new("_iId", ConfigKind.Integral, false),

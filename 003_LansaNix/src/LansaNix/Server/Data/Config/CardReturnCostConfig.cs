@@ -28,8 +28,8 @@ public readonly record struct CardReturnCostConfig(System.Text.Json.JsonElement 
     /// <summary>Schema descriptor for this table (field types, order, key).</summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        HasKey: false,
-        HasDictionaryBody: false,
+        Optional: false,
+        Grouped: false,
         Fields: new ConfigFieldInfo[]
         {
             new("_iCost", ConfigKind.IntRows, false),

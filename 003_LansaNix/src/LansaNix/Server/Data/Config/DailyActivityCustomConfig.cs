@@ -1,6 +1,5 @@
 using LansaNix.Server;
 namespace LansaNix.Server.Data.Config;
-using ro3;
 /// <summary>
 /// Read-only view over one row of the daily activity schedule table. It holds the JSON row and
 /// reads each field on access, so nothing is parsed until a property is used.

@@ -1,6 +1,5 @@
 using LansaNix.Server;
 namespace LansaNix.Server.Data.Config;
-using ro3;
 /// <summary>
 /// View over one decomposition condition row: a type code plus its integer parameters.
 /// </summary>

@@ -1,6 +1,5 @@
 using LansaNix.Server;
 namespace LansaNix.Server.Data.Config;
-using ro3;
 /// <summary>
 /// View over one decomposition rule row. The field named as a single type is read as a list, and
 /// the subtype as a list of rows.

@@ -1,6 +1,5 @@
 using LansaNix.Server;
 namespace LansaNix.Server.Data.Config;
-using ro3;
 /// <summary>
 /// Grouped table: each id maps to a JSON array of entries rather than a single row. The table and
 /// every field may be absent.

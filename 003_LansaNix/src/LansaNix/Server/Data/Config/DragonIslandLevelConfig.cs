@@ -1,6 +1,5 @@
 using LansaNix.Server;
 namespace LansaNix.Server.Data.Config;
-using ro3;
 /// <summary>
 /// View over one level row of the island event, holding its award, compensation, point and currency
 /// limits and the upgrade clear value.

@@ -1,6 +1,5 @@
 using LansaNix.Server;
 namespace LansaNix.Server.Data.Config;
-using ro3;
 /// <summary>
 /// View over one matchmaking row of the island event, holding a start quantity and a team quantity.
 /// </summary>

@@ -52,13 +52,13 @@ public readonly record struct EatChickenLevelConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Lite: false,
+        Optional: false,
+        Grouped: false,
         Fields: [
-            new ConfigFieldInfo("_iAward", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iCompensate", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iID", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iPointLimit", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iUpgradesClear", ConfigKind.Integral, IsNullable: false),
+            new ConfigFieldInfo("_iAward", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iCompensate", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iID", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iPointLimit", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iUpgradesClear", ConfigKind.Integral, Optional: false),
         ]);
 }

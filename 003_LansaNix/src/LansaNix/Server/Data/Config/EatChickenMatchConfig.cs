@@ -41,10 +41,10 @@ public readonly record struct EatChickenMatchConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Lite: false,
+        Optional: false,
+        Grouped: false,
         Fields: [
-            new ConfigFieldInfo("_kStartQuantity", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_kTeamQuantity", ConfigKind.Integral, IsNullable: false),
+            new ConfigFieldInfo("_kStartQuantity", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_kTeamQuantity", ConfigKind.Integral, Optional: false),
         ]);
 }

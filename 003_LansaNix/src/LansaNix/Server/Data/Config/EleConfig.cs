@@ -78,19 +78,19 @@ public readonly record struct EleConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Lite: false,
+        Optional: false,
+        Grouped: false,
         Fields: [
-            new ConfigFieldInfo("_iEarth", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iFire", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iGhost", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iHoly", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iNone", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iPoison", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iShadow", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iUndead", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iWater", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iWind", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iID", ConfigKind.Integral, IsNullable: false),
+            new ConfigFieldInfo("_iEarth", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iFire", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iGhost", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iHoly", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iNone", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iPoison", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iShadow", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iUndead", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iWater", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iWind", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iID", ConfigKind.Integral, Optional: false),
         ]);
 }

@@ -64,15 +64,15 @@ public readonly record struct EmblemConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Lite: false,
+        Optional: false,
+        Grouped: false,
         Fields: [
-            new ConfigFieldInfo("_iID", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iSeasonPower", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_iSubAttributeGroup", ConfigKind.Integral, IsNullable: false),
-            new ConfigFieldInfo("_kInitialMark", ConfigKind.IntRows, IsNullable: false),
-            new ConfigFieldInfo("_kPrimaryAttribute", ConfigKind.IntRows, IsNullable: false),
-            new ConfigFieldInfo("_kPrimaryAttributeLvUp", ConfigKind.IntRows, IsNullable: false),
-            new ConfigFieldInfo("_kSubAttributeNum", ConfigKind.IntRows, IsNullable: false),
+            new ConfigFieldInfo("_iID", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iSeasonPower", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_iSubAttributeGroup", ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo("_kInitialMark", ConfigKind.IntRows, Optional: false),
+            new ConfigFieldInfo("_kPrimaryAttribute", ConfigKind.IntRows, Optional: false),
+            new ConfigFieldInfo("_kPrimaryAttributeLvUp", ConfigKind.IntRows, Optional: false),
+            new ConfigFieldInfo("_kSubAttributeNum", ConfigKind.IntRows, Optional: false),
         ]);
 }

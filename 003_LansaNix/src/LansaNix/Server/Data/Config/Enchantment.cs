@@ -79,8 +79,8 @@ public readonly struct Enchantment(JsonElement Row) : IEquatable<Enchantment>
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        ValueTable: false,
-        SharedExport: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iEnchantIDs", ConfigKind.Ints, false),
             new("_iEquipGroup", ConfigKind.Integral, false),

@@ -61,8 +61,8 @@ public readonly struct EnergyConfig(JsonElement Row) : IEquatable<EnergyConfig>
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        ValueTable: false,
-        SharedExport: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iAutoRecoverInterval", ConfigKind.Integral, false),
             new("_iAutoRecoverValue", ConfigKind.Integral, false),

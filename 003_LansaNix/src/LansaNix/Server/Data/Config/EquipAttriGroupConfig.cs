@@ -54,8 +54,8 @@ public readonly struct EquipAttriGroupConfig(JsonElement Row) : IEquatable<Equip
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        ValueTable: false,
-        SharedExport: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iAttriID", ConfigKind.Integral, false),
             new("_iGroup", ConfigKind.Integral, false),

@@ -46,8 +46,8 @@ public readonly struct EquipAttriRandom(JsonElement Row) : IEquatable<EquipAttri
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        ValueTable: false,
-        SharedExport: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iQuality", ConfigKind.Integral, false),
             new("_iRatio", ConfigKind.Integral, false),

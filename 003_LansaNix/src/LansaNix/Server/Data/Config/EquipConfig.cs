@@ -62,8 +62,8 @@ public readonly struct EquipConfig(JsonElement Row) : IEquatable<EquipConfig>
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        ValueTable: false,
-        SharedExport: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iEntries", ConfigKind.Integral, false),
             new("_iID", ConfigKind.Integral, false),

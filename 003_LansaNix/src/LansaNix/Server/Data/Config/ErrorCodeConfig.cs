@@ -16,7 +16,7 @@ public readonly record struct ErrorCodeConfig(JsonElement Row)
     /// </summary>
     public const string TableName = "ErrorCodeConfig";
 
-    public static ConfigTableInfo Info { get; } = new("ErrorCodeConfig", Multi: false, HasJsonVariant: false, [
+    public static ConfigTableInfo Info { get; } = new("ErrorCodeConfig", Optional: false, Grouped: false, [
         new("_iMessage", ConfigKind.Ints, false),]);
 
     [ConfigField("_iMessage")] public long[] Message => ConfigValue.Ints(Row, "_iMessage");

@@ -20,7 +20,7 @@ public readonly record struct EscortCartConfig(JsonElement Row)
     /// Every ConfigField property below needs an entry here with the same key and kind, or Info
     /// stops describing the row.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new("EscortCartConfig", Multi: false, HasJsonVariant: false, [
+    public static ConfigTableInfo Info { get; } = new("EscortCartConfig", Optional: false, Grouped: false, [
         new("_iMaxTransportNum", ConfigKind.Integral, false),
         new("_kDamageLevelArgs", ConfigKind.IntRows, false),
         new("_kDrops", ConfigKind.IntRows, false),]);

@@ -19,7 +19,7 @@ public readonly record struct EscortPointAreaConfig(JsonElement Row)
     /// Keys are spelled exactly as in the table, including "_kOutpostlNpcConfig", and must match
     /// the ConfigField keys character for character.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new("EscortPointAreaConfig", Multi: false, HasJsonVariant: false, [
+    public static ConfigTableInfo Info { get; } = new("EscortPointAreaConfig", Optional: false, Grouped: false, [
         new("_iMapId", ConfigKind.Integral, false),
         new("_iPointId", ConfigKind.Integral, false),
         new("_kOutpostlNpcConfig", ConfigKind.IntRows, false),]);

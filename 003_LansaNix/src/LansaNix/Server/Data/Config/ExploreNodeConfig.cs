@@ -20,7 +20,7 @@ public readonly record struct ExploreNodeConfig(JsonElement Row)
     /// Info lists the fields in key order; the kind given for each field here must match the
     /// ConfigValue reader its property uses.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new("ExploreNodeConfig", Multi: false, HasJsonVariant: false, [
+    public static ConfigTableInfo Info { get; } = new("ExploreNodeConfig", Optional: false, Grouped: false, [
         new("_iFinishQuestID", ConfigKind.Integral, false),
         new("_iNodeID", ConfigKind.Integral, false),
         new("_iQuestID", ConfigKind.Integral, false),

@@ -19,7 +19,7 @@ public readonly record struct ExplorePhaseConfig(JsonElement Row)
     /// Every array field uses ConfigKind.Ints, matching the ConfigValue.Ints calls below; change
     /// both together.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new("ExplorePhaseConfig", Multi: false, HasJsonVariant: false, [
+    public static ConfigTableInfo Info { get; } = new("ExplorePhaseConfig", Optional: false, Grouped: false, [
         new("_iActivityid", ConfigKind.Integral, false),
         new("_iPhaseID", ConfigKind.Integral, false),
         new("_kEndTime", ConfigKind.Ints, false),

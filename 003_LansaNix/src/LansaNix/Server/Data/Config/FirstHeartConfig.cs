@@ -19,7 +19,7 @@ public readonly record struct FirstHeartConfig(JsonElement Row)
     /// The kinds given here match the reader each property below uses: Integral for single values,
     /// IntRows for nested arrays.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new("FirstHeartConfig", Multi: false, HasJsonVariant: false, [
+    public static ConfigTableInfo Info { get; } = new("FirstHeartConfig", Optional: false, Grouped: false, [
         new("_iAward", ConfigKind.Integral, false),
         new("_iID", ConfigKind.Integral, false),
         new("_iPoint", ConfigKind.Integral, false),

@@ -47,14 +47,14 @@ public readonly record struct JobProfessSkillConfig(JsonElement Row)
     /// <summary>Metadata describing this table (name, singleton flag, fields).</summary>
     public static ConfigTableInfo Info { get; } = new(
         Name: TableName,
-        Singleton: false,
-        Union: false,
+        Optional: false,
+        Grouped: false,
         Fields:
         [
-            new("_iID", ConfigKind.Integral, IsUnion: false),
-            new("_iJobLv", ConfigKind.Integral, IsUnion: false),
-            new("_iJobRank", ConfigKind.Integral, IsUnion: false),
-            new("_iProfessionID", ConfigKind.Integral, IsUnion: false),
-            new("_kDescData", ConfigKind.Ints, IsUnion: false),
+            new("_iID", ConfigKind.Integral, Optional: false),
+            new("_iJobLv", ConfigKind.Integral, Optional: false),
+            new("_iJobRank", ConfigKind.Integral, Optional: false),
+            new("_iProfessionID", ConfigKind.Integral, Optional: false),
+            new("_kDescData", ConfigKind.Ints, Optional: false),
         ]);
 }

@@ -42,13 +42,13 @@ public readonly record struct JobResonanceActiveConfig(JsonElement Row)
     /// <summary>Metadata describing this table (name, singleton flag, fields).</summary>
     public static ConfigTableInfo Info { get; } = new(
         Name: TableName,
-        Singleton: false,
-        Union: false,
+        Optional: false,
+        Grouped: false,
         Fields:
         [
-            new("_iId", ConfigKind.Integral, IsUnion: false),
-            new("_iJob", ConfigKind.Integral, IsUnion: false),
-            new("_iJobResonanceId", ConfigKind.Integral, IsUnion: false),
-            new("_iJobResonanceSkills", ConfigKind.Ints, IsUnion: false),
+            new("_iId", ConfigKind.Integral, Optional: false),
+            new("_iJob", ConfigKind.Integral, Optional: false),
+            new("_iJobResonanceId", ConfigKind.Integral, Optional: false),
+            new("_iJobResonanceSkills", ConfigKind.Ints, Optional: false),
         ]);
 }

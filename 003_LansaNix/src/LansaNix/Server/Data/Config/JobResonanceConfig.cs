@@ -43,13 +43,13 @@ public readonly record struct JobResonanceConfig(JsonElement Row)
     /// <summary>Metadata describing this table (name, singleton flag, fields).</summary>
     public static ConfigTableInfo Info { get; } = new(
         Name: TableName,
-        Singleton: false,
-        Union: false,
+        Optional: false,
+        Grouped: false,
         Fields:
         [
-            new("_iId", ConfigKind.Integral, IsUnion: false),
-            new("_iJobResonanceId", ConfigKind.Integral, IsUnion: false),
-            new("_iPower", ConfigKind.Integral, IsUnion: false),
-            new("_kAttribute", ConfigKind.IntRows, IsUnion: false),
+            new("_iId", ConfigKind.Integral, Optional: false),
+            new("_iJobResonanceId", ConfigKind.Integral, Optional: false),
+            new("_iPower", ConfigKind.Integral, Optional: false),
+            new("_kAttribute", ConfigKind.IntRows, Optional: false),
         ]);
 }

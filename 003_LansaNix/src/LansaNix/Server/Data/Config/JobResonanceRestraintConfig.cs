@@ -26,10 +26,10 @@ public readonly record struct JobResonanceRestraintConfig(JsonElement Row)
     /// <summary>Metadata describing this table (name, singleton flag, fields).</summary>
     public static ConfigTableInfo Info { get; } = new(
         Name: TableName,
-        Singleton: false,
-        Union: false,
+        Optional: false,
+        Grouped: false,
         Fields:
         [
-            new("_iID", ConfigKind.Integral, IsUnion: false),
+            new("_iID", ConfigKind.Integral, Optional: false),
         ]);
 }

@@ -52,15 +52,15 @@ public readonly record struct JourneyActConfig(JsonElement Row)
     /// <summary>Metadata describing this table (name, singleton flag, fields).</summary>
     public static ConfigTableInfo Info { get; } = new(
         Name: TableName,
-        Singleton: false,
-        Union: false,
+        Optional: false,
+        Grouped: false,
         Fields:
         [
-            new("_iAction", ConfigKind.Raw, IsUnion: false),
-            new("_iCondition", ConfigKind.Integral, IsUnion: false),
-            new("_iID", ConfigKind.Integral, IsUnion: false),
-            new("_iNode", ConfigKind.Integral, IsUnion: false),
-            new("_iResultAction", ConfigKind.Raw, IsUnion: false),
-            new("_kNext", ConfigKind.Ints, IsUnion: false),
+            new("_iAction", ConfigKind.Raw, Optional: false),
+            new("_iCondition", ConfigKind.Integral, Optional: false),
+            new("_iID", ConfigKind.Integral, Optional: false),
+            new("_iNode", ConfigKind.Integral, Optional: false),
+            new("_iResultAction", ConfigKind.Raw, Optional: false),
+            new("_kNext", ConfigKind.Ints, Optional: false),
         ]);
 }

@@ -55,16 +55,16 @@ public readonly record struct JourneyEventConfig(JsonElement Row)
     /// <summary>Metadata describing this table (name, singleton flag, fields).</summary>
     public static ConfigTableInfo Info { get; } = new(
         Name: TableName,
-        Singleton: false,
-        Union: false,
+        Optional: false,
+        Grouped: false,
         Fields:
         [
-            new("_iCondition", ConfigKind.Integral, IsUnion: false),
-            new("_iGroup", ConfigKind.Integral, IsUnion: false),
-            new("_iID", ConfigKind.Integral, IsUnion: false),
-            new("_iResultAction", ConfigKind.Raw, IsUnion: false),
-            new("_iWeight", ConfigKind.Integral, IsUnion: false),
-            new("_kBtn", ConfigKind.Ints, IsUnion: false),
-            new("_kEnterAction", ConfigKind.Raw, IsUnion: false),
+            new("_iCondition", ConfigKind.Integral, Optional: false),
+            new("_iGroup", ConfigKind.Integral, Optional: false),
+            new("_iID", ConfigKind.Integral, Optional: false),
+            new("_iResultAction", ConfigKind.Raw, Optional: false),
+            new("_iWeight", ConfigKind.Integral, Optional: false),
+            new("_kBtn", ConfigKind.Ints, Optional: false),
+            new("_kEnterAction", ConfigKind.Raw, Optional: false),
         ]);
 }

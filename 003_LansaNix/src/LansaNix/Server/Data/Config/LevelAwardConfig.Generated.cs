@@ -34,11 +34,11 @@ public readonly record struct LevelAwardConfig(System.Text.Json.JsonElement Row)
     /// The field list has to match the ConfigField attributes above, same names and kinds, because
     /// it is the table's self-description.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new(TableName, hasConstantCountCheck: false, endiannessSensitive: false, new ConfigFieldInfo[]
+    public static ConfigTableInfo Info { get; } = new(TableName, Optional: false, Grouped: false, new ConfigFieldInfo[]
     {
-        new("_iAwardID", ConfigKind.Integral, optional: false),
-        new("_iID", ConfigKind.Integral, optional: false),
-        new("_iLevel", ConfigKind.Integral, optional: false),
+        new("_iAwardID", ConfigKind.Integral, Optional: false),
+        new("_iID", ConfigKind.Integral, Optional: false),
+        new("_iLevel", ConfigKind.Integral, Optional: false),
     });
 
     /// <summary>

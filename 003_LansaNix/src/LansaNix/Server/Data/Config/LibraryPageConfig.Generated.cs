@@ -27,9 +27,9 @@ public readonly record struct LibraryPageConfig(System.Text.Json.JsonElement Row
     /// <summary>
     /// One required integral field; this record reads nothing else from the row.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new(TableName, hasConstantCountCheck: false, endiannessSensitive: false, new ConfigFieldInfo[]
+    public static ConfigTableInfo Info { get; } = new(TableName, Optional: false, Grouped: false, new ConfigFieldInfo[]
     {
-        new("_kPageItem", ConfigKind.Integral, optional: false),
+        new("_kPageItem", ConfigKind.Integral, Optional: false),
     });
 
     /// <summary>

@@ -26,9 +26,9 @@ public readonly record struct LibraryThemeConfig(System.Text.Json.JsonElement Ro
     /// <summary>
     /// Must stay in step with the UnlockCondition attribute: same field name and Integral kind.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new(TableName, hasConstantCountCheck: false, endiannessSensitive: false, new ConfigFieldInfo[]
+    public static ConfigTableInfo Info { get; } = new(TableName, Optional: false, Grouped: false, new ConfigFieldInfo[]
     {
-        new("_iUnlockCondition", ConfigKind.Integral, optional: false),
+        new("_iUnlockCondition", ConfigKind.Integral, Optional: false),
     });
 
     /// <summary>

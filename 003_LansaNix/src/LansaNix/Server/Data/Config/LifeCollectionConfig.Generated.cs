@@ -53,16 +53,16 @@ public readonly record struct LifeCollectionConfig(System.Text.Json.JsonElement 
     /// Every field is marked optional: false, and the kinds here must agree with the ConfigValue
     /// reader each property uses: Integral, Ints or IntRows.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new(TableName, hasConstantCountCheck: false, endiannessSensitive: false, new ConfigFieldInfo[]
+    public static ConfigTableInfo Info { get; } = new(TableName, Optional: false, Grouped: false, new ConfigFieldInfo[]
     {
-        new("_iCollectionId", ConfigKind.Integral, optional: false),
-        new("_iCondition", ConfigKind.Integral, optional: false),
-        new("_iDropId", ConfigKind.Ints, optional: false),
-        new("_iGameplay", ConfigKind.IntRows, optional: false),
-        new("_iJobId", ConfigKind.Integral, optional: false),
-        new("_iMapIds", ConfigKind.Ints, optional: false),
-        new("_iPlayParam", ConfigKind.Ints, optional: false),
-        new("_kMultiverseArray", ConfigKind.Ints, optional: false),
+        new("_iCollectionId", ConfigKind.Integral, Optional: false),
+        new("_iCondition", ConfigKind.Integral, Optional: false),
+        new("_iDropId", ConfigKind.Ints, Optional: false),
+        new("_iGameplay", ConfigKind.IntRows, Optional: false),
+        new("_iJobId", ConfigKind.Integral, Optional: false),
+        new("_iMapIds", ConfigKind.Ints, Optional: false),
+        new("_iPlayParam", ConfigKind.Ints, Optional: false),
+        new("_kMultiverseArray", ConfigKind.Ints, Optional: false),
     });
 
     /// <summary>

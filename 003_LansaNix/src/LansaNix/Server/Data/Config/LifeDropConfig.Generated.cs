@@ -54,15 +54,15 @@ public readonly record struct LifeDropConfig(System.Text.Json.JsonElement Row)
     /// _kUnlockcost is listed as Raw and the field names keep their original casing
     /// ("_iMultiGroupIDId"), which has to match the JSON keys exactly.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new(TableName, hasConstantCountCheck: false, endiannessSensitive: false, new ConfigFieldInfo[]
+    public static ConfigTableInfo Info { get; } = new(TableName, Optional: false, Grouped: false, new ConfigFieldInfo[]
     {
-        new("_iCondition", ConfigKind.Integral, optional: false),
-        new("_iDropRate", ConfigKind.Integral, optional: false),
-        new("_iIsMain", ConfigKind.Integral, optional: false),
-        new("_iItemId", ConfigKind.Ints, optional: false),
-        new("_iMultiGroupIDId", ConfigKind.Integral, optional: false),
-        new("_iQuality", ConfigKind.Integral, optional: false),
-        new("_kUnlockcost", ConfigKind.Raw, optional: false),
+        new("_iCondition", ConfigKind.Integral, Optional: false),
+        new("_iDropRate", ConfigKind.Integral, Optional: false),
+        new("_iIsMain", ConfigKind.Integral, Optional: false),
+        new("_iItemId", ConfigKind.Ints, Optional: false),
+        new("_iMultiGroupIDId", ConfigKind.Integral, Optional: false),
+        new("_iQuality", ConfigKind.Integral, Optional: false),
+        new("_kUnlockcost", ConfigKind.Raw, Optional: false),
     });
 
     /// <summary>

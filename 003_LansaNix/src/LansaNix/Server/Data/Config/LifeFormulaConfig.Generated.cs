@@ -82,22 +82,22 @@ public readonly record struct LifeFormulaConfig(System.Text.Json.JsonElement Row
     /// The order here follows the property order above, not alphabetical order; each name and kind
     /// must match its property's attribute.
     /// </summary>
-    public static ConfigTableInfo Info { get; } = new(TableName, hasConstantCountCheck: false, endiannessSensitive: false, new ConfigFieldInfo[]
+    public static ConfigTableInfo Info { get; } = new(TableName, Optional: false, Grouped: false, new ConfigFieldInfo[]
     {
-        new("_iFormulaId", ConfigKind.Integral, optional: false),
-        new("_iJobId", ConfigKind.Integral, optional: false),
-        new("_iSuccessOutput", ConfigKind.IntRows, optional: false),
-        new("_iUnlockCondition", ConfigKind.Integral, optional: false),
-        new("_kMultiverseArray", ConfigKind.Ints, optional: false),
-        new("_kUnlockCost", ConfigKind.IntRows, optional: false),
-        new("_kcost", ConfigKind.IntRows, optional: false),
-        new("_iFormulaName", ConfigKind.Raw, optional: false),
-        new("_iDescription", ConfigKind.Raw, optional: false),
-        new("_iVitalitycost", ConfigKind.Integral, optional: false),
-        new("_iTime", ConfigKind.Integral, optional: false),
-        new("_iEXPgained", ConfigKind.Integral, optional: false),
-        new("_iQuality", ConfigKind.Integral, optional: false),
-        new("_kFormulaIcon", ConfigKind.Text, optional: false),
+        new("_iFormulaId", ConfigKind.Integral, Optional: false),
+        new("_iJobId", ConfigKind.Integral, Optional: false),
+        new("_iSuccessOutput", ConfigKind.IntRows, Optional: false),
+        new("_iUnlockCondition", ConfigKind.Integral, Optional: false),
+        new("_kMultiverseArray", ConfigKind.Ints, Optional: false),
+        new("_kUnlockCost", ConfigKind.IntRows, Optional: false),
+        new("_kcost", ConfigKind.IntRows, Optional: false),
+        new("_iFormulaName", ConfigKind.Raw, Optional: false),
+        new("_iDescription", ConfigKind.Raw, Optional: false),
+        new("_iVitalitycost", ConfigKind.Integral, Optional: false),
+        new("_iTime", ConfigKind.Integral, Optional: false),
+        new("_iEXPgained", ConfigKind.Integral, Optional: false),
+        new("_iQuality", ConfigKind.Integral, Optional: false),
+        new("_kFormulaIcon", ConfigKind.Text, Optional: false),
     });
 
     /// <summary>

@@ -13,5 +13,5 @@ public readonly record struct LifeGameConfig(System.Text.Json.JsonElement Row) :
 
     public static LifeGameConfig? Get(GameData data, long id) { if (data.Row(TableName, id) is { } row) return new LifeGameConfig(row); return null; }
     public static IEnumerable<LifeGameConfig> All(GameData data) => data.Table(TableName).Values.Select(row => new LifeGameConfig(row));
-    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, GearOrigin: false, Unauthored: false, [new("_iDuration", ConfigKind.Integral)]);
+    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, Optional: false, Grouped: false, [new("_iDuration", ConfigKind.Integral)]);
 }

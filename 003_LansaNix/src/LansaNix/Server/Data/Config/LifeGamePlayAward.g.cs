@@ -13,5 +13,5 @@ public readonly record struct LifeGamePlayAward(System.Text.Json.JsonElement Row
 
     public static LifeGamePlayAward? Get(GameData data, long id) { if (data.Row(TableName, id) is { } row) return new LifeGamePlayAward(row); return null; }
     public static IEnumerable<LifeGamePlayAward> All(GameData data) => data.Table(TableName).Values.Select(row => new LifeGamePlayAward(row));
-    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, GearOrigin: false, Unauthored: false, [new("_iExtraAwardNum", ConfigKind.Integral)]);
+    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, Optional: false, Grouped: false, [new("_iExtraAwardNum", ConfigKind.Integral)]);
 }

@@ -18,5 +18,5 @@ public readonly record struct LifeJobConfig(System.Text.Json.JsonElement Row) : 
 
     public static LifeJobConfig? Get(GameData data, long id) { if (data.Row(TableName, id) is { } row) return new LifeJobConfig(row); return null; }
     public static IEnumerable<LifeJobConfig> All(GameData data) => data.Table(TableName).Values.Select(row => new LifeJobConfig(row));
-    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, GearOrigin: false, Unauthored: false, [new("_iChangeConsume", ConfigKind.IntRows), new("_iCondition", ConfigKind.Integral), new("_iDescription", ConfigKind.Ints), new("_iType", ConfigKind.Integral), new("_iID", ConfigKind.Integral), new("_iName", ConfigKind.Ints)]);
+    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, Optional: false, Grouped: false, [new("_iChangeConsume", ConfigKind.IntRows), new("_iCondition", ConfigKind.Integral), new("_iDescription", ConfigKind.Ints), new("_iType", ConfigKind.Integral), new("_iID", ConfigKind.Integral), new("_iName", ConfigKind.Ints)]);
 }

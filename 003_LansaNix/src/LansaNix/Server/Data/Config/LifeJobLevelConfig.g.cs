@@ -17,5 +17,5 @@ public readonly record struct LifeJobLevelConfig(System.Text.Json.JsonElement Ro
 
     public static LifeJobLevelConfig? Get(GameData data, long id) { if (data.Row(TableName, id) is { } row) return new LifeJobLevelConfig(row); return null; }
     public static IEnumerable<LifeJobLevelConfig> All(GameData data) => data.Table(TableName).Values.Select(row => new LifeJobLevelConfig(row));
-    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, GearOrigin: false, Unauthored: false, [new("_iCondition", ConfigKind.Integral), new("_iJobId", ConfigKind.Integral), new("_iLevel", ConfigKind.Integral), new("_iNextNeedExp", ConfigKind.Integral), new("_kMultiverseArray", ConfigKind.Ints)]);
+    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, Optional: false, Grouped: false, [new("_iCondition", ConfigKind.Integral), new("_iJobId", ConfigKind.Integral), new("_iLevel", ConfigKind.Integral), new("_iNextNeedExp", ConfigKind.Integral), new("_kMultiverseArray", ConfigKind.Ints)]);
 }

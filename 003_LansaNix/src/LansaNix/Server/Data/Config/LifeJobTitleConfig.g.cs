@@ -18,5 +18,5 @@ public readonly record struct LifeJobTitleConfig(System.Text.Json.JsonElement Ro
 
     public static LifeJobTitleConfig? Get(GameData data, long id) { if (data.Row(TableName, id) is { } row) return new LifeJobTitleConfig(row); return null; }
     public static IEnumerable<LifeJobTitleConfig> All(GameData data) => data.Table(TableName).Values.Select(row => new LifeJobTitleConfig(row));
-    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, GearOrigin: false, Unauthored: false, [new("_iCondition", ConfigKind.Integral), new("_iID", ConfigKind.Integral), new("_iJobId", ConfigKind.Integral), new("_iLevel", ConfigKind.Integral), new("_iSlotId", ConfigKind.Integral), new("_kUnlockcost", ConfigKind.IntRows)]);
+    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, Optional: false, Grouped: false, [new("_iCondition", ConfigKind.Integral), new("_iID", ConfigKind.Integral), new("_iJobId", ConfigKind.Integral), new("_iLevel", ConfigKind.Integral), new("_iSlotId", ConfigKind.Integral), new("_kUnlockcost", ConfigKind.IntRows)]);
 }

@@ -14,5 +14,5 @@ public readonly record struct LifeMagicFoodAttrConfig(System.Text.Json.JsonEleme
 
     public static LifeMagicFoodAttrConfig? Get(GameData data, long id) { if (data.Row(TableName, id) is { } row) return new LifeMagicFoodAttrConfig(row); return null; }
     public static IEnumerable<LifeMagicFoodAttrConfig> All(GameData data) => data.Table(TableName).Values.Select(row => new LifeMagicFoodAttrConfig(row));
-    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, GearOrigin: false, Unauthored: false, [new("_kAttrs", ConfigKind.IntRows), new("_kLimit", ConfigKind.Integral)]);
+    public static ConfigTableInfo Info { get; } = new ConfigTableInfo(TableName, Optional: false, Grouped: false, [new("_kAttrs", ConfigKind.IntRows), new("_kLimit", ConfigKind.Integral)]);
 }

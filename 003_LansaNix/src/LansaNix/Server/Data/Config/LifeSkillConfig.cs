@@ -73,19 +73,19 @@ public readonly record struct LifeSkillConfig(JsonElement Row)
 
     /// <summary>Schema metadata for this table.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        TableName: "LifeSkillConfig",
-        IsCollection: false,
-        IsLocalized: false,
-        Columns:
+        Name: "LifeSkillConfig",
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new ConfigFieldInfo(ColumnName: "_iDescription", Kind: ConfigKind.Ints, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iFuctionType", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iGroup", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iID", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iLevel", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iProbability", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_kFuctionDatas", Kind: ConfigKind.Ints, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_kFuctionExtraData", Kind: ConfigKind.Ints, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_kSkillTags", Kind: ConfigKind.Ints, IsArray: false),
+            new ConfigFieldInfo(Name: "_iDescription", Kind: ConfigKind.Ints, Optional: false),
+            new ConfigFieldInfo(Name: "_iFuctionType", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iGroup", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iID", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iLevel", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iProbability", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_kFuctionDatas", Kind: ConfigKind.Ints, Optional: false),
+            new ConfigFieldInfo(Name: "_kFuctionExtraData", Kind: ConfigKind.Ints, Optional: false),
+            new ConfigFieldInfo(Name: "_kSkillTags", Kind: ConfigKind.Ints, Optional: false),
         ]);
 }

@@ -57,15 +57,15 @@ public readonly record struct LifeSkillSlots(JsonElement Row)
 
     /// <summary>Schema metadata for this table.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        TableName: "LifeSkillSlots",
-        IsCollection: false,
-        IsLocalized: false,
-        Columns:
+        Name: "LifeSkillSlots",
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new ConfigFieldInfo(ColumnName: "_iID", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iJobId", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iSort", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_kRefreshcost", Kind: ConfigKind.IntRows, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_kSkillpool", Kind: ConfigKind.IntRows, IsArray: false),
+            new ConfigFieldInfo(Name: "_iID", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iJobId", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iSort", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_kRefreshcost", Kind: ConfigKind.IntRows, Optional: false),
+            new ConfigFieldInfo(Name: "_kSkillpool", Kind: ConfigKind.IntRows, Optional: false),
         ]);
 }

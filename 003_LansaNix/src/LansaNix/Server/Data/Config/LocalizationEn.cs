@@ -43,12 +43,12 @@ public readonly record struct LocalizationEn(JsonElement Row)
 
     /// <summary>Schema metadata for this table.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        TableName: "Localization_en",
-        IsCollection: false,
-        IsLocalized: false,
-        Columns:
+        Name: "Localization_en",
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new ConfigFieldInfo(ColumnName: "_iID", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_kDes", Kind: ConfigKind.Text, IsArray: false),
+            new ConfigFieldInfo(Name: "_iID", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_kDes", Kind: ConfigKind.Text, Optional: false),
         ]);
 }

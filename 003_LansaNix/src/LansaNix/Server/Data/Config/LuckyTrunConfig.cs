@@ -47,13 +47,13 @@ public readonly record struct LuckyTrunConfig(JsonElement Row)
 
     /// <summary>Schema metadata for this table.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        TableName: "LuckyTrunConfig",
-        IsCollection: false,
-        IsLocalized: false,
-        Columns:
+        Name: "LuckyTrunConfig",
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new ConfigFieldInfo(ColumnName: "_iAward", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iID", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iweight", Kind: ConfigKind.Integral, IsArray: false),
+            new ConfigFieldInfo(Name: "_iAward", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iID", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iweight", Kind: ConfigKind.Integral, Optional: false),
         ]);
 }

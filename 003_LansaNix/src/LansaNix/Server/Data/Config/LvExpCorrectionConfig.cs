@@ -44,12 +44,12 @@ public readonly record struct LvExpCorrectionConfig(JsonElement Row)
 
     /// <summary>Schema metadata for this table.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        TableName: "LvExpCorrectionConfig",
-        IsCollection: false,
-        IsLocalized: false,
-        Columns:
+        Name: "LvExpCorrectionConfig",
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new ConfigFieldInfo(ColumnName: "_iBaseLvGap", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iLvDifferenceCorrection", Kind: ConfigKind.Integral, IsArray: false),
+            new ConfigFieldInfo(Name: "_iBaseLvGap", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iLvDifferenceCorrection", Kind: ConfigKind.Integral, Optional: false),
         ]);
 }

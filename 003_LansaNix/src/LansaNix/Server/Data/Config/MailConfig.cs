@@ -65,17 +65,17 @@ public readonly record struct MailConfig(JsonElement Row)
 
     /// <summary>Schema metadata for this table.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        TableName: "MailConfig",
-        IsCollection: false,
-        IsLocalized: false,
-        Columns:
+        Name: "MailConfig",
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new ConfigFieldInfo(ColumnName: "_iAward", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iContent", Kind: ConfigKind.Raw, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iID", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iTimerMethod", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iTitle", Kind: ConfigKind.Raw, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_iType", Kind: ConfigKind.Integral, IsArray: false),
-            new ConfigFieldInfo(ColumnName: "_kTimes", Kind: ConfigKind.Integral, IsArray: false),
+            new ConfigFieldInfo(Name: "_iAward", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iContent", Kind: ConfigKind.Raw, Optional: false),
+            new ConfigFieldInfo(Name: "_iID", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iTimerMethod", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_iTitle", Kind: ConfigKind.Raw, Optional: false),
+            new ConfigFieldInfo(Name: "_iType", Kind: ConfigKind.Integral, Optional: false),
+            new ConfigFieldInfo(Name: "_kTimes", Kind: ConfigKind.Integral, Optional: false),
         ]);
 }

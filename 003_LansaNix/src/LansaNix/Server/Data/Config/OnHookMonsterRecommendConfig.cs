@@ -31,7 +31,7 @@ public readonly record struct OnHookMonsterRecommendConfig(JsonElement Row)
 
     /// <summary>Static schema information for the dump and validator.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        "OnHookMonsterRecommendConfig", Optional: true, Array: false,
+        "OnHookMonsterRecommendConfig", Optional: true, Grouped: false,
         [
             new ConfigFieldInfo("_iMonsterID", ConfigKind.Integral),
             new ConfigFieldInfo("_iMapID", ConfigKind.Ints),

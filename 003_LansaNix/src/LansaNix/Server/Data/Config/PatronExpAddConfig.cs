@@ -27,7 +27,7 @@ public readonly record struct PatronExpAddConfig(JsonElement Row)
 
     /// <summary>Static schema information for the dump and validator.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        "PatronExpAddConfig", Optional: false, Array: false,
+        "PatronExpAddConfig", Optional: false, Grouped: false,
         [
             new ConfigFieldInfo("_iBaseLvGap", ConfigKind.Integral),
             new ConfigFieldInfo("_iPursueExpAdditionPercent", ConfigKind.Integral),

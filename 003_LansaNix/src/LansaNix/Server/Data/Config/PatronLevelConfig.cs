@@ -31,7 +31,7 @@ public readonly record struct PatronLevelConfig(JsonElement Row)
 
     /// <summary>Static schema information for the dump and validator.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        "PatronLevelConfig", Optional: false, Array: false,
+        "PatronLevelConfig", Optional: false, Grouped: false,
         [
             new ConfigFieldInfo("_iPatronExp", ConfigKind.Integral),
             new ConfigFieldInfo("_iPatronLv", ConfigKind.Integral),

@@ -31,7 +31,7 @@ public readonly record struct PatronRuneConfig(JsonElement Row)
 
     /// <summary>Static schema information for the dump and validator.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        "PatronRuneConfig", Optional: false, Array: false,
+        "PatronRuneConfig", Optional: false, Grouped: false,
         [
             new ConfigFieldInfo("_iID", ConfigKind.Integral),
             new ConfigFieldInfo("_iSeasonPower", ConfigKind.Integral),

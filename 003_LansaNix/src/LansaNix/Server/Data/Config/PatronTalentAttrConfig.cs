@@ -23,7 +23,7 @@ public readonly record struct PatronTalentAttrConfig(JsonElement Row)
 
     /// <summary>Static schema information for the dump and validator.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        "PatronTalentAttrConfig", Optional: false, Array: false,
+        "PatronTalentAttrConfig", Optional: false, Grouped: false,
         [
             new ConfigFieldInfo("_kAttrs", ConfigKind.IntRows),
         ]);

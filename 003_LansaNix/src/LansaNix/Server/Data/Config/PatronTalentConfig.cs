@@ -43,7 +43,7 @@ public readonly record struct PatronTalentConfig(JsonElement Row)
 
     /// <summary>Static schema information for the dump and validator.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        "PatronTalentConfig", Optional: false, Array: false,
+        "PatronTalentConfig", Optional: false, Grouped: false,
         [
             new ConfigFieldInfo("_iID", ConfigKind.Integral),
             new ConfigFieldInfo("_iMaxLevel", ConfigKind.Integral),

@@ -27,7 +27,7 @@ public readonly record struct PatronTalentGroupConfig(JsonElement Row)
 
     /// <summary>Static schema information for the dump and validator.</summary>
     public static ConfigTableInfo Info { get; } = new(
-        "PatronTalentGroupConfig", Optional: false, Array: false,
+        "PatronTalentGroupConfig", Optional: false, Grouped: false,
         [
             new ConfigFieldInfo("_iID", ConfigKind.Integral),
             new ConfigFieldInfo("_kTanlentPoints", ConfigKind.Ints),

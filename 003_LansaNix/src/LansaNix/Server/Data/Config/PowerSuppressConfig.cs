@@ -28,8 +28,8 @@ public readonly record struct PowerSuppressConfig(JsonElement Row)
 
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Versioned: false,
+        Optional: false,
+        Grouped: false,
         [
             new ConfigFieldInfo("_kApplicableBuff", ConfigKind.Ints),
             new ConfigFieldInfo("_kApplicableLevel", ConfigKind.Ints),

@@ -36,8 +36,8 @@ public readonly record struct ProductConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Versioned: false,
+        Optional: false,
+        Grouped: false,
         [
             new ConfigFieldInfo("_iAward", ConfigKind.Integral),
             new ConfigFieldInfo("_iID", ConfigKind.Integral),

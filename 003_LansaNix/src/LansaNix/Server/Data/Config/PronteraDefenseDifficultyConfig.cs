@@ -46,8 +46,8 @@ public readonly record struct PronteraDefenseDifficultyConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Versioned: false,
+        Optional: false,
+        Grouped: false,
         [
             new ConfigFieldInfo("_iId", ConfigKind.Integral),
             new ConfigFieldInfo("_iKillAcive", ConfigKind.Integral),

@@ -34,8 +34,8 @@ public readonly record struct PronteraDefenseGuildPrepConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Versioned: false,
+        Optional: false,
+        Grouped: false,
         [
             new ConfigFieldInfo("_iId", ConfigKind.Integral),
             new ConfigFieldInfo("_iExp", ConfigKind.Integral),

@@ -35,8 +35,8 @@ public readonly record struct PronteraDefenseIntensityConfig(JsonElement Row)
     /// </summary>
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        Versioned: false,
+        Optional: false,
+        Grouped: false,
         [
             new ConfigFieldInfo("_iId", ConfigKind.Integral),
             new ConfigFieldInfo("_iTime", ConfigKind.Ints),

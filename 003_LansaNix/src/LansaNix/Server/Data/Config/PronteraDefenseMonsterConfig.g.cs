@@ -28,13 +28,13 @@ public readonly record struct PronteraDefenseMonsterConfig(JsonElement Row)
     }
 
     public static ConfigTableInfo Info { get; } = new(
-        tableName: TableName,
-        hasKey: false,
-        hasUnderscoreKey: false,
-        fields:
+        Name: TableName,
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new("_iDifficulty", ConfigKind.Integral, IsKey: false),
-            new("_iId", ConfigKind.Integral, IsKey: false),
-            new("_iNpcId", ConfigKind.Integral, IsKey: false),
+            new("_iDifficulty", ConfigKind.Integral, Optional: false),
+            new("_iId", ConfigKind.Integral, Optional: false),
+            new("_iNpcId", ConfigKind.Integral, Optional: false),
         ]);
 }

@@ -34,15 +34,15 @@ public readonly record struct PronteraDefensePointConfig(JsonElement Row)
     }
 
     public static ConfigTableInfo Info { get; } = new(
-        tableName: TableName,
-        hasKey: false,
-        hasUnderscoreKey: false,
-        fields:
+        Name: TableName,
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new("_iDifficulty", ConfigKind.Integral, IsKey: false),
-            new("_iId", ConfigKind.Integral, IsKey: false),
-            new("_iMapId", ConfigKind.Integral, IsKey: false),
-            new("_iPointId", ConfigKind.Ints, IsKey: false),
-            new("_iRoundMonster", ConfigKind.IntRows, IsKey: false),
+            new("_iDifficulty", ConfigKind.Integral, Optional: false),
+            new("_iId", ConfigKind.Integral, Optional: false),
+            new("_iMapId", ConfigKind.Integral, Optional: false),
+            new("_iPointId", ConfigKind.Ints, Optional: false),
+            new("_iRoundMonster", ConfigKind.IntRows, Optional: false),
         ]);
 }

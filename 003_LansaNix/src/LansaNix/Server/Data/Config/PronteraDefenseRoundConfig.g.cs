@@ -28,13 +28,13 @@ public readonly record struct PronteraDefenseRoundConfig(JsonElement Row)
     }
 
     public static ConfigTableInfo Info { get; } = new(
-        tableName: TableName,
-        hasKey: false,
-        hasUnderscoreKey: false,
-        fields:
+        Name: TableName,
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new("_iId", ConfigKind.Integral, IsKey: false),
-            new("_iMapId", ConfigKind.Integral, IsKey: false),
-            new("_iRoundId", ConfigKind.Integral, IsKey: false),
+            new("_iId", ConfigKind.Integral, Optional: false),
+            new("_iMapId", ConfigKind.Integral, Optional: false),
+            new("_iRoundId", ConfigKind.Integral, Optional: false),
         ]);
 }

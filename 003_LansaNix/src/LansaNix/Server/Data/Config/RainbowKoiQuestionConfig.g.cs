@@ -25,12 +25,12 @@ public readonly record struct RainbowKoiQuestionConfig(JsonElement Row)
     }
 
     public static ConfigTableInfo Info { get; } = new(
-        tableName: TableName,
-        hasKey: false,
-        hasUnderscoreKey: false,
-        fields:
+        Name: TableName,
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new("_iID", ConfigKind.Integral, IsKey: false),
-            new("_iQuestionAnswer", ConfigKind.Integral, IsKey: false),
+            new("_iID", ConfigKind.Integral, Optional: false),
+            new("_iQuestionAnswer", ConfigKind.Integral, Optional: false),
         ]);
 }

@@ -28,13 +28,13 @@ public readonly record struct RainbowKoiRewardConfig(JsonElement Row)
     }
 
     public static ConfigTableInfo Info { get; } = new(
-        tableName: TableName,
-        hasKey: false,
-        hasUnderscoreKey: false,
-        fields:
+        Name: TableName,
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new("_iAward", ConfigKind.Integral, IsKey: false),
-            new("_iID", ConfigKind.Integral, IsKey: false),
-            new("_iRank", ConfigKind.Integral, IsKey: false),
+            new("_iAward", ConfigKind.Integral, Optional: false),
+            new("_iID", ConfigKind.Integral, Optional: false),
+            new("_iRank", ConfigKind.Integral, Optional: false),
         ]);
 }

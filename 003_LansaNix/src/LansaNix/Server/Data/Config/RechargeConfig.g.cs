@@ -34,15 +34,15 @@ public readonly record struct RechargeConfig(JsonElement Row)
     }
 
     public static ConfigTableInfo Info { get; } = new(
-        tableName: TableName,
-        hasKey: false,
-        hasUnderscoreKey: false,
-        fields:
+        Name: TableName,
+        Optional: false,
+        Grouped: false,
+        Fields:
         [
-            new("_iID", ConfigKind.Integral, IsKey: false),
-            new("_iPlatform", ConfigKind.Integral, IsKey: false),
-            new("_kAward", ConfigKind.Ints, IsKey: false),
-            new("_kAwardBonus", ConfigKind.Ints, IsKey: false),
-            new("_kFirstChargeAward", ConfigKind.Ints, IsKey: false),
+            new("_iID", ConfigKind.Integral, Optional: false),
+            new("_iPlatform", ConfigKind.Integral, Optional: false),
+            new("_kAward", ConfigKind.Ints, Optional: false),
+            new("_kAwardBonus", ConfigKind.Ints, Optional: false),
+            new("_kFirstChargeAward", ConfigKind.Ints, Optional: false),
         ]);
 }

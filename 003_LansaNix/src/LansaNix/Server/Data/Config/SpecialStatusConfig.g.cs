@@ -25,8 +25,8 @@ public readonly record struct SpecialStatusConfig(System.Text.Json.JsonElement R
 
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        NoValue: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iID", ConfigKind.Integral),
             new("_iStaggerType", ConfigKind.Integral),

@@ -37,8 +37,8 @@ public readonly record struct SpecialStatusDecay(System.Text.Json.JsonElement Ro
 
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        NoValue: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iDecayRatio", ConfigKind.Integral),
             new("_iDecayType", ConfigKind.Integral),

@@ -40,8 +40,8 @@ public readonly record struct StallSystemItem(System.Text.Json.JsonElement Row)
 
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        NoValue: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iBuyLimit", ConfigKind.Integral),
             new("_iID", ConfigKind.Integral),

@@ -31,8 +31,8 @@ public readonly record struct StallSystemTrigger(System.Text.Json.JsonElement Ro
 
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        NoValue: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iID", ConfigKind.Integral),
             new("_kCond", ConfigKind.IntRows),

@@ -22,8 +22,8 @@ public readonly record struct StateExclusionConfig(System.Text.Json.JsonElement 
 
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        NoValue: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iID", ConfigKind.Integral),
             new("_iSpecialStatusID", ConfigKind.Integral),

@@ -28,8 +28,8 @@ public readonly record struct StrengthenEffectTable(System.Text.Json.JsonElement
 
     public static ConfigTableInfo Info { get; } = new(
         TableName,
-        Singleton: false,
-        NoValue: false,
+        Optional: false,
+        Grouped: false,
         [
             new("_iEffectLev", ConfigKind.Integral),
             new("_iID", ConfigKind.Integral),
