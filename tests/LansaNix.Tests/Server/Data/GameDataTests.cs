@@ -1,6 +1,7 @@
 using LansaNix.Server;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
+using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 
 namespace LansaNix.Tests.Server.Data;
@@ -50,5 +51,17 @@ public class GameDataTests : IDisposable
         Assert.Equal([(103L, 2.0)], GameData.Pairs(data.Row("AttributeConversionConfig", 2)!.Value, "_kAttribute1"));
         Assert.Null(data.Row("AttributeConversionConfig", 0));
         Assert.Equal("Poring", data.TextOf(System.Text.Json.JsonSerializer.SerializeToElement("波利")));
+    }
+
+    [Fact]
+    public async Task Preload_stops_start_up_when_a_row_does_not_hold_the_shape_its_view_reads()
+    {
+        var data = Load();
+        await new GameDataPreload(data, NullLogger<GameDataPreload>.Instance).StartAsync(default);
+
+        File.WriteAllText(Path.Combine(_dir, "config", "JobConfig.json"), """{"1000":{"_iID":"novice"}}""");
+        var error = await Assert.ThrowsAsync<ConfigValidationException>(() =>
+            new GameDataPreload(Load(), NullLogger<GameDataPreload>.Instance).StartAsync(default));
+        Assert.Contains("JobConfig._iID", error.Message);
     }
 }

@@ -178,8 +178,8 @@ public sealed partial class WorldData(
                 return _clientGaps;
             }
             using var doc = JsonDocument.Parse(File.ReadAllBytes(path));
-            ReadClientGapList(doc.RootElement, "missing", _clientGaps.Scenes);
-            ReadClientGapList(doc.RootElement, "unloadableModules", _clientGaps.Modules);
+            ReadClientGapList(doc.RootElement, "Missing", _clientGaps.Scenes);
+            ReadClientGapList(doc.RootElement, "UnloadableModules", _clientGaps.Modules);
             return _clientGaps;
         }
     }

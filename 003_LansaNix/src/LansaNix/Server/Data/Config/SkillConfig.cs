@@ -233,6 +233,13 @@ public readonly record struct SkillConfig(JsonElement Row)
     [ConfigField("_kDescData")]
     public string[] DescData => ConfigValue.Texts(Row, "_kDescData");
 
+    /// <summary>The <paramref name="index"/>th description value as a whole number; 0 when it is missing or not a number.</summary>
+    public long DescInt(int index) =>
+        DescData is var values && index < values.Length
+            && double.TryParse(values[index], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value)
+            ? (long)value
+            : 0;
+
     [ConfigField("_kEnergyInfo")]
     public JsonElement? EnergyInfo => ConfigValue.Raw(Row, "_kEnergyInfo");
 
