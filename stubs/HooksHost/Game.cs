@@ -83,6 +83,16 @@ public static class Game
         hud.WriteImageToDynamic();
         Console.WriteLine("host: HUD plate written " + (hud.Dynamic == null ? "nothing" : hud.Dynamic.width + "x" + hud.Dynamic.height));
 
+        // Pictures the game sets, and the voice switch it reads.
+        var banner = new GameObject("Banner", typeof(RectTransform), typeof(RawImage)).GetComponent<RawImage>();
+        banner.texture = new Texture2D(8, 8) { name = "login_bg" };
+        var logo = new GameObject("Logo", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        var sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f));
+        sprite.name = "login_logo";
+        logo.sprite = sprite;
+        logo.material = new Material(Shader.Find("UI/Default")) { mainTexture = new Texture2D(8, 8) { name = "login_bg" } };
+        Console.WriteLine("host: banner " + banner.texture.width + " logo " + logo.sprite.texture.width + " material " + logo.material.mainTexture.width + " voice UI " + LA_Utils.Obf_f);
+
         // Voice: the game's voice adapter as Lua's VoiceCall_Util drives it, mic and speaker
         // muted (the sound devices are the game machine's).
         var voice = new VoiceCallAdapter();

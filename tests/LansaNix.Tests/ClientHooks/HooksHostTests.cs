@@ -30,6 +30,27 @@ public class HooksHostTests
         return output;
     }
 
+    // A grey square PNG, 8-bit RGB.
+    static byte[] Png(int size)
+    {
+        static byte[] Chunk(string type, byte[] body)
+        {
+            byte[] head = [.. BitConverter.GetBytes(body.Length).Reverse(), .. Encoding.ASCII.GetBytes(type)];
+            uint crc = 0xffffffff;
+            foreach (byte b in head[4..].Concat(body))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
+            }
+            return [.. head, .. body, .. BitConverter.GetBytes(~crc).Reverse()];
+        }
+        var raw = new MemoryStream();
+        using (var z = new System.IO.Compression.ZLibStream(raw, System.IO.Compression.CompressionLevel.Fastest, true))
+            for (int y = 0; y < size; y++) z.Write([0, .. Enumerable.Repeat((byte)128, size * 3)]);
+        byte[] header = [.. BitConverter.GetBytes(size).Reverse(), .. BitConverter.GetBytes(size).Reverse(), 8, 2, 0, 0, 0];
+        return [137, 80, 78, 71, 13, 10, 26, 10, .. Chunk("IHDR", header), .. Chunk("IDAT", raw.ToArray()), .. Chunk("IEND", [])];
+    }
+
     [Fact]
     public void The_patched_game_runs_each_hook()
     {
@@ -37,6 +58,9 @@ public class HooksHostTests
         string map = Path.Combine(game.Dir, "loc_en.tsv");
         File.WriteAllText(map, "确定\tConfirm the selection now\n登录\tLog in\n");
         ClientPatch.Apply(game.Dir, StandInGame.Hooks, locMap: map, voice: true);
+        Directory.CreateDirectory(Path.Combine(game.Dir, "lansanix/textures"));
+        File.WriteAllBytes(Path.Combine(game.Dir, "lansanix/textures/login_bg.png"), Png(32));
+        File.WriteAllBytes(Path.Combine(game.Dir, "lansanix/textures/login_logo.png"), Png(16));
 
         string output = Host(game.Dir);
 
@@ -51,6 +75,7 @@ public class HooksHostTests
         Assert.Contains("(auto-size True)", output);
         Assert.Contains("host: login 'Log in' text 5001 'Confirm the selection now' HUD cell 'Confirm the selection now'", output);
         Assert.Contains("host: HUD plate written 32x32", output);
+        Assert.Contains("host: banner 32 logo 16 material 32 voice UI True", output);
         Assert.Contains("[LansaNix.Voice] join 101: ticket requested", output);
         Assert.Contains("host: game sent 77015", output);
         Assert.Contains("lua: VoiceCall_Util.OnJoinChannel(101", output);
