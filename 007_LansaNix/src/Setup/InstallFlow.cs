@@ -75,7 +75,7 @@ internal static class InstallFlow
         // runs.
         if (!update && options.Only == null && Ui.Interactive && Ui.Confirm("Start playing on your own server now?", true))
         {
-            return await Flows.PlayLocalAsync(new OptionsWithClient(options, folder).Value, restart: false);
+            return await Flows.PlayLocalAsync(new OptionsWithClient(options, folder).Value, host: false);
         }
         Ui.PauseIfOwnConsole();
         return 0;
