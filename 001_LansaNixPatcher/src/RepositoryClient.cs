@@ -100,6 +100,9 @@ public sealed class PatcherException : Exception
     public PatcherException(string message, Exception? inner = null) : base(message, inner)
     {
     }
+
+    /// <summary>Set when the update was refused because it could not be trusted.</summary>
+    public bool Trust { get; init; }
 }
 
 public static class SelfUpdate

@@ -1,7 +1,5 @@
 namespace LansaNix.Patcher;
 
-using LansaNix.Patcher.Models;
-
 /// <summary>Snapshot of the updater's view of one release cycle.</summary>
 public sealed record UpdateCheck(
     ChannelInfo Channel,

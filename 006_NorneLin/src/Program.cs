@@ -13,6 +13,7 @@ internal static class Program
     private static async Task<int> Main(string[] args)
     {
         var launcherPath = GetArg(args, "--launcher");
+        var manifestUrl = GetArg(args, "--manifest") ?? ManifestUrl;
 
         if (string.IsNullOrWhiteSpace(launcherPath))
             launcherPath = Path.Combine(AppContext.BaseDirectory, "CyroVio3Launcher.exe");
@@ -27,10 +28,10 @@ internal static class Program
             Directory.CreateDirectory(Path.GetDirectoryName(logPath)!);
             await Log(logPath, "Vérification des mises à jour.");
 
-            using var response = await Http.GetAsync(ManifestUrl);
+            using var response = await Http.GetAsync(manifestUrl);
             response.EnsureSuccessStatusCode();
 
-            await using var manifestStream = await response.Content.ReadAsStreamAsync();
+            using var manifestStream = await response.Content.ReadAsStreamAsync();
 
             var manifest = await JsonSerializer.DeserializeAsync<UpdateManifest>(
                 manifestStream,
@@ -69,19 +70,18 @@ internal static class Program
                 if (!needsUpdate)
                     continue;
 
-                var fileUrl =
-                    "http://203.0.113.10/launcher/" +
-                    string.Join("/", relative.Split('/').Select(Uri.EscapeDataString));
+                var fileUrl = new Uri(new Uri(manifestUrl),
+                    string.Join("/", relative.Split('/').Select(Uri.EscapeDataString)));
 
                 var bytes = await Http.GetByteArrayAsync(fileUrl);
-                var actualHash = Convert.ToHexString(SHA256.HashData(bytes));
+                var actualHash = BitConverter.ToString(SHA256.Create().ComputeHash(bytes)).Replace("-", "");
 
                 if (!actualHash.Equals(item.Sha256, StringComparison.OrdinalIgnoreCase))
                     throw new InvalidDataException($"SHA-256 incorrect pour {relative}");
 
                 var temp = destination + ".frodownload";
                 Directory.CreateDirectory(Path.GetDirectoryName(destination)!);
-                await File.WriteAllBytesAsync(temp, bytes);
+                File.WriteAllBytes(temp, bytes);
 
                 pending.Add(new PendingFile(destination, temp, relative));
             }
@@ -92,7 +92,7 @@ internal static class Program
 
                 foreach (var file in pending)
                 {
-                    File.Move(file.TempPath, file.Destination, true);
+                    File.Delete(file.Destination); File.Move(file.TempPath, file.Destination);
                     await Log(logPath, "Mis à jour : " + file.RelativePath);
                 }
             }
@@ -160,18 +160,18 @@ internal static class Program
 
     private static async Task<string> HashFile(string path)
     {
-        await using var stream = File.OpenRead(path);
-        var hash = await SHA256.HashDataAsync(stream);
-        return Convert.ToHexString(hash);
+        using var stream = File.OpenRead(path);
+        var hash = await Task.Run(() => SHA256.Create().ComputeHash(stream));
+        return BitConverter.ToString(hash).Replace("-", "");
     }
 
     private static async Task Log(string path, string message)
     {
         try
         {
-            await File.AppendAllTextAsync(
+            await Task.Run(() => File.AppendAllText(
                 path,
-                $"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] {message}{Environment.NewLine}");
+                $"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] {message}{Environment.NewLine}"));
         }
         catch
         {

@@ -1,0 +1,94 @@
+using System.Diagnostics;
+using LansaNix.Patcher;
+using LansaNix.Tests.Patcher;
+
+namespace LansaNix.Tests.NorneLin;
+
+/// <summary>NorneLin (net48, WinForms) run under Mono with Xvfb, against a manifest host on loopback.</summary>
+public class NorneLinTests
+{
+    static string Exe()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        var configuration = dir.Parent!.Name;
+        while (!File.Exists(Path.Combine(dir.FullName, "LansaNix.slnx"))) dir = dir.Parent!;
+        return Path.Combine(dir.FullName, "006_NorneLin", "bin", configuration, "net48", "NorneLin.exe");
+    }
+
+    // Waits for NorneLin to end; if its error box shows first, prints "box" and closes it.
+    const string Script = """
+        mono "$0" --launcher "$1" --manifest "$2" & p=$!
+        for i in $(seq 60); do
+          kill -0 $p 2>/dev/null || exit 0
+          xwininfo -root -tree | grep -q '"French Ragnarok Online 3"' && { echo box; kill $p; exit 0; }
+          sleep 0.5
+        done
+        kill $p; exit 1
+        """;
+
+    /// <summary>Serves a manifest of (path, sha256) pairs, runs NorneLin, and returns its log and whether its box showed.</summary>
+    static (string Log, bool Box) Run(string site, string launcher, params (string Path, string Sha256)[] files)
+    {
+        var items = files.Select(f => $$"""{"path":"{{f.Path}}","sha256":"{{f.Sha256}}"}""");
+        File.WriteAllText(Path.Combine(site, "launcher", "manifest.json"), $$"""{"version":"2","files":[{{string.Join(",", items)}}]}""");
+        var home = Temp.Folder();
+        using var server = new FolderServer(site);
+        var start = new ProcessStartInfo("xvfb-run", ["-a", "sh", "-c", Script, Exe(), launcher, new Uri(server.Uri, "launcher/manifest.json").ToString()])
+            { RedirectStandardOutput = true, Environment = { ["XDG_DATA_HOME"] = home } };
+        using var process = Process.Start(start)!;
+        var output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        Assert.Equal(0, process.ExitCode);
+        return (File.ReadAllText(Path.Combine(home, "CyroVio3Launcher", "updater.log")), output.Contains("box"));
+    }
+
+    static (string Site, string App, string Launcher) Folders()
+    {
+        string site = Temp.Folder(), app = Temp.Folder();
+        Directory.CreateDirectory(Path.Combine(site, "launcher", "data"));
+        File.WriteAllText(Path.Combine(site, "launcher", "data", "new.txt"), "new");
+        File.WriteAllText(Path.Combine(app, "same.txt"), "same");
+        var launcher = Path.Combine(app, "launcher.sh");
+        File.WriteAllText(launcher, "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/started.txt\"\n");
+        File.SetUnixFileMode(launcher, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        return (site, app, launcher);
+    }
+
+    static string Started(string app)
+    {
+        var started = Path.Combine(app, "started.txt");
+        SpinWait.SpinUntil(() => File.Exists(started) && new FileInfo(started).Length > 0, 5000);
+        return File.ReadAllText(started).Trim();
+    }
+
+    static readonly string NewSha = Hashing.Sha256Hex("new"u8), SameSha = Hashing.Sha256Hex("same"u8);
+
+    [Fact]
+    public void Updates_the_files_that_differ_then_starts_the_launcher()
+    {
+        var (site, app, launcher) = Folders();
+        var (log, _) = Run(site, launcher, ("data/new.txt", NewSha.ToUpperInvariant()), ("same.txt", SameSha));
+        Assert.Equal("new", File.ReadAllText(Path.Combine(app, "data", "new.txt")));
+        Assert.Contains("1 fichier(s) à mettre à jour", log);
+        Assert.Contains("Mis à jour : data/new.txt", log);
+        Assert.Equal("--skip-updater", Started(app));
+    }
+
+    [Fact]
+    public void Refuses_a_wrong_hash_or_an_unsafe_path_and_shows_its_box_without_a_launcher()
+    {
+        var (site, app, launcher) = Folders();
+        var (log, _) = Run(site, launcher, ("data/new.txt", SameSha));
+        Assert.Contains("SHA-256 incorrect pour data/new.txt", log);
+        Assert.False(File.Exists(Path.Combine(app, "data", "new.txt")));
+        Assert.Equal("--skip-updater", Started(app));
+
+        File.Delete(Path.Combine(app, "started.txt"));
+        (log, _) = Run(site, launcher, ("../new.txt", NewSha));
+        Assert.Contains("Chemin de fichier interdit", log);
+        Assert.Equal("--skip-updater", Started(app));
+
+        var (_, box) = Run(site, Path.Combine(app, "missing.exe"), ("same.txt", SameSha));
+        Assert.True(box);
+    }
+}
