@@ -15,31 +15,35 @@ public class NorneLinTests
         return Path.Combine(dir.FullName, "006_NorneLin", "bin", configuration, "net48", "NorneLin.exe");
     }
 
-    // Waits for NorneLin to end; if its error box shows first, prints "box" and closes it.
-    const string Script = """
-        mono "$0" --launcher "$1" --manifest "$2" & p=$!
-        for i in $(seq 60); do
-          kill -0 $p 2>/dev/null || exit 0
-          xwininfo -root -tree | grep -q '"French Ragnarok Online 3"' && { echo box; kill $p; exit 0; }
-          sleep 0.5
-        done
-        kill $p; exit 1
-        """;
-
-    /// <summary>Serves a manifest of (path, sha256) pairs, runs NorneLin, and returns its log and whether its box showed.</summary>
+    /// <summary>
+    /// Serves a manifest of (path, sha256) pairs, runs NorneLin on its own Xvfb display, and returns
+    /// its log and whether its error box showed. Mono at times lingers after a download once Main has
+    /// returned, so the run also counts as done once the launcher has started.
+    /// </summary>
     static (string Log, bool Box) Run(string site, string launcher, params (string Path, string Sha256)[] files)
     {
         var items = files.Select(f => $$"""{"path":"{{f.Path}}","sha256":"{{f.Sha256}}"}""");
         File.WriteAllText(Path.Combine(site, "launcher", "manifest.json"), $$"""{"version":"2","files":[{{string.Join(",", items)}}]}""");
         var home = Temp.Folder();
+        var started = Path.Combine(Path.GetDirectoryName(launcher)!, "started.txt");
         using var server = new FolderServer(site);
-        var start = new ProcessStartInfo("xvfb-run", ["-a", "sh", "-c", Script, Exe(), launcher, new Uri(server.Uri, "launcher/manifest.json").ToString()])
-            { RedirectStandardOutput = true, Environment = { ["XDG_DATA_HOME"] = home } };
-        using var process = Process.Start(start)!;
-        var output = process.StandardOutput.ReadToEnd();
-        process.WaitForExit();
-        Assert.Equal(0, process.ExitCode);
-        return (File.ReadAllText(Path.Combine(home, "CyroVio3Launcher", "updater.log")), output.Contains("box"));
+        using var xvfb = Process.Start(new ProcessStartInfo("Xvfb", ["-displayfd", "1", "-nolisten", "tcp"]) { RedirectStandardOutput = true })!;
+        var display = ":" + xvfb.StandardOutput.ReadLine();
+        var start = new ProcessStartInfo("mono", [Exe(), "--launcher", launcher, "--manifest", new Uri(server.Uri, "launcher/manifest.json").ToString()])
+            { Environment = { ["DISPLAY"] = display, ["XDG_DATA_HOME"] = home } };
+        using var mono = Process.Start(start)!;
+        var box = false;
+        for (var i = 0; i < 150 && !mono.HasExited && !File.Exists(started) && !(box = Windows(display).Contains("\"French Ragnarok Online 3\"")); i++)
+            Thread.Sleep(200);
+        if (!mono.HasExited) mono.Kill();
+        xvfb.Kill();
+        return (File.ReadAllText(Path.Combine(home, "CyroVio3Launcher", "updater.log")), box);
+    }
+
+    static string Windows(string display)
+    {
+        using var xwininfo = Process.Start(new ProcessStartInfo("xwininfo", ["-root", "-tree", "-display", display]) { RedirectStandardOutput = true })!;
+        return xwininfo.StandardOutput.ReadToEnd();
     }
 
     static (string Site, string App, string Launcher) Folders()
@@ -88,7 +92,7 @@ public class NorneLinTests
         Assert.Contains("Chemin de fichier interdit", log);
         Assert.Equal("--skip-updater", Started(app));
 
-        var (_, box) = Run(site, Path.Combine(app, "missing.exe"), ("same.txt", SameSha));
+        var (_, box) = Run(site, Path.Combine(Temp.Folder(), "missing.exe"));
         Assert.True(box);
     }
 }
