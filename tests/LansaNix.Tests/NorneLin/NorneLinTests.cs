@@ -5,6 +5,7 @@ using LansaNix.Tests.Patcher;
 namespace LansaNix.Tests.NorneLin;
 
 /// <summary>NorneLin (net48, WinForms) run under Mono with Xvfb, against a manifest host on loopback.</summary>
+[System.Runtime.Versioning.UnsupportedOSPlatform("windows")]
 public class NorneLinTests
 {
     static string Exe()
