@@ -15,13 +15,13 @@ public sealed partial class AuctionService : IHostedService
     /// only when the caller commits tx.
     /// </summary>
     public void RecordDungeonClear(RoleItemPlanBuilder tx, long runId, long role, long guildId, int srcType, int playBook, IReadOnlyDictionary<int, long> tiers)
-        => store.EnlistRunClear(runId, role, guildId, srcType, playBook, tiers, tx);
+        => _store.EnlistRunClear(runId, role, guildId, srcType, playBook, tiers, tx);
     public void MarkDungeonRunReady(long runId)
     {
         // The pending marker stays set while this run's ready flag is being written and is cleared
         // on both the early-return and the committed path.
         _pendingReady.TryAdd(runId, 0);
-        var snapshot = store.GetRunSnapshot(runId);
+        var snapshot = _store.GetRunSnapshot(runId);
         var r = snapshot.Run;
         // A run that is missing, already finalized or already ready is left alone, so repeated
         // calls do nothing.
@@ -31,11 +31,11 @@ public sealed partial class AuctionService : IHostedService
             return;
         }
         r.Ready = true;
-        var t = roles.NewTransaction();
-        store.EnlistRunSave(r, snapshot.Raw, t);
+        var t = _roles.NewTransaction();
+        _store.EnlistRunSave(r, snapshot.Raw, t);
         t.WithEscrowEconomy(AuctionIntent("auction/run-ready")
             .Evidence(new { RunId = runId, Ready = true }));
-        roles.Commit(t, "auction/run-ready");
+        _roles.Commit(t, "auction/run-ready");
         _pendingReady.TryRemove(runId, out _);
     }
 
@@ -45,7 +45,7 @@ public sealed partial class AuctionService : IHostedService
         // Holding the run's state key means two concurrent ready calls cannot both pass the check
         // below and save.
         using var scope = await EnterAuctionAsync("auction/run-ready", () => [ReservationKey.Entity("auction_run", runId.ToString(System.Globalization.CultureInfo.InvariantCulture), "state")]);
-        var snapshot = store.GetRunSnapshot(runId);
+        var snapshot = _store.GetRunSnapshot(runId);
         var r = snapshot.Run;
         if (r == null || r.Finalized || r.Ready)
         {
@@ -53,12 +53,12 @@ public sealed partial class AuctionService : IHostedService
             return;
         }
         r.Ready = true;
-        var transaction = roles.NewTransaction();
-        store.EnlistRunSave(r, snapshot.Raw, transaction);
+        var transaction = _roles.NewTransaction();
+        _store.EnlistRunSave(r, snapshot.Raw, transaction);
         transaction.WithEscrowEconomy(AuctionIntent("auction/run-ready")
             .Evidence(new { RunId = runId, Ready = true }));
         RequireScope(scope, transaction);
-        await roles.CommitAsync(transaction, "auction/run-ready");
+        await _roles.CommitAsync(transaction, "auction/run-ready");
         _pendingReady.TryRemove(runId, out _);
     }
 
@@ -66,9 +66,9 @@ public sealed partial class AuctionService : IHostedService
     {
         // All finalization runs on the loop; a call from elsewhere re-enters there and returns
         // when that call completes.
-        if (!loop.IsOnLoop)
+        if (!_loop.IsOnLoop)
         {
-            await loop.InvokeAsync(() => FinalizeDungeonRunAsync(runId));
+            await _loop.InvokeAsync(() => FinalizeDungeonRunAsync(runId));
             return;
         }
         long[] notifiedRecipients = [];
@@ -77,7 +77,7 @@ public sealed partial class AuctionService : IHostedService
         // is checked again under the scope; any change restarts the whole pass.
         for (;;)
         {
-        var flow = store.GetRunSnapshot(runId);
+        var flow = _store.GetRunSnapshot(runId);
         var r = flow.Run;
         if (r == null || r.Finalized || !r.Ready)
             return;
@@ -90,25 +90,25 @@ public sealed partial class AuctionService : IHostedService
         long? rewardProgressRevision = null;
         // Day number within the season, counted from 1. A run on the season's start date gives day
         // 1, and the next date gives 2. It is never below 1.
-        var selectedRewardOpenDay = Math.Max(1, (int)(time.GetLocalNow().Date - season.Start.Date).TotalDays + 1);
-        if (group > 0 && r.Eligible.Count > 0 && data.Row("MultiverseGroupConfig", group) is var mg && mg.HasValue)
+        var selectedRewardOpenDay = Math.Max(1, (int)(_clock.GetLocalNow().Date - _seasons.Start.Date).TotalDays + 1);
+        if (group > 0 && r.Eligible.Count > 0 && _data.Row("MultiverseGroupConfig", group) is var mg && mg.HasValue)
         {
             var award = GameData.Int(mg.Value, $"_iValue_{r.PlayBook}");
             // A zero in the playbook column falls back to the default column.
             if (award == 0) award = GameData.Int(mg.Value, "_iValue_default");
-            if (award > 0 && data.Row("AwardConfig", award) is not null)
+            if (award > 0 && _data.Row("AwardConfig", award) is not null)
             {
                 // The roll uses the first eligible role's progress. Its revision is kept so the
                 // roll can be discarded if that progress changes before commit.
-                var rewardRole = roles.LoadProgress(r.Eligible[0]);
+                var rewardRole = _roles.LoadProgress(r.Eligible[0]);
                 rewardProgressRevision = rewardRole.SourceRevision.Revision("progress");
-                goods = rewards.RollAuctionAwardBound(award, rewardRole, selectedRewardOpenDay);
+                goods = _rewards.RollAuctionAwardBound(award, rewardRole, selectedRewardOpenDay);
             }
         }
         // The whole finalize fails if any rolled good has a non-positive count, lacks item or
         // auction config, or is entry 100 or 101. No partial lots are written.
-        if (goods.Any(g => g.Count <= 0 || data.Row("ItemConfig", g.Entry) is null
-            || data.Row("AuctionConfig", g.Entry) is null || g.Entry is 100 or 101))
+        if (goods.Any(g => g.Count <= 0 || _data.Row("ItemConfig", g.Entry) is null
+            || _data.Row("AuctionConfig", g.Entry) is null || g.Entry is 100 or 101))
             throw new InvalidOperationException("Dungeon auction roll includes a non-priced or non-deliverable reward.");
         // One lot is created per unit, so 2 goods with counts 3 and 2 need 5 item keys,
         // dungeon:{runId}:0 through :4.
@@ -117,7 +117,7 @@ public sealed partial class AuctionService : IHostedService
             .Concat([ReservationKey.Entity("auction_run", runId.ToString(System.Globalization.CultureInfo.InvariantCulture), "state")])
             .Concat(Enumerable.Range(0, unitCount).Select(index => ReservationKey.Entity("auction_item", $"dungeon:{runId}:{index}", "state"))).ToArray();
         using var scope = await EnterAuctionAsync("auction/finalize-run", () => keys);
-        var snapshot = store.GetRunSnapshot(runId);
+        var snapshot = _store.GetRunSnapshot(runId);
         var current = snapshot.Run;
         if (current == null || current.Finalized)
             return;
@@ -126,13 +126,13 @@ public sealed partial class AuctionService : IHostedService
         if (current.SourceRevision != r.SourceRevision || !current.Eligible.SequenceEqual(r.Eligible))
             continue;
         if (rewardProgressRevision.HasValue
-            && roles.ReadRevisionVector(r.Eligible[0]).Revision("progress") != rewardProgressRevision.Value)
+            && _roles.ReadRevisionVector(r.Eligible[0]).Revision("progress") != rewardProgressRevision.Value)
             continue;
         // If the local date crossed into a new day while waiting, the roll used the old open day
         // and is redone.
-        if (selectedRewardOpenDay != Math.Max(1, (int)(time.GetLocalNow().Date - season.Start.Date).TotalDays + 1))
+        if (selectedRewardOpenDay != Math.Max(1, (int)(_clock.GetLocalNow().Date - _seasons.Start.Date).TotalDays + 1))
             continue;
-        var tx = roles.NewTransaction();
+        var tx = _roles.NewTransaction();
         var intent = AuctionIntent("auction/finalize-run", operation: $"auction/run/{runId}/finalize")
             .Evidence(new { RunId = runId, r.GuildId, r.SrcType, r.PlayBook,
                 Eligible = r.Eligible.ToArray(), MultiverseGroup = group, Goods = goods, RewardOpenDay = selectedRewardOpenDay });
@@ -144,7 +144,7 @@ public sealed partial class AuctionService : IHostedService
             intent.Source(AuctionAsset(Entry), Count, EconomyReason.ActivityReward, EconomyCompartment.AuctionLot);
             for (var count = 0; count < Count; count++)
             {
-            var item = data.Row("AuctionConfig", Entry)!.Value;
+            var item = _data.Row("AuctionConfig", Entry)!.Value;
             var price = (int)GameData.Int(item, "_iDungeonPrice");
             var max = (int)GameData.Int(item, "_iDungeonPriceMax");
             var duration = Math.Max(1L, GameData.Int(item, "_iTimeLast"));
@@ -152,7 +152,7 @@ public sealed partial class AuctionService : IHostedService
             // unit. With a wait of 30 and a duration of 600, the lot gets Start = Now + 30 and End
             // = Now + 630.
             var endTime = Now + Math.Max(0L, Param("GamePlayAuctionAwaitTime", 30));
-            store.EnlistSave(new()
+            _store.EnlistSave(new()
             {
                 SourceKey = $"dungeon:{r.Id}:{sequence++}",
                 Type = Romsg.AuctionType.Dungeon, SrcType = r.SrcType, GuildId = r.GuildId, RunId = r.Id,
@@ -168,10 +168,10 @@ public sealed partial class AuctionService : IHostedService
         // The run is marked finalized in the same transaction as its lots, so a retry or a second
         // call sees Finalized and stops.
         r.Finalized = true;
-        store.EnlistRunSave(r, flow.Raw, tx);
+        _store.EnlistRunSave(r, flow.Raw, tx);
         tx.WithEscrowEconomy(intent);
         RequireScope(scope, tx);
-        await roles.CommitAsync(tx, "auction/finalize-run");
+        await _roles.CommitAsync(tx, "auction/finalize-run");
         notifyNew = goods.Count > 0;
         notifiedRecipients = r.Eligible.ToArray();
         break;
@@ -190,7 +190,7 @@ public sealed partial class AuctionService : IHostedService
             var s = Online(role);
             if (s == null)
                 continue;
-            try { var n = new Romsg.AuctionReddotNtf { ReddotType = Romsg.AuctionReddotType.NewUpload, AuctionType = (int)type }; n.SrcTypes.Add(srcTypes ?? []); n.ItemTypes.Add(itemTypes ?? []); await s.SendGameAsync(Reddot, n); } catch (Exception ex) { log.LogWarning(ex, "Auction red dot failed for {Role}", role); }
+            try { var n = new Romsg.AuctionReddotNtf { ReddotType = Romsg.AuctionReddotType.NewUpload, AuctionType = (int)type }; n.SrcTypes.Add(srcTypes ?? []); n.ItemTypes.Add(itemTypes ?? []); await s.SendGameAsync(Reddot, n); } catch (Exception ex) { _log.LogWarning(ex, "Auction red dot failed for {Role}", role); }
         }
     }
 
@@ -201,15 +201,15 @@ public sealed partial class AuctionService : IHostedService
     /// </summary>
     private bool Visible(GameSession s, AuctionStore.Item r, long? roleGuildId)
     {
-        if (s.Role == null || !functions.IsOpen(s, 4L) ||
-            (r.Type == Romsg.AuctionType.Dungeon && !functions.IsOpen(s, 401L)) ||
-            (r.Type == Romsg.AuctionType.World && !functions.IsOpen(s, 402L)))
+        if (s.Role == null || !_functions.IsOpen(s, 4L) ||
+            (r.Type == Romsg.AuctionType.Dungeon && !_functions.IsOpen(s, 401L)) ||
+            (r.Type == Romsg.AuctionType.World && !_functions.IsOpen(s, 402L)))
             return false;
         if (r.Type == Romsg.AuctionType.Dungeon)
             return r.Eligible.Contains(s.Role.Id);
         // Guild lots need a non-zero guild, so roles without a guild never see them.
         if (r.Type == Romsg.AuctionType.Guild)
-            return (roleGuildId ?? guilds.GuildIdOf(s.Role.Id)) == r.GuildId && r.GuildId != 0;
+            return (roleGuildId ?? _guilds.GuildIdOf(s.Role.Id)) == r.GuildId && r.GuildId != 0;
         // World and Act lots are open to anyone past the function gates. Any other type is hidden.
         return r.Type is Romsg.AuctionType.World or Romsg.AuctionType.Act;
     }
@@ -240,22 +240,22 @@ public sealed partial class AuctionService : IHostedService
         // The filter is evaluated once to choose the read keys and again inside the scope, so the
         // returned rows reflect state while those keys are held.
         using (var read = await EnterSessionAuctionAsync(s, "auction/query-read", role => ReadKeys(role,
-            store.OpenItems().Where(r => r.Type == req.AuctionType && Visible(s, r)
+            _store.OpenItems().Where(r => r.Type == req.AuctionType && Visible(s, r)
                 && (req.SrcType == 0 || r.SrcType == req.SrcType)
                 && (req.GuildId == 0 || r.GuildId == req.GuildId)
-                && (req.AuctionItemTypes.Count == 0 || req.AuctionItemTypes.Contains(GameData.Int(data.Row("AuctionConfig", r.Entry)!.Value, "_iType")))))))
+                && (req.AuctionItemTypes.Count == 0 || req.AuctionItemTypes.Contains(GameData.Int(_data.Row("AuctionConfig", r.Entry)!.Value, "_iType")))))))
         {
-            var rows = store.OpenItems().Where(r => r.Type == req.AuctionType && Visible(s, r)
+            var rows = _store.OpenItems().Where(r => r.Type == req.AuctionType && Visible(s, r)
                 && (req.SrcType == 0 || r.SrcType == req.SrcType)
                 && (req.GuildId == 0 || r.GuildId == req.GuildId)
-                && (req.AuctionItemTypes.Count == 0 || req.AuctionItemTypes.Contains(GameData.Int(data.Row("AuctionConfig", r.Entry)!.Value, "_iType")))).OrderBy(r => r.End).ThenBy(r => r.Id).ToArray();
+                && (req.AuctionItemTypes.Count == 0 || req.AuctionItemTypes.Contains(GameData.Int(_data.Row("AuctionConfig", r.Entry)!.Value, "_iType")))).OrderBy(r => r.End).ThenBy(r => r.Id).ToArray();
             // Indices are 1-based and inclusive. A request for 1 to 20 skips 0 rows and takes 20.
             // The page size is capped at 500, and an inverted range yields an empty page.
             var from = Math.Max(0, req.StartIndex - 1); var count = Math.Clamp(req.EndIndex - req.StartIndex + 1, 0, 500);
             response = new Romsg.QueryAuctionRes { AuctionType = req.AuctionType, StartIndex = req.StartIndex, EndIndex = req.EndIndex, SrcType = req.SrcType, TotalNum = rows.Length };
             response.AuctionItemTypes.Add(req.AuctionItemTypes);
             // Item types and TotalNum cover every matching row, not just the returned page.
-            response.SrvAuctionItemTypes.Add(rows.Select(r => GameData.Int(data.Row("AuctionConfig", r.Entry)!.Value, "_iType")).Distinct());
+            response.SrvAuctionItemTypes.Add(rows.Select(r => GameData.Int(_data.Row("AuctionConfig", r.Entry)!.Value, "_iType")).Distinct());
             response.Auctions.Add(rows.Skip(from).Take(count).Select(r => View(s, r)));
         }
         await SendSessionAuctionAsync(s, requestRole, requestLease, Query, response);
@@ -267,17 +267,17 @@ public sealed partial class AuctionService : IHostedService
         Romsg.QuerySelfAuctionRes response;
         using (var read = await EnterSessionAuctionAsync(s, "auction/self-read", role =>
         {
-            long? guildId = req.AuctionType == Romsg.AuctionType.Guild ? guilds.GuildIdOf(role) : null;
+            long? guildId = req.AuctionType == Romsg.AuctionType.Guild ? _guilds.GuildIdOf(role) : null;
             // Dungeon lots a role may see are always listed. Other types appear only when the role
             // joined or currently leads the bid.
-            return ReadKeys(role, store.ItemsOfType(req.AuctionType).Where(r => Visible(s, r, guildId) && (r.Type == Romsg.AuctionType.Dungeon || r.Joined.Contains(role) || r.Owner == role)));
+            return ReadKeys(role, _store.ItemsOfType(req.AuctionType).Where(r => Visible(s, r, guildId) && (r.Type == Romsg.AuctionType.Dungeon || r.Joined.Contains(role) || r.Owner == role)));
         }))
         {
             var roleId = s.Role!.Id;
-            long? guildId = req.AuctionType == Romsg.AuctionType.Guild ? guilds.GuildIdOf(roleId) : null;
+            long? guildId = req.AuctionType == Romsg.AuctionType.Guild ? _guilds.GuildIdOf(roleId) : null;
             response = new Romsg.QuerySelfAuctionRes { AuctionType = req.AuctionType };
             // Most recent bid activity comes first.
-            response.SelfAuctions.Add(store.ItemsOfType(req.AuctionType).Where(r => Visible(s, r, guildId) && (r.Type == Romsg.AuctionType.Dungeon || r.Joined.Contains(roleId) || r.Owner == roleId)).OrderByDescending(r => r.LastBid).Select(r => View(s, r)));
+            response.SelfAuctions.Add(_store.ItemsOfType(req.AuctionType).Where(r => Visible(s, r, guildId) && (r.Type == Romsg.AuctionType.Dungeon || r.Joined.Contains(roleId) || r.Owner == roleId)).OrderByDescending(r => r.LastBid).Select(r => View(s, r)));
         }
         await SendSessionAuctionAsync(s, requestRole, requestLease, Self, response);
     }
@@ -287,12 +287,12 @@ public sealed partial class AuctionService : IHostedService
         var requestLease = s.Attachment;
         Romsg.GetAuctionRes response;
         using (var read = await EnterSessionAuctionAsync(s, "auction/get-read", role => ReadKeys(role,
-            store.ItemsById(req.AuctionIds).Where(r => r.Type == req.AuctionType && Visible(s, r)
+            _store.ItemsById(req.AuctionIds).Where(r => r.Type == req.AuctionType && Visible(s, r)
                 && (req.GuildId == 0 || r.GuildId == req.GuildId)
                 && (req.SrcType == 0 || r.SrcType == req.SrcType)
                 && req.AuctionIds.Contains(r.Id)))))
         {
-            var rows = store.ItemsById(req.AuctionIds).Where(r => r.Type == req.AuctionType && Visible(s, r)
+            var rows = _store.ItemsById(req.AuctionIds).Where(r => r.Type == req.AuctionType && Visible(s, r)
                 && (req.GuildId == 0 || r.GuildId == req.GuildId)
                 && (req.SrcType == 0 || r.SrcType == req.SrcType)
                 && req.AuctionIds.Contains(r.Id)).ToArray();

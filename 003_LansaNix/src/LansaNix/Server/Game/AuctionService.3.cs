@@ -32,7 +32,7 @@ public sealed partial class AuctionService
         // the session identity that was current when the request arrived.
         await SendSessionAuctionAsync(s, requestRole, requestLease, History, res);
 
-        IEnumerable<AuctionStore.Item> Settled() => sxt.SettledItems(req.AuctionType)
+        IEnumerable<AuctionStore.Item> Settled() => _store.SettledItems(req.AuctionType)
             .Where(r => Visible(s, r) && (req.GuildId == 0 || r.GuildId == req.GuildId));
     }
 
@@ -49,7 +49,7 @@ public sealed partial class AuctionService
 
     private EconomyAsset AuctionAsset(int entry)
     {
-        var item = sxz.Row("ItemConfig", entry) ??
+        var item = _data.Row("ItemConfig", entry) ??
             throw new InvalidOperationException("Auction economy item configuration is missing: " + entry);
         // Items whose ItemConfig type is 1 are accounted as currency, and everything else as
         // items. An entry with no configuration throws instead of being classified.
@@ -61,7 +61,7 @@ public sealed partial class AuctionService
     private EscrowEconomyIntent AuctionIntent(
         string kind, long actorRole = 0, string actorAccount = "", string sourceKey = null,
         EconomyReason reason = EconomyReason.AuctionSettlement) =>
-        new(kind, actorAccount, actorRole, sourceKey, sye.GetUtcNow().ToUnixTimeMilliseconds(), reason);
+        new(kind, actorAccount, actorRole, sourceKey, _clock.GetUtcNow().ToUnixTimeMilliseconds(), reason);
 
     private object LotEvidence(AuctionStore.Item row) => new
     {
@@ -115,8 +115,8 @@ public sealed partial class AuctionService
     {
         // A reward play book from the caller is honoured only for committed participants.
         // Otherwise the current play book always applies.
-        var playBook = committedParticipants ? rewardPlayBook ?? sya.PlayBook : sya.PlayBook;
-        var row = sxz.Row("GuildChallengeConfig", challengeId);
+        var playBook = committedParticipants ? rewardPlayBook ?? _seasons.PlayBook : _seasons.PlayBook;
+        var row = _data.Row("GuildChallengeConfig", challengeId);
         if (!row.HasValue || stage < 0 || string.IsNullOrWhiteSpace(completionKey))
             return Task.FromResult(82);
         // A non-empty play-book list on the challenge limits which play books it is valid for. An
@@ -133,7 +133,7 @@ public sealed partial class AuctionService
                 return Task.FromResult(2061);
             stage = stages.EnumerateArray().Select(v => (int)(LansaNix.Server.Data.GameData.Number(v) ?? 0)).DefaultIfEmpty().Max();
         }
-        var result = sxz.Table("GuildChallengeRewardConfig").Values
+        var result = _data.Table("GuildChallengeRewardConfig").Values
             .FirstOrDefault(r => LansaNix.Server.Data.GameData.Int(r, "_iGuildChallengeId") == challengeId &&
                 LansaNix.Server.Data.GameData.Int(r, "_iStage") == stage);
         if (result.ValueKind != System.Text.Json.JsonValueKind.Object)
@@ -149,7 +149,7 @@ public sealed partial class AuctionService
         string completionKey, long guildId, int rank, bool won, IReadOnlyList<long> participants)
     {
         if (string.IsNullOrWhiteSpace(completionKey)) return Task.FromResult(82);
-        var reward = sxz.Table("GuildLeagueRankConfig").Values
+        var reward = _data.Table("GuildLeagueRankConfig").Values
             .FirstOrDefault(r => LansaNix.Server.Data.GameData.Int(r, "_iRank") == rank);
         if (reward.ValueKind != System.Text.Json.JsonValueKind.Object) return Task.FromResult(2061);
         var members = participants.Distinct().Order().ToArray();
@@ -176,7 +176,7 @@ public sealed partial class AuctionService
     /// lists it.
     /// </summary>
     private int GuildSourceForActivity(long activity) =>
-        (int)sxz.Table("AuctionTabConfig").Values
+        (int)_data.Table("AuctionTabConfig").Values
             .Where(row => LansaNix.Server.Data.GameData.Int(row, "_iAuctionType") == (int)Romsg.AuctionType.Guild &&
                 row.TryGetProperty("_kDailyActivity", out var daily) && daily.ValueKind == System.Text.Json.JsonValueKind.Array &&
                 daily.EnumerateArray().Any(v => LansaNix.Server.Data.GameData.Number(v) == activity))
@@ -199,8 +199,8 @@ public sealed partial class AuctionService
     {
         // Publishing runs on the owner loop. A call arriving from any other thread is marshalled
         // onto the loop and awaited there.
-        if (!syd.IsOnLoop)
-            return await syd.InvokeAsync(() => PublishGuildAwardAsync(
+        if (!_loop.IsOnLoop)
+            return await _loop.InvokeAsync(() => PublishGuildAwardAsync(
                 source, guildId, srcType, group, participants, committedParticipants, rewardPlayBook,
                 rewardOpenDay, economicChallenge));
         // Validation returns 82 when the source is longer than 240 characters, when there are no
@@ -217,8 +217,8 @@ public sealed partial class AuctionService
             // anything.
             for (var restage = 0; restage < 4; restage++)
             {
-                var guild = sxv.Get(guildId);
-                if (guild is null || members.Any(role => sxu.Get(role) is null ||
+                var guild = _guilds.Get(guildId);
+                if (guild is null || members.Any(role => _roles.Get(role) is null ||
                         (!committedParticipants && !guild.Members.ContainsKey(role))))
                     return 1204;
                 // A zero group is a deliberate empty obligation for this activity,
@@ -226,31 +226,31 @@ public sealed partial class AuctionService
                 long award = 0;
                 if (group > 0)
                 {
-                    if (sxz.Row("MultiverseGroupConfig", group) is not { } multiverse) return 2061;
-                    award = LansaNix.Server.Data.GameData.Int(multiverse, $"_iValue_{rewardPlayBook ?? sya.PlayBook}");
+                    if (_data.Row("MultiverseGroupConfig", group) is not { } multiverse) return 2061;
+                    award = LansaNix.Server.Data.GameData.Int(multiverse, $"_iValue_{rewardPlayBook ?? _seasons.PlayBook}");
                     if (award == 0) award = LansaNix.Server.Data.GameData.Int(multiverse, "_iValue_default");
-                    if (award == 0 || sxz.Row("AwardConfig", award) is null) return 2061;
+                    if (award == 0 || _data.Row("AwardConfig", award) is null) return 2061;
                 }
                 // The open day is 1-based, counted from the server start date and never less than
                 // 1. A server started today is on day 1.
-                var openDay = rewardOpenDay ?? Math.Max(1, (sye.GetLocalNow().Date - sya.Start.Date).Days + 1);
-                var rewardProgress = award == 0 ? null : sxu.LoadProgress(members[0]);
+                var openDay = rewardOpenDay ?? Math.Max(1, (_clock.GetLocalNow().Date - _seasons.Start.Date).Days + 1);
+                var rewardProgress = award == 0 ? null : _roles.LoadProgress(members[0]);
                 var rewardProgressRevision = rewardProgress?.SourceRevision.Revision("progress");
-                var goods = award == 0 ? new() : sxy.RollAuctionAwardBound(award, rewardProgress, openDay);
+                var goods = award == 0 ? new() : _rewards.RollAuctionAwardBound(award, rewardProgress, openDay);
                 // A single invalid rolled good rejects the whole set with 2061. Entries 100 and
                 // 101 are excluded. An item must be marked auctionable and have a positive start
                 // price and raise. Its sell price must not be below the start price, and its
                 // currency item must exist.
                 foreach (var (entry, count, bind) in goods)
                     if (entry == 100 || entry == 101 || count <= 0 ||
-                        sxz.Row("ItemConfig", entry) is null ||
-                        sxz.Row("AuctionConfig", entry) is not { } config ||
+                        _data.Row("ItemConfig", entry) is null ||
+                        _data.Row("AuctionConfig", entry) is not { } config ||
                         LansaNix.Server.Data.GameData.Int(config, "_iAuction") != 1 ||
                         LansaNix.Server.Data.GameData.Int(config, "_iAuctionPrice") <= 0 ||
                         LansaNix.Server.Data.GameData.Int(config, "_iSellPrice") <
                             LansaNix.Server.Data.GameData.Int(config, "_iAuctionPrice") ||
                         LansaNix.Server.Data.GameData.Int(config, "_iBaseRaisePrice") <= 0 ||
-                        sxz.Row("ItemConfig", LansaNix.Server.Data.GameData.Int(config, "_iCurrency")) is null)
+                        _data.Row("ItemConfig", LansaNix.Server.Data.GameData.Int(config, "_iCurrency")) is null)
                         return 2061;
                 var any = false;
                 // The exhibit delay and the duration are both given in minutes. With the defaults,
@@ -276,12 +276,12 @@ public sealed partial class AuctionService
                 long[] targets;
                 using (var scope = await EnterAuctionAsync("auction/guild-publish", () => keys))
                 {
-                    guild = sxv.Get(guildId);
+                    guild = _guilds.Get(guildId);
                     // Settlement and policy operations legitimately mutate the aggregate
                     // root while holding ordered part leases. A failed exact-key attempt
                     // is harmless because the transaction is not committed; reload only
                     // under the newly covering lease and validate again.
-                    if (guild is null || members.Any(role => sxu.Get(role) is null ||
+                    if (guild is null || members.Any(role => _roles.Get(role) is null ||
                             (!committedParticipants && !guild.Members.ContainsKey(role))))
                         return 1204;
                     // Activity/admin/recovery writers may commit between discovery and
@@ -289,10 +289,10 @@ public sealed partial class AuctionService
                     // sampled under an older lease; the retry will declare the current
                     // owner set instead of a stale subset.
                     if (rewardProgressRevision is { } revision &&
-                        sxu.ReadRevisionVector(members[0]).Revision("progress") != revision ||
-                        openDay != (rewardOpenDay ?? Math.Max(1, (sye.GetLocalNow().Date - sya.Start.Date).Days + 1)))
+                        _roles.ReadRevisionVector(members[0]).Revision("progress") != revision ||
+                        openDay != (rewardOpenDay ?? Math.Max(1, (_clock.GetLocalNow().Date - _seasons.Start.Date).Days + 1)))
                         continue;
-                    var transaction = sxu.NewTransaction();
+                    var transaction = _roles.NewTransaction();
                     // Challenge awards are made idempotent by the durable source marker. If a
                     // transaction finds the marker already present, the award counts as delivered
                     // and 0 is returned without writing again.
@@ -301,7 +301,7 @@ public sealed partial class AuctionService
                             LansaNix.Server.Accounts.Persistence.RevisionStore.Entity("auction_source", source, "state"))
                             .Exists)
                         return 0;
-                    sxt.EnlistSource(source, transaction);
+                    _store.EnlistSource(source, transaction);
                     var escrow = economicChallenge ? null : AuctionIntent(
                         "auction/guild-publish", sourceKey: "auction/source/" + source).Evidence(new
                         {
@@ -310,7 +310,7 @@ public sealed partial class AuctionService
                             srcType,
                             group,
                             members,
-                            reward = rewardPlayBook ?? sya.PlayBook,
+                            reward = rewardPlayBook ?? _seasons.PlayBook,
                             openDay,
                             goods,
                         });
@@ -321,14 +321,14 @@ public sealed partial class AuctionService
                         escrow?.Source(AuctionAsset(entry), count,
                             LansaNix.Server.Economy.EconomyReason.ActivityReward,
                             LansaNix.Server.Economy.EconomyCompartment.AuctionLot);
-                        var config = sxz.Row("AuctionConfig", entry)!.Value;
+                        var config = _data.Row("AuctionConfig", entry)!.Value;
                         for (var i = 0; i < count; i++)
                         {
                             // The ordinal keeps counting across every goods entry, so each lot's
                             // source key is distinct within the source and lines up with a leased
                             // auction_item key.
                             var sourceKey = $"{source}:{ordinal++}";
-                            sxt.EnlistSave(new()
+                            _store.EnlistSave(new()
                             {
                                 SourceKey = sourceKey,
                                 Type = Romsg.AuctionType.Guild,
@@ -362,21 +362,21 @@ public sealed partial class AuctionService
                     }
                     if (economicChallenge)
                     {
-                        var audit = sxu.Get(members[0])!;
+                        var audit = _roles.Get(members[0])!;
                         transaction.WithEconomy(new(
                             Guid.NewGuid().ToString("N"), audit.Account, audit.Id,
                             "guild-challenge-auction-source", source, source,
-                            sye.GetUtcNow().ToUnixTimeMilliseconds(), economyEffects));
+                            _clock.GetUtcNow().ToUnixTimeMilliseconds(), economyEffects));
                     }
                     if (escrow is not null) transaction.WithEscrowEconomy(escrow);
                     RequireScope(scope, transaction);
                     // Two commit failures are treated as an earlier publish of the same source
                     // winning the race: a duplicate-source exception, or an economy conflict while
                     // the source already exists. Both report success instead of failure.
-                    try { await sxu.CommitAsync(transaction, "auction/guild-publish"); }
+                    try { await _roles.CommitAsync(transaction, "auction/guild-publish"); }
                     catch (LansaNix.Server.Accounts.Persistence.AuctionSourceDuplicateException) { return 0; }
                     catch (LansaNix.Server.Economy.EconomyOperationConflictException)
-                        when (sxt.HasSource(source)) { return 0; }
+                        when (_store.HasSource(source)) { return 0; }
                     any = goods.Count != 0;
                     committed = true;
                     targets = guild.Members.Keys.ToArray();
@@ -389,7 +389,7 @@ public sealed partial class AuctionService
         }
         catch (Exception ex)
         {
-            syg.LogError(ex, "Guild auction source {Source} failed (committed before the failure: {Committed})",
+            _log.LogError(ex, "Guild auction source {Source} failed (committed before the failure: {Committed})",
                 source, committed);
             // Once the commit has happened, any later error, for example during notification,
             // still returns 0. The lots are already durable, and a caller that retried would only
@@ -401,7 +401,7 @@ public sealed partial class AuctionService
     private async Task<LegacyOwnerScope> EnterAuctionAsync(
         string origin, System.Func<ReservationKey[]> stage)
     {
-        var owners = syd.Owners ?? throw new InvalidOperationException("Auction owner registry is unavailable.");
+        var owners = _loop.Owners ?? throw new InvalidOperationException("Auction owner registry is unavailable.");
         var queuedAt = 0L;
         while (true)
         {

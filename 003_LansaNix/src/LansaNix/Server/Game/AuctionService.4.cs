@@ -77,7 +77,7 @@ public sealed partial class AuctionService : IHostedService
         {
             keys.Add(ReservationKey.Entity("auction_item", row.SourceKey, "state"));
             keys.AddRange(RoleKeys(row.Eligible.Concat(row.Joined).Append(row.Owner)
-                .Append(row.Winner).Where(role => role > 0 && sxu.Get(role) is not null)));
+                .Append(row.Winner).Where(role => role > 0 && _roles.Get(role) is not null)));
         }
         keys.AddRange(RoleKeys(extraRoles ?? []));
         foreach (AuctionStore.Prebuy order in orders ?? [])
@@ -145,18 +145,18 @@ public sealed partial class AuctionService : IHostedService
             {
                 // The stored count is rebuilt from the open orders, not from the requested target.
                 // The target only decides which result code is returned.
-                int actual = sxt.Prebuys(true).Count(p => p.Role == s.Role.Id &&
+                int actual = _store.Prebuys(true).Count(p => p.Role == s.Role.Id &&
                     p.Type == type && p.SrcType == src && p.Entry == entry);
-                byte[]? before = sxu.LoadAuction(s.Role.Id);
+                byte[]? before = _roles.LoadAuction(s.Role.Id);
                 personal = before is null ? new() : DBAuction.Parser.ParseFrom(before);
                 personal.PreBuyNum[PrebuyKey(type, src, entry)] = actual;
-                RoleItemPlanBuilder tx = sxu.NewTransaction();
+                RoleItemPlanBuilder tx = _roles.NewTransaction();
                 EnlistPersonal(s.Role.Id, before, personal, tx);
                 tx.WithEscrowEconomy(AuctionIntent("auction/prebuy-count", s.Role.Id,
                         s.Account ?? "", reason: EconomyReason.AuctionSettlement)
                     .Evidence(new { type, src, entry, target, actual }));
                 RequireScope(scope, tx);
-                await sxu.CommitAsync(tx, "auction/prebuy-count");
+                await _roles.CommitAsync(tx, "auction/prebuy-count");
                 // This returns 0 when the real order count equals the target, and 2103 otherwise.
                 // The personal count is written in both cases.
                 committedResult = actual == target ? 0 : 2103;
@@ -170,7 +170,7 @@ public sealed partial class AuctionService : IHostedService
         }
         catch (Exception exception)
         {
-            syg.LogError(exception,
+            _log.LogError(exception,
                 "Auction prebuy count for {Role} failed (committed before the failure: {Committed})",
                 s.Role.Id, committedResult.HasValue);
             // A failure after commit still reports the committed result, so the client is not told
@@ -183,18 +183,18 @@ public sealed partial class AuctionService : IHostedService
     {
         // All order and lot state is changed only on the loop. A call from anywhere else is moved
         // onto the loop and awaited.
-        if (!syd.IsOnLoop)
+        if (!_loop.IsOnLoop)
         {
-            await syd.InvokeAsync(ProcessPrebuysAsync);
+            await _loop.InvokeAsync(ProcessPrebuysAsync);
             return;
         }
-        IReadOnlyList<AuctionStore.Prebuy> orders = await sxt.PrebuysAsync();
+        IReadOnlyList<AuctionStore.Prebuy> orders = await _store.PrebuysAsync();
         // Only ids are copied here. Each order is staged again from current state, because
         // processing an earlier order can change later ones.
         foreach (long id in orders.Select(order => order.Id).ToArray())
             await ProcessPrebuyAsync(id);
 
-        IReadOnlyList<AuctionStore.Item> openRows = await sxt.OpenItemsAsync();
+        IReadOnlyList<AuctionStore.Item> openRows = await _store.OpenItemsAsync();
         long[] due = [.. openRows
             .Where(row => row.State == AuctionState.Public && row.Start <= Now)
             .Select(row => row.Id)];
@@ -202,20 +202,20 @@ public sealed partial class AuctionService : IHostedService
         {
             AuctionStore.Item? changed = null;
             using (LegacyOwnerScope scope = await EnterAuctionAsync("auction/public-open",
-                () => RowKeys(sxt.Get(id))))
+                () => RowKeys(_store.Get(id))))
             {
-                AuctionStore.Item? row = sxt.Get(id);
+                AuctionStore.Item? row = _store.Get(id);
                 // The lot is checked again after admission, because it may have opened, closed or
                 // been rescheduled while waiting.
                 if (row is null || row.State != AuctionState.Public || row.Start > Now) continue;
                 row.State = AuctionState.Bidding;
-                RoleItemPlanBuilder tx = sxu.NewTransaction();
-                sxt.EnlistSave(row, tx);
+                RoleItemPlanBuilder tx = _roles.NewTransaction();
+                _store.EnlistSave(row, tx);
                 tx.WithEscrowEconomy(AuctionIntent("auction/public-open", 0,
                         "", reason: EconomyReason.AuctionSettlement)
                     .Evidence(new { lot = LotEvidence(row) }));
                 RequireScope(scope, tx);
-                await sxu.CommitAsync(tx, "auction/public-open");
+                await _roles.CommitAsync(tx, "auction/public-open");
                 changed = row;
             }
             // Notifications run after the scope is released, so they do not hold the reservation.
@@ -226,13 +226,13 @@ public sealed partial class AuctionService : IHostedService
     // ---- prebuys -----------------------------------------------------------
     private (AuctionStore.Prebuy? Order, AuctionStore.Item? Row, bool Wait) PrebuyStage(long id)
     {
-        AuctionStore.Prebuy? order = sxt.Prebuys(true).FirstOrDefault(p => p.Id == id);
+        AuctionStore.Prebuy? order = _store.Prebuys(true).FirstOrDefault(p => p.Id == id);
         if (order is null) return (null, null, false);
-        AuctionStore.Item? requested = sxt.Get(order.RequestedId);
+        AuctionStore.Item? requested = _store.Get(order.RequestedId);
         // The order waits while the lot it requested has not started and has not ended.
         if (requested is not null && requested.Start > Now && requested.End > Now)
             return (order, null, true);
-        AuctionStore.Item[] matching = [.. sxt.OpenItems().Where(r => r.Type == order.Type &&
+        AuctionStore.Item[] matching = [.. _store.OpenItems().Where(r => r.Type == order.Type &&
             r.SrcType == order.SrcType && r.Entry == order.Entry && r.End > Now)];
         AuctionStore.Item[] rows = [.. matching.Where(r => r.Start <= Now)];
         // If the only matching lots start in the future, the order waits for them instead of being
@@ -271,19 +271,19 @@ public sealed partial class AuctionService : IHostedService
             // A missing order or a waiting order leaves everything unchanged.
             if (order is null || wait) return;
             role = order.Role;
-            AuctionStore.Item[] lots = [.. sxt.OpenItems().Where(r => r.Type == order.Type &&
+            AuctionStore.Item[] lots = [.. _store.OpenItems().Where(r => r.Type == order.Type &&
                 r.SrcType == order.SrcType && r.Entry == order.Entry && r.End > Now && r.Start <= Now)];
             // The buyer may have closed the client while the prebuy waited: pause it.
             if (Online(role)?.Auction is null && lots.Length != 0 && !order.Paused)
             {
-                RoleItemPlanBuilder pause = sxu.NewTransaction();
-                sxt.EnlistPrebuy(order with { Paused = true }, pause);
+                RoleItemPlanBuilder pause = _roles.NewTransaction();
+                _store.EnlistPrebuy(order with { Paused = true }, pause);
                 pause.WithEscrowEconomy(
                     AuctionIntent("auction/prebuy-pause", 0, reason: EconomyReason.AuctionSettlement)
                         .Evidence(new { id = order.Id, role = order.Role,
                             unitPrice = order.UnitPrice, currency = order.Currency }));
                 RequireScope(scope, pause);
-                await sxu.CommitAsync(pause, "auction/prebuy-pause");
+                await _roles.CommitAsync(pause, "auction/prebuy-pause");
                 return;
             }
             // A paused order does nothing while lots exist. If no lot is left, a paused order
@@ -299,11 +299,11 @@ public sealed partial class AuctionService : IHostedService
                 row.Reserve >= order.UnitPrice;
             // The order wins only when a lot was chosen and the incumbent did not hold it.
             accepted = row is not null && !accept;
-            RoleItemPlanBuilder tx = sxu.NewTransaction();
+            RoleItemPlanBuilder tx = _roles.NewTransaction();
             // The order is always marked processed, whether it won or was refunded, so it is
             // settled only once.
-            sxt.EnlistPrebuy(order with { Processed = true, Revision = order.Revision + 1 }, tx);
-            byte[]? changedPersonal = sxu.LoadAuction(role);
+            _store.EnlistPrebuy(order with { Processed = true, Revision = order.Revision + 1 }, tx);
+            byte[]? changedPersonal = _roles.LoadAuction(role);
             DBAuction personal = changedPersonal is null ? new() :
                 DBAuction.Parser.ParseFrom(changedPersonal);
             string key = PrebuyKey(order.Type, order.SrcType, order.Entry);
@@ -337,7 +337,7 @@ public sealed partial class AuctionService : IHostedService
                     row.Auto = true;
                     row.AutoPaused = false;
                 }
-                sxt.EnlistSave(row, tx);
+                _store.EnlistSave(row, tx);
             }
             // The previous owner is outbid only when this order took the lot. The old reserve is
             // queued so it can be returned to that owner.
@@ -346,9 +346,9 @@ public sealed partial class AuctionService : IHostedService
             // Any order that did not win gets its full unit price mailed back. The mail key is
             // tied to the order id.
             if (refund)
-                sxx.QueueTemplateLocked(role, $"prebuy:{order.Id}:unused", 1040,
+                _mail.QueueTemplateLocked(role, $"prebuy:{order.Id}:unused", 1040,
                     [new MailService.Attachment(order.Currency, order.UnitPrice, 0)], tx,
-                    sxz.ItemName(order.Entry));
+                    _data.ItemName(order.Entry));
             tx.WithEscrowEconomy(AuctionIntent("auction/process-prebuy", 0,
                     reason: EconomyReason.AuctionSettlement,
                     sourceKey: $"auction/prebuy/{order.Id}/process")
@@ -358,13 +358,13 @@ public sealed partial class AuctionService : IHostedService
                     afterReserve = row is null ? null : LotEvidence(row),
                     oldOwner, oldReserve = accepted ? oldReserve : 0 }));
             RequireScope(scope, tx);
-            await sxu.CommitAsync(tx, "auction/process-prebuy");
+            await _roles.CommitAsync(tx, "auction/process-prebuy");
             changed = row;
         }
         // The previous owner is passed on only when they lost the lot. Otherwise 0 is passed.
         if (changed is not null) await ChangedAsync(changed, accepted ? oldOwner : 0);
-        if (oldOwner != 0 && accepted) await sxx.NotifyRecipientAsync(oldOwner);
-        if (refund) await sxx.NotifyRecipientAsync(role);
+        if (oldOwner != 0 && accepted) await _mail.NotifyRecipientAsync(oldOwner);
+        if (refund) await _mail.NotifyRecipientAsync(role);
         await SyncPersonalAsync(role);
     }
 }

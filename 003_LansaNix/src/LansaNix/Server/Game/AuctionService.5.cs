@@ -16,17 +16,17 @@ public sealed partial class AuctionService : IHostedService
         var requestLease = s.Attachment;
         QueryAuctionCountRes response;
         using (await EnterSessionAuctionAsync(s, "auction/count-read",
-            role => [..auctions.OpenItems()
+            role => [.._store.OpenItems()
                 .Where(r => r.Owner == role && r.Auto && r.AutoPaused
                     && (r.State == Romsg.AuctionState.Public || r.State == Romsg.AuctionState.Bidding) && r.End > Now)
                 .SelectMany(r => RowKeys(r))
-                .Concat(RowKeys(role: [role], prebuys: auctions.Prebuys()
+                .Concat(RowKeys(role: [role], prebuys: _store.Prebuys()
                     .Where(p => p.Role == role && p.Paused)))
                 .Distinct()])) {
         // Counts cover every open lot of each requested type, not just the caller's. The scope
         // above only locks the caller's paused auto rows and prebuys.
         response = new();
-        var rows = auctions.OpenItems();
+        var rows = _store.OpenItems();
         // Duplicate types are counted once. Values outside AuctionType are skipped and get no
         // entry in the reply.
         foreach (var type in req.AuctionTypes.Distinct()) {
@@ -56,32 +56,32 @@ public sealed partial class AuctionService : IHostedService
             try {
                 Accounts.AuctionStore.Item[] rows;
                 using (var scope = await EnterSessionAuctionAsync(s, "auction/resume-auto",
-                    role => [..auctions.OpenItems().Where(r => r.Owner == role
+                    role => [.._store.OpenItems().Where(r => r.Owner == role
                         && r.Auto && r.AutoPaused && r.State == Romsg.AuctionState.Bidding && r.End > Now)
                         .SelectMany(r => RowKeys(r)).Concat(RowKeys(role: [role],
-                            prebuys: auctions.Prebuys().Where(p => p.Role == role && p.Paused))).Distinct()])) {
+                            prebuys: _store.Prebuys().Where(p => p.Role == role && p.Paused))).Distinct()])) {
                 // Rows are re-read with auctions.Get inside the scope and filtered again. Only
                 // entries that still qualify under the lock are resumed, not the snapshot the lock
                 // keys were built from.
-                rows = auctions.OpenItems().Where(r => r.Owner == s.Role!.Id && r.Auto && r.AutoPaused
+                rows = _store.OpenItems().Where(r => r.Owner == s.Role!.Id && r.Auto && r.AutoPaused
                         && r.State == Romsg.AuctionState.Bidding && r.End > Now)
-                    .Select(r => auctions.Get(r.Id)).OfType<Accounts.AuctionStore.Item>().Where(r => r.Owner == s.Role.Id && r.Auto && r.AutoPaused
+                    .Select(r => _store.Get(r.Id)).OfType<Accounts.AuctionStore.Item>().Where(r => r.Owner == s.Role.Id && r.Auto && r.AutoPaused
                         && r.State == Romsg.AuctionState.Bidding && r.End > Now).ToArray();
-                var prebuys = auctions.Prebuys().Where(p => p.Role == s.Role.Id && p.Paused).ToArray();
+                var prebuys = _store.Prebuys().Where(p => p.Role == s.Role.Id && p.Paused).ToArray();
                 // With nothing paused, no transaction is opened and the reply is still 0.
                 if (rows.Length > 0 || prebuys.Length > 0) {
-                var plan = roles.NewTransaction();
+                var plan = _roles.NewTransaction();
                 foreach (var row in rows) {
                     row.AutoPaused = false;
-                    auctions.EnlistSave(row, plan);
+                    _store.EnlistSave(row, plan);
                 }
                 foreach (var prebuy in prebuys) {
-                    auctions.EnlistPrebuy(prebuy with { Paused = false }, plan);
+                    _store.EnlistPrebuy(prebuy with { Paused = false }, plan);
                 }
                 plan.WithEscrowEconomy(AuctionIntent("auction/resume-auto", s.Role.Id, s.Account ?? "")
                     .Evidence(new { Rows = rows.Select(LotEvidence).ToArray(), Prebuys = prebuys.Select(p => new { p.Id, p.Role, p.UnitPrice, p.Currency }).ToArray() }));
                 RequireScope(scope, plan);
-                await roles.CommitAsync(plan, "auction/resume-auto");
+                await _roles.CommitAsync(plan, "auction/resume-auto");
                 }
                 // Set after the commit, so an exception from ChangedAsync below reports 0 instead
                 // of 24.
@@ -89,7 +89,7 @@ public sealed partial class AuctionService : IHostedService
             }
             foreach (var row in rows) await ChangedAsync(row);
             } catch (Exception ex) {
-                log?.LogError(ex, "Resume auto bidding failed (committed before the failure: {Committed})", committed);
+                _log?.LogError(ex, "Resume auto bidding failed (committed before the failure: {Committed})", committed);
                 code = committed ? 0 : 24;
             }
         }
@@ -127,19 +127,19 @@ public sealed partial class AuctionService : IHostedService
         var entry = 0;
         try {
             using (var scope = await EnterSessionAuctionAsync(s, "auction/cancel", role =>
-                RowKeys(auctions.Get(id), [role], auctions.Prebuys()
+                RowKeys(_store.Get(id), [role], _store.Prebuys()
                     .Where(p => p.Role == role && p.RequestedId == id)))) {
-            var row = auctions.Get(id);
+            var row = _store.Get(id);
             if (row is null) {
                 return (150, 0);
             }
             var evidence = LotEvidence(row);
             entry = row.Entry;
-            var prebuy = auctions.Prebuys().FirstOrDefault(p => p.Role == s.Role.Id && p.RequestedId == id);
+            var prebuy = _store.Prebuys().FirstOrDefault(p => p.Role == s.Role.Id && p.RequestedId == id);
             if (prebuy is not null) {
-                var plan = roles.NewTransaction();
-                auctions.EnlistPrebuy(prebuy with { Processed = true, Revision = prebuy.Revision + 1 }, plan);
-                var saved = roles.LoadAuction(s.Role.Id);
+                var plan = _roles.NewTransaction();
+                _store.EnlistPrebuy(prebuy with { Processed = true, Revision = prebuy.Revision + 1 }, plan);
+                var saved = _roles.LoadAuction(s.Role.Id);
                 var record = saved is null ? new DBAuction() : DBAuction.Parser.ParseFrom(saved);
                 var key = PrebuyKey(prebuy.Type, prebuy.SrcType, prebuy.Entry);
                 // The personal preorder counter is only decremented while it is positive, so it
@@ -148,8 +148,8 @@ public sealed partial class AuctionService : IHostedService
                     record.PreBuyNum[key] = count - 1;
                     EnlistPersonal(s.Role.Id, saved, record, plan);
                 }
-                mail!.QueueTemplateLocked(s.Role.Id, $"prebuy:{prebuy.Id}:cancel", 1040,
-                    [new MailService.Attachment(prebuy.Currency, prebuy.UnitPrice, 0)], plan, catalog!.ItemName(prebuy.Entry));
+                _mail!.QueueTemplateLocked(s.Role.Id, $"prebuy:{prebuy.Id}:cancel", 1040,
+                    [new MailService.Attachment(prebuy.Currency, prebuy.UnitPrice, 0)], plan, _data!.ItemName(prebuy.Entry));
                 if (quit) {
                     row.GiveUp.Add(s.Role.Id);
                     // Same early-close rule as the plain quit path below. It applies here too
@@ -157,13 +157,13 @@ public sealed partial class AuctionService : IHostedService
                     if (row.Type == AuctionType.Dungeon && row.Eligible.All(row.GiveUp.Contains)) {
                         row.End = Now;
                     }
-                    auctions.EnlistSave(row, plan);
+                    _store.EnlistSave(row, plan);
                     changed = row;
                 }
                 plan.WithEscrowEconomy(AuctionIntent("auction/prebuy-cancel", s.Role.Id, s.Account ?? "", $"auction/prebuy/{prebuy.Id}/cancel")
                     .Evidence(new { PreviewId = prebuy.Id, prebuy.Entry, prebuy.Currency, prebuy.UnitPrice, quit, Own = evidence, Target = LotEvidence(row) }));
                 RequireScope(scope, plan);
-                await roles.CommitAsync(plan, "auction/prebuy-cancel");
+                await _roles.CommitAsync(plan, "auction/prebuy-cancel");
                 committed = true;
                 syncPersonal = refund = true;
             } else {
@@ -184,21 +184,21 @@ public sealed partial class AuctionService : IHostedService
                     return (0, row.Entry);
                 }
                 refund = row.Owner == s.Role.Id;
-                var plan = roles.NewTransaction();
+                var plan = _roles.NewTransaction();
                 if (refund) {
                     // The revision is bumped before it goes into the mail key. Each refund of the
                     // same lot then gets its own mail id, for example "auction:5:cancel:3:9" and
                     // then ":4:9", instead of colliding with an earlier one.
                     row.Revision++;
-                    mail!.QueueTemplateLocked(s.Role.Id, $"auction:{id}:cancel:{row.Revision}:{s.Role.Id}", 1040,
-                        [new MailService.Attachment(row.Currency, row.Reserve, 0)], plan, catalog!.ItemName(row.Entry));
+                    _mail!.QueueTemplateLocked(s.Role.Id, $"auction:{id}:cancel:{row.Revision}:{s.Role.Id}", 1040,
+                        [new MailService.Attachment(row.Currency, row.Reserve, 0)], plan, _data!.ItemName(row.Entry));
                     // The bidder is cleared and the price goes back to the configured start price.
                     // Dungeon lots and other lots read different config columns.
                     row.Owner = 0;
                     row.Reserve = 0;
                     row.Auto = false;
                     row.AutoPaused = false;
-                    row.Price = (int)GameData.Int(catalog.Row("AuctionConfig", row.Entry).Value,
+                    row.Price = (int)GameData.Int(_data.Row("AuctionConfig", row.Entry).Value,
                         row.Type == AuctionType.Dungeon ? "_iDungeonPrice" : "_iAuctionPrice");
                 }
                 if (quit) {
@@ -209,11 +209,11 @@ public sealed partial class AuctionService : IHostedService
                         row.End = Now;
                     }
                 }
-                auctions.EnlistSave(row, plan);
+                _store.EnlistSave(row, plan);
                 plan.WithEscrowEconomy(AuctionIntent("auction/cancel", s.Role.Id, s.Account ?? "")
                     .Evidence(new { Own = evidence, Target = LotEvidence(row), quit, refund }));
                 RequireScope(scope, plan);
-                await roles.CommitAsync(plan, "auction/cancel");
+                await _roles.CommitAsync(plan, "auction/cancel");
                 committed = true;
                 changed = row;
             }
@@ -222,7 +222,7 @@ public sealed partial class AuctionService : IHostedService
             // disposed and the commit is done. Their failures land in the catch with committed
             // already set.
             if (refund) {
-                await mail!.NotifyRecipientAsync(requestRole);
+                await _mail!.NotifyRecipientAsync(requestRole);
             }
             // Personal state is pushed only if the session still belongs to the same role and
             // attachment that made the request.
@@ -234,7 +234,7 @@ public sealed partial class AuctionService : IHostedService
             }
             return (0, entry);
         } catch (Exception ex) {
-            log?.LogError(ex, "Auction cancellation of {Auction} failed (committed before the failure: {Committed})", id, committed);
+            _log?.LogError(ex, "Auction cancellation of {Auction} failed (committed before the failure: {Committed})", id, committed);
             // The entry is only returned when the change was saved.
             return (committed ? 0 : 24, committed ? entry : 0);
         }
@@ -271,7 +271,7 @@ public sealed partial class AuctionService : IHostedService
             if (!AuctionRequestCurrent(s, requestRole, requestLease)) {
                 throw new OperationCanceledException();
             }
-            var row = auctions.Get(item.AuctionId);
+            var row = _store.Get(item.AuctionId);
             // A lot whose type, source or item does not match the request is answered with 82 and
             // never bid on.
             if (row is null || row.Type != req.AuctionType || (req.SrcType != 0 && row.SrcType != RowSrc(req.AuctionType, (int)req.SrcType))

@@ -37,11 +37,11 @@ public sealed partial class AuctionService : Microsoft.Extensions.Hosting.IHoste
         try
         {
             using (var scope = await EnterSessionAuctionAsync(s, "auction/bid",
-                roleId => RowKeys(store.Get(id), [roleId], store.Prebuys(true)
+                roleId => RowKeys(_store.Get(id), [roleId], _store.Prebuys(true)
                     .Where(p => p.Role == roleId && p.RequestedId == id))))
             using (await CharacterService.Lock(s, scope.Context))
             {
-                var row = store.Get(id);
+                var row = _store.Get(id);
                 int code = BidError(s, row, price, op, guildId);
                 if (code != 0) return BidResponse(s, row!, op, extra, code);
                 // Checking a board is a read. It must not enlist, reserve or publish.
@@ -78,13 +78,13 @@ public sealed partial class AuctionService : Microsoft.Extensions.Hosting.IHoste
                         row.LastBid = Now;
                         row.Revision++;
                         if (!row.Joined.Contains(bidder)) row.Joined.Add(bidder);
-                        var retain = persistence.NewTransaction();
-                        store.EnlistSave(row, retain);
+                        var retain = _roles.NewTransaction();
+                        _store.EnlistSave(row, retain);
                         retain.WithEscrowEconomy(AuctionIntent("auction/proxy-retain", bidder, s.Account ?? "",
                             null, EconomyReason.AuctionSettlement).Evidence(new { Lot = LotEvidence(row), Bidder = bidder,
                                 Price = price, Mode = op }));
                         RequireScope(scope, retain);
-                        await persistence.CommitAsync(retain, "auction/proxy-retain");
+                        await _roles.CommitAsync(retain, "auction/proxy-retain");
                         changed = row; depositor = bidder; committed = true;
                     }
                     else
@@ -133,7 +133,7 @@ public sealed partial class AuctionService : Microsoft.Extensions.Hosting.IHoste
                         // The debit, the lot save, the outbid refund, the settlement letters and
                         // the escrow record all go into one transaction, so they persist together
                         // or not at all.
-                        var taken = await characters.ExchangeLockedAsync(s, debit == 0 ? [] :
+                        var taken = await _character.ExchangeLockedAsync(s, debit == 0 ? [] :
                             [(next.Currency, (long)debit)],
                             [], null, false, false, tx =>
                             {
@@ -168,7 +168,7 @@ public sealed partial class AuctionService : Microsoft.Extensions.Hosting.IHoste
                 // only if neither inventory nor progress changed in between.
                 if (published)
                 {
-                    liveNotice = characters.CaptureEconomicItemsNotice(s, true);
+                    liveNotice = _character.CaptureEconomicItemsNotice(s, true);
                     progressRevision = s.Owner?.Revisions.GetValueOrDefault("progress") ?? 0;
                     inventoryRevision = s.Owner?.Revisions.GetValueOrDefault("inventory") ?? 0;
                 }
@@ -184,7 +184,7 @@ public sealed partial class AuctionService : Microsoft.Extensions.Hosting.IHoste
                 await liveNotice();
             // Notifications and settlement run after the locks are released, so a failure here
             // happens after the save and is reported as success by the catch below.
-            foreach (var recipient in notify) await notifier.NotifyRecipientAsync(recipient);
+            foreach (var recipient in notify) await _mail.NotifyRecipientAsync(recipient);
             if (changed is not null)
                 await ChangedAsync(changed, depositor);
             if (changed?.State == Romsg.AuctionState.Settled)
@@ -197,11 +197,11 @@ public sealed partial class AuctionService : Microsoft.Extensions.Hosting.IHoste
         }
         catch (Exception ex)
         {
-            logg.LogError(ex, "Auction bid for {Auction} failed (committed before the failure: {Committed})",
+            _log.LogError(ex, "Auction bid for {Auction} failed (committed before the failure: {Committed})",
                 id, committed);
             // Once committed, the bid stands and is answered with 0 even if follow-up work threw.
             // Before that, it is rejected with 24.
-            return BidResponse(s, store.Get(id)!, op, extra, committed ? 0 : 24);
+            return BidResponse(s, _store.Get(id)!, op, extra, committed ? 0 : 24);
         }
     }
 }

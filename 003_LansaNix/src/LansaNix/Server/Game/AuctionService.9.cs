@@ -32,8 +32,8 @@ public sealed partial class AuctionService : IHostedService
             res = new();
             // Keyed by auction id, so a duplicate id among pending pre-buys makes ToDictionary
             // throw.
-            var pending = sxt.Prebuys(true).Where(p => p.SrcType == SrcType && p.SrcId == req.SrcType).ToDictionary(p => p.ItemId);
-            foreach (var group in sxt.OpenItems().Where(i => i.SellType == SellType && i.SrcType == SrcType && i.SrcId == req.SrcType).GroupBy(i => (long)i.ItemEntry))
+            var pending = _store.Prebuys(true).Where(p => p.SrcType == SrcType && p.SrcId == req.SrcType).ToDictionary(p => p.ItemId);
+            foreach (var group in _store.OpenItems().Where(i => i.SellType == SellType && i.SrcType == SrcType && i.SrcId == req.SrcType).GroupBy(i => (long)i.ItemEntry))
             {
                 // The earliest expiry and the state consider only owned lots when any exist; a
                 // group with no owned lot falls back to the earliest expiry of all lots.

@@ -89,7 +89,7 @@ public sealed partial class CharacterService
         Action? committed)
     {
         var session = use.Session;
-        var bagItem = tap.Row("ItemConfig", use.Item.Entry) is { } itemRow && GameData.Int(itemRow, "_iType") == 1;
+        var bagItem = _data.Row("ItemConfig", use.Item.Entry) is { } itemRow && GameData.Int(itemRow, "_iType") == 1;
         var effect = new EconomyEffect(new EconomyAsset(EconomyAssetKind.Item, use.Item.Entry, ""),
             new EconomyOwner(EconomyOwnerKind.Role, session.Role.Id.ToString(CultureInfo.InvariantCulture)),
             EconomyCompartment.Inventory, -use.Count, EconomyLegKind.Sink, EconomyReason.ItemUse, 0);
@@ -142,7 +142,7 @@ public sealed partial class CharacterService
 
     private long AcquireExpiry(int entry)
     {
-        long? rule = ItemConfig.Get(tap, entry) switch
+        long? rule = ItemConfig.Get(_data, entry) switch
         {
             { TimeBoundEnum: 1, TimeBoundPara: { Length: >= 1 } para } => para[0],
             _ => null,
@@ -165,7 +165,7 @@ public sealed partial class CharacterService
         var sex = GameData.Int(row, "_iSexNeed");
         if (sex != 0 && sex != session.Role.Sex)
             return ErrSexNeed;
-        if (!ItemMapLimit.Allows(tap, session.SceneEntry, row))
+        if (!ItemMapLimit.Allows(_data, session.SceneEntry, row))
             return 178;
         var (period, limit) = UseTimesRule(row);
         // The count being used is included, so a limit of 3 with 2 already used rejects a use of
@@ -215,7 +215,7 @@ public sealed partial class CharacterService
         foreach (var (entry, count) in info.UseTimes)
         {
             if (entry == 0 || count <= 0) continue;
-            if (tap.Row("ItemConfig", entry) is not { } row) continue;
+            if (_data.Row("ItemConfig", entry) is not { } row) continue;
             var (period, _) = UseTimesRule(row);
             // Each count is checked against its own item's period, measured from the single shared
             // stamp. Counts whose window has passed, or whose item lost its rule, are dropped.
@@ -287,7 +287,7 @@ public sealed partial class CharacterService
     internal async Task CatchUpJobExpAsync(GameSession session)
     {
         var role = session.Role.Id;
-        var recorded = tan.LoadJobExpCatchUp(role);
+        var recorded = _roles.LoadJobExpCatchUp(role);
         // A saved record means the first payment already happened. Later calls can pay only the
         // remainder, and only after a rank change.
         if (recorded is { Length: > 0 })
@@ -308,7 +308,7 @@ public sealed partial class CharacterService
             // Nothing owed is still recorded, so the estimate is never recomputed for this role.
             if (granted <= 0)
             {
-                tan.SaveJobExpCatchUp(role, JsonSerializer.SerializeToUtf8Bytes(state));
+                _roles.SaveJobExpCatchUp(role, JsonSerializer.SerializeToUtf8Bytes(state));
                 return;
             }
             await GrantJobExpCatchUpAsync(session, granted, $"job-exp-catchup/{role}", state);
@@ -316,8 +316,8 @@ public sealed partial class CharacterService
         catch (EconomyOperationConflictException)
         {
             // The grant key was already used: the catch-up was paid before.
-            LogJobExpCaughtUp(tas, role);
-            tan.SaveJobExpCatchUp(role, JsonSerializer.SerializeToUtf8Bytes(new JobExpCatchUpState()));
+            LogJobExpCaughtUp(_logger, role);
+            _roles.SaveJobExpCatchUp(role, JsonSerializer.SerializeToUtf8Bytes(new JobExpCatchUpState()));
         }
     }
 
@@ -332,7 +332,7 @@ public sealed partial class CharacterService
         for (var level = 1; level < p.Level; level++) poolBase += BaseExpNeed(level);
         var jobBase = p.JobExp;
         for (var rank = 1; rank < JobRank(p.Career); rank++)
-            for (var level = 1; JobLvConfig.Get(tap, ((long)rank * 100) + level) is { } need && level < need.MaxJobLv; level++)
+            for (var level = 1; JobLvConfig.Get(_data, ((long)rank * 100) + level) is { } need && level < need.MaxJobLv; level++)
                 jobBase += need.JobeExp;
         for (var level = 1; level < p.JobLevel; level++) jobBase += JobExpNeed(p.Career, level);
         return Math.Max(0, JobExpFromBase(poolBase) - jobBase);
@@ -354,7 +354,7 @@ public sealed partial class CharacterService
         try
         {
             using var held = await LockAsync(session);
-            var recorded = tan.LoadJobExpCatchUp(role);
+            var recorded = _roles.LoadJobExpCatchUp(role);
             if (recorded is not { Length: > 0 }) return;
             var state = JsonSerializer.Deserialize<JobExpCatchUpState>(recorded) ?? new JobExpCatchUpState();
             var progress = session.Progress;
@@ -370,7 +370,7 @@ public sealed partial class CharacterService
         }
         catch (Exception ex) when (ex is EconomyOperationConflictException or PersistenceException)
         {
-            LogJobExpCatchUpWaits(tas, role, ex.Message);
+            LogJobExpCatchUpWaits(_logger, role, ex.Message);
         }
     }
 
@@ -385,7 +385,7 @@ public sealed partial class CharacterService
         // int.MaxValue. The marker is saved inside the same plan, so the record and the grant
         // commit together.
         await ApplyAwardAsync(session, new AwardPlan(0, 0, [new AwardGrant(101, checked((int)paid), 0)]), 0, null, null, null, 1,
-            afterPlan: builder => tan.SaveJobExpCatchUp(role, marker, builder), ownedSource: grantSource);
+            afterPlan: builder => _roles.SaveJobExpCatchUp(role, marker, builder), ownedSource: grantSource);
     }
 
     [LoggerMessage(Level = LogLevel.Information, Message = "Role {Role} already had its Job EXP catch-up")]
@@ -409,14 +409,14 @@ public sealed partial class CharacterService
     private int ComputeMaxLevel()
     {
         var guard = 0;
-        foreach (var guardRow in tap.Table("BaseLvLimitConfig").Values)
+        foreach (var guardRow in _data.Table("BaseLvLimitConfig").Values)
             guard = Math.Max(guard, (int)GameData.Int(guardRow, "_iBaseLimit"));
         // A configured level guard takes precedence. Otherwise the cap is the lowest level whose
         // base EXP is 0.
         if (guard > 0) return guard;
 
         var max = int.MaxValue;
-        foreach (var levelRow in tap.Table("BaseLvConfig").Values)
+        foreach (var levelRow in _data.Table("BaseLvConfig").Values)
         {
             if (GameData.Int(levelRow, "_iBaseExp") == 0)
                 max = Math.Min(max, (int)GameData.Int(levelRow, "_iID"));
@@ -441,12 +441,12 @@ public sealed partial class CharacterService
     private int[] BuildServerLevels()
     {
         var lastDay = 0;
-        foreach (var guardRow in tap.Table("BaseLvLimitConfig").Values)
+        foreach (var guardRow in _data.Table("BaseLvLimitConfig").Values)
             lastDay = Math.Max(lastDay, (int)GameData.Int(guardRow, "_iDay"));
         // The array is indexed by day, so index 0 stays unused. Days without a row yield level 0.
         var levels = new int[lastDay + 1];
         for (var day = 1; day <= lastDay; day++)
-            levels[day] = tap.Row("BaseLvLimitConfig", 10000 + day) is { } clock
+            levels[day] = _data.Row("BaseLvLimitConfig", 10000 + day) is { } clock
                 ? (int)GameData.Int(clock, "_iServerLv") : 0;
         return levels;
     }
@@ -475,7 +475,7 @@ public sealed partial class CharacterService
 
     private (long[] Gaps, long[] Percents) BuildPursue()
     {
-        var rows = tap.Table("BaseExpAddConfig").Values
+        var rows = _data.Table("BaseExpAddConfig").Values
             .Select(r => (Gap: GameData.Int(r, "_iBaseLvGap"), Percent: GameData.Int(r, "_iPursueExpAdditionPercent")))
             .OrderBy(r => r.Gap).ToArray();
         return (rows.Select(r => r.Gap).ToArray(), rows.Select(r => r.Percent).ToArray());
@@ -493,6 +493,6 @@ public sealed partial class CharacterService
 
     // Base EXP converted to Job EXP: base * BaseToJobConversionPercent / 10000.
     public long JobExpFromBase(long baseExp) =>
-        baseExp > 0 && tap.Table("PublicParamConfig").TryGetValue("BaseToJobConversionPercent", out var conversion)
+        baseExp > 0 && _data.Table("PublicParamConfig").TryGetValue("BaseToJobConversionPercent", out var conversion)
             ? checked(baseExp * (long)(GameData.Number(conversion) ?? 0)) / 10000 : 0;
 }

@@ -29,13 +29,13 @@ public sealed partial class CharacterService
         session.Dungeons = null;
         session.GuildChallenge = null;
         session.DungeonSyncMinute = 0;
-        session.Progress = tan.LoadProgress(role.Id);
+        session.Progress = _roles.LoadProgress(role.Id);
         // The GM flag is true only when the stored state is present, not empty, and deserializes
         // with AllFunctionsOpen set.
-        session.GmAllFunctionsOpen = tan.LoadGmState(role.Id) is { Length: > 0 } gmState && JsonSerializer.Deserialize<GmCommands.RoleGmState>(gmState)?.AllFunctionsOpen == true;
+        session.GmAllFunctionsOpen = _roles.LoadGmState(role.Id) is { Length: > 0 } gmState && JsonSerializer.Deserialize<GmCommands.RoleGmState>(gmState)?.AllFunctionsOpen == true;
         session.Pets = null;
-        session.Items = tao.Load(role.Id);
-        session.BagState = new(tan.LoadBagState(role.Id));
+        session.Items = _itemStore.Load(role.Id);
+        session.BagState = new(_roles.LoadBagState(role.Id));
         session.ItemCds.Clear();
         session.ItemGroupCds.Clear();
         var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -53,17 +53,17 @@ public sealed partial class CharacterService
             if (group is > 0 and <= int.MaxValue && expires > now)
                 session.ItemGroupCds[(int)group] = expires;
         }
-        session.StatPlans = new(tan.LoadStatPlans(role.Id));
+        session.StatPlans = new(_roles.LoadStatPlans(role.Id));
         LoadStatPlans(session);
         // The migrations run after the items and stat plans load, and before the equipment levels
         // and plans, which read the repaired rows.
         MigrateEquipmentInstances(session);
         MigrateCardPackItems(session);
         MigrateAcquireTimeBoundItems(session);
-        session.EquipLevels = tan.LoadEquipLevels(role.Id) is { } raw
+        session.EquipLevels = _roles.LoadEquipLevels(role.Id) is { } raw
             ? JsonSerializer.Deserialize<EquipLevels>(raw) ?? new() : new();
         LoadEquipmentPlans(session);
-        session.AutoDecompose = tan.LoadAutoDecompose(role.Id) is { } da ? AutoDecomposeSetting.Parser.ParseFrom(da) : new AutoDecomposeSetting();
+        session.AutoDecompose = _roles.LoadAutoDecompose(role.Id) is { } da ? AutoDecomposeSetting.Parser.ParseFrom(da) : new AutoDecomposeSetting();
         session.Synced.Clear();
         session.SyncedPacked.Clear();
         session.SentPropertyIds.Clear();
@@ -75,7 +75,7 @@ public sealed partial class CharacterService
     /// <summary>Persist the GM all-functions-open flag for the role.</summary>
     internal void OpenAllFunctions(GameSession session)
     {
-        tan.SaveGmState(session.Role.Id, JsonSerializer.SerializeToUtf8Bytes(new GmCommands.RoleGmState { AllFunctionsOpen = true }));
+        _roles.SaveGmState(session.Role.Id, JsonSerializer.SerializeToUtf8Bytes(new GmCommands.RoleGmState { AllFunctionsOpen = true }));
         session.GmAllFunctionsOpen = true;
     }
 
@@ -88,7 +88,7 @@ public sealed partial class CharacterService
         var progress = session.Progress;
         // Seed once. Without item configuration the kit is deferred rather
         // than marked as granted.
-        if (!progress.StarterKit && tap.Row("ItemConfig", 1) is not null)
+        if (!progress.StarterKit && _data.Row("ItemConfig", 1) is not null)
         {
             // The rows are cloned before any grant so the item delta can compare the rows from
             // before and after the kit.
@@ -104,7 +104,7 @@ public sealed partial class CharacterService
             // The flag is set before commit, in the same transaction as the kit rows, so the kit
             // and the flag persist together.
             progress.StarterKit = true;
-            var tx = tan.NewTransaction();
+            var tx = _roles.NewTransaction();
             var receipt = tx.ItemDelta(role.Id, beforeRoleItemRows, session.Items);
             tx.Progress(role.Id, progress);
             tx.WithEconomy(FamilyEconomy(session, StarterKitEconomyKind, [], StarterKit,
@@ -112,7 +112,7 @@ public sealed partial class CharacterService
             var grantedItems = session.Items;
             // The receipts hold one guid per row in session.Items, in list order, and they are
             // copied back only after the commit.
-            await tan.CommitAsync(tx, "character/starter-kit", receipts =>
+            await _roles.CommitAsync(tx, "character/starter-kit", receipts =>
             {
                 var guids = (long[])receipts[receipt];
                 for (var index = 0; index < grantedItems.Count; index++) grantedItems[index].Guid = guids[index];
@@ -132,7 +132,7 @@ public sealed partial class CharacterService
     {
         var invalid = session.Items
             .Where(i => IsEquipment(i.Entry) && (i.Stack > 1 || i.Attrs is null || !i.Attrs.ContainsKey(3) ||
-                EquipmentAffixes.NeedsLegacyEntries(i, tap)))
+                EquipmentAffixes.NeedsLegacyEntries(i, _data)))
             .ToList();
         // With nothing to repair, no transaction is opened.
         if (invalid.Count == 0) return;
@@ -148,8 +148,8 @@ public sealed partial class CharacterService
             var repaired = row.Clone();
             if (repaired.Attrs is null || !repaired.Attrs.ContainsKey(3))
                 (repaired.Attrs ??= RollAttrs(row.Entry) ?? [])[3] = 1;
-            if (EquipmentAffixes.NeedsLegacyEntries(repaired, tap))
-                EquipmentAffixes.Appraise(repaired, tap);
+            if (EquipmentAffixes.NeedsLegacyEntries(repaired, _data))
+                EquipmentAffixes.Appraise(repaired, _data);
             if (repaired.Stack > 1) repaired.Stack = 1;
             replacements[repaired.Guid] = repaired;
             // A row with Stack 3 keeps its guid as one repaired row and gets two new rows with
@@ -163,10 +163,10 @@ public sealed partial class CharacterService
                 additions.Add(extra);
             }
         }
-        var tx = tan.NewTransaction();
+        var tx = _roles.NewTransaction();
         foreach (var repaired in replacements.Values) tx.ItemUpdate(repaired);
         var added = additions.Select(item => tx.Add(new(ItemWriteKind.Insert, session.Role.Id, 0, new(item)))).ToArray();
-        var receipts = tan.Commit(tx, "character/equipment-migration");
+        var receipts = _roles.Commit(tx, "character/equipment-migration");
         // Each insert receipt is an array, and its first element is the new guid for that added
         // row.
         for (var index = 0; index < additions.Count; index++) additions[index].Guid = ((long[])receipts[added[index]])[0];
@@ -193,9 +193,9 @@ public sealed partial class CharacterService
         }
         // When no row needs a stamp, nothing is written.
         if (stamped.Count == 0) return;
-        var tx = tan.NewTransaction();
+        var tx = _roles.NewTransaction();
         foreach (var bound in stamped.Values) tx.ItemUpdate(bound);
-        tan.Commit(tx, "character/time-bound-migration");
+        _roles.Commit(tx, "character/time-bound-migration");
         session.Items = [.. session.Items.Select(i => stamped.GetValueOrDefault(i.Guid, i))];
     }
 
@@ -207,7 +207,7 @@ public sealed partial class CharacterService
         var itemsInfo = BuildItems(session);
         // An empty bag is only logged, and the sync is still sent.
         if (itemsInfo.PackInfo.Count == 0)
-            tas.LogWarning("{Name} has an empty bag; the client may not build it", session.Role.Name);
+            _logger.LogWarning("{Name} has an empty bag; the client may not build it", session.Role.Name);
         await SyncAsync(session, ItemsSync, itemsInfo);
         // Tell the client the cart capacity and remember what was sent.
         var cartSize = CareerPackCapacity(session);
@@ -231,7 +231,7 @@ public sealed partial class CharacterService
     {
         var points = 0L;
         for (var target = 1; target <= level; target++)
-            if (tap.Row("PatronLevelConfig", target) is { } row)
+            if (_data.Row("PatronLevelConfig", target) is { } row)
                 points += new PatronLevelConfig(row).StatusPoint;
         return points;
     }
@@ -249,7 +249,7 @@ public sealed partial class CharacterService
 
     (long[] Gap, long[] Bonus) BuildParagonPursue()
     {
-        var rows = tap.Table("PatronExpAddConfig").Values.Select(row => new PatronExpAddConfig(row))
+        var rows = _data.Table("PatronExpAddConfig").Values.Select(row => new PatronExpAddConfig(row))
             .Select(row => (row.BaseLvGap, row.PursueExpAdditionPercent))
             .OrderBy(row => row.BaseLvGap).ToArray();
         return (rows.Select(row => row.BaseLvGap).ToArray(), rows.Select(row => row.PursueExpAdditionPercent).ToArray());
@@ -261,7 +261,7 @@ public sealed partial class CharacterService
         // to the highest server level.
         var serverDay = ServerDay?.Invoke() ?? 1;
         var highest = 0; var matching = 0;
-        foreach (var row in tap.Table("PatronWordLvConfig").Values)
+        foreach (var row in _data.Table("PatronWordLvConfig").Values)
         {
             var typed = new PatronWordLvConfig(row);
             var level = (int)typed.ServerPatronLv;
@@ -281,7 +281,7 @@ public sealed partial class CharacterService
         p.ParagonExp = checked(p.ParagonExp + exp);
         // The level stops where a row is missing or has a need of 0, so leftover exp stays at the
         // last configured level.
-        for (long need; (need = ParagonNeed(tap, level)) > 0 && p.ParagonExp >= need; level++) p.ParagonExp -= need;
+        for (long need; (need = ParagonNeed(_data, level)) > 0 && p.ParagonExp >= need; level++) p.ParagonExp -= need;
         p.ParagonLevel = level;
     }
 
@@ -290,7 +290,7 @@ public sealed partial class CharacterService
         using var _ = await LockAsync(session);
         var p = CloneProgress(session.Progress);
         // With no config rows the cap is 1.
-        var max = tap.Table("PatronLevelConfig").Values.Select(row => (int)new PatronLevelConfig(row).PatronLv).DefaultIfEmpty(1).Max();
+        var max = _data.Table("PatronLevelConfig").Values.Select(row => (int)new PatronLevelConfig(row).PatronLv).DefaultIfEmpty(1).Max();
         p.ParagonLevel = Math.Clamp(level, 1, max); p.ParagonExp = 0;
         await CommitCharacterAsync(session, "gm-paragon", null, p);
         foreach (var action in StateChanged) action(session);
@@ -306,28 +306,28 @@ public sealed partial class CharacterService
 
     int JobRank(int career)
     {
-        var row = tap.Row("JobConfig", career);
+        var row = _data.Row("JobConfig", career);
         return row is null ? 1 : (int)Math.Max(1L, GameData.Int(row.Value, "_iJobRank"));
     }
 
     /// <summary>
     /// The row key is rank times 100 plus the job level, so rank 2 at job level 5 is 205.
     /// </summary>
-    JsonElement? JobLvRow(int career, int jobLevel) => tap.Row("JobLvConfig", JobRank(career) * 100L + jobLevel);
+    JsonElement? JobLvRow(int career, int jobLevel) => _data.Row("JobLvConfig", JobRank(career) * 100L + jobLevel);
 
-    long BaseExpNeed(int level) => tap.Row("BaseLvConfig", level) is { } row ? GameData.Int(row, "_iBaseExp") : 0;
+    long BaseExpNeed(int level) => _data.Row("BaseLvConfig", level) is { } row ? GameData.Int(row, "_iBaseExp") : 0;
 
     long JobExpNeed(int career, int jobLevel) => JobLvRow(career, jobLevel) is { } row ? GameData.Int(row, "_iJobeExp") : 0;
 
     public int TotalPoints(RoleProgress p) =>
         StartingStatPoints + p.BonusPoints + Enumerable.Range(2, Math.Max(0, p.Level - 1))
-            .Sum(lv => (int)(tap.Row("BaseLvConfig", lv) is { } row ? GameData.Int(row, "_iStatusPoint") : 0));
+            .Sum(lv => (int)(_data.Row("BaseLvConfig", lv) is { } row ? GameData.Int(row, "_iStatusPoint") : 0));
 
     /// <summary>
     /// The cost of a stat sums the rows for values 2 through value, so a stat at 1 costs nothing.
     /// </summary>
     public int StatCost(int value) => Enumerable.Range(2, Math.Max(0, value - 1))
-        .Sum(v => (int)(tap.Row("BasePointConfig", v) is { } row ? GameData.Int(row, "_iStatusPoint") : 0));
+        .Sum(v => (int)(_data.Row("BasePointConfig", v) is { } row ? GameData.Int(row, "_iStatusPoint") : 0));
 
     int UsedPoints(RoleProgress p) => p.Stats.Sum(StatCost);
 
@@ -384,7 +384,7 @@ public sealed partial class CharacterService
         jobExp = checked(Math.Max(0, jobExp) + JobExpFromBase(baseExp));
         var staged = CloneProgress(p);
         ApplyExp(staged, baseExp, jobExp);
-        var tx = tan.NewTransaction();
+        var tx = _roles.NewTransaction();
         // The delta is built from the same list on both sides, so the exp commit carries no item
         // changes.
         tx.ItemDelta(session.Role.Id, session.Items, session.Items);
@@ -393,7 +393,7 @@ public sealed partial class CharacterService
         tx.WithEconomy(RewardMutation(session, settlement, p, staged, [], [], Math.Max(0, baseExp), jobExp, new()));
         // The live progress only takes the staged values once the commit succeeds, so a failed
         // commit leaves the session unchanged.
-        await tan.CommitAsync(tx, "character/exp", _ => CopyProgress(p, staged));
+        await _roles.CommitAsync(tx, "character/exp", _ => CopyProgress(p, staged));
         foreach (var credit in ExpCredited) credit(session, baseExp, jobExp);
         if (stillOwner?.Invoke() == false || session.Attachment?.Cancelled == true) return "";
         var notify = new GetRewardNotify { TargetUid = session.Role.Id };

@@ -18,8 +18,8 @@ namespace LansaNix.Server.Game;
 public sealed partial class CharacterService
 {
     public List<Func<GameSession, Task>> JobChanged { get; } = [];
-    internal string RewardRealmId => tan.RewardRealmId;
-    internal Task<bool> RewardSourceCommittedAsync(string sourceKey) => tan.RewardSourceCommittedAsync(sourceKey);
+    internal string RewardRealmId => _roles.RewardRealmId;
+    internal Task<bool> RewardSourceCommittedAsync(string sourceKey) => _roles.RewardSourceCommittedAsync(sourceKey);
     public async Task<string> AddStatPointsAsync(GameSession session, int points)
     {
         using var _ = await LockAsync(session);
@@ -84,7 +84,7 @@ public sealed partial class CharacterService
         using (await LockAsync(session))
         {
             var error = TransformJobError(session, req.JobId);
-            tas.LogInformation("{Name} job change {From} -> {To}: {Result}", session.Role.Name,
+            _logger.LogInformation("{Name} job change {From} -> {To}: {Result}", session.Role.Name,
                 session.Progress.Career, req.JobId, error == 0 ? "ok" : error.ToString());
             if (error == 0) await CommitJobAsync(session, req.JobId, 1);
             await session.SendGameAsync(PlayerTransformJob, new PlayerTransformJobResp { Result = error, JobId = req.JobId });
@@ -100,7 +100,7 @@ public sealed partial class CharacterService
 
     public async Task<string> SetJobAsync(GameSession session, int career)
     {
-        if (tap.Row("JobConfig", career) is null) throw new ArgumentException("unknown job");
+        if (_data.Row("JobConfig", career) is null) throw new ArgumentException("unknown job");
         using (await LockAsync(session))
         {
             // The current job level is carried over but clamped to the new job's cap;
@@ -112,13 +112,13 @@ public sealed partial class CharacterService
         await PayJobExpCatchUpAsync(session); // official: OnChangeJob / OnSeverJobLevelUpgrated pay skipped job rows
         foreach (var observer in ProgressHandlers) await observer(session);
         foreach (var observer in JobChanged) await observer(session);
-        return $"Job {career} {tap.TextOf(tap.Row("JobConfig", career)!.Value, "_iName")}".TrimEnd();
+        return $"Job {career} {_data.TextOf(_data.Row("JobConfig", career)!.Value, "_iName")}".TrimEnd();
     }
     /// <summary>The official Role::TransformJob condition (job2_response_error_code_hash).</summary>
     private int TransformJobError(GameSession session, int jobId)
     {
         var progress = session.Progress;
-        if (tap.Row("JobConfig", jobId) is not { } job) return ErrJobNotExist;
+        if (_data.Row("JobConfig", jobId) is not { } job) return ErrJobNotExist;
         if (GameData.Int(job, "_iParentId") != progress.Career || GameData.Int(job, "_iNotTransformJob") != 1)
             return ErrJobCannotAdvance;
         var sex = GameData.Int(job, "_iGenderLimit");
@@ -146,7 +146,7 @@ public sealed partial class CharacterService
         {
             session.Role = session.Role with { Career = career };
             // Falls back to 700 when the job has no speed attribute.
-            session.Speed = tap.JobAttributes(career).GetValueOrDefault(Speed, 700);
+            session.Speed = _data.JobAttributes(career).GetValueOrDefault(Speed, 700);
         });
     }
     private async Task PublishJobAsync(GameSession session)
@@ -204,7 +204,7 @@ public sealed partial class CharacterService
             // plans are stored without touching progress.
             if (req.PlanIndex == plans.CurPlanIndex) stats.CopyTo(progress.Stats, 0);
         }
-        tas.LogInformation("{Name} allocates stats {Stats}: {Result}", session.Role.Name,
+        _logger.LogInformation("{Name} allocates stats {Stats}: {Result}", session.Role.Name,
             string.Join(',', stats), ok ? "ok" : "refused");
         // Official clients rebase their remaining preview after each manually adjusted
         // attribute, including intermediate states that exceed the current pool; only a
@@ -301,6 +301,6 @@ public sealed partial class CharacterService
         info.AllPlanBaseProperty[info.CurPlanIndex] = selected;
         // The selected plan is refreshed from progress first, so the stored plan bytes and
         // progress agree.
-        tan.SaveStatPlanProgress(session.Role.Id, session.Progress, info.ToByteArray());
+        _roles.SaveStatPlanProgress(session.Role.Id, session.Progress, info.ToByteArray());
     }
 }

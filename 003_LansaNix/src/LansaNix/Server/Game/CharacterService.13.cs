@@ -92,7 +92,7 @@ public sealed partial class CharacterService
         for (var i = 0; i < 8 && career > 0; i++)
         {
             if (career == 6100) return true;
-            career = tap.Row("JobConfig", career) is { } row ? (int)GameData.Int(row, "_iParentId") : 0;
+            career = _data.Row("JobConfig", career) is { } row ? (int)GameData.Int(row, "_iParentId") : 0;
         }
         return false;
     }
@@ -124,7 +124,7 @@ public sealed partial class CharacterService
         // have usable effects, while entry 0 clears the setting.
         var result = req.LieQuickUse != 0 ? 82
             : req.EntryItem != 0 && !session.Items.Any(i => i.Grid == 0 && i.Entry == req.EntryItem && i.Stack > 0) ? 150
-            : req.EntryItem == 0 || tap.Row("ItemConfig", req.EntryItem) is { } item && CanUseItemEffects(item) ? 0 : 28;
+            : req.EntryItem == 0 || _data.Row("ItemConfig", req.EntryItem) is { } item && CanUseItemEffects(item) ? 0 : 28;
         if (result == 0)
         {
             var bag = session.BagState.Info.Clone();
@@ -172,7 +172,7 @@ public sealed partial class CharacterService
         // The arrow must be configured as type 2, subtype 207 (151 otherwise) and be either held
         // in the bag or unlimited for this career (150 otherwise).
         var result = req.ItemId <= 0 ? 82
-            : tap.Row("ItemConfig", req.ItemId) is { } arrow && GameData.Int(arrow, "_iType") == 2 && GameData.Int(arrow, "_iSubType") == 207
+            : _data.Row("ItemConfig", req.ItemId) is { } arrow && GameData.Int(arrow, "_iType") == 2 && GameData.Int(arrow, "_iSubType") == 207
                 ? owned != 0 || UnlimitedArrow(session, req.ItemId) ? 0 : 150
                 : 151;
         if (result == 0)
@@ -192,8 +192,8 @@ public sealed partial class CharacterService
     /// An arrow is unlimited only when it is listed in ArrowsItemId and the career is listed in
     /// ArrowsCanUseJob; either parameter missing or not an array makes it limited.
     /// </summary>
-    private bool UnlimitedArrow(GameSession session, long item) => tap.Table("PublicParamConfig").TryGetValue("ArrowsItemId", out var ids) && ids.ValueKind == System.Text.Json.JsonValueKind.Array && ids.EnumerateArray().Any(v => GameData.Number(v) == item)
-        && tap.Table("PublicParamConfig").TryGetValue("ArrowsCanUseJob", out var jobs) && jobs.ValueKind == System.Text.Json.JsonValueKind.Array && jobs.EnumerateArray().Any(v => GameData.Number(v) == session.Progress?.Career);
+    private bool UnlimitedArrow(GameSession session, long item) => _data.Table("PublicParamConfig").TryGetValue("ArrowsItemId", out var ids) && ids.ValueKind == System.Text.Json.JsonValueKind.Array && ids.EnumerateArray().Any(v => GameData.Number(v) == item)
+        && _data.Table("PublicParamConfig").TryGetValue("ArrowsCanUseJob", out var jobs) && jobs.ValueKind == System.Text.Json.JsonValueKind.Array && jobs.EnumerateArray().Any(v => GameData.Number(v) == session.Progress?.Career);
 
     public async Task CareerSpecialTransferAsync(GameSession session, CareerSpecialTransferItemsReq req)
     {
@@ -216,11 +216,11 @@ public sealed partial class CharacterService
                 if (item == null) { result = 150; break; }
                 if (quantity <= 0 || quantity > item.Stack) { result = quantity <= 0 ? 82 : 154; break; }
                 if (item.IsLocked || TotemService.IsReserved(session, item)) { result = 3357; break; }
-                if (tap.Row("ItemConfig", item.Entry) is not { } config) { result = 151; break; }
+                if (_data.Row("ItemConfig", item.Entry) is not { } config) { result = 151; break; }
                 if (source == 0 && GameData.Int(config, "_kCanCart") == 0) { result = 82; break; }
                 // Items leaving the cart go to pack 4 for totems, 5 for emblems, or else the pack
                 // their config names.
-                var destination = source == 0 ? BaseExpItem : TotemService.IsTotem(tap, item.Entry) ? 4 : EmblemService.IsEmblem(tap, item.Entry) ? 5 : ConfigPack(config);
+                var destination = source == 0 ? BaseExpItem : TotemService.IsTotem(_data, item.Entry) ? 4 : EmblemService.IsEmblem(_data, item.Entry) ? 5 : ConfigPack(config);
                 if (quantity == item.Stack)
                 {
                     item.Pack = destination;
@@ -272,7 +272,7 @@ public sealed partial class CharacterService
         using var gate = await LockAsync(session);
         var result = req.SlotIndex is < 0 or >= 6 ? 82
             : req.ItemGuid != 0 && !session.Items.Any(i => i.Guid == req.ItemGuid && i.Grid == 0) ? 150
-            : req.ItemGuid == 0 || session.Items.First(i => i.Guid == req.ItemGuid) is var saved && (saved == null || tap.Row("ItemConfig", saved.Entry) is { } config && CanUseItemEffects(config)) ? 0 : 28;
+            : req.ItemGuid == 0 || session.Items.First(i => i.Guid == req.ItemGuid) is var saved && (saved == null || _data.Row("ItemConfig", saved.Entry) is { } config && CanUseItemEffects(config)) ? 0 : 28;
         if (result == 0)
         {
             var bag = session.BagState.Info.Clone();

@@ -28,7 +28,7 @@ public sealed partial class CharacterService
     async Task<IDisposable> LockTreasureUseAsync(GameSession session, ItemUseReq req)
     {
         var item = session.Items.FirstOrDefault(i => i.Guid == req.ItemGuid && i.Grid == 0);
-        if (item is null || tap.Row("ItemConfig", item.Entry) is not { } row || !IsTreasureMapUse(row))
+        if (item is null || _data.Row("ItemConfig", item.Entry) is not { } row || !IsTreasureMapUse(row))
             return null!;
         await session.ActivityGate.WaitAsync();
         return new Releaser(session.ActivityGate, null);
@@ -88,7 +88,7 @@ public sealed partial class CharacterService
         if (stillOwner?.Invoke() is false) return;
         if (PruneEquipmentPlans(session))
         {
-            tan.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
+            _roles.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
             await SyncEquipmentAsync(session);
         }
     }

@@ -118,7 +118,7 @@ public sealed partial class CharacterService
         // untouched.
         foreach (var group in costGroups)
         {
-            if (group.Count < 0 || tap.Row("ItemConfig", group.Entry) is null)
+            if (group.Count < 0 || _data.Row("ItemConfig", group.Entry) is null)
             {
                 throw new InvalidOperationException(
                     $"invalid award cost {group.Entry} x{group.Count}");
@@ -175,7 +175,7 @@ public sealed partial class CharacterService
             // Bind type 2 requires a nonzero expiry; negative expiries and unknown items are
             // rejected.
             if (grant.Entry <= 0 || grant.Count <= 0 ||
-                tap.Row("ItemConfig", grant.Entry) is null ||
+                _data.Row("ItemConfig", grant.Entry) is null ||
                 grant.BindType is < 0 or > 2 ||
                 grant.ExpireTimeStamp < 0 ||
                 (grant.BindType == 2 && grant.ExpireTimeStamp == 0))
@@ -202,7 +202,7 @@ public sealed partial class CharacterService
             }
             if (IsCurrency(grant.Entry))
             {
-                var currencyRow = tap.Row("ItemConfig", grant.Entry)!.Value;
+                var currencyRow = _data.Row("ItemConfig", grant.Entry)!.Value;
                 // Currency may not expire; bind type 1 is accepted only when the config row's
                 // _iTrade is 0, and bind type 2 never.
                 var currencyAllowed = grant.ExpireTimeStamp == 0 &&
@@ -220,13 +220,13 @@ public sealed partial class CharacterService
             }
             else
             {
-                var configuredSource = tap.Row("ItemConfig", grant.Entry)!.Value;
+                var configuredSource = _data.Row("ItemConfig", grant.Entry)!.Value;
                 // Items of _iType 5 never stack; otherwise the configured stack limit is used,
                 // floored at 1.
                 var stackLimit = GameData.Int(configuredSource, "_iType") == 5
                     ? 1 : (int)Math.Max(1, GameData.Int(configuredSource, "_iStackLimit"));
-                var configuredPack = TotemService.IsTotem(tap, grant.Entry) ? 4
-                    : EmblemService.IsEmblem(tap, grant.Entry) ? 5
+                var configuredPack = TotemService.IsTotem(_data, grant.Entry) ? 4
+                    : EmblemService.IsEmblem(_data, grant.Entry) ? 5
                     : ConfigPack(configuredSource);
                 var remaining = grant.Count;
                 var changed = new List<InvItem>();
@@ -312,7 +312,7 @@ public sealed partial class CharacterService
         {
             ApplyExp(staged, baseExp, virtualExp);
         }
-        byte[]? taskSnapshot = expectedTasks == null ? null : tan.LoadTasks(session.Role.Id);
+        byte[]? taskSnapshot = expectedTasks == null ? null : _roles.LoadTasks(session.Role.Id);
         var cardSight = StageFirstCardSight?.Invoke(session, [.. noticeRows.Select(row => row.Entry)], 0);
         // Three persistence paths: owned award with its economy envelope, the pet lottery family
         // envelope, or a plain award save; only one envelope may be present.
@@ -327,7 +327,7 @@ public sealed partial class CharacterService
                 session, ownedAward, plan, from, staged,
                 costGroups,
                 baseExp, virtualExp, decompose);
-            var commit = tan.NewTransaction();
+            var commit = _roles.NewTransaction();
             var itemReceipt = commit.ItemDelta(session.Role.Id, session.Items, items);
             commit.Add(new RoleAwardStatePlan(
                 session.Role.Id, staged,
@@ -339,7 +339,7 @@ public sealed partial class CharacterService
             commit.WithEconomy(economy);
             try
             {
-                _ = await tan.CommitAsync(commit, "character/owned-award",
+                _ = await _roles.CommitAsync(commit, "character/owned-award",
                     results => CommitAppliedProgress());
             }
             catch (RolePlanConflictException)
@@ -359,13 +359,13 @@ public sealed partial class CharacterService
                 throw new InvalidOperationException(
                     "The pet lottery envelope cannot enlist unrelated award boundaries.");
             }
-            var commit = tan.NewTransaction();
+            var commit = _roles.NewTransaction();
             var itemReceipt = commit.ItemDelta(session.Role.Id, session.Items, items);
             commit.Progress(session.Role.Id, staged);
             persist?.Invoke(commit);
             cardSight?.Persist(commit);
             commit.WithEconomy(familyEconomy);
-            _ = await tan.CommitAsync(commit, familyEconomy.CommandKind,
+            _ = await _roles.CommitAsync(commit, familyEconomy.CommandKind,
                 results => CommitAppliedProgress());
         }
         else
@@ -374,7 +374,7 @@ public sealed partial class CharacterService
             var escrowAward = false;
             try
             {
-                saved = await tan.SaveAwardStateAsync(session.Role.Id,
+                saved = await _roles.SaveAwardStateAsync(session.Role.Id,
                     staged, deliveredTaskState, taskRuntimeState,
                     items, builder =>
                     {

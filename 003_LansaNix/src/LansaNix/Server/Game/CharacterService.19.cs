@@ -101,7 +101,7 @@ public sealed partial class CharacterService
         // Zero entries are empty slots; any positive entry must be a configured, usable item, else
         // 151.
         if (res == 0 && req.SetData.ItemEntrys.Any(entry =>
-                entry < 0 || (entry > 0 && (tap.Row("ItemConfig", entry) is not { } r || GameData.Int(r, "_iIsUse") == 0))))
+                entry < 0 || (entry > 0 && (_data.Row("ItemConfig", entry) is not { } r || GameData.Int(r, "_iIsUse") == 0))))
             res = 151;
 
         var info = session.BagState.Info.Clone();

@@ -16,7 +16,7 @@ namespace LansaNix.Server.Game ;
 public sealed partial class CharacterService
 {
     private bool IsCurrency(int entry) =>
-        tap.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1;
+        _data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1;
 
     private static RoleProgress CloneProgress(RoleProgress source)
     {
@@ -95,7 +95,7 @@ public sealed partial class CharacterService
         int bind = 0)
     {
         List<InvItem> changed = [];
-        var row = tap.Row("ItemConfig", entry).Value;
+        var row = _data.Row("ItemConfig", entry).Value;
         currency = GameData.Int(row, "_iType") == 1;
         var progress = session.Progress;
         if (currency)
@@ -110,8 +110,8 @@ public sealed partial class CharacterService
         // requested total, not the split across stacks.
         bool notifyGain = persist && notifyItemGained && count > 0;
         int requested = count;
-        int pack   = TotemService.IsTotem(tap, entry) ? 4
-                   : EmblemService.IsEmblem(tap, entry) ? 5
+        int pack   = TotemService.IsTotem(_data, entry) ? 4
+                   : EmblemService.IsEmblem(_data, entry) ? 5
                    : ConfigPack(row);
         // Type 5 items never stack. Other items have a stack limit of at least 1, which keeps the
         // while loop below from spinning on a zero limit.
@@ -126,7 +126,7 @@ public sealed partial class CharacterService
             int take = Math.Min(count, stackLimit - stack.Stack);
             stack.Stack += take;
             count -= take;
-            if (persist) tao.Update(stack);
+            if (persist) _itemStore.Update(stack);
             changed.Add(stack);
         }
         // The remainder is split into new stacks of at most stackLimit each. A count of 25 with a
@@ -145,7 +145,7 @@ public sealed partial class CharacterService
                 BindType   = bind,
                 BindExpire = AcquireExpiry(entry)
             };
-            if (persist) tao.Insert(session.Role!.Id, item);
+            if (persist) _itemStore.Insert(session.Role!.Id, item);
             session.Items.Add(item);
             changed.Add(item);
             count -= amount;
@@ -200,11 +200,11 @@ public sealed partial class CharacterService
         item.Stack -= take;
         if (item.Stack > 0)
         {
-            if (persist) tao.Update(item);
+            if (persist) _itemStore.Update(item);
             changed.Add(item);
             return;
         }
-        if (persist) tao.Delete(item.Guid);
+        if (persist) _itemStore.Delete(item.Guid);
         session.Items.Remove(item);
         removed.Add(item);
     }
@@ -237,7 +237,7 @@ public sealed partial class CharacterService
         using var _ = await LockAsync(session);
         var item = session.Items.FirstOrDefault(i => i.Guid == req.ItemGuid);
         int count = req.ItemCount;
-        var row = item is null ? null : tap.Row("ItemConfig", item.Entry);
+        var row = item is null ? null : _data.Row("ItemConfig", item.Entry);
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         // Only the first element of _kCDGroup names the cooldown group. A missing or empty array
         // means no group, which is 0.
@@ -250,7 +250,7 @@ public sealed partial class CharacterService
         // before any row lookup, and the cooldown check comes last. The row and item are only
         // dereferenced after the null checks above them have passed.
         int error = count is <= 0 or > 999 ? 82 :
-            item is null || EmblemService.IsEmblem(tap, item.Entry) ||
+            item is null || EmblemService.IsEmblem(_data, item.Entry) ||
             EmblemService.IsReserved(session, item) ||
             TotemService.IsReserved(session, item) ? 150 :
             item.Stack < count ? 154 :
@@ -439,7 +439,7 @@ public sealed partial class CharacterService
     public Func<GameSession, long, Task<bool>> WingJump { get; set; }
 
     private bool ClientHosted(int action) =>
-        tap.Row("ActionConfig", action) is { } config &&
+        _data.Row("ActionConfig", action) is { } config &&
         GameData.Int(config, "_iEXECHost") == 0;
 
     // Butterfly wings.
@@ -462,7 +462,7 @@ public sealed partial class CharacterService
         UseActions(row).Contains(102) && req.ItemParam is [{
             VarCase: ItemOneof.ButterflyWings }] &&
         req.ItemParam[0].ButterflyWings.MapId is var map &&
-        tap.Row("MapConfig", map) is { } config && GameData.Int(config, "_iFly") == 1
+        _data.Row("MapConfig", map) is { } config && GameData.Int(config, "_iFly") == 1
             ? map : null;
 
     private int WingError(GameSession session, JsonElement row, ItemUseReq req)
@@ -475,7 +475,7 @@ public sealed partial class CharacterService
             return 82;
         // Action 101 requires that the current map itself allows flying.
         if (actions.Contains(101) &&
-            (tap.Row("MapConfig", session.SceneEntry) is not { } here ||
+            (_data.Row("MapConfig", session.SceneEntry) is not { } here ||
              GameData.Int(here, "_iFly") != 1))
             return 28;
         return 0;

@@ -44,7 +44,7 @@ public sealed partial class CharacterService
                     // Flat amount plus a fraction of the base in ten-thousandths. Example: Param2
                     // 100, base 5000, Param3 500 gives 100 + 250 = 350 before count and potion
                     // modifiers.
-                    var recovery = EquipmentStunts.PotionRecovery(session, Param(2) + max * Param(3) / 10000.0, count, tap);
+                    var recovery = EquipmentStunts.PotionRecovery(session, Param(2) + max * Param(3) / 10000.0, count, _data);
                     if (percent)
                     {
                         await SetHpSpAsync(session, null, stats[Sp] + recovery);
@@ -87,7 +87,7 @@ public sealed partial class CharacterService
 
             if (!ClientHosted((int)code))
             {
-                tas.LogInformation("Item use action {Action} not implemented ({Effect})", (int)code, block.ToString());
+                _logger.LogInformation("Item use action {Action} not implemented ({Effect})", (int)code, block.ToString());
             }
 
             // Missing or non-numeric parameters read as 0; an index past the block's length is not
@@ -104,7 +104,7 @@ public sealed partial class CharacterService
         var staged = session.Items.Select(i => i.Clone()).ToList();
         // Order: config _iSort, then entry, then larger stacks first; items without a config row
         // sort as 0. Only loose items (Grid 0) in the requested pack are renumbered, from 1.
-        var occupants = staged.Where(i => i.Grid == 0 && i.Pack == pack).OrderBy(i => tap.Row("ItemConfig", i.Entry) is { } row ? GameData.Int(row, "_iSort") : 0).ThenBy(i => i.Entry).ThenByDescending(i => i.Stack).ToList();
+        var occupants = staged.Where(i => i.Grid == 0 && i.Pack == pack).OrderBy(i => _data.Row("ItemConfig", i.Entry) is { } row ? GameData.Int(row, "_iSort") : 0).ThenBy(i => i.Entry).ThenByDescending(i => i.Stack).ToList();
         for (var i = 0; i < occupants.Count; i++)
         {
             occupants[i].Sort = i + 1;
@@ -138,7 +138,7 @@ public sealed partial class CharacterService
     }
 
     private int PackCapacity(int pack) =>
-        tap.Row("BackpackConfig", pack) is { } row ? (int)GameData.Int(row, "_iTabCapacity") : 0;
+        _data.Row("BackpackConfig", pack) is { } row ? (int)GameData.Int(row, "_iTabCapacity") : 0;
 
     // Solo, family, honor and combat "cards" are tradable consumables; backpack sort tab 3 is
     // the emblem tab, so shipped rows disagree on the correct display tab. Normalize by content.
@@ -153,7 +153,7 @@ public sealed partial class CharacterService
     private void MigrateCardPackItems(GameSession session)
     {
         var stale = session.Items.Where(item =>
-            item.Grid == 0 && item.Pack == 3 && tap.Row("ItemConfig", item.Entry) is { } row &&
+            item.Grid == 0 && item.Pack == 3 && _data.Row("ItemConfig", item.Entry) is { } row &&
             ConfigPack(row) != 3).ToList();
         if (stale.Count == 0)
         {
@@ -163,11 +163,11 @@ public sealed partial class CharacterService
         var sorts = session.Items.Where(item => item.Grid == 0).GroupBy(item => item.Pack)
             .ToDictionary(group => group.Key, group => group.Max(item => item.Sort));
         var replacements = new Dictionary<InvItem, InvItem>(ReferenceEqualityComparer.Instance);
-        var plan = tan.NewTransaction();
+        var plan = _roles.NewTransaction();
         foreach (var item in stale.OrderBy(item => item.Sort).ThenBy(item => item.Guid))
         {
             var migrated = item.Clone();
-            migrated.Pack = ConfigPack(tap.Row("ItemConfig", migrated.Entry)!.Value);
+            migrated.Pack = ConfigPack(_data.Row("ItemConfig", migrated.Entry)!.Value);
             // Post-increment per pack: stale items appended after the pack's current highest Sort,
             // in old Sort then Guid order. Example: target pack max Sort 7, two stale cards get 8
             // and 9. A pack with no loose items starts at 1.
@@ -176,7 +176,7 @@ public sealed partial class CharacterService
             replacements[item] = migrated;
         }
 
-        tan.Commit(plan, "character/card-pack-migration");
+        _roles.Commit(plan, "character/card-pack-migration");
         // Session list is swapped only after the commit returns, so a throwing commit leaves the
         // in-memory inventory unchanged; replacements are matched by reference, not Guid.
         session.Items = session.Items.Select(i => replacements.GetValueOrDefault(i, i)).ToList();
@@ -199,7 +199,7 @@ public sealed partial class CharacterService
         {
             // An unknown entry, or a group with no positive count, rejects the whole grant with
             // 151.
-            if (tap.Row("ItemConfig", group.Key) is not { } row ||
+            if (_data.Row("ItemConfig", group.Key) is not { } row ||
                 !group.Any(item => item.Count > 0 && item.Count <= int.MaxValue))
             {
                 return 151;
@@ -229,7 +229,7 @@ public sealed partial class CharacterService
             }
 
             // Emblems always go to pack 5 whatever their configured tab.
-            var pack = EmblemService.IsEmblem(tap, group.Key) ? 5 : ConfigPack(row);
+            var pack = EmblemService.IsEmblem(_data, group.Key) ? 5 : ConfigPack(row);
             // _iType 5 never stacks, so each unit takes its own slot; other limits are clamped to
             // at least 1 to avoid dividing by zero.
             var limit = GameData.Int(row, "_iType") == 5 ? 1 :
@@ -237,7 +237,7 @@ public sealed partial class CharacterService
             foreach (var binding in group.GroupBy(item => item.BindType))
             {
                 var existing = session.Items.Where(item => item.Grid == 0 && item.Entry == group.Key &&
-                        EffectiveBindType(session, item, tap) == binding.Key)
+                        EffectiveBindType(session, item, _data) == binding.Key)
                     .Sum(item => (long)item.Stack);
                 var remaining = Math.Max(0, binding.Sum(item => (long)item.Count) - existing);
                 // Ceiling division of the shortfall by stack limit. Example: 25 requested, 3
@@ -251,19 +251,19 @@ public sealed partial class CharacterService
         {
             // Exact items must be loose (Grid 0), positive and non-currency; each always takes one
             // new slot, since it is inserted as its own pile.
-            if (item.Stack <= 0 || item.Grid != 0 || tap.Row("ItemConfig", item.Entry) is not { } row ||
+            if (item.Stack <= 0 || item.Grid != 0 || _data.Row("ItemConfig", item.Entry) is not { } row ||
                 GameData.Int(row, "_iType") == 1)
             {
                 return 151;
             }
 
-            var pack = EmblemService.IsEmblem(tap, item.Entry) ? 5 : ConfigPack(row);
+            var pack = EmblemService.IsEmblem(_data, item.Entry) ? 5 : ConfigPack(row);
             slots[pack] = slots.GetValueOrDefault(pack) + 1;
         }
 
         foreach (var (entry, quantity) in currencyGoods ?? new Dictionary<int, long>())
         {
-            if (quantity <= 0 || tap.Row("ItemConfig", entry) is not { } row || GameData.Int(row, "_iType") != 1)
+            if (quantity <= 0 || _data.Row("ItemConfig", entry) is not { } row || GameData.Int(row, "_iType") != 1)
             {
                 return 151;
             }
@@ -323,14 +323,14 @@ public sealed partial class CharacterService
             }
         };
 
-        if (ItemConfig.Get(tap, item.Entry) is { SeasonResetType: not 0 })
+        if (ItemConfig.Get(_data, item.Entry) is { SeasonResetType: not 0 })
         {
-            info.Season = tar.SeasonId;
+            info.Season = _seasons.SeasonId;
         }
 
         // SeasonResetType=1 is a weekly-season tag, not a binding. Leaving ExpireTm at zero
         // continuously clipped weekly equipment although the retail game displays it normally.
-        if (ItemConfig.Get(tap, item.Entry) is { TimeBoundEnum: 1 })
+        if (ItemConfig.Get(_data, item.Entry) is { TimeBoundEnum: 1 })
         {
             info.ExpireTm = item.BindExpire;
         }
@@ -376,7 +376,7 @@ public sealed partial class CharacterService
         {
             info.ItemInfos[2] = new ItemAttrValue
             {
-                LongVal = EquipmentRating.Calculate(item, tap)
+                LongVal = EquipmentRating.Calculate(item, _data)
             };
         }
 
@@ -480,7 +480,7 @@ public sealed partial class CharacterService
         // for older card-draw callers rather than writing two divergent equipment plans.
         var pruned = blobs?.ContainsKey("equip_plans") == true
             ? null : PrunedEquipmentPlans(session, nextItems);
-        var plan = tan.NewTransaction();
+        var plan = _roles.NewTransaction();
         var itemReceipt = plan.ItemDelta(roleId, session.Items, nextItems);
         if (progress is not null)
         {
@@ -502,7 +502,7 @@ public sealed partial class CharacterService
 
         // Session state changes only inside the receipt callback, after the commit succeeds; apply
         // runs last.
-        await tan.CommitAsync(plan, "character/" + operation, receipts =>
+        await _roles.CommitAsync(plan, "character/" + operation, receipts =>
         {
             ApplyStagedItems(session, nextItems, (long[])receipts[itemReceipt]);
             if (progress is not null)

@@ -38,11 +38,11 @@ public sealed partial class CharacterService
     public CharacterService(RoleStore roles, ItemStore itemStore, GameData data, World world, SeasonService seasons,
         ILogger<CharacterService> log)
     {
-        tan = roles; tao = itemStore; tap = data; taq = world; tar = seasons; tas = log;
+        _roles = roles; _itemStore = itemStore; _data = data; _world = world; _seasons = seasons; _logger = log;
     }
 
     /// <summary>Persists progression changes produced by a live action.</summary>
-    internal void Save(GameSession session) => tan.SaveProgress(session.Role.Id, session.Progress);
+    internal void Save(GameSession session) => _roles.SaveProgress(session.Role.Id, session.Progress);
 
     public List<Action<GameSession, int, int>> ItemGained { get; } = [];
     public List<Action<GameSession, IReadOnlyList<(int Item, int Number)>>> ItemsAwarded { get; } = [];
@@ -156,7 +156,7 @@ public sealed partial class CharacterService
         var baseNeeds = Enumerable.Range(before.Level, after.Level - before.Level)
             .Select(level => BaseExpNeed(level)).ToArray();
         var jobNeeds = Enumerable.Range(before.JobLevel, after.JobLevel - before.JobLevel)
-            .Select(level => AwardCatalog.JobExp(tap, level, level + 1)).ToArray();
+            .Select(level => AwardCatalog.JobExp(_data, level, level + 1)).ToArray();
         // The residuals must come to zero when the award was applied correctly: before + gained −
         // needs crossed − after. Checked arithmetic turns an overflow into an exception rather
         // than a wrapped value.
@@ -201,7 +201,7 @@ public sealed partial class CharacterService
         // notice, so the client's plan view follows the item change.
         if (PruneEquipmentPlans(session))
         {
-            tan.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
+            _roles.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
             notices.Add(CaptureEconomicSync(session, EquipSync, BuildEquip(session)));
         }
         if (publishStateChanged)
@@ -375,7 +375,7 @@ public sealed partial class CharacterService
             raw[(int)property] = raw.GetValueOrDefault((int)property) + value;
 
         foreach (var grouped in GroupedAttributes)
-            if (AttributeConversionConfig.Get(tap, grouped) is { } conversion)
+            if (AttributeConversionConfig.Get(_data, grouped) is { } conversion)
                 AddGroupedConversion(raw, grouped, conversion);
 
         // Speed defaults to 700 and base attack speed to 100 only when no source supplied them;
@@ -384,8 +384,8 @@ public sealed partial class CharacterService
         raw[Speed] += session.SpeedBonus;
         if (!raw.ContainsKey(BaseAspd)) raw[BaseAspd] = 100;
 
-        var s = EquipmentStunts.ApplyConversions(session, raw, tap);
-        if (dRole is null) s = EmblemService.ApplyResonanceConversions(session, raw, s, tap);
+        var s = EquipmentStunts.ApplyConversions(session, raw, _data);
+        if (dRole is null) s = EmblemService.ApplyResonanceConversions(session, raw, s, _data);
         return ApplySpeedOverflow(raw, s);
     }
 

@@ -14,7 +14,7 @@ public sealed partial class CharacterService
     // overflow converts into damage bonus.
     internal StatSheet ApplySpeedOverflow(Dictionary<int, double> raw, StatSheet sheet)
     {
-        var cfg = tap.Table("PublicParamConfig");
+        var cfg = _data.Table("PublicParamConfig");
         if (!cfg.TryGetValue("FinalAtkSpdThdAndCastSpdThd", out var thd) || thd.ValueKind != JsonValueKind.Array || thd.GetArrayLength() < 2)
             return sheet;
         bool changed = false;
@@ -37,7 +37,7 @@ public sealed partial class CharacterService
         }
         // The sheet is recomputed only when a bonus was added, so with no overflow the caller gets
         // the same sheet back.
-        return changed ? StatCalculator.Compute(raw, tap) : sheet;
+        return changed ? StatCalculator.Compute(raw, _data) : sheet;
     }
 
     /// <summary>
@@ -57,11 +57,11 @@ public sealed partial class CharacterService
                 foreach (var (k, v) in BaseAttributes(item, e).Concat(EquipmentAffixes.Entries(item)))
                     if (k is >= 1 and <= 6) baseAttr[k - 1] += v; else Add(k, v);
                 foreach (var (skillId, enchantment) in item.Enchantments)
-                    foreach (var (k, v) in enchantment.Attr.Select(a => (a.Key, (double)a.Value)).Concat(EnchantService.SkillAttributes(session, skillId, tap).Select(a => (a.Item1, a.Item2))))
+                    foreach (var (k, v) in enchantment.Attr.Select(a => (a.Key, (double)a.Value)).Concat(EnchantService.SkillAttributes(session, skillId, _data).Select(a => (a.Item1, a.Item2))))
                         if (k is >= 1 and <= 6) baseAttr[k - 1] += v; else Add(k, v);
             }
         }
-        foreach (var (k, v) in EquipmentStunts.FlatAttributes(session, tap))
+        foreach (var (k, v) in EquipmentStunts.FlatAttributes(session, _data))
             if (k is >= 1 and <= 6) baseAttr[k - 1] += v; else Add(k, v);
         // Only grids up to 7 get strengthen and refine rows. Resonance also counts grids 1 to 7.
         foreach (var item in Equipped(session).Where(i => i.Grid <= 7))
@@ -79,7 +79,7 @@ public sealed partial class CharacterService
                     Add(k, v);
         // worn cards: the star's basic attributes plus the CardUpgradeConfig row
         // for the card's level, part and quality.
-        foreach (var item in EquipmentStunts.ActiveCards(session, tap))
+        foreach (var item in EquipmentStunts.ActiveCards(session, _data))
         {
             // A card with no Attrs counts as star 0 and level 0.
             long star = item.Attrs?.GetValueOrDefault(AttrCardStar) ?? 0;
@@ -88,14 +88,14 @@ public sealed partial class CharacterService
             {
                 foreach (var (k, v) in GameData.Pairs(row, "_kBasicAttribute"))
                     if (k is >= 1 and <= 6) baseAttr[k - 1] += v; else Add(k, v);
-                if (tap.Row("ItemConfig", item.Entry) is { } confRow
+                if (_data.Row("ItemConfig", item.Entry) is { } confRow
                     && CardUpgradeRow(level, GameData.Int(confRow, "_iCardPart"), GameData.Int(confRow, "_iQuality")) is { } upgrade)
                     foreach (var (k, v) in GameData.Pairs(upgrade, "_iAttr"))
                         if (k is >= 1 and <= 6) baseAttr[k - 1] += v; else Add(k, v);
             }
         }
         foreach (var emblem in EmblemService.Worn(session))
-            foreach (var (k, v) in EmblemService.Attributes(emblem, tap))
+            foreach (var (k, v) in EmblemService.Attributes(emblem, _data))
                 if (k is >= 1 and <= 6) baseAttr[k - 1] += v; else Add(k, v);
         foreach (var (k, v) in TalentAttributes?.Invoke(session) ?? [])
             if (k is >= 1 and <= 6) baseAttr[k - 1] += v; else Add(k, v);
@@ -112,14 +112,14 @@ public sealed partial class CharacterService
         if (BaseRow(p.Career, p.Level) is { } bl)
             foreach (var (k, v) in GameData.Pairs(bl, "_kAttri"))
                 Add(k, v);
-        foreach (var (k, v) in tap.JobAttributes(p.Career))
+        foreach (var (k, v) in _data.JobAttributes(p.Career))
             Add(k, v);
-        bool isRemote = tap.Row("JobConfig", p.Career) is { } jobCfg && GameData.Int(jobCfg, "_iDistanceType") == 2;
+        bool isRemote = _data.Row("JobConfig", p.Career) is { } jobCfg && GameData.Int(jobCfg, "_iDistanceType") == 2;
         // Each base attribute is converted through its AttributeConversionConfig row. Negative
         // totals count as 0, so a debuff can't produce negative derived stats. Remote careers
         // (distance type 2) use _kAttribute2.
         for (int i = 1; i <= 6; i++)
-            if (tap.Row("AttributeConversionConfig", i) is { } conv)
+            if (_data.Row("AttributeConversionConfig", i) is { } conv)
                 foreach (var (k, v) in GameData.Pairs(conv, isRemote ? "_kAttribute2" : "_kAttribute1"))
                     Add(k, v * Math.Max(0, baseAttr[i - 1]));
     }
@@ -130,8 +130,8 @@ public sealed partial class CharacterService
         => PropertyIds(stats).Select(id => ((long)id, stats[id], stats.Base.GetValueOrDefault(id, stats[id]))).ToArray();
 
     private JsonElement? BaseRow(int career, int level)
-        => tap.Row("AttriBaseLvConfig", career * 1000L + level)
-           ?? tap.Row("AttriBaseLvConfig", 1000000L + level);
+        => _data.Row("AttriBaseLvConfig", career * 1000L + level)
+           ?? _data.Row("AttriBaseLvConfig", 1000000L + level);
 
     public Task RefreshStatsAsync(GameSession session) => SendStatsAsync(session);
 
@@ -203,7 +203,7 @@ public sealed partial class CharacterService
         // The presentation check runs again inside the loop, so a session that loses presentation
         // mid-broadcast stops reaching the remaining viewers.
         if (!session.Owners.AllowsPresentation(session)) return;
-        var viewers = taq.Viewers(session);
+        var viewers = _world.Viewers(session);
         if (viewers.Count == 0) return;
         // The body is prepared once and shared by all viewers.
         var prepared = new PreparedMessage(msgId, body);
@@ -221,18 +221,18 @@ public sealed partial class CharacterService
     internal JsonElement? RefineRow(int grid, int level) => LevelRow("RefiningTable", "_iRefiningInterval", grid, level);
     // grid/level row index, built once per table.
     private JsonElement? LevelRow(string table, string levelField, int grid, int level)
-        => _levelRows.GetOrAdd(table, t => tap.Table(t).Values.GroupBy(r => (kind: GameData.Int(r, "_iEquipType"), level: GameData.Int(r, levelField))).ToDictionary(g => g.Key, g => g.First()))
+        => _levelRows.GetOrAdd(table, t => _data.Table(t).Values.GroupBy(r => (kind: GameData.Int(r, "_iEquipType"), level: GameData.Int(r, levelField))).ToDictionary(g => g.Key, g => g.First()))
                        .TryGetValue((grid, level), out var row) ? row : null;
     /// <summary>
     /// Built on first use and cached. When (level, part, quality) repeats, the first row wins.
     /// </summary>
-    private JsonElement? CardUpgradeRow(long level, long part, long quality) => (_cardUpgradeRows ??= tap.Table("CardUpgradeConfig").Values.GroupBy(r => (level: GameData.Int(r, "_iLevel"), part: GameData.Int(r, "_iParts"), quality: GameData.Int(r, "_iQuality"))).ToDictionary(g => g.Key, g => g.First())).TryGetValue((level, part, quality), out var row) ? row : null;
+    private JsonElement? CardUpgradeRow(long level, long part, long quality) => (_cardUpgradeRows ??= _data.Table("CardUpgradeConfig").Values.GroupBy(r => (level: GameData.Int(r, "_iLevel"), part: GameData.Int(r, "_iParts"), quality: GameData.Int(r, "_iQuality"))).ToDictionary(g => g.Key, g => g.First())).TryGetValue((level, part, quality), out var row) ? row : null;
 
     // resonance requirements parsed once per table.
     private (JsonElement row, long kind, long level)[] ResonanceRows(string table)
     {
         if (!_resonanceRows.TryGetValue(table, out var rows))
-            _resonanceRows[table] = rows = tap.Table(table).Values
+            _resonanceRows[table] = rows = _data.Table(table).Values
                 .OrderBy(r => GameData.Int(r, "_iEffectLev"))
                 .Where(r => r.TryGetProperty("_kRequest", out var rq) && rq.ValueKind == JsonValueKind.Array && rq.GetArrayLength() >= 2)
                 .Select(r => (r, (long)(GameData.Number(r.GetProperty("_kRequest")[0]) ?? 0), (long)(GameData.Number(r.GetProperty("_kRequest")[1]) ?? 0))).ToArray();
@@ -254,7 +254,7 @@ public sealed partial class CharacterService
     internal int Resonance(GameSession session, string table)
         => ResonanceRow(session, table) is { } row ? (int)GameData.Int(row, "_iEffectLev") : 0;
 
-    internal void SaveEquipLevels(GameSession session) => tan.SaveEquipLevels(session.Role.Id, JsonSerializer.SerializeToUtf8Bytes(session.EquipLevels));
+    internal void SaveEquipLevels(GameSession session) => _roles.SaveEquipLevels(session.Role.Id, JsonSerializer.SerializeToUtf8Bytes(session.EquipLevels));
 
     internal async Task EquipLevelsChangedAsync(GameSession session, bool persist = true)
     {
@@ -266,7 +266,7 @@ public sealed partial class CharacterService
         await SendStatsAsync(session);
         foreach (var r in StateChanged) r(session);
     }
-    private Dictionary<int, long> RollAttrs(int entry) => EquipmentAffixes.Create(entry, tap);
+    private Dictionary<int, long> RollAttrs(int entry) => EquipmentAffixes.Create(entry, _data);
 
     // rolled lines: keys at AttrKeyStart+i and values at 60+i; items without
     // them fall back to the row's _kBasicAttribute.
@@ -283,12 +283,12 @@ public sealed partial class CharacterService
         return lines;
     }
 
-    public bool IsCard(int entry) => tap.Row("ItemConfig", entry) is { } r && GameData.Int(r, "_iType") == 4 && GameData.Int(r, "_iSubType") == 400;
+    public bool IsCard(int entry) => _data.Row("ItemConfig", entry) is { } r && GameData.Int(r, "_iType") == 4 && GameData.Int(r, "_iSubType") == 400;
     // a socketed card's grid is -(worn_grid*10 + socket).
     public static (int Worn, int Socket) CardSocket(InvItem card) => (-card.Grid / 10, -card.Grid % 10);
     public static int CardGrid(int grid, int socket) => -(grid * 10 + socket);
 
     private JsonElement? CardRow(int entry, int tier)
-        => (_cardRows ??= tap.Table("CardConfig").Values.GroupBy(r => (card: GameData.Int(r, "_iCardID"), tier: GameData.Int(r, "_iTier"))).ToDictionary(g => g.Key, g => g.First()))
+        => (_cardRows ??= _data.Table("CardConfig").Values.GroupBy(r => (card: GameData.Int(r, "_iCardID"), tier: GameData.Int(r, "_iTier"))).ToDictionary(g => g.Key, g => g.First()))
            .TryGetValue((entry, tier), out var row) ? row : null;
 }

@@ -12,7 +12,7 @@ namespace LansaNix.Server.Game;
 public sealed partial class CharacterService
 {
     private bool IsEquipment(int entry) =>
-        tap.Row("ItemConfig", entry) is { } c && GameData.Int(c, "_iType") == 5;
+        _data.Row("ItemConfig", entry) is { } c && GameData.Int(c, "_iType") == 5;
 
     // Attribute 3 marks an appraised item.
     internal static bool IsAppraised(InvItem item) =>
@@ -22,9 +22,9 @@ public sealed partial class CharacterService
         session.Items.Where(i => i.Grid > 0);
 
     private JsonElement? EquipRow(int entry) =>
-        tap.Row("ItemConfig", entry) is { } item &&
+        _data.Row("ItemConfig", entry) is { } item &&
         GameData.Int(item, "_iEquipId") is var eid && eid > 0
-            ? tap.Row("EquipConfig", eid) : null;
+            ? _data.Row("EquipConfig", eid) : null;
 
     // Grids an equip part can use. Dual wield widens part 2 to grids 1-2.
     private static int[] GridsFor(int part, bool dualWield) => (part, dualWield) switch
@@ -43,7 +43,7 @@ public sealed partial class CharacterService
 
     private int[] GridsFor(int entry, RoleProgress progress)
     {
-        if (ItemConfig.Get(tap, entry) is not { } item) return [];
+        if (ItemConfig.Get(_data, entry) is not { } item) return [];
         return GridsFor((int)item.EquipPart, DualWields(progress.Career));
     }
 
@@ -51,14 +51,14 @@ public sealed partial class CharacterService
     /// A job dual wields when its weapon forms include 3 but not 1.
     /// </summary>
     private bool DualWields(long career) =>
-        JobConfig.Get(tap, career) is { } job && Array.Exists(job.WeaponForm, w => w == 3) &&
+        JobConfig.Get(_data, career) is { } job && Array.Exists(job.WeaponForm, w => w == 3) &&
         !Array.Exists(job.WeaponForm, w => w == 1);
 
     // Off-hand copy of a dual-wielded pair carries no refine lines.
     internal bool IsDualWieldOffHand(GameSession session, int grid) =>
         grid == 2 && DualWields(session.Progress.Career) &&
         session.Items.Any(i => i.Pack == 2 && i.Grid == grid &&
-                               ItemConfig.Get(tap, i.Entry) is { EquipPart: 2 });
+                               ItemConfig.Get(_data, i.Entry) is { EquipPart: 2 });
 
     // Equip or unequip one item in the current plan.
     public async Task EquipAsync(GameSession session, EquipItemOprReq req)
@@ -78,7 +78,7 @@ public sealed partial class CharacterService
         // branch below doesn't succeed.
         if (item is { } staging && req.Opr == EquipItemOprType.EquipOprTypeEquip)
         {
-            var equipment = tap.Row("ItemConfig", staging.Entry);
+            var equipment = _data.Row("ItemConfig", staging.Entry);
             result = staging.Grid != 0 ? 660
                 : equipment is null ? 151
                 : GameData.Int(equipment.Value, "_iType") != 5 ? 659
@@ -91,7 +91,7 @@ public sealed partial class CharacterService
             result = 653;   // unappraised gear must be identified first
         }
         else if (item is { } equipping && req.Opr == EquipItemOprType.EquipOprTypeEquip &&
-            equipping.Grid == 0 && tap.Row("ItemConfig", equipping.Entry) is { } item0 &&
+            equipping.Grid == 0 && _data.Row("ItemConfig", equipping.Entry) is { } item0 &&
             GameData.Int(item0, "_iType") == 5)
         {
             int part = (int)GameData.Int(item0, "_iEquipPart");
@@ -136,7 +136,7 @@ public sealed partial class CharacterService
             displaced.Add(unequipping);
             result = 0;
         }
-        tas.LogInformation("{Name} {Op} {Item} ({Entry}) grid {Grid}: {Result}",
+        _logger.LogInformation("{Name} {Op} {Item} ({Entry}) grid {Grid}: {Result}",
             session.Role.Name, req.Opr == EquipItemOprType.EquipOprTypeEquip ? "equips" : "unequips",
             req.ItemGUID, item?.Entry, grid, result);
         if (result != 0)
@@ -175,7 +175,7 @@ public sealed partial class CharacterService
     }
 
     private int PartOf(int entry) =>
-        tap.Row("ItemConfig", entry) is { } r ? (int)GameData.Int(r, "_iEquipPart") : 0;
+        _data.Row("ItemConfig", entry) is { } r ? (int)GameData.Int(r, "_iEquipPart") : 0;
 
     // Stage a saved plan's gear onto the staged items.
     internal int StageEquipmentPlan(DBEquipInfo state, List<InvItem> stagedItems, int index, RoleProgress progress, bool replaceCurrent = false)
@@ -238,7 +238,7 @@ public sealed partial class CharacterService
     // Load the saved plans and make sure all three plan slots exist.
     private void LoadEquipmentPlans(GameSession session)
     {
-        var saved = tan.LoadEquipPlans(session.Role.Id);
+        var saved = _roles.LoadEquipPlans(session.Role.Id);
         session.EquipmentPlans = saved != null ? DBEquipInfo.Parser.ParseFrom(saved) : new DBEquipInfo();
         var plans = session.EquipmentPlans;
         // Plans 0-2 always exist after load, and the current index is reset to 0 if it points
@@ -251,7 +251,7 @@ public sealed partial class CharacterService
         // every plan before saving.
         RememberEquipment(session);
         PruneEquipmentPlans(session);
-        tan.SaveEquipPlans(session.Role.Id, plans.ToByteArray());
+        _roles.SaveEquipPlans(session.Role.Id, plans.ToByteArray());
     }
 
     // Current plan mirrors session.Items.

@@ -112,7 +112,7 @@ public sealed partial class CharacterService
         var progress = CloneProgress(session.Progress);
         // Items whose config type is 1 are currencies held as counters in progress, not inventory
         // stacks.
-        if (tap.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1)
+        if (_data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1)
         {
             var previous = progress.Currency.GetValueOrDefault(entry);
             // Removal clamps at zero, so asking for more than is held removes only what exists.
@@ -123,7 +123,7 @@ public sealed partial class CharacterService
             await SyncItemsAsync(session);
             if (next != previous) foreach (var change in StateChanged) change(session);
             // When nothing was removed the reply just reports the current balance.
-            return previous <= next ? $"{tap.ItemName(entry)}: {next}" : $"Removed {(previous - next).ToString("N0", System.Globalization.CultureInfo.InvariantCulture)} {tap.ItemName(entry)}; {next.ToString("N0", System.Globalization.CultureInfo.InvariantCulture)} left.";
+            return previous <= next ? $"{_data.ItemName(entry)}: {next}" : $"Removed {(previous - next).ToString("N0", System.Globalization.CultureInfo.InvariantCulture)} {_data.ItemName(entry)}; {next.ToString("N0", System.Globalization.CultureInfo.InvariantCulture)} left.";
         }
         var list = session.Items.Select(i => i.Clone()).ToList();
         var stacks = 0; long consumed = 0;
@@ -141,14 +141,14 @@ public sealed partial class CharacterService
         await CommitCharacterAsync(session, "gm-remove", list, null, null, null, consumed <= 0 ? [] : [(entry, consumed)], null);
         await SyncItemsAsync(session);
         if (stacks > 0) foreach (var change in StateChanged) change(session);
-        return consumed > 0 ? $"Removed {consumed.ToString("N0", System.Globalization.CultureInfo.InvariantCulture)} {tap.ItemName(entry)}." : "No " + tap.ItemName(entry) + " to remove.";
+        return consumed > 0 ? $"Removed {consumed.ToString("N0", System.Globalization.CultureInfo.InvariantCulture)} {_data.ItemName(entry)}." : "No " + _data.ItemName(entry) + " to remove.";
     }
 
     public long CountOf(GameSession session, int entry)
     {
         // The item total counts every stack including equipped and reserved ones, unlike the
         // removal paths.
-        return tap.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1
+        return _data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1
             ? session.Progress.Currency.GetValueOrDefault(entry)
             : session.Items.Where(i => i.Entry == entry).Sum(i => (long)i.Stack);
     }
@@ -163,7 +163,7 @@ public sealed partial class CharacterService
             // A negative summed requirement is rejected as 82.
             if (required < 0) return 82;
             if (CountOf(session, group.Key) < required)
-                return tap.Row("ItemConfig", group.Key) is { } row && GameData.Int(row, "_iType") == 1
+                return _data.Row("ItemConfig", group.Key) is { } row && GameData.Int(row, "_iType") == 1
                     ? 192
                     : 154;
         }
@@ -181,7 +181,7 @@ public sealed partial class CharacterService
         var updates = new Dictionary<long, int>(); var removals = new HashSet<long>();
         foreach (var (entry, amount) in required)
         {
-            if (tap.Row("ItemConfig", entry) is { } config && GameData.Int(config, "_iType") == 1)
+            if (_data.Row("ItemConfig", entry) is { } config && GameData.Int(config, "_iType") == 1)
             {
                 currency[entry] = currency.GetValueOrDefault(entry) - amount;
                 continue;
@@ -205,7 +205,7 @@ public sealed partial class CharacterService
         }
         // Persistence happens first; the in-memory currency and items are updated only after it
         // returns.
-        tan.CommitTalentPurchase(session.Role.Id, next.ToByteArray(), currency, updates, removals, tao, session.Progress);
+        _roles.CommitTalentPurchase(session.Role.Id, next.ToByteArray(), currency, updates, removals, _itemStore, session.Progress);
         session.Progress.Currency.Clear();
         foreach (var (entry, count) in currency) session.Progress.Currency[entry] = count;
         foreach (var item in session.Items.ToList())

@@ -66,7 +66,7 @@ public sealed partial class CharacterService
         {
             // 1 == NoticeCategory.Money in COOK, and the only cost that is here
             // rather than in the inventory.
-            var row = tap.Row("ItemConfig", n.Key);
+            var row = _data.Row("ItemConfig", n.Key);
             return row is { } r && GameData.Int(r, "_iType") switch
             {
                 1 => session.Progress.Currency.GetValueOrDefault(n.Key) < n.Item2,
@@ -155,15 +155,15 @@ public sealed partial class CharacterService
                 foreach (var item in AddAttributedCore(session, good, false)) granted.Add(item);
                 if (good.Count > 0)
                 {
-                    var row = tap.Row("ItemConfig", good.Entry);
+                    var row = _data.Row("ItemConfig", good.Entry);
                     if (row.HasValue && GameData.Int(row.Value, "_iType") != 1)
                         postCommitHooks.Add((good.Entry, good.Count));
                 }
             }
             foreach (var exact in exactGoods ?? [])
             {
-                var row = tap.Row("ItemConfig", exact.Entry).Value;
-                var packType = EmblemService.IsEmblem(tap, exact.Entry)
+                var row = _data.Row("ItemConfig", exact.Entry).Value;
+                var packType = EmblemService.IsEmblem(_data, exact.Entry)
                     ? 5
                     : ConfigPack(row);
                 var granted_ = exact.Clone();
@@ -195,7 +195,7 @@ public sealed partial class CharacterService
                 if (!IsCurrency(entry)) postCommitHooks.Add((entry, count));
             }
             stageAfterGoods?.Invoke(stagedItems);
-            builder = tan.NewTransaction();
+            builder = _roles.NewTransaction();
             InventoryDeltaReceipt itemReceipt = builder.ItemDelta(session.Role.Id, beforeItems, stagedItems);
             builder.Progress(session.Role.Id, stagedProgress);
             persist?.Invoke(builder);
@@ -239,7 +239,7 @@ public sealed partial class CharacterService
             if (builder.HasEconomy && !builder.HasAsyncFamilyEconomy && !asyncCommit &&
                 rewardSettlement is null && economy is null)
             {
-                var lease = tan.Commit(builder, "character/exchange");
+                var lease = _roles.Commit(builder, "character/exchange");
                 // By the time Publish runs, the commit has already been made, so a publication
                 // failure cannot be rolled back; the role is flagged for recovery and its pending
                 // intents are cancelled instead of retrying.
@@ -248,11 +248,11 @@ public sealed partial class CharacterService
                 {
                     if (session.Owner is { } owner) owner.State = RoleOwnerState.RecoveryRequired;
                     session.CancelPendingCharacterIntents(); session.AbortForRecovery();
-                    tas.LogError(ex, "Committed NPC purchase publication failed; role {Role} requires recovery", session.Role.Id);
+                    _logger.LogError(ex, "Committed NPC purchase publication failed; role {Role} requires recovery", session.Role.Id);
                     throw;
                 }
             }
-            else await tan.CommitAsync(builder, "character/exchange", Publish);
+            else await _roles.CommitAsync(builder, "character/exchange", Publish);
         }
         catch (EconomyOutcomeUnknownException ex)
         {
@@ -261,7 +261,7 @@ public sealed partial class CharacterService
             // differ from storage.
             if (session.Owner is { } owner) owner.State = RoleOwnerState.RecoveryRequired;
             session.CancelPendingCharacterIntents(); session.AbortForRecovery();
-            tas.LogError(ex, "NPC purchase {Operation} has an unresolved durable outcome; role {Role} requires recovery",
+            _logger.LogError(ex, "NPC purchase {Operation} has an unresolved durable outcome; role {Role} requires recovery",
                 ex.OperationId, session.Role.Id);
             throw;
         }
@@ -299,7 +299,7 @@ public sealed partial class CharacterService
         foreach (var (entry, price) in need)
         {
             if (price == 0) continue;
-            var row = tap.Row("ItemConfig", entry);
+            var row = _data.Row("ItemConfig", entry);
             // 1 == NoticeCategory.Money in COOK: charged off the character, not
             // out of the bag.
             if (row is { } r && GameData.Int(r, "_iType") == 1)

@@ -28,7 +28,7 @@ public sealed partial class CharacterService
         // A zero or negative grant adds nothing and returns an empty list.
         if (grant.Count <= 0) return [];
         // Currency is a counter, not an item instance.
-        var entry = tap.Row("ItemConfig", grant.Entry)!.Value;
+        var entry = _data.Row("ItemConfig", grant.Entry)!.Value;
         // Type 1 entries are currency: the count goes onto the counter and no item is returned.
         if (GameData.Int(entry, "_iType") == 1)
         {
@@ -55,7 +55,7 @@ public sealed partial class CharacterService
             int add = Math.Min(remaining, limit - s.Stack);
             s.Stack += add;
             remaining -= add;
-            if (persist) tao.Update(s);
+            if (persist) _itemStore.Update(s);
             added.Add(s);
             if (remaining == 0) break;
         }
@@ -75,7 +75,7 @@ public sealed partial class CharacterService
             };
             // With persist off the item exists only in memory, and the caller is responsible for
             // saving it.
-            if (persist) tao.Insert(session.Role.Id, neu);
+            if (persist) _itemStore.Insert(session.Role.Id, neu);
             session.Items.Add(neu);
             added.Add(neu);
             remaining -= add;
@@ -125,7 +125,7 @@ public sealed partial class CharacterService
         changes.Add(WithStack(update.Item, update.Item.Stack, update.Attrs));
         // All changes are persisted together before any in-memory item is touched, so a failing
         // store call leaves the session list as it was.
-        tao.ApplyChanges(session.Role.Id, changes);
+        _itemStore.ApplyChanges(session.Role.Id, changes);
         foreach (var change in changes)
         {
             var live = session.Items.Single(i => i.Guid == change.Guid);
@@ -158,8 +158,8 @@ public sealed partial class CharacterService
         var debits = cost.GroupBy(c => c.Entry).Select(g => (g.Key, g.Sum(c => c.Count))).ToList();
         // Every check runs before anything is mutated, so a null return leaves the session
         // untouched.
-        if (debits.Any(c => c.Item2 < 0 || tap.Row("ItemConfig", c.Item1) is null || CountOf(session, c.Item1) < c.Item2)
-            || goods.Any(g => g.Count <= 0 || tap.Row("ItemConfig", g.Entry) is null))
+        if (debits.Any(c => c.Item2 < 0 || _data.Row("ItemConfig", c.Item1) is null || CountOf(session, c.Item1) < c.Item2)
+            || goods.Any(g => g.Count <= 0 || _data.Row("ItemConfig", g.Entry) is null))
             return Task.FromResult<List<InvItem>?>(null);
         // The old list is kept and the session works on clones, so restoring on failure is a
         // reference swap and the store receives both the before and after lists.
@@ -174,7 +174,7 @@ public sealed partial class CharacterService
             foreach (var (entry, count) in debits)
             {
                 // Currency entries are debited from the counter, not from bag stacks.
-                if (GameData.Int(tap.Row("ItemConfig", entry)!.Value, "_iType") == 1)
+                if (GameData.Int(_data.Row("ItemConfig", entry)!.Value, "_iType") == 1)
                 {
                     session.Progress.Currency[entry] = session.Progress.Currency.GetValueOrDefault(entry) - count;
                     continue;
@@ -195,7 +195,7 @@ public sealed partial class CharacterService
                 added.AddRange(AddItemCore(session, entry, count, out _, persist: false));
             // Pets, currency, bag and progress are saved in one step; only after it succeeds are
             // pets replaced and new items announced.
-            tan.SavePetExchange(session.Role.Id, nextPets.ToByteArray(), session.Progress.Currency,
+            _roles.SavePetExchange(session.Role.Id, nextPets.ToByteArray(), session.Progress.Currency,
                 previous, session.Items, session.Progress);
         }
         catch
@@ -295,7 +295,7 @@ public sealed partial class CharacterService
         // below it wins; the config key is profession times 1000 plus level, for example 2005 for
         // profession 2 at level 5.
         var build = Enumerable.Range(1, p.Level).Reverse()
-            .Select(level => JobProfessPointConfig.Get(tap, profession * 1000 + level))
+            .Select(level => JobProfessPointConfig.Get(_data, profession * 1000 + level))
             .FirstOrDefault(r => r is not null);
         if (build is not { } chosen)
             return $"Profession {profession} has no recommended stats up to level {p.Level}.";
@@ -358,7 +358,7 @@ public sealed partial class CharacterService
     {
         if (session.Role == null) return null!;
         var item = session.Items.FirstOrDefault(i => i.Guid == guid && i.Grid == 0);
-        if (item is null || tap.Row("ItemConfig", item.Entry) is not { } row || ItemActionOf(row) is not { } action)
+        if (item is null || _data.Row("ItemConfig", item.Entry) is not { } row || ItemActionOf(row) is not { } action)
             return null!;
         // Null is returned when the action declares no reservation keys.
         return _itemActions[action].Keys?.Invoke(session)!;

@@ -167,7 +167,7 @@ public sealed partial class GuildService
         // Returns 0 unless the use-skill runs the build logic with at least one parameter that
         // names an existing NPC.
         return skill is { ScriptLogic: BuildMechaScript, LogicData: { Length: >= 1 } d }
-            && NPCConfig.Get(tkg, d[0]) is { } ? (int)d[0] : 0;
+            && NPCConfig.Get(_data, d[0]) is { } ? (int)d[0] : 0;
     }
 
     /// <summary>The repair skill a guild repair item fires (config doc §5.6) — null when the item's
@@ -179,7 +179,7 @@ public sealed partial class GuildService
     {
         // A non-positive id, a missing item, or a use effect that is not a JSON array yields no
         // skill.
-        if (item <= 0 || ItemConfig.Get(tkg, item)?.UseEffect
+        if (item <= 0 || ItemConfig.Get(_data, item)?.UseEffect
             is not { ValueKind: JsonValueKind.Array } effects) return null;
         // The first [effect, skillId] pair whose effect is the use-skill code and whose skill
         // exists wins; shorter or non-array entries are skipped.
@@ -188,7 +188,7 @@ public sealed partial class GuildService
                 && effect.GetArrayLength() >= 2
                 && GameData.Number(effect[0]) == UseSkillEffect
                 && GameData.Number(effect[1]) is { } id
-                && SkillConfig.Get(tkg, (long)id) is { } skill)
+                && SkillConfig.Get(_data, (long)id) is { } skill)
                 return skill;
         return null;
     }

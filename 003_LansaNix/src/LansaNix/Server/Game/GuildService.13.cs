@@ -65,7 +65,7 @@ public sealed partial class GuildService
             }
             else
             {
-                System.Collections.Generic.List<InvItem> taken = await tkk.ExchangeLockedAsync(
+                System.Collections.Generic.List<InvItem> taken = await _character.ExchangeLockedAsync(
                     scope.s,
                     new pc<(int, long)>(((int)scope.cost[0], scope.cost[1])),
                     System.Array.Empty<(int, int)>(),

@@ -30,7 +30,7 @@ public sealed partial class GuildService
         // The dividend needs the caller to be a member with personal guild data, the feature to be
         // open, and no claim stamped with the current week start.
         var code = g == null || s.Guild == null || !g.Members.TryGetValue(s.Role.Id, out _) ? 462
-            : !tkl.IsOpen(s, 1333) ? 2057
+            : !_functions.IsOpen(s, 1333) ? 2057
             : s.Guild.ActiveRewardReceived.GetValueOrDefault(0L) == WeekStart ? ErrDividendClaimed
             : 0;
         long[] awards = code == 0 ? DividendAwards(g!, g!.Members[s.Role.Id]) : Array.Empty<long>();
@@ -91,7 +91,7 @@ public sealed partial class GuildService
     {
         get
         {
-            var now = tko.GetLocalNow();
+            var now = _clock.GetLocalNow();
             // Days roll over at 05:00 local time, not midnight: subtract five hours, take the
             // calendar date, add five hours back. At 03:00 on a Tuesday this returns Monday 05:00,
             // and at 06:00 it returns Tuesday 05:00.
@@ -173,24 +173,41 @@ public sealed partial class GuildService
         });
         // The context is captured once and passed to every send, so all members' mails carry the
         // same one.
-        var context = tkp.Current;
+        var context = _owners.Current;
         foreach (var role in g.Members.Keys.Order())
         {
             // Each recipient is isolated. One failed delivery is logged and the loop goes on to
             // the rest, while cancellation still ends the whole loop.
             try
             {
-                await tku.SendGuildAsync(role, g.Name, content, s.Role.Name, s.Role.Id, context);
+                await _mail.SendGuildAsync(role, g.Name, content, s.Role.Name, s.Role.Id, context);
             }
             catch (Exception e) when (e is not OperationCanceledException)
             {
-                LogGroupMailFailed(tkv, e, g.Id, role);
+                LogGroupMailFailed(_log, e, g.Id, role);
             }
         }
     }
 
     [LoggerMessage(Level = LogLevel.Error, Message = "Guild {Guild} group mail to role {Role} failed")]
     private static partial void LogGroupMailFailed(ILogger logger, Exception error, long guild, long role);
+
+    readonly GameData _data;
+    readonly GuildStore _store;
+    readonly RoleStore _roles;
+    readonly SessionRegistry _sessions;
+    readonly CharacterService _character;
+    readonly FunctionService _functions;
+    readonly ChatService _chat;
+    readonly IOptions<ServerOptions> _options;
+    readonly TimeProvider _clock;
+    readonly Ownership.OwnerRegistry _owners;
+    readonly AwardService _awards;
+    readonly GameLoop _loop;
+    readonly SceneService _scene;
+    readonly TeamService _teams;
+    readonly MailService _mail;
+    readonly ILogger<GuildService> _log;
 
     public GuildService(
         GameData data, GuildStore store, RoleStore roles, SessionRegistry sessions,
@@ -199,22 +216,22 @@ public sealed partial class GuildService
         AwardService awards, GameLoop loop, SceneService scene, TeamService teams, MailService mail,
         ILogger<GuildService> log)
     {
-        tkg = data;
-        tkh = store;
-        tki = roles;
-        tkj = sessions;
-        tkk = character;
-        tkl = functions;
-        tkm = chat;
-        tkn = options;
-        tko = clock;
-        tkp = ownerRegistry;
-        tkq = awards;
-        tkr = loop;
-        tks = scene;
-        tkt = teams;
-        tku = mail;
-        tkv = log;
+        _data = data;
+        _store = store;
+        _roles = roles;
+        _sessions = sessions;
+        _character = character;
+        _functions = functions;
+        _chat = chat;
+        _options = options;
+        _clock = clock;
+        _owners = ownerRegistry;
+        _awards = awards;
+        _loop = loop;
+        _scene = scene;
+        _teams = teams;
+        _mail = mail;
+        _log = log;
     }
 
     public List<Action<GameSession>> MembershipChanged { get; } = [];
@@ -224,21 +241,21 @@ public sealed partial class GuildService
 
     public Func<long, Romsg.GuildItemData?>? ItemDataOf { get; set; }
 
-    private long NowMs() => tko.GetUtcNow().ToUnixTimeMilliseconds();
+    private long NowMs() => _clock.GetUtcNow().ToUnixTimeMilliseconds();
 
-    private long NowSec() => tko.GetUtcNow().ToUnixTimeSeconds();
+    private long NowSec() => _clock.GetUtcNow().ToUnixTimeSeconds();
     /// <summary>
     /// A session matches either by its own role id or through a jurisdiction lookup on its role.
     /// Sessions with no role only match when the id equals their null id, which never happens for a
     /// real id.
     /// </summary>
-    private GameSession? Online(long id) => tkj.All().FirstOrDefault(s =>
+    private GameSession? Online(long id) => _sessions.All().FirstOrDefault(s =>
         s.Role == null || s.Role.Id == id
-        ? s.Role?.Id == id : tkp.Jurisdiction(s.Role.Id) == id);
+        ? s.Role?.Id == id : _owners.Jurisdiction(s.Role.Id) == id);
 
     // — Manager data ————————————————————————————————————————————————————————————————————————————
 
-    private GuildStore.State? Own(GameSession session) => session.Role == null ? null : tkh.ForRole(session.Role.Id);
+    private GuildStore.State? Own(GameSession session) => session.Role == null ? null : _store.ForRole(session.Role.Id);
 
     internal bool HasRight(GuildStore.State g, long actor, int right)
     {
@@ -254,7 +271,7 @@ public sealed partial class GuildService
 
     internal bool HasRight(long guildId, long actor, int right)
     {
-        var g = tkh.Get(guildId);
+        var g = _store.Get(guildId);
         return g != null && HasRight(g, actor, right);
     }
 
@@ -282,7 +299,7 @@ public sealed partial class GuildService
 
     private Romsg.DBRoleGuildInfo Personal(long roleId)
     {
-        var raw = tki.LoadGuildInfo(roleId);
+        var raw = _roles.LoadGuildInfo(roleId);
         return raw == null ? new Romsg.DBRoleGuildInfo() : Romsg.DBRoleGuildInfo.Parser.ParseFrom(raw);
     }
 
@@ -393,7 +410,7 @@ public sealed partial class GuildService
     private Dictionary<int, List<int>> DefaultRights()
     {
         var grants = new Dictionary<int, List<int>>();
-        foreach (var row in tkg.Table("GuildPermissionConfig").Values)
+        foreach (var row in _data.Table("GuildPermissionConfig").Values)
         {
             var right = (int)GameData.Int(row, "_iID");
             // Only officials whose detail value is at least 2 get the right by default.
@@ -405,7 +422,7 @@ public sealed partial class GuildService
 
     internal long MaxMembers(GuildStore.State g)
     {
-        var row = tkg.Table("GuildBuildingConfig").Values.FirstOrDefault(r =>
+        var row = _data.Table("GuildBuildingConfig").Values.FirstOrDefault(r =>
             GameData.Int(r, "_iType") == 1 && GameData.Int(r, "_iLv") == g.Buildings.GetValueOrDefault(1, 1));
         // With no building row for the current level (default level 1), capacity falls back to 80.
         return row.ValueKind != JsonValueKind.Object ? 80 : GameData.Int(row, "_iPeople");
@@ -420,7 +437,7 @@ public sealed partial class GuildService
             OfflineTime = m.RoleId != excludeOnlineRole && Online(m.RoleId) != null ? -1 : m.OfflineTime,
             CurContribute = m.CurContribute, HistoryContribute = m.HistoryContribute
         };
-        var theirs = tkh.ForRole(m.RoleId);
+        var theirs = _store.ForRole(m.RoleId);
         info.LastWeekActivity = theirs != null
             ? (int)Math.Min(int.MaxValue, LastWeekActivity(theirs, m)) : 0;
         return info;

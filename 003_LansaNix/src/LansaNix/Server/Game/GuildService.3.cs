@@ -57,9 +57,9 @@ public sealed partial class GuildService
     }
     public async Task RefreshCaravanResourcesAsync(long guildId)
     {
-        var g = tkh.Get(guildId); if (g is null) return;
-        var b = tki.NewTransaction();
-        EnlistViews(g, b, coldSync: true); await tki.CommitAsync(b, "guild/caravan-projections");
+        var g = _store.Get(guildId); if (g is null) return;
+        var b = _roles.NewTransaction();
+        EnlistViews(g, b, coldSync: true); await _roles.CommitAsync(b, "guild/caravan-projections");
         // Members whose attachment is cancelled or whose owner is quiescing are skipped, so they
         // are not sent a sync during shutdown or handoff.
         foreach (var m in g.Members.Values) if (Online(m.RoleId) is { } o && o.Attachment?.Cancelled != true && o.Owner?.State != LansaNix.Server.Game.Ownership.RoleOwnerState.Quiescing) { await SyncRole(o); await SendFull(o, g, false); }
@@ -80,7 +80,7 @@ public sealed partial class GuildService
     {
         await SyncRole(s);
         await SendMemberClear(s, former);
-        tkm.GuildMembershipChanged(s, former.Id);
+        _chat.GuildMembershipChanged(s, former.Id);
     }
     private async Task SendMemberClear(GameSession s, GuildStore.State former)
     {
@@ -103,9 +103,9 @@ public sealed partial class GuildService
         // spaces are rejected even though the pattern accepts spaces.
         if (!Regex.IsMatch(name, @"^[\p{L}\p{N} _-]+$") || name != name.Trim()) return(int)ErrorCode.CannotIncludeSpecialChar;
         if (Sensitive(name)) return(int)ErrorCode.ContentHasSensitiveWord;
-        return tkh.NameExists(name, except) ? (int)ErrorCode.NameExist : 0;
+        return _store.NameExists(name, except) ? (int)ErrorCode.NameExist : 0;
     }
-    private bool Sensitive(string text) => tkn.Value.GuildBlockedWords.Any(word => !string.IsNullOrWhiteSpace(word) && text.Contains(word, StringComparison.OrdinalIgnoreCase));
+    private bool Sensitive(string text) => _options.Value.GuildBlockedWords.Any(word => !string.IsNullOrWhiteSpace(word) && text.Contains(word, StringComparison.OrdinalIgnoreCase));
     /// <summary>
     /// This accepts any invariant-culture float text, including values such as "1e5" and "3.5", not
     /// only digit strings. Empty text is never counted as numeric.
@@ -114,7 +114,7 @@ public sealed partial class GuildService
     public Task CheckSensitiveAsync(GameSession s, CheckSensitiveWordReq req) => s.SendGameAsync(CheckSensitive, new CheckSensitiveWordResp { Key = req.Key, Content = req.Content, Result = (uint)(Sensitive(req.Content) ? ErrorCode.ContentHasSensitiveWord : ErrorCode.None) });
     private long[] Setting(string name, params long[] fallback)
     {
-        var row = tkg.Table("GuildSettingConfig").Values.FirstOrDefault(r => r.TryGetProperty("_kSetting", out var v) && v.GetString() == name);
+        var row = _data.Table("GuildSettingConfig").Values.FirstOrDefault(r => r.TryGetProperty("_kSetting", out var v) && v.GetString() == name);
         if (row.ValueKind != JsonValueKind.Object || !row.TryGetProperty("_kValue", out var value)) return fallback;
         // Array entries that are not numbers become 0 instead of being dropped, so the array
         // length matches the config.
@@ -126,8 +126,8 @@ public sealed partial class GuildService
     private int CheckIcon(GuildHeadIcon? icon, GuildStore.State? guild = null)
     {
         if (icon is null) return(int)ErrorCode.NeedLogin;
-        var background = tkg.Row("GuildIconConfig", icon.BackgroundType);
-        var foreground = tkg.Row("GuildIconConfig", icon.IconType);
+        var background = _data.Row("GuildIconConfig", icon.BackgroundType);
+        var foreground = _data.Row("GuildIconConfig", icon.IconType);
         // A background must be of type 1 and a foreground of type 2. Each must be unlocked and
         // must have a nonzero _iCreateShow.
         if (background is not { } normalizedBackground || GameData.Int(normalizedBackground, "_iType") != 1 || !IconUnlocked(guild, normalizedBackground) || GameData.Int(normalizedBackground, "_iCreateShow") == 0) return(int)ErrorCode.InvalidIcon;
@@ -139,7 +139,7 @@ public sealed partial class GuildService
         // Checks run in a fixed order and the first failure wins: login, function unlock, existing
         // membership, then the name, then the icon and announce text. Nothing is charged or saved
         // when OnlyCheck is set, so the client can validate without side effects.
-        int c = s.Role is null ? (int)ErrorCode.NeedLogin : !tkl.IsOpen(s, (long)FunctionUnlockControl.Type.Guild) ? (int)ErrorCode.FunctionNotOpen : Own(s) is not null ? (int)ErrorCode.AlreadyInGuild : CheckName(req.Name);
+        int c = s.Role is null ? (int)ErrorCode.NeedLogin : !_functions.IsOpen(s, (long)FunctionUnlockControl.Type.Guild) ? (int)ErrorCode.FunctionNotOpen : Own(s) is not null ? (int)ErrorCode.AlreadyInGuild : CheckName(req.Name);
         if (c == 0) c = CheckIcon(req.Icon);
         if (c == 0 && Sensitive(req.Announce)) c = (int)ErrorCode.ContentHasSensitiveWord;
         if (c == 0 && AllNumeric(req.Announce)) c = (int)ErrorCode.ContentIsAllNumber;
@@ -151,7 +151,7 @@ public sealed partial class GuildService
             // Founding mode applies only when the option is "responders" and the call is not
             // instant. Such a guild starts at status 1 with a helper deadline and a founding item
             // requirement; otherwise it is created directly at status 2.
-            var founding = !instant && tkn.Value.GuildFounding == "responders";
+            var founding = !instant && _options.Value.GuildFounding == "responders";
             long[] cost = Setting(founding ? "GuildCreateCostShow" : "GuildCreateCost");
             // Funding needs both an item id and a count greater than zero, as in [id, 5]. A
             // shorter array or a zero in either slot creates the guild with no payment and no
@@ -173,7 +173,7 @@ public sealed partial class GuildService
             };
             // Every building type whose config has a level-1 row starts at level 1. A duplicate
             // type in the table writes the same entry twice and has no further effect.
-            foreach (var row in tkg.Table("GuildBuildingConfig").Values.Where(r => GameData.Int(r, "_iLv") == 1)) g.Buildings[GameData.Int(row, "_iType")] = 1;
+            foreach (var row in _data.Table("GuildBuildingConfig").Values.Where(r => GameData.Int(r, "_iLv") == 1)) g.Buildings[GameData.Int(row, "_iType")] = 1;
             g.Members[s.Role!.Id] = NewMember(s, 1);
             try
             {
@@ -183,9 +183,9 @@ public sealed partial class GuildService
                     // The guild save, the view updates and the payment are enlisted in one commit.
                     // A null result means the exchange failed, so the guild is reported as not
                     // created because of missing money.
-                    funding = await tkk.ExchangeLockedAsync(s, new(((int)cost[0], cost[1])), [], commit: plan =>
+                    funding = await _character.ExchangeLockedAsync(s, new(((int)cost[0], cost[1])), [], commit: plan =>
                     {
-                        tkh.EnlistSave(g, plan, "Guild disappeared during save.");
+                        _store.EnlistSave(g, plan, "Guild disappeared during save.");
                         EnlistViews(g, plan);
                         plan.WithEconomy(GuildPayment(s, "guild-create", (int)cost[0], cost[1]));
                     });
@@ -196,9 +196,9 @@ public sealed partial class GuildService
                     var committed = await SaveGuildAsync(g);
                     // A save that does not commit is either a name clash or the founder already
                     // holding a membership. The name is rechecked to tell the two apart.
-                    if (!committed) c = tkh.NameExists(req.Name) ? (int)ErrorCode.NameExist : (int)ErrorCode.AlreadyInGuild;
+                    if (!committed) c = _store.NameExists(req.Name) ? (int)ErrorCode.NameExist : (int)ErrorCode.AlreadyInGuild;
                 }
-            } catch (SqliteException e) when (e.SqliteErrorCode == SQLitePCL.raw.SQLITE_CONSTRAINT) { c = tkh.NameExists(req.Name) ? (int)ErrorCode.NameExist : (int)ErrorCode.AlreadyInGuild; }
+            } catch (SqliteException e) when (e.SqliteErrorCode == SQLitePCL.raw.SQLITE_CONSTRAINT) { c = _store.NameExists(req.Name) ? (int)ErrorCode.NameExist : (int)ErrorCode.AlreadyInGuild; }
             if (c == 0)
             {
                 await s.SendGameAsync(Create, new GuildCreateResp { Result = (int)ErrorCode.None });
@@ -214,14 +214,14 @@ public sealed partial class GuildService
     private GuildStore.Member NewMember(GameSession s, int official) => new() { RoleId = s.Role!.Id, Name = s.Role.Name, Level = s.Progress.Level, Career = s.Progress.Career, EnterTime = NowMs(), OfflineTime = -1, Official = official };
     private GuildStore.Member NewMember(Role role, int official)
     {
-        var progress = tki.LoadProgress(role.Id);
+        var progress = _roles.LoadProgress(role.Id);
         return new GuildStore.Member { RoleId = role.Id, Name = role.Name, Level = progress.Level, Career = progress.Career, EnterTime = NowMs(), OfflineTime = NowSec(), Official = official };
     }
     private Task RecommendCoreAsync(GameSession s, GuildRecommendListReq req)
     {
         // Only active guilds with status 2 are listed, and only those whose id is above
         // LastGuildShortId. This id cursor lets the client page through results.
-        var guilds = tkh.List().Where(g => g.Status == 2 && (req.SearchName.Length == 0 || g.Name.Contains(req.SearchName, StringComparison.OrdinalIgnoreCase))
+        var guilds = _store.List().Where(g => g.Status == 2 && (req.SearchName.Length == 0 || g.Name.Contains(req.SearchName, StringComparison.OrdinalIgnoreCase))
             && (!req.IsCanJoin || g.Members.Count < MaxMembers(g)) && g.Id > req.LastGuildShortId).ToList();
         // TotalGuildCount counts every match before the page size is applied. An empty result is
         // reported as GuildNotExist.
@@ -232,14 +232,14 @@ public sealed partial class GuildService
     }
     private Task HelperListCoreAsync(GameSession s, GuildCreateHelperListReq req)
     {
-        var helpers = tkh.List().Where(g => g.Status == 1 && g.HelperDeadlineMs > NowMs() && (req.SearchName.Length == 0 || g.Name.Contains(req.SearchName, StringComparison.OrdinalIgnoreCase))).ToArray();
+        var helpers = _store.List().Where(g => g.Status == 1 && g.HelperDeadlineMs > NowMs() && (req.SearchName.Length == 0 || g.Name.Contains(req.SearchName, StringComparison.OrdinalIgnoreCase))).ToArray();
         GuildCreateHelperListResp response = new() { Result = helpers.Length == 0 ? (int)ErrorCode.GuildNotExist : (int)ErrorCode.None, SearchName = req.SearchName };
         response.Data.AddRange(helpers.Select(g => new GuildCreateHelperListResp.Types.GuildHelperInfo { Guild = Snapshot(g, s.Role?.Id ?? 0), FinishTime = g.HelperDeadlineMs }));
         return s.SendGameAsync(HelperList, response);
     }
     private Task DetailCoreAsync(GameSession s, GuildDetailInfoReq req)
     {
-        var g = tkh.Get(req.GuildId);
+        var g = _store.Get(req.GuildId);
         var resp = new GuildDetailInfoResp { Result = g is null ? (int)ErrorCode.GuildNotExist : (int)ErrorCode.None, GuildId = req.GuildId };
         if (g is not null)
         {
@@ -273,7 +273,7 @@ public sealed partial class GuildService
         // OfflineTime is set to the current time in seconds, while online joiners get -1.
         var member = online is not null
         ? NewMember(online, EliteRight)
-        : NewMember(tki.Get(roleId)!, EliteRight);
+        : NewMember(_roles.Get(roleId)!, EliteRight);
         g.Members[member.RoleId] = member;
         g.Applications.Remove(member.RoleId);
         if (approver is not null) Journal(g, GuildJournalEvent.JoinApproved, [approver.RoleId, member.RoleId], Str(approver.Name), Str(member.Name), Str(member.Name));
@@ -295,5 +295,5 @@ public sealed partial class GuildService
     /// The same checks are made by role id without a live session, with the existing guild found
     /// through ForRole.
     /// </summary>
-    private int CanJoin(long roleId, GuildStore.State? g) => tki.Get(roleId) is null ? (int)ErrorCode.RoleNotExist : g is null ? (int)ErrorCode.GuildNotExist : tkh.ForRole(roleId) is not null ? (int)ErrorCode.AlreadyInGuild : g.Status != 2 ? (int)ErrorCode.CannotJoinGuild : g.Members.Count >= MaxMembers(g) ? (int)ErrorCode.OutOfConstraints : tki.LoadProgress(roleId).Level < g.JoinLevelLimit ? (int)ErrorCode.MemberLevelTooLowToJoin : 0;
+    private int CanJoin(long roleId, GuildStore.State? g) => _roles.Get(roleId) is null ? (int)ErrorCode.RoleNotExist : g is null ? (int)ErrorCode.GuildNotExist : _store.ForRole(roleId) is not null ? (int)ErrorCode.AlreadyInGuild : g.Status != 2 ? (int)ErrorCode.CannotJoinGuild : g.Members.Count >= MaxMembers(g) ? (int)ErrorCode.OutOfConstraints : _roles.LoadProgress(roleId).Level < g.JoinLevelLimit ? (int)ErrorCode.MemberLevelTooLowToJoin : 0;
 }

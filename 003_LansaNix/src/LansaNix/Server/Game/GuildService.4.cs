@@ -34,8 +34,8 @@ public sealed partial class GuildService
             // The cost and time come from the row for the current level; the row for the next
             // level only has to exist, so a missing next row means the building is at its top
             // level.
-            config = tkg.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type]);
-            upgrade = tkg.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type] + 1);
+            config = _data.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type]);
+            upgrade = _data.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type] + 1);
             if (config.ValueKind != JsonValueKind.Object || upgrade.ValueKind != JsonValueKind.Object) code = Err.GuildBuildMaxLevel;
             else if (GameData.Pairs(config, "_kLimit").Any(limit => g.Buildings.GetValueOrDefault(limit.Key) < limit.Value))
                 code = Err.GuildBuildNotMeetLimit;
@@ -84,7 +84,7 @@ public sealed partial class GuildService
     /// after a currency change the client cannot infer on its own.</summary>
     public Task RefreshResourceAsync(long guildId)
     {
-        var g = tkh.Get(guildId);
+        var g = _store.Get(guildId);
         return g is null ? Task.CompletedTask
             : PushBase(g, new GuildBaseInfoChangeNtf { Tp = GuildBaseInfoChangeNtf.Types.ChangeType.ChangeResource, Resource = Resource(g) });
     }
@@ -121,7 +121,7 @@ public sealed partial class GuildService
         var now = NowMs();
         // An end time of 0 or below is never treated as a completion; only a positive time already
         // passed is applied.
-        foreach (var g in tkh.List().Where(g => g.BuildingEndTimes.Values.Any(end => end > 0 && end <= now)))
+        foreach (var g in _store.List().Where(g => g.BuildingEndTimes.Values.Any(end => end > 0 && end <= now)))
         {
             // The due types are copied into an array first because the loop removes entries from
             // BuildingEndTimes.
@@ -145,7 +145,7 @@ public sealed partial class GuildService
     private int CheckRights(GuildOfficalRight proposed)
     {
         if (proposed == null) return Err.Argument;
-        var ids = tkg.Table("GuildPermissionConfig").Values.Where(r => GameData.Int(r, "_iIsShow") == 1)
+        var ids = _data.Table("GuildPermissionConfig").Values.Where(r => GameData.Int(r, "_iIsShow") == 1)
             .ToDictionary(r => (int)GameData.Int(r, "_iID"));
         // The count check and the distinct check together require every shown permission exactly
         // once, with no duplicates and nothing missing.
@@ -201,7 +201,7 @@ public sealed partial class GuildService
             {
                 // Membership is re-checked before each guild, so once one response makes the
                 // caller a member, every later guild is reported as already joined.
-                var code = Own(s) != null ? Err.GuildAlreadyJoin : await RespondAsync(s, tkh.Get(id));
+                var code = Own(s) != null ? Err.GuildAlreadyJoin : await RespondAsync(s, _store.Get(id));
                 // Only the first refusal is kept; it becomes the result only when nothing
                 // succeeded.
                 if (code != Err.Succeed && failure == Err.Succeed) failure = code;
@@ -237,7 +237,7 @@ public sealed partial class GuildService
     {
         // Founding guilds whose helper deadline has passed are closed the same way as a founder
         // cancel.
-        foreach (var guild in tkh.List().Where(g => g.Status == 1 && g.HelperDeadlineMs <= NowMs()))
+        foreach (var guild in _store.List().Where(g => g.Status == 1 && g.HelperDeadlineMs <= NowMs()))
         {
             // This takes the first member with official 1 and expects a founding guild always to
             // have one.
@@ -334,7 +334,7 @@ public sealed partial class GuildService
     private async Task ExpireImpeachmentsAsync()
     {
         var now = NowMs();
-        foreach (var g in tkh.List().Where(g => g.ImpeachOwner != 0 && g.ImpeachEndMs <= now))
+        foreach (var g in _store.List().Where(g => g.ImpeachOwner != 0 && g.ImpeachEndMs <= now))
             await ResolveImpeachAsync(g, success: g.ImpeachResponders.Count >= g.ImpeachNeed);
     }
 

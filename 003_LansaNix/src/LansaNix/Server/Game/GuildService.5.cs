@@ -54,7 +54,7 @@ public sealed partial class GuildService {
         int added=0; await RunGuildAsync(null,new PreparedMutation.LockedGuild<long>(guildId),[],async()=>{
             // Candidates run by official rank, then higher level, then role id, which keeps the
             // fill deterministic.
-            var g=tkh.Get(guildId); if(g==null)return; var live=LeagueElites(g); int cap=LeagueEliteMax; var candidates=g.Members.Values.Where(m=>!live.ContainsValue(m.RoleId)&&ElitePositionOk(m.Official)&&eligible(m)).OrderBy(m=>m.Official).ThenByDescending(m=>m.Level).ThenBy(m=>m.RoleId).Select(m=>m.RoleId).ToList();
+            var g=_store.Get(guildId); if(g==null)return; var live=LeagueElites(g); int cap=LeagueEliteMax; var candidates=g.Members.Values.Where(m=>!live.ContainsValue(m.RoleId)&&ElitePositionOk(m.Official)&&eligible(m)).OrderBy(m=>m.Official).ThenByDescending(m=>m.Level).ThenBy(m=>m.RoleId).Select(m=>m.RoleId).ToList();
             // Only empty slots are filled, lowest index first; existing entrants keep their
             // positions.
             var before=live.Values.ToHashSet(); for(int i=1;i<=cap&&candidates.Count>0;i++) if(!live.ContainsKey(i)){live[i]=candidates[0];candidates.RemoveAt(0);added++;}
@@ -77,12 +77,12 @@ public sealed partial class GuildService {
         // A team needs at least one elite other than the requester; 10059 is returned otherwise.
         int code=g==null?462:!HasRight(g,self,EliteRight)?ErrNoPermission:!elites.Any(id=>id!=self)?10059:0;
         long team=0;
-        if (code==0) (code,team)=await tkt.CreateEliteTeamAsync(s,elites);
+        if (code==0) (code,team)=await _teams.CreateEliteTeamAsync(s,elites);
         await s.SendGameAsync(EliteTeam,new QuickCreateEliteTeamRes{ Result=code});
-        if(code==0) await tkm.PublishGuildTeamAsync(s,g!.Id,team,tkg.Text(170138));
+        if(code==0) await _chat.PublishGuildTeamAsync(s,g!.Id,team,_data.Text(170138));
     }
 
-    long MarketNowMs() => tko.GetUtcNow().ToUnixTimeMilliseconds();
+    long MarketNowMs() => _clock.GetUtcNow().ToUnixTimeMilliseconds();
     internal Func<Task>? AfterMarketNoticeSendForTest { get; set; }
     EscrowEconomyIntent MarketEconomy(GameSession session,string command,object? evidence)
         => new($"guild-market/{command}",session?.Account??"",session?.Role?.Id??0L,null,
@@ -94,16 +94,16 @@ public sealed partial class GuildService {
             EconomyReason.GuildMarketCapDiscard);
     }
     long MarketParam(string name,long fallback)=>
-        tkg.Table("PublicParamConfig").TryGetValue(name,out var value)&&GameData.Number(value) is {} number?(long)number:fallback;
+        _data.Table("PublicParamConfig").TryGetValue(name,out var value)&&GameData.Number(value) is {} number?(long)number:fallback;
     long[] MarketArray(string name,params long[] fallback)
     {
-        return tkg.Table("PublicParamConfig").TryGetValue(name,out var value)&&value.ValueKind==JsonValueKind.Array?
+        return _data.Table("PublicParamConfig").TryGetValue(name,out var value)&&value.ValueKind==JsonValueKind.Array?
             value.EnumerateArray().Select(v=>(long)(GameData.Number(v)??0)).ToArray():fallback;
     }
     /// <summary>Request admission is intentionally phase-local: gate, confirm or compute, then leave before delivery.</summary>
     int MarketGate(GameSession s,GuildStore.State? guild,bool mutation)
     {
-        if(guild==null)return 462; if(guild.Status!=2)return 28; if(!tkl.IsOpen(s,78))return 28;
+        if(guild==null)return 462; if(guild.Status!=2)return 28; if(!_functions.IsOpen(s,78))return 28;
         return !mutation||HasRight(guild,s.Role.Id,25)?0:ErrNoPermission;
     }
     int CheckMarketPrice(long price, GuildStore.MarketState market)
@@ -139,7 +139,7 @@ public sealed partial class GuildService {
         // The requester must still own the same attachment on every pass; a session that
         // reattached while queued is abandoned instead of trading on its behalf.
         if(!MarketStillCurrent()) throw new OperationCanceledException("Guild market requester attachment changed.");
-        var marketView=tkh.LoadMarket(); var now=MarketNowMs();
+        var marketView=_store.LoadMarket(); var now=MarketNowMs();
         var claimableView=marketView.Stalls.Where(x=>x.SellerRoleId==roleId&&x.ExpiresMs<=now&&x.RemainCount>0L
             &&(id!=MarketBuy||x.ListPosId==s.PosId)).ToArray();
         var buyerView=claimableView.Length==0?Own(s):null;
@@ -163,7 +163,7 @@ public sealed partial class GuildService {
         try{
         if(!MarketStillCurrent()) throw new OperationCanceledException("Guild market requester attachment changed.");
         if(owner!=null)entered.Context.Pin(owner);
-        var market=tkh.LoadMarket();
+        var market=_store.LoadMarket();
         // A revision mismatch means the locked guild set may be incomplete for the current stalls,
         // so nothing is changed on this pass and the request is staged again.
         if(marketView.CapturedRevision!=market.CapturedRevision)restage=true;

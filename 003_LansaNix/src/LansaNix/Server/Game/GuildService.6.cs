@@ -83,7 +83,7 @@ public sealed partial class GuildService
                         ExpiresMs = t + MarketParam("BlackMarketItemValidSec", 86400) * 1000
                     });
                     market.LastListedMs[guild.Id] = t;
-                    if (!await guilds.SaveMarketAsync(market, new GuildStore.State[] { guild }, MarketEconomy(s, "list", req)))
+                    if (!await _store.SaveMarketAsync(market, new GuildStore.State[] { guild }, MarketEconomy(s, "list", req)))
                     {
                         code = 464;
                     }
@@ -115,7 +115,7 @@ public sealed partial class GuildService
                     // discarded.
                     MarketDiscard(unlist, checked(before + stall.RemainCount - guild.Materials));
                     market.Stalls.Remove(stall);
-                    if (!await guilds.SaveMarketAsync(market, new GuildStore.State[] { guild }, unlist)) code = 464;
+                    if (!await _store.SaveMarketAsync(market, new GuildStore.State[] { guild }, unlist)) code = 464;
                     else
                     {
                         CaptureMarketResources(notices, guild);
@@ -156,7 +156,7 @@ public sealed partial class GuildService
                         if (remaining == 0) break;
                         if (!sellers.ContainsKey(x.GuildId))
                         {
-                            var seller = guilds.Get(x.GuildId);
+                            var seller = _store.Get(x.GuildId);
                             if (seller == null) { code = 464; break; }
                             sellers.Add(x.GuildId, seller);
                         }
@@ -231,7 +231,7 @@ public sealed partial class GuildService
                         MarketDiscard(buy, checked(materialBefore + req3.BuyCount - guild.Materials));
                         // The buyer is saved together with every seller. Notices to seller members
                         // are queued only when the save succeeds.
-                        if (!await guilds.SaveMarketAsync(market, new[] { guild }.Concat(sellers.Values).ToArray(), buy)) code = 464;
+                        if (!await _store.SaveMarketAsync(market, new[] { guild }.Concat(sellers.Values).ToArray(), buy)) code = 464;
                         else
                         {
                             CaptureMarketResources(notices, [guild, .. sellers.Values]);
@@ -257,7 +257,7 @@ public sealed partial class GuildService
                     // Opening the sale list marks every record read and saves with no guild
                     // states. A failed save here does not change the reply.
                     foreach (var item in records) item.Read = true;
-                    await guilds.SaveMarketAsync(market, [], MarketEconomy(s, "read-sales", new { guild!.Id }));
+                    await _store.SaveMarketAsync(market, [], MarketEconomy(s, "read-sales", new { guild!.Id }));
                 }
                 return () => s.SendGameAsync(MarketSellRecords, rsp3);
 
@@ -295,7 +295,7 @@ public sealed partial class GuildService
                     // Discarded = before − diff − after. This is zero except when returned stock
                     // was clipped at the cap.
                     MarketDiscard(intent, checked(before - diff - guild.Materials));
-                    if (!await guilds.SaveMarketAsync(market, new[] { guild }, intent)) code = 464;
+                    if (!await _store.SaveMarketAsync(market, new[] { guild }, intent)) code = 464;
                     else
                     {
                         CaptureMarketResources(notices, guild);

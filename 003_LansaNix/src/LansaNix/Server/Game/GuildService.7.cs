@@ -7,7 +7,7 @@ public sealed partial class GuildService
     private async Task ExpireMarketAsync(GuildStore.MarketState market, HashSet<string> expiredIds, Ownership.OwnerNotices notices)
     {
         var entries = market.Stalls.Where(stall => expiredIds.Contains(stall.Id))
-            .Select(stall => (stall, guild: tkh.Get(stall.GuildId))).ToArray();
+            .Select(stall => (stall, guild: _store.Get(stall.GuildId))).ToArray();
         if (entries.Length == 0) return;
         var guilds = new Dictionary<long, GuildStore.State>();
         var c = MarketEconomy(null, "expire", (expiredIds.Order().ToArray(), Setting("GuildMaterialsMax", [1_000_000])[0]));
@@ -27,7 +27,7 @@ public sealed partial class GuildService
             market.Stalls.Remove(f);
         }
         // Resources are captured for notices only when the market and guilds were saved.
-        if (await tkh.SaveMarketAsync(market, guilds.Values, c))
+        if (await _store.SaveMarketAsync(market, guilds.Values, c))
             CaptureMarketResources(notices, [.. guilds.Values]);
     }
 
@@ -42,12 +42,12 @@ public sealed partial class GuildService
 
     /// Invites from a guild that still exists and has not gone stale.
     private List<GuildStore.MergeInvite> LiveInvites(GuildStore.State g)
-        => g.MergeInvites.Where(i => NowSec() - i.RecvSec < MergeLapseSec && tkh.Get(i.From) is not null).ToList();
+        => g.MergeInvites.Where(i => NowSec() - i.RecvSec < MergeLapseSec && _store.Get(i.From) is not null).ToList();
 
     /// <summary>
     /// Guilds holding a live invite from this one; counted against the send limit.
     /// </summary>
-    private IEnumerable<GuildStore.State> InvitedBy(GuildStore.State g) => tkh.List()
+    private IEnumerable<GuildStore.State> InvitedBy(GuildStore.State g) => _store.List()
         .Where(o => o.Id != g.Id && LiveInvites(o).Any(i => i.From == g.Id));
 
     public Task MergePullAsync(GameSession s) => RunGuildAsync(s, [], [], () => MergePullCoreAsync(s));
@@ -71,7 +71,7 @@ public sealed partial class GuildService
             // The invite from the guild already paired with this one is left out of the received
             // list, since it is now a pending merge rather than an open offer.
             res.RecvInvite.AddRange(LiveInvites(g).Where(i => i.From != g.PendingMergeGuildId)
-                .Select(i => Snapshot(tkh.Get(i.From), 0)));
+                .Select(i => Snapshot(_store.Get(i.From), 0)));
             res.SendInvite.AddRange(InvitedBy(g).Select(o => Snapshot(o, 0)));
         }
         return s.SendGameAsync(MergePull, res);
@@ -83,7 +83,7 @@ public sealed partial class GuildService
         var res = new Romsg.PullRecommendMergeGuildDataRes();
         // Active, unengaged guilds carrying a high-rank (Official = 1) member.
         if (g is null) res.Result = 462;
-        else res.Data.AddRange(tkh.List()
+        else res.Data.AddRange(_store.List()
             .Where(o => o.Id != g.Id && o.Status == (int)Romsg.GuildStatus.Active && o.PendingMergeGuildId == 0
                 && o.Members.Values.Any(m => m.Official == 1))
             .OrderByDescending(o => o.Members.Count).ThenBy(o => o.Id).Take(EliteRight)
@@ -96,11 +96,11 @@ public sealed partial class GuildService
     {
         if (other == 0) // my own absorption
         {
-            var o = g.PendingMergeGuildId == 0 ? null : tkh.Get(g.PendingMergeGuildId);
+            var o = g.PendingMergeGuildId == 0 ? null : _store.Get(g.PendingMergeGuildId);
             // MergeAbsorbs on the caller's own guild decides which side absorbs.
             return o is null ? null : g.MergeAbsorbs ? (g, o) : (o, g);
         }
-        var b = other == g.Id ? null : tkh.Get(other);
+        var b = other == g.Id ? null : _store.Get(other);
         // Detail shows a genuinely pending merge, which may have been sought from either side.
         return b is null ? null : isInvite ? (g, b) : (b, g);
     }
@@ -160,7 +160,7 @@ public sealed partial class GuildService
     private async Task MergeMembersCoreAsync(GameSession s, Romsg.SaveMergeMemberReq req)
     {
         var g = Own(s);
-        var other = g is not null && g.PendingMergeGuildId != 0 ? tkh.Get(g.PendingMergeGuildId) : null;
+        var other = g is not null && g.PendingMergeGuildId != 0 ? _store.Get(g.PendingMergeGuildId) : null;
         var ids = req.Memberids.Distinct().ToList();
         // Only the absorbed side of a pending merge may choose members; the absorbing side and
         // unpaired guilds get 10061.
@@ -183,7 +183,7 @@ public sealed partial class GuildService
     private async Task MergeAskCoreAsync(GameSession s, Romsg.InviteMergeGuildReq req)
     {
         var g = Own(s);
-        var target = req.Guildid == 0 || req.Guildid == g?.Id ? null : tkh.Get(req.Guildid);
+        var target = req.Guildid == 0 || req.Guildid == g?.Id ? null : _store.Get(req.Guildid);
         var limit = Setting("GuildMergeNoticeLimitNew", [0, 50]);
         int code = g is null ? 462 : !HasRight(g, s.Role.Id, MergeRight) ? ErrNoPermission
             : target is null || target.Status != (int)Romsg.GuildStatus.Active ? 464
@@ -211,7 +211,7 @@ public sealed partial class GuildService
     private async Task MergeOpeCoreAsync(GameSession s, Romsg.MergeGuildOpeReq req)
     {
         var g = Own(s);
-        var inviter = req.Guildid == 0 || req.Guildid == g?.Id ? null : tkh.Get(req.Guildid);
+        var inviter = req.Guildid == 0 || req.Guildid == g?.Id ? null : _store.Get(req.Guildid);
         int code = g is null ? 462 : !HasRight(g, s.Role.Id, MergeRight) ? ErrNoPermission
             : inviter is null ? 464 : 0;
         var invite = code == 0 ? g!.MergeInvites.FirstOrDefault(i => i.From == inviter!.Id) : null;

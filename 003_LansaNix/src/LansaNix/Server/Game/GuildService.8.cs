@@ -30,10 +30,10 @@ public sealed partial class GuildService
         // An invite is stale once MergeLapseSec seconds have passed since it was received, or when
         // the inviting guild no longer exists. The list is copied with ToArray because saving
         // changes guild state while the loop runs.
-        foreach (var invitee in tkh.List()
+        foreach (var invitee in _store.List()
                      .Where(g => g.MergeInvites.Any(i =>
                          now - i.RecvSec >= MergeLapseSec ||
-                         tkh.Get(i.From) == null)).ToArray())
+                         _store.Get(i.From) == null)).ToArray())
         {
             invitee.MergeInvites = LiveInvites(invitee);
             await SaveGuildAsync(invitee);
@@ -41,11 +41,11 @@ public sealed partial class GuildService
 
         // Only the absorbing side of a merger is picked, and only once MergeAtSec is due, so each
         // pair is handled once, from the absorber.
-        foreach (var a in tkh.List().Where(g =>
+        foreach (var a in _store.List().Where(g =>
                      g.MergeAbsorbs && g.PendingMergeGuildId != 0 &&
                      g.MergeAtSec <= now).ToArray())
         {
-            var b = tkh.Get(a.PendingMergeGuildId);
+            var b = _store.Get(a.PendingMergeGuildId);
             // The merger goes ahead only if both guilds still point at each other. A one-sided
             // pending id leaves members null and cancels the merger.
             var members = b == null || b.PendingMergeGuildId != a.Id
@@ -87,7 +87,7 @@ public sealed partial class GuildService
         var staying = absorbed.Members.Keys.Where(id => !moving.Contains(id)).ToArray();
         var snapshot = moving.Select(id => absorbed.Members[id]).ToArray();
         var now = NowMs();
-        var transaction = tki.NewTransaction();
+        var transaction = _roles.NewTransaction();
         // The disband's recovery target is the absorber's member with Official 1. First throws if
         // there is no such member.
         var economy = EnlistDisband(absorbed, transaction, staying,
@@ -115,10 +115,10 @@ public sealed partial class GuildService
         // guild is being disbanded.
         absorber.MergeInvites = LiveInvites(absorber).Where(i =>
             i.From != absorbed.Id).ToList();
-        tkh.EnlistSave(absorber, transaction, "Guild merge roster write failed");
+        _store.EnlistSave(absorber, transaction, "Guild merge roster write failed");
         EnlistViews(absorber, transaction);
         transaction.WithEconomy(economy);
-        await tki.CommitAsync(transaction, "guild/merge");
+        await _roles.CommitAsync(transaction, "guild/merge");
         // Refreshing and clearing online sessions happens only after the commit, so a failed
         // commit leaves in-memory sessions matching the stored state.
         await RefreshMembers(absorber);
@@ -143,7 +143,7 @@ public sealed partial class GuildService
         IEnumerable<long> roleIds, Func<SystemThreadingTasksTasks> command, bool maintenance = false,
         bool disband = false, bool characterGate = false)
     {
-        var owners = tkp;
+        var owners = _owners;
         var requestedGuilds = guildIds.Where(id => id > 0).Distinct().ToArray();
         var requestedRoles = roleIds.Where(id => id > 0).Distinct().ToArray();
         var attachment = actor?.Attachment;
@@ -269,12 +269,12 @@ public sealed partial class GuildService
         bool maintenance, bool disband)
     {
         var guilds = maintenance
-            ? tkh.List()
+            ? _store.List()
             : new List<GuildStore.State>(requestedGuilds
                 .Append(actor?.Role == null
                     ? 0
-                    : tkh.ForRole(actor.Role.Id)?.Id ?? 0)
-                .Where(id => id > 0).Distinct().Select(tkh.Get).OfType<GuildStore.State>());
+                    : _store.ForRole(actor.Role.Id)?.Id ?? 0)
+                .Where(id => id > 0).Distinct().Select(_store.Get).OfType<GuildStore.State>());
 
         var keys = new List<ReservationKey>();
         keys.AddRange(guilds.Select(g => ReservationKey.Entity(
@@ -337,7 +337,7 @@ public sealed partial class GuildService
         RunGuildAsync(s, [], [], () => HelperLeaveCoreAsync(s, req));
 
     public SystemThreadingTasksTasks LoginAsync(GameSession s) =>
-        tkp.Current is { RuntimeOnly: false }
+        _owners.Current is { RuntimeOnly: false }
             ? LoginCoreAsync(s)
             : RunGuildAsync(s, [], [], () => LoginCoreAsync(s));
 
@@ -391,8 +391,8 @@ public sealed partial class GuildService
             // left for later.
             if (deferUnavailable)
             {
-                var activeContext = tkp.Current;
-                if (activeContext is { } && !activeContext.CanPin(tkp.Get(roleId)))
+                var activeContext = _owners.Current;
+                if (activeContext is { } && !activeContext.CanPin(_owners.Get(roleId)))
                     continue;
             }
             var online = Online(roleId);
@@ -409,7 +409,7 @@ public sealed partial class GuildService
             var bytes = view.ToByteArray();
             if (!generated)
             {
-                var currentBytes = tki.LoadGuildInfo(roleId);
+                var currentBytes = _roles.LoadGuildInfo(roleId);
                 if (currentBytes != null &&
                     currentBytes.AsSpan().SequenceEqual(bytes) &&
                     (online == null || Equals(online.Guild, view)))
@@ -433,7 +433,7 @@ public sealed partial class GuildService
                         online.Guild = view;
                         if (previousGuild != view.GuildId)
                         {
-                            tkm.GuildMembershipChanged(online, previousGuild);
+                            _chat.GuildMembershipChanged(online, previousGuild);
                             foreach (var changed in GuildIdChanged)
                                 changed(online);
                         }
@@ -455,14 +455,14 @@ public sealed partial class GuildService
     private async Task<bool> SaveGuildAsync(GuildStore.State guild,
         IEnumerable<long>? removed = null, EconomyEnvelope? economy = null)
     {
-        var transaction = tki.NewTransaction();
-        tkh.EnlistSave(guild, transaction, "Guild disappeared during save.");
+        var transaction = _roles.NewTransaction();
+        _store.EnlistSave(guild, transaction, "Guild disappeared during save.");
         EnlistViews(guild, transaction, removed);
         if (economy != null)
             transaction.WithEconomy(economy);
         try
         {
-            await tki.CommitAsync(transaction, "guild/ordinary-save");
+            await _roles.CommitAsync(transaction, "guild/ordinary-save");
             return true;
         }
         catch (SqliteException exception)
@@ -476,14 +476,14 @@ public sealed partial class GuildService
     {
         var blob = view.ToByteArray();
         // When the stored blob is already equal, only the session is updated and no write is made.
-        if (tki.BlobUnchanged(session.Role.Id, "guild_info", blob))
+        if (_roles.BlobUnchanged(session.Role.Id, "guild_info", blob))
         {
             session.Guild = view;
             return;
         }
-        var transaction = tki.NewTransaction();
+        var transaction = _roles.NewTransaction();
         transaction.RoleBlob(session.Role.Id, "guild_info", blob);
-        await tki.CommitAsync(transaction, "guild/personal",
+        await _roles.CommitAsync(transaction, "guild/personal",
             _ => session.Guild = view);
     }
 
@@ -495,11 +495,11 @@ public sealed partial class GuildService
         GuildStore.State guild,
         IEnumerable<long>? removed = null)
     {
-        var transaction = tki.NewTransaction();
+        var transaction = _roles.NewTransaction();
         var recoveryRoles = guild.Members.Keys.Concat(removed ?? [])
             .Distinct().ToArray();
         transaction.WithEconomy(
             EnlistDisband(guild, transaction, recoveryRoles, recoveryRoles.First()));
-        await tki.CommitAsync(transaction, "guild/disband-recovery");
+        await _roles.CommitAsync(transaction, "guild/disband-recovery");
     }
 }

@@ -20,20 +20,20 @@ public sealed partial class GuildService
     EconomyEnvelope EnlistDisband(GuildStore.State guild, RoleItemPlanBuilder transaction,
         IEnumerable<long> clearViews, long actorId, EconomyEffect? refund = null)
     {
-        var market = tkh.LoadMarket();
+        var market = _store.LoadMarket();
         // The remaining stall stock is summed before the stalls are removed, because this count
         // goes to the recovery delete and the market-to-recovery transfer.
         long returnedCount = market.Stalls.Where(stall => stall.GuildId == guild.Id).Sum(stall => stall.RemainCount);
         // The market is enlisted only if at least one stall belonged to the guild, which avoids
         // writing it when nothing changed.
         if (market.Stalls.RemoveAll(stall => stall.GuildId == guild.Id) > 0)
-            tkh.EnlistMarket(market, transaction);
-        tkh.EnlistRecoverDelete(guild, transaction, returnedCount);
+            _store.EnlistMarket(market, transaction);
+        _store.EnlistRecoverDelete(guild, transaction, returnedCount);
         // A State holding only the Id clears every view in clearViews, so former members stop
         // seeing guild data.
         GuildStore.State cleared = new() { Id = guild.Id };
         EnlistViews(cleared, transaction, clearViews, false);
-        var actor = tki.Get(actorId);
+        var actor = _roles.Get(actorId);
         var owner = new EconomyOwner(EconomyOwnerKind.Guild, guild.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
         var effects = new List<EconomyEffect>();
         if (returnedCount > 0)
@@ -45,7 +45,7 @@ public sealed partial class GuildService
                 returnedCount, EconomyLegKind.Transfer, EconomyReason.GuildResourceTransfer, 6));
         }
         // 解散前的五种商会资源从金库转入恢复池；恢复账户固定使用同一拥有者，保证每种资源都有借贷两边。
-        var frozen = tkh.Get(guild.Id);
+        var frozen = _store.Get(guild.Id);
         // The tuple index is both the resource id and the last effect argument. Each balance that
         // is not zero yields a matching debit and credit, so the envelope balances for each
         // resource.
@@ -70,7 +70,7 @@ public sealed partial class GuildService
     // ItemConfig 中 _iType 为 1 的条目按商会资源扣除，其余按背包道具扣除。
     EconomyEnvelope GuildPayment(GameSession actor, string kind, int entry, long amount)
     {
-        var row = tkg.Row("ItemConfig", entry);
+        var row = _data.Row("ItemConfig", entry);
         // A missing ItemConfig row is charged as an inventory item.
         bool resource = row.HasValue && GameData.Int(row.Value, "_iType") == 1;
         var effect = new EconomyEffect(
@@ -88,8 +88,8 @@ public sealed partial class GuildService
     // 副本或地图配置中 _kGuildWhitelist 的白名单：缺失或非 1 的配置一律拒绝。
     bool GuildWhitelisted(GameSession s, int index)
     {
-        var config = s.InstanceId != 0 ? tkg.Row("DungeonConfig", s.SceneEntry) : null;
-        config ??= tkg.Row("MapConfig", s.SceneEntry);
+        var config = s.InstanceId != 0 ? _data.Row("DungeonConfig", s.SceneEntry) : null;
+        config ??= _data.Row("MapConfig", s.SceneEntry);
         return config is { } row && row.TryGetProperty("_kGuildWhitelist", out var guild)
             && guild.ValueKind == JsonValueKind.Array && guild.GetArrayLength() > index
             && GameData.Number(guild[index]) is 1;
@@ -164,9 +164,9 @@ public sealed partial class GuildService
         // A same-scene confirm moves the member inside the map. Otherwise the member enters the
         // caller's scene at the caller's recorded position and facing.
         if (go.Scene == s.SceneEntry)
-            await tks.TeleportInMapAsync(s, go.Point);
+            await _scene.TeleportInMapAsync(s, go.Point);
         else
-            await tks.EnterSceneAsync(s, go.Scene, go.Point, 0, 0, null, 0, SwitchSceneSourceType.SwitchSceneSourceNone);
+            await _scene.EnterSceneAsync(s, go.Scene, go.Point, 0, 0, null, 0, SwitchSceneSourceType.SwitchSceneSourceNone);
     }
 
     async Task<Rally?> ConfirmConveneCoreAsync(GameSession s, ConfirmConveneReq req)
@@ -214,14 +214,14 @@ public sealed partial class GuildService
             // Candidates must meet the guild's join level and have no guild. They are ordered by
             // level distance to the requester, with ties broken by role id so the list is stable.
             // The count is clamped to 1 through 100.
-            var recommended = tkj.All().Where(p => p.Role is not null && p.Progress is not null && p.Role.Id != s.Role.Id)
+            var recommended = _sessions.All().Where(p => p.Role is not null && p.Progress is not null && p.Role.Id != s.Role.Id)
                 .Where(p => p.Progress!.Level >= guild!.JoinLevelLimit && p.Guild?.CantBeInvited != true)
-                .Where(p => tkh.ForRole(p.Role!.Id) is null)
+                .Where(p => _store.ForRole(p.Role!.Id) is null)
                 .OrderBy(p => Math.Abs(p.Progress!.Level - level)).ThenBy(p => p.Role!.Id)
                 .Take((int)Math.Clamp(Setting("GuildRecruitInviteListNum", 20)[0], 1L, 100L));
             response.RecommendList.AddRange(recommended.Select(p => new RecommendPlayerInfo
             {
-                PlayerId = p.Role!.Id, Area = tkn.Value.ClusterId, IsInvited = invited.Contains(p.Role.Id),
+                PlayerId = p.Role!.Id, Area = _options.Value.ClusterId, IsInvited = invited.Contains(p.Role.Id),
             }));
         }
         return s.SendGameAsync(RecommendPlayers, response);
@@ -239,12 +239,12 @@ public sealed partial class GuildService
         g.Members.TryGetValue(roleId, out var member) && member.Official == 1;
 
     IEnumerable<GuildStore.Application> LiveResponses(GuildStore.State g) =>
-        g.HelperApplies.Values.Where(a => tkh.ForRole(a.RoleId) is null);
+        g.HelperApplies.Values.Where(a => _store.ForRole(a.RoleId) is null);
 
     GuildCreateHelperInfo HelperInfo(long roleId, string name, int level, int career, long timeMs) => new()
     {
         PlayerID = roleId, Name = name, Level = level, Career = career, CreateTime = timeMs,
-        BornAreaId = tkn.Value.ClusterId, IsOnline = Online(roleId) is not null,
+        BornAreaId = _options.Value.ClusterId, IsOnline = Online(roleId) is not null,
     };
 
     async Task PushRedDotAsync(GuildStore.State g)
@@ -266,7 +266,7 @@ public sealed partial class GuildService
         // Without a founding item or count, a mail template or the founder's role, nothing can be
         // refunded, so the guild is only deleted.
         if (guild.FoundingItem == 0 || guild.FoundingCount <= 0
-            || tkg.Row("MailConfig", template) is null || tki.Get(founder) is null)
+            || _data.Row("MailConfig", template) is null || _roles.Get(founder) is null)
         {
             await DeleteGuildAsync(guild, removed);
             return;
@@ -275,22 +275,22 @@ public sealed partial class GuildService
         // counted once.
         long[] prior = guild.Members.Keys.Concat(removed ?? []).Distinct().ToArray();
         // The founder's mailbox stays locked while the mail and disband commit in one transaction.
-        using (await tku.LockRecipientsAsync([founder]))
+        using (await _mail.LockRecipientsAsync([founder]))
         {
-            var transaction = tki.NewTransaction();
-            tku.QueueTemplateLocked(founder, $"guild-found-refund:{guild.Id}", template,
+            var transaction = _roles.NewTransaction();
+            _mail.QueueTemplateLocked(founder, $"guild-found-refund:{guild.Id}", template,
                 [new MailService.Attachment(guild.FoundingItem, (int)guild.FoundingCount, 0)], transaction,
                 new object[] { (int)(Setting("GuildResponseTimeLimit", 86400)[0] / 3600), ResponderLimit });
             var refund = new EconomyEffect(new EconomyAsset(EconomyAssetKind.Item, guild.FoundingItem, ""),
                 new EconomyOwner(EconomyOwnerKind.Role, founder.ToString(System.Globalization.CultureInfo.InvariantCulture)),
                 EconomyCompartment.Mail, guild.FoundingCount, EconomyLegKind.Source, EconomyReason.GuildFoundingRefund, 0);
             transaction.WithEconomy(EnlistDisband(guild, transaction, prior, founder, refund));
-            await tki.CommitAsync(transaction, "guild/founding-refund", null);
+            await _roles.CommitAsync(transaction, "guild/founding-refund", null);
         }
         // The notification is sent after the lock is released and outside the transaction.
         try
         {
-            await tku.NotifyRecipientAsync(founder);
+            await _mail.NotifyRecipientAsync(founder);
         }
         catch (Exception e) when (e is IOException or ObjectDisposedException or System.Net.Sockets.SocketException)
         {
@@ -301,10 +301,10 @@ public sealed partial class GuildService
     async Task<bool> AdmitHelperAsync(GuildStore.State guild, long roleId)
     {
         var online = Online(roleId);
-        var role = online?.Role ?? tki.Get(roleId);
+        var role = online?.Role ?? _roles.Get(roleId);
         // The check for an existing guild is repeated here because auto-admit comes straight from
         // a response.
-        if (role is null || tkh.ForRole(roleId) is not null) return false;
+        if (role is null || _store.ForRole(roleId) is not null) return false;
         var member = online is not null ? NewMember(online, EliteRight) : NewMember(role, EliteRight);
         guild.Members[member.RoleId] = member;
         guild.HelperApplies.Remove(roleId);
@@ -365,7 +365,7 @@ public sealed partial class GuildService
             return ErrResponderListFull;
         // The per-player cap counts pending responses in other founding guilds, so re-applying
         // here never counts against it.
-        if (tkh.List().Count(g => g.Id != guild.Id && Founding(g) && g.HelperApplies.ContainsKey(s.Role.Id))
+        if (_store.List().Count(g => g.Id != guild.Id && Founding(g) && g.HelperApplies.ContainsKey(s.Role.Id))
             >= Setting("GuildPersonResponseMaxNum", 10)[0])
             return ErrResponderPersonalLimit;
         guild.HelperApplies[s.Role.Id] = new GuildStore.Application

@@ -22,20 +22,20 @@ public sealed partial class GuildService
         // Duplicate role ids are collapsed first so no role gets two letters, and roles that no
         // longer resolve are dropped. An empty result, or a template missing from MailConfig,
         // sends nothing.
-        var to = recipients.Distinct().Where(r => tki.Get(r) != null).ToArray();
-        if (to.Length == 0 || tkg.Row("MailConfig", template) is null) return;
+        var to = recipients.Distinct().Where(r => _roles.Get(r) != null).ToArray();
+        if (to.Length == 0 || _data.Row("MailConfig", template) is null) return;
         // A guild rejoin can race the captured-list letter. Take the mail recipient
         // gates, stage every row, and save the complete recipient batch before
         // signalling anyone.
-        using (await tku.LockRecipientsAsync(to))
+        using (await _mail.LockRecipientsAsync(to))
         {
-            var transaction = tki.NewTransaction();
+            var transaction = _roles.NewTransaction();
             foreach (var role in to)
             {
-                tku.QueueTemplateLocked(
+                _mail.QueueTemplateLocked(
                     role, $"{key}:{role}", template, [], transaction, args);
             }
-            await tki.CommitAsync(transaction, "guild/impeach-mail");
+            await _roles.CommitAsync(transaction, "guild/impeach-mail");
         }
         // Notification happens only after the batch commit and outside the recipient locks. A
         // closed connection only skips that role's signal, because the letter is already stored.
@@ -43,7 +43,7 @@ public sealed partial class GuildService
         {
             try
             {
-                await tku.NotifyRecipientAsync(role);
+                await _mail.NotifyRecipientAsync(role);
             }
             catch (Exception e) when (e is IOException or ObjectDisposedException
                 or System.Net.Sockets.SocketException)
@@ -56,8 +56,8 @@ public sealed partial class GuildService
     {
         if (_itemActionsHooked) return;
         _itemActionsHooked = true;
-        tkk.RegisterItemAction(UnlockBadgeAction, UseBadgeItemAsync, false, OwnGuildKeys);
-        tkk.RegisterItemAction(MemberPackageAction, UsePackageItemAsync, false, OwnGuildKeys);
+        _character.RegisterItemAction(UnlockBadgeAction, UseBadgeItemAsync, false, OwnGuildKeys);
+        _character.RegisterItemAction(MemberPackageAction, UsePackageItemAsync, false, OwnGuildKeys);
     }
 
     private async Task<int> UseBadgeItemAsync(ItemActionUse use)
@@ -79,7 +79,7 @@ public sealed partial class GuildService
         var icons = new List<long>();
         foreach (var effect in use.Effects)
         {
-            if (effect.Length < 2 || tkg.Row("GuildIconConfig", effect[1]) is not { } row)
+            if (effect.Length < 2 || _data.Row("GuildIconConfig", effect[1]) is not { } row)
             {
                 return 151;
             }
@@ -102,8 +102,8 @@ public sealed partial class GuildService
         var done = false;
         try
         {
-            done = await tkk.CommitSharedItemActionAsync(use, "item-action/guild-badge",
-                tx => tkh.EnlistSave(
+            done = await _character.CommitSharedItemActionAsync(use, "item-action/guild-badge",
+                tx => _store.EnlistSave(
                     g, tx, "guild disappeared during badge unlock"));
         }
         catch (RowMissingException e) when (e.Is("guild", g.Id))
@@ -142,15 +142,15 @@ public sealed partial class GuildService
         var operation = use.Arg(3);
         var operand = use.Arg(4);
         var template = (int)use.Arg(2);
-        if (tkg.Row("MailConfig", template) == null
-            || tkg.Row("MultiverseGroupConfig", grantId) == null)
+        if (_data.Row("MailConfig", template) == null
+            || _data.Row("MultiverseGroupConfig", grantId) == null)
         {
             return 151;
         }
         List<MailService.Attachment> attachments;
         try
         {
-            attachments = new(tkq.Resolve(s, grantId).Grants
+            attachments = new(_awards.Resolve(s, grantId).Grants
                 .Select(a => new MailService.Attachment(a.Entry, a.Count, a.BindType)));
         }
         catch (AwardResolutionException)
@@ -169,23 +169,23 @@ public sealed partial class GuildService
         // The item is consumed and the recipient list recorded before any letter goes out. Letter
         // failures after this point are logged per role and do not undo the use or stop the other
         // letters.
-        var ok = await tkk.CommitItemActionAsync(use, null,
+        var ok = await _character.CommitItemActionAsync(use, null,
             null,
             new { GuildId = g.Id, GrantId = grantId, Template = template, Recipients = recipients },
             "cd13a/character-item-action");
         if (!ok) return 154;
-        var context = tkp.Current;
+        var context = _owners.Current;
         foreach (var role in recipients)
         {
             try
             {
-                await tku.SendTemplateOnceAsync(
+                await _mail.SendTemplateOnceAsync(
                     role, template, attachments, source + ":" + role,
                     _ => { }, context);
             }
             catch (Exception e) when (e is not OperationCanceledException)
             {
-                tkv.LogError(e, "Guild pack {Item} letter to role {Role} failed", use.Item.Entry, role);
+                _log.LogError(e, "Guild pack {Item} letter to role {Role} failed", use.Item.Entry, role);
             }
         }
         return 0;
@@ -217,7 +217,7 @@ public sealed partial class GuildService
         // Counts stored for an earlier week are reported as 0 without being cleared. The reset
         // happens on the next purchase.
         var current = g.ShopCommodityWeek == WeekStart;
-        return tkg.Table("ShopCommodityConfig").Values
+        return _data.Table("ShopCommodityConfig").Values
             .Where(r => GameData.Int(r, "_iClassID") == 2702)
             .Select(r => (int)GameData.Int(r, "_iID")).Order()
             .Select(id => new ShopCommodityInfo
@@ -234,7 +234,7 @@ public sealed partial class GuildService
     private async Task BuyCommodityCoreAsync(GameSession s, BuyGuildCommodityReq req)
     {
         var g = Own(s);
-        var row = tkg.Row("ShopCommodityConfig", req.CommodityId);
+        var row = _data.Row("ShopCommodityConfig", req.CommodityId);
         // The first failing check decides the code: no guild gives 462, then an unknown commodity,
         // a row outside class 2702, or a count outside 1..999 gives 82.
         int code = g == null ? 462
@@ -246,11 +246,11 @@ public sealed partial class GuildService
         // The price array must start with currency id 104 and a non-negative unit price. For
         // example, [104, 50] with Count 3 debits 150 from the treasury.
         if (code == 0 && (price.Length < 2 || price[0] != 104 || price[1] < 0
-                || tkg.Row("ItemConfig", entry) == null))
+                || _data.Row("ItemConfig", entry) == null))
         {
             code = 82;
         }
-        if (code == 0 && !tkl.ConditionMet(s, GameData.Int(row!.Value, "_iIsBuy")))
+        if (code == 0 && !_functions.ConditionMet(s, GameData.Int(row!.Value, "_iIsBuy")))
         {
             code = ErrStorePosition;
         }
@@ -308,10 +308,10 @@ public sealed partial class GuildService
             var ok = false;
             try
             {
-                ok = (await tkk.ExchangeLockedAsync(s, [],
+                ok = (await _character.ExchangeLockedAsync(s, [],
                     [(entry, units)], null, true, true, tx =>
                 {
-                    tkh.EnlistSave(g, tx, "guild disappeared during store purchase");
+                    _store.EnlistSave(g, tx, "guild disappeared during store purchase");
                     tx.WithEconomy(economy);
                 })) != null;
             }
@@ -375,7 +375,7 @@ public sealed partial class GuildService
     private void Journal(GuildStore.State g, int cfgId, long[] players, params LanguageParam[] values)
     {
         // The journal cap is reread from settings on every write and kept between 1 and 10,000.
-        tkh.JournalCap = (int)Math.Clamp(Setting("GuildEventDateMaxNum", 500)[0], 1, 10_000);
+        _store.JournalCap = (int)Math.Clamp(Setting("GuildEventDateMaxNum", 500)[0], 1, 10_000);
         g.PendingEvents.Add(JournalRow(cfgId, players, values));
     }
 
@@ -384,7 +384,7 @@ public sealed partial class GuildService
 
     private long JournalType(long cfgId)
     {
-        return tkg.Row("GuildEventConfig", cfgId) is { } row ? GameData.Int(row, "_iType") : 0;
+        return _data.Row("GuildEventConfig", cfgId) is { } row ? GameData.Int(row, "_iType") : 0;
     }
 
     public Task EventsAsync(GameSession s, GuildEventReq req)
@@ -405,7 +405,7 @@ public sealed partial class GuildService
             res.Result = 462;
             return s.SendGameAsync(Events, res);
         }
-        var raw = tkh.Journal(g.Id);
+        var raw = _store.Journal(g.Id);
         // raw[0] is treated as the newest row, so its index is reported as LastIndex.
         res.LastIndex = raw.Count == 0 ? 0 : raw[0].Idx;
         var types = req.ValidType.ToHashSet();

@@ -65,7 +65,7 @@ public sealed partial class GuildService
                 // Agreement needs the applicant free of any guild, a responder list below
                 // ResponderLimit, and a successful admit. Only the last is a side effect, so it
                 // runs last.
-                bool ok = req.Agree && tkh.ForRole(id) is null
+                bool ok = req.Agree && _store.ForRole(id) is null
                     && g.Members.Count < ResponderLimit
                     && await AdmitHelperAsync(g, id);
                 if (ok)
@@ -76,7 +76,7 @@ public sealed partial class GuildService
                 // Only the first already-in-a-guild conflict sets the result, and only while no
                 // earlier error is set. Other failures still drop the application silently.
                 if (req.Agree && res.Result == 0
-                    && tkh.ForRole(id) is not null)
+                    && _store.ForRole(id) is not null)
                     res.Result = ErrRespondedElsewhere;
                 // A failed or refused applicant's application is removed either way. On refusal
                 // the id is echoed back so the client can clear it.
@@ -106,7 +106,7 @@ public sealed partial class GuildService
             : !Founding(g) ? ErrNotResponding
             : g.Members.Count >= ResponderLimit ? ErrResponderListFull
             : target?.Role is null ? 1224
-            : tkh.ForRole(target.Role.Id) is not null ? 463
+            : _store.ForRole(target.Role.Id) is not null ? 463
             : target.Progress.Level < g.JoinLevelLimit ? 10008
             : _helperInvites.Values.Any(i => i.GuildId == g.Id
                 && i.Recipient == target.Role.Id && i.ExpiresMs > now) ? ErrInviteAgainLater : 0;
@@ -162,7 +162,7 @@ public sealed partial class GuildService
             _helperInvites.Remove(req.Token);
             if (req.Agree)
             {
-                State? g = tkh.Get(inv!.GuildId);
+                State? g = _store.Get(inv!.GuildId);
                 code = g is null || !Founding(g) ? ErrNotResponding
                     : g.Members.Count >= ResponderLimit ? ErrResponderListFull
                     : Own(s) is not null ? 463
@@ -191,13 +191,13 @@ public sealed partial class GuildService
         // actually freed and the role still belongs to a guild.
         if (!(_cannonOf.TryRemove(new KeyValuePair<long, long>(role, machine))
                 | _vehicleOf.TryRemove(new KeyValuePair<long, long>(role, machine)))
-            || tkh.ForRole(role) is not { } owner)
+            || _store.ForRole(role) is not { } owner)
             return;
         await RunGuildAsync(null, [owner.Id], [], async () =>
         {
             // The guild is looked up again inside the guild lock because membership may have
             // changed between the check above and this point.
-            State? g = tkh.Get(owner.Id);
+            State? g = _store.Get(owner.Id);
             if (g is null || !g.Members.ContainsKey(role))
                 return;
             await PushToolPermissionAsync(g, role);
@@ -267,7 +267,7 @@ public sealed partial class GuildService
         if (g.WartimeStocked)
             return g.WartimeItems;
         SortedDictionary<int, int> opening = [];
-        if (tkg.Table("PublicParamConfig").TryGetValue("SiegeInitItemList", out JsonElement list)
+        if (_data.Table("PublicParamConfig").TryGetValue("SiegeInitItemList", out JsonElement list)
             && list.ValueKind == JsonValueKind.Array)
             foreach (JsonElement row in list.EnumerateArray())
                 if (row.ValueKind == JsonValueKind.Array && row.GetArrayLength() == 2
@@ -277,7 +277,7 @@ public sealed partial class GuildService
     }
 
     /// <summary>A stockpile item's GVGCannonConfig row; null when it is not a gun.</summary>
-    private JsonElement? CannonRow(int item) => item <= 0 ? null : tkg
+    private JsonElement? CannonRow(int item) => item <= 0 ? null : _data
         .Table(nameof(GVGCannonConfig)).Values.Where(r => new GVGCannonConfig(r).ItemId == item)
         .Select(r => new JsonElement?(r))
         .FirstOrDefault();

@@ -17,7 +17,7 @@ public sealed partial class GuildService
         // The timeout setting is in hours; with the default of 72 the cutoff is NowSec() minus
         // 259200 seconds.
         var cutoff = NowSec() - Setting("GuildApplyTimeout", 72L)[0] * 3600;
-        foreach (var guild in tkh.List())
+        foreach (var guild in _store.List())
         {
             // An application with ApplyTime exactly equal to the cutoff counts as expired.
             var expired = guild.Applications.Values.Where(a => a.ApplyTime <= cutoff).ToArray();
@@ -42,14 +42,14 @@ public sealed partial class GuildService
         // entry at all.
         foreach (var gid in req.GuildIds.Distinct().Take(50))
         {
-            var g = tkh.Get(gid);
+            var g = _store.Get(gid);
             var code = CanJoin(s, g);
             // Limits apply only to a new application; re-applying to a guild that already holds
             // one succeeds with code 0 and simply refreshes the entry.
             if (code == 0 && !req.Cancel && g != null && !g.Applications.ContainsKey(s.Role.Id))
             {
                 if (g.Applications.Count >= Setting("ApplicationListMaxNum", 50L)[0]) code = 469;
-                else if (tkh.List().Count(item => item.Applications.ContainsKey(s.Role.Id)) >= Setting("ApplicationListPersonMaxNum", 10L)[0]) code = 468;
+                else if (_store.List().Count(item => item.Applications.ContainsKey(s.Role.Id)) >= Setting("ApplicationListPersonMaxNum", 10L)[0]) code = 468;
             }
             // A cancel ignores the CanJoin result and depends only on whether an application
             // exists, so leaving a cancel possible even when joining is no longer allowed.
@@ -91,7 +91,7 @@ public sealed partial class GuildService
         {
             // The permission check is repeated for every id, and each id gets its own result code.
             var code = g == null ? 462 : !HasRight(g, s.Role.Id, 2) ? ErrNoPermission : g.Applications.ContainsKey(id) ? 0 : 482;
-            var applicant = tki.Get(id);
+            var applicant = _roles.Get(id);
             // Rejecting skips CanJoin, so an application can be declined even when the applicant
             // is offline or no longer eligible.
             if (code == 0 && req.Agree) code = applicant == null ? 482 : CanJoin(id, g);
@@ -145,7 +145,7 @@ public sealed partial class GuildService
         // otherwise the request fails as an invalid invitation.
         var code = s.Role is not null && _invites.TryGetValue(req.Token, out invite) && invite.Recipient == s.Role.Id
             && invite.GuildId == req.GuildID && invite.ExpiresMs >= NowMs() ? 0 : ErrInvitationInvalid;
-        var g = code == 0 ? tkh.Get(req.GuildID) : null;
+        var g = code == 0 ? _store.Get(req.GuildID) : null;
         // The invitation is voided if the inviter has since left the guild.
         if (code == 0 && req.Accept) code = g == null || !g.Members.ContainsKey(invite!.Inviter) ? ErrInvitationInvalid : CanJoin(s, g);
         // The response is sent before JoinAsync, so the client receives the acknowledgement before
@@ -161,7 +161,7 @@ public sealed partial class GuildService
     {
         var g = Own(s);
         var next = (int)req.TarOfficial;
-        var position = tkg.Row("GuildPositionConfig", next);
+        var position = _data.Row("GuildPositionConfig", next);
         var code = g == null ? 462 : !HasRight(g, s.Role.Id, 1) ? ErrNoPermission : !g.Members.ContainsKey(req.TarPlayerID) ? 454 : position == null ? 82 : 0;
         if (code == 0 && g is not null)
         {
@@ -279,14 +279,14 @@ public sealed partial class GuildService
                     Journal(g, 3, [actor.RoleId, m.RoleId], [Str(actor.Name), Str(m.Name)]);
                 }
                 impeachmentEnded = DropImpeacher(g, removed);
-                var tx = tki.NewTransaction();
-                tkh.EnlistSave(g, tx, "Guild kick roster write failed");
+                var tx = _roles.NewTransaction();
+                _store.EnlistSave(g, tx, "Guild kick roster write failed");
                 foreach (var target in targetViews)
                     tx.RoleBlob(target.Member.RoleId, "guild_info", target.Full.ToByteArray());
                 // Roster removal and each kicked player's guild_info blob commit in one
                 // transaction, so a failed write leaves neither the roster nor any player view
                 // changed on disk.
-                await tki.CommitAsync(tx, "guild/kick");
+                await _roles.CommitAsync(tx, "guild/kick");
                 foreach (var target in targetViews)
                 {
                     if (target.Session != null)
@@ -294,7 +294,7 @@ public sealed partial class GuildService
                         // Online sessions switch to the new view only after the commit succeeds,
                         // so a thrown commit leaves live sessions unchanged.
                         target.Session.Guild = target.Full;
-                        tkm.GuildMembershipChanged(target.Session, g.Id);
+                        _chat.GuildMembershipChanged(target.Session, g.Id);
                         foreach (var changed in GuildIdChanged) changed(target.Session);
                     }
                 }
@@ -374,7 +374,7 @@ public sealed partial class GuildService
                             {
                                 // Payment, the guild row, and member views commit together, so a
                                 // failed charge leaves the name unsaved.
-                                var paid = await tkk.ExchangeLockedAsync(s, [new((int)cost[0], cost[1])], [], null, true, true, tx => { tkh.EnlistSave(g, tx, "guild disappeared during rename"); EnlistViews(g, tx); tx.WithEconomy(GuildPayment(s, "guild-rename", (int)cost[0], cost[1])); });
+                                var paid = await _character.ExchangeLockedAsync(s, [new((int)cost[0], cost[1])], [], null, true, true, tx => { _store.EnlistSave(g, tx, "guild disappeared during rename"); EnlistViews(g, tx); tx.WithEconomy(GuildPayment(s, "guild-rename", (int)cost[0], cost[1])); });
                                 if (paid == null) code = 154;
                                 else storedWithPayment = true;
                             }
@@ -424,7 +424,7 @@ public sealed partial class GuildService
             await PushBase(g, new() { Tp = GuildBaseInfoChangeNtf.Types.ChangeType.ChangeAutoAcceptApply, AutoAcceptApply = g.AutoAccept });
             await PushBase(g, new() { Tp = GuildBaseInfoChangeNtf.Types.ChangeType.ChangeJoinLevelLimit, JoinLevelLimit = g.JoinLevelLimit });
             // Publish only after the guild settings are durable and eligibility reflects the current roster.
-            if (publishRecruit) await tkm.PublishRecruitmentAsync(s, g.Announce, g.Id, g.Status == 1, g.Members.Count - 1);
+            if (publishRecruit) await _chat.PublishRecruitmentAsync(s, g.Announce, g.Id, g.Status == 1, g.Members.Count - 1);
         }
         await s.SendGameAsync(Edit, new GuildEditResp { Result = code, Tp = tp, Name = g?.Name ?? "", Announce = g?.Announce ?? "", Notice = g?.Notice ?? "", Icon = g == null ? new() : Icon(g), Right = g == null ? new() : Rights(g), AutoAcceptApply = g?.AutoAccept ?? false, AutoCreateHelper = g?.AutoCreateHelper ?? false, JoinLevelLimit = g?.JoinLevelLimit ?? 0, CantBeInvited = s.Guild?.CantBeInvited ?? false, IsOpeRecruit = req.IsOpeRecruit });
     }
