@@ -4,7 +4,6 @@ using Microsoft.Extensions.Options;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Network.Provisional;
 using Romsg;
 
 namespace LansaNix.Server.Game;

@@ -9,7 +9,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Network.Provisional;
 using Romsg;
 
 namespace LansaNix.Server.Game;

@@ -8,7 +8,6 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
-using LansaNix.Server.Game.Money;
 using LansaNix.Server.Game.Ownership;
 using static LansaNix.Server.Accounts.AlterationStore;
 using static LansaNix.Server.Game.ProtocolHelpers;

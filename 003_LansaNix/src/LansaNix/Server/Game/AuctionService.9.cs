@@ -13,8 +13,6 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Sanctions;
-using LansaNix.Server.Transport;
 namespace LansaNix.Server.Game;
 public sealed partial class AuctionService : IHostedService
 {

@@ -3,7 +3,6 @@ using System.Text.Json;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Sanctions;
 namespace LansaNix.Server.Game;
 
 /// <summary>

@@ -6,7 +6,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Network;
 using Romsg;
 namespace LansaNix.Server.Game;
 public sealed partial class CardService

@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Characters;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;

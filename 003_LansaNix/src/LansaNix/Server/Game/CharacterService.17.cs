@@ -4,11 +4,8 @@ using System.Text.Json;
 using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using Romsg;
-using LansaNix.Server.Catalog;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
-using LansaNix.Server.Vocation;
-using LansaNix.Server.Game.Net;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 

@@ -2,15 +2,10 @@ using Google.Protobuf;
 using Microsoft.Data.Sqlite;
 using Romsg;
 using System.Text.Json;
-using LansaNix.Panel.Delivery;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Analytics;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
-using LansaNix.Server.Network;
-using LansaNix.Server.Network.Kcp;
-using LansaNix.Server.Patching;
 using System;
 
 namespace LansaNix.Server.Game;

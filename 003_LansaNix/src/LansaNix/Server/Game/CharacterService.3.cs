@@ -6,7 +6,6 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Formats;
 using Romsg;
 
 namespace LansaNix.Server.Game;

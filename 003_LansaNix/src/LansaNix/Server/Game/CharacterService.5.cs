@@ -1,6 +1,5 @@
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
-using LansaNix.Server.Items;
 using LansaNix.Server.Maps;
 using Google.Protobuf;
 using System.Text.Json;

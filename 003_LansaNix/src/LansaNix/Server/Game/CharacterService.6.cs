@@ -3,7 +3,6 @@ using Google.Protobuf;
 using LansaNix.Server.Accounts;
 using Romsg;
 using LansaNix.Server.Data;
-using LansaNix.Panel.Protocol;
 using LansaNix.Server.Data.Config;
 using Microsoft.Extensions.Logging;
 #pragma warning disable SA1600

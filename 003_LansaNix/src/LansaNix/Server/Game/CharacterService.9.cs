@@ -9,7 +9,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using System.Diagnostics.CodeAnalysis;
-using LansaNix.Server.Packets;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Economy;

@@ -13,7 +13,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Protocol;
 using Romsg;
 
 namespace LansaNix.Server.Game;

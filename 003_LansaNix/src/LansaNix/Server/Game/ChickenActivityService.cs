@@ -4,7 +4,6 @@ using System.Text.Json;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Protocol;
 using Romsg;
 
 /// <summary>

@@ -12,7 +12,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Game.GA;
 using LansaNix.Server.Maps;
 
 namespace LansaNix.Server.Game;

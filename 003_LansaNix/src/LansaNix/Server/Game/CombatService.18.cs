@@ -2,9 +2,7 @@ using System.Text.Json;
 using LansaNix.Panel;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
-using LansaNix.Server.Items;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Protocol;
 using Romsg;
 namespace LansaNix.Server.Game;
 public sealed partial class CombatService : IGameTicker

@@ -3,10 +3,7 @@ using System.Text.Json;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Data.Models;
-using LansaNix.Server.Data.Tables;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Services;
 using Romsg;
 
 namespace LansaNix.Server.Game;

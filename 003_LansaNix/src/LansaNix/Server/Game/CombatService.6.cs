@@ -1,5 +1,4 @@
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Network;
 using LansaNix.Server.Data;
 using System.Collections.Concurrent;
 using Romsg;

@@ -7,9 +7,7 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Panel;
-using LansaNix.Server.Persistence;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Packets;
 
 namespace LansaNix.Server.Game;
 

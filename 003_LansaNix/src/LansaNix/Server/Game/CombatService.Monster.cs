@@ -9,7 +9,6 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Life;
 using LansaNix.Server.Maps;
 
 public sealed partial class CombatService

@@ -1,9 +1,7 @@
 using System.Text.Json;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
-using LansaNix.Server.Items;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Protocol;
 using Romsg;
 
 namespace LansaNix.Server.Game;

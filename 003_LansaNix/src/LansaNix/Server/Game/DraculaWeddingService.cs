@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using LansaNix.Panel;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
-using LansaNix.Server.Network;
 using Romsg;
 
 namespace LansaNix.Server.Game;

@@ -2,7 +2,6 @@ using Romsg;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Modules;
 
 namespace LansaNix.Server.Game;
 

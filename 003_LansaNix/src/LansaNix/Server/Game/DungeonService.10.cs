@@ -1,17 +1,9 @@
 using System.Text.Json;
 using Google.Protobuf;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.AssetHosting;
 using LansaNix.Server.Data;
-using LansaNix.Server.DungeonRuntime;
-using LansaNix.Server.Game.Abilities;
-using LansaNix.Server.Game.Battles;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Game.Quests;
-using LansaNix.Server.Game.Travel;
-using LansaNix.Server.Ids;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Persistence;
 using LansaNix.Server.Net;
 using Romsg;
 using GameStartRequest = Romsg.RoleLoadFinishedRequest.Types.GameStartRequest;

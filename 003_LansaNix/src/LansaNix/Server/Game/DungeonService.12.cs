@@ -1,16 +1,9 @@
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Entities;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Game.Encounters;
-using LansaNix.Server.Game.Live;
-using LansaNix.Server.Game.Modes;
-using LansaNix.Server.Catalog;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Tables.Loading;
 using System.Text.Json;
 using Romsg;
-using Game.FightData;
 
 namespace LansaNix.Server.Game;
 

@@ -2,12 +2,9 @@ using System.Text.Json;
 using Microsoft.Extensions.Logging;
 using Romsg;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Auction;
 using LansaNix.Server.Data;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
-using LansaNix.Server.Net.Receive;
-using LansaNix.Server.World;
 using GameData = LansaNix.Server.Data.GameData;
 
 namespace LansaNix.Server.Game;

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using Romsg;
 using LansaNix.Server.Maps;
-using ReconstructedDungeons;
 
 namespace LansaNix.Server.Game;
 

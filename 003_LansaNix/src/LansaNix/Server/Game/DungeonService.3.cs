@@ -5,16 +5,12 @@ using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using MessagePack;
 using LansaNix.Panel;
-using LansaNix.Server.Net.Protocol;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
-using LansaNix.Server.Data.Bundles;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
-using LansaNix.Server.Progress;
-using LansaNix.Server.Companions;
 using Role = LansaNix.Server.Accounts.Role;
 
 namespace LansaNix.Server.Game;

@@ -8,7 +8,6 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Game.Activities;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
 

@@ -10,7 +10,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
-using LansaNix.Server.Protocol;
 using Romsg;
 using Stage = LansaNix.Server.Game.DungeonCatalog.Stage;
 using Spawn = LansaNix.Server.Game.DungeonCatalog.Spawn;

@@ -3,7 +3,6 @@ using Google.Protobuf;
 using Google.Protobuf.Collections;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Core;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using Romsg;

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using Romsg;
 

@@ -1,3 +1,4 @@
+using System.Buffers;
 using Google.Protobuf;
 using MessagePack;
 using Velrozo.Proto;
@@ -11,8 +12,9 @@ namespace LansaNix.Server.Game;
 public sealed class GameGateServer(
     Microsoft.Extensions.Options.IOptions<ServerOptions> options,
     GateCrypto gate, AccountStore accounts, GameMessageHandler handler, RoleSessionService roleSessions, TrafficLog log,
-    SessionRegistry registry, GameLoop loop, ReconnectService reconnects, MaintenanceMode maintenance)
-    : GateListener
+    SessionRegistry registry, GameLoop loop, ReconnectService reconnects, MaintenanceMode maintenance,
+    Microsoft.Extensions.Logging.ILogger<GameGateServer> logger, LansaNix.Server.Diagnostics.ServerMetrics metrics)
+    : GateListener(options.Value.ListenAddress(), options.Value.GameGatePort, logger, metrics)
 {
     private const ushort RequestEncryptToken = 1;
     private const ushort ConfirmEncryptKey = 2;
@@ -27,7 +29,7 @@ public sealed class GameGateServer(
     private const ushort ConfirmEncryptKeyAck = 11;
     protected override string Name => "GameGate";
 
-    protected override GameLoop.CompletionReservation ReserveServeCompletion() =>
+    protected override GameLoop.CompletionReservation? ReserveServeCompletion() =>
         loop.ReserveCompletion("game connection")
         ?? throw new InvalidOperationException("Game loop has no connection cleanup capacity.");
 
@@ -47,7 +49,7 @@ public sealed class GameGateServer(
     {
         // Frames that arrive once the loop has left Running are cancelled instead of queued, so
         // nothing new starts while the server is shutting down.
-        if (loop.Phase != GameLoopPhase.Running)
+        if (loop.Phase != GameLoopPhase.Accepting)
         {
             throw new OperationCanceledException("Game gate is quiescing.");
         }
@@ -156,7 +158,7 @@ public sealed class GameGateServer(
 
         // The serial increments on every sign-in, so each client account entity gets a distinct
         // id.
-        await session.CreateChannelEntityAsync("ClientAccount", $"acc-{account}-{++session.AccountEntitySerial}", serial: 1);
+        await session.CreateChannelEntityAsync("ClientAccount", $"acc-{account}-{++session.AccountEntitySerial}", channelId: 1);
         await session.SendRpcAsync("OnQueueFinishedNotify");
     }
 

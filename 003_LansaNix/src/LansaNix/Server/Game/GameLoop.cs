@@ -163,7 +163,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
         {
             lock (_lifecycle)
             {
-                if (_phase != GameLoopPhase.Running) return false;
+                if (_phase != GameLoopPhase.Accepting) return false;
                 Post(() =>
                 {
                     _tickers.Remove(ticker);
@@ -182,7 +182,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
 
     public void Schedule(TimeSpan delay, Func<Task> work)
     {
-        if (Phase != GameLoopPhase.Running) return;
+        if (Phase != GameLoopPhase.Accepting) return;
         if (IsOnLoop || !_thread.IsAlive)
         {
             _timers.Enqueue(work, Now + delay);
@@ -208,7 +208,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
     {
         lock (_lifecycle)
         {
-            if (_phase == GameLoopPhase.Running) _phase = GameLoopPhase.Quiescing;
+            if (_phase == GameLoopPhase.Accepting) _phase = GameLoopPhase.Quiescing;
             _metrics?.RecordLoopLifecycle((int)_phase, _outstanding.Count, _rejected, _drainFailed);
             if (!_queueDisposed) _workAvailable.Set();
         }
@@ -236,7 +236,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
             // Rejection rules: nothing after Stopped; cleanup only while Running and under
             // MaxCleanupWork; ordinary non-nested work only while Running and under
             // MaxOrdinaryWork; nested work only in a non-stopped phase.
-            if (_phase == GameLoopPhase.Stopped || cleanup && _phase != GameLoopPhase.Running || !cleanup && !nested && _phase != GameLoopPhase.Running || (cleanup ? _cleanupWork >= MaxCleanupWork : !nested && _ordinaryWork >= MaxOrdinaryWork))
+            if (_phase == GameLoopPhase.Stopped || cleanup && _phase != GameLoopPhase.Accepting || !cleanup && !nested && _phase != GameLoopPhase.Accepting || (cleanup ? _cleanupWork >= MaxCleanupWork : !nested && _ordinaryWork >= MaxOrdinaryWork))
             {
                 _rejected++;
                 _metrics?.RecordLoopLifecycle((int)_phase, _outstanding.Count, _rejected, _drainFailed);
@@ -325,7 +325,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
         {
             // Inline invokes on the loop are refused once the loop leaves Running, unless they run
             // inside an open permit, which TryAdmit will then nest.
-            if (Phase != GameLoopPhase.Running && _currentPermit.Value is not { IsOpen: true }) return Task.FromCanceled<T>(new CancellationToken(true));
+            if (Phase != GameLoopPhase.Accepting && _currentPermit.Value is not { IsOpen: true }) return Task.FromCanceled<T>(new CancellationToken(true));
             // Own the result task before first awaiting: the synchronous part of
             // this work is no longer implicitly billed to its caller's permit.
             // Cleanup is ordinary here and competes with the bounded backlog.
@@ -393,7 +393,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
     public Task<T> TrackAsync<T>(string name, Func<Task<T>> work)
     {
         if (!IsOnLoop) throw new InvalidOperationException("Tracked game work must start on the loop.");
-        if (Phase != GameLoopPhase.Running && _currentPermit.Value is not { IsOpen: true }) return Task.FromCanceled<T>(new CancellationToken(true));
+        if (Phase != GameLoopPhase.Accepting && _currentPermit.Value is not { IsOpen: true }) return Task.FromCanceled<T>(new CancellationToken(true));
         if (!TryAdmit(name, false, out var permit)) return Task.FromCanceled<T>(new CancellationToken(true));
         permit!.Ownership = CurrentWork?.Ownership;
         return StartTracked(work, permit);
@@ -509,7 +509,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
         lock (_lifecycle)
         {
             ObjectDisposedException.ThrowIf(_disposeRequested, this);
-            if (_phase != GameLoopPhase.Running) throw new InvalidOperationException("The game loop has stopped.");
+            if (_phase != GameLoopPhase.Accepting) throw new InvalidOperationException("The game loop has stopped.");
             if (_started) throw new InvalidOperationException("The game loop has already started.");
             _clock.Start();
             _thread.Start();
@@ -522,7 +522,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
     {
         lock (_lifecycle)
         {
-            if (_phase is GameLoopPhase.Running or GameLoopPhase.Quiescing)
+            if (_phase is GameLoopPhase.Accepting or GameLoopPhase.Quiescing)
             {
                 _phase = GameLoopPhase.Draining;
                 _workAvailable.Set();
@@ -584,7 +584,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
                     // Timers per tick are capped at 64 runs and TimerBudgetMs of elapsed time;
                     // leftover due timers wait for the next tick. A refused admission also stops
                     // this round.
-                    while (Phase == GameLoopPhase.Running && timerRuns < 64 && Stopwatch.GetElapsedTime(timerStarted).TotalMilliseconds < TimerBudgetMs && _timers.TryPeek(out var timer, out var due) && due <= now && TryAdmit("timer", false, out var permit))
+                    while (Phase == GameLoopPhase.Accepting && timerRuns < 64 && Stopwatch.GetElapsedTime(timerStarted).TotalMilliseconds < TimerBudgetMs && _timers.TryPeek(out var timer, out var due) && due <= now && TryAdmit("timer", false, out var permit))
                     {
                         _timers.Dequeue();
                         var runStarted = Stopwatch.GetTimestamp();
@@ -613,7 +613,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
                     }
                     // Pending timers are discarded once the loop leaves Running, since their work
                     // would no longer be admitted.
-                    if (Phase != GameLoopPhase.Running) _timers.Clear();
+                    if (Phase != GameLoopPhase.Accepting) _timers.Clear();
                     var time = new GameTime(now, now - _lastTick);
                     _lastTick = now;
                     if (Owners?.Reservations.Pulse() == true) LogRealmPriorityStoodAside(_log, ReservationCoordinator.StallGrace.TotalSeconds, Owners.LongHeld(TimeSpan.Zero));
@@ -621,7 +621,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
                     ++TickSerial;
                     // Tickers stop running as soon as the loop leaves Running, even while
                     // draining.
-                    var tickers = Phase == GameLoopPhase.Running ? _tickersSnapshot : [];
+                    var tickers = Phase == GameLoopPhase.Accepting ? _tickersSnapshot : [];
                     foreach (var ticker in tickers)
                     {
                         // A refused ticker admission skips the remaining tickers for this tick
@@ -787,7 +787,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
             // while it is alive. Dispose merely records a request to drain it;
             // a stopped or never-started loop may be disposed directly.
             var phase = _phase;
-            if (phase is GameLoopPhase.Running or GameLoopPhase.Quiescing)
+            if (phase is GameLoopPhase.Accepting or GameLoopPhase.Quiescing)
             {
                 _phase = GameLoopPhase.Draining;
                 _workAvailable.Set();

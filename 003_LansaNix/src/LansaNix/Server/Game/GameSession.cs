@@ -3,15 +3,13 @@ using MessagePack;
 using Velrozo.Proto;
 using Google.Protobuf;
 using Google.Protobuf.Reflection;
-using Ro3.Packets;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Diagnostics;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
-using TrafficLog = LansaNix.Server.Diagnostics.TrafficLogger;
 
 namespace LansaNix.Server.Game;
-public sealed class GameSession(VelrozoChannel channel, TrafficLog traffic)
+public sealed partial class GameSession(VelrozoChannel channel, TrafficLog traffic)
 {
     private TrafficLog tgv = traffic;
     public VelrozoChannel Channel { get; internal set; } = channel;
@@ -263,7 +261,7 @@ public sealed class GameSession(VelrozoChannel channel, TrafficLog traffic)
     public DBPersonalInfo? Personal { get; set; } // persisted rows and sync hook
     public DBSocialOutfit? SocialOutfit { get; set; }
     // Live effect reuses personal state; no separate emote list exists.
-    public EmojiService.Emote Emote { get; set; } = EmojiService.Emote.None;
+    public EmojiService.Emote? Emote { get; set; }
     public long LastEmoteRequestMs { get; set; }
     public DBPetInfo? Pets { get; set; }
     // Defer timer/GM repeats independently; untouched timers suppress nothing.

@@ -1,6 +1,5 @@
 using System.Text.Json;
 using Microsoft.Extensions.Logging;
-using Romsg = LansaNix.Server.Net.Messages;
 
 namespace LansaNix.Server.Game;
 

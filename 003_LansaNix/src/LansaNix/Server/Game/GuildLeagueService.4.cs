@@ -2,11 +2,9 @@ using System.Text.Json;
 using Google.Protobuf;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Options;
-using LansaNix.Protocol;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using Simple = LansaNix.Protocol.Simple;
 
 namespace LansaNix.Server.Game;
 

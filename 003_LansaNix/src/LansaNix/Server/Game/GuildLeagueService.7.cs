@@ -4,8 +4,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Economy;
-using LansaNix.Server.Network;
-using LansaNix.Server.Network.Message.Rm;
 
 namespace LansaNix.Server.Game;
 

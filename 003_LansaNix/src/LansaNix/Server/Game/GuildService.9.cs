@@ -9,7 +9,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
-using LansaNix.Server.Entities;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Maps;
 

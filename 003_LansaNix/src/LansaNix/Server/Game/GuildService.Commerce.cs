@@ -6,7 +6,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Game.Ownership.Ownables;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 

@@ -3,7 +3,6 @@ using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Sessions;
 using System.Buffers;
 using System.Text.Json;
 using LansaNix.Server.Accounts;

@@ -7,8 +7,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Network;
-using LansaNix.Server.Sessions;
 
 namespace LansaNix.Server.Game;
 

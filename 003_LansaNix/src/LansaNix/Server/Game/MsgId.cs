@@ -7,14 +7,18 @@ namespace LansaNix.Server.Game
     {
         // Session and account.
         public const uint Heartbeat = 1;
+        /// <summary>The client's ping is the heartbeat.</summary>
+        public const uint TimeSyncQuery = Heartbeat;
 
         // Account, login, role selection, and character creation.
         public const uint LoginRoleCreate = 1006;
+        public const uint AccountLoginCreateRole = LoginRoleCreate;
         /// <summary>
         /// Login ids are not in numeric order: Logout (1036) is declared after ClientEnterMainUi
         /// (1038).
         /// </summary>
         public const uint LoginRoleSelect = 1007;
+        public const uint AccountLoginSelectRoleReq = LoginRoleSelect;
         public const uint LoginReconnect = 1011;
         public const uint UploadClientSdkInfo = 1019;
         public const uint PlayerAsset = 1023;
@@ -38,6 +42,10 @@ namespace LansaNix.Server.Game
         public const uint SyncAoiSelf = 31044;
         public const uint SelfInfoEndFrameNotify = 31053;
         public const uint Walk = 31082;
+        public const uint GetRewardNotify = CharacterService.GetRewardNotify;
+        public const uint RoleBaseInfoSync = CharacterService.RoleBaseInfoSync;
+        /// <summary>Equipment put on or taken off (EquipItemOprReq).</summary>
+        public const uint PutOnoffReq = CharacterService.EquipItemOpr;
 
         // Real-time messaging.
         public const uint ImSdkUserSig = 77001;

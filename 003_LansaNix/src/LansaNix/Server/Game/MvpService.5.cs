@@ -9,12 +9,8 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Net;
-using LansaNix.Server.Rewards;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Core.Messaging;
-using ROConfig.Config;
-using ROConfig.Errors;
 namespace LansaNix.Server.Game;
 public sealed partial class MvpService:IGameTicker{
 async Task SpawnFieldAsync(State st,MonsterUnit boss,BossSkillPlan plan,Romsg.Vec3 at){

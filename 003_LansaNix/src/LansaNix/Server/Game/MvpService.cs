@@ -8,7 +8,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Extensions.Admin;
 using Romsg;
 
 namespace LansaNix.Server.Game;

@@ -6,8 +6,6 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game;
-using LansaNix.Server.Game.Deadlines;
-using LansaNix.Server.Game.Handlers;
 using LansaNix.Server.Game.Ownership;
 using Romsg;
 

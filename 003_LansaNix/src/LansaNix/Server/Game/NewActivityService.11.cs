@@ -1,12 +1,9 @@
 using Romsg;
 using LansaNix.Server.Game;
-using LansaNix.Server.Config;
 using LansaNix.Server.Data;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Game.State;
-using LansaNix.Server.Defense;
 using Microsoft.Extensions.Logging;
 using System.Text.Json.Nodes;
 using System.Text.Json;

@@ -1,8 +1,6 @@
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
-using LansaNix.Server.Game.Commands;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Net.Ro3;
 using System.Text.Json;
 using System.Buffers;
 using Google.Protobuf.Collections;

@@ -1,10 +1,8 @@
 using System.Globalization;
 using System.Text.Json;
 using Microsoft.Extensions.Logging;
-using LansaNix.Model.Common;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
-using LansaNix.Server.Services;
 using Romsg;
 
 namespace LansaNix.Server.Game;

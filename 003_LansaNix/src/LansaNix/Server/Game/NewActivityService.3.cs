@@ -3,11 +3,9 @@ using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Content;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Network;
 
 namespace LansaNix.Server.Game;
 

@@ -5,9 +5,7 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Persistence;
 using Romsg;
-using Rpc;
 
 namespace LansaNix.Server.Game;
 

@@ -5,7 +5,6 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Logging;
 using LansaNix.Server.Maps;
 using Romsg;
 using AbilityRecord = LansaNix.Server.Accounts.AbilityRecord;

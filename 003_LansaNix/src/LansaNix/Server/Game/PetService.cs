@@ -10,7 +10,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Economy;
-using LansaNix.Server.Network;
 using Romsg;
 namespace LansaNix.Server.Game;
 public sealed class PetService {

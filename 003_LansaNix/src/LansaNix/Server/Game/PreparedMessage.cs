@@ -26,7 +26,7 @@ public sealed class PreparedMessage
         Body.CopyTo(inner, 4);
         // All three byte forms are built once here, so each send only copies the finished frame.
         Envelope = new EntityMessage { Parameters = Google.Protobuf.ByteString.CopyFrom(inner) }.ToByteArray();
-        Frame = VelrozoChannel.Frame(MessageType.Game, Envelope);
+        Frame = VelrozoChannel.Frame(GameGateServer.EntityMessageOut, Envelope);
     }
 
     /// <summary>The bare message id. The C# builder and Lua's SendMessage both prepend it.</summary>

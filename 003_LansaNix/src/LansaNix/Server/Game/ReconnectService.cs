@@ -10,7 +10,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Micro;
 using LansaNix.Server.Net;
-using LansaNix.Server.Protocol;
 using LansaNix.Server.Game.Ownership;
 
 namespace LansaNix.Server.Game;
@@ -208,7 +207,7 @@ public sealed class ReconnectService
     {
         try
         {
-            await channel.SendAsync((ushort)GameMessages.DisconnectClientInfo, new DisconnectClientInfo { Reason = reason });
+            await channel.SendAsync(GameGateServer.DisconnectClient, new DisconnectClientInfo { Reason = reason });
             await channel.DisposeAsync();
         }
         catch (Exception ex)
@@ -311,7 +310,7 @@ public sealed class ReconnectService
             // Account enumeration limiting; a refusal that is already rate limited is not counted again.
             if (!reason!.StartsWith("rate limited", StringComparison.Ordinal)) { Count("ip:" + remote, now); if (entityId != null) Count("entity:" + entityId, now); }
             _log.LogWarning("GameGate: reconnect of {Entity} from {Remote} refused: {Why}", entityId ?? "?", channel.Remote, reason);
-            await channel.SendAsync((ushort)GameMessages.ConnectServerResp, new ConnectServerResp { Type = ConnectServerResp.Types.RespType.ReconnectRefused });
+            await channel.SendAsync(GameGateServer.ConnectResponse, new ConnectServerResp { Type = ConnectServerResp.Types.RespType.ReconnectRefused });
             // The socket is aborted after a delay so the refusal frame can leave first; the check
             // runs on the loop because the channel may have been claimed by another session in the
             // meantime.
@@ -356,7 +355,7 @@ public sealed class ReconnectService
             return Task.CompletedTask;
         });
         _log.LogInformation("{Account} ({Entity}) reconnected from {Remote} after {Ms:F0} ms{HalfOpen}", session.Account, ticket.EntityId, channel.Remote, lostAt == 0 ? 0 : Stopwatch.GetElapsedTime(lostAt).TotalMilliseconds, halfOpen ? " (old connection still open)" : "");
-        await channel.SendAsync((ushort)GameMessages.ConnectServerResp, new ConnectServerResp { Type = ConnectServerResp.Types.RespType.Reconnected });
+        await channel.SendAsync(GameGateServer.ConnectResponse, new ConnectServerResp { Type = ConnectServerResp.Types.RespType.Reconnected });
         await session.CreateChannelEntityAsync("ClientAvatar", ticket.EntityId, AvatarChannel, Encode(ticket));
         await SendGetAuthAsync(session, ticket, relogin: true, reconnect: true);
     }
@@ -390,7 +389,7 @@ public sealed class ReconnectService
         // Once the client has started loading a staged map, the bind-scene handoff owns reconstruction;
         // racing it sends the same AOI and chunk dataset twice.
         var handoffPending = session.SceneLoading && session.Handoff is { Completing: false };
-        await session.SendGameAsync(GameMessages.UserLoginReconnectRsp, new UserLoginReconnectRsp
+        await session.SendGameAsync(MsgId.LoginReconnect, new UserLoginReconnectRsp
         {
             Result = 0, RoleID = role.Id, Account = session.ClientAccount ?? session.Account ?? "", NewToken = "", AreaID = role.Area,
             SceneId = session.SceneEntry,

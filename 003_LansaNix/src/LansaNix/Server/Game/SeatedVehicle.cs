@@ -1,4 +1,3 @@
-using LansaNix.Server.Logging;
 using LansaNix.Server.Maps;
 
 namespace LansaNix.Server.Game;

@@ -1,11 +1,9 @@
 using System.Globalization;
 using System.Text.Json;
 using System.Runtime.CompilerServices;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Protocol;
 using Romsg;
 
 namespace LansaNix.Server.Game;

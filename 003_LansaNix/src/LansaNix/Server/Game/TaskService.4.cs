@@ -4,7 +4,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using Romsg = LansaNix.Server.Protocol.Romsg;
 using System.Runtime.CompilerServices; using Microsoft.Extensions.Logging; using LansaNix.Server.Protocol;
 
 namespace LansaNix.Server.Game;

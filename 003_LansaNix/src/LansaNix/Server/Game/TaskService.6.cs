@@ -8,7 +8,6 @@ using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Game.Daily;
 using LansaNix.Server.Game.Ownership;
 using Romsg;
 

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Game.LootHouse;
 using LansaNix.Server.Game.Ownership;
 using Romsg;
 using System.Text.Json;

@@ -16,7 +16,6 @@ using System.Globalization;
 
 using System.Text.Json;
 
-using Romsg = LansaNix.Server.Protocol.Priv.Romsg;
 
 namespace LansaNix.Server.Game;
 

@@ -5,11 +5,9 @@ using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using LansaNix.Panel;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Accounts.Migrations;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Netcore;
 using Romsg;
 
 namespace LansaNix.Server.Game;

@@ -1,6 +1,5 @@
 using System.Text.Json;
 using LansaNix.Panel;
-using LansaNix.Panel.Runtime;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;

@@ -7,7 +7,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Scenes;
 
 namespace LansaNix.Server.Game;
 

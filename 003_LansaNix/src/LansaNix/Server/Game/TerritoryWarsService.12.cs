@@ -1,10 +1,7 @@
 using Google.Protobuf;
-using LansaNix.Panel.Models;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Attributes;
 using LansaNix.Server.Data;
-using LansaNix.Server.Prefabs;
 using System.Text.Json;
 
 namespace LansaNix.Server.Game;

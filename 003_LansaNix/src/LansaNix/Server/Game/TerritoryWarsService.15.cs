@@ -2,7 +2,6 @@ using System.Text.Json;
 using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Characters;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;

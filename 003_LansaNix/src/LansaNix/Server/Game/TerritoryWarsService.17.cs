@@ -1,6 +1,5 @@
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Network;
 using Romsg;
 
 namespace LansaNix.Server.Game;

@@ -1,12 +1,8 @@
 using System.Text.Json;
 using Romsg;
-using Romsg.RpcValues;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Catalog;
 using LansaNix.Server.Economy;
-using LansaNix.Server.Events;
-using LansaNix.Server.Game.Operations;
 using LansaNix.Server.Game.Ownership;
 namespace LansaNix.Server.Game;
 public sealed partial class TerritoryWarsService : IGameTicker

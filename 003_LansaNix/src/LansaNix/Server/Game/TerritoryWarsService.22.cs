@@ -6,12 +6,9 @@ using Microsoft.Data.Sqlite;
 using Romsg;
 using LansaNix;
 using LansaNix.Server;
-using LansaNix.Server.AI;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
-using LansaNix.Server.Friends;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.GameNet;
 
 namespace LansaNix.Server.Game;
 public sealed partial class TerritoryWarsService : IGameTicker {

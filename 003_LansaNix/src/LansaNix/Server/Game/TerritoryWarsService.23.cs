@@ -2,18 +2,10 @@ using System.Globalization;
 using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Chat;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Features;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Guilds;
-using LansaNix.Server.Instance;
-using LansaNix.Server.Database;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Missions;
-using LansaNix.Server.Missions.Tasks;
 
 namespace LansaNix.Server.Game;
 

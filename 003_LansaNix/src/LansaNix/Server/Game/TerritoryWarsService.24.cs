@@ -5,8 +5,6 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Persistence;
-using LansaNix.Server.Runtime;
 
 namespace LansaNix.Server.Game;
 

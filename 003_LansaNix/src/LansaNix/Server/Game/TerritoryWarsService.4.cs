@@ -6,12 +6,8 @@ using System.Text.Json;
 using Google.Protobuf;
 using MessagePack;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Buffs;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Data.Types;
-using LansaNix.Server.Inventory;
-using LansaNix.Protocol;
 using LansaNix.Server.Maps;
 using Romsg;
 

@@ -9,11 +9,9 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Dungeon;
 using EventEconomy = LansaNix.Server.Economy.EventEconomy;
 using EventEconomyMutation = LansaNix.Server.Economy.EventEconomyMutation;
 using EconomyReason = LansaNix.Server.Economy.EconomyReason;
-using LansaNix.Server.Logging;
 using Microsoft.Extensions.Logging;
 
 namespace LansaNix.Server.Game;

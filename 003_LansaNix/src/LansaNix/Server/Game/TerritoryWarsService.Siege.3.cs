@@ -1,7 +1,6 @@
 using Google.Protobuf;
 using Microsoft.Extensions.Options;
 using LansaNix.Panel;
-using LansaNix.Server.Config;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;

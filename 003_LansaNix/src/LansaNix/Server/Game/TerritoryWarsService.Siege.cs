@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using Romsg = LansaNix.Server.Protocol.Romsg;
 
 namespace LansaNix.Server.Game;
 

@@ -5,7 +5,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Network;
 using Romsg;
 
 namespace LansaNix.Server.Game;

@@ -8,14 +8,10 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Romsg;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Accounts.Identity;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Network;
-using LansaNix.Server.Network.Message;
-using LansaNix.Server.Network.Protobuf;
 
 namespace LansaNix.Server.Game;
 

@@ -5,12 +5,8 @@ using Microsoft.AspNetCore.Http;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
-using LansaNix.Server.Game.Codec;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Game.Phases;
-using LansaNix.Server.Game.Scene;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Protocol;
 
 namespace LansaNix.Server.Game;
 

@@ -1,6 +1,5 @@
 using System.Text.Json;
 using Google.Protobuf;
-using LansaNix.Panel.Events;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;

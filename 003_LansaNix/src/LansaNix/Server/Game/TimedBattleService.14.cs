@@ -5,9 +5,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Network;
-using LansaNix.Server.Network.Codec.Protocol;
-using LansaNix.Server.Player;
 
 /// <summary>
 /// 时间限制对战 — 随机组队的一组玩家在迎战介入上多只怪物，积分定胜负，赛满结算。

@@ -1,4 +1,3 @@
-using LansaNix.Server.Game.Monster;
 using LansaNix.Server.Maps;
 using Romsg;
 

@@ -3,12 +3,9 @@ using System.Collections.Concurrent;
 using System.Text.Json;
 using Romsg;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.LiveOps;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Tasks;
 
 namespace LansaNix.Server.Game;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 

@@ -8,10 +8,7 @@ using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Game.Actors;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Security;
-using Romsg = LansaNix.Proto.Romsg;
 
 namespace LansaNix.Server.Game;
 

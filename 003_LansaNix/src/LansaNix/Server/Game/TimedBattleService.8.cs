@@ -7,8 +7,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Progress;
-using LansaNix.Skills;
 using static LansaNix.Server.Progress.ProgressStrings;
 
 namespace LansaNix.Server.Game;

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Text.Json;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Protocol;
 using Romsg;
 
 /// <summary>

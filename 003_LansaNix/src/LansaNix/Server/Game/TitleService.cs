@@ -5,7 +5,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using Romsg;
-using LansaNix.Server.Data.Constants;
 
 namespace LansaNix.Server.Game;
 

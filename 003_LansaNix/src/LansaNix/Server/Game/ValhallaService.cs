@@ -4,8 +4,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Logging;
-using LansaNix.Server.Panel;
 
 namespace LansaNix.Server.Game;
 

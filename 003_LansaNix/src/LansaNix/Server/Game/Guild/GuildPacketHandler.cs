@@ -1,8 +1,4 @@
 using LansaNix.Server.Common;
-using LansaNix.Server.Core;
-using LansaNix.Server.Core.Protocol;
-using LansaNix.Server.Game.Guild.Enums;
-using LansaNix.Server.Game.Guild.Models;
 using Romsg;
 using System.Diagnostics.CodeAnalysis;
 
