@@ -7,8 +7,6 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class CharacterService
 {
-    public const int MaxStat = 99;
-
     public async Task ChangeStatPlanAsync(GameSession session, PlanAttrPointChangeReq req)
     {
         using var gate = await LockAsync(session);

@@ -56,12 +56,6 @@ public sealed partial class CharacterService
 
     private static readonly FrozenSet<uint> Packed = new uint[] { 5050 }.ToFrozenSet();
 
-    [LoggerMessage(Level = LogLevel.Information, Message = "Role {Role} already had its Job EXP catch-up")]
-    private static partial void LogJobExpCaughtUp(ILogger logger, long role);
-
-    [LoggerMessage(Level = LogLevel.Warning, Message = "Role {Role}: the rest of its Job EXP catch-up waits for a later login or rank: {Reason}")]
-    private static partial void LogJobExpCatchUpWaits(ILogger logger, long role, string reason);
-
     internal static async Task SyncAsync(GameSession session, uint msgId, IMessage now, Action<IMessage>? prepare = null)
     {
         session.PlanPowers?.Invoke(msgId, now);
@@ -192,5 +186,4 @@ public sealed partial class CharacterService
 
     private sealed record AutoDecomposePlan(ItemAutoDecomposeTipsNtf Notice, List<(InvItem Source, int Count)> Sources, Dictionary<int, int> Gains);
 
-    internal sealed partial record FirstCardSightPlan(Action<RoleItemPlanBuilder?> Persist, Action Apply);
 }

@@ -72,7 +72,7 @@ public sealed partial class CharacterService
             if (session.Owner is { } lost) { lost.State = LansaNix.Server.Game.Ownership.RoleOwnerState.RecoveryRequired; }
             session.CancelPendingCharacterIntents();
             session.AbortForRecovery();
-            owner.tas.LogError(error, "Committed E03 award publication is unresolved; role {Role} requires recovery", session.Role.Id);
+            owner._logger.LogError(error, "Committed E03 award publication is unresolved; role {Role} requires recovery", session.Role.Id);
         }
         /// <summary>
         /// Only items with a positive guid count, which leaves out items that have not been given a
@@ -158,7 +158,7 @@ public sealed partial class CharacterService
         public RoleProgress before = null!;
         internal EconomyAsset AssetFor(int entry)
         {
-            var cfg = owner.tap.Row("ItemConfig", entry) ?? throw new InvalidOperationException($"Missing award item configuration: {entry}");
+            var cfg = owner._data.Row("ItemConfig", entry) ?? throw new InvalidOperationException($"Missing award item configuration: {entry}");
             // An item type of 1 counts as equipment; every other type counts as an ordinary asset.
             return new EconomyAsset(GameData.Int(cfg, "_iType") == 1 ? EconomyAssetKind.Equipment : EconomyAssetKind.Ordinary, entry, "");
         }
@@ -237,7 +237,7 @@ public sealed partial class CharacterService
         /// share an entry cannot spend the same stack twice.
         /// </summary>
         internal bool IsShortAfterPicks((int, long) c) => AvailableCount(c.Item1) - picked.Where(p => p.Item1.Entry == c.Item1).Sum(p => (long)p.Item2) < c.Item2;
-        internal bool IsEquipmentCost((int, long) c) => owner.tap.Row("ItemConfig", c.Item1) is { } cfg && GameData.Int(cfg, "_iType") == 1;
+        internal bool IsEquipmentCost((int, long) c) => owner._data.Row("ItemConfig", c.Item1) is { } cfg && GameData.Int(cfg, "_iType") == 1;
         internal bool IsUpdatedPick((InvItem, int) selected) => selected.Item1.Guid == update.Item1.Guid;
         internal bool IsUpdatedCost((int, long) c) => c.Item1 == update.Item1.Entry && c.Item2 > 0;
         /// <summary>
@@ -295,7 +295,7 @@ public sealed partial class CharacterService
             if ((attachment?.Cancelled ?? false) || !ReferenceEquals(session.Attachment, attachment)) { return; }
             // Each hook runs in its own try block because the exchange is already stored, so one
             // failing hook must not stop the others or the notices that follow.
-            foreach (var (entry, number) in postCommitHooks) { foreach (var hook in owner.ItemGained) { try { hook(session, entry, number); } catch (Exception ex) { owner.tas.LogError(ex, "ItemGained hook failed after committed exchange for item {Entry}", entry); } } }
+            foreach (var (entry, number) in postCommitHooks) { foreach (var hook in owner.ItemGained) { try { hook(session, entry, number); } catch (Exception ex) { owner._logger.LogError(ex, "ItemGained hook failed after committed exchange for item {Entry}", entry); } } }
             if (sync) { await owner.SyncItemsAsync(session); }
             if (decomposed.DecomposeItemInfo.Count > 0) { await session.SendGameAsync(31330u, decomposed); }
             foreach (var good in shown) { reward.Rewards.AddRange(owner.GainedInfos(granted, good)); }

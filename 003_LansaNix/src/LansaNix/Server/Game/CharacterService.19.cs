@@ -13,7 +13,7 @@ public sealed partial class CharacterService
     /// Takes the per-session state lock, plus whole-role and caller-supplied reservations when an
     /// owner registry exists; the returned handle releases both.
     /// </summary>
-    private static async Task<IDisposable> LockAsync(GameSession session, IReadOnlyList<ReservationKey>? additionalKeys, CancellationToken cancellation)
+    private static async Task<IDisposable> LockAsync(GameSession session, IReadOnlyList<ReservationKey>? additionalKeys = null, CancellationToken cancellationToken = default)
     {
         if (session.Progress is null)
             throw new InvalidOperationException("not in game");
@@ -31,11 +31,11 @@ public sealed partial class CharacterService
                     "Character.StateLock",
                     session.StateLock,
                     [wholeRole, .. scoped],
-                    cancellation);
+                    cancellationToken);
             }
             else
             {
-                await session.StateLock.WaitAsync(cancellation);
+                await session.StateLock.WaitAsync(cancellationToken);
             }
             gateEntered = true;
             // The role or attachment may have been swapped while waiting for the gate, so the work

@@ -51,7 +51,7 @@ public sealed partial class CharacterService
     internal Func<GameSession, Accounts.InvItem, JsonElement, int, Task<int?>>? LifeItemUse { get; set; }
     public List<Action<GameSession>> StateChanged { get; } = [];
 
-    internal async Task ItemsChangedAsync(GameSession session, bool stats)
+    internal async Task ItemsChangedAsync(GameSession session, bool stats = true)
     {
         // Observers deferred by a committed life-item exchange on this same session run once
         // before the sync; the pending list is cleared first so a re-entrant call cannot run them

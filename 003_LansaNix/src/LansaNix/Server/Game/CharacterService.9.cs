@@ -243,6 +243,26 @@ public sealed partial class CharacterService
                 .Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(), embeddedSummary, null, null, null);
     }
 
+    /// <summary>The C/D 13c progression record of an exchange, in FamilyEconomy's form; a given
+    /// source key names the exchange instead of a fresh one per call.</summary>
+    internal EconomyMutation ProgressionEconomy(GameSession session, string kind,
+        IReadOnlyList<(int Entry, long Count)> costs, IReadOnlyList<(int Entry, int Count)> goods, object outcome,
+        string? sourceKey = null)
+    {
+        if (!EconomyMutation.IsProgressionKind(kind))
+            throw new ArgumentException("Expected a converted C/D progression command.", nameof(kind));
+        var summary = JsonSerializer.SerializeToUtf8Bytes(outcome);
+        string summaryHash = Convert.ToHexString(SHA256.HashData(summary));
+        var embeddedSummary = summary.Length <= 15360 ? summary
+            : JsonSerializer.SerializeToUtf8Bytes(new { Oversized = 1, Sha256 = summaryHash, Bytes = summary.Length });
+        string operation = Guid.NewGuid().ToString("N");
+        return new EconomyMutation(operation, session.Account, session.Role.Id, kind, summaryHash,
+            sourceKey ?? kind + "/" + session.Role.Id + "/" + operation, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+            costs.Where(c => c.Count > 0).GroupBy(c => c.Entry).Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(),
+            goods.Where(g => g.Count > 0).GroupBy(g => g.Entry).Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(),
+            embeddedSummary);
+    }
+
     /// <summary>Refreshes the equipment appearance after a genre switch.</summary>
     internal Task GenreAppearanceChangedAsync(GameSession session)
         => EquipmentAppearanceChangedAsync(session);

@@ -1,3 +1,4 @@
+using Json = System.Text.Json.JsonElement;
 namespace LansaNix.Server.Game;
 
 public sealed partial class CombatService

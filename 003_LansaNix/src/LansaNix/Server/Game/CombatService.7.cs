@@ -118,7 +118,7 @@ public sealed partial class CombatService : IGameTicker
         finally { ReleaseReviveClaim(p); }
     }
 
-    public async Task PublishReviveAsync(GameSession p, MapPoint? point)
+    public async Task PublishReviveAsync(GameSession p, MapPoint? point = null)
     {
         // Role can become null at any await, for example on logout, so each step checks it again
         // before continuing.

@@ -107,7 +107,7 @@ public sealed class GameGateServer(
             await session.Channel.SendAsync(ConnectResponse, new ConnectServerResp
             {
                 Type = type == ConnectServerReq.Types.ReqType.ReConnection
-                    ? ConnectServerResp.Types.RespType.UseReConnection
+                    ? ConnectServerResp.Types.RespType.ReconnectRefused
                     : ConnectServerResp.Types.RespType.ConnectRefused,
             });
             return;
@@ -152,8 +152,8 @@ public sealed class GameGateServer(
             return;
         }
         var resp = type == ConnectServerReq.Types.ReqType.SwitchToAccount
-            ? ConnectServerResp.Types.RespType.Switch2Account
-            : ConnectServerResp.Types.RespType.Success;
+            ? ConnectServerResp.Types.RespType.SwitchToAccount
+            : ConnectServerResp.Types.RespType.Connected;
         await session.Channel.SendAsync(ConnectResponse, new ConnectServerResp { Type = resp });
 
         // The serial increments on every sign-in, so each client account entity gets a distinct

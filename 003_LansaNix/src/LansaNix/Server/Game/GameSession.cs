@@ -358,7 +358,7 @@ public sealed partial class GameSession(VelrozoChannel channel, TrafficLog traff
     /// <summary>
     /// Defaults to an empty array, but the property is nullable, so readers must handle both.
     /// </summary>
-    public (long ServantId, long EntityId, long Value)[]? EntityProperties { get; set; } = [];
+    public (long Id, long Data, long Base)[]? EntityProperties { get; set; } = [];
     public HashSet<int> SentPropertyIds { get; } = [];
     public long[]? EquipLook { get; set; } = [];
     public List<InvItem> Items { get; set; } = [];

@@ -391,6 +391,37 @@ public sealed partial class RoleSessionService
         }
     }
 
+    /// <summary>
+    /// Selection proper, once the login snapshot is prepared: under the role's login keys the
+    /// session binds the role and a fresh attachment, loads it, answers and enters its map; the
+    /// owner is attached only when all of that went through.
+    /// </summary>
+    private async Task SelectPreparedRoleAsync(GameSession session, AccountLoginSelectRoleReq req)
+    {
+        var owners = session.Owners
+            ?? throw new InvalidOperationException("Role selection requires an owner registry.");
+        using var scope = await EnterSelectAsync(owners, req.Id, session.Account!);
+        // The role is read again under its keys: it may have been deleted while waiting.
+        var role = await _roles.GetAsync(req.Id);
+        if (role is null || role.Account != session.Account)
+        {
+            await session.SendGameAsync(1007u, new AccountLoginSelectRoleResp { Result = 1 });
+            return;
+        }
+        if (!SelectionAvailable(session))
+        {
+            return;
+        }
+        session.ClearRoleLoadState();
+        session.Role = role;
+        owners.BindLegacySelection(session);
+        var lease = session.Attachment!;
+        var arrival = await InitializeSelectedRoleAsync(session, role);
+        EnsureSelection(session, lease);
+        await PublishSelectedRoleAsync(session, role, arrival, lease);
+        session.Owner!.State = RoleOwnerState.Attached;
+    }
+
     internal async Task<LegacyOwnerScope> EnterScenePublicationAsync(
         OwnerRegistry owners,
         GameSession session)
@@ -577,7 +608,7 @@ public sealed partial class RoleSessionService
         // the normal dirty path.
         if (RepairClassicMovement(session.Settings))
         {
-            _settings.MarkDirty(session, persist: false);
+            _settings.MarkDirty(session, false);
         }
 
         await session.SendGameAsync(
@@ -626,7 +657,7 @@ public sealed partial class RoleSessionService
         if (session.Dead || _buffs.HasForbidden(session, 3))
         {
             // Taunt and similar effects hold motion.
-            SceneService.HoldWalk(session, DateTime.UtcNow);
+            SceneService.HoldWalk(session, DateTime.UtcNow, session.Walking);
             return;
         }
 
@@ -655,7 +686,7 @@ public sealed partial class RoleSessionService
         session.LastWalkUtc = DateTime.UtcNow;
         session.Walking = !walk.BStop && walk.SpeedRate > 0;
         // A stop saves the position at once; moving only marks it dirty for the timed save.
-        _positions.MarkDirty(session, persistNow: walk.BStop);
+        _positions.MarkDirty(session, walk.BStop);
         await _systems.MovedAsync(session, walk);
     }
 
@@ -730,13 +761,13 @@ public sealed partial class RoleSessionService
             }
             else if (repaired)
             {
-                _settings.MarkDirty(session, persist: false);
+                _settings.MarkDirty(session, false);
                 await session.SendGameAsync(
                     5061u, SettingsSync(stored));
             }
             else
             {
-                _settings.MarkDirty(session, persist: false);
+                _settings.MarkDirty(session, false);
             }
         }
 
@@ -888,8 +919,8 @@ public sealed partial class RoleSessionService
         var entity = new EntityBase
         {
             State = (EntityState)(session.Dead ? 1 : 0),
-            PlayerLifeStatus = session.Dead,
-            WatchState = session.WorldState.Watching,
+            PlayerLifeStatus = session.Dead ? EPlayerLifeStatus.Dead : EPlayerLifeStatus.Alive,
+            WatchState = session.WorldState.Watching ? WatchState.Watching : WatchState.None,
             Uuid = (ulong)role.Id,
             EntityTemplateID = (ulong)role.Career,
             EntityType = 3,

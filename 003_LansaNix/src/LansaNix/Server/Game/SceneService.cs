@@ -655,7 +655,7 @@ public sealed partial class SceneService
         await s.SendGameAsync(31081u, new MovementChangeNtf {
             Uid = s.Role!.Id,
             TransType = MovesOnSurface(s.SceneEntry)
-                ? MovementTransitionType.SideOnly : MovementTransitionType.All,
+                ? MovementTransitionType.MoveTransResetPos : MovementTransitionType.MoveTransForceTeleport,
             MovementInfo = new MovementInfo {
                 Pos = pos, Face = at.Face,
                 ServerTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
@@ -702,7 +702,7 @@ public sealed partial class SceneService
             || (req.PlayerUUID != 0 && (long)req.PlayerUUID != s.Role.Id)
             || req.Area != 0 || req.Linenum <= 0
             || req.ESource is not (SwitchSceneSourceType.SwitchSceneSourceNone
-                or SwitchSceneSourceType.SwitchSceneSourceAuto
+                or SwitchSceneSourceType.SwitchSceneSourceFollow
                 or SwitchSceneSourceType.SwitchSceneSourceManual)
             ? 82
             : s.SceneLoading || s.Handoff is not null || s.SceneRecoveryRequired
@@ -924,9 +924,8 @@ public sealed partial class SceneService
         var scene = GameData.Int(row, "_iMapId");
         var pointKey = GameData.Int(row, "_iMapPointId");
         if (worldData.Map(scene) is not { } map || !map.Points.TryGetValue(pointKey, out var point)) return null;
-        var grounded = point;
         // The configured point is re-grounded on the navigation height when the map has a grid.
-        grounded.Y = map.Nav?.WalkHeight(point.X, point.Z, point.Y) ?? point.Y;
+        var grounded = point with { Y = map.Nav?.WalkHeight(point.X, point.Z, point.Y) ?? point.Y };
         return (scene, grounded);
     }
 

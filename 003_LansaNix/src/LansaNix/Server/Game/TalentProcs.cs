@@ -262,7 +262,7 @@ public sealed partial class TalentProcs
         if (!TalentBuffs.TryGetValue(buff, out var talent))
             return true;
         // The talent named for this buff must be owned, or the buff is refused outright.
-        if (!caster.TalentProcBuffs.Any(t => t.Talent == talent.Buff))
+        if (!caster.TalentProcBuffs.Any(t => t.SkillId == talent.Buff))
             return false;
         // This parses as caster == recipient compared with Mine. True allows self only, and false
         // allows others only.
@@ -271,7 +271,7 @@ public sealed partial class TalentProcs
 
     private async Task OnBuffsChangedAsync(GameSession s)
     {
-        if (s.Role == null || !s.TalentProcBuffs.Any(b => WhileActive.ContainsKey(b.Talent)))
+        if (s.Role == null || !s.TalentProcBuffs.Any(b => WhileActive.ContainsKey(b.SkillId)))
             return;
         // While the scene loads, stats use the synchronous Refresh instead of RefreshStatsAsync.
         if (s.SceneLoading)

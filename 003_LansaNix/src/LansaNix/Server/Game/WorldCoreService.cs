@@ -369,7 +369,7 @@ public sealed class WorldCoreService : IGameTicker
     }
     private EntityNameBoard NameBoard(GameSession p)
     {
-        long max = p.EntityProperties.FirstOrDefault(t => t.Id == 101).Value;
+        long max = p.EntityProperties.FirstOrDefault(t => t.Id == 101).Data;
         if (max <= 0) max = _character.Stats(p)[101];
         // A missing current HP means full health; values are clamped into 0 to max before the
         // unsigned conversion.
@@ -417,7 +417,7 @@ public sealed class WorldCoreService : IGameTicker
     private async Task SyncFightAsync(GameSession s, bool initial = false)
     {
         var next = s.Dead ? EFightStatus.Dead
-            : (s.StatusBits & (1L << 15)) == 0 ? EFightStatus.Normal : EFightStatus.Fighting;
+            : (s.StatusBits & (1L << 15)) == 0 ? EFightStatus.Idle : EFightStatus.Fight;
         if (initial || s.WorldState.FightStatus != next)
         {
             var previous = s.WorldState.FightStatus;
@@ -426,7 +426,7 @@ public sealed class WorldCoreService : IGameTicker
             // compared against the previously recorded fight status.
             if (initial || previous == EFightStatus.Dead != s.Dead)
                 await ToSelfAndViewersAsync(s, LifeStatus, new PlayerLifeStatusNotify
-                { EntityId = s.Role.Id, PlayerLifeStatus = s.Dead ? EPlayerLifeStatus.Dead : EPlayerLifeStatus.Normal });
+                { EntityId = s.Role.Id, PlayerLifeStatus = s.Dead ? EPlayerLifeStatus.Dead : EPlayerLifeStatus.Alive });
             s.WorldState.FightStatus = next;
         }
     }
@@ -434,7 +434,7 @@ public sealed class WorldCoreService : IGameTicker
     {
         if (!Ready(s) || s.Dead) { await ErrorAsync(s, PerformanceWatch, 284); return; }
         s.WorldState.Watching = req.StartWatch;
-        await ToSelfAndViewersAsync(s, WatchState, new EntityWatchStateNotify { Uuid = (ulong)s.Role!.Id, WatchState = req.StartWatch });
+        await ToSelfAndViewersAsync(s, WatchState, new EntityWatchStateNotify { Uuid = (ulong)s.Role!.Id, WatchState = req.StartWatch ? Romsg.WatchState.Watching : Romsg.WatchState.None });
     }
     public async Task MonitorAsync(GameSession s, MonitorCustomDataReq req)
     {
@@ -803,7 +803,7 @@ public sealed class WorldCoreService : IGameTicker
     {
         // The first value of the talent proc buff is a level threshold; a target below it gets the
         // raised rates.
-        if (source.TalentProcBuffs.FirstOrDefault(t => t.ProcBuffId == ReviveBuffEffect).Values is { Length: >= 1 } values &&
+        if (source.TalentProcBuffs.FirstOrDefault(t => t.SkillId == ReviveBuffEffect).Buffs is { Length: >= 1 } values &&
             double.TryParse(values[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double below))
             return target.Progress?.Level < below;
         return false;
