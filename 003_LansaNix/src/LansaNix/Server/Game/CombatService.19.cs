@@ -16,7 +16,7 @@ public sealed partial class CombatService
     public async Task ResolveAsync(
         GameSession s,
         ActiveSkillCast action,
-        SkillField? field,
+        SkillObject? field,
         Vec3 center,
         IReadOnlyList<MonsterUnit>? chosenTargets = null,
         IReadOnlyList<GameSession>? chosenAllies = null)
@@ -31,8 +31,16 @@ public sealed partial class CombatService
             (action.Attachment?.Cancelled ?? false) || action.SourceEligible?.Invoke() == false)
             return;
         JsonElement row = action.Row;
-        Romsg.Role castingRole = s.Role;
+        LansaNix.Server.Accounts.Role castingRole = s.Role;
         string script = Script(row);
+        // The cast's release still stands while its role, attachment, scene and generation are
+        // the ones it started under; it is current while, besides, the caster is alive and
+        // present and its field (if any) is not being removed; the controller presents it.
+        bool IsReleaseCurrent() => ReferenceEquals(s.Role, castingRole) && ReferenceEquals(s.Attachment, action.Attachment)
+            && action.Attachment?.Cancelled != true && s.WorldScene == action.WorldScene
+            && s.SceneGeneration == action.SceneGeneration;
+        bool IsCurrent() => IsReleaseCurrent() && !s.Dead && !s.SceneLoading && !(field?.Removing ?? false);
+        bool IsController() => IsReleaseCurrent() && !s.SceneLoading;
 
         // Pre-chosen targets are checked again. Each must still be the same instance registered in
         // the scene under its uid, alive with hp above zero, and inside the field radius when
@@ -344,12 +352,12 @@ public sealed partial class CombatService
                 await SendHitBulletsAsync(cells, row, payload, castingRole.Id).ConfigureAwait(false);
                 if (cells.Length > 0)
                 {
-                    var message = new PreparedMessage(Message.SkillHit, payload);
+                    var message = new PreparedMessage(SkillHit, payload);
                     foreach (GameSession viewer in cells)
                         await viewer.SendPreparedAsync(message).ConfigureAwait(false);
                 }
                 if (IsController() && field?.Trap == true)
-                    await ToPlayerAndViewersAsync(s, Message.TrapDamage, new TrapDamageNtf
+                    await ToPlayerAndViewersAsync(s, TrapDamage, new TrapDamageNtf
                     {
                         SkillConfigId = action.Request.SkillId,
                         DamageValue = payload.Dsts.Sum(static d => d.Damage),
@@ -366,7 +374,7 @@ public sealed partial class CombatService
                 if (!dealsDamage || target.Hp == 0 && !target.DeathDurable)
                     continue;
 
-                await _world.ToUnitViewersAsync(target, Message.AoiAttrChange,
+                await _world.ToUnitViewersAsync(target, AoiAttrChange,
                     MonsterService.Hp(target)).ConfigureAwait(false);
                 await FightingAsync(target).ConfigureAwait(false);
                 if (target.Hp > 0 && IsController())
@@ -386,7 +394,7 @@ public sealed partial class CombatService
                              p.Attack?.TargetId == target.Uid && !ReferenceEquals(p, s)))
                 {
                     nearby.Attack = null;
-                    await nearby.SendGameAsync(Message.SkillEnd, new Romsg.SkillEndNotify
+                    await nearby.SendGameAsync(SkillEnd, new Romsg.SkillEndNotify
                     {
                         SrcID = nearby.Role.Id,
                         SessionId = action.Id,

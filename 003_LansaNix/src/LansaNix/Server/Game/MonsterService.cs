@@ -1143,12 +1143,12 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
 
     private void SendSpeed(MonsterUnit m, long now)
     {
-        _loop.TrackRuntimeDetached("monster speed", () => _world.ToUnitViewersAsync(m, (uint)AOIMsgId.Enum.AOISynAttrChange, SpeedChange(m, now)));
+        _loop.TrackRuntimeDetached("monster speed", () => _world.ToUnitViewersAsync(m, CombatService.AoiAttrChange, SpeedChange(m, now)));
     }
 
     private void SendHealth(MonsterUnit m)
     {
-        _loop.TrackRuntimeDetached("monster health", () => _world.ToUnitViewersAsync(m, (uint)AOIMsgId.Enum.AOISynAttrChange, Hp(m)));
+        _loop.TrackRuntimeDetached("monster health", () => _world.ToUnitViewersAsync(m, CombatService.AoiAttrChange, Hp(m)));
     }
 
     /// <summary>The nearest player who can see this monster, within its view range, that it may attack.</summary>
@@ -1322,7 +1322,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
             await _world.MoveUnitAsync(m, Stop(m, now));
         }
         m.NextChaseMs = 0;
-        await _world.ToUnitViewersAsync(m, (uint)AOIMsgId.Enum.AOISynAttrChange, SpeedChange(m, now));
+        await _world.ToUnitViewersAsync(m, CombatService.AoiAttrChange, SpeedChange(m, now));
         if (m.Returning && m.Target is null) WalkTo(m, _world.Map(m.WorldScene), m.Home.X, m.Home.Z, 2f);
     }
     private static AOIAttrChange SpeedChange(MonsterUnit m, long now) => new()
@@ -1346,7 +1346,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
             await _world.MoveUnitAsync(monster, Stop(monster, now));
         }
         monster.NextChaseMs = 0;
-        await _world.ToUnitViewersAsync(monster, (uint)AOIMsgId.Enum.AOISynAttrChange, SpeedChange(monster, now));
+        await _world.ToUnitViewersAsync(monster, CombatService.AoiAttrChange, SpeedChange(monster, now));
     }
 
     /// <inheritdoc />
@@ -1743,8 +1743,8 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
         EndBossSkills(m, interrupt: true);
         SetTarget(m, null);
         m.PetTarget = null;
-        await _world.ToUnitViewersAsync(m, (uint)AOIMsgId.Enum.AOISynAttrChange, Hp(m));
-        await _world.ToUnitViewersAsync(m, (uint)AOIMsgId.Enum.AOISynChangeState, m.StateChange());
+        await _world.ToUnitViewersAsync(m, CombatService.AoiAttrChange, Hp(m));
+        await _world.ToUnitViewersAsync(m, CombatService.EntityBaseChange, m.StateChange());
 
         if (m.RuntimeMap.Kind != RuntimeMapKind.Public)
         {

@@ -744,7 +744,7 @@ public sealed class WorldCoreService : IGameTicker
         s.LastWalkUtc = DateTime.UtcNow; s.Walking = false; _combat.PlayerMoved(s);
         var notify = new MovementChangeNtf { Uid = s.Role!.Id, TransType = transition, MovementInfo = info };
         await s.SendGameAsync(31081, notify);
-        await _world.MoveAsync(s, new WalkReq { Pos = pos.Clone(), Face = face, BStop = true, SpeedRate = 1 }, internalUpdate: false, notify);
+        await _world.MoveAsync(s, new WalkReq { Pos = pos.Clone(), Face = face, BStop = true, SpeedRate = 1 }, false, notify);
     }
 
     private async Task<int> UseQuestWingAsync(ItemActionUse use)
