@@ -268,6 +268,8 @@ public sealed partial class AccountStore : IDisposable
     }
 
     /// <summary>Write on the canonical database worker.</summary>
+    internal Task<T> WriteAsync<T>(DbPlan<T> plan) => WriteAsync<T>((DbPlan)plan);
+
     internal async Task<T> WriteAsync<T>(DbPlan plan)
     {
         plan = Prepare(plan);
@@ -277,6 +279,8 @@ public sealed partial class AccountStore : IDisposable
     }
 
     internal Func<string, Task>? BeforeLazyWriteForTest { get; set; }
+
+    internal Task<T> WriteLazyAsync<T>(DbPlan<T> plan) => WriteLazyAsync<T>((DbPlan)plan);
 
     internal async Task<T> WriteLazyAsync<T>(DbPlan plan)
     {
@@ -509,9 +513,12 @@ public sealed partial class AccountStore : IDisposable
     }
 
     internal Task<T> ReadAsync<T>(DbReadPlan plan) => Readers.ExecuteAsync<T>(plan);
+    internal Task<T> ReadAsync<T>(DbReadPlan<T> plan) => ReadAsync<T>((DbReadPlan)plan);
 
     internal Action<string, bool>? WriteSyncObserved { get; set; }
     internal Action<DbPlan, bool>? WriteSyncPlanObserved { get; set; }
+
+    internal T WriteSync<T>(DbPlan<T> plan) => WriteSync<T>((DbPlan)plan);
 
     internal T WriteSync<T>(DbPlan plan)
     {
@@ -574,6 +581,8 @@ public sealed partial class AccountStore : IDisposable
     /// the write hits a revision conflict, it retries once with vectors freshly read from SQL. A
     /// second conflict propagates.
     /// </summary>
+    internal Task<T> WriteLegacyAsync<T>(DbPlan<T> plan) => WriteLegacyAsync<T>((DbPlan)plan);
+
     internal async Task<T> WriteLegacyAsync<T>(DbPlan plan)
     {
         if (!CaptureLegacy(plan))
@@ -588,6 +597,27 @@ public sealed partial class AccountStore : IDisposable
             plan.ResetExpectations();
             CaptureLegacy(plan, fresh: true);
             return await WriteAsync<T>(plan);
+        }
+    }
+
+    internal T WriteLegacySync<T>(DbPlan<T> plan) => WriteLegacySync<T>((DbPlan)plan);
+
+    /// <summary>The blocking form of <see cref="WriteLegacyAsync{T}(DbPlan)"/>, with the same
+    /// single retry after a conflict on a cached vector.</summary>
+    internal T WriteLegacySync<T>(DbPlan plan)
+    {
+        if (!CaptureLegacy(plan))
+            return WriteSync<T>(plan);
+        try
+        {
+            return WriteSync<T>(plan);
+        }
+        catch (OwnerRevisionConflictException)
+        {
+            VectorCacheRetries++;
+            plan.ResetExpectations();
+            CaptureLegacy(plan, fresh: true);
+            return WriteSync<T>(plan);
         }
     }
 
@@ -687,6 +717,8 @@ public sealed partial class AccountStore : IDisposable
     internal Action<string, bool>? ReadSyncObserved { get; set; }
 
     /// <summary>Read synchronously from the read pool.</summary>
+    internal T ReadSync<T>(DbReadPlan<T> plan) => ReadSync<T>((DbReadPlan)plan);
+
     internal T ReadSync<T>(DbReadPlan plan)
     {
         ReadSyncObserved?.Invoke(plan.Label, OnLoop);

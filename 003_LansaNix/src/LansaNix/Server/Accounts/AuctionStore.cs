@@ -88,7 +88,7 @@ public sealed class AuctionStore
                 return cached.Value;
         var result = _accounts.ReadSync<List<Item>>(new AuctionReadPlan(
             AuctionReadKind.OfType,
-            Id: (int)type
+            id: (int)type
         ));
         lock (_cacheLock)
             if (_accounts.Caches.Current(WrittenCache.Auction)
@@ -100,25 +100,25 @@ public sealed class AuctionStore
     public IReadOnlyList<Item> SettledItems(AuctionType type)
         => _accounts.ReadSync<List<Item>>(new AuctionReadPlan(
             AuctionReadKind.Settled,
-            Id: (int)type
+            id: (int)type
         ));
 
     public IReadOnlyList<Item> RunItems(long runId)
         => _accounts.ReadSync<List<Item>>(new AuctionReadPlan(
             AuctionReadKind.Run,
-            Id: runId
+            id: runId
         ));
 
     public IReadOnlyList<Item> ItemsById(
         IReadOnlyCollection<long> ids)
         => _accounts.ReadSync<List<Item>>(new AuctionReadPlan(
-            AuctionReadKind.Ids, Ids: ids
+            AuctionReadKind.Ids, ids: ids
         ));
 
     public Item? Get(long id)
         => _accounts.ReadSync<Item>(new AuctionReadPlan(
             AuctionReadKind.Item,
-            Id: id
+            id: id
         ));
 
     internal void EnlistSave(
@@ -198,7 +198,7 @@ public sealed class AuctionStore
 
     internal bool HasSource(string key)
         => _accounts.ReadSync<bool>(new AuctionReadPlan(
-            AuctionReadKind.SourceExists, SourceKey: key
+            AuctionReadKind.SourceExists, sourceKey: key
         ));
 
     internal void EnlistRunSave(
@@ -243,12 +243,12 @@ public sealed class AuctionStore
 
     public IReadOnlyList<Prebuy> Prebuys(bool pendingOnly = true)
     {
-        // The full pre-order list is read fresh every time with MaxRows set to false. Only the
+        // The full pre-order list is read fresh every time with pendingOnly set to false. Only the
         // pending list is cached.
         if (!pendingOnly)
             return _accounts.ReadSync<List<Prebuy>>(new AuctionReadPlan(
                 AuctionReadKind.Prebuys,
-                MaxRows: false
+                pendingOnly: false
             ));
         var generation = _accounts.Caches.Current(
             WrittenCache.AuctionPrebuy
@@ -330,7 +330,7 @@ public sealed class AuctionStore
         GetRunSnapshot(long id)
         => _accounts.ReadSync<AuctionRunSnapshot>(new AuctionReadPlan(
             AuctionReadKind.RunSnapshot,
-            Id: id
+            id: id
         ));
 
     /// <summary>
@@ -341,7 +341,7 @@ public sealed class AuctionStore
     public IReadOnlyList<Bonus> Bonuses(long role)
         => _accounts.ReadSync<List<Bonus>>(new AuctionReadPlan(
             AuctionReadKind.Bonuses,
-            Id: role
+            id: role
         ));
 
     public sealed class Item

@@ -207,7 +207,7 @@ public sealed class ItemStore
     {
         // An item moved twice in one request is written once; DistinctBy keeps its first
         // occurrence.
-        _accounts.WriteLegacySync<int>(new ItemWritePlan(ItemWriteKind.SaveEquipment,roleId,0,[..moved.DistinctBy(i=>i.Guid)],plans));
+        _accounts.WriteLegacySync<int>(new ItemWritePlan(ItemWriteKind.Equipment,roleId,0,[..moved.DistinctBy(i=>i.Guid)],plans));
     }
 
     /// <summary>Coalesced persistence for the idle equipment synchronization request.</summary>

@@ -1,7 +1,6 @@
 using Microsoft.Data.Sqlite;
 using System.Data.Common;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.PvE;
 
 namespace LansaNix.Server.Accounts;
 
@@ -25,7 +24,7 @@ public sealed class RoleStore(AccountStore accounts) {
     private string? _rewardRealm;
     /// <summary>Bounded for TCP startup. Round-1 still owns FIFO patience.</summary>
     internal string RewardRealmId => _rewardRealm ??=
-        _accounts.ReadSync(new RewardSourceReadPlan(null));
+        _accounts.ReadSync<string>(new RewardSourceReadPlan(null));
 
     /// <summary>Optional fixture override for the FIFO-outage boundary.</summary>
     internal TimeSpan RewardSourcePatience { get; set; } = TimeSpan.FromSeconds(30);
@@ -34,7 +33,7 @@ public sealed class RoleStore(AccountStore accounts) {
     /// The read is retried under QueueFullPatience for up to RewardSourcePatience, 30 s by default.
     /// </summary>
     internal Task<bool> RewardSourceCommittedAsync(string source) =>
-        QueueFullPatience.RunAsync(() => _accounts.ReadAsync(new RewardSourceReadPlan(source)),
+        QueueFullPatience.RunAsync(() => _accounts.ReadAsync<bool>(new RewardSourceReadPlan(source)),
             RewardSourcePatience);
 
     /// <summary>Build one durable command without committing or changing memory.</summary>
@@ -89,7 +88,7 @@ public sealed class RoleStore(AccountStore accounts) {
         builder.CommitAsync(_accounts, label, publish);
     /// <summary>Claim the next id in the one durable shared space. Do not seed
     /// per-role magic floors — every new character's inventory uses it.</summary>
-    public long AllocateInstanceId() => _accounts.WriteLegacySync(
+    public long AllocateInstanceId() => _accounts.WriteLegacySync<long>(
         new RoleIdentityWritePlan(RoleIdentityWriteKind.AllocateInstance, 0, 0, 0,
             null, null, 0, 0, 0, 0, 0, 0, 0, 0));
 
@@ -136,7 +135,7 @@ public sealed class RoleStore(AccountStore accounts) {
     // ---- account row ops (CMD_210: one condition → cumulative sum) -------
 
     /// <summary>CMD_210 delete_role: visibility 1, not physical.</summary>
-    public bool Delete(string account, long id) => _accounts.WriteLegacySync(
+    public bool Delete(string account, long id) => _accounts.WriteLegacySync<bool>(
         new RoleIdentityWritePlan(RoleIdentityWriteKind.Delete, id,
             DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 0, account, null,
             0, 0, 0, 0, 0, 0, 0, 0));
@@ -145,7 +144,7 @@ public sealed class RoleStore(AccountStore accounts) {
     /// Heavenly Tripod / Demonic Decay), sex + hair as the client packed
     /// them, map where the client put its spawn.</summary>
     public Role Create(string account, int area, string name, int sex, int career, int hair) =>
-        _accounts.WriteLegacySync(new RoleIdentityWritePlan(RoleIdentityWriteKind.Create, 0,
+        _accounts.WriteLegacySync<Role>(new RoleIdentityWritePlan(RoleIdentityWriteKind.Create, 0,
             DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 0, account, name, area, sex, career, hair,
             0, 0, 0, 0));
 
@@ -153,18 +152,18 @@ public sealed class RoleStore(AccountStore accounts) {
     /// The Swift Role test preserves Nil slots and the ordered instance row.</summary>
     public Task<Role> CreateAsync(string account, int area, string name, int sex,
         int career, int hair, long scene, float x, float y, float z, float face) =>
-        _accounts.WriteAsync(new RoleIdentityWritePlan(RoleIdentityWriteKind.Create, 0,
+        _accounts.WriteAsync<Role>(new RoleIdentityWritePlan(RoleIdentityWriteKind.Create, 0,
             DateTimeOffset.UtcNow.ToUnixTimeSeconds(), scene, account, name, area, sex, career,
             hair, x, y, z, face));
 
     public Task TouchLoginAsync(long id) =>
-        _accounts.WriteLegacyAsync(
+        _accounts.WriteLegacyAsync<int>(
             new RoleIdentityWritePlan(RoleIdentityWriteKind.TouchLogin, id,
                 DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 0, null, null,
                 0, 0, 0, 0, 0, 0, 0, 0));
 
     public void TouchLogin(long id) =>
-        _accounts.WriteLegacySync(
+        _accounts.WriteLegacySync<int>(
             new RoleIdentityWritePlan(RoleIdentityWriteKind.TouchLogin, id,
                 DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 0, null, null,
                 0, 0, 0, 0, 0, 0, 0, 0));
@@ -172,7 +171,7 @@ public sealed class RoleStore(AccountStore accounts) {
     /// <summary>Persist where the player is and how they are facing —
     /// restoring the quad is the whole point of SCENE_ID/POS_*/FACE.</summary>
     public void SavePosition(long id, long sceneEntry, float x, float y,
-        float z, float face) => _accounts.WriteLegacySync(
+        float z, float face) => _accounts.WriteLegacySync<int>(
             new RoleIdentityWritePlan(RoleIdentityWriteKind.Position, id, 0, sceneEntry,
                 null, null, 0, 0, 0, 0, x, y, z, face));
 
@@ -186,11 +185,11 @@ public sealed class RoleStore(AccountStore accounts) {
             0, sceneEntry, null, null, 0, 0, 0, 0, x, y, z, face);
         // The write is conditioned on the caller's epoch and its public_position revision. A newer
         // revision makes the lazy write throw a conflict, which this method reports as false.
-        plan.Expect(new(new RoleRevisionVector(id, epoch, false,
-            new Dictionary<string, long> { ["public_position"] = expectedRevision })));
+        plan.Expect([new RoleRevisionVector(id, epoch, false,
+            new Dictionary<string, long> { ["public_position"] = expectedRevision })]);
         // A conflict is an expected outcome and maps to false. Any other exception still
         // propagates.
-        try { await _accounts.WriteLazyAsync(plan); return true; }
+        try { await _accounts.WriteLazyAsync<int>(plan); return true; }
         catch (RolePlanConflictException) { return false; }
     }
 
@@ -200,9 +199,9 @@ public sealed class RoleStore(AccountStore accounts) {
         RoleBlobWritePlan plan = new(id, column, value);
         // Same optimistic check as the position save. The revision map is keyed by the column name
         // itself.
-        plan.Expect(new(new RoleRevisionVector(id, epoch, false,
-            new Dictionary<string, long> { [column] = expectedRevision })));
-        try { await _accounts.WriteLazyAsync(plan); return true; }
+        plan.Expect([new RoleRevisionVector(id, epoch, false,
+            new Dictionary<string, long> { [column] = expectedRevision })]);
+        try { await _accounts.WriteLazyAsync<int>(plan); return true; }
         catch (RolePlanConflictException) { return false; }
     }
 
@@ -375,7 +374,7 @@ public sealed class RoleStore(AccountStore accounts) {
     {
         // Duplicates are removed by reference, not by value. The same InvItem listed twice is
         // written once, and its GUID is assigned once.
-        var items = touchedItems.Distinct(ReferenceEqualityComparer.Instance).ToArray();
+        var items = touchedItems.Distinct<InvItem>(ReferenceEqualityComparer.Instance).ToArray();
         var builder = new RoleItemPlanBuilder(_accounts);
         // A bind conflict means progress has already moved, so nothing is built and false is
         // returned.
@@ -460,7 +459,7 @@ public sealed class RoleStore(AccountStore accounts) {
         var plan = new TowerFirstPassWritePlan(floor, record);
         // Without a transaction the first-pass record is written immediately, with no snapshot or
         // staging check.
-        if (transaction == null) _accounts.WriteLegacySync(plan);
+        if (transaction == null) _accounts.WriteLegacySync<int>(plan);
         else transaction.Add(plan);
     }
 
@@ -562,7 +561,7 @@ public sealed class RoleStore(AccountStore accounts) {
     /// <summary>Saved outfit runtime, awaited so background SQLite contention
     /// cannot delay an entering player's dresser copy or apparel broadcast.</summary>
     public Task<byte[]> LoadWardrobeAsync(long id) =>
-        _accounts.ReadAsync(
+        _accounts.ReadAsync<byte[]>(
             new RoleProjectionRead(RoleProjectionKind.Wardrobe, null, id));
     public void SaveWardrobe(long id, byte[] state,
         RoleItemPlanBuilder? transaction = null) =>
@@ -995,12 +994,12 @@ public sealed class RoleStore(AccountStore accounts) {
                     "Progress source role does not match save role.");
             // This is a conditional write against the source revision. The vector is advanced
             // locally only when the write returns without throwing.
-            plan.Expect(new(source));
-            _accounts.WriteSync(plan);
+            plan.Expect([source]);
+            _accounts.WriteSync<int>(plan);
             p.SourceRevision = source.Advance("progress");
             return;
         }
-        _accounts.WriteLegacySync(plan);
+        _accounts.WriteLegacySync<int>(plan);
         // A legacy write carries no expectation, so the next revision comes from the plan's own
         // recorded vector for this role.
         p.SourceRevision = plan.ExpectedRevisions[id].Advance("progress");

@@ -55,7 +55,7 @@ internal static class DungeonObligationLedger
         // amounts themselves.
         var before=JsonSerializer.Serialize(new{role=row.RoleId,epoch,terminal=false,resources=new System.Collections.Generic.Dictionary<string,long>()});
         // Legs are indexed by holding order, and only item assets keep a fingerprint.
-        var legs=held.Select((h,index)=>new EconomyLeg(0,op,index,EconomyLegKind.Earned,EconomyReason.Dungeon,h.Asset,h.Location,h.Quantity,0,null,null,h.Asset.Kind==EconomyAssetKind.Item?h.Fingerprint:null,source)).ToArray();
+        var legs=held.Select((h,index)=>new EconomyLeg(0,op,index,EconomyLegKind.Source,EconomyReason.ActivityReward,h.Asset,h.Location,h.Quantity,0,null,null,h.Asset.Kind==EconomyAssetKind.Item?h.Fingerprint:null,source)).ToArray();
         EconomyLedgerWrite.Append(db,tx,new(op,account,row.RoleId,"dungeon-obligation-earn",stateRoot,Convert.ToHexString(SHA256.HashData(intentBytes)),intentBytes,source,now,stateDigest,EconomyTransactionPlan.EncodeChildReceipts(Array.Empty<object>()),before,before,legs));
     }
 }

@@ -157,9 +157,9 @@ public static class EconomyExactnessChecker
         // Corruption outranks coverage. Any issue at all, or any uncovered mutation family, stops
         // a Pass, even when every residual is zero.
         var verdict = issues.Any(x => x.Kind == EconomyIssueKind.Corruption)
-            ? EconomyVerdict.Corrupt
+            ? EconomyVerdict.Fail
             : (issues.Count > 0 || uncoveredAssets.Length > 0)
-                ? EconomyVerdict.Unknown
+                ? EconomyVerdict.NotMeasured
                 : EconomyVerdict.Pass;
         return new EconomyCheckResult(
             verdict, residuals, locationResiduals,

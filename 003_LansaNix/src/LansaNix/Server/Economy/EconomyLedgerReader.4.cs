@@ -59,14 +59,15 @@ public static partial class EconomyLedgerReader
             if ((long)kc.ExecuteScalar()! != 1)
                 throw new InvalidDataException("Earned dungeon entitlement has no committed terminal kill.");
         }
-        // Multiple exp or jexp goods are summed before they are compared with the proof.
-        var baseExp = frozen.Goods.Where(g => g.Kind == "exp").Sum(g => g.Amount);
-        var jobExp = frozen.Goods.Where(g => g.Kind == "jexp").Sum(g => g.Amount);
+        // Multiple base (entry 100) or job (entry 101) EXP goods are summed before they are
+        // compared with the proof.
+        var baseExp = frozen.Goods.Where(g => g.Entry == 100).Sum(g => (long)g.Count);
+        var jobExp = frozen.Goods.Where(g => g.Entry == 101).Sum(g => (long)g.Count);
         if (proof.GetProperty("PendingBaseExp").GetInt64() != baseExp
             || proof.GetProperty("PendingJobExp").GetInt64() != jobExp)
             throw new InvalidDataException("Earned EXP obligation differs from frozen state.");
         var expected = EconomyDungeonPending.Holdings(frozen)
-            .GroupBy(h => h.Asset).ToDictionary(g => g.Key, g => g.Aggregate(System.Numerics.BigInteger.Zero, (sum, h) => sum + h.Amount));
+            .GroupBy(h => h.Asset).ToDictionary(g => g.Key, g => g.Aggregate(System.Numerics.BigInteger.Zero, (sum, h) => sum + h.Quantity));
         var actual = intent.Amounts.Where(a => !a.Debit)
             .GroupBy(a => a.Asset).ToDictionary(g => g.Key, g => g.Aggregate(System.Numerics.BigInteger.Zero, (sum, a) => sum + a.Amount));
         // The reward must match exactly: comparing the counts rejects extra assets in the intent,

@@ -31,8 +31,8 @@ public static partial class EconomySnapshotReader
                 });
         }
         public State(SqliteConnection db, SqliteTransaction? tx, EconomyCatalog catalog, HashSet<string> tables)
-        { (ccno, ccnp, ccnq, ccnr) = (db, tx, catalog, tables); }
-        internal HashSet<string> Tables => ccnr!;
+        { (_connection, _snapshot, _catalog, _tables) = (db, tx, catalog, tables); }
+        internal HashSet<string> Tables => _tables!;
         internal List<EconomyHolding> Holdings { get; } = new();
         internal List<EconomyIssue> Issues { get; } = new();
         internal Dictionary<string, (long Rows, long Blobs, long Bytes)> Metrics { get; } = new(StringComparer.Ordinal);
@@ -42,13 +42,13 @@ public static partial class EconomySnapshotReader
             if (!Has("dungeon_reward_obligation")) return;
             Guard("dungeon/pending", () =>
             {
-                foreach (var item in EconomyDungeonPending.Read(ccno!, ccnp, null))
+                foreach (var item in EconomyDungeonPending.Read(_connection!, _snapshot, null))
                 {
                     var key = item.Location.Key;
                     // The catalogue entry must equal the frozen denomination in full, not just by
                     // id, so a denomination that changed since it was frozen is reported instead
                     // of held.
-                    if (!ccnq.TryAsset(item.Asset.Id, out var schema) || schema != item.Asset)
+                    if (!_catalog.TryAsset(item.Asset.Id, out var schema) || schema != item.Asset)
                     { Issue(EconomyIssueKind.Coverage, key, "Frozen dungeon denomination is not catalogued."); continue; }
                     // The owner id is parsed as an integer; a non-numeric id throws
                     // FormatException, which the guard reports as corruption for the whole pending
@@ -73,8 +73,8 @@ public static partial class EconomySnapshotReader
         }
         private SqliteCommand Command(string sql)
         {
-            var c = ccno!.CreateCommand();
-            c.Transaction = ccnp;
+            var c = _connection!.CreateCommand();
+            c.Transaction = _snapshot;
             c.CommandText = sql;
             return c;
         }
@@ -102,7 +102,7 @@ public static partial class EconomySnapshotReader
         private static byte[] SqlBlob(SqliteDataReader row, int index) =>
             row.GetValue(index) as byte[] ??
             throw new InvalidCastException("Expected persisted BLOB column.");
-        private bool Has(string table) => ccnr!.Contains(table);
+        private bool Has(string table) => _tables!.Contains(table);
         private static string Id(long value) => value.ToString(CultureInfo.InvariantCulture);
         private EconomyOwner Role(long role, string key)
         {
@@ -146,7 +146,7 @@ public static partial class EconomySnapshotReader
             // Entries 100 and 101 are treated as EXP. As a grant this is recovery debt, but as a
             // currency purse it is corruption.
             if (entry is 100 or 101) { Issue(EconomyIssueKind.RecoveryDebt, key, "EXP grant is an entitlement, not an item balance."); return; }
-            if (!ccnq.TryAsset(entry, out var asset)) { Issue(EconomyIssueKind.Coverage, key, $"ItemConfig entry {entry} is not catalogued."); return; }
+            if (!_catalog.TryAsset(entry, out var asset)) { Issue(EconomyIssueKind.Coverage, key, $"ItemConfig entry {entry} is not catalogued."); return; }
             // The fingerprint is kept only for items, so non-item stacks with different metadata
             // still merge.
             Hold(asset, owner, part, key, count, asset.Kind == EconomyAssetKind.Item ? fingerprint : "", epoch, instance);
@@ -155,7 +155,7 @@ public static partial class EconomySnapshotReader
         {
             if (count < 0) { Issue(EconomyIssueKind.Corruption, key, "Negative currency balance."); return; }
             if (entry is 100 or 101) { Issue(EconomyIssueKind.Corruption, key, "EXP pseudo-entry is not a spendable currency purse."); return; }
-            if (!ccnq.TryAsset(entry, out var asset) || asset.Kind != EconomyAssetKind.Currency) { Issue(EconomyIssueKind.Coverage, key, $"Currency {entry} is not catalogued as currency."); return; }
+            if (!_catalog.TryAsset(entry, out var asset) || asset.Kind != EconomyAssetKind.Currency) { Issue(EconomyIssueKind.Coverage, key, $"Currency {entry} is not catalogued as currency."); return; }
             // A zero balance is valid but is not recorded as a holding.
             if (count > 0) Hold(asset, owner, part, key, count, epoch: epoch);
         }
@@ -262,7 +262,7 @@ public static partial class EconomySnapshotReader
                 throw new JsonException("Missing item stack or conflicting expiry aliases.");
             // This lookup also rejects entries catalogued under a non-item kind, such as currency
             // stored as an item instance.
-            if (!ccnq!.TryAsset(entry, out var asset) || asset.Kind != EconomyAssetKind.Item)
+            if (!_catalog!.TryAsset(entry, out var asset) || asset.Kind != EconomyAssetKind.Item)
             { Issue(EconomyIssueKind.Coverage, key, "Item instance entry is not catalogued as item."); return; }
             // The Guid becomes the instance id only when it is positive; otherwise the holding has
             // no instance.

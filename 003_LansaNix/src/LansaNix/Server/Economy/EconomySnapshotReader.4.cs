@@ -69,7 +69,7 @@ public static partial class EconomySnapshotReader
                                     // never recorded from attachments. Any other unknown
                                     // denomination is a hard error. Only non-currency assets carry
                                     // a bind fingerprint.
-                                    if (Try(letter, "Attachments", out var attachments)) { var attachment = 0; foreach (var current in Elements(attachments)) { Fields(current, "Entry Count Bind"); var denomination = Long(current, "Entry", 0); var quantity = Long(current, "Count", 0); var key = letterKey + "/attachment-" + attachment++; if (denomination is 100 or 101) continue; if (!ccnq.TryAsset(denomination, out var asset)) throw new InvalidDataException("Unknown E03 attachment denomination."); ScopedHold(asset, owner, EconomyCompartment.Mail, key, quantity, asset.Kind == EconomyAssetKind.Currency ? "" : GrantFingerprint(Long(current, "Bind", 0), 0), ""); } }
+                                    if (Try(letter, "Attachments", out var attachments)) { var attachment = 0; foreach (var current in Elements(attachments)) { Fields(current, "Entry Count Bind"); var denomination = Long(current, "Entry", 0); var quantity = Long(current, "Count", 0); var key = letterKey + "/attachment-" + attachment++; if (denomination is 100 or 101) continue; if (!_catalog.TryAsset(denomination, out var asset)) throw new InvalidDataException("Unknown E03 attachment denomination."); ScopedHold(asset, owner, EconomyCompartment.Mail, key, quantity, asset.Kind == EconomyAssetKind.Currency ? "" : GrantFingerprint(Long(current, "Bind", 0), 0), ""); } }
                                     if (Try(letter, "Items", out var items)) { var index = 0; foreach (var item in Elements(items)) ScopedItem(item, owner, EconomyCompartment.MailAttachment, letterKey + "/item-" + index++); }
                                     // Currency keys are JSON property names holding numeric
                                     // currency ids. Non-positive amounts are dropped.
@@ -123,7 +123,7 @@ public static partial class EconomySnapshotReader
                             // treasury already counts it. Every other grant belongs to the role,
                             // and item grants carry their bind and expiry.
                             if (Try(document.RootElement, "PendingAwards", out var awards))
-                            { int award = 0; foreach (var row in Elements(awards)) { var akey = "caravan/" + role + "/" + award++; var booked = Bool(row, "GuildBooked", false); var guild = Long(row, "GuildId", 0); int grant = 0; foreach (var item in Elements(Prop(row, "Grants"))) { var key = akey + "/" + grant++; var denomination = Long(item, "Entry", 0); var count = Long(item, "Count", 0); if (denomination == 104) { if (!booked) ScopedHold(new EconomyAsset(EconomyAssetKind.GuildResource, 1, ""), new EconomyOwner(EconomyOwnerKind.Guild, Id(guild)), EconomyCompartment.CaravanPending, key, count, "", ""); continue; } if (!ccnq.TryAsset(denomination, out var asset)) throw new InvalidDataException("Unknown E03 caravan grant denomination."); ScopedHold(asset, new EconomyOwner(EconomyOwnerKind.Role, Id(role)), EconomyCompartment.CaravanPending, key, count, asset.Kind == EconomyAssetKind.Item ? GrantFingerprint(Long(item, "BindType", 0), Long(item, "ExpireTimeStamp", 0)) : "", ""); } } }
+                            { int award = 0; foreach (var row in Elements(awards)) { var akey = "caravan/" + role + "/" + award++; var booked = Bool(row, "GuildBooked", false); var guild = Long(row, "GuildId", 0); int grant = 0; foreach (var item in Elements(Prop(row, "Grants"))) { var key = akey + "/" + grant++; var denomination = Long(item, "Entry", 0); var count = Long(item, "Count", 0); if (denomination == 104) { if (!booked) ScopedHold(new EconomyAsset(EconomyAssetKind.GuildResource, 1, ""), new EconomyOwner(EconomyOwnerKind.Guild, Id(guild)), EconomyCompartment.CaravanPending, key, count, "", ""); continue; } if (!_catalog.TryAsset(denomination, out var asset)) throw new InvalidDataException("Unknown E03 caravan grant denomination."); ScopedHold(asset, new EconomyOwner(EconomyOwnerKind.Role, Id(role)), EconomyCompartment.CaravanPending, key, count, asset.Kind == EconomyAssetKind.Item ? GrantFingerprint(Long(item, "BindType", 0), Long(item, "ExpireTimeStamp", 0)) : "", ""); } } }
                         }
                     }
                 }
@@ -197,7 +197,7 @@ public static partial class EconomySnapshotReader
                 using var reader = command.ExecuteReader();
                 // Bonuses are always paid in the single configured bonus currency, and only
                 // unclaimed rows hold it.
-                while (reader.Read()) if (reader.GetInt64(2) == 0) { var group = reader.GetString(0); ScopedHold(new EconomyAsset(EconomyAssetKind.Currency, ccnq.AuctionBonusCurrency, ""), new EconomyOwner(EconomyOwnerKind.Role, Id(role)), EconomyCompartment.AuctionBonus, "auction/bonus/" + role + "/" + group, reader.GetInt64(1), "", ""); }
+                while (reader.Read()) if (reader.GetInt64(2) == 0) { var group = reader.GetString(0); ScopedHold(new EconomyAsset(EconomyAssetKind.Currency, _catalog.AuctionBonusCurrency, ""), new EconomyOwner(EconomyOwnerKind.Role, Id(role)), EconomyCompartment.AuctionBonus, "auction/bonus/" + role + "/" + group, reader.GetInt64(1), "", ""); }
             }
             foreach (var id in scope.Guilds.Order())
             {
@@ -225,7 +225,7 @@ public static partial class EconomySnapshotReader
         {
             Fields(item, "Guid Entry Stack Pack Sort Grid IsLocked Attrs StringAttrs BindType BindExpire ExpireTimeStamp Enchantments");
             var guid = Long(item, "Guid", 0);
-            if (!ccnq.TryAsset(Long(item, "Entry", 0), out var asset) || asset.Kind != EconomyAssetKind.Item) throw new InvalidDataException("Unknown E03 item denomination.");
+            if (!_catalog.TryAsset(Long(item, "Entry", 0), out var asset) || asset.Kind != EconomyAssetKind.Item) throw new InvalidDataException("Unknown E03 item denomination.");
             ScopedHold(asset, owner, compartment, key, Long(item, "Stack", 0), Fingerprint(item), guid > 0 ? Id(guid) : "");
         }
     }

@@ -43,7 +43,7 @@ public static partial class EconomySnapshotReader
                 // reward must land on a live role.
                 if (command.ExecuteScalar() is not long deleted || deleted != 0)
                     throw new InvalidDataException("Missing/deleted event beneficiary " + role);
-                Holdings.AddRange(EconomyRoleAssetRead.Read(ccno, ccnp, role).Values);
+                Holdings.AddRange(EconomyRoleAssetRead.Read(_connection, _snapshot, role).Values);
                 // The column name is the text after the last '/' of the projection key, e.g.
                 // "role/7/mounts" gives "mounts". Only names listed in RoleBlobs survive the
                 // filter.

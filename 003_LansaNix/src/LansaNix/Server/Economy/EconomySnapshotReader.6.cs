@@ -155,7 +155,7 @@ public static partial class EconomySnapshotReader
   /// </summary>
   private void CheckAllColumns()
   {
-   foreach(string table in ccnr)
+   foreach(string table in _tables)
    {
     if(!KnownColumns.TryGetValue(table,out string?known))Issue(EconomyIssueKind.UnknownSchema,"schema/"+table,"Unclassified persisted table.");
     else foreach(string column in Columns(table).Keys)if(!known.Split(' ').ToHashSet(StringComparer.Ordinal).Contains(column))Issue(EconomyIssueKind.UnknownSchema,"schema/"+table+"."+column,"Unclassified persisted column; it may hold a new asset or obligation.");

@@ -7,7 +7,6 @@ using Google.Protobuf;
 using LansaNix.Panel;
 using LansaNix.Server.Auto;
 using LansaNix.Server.Game;
-using LansaNix.Server.Persistence;
 
 namespace LansaNix.Server.Economy;
 

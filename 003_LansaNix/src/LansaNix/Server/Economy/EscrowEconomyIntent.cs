@@ -1,7 +1,6 @@
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
-using LansaNix.Server.Persistence;
 
 namespace LansaNix.Server.Economy;
 
@@ -114,11 +113,10 @@ public sealed class EscrowEconomyIntent
         EconomyOwner? owner)
     {
         if (frozen) throw new InvalidOperationException("E03 intent is already bound.");
-        // Only item, copper, bound copper and merit may cross; the reason must be catalogued for
+        // Only items and currencies may cross; the reason must be catalogued for
         // this leg kind, and the list is capped at 8192 entries.
         if (asset.Id <= 0 || asset.Kind is not (EconomyAssetKind.Item or
-                EconomyAssetKind.Copper or EconomyAssetKind.BoundCopper or
-                EconomyAssetKind.Merit) ||
+                EconomyAssetKind.Currency) ||
             quantity <= 0 || !EconomyReasonCatalog.Allows(reason, kind) || changes.Count >= 8192)
             throw new ArgumentException("E03 external change must have an exact positive amount and catalogued reason.");
 
@@ -238,7 +236,7 @@ internal readonly record struct EscrowMailRealization(EconomyAsset Asset, long Q
 {
     internal EconomyLocation SourceLocation => new(
         new EconomyOwner(EconomyOwnerKind.Role, RoleId.ToString(System.Globalization.CultureInfo.InvariantCulture)),
-        EconomyCompartment.Mailbox, $"role/{RoleId.ToString(System.Globalization.CultureInfo.InvariantCulture)}/mailbox/{LetterId}/attachment-{AttachmentIndex}", "");
+        EconomyCompartment.Mail, $"role/{RoleId.ToString(System.Globalization.CultureInfo.InvariantCulture)}/mailbox/{LetterId}/attachment-{AttachmentIndex}", "");
     /// <summary>
     /// Fingerprints an item with no attributes, enchantments or lock and no bind expiry; only the
     /// bind type varies it.

@@ -41,7 +41,7 @@ internal sealed class AccountBanRead(string account, long now, bool anyCase = fa
 }
 
 /// <summary>One live ban row, or null when the account is not banned at `now`.</summary>
-internal sealed class AccountBanRowRead(string account, long now) : DbReadPlan
+internal sealed class AccountBanRowRead(string account, long now) : DbReadPlan<AccountBanRow?>
 {
     internal override int Bytes => 256 + Encoding.UTF8.GetByteCount(account);
     internal override string Label => "account-ban/row";
@@ -70,7 +70,7 @@ public sealed record AccountBanRow(string Account, string Reason, long BannedUtc
 /// exist so moderation traffic cannot mint ban rows for names that never
 /// registered. The ban and its audit row are written in the same transaction.
 /// </summary>
-internal sealed class AccountBanWritePlan(string account, string reason, long now, long? until, string admin) : DbPlan
+internal sealed class AccountBanWritePlan(string account, string reason, long now, long? until, string admin) : DbPlan<bool>
 {
     internal override int Bytes => 512 + Encoding.UTF8.GetByteCount(account + reason + admin);
     internal override string Label => "account-ban/ban";
@@ -107,7 +107,7 @@ internal sealed class AccountBanWritePlan(string account, string reason, long no
 /// Clears an active ban (a ban that already lapsed is treated as absent) and
 /// records the action. Nothing is recorded when no active ban was removed.
 /// </summary>
-internal sealed class AccountUnbanPlan(string account, string reason, long now, string admin) : DbPlan
+internal sealed class AccountUnbanPlan(string account, string reason, long now, string admin) : DbPlan<bool>
 {
     internal override int Bytes => 512 + Encoding.UTF8.GetByteCount(account + reason + admin);
     internal override string Label => "account-ban/unban";

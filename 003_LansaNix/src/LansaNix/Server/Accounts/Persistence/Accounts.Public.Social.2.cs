@@ -4,7 +4,7 @@ namespace LansaNix.Server.Accounts.Persistence;
 
 internal readonly record struct GuildStamp(long Id, long Revision);
 
-internal sealed class GuildStampReadPlan : DbReadPlan
+internal sealed class GuildStampReadPlan : DbReadPlan<Dictionary<long, GuildStamp>>
 {
     private readonly long[] _roles;
     public GuildStampReadPlan(IEnumerable<long> roles) => _roles = roles.Distinct().ToArray();

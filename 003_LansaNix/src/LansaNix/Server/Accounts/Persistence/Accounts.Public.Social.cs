@@ -9,7 +9,7 @@ internal sealed record SocialRelationRows(
     long[] Friends, long[] Applicants, long[] Blacklist, long[] BlacklistedBy,
     Dictionary<long, int> Intimacy);
 
-internal sealed class SocialSnapshotReadPlan : DbReadPlan
+internal sealed class SocialSnapshotReadPlan : DbReadPlan<Dictionary<long, SocialSnapshot?>>
 {
     private readonly long[] _roles;
     /// <summary>
@@ -75,7 +75,7 @@ internal sealed class SocialFriendWritePlan : DbPlan
     }
 }
 
-internal sealed class TombstoneSocialReadPlan : DbReadPlan
+internal sealed class TombstoneSocialReadPlan : DbReadPlan<SocialRelationRows>
 {
     private readonly long _role;
     public TombstoneSocialReadPlan(long role) => _role = role;

@@ -45,7 +45,7 @@ internal sealed record AdventurePreTotals(long Score, long Today, long Submitter
 /// Returns the area score, this role's donation for the day, and how many roles gave a positive
 /// amount that day.
 /// </summary>
-internal sealed class AdventurePreTotalsReadPlan(long activity, long cycle, int area, long day, long role) : DbReadPlan
+internal sealed class AdventurePreTotalsReadPlan(long activity, long cycle, int area, long day, long role) : DbReadPlan<AdventurePreTotals>
 {
     internal override int Bytes => 128;
 

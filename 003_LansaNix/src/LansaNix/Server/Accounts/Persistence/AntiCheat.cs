@@ -7,7 +7,7 @@ internal sealed record AntiCheatRefusalCount(string Account, long RoleId, string
 internal sealed record AntiCheatExpCount(long RoleId, long Hour, string Account, long BaseExp, long JobExp);
 
 internal sealed class AntiCheatFlushPlan(IReadOnlyList<AntiCheatRefusalCount> refusals,
-    IReadOnlyList<AntiCheatExpCount> exp, long keepFromHour) : DbPlan
+    IReadOnlyList<AntiCheatExpCount> exp, long keepFromHour) : DbPlan<int>
 {
     /// <summary>
     /// Size estimate grows per row. For example, 10 refusals and 5 gains give 256 + 1920 + 320 =

@@ -1,5 +1,4 @@
 using Microsoft.Data.Sqlite;
-using Ro3.Core;
 using Romsg;
 using System.Text.Json;
 

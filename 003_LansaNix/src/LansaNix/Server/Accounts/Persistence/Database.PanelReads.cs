@@ -41,7 +41,7 @@ internal sealed class PanelHoldingsRead(long? entry, IReadOnlyList<string> marke
             Items(db, tx),
             Mailboxes(db, tx),
             Market(db, tx),
-            (List<AuctionStore.Item>)new AuctionReadPlan(AuctionReadKind.Open, 0, includeItems: true).Execute(db, tx));
+            (List<AuctionStore.Item>)new AuctionReadPlan(AuctionReadKind.Open, 0).Execute(db, tx));
 
     private List<PanelItemRow> Items(
         Microsoft.Data.Sqlite.SqliteConnection db,
@@ -97,8 +97,8 @@ internal sealed class PanelHoldingsRead(long? entry, IReadOnlyList<string> marke
         Microsoft.Data.Sqlite.SqliteConnection db,
         Microsoft.Data.Sqlite.SqliteTransaction? tx) =>
         marketKinds.SelectMany(kind =>
-            MarketRecordReadPlan.Read(db, tx, kind)
-                .Select(r => (kind, r.itemsBlob)))
+            MarketRecordReadPlan.Read(db, tx, kind, null)
+                .Select(r => (kind, r.Data)))
             .ToList();
 }
 
@@ -114,7 +114,7 @@ internal sealed record PanelLedgerRow(
 /// Sums ledger deltas per asset and leg kind, with entry count and first and last record times,
 /// optionally for one asset.
 /// </summary>
-internal sealed class PanelLedgerTotalsRead(long? asset) : DbReadPlan
+internal sealed class PanelLedgerTotalsRead(long? asset) : DbReadPlan<List<PanelLedgerRow>>
 {
     internal override int Bytes => 4 * 1024;
     internal override string Label => "panel/ledger-totals";
@@ -158,7 +158,7 @@ internal sealed class PanelLedgerTotalsRead(long? asset) : DbReadPlan
 /// <summary>
 /// Counts roles whose starter kit flag is set but have no receipt of the given command kind.
 /// </summary>
-internal sealed class PanelUnrecordedStarterKitsRead(string kitKind) : DbReadPlan
+internal sealed class PanelUnrecordedStarterKitsRead(string kitKind) : DbReadPlan<long>
 {
     internal override int Bytes => 256;
     internal override string Label => "panel/unrecorded-starter-kits";

@@ -1,5 +1,4 @@
 using Microsoft.Data.Sqlite;
-using LansaNix.Protocol;
 using LansaNix.Server.Game;
 
 namespace LansaNix.Server.Accounts.Persistence;

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using Microsoft.Data.Sqlite;
-using LansaNix.Protocol;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
@@ -24,7 +23,7 @@ internal sealed record ProfileSnapshot(
 /// Reads profile snapshots for a set of roles. The result maps each distinct requested id to its
 /// snapshot, or to null when the role is missing or marked deleted.
 /// </summary>
-internal sealed class ProfileSnapshotReadPlan(IEnumerable<long> roles) : DbReadPlan
+internal sealed class ProfileSnapshotReadPlan(IEnumerable<long> roles) : DbReadPlan<Dictionary<long, ProfileSnapshot?>>
 {
     /// <summary>
     /// Duplicate ids are dropped so each role is read once and the dictionary keys stay unique.

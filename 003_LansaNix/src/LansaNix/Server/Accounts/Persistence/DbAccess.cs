@@ -432,6 +432,13 @@ public abstract class DbReadPlan
     internal abstract string Label { get; }
 }
 
+/// <summary>A write plan whose Execute result is a <typeparamref name="T"/>, so a caller's
+/// Write call takes its result type from the plan.</summary>
+public abstract class DbPlan<T> : DbPlan;
+
+/// <summary>A read plan whose Execute result is a <typeparamref name="T"/>.</summary>
+public abstract class DbReadPlan<T> : DbReadPlan;
+
 internal static class DbSql
 {
     /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
-internal sealed class DeletedRolesRead(string account) : DbReadPlan
+internal sealed class DeletedRolesRead(string account) : DbReadPlan<List<DeletedRoleRow>>
 {
     internal override int Bytes => 4096;
     internal override string Label => "panel/deleted-roles";
@@ -13,7 +13,7 @@ internal sealed class DeletedRolesRead(string account) : DbReadPlan
         // ties so the order is stable when two share a deletion time.
         using var q = DbSql.Command(db, tx, "SELECT id,name,career,level,deleted_time FROM role WHERE account=$account AND deleted_time>0 ORDER BY deleted_time DESC, id DESC LIMIT 100");
         q.Parameters.AddWithValue("$account", account);
-        var roles = new List<LansaNix.Server.Accounts.DeletedRoleRow>();
+        var roles = new List<DeletedRoleRow>();
         using (var reader = q.ExecuteReader())
             while (reader.Read())
                 roles.Add(new(reader.GetInt64(0), PanelRoleNames.Original(reader.GetString(1), reader.GetInt64(0)), reader.GetInt32(2), reader.GetInt32(3), reader.GetInt64(4), false));

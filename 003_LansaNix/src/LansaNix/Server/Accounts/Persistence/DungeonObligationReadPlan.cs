@@ -9,7 +9,7 @@ namespace LansaNix.Server.Accounts.Persistence;
 /// activated rows; a nonzero room selects by room and can include rows that are still only
 /// prepared.
 /// </summary>
-internal sealed class DungeonObligationReadPlan(long role, long room = 0, bool includePrepared = false) : DbReadPlan
+internal sealed class DungeonObligationReadPlan(long role, long room = 0, bool includePrepared = false) : DbReadPlan<List<DungeonRewardObligation>>
 {
     private readonly long _role = role;
     private readonly long _room = room;
@@ -40,7 +40,7 @@ internal sealed class DungeonObligationReadPlan(long role, long room = 0, bool i
 /// Returns true when at least one row for the room has been activated, whether or not it was later
 /// completed.
 /// </summary>
-internal sealed class DungeonObligationActivatedReadPlan(long roomId) : DbReadPlan
+internal sealed class DungeonObligationActivatedReadPlan(long roomId) : DbReadPlan<bool>
 {
     private readonly long _roomId = roomId;
 
@@ -121,7 +121,7 @@ internal sealed class DungeonObligationActivatePlan(long roomId, string killSour
 /// Removes obligations that were prepared for a room which never reached its
 /// terminal kill. Activated rows are authoritative and must not be touched.
 /// </summary>
-internal sealed class DungeonObligationCancelPreparedPlan(long roomId) : DbPlan
+internal sealed class DungeonObligationCancelPreparedPlan(long roomId) : DbPlan<int>
 {
     private readonly long _roomId = roomId;
 

@@ -24,7 +24,7 @@ internal sealed class DungeonObligationSchemaPlan : DbPlan
     }
 }
 
-internal sealed class DungeonObligationFreezePlan(IReadOnlyList<DungeonRewardObligation> rows) : DbPlan
+internal sealed class DungeonObligationFreezePlan(IReadOnlyList<DungeonRewardObligation> rows) : DbPlan<int>
 {
     /// <summary>
     /// State is serialized once at construction, so Bytes and every retry reuse the same bytes that

@@ -314,8 +314,8 @@ internal sealed class EconomyEnvelopePlan : DbPlan
         }
         foreach(var effect in envelope.Effects)
         {
-            if(effect.Compartment is EconomyCompartment.RoleInventory or EconomyCompartment.Mail
-                or EconomyCompartment.Escrow or EconomyCompartment.GuildTreasury
+            if(effect.Compartment is EconomyCompartment.Inventory or EconomyCompartment.Mail
+                or EconomyCompartment.Currency or EconomyCompartment.GuildTreasury
                 or EconomyCompartment.CaravanPending
                 &&long.TryParse(effect.Owner.Id,NumberStyles.None,
                     CultureInfo.InvariantCulture,out var id))

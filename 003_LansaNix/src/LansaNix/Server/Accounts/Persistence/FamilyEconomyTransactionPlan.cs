@@ -503,7 +503,7 @@ internal sealed class FamilyEconomyTransactionPlan : LansaNix.Server.Accounts.Pe
       switch (strArray[0])
       {
         case "pet":
-          valueTuple = (LansaNix.Server.Economy.EconomyReason.PetCost, this.mutation.CommandKind == "cd13b/pet-rebirth" ? LansaNix.Server.Economy.EconomyReason.PetRebirth : LansaNix.Server.Economy.EconomyReason.PetLottery);
+          valueTuple = (LansaNix.Server.Economy.EconomyReason.PetCost, this.mutation.CommandKind == "cd13b/pet-rebirth" ? LansaNix.Server.Economy.EconomyReason.PetRefund : LansaNix.Server.Economy.EconomyReason.PetGoods);
           break;
         case "mount":
           valueTuple = (LansaNix.Server.Economy.EconomyReason.MountCost, LansaNix.Server.Economy.EconomyReason.MountGoods);
@@ -512,7 +512,7 @@ internal sealed class FamilyEconomyTransactionPlan : LansaNix.Server.Accounts.Pe
           valueTuple = (LansaNix.Server.Economy.EconomyReason.WardrobeCost, LansaNix.Server.Economy.EconomyReason.WardrobeGoods);
           break;
         case "totem":
-          valueTuple = (LansaNix.Server.Economy.EconomyReason.TotemCost, this.mutation.CommandKind == "cd13b/totem-upgrade" ? LansaNix.Server.Economy.EconomyReason.TotemUpgrade : LansaNix.Server.Economy.EconomyReason.TotemRefine);
+          valueTuple = (LansaNix.Server.Economy.EconomyReason.TotemCost, this.mutation.CommandKind == "cd13b/totem-upgrade" ? LansaNix.Server.Economy.EconomyReason.TotemRefund : LansaNix.Server.Economy.EconomyReason.TotemGoods);
           break;
         case "emblem":
           valueTuple = (LansaNix.Server.Economy.EconomyReason.EmblemCost, LansaNix.Server.Economy.EconomyReason.EmblemGoods);

@@ -11,7 +11,7 @@ internal sealed record FeedbackTriageRow(long ReportId, string Status, string? A
 /// <summary>
 /// Returns every triage row keyed by report id, each with its note count.
 /// </summary>
-internal sealed class FeedbackTriageRead : CareerPlan
+internal sealed class FeedbackTriageRead : DbReadPlan<Dictionary<long, FeedbackTriageRow>>
 {
     internal override int Bytes => 8192;
     internal override string Label => "panel/report-triage";
@@ -31,7 +31,7 @@ internal sealed class FeedbackTriageRead : CareerPlan
 
 internal sealed record FeedbackNoteRow(long Utc, string Author, string Text);
 
-internal sealed class FeedbackNotesRead(long report) : CareerPlan
+internal sealed class FeedbackNotesRead(long report) : DbReadPlan<List<FeedbackNoteRow>>
 {
     internal override int Bytes => 4096;
     internal override string Label => "panel/report-notes";
@@ -50,7 +50,7 @@ internal sealed class FeedbackNotesRead(long report) : CareerPlan
 /// <summary>
 /// A null status, assignee or note means "leave unchanged"; an empty assignee means "unassign".
 /// </summary>
-internal sealed class FeedbackTriageWritePlan(long report, string? status, string? assignee, string? note, string admin, long now, string currentStatus) : CareerWrite
+internal sealed class FeedbackTriageWritePlan(long report, string? status, string? assignee, string? note, string admin, long now, string currentStatus) : DbPlan<bool>
 {
     internal override int Bytes => 512 + Encoding.UTF8.GetByteCount(note + admin);
     internal override string Label => "panel/report-triage-write";

@@ -5,7 +5,7 @@ namespace LansaNix.Server.Accounts.Persistence;
 /// <summary>A gift code as the admin panel reads it, with its redemption count.</summary>
 internal sealed record GiftCodeRow(string Code, string Items, long MaxUses, long PerAccount, long? StartsUtc, long? ExpiresUtc, bool Disabled, string? CreatedBy, long CreatedUtc, string? Note, long Uses);
 
-internal sealed class GiftCodeListRead : DbReadPlan
+internal sealed class GiftCodeListRead : DbReadPlan<List<GiftCodeRow>>
 {
     private readonly int limit;
     public GiftCodeListRead(int limit) => this.limit = limit;
@@ -35,7 +35,7 @@ internal sealed class GiftCodeListRead : DbReadPlan
 }
 
 /// <summary>Creates one gift code per code in the batch, refusing if any already exists, and audits the batch.</summary>
-internal sealed class GiftCodeCreatePlan : DbPlan
+internal sealed class GiftCodeCreatePlan : DbPlan<string[]>
 {
     private readonly IReadOnlyList<string> codes;
     private readonly string items;
@@ -113,7 +113,7 @@ internal sealed class GiftCodeCreatePlan : DbPlan
 }
 
 /// <summary>Turns a code off or back on (soft delete), audited.</summary>
-internal sealed class GiftCodeDisablePlan : DbPlan
+internal sealed class GiftCodeDisablePlan : DbPlan<bool>
 {
     private readonly string code;
     private readonly bool disabled;
@@ -149,7 +149,7 @@ internal sealed class GiftCodeDisablePlan : DbPlan
 /// People who can receive account mail: every character that is not deleted and
 /// is at or above a level, with its account.
 /// </summary>
-internal sealed class PanelRecipientsRead : DbReadPlan
+internal sealed class PanelRecipientsRead : DbReadPlan<List<(long Id, string Name, string Account)>>
 {
     private readonly int minLevel;
     public PanelRecipientsRead(int minLevel) => this.minLevel = minLevel;

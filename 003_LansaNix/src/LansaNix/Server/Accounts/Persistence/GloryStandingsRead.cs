@@ -5,7 +5,7 @@ namespace LansaNix.Server.Accounts.Persistence;
 
 // Only roles with persisted TW state can affect the list. The raw state is
 // returned as stored; no BLOB decoding happens here.
-internal sealed class GloryStandingsRead : DbReadPlan
+internal sealed class GloryStandingsRead : DbReadPlan<List<(long id, byte[] status)>>
 {
     internal override int Bytes => 1024;
     internal override string Label => "territory/glory-standings";

@@ -1,6 +1,5 @@
 using System.Data.Common;
 using Microsoft.Data.Sqlite;
-using LansaNix.Server.Core;
 
 namespace LansaNix.Server.Accounts.Persistence;
 

@@ -1,7 +1,6 @@
 using System.Data.Common;
 using System.Text.Json;
 using Microsoft.Data.Sqlite;
-using LansaNix.Server.Core;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
@@ -30,7 +29,7 @@ internal sealed class CaravanSchemaPlan : DbPlan
         return 1;
     }
 }
-internal sealed class CaravanMemberReadPlan<T> : DbReadPlan where T : class
+internal sealed class CaravanMemberReadPlan<T> : DbReadPlan<T> where T : class
 {
     private readonly long _roleId;
     public CaravanMemberReadPlan(long roleId) => _roleId = roleId;
@@ -45,7 +44,7 @@ internal sealed class CaravanMemberReadPlan<T> : DbReadPlan where T : class
         return b is null ? null : JsonSerializer.Deserialize<T>(b);
     }
 }
-internal sealed class CaravanVersionReadPlan : DbReadPlan
+internal sealed class CaravanVersionReadPlan : DbReadPlan<long>
 {
     private readonly long _guildId, _day;
     public CaravanVersionReadPlan(long guildId, long day) { _guildId = guildId; _day = day; }
@@ -61,7 +60,7 @@ internal sealed class CaravanVersionReadPlan : DbReadPlan
     }
 }
 // Reading the typed id column avoids deserializing member state.
-internal sealed class CaravanRoleIdsReadPlan : DbReadPlan
+internal sealed class CaravanRoleIdsReadPlan : DbReadPlan<List<long>>
 {
     internal override int Bytes => 128;
     internal override string Label => "guild-caravan/read-RoleIds";

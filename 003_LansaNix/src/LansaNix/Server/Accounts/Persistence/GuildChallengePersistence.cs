@@ -58,7 +58,7 @@ internal sealed class GuildChallengeReadPlan : DbReadPlan
     internal override string Label => $"guild-challenge/read-{_kind}";
     internal override object Execute(SqliteConnection db, SqliteTransaction? tx)
     {
-        if (_kind == GuildChallengeReadKind.Guild)
+        if (_kind == GuildChallengeReadKind.State)
         {
             using var c = DbSql.Command(db, tx, "SELECT state FROM guild_challenge WHERE guild_id=$id");
             c.Parameters.AddWithValue("$id", _guild);

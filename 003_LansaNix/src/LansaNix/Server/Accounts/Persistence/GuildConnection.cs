@@ -78,7 +78,7 @@ internal sealed class GuildHuntingSchemaPlan : DbPlan
         return c.ExecuteNonQuery();
     }
 }
-internal sealed class GuildHuntingReadPlan : DbReadPlan
+internal sealed class GuildHuntingReadPlan : DbReadPlan<List<(long cycle, byte[] data, byte[] runtime)>>
 {
     private readonly int _limit;
     public GuildHuntingReadPlan(int limit) { _limit = limit; }
@@ -95,7 +95,7 @@ internal sealed class GuildHuntingReadPlan : DbReadPlan
         return rows;
     }
 }
-internal sealed class GuildHuntingSavePlan : DbPlan
+internal sealed class GuildHuntingSavePlan : DbPlan<int>
 {
     private readonly long _cycle;
     private readonly byte[] _data;

@@ -1,6 +1,6 @@
 namespace LansaNix.Server.Accounts.Persistence;
 
-internal sealed class ItemReadPlan(long role) : DbReadPlan
+internal sealed class ItemReadPlan(long role) : DbReadPlan<List<InvItem>>
 {
     internal override int Bytes => 128;
     internal override string Label => "item/read";

@@ -7,7 +7,7 @@ using Microsoft.Data.Sqlite;
 /// </summary>
 internal sealed record MarketRecordSnapshot(List<(string Id, string Data)> Rows, OwnerRevisionValue KindRevision);
 
-internal sealed class MarketRecordSnapshotReadPlan(string kind, string? key = null) : DbReadPlan
+internal sealed class MarketRecordSnapshotReadPlan(string kind, string? key = null) : DbReadPlan<MarketRecordSnapshot>
 {
     internal override int Bytes => 128 + kind.Length * 2 + (key?.Length ?? 0) * 2;
     internal override string Label => "market/read-versioned-records";

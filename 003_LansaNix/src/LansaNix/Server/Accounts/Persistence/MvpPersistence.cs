@@ -12,9 +12,9 @@ internal sealed record MvpObligationRow(string SourceKey, int Config, long Death
         "mvp_obligation",
         "player_id",
         ["source_key", "cfg_id", "death_ms", "player_id", "awards", "result"],
-        orderColumns: "death_ms,source_key",
-        projectionName: "mvp",
-        boundaryName: "mvp/read-pending");
+        "death_ms,source_key",
+        "mvp",
+        "mvp/read-pending");
 
     /// <summary>Hydrates a frozen obligation row.</summary>
     public static MvpObligationRow Read(SqliteDataReader reader) => new(

@@ -2,10 +2,6 @@ using Google.Protobuf.Collections;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Options;
 using LansaNix.Panel;
-using LansaNix.Protocol;
-using LansaNix.Server.Config;
-using LansaNix.Server.Gameplay.Combat;
-using LansaNix.Server.Items;
 using System.Data.Common;
 
 namespace LansaNix.Server.Accounts.Persistence
@@ -16,7 +12,7 @@ namespace LansaNix.Server.Accounts.Persistence
         Role Role, string Currency, List<InvItem> Items, RoleRevisionVector Vector);
 
     /// <summary>Reads one market participant: role, currency, items and revision vector.</summary>
-    internal sealed class MarketRoleReadPlan(long role) : DbReadPlan
+    internal sealed class MarketRoleReadPlan(long role) : DbReadPlan<MarketRoleSnapshot>
     {
         internal override int Bytes => 128;
         internal override string Label => "market/read-participant";
@@ -105,7 +101,7 @@ namespace LansaNix.Server.Accounts.Persistence
                 _before = [.. before.Select(x => x.Guid)];
                 // Items are de-duplicated by reference, not by value: two equal but distinct
                 // InvItem objects each become their own row.
-                InvItem[] tracked = [.. after.Distinct(ReferenceEqualityComparer.Instance)];
+                InvItem[] tracked = [.. after.Distinct<InvItem>(ReferenceEqualityComparer.Instance)];
                 var slots = new Dictionary<InvItem, int>(ReferenceEqualityComparer.Instance);
                 for (int i = 0; i < tracked.Length; i++) slots.Add(tracked[i], i);
                 _after = [.. tracked.Select(ItemValue.Capture)];

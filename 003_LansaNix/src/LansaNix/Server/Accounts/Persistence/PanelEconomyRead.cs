@@ -5,7 +5,7 @@ using CareerPlan = LansaNix.Server.Accounts.Persistence.DbReadPlan;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
-internal sealed class PanelEconomyRead(PanelEconomyFilter filter, int offset, int limit) : CareerPlan
+internal sealed class PanelEconomyRead(PanelEconomyFilter filter, int offset, int limit) : DbReadPlan<(int, long, long, List<PanelEconomyRow>)>
 {
     internal override int Bytes => 512 + Encoding.UTF8.GetByteCount(filter.Account + filter.Character)
         + filter.Assets.Count * 16 + limit * 384;

@@ -10,7 +10,7 @@ internal sealed record PanelAccountRow(
 /// <summary>Paged account directory search by name substring, plus the total match count,
 /// inside one read-only SQLite plan.</summary>
 internal sealed class PanelAccountSearch(string query, int offset, int limit, long now)
-    : DbReadPlan
+    : DbReadPlan<(int, List<PanelAccountRow>)>
 {
     internal override int Bytes =>
         128 + System.Text.Encoding.UTF8.GetByteCount(query) + limit * 256;
@@ -54,7 +54,7 @@ ORDER BY a.name COLLATE NOCASE, a.rowid LIMIT $limit OFFSET $offset");
 
 /// <summary>Direct account lookup by name, case-insensitive; an exact-case match is preferred,
 /// otherwise the lowest rowid wins.</summary>
-internal sealed class PanelAccountRead(string name, long now) : DbReadPlan
+internal sealed class PanelAccountRead(string name, long now) : DbReadPlan<PanelAccountRow?>
 {
     /// <summary>
     /// Column order here is fixed by Rows, which reads by index; adding or moving a column means
@@ -102,7 +102,7 @@ internal sealed record PanelRoleRow(
 
 /// <summary>One account's live characters — or the whole board, ordered by level — with guild
 /// as a <c>LEFT JOIN</c> (a character in no guild keeps the row, named "").</summary>
-internal sealed class PanelRolesRead(string? account, int limit) : DbReadPlan
+internal sealed class PanelRolesRead(string? account, int limit) : DbReadPlan<List<PanelRoleRow>>
 {
     internal override int Bytes => 256 + limit * 256;
 
@@ -136,7 +136,7 @@ internal sealed class PanelRolesRead(string? account, int limit) : DbReadPlan
 
 /// <summary>Ids of the live characters owned by any of <paramref name="accounts"/>, answered in
 /// one query. An empty set means none of the accounts owns a character.</summary>
-internal sealed class PanelStaffCharactersRead(string[] accounts) : DbReadPlan
+internal sealed class PanelStaffCharactersRead(string[] accounts) : DbReadPlan<HashSet<long>>
 {
     internal override int Bytes => 256 + accounts.Length * 64;
 
@@ -156,7 +156,7 @@ internal sealed class PanelStaffCharactersRead(string[] accounts) : DbReadPlan
 
 /// <summary>Name, class and level of live characters by id. Missing ids (deleted/unknown) are
 /// just absent from the result.</summary>
-internal sealed class PanelRoleNamesRead(IReadOnlyList<long> ids) : DbReadPlan
+internal sealed class PanelRoleNamesRead(IReadOnlyList<long> ids) : DbReadPlan<Dictionary<long, (string Name, int Career, int Level)>>
 {
     internal override int Bytes => 128 + ids.Count * 64;
 
@@ -205,7 +205,7 @@ internal sealed class PanelCountsRead : DbReadPlan
 
 /// <summary>Selected columns of one live character, each column name validated before use.
 /// Missing or deleted reads as an empty dictionary.</summary>
-internal sealed class PanelRoleBlobsRead(long role, IReadOnlyList<string> columns) : DbReadPlan
+internal sealed class PanelRoleBlobsRead(long role, IReadOnlyList<string> columns) : DbReadPlan<Dictionary<string, byte[]?>>
 {
     internal override int Bytes => 128 + columns.Count * 32;
 

@@ -3,7 +3,7 @@ using System.Text;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
-internal sealed class PanelRoleRenamePlan(long role, string name, string admin, long now) : DbPlan
+internal sealed class PanelRoleRenamePlan(long role, string name, string admin, long now) : DbPlan<PanelRoleResult>
 {
     internal override int Bytes => 256 + Encoding.UTF8.GetByteCount(name + admin);
     internal override string Label => "panel/role-rename";

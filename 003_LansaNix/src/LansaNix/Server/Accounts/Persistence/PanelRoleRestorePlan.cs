@@ -3,7 +3,7 @@ using System.Text;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
-internal sealed class PanelRoleRestorePlan(long role, string admin, long now) : DbPlan
+internal sealed class PanelRoleRestorePlan(long role, string admin, long now) : DbPlan<PanelRoleResult>
 {
     internal override int Bytes => 256 + Encoding.UTF8.GetByteCount(admin);
     internal override string Label => "panel/role-restore";

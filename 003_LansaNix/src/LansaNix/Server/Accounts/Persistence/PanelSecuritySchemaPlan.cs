@@ -164,7 +164,7 @@ internal sealed class AccountLoginWritePlan(
     long now,
     string? source,
     string? address
-    ) : DbPlan
+    ) : DbPlan<bool>
 {
     internal const int Keep = 100;
     private string _account = account;
@@ -209,7 +209,7 @@ internal sealed class AccountLoginWritePlan(
 internal sealed class AccountLoginsRead(
     string account,
     int limit
-    ) : DbReadPlan
+    ) : DbReadPlan<List<AccountLoginRow>>
 {
     private string _account = account;
     private int _limit = limit;
@@ -245,7 +245,7 @@ internal sealed class AccountLoginsRead(
 
 internal sealed class PanelSettingRead(
     string key
-    ) : DbReadPlan
+    ) : DbReadPlan<string?>
 {
     private string _key = key;
     internal override int Bytes => 256;
@@ -269,7 +269,7 @@ internal sealed class PanelSettingWritePlan(
     string action,
     string detail,
     long now
-    ) : DbPlan
+    ) : DbPlan<bool>
 {
     private string _key = key;
     private string _value = value;
@@ -304,7 +304,7 @@ internal sealed class AdminAuditWritePlan(
     string action,
     string target,
     string detail
-    ) : DbPlan
+    ) : DbPlan<bool>
 {
     private long _now = now;
     private string _admin = admin;
@@ -332,7 +332,7 @@ internal sealed class PanelNewsSavePlan(
     bool pinned,
     string admin,
     long now
-    ) : DbPlan
+    ) : DbPlan<long>
 {
     private long _id = id;
     private string _title = title;
@@ -387,7 +387,7 @@ internal sealed class PanelNewsDeletePlan(
     long id,
     string admin,
     long now
-    ) : DbPlan
+    ) : DbPlan<bool>
 {
     private long _id = id;
     private string _admin = admin;

@@ -25,7 +25,7 @@ internal static class AdminAudit
 
 internal sealed record AdminAuditRow(long Id,long Utc,string Admin,string Action,string Target,string Detail);
 
-internal sealed class AdminAuditRead(int offset, int limit, string? action = null, string? admin = null) : DbReadPlan
+internal sealed class AdminAuditRead(int offset, int limit, string? action = null, string? admin = null) : DbReadPlan<(int, List<AdminAuditRow>)>
 {
     /// <summary>
     /// A null filter value is bound as DBNull, making its "IS NULL" branch true so that filter is
@@ -64,7 +64,7 @@ internal sealed class AdminAuditRead(int offset, int limit, string? action = nul
 
 internal sealed record PanelNewsRow(long Id,string Title,string Body,string Tag,long PublishedUtc,string Author,bool Pinned);
 
-internal sealed class PanelNewsRead(int limit, long now, bool scheduled = false) : DbReadPlan
+internal sealed class PanelNewsRead(int limit, long now, bool scheduled = false) : DbReadPlan<List<PanelNewsRow>>
 {
     /// <summary>
     /// Size estimate grows with the page size at 1024 per row.

@@ -203,12 +203,12 @@ internal sealed class FriendReadPlan(FriendReadKind kind, long a, long b = 0, in
         while (d.Read()) r.Add(d.GetInt64(0));
         return r;
     }
-    private static (byte[]? Data, IReadOnlyList<global::LansaNix.Server.Game.FriendStore.ChatGroup> Groups) Metadata(SqliteConnection db, SqliteTransaction tx, long role) {
+    private static (byte[]? Data, IReadOnlyList<FriendStore.ChatGroup> Groups) Metadata(SqliteConnection db, SqliteTransaction tx, long role) {
         using var c = DbSql.Command(db, tx, "SELECT data FROM friend_metadata WHERE role=$role");
         c.Parameters.AddWithValue("$role", role);
         return ((c.ExecuteScalar() as byte[])?.ToArray(), GroupsFor(db, tx, role));
     }
-    internal static global::LansaNix.Server.Game.FriendStore.ChatGroup? Group(SqliteConnection db, SqliteTransaction tx, long id) {
+    internal static FriendStore.ChatGroup? Group(SqliteConnection db, SqliteTransaction tx, long id) {
         using var c = DbSql.Command(db, tx, "SELECT owner,name,created FROM friend_chat_group WHERE id=$id");
         c.Parameters.AddWithValue("$id", id);
         using var r = c.ExecuteReader();
@@ -224,20 +224,20 @@ internal sealed class FriendReadPlan(FriendReadKind kind, long a, long b = 0, in
             tx,
             "SELECT role,dnd FROM friend_chat_member WHERE group_id=$id ORDER BY role");
         members.Parameters.AddWithValue("$id", id);
-        var values = new List<global::LansaNix.Server.Game.FriendStore.ChatMember>();
+        var values = new List<FriendStore.ChatMember>();
         using var reader = members.ExecuteReader();
         while (reader.Read())
             values.Add(new(reader.GetInt64(0), reader.GetInt64(1) != 0));
         return new(
             id.ToString(), owner, name, created,
-            new Util.ConcurrentListView<global::LansaNix.Server.Game.FriendStore.ChatMember>(values.ToArray()));
+            Array.AsReadOnly(values.ToArray()));
     }
-    private static IReadOnlyList<global::LansaNix.Server.Game.FriendStore.ChatGroup> GroupsFor(SqliteConnection db, SqliteTransaction tx, long role) {
+    private static IReadOnlyList<FriendStore.ChatGroup> GroupsFor(SqliteConnection db, SqliteTransaction tx, long role) {
         var ids = Ids(db, tx, "SELECT group_id FROM friend_chat_member WHERE role=$a ORDER BY group_id", role, 0);
-        var groups = new List<global::LansaNix.Server.Game.FriendStore.ChatGroup>();
+        var groups = new List<FriendStore.ChatGroup>();
         // Groups whose row has gone while a membership row remains yield null and are skipped.
-        groups.AddRange(ids.Select(id => Group(db, tx, id)).Where(x => x is not null).Cast<global::LansaNix.Server.Game.FriendStore.ChatGroup>());
-        return new global::LansaNix.Server.Game.Util.ConcurrentListView<global::LansaNix.Server.Game.FriendStore.ChatGroup>(groups);
+        groups.AddRange(ids.Select(id => Group(db, tx, id)).Where(x => x is not null).Cast<FriendStore.ChatGroup>());
+        return groups.AsReadOnly();
     }
     private static int Intimacy(SqliteConnection db, SqliteTransaction tx, long owner, long other) {
         using var c = DbSql.Command(db, tx, "SELECT intimacy FROM friend WHERE owner=$a AND other=$b");

@@ -38,7 +38,7 @@ internal sealed class PronteraDefenseSchemaPlan: DbPlan
 // The whole district in one view: each stronghold's point and each guild's station.
 internal sealed record PronteraDefenseWorldRows((long MapId,long Points)[] Points,(long GuildId,long MapId)[] Stations);
 
-internal sealed class PronteraDefenseWorldReadPlan(long open): DbReadPlan
+internal sealed class PronteraDefenseWorldReadPlan(long open): DbReadPlan<PronteraDefenseWorldRows>
 {
   internal override string Label => "prontera-defense/read-world";
 
@@ -73,7 +73,7 @@ internal sealed class PronteraDefenseWorldReadPlan(long open): DbReadPlan
 }
 
 // Stations a guild at a stronghold, or takes it out of that stronghold; each station is one entity in the revision state.
-internal sealed class PronteraDefenseStationPlan(long open,long guild,long map,bool enlist): DbPlan
+internal sealed class PronteraDefenseStationPlan(long open,long guild,long map,bool enlist): DbPlan<int>
 {
   internal override string Label => "prontera-defense/station";
 
@@ -152,7 +152,7 @@ internal sealed class PronteraDefenseGuildPrepPlan(long open,long guild,long exp
 }
 
 // The preparation each guild has banked this season.
-internal sealed class PronteraDefenseGuildPrepReadPlan(long open): DbReadPlan
+internal sealed class PronteraDefenseGuildPrepReadPlan(long open): DbReadPlan<(long GuildId, long Exp)[]>
 {
   internal override string Label => "prontera-defense/read-guild-prep";
 

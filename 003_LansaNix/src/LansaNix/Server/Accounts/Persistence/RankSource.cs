@@ -1,5 +1,4 @@
 using Microsoft.Data.Sqlite;
-using LansaNix.Server.Panel.Data;
 
 namespace LansaNix.Server.Accounts.Persistence;
 

@@ -14,7 +14,7 @@ internal sealed record RoleBlobSnapshot(bool Exists, byte[]? Value,
     RoleRevisionVector? Vector = null);
 
 /// <summary>Exact-byte read plan that captures one blob and the role-wide revision vector together.</summary>
-internal sealed class RoleBlobSnapshotRead(long role,string column):DbReadPlan
+internal sealed class RoleBlobSnapshotRead(long role,string column):DbReadPlan<RoleBlobSnapshot>
 {
     internal override int Bytes=>128;
     internal override string Label=>"role/capture-blob";

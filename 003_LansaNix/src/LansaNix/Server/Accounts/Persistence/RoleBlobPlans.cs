@@ -31,7 +31,7 @@ internal static class RoleColumns
     }
 }
 
-internal sealed class RoleBlobReadPlan(long role, string column) : DbReadPlan
+internal sealed class RoleBlobReadPlan(long role, string column) : DbReadPlan<byte[]?>
 {
     internal override int Bytes => 128;
 
@@ -49,7 +49,7 @@ internal sealed class RoleBlobReadPlan(long role, string column) : DbReadPlan
     }
 }
 
-internal sealed class RoleBlobWritePlan : DbPlan
+internal sealed class RoleBlobWritePlan : DbPlan<int>
 {
     internal long RoleId => _role;
     internal string Column => _column;

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Data.Sqlite;
 using System.Collections.Generic;
 using System.Data.Common;
-using LansaNix.Server.Tasks;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
@@ -104,7 +103,7 @@ internal sealed class RoleDailyAwardPlan:DbPlan
 }
 
 /// <summary>CAS-only MVP/ring acceptance: duplicate deliveries find a different record.</summary>
-internal sealed class RoleRingAcceptPlan:DbPlan
+internal sealed class RoleRingAcceptPlan:DbPlan<bool>
 {
     internal RoleRingAcceptPlan(long id,byte[] previous,byte[] daily,byte[] tasks){
         _id=id;_previous=(byte[])previous.Clone();_daily=(byte[])daily.Clone();_tasks=(byte[])tasks.Clone();

@@ -1,6 +1,4 @@
 using System.Collections.Frozen;
-using LansaNix.PanelClient;
-using LansaNix.Server.Database;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;
 namespace LansaNix.Server.Accounts.Persistence;
@@ -597,12 +595,12 @@ public sealed class RoleItemPlanBuilder
                     Build(accounts, label, expect: false),
                     _economy,
                     accounts.ConsumeEconomyAcknowledgementFaultForTest(),
-                    transactionalBuyReceipt: true);
+                    owned: true);
                 if (_expected.Count > 0) plan.Expect(_expected.Values);
                 if (_entities.Count > 0) plan.ExpectEntities(_entities.Values);
                 receipts = _economy.CommandKind.StartsWith("cd13e/", StringComparison.Ordinal)
                     ? await accounts.WriteFamilyEconomyAsync(plan, _economy,
-                        _parts[0] is ItemDeltaWritePlan delta ? delta.ExpectedReceiptCount : -1, expectedRows: _parts.Count)
+                        _parts[0] is ItemDeltaWritePlan delta ? delta.ExpectedReceiptCount : -1, expectedChildren: _parts.Count)
                     : await accounts.WriteOwnedAsync<object[]>(plan);
             }
             // Set only after the write returns receipts; any exception leaves it false, so blob

@@ -4,7 +4,7 @@ namespace LansaNix.Server.Accounts.Persistence;
 /// Reads a role's progress columns and stamps them with the revision vector seen in the same
 /// transaction.
 /// </summary>
-internal sealed class RoleProgressReadPlan(long role) : DbReadPlan
+internal sealed class RoleProgressReadPlan(long role) : DbReadPlan<RoleProgress>
 {
     internal override int Bytes => 128;
     internal override string Label => "role/read-progress";

@@ -2,7 +2,7 @@ using Microsoft.Data.Sqlite;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
-internal sealed class RoleProjectionRead(RoleProjectionKind kind, string? text = null, long id = 0) : DbReadPlan
+internal sealed class RoleProjectionRead(RoleProjectionKind kind, string? text = null, long id = 0) : DbReadPlan<List<Role>>
 {
     RoleProjectionKind _kind = kind;
     string? _text = text;

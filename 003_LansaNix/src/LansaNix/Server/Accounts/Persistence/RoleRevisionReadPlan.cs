@@ -7,7 +7,7 @@ using System.Text.Json.Serialization;
 namespace LansaNix.Server.Accounts.Persistence;
 
 /// <summary>Observe one role lifecycle epoch with all known revision parts.</summary>
-internal sealed class RoleRevisionReadPlan : DbReadPlan
+internal sealed class RoleRevisionReadPlan : DbReadPlan<RoleRevisionVector>
 {
     public RoleRevisionReadPlan(long roleId) { _roleIdValue = roleId; }
 

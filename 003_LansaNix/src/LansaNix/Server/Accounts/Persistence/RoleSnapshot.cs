@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using Microsoft.Data.Sqlite;
-using LansaNix.Server.Characters;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
@@ -22,7 +21,7 @@ public sealed class RoleSnapshot
 /// <summary>Planned all-at-once read: the role row, its progress, every
 /// blob column's bytes and its items, so later reads of those become
 /// memory lookups.</summary>
-internal sealed class RoleSnapshotReadPlan(long role) : DbReadPlan
+internal sealed class RoleSnapshotReadPlan(long role) : DbReadPlan<RoleSnapshot>
 {
     long _role = role;
 

@@ -1,6 +1,5 @@
 using System.Security.Cryptography;
 using System.Text.Json;
-using LansaNix.Server.Characters;
 
 namespace LansaNix.Server.Accounts.Persistence;
 

@@ -36,7 +36,7 @@ internal sealed class SeasonStateReadPlan(string key) : DbReadPlan
         return c.ExecuteScalar() as string;
     }
 }
-internal sealed class SeasonStateWritePlan(string key, string value) : DbPlan
+internal sealed class SeasonStateWritePlan(string key, string value) : DbPlan<int>
 {
     readonly string _key = key, _value = value;
     internal override int Bytes => 128 + (_key.Length + _value.Length) * 2;

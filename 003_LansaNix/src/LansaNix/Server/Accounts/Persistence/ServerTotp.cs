@@ -21,7 +21,7 @@ internal static class TotpColumns
 }
 
 /// <summary>An account's second-factor row, or null when it has none.</summary>
-internal sealed class TotpRead : DbReadPlan
+internal sealed class TotpRead : DbReadPlan<TotpRow?>
 {
     private readonly string account;
     public TotpRead(string account) => this.account = account;
@@ -46,7 +46,7 @@ internal sealed class TotpRead : DbReadPlan
 }
 
 /// <summary>The accounts that have two-step sign-in turned on, for the player list.</summary>
-internal sealed class TotpEnabledRead : DbReadPlan
+internal sealed class TotpEnabledRead : DbReadPlan<HashSet<string>>
 {
     internal override int Bytes => 4096;
     internal override string Label => "panel/totp-enabled";
@@ -65,10 +65,8 @@ internal sealed class TotpEnabledRead : DbReadPlan
     }
 }
 
-internal enum TotpWriteKind { Begin, Enable, Disable, Use, UseRecovery, ReplaceRecovery }
-
 /// <summary>Creates, enables, uses, and disables two-step sign-in; turning it off for an admin is audited.</summary>
-internal sealed class TotpWritePlan : DbPlan
+internal sealed class TotpWritePlan : DbPlan<bool>
 {
     private readonly TotpWriteKind kind;
     private readonly string account;

@@ -101,7 +101,7 @@ public sealed partial class OwnerRegistry
         AssertLoop();
         // A restored role is evicted from the cache only when nothing is attached or detaching, so
         // the next Get reloads it from the store.
-        if (_rolesById.TryGetValue(roleId, out var owner) && owner.State is RoleOwnerState.Unloaded or RoleOwnerState.Deleted &&
+        if (_rolesById.TryGetValue(roleId, out var owner) && owner.State is RoleOwnerState.Detached or RoleOwnerState.Deleted &&
             owner.Attachment is null && owner.Detaching is null)
             _rolesById.Remove(roleId);
     }
@@ -110,7 +110,7 @@ public sealed partial class OwnerRegistry
     {
         AssertLoop();
         var owner = Get(session.Role!.Id);
-        if (owner.State != RoleOwnerState.Unloaded || owner.Attachment is not null || owner.Detaching is not null)
+        if (owner.State != RoleOwnerState.Detached || owner.Attachment is not null || owner.Detaching is not null)
             throw new InvalidOperationException($"Role {owner.RoleId} still has an attachment or recovery debt.");
         var snapshot = _roles.ReadRevisionVector(owner.RoleId);
         // The store is reread after the state check; an epoch change in between means the role was

@@ -72,4 +72,3 @@ public readonly record struct ReservationKey(ReservationKind Kind, string Id, st
          (Kind == ReservationKind.RoleLifecycle || Part == "WholeRole"));
 }
 
-public enum ReservationKind { AccountAttachment, RoleLifecycle, RolePart, Realm, Entity }
