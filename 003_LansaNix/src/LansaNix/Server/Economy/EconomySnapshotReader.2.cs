@@ -351,12 +351,12 @@ public static partial class EconomySnapshotReader
                                         // An uncatalogued entry or currency returns before
                                         // anything is held or recorded in the currency map. The
                                         // lot then contributes nothing beyond the coverage issue.
-                                        if (entry <= 0 || !_catalog!.TryAsset(entry, out EconomyAsset? entryAsset) || entryAsset!.Kind != EconomyAssetKind.Item)
+                                        if (entry <= 0 || !_catalog!.TryAsset(entry, out EconomyAsset entryAsset) || entryAsset.Kind != EconomyAssetKind.Item)
                                         {
                                             Issue(EconomyIssueKind.Coverage, key, "Auction item is absent from item catalogue.");
                                             return;
                                         }
-                                        if (!_catalog.TryAsset(currency, out EconomyAsset? currencyAsset) || currencyAsset!.Kind != EconomyAssetKind.Currency)
+                                        if (!_catalog.TryAsset(currency, out EconomyAsset currencyAsset) || currencyAsset.Kind != EconomyAssetKind.Currency)
                                         {
                                             Issue(EconomyIssueKind.Coverage, key, "Auction currency is not catalogued.");
                                             return;
@@ -548,218 +548,16 @@ public static partial class EconomySnapshotReader
 
         internal void ReadGuilds()
         {
-            if (Has("guild")
-                && new[] { "id", "state" }.All(Columns("guild").ContainsKey))
-                using (SqliteCommand command = ScopeIds(Command("SELECT id,state FROM guild" + ScopeFilter(GuildScope, "id") + " ORDER BY id"), GuildScope))
-                using (SqliteDataReader reader = command.ExecuteReader())
-                {
-                    int count = 0;
-                    while (reader.Read())
-                    {
-                        Guard(
-                            "guild/row/" + count++.ToString(),
-                            () =>
-                            {
-                                long id = SqlLong(reader, 0);
-                                string key = "guild/" + id.ToString();
-                                byte[] bytes = SqlBlob(reader, 1);
-                                Measure("guild", bytes.Length, true);
-                                Guard(
-                                    key,
-                                    () =>
-                                    {
-                                        using JsonDocument document = Json(bytes);
-                                        JsonElement root = document.RootElement;
-                                        Fields(
-                                            root,
-                                            "Id MasterId Name Notice ExpLv Exp Level FundsCurrency FundsAmount Members Applications Events Hunting " +
-                                            "Market Skills IsPublic Benefits PvpPoint AuctionCount NextEventIndex Members2 LastRecalledEvent NoticeTime NoticeSenderExist " +
-                                            "NoticeSenderId NoticeSenderName IsChangeName Medals PvpLevel Isolation CreateTime GuideNum CabinView GuildLevel IsAntiCampOpen " +
-                                            "DissolveTime TranceState TotemDisSubModeTime TotemEstablishSubModeTime PvpTicket PvpTicketTime TotemIsOn TotemSubMode TotemOnTime " +
-                                            "TotemTicket IsPable TotemWinTimes VoiceState VoiceCreateTime Closed FedPvpLeaderboard ContendIdempotency CampfireCid " +
-                                            "CampfireIdempotency CaravanPointTable GlobalHistory Wiretap AnmIndex AuctionRestored QuestionMarkCount QuestionMacroSubLv ChallengeTimestamp"
-                                        );
-                                        if (Long(root, "Id", 0) != id)
-                                            throw new FormatException("Guild identity mismatch.");
-                                        // The guild is recorded as known only after its identity
-                                        // check passes.
-                                        _guilds.Add(id);
-
-                                        Choose(
-                                            "Closed/Dissolving/Settled/Deleted",
-                                            Issue,
-                                            key,
-                                            "Guild lifecycle is not uniquely identified by frozen source evidence.",
-                                            (CloseRecovery, "Closed is nonterminal and has no source poll, settled, or purge survivor."),
-                                            (DissolveRecovery,
-                                                "Dissolving mixes office/default-league finalization with campfire settlement, "
-                                                + "caravan end, guild-history truncation, roster/core removal, persisted-world "
-                                                + "cleanup and runtime purge; these are not a single frozen transaction.")
-                                        );
-
-                                        // The event cursor is the largest of MasterId,
-                                        // NextEventIndex and every event index, each bounded to
-                                        // non-negative long. It must equal GuildEventIdx truncated
-                                        // to uint, and GuildEventIdx must also equal NextEventId.
-                                        // For example, event indices 3 and 9 with NextEventIndex 5
-                                        // need GuildEventIdx 9.
-                                        long maximum = Math.Max(
-                                            FiniteElement(root, "MasterId", 0, 0, long.MaxValue, key),
-                                            FiniteElement(root, "NextEventIndex", 0, 0, long.MaxValue, key)
-                                        );
-                                        foreach (JsonElement event_ in root.GetProperty("Events").EnumerateArray())
-                                            maximum = Math.Max(maximum, FiniteElement(event_, "index", 0, 0, long.MaxValue, key));
-                                        if (maximum != unchecked((uint)Long(root, "GuildEventIdx", 0))
-                                            || (uint)Long(root, "GuildEventIdx", 0) != Integer(root, "NextEventId", 0))
-                                            Issue(
-                                                EconomyIssueKind.Corruption,
-                                                key,
-                                                "Guild event cursor is inconsistent with persisted events or twice-stored next sequence."
-                                            );
-
-                                        Guard("guild/event", () =>
-                                        {
-                                            foreach (JsonElement event_ in root.GetProperty("Events").EnumerateArray())
-                                            {
-                                                Fields(event_, "EventType index Data S64Data");
-                                                long eventType = Integer(event_, "EventType", 0);
-                                                // The event type is cast to int for the per-event
-                                                // guard key, so values outside 0..int.MaxValue are
-                                                // rejected first.
-                                                if (eventType is < 0 or > int.MaxValue)
-                                                    throw new FormatException("Guild event type is outside the int domain.");
-                                                long eventIndex = Integer(event_, "index", 0);
-                                                using JsonDocument data = Json(Base64(event_, "Data"));
-                                                JsonElement eventData = data.RootElement;
-                                                // Each event gets its own guard key built from type
-                                                // and index. This lets a failing event payload be
-                                                // reported under that event rather than only under
-                                                // the guild.
-                                                Guard("guild/event/" + ((int)eventType).ToString() + "/" + eventIndex.ToString(), () =>
-                                                    ReadGuildEventData(key, eventData, eventType, Integer(event_, "S64Data", 0)));
-                                            }
-                                        });
-
-                                        Guard("guild/campfire", () =>
-                                        {
-                                            using JsonDocument document = Json(Base64(root, "CampfireCid"));
-                                            JsonElement payload = document.RootElement;
-                                            Fields(payload, "Map Exists Align SubRes SubIndex N CompleteTime GetAward IsNotice IsOffice");
-                                            ReadCampfireCompletion(key, payload);
-                                        });
-
-                                        EconomyLedger ledger = new();
-                                        // The treasury may use the full ulong range, while the
-                                        // currency id must fit in uint. Zero funds record no
-                                        // holding.
-                                        Quantity treasury = Quantity(FiniteElement(root, "FundsAmount", 0, 0, ulong.MaxValue, key), key);
-                                        if (treasury > 0)
-                                            MaintainHoldings(key, ledger.Hold(EconomyAssetKind.Currency,
-                                                ServerPortedSystems.TerritoryWars.Checked<uint>(FiniteElement(root, "FundsCurrency", 0, uint.MinValue, uint.MaxValue, key)),
-                                                new EconomyOwner(EconomyOwnerKind.Guild, id.ToString()), EconomyCompartment.GuildTreasury, key, treasury));
-                                        // Gift holdings are only derived when Market is exactly 1.
-                                        // An all-zero result is not maintained.
-                                        if (Long(root, "Market", 0) == 1)
-                                        {
-                                            EconomyHolding[] giftHoldings = ledger.Unpack(ServerPortedSystems.GuildGifts.LedgerEntryFor(
-                                                new ServerPortedSystems.GuildContributionParticipant(Role(Integer(root, "MasterId"), key), new(0), EconomyOwnerKind.Role),
-                                                ServiceOpcodes.Bank.GiftOpenSpring,
-                                                ServerRewardSemantics.ExperiencePerSpringGiftPlayerCap,
-                                                ServerRewardSemantics.ExperiencePerSpringGiftGuildCap,
-                                                new EconomyOwner(EconomyOwnerKind.Guild, id.ToString()),
-                                                ServerPortedSystems.GuildGifts.FirstUnusedOrdinalFor(id,
-                                                    LegacyGuildGift.Items.Select(item => checked((uint)item.CardId)),
-                                                    item => ServerPortedSystems.GuildGifts.Validate(item.Quantity) == GuildGiftResult.Success)));
-                                            if (giftHoldings.Sum(holding => holding.Quantity) > 0)
-                                                MaintainHoldings(key, giftHoldings);
-                                        }
-                                    }
-                                );
-                            }
-                        );
-                    }
-                }
-            if (Has("guild_recovery")
-                && new[] { "guild_id", "state", "created_ms" }.All(Columns("guild_recovery").ContainsKey))
-                using (SqliteCommand command = ScopeIds(Command("SELECT guild_id,state,created_ms FROM guild_recovery" + ScopeFilter(GuildScope, "guild_id") + " ORDER BY guild_id"), GuildScope))
-                using (SqliteDataReader reader = command.ExecuteReader())
-                {
-                    int count = 0;
-                    while (reader.Read())
-                    {
-                        Guard(
-                            "guild_recovery/row/" + count++.ToString(),
-                            () =>
-                            {
-                                long id = SqlLong(reader, 0);
-                                string key = "guild/" + id.ToString() + "/recovery";
-                                long created = SqlLong(reader, 2);
-                                byte[] bytes = SqlBlob(reader, 1);
-                                Measure("guild_recovery", bytes.Length, true);
-                                Guard(key, () =>
-                                {
-                                    // SingleOrDefault throws when the payload holds more than one
-                                    // recovery for this guild. When none match, the explicit
-                                    // format error is thrown instead.
-                                    ServerWorldState.GuildRecovery recovery =
-                                        ServerWorldState.Deserialize(bytes, RealmRecoveryBudget.Commit).Recoveries.SingleOrDefault(entry => entry.GuildId == id)
-                                        ?? throw new FormatException("Guild recovery payload has no matching owner.");
-                                    // A checked conversion throws on a negative created_ms instead
-                                    // of wrapping it into a large unsigned value.
-                                    if (checked((ulong)created) != recovery.MustCreateBefore)
-                                        Issue(EconomyIssueKind.Corruption, key, "Recovery table age disagrees with recovery payload.");
-                                    // An active recovery is not caused by the guild row's ordinary Dissolving lifecycle. The lifecycle row
-                                    // is the hard-delete commit-point; the recovery row may be younger by the source-order race tolerance.
-                                    _recoveredGuilds.Add(id);
-                                });
-                            }
-                        );
-                    }
-                }
-
+            if (Has("guild")) ReadGuilds(_connection!);
+            if (Has("guild_recovery")) ReadGuildRecoveries(_connection!);
             // Guild market rows and caravan versions are only scanned when no scope is set. Scoped
             // runs skip them entirely.
             if (!Scoped)
                 ScanJsonEvidence("guild_market", "id", "state", (key, _) => Issue(EconomyIssueKind.RecoveryDebt, key,
                     "Guild market has no terminal/source-owned economic representation."));
-            if (Has("guild_caravan_member")
-                && new[] { "role_id", "state" }.All(Columns("guild_caravan_member").ContainsKey))
-                using (SqliteCommand command = ScopeIds(Command("SELECT role_id,state FROM guild_caravan_member" + ScopeFilter(RoleScope, "role_id") + " ORDER BY role_id"), RoleScope))
-                using (SqliteDataReader reader = command.ExecuteReader())
-                {
-                    int count = 0;
-                    while (reader.Read())
-                    {
-                        Guard(
-                            "guild_caravan_member/row/" + count++.ToString(),
-                            () =>
-                            {
-                                long id = SqlLong(reader, 0);
-                                string key = "role/" + id.ToString() + "/guild_caravan";
-                                byte[] bytes = SqlBlob(reader, 1);
-                                Measure("guild_caravan_member", bytes.Length, true);
-                                ServerGuildCaravanState state = ServerGuildCaravanState.Deserialize(bytes);
-                                // The item must lie strictly between 0 and long.MaxValue, and the
-                                // revision must not be negative. The role id inside the payload
-                                // must match the row.
-                                if (state.RoleId != id || state.Item is <= 0 or >= long.MaxValue || state.Revision < 0)
-                                    throw new FormatException("Invalid advertised seasonal caravan state.");
-                                // Caravan members are added to the known role set even when no
-                                // role row was read for them.
-                                _roles.Add(state.RoleId);
-                                // Any non-None status is reported as needing adaptation rather
-                                // than as corruption.
-                                if (state.Status != ServerGuildCaravanStatus.None)
-                                    Issue(EconomyIssueKind.NeedsAdaptation, key,
-                                        "Seasonal caravan has private task/reward action evidence that LansaNix does not model.");
-                            }
-                        );
-                    }
-                }
+            if (Has("guild_caravan_member")) ReadCaravans(_connection!);
             if (!Scoped && Has("guild_caravan_version"))
                 ScanIntegerKeys("guild_caravan_version", "guild_id");
-            ScanJsonEvidence("guild_campfire", "guild_id", "state", ReadCampfire, GuildScope);
-            ScanJsonEvidence("guild_challenge", "guild_id", "state", ReadGuildChallenge, GuildScope);
         }
 
         private void ScanTextKeys(string table, string column)

@@ -13,7 +13,6 @@ using Google.Protobuf.Reflection;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Game;
-using LansaNix.Server.Runtime;
 
 namespace LansaNix.Server.Economy;
 
@@ -23,9 +22,9 @@ public static partial class EconomySnapshotReader
     {
         internal void ReadEventParticipants(IReadOnlyList<RoleRevisionKey> roleParts, IReadOnlyList<OwnerRevisionKey> entities)
         {
-            // Guild-scoped entities carry role 0; their guild ids are collected up front so later
-            // purse and territory reads can attribute funds to guilds.
-            if (entities.Any(static entity => entity.Role == 0))
+            // Guild entities make every guild id be collected up front, so later purse and
+            // territory reads can attribute funds to guilds.
+            if (entities.Any(static entity => entity.Kind == "guild"))
             {
                 using var command = Command("SELECT id FROM guild");
                 using var reader = command.ExecuteReader();
@@ -33,7 +32,7 @@ public static partial class EconomySnapshotReader
             }
             // Each beneficiary role is loaded once, however many of its projection parts are owed,
             // so holdings and blobs are not double counted.
-            foreach (var byRole in roleParts.GroupBy(static part => part.Role))
+            foreach (var byRole in roleParts.GroupBy(static part => part.RoleId))
             {
                 var role = byRole.Key;
                 _roles.Add(role);
@@ -44,11 +43,11 @@ public static partial class EconomySnapshotReader
                 if (command.ExecuteScalar() is not long deleted || deleted != 0)
                     throw new InvalidDataException("Missing/deleted event beneficiary " + role);
                 Holdings.AddRange(EconomyRoleAssetRead.Read(_connection, _snapshot, role).Values);
-                // The column name is the text after the last '/' of the projection key, e.g.
-                // "role/7/mounts" gives "mounts". Only names listed in RoleBlobs survive the
-                // filter.
-                foreach (var column in byRole.Select(static part => part.ProjectionKey.Substring(
-                    part.ProjectionKey.LastIndexOf('/') + 1)).Distinct().Where(RoleBlobs.ContainsKey))
+                // The column name is the part, or the text after the last '/' of a path-like
+                // part, e.g. "role/7/mounts" gives "mounts". Only names listed in RoleBlobs
+                // survive the filter.
+                foreach (var column in byRole.Select(static part => part.Part.Substring(
+                    part.Part.LastIndexOf('/') + 1)).Distinct().Where(RoleBlobs.ContainsKey))
                 {
                     // The column name is spliced into the SQL, which is why it must first pass the
                     // RoleBlobs filter; the role id stays a parameter.
@@ -59,18 +58,17 @@ public static partial class EconomySnapshotReader
                     if (command2.ExecuteScalar() is byte[] bytes && bytes.Length > 0)
                         Guard($"role/{role}/{column}", () => DecodeRoleBlob(column, bytes, role, $"role/{role}/{column}"));
                 }
-                if (byRole.Any(static part => part.Domain == RoleDomains.Festival)) ReadEventFestival(role);
+                if (byRole.Any(static part => part.Part == RevisionStore.FestivalReward)) ReadEventFestival(role);
                 // MVP obligations are read for this role when either a role-side MVP part or any
                 // guild-side MVP entity is owed.
-                if (byRole.Any(static part => part.Domain is RoleDomains.MvpContribution or RoleDomains.MvpEligibility)
-                    || entities.Any(static entity => entity.Domain is GuildDomains.MvpIncome or GuildDomains.MvpDailyClaim))
+                if (byRole.Any(static part => part.Part == RevisionStore.MvpCounter)
+                    || entities.Any(static entity => entity.Kind is "mvp_obligation" or "mvp_settlement"))
                     ReadEventMvp(role);
-                if (entities.Any(static entity => entity.Domain == GuildDomains.TimedBattleAward)) ReadEventTimedBattle(role);
+                if (entities.Any(static entity => entity.Kind == "timed_battle_obligation")) ReadEventTimedBattle(role);
             }
-            // Purses are read once per distinct guild partition, and only for guild-scoped
-            // entities with role 0.
-            foreach (long guild in entities.Where(static entity => entity.Domain == GuildDomains.Purses && entity.Role == 0)
-                .Select(static entity => entity.Partition).Distinct())
+            // Purses are read once per distinct guild entity.
+            foreach (long guild in entities.Where(static entity => entity.Kind == "guild")
+                .Select(static entity => long.Parse(entity.Id, CultureInfo.InvariantCulture)).Distinct())
             {
                 using var command = Command("SELECT state FROM guild WHERE id=$guild");
                 command.Parameters.AddWithValue("$guild", guild);
@@ -85,11 +83,11 @@ public static partial class EconomySnapshotReader
                     // A negative purse is treated as corruption, and zero purses are omitted from
                     // the snapshot.
                     if (value < 0) throw new InvalidDataException("Negative guild event purse.");
-                    if (value != 0) Resource(EconomyAssetKind.Guild, id, value, Guild(guild, "guild/" + guild),
+                    if (value != 0) Resource(EconomyAssetKind.GuildResource, id, value, Guild(guild, "guild/" + guild),
                         EconomyCompartment.Currency, $"guild/{guild}/{name}");
                 }
             }
-            if (entities.Any(static entity => entity.Domain == GuildDomains.Territory))
+            if (entities.Any(static entity => entity.Kind == "territory_season" || entity is { Kind: "realm", Id: nameof(RealmStateKind.TerritoryWars) }))
             {
                 // The live realm row and every archived season are both decoded; the boolean tells
                 // the decoder which of the two it is reading.
@@ -103,7 +101,7 @@ public static partial class EconomySnapshotReader
                     DecodeWarsWorld(document.RootElement, "territory_wars_seasons/" + epoch, true);
                 }
             }
-            if (entities.Any(static entity => entity.Domain == GuildDomains.Escort)) ReadEventRealm("territory_escort", DecodeEscort);
+            if (entities.Any(static entity => entity is { Kind: "realm", Id: nameof(RealmStateKind.TerritoryEscort) })) ReadEventRealm("territory_escort", DecodeEscort);
         }
 
         private void ReadEventRealm(string table, Action<string, JsonElement> decode)
@@ -310,7 +308,7 @@ public static partial class EconomySnapshotReader
                         var old = Metrics.GetValueOrDefault("role");
                         // The byte total is checked, so overflow throws inside the guard and does
                         // not wrap.
-                        Metrics["role"] = (old.Rows, old.Terminal + 1, checked(old.Bytes + payload.Length));
+                        Metrics["role"] = (old.Rows, old.Blobs + 1, checked(old.Bytes + payload.Length));
                         DecodeRoleBlob(name, payload, role, key);
                     });
                 }

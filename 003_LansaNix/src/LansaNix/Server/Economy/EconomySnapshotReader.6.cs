@@ -143,12 +143,18 @@ public static partial class EconomySnapshotReader
   /// apart, so one bad row is reported without stopping the scan; rows are taken in guid order so
   /// the row indexes are stable.
   /// </summary>
-  internal void ReadItems() { if(!Has("item")||!new[]{"guid","role_id","entry","stack","pack","sort","grid","attrs","enchantments","str_attrs","bind_type","bind_expire","is_locked"}.All(Columns("item").ContainsKey))return;using var c=ScopeIds(Command("SELECT guid,role_id,entry,stack,pack,sort,grid,attrs,enchantments,str_attrs,bind_type,bind_expire,is_locked FROM item"+ScopeFilter(RoleScope,"role_id")+" ORDER BY guid"),RoleScope);using var r=c.ExecuteReader();long n=0;while(r.Read())Guard("item/row/"+n++,()=>Item(r.GetInt64(0),r.GetInt64(1),r.GetInt64(2),r.GetInt64(3),(int)r.GetInt64(4),(int)r.GetInt64(5),(int)r.GetInt64(6),SqlBlob(r,7),SqlBlob(r,8),SqlText(r,9),SqlText(r,10),r.GetInt64(11),r.GetInt64(12)));} 
+  internal void ReadItems() { if(!Has("item")||!new[]{"guid","role_id","entry","stack","pack","sort","grid","attrs","enchantments","str_attrs","bind_type","bind_expire","is_locked"}.All(Columns("item").ContainsKey))return;using var c=ScopeIds(Command("SELECT guid,role_id,entry,stack,pack,sort,grid,attrs,enchantments,str_attrs,bind_type,bind_expire,is_locked FROM item"+ScopeFilter(RoleScope,"role_id")+" ORDER BY guid"),RoleScope);using var r=c.ExecuteReader();long n=0;while(r.Read())Guard("item/row/"+n++,()=>Item(r.GetInt64(0),r.GetInt64(1),r.GetInt64(2),r.GetInt64(3),(int)r.GetInt64(4),(int)r.GetInt64(5),(int)r.GetInt64(6),r.IsDBNull(7)?null:SqlText(r,7),r.IsDBNull(8)?null:SqlText(r,8),r.IsDBNull(9)?null:SqlText(r,9),r.GetInt64(10),r.GetInt64(11),r.GetInt64(12)));}
   /// <summary>
-  /// Items are credited to the market kind, not to a seller. A record is counted only when the
-  /// larger of its id and SelfServerId is at least 1.
+  /// One item row: the stack is held by its role in the inventory, and the metadata columns
+  /// fingerprint it the way Fingerprint does an item object, so a NULL column reads as {}.
   /// </summary>
-  internal void ReadMarkets() { if(!Has("market_record")||!new[]{"kind","id","data"}.All(Columns("market_record").ContainsKey))return;using var c=Command("SELECT kind,id,data FROM market_record ORDER BY kind,id");using var r=c.ExecuteReader();long n=0;while(r.Read())Guard("market/row/"+n++,()=>{string kind=SqlText(r,0),id=SqlText(r,1);LansaNix.Server.Proto.MarketItemGroup g;try{g=LansaNix.Server.Proto.MarketItemGroup.Parser.ParseFrom(SqlBlob(r,2));}catch(Google.Protobuf.InvalidProtocolBufferException ex){throw new FormatException("Malformed market protobuf payload.",ex);}int s=Math.Max(int.Parse(id),(int)g.SelfServerId)-1;if(s>=0)for(int i=0;i<g.Items.Count;i++){var it=g.Items[i];Item(it,new EconomyOwner(EconomyOwnerKind.Market,kind),EconomyCompartment.MarketListing,"market/kind/"+kind+"/record/"+id+"/item/"+i);}});} 
+  private void Item(long guid,long role,long entry,long stack,long pack,long sort,long grid,string? attrs,string? enchantments,string? strAttrs,long bindType,long bindExpire,long locked)
+  {
+   string Extra(string? value){if(value is null)return "{}";using var document=Json(value);if(document.RootElement.ValueKind!=JsonValueKind.Object)throw new JsonException("Invalid item attrs.");return Canon(document.RootElement);}
+   if(guid<=0||role<=0||pack<0||sort<0||bindType<0||bindExpire<0||locked is not (0 or 1))throw new FormatException("Invalid inventory identity/location or binding.");
+   var key=$"item/{guid}/pack-{pack}/grid-{grid}/sort-{sort}";
+   Entry(entry,stack,Role(role,key),EconomyCompartment.Inventory,key,Hash($"Attrs={Extra(attrs)}|StringAttrs={Extra(strAttrs)}|Enchantments={Extra(enchantments)}|BindType={bindType}|BindExpire={bindExpire}|IsLocked={locked}"),"",Id(guid));
+  }
   /// <summary>
   /// Any table or column outside KnownColumns is reported, since it may hold value this audit does
   /// not total.
@@ -172,7 +178,7 @@ public static partial class EconomySnapshotReader
     // "3:2".
     string[] parts=item.Name.Split(':');bool most=parts.Length==6&&parts[0]=="world-land";if(!(parts.Length==4||most)||parts.Skip(most?1:0).Any(p=>!long.TryParse(p,System.Globalization.NumberStyles.None,System.Globalization.CultureInfo.InvariantCulture,out long v)|| !(v>0)))
     {Issue(EconomyIssueKind.Coverage,pk,"Unparseable territory pending source epoch/round/zone.");continue;}string source=parts[most?1:0]+":"+parts[most?2:1];if(Try(state,"Paid",out paid)&&Elements(paid).Any(x=>x.GetString()==item.Name))Issue(EconomyIssueKind.Corruption,pk,"Territory grant is both pending and marked paid.");
-    int n=0;foreach(JsonElement a in Elements(item.Value)){Fields(a,"Entry Count Bind");Entry(Long(a,"Entry",0),Long(a,"Count",0),Role(role,pk),EconomyCompartment.GloryPending,pk+"/"+n++,GrantFingerprint(Long(a,"Bind",0)),source);}}
+    int n=0;foreach(JsonElement a in Elements(item.Value)){Fields(a,"Entry Count Bind");Entry(Long(a,"Entry",0),Long(a,"Count",0),Role(role,pk),EconomyCompartment.TerritoryPending,pk+"/"+n++,GrantFingerprint(Long(a,"Bind",0)),source);}}
   }
   internal void ReadTerritory() {
    ScanJsonEvidence("territory_wars","id","state",(key,state)=>DecodeWarsWorld(state,key,false));

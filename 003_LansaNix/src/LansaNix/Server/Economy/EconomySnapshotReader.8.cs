@@ -5,7 +5,6 @@ using System.Text.Json;
 using Microsoft.Data.Sqlite;
 using Google.Protobuf;
 using LansaNix.Panel;
-using LansaNix.Server.Auto;
 using LansaNix.Server.Game;
 
 namespace LansaNix.Server.Economy;
@@ -14,41 +13,6 @@ public static partial class EconomySnapshotReader
 {
     private sealed partial class State
     {
-        public void ReadInventory(SqliteService sqlite)
-        {
-            using var cmd = sqlite.CreateCommand();
-            // Rows are ordered by the raw bytes of the three metadata columns, then id, so items
-            // with identical metadata come out next to each other and the read order stays the
-            // same between runs.
-            cmd.CommandText = "SELECT role_id,id,count,template_id,pack,sort,grid,attrs,enchantments,string_attrs,bind_type,bind_expire,is_locked FROM items WHERE role_id>0 ORDER BY COALESCE(CAST(attrs AS BLOB),x''), COALESCE(CAST(enchantments AS BLOB),x''), COALESCE(CAST(string_attrs AS BLOB),x''), id";
-            using var r = cmd.ExecuteReader();
-            while (r.Read())
-            {
-                var guid = SqlLong(r, 1); var role = SqlLong(r, 0); var key = $"inventory/role/{role}/{(Base36)guid}";
-                // Size is measured before Guard runs, so a row whose validation fails still counts
-                // toward the items table size.
-                Measure("items", BlobLength(r,7)+BlobLength(r,8)+BlobLength(r,9), true);
-                Guard(key, () => {
-                    var stack=SqlLong(r,2); var template=SqlLong(r,3); var pack=SqlLong(r,4); var sort=SqlLong(r,5); var grid=SqlLong(r,6); var bind=SqlLong(r,10); var expire=SqlLong(r,11); var locked=SqlLong(r,12);
-                    // Stack must be at least one, while pack, sort, bind type and bind expiry may
-                    // be zero; is_locked accepts only 0 or 1.
-                    if(guid<=0||role<=0||stack<=0||pack<0||sort<0||bind<0||expire<0||locked is not 0 and not 1) throw new FormatException("Invalid inventory identity/location or binding.");
-                    var extras=new Dictionary<string,JsonElement>();
-                    // A metadata column that is NULL normalises to an empty string, so an absent
-                    // column and an empty object hash differently ("" versus "{}").
-                    string Norm(string name)=>extras.TryGetValue(name,out var element)?element.GetRawText():"";
-                    // Each non-null metadata column must parse as a JSON object; a top-level array
-                    // or scalar is rejected as corrupt. Root elements are cloned because the
-                    // document is disposed at the end of the using block.
-                    foreach(var extra in new[]{(7,"Attrs"),(8,"Enchantments"),(9,"StringAttrs")}){if(!r.IsDBNull(extra.Item1)) using(var doc=Json(SqlText(r,extra.Item1))){ if(doc.RootElement.ValueKind!=JsonValueKind.Object) throw new JsonException("Invalid item metadata."); extras.Add(extra.Item2,doc.RootElement.Clone());}}
-                    // The mechanics hash covers the metadata and the binding fields but leaves out
-                    // the location fields, so two items that differ only in pack, grid or sort
-                    // give the same hash.
-                    string mechanics=Hash($"Attrs={Norm("Attrs")}|StringAttrs={Norm("StringAttrs")}|Enchantments={Norm("Enchantments")}|BindType={bind}|BindExpire={expire}|IsLocked={locked}");
-                    Entry(stack,template,Role(role,key),EconomyCompartment.Inventory,$"{key}/pack-{pack}/grid-{grid}/sort-{sort}",mechanics,"",Id(guid));});
-            }
-        }
-
         public void ReadMarket(SqliteService sqlite)
         {
             using var cmd = sqlite.CreateCommand();
@@ -165,7 +129,7 @@ public static partial class EconomySnapshotReader
         }
         public void ReadFestival(SqliteService sqlite)
         {
-            using var cmd=sqlite.CreateCommand();cmd.CommandText="SELECT cycle,data FROM festival_round ORDER BY cycle";using var r=cmd.ExecuteReader();
+            using var cmd=sqlite.CreateCommand();cmd.CommandText="SELECT cycle,state FROM festival_round ORDER BY cycle";using var r=cmd.ExecuteReader();
             while(r.Read())
             {
                 long cycle=SqlLong(r,0); string key=$"festival_round/{Id(cycle)}"; var blob=SqlBlob(r,1); Measure("festival_round",blob.Length,true);
@@ -178,7 +142,7 @@ public static partial class EconomySnapshotReader
 
         public void ReadActivityEves(SqliteService sqlite)
         {
-            using var cmd=sqlite.CreateCommand();cmd.CommandText="SELECT game_id,season_id,data FROM activity_eve_global ORDER BY game_id,season_id";using var r=cmd.ExecuteReader();
+            using var cmd=sqlite.CreateCommand();cmd.CommandText="SELECT activity_id,cycle_start,blob FROM activity_eve_global ORDER BY activity_id,cycle_start";using var r=cmd.ExecuteReader();
             while(r.Read())
             {
                 // An invalid game or season id throws outside Guard, so it stops the whole read

@@ -73,8 +73,7 @@ public static partial class EconomySnapshotReader
         }
         private void ReadGuilds(SqliteConnection connection)
         {
-            using SqliteCommand command = connection.CreateCommand();
-            command.CommandText = "SELECT guild_id,data FROM guild";
+            using SqliteCommand command = Command("SELECT id,state FROM guild");
             using SqliteDataReader r = command.ExecuteReader();
             while (r.Read())
             {
@@ -113,8 +112,7 @@ public static partial class EconomySnapshotReader
 
         private void ReadGuildRecoveries(SqliteConnection connection)
         {
-            using SqliteCommand command = connection.CreateCommand();
-            command.CommandText = "SELECT guild_id,data,dead FROM guild_recovery";
+            using SqliteCommand command = Command("SELECT guild_id,state,created_ms FROM guild_recovery");
             using SqliteDataReader r = command.ExecuteReader();
             while (r.Read())
             {
@@ -126,7 +124,7 @@ public static partial class EconomySnapshotReader
                 {
                     // Recovery rows must be read after ReadGuilds has filled _guilds, or a live
                     // guild would pass this check. The row is rejected when the id is not
-                    // positive, the guild still exists, the id repeats, or dead is not positive.
+                    // positive, the guild still exists, the id repeats, or created_ms is not positive.
                     if (id <= 0 || _guilds.Contains(id) || !_recoveredGuilds.Add(id) || SqlLong(r, 2) <= 0) throw new FormatException("Invalid or live guild recovery identity.");
                     using JsonDocument document = Json(bytes);
                     var j = document.RootElement;
@@ -151,8 +149,7 @@ public static partial class EconomySnapshotReader
         }
         private void ReadCaravans(SqliteConnection connection)
         {
-            using SqliteCommand command = connection.CreateCommand();
-            command.CommandText = "SELECT role_id,data FROM guild_caravan_member";
+            using SqliteCommand command = Command("SELECT role_id,state FROM guild_caravan_member");
             using SqliteDataReader r = command.ExecuteReader();
             while (r.Read())
             {
@@ -184,17 +181,6 @@ public static partial class EconomySnapshotReader
                 // Only a JSON object at the root reaches decode. Arrays and scalars fail inside
                 // Guard.
                 Guard(key, () => { using JsonDocument d = Json(bytes); if (d.RootElement.ValueKind != JsonValueKind.Object) throw new JsonException("Expected JSON object."); decode(key, d.RootElement); });
-            }
-        }
-
-        private void DecodeStructuredRoleFamilies(long role, byte[] bytes)
-        {
-            // Each envelope column is guarded separately, so one bad column does not hide the
-            // others for the same role.
-            RoleEnvelope envelope = RoleCodec.DecodeEnvelope(bytes, false, _settings.MaxDecodedProtobufBytes, _settings.MaxProtobufDepth, _settings);
-            foreach ((string column, byte[] blob) in RoleCodec.Envelopes(envelope))
-            {
-                Guard($"role/{role}/{column}", () => DecodeRoleBlob(column, blob, role, $"role/{role}/{column}"));
             }
         }
     }
