@@ -1,13 +1,6 @@
-using Happyengine.Base;
 using HappyEngine.Base;
-using Happyengine.Event;
-using Happyengine.Network;
-using Happyengine.Network.Protocol;
-using I_ClientPublic;
-using MapBaseDefine;
 using Newtonsoft.Json;
 using Obf_R;
-using RO3;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
