@@ -1,6 +1,4 @@
 using System.Text.Json.Nodes;
-using LansaNix.Panel.Accounts;
-using LansaNix.Panel.Monsters;
 
 namespace LansaNix.Panel;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Extensions.Logging;
-using LansaNix.Core;
-using LansaNix.Core.Inventory;
-using LansaNix.Core.State;
 
 namespace LansaNix.Panel;
 

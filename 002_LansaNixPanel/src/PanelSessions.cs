@@ -163,7 +163,7 @@ internal sealed class PanelSessions(TimeProvider clock, TimeSpan idle)
     /// <summary>
     /// What an account is signed in on right now -- the panel's own device list.
     /// </summary>
-    public IReadOnlyList<Info> List(string account, string? current)
+    public IReadOnlyList<Info> List(string account, string? current = null)
     {
         var now = clock.GetUtcNow();
         var list = new List<Info>();

@@ -4,7 +4,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
-using LansaNix.Game;
 using Net.Codecrete.QrCodeGenerator;
 
 namespace LansaNix.Panel;
@@ -578,8 +577,8 @@ public sealed partial class PanelSite
 
         Get("/api/admin/gift-codes", Access.Gm, async _ => Reply.Ok(new { codes = await _tools.GiftCodesAsync() })),
         Post("/api/admin/gift-codes", Access.Gm, CreateGiftCodesAsync),
-        Post("/api/admin/gift-codes/{}/disable", Access.Gm, call => SetGiftCodeAsync(call, disable: true)),
-        Post("/api/admin/gift-codes/{}/enable", Access.Gm, call => SetGiftCodeAsync(call, disable: false)),
+        Post("/api/admin/gift-codes/{}/disable", Access.Gm, call => SetGiftCodeAsync(call, disabled: true)),
+        Post("/api/admin/gift-codes/{}/enable", Access.Gm, call => SetGiftCodeAsync(call, disabled: false)),
 
         Post("/api/admin/gm", Access.Gm, RunGmAsync),
         Get("/api/admin/gm/history", Access.Gm, async call =>

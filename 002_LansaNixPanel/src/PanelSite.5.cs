@@ -85,5 +85,4 @@ public sealed partial class PanelSite
 
     /// <summary>A support report's outcome and assignment from the admin view.</summary>
     internal sealed record ReportForm(string Status, string Assignee, string Note);
-    internal sealed partial record CodeForm(string Challenge, string Code);
 }

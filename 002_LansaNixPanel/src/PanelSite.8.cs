@@ -49,7 +49,7 @@ public sealed partial class PanelSite
                     {
                         challenge = true,
                         challengeToken = _sessions.Challenge(email),
-                        csrf = ExpectedCsrf(call.Context)
+                        csrf = ExpectedCsrf(call.Context, call.SessionId)
                     });
                 }
                 else

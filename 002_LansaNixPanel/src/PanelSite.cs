@@ -264,6 +264,7 @@ public sealed partial class PanelSite
         return Reply.Ok(SessionBody(account, role, _sessions.Csrf("session", sessionId)));
     }
 
+#if false // kept out: an earlier copy; LoginAsync in PanelSite.8.cs (with the second factor) is the one compiled
     private async Task<Reply> LoginAsync(Call call)
     {
         var form = await BodyAsync<Credentials>(call);
@@ -279,6 +280,7 @@ public sealed partial class PanelSite
 
         return await SignInAsync(call, account);
     }
+#endif
 
     private Task<Reply> LogoutAsync(Call call)
     {
@@ -361,6 +363,7 @@ public sealed partial class PanelSite
       : password.Length > PasswordMax ? $"A password has at most {PasswordMax} characters."
       : null;
 
+#if false // kept out: an earlier copy; ChangePasswordAsync in PanelSite.7.cs is the one compiled
     private async Task<Reply> ChangePasswordAsync(Call call)
     {
         var form = await BodyAsync<PasswordChange>(call);
@@ -384,6 +387,7 @@ public sealed partial class PanelSite
         LogPasswordChanged(_log, call.Account);
         return Reply.Ok(new { changed = true });
     }
+#endif
 
     /// <summary>The public face of the game, for anyone visiting.</summary>
     private async Task<Reply> StatusAsync(Call call)
@@ -405,7 +409,7 @@ public sealed partial class PanelSite
             characters = counts.Characters,
 
             started = info.StartedUtc,
-            uptime = (long)Math.Max(0, (_clock.GetUtcNow() - info.StartedUtc).TotalSeconds),
+            uptimeSeconds = (long)Math.Max(0, (_clock.GetUtcNow() - info.StartedUtc).TotalSeconds),
         });
     }
 

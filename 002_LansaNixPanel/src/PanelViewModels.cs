@@ -2,9 +2,6 @@ using System.Collections.Generic;
 
 namespace LansaNix.Panel;
 
-/// <summary>맵 이동 콤보의 맵 하나와 그 맵의 접속자 수.</summary>
-public sealed record PanelMapCount(string Map, int Players);
-
 /// <summary>드롭다운 옵션 하나 (예: 아이템 종류/등급).</summary>
 public sealed record PanelOption(long Id, string Name);
 
