@@ -25,8 +25,8 @@ public sealed partial class PanelBackend : IPanelBackend
                         var sources = this.MountItems();
                         // Only wardrobe rows of type 6 are mount looks; if several share a
                         // SystemId, the first one wins, so duplicates never throw in ToDictionary.
-                        var looks = Data.Config.WardRobeConfig.All(this.suc).Where(w => w.Type == 6L).GroupBy(w => w.SystemId).ToDictionary(g => g.Key, g => g.First());
-                        IReadOnlyList<PanelMount> result = [.. Data.Config.MountsConfig.All(this.suc).Select(m =>
+                        var looks = Data.Config.WardRobeConfig.All(this._gameData).Where(w => w.Type == 6L).GroupBy(w => w.SystemId).ToDictionary(g => g.Key, g => g.First());
+                        IReadOnlyList<PanelMount> result = [.. Data.Config.MountsConfig.All(this._gameData).Select(m =>
                         {
                             var item = sources.GetValueOrDefault(m.Id) ?? new List<PanelMountSource>();
                             var look = looks.TryGetValue(m.Id, out var l);
@@ -55,7 +55,7 @@ public sealed partial class PanelBackend : IPanelBackend
     private Dictionary<long, List<PanelMountSource>> MountItems()
     {
         var result = new Dictionary<long, List<PanelMountSource>>();
-        foreach (var item in Data.Config.ItemConfig.All(this.suc))
+        foreach (var item in Data.Config.ItemConfig.All(this._gameData))
         {
             if (item.UseEffect is { ValueKind: JsonValueKind.Array } effects)
             {
@@ -118,13 +118,13 @@ public sealed partial class PanelBackend : IPanelBackend
         {
             return null;
         }
-        var titleConfig = Data.Config.TitleConfig.Get(this.suc, id);
+        var titleConfig = Data.Config.TitleConfig.Get(this._gameData, id);
         if (!titleConfig.HasValue)
         {
             return null;
         }
         t = titleConfig.GetValueOrDefault();
-        return new PanelTitle(id, this.suc.TextOf(t.TitleName), this.Image("titles", t.SmallIcon), (int)t.TitleLev);
+        return new PanelTitle(id, this._gameData.TextOf(t.TitleName), this.Image("titles", t.SmallIcon), (int)t.TitleLev);
     }
 
     private PanelAchievements? Achievements(byte[]? blob)
@@ -136,13 +136,13 @@ public sealed partial class PanelBackend : IPanelBackend
         var info = DBRoleAchievementInfo.Parser.ParseFrom(blob);
         // Key 0 holds the overall achievement level; positive keys are per-category levels.
         var global = info.AchievementLevelInfo.GetValueOrDefault(0L);
-        var level = Data.Config.AchievementLevel.All(this.suc).FirstOrDefault(l => l.Level == (global?.Level ?? 0));
+        var level = Data.Config.AchievementLevel.All(this._gameData).FirstOrDefault(l => l.Level == (global?.Level ?? 0));
         var types = info.AchievementLevelInfo.Where(t => t.Key > 0L).OrderBy(t => t.Key).Select(t => this.AchievementTypeOf(t.Key, t.Value)).ToList();
         // Any non-zero status counts as done; only the eight newest by stamp are detailed.
         var done = info.Infos.Values.Where(a => a.Status != 0).ToList();
         var recent = done.OrderByDescending(a => a.Stamptime).Take(8).Select(achievement =>
         {
-            var config = Data.Config.AchievementConfig.Get(this.suc, achievement.AchieveId);
+            var config = Data.Config.AchievementConfig.Get(this._gameData, achievement.AchieveId);
             if (!config.HasValue)
             {
                 // Achievements missing from config still list with a placeholder name and zero
@@ -150,11 +150,11 @@ public sealed partial class PanelBackend : IPanelBackend
                 return new PanelAchievement(achievement.AchieveId, "Achievement " + achievement.AchieveId.ToString(CultureInfo.InvariantCulture), "", 0L, Stamp(achievement.Stamptime));
             }
             var a = config.GetValueOrDefault();
-            return new PanelAchievement(achievement.AchieveId, this.suc.TextOf(a.Name), this.suc.TextOf(a.Desc), a.Point, Stamp(achievement.Stamptime));
+            return new PanelAchievement(achievement.AchieveId, this._gameData.TextOf(a.Name), this._gameData.TextOf(a.Desc), a.Point, Stamp(achievement.Stamptime));
         }).ToList();
         // A default level row has an Undefined Row, which marks "no matching config" and yields
         // empty name and icon.
-        return new PanelAchievements(global?.Level ?? 0, level.Row.ValueKind == JsonValueKind.Undefined ? "" : this.suc.TextOf(level.Name), level.Row.ValueKind == JsonValueKind.Undefined ? "" : this.Image("achievements", level.Icon), global?.Point ?? 0L, done.Count, Data.Config.AchievementConfig.All(this.suc).Count(), types, recent);
+        return new PanelAchievements(global?.Level ?? 0, level.Row.ValueKind == JsonValueKind.Undefined ? "" : this._gameData.TextOf(level.Name), level.Row.ValueKind == JsonValueKind.Undefined ? "" : this.Image("achievements", level.Icon), global?.Point ?? 0L, done.Count, Data.Config.AchievementConfig.All(this._gameData).Count(), types, recent);
     }
 
     /// <summary>
@@ -164,18 +164,18 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private PanelAchievementType AchievementTypeOf(long type, Romsg.AchievementLevelInfo level)
     {
-        var rows = Data.Config.AchievementType.All(this.suc).Where(r => r.TypeId == type).OrderBy(r => r.Level).ToList();
+        var rows = Data.Config.AchievementType.All(this._gameData).Where(r => r.TypeId == type).OrderBy(r => r.Level).ToList();
         var first = rows.FirstOrDefault();
         // The reached row is the highest configured level not above the player's level; below the
         // first row it stays default and the level name is empty.
         var reached = rows.LastOrDefault(r => r.Level <= level.Level);
         var known = first.Row.ValueKind != JsonValueKind.Undefined;
-        var name = known ? this.suc.TextOf(first.Name) : "";
+        var name = known ? this._gameData.TextOf(first.Name) : "";
         if (name.Length == 0)
         {
             name = "Category " + type.ToString(CultureInfo.InvariantCulture);
         }
-        return new PanelAchievementType(type, name, reached.Row.ValueKind != JsonValueKind.Undefined ? LevelName(name, this.suc.TextOf(reached.LevelName)) : "", level.Level, level.Point, known ? this.Image("achievements", first.Icon) : "");
+        return new PanelAchievementType(type, name, reached.Row.ValueKind != JsonValueKind.Undefined ? LevelName(name, this._gameData.TextOf(reached.LevelName)) : "", level.Level, level.Point, known ? this.Image("achievements", first.Icon) : "");
     }
 
     /// <summary>
@@ -216,7 +216,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     public async Task<IReadOnlyList<PanelGuildSummary>> GuildsAsync()
     {
-        var guilds = await this.stz.ReadAsync<List<GuildStore.State>>(new GuildReadPlan(GuildReadKind.List, 0L, ""));
+        var guilds = await this._accounts.ReadAsync<List<GuildStore.State>>(new GuildReadPlan(GuildReadKind.List, 0L, ""));
         var map = await this.TerritoryAsync();
         var league = await this.LeagueAsync();
         return [.. guilds.Select(g => this.GuildSummary(g, map, league)).OrderByDescending(g => g.Prestige).ThenBy(g => g.Guild.Name, StringComparer.OrdinalIgnoreCase)];
@@ -238,11 +238,11 @@ public sealed partial class PanelBackend : IPanelBackend
         var positions = new List<PanelRankPosition>();
         foreach (var (info, board) in BoardList.Where(b => b.Item1.Guild))
         {
-            var rank = await this.sua.RankOfAsync(board, id);
+            var rank = await this._ranks.RankOfAsync(board, id);
             // Only top-100 positions are reported; rank 0 or below means not ranked.
             if (rank > 0 && rank <= 100)
             {
-                var top = await this.sua.TopAsync(board, rank);
+                var top = await this._ranks.TopAsync(board, rank);
                 // If the top list is shorter than the rank, the score falls back to 0 instead of
                 // indexing past the end.
                 positions.Add(new PanelRankPosition(info.Id, info.Title, rank, top.Count >= rank ? top[rank - 1].Item2 : 0L, info.Score));
@@ -253,7 +253,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private async Task<GuildLeagueService.LeagueState?> LeagueAsync()
     {
-        var blob = await this.stz.ReadAsync<byte[]>(new TerritoryRealmReadPlan(RealmStateKind.GuildLeague));
+        var blob = await this._accounts.ReadAsync<byte[]>(new TerritoryRealmReadPlan(RealmStateKind.GuildLeague));
         try
         {
             // An empty or unreadable league state yields null, so summaries show no tier rather
@@ -268,8 +268,8 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private string TierName(int tier)
     {
-        var rank = Data.Config.GuildLeagueRankConfig.All(this.suc).FirstOrDefault(r => r.Rank == tier);
-        if (rank.Row.ValueKind == JsonValueKind.Object && this.suc.TextOf(rank.Name) is { Length: > 0 } name)
+        var rank = Data.Config.GuildLeagueRankConfig.All(this._gameData).FirstOrDefault(r => r.Rank == tier);
+        if (rank.Row.ValueKind == JsonValueKind.Object && this._gameData.TextOf(rank.Name) is { Length: > 0 } name)
         {
             return name;
         }
@@ -289,7 +289,7 @@ public sealed partial class PanelBackend : IPanelBackend
         {
             return "";
         }
-        var guildIconConfig = Data.Config.GuildIconConfig.Get(this.suc, id);
+        var guildIconConfig = Data.Config.GuildIconConfig.Get(this._gameData, id);
         if (!guildIconConfig.HasValue)
         {
             return "";

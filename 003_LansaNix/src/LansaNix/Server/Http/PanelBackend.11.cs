@@ -13,11 +13,11 @@ public sealed partial class PanelBackend : IPanelBackend {
 /// <summary>
 /// Falls back to "Leader" for position 1 and "Member" for any other when no name is configured.
 /// </summary>
-string PositionName(int official){var configured=GuildPositionConfig.Get(suc,official);var name=configured is not{} cfg?null:suc.TextOf(cfg.Name);return string.IsNullOrEmpty(name)?(official==1?"Leader":"Member"):name;}
+string PositionName(int official){var configured=GuildPositionConfig.Get(_gameData,official);var name=configured is not{} cfg?null:_gameData.TextOf(cfg.Name);return string.IsNullOrEmpty(name)?(official==1?"Leader":"Member"):name;}
 /// <summary>
 /// Positions without config sort last.
 /// </summary>
-long PositionSort(int official){var ord=GuildPositionConfig.Get(suc,official);return ord?.ShowSort??long.MaxValue;}
+long PositionSort(int official){var ord=GuildPositionConfig.Get(_gameData,official);return ord?.ShowSort??long.MaxValue;}
 public async Task<IReadOnlyList<PanelClassSummary>> ClassesAsync() {
 var results=new List<PanelClassSummary>();
 results.AddRange((await SkillIndexAsync()).Classes.Values.OrderBy(c=>c.Id));
@@ -25,7 +25,7 @@ return new PanelList<PanelClassSummary>(results);
 }
 public async Task<PanelClassDetail?> ClassAsync(long id) {
 var index=await SkillIndexAsync();
-if(!index.Classes.TryGetValue(id,out var viewer) || JobConfig.Get(suc,id) is not{} job) return null;
+if(!index.Classes.TryGetValue(id,out var viewer) || JobConfig.Get(_gameData,id) is not{} job) return null;
 // Walks the parent chain, inserting at the front so the root comes first. The cap of 8 entries
 // ends the loop if the chain cycles.
 var path=new List<PanelClassSummary>();long current=id;while(index.Classes.TryGetValue(current,out var c) && path.Count<8){path.Insert(0,c);current=c.ParentId;}
@@ -71,16 +71,16 @@ Task<SkillIndex> SkillIndexAsync()=>CachedAsync<SkillIndex>("skills",()=>Task.Fr
 /// <summary>
 /// Only mode 0 rows are used. Levels below 1 count as 1, and duplicate levels keep the first row.
 /// </summary>
-SkillIndex BuildSkillIndex(){var byMode=SkillConfig.All(suc).Where(r=>r.Mode==0&&r.SkillId>0);var groups=new Dictionary<long,SortedDictionary<int,SkillConfig>>();foreach(var r in byMode){if(!groups.TryGetValue(r.SkillId,out var levels))groups[r.SkillId]=levels=new();levels.TryAdd((int)Math.Max(1,r.Level),r);}
+SkillIndex BuildSkillIndex(){var byMode=SkillConfig.All(_gameData).Where(r=>r.Mode==0&&r.SkillId>0);var groups=new Dictionary<long,SortedDictionary<int,SkillConfig>>();foreach(var r in byMode){if(!groups.TryGetValue(r.SkillId,out var levels))groups[r.SkillId]=levels=new();levels.TryAdd((int)Math.Max(1,r.Level),r);}
 // A skill listed by several jobs belongs to the first job enumerated.
-var trees=new Dictionary<long,List<(int,int,long)>>();var owner=new Dictionary<long,long>();foreach(var j in JobConfig.All(suc)){var cells=TreeCells(j.Id);if(cells.Count==0)continue;trees[j.Id]=cells;foreach(var c in cells)owner.TryAdd(c.Skill,j.Id);}
+var trees=new Dictionary<long,List<(int,int,long)>>();var owner=new Dictionary<long,long>();foreach(var j in JobConfig.All(_gameData)){var cells=TreeCells(j.Id);if(cells.Count==0)continue;trees[j.Id]=cells;foreach(var c in cells)owner.TryAdd(c.Skill,j.Id);}
 // Classes without a tree are left out, except Novice.
-var classes=JobConfig.All(suc).Where(j=>trees.ContainsKey(j.Id)||j.Id==Novice).ToDictionary(j=>j.Id,j=>new PanelClassSummary(j.Id,ClassName(j.Id),ClassIcon(j.Id),(int)j.JobRank,j.ParentId,trees.GetValueOrDefault(j.Id)?.Count??0));
+var classes=JobConfig.All(_gameData).Where(j=>trees.ContainsKey(j.Id)||j.Id==Novice).ToDictionary(j=>j.Id,j=>new PanelClassSummary(j.Id,ClassName(j.Id),ClassIcon(j.Id),(int)j.JobRank,j.ParentId,trees.GetValueOrDefault(j.Id)?.Count??0));
 // A replacement skill takes the owner of the skill it replaces, unless it already has one.
-foreach(var rep in JobConfig.All(suc).SelectMany(j=>j.SkillReplace).Where(r=>r.Length>=2)){if(owner.TryGetValue(rep[0],out var jobId))owner.TryAdd(rep[1],jobId);}
+foreach(var rep in JobConfig.All(_gameData).SelectMany(j=>j.SkillReplace).Where(r=>r.Length>=2)){if(owner.TryGetValue(rep[0],out var jobId))owner.TryAdd(rep[1],jobId);}
 return new SkillIndex(groups,classes,trees.ToDictionary(t=>t.Key,t=>t.Value),owner);}
 List<(int Column,int Row,long Skill)> TreeCells(long job)
-{var cells=new List<(int,int,long)>();for(var row=1;row<=10;row++){var tree=SkillTreeConfig.Get(suc,job+row);
+{var cells=new List<(int,int,long)>();for(var row=1;row<=10;row++){var tree=SkillTreeConfig.Get(_gameData,job+row);
 if(tree is not{} t)break;
 var xs=new[]{t.X1,t.X2,t.X3,t.X4,t.X5,t.X6,t.X7};
 // On the Novice first row the filled skills are centred: with 3 skills the offset is (7-3)/2 = 2,

@@ -17,16 +17,16 @@ public sealed partial class PanelBackend : IPanelBackend
 {
     public async Task<PanelSuspicionReport> SuspicionAsync(int? windowHours, bool duplication)
     {
-        var alerts = sty.Value.AntiCheat.Alerts;
+        var alerts = _options.Value.AntiCheat.Alerts;
         // The window is held to 1 to 720 hours; a null request uses the configured default.
         var hours = Math.Clamp(windowHours ?? alerts.WindowHours, 1, 720);
         // Flushed first so counts still held in memory are in the rows read next.
-        await sus.FlushAsync();
-        var from = suj.GetUtcNow().ToUnixTimeMilliseconds() - hours * HourMs;
+        await _cheats.FlushAsync();
+        var from = _time.GetUtcNow().ToUnixTimeMilliseconds() - hours * HourMs;
         // Refusals are read by hour bucket, so the window starts at the whole hour containing
         // from.
-        var refusals = await stz.ReadAsync<List<Persistence.AntiCheatRefusalRow>>(new Persistence.AntiCheatRefusalsRead(from / HourMs, null));
-        var gains = await stz.ReadAsync<List<Persistence.AntiCheatGainRow>>(new Persistence.AntiCheatGainsRead(from, from / HourMs, 1));
+        var refusals = await _accounts.ReadAsync<List<Persistence.AntiCheatRefusalRow>>(new Persistence.AntiCheatRefusalsRead(from / HourMs, null));
+        var gains = await _accounts.ReadAsync<List<Persistence.AntiCheatGainRow>>(new Persistence.AntiCheatGainsRead(from, from / HourMs, 1));
         var rows = RefusalRows(refusals, alerts.Refusals);
         var zeny = Median(gains.Select(g => g.Zeny));
         var items = Median(gains.Select(g => g.Items));
@@ -88,7 +88,7 @@ public sealed partial class PanelBackend : IPanelBackend
         Task<PanelTerritoryMap> t;
         lock (_gate)
         {
-            var now = suj.GetUtcNow();
+            var now = _time.GetUtcNow();
             // A faulted or cancelled map is rebuilt at once; a finished one is reused until
             // OnlineTtl passes, and one still running is shared so concurrent callers do not start
             // a second build.
@@ -108,7 +108,7 @@ public sealed partial class PanelBackend : IPanelBackend
         TerritoryWarsService.PanelView view;
         try
         {
-            view = await sud.InvokeAsync(async () => { var p = await sud.Worlds.Primary(); return p.Territory.View(); });
+            view = await _loop.InvokeAsync(async () => { var p = await _loop.Worlds.Primary(); return p.Territory.View(); });
         }
         catch (OperationCanceledException)
         {
@@ -116,8 +116,8 @@ public sealed partial class PanelBackend : IPanelBackend
             // still be returned.
             view = EmptyTerritory();
         }
-        var guilds = (await stz.ReadAsync<List<GuildStore.State>>(new Persistence.GuildReadPlan(Persistence.GuildReadKind.List, 0, ""))).ToDictionary(g => g.Id);
-        var zones = Data.Config.GVGWarZoneConfig.All(suc).OrderBy(z => z.Type).ThenBy(z => z.Id).Select(zone => new PanelZone(
+        var guilds = (await _accounts.ReadAsync<List<GuildStore.State>>(new Persistence.GuildReadPlan(Persistence.GuildReadKind.List, 0, ""))).ToDictionary(g => g.Id);
+        var zones = Data.Config.GVGWarZoneConfig.All(_gameData).OrderBy(z => z.Type).ThenBy(z => z.Id).Select(zone => new PanelZone(
             zone.Id,
             ZoneName(zone),
             ZoneKind(zone.Type),
@@ -129,7 +129,7 @@ public sealed partial class PanelBackend : IPanelBackend
             ? new(Seconds(open), Seconds(close), open <= view.Now && view.Now < close)
             : null;
         // Cities with no siege config are left out of the castle list.
-        var castles = view.Cities.Where(c => Data.Config.SiegeConfig.Get(suc, c.City) != null)
+        var castles = view.Cities.Where(c => Data.Config.SiegeConfig.Get(_gameData, c.City) != null)
             .Select(c => Castle(c, window, id => Guild(id, guilds))).ToList();
         var index = view.Stages.ToList().FindIndex(s => s == view.Current);
         // With no current stage found, the search starts from the first stage.
@@ -144,15 +144,15 @@ public sealed partial class PanelBackend : IPanelBackend
         new(0, 0, 0, 0, 0, 0), [], 0, new Dictionary<int, long>(), [], null, []);
     private PanelCastle Castle(TerritoryWarsService.PanelSiegeCity c, PanelSiegeWindow? window, Func<long, PanelGuildRef> guild)
     {
-        var config = Data.Config.SiegeConfig.Get(suc, c.City);
-        var name = config is { CityName: var n } && suc.TextOf(n) is { Length: > 0 } s ? s : "City " + c.City.ToString(CultureInfo.InvariantCulture);
+        var config = Data.Config.SiegeConfig.Get(_gameData, c.City);
+        var name = config is { CityName: var n } && _gameData.TextOf(n) is { Length: > 0 } s ? s : "City " + c.City.ToString(CultureInfo.InvariantCulture);
         var kind = config is { CityType: 1 } ? "Main city" : "Prefecture";
         // A settled city shows Over even while the siege window is open.
         var status = c.Settled ? "Over" : window?.Running == true ? "Fighting" : "Not open";
         var stage = c.Stage >= 0 && c.Stage < SiegeStages.Length ? SiegeStages[c.Stage] : "";
         return new PanelCastle(c.City, name, kind, c.Zone, guild(c.Defense), guild(c.Attack), status, stage, guild(c.Winner));
     }
-    private string ZoneName(GVGWarZoneConfig zone) => suc.TextOf(zone.Name) is { Length: > 0 } name ? name : ZoneKind(zone.Type) + " " + zone.Id.ToString(CultureInfo.InvariantCulture);
+    private string ZoneName(GVGWarZoneConfig zone) => _gameData.TextOf(zone.Name) is { Length: > 0 } name ? name : ZoneKind(zone.Type) + " " + zone.Id.ToString(CultureInfo.InvariantCulture);
     private static string ZoneKind(long type) => type > 0 && type < ZoneKinds.Length ? ZoneKinds[type] : "Zone";
     private static DateTimeOffset Seconds(long epoch) => DateTimeOffset.FromUnixTimeSeconds(epoch);
 }

@@ -51,7 +51,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // independent: ["5","<a>","x"] gives tag 1 "<a>" and extra 1 "x".
         var tags = raw.Skip(1).Where(IsTag).ToList();
         var extras = raw.Skip(1).Where(v => !IsTag(v)).ToList();
-        var text = suc.Text(key);
+        var text = _gameData.Text(key);
         text = Placeholder().Replace(text, match =>
         {
             // "@" takes the n-th non-tag parameter, "^" the n-th tag parameter, and "$" the n-th
@@ -125,8 +125,8 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         string Signed(double x, string format) => (x >= 0 ? "+" : "") + x.ToString(format, CultureInfo.InvariantCulture);
 
-        var def = AttributeConfig.Get(suc, attribute);
-        var name = def is { NameEquip: [var namePrefix, ..] } && suc.Text(namePrefix) is { Length: > 0 } line ? line : AttributeName(attribute);
+        var def = AttributeConfig.Get(_gameData, attribute);
+        var name = def is { NameEquip: [var namePrefix, ..] } && _gameData.Text(namePrefix) is { Length: > 0 } line ? line : AttributeName(attribute);
         // The raw value is rounded up before any sign flip or scaling, so 12.1 becomes 13 and
         // display type 1 then shows -13.
         var amount = Math.Ceiling(value);
@@ -150,7 +150,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private List<List<LansaNix.Panel.PanelRun>> EffectLines(long effectId)
     {
-        if (SpecialEffectConfig.Get(suc, effectId) is not { } effect)
+        if (SpecialEffectConfig.Get(_gameData, effectId) is not { } effect)
             return [];
         if (effect.IsOtherDesc != 1)
             return Lines(Trans(effect.EffectDesc, effect.DescData));
@@ -165,8 +165,8 @@ public sealed partial class PanelBackend : IPanelBackend
     private List<LansaNix.Panel.PanelRun> OpRuns(long[] op, SpecialEffectConfig effect) => op switch
     {
         [1, var attribute, var value, ..] => AttributeRuns(attribute, value),
-        [2, var buff, ..] when BuffConfig.Get(suc, buff) is { } b => Trans(b.Description, b.DescData),
-        [3, var skill, ..] when SkillConfig.Get(suc, skill) is { } s => Trans(s.Description, s.DescData),
+        [2, var buff, ..] when BuffConfig.Get(_gameData, buff) is { } b => Trans(b.Description, b.DescData),
+        [3, var skill, ..] when SkillConfig.Get(_gameData, skill) is { } s => Trans(s.Description, s.DescData),
         _ => Trans(effect.EffectDesc, effect.DescData)
     };
 
@@ -184,7 +184,7 @@ public sealed partial class PanelBackend : IPanelBackend
         return (T)await task;
     }
 
-    private PanelAmount Amount(long item, long count) => ItemConfig.Get(suc, item) is not { } cfg ? new(item, $"Item {item}", 1, "", count) :
+    private PanelAmount Amount(long item, long count) => ItemConfig.Get(_gameData, item) is not { } cfg ? new(item, $"Item {item}", 1, "", count) :
         new(item, Name(cfg.Name) is { Length: > 0 } text ? text : $"Item {item}", (int)cfg.Quality, ItemIcon(cfg), count);
 
     private List<PanelAmount> Amounts(IEnumerable<long[]> pairs) => pairs.Where(p => p.Length >= 2 && p[0] > 0)
@@ -211,7 +211,7 @@ public sealed partial class PanelBackend : IPanelBackend
         return Task.FromResult<PanelShop?>(new(ShopSummary(shop, result), result));
     }
 
-    private IEnumerable<ShopConfig> Shops() => ShopConfig.All(suc).Where(s => s.ShopType != 8).GroupBy(s => s.ClassId)
+    private IEnumerable<ShopConfig> Shops() => ShopConfig.All(_gameData).Where(s => s.ShopType != 8).GroupBy(s => s.ClassId)
         .Select(g => g.First());
 
     private PanelShopSummary ShopSummary(ShopConfig shop, List<PanelShopGood> goods) => new(shop.ClassId, ShopName(shop), goods.Count,
@@ -220,7 +220,7 @@ public sealed partial class PanelBackend : IPanelBackend
     private string ShopName(ShopConfig shop) => Name(shop.ShopName) is { Length: > 0 } name ? name :
         "Shop " + shop.ClassId.ToString(CultureInfo.InvariantCulture);
 
-    private List<PanelShopGood> Goods(long shop) => ShopCommodityConfig.All(suc).Where(c => c.ClassId == shop && c.ItemId > 0).Select(c =>
+    private List<PanelShopGood> Goods(long shop) => ShopCommodityConfig.All(_gameData).Where(c => c.ClassId == shop && c.ItemId > 0).Select(c =>
     {
         long currencyItem = c.ItemPerPrice.Length != 0 ? c.ItemPerPrice[0] : 0, currencyAmount = c.ItemPerPrice.Length > 1 ? c.ItemPerPrice[1] : 0;
         var currency = currencyItem > 0 ? Amount(currencyItem, currencyAmount) : null;
@@ -231,12 +231,12 @@ public sealed partial class PanelBackend : IPanelBackend
     public Task<PanelCombatRules> CombatRulesAsync() => CachedAsync("rules", () =>
     {
         // Only element ids that fit the known column range are kept, in id order.
-        var elements = EleConfig.All(suc).Where(e => e.Id >= 1 && e.Id <= ElementColumns.Length)
+        var elements = EleConfig.All(_gameData).Where(e => e.Id >= 1 && e.Id <= ElementColumns.Length)
             .OrderBy(e => e.Id)
             .Select(e => new PanelElementRow((int)e.Id, ElementName(e.Id), ElementFactors(e)))
             .ToList();
         var gaps = new List<PanelExpGap>();
-        foreach (var row in LvExpCorrectionConfig.All(suc).OrderBy(r => r.BaseLvGap))
+        foreach (var row in LvExpCorrectionConfig.All(_gameData).OrderBy(r => r.BaseLvGap))
         {
             // The correction value is divided by BaseExpItem in integer arithmetic, so any
             // remainder is dropped.

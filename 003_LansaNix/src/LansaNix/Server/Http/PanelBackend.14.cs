@@ -14,13 +14,13 @@ public sealed partial class PanelBackend : IPanelBackend
     public async Task<PanelMonsterCombat?> MonsterCombatAsync(long id)
     {
         PanelCatalog catalog = await CatalogAsync();
-        if (!catalog.MonstersById.ContainsKey(id) || NPCConfig.Get(suc, id) is not { } npc)
+        if (!catalog.MonstersById.ContainsKey(id) || NPCConfig.Get(_gameData, id) is not { } npc)
             return null;
 
         // Bonus-time rows tagged as low-level bonus are dropped, since the kill pass already
         // yields the same low-level rows; only the first bonus entry without maps survives.
         var exp = ExpRows(npc, false).Concat(ExpRows(npc, true).Where(r => r.Kind != LowLevelBonus)).ToList();
-        var factors = EleConfig.All(suc).Where(e => e.Id == npc.Element).Select(ElementFactors)
+        var factors = EleConfig.All(_gameData).Where(e => e.Id == npc.Element).Select(ElementFactors)
             .FirstOrDefault() ?? [];
         return new PanelMonsterCombat(exp, factors);
     }
@@ -28,7 +28,7 @@ public sealed partial class PanelBackend : IPanelBackend
     private IEnumerable<PanelExpRow> ExpRows(NPCConfig npc, bool bonus)
     {
         var first = true;
-        foreach (var (entry, maps) in RewardService.KillDropRows(suc, npc.Row, bonus))
+        foreach (var (entry, maps) in RewardService.KillDropRows(_gameData, npc.Row, bonus))
         {
             // Only the first drop row with no map restriction counts as the plain kill (or
             // bonus-time) reward; every later row, or any row limited to maps, is labelled
@@ -37,7 +37,7 @@ public sealed partial class PanelBackend : IPanelBackend
             first = false;
             foreach (var pool in RewardService.DropPools(entry))
             {
-                if (suc.Row("DropPoolConfig", pool) is not { } row) continue;
+                if (_gameData.Row("DropPoolConfig", pool) is not { } row) continue;
                 foreach (var (group, rate, rolls, _) in RewardService.PoolSlots(row))
                 {
                     // Slots under 1e6 are skipped, so only slots at or above that rate become
@@ -45,7 +45,7 @@ public sealed partial class PanelBackend : IPanelBackend
                     if (rate < 1e6) continue;
                     // Only unconditional base-experience drops are listed: quest-limited and
                     // activity-limited rows would overstate what a plain kill gives.
-                    foreach (var drop in DropGroupConfig.Get(suc, group)
+                    foreach (var drop in DropGroupConfig.Get(_gameData, group)
                                  .Where(r => r.DropItem == BaseExpItem && r.QuestLimit == 0 && r.Activityid == 0))
                         yield return new PanelExpRow(
                             kind,
@@ -65,7 +65,7 @@ public sealed partial class PanelBackend : IPanelBackend
     /// the catalogue's non-empty-name rule.
     /// </summary>
     public async Task<PanelMapWorld?> MapWorldAsync(long id)
-        => MapConfig.Get(suc, id) is { } map && suc.MapName(id).Length > 0
+        => MapConfig.Get(_gameData, id) is { } map && _gameData.MapName(id).Length > 0
             ? await CachedAsync("world/" + id.ToString(System.Globalization.CultureInfo.InvariantCulture),
                 () => Task.FromResult(MapWorld(map)))
             : null;
@@ -80,7 +80,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // self-links and unnamed maps are dropped.
         var mapLinks = links.Select(map => (Map: map, Via: "Portal"))
             .Concat(neighbours.Select(map => (Map: map, Via: "World map")))
-            .Where(link => link.Map != map.Id && suc.MapName(link.Map).Length > 0)
+            .Where(link => link.Map != map.Id && _gameData.MapName(link.Map).Length > 0)
             .GroupBy(link => link.Map)
             .Select(g =>
             {
@@ -91,7 +91,7 @@ public sealed partial class PanelBackend : IPanelBackend
             .ToList();
         // Rows need both a low and a high level, since indexes 0 and 1 are read below; with no
         // rows both levels are reported as 0.
-        var onHook = OnHookMonsterRecommendConfig.All(suc)
+        var onHook = OnHookMonsterRecommendConfig.All(_gameData)
             .Where(r => r.MapId.Contains(map.Id) && r.RecommendationLevel.Length >= 2)
             .ToList();
         return new PanelMapWorld(
@@ -102,8 +102,8 @@ public sealed partial class PanelBackend : IPanelBackend
             graph.Kafra.Contains(map.Id),
             npcs,
             mapLinks,
-            map.CaveBelongsTo > 0 && suc.MapName(map.CaveBelongsTo).Length > 0 ? MapLink(map.CaveBelongsTo, []) : null,
-            [.. map.CaveEntrance.Where(f => suc.MapName(f).Length > 0).Select(f => MapLink(f, []))]
+            map.CaveBelongsTo > 0 && _gameData.MapName(map.CaveBelongsTo).Length > 0 ? MapLink(map.CaveBelongsTo, []) : null,
+            [.. map.CaveEntrance.Where(f => _gameData.MapName(f).Length > 0).Select(f => MapLink(f, []))]
         );
     }
 
@@ -130,7 +130,7 @@ public sealed partial class PanelBackend : IPanelBackend
     private MapLinkIndex MapLinks()
     {
         if (_mapLinks is not null) return _mapLinks;
-        var dir = Path.Combine(sty.Value.GameDataDir ?? sty.Value.DataDir, "sceneeditor");
+        var dir = Path.Combine(_options.Value.GameDataDir ?? _options.Value.DataDir, "sceneeditor");
         var file = DataFiles.Find(dir, "MapLinkData.json");
         if (file is null) return _mapLinks = new(new Dictionary<string, long[]>(), new HashSet<long>());
         using var json = JsonDocument.Parse(File.ReadAllBytes(file));
@@ -141,7 +141,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private (List<PanelMapNpc> Npcs, List<long> Portals) ScenePlacements(MapConfig map)
     {
-        var dir = Path.Combine(sty.Value.GameDataDir ?? sty.Value.DataDir, "sceneeditor");
+        var dir = Path.Combine(_options.Value.GameDataDir ?? _options.Value.DataDir, "sceneeditor");
         var raw = new List<(long Id, WorldNpcKind Kind)>();
         var portals = new List<long>();
         if (map.ResSceneEditorName.Length > 0
@@ -178,7 +178,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private PanelMapNpc? MapNpc(long id, bool kafra, int count)
     {
-        if (NPCConfig.Get(suc, id) is not { } npc) return null;
+        if (NPCConfig.Get(_gameData, id) is not { } npc) return null;
         var name = Name(npc.Name);
         if (name is null || name.Length == 0) return null;
         var title = Plain(npc.Title);
@@ -189,10 +189,10 @@ public sealed partial class PanelBackend : IPanelBackend
         if (kafra && !functions.Any(f => f.Contains("Kafra", StringComparison.OrdinalIgnoreCase)))
             functions.Add("Kafra services");
         foreach (var interactId in npc.InteractId)
-            if (NPCInteractConfig.Get(suc, interactId)?.EXECAction is { } actions)
+            if (NPCInteractConfig.Get(_gameData, interactId)?.EXECAction is { } actions)
                 functions.AddRange(ActionNames(actions, true));
         // Type 8 shops are skipped; only the first other shop bound to this NPC is reported.
-        var shop = ShopConfig.All(suc).Where(s => s.NpcId == id && s.ShopType != 8)
+        var shop = ShopConfig.All(_gameData).Where(s => s.NpcId == id && s.ShopType != 8)
             .Select(s => (ShopConfig?)s).FirstOrDefault();
         if (shop is { } found)
             functions.Add("Shop: " + ShopName(found));
@@ -213,7 +213,7 @@ public sealed partial class PanelBackend : IPanelBackend
             {
                 // Action arrays start with an action code and an argument; code 25 names a
                 // function and 141 names a destination map. Unknown codes give no label.
-                case 25 when FunctionConfig.Get(suc, GameData.Long(action, 1)) is { } function:
+                case 25 when FunctionConfig.Get(_gameData, GameData.Long(action, 1)) is { } function:
                     var functionName = Plain(function.Name);
                     if (functionName?.Length > 0) yield return functionName;
                     break;
@@ -221,11 +221,11 @@ public sealed partial class PanelBackend : IPanelBackend
                     yield return "Kafra warp";
                     break;
                 case 141:
-                    var teleported = suc.MapName(GameData.Long(action, 1));
+                    var teleported = _gameData.MapName(GameData.Long(action, 1));
                     if (teleported?.Length > 0) yield return "Teleport to " + teleported;
                     break;
                 case 53 when nested:
-                    foreach (var dialogue in DialogueConfig.Get(suc, GameData.Long(action, 1)))
+                    foreach (var dialogue in DialogueConfig.Get(_gameData, GameData.Long(action, 1)))
                         if (dialogue.EXECAction is { } choices)
                             foreach (var choice in ActionNames(choices, false)) yield return choice;
                     break;

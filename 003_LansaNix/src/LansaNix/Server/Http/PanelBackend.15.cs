@@ -143,7 +143,7 @@ namespace LansaNix.Server.Http
             {
                 return;
             }
-            var found = SkillConfig.Get(suc, row);
+            var found = SkillConfig.Get(_gameData, row);
             // A row with no matching skill config is skipped quietly instead of adding a blank
             // entry.
             if (found is not { } s)

@@ -26,11 +26,11 @@ public sealed partial class PanelBackend : IPanelBackend
     Dictionary<long, CardEntry> BuildCards()
     {
         var cards = new Dictionary<long, CardEntry>();
-        foreach (var group in CardConfig.All(suc).GroupBy(c => c.CardId))
+        foreach (var group in CardConfig.All(_gameData).GroupBy(c => c.CardId))
         {
             // A card is dropped when it has no item row or its name resolves to empty, so only
             // cards that can be displayed enter the cached library.
-            if (ItemConfig.Get(suc, group.Key) is not { } item) continue;
+            if (ItemConfig.Get(_gameData, group.Key) is not { } item) continue;
             var name = Name(item.Name);
             if (string.IsNullOrEmpty(name)) continue;
             var tiers = group.OrderBy(t => t.Tier).ToList();
@@ -93,19 +93,19 @@ public sealed partial class PanelBackend : IPanelBackend
         {
             // The live lookup is marshalled onto the game loop. If that call is cancelled, the
             // method falls through to the account store rather than failing the request.
-            var live = await sud.InvokeAsync(() => Task.FromResult(LiveState(id)));
+            var live = await _loop.InvokeAsync(() => Task.FromResult(LiveState(id)));
             if (live is not null) return live;
         }
         catch (OperationCanceledException) { }
 
-        var roles = await stz.ReadAsync<List<Role>>(new RoleProjectionRead(RoleProjectionKind.ById, null, id));
+        var roles = await _accounts.ReadAsync<List<Role>>(new RoleProjectionRead(RoleProjectionKind.ById, null, id));
         var stored = roles.FirstOrDefault();
         if (stored is null) return null;
-        var progress = await stz.ReadAsync<RoleProgress>(new RoleProgressReadPlan(id));
-        var items = await stz.ReadAsync<List<InvItem>>(new ItemReadPlan(id));
+        var progress = await _accounts.ReadAsync<RoleProgress>(new RoleProgressReadPlan(id));
+        var items = await _accounts.ReadAsync<List<InvItem>>(new ItemReadPlan(id));
         // An empty or missing blob, or JSON that deserializes to null, yields empty level tables,
         // so every equipped item shows strength and refine 0.
-        var blob = await stz.ReadAsync<byte[]?>(new RoleBlobReadPlan(id, "equip_levels"));
+        var blob = await _accounts.ReadAsync<byte[]?>(new RoleBlobReadPlan(id, "equip_levels"));
         var levels = blob is { Length: > 0 }
             ? JsonSerializer.Deserialize<EquipLevels>(blob) ?? new EquipLevels()
             : new EquipLevels();
@@ -119,7 +119,7 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // A session counts only once both Role and Progress are set; one still loading is skipped
         // and the stored copy is used instead.
-        var session = sue.All().FirstOrDefault(s => s.Role?.Id == id && s.Progress is not null);
+        var session = _sessions.All().FirstOrDefault(s => s.Role?.Id == id && s.Progress is not null);
         if (session is not { Role: { } role, Progress: { } progress }) return null;
         // Runs on the game-loop thread, so every mutable collection is copied here; the panel then
         // reads the copies off-thread without racing the live session.
@@ -144,12 +144,12 @@ public sealed partial class PanelBackend : IPanelBackend
             session.SceneEntry, pos.X, pos.Y, pos.Z, true);
     }
 
-    string ItemName(long item) => suc.ItemName(item) is { Length: > 0 } name ? name : "Item " + item.ToString(CultureInfo.InvariantCulture);
+    string ItemName(long item) => _gameData.ItemName(item) is { Length: > 0 } name ? name : "Item " + item.ToString(CultureInfo.InvariantCulture);
 
     PanelHeldItem Held(InvItem item)
     {
         // With no item config the quality defaults to 1.
-        var quality = ItemConfig.Get(suc, item.Entry) is { } config ? config.Quality : 1;
+        var quality = ItemConfig.Get(_gameData, item.Entry) is { } config ? config.Quality : 1;
         return new PanelHeldItem(item.Guid, item.Entry, ItemName(item.Entry), ItemIconOf(item.Entry),
             (int)quality, item.Stack, item.IsLocked, item.BindType != 0);
     }
@@ -204,7 +204,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // Rows are walked in ascending level and the first row kept per id, so the name and icon
         // come from the lowest level. Rows without a name are skipped, and a higher level can then
         // fill in.
-        foreach (var row in SkillConfig.All(suc).Where(r => r.SkillId > 0).OrderBy(r => r.Level))
+        foreach (var row in SkillConfig.All(_gameData).Where(r => r.SkillId > 0).OrderBy(r => r.Level))
         {
             if (dict.ContainsKey(row.SkillId)) continue;
             var name = Name(row.Name);

@@ -7,10 +7,10 @@ public sealed partial class PanelBackend : IPanelBackend
 {
     private async Task<PanelDashboard> DashboardAsync(CancellationToken ct)
     {
-        var (accountCount, roleCount) = await stz.ReadAsync<(int, int)>(new PanelCountsRead());
-        var headline = suh.Headline();
+        var (accountCount, roleCount) = await _accounts.ReadAsync<(int, int)>(new PanelCountsRead());
+        var headline = _metrics.Headline();
         // Read once so in-game, loading and busiest-map figures all come from one snapshot.
-        var census = sug.Current;
+        var census = _census.Current;
         // Top ten maps by role count; ties keep census order, since LINQ ordering is stable. The
         // query runs lazily when spread into the array below, and with fewer than ten maps it
         // yields a shorter list.
@@ -40,7 +40,7 @@ public sealed partial class PanelBackend : IPanelBackend
             headline.Exceptions,
             headline.ErrorLogs,
             headline.Commits,
-            suh.Owners?.RolesInRecovery ?? 0L,
+            _metrics.Owners?.RolesInRecovery ?? 0L,
             [.. busiest]);
     }
 }

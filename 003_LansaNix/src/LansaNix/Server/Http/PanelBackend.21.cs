@@ -22,7 +22,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     {
 
-        var guild = await store.ReadAsync<GuildStore.State>(new GuildReadPlan(GuildReadKind.Guild, id, ""));
+        var guild = await _accounts.ReadAsync<GuildStore.State>(new GuildReadPlan(GuildReadKind.Guild, id, ""));
 
         if (guild == null)
 
@@ -34,9 +34,9 @@ public sealed partial class PanelBackend : IPanelBackend
 
         var online = (await OnlineRowsAsync()).Select(r => r.RoleId).ToHashSet();
 
-        var names = await store.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. guild.Members.Keys]));
+        var names = await _accounts.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. guild.Members.Keys]));
 
-        var merit = (await ranking.TopAsync(2102, MeritBoardRows)).ToDictionary(r => r.Item1, r => r.Item2);
+        var merit = (await _ranks.TopAsync(2102, MeritBoardRows)).ToDictionary(r => r.Item1, r => r.Item2);
 
         var members = guild.Members.Values
 
@@ -116,7 +116,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     {
 
-        var rows = await store.ReadAsync<PanelHoldingsRows>(new PanelHoldingsRead(entry, HoldingKinds));
+        var rows = await _accounts.ReadAsync<PanelHoldingsRows>(new PanelHoldingsRead(entry, HoldingKinds));
 
         var held = new List<HeldStack>();
 
@@ -158,7 +158,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var sold = MarketStacks(rows.Market, c => entry == null || c == entry);
 
         // Role id zero or below marks a seller with no character, so those keep their market name.
-        var names = await store.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. sold.Select(s => s.RoleId).Where(r => r > 0).Distinct()]));
+        var names = await _accounts.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. sold.Select(s => s.RoleId).Where(r => r > 0).Distinct()]));
 
         held.AddRange(sold.Select(s => s with { Name = names.TryGetValue(s.RoleId, out var role) ? role.Item1 : s.Name }));
 

@@ -27,17 +27,17 @@ public sealed partial class PanelBackend : IPanelBackend
 
     public async Task<PanelProfile?> ProfileAsync(string name)
     {
-        var role = (await persistence.ReadAsync(new RoleProjectionRead(RoleProjectionKind.ByName, name))).FirstOrDefault();
+        var role = (await _accounts.ReadAsync(new RoleProjectionRead(RoleProjectionKind.ByName, name))).FirstOrDefault();
         if (role is null)
             return null;
-        var blobs = await persistence.ReadAsync(new PanelRoleBlobsRead(role.Id, ProfileBlobs));
-        var progress = await persistence.ReadAsync(new RoleProgressReadPlan(role.Id));
+        var blobs = await _accounts.ReadAsync(new PanelRoleBlobsRead(role.Id, ProfileBlobs));
+        var progress = await _accounts.ReadAsync(new RoleProgressReadPlan(role.Id));
         // Online state is matched by role name against the current online rows.
         var row = Array.Find(await OnlineRowsAsync(), r => r.Name == role.Name);
         var career = row?.Career ?? progress.Career;
         // Takes the higher of the online and stored level.
         var level = Math.Max(row?.Level ?? 0, progress.Level);
-        var state = await persistence.ReadAsync(new GuildReadPlan(GuildReadKind.ForRole, role.Id));
+        var state = await _accounts.ReadAsync(new GuildReadPlan(GuildReadKind.ForRole, role.Id));
         var member = state is null ? null : state.Members.GetValueOrDefault(role.Id);
         var position = member is null ? "" : PositionName(member.Official);
         var guild = state is null ? null : GuildRef(state);
@@ -47,7 +47,7 @@ public sealed partial class PanelBackend : IPanelBackend
         if (Hidden(blobs.GetValueOrDefault("settings")))
             return new(role.Name, ClassName(career), ClassIcon(career), level, progress.JobLevel, row is not null, true, guild, position, null, [], null, []);
 
-        var items = await persistence.ReadAsync(new ItemReadPlan(role.Id));
+        var items = await _accounts.ReadAsync(new ItemReadPlan(role.Id));
         // A missing or empty "equip_levels" blob, or JSON that deserializes to null, falls back to
         // a default EquipLevels.
         var levels = blobs.GetValueOrDefault("equip_levels") is { Length: > 0 } json ? JsonSerializer.Deserialize<EquipLevels>(json) ?? new() : new EquipLevels();

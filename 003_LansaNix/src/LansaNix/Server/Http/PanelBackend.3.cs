@@ -23,43 +23,43 @@ public sealed partial class PanelBackend : IPanelBackend
         ActivityClock activities, SeasonService seasons, TestingSwitches testing, CheatMonitor cheats,
         WorldData world)
     {
-        sty = options;
-        stz = accounts;
-        sua = ranks;
-        suc = data;
-        sud = loop;
-        sue = sessions;
-        suf = reconnect;
-        sug = census;
-        suh = metrics;
-        sui = limiter;
-        suj = clock;
-        suk = staff;
-        sul = territory;
-        sun = mvp;
-        suo = todo;
-        sup = activities;
-        suq = seasons;
-        sur = testing;
-        sus = cheats;
-        sut = world;
+        _options = options;
+        _accounts = accounts;
+        _ranks = ranks;
+        _gameData = data;
+        _loop = loop;
+        _sessions = sessions;
+        _reconnect = reconnect;
+        _census = census;
+        _metrics = metrics;
+        _credentials = limiter;
+        _time = clock;
+        _staff = staff;
+        _territoryWars = territory;
+        _mvps = mvp;
+        _schedule = todo;
+        _activity = activities;
+        _seasons = seasons;
+        _switches = testing;
+        _cheats = cheats;
+        _world = world;
         // Info is built once, so its timestamp is the moment this backend was constructed.
-        Info = new PanelServerInfo(sty.Value.ClusterName, sty.Value.AreaName,
-            ServerVersion(), suj.GetUtcNow());
+        Info = new PanelServerInfo(_options.Value.ClusterName, _options.Value.AreaName,
+            ServerVersion(), _time.GetUtcNow());
     }
 
     public PanelServerInfo Info { get; }
 
-    public bool Accepting => sud.Phase == GameLoopPhase.Accepting;
+    public bool Accepting => _loop.Phase == GameLoopPhase.Accepting;
 
-    public bool TryAcquireCredentialCheck(RequestClient client) => sui.TryAcquire(client);
+    public bool TryAcquireCredentialCheck(RequestClient client) => _credentials.TryAcquire(client);
 
     /// <summary>
     /// Any role other than Player counts as admin.
     /// </summary>
-    public bool IsAdmin(string account) => suk.RoleOf(account) != AccountRole.Player;
+    public bool IsAdmin(string account) => _staff.RoleOf(account) != PanelRole.None;
 
-    public int PlayersOnline() => sug.Current.Roles.Count;
+    public int PlayersOnline() => _census.Current.Roles.Count;
 
     public async Task<PanelCounts> CountsAsync()
     {
@@ -68,14 +68,14 @@ public sealed partial class PanelBackend : IPanelBackend
         // callers don't hold the lock while the store is read.
         lock (_gate)
         {
-            var now = suj.GetUtcNow();
+            var now = _time.GetUtcNow();
             // Rebuild the cached count task when there is none, when it faulted (so one failure is
             // retried on the next call), or when it finished and is older than the TTL. A task
             // still in flight is shared, never restarted, so concurrent callers wait on one read.
             if (_counts is null || _counts.IsFaulted
                 || (_counts.IsCompleted && now - _countsAt >= LevelBoardTtl))
             {
-                _counts = stz.ReadAsync<(int, int)>(new PanelCountsRead());
+                _counts = _accounts.ReadAsync<(int, int)>(new PanelCountsRead());
                 _countsAt = now;
             }
             task = _counts;
@@ -86,7 +86,7 @@ public sealed partial class PanelBackend : IPanelBackend
         return new PanelCounts(accountCount, roleCount);
     }
 
-    long Now => suj.GetUtcNow().ToUnixTimeSeconds();
+    long Now => _time.GetUtcNow().ToUnixTimeSeconds();
 
     static string ServerVersion()
     {
@@ -100,7 +100,7 @@ public sealed partial class PanelBackend : IPanelBackend
     public async Task<IReadOnlyList<PanelNewsItem>> NewsAsync(int limit)
     {
         var items = new List<PanelNewsItem>();
-        items.AddRange((await stz.ReadAsync<List<PanelNewsRow>>(new PanelNewsRead(limit, Now, false)))
+        items.AddRange((await _accounts.ReadAsync<List<PanelNewsRow>>(new PanelNewsRead(limit, Now, false)))
             .Select(n => new PanelNewsItem(n.Id, n.Title, n.Body, n.Tag,
                 DateTimeOffset.FromUnixTimeSeconds(n.PublishedUtc), n.Author, n.Pinned)));
         return items.AsReadOnly();
@@ -120,13 +120,13 @@ public sealed partial class PanelBackend : IPanelBackend
 
     public async Task<PanelMailPage?> MailAsync(long id, int page, int pageSize)
     {
-        var role = (await stz.ReadAsync<List<Role>>(
+        var role = (await _accounts.ReadAsync<List<Role>>(
             new RoleProjectionRead(RoleProjectionKind.ById, null, id))).FirstOrDefault();
         if (role is null)
         {
             return null;
         }
-        var blob = await stz.ReadAsync<byte[]>(new RoleBlobReadPlan(id, "mailbox"));
+        var blob = await _accounts.ReadAsync<byte[]>(new RoleBlobReadPlan(id, "mailbox"));
         var readable = true;
         MailService.Mailbox mailbox;
         try
@@ -158,13 +158,13 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // Template text is looked up only for ids above zero. It fills in a title or content only
         // when the letter's own text is empty.
-        var template = letter.TemplateId <= 0 ? null : MailConfig.Get(suc, letter.TemplateId);
+        var template = letter.TemplateId <= 0 ? null : MailConfig.Get(_gameData, letter.TemplateId);
         var title = letter.Title.Length > 0
             ? letter.Title
-            : template.HasValue ? suc.TextOf(template.Value.Title) : "";
+            : template.HasValue ? _gameData.TextOf(template.Value.Title) : "";
         var content = letter.Content.Length > 0
             ? letter.Content
-            : template.HasValue ? suc.TextOf(template.Value.Content) : "";
+            : template.HasValue ? _gameData.TextOf(template.Value.Content) : "";
         // Item order is attachments, then items, then currencies sorted by key.
         var items = letter.Attachments.Select(a => MailItem(a.Entry, a.Count))
             .Concat(letter.Items.Select(i => MailItem(i.Entry, i.Stack)))
@@ -181,7 +181,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     PanelLetterItem MailItem(long item, long count)
         => new(item, ItemName(item), ItemIconOf(item),
-            (int)(ItemConfig.Get(suc, item)?.Quality ?? 1), count);
+            (int)(ItemConfig.Get(_gameData, item)?.Quality ?? 1), count);
 
     public async Task<PanelRecipeBook> RecipesAsync()
     {
@@ -193,9 +193,9 @@ public sealed partial class PanelBackend : IPanelBackend
     Task<List<PanelRecipe>> RecipeListAsync() => CachedAsync("recipes", async () =>
     {
         var catalog = await CatalogAsync();
-        return LifeFormulaConfig.All(suc).OrderBy(f => f.JobId).ThenBy(f => f.FormulaId)
+        return LifeFormulaConfig.All(_gameData).OrderBy(f => f.JobId).ThenBy(f => f.FormulaId)
             .Select(f => Formula(f, catalog))
-            .Concat(EquipCraftConfig.All(suc).OrderBy(e => e.Rank).ThenBy(e => e.EquipType)
+            .Concat(EquipCraftConfig.All(_gameData).OrderBy(e => e.Rank).ThenBy(e => e.EquipType)
                 .Select(EquipRecipe))
             .ToList();
     });
@@ -206,7 +206,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // This defaults to the formula's own job at level 1 when no matching unlock condition
         // exists.
         var level = 1L;
-        if (LCConditionList.Get(suc, formula.UnlockCondition)?.SubConditionList
+        if (LCConditionList.Get(_gameData, formula.UnlockCondition)?.SubConditionList
             is { ValueKind: JsonValueKind.Array } conditions)
         {
             foreach (var element in conditions.EnumerateArray())
@@ -221,7 +221,7 @@ public sealed partial class PanelBackend : IPanelBackend
                 }
             }
         }
-        var config = LifeJobConfig.All(suc).FirstOrDefault(j => j.Id == job);
+        var config = LifeJobConfig.All(_gameData).FirstOrDefault(j => j.Id == job);
         var name = config.Name is { Length: > 0 } ? Name(config.Name) : null;
         // Falls back to a numbered label when the job has no config entry or no name.
         var label = name is { Length: > 0 }

@@ -20,7 +20,7 @@ public sealed partial class PanelBackend : IPanelBackend
         Task<OnlineRow[]> rows;
         lock (_gate)
         {
-            var now = clock.GetUtcNow();
+            var now = _time.GetUtcNow();
             // A faulted or canceled read is replaced at once; a read still running is reused
             // whatever its age, and a finished one only until OnlineTtl has passed.
             if (_online is null || _online.IsFaulted || _online.IsCanceled
@@ -29,7 +29,7 @@ public sealed partial class PanelBackend : IPanelBackend
                 // The sessions are read inside the game loop so they are never enumerated while
                 // the loop changes them; the cache holds the task, so concurrent polls share one
                 // read.
-                _online = loop.InvokeAsync(() => Task.FromResult(sessions.All()
+                _online = _loop.InvokeAsync(() => Task.FromResult(_sessions.All()
                     .Select(s =>
                     {
                         var role = s.Role;
@@ -63,18 +63,18 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         List<PanelBoardInfo> boards = [];
         boards.AddRange(BoardList.Select(b => b.Info));
-        return new Pb<PanelBoardInfo>([.. boards]);
+        return new PanelList<PanelBoardInfo>([.. boards]);
     }
 
     /// <summary>The first-class entries the board picker offers, in id order, each with its unit icon.</summary>
     public IReadOnlyList<PanelClass> Classes()
     {
         List<PanelClass> classes = [];
-        classes.AddRange(JobConfig.All(data)
+        classes.AddRange(JobConfig.All(_gameData)
             .Where(j => j.ParentId == Novice)
             .OrderBy(j => j.Id)
             .Select(j => new PanelClass(j.Id, ClassName(j.Id), ClassIcon(j.Id))));
-        return new Pb<PanelClass>([.. classes]);
+        return new PanelList<PanelClass>([.. classes]);
     }
 
     /// <summary>One board's rows, ranked from first. Guild rows carry no class or icon.</summary>
@@ -94,20 +94,20 @@ public sealed partial class PanelBackend : IPanelBackend
         // Ranks are assigned after filtering, so they stay contiguous from 1 even when hidden or
         // filtered rows were skipped.
         ranked.AddRange(rows.Take(100).Select((r, i) => r with { Rank = i + 1 }));
-        return new PanelBoard(entry.Info, new Pb<PanelBoardRow>([.. ranked]));
+        return new PanelBoard(entry.Info, new PanelList<PanelBoardRow>([.. ranked]));
     }
 
     /// <summary>The characters the Staff badge hides from rankings; empty when the setting is off.</summary>
     async Task<HashSet<long>> HiddenCharactersAsync()
     {
         // Only the exact value "1" turns hiding on; a missing or different setting hides nobody.
-        if (await store.ReadAsync(
+        if (await _accounts.ReadAsync(
                 new PanelSettingRead("hide-staff-rankings")) != "1") return [];
-        var roles = staff.All();
+        var roles = _staff.All();
         // With no staff roles the store read is skipped.
         return roles.Count == 0
             ? []
-            : await store.ReadAsync(new PanelStaffCharactersRead(
+            : await _accounts.ReadAsync(new PanelStaffCharactersRead(
                 [.. roles.Select(s => s.Name)]));
     }
 
@@ -119,7 +119,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     /// <summary>A character passes a class filter if its career is that class, or a branch of it.</summary>
     bool InClass(int career, long rootClass) =>
-        rootClass == 0 || TrainingService.RootJob(data, career) == rootClass;
+        rootClass == 0 || TrainingService.RootJob(_gameData, career) == rootClass;
 
     /// <summary>The merits ranking, read from the store past the hidden staff and cached briefly.</summary>
     async Task<IEnumerable<PanelBoardRow>> LevelRowsAsync(long rootClass,
@@ -132,13 +132,13 @@ public sealed partial class PanelBackend : IPanelBackend
         DateTimeOffset now;
         lock (_gate)
         {
-            now = clock.GetUtcNow();
+            now = _time.GetUtcNow();
             // A cached read is reused only if it asked for at least this many rows; a larger limit
             // forces a fresh read even inside the TTL.
             if (_levels is null || _levelsLimit < limit || _levels.IsFaulted
                 || (_levels.IsCompleted && now - _levelsAt >= LevelBoardTtl))
             {
-                _levels = store.ReadAsync(new PanelRolesRead(MaxRows: limit));
+                _levels = _accounts.ReadAsync(new PanelRolesRead(MaxRows: limit));
                 _levelsLimit = limit;
                 _levelsAt = now;
             }
@@ -162,13 +162,13 @@ public sealed partial class PanelBackend : IPanelBackend
         // A class page reads MeritBoardRows rows instead of 100, so the class filter still leaves
         // rows to show; the 100 cap is applied later in BoardAsync.
         int limit = rootClass == 0 ? 100 : MeritBoardRows;
-        IReadOnlyList<(long Id, long Score)> top = await rank.TopAsync(board,
+        IReadOnlyList<(long Id, long Score)> top = await _ranks.TopAsync(board,
             limit + hidden.Count);
         List<(long Id, long Score)> visible = [.. top
             .Where(t => !hidden.Contains(t.Id))
             .Take(limit)];
-        var names = await store.ReadAsync(
-            new PanelRoleNamesRead(new Pb<long>([.. visible.Select(t => t.Id)])));
+        var names = await _accounts.ReadAsync(
+            new PanelRoleNamesRead(new PanelList<long>([.. visible.Select(t => t.Id)])));
         // Ids with no stored name are dropped, so a page can hold fewer rows than were read.
         return visible
             .Where(t => names.ContainsKey(t.Id)
@@ -181,8 +181,8 @@ public sealed partial class PanelBackend : IPanelBackend
     async Task<IEnumerable<PanelBoardRow>> GuildRowsAsync(int board)
     {
         // Guild boards never hide staff and never filter by class.
-        var top = await rank.TopAsync(board, 100);
-        var guilds = (await store.ReadAsync(
+        var top = await _ranks.TopAsync(board, 100);
+        var guilds = (await _accounts.ReadAsync(
             new GuildReadPlan(GuildReadKind.List, 0, ""))).ToDictionary(g => g.Id);
         // Ranked ids missing from the guild list are skipped.
         return top
@@ -194,23 +194,23 @@ public sealed partial class PanelBackend : IPanelBackend
     /// <summary>A class's name from the client text table, with the numeric id as the fallback.</summary>
     string ClassName(long career)
     {
-        long[]? text = JobConfig.Get(data, career)?.Name;
+        long[]? text = JobConfig.Get(_gameData, career)?.Name;
         // Only the first text id of the name is used; an empty or missing text falls through to
         // the numeric label, e.g. career 12 gives "Class 12".
         if (text is { Length: >= 1 }
-            && data.Text(text[0]) is { Length: > 0 } name) return name;
+            && _gameData.Text(text[0]) is { Length: > 0 } name) return name;
         return "Class " + career.ToString(CultureInfo.InvariantCulture);
     }
 
     string MapName(long scene) =>
-        data.MapName(scene) is { Length: > 0 } name
+        _gameData.MapName(scene) is { Length: > 0 } name
             ? name
             : "Map " + scene.ToString(CultureInfo.InvariantCulture);
 
     GameData Tables => data;
 
     /// <summary>The monster-lord chance the panel shows, as a percentage.</summary>
-    int LordsManePercent => options.Value.LordsManePercent;
+    int LordsManePercent => _options.Value.LordsManePercent;
 
     /// <summary>The maps the browser lists: maps with monsters first, then by level and name.</summary>
     public async Task<IReadOnlyList<PanelMapSummary>> MapsAsync()
@@ -222,23 +222,23 @@ public sealed partial class PanelBackend : IPanelBackend
             .ToDictionary(g => g.Key, g => g.Count());
         List<PanelMapSummary> maps = [];
         // Maps with no name in the text table are left out of the list.
-        maps.AddRange(MapConfig.All(data)
-            .Select(map => (Map: map, Name: data.MapName(map.Id)))
+        maps.AddRange(MapConfig.All(_gameData)
+            .Select(map => (Map: map, Name: _gameData.MapName(map.Id)))
             .Where(m => m.Name.Length > 0)
             .Select(m => MapSummary(m.Map.Id, m.Name,
                 spawnsByMap.GetValueOrDefault(m.Map.Id) ?? [],
                 players.GetValueOrDefault(m.Map.Id))).OrderBy(m => m.Monsters == 0)
             .ThenBy(m => m.MinLevel).ThenBy(m => m.Name,
                 StringComparer.OrdinalIgnoreCase));
-        return new Pb<PanelMapSummary>([.. maps]);
+        return new PanelList<PanelMapSummary>([.. maps]);
     }
 
     /// <summary>One map with its monsters and players, or null if the map is unknown.</summary>
     public async Task<PanelMapDetail?> MapAsync(long id)
     {
-        string name = data.MapName(id);
+        string name = _gameData.MapName(id);
         // A map must exist in the config and have a name, matching what MapsAsync lists.
-        if (MapConfig.Get(data, id) is null || name.Length == 0) return null;
+        if (MapConfig.Get(_gameData, id) is null || name.Length == 0) return null;
         var spawns = await MapSpawnsAsync();
         var monsters = spawns.GetValueOrDefault(id) ?? [];
         var all = await OnlineRowsAsync();
@@ -259,5 +259,5 @@ public sealed partial class PanelBackend : IPanelBackend
             monsters.Count > 0 ? monsters.Min(m => m.Monster.Level) : 0,
             monsters.Count > 0 ? monsters.Max(m => m.Monster.Level) : 0,
             monsters.Count, players,
-            world.ClientCanEnter(id));
+            _world.ClientCanEnter(id));
 }

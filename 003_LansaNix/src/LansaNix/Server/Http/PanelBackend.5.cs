@@ -78,11 +78,11 @@ public sealed partial class PanelBackend : IPanelBackend
 
     Dictionary<long, List<PanelSpawn>> BuildSpawnIndex()
     {
-        var dir = Path.Combine(sty.Value.GameDataDir ?? sty.Value.DataDir, "sceneeditor");
+        var dir = Path.Combine(_options.Value.GameDataDir ?? _options.Value.DataDir, "sceneeditor");
         // A concurrent bag is needed because maps are parsed in parallel and all add to it at
         // once.
         var found = new ConcurrentBag<(long Npc, long Map, int Count, int Respawn)>();
-        Parallel.ForEach(MapConfig.All(suc).Where(m => m.ResSceneEditorName.Length > 0), map =>
+        Parallel.ForEach(MapConfig.All(_gameData).Where(m => m.ResSceneEditorName.Length > 0), map =>
         {
             var path = DataFiles.Find(dir, map.ResSceneEditorName + ".json");
             // A map whose scene file is missing adds no spawns.
@@ -100,7 +100,7 @@ public sealed partial class PanelBackend : IPanelBackend
             }
         });
         // MVP table entries add one spawn each, using their refresh time as the respawn.
-        foreach (var mvp in MVPConfig.All(suc).Where(m => m.NPCId > 0 && m.MapId > 0))
+        foreach (var mvp in MVPConfig.All(_gameData).Where(m => m.NPCId > 0 && m.MapId > 0))
             found.Add((mvp.NPCId, mvp.MapId, 1, (int)mvp.RefreshTime));
         // Maps are sorted by spawn count descending, then by map name ignoring case.
         return found.GroupBy(f => f.Npc).ToDictionary(
@@ -112,7 +112,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     string EnumText(long textId, string fallback)
     {
-        var text = suc.Text(textId);
+        var text = _gameData.Text(textId);
         // Falls back to the built-in English name when localisation text is missing or empty.
         return text is { Length: > 0 } ? text : fallback;
     }
@@ -156,7 +156,7 @@ public sealed partial class PanelBackend : IPanelBackend
     string Name(long[] text)
     {
         if (text.Length == 0) return "";
-        var name = suc.Text(text[0]);
+        var name = _gameData.Text(text[0]);
         // Replaces each @{i} placeholder with the i-th following number, so [t, 7, 30] fills @{1}
         // with 7 and @{2} with 30.
         for (var i = 1; i < text.Length; i++) name = name.Replace("@{" + i.ToString(CultureInfo.InvariantCulture) + "}", text[i].ToString(CultureInfo.InvariantCulture));
@@ -169,7 +169,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     string AttributeValue(long attribute, double value)
     {
-        var attr = AttributeConfig.Get(suc, attribute);
+        var attr = AttributeConfig.Get(_gameData, attribute);
         // Data types 1 and 2 hold hundredths: 1250 shows as 12.5% or 12.5; anything else is
         // rounded with thousand separators.
         return (attr?.DataType ?? 0) switch
@@ -182,7 +182,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     string AttributeName(long attribute)
     {
-        var attr = AttributeConfig.Get(suc, attribute);
+        var attr = AttributeConfig.Get(_gameData, attribute);
         var name = attr is null ? "" : Name(attr.Value.Name);
         // Falls back first to a fixed name table, then to "Attribute <id>".
         return name is { Length: > 0 } ? name
@@ -215,7 +215,7 @@ public sealed partial class PanelBackend : IPanelBackend
             assets.Select(a => a.Id).ToList(), query.From?.ToUnixTimeMilliseconds(),
             query.To?.ToUnixTimeMilliseconds());
         var (total, count, grant, rows) =
-            await stz.ReadAsync(new PanelEconomyRead(filter, (query.Page - 1) * query.PageSize, query.PageSize));
+            await _accounts.ReadAsync(new PanelEconomyRead(filter, (query.Page - 1) * query.PageSize, query.PageSize));
         return new([.. rows.Select(Entry)], total, count, grant, assets,
             query.Page, query.PageSize);
     }
@@ -232,7 +232,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     string AssetName(long id)
     {
-        var name = suc.ItemName(id);
+        var name = _gameData.ItemName(id);
         return name is { Length: > 0 } ? name : "Item " + id.ToString(CultureInfo.InvariantCulture);
     }
 

@@ -50,7 +50,7 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         get
         {
-            var relative = options.Value.Panel.Branding.LogoPath;
+            var relative = _options.Value.Panel.Branding.LogoPath;
             if (String.IsNullOrEmpty(relative))
                 return null;
 
@@ -72,9 +72,9 @@ public sealed partial class PanelBackend : IPanelBackend
     /// or under the data folder when that is not set either.
     /// </summary>
     private string ImageFolder =>
-        options.Value.Panel.ImageDir is { Length: > 0 } dir
+        _options.Value.Panel.ImageDir is { Length: > 0 } dir
             ? dir
-            : Path.Combine(options.Value.GameDataDir ?? options.Value.DataDir, "icons");
+            : Path.Combine(_options.Value.GameDataDir ?? _options.Value.DataDir, "icons");
 
     // <img> 'src' for one picture. The stamp comes from the index, so a picture that changes is fetched
     // again while an unchanged one stays in the browser cache.
@@ -89,14 +89,14 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private string ItemIcon(ItemConfig item) => Image("items", item.Icon);
 
-    internal string ItemIconOf(long item) => ItemConfig.Get(data, item) is { } entry ? ItemIcon(entry) : "";
+    internal string ItemIconOf(long item) => ItemConfig.Get(_gameData, item) is { } entry ? ItemIcon(entry) : "";
 
-    private string ClassIcon(long career) => JobConfig.Get(data, career) is { } job ? Image("classes", job.Icon) : "";
+    private string ClassIcon(long career) => JobConfig.Get(_gameData, career) is { } job ? Image("classes", job.Icon) : "";
 
     /// <summary>
     /// Only the first background image of a map is used, and a map with none gets no picture.
     /// </summary>
-    private string MapImage(long map) => Image("maps", MapConfig.Get(data, map)?.BgImage is [{ } image, ..] ? image : null);
+    private string MapImage(long map) => Image("maps", MapConfig.Get(_gameData, map)?.BgImage is [{ } image, ..] ? image : null);
 
     /// <summary>
     /// The change stamps the icon index names, keyed by its entry names. The map is read again only when the
@@ -162,7 +162,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var kits = await UnrecordedKitsAsync();
         // The kit count is read once and reused for every total, so trace and dupe check agree on
         // the starter allowance.
-        var totals = Ledger(await store.ReadAsync(new PanelLedgerTotalsRead(id)), id, kits);
+        var totals = Ledger(await _accounts.ReadAsync(new PanelLedgerTotalsRead(id)), id, kits);
 
         var recent = (await EconomyAsync(new PanelEconomyQuery(
             "", "", id, "",
@@ -170,7 +170,7 @@ public sealed partial class PanelBackend : IPanelBackend
             Page: 1, PageSize: TraceEntries))).Entries;
 
         // Currency lives in the asset column but is not one thing to hold, and is not peer to peer.
-        if (ItemConfig.Get(data, id) is { Type: 1 })
+        if (ItemConfig.Get(_gameData, id) is { Type: 1 })
             return new(item, true, [], 0, totals, recent, []);
 
         var stacks = await HeldStacksAsync(id);
@@ -235,7 +235,7 @@ public sealed partial class PanelBackend : IPanelBackend
     /// The number of starter kits handed out that the ledger never recorded.
     /// </summary>
     private async Task<long> UnrecordedKitsAsync() =>
-        await store.ReadAsync(new PanelUnrecordedStarterKitsRead("cd13a/character-starter-kit"));
+        await _accounts.ReadAsync(new PanelUnrecordedStarterKitsRead("cd13a/character-starter-kit"));
 
     /// <summary>
     /// Everything the server recorded about one item, summed.
@@ -269,7 +269,7 @@ public sealed partial class PanelBackend : IPanelBackend
     public async Task<PanelDupeReport> DupeCheckAsync()
     {
         var catalog = await CatalogAsync();
-        var ledgerRows = await store.ReadAsync(new PanelLedgerTotalsRead(null)); // every entry's lifetime totals, in one grouped read
+        var ledgerRows = await _accounts.ReadAsync(new PanelLedgerTotalsRead(null)); // every entry's lifetime totals, in one grouped read
         var kits = await UnrecordedKitsAsync();
         var byAsset = ledgerRows.GroupBy(r => r.Asset)
             .ToDictionary(g => g.Key, g => Ledger(g, g.Key, kits));

@@ -28,7 +28,7 @@ public sealed partial class PanelBackend : IPanelBackend
 {
 	// ---- Calendar --------------------------------------------------------------------------
 
-	public Task<PanelCalendar> CalendarAsync() => Fresh(ref _calendar, ref _calendarAt, CalendarTtl, async () => await sud.InvokeAsync(() => Task.FromResult(BuildCalendar())));
+	public Task<PanelCalendar> CalendarAsync() => Fresh(ref _calendar, ref _calendarAt, CalendarTtl, async () => await _loop.InvokeAsync(() => Task.FromResult(BuildCalendar())));
 
 	private static List<HeldStack> MarketStacks(List<(string Kind, string Payload)> records, Func<long, bool> wanted)
 	{
@@ -67,13 +67,13 @@ public sealed partial class PanelBackend : IPanelBackend
 
 	private PanelCalendar BuildCalendar()
 	{
-		var nowz = suj.GetUtcNow();
+		var nowz = _time.GetUtcNow();
 		var from = nowz.ToUnixTimeSeconds();
 		var to = from + 7 * 86400;
 		var events = new List<PanelEvent>();
 
 		// Daily events: every activity, with its weekly occurrences over the coming week.
-		foreach (var row in DailyActivityConfig.All(suc).Where(r => r.IsHide == 0).OrderBy(r => r.Id))
+		foreach (var row in DailyActivityConfig.All(_gameData).Where(r => r.IsHide == 0).OrderBy(r => r.Id))
 		{
 			var name = Plain(row.Name);
 
@@ -94,7 +94,7 @@ public sealed partial class PanelBackend : IPanelBackend
 					break;
 				}
 
-				var occurrence = suo.CurrentOrNext((int)row.Id, start);
+				var occurrence = _schedule.CurrentOrNext((int)row.Id, start);
 
 				// Stops when no occurrence exists, when it starts at or after the week's end, or
 				// when its end does not move past the cursor; the last check prevents an endless
@@ -113,8 +113,8 @@ public sealed partial class PanelBackend : IPanelBackend
 		}
 
 		// Season / limited-time events.
-		var season = NewActivityConfig.All(suc)
-			.Select(row => (row, window: sup.ResolveActivity(row.Row, from, 0, suq.PlayBook)))
+		var season = NewActivityConfig.All(_gameData)
+			.Select(row => (row, window: _activity.ResolveActivity(row.Row, from, 0, _seasons.PlayBook)))
 			.Where(r => r.window.Start > 0 && r.window.End > from && Plain(r.row.Name).Length > 0)
 			.Select(r => new PanelSeasonEvent(r.row.Id, Plain(r.row.Name), DateTimeOffset.FromUnixTimeSeconds(r.window.Start), DateTimeOffset.FromUnixTimeSeconds(r.window.End)))
 			.OrderBy(s => s.Start)
@@ -123,14 +123,14 @@ public sealed partial class PanelBackend : IPanelBackend
 
 		// Events with times come first, ordered by their first start; events with no occurrence
 		// this week sort last by name.
-		return new PanelCalendar(nowz, sup.LocalTimeZone.Id, 5, sur.AlwaysOpen, suq.OpenContent.Enabled, [.. events.OrderBy(e => e.Times.Count == 0).ThenBy(e => e.Times.Count > 0 ? e.Times[0].Start : DateTimeOffset.MaxValue).ThenBy(e => e.Name, StringComparer.OrdinalIgnoreCase)], season);
+		return new PanelCalendar(nowz, _activity.LocalTimeZone.Id, 5, _switches.AlwaysOpen, _seasons.OpenContent.Enabled, [.. events.OrderBy(e => e.Times.Count == 0).ThenBy(e => e.Times.Count > 0 ? e.Times[0].Start : DateTimeOffset.MaxValue).ThenBy(e => e.Name, StringComparer.OrdinalIgnoreCase)], season);
 	}
 
 	// ---- MVP timers ------------------------------------------------------------------------
 
 	public async Task<IReadOnlyList<PanelMvpTimer>> MvpTimersAsync()
 	{
-		var timers = await Fresh(ref _mvpTimers, ref _mvpTimersAt, OnlineTtl, async () => await sud.InvokeAsync(() => Task.FromResult<IReadOnlyList<MvpTimer>>(_mvps.Timers(suj.GetUtcNow()))));
+		var timers = await Fresh(ref _mvpTimers, ref _mvpTimersAt, OnlineTtl, async () => await _loop.InvokeAsync(() => Task.FromResult<IReadOnlyList<MvpTimer>>(_mvps.Timers(_time.GetUtcNow()))));
 		var catalog = await CatalogAsync();
 
 		return
@@ -165,7 +165,7 @@ public sealed partial class PanelBackend : IPanelBackend
 	{
 		lock (_gate)
 		{
-			var now = suj.GetUtcNow();
+			var now = _time.GetUtcNow();
 
 			// The age is measured from when the read started, not when it finished, so a slow read
 			// shortens how long its result stays fresh.

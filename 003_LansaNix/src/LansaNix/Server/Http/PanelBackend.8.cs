@@ -62,7 +62,7 @@ public sealed partial class PanelBackend : IPanelBackend
         DateTimeOffset snapshotAt;
         lock (_gate)
         {
-            snapshotAt = suj.GetUtcNow();
+            snapshotAt = _time.GetUtcNow();
             // Rebuild when nothing is cached, when the last read faulted, or when a finished read
             // is older than MarketTtl. A read still in flight is always shared, so concurrent
             // callers await one task instead of each starting a store read.
@@ -87,14 +87,14 @@ public sealed partial class PanelBackend : IPanelBackend
         new(await MarketRecordsAsync<TradeService.Listing>("trade_listing"),
             await MarketRecordsAsync<TradeService.Sale>("trade_history"),
             await MarketRecordsAsync<StallsService.StallRow>("stall"),
-            await stz.ReadAsync<List<AuctionStore.Item>>(new AuctionReadPlan(AuctionReadKind.All, 0, true, null, null)),
-            await stz.ReadAsync<GuildStore.MarketState>(new GuildReadPlan(GuildReadKind.Market, 0, "")) ?? new GuildStore.MarketState(),
+            await _accounts.ReadAsync<List<AuctionStore.Item>>(new AuctionReadPlan(AuctionReadKind.All, 0, true, null, null)),
+            await _accounts.ReadAsync<GuildStore.MarketState>(new GuildReadPlan(GuildReadKind.Market, 0, "")) ?? new GuildStore.MarketState(),
             nowMs);
 
     /// <summary>The JSON records for one of the market kinds, skipping rows the store cannot hand back as that kind.</summary>
     private async Task<List<T>> MarketRecordsAsync<T>(string kind) where T : class
     {
-        List<(string Id, string Json)>? rows = await stz.ReadAsync<List<(string Id, string Json)>>(new MarketRecordReadPlan(kind, null));
+        List<(string Id, string Json)>? rows = await _accounts.ReadAsync<List<(string Id, string Json)>>(new MarketRecordReadPlan(kind, null));
         // Rows whose JSON fails to deserialize, or that decode to null, are dropped rather than
         // failing the whole snapshot.
         return rows!.Select(r => Decode<T>(r.Json)).OfType<T>().ToList();

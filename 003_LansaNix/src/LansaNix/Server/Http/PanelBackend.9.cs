@@ -34,7 +34,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var items = new List<PanelPetSummary>();
         // Pets with an empty display name are left out; the rest go best quality first, then by
         // name.
-        items.AddRange(PetBaseConfig.All(suc).Select(PetSummary).Where(p => p.Name.Length > 0).OrderByDescending(p => p.Quality).ThenBy(p => p.Name, StringComparer.OrdinalIgnoreCase));
+        items.AddRange(PetBaseConfig.All(_gameData).Select(PetSummary).Where(p => p.Name.Length > 0).OrderByDescending(p => p.Quality).ThenBy(p => p.Name, StringComparer.OrdinalIgnoreCase));
         return Task.FromResult<IReadOnlyList<PanelPetSummary>>(new pb<PanelPetSummary>(items));
     });
 
@@ -42,11 +42,11 @@ public sealed partial class PanelBackend : IPanelBackend
 
     public async Task<PanelPet?> PetAsync(long id)
     {
-        if (PetBaseConfig.Get(suc, id) is not { } pet)
+        if (PetBaseConfig.Get(_gameData, id) is not { } pet)
             return null;
         var summary = PetSummary(pet);
         // Ordered by star then stage, so stars[0] is the lowest row and feeds the growth table.
-        var stars = PetStarConfig.All(suc).Where(s => s.PetId == id).OrderBy(s => s.Star).ThenBy(s => s.Stage).ToList();
+        var stars = PetStarConfig.All(_gameData).Where(s => s.PetId == id).OrderBy(s => s.Star).ThenBy(s => s.Stage).ToList();
         if (stars.Count == 0)
             return new PanelPet(summary, [], [], null, null);
         // Stats and collection attributes come from the stage 0 row of each star; a star without
@@ -76,11 +76,11 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // A missing NPC counts as variation 0, so the curve rows looked up are just the growth
         // levels.
-        var variated = NPCConfig.Get(suc, pet.Monster)?.AttributeVariated ?? 0;
-        var exp = PetExpConfig.All(suc).Where(e => e.Quality == pet.Quality).ToDictionary(e => e.Lv);
+        var variated = NPCConfig.Get(_gameData, pet.Monster)?.AttributeVariated ?? 0;
+        var exp = PetExpConfig.All(_gameData).Where(e => e.Quality == pet.Quality).ToDictionary(e => e.Lv);
         var result = new List<PanelPetGrowth>();
         foreach (var level in GrowthLevels)
-            if (AttriMonsterConfig.Get(suc, variated * Novice + level) is { } curve)
+            if (AttriMonsterConfig.Get(_gameData, variated * Novice + level) is { } curve)
             {
                 var values = curve.Attri.Where(a => a.Length >= 2).GroupBy(a => a[0]).ToDictionary(g => g.Key, g => g.First()[1]);
                 // BaseAttr is in ten-thousandths: a curve value of 500 with BaseAttr 12000 shows
@@ -95,7 +95,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private (int Strength, int Assist) PetPower(PetBaseConfig pet, PetStarConfig star, int level)
     {
-        var row = PetExpConfig.All(suc).Where(e => e.Quality == pet.Quality && e.Lv == level).Select(e => (PetExpConfig?)e).FirstOrDefault();
+        var row = PetExpConfig.All(_gameData).Where(e => e.Quality == pet.Quality && e.Lv == level).Select(e => (PetExpConfig?)e).FirstOrDefault();
         var multiple = star.FightOrAssistStrengthMultiple;
         var fight = row?.LvFightStrength ?? 0;
         var assist = row?.LvAssistStrength ?? 0;
@@ -115,7 +115,7 @@ public sealed partial class PanelBackend : IPanelBackend
         void AddSkill(string type, long id)
         {
             // Ids of zero or below and skills with no level rows are skipped silently.
-            if (id <= 0 || SkillVariated.Best(PetSkillConfig.Get(suc, id)) is not { Length: > 0 } levels)
+            if (id <= 0 || SkillVariated.Best(PetSkillConfig.Get(_gameData, id)) is not { Length: > 0 } levels)
                 return;
             var first = levels[0];
             // The attack attribute is the first entry of the first ItemId element with three or

@@ -133,10 +133,10 @@ public sealed partial class PanelBackend : IPanelBackend
                 return PanelRegistration.Created;
             case AccountStore.Registration.Banned:
                 return PanelRegistration.Banned;
-            // Any store result other than Created or Banned is reported as Exists, so a new store
+            // Any store result other than Created or Banned is reported as Taken, so a new store
             // outcome would surface to the panel as a name clash.
             default:
-                return PanelRegistration.Exists;
+                return PanelRegistration.Taken;
         }
     }
 
@@ -146,18 +146,18 @@ public sealed partial class PanelBackend : IPanelBackend
         var now = Now;
         // One timestamp is taken up front and passed to both the account read and the ban read, so
         // the account and its ban status are judged at the same instant.
-        var found = await _accounts.ReadAsync(new PanelAccountRead(account, now));
+        var found = await _accounts.ReadAsync<PanelAccountRow?>(new PanelAccountRead(account, now));
         if (found is null)
             return null;
 
         // At most 100 characters are listed for an account.
-        var roles = await _accounts.ReadAsync(new PanelRolesRead(found.Name, 100));
+        var roles = await _accounts.ReadAsync<List<PanelRoleRow>>(new PanelRolesRead(found.Name, 100));
         // Online state comes from the briefly cached player list, so a character that has just
         // logged in or out can show the old state for a moment.
         var online = (await OnlineRowsAsync()).Select(static r => r.RoleId).ToHashSet();
         // The ban is looked up by the stored account name rather than the requested one, so it
         // matches the account row that was actually found.
-        var ban = await _accounts.ReadAsync(new AccountBanRowRead(found.Name, now));
+        var ban = await _accounts.ReadAsync<AccountBanRow?>(new AccountBanRowRead(found.Name, now));
 
         return new PanelAccount(
             found.Name,
@@ -192,7 +192,7 @@ public sealed partial class PanelBackend : IPanelBackend
     public async Task<PanelAccountPage> FindAccountsAsync(string query, int page, int pageSize)
     {
         // Pages are 1-based: page 1 skips no rows, and page 3 of 25 skips 50.
-        var (total, rows) = await _accounts.ReadAsync(new PanelAccountSearch(query, (page - 1) * pageSize, pageSize, Now));
+        var (total, rows) = await _accounts.ReadAsync<(int, List<PanelAccountRow>)>(new PanelAccountSearch(query, (page - 1) * pageSize, pageSize, Now));
 
         return new PanelAccountPage(
             [.. rows.Select(r => new PanelAccountSummary(
@@ -204,7 +204,7 @@ public sealed partial class PanelBackend : IPanelBackend
     public async Task<PanelBanOutcome> BanAsync(string admin, string account, string reason, DateTimeOffset? until)
     {
         // A null until is stored as a ban with no end.
-        var done = await _accounts.WriteAsync(new AccountBanWritePlan(account, reason, Now, until?.ToUnixTimeSeconds(), admin));
+        var done = await _accounts.WriteAsync<bool>(new AccountBanWritePlan(account, reason, Now, until?.ToUnixTimeSeconds(), admin));
         // When the ban write fails, nobody is kicked, so a player is removed from the world only
         // when the ban has been recorded.
         if (!done)
@@ -247,14 +247,14 @@ public sealed partial class PanelBackend : IPanelBackend
 
     /// <inheritdoc />
     public Task<bool> UnbanAsync(string admin, string account, string reason)
-        => _accounts.WriteAsync(new AccountUnbanPlan(account, reason, Now, admin));
+        => _accounts.WriteAsync<bool>(new AccountUnbanPlan(account, reason, Now, admin));
 
     /// <inheritdoc />
     public async Task<PanelAuditPage> AuditAsync(int page, int pageSize)
     {
         // Same 1-based paging as the account search; the two null arguments leave the log
         // unfiltered.
-        var (total, rows) = await _accounts.ReadAsync(new AdminAuditRead((page - 1) * pageSize, pageSize, null, null));
+        var (total, rows) = await _accounts.ReadAsync<(int, List<AdminAuditRow>)>(new AdminAuditRead((page - 1) * pageSize, pageSize, null, null));
 
         return new PanelAuditPage(
             [.. rows.Select(r => new PanelAuditEntry(
@@ -280,7 +280,7 @@ public sealed partial class PanelBackend : IPanelBackend
             all,
             [.. all.Select(static c => c.Part).Distinct().Order().Select(p => new PanelOption(p, CardPartName(p)))],
             [.. all.Select(static c => c.Quality).Distinct().Order()
-                .Select(static q => new PanelOption(q, QualityLabel(q)))]);
+                .Select(q => new PanelOption(q, QualityLabel(q)))]);
     }
 
     /// <inheritdoc />
