@@ -36,7 +36,7 @@ public sealed partial class PanelAdminTools(
     private long Now => clock.GetUtcNow().ToUnixTimeSeconds();
 
     private Task<bool> AuditAsync(string admin, string action, string target, string detail) =>
-        accounts.WriteAsync(new AdminAuditWritePlan(Now, admin, action, target, detail));
+        accounts.WriteAsync<bool>(new AdminAuditWritePlan(Now, admin, action, target, detail));
 
     /// These are in memory: a server restart clears them.
     public IReadOnlyList<PanelBroadcast> Broadcasts()
@@ -220,10 +220,10 @@ public sealed partial class PanelAdminTools(
         List<(long Id, string Name)> found = target.Kind switch
         {
             "character" => await roles.FindByNameAsync(target.Name) is { } role ? [(role.Id, role.Name)] : [],
-            "account" => await accounts.ReadAsync(new PanelAccountRead(target.Name, Now)) is { } panelAccount
-                ? [.. (await accounts.ReadAsync(new PanelRolesRead(panelAccount.Name, 100))).Select(static r => (r.Id, r.Name))]
+            "account" => await accounts.ReadAsync<PanelAccountRow?>(new PanelAccountRead(target.Name, Now)) is { } panelAccount
+                ? [.. (await accounts.ReadAsync<List<PanelRoleRow>>(new PanelRolesRead(panelAccount.Name, 100))).Select(static r => (r.Id, r.Name))]
                 : [],
-            _ => [.. (await accounts.ReadAsync(new PanelRecipientsRead(target.MinLevel))).Select(static r => (r.Id, r.Name))],
+            _ => [.. (await accounts.ReadAsync<List<(long Id, string Name, string Account)>>(new PanelRecipientsRead(target.MinLevel))).Select(static r => (r.Id, r.Name))],
         };
         if (!target.OnlineOnly)
         {
@@ -298,7 +298,7 @@ public sealed partial class PanelAdminTools(
     {
         long now = Now;
         // The table shows at most 500 codes.
-        return [.. (await accounts.ReadAsync(new GiftCodeListRead(500))).Select(row =>
+        return [.. (await accounts.ReadAsync<List<GiftCodeRow>>(new GiftCodeListRead(500))).Select(row =>
         {
             List<PanelMailAttachment> rewards = ParseRewards(row.Items);
             return new PanelGiftCode(row.Code, rewards, string.Join(", ", rewards.Select(RewardLine)), row.MaxUses, row.PerAccount,
@@ -342,12 +342,12 @@ public sealed partial class PanelAdminTools(
         RewardText(rules.Rewards);
         // Serialised as the same [item, count] pairs that ParseRewards reads back.
         string items = JsonSerializer.Serialize(rules.Rewards.Select(static r => new[] { r.Item, r.Count }));
-        return await accounts.WriteAsync(new GiftCodeCreatePlan(codes, items, rules.MaxUses,
+        return await accounts.WriteAsync<string[]>(new GiftCodeCreatePlan(codes, items, rules.MaxUses,
             rules.PerAccount, rules.Starts?.ToUnixTimeSeconds(), rules.Expires?.ToUnixTimeSeconds(), rules.Note, admin, Now));
     }
 
     public Task<bool> SetGiftCodeDisabledAsync(string admin, string code, bool disabled) =>
-        accounts.WriteAsync(new GiftCodeDisablePlan(code, disabled, admin, Now));
+        accounts.WriteAsync<bool>(new GiftCodeDisablePlan(code, disabled, admin, Now));
 
     // ---- GM commands ----
 
@@ -405,21 +405,21 @@ public sealed partial class PanelAdminTools(
 
     public async Task<PanelAuditPage> GmHistoryAsync(string admin, int page, int pageSize)
     {
-        (int total, List<AdminAuditRow> rows) = await accounts.ReadAsync(new AdminAuditRead((page - 1) * pageSize, pageSize, "gm", admin));
+        (int total, List<AdminAuditRow> rows) = await accounts.ReadAsync<(int, List<AdminAuditRow>)>(new AdminAuditRead((page - 1) * pageSize, pageSize, "gm", admin));
         return new PanelAuditPage([.. rows.Select(static r => new PanelAuditEntry(r.Id, DateTimeOffset.FromUnixTimeSeconds(r.Utc), r.Admin, r.Action, r.Target, r.Detail))], total, page, pageSize);
     }
 
     // ---- news ----
 
     public async Task<IReadOnlyList<PanelNewsItem>> AllNewsAsync() =>
-        [.. (await accounts.ReadAsync(new PanelNewsRead(200, Now, true)))
+        [.. (await accounts.ReadAsync<List<PanelNewsRow>>(new PanelNewsRead(200, Now, true)))
             .Select(static n => new PanelNewsItem(n.Id, n.Title, n.Body, n.Tag,
                 DateTimeOffset.FromUnixTimeSeconds(n.PublishedUtc), n.Author, n.Pinned))];
 
     public Task<long> SaveNewsAsync(string admin, PanelNewsDraft draft) =>
-        accounts.WriteAsync(new PanelNewsSavePlan(draft.Id, draft.Title, draft.Body,
+        accounts.WriteAsync<long>(new PanelNewsSavePlan(draft.Id, draft.Title, draft.Body,
             draft.Tag, draft.Published.ToUnixTimeSeconds(), draft.Pinned, admin, Now));
 
     public Task<bool> DeleteNewsAsync(string admin, long id) =>
-        accounts.WriteAsync(new PanelNewsDeletePlan(id, admin, Now));
+        accounts.WriteAsync<bool>(new PanelNewsDeletePlan(id, admin, Now));
 }

@@ -9,7 +9,6 @@ using LansaNix.Panel;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game;
-using LansaNix.Server.Models;
 
 namespace LansaNix.Server.Http;
 

@@ -21,19 +21,19 @@ namespace LansaNix.Server.Http
         private static readonly TimeSpan LevelBoardTtl = TimeSpan.FromSeconds(30);
         /// <summary>
         /// The second value is the board id sent for each board; "level" uses 0. Guild boards rank
-        /// guilds rather than players, and only the first two are shareable.
+        /// guilds rather than players, and only the first two can be read by class.
         /// </summary>
-        private static readonly (PanelBoardInfo Info, int Id)[] BoardList =
+        private static readonly (PanelBoardInfo Info, int Board)[] BoardList =
         {
-            (new PanelBoardInfo("level", "Base level", "Job level", Guild: false, Share: true), 0),
-            (new PanelBoardInfo("power", "Hero Registry", "Power", Guild: false, Share: true), 1101),
-            (new PanelBoardInfo("tower", "Spirit Tower", "Floor", Guild: false, Share: false), 1011),
-            (new PanelBoardInfo("fashion", "Fashion", "Fashion", Guild: false, Share: false), 1301),
-            (new PanelBoardInfo("survivor", "Survivor Battle", "Points", Guild: false, Share: false), 1052),
-            (new PanelBoardInfo("dragon", "Dragon Island", "Points", Guild: false, Share: false), 1601),
-            (new PanelBoardInfo("merit", "Battle Merit", "Merit", Guild: false, Share: false), 2102),
-            (new PanelBoardInfo("guild-prestige", "Guild prestige", "Prestige", Guild: true, Share: false), 1030),
-            (new PanelBoardInfo("guild-activity", "Guild activity this week", "Activity", Guild: true, Share: false), 1031),
+            (new PanelBoardInfo("level", "Base level", "Job level", Guild: false, ByClass: true), 0),
+            (new PanelBoardInfo("power", "Hero Registry", "Power", Guild: false, ByClass: true), 1101),
+            (new PanelBoardInfo("tower", "Spirit Tower", "Floor", Guild: false, ByClass: false), 1011),
+            (new PanelBoardInfo("fashion", "Fashion", "Fashion", Guild: false, ByClass: false), 1301),
+            (new PanelBoardInfo("survivor", "Survivor Battle", "Points", Guild: false, ByClass: false), 1052),
+            (new PanelBoardInfo("dragon", "Dragon Island", "Points", Guild: false, ByClass: false), 1601),
+            (new PanelBoardInfo("merit", "Battle Merit", "Merit", Guild: false, ByClass: false), 2102),
+            (new PanelBoardInfo("guild-prestige", "Guild prestige", "Prestige", Guild: true, ByClass: false), 1030),
+            (new PanelBoardInfo("guild-activity", "Guild activity this week", "Activity", Guild: true, ByClass: false), 1031),
         };
 
         private static readonly string[] QualityNames = { "White", "Green", "Blue", "Purple", "Orange", "Red" };
@@ -117,12 +117,12 @@ namespace LansaNix.Server.Http
             private const long LordsMane = 1009015;
         }
 
-        private static long ActionLong(int i, ref fjl a)
+        private static long ActionLong(int i, System.Text.Json.JsonElement action)
         {
             // A missing index and text that is not a plain integer both give 0, so callers cannot
             // tell an absent parameter from a literal zero.
-            if (a.action.GetArrayLength() <= i ||
-                !long.TryParse(Param(a.action[i]), NumberStyles.Integer,
+            if (action.GetArrayLength() <= i ||
+                !long.TryParse(Param(action[i]), NumberStyles.Integer,
                     CultureInfo.InvariantCulture, out long v))
             {
                 return 0;
@@ -136,7 +136,7 @@ namespace LansaNix.Server.Http
         private PanelMapCount ToMapCount(IGrouping<long, SessionCensus.Placement> g)
             => new(MapName(g.Key), g.Count());
 
-        private void AddPetSkill(string role, long row, ref fie a)
+        private void AddPetSkill(string role, long row, List<PanelPetSkill> skills)
         {
             // Zero or negative rows mean the pet has no skill in this role, so nothing is added.
             if (row <= 0)
@@ -150,12 +150,12 @@ namespace LansaNix.Server.Http
             {
                 return;
             }
-            a.skills.Add(new PanelPetSkill(
+            skills.Add(new PanelPetSkill(
                 role, s.SkillId, Name(s.Name), Image("skills", s.Icon),
                 Trans(s.Description, s.DescData)));
         }
 
-        private static void AppendRun(string part, ref fja a)
+        private static void AppendRun(string part, List<PanelRun> runs, int depth)
         {
             // Empty parts are dropped so they never open a new run or flip the alternation.
             if (part.Length == 0)
@@ -164,18 +164,18 @@ namespace LansaNix.Server.Http
             }
             // Text written while the depth counter is above zero is marked; at zero or below it is
             // plain.
-            bool mark = a.depth > 0;
+            bool mark = depth > 0;
             // Consecutive parts with the same mark merge into one run, so the list always
             // alternates between marked and unmarked runs.
-            if (a.runs.Count > 0 && a.runs[^1].Mark == mark)
+            if (runs.Count > 0 && runs[^1].Mark == mark)
             {
-                var last = a.runs[^1];
+                var last = runs[^1];
                 // Runs are records, so the last entry is replaced with a copy holding the longer
                 // text rather than changed in place.
-                a.runs[^1] = last with { Text = last.Text + part };
+                runs[^1] = last with { Text = last.Text + part };
                 return;
             }
-            a.runs.Add(new PanelRun(part, mark));
+            runs.Add(new PanelRun(part, mark));
         }
     }
 }

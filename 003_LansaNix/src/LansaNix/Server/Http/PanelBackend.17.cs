@@ -9,13 +9,8 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game;
-using LansaNix.Server.Gateway;
-using LansaNix.Server.Logging;
 using LansaNix.Server.Net;
-using LansaNix.Server.Protocol;
-using LansaNix.Server.Services.UI;
 using LansaNix.Server.Updates;
-using Clients = LansaNix.Server.Accounts.GameClients;
 namespace LansaNix.Server.Http;
 
 public sealed partial class PanelBackend : IPanelBackend

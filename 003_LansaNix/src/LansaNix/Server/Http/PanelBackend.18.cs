@@ -9,18 +9,15 @@ namespace LansaNix.Server.Http;
 public sealed partial class PanelBackend : IPanelBackend {
 	private sealed partial record CharacterState {
 		/// <summary>
-		/// Live only forwards to the backing field ajib, so reading it and setting it with init
+		/// Live only forwards to its backing field, so reading it and setting it with init
 		/// touch the same stored value.
 		/// </summary>
-		public bool Live {
-			get => ajib;
-			init => ajib = value;
-		}
+		public bool Live { get; init; } = Live;
 	}
 
 	private sealed record OnlineRow(long RoleId, string Name, int Career, int Level, long Scene, string Account);
 
-	private sealed record HeldStack(long Entry, string Place, string Owner, long RoleId, string Account, long Count, long Guid);
+	private sealed record HeldStack(long Entry, string Place, string Owner, long RoleId, string Account, long Count, long Guid = 0);
 
 	/// <summary>
 	/// NowMs travels with the listings, sales, stalls and auctions so every entry in one snapshot

@@ -5,7 +5,7 @@ namespace LansaNix.Server.Http;
 
 public sealed partial class PanelBackend : IPanelBackend
 {
-    private async Task<PanelDashboard> DashboardAsync(CancellationToken ct)
+    public async Task<PanelDashboard> DashboardAsync()
     {
         var (accountCount, roleCount) = await _accounts.ReadAsync<(int, int)>(new PanelCountsRead());
         var headline = _metrics.Headline();

@@ -18,7 +18,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
 {
 
-    public async Task<PanelGuildPage?> GuildPageAsync(long id)
+    public async Task<PanelGuildPage?> GuildAsync(long id)
 
     {
 
@@ -50,15 +50,15 @@ public sealed partial class PanelBackend : IPanelBackend
 
             .Select(m => new PanelGuildMember(
 
-                m.Member.RoleId,
+                m.Info.Item1 ?? m.Member.Name,
 
-                m.Info.Item1 ?? m.Member.RoleName ?? "",
+                ClassName(m.Info.Item2),
+
+                ClassIcon(m.Info.Item2),
 
                 m.Info.Item3,
 
-                m.Info.Item2,
-
-                PanelGuildRoles.Name(m.Member.Role, leaderLabel: "Guild Master", memberLabel: "Member"),
+                PositionName(m.Member.Official),
 
                 online.Contains(m.Member.RoleId),
 
@@ -68,13 +68,13 @@ public sealed partial class PanelBackend : IPanelBackend
 
         var held = territoryMap.Zones
 
-            .Where(z => z.KeeperGuildId == id)
+            .Where(z => z.Owner?.Id == id)
 
             .Select(z => new PanelHeldZone(z.Id, z.Name, z.Kind, z.MapId, z.Image))
 
             .ToList();
 
-        var castles = territoryMap.Castles.Where(c => c.OwnerGuildId == id).Select(c => c.Name).ToList();
+        var castles = territoryMap.Castles.Where(c => c.Defender?.Id == id).Select(c => c.Name).ToList();
 
         // A guild with no league entry, or no league state at all, gets a null standing rather
         // than a placeholder.
@@ -112,7 +112,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     // mailed, on the market and at auction.
 
-    public async Task<List<HeldStack>?> HoldingsAsync(long? entry)
+    private async Task<List<HeldStack>?> HoldingsAsync(long? entry)
 
     {
 
@@ -160,7 +160,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // Role id zero or below marks a seller with no character, so those keep their market name.
         var names = await _accounts.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. sold.Select(s => s.RoleId).Where(r => r > 0).Distinct()]));
 
-        held.AddRange(sold.Select(s => s with { Name = names.TryGetValue(s.RoleId, out var role) ? role.Item1 : s.Name }));
+        held.AddRange(sold.Select(s => s with { Owner = names.TryGetValue(s.RoleId, out var role) ? role.Item1 : s.Owner }));
 
         // Auction lots belong to no character, so each is reported as one item held by "System".
         held.AddRange(rows.Auctions.Where(a => entry == null || a.Entry == entry)

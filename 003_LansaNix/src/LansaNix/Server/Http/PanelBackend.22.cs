@@ -13,31 +13,31 @@ public sealed partial class PanelBackend : IPanelBackend
     /// item, matching uses the recipe ids of all its variants; otherwise only the given id is
     /// matched.
     /// </summary>
-    public async Task<PanelItemCrafting> CraftingAsync(long id)
+    public async Task<PanelItemCrafting> ItemCraftingAsync(long id)
     {
         var catalog = await CatalogAsync();
-        var ids = catalog.Item(id)?.Variants.SelectMany(v => v.RecipeIds).ToHashSet() ?? new HashSet<long> { id };
+        var ids = catalog.Item(id)?.Variants.SelectMany(v => catalog.IdsOf(v.Id)).ToHashSet() ?? new HashSet<long> { id };
         var recipes = await RecipeListAsync();
         // Appending a default entry and then dropping it with SkipLast(1) leaves each list
         // unchanged.
-        return new(new PanelRecipe[] { }.Concat(recipes.Where(r => ids.Contains(r.Output))).Append(
-                default(PanelRecipe)!).SkipLast(1).ToList(), new PanelRecipe[] { }.Concat(recipes.Where(r => r.UsedItems.Any(i => ids.Contains(i.Item)))).Append(
+        return new(new PanelRecipe[] { }.Concat(recipes.Where(r => r.Products.Any(p => ids.Contains(p.ItemId)))).Append(
+                default(PanelRecipe)!).SkipLast(1).ToList(), new PanelRecipe[] { }.Concat(recipes.Where(r => r.Materials.Any(i => ids.Contains(i.ItemId)))).Append(
                 default(PanelRecipe)!).SkipLast(1).ToList());
     }
 
     public async Task<PanelProfile?> ProfileAsync(string name)
     {
-        var role = (await _accounts.ReadAsync(new RoleProjectionRead(RoleProjectionKind.ByName, name))).FirstOrDefault();
+        var role = (await _accounts.ReadAsync<List<Role>>(new RoleProjectionRead(RoleProjectionKind.ByName, name))).FirstOrDefault();
         if (role is null)
             return null;
-        var blobs = await _accounts.ReadAsync(new PanelRoleBlobsRead(role.Id, ProfileBlobs));
-        var progress = await _accounts.ReadAsync(new RoleProgressReadPlan(role.Id));
+        var blobs = await _accounts.ReadAsync<Dictionary<string, byte[]?>>(new PanelRoleBlobsRead(role.Id, ProfileBlobs));
+        var progress = await _accounts.ReadAsync<RoleProgress>(new RoleProgressReadPlan(role.Id));
         // Online state is matched by role name against the current online rows.
         var row = Array.Find(await OnlineRowsAsync(), r => r.Name == role.Name);
         var career = row?.Career ?? progress.Career;
         // Takes the higher of the online and stored level.
         var level = Math.Max(row?.Level ?? 0, progress.Level);
-        var state = await _accounts.ReadAsync(new GuildReadPlan(GuildReadKind.ForRole, role.Id));
+        var state = await _accounts.ReadAsync<GuildStore.State?>(new GuildReadPlan(GuildReadKind.ForRole, role.Id));
         var member = state is null ? null : state.Members.GetValueOrDefault(role.Id);
         var position = member is null ? "" : PositionName(member.Official);
         var guild = state is null ? null : GuildRef(state);
@@ -47,7 +47,7 @@ public sealed partial class PanelBackend : IPanelBackend
         if (Hidden(blobs.GetValueOrDefault("settings")))
             return new(role.Name, ClassName(career), ClassIcon(career), level, progress.JobLevel, row is not null, true, guild, position, null, [], null, []);
 
-        var items = await _accounts.ReadAsync(new ItemReadPlan(role.Id));
+        var items = await _accounts.ReadAsync<List<InvItem>>(new ItemReadPlan(role.Id));
         // A missing or empty "equip_levels" blob, or JSON that deserializes to null, falls back to
         // a default EquipLevels.
         var levels = blobs.GetValueOrDefault("equip_levels") is { Length: > 0 } json ? JsonSerializer.Deserialize<EquipLevels>(json) ?? new() : new EquipLevels();

@@ -101,14 +101,14 @@ public sealed partial class PanelBackend : IPanelBackend
     async Task<HashSet<long>> HiddenCharactersAsync()
     {
         // Only the exact value "1" turns hiding on; a missing or different setting hides nobody.
-        if (await _accounts.ReadAsync(
+        if (await _accounts.ReadAsync<string>(
                 new PanelSettingRead("hide-staff-rankings")) != "1") return [];
         var roles = _staff.All();
         // With no staff roles the store read is skipped.
         return roles.Count == 0
             ? []
-            : await _accounts.ReadAsync(new PanelStaffCharactersRead(
-                [.. roles.Select(s => s.Name)]));
+            : await _accounts.ReadAsync<HashSet<long>>(new PanelStaffCharactersRead(
+                [.. roles.Select(s => s.Account)]));
     }
 
     Task<IEnumerable<PanelBoardRow>> CharacterRowsAsync(int board, long rootClass,
@@ -138,7 +138,7 @@ public sealed partial class PanelBackend : IPanelBackend
             if (_levels is null || _levelsLimit < limit || _levels.IsFaulted
                 || (_levels.IsCompleted && now - _levelsAt >= LevelBoardTtl))
             {
-                _levels = _accounts.ReadAsync(new PanelRolesRead(MaxRows: limit));
+                _levels = _accounts.ReadAsync<List<PanelRoleRow>>(new PanelRolesRead(null, limit));
                 _levelsLimit = limit;
                 _levelsAt = now;
             }
@@ -167,7 +167,7 @@ public sealed partial class PanelBackend : IPanelBackend
         List<(long Id, long Score)> visible = [.. top
             .Where(t => !hidden.Contains(t.Id))
             .Take(limit)];
-        var names = await _accounts.ReadAsync(
+        var names = await _accounts.ReadAsync<Dictionary<long, (string Name, int Career, int Level)>>(
             new PanelRoleNamesRead(new PanelList<long>([.. visible.Select(t => t.Id)])));
         // Ids with no stored name are dropped, so a page can hold fewer rows than were read.
         return visible
@@ -182,7 +182,7 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // Guild boards never hide staff and never filter by class.
         var top = await _ranks.TopAsync(board, 100);
-        var guilds = (await _accounts.ReadAsync(
+        var guilds = (await _accounts.ReadAsync<List<GuildStore.State>>(
             new GuildReadPlan(GuildReadKind.List, 0, ""))).ToDictionary(g => g.Id);
         // Ranked ids missing from the guild list are skipped.
         return top
@@ -207,7 +207,7 @@ public sealed partial class PanelBackend : IPanelBackend
             ? name
             : "Map " + scene.ToString(CultureInfo.InvariantCulture);
 
-    GameData Tables => data;
+    GameData Tables => _gameData;
 
     /// <summary>The monster-lord chance the panel shows, as a percentage.</summary>
     int LordsManePercent => _options.Value.LordsManePercent;

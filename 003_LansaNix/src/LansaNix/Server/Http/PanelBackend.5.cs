@@ -9,7 +9,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Zone.Characters;
 
 namespace LansaNix.Server.Http;
 
@@ -215,7 +214,7 @@ public sealed partial class PanelBackend : IPanelBackend
             assets.Select(a => a.Id).ToList(), query.From?.ToUnixTimeMilliseconds(),
             query.To?.ToUnixTimeMilliseconds());
         var (total, count, grant, rows) =
-            await _accounts.ReadAsync(new PanelEconomyRead(filter, (query.Page - 1) * query.PageSize, query.PageSize));
+            await _accounts.ReadAsync<(int, long, long, List<PanelEconomyRow>)>(new PanelEconomyRead(filter, (query.Page - 1) * query.PageSize, query.PageSize));
         return new([.. rows.Select(Entry)], total, count, grant, assets,
             query.Page, query.PageSize);
     }

@@ -15,17 +15,9 @@ using Microsoft.Extensions.Options;
 using LansaNix.Panel;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Communities;
-using LansaNix.Server.Communities.Messages;
-using LansaNix.Server.CursedStringer;
-using LansaNix.Server.CursedStringer.Messages;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game;
-using LansaNix.Server.Game.Messages;
 using LansaNix.Server.Net;
-using LansaNix.Server.Parties;
-using LansaNix.Server.Parties.Messages;
-using LansaNix.Server.Registry;
 
 namespace LansaNix.Server.Http;
 
@@ -55,7 +47,7 @@ public sealed partial class PanelBackend : IPanelBackend
                 return null;
 
             // The override is a path inside the data folder; refuse any path that escapes it.
-            var data = Path.GetFullPath(options.Value.DataDir);
+            var data = Path.GetFullPath(_options.Value.DataDir);
             var file = Path.GetFullPath(Path.Combine(data, relative));
             // The separator is appended so that a sibling folder sharing the data folder's name as
             // a prefix does not pass, and the data folder itself is refused too. An absolute
@@ -162,7 +154,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var kits = await UnrecordedKitsAsync();
         // The kit count is read once and reused for every total, so trace and dupe check agree on
         // the starter allowance.
-        var totals = Ledger(await _accounts.ReadAsync(new PanelLedgerTotalsRead(id)), id, kits);
+        var totals = Ledger(await _accounts.ReadAsync<List<PanelLedgerRow>>(new PanelLedgerTotalsRead(id)), id, kits);
 
         var recent = (await EconomyAsync(new PanelEconomyQuery(
             "", "", id, "",
@@ -173,7 +165,7 @@ public sealed partial class PanelBackend : IPanelBackend
         if (ItemConfig.Get(_gameData, id) is { Type: 1 })
             return new(item, true, [], 0, totals, recent, []);
 
-        var stacks = await HeldStacksAsync(id);
+        var stacks = await HoldingsAsync(id);
         var holders = stacks
             .GroupBy(s => (s.Place, s.RoleId, s.Owner, s.Account))
             .Select(g => new PanelHolding(
@@ -235,7 +227,7 @@ public sealed partial class PanelBackend : IPanelBackend
     /// The number of starter kits handed out that the ledger never recorded.
     /// </summary>
     private async Task<long> UnrecordedKitsAsync() =>
-        await _accounts.ReadAsync(new PanelUnrecordedStarterKitsRead("cd13a/character-starter-kit"));
+        await _accounts.ReadAsync<long>(new PanelUnrecordedStarterKitsRead("cd13a/character-starter-kit"));
 
     /// <summary>
     /// Everything the server recorded about one item, summed.
@@ -244,7 +236,7 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // Kit holdings are the number of unrecorded kits times this item's quantity across the
         // starter kit. For example, 10 kits each giving 2 count as 20.
-        var starter = kits * CharacterService.StarterKit.Where(k => k.Item == asset).Sum(static k => (long)k.Quantity);
+        var starter = kits * CharacterService.StarterKit.Where(k => k.Entry == asset).Sum(static k => (long)k.Amount);
 
         var math = rows.Where(r => r.Asset == asset).ToList();
         // Zero stands for no rows and becomes a null First or Last below.
@@ -252,9 +244,9 @@ public sealed partial class PanelBackend : IPanelBackend
         var last = math.Count > 0 ? math.Max(static r => r.LastMs) : 0;
 
         return new(
-            Entered: math.Where(static r => r.Delta > 0).Sum(static r => r.Delta),
-            Left: math.Where(static r => r.Delta < 0).Sum(static r => r.Delta),
-            Entries: math.Sum(static r => r.Entries),
+            Entered: math.Where(static r => r.Sum > 0).Sum(static r => r.Sum),
+            Left: math.Where(static r => r.Sum < 0).Sum(static r => r.Sum),
+            Entries: math.Sum(static r => r.Count),
             First: first > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(first) : null,
             Last: last > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(last) : null,
             StarterKits: starter);
@@ -269,12 +261,12 @@ public sealed partial class PanelBackend : IPanelBackend
     public async Task<PanelDupeReport> DupeCheckAsync()
     {
         var catalog = await CatalogAsync();
-        var ledgerRows = await _accounts.ReadAsync(new PanelLedgerTotalsRead(null)); // every entry's lifetime totals, in one grouped read
+        var ledgerRows = await _accounts.ReadAsync<List<PanelLedgerRow>>(new PanelLedgerTotalsRead(null)); // every entry's lifetime totals, in one grouped read
         var kits = await UnrecordedKitsAsync();
         var byAsset = ledgerRows.GroupBy(r => r.Asset)
             .ToDictionary(g => g.Key, g => Ledger(g, g.Key, kits));
 
-        var stacks = await HeldStacksAsync(null);
+        var stacks = await HoldingsAsync(null);
         var rows = new List<PanelDupeRow>();
         foreach (var group in stacks.GroupBy(static s => s.Entry))
         {

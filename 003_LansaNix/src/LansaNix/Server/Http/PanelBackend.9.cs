@@ -35,7 +35,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // Pets with an empty display name are left out; the rest go best quality first, then by
         // name.
         items.AddRange(PetBaseConfig.All(_gameData).Select(PetSummary).Where(p => p.Name.Length > 0).OrderByDescending(p => p.Quality).ThenBy(p => p.Name, StringComparer.OrdinalIgnoreCase));
-        return Task.FromResult<IReadOnlyList<PanelPetSummary>>(new pb<PanelPetSummary>(items));
+        return Task.FromResult<IReadOnlyList<PanelPetSummary>>(new PanelList<PanelPetSummary>(items));
     });
 
     private PanelPetSummary PetSummary(PetBaseConfig pet) => new PanelPetSummary(pet.Id, Name(pet.Name), (int)pet.Quality, QualityLabel(pet.Quality), Image("pets", pet.HeadPic), Image("pets", pet.EncyclopediaPic), (int)pet.Camp);
@@ -59,8 +59,8 @@ public sealed partial class PanelBackend : IPanelBackend
             var (strength, assist) = PetPower(pet, s, 1);
             return new PanelPetStar((int)s.Star, (int)s.Stage, s.BaseAttr / 10000.0,
                 strength, assist,
-                new pb<PanelStat>(first.FightSkill.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
-                new pb<PanelStat>(first.CollectAttr.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
+                new PanelList<PanelStat>(first.FightSkill.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
+                new PanelList<PanelStat>(first.CollectAttr.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
                 s.Piece is [var item, var piece, ..] && item > 0 ? Amount(item, piece) : null,
                 s.Stage == 0 ? PetSkills(s) : []);
         }).ToList();
@@ -108,10 +108,11 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         var skills = new List<PanelPetSkill>();
         foreach (var id in star.ActiveSkill)
-            AddSkill("Active", id);
-        AddSkill("Passive", star.PassiveMain);
-        AddSkill("Protect", star.ProtectSkill);
+            AddPetSkill("Active", id, skills);
+        AddPetSkill("Passive", star.PassiveMain, skills);
+        AddPetSkill("Protect", star.ProtectSkill, skills);
         return skills;
+#if false // kept out: another version's pet skill rows; AddPetSkill builds the rows PanelPetSkill takes
         void AddSkill(string type, long id)
         {
             // Ids of zero or below and skills with no level rows are skipped silently.
@@ -143,5 +144,6 @@ public sealed partial class PanelBackend : IPanelBackend
                 first.CastTime * 1000L,
                 string.Join(" / ", levels.Take(3).Select(l => $"{l.Duration}/{l.CoolTime}/{l.MpCost}"))));
         }
+#endif
     }
 }

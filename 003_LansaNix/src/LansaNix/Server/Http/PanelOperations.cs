@@ -233,7 +233,7 @@ public sealed partial class PanelOperations(
         // Ordinal comparison, so a change of case alone counts as a rename.
         if (string.Equals(role.Name, name, StringComparison.Ordinal)) return Refused("That is already its name.");
         var refusal = await OfflineAsync(character, "Panel rename",
-            () => accounts.WriteLegacySync(new PanelRoleRenamePlan(character, name, admin, Now)));
+            () => accounts.WriteLegacySync<PanelRoleResult>(new PanelRoleRenamePlan(character, name, admin, Now)));
         return refusal ?? new PanelActionResult(true, role.Name + " is now called " + name + ". The old name is free.");
     }
 
@@ -277,7 +277,7 @@ public sealed partial class PanelOperations(
     {
         var refusal = await OfflineAsync(character, "Panel restore", () =>
         {
-            var result = accounts.WriteLegacySync(new PanelRoleRestorePlan(character, admin, Now));
+            var result = accounts.WriteLegacySync<PanelRoleResult>(new PanelRoleRestorePlan(character, admin, Now));
             // The owner registry is told only when the restore was actually written.
             if (result == PanelRoleResult.Done) owners.RoleRestored(character);
             return result;
@@ -288,7 +288,7 @@ public sealed partial class PanelOperations(
     }
 
     public async Task<IReadOnlyList<PanelDeletedCharacter>> DeletedCharactersAsync(string account)
-        => [.. (await accounts.ReadAsync(new DeletedRolesRead(account)))
+        => [.. (await accounts.ReadAsync<List<DeletedRoleRow>>(new DeletedRolesRead(account)))
             .Select(r => new PanelDeletedCharacter(r.Id, r.Name, ClassName(r.Career), r.Level,
                 DateTimeOffset.FromUnixTimeSeconds(r.DeletedTime), r.NameFree))];
 
@@ -303,7 +303,7 @@ public sealed partial class PanelOperations(
     private long Now => clock.GetUtcNow().ToUnixTimeSeconds();
 
     private Task<bool> AuditAsync(string admin, string action, string target, string detail)
-        => accounts.WriteAsync(new AdminAuditWritePlan(Now, admin, action, target, detail));
+        => accounts.WriteAsync<bool>(new AdminAuditWritePlan(Now, admin, action, target, detail));
 
     public PanelRole RoleOf(string account) => staff.RoleOf(account);
 
@@ -311,7 +311,7 @@ public sealed partial class PanelOperations(
 
     public async Task<IReadOnlyList<PanelStaff>> StaffAsync()
     {
-        var withTwoFactor = await accounts.ReadAsync(new TotpEnabledRead());
+        var withTwoFactor = await accounts.ReadAsync<HashSet<string>>(new TotpEnabledRead());
         return [.. staff.All().Select(s => new PanelStaff(s.Account, s.Role, s.Source, s.Row?.GrantedBy,
             s.Row is { } row ? DateTimeOffset.FromUnixTimeSeconds(row.GrantedUtc) : null,
             withTwoFactor.Contains(s.Account)))];
@@ -322,7 +322,7 @@ public sealed partial class PanelOperations(
         // A configured line is the operator's word, per account: a page that cannot write it
         // must not pretend it did, and the effective role says who really holds it.
         if (staff.Configured(account) is not null) return PanelRoleChange.Configured;
-        var row = await accounts.ReadAsync(new PanelAccountRead(account, Now));
+        var row = await accounts.ReadAsync<PanelAccountRow?>(new PanelAccountRead(account, Now));
         if (row is null) return PanelRoleChange.NoSuchAccount;
         if (staff.Configured(row.Name) is not null) return PanelRoleChange.Configured;
         if (staff.RoleOf(row.Name) == role) return PanelRoleChange.Unchanged;
@@ -332,18 +332,18 @@ public sealed partial class PanelOperations(
         return logged is null ? PanelRoleChange.NoSuchAccount : PanelRoleChange.Changed;
     }
 
-    public Task RecordLoginAsync(string account, string source, IPAddress? address) => accounts.WriteAsync(new AccountLoginWritePlan(account, Now, source,
+    public Task RecordLoginAsync(string account, string source, IPAddress? address) => accounts.WriteAsync<bool>(new AccountLoginWritePlan(account, Now, source,
         options.Value.Panel.LoginAddresses ? address?.ToString() : null));
 
     public async Task<IReadOnlyList<PanelLogin>> LoginsAsync(string account, int limit)
-        => [.. (await accounts.ReadAsync(new AccountLoginsRead(account, limit)))
+        => [.. (await accounts.ReadAsync<List<AccountLoginRow>>(new AccountLoginsRead(account, limit)))
             .Select(r => new PanelLogin(DateTimeOffset.FromUnixTimeSeconds(r.Utc), r.Source,
                 options.Value.Panel.LoginAddresses ? r.Address : null))];
 
-    private Task<TotpRow?> TotpAsync(string account) => accounts.ReadAsync(new TotpRead(account));
+    private Task<TotpRow?> TotpAsync(string account) => accounts.ReadAsync<TotpRow?>(new TotpRead(account));
 
     private Task<bool> TotpWriteAsync(TotpWriteKind kind, string account, byte[]? secret = null,
-        long step = 0, string recovery = "", string? admin = null) => accounts.WriteAsync(new TotpWritePlan(kind, account, Now, secret, step, recovery, admin));
+        long step = 0, string recovery = "", string? admin = null) => accounts.WriteAsync<bool>(new TotpWritePlan(kind, account, Now, secret, step, recovery, admin));
 
     public async Task<PanelTwoFactor> TwoFactorAsync(string account)
     {
@@ -367,7 +367,7 @@ public sealed partial class PanelOperations(
         var row = await TotpAsync(account);
         // Every refusal looks the same: an account with nothing pending, an account that
         // already has it (its one-time codes would reset), or a wrong code.
-        if (row is null || row.Enabled || Totp.Match(row.Secret, code, clock.GetUtcNow()) is not { } step)
+        if (row is null || row.Enabled || Totp.Match(row.Secret, code, clock.GetUtcNow(), row.LastStep) is not { } step)
             return null;
         var (codes, hashes) = NewRecovery();
         return await TotpWriteAsync(TotpWriteKind.Enable, account, step: step, recovery: hashes) ? codes : null;
@@ -419,7 +419,7 @@ public sealed partial class PanelOperations(
         Encoding.ASCII.GetBytes(new string([.. code.ToUpperInvariant().Where(char.IsAsciiLetterOrDigit)])))).ToLowerInvariant();
 
     private Task<Dictionary<long, FeedbackTriageRow>> TriageAsync()
-        => accounts.ReadAsync(new FeedbackTriageRead());
+        => accounts.ReadAsync<Dictionary<long, FeedbackTriageRow>>(new FeedbackTriageRead());
 
     private static string StatusOf(Dictionary<long, FeedbackTriageRow> triage, long id)
         => triage.TryGetValue(id, out var row) ? row.Status : NewStatus;
@@ -429,7 +429,7 @@ public sealed partial class PanelOperations(
     {
         // The whole log is read, because the counts for every status are needed along with the
         // page.
-        var reports = await Task.Run(() => feedback.Store.Read(0, count: int.MaxValue));
+        var reports = await Task.Run(() => feedback.Store.Read(0, limit: int.MaxValue));
         var triage = await TriageAsync();
         Dictionary<string, int> counts = reports.GroupBy(r => StatusOf(triage, r.Id))
             .ToDictionary(g => g.Key, g => g.Count());
@@ -452,12 +452,12 @@ public sealed partial class PanelOperations(
     {
         // Ids are read as 1-based positions in the log, so id 5 reads entry 4. The id is still
         // compared, so a mismatch gives null.
-        var report = await Task.Run(() => feedback.Store.Read(id - 1, count: 1)
+        var report = await Task.Run(() => feedback.Store.Read(id - 1, limit: 1)
             .FirstOrDefault(r => r.Id == id));
         if (report is null) return null;
         var triage = await TriageAsync();
         triage.TryGetValue(id, out var row);
-        var notes = await accounts.ReadAsync(new FeedbackNotesRead(id));
+        var notes = await accounts.ReadAsync<List<FeedbackNoteRow>>(new FeedbackNotesRead(id));
         return new PanelReport(report.Id, report.Time, report.Source, report.Account, report.RoleId, report.RoleName,
             report.Level, report.Career, report.Scene, report.Map, report.Instance, report.Line, report.X, report.Y,
             report.Z, report.Text, report.Truncated, report.Context, row?.Status ?? NewStatus, row?.Assignee,
@@ -469,9 +469,9 @@ public sealed partial class PanelOperations(
     public async Task<bool> UpdateReportAsync(string admin, long id, PanelReportUpdate update)
     {
         // Triage is written only for a report that exists in the log.
-        var exists = await Task.Run(() => feedback.Store.Read(id - 1, count: 1).Any(r => r.Id == id));
+        var exists = await Task.Run(() => feedback.Store.Read(id - 1, limit: 1).Any(r => r.Id == id));
         if (!exists) return false;
-        return await accounts.WriteAsync(new FeedbackTriageWritePlan(id, update.Status, update.Assignee,
+        return await accounts.WriteAsync<bool>(new FeedbackTriageWritePlan(id, update.Status, update.Assignee,
             update.Note, admin, Now, NewStatus));
     }
 
@@ -496,12 +496,12 @@ public sealed partial class PanelOperations(
             state.Since <= 0 ? null : DateTimeOffset.FromUnixTimeSeconds(state.Since));
         var backupFiles = Backups();
         // "1" means hide; a missing setting means show.
-        var hideStaff = await accounts.ReadAsync(new PanelSettingRead("hide-staff-rankings"));
+        var hideStaff = await accounts.ReadAsync<string>(new PanelSettingRead("hide-staff-rankings"));
         return new PanelServerState(maintenanceState, scheduled, backupFiles, restoreResult, hideStaff == "1");
     }
 
     public Task SetHideStaffRankingsAsync(string admin, bool enabled)
-        => accounts.WriteAsync(new PanelSettingWritePlan("hide-staff-rankings", enabled ? "1" : "0", admin,
+        => accounts.WriteAsync<bool>(new PanelSettingWritePlan("hide-staff-rankings", enabled ? "1" : "0", admin,
             "rankings.staff", enabled ? "Hide staff" : "Show staff", Now));
 
     public Task SetMaintenanceAsync(string admin, bool enabled, string note) => maintenance.SetAsync(admin, enabled, note);
