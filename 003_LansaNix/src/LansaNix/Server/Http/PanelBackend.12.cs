@@ -25,8 +25,8 @@ public sealed partial class PanelBackend : IPanelBackend
         var from = _time.GetUtcNow().ToUnixTimeMilliseconds() - hours * HourMs;
         // Refusals are read by hour bucket, so the window starts at the whole hour containing
         // from.
-        var refusals = await _accounts.ReadAsync<List<Persistence.AntiCheatRefusalRow>>(new Persistence.AntiCheatRefusalsRead(from / HourMs, null));
-        var gains = await _accounts.ReadAsync<List<Persistence.AntiCheatGainRow>>(new Persistence.AntiCheatGainsRead(from, from / HourMs, 1));
+        var refusals = await _accounts.ReadAsync<List<Accounts.Persistence.AntiCheatRefusalRow>>(new Accounts.Persistence.AntiCheatRefusalsRead(from / HourMs, null));
+        var gains = await _accounts.ReadAsync<List<Accounts.Persistence.AntiCheatGainRow>>(new Accounts.Persistence.AntiCheatGainsRead(from, from / HourMs, 1));
         var rows = RefusalRows(refusals, alerts.Refusals);
         var zeny = Median(gains.Select(g => g.Zeny));
         var items = Median(gains.Select(g => g.Items));
@@ -44,7 +44,7 @@ public sealed partial class PanelBackend : IPanelBackend
         return new PanelSuspicionReport(ordered, thresholds, DateTimeOffset.FromUnixTimeMilliseconds(from), refusals.Select(r => r.Account).Distinct(StringComparer.OrdinalIgnoreCase).Count(), duplication);
     }
 
-    private static List<PanelSuspicionRow> RefusalRows(List<Persistence.AntiCheatRefusalRow> refusals, long threshold)
+    private static List<PanelSuspicionRow> RefusalRows(List<Accounts.Persistence.AntiCheatRefusalRow> refusals, long threshold)
     {
         // A threshold of zero or less still needs at least one refusal, so accounts with none are
         // never listed.
@@ -61,7 +61,7 @@ public sealed partial class PanelBackend : IPanelBackend
             }).ToList();
     }
 
-    private static IEnumerable<PanelSuspicionRow> GainRows(List<Persistence.AntiCheatGainRow> gains, string kind, Func<Persistence.AntiCheatGainRow, long> value, long threshold, string unit) =>
+    private static IEnumerable<PanelSuspicionRow> GainRows(List<Accounts.Persistence.AntiCheatGainRow> gains, string kind, Func<Accounts.Persistence.AntiCheatGainRow, long> value, long threshold, string unit) =>
         gains.Where(g => value(g) >= threshold).Select(g => new PanelSuspicionRow(kind, g.Account, g.RoleId, g.RoleName, value(g), threshold, $"{value(g):N0} {unit} from the game in the window", null, [], 0));
 
     private static IEnumerable<PanelSuspicionRow> DuplicationRows(PanelDupeReport report) =>
@@ -108,7 +108,7 @@ public sealed partial class PanelBackend : IPanelBackend
         TerritoryWarsService.PanelView view;
         try
         {
-            view = await _loop.InvokeAsync(async () => { var p = await _loop.Worlds.Primary(); return p.Territory.View(); });
+            view = await _loop.InvokeAsync(() => Task.FromResult(_territoryWars.PanelSnapshot()));
         }
         catch (OperationCanceledException)
         {
@@ -116,14 +116,19 @@ public sealed partial class PanelBackend : IPanelBackend
             // still be returned.
             view = EmptyTerritory();
         }
-        var guilds = (await _accounts.ReadAsync<List<GuildStore.State>>(new Persistence.GuildReadPlan(Persistence.GuildReadKind.List, 0, ""))).ToDictionary(g => g.Id);
+        var guilds = (await _accounts.ReadAsync<List<GuildStore.State>>(new Accounts.Persistence.GuildReadPlan(Accounts.Persistence.GuildReadKind.List, 0, ""))).ToDictionary(g => g.Id);
         var zones = Data.Config.GVGWarZoneConfig.All(_gameData).OrderBy(z => z.Type).ThenBy(z => z.Id).Select(zone => new PanelZone(
-            zone.Id,
-            ZoneName(zone),
+            (int)zone.Id,
+            (int)zone.BelongId,
             ZoneKind(zone.Type),
-            Starter(zone),
-            Started(zone, view.Now),
-            zone.FixedGuild == 0 ? null : Guild(zone.FixedGuild, guilds)
+            ZoneName(zone),
+            zone.MapId,
+            MapImage(zone.MapId),
+            view.Owners.TryGetValue((int)zone.Id, out var owner) ? Guild(owner, guilds) : null,
+            view.Battles.FirstOrDefault(b => b.Zone == zone.Id) is { } b
+                ? new PanelZoneBattle(Seconds(b.Start), Seconds(b.End),
+                    [.. b.Scores.Select(s => new PanelGuildScore(Guild(s.Key, guilds), s.Value))], b.Players)
+                : null
         )).ToList();
         PanelSiegeWindow? window = view.SiegeWindow is (var open, var close)
             ? new(Seconds(open), Seconds(close), open <= view.Now && view.Now < close)
@@ -133,7 +138,7 @@ public sealed partial class PanelBackend : IPanelBackend
             .Select(c => Castle(c, window, id => Guild(id, guilds))).ToList();
         var index = view.Stages.ToList().FindIndex(s => s == view.Current);
         // With no current stage found, the search starts from the first stage.
-        var next = index >= 0 ? view.Stages.Skip(index + 1).FirstOrDefault(s => s.Repeating || s.Type is 5 or 7 or 12 or 13) : view.Stages.FirstOrDefault(s => s.Repeating || s.Type is 5 or 7 or 12 or 13);
+        var next = index >= 0 ? view.Stages.Skip(index + 1).FirstOrDefault(s => s.Type is 5 or 7 or 12 or 13) : view.Stages.FirstOrDefault(s => s.Type is 5 or 7 or 12 or 13);
         var current = Stage(view.Current);
         var upcoming = next is null ? null : Stage(next);
         IReadOnlyList<PanelWarStage> stages = [.. view.Stages.Where(static s => s.Type is 6 or 10 or 14).Select(Stage)];
@@ -152,6 +157,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var stage = c.Stage >= 0 && c.Stage < SiegeStages.Length ? SiegeStages[c.Stage] : "";
         return new PanelCastle(c.City, name, kind, c.Zone, guild(c.Defense), guild(c.Attack), status, stage, guild(c.Winner));
     }
+    private PanelGuildRef? Guild(long id, Dictionary<long, GuildStore.State> guilds) => guilds.TryGetValue(id, out var g) ? GuildRef(g) : null;
     private string ZoneName(GVGWarZoneConfig zone) => _gameData.TextOf(zone.Name) is { Length: > 0 } name ? name : ZoneKind(zone.Type) + " " + zone.Id.ToString(CultureInfo.InvariantCulture);
     private static string ZoneKind(long type) => type > 0 && type < ZoneKinds.Length ? ZoneKinds[type] : "Zone";
     private static DateTimeOffset Seconds(long epoch) => DateTimeOffset.FromUnixTimeSeconds(epoch);

@@ -64,7 +64,7 @@ public sealed partial class PanelBackend : IPanelBackend
             // this call must come before Types.
             Items = GroupItems();
             Types = [.. Items.Select(i => i.Type).Distinct().Order()
-                .Select(v => new PanelOption(v, v > 0 && v < ItemTypeNames.Length ? ItemTypeNames[v] : $"Type {v}"))];
+                .Select(v => new PanelOption(v, backend.TypeName(v)))];
             // Option values are 1-based, so value v shows name index v - 1, and value 1 shows the
             // first name.
             Qualities = [.. Enumerable.Range(1, PanelBackend.QualityNames.Length)

@@ -3,23 +3,9 @@ using Google.Protobuf;
 using Microsoft.AspNetCore.Hosting;
 using LansaNix.Panel;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Accounts.Mail;
-using LansaNix.Server.Accounts.Reservations;
-using LansaNix.Server.Bootstrap;
-using LansaNix.Server.Console;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Data.Static;
 using LansaNix.Server.Game;
-using LansaNix.Server.Game.Content;
-using LansaNix.Server.Game.Events;
-using LansaNix.Server.Game.Npc;
-using LansaNix.Server.Game.PcCafe;
-using LansaNix.Server.Game.Resend;
-using LansaNix.Server.Game.Settings;
-using LansaNix.Server.Network.Http.Arms;
-using LansaNix.Server.Network.Http.Login;
-using LansaNix.Server.Persistence;
 
 namespace LansaNix.Server.Http;
 
@@ -132,27 +118,23 @@ public sealed partial class PanelBackend : IPanelBackend
 	{
 		var timers = await Fresh(ref _mvpTimers, ref _mvpTimersAt, OnlineTtl, async () => await _loop.InvokeAsync(() => Task.FromResult<IReadOnlyList<MvpTimer>>(_mvps.Timers(_time.GetUtcNow()))));
 		var catalog = await CatalogAsync();
+		var nowMs = _time.GetUtcNow().ToUnixTimeMilliseconds();
 
 		return
 		[
 			.. timers.Select(t => new PanelMvpTimer(
-					t.Map,
-					t.MapCode,
-					t.MapName,
-					t.Monster,
-					catalog.MonsterName(t.Monster),
-					MvpTimers.Level(catalog.MonsterLevel, t.Monster),
-					IsMvp(catalog, t.Monster),
-					t.FetchLevel,
-					t.Fetched is null ? null : DateTimeOffset.FromUnixTimeMilliseconds(t.Fetched.Value),
-					t.Reachable is null ? null : DateTimeOffset.FromUnixTimeMilliseconds(t.Reachable.Value),
-					t.Expire is null ? null : DateTimeOffset.FromUnixTimeMilliseconds(t.Expire.Value),
-					t.Remaining,
-					t.Phase,
-					MonsterIcon(catalog, t.Monster)))
-				.OrderBy(t => !t.IsMvp)
-				.ThenBy(t => t.Expire)
-				.ThenBy(t => t.MonsterName, StringComparer.OrdinalIgnoreCase)
+					t.ConfigId,
+					catalog.MonstersById.GetValueOrDefault(t.NpcId)?.Rep.Summary,
+					t.Level,
+					t.MapId,
+					MapName(t.MapId),
+					MapImage(t.MapId),
+					t.Alive ? "spawned" : t.NextSpawnMs <= 0 ? "unknown" : t.NextSpawnMs <= nowMs ? "window" : "dead",
+					t.LastDeathMs <= 0 ? null : DateTimeOffset.FromUnixTimeMilliseconds(t.LastDeathMs),
+					t.NextSpawnMs <= 0 ? null : DateTimeOffset.FromUnixTimeMilliseconds(t.NextSpawnMs),
+					(int)(t.RefreshMs / 1000)))
+				.OrderBy(t => t.NextSpawn)
+				.ThenBy(t => t.Monster?.Name, StringComparer.OrdinalIgnoreCase)
 		];
 	}
 
@@ -185,30 +167,19 @@ public sealed partial class PanelBackend : IPanelBackend
 	{
 		var market = await MarketSnapshotAsync();
 		var catalog = await CatalogAsync();
-		var offers = Offers(market);
-		// Sale timestamps are in milliseconds, so the 7- and 30-day cutoffs are built in
-		// milliseconds too; 7 days is 604,800,000 ms.
-		var week = market.NowMs - 7L * 86400 * 1000;
+		// Sale timestamps are in milliseconds, so the 30-day cutoff is built in milliseconds too.
 		var month = market.NowMs - 30L * 86400 * 1000;
-		var rows = offers
+		var recent = market.Sales.Where(s => s.TimeMs >= month).ToList();
+		var rows = Offers(market)
 			.GroupBy(o => o.Entry)
-			.Select(g => (Item: catalog.ItemSummary(g.Key), Offers: g.Select(catalog.ToOffer).OrderBy(o => o.UnitPrice).ThenBy(o => o.SellerName, StringComparer.OrdinalIgnoreCase).ToList(), Since: g.Min(o => o.FromMs / 1000)))
+			.Select(g => (Item: catalog.ItemSummary(g.Key), Offers: g.Select(o => o.Offer).ToList()))
 			.Where(t => t.Item is not null && Matches(t.Item, text))
 			.Select(t =>
 			{
-				var sold = market.Sales.Where(s => s.Entry == t.Item!.Id && s.Completed >= month).ToList();
-				var minPrice = t.Offers.Min(o => o.UnitPrice);
-				// Sales are taken as stored, so "last" is the final matching element in snapshot
-				// order; zero when nothing sold in the past week.
-				var lastPrice = sold.LastOrDefault(s => s.Completed >= week)?.Price ?? 0;
-
-				return new PanelMarketRow(t.Item!, t.Offers,
-					t.Since,
-					minPrice,
-					sold.Count,
-					sold.Sum(s => s.Quantity),
-					lastPrice,
-					minPrice > 0 && lastPrice > 0 ? Math.Round((double)lastPrice / minPrice - 1, 3) : 0);
+				var cheapest = t.Offers.MinBy(o => o.UnitPrice)!;
+				var last = market.Sales.Where(s => s.Entry == t.Item!.Id).MaxBy(s => s.TimeMs);
+				return new PanelMarketRow(t.Item!, t.Offers.Count, t.Offers.Sum(o => (long)o.Quantity), cheapest.UnitPrice, cheapest.Currency,
+					last?.UnitPrice ?? 0, last is null ? null : DateTimeOffset.FromUnixTimeMilliseconds(last.TimeMs));
 			})
 			.OrderBy(r => r.Item.Name, StringComparer.OrdinalIgnoreCase)
 			.ThenBy(r => r.Item.Id)
@@ -217,17 +188,17 @@ public sealed partial class PanelBackend : IPanelBackend
 		return new PanelMarketOverview(
 			[.. rows.Skip((page - 1) * pageSize).Take(pageSize)], rows.Count, page, pageSize,
 			[
-				.. market.Sales.Where(s => catalog.IsEquip(s.Entry))
-					.GroupBy(s => s.Entry)
+				.. recent.GroupBy(s => s.Entry)
 					.Select(g => (Item: catalog.ItemSummary(g.Key), Sold: g.ToList()))
 					.Where(g => g.Item is not null)
-					.Select(g => new PanelMarketTraded(g.Item!, g.Sold.Sum(s => s.Quantity), g.Sold.Count, g.Sold.Max(s => s.Completed), g.Sold.Average(s => s.UnitPrice)))
-					.OrderByDescending(r => r.LastMs).ThenByDescending(r => r.Sold).Take(10)
+					.Select(g => new PanelMarketTraded(g.Item!, g.Sold.Count, g.Sold.Sum(s => (long)s.Quantity),
+						g.Sold.Sum(s => (long)s.Quantity * s.UnitPrice) / Math.Max(1, g.Sold.Sum(s => (long)s.Quantity))))
+					.OrderByDescending(r => r.Quantity).Take(MostTradedRows)
 			],
-			market.Listings.Count(l => !catalog.IsEquip(l.Item.Entry)),
+			market.Listings.Count(l => Open(l, market.NowMs)),
 			market.Stalls.Count(s => !s.Ended),
-			market.Sales.Count(s => s.Completed >= month),
-			[.. market.Guild.PriceHistory.Select(p => new PanelPricePoint(p.Stamp, p.Price))]);
+			recent.Count,
+			[.. market.Guild.PriceHistory.Select(p => new PanelPricePoint(DateTimeOffset.FromUnixTimeSeconds(p.DateHour * 3600L), p.Average, p.Average, p.Average, 0))]);
 	}
 
 	/// <summary>
@@ -247,20 +218,23 @@ public sealed partial class PanelBackend : IPanelBackend
 			return null;
 		}
 
-		var offers = Offers(market).Where(o => o.Entry == id).Select(catalog.ToOffer).OrderBy(o => o.SellerName).ThenBy(o => o.UnitPrice).ToList();
-		var sold = market.Sales.Where(s => s.Entry == id).OrderByDescending(s => s.Completed).ToList();
-		var since = market.NowMs - 90L * 86400 * 1000;
-		// Buckets sales by UTC day by truncating to a multiple of 86,400,000 ms, then averages
-		// unit price per day over the last 90 days.
-		var history = sold.Where(s => s.Completed >= since).GroupBy(s => s.Completed - s.Completed % (86400L * 1000)).OrderBy(g => g.Key).Select(g => new PanelPricePoint(g.Key, g.Average(s => s.UnitPrice))).ToList();
-		var auctions = market.Auctions.Where(a => !a.Sold && !a.Cancelled && a.TemplateId == id).OrderByDescending(a => a.Created).Take(RecentSales).Select(a => new PanelAuctionLot(
-			a.Id, (long)a.Owner, a.OwnerName, a.Entry, summary.Name, a.Grade, a.Refine, a.Quantity, (long)a.Current, a.Minimum, (long)a.Buyout, DateTimeOffset.FromUnixTimeSeconds(a.Created), DateTimeOffset.FromUnixTimeSeconds(a.Ends), a.Remaining)).ToList();
+		var offers = Offers(market).Where(o => o.Entry == id).Select(o => o.Offer).OrderBy(o => o.UnitPrice).ThenBy(o => o.Seller).ToList();
+		var sold = market.Sales.Where(s => s.Entry == id).OrderByDescending(s => s.TimeMs).ToList();
+		var since = market.NowMs - HistoryDays * 86400L * 1000;
+		// Buckets sales by UTC day by truncating to a multiple of 86,400,000 ms, over the last 90 days.
+		var daily = sold.Where(s => s.TimeMs >= since).GroupBy(s => s.TimeMs - s.TimeMs % (86400L * 1000)).OrderBy(g => g.Key)
+			.Select(g => new PanelPricePoint(DateTimeOffset.FromUnixTimeMilliseconds(g.Key),
+				g.Sum(s => (long)s.Quantity * s.UnitPrice) / Math.Max(1, g.Sum(s => (long)s.Quantity)),
+				g.Min(s => s.UnitPrice), g.Max(s => s.UnitPrice), g.Sum(s => (long)s.Quantity))).ToList();
+		var auctions = market.Auctions.Where(a => a.Entry == id && a.End * 1000 > market.NowMs).OrderBy(a => a.End).Take(RecentSales)
+			.Select(a => new PanelAuctionLot(AuctionKind(a.Type), a.Price, CurrencyName(a.Currency), a.State.ToString(),
+				DateTimeOffset.FromUnixTimeSeconds(a.Start), DateTimeOffset.FromUnixTimeSeconds(a.End))).ToList();
 
 		return new PanelMarketItem(
 			summary,
 			offers,
-			[.. sold.Take(RecentSales).Select(s => new PanelSale(DateTimeOffset.FromUnixTimeSeconds(s.Completed / 1000), s.Quantity, s.Entry, summary.Name, s.Grade, s.Refine, s.UnitPrice, s.Price, s.FromMvp, s.Seller, s.SellerName, s.Buyer, s.BuyerName))],
-			history,
+			[.. sold.Take(RecentSales).Select(s => new PanelSale(DateTimeOffset.FromUnixTimeMilliseconds(s.TimeMs), s.Quantity, s.UnitPrice))],
+			daily,
 			auctions);
 	}
 }

@@ -13,24 +13,22 @@ namespace LansaNix.Server.Http;
 /// </summary>
 public sealed partial class PanelBackend : IPanelBackend
 {
-    /// <summary>The active offers behind the yoic market, credential fields left empty: listings and both sell stalls.</summary>
+    /// <summary>The active offers behind the market, credential fields left empty: listings and the open stalls.</summary>
     private List<MarketOffer> Offers(MarketSnapshot market)
     {
-        // Only listings with stock left that have not expired are offered. The trailing zeros and
-        // empty string are the stall-only fields, which listings do not carry.
+        // Only listings with stock left that have not expired are offered.
         List<MarketOffer> offers = [.. market.Listings.Where(l => Open(l, market.NowMs)).Select(l => new MarketOffer(
-            l.Name, l.Quantity, l.Price, ItemName(l.Currency), Rank(l.UpgradeGrade), l.SellerAid,
-            l.SellerName, l.ExpiresAtMs, (MainStat?)l.MainStat, LimitStat(l.Modifier), ItemPrefix(l.PrefixId), Option(l.OptionId),
-            0, false, "", 0, 0, false, 0))];
-        foreach (StallsService.StallRow stall in market.Stalls.Where(StallsService.IsOpen))
+            l.Entry, new PanelOffer("Exchange", "Character " + l.SellerId.ToString(CultureInfo.InvariantCulture), "", l.UnitPrice,
+                CurrencyName(l.Currency), l.Quantity, DateTimeOffset.FromUnixTimeMilliseconds(l.SaleTimeMs),
+                l.ExpiresAtMs > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(l.ExpiresAtMs) : null,
+                l.PublicUntilMs > market.NowMs ? DateTimeOffset.FromUnixTimeMilliseconds(l.PublicUntilMs) : null)))];
+        foreach (StallsService.StallRow stall in market.Stalls.Where(s => !s.Ended))
         {
-            // Sold-out stock lines are dropped, but the stall itself stays open as long as IsOpen
-            // holds.
-            offers.AddRange(stall.Stock.Where(line => line.Amount > 0).Select(line => new MarketOffer(
-                line.Name, line.Amount, line.Price, CurrencyName(stall.Currency),
-                Rank(line.UpgradeGrade), stall.Aid, StallTitle(stall), 0, (MainStat?)line.MainStat, LimitStat(line.Modifier), ItemPrefix(line.PrefixId), Option(line.OptionId),
-                stall.TerritoryId, stall.FlagAid != 0, Faction(stall.FlagType), stall.FlagPosX / 100f, stall.FlagPosZ / 100f,
-                stall.Aid == market.Fields.Aid, stall.Aid == 0 ? (int)market.Fields.Uniqid : stall.Uni ?? stall.Uniqid)));
+            // Sold-out stock lines are dropped, but the stall itself stays open.
+            offers.AddRange(stall.Stock.Where(line => line.Item.Stack > 0).Select(line => new MarketOffer(
+                line.Item.Entry, new PanelOffer("Stall", stall.SystemId > 0 ? StallTitle(stall) : stall.OwnerName, MapName(stall.Scene),
+                    line.Price, CurrencyName(line.Currency), line.Item.Stack, DateTimeOffset.FromUnixTimeSeconds(stall.OpenTime),
+                    stall.Timeout > 0 ? DateTimeOffset.FromUnixTimeSeconds(stall.Timeout) : null, null))));
         }
         return offers;
     }
