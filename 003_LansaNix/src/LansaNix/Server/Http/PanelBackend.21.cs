@@ -18,11 +18,11 @@ public sealed partial class PanelBackend : IPanelBackend
 
 {
 
-    public async Task<PanelGuildPage?> GuildPageAsync(long id)
+    public async Task<PanelGuildPage?> GuildAsync(long id)
 
     {
 
-        var guild = await store.ReadAsync<GuildStore.State>(new GuildReadPlan(GuildReadKind.Guild, id, ""));
+        var guild = await _accounts.ReadAsync<GuildStore.State>(new GuildReadPlan(GuildReadKind.Guild, id, ""));
 
         if (guild == null)
 
@@ -34,9 +34,9 @@ public sealed partial class PanelBackend : IPanelBackend
 
         var online = (await OnlineRowsAsync()).Select(r => r.RoleId).ToHashSet();
 
-        var names = await store.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. guild.Members.Keys]));
+        var names = await _accounts.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. guild.Members.Keys]));
 
-        var merit = (await ranking.TopAsync(2102, MeritBoardRows)).ToDictionary(r => r.Item1, r => r.Item2);
+        var merit = (await _ranks.TopAsync(2102, MeritBoardRows)).ToDictionary(r => r.Item1, r => r.Item2);
 
         var members = guild.Members.Values
 
@@ -50,15 +50,15 @@ public sealed partial class PanelBackend : IPanelBackend
 
             .Select(m => new PanelGuildMember(
 
-                m.Member.RoleId,
+                m.Info.Item1 ?? m.Member.Name,
 
-                m.Info.Item1 ?? m.Member.RoleName ?? "",
+                ClassName(m.Info.Item2),
+
+                ClassIcon(m.Info.Item2),
 
                 m.Info.Item3,
 
-                m.Info.Item2,
-
-                PanelGuildRoles.Name(m.Member.Role, leaderLabel: "Guild Master", memberLabel: "Member"),
+                PositionName(m.Member.Official),
 
                 online.Contains(m.Member.RoleId),
 
@@ -68,13 +68,13 @@ public sealed partial class PanelBackend : IPanelBackend
 
         var held = territoryMap.Zones
 
-            .Where(z => z.KeeperGuildId == id)
+            .Where(z => z.Owner?.Id == id)
 
             .Select(z => new PanelHeldZone(z.Id, z.Name, z.Kind, z.MapId, z.Image))
 
             .ToList();
 
-        var castles = territoryMap.Castles.Where(c => c.OwnerGuildId == id).Select(c => c.Name).ToList();
+        var castles = territoryMap.Castles.Where(c => c.Defender?.Id == id).Select(c => c.Name).ToList();
 
         // A guild with no league entry, or no league state at all, gets a null standing rather
         // than a placeholder.
@@ -112,11 +112,11 @@ public sealed partial class PanelBackend : IPanelBackend
 
     // mailed, on the market and at auction.
 
-    public async Task<List<HeldStack>?> HoldingsAsync(long? entry)
+    private async Task<List<HeldStack>?> HoldingsAsync(long? entry)
 
     {
 
-        var rows = await store.ReadAsync<PanelHoldingsRows>(new PanelHoldingsRead(entry, HoldingKinds));
+        var rows = await _accounts.ReadAsync<PanelHoldingsRows>(new PanelHoldingsRead(entry, HoldingKinds));
 
         var held = new List<HeldStack>();
 
@@ -158,9 +158,9 @@ public sealed partial class PanelBackend : IPanelBackend
         var sold = MarketStacks(rows.Market, c => entry == null || c == entry);
 
         // Role id zero or below marks a seller with no character, so those keep their market name.
-        var names = await store.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. sold.Select(s => s.RoleId).Where(r => r > 0).Distinct()]));
+        var names = await _accounts.ReadAsync<Dictionary<long, (string, int, int)>>(new PanelRoleNamesRead([.. sold.Select(s => s.RoleId).Where(r => r > 0).Distinct()]));
 
-        held.AddRange(sold.Select(s => s with { Name = names.TryGetValue(s.RoleId, out var role) ? role.Item1 : s.Name }));
+        held.AddRange(sold.Select(s => s with { Owner = names.TryGetValue(s.RoleId, out var role) ? role.Item1 : s.Owner }));
 
         // Auction lots belong to no character, so each is reported as one item held by "System".
         held.AddRange(rows.Auctions.Where(a => entry == null || a.Entry == entry)
