@@ -1,11 +1,9 @@
 using System.Globalization;
 using System.Text.Json;
 using System.Runtime.CompilerServices;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Protocol;
 using Romsg;
 
 namespace LansaNix.Server.Game;
@@ -264,7 +262,7 @@ public sealed partial class TalentProcs
         if (!TalentBuffs.TryGetValue(buff, out var talent))
             return true;
         // The talent named for this buff must be owned, or the buff is refused outright.
-        if (!caster.TalentProcBuffs.Any(t => t.Talent == talent.Buff))
+        if (!caster.TalentProcBuffs.Any(t => t.SkillId == talent.Buff))
             return false;
         // This parses as caster == recipient compared with Mine. True allows self only, and false
         // allows others only.
@@ -273,7 +271,7 @@ public sealed partial class TalentProcs
 
     private async Task OnBuffsChangedAsync(GameSession s)
     {
-        if (s.Role == null || !s.TalentProcBuffs.Any(b => WhileActive.ContainsKey(b.Talent)))
+        if (s.Role == null || !s.TalentProcBuffs.Any(b => WhileActive.ContainsKey(b.SkillId)))
             return;
         // While the scene loads, stats use the synchronous Refresh instead of RefreshStatsAsync.
         if (s.SceneLoading)
