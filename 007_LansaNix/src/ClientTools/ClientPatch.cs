@@ -61,22 +61,26 @@ public static class ClientPatch
         // Nothing is written into the game until every module has been patched in memory.
         List<string> lines = [];
         List<(string Path, byte[] Image)> patched = [];
-        using var resolver = new DefaultAssemblyResolver();
-        resolver.AddSearchDirectory(managed);
-        resolver.AddSearchDirectory(Path.GetDirectoryName(Path.GetFullPath(hooksDll))!);
-        foreach (var (file, patch) in Modules)
+        // The resolver keeps the modules it opens (the installed hooks among them) open until it is
+        // disposed, so it is disposed before anything is written.
+        using (var resolver = new DefaultAssemblyResolver())
         {
-            string target = Path.Combine(managed, file);
-            string original = Path.Combine(backup, file);
-            // The first run keeps the game's own file; later runs start from that copy.
-            string source = File.Exists(original) ? original : target;
-            using AssemblyDefinition assembly = AssemblyDefinition.ReadAssembly(source, new ReaderParameters { InMemory = true, AssemblyResolver = resolver });
-            lines.AddRange(patch(assembly.MainModule, hooksDll, voice));
-            List<string> widened = AccessFixPatch.Patch(assembly.MainModule);
-            if (widened.Count > 0) lines.Add($"access: {widened.Count} member(s) of {file} widened");
-            using MemoryStream image = new();
-            assembly.Write(image);
-            patched.Add((target, image.ToArray()));
+            resolver.AddSearchDirectory(managed);
+            resolver.AddSearchDirectory(Path.GetDirectoryName(Path.GetFullPath(hooksDll))!);
+            foreach (var (file, patch) in Modules)
+            {
+                string target = Path.Combine(managed, file);
+                string original = Path.Combine(backup, file);
+                // The first run keeps the game's own file; later runs start from that copy.
+                string source = File.Exists(original) ? original : target;
+                using AssemblyDefinition assembly = AssemblyDefinition.ReadAssembly(source, new ReaderParameters { InMemory = true, AssemblyResolver = resolver });
+                lines.AddRange(patch(assembly.MainModule, hooksDll, voice));
+                List<string> widened = AccessFixPatch.Patch(assembly.MainModule);
+                if (widened.Count > 0) lines.Add($"access: {widened.Count} member(s) of {file} widened");
+                using MemoryStream image = new();
+                assembly.Write(image);
+                patched.Add((target, image.ToArray()));
+            }
         }
 
         foreach (var (file, _) in Modules)
