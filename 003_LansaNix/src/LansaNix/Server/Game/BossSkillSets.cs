@@ -458,17 +458,17 @@ public sealed class BossSkillSets(GameData data, BossSkillOptions options)
             4 => BossSkillArea.Fan,
             3 or 5 or 6 or 7 => BossSkillArea.Rect,
             8 => BossSkillArea.AroundTarget,
-            1 => ranged ? BossSkillArea.Ground : BossSkillArea.Cone,
+            1 => ranged ? BossSkillArea.AroundTarget : BossSkillArea.Target,
             _ => ranged || ((release == 0 || release == 2) && GameData.Int(row, "_iTargetMax") > 1)
-                ? BossSkillArea.Circle
-                : BossSkillArea.Cone,
+                ? BossSkillArea.AroundSelf
+                : BossSkillArea.Target,
         };
         // Rects without a usable second range value fall back to a width of 3. Fans fall back to
         // an angle of 120.
         var width = area == BossSkillArea.Rect && dis.Length > 1 && dis[1] >= 100 ? (float)dis[1] / 100f : area == BossSkillArea.Rect ? 3 : 0;
         var angle = area == BossSkillArea.Fan && dis.Length > 1 && dis[1] > 0 ? (float)dis[1] : area == BossSkillArea.Fan ? 120 : 0;
         // Cones and around-target casts reach by _iDistanceMax; the rest by radius.
-        var reach = area == BossSkillArea.Cone || area == BossSkillArea.AroundTarget
+        var reach = area == BossSkillArea.Target || area == BossSkillArea.AroundTarget
             ? (distance > 0 && distance <= options.MaxReach ? Math.Max(distance, 2f) : options.MaxReach)
             : Math.Min(radiusMeters, options.MaxReach);
         // Buff type 1 rows in _kBuff2 land on the boss itself; the rest hit players.

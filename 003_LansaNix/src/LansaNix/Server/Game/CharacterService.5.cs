@@ -171,7 +171,7 @@ public sealed partial class CharacterService
         await ToSelfAndViewersAsync(session, AoiAttrChange, change);
     }
 
-    public async Task SetHpSpAsync(GameSession session, long? hp, long? sp)
+    public async Task SetHpSpAsync(GameSession session, long? hp = null, long? sp = null)
     {
         var before = Stats(session);
         // HP and SP are clamped to [0, max] using keys 101 and 102 from the stats taken before the

@@ -10,7 +10,7 @@ public sealed partial class CombatService
         var notice = new Romsg.SkillCdNotify { Uuid = s.Role.Id };
         // The snapshot lets entries be removed while looping. Only running countdowns are reset;
         // expired ones stay and are not reported.
-        foreach (var ((_, mode), _) in s.SkillModeCds.Where(c => c.Key.Group == group && c.Value > now).ToArray())
+        foreach (var ((_, mode), _) in s.SkillModeCds.Where(c => c.Key.Skill == group && c.Value > now).ToArray())
         {
             s.SkillModeCds.Remove((group, mode));
             notice.Infos.Add(new Romsg.SkillCdInfo { SkillId = group, SkillMode = mode, CdStartTimestampMs = now, CdEndTimestampMs = now });
@@ -28,7 +28,7 @@ public sealed partial class CombatService
     {
         long now = Now;
         var notice = new Romsg.SkillCdNotify { Uuid = s.Role.Id };
-        foreach (var ((_, mode), end) in s.SkillModeCds.Where(c => c.Key.Group == group && c.Value > now).ToArray())
+        foreach (var ((_, mode), end) in s.SkillModeCds.Where(c => c.Key.Skill == group && c.Value > now).ToArray())
         {
             // Cutting is floored at now; a cut reaching past the end removes the entry and reports
             // it as ended at now.
@@ -55,7 +55,7 @@ public sealed partial class CombatService
         int group = (int)GameData.Int(row, "_iSkillID"), defaultMode = (int)GameData.Int(row, "_iMode");
         var stats = _character.Stats(s);
         long now = Now;
-        long ownMsAtStart = ReducedCooldown(GameData.Int(row, "_iCD"), stats[StatAttribute.SkillCd]);
+        long ownMsAtStart = ReducedCooldown(GameData.Int(row, "_iCD"), stats[AttributeId.PerCd]);
         var notice = new Romsg.SkillCdNotify { Uuid = s.Role.Id };
         // An asked mode wins; otherwise the configured cooldown mode group, or else the row's own mode.
         int configured = (int)new Data.Config.SkillConfig(row).CdModeGroup;
@@ -71,7 +71,7 @@ public sealed partial class CombatService
             int pubGroup = (int)pubGroups[i];
             // A public group naming a SkillConfig row is translated to that row's skill id.
             if (_data.Row("SkillConfig", pubGroup) is Json pubRow) pubGroup = (int)GameData.Int(pubRow, "_iSkillID");
-            if (pubGroup > 0) Start(pubGroup, 0, ReducedCooldown((long)pubMs[i], stats[StatAttribute.CommonSkillCd]), true, 0);
+            if (pubGroup > 0) Start(pubGroup, 0, ReducedCooldown((long)pubMs[i], stats[AttributeId.PerPubCd]), true, 0);
         }
 
         if (notice.Infos.Count > 0) await s.SendGameAsync(SkillCdUpdate, notice);
@@ -147,12 +147,12 @@ public sealed partial class CombatService
     {
         CastCosts costs = ResolveCosts(s, row);
         if (costs.Items.Count == 0) return true;
-        if (ValidateCosts(s, costs).Code != 0 || !_buffs.CanSpendEnergy(s, row)) return false;
+        if (ValidateCosts(s, costs).Error != 0 || !_buffs.CanSpendEnergy(s, row)) return false;
         // The attachment, scene generation and world scene are captured before awaiting so a scene
         // change during payment makes the cast fail.
         object? lease = s.Attachment;
-        int scene = s.SceneGeneration;
-        uint worldScene = s.WorldScene;
+        long scene = s.SceneGeneration;
+        long worldScene = s.WorldScene;
         if (!await AdmitCastCostAsync(s, row, request, costs, id) ||
             !IsCurrentAttachment(s, lease, scene, worldScene)) return false;
         await PayCostsAsync(s, costs);
@@ -194,11 +194,11 @@ public sealed partial class CombatService
         double point = points.FirstOrDefault(0.2);
         // A resurrection always resolves when its chant ends, ignoring attack points.
         int offset = IsResurrection(row) ? cast.ChantMs : ImpactOffset(template, point, cast.ChantMs, cast.ActionMs);
-        ScheduleRuntime(cast.WorldScene, TimeSpan.FromMilliseconds(leadMs + offset), cast.FireScriptAsync);
+        ScheduleRuntime(cast.WorldScene, TimeSpan.FromMilliseconds(leadMs + offset), () => FireScriptAsync(s, cast));
         // Completion runs at least 1 ms after both the impact and the full visible cast, so the
         // script always fires before the cast completes.
         ScheduleRuntime(cast.WorldScene, TimeSpan.FromMilliseconds(leadMs + Math.Max(offset, cast.ChantMs + cast.ActionMs) + 1),
-            cast.CompleteAsync);
+            () => CompleteCastAsync(s, cast));
     }
 
     internal static int ImpactOffset(Json? template, double point, int chantMs, int actionMs)
@@ -232,7 +232,7 @@ public sealed partial class CombatService
     private int SkillMs(GameSession s, Json row)
     {
         // CrCombat's GetSkillTime: attack speed lets _iActionTime apply its own 0-100 influence weight.
-        double attackScale = Math.Clamp(_character.Stats(s)[StatAttribute.AttackSpeed] / 100.0, .1, 5);
+        double attackScale = Math.Clamp(_character.Stats(s)[AttributeId.AtkSpeed] / 100.0, .1, 5);
         double influence = GameData.Int(row, "_iActionTimeInfluence") / 100.0;
         // The action time is at least 1 ms and the divisor at least 0.1. Example: attack speed 150
         // gives scale 1.5; with influence 100 and action time 600 the result is 600 / 1.5 = 400
@@ -352,7 +352,7 @@ public sealed partial class CombatService
             : CastAsync(s, new Romsg.CastSkillReq
             {
                 SkillId = held.Value, TargetId = s.Role.Id, TargetPos = s.Position.Clone(), Face = face,
-            }, allowAutomaticCost: true));
+            }));
     }
 
     /// <summary>Drops a held charge, an attack loop or a cast that the player's movement breaks.</summary>
@@ -420,7 +420,7 @@ public sealed partial class CombatService
     private static (double Point, Json Effect)[]? StagedHits(Data.Config.SkillConfig skill, double[] all)
     {
         string script = skill.ScriptLogic;
-        double[] ratios = skill.DamageParam1;
+        long[] ratios = skill.DamageParam1;
         // Without points or damage ratios there is no staged table.
         if (all.Length == 0 || ratios.Length == 0) return null;
         var plain = new Data.Config.SkillConfig(skill.WithoutBuff1());
@@ -429,7 +429,7 @@ public sealed partial class CombatService
             skill.Buff2 is { Length: >= 5 } statuses)
         {
             return Enumerable.Range(0, 4).Select(i => (all[i],
-                skill.AsStage(ratios[i], 0, new long[] { statuses[i] }, statuses[i + 1], false))).ToArray();
+                skill.AsStage(ratios[i], 0, [statuses[i]], statuses[i + 1], false))).ToArray();
         }
         if (script.StartsWith("SoulExpansion", StringComparison.Ordinal) && ratios.Length >= 2 && all.Length >= 2)
             return [(all[0], plain.AsStage(ratios[0])), (all[1], plain.AsStage(ratios[1]))];

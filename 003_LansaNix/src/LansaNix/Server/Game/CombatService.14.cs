@@ -131,9 +131,7 @@ public sealed partial class CombatService : IGameTicker
         var skill = new SkillConfig(action.Row);
         var target = FindMonster(s.WorldScene, action.Request.TargetId);
         if (target is not { Hp: > 0 } || !CanHitMonster(s, target)) return;
-        await ApplyEffectsAsync(s,
-            action with { Row = skill.WithDamage([], []) },
-            target.Pos.Clone(), null, new(target));
+        await ApplyEffectsAsync(s, WithRow(action, skill.WithDamage([], [])), target.Pos.Clone(), null, [target]);
         if (skill.Buff2 is not { Length: >= 1 } buffs || buffs[0] is not { Length: >= 3 } data ||
             BuffConfig.Get(_data, data[0]) is not { LogicData: [var explosionId, ..] } buff ||
             SkillConfig.Get(_data, explosionId) is not { } explosion) return;
@@ -141,10 +139,9 @@ public sealed partial class CombatService : IGameTicker
         // Buff2 value in milliseconds. It is not rechecked for target death.
         ScheduleRuntime(action.WorldScene, TimeSpan.FromMilliseconds(data[2]), async () =>
         {
-            // Id Value 1 keeps the explosion distinct from the plant cast.
-            await ApplyEffectsAsync(s, action with { Id = action.Id with { Value = 1 }, Row = explosion.WithDamage([], []) },
-                target.Pos.Clone(), null, new(target));
-            await BroadcastSkillEndAsync(s, action with { Id = action.Id with { Value = 1 }, Row = explosion.WithDamage([], []) }, target.Pos);
+            var blast = WithRow(action, explosion.WithDamage([], []));
+            await ApplyEffectsAsync(s, blast, target.Pos.Clone(), null, [target]);
+            await BroadcastSkillEndAsync(s, blast, target.Pos);
         });
     }
 
@@ -179,7 +176,7 @@ public sealed partial class CombatService : IGameTicker
         if (data is not { Length: >= 1 } raw) return true;
         return raw[0] switch
         {
-            CondEquip when raw.Length >= 2 => s.Items.Any(item => item.DesignerId == raw[1]),
+            CondEquip when raw.Length >= 2 => s.Items.Any(item => item.Entry == raw[1]),
             2003 when raw.Length >= 2 => MountService.Rider(s) == raw[1],
             2004 when raw.Length >= 2 => MountService.Rider(s) != raw[1],
             2006 when raw.Length >= 2 => s.CareerPendants.Any(id => id / 100 == raw[1]),

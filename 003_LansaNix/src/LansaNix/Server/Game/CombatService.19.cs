@@ -232,8 +232,8 @@ public sealed partial class CombatService
                             !RollHostileBuff(debuff, s, null, null, target, out int status, out int seconds))
                             continue;
                         await _buffs.AddSupportAsync(target, status, seconds, castingRole.Id,
-                                behaviorScale: GuardianPetRules.BuffMultiplier(row),
-                                isGuardianEffect: IsGuardianEffect(row))
+                                attributeMultiplier: GuardianPetRules.BuffMultiplier(row),
+                                guardianOwned: IsGuardianEffect(row))
                             .ConfigureAwait(false);
                         action.StatusLanded?.Add(target.Uid);
                     }

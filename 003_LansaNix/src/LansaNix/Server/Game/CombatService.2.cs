@@ -463,7 +463,7 @@ public sealed partial class CombatService : IGameTicker
             : req.OpUnitId is not 0
               && req.OpUnitId != s.Role.Id
               && owned == null ? 3018
-            : float.IsFinite(req.Face) && (req.TargetPos is not { } target || Finite(target)) ? 0 : 82;
+            : float.IsFinite(req.Face) && (req.TargetPos is not { } aimed || Finite(aimed)) ? 0 : 82;
         int? own = null;
         if (rejection == 0)
         {

@@ -46,7 +46,7 @@ public sealed partial class CombatService : IGameTicker
         var center = skill.Area == BossSkillArea.AroundTarget && hasTarget ? aim : origin;
         // Only locked or target-centred areas report a target id; other areas send 0 even when a
         // target exists.
-        var tid = hasTarget && skill.Area is BossSkillArea.SelfAreaLocked or BossSkillArea.AroundTarget
+        var tid = hasTarget && skill.Area is BossSkillArea.AroundSelf or BossSkillArea.AroundTarget
             ? role?.Id ?? pet!.Uid : 0;
         await SendMonsterTimelineAsync(boss, new UseInSkillInfo
         {
@@ -68,7 +68,7 @@ public sealed partial class CombatService : IGameTicker
             // With HitMs 800, chant 1500 and ChantMs 1000, the hit lands at 1300 ms. The delay is
             // clamped at 0 so a shorter chant never gives a negative delay.
             ScheduleRuntime(boss.WorldScene, TimeSpan.FromMilliseconds(Math.Max(0, skill.HitMs[i] + chant - skill.ChantMs)),
-                () => BossHitAsync(boss, player, pet, role, skill, serial, session, face, origin, center, first, show, opts));
+                () => BossSkillHitAsync(boss, player, role, pet, skill, serial, session, origin, center, face, show, first, opts));
         }
         _log.LogDebug("Boss {Npc} casts {Skill} (phase {Phase})", boss.Template.NpcId, skill.Id, state.Phase);
     }

@@ -62,7 +62,7 @@ public sealed partial class CombatService : IGameTicker
             int level = _skills.Level(s.Progress, skillId), current = level > 0 ? _skills.RealId(skillId, Math.Min(queuedLevel, level)) : 0;
             if (current > 0)
             {
-                await CastAsync(s, new CastSkillReq { SkillId = current, TargetId = s.Role!.Id, TargetPos = s.Position.Clone(), Face = s.Face }, libraryLineup: true);
+                await CastAsync(s, new CastSkillReq { SkillId = current, TargetId = s.Role!.Id, TargetPos = s.Position.Clone(), Face = s.Face }, lineup: true);
                 // The step counts as cast only if the active cast is this skill and was not
                 // cancelled; otherwise the next member is tried straight away.
                 if (s.SkillCast is { Cancelled: false } landed && landed.Request.SkillId == current)

@@ -100,27 +100,28 @@ public sealed partial class CombatService : IGameTicker
         var use = new UseInSkillInfo { SrcID = m.Uid, SkillID = m.Template.NormalSkill, TargetId = p.Role.Id, TargetPos = p.Position.Clone(), Face = m.Face, SessionId = session, ChantMs = 0, SkillMs = m.Template.SkillMs, StartTime = Now };
         await SendMonsterTimelineAsync(m, use, _data.Row("SkillConfig", m.Template.NormalSkill) is { } skill && GameData.Int(skill, "_iSkillEffectLevel") > 0);
         ScheduleRuntime(m.WorldScene, TimeSpan.FromSeconds(m.Template.HitPointSeconds), async () =>
-            { if (m.Dead || m.Hp <= 0 || p.Role != targetRole || p.WorldScene != targetScene || p.SceneGeneration != targetGeneration || !p.Attachment.IsCurrent(targetLease) || _buffs.UnitForbidden(m, 5) || Stealthed(p) || Airborne(p) || !_buffs.CanSeePosition(m, p.Position) || p.Role is null || p.Dead || p.SceneLoading || _buffs.InBlinkState(p)) return;
+            { if (m.Dead || m.Hp <= 0 || p.Role != targetRole || p.WorldScene != targetScene || p.SceneGeneration != targetGeneration || !ReferenceEquals(p.Attachment, targetLease) || targetLease?.Cancelled == true || _buffs.UnitForbidden(m, 5) || Stealthed(p) || Airborne(p) || !_buffs.CanSeePosition(m, p.Position) || p.Role is null || p.Dead || p.SceneLoading || p.Carry is { } blink && Now < blink.EndMs) return;
                 var attacker = MonsterFighter(m);
-                var defender = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p));
                 var stats = _character.Stats(p);
                 var playerAttributes = PlayerAttributes(p, stats);
-                defender.Def = stats[105]; defender.Mdef = stats[106]; defender.Flee = stats[110]; defender.ResCri = stats[112];
-                defender.Attributes = playerAttributes;
-                defender.Race = 2; defender.Size = 2;
+                var defender = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p))
+                {
+                    Def = stats[105], Mdef = stats[106], Flee = stats[110], ResCri = stats[112],
+                    Attributes = playerAttributes, Race = 2, Size = 2,
+                };
                 JsonElement? row = _data.Row("SkillConfig", m.Template.NormalSkill);
                 var (damage, result) = row is { } skill ? Damage(attacker, defender, skill) : (Math.Max(1, m.Template.Atk), DamageHitResult.Normal);
                 var beforePetFactor = damage;
                 damage = ScaleMonsterDamage(damage, m.DamageRatio);
                 // The third argument tells adjusters whether this is a plain hit. It is true when
                 // there is no skill row or the normal-hit bonus is not 200.
-                foreach (var adjust in MonsterDamageAdjusters) damage = adjust(m, damage, row is not { } damageSkill || _buffs.NormalHitBonus(m, damageSkill) != 200L);
+                foreach (var adjust in MonsterDamageAdjusters) damage = adjust(m, damage, true);
                 // Normal assist-attack skills are cut to 20% of the damage, split across the
                 // attached pets, and kept between 1 and the original damage. Example: 1000 damage
                 // with 2 pets gives round(1000 × 0.2 / 2) = 100.
                 if (damage > 0 && beforePetFactor > 0 && p.PetAttachments.Count > 1 && row is { } assistSkill && GameData.Int(assistSkill, "_iAssistAttack") > 0)
                     damage = Math.Clamp(Math.Max(1L, (long)Math.Round(damage * 0.2 / p.PetAttachments.Count)), 1L, damage);
-                damage = ApplyPetSupportResistance(damage, _buffs.UnitAttributes(p.AttachedPet), row, m.Template.Element);
+                damage = ApplyPetSupportResistance(damage, p.AttachedPet is { } pet ? _buffs.UnitAttributes(pet) : [], row, m.Template.Element);
                 if (await CommitPlayerDamageAsync(p, damage, row, () => MonsterTargetingAllowed(m, p), m.Template.Element, true) is not { } committed) return;
                 try
                 {
@@ -155,7 +156,7 @@ public sealed partial class CombatService : IGameTicker
         damage = ShareDevotedDamage(target, damage);
         if (damage > 0 && ((target.GmCombat & GmCombatSwitches.Unlimited) != 0 || _buffs.HasForbidden(target, 9) || await GroundProtectsAsync(target, row))) damage = 0;
         if (row is { } protectedSkill) damage = GuardianNormalAttackResistance(target, protectedSkill, damage);
-        damage = ApplyPetSupportResistance(damage, target.Buffs.Where(b => b.ExpireMs > Now && (b.SourceId is >= 0x8_0000_0000_0000 and < 0x10_0000_0000_0000 || b.IsGuardianOwned)).SelectMany(b => b.Changes).Select(c => (c.AttributeId, c.Value)), row, sourceElement);
+        damage = ApplyPetSupportResistance(damage, target.Buffs.Where(b => b.ExpireMs > Now && (b.SourceId is >= 0x8_0000_0000_0000 and < 0x10_0000_0000_0000 || b.IsGuardianOwned)).SelectMany(b => b.Changes).Select(c => (c.AttrType, c.Amount)), row, sourceElement);
         var beforeShield = damage; damage = await _buffs.AbsorbAsync(target, damage, SkillShieldRules.IsMagic(row)); var shieldDamage = beforeShield - damage;
         // Taking the character lock and awaiting the shield absorb both yield, so the role,
         // scene-loading state and caller's validity test are checked again. If any changed,
@@ -345,8 +346,8 @@ public sealed partial class CombatService : IGameTicker
             ReleaseDeathPublication(p);
         }
     }
-    private async Task PublishLifeStateAsync(GameSession p){ await ToPlayerAndViewersAsync(p,31024,new PlayerLifeStatusNotify{EntityId=p.Role.Id,PlayerLifeStatus=p.Dead?EPlayerLifeStatus.EPlayerLifeWeak:EPlayerLifeStatus.EPlayerLifeLive});await ToPlayerAndViewersAsync(p,EntityBaseChange,LifeState(p));}
-    private static EntityBase LifeState(GameSession p)=>new(){Uuid=(ulong)p.Role.Id,EntityTemplateID=(ulong)p.Role.Career,EntityCamp=p.EventFaction > 0 ? p.EventFaction : 1,ElementType=0,State=p.Dead?EntityState.EStateDead:EntityState.EStateLive,PlayerLifeStatus=p.Dead?EPlayerLifeStatus.EPlayerLifeWeak:EPlayerLifeStatus.EPlayerLifeLive,NotifyType=EntityBase.Types.NotifyType.Base};
+    private async Task PublishLifeStateAsync(GameSession p){ await ToPlayerAndViewersAsync(p,31024,new PlayerLifeStatusNotify{EntityId=p.Role.Id,PlayerLifeStatus=p.Dead?EPlayerLifeStatus.Dead:EPlayerLifeStatus.Alive});await ToPlayerAndViewersAsync(p,EntityBaseChange,LifeState(p));}
+    private static EntityBase LifeState(GameSession p)=>new(){Uuid=(ulong)p.Role.Id,EntityTemplateID=(ulong)p.Role.Career,EntityCamp=p.EventFaction > 0 ? p.EventFaction : 1,ElementType=0,State=p.Dead?EntityState.Dead:EntityState.Alive,PlayerLifeStatus=p.Dead?EPlayerLifeStatus.Dead:EPlayerLifeStatus.Alive,NotifyType=EntityBase.Types.NotifyType.Base};
 
     void ReleaseDeathPublication(GameSession p)
     {

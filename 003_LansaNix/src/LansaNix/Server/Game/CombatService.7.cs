@@ -90,7 +90,7 @@ public sealed partial class CombatService : IGameTicker
         if (!TryClaimRevive(p))
         {
             await p.SendGameAsync(Relive,
-                new EntityReliveAck { Result = p.Dead ? (uint)28 : (uint)551, EntityID = (ulong)p.Role!.Id });
+                new EntityReliveAck { Result = p.Dead ? 28 : 551, EntityID = (ulong)p.Role!.Id });
             return false;
         }
         return await ReviveClaimedAsync(p);
@@ -107,7 +107,7 @@ public sealed partial class CombatService : IGameTicker
             var committed = CommitReviveClaim(p);
             if (committed) onCommitted?.Invoke();
             await p.SendGameAsync(Relive,
-                new EntityReliveAck { Result = committed ? (uint)0 : (uint)551, EntityID = (ulong)p.Role!.Id });
+                new EntityReliveAck { Result = committed ? 0 : 551, EntityID = (ulong)p.Role!.Id });
             if (!committed) return false;
             var m = _worldData.Map(p.SceneEntry);
             // The revive point is preferred, with the born point as fallback. With neither, the
@@ -218,7 +218,7 @@ public sealed partial class CombatService : IGameTicker
         {
             // Monsters whose engagement is still casting stay in the set, so their fight status
             // outlives the cast.
-            foreach (var monster in _fightingMonsters.Where(m => m.Engagement?.Casting is not true).ToArray())
+            foreach (var monster in _fightingMonsters.Where(m => m.BusyUntilMs <= now).ToArray())
             {
                 _fightingMonsters.Remove(monster);
                 if ((monster.StatusBits & FightBit) != 0)
@@ -368,7 +368,7 @@ public sealed partial class CombatService : IGameTicker
             await _buffs.AddAsync(s, EndureBuff, Math.Max(1, action.ActionMs), s.Role!.Id);
         // A placed-field script creates its owned object here and skips the
         // cast's ordinary damage.
-        if (await CreateSkillObjectAsync(s, action))
+        if (await TrySpawnSkillObjectAsync(s, action))
         {
             if (!action.Request.IsExtraSkill)
                 foreach (var resolved in CastResolved)
@@ -442,7 +442,7 @@ public sealed partial class CombatService : IGameTicker
     internal static bool LocksItsTarget(JsonElement row)
     {
         var s = new SkillConfig(row);
-        return s.RangeType == (int)SkillRangeType.Area && s.Release == (int)SkillRelease.Ground &&
+        return s.RangeType == SkillRelease.Area && s.Release == SkillRelease.Lock &&
                s.Range is [0L];
     }
 
@@ -462,7 +462,7 @@ public sealed partial class CombatService : IGameTicker
                     : (int)Math.Max(1, GameData.Int(row, "_iTargetMax")));
         // Single-target skills, and area skills that lock a selected target, hit only that target.
         // A radius override always forces an area scan.
-        if ((GameData.Int(row, "_iRangeType") != (int)SkillRangeType.Area &&
+        if ((GameData.Int(row, "_iRangeType") != SkillRelease.Area &&
             !AreaDespiteRangeType(config)
             || LocksItsTarget(row) && action.Request.TargetId != 0) && radiusOverride is null)
         {
@@ -471,20 +471,19 @@ public sealed partial class CombatService : IGameTicker
                 !CanHitMonster(s, target) || !Relation(row, false, false, target.Template.Race, false) ? []
                 : [target];
         }
-        // Only ground, trap and flight-end releases centre on the aimed point. Other releases
-        // centre on the caster's origin.
-        if (radiusOverride is null && GameData.Int(row, "_iRelease") is not ((int)SkillRelease.Ground or (int)SkillRelease.Trap or (int)SkillRelease.LocalOwnerFlightEnd))
+        // Only dragged releases (7 and 8) centre on the aimed point. Other releases centre on the
+        // caster's origin.
+        if (radiusOverride is null && GameData.Int(row, "_iRelease") is not (SkillRelease.DragRect or SkillRelease.DragCircle))
             center = action.Origin;
         var height = GameData.Int(row, "_iAreaHeightRange") / 100f;
         var map = _world.Map(s.WorldScene);
         IEnumerable<WorldUnit> scan = Script(row) is "yingliu" or "yingliuS1" ? map.Units
             : map.Near(center.X, center.Z, (radiusOverride ?? AreaBound(row)) + 32f);
         return [.. scan.OfType<MonsterUnit>().Where(m => m.Hp > 0 && CanHitMonster(s, m) &&
-                Allows(row, ActionIntentAlignment.Hostile, m, s, action.WorldScene) &&
-                MonsterHitGeometry.InsideArea(m, motion => motion.GetPositionAt(Now),
-                    center, (float)GameData.Float(row, "_fDescHeight") / 100, height))
-            .OrderBy(m => (m.Position.X - center.X) * (m.Position.X - center.X)
-                        + (m.Position.Z - center.Z) * (m.Position.Z - center.Z))
+                Relation(row, false, false, m.Template.Race, false) &&
+                InsideArea(row, m, center, height))
+            .OrderBy(m => (m.X - center.X) * (m.X - center.X)
+                        + (m.Z - center.Z) * (m.Z - center.Z))
             .ThenBy(m => m.Uid).Take(max)];
     }
 
@@ -511,7 +510,7 @@ public sealed partial class CombatService : IGameTicker
         _ => [],
     };
 
-    internal static bool Cleanses(int[] kinds, BuffConfig buff) => buff.Type == (long)BuffType.Buff &&
+    internal static bool Cleanses(int[] kinds, BuffConfig buff) => buff.Type == 2 /* _iType 2: a negative buff */ &&
         buff.Disperse != 0 && buff.BuffCategory is [var kind, ..] &&
         kinds.Any(k => kind == k || kind == k + 100 || kind == k + 79);
 }

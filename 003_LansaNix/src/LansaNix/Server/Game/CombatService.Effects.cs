@@ -272,10 +272,7 @@ public sealed partial class CombatService : IGameTicker
         await _world.AddUnitAsync(ground);
         // Removal is timed off GroundLifeMs, the same value that sets EndMs, so the field leaves
         // the world when its end time comes.
-        ScheduleRuntime(boss.WorldScene, TimeSpan.FromMilliseconds(skill.GroundLifeMs), async () =>
-        {
-            rt.Grounds.Remove(ground);
-            await _world.RemoveUnitAsync(ground);
-        });
+        ScheduleRuntime(boss.WorldScene, TimeSpan.FromMilliseconds(skill.GroundLifeMs),
+            () => GroundEndsAsync(boss, rt, ground, skill));
     }
 }

@@ -589,8 +589,8 @@ public sealed partial class CombatService : IGameTicker
         // Healing uses a percentage of the larger of max HP and max MP. For example, 8,000 HP and
         // a coefficient of 15 gives 1,200.
         var amount = (long)Math.Floor(Math.Max(
-            sheet[AttrIndex.CurrentHpMax],
-            sheet[AttrIndex.CurrentMpMax]) * coefficient / 100d);
+            sheet[AttributeId.MaxHp],
+            sheet[AttributeId.MaxSp]) * coefficient / 100d);
         amount = GuardianPetRules.DirectHealing(pet.Effect, amount);
         foreach (var (ally, current) in GuardianReactionAllies(
                      source, radius, maximum)

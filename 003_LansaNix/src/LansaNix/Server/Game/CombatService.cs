@@ -203,7 +203,7 @@ public sealed partial class CombatService : IGameTicker
 
     private void WireBossSkills()
     {
-        _monsters.CastBossSkill = CastBossSkillAsync;
+        _monsters.CastBossSkill = BossCastAsync;
         _monsters.BossSkillsEnded = EndBossSkillsAsync;
         _monsters.EffectiveChant = (monster, skill) => ChantMilliseconds(_data, skill.Row, MonsterStats(monster));
     }
@@ -211,7 +211,7 @@ public sealed partial class CombatService : IGameTicker
     // and this cast is still its current one.
     private bool BossCastCurrent(MonsterUnit boss, long serial) =>
         !boss.Dead && boss.Hp > 0 && _world.Map(boss.WorldScene).Contains(boss)
-            && !_buffs.UnitForbidden(boss, UnitEffectBits.CastBar)
+            && !_buffs.UnitForbidden(boss, (int)StatusEffect.Interrupted)
             && boss.BossSkills is { } rt && rt.CastSerial == serial;
     // Warning effects for the skill's show: every Lua_Config_EffectData row with a warning lead time
     // that the skill template does not already carry flashes that long before the first hit.
@@ -270,12 +270,12 @@ public sealed partial class CombatService : IGameTicker
         // are not stacked on every hit. Rate is out of 10000.
         if (first) foreach (var (buffId, rate, max) in skill.SelfBuffs)
         {
-            if (max > 0 && Rolls.Proc(10_000) < rate) await _buffs.AddSupportAsync(boss, buffId, max, boss.Uid, 0, casterAlive: false);
+            if (max > 0 && Rolls.Proc(10_000) < rate) await _buffs.AddSupportAsync(boss, buffId, max, boss.Uid, 0);
         }
         // Single and AroundTarget skills drop the ground zone under the target if that role is
         // still the same one, alive and in the boss's scene. In every other case the zone goes at
         // the computed center.
-        if (first && skill.GroundNpc > 0) await PlaceGroundAsync(boss, rt, skill, skill.Area is BossSkillArea.Single or BossSkillArea.AroundTarget && player is not null && ReferenceEquals(player.Role, role) && !player.Dead && player.WorldScene == boss.WorldScene ? player.Position : center);
+        if (first && skill.GroundNpc > 0) await SpawnMvpGroundAsync(boss, rt, skill, skill.Area is BossSkillArea.Target or BossSkillArea.AroundTarget && player is not null && ReferenceEquals(player.Role, role) && !player.Dead && player.WorldScene == boss.WorldScene ? player.Position : center);
         // A summoning skill never deals its own damage. Later hits of it return without summoning
         // again.
         if (skill.SummonNpc > 0) { if (first) await SummonAsync(boss, rt, skill, player); return; }
@@ -283,7 +283,7 @@ public sealed partial class CombatService : IGameTicker
         var victims = new List<GameSession>();
         var pets = new List<TowerPetUnit>();
         var companions = new List<CompanionUnit>();
-        if (skill.Area == BossSkillArea.Single)
+        if (skill.Area == BossSkillArea.Target)
         {
             // ReferenceEquals guards against the session having switched role since the cast was
             // aimed. The extra 2 m of reach tolerates movement during the chant. The pet is a
@@ -324,7 +324,7 @@ public sealed partial class CombatService : IGameTicker
             }
         }
         // Area-landed hooks run even when no one was struck.
-        if (skill.Area != BossSkillArea.Single)
+        if (skill.Area != BossSkillArea.Target)
         {
             foreach (var hook in BossAreaLanded)
             {
@@ -464,7 +464,7 @@ public sealed partial class CombatService : IGameTicker
             {
                 // The minion shows its own blast row at birth; the damage lands when its life ends.
                 var instance = new Romsg.UseInSkillInfo { SrcID = minion.Uid, SkillID = skill.SummonBlast, TargetPos = minion.Pos, Face = minion.Face, SessionId = ++_sessionIds, SkillMs = (int)GameData.Int(row, "_iActionTime"), StartTime = Now };
-                await SendMonsterTimelineAsync(minion, instance, instance: false);
+                await SendMonsterTimelineAsync(minion, instance);
             }
             else if (target is not null && !target.Dead)
             {
@@ -519,7 +519,7 @@ public sealed partial class CombatService : IGameTicker
             SessionId = session,
             SkillMs = ms,
             StartTime = Now,
-        }, instance: false);
+        });
         return session;
     }
 

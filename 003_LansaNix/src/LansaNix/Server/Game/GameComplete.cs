@@ -13,6 +13,7 @@ namespace LansaNix.Server.Game;
 internal static class AttributeId
 {
     internal const int MaxHp = 101;
+    internal const int MaxSp = 102;
     internal const int Atk = 103;
     internal const int Matk = 104;
     internal const int Def = 105;
@@ -22,6 +23,7 @@ internal static class AttributeId
     internal const int Cri = 111;
     internal const int ResCri = 112;
     internal const int Speed = 113;
+    internal const int AtkSpeed = 115;
     internal const int CastSpeed = 116;
     internal const int VarChant = 201;
     internal const int PerVarChant = 202;

@@ -40,6 +40,7 @@ namespace LansaNix.Server.Game
         None = 0,
         NoCooldown = 1,
         FixedDamage = 2,
-        Unlimited = 4
+        Unlimited = 4,
+        IgnoreContentCooldown = 8
     }
 }

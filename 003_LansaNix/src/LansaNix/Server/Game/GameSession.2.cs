@@ -27,6 +27,10 @@ public sealed partial class GameSession
     public MonsterUnit? CurrentTarget => LockTarget == 0 ? null
         : VisibleUnits.OfType<MonsterUnit>().FirstOrDefault(u => u.Uid == LockTarget);
 
+    /// <summary>The pets fighting beside this player: its tower attempt's formation.</summary>
+    internal IReadOnlyList<WorldUnit> PetAttachments => TowerAttempt?.Pets ?? (IReadOnlyList<WorldUnit>)[];
+    internal WorldUnit? AttachedPet => PetAttachments.FirstOrDefault(p => p is TowerPetUnit { Dead: false });
+
     /// <summary>Units of one item entry held in the inventory.</summary>
     public long GoodsCount(int entry) => Items.Where(i => i.Entry == entry).Sum(i => (long)i.Stack);
 

@@ -1328,7 +1328,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
     private static AOIAttrChange SpeedChange(MonsterUnit m, long now) => new()
     {
         EntityUuid = (ulong)m.Uid,
-        Property = { new AoIProperty { Idx = (long)AttrType.MoveSpeed, Data = m.SpeedCm(now), BaseData = m.Template.SpeedCm } },
+        Property = { new AoIProperty { Idx = AttributeId.Speed, Data = m.SpeedCm(now), BaseData = m.Template.SpeedCm } },
     };
     internal async Task SetBuffSpeedAsync(MonsterUnit monster, int? speed)
     {
@@ -1717,7 +1717,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
     public static AOIAttrChange Hp(MonsterUnit m) => new()
     {
         EntityUuid = (ulong)m.Uid,
-        Property = { new AoIProperty { Idx = (long)AttrType.Hp, Data = m.Dead ? 0 : m.Hp } },
+        Property = { new AoIProperty { Idx = AttributeId.Hp, Data = m.Dead ? 0 : m.Hp } },
     };
 
     public async Task KillAsync(MonsterUnit m)
