@@ -165,9 +165,9 @@ public sealed class GmCommands(
                 return await services.GetRequiredService<TaskService>().GmAsync(s, "accept", id);
             case TaskSubmit or TaskComplete:
                 Romsg.TaskState? status = s.Tasks?.Infos.GetValueOrDefault(id)?.Status;
-                // Submit requires the quest to be in progress or killed. Complete does not check
+                // Submit requires the quest to be running or finished. Complete does not check
                 // its state.
-                if (state == TaskSubmit && status is not (Romsg.TaskState.TaskProgress or Romsg.TaskState.TaskKilled))
+                if (state == TaskSubmit && status is not (Romsg.TaskState.Running or Romsg.TaskState.Finish))
                     return $"Quest {id} is not running.";
                 return await services.GetRequiredService<TaskService>().GmAsync(s, "done", id);
             default:
@@ -371,7 +371,7 @@ public sealed class GmCommands(
         {
             await scene.TeleportInMapAsync(s, new Maps.MapPoint(x, y, z, s.Face));
         }
-        else if (runtimeMap.Kind == Maps.RuntimeMapKind.Public)
+        else if (runtimeMap.Kind == Maps.RuntimeMapKind.PublicLine)
         {
             await WarpAsync(s, sceneEntry, x, z);
         }

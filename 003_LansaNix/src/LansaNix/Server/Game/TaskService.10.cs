@@ -10,7 +10,7 @@ public sealed partial class TaskService
     /// Reservation is taken before the session lock; releasing both is left to the returned
     /// releaser.
     /// </summary>
-    public async ValueTask<IDisposable> LockAsync(GameSession s)
+    public static async ValueTask<IDisposable> LockTasksAsync(GameSession s)
     {
         var role = s.Role;
         var attachment = s.Attachment;
@@ -46,6 +46,16 @@ public sealed partial class TaskService
                 s.TaskLock.Release();
             gate?.Dispose();
             throw;
+        }
+    }
+
+    /// <summary>Gives back the session's task semaphore, then the ownership scope: the reverse of acquisition order.</summary>
+    private sealed class TaskLockReleaser(SemaphoreSlim gate, IDisposable? scope) : IDisposable
+    {
+        public void Dispose()
+        {
+            gate.Release();
+            scope?.Dispose();
         }
     }
 }

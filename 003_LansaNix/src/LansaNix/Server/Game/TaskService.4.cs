@@ -4,7 +4,7 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using System.Runtime.CompilerServices; using Microsoft.Extensions.Logging; using LansaNix.Server.Protocol;
+using System.Runtime.CompilerServices; using Microsoft.Extensions.Logging;
 
 namespace LansaNix.Server.Game;
 
@@ -85,7 +85,7 @@ public sealed partial class TaskService
     public int TypeOf(long taskId) => Defs().TryGetValue(taskId, out var d) ? d.Type : 0;
     /// <summary>Advances the water-the-sapling dailies by one watering.</summary>
     public Task OnSaplingWateredAsync(GameSession session) =>
-        ProgressAsync(session, TWaterSapling, t => t.Length == 2 && t[0] == DistanceTargetType ? 1 : 0);
+        ProgressAsync(session, TWaterSapling, t => t.Length == 2 && t[0] == TWaterSapling ? 1 : 0);
     /// <summary>Starts an adventure chain: every stage replaces any earlier attempt and the first stage is accepted.</summary>
     internal async Task StartAdventureRitualAsync(GameSession session, IReadOnlyList<long> chain)
     {
@@ -96,7 +96,7 @@ public sealed partial class TaskService
         // leftovers from an earlier attempt.
         foreach (var id in chain) { session.Tasks.Infos.Remove(id); session.Tasks.CompleteTaskNum.Remove(id); }
         Accept(session, chain[0]);
-        await FlushAsync(session, push: false);
+        await FlushAsync(session, false);
     }
     /// <summary>Drives an adventure chain stage.
     /// <paramref name="taskId"/> counts up to <paramref name="value"/>, at most one short of its target;

@@ -52,7 +52,7 @@ public sealed partial class TaskService
         AwardPlan? deliveredPlan = null;
         try
         {
-            var levelRate = ((session.Synced.GetValueOrDefault(5021) as DBSeasonInfo)?.Current)?.PlayBookId;
+            var levelRate = ((session.Synced.GetValueOrDefault(5021u) as DBSeasonInfo)?.Current)?.PlayBookId;
             var plan = _awards.ResolveTask(session, def.Award, levelRate);
             var runtime = new TaskRuntimeState { CompletedGuides = [.. session.TaskRuntime.CompletedGuides], InCutScene = session.InCutScene || cutScene, FactionDay = session.TaskRuntime.FactionDay, FactionPoints = session.TaskRuntime.FactionPoints };
             // The award source key combines role, task, delivery count and daily and weekly

@@ -159,7 +159,7 @@ public sealed partial class TaskService {
         return n;
     }
     private static bool ChapterLocked(Romsg.TaskInfo info) => info.IsChapterLocked;
-    private static bool GuildEventTask(long task) => GuildEventTasks.Values.Any(tasks=>tasks.Contains(task));
+    private bool GuildEventTask(long task) => GuildEventTasks.Values.Any(tasks=>tasks.Contains(task));
     public void OnGuildEventJoined(GameSession s,GuildEvent guildEvent) {
         var tasks=GuildEventTasks[guildEvent]; _loop.PostOwned(s,()=>ProgressAsync(s,TBarroomActTime,t=>t.Length==2?t[1]:0,def=>tasks.Contains(def.Id)),"quest guild event",null);
     }

@@ -283,7 +283,7 @@ public sealed partial class TaskService
     {
         var session = _sessions.All().FirstOrDefault(s => s.Role?.Id == role);
         if (session == null) return;
-        _loop.PostOwned(session, () => ProgressAsync(session, TSiege,
+        _loop.PostOwned(session, () => ProgressAsync(session, TSiegeScore,
             t => t.Length > 1 && t[1] == 1 ? (won ? 1 : 0) : score, null), "quest siege");
     }
 
@@ -295,18 +295,18 @@ public sealed partial class TaskService
 
     public void OnTowerSettled(GameSession s, bool won)
     {
-        _loop.PostOwned(s, () => ProgressAsync(s, TTowerChallenge,
+        _loop.PostOwned(s, () => ProgressAsync(s, TTowerWin,
             t => !won && t.Length > 1 && t[1] != 0 ? 0 : 1, null), "quest tower");
     }
 
     public void OnProfileLiked(GameSession s)
     {
-        _loop.PostOwned(s, () => AddAsync(s, TLikeNum, [0], 1), "quest like");
+        _loop.PostOwned(s, () => AddAsync(s, TLike, [0], 1), "quest like");
     }
 
     public void OnCampfireJoined(GameSession s)
     {
-        _loop.PostOwned(s, () => AddAsync(s, TCampfireJoin, [0], 1), "quest campfire");
+        _loop.PostOwned(s, () => AddAsync(s, TCampfire, [0], 1), "quest campfire");
     }
 
     private Dictionary<long, (long Scene, long Region)> PlotRegions()
@@ -385,6 +385,82 @@ public sealed partial class TaskService
         }
         return Task.CompletedTask;
     }
+
+    /// <summary>
+    /// Adds <paramref name="amount"/> to the running targets of <paramref name="type"/> whose fields
+    /// after the type equal the key's; key[0] stands in the type's place.
+    /// </summary>
+    private Task AddAsync(GameSession s, int type, long[] key, long amount)
+        => ProgressAsync(s, type, t => t.Length >= key.Length && key.Skip(1).Select((k, i) => t[i + 1] == k).All(same => same) ? amount : 0);
+
+    /// <summary>Adds a fixed amount to the running targets of <paramref name="type"/> that pass <paramref name="match"/>.</summary>
+    private Task ProgressAsync(GameSession session, int type, long amount, Func<long[], bool>? match = null)
+        => ProgressAsync(session, type, t => match?.Invoke(t) == false ? 0 : amount);
+
+    private static bool TimedBattleTarget(long[] target, int entry) => target is [TTimedBattle, _];
+
+    /// <summary>A connect task (type 19) has no delivery step: it delivers itself once complete.</summary>
+    private static bool DeliversItself(TaskDef def) => def.Deliver == 0 && def.Type == ConnectTaskType;
+
+    /// <summary>Whether the session stands on the map of the task's delivery NPC, or of its accept NPC when no delivery map is set.</summary>
+    private static bool ContextMapMatches(GameSession session, TaskDef def)
+    {
+        long map = def.DeliverArgs is [_, _, var deliverMap, ..] && deliverMap != 0 ? deliverMap
+            : def.AcceptArgs is [_, _, var acceptMap, ..] ? acceptMap : 0;
+        return map != 0 && session.SceneEntry == map;
+    }
+
+    public Task OnGuildHuntAsync(GameSession s) => ProgressAsync(s, TGuildHunt, _ => 1);
+
+    public Task OnDraculaWeddingAsync(GameSession s) => ProgressAsync(s, TDraculaWedding, _ => 1);
+
+    /// <summary>Today's tavern stay in seconds, set by the tavern.</summary>
+    public Func<GameSession, long>? TavernSeconds { get; set; }
+
+    /// <summary>The tavern flushed a stay: the stay targets are read again.</summary>
+    public void OnTavernStay(GameSession s) => QueueRefresh(s);
+
+    /// <summary>The stay target (106010) of a tavern task reads today's tavern seconds; -1 for any other target.</summary>
+    private long TavernStay(GameSession s, TaskDef def, long[] t)
+        => def.Type == BarRoomTaskType && t is [TBarroomActTime, _] && TavernSeconds is { } seconds ? seconds(s) : -1;
+
+    private int AcceptTavernTasks(GameSession session)
+    {
+        _tavernTasks ??= Defs().Values.Where(d => d.Type == BarRoomTaskType).Select(d => d.Id).Order().ToArray();
+        if (_tavernTasks.Length == 0 || !_functions.IsOpen(session, TavernFunction)) return 0;
+        // The stay counts per day: a tavern task started before today's epoch (seconds, against
+        // StartTime in milliseconds) starts over.
+        long daily = (session.Daily?.DailyEpoch ?? 0) * 1000;
+        var added = 0;
+        foreach (var id in _tavernTasks)
+        {
+            if (daily > 0 && session.Tasks.Infos.TryGetValue(id, out var old) && old.StartTime < daily)
+            {
+                session.Tasks.Infos.Remove(id);
+                session.Tasks.CompleteTaskNum.Remove(id);
+            }
+            if (!Active(session, id) && !IsDelivered(session, id) && Ready(session, Defs()[id])) { Accept(session, id); added++; }
+        }
+        return added;
+    }
+
+    /// <summary>Main, side and guide tasks without prerequisites that accept themselves (the root task aside) open as soon as they are ready.</summary>
+    private int AcceptRootTasks(GameSession session)
+    {
+        _rootTasks ??= Defs().Values.Where(d => d.Type is MainTaskType or SideTaskType or GuideTaskType
+            && d.Pre.Length == 0 && d.Accept == ReceiveAuto && d.Id != FirstTask).OrderBy(d => d.Id).ToArray();
+        var added = 0;
+        foreach (var def in _rootTasks)
+            if (!Active(session, def.Id) && !IsDelivered(session, def.Id) && Ready(session, def)) { Accept(session, def.Id); added++; }
+        return added;
+    }
+
+    private Dictionary<GuildEvent, long[]>? _guildEventTasks;
+
+    /// <summary>Guild quests (type 16) with an occurrence target (106010), by guild event; the son type numbers the events from 1.</summary>
+    private Dictionary<GuildEvent, long[]> GuildEventTasks => _guildEventTasks ??= Enum.GetValues<GuildEvent>().ToDictionary(e => e,
+        e => TaskConfig.All(_data).Where(r => r.TaskType == GuildQuestType && r.TaskSonType == (int)e + 1
+            && Defs().TryGetValue(r.TaskId, out var d) && d.Targets.Any(t => t[0] == TBarroomActTime)).Select(r => r.TaskId).ToArray());
 
     [LoggerMessage(Level = LogLevel.Information, Message = "{Name} waited in trigger region {Region} of plot {Plot} (task {Task}): objective complete")]
     private static partial void LogPlotRegionCompleted(ILogger logger, string name, long region, long plot, long task);
