@@ -262,7 +262,7 @@ public sealed partial class CombatService : IGameTicker
             ? (int)Int(row, "_iEleType")
             : monster.Template.Element;
         double percent = _buffs.UnitCombatAttributes(monster)
-            .Where(cell => RaisesDamage(cell.Attribute, element)).Sum(cell => cell.Delta);
+            .Where(cell => RaisesDamage(cell.Attr, element)).Sum(cell => cell.Value);
         // Deltas are in 1/10000. For example, a total of -2500 gives 0.75 of the damage. Totals at
         // or below -10000 give 0.
         return (long)Math.Clamp(Math.Floor(amount * Math.Max(0, 1 + percent / 10000)), 0, long.MaxValue);
@@ -343,7 +343,7 @@ public sealed partial class CombatService : IGameTicker
             }
             if (damage > 0) foreach (var adjust in IncomingDamageAdjusters)
                     damage = Math.Max(0, await adjust(caster, p, result, damage));
-            var commit = await CommitPlayerDamageAsync(p, damage, row, () => CurrentTarget(caster, p), element, maxHpBasisPoints <= 0);
+            var commit = await CommitPlayerDamageAsync(p, damage, row, () => MonsterTargetingAllowed(caster, p), element, maxHpBasisPoints <= 0);
             // A commit that returns nothing means the hit did not land. The target is not counted
             // and no packets are sent.
             if (commit is not var (appliedDamage, hp, _, shield))
@@ -370,7 +370,7 @@ public sealed partial class CombatService : IGameTicker
                 {
                     // Each rider re-checks the target, because earlier awaits may have moved the
                     // target or the caster away.
-                    if (!CurrentTarget(caster, p)) continue;
+                    if (!MonsterTargetingAllowed(caster, p)) continue;
                     if (bossDebuffsOnly && !BossDebuff(tuple)) continue;
                     if (!RollHostileBuff(tuple, null, caster, p, null, out int buff, out int level)) continue;
                     await _buffs.AddAsync(p, buff, level, caster.Uid);

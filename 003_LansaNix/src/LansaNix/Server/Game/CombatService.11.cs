@@ -132,7 +132,7 @@ public sealed partial class CombatService : IGameTicker
                     var changes = GameData.Pairs(vulnerability, "_kChangeAttri").ToArray();
                     // The buff must hold a single attribute 1216 change equal to minus description
                     // value 2 times 100; otherwise no dispel effect is built.
-                    if (changes.Length == 1 && changes[0].Attribute == 1216 && changes[0].Amount == -GuardianPetRules.Description(pet, 2) * 100)
+                    if (changes.Length == 1 && changes[0].Key == 1216 && changes[0].Value == -GuardianPetRules.Description(pet, 2) * 100)
                     {
                         var row = JsonSerializer.SerializeToElement(new GuardianPetRules.DispelEffect(GameData.Int(vulnerabilityPassive, "_iID"), 2, 2,
                             (int)GuardianPetRules.Description(pet, 1), [GuardianPetRules.Description(pet, 0) * 100],
@@ -306,7 +306,7 @@ public sealed partial class CombatService : IGameTicker
         var element = (int)Math.Clamp(GameData.Int(row, "_iEleType"), 1, 10);
         var buffBonus = source.Buffs.Where(b => b.IsGuardianOwned && b.ExpireMs > Now
                 && (b.ConfigId / 100 != 23014 || (!IsGuardianEffect(row) && !row.TryGetProperty("_ro3GuardianFixedHit", out _))))
-            .SelectMany(b => b.Changes).Where(c => RaisesDamage(c.Attribute, element)).Sum(c => c.Amount);
+            .SelectMany(b => b.Changes).Where(c => RaisesDamage(c.AttrType, element)).Sum(c => c.Amount);
         return damage > 0
             ? (long)Math.Clamp(Math.Floor(damage * Math.Max(0, 1 + buffBonus / 10000)), 0, long.MaxValue)
             : 0;

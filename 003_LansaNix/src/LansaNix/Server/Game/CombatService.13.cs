@@ -226,7 +226,7 @@ public sealed partial class CombatService : IGameTicker
         if (_data.Row("BuffConfig", b.ConfigId) is { } row && GameData.Int(row, "_iBuffID") == 9021) return true;
         // Only buffs that have not expired count. A negative change of type 1131 or 1132 also
         // marks a player as controlled.
-        return b.Changes.Any(c => c.Type is 1131 or 1132 && c.Value < 0);
+        return b.Changes.Any(c => c.AttrType is 1131 or 1132 && c.Amount < 0);
     });
 
     /// <summary>

@@ -123,31 +123,9 @@ public sealed partial class CombatService : IGameTicker
         // The deadline is fixed when the cast happens. Example: a duration of 10 gives ends = Now
         // + 10000 ms, checked against each one-second tick's start.
         long generation = s.SceneGeneration, ends = Now + (long)(ParseDesc(duration) * 1000);
-        // The bundle's guard is ABC-defined as `b < 10000`: the DD2 translated Dur 11/10s as `b <= 10000`, firing an
-        // extra heal a second early.
-        _loop.ScheduleLegacy(TimeSpan.FromSeconds(1), async () =>
-        {
-            MapRuntime map = _world.Map(s.WorldScene); long start = Now;
-            // Each tick re-checks the map and both scene generations, so a retired map, a scene
-            // change or an elapsed duration ends the repeating heal instead of healing on a
-            // different map.
-            if (map.Retired || map.Generation != generation || s.SceneGeneration != generation || start >= ends) return;
-            HealEvent result = PartyHeal(s, s, heal, radius: metres, split: false, script: "Heal");
-            // The end time is checked again after the heal, so a tick that began at the deadline
-            // sends no skill or damage packets.
-            if (result.WireId is null || start >= ends) return;
-            Romsg.EntityRoleSkillInfo actor = new() { SrcID = s.Role.Id, SkillID = action.Request.SkillId,
-                Face = CurrentFace(s, s), ActionMs = 1000, StartTime = start };
-            Romsg.DamageResultInfo damage = new() { SkillID = action.Request.SkillId, SessionId = Interlocked.Increment(ref _sessionIds) };
-            damage.Dsts.AddRange(result.Targets); damage.EnsureRowsFromDsts();
-            await _world.ToAoiAsync(s.Position, RoleSkill.Use, actor);
-            await _world.ToAoiAsync(s.Position, RoleSkill.PlayEffect, new Romsg.RoleSkillPlayEffectInfo { EffectId = DefaultHitEffect, TickPoint = start + 50 });
-            Romsg.EntityDamageShowResult show = DamageResultAssembler.WireShow(damage, [s], s.Role.Id);
-            Func<Task> send = () => _world.ToAoiAsync(s.Position, RoleSkill.DamageShow, show);
-            // The damage show is queued on the map's loop when possible and is sent inline only
-            // when posting is refused.
-            if (!_loop.Post(map, send)) await send();
-        }, "hymn of devotion");
+        // The party heal pulses once a second, the first a second after the cast.
+        _loop.ScheduleLegacy(TimeSpan.FromSeconds(1), () => ParryxAsync(s, role, generation, ends, metres, heal.Row,
+            p => p == s || SameParty?.Invoke(s, p) == true), "hymn of devotion");
         return Task.CompletedTask;
     }
 
@@ -225,8 +203,8 @@ public sealed partial class CombatService : IGameTicker
         if (categories is null) return;
         // Most skills use the client's default _kRemoveBuff; only brand keeps its authored exclusion.
         // Praefatio's second row is the bundle's separate junk/punishment list, with no punishment exclusion.
-        foreach (var b in recipient.Buffs.ToArray().Where(b => Script(b.Row) != "Abyss_Eye" &&
-            categories.Any(c => CategoryId(b.Row) == c)))
+        foreach (var b in recipient.Buffs.ToArray().Where(b => _data.Row("BuffConfig", b.ConfigId) is { } buffRow
+            && Script(buffRow) != "Abyss_Eye" && categories.Any(c => CategoryId(buffRow) == c)))
             await _buffs.RemoveAsync(recipient, b);
     }
 
@@ -287,7 +265,7 @@ public sealed partial class CombatService : IGameTicker
         // the pet owns the skill in that support lane and TryBeginCast accepts it.
         if (!LiveTowerPet(owner, pet) || _data.Row("SkillConfig", skillId) is not { } row ||
             PetCombatRules.SupportFor(row) is not { } support ||
-            pet.SupportSkills.FirstOrDefault(s => s.SkillId == skillId && s.Lane == PetSkillLane.Support && s.Support == support) is not { } skill ||
+            pet.SupportSkills.FirstOrDefault(s => s.Id == skillId) is not { } skill ||
             !pet.TryBeginCast(skill, Now)) return;
         long castId = ++_sessionIds;
         int actionMs = pet.ActionMsFor(skill);
@@ -299,46 +277,12 @@ public sealed partial class CombatService : IGameTicker
 
         // The effect is delayed by a share of the action time and everything is re-validated then,
         // because the pet, the owner or the attempt can end in between.
-        ScheduleRuntime(pet.WorldScene, TimeSpan.FromMilliseconds(actionMs * CompanionHitShare), async () =>
+        var cast = new PetSupportCast
         {
-            // The skill is looked up again, so one removed from the pet during the delay does
-            // nothing.
-            if (!LiveTowerPet(owner, pet) || owner.Role is not { } role || pet.Skills.Find(s => s.SkillId == skillId) is null) return;
-            HealEvent result = support switch
-            {
-                SkillSupport.HealPetOrOwner => PartyHeal(owner, role, row), // both KeepAlive and WeightLoad are one owner heal now
-                SkillSupport.HealAroundPet or SkillSupport.HealAroundOwner => RadiusHeal(owner, pet,
-                    support == SkillSupport.HealAroundPet ? pet.Pos : null, row, ParseDesc(PetCombatRules.DescriptionNumber(row, 0))),
-                _ => new([], []),
-            };
-            if (result.Targets.Count > 0)
-            {
-                Romsg.DamageResultInfo damage = new() { SkillID = skillId, SessionId = castId };
-                damage.Dsts.AddRange(result.Targets); damage.EnsureRowsFromDsts();
-                var actor = new Romsg.EntityRoleSkillInfo { SrcID = pet.Uid, SkillID = skillId, Face = pet.Face,
-                    ActionMs = actionMs, StartTime = Now };
-                await _world.ToUnitViewersAsync(pet, RoleSkill.Use, actor);
-                await _world.ToUnitViewersAsync(pet, RoleSkill.PlayEffect, new Romsg.RoleSkillPlayEffectInfo
-                    { EffectId = result.HitPoint, TickPoint = Interlocked.Increment(ref _sessionIds) });
-                if (result.WireId is { } wireId)
-                {
-                    Romsg.EntityDamageShowResult ownerShow = DamageResultAssembler.WireShow(damage, [owner], owner.Role.Id, [result.OwnerRow]);
-                    await _world.ToUnitViewersAsync(pet, new Romsg.MsgDSInfo { Id = wireId, Data = ownerShow.ToByteArray() });
-                    // The owner gets a direct copy only when the owner is not already reached
-                    // through the pet's unit area of interest, which avoids a duplicate.
-                    if (!TowerWorld.ReferencesUnitAoi(owner, pet))
-                        await owner.SendGameAsync(new Romsg.MsgDSInfo { Id = wireId, Data = ownerShow.ToByteArray() });
-                }
-                // TowerWorld.java:175-183 adds DamageShare and changed-stat 2000/2001/2002 payloads. The exact
-                // ClientActionId alias and per-source client handlers remain outside the 500-byte inverse list.
-                await _world.ToUnitViewersAsync(pet, result.HpPayload.MsgId, result.HpPayload);
-                // The HP push is skipped for an owner whose hero HP and max HP are both zero.
-                if (owner.HeroHp != 0 || owner.HeroMaxHp != 0)
-                    await owner.SendGameAsync(HeroHp.StatPush, new Romsg.HeroPosAndSyStatInfo { QueryReason = 100100,
-                        Actions = { new Romsg.HeroPosActionInfo { ActionName = (int)Romsg.ActionName.SyStatChanged,
-                            ActionValue = owner.HeroHp } } });
-            }
-        });
+            skillId = skillId, service = this, owner = owner, pet = pet, role = owner.Role!, row = row,
+            support = support, castId = castId,
+        };
+        ScheduleRuntime(pet.WorldScene, TimeSpan.FromMilliseconds(actionMs * CompanionHitShare), cast.RunAsync);
     }
 
     private static long ApplyPetSupportResistance(long damage, IEnumerable<(long Kind, double Magnitude)> changes, JsonElement? skill, int fallbackElement)

@@ -11,7 +11,7 @@ public sealed partial class CombatService : IGameTicker
 /// Repeating group heal that re-arms itself every second until ends, carrying the role and scene
 /// generation it started under.
 /// </summary>
-async Task ParryxAsync(GameSession s, LansaNix.Server.Accounts.Role role, int generation, long ends, float metres,
+async Task ParryxAsync(GameSession s, LansaNix.Server.Accounts.Role role, long generation, long ends, float metres,
     JsonElement healRow, Func<GameSession, bool> eligible)
 {
     // Stops once the session switched role, died, is loading or changed scene, or the pulse is
@@ -84,8 +84,8 @@ sealed class PetSupportCast
                 PetCombatRules.SupportKind.MagicHeal => Math.Max(0L, (long)Math.Floor(source[104] * Numbers(row, "_kDamageParam1").FirstOrDefault() / 10000.0 + Numbers(row, "_kDamageParam2").FirstOrDefault())),
                 _ => 0L
             };
-            // Buffs are still applied for None; only the heal and hit entry are skipped.
-            if (support.Kind == PetCombatRules.SupportKind.None) continue;
+            // Buffs are still applied for a buff support; only the heal and hit entry are skipped.
+            if (support.Kind == PetCombatRules.SupportKind.Buff) continue;
             // Caps the heal at missing health, target[101] minus target[2000], and never negative.
             var gain = Math.Min(effect, Math.Max(0, target[101] - target[2000]));
             if (r.Item2 is { } healed)

@@ -434,4 +434,7 @@ public sealed partial class CombatService
         float reach = (range.Length == 0 ? 300 : range[0]) / 100f + m.Template.DamageRadius;
         return Distance(center, m.Pos) <= reach && (height <= 0 || MathF.Abs(m.Y - center.Y) <= height);
     }
+
+    /// <summary>A buff row's first category (_kBuffCategory), 0 when it has none.</summary>
+    private static long CategoryId(JsonElement buffRow) => (long)Numbers(buffRow, "_kBuffCategory").FirstOrDefault();
 }

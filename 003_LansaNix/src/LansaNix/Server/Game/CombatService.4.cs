@@ -40,7 +40,7 @@ public sealed partial class CombatService : IGameTicker
             : linkedRow;
         // For PinpointAttack3, every round except the last is rebuilt as a non-consuming stage 0.
         var lastHit = skill.ScriptLogic is "PinpointAttack3"
-            ? new SkillConfig(linkedRow).AsStage(0, 0, null, null, nonConsuming: true) : linkedRow;
+            ? new SkillConfig(linkedRow).AsStage(0, 0, null, null) : linkedRow;
         // The last index gets the tail row. Every other index gets lastHit, which despite its name
         // holds the row for the non-final rounds.
         return rounds.Select((point, index) => (point, index == rounds.Length - 1 ? tail : lastHit)).ToArray();
@@ -73,7 +73,7 @@ public sealed partial class CombatService : IGameTicker
             var at = action.StartMs + ImpactOffset(show, hits[i].At, action.ChantMs, action.ActionMs);
             // The loop variable is copied into first and row before the lambda captures them. This
             // gives each deferred hit its own values.
-            ScheduleRuntime(action.WorldScene, TimeSpan.FromMilliseconds(Math.Max(0, at - Now)), () => ChannelHitAsync(s, action, row, first));
+            ScheduleRuntime(action.WorldScene, TimeSpan.FromMilliseconds(Math.Max(0, at - Now)), () => ApplyRowAsync(s, action, first, row));
         }
         return true;
     }

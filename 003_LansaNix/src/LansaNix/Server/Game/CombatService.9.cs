@@ -76,7 +76,7 @@ public sealed partial class CombatService : IGameTicker
             SessionId = action.Id,
             SkillMs = action.ActionMs,
             StartTime = action.StartMs,
-        }, replace: false, guardian: true);
+        }, extra: true);
         ScheduleGuardianPulses(s, skill, action);
         if (CurrentCastMap(s, action))
             await SyncGuardianWheelAsync(s);
@@ -438,7 +438,7 @@ public sealed partial class CombatService : IGameTicker
         // the holder's own outgoing heals. Only 207 and 1207 are copied into the sheet, which is
         // all ModifiedHealing reads from the source.
         var reverse = healer.Buffs.Where(b => b.IsTotemOwned)
-            .SelectMany(b => b.Changes).Where(c => c.Index == 207).Sum(c => c.Value);
+            .SelectMany(b => b.Changes).Where(c => c.AttrType == 207).Sum(c => c.Amount);
         return new()
         {
             [207] = stats[207] - (long)reverse,
