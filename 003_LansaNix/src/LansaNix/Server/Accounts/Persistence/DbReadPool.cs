@@ -6,12 +6,12 @@ using LansaNix.Server.Diagnostics;
 
 namespace LansaNix.Server.Accounts.Persistence;
 
-/// <summary>Read-only SQLite workers.  Each worker keeps one read-only connection and runs
-/// every admitted read plan in its own read transaction, so a plan sees one committed
-/// state and never the writer's open transaction.</summary>
+/// <summary>The read-only SQLite worker: one reader-affinity thread keeps one read-only
+/// connection and runs every admitted read plan in its own read transaction, so a plan sees
+/// one committed state and never the writer's open transaction.</summary>
 public sealed class DbReadPool : IDisposable
 {
-    public const int Workers = 2, MaxJobs = 1024, MaxBytes = 4 * 1024 * 1024;
+    public const int Workers = 1, MaxJobs = 1024, MaxBytes = 4 * 1024 * 1024;
     private readonly object _gate = new();
     private readonly Queue<Job> _jobs = new();
     private readonly string _databasePath;
