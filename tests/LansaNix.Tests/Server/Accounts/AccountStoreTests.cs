@@ -20,9 +20,11 @@ public sealed class AccountStoreTests : IDisposable
     public async Task An_account_and_its_role_are_read_back_after_the_store_is_reopened()
     {
         long id;
+        string token;
         using (var store = new AccountStore(_options))
         {
             Assert.Equal(LoginResult.Registered, (await store.SignInAsync("Alice", "secret")).Result);
+            token = await store.IssueSdkTokenAsync("Alice");
             id = new RoleStore(store).Create("Alice", 1, "Hero", 1, 2, 3).Id;
         }
         using (var store = new AccountStore(_options))
@@ -31,6 +33,9 @@ public sealed class AccountStoreTests : IDisposable
             Assert.Equal(new SignIn(LoginResult.Ok, "Alice"), await store.SignInAsync("alice", "secret"));
             Assert.Equal(LoginResult.BadPassword, (await store.SignInAsync("Alice", "wrong")).Result);
             Assert.Equal(LoginResult.Unknown, (await store.SignInAsync("Bob", "secret", register: false)).Result);
+            // The SDK login's token still names the account; an engine sign is another kind.
+            Assert.Equal("Alice", await store.ResolveSdkTokenAsync(token));
+            Assert.Null(await store.ResolveEngineSignAsync(token));
             var roles = new RoleStore(store);
             var role = Assert.Single(roles.ForAccount("Alice"));
             Assert.Equal((id, "Hero", 2, 3), (role.Id, role.Name, role.Career, role.Hair));
