@@ -540,7 +540,7 @@ public sealed class DungeonCatalog
         ReconstructedDungeons.ScriptedStep Chase(long region) => new($"chase to region {region}",
             0, (0, 1), Array.Empty<ReconstructedDungeons.SceneActor>(), 0,
             new ReconstructedDungeons.StepTrigger[] { new(ReconstructedDungeons.TriggerKind.Region, region) },
-            Array.Empty<ReconstructedDungeons.StepTrigger>(), 0, Array.Empty<ReconstructedDungeons.Spawn>());
+            Array.Empty<ReconstructedDungeons.StepTrigger>(), 0, Array.Empty<ReconstructedDungeons.Spawn>(), false);
         var waves = new List<Wave>();
         // Every fight contributes two waves, a chase and then the fight, so wave numbers
         // alternate.

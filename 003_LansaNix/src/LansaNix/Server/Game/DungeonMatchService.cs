@@ -73,13 +73,13 @@ public async Task StartMatchAsync(GameSession s,StartMatchReq req)
  // A nonzero OperateId is rejected outright. A party larger than the start quantity is refused
  // with 1209 before any per-member admission check.
  var code=req.OperateId!=0?82:error!=0?error:
-  roster.Error!=0?roster.Error:roster.Members.Length>quantity?1209:0;
+  roster.Code!=0?roster.Code:roster.Members.Length>quantity?1209:0;
  if(code==0)foreach(var member in roster.Members)if((code=Admission(member,plan!,false))!=0)break;
  if(code!=0){await s.SendGameAsync(StartMatch,new StartMatchResp{Result=code,MatchEntryId=req.MatchEntryId,
   MatchData=req.MatchData?.Clone()});return;}
  var startSeconds=_time.GetUtcNow().ToUnixTimeSeconds();
  var group=new Group{Key=key,Plan=plan!,Members=roster.Members,
-  Ids=roster.Members.Select(m=>m.Role!.Id).ToArray(),Leader=s.Role!.Id,TeamId=roster.TeamId,
+  Ids=roster.Members.Select(m=>m.Role!.Id).ToArray(),Leader=s.Role!.Id,TeamId=roster.Team,
   Data=req.MatchData!.Clone(),StartSeconds=startSeconds};
  if(!_queue.TryGetValue(group.Key,out var list))_queue[group.Key]=list=[];
  list.Add(group);
@@ -163,7 +163,7 @@ async Task BroadcastReadyAsync(Match match)
  var notify=new MatchReadyNotify{MatchEntryId=match.Key.Entry,EndTime=match.DeadlineMs/1000,
   DungeonId=match.Key.Scene,MultiDungeonId=match.Key.Multi,MarkId=match.Key.Mark};
  foreach(var member in match.Members)notify.ReadyInfos.Add(new MatchRoleReadyInfo{PlayerId=member.Role!.Id,
-  Status=match.Ready.Contains(member)?MatchReadyStatus.Ready:MatchReadyStatus.PreReady});
+  Status=match.Ready.Contains(member)?MatchReadyStatus.Ready:MatchReadyStatus.None});
  foreach(var member in match.Members)await SendQuietAsync(member,ReadyNotify,notify);
 }
 

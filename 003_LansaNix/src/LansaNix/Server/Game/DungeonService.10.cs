@@ -6,12 +6,6 @@ using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
 using Romsg;
-using GameStartRequest = Romsg.RoleLoadFinishedRequest.Types.GameStartRequest;
-using SceneDefinition = LansaNix.Server.Getall.SceneRoot.Types.Scene;
-using SceneArea = LansaNix.Server.Getall.SceneRoot.Types.Scene.Types.Area;
-using SceneRegion = LansaNix.Server.Getall.SceneRoot.Types.Scene.Types.Area.Types.Region;
-using SceneMonster = LansaNix.Server.Getall.SceneRoot.Types.Scene.Types.Monster;
-using Encounter = LansaNix.Server.RoleProgress.Types.ProgressInfo.Types.DungeonEncounter;
 
 namespace LansaNix.Server.Game;
 
@@ -237,7 +231,7 @@ public sealed partial class DungeonService
         /// <summary>
         /// Only units whose spec has a use kind other than None can be picked up.
         /// </summary>
-        public bool Pickup => Spec.Use != RaidUseKind.None;
+        public bool Pickup => Spec.Use != ReconstructedDungeons.TrialUse.None;
     }
 
     private sealed record Ride(

@@ -119,7 +119,7 @@ public sealed partial class DungeonService
         await SetActorBuffsAsync(target, [.. others, buff]);
     }
 
-    private async Task ReviveCore(GameSession s, Romsg.EntityReliveReq req)
+    public async Task ReviveAsync(GameSession s, Romsg.EntityReliveReq req)
     {
         // Resolve the target attempt before consulting the service singleton.
         // A stale/concurrent revive for an older attempt must not mutate the
@@ -185,7 +185,7 @@ public sealed partial class DungeonService
         // Members stay marked as rolling until entry; they are only released here if nobody
         // entered.
         foreach (var m in members) _rolling.Add(m);
-        await Task.WhenAll(members.Select(m => m.SendGameAsync(Protocols.DungeonRandom, notify)));
+        await Task.WhenAll(members.Select(m => m.SendGameAsync(RandomDungeon, notify)));
         _loop.ScheduleLegacy(TimeSpan.FromSeconds(RandomSeconds()), async () =>
         {
             var entered = await EnterAsync(members, leader, team, matched, drawn);

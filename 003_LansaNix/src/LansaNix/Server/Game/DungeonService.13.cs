@@ -12,7 +12,7 @@ namespace LansaNix.Server.Game;
 public sealed partial class DungeonService
 {
 	/// <summary>Settles a guild challenge, Dracula wedding, or normal dungeon run.</summary>
-	public async Task ResolveWonAsync(Attempt attempt, bool won)
+	public async Task SettleAsync(Attempt attempt, bool won)
 	{
 		// A run settles at most once; a closed room or an already-settled attempt is ignored so no
 		// reward path runs twice.
@@ -57,8 +57,8 @@ public sealed partial class DungeonService
 		// rewards once.
 		var members = Present(attempt).Where(attempt.Loaded.Contains).Select(s => (s, s.Role.Id)).ToArray();
 		var completions = new List<Func<Task>>();
-		var clearedMonsters = attempt.Plan.Waves.Any(w => w.ClearMonsters);
-		await _instances.ClearMonstersAsync(attempt.Room, clearedMonsters);
+		// A cleared run leaves its fallen monsters' bodies on the floor.
+		await _instances.ClearMonstersAsync(attempt.Room, won);
 		attempt.SceneActors.Clear();
 		attempt.Companions.Clear();
 		var auctionAwards = new List<ItemBaseInfo>();
@@ -69,7 +69,7 @@ public sealed partial class DungeonService
 			if (session.Role?.Id != roleId) continue;
 			session.Attack = null;
 			var sourceKey = $"dungeon/{_character.RewardRealmId}/{attempt.Room.Id}/{roleId}";
-			var row = _obligations.Pending(roleId).SingleOrDefault(o => o.SourceKey == sourceKey)
+			var row = _obligations.Pending(roleId).SingleOrDefault(o => o.Key == sourceKey)
 				?? throw new InvalidOperationException("Frozen dungeon recipient obligation is missing.");
 			var success = row.Success;
 			var goods = row.Goods;
@@ -119,10 +119,10 @@ public sealed partial class DungeonService
 						}
 				}
 			}
-			var result = new DungeonResNotify { DungeonEntry = attempt.Plan.SceneEntry, Res = success ? DungeonRes.Complete : DungeonRes.Fail };
+			var result = new DungeonResNotify { DungeonEntry = attempt.Plan.SceneEntry, Res = success ? DungeonRes.Success : DungeonRes.Fail };
 			if (success)
 			{
-				foreach (var group in goods.GroupBy(g => g.Entry)) result.Rewards[group.Key] = group.Sum(g => g.Stack);
+				foreach (var group in goods.GroupBy(g => g.Entry)) result.Rewards[group.Key] = group.Sum(g => g.Count);
 				// Outside multi-player runs, the owned-inventory gain over the starting inventory
 				// is reported as loot.
 				if (attempt.Plan.Multi is null)
@@ -130,7 +130,7 @@ public sealed partial class DungeonService
 						if (count > attempt.StartingItems[session].GetValueOrDefault(entry))
 							result.Rewards[entry] = count - attempt.StartingItems[session].GetValueOrDefault(entry);
 			}
-			completions.Add(() => _character.SendMessageAsync(session, RomsgMessages.DungeonRes, result));
+			completions.Add(() => session.SendGameAsync(Result, result));
 		}
 		// First clears record only members whose reward actually committed.
 		if (won && attempt.Plan.Multi is not null
@@ -144,7 +144,7 @@ public sealed partial class DungeonService
 				await _auctions.MarkDungeonRunReadyAsync(attempt.Room.Id);
 				await _auctions.FinalizeDungeonRunAsync(attempt.Room.Id);
 				auctionAwards.AddRange(_auctions.DungeonRows(attempt.Room.Id)
-					.GroupBy(row => (row.Entry, row.BindType))
+					.GroupBy(row => (row.Entry, BindType: row.Bind))
 					.Select(group => _character.ItemInfoOf(new InvItem { Entry = group.Key.Entry,
 						Stack = group.Count(), BindType = group.Key.BindType })));
 			}

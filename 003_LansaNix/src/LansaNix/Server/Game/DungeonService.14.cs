@@ -6,7 +6,7 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class DungeonService
 {
-    async Task RunTrialsAsync(DungeonService.Attempt a, RaidRun raid, int index, MonsterUnit boss)
+    async Task StartTrialAsync(DungeonService.Attempt a, RaidRun raid, int index, MonsterUnit boss)
     {
         var trial = raid.Script.Trials[index];
         var fighters = Fighters(a);
@@ -72,8 +72,12 @@ public sealed partial class DungeonService
         TrialLater(a, trial.WindowMs, () => TrialCloseAsync(a, raid, index));
     }
 
+    /// <summary>The trial's window is over: the trial still running at this index is judged.</summary>
+    private Task TrialCloseAsync(Attempt a, RaidRun raid, int index)
+        => raid.Active is { Over: false } run && run.Index == index ? EndTrialAsync(a, run, judge: true) : Task.CompletedTask;
+
     /// <summary>Runtime trigger into the script-owned dungeon surface.</summary>
-    public async Task<bool> TryNpcTriggerAsync(GameSession s, NpcInteractionReq req)
+    public async Task<bool> TryInteractAsync(GameSession s, NpcInteractionReq req)
     {
         // Only uids from SceneActorUidBase up to, but not including, 2^48 belong to scene actors;
         // anything else is left for other handlers.
@@ -89,7 +93,7 @@ public sealed partial class DungeonService
             // client still owns a visible interaction icon, so retire that
             // replica on its trigger instead of sending the same key again.
             await s.SendGameAsync(32700u,
-                new NpcInteractionRsp { Result = (int)OpResult.Ok, Req = req });
+                new NpcInteractionRsp { Result = 0, Req = req });
             return true;
         }
         // Checks run in order and the first failure wins: unknown actor 801, wrong scene or an
@@ -103,7 +107,7 @@ public sealed partial class DungeonService
                     ? 806
                     : MonsterService.Distance(s.Position.X, s.Position.Z, npc.X, npc.Z) > SceneActorReach
                         ? 804
-                        : a!.Dracula?.Owner.InteractionError(a, s, npc.NpcId) ?? (int)OpResult.Ok;
+                        : a!.Dracula?.Owner.InteractionError(a, s, npc.NpcId) ?? 0;
         _log.LogInformation(
             "{Name} interacts {Interaction} with scene actor {Npc} {Uid} (scene {Scene}, config scene {ConfigScene}, distance {Distance:0.0} m): {Result}",
             s.Role?.Name, req.InteractionId, npc?.NpcId, req.NpcUid, s.SceneEntry, req.SceneConfigId,

@@ -32,7 +32,7 @@ public sealed partial class DungeonService
 
     private readonly Dictionary<GameSession, Preparation> _pending = new();
     private readonly HashSet<GameSession> _rolling = new();
-    private readonly ConcurrentDictionary<long, (Attempt, TrialUnit)> _trialMonsters = new();
+    private readonly ConcurrentDictionary<long, (Attempt Attempt, TrialUnit Unit)> _trialMonsters = new();
     private long _sceneActorBuffGuid = 1L << 56;
 
     public DungeonService(GameData data, DungeonCatalog catalog, RoleStore roles, OwnerRegistry owners,
@@ -123,7 +123,7 @@ public sealed partial class DungeonService
     {
         // Item stacks with the same goods id are summed. Currency balances then overwrite any item
         // entry with the same id rather than adding to it.
-        Dictionary<int, long> counts = s.Items.GroupBy(i => i.GoodsId).ToDictionary(g => g.Key, g => g.Sum(i => i.Count));
+        Dictionary<int, long> counts = s.Items.GroupBy(i => i.Entry).ToDictionary(g => g.Key, g => g.Sum(i => (long)i.Stack));
         foreach ((int id, long n) in s.Progress.Currency)
             counts[id] = n;
         return counts;
@@ -392,7 +392,7 @@ public sealed partial class DungeonService
         // a first-come scene: poll the votes first.
         if (IsRandom(plan))
         {
-            await RollAsync(plan, members, leader, team, matched);
+            await RollAsync(members, leader, team, matched, plan);
             return;
         }
         InstanceService.Room room = _instances.Create(plan.SceneEntry, members);

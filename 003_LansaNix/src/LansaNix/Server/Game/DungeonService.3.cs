@@ -474,9 +474,6 @@ public sealed partial class DungeonService
             await QueueFullPatience.RunAsync(() => SettleAsync(a, false));
     }
 
-    [LoggerMessage(Level = LogLevel.Information, Message = "Dungeon {Scene} instance {Instance} settled (cleared: {Cleared}) at step {Step}/{Steps}")]
-    private static partial void LogSettled(ILogger logger, long scene, long instance, bool cleared, int step, int steps);
-
     internal async Task<Attempt?> EnterDraculaAsync(GameSession s, DungeonCatalog.Plan plan, DraculaWeddingService.Run run,
         Attempt? existing)
     {

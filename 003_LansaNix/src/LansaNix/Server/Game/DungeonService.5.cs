@@ -11,7 +11,6 @@ using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
 using Romsg;
-using Stage = LansaNix.Server.Game.DungeonCatalog.Stage;
 using Spawn = LansaNix.Server.Game.DungeonCatalog.Spawn;
 
 namespace LansaNix.Server.Game;
@@ -213,7 +212,7 @@ public sealed partial class DungeonService
 					ids.Add(spec.MarkBuff);
 					// A prop's buffs are replaced as a whole list, so its current ones are resent
 					// with the mark added.
-					await SetActorBuffsAsync(markedActor, new pb<int>(ids));
+					await SetActorBuffsAsync(markedActor, ids);
 				}
 			}
 		}
@@ -325,11 +324,11 @@ public sealed partial class DungeonService
 						// fighter is checked.
 						break;
 					}
-					if (run.Trial.Carry.Config > 0)
+					if (run.Trial.Carry.Buff > 0)
 					{
-						await _buffs.AddAsync(p, run.Trial.Carry.Config, (int)PacedMs(run.Trial.Carry.Ms), run.Boss.Uid);
-						if (run.Trial.Carry.Narration > 0)
-							await p.SendGameAsync(SystemBroadcast, new SystemBoardCastMsgNtf { Source = MsgSource.System, ChatId = run.Trial.Carry.Narration });
+						await _buffs.AddAsync(p, run.Trial.Carry.Buff, (int)PacedMs(run.Trial.Carry.Ms), run.Boss.Uid);
+						if (run.Trial.Carry.Say > 0)
+							await p.SendGameAsync(SystemBroadcast, new SystemBoardCastMsgNtf { Source = MsgSource.System, ChatId = run.Trial.Carry.Say });
 					}
 					// Guard and Carry objects end the search for this fighter after the first one
 					// he takes.

@@ -13,12 +13,6 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class DungeonService
 {
-    [Microsoft.Extensions.Logging.LoggerMessage(Level = Microsoft.Extensions.Logging.LogLevel.Information, Message = "Raid {Raid} trial '{Trial}' starts ({Players} players, boss at {Hp}/{Max} HP)")]
-    static partial void LogTrialStart(Microsoft.Extensions.Logging.ILogger logger, string raid, string trial, int players, long hp, long max);
-
-    [Microsoft.Extensions.Logging.LoggerMessage(Level = Microsoft.Extensions.Logging.LogLevel.Information, Message = "Raid {Raid} trial '{Trial}': {Verdict} ({Failing} failing)")]
-    static partial void LogTrialVerdict(Microsoft.Extensions.Logging.ILogger logger, string raid, string trial, string verdict, int failing);
-
     /// <summary>
     /// Lazily loads and caches the server record; a missing or empty stored string yields a fresh
     /// record. The stored form is a Base64 protobuf.
@@ -106,9 +100,9 @@ public sealed partial class DungeonService
         Attempt? a = Active(s);
         TrialRun? run = a?.Raid?.Active;
         if (a is null || run is null || run.Over || run.Trial.Rule != ReconstructedDungeons.TrialRule.Carry ||
-            m != run.Boss || run.Trial.Carry.SkillConfig <= 0) return;
+            m != run.Boss || run.Trial.Carry.Buff <= 0) return;
         // Only an unexpired buff of the carry skill counts as the shield.
-        ActiveBuff? shield = s.Buffs.FirstOrDefault(b => b.ConfigId == run.Trial.Carry.SkillConfig &&
+        ActiveBuff? shield = s.Buffs.FirstOrDefault(b => b.ConfigId == run.Trial.Carry.Buff &&
                                                          b.ExpireMs > MonsterService.NowMs);
         if (shield is null) return;
         // The shield is spent on the hit.
@@ -202,7 +196,7 @@ public sealed partial class DungeonService
             foreach (ActiveBuff b in p.Buffs.Where(b =>
                 (trial.Colors.Contains(b.ConfigId) && trial.Assign) ||
                 b.ConfigId == trial.MarkBuff ||
-                b.ConfigId == trial.Carry.SkillConfig).ToArray())
+                b.ConfigId == trial.Carry.Buff).ToArray())
                 await _buffs.RemoveAsync(p, b);
         }
     }
@@ -284,7 +278,7 @@ public sealed partial class DungeonService
                                        : outcome.HpPercent;
         long skill = outcome.Skill > 0 ? outcome.Skill : boss.Template.NormalSkill;
         if (damage > 0 && reached.Count > 0 && _data.Row("SkillConfig", skill) is { } row)
-            await _combat.MonsterSkillHitAsync(boss, row, reached, boss.Uid, 0, 100, overkill: true, damageBasis: damage * 100);
+            await _combat.MonsterSkillHitAsync(boss, row, reached, boss.Uid, 0, 100, maxHpBasisPoints: damage * 100);
         foreach (GameSession p in reached)
         {
             // Dead players take the hit but get no buff or message.
@@ -368,7 +362,7 @@ public sealed partial class DungeonService
         // itself.
         if (response.Buff != 0 && used is not null &&
             a.SceneActors.FirstOrDefault(u => u.NpcId == response.On && u.Point == used.Point) is { } on)
-            await ReplayBuffAsync(on, response.Buff);
+            await RefreshActorBuffAsync(response.Buff, on);
         // With no reply line there is nothing to read, so the next step is not held back.
         if (response.Say == 0) return 0;
         await SayAsync(a, react.Speaker, response.Say);

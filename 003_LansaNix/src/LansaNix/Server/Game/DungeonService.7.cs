@@ -306,7 +306,7 @@ public sealed partial class DungeonService
             TeamLeaderName = s.Role.Name,
         };
         info.RoleInfo.Add(_character.DetailInfo(s));
-        await StoreFirstClearAsync(info, overwrite: true);
+        await StoreFirstClearAsync(info, replace: true);
         await SyncAsync(s);
         await GmCommands.ReplyAsync(s, $"First clear of {boss} set {days} day(s) ago (test aid).");
     }
@@ -329,9 +329,9 @@ public sealed partial class DungeonService
             return false;
         _log.LogInformation("{Name} enters region {Region}: dungeon {Scene} for task {Task}",
             s.Role?.Name, region.Id, sceneEntry, question);
-        var team = s.Role is null ? (Team: 0L, Lead: 0L) : _teams.TeamOf(s.Role.Id);
+        var team = s.Role is null ? (TeamId: 0L, Leader: 0L) : _teams.TeamOf(s.Role.Id);
         // A leader, or a player outside any team, enters solo; other team members enter as a team.
-        var teamDungeon = team.Team != 0 && team.Lead != s.Role!.Id;
+        var teamDungeon = team.TeamId != 0 && team.Leader != s.Role!.Id;
         await EnterAsync(s, new Romsg.EnterDungeonReq { SceneEntry = sceneEntry }, teamDungeon);
         return true;
     }
@@ -368,7 +368,7 @@ public sealed partial class DungeonService
     /// </summary>
     private float RideSpeed(SceneActorUnit carrier)
         => Data.Config.NPCConfig.Get(_data, carrier.NpcId) is { } n
-        && Data.Config.UnitConfig.Get(_data, n.UnitId) is { } u ? u.Speed / 100f : 0;
+        && Data.Config.UnitConfig.Get(_data, n.UnitId) is { } u ? (float)(u.Speed / 100f) : 0;
 
     /// <summary>
     /// Only X and Z are measured, so height differences along the path are ignored. A path with

@@ -103,7 +103,7 @@ public sealed partial class DungeonService
         }
         if (args.Length == 0)
         {
-            var shown = a.SceneActors.Select(u => $"{u.NpcId} ({u.Silhouette?.Source ?? "this scene"})");
+            var shown = a.SceneActors.Select(u => $"{u.NpcId} (this scene)");
             await GmCommands.ReplyAsync(s, $"Step {a.Wave + 1}/{a.Plan.Waves.Count} '{step.Stage}' completes on " +
                 string.Join(" or ", step.Complete.Select(t => $"{t.Kind} {t.Id}")) + ". Actors: " +
                 (a.SceneActors.Count == 0 ? "none" : string.Join("; ", shown)));
@@ -118,7 +118,7 @@ public sealed partial class DungeonService
         await _scenes.TeleportInMapAsync(s,
             new MapPoint(actor.X + 1, actor.Y, actor.Z, s.Face));
         await GmCommands.ReplyAsync(s, FormattableString.Invariant(
-            $"Beside {npc} at {actor.X + 1:0.0},{actor.Z:0.0}, 1 m from it (reach {actor.Silhouette?.InteractRadiusM ?? 15} m)."));
+            $"Beside {npc} at {actor.X + 1:0.0},{actor.Z:0.0}, 1 m from it (reach {SceneActorReach} m)."));
     }
 
     /// <summary>
@@ -195,6 +195,14 @@ public sealed partial class DungeonService
         if (step.Slide is { } slide)
             await EndSlideAsync(a, slide);
         var hold = await RespondAsync(a, step.React, step.React?.Complete, used);
+        // The next step is entered once the answer has been read.
+        Task EnterNextStepAsync()
+        {
+            if (hold <= 0) return AdvanceAsync(a);
+            _loop.ScheduleLegacy(Paced(hold), () => a.Settled || a.Room.Closed ? Task.CompletedTask : AdvanceAsync(a),
+                "dungeon scripted step answer");
+            return Task.CompletedTask;
+        }
         // A ride or a drive takes over entering the next step; otherwise it is entered right away.
         var ridden = TryStartRide(a, step, used, EnterNextStepAsync);
         var driven = !ridden && await TryStartDriveAsync(a, step, used, EnterNextStepAsync);

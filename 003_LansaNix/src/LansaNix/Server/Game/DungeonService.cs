@@ -180,7 +180,7 @@ public sealed partial class DungeonService
             if (_data.Row("TenGameplayBondsConfig", bond) is not { } config
                 || _data.Row("LC_ConditionList", GameData.Int(config, "_kUnlock")) is not { } unlock
                 || !unlock.TryGetProperty("m_kSubConditionList", out var sub) || sub.ValueKind != JsonValueKind.Array
-                || sub.GetArrayLength() is not 1 || sub[0] is not { } condition
+                || sub.GetArrayLength() is not 1 || sub[0] is not { ValueKind: JsonValueKind.Object } condition
                 || condition.TryGetProperty("m_bInverse", out var inverse) && inverse.ValueKind == JsonValueKind.True
                 || !condition.TryGetProperty("m_kData", out var data) || data.ValueKind != JsonValueKind.Array
                 || data.GetArrayLength() is not 2) continue;
@@ -246,11 +246,11 @@ public sealed partial class DungeonService
     {
         // A solo member's bonds are reckoned on themself alone. A team member's are reckoned on
         // present, loaded members of the same team, so someone still loading does not yet count.
-        var team = subject.Role == null ? 0 : _teams.TeamOf(subject.Role.Id).Team;
+        var team = subject.Role == null ? 0 : _teams.TeamOf(subject.Role.Id).TeamId;
         return team == 0
             ? [subject]
             : Present(attempt).Where(attempt.Loaded.Contains)
-                .Where(s => _teams.TeamOf(s.Role!.Id).Team == team).ToArray();
+                .Where(s => _teams.TeamOf(s.Role!.Id).TeamId == team).ToArray();
     }
 
     /// <summary>Holds each loaded member's bond and blessing buffs in step with the room:

@@ -37,7 +37,7 @@ public sealed partial class TaskService
             104005 => IsDescendant(p.Career,t[1])?1:0,
             106003 => s.TaskRuntime.CompletedGuides.Contains(t[1])?1:0,
             106610 => BattleMeritPoints?.Invoke(s) ?? -1,
-            103044 => s.Items.LongCount(i => t.Length<2||i.TypeId==t[1]),
+            103044 => s.Items.LongCount(i => t.Length<2||i.Entry==t[1]),
             106906 => LifeJobService.DailyEnergyUsed(s,t[1]),
             309003 => CareerSpecialService.HoldsSubType(s,_data,t[1])?1:0,
             103050 or 103051 => _character.CountOf(s,(int)t[1]),
@@ -65,7 +65,7 @@ public sealed partial class TaskService
             106002 => s.Items.LongCount(i => CraftPartMatches(i.Entry,t[1])),
             302001 => Enumerable.Range(1,7).LongCount(slot => s.EquipLevels.Strength.GetValueOrDefault(slot)>=t[1]),
             302002 => s.Items.LongCount(i => ItemQuality(i.Entry)>=t[1]),
-            302003 => s.Items.Where(i => i.Entry==t[1]).Sum(i => Math.Max(i.Count,1L)),
+            302003 => s.Items.Where(i => i.Entry==t[1]).Sum(i => Math.Max(i.Stack,1L)),
             302005 => s.Items.LongCount(i => !i.IsSealed && i.Entry==t[1]),
             306001 => s.Pets == null ? -1 : FightPets(s).LongCount(x => PetQuality(x.PetId)>=t[1]),
             306002 => s.Pets == null ? -1
@@ -79,7 +79,7 @@ public sealed partial class TaskService
             315003 => TotemService.Deployed(s,_data).Where(i => i.Entry==t[1]).Sum(i => ItemQuality(i.Entry)),
             316001 => EmblemService.Worn(s).LongCount(i => i.Entry==t[1]),
             316002 => EmblemService.Resonances(s,_data).Values.LongCount(v => v>=t[1]),
-            317001 => EmblemService.Worn(s).Sum(i => i.Count),
+            317001 => EmblemService.Worn(s).Sum(i => i.Stack),
             318004 => MonsterHuntService.AreaProgress(s,t[1]),
             326002 => s.SeasonTalent is { } talent && talent.Plan.TryGetValue(talent.CurPlanId, out var talentPlan)
                 ? talentPlan.TalentNodes.Values.Sum(node => node.Level) : 0,
