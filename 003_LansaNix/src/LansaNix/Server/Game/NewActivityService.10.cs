@@ -13,6 +13,19 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class NewActivityService
 {
+    /// <summary>Commits an activity state change with its awards, costs and rows (see <see cref="AttachAsync"/>).</summary>
+    private Task<int> CommitAsync(GameSession session, DBNewActivityInfo next, IEnumerable<long>? awardIds = null,
+        IReadOnlyList<(int ItemId, int Count)>? costs = null, IEnumerable<AwardGrant>? extra = null,
+        ActivityRuntimeState? runtime = null, Action<RoleItemPlanBuilder>? persist = null, bool stateLockHeld = false,
+        Func<Task>? beforeSync = null, Action? committed = null, string? journeySource = null, string? source = null,
+        EscrowEconomyIntent? economy = null)
+        => AttachAsync(session, persist, economy, awardIds, source, costs, next, runtime, committed, journeySource, extra,
+            stateLockHeld, beforeSync);
+
+    /// <summary>The grants an activity award (a multiverse group) resolves to under the role's play book.</summary>
+    private IEnumerable<AwardGrant> AwardGrants(GameSession session, long awardId) =>
+        _awards.Resolve(session, awardId, Playbook(session)).Grants;
+
     public async Task<int> AttachAsync(
         GameSession session,
         Action<RoleItemPlanBuilder>? persist,
@@ -40,26 +53,26 @@ public sealed partial class NewActivityService
         try
         {
             var requestedAwardIds = (awardIds ?? []).ToArray();
-            var grants = requestedAwardIds.SelectMany(AwardGrants).Concat(extra ?? []).ToArray();
+            var grants = requestedAwardIds.SelectMany(id => AwardGrants(session, id)).Concat(extra ?? []).ToArray();
             if (economy is not null)
             {
                 // Costs are grouped by item so each item gets one sink entry; zero and negative
                 // counts are skipped, and summing as long keeps large totals from overflowing.
                 foreach (var group in (costs ?? []).Where(c => c.Count > 0).GroupBy(c => c.ItemId))
                 {
-                    economy.Sink(CatalogKey(group.Key), group.Sum(c => (long)c.Count), EconomyReason.ItemUse);
+                    economy.Sink(AdventureAsset(group.Key), group.Sum(c => (long)c.Count), EconomyReason.ItemUse);
                 }
 
-                foreach (var group in grants.Where(g => g.Count > 0).GroupBy(g => g.ItemId))
+                foreach (var group in grants.Where(g => g.Count > 0).GroupBy(g => g.Entry))
                 {
-                    economy.Source(CatalogKey(group.Key), group.Sum(g => (long)g.Count), EconomyReason.ActivityReward);
+                    economy.Source(AdventureAsset(group.Key), group.Sum(g => (long)g.Count), EconomyReason.ActivityReward);
                 }
                 economy.Evidence(new
                 {
                     awards = requestedAwardIds,
                     costs = costs ?? [],
-                    grants = grants.Select(g => new { item_id = g.ItemId, item_count = g.Count, gd = g.Gd, instance_id = g.InstanceId }).ToArray(),
-                    instances = grants.Where(g => g.InstanceId > 0).Select(g => new { item_id = g.ItemId, valid_days = g.ValidDays }).ToArray()
+                    grants = grants.Select(g => new { item_id = g.Entry, item_count = g.Count, bind_type = g.BindType, expire = g.ExpireTimeStamp }).ToArray(),
+                    instances = grants.Where(g => g.ExpireTimeStamp > 0).Select(g => new { item_id = g.Entry, expire = g.ExpireTimeStamp }).ToArray()
                 });
             }
             // The activity info is serialized before the award call, so the evidence embeds the
@@ -80,10 +93,24 @@ public sealed partial class NewActivityService
                 new AwardPlan(0, 0, grants),
                 0,
                 costs,
-                persist: tx => tx.PersistActivity(next),
+                persist: tx =>
+                {
+                    // The activity info and runtime ride the award's own transaction, with the
+                    // caller's rows and the economy intent.
+                    tx.RoleBlob(roleId, "new_activities", infoBytes);
+                    tx.RoleBlob(roleId, "activity_runtime", runtimeBytes);
+                    persist?.Invoke(tx);
+                    if (economy is not null) tx.WithEscrowEconomy(economy);
+                },
                 stateLockHeld: stateLockHeld,
-                beforePersist: committed,
-                ownedSource: ownedSource);
+                committed: () =>
+                {
+                    session.NewActivities = next;
+                    if (runtime is not null) session.ActivityRuntime = runtime;
+                    committed?.Invoke();
+                },
+                ownedAward: ownedSource ?? (source is null ? null : new CharacterService.OwnedAwardSource(
+                    "cd13e/activity-award", source, new { awards = requestedAwardIds, grants })));
             // Both the deadline lease and the role id are rechecked after the award is applied, so
             // a relog or role switch during the await aborts before any shortage reply or client
             // sync goes to the new session.

@@ -13,13 +13,13 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class NewActivityService
 {
-    public async Task ActivityCommonAsync(GameSession session,
+    public async Task CommonAsync(GameSession session,
         CommonActivityReq req)
     {
         // A session without a role gets result 28 before any lock is taken.
         if (session.Role == null)
         {
-            await session.SendGameAsync(Message.Types.Type.Common,
+            await session.SendGameAsync(Common,
                 new CommonActivityRes
                 {
                     ActivityId = req.ActivityId,
@@ -152,7 +152,7 @@ public sealed partial class NewActivityService
                     current = this._deadlines.IsCurrent(session, deadline);
                 }
                 if (current)
-                    await session.SendGameAsync(Message.Types.Type.Common,
+                    await session.SendGameAsync(Common,
                         res);
             }
         }

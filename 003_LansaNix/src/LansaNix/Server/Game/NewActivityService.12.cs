@@ -9,7 +9,7 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class NewActivityService
 {
-    public async Task<int> CompleteJourneyAsync(GameSession session, Romsg.JourneyCompleteReq req, long activityId, bool serverVictory = false, string? journeySource = null, Action<RoleItemPlanBuilder>? persist = null, Action? committed = null)
+    public async Task<int> CompleteJourneyAsync(GameSession session, long activityId, Romsg.JourneyCompleteReq req, bool serverVictory = false, Action<RoleItemPlanBuilder>? persist = null, Action? committed = null, string? journeySource = null)
     {
         // The activity check is skipped only when the server itself drives a victory and names its
         // source; every client request is checked.
@@ -194,8 +194,8 @@ public sealed partial class NewActivityService
             if (value != attributes.GetValueOrDefault(key)) change.AttrChange[key] = value - attributes.GetValueOrDefault(key);
         return await CommitAdventureAsync(session, info, rewardId > 0 ? new[] { rewardId } : null,
             null, awards, null, persist,
-            notify: change.AttrChange.Count == 0 ? null : () => session.SendGameAsync(Romsg.ECommonCmd.Notify, new Romsg.CommonActivityNotify { ActivityId = activityId, JourneyAttrChange = change }),
+            beforeSync: change.AttrChange.Count == 0 ? null : () => session.SendGameAsync(Notify, new Romsg.CommonActivityNotify { ActivityId = activityId, JourneyAttrChange = change }),
             committed: committed,
-            operation: journeySource);
+            journeySource: journeySource);
     }
 }

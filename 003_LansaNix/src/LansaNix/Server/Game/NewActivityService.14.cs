@@ -10,7 +10,7 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class NewActivityService
 {
-    private async Task<int> FragmentGatherSendAsync(GameSession sender, long activityId, NewActivityFragmentGatherSendReq req)
+    private async Task<int> FragmentSendCoreAsync(GameSession sender, long activityId, NewActivityFragmentGatherSendReq req)
     {
         var error = ActivityError(sender, activityId, 5, false);
         if (error != 0)
@@ -80,7 +80,7 @@ public sealed partial class NewActivityService
             // sourceItems is the copy that gets edited and written.
             var senderItems = sender.Items.Select(i => i.Clone()).ToList();
             var sourceItems = senderItems.Select(i => i.Clone()).ToList();
-            var source = sourceItems.FirstOrDefault(i => i.Id == req.ItemID);
+            var source = sourceItems.FirstOrDefault(i => i.Guid == req.ItemID);
             if (source == null)
                 return 154;
 
@@ -96,7 +96,7 @@ public sealed partial class NewActivityService
 
             // Stacks merge only on the same item id in the same pack; otherwise a new entry is
             // added.
-            var existing = targetItems.FirstOrDefault(i => i.Id == source.Id && i.Pack == source.Pack);
+            var existing = targetItems.FirstOrDefault(i => i.Guid == source.Guid && i.Pack == source.Pack);
             if (existing != null)
             {
                 existing.Stack = checked(existing.Stack + 1);
@@ -203,9 +203,7 @@ public sealed partial class NewActivityService
         {
             // Generation and key are cleared so the check matches any lease still current for this
             // session, not only this exact schedule.
-            var current = lease;
-            current.ScheduleGeneration = 0;
-            current.Key = null;
+            var current = lease with { ScheduleGeneration = 0, Key = null };
             if (_deadlines.IsCurrent(session, current))
             {
                 _log.LogError(ex, "Activity deadline failed for role {Role}; retrying", session.Role?.Id);

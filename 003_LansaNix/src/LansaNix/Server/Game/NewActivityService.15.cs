@@ -9,7 +9,7 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class NewActivityService
 {
-    public async Task ApplyPassProgressAsync(GameSession session, (PassGoal Goal, long Amount)[] progress, long kills, long dungeons, long mvps, long quest)
+    internal async Task ApplyPassProgressAsync(GameSession session, (PassGoal Goal, long Amount)[] progress, long kills, long dungeons, long mvps, long quest)
     {
         var roleId = session.Role.Id;
         var runtime = CloneRuntime(session);
@@ -141,13 +141,13 @@ public sealed partial class NewActivityService
         foreach (var award in awards) await GmCommands.ReplyAsync(session, award);
     }
 
-    public async Task ScheduleActivityReconciliation(GameSession session, DeadlineLease? scheduled = null)
+    public async Task ReconcileAsync(GameSession session, DeadlineLease? scheduled = null)
     {
         // Reconciliation runs only on the loop thread. A call from elsewhere re-enters itself
         // there.
         if (!_loop.IsOnLoop)
         {
-            await _loop.InvokeAsync(() => ScheduleActivityReconciliation(session, scheduled));
+            await _loop.InvokeAsync(() => ReconcileAsync(session, scheduled));
             return;
         }
         if (!session.ActivitiesReady || session.Role is null || session.NewActivities is null) return;

@@ -28,7 +28,7 @@ public sealed partial class NewActivityService
     /// Converts owned month-card items into card time, at most 4 items per card per pass. A card
     /// gets its own commit, so a failed commit stops later cards but keeps earlier ones.
     /// </summary>
-    private async Task ConvertMonthCardsAsync(GameSession session)
+    private async Task ReconcileMonthCardAsync(GameSession session)
     {
         if (session.NewActivities == null || session.ActivityRuntime == null) return;
         if (ActivityError(session, MonthCardActivity, MonthCardType, true) != 0) return;
@@ -90,7 +90,7 @@ public sealed partial class NewActivityService
         }
     }
 
-    private async Task SettleSeasonEveAsync(GameSession session, DeadlineLease? scheduled = null)
+    private async Task SettleEveExpiredAsync(GameSession session, DeadlineLease? scheduled = null)
     {
         // A scheduled lease drops its generation and key. The check below then depends only on
         // session state, not on which timer fired.
@@ -108,7 +108,7 @@ public sealed partial class NewActivityService
         // Without the exclusive Eve key, settlement is cancelled and left to the next admission,
         // not run partly.
         if (_loop.Owners is { } guard &&
-            !guard.CurrentCovers(EveKey(info.CycleStartTime, exclusive: true)))
+            !guard.CurrentCovers(EveKey(info.CycleStartTime, writes: true)))
         {
             throw new OperationCanceledException(
                 "Season Eve settlement needs the exclusive Eve key; the next admission settles it.");
@@ -164,9 +164,9 @@ public sealed partial class NewActivityService
                 // Progress rewards come only from awards for the chosen wish whose bit is set in
                 // ProgressMailed.
                 var progress = EveProgressAwards()
-                    .Where(award => eve.SelectWish == award.WishId &&
-                                    (eve.ProgressMailed & award.Mask) != 0)
-                    .Select(award => award.RewardId)
+                    .Where(award => global.Progress >= award.Progress &&
+                                    !eve.ClaimedReward.ContainsKey(award.ActivityId))
+                    .Select(award => award.Coins)
                     .ToArray();
                 if (progress.Length > 0)
                 {
@@ -187,8 +187,16 @@ public sealed partial class NewActivityService
             await _mail.DeliverActivityBatchAsync(
                 session,
                 deliveries,
-                builder => builder.StageActivityAndUpdateJsonSource(activityBytes, runtimeBytes),
-                () => session.ApplySeasonEveSettlement(runtime));
+                builder =>
+                {
+                    builder.RoleBlob(roleId, "new_activities", activityBytes);
+                    builder.RoleBlob(roleId, "activity_runtime", runtimeBytes);
+                },
+                () =>
+                {
+                    session.NewActivities = next;
+                    session.ActivityRuntime = runtime;
+                });
         }
         finally
         {

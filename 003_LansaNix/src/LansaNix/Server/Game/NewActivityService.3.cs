@@ -60,7 +60,7 @@ public sealed partial class NewActivityService
                         CompleteId = victory.ActId,
                         Type = Romsg.EJourneyCompleteType.Act
                     }, true, persist, committed, victory.Source);
-                return result == Ec.Succeed;
+                return result == 0;
             }
             finally { session.ActivityGate.Release(); }
         }
@@ -100,7 +100,7 @@ public sealed partial class NewActivityService
                 // The quantity is bounded before the multiplication by 50,000. At the largest
                 // accepted quantity, 1,000,000 × 50,000 = 5×10^10, which fits in a long, and
                 // checked((int)req.Num) below cannot overflow.
-                if (req.Num < 1 || req.Num > 1_000_000) res.Result = Ec.ParameterError;
+                if (req.Num < 1 || req.Num > 1_000_000) res.Result = ErrorCodes.Parameter;
                 else
                 {
                     // Changes go to a clone and only replace session state once the commit
@@ -171,7 +171,7 @@ public sealed partial class NewActivityService
                     configs.Any(r => r is not { } row || GameData.Int(row, "_iActivityid") != req.ActivityID ||
                         score < GameData.Int(row, "_iEndType")) ||
                     requested.Any(id => current.ReceivedRewardIDs.ContainsKey(id)))
-                    res.Result = Ec.DbCanNotFindData;
+                    res.Result = ErrorCodes.DataNotFound;
                 else
                 {
                     var next = session.NewActivities.Clone();
@@ -199,7 +199,7 @@ public sealed partial class NewActivityService
     {
         var err = ActivityError(session, activityId, 5, false);
         if (err != 0) return err;
-        if (!FragmentItems.Any(i => i == req.ItemConfigID)) return Ec.ParameterError;
+        if (!FragmentItems.Any(i => i == req.ItemConfigID)) return ErrorCodes.Parameter;
         var next = session.NewActivities!.Clone();
         var fragment = next.ActivityInfo[activityId].ActivityParam.FragmentGather;
         var expire = new DateTimeOffset(_clock.GetLocalNow().Date.AddDays(1),
@@ -266,12 +266,12 @@ public sealed partial class NewActivityService
     {
         var err = ActivityError(session, activityId, 5, false);
         if (err != 0) return err;
-        if (req.UserID <= 0 || req.AskID <= 0) return Ec.ParameterError;
+        if (req.UserID <= 0 || req.AskID <= 0) return ErrorCodes.Parameter;
         // The recipient is pinned before its data is read, so the ask table read below belongs to
         // that owner.
         var owner = await PinSocialRecipientAsync(req.UserID);
         if (owner is null || await _roles.GetAsync(req.UserID) is not { } target ||
-            target.Area != session.Role.Area) return Ec.ParameterError;
+            target.Area != session.Role.Area) return ErrorCodes.Parameter;
         byte[]? raw;
         var online = AttachedSocialSession(owner);
         // A live session holds the freshest runtime state. Only an offline role's state is read
@@ -286,9 +286,9 @@ public sealed partial class NewActivityService
         // identify it.
         if (!loaded.AdventureFragmentAsks.TryGetValue(
             req.AskID, out var fragmentAsk) ||
-            fragmentAsk.Owner != req.UserID) return Ec.ParameterError;
+            fragmentAsk.Owner != req.UserID) return ErrorCodes.Parameter;
         res.IsFinished = fragmentAsk.Finished;
-        return Ec.Succeed;
+        return 0;
     }
 
     public Task FragmentCraftAsync(GameSession session, Romsg.NewActivityFragmentGatherCraftReq req) =>
@@ -320,7 +320,7 @@ public sealed partial class NewActivityService
         var err = ActivityError(session, activityId, 5, false);
         if (err != 0) return err;
         if (_data.Row("SeasonPrepProgressReward", req.GatherTimes) is not { } rowValue ||
-            GameData.Int(rowValue, "_iActivityid") != activityId) return Ec.ParameterError;
+            GameData.Int(rowValue, "_iActivityid") != activityId) return ErrorCodes.Parameter;
         var next = session.NewActivities!.Clone();
         var fragment = next.ActivityInfo[activityId].ActivityParam.FragmentGather;
         var target = GameData.Int(rowValue, "_iEndType");
@@ -328,7 +328,7 @@ public sealed partial class NewActivityService
         // equal or higher milestone was awarded before. This makes ProgressAward a high-water
         // mark.
         if (fragment.ProgressFinish < target || fragment.ProgressAward >= target)
-            return Ec.DbCanNotFindData;
+            return ErrorCodes.DataNotFound;
         fragment.ProgressAward = checked((int)target);
         return await CommitAdventureAsync(session, next,
             awardIds: [GameData.Int(rowValue, "_iReward")]);
@@ -381,7 +381,7 @@ public sealed partial class NewActivityService
     private Task<int> ClaimAdventureAsync(GameSession session, Romsg.NewActivityGetRewardCommonReq req)
     {
         var err = ActivityError(session, req.ActivityID, 0, false);
-        return Task.FromResult(err != 0 ? err : Ec.ParameterError);
+        return Task.FromResult(err != 0 ? err : ErrorCodes.Parameter);
     }
 
     /// <summary>
@@ -392,8 +392,8 @@ public sealed partial class NewActivityService
         new(GameData.Int(_data.Row("ItemConfig", entry) ??
             throw new InvalidOperationException(
                 $"Adventure economy entry {entry} is not configured."), "_iType") == 1
-                ? EconomyAssetKind.StorageZenny
-                : EconomyAssetKind.Crystal, entry);
+                ? EconomyAssetKind.Currency
+                : EconomyAssetKind.Item, entry);
 
     private Task<int> CommitAdventureAsync(
         GameSession session, Romsg.DBNewActivityInfo next,
@@ -412,6 +412,22 @@ public sealed partial class NewActivityService
             new EscrowEconomyIntent("activity/adventure/" + command,
                 session.Account ?? "", session.Role?.Id ?? 0, null, 0,
                 EconomyReason.TradeEscrow) : null);
+
+    /// <summary>
+    /// A fragment request answered on its own id: the work runs under the activity gate, a
+    /// failure is reported as a common error, and the reply follows either way.
+    /// </summary>
+    private async Task FragmentDirectAsync<TResp>(GameSession session, uint msgId, IMessage req, TResp resp,
+        Func<TResp, Task<int>> work) where TResp : IMessage
+    {
+        int error;
+        await session.ActivityGate.WaitAsync();
+        try { error = await work(resp); }
+        finally { session.ActivityGate.Release(); }
+        if (error != 0)
+            await session.SendGameAsync(2, new Romsg.CommonErrorNtf { ErrorCode = error });
+        await session.SendGameAsync(msgId, resp);
+    }
 
     private IReadOnlyList<MailService.Attachment> ResolveEveMailAttachments(
         GameSession session, IReadOnlyList<long> awardGroups)

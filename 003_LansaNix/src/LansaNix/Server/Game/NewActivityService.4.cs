@@ -264,7 +264,7 @@ public sealed partial class NewActivityService
     /// zero.
     /// </summary>
     private static long Owned(GameSession session, int entry) => entry <= 0 ? 0 : session.Progress.Currency.GetValueOrDefault(entry) +
-        session.Items.Where(item => item.EntryId == entry).Sum(item => item.Count);
+        session.Items.Where(item => item.Entry == entry).Sum(item => (long)item.Stack);
     /// <summary>
     /// The map id is shifted 20 bits, so map and point ids must each stay below 1048576 (2^20) to
     /// keep uids distinct; both are range-checked before use.

@@ -36,6 +36,10 @@ public sealed partial class NewActivityService
         CombatService combat, Deadlines deadlines, TeamService teams, MvpService mvps, ChatService chat,
         Microsoft.Extensions.Options.IOptions<ServerOptions> options, LifeJobService life,
         RewardService rewards, Microsoft.Extensions.Logging.ILogger<NewActivityService> log)
+        : this(data, character, functions, roles, accounts, items, mail, seasons, clock, activityClock, awards, tasks,
+            sessions, loop, deadlines, life, scene, worldData, instances, dungeons, defense, teams,
+            options.Value.Pass.FreePremium, options.Value.Pass.Play, options.Value.Shop.FreeProducts,
+            options.Value.Shop.FreeTopUpsPerDay, log)
     {
         _data = data;
         _character = character;
@@ -239,7 +243,7 @@ public sealed partial class NewActivityService
                     play[0] is <= 0 or > int.MaxValue || play[1] is <= 0 or > int.MaxValue)
                 result = 28;
         }
-        await session.SendGameAsync((uint)CmdGame.NpcInteractionRsp, new NpcInteractionRsp { Req = req, Result = result });
+        await session.SendGameAsync(32700u, new NpcInteractionRsp { Req = req, Result = result });
         if (result != 0)
         {
             await RejectPillarAsync(session, req, result);
@@ -296,7 +300,7 @@ public sealed partial class NewActivityService
 
     private static Task SendConchCastAsync(GameSession session, NpcInteractionReq req,
         NPCInteractConfig interaction, int animation, DateTimeOffset end) =>
-        session.SendGameAsync((uint)CmdGame.InteractChangeNtf, new InteractChangeNtf
+        session.SendGameAsync(32702u, new InteractChangeNtf
         {
             Uid = session.Role!.Id,
             DataInfo = new()
@@ -348,7 +352,7 @@ public sealed partial class NewActivityService
     private static Task EndConchAsync(GameSession session, bool interrupted)
     {
         session.PendingConch = 0; session.ConchStartPosition = null;
-        return session.Role is null ? Task.CompletedTask : session.SendGameAsync((uint)CmdGame.InteractChangeNtf,
+        return session.Role is null ? Task.CompletedTask : session.SendGameAsync(32702u,
             new InteractChangeNtf { Uid = session.Role.Id, DataInfo = new(), Interrupt = interrupted });
     }
     internal static bool RecordConch(DBWorldExploration state, long map, int point)
@@ -379,10 +383,10 @@ public sealed partial class NewActivityService
             if (state.CycleStartTime != session.ConchCycle ||
                 !RecordConch(state.ActivityParam.WorldExploration, session.SceneEntry, point!.Id)) return;
             var exp = NPCConfig.Get(_data, point.ConfigId)!.Value.CAward;
-            var result = await CommitAsync(session, next, exp, null, null, null, null, false, null, null, null,
+            var result = await CommitAsync(session, next, [exp], null, null, null, null, false, null, null, null,
                 $"conch/{state.CycleStartTime}/{session.SceneEntry}/{point.Id}");
             success = result is 0;
-            if (!success) await WorldCoreService.ErrorAsync(session, (uint)CmdGame.NpcInteractionRsp, result);
+            if (!success) await WorldCoreService.ErrorAsync(session, 32700u, result);
         }
         finally
         {

@@ -166,7 +166,7 @@ public sealed partial class NewActivityService
             // modified here.
             DBNewActivityInfo next = session.NewActivities.Clone();
             next.ActivityInfo[req.ActivityID].ActivityParam.SevenDay.RewardStatus[req.Index] = true;
-            next.ActivityTypeState[(long)ActivityType.SevenDayLogin].ActivityState[req.ActivityID].SelfData.SevenDay =
+            next.ActivityTypeState[(long)ENewActivityType.SevenLogin].ActivityState[req.ActivityID].SelfData.SevenDay =
                 next.ActivityInfo[req.ActivityID].ActivityParam.SevenDay.Clone();
             // The source key includes the cycle start and the index, so the same index in a later
             // cycle produces a distinct key.
@@ -178,9 +178,9 @@ public sealed partial class NewActivityService
         return adventure;
     }
 
-    private async Task<int> ClaimSimpleAsync(GameSession session, long activityId, long rewardId, bool preview)
+    private async Task<int> ClaimSimpleAsync(GameSession session, long activityId, long rewardId, bool preview = false)
     {
-        int error = ActivityError(session, activityId, preview ? (int)ActivityType.FunctionPreview : (int)ActivityType.LevelAward);
+        int error = ActivityError(session, activityId, preview ? (int)ENewActivityType.FunctionPreview : (int)ENewActivityType.LevelAward);
         if (error != ErrorCode.Success) return error;
         if (_data.Row(preview ? "FunctionPreviewConfig" : "LevelAwardConfig", rewardId) is not { } config) return 1511;
         var param = session.NewActivities!.ActivityInfo[activityId].ActivityParam;
@@ -263,7 +263,7 @@ public sealed partial class NewActivityService
         if (TerritoryWarState is { } buildWarState)
             foreach (var (id, info) in state.ActivityInfo)
                 if (_data.Row("NewActivityConfig", id) is { } definition &&
-                    GameData.Int(definition, "_iActivityType") == (long)ActivityType.TerritoryWar)
+                    GameData.Int(definition, "_iActivityType") == (long)ENewActivityType.TerritoryWar)
                     (info.ActivityParam ??= new PlayerActivityParam()).TerritoryWar = buildWarState(session);
 
         // Every await below may let the lease go stale, so it is re-checked before each further
@@ -359,10 +359,10 @@ public sealed partial class NewActivityService
             recalculate = true;
         int playbook = Playbook(session);
         // Seeded from the next daily reset; later candidates can only lower it.
-        if (session.NewActivities.ActivityInfo.ContainsKey(111)) next = NoteDrops.Day().NextReset;
+        if (session.NewActivities.ActivityInfo.ContainsKey(111)) next = NoteDrops.Day().End;
         bool dailyLimits = false;
         foreach (JsonElement definition in Definitions.Where(row => InBook(row, playbook) ||
-            (TerritoryWarState is not null && playbook == 101 && GameData.Int(row, "_iID") == OverflowChestExp && GameData.Int(row, "_iActivityType") == (long)ActivityType.TerritoryWar)))
+            (TerritoryWarState is not null && playbook == 101 && GameData.Int(row, "_iID") == OverflowChestExp && GameData.Int(row, "_iActivityType") == (long)ENewActivityType.TerritoryWar)))
         {
             bool hasLiveActivity = Applies(session, definition);
             long id = GameData.Int(definition, "_iID"), type = GameData.Int(definition, "_iActivityType");
@@ -380,9 +380,9 @@ public sealed partial class NewActivityService
                         projected.State != (entered ? window.State : "_close")) recalculate = true;
                     // A new day inside an entered seven-day window needs a refresh so the login
                     // day is counted.
-                    if (type == (long)ActivityType.SevenDayLogin && entered && projected.ActivityParam?.SevenDay is { } login &&
+                    if (type == (long)ENewActivityType.SevenLogin && entered && projected.ActivityParam?.SevenDay is { } login &&
                         _activityClock.Day(login.LastLoginTime) < _activityClock.Day(now)) recalculate = true;
-                    if (type == (long)ActivityType.PronteraDefense &&
+                    if (type == (long)ENewActivityType.PronteraDefense &&
                         projected.ActivityParam?.PronteraDefense?.GlobalInfo is { } projectedDefense)
                     {
                         var phase = _defense.ProjectionPhase(now);
@@ -398,7 +398,7 @@ public sealed partial class NewActivityService
                         if (phase.Activityid == id && WorldPhaseWindow(session, phase.Row, out long worldStart, out long worldEnd))
                         { Consider(worldStart); Consider(worldEnd + 1); }
             }
-            if (type == (long)ActivityType.DailyExp || type == (long)ActivityType.SevenDayLogin || type == (long)ActivityType.MonthCardReward)
+            if (type == (long)ENewActivityType.BattlePass || type == (long)ENewActivityType.SevenLogin || type == (long)ENewActivityType.MonthCard)
             {
                 if (window.End > now) dailyLimits = true;
             }

@@ -97,7 +97,7 @@ public sealed partial class NewActivityService
             runtime,
             null,
             false,
-            operation: $"month-card/claim/{day}/{string.Join(',', req.MonthCardId.Order())}");
+            source: $"month-card/claim/{day}/{string.Join(',', req.MonthCardId.Order())}");
     }
 
     private long StartOfLocalDay(long dayNumber)
@@ -201,8 +201,8 @@ public sealed partial class NewActivityService
 
         List<TaskInfo> tasks = [];
         tasks.AddRange(DailyChallenges.Where(c => play.Daily.Contains(c.Id))
-            .Select(c => info(c, play.DailyProgress, play.DailyDone)));
-        tasks.AddRange(WeeklyChallenges.Select(c => info(c, play.WeeklyProgress, play.WeeklyDone)));
+            .Select(c => ChallengeTask(c, play.DailyProgress, play.DailyDone)));
+        tasks.AddRange(WeeklyChallenges.Select(c => ChallengeTask(c, play.WeeklyProgress, play.WeeklyDone)));
         return tasks;
     }
 
@@ -401,7 +401,7 @@ public sealed partial class NewActivityService
                 || session.NewActivities == null
                 || session.ActivityRuntime == null)
                 return;
-            await PassProgressCoreAsync(session, progress, kills, dungeons, mvps, quest);
+            await ApplyPassProgressAsync(session, progress, kills, dungeons, mvps, quest);
             if (!session.DeferTaskSync)
                 await _tasks.SyncTasksAsync(session);
         }
@@ -457,12 +457,12 @@ public sealed partial class NewActivityService
         {
             await GmCommands.ReplyAsync(session, $"{seasons}. This week ({play.WeeklyDone.Count}/{WeeklyChallenges.Length} done, " +
                 $"+{PassWeeklyReward} each): " +
-                string.Join(" | ", WeeklyChallenges.Select(c => Text(c, play.WeeklyProgress, play.WeeklyDone))));
+                string.Join(" | ", WeeklyChallenges.Select(c => ChallengeLine(c, play.WeeklyProgress, play.WeeklyDone))));
             return;
         }
         var daily = DailyChallenges.Where(c => play.Daily.Contains(c.Id));
         await GmCommands.ReplyAsync(session, $"{seasons}. Today (+{300} each): " +
-            string.Join(" | ", daily.Select(c => Text(c, play.DailyProgress, play.DailyDone))) +
+            string.Join(" | ", daily.Select(c => ChallengeLine(c, play.DailyProgress, play.DailyDone))) +
             ". Weekly: /pass week");
     }
 

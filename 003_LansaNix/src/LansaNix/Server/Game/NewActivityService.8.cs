@@ -176,7 +176,7 @@ public sealed partial class NewActivityService
         // keeps the old count.
         var mutated = CloneRuntime(session);
         mutated.Purchases[key] = new PurchaseRecord { Total = bought.Total + 1, Day = today, DayCount = topUps + 1 };
-        var result = await CommitAsync(session, session.NewActivities.Clone(), prospective: mutated, grants: priced.Grants, operation: "purchase/" + order);
+        var result = await CommitAsync(session, session.NewActivities.Clone(), runtime: mutated, extra: priced.Grants, source: "purchase/" + order);
         if (result != 0) return (result, 0);
         // Pass and month-card reconciliation run only after a successful commit.
         await ReconcilePassAsync(session);

@@ -213,7 +213,7 @@ public sealed partial class NewActivityService
         new()
         {
             TaskId = TaskIdOf(c),
-            Status = done.Contains(c.Id) ? TaskState.Rewarded : TaskState.Claimable,
+            Status = done.Contains(c.Id) ? TaskState.Delivery : TaskState.Running,
             CompleteNum = { Math.Min(c.Target, progress.GetValueOrDefault(c.Id)) }
         };
 

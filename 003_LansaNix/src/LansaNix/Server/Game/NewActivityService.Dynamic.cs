@@ -32,12 +32,12 @@ public sealed partial class NewActivityService
    .OrderBy(r=>GameData.Int(r,"_iId")).ToArray();
   if(candidates.Length==0)return 6502;
   var point=candidates[Random.Shared.Next(candidates.Length)];
-  // Changes go to a clone; the session's runtime is replaced only in afterCommit, so a failed
+  // Changes go to a clone; the session's runtime is replaced only once committed, so a failed
   // exchange leaves the in-memory state untouched.
   var runtime=CloneRuntime(session);
   runtime.AdventureTreasure=new(){PointId=GameData.Int(point,"_iId"),GroupId=1,ItemId=item.Entry,Began=Now};
   var committed=await _character.ExchangeLockedAsync(
-   session,Array.Empty<(int,long)>(),Array.Empty<(int,int)>(),new(){[item.Guid]=1},false,false,
+   session,Array.Empty<(int,long)>(),Array.Empty<(int,int)>(),new Dictionary<long,int>{[item.Guid]=1},false,false,
    tx=>{
     tx.RoleBlob(session.Role.Id,"activity_runtime",
      JsonSerializer.SerializeToUtf8Bytes(runtime));
@@ -45,7 +45,7 @@ public sealed partial class NewActivityService
     tx.WithEconomy(_character.FamilyEconomy(
      session,"cd13a/character-treasure-use",[(item.Entry,1L)],[],
      new{item.Guid,runtime.AdventureTreasure}));
-   },afterCommit:()=>{session.ActivityRuntime=runtime;publishCooldown();});
+   },committed:()=>{session.ActivityRuntime=runtime;publishCooldown();});
   if(committed==null)return 154;
   await SyncAsync(session);
   await _scene.SpawnTreasureNpcAsync(session);

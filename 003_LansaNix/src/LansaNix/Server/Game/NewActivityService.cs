@@ -7,12 +7,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using Romsg;
-using AbilityRecord = LansaNix.Server.Accounts.AbilityRecord;
-using BagItem = LansaNix.Server.Accounts.BagItem;
-using CharacterCompanionState = LansaNix.Server.Accounts.CompanionState;
-using CharacterHouseState = LansaNix.Server.Accounts.HouseState;
-using CurrencyRecord = LansaNix.Server.Accounts.CurrencyRecord;
-using CharacterWingState = LansaNix.Server.Accounts.WingState;
 using ExploreNodeConfig = LansaNix.Server.Data.Config.ExploreNodeConfig;
 using ExplorePhaseConfig = LansaNix.Server.Data.Config.ExplorePhaseConfig;
 namespace LansaNix.Server.Game;
@@ -250,7 +244,7 @@ public sealed partial class NewActivityService(GameData data, CharacterService c
         UpdateChapterProgress(session, target);
         // The placed item is consumed as part of the same commit. A non-zero result means nothing
         // was saved.
-        int denied = await CommitAdventureAsync(session, next, null, new pc<(int Item, int Count)>(((int)req.ItemId, 1)));
+        int denied = await CommitAdventureAsync(session, next, null, [((int)req.ItemId, 1)]);
         // Task listeners are notified only after a successful commit.
         if (denied == 0) _tasks.OnStateChanged(session);
         return denied;
@@ -298,7 +292,7 @@ public sealed partial class NewActivityService(GameData data, CharacterService c
     {
         end = 0;
         var times = _seasons.Clock(Playbook(session)).StageTimeInfo;
-        return uhc(row, "_kStartTime", times, out start) && uhc(row, "_kEndTime", times, out end);
+        return TryStageSeconds(row, "_kStartTime", times, out start) && TryStageSeconds(row, "_kEndTime", times, out end);
     }
     private static bool Contains(JsonElement row, string field, long id) => row.TryGetProperty(field, out JsonElement values) && values.ValueKind == JsonValueKind.Array && values.EnumerateArray().Any(v => GameData.Number(v) == id);
     private async Task<int> SelectWishAsync(GameSession session, long activityId, SeasonEveSelectWishReq req)
@@ -355,7 +349,7 @@ public sealed partial class NewActivityService(GameData data, CharacterService c
             var globalChapter = EveGlobalChapter(global, chapterId);
             globalChapter.Clues.TryGetValue(req.ClueId, out long count);
             globalChapter.Clues[req.ClueId] = count + 1;
-            return await CommitAdventureAsync(session, next, extraSave: tx => SaveEveGlobal(session, activityId, global, tx));
+            return await CommitAdventureAsync(session, next, persist: tx => SaveEveGlobal(session, activityId, global, tx));
         }
         finally { _adventureSocialGate.Release(); }
     }
@@ -397,7 +391,7 @@ public sealed partial class NewActivityService(GameData data, CharacterService c
             global.PlayerBullet.Add(new SeasonEveBulletInfo { PlayerId = session.Role.Id, ChapterId = req.ChapterId, TimeMs = Now * 1000 });
             int limit = EveConstant("SeasonEveBarrageCacheCount");
             while (global.PlayerBullet.Count > limit) global.PlayerBullet.RemoveAt(0);
-            return await CommitAdventureAsync(session, next, new pc<long>(GameData.Int(chapter, "_iAward")), extraSave: tx => SaveEveGlobal(session, activityId, global, tx));
+            return await CommitAdventureAsync(session, next, [GameData.Int(chapter, "_iAward")], persist: tx => SaveEveGlobal(session, activityId, global, tx));
         }
         finally { _adventureSocialGate.Release(); }
     }
