@@ -26,8 +26,8 @@ public sealed partial class MvpService : IGameTicker
                 continue;
             // Due deadlines are copied before removal so each one fires once and is never
             // re-queued on a later tick.
-            var due = st.Deadlines.Where(d => d.Remaining <= TimeSpan.Zero).ToArray();
-            st.Deadlines.RemoveAll(d => d.Remaining <= TimeSpan.Zero);
+            var due = st.Deadlines.Where(d => d.Due <= _loop.Now).ToArray();
+            st.Deadlines.RemoveAll(d => d.Due <= _loop.Now);
             for (var j = 0; j < due.Length; j++)
             {
                 var deadline = due[j];
@@ -90,7 +90,7 @@ public sealed partial class MvpService : IGameTicker
                     // Noticed is set before posting, so each cycle sends at most one notice.
                     st.Noticed = true;
                     foreach (var p in _sessions.All().Where(p =>
-                             p.Attachment.IsCurrent(p.SceneGeneration) && p.Role is not null
+                             p.Attachment is { Cancelled: false } && !p.SceneLoading && p.Role is not null
                              && p.WorldScene == st.Runtime.WorldScene))
                         _loop.PostOwned(p, () => NoticeAsync(p, st), "MVP notice");
                 }
@@ -234,8 +234,8 @@ public sealed partial class MvpService : IGameTicker
         st.Pending++;
         try
         {
-            var obligations = await SettleAsync(
-                st, killerRole?.Id ?? 0, now, parentSource);
+            var obligations = await SettleKillAsync(
+                parentSource, st, now, killerRole?.Id ?? 0);
             if (AfterSettlementCommitForTest is { } afterSettlementCommitForTest)
                 await afterSettlementCommitForTest(parentSource);
             _preparedKills.Add(

@@ -7,8 +7,7 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
-using CmdId = Romsg.CMDSceneId;
-using CmdRes = Romsg.CMDSceneResultId;
+using LansaNix.Server.Game.Ownership;
 
 namespace LansaNix.Server.Game;
 
@@ -137,7 +136,7 @@ public sealed partial class MvpService : IGameTicker
         {
             if (built.TryGetValue(persisted.Config, out var st))
             {
-                st.Phase = persisted.Phase == 6 ? MVP_STATE.Reborn : MVP_STATE.Alive;
+                st.Phase = persisted.Phase == 6 ? MVP_STATE.Reborn : MVP_STATE.Born;
                 st.StateTimeMs = persisted.Time;
                 st.DeadMs.AddRange(persisted.Dead.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse));
             }
@@ -264,8 +263,8 @@ public sealed partial class MvpService : IGameTicker
                     plans.Add(new BossSkillPlan(primary, BossSkillKind.Summon, cd, duration, pubCd, MinionOf(data, npcRow!.Value, npc)));
                 else if (npcType == 4 && data.Row("SkillConfig", phase) is { } ph)
                     plans.Add(new BossSkillPlan(primary, BossSkillKind.Field, cd, duration, pubCd, null, FieldOf(data, row, ph, npc)));
-                else if (BuffTuples(row, "_kBuff2").FirstOrDefault() is var buff && buff.Id > 0)
-                    plans.Add(new BossSkillPlan(primary, BossSkillKind.SelfBuff, cd, duration, pubCd, null, null, buff.Id, buff.Level));
+                else if (BuffTuples(row, "_kBuff2").FirstOrDefault() is var buff && buff.Buff > 0)
+                    plans.Add(new BossSkillPlan(primary, BossSkillKind.SelfBuff, cd, duration, pubCd, null, null, buff.Buff, buff.DurationMs));
             }
         return plans;
     }

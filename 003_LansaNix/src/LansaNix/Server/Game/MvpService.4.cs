@@ -252,7 +252,7 @@ public sealed partial class MvpService : IGameTicker
                     continue;
                 // The field lands at the player's position when the warning ends, not where they
                 // stood when marked.
-                await PlaceFieldAsync(st, boss, plan, row.Value, player.Position);
+                await SpawnFieldAsync(st, boss, plan, player.Position);
             }
         }, boss);
     }

@@ -24,6 +24,6 @@ async Task SpawnFieldAsync(State st,MonsterUnit boss,BossSkillPlan plan,Romsg.Ve
     // The await lets the boss die or the encounter retire meanwhile, so state is rechecked after
     // the unit is in the world and the field is removed again rather than ticked.
     if(st.Retired||boss.Dead){await RemoveFieldAsync(st,field);return;}
-    Schedule(st,TimeSpan.FromMilliseconds(fp.TickMs),()=>TickFieldAsync(st,boss,plan,field),boss);
+    Schedule(st,TimeSpan.FromMilliseconds(fp.TickMs),()=>TickFieldAsync(st,boss,field,plan),boss);
 }
 }

@@ -21,12 +21,12 @@ public sealed partial class MvpService : IGameTicker
     /// </summary>
     private async Task<MvpObligationRow[]> SettleKillAsync(string parentSource,State st,long deadMs,long killer)
     {
-        Dictionary<long,Stat>scores=Scores(st);
+        Dictionary<long,long>scores=Scores(st);
         Dictionary<long,List<MVPPlayerAwardItem>>awards=st.Stats.Keys.ToDictionary(id=>id,_=>new List<MVPPlayerAwardItem>());
         // Only sessions with a role and progress and an attachment that is not cancelled can
         // receive rewards. Participants who are offline still count for ranking, but they get no
         // row.
-        Dictionary<long,GameSession> online=_sessions.All().Where(s=>s.Role!=null&&s.Progress!=null&&s.Attachment?.Cancelled!=true).ToDictionary(s=>s.Role!.Id);
+        Dictionary<long,GameSession> online=_sessions.All().Where(s=>s.Role!=null&&s.Progress!=null&&s.Attachment?.Cancelled!=true&&st.Stats.ContainsKey(s.Role.Id)).ToDictionary(s=>s.Role!.Id);
         await RoleFanout.EachAsync(online.Values,_tasks.PrepareProgressAsync);
         // Reserves every online role plus the settlement and cooldown entities before anything is
         // read. The line 1 state key is added only when line 1 also writes that state.
@@ -46,9 +46,21 @@ public sealed partial class MvpService : IGameTicker
         foreach(long id in online.Keys)
             counters[id]=(await LoadCountersAsync(id)).Item1;
         bool unlimited=_testing.UnlimitedRewards;
-        // With unlimited rewards on, monster kills and helps are zeroed, so ranking rests on score
-        // alone.
-        RankedTeam[]teamsRanked=RankTeams(st.Stats.Select(pair=>(pair.Key,Score(pair.Value),unlimited?0L:pair.Value.MonsterKills,unlimited?0L:pair.Value.Helps)),id=>!unlimited,group=>group);
+        // A participant who has reached the daily join cap decays his team's score; with unlimited
+        // rewards on nobody is capped.
+        List<RankedTeam>teamsRanked=RankTeams(st.Stats.Select(pair=>(pair.Key,pair.Value.TeamId,pair.Value.Leader,scores.GetValueOrDefault(pair.Key))),id=>!unlimited&&counters.TryGetValue(id,out var capped)&&capped.JoinNum>=JoinCap,capped=>DecayPercent(_data,capped));
+        // One award of a kind for an online participant within the kind's daily cap: its items
+        // are rolled and the counter of the kind goes up.
+        void Give(long id,MVP_AWARD_TYPE type,long award)
+        {
+            if(award<=0||!awards.TryGetValue(id,out var list)||!counters.TryGetValue(id,out var info)||!online.TryGetValue(id,out var session))return;
+            bool within=type switch{MVP_AWARD_TYPE.First=>info.FirstNum<FirstCap,MVP_AWARD_TYPE.End=>info.EndNum<EndCap,MVP_AWARD_TYPE.Team=>info.TeamNum<TeamCap,MVP_AWARD_TYPE.Join=>info.JoinNum<JoinCap,_=>true};
+            if(!unlimited&&!within)return;
+            foreach(var (item,count,_) in _rewards.RollAwardBound(award,session))
+                if(count>0)list.Add(new(){ItemId=item,Count=count,Tp=type});
+            switch(type){case MVP_AWARD_TYPE.First:info.FirstNum++;break;case MVP_AWARD_TYPE.End:info.EndNum++;break;case MVP_AWARD_TYPE.Team:info.TeamNum++;break;case MVP_AWARD_TYPE.Join:info.JoinNum++;break;}
+            info.LastTime=deadMs;
+        }
         if(st.FirstPlayer!=0&&awards.ContainsKey(st.FirstPlayer))
             Give(st.FirstPlayer,MVP_AWARD_TYPE.First,st.Def.First);
         if(awards.ContainsKey(killer))
@@ -65,7 +77,7 @@ public sealed partial class MvpService : IGameTicker
             // Members of teams ranked above RankedTeams weigh 2, the team at exactly RankedTeams
             // weighs 1, and lower teams weigh 0. For example, weights 2,2,1 give a ticket in
             // [0,5), and ticket 4 lands on the third member.
-            List<(long Member,long Team,int Weight)>ordered=teamsRanked.SelectMany((t,group)=>t.Members.Where(st.Stats.ContainsKey).Reverse().Select(m=>(m,t.Team,group<RankedTeams?2:group==RankedTeams?1:0))).ToList();
+            List<(long Member,long Team,int Weight)>ordered=teamsRanked.SelectMany((t,group)=>t.Members.Where(st.Stats.ContainsKey).Reverse().Select(m=>(m,t.Key,group<RankedTeams?2:group==RankedTeams?1:0))).ToList();
             long ticket=_random.Next(ordered.Sum(static x=>x.Weight));
             foreach(var item in ordered)
             {
@@ -122,13 +134,14 @@ public sealed partial class MvpService : IGameTicker
         var economyGrants=obligations.SelectMany(row=>JsonSerializer.Deserialize<AwardGrant[]>(row.Awards)!.Where(grant=>grant.Entry is not 100 and not 101).Select(grant=>(row.PlayerId,Grant:grant))).ToArray();
         if(economyGrants.Length > 0)
         {
-            EconomyQuantity[]goods=economyGrants.Select(x=>new EconomyQuantity(catalog.Asset(EconomyAssetKind.Item,x.Grant.Entry),x.Grant.Count)).ToArray();
+            EconomyQuantity[]goods=economyGrants.Select(x=>new EconomyQuantity(new EconomyAsset(EconomyAssetKind.Item,x.Grant.Entry),x.Grant.Count)).ToArray();
             EventEconomyOwnerDelta[]ownerDeltas=economyGrants.Select((x,index)=>new EventEconomyOwnerDelta(new(EconomyOwnerKind.Role,x.PlayerId.ToString(System.Globalization.CultureInfo.InvariantCulture)),goods[index].Asset,x.Grant.Count)).ToArray();
             settlement.WithEventEconomy(new EventEconomyMutation(catalog,Guid.NewGuid().ToString("N"),"realm",0,"event/mvp-settlement",parentSource,DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),[],goods,ownerDeltas,JsonSerializer.SerializeToUtf8Bytes(new{ Line=st.Def.CfgId, DeadMs=deadMs, Rows=obligations.Select(row=>new{row.PlayerId,row.SourceKey,AwardsSha256=Convert.ToHexString(SHA256.HashData(row.Awards)),ResultSha256=Convert.ToHexString(SHA256.HashData(row.Result))}).ToArray()}),EconomyReason.ActivityReward,EconomyReason.ItemUse,EconomyReason.MailDelivery));
         }
         // Reports and participant hooks run only after a successful commit. A failure in one hook
         // is logged and does not stop the others.
         await settlement.CommitAsync(_accounts,"mvp/kill-settlement",static _=>{});
+        foreach(var plan in taskPlans.Values)plan?.Apply();
         StoreReports(st,killer,deadMs,rareId,rareType,scores,teamsRanked,awards);
         foreach(GameSession participant in online.Values)foreach(Action<GameSession>hook in ParticipantSettled)
         {

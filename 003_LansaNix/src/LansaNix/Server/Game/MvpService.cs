@@ -41,7 +41,7 @@ public sealed partial class MvpService : IGameTicker
     private readonly Dictionary<RuntimeMapKey,Dictionary<int,State>> _lineStates=[];
     private readonly Dictionary<int,long> _lastDeath=[];
     private readonly Dictionary<MonsterUnit,PreparedKill> _preparedKills=[];
-    private readonly Dictionary<MonsterUnit,(long Damage,long Max,long After,bool Counted)> _unpublishedLethalHits=[];
+    private readonly Dictionary<MonsterUnit,(long KillerId,long Damage,long FirstPlayer,bool Created)> _unpublishedLethalHits=[];
     private readonly Dictionary<MonsterUnit,UnknownKill> _unknownKills=[];
     private readonly Dictionary<int,IReadOnlyList<BossSkillPlan>> _plans=[];
     private readonly RoleObligations<MvpObligationRow> _awardObligations;
@@ -71,7 +71,7 @@ public sealed partial class MvpService : IGameTicker
         var rsp=new MVPBriefInfoRsp{Result=0};
         // A player on a public line above 1, inside the boss's own map, sees that line's state
         // instead of the main one.
-        foreach(var x in States().Values.OrderBy(x=>x.Def.CfgId)){var st=x;if(s.RuntimeMap.Kind==RuntimeMapKind.Public&&s.LineNumber>1&&s.SceneEntry==st.Def.MapId&&_lineStates.TryGetValue(s.RuntimeMap,out var line)&&line.TryGetValue(st.Def.CfgId,out var lineState))st=lineState;rsp.Infos.Add(new MVPBriefInfo{CfgId=st.Def.CfgId,State=st.Phase,StateTime=st.StateTimeMs,Level=st.Def.Level});}
+        foreach(var x in States().Values.OrderBy(x=>x.Def.CfgId)){var st=x;if(s.RuntimeMap.Kind==RuntimeMapKind.PublicLine&&s.LineNumber>1&&s.SceneEntry==st.Def.MapId&&_lineStates.TryGetValue(s.RuntimeMap,out var line)&&line.TryGetValue(st.Def.CfgId,out var lineState))st=lineState;rsp.Infos.Add(new MVPBriefInfo{CfgId=st.Def.CfgId,State=st.Phase,StateTime=st.StateTimeMs,Level=st.Def.Level});}
         return s.SendGameAsync(BriefInfo,rsp);
     }
     public async Task AwardNumAsync(GameSession s)
@@ -92,7 +92,7 @@ public sealed partial class MvpService : IGameTicker
         var rsp=new MVPReportRankRsp{Result=0};
         // The version list runs newest death first. A zero ReportVersion falls back to the latest
         // death time, or 0 when the boss has never died.
-        if(States().TryGetValue((int)req.CfgId,out var st)){if(s.RuntimeMap.Kind==RuntimeMapKind.Public&&s.LineNumber>1&&s.SceneEntry==st.Def.MapId&&_lineStates.TryGetValue(s.RuntimeMap,out var line)&&line.TryGetValue(st.Def.CfgId,out var lineState))st=lineState;rsp.VersionList.Add(st.DeadMs.AsEnumerable().Reverse());var v=req.ReportVersion!=0?req.ReportVersion:st.DeadMs.LastOrDefault();if(st.Reports.TryGetValue((v,req.Tp),out var info))rsp.Info=info;}
+        if(States().TryGetValue((int)req.CfgId,out var st)){if(s.RuntimeMap.Kind==RuntimeMapKind.PublicLine&&s.LineNumber>1&&s.SceneEntry==st.Def.MapId&&_lineStates.TryGetValue(s.RuntimeMap,out var line)&&line.TryGetValue(st.Def.CfgId,out var lineState))st=lineState;rsp.VersionList.Add(st.DeadMs.AsEnumerable().Reverse());var v=req.ReportVersion!=0?req.ReportVersion:st.DeadMs.LastOrDefault();if(st.Reports.TryGetValue((v,req.Tp),out var info))rsp.Info=info;}
         return s.SendGameAsync(ReportRank,rsp);
     }
     public async Task<string> GmAsync(string[] args)
@@ -113,13 +113,13 @@ public sealed partial class MvpService : IGameTicker
     {
         // Line 1 and non-public maps use the main states. A line that is already active keeps its
         // existing state.
-        if(runtime.Kind!=RuntimeMapKind.Public||runtime.Id==1||_lineStates.ContainsKey(runtime))return;
+        if(runtime.Kind!=RuntimeMapKind.PublicLine||runtime.Id==1||_lineStates.ContainsKey(runtime))return;
         var states=new Dictionary<int,State>();var now=MonsterService.NowMs;
         // A line inherits the later of the boss's last recorded death and the main state's Reborn
         // start. If that respawn window has not passed, the line opens in Reborn from that time;
         // otherwise it opens Normal from now. Example: death at 1,000,000 ms, RefreshMs 600,000,
         // now 1,300,000 gives Reborn with StateTimeMs 1,000,000.
-        foreach(var x in States().Values.Where(s=>s.Def.MapId==runtime.SceneEntry)){var dead=Math.Max(_lastDeath.GetValueOrDefault(x.Def.CfgId),x.Phase==MVP_STATE.Reborn?x.StateTimeMs:0);states[x.Def.CfgId]=new State{Def=x.Def,Runtime=runtime,Phase=dead>0&&now<dead+x.Def.RefreshMs?MVP_STATE.Reborn:MVP_STATE.Normal,StateTimeMs=dead>0&&now<dead+x.Def.RefreshMs?dead:now};}
+        foreach(var x in States().Values.Where(s=>s.Def.MapId==runtime.SceneEntry)){var dead=Math.Max(_lastDeath.GetValueOrDefault(x.Def.CfgId),x.Phase==MVP_STATE.Reborn?x.StateTimeMs:0);states[x.Def.CfgId]=new State{Def=x.Def,Runtime=runtime,Phase=dead>0&&now<dead+x.Def.RefreshMs?MVP_STATE.Reborn:MVP_STATE.Born,StateTimeMs=dead>0&&now<dead+x.Def.RefreshMs?dead:now};}
         _lineStates[runtime]=states;
     }
 

@@ -173,6 +173,9 @@ public sealed partial class TaskService {
     }
     internal CharacterService.FirstCardSightPlan StageMvpParticipant(GameSession session,string source,long npc=0,bool withParty=false)
         => StageEventTarget(session,"mvp/"+source,(long[] target)=>target[0] is 103011 or 103022 || ConnectMvp(target,npc,withParty));
+    /// <summary>Stages an MVP kill's credit to a participant's MVP targets, for the kill settlement to commit.</summary>
+    internal CharacterService.FirstCardSightPlan PrepareFirstCardSight(GameSession session)
+        => StageMvpParticipant(session,"kill/"+session.Role.Id+"/"+_clock.GetUtcNow().ToUnixTimeMilliseconds());
     internal CharacterService.FirstCardSightPlan StageTimedBattleSettlement(GameSession session,int entry,string source,Func<long[],long> weekly=null) {
         if (entry!=2&&entry!=6) return null;
         // Entries other than 2 and 6 stage nothing. A matching timed-battle target adds 1, and any
