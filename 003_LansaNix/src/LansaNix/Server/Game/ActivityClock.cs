@@ -143,7 +143,7 @@ public sealed class ActivityClock(GameData data, SeasonService seasons, TimeProv
         // The span runs from the first member's start to the last member's end, the length of one
         // repeat.
         var span = chain[^1].End - first;
-        return [.. TestingSwitches.Slots(now, span, true, LocalTimeZone).SelectMany(slot => chain.Select(phase => new Window(phase.State, slot.Offset + phase.Start - first, slot.Offset + phase.End - first, slot.Offset)))];
+        return [.. TestingSwitches.Slots(now, span, true, LocalTimeZone).SelectMany(slot => chain.Select(phase => new Window(phase.State, slot.Start + phase.Start - first, slot.Start + phase.End - first, slot.Start)))];
     }
     HashSet<long> TodoControls()
     {

@@ -19,8 +19,8 @@ internal sealed class BattleGloryRules {
         Ranks = [.. BattleGloryDan.All(data).OrderBy(r => r.Id)];
         // Rows are sorted by count so the last row reached is the one with the highest count not
         // above the streak.
-        _kills = [.. BattleGloryKillDif.All(data).Select(r => (r.Count, r.Coe)).OrderBy(r => r.count)];
-        _deaths = [.. BattleGloryDeathDif.All(data).Select(r => (r.Count, r.Coe)).OrderBy(r => r.count)];
+        _kills = [.. BattleGloryKillDif.All(data).Select(r => (r.Count, r.Coe)).OrderBy(r => r.Count)];
+        _deaths = [.. BattleGloryDeathDif.All(data).Select(r => (r.Count, r.Coe)).OrderBy(r => r.Count)];
         // Power rows keep their config order; PowerCoe picks by gap size, not by position.
         _power = [.. BattleGloryPowerDif.All(data)];
     }

@@ -233,7 +233,7 @@ public sealed partial class DailyActivityService : IGameTicker {
                 continue;
             }
             row.TaskCompleteTimes++; row.Tasks[taskId] = row.Tasks.GetValueOrDefault(taskId) + 1;
-            row.ActivityState = row.TaskCompleteTimes >= def.Count ? EDailyState.EdailyActivityStateCompleted : EDailyState.EdailyActivityStateRunning;
+            row.ActivityState = row.TaskCompleteTimes >= def.Count ? EDailyState.EdailyActivityStateFinish : EDailyState.EdailyActivityStateRunning;
             if (id == RingActivity) after.ActiveRingStart = 0;
             // Repeat flags a non-ring activity that still needs more completions after this one.
             repeat |= id != RingActivity && row.TaskCompleteTimes < def.Count;

@@ -96,7 +96,7 @@ public sealed class DraculaWeddingService : IGameTicker
 		// A guild starts a run when it has no run or only one from an earlier window; matching
 		// Start keeps one run per guild per window, so a bride is drawn once even after the run
 		// closes.
-		var start = open ? _home.Rooms.Where(r => (!_runs.TryGetValue(r.Key, out var run) || run.Start != window!.Start) && InHome(r.Value).Length > 0).ToArray() : [];
+		var start = open ? _home.Rooms.Where(r => (!_runs.TryGetValue(r.guild, out var run) || run.Start != window!.Start) && InHome(r.room).Length > 0).ToArray() : [];
 		// A run ends either at its own End or as soon as no window is open, which covers a window
 		// closed early by the test command.
 		var ended = _runs.Values.Where(r => !r.Closed && (now >= r.End || !open)).ToArray();
@@ -312,7 +312,7 @@ public sealed class DraculaWeddingService : IGameTicker
 		{
 			member.Attack = null;
 			await SendQuietAsync(member, WeddingComplete, complete);
-			await SendQuietAsync(member, 30_403, new DungeonResNotify { DungeonEntry = Lair, Res = success ? DungeonRes.DungeonPass : DungeonRes.DungeonLose });
+			await SendQuietAsync(member, 30_403, new DungeonResNotify { DungeonEntry = Lair, Res = success ? DungeonRes.Success : DungeonRes.Fail });
 		}
 		await StopWatchingAsync(a);
 		// Key holders are captured now, but the buff is removed in posted work and checked again

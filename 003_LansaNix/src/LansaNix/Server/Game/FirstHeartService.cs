@@ -216,7 +216,7 @@ public sealed class FirstHeartService : IGameTicker
                 if (!cfg.Tasks.TryGetValue(id, out var info)) cfg.Tasks[id] = info = new FirstHeartTaskInfo { TaskId = id };
                 // Only tasks in the Normal state are tracked. The progress of an accepted or
                 // claimed task stays frozen.
-                if (info.Status != FirstHeartTaskState.Normal) continue;
+                if (info.Status != FirstHeartTaskState.None) continue;
                 var progress = Progress(s, row.Target);
                 // Progress is capped at the bar, so 7 against a bar of 5 stores 5. When there is
                 // no snapshot or the bar is zero, the value is 0.

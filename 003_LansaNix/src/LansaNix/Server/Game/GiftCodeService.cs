@@ -92,7 +92,7 @@ public sealed partial class GiftCodeService
         {
             // Code may be null in this fallback path, so an empty string is logged instead.
             LogRequestFailed(_log, e, request.Code ?? "");
-            return Answer(GiftCodeAnswers.Failed);
+            return Answer(ErrorCodes.GiftCardFailed);
         }
     }
 
@@ -101,7 +101,7 @@ public sealed partial class GiftCodeService
         var account = await AccountAsync(request);
         if (account is null)
         {
-            return Answer(GiftCodeAnswers.NotLogin);
+            return Answer(ErrorCodes.GiftCardBadCredentials);
         }
 
         // The attempt is counted only after the login is proven, so invalid tokens never use up
@@ -109,13 +109,13 @@ public sealed partial class GiftCodeService
         // bad role, an invalid code or a refusal.
         if (!_limiter.TryAcquire(default(RequestClient), account))
         {
-            return Answer(GiftCodeAnswers.TooFrequent);
+            return Answer(ErrorCodes.GiftCardRateLimited);
         }
 
         var role = await RoleAsync(request.RoleId, account);
         if (role is null)
         {
-            return Answer(GiftCodeAnswers.RoleNotFound);
+            return Answer(ErrorCodes.GiftCardRoleNotOwned);
         }
 
         // The code is trimmed before the length check, so an input of only spaces is empty and
@@ -123,13 +123,13 @@ public sealed partial class GiftCodeService
         var code = request.Code?.Trim() ?? "";
         if (code.Length is 0 || code.Length > MaxCodeLength)
         {
-            return Answer(GiftCodeAnswers.InvalidCode);
+            return Answer(ErrorCodes.GiftCardUnknown);
         }
 
         var state = await _accounts.ReadGiftCodeAsync(code, account);
         if (state is null)
         {
-            return Answer(GiftCodeAnswers.InvalidCode);
+            return Answer(ErrorCodes.GiftCardUnknown);
         }
 
         // Refusal receives the current time in Unix seconds and returns a known answer code. It
@@ -146,7 +146,7 @@ public sealed partial class GiftCodeService
             // A stored code with a malformed item list is logged as a warning and shown to the
             // player as AwardFailed, not as InvalidCode.
             LogInvalidItems(_log, state.Code, state.Items);
-            return Answer(GiftCodeAnswers.AwardFailed);
+            return Answer(ErrorCodes.GiftCardInvalidItems);
         }
 
         return await GrantAsync(state, account, role.Id, items);
@@ -245,11 +245,11 @@ public sealed partial class GiftCodeService
         catch (Exception e) when (e is not OperationCanceledException)
         {
             LogFailed(_log, e, state.Code, role);
-            return Answer(GiftCodeAnswers.Failed);
+            return Answer(ErrorCodes.GiftCardFailed);
         }
 
         LogRedeemed(_log, state.Code, account, role, key);
-        return Answer(GiftCodeAnswers.Sent);
+        return Answer(ErrorCodes.GiftCardUseSuccess);
     }
 
     /// <summary>
@@ -286,18 +286,18 @@ public sealed partial class GiftCodeService
     /// <returns>The answer, unknown codes get the generic failure wording.</returns>
     public static GiftCodeAnswer Answer(int code) => code switch
     {
-        GiftCodeAnswers.Sent => new(code, "Redeemed. The rewards were sent to your mailbox."),
-        GiftCodeAnswers.Invalid => new(code, "Invalid request."),
-        GiftCodeAnswers.NotLogin => new(code, "Your login is no longer valid. Please log in again."),
-        GiftCodeAnswers.RoleNotFound => new(code, "This character does not belong to your account."),
-        GiftCodeAnswers.InvalidCode => new(code, "Invalid code."),
-        GiftCodeAnswers.Stopped => new(code, "This code is no longer active."),
-        GiftCodeAnswers.NotStart => new(code, "This code is not active yet."),
-        GiftCodeAnswers.Expired => new(code, "This code has expired."),
-        GiftCodeAnswers.Full => new(code, "This code has been fully redeemed."),
-        GiftCodeAnswers.Duplicate => new(code, "You have already redeemed this code."),
-        GiftCodeAnswers.AwardFailed => new(code, "This code cannot be redeemed right now."),
-        GiftCodeAnswers.TooFrequent => new(code, "Too many attempts. Please try again in a minute."),
+        ErrorCodes.GiftCardUseSuccess => new(code, "Redeemed. The rewards were sent to your mailbox."),
+        ErrorCodes.GiftCardBadRequest => new(code, "Invalid request."),
+        ErrorCodes.GiftCardBadCredentials => new(code, "Your login is no longer valid. Please log in again."),
+        ErrorCodes.GiftCardRoleNotOwned => new(code, "This character does not belong to your account."),
+        ErrorCodes.GiftCardUnknown => new(code, "Invalid code."),
+        ErrorCodes.GiftCardDisabled => new(code, "This code is no longer active."),
+        ErrorCodes.GiftCardNotStarted => new(code, "This code is not active yet."),
+        ErrorCodes.GiftCardExpired => new(code, "This code has expired."),
+        ErrorCodes.GiftCardExhausted => new(code, "This code has been fully redeemed."),
+        ErrorCodes.GiftCardAlreadyRedeemed => new(code, "You have already redeemed this code."),
+        ErrorCodes.GiftCardInvalidItems => new(code, "This code cannot be redeemed right now."),
+        ErrorCodes.GiftCardRateLimited => new(code, "Too many attempts. Please try again in a minute."),
         _ => new(code, "The code could not be redeemed. Please try again later.")
     };
 

@@ -1,4 +1,5 @@
 using LansaNix.Server.Data;
+using Config = LansaNix.Server.Data.Config;
 
 namespace LansaNix.Server.Game;
 

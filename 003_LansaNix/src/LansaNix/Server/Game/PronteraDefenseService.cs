@@ -249,7 +249,7 @@ public sealed class PronteraDefenseService : IGameTicker
                             // At most 20 units per pair. They are laid out in rows of four, 1.5
                             // apart: unit 5 sits at X + 1.5 and Z + 1.5.
                             for (int unit = 0; unit < Math.Clamp(count, 0, 20); unit++)
-                            { var offsetAt = at; offsetAt.X += unit % 4 * 1.5f; offsetAt.Z += unit / 4 * 1.5f; await SpawnAsync(map, npc, offsetAt); }
+                            { var offsetAt = at with { X = at.X + unit % 4 * 1.5f, Z = at.Z + unit / 4 * 1.5f }; await SpawnAsync(map, npc, offsetAt); }
                         }
                     }
                 }
@@ -346,8 +346,7 @@ public sealed class PronteraDefenseService : IGameTicker
         // Picks a random point up to HeartSpread from the centre, then snaps it to standable
         // ground within 8.
         double heading = Random.Shared.NextDouble() * Math.PI * 2, distance = Random.Shared.NextDouble() * HeartSpread;
-        point.X = point.X + (float)(Math.Cos(heading) * distance);
-        point.Z = point.Z + (float)(Math.Sin(heading) * distance);
+        point = point with { X = point.X + (float)(Math.Cos(heading) * distance), Z = point.Z + (float)(Math.Sin(heading) * distance) };
         return world.Standable(point, 8);
     }
 

@@ -127,7 +127,7 @@ public sealed class TowerPetUnit : WorldUnit
     public override EntityBase Entity()
     {
         var e=new EntityBase{Uuid=(ulong)Uid,EntityTemplateID=(ulong)NpcTemplateId,Owner=OwnerId,EntityType=7,EntityCamp=Camp,ElementType=Element,
-            State=Dead?EntityState.Dead:EntityState.Normal,Name="",Face=Face,BornTimeMs=BornTimeMs,NotifyType=EntityBase.Types.NotifyType.All,
+            State=Dead?EntityState.Dead:EntityState.Alive,Name="",Face=Face,BornTimeMs=BornTimeMs,NotifyType=EntityBase.Types.NotifyType.All,
             MovementInfo=new(){Pos=Pos,Face=Face,ServerTime=MonsterService.NowMs}};
         var sheet=CombatStats;
         foreach(var (id,cur) in sheet.Data.OrderBy(p=>p.Key))
@@ -139,7 +139,7 @@ public sealed class TowerPetUnit : WorldUnit
         _combat.PopulateTowerPetBuffs(this,e);
         return e;
     }
-    public EntityBase StateChange()=>new(){Uuid=(ulong)Uid,NotifyType=EntityBase.Types.NotifyType.Base,State=Dead?EntityState.Dead:EntityState.Normal,EntityTemplateID=(ulong)NpcTemplateId,EntityCamp=Camp,ElementType=Element};
+    public EntityBase StateChange()=>new(){Uuid=(ulong)Uid,NotifyType=EntityBase.Types.NotifyType.Base,State=Dead?EntityState.Dead:EntityState.Alive,EntityTemplateID=(ulong)NpcTemplateId,EntityCamp=Camp,ElementType=Element};
     /// <summary>
     /// Index 2000 carries current HP.
     /// </summary>

@@ -642,7 +642,7 @@ public sealed class TowerService
             won = record = false;
             result = 24;
         }
-        await _instances.ClearMonstersAsync(a.Room, announce: false);
+        await _instances.ClearMonstersAsync(a.Room, false);
         await RemovePetsAsync(a);
         await s.SendGameAsync(End, new Romsg.ClimTowerEndNotify
         {

@@ -77,7 +77,7 @@ public sealed class TrainingService : IGameTicker
     }
     private async Task EnterAsync(GameSession s,long map)
     {
-        var room=_instances.Create(map,s); var old=_attempts.GetValueOrDefault(s);
+        var room=_instances.Create(map,[s]); var old=_attempts.GetValueOrDefault(s);
         if(!await _instances.EnterAsync(room,s,3))return;
         // Dummy traits carry over from the previous attempt so switching modes keeps the player's
         // choices; defaults are race 2, element 1, size 2. The attempt is recorded only after the

@@ -202,7 +202,7 @@ public sealed class WildAfkService : IGameTicker
         {
             var synced = state.LazyMarked ?? state.Persisted;
             if (synced is not null && bytes.AsSpan().SequenceEqual(synced)) return;
-            state.LazyMarked = bytes; _lazySave.MarkDirty(s);
+            state.LazyMarked = bytes; _lazySave.MarkDirty(s, false);
         }
         else
         {
