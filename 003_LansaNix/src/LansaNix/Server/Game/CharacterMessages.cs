@@ -213,7 +213,7 @@ public sealed class CharacterMessages(CharacterService character, SkillService s
             async (session, _, body) => await _character.QuickUseSaveAsync(
                 session, QuickUseSaveReq.Parser.ParseFrom(body.Span)));
         routes.Map(31320u, "character",
-            async (session, _, body) => await _character.MedicinesAutoUseSetAsync(
+            async (session, _, body) => await _character.SetMedicineAutoUseAsync(
                 session, MedicinesAutoUseSetReq.Parser.ParseFrom(body.Span)));
         routes.Map(31324u, "character",
             async (session, _, body) => await _character.ArrowSwitchAsync(

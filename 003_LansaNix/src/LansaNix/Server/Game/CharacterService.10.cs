@@ -385,7 +385,7 @@ public sealed partial class CharacterService
         // int.MaxValue. The marker is saved inside the same plan, so the record and the grant
         // commit together.
         await ApplyAwardAsync(session, new AwardPlan(0, 0, [new AwardGrant(101, checked((int)paid), 0)]), 0, null, null, null, 1,
-            afterPlan: builder => _roles.SaveJobExpCatchUp(role, marker, builder), ownedSource: grantSource);
+            persist: builder => _roles.SaveJobExpCatchUp(role, marker, builder), ownedAward: grantSource);
     }
 
     [LoggerMessage(Level = LogLevel.Information, Message = "Role {Role} already had its Job EXP catch-up")]

@@ -96,7 +96,7 @@ public sealed partial class CharacterService
             var awarded = new List<(int Entry, int Stack)>();
             foreach (var (entry, stack) in StarterKit)
             {
-                AddItemCore(session, entry, stack, out var soulbound, supplyExpiry: false, countQuest: false);
+                AddItemCore(session, entry, stack, out var soulbound, persist: false);
                 // Soulbound grants are left out of the ItemGained notifications, but they are
                 // still added to the bag.
                 if (!soulbound) awarded.Add((entry, stack));
@@ -165,7 +165,7 @@ public sealed partial class CharacterService
         }
         var tx = _roles.NewTransaction();
         foreach (var repaired in replacements.Values) tx.ItemUpdate(repaired);
-        var added = additions.Select(item => tx.Add(new(ItemWriteKind.Insert, session.Role.Id, 0, new(item)))).ToArray();
+        var added = additions.Select(item => tx.Add(new ItemWritePlan(ItemWriteKind.Insert, session.Role.Id, 0, [item]))).ToArray();
         var receipts = _roles.Commit(tx, "character/equipment-migration");
         // Each insert receipt is an array, and its first element is the new guid for that added
         // row.

@@ -223,7 +223,7 @@ public sealed partial class CharacterService
         await session.SendGameAsync(AllocateAttrPoints, new AllocateAttrPointRsp { Result = code, PlanIndex = req.PlanIndex, PlanBaseProperty = selected.Clone() });
         if (!ok) return;
         await SendStatPlanAsync(session);
-        if (req.PlanIndex == plans.CurPlanIndex) await SendStatsAsync(session, publish: true);
+        if (req.PlanIndex == plans.CurPlanIndex) await SendStatsAsync(session, true);
         foreach (var observer in ProgressHandlers) await observer(session);
         foreach (var observer in StateChanged) observer(session);
     }
@@ -253,7 +253,7 @@ public sealed partial class CharacterService
         await CommitStatsAsync(session, "stat-reset", progress, plans);
         await session.SendGameAsync(ResetAttrPoints, new ResetAttrPointResp { Result = 0, PlanIndex = index, PlanBaseProperty = plan.Clone() });
         await SendStatPlanAsync(session);
-        if (index == plans.CurPlanIndex) await SendStatsAsync(session, publish: true);
+        if (index == plans.CurPlanIndex) await SendStatsAsync(session, true);
         foreach (var observer in ProgressHandlers) await observer(session);
         foreach (var observer in StateChanged) observer(session);
     }

@@ -1,3 +1,4 @@
+using Google.Protobuf;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
@@ -51,7 +52,7 @@ public sealed partial class CharacterService
         if (result == 0 && dest != old.CurPlanIndex)
         {
             await SendStatPlanAsync(session);
-            await SendStatsAsync(session, statChange: true);
+            await SendStatsAsync(session, true);
             foreach (var handler in ProgressHandlers) await handler(session);
             foreach (var handler in StateChanged) handler(session);
         }
@@ -136,15 +137,6 @@ public sealed partial class CharacterService
         response.QuickSaveInfos.Add(session.BagState.Info.QuickUseInfos);
         await session.SendGameAsync(QuickUseSave, response);
         if (result == 0) await SyncItemsAsync(session);
-    }
-
-    public async Task MedicinesAutoUseSetAsync(GameSession session, MedicinesAutoUseSetReq req)
-    {
-        using var gate = await LockAsync(session);
-        var bag = session.BagState.Info.Clone();
-        bag.MedicinesAutoUseSet = WithMedicineDefaults(req.AutoUseSet);
-        var result = await CommitBagAsync(session, "bag-setting", bag);
-        await session.SendGameAsync(MedicinesAutoUseSet, new MedicinesAutoUseSetRes { Result = result, AutoUseSet = bag.MedicinesAutoUseSet.Clone() });
     }
 
     internal static MedicinesAutoUseSet WithMedicineDefaults(MedicinesAutoUseSet? saved)
@@ -288,7 +280,7 @@ public sealed partial class CharacterService
     {
         // Takes the whole-role reservation rather than the session lock, since the item use below
         // runs under it; it is skipped when the session has no owners.
-        using var owner = session.Owners == null ? null : await session.Owners.EnterAsync("character shortcut use", ReservationKey.Role(session.Role.Id, OwnedSlices.WholeRole));
+        using var owner = session.Owners == null ? null : await session.Owners.EnterAsync("character shortcut use", ReservationKey.Role(session.Role.Id, "WholeRole"));
         var result = req.SlotIndex is >= 0 and < 6 ? 0 : 82;
         var guid = session.BagState.Info.ShortcutBarInfos.FirstOrDefault(i => i.SlotIndex == req.SlotIndex)?.ItemGuid ?? 0;
         if (result == 0 && guid == 0) result = 150;

@@ -52,7 +52,7 @@ public sealed partial class CharacterService
     private static readonly int[] GroupedAttributes = [23, 24, 30, 31];
     private static readonly Dictionary<int, bool> ClientOnlyActions = new() { [1] = false, [2] = true };
     private static readonly Dictionary<int, (int Required, int Cap)> TransformJobLevelLimit = new() { [2] = (10, 10), [3] = (30, 40), [4] = (40, 40), [5] = (50, 40) };
-    private static readonly (int Entry, int Tile)[] CartSizes = [(1600301, 50), (1600501, 55), (1600502, 60), (1600503, 70), (1600504, 80), (1600505, 90)];
+    private static readonly (int Skill, int Size)[] CartSizes = [(1600301, 50), (1600501, 55), (1600502, 60), (1600503, 70), (1600504, 80), (1600505, 90)];
 
     private static readonly FrozenSet<uint> Packed = new uint[] { 5050 }.ToFrozenSet();
 

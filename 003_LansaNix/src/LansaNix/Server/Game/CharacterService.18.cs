@@ -20,9 +20,10 @@ public sealed partial class CharacterService
     /// </summary>
     public async Task<bool> AwardOwnedRolePlanAsync(
         GameSession session,
+        Ownership.OwnerContext context,
         OwnedAwardSource? ownedAward,
         AwardPlan plan,
-        RoleProgress? committed,
+        Action? committed,
         Action<RoleItemPlanBuilder>? persist,
         int manifestType,
         IReadOnlyList<int>? rewardIndexes,
@@ -422,9 +423,9 @@ public sealed partial class CharacterService
             }
         }
 
-        var composed = plan.Grants.Any(x => x.Entry == CcCompositeItem);
-        // Full item sync is needed when costs removed or shrank items or a composite item was
-        // granted, because the reward notice carries only additions.
+        var composed = decompose.DecomposeItemInfo.Count > 0;
+        // Full item sync is needed when costs removed or shrank items or auto-decompose took
+        // granted items apart, because the reward notice carries only additions.
         if (costGroups.Count > 0 || composed)
         {
             await SyncItemsAsync(session, null);
@@ -485,5 +486,20 @@ public sealed partial class CharacterService
             changed(session);
         }
         return true;
+
+        // The staged copies become the session's state only once the write went through.
+        void CommitAppliedProgress()
+        {
+            CopyProgress(from, staged);
+            session.Items = items;
+            if (nextTasks != null) session.Tasks = nextTasks;
+            if (nextRuntime != null) session.TaskRuntime = nextRuntime;
+            if (nextDailyState != null) session.Daily = nextDailyState;
+            cardSight?.Apply();
+            committed?.Invoke();
+        }
+
+        void LogEconomyException(Exception error) =>
+            _logger.LogError(error, "Award for role {Role} has an unresolved economy outcome", session.Role?.Id);
     }
 }

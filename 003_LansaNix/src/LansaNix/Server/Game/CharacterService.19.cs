@@ -62,6 +62,19 @@ public sealed partial class CharacterService
         return new Releaser(session.StateLock, legacy);
     }
 
+    /// <summary>
+    /// Takes the character lock for work done on behalf of an owner: the wait ends when the
+    /// session's pending intents are cancelled, and null is returned (the lock let go) when the
+    /// owner check fails once the lock is held.
+    /// </summary>
+    private static async Task<IDisposable?> LockIntentAsync(GameSession session, Func<bool>? stillOwner)
+    {
+        var held = await LockAsync(session, null, session.PendingCharacterIntent);
+        if (stillOwner?.Invoke() != false) return held;
+        held.Dispose();
+        return null;
+    }
+
     private async Task<IDisposable?> EnterItemUseScopeAsync(GameSession session, ItemUseReq req)
     {
         if (session.Owners is not { } owners)
@@ -114,7 +127,7 @@ public sealed partial class CharacterService
             await CommitBagAsync(session, "medicine-setting", info);
         }
         // The reply is sent on failure too, echoing the current stored config for that type.
-        await session.SendGameAsync((uint)IDType.IDMedicinesAutoUseSetResp, new MedicinesAutoUseSetResp
+        await session.SendGameAsync(MedicinesAutoUseSet, new MedicinesAutoUseSetResp
         {
             Result = res, Type = req.Type,
             SetData = (req.Type == MedicineAutoUseType.Hp ? boxes.HpConfig : boxes.SpConfig)?.Clone(),

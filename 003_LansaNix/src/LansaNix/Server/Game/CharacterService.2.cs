@@ -182,7 +182,7 @@ public sealed partial class CharacterService
             session,
             "gm-clear",
             snapshots,
-            itemSnapshots: [.. removed.Select(i => (i.Entry, (long)i.Stack))]);
+            costs: [.. removed.Select(i => (i.Entry, (long)i.Stack))]);
         await SyncItemsAsync(session);
         if (removed.Count > 0)
             foreach (var notify in StateChanged)
@@ -232,7 +232,7 @@ public sealed partial class CharacterService
         // The locks are taken in this fixed order: the per-request item-use scope, then the
         // treasure gate, then the session lock. Keep this order when adding locks, so they cannot
         // deadlock.
-        using var ownerScope = await EnterItemUseAsync(session, req);
+        using var ownerScope = await EnterItemUseScopeAsync(session, req);
         using var activityGate = await LockTreasureUseAsync(session, req);
         using var _ = await LockAsync(session);
         var item = session.Items.FirstOrDefault(i => i.Guid == req.ItemGuid);
@@ -303,6 +303,24 @@ public sealed partial class CharacterService
             if (shareCd > 0) stored.ShareCds.Data[group] = shareCd;
         }
         var cooldownBytes = stored.ToByteArray();
+        // A handler that claims the use stages the used stack and the cooldowns with its own
+        // writes, and applies them once its commit went through.
+        void PersistUse(RoleItemPlanBuilder? builder)
+        {
+            if (builder is null) return;
+            var after = session.Items.Select(i => i.Clone()).ToList();
+            var spent = after.Single(i => i.Guid == item.Guid);
+            spent.Stack -= count;
+            if (spent.Stack == 0) after.Remove(spent);
+            builder.ItemDelta(session.Role.Id, session.Items, after);
+            builder.RoleBlob(session.Role.Id, "bag_state", cooldownBytes);
+        }
+        void PublishUse()
+        {
+            item.Stack -= count;
+            if (item.Stack == 0) session.Items.Remove(item);
+            session.BagState.Info = stored;
+        }
         int? specialized = null;
         if (SpecialItemUse.Count > 0 || LifeItemUse != null)
         {
@@ -310,7 +328,7 @@ public sealed partial class CharacterService
             // handlers. It is deactivated and the previous value restored in finally, so a
             // throwing handler cannot leave a stale scope behind.
             var lifeUse = new LifeItemExchangeScope(
-                session, item.Grant, item.Revoke);
+                session, PersistUse, PublishUse);
             var previous = LifeItemExchange.Value;
             LifeItemExchange.Value = lifeUse;
             try
@@ -334,7 +352,7 @@ public sealed partial class CharacterService
         // Treasure maps own their consumption; the use effects below do not run.
         if (specialized is null && IsTreasureMapUse(row.Value))
             specialized = StartTreasureMap is { } startMap
-                ? await startMap(session, req, item.Grant, item.Revoke)
+                ? await startMap(session, req, PersistUse, PublishUse)
                 : 28;
         // A non-null specialized result is final, even when it is 0. Otherwise the item must be
         // usable by the generic effects, and a wing item must also pass the wing rules.
@@ -363,9 +381,9 @@ public sealed partial class CharacterService
                 session,
                 "use",
                 snapshots,
-                dbStates: new Dictionary<string, byte[]> { ["bag_state"] = cooldownBytes },
-                grant: item.Revoke,
-                itemSnapshots: [(entry, count)]);
+                blobs: new Dictionary<string, byte[]> { ["bag_state"] = cooldownBytes },
+                apply: () => session.BagState.Info = stored,
+                costs: [(entry, count)]);
         }
         if (reply) await session.SendGameAsync(ItemUse, new ItemUseResp
         {

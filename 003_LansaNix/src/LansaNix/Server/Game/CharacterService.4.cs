@@ -122,9 +122,9 @@ public sealed partial class CharacterService
         return new EconomyMutation(Guid.NewGuid().ToString("N"), session.Account, session.Role.Id,
             kind, outcomeDigest, sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             costs.Where(cost => cost.Amount > 0).GroupBy(cost => cost.Asset)
-                .Select(group => new EconomyQuantity(group.Key, group.Sum(cost => cost.Amount))).ToArray(),
+                .Select(group => new EconomyQuantity(AssetOf(group.Key), group.Sum(cost => cost.Amount))).ToArray(),
             goods.Where(good => good.Amount > 0).GroupBy(good => good.Asset)
-                .Select(group => new EconomyQuantity(group.Key, group.Sum(good => good.Amount))).ToArray(), storedOutcome);
+                .Select(group => new EconomyQuantity(AssetOf(group.Key), group.Sum(good => good.Amount))).ToArray(), storedOutcome);
     }
 
     /// <summary>Credits and cards use one value/context-keyed owned plan.</summary>
@@ -138,24 +138,24 @@ public sealed partial class CharacterService
             or "cd13e/advguild-award" or "cd13e/library-award" or "cd13e/firstheart-award"
             or "cd13e/journey-victory" or "cd13e/grant" or "cd13e/gm-grant"))
             throw new ArgumentException("Unsupported owned award source.", nameof(source));
-        var grants = Quantities(plan.Grants.Select(grant => (grant.Asset, (long)grant.Number)));
+        var grants = Quantities(plan.Grants.Select(grant => (grant.Entry, (long)grant.Count)));
         var immatureCards = Quantities(conversion.DecomposeItemInfo.Select(pair =>
             (Asset: (int)pair.Key, Amount: (long)pair.Value)));
         var matureCards = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(items => items.Item)
             .Select(pair => (Asset: (int)pair.Key, Amount: (long)pair.Value)));
         // Immature card amounts below zero count as zero here, but the evidence keeps them
         // unchanged; totals that are not positive after merging are omitted.
-        var gains = grants.Concat(immatureCards.Select(card => new EconomyQuantity(card.Asset, Math.Max(0, card.Amount))))
+        var gains = grants.Concat(immatureCards.Select(card => new EconomyQuantity(card.Asset, Math.Max(0, card.Quantity))))
             .Concat(matureCards)
             .GroupBy(reward => reward.Asset)
-            .Select(group => new EconomyQuantity(group.Key, group.Sum(reward => reward.Amount)))
-            .Where(reward => reward.Amount > 0).ToArray();
+            .Select(group => new EconomyQuantity(group.Key, group.Sum(reward => reward.Quantity)))
+            .Where(reward => reward.Quantity > 0).ToArray();
         // One experience need per level crossed; going from level 10 to 12 yields the needs of
         // levels 10 and 11.
         var baseNeeds = Enumerable.Range(before.Level, after.Level - before.Level)
             .Select(level => BaseExpNeed(level)).ToArray();
         var jobNeeds = Enumerable.Range(before.JobLevel, after.JobLevel - before.JobLevel)
-            .Select(level => AwardCatalog.JobExp(_data, level, level + 1)).ToArray();
+            .Select(level => JobExpNeed(after.Career, level)).ToArray();
         // The residuals must come to zero when the award was applied correctly: before + gained −
         // needs crossed − after. Checked arithmetic turns an overflow into an exception rather
         // than a wrapped value.
@@ -184,7 +184,7 @@ public sealed partial class CharacterService
 
         EconomyQuantity[] Quantities(IEnumerable<(int Asset, long Amount)> values) =>
             values.GroupBy(value => value.Asset)
-                .Select(group => new EconomyQuantity(group.Key, group.Sum(value => value.Amount))).ToArray();
+                .Select(group => new EconomyQuantity(AssetOf(group.Key), group.Sum(value => value.Amount))).ToArray();
     }
 
     /// <summary>Starts an item notice exchange while reservations remain locked.</summary>
@@ -364,9 +364,9 @@ public sealed partial class CharacterService
         var dRole = MatchAttributes?.Invoke(session);
         if (dRole != null)
         {
-            foreach (var change in dRole) Add(change.Property, change.Value);
+            foreach (var change in dRole) Add(change.Key, change.Value);
             foreach (var b in session.Buffs)
-                foreach (var change in b.Changes) Add(change.Property, change.Value);
+                foreach (var change in b.Changes) Add(change.AttrType, change.Amount);
         }
         else AddOwnAttributes(session, p, Add);
 

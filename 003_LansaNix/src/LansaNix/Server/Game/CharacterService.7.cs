@@ -16,7 +16,7 @@ public sealed partial class CharacterService
         // 82 marks a missing plan index; the later codes distinguish missing item (150),
         // non-equipment (659), item not a single bag stack (660) and invalid or duplicated grid
         // (654).
-        var result = state.EquipPlans.TryGetValue(req.TargetIndex, out var plan) ? 0u : 82u;
+        var result = state.EquipPlans.TryGetValue(req.TargetIndex, out var plan) ? 0 : 82;
         var incoming = new Dictionary<long, (InvItem item, int grid)>();
         if (result == 0)
             foreach (var (grid, guid) in plan.ItemsEquipGrid)
@@ -68,11 +68,11 @@ public sealed partial class CharacterService
                 // Items and plan metadata commit together; session.EquipmentPlans is only replaced
                 // by the committed callback.
                 await CommitCharacterAsync(session, "equip-plan-switch", list,
-                    metadata: new()
+                    blobs: new Dictionary<string, byte[]>
                     {
                         ["equip_plans"] = next.ToByteArray()
                     },
-                    committed: () => session.EquipmentPlans = next);
+                    apply: () => session.EquipmentPlans = next);
                 state = next;
                 await SyncItemsAsync(session);
                 await SyncEquipmentAsync(session);
@@ -90,17 +90,17 @@ public sealed partial class CharacterService
     {
         using var _ = await LockAsync(session);
         var result = session.EquipmentPlans.EquipPlans.ContainsKey(req.TargetIndex)
-            && !string.IsNullOrWhiteSpace(req.Name) && !req.Name.Any(char.IsControl) && req.Name.EnumerateRunes().Count() <= 8 ? 0u : 82u;
+            && !string.IsNullOrWhiteSpace(req.Name) && !req.Name.Any(char.IsControl) && req.Name.EnumerateRunes().Count() <= 8 ? 0 : 82;
         if (result == 0)
         {
             var next = session.EquipmentPlans.Clone();
             next.EquipPlans[req.TargetIndex].PlanName = req.Name;
             await CommitCharacterAsync(session, "equip-plan-rename",
-                metadata: new()
+                blobs: new Dictionary<string, byte[]>
                 {
                     ["equip_plans"] = next.ToByteArray()
                 },
-                committed: () => session.EquipmentPlans = next);
+                apply: () => session.EquipmentPlans = next);
             await SyncEquipmentAsync(session);
         }
         await session.SendGameAsync(EquipChangePlanName, new EquipChangePlanNameResp { Result = result });

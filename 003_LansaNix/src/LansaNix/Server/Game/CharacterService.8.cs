@@ -73,22 +73,20 @@ public sealed partial class CharacterService
                 _ => session.GoodsCount(n.Key) < n.Item2,
             };
         })) return null;
-        // An item update may only sit alongside item costs; any goods, currency, experience or
-        // MopService currency cost makes the call invalid, and so does a synchronous commit that
-        // carries a persist callback.
+        // An item update may only sit alongside item costs; any goods, currency or experience
+        // makes the call invalid, and so does a synchronous commit that carries a persist
+        // callback.
         if ((itemUpdate is not null) &&
             (!asyncCommit && persist is not null || goods.Count > 0 ||
              (attributedGoods is not null && attributedGoods.Count > 0) ||
              (boundGoods is not null && boundGoods.Count > 0) ||
              (exactGoods is not null && exactGoods.Count > 0) ||
              (currencyGoods is not null && currencyGoods.Count > 0) ||
-             baseExp != 0 || jobExp != 0 ||
-             need.Any(n => n.Key == MopService.CurrencyId)))
+             baseExp != 0 || jobExp != 0))
             throw new InvalidOperationException("An item update requires an item-only exchange.");
         if (itemUpdate is { } update &&
             (!session.Items.Contains(update.Item) ||
-             picked.Any(p => ReferenceEquals(p.Item1, update.Item)) ||
-             need.Any(n => n.Key == MopService.CurrencyId)))
+             picked.Any(p => ReferenceEquals(p.Item1, update.Item))))
             return null;
         // A synchronous item-only update never reaches the transaction below: it applies in memory
         // and returns an empty list, and no reward notice is sent.
@@ -121,6 +119,8 @@ public sealed partial class CharacterService
         var originalProgress = (p.Level, p.Exp, p.JobLevel, p.JobExp);
         IMessage prunedPlans = null;
         RoleItemPlanBuilder builder;
+        // What the commit applies and the presentation then tells, once staging is done.
+        ExchangeScope scope;
         // From here to the finally block, session.Items and session.Progress point at the staged
         // copies, so every helper that reads the session sees and edits the clones, not the live
         // state.
@@ -196,7 +196,7 @@ public sealed partial class CharacterService
             }
             stageAfterGoods?.Invoke(stagedItems);
             builder = _roles.NewTransaction();
-            InventoryDeltaReceipt itemReceipt = builder.ItemDelta(session.Role.Id, beforeItems, stagedItems);
+            var itemReceipt = builder.ItemDelta(session.Role.Id, beforeItems, stagedItems);
             builder.Progress(session.Role.Id, stagedProgress);
             persist?.Invoke(builder);
             lifeUse?.Persist(builder);
@@ -219,6 +219,18 @@ public sealed partial class CharacterService
                     beforeProgress, stagedProgress, need,
                     [.. goods, .. (boundGoods ?? []).Select(g => (g.Entry, g.Count)), .. rewardSettlement.AdditionalGoods],
                     baseExp, jobExp, decomposed));
+            scope = new ExchangeScope
+            {
+                owner = this, session = session, reservedGuid = reservedGuid, picked = picked, update = itemUpdate ?? default,
+                stagedItems = stagedItems, itemReceipt = itemReceipt, originalItems = originalItems, granted = granted, p = p,
+                stagedProgress = stagedProgress, baseExp = baseExp, jobExp = jobExp, rewardSettlement = rewardSettlement,
+                cardSight = cardSight, prunedPlans = prunedPlans as DBEquipInfo, lifeUse = lifeUse, committed = committed,
+                appliedBeforeNotify = appliedBeforeNotify, originalItemReferences = originalItemReferences,
+                beforeItems = beforeItems, beforeProgress = beforeProgress, originalNewItems = originalNewItems,
+                attachment = attachment, postCommitHooks = postCommitHooks, sync = sync, decomposed = decomposed,
+                shown = shown, reward = reward, currencyGoods = currencyGoods, originalProgress = originalProgress,
+                popup = popup,
+            };
         }
         finally
         {
@@ -243,7 +255,7 @@ public sealed partial class CharacterService
                 // By the time Publish runs, the commit has already been made, so a publication
                 // failure cannot be rolled back; the role is flagged for recovery and its pending
                 // intents are cancelled instead of retrying.
-                try { Publish(lease); }
+                try { scope.OnCommitted(lease); }
                 catch (Exception ex)
                 {
                     if (session.Owner is { } owner) owner.State = RoleOwnerState.RecoveryRequired;
@@ -252,7 +264,7 @@ public sealed partial class CharacterService
                     throw;
                 }
             }
-            else await _roles.CommitAsync(builder, "character/exchange", Publish);
+            else await _roles.CommitAsync(builder, "character/exchange", scope.OnCommitted);
         }
         catch (EconomyOutcomeUnknownException ex)
         {
@@ -268,8 +280,8 @@ public sealed partial class CharacterService
         // With DeferPresentation set, sending the reward notice is left to the settlement owner;
         // the method still returns granted straight away.
         if (rewardSettlement?.DeferPresentation == true)
-            rewardSettlement.Presentation = () => PresentAsync();
-        else await PresentAsync();
+            rewardSettlement.Presentation = () => scope.PublishAsync();
+        else await scope.PublishAsync();
         return granted;
     }
 

@@ -238,9 +238,9 @@ public sealed partial class CharacterService
         return new EconomyMutation(operation, session.Account, session.Role.Id, kind,
             summaryHash, kind + "/" + session.Role.Id + "/" + operation, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             costs.Where(c => c.Count > 0).GroupBy(c => c.Entry)
-                .Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(),
+                .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(),
             goods.Where(g => g.Count > 0).GroupBy(g => g.Entry)
-                .Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(), embeddedSummary, null, null, null);
+                .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(), embeddedSummary, null, null, null);
     }
 
     /// <summary>The C/D 13c progression record of an exchange, in FamilyEconomy's form; a given
@@ -258,10 +258,58 @@ public sealed partial class CharacterService
         string operation = Guid.NewGuid().ToString("N");
         return new EconomyMutation(operation, session.Account, session.Role.Id, kind, summaryHash,
             sourceKey ?? kind + "/" + session.Role.Id + "/" + operation, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
-            costs.Where(c => c.Count > 0).GroupBy(c => c.Entry).Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(),
-            goods.Where(g => g.Count > 0).GroupBy(g => g.Entry).Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(),
+            costs.Where(c => c.Count > 0).GroupBy(c => c.Entry).Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(),
+            goods.Where(g => g.Count > 0).GroupBy(g => g.Entry).Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(),
             embeddedSummary);
     }
+
+    /// <summary>
+    /// The E04 reward record of a settlement: what it took and gave, with the progress it moved
+    /// as evidence. Experience entries travel in the evidence, not as goods.
+    /// </summary>
+    private EconomyMutation RewardMutation(GameSession session, RewardSettlement settlement, RoleProgress before,
+        RoleProgress after, IReadOnlyList<(int Entry, long Count)> costs, IReadOnlyList<(int Entry, int Count)> goods,
+        long baseExp, long jobExp, ItemAutoDecomposeTipsNtf conversion)
+    {
+        EconomyQuantity[] Quantities(IEnumerable<(int Entry, long Count)> values) => values
+            .Where(v => v.Count > 0 && v.Entry is not (BaseExpItem or JobExpItem)).GroupBy(v => v.Entry)
+            .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(v => v.Count))).ToArray();
+        var given = Quantities(goods.Select(g => (g.Entry, (long)g.Count)));
+        var immature = Quantities(conversion.DecomposeItemInfo.Select(p => ((int)p.Key, (long)p.Value)));
+        var mature = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(i => i.Item)
+            .Select(p => ((int)p.Key, (long)p.Value)));
+        var baseNeeds = Enumerable.Range(before.Level, after.Level - before.Level).Select(BaseExpNeed).ToArray();
+        var jobNeeds = Enumerable.Range(before.JobLevel, after.JobLevel - before.JobLevel)
+            .Select(level => JobExpNeed(after.Career, level)).ToArray();
+        var evidence = checked(new EconomyRewardEvidence(before.Level, before.Exp, after.Level, after.Exp,
+            before.JobLevel, before.JobExp, after.JobLevel, after.JobExp, baseExp, jobExp, baseNeeds, jobNeeds,
+            before.Exp + baseExp - baseNeeds.Sum() - after.Exp, before.JobExp + jobExp - jobNeeds.Sum() - after.JobExp,
+            given, immature, mature));
+        var outcome = JsonSerializer.SerializeToUtf8Bytes(new { settlement.SourceKey, baseExp, jobExp });
+        return new EconomyMutation(settlement.OperationId, session.Account, session.Role.Id, settlement.CommandKind,
+            Convert.ToHexString(SHA256.HashData(outcome)), settlement.SourceKey, settlement.EffectiveUtcMs,
+            Quantities(costs), [.. given.Concat(mature).GroupBy(q => q.Asset).Select(g => new EconomyQuantity(g.Key, g.Sum(q => q.Quantity)))],
+            outcome, evidence);
+    }
+
+    /// <summary>A copy of an item with another stack size and attributes, for a staged write.</summary>
+    private static InvItem WithStack(InvItem item, int stack, Dictionary<int, long>? attrs)
+    {
+        var copy = item.Clone();
+        copy.Stack = stack;
+        copy.Attrs = attrs is null ? null : new Dictionary<int, long>(attrs);
+        return copy;
+    }
+
+    /// <summary>An item's binding as it stands now: a timed binding (2) that has run out no longer binds.</summary>
+    private static int EffectiveBindType(GameSession session, InvItem item, GameData data) =>
+        item.BindType == 2 && item.BindExpire > 0 && item.BindExpire <= DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+            ? 0 : item.BindType;
+
+    /// <summary>The economy asset of an item entry: ItemConfig _iType 1 is currency, anything else an item.</summary>
+    internal EconomyAsset AssetOf(long entry) =>
+        new(_data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == ItemTypeCurrency
+            ? EconomyAssetKind.Currency : EconomyAssetKind.Item, entry);
 
     /// <summary>Refreshes the equipment appearance after a genre switch.</summary>
     internal Task GenreAppearanceChangedAsync(GameSession session)

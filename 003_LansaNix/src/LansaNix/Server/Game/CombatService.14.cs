@@ -104,7 +104,7 @@ public sealed partial class CombatService : IGameTicker
             return area.Shape switch
             {
                 TextShape.LineToTarget => PointIsOnLine(m.Pos, action.Origin, aimFace, area.Width),
-                TextShape.FrontRectangle => PointIsInFrontRectangle(m.Pos, action.Origin, action.Request.Face, area.Width, area.Depth),
+                TextShape.FrontRectangle => PointIsInFrontRectangle(m.Pos, action.Origin, action.Request.Face, area.Width, area.Size),
                 _ => DistanceCm(around, m.Pos) <= 40 && PointIsInEffectHeight(m.Pos, s.Position, height),
             };
         });

@@ -47,7 +47,7 @@ public sealed partial class CombatService
         // there is a field. Without them, a chain radius centres on the requested target if it is
         // found (else on center), and a trap field limits selection to its radius.
         List<MonsterUnit> targets = chosenTargets?.Where(m =>
-            _world.FindUnit(s.WorldScene, m.Uid) == m && !m.Dead && m.Hp > 0 &&
+            FindMonster(s.WorldScene, m.Uid) == m && !m.Dead && m.Hp > 0 &&
             (field is null || Distance(center, m.Pos) <= field.Radius)).ToList()
             ?? (ChainRadius(row) is { } range
             ? SelectEnemies(s, action, FindMonster(s.WorldScene, action.Request.TargetId)?.Pos ?? center, range)
@@ -88,8 +88,8 @@ public sealed partial class CombatService
         // The awaits above can leave this cast stale; stop before any ally or monster work.
         if (!IsCurrent())
             return;
-        bool healsTargets = chosenAllies is not null || Relation(row, ally: true, self: true) ||
-                            Relation(row, ally: true, self: false);
+        bool healsTargets = chosenAllies is not null || Relation(row, friendly: true, self: true) ||
+                            Relation(row, friendly: true, self: false);
         var allies = new List<GameSession>();
         if (healsTargets)
         {
@@ -102,7 +102,7 @@ public sealed partial class CombatService
                 // _iRelease 1 means a single requested player. When that player is someone else,
                 // ReachesCasterToo can add the caster as well.
                 GameSession? ally = action.Request.TargetId == s.Role.Id ? s : FindPlayer(s, action.Request.TargetId, false);
-                if (ally != null && Relation(row, ally: true, self: ally == s))
+                if (ally != null && Relation(row, friendly: true, self: ally == s))
                     allies.Add(ally);
                 if (ally != null && ally != s && ReachesCasterToo(script))
                     allies.Add(s);
@@ -285,7 +285,7 @@ public sealed partial class CombatService
                     double heal = HealRatio(s, ally, row, script);
                     double baseHeal = Numbers(row, "_kDamageParam2").FirstOrDefault();
                     double healFactor = DamageFormula.HealFactor(new(row),
-                        level => Status(s, (CharacterStatus)level), s.Progress.Level);
+                        id => stats[id], s.Progress.Level);
                     // Example: stats[104] 200, heal 50, healFactor 100, baseHeal 30 gives
                     // 200*50*100/10000+30 = 130. Negative results become 0.
                     long value = (long)Math.Max(0, Math.Round(stats[104] * heal * healFactor / 10000 + baseHeal));
@@ -313,14 +313,13 @@ public sealed partial class CombatService
                         await healed(s, actual).ConfigureAwait(false);
                 }
                 await CleanseByTextAsync(ally, row, script).ConfigureAwait(false);
-                string[]? kinds = CleanseKinds(row);
+                int[] kinds = CleanseKinds(row);
                 if (kinds is { Length: > 0 })
                 {
                     // The matching buffs are copied to an array first because removal changes
                     // ally.Buffs during the loop.
                     foreach (ActiveBuff buff in ally.Buffs.Where(buff =>
-                                 buff.Meta.TryGetValue("Kind", out object? kind) &&
-                                 kinds.Contains((string)kind!)).ToArray())
+                                 BuffConfig.Get(_data, buff.ConfigId) is { } config && Cleanses(kinds, config)).ToArray())
                         await _buffs.RemoveAsync(ally, buff).ConfigureAwait(false);
                 }
             }

@@ -437,4 +437,42 @@ public sealed partial class CombatService
 
     /// <summary>A buff row's first category (_kBuffCategory), 0 when it has none.</summary>
     private static long CategoryId(JsonElement buffRow) => (long)Numbers(buffRow, "_kBuffCategory").FirstOrDefault();
+
+    // ---- text-described areas -------------------------------------------------------------------
+
+    /// <summary>A point lies on a line of the given width running forward from an origin along a facing.</summary>
+    private static bool PointIsOnLine(Vec3 p, Vec3 origin, float face, double width)
+    {
+        var (along, across) = FacingOffset(p.X - origin.X, p.Z - origin.Z, face);
+        return along >= 0 && Math.Abs(across) <= width / 2;
+    }
+
+    /// <summary>A point lies in the rectangle of the given width and depth in front of an origin.</summary>
+    private static bool PointIsInFrontRectangle(Vec3 p, Vec3 origin, float face, double width, double depth)
+    {
+        var (along, across) = FacingOffset(p.X - origin.X, p.Z - origin.Z, face);
+        return along >= 0 && along <= depth && Math.Abs(across) <= width / 2;
+    }
+
+    /// <summary>The ground distance between two points in centimetres.</summary>
+    private static float DistanceCm(Vec3 a, Vec3 b) => Distance(a, b) * 100f;
+
+    /// <summary>A point is within the height band (metres) of the caster's height; no band allows any height.</summary>
+    private static bool PointIsInEffectHeight(Vec3 p, Vec3 caster, float height) =>
+        height <= 0 || MathF.Abs(p.Y - caster.Y) <= height;
+
+    /// <summary>
+    /// The players a hostile cast strikes where player combat is allowed: the named player for a
+    /// single-target skill, else every hittable player within the skill's reach of the center.
+    /// </summary>
+    private GameSession[] EffectPlayerTargets(GameSession s, ActiveSkillCast action, Vec3 center)
+    {
+        var row = action.Row;
+        if (!Relation(row, friendly: false)) return [];
+        if (GameData.Int(row, "_iRangeType") != SkillRelease.Area)
+            return EventTarget(s, action.Request.TargetId) is { Dead: false, Role: not null } one && CanPlayerHit(s, one) ? [one] : [];
+        float radius = (new SkillConfig(row).Range is { Length: > 0 } range ? range[0] : 300) / 100f;
+        return [.. _world.PlayersIn(s.WorldScene).Where(p => p != s && p.Role is not null && !p.Dead && !p.SceneLoading
+            && CanPlayerHit(s, p) && Distance(center, p.Position) <= radius)];
+    }
 }

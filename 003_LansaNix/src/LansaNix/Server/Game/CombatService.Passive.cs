@@ -270,7 +270,7 @@ public sealed partial class CombatService : IGameTicker
                          (float)GuardianPetRules.Description(pet, 1),
                          (int)GuardianPetRules.Description(pet, 2) + 1)
                          .Select(ally => (ally, new Func<bool>(() =>
-                             ally.Profile.RoleId == source.Profile.RoleId))).ToArray())
+                             ally.RoleId == source.RoleId))).ToArray())
             {
                 if (!current() || !_pets.GuardianEquipped(source, pet))
                 {
@@ -446,7 +446,7 @@ public sealed partial class CombatService : IGameTicker
         // the pet description and the table in agreement before the buff and aura are applied.
         var pairs = GameData.Pairs(buff, "_kChangeAttri").ToArray();
         if (pairs.Length != 2 ||
-            pairs.Any(p => p.Index is not (1212 or 1214) ||
+            pairs.Any(p => p.Key is not (1212 or 1214) ||
                            p.Value != GuardianPetRules.Description(pet, 1) * 100))
         {
             return;
@@ -595,7 +595,7 @@ public sealed partial class CombatService : IGameTicker
         foreach (var (ally, current) in GuardianReactionAllies(
                      source, radius, maximum)
                      .Select(ally => (ally, new Func<bool>(() =>
-                         ally.Profile.RoleId == source.Profile.RoleId))).ToArray())
+                         ally.RoleId == source.RoleId))).ToArray())
         {
             if (!CurrentCastMap(source, action) || !current())
             {

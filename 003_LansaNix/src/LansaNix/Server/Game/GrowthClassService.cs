@@ -146,10 +146,10 @@ public sealed class GrowthClassService
             }
             // The points blob commits inside the transaction that applies the grants — a claim must never
             // pay out points that a failed grant fails to record.
-            var claimed = await _character.ApplyAwardAsync(s, plan, 0, null, null, null, source: 1,
-                offlineTx: tx => _roles.SaveGrowthClass(role, blob, tx),
-                onCommitted: () => s.GrowthClass = rewarded,
-                offlineOwnedSource: new("cd13e/growthclass-award", $"growthclass/{role}/{rank}", new { source = 1, id = rank, group, award = plan.AwardId }));
+            var claimed = await _character.ApplyAwardAsync(s, plan, 0, null, null, null, manifestType: 1,
+                persist: tx => _roles.SaveGrowthClass(role, blob, tx),
+                committed: () => s.GrowthClass = rewarded,
+                ownedAward: new("cd13e/growthclass-award", $"growthclass/{role}/{rank}", new { source = 1, id = rank, group, award = plan.AwardId }));
             if (claimed) _log.LogInformation("{Name} claims Growth Classroom rank {Rank} reward", s.Role.Name, rank);
             // A false return from ApplyAwardAsync is reported with the same 24 code as a thrown
             // error.

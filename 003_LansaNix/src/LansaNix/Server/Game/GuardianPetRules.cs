@@ -62,7 +62,9 @@ internal static class GuardianPetRules
         SilverVulnerability,
         ScoutDetection,
         OwlLightning,
-        CatVulnerability
+        CatVulnerability,
+        HealRadius,
+        ShieldRadius
     }
 
     internal const int PetSkillType = 4;

@@ -421,7 +421,7 @@ public sealed class PronteraDefenseService : IGameTicker
                 // An empty award is logged and skipped. That round stays unsettled and is tried
                 // again at the next settlement.
                 if (plan.Grants.Count == 0) throw new AwardResolutionException($"Prontera round {round} has empty award {group}");
-                var applied = await _character.ApplyAwardAsync(session, plan, settlementMutation: tx =>
+                var applied = await _character.ApplyAwardAsync(session, plan, persist: tx =>
                 {
                     // The settled flag is written in the same transaction as the grant, so a round
                     // cannot be paid twice or be marked settled without payment.

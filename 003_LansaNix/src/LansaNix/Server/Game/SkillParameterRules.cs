@@ -32,6 +32,13 @@ internal static class SkillParameterRules
         int Scope = 0, int[]? Tags = null, bool AllTags = false, int Column = 0);
 
 
+    /// <summary>Rule types that change how a skill is used rather than a row field: its cooldown
+    /// mode (15, see <see cref="Mode"/>), whether it may be queued, and its reach lists.</summary>
+    internal static class Modify
+    {
+        internal const int Mode = 15, Queue = 16, ActivateRanges = 22, Ranges = 28;
+    }
+
     private const int Buff1Type = 33, Buff2Type = 34, CostType = 35, LogicType = 31, FlatAtIndexType = 20, FlatType = 30;
     private const long BattleChantGroup = 11505L, EnhancedBattleChantGroup = 11546L;
     private const int CritType = 10;

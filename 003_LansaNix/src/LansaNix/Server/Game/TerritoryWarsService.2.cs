@@ -135,7 +135,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         }
         // There is no random part here, so one source exists per epoch, role and level.
         string source = $"battle-glory-rank:{Epoch}:{role.Id}:{level}";
-        bool granted = await _character.ApplyAwardAsync(s, plan, 0, save: tx =>
+        bool granted = await _character.ApplyAwardAsync(s, plan, 0, persist: tx =>
         {
             SaveRole(role.Id, next, tx);
             // The economy event is written only when some grant is an entry other than 100 and

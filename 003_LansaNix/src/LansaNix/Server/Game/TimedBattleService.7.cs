@@ -226,7 +226,7 @@ public async Task ClaimDragonAsync(GameSession session, DragonIslandClaimRankRew
   var next = JsonSerializer.Deserialize<State>(JsonSerializer.SerializeToUtf8Bytes(
    session.TimedBattle))!;
   next.DragonRankClaimed.Add(rank);
-  bool ok = await _character.ApplyAwardAsync(session, plan!, 0, configureStorage: tx => {
+  bool ok = await _character.ApplyAwardAsync(session, plan!, 0, persist: tx => {
    tx.RoleBlob(session.Role!.Id, "timed_battle", JsonSerializer.SerializeToUtf8Bytes(next));
    // 新角色的金币/点券可能还没有行。统一物品和确定性计划会创建所需库存行，
    // 避免第一次领取最高名次时因结算标记写入已存在属性而失败。
