@@ -31,12 +31,12 @@ public sealed class BossSkill
     public int SummonBlast { get; init; }
     public int GroundNpc { get; init; }
     public int GroundLifeMs { get; init; }
-    public int GroundBlast { get; init; }
-    public int ChargeEffect { get; init; }
-    public int ChargeMs { get; init; }
-    public int PushEffect { get; init; }
-    public int PushMs { get; init; }
-    public float PushDistance { get; init; }
+    public int GroundBlast { get; set; }
+    public int ChargeEffect { get; set; }
+    public int ChargeMs { get; set; }
+    public int PushEffect { get; set; }
+    public int PushMs { get; set; }
+    public float PushDistance { get; set; }
 
     /// <summary>How long one cast keeps the boss busy: chant plus action.</summary>
     public int BusyMs => ChantMs + ActionMs;

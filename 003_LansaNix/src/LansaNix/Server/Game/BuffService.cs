@@ -443,7 +443,7 @@ public sealed class BuffService : IGameTicker
             : SourceAttributes(sourceId, row, [.. GameData.Pairs(row, "_kChangeAttri")]);
         // Each change is scaled by pile count and multiplier. Example: row value 10, 3 piles and
         // multiplier 1.5 give 45.
-        var changes = source.Select(c => (c.Attr, c.Value * pile * attributeMultiplier)).ToList();
+        var changes = source.Select(c => (c.Key, c.Value * pile * attributeMultiplier)).ToList();
         var buff = new ActiveBuff(existing?.Guid ?? Interlocked.Increment(ref _guids), configId, now + durationMs,
             durationMs, changes, sourceId, pile, false, false,
             StateFor(configId, group, guardianOwned), true,
@@ -506,7 +506,7 @@ public sealed class BuffService : IGameTicker
         // The pile count grows by one up to the maximum, and the timer always restarts. Example: 2
         // held with a maximum of 3 gives 3.
         int count = Math.Min(maximum, (existing?.PileCount ?? 0) + 1);
-        var change = GameData.Pairs(row, "_kChangeAttri").Where(c => c.Value != 0).Select(c => (c.Attr, c.Value * count)).ToArray();
+        var change = GameData.Pairs(row, "_kChangeAttri").Where(c => c.Value != 0).Select(c => (c.Key, c.Value * count)).ToArray();
         long now = MonsterService.NowMs;
         var buff = new ActiveBuff(existing?.Guid ?? ++_guids, configId, now + durationMs, durationMs, change, sourceId, count, false, true, 0, true);
         if (existing is not null) p.Buffs.Remove(existing);
@@ -577,7 +577,7 @@ public sealed class BuffService : IGameTicker
         int pile = liveStack && stackType is 1 or 2 or 3 or 7 ? Math.Min(maxStack, existing!.PileCount + 1) : 1;
         if (existing is not null && existing.ConfigId != configId) { await RemoveUnitBuffAsync(unit, existing); existing = null; }
         var changes = GameData.Pairs(row, "_kChangeAttri")
-            .Select(c => (c.Attr, c.Value * pile * attributeMultiplier)).ToList();
+            .Select(c => (c.Key, c.Value * pile * attributeMultiplier)).ToList();
         var buff = new ActiveBuff(existing?.Guid ?? Interlocked.Increment(ref _guids), configId,
             MonsterService.NowMs + durationMs, durationMs, changes, sourceId, pile, false, false, StateFor(configId, group, guardianOwned),
             true, ShieldRemaining: Math.Max(0, shieldAmount), IsGuardianOwned: guardianOwned);
@@ -679,7 +679,7 @@ public sealed class BuffService : IGameTicker
                 {
                     PileCount = buff.PileCount - take,
                     Changes = [.. GameData.Pairs(row, "_kChangeAttri")
-                        .Select(c => (c.Attr, c.Value * (buff.PileCount - take)))],
+                        .Select(c => (c.Key, c.Value * (buff.PileCount - take)))],
                 };
                 p.Buffs.Add(updated);
                 var info = Wire(updated);
@@ -1745,7 +1745,7 @@ public sealed class BuffService : IGameTicker
             .Where(b => !b.IsPassive && !b.IsTotemOwned && !b.IsGuardianOwned
                 && b.ShieldRemaining == 0 && b.ExpireMs > now && SurvivesLogout(b.ConfigId) is not null)
             .Select(b => new OfflineBuff(b.ConfigId, b.ExpireMs, b.DurationMs, b.SourceId, b.PileCount,
-                [.. b.Changes.Select(c => new OfflineChange(c.Attr, c.Value))])) ]));
+                [.. b.Changes.Select(c => new OfflineChange(c.AttrType, c.Amount))])) ]));
     }
 
     internal void RestoreOffline(GameSession p, byte[]? state)
@@ -1907,7 +1907,7 @@ public sealed class BuffService : IGameTicker
     internal IEnumerable<(long Attr, double Value)> UnitCombatAttributes(WorldUnit unit)
         => !_unitBuffs.TryGetValue(unit.Uid, out var buffs) ? []
             : buffs.Where(CountsInUnitStats)
-                .SelectMany(b => b.Changes.Select(change => (change.Attr, change.Value))).ToArray();
+                .SelectMany(b => b.Changes.Select(change => (change.AttrType, change.Amount))).ToArray();
 
     /// <summary>Guardian- and totem-owned buffs, and buffs from sources in the own-damage id range.</summary>
     internal static bool HasOwnDamagePath(ActiveBuff buff) => buff.IsGuardianOwned
@@ -1931,7 +1931,7 @@ public sealed class BuffService : IGameTicker
         // Every live change counts here, whatever its type or owner.
         if (!_unitBuffs.TryGetValue(unit.Uid, out var buffs)) return [];
         return buffs.Where(b => b.ExpireMs > MonsterService.NowMs)
-            .SelectMany(b => b.Changes.Select(change => (change.Attr, change.Value))).ToArray();
+            .SelectMany(b => b.Changes.Select(change => (change.AttrType, change.Amount))).ToArray();
     }
 
     /// <summary>Longest remaining time of matching unit buffs from one source.</summary>

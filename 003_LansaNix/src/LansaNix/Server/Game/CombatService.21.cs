@@ -262,8 +262,24 @@ public sealed partial class CombatService
         return new Vec3 { X = x, Y = y, Z = z };
     }
 
-    /// <summary>The move a skill show plays and how long it takes, in milliseconds.</summary>
-    private static (int Effect, int Time) MovementEffect(long scriptShow) => ((int)scriptShow, 200);
+    /// <summary>
+    /// The movement effect of a skill show: the first effect of the show's hundred block
+    /// (show*100 to show*100+99) that carries a movement point, with its time and name; (0, 0, "")
+    /// when the show moves nothing.
+    /// </summary>
+    internal static (int Effect, int Ms, string Primary) FindMovementEffect(GameData data, long scriptShow)
+    {
+        var effects = data.SkillTemplateTable("Lua_Config_EffectData");
+        for (long id = scriptShow * 100L; id < scriptShow * 100L + 100L; id++)
+            if (SkillEffectData.Find(effects, id) is { IsMovement: true } effect)
+                return ((int)id, effect.MovementMs,
+                    effect.Row.TryGetProperty("m_kName", out var name) && name.ValueKind == JsonValueKind.String ? name.GetString() ?? "" : "");
+        return (0, 0, "");
+    }
+
+    /// <summary>The move a skill show plays and how long it takes, in milliseconds (200 when unauthored).</summary>
+    private (int Effect, int Time) MovementEffect(long scriptShow) =>
+        FindMovementEffect(_data, scriptShow) is var (effect, ms, _) ? (effect, ms > 0 ? ms : 200) : default;
 
     /// <summary>The caster's own move of a skill row, when its script moves the caster.</summary>
     private static (DisplaceKind Kind, int Arg, float Scale)? AlsoMovesCaster(JsonElement row) =>

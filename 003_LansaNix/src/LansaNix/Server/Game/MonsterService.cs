@@ -765,13 +765,16 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
             SurroundDistance = SurroundSpacing(_data, ai),
         };
         AIConfig? aiConfig = aiRow is { } aiElement ? new AIConfig(aiElement) : null;
-        template.BattleCallRange = aiConfig is { BattleCallType: 1 } call ? call.BattleCallDistance / 100f : 0f;
-        template.DamageRadius = DamageRadiusOf(npc);
-        template.IsBoss = new NPCConfig(npc).NPCSubType is 3 or 4 or 6;
-        template.AnswersBattleCall = aiConfig is { BattleCallResponse: 1 };
-        // Without AI data a monster heals on return; with it, only when the reset heal buff is
-        // among its out-of-fight buffs.
-        template.HealsOnReturn = aiConfig is not { } heal || heal.UnFightBUFF.Contains(ResetHealBuff);
+        template = template with
+        {
+            BattleCallRange = aiConfig is { BattleCallType: 1 } call ? call.BattleCallDistance / 100f : 0f,
+            DamageRadius = DamageRadiusOf(npc),
+            IsBoss = new NPCConfig(npc).NPCSubType is 3 or 4 or 6,
+            AnswersBattleCall = aiConfig is { BattleCallResponse: 1 },
+            // Without AI data a monster heals on return; with it, only when the reset heal buff is
+            // among its out-of-fight buffs.
+            HealsOnReturn = aiConfig is not { } heal || heal.UnFightBUFF.Contains(ResetHealBuff),
+        };
         return template;
     }
 
@@ -841,7 +844,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
 
     public async Task EnsureSpawnedAsync(RuntimeMapKey runtime)
     {
-        if (runtime.Kind != RuntimeMapKind.Public || _worldData.Map(runtime.SceneEntry) is not { } map)
+        if (runtime.Kind != RuntimeMapKind.PublicLine || _worldData.Map(runtime.SceneEntry) is not { } map)
         {
             return;
         }
@@ -1080,7 +1083,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
             return null;
         }
         SpawnState? state = null;
-        if (runtime.Kind == RuntimeMapKind.Public)
+        if (runtime.Kind == RuntimeMapKind.PublicLine)
         {
             if (!_spawns.TryGetValue(runtime, out state))
             {
@@ -1108,7 +1111,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
                 Uid = UidBase | ++_serial,
                 SceneEntry = runtime.SceneEntry,
                 RuntimeMap = runtime,
-                InstanceId = runtime.Kind == RuntimeMapKind.Public ? 0 : runtime.Id,
+                InstanceId = runtime.Kind == RuntimeMapKind.PublicLine ? 0 : runtime.Id,
                 X = spot.X, Y = spot.Y, Z = spot.Z, Face = at.Face,
                 Template = npc,
                 Group = new SpawnGroup(-1, false, 1, 0, [], [point]),
@@ -1209,7 +1212,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
         }
         // A public monster whose spawn state is gone or retired is mid-teardown and is given no
         // more AI.
-        if (m.RuntimeMap.Kind == RuntimeMapKind.Public && (!_spawns.TryGetValue(m.RuntimeMap, out var spawn) || spawn.Retired)) return;
+        if (m.RuntimeMap.Kind == RuntimeMapKind.PublicLine && (!_spawns.TryGetValue(m.RuntimeMap, out var spawn) || spawn.Retired)) return;
         if (m.Dead || m.Hp <= 0)
         {
             return;
@@ -1746,7 +1749,7 @@ public sealed class MonsterService : IMonsterBrain, IGameTicker
         await _world.ToUnitViewersAsync(m, CombatService.AoiAttrChange, Hp(m));
         await _world.ToUnitViewersAsync(m, CombatService.EntityBaseChange, m.StateChange());
 
-        if (m.RuntimeMap.Kind != RuntimeMapKind.Public)
+        if (m.RuntimeMap.Kind != RuntimeMapKind.PublicLine)
         {
             // A private instance has no spawn state: its corpse is simply removed after the body
             // time.
