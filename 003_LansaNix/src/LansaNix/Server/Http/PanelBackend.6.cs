@@ -15,17 +15,9 @@ using Microsoft.Extensions.Options;
 using LansaNix.Panel;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Communities;
-using LansaNix.Server.Communities.Messages;
-using LansaNix.Server.CursedStringer;
-using LansaNix.Server.CursedStringer.Messages;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game;
-using LansaNix.Server.Game.Messages;
 using LansaNix.Server.Net;
-using LansaNix.Server.Parties;
-using LansaNix.Server.Parties.Messages;
-using LansaNix.Server.Registry;
 
 namespace LansaNix.Server.Http;
 
@@ -50,12 +42,12 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         get
         {
-            var relative = options.Value.Panel.Branding.LogoPath;
+            var relative = _options.Value.Panel.Branding.LogoPath;
             if (String.IsNullOrEmpty(relative))
                 return null;
 
             // The override is a path inside the data folder; refuse any path that escapes it.
-            var data = Path.GetFullPath(options.Value.DataDir);
+            var data = Path.GetFullPath(_options.Value.DataDir);
             var file = Path.GetFullPath(Path.Combine(data, relative));
             // The separator is appended so that a sibling folder sharing the data folder's name as
             // a prefix does not pass, and the data folder itself is refused too. An absolute
@@ -72,9 +64,9 @@ public sealed partial class PanelBackend : IPanelBackend
     /// or under the data folder when that is not set either.
     /// </summary>
     private string ImageFolder =>
-        options.Value.Panel.ImageDir is { Length: > 0 } dir
+        _options.Value.Panel.ImageDir is { Length: > 0 } dir
             ? dir
-            : Path.Combine(options.Value.GameDataDir ?? options.Value.DataDir, "icons");
+            : Path.Combine(_options.Value.GameDataDir ?? _options.Value.DataDir, "icons");
 
     // <img> 'src' for one picture. The stamp comes from the index, so a picture that changes is fetched
     // again while an unchanged one stays in the browser cache.
@@ -89,14 +81,14 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private string ItemIcon(ItemConfig item) => Image("items", item.Icon);
 
-    internal string ItemIconOf(long item) => ItemConfig.Get(data, item) is { } entry ? ItemIcon(entry) : "";
+    internal string ItemIconOf(long item) => ItemConfig.Get(_gameData, item) is { } entry ? ItemIcon(entry) : "";
 
-    private string ClassIcon(long career) => JobConfig.Get(data, career) is { } job ? Image("classes", job.Icon) : "";
+    private string ClassIcon(long career) => JobConfig.Get(_gameData, career) is { } job ? Image("classes", job.Icon) : "";
 
     /// <summary>
     /// Only the first background image of a map is used, and a map with none gets no picture.
     /// </summary>
-    private string MapImage(long map) => Image("maps", MapConfig.Get(data, map)?.BgImage is [{ } image, ..] ? image : null);
+    private string MapImage(long map) => Image("maps", MapConfig.Get(_gameData, map)?.BgImage is [{ } image, ..] ? image : null);
 
     /// <summary>
     /// The change stamps the icon index names, keyed by its entry names. The map is read again only when the
@@ -162,7 +154,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var kits = await UnrecordedKitsAsync();
         // The kit count is read once and reused for every total, so trace and dupe check agree on
         // the starter allowance.
-        var totals = Ledger(await store.ReadAsync(new PanelLedgerTotalsRead(id)), id, kits);
+        var totals = Ledger(await _accounts.ReadAsync<List<PanelLedgerRow>>(new PanelLedgerTotalsRead(id)), id, kits);
 
         var recent = (await EconomyAsync(new PanelEconomyQuery(
             "", "", id, "",
@@ -170,10 +162,10 @@ public sealed partial class PanelBackend : IPanelBackend
             Page: 1, PageSize: TraceEntries))).Entries;
 
         // Currency lives in the asset column but is not one thing to hold, and is not peer to peer.
-        if (ItemConfig.Get(data, id) is { Type: 1 })
+        if (ItemConfig.Get(_gameData, id) is { Type: 1 })
             return new(item, true, [], 0, totals, recent, []);
 
-        var stacks = await HeldStacksAsync(id);
+        var stacks = await HoldingsAsync(id);
         var holders = stacks
             .GroupBy(s => (s.Place, s.RoleId, s.Owner, s.Account))
             .Select(g => new PanelHolding(
@@ -235,7 +227,7 @@ public sealed partial class PanelBackend : IPanelBackend
     /// The number of starter kits handed out that the ledger never recorded.
     /// </summary>
     private async Task<long> UnrecordedKitsAsync() =>
-        await store.ReadAsync(new PanelUnrecordedStarterKitsRead("cd13a/character-starter-kit"));
+        await _accounts.ReadAsync<long>(new PanelUnrecordedStarterKitsRead("cd13a/character-starter-kit"));
 
     /// <summary>
     /// Everything the server recorded about one item, summed.
@@ -244,7 +236,7 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // Kit holdings are the number of unrecorded kits times this item's quantity across the
         // starter kit. For example, 10 kits each giving 2 count as 20.
-        var starter = kits * CharacterService.StarterKit.Where(k => k.Item == asset).Sum(static k => (long)k.Quantity);
+        var starter = kits * CharacterService.StarterKit.Where(k => k.Entry == asset).Sum(static k => (long)k.Amount);
 
         var math = rows.Where(r => r.Asset == asset).ToList();
         // Zero stands for no rows and becomes a null First or Last below.
@@ -252,9 +244,9 @@ public sealed partial class PanelBackend : IPanelBackend
         var last = math.Count > 0 ? math.Max(static r => r.LastMs) : 0;
 
         return new(
-            Entered: math.Where(static r => r.Delta > 0).Sum(static r => r.Delta),
-            Left: math.Where(static r => r.Delta < 0).Sum(static r => r.Delta),
-            Entries: math.Sum(static r => r.Entries),
+            Entered: math.Where(static r => r.Sum > 0).Sum(static r => r.Sum),
+            Left: math.Where(static r => r.Sum < 0).Sum(static r => r.Sum),
+            Entries: math.Sum(static r => r.Count),
             First: first > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(first) : null,
             Last: last > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(last) : null,
             StarterKits: starter);
@@ -269,12 +261,12 @@ public sealed partial class PanelBackend : IPanelBackend
     public async Task<PanelDupeReport> DupeCheckAsync()
     {
         var catalog = await CatalogAsync();
-        var ledgerRows = await store.ReadAsync(new PanelLedgerTotalsRead(null)); // every entry's lifetime totals, in one grouped read
+        var ledgerRows = await _accounts.ReadAsync<List<PanelLedgerRow>>(new PanelLedgerTotalsRead(null)); // every entry's lifetime totals, in one grouped read
         var kits = await UnrecordedKitsAsync();
         var byAsset = ledgerRows.GroupBy(r => r.Asset)
             .ToDictionary(g => g.Key, g => Ledger(g, g.Key, kits));
 
-        var stacks = await HeldStacksAsync(null);
+        var stacks = await HoldingsAsync(null);
         var rows = new List<PanelDupeRow>();
         foreach (var group in stacks.GroupBy(static s => s.Entry))
         {
