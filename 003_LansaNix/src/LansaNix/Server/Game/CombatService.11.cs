@@ -103,7 +103,9 @@ public sealed partial class CombatService : IGameTicker
         // The cooldown from core value 3, given in seconds, is reserved per core config id; if it
         // is still running, the damage buff is skipped.
         if (!ReserveGuardianReaction(s, coreConfig, (int)(GuardianPetRules.CoreDescription(passive, 3) * 1000))) return;
-        await _buffs.AddGuardianAsync(s, damageBuff, duration, action.OwnerId, 0, chance: (int)(GuardianPetRules.CoreDescription(passive, 2) * 100));
+        // The core's value 2, times 100, is the grant's chance out of ten thousand.
+        if (RollBuff(JsonSerializer.SerializeToElement(new[] { damageBuff, (int)(GuardianPetRules.CoreDescription(passive, 2) * 100), duration }), out var granted, out var grantedMs))
+            await _buffs.AddGuardianAsync(s, granted, grantedMs, action.OwnerId, 0);
     }
 
     private long GuardianHpFloor(GameSession target, long currentHp)
@@ -290,7 +292,7 @@ public sealed partial class CombatService : IGameTicker
         // A dead or zero-HP monster, or a target id matching neither a monster nor an event
         // player, gets no buff; the roll also has to pass.
         if (monster is not null && monster.Dead || monster?.Hp <= 0 || monster is null && player is null
-            || !RollHostileBuff(button, source, card: null, targetPlayer: player, targetMonster: monster, out var configId, out var baseDuration)) return;
+            || !RollHostileBuff(button, source, null, player, monster, out var configId, out var baseDuration)) return;
         if (monster is not null)
             await _buffs.AddGuardianAsync(monster, configId, baseDuration, parent.OwnerId);
         else if (player is not null)

@@ -112,7 +112,7 @@ public sealed partial class CombatService : IGameTicker
         // tie-break so that equal distances always give the same order.
         var selection = area.Shuffled
             ? units.OrderBy(_ => RandomNumberGenerator.GetInt32(int.MaxValue))
-            : units.OrderBy(m => MonsterService.Distance(around, m.Pos)).ThenBy(m => m.Uid);
+            : units.OrderBy(m => Distance(around, m.Pos)).ThenBy(m => m.Uid);
         // The locked target is put first and always counts toward the cap. It can appear a second
         // time from the area query, because Take does not remove duplicates.
         IEnumerable<MonsterUnit> ordered = aim is null ? selection : selection.Prepend(aim);

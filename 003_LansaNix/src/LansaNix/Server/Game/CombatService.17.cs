@@ -3,8 +3,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using Romsg;
-using static LansaNix.Server.Data.EquipOptLib;
-using static LansaNix.Server.Game.PassiveSkillRules;
 
 namespace LansaNix.Server.Game;
 

@@ -390,7 +390,7 @@ public sealed partial class CombatService
                     castingRole.Name, target.Uid, target.Template.NpcId);
                 await _monsters.KillAsync(target).ConfigureAwait(false);
                 foreach (GameSession nearby in _sessions.All().Where(p =>
-                             p.Attack?.TargetId == target.Uid && !ReferenceEquals(p, s)))
+                             p.Attack?.Target.Uid == target.Uid && !ReferenceEquals(p, s)))
                 {
                     nearby.Attack = null;
                     await nearby.SendGameAsync(SkillEnd, new Romsg.SkillEndNotify

@@ -275,7 +275,7 @@ public sealed partial class CombatService : IGameTicker
     }
 
     /// <summary>Places a field object for the given NPC at a point, carrying its own extra-skill cast.</summary>
-    private async Task SpawnFieldObjectAsync(GameSession s, int npc, JsonElement row, Vec3 center, int durationMs, int intervalMs)
+    internal async Task CreateZoneAsync(GameSession s, JsonElement row, int npc, Vec3 center, int durationMs, int intervalMs)
     {
         if (s.Role == null || _data.Row("NPCConfig", npc) is not { } npcRow) return;
         // Each field object gets its own cast id, taken from the same counter as boss cast

@@ -19,16 +19,16 @@ public sealed partial class CombatService : IGameTicker
             || owner.Role is null || owner.Dead || owner.SceneLoading
             || owner.TowerAttempt is not { Loaded: true, Settled: false } attempt
             || attempt.InstanceId != pet.InstanceId || target.InstanceId != pet.InstanceId
-            || !attempt.Pets.Contains(pet) || !pet.AttackSkills.Any(s => s.Skill == skillId)
-            || MonsterService.Distance(pet.X, pet.Z, target.X, target.Z) > pet.AttackSkills.First(s => s.Skill == skillId).Range + 1f
+            || !attempt.Pets.Contains(pet) || !pet.AttackSkills.Any(s => s.Id == skillId)
+            || MonsterService.Distance(pet.X, pet.Z, target.X, target.Z) > pet.AttackSkills.First(s => s.Id == skillId).Range + 1f
             || _data.Row("SkillConfig", skillId) is not { } row || owner.WorldScene != pet.WorldScene
-            || target.WorldScene != pet.WorldScene || !pet.TryBeginCast(pet.AttackSkills.First(s => s.Skill == skillId), Now)) return;
+            || target.WorldScene != pet.WorldScene || !pet.TryBeginCast(pet.AttackSkills.First(s => s.Id == skillId), Now)) return;
         var castingRole = owner.Role;
         var castingAttachment = owner.Attachment;
         var castingSceneGeneration = owner.SceneGeneration;
         long castId = ++_sessionIds;
         long start = Now;
-        int duration = pet.ActionMsFor(pet.AttackSkills.First(s => s.Skill == skillId));
+        int duration = pet.ActionMsFor(pet.AttackSkills.First(s => s.Id == skillId));
         var use = new UseInSkillInfo
         {
             SrcID = pet.Uid,

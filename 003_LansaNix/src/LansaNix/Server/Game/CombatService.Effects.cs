@@ -201,7 +201,7 @@ public sealed partial class CombatService : IGameTicker
     /// Applies the guardian core to a monster or player it has just hit; it stops early when the
     /// core is absent, has fewer than three description values, or the target is dead or not found.
     /// </summary>
-    private async Task GuardianCoreHitAsync(GameSession source, long targetId, GuardianPetRules.Skill pet, long beforeHp, long maxHp, ActiveSkillCast action)
+    private async Task GuardianWanderCoreAsync(GameSession source, GuardianPetRules.Skill pet, ActiveSkillCast action, long targetId, long beforeHp, long maxHp)
     {
         if (pet.Core is not JsonElement core) return;
         var desc = GuardianPetRules.DescriptionLiterals(core);

@@ -7,8 +7,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Maps;
 using static LansaNix.Server.Game.CombatService;
-using static LansaNix.Server.Game.CombatService.DeliveryKind;
-using static LansaNix.Server.Game.CombatService.DeliveryFilter;
 
 namespace LansaNix.Server.Game;
 public sealed partial class CombatService : IGameTicker {
@@ -378,12 +376,10 @@ public sealed partial class CombatService : IGameTicker {
             // channels fires once at 500 ms.
             int extraInterval = 500 + (copyChannels.Length != 0 ? ImpactOffset(copyTable, offset, 0, action.ActionMs) : 0);
             ScheduleRuntime(action.WorldScene, TimeSpan.FromMilliseconds(extraInterval), async () => {
-                var (batch, result) = await _fields.CastAsync(s, extraRequest, strike, action.Uid, at: extraAt);
-                await NotifySkillCastAsync(s, extraRequest, strike, batch, result);
-                if (!result.Accepted) await EmitInvalidTargetPacketAsync(s, extraRequest, strike, result);
-                // The processed list is shared, so targets already handled by the original cast
-                // are visible to the copied hits.
-                await ApplyHitAsync(s, strike, batch.OriginObject, extraAt, result.Targets as IReadOnlyList<MonsterUnit> ?? result.Targets.ToArray(), processed, timelineMs: result.TimelineMs, attackId: 2, skillByDescendant: true);
+                // The copy lands as an extra cast of the same caster at the captured point,
+                // provided the caster is still on the cast's map.
+                if (s.Role is null || s.Dead || s.WorldScene != action.WorldScene) return;
+                await ResolveAsync(s, ExtraCast(s, strike, extraAt, extraRequest.TargetId, 0), null, extraAt);
             });
         }
     }

@@ -22,15 +22,8 @@ public sealed partial class TalentProcs
     private const int EnvenomedBlade = 15105;
     private const long VenomSting = 1523001;
     private const int EmberZoneNpc = 1200021;
-    private static readonly Dictionary<long, Charge> Charges = new()
-    {
-        [11201] = new(null, [11213], Ratio: 0, Distinct: false, Timed: false),
-        [11210] = new([11104], [11120, 11104, 11412, 11418], Ratio: 1, Distinct: true, Timed: false),
-        [11403] = new([11411], [11412], Ratio: null, Distinct: false, Timed: false),
-        [11501] = new(null, [11501, 11504], Ratio: null, Distinct: false, Timed: false),
-        [11505] = new(null, [11501, 11504], Ratio: null, Distinct: false, Timed: false),
-        [12201] = new(null, [12100, 12102, 12103, 12106, 12108], Ratio: 2, Distinct: false, Timed: false),
-    };
+    // Filled by the static constructor (TalentProcs.4.cs).
+    private static readonly Dictionary<long, Charge> Charges;
     private const long DaggerThrow = 1522901;
     private const long SneakAttack = 1523801;
     private const long EmberZone = 1244301;
@@ -360,7 +353,7 @@ public sealed partial class TalentProcs
                     // The window is cleared before the hits, so one window gives exactly one bonus
                     // burst.
                     state.SneakUntil = 0;
-                    var hit = DescribedHit(bonus, buff, (long)(Value(description, 2) * 100), (long)Value(description, 3));
+                    var hit = DescribedHit(bonus, buff, (long)(Value(description, 2) * 100), (long)Value(description, 3), 1);
                     for (int i = 0; i < Math.Max(1, (int)Value(description, 1)) && target.Hp > 0; i++)
                         await _combat.CastExtraAsync(s, hit, [target]);
                 }
@@ -427,8 +420,8 @@ public sealed partial class TalentProcs
             state.Bonuses[buff] = charge.Counted
                 .SelectMany(counted => new SkillParameterRules.Modifier[]
                 {
-                    new(counted, 29, 1, (long)(Value(description, ratioIndex) * 100)),
-                    new(counted, 30, 1, charge.Flat is int flatIndex ? (long)Value(description, flatIndex) : 0)
+                    new(counted, 29, 1, (long)(Value(description, ratioIndex) * 100), 0),
+                    new(counted, 30, 1, charge.Flat is int flatIndex ? (long)Value(description, flatIndex) : 0, 0)
                 })
                 .ToArray();
             // The list is rebuilt from every active bonus, so adding one keeps the others.
