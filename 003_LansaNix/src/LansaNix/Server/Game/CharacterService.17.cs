@@ -300,14 +300,14 @@ public sealed partial class CharacterService
             if (decomposed.DecomposeItemInfo.Count > 0) { await session.SendGameAsync(31330u, decomposed); }
             foreach (var good in shown) { reward.Rewards.AddRange(owner.GainedInfos(granted, good)); }
             foreach (var (id, v) in currencyGoods ?? new Dictionary<int, long>()) { owner.AddVirtualReward(reward, id, v); }
-            if (reward.Rewards.Count > 0 && reward.RewardType.Count == 0) { reward.RewardType.Add((int)Romsg.GetRewardNotify.Types.RewardType.Item); }
+            if (reward.Rewards.Count > 0 && reward.RewardType.Count == 0) { reward.RewardType.Add(1); } // 1: goods
             if (baseExp > 0 || jobExp > 0)
             {
                 // Monster kills send a separate experience notice on top of the combined reward
                 // below.
                 if (rewardSettlement?.CommandKind == "monster-kill")
                 {
-                    var kill = new GetRewardNotify { TargetUid = session.Role.Id, RewardType = { (int)Romsg.GetRewardNotify.Types.RewardType.Item } };
+                    var kill = new GetRewardNotify { TargetUid = session.Role.Id, RewardType = { 1 } };
                     owner.AddVirtualReward(kill, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(kill, 101, jobExp);
                     await session.SendGameAsync(MsgId.GetRewardNotify, kill);
                 }
@@ -315,7 +315,7 @@ public sealed partial class CharacterService
                 // base-info sync is enough to show the new experience.
                 if (p.Level != originalProgress.Item1 || p.JobLevel != originalProgress.Item3) { await owner.AfterLevelChangeAsync(session); } else { await SyncAsync(session, MsgId.RoleBaseInfoSync, BuildBaseInfo(session)); }
                 owner.AddVirtualReward(reward, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(reward, 101, jobExp);
-                if (reward.RewardType.Count == 0) { reward.RewardType.Add((int)Romsg.GetRewardNotify.Types.RewardType.Item); }
+                if (reward.RewardType.Count == 0) { reward.RewardType.Add(1); } // 1: goods
             }
             if (popup && reward.Rewards.Count > 0) { await session.SendGameAsync(MsgId.GetRewardNotify, reward); }
             // For item use, the state-changed callbacks are handed to the life-use scope to run

@@ -107,7 +107,7 @@ public sealed partial class CharacterService
         // or more than 8 entries all yield 82.
         int res = !known ? 82 : req.OpType switch
         {
-            MedicineAutoUseOpType.Add or MedicineAutoUseOpType.Delete or MedicineAutoUseOpType.Edit when req.SetData is not null =>
+            MedicineAutoUseOpType.Switch or MedicineAutoUseOpType.Thresholds or MedicineAutoUseOpType.Medicine when req.SetData is not null =>
                 req.SetData.Condition < 0 || req.SetData.Condition > BaseExpItem || req.SetData.ItemEntrys.Count > 8 ? 82 : 0,
             _ => 82,
         };

@@ -141,7 +141,7 @@ public sealed partial class CharacterService
         var grants = Quantities(plan.Grants.Select(grant => (grant.Entry, (long)grant.Count)));
         var immatureCards = Quantities(conversion.DecomposeItemInfo.Select(pair =>
             (Asset: (int)pair.Key, Amount: (long)pair.Value)));
-        var matureCards = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(items => items.Item)
+        var matureCards = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(items => items.ItemInfo)
             .Select(pair => (Asset: (int)pair.Key, Amount: (long)pair.Value)));
         // Immature card amounts below zero count as zero here, but the evidence keeps them
         // unchanged; totals that are not positive after merging are omitted.

@@ -276,7 +276,7 @@ public sealed partial class CharacterService
             .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(v => v.Count))).ToArray();
         var given = Quantities(goods.Select(g => (g.Entry, (long)g.Count)));
         var immature = Quantities(conversion.DecomposeItemInfo.Select(p => ((int)p.Key, (long)p.Value)));
-        var mature = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(i => i.Item)
+        var mature = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(i => i.ItemInfo)
             .Select(p => ((int)p.Key, (long)p.Value)));
         var baseNeeds = Enumerable.Range(before.Level, after.Level - before.Level).Select(BaseExpNeed).ToArray();
         var jobNeeds = Enumerable.Range(before.JobLevel, after.JobLevel - before.JobLevel)

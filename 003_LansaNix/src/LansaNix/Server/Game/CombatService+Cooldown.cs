@@ -1,4 +1,5 @@
 using Json = System.Text.Json.JsonElement;
+using LansaNix.Server.Data;
 namespace LansaNix.Server.Game;
 
 public sealed partial class CombatService
@@ -273,8 +274,8 @@ public sealed partial class CombatService
             // The shown impact still lands when another skill replaces the cast.
             if (req?.NxtSkill is not null) await LandShownHitAsync(s, Now);
             await CancelCastAsync(s, req?.NxtSkill is not null
-                ? Romsg.SkillInterruptedInfo.Types.SkillInterruptType.Replaced
-                : Romsg.SkillInterruptedInfo.Types.SkillInterruptType.Cancel);
+                ? Romsg.SkillInterruptedInfo.Types.SkillInterruptType.Skill
+                : Romsg.SkillInterruptedInfo.Types.SkillInterruptType.None);
         }
         await s.SendGameAsync(SkillInterrupt, new Romsg.SkillInterruptResp { IsInterruptSucc = interrupted });
         // The next skill is cast only after the response, so the client sees the interrupt result

@@ -246,7 +246,7 @@ public sealed partial class CombatService : IGameTicker {
         // 0 inserts the target into the local whitelist or blacklist; 1 removes it.
         var change = new SkillBlackWhiteOpInfo {
             ObjectId = target.Uid,
-            Operation = enabled ? SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Add : SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Remove,
+            Operation = enabled ? SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Add : SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Delete,
             SkillBlackWhiteInfo = new() { Type = white ? SkillBlackWhiteInfo.Types.SkillBlackWhiteInfoType.White : SkillBlackWhiteInfo.Types.SkillBlackWhiteInfoType.Black, SkillTagId = skillTag }
         };
         await viewer.SendGameAsync(SkillSelectionChange, new SkillWhiteListChangeNotify { DirtyInfo = { change } });
@@ -309,8 +309,8 @@ public sealed partial class CombatService : IGameTicker {
     public async Task TrainingOperationAsync(GameSession session, BattleTrainingGroundOpReq request) {
         // Only StopTimer and StartTimer are accepted; anything else, or a request during scene
         // loading, returns 82 and leaves the pause state unchanged.
-        int result = session.Role is null || session.SceneLoading || request.OpType is not (BattleTrainingGroundOpReq.Types.OpType.StopTimer or BattleTrainingGroundOpReq.Types.OpType.StartTimer) ? 82 : 0;
-        if (result == 0) session.SkillProtocol.TrainingPaused = request.OpType == BattleTrainingGroundOpReq.Types.OpType.StopTimer;
+        int result = session.Role is null || session.SceneLoading || request.OpType is not (BattleTrainingGroundOpType.Pause or BattleTrainingGroundOpType.CancelPause) ? 82 : 0;
+        if (result == 0) session.SkillProtocol.TrainingPaused = request.OpType == BattleTrainingGroundOpType.Pause;
         await session.SendGameAsync(TrainingOperation, new BattleTrainingGroundOpResp { Result = result, OpType = request.OpType });
     }
 
