@@ -203,7 +203,7 @@ public sealed partial class AdventureGroupService : IGameTicker
         _teams = teams; _instances = instances; _scene = scene; _loop = loop; _clock = clock; _options = options; _log = log;
         // Item action 118 unlocks background cards; reserving the Realm key serialises it with
         // other realm-level item actions.
-        character.RegisterItemAction(UnlockBackgroundAction, UseBackgroundItemAsync, reservations: _ => new[] { ReservationKey.Realm });
+        character.RegisterItemAction(UnlockBackgroundAction, UseBackgroundItemAsync, keys: _ => new[] { ReservationKey.Realm });
         // Eleven points: ten saplings and the master who runs the oath.
         world.PlacePointNpcs(DungeonScene, [.. SaplingNpcs.Select((npc, i) => (npc, 26 + i)), (OathNpc, 36)]);
         // Assigning, not adding: this replaces any earlier ConditionOverride on the function
@@ -1926,7 +1926,7 @@ public sealed partial class AdventureGroupService : IGameTicker
             // Item use and group save share one commit, so the item is consumed only if the cards
             // are kept.
             done = await _character.CommitSharedItemActionAsync(use, "item-action/advguild-background",
-                tx => _store.EnlistSave(g, tx));
+                tx => _store.EnlistSave(g, tx), committed: null);
         }
         finally
         {

@@ -571,7 +571,7 @@ public sealed partial class ChatService
         // as not regular.
         bool regular = req.ChatType != 1 && ChannelType(req.ReceiveId) is not (2 or 3 or 5);
         var (verdict, until) = _flood.Check(sender.Account, req.ReceiveId, regular, req.Content);
-        if (verdict == ChatFloodGuard.Verdict.Allowed) return false;
+        if (verdict == ChatFloodGuard.Verdict.Pass) return false;
         await DownAsync(sender, Cmd.SendText, new SendTextChatMessageResponse { ChatResult = false });
         // A duplicate gets only the refusal; the mute notice below is sent for other refusals and
         // logged only when a mute starts.

@@ -570,7 +570,7 @@ public sealed class GuildCampfireService : IGameTicker
         var tx = accounts.NewTransaction();
         tx.Add(new CampfireWritePlan(guildId, bytes));
         tx.WithEconomy(new EconomyEnvelope(id, actor.Role.Account, actor.Role.Id, "guild-campfire-state", key, key,
-            time.GetUtcNow().ToUnixTimeMilliseconds(), Array.Empty<EconomyEffect>()));
+            time.GetUtcNow().ToUnixTimeMilliseconds(), Array.Empty<EconomyEffect>(), []));
         await tx.CommitAsync(accounts, "guild-campfire/state");
     }
 
@@ -1014,12 +1014,12 @@ public sealed class GuildCampfireService : IGameTicker
         state.FuelCount[session.Role.Id] = state.FuelCount.GetValueOrDefault(session.Role.Id) + 1;
         List<(int, int)> grants = [(item, 1)];
         var domain = Guid.NewGuid().ToString("N");
-        var kind = data.Row("ItemConfig", item) is { } itemRow && GameData.Int(itemRow, "_iType") == 1 ? EconomyAssetKind.Custom : EconomyAssetKind.Item;
+        var kind = data.Row("ItemConfig", item) is { } itemRow && GameData.Int(itemRow, "_iType") == 1 ? EconomyAssetKind.Currency : EconomyAssetKind.Item;
         EconomyAsset asset = new(kind, item);
-        EconomyEffect effect = new(asset, new(EconomyOwnerKind.Role, session.Role.Id.ToString(CultureInfo.InvariantCulture)), asset.Kind == EconomyAssetKind.Currency ? EconomyCompartment.Bag : EconomyCompartment.Equipment, -1,
+        EconomyEffect effect = new(asset, new(EconomyOwnerKind.Role, session.Role.Id.ToString(CultureInfo.InvariantCulture)), asset.Kind == EconomyAssetKind.Currency ? EconomyCompartment.Currency : EconomyCompartment.Inventory, -1,
             EconomyLegKind.Sink, EconomyReason.GuildActivityCost);
         var economy = new EconomyEnvelope(domain, session.Role.Account, session.Role.Id, "guild-campfire-fuel", $"{guild}:{req.AcceleantCfgId}:{state.FuelCount[session.Role.Id]}",
-            $"guild-campfire:fuel:{guild}:{session.Role.Id}:{domain}", time.GetUtcNow().ToUnixTimeMilliseconds(), new[] { effect });
+            $"guild-campfire:fuel:{guild}:{session.Role.Id}:{domain}", time.GetUtcNow().ToUnixTimeMilliseconds(), new[] { effect }, []);
         var paid = await character.ApplyAwardAsync(session, new AwardPlan(0, 0, []), 0, grants, null, null,
             1, null, null, null,
             tx =>

@@ -299,7 +299,7 @@ public sealed class GuildCaravanService : IGameTicker
     {
         var role = s.Role;
         var guild = role is not null && s.Guild?.GuildId > 0 ? _guilds.ForRole(role.Id) : null;
-        return guild is not null && guild.Id == s.Guild!.GuildId && guild.Status == GuildStatus.Approved
+        return guild is not null && guild.Id == s.Guild!.GuildId && guild.Status == (int)GuildStatus.Normal
             && guild.Members.ContainsKey(role!.Id) ? guild : null;
     }
 

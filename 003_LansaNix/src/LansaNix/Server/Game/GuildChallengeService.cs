@@ -47,7 +47,7 @@ public sealed partial class GuildChallengeService : IGameTicker {
     var keys = new List<ReservationKey> { ReservationKey.Entity("guild", id, "state"), ReservationKey.Entity("guild_challenge", id, "state") };
     // Role ids of zero or below are dropped, so a caller without a role adds no role key; the
     // caller's role is added even when it is no longer a member.
-    keys.AddRange((_guilds.Get(guild)?.Members.Keys ?? []).Append(role).Where(value => value > 0).Distinct().Select(value => ReservationKey.Role(value)));
+    keys.AddRange((_guilds.Get(guild)?.Members.Keys.AsEnumerable() ?? []).Append(role).Where(value => value > 0).Distinct().Select(value => ReservationKey.Role(value)));
     return keys.ToArray();
   }
   internal ReservationKey[] LoginKeys(long roleId) => _guilds.ForRole(roleId) is { } guildState ? Keys(guildState.Id, roleId) : [];
@@ -131,13 +131,13 @@ public sealed partial class GuildChallengeService : IGameTicker {
   }
   Economy.EconomyAsset Asset(int entry) {
     var item = _data.Row("ItemConfig", entry) ?? throw new InvalidOperationException($"Missing challenge reward item {entry}.");
-    return new Economy.EconomyAsset(GameData.Int(item, "_iType") == 1 ? Economy.EconomyAssetKind.CurrencySet : Economy.EconomyAssetKind.Item, entry);
+    return new Economy.EconomyAsset(GameData.Int(item, "_iType") == 1 ? Economy.EconomyAssetKind.Currency : Economy.EconomyAssetKind.Item, entry);
   }
   static Economy.EconomyOwner RoleOwner(long role) => new(Economy.EconomyOwnerKind.Role, role.ToString(CultureInfo.InvariantCulture));
   static Economy.EconomyCompartment Held(Economy.EconomyAsset asset) => asset.Kind == Economy.EconomyAssetKind.Currency ? Economy.EconomyCompartment.Currency : Economy.EconomyCompartment.Inventory;
   Economy.EconomyEnvelope Envelope(long actorRole, string kind, string source, IReadOnlyList<Economy.EconomyEffect> effects) {
     var actor = _roles.Get(actorRole) ?? throw new InvalidOperationException("Guild challenge actor is missing.");
-    return new Economy.EconomyEnvelope(Guid.NewGuid().ToString("N"), actor.Account, actorRole, kind, source, source, _clock.GetUtcNow().ToUnixTimeMilliseconds(), effects);
+    return new Economy.EconomyEnvelope(Guid.NewGuid().ToString("N"), actor.Account, actorRole, kind, source, source, _clock.GetUtcNow().ToUnixTimeMilliseconds(), effects, []);
   }
   List<Economy.EconomyEffect> ClearEffects(Clear clear) {
     var effects = new List<Economy.EconomyEffect>();
@@ -515,8 +515,8 @@ public sealed partial class GuildChallengeService : IGameTicker {
               tx.Add(new GuildChallengeClearPlan(persisted));
               tx.WithEconomy(Envelope(role, "guild-challenge-delivery", $"guild-challenge:deliver:{clear.Id}:{role}",
                 DeliveryEffects(role, goods, claimed))); },
-            giveItems: claimed ? [] : [.. goods.Select(g => (g.Entry, g.Count, g.Bind))],
-            onCommitted: () => { s.GuildChallenge = next; clear.Delivered = paid; clear.Personal = persisted.Personal; });
+            boundGoods: claimed ? [] : [.. goods.Select(g => (g.Entry, g.Count, g.Bind))],
+            committed: () => { s.GuildChallenge = next; clear.Delivered = paid; clear.Personal = persisted.Personal; });
           if (packets is null) throw new InvalidOperationException("Guild Challenge personal award refused");
         }
         await _character.ItemsChangedAsync(s);
@@ -528,7 +528,7 @@ public sealed partial class GuildChallengeService : IGameTicker {
     if (clear.AuctionPublished) return;
     var prefix = $"guild:challenge:{clear.Guild}:{clear.Challenge}:{clear.Stage}:{CompletionKey(clear)}:";
     var publication = await _auctions.PublishGuildChallengeAsync(CompletionKey(clear), clear.Guild, clear.Challenge, clear.Stage,
-      [.. clear.Personal.Keys], refresh: true, playBook: clear.PlayBook, openDay: clear.OpenDay);
+      [.. clear.Personal.Keys], committedParticipants: true, rewardPlayBook: clear.PlayBook, rewardOpenDay: clear.OpenDay);
     if (publication != 0) {
       _log.LogWarning("Guild Challenge auction {Clear} deferred: {Result}", clear.Id, publication);
       return;

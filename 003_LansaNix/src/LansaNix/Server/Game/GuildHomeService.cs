@@ -59,7 +59,7 @@ public sealed class GuildHomeService : IGameTicker
     /// map to no guild.
     /// </summary>
     public long? GuildOfRoom(long roomId) => _guildOfRoom.TryGetValue(roomId, out var g) && RoomOf(g)?.Id == roomId ? g : null;
-    public IReadOnlyList<(long guild, InstanceService.Room room)> Rooms => [.. _homes.Where(p => !p.Value.Closed).Select(p => (p.Key, p.Value))];
+    public IReadOnlyList<(long Guild, InstanceService.Room Room)> Rooms => [.. _homes.Where(p => !p.Value.Closed).Select(p => (p.Key, p.Value))];
     /// <summary>
     /// Membership is confirmed against the store, not just the session's cached guild id; both must
     /// agree and the role must be listed as a member.

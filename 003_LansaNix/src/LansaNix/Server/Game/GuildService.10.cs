@@ -31,7 +31,7 @@ public sealed partial class GuildService
         // member, and may not already hold some other tool slot, so one role holds at most one
         // tool; reassigning the target's own current slot passes.
         int result = g == null ? 6001
-            : !HasRight(g, s.Role.Id, GuildRight.AssignWartimeTool) ? ErrNoPermission
+            : !HasRight(g, s.Role.Id, MachineRight) ? ErrNoPermission
             : !ValidSlot(req.ToolType, req.BagIndex) ? 82
             : target != 0 && !g.Members.ContainsKey(target) ? 454
             : target != 0 && target != Holder(g, req.ToolType, req.BagIndex)
@@ -71,7 +71,7 @@ public sealed partial class GuildService
         GuildStore.State? g = Own(s);
         // A slot cannot be swapped with itself; both indices must be valid for the tool type.
         int result = g == null ? 6001
-            : !HasRight(g, s.Role.Id, GuildRight.AssignWartimeTool) ? ErrNoPermission
+            : !HasRight(g, s.Role.Id, MachineRight) ? ErrNoPermission
             : !ValidSlot(req.ToolType, req.SrcBagIndex) || !ValidSlot(req.ToolType, req.TargetBagIndex)
               || req.SrcBagIndex == req.TargetBagIndex ? 82 : 0;
         var rsp = new GuildWartimeToolExchangeOperRsp { Result = result, ToolType = req.ToolType,
@@ -276,15 +276,4 @@ public sealed partial class GuildService
         Func<GameSession, uint, Task> Info, Func<GameSession, uint, Task> GroupInfo);
 
     private sealed record Rally(long GuildId, long Caller, long Scene, MapPoint Point, long ExpiresMs);
-
-    private sealed partial record HelperInvitation
-    {
-        public HelperInvitation(long GuildId, long Recipient, long Inviter, long ExpiresMs)
-        {
-            this.GuildId = GuildId;
-            this.Recipient = Recipient;
-            this.Inviter = Inviter;
-            this.ExpiresMs = ExpiresMs;
-        }
-    }
 }

@@ -49,7 +49,7 @@ public sealed partial class GuildService {
         var pos = req.Pos!.Clone();
         var face = req.Face;
         var guild = state.Id;
-        _scheduler.ScheduleRuntime(TimeSpan.FromMilliseconds(buildMs),
+        _loop.ScheduleRuntime(TimeSpan.FromMilliseconds(buildMs),
             () => BuildCannonCoreAsync(guild, role, cannonRow, token, s, pos, face), nameof(BuildCannonCoreAsync));
     }
 
@@ -119,7 +119,7 @@ public sealed partial class GuildService {
                 state.LastRecruitMs = now;
                 await SaveGuildAsync(state, null, null);
             }
-            await _recruitBoard.PublishRecruitmentAsync(s, req.Content, state?.Id ?? 0L, state?.Status == 1, state?.Members.Count ?? 0);
+            await _chat.PublishRecruitmentAsync(s, req.Content, state?.Id ?? 0L, state?.Status == 1, state?.Members.Count ?? 0);
         }
         await s.SendGameAsync(Recruit, new Romsg.GuildRecruitResp {
             Result = result,

@@ -21,6 +21,21 @@ public sealed partial class GuildService
         System.Threading.Tasks.Task<bool> RaiseRepairZoneAsync(GameSession user, int item, long skill);
     }
 
+    /// <summary>What ImpeachAsync's callbacks share: the service, the starter, the guild and the fee.</summary>
+    private sealed class ioh
+    {
+        public GuildService bdwv = null!;
+        public GameSession s = null!;
+        public GuildStore.State? g;
+        public long[] cost = [];
+
+        // The paid path saves the started vote in the fee's transaction.
+        public void bdww(RoleItemPlanBuilder tx) => bdwv._store.EnlistSave(g!, tx, "Guild disappeared during impeach.");
+
+        // The call mail goes to every member but the starter, who has the start mail.
+        public bool bdwx(long member) => member != s.Role!.Id;
+    }
+
     private async System.Threading.Tasks.Task ImpeachAsync(GameSession s)
     {
         GuildService.ioh scope = new GuildService.ioh();
@@ -67,7 +82,7 @@ public sealed partial class GuildService
             {
                 System.Collections.Generic.List<InvItem> taken = await _character.ExchangeLockedAsync(
                     scope.s,
-                    new pc<(int, long)>(((int)scope.cost[0], scope.cost[1])),
+                    [((int)scope.cost[0], scope.cost[1])],
                     System.Array.Empty<(int, int)>(),
                     null, true, true,
                     new System.Action<RoleItemPlanBuilder>(scope.bdww),
@@ -119,7 +134,7 @@ public sealed partial class GuildService
         // The mail keys include the guild id and end time, so each vote gets its own start and
         // call mails.
         await GuildMailAsync(
-            new pc<long>(g.ImpeachOwner),
+            [g.ImpeachOwner],
             ImpeachMail(5),
             $"guild-impeach:{g.Id}:{g.ImpeachEndMs}:start",
             new object[] { hours, (long)g.ImpeachNeed });

@@ -288,7 +288,7 @@ public sealed partial class GuildService
         await SyncRole(session);
         if (guild != null)
         {
-            await SendFull(session, guild, live: false);
+            await SendFull(session, guild, joined: false);
             await PushDividendAsync(session, guild);
             if (guild.Status == 1 && IsFounder(guild, session.Role.Id))
             {

@@ -59,7 +59,7 @@ public sealed partial class GuildService
     {
         var g = _store.Get(guildId); if (g is null) return;
         var b = _roles.NewTransaction();
-        EnlistViews(g, b, coldSync: true); await _roles.CommitAsync(b, "guild/caravan-projections");
+        EnlistViews(g, b, deferUnavailable: true); await _roles.CommitAsync(b, "guild/caravan-projections");
         // Members whose attachment is cancelled or whose owner is quiescing are skipped, so they
         // are not sent a sync during shutdown or handoff.
         foreach (var m in g.Members.Values) if (Online(m.RoleId) is { } o && o.Attachment?.Cancelled != true && o.Owner?.State != LansaNix.Server.Game.Ownership.RoleOwnerState.Quiescing) { await SyncRole(o); await SendFull(o, g, false); }
@@ -139,7 +139,7 @@ public sealed partial class GuildService
         // Checks run in a fixed order and the first failure wins: login, function unlock, existing
         // membership, then the name, then the icon and announce text. Nothing is charged or saved
         // when OnlyCheck is set, so the client can validate without side effects.
-        int c = s.Role is null ? (int)ErrorCode.NeedLogin : !_functions.IsOpen(s, (long)FunctionUnlockControl.Type.Guild) ? (int)ErrorCode.FunctionNotOpen : Own(s) is not null ? (int)ErrorCode.AlreadyInGuild : CheckName(req.Name);
+        int c = s.Role is null ? (int)ErrorCode.NeedLogin : !_functions.IsOpen(s, (long)FunctionEnum.FunctionGuild) ? (int)ErrorCode.FunctionNotOpen : Own(s) is not null ? (int)ErrorCode.AlreadyInGuild : CheckName(req.Name);
         if (c == 0) c = CheckIcon(req.Icon);
         if (c == 0 && Sensitive(req.Announce)) c = (int)ErrorCode.ContentHasSensitiveWord;
         if (c == 0 && AllNumeric(req.Announce)) c = (int)ErrorCode.ContentIsAllNumber;
@@ -183,7 +183,7 @@ public sealed partial class GuildService
                     // The guild save, the view updates and the payment are enlisted in one commit.
                     // A null result means the exchange failed, so the guild is reported as not
                     // created because of missing money.
-                    funding = await _character.ExchangeLockedAsync(s, new(((int)cost[0], cost[1])), [], commit: plan =>
+                    funding = await _character.ExchangeLockedAsync(s, [((int)cost[0], cost[1])], [], persist: plan =>
                     {
                         _store.EnlistSave(g, plan, "Guild disappeared during save.");
                         EnlistViews(g, plan);
@@ -276,8 +276,8 @@ public sealed partial class GuildService
         : NewMember(_roles.Get(roleId)!, EliteRight);
         g.Members[member.RoleId] = member;
         g.Applications.Remove(member.RoleId);
-        if (approver is not null) Journal(g, GuildJournalEvent.JoinApproved, [approver.RoleId, member.RoleId], Str(approver.Name), Str(member.Name), Str(member.Name));
-        else Journal(g, GuildJournalEvent.Joined, [member.RoleId], Str(member.Name));
+        if (approver is not null) Journal(g, EvApproved, [approver.RoleId, member.RoleId], Str(approver.Name), Str(member.Name), Str(member.Name));
+        else Journal(g, EvJoined, [member.RoleId], Str(member.Name));
         var committed = await SaveGuildAsync(g);
         // The join is saved after the member and journal changes are applied in memory. If the
         // save does not commit, an exception is thrown so the caller does not continue as if the

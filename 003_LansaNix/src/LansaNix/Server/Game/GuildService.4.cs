@@ -10,6 +10,17 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class GuildService
 {
+    /// <summary>The result codes the build, helper and impeach replies name.</summary>
+    static class Err
+    {
+        public const int Succeed = 0, Argument = ErrorCodes.Parameter;
+        public const int GuildNotJoin = ErrorCodes.NotInGuild, GuildAlreadyJoin = ErrorCodes.AlreadyInGuild;
+        public const int GuildBuildNotEnoughMoney = ErrorCodes.GuildFundsShort, GuildBuildConstructing = ErrorCodes.GuildBuildBusy,
+            GuildBuildNotMeetLimit = ErrorCodes.GuildHallLow, GuildBuildMaxLevel = ErrorCodes.GuildBuildMax;
+        public const int GuildImpeachNotSelfCancel = ErrorCodes.ImpeachCancelState, GuildImpeachAlreadyResponse = ErrorCodes.ImpeachRepeat,
+            GuildImpeachGiveUpError = ErrorCodes.ImpeachNotInProgress;
+    }
+
     private Task LeagueInfoCoreAsync(GameSession s, uint msgId) =>
         League is { } h ? h.Info(s, msgId) : s.SendGameAsync(msgId, new GetGuildLeagueInfoRsp { Info = new GuildLeagueInfo() });
 
@@ -69,7 +80,7 @@ public sealed partial class GuildService
                         EconomyLegKind.Sink, EconomyReason.GuildResourceSpend, 0)], Array.Empty<byte>());
                 // The spend is saved before anything is sent, so members never see a resource or
                 // building change that was not persisted.
-                await SaveGuildAsync(g, envelope: envelope);
+                await SaveGuildAsync(g, economy: envelope);
                 await s.SendGameAsync(BuildUpgrade, new GuildBuildLevelUpResp { Result = Err.Succeed, BuildingID = type, EndLevelUpTime = g.BuildingEndTimes[type] });
                 // Two pushes: one for the lower contribution, one for the building's new end time.
                 await PushBase(g, new GuildBaseInfoChangeNtf { Tp = GuildBaseInfoChangeNtf.Types.ChangeType.ChangeResource, Resource = Resource(g) });
@@ -224,7 +235,7 @@ public sealed partial class GuildService
             guild.Members.Remove(member.RoleId);
             // The member is removed from memory first and then deleted from storage, so the save
             // sees the reduced roster.
-            await SaveGuildAsync(guild, deleteMembers: new[] { member.RoleId });
+            await SaveGuildAsync(guild, removed: new[] { member.RoleId });
             await s.SendGameAsync(HelperLeave, new GuildCreateHelperLeaveResp { Result = Err.Succeed, GuildId = guild.Id });
             foreach (var m in guild.Members.Values)
                 if (Online(m.RoleId) is { } d) await d.SendGameAsync(HelperChange, new GuildCreateHelperMemberChangeNtf { Status = GuildCreateHelperMemberChangeNtf.Types.ChangeType.Delete, Info = new GuildCreateHelperInfo { PlayerID = member.RoleId } });
@@ -288,7 +299,7 @@ public sealed partial class GuildService
     private long ImpeachHours => Math.Max(1, (Setting("ActiveImpeachTime", new long[] { 60 })[0] + 59) / 60);
 
     public Task PeachAsync(GameSession s, GuildPeachReq req) => RunGuildAsync(s, Array.Empty<long>(), Array.Empty<long>(), () =>
-        req.IsCancle ? CancelPeachCoreAsync(s) : StartPeachCoreAsync(s), false, false, !req.IsCancle);
+        req.IsCancle ? CancelPeachCoreAsync(s) : ImpeachAsync(s), false, false, !req.IsCancle);
 
     public Task PeachApplyAsync(GameSession s) => RunGuildAsync(s, Array.Empty<long>(), Array.Empty<long>(), () => PeachApplyCoreAsync(s), false, false, false);
 

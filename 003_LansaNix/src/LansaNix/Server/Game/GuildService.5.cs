@@ -51,7 +51,7 @@ public sealed partial class GuildService {
         }
     }
     internal async Task<int> FillLeagueElitesAsync(long guildId,Func<GuildStore.Member,bool> eligible) {
-        int added=0; await RunGuildAsync(null,new PreparedMutation.LockedGuild<long>(guildId),[],async()=>{
+        int added=0; await RunGuildAsync(null,[guildId],[],async()=>{
             // Candidates run by official rank, then higher level, then role id, which keeps the
             // fill deterministic.
             var g=_store.Get(guildId); if(g==null)return; var live=LeagueElites(g); int cap=LeagueEliteMax; var candidates=g.Members.Values.Where(m=>!live.ContainsValue(m.RoleId)&&ElitePositionOk(m.Official)&&eligible(m)).OrderBy(m=>m.Official).ThenByDescending(m=>m.Level).ThenBy(m=>m.RoleId).Select(m=>m.RoleId).ToList();
@@ -85,7 +85,7 @@ public sealed partial class GuildService {
     long MarketNowMs() => _clock.GetUtcNow().ToUnixTimeMilliseconds();
     internal Func<Task>? AfterMarketNoticeSendForTest { get; set; }
     EscrowEconomyIntent MarketEconomy(GameSession session,string command,object? evidence)
-        => new($"guild-market/{command}",session?.Account??"",session?.Role?.Id??0L,null,
+        => new EscrowEconomyIntent($"guild-market/{command}",session?.Account??"",session?.Role?.Id??0L,null,
             MarketNowMs(),EconomyReason.GuildResourceTransfer).Evidence(evidence);
     static void MarketDiscard(EscrowEconomyIntent economy,long amount)
     {
@@ -151,8 +151,8 @@ public sealed partial class GuildService {
             : claimableView.Select(x=>x.GuildId))
             .Distinct().Select(x=>ReservationKey.Entity("guild",x.ToString(),"state"))
             .Append(ReservationKey.Entity("guild_market","1","state"))
-            .Concat(roleId is {} actor?[ReservationKey.Role(actor,"WholeRole")]:[])
-            .Concat(s.Account is {} account?[ReservationKey.Account(account)]:[]).ToArray();
+            .Concat(roleId is {} actor?[ReservationKey.Role(actor,"WholeRole")]:Array.Empty<ReservationKey>())
+            .Concat(s.Account is {} account?[ReservationKey.Account(account)]:Array.Empty<ReservationKey>()).ToArray();
         var entered=owners.TryEnter("guild/market",keys);
         // When any key is held elsewhere, wait for a reservation change and recompute the whole
         // key set, since the participants may differ by then. The first queued timestamp is kept
@@ -192,7 +192,7 @@ public sealed partial class GuildService {
         if(!restage)break; }
         // The reply goes out once, after the loop, and only while the requester is still attached.
         if(reply!=null&&MarketStillCurrent()) await reply();
-        bool MarketStillCurrent()=>owner!=null&&attachment!=null&&s.Owner==owner&&s.Attachment==attachment&&owners.Current(owner,attachment);
+        bool MarketStillCurrent()=>owner!=null&&attachment!=null&&s.Owner==owner&&s.Attachment==attachment&&owners.IsCurrentAttachedTimer(s,owner,attachment);
     }
     async Task SendMarketNoticeAsync(Func<Task> notice)
     {

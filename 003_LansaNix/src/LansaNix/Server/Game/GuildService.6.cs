@@ -19,10 +19,10 @@ public sealed partial class GuildService
     {
         // Only listing, posting, buying and updating are gated by the stricter check. The other
         // requests pass false.
-        var gate = MarketGate(s, guild, id is MarketList or MarketListOn or MarketBuy or MarketUpdate);
+        var gate = MarketGate(s, guild, id is MarketBooth or MarketList or MarketBuy or MarketUpdate);
         switch (id)
         {
-            case MarketList:
+            case MarketBooth:
                 var alist = guild == null
                     ? Array.Empty<GuildStore.MarketStall>()
                     : [.. market.Stalls.Where(x => x.GuildId == guild.Id)];
@@ -34,12 +34,12 @@ public sealed partial class GuildService
                 rsp.Booths.AddRange(alist.Select(x =>
                     new BlackMarketBoothInfo { StallUniqueId = x.Id, UnitPrice = x.UnitPrice, TotalCount = x.TotalCount, RemainCount = x.RemainCount, DisplayAvailableTimeMs = x.AvailableMs, ExpireTimeMs = x.ExpiresMs }));
                 rsp.PriceHistory.AddRange(market.PriceHistory.Select(x => new BlackMarketPriceHistoryInfo { AvgPrice = x.Average, DateHour = x.DateHour }));
-                return () => s.SendGameAsync(MarketList, rsp);
+                return () => s.SendGameAsync(MarketBooth, rsp);
 
-            case MarketItemList:
+            case MarketItems:
                 // Other guilds' stalls are grouped by price, lowest first. Every group is counted
                 // here regardless of its delay or expiry, but buying applies both.
-                var groups = market.Stalls.Where(x => x.GuildId != s.Role.GuildId).GroupBy(x => x.UnitPrice).OrderBy(x => x.Key).ToArray();
+                var groups = market.Stalls.Where(x => x.GuildId != guild?.Id).GroupBy(x => x.UnitPrice).OrderBy(x => x.Key).ToArray();
                 var rsp2 = new GetBlackMarketItemsRsp
                 {
                     Result = gate != 0 ? gate : groups.Length == 0 ? 464 : 0,
@@ -47,9 +47,9 @@ public sealed partial class GuildService
                 };
                 rsp2.Items.AddRange(groups.Select(x => new BlackMarketBigStack { UnitPrice = x.Key, TotalRemainCount = x.Sum(y => y.RemainCount) }));
                 rsp2.PriceHistory.AddRange(market.PriceHistory.Select(x => new BlackMarketPriceHistoryInfo { AvgPrice = x.Average, DateHour = x.DateHour }));
-                return () => s.SendGameAsync(MarketItemList, rsp2);
+                return () => s.SendGameAsync(MarketItems, rsp2);
 
-            case MarketListOn:
+            case MarketList:
                 var req = ListOnBlackMarketReq.Parser.ParseFrom(body.Span);
                 var code = gate != 0 ? gate : CheckMarketPrice(req.UnitPrice, market);
                 var step = MarketParam("BlackMarketSellStep", 10);
@@ -93,9 +93,9 @@ public sealed partial class GuildService
                     }
                 }
                 var response = new ListOnBlackMarketRsp { Result = code };
-                return () => s.SendGameAsync(MarketListOn, response);
+                return () => s.SendGameAsync(MarketList, response);
 
-            case MarketListOff:
+            case MarketUnlist:
                 var req2 = UnlistFromBlackMarketReq.Parser.ParseFrom(body.Span);
                 var stall = market.Stalls.FirstOrDefault(x => x.Id == req2.StallUniqueId && x.GuildId == guild!.Id);
                 code = gate != 0 ? gate : stall == null ? 82 : 0;
@@ -122,7 +122,7 @@ public sealed partial class GuildService
                     }
                 }
                 var response2 = new UnlistFromBlackMarketRsp { Result = code };
-                return () => s.SendGameAsync(MarketListOff, response2);
+                return () => s.SendGameAsync(MarketUnlist, response2);
 
             case MarketBuy:
                 var req3 = BuyBlackMarketItemReq.Parser.ParseFrom(body.Span);

@@ -84,7 +84,7 @@ public sealed partial class GuildService
         // Active, unengaged guilds carrying a high-rank (Official = 1) member.
         if (g is null) res.Result = 462;
         else res.Data.AddRange(_store.List()
-            .Where(o => o.Id != g.Id && o.Status == (int)Romsg.GuildStatus.Active && o.PendingMergeGuildId == 0
+            .Where(o => o.Id != g.Id && o.Status == (int)Romsg.GuildStatus.Normal && o.PendingMergeGuildId == 0
                 && o.Members.Values.Any(m => m.Official == 1))
             .OrderByDescending(o => o.Members.Count).ThenBy(o => o.Id).Take(EliteRight)
             .Select(o => Snapshot(o, 0)));
@@ -186,7 +186,7 @@ public sealed partial class GuildService
         var target = req.Guildid == 0 || req.Guildid == g?.Id ? null : _store.Get(req.Guildid);
         var limit = Setting("GuildMergeNoticeLimitNew", [0, 50]);
         int code = g is null ? 462 : !HasRight(g, s.Role.Id, MergeRight) ? ErrNoPermission
-            : target is null || target.Status != (int)Romsg.GuildStatus.Active ? 464
+            : target is null || target.Status != (int)Romsg.GuildStatus.Normal ? 464
             : !req.IsAgree ? (target.MergeInvites.Any(i => i.From == g.Id) ? 0 : 10057)
             : (req.Announce ?? "").Length > limit[^1] || Sensitive(req.Announce ?? "") ? 10056
             : g.PendingMergeGuildId != 0 || target.PendingMergeGuildId != 0 ? 10061

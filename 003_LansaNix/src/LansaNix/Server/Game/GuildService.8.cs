@@ -165,7 +165,7 @@ public sealed partial class GuildService
                 // role owners to finish detaching before taking their keys.
                 var detaching = keys.Where(key =>
                         key.Kind == ReservationKind.RolePart)
-                    .Select(key => owners.Get(key.Value))
+                    .Select(key => owners.Get(long.Parse(key.Id, System.Globalization.CultureInfo.InvariantCulture)))
                     .Where(owner => owner?.State ==
                                     RoleOwnerState.Quiescing)
                     .Select(owner => owner!.Detaching)
@@ -325,7 +325,7 @@ public sealed partial class GuildService
         RunGuildAsync(s, [], [], () => BuildUpgradeCoreAsync(s, req), true);
 
     public SystemThreadingTasksTasks RecruitAsync(GameSession s, GuildRecruitReq req) =>
-        RunGuildAsync(s, [], [], () => RecruitCoreAsync(s, req));
+        RunGuildAsync(s, [], [], () => HandleRecruitAsync(s, req));
 
     public SystemThreadingTasksTasks CancelCreateAsync(GameSession s) =>
         RunGuildAsync(s, [], [], () => CancelCreateCoreAsync(s), disband: true);

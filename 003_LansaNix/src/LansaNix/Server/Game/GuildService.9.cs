@@ -63,7 +63,7 @@ public sealed partial class GuildService
         // recorded as one economy event.
         if (refund != null) effects.Add(refund);
         return new EconomyEnvelope(Guid.NewGuid().ToString("N"), actor.Account, actor.Id, "guild-disband",
-            "guild:" + guild.Id, "guild-disband:" + guild.Id, NowMs(), effects);
+            "guild:" + guild.Id, "guild-disband:" + guild.Id, NowMs(), effects, []);
     }
 
     // ItemConfig 中 _iType 为 1 的条目按商会资源扣除，其余按背包道具扣除。
@@ -81,7 +81,7 @@ public sealed partial class GuildService
         // deduplicated across retries.
         string idempotency = Guid.NewGuid().ToString("N");
         return new EconomyEnvelope(idempotency, actor.Account, actor.Role.Id, kind, kind, kind + ":" + idempotency,
-            NowMs(), [effect]);
+            NowMs(), [effect], []);
     }
 
     // 副本或地图配置中 _kGuildWhitelist 的白名单：缺失或非 1 的配置一律拒绝。
@@ -119,7 +119,7 @@ public sealed partial class GuildService
         EconomyEnvelope? request = code == 0
             ? new EconomyEnvelope(Guid.NewGuid().ToString("N"), s.Account, s.Role.Id, "guild-rally", guild!.Id.ToString(System.Globalization.CultureInfo.InvariantCulture), $"guild-rally:{guild.Id}:{now}", now,
                 [new EconomyEffect(new EconomyAsset(EconomyAssetKind.GuildResource, 1, ""), new EconomyOwner(EconomyOwnerKind.Guild, guild.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)),
-                    EconomyCompartment.GuildTreasury, -cost, EconomyLegKind.Sink, EconomyReason.GuildResourceSpend)])
+                    EconomyCompartment.GuildTreasury, -cost, EconomyLegKind.Sink, EconomyReason.GuildResourceSpend)], [])
             : null;
         if (request is not null)
         {

@@ -103,7 +103,7 @@ public sealed partial class GuildService
         {
             done = await _character.CommitSharedItemActionAsync(use, "item-action/guild-badge",
                 tx => _store.EnlistSave(
-                    g, tx, "guild disappeared during badge unlock"));
+                    g, tx, "guild disappeared during badge unlock"), committed: null);
         }
         catch (RowMissingException e) when (e.Is("guild", g.Id))
         {

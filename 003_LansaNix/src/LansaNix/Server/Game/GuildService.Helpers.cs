@@ -390,7 +390,7 @@ public sealed partial class GuildService
     }
 
     public Task BuildCannonAsync(GameSession s, GuildAttackCityBuildReq req)
-        => RunGuildAsync(s, [], [], () => BuildCannonCoreAsync(s, req));
+        => RunGuildAsync(s, [], [], () => HandleBuildCannonAsync(s, req));
 
     private static IEnumerable<(WartimeToolType Type, int Slot)> SlotsOf(State g, long role)
         => g.WartimeSlots.SelectMany(p => p.Value.Where(slot => slot.Value == role

@@ -32,7 +32,7 @@ public sealed partial class GuildService
     public const uint BuildUpgrade = 32242;
     public const uint MarketBooth = 83900, MarketItems = 83903, MarketList = 83901, MarketUnlist = 83902;
     public const uint MemberIds = 32269, SceneGuildId = 32322, SyncOnce = 32323;
-    public const uint MarketBuy = 83904, MarketSellRecords = 83905, MarketBuyRecords = 83906, MarketUpdate = 83908;
+    public const uint MarketBuy = 83904, MarketSellRecords = 83905, MarketBuyRecords = 83906, MarketRecordNotice = 83907, MarketUpdate = 83908;
     public const uint CancelCreate = 32215, HelperOpe = 32220, HelperLeave = 32221, HelperChange = 32222;
     public const uint Recruit = 32257;
     public const uint Peach = 32235, PeachApply = 32236;
@@ -72,23 +72,6 @@ public sealed partial class GuildService
     const string BuildMechaScript = "GVG_S0_BuildMecha";
     const string RepairAreaScript = "GVG_S0_RepairArea";
 
-    GameData gameData;
-    GuildStore store;
-    RoleStore roles;
-    SessionRegistry registry;
-    CharacterService characters;
-    FunctionService functions;
-    ChatService chat;
-    Microsoft.Extensions.Options.IOptions<ServerOptions> options;
-    TimeProvider clock;
-    OwnerRegistry owner;
-    AwardService awards;
-    GameLoop loop;
-    SceneService scenes;
-    TeamService teams;
-    MailService mail;
-    Microsoft.Extensions.Logging.ILogger<GuildService> log;
-
     readonly System.Collections.Generic.Dictionary<long, Invitation> _invites = new();
     long _nextToken;
     long? _lastReconcileMs;
@@ -108,22 +91,22 @@ public sealed partial class GuildService
         OwnerRegistry owner, AwardService awards, TimeProvider clock, GameLoop loop, SceneService scenes, ChatService chat,
         TeamService teams, MailService mail, Microsoft.Extensions.Logging.ILogger<GuildService> log)
     {
-        gameData = data;
-        this.store = store;
-        this.roles = roles;
-        this.registry = registry;
-        this.characters = characters;
-        this.functions = functions;
-        this.chat = chat;
-        this.options = options;
-        this.clock = clock;
-        this.owner = owner;
-        this.awards = awards;
-        this.loop = loop;
-        this.scenes = scenes;
-        this.teams = teams;
-        this.mail = mail;
-        this.log = log;
+        _data = data;
+        _store = store;
+        _roles = roles;
+        _sessions = registry;
+        _character = characters;
+        _functions = functions;
+        _chat = chat;
+        _options = options;
+        _clock = clock;
+        _owners = owner;
+        _awards = awards;
+        _loop = loop;
+        _scene = scenes;
+        _teams = teams;
+        _mail = mail;
+        _log = log;
     }
 
     // WeekStart is last Monday 05:00 local; week numbers step by 604800.
@@ -131,7 +114,7 @@ public sealed partial class GuildService
     {
         get
         {
-            var local = clock.GetLocalNow();
+            var local = _clock.GetLocalNow();
             // Worked example: Sunday 03:00 local shifts to Saturday 22:00, so the date is
             // Saturday. Then mondayBased = (6+6)%7 = 5, and stepping back 5 days lands on Monday
             // 05:00. At 05:00 or later on a Monday, the same day counts.
@@ -187,23 +170,23 @@ public sealed partial class GuildService
     {
         if (_depositHooked) return;
         _depositHooked = true;
-        characters.StateChanged.Add(s =>
+        _character.StateChanged.Add(s =>
         {
             // _depositQueued.Add returning false stops a second run being scheduled for a session
             // that already has one pending. The currency and membership checks here only decide
             // whether to schedule. DepositCoreAsync re-reads everything when it runs.
             if (s.Role is null || s.Progress is not { } p || !GuildCurrencies.Any(c => p.Currency.GetValueOrDefault(c) > 0)
-                || store.ForRole(s.Role.Id) is null || !_depositQueued.Add(s)) return;
+                || _store.ForRole(s.Role.Id) is null || !_depositQueued.Add(s)) return;
             // The entry is removed before the deposit starts, so a state change during the run can
             // queue a new pass. Role and cancellation are checked again because the run happens
             // later than the hook fired.
-            loop.TrackRuntimeDetached("guild/deposit", async () => { _depositQueued.Remove(s); if (s.Role is not null && s.Attachment?.Cancelled != true) await DepositAsync(s); });
+            _loop.TrackRuntimeDetached("guild/deposit", async () => { _depositQueued.Remove(s); if (s.Role is not null && s.Attachment?.Cancelled != true) await DepositAsync(s); });
         });
     }
 
     // The role's currency leaves and the guild resources grow in one journaled award pass;
     // a failed pass reverts the guild totals so the currency is retried on a later transition.
-    public Task DepositAsync(GameSession s) => RunGuildAsync(s, Array.Empty<long>(), Array.Empty<long>(), () => DepositCoreAsync(s), persist: false, addActivity: false, real: true);
+    public Task DepositAsync(GameSession s) => RunGuildAsync(s, Array.Empty<long>(), Array.Empty<long>(), () => DepositCoreAsync(s), characterGate: true);
 
     async Task DepositCoreAsync(GameSession s)
     {
@@ -225,7 +208,7 @@ public sealed partial class GuildService
         }
         var roleOwner = new EconomyOwner(EconomyOwnerKind.Role, r.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
         var guildOwner = new EconomyOwner(EconomyOwnerKind.Guild, g.Id.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        var effects = amounts.Select(a => new EconomyEffect(new(EconomyAssetKind.Currency, a.c, ""), roleOwner, EconomyCompartment.RoleInventory, a.amount, EconomyLegKind.Source, EconomyReason.GuildDeposit)).ToList();
+        var effects = amounts.Select(a => new EconomyEffect(new(EconomyAssetKind.Currency, a.c, ""), roleOwner, EconomyCompartment.Currency, a.amount, EconomyLegKind.Source, EconomyReason.GuildDeposit)).ToList();
         // Guild resource ids are fixed per currency: 1 is funds, 2 is contribution, 4 is prestige.
         // A zero grant adds no leg.
         foreach (var (resource, grant) in new[] { (1L, funds), (2L, contribution), (4L, prestige) })
@@ -233,19 +216,19 @@ public sealed partial class GuildService
         // A fresh key per deposit makes every envelope's source id distinct, even for identical
         // amounts.
         var key = Guid.NewGuid().ToString("N");
-        var envelope = new EconomyEnvelope(key, s.Account, r.Id, "guild-deposit", string.Join(",", amounts.Select(a => $"{a.c}:{a.amount}")), $"guild-deposit:{g.Id}:{r.Id}:{key}", NowMs(), effects);
+        var envelope = new EconomyEnvelope(key, s.Account, r.Id, "guild-deposit", string.Join(",", amounts.Select(a => $"{a.c}:{a.amount}")), $"guild-deposit:{g.Id}:{r.Id}:{key}", NowMs(), effects, []);
         bool balanced = false;
         try
         {
             // Each amount is narrowed to int under checked. A balance above int.MaxValue throws
             // inside the try, so the finally still restores the guild.
-            balanced = await characters.ApplyAwardAsync(s, new AwardPlan(0, 0, Array.Empty<AwardGrant>()), 0, amounts.Select(a => (a.c,
-                checked((int)a.amount))).ToList(), null, null, ItemOrigin.Reward, null, null, null, tx =>
+            balanced = await _character.ApplyAwardAsync(s, new AwardPlan(0, 0, Array.Empty<AwardGrant>()), 0, amounts.Select(a => (a.c,
+                checked((int)a.amount))).ToList(), null, null, 1, null, null, null, tx =>
             {
                 // The guild state is serialized after the additions above, so the journal holds
                 // the post-deposit totals.
-                tx.GuildState(g.Id, GuildSnapshot.Serialize(g));
-                tx.EconomyEnvelope(envelope);
+                _store.EnlistSave(g, tx, "Guild disappeared during deposit.");
+                tx.WithEconomy(envelope);
             }, true, null, null, null, true, null);
         }
         finally
@@ -271,7 +254,7 @@ public sealed partial class GuildService
     // The personal chest claim against RoleGuildInfo.ActiveRewardReceived.
     public Task ReceiveWeekRewardAsync(GameSession s, ReceiveGuildWeekActiveRewardReq req) =>
         RunGuildAsync(s, Array.Empty<long>(), Array.Empty<long>(),
-            () => ReceiveWeekRewardCoreAsync(s, req), persist: false, addActivity: false, real: true);
+            () => ReceiveWeekRewardCoreAsync(s, req), characterGate: true);
 
     /// <summary>
     /// Entries stamped before the current WeekStart are dropped, so every claim resets weekly. A
@@ -286,7 +269,7 @@ public sealed partial class GuildService
         var g = Own(s);
         // A missing row yields a default JsonElement whose ValueKind is Undefined. The ValueKind
         // test below catches that case.
-        var reward = gameData.Table("GenericStageRewardsConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iID") == req.RewardId && GameData.Int(r, "_iType") == ChestType);
+        var reward = _data.Table("GenericStageRewardsConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iID") == req.RewardId && GameData.Int(r, "_iType") == ChestType);
         if (g is null || s.Guild is null) code = 462;
         else if (reward.ValueKind != JsonValueKind.Object) code = ErrActivityRewardId;
         else if (CurActivity(g) < GameData.Int(reward, "_iScore")) code = ErrActivityShort;
@@ -304,7 +287,7 @@ public sealed partial class GuildService
     {
         AwardPlan[] plans;
         // Resolution runs before any state is touched, so a bad group leaves nothing to undo.
-        try { plans = awardGroups.Select(group => awards.Resolve(s, group)).ToArray(); } catch (AwardResolutionException) { return 2061; }
+        try { plans = awardGroups.Select(group => _awards.Resolve(s, group)).ToArray(); } catch (AwardResolutionException) { return 2061; }
         // The clone is the copy that gets written. s.Guild changes only through the success
         // callback below.
         var next = s.Guild!.Clone();
@@ -318,15 +301,15 @@ public sealed partial class GuildService
         next.ActiveRewardReceived[markerKey] = markerKey == 0 ? WeekStart : NowSec();
         var bytes = next.ToByteArray();
         long role = s.Role!.Id;
-        return await characters.ApplyAwardAsync(s, new AwardPlan(0, 0, plans.SelectMany(p => p.Grants)),
-            0, (List<(int, int)>?)null, null, null, ItemOrigin.Reward, null, null, null, tx => tx.RoleBlob(role, "guild_info", bytes),
+        return await _character.ApplyAwardAsync(s, new AwardPlan(0, 0, plans.SelectMany(p => p.Grants)),
+            0, (List<(int, int)>?)null, null, null, 1, null, null, null, tx => tx.RoleBlob(role, "guild_info", bytes),
             true, () => s.Guild = next, null, new CharacterService.OwnedAwardSource("cd13e/guild-award", source,
                 new { Kind = 1, Marker = markerKey, Awards = plans.Select(p => p.AwardId).ToArray() }), false, null)
             ? 0 : 24;
     }
 
     // The dividend rows whose _kActive bands the totals reach, highest band first.
-    JsonElement? Salary(int type, long value) => gameData.Table("GuildSalaryConfig").Values
+    JsonElement? Salary(int type, long value) => _data.Table("GuildSalaryConfig").Values
         .Where(r => GameData.Int(r, "_iType") == type && r.TryGetProperty("_kActive", out var band) && band.GetArrayLength() >= 1 && value >= GameData.Number(band[0]).GetValueOrDefault())
         .OrderByDescending(r => GameData.Number(r.GetProperty("_kActive")[0]).GetValueOrDefault()).Select(r => (JsonElement?)r).FirstOrDefault();
 
@@ -348,7 +331,7 @@ public sealed partial class GuildService
             // replace one that is equal or lower.
             if (guildSalary is not { } salary || GameData.Int(salary, "_iServerRate") > protectedLevel)
             {
-                var fallback = gameData.Table("GuildSalaryConfig").Values
+                var fallback = _data.Table("GuildSalaryConfig").Values
                     .Where(x => GameData.Int(x, "_iType") == 1 && GameData.Int(x, "_iServerRate") == protectedLevel)
                     .Select(x => (JsonElement?)x).FirstOrDefault();
                 // If no row has the protected rate, the original result, possibly null, stands.
@@ -365,7 +348,7 @@ public sealed partial class GuildService
     }
 
     // The summed grant amount the client previews in the bonus list.
-    long Amount(GameSession s, long[] groups) => groups.Sum(group => awards.Resolve(s, group).Grants.Sum(x => x.Amount));
+    long Amount(GameSession s, long[] groups) => groups.Sum(group => _awards.Resolve(s, group).Grants.Sum(x => (long)x.Count));
 
     Task PushDividendAsync(GameSession s, GuildStore.State g)
     {

@@ -975,7 +975,7 @@ public sealed class GuildVoiceService(
     private bool ValidIndex(int index) => index >= 0 && index < ChannelCount();
 
     private static bool IsLeader(GuildStore.State guild, long role) =>
-        guild.Members.TryGetValue(role, out var member) && member.Official == (int)GuildOfficial.Leader;
+        guild.Members.TryGetValue(role, out var member) && member.Official == 1;
 
     private bool IsManager(GuildStore.State guild, long role) => guilds.HasRight(guild, role, VoiceRight);
 

@@ -75,14 +75,14 @@ public sealed class MailService(AccountStore accounts, RoleStore roles, SessionR
     private Task CommitMailboxAsync(long role, Mailbox box, RoleItemPlanBuilder transaction, string label)
     {
         transaction.RoleBlob(role, "mailbox", JsonSerializer.SerializeToUtf8Bytes(box));
-        transaction.WithEscrowEconomy(new Economy.EscrowEconomyIntent(label, "", 0) { Reason = Economy.EconomyReason.MailClaim }.Evidence(new { role, label }));
+        transaction.WithEscrowEconomy(new Economy.EscrowEconomyIntent(label, "", 0, transferReason: Economy.EconomyReason.MailClaim).Evidence(new { role, label }));
         return roles.CommitAsync(transaction, label);
     }
 
     private Economy.EconomyAsset MailAsset(int entry)
     {
         var row = data.Row("ItemConfig", entry) ?? throw new InvalidOperationException($"Mail asset {entry} is not configured.");
-        return new(Data.GameData.Int(row, "_iType") == 1 ? Economy.EconomyAssetKind.Equipment : Economy.EconomyAssetKind.Item, entry);
+        return new(Data.GameData.Int(row, "_iType") == 1 ? Economy.EconomyAssetKind.Currency : Economy.EconomyAssetKind.Item, entry);
     }
 
     private void AuthorizeMailExpiry(long role, RoleItemPlanBuilder transaction, IEnumerable<Letter> expired)
@@ -507,8 +507,8 @@ public sealed class MailService(AccountStore accounts, RoleStore roles, SessionR
             await roles.CommitAsync(transaction, "mail/deliver");
             return id;
         }
-        var delivery = new Economy.EscrowEconomyIntent("mail/deliver", "", 0, deliverySource, MailTargetRole: 0,
-            Reason: Economy.EconomyReason.MailDelivery);
+        var delivery = new Economy.EscrowEconomyIntent("mail/deliver", "", 0, deliverySource,
+            transferReason: Economy.EconomyReason.MailDelivery);
         var deliveryReason = letter.TemplateId == 0
             ? Economy.EconomyReason.HelperMail : Economy.EconomyReason.AdminMail;
         // Entries 100 and 101 are base and job EXP, not assets. They are recorded only as evidence
@@ -644,7 +644,7 @@ public sealed class MailService(AccountStore accounts, RoleStore roles, SessionR
                         purge.Guard(new RoleBlobGuardPlan(role, "mailbox", before));
                         var purged = JsonSerializer.SerializeToUtf8Bytes(box);
                         purge.RoleBlob(role, "mailbox", purged);
-                        purge.WithEscrowEconomy(new Economy.EscrowEconomyIntent("mail/claim-purge", session.Account ?? "", role) { Reason = Economy.EconomyReason.MailClaim }.Evidence(new { role, ids = expiredIds.Order().ToArray() }));
+                        purge.WithEscrowEconomy(new Economy.EscrowEconomyIntent("mail/claim-purge", session.Account ?? "", role, transferReason: Economy.EconomyReason.MailClaim).Evidence(new { role, ids = expiredIds.Order().ToArray() }));
                         await roles.CommitAsync(purge, "mail/claim-purge");
                         // After a purge commits, the snapshot is rebuilt from the committed
                         // vector, so the claim guards that follow expect the purged state and not
@@ -691,7 +691,7 @@ public sealed class MailService(AccountStore accounts, RoleStore roles, SessionR
                                 plan.RoleBlob(role, "mailbox", claimed);
                                 // The per-letter source key makes a repeated claim of the same
                                 // mail id map to the same economy record.
-                                var delivery = new Economy.EscrowEconomyIntent("mail/claim", session.Account ?? "", role, $"mail/claim/{role}/{id}") { Reason = Economy.EconomyReason.MailClaim }
+                                var delivery = new Economy.EscrowEconomyIntent("mail/claim", session.Account ?? "", role, $"mail/claim/{role}/{id}", transferReason: Economy.EconomyReason.MailClaim)
                                     .Evidence(new { role, id, attachments = mail.Attachments, items = mail.Items.Select(static i => new { i.Entry, i.Stack, i.Guid }).ToArray(), currency = mail.Currency, baseExp, jobExp });
                                 for (var index = 0; index < mail.Attachments.Count; index++)
                                 {

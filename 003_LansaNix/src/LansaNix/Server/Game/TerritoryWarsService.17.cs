@@ -188,6 +188,4 @@ public sealed partial class TerritoryWarsService : IGameTicker
     /// Scores map a long to that side's score for one battle round.
     /// </summary>
     internal sealed record PanelBattle(int Zone, int Round, long Start, long End, IReadOnlyDictionary<long, long> Scores, int Players);
-
-    internal sealed partial record PanelSiegeCity(int City, int Zone, long Attack, long Defense, int Stage, bool Settled, long Winner);
 }

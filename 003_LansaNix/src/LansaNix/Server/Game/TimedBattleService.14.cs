@@ -47,7 +47,7 @@ public sealed partial class TimedBattleService : IGameTicker
         public required long Deadline;
     }
 
-    private sealed partial record Participant(Role Role, string Name, int Career, RoleOwner Owner, AttachmentLease Lease, long? Epoch)
+    private sealed partial record Participant
     {
         /// <summary>
         /// Forwards to the role, so the participant id and the role id cannot drift apart.

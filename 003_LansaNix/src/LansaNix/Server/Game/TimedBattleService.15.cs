@@ -11,7 +11,7 @@ public sealed partial class TimedBattleService : IGameTicker
     /// <summary>One participant as they stood the instant the round was cut. Picking snapshots
     /// this - once it comes off the active list nothing re-reads the roster, and the member's own
     /// re-lease can be refused, so Settle must spend what was paid, not look it up afresh.</summary>
-    private sealed record Participant(Role Role, string Name, int Career, RoleOwner Owner, AttachmentLease? Lease, long? Epoch);
+    private sealed partial record Participant(Role Role, string Name, int Career, RoleOwner Owner, AttachmentLease? Lease, long? Epoch);
 
     /// <summary>
     /// One score change: what was just added for a player, the score it was added to, and the
