@@ -410,7 +410,7 @@ public static partial class ServerHost
             // 503 both during startup and during shutdown.
             if (HttpMethods.IsPost(context.Request.Method) &&
                 app.Services.GetRequiredService<GameLoop>().Phase !=
-                GameLoopPhase.Running)
+                GameLoopPhase.Accepting)
             {
                 context.Response.StatusCode = StatusCodes.Status503ServiceUnavailable;
                 // Returning without calling next ends the request here; no later middleware or

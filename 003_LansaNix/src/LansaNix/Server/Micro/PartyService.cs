@@ -170,7 +170,7 @@ public sealed class PartyService(
                     ["UID"] = m.Role.ToString(),
                     ["GameMemberData"] = new ChatGroupMemberData
                     {
-                        Title = m.Role == group.Owner ? ChatGroupTitle.Owner : ChatGroupTitle.Common,
+                        Title = m.Role == group.Owner ? ChatGroupTitle.Master : ChatGroupTitle.Member,
                         DoNotDisturb = m.Dnd,
                     }.ToByteArray(),
                 }).ToArray(),

@@ -306,7 +306,7 @@ public sealed class RankService(
             // Members are mapped even for guilds that are not Normal, so GuildOf covers every
             // stored guild. Only Normal guilds get board entries, though.
             foreach (long id in g.Members.Keys) guildOf[id] = g.Id;
-            if (g.Status != GuildStore.Status.Normal) continue;
+            if (g.Status != (int)GuildStatus.Normal) continue;
             if (g.Reputation > 0) add(GuildPrestige, new Candidate(g.Id, g.Reputation, 0, 0, 0, () => new LeaderBoardUserDada { GveData = Gve(g) }.ToByteArray()));
             long activity = guilds.WeekActivityOf(g);
             if (activity > 0) add(GuildActivity, new Candidate(g.Id, activity, 0, 0, 0, () => new LeaderBoardUserDada { GveData = Gve(g) }.ToByteArray()));

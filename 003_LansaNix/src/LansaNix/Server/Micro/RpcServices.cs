@@ -1,3 +1,4 @@
+using Google.Protobuf;
 using System.Security.Cryptography;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
