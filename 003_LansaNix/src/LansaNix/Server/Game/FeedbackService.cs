@@ -130,7 +130,7 @@ public sealed partial class FeedbackService
         // A report in cooldown is refused before anything is stored, and the timestamp is taken
         // before the write, so a report whose write then fails still starts the cooldown.
         string key = CollectorKey(session);
-        if (_last.TryGetValue(key, out DateTimeOffset last) && now - last < fb.Cooldown)
+        if (_last.TryGetValue(key, out DateTimeOffset last) && now - last < TimeSpan.FromSeconds(fb.CooldownSeconds))
         {
             session.Chat("Your last report is still being read - please wait a moment.", source);
             return null;
@@ -176,7 +176,7 @@ public sealed partial class FeedbackService
         session.Chat($"Thanks - report #{id} was sent to the maintainers.", source);
 
         // Best effort and not awaited, so a slow webhook never holds up this session.
-        if (fb.DiscordWebhook is { Length: > 0 } url)
+        if (fb.DiscordWebhookUrl is { Length: > 0 } url)
         {
             // The discard is deliberate: PostToDiscordAsync catches its own network and timeout
             // failures, and the player has already been answered.

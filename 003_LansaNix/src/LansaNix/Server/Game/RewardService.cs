@@ -250,7 +250,7 @@ public sealed class RewardService
         if(share==null||_loop==null||outcome.BaseExp<=0)return;
         var recipients=_teams.SameMapMembers(player);if(recipients.Count==0)return;
         var part=outcome.BaseExp;
-        if(share.Mode==PartyExpShareMode.Divided){
+        if(share.Mode==PartyExpShareMode.Split){
             // Divided mode splits among members plus the killer with integer division, at least 1
             // each. Example: 1000 exp with 3 members gives 250 each; the remainder is dropped.
             part=Math.Max(1,outcome.BaseExp/(recipients.Count+1));
