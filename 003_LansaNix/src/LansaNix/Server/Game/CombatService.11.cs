@@ -136,7 +136,7 @@ public sealed partial class CombatService : IGameTicker
                     // value 2 times 100; otherwise no dispel effect is built.
                     if (changes.Length == 1 && changes[0].Key == 1216 && changes[0].Value == -GuardianPetRules.Description(pet, 2) * 100)
                     {
-                        var row = JsonSerializer.SerializeToElement(new GuardianPetRules.DispelEffect(GameData.Int(vulnerabilityPassive, "_iID"), 2, 2,
+                        var row = JsonSerializer.SerializeToElement(new DispelEffect(GameData.Int(vulnerabilityPassive, "_iID"), 2, 2,
                             (int)GuardianPetRules.Description(pet, 1), [GuardianPetRules.Description(pet, 0) * 100],
                             [[vulnerabilityBuff, 10000, (int)(GuardianPetRules.Description(pet, 3) * 1000)]]));
                         await ApplyEffectsAsync(source, GuardianProcAction(source, pet, action, row), source.Position);

@@ -21,6 +21,18 @@ public sealed partial class CombatService
         HealAdd = AttributeId.PerTreat,
     }
 
+    /// <summary>
+    /// A synthetic area row that lands buffs (the cat's vulnerability): serialized straight into
+    /// the skill-row field names.
+    /// </summary>
+    private sealed record DispelEffect(
+        [property: System.Text.Json.Serialization.JsonPropertyName("_iID")] long Id,
+        [property: System.Text.Json.Serialization.JsonPropertyName("_iRangeType")] int RangeType,
+        [property: System.Text.Json.Serialization.JsonPropertyName("_iRelease")] int Release,
+        [property: System.Text.Json.Serialization.JsonPropertyName("_iTargetMax")] int TargetMax,
+        [property: System.Text.Json.Serialization.JsonPropertyName("_kRange")] double[] Range,
+        [property: System.Text.Json.Serialization.JsonPropertyName("_kBuff1")] double[][] Buffs);
+
     /// <summary>What a guardian application did: the entity ids that delivered it (the owner, when the cast still stood).</summary>
     private readonly record struct GuardianApplied(IReadOnlyList<long> Casters);
 

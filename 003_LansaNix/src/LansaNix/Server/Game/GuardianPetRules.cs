@@ -683,18 +683,6 @@ internal static class GuardianPetRules
         }
         return JsonSerializer.SerializeToElement(copy);
     }
-    /// <summary>
-    /// A synthetic area row that lands buffs (the cat's vulnerability): serialized straight into
-    /// the skill-row field names.
-    /// </summary>
-    internal sealed record DispelEffect(
-        [property: System.Text.Json.Serialization.JsonPropertyName("_iID")] long Id,
-        [property: System.Text.Json.Serialization.JsonPropertyName("_iRangeType")] int RangeType,
-        [property: System.Text.Json.Serialization.JsonPropertyName("_iRelease")] int Release,
-        [property: System.Text.Json.Serialization.JsonPropertyName("_iTargetMax")] int TargetMax,
-        [property: System.Text.Json.Serialization.JsonPropertyName("_kRange")] double[] Range,
-        [property: System.Text.Json.Serialization.JsonPropertyName("_kBuff1")] double[][] Buffs);
-
     internal readonly record struct Pulse(double Point, double? Coefficient = null, int? Element = null,
         double? HealCoefficient = null, int? DelayMs = null, bool Rectangle = false);
 }

@@ -49,13 +49,5 @@ namespace LansaNix.Server.Game
 
         // Real-time messaging.
         public const uint ImSdkUserSig = 77001;
-
-        // Names the routes use for the ids above and for MSG_Type entries.
-        public const uint TimeSyncQuery = Heartbeat;
-        public const uint AccountLoginCreateRole = LoginRoleCreate;
-        public const uint AccountLoginSelectRoleReq = LoginRoleSelect;
-        public const uint RoleBaseInfoSync = CharacterService.RoleBaseInfoSync;
-        public const uint GetRewardNotify = (uint)Romsg.MSG_Type.TtGetRewardNotify;
-        public const uint PutOnoffReq = (uint)Romsg.MSG_Type.TtEquipitemopr;
     }
 }
