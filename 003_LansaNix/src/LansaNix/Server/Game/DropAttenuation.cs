@@ -96,6 +96,6 @@ public sealed class DropAttenuation
     /// </summary>
     internal static long Field(JsonElement row, string field) =>
         row.TryGetProperty(field, out var value) && value.ValueKind == JsonValueKind.Array && value.GetArrayLength() > 0
-            ? GameData.Number(value[0]) ?? 0
-            : GameData.Number(value) ?? 0;
+            ? (long)(GameData.Number(value[0]) ?? 0)
+            : (long)(GameData.Number(value) ?? 0);
 }

@@ -129,7 +129,7 @@ public sealed partial class FeedbackService
         DateTimeOffset now = _clock.GetUtcNow();
         // A report in cooldown is refused before anything is stored, and the timestamp is taken
         // before the write, so a report whose write then fails still starts the cooldown.
-        string key = CollectorKey(session);
+        string key = session.Account ?? "role:" + (role?.Id ?? 0);
         if (_last.TryGetValue(key, out DateTimeOffset last) && now - last < TimeSpan.FromSeconds(fb.CooldownSeconds))
         {
             session.Chat("Your last report is still being read - please wait a moment.", source);
@@ -140,13 +140,13 @@ public sealed partial class FeedbackService
         var report = new FeedbackReport
         {
             Time = now,
-            Account = session.Account?.Key,
+            Account = session.Account,
             RoleId = role?.Id ?? 0,
             RoleName = role?.Name,
             Level = role?.Level ?? 0,
             Career = role?.Career ?? 0,
             Scene = session.Scene,
-            Map = _data.Maps.TryGetValue(session.Scene, out MapInfo map) ? map.Name : "",
+            Map = _data.MapName(session.Scene),
             Instance = session.Instance,
             Line = session.Line,
             X = Round(session.Pose.X),
@@ -154,7 +154,7 @@ public sealed partial class FeedbackService
             Z = Round(session.Pose.Z),
             Source = source,
             Text = clean,
-            Context = Tail(session),
+            Context = _logs.Tail(session.Account, role?.Id ?? 0),
         };
 
         long id;

@@ -22,7 +22,7 @@ public sealed class MaintenanceMode(AccountStore accounts, StaffRoles staff, Tim
     public State Current => _state ?? Load();
 
     /// <summary>while it's on, only staff get in; plain players are refused.</summary>
-    public bool Refuses(string account) => Current.On && staff.RoleOf(account) == PanelRole.Player;
+    public bool Refuses(string account) => Current.On && staff.RoleOf(account) == PanelRole.None;
 
     /// <summary>what the persisted switch says.</summary>
     public State Load()

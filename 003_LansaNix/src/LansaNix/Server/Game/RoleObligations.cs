@@ -43,6 +43,9 @@ internal sealed partial class RoleObligations<TRow> where TRow : class, IRoleObl
     /// </summary>
     internal static long Backoff(int failures) => Math.Min(300, 5 << Math.Clamp(failures - 1, 0, 6));
 
+    /// <summary>The reservation that guards one obligation row, named by its source key.</summary>
+    internal static ReservationKey Key(string source) => ReservationKey.Entity("obligation", source);
+
     internal static DbPlan CreatePlan(IEnumerable<TRow> rows) => new RoleObligationCreatePlan<TRow>(rows);
     internal static DbPlan DeliverPlan(TRow row) => new RoleObligationDeliverPlan<TRow>(row.SourceKey, row.RoleId);
 
@@ -94,7 +97,7 @@ internal sealed partial class RoleObligations<TRow> where TRow : class, IRoleObl
     {
         // Track registers the row with NextAttempt at MaxValue, so Tick leaves it alone until a
         // failed payment sets a due time.
-        if (_retry != ObligationRetry.Recurring) return;
+        if (_retry != ObligationRetry.TickWithBackoff) return;
         _pending[row.SourceKey] = new()
         {
             Row = row,
@@ -199,7 +202,7 @@ internal sealed partial class RoleObligations<TRow> where TRow : class, IRoleObl
             if (owners is not null && !owners.CurrentCovers(new[] { Key(row.SourceKey) }))
             {
                 // An existing entry keeps its own schedule and failure count.
-                if (_retry == ObligationRetry.Recurring && !_pending.ContainsKey(row.SourceKey))
+                if (_retry == ObligationRetry.TickWithBackoff && !_pending.ContainsKey(row.SourceKey))
                     _pending[row.SourceKey] = new() { Row = row, NextAttempt = Now + Backoff(1) };
                 continue;
             }

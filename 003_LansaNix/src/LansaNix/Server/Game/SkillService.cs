@@ -203,7 +203,7 @@ public sealed class SkillService
 
     int Parameter(string key, int fallback) =>
         _data.Table("PublicParamConfig").TryGetValue(key, out var param)
-        && GameData.Number(param) is > 0 and var number
+        && GameData.Number(param) is double number && number > 0
             ? (int)number : fallback;
 
     /// <summary>Skill points still available per job rank.</summary>
