@@ -141,7 +141,7 @@ public sealed class SessionRegistry
         // client shows an accurate message. Sending it must never be the thing that
         // stops the replacement: if it throws, the connection still has to
         // close, or the registry keeps a corpse in the old one's place.
-        try { await previous.Channel.SendAsync(GameGateServer.DisconnectClient, new DisconnectClientInfo { Reason = ReasonKicked }); }
+        try { await previous.Channel.SendAsync(GameGateServer.DisconnectClient, new Romsg.DisconnectClientInfo { Reason = ReasonKicked }); }
         catch (Exception ex) { _log.LogWarning(ex, "Optional replacement kick notice failed for {Account}", session.Account); }
 
         // Closing is attempted even when the notice failed, because the old read loop only ends
