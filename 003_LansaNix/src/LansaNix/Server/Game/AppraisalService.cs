@@ -84,8 +84,8 @@ public sealed class AppraisalService(Data.GameData data, CharacterService charac
                 }
                 var plan = roles.NewTransaction();
                 plan.ItemDelta(session.Role.Id, session.Items, replacements);
-                plan.WithEconomy(character.FamilyEconomy(session, "cd13a/appraisal-batch", itemRecords:
-                    [.. candidates.Select(i => (i.Guid, EntryId: i.Entry, Attributes: i.Attrs))]));
+                plan.WithEconomy(character.FamilyEconomy(session, "cd13a/appraisal-batch", [], [], new { itemRecords =
+                    candidates.Select(i => new { i.Guid, EntryId = i.Entry, Attributes = i.Attrs }).ToArray() }));
                 try
                 {
                     // The callback runs only once the transaction commits, so live items and

@@ -133,7 +133,7 @@ public sealed partial class AuctionService : IHostedService
         if (selectedRewardOpenDay != Math.Max(1, (int)(_clock.GetLocalNow().Date - _seasons.Start.Date).TotalDays + 1))
             continue;
         var tx = _roles.NewTransaction();
-        var intent = AuctionIntent("auction/finalize-run", operation: $"auction/run/{runId}/finalize")
+        var intent = AuctionIntent("auction/finalize-run", sourceKey: $"auction/run/{runId}/finalize")
             .Evidence(new { RunId = runId, r.GuildId, r.SrcType, r.PlayBook,
                 Eligible = r.Eligible.ToArray(), MultiverseGroup = group, Goods = goods, RewardOpenDay = selectedRewardOpenDay });
         var sequence = 0;

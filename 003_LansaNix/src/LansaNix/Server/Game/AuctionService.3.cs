@@ -88,8 +88,7 @@ public sealed partial class AuctionService
         if (row.Winner == 0 || row.RandomAward || row.Reserve <= 0 || row.Price <= 0) return effects;
         long remaining = row.Price;
         var dividendBudget = dividendRoles.Length != 0 &&
-            row.Type is Romsg.AuctionType.World or Romsg.AuctionType.Guild or Romsg.AuctionType.Faction
-                or Romsg.AuctionType.GuildDominance ? DividendBudget(row) : 0;
+            row.Type is Romsg.AuctionType.World or Romsg.AuctionType.Guild ? DividendBudget(row) : 0;
         // This is checked so that a dividend budget larger than the price cannot wrap around
         // silently. The remainder may still go negative, and then the guard below skips the
         // reserve sink.

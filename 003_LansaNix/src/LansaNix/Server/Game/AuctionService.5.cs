@@ -20,7 +20,7 @@ public sealed partial class AuctionService : IHostedService
                 .Where(r => r.Owner == role && r.Auto && r.AutoPaused
                     && (r.State == Romsg.AuctionState.Public || r.State == Romsg.AuctionState.Bidding) && r.End > Now)
                 .SelectMany(r => RowKeys(r))
-                .Concat(RowKeys(role: [role], prebuys: _store.Prebuys()
+                .Concat(RowKeys(null, [role], _store.Prebuys()
                     .Where(p => p.Role == role && p.Paused)))
                 .Distinct()])) {
         // Counts cover every open lot of each requested type, not just the caller's. The scope
@@ -58,8 +58,8 @@ public sealed partial class AuctionService : IHostedService
                 using (var scope = await EnterSessionAuctionAsync(s, "auction/resume-auto",
                     role => [.._store.OpenItems().Where(r => r.Owner == role
                         && r.Auto && r.AutoPaused && r.State == Romsg.AuctionState.Bidding && r.End > Now)
-                        .SelectMany(r => RowKeys(r)).Concat(RowKeys(role: [role],
-                            prebuys: _store.Prebuys().Where(p => p.Role == role && p.Paused))).Distinct()])) {
+                        .SelectMany(r => RowKeys(r)).Concat(RowKeys(null, [role],
+                            _store.Prebuys().Where(p => p.Role == role && p.Paused))).Distinct()])) {
                 // Rows are re-read with auctions.Get inside the scope and filtered again. Only
                 // entries that still qualify under the lock are resumed, not the snapshot the lock
                 // keys were built from.
@@ -279,8 +279,8 @@ public sealed partial class AuctionService : IHostedService
                 response.Results[item.AuctionId] = new() { Result = 82, AuctionId = item.AuctionId };
                 continue;
             }
-            response.Results[item.AuctionId] = await BidCoreAsync(s, item.AuctionId, item.Price, item.OpType,
-                0, false, item.ExtraPrice);
+            response.Results[item.AuctionId] = await HandleOperationAsync(s, item.AuctionId, item.Price, item.OpType,
+                0, item.ExtraPrice, false);
         }
         // The batch succeeds if any single bid succeeded. Otherwise it reports the first row's
         // code. For example, codes {82, 0} give 0, and {82, 2303} give 82.

@@ -202,7 +202,7 @@ public sealed partial class AuctionService : IHostedService
         using(var scope=await EnterSessionAuctionAsync(s,"auction/bonus-read",role=>RoleKeys([role])))
         {
         res=new();foreach(var bonus in _store.Bonuses(s.Role!.Id).Where(b=>req.GuildId==0||b.Guild==req.GuildId))
-            res.GroupBonus[bonus.Key]=new(){Bonus=bonus.Amount,GuildId=bonus.Guild,State=bonus.Claimed?GroupBonusState.Claimed:GroupBonusState.Unclaimed};
+            res.GroupBonus[bonus.Key]=new(){Bonus=bonus.Amount,GuildId=bonus.Guild,State=bonus.Claimed?GroupBonusState.Finished:GroupBonusState.Running};
         }
         await SendSessionAuctionAsync(s,requestRole,requestLease,QueryBonus,res);
     }
@@ -300,9 +300,9 @@ public sealed partial class AuctionService : IHostedService
     }
     private async Task WorldUploadNoticeAsync(IReadOnlyCollection<AuctionStore.Item> rows)
     {
-        // Only sessions with GroupLv 2 or higher get told about new World lots.
-        long[] sessions=[.. _sessions.All().Where(s=>s.Role is {} role&&role.Data.GroupLv>=2).Select(s=>s.Role!.Id)];
-        await NotifyNewRowsAsync(AuctionType.World,sessions,null,rows.Select(r=>r.SellerRole).Distinct());
+        // Only sessions that can see the new World lots get told about them.
+        long[] sessions=[.. _sessions.All().Where(s=>s.Role is not null&&rows.Any(r=>Visible(s,r))).Select(s=>s.Role!.Id)];
+        await NotifyNewRowsAsync(AuctionType.World,sessions,null,rows.Select(r=>GameData.Int(_data.Row("AuctionConfig",r.Entry)!.Value,"_iType")).Distinct());
     }
     internal async Task<(int Code,int Count)> PublishWorldSystemAsync(string source,IReadOnlyList<int> entries,bool startNow)
     {

@@ -9,8 +9,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;
-using static LansaNix.Server.Accounts.AlterationStore;
-using static LansaNix.Server.Game.ProtocolHelpers;
 
 namespace LansaNix.Server.Game;
 
@@ -81,7 +79,7 @@ public sealed partial class AuctionService
             if (_store.HasSource(source)) return (0, []);
             var plan = _roles.NewTransaction();
             _store.EnlistSource(source, plan);
-            var escrow = AuctionIntent(kind, audience: "", route: "auction/source/" + source,
+            var escrow = AuctionIntent(kind, actorAccount: "", sourceKey: "auction/source/" + source,
                 reason: EconomyReason.AuctionSettlement)
                 .Evidence(new { source, type, srcType, guildId, eligible, goods, start, end });
             var sequence = 0;
@@ -104,7 +102,7 @@ public sealed partial class AuctionService
                         Eligible = [.. eligible],
                         Start = start,
                         End = end,
-                        State = start > Now ? AuctionState.Start : AuctionState.Public,
+                        State = start > Now ? AuctionState.Public : AuctionState.Bidding,
                         Price = (int)GameData.Int(fields, "_iAuctionPrice"),
                         Raise = (int)GameData.Int(fields, "_iBaseRaisePrice"),
                         FixedPrice = (int)GameData.Int(fields, "_iSellPrice"),
@@ -161,7 +159,7 @@ public sealed partial class AuctionService
                     ++current.Revision;
                     var plan = _roles.NewTransaction();
                     _store.EnlistSave(current, plan);
-                    plan.WithEscrowEconomy(AuctionIntent("auction/end-now", audience: "",
+                    plan.WithEscrowEconomy(AuctionIntent("auction/end-now", actorAccount: "",
                         reason: EconomyReason.AuctionSettlement)
                         .Evidence(new { before, after = LotEvidence(current), reason }));
                     RequireScope(scope, plan);
@@ -201,7 +199,7 @@ public sealed partial class AuctionService
         }
         throw new ArgumentException("Use !worldauction open [itemId...] | close");
     }
-    private string WorldEndText() => TimeZoneInfo.ConvertTime(DateTimeOffset.FromUnixTimeSeconds(WorldWindow(true).Until), _clock.LocalTimeZone).ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+    private string WorldEndText() => TimeZoneInfo.ConvertTime(DateTimeOffset.FromUnixTimeSeconds(WorldWindow(true).End), _clock.LocalTimeZone).ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
     internal async Task<string> EventGmAsync(long gmRole, string[] args)
     {
         if (!_loop.IsOnLoop) return await _loop.InvokeAsync(() => EventGmAsync(gmRole, args));

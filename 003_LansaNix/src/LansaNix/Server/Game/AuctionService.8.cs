@@ -137,7 +137,7 @@ public sealed partial class AuctionService : Microsoft.Extensions.Hosting.IHoste
                             [(next.Currency, (long)debit)],
                             [], null, false, false, tx =>
                             {
-                                store.EnlistSave(next, tx);
+                                _store.EnlistSave(next, tx);
                                 if (oldOwner != 0 && oldOwner != bidder)
                                     QueueOutbidLocked(next, oldOwner, oldReserve, tx);
                                 if (op == Romsg.BiddingType.Fixed)

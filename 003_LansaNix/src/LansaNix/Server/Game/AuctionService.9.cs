@@ -20,22 +20,22 @@ public sealed partial class AuctionService : IHostedService
     /// Builds the pre-listed stack view for one source, grouped by item entry; the role id and
     /// attachment are captured before the scope so the reply goes to the session that asked.
     /// </summary>
-    private async Task StreamPreStackAsync(Romsg.PreAuctionItemStackQueryReq req, GameSession s)
+    public async Task PreStackAsync(GameSession s, Romsg.PreAuctionItemStackQueryReq req)
     {
         long lease = s.Role?.Id ?? 0;
         AttachmentLease attachment = s.Attachment;
         Romsg.PreAuctionItemStackQueryRes res;
-        using (var scope = await EnterSessionAuctionAsync(s, "auction/prestack-read", id => [Common.Role(id)]))
+        using (var scope = await EnterSessionAuctionAsync(s, "auction/prestack-read", id => RoleKeys([id])))
         {
             res = new();
             // Keyed by auction id, so a duplicate id among pending pre-buys makes ToDictionary
             // throw.
-            var pending = _store.Prebuys(true).Where(p => p.SrcType == SrcType && p.SrcId == req.SrcType).ToDictionary(p => p.ItemId);
-            foreach (var group in _store.OpenItems().Where(i => i.SellType == SellType && i.SrcType == SrcType && i.SrcId == req.SrcType).GroupBy(i => (long)i.ItemEntry))
+            var pending = _store.Prebuys(true).Where(p => p.Type == req.AuctionType && p.SrcType == RowSrc(req.AuctionType, (int)req.SrcType)).ToDictionary(p => p.RequestedId);
+            foreach (var group in _store.OpenItems().Where(i => i.Type == req.AuctionType && i.SrcType == RowSrc(req.AuctionType, (int)req.SrcType)).GroupBy(i => (long)i.Entry))
             {
                 // The earliest expiry and the state consider only owned lots when any exist; a
                 // group with no owned lot falls back to the earliest expiry of all lots.
-                var stack = new Romsg.PreAuctionItemStack { ItemId = group.Key, OwnCount = group.LongCount(i => i.Owner == s.Role!.Id), FirstEndTime = group.Any(i => i.Owner != 0) ? group.Where(i => i.Owner != 0).Min(i => i.ExpireAt) : group.Min(i => i.ExpireAt), State = group.Any(i => i.Owner != 0) ? Romsg.AuctionState.SellingToOthers : Romsg.AuctionState.SellingToSelf };
+                var stack = new Romsg.PreAuctionItemStack { ItemId = group.Key, OwnCount = group.LongCount(i => i.Owner == s.Role!.Id), FirstEndTime = group.Any(i => i.Owner != 0) ? group.Where(i => i.Owner != 0).Min(i => i.End) : group.Min(i => i.End), State = group.Any(i => i.Owner != 0) ? Romsg.AuctionState.Bidding : Romsg.AuctionState.Public };
                 string key = PrebuyKey(req.AuctionType, RowSrc(req.AuctionType, (int)req.SrcType), (int)group.Key);
                 stack.PreBuyNum = s.Auction?.PreBuyNum.GetValueOrDefault(key) ?? 0;
                 foreach (var it in group)

@@ -118,7 +118,7 @@ public sealed partial class AuctionService : IHostedService
         // The lot type is read before the bid, so guild hooks still fire based on the lot as it
         // was when the request arrived.
         bool guildLot = _store.Get(req.AuctionId)?.Type == Romsg.AuctionType.Guild;
-        var result = await BidCoreAsync(s, req.AuctionId, req.Price, req.OpType, req.GuildId, req.CheckOnly, req.ExtraPrice);
+        var result = await HandleOperationAsync(s, req.AuctionId, req.Price, req.OpType, req.GuildId, req.ExtraPrice, req.CheckOnly);
         // The role and lease are captured before awaiting, so a reply is not sent to a session
         // that was reattached in the meantime.
         await SendSessionAuctionAsync(s, requestRole, requestLease, AuctionService.Bid, result);

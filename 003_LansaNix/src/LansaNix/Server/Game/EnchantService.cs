@@ -113,7 +113,7 @@ public sealed class EnchantService(GameData data, CharacterService character, Fu
             // value per mark.
             if (effect.Length < 5 || effect[0] != OpEmblemMarkCountAddAttr || effect[1] == 0 || effect[3] is <= 0 or > int.MaxValue) continue;
             var count = EmblemService.MarkCount(session, effect[1], data);
-            if (effect[2] >= 0) count = Math.Min(count, effect[2]);
+            if (effect[2] >= 0) count = (int)Math.Min(count, effect[2]);
             if (count * effect[4] == 0) continue;
             yield return ((int)effect[3], count * effect[4]);
         }

@@ -67,11 +67,11 @@ public sealed class EquipmentService
 		// replaced in apply after the commit, so a failed payment leaves the live state untouched.
 		var nextLevels = error is null ? CopyLevels(levels) : null;
 		if (nextLevels is not null) nextLevels.Strength[grid] = level + steps;
-		if (error is null && await _character.ExchangeLockedAsync(session, cost, [], replan: tx =>
+		if (error is null && await _character.ExchangeLockedAsync(session, cost, [], persist: tx =>
 		{
 			tx.RoleBlob(session.Role.Id, "equip_levels", JsonSerializer.SerializeToUtf8Bytes(nextLevels));
 			tx.WithEconomy(_character.FamilyEconomy(session, "cd13a/equipment-strengthen", cost, [], new { grid, level, target = level + steps, steps }));
-		}, apply: () => session.EquipLevels = nextLevels!) is null) error = new(669, "payment short");
+		}, committed: () => session.EquipLevels = nextLevels!) is null) error = new(669, "payment short");
 		_log.LogInformation("{Name} strengthens grid {Grid} +{Steps} from {Level}: {Result}", session.Role.Name, grid, steps, level, error?.Why ?? "ok");
 		// The reply reports the new level only when payment succeeded. Otherwise it reports the
 		// unchanged current level.
@@ -135,11 +135,11 @@ public sealed class EquipmentService
 					}
 				}
 			}
-			paid = await _character.ExchangeLockedAsync(session, cost, [], replan: tx =>
+			paid = await _character.ExchangeLockedAsync(session, cost, [], persist: tx =>
 			{
 				tx.RoleBlob(session.Role.Id, "equip_levels", JsonSerializer.SerializeToUtf8Bytes(nextLevels));
 				tx.WithEconomy(_character.FamilyEconomy(session, "cd13a/equipment-refine", cost, [], new { grid, level, luck, refine = nextLevels.Refine.GetValueOrDefault(grid), nextLuck = nextLevels.Luck.GetValueOrDefault(grid), success, successRoll, demoteRoll, protect, bonus }));
-			}, apply: () => session.EquipLevels = nextLevels) is not null;
+			}, committed: () => session.EquipLevels = nextLevels) is not null;
 			if (!paid) error = new(671, "payment short");
 		}
 		levels = session.EquipLevels;
@@ -233,7 +233,7 @@ public sealed class EquipmentService
 				{
 					tx.RoleBlob(session.Role.Id, "equip_plans", nextPlans.ToByteArray());
 					tx.WithEconomy(_character.FamilyEconomy(session, "cd13a/equipment-craft", Pairs(recipe, "_kCost"), [(drawn, 1)], new { req.Rank, req.Subtype, entry = drawn }));
-				}, apply: () => {
+				}, committed: () => {
 					var next = session.EquipmentPlans.Clone();
 					ApplyCraftCounter(next, recipeId, counter);
 					session.EquipmentPlans = next;
@@ -346,7 +346,7 @@ public sealed class EquipmentService
 		return Pairs(item, "_kDecompose");
 	}
 
-	static List<(int Entry, long Count)> Pairs(JsonElement row, string field) => [.. GameData.Pairs(row, field).Select(p => ((int)p.Entry, (long)p.Count))];
+	static List<(int Entry, long Count)> Pairs(JsonElement row, string field) => [.. GameData.Pairs(row, field).Select(p => ((int)p.Key, (long)p.Value))];
 	/// <summary>
 	/// Non-numeric array elements become 0 rather than being skipped, so positions stay aligned for
 	/// index-based reads such as minor[1] and major[2].
@@ -418,7 +418,7 @@ public sealed class EquipmentService
 			if (!setting.IsOpen || ValidateSetting(setting) != 0 || _data.Row("DecomposeConfig", setting.TabId) is not { } rule) continue;
 			var type = GameData.Int(row, "_iType"); var subtype = GameData.Int(row, "_iSubType");
 			// The item matches a tab by its type alone, or by an exact (type, subtype) pair.
-			if (!Flat(rule, "_iType").Contains(type) && !GameData.Pairs(rule, "_iSubType").Any(p => p.Entry == type && p.Count == subtype)) continue;
+			if (!Flat(rule, "_iType").Contains(type) && !GameData.Pairs(rule, "_iSubType").Any(p => p.Key == type && p.Value == subtype)) continue;
 			var groups = setting.OptionSetting.Where(g => g.Value.Options.Count > 0).ToList();
 			// Every non-empty condition group must be met by at least one of its options. A tab
 			// with no selected options never dismantles anything.

@@ -127,7 +127,7 @@ public sealed class ItemBoxService : IGameTicker
         if (err != 0) return err; // the box stays banked, nothing has been granted
 
         var granted = await _character.ExchangeLockedAsync(s, [], plain,
-            new Dictionary<long, int> { [item.Guid] = count }, withheldCommon: false, withheldEventExchange: false,
+            new Dictionary<long, int> { [item.Guid] = count }, true, true,
             tx =>
             {
                 // the same write that removes the boxes and grants the awards books the economy record

@@ -81,11 +81,59 @@ public sealed partial class MarketStore
         [CallerMemberName] string command = "maintenance")
         => RunCoreAsync(null, action, afterCommit, command);
 
+    /// <summary>The action is staged once to learn the roles and records it touches, then run again
+    /// on a fresh transaction while those are reserved and committed; a run that reaches past its
+    /// reservation is staged again. A nonzero code, or an action that writes nothing, commits
+    /// nothing. Notices go out after the reservation is released.</summary>
+    private async Task<int> RunCoreAsync(GameSession? requester, Func<MarketTransaction, int> action,
+        Func<MarketTransaction, Task>? afterCommit, string command)
+    {
+        string origin = "market/" + command;
+        List<Func<Task>> notices = [];
+        MarketTransaction committed;
+        while (true)
+        {
+            MarketTransaction staged = Begin(requester, origin);
+            int code = action(staged);
+            if (code != 0 || !staged.HasWrites) return code;
+            staged.StageWrites();
+            using LegacyOwnerScope scope = await _owners.EnterAsync(origin, staged.ReservationKeys);
+            MarketTransaction tx = Begin(requester, origin);
+            code = action(tx);
+            if (code != 0 || !tx.HasWrites) return code;
+            tx.StageWrites();
+            if (!_owners.Reservations.Covers(scope.Context.Operation, tx.ReservationKeys)) continue;
+            try { await tx.PersistAsync(() => tx.RebindLive(Live())); }
+            catch (DbQueueFullException ex) { LogDatabaseBusy(_log, ex.Message); return 24; }
+            Version++;
+            foreach (MarketParticipant participant in tx.Participants)
+                if (participant.Session is { Progress: not null } live && live.Role?.Id == participant.RoleId)
+                    notices.Add(_character.CaptureEconomicItemsNotice(live));
+            notices.AddRange(tx.CaptureTradeNotices());
+            foreach (long recipient in tx.MailRecipients) notices.Add(() => _mail.NotifyMarketAsync(recipient));
+            committed = tx;
+            break;
+        }
+        foreach (Func<Task> notice in notices) await NotifyAsync(notice);
+        if (afterCommit is not null) await NotifyAsync(() => afterCommit(committed));
+        return 0;
+    }
+
+    private IReadOnlyList<GameSession> Live() => [.. _sessions.All().Where(s => s.Role is not null)];
+
+    private MarketTransaction Begin(GameSession? requester, string origin)
+    {
+        DateTimeOffset now = _clock.GetUtcNow();
+        return new MarketTransaction(_accounts, _mail, Live(), now,
+            new EscrowEconomyIntent(origin, requester?.Role is null ? "" : requester.Account ?? "",
+                requester?.Role?.Id ?? 0, null, now.ToUnixTimeMilliseconds(), EconomyReason.TradeEscrow), this);
+    }
+
     internal T? ReadCurrent<T>(string kind, string key)
     {
         var row = ReadCachedSnapshot(kind, key).Rows;
         // An empty snapshot yields default(T); otherwise only the first row is deserialized.
-        return row.Count == 0 ? default : JsonSerializer.Deserialize<T>(row[0].Json);
+        return row.Count == 0 ? default : JsonSerializer.Deserialize<T>(row[0].Data);
     }
 
     internal MarketRecordSnapshot ReadCachedSnapshot(string kind, string? key = null)

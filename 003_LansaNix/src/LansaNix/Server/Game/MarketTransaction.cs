@@ -108,7 +108,7 @@ public sealed class MarketTransaction
                 : _accounts.ReadSync(new MarketRecordSnapshotReadPlan(kind, key));
             var rows = snapshot.Rows;
             _plan.Guard(new MarketRecordGuardPlan(kind, key, snapshot));
-            cached = rows.Count == 0 ? null : rows[0].Payload;
+            cached = rows.Count == 0 ? null : rows[0].Data;
         }
         // Caches null too, so repeated misses on the same key do not re-read or re-guard.
         _records[(kind, key)] = cached;
@@ -127,7 +127,7 @@ public sealed class MarketTransaction
             _plan.Guard(new MarketRecordGuardPlan(kind, null, snapshot));
             // TryAdd keeps earlier cached entries, including local Put and Delete results, over
             // the freshly read rows.
-            foreach (var row in rows) _records.TryAdd((kind, row.Key), row.Payload);
+            foreach (var row in rows) _records.TryAdd((kind, row.Id), row.Data);
         }
         var values = new List<T>();
         // Deleted entries (null) are hidden, and ordinal key order keeps results stable between

@@ -1,6 +1,7 @@
 using System.Text.Json;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
+using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Net;
 
@@ -182,7 +183,7 @@ public sealed partial class ShopService
         (int, long)[] cost = currency > 0 && unit > 0 ? [(currency, unit)] : [];
         // The gift blobs are written in the same transaction as the payment. If the payment fails,
         // neither side's list changes.
-        var committed = await _character.ExchangeLockedAsync(session, cost, [], expectedFunction: null, intakeAfterCost: true, audit: true, tx =>
+        var committed = await _character.ExchangeLockedAsync(session, cost, [], null, true, true, tx =>
         {
             tx.RoleBlob(session.Role.Id, "gifts", JsonSerializer.SerializeToUtf8Bytes(senderGifts));
             tx.RoleBlob(recipientId, "gifts", JsonSerializer.SerializeToUtf8Bytes(recipientGifts));
@@ -225,6 +226,38 @@ public sealed partial class ShopService
         int result = await PickLockedAsync(session, req.OrderId);
         await session.SendGameAsync(CommodityPick,
             new Romsg.CommodityPickResp { Result = result });
+    }
+
+    /// <summary>
+    /// Takes a pending received order: the appearance is lit up through the wardrobe with its award,
+    /// and both sides' copies are marked taken in the same transaction.
+    /// </summary>
+    private async Task<int> PickLockedAsync(GameSession session, long orderId)
+    {
+        long myId = session.Role.Id;
+        GiftState mine = LoadGifts(myId);
+        if (!mine.Received.TryGetValue(orderId, out GiftOrder? order) || order.State != WaitTake || Expired(order)) return 2314;
+        AwardPlan bonus;
+        try { bonus = _awards.Resolve(session, order.AppearanceAwardId); }
+        catch (Exception e)
+        {
+            LogGiftAwardMissing(_log, e, order.OrderId, order.AppearanceAwardId);
+            return 2324;
+        }
+        GiftState senders = LoadGifts(order.SenderId);
+        order.State = AlreadyTake;
+        if (senders.Sent.TryGetValue(orderId, out GiftOrder? sent)) sent.State = AlreadyTake;
+        List<int> parts = ShopCommodityConfig.Get(_data, order.CommodityId) is { } commodity ? Parts(commodity.Row) : [];
+        int result = await _wardrobe.BuyFromShopLockedAsync(session, (int)order.AppearanceId, parts, [], bonus, tx =>
+        {
+            tx.RoleBlob(myId, "gifts", JsonSerializer.SerializeToUtf8Bytes(mine));
+            tx.RoleBlob(order.SenderId, "gifts", JsonSerializer.SerializeToUtf8Bytes(senders));
+        }, () => { }, new { gift = order.OrderId, sender = order.SenderId, commodity = order.CommodityId });
+        if (result != 0) return result;
+        LogPicked(_log, session.Role.Name, order.OrderId, order.SenderName, order.AppearanceId);
+        await PushReceivedAsync(session);
+        PushSentIfOnline(order.SenderId);
+        return 0;
     }
 
     // Settles every expired order on either side of the session's role

@@ -269,6 +269,57 @@ public sealed partial class ShopService : IGameTicker
             parameters);
     }
 
+    /// <summary>
+    /// Buys one commodity under the session lock and returns the result, the unit price and the
+    /// count bought in the commodity's period afterwards. An appearance is lit up through the
+    /// wardrobe with its award; goods go to the bag. The counter commits with the payment.
+    /// </summary>
+    private async Task<(int Result, int Price, int BuyTimes)> BuyOneAsync(GameSession session, int commodityId, int count, int price)
+    {
+        if (session.Role is null || session.Progress is null) return (28, 0, 0);
+        using var guard = await CharacterService.Lock(session);
+        if (ShopCommodityConfig.Get(_data, commodityId) is not { } commodity) return (2301, 0, 0);
+        JsonElement row = commodity.Row;
+        int unit = UnitPrice(session, row);
+        int prior = Current(session, commodityId, session.Shop.Bought.GetValueOrDefault(commodityId));
+        // The client's price must be the one charged, so a price change refuses the purchase.
+        Fail? fail = (count <= 0 || price != unit ? new Fail(82, $"count {count} at {price}, price {unit}") : (Fail?)null)
+            ?? Unavailable(session, row) ?? Malformed(row, (int)commodity.AppearanceId, count, unit)
+            ?? (commodity.PurchaseNum > 0 && prior + (long)count > commodity.PurchaseNum
+                ? new Fail(2304, $"bought {prior} of {commodity.PurchaseNum}") : (Fail?)null);
+        if (fail is { } refused)
+        {
+            _log.LogInformation("{Name} cannot buy commodity {Commodity}: {Why}", session.Role.Name, commodityId, refused.Why);
+            return (refused.Code, unit, prior);
+        }
+        ShopState next = Copy(session.Shop);
+        Counter resulting = next.Bought[commodityId] = new Counter { Count = prior + count, Period = Period(Family(row), session) };
+        int payment = PaymentItem(row);
+        (int, long)[] cost = payment > 0 && unit > 0 ? [(payment, checked((long)unit * count))] : [];
+        void Persist(RoleItemPlanBuilder tx) => tx.RoleBlob(session.Role.Id, "shop", JsonSerializer.SerializeToUtf8Bytes(next));
+        int result;
+        if (commodity.AppearanceId > 0)
+        {
+            AwardPlan bonus;
+            try { bonus = _awards.Resolve(session, commodity.AppearanceAwardId); }
+            catch (Exception) { return (2324, unit, prior); }
+            result = await _wardrobe.BuyFromShopLockedAsync(session, (int)commodity.AppearanceId, Parts(row), cost, bonus,
+                Persist, () => session.Shop = next, new { commodity = commodityId, count, unit, prior, resulting = resulting.Count, period = resulting.Period });
+        }
+        else
+        {
+            int item = (int)commodity.ItemId, perUnit = GoodsPerUnit(row);
+            (int, int)[] goods = [(item, checked(perUnit * count))];
+            EconomyMutation economy = NpcPurchase(session, row, commodityId, count, unit, payment, item, perUnit, prior, resulting)
+                ?? _character.FamilyEconomy(session, "cd13a/shop-buy", cost, goods, new { commodity = commodityId, count, unit, prior, resulting = resulting.Count, period = resulting.Period });
+            var bought = await _character.ExchangeLockedAsync(session, cost, goods, null, true, true,
+                tx => { Persist(tx); tx.WithEconomy(economy); }, committed: () => session.Shop = next);
+            result = bought is null ? _character.ShortageOf(session, cost) : 0;
+        }
+        _log.LogInformation("{Name} buys commodity {Commodity} x{Count} at {Price}: {Result}", session.Role.Name, commodityId, count, unit, result);
+        return (result, unit, result == 0 ? resulting.Count : prior);
+    }
+
     public Task CommodityInfoAsync(GameSession session, Romsg.CommodityGetInfoReq req) =>
         // empty records
         session.SendGameAsync(CommodityGetInfo, new Romsg.CommodityGetInfoResp());
@@ -485,9 +536,9 @@ public sealed partial class ShopService : IGameTicker
         // wait for it.
         using var guard = await CharacterService.Lock(session);
         EconomyMutation economy = _character.FamilyEconomy(session, "cd13a/shop-currency-redemption", cost, goods, new { req.ItemId, req.Count, row.Rate, row.TargetId, gained, row.Function });
-        // intakeAfterCost is false here, unlike a gift payment.
+        // No reward popup here, unlike a gift payment.
         var committed = await _character.ExchangeLockedAsync(session, cost, goods,
-            expectedFunction: null, intakeAfterCost: false, audit: true, tx => tx.WithEconomy(economy));
+            null, false, true, tx => tx.WithEconomy(economy));
         return committed is not null ? 0 : _character.ShortageOf(session, cost);
     }
 }

@@ -479,7 +479,7 @@ public sealed class StallsService {
                 long gain = price - tax;
                 var record = new StallsRecord { ItemEntryID = bought.Entry, ItemNum = req.Num, Buytime = Now, Tradetax = tax, Gainmoney = gain, Areaid = s.Role.Area, Buyerid = s.Role.Id, Buyername = s.Role.Name, CoinEntryID = offer.Currency };
                 if (gain > 0)
-                    tx.DeliverMailRaw(row.Owner, (int)Param("StallsSellItemMailId", 1029), record.ToByteArray(), new() { [offer.Currency] = gain });
+                    tx.DeliverMailRaw(row.Owner, (int)Param("StallsSellItemMailId", 1029), record.ToByteArray(), new Dictionary<int, long> { [offer.Currency] = gain });
                 row.Gains[offer.Currency] = checked(row.Gains.GetValueOrDefault(offer.Currency) + gain);
                 // The weekly gross includes tax, and the rate for later sales is recomputed from
                 // it at once. The record log keeps the newest entry first and drops the oldest
@@ -521,7 +521,7 @@ public sealed class StallsService {
         // Mail 1031 gets the gains for currencies 1 and 2. Mail 1032 gets the open time as minutes
         // split by 60, then the same gains. Any other mail gets no values.
         string[] values = mail switch { 1031 => [row.Gains.GetValueOrDefault(1).ToString(CultureInfo.InvariantCulture), row.Gains.GetValueOrDefault(2).ToString(CultureInfo.InvariantCulture)], 1032 => [Math.Max(0, (Now - row.OpenTime) / 60).ToString(CultureInfo.InvariantCulture), Math.Max(0, (Now - row.OpenTime) % 60).ToString(CultureInfo.InvariantCulture), row.Gains.GetValueOrDefault(1).ToString(CultureInfo.InvariantCulture), row.Gains.GetValueOrDefault(2).ToString(CultureInfo.InvariantCulture)], _ => [] };
-        tx.DeliverMail(row.Owner, mail, row.Stock.Select(i => i.Item), values: values);
+        tx.DeliverMail(row.Owner, mail, row.Stock.Select(i => i.Item), contentParams: values);
         row.Stock.Clear();
         // NeedNotify marks the close for the owner's next metadata sync.
         DBStallsInfo meta = Metadata(tx, row.Owner); meta.NeedNotify = true; Save(tx, row, meta);
