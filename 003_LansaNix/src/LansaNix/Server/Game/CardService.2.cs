@@ -119,7 +119,7 @@ public sealed partial class CardService
                 }
                 finally { session.Items = originalItems; }
                 await CommitCardStateAsync(session, items, plans, "cd13a/card-switch-plan", new { req.TargetIndex });
-                await _character.ItemsChangedAsync(session, recalculate: true);
+                await _character.ItemsChangedAsync(session, stats: true);
                 await CharacterService.SyncAsync(session, StorageHoleSync, plans.Clone());
             }
         }
@@ -146,7 +146,7 @@ public sealed partial class CardService
         using var _ = await CharacterService.Lock(session);
         // The length limit counts Unicode runes, so a character outside the BMP counts once, not
         // as two UTF-16 units.
-        var error = !session.CardPlans.StoragePlans.TryGetValue(req.TargetIndex, out _)
+        var error = !session.CardPlans.StoragePlans.ContainsKey(req.TargetIndex)
             || string.IsNullOrWhiteSpace(req.Name) || req.Name.EnumerateRunes().Count() > 8
             ? 82 : 0;
         if (error == 0)

@@ -10,7 +10,6 @@ using Romsg;
 namespace LansaNix.Server.Game;
 public sealed partial class CardService
 {
-    private readonly record struct PaidCost(int ItemId, long Cents, int Character, long Loyalty, int Bound);
     private static bool Pristine(InvItem item)
     {
         // A card counts as pristine only when attributes 501, 502 and 530 are zero or absent and
@@ -212,6 +211,29 @@ public sealed partial class CardService
         if (session.Library is not { } library || !library.Cards.Values.Any(Uncollected)) return;
         _loop.PostOwned(session, () => CollectOwnedAsync(session), "card collection", null);
     }
+    /// <summary>
+    /// Unlocks, one by one, the cards the library still shows as uncollected; runs posted on the
+    /// role's owner and publishes once when any unlocked. A card that fails is logged and the
+    /// others still go ahead.
+    /// </summary>
+    private async Task CollectOwnedAsync(GameSession session)
+    {
+        var context = _loop.Owners!.Current!;
+        var attachment = session.Attachment;
+        bool unlocked = false;
+        using (await CharacterService.Lock(session, context))
+            foreach (var entry in session.Library?.Cards.Values.Where(Uncollected).ToArray() ?? [])
+            {
+                int card = (int)entry.CardId;
+                try
+                {
+                    if (UncollectedNormal(entry)) unlocked |= await CommitUnlockAsync(session, card, false, true);
+                    if (UncollectedTreasure(session.Library!.Cards[card])) unlocked |= await CommitUnlockAsync(session, card, true, true);
+                }
+                catch (Exception fault) when (fault is not OperationCanceledException) { LogCollectionFailed(_log, fault, card, session.Role.Id); }
+            }
+        if (unlocked) await PublishUnlockAsync(session, context, attachment);
+    }
     private bool Uncollected(LibraryCardInfo entry) => UncollectedNormal(entry) || UncollectedTreasure(entry);
     private bool UncollectedNormal(LibraryCardInfo entry) => !entry.Unlock && CollectionCards.Contains(entry.CardId);
     /// <summary>
@@ -272,7 +294,7 @@ public sealed partial class CardService
             next.Pages[page] = new() { PageId = page, State = LibraryPageState.Gain };
         byte[] saved = next.ToByteArray();
         bool result = await _character.CommitItemActionAsync(use,
-            tx => tx.RoleBlob(session.Role.Id, "library", saved), () => session.Library = next, [pages], "cd13a/character-item-action");
+            tx => tx.RoleBlob(session.Role.Id, "library", saved), () => session.Library = next, new { pages }, "cd13a/character-item-action");
         if (!result) return 154;
         await CharacterService.SyncAsync(session, LibrarySync, session.Library.Clone(), null);
         return 0;

@@ -7,23 +7,16 @@ using LansaNix.Server.Data;
 
 namespace LansaNix.Server.Game;
 
-using static Accounts.CharacterService;
-using static Accounts.GuildService;
-using static Accounts.QuestService;
-using static Accounts.TeamService;
-using static LansaNix.Server.Data.GameTables;
-using static Wire;
-
 public sealed partial class CardService
 {
-    private async Task OnCardRevert(GameSession session, CardRevertReq req)
+    public async Task RevertAsync(GameSession session, CardRevertReq req)
     {
         using (await CharacterService.Lock(session))
         {
-            var card = session.Items.FirstOrDefault(i => i.Entry == req.EntryId);
+            var card = session.Items.FirstOrDefault(i => i.Guid == req.CardGuid);
             var level = (int)(card?.Attrs?.GetValueOrDefault(501) ?? 0);
             var stars = (int)(card?.Attrs?.GetValueOrDefault(502) ?? 0);
-            // Result 150 means no card with that entry. Result 1804 means the card has neither
+            // Result 150 means no card with that guid. Result 1804 means the card has neither
             // level nor stars, so there is nothing to revert.
             var result = card == null ? 150 : level == 0 && stars == 0 ? 1804 : 0;
             var ledger = new List<PaidCost>();
@@ -59,24 +52,28 @@ public sealed partial class CardService
             // int.MaxValue is rejected here rather than truncated.
             if (result == 0 && goods.Any(g => g.Count > int.MaxValue)) result = 82;
             var attributed = result == 0
-                ? goods.Select(g => new AttributedGood(g.Key.Entry, (int)g.Count, g.Key.BindType, g.Key.BindExpire, g.Key.CardType)).ToList()
-                : new List<AttributedGood>();
-            if (result == 0 && attributed.Any(g => CharacterService.CountOf(_data, g.Entry, g.BindType, g.BindExpire, g.CardType) <= 0))
+                ? goods.Select(g => new CharacterService.AttributedGood(g.Key.Entry, (int)g.Count, g.Key.BindType, g.Key.BindExpire, g.Key.CardType)).ToList()
+                : new List<CharacterService.AttributedGood>();
+            if (result == 0 && attributed.Any(g => _data.Row("ItemConfig", g.Entry) is null))
             {
                 result = 82;
             }
             List<InvItem>? rolled = null;
-            // The exchange charges the fee, locks the card and grants the refund. A null return
-            // means it failed, and the shortage code is sent instead.
+            // The exchange charges the fee, takes the card back to level and star 0 with an empty
+            // ledger and grants the refund. A null return means it failed, and the shortage code
+            // is sent instead.
             if (result == 0 && (rolled = await _character.ExchangeLockedAsync(
                     session, fee, Array.Empty<(int, int)>(), null, false, false,
-                    plan => plan.SetStats(card!.Guid, (Stat.Locked, param: 0)),
-                    card!.Guid, attributed, default, null, null, null, 0L, 0L, null, true, null, null, null,
+                    null,
+                    card!.Guid, attributed, default, null, null, null, 0L, 0L, null, true, null, null,
+                    staged => Reset(staged.Single(i => i.Guid == card.Guid)),
                     taken => rolled = taken)) == null)
             {
                 result = _character.ShortageOf(session, fee);
             }
             if (result == 0 && card != null) await _character.ItemsChangedAsync(session);
+            // The committed card replaces the live one, so the reply reads it afresh.
+            card = session.Items.FirstOrDefault(i => i.Guid == req.CardGuid) ?? card;
             var reply = new CardRevertResp { Result = result, CardGuid = req.CardGuid, EntryId = card?.Entry ?? 0, Type = (int)(card?.Attrs?.GetValueOrDefault(530) ?? 0) };
             if (card != null) { reply.IsBind = card.BindType != 0; reply.BindInfo = new ItemBindInfo { ItemBindType = (ItemBindType)card.BindType, ExpireTimeStamp = card.BindExpire }; }
             if (result == 0)
@@ -102,7 +99,14 @@ public sealed partial class CardService
         }
     }
 
-    private async Task OnCardStarUp(GameSession session, CardStarUpReq req)
+    static void Reset(InvItem card)
+    {
+        card.Attrs?.Remove(501);
+        card.Attrs?.Remove(502);
+        foreach (var key in card.StringAttrs?.Keys.Where(key => key is >= 510 and <= 529).ToArray() ?? []) card.StringAttrs!.Remove(key);
+    }
+
+    public async Task StarUpAsync(GameSession session, CardStarUpReq req)
     {
         using (await CharacterService.Lock(session))
         {
@@ -114,13 +118,13 @@ public sealed partial class CardService
             else if (row == null) result = 82;
             else result = CardRow(card.Entry, tier + 1) == null ? 1802 : 0;
             var fee = row.HasValue ? Cost(row.Value, "_kCost") : new List<(int, long)>();
-            var payment = card == null ? default : PickCosts(session, card, fee, deducting: true);
+            var payment = card == null ? default : PickCosts(session, card, fee, normalCards: true);
             if (result == 0 && fee.Count == 0) result = 82;
-            if (result == 0 && payment.Result != 0) result = payment.Result;
+            if (result == 0 && payment.code != 0) result = payment.code;
             // The spent materials must fit in the ledger attributes 520 to 529 so that a later
             // revert can refund them.
-            if (result == 0 && !LedgerFits(card, payment.Ledger, 520, 529)) result = 82;
-            var economyCosts = result == 0 ? CardPaymentCosts(session, payment.Fee, payment.Chosen) : new List<(int, long)>();
+            if (result == 0 && !LedgerFits(card!, payment.ledger, 520, 529)) result = 82;
+            var economyCosts = result == 0 ? CardPaymentCosts(session, payment.costs, payment.picks) : new List<(int, long)>();
             InventoryGridPlan? nextPlans = null;
             DBLibraryInfo? nextLibrary = null;
             var tierGains = new List<(int, int)>();
@@ -142,21 +146,21 @@ public sealed partial class CardService
                 if (tierPoints > 0) { var point = Param("LibraryOverviewPointID"); if (point > 0) tierGains.Add((point, tierPoints)); }
             }
             if (result == 0 && (await _character.ExchangeLockedAsync(
-                    session, payment.Fee, tierGains, payment.Chosen, false, false,
-                    p => p.SetStats(
-                        card!.Guid,
-                        (Stat.Protected, param: card.Grid < 0 ? 1 : 0),
-                        (Stat.Locked, param: tier + 1)),
+                    session, payment.costs, tierGains, payment.picks, false, false,
+                    nextLibrary == null ? null : tx => tx.RoleBlob(session.Role.Id, "library", nextLibrary.ToByteArray()),
                     card!.Guid, null, default, null, null, null, 0L, 0L,
-                    () => QuestsFor(session).Notch(QuestRule.CardStar, card!.Entry, AFTER),
+                    () => { if (nextLibrary != null) session.Library = nextLibrary; },
                     true, null, null,
-                    record =>
+                    staged =>
                     {
-                        tier++;
-                    })) == null) result = 154;
+                        // The staged card takes the new star and records what was paid for it.
+                        var next = staged.Single(i => i.Guid == card.Guid);
+                        (next.Attrs ??= new())[502] = tier + 1;
+                        RecordCost(next, payment.ledger, 520, 529);
+                    },
+                    economy: _character.FamilyEconomy(session, "cd13a/card-star", economyCosts, tierGains, new { card = card.Entry, tier, target = tier + 1 }))) == null) result = 154;
             var response = new CardStarUpResp { Result = result, SourceType = req.SourceType, Guid = req.Guid, SlotIndex = req.SlotIndex, GridType = req.GridType };
-            // The new star count is taken before the exchange callback and the later increments
-            // change tier.
+            // The new star count is taken before the increment below changes tier.
             response.NewStarNum = result == 0 ? tier + 1 : tier;
             // For an equipped card (Grid < 0), the reply goes out before the item, library and
             // socket syncs. Otherwise it goes after them.
@@ -164,6 +168,45 @@ public sealed partial class CardService
             if (sentEarly) { await session.SendGameAsync(StarUp, response); }
             if (result == 0 && card != null) { tier++; await _character.ItemsChangedAsync(session, card.Grid < 0); if (nextPlans != null) await CharacterService.SyncAsync(session, StorageHoleSync, nextPlans.Clone()); if (nextLibrary != null) await CharacterService.SyncAsync(session, LibrarySync, session.Library!.Clone()); if (card.Grid < 0) await NotifySocketsChangedAsync(session); }
             if (!sentEarly) { await session.SendGameAsync(StarUp, response); }
+        }
+    }
+
+    /// <summary>
+    /// Raises a card one level: the upgrade row of its level, part and quality names the cost,
+    /// paid from other pristine copies and money, and recorded in ledger attributes 510 to 513 so a
+    /// revert can refund it. A card whose next level has no row is at its maximum.
+    /// </summary>
+    public async Task LevelUpAsync(GameSession session, CardLevelUpReq req)
+    {
+        using (await CharacterService.Lock(session))
+        {
+            var card = ProgressTarget(session, (int)req.SourceType, req.Guid, (int)req.GridType, req.SlotIndex);
+            var level = (int)(card?.Attrs?.GetValueOrDefault(501) ?? 0);
+            var row = card == null ? null : UpgradeRow(card, level);
+            int result = card == null ? MissingTarget((int)req.SourceType)
+                : row == null ? 82
+                : UpgradeRow(card, level + 1) == null ? 1801 : 0;
+            var fee = row.HasValue ? Cost(row.Value, "_iCost") : new List<(int, long)>();
+            var payment = card == null ? default : PickCosts(session, card, fee, normalCards: true);
+            if (result == 0 && fee.Count == 0) result = 82;
+            if (result == 0 && payment.code != 0) result = payment.code;
+            if (result == 0 && !LedgerFits(card!, payment.ledger, 510, 513)) result = 82;
+            if (result == 0 && await _character.ExchangeLockedAsync(session, payment.costs, [], payment.picks, false, false,
+                    reservedGuid: card!.Guid, asyncCommit: true,
+                    stageItems: staged =>
+                    {
+                        var next = staged.Single(i => i.Guid == card.Guid);
+                        (next.Attrs ??= new())[501] = level + 1;
+                        RecordCost(next, payment.ledger, 510, 513);
+                    },
+                    economy: _character.FamilyEconomy(session, "cd13a/card-level", CardPaymentCosts(session, payment.costs, payment.picks), [],
+                        new { card = card.Entry, level, target = level + 1 })) == null) result = 154;
+            await session.SendGameAsync(LevelUp, new CardLevelUpResp { Result = result, SourceType = req.SourceType, Guid = req.Guid, SlotIndex = req.SlotIndex, GridType = req.GridType, NewLevel = result == 0 ? level + 1 : level });
+            if (result == 0)
+            {
+                await _character.ItemsChangedAsync(session, card!.Grid < 0);
+                if (card.Grid < 0) await NotifySocketsChangedAsync(session);
+            }
         }
     }
 }

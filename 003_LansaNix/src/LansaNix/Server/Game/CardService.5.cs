@@ -57,8 +57,8 @@ public sealed partial class CardService
                 if (item is not { Grid: 0 } || !_character.IsCard(item.Entry)) { result = (int)ErrorCode.E_ROLE_CARD_CARDNOT_FIND; break; }
                 if (item.IsLocked || EmblemService.IsReserved(session, item)) { result = (int)ErrorCode.E_ROLE_CARD_EMBLEMBACK; break; }
                 if (item.Stack < used) { result = (int)ErrorCode.E_ROLE_CARD_SOURCENOT_ENOUGH; break; }
-                int level = (int)(item.Attrs?.GetValueOrDefault((int)AIID.NormalCardLevel) ?? 0);
-                long star = item.Attrs?.GetValueOrDefault((int)AIID.NormalCardStar) ?? 0;
+                int level = (int)(item.Attrs?.GetValueOrDefault(501) ?? 0);
+                long star = item.Attrs?.GetValueOrDefault(502) ?? 0;
                 int itemQuality = _data.Row("ItemConfig", item.Entry) is { } config ? (int)GameData.Int(config, "_iQuality") : 0;
                 // Only unstarred cards of level 0 to 2, bind type 0 to 2 and quality 4, 5 or 6
                 // qualify, and every distinct card must share the quality of the first one
@@ -111,7 +111,7 @@ public sealed partial class CardService
             long expire = bindType == 2 ? inputs.Where(item => item.BindType == 2).Max(item => item.BindExpire) : 0;
             try
             {
-                var items = await _character.ExchangeLockedAsync(session, Array.Empty<(int, long)>(), Array.Empty<(int, int)>(), selected, false, false, plan => plan.Changes.Add(new RoleItemChange { Kind = ItemChangeKind.Put, Entry = output, Count = 1, BindType = bindType, BindExpire = expire, LogType = 1 }), 0, new(new CharacterService.AttributedGood(output, 1, bindType, expire, 1)));
+                var items = await _character.ExchangeLockedAsync(session, Array.Empty<(int, long)>(), Array.Empty<(int, int)>(), selected, false, false, null, 0, [new CharacterService.AttributedGood(output, 1, bindType, expire, 1)]);
                 // Anything other than exactly one created item is reported as missing source
                 // cards, since the exchange consumes the inputs and puts the single output.
                 if (items == null || items.Count != 1) result = (int)ErrorCode.E_ROLE_CARD_SOURCENOT_ENOUGH;

@@ -6,10 +6,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Net;
-using CS = LansaNix.Server.Data.Config.CardSocketDbConfig;
-using CF = LansaNix.Server.Data.Config.CardFuseDbConfig;
-using CC = LansaNix.Server.Data.Config.CardRevertDbConfig;
-using CCO = LansaNix.Server.Data.Config.CardDesignConfig;
 
 
 namespace LansaNix.Server.Game
@@ -33,9 +29,9 @@ namespace LansaNix.Server.Game
                 var source = new CharacterService.OwnedAwardSource("cd13e/library-award",
                     $"library-monster/{role}/{monster}", new { Kind = 1, Monster = monster, Item = item, Points = points });
                 bool ok = await _character.ApplyAwardAsync(
-                    session, plan, source: source,
-                    before: tx => _roles.SaveLibrary(role, bytes, tx),
-                    onApplied: () => session.Library = next);
+                    session, plan, stateLockHeld: true, ownedAward: source,
+                    persist: tx => _roles.SaveLibrary(role, bytes, tx),
+                    committed: () => session.Library = next);
                 if (ok) _log.LogInformation("{Name} unlocks Codex monster {Monster}: {Points} x {Item}",
                     session.Role.Name, monster, points, item);
                 // Any failure, thrown or reported, maps to result code 24; cancellation is

@@ -201,7 +201,7 @@ public sealed partial class CardService
         try { CaptureActive(session, plans); }
         finally { session.Items = live; }
         await CommitCardStateAsync(session, staged, plans, "cd13a/card-insert", new { Card = card!.Entry, Grid = grid, Socket = socket });
-        await _character.ItemsChangedAsync(session, rewards: true);
+        await _character.ItemsChangedAsync(session, stats: true);
         await CharacterService.SyncAsync(session, StorageHoleSync, plans.Clone());
         // The item is looked up again after the commit because session.Items may have been
         // replaced by the commit, and the staged clone is no longer the live object.
@@ -235,7 +235,7 @@ public sealed partial class CardService
         try { CaptureActive(session, plans); }
         finally { session.Items = live; }
         await CommitCardStateAsync(session, staged, plans, "cd13a/card-remove", new { Card = card.Entry, Grid = grid, Socket = socket });
-        await _character.ItemsChangedAsync(session, rewards: true);
+        await _character.ItemsChangedAsync(session, stats: true);
         await CharacterService.SyncAsync(session, StorageHoleSync, plans.Clone());
         await session.SendGameAsync(SlotRemove, new Romsg.EquipmentCardRemoveResp
         {
@@ -288,7 +288,7 @@ public sealed partial class CardService
             });
             if (stagedDst is not null) resp.SrcCardInfo = _character.ItemInfoOf(session.Items.Single(i => i.Guid == stagedDst.Guid));
             resp.DestCardInfo = _character.ItemInfoOf(session.Items.Single(i => i.Guid == stagedSrc.Guid));
-            await _character.ItemsChangedAsync(session, rewards: true);
+            await _character.ItemsChangedAsync(session, stats: true);
             await CharacterService.SyncAsync(session, StorageHoleSync, plans.Clone());
         }
         await session.SendGameAsync(SlotTransfer, resp);
