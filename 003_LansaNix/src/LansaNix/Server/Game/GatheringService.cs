@@ -28,7 +28,7 @@ public sealed class GatheringService : IGameTicker
     public Task EnsureSpawnedAsync(long scene) => EnsureSpawnedAsync(RuntimeMapKey.Public(scene));
     public async Task EnsureSpawnedAsync(RuntimeMapKey runtime)
     {
-        if (runtime.Kind != RuntimeMapKind.Public || _worldData.Map(runtime.SceneEntry) is not { } map || _runtimes.ContainsKey(runtime)) return;
+        if (runtime.Kind != RuntimeMapKind.PublicLine || _worldData.Map(runtime.SceneEntry) is not { } map || _runtimes.ContainsKey(runtime)) return;
         var owner = new GatherRuntime(); _runtimes[runtime] = owner; owner.Pending++;
         try {
         foreach (var batch in map.GatheringPoints.GroupBy(p => (p.GroupId, p.RefreshId)))
@@ -248,7 +248,7 @@ public sealed class GatheringService : IGameTicker
                     if (code == 0 && pending.Resolution == null)
                     {
                         var r = _lifeJobs.ResolveGather(session, node.CollectionId, extraAwards, node.SceneEntry, node.Source.Id);
-                        code = r.Code; pending.Resolution = r.Value;
+                        code = r.Error; pending.Resolution = r.Result;
                         if (code == 0) { pending.ExtraAwards = extraAwards; pending.Settlement = new(pending.SourceKey, "gather-yield"); }
                     }
                     if (code == 0)

@@ -300,8 +300,8 @@ public sealed class GenreService(RoleStore roles, ItemStore items, CharacterServ
         roles.SavePets(role, next.Pets.ToByteArray(), plan);
         roles.SaveSeasonTalent(role, next.Talents.ToByteArray(), plan);
         plan.WithEconomy(character.FamilyEconomy(s, "cd13b/genre-apply", [], [],
-            new(1, genre.ToByteArray(), next.Cards.ToByteArray(), next.Totems.ToByteArray(),
-                next.Echoes)));
+            new { Version = 1, Genre = genre.ToByteArray(), Cards = next.Cards.ToByteArray(), Totems = next.Totems.ToByteArray(),
+                next.Echoes }));
         await roles.CommitAsync(plan, "cd13b/genre-apply", receipts =>
         {
             // New item rows get their guids from the transaction receipt before the staged items
@@ -331,7 +331,7 @@ public sealed class GenreService(RoleStore roles, ItemStore items, CharacterServ
     {
         using var _ = await CharacterService.Lock(s);
         var code = Gate(s);
-        if (code == 0 && (!s.Genre.GenreMap.SystemMap.TryGetValue(req.TargetIndex, out _) || !ValidName(req.Name)))
+        if (code == 0 && (!s.Genre.GenreMap.SystemMap.ContainsKey(req.TargetIndex) || !ValidName(req.Name)))
             code = 82;
         if (code == 0)
         {
@@ -387,7 +387,7 @@ public sealed class GenreService(RoleStore roles, ItemStore items, CharacterServ
     {
         using var _ = await CharacterService.Lock(s);
         var code = Gate(s);
-        if (code == 0 && (!s.StatPlans.Info.AllPlanBaseProperty.TryGetValue(req.PlanId, out _)
+        if (code == 0 && (!s.StatPlans.Info.AllPlanBaseProperty.ContainsKey(req.PlanId)
             || data.Row("JobConfig", req.ProfessionId) is null)) code = 82;
         if (code == 0)
         {

@@ -187,7 +187,7 @@ public sealed class GrowthClassService
                 || _data.Row("ItemConfig", itemId) is null) return null;
             grants.Add(new AwardGrant(itemId, num, op, 0));
         }
-        return grants.Count > 0 ? new AwardPlan($"GrowthClass:{group}", award, grants) : null;
+        return grants.Count > 0 ? new AwardPlan(group, award, grants) : null;
     }
 
     /// <summary>QA aid (not protocol).</summary>
@@ -198,7 +198,7 @@ public sealed class GrowthClassService
             reply = "No Growth Classroom state.";
         else if (args is ["done", var module, var stageArg] && long.TryParse(module, out var m) && int.TryParse(stageArg, out var stage))
         {
-            var ids = _tasks.GrowthClassTasks().Where(t => t.Value.Module == m && t.Value.Stage <= stage)
+            var ids = _tasks.GrowthClassTasks().Where(t => t.Value.Module == m && t.Value.Rank <= stage)
                 .Select(t => t.Key).Order().ToList();
             // Quests already delivered are skipped, but the reply count still includes them.
             foreach (var id in ids.Where(id => !TaskService.IsDelivered(s, id))) await _tasks.GmAsync(s, "done", id);

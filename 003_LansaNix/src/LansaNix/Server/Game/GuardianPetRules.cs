@@ -234,7 +234,7 @@ internal static class GuardianPetRules
     {
         JsonObject row = JsonNode.Parse(skill.Effect.GetRawText()) as JsonObject ?? throw new InvalidOperationException("Guardian effect must be a configuration object.");
         // The damage type follows whichever defence stat is higher, with a tie going to type 1.
-        row["_iDmgType"] = stats[Numeric.PhymDef] > stats[Numeric.MagDef] ? 2 : 1;
+        row["_iDmgType"] = stats[AttributeId.Def] > stats[AttributeId.Mdef] ? 2 : 1;
         if (Script(skill.Effect) is "Pet_AncientMummy_23122" or "Pet_Bolkoba_23292")
         {
             row["_iRelease"] = GameData.Int(skill.Active, "_iRelease");
@@ -320,7 +320,7 @@ internal static class GuardianPetRules
         else return 0;
 
         if (id <= 0 || data.Row("BuffConfig", id) is not { } buff) return 0;
-        (long Attribute, double Value)[] applied = GameData.Pairs(buff!, "_kChangeAttri").OrderBy(p => p.Attribute).ToArray();
+        (long Attribute, double Value)[] applied = GameData.Pairs(buff!, "_kChangeAttri").OrderBy(p => p.Key).ToArray();
         (long Attribute, double Value)[] configured = expected.OrderBy(p => p.Attribute).ToArray();
         // A buff is granted only when its configured attributes match the expected ones exactly:
         // same count, same ids once both are sorted, and values within 1e-6. A zero expected value

@@ -359,6 +359,23 @@ public sealed partial class LifeJobService
                     GatherInfo = new GatherJobInfo(), BuildInfo = new BuildJobInfo()
                 };
     }
+    /// <summary>
+    /// Every learned job's title holds the skill slot of each title level it has reached, as
+    /// UpgradeTitleAsync adds them; a slot missing (after a play-book reset) is offered afresh and
+    /// slots already held keep their offers and selection.
+    /// </summary>
+    private void NormalizeTitles(DBLifeJobInfo life)
+    {
+        foreach (var (job, detail) in life.LifeJobInfoMap)
+        {
+            if (detail.JobLevel <= 0 || detail.TitleInfo is not { } info) continue;
+            foreach (var title in _data.Table("LifeJobTitleConfig").Values.Where(r =>
+                GameData.Int(r, "_iJobId") == job && GameData.Int(r, "_iLevel") <= info.JobLevel))
+                if (_data.Row("LifeSkillSlots", GameData.Int(title, "_iSlotId")) is { } slot &&
+                    !info.JobTitleDetail.ContainsKey((int)GameData.Int(slot, "_iSort")))
+                    info.JobTitleDetail[(int)GameData.Int(slot, "_iSort")] = Offer(slot);
+        }
+    }
     private DBLifeJobInfoDetail NewJob(long job) => new()
     {
         JobId = job, JobLevel = 1, TitleInfo = new LifeJobTitleInfo { JobLevel = 1 },

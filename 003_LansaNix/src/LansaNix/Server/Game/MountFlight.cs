@@ -101,7 +101,7 @@ internal static class MountFlight
 
         // With neither the pick nor the spot underneath standable, search outward from this cell's
         // floor, falling back to the caster's own height when the cell has no layer.
-        var there = new MapPoint(from.X, Floor(map, from) ?? from.Y, from.Z);
+        var there = new MapPoint(from.X, Floor(map, from) ?? from.Y, from.Z, 0);
         // This search returns a point unconditionally, so once a map is loaded a landing always
         // has an end.
         var floor = map.Standable(there, LandingSearch);
@@ -115,7 +115,7 @@ internal static class MountFlight
     {
         // The grid's grounded reading can still land on a parked or unloaded tile, so it only
         // counts when the walkable check below also passes.
-        var at = map.Grounded(new MapPoint(p.X, p.Y, p.Z));
+        var at = map.Grounded(new MapPoint(p.X, p.Y, p.Z, 0));
         return map.IsWalkable(at.X, at.Y, at.Z) ? new Vec3 { X = at.X, Y = at.Y, Z = at.Z } : null;
     }
 

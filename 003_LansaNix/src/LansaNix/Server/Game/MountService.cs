@@ -400,12 +400,12 @@ public sealed class MountService : IGameTicker
             InitializeEtchants(mount);
             next.Mounts[id] = mount;
             var look = _wardrobe.WithMount(s, mount);
-            var debit = await _character.ExchangeLockedAsync(s, [], [], new() { [item.Guid] = 1 }, false, after: tx =>
+            var debit = await _character.ExchangeLockedAsync(s, [], [], new Dictionary<long, int> { [item.Guid] = 1 }, false, persist: tx =>
             {
                 tx.RoleBlob(s.Role.Id, "mounts", Encode(s, next));
                 if (look is not null) tx.RoleBlob(s.Role.Id, "wardrobe", look.ToByteArray());
                 tx.WithEconomy(_character.FamilyEconomy(s, "cd13b/mount-unlock", new[] { (item.Entry, 1L) }, [], new { itemId = item.Entry, mountId = id, stateContinuationSha256 = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(Encode(s, next))) }));
-            }, prepare: () => { s.Mounts = next; ArmExpiry(s); if (look is not null) _wardrobe.AdoptCommitted(s, look); });
+            }, committed: () => { s.Mounts = next; ArmExpiry(s); if (look is not null) _wardrobe.AdoptCommitted(s, look); });
             if (debit is null) error = (int)ErrorCode.BAG_ITEM_ID_NOT_EXIST;
             else
             {
@@ -419,12 +419,12 @@ public sealed class MountService : IGameTicker
 
     internal void UseHeldVouchers(GameSession s)
     {
-        if (!s.Items.Any(i => i.Grid == (int)Grid.Pack && IsAutoUsedVoucher(i.Entry))) return;
+        if (!s.Items.Any(i => i.Grid == 0 && IsAutoUsedVoucher(i.Entry))) return;
         _loop.PostOwned(s, () => UseHeldVouchersAsync(s), "UseHeldVouchers");
     }
     private async Task UseHeldVouchersAsync(GameSession s)
     {
-        foreach (var guid in s.Items.Where(i => i.Grid == (int)Grid.Pack && IsAutoUsedVoucher(i.Entry)).Select(i => i.Guid).ToArray())
+        foreach (var guid in s.Items.Where(i => i.Grid == 0 && IsAutoUsedVoucher(i.Entry)).Select(i => i.Guid).ToArray())
             await _character.AutoUseItemAsync(s, guid);
     }
     private bool IsAutoUsedVoucher(int entry) =>
@@ -476,11 +476,11 @@ public sealed class MountService : IGameTicker
             // The response and successful display cache are one persisted/exactly-once operation.
             var state = JsonSerializer.Deserialize<SavedState>(Encode(s))!;
             state.Previews[PreviewKey(req.MountId, (int)req.PlanId, (int)req.Part)] = selected;
-            var debit = await _character.ExchangeLockedAsync(s, cost, [], after: tx =>
+            var debit = await _character.ExchangeLockedAsync(s, cost, [], persist: tx =>
             {
                 tx.RoleBlob(s.Role.Id, "mounts", Encode(s, state: state));
                 tx.WithEconomy(_character.FamilyEconomy(s, "cd13b/mount-etchant-refresh", cost, [], new { req.MountId, part = req.Part, resultId = selected, stateContinuationSha256 = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(Encode(s, state: state))) }));
-            }, prepare: () => s.MountState = state);
+            }, committed: () => s.MountState = state);
             if (debit is null) error = _character.ShortageOf(s, cost);
         }
         await s.SendGameAsync(EtchantRefresh, new MountEtchantRefreshResp { Result = error, CfgId = error == 0 ? selected : 0, Req = req });
@@ -534,7 +534,7 @@ public sealed class MountService : IGameTicker
             if (config.ValueKind != JsonValueKind.Object) { resp.Result = (int)ErrorCode.MOUNT_SCORE_AWARD_NOT_EXIST; break; }
             if (s.MountState.Claimed.Contains(index)) { resp.Result = (int)ErrorCode.MALL_ALREADY_BUY; break; }
             if (GameData.Int(config, "_iSValue") > score) { resp.Result = (int)ErrorCode.MOUNT_NO_REACH_SCORE; break; }
-            goods.AddRange(GameData.Pairs(config, "_kAward").Select(p => ((int)p.id, (int)p.value)));
+            goods.AddRange(GameData.Pairs(config, "_kAward").Select(p => ((int)p.Key, (int)p.Value)));
         }
         // An empty or duplicate index list overrides any error found in the loop.
         if (req.Index.Count == 0 || req.Index.Distinct().Count() != req.Index.Count) resp.Result = (int)ErrorCode.MISS_PARA;
@@ -544,11 +544,11 @@ public sealed class MountService : IGameTicker
             // Indexes are marked claimed in the same transaction as the reward, so a full bag
             // claims nothing.
             state.Claimed.UnionWith(req.Index);
-            var reward = await _character.ExchangeLockedAsync(s, [], goods, null, true, after: tx =>
+            var reward = await _character.ExchangeLockedAsync(s, [], goods, null, true, persist: tx =>
             {
                 tx.RoleBlob(s.Role.Id, "mounts", Encode(s, state: state));
                 tx.WithEconomy(_character.FamilyEconomy(s, "cd13b/mount-score", [], goods, new { indexes = req.Index.ToArray(), stateContinuationSha256 = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(Encode(s, state: state))) }));
-            }, prepare: () => s.MountState = state);
+            }, committed: () => s.MountState = state);
             if (reward is null) resp.Result = (int)ErrorCode.ITEM_BAG_FULL; else resp.Index.Add(req.Index);
         }
         await s.SendGameAsync(ScoreAward, resp);

@@ -466,13 +466,16 @@ public sealed class ParagonService
         // The paragon blob is written inside the item exchange. s.Paragon switches to next only
         // when the exchange applies, so a failure leaves both unchanged.
         var items = await _character.ExchangeLockedAsync(s, [], [], paid, false, true,
-            tx => tx.RoleBlob(role, "paragon", bytes)
-                .WithEconomy(_character.FamilyEconomy(s, $"cd13b/paragon-{action}",
-                    new(costEntries.Select(e => (e, 1L))),
-                    new(returned.Select(c => (c.ItemEntry, 1))),
-                    new(action, Convert.ToHexString(SHA256.HashData(bytes))))),
-            returns: returned.Select(c => (c.ItemEntry, 1, (int)(c.ItemBindInfo?.ItemBindType ?? ItemBindType.EitemBindTypeNotBind))),
-            applied: () => s.Paragon = next);
+            tx =>
+            {
+                tx.RoleBlob(role, "paragon", bytes);
+                tx.WithEconomy(_character.FamilyEconomy(s, $"cd13b/paragon-{action}",
+                    [.. costEntries.Select(e => (e, 1L))],
+                    [.. returned.Select(c => (c.ItemEntry, 1))],
+                    new { action, paragon = Convert.ToHexString(SHA256.HashData(bytes)) }));
+            },
+            boundGoods: [.. returned.Select(c => (c.ItemEntry, 1, (int)(c.ItemBindInfo?.ItemBindType ?? ItemBindType.EitemBindTypeNotBind)))],
+            committed: () => s.Paragon = next);
         if (items == null)
         {
             // A null result means the exchange failed. The code is 159 when runes had to be

@@ -48,7 +48,7 @@ internal static class PetCombatRules
 
         var excluded = data.Table("PublicParamConfig").GetValueOrDefault("PetNotImproveBaseAttr");
         var unimproved = excluded.ValueKind == JsonValueKind.Array
-            ? excluded.EnumerateArray().Select(v => (int)GameData.Number(v) ?? 0).ToHashSet()
+            ? excluded.EnumerateArray().Select(v => (int)(GameData.Number(v) ?? 0)).ToHashSet()
             : [];
 
         var variants = AttrChange(

@@ -135,7 +135,7 @@ public sealed class PetService {
                 tx.WithEconomy(_character.FamilyEconomy(s, "cd13b/pet-" + kind,
                     cost, grants, new { petState = Convert.ToHexString(SHA256.HashData(next.ToByteArray())) }));
             },
-            before: () => {
+            committed: () => {
                 // Session state is replaced only in the commit callback, so a failed exchange
                 // leaves the session as it was.
                 s.Pets = next;
@@ -175,7 +175,7 @@ public sealed class PetService {
                 cost, goods, new {
                     petState = Convert.ToHexString(SHA256.HashData(next.ToByteArray())),
                     books = Convert.ToHexString(SHA256.HashData(JsonSerializer.SerializeToUtf8Bytes(books))) }));
-        }, before: () => s.Pets = next) is not null;
+        }, committed: () => s.Pets = next) is not null;
     }
     static PetData NewPet(int id) => new() { PetId = id, Level = 1, Star = 1 };
     JsonElement? StarRow(PetData p) => _stars.TryGetValue((p.PetId, p.Star, p.StarProgress), out var row) ? row : null;
@@ -210,7 +210,7 @@ public sealed class PetService {
     public async Task LevelAsync(GameSession s, PetLvUpReq req) {
         using var _ = await CharacterService.Lock(s);
         var code = Owned(s, req.PetId);
-        var clicks = req.EType switch { PetLvUpReq.Types.EType.Once => 1, PetLvUpReq.Types.EType.Ten => 10, _ => 0 };
+        var clicks = req.EType switch { EPetLvUpType.One => 1, EPetLvUpType.Ten => 10, _ => 0 };
         var pet = s.Pets?.ListPet.GetValueOrDefault(req.PetId);
         // Level 99 is the hard cap; a Ten request that would cross it is refused whole, not partly
         // applied.
@@ -517,7 +517,7 @@ public sealed class PetService {
     /// hatches.
     /// </summary>
     internal long Remaining(DBPetInfo state, DBIncubateInfo egg) => Room(state) is not { } room ? long.MaxValue :
-        Math.Max(0, GameData.Int(room, "_iIncubateTime") - Math.Max<long>(0, Now - egg.IncubateTime) - egg.AccTime);
+        Math.Max(0, GameData.Int(room, "_iIncubateTime") - Math.Max(0L, Now - egg.IncubateTime) - egg.AccTime);
     DBIncubateInfo? Egg(DBPetInfo state, long round, long slot) =>
         state.IncubationSlot.TryGetValue(slot, out var box) ? box.IncubateInfo.GetValueOrDefault(round) : null;
     static void RemoveEgg(DBPetInfo state, long round, long slot) {
@@ -933,13 +933,13 @@ public sealed class PetService {
         var saved=next.ToByteArray();
         // One self-choose item is consumed by guid in the same transaction as the pet grant.
         var stored=await _character.ExchangeLockedAsync(s,[],goods,
-            new Dictionary<long,int>{[item.Guid]=1},pruneExpired:false,requireSpace:true,
+            new Dictionary<long,int>{[item.Guid]=1},false,true,
             tx=> {
                 tx.RoleBlob(s.Role.Id,"pets",saved);
                 tx.WithEconomy(_character.FamilyEconomy(s,"cd13b/pet-self-choose",
                     [(item.Entry,1)],goods,new {item=item.Entry,pet=petId,broken=goods.Count>0,
                         petState=Convert.ToHexString(SHA256.HashData(saved))}));
-            },before:()=> s.Pets=next);
+            },committed:()=> s.Pets=next);
         if (stored==null) return 154;
         await s.SendGameAsync(SelfChoose,new PetChooseNtf{PetId=petId});
         await ChangedAsync(s,true);

@@ -119,14 +119,14 @@ public sealed class SeasonRefineService {
             EconomyMutation economy = _character.ProgressionEconomy(
                 session,
                 "cd13c/season-refine-recast",
-                cost!,
-                refreshEquip: (req.EquipType, req.RefineId, draw.ToArray()));
+                cost!, [],
+                new { refreshEquip = new { req.EquipType, req.RefineId, draw = draw.ToArray() } });
             // The material deduction and the blob write go in one exchange. The new offers appear
             // only if the items are actually paid.
             var receipt = await _character.ExchangeLockedAsync(session, cost!, [], null, false, false, tx => {
                 tx.RoleBlob(session.Role.Id, "season_refine", next.ToByteArray());
                 tx.WithEconomy(economy);
-            }, present: () => session.SeasonRefine = next);
+            }, committed: () => session.SeasonRefine = next);
             // A null receipt is treated as the player lacking materials, and the result reports
             // that shortage.
             if (receipt is null) result = _character.ShortageOf(session, cost!);

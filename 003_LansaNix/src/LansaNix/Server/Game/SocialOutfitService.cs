@@ -143,7 +143,7 @@ public sealed class SocialOutfitService
 		var saved = next.ToByteArray();
 		if (!await _character.CommitItemActionAsync(use,
 			tx => tx.RoleBlob(s.Role.Id, "social_outfit", saved), () => s.SocialOutfit = next,
-			[incoming.Select(p => new[] { p.Type, p.Id, p.Ttl }).ToArray()], "cd13a/character-item-action")) return 154;
+			new { outfits = incoming.Select(p => new[] { p.Type, p.Id, p.Ttl }).ToArray() }, "cd13a/character-item-action")) return 154;
 		await SyncAsync(s);
 		return 0;
 	}

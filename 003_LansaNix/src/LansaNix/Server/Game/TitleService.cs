@@ -90,9 +90,9 @@ public sealed class TitleService
         var saved = new DBTitleInfo { TitleId = next.Id };
         byte[] bytes = saved.ToByteArray();
         long role = s.Role.Id;
-        var bought = await _character.ExchangeLockedAsync(s, cost, Array.Empty<(int, int)>(),
-            builder: tx => { tx.RoleBlob(role, "title", bytes); tx.WithEconomy(_character.FamilyEconomy(
-                s, "cd13a/character-title", cost, Array.Empty<(int, int)>(), new ke<long>(next.Id))); }, applied: () => s.TitleInfo = saved, extra: false, keepUnitId: true);
+        var bought = await _character.ExchangeLockedAsync(s, cost, Array.Empty<(int, int)>(), null, false, true,
+            persist: tx => { tx.RoleBlob(role, "title", bytes); tx.WithEconomy(_character.FamilyEconomy(
+                s, "cd13a/character-title", cost, Array.Empty<(int, int)>(), new { next.Id })); }, committed: () => s.TitleInfo = saved);
         if (bought == null) return 154;
         await CharacterService.SyncAsync(s, Sync, s.TitleInfo.Clone());
         await _character.RefreshStatsAsync(s);

@@ -228,7 +228,7 @@ public sealed class TotemEffects : IGameTicker
         // from currently equipped totems.
         return effects.SelectMany(e => Attributes(s, e.Item, e.Skill)).Where(a => a.Id == id).Sum(a => a.Value)
             + s.Buffs.Where(b => b.IsTotemOwned && !b.IsPassive && sources.Contains(b.SourceId))
-                .SelectMany(b => b.Changes).Where(c => c.Id == id).Sum(c => c.Value);
+                .SelectMany(b => b.Changes).Where(c => c.AttrType == id).Sum(c => c.Amount);
     }
 
     public double OutgoingMultiplier(GameSession s, JsonElement skillRow, DamageHitResult result)

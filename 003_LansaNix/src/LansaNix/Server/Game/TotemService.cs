@@ -540,7 +540,7 @@ public sealed class TotemService
         // Consumed instances are expanded to their entry ids so the ledger shows what was spent by
         // item type as well as currency cost.
         var semanticCost = cost.Concat((instances ?? new Dictionary<long, int>()).Select(p => (s.Items.Single(i => i.Guid == p.Key).Entry, (long)p.Value))).ToList();
-        var paid = await _character.ExchangeLockedAsync(s, cost, [], instances, audit: false, touchRefineTime: false, transaction: tx =>
+        var paid = await _character.ExchangeLockedAsync(s, cost, [], instances, false, false, tx =>
             tx.WithEconomy(_character.FamilyEconomy(s, "cd13b/totem-item-update", semanticCost, [], new { next.Entry, next.Guid, next.Attrs })),
             0, null, (target, next.Attrs!), null, null, null, 0, 0, null, true);
         if (paid is null)
@@ -901,10 +901,10 @@ public sealed class TotemService
             next.Attrs = new Dictionary<int, long>(left.Attrs!);
             // Account binding wins; otherwise the stronger rule by enum order. A timed result
             // keeps the later expiry.
-            next.BindType = left.BindType == BindingRule.AccountBound || right.BindType == BindingRule.AccountBound
-                ? BindingRule.AccountBound
+            next.BindType = left.BindType == (int)ItemBindType.EitemBindTypeIsBind || right.BindType == (int)ItemBindType.EitemBindTypeIsBind
+                ? (int)ItemBindType.EitemBindTypeIsBind
                 : Math.Max(left.BindType, right.BindType);
-            next.BindExpire = next.BindType == BindingRule.Timed ? Math.Max(left.BindExpire, right.BindExpire) : 0;
+            next.BindExpire = next.BindType == (int)ItemBindType.EitemBindTypeTimeLimitedBind ? Math.Max(left.BindExpire, right.BindExpire) : 0;
             var limits = Rows(Param("TotemAttrLimits"));
             var range = Param("TotemComposeAttrRange");
             for (int i = 0; i < 10 && Value(left, 220 + i) != 0; i++)

@@ -229,7 +229,7 @@ public sealed class WardrobeService
         {
             var next = info.Clone();
             next.AllLightUpAppearances[req.AppearanceId] = new DBAppearanceInfo { AppearanceId = req.AppearanceId };
-            var bought = await _character.ExchangeLockedAsync(session, costs, [], null, false, transaction: tx =>
+            var bought = await _character.ExchangeLockedAsync(session, costs, [], null, false, persist: tx =>
             {
                 // The wardrobe row is written in the same transaction that consumes the materials,
                 // so an unlock can never be stored without payment, or the reverse.
@@ -274,7 +274,7 @@ public sealed class WardrobeService
             // Exactly one unit of this specific stack (by Guid) is consumed, in the same
             // transaction as the unlock.
             var grant = new Dictionary<long, int> { [item.Guid] = 1 };
-            var bought = await _character.ExchangeLockedAsync(session, [], [], grant, false, transaction: tx =>
+            var bought = await _character.ExchangeLockedAsync(session, [], [], grant, false, persist: tx =>
             {
                 tx.RoleBlob(session.Role.Id, "wardrobe", next.ToByteArray());
                 tx.WithEconomy(_character.FamilyEconomy(session, "cd13b/wardrobe-item", [(item.Entry, 1L)], [], new { appearance = appearance_id, item = item.Entry, wardrobeHash = Convert.ToHexString(SHA256.HashData(next.ToByteArray())) }));
