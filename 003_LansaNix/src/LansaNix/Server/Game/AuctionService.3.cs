@@ -362,10 +362,10 @@ public sealed partial class AuctionService
                     if (economicChallenge)
                     {
                         var audit = _roles.Get(members[0])!;
-                        transaction.WithEconomy(new(
+                        transaction.WithEconomy(new LansaNix.Server.Economy.EconomyEnvelope(
                             Guid.NewGuid().ToString("N"), audit.Account, audit.Id,
                             "guild-challenge-auction-source", source, source,
-                            _clock.GetUtcNow().ToUnixTimeMilliseconds(), economyEffects));
+                            _clock.GetUtcNow().ToUnixTimeMilliseconds(), economyEffects, []));
                     }
                     if (escrow is not null) transaction.WithEscrowEconomy(escrow);
                     RequireScope(scope, transaction);
