@@ -1,6 +1,5 @@
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Text.Json.Serialization;
 using LansaNix.Server.Data;
 
 namespace LansaNix.Server.Game;
@@ -165,16 +164,6 @@ internal static class GuardianPetRules
         ["PetSkill_2_2_EXiaoNanJue"] = Reaction.OwlLightning,
         ["PetSkill_2_2_KuangBaoYueYeMao"] = Reaction.CatVulnerability
     };
-
-    /// <summary>The synthetic skill row of a guardian's dispelling strike, written under the skill
-    /// table's own field names so the effect pipeline reads it as it reads a configured row.</summary>
-    internal sealed record DispelEffect(
-        [property: JsonPropertyName("_iID")] long Id,
-        [property: JsonPropertyName("_iDamageType")] int DamageType,
-        [property: JsonPropertyName("_iDamageCnt")] int DamageCount,
-        [property: JsonPropertyName("_iMinDamagePercent")] int MinDamagePercent,
-        [property: JsonPropertyName("_kDamageParam1")] double[] DamageParam1,
-        [property: JsonPropertyName("_kBuff1")] long[][] Buff1);
 
     internal sealed record Skill(int Slot, int PetId, int Star, int Stage, int Plan,
         JsonElement Active, JsonElement Effect, JsonElement? Passive, Kind Kind)
