@@ -70,7 +70,7 @@ public sealed partial class CombatService
     }
 
     /// <summary>Drops everything a session's skills hold in the world: its objects, its cast and its attack loop.</summary>
-    private async Task ClearSkillsAsync(GameSession s)
+    internal async Task ClearSkillsAsync(GameSession s)
     {
         s.Attack = null;
         _eventAttacks.Remove(s);
