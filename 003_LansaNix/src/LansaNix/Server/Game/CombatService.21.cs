@@ -70,7 +70,7 @@ public sealed partial class CombatService
     }
 
     /// <summary>Drops everything a session's skills hold in the world: its objects, its cast and its attack loop.</summary>
-    private async Task ClearSkillsAsync(GameSession s)
+    internal async Task ClearSkillsAsync(GameSession s)
     {
         s.Attack = null;
         _eventAttacks.Remove(s);
@@ -262,8 +262,24 @@ public sealed partial class CombatService
         return new Vec3 { X = x, Y = y, Z = z };
     }
 
-    /// <summary>The move a skill show plays and how long it takes, in milliseconds.</summary>
-    private static (int Effect, int Time) MovementEffect(long scriptShow) => ((int)scriptShow, 200);
+    /// <summary>
+    /// The movement effect of a skill show: the first effect of the show's hundred block
+    /// (show*100 to show*100+99) that carries a movement point, with its time and name; (0, 0, "")
+    /// when the show moves nothing.
+    /// </summary>
+    internal static (int Effect, int Ms, string Primary) FindMovementEffect(GameData data, long scriptShow)
+    {
+        var effects = data.SkillTemplateTable("Lua_Config_EffectData");
+        for (long id = scriptShow * 100L; id < scriptShow * 100L + 100L; id++)
+            if (SkillEffectData.Find(effects, id) is { IsMovement: true } effect)
+                return ((int)id, effect.MovementMs,
+                    effect.Row.TryGetProperty("m_kName", out var name) && name.ValueKind == JsonValueKind.String ? name.GetString() ?? "" : "");
+        return (0, 0, "");
+    }
+
+    /// <summary>The move a skill show plays and how long it takes, in milliseconds (200 when unauthored).</summary>
+    private (int Effect, int Time) MovementEffect(long scriptShow) =>
+        FindMovementEffect(_data, scriptShow) is var (effect, ms, _) ? (effect, ms > 0 ? ms : 200) : default;
 
     /// <summary>The caster's own move of a skill row, when its script moves the caster.</summary>
     private static (DisplaceKind Kind, int Arg, float Scale)? AlsoMovesCaster(JsonElement row) =>
@@ -437,4 +453,42 @@ public sealed partial class CombatService
 
     /// <summary>A buff row's first category (_kBuffCategory), 0 when it has none.</summary>
     private static long CategoryId(JsonElement buffRow) => (long)Numbers(buffRow, "_kBuffCategory").FirstOrDefault();
+
+    // ---- text-described areas -------------------------------------------------------------------
+
+    /// <summary>A point lies on a line of the given width running forward from an origin along a facing.</summary>
+    private static bool PointIsOnLine(Vec3 p, Vec3 origin, float face, double width)
+    {
+        var (along, across) = FacingOffset(p.X - origin.X, p.Z - origin.Z, face);
+        return along >= 0 && Math.Abs(across) <= width / 2;
+    }
+
+    /// <summary>A point lies in the rectangle of the given width and depth in front of an origin.</summary>
+    private static bool PointIsInFrontRectangle(Vec3 p, Vec3 origin, float face, double width, double depth)
+    {
+        var (along, across) = FacingOffset(p.X - origin.X, p.Z - origin.Z, face);
+        return along >= 0 && along <= depth && Math.Abs(across) <= width / 2;
+    }
+
+    /// <summary>The ground distance between two points in centimetres.</summary>
+    private static float DistanceCm(Vec3 a, Vec3 b) => Distance(a, b) * 100f;
+
+    /// <summary>A point is within the height band (metres) of the caster's height; no band allows any height.</summary>
+    private static bool PointIsInEffectHeight(Vec3 p, Vec3 caster, float height) =>
+        height <= 0 || MathF.Abs(p.Y - caster.Y) <= height;
+
+    /// <summary>
+    /// The players a hostile cast strikes where player combat is allowed: the named player for a
+    /// single-target skill, else every hittable player within the skill's reach of the center.
+    /// </summary>
+    private GameSession[] EffectPlayerTargets(GameSession s, ActiveSkillCast action, Vec3 center)
+    {
+        var row = action.Row;
+        if (!Relation(row, friendly: false)) return [];
+        if (GameData.Int(row, "_iRangeType") != SkillRelease.Area)
+            return EventTarget(s, action.Request.TargetId) is { Dead: false, Role: not null } one && CanPlayerHit(s, one) ? [one] : [];
+        float radius = (new SkillConfig(row).Range is { Length: > 0 } range ? range[0] : 300) / 100f;
+        return [.. _world.PlayersIn(s.WorldScene).Where(p => p != s && p.Role is not null && !p.Dead && !p.SceneLoading
+            && CanPlayerHit(s, p) && Distance(center, p.Position) <= radius)];
+    }
 }
