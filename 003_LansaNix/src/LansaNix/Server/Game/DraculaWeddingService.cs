@@ -96,7 +96,7 @@ public sealed class DraculaWeddingService : IGameTicker
 		// A guild starts a run when it has no run or only one from an earlier window; matching
 		// Start keeps one run per guild per window, so a bride is drawn once even after the run
 		// closes.
-		var start = open ? _home.Rooms.Where(r => (!_runs.TryGetValue(r.guild, out var run) || run.Start != window!.Start) && InHome(r.room).Length > 0).ToArray() : [];
+		var start = open ? _home.Rooms.Where(r => (!_runs.TryGetValue(r.Guild, out var run) || run.Start != window!.Start) && InHome(r.Room).Length > 0).ToArray() : [];
 		// A run ends either at its own End or as soon as no window is open, which covers a window
 		// closed early by the test command.
 		var ended = _runs.Values.Where(r => !r.Closed && (now >= r.End || !open)).ToArray();

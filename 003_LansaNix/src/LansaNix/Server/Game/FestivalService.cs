@@ -46,9 +46,9 @@ public sealed class FestivalService : IGameTicker
     }
 
     private ActivityClock.Window? Segment => _clock.Segments(1083, Now, 101).FirstOrDefault(w => w.Contains(Now));
-    internal bool IsOwnerRequest(uint message, ReadOnlyMemory<byte> body) => message == (uint)GameMessage.CommonDailyActivityReq
+    internal bool IsOwnerRequest(uint message, ReadOnlyMemory<byte> body) => message == DailyActivityService.RingAccept
         ? CommonDailyActivityReq.Parser.ParseFrom(body.Span) is { ActivityId: ActivityId, RainbowKoiBet: not null }
-        : message == (uint)GameMessage.EnterDungeonReq && EnterDungeonReq.Parser.ParseFrom(body.Span).SceneEntry == Dungeon;
+        : message == DungeonService.Enter && EnterDungeonReq.Parser.ParseFrom(body.Span).SceneEntry == Dungeon;
 
     /// <summary>
     /// Builds the reservation keys for everything a round mutation may touch: the runtime state,
@@ -70,7 +70,7 @@ public sealed class FestivalService : IGameTicker
             .Concat(additionalRoles).Where(id => id > 0).Distinct();
         foreach (var roleId in roles)
         {
-            keys.Add(ReservationKey.Role(roleId, RoleOwnerDomain.WholeRole));
+            keys.Add(ReservationKey.Role(roleId, "WholeRole"));
             if (_current is { } round) foreach (var source in new[] { 0, 1 })
                 keys.Add(ReservationKey.Entity("festival_reward", $"{round.Cycle}/{roleId}/{source}", "state"));
         }
@@ -193,11 +193,11 @@ public sealed class FestivalService : IGameTicker
         }
         if (session.Role is { } role && _loop.Owners is { } owners)
             await owners.RunSessionAsync("festival/bet daily projection",
-                [ReservationKey.Role(role.Id, RoleOwnerDomain.WholeRole), ReservationKey.Lifecycle(role.Id)],
+                [ReservationKey.Role(role.Id, "WholeRole"), ReservationKey.Lifecycle(role.Id)],
                 session, () => _daily.SyncEventsAsync(session));
         else
             await _daily.SyncEventsAsync(session);
-        await session.SendGameAsync((ushort)GameMessage.CommonDailyActivityRes, new CommonDailyActivityRes { ActivityId = req.ActivityId, RequestId = req.RequestId, Result = error,
+        await session.SendGameAsync(DailyActivityService.RingAccept, new CommonDailyActivityRes { ActivityId = req.ActivityId, RequestId = req.RequestId, Result = error,
             RainbowKoiBet = new RainbowKoiBetRes { TargetPlayerId = req.RainbowKoiBet?.TargetPlayerId ?? 0 } });
     }
 
@@ -222,7 +222,7 @@ public sealed class FestivalService : IGameTicker
                 if (_room is null || _room.Closed) _room = _instances.Create(Dungeon, [session]);
                 else if (!_instances.AddParticipant(_room, session, false)) error = (int)errorCode.ErrAlreadyInDungeon;
             }
-            await session.SendGameAsync((ushort)GameMessage.EnterDungeonRsp, new EnterDungeonRsp { Result = error });
+            await session.SendGameAsync(DungeonService.Enter, new EnterDungeonRsp { Result = error });
             // The reply is sent before entering, and Entered is only recorded when the instance
             // enter succeeds.
             if (error is 0 && await _instances.EnterAsync(_room!, session, 3) && _current is not null)
@@ -241,7 +241,7 @@ public sealed class FestivalService : IGameTicker
     }
 
     private Task LoadedAsync(GameSession session) => _room is not null && session.InstanceId == _room.Id
-        ? session.SendGameAsync((ushort)GameMessage.DungeonBaseInfoNotify, Snapshot()) : Task.CompletedTask;
+        ? session.SendGameAsync(DungeonService.BaseInfo, Snapshot()) : Task.CompletedTask;
 
     public Task LeaveRoleAsync(GameSession session) => LeavingAsync(session);
 
@@ -320,7 +320,7 @@ public sealed class FestivalService : IGameTicker
             {
                 var snapshot = Snapshot();
                 await RoleFanout.EachAsync(managedRoom.ActiveMembers.Where(member => member.Session.InstanceId == managedRoom.Id && !member.Session.SceneLoading).Select(member => member.Session),
-                    session => session.SendGameAsync((ushort)GameMessage.DungeonBaseInfoNotify, snapshot));
+                    session => session.SendGameAsync(DungeonService.BaseInfo, snapshot));
                 // Once the round has ended, members inside the room leave it and those elsewhere
                 // are dropped from the room.
                 if (Now >= _current.End) await RoleFanout.EachAsync(managedRoom.ActiveMembers.Select(member => member.Session),
@@ -424,7 +424,7 @@ public sealed class FestivalService : IGameTicker
             tx.WithEventEconomy(new(catalog, Guid.NewGuid().ToString("N"), "realm", 0, "event/festival-complete",
                 $"festival/{r.Cycle}/complete", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), [], prizes, materializedEarnings,
                 JsonSerializer.SerializeToUtf8Bytes(new { Cycle = r.Cycle, Prizes = pendingRows.Count }),
-                EconomyReason.ActivityReward, ItemReason: EconomyReason.ItemUse, MaterializationReason: EconomyReason.MailDelivery));
+                EconomyReason.ActivityReward, sinkReason: EconomyReason.ItemUse, transferReason: EconomyReason.MailDelivery));
         // _current only becomes the completed round after commit; if commit fails the round stays
         // incomplete and is retried.
         await tx.CommitAsync(_accounts, "festival/complete", rows => _current = r);
@@ -450,7 +450,7 @@ public sealed class FestivalService : IGameTicker
         var pending = await _accounts.ReadAsync<List<FestivalPendingReward>>(new FestivalReadPlan(FestivalReadKind.PendingRewards, role.Id));
         if (pending.Count == 0) return;
         var roleId = role.Id;
-        var keys = new[] { ReservationKey.Role(roleId, RoleOwnerDomain.WholeRole), ReservationKey.Lifecycle(roleId) }.Concat(
+        var keys = new[] { ReservationKey.Role(roleId, "WholeRole"), ReservationKey.Lifecycle(roleId) }.Concat(
             pending.Select(p => ReservationKey.Entity("festival_reward", $"{p.Cycle}/{roleId}/{p.Source}", "state"))).ToArray();
         if (_loop.Owners is { } owners)
             await owners.RunSessionAsync("festival/deliver", keys, session, () => DeliverPendingRowsAsync(session, pending));

@@ -172,7 +172,7 @@ public sealed partial class GuildLeagueService : IGameTicker
             // The flag is cleared before any await so that a later tick can post the next sweep
             // while this one is still working.
             _sweeping = false;
-            if (live) await SweepAsync();
+            if (live) await BattleClockAsync(now);
             if (!_settling && (RegistrationDue(now) is not null || SettlementDue(now)
                 || ElitesDue(now)))
                 await ReconcileAsync();

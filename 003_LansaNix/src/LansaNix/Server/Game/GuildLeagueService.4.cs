@@ -90,7 +90,7 @@ public sealed partial class GuildLeagueService : IGameTicker
                     // DeadUntil is reset before the revive is posted so a later tick does not
                     // queue the same revive twice.
                     field.Fighters[s.Role!.Id].DeadUntil = 0;
-                    _loop.PostOwned(s, async () => await AfterRevive(s),
+                    _loop.PostOwned(s, async () => await ReviveAtCampAsync(s),
                         "guild league revive");
                 }
             if (m.Dirty)
@@ -106,7 +106,7 @@ public sealed partial class GuildLeagueService : IGameTicker
             if (m.Ended && now >= m.EndedAt + 60)
             {
                 foreach (var s in Present(m).Where(s => s.Role is not null).ToArray())
-                    _loop.PostOwned(s, () => ReturnAsync(s), "guild league departure");
+                    _loop.PostOwned(s, () => _instances.LeaveAsync(s, false), "guild league departure");
                 // Until the fields are no longer live the match stays, so departure posts repeat
                 // every tick for anyone still present.
                 if (m.Committed && !m.Main.Live && !m.Sub.Live) _matches.Remove(m.Key);
@@ -322,7 +322,7 @@ public sealed partial class GuildLeagueService : IGameTicker
                 // reports monster, commander and boss kills, morale and assists.
                 if (field == m.Main)
                     special.Params.Add([
-                        members.Sum(f => f.Captures), members.Sum(f => f.SuccessHolds),
+                        members.Sum(f => f.Captures), members.Sum(f => f.Flags),
                         m.Points[guild], members.Sum(f => f.Assists) ]);
                 else
                     special.Params.Add([

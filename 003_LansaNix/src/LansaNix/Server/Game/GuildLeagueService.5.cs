@@ -13,13 +13,13 @@ public sealed partial class GuildLeagueService : IGameTicker
     static IEnumerable<(int Type, Func<Fighter, long> Value)> Titles(bool main) =>
     [
         (1014, f => f.Kills),
-        main ? (1015, f => f.ThroneScore) : (1016, f => f.ThroneScore),
-        main ? (1017, f => f.Gold) : (1018, f => f.Gold),
+        main ? (1015, f => f.Score) : (1016, f => f.Score),
+        main ? (1017, f => f.GetFlags) : (1018, f => f.GetFlags),
         (1019, f => f.Damage),
         (1020, f => f.Taken),
-        (1021, f => f.Healing),
-        (1022, f => f.Support),
-        (1023, f => f.Defense),
+        (1021, f => f.Heal),
+        (1022, f => f.Assists),
+        (1023, f => f.Revives),
     ];
 
     async Task CommitMatchAsync(Match m)

@@ -38,7 +38,7 @@ public sealed partial class GuildLeagueService : IGameTicker
         // overflowing total throws rather than wrapping; the per-owner deltas below use the same
         // rule, keyed by recipient and asset.
         var deposits = grants.GroupBy(x => x.asset).Select(g => new EconomyQuantity(g.Key, g.Aggregate(0L, (n, x) => checked(n + x.grant.Count)))).ToArray();
-        var deltas = grants.GroupBy(x => (x.Key, x.asset)).Select(g => new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Player, g.Key.Key.ToString(CultureInfo.InvariantCulture)), g.Key.asset, g.Aggregate(0L, (n, x) => checked(n + x.grant.Count)))).ToArray();
+        var deltas = grants.GroupBy(x => (x.Key, x.asset)).Select(g => new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Role, g.Key.Key.ToString(CultureInfo.InvariantCulture)), g.Key.asset, g.Aggregate(0L, (n, x) => checked(n + x.grant.Count)))).ToArray();
         // Each mutation gets a fresh random id, so calling this twice for the same sourceKey
         // records two separate mutations; the serialized claims list every grant line
         // individually, not the grouped totals.
@@ -55,7 +55,7 @@ public sealed partial class GuildLeagueService : IGameTicker
         var letters = new List<(long Leader, string Guild, int Tier)>();
         foreach (var group in cup.Groups)
         {
-            var scores = Scores(group, rounds: 3);
+            var scores = Scores(group, 3);
             // Left-side guilds of each pair get seeds 1 to 4 and right-side guilds get seeds 5 and
             // up, taken by pair index; zero or negative ids mark empty slots and are skipped. The
             // seed only breaks ties between guilds with equal places.
@@ -169,7 +169,7 @@ public sealed partial class GuildLeagueService : IGameTicker
         public long Scene { get; } = scene;
         public InstanceService.Room? Room { get; set; }
         public Dictionary<long, Fighter> Fighters { get; } = []; public Dictionary<int, Point> Points { get; } = [];
-        public Dictionary<MonsterUnit, (Kind Kind, string Key)> Actors { get; } = [];
+        public Dictionary<MonsterUnit, (Kind Kind, string Slot)> Actors { get; } = [];
         public HashSet<string> Killed { get; } = [];
         public Dictionary<MonsterUnit, HashSet<long>> Hitters { get; } = [];
         public bool Spawning { get; set; }
