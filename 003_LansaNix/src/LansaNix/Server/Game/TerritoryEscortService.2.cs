@@ -37,10 +37,25 @@ public sealed partial class TerritoryEscortService:IGameTicker
  private readonly ConcurrentDictionary<(long Cart,long Type),int> _lastSceneCounts=new();
  private long _nextInvite=1;
  private int _lastStageType=int.MinValue;
+ private readonly AccountStore _accounts;
+ private readonly GuildStore _guilds;
+ private readonly GuildService _guildService;
+ private readonly RoleStore _roles;
+ private readonly GameData _data;
+ private readonly CharacterService _character;
+ private readonly SessionRegistry _sessions;
+ private readonly TeamService _teams;
+ private readonly TerritoryWarsClock _clock;
+ private readonly AwardService _awards;
+ private readonly SceneService _scene;
+ private readonly GameLoop _loop;
+ private readonly World _world;
+ private readonly WorldData _maps;
 
  public TerritoryEscortService(AccountStore accounts,GuildStore guilds,GuildService guildService,
   RoleStore roles,GameData data,CharacterService character,SessionRegistry sessions,TeamService teams,
   TerritoryWarsClock clock,AwardService awards,SceneService scene,GameLoop loop,World world,WorldData maps,CombatService combat)
+  :this(accounts,guilds,guildService,roles,data,character,sessions,teams,clock,awards,scene,loop,world,maps)
  {
   _accounts=accounts;_guilds=guilds;_guildService=guildService;
   _roles=roles;_data=data;_character=character;_sessions=sessions;_teams=teams;_clock=clock;

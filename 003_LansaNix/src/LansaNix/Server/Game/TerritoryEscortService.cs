@@ -129,21 +129,21 @@ public sealed partial class TerritoryEscortService(
   HashSet<long> ids=wanted.Where(c=>sessions.All().Any(s=>s.Role?.Id==c.Owner && !s.SceneLoading && EscortLine(s))).Select(c=>CartUidBase|c.Id).ToHashSet();
   // A live cart is dropped when no eligible owner wants it and it is not awaiting destruction, or
   // whenever its unit is dead.
-  foreach(var (uid,live) in _liveCarts.ToArray().Where(x=>!ids.Contains(x.Key) && !_pendingDestroyed.ContainsKey(x.Key)||x.Value.Unit.Dead))
+  foreach(var (uid,live) in _liveCarts.ToArray().Where(x=>!ids.Contains(x.Key) && !_pendingDestroyed.ContainsKey(x.Key)||x.Value.Monster.Dead))
    if(_liveCarts.TryRemove(uid,out _))
    {
     // A dead cart whose owner is still present and which is not being destroyed comes back after
     // the respawn delay instead of at once.
-    if(live.Unit.Dead && ids.Contains(uid) && !_pendingDestroyed.ContainsKey(uid)) DeferCartRespawn(live.Unit);
-    await world.RemoveUnitAsync(live.Unit);
-    if(_pendingDestroyed.TryRemove(uid,out var cart)) finalized.Add((cart,live.Unit.SceneEntry));
+    if(live.Monster.Dead && ids.Contains(uid) && !_pendingDestroyed.ContainsKey(uid)) DeferCartRespawn(live.Monster);
+    await world.RemoveUnitAsync(live.Monster);
+    if(_pendingDestroyed.TryRemove(uid,out var cart)) finalized.Add((cart,live.Monster.SceneEntry));
    }
   foreach(var (uid,cart) in _pendingDestroyed.ToArray())
   {
    var hasLive=_liveCarts.TryGetValue(uid,out var live);
    // Pending destructions with no live unit, or a dead one, are finished here; the cart's stored
    // scene is used when no unit is left to give one.
-   if(!hasLive||live.Unit.Dead) if(_pendingDestroyed.TryRemove(uid,out _)) finalized.Add((cart,hasLive?live.Unit.SceneEntry:cart.Scene));
+   if(!hasLive||live.Monster.Dead) if(_pendingDestroyed.TryRemove(uid,out _)) finalized.Add((cart,hasLive?live.Monster.SceneEntry:cart.Scene));
   }
   foreach(var cart in wanted)
   {

@@ -265,8 +265,8 @@ public sealed partial class TerritoryWarsService : IGameTicker
     IEnumerable<GameSession> MarkAudience(GameSession s, CommandSide side, DungeonMarkType type)
     {
         if (type != DungeonMarkType.DungeonMarkTeamLeader) return side.Members;
-        long team = _teams.TeamOf(s.Role!.Id).Team;
-        return side.Members.Where(p => _teams.TeamOf(p.Role!.Id).Team == team);
+        long team = _teams.TeamOf(s.Role!.Id).TeamId;
+        return side.Members.Where(p => _teams.TeamOf(p.Role!.Id).TeamId == team);
     }
 
     /// <summary>Slot i carries Id i+1; cleared slots are left out.</summary>
@@ -386,7 +386,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     {
         if (CommandSideOf(s) is not { } side) return;
         await s.SendGameAsync(MarkNotify, MarkSnapshot(side.Board.CommanderMarks.GetValueOrDefault(side.Guild), DungeonMarkType.DungeonMarkCommander));
-        long team = _teams.TeamOf(s.Role!.Id).Team;
+        long team = _teams.TeamOf(s.Role!.Id).TeamId;
         await s.SendGameAsync(MarkNotify, MarkSnapshot(team > 0 ? side.Board.TeamMarks.GetValueOrDefault(team) : null, DungeonMarkType.DungeonMarkTeamLeader));
         await s.SendGameAsync(CommandMarkNotify, CommandMarkSnapshot(side.Board.CommandMarks.GetValueOrDefault(side.Guild)));
         await s.SendGameAsync(CommandSkillNotify, CommandSkillSnapshot(CommandSkillsOf(side), CommandRules(s), CommandNow));

@@ -43,6 +43,45 @@ public sealed partial class TerritoryWarsService : IGameTicker
     readonly Dictionary<int, MonsterUnit> _worldActivities = [];
     readonly Dictionary<int, long> _worldActivityOrdinals = [];
     public List<Action<GameSession>> CrystalCollected { get; } = [];
+    private readonly GameData _data;
+    private readonly AccountStore _accounts;
+    private readonly RoleStore _roles;
+    private readonly GuildStore _guildStore;
+    private readonly GuildService _guilds;
+    private readonly CharacterService _character;
+    private readonly FunctionService _functions;
+    private readonly TerritoryWarsClock _clock;
+    private readonly TimedTodoSchedule _siegeSchedule;
+    private readonly SessionRegistry _sessions;
+    private readonly InstanceService _instances;
+    private readonly SceneService _scene;
+    private readonly WorldData _maps;
+    private readonly World _world;
+    private readonly MonsterService _monsters;
+    private readonly BuffService _buffs;
+    private readonly CombatService _combat;
+    private readonly AwardService _awards;
+    private readonly RewardService _rewards;
+    private readonly MailService _mail;
+    private readonly NewActivityService _activities;
+    private readonly TeamService _teams;
+    private readonly GameLoop _loop;
+    private readonly Microsoft.Extensions.Logging.ILogger<TerritoryWarsService> _log;
+    /// <summary>The season's cleared state, held until it is committed in place of the live one.</summary>
+    private WorldState? _seasonCleanupState;
+    private long _worldGeneration;
+    private bool? _siegeTestOpen;
+    private long _siegeTestStart, _siegeTestClosedUntil;
+    private bool _siegeDirty, _glorySettling, _ticking, _reconciledOnce;
+    private TimeSpan _lastTick;
+    private long _glorySettleRetryAt;
+    private long _nextWorldPickupUid, _scenePointSerial, _vehicleSerial, _siegeBagSerial, _repairSerial, _bulletSerial;
+    private VehicleSeats? _vehicleSeats;
+    private (int Point, int Npc)[]? _siegeVehicleRows;
+    private Dictionary<int, int>? _platformVehicleNpcs;
+    private BattleGloryRules? _gloryRules;
+    /// <summary>Milliseconds per second: the wire carries times in milliseconds, the war clock seconds.</summary>
+    private const long FollowDistanceCm = 1000;
 
     public TerritoryWarsService(
         GameData data, AccountStore accounts, RoleStore roles, GuildStore guildStore, GuildService guilds, CharacterService character,
