@@ -1074,7 +1074,7 @@ public sealed class GmCommands(
             ["siege"] = ("open|close|state|prepare|objects|seed <city> <attackGuild> <defenseGuild> (test aid)", async (s, a) =>
                 await ReplyAsync(s, await services.GetRequiredService<TerritoryWarsService>().SiegeGmAsync(a))),
             ["twpoint"] = ("<point> unready|ready|complete [readySeconds] [owner|self] (test aid: 30129 stronghold gameplay point)", async (s, a) =>
-                await ReplyAsync(s, await services.GetRequiredService<TerritoryWarsService>().ScenePointGmAsync(s, a))),
+                await ReplyAsync(s, await services.GetRequiredService<TerritoryWarsService>().RunPointCommandAsync(a, s))),
             ["guildchallenge"] = ("open|close (test aid)", async (s, a) =>
             {
                 if (a is not [var action] || action is not ("open" or "close")) throw new ArgumentException("Use !guildchallenge open|close");

@@ -11,7 +11,7 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class TerritoryWarsService : IGameTicker
 {
-    private async Task<string> Siege(string[] args)
+    internal async Task<string> SiegeGmAsync(string[] args)
     {
         // Seed needs exactly four arguments; every other command takes exactly one.
         var seed = args.Length == 4 && args[0].Equals("seed", StringComparison.OrdinalIgnoreCase);

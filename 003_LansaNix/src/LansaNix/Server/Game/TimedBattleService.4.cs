@@ -430,6 +430,30 @@ public sealed partial class TimedBattleService : IGameTicker
         PostEndCheck(match);
     }
 
+    /// <summary>
+    /// A dead player waiting on a relife gives up: no relife is offered any more, he is out of
+    /// the match, drops his belongings and may watch. A living player cannot give up (82).
+    /// </summary>
+    public async Task ForceDeadAsync(GameSession session)
+    {
+        int result = 82;     // EVENT_FAIL
+        if (Chicken(session) is var (match, run, me) && run.Stage == ChickenStage.Fight)
+            await RunMatchTransitionAsync(match, "chicken force dead", async () =>
+            {
+                if (!session.Dead || me.GaveUp || me.EliminatedMs != 0) return;
+                me.GaveUp = true;
+                var now = NowMs();
+                Eliminate(match, run, session, now);
+                await DropBelongingsAsync(match, run, session, me);
+                await OfferWatchAsync(match, run, session, now);
+                await SyncTeamAsync(match, match.Faction[session]);
+                await BroadcastHudAsync(match);
+                PostEndCheck(match);
+                result = 0;
+            });
+        await session.SendGameAsync(ForceDead, new Romsg.ChickenPlayerForceDeadResp { Result = result });
+    }
+
     private void Eliminate(Match match, ChickenRun run, GameSession player, long now)
     {
         var me = run.Players[player];
