@@ -22,52 +22,51 @@ public static partial class MGFlyingDragonReflection {
   static MGFlyingDragonReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChVNR19GbHlpbmdEcmFnb24ucHJvdG8SBXJvbXNnIjIKG0ZseWluZ0RyYWdv",
-          "blF1ZXJ5UHJvZHVjZVJlcRITCgtwbGFjZUhvbGRlchgBIAEoBSJLChtGbHlp",
-          "bmdEcmFnb25RdWVyeVByb2R1Y2VSZXMSLAoEaW5mbxgBIAEoCzIeLnJvbXNn",
-          "LkZseWluZ0RyYWdvblByb2R1Y2VJbmZvIs0BChdGbHlpbmdEcmFnb25Qcm9k",
-          "dWNlSW5mbxIwCgZzdGF0dXMYASABKA4yIC5yb21zZy5GbHlpbmdEcmFnb25Q",
-          "cm9kdWN0U3RhdHVzEicKC3Byb2R1Y3RJbmZvGAIgASgLMhIucm9tc2cuUHJv",
-          "ZHVjdEluZm8SKQoMY2VyZW1vbnlJbmZvGAMgASgLMhMucm9tc2cuQ2VyZW1v",
-          "bnlJbmZvEhcKD3Byb2Nlc3NVbmlxdWVJZBgEIAEoAxITCgtvd25lclJvbGVJ",
-          "ZBgFIAEoAyLsAQoMQ2VyZW1vbnlJbmZvEhMKC2NhblRodW1ic1VwGAEgASgD",
-          "EhkKEWNlcmVtb255U3RhcnRUaW1lGAIgASgDEhkKEWlzQWxyZWFkeVRodW1i",
-          "c1VwGAMgASgDEhwKFHRodW1ic1VwRW5kVGltZVN0YW1wGAQgASgDEj0KDXRo",
-          "dW1ic1VwUm9sZXMYBSADKAsyJi5yb21zZy5DZXJlbW9ueUluZm8uVGh1bWJz",
-          "VXBSb2xlc0VudHJ5GjQKElRodW1ic1VwUm9sZXNFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIl4KDkRCQ2VyZW1vbnlJbmZvEhMKC2Nh",
-          "blRodW1ic1VwGAEgASgIEhkKEWNlcmVtb255U3RhcnRUaW1lGAIgASgDEhwK",
-          "FHRodW1ic1VwRW5kVGltZVN0YW1wGAMgASgDIoICChlEQkZseWluZ0RyYWdv",
-          "blByb2R1Y2VJbmZvEikKDGNlcmVtb255SW5mbxgBIAEoCzITLnJvbXNnLkNl",
-          "cmVtb255SW5mbxITCgtvd25lclJvbGVJZBgCIAEoAxIXCg9wcm9jZXNzVW5p",
-          "cXVlSWQYAyABKAMSEwoLcHJvZHVjdEluZm8YBCABKAMSRAoKc3RhcnRSb2xl",
-          "cxgFIAMoCzIwLnJvbXNnLkRCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8uU3Rh",
-          "cnRSb2xlc0VudHJ5GjEKD1N0YXJ0Um9sZXNFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAM6AjgBIlgKDURCUHJvZHVjdEluZm8SGAoQZXh0cmFS",
-          "ZXdhcmRJbmRleBgBIAEoBRIQCghvcmlJdGVtcxgCIAMoAxIbChNwcm9jZXNz",
-          "RW5kVGltZVN0YW1wGAMgASgDInIKC1Byb2R1Y3RJbmZvEhgKEGV4dHJhUmV3",
-          "YXJkSW5kZXgYASABKAMSEwoLaGFzQXNzaXN0ZWQYAiABKAMSGwoTcHJvY2Vz",
-          "c0VuZFRpbWVTdGFtcBgDIAEoAxIXCg9yZWxlYXNlUHJvZ3Jlc3MYBCABKAUq",
-          "jgEKGUZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXMSIgoeRmx5aW5nRHJhZ29u",
-          "UHJvZHVjdFN0YXR1c19JZGxlEAASJQohRmx5aW5nRHJhZ29uUHJvZHVjdFN0",
-          "YXR1c19Qcm9kdWN0EAESJgoiRmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1c19D",
-          "ZXJlbW9ueRACYgZwcm90bzM="));
+          "ChVNR19GbHlpbmdEcmFnb24ucHJvdG8SBXJvbXNnIuwBCgxDZXJlbW9ueUlu",
+          "Zm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2VyZW1vbnlTdGFydFRpbWUY",
+          "AiABKAMSGQoRaXNBbHJlYWR5VGh1bWJzVXAYAyABKAgSHAoUdGh1bWJzVXBF",
+          "bmRUaW1lU3RhbXAYBCABKAMSPQoNdGh1bWJzVXBSb2xlcxgFIAMoCzImLnJv",
+          "bXNnLkNlcmVtb255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJz",
+          "VXBSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
+          "XgoOREJDZXJlbW9ueUluZm8SEwoLY2FuVGh1bWJzVXAYASABKAgSGQoRY2Vy",
+          "ZW1vbnlTdGFydFRpbWUYAiABKAMSHAoUdGh1bWJzVXBFbmRUaW1lU3RhbXAY",
+          "AyABKAMihAIKGURCRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8SKwoMY2VyZW1v",
+          "bnlJbmZvGAEgASgLMhUucm9tc2cuREJDZXJlbW9ueUluZm8SEwoLb3duZXJS",
+          "b2xlSWQYAiABKAMSFwoPcHJvY2Vzc1VuaXF1ZUlkGAMgASgDEhMKC3Byb2R1",
+          "Y3RJbmZvGAQgASgDEkQKCnN0YXJ0Um9sZXMYBSADKAsyMC5yb21zZy5EQkZs",
+          "eWluZ0RyYWdvblByb2R1Y2VJbmZvLlN0YXJ0Um9sZXNFbnRyeRoxCg9TdGFy",
+          "dFJvbGVzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJY",
+          "Cg1EQlByb2R1Y3RJbmZvEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUSEAoI",
+          "b3JpSXRlbXMYAiADKAMSGwoTcHJvY2Vzc0VuZFRpbWVTdGFtcBgDIAEoAyIy",
+          "ChtGbHlpbmdEcmFnb25RdWVyeVByb2R1Y2VSZXESEwoLcGxhY2VIb2xkZXIY",
+          "ASABKAUiSwobRmx5aW5nRHJhZ29uUXVlcnlQcm9kdWNlUmVzEiwKBGluZm8Y",
+          "ASABKAsyHi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNlSW5mbyLnAQoXRmx5",
+          "aW5nRHJhZ29uUHJvZHVjZUluZm8SMAoGc3RhdHVzGAEgASgOMiAucm9tc2cu",
+          "Rmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1cxIpCgtwcm9kdWN0SW5mbxgCIAEo",
+          "CzISLnJvbXNnLlByb2R1Y3RJbmZvSAASKwoMY2VyZW1vbnlJbmZvGAMgASgL",
+          "MhMucm9tc2cuQ2VyZW1vbnlJbmZvSAASFwoPcHJvY2Vzc1VuaXF1ZUlkGAQg",
+          "ASgDEhMKC293bmVyUm9sZUlkGAUgASgDQhQKEnByb2R1Y2VQcm9jZXNzRGF0",
+          "YSJyCgtQcm9kdWN0SW5mbxIYChBleHRyYVJld2FyZEluZGV4GAEgASgDEhMK",
+          "C2hhc0Fzc2lzdGVkGAIgASgIEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyAB",
+          "KAMSFwoPcmVsZWFzZVByb2dyZXNzGAQgASgFKo4BChlGbHlpbmdEcmFnb25Q",
+          "cm9kdWN0U3RhdHVzEiIKHkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfSWRs",
+          "ZRAAEiUKIUZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfUHJvZHVjdBABEiYK",
+          "IkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfQ2VyZW1vbnkQAmIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.FlyingDragonProductStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceReq), global::Romsg.FlyingDragonQueryProduceReq.Parser, new[]{ "PlaceHolder" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceRes), global::Romsg.FlyingDragonQueryProduceRes.Parser, new[]{ "Info" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonProduceInfo), global::Romsg.FlyingDragonProduceInfo.Parser, new[]{ "Status", "ProductInfo", "CeremonyInfo", "ProcessUniqueId", "OwnerRoleId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CeremonyInfo), global::Romsg.CeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "IsAlreadyThumbsUp", "ThumbsUpEndTimeStamp", "ThumbsUpRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCeremonyInfo), global::Romsg.DBCeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "ThumbsUpEndTimeStamp" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFlyingDragonProduceInfo), global::Romsg.DBFlyingDragonProduceInfo.Parser, new[]{ "CeremonyInfo", "OwnerRoleId", "ProcessUniqueId", "ProductInfo", "StartRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBProductInfo), global::Romsg.DBProductInfo.Parser, new[]{ "ExtraRewardIndex", "OriItems", "ProcessEndTimeStamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceReq), global::Romsg.FlyingDragonQueryProduceReq.Parser, new[]{ "PlaceHolder" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceRes), global::Romsg.FlyingDragonQueryProduceRes.Parser, new[]{ "Info" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonProduceInfo), global::Romsg.FlyingDragonProduceInfo.Parser, new[]{ "Status", "ProductInfo", "CeremonyInfo", "ProcessUniqueId", "OwnerRoleId" }, new[]{ "ProduceProcessData" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ProductInfo), global::Romsg.ProductInfo.Parser, new[]{ "ExtraRewardIndex", "HasAssisted", "ProcessEndTimeStamp", "ReleaseProgress" }, null, null, null, null)
         }));
   }
 
 }
-
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     , pb::IBufferMessage
@@ -77,7 +76,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   public static pb::MessageParser<CeremonyInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[3]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[0]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101,8 +100,8 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   public const int CanThumbsUpFieldNumber = 1;
-  private long canThumbsUp_;
-  public long CanThumbsUp {
+  private bool canThumbsUp_;
+  public bool CanThumbsUp {
     get { return canThumbsUp_; }
     set {
       canThumbsUp_ = value;
@@ -119,8 +118,8 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   public const int IsAlreadyThumbsUpFieldNumber = 3;
-  private long isAlreadyThumbsUp_;
-  public long IsAlreadyThumbsUp {
+  private bool isAlreadyThumbsUp_;
+  public bool IsAlreadyThumbsUp {
     get { return isAlreadyThumbsUp_; }
     set {
       isAlreadyThumbsUp_ = value;
@@ -137,10 +136,10 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   public const int ThumbsUpRolesFieldNumber = 5;
-  private static readonly pbc::MapField<long, long>.Codec _map_thumbsUpRoles_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 42);
-  private readonly pbc::MapField<long, long> thumbsUpRoles_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> ThumbsUpRoles {
+  private static readonly pbc::MapField<long, bool>.Codec _map_thumbsUpRoles_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 42);
+  private readonly pbc::MapField<long, bool> thumbsUpRoles_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> ThumbsUpRoles {
     get { return thumbsUpRoles_; }
   }
 
@@ -165,9 +164,9 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CanThumbsUp != 0L) hash ^= CanThumbsUp.GetHashCode();
+    if (CanThumbsUp != false) hash ^= CanThumbsUp.GetHashCode();
     if (CeremonyStartTime != 0L) hash ^= CeremonyStartTime.GetHashCode();
-    if (IsAlreadyThumbsUp != 0L) hash ^= IsAlreadyThumbsUp.GetHashCode();
+    if (IsAlreadyThumbsUp != false) hash ^= IsAlreadyThumbsUp.GetHashCode();
     if (ThumbsUpEndTimeStamp != 0L) hash ^= ThumbsUpEndTimeStamp.GetHashCode();
     hash ^= ThumbsUpRoles.GetHashCode();
     if (_unknownFields != null) {
@@ -185,17 +184,17 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CanThumbsUp != 0L) {
+    if (CanThumbsUp != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(CanThumbsUp);
+      output.WriteBool(CanThumbsUp);
     }
     if (CeremonyStartTime != 0L) {
       output.WriteRawTag(16);
       output.WriteInt64(CeremonyStartTime);
     }
-    if (IsAlreadyThumbsUp != 0L) {
+    if (IsAlreadyThumbsUp != false) {
       output.WriteRawTag(24);
-      output.WriteInt64(IsAlreadyThumbsUp);
+      output.WriteBool(IsAlreadyThumbsUp);
     }
     if (ThumbsUpEndTimeStamp != 0L) {
       output.WriteRawTag(32);
@@ -209,14 +208,14 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (CanThumbsUp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CanThumbsUp);
+    if (CanThumbsUp != false) {
+      size += 1 + 1;
     }
     if (CeremonyStartTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(CeremonyStartTime);
     }
-    if (IsAlreadyThumbsUp != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IsAlreadyThumbsUp);
+    if (IsAlreadyThumbsUp != false) {
+      size += 1 + 1;
     }
     if (ThumbsUpEndTimeStamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ThumbsUpEndTimeStamp);
@@ -232,13 +231,13 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
     if (other == null) {
       return;
     }
-    if (other.CanThumbsUp != 0L) {
+    if (other.CanThumbsUp != false) {
       CanThumbsUp = other.CanThumbsUp;
     }
     if (other.CeremonyStartTime != 0L) {
       CeremonyStartTime = other.CeremonyStartTime;
     }
-    if (other.IsAlreadyThumbsUp != 0L) {
+    if (other.IsAlreadyThumbsUp != false) {
       IsAlreadyThumbsUp = other.IsAlreadyThumbsUp;
     }
     if (other.ThumbsUpEndTimeStamp != 0L) {
@@ -264,7 +263,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          CanThumbsUp = input.ReadInt64();
+          CanThumbsUp = input.ReadBool();
           break;
         }
         case 16: {
@@ -272,7 +271,7 @@ public sealed partial class CeremonyInfo : pb::IMessage<CeremonyInfo>
           break;
         }
         case 24: {
-          IsAlreadyThumbsUp = input.ReadInt64();
+          IsAlreadyThumbsUp = input.ReadBool();
           break;
         }
         case 32: {
@@ -298,7 +297,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
   public static pb::MessageParser<DBCeremonyInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[4]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[1]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -475,7 +474,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   public static pb::MessageParser<DBFlyingDragonProduceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[5]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[2]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -499,8 +498,8 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   }
 
   public const int CeremonyInfoFieldNumber = 1;
-  private global::Romsg.CeremonyInfo ceremonyInfo_;
-  public global::Romsg.CeremonyInfo CeremonyInfo {
+  private global::Romsg.DBCeremonyInfo ceremonyInfo_;
+  public global::Romsg.DBCeremonyInfo CeremonyInfo {
     get { return ceremonyInfo_; }
     set {
       ceremonyInfo_ = value;
@@ -632,7 +631,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     }
     if (other.ceremonyInfo_ != null) {
       if (ceremonyInfo_ == null) {
-        CeremonyInfo = new global::Romsg.CeremonyInfo();
+        CeremonyInfo = new global::Romsg.DBCeremonyInfo();
       }
       CeremonyInfo.MergeFrom(other.CeremonyInfo);
     }
@@ -666,7 +665,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
           break;
         case 10: {
           if (ceremonyInfo_ == null) {
-            CeremonyInfo = new global::Romsg.CeremonyInfo();
+            CeremonyInfo = new global::Romsg.DBCeremonyInfo();
           }
           input.ReadMessage(CeremonyInfo);
           break;
@@ -702,7 +701,7 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
   public static pb::MessageParser<DBProductInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[6]; }
+    get { return global::Romsg.MGFlyingDragonReflection.Descriptor.MessageTypes[3]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -904,8 +903,8 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
   }
 
   public const int HasAssistedFieldNumber = 2;
-  private long hasAssisted_;
-  public long HasAssisted {
+  private bool hasAssisted_;
+  public bool HasAssisted {
     get { return hasAssisted_; }
     set {
       hasAssisted_ = value;
@@ -951,7 +950,7 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
   public override int GetHashCode() {
     int hash = 1;
     if (ExtraRewardIndex != 0L) hash ^= ExtraRewardIndex.GetHashCode();
-    if (HasAssisted != 0L) hash ^= HasAssisted.GetHashCode();
+    if (HasAssisted != false) hash ^= HasAssisted.GetHashCode();
     if (ProcessEndTimeStamp != 0L) hash ^= ProcessEndTimeStamp.GetHashCode();
     if (ReleaseProgress != 0) hash ^= ReleaseProgress.GetHashCode();
     if (_unknownFields != null) {
@@ -973,9 +972,9 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
       output.WriteRawTag(8);
       output.WriteInt64(ExtraRewardIndex);
     }
-    if (HasAssisted != 0L) {
+    if (HasAssisted != false) {
       output.WriteRawTag(16);
-      output.WriteInt64(HasAssisted);
+      output.WriteBool(HasAssisted);
     }
     if (ProcessEndTimeStamp != 0L) {
       output.WriteRawTag(24);
@@ -995,8 +994,8 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
     if (ExtraRewardIndex != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ExtraRewardIndex);
     }
-    if (HasAssisted != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HasAssisted);
+    if (HasAssisted != false) {
+      size += 1 + 1;
     }
     if (ProcessEndTimeStamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ProcessEndTimeStamp);
@@ -1017,7 +1016,7 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
     if (other.ExtraRewardIndex != 0L) {
       ExtraRewardIndex = other.ExtraRewardIndex;
     }
-    if (other.HasAssisted != 0L) {
+    if (other.HasAssisted != false) {
       HasAssisted = other.HasAssisted;
     }
     if (other.ProcessEndTimeStamp != 0L) {
@@ -1049,7 +1048,7 @@ public sealed partial class ProductInfo : pb::IMessage<ProductInfo>
           break;
         }
         case 16: {
-          HasAssisted = input.ReadInt64();
+          HasAssisted = input.ReadBool();
           break;
         }
         case 24: {
