@@ -167,4 +167,11 @@ public readonly record struct ItemConfig(JsonElement Row) {
         new("_kTimeBoundPara", ConfigKind.Ints),
         new("_kUseTimes", ConfigKind.Ints)
     });
+
+    /// <summary>The first number of a _iUseEffect entry: what using the item does.</summary>
+    public enum UseEffectType
+    {
+        /// <summary>[201, duration in seconds (0 for ever), mount id]: unlocks a mount.</summary>
+        Mount = 201,
+    }
 }
