@@ -16,245 +16,254 @@ public static partial class MGDBReflection {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
           "CgtNR19EQi5wcm90bxIFcm9tc2caD01HX0NvbW1vbi5wcm90bxoNTUdfUGFj",
-          "ay5wcm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8i7QMKDURCVGVzdF9MYXll",
-          "cjESDwoHbDFTMVN0chgBIAEoCRIkCghsMU4xTm9kZRgCIAEoCzISLnJvbXNn",
-          "LkRCVGVzdF9Ob2RlEjAKEmwxTjJSZXBlYXRlZExheWVyMhgDIAMoCzIULnJv",
-          "bXNnLkRCVGVzdF9MYXllcjISPgoNbDFOM01hcExheWVyMhgEIAMoCzInLnJv",
-          "bXNnLkRCVGVzdF9MYXllcjEuTDFOM01hcExheWVyMkVudHJ5EhYKDmwxT25l",
-          "b2ZuNE4xSW50GAUgASgFEhYKDmwxT25lb2ZuNE4ySW50GAYgASgFEisKD2wx",
-          "T25lb2ZuNU4xTm9kZRgIIAEoCzISLnJvbXNnLkRCVGVzdF9Ob2RlEi8KEWwx",
-          "T25lb2ZuNU4yTGF5ZXIyGAkgASgLMhQucm9tc2cuREJUZXN0X0xheWVyMhIv",
-          "ChFsMU9uZW9mbjVOM0xheWVyMhgKIAEoCzIULnJvbXNnLkRCVGVzdF9MYXll",
-          "cjISKAoKbDFONkxheWVyMhgLIAEoCzIULnJvbXNnLkRCVGVzdF9MYXllcjIa",
-          "SgoSTDFOM01hcExheWVyMkVudHJ5EgsKA2tleRgBIAEoBRIjCgV2YWx1ZRgC",
-          "IAEoCzIULnJvbXNnLkRCVGVzdF9MYXllcjI6AjgBIr0GCgtEQkl0ZW1zSW5m",
-          "bxIdChRybzNEZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSMgoIcGFja0luZm8Y",
-          "ASADKAsyIC5yb21zZy5EQkl0ZW1zSW5mby5QYWNrSW5mb0VudHJ5Ei4KDXF1",
-          "aWNrVXNlSW5mb3MYAiADKAsyFy5yb21zZy5RdWlja1VzZVNhdmVJbmZvEh4K",
-          "B2l0ZW1DZHMYAyABKAsyDS5yb21zZy5DZERhdGESHwoIc2hhcmVDZHMYBCAB",
-          "KAsyDS5yb21zZy5DZERhdGESMgoIdXNlVGltZXMYBSADKAsyIC5yb21zZy5E",
-          "Qkl0ZW1zSW5mby5Vc2VUaW1lc0VudHJ5EjQKEG1lZGljaW5lc0F1dG9Vc2UY",
-          "BiABKAsyGi5yb21zZy5NZWRpY2luZXNBdXRvVXNlU2V0EhYKDmN1cnJlbnRB",
-          "cnJvd0lEGAcgASgDEjkKFGF1dG9EZWNvbXBvc2VTZXR0aW5nGAggASgLMhsu",
-          "cm9tc2cuQXV0b0RlY29tcG9zZVNldHRpbmcSDgoGZmxvd0lkGAkgASgDEjIK",
-          "CGN1cnJlbmN5GAogAygLMiAucm9tc2cuREJJdGVtc0luZm8uQ3VycmVuY3lF",
-          "bnRyeRIpCgtzdG9yYWdlUGFjaxgLIAEoCzIULnJvbXNnLkRCU3RvcmFnZVBh",
-          "Y2sSNAoJZ3VpZFRvTmV3GAwgAygLMiEucm9tc2cuREJJdGVtc0luZm8uR3Vp",
-          "ZFRvTmV3RW50cnkSMAoQc2hvcnRjdXRCYXJJbmZvcxgNIAMoCzIWLnJvbXNn",
-          "LlNob3J0Y3V0QmFySW5mbxpCCg1QYWNrSW5mb0VudHJ5EgsKA2tleRgBIAEo",
-          "BRIgCgV2YWx1ZRgCIAEoCzIRLnJvbXNnLkRCUGFja0luZm86AjgBGi8KDVVz",
-          "ZVRpbWVzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARov",
-          "Cg1DdXJyZW5jeUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoC",
-          "OAEaMAoOR3VpZFRvTmV3RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgIOgI4ASKjAQoKREJTbG90SW5mbxIOCgZzbG90SWQYASABKAMSOQoMaW5j",
-          "dWJhdGVJbmZvGAIgAygLMiMucm9tc2cuREJTbG90SW5mby5JbmN1YmF0ZUlu",
-          "Zm9FbnRyeRpKChFJbmN1YmF0ZUluZm9FbnRyeRILCgNrZXkYASABKAMSJAoF",
-          "dmFsdWUYAiABKAsyFS5yb21zZy5EQkluY3ViYXRlSW5mbzoCOAEibwoOREJJ",
-          "bmN1YmF0ZUluZm8SFAoMaW5jdWJhdGVUaW1lGAEgASgDEg8KB2FjY1RpbWUY",
-          "AiABKAMSEQoJYXdhcmRUeXBlGAMgASgDEg8KB2F3YXJkSWQYBCABKAMSEgoK",
-          "YXdhcmRDb3VudBgFIAEoAyKfAgoOREJQZXRTZXRVcFBsYW4SNwoJc2V0VXBQ",
-          "ZXRzGAEgAygLMiQucm9tc2cuREJQZXRTZXRVcFBsYW4uU2V0VXBQZXRzRW50",
-          "cnkSOwoLc3VwcG9ydFBldHMYAiADKAsyJi5yb21zZy5EQlBldFNldFVwUGxh",
-          "bi5TdXBwb3J0UGV0c0VudHJ5EhAKCHBsYW5OYW1lGAMgASgJEh8KBXBvd2Vy",
-          "GAQgASgLMhAucm9tc2cuUG93ZXJVbml0GjAKDlNldFVwUGV0c0VudHJ5EgsK",
-          "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaMgoQU3VwcG9ydFBldHNF",
-          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIkcKEFNob3Bw",
-          "aW5nQ2FydEl0ZW0SEwoLY29tbW9kaXR5SWQYASABKAUSDQoFY291bnQYAiAB",
-          "KAUSDwoHYWRkVGltZRgDIAEoAyLlAQoLREJUb3RlbUluZm8SHQoUcm8zRGVm",
-          "aW5lU3luY1ZlcnNpb24Yjk4gASgDEhUKDXRvdGVtVG90YWxFeHAYASABKAMS",
-          "NgoKdG90ZW1QbGFucxgCIAMoCzIiLnJvbXNnLkRCVG90ZW1JbmZvLlRvdGVt",
-          "UGxhbnNFbnRyeRITCgtjdXJyZW50UGxhbhgDIAEoBRIOCgZpbml0ZWQYBCAB",
-          "KAgaQwoPVG90ZW1QbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgC",
-          "IAEoCzIQLnJvbXNnLlRvdGVtUGxhbjoCOAEipwEKCVRvdGVtUGxhbhI0Cgpz",
-          "ZXRVcFRvdGVtGAEgAygLMiAucm9tc2cuVG90ZW1QbGFuLlNldFVwVG90ZW1F",
-          "bnRyeRIQCghwbGFuTmFtZRgCIAEoCRIfCgVwb3dlchgDIAEoCzIQLnJvbXNn",
-          "LlBvd2VyVW5pdBoxCg9TZXRVcFRvdGVtRW50cnkSCwoDa2V5GAEgASgFEg0K",
-          "BXZhbHVlGAIgASgDOgI4ASLLAQoNREJCYXJSb29tSW5mbxIdChRybzNEZWZp",
-          "bmVTeW5jVmVyc2lvbhiOTiABKAMSEgoKcG9wdWxhcml0eRgBIAEoBRIPCgdh",
-          "Y3REYXlzGAIgASgFEhgKEGJlZ2luQmFyUm9vbVRpbWUYAyABKAMSFQoNaW5C",
-          "YXJSb29tVGltZRgEIAEoBRIaChJpc1RvRGF5QWN0Q29tcGxldGUYBSABKAgS",
-          "FgoOd2Vla1BvcHVsYXJpdHkYBiABKAUSEQoJYmFyUm9vbUlkGAcgASgDImcK",
-          "EERCUG9wdWxhcml0eVN0YXISEQoJYWZmZWN0aW9uGAIgASgFEhIKCnBvcHVs",
-          "YXJpdHkYAyABKAUSGAoQcG9wdWxhcml0eVdlZWtseRgEIAEoBRISCgp1cGRh",
-          "dGVUaW1lGAUgASgDIt8CChFHZW5yZVBsYW5Db25jcmV0ZRIlCgllcXVpcFBs",
-          "YW4YASABKAsyEi5yb21zZy5EQkVxdWlwUGxhbhIjCgl0b3RlbVBsYW4YAiAB",
-          "KAsyEC5yb21zZy5Ub3RlbVBsYW4SJgoIY2FyZFBsYW4YAyABKAsyFC5yb21z",
-          "Zy5EQlN0b3JhZ2VQYWNrEiYKCWVtYmxlUGxhbhgEIAEoCzITLnJvbXNnLkRC",
-          "RW1ibGVtUGxhbhImCgdwZXRQbGFuGAUgASgLMhUucm9tc2cuREJQZXRTZXRV",
-          "cFBsYW4SIwoJc2tpbGxQbGFuGAYgASgLMhAucm9tc2cuU2tpbGxQbGFuEi4K",
-          "DWF0dHJQb2ludFBsYW4YByABKAsyFy5yb21zZy5QbGFuQmFzZVByb3BlcnR5",
-          "EjEKEHNlYXNvblRhbGVudFBsYW4YCCABKAsyFy5yb21zZy5TZWFzb25UYWxl",
-          "bnRQbGFuIrQHCg9EQlVzZXJUcmFkZUluZm8SHQoUcm8zRGVmaW5lU3luY1Zl",
-          "cnNpb24Yjk4gASgDEjoKCnRyYWRlVGltZXMYASADKAsyJi5yb21zZy5EQlVz",
-          "ZXJUcmFkZUluZm8uVHJhZGVUaW1lc0VudHJ5EkoKEmF0dGVudGlvbkl0ZW1U",
-          "eXBlcxgCIAMoCzIuLnJvbXNnLkRCVXNlclRyYWRlSW5mby5BdHRlbnRpb25J",
-          "dGVtVHlwZXNFbnRyeRJOChRhdHRlbnRpb25VbmlxdWVJdGVtcxgDIAMoCzIw",
-          "LnJvbXNnLkRCVXNlclRyYWRlSW5mby5BdHRlbnRpb25VbmlxdWVJdGVtc0Vu",
-          "dHJ5EhcKD2xhc3RSZWZyZXNoVGltZRgEIAEoAxIRCglzdGFsbHNOdW0YBSAB",
-          "KAUSEwoLY3JlZGl0UG9pbnQYBiABKAUSQAoNc2VyaWFsTnVtYmVycxgHIAMo",
-          "CzIpLnJvbXNnLkRCVXNlclRyYWRlSW5mby5TZXJpYWxOdW1iZXJzRW50cnkS",
-          "NgoIc2t1UXVldWUYCCADKAsyJC5yb21zZy5EQlVzZXJUcmFkZUluZm8uU2t1",
-          "UXVldWVFbnRyeRIdChVsYXN0Q2xpZW50UmVmcmVzaFRpbWUYCSABKAMSLgoM",
-          "dHJhZGVBcHBvdmFsGAogASgLMhgucm9tc2cuVHJhZGVBcHByb3ZhbExpc3QS",
-          "GgoSbG93Q3JlZGl0QWxlcnRTZW50GAsgASgIEh8KF2F1dG9SZW1vdmVkRm9y",
-          "TG93Q3JlZGl0GAwgASgIEiEKGWF1dG9SZW1vdmVkRm9yRnVuY3Rpb25CYW4Y",
-          "DSABKAgSGAoQY3JlZGl0U2NvcmVSYXRpbxgOIAEoBRoxCg9UcmFkZVRpbWVz",
-          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARpPChdBdHRl",
-          "bnRpb25JdGVtVHlwZXNFbnRyeRILCgNrZXkYASABKAUSIwoFdmFsdWUYAiAB",
-          "KAsyFC5yb21zZy5UcmFkZUNhcmVJbmZvOgI4ARo7ChlBdHRlbnRpb25Vbmlx",
-          "dWVJdGVtc0VudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEa",
-          "NAoSU2VyaWFsTnVtYmVyc0VudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEaLwoNU2t1UXVldWVFbnRyeRILCgNrZXkYASABKAkSDQoFdmFs",
-          "dWUYAiABKAM6AjgBIlwKDEVkaXRvckRlY2FscxIQCghpRGVjYWxJZBgBIAEo",
-          "BRIoCgtrRWRpdG9yRGF0YRgCIAEoCzITLnJvbXNnLkVkaXRvckJhc2VVSRIQ",
-          "CghpR3JvdXBJZBgDIAEoBSL7AQoKRWRpdG9yUm9sZRIOCgZpSm9iSUQYASAB",
-          "KAUSDAoEaVNleBgCIAEoBRImCgprRXF1aXBJbmZvGAMgASgLMhIucm9tc2cu",
-          "REJFcXVpcEluZm8SOQoMa0FwcGVhcmFuY2VzGAQgAygLMiMucm9tc2cuRWRp",
-          "dG9yUm9sZS5LQXBwZWFyYW5jZXNFbnRyeRIoCgtrRWRpdG9yRGF0YRgFIAEo",
-          "CzITLnJvbXNnLkVkaXRvckJhc2VVSRINCgVpR3VpZBgGIAEoAxozChFLQXBw",
-          "ZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgB",
-          "IkUKCUVkaXRvclBldBIOCgZpUGV0SWQYASABKAUSKAoLa0VkaXRvckRhdGEY",
-          "AiABKAsyEy5yb21zZy5FZGl0b3JCYXNlVUkikwgKDURCR210QXJlYURhdGES",
-          "HQoUcm8zRGVmaW5lU2F2ZVZlcnNpb24Yj04gASgDEhgKD3JvM0RlZmluZURi",
-          "VGVybRiQTiABKAMSDgoGYXJlYUlkGAEgASgDEj4KDWtHbXRNYWlsSW5mb3MY",
-          "AiADKAsyJy5yb21zZy5EQkdtdEFyZWFEYXRhLktHbXRNYWlsSW5mb3NFbnRy",
-          "eRJIChJrR210QnJvYWRjYXN0SW5mb3MYAyADKAsyLC5yb21zZy5EQkdtdEFy",
-          "ZWFEYXRhLktHbXRCcm9hZGNhc3RJbmZvc0VudHJ5EkwKFGtHbXRTeXN0ZW1D",
-          "bG9zZUluZm9zGAQgAygLMi4ucm9tc2cuREJHbXRBcmVhRGF0YS5LR210U3lz",
-          "dGVtQ2xvc2VJbmZvc0VudHJ5EkIKGGtHbXRQbGF5ZXJGb3JiaWRDaGF0SW5m",
-          "bxgFIAEoCzIgLnJvbXNnLkRCR210UGxheWVyRm9yYmlkQ2hhdEluZm8SPAoV",
-          "a0dtdEhvdGZpeFZlcnNpb25JbmZvGAYgASgLMh0ucm9tc2cuREJHbXRIb3Rm",
-          "aXhWZXJzaW9uSW5mbxI8ChVrR210UXVlc3Rpb25uYWlyZURhdGEYByABKAsy",
-          "HS5yb21zZy5EQkdtdFF1ZXN0aW9ubmFpcmVEYXRhEkQKGWtMZWFkZXJCb2Fy",
-          "ZExhc3RDbG9zZVRpbWUYCCABKAsyIS5yb21zZy5EQkxlYWRlckJvYXJkTGFz",
-          "dENsb3NlVGltZRI2ChJrR210UG9wdXBJbWFnZUluZm8YCSABKAsyGi5yb21z",
-          "Zy5EQkdtdFBvcHVwSW1hZ2VJbmZvEhsKE3NlcnZlckZ1bmN0aW9uSW5mb3MY",
-          "CiADKAMSNQoPaXRlbUNvbnRyb2xJbmZvGAsgASgLMhwucm9tc2cuSXRlbUNv",
-          "bnRyb2xTZXJ2ZXJJbmZvEh0KFWNsb3NlZER1bmdlb25FbnRyeUlkcxgMIAMo",
-          "AxIwCgtsZWFkZXJCb2FyZBgNIAEoCzIbLnJvbXNnLkRCR210TGVhZGVyQm9h",
-          "cmRJbmZvGk4KEktHbXRNYWlsSW5mb3NFbnRyeRILCgNrZXkYASABKAMSJwoF",
-          "dmFsdWUYAiABKAsyGC5yb21zZy5EQkdtdEFyZWFNYWlsSW5mbzoCOAEaVAoX",
-          "S0dtdEJyb2FkY2FzdEluZm9zRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVl",
-          "GAIgASgLMhkucm9tc2cuREJHbXRCcm9hZGNhc3RJbmZvOgI4ARpYChlLR210",
-          "U3lzdGVtQ2xvc2VJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgC",
-          "IAEoCzIbLnJvbXNnLkRCR210U3lzdGVtQ2xvc2VJbmZvOgI4ASLKAQoVR210",
-          "TGVhZGVyQm9hcmRCYW5JbmZvEg8KB2JhblR5cGUYASABKAMSMQoKdGFyZ2V0",
-          "VHlwZRgCIAEoDjIdLnJvbXNnLkVHbXRMZWFkZXJCb2FyZEJhblR5cGUSDQoF",
-          "YmFuSWQYAyABKAMSFQoNbGVhZGVyQm9hcmRJZBgEIAEoAxISCgpjcmVhdGVU",
-          "aW1lGAUgASgDEg8KB2JhblRpbWUYBiABKAMSEgoKYmFuR3VpbGRJZBgHIAEo",
-          "AxIOCgZyZWFzb24YCCABKAkipQEKFERCUm9sZVBvcHVwSW1hZ2VEYXRhElEK",
-          "E3JlY2VpdmVkUG9wdXBJbWFnZXMYASADKAsyNC5yb21zZy5EQlJvbGVQb3B1",
-          "cEltYWdlRGF0YS5SZWNlaXZlZFBvcHVwSW1hZ2VzRW50cnkaOgoYUmVjZWl2",
-          "ZWRQb3B1cEltYWdlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEiRAoNREJSb2xlR210RGF0YRIzCg5wb3B1cEltYWdlRGF0YRgBIAEo",
-          "CzIbLnJvbXNnLkRCUm9sZVBvcHVwSW1hZ2VEYXRhIuMECg5EQlNlYXNvblRh",
-          "bGVudBIdChRybzNEZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSLQoEcGxhbhgB",
-          "IAMoCzIfLnJvbXNnLkRCU2Vhc29uVGFsZW50LlBsYW5FbnRyeRI/Cg11bmxv",
-          "Y2tlZFRyZWVzGAIgAygLMigucm9tc2cuREJTZWFzb25UYWxlbnQuVW5sb2Nr",
-          "ZWRUcmVlc0VudHJ5Ej0KDHVubG9ja2VkTm9kZRgDIAMoCzInLnJvbXNnLkRC",
-          "U2Vhc29uVGFsZW50LlVubG9ja2VkTm9kZUVudHJ5EjsKC3RhbGVudE5vZGVz",
-          "GAQgAygLMiYucm9tc2cuREJTZWFzb25UYWxlbnQuVGFsZW50Tm9kZXNFbnRy",
-          "eRIXCg9iYXR0bGVPYXRoTGV2ZWwYBSABKAMSGgoSYmF0dGxlT2F0aE1heExl",
-          "dmVsGAYgASgDEhEKCWN1clBsYW5JZBgHIAEoAxpECglQbGFuRW50cnkSCwoD",
-          "a2V5GAEgASgDEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuU2Vhc29uVGFsZW50",
-          "UGxhbjoCOAEaNAoSVW5sb2NrZWRUcmVlc0VudHJ5EgsKA2tleRgBIAEoAxIN",
-          "CgV2YWx1ZRgCIAEoCDoCOAEaMwoRVW5sb2NrZWROb2RlRW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ARpNChBUYWxlbnROb2Rlc0VudHJ5",
-          "EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkRCU2Vhc29u",
-          "VGFsZW50Tm9kZToCOAEisgEKEFNlYXNvblRhbGVudFBsYW4SPQoLdGFsZW50",
-          "Tm9kZXMYASADKAsyKC5yb21zZy5TZWFzb25UYWxlbnRQbGFuLlRhbGVudE5v",
-          "ZGVzRW50cnkSEAoIcGxhbk5hbWUYAiABKAkaTQoQVGFsZW50Tm9kZXNFbnRy",
-          "eRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5EQlNlYXNv",
-          "blRhbGVudE5vZGU6AjgBIrwCChlEcmFnb25Jc2xhbmRIaXN0b3J5UmVjb3Jk",
-          "EhIKCnJlc3VsdFR5cGUYASABKAUSDgoGcmFua0lkGAIgASgFEhUKDW5ldFNj",
-          "b3JlRGVsdGEYAyABKAMSGQoRcHJvdGVjdFNjb3JlRGVsdGEYBCABKAMSDwoH",
-          "cmFua2luZxgFIAEoBRIRCglraWxsQ291bnQYBiABKAUSFgoObmVhckRlYXRo",
-          "Q291bnQYByABKAUSEwoLYXNzaXN0Q291bnQYCCABKAUSDQoFaXNNdnAYCSAB",
-          "KAgSEQoJdGl0bGVMaXN0GAogAygFEhAKCHJlc3VsdElkGAsgASgJEhMKC25l",
-          "d05ldFNjb3JlGAwgASgDEhYKDmlzTmVnYXRpdmVQbGF5GA0gASgIEhcKD3By",
-          "b3RlY3RDb25zdW1lZBgOIAEoAyKwAQoMREJFbWJsZW1QbGFuEhAKCHBsYW5O",
-          "YW1lGAEgASgJEh8KBXBvd2VyGAIgASgLMhAucm9tc2cuUG93ZXJVbml0EjkK",
-          "C3NldFVwRW1ibGVtGAMgAygLMiQucm9tc2cuREJFbWJsZW1QbGFuLlNldFVw",
-          "RW1ibGVtRW50cnkaMgoQU2V0VXBFbWJsZW1FbnRyeRILCgNrZXkYASABKAUS",
-          "DQoFdmFsdWUYAiABKAM6AjgBIkcKEERCRXF1aXBDcmFmdEluZm8SEgoKY3Jh",
-          "ZnRDb3VudBgBIAEoAxIRCgllcXVpcFR5cGUYAiABKAUSDAoEcmFuaxgDIAEo",
-          "BSKuAwoLREJFcXVpcEluZm8SNAoJY3JhZnRJbmZvGAEgAygLMiEucm9tc2cu",
-          "REJFcXVpcEluZm8uQ3JhZnRJbmZvRW50cnkSPgoOY3JhZnRSYW5rQ291bnQY",
-          "AiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5DcmFmdFJhbmtDb3VudEVudHJ5",
-          "EhgKEGN1cnJlbnRFcXVpcFBsYW4YAyABKAUSNgoKZXF1aXBQbGFucxgEIAMo",
-          "CzIiLnJvbXNnLkRCRXF1aXBJbmZvLkVxdWlwUGxhbnNFbnRyeRIOCgZpbml0",
-          "ZWQYBSABKAgaSQoOQ3JhZnRJbmZvRW50cnkSCwoDa2V5GAEgASgFEiYKBXZh",
-          "bHVlGAIgASgLMhcucm9tc2cuREJFcXVpcENyYWZ0SW5mbzoCOAEaNQoTQ3Jh",
-          "ZnRSYW5rQ291bnRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBGkUKD0VxdWlwUGxhbnNFbnRyeRILCgNrZXkYASABKAUSIQoFdmFsdWUY",
-          "AiABKAsyEi5yb21zZy5EQkVxdWlwUGxhbjoCOAEihAEKC0RCRXF1aXBQbGFu",
-          "Ej4KDml0ZW1zRXF1aXBHcmlkGAEgAygLMiYucm9tc2cuREJFcXVpcFBsYW4u",
-          "SXRlbXNFcXVpcEdyaWRFbnRyeRo1ChNJdGVtc0VxdWlwR3JpZEVudHJ5EgsK",
-          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiGAoWREJHZW5yZU15UmVj",
-          "b21tZW5kUGxhbiITChFEQkdtdEFyZWFNYWlsSW5mbyIUChJEQkdtdEJyb2Fk",
-          "Y2FzdEluZm8iGAoWREJHbXRIb3RmaXhWZXJzaW9uSW5mbyIWChREQkdtdExl",
-          "YWRlckJvYXJkSW5mbyIbChlEQkdtdFBsYXllckZvcmJpZENoYXRJbmZvIhUK",
-          "E0RCR210UG9wdXBJbWFnZUluZm8iGAoWREJHbXRRdWVzdGlvbm5haXJlRGF0",
-          "YSIWChREQkdtdFN5c3RlbUNsb3NlSW5mbyIcChpEQkxlYWRlckJvYXJkTGFz",
-          "dENsb3NlVGltZSKmAQoTREJNdWx0aUR1bmdlb25Ib25vchI8Cglob25vcklu",
-          "Zm8YASADKAsyKS5yb21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9yLkhvbm9ySW5m",
-          "b0VudHJ5GlEKDkhvbm9ySW5mb0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1",
-          "ZRgCIAEoDjIfLnJvbXNnLkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZToCOAEi",
-          "ogEKHURCTXVsdGlEdW5nZW9uU2FjcmVkQmxlc3NpbmdzEh8KF2ZpcnN0UGFz",
-          "c1RlYW1MZWFkZXJOYW1lGAEgASgJEhcKD2ZpcnN0VW5sb2NrVGltZRgCIAEo",
-          "AxIRCglpc05lZWRUaXAYAyABKAgSFAoMdGVhbUxlYWRlcklkGAQgASgDEh4K",
-          "FnVubG9ja1NhY3JlZEJsZXNzaW5nSUQYBSABKAUi/wEKCkRCUGFja0luZm8S",
-          "KwoFaXRlbXMYASADKAsyHC5yb21zZy5EQlBhY2tJbmZvLkl0ZW1zRW50cnkS",
-          "FAoMcGFja0NhcGFjaXR5GAIgASgFEjcKC3NvcnRlZEluZGV4GAMgAygLMiIu",
-          "cm9tc2cuREJQYWNrSW5mby5Tb3J0ZWRJbmRleEVudHJ5GkEKCkl0ZW1zRW50",
-          "cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJh",
-          "c2VJbmZvOgI4ARoyChBTb3J0ZWRJbmRleEVudHJ5EgsKA2tleRgBIAEoAxIN",
-          "CgV2YWx1ZRgCIAEoAzoCOAEiYAoSREJTZWFzb25UYWxlbnROb2RlEhQKDGN1",
-          "cnJlbnRMZXZlbBgBIAEoAxITCgtpc0FjdGl2YXRlZBgCIAEoCBINCgVsZXZl",
-          "bBgDIAEoAxIQCgh0YWxlbnRJZBgEIAEoAyIOCgxEQlNlcnZlckluZm8ilAEK",
-          "DURCU3RvcmFnZVBhY2sSNAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0",
-          "b3JhZ2VQYWNrLkNhcmRJbmZvRW50cnkaTQoNQ2FyZEluZm9FbnRyeRILCgNr",
-          "ZXkYASABKAUSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNr",
-          "Q2FyZEluZm86AjgBIhcKFURCU3RvcmFnZVBhY2tDYXJkSW5mbyIPCg1EQlRl",
-          "c3RfTGF5ZXIyIg0KC0RCVGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGES",
-          "OAoJY2FyZGl0ZW1zGAEgAygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNh",
-          "cmRpdGVtc0VudHJ5EjoKCmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVz",
-          "ZXJHZW5yZURhdGEuRW1ibGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyAD",
-          "KAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsK",
-          "A2pvYhgEIAEoBRIPCgdsaXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3Nl",
-          "eBgHIAEoBRI6Cgp0b3RlbWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2Vu",
-          "cmVEYXRhLlRvdGVtaXRlbXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9u",
-          "ZWlkGAogASgFGkUKDkNhcmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2",
-          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVp",
-          "dGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNn",
-          "Lkl0ZW1CYXNlSW5mbzoCOAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgB",
-          "IAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEa",
-          "RgoPVG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEo",
-          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcK",
-          "FUl0ZW1Db250cm9sU2VydmVySW5mbyJpChhQbGFuR2VucmVDb25jcmV0ZUFu",
-          "ZEluZm8SFAoMaGF2ZUNvbW1pdGVkGAEgASgDEhUKDXBsYW5CZWdpblRpbWUY",
-          "AiABKAMSDQoFcGxhbnMYAyABKAMSEQoJcm91Z2VJbmZvGAQgASgDIhIKEFBs",
-          "YXllclNoaWVsZEluZm8iiAEKDFJlc3RyaWN0SW5mbxINCgVjb3VudBgBIAEo",
-          "AxIXCg9oaXN0b3J5VXNlQ291bnQYAiABKAMSCgoCaWQYAyABKAUSFwoPbGFz",
-          "dFJlY292ZXJUaW1lGAQgASgDEhIKCmxpbWl0Q291bnQYBSABKAMSFwoPbmV4",
-          "dFJlY292ZXJUaW1lGAYgASgDIhMKEVRyYWRlQXBwcm92YWxMaXN0IiMKDVRy",
-          "YWRlQ2FyZUluZm8SEgoKaXRlbUlkTGlzdBgBIAMoAyqOAQoYREJNdWx0aUR1",
-          "bmdlb25Ib25vclN0YXRlEiYKIkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9O",
-          "b3RGaW5pc2gQABIjCh9EQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVfRmluaXNo",
-          "EAESJQohREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX1JlY2VpdmVkEAIqnwEK",
-          "FkVHbXRMZWFkZXJCb2FyZEJhblR5cGUSHwobRUdtdExlYWRlckJvYXJkQmFu",
-          "VHlwZV9Ob25lEAASHwobRUdtdExlYWRlckJvYXJkQmFuVHlwZV9JdGVtEAES",
-          "IQodRUdtdExlYWRlckJvYXJkQmFuVHlwZV9QbGF5ZXIQAhIgChxFR210TGVh",
-          "ZGVyQm9hcmRCYW5UeXBlX0d1aWxkEANiBnByb3RvMw=="));
+          "ay5wcm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8iowEKCkRCU2xvdEluZm8S",
+          "DgoGc2xvdElkGAEgASgDEjkKDGluY3ViYXRlSW5mbxgCIAMoCzIjLnJvbXNn",
+          "LkRCU2xvdEluZm8uSW5jdWJhdGVJbmZvRW50cnkaSgoRSW5jdWJhdGVJbmZv",
+          "RW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUucm9tc2cuREJJ",
+          "bmN1YmF0ZUluZm86AjgBIm8KDkRCSW5jdWJhdGVJbmZvEhQKDGluY3ViYXRl",
+          "VGltZRgBIAEoAxIPCgdhY2NUaW1lGAIgASgDEhEKCWF3YXJkVHlwZRgDIAEo",
+          "AxIPCgdhd2FyZElkGAQgASgDEhIKCmF3YXJkQ291bnQYBSABKAMinwIKDkRC",
+          "UGV0U2V0VXBQbGFuEjcKCXNldFVwUGV0cxgBIAMoCzIkLnJvbXNnLkRCUGV0",
+          "U2V0VXBQbGFuLlNldFVwUGV0c0VudHJ5EjsKC3N1cHBvcnRQZXRzGAIgAygL",
+          "MiYucm9tc2cuREJQZXRTZXRVcFBsYW4uU3VwcG9ydFBldHNFbnRyeRIQCghw",
+          "bGFuTmFtZRgDIAEoCRIfCgVwb3dlchgEIAEoCzIQLnJvbXNnLlBvd2VyVW5p",
+          "dBowCg5TZXRVcFBldHNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
+          "KAU6AjgBGjIKEFN1cHBvcnRQZXRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
+          "bHVlGAIgASgFOgI4ASJHChBTaG9wcGluZ0NhcnRJdGVtEhMKC2NvbW1vZGl0",
+          "eUlkGAEgASgFEg0KBWNvdW50GAIgASgFEg8KB2FkZFRpbWUYAyABKAMijQQK",
+          "DURCVGVzdF9MYXllcjESDwoHbDFTMVN0chgBIAEoCRIkCghsMU4xTm9kZRgC",
+          "IAEoCzISLnJvbXNnLkRCVGVzdF9Ob2RlEjAKEmwxTjJSZXBlYXRlZExheWVy",
+          "MhgDIAMoCzIULnJvbXNnLkRCVGVzdF9MYXllcjISPgoNbDFOM01hcExheWVy",
+          "MhgEIAMoCzInLnJvbXNnLkRCVGVzdF9MYXllcjEuTDFOM01hcExheWVyMkVu",
+          "dHJ5EhgKDmwxT25lb2ZuNE4xSW50GAUgASgFSAASGAoObDFPbmVvZm40TjJJ",
+          "bnQYBiABKAVIABItCg9sMU9uZW9mbjVOMU5vZGUYCCABKAsyEi5yb21zZy5E",
+          "QlRlc3RfTm9kZUgBEjEKEWwxT25lb2ZuNU4yTGF5ZXIyGAkgASgLMhQucm9t",
+          "c2cuREJUZXN0X0xheWVyMkgBEjEKEWwxT25lb2ZuNU4zTGF5ZXIyGAogASgL",
+          "MhQucm9tc2cuREJUZXN0X0xheWVyMkgBEigKCmwxTjZMYXllcjIYCyABKAsy",
+          "FC5yb21zZy5EQlRlc3RfTGF5ZXIyGkoKEkwxTjNNYXBMYXllcjJFbnRyeRIL",
+          "CgNrZXkYASABKAUSIwoFdmFsdWUYAiABKAsyFC5yb21zZy5EQlRlc3RfTGF5",
+          "ZXIyOgI4AUIJCgduNE9uZW9mQgkKB241T25lb2Yi5QEKC0RCVG90ZW1JbmZv",
+          "Eh0KFHJvM0RlZmluZVN5bmNWZXJzaW9uGI5OIAEoAxIVCg10b3RlbVRvdGFs",
+          "RXhwGAEgASgDEjYKCnRvdGVtUGxhbnMYAiADKAsyIi5yb21zZy5EQlRvdGVt",
+          "SW5mby5Ub3RlbVBsYW5zRW50cnkSEwoLY3VycmVudFBsYW4YAyABKAUSDgoG",
+          "aW5pdGVkGAQgASgIGkMKD1RvdGVtUGxhbnNFbnRyeRILCgNrZXkYASABKAUS",
+          "HwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ub3RlbVBsYW46AjgBIqcBCglUb3Rl",
+          "bVBsYW4SNAoKc2V0VXBUb3RlbRgBIAMoCzIgLnJvbXNnLlRvdGVtUGxhbi5T",
+          "ZXRVcFRvdGVtRW50cnkSEAoIcGxhbk5hbWUYAiABKAkSHwoFcG93ZXIYAyAB",
+          "KAsyEC5yb21zZy5Qb3dlclVuaXQaMQoPU2V0VXBUb3RlbUVudHJ5EgsKA2tl",
+          "eRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEiywEKDURCQmFyUm9vbUluZm8S",
+          "HQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgDEhIKCnBvcHVsYXJpdHkY",
+          "ASABKAUSDwoHYWN0RGF5cxgCIAEoBRIYChBiZWdpbkJhclJvb21UaW1lGAMg",
+          "ASgDEhUKDWluQmFyUm9vbVRpbWUYBCABKAUSGgoSaXNUb0RheUFjdENvbXBs",
+          "ZXRlGAUgASgIEhYKDndlZWtQb3B1bGFyaXR5GAYgASgFEhEKCWJhclJvb21J",
+          "ZBgHIAEoAyJnChBEQlBvcHVsYXJpdHlTdGFyEhEKCWFmZmVjdGlvbhgCIAEo",
+          "BRISCgpwb3B1bGFyaXR5GAMgASgFEhgKEHBvcHVsYXJpdHlXZWVrbHkYBCAB",
+          "KAUSEgoKdXBkYXRlVGltZRgFIAEoAyLfAgoRR2VucmVQbGFuQ29uY3JldGUS",
+          "JQoJZXF1aXBQbGFuGAEgASgLMhIucm9tc2cuREJFcXVpcFBsYW4SIwoJdG90",
+          "ZW1QbGFuGAIgASgLMhAucm9tc2cuVG90ZW1QbGFuEiYKCGNhcmRQbGFuGAMg",
+          "ASgLMhQucm9tc2cuREJTdG9yYWdlUGFjaxImCgllbWJsZVBsYW4YBCABKAsy",
+          "Ey5yb21zZy5EQkVtYmxlbVBsYW4SJgoHcGV0UGxhbhgFIAEoCzIVLnJvbXNn",
+          "LkRCUGV0U2V0VXBQbGFuEiMKCXNraWxsUGxhbhgGIAEoCzIQLnJvbXNnLlNr",
+          "aWxsUGxhbhIuCg1hdHRyUG9pbnRQbGFuGAcgASgLMhcucm9tc2cuUGxhbkJh",
+          "c2VQcm9wZXJ0eRIxChBzZWFzb25UYWxlbnRQbGFuGAggASgLMhcucm9tc2cu",
+          "U2Vhc29uVGFsZW50UGxhbiK0BwoPREJVc2VyVHJhZGVJbmZvEh0KFHJvM0Rl",
+          "ZmluZVN5bmNWZXJzaW9uGI5OIAEoAxI6Cgp0cmFkZVRpbWVzGAEgAygLMiYu",
+          "cm9tc2cuREJVc2VyVHJhZGVJbmZvLlRyYWRlVGltZXNFbnRyeRJKChJhdHRl",
+          "bnRpb25JdGVtVHlwZXMYAiADKAsyLi5yb21zZy5EQlVzZXJUcmFkZUluZm8u",
+          "QXR0ZW50aW9uSXRlbVR5cGVzRW50cnkSTgoUYXR0ZW50aW9uVW5pcXVlSXRl",
+          "bXMYAyADKAsyMC5yb21zZy5EQlVzZXJUcmFkZUluZm8uQXR0ZW50aW9uVW5p",
+          "cXVlSXRlbXNFbnRyeRIXCg9sYXN0UmVmcmVzaFRpbWUYBCABKAMSEQoJc3Rh",
+          "bGxzTnVtGAUgASgFEhMKC2NyZWRpdFBvaW50GAYgASgFEkAKDXNlcmlhbE51",
+          "bWJlcnMYByADKAsyKS5yb21zZy5EQlVzZXJUcmFkZUluZm8uU2VyaWFsTnVt",
+          "YmVyc0VudHJ5EjYKCHNrdVF1ZXVlGAggAygLMiQucm9tc2cuREJVc2VyVHJh",
+          "ZGVJbmZvLlNrdVF1ZXVlRW50cnkSHQoVbGFzdENsaWVudFJlZnJlc2hUaW1l",
+          "GAkgASgDEi4KDHRyYWRlQXBwb3ZhbBgKIAEoCzIYLnJvbXNnLlRyYWRlQXBw",
+          "cm92YWxMaXN0EhoKEmxvd0NyZWRpdEFsZXJ0U2VudBgLIAEoCBIfChdhdXRv",
+          "UmVtb3ZlZEZvckxvd0NyZWRpdBgMIAEoCBIhChlhdXRvUmVtb3ZlZEZvckZ1",
+          "bmN0aW9uQmFuGA0gASgIEhgKEGNyZWRpdFNjb3JlUmF0aW8YDiABKAUaMQoP",
+          "VHJhZGVUaW1lc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToC",
+          "OAEaTwoXQXR0ZW50aW9uSXRlbVR5cGVzRW50cnkSCwoDa2V5GAEgASgFEiMK",
+          "BXZhbHVlGAIgASgLMhQucm9tc2cuVHJhZGVDYXJlSW5mbzoCOAEaOwoZQXR0",
+          "ZW50aW9uVW5pcXVlSXRlbXNFbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUY",
+          "AiABKAM6AjgBGjQKElNlcmlhbE51bWJlcnNFbnRyeRILCgNrZXkYASABKAkS",
+          "DQoFdmFsdWUYAiABKAM6AjgBGi8KDVNrdVF1ZXVlRW50cnkSCwoDa2V5GAEg",
+          "ASgJEg0KBXZhbHVlGAIgASgDOgI4ASJcCgxFZGl0b3JEZWNhbHMSEAoIaURl",
+          "Y2FsSWQYASABKAUSKAoLa0VkaXRvckRhdGEYAiABKAsyEy5yb21zZy5FZGl0",
+          "b3JCYXNlVUkSEAoIaUdyb3VwSWQYAyABKAUi+wEKCkVkaXRvclJvbGUSDgoG",
+          "aUpvYklEGAEgASgFEgwKBGlTZXgYAiABKAUSJgoKa0VxdWlwSW5mbxgDIAEo",
+          "CzISLnJvbXNnLkRCRXF1aXBJbmZvEjkKDGtBcHBlYXJhbmNlcxgEIAMoCzIj",
+          "LnJvbXNnLkVkaXRvclJvbGUuS0FwcGVhcmFuY2VzRW50cnkSKAoLa0VkaXRv",
+          "ckRhdGEYBSABKAsyEy5yb21zZy5FZGl0b3JCYXNlVUkSDQoFaUd1aWQYBiAB",
+          "KAMaMwoRS0FwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVl",
+          "GAIgASgFOgI4ASJFCglFZGl0b3JQZXQSDgoGaVBldElkGAEgASgFEigKC2tF",
+          "ZGl0b3JEYXRhGAIgASgLMhMucm9tc2cuRWRpdG9yQmFzZVVJIpMICg1EQkdt",
+          "dEFyZWFEYXRhEh0KFHJvM0RlZmluZVNhdmVWZXJzaW9uGI9OIAEoAxIYCg9y",
+          "bzNEZWZpbmVEYlRlcm0YkE4gASgDEg4KBmFyZWFJZBgBIAEoAxI+Cg1rR210",
+          "TWFpbEluZm9zGAIgAygLMicucm9tc2cuREJHbXRBcmVhRGF0YS5LR210TWFp",
+          "bEluZm9zRW50cnkSSAoSa0dtdEJyb2FkY2FzdEluZm9zGAMgAygLMiwucm9t",
+          "c2cuREJHbXRBcmVhRGF0YS5LR210QnJvYWRjYXN0SW5mb3NFbnRyeRJMChRr",
+          "R210U3lzdGVtQ2xvc2VJbmZvcxgEIAMoCzIuLnJvbXNnLkRCR210QXJlYURh",
+          "dGEuS0dtdFN5c3RlbUNsb3NlSW5mb3NFbnRyeRJCChhrR210UGxheWVyRm9y",
+          "YmlkQ2hhdEluZm8YBSABKAsyIC5yb21zZy5EQkdtdFBsYXllckZvcmJpZENo",
+          "YXRJbmZvEjwKFWtHbXRIb3RmaXhWZXJzaW9uSW5mbxgGIAEoCzIdLnJvbXNn",
+          "LkRCR210SG90Zml4VmVyc2lvbkluZm8SPAoVa0dtdFF1ZXN0aW9ubmFpcmVE",
+          "YXRhGAcgASgLMh0ucm9tc2cuREJHbXRRdWVzdGlvbm5haXJlRGF0YRJEChlr",
+          "TGVhZGVyQm9hcmRMYXN0Q2xvc2VUaW1lGAggASgLMiEucm9tc2cuREJMZWFk",
+          "ZXJCb2FyZExhc3RDbG9zZVRpbWUSNgoSa0dtdFBvcHVwSW1hZ2VJbmZvGAkg",
+          "ASgLMhoucm9tc2cuREJHbXRQb3B1cEltYWdlSW5mbxIbChNzZXJ2ZXJGdW5j",
+          "dGlvbkluZm9zGAogAygDEjUKD2l0ZW1Db250cm9sSW5mbxgLIAEoCzIcLnJv",
+          "bXNnLkl0ZW1Db250cm9sU2VydmVySW5mbxIdChVjbG9zZWREdW5nZW9uRW50",
+          "cnlJZHMYDCADKAMSMAoLbGVhZGVyQm9hcmQYDSABKAsyGy5yb21zZy5EQkdt",
+          "dExlYWRlckJvYXJkSW5mbxpOChJLR210TWFpbEluZm9zRW50cnkSCwoDa2V5",
+          "GAEgASgDEicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJHbXRBcmVhTWFpbElu",
+          "Zm86AjgBGlQKF0tHbXRCcm9hZGNhc3RJbmZvc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkRCR210QnJvYWRjYXN0SW5mbzoC",
+          "OAEaWAoZS0dtdFN5c3RlbUNsb3NlSW5mb3NFbnRyeRILCgNrZXkYASABKAMS",
+          "KgoFdmFsdWUYAiABKAsyGy5yb21zZy5EQkdtdFN5c3RlbUNsb3NlSW5mbzoC",
+          "OAEiygEKFUdtdExlYWRlckJvYXJkQmFuSW5mbxIPCgdiYW5UeXBlGAEgASgD",
+          "EjEKCnRhcmdldFR5cGUYAiABKA4yHS5yb21zZy5FR210TGVhZGVyQm9hcmRC",
+          "YW5UeXBlEg0KBWJhbklkGAMgASgDEhUKDWxlYWRlckJvYXJkSWQYBCABKAMS",
+          "EgoKY3JlYXRlVGltZRgFIAEoAxIPCgdiYW5UaW1lGAYgASgDEhIKCmJhbkd1",
+          "aWxkSWQYByABKAMSDgoGcmVhc29uGAggASgJIqUBChREQlJvbGVQb3B1cElt",
+          "YWdlRGF0YRJRChNyZWNlaXZlZFBvcHVwSW1hZ2VzGAEgAygLMjQucm9tc2cu",
+          "REJSb2xlUG9wdXBJbWFnZURhdGEuUmVjZWl2ZWRQb3B1cEltYWdlc0VudHJ5",
+          "GjoKGFJlY2VpdmVkUG9wdXBJbWFnZXNFbnRyeRILCgNrZXkYASABKAMSDQoF",
+          "dmFsdWUYAiABKAM6AjgBIkQKDURCUm9sZUdtdERhdGESMwoOcG9wdXBJbWFn",
+          "ZURhdGEYASABKAsyGy5yb21zZy5EQlJvbGVQb3B1cEltYWdlRGF0YSLjBAoO",
+          "REJTZWFzb25UYWxlbnQSHQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgD",
+          "Ei0KBHBsYW4YASADKAsyHy5yb21zZy5EQlNlYXNvblRhbGVudC5QbGFuRW50",
+          "cnkSPwoNdW5sb2NrZWRUcmVlcxgCIAMoCzIoLnJvbXNnLkRCU2Vhc29uVGFs",
+          "ZW50LlVubG9ja2VkVHJlZXNFbnRyeRI9Cgx1bmxvY2tlZE5vZGUYAyADKAsy",
+          "Jy5yb21zZy5EQlNlYXNvblRhbGVudC5VbmxvY2tlZE5vZGVFbnRyeRI7Cgt0",
+          "YWxlbnROb2RlcxgEIAMoCzImLnJvbXNnLkRCU2Vhc29uVGFsZW50LlRhbGVu",
+          "dE5vZGVzRW50cnkSFwoPYmF0dGxlT2F0aExldmVsGAUgASgDEhoKEmJhdHRs",
+          "ZU9hdGhNYXhMZXZlbBgGIAEoAxIRCgljdXJQbGFuSWQYByABKAMaRAoJUGxh",
+          "bkVudHJ5EgsKA2tleRgBIAEoAxImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLlNl",
+          "YXNvblRhbGVudFBsYW46AjgBGjQKElVubG9ja2VkVHJlZXNFbnRyeRILCgNr",
+          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBGjMKEVVubG9ja2VkTm9kZUVu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEaTQoQVGFsZW50",
+          "Tm9kZXNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21z",
+          "Zy5EQlNlYXNvblRhbGVudE5vZGU6AjgBIrIBChBTZWFzb25UYWxlbnRQbGFu",
+          "Ej0KC3RhbGVudE5vZGVzGAEgAygLMigucm9tc2cuU2Vhc29uVGFsZW50UGxh",
+          "bi5UYWxlbnROb2Rlc0VudHJ5EhAKCHBsYW5OYW1lGAIgASgJGk0KEFRhbGVu",
+          "dE5vZGVzRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9t",
+          "c2cuREJTZWFzb25UYWxlbnROb2RlOgI4ASK8AgoZRHJhZ29uSXNsYW5kSGlz",
+          "dG9yeVJlY29yZBISCgpyZXN1bHRUeXBlGAEgASgFEg4KBnJhbmtJZBgCIAEo",
+          "BRIVCg1uZXRTY29yZURlbHRhGAMgASgDEhkKEXByb3RlY3RTY29yZURlbHRh",
+          "GAQgASgDEg8KB3JhbmtpbmcYBSABKAUSEQoJa2lsbENvdW50GAYgASgFEhYK",
+          "Dm5lYXJEZWF0aENvdW50GAcgASgFEhMKC2Fzc2lzdENvdW50GAggASgFEg0K",
+          "BWlzTXZwGAkgASgIEhEKCXRpdGxlTGlzdBgKIAMoBRIQCghyZXN1bHRJZBgL",
+          "IAEoCRITCgtuZXdOZXRTY29yZRgMIAEoAxIWCg5pc05lZ2F0aXZlUGxheRgN",
+          "IAEoCBIXCg9wcm90ZWN0Q29uc3VtZWQYDiABKAMisAEKDERCRW1ibGVtUGxh",
+          "bhIQCghwbGFuTmFtZRgBIAEoCRIfCgVwb3dlchgCIAEoCzIQLnJvbXNnLlBv",
+          "d2VyVW5pdBI5CgtzZXRVcEVtYmxlbRgDIAMoCzIkLnJvbXNnLkRCRW1ibGVt",
+          "UGxhbi5TZXRVcEVtYmxlbUVudHJ5GjIKEFNldFVwRW1ibGVtRW50cnkSCwoD",
+          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJHChBEQkVxdWlwQ3JhZnRJ",
+          "bmZvEhIKCmNyYWZ0Q291bnQYASABKAMSEQoJZXF1aXBUeXBlGAIgASgFEgwK",
+          "BHJhbmsYAyABKAUi+wQKC0RCRXF1aXBJbmZvEjQKCWNyYWZ0SW5mbxgBIAMo",
+          "CzIhLnJvbXNnLkRCRXF1aXBJbmZvLkNyYWZ0SW5mb0VudHJ5Ej4KDmNyYWZ0",
+          "UmFua0NvdW50GAIgAygLMiYucm9tc2cuREJFcXVpcEluZm8uQ3JhZnRSYW5r",
+          "Q291bnRFbnRyeRIYChBjdXJyZW50RXF1aXBQbGFuGAMgASgFEjYKCmVxdWlw",
+          "UGxhbnMYBCADKAsyIi5yb21zZy5EQkVxdWlwSW5mby5FcXVpcFBsYW5zRW50",
+          "cnkSDgoGaW5pdGVkGAUgASgIEiwKBWl0ZW1zGAYgAygLMh0ucm9tc2cuREJF",
+          "cXVpcEluZm8uSXRlbXNFbnRyeRITCgtpdGVtc1JlZmluZRgHIAMoBRIVCg1p",
+          "dGVtc1N0cmVuZ3RoGAggAygFEhYKDnJlZmluZUVmZmVjdEx2GAkgASgFEhYK",
+          "DnJlZmluZUx1Y2t5QWRkGAogAygFGkkKDkNyYWZ0SW5mb0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCRXF1aXBDcmFmdElu",
+          "Zm86AjgBGjUKE0NyYWZ0UmFua0NvdW50RW50cnkSCwoDa2V5GAEgASgDEg0K",
+          "BXZhbHVlGAIgASgDOgI4ARpFCg9FcXVpcFBsYW5zRW50cnkSCwoDa2V5GAEg",
+          "ASgFEiEKBXZhbHVlGAIgASgLMhIucm9tc2cuREJFcXVpcFBsYW46AjgBGkEK",
+          "Ckl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9t",
+          "c2cuSXRlbUJhc2VJbmZvOgI4ASK9BgoLREJJdGVtc0luZm8SHQoUcm8zRGVm",
+          "aW5lU3luY1ZlcnNpb24Yjk4gASgDEjIKCHBhY2tJbmZvGAEgAygLMiAucm9t",
+          "c2cuREJJdGVtc0luZm8uUGFja0luZm9FbnRyeRIuCg1xdWlja1VzZUluZm9z",
+          "GAIgAygLMhcucm9tc2cuUXVpY2tVc2VTYXZlSW5mbxIeCgdpdGVtQ2RzGAMg",
+          "ASgLMg0ucm9tc2cuQ2REYXRhEh8KCHNoYXJlQ2RzGAQgASgLMg0ucm9tc2cu",
+          "Q2REYXRhEjIKCHVzZVRpbWVzGAUgAygLMiAucm9tc2cuREJJdGVtc0luZm8u",
+          "VXNlVGltZXNFbnRyeRI0ChBtZWRpY2luZXNBdXRvVXNlGAYgASgLMhoucm9t",
+          "c2cuTWVkaWNpbmVzQXV0b1VzZVNldBIWCg5jdXJyZW50QXJyb3dJRBgHIAEo",
+          "AxI5ChRhdXRvRGVjb21wb3NlU2V0dGluZxgIIAEoCzIbLnJvbXNnLkF1dG9E",
+          "ZWNvbXBvc2VTZXR0aW5nEg4KBmZsb3dJZBgJIAEoAxIyCghjdXJyZW5jeRgK",
+          "IAMoCzIgLnJvbXNnLkRCSXRlbXNJbmZvLkN1cnJlbmN5RW50cnkSKQoLc3Rv",
+          "cmFnZVBhY2sYCyABKAsyFC5yb21zZy5EQlN0b3JhZ2VQYWNrEjQKCWd1aWRU",
+          "b05ldxgMIAMoCzIhLnJvbXNnLkRCSXRlbXNJbmZvLkd1aWRUb05ld0VudHJ5",
+          "EjAKEHNob3J0Y3V0QmFySW5mb3MYDSADKAsyFi5yb21zZy5TaG9ydGN1dEJh",
+          "ckluZm8aQgoNUGFja0luZm9FbnRyeRILCgNrZXkYASABKAUSIAoFdmFsdWUY",
+          "AiABKAsyES5yb21zZy5EQlBhY2tJbmZvOgI4ARovCg1Vc2VUaW1lc0VudHJ5",
+          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaLwoNQ3VycmVuY3lF",
+          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjAKDkd1aWRU",
+          "b05ld0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEilgEK",
+          "C0RCRXF1aXBQbGFuEj4KDml0ZW1zRXF1aXBHcmlkGAEgAygLMiYucm9tc2cu",
+          "REJFcXVpcFBsYW4uSXRlbXNFcXVpcEdyaWRFbnRyeRIQCghwbGFuTmFtZRgC",
+          "IAEoCRo1ChNJdGVtc0VxdWlwR3JpZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEiGAoWREJHZW5yZU15UmVjb21tZW5kUGxhbiITChFE",
+          "QkdtdEFyZWFNYWlsSW5mbyIUChJEQkdtdEJyb2FkY2FzdEluZm8iGAoWREJH",
+          "bXRIb3RmaXhWZXJzaW9uSW5mbyIWChREQkdtdExlYWRlckJvYXJkSW5mbyIb",
+          "ChlEQkdtdFBsYXllckZvcmJpZENoYXRJbmZvIhUKE0RCR210UG9wdXBJbWFn",
+          "ZUluZm8iGAoWREJHbXRRdWVzdGlvbm5haXJlRGF0YSIWChREQkdtdFN5c3Rl",
+          "bUNsb3NlSW5mbyIcChpEQkxlYWRlckJvYXJkTGFzdENsb3NlVGltZSKmAQoT",
+          "REJNdWx0aUR1bmdlb25Ib25vchI8Cglob25vckluZm8YASADKAsyKS5yb21z",
+          "Zy5EQk11bHRpRHVuZ2Vvbkhvbm9yLkhvbm9ySW5mb0VudHJ5GlEKDkhvbm9y",
+          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoDjIfLnJvbXNn",
+          "LkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZToCOAEiogEKHURCTXVsdGlEdW5n",
+          "ZW9uU2FjcmVkQmxlc3NpbmdzEh8KF2ZpcnN0UGFzc1RlYW1MZWFkZXJOYW1l",
+          "GAEgASgJEhcKD2ZpcnN0VW5sb2NrVGltZRgCIAEoAxIRCglpc05lZWRUaXAY",
+          "AyABKAgSFAoMdGVhbUxlYWRlcklkGAQgASgDEh4KFnVubG9ja1NhY3JlZEJs",
+          "ZXNzaW5nSUQYBSABKAUi/wEKCkRCUGFja0luZm8SKwoFaXRlbXMYASADKAsy",
+          "HC5yb21zZy5EQlBhY2tJbmZvLkl0ZW1zRW50cnkSFAoMcGFja0NhcGFjaXR5",
+          "GAIgASgFEjcKC3NvcnRlZEluZGV4GAMgAygLMiIucm9tc2cuREJQYWNrSW5m",
+          "by5Tb3J0ZWRJbmRleEVudHJ5GkEKCkl0ZW1zRW50cnkSCwoDa2V5GAEgASgD",
+          "EiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARoyChBT",
+          "b3J0ZWRJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoC",
+          "OAEiYAoSREJTZWFzb25UYWxlbnROb2RlEhQKDGN1cnJlbnRMZXZlbBgBIAEo",
+          "AxITCgtpc0FjdGl2YXRlZBgCIAEoCBINCgVsZXZlbBgDIAEoAxIQCgh0YWxl",
+          "bnRJZBgEIAEoAyIOCgxEQlNlcnZlckluZm8ilAEKDURCU3RvcmFnZVBhY2sS",
+          "NAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0b3JhZ2VQYWNrLkNhcmRJ",
+          "bmZvRW50cnkaTQoNQ2FyZEluZm9FbnRyeRILCgNrZXkYASABKAUSKwoFdmFs",
+          "dWUYAiABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm86AjgBIhcK",
+          "FURCU3RvcmFnZVBhY2tDYXJkSW5mbyIPCg1EQlRlc3RfTGF5ZXIyIg0KC0RC",
+          "VGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGESOAoJY2FyZGl0ZW1zGAEg",
+          "AygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNhcmRpdGVtc0VudHJ5EjoK",
+          "CmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuRW1i",
+          "bGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyADKAsyJi5yb21zZy5EQlVz",
+          "ZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsKA2pvYhgEIAEoBRIPCgds",
+          "aXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3NleBgHIAEoBRI6Cgp0b3Rl",
+          "bWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2VucmVEYXRhLlRvdGVtaXRl",
+          "bXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9uZWlkGAogASgFGkUKDkNh",
+          "cmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJv",
+          "bXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVpdGVtc0VudHJ5EgsKA2tl",
+          "eRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoC",
+          "OAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgC",
+          "IAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPVG90ZW1pdGVtc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1C",
+          "YXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcKFUl0ZW1Db250cm9sU2Vy",
+          "dmVySW5mbyKoAQoYUGxhbkdlbnJlQ29uY3JldGVBbmRJbmZvEhIKCmNvbW1p",
+          "dFRpbWUYASABKAMSFAoMaGF2ZUNvbW1pdGVkGAIgASgIEg8KB25vdFdvcmsY",
+          "AyABKAgSFQoNcGxhbkJlZ2luVGltZRgEIAEoAxInCgVwbGFucxgFIAEoCzIY",
+          "LnJvbXNnLkdlbnJlUGxhbkNvbmNyZXRlEhEKCXJvdWdlSW5mbxgGIAEoAyIS",
+          "ChBQbGF5ZXJTaGllbGRJbmZvIogBCgxSZXN0cmljdEluZm8SDQoFY291bnQY",
+          "ASABKAMSFwoPaGlzdG9yeVVzZUNvdW50GAIgASgDEgoKAmlkGAMgASgFEhcK",
+          "D2xhc3RSZWNvdmVyVGltZRgEIAEoAxISCgpsaW1pdENvdW50GAUgASgDEhcK",
+          "D25leHRSZWNvdmVyVGltZRgGIAEoAyITChFUcmFkZUFwcHJvdmFsTGlzdCIj",
+          "Cg1UcmFkZUNhcmVJbmZvEhIKCml0ZW1JZExpc3QYASADKAMqjgEKGERCTXVs",
+          "dGlEdW5nZW9uSG9ub3JTdGF0ZRImCiJEQk11bHRpRHVuZ2Vvbkhvbm9yU3Rh",
+          "dGVfTm90RmluaXNoEAASIwofREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX0Zp",
+          "bmlzaBABEiUKIURCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9SZWNlaXZlZBAC",
+          "Ko0BCgtFRGFpbHlTdGF0ZRInCiNFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0",
+          "eVN0YXRlTm9uZRAAEioKJkVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5U3Rh",
+          "dGVSdW5uaW5nEAESKQolRURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlTdGF0",
+          "ZUZpbmlzaBACKp8BChZFR210TGVhZGVyQm9hcmRCYW5UeXBlEh8KG0VHbXRM",
+          "ZWFkZXJCb2FyZEJhblR5cGVfTm9uZRAAEh8KG0VHbXRMZWFkZXJCb2FyZEJh",
+          "blR5cGVfSXRlbRABEiEKHUVHbXRMZWFkZXJCb2FyZEJhblR5cGVfUGxheWVy",
+          "EAISIAocRUdtdExlYWRlckJvYXJkQmFuVHlwZV9HdWlsZBADYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer1), global::Romsg.DBTest_Layer1.Parser, new[]{ "L1S1Str", "L1N1Node", "L1N2RepeatedLayer2", "L1N3MapLayer2", "L1Oneofn4N1Int", "L1Oneofn4N2Int", "L1Oneofn5N1Node", "L1Oneofn5N2Layer2", "L1Oneofn5N3Layer2", "L1N6Layer2" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EDailyState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotInfo), global::Romsg.DBSlotInfo.Parser, new[]{ "SlotId", "IncubateInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBIncubateInfo), global::Romsg.DBIncubateInfo.Parser, new[]{ "IncubateTime", "AccTime", "AwardType", "AwardId", "AwardCount" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetSetUpPlan), global::Romsg.DBPetSetUpPlan.Parser, new[]{ "SetUpPets", "SupportPets", "PlanName", "Power" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ShoppingCartItem), global::Romsg.ShoppingCartItem.Parser, new[]{ "CommodityId", "Count", "AddTime" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer1), global::Romsg.DBTest_Layer1.Parser, new[]{ "L1S1Str", "L1N1Node", "L1N2RepeatedLayer2", "L1N3MapLayer2", "L1Oneofn4N1Int", "L1Oneofn4N2Int", "L1Oneofn5N1Node", "L1Oneofn5N2Layer2", "L1Oneofn5N3Layer2", "L1N6Layer2" }, new[]{ "N4Oneof", "N5Oneof" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTotemInfo), global::Romsg.DBTotemInfo.Parser, new[]{ "Ro3DefineSyncVersion", "TotemTotalExp", "TotemPlans", "CurrentPlan", "Inited" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemPlan), global::Romsg.TotemPlan.Parser, new[]{ "SetUpTotem", "PlanName", "Power" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBBarRoomInfo), global::Romsg.DBBarRoomInfo.Parser, new[]{ "Ro3DefineSyncVersion", "Popularity", "ActDays", "BeginBarRoomTime", "InBarRoomTime", "IsToDayActComplete", "WeekPopularity", "BarRoomId" }, null, null, null, null),
@@ -273,8 +282,9 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecord), global::Romsg.DragonIslandHistoryRecord.Parser, new[]{ "ResultType", "RankId", "NetScoreDelta", "ProtectScoreDelta", "Ranking", "KillCount", "NearDeathCount", "AssistCount", "IsMvp", "TitleList", "ResultId", "NewNetScore", "IsNegativePlay", "ProtectConsumed" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlan), global::Romsg.DBEmblemPlan.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "Rank" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlan), global::Romsg.DBGenreMyRecommendPlan.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaMailInfo), global::Romsg.DBGmtAreaMailInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtBroadcastInfo), global::Romsg.DBGmtBroadcastInfo.Parser, null, null, null, null, null),
@@ -297,7 +307,7 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserGenreData), global::Romsg.DBUserGenreData.Parser, new[]{ "Carditems", "Embleitems", "Equipitems", "Job", "ListPet", "Lv", "Sex", "Totemitems", "UserId", "Zoneid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUI), global::Romsg.EditorBaseUI.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfo), global::Romsg.ItemControlServerInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "HaveCommited", "PlanBeginTime", "Plans", "RougeInfo" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "CommitTime", "HaveCommited", "NotWork", "PlanBeginTime", "Plans", "RougeInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerShieldInfo), global::Romsg.PlayerShieldInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfo), global::Romsg.RestrictInfo.Parser, new[]{ "Count", "HistoryUseCount", "Id", "LastRecoverTime", "LimitCount", "NextRecoverTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalList), global::Romsg.TradeApprovalList.Parser, null, null, null, null, null),
@@ -316,7 +326,7 @@ public sealed partial class DBEmblemPlan : pb::IMessage<DBEmblemPlan>
   public static pb::MessageParser<DBEmblemPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[22]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[21]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -491,7 +501,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
   public static pb::MessageParser<DBEquipCraftInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[23]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[22]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -668,7 +678,7 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
   public static pb::MessageParser<DBEquipInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[24]; }
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[23]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -684,6 +694,11 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     currentEquipPlan_ = other.currentEquipPlan_;
     equipPlans_ = other.equipPlans_.Clone();
     inited_ = other.inited_;
+    items_ = other.items_.Clone();
+    itemsRefine_ = other.itemsRefine_.Clone();
+    itemsStrength_ = other.itemsStrength_.Clone();
+    refineEffectLv_ = other.refineEffectLv_;
+    refineLuckyAdd_ = other.refineLuckyAdd_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -733,6 +748,47 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     }
   }
 
+  public const int ItemsFieldNumber = 6;
+  private static readonly pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec _map_items_codec
+      = new pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.ItemBaseInfo.Parser), 50);
+  private readonly pbc::MapField<long, global::Romsg.ItemBaseInfo> items_ = new pbc::MapField<long, global::Romsg.ItemBaseInfo>();
+  public pbc::MapField<long, global::Romsg.ItemBaseInfo> Items {
+    get { return items_; }
+  }
+
+  public const int ItemsRefineFieldNumber = 7;
+  private static readonly pb::FieldCodec<int> _repeated_itemsRefine_codec
+      = pb::FieldCodec.ForInt32(58);
+  private readonly pbc::RepeatedField<int> itemsRefine_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> ItemsRefine {
+    get { return itemsRefine_; }
+  }
+
+  public const int ItemsStrengthFieldNumber = 8;
+  private static readonly pb::FieldCodec<int> _repeated_itemsStrength_codec
+      = pb::FieldCodec.ForInt32(66);
+  private readonly pbc::RepeatedField<int> itemsStrength_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> ItemsStrength {
+    get { return itemsStrength_; }
+  }
+
+  public const int RefineEffectLvFieldNumber = 9;
+  private int refineEffectLv_;
+  public int RefineEffectLv {
+    get { return refineEffectLv_; }
+    set {
+      refineEffectLv_ = value;
+    }
+  }
+
+  public const int RefineLuckyAddFieldNumber = 10;
+  private static readonly pb::FieldCodec<int> _repeated_refineLuckyAdd_codec
+      = pb::FieldCodec.ForInt32(82);
+  private readonly pbc::RepeatedField<int> refineLuckyAdd_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> RefineLuckyAdd {
+    get { return refineLuckyAdd_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBEquipInfo);
   }
@@ -749,6 +805,11 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (CurrentEquipPlan != other.CurrentEquipPlan) return false;
     if (!EquipPlans.Equals(other.EquipPlans)) return false;
     if (Inited != other.Inited) return false;
+    if (!Items.Equals(other.Items)) return false;
+    if(!itemsRefine_.Equals(other.itemsRefine_)) return false;
+    if(!itemsStrength_.Equals(other.itemsStrength_)) return false;
+    if (RefineEffectLv != other.RefineEffectLv) return false;
+    if(!refineLuckyAdd_.Equals(other.refineLuckyAdd_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -759,6 +820,11 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (CurrentEquipPlan != 0) hash ^= CurrentEquipPlan.GetHashCode();
     hash ^= EquipPlans.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
+    hash ^= Items.GetHashCode();
+    hash ^= itemsRefine_.GetHashCode();
+    hash ^= itemsStrength_.GetHashCode();
+    if (RefineEffectLv != 0) hash ^= RefineEffectLv.GetHashCode();
+    hash ^= refineLuckyAdd_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -785,6 +851,14 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
       output.WriteRawTag(40);
       output.WriteBool(Inited);
     }
+    items_.WriteTo(ref output, _map_items_codec);
+    itemsRefine_.WriteTo(ref output, _repeated_itemsRefine_codec);
+    itemsStrength_.WriteTo(ref output, _repeated_itemsStrength_codec);
+    if (RefineEffectLv != 0) {
+      output.WriteRawTag(72);
+      output.WriteInt32(RefineEffectLv);
+    }
+    refineLuckyAdd_.WriteTo(ref output, _repeated_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -801,6 +875,13 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (Inited != false) {
       size += 1 + 1;
     }
+    size += items_.CalculateSize(_map_items_codec);
+    size += itemsRefine_.CalculateSize(_repeated_itemsRefine_codec);
+    size += itemsStrength_.CalculateSize(_repeated_itemsStrength_codec);
+    if (RefineEffectLv != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineEffectLv);
+    }
+    size += refineLuckyAdd_.CalculateSize(_repeated_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -820,6 +901,13 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (other.Inited != false) {
       Inited = other.Inited;
     }
+    items_.MergeFrom(other.items_);
+    itemsRefine_.Add(other.itemsRefine_);
+    itemsStrength_.Add(other.itemsStrength_);
+    if (other.RefineEffectLv != 0) {
+      RefineEffectLv = other.RefineEffectLv;
+    }
+    refineLuckyAdd_.Add(other.refineLuckyAdd_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -858,6 +946,29 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
           Inited = input.ReadBool();
           break;
         }
+        case 50: {
+          items_.AddEntriesFrom(ref input, _map_items_codec);
+          break;
+        }
+        case 58:
+        case 56: {
+          itemsRefine_.AddEntriesFrom(ref input, _repeated_itemsRefine_codec);
+          break;
+        }
+        case 66:
+        case 64: {
+          itemsStrength_.AddEntriesFrom(ref input, _repeated_itemsStrength_codec);
+          break;
+        }
+        case 72: {
+          RefineEffectLv = input.ReadInt32();
+          break;
+        }
+        case 82:
+        case 80: {
+          refineLuckyAdd_.AddEntriesFrom(ref input, _repeated_refineLuckyAdd_codec);
+          break;
+        }
       }
     }
   }
@@ -885,6 +996,7 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
 
   public DBEquipPlan(DBEquipPlan other) : this() {
     itemsEquipGrid_ = other.itemsEquipGrid_.Clone();
+    planName_ = other.planName_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -900,6 +1012,15 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
     get { return itemsEquipGrid_; }
   }
 
+  public const int PlanNameFieldNumber = 2;
+  private string planName_ = "";
+  public string PlanName {
+    get { return planName_; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as DBEquipPlan);
   }
@@ -912,12 +1033,14 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
       return true;
     }
     if (!ItemsEquipGrid.Equals(other.ItemsEquipGrid)) return false;
+    if (PlanName != other.PlanName) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= ItemsEquipGrid.GetHashCode();
+    if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -934,6 +1057,10 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     itemsEquipGrid_.WriteTo(ref output, _map_itemsEquipGrid_codec);
+    if (PlanName.Length != 0) {
+      output.WriteRawTag(18);
+      output.WriteString(PlanName);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -942,6 +1069,9 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
   public int CalculateSize() {
     int size = 0;
     size += itemsEquipGrid_.CalculateSize(_map_itemsEquipGrid_codec);
+    if (PlanName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -953,6 +1083,9 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
       return;
     }
     itemsEquipGrid_.MergeFrom(other.itemsEquipGrid_);
+    if (other.PlanName.Length != 0) {
+      PlanName = other.PlanName;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -973,6 +1106,10 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
           break;
         case 10: {
           itemsEquipGrid_.AddEntriesFrom(ref input, _map_itemsEquipGrid_codec);
+          break;
+        }
+        case 18: {
+          PlanName = input.ReadString();
           break;
         }
       }
@@ -3732,9 +3869,11 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   }
 
   public PlanGenreConcreteAndInfo(PlanGenreConcreteAndInfo other) : this() {
+    commitTime_ = other.commitTime_;
     haveCommited_ = other.haveCommited_;
+    notWork_ = other.notWork_;
     planBeginTime_ = other.planBeginTime_;
-    plans_ = other.plans_;
+    plans_ = other.plans_ != null ? other.plans_.Clone() : null;
     rougeInfo_ = other.rougeInfo_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -3743,16 +3882,34 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     return new PlanGenreConcreteAndInfo(this);
   }
 
-  public const int HaveCommitedFieldNumber = 1;
-  private long haveCommited_;
-  public long HaveCommited {
+  public const int CommitTimeFieldNumber = 1;
+  private long commitTime_;
+  public long CommitTime {
+    get { return commitTime_; }
+    set {
+      commitTime_ = value;
+    }
+  }
+
+  public const int HaveCommitedFieldNumber = 2;
+  private bool haveCommited_;
+  public bool HaveCommited {
     get { return haveCommited_; }
     set {
       haveCommited_ = value;
     }
   }
 
-  public const int PlanBeginTimeFieldNumber = 2;
+  public const int NotWorkFieldNumber = 3;
+  private bool notWork_;
+  public bool NotWork {
+    get { return notWork_; }
+    set {
+      notWork_ = value;
+    }
+  }
+
+  public const int PlanBeginTimeFieldNumber = 4;
   private long planBeginTime_;
   public long PlanBeginTime {
     get { return planBeginTime_; }
@@ -3761,16 +3918,16 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     }
   }
 
-  public const int PlansFieldNumber = 3;
-  private long plans_;
-  public long Plans {
+  public const int PlansFieldNumber = 5;
+  private global::Romsg.GenrePlanConcrete plans_;
+  public global::Romsg.GenrePlanConcrete Plans {
     get { return plans_; }
     set {
       plans_ = value;
     }
   }
 
-  public const int RougeInfoFieldNumber = 4;
+  public const int RougeInfoFieldNumber = 6;
   private long rougeInfo_;
   public long RougeInfo {
     get { return rougeInfo_; }
@@ -3790,18 +3947,22 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (CommitTime != other.CommitTime) return false;
     if (HaveCommited != other.HaveCommited) return false;
+    if (NotWork != other.NotWork) return false;
     if (PlanBeginTime != other.PlanBeginTime) return false;
-    if (Plans != other.Plans) return false;
+    if (!object.Equals(Plans, other.Plans)) return false;
     if (RougeInfo != other.RougeInfo) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (HaveCommited != 0L) hash ^= HaveCommited.GetHashCode();
+    if (CommitTime != 0L) hash ^= CommitTime.GetHashCode();
+    if (HaveCommited != false) hash ^= HaveCommited.GetHashCode();
+    if (NotWork != false) hash ^= NotWork.GetHashCode();
     if (PlanBeginTime != 0L) hash ^= PlanBeginTime.GetHashCode();
-    if (Plans != 0L) hash ^= Plans.GetHashCode();
+    if (plans_ != null) hash ^= Plans.GetHashCode();
     if (RougeInfo != 0L) hash ^= RougeInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -3818,20 +3979,28 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HaveCommited != 0L) {
+    if (CommitTime != 0L) {
       output.WriteRawTag(8);
-      output.WriteInt64(HaveCommited);
+      output.WriteInt64(CommitTime);
+    }
+    if (HaveCommited != false) {
+      output.WriteRawTag(16);
+      output.WriteBool(HaveCommited);
+    }
+    if (NotWork != false) {
+      output.WriteRawTag(24);
+      output.WriteBool(NotWork);
     }
     if (PlanBeginTime != 0L) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(32);
       output.WriteInt64(PlanBeginTime);
     }
-    if (Plans != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Plans);
+    if (plans_ != null) {
+      output.WriteRawTag(42);
+      output.WriteMessage(Plans);
     }
     if (RougeInfo != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(48);
       output.WriteInt64(RougeInfo);
     }
     if (_unknownFields != null) {
@@ -3841,14 +4010,20 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
 
   public int CalculateSize() {
     int size = 0;
-    if (HaveCommited != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HaveCommited);
+    if (CommitTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CommitTime);
+    }
+    if (HaveCommited != false) {
+      size += 1 + 1;
+    }
+    if (NotWork != false) {
+      size += 1 + 1;
     }
     if (PlanBeginTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlanBeginTime);
     }
-    if (Plans != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Plans);
+    if (plans_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Plans);
     }
     if (RougeInfo != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(RougeInfo);
@@ -3863,14 +4038,23 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (other == null) {
       return;
     }
-    if (other.HaveCommited != 0L) {
+    if (other.CommitTime != 0L) {
+      CommitTime = other.CommitTime;
+    }
+    if (other.HaveCommited != false) {
       HaveCommited = other.HaveCommited;
+    }
+    if (other.NotWork != false) {
+      NotWork = other.NotWork;
     }
     if (other.PlanBeginTime != 0L) {
       PlanBeginTime = other.PlanBeginTime;
     }
-    if (other.Plans != 0L) {
-      Plans = other.Plans;
+    if (other.plans_ != null) {
+      if (plans_ == null) {
+        Plans = new global::Romsg.GenrePlanConcrete();
+      }
+      Plans.MergeFrom(other.Plans);
     }
     if (other.RougeInfo != 0L) {
       RougeInfo = other.RougeInfo;
@@ -3894,18 +4078,29 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          HaveCommited = input.ReadInt64();
+          CommitTime = input.ReadInt64();
           break;
         }
         case 16: {
-          PlanBeginTime = input.ReadInt64();
+          HaveCommited = input.ReadBool();
           break;
         }
         case 24: {
-          Plans = input.ReadInt64();
+          NotWork = input.ReadBool();
           break;
         }
         case 32: {
+          PlanBeginTime = input.ReadInt64();
+          break;
+        }
+        case 42: {
+          if (plans_ == null) {
+            Plans = new global::Romsg.GenrePlanConcrete();
+          }
+          input.ReadMessage(Plans);
+          break;
+        }
+        case 48: {
           RougeInfo = input.ReadInt64();
           break;
         }

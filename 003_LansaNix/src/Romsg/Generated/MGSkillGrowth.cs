@@ -22,55 +22,55 @@ public static partial class MGSkillGrowthReflection {
   static MGSkillGrowthReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChRNR19Ta2lsbEdyb3d0aC5wcm90bxIFcm9tc2ciwAEKDlNraWxsV2hlZWxT",
-          "bG90EhUKDXNraWxsQ29uZmlnSWQYASABKAUSDgoGZW5hYmxlGAIgASgIEhMK",
-          "C2lzSGlnaGxpZ2h0GAMgASgIEhUKDWlzSW50ZXJhY3Rpb24YBCABKAgSMQoN",
-          "ZGlzYWJsZVJlYXNvbhgFIAEoDjIaLnJvbXNnLkVTa2lsbERpc2FibGVSZWFz",
-          "b24SGgoSaGlnaGxpZ2h0RW5kVGltZU1zGAYgASgDEgwKBG1vZGUYByABKAUi",
-          "ggMKClNraWxsV2hlZWwSNwoLd2hlbGxTa2lsbHMYASADKAsyIi5yb21zZy5T",
-          "a2lsbFdoZWVsLldoZWxsU2tpbGxzRW50cnkSEgoKYXRrU2tpbGxJZBgCIAEo",
-          "BRIpCgpza2lsbFF1ZXVlGAMgASgLMhUucm9tc2cuU2tpbGxXaGVlbFNsb3QS",
-          "JwoIcGV0U2tpbGwYBCABKAsyFS5yb21zZy5Ta2lsbFdoZWVsU2xvdBI7Cg1k",
-          "dW5nZW9uU2tpbGxzGAUgAygLMiQucm9tc2cuU2tpbGxXaGVlbC5EdW5nZW9u",
-          "U2tpbGxzRW50cnkaSQoQV2hlbGxTa2lsbHNFbnRyeRILCgNrZXkYASABKAUS",
-          "JAoFdmFsdWUYAiABKAsyFS5yb21zZy5Ta2lsbFdoZWVsU2xvdDoCOAEaSwoS",
-          "RHVuZ2VvblNraWxsc0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEo",
-          "CzIVLnJvbXNnLlNraWxsV2hlZWxTbG90OgI4ASI0ChZTa2lsbFBsYW5DaGFu",
-          "Z2VOYW1lUmVxEgwKBHBsYW4YASABKAUSDAoEbmFtZRgCIAEoCSJFChdTa2ls",
-          "bFBsYW5DaGFuZ2VOYW1lUmVzcBIOCgZyZXN1bHQYASABKAUSDAoEcGxhbhgC",
-          "IAEoBRIMCgRuYW1lGAMgASgJIoIBChNTa2lsbFF1ZXVlVXBkYXRlUmVxEgwK",
+          "ChRNR19Ta2lsbEdyb3d0aC5wcm90bxIFcm9tc2ciNAoWU2tpbGxQbGFuQ2hh",
+          "bmdlTmFtZVJlcRIMCgRwbGFuGAEgASgFEgwKBG5hbWUYAiABKAkiRQoXU2tp",
+          "bGxQbGFuQ2hhbmdlTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFEgwKBHBsYW4Y",
+          "AiABKAUSDAoEbmFtZRgDIAEoCSLAAQoOU2tpbGxXaGVlbFNsb3QSFQoNc2tp",
+          "bGxDb25maWdJZBgBIAEoBRIOCgZlbmFibGUYAiABKAgSEwoLaXNIaWdobGln",
+          "aHQYAyABKAgSFQoNaXNJbnRlcmFjdGlvbhgEIAEoCBIxCg1kaXNhYmxlUmVh",
+          "c29uGAUgASgOMhoucm9tc2cuRVNraWxsRGlzYWJsZVJlYXNvbhIaChJoaWdo",
+          "bGlnaHRFbmRUaW1lTXMYBiABKAMSDAoEbW9kZRgHIAEoBSKCAwoKU2tpbGxX",
+          "aGVlbBI3Cgt3aGVsbFNraWxscxgBIAMoCzIiLnJvbXNnLlNraWxsV2hlZWwu",
+          "V2hlbGxTa2lsbHNFbnRyeRISCgphdGtTa2lsbElkGAIgASgFEikKCnNraWxs",
+          "UXVldWUYAyABKAsyFS5yb21zZy5Ta2lsbFdoZWVsU2xvdBInCghwZXRTa2ls",
+          "bBgEIAEoCzIVLnJvbXNnLlNraWxsV2hlZWxTbG90EjsKDWR1bmdlb25Ta2ls",
+          "bHMYBSADKAsyJC5yb21zZy5Ta2lsbFdoZWVsLkR1bmdlb25Ta2lsbHNFbnRy",
+          "eRpJChBXaGVsbFNraWxsc0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgC",
+          "IAEoCzIVLnJvbXNnLlNraWxsV2hlZWxTbG90OgI4ARpLChJEdW5nZW9uU2tp",
+          "bGxzRW50cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVlGAIgASgLMhUucm9tc2cu",
+          "U2tpbGxXaGVlbFNsb3Q6AjgBIoIBChNTa2lsbFF1ZXVlVXBkYXRlUmVxEgwK",
           "BHBsYW4YASABKAUSKQoGb3BUeXBlGAIgASgOMhkucm9tc2cuU2tpbGxMb2Fk",
           "T3BlcmF0aW9uEhIKCnF1ZXVlSW5kZXgYAyABKAUSHgoEaW5mbxgEIAEoCzIQ",
           "LnJvbXNnLlNraWxsRGF0YSI0ChRTa2lsbFF1ZXVlVXBkYXRlUmVzcBIOCgZy",
           "ZXN1bHQYASABKAUSDAoEcGxhbhgCIAEoBSIwCglTa2lsbERhdGESDwoHc2tp",
-          "bGxJZBgBIAEoBRISCgpza2lsbExldmVsGAIgASgFIpYDCglTa2lsbFBsYW4S",
+          "bGxJZBgBIAEoBRISCgpza2lsbExldmVsGAIgASgFIqQDCglTa2lsbFBsYW4S",
           "JwoNYXV0b0xvYWRTa2lsbBgBIAMoCzIQLnJvbXNnLlNraWxsRGF0YRIQCghp",
           "c1VubG9jaxgCIAEoCBIpCg9tYW51YWxMb2FkU2tpbGwYAyADKAsyEC5yb21z",
-          "Zy5Ta2lsbERhdGESOAoMc2tpbGxBc3NpZ25zGAQgAygLMiIucm9tc2cuU2tp",
-          "bGxQbGFuLlNraWxsQXNzaWduc0VudHJ5EhIKCnNraWxsR2VucmUYBSABKAMS",
-          "EwoLc2tpbGxQb2ludHMYBiADKAUSNAoKc2tpbGxRdWV1ZRgHIAMoCzIgLnJv",
-          "bXNnLlNraWxsUGxhbi5Ta2lsbFF1ZXVlRW50cnkaRQoRU2tpbGxBc3NpZ25z",
-          "RW50cnkSCwoDa2V5GAEgASgFEh8KBXZhbHVlGAIgASgLMhAucm9tc2cuU2tp",
-          "bGxEYXRhOgI4ARpDCg9Ta2lsbFF1ZXVlRW50cnkSCwoDa2V5GAEgASgFEh8K",
-          "BXZhbHVlGAIgASgLMhAucm9tc2cuU2tpbGxEYXRhOgI4ASptChNFU2tpbGxE",
-          "aXNhYmxlUmVhc29uEh4KGkVTa2lsbERpc2FibGVSZWFzb25fTm9ybWFsEAAS",
-          "NgoyRVNraWxsRGlzYWJsZVJlYXNvbl9UZW5EdW5nZW9uUmV2aXZlQ291bnRO",
-          "b3RFbm91Z2gQFCq5AQoSU2tpbGxMb2FkT3BlcmF0aW9uEiYKIlNraWxsTG9h",
-          "ZE9wZXJhdGlvbl9Ta2lsbExvYWRPcE5vbmUQABImCiJTa2lsbExvYWRPcGVy",
-          "YXRpb25fU2tpbGxMb2FkT3BMb2FkEAESKAokU2tpbGxMb2FkT3BlcmF0aW9u",
-          "X1NraWxsTG9hZE9wVW5sb2FkEAISKQolU2tpbGxMb2FkT3BlcmF0aW9uX1Nr",
-          "aWxsTG9hZE9wUmVwbGFjZRADYgZwcm90bzM="));
+          "Zy5Ta2lsbERhdGESDAoEbmFtZRgEIAEoCRI4Cgxza2lsbEFzc2lnbnMYBSAD",
+          "KAsyIi5yb21zZy5Ta2lsbFBsYW4uU2tpbGxBc3NpZ25zRW50cnkSEgoKc2tp",
+          "bGxHZW5yZRgGIAEoBRITCgtza2lsbFBvaW50cxgHIAMoBRI0Cgpza2lsbFF1",
+          "ZXVlGAggAygLMiAucm9tc2cuU2tpbGxQbGFuLlNraWxsUXVldWVFbnRyeRpF",
+          "ChFTa2lsbEFzc2lnbnNFbnRyeRILCgNrZXkYASABKAUSHwoFdmFsdWUYAiAB",
+          "KAsyEC5yb21zZy5Ta2lsbERhdGE6AjgBGkMKD1NraWxsUXVldWVFbnRyeRIL",
+          "CgNrZXkYASABKAUSHwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ta2lsbERhdGE6",
+          "AjgBKm0KE0VTa2lsbERpc2FibGVSZWFzb24SHgoaRVNraWxsRGlzYWJsZVJl",
+          "YXNvbl9Ob3JtYWwQABI2CjJFU2tpbGxEaXNhYmxlUmVhc29uX1RlbkR1bmdl",
+          "b25SZXZpdmVDb3VudE5vdEVub3VnaBAUKrkBChJTa2lsbExvYWRPcGVyYXRp",
+          "b24SJgoiU2tpbGxMb2FkT3BlcmF0aW9uX1NraWxsTG9hZE9wTm9uZRAAEiYK",
+          "IlNraWxsTG9hZE9wZXJhdGlvbl9Ta2lsbExvYWRPcExvYWQQARIoCiRTa2ls",
+          "bExvYWRPcGVyYXRpb25fU2tpbGxMb2FkT3BVbmxvYWQQAhIpCiVTa2lsbExv",
+          "YWRPcGVyYXRpb25fU2tpbGxMb2FkT3BSZXBsYWNlEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ESkillDisableReason), typeof(global::Romsg.SkillLoadOperation), }, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillWheelSlot), global::Romsg.SkillWheelSlot.Parser, new[]{ "SkillConfigId", "Enable", "IsHighlight", "IsInteraction", "DisableReason", "HighlightEndTimeMs", "Mode" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillWheel), global::Romsg.SkillWheel.Parser, new[]{ "WhellSkills", "AtkSkillId", "SkillQueue", "PetSkill", "DungeonSkills" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlanChangeNameReq), global::Romsg.SkillPlanChangeNameReq.Parser, new[]{ "Plan", "Name" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlanChangeNameResp), global::Romsg.SkillPlanChangeNameResp.Parser, new[]{ "Result", "Plan", "Name" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillWheelSlot), global::Romsg.SkillWheelSlot.Parser, new[]{ "SkillConfigId", "Enable", "IsHighlight", "IsInteraction", "DisableReason", "HighlightEndTimeMs", "Mode" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillWheel), global::Romsg.SkillWheel.Parser, new[]{ "WhellSkills", "AtkSkillId", "SkillQueue", "PetSkill", "DungeonSkills" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillQueueUpdateReq), global::Romsg.SkillQueueUpdateReq.Parser, new[]{ "Plan", "OpType", "QueueIndex", "Info" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillQueueUpdateResp), global::Romsg.SkillQueueUpdateResp.Parser, new[]{ "Result", "Plan" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillData), global::Romsg.SkillData.Parser, new[]{ "SkillId", "SkillLevel" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlan), global::Romsg.SkillPlan.Parser, new[]{ "AutoLoadSkill", "IsUnlock", "ManualLoadSkill", "SkillAssigns", "SkillGenre", "SkillPoints", "SkillQueue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, })
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlan), global::Romsg.SkillPlan.Parser, new[]{ "AutoLoadSkill", "IsUnlock", "ManualLoadSkill", "Name", "SkillAssigns", "SkillGenre", "SkillPoints", "SkillQueue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, })
         }));
   }
 
@@ -250,6 +250,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     autoLoadSkill_ = other.autoLoadSkill_.Clone();
     isUnlock_ = other.isUnlock_;
     manualLoadSkill_ = other.manualLoadSkill_.Clone();
+    name_ = other.name_;
     skillAssigns_ = other.skillAssigns_.Clone();
     skillGenre_ = other.skillGenre_;
     skillPoints_ = other.skillPoints_.Clone();
@@ -286,34 +287,43 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     get { return manualLoadSkill_; }
   }
 
-  public const int SkillAssignsFieldNumber = 4;
+  public const int NameFieldNumber = 4;
+  private string name_ = "";
+  public string Name {
+    get { return name_; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int SkillAssignsFieldNumber = 5;
   private static readonly pbc::MapField<int, global::Romsg.SkillData>.Codec _map_skillAssigns_codec
-      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 34);
+      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 42);
   private readonly pbc::MapField<int, global::Romsg.SkillData> skillAssigns_ = new pbc::MapField<int, global::Romsg.SkillData>();
   public pbc::MapField<int, global::Romsg.SkillData> SkillAssigns {
     get { return skillAssigns_; }
   }
 
-  public const int SkillGenreFieldNumber = 5;
-  private long skillGenre_;
-  public long SkillGenre {
+  public const int SkillGenreFieldNumber = 6;
+  private int skillGenre_;
+  public int SkillGenre {
     get { return skillGenre_; }
     set {
       skillGenre_ = value;
     }
   }
 
-  public const int SkillPointsFieldNumber = 6;
+  public const int SkillPointsFieldNumber = 7;
   private static readonly pb::FieldCodec<int> _repeated_skillPoints_codec
-      = pb::FieldCodec.ForInt32(50);
+      = pb::FieldCodec.ForInt32(58);
   private readonly pbc::RepeatedField<int> skillPoints_ = new pbc::RepeatedField<int>();
   public pbc::RepeatedField<int> SkillPoints {
     get { return skillPoints_; }
   }
 
-  public const int SkillQueueFieldNumber = 7;
+  public const int SkillQueueFieldNumber = 8;
   private static readonly pbc::MapField<int, global::Romsg.SkillData>.Codec _map_skillQueue_codec
-      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 58);
+      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 66);
   private readonly pbc::MapField<int, global::Romsg.SkillData> skillQueue_ = new pbc::MapField<int, global::Romsg.SkillData>();
   public pbc::MapField<int, global::Romsg.SkillData> SkillQueue {
     get { return skillQueue_; }
@@ -333,6 +343,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     if(!autoLoadSkill_.Equals(other.autoLoadSkill_)) return false;
     if (IsUnlock != other.IsUnlock) return false;
     if(!manualLoadSkill_.Equals(other.manualLoadSkill_)) return false;
+    if (Name != other.Name) return false;
     if (!SkillAssigns.Equals(other.SkillAssigns)) return false;
     if (SkillGenre != other.SkillGenre) return false;
     if(!skillPoints_.Equals(other.skillPoints_)) return false;
@@ -345,8 +356,9 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     hash ^= autoLoadSkill_.GetHashCode();
     if (IsUnlock != false) hash ^= IsUnlock.GetHashCode();
     hash ^= manualLoadSkill_.GetHashCode();
+    if (Name.Length != 0) hash ^= Name.GetHashCode();
     hash ^= SkillAssigns.GetHashCode();
-    if (SkillGenre != 0L) hash ^= SkillGenre.GetHashCode();
+    if (SkillGenre != 0) hash ^= SkillGenre.GetHashCode();
     hash ^= skillPoints_.GetHashCode();
     hash ^= SkillQueue.GetHashCode();
     if (_unknownFields != null) {
@@ -370,10 +382,14 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       output.WriteBool(IsUnlock);
     }
     manualLoadSkill_.WriteTo(ref output, _repeated_manualLoadSkill_codec);
+    if (Name.Length != 0) {
+      output.WriteRawTag(34);
+      output.WriteString(Name);
+    }
     skillAssigns_.WriteTo(ref output, _map_skillAssigns_codec);
-    if (SkillGenre != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(SkillGenre);
+    if (SkillGenre != 0) {
+      output.WriteRawTag(48);
+      output.WriteInt32(SkillGenre);
     }
     skillPoints_.WriteTo(ref output, _repeated_skillPoints_codec);
     skillQueue_.WriteTo(ref output, _map_skillQueue_codec);
@@ -389,9 +405,12 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       size += 1 + 1;
     }
     size += manualLoadSkill_.CalculateSize(_repeated_manualLoadSkill_codec);
+    if (Name.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
     size += skillAssigns_.CalculateSize(_map_skillAssigns_codec);
-    if (SkillGenre != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkillGenre);
+    if (SkillGenre != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SkillGenre);
     }
     size += skillPoints_.CalculateSize(_repeated_skillPoints_codec);
     size += skillQueue_.CalculateSize(_map_skillQueue_codec);
@@ -410,8 +429,11 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       IsUnlock = other.IsUnlock;
     }
     manualLoadSkill_.Add(other.manualLoadSkill_);
+    if (other.Name.Length != 0) {
+      Name = other.Name;
+    }
     skillAssigns_.MergeFrom(other.skillAssigns_);
-    if (other.SkillGenre != 0L) {
+    if (other.SkillGenre != 0) {
       SkillGenre = other.SkillGenre;
     }
     skillPoints_.Add(other.skillPoints_);
@@ -447,19 +469,23 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
           break;
         }
         case 34: {
+          Name = input.ReadString();
+          break;
+        }
+        case 42: {
           skillAssigns_.AddEntriesFrom(ref input, _map_skillAssigns_codec);
           break;
         }
-        case 40: {
-          SkillGenre = input.ReadInt64();
+        case 48: {
+          SkillGenre = input.ReadInt32();
           break;
         }
-        case 50:
-        case 48: {
+        case 58:
+        case 56: {
           skillPoints_.AddEntriesFrom(ref input, _repeated_skillPoints_codec);
           break;
         }
-        case 58: {
+        case 66: {
           skillQueue_.AddEntriesFrom(ref input, _map_skillQueue_codec);
           break;
         }
