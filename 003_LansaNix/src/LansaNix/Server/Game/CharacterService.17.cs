@@ -4,11 +4,8 @@ using System.Text.Json;
 using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using Romsg;
-using LansaNix.Server.Catalog;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
-using LansaNix.Server.Vocation;
-using LansaNix.Server.Game.Net;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 
@@ -75,7 +72,7 @@ public sealed partial class CharacterService
             if (session.Owner is { } lost) { lost.State = LansaNix.Server.Game.Ownership.RoleOwnerState.RecoveryRequired; }
             session.CancelPendingCharacterIntents();
             session.AbortForRecovery();
-            owner.tas.LogError(error, "Committed E03 award publication is unresolved; role {Role} requires recovery", session.Role.Id);
+            owner._logger.LogError(error, "Committed E03 award publication is unresolved; role {Role} requires recovery", session.Role.Id);
         }
         /// <summary>
         /// Only items with a positive guid count, which leaves out items that have not been given a
@@ -161,9 +158,9 @@ public sealed partial class CharacterService
         public RoleProgress before = null!;
         internal EconomyAsset AssetFor(int entry)
         {
-            var cfg = owner.tap.Row("ItemConfig", entry) ?? throw new InvalidOperationException($"Missing award item configuration: {entry}");
-            // An item type of 1 counts as equipment; every other type counts as an ordinary asset.
-            return new EconomyAsset(GameData.Int(cfg, "_iType") == 1 ? EconomyAssetKind.Equipment : EconomyAssetKind.Ordinary, entry, "");
+            var cfg = owner._data.Row("ItemConfig", entry) ?? throw new InvalidOperationException($"Missing award item configuration: {entry}");
+            // An item type of 1 counts as currency; every other type counts as an item.
+            return new EconomyAsset(GameData.Int(cfg, "_iType") == 1 ? EconomyAssetKind.Currency : EconomyAssetKind.Item, entry, "");
         }
         /// <summary>
         /// The entries for base and job experience (BaseExpItem and 101) and any non-positive
@@ -240,7 +237,7 @@ public sealed partial class CharacterService
         /// share an entry cannot spend the same stack twice.
         /// </summary>
         internal bool IsShortAfterPicks((int, long) c) => AvailableCount(c.Item1) - picked.Where(p => p.Item1.Entry == c.Item1).Sum(p => (long)p.Item2) < c.Item2;
-        internal bool IsEquipmentCost((int, long) c) => owner.tap.Row("ItemConfig", c.Item1) is { } cfg && GameData.Int(cfg, "_iType") == 1;
+        internal bool IsEquipmentCost((int, long) c) => owner._data.Row("ItemConfig", c.Item1) is { } cfg && GameData.Int(cfg, "_iType") == 1;
         internal bool IsUpdatedPick((InvItem, int) selected) => selected.Item1.Guid == update.Item1.Guid;
         internal bool IsUpdatedCost((int, long) c) => c.Item1 == update.Item1.Entry && c.Item2 > 0;
         /// <summary>
@@ -298,19 +295,19 @@ public sealed partial class CharacterService
             if ((attachment?.Cancelled ?? false) || !ReferenceEquals(session.Attachment, attachment)) { return; }
             // Each hook runs in its own try block because the exchange is already stored, so one
             // failing hook must not stop the others or the notices that follow.
-            foreach (var (entry, number) in postCommitHooks) { foreach (var hook in owner.ItemGained) { try { hook(session, entry, number); } catch (Exception ex) { owner.tas.LogError(ex, "ItemGained hook failed after committed exchange for item {Entry}", entry); } } }
+            foreach (var (entry, number) in postCommitHooks) { foreach (var hook in owner.ItemGained) { try { hook(session, entry, number); } catch (Exception ex) { owner._logger.LogError(ex, "ItemGained hook failed after committed exchange for item {Entry}", entry); } } }
             if (sync) { await owner.SyncItemsAsync(session); }
             if (decomposed.DecomposeItemInfo.Count > 0) { await session.SendGameAsync(31330u, decomposed); }
             foreach (var good in shown) { reward.Rewards.AddRange(owner.GainedInfos(granted, good)); }
             foreach (var (id, v) in currencyGoods ?? new Dictionary<int, long>()) { owner.AddVirtualReward(reward, id, v); }
-            if (reward.Rewards.Count > 0 && reward.RewardType.Count == 0) { reward.RewardType.Add((int)GetRewardNotify.Types.RewardType.Item); }
+            if (reward.Rewards.Count > 0 && reward.RewardType.Count == 0) { reward.RewardType.Add(1); } // 1: goods
             if (baseExp > 0 || jobExp > 0)
             {
                 // Monster kills send a separate experience notice on top of the combined reward
                 // below.
                 if (rewardSettlement?.CommandKind == "monster-kill")
                 {
-                    var kill = new GetRewardNotify { TargetUid = session.Role.Id, RewardType = { (int)GetRewardNotify.Types.RewardType.Item } };
+                    var kill = new GetRewardNotify { TargetUid = session.Role.Id, RewardType = { 1 } };
                     owner.AddVirtualReward(kill, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(kill, 101, jobExp);
                     await session.SendGameAsync(MsgId.GetRewardNotify, kill);
                 }
@@ -318,7 +315,7 @@ public sealed partial class CharacterService
                 // base-info sync is enough to show the new experience.
                 if (p.Level != originalProgress.Item1 || p.JobLevel != originalProgress.Item3) { await owner.AfterLevelChangeAsync(session); } else { await SyncAsync(session, MsgId.RoleBaseInfoSync, BuildBaseInfo(session)); }
                 owner.AddVirtualReward(reward, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(reward, 101, jobExp);
-                if (reward.RewardType.Count == 0) { reward.RewardType.Add((int)GetRewardNotify.Types.RewardType.Item); }
+                if (reward.RewardType.Count == 0) { reward.RewardType.Add(1); } // 1: goods
             }
             if (popup && reward.Rewards.Count > 0) { await session.SendGameAsync(MsgId.GetRewardNotify, reward); }
             // For item use, the state-changed callbacks are handed to the life-use scope to run

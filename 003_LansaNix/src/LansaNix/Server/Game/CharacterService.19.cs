@@ -13,7 +13,7 @@ public sealed partial class CharacterService
     /// Takes the per-session state lock, plus whole-role and caller-supplied reservations when an
     /// owner registry exists; the returned handle releases both.
     /// </summary>
-    private static async Task<IDisposable> LockAsync(GameSession session, IReadOnlyList<ReservationKey>? additionalKeys, CancellationToken cancellation)
+    private static async Task<IDisposable> LockAsync(GameSession session, IReadOnlyList<ReservationKey>? additionalKeys = null, CancellationToken cancellationToken = default)
     {
         if (session.Progress is null)
             throw new InvalidOperationException("not in game");
@@ -31,11 +31,11 @@ public sealed partial class CharacterService
                     "Character.StateLock",
                     session.StateLock,
                     [wholeRole, .. scoped],
-                    cancellation);
+                    cancellationToken);
             }
             else
             {
-                await session.StateLock.WaitAsync(cancellation);
+                await session.StateLock.WaitAsync(cancellationToken);
             }
             gateEntered = true;
             // The role or attachment may have been swapped while waiting for the gate, so the work
@@ -60,6 +60,19 @@ public sealed partial class CharacterService
         }
 
         return new Releaser(session.StateLock, legacy);
+    }
+
+    /// <summary>
+    /// Takes the character lock for work done on behalf of an owner: the wait ends when the
+    /// session's pending intents are cancelled, and null is returned (the lock let go) when the
+    /// owner check fails once the lock is held.
+    /// </summary>
+    private static async Task<IDisposable?> LockIntentAsync(GameSession session, Func<bool>? stillOwner)
+    {
+        var held = await LockAsync(session, null, session.PendingCharacterIntent);
+        if (stillOwner?.Invoke() != false) return held;
+        held.Dispose();
+        return null;
     }
 
     private async Task<IDisposable?> EnterItemUseScopeAsync(GameSession session, ItemUseReq req)
@@ -94,14 +107,14 @@ public sealed partial class CharacterService
         // or more than 8 entries all yield 82.
         int res = !known ? 82 : req.OpType switch
         {
-            MedicineAutoUseOpType.Add or MedicineAutoUseOpType.Delete or MedicineAutoUseOpType.Edit when req.SetData is not null =>
+            MedicineAutoUseOpType.Switch or MedicineAutoUseOpType.Thresholds or MedicineAutoUseOpType.Medicine when req.SetData is not null =>
                 req.SetData.Condition < 0 || req.SetData.Condition > BaseExpItem || req.SetData.ItemEntrys.Count > 8 ? 82 : 0,
             _ => 82,
         };
         // Zero entries are empty slots; any positive entry must be a configured, usable item, else
         // 151.
         if (res == 0 && req.SetData.ItemEntrys.Any(entry =>
-                entry < 0 || (entry > 0 && (tap.Row("ItemConfig", entry) is not { } r || GameData.Int(r, "_iIsUse") == 0))))
+                entry < 0 || (entry > 0 && (_data.Row("ItemConfig", entry) is not { } r || GameData.Int(r, "_iIsUse") == 0))))
             res = 151;
 
         var info = session.BagState.Info.Clone();
@@ -114,7 +127,7 @@ public sealed partial class CharacterService
             await CommitBagAsync(session, "medicine-setting", info);
         }
         // The reply is sent on failure too, echoing the current stored config for that type.
-        await session.SendGameAsync((uint)IDType.IDMedicinesAutoUseSetResp, new MedicinesAutoUseSetResp
+        await session.SendGameAsync(MedicinesAutoUseSet, new MedicinesAutoUseSetResp
         {
             Result = res, Type = req.Type,
             SetData = (req.Type == MedicineAutoUseType.Hp ? boxes.HpConfig : boxes.SpConfig)?.Clone(),

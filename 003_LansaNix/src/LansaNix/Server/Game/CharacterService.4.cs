@@ -8,7 +8,6 @@ using Google.Protobuf;
 using Google.Protobuf.Collections;
 using Microsoft.Extensions.Logging;
 using Romsg;
-using LansaNix.Panel.Game.Database;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
@@ -38,11 +37,11 @@ public sealed partial class CharacterService
     public CharacterService(RoleStore roles, ItemStore itemStore, GameData data, World world, SeasonService seasons,
         ILogger<CharacterService> log)
     {
-        tan = roles; tao = itemStore; tap = data; taq = world; tar = seasons; tas = log;
+        _roles = roles; _itemStore = itemStore; _data = data; _world = world; _seasons = seasons; _logger = log;
     }
 
     /// <summary>Persists progression changes produced by a live action.</summary>
-    internal void Save(GameSession session) => tan.SaveProgress(session.Role.Id, session.Progress);
+    internal void Save(GameSession session) => _roles.SaveProgress(session.Role.Id, session.Progress);
 
     public List<Action<GameSession, int, int>> ItemGained { get; } = [];
     public List<Action<GameSession, IReadOnlyList<(int Item, int Number)>>> ItemsAwarded { get; } = [];
@@ -52,7 +51,7 @@ public sealed partial class CharacterService
     internal Func<GameSession, Accounts.InvItem, JsonElement, int, Task<int?>>? LifeItemUse { get; set; }
     public List<Action<GameSession>> StateChanged { get; } = [];
 
-    internal async Task ItemsChangedAsync(GameSession session, bool stats)
+    internal async Task ItemsChangedAsync(GameSession session, bool stats = true)
     {
         // Observers deferred by a committed life-item exchange on this same session run once
         // before the sync; the pending list is cleared first so a re-entrant call cannot run them
@@ -123,9 +122,9 @@ public sealed partial class CharacterService
         return new EconomyMutation(Guid.NewGuid().ToString("N"), session.Account, session.Role.Id,
             kind, outcomeDigest, sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             costs.Where(cost => cost.Amount > 0).GroupBy(cost => cost.Asset)
-                .Select(group => new EconomyQuantity(group.Key, group.Sum(cost => cost.Amount))).ToArray(),
+                .Select(group => new EconomyQuantity(AssetOf(group.Key), group.Sum(cost => cost.Amount))).ToArray(),
             goods.Where(good => good.Amount > 0).GroupBy(good => good.Asset)
-                .Select(group => new EconomyQuantity(group.Key, group.Sum(good => good.Amount))).ToArray(), storedOutcome);
+                .Select(group => new EconomyQuantity(AssetOf(group.Key), group.Sum(good => good.Amount))).ToArray(), storedOutcome);
     }
 
     /// <summary>Credits and cards use one value/context-keyed owned plan.</summary>
@@ -139,24 +138,24 @@ public sealed partial class CharacterService
             or "cd13e/advguild-award" or "cd13e/library-award" or "cd13e/firstheart-award"
             or "cd13e/journey-victory" or "cd13e/grant" or "cd13e/gm-grant"))
             throw new ArgumentException("Unsupported owned award source.", nameof(source));
-        var grants = Quantities(plan.Grants.Select(grant => (grant.Asset, (long)grant.Number)));
+        var grants = Quantities(plan.Grants.Select(grant => (grant.Entry, (long)grant.Count)));
         var immatureCards = Quantities(conversion.DecomposeItemInfo.Select(pair =>
             (Asset: (int)pair.Key, Amount: (long)pair.Value)));
-        var matureCards = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(items => items.Item)
+        var matureCards = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(items => items.ItemInfo)
             .Select(pair => (Asset: (int)pair.Key, Amount: (long)pair.Value)));
         // Immature card amounts below zero count as zero here, but the evidence keeps them
         // unchanged; totals that are not positive after merging are omitted.
-        var gains = grants.Concat(immatureCards.Select(card => new EconomyQuantity(card.Asset, Math.Max(0, card.Amount))))
+        var gains = grants.Concat(immatureCards.Select(card => new EconomyQuantity(card.Asset, Math.Max(0, card.Quantity))))
             .Concat(matureCards)
             .GroupBy(reward => reward.Asset)
-            .Select(group => new EconomyQuantity(group.Key, group.Sum(reward => reward.Amount)))
-            .Where(reward => reward.Amount > 0).ToArray();
+            .Select(group => new EconomyQuantity(group.Key, group.Sum(reward => reward.Quantity)))
+            .Where(reward => reward.Quantity > 0).ToArray();
         // One experience need per level crossed; going from level 10 to 12 yields the needs of
         // levels 10 and 11.
         var baseNeeds = Enumerable.Range(before.Level, after.Level - before.Level)
             .Select(level => BaseExpNeed(level)).ToArray();
         var jobNeeds = Enumerable.Range(before.JobLevel, after.JobLevel - before.JobLevel)
-            .Select(level => AwardCatalog.JobExp(tap, level, level + 1)).ToArray();
+            .Select(level => JobExpNeed(after.Career, level)).ToArray();
         // The residuals must come to zero when the award was applied correctly: before + gained −
         // needs crossed − after. Checked arithmetic turns an overflow into an exception rather
         // than a wrapped value.
@@ -185,7 +184,7 @@ public sealed partial class CharacterService
 
         EconomyQuantity[] Quantities(IEnumerable<(int Asset, long Amount)> values) =>
             values.GroupBy(value => value.Asset)
-                .Select(group => new EconomyQuantity(group.Key, group.Sum(value => value.Amount))).ToArray();
+                .Select(group => new EconomyQuantity(AssetOf(group.Key), group.Sum(value => value.Amount))).ToArray();
     }
 
     /// <summary>Starts an item notice exchange while reservations remain locked.</summary>
@@ -201,7 +200,7 @@ public sealed partial class CharacterService
         // notice, so the client's plan view follows the item change.
         if (PruneEquipmentPlans(session))
         {
-            tan.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
+            _roles.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
             notices.Add(CaptureEconomicSync(session, EquipSync, BuildEquip(session)));
         }
         if (publishStateChanged)
@@ -365,9 +364,9 @@ public sealed partial class CharacterService
         var dRole = MatchAttributes?.Invoke(session);
         if (dRole != null)
         {
-            foreach (var change in dRole) Add(change.Property, change.Value);
+            foreach (var change in dRole) Add(change.Key, change.Value);
             foreach (var b in session.Buffs)
-                foreach (var change in b.Changes) Add(change.Property, change.Value);
+                foreach (var change in b.Changes) Add(change.AttrType, change.Amount);
         }
         else AddOwnAttributes(session, p, Add);
 
@@ -375,7 +374,7 @@ public sealed partial class CharacterService
             raw[(int)property] = raw.GetValueOrDefault((int)property) + value;
 
         foreach (var grouped in GroupedAttributes)
-            if (AttributeConversionConfig.Get(tap, grouped) is { } conversion)
+            if (AttributeConversionConfig.Get(_data, grouped) is { } conversion)
                 AddGroupedConversion(raw, grouped, conversion);
 
         // Speed defaults to 700 and base attack speed to 100 only when no source supplied them;
@@ -384,8 +383,8 @@ public sealed partial class CharacterService
         raw[Speed] += session.SpeedBonus;
         if (!raw.ContainsKey(BaseAspd)) raw[BaseAspd] = 100;
 
-        var s = EquipmentStunts.ApplyConversions(session, raw, tap);
-        if (dRole is null) s = EmblemService.ApplyResonanceConversions(session, raw, s, tap);
+        var s = EquipmentStunts.ApplyConversions(session, raw, _data);
+        if (dRole is null) s = EmblemService.ApplyResonanceConversions(session, raw, s, _data);
         return ApplySpeedOverflow(raw, s);
     }
 

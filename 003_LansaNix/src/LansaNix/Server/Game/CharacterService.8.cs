@@ -66,29 +66,27 @@ public sealed partial class CharacterService
         {
             // 1 == NoticeCategory.Money in COOK, and the only cost that is here
             // rather than in the inventory.
-            var row = tap.Row("ItemConfig", n.Key);
+            var row = _data.Row("ItemConfig", n.Key);
             return row is { } r && GameData.Int(r, "_iType") switch
             {
                 1 => session.Progress.Currency.GetValueOrDefault(n.Key) < n.Item2,
                 _ => session.GoodsCount(n.Key) < n.Item2,
             };
         })) return null;
-        // An item update may only sit alongside item costs; any goods, currency, experience or
-        // MopService currency cost makes the call invalid, and so does a synchronous commit that
-        // carries a persist callback.
+        // An item update may only sit alongside item costs; any goods, currency or experience
+        // makes the call invalid, and so does a synchronous commit that carries a persist
+        // callback.
         if ((itemUpdate is not null) &&
             (!asyncCommit && persist is not null || goods.Count > 0 ||
              (attributedGoods is not null && attributedGoods.Count > 0) ||
              (boundGoods is not null && boundGoods.Count > 0) ||
              (exactGoods is not null && exactGoods.Count > 0) ||
              (currencyGoods is not null && currencyGoods.Count > 0) ||
-             baseExp != 0 || jobExp != 0 ||
-             need.Any(n => n.Key == MopService.CurrencyId)))
+             baseExp != 0 || jobExp != 0))
             throw new InvalidOperationException("An item update requires an item-only exchange.");
         if (itemUpdate is { } update &&
             (!session.Items.Contains(update.Item) ||
-             picked.Any(p => ReferenceEquals(p.Item1, update.Item)) ||
-             need.Any(n => n.Key == MopService.CurrencyId)))
+             picked.Any(p => ReferenceEquals(p.Item1, update.Item))))
             return null;
         // A synchronous item-only update never reaches the transaction below: it applies in memory
         // and returns an empty list, and no reward notice is sent.
@@ -121,6 +119,8 @@ public sealed partial class CharacterService
         var originalProgress = (p.Level, p.Exp, p.JobLevel, p.JobExp);
         IMessage prunedPlans = null;
         RoleItemPlanBuilder builder;
+        // What the commit applies and the presentation then tells, once staging is done.
+        ExchangeScope scope;
         // From here to the finally block, session.Items and session.Progress point at the staged
         // copies, so every helper that reads the session sees and edits the clones, not the live
         // state.
@@ -155,15 +155,15 @@ public sealed partial class CharacterService
                 foreach (var item in AddAttributedCore(session, good, false)) granted.Add(item);
                 if (good.Count > 0)
                 {
-                    var row = tap.Row("ItemConfig", good.Entry);
+                    var row = _data.Row("ItemConfig", good.Entry);
                     if (row.HasValue && GameData.Int(row.Value, "_iType") != 1)
                         postCommitHooks.Add((good.Entry, good.Count));
                 }
             }
             foreach (var exact in exactGoods ?? [])
             {
-                var row = tap.Row("ItemConfig", exact.Entry).Value;
-                var packType = EmblemService.IsEmblem(tap, exact.Entry)
+                var row = _data.Row("ItemConfig", exact.Entry).Value;
+                var packType = EmblemService.IsEmblem(_data, exact.Entry)
                     ? 5
                     : ConfigPack(row);
                 var granted_ = exact.Clone();
@@ -195,8 +195,8 @@ public sealed partial class CharacterService
                 if (!IsCurrency(entry)) postCommitHooks.Add((entry, count));
             }
             stageAfterGoods?.Invoke(stagedItems);
-            builder = tan.NewTransaction();
-            InventoryDeltaReceipt itemReceipt = builder.ItemDelta(session.Role.Id, beforeItems, stagedItems);
+            builder = _roles.NewTransaction();
+            var itemReceipt = builder.ItemDelta(session.Role.Id, beforeItems, stagedItems);
             builder.Progress(session.Role.Id, stagedProgress);
             persist?.Invoke(builder);
             lifeUse?.Persist(builder);
@@ -219,6 +219,18 @@ public sealed partial class CharacterService
                     beforeProgress, stagedProgress, need,
                     [.. goods, .. (boundGoods ?? []).Select(g => (g.Entry, g.Count)), .. rewardSettlement.AdditionalGoods],
                     baseExp, jobExp, decomposed));
+            scope = new ExchangeScope
+            {
+                owner = this, session = session, reservedGuid = reservedGuid, picked = picked, update = itemUpdate ?? default,
+                stagedItems = stagedItems, itemReceipt = itemReceipt, originalItems = originalItems, granted = granted, p = p,
+                stagedProgress = stagedProgress, baseExp = baseExp, jobExp = jobExp, rewardSettlement = rewardSettlement,
+                cardSight = cardSight, prunedPlans = prunedPlans as DBEquipInfo, lifeUse = lifeUse, committed = committed,
+                appliedBeforeNotify = appliedBeforeNotify, originalItemReferences = originalItemReferences,
+                beforeItems = beforeItems, beforeProgress = beforeProgress, originalNewItems = originalNewItems,
+                attachment = attachment, postCommitHooks = postCommitHooks, sync = sync, decomposed = decomposed,
+                shown = shown, reward = reward, currencyGoods = currencyGoods, originalProgress = originalProgress,
+                popup = popup,
+            };
         }
         finally
         {
@@ -239,20 +251,20 @@ public sealed partial class CharacterService
             if (builder.HasEconomy && !builder.HasAsyncFamilyEconomy && !asyncCommit &&
                 rewardSettlement is null && economy is null)
             {
-                var lease = tan.Commit(builder, "character/exchange");
+                var lease = _roles.Commit(builder, "character/exchange");
                 // By the time Publish runs, the commit has already been made, so a publication
                 // failure cannot be rolled back; the role is flagged for recovery and its pending
                 // intents are cancelled instead of retrying.
-                try { Publish(lease); }
+                try { scope.OnCommitted(lease); }
                 catch (Exception ex)
                 {
                     if (session.Owner is { } owner) owner.State = RoleOwnerState.RecoveryRequired;
                     session.CancelPendingCharacterIntents(); session.AbortForRecovery();
-                    tas.LogError(ex, "Committed NPC purchase publication failed; role {Role} requires recovery", session.Role.Id);
+                    _logger.LogError(ex, "Committed NPC purchase publication failed; role {Role} requires recovery", session.Role.Id);
                     throw;
                 }
             }
-            else await tan.CommitAsync(builder, "character/exchange", Publish);
+            else await _roles.CommitAsync(builder, "character/exchange", scope.OnCommitted);
         }
         catch (EconomyOutcomeUnknownException ex)
         {
@@ -261,15 +273,15 @@ public sealed partial class CharacterService
             // differ from storage.
             if (session.Owner is { } owner) owner.State = RoleOwnerState.RecoveryRequired;
             session.CancelPendingCharacterIntents(); session.AbortForRecovery();
-            tas.LogError(ex, "NPC purchase {Operation} has an unresolved durable outcome; role {Role} requires recovery",
+            _logger.LogError(ex, "NPC purchase {Operation} has an unresolved durable outcome; role {Role} requires recovery",
                 ex.OperationId, session.Role.Id);
             throw;
         }
         // With DeferPresentation set, sending the reward notice is left to the settlement owner;
         // the method still returns granted straight away.
         if (rewardSettlement?.DeferPresentation == true)
-            rewardSettlement.Presentation = () => PresentAsync();
-        else await PresentAsync();
+            rewardSettlement.Presentation = () => scope.PublishAsync();
+        else await scope.PublishAsync();
         return granted;
     }
 
@@ -299,7 +311,7 @@ public sealed partial class CharacterService
         foreach (var (entry, price) in need)
         {
             if (price == 0) continue;
-            var row = tap.Row("ItemConfig", entry);
+            var row = _data.Row("ItemConfig", entry);
             // 1 == NoticeCategory.Money in COOK: charged off the character, not
             // out of the bag.
             if (row is { } r && GameData.Int(r, "_iType") == 1)

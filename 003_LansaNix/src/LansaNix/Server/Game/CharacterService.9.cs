@@ -9,7 +9,6 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using System.Diagnostics.CodeAnalysis;
-using LansaNix.Server.Packets;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Economy;
@@ -28,7 +27,7 @@ public sealed partial class CharacterService
         // A zero or negative grant adds nothing and returns an empty list.
         if (grant.Count <= 0) return [];
         // Currency is a counter, not an item instance.
-        var entry = tap.Row("ItemConfig", grant.Entry)!.Value;
+        var entry = _data.Row("ItemConfig", grant.Entry)!.Value;
         // Type 1 entries are currency: the count goes onto the counter and no item is returned.
         if (GameData.Int(entry, "_iType") == 1)
         {
@@ -55,7 +54,7 @@ public sealed partial class CharacterService
             int add = Math.Min(remaining, limit - s.Stack);
             s.Stack += add;
             remaining -= add;
-            if (persist) tao.Update(s);
+            if (persist) _itemStore.Update(s);
             added.Add(s);
             if (remaining == 0) break;
         }
@@ -75,7 +74,7 @@ public sealed partial class CharacterService
             };
             // With persist off the item exists only in memory, and the caller is responsible for
             // saving it.
-            if (persist) tao.Insert(session.Role.Id, neu);
+            if (persist) _itemStore.Insert(session.Role.Id, neu);
             session.Items.Add(neu);
             added.Add(neu);
             remaining -= add;
@@ -125,7 +124,7 @@ public sealed partial class CharacterService
         changes.Add(WithStack(update.Item, update.Item.Stack, update.Attrs));
         // All changes are persisted together before any in-memory item is touched, so a failing
         // store call leaves the session list as it was.
-        tao.ApplyChanges(session.Role.Id, changes);
+        _itemStore.ApplyChanges(session.Role.Id, changes);
         foreach (var change in changes)
         {
             var live = session.Items.Single(i => i.Guid == change.Guid);
@@ -158,8 +157,8 @@ public sealed partial class CharacterService
         var debits = cost.GroupBy(c => c.Entry).Select(g => (g.Key, g.Sum(c => c.Count))).ToList();
         // Every check runs before anything is mutated, so a null return leaves the session
         // untouched.
-        if (debits.Any(c => c.Item2 < 0 || tap.Row("ItemConfig", c.Item1) is null || CountOf(session, c.Item1) < c.Item2)
-            || goods.Any(g => g.Count <= 0 || tap.Row("ItemConfig", g.Entry) is null))
+        if (debits.Any(c => c.Item2 < 0 || _data.Row("ItemConfig", c.Item1) is null || CountOf(session, c.Item1) < c.Item2)
+            || goods.Any(g => g.Count <= 0 || _data.Row("ItemConfig", g.Entry) is null))
             return Task.FromResult<List<InvItem>?>(null);
         // The old list is kept and the session works on clones, so restoring on failure is a
         // reference swap and the store receives both the before and after lists.
@@ -174,7 +173,7 @@ public sealed partial class CharacterService
             foreach (var (entry, count) in debits)
             {
                 // Currency entries are debited from the counter, not from bag stacks.
-                if (GameData.Int(tap.Row("ItemConfig", entry)!.Value, "_iType") == 1)
+                if (GameData.Int(_data.Row("ItemConfig", entry)!.Value, "_iType") == 1)
                 {
                     session.Progress.Currency[entry] = session.Progress.Currency.GetValueOrDefault(entry) - count;
                     continue;
@@ -195,7 +194,7 @@ public sealed partial class CharacterService
                 added.AddRange(AddItemCore(session, entry, count, out _, persist: false));
             // Pets, currency, bag and progress are saved in one step; only after it succeeds are
             // pets replaced and new items announced.
-            tan.SavePetExchange(session.Role.Id, nextPets.ToByteArray(), session.Progress.Currency,
+            _roles.SavePetExchange(session.Role.Id, nextPets.ToByteArray(), session.Progress.Currency,
                 previous, session.Items, session.Progress);
         }
         catch
@@ -239,10 +238,78 @@ public sealed partial class CharacterService
         return new EconomyMutation(operation, session.Account, session.Role.Id, kind,
             summaryHash, kind + "/" + session.Role.Id + "/" + operation, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             costs.Where(c => c.Count > 0).GroupBy(c => c.Entry)
-                .Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(),
+                .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(),
             goods.Where(g => g.Count > 0).GroupBy(g => g.Entry)
-                .Select(g => new EconomyQuantity(g.Key, g.Sum(c => c.Count))).ToArray(), embeddedSummary, null, null, null);
+                .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(), embeddedSummary, null, null, null);
     }
+
+    /// <summary>The C/D 13c progression record of an exchange, in FamilyEconomy's form; a given
+    /// source key names the exchange instead of a fresh one per call.</summary>
+    internal EconomyMutation ProgressionEconomy(GameSession session, string kind,
+        IReadOnlyList<(int Entry, long Count)> costs, IReadOnlyList<(int Entry, int Count)> goods, object outcome,
+        string? sourceKey = null)
+    {
+        if (!EconomyMutation.IsProgressionKind(kind))
+            throw new ArgumentException("Expected a converted C/D progression command.", nameof(kind));
+        var summary = JsonSerializer.SerializeToUtf8Bytes(outcome);
+        string summaryHash = Convert.ToHexString(SHA256.HashData(summary));
+        var embeddedSummary = summary.Length <= 15360 ? summary
+            : JsonSerializer.SerializeToUtf8Bytes(new { Oversized = 1, Sha256 = summaryHash, Bytes = summary.Length });
+        string operation = Guid.NewGuid().ToString("N");
+        return new EconomyMutation(operation, session.Account, session.Role.Id, kind, summaryHash,
+            sourceKey ?? kind + "/" + session.Role.Id + "/" + operation, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+            costs.Where(c => c.Count > 0).GroupBy(c => c.Entry).Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(),
+            goods.Where(g => g.Count > 0).GroupBy(g => g.Entry).Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(),
+            embeddedSummary);
+    }
+
+    /// <summary>
+    /// The E04 reward record of a settlement: what it took and gave, with the progress it moved
+    /// as evidence. Experience entries travel in the evidence, not as goods.
+    /// </summary>
+    private EconomyMutation RewardMutation(GameSession session, RewardSettlement settlement, RoleProgress before,
+        RoleProgress after, IReadOnlyList<(int Entry, long Count)> costs, IReadOnlyList<(int Entry, int Count)> goods,
+        long baseExp, long jobExp, ItemAutoDecomposeTipsNtf conversion)
+    {
+        EconomyQuantity[] Quantities(IEnumerable<(int Entry, long Count)> values) => values
+            .Where(v => v.Count > 0 && v.Entry is not (BaseExpItem or JobExpItem)).GroupBy(v => v.Entry)
+            .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(v => v.Count))).ToArray();
+        var given = Quantities(goods.Select(g => (g.Entry, (long)g.Count)));
+        var immature = Quantities(conversion.DecomposeItemInfo.Select(p => ((int)p.Key, (long)p.Value)));
+        var mature = Quantities(conversion.DecomposeGainItemInfo.Values.SelectMany(i => i.ItemInfo)
+            .Select(p => ((int)p.Key, (long)p.Value)));
+        var baseNeeds = Enumerable.Range(before.Level, after.Level - before.Level).Select(BaseExpNeed).ToArray();
+        var jobNeeds = Enumerable.Range(before.JobLevel, after.JobLevel - before.JobLevel)
+            .Select(level => JobExpNeed(after.Career, level)).ToArray();
+        var evidence = checked(new EconomyRewardEvidence(before.Level, before.Exp, after.Level, after.Exp,
+            before.JobLevel, before.JobExp, after.JobLevel, after.JobExp, baseExp, jobExp, baseNeeds, jobNeeds,
+            before.Exp + baseExp - baseNeeds.Sum() - after.Exp, before.JobExp + jobExp - jobNeeds.Sum() - after.JobExp,
+            given, immature, mature));
+        var outcome = JsonSerializer.SerializeToUtf8Bytes(new { settlement.SourceKey, baseExp, jobExp });
+        return new EconomyMutation(settlement.OperationId, session.Account, session.Role.Id, settlement.CommandKind,
+            Convert.ToHexString(SHA256.HashData(outcome)), settlement.SourceKey, settlement.EffectiveUtcMs,
+            Quantities(costs), [.. given.Concat(mature).GroupBy(q => q.Asset).Select(g => new EconomyQuantity(g.Key, g.Sum(q => q.Quantity)))],
+            outcome, evidence);
+    }
+
+    /// <summary>A copy of an item with another stack size and attributes, for a staged write.</summary>
+    private static InvItem WithStack(InvItem item, int stack, Dictionary<int, long>? attrs)
+    {
+        var copy = item.Clone();
+        copy.Stack = stack;
+        copy.Attrs = attrs is null ? null : new Dictionary<int, long>(attrs);
+        return copy;
+    }
+
+    /// <summary>An item's binding as it stands now: a timed binding (2) that has run out no longer binds.</summary>
+    private static int EffectiveBindType(GameSession session, InvItem item, GameData data) =>
+        item.BindType == 2 && item.BindExpire > 0 && item.BindExpire <= DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+            ? 0 : item.BindType;
+
+    /// <summary>The economy asset of an item entry: ItemConfig _iType 1 is currency, anything else an item.</summary>
+    internal EconomyAsset AssetOf(long entry) =>
+        new(_data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == ItemTypeCurrency
+            ? EconomyAssetKind.Currency : EconomyAssetKind.Item, entry);
 
     /// <summary>Refreshes the equipment appearance after a genre switch.</summary>
     internal Task GenreAppearanceChangedAsync(GameSession session)
@@ -295,7 +362,7 @@ public sealed partial class CharacterService
         // below it wins; the config key is profession times 1000 plus level, for example 2005 for
         // profession 2 at level 5.
         var build = Enumerable.Range(1, p.Level).Reverse()
-            .Select(level => JobProfessPointConfig.Get(tap, profession * 1000 + level))
+            .Select(level => JobProfessPointConfig.Get(_data, profession * 1000 + level))
             .FirstOrDefault(r => r is not null);
         if (build is not { } chosen)
             return $"Profession {profession} has no recommended stats up to level {p.Level}.";
@@ -358,7 +425,7 @@ public sealed partial class CharacterService
     {
         if (session.Role == null) return null!;
         var item = session.Items.FirstOrDefault(i => i.Guid == guid && i.Grid == 0);
-        if (item is null || tap.Row("ItemConfig", item.Entry) is not { } row || ItemActionOf(row) is not { } action)
+        if (item is null || _data.Row("ItemConfig", item.Entry) is not { } row || ItemActionOf(row) is not { } action)
             return null!;
         // Null is returned when the action declares no reservation keys.
         return _itemActions[action].Keys?.Invoke(session)!;

@@ -3,10 +3,7 @@ using System.Text.Json;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Data.Models;
-using LansaNix.Server.Data.Tables;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Services;
 using Romsg;
 
 namespace LansaNix.Server.Game;
@@ -19,7 +16,7 @@ public sealed partial class CombatService
     public async Task ResolveAsync(
         GameSession s,
         ActiveSkillCast action,
-        SkillField? field,
+        SkillObject? field,
         Vec3 center,
         IReadOnlyList<MonsterUnit>? chosenTargets = null,
         IReadOnlyList<GameSession>? chosenAllies = null)
@@ -34,15 +31,23 @@ public sealed partial class CombatService
             (action.Attachment?.Cancelled ?? false) || action.SourceEligible?.Invoke() == false)
             return;
         JsonElement row = action.Row;
-        Romsg.Role castingRole = s.Role;
+        LansaNix.Server.Accounts.Role castingRole = s.Role;
         string script = Script(row);
+        // The cast's release still stands while its role, attachment, scene and generation are
+        // the ones it started under; it is current while, besides, the caster is alive and
+        // present and its field (if any) is not being removed; the controller presents it.
+        bool IsReleaseCurrent() => ReferenceEquals(s.Role, castingRole) && ReferenceEquals(s.Attachment, action.Attachment)
+            && action.Attachment?.Cancelled != true && s.WorldScene == action.WorldScene
+            && s.SceneGeneration == action.SceneGeneration;
+        bool IsCurrent() => IsReleaseCurrent() && !s.Dead && !s.SceneLoading && !(field?.Removing ?? false);
+        bool IsController() => IsReleaseCurrent() && !s.SceneLoading;
 
         // Pre-chosen targets are checked again. Each must still be the same instance registered in
         // the scene under its uid, alive with hp above zero, and inside the field radius when
         // there is a field. Without them, a chain radius centres on the requested target if it is
         // found (else on center), and a trap field limits selection to its radius.
         List<MonsterUnit> targets = chosenTargets?.Where(m =>
-            _world.FindUnit(s.WorldScene, m.Uid) == m && !m.Dead && m.Hp > 0 &&
+            FindMonster(s.WorldScene, m.Uid) == m && !m.Dead && m.Hp > 0 &&
             (field is null || Distance(center, m.Pos) <= field.Radius)).ToList()
             ?? (ChainRadius(row) is { } range
             ? SelectEnemies(s, action, FindMonster(s.WorldScene, action.Request.TargetId)?.Pos ?? center, range)
@@ -83,8 +88,8 @@ public sealed partial class CombatService
         // The awaits above can leave this cast stale; stop before any ally or monster work.
         if (!IsCurrent())
             return;
-        bool healsTargets = chosenAllies is not null || Relation(row, ally: true, self: true) ||
-                            Relation(row, ally: true, self: false);
+        bool healsTargets = chosenAllies is not null || Relation(row, friendly: true, self: true) ||
+                            Relation(row, friendly: true, self: false);
         var allies = new List<GameSession>();
         if (healsTargets)
         {
@@ -97,7 +102,7 @@ public sealed partial class CombatService
                 // _iRelease 1 means a single requested player. When that player is someone else,
                 // ReachesCasterToo can add the caster as well.
                 GameSession? ally = action.Request.TargetId == s.Role.Id ? s : FindPlayer(s, action.Request.TargetId, false);
-                if (ally != null && Relation(row, ally: true, self: ally == s))
+                if (ally != null && Relation(row, friendly: true, self: ally == s))
                     allies.Add(ally);
                 if (ally != null && ally != s && ReachesCasterToo(script))
                     allies.Add(s);
@@ -227,8 +232,8 @@ public sealed partial class CombatService
                             !RollHostileBuff(debuff, s, null, null, target, out int status, out int seconds))
                             continue;
                         await _buffs.AddSupportAsync(target, status, seconds, castingRole.Id,
-                                behaviorScale: GuardianPetRules.BuffMultiplier(row),
-                                isGuardianEffect: IsGuardianEffect(row))
+                                attributeMultiplier: GuardianPetRules.BuffMultiplier(row),
+                                guardianOwned: IsGuardianEffect(row))
                             .ConfigureAwait(false);
                         action.StatusLanded?.Add(target.Uid);
                     }
@@ -280,7 +285,7 @@ public sealed partial class CombatService
                     double heal = HealRatio(s, ally, row, script);
                     double baseHeal = Numbers(row, "_kDamageParam2").FirstOrDefault();
                     double healFactor = DamageFormula.HealFactor(new(row),
-                        level => Status(s, (CharacterStatus)level), s.Progress.Level);
+                        id => stats[id], s.Progress.Level);
                     // Example: stats[104] 200, heal 50, healFactor 100, baseHeal 30 gives
                     // 200*50*100/10000+30 = 130. Negative results become 0.
                     long value = (long)Math.Max(0, Math.Round(stats[104] * heal * healFactor / 10000 + baseHeal));
@@ -308,14 +313,13 @@ public sealed partial class CombatService
                         await healed(s, actual).ConfigureAwait(false);
                 }
                 await CleanseByTextAsync(ally, row, script).ConfigureAwait(false);
-                string[]? kinds = CleanseKinds(row);
+                int[] kinds = CleanseKinds(row);
                 if (kinds is { Length: > 0 })
                 {
                     // The matching buffs are copied to an array first because removal changes
                     // ally.Buffs during the loop.
                     foreach (ActiveBuff buff in ally.Buffs.Where(buff =>
-                                 buff.Meta.TryGetValue("Kind", out object? kind) &&
-                                 kinds.Contains((string)kind!)).ToArray())
+                                 BuffConfig.Get(_data, buff.ConfigId) is { } config && Cleanses(kinds, config)).ToArray())
                         await _buffs.RemoveAsync(ally, buff).ConfigureAwait(false);
                 }
             }
@@ -347,12 +351,12 @@ public sealed partial class CombatService
                 await SendHitBulletsAsync(cells, row, payload, castingRole.Id).ConfigureAwait(false);
                 if (cells.Length > 0)
                 {
-                    var message = new PreparedMessage(Message.SkillHit, payload);
+                    var message = new PreparedMessage(SkillHit, payload);
                     foreach (GameSession viewer in cells)
                         await viewer.SendPreparedAsync(message).ConfigureAwait(false);
                 }
                 if (IsController() && field?.Trap == true)
-                    await ToPlayerAndViewersAsync(s, Message.TrapDamage, new TrapDamageNtf
+                    await ToPlayerAndViewersAsync(s, TrapDamage, new TrapDamageNtf
                     {
                         SkillConfigId = action.Request.SkillId,
                         DamageValue = payload.Dsts.Sum(static d => d.Damage),
@@ -369,7 +373,7 @@ public sealed partial class CombatService
                 if (!dealsDamage || target.Hp == 0 && !target.DeathDurable)
                     continue;
 
-                await _world.ToUnitViewersAsync(target, Message.AoiAttrChange,
+                await _world.ToUnitViewersAsync(target, AoiAttrChange,
                     MonsterService.Hp(target)).ConfigureAwait(false);
                 await FightingAsync(target).ConfigureAwait(false);
                 if (target.Hp > 0 && IsController())
@@ -386,10 +390,10 @@ public sealed partial class CombatService
                     castingRole.Name, target.Uid, target.Template.NpcId);
                 await _monsters.KillAsync(target).ConfigureAwait(false);
                 foreach (GameSession nearby in _sessions.All().Where(p =>
-                             p.Attack?.TargetId == target.Uid && !ReferenceEquals(p, s)))
+                             p.Attack?.Target.Uid == target.Uid && !ReferenceEquals(p, s)))
                 {
                     nearby.Attack = null;
-                    await nearby.SendGameAsync(Message.SkillEnd, new Romsg.SkillEndNotify
+                    await nearby.SendGameAsync(SkillEnd, new Romsg.SkillEndNotify
                     {
                         SrcID = nearby.Role.Id,
                         SessionId = action.Id,

@@ -270,7 +270,7 @@ public sealed partial class CombatService : IGameTicker
                          (float)GuardianPetRules.Description(pet, 1),
                          (int)GuardianPetRules.Description(pet, 2) + 1)
                          .Select(ally => (ally, new Func<bool>(() =>
-                             ally.Profile.RoleId == source.Profile.RoleId))).ToArray())
+                             ally.RoleId == source.RoleId))).ToArray())
             {
                 if (!current() || !_pets.GuardianEquipped(source, pet))
                 {
@@ -446,7 +446,7 @@ public sealed partial class CombatService : IGameTicker
         // the pet description and the table in agreement before the buff and aura are applied.
         var pairs = GameData.Pairs(buff, "_kChangeAttri").ToArray();
         if (pairs.Length != 2 ||
-            pairs.Any(p => p.Index is not (1212 or 1214) ||
+            pairs.Any(p => p.Key is not (1212 or 1214) ||
                            p.Value != GuardianPetRules.Description(pet, 1) * 100))
         {
             return;
@@ -589,13 +589,13 @@ public sealed partial class CombatService : IGameTicker
         // Healing uses a percentage of the larger of max HP and max MP. For example, 8,000 HP and
         // a coefficient of 15 gives 1,200.
         var amount = (long)Math.Floor(Math.Max(
-            sheet[AttrIndex.CurrentHpMax],
-            sheet[AttrIndex.CurrentMpMax]) * coefficient / 100d);
+            sheet[AttributeId.MaxHp],
+            sheet[AttributeId.MaxSp]) * coefficient / 100d);
         amount = GuardianPetRules.DirectHealing(pet.Effect, amount);
         foreach (var (ally, current) in GuardianReactionAllies(
                      source, radius, maximum)
                      .Select(ally => (ally, new Func<bool>(() =>
-                         ally.Profile.RoleId == source.Profile.RoleId))).ToArray())
+                         ally.RoleId == source.RoleId))).ToArray())
         {
             if (!CurrentCastMap(source, action) || !current())
             {

@@ -7,8 +7,6 @@ using LansaNix.Server.Data;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Maps;
 using static LansaNix.Server.Game.CombatService;
-using static LansaNix.Server.Game.CombatService.DeliveryKind;
-using static LansaNix.Server.Game.CombatService.DeliveryFilter;
 
 namespace LansaNix.Server.Game;
 public sealed partial class CombatService : IGameTicker {
@@ -248,7 +246,7 @@ public sealed partial class CombatService : IGameTicker {
         // 0 inserts the target into the local whitelist or blacklist; 1 removes it.
         var change = new SkillBlackWhiteOpInfo {
             ObjectId = target.Uid,
-            Operation = enabled ? SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Add : SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Remove,
+            Operation = enabled ? SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Add : SkillBlackWhiteOpInfo.Types.SkillBlackWhiteOpInfoOperation.Delete,
             SkillBlackWhiteInfo = new() { Type = white ? SkillBlackWhiteInfo.Types.SkillBlackWhiteInfoType.White : SkillBlackWhiteInfo.Types.SkillBlackWhiteInfoType.Black, SkillTagId = skillTag }
         };
         await viewer.SendGameAsync(SkillSelectionChange, new SkillWhiteListChangeNotify { DirtyInfo = { change } });
@@ -311,8 +309,8 @@ public sealed partial class CombatService : IGameTicker {
     public async Task TrainingOperationAsync(GameSession session, BattleTrainingGroundOpReq request) {
         // Only StopTimer and StartTimer are accepted; anything else, or a request during scene
         // loading, returns 82 and leaves the pause state unchanged.
-        int result = session.Role is null || session.SceneLoading || request.OpType is not (BattleTrainingGroundOpReq.Types.OpType.StopTimer or BattleTrainingGroundOpReq.Types.OpType.StartTimer) ? 82 : 0;
-        if (result == 0) session.SkillProtocol.TrainingPaused = request.OpType == BattleTrainingGroundOpReq.Types.OpType.StopTimer;
+        int result = session.Role is null || session.SceneLoading || request.OpType is not (BattleTrainingGroundOpType.Pause or BattleTrainingGroundOpType.CancelPause) ? 82 : 0;
+        if (result == 0) session.SkillProtocol.TrainingPaused = request.OpType == BattleTrainingGroundOpType.Pause;
         await session.SendGameAsync(TrainingOperation, new BattleTrainingGroundOpResp { Result = result, OpType = request.OpType });
     }
 
@@ -378,12 +376,10 @@ public sealed partial class CombatService : IGameTicker {
             // channels fires once at 500 ms.
             int extraInterval = 500 + (copyChannels.Length != 0 ? ImpactOffset(copyTable, offset, 0, action.ActionMs) : 0);
             ScheduleRuntime(action.WorldScene, TimeSpan.FromMilliseconds(extraInterval), async () => {
-                var (batch, result) = await _fields.CastAsync(s, extraRequest, strike, action.Uid, at: extraAt);
-                await NotifySkillCastAsync(s, extraRequest, strike, batch, result);
-                if (!result.Accepted) await EmitInvalidTargetPacketAsync(s, extraRequest, strike, result);
-                // The processed list is shared, so targets already handled by the original cast
-                // are visible to the copied hits.
-                await ApplyHitAsync(s, strike, batch.OriginObject, extraAt, result.Targets as IReadOnlyList<MonsterUnit> ?? result.Targets.ToArray(), processed, timelineMs: result.TimelineMs, attackId: 2, skillByDescendant: true);
+                // The copy lands as an extra cast of the same caster at the captured point,
+                // provided the caster is still on the cast's map.
+                if (s.Role is null || s.Dead || s.WorldScene != action.WorldScene) return;
+                await ResolveAsync(s, ExtraCast(s, strike, extraAt, extraRequest.TargetId, 0), null, extraAt);
             });
         }
     }

@@ -5,16 +5,12 @@ using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using MessagePack;
 using LansaNix.Panel;
-using LansaNix.Server.Net.Protocol;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
-using LansaNix.Server.Data.Bundles;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
-using LansaNix.Server.Progress;
-using LansaNix.Server.Companions;
 using Role = LansaNix.Server.Accounts.Role;
 
 namespace LansaNix.Server.Game;
@@ -477,9 +473,6 @@ public sealed partial class DungeonService
         else if (!a.Settled && Defeated(a))
             await QueueFullPatience.RunAsync(() => SettleAsync(a, false));
     }
-
-    [LoggerMessage(Level = LogLevel.Information, Message = "Dungeon {Scene} instance {Instance} settled (cleared: {Cleared}) at step {Step}/{Steps}")]
-    private static partial void LogSettled(ILogger logger, long scene, long instance, bool cleared, int step, int steps);
 
     internal async Task<Attempt?> EnterDraculaAsync(GameSession s, DungeonCatalog.Plan plan, DraculaWeddingService.Run run,
         Attempt? existing)

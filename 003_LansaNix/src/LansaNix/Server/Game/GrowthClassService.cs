@@ -146,10 +146,10 @@ public sealed class GrowthClassService
             }
             // The points blob commits inside the transaction that applies the grants — a claim must never
             // pay out points that a failed grant fails to record.
-            var claimed = await _character.ApplyAwardAsync(s, plan, 0, null, null, null, source: 1,
-                offlineTx: tx => _roles.SaveGrowthClass(role, blob, tx),
-                onCommitted: () => s.GrowthClass = rewarded,
-                offlineOwnedSource: new("cd13e/growthclass-award", $"growthclass/{role}/{rank}", new { source = 1, id = rank, group, award = plan.AwardId }));
+            var claimed = await _character.ApplyAwardAsync(s, plan, 0, null, null, null, manifestType: 1,
+                persist: tx => _roles.SaveGrowthClass(role, blob, tx),
+                committed: () => s.GrowthClass = rewarded,
+                ownedAward: new("cd13e/growthclass-award", $"growthclass/{role}/{rank}", new { source = 1, id = rank, group, award = plan.AwardId }));
             if (claimed) _log.LogInformation("{Name} claims Growth Classroom rank {Rank} reward", s.Role.Name, rank);
             // A false return from ApplyAwardAsync is reported with the same 24 code as a thrown
             // error.
@@ -187,7 +187,7 @@ public sealed class GrowthClassService
                 || _data.Row("ItemConfig", itemId) is null) return null;
             grants.Add(new AwardGrant(itemId, num, op, 0));
         }
-        return grants.Count > 0 ? new AwardPlan($"GrowthClass:{group}", award, grants) : null;
+        return grants.Count > 0 ? new AwardPlan(group, award, grants) : null;
     }
 
     /// <summary>QA aid (not protocol).</summary>
@@ -198,7 +198,7 @@ public sealed class GrowthClassService
             reply = "No Growth Classroom state.";
         else if (args is ["done", var module, var stageArg] && long.TryParse(module, out var m) && int.TryParse(stageArg, out var stage))
         {
-            var ids = _tasks.GrowthClassTasks().Where(t => t.Value.Module == m && t.Value.Stage <= stage)
+            var ids = _tasks.GrowthClassTasks().Where(t => t.Value.Module == m && t.Value.Rank <= stage)
                 .Select(t => t.Key).Order().ToList();
             // Quests already delivered are skipped, but the reply count still includes them.
             foreach (var id in ids.Where(id => !TaskService.IsDelivered(s, id))) await _tasks.GmAsync(s, "done", id);

@@ -10,6 +10,17 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class GuildService
 {
+    /// <summary>The result codes the build, helper and impeach replies name.</summary>
+    static class Err
+    {
+        public const int Succeed = 0, Argument = ErrorCodes.Parameter;
+        public const int GuildNotJoin = ErrorCodes.NotInGuild, GuildAlreadyJoin = ErrorCodes.AlreadyInGuild;
+        public const int GuildBuildNotEnoughMoney = ErrorCodes.GuildFundsShort, GuildBuildConstructing = ErrorCodes.GuildBuildBusy,
+            GuildBuildNotMeetLimit = ErrorCodes.GuildHallLow, GuildBuildMaxLevel = ErrorCodes.GuildBuildMax;
+        public const int GuildImpeachNotSelfCancel = ErrorCodes.ImpeachCancelState, GuildImpeachAlreadyResponse = ErrorCodes.ImpeachRepeat,
+            GuildImpeachGiveUpError = ErrorCodes.ImpeachNotInProgress;
+    }
+
     private Task LeagueInfoCoreAsync(GameSession s, uint msgId) =>
         League is { } h ? h.Info(s, msgId) : s.SendGameAsync(msgId, new GetGuildLeagueInfoRsp { Info = new GuildLeagueInfo() });
 
@@ -34,8 +45,8 @@ public sealed partial class GuildService
             // The cost and time come from the row for the current level; the row for the next
             // level only has to exist, so a missing next row means the building is at its top
             // level.
-            config = tkg.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type]);
-            upgrade = tkg.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type] + 1);
+            config = _data.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type]);
+            upgrade = _data.Table("GuildBuildingConfig").Values.FirstOrDefault(r => GameData.Int(r, "_iType") == type && GameData.Int(r, "_iLv") == g.Buildings[type] + 1);
             if (config.ValueKind != JsonValueKind.Object || upgrade.ValueKind != JsonValueKind.Object) code = Err.GuildBuildMaxLevel;
             else if (GameData.Pairs(config, "_kLimit").Any(limit => g.Buildings.GetValueOrDefault(limit.Key) < limit.Value))
                 code = Err.GuildBuildNotMeetLimit;
@@ -69,7 +80,7 @@ public sealed partial class GuildService
                         EconomyLegKind.Sink, EconomyReason.GuildResourceSpend, 0)], Array.Empty<byte>());
                 // The spend is saved before anything is sent, so members never see a resource or
                 // building change that was not persisted.
-                await SaveGuildAsync(g, envelope: envelope);
+                await SaveGuildAsync(g, economy: envelope);
                 await s.SendGameAsync(BuildUpgrade, new GuildBuildLevelUpResp { Result = Err.Succeed, BuildingID = type, EndLevelUpTime = g.BuildingEndTimes[type] });
                 // Two pushes: one for the lower contribution, one for the building's new end time.
                 await PushBase(g, new GuildBaseInfoChangeNtf { Tp = GuildBaseInfoChangeNtf.Types.ChangeType.ChangeResource, Resource = Resource(g) });
@@ -84,7 +95,7 @@ public sealed partial class GuildService
     /// after a currency change the client cannot infer on its own.</summary>
     public Task RefreshResourceAsync(long guildId)
     {
-        var g = tkh.Get(guildId);
+        var g = _store.Get(guildId);
         return g is null ? Task.CompletedTask
             : PushBase(g, new GuildBaseInfoChangeNtf { Tp = GuildBaseInfoChangeNtf.Types.ChangeType.ChangeResource, Resource = Resource(g) });
     }
@@ -121,7 +132,7 @@ public sealed partial class GuildService
         var now = NowMs();
         // An end time of 0 or below is never treated as a completion; only a positive time already
         // passed is applied.
-        foreach (var g in tkh.List().Where(g => g.BuildingEndTimes.Values.Any(end => end > 0 && end <= now)))
+        foreach (var g in _store.List().Where(g => g.BuildingEndTimes.Values.Any(end => end > 0 && end <= now)))
         {
             // The due types are copied into an array first because the loop removes entries from
             // BuildingEndTimes.
@@ -145,7 +156,7 @@ public sealed partial class GuildService
     private int CheckRights(GuildOfficalRight proposed)
     {
         if (proposed == null) return Err.Argument;
-        var ids = tkg.Table("GuildPermissionConfig").Values.Where(r => GameData.Int(r, "_iIsShow") == 1)
+        var ids = _data.Table("GuildPermissionConfig").Values.Where(r => GameData.Int(r, "_iIsShow") == 1)
             .ToDictionary(r => (int)GameData.Int(r, "_iID"));
         // The count check and the distinct check together require every shown permission exactly
         // once, with no duplicates and nothing missing.
@@ -201,7 +212,7 @@ public sealed partial class GuildService
             {
                 // Membership is re-checked before each guild, so once one response makes the
                 // caller a member, every later guild is reported as already joined.
-                var code = Own(s) != null ? Err.GuildAlreadyJoin : await RespondAsync(s, tkh.Get(id));
+                var code = Own(s) != null ? Err.GuildAlreadyJoin : await RespondAsync(s, _store.Get(id));
                 // Only the first refusal is kept; it becomes the result only when nothing
                 // succeeded.
                 if (code != Err.Succeed && failure == Err.Succeed) failure = code;
@@ -224,7 +235,7 @@ public sealed partial class GuildService
             guild.Members.Remove(member.RoleId);
             // The member is removed from memory first and then deleted from storage, so the save
             // sees the reduced roster.
-            await SaveGuildAsync(guild, deleteMembers: new[] { member.RoleId });
+            await SaveGuildAsync(guild, removed: new[] { member.RoleId });
             await s.SendGameAsync(HelperLeave, new GuildCreateHelperLeaveResp { Result = Err.Succeed, GuildId = guild.Id });
             foreach (var m in guild.Members.Values)
                 if (Online(m.RoleId) is { } d) await d.SendGameAsync(HelperChange, new GuildCreateHelperMemberChangeNtf { Status = GuildCreateHelperMemberChangeNtf.Types.ChangeType.Delete, Info = new GuildCreateHelperInfo { PlayerID = member.RoleId } });
@@ -237,7 +248,7 @@ public sealed partial class GuildService
     {
         // Founding guilds whose helper deadline has passed are closed the same way as a founder
         // cancel.
-        foreach (var guild in tkh.List().Where(g => g.Status == 1 && g.HelperDeadlineMs <= NowMs()))
+        foreach (var guild in _store.List().Where(g => g.Status == 1 && g.HelperDeadlineMs <= NowMs()))
         {
             // This takes the first member with official 1 and expects a founding guild always to
             // have one.
@@ -288,7 +299,7 @@ public sealed partial class GuildService
     private long ImpeachHours => Math.Max(1, (Setting("ActiveImpeachTime", new long[] { 60 })[0] + 59) / 60);
 
     public Task PeachAsync(GameSession s, GuildPeachReq req) => RunGuildAsync(s, Array.Empty<long>(), Array.Empty<long>(), () =>
-        req.IsCancle ? CancelPeachCoreAsync(s) : StartPeachCoreAsync(s), false, false, !req.IsCancle);
+        req.IsCancle ? CancelPeachCoreAsync(s) : ImpeachAsync(s), false, false, !req.IsCancle);
 
     public Task PeachApplyAsync(GameSession s) => RunGuildAsync(s, Array.Empty<long>(), Array.Empty<long>(), () => PeachApplyCoreAsync(s), false, false, false);
 
@@ -334,7 +345,7 @@ public sealed partial class GuildService
     private async Task ExpireImpeachmentsAsync()
     {
         var now = NowMs();
-        foreach (var g in tkh.List().Where(g => g.ImpeachOwner != 0 && g.ImpeachEndMs <= now))
+        foreach (var g in _store.List().Where(g => g.ImpeachOwner != 0 && g.ImpeachEndMs <= now))
             await ResolveImpeachAsync(g, success: g.ImpeachResponders.Count >= g.ImpeachNeed);
     }
 

@@ -5,9 +5,7 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Persistence;
 using Romsg;
-using Rpc;
 
 namespace LansaNix.Server.Game;
 
@@ -215,7 +213,7 @@ public sealed partial class NewActivityService
         new()
         {
             TaskId = TaskIdOf(c),
-            Status = done.Contains(c.Id) ? TaskState.Rewarded : TaskState.Claimable,
+            Status = done.Contains(c.Id) ? TaskState.Delivery : TaskState.Running,
             CompleteNum = { Math.Min(c.Target, progress.GetValueOrDefault(c.Id)) }
         };
 

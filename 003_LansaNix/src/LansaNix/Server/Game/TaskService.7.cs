@@ -159,7 +159,7 @@ public sealed partial class TaskService {
         return n;
     }
     private static bool ChapterLocked(Romsg.TaskInfo info) => info.IsChapterLocked;
-    private static bool GuildEventTask(long task) => GuildEventTasks.Values.Any(tasks=>tasks.Contains(task));
+    private bool GuildEventTask(long task) => GuildEventTasks.Values.Any(tasks=>tasks.Contains(task));
     public void OnGuildEventJoined(GameSession s,GuildEvent guildEvent) {
         var tasks=GuildEventTasks[guildEvent]; _loop.PostOwned(s,()=>ProgressAsync(s,TBarroomActTime,t=>t.Length==2?t[1]:0,def=>tasks.Contains(def.Id)),"quest guild event",null);
     }
@@ -173,6 +173,9 @@ public sealed partial class TaskService {
     }
     internal CharacterService.FirstCardSightPlan StageMvpParticipant(GameSession session,string source,long npc=0,bool withParty=false)
         => StageEventTarget(session,"mvp/"+source,(long[] target)=>target[0] is 103011 or 103022 || ConnectMvp(target,npc,withParty));
+    /// <summary>Stages an MVP kill's credit to a participant's MVP targets, for the kill settlement to commit.</summary>
+    internal CharacterService.FirstCardSightPlan PrepareFirstCardSight(GameSession session)
+        => StageMvpParticipant(session,"kill/"+session.Role.Id+"/"+_clock.GetUtcNow().ToUnixTimeMilliseconds());
     internal CharacterService.FirstCardSightPlan StageTimedBattleSettlement(GameSession session,int entry,string source,Func<long[],long> weekly=null) {
         if (entry!=2&&entry!=6) return null;
         // Entries other than 2 and 6 stage nothing. A matching timed-battle target adds 1, and any

@@ -2,24 +2,16 @@ using System.Globalization;
 using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using LansaNix.Server.Accounts;
-using LansaNix.Server.Chat;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
-using LansaNix.Server.Features;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Guilds;
-using LansaNix.Server.Instance;
-using LansaNix.Server.Database;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Missions;
-using LansaNix.Server.Missions.Tasks;
 
 namespace LansaNix.Server.Game;
 
 public sealed partial class TerritoryWarsService : IGameTicker
 {
-    private async Task<string> Siege(string[] args)
+    internal async Task<string> SiegeGmAsync(string[] args)
     {
         // Seed needs exactly four arguments; every other command takes exactly one.
         var seed = args.Length == 4 && args[0].Equals("seed", StringComparison.OrdinalIgnoreCase);

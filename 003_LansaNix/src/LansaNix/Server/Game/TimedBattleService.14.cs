@@ -5,9 +5,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Game.Ownership;
-using LansaNix.Server.Network;
-using LansaNix.Server.Network.Codec.Protocol;
-using LansaNix.Server.Player;
 
 /// <summary>
 /// 时间限制对战 — 随机组队的一组玩家在迎战介入上多只怪物，积分定胜负，赛满结算。
@@ -50,7 +47,7 @@ public sealed partial class TimedBattleService : IGameTicker
         public required long Deadline;
     }
 
-    private sealed partial record Participant(Role Role, string Name, int Career, RoleOwner Owner, AttachmentLease Lease, long? Epoch)
+    private sealed partial record Participant
     {
         /// <summary>
         /// Forwards to the role, so the participant id and the role id cannot drift apart.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
-using LansaNix.Server.Combat;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 
@@ -429,6 +428,30 @@ public sealed partial class TimedBattleService : IGameTicker
         await SyncTeamAsync(match, match.Faction[player]);
         await BroadcastHudAsync(match);
         PostEndCheck(match);
+    }
+
+    /// <summary>
+    /// A dead player waiting on a relife gives up: no relife is offered any more, he is out of
+    /// the match, drops his belongings and may watch. A living player cannot give up (82).
+    /// </summary>
+    public async Task ForceDeadAsync(GameSession session)
+    {
+        int result = 82;     // EVENT_FAIL
+        if (Chicken(session) is var (match, run, me) && run.Stage == ChickenStage.Fight)
+            await RunMatchTransitionAsync(match, "chicken force dead", async () =>
+            {
+                if (!session.Dead || me.GaveUp || me.EliminatedMs != 0) return;
+                me.GaveUp = true;
+                var now = NowMs();
+                Eliminate(match, run, session, now);
+                await DropBelongingsAsync(match, run, session, me);
+                await OfferWatchAsync(match, run, session, now);
+                await SyncTeamAsync(match, match.Faction[session]);
+                await BroadcastHudAsync(match);
+                PostEndCheck(match);
+                result = 0;
+            });
+        await session.SendGameAsync(ForceDead, new Romsg.ChickenPlayerForceDeadResp { Result = result });
     }
 
     private void Eliminate(Match match, ChickenRun run, GameSession player, long now)
