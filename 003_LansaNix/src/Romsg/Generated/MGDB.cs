@@ -210,7 +210,7 @@ public static partial class MGDBReflection {
           "bmdlb25TYWNyZWRCbGVzc2luZ3MSHwoXZmlyc3RQYXNzVGVhbUxlYWRlck5h",
           "bWUYASABKAkSFwoPZmlyc3RVbmxvY2tUaW1lGAIgASgDEhEKCWlzTmVlZFRp",
           "cBgDIAEoCBIUCgx0ZWFtTGVhZGVySWQYBCABKAMSHgoWdW5sb2NrU2FjcmVk",
-          "Qmxlc3NpbmdJRBgFIAEoBSL/AQoKREJQYWNrSW5mbxIrCgVpdGVtcxgBIAMo",
+          "Qmxlc3NpbmdJRBgFIAEoAyL/AQoKREJQYWNrSW5mbxIrCgVpdGVtcxgBIAMo",
           "CzIcLnJvbXNnLkRCUGFja0luZm8uSXRlbXNFbnRyeRIUCgxwYWNrQ2FwYWNp",
           "dHkYAiABKAUSNwoLc29ydGVkSW5kZXgYAyADKAsyIi5yb21zZy5EQlBhY2tJ",
           "bmZvLlNvcnRlZEluZGV4RW50cnkaQQoKSXRlbXNFbnRyeRILCgNrZXkYASAB",
@@ -2351,8 +2351,8 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
   }
 
   public const int UnlockSacredBlessingIDFieldNumber = 5;
-  private int unlockSacredBlessingID_;
-  public int UnlockSacredBlessingID {
+  private long unlockSacredBlessingID_;
+  public long UnlockSacredBlessingID {
     get { return unlockSacredBlessingID_; }
     set {
       unlockSacredBlessingID_ = value;
@@ -2384,7 +2384,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     if (FirstUnlockTime != 0L) hash ^= FirstUnlockTime.GetHashCode();
     if (IsNeedTip != false) hash ^= IsNeedTip.GetHashCode();
     if (TeamLeaderId != 0L) hash ^= TeamLeaderId.GetHashCode();
-    if (UnlockSacredBlessingID != 0) hash ^= UnlockSacredBlessingID.GetHashCode();
+    if (UnlockSacredBlessingID != 0L) hash ^= UnlockSacredBlessingID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2416,9 +2416,9 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
       output.WriteRawTag(32);
       output.WriteInt64(TeamLeaderId);
     }
-    if (UnlockSacredBlessingID != 0) {
+    if (UnlockSacredBlessingID != 0L) {
       output.WriteRawTag(40);
-      output.WriteInt32(UnlockSacredBlessingID);
+      output.WriteInt64(UnlockSacredBlessingID);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -2439,8 +2439,8 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     if (TeamLeaderId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(TeamLeaderId);
     }
-    if (UnlockSacredBlessingID != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(UnlockSacredBlessingID);
+    if (UnlockSacredBlessingID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(UnlockSacredBlessingID);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -2464,7 +2464,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
     if (other.TeamLeaderId != 0L) {
       TeamLeaderId = other.TeamLeaderId;
     }
-    if (other.UnlockSacredBlessingID != 0) {
+    if (other.UnlockSacredBlessingID != 0L) {
       UnlockSacredBlessingID = other.UnlockSacredBlessingID;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -2502,7 +2502,7 @@ public sealed partial class DBMultiDungeonSacredBlessings : pb::IMessage<DBMulti
           break;
         }
         case 40: {
-          UnlockSacredBlessingID = input.ReadInt32();
+          UnlockSacredBlessingID = input.ReadInt64();
           break;
         }
       }

@@ -88,35 +88,36 @@ public static partial class MGGuildReflection {
           "dGlzdGljc0luZm86AjgBIj0KD0d1aWxkTGVhZ3VlSW5mbxIqCgdoaXN0b3J5",
           "GAEgAygLMhkucm9tc2cuR3VpbGRMZWFndWVIaXN0b3J5IjYKEUd1aWxkT2Zm",
           "aWNhbFJpZ2h0EiEKBGRhdGEYASADKAsyEy5yb21zZy5PZmZpY2FsUmlnaHQi",
-          "3wIKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0Fj",
+          "9wIKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0Fj",
           "Y2VwdEFwcGx5GAIgASgIEgwKBGd1aWQYAyABKAMSGAoQZ3VpbGRNYW5hZ2Vy",
           "RGF0YRgEIAMoAxIUCgxoaXN0b3J5TmFtZXMYBSADKAMSIgoEaWNvbhgGIAEo",
           "CzIULnJvbXNnLkd1aWxkSGVhZEljb24SEQoJaXNBcHBseWVkGAcgASgIEhYK",
           "DmpvaW5MZXZlbExpbWl0GAggASgFEhAKCGxlYWRlcklkGAkgASgDEhIKCmxl",
           "YWRlck5hbWUYCiABKAkSDQoFbGV2ZWwYCyABKAUSEwoLbWVtYmVyQ291bnQY",
           "DCABKAUSDAoEbmFtZRgNIAEoCRISCgpyZXB1dGF0aW9uGA4gASgDEhAKCHNo",
-          "b3J0VWlkGA8gASgDEhgKEHRvdGFsTWVtYmVyQ291bnQYECABKAMiEgoQTGVh",
-          "Z3VlUmVzdWx0SW5mbyI4CgxPZmZpY2FsUmlnaHQSFQoNYWJsZWRPZmZpY2lh",
-          "bBgBIAMoAxIRCglyaWdodFR5cGUYAiABKAUiKwoNU2NlbmVDYWxsRGF0YRIa",
-          "ChJndWlsZENoYWxsZW5nZURhdGEYASABKAMihgEKFlRlcnJpdG9yeVdhcnNH",
-          "dWlsZERhdGESGQoRYXVjdGlvbkZpbmlzaFRpbWUYASABKAMSFgoOYXVjdGlv",
-          "blN0YXRlSWQYAiABKAMSEgoKZ3VpbGRTY29yZRgDIAEoAxIVCg1vY2N1cHlX",
-          "YXJ6b25lGAQgAygIEg4KBnpvbmVJZBgFIAEoBSIaChhzbmFwc2hvdFBvc2l0",
-          "aW9uQW5kQm9udXMqtAEKF0d1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlEiUKIUd1",
-          "aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0h1cnJheU1pbhAAEiQKIEd1aWxkQ2Ft",
-          "cEZpcmVIdXJyYXlUeXBlX0NoZWVyaW5nEAESJQohR3VpbGRDYW1wRmlyZUh1",
-          "cnJheVR5cGVfQXBwYXVkaW5nEAISJQohR3VpbGRDYW1wRmlyZUh1cnJheVR5",
-          "cGVfRmlyZXdvcmtzEAMqdwoVR3VpbGRDYW1wRmlyZVNob3dUeXBlEh4KGkd1",
-          "aWxkQ2FtcEZpcmVTaG93VHlwZV9Ob25lEAASHgoaR3VpbGRDYW1wRmlyZVNo",
-          "b3dUeXBlX1Nob3cQARIeChpHdWlsZENhbXBGaXJlU2hvd1R5cGVfRHJhdxAC",
-          "KnoKFUd1aWxkQ2F0U2hvcEl0ZW1TdGF0dRIfChtHdWlsZENhdFNob3BJdGVt",
-          "U3RhdHVfU05vbmUQABIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU0RvbmUQ",
-          "ARIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU0hlbHAQAiptChNHdWlsZExl",
-          "YWd1ZVJhbmtMaWZ0EhwKGEd1aWxkTGVhZ3VlUmFua0xpZnRfTm9uZRAAEhoK",
-          "Fkd1aWxkTGVhZ3VlUmFua0xpZnRfVXAQARIcChhHdWlsZExlYWd1ZVJhbmtM",
-          "aWZ0X0Rvd24QAipyCgtHdWlsZFN0YXR1cxIUChBHdWlsZFN0YXR1c19Ob25l",
-          "EAASGQoVR3VpbGRTdGF0dXNfUHJlQ3JlYXRlEAESFgoSR3VpbGRTdGF0dXNf",
-          "Tm9ybWFsEAISGgoWR3VpbGRTdGF0dXNfUmV2b2x1dGlvbhADYgZwcm90bzM="));
+          "b3J0VWlkGA8gASgDEhYKDnN0cmF0ZWdpc3ROYW1lGBAgASgJEhgKEHRvdGFs",
+          "TWVtYmVyQ291bnQYESABKAMiEgoQTGVhZ3VlUmVzdWx0SW5mbyI4CgxPZmZp",
+          "Y2FsUmlnaHQSFQoNYWJsZWRPZmZpY2lhbBgBIAMoAxIRCglyaWdodFR5cGUY",
+          "AiABKAUiKwoNU2NlbmVDYWxsRGF0YRIaChJndWlsZENoYWxsZW5nZURhdGEY",
+          "ASABKAMihgEKFlRlcnJpdG9yeVdhcnNHdWlsZERhdGESGQoRYXVjdGlvbkZp",
+          "bmlzaFRpbWUYASABKAMSFgoOYXVjdGlvblN0YXRlSWQYAiABKAMSEgoKZ3Vp",
+          "bGRTY29yZRgDIAEoAxIVCg1vY2N1cHlXYXJ6b25lGAQgAygIEg4KBnpvbmVJ",
+          "ZBgFIAEoBSIaChhzbmFwc2hvdFBvc2l0aW9uQW5kQm9udXMqtAEKF0d1aWxk",
+          "Q2FtcEZpcmVIdXJyYXlUeXBlEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBl",
+          "X0h1cnJheU1pbhAAEiQKIEd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0NoZWVy",
+          "aW5nEAESJQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfQXBwYXVkaW5nEAIS",
+          "JQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfRmlyZXdvcmtzEAMqdwoVR3Vp",
+          "bGRDYW1wRmlyZVNob3dUeXBlEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9O",
+          "b25lEAASHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX1Nob3cQARIeChpHdWls",
+          "ZENhbXBGaXJlU2hvd1R5cGVfRHJhdxACKnoKFUd1aWxkQ2F0U2hvcEl0ZW1T",
+          "dGF0dRIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU05vbmUQABIfChtHdWls",
+          "ZENhdFNob3BJdGVtU3RhdHVfU0RvbmUQARIfChtHdWlsZENhdFNob3BJdGVt",
+          "U3RhdHVfU0hlbHAQAiptChNHdWlsZExlYWd1ZVJhbmtMaWZ0EhwKGEd1aWxk",
+          "TGVhZ3VlUmFua0xpZnRfTm9uZRAAEhoKFkd1aWxkTGVhZ3VlUmFua0xpZnRf",
+          "VXAQARIcChhHdWlsZExlYWd1ZVJhbmtMaWZ0X0Rvd24QAipyCgtHdWlsZFN0",
+          "YXR1cxIUChBHdWlsZFN0YXR1c19Ob25lEAASGQoVR3VpbGRTdGF0dXNfUHJl",
+          "Q3JlYXRlEAESFgoSR3VpbGRTdGF0dXNfTm9ybWFsEAISGgoWR3VpbGRTdGF0",
+          "dXNfUmV2b2x1dGlvbhADYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -138,7 +139,7 @@ public static partial class MGGuildReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeagueHistory), global::Romsg.GuildLeagueHistory.Parser, new[]{ "DungeonRolesInfo", "OwnerId", "ResultId", "ResultInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeagueInfo), global::Romsg.GuildLeagueInfo.Parser, new[]{ "History" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildOfficalRight), global::Romsg.GuildOfficalRight.Parser, new[]{ "Data" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfo), global::Romsg.GuildSnapInfo.Parser, new[]{ "Announce", "AutoAcceptApply", "Guid", "GuildManagerData", "HistoryNames", "Icon", "IsApplyed", "JoinLevelLimit", "LeaderId", "LeaderName", "Level", "MemberCount", "Name", "Reputation", "ShortUid", "TotalMemberCount" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfo), global::Romsg.GuildSnapInfo.Parser, new[]{ "Announce", "AutoAcceptApply", "Guid", "GuildManagerData", "HistoryNames", "Icon", "IsApplyed", "JoinLevelLimit", "LeaderId", "LeaderName", "Level", "MemberCount", "Name", "Reputation", "ShortUid", "StrategistName", "TotalMemberCount" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfo), global::Romsg.LeagueResultInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OfficalRight), global::Romsg.OfficalRight.Parser, new[]{ "AbledOfficial", "RightType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneCallData), global::Romsg.SceneCallData.Parser, new[]{ "GuildChallengeData" }, null, null, null, null),
@@ -1915,6 +1916,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     name_ = other.name_;
     reputation_ = other.reputation_;
     shortUid_ = other.shortUid_;
+    strategistName_ = other.strategistName_;
     totalMemberCount_ = other.totalMemberCount_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -2056,7 +2058,16 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int TotalMemberCountFieldNumber = 16;
+  public const int StrategistNameFieldNumber = 16;
+  private string strategistName_ = "";
+  public string StrategistName {
+    get { return strategistName_; }
+    set {
+      strategistName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int TotalMemberCountFieldNumber = 17;
   private long totalMemberCount_;
   public long TotalMemberCount {
     get { return totalMemberCount_; }
@@ -2091,6 +2102,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     if (Name != other.Name) return false;
     if (Reputation != other.Reputation) return false;
     if (ShortUid != other.ShortUid) return false;
+    if (StrategistName != other.StrategistName) return false;
     if (TotalMemberCount != other.TotalMemberCount) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -2112,6 +2124,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (Reputation != 0L) hash ^= Reputation.GetHashCode();
     if (ShortUid != 0L) hash ^= ShortUid.GetHashCode();
+    if (StrategistName.Length != 0) hash ^= StrategistName.GetHashCode();
     if (TotalMemberCount != 0L) hash ^= TotalMemberCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -2182,8 +2195,12 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
       output.WriteRawTag(120);
       output.WriteInt64(ShortUid);
     }
+    if (StrategistName.Length != 0) {
+      output.WriteRawTag(130, 1);
+      output.WriteString(StrategistName);
+    }
     if (TotalMemberCount != 0L) {
-      output.WriteRawTag(128, 1);
+      output.WriteRawTag(136, 1);
       output.WriteInt64(TotalMemberCount);
     }
     if (_unknownFields != null) {
@@ -2233,6 +2250,9 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
     if (ShortUid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ShortUid);
+    }
+    if (StrategistName.Length != 0) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(StrategistName);
     }
     if (TotalMemberCount != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(TotalMemberCount);
@@ -2290,6 +2310,9 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
     if (other.ShortUid != 0L) {
       ShortUid = other.ShortUid;
+    }
+    if (other.StrategistName.Length != 0) {
+      StrategistName = other.StrategistName;
     }
     if (other.TotalMemberCount != 0L) {
       TotalMemberCount = other.TotalMemberCount;
@@ -2377,7 +2400,11 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
           ShortUid = input.ReadInt64();
           break;
         }
-        case 128: {
+        case 130: {
+          StrategistName = input.ReadString();
+          break;
+        }
+        case 136: {
           TotalMemberCount = input.ReadInt64();
           break;
         }
