@@ -119,7 +119,7 @@ public sealed partial class CasualBattleService
         }
         if (exit)
         {
-            await MadogearRiders.GetOffAsync(s, down: false);
+            await MadogearRiders.GetOffAsync(s, interrupt: false);
         }
         else
         {

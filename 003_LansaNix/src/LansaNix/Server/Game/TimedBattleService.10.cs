@@ -98,6 +98,26 @@ public sealed partial class TimedBattleService : IGameTicker
         return Task.CompletedTask;
     }
 
+    /// <summary>
+    /// A member who has loaded into his run's room stands there; once every member still in the
+    /// run stands there at once, the guardian is spawned at the room map's born point.
+    /// </summary>
+    private async Task OnePieceLoadedAsync(GameSession session)
+    {
+        if (_treasure.GetValueOrDefault(session) is not { Settled: false } run || session.InstanceId != run.Room.Id) return;
+        run.Loaded.Add(session);
+        if (run.Boss is not null || run.Spawning
+            || run.Members.Any(member => _treasure.GetValueOrDefault(member) == run && !run.Loaded.Contains(member))) return;
+        run.Spawning = true;
+        try
+        {
+            var at = _worldData.Map(run.Room.SceneEntry)?.Born
+                ?? new MapPoint(session.Position.X, session.Position.Y, session.Position.Z, 0f);
+            run.Boss = await _instances.SpawnAsync(run.Room, run.Monster, at);
+        }
+        finally { run.Spawning = false; }
+    }
+
     private Task OnePieceDiedAsync(GameSession player)
     {
         // Waits 3 seconds so a late death of the others or a boss kill can land first; only an
@@ -267,15 +287,18 @@ public sealed partial class TimedBattleService : IGameTicker
         if (tradable.Length > 0)
         {
             var catalog = LansaNix.Server.Economy.EventEconomy.Catalog(_data);
+            LansaNix.Server.Economy.EconomyAsset Asset(int entry) => catalog.TryAsset(entry, out var asset) ? asset
+                : throw new InvalidDataException($"OnePiece reward item {entry} is not catalogued.");
             persist.WithEventEconomy(new LansaNix.Server.Economy.EventEconomyMutation(catalog,
                 Guid.NewGuid().ToString("N"), "realm", 0, "event/timed-battle-onepiece",
                 "timed_battle/onepiece/" + run.Room.Id.ToString(CultureInfo.InvariantCulture),
                 DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), [], [.. tradable.Select(item =>
-                    LansaNix.Server.Economy.EventEconomy.Plaintext($"role:{item.payment.Obligation.RoleId}",
-                        item.grant.Entry, item.grant.Count))], [.. tradable.Select(item =>
+                    new LansaNix.Server.Economy.EconomyQuantity(Asset(item.grant.Entry), item.grant.Count))],
+                [.. tradable.Select(item =>
                     new LansaNix.Server.Economy.EventEconomyOwnerDelta(
-                        LansaNix.Server.Economy.EventEconomyOwner.Role(item.payment.Obligation.RoleId),
-                        item.grant.Entry, item.grant.Count))],
+                        new LansaNix.Server.Economy.EconomyOwner(LansaNix.Server.Economy.EconomyOwnerKind.Role,
+                            item.payment.Obligation.RoleId.ToString(CultureInfo.InvariantCulture)),
+                        Asset(item.grant.Entry), item.grant.Count))],
                 JsonSerializer.SerializeToUtf8Bytes(new { run.Started, run.Room.SceneEntry,
                     RoleIds = paid.Select(payment => payment.Obligation.RoleId).ToArray() }),
                 LansaNix.Server.Economy.EconomyReason.ActivityReward,
@@ -305,7 +328,7 @@ public sealed partial class TimedBattleService : IGameTicker
             BossLevel = run.Stone.Star, IsNewRecord = win && record };
         data.BaseReward.Add(baseGrants.Select(grant => new ItemBaseInfo { ItemEntry = grant.Entry, Stack = grant.Count }));
         data.ExtraReward.Add(extraGrants.Select(grant => new ItemBaseInfo { ItemEntry = grant.Entry, Stack = grant.Count }));
-        return new DungeonResNotify { DungeonEntry = run.Room.SceneEntry, Res = win ? DungeonRes.Success : DungeonRes.Failure,
+        return new DungeonResNotify { DungeonEntry = run.Room.SceneEntry, Res = win ? DungeonRes.Success : DungeonRes.Fail,
             Data = new DungeonResData { OnePieceData = data } };
     }
     /// <summary>

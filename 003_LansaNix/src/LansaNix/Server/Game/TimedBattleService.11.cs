@@ -230,7 +230,7 @@ public sealed partial class TimedBattleService : IGameTicker
     private EntityBase RiftEntity(RiftStone stone)
     {
         var row = _data.Row("NPCConfig", stone.StoneNpc);
-        var entity = SceneService.NpcEntity(new(stone.Uid, stone.Map, WorldNpcKind.Original, stone.StoneNpc, row is { } r ? _data.TextOf(r, "_kName") : "", row is { } n ? (int)GameData.Int(n, "_iCamp") : 0, stone.Point.X, stone.Point.Y, stone.Point.Z, stone.Point.Face, default));
+        var entity = SceneService.NpcEntity(new(stone.Uid, stone.Map, WorldNpcKind.Npc, stone.StoneNpc, row is { } r ? _data.TextOf(r, "_kName") : "", row is { } n ? (int)GameData.Int(n, "_iCamp") : 0, stone.Point.X, stone.Point.Y, stone.Point.Z, stone.Point.Face, default));
         entity.CustomDatas.Add(RiftInfo(stone));
         return entity;
     }

@@ -73,6 +73,9 @@ public sealed partial class TimedBattleService : IGameTicker
             if (AfterSettlementAdmissionForTest is { } afterAdmission)
                 await afterAdmission();
 
+            // A player's score: his dragon score in a dragon match, else his kills.
+            long TeamScore(GameSession player) => match.Dragon is { } dragon
+                ? dragon.Score.GetValueOrDefault(player) : match.Kills.GetValueOrDefault(player);
             var survivors = RemainingFactions(match);
             // A winner is decided outright only when exactly one faction survives. Otherwise 0
             // means undecided until one of the deadline rules below applies.
@@ -112,7 +115,7 @@ public sealed partial class TimedBattleService : IGameTicker
             // is deterministic.
             var champion = winnerFaction == 0 ? null : match.Players
                 .Where(player => match.Faction[player] == winnerFaction)
-                .OrderByDescending(TeamScore).ThenByDescending(player => player.Dragon.Score)
+                .OrderByDescending(TeamScore).ThenByDescending(player => match.Dragon?.Score.GetValueOrDefault(player) ?? 0)
                 .ThenBy(player => match.EntryOrder[player]).FirstOrDefault();
             // The win and penalty rules below key off championAssigned, not winnerFaction. When no
             // champion exists, every delta is 0 and nobody is penalised.
@@ -276,6 +279,8 @@ public sealed partial class TimedBattleService : IGameTicker
                 // The source key is unique per room and role. It ties the obligation, task staging
                 // and later delivery together.
                 var sourceKey = $"timed_battle/{match.Room.Id}/{participant.Id}";
+                var economy = EventEconomy.ForRole(_data, player, "timed-battle-settle", sourceKey,
+                    currencyCosts.Select(cost => (cost.Entry, (long)cost.Count)), grants, new { match.Entry });
                 recipients.Add(new(player, updated, progress,
                     new TimedBattleObligationRow(
                         sourceKey, match.Room.Id, match.Entry, participant.Id,
@@ -283,7 +288,10 @@ public sealed partial class TimedBattleService : IGameTicker
                         JsonSerializer.SerializeToUtf8Bytes(currencyCosts),
                         JsonSerializer.SerializeToUtf8Bytes(updated), snapshot),
                     _tasks.StageTimedBattleSettlement(player, match.Entry,
-                        sourceKey, ChickenWeekly(match, player))));
+                        sourceKey, ChickenWeekly(match, player)))
+                {
+                    Grants = economy.Goods, Costs = economy.Costs, OwnerDeltas = economy.OwnerDeltas,
+                });
             }
             frozen = recipients.ToArray();
 
@@ -317,7 +325,23 @@ public sealed partial class TimedBattleService : IGameTicker
                     }),
                     EconomyReason.ActivityReward, EconomyReason.ItemUse,
                     EconomyReason.MailDelivery));
-            await _roles.CommitAsync(transaction, "timed-battle/settlement", match.PinAdmittedRoles);
+            // The live states, paid progress and task counts change, and the match counts as
+            // settled, only once the commit is stored.
+            await _roles.CommitAsync(transaction, "timed-battle/settlement", _ =>
+            {
+                foreach (var item in frozen)
+                {
+                    item.Player.TimedBattle = item.Next;
+                    if (item.PaidProgress != null) item.Player.Progress = item.PaidProgress;
+                    item.TaskPlan?.Apply();
+                }
+                match.Settled = true;
+                foreach (var player in match.Players.Where(player => _active.GetValueOrDefault(player) == match))
+                {
+                    _active.Remove(player);
+                    player.EventFaction = 0;
+                }
+            });
 
             foreach (var item in frozen)
             {
@@ -339,18 +363,6 @@ public sealed partial class TimedBattleService : IGameTicker
         var packets = frozen.ToDictionary(item => item.Player);
         await RoleFanout.EachAsync(packets.Keys, async player =>
         {
-            if (player.TimedBattle != null)
-            {
-                foreach (var skill in player.TimedBattle.ClassSkills)
-                    player.Send(_data.Command("PrimarySkill"), new PrimarySkillNtf
-                    {
-                        Skill = skill, Free = player.TimedBattle.FreePrimarySkill,
-                        Pressed = false,
-                    });
-                // Clearing TimedBattle comes after restoring the class skill bar, because the loop
-                // reads FreePrimarySkill from it.
-                player.TimedBattle = null;
-            }
             if (packets.TryGetValue(player, out var item))
             {
                 if (item.Obligation.Entry == TimedBattleEntry.EatChicken)
@@ -363,13 +375,38 @@ public sealed partial class TimedBattleService : IGameTicker
             await _tasks.RefreshAsync(player);
             await SyncBattleStateAsync(player, false);
         });
-        await RoleFanout.EachAsync(match.Players, async player => await player.SendGameAsync(
-            ActivityRoom.RoomQuit, new RoomQuitNotify { RoomId = roomId }));
+        // The players still in the room leave it, as on an abort.
+        await RoleFanout.EachAsync(match.Players.Where(player => player.InstanceId == roomId), async player =>
+        {
+            if (match.Chicken is not null) await ChickenDetachAsync(match, player);
+            if (match.Room is { } room && !await _instances.LeaveAsync(player, match.Chicken is not null))
+                await _instances.AbandonAsync(room, player);
+        });
         // The room may have been cleared while the awaits ran, so it is checked again before
         // removing the match.
         if (match.Room != null)
             _matches.Remove(match.Room.Id);
         SettlementCompletedForTest?.Invoke();
+    }
+
+    /// <summary>
+    /// This chicken match's count toward a weekly chicken task target: kills, opened crates, a
+    /// team place at or above the target's, uses of an item sub type, equipment picked up of a
+    /// quality. Other targets, and other matches, count nothing.
+    /// </summary>
+    private Func<long[], long>? ChickenWeekly(Match match, GameSession player)
+    {
+        if (match.Chicken?.Players.GetValueOrDefault(player) is not { } me) return null;
+        int place = ChickenRanks(match).GetValueOrDefault(match.Faction[player]);
+        return target => target switch
+        {
+            [TaskService.TChickenKill, _] => match.Kills.GetValueOrDefault(player),
+            [TaskService.TChickenBox, _] => me.OpenedCrates.Count,
+            [TaskService.TChickenRank, var top, _] => place > 0 && place <= top ? 1 : 0,
+            [TaskService.TChickenUse, var subType, _] => me.UsedSubType.GetValueOrDefault((int)subType),
+            [TaskService.TChickenEquip, var quality, _] => me.EquipQuality.GetValueOrDefault((int)quality),
+            _ => 0,
+        };
     }
 
     private async Task DeliverPendingAsync(GameSession session)
@@ -414,7 +451,7 @@ public sealed partial class TimedBattleService : IGameTicker
         else
         {
             var delivered = await _character.ApplyAwardAsync(session, new(0, 0, grants),
-                0, finalMutation: tx =>
+                0, persist: tx =>
                 {
                     // The delivered mark goes inside the award transaction, so the grant and its
                     // completion are saved together.

@@ -45,6 +45,8 @@ public sealed partial class TimedBattleService : IGameTicker
         public HashSet<GameSession> Absent { get; } = [];
         public required long Open;
         public required long Deadline;
+        /// <summary>Each player's place in Players, the packing order they entered in.</summary>
+        public Dictionary<GameSession, int> EntryOrder => Players.Index().ToDictionary(p => p.Item, p => p.Index);
     }
 
     private sealed partial record Participant
@@ -92,6 +94,8 @@ public sealed partial class TimedBattleService : IGameTicker
 
     private sealed class ChickenPlayer
     {
+        /// <summary>The state of a player still fighting.</summary>
+        public const Romsg.RoundRoleStatus Alive = Romsg.RoundRoleStatus.InWar;
         public required int TeamIndex;
         public int Career;
         public int PickOrder;
@@ -134,7 +138,7 @@ public sealed partial class TimedBattleService : IGameTicker
         /// one session object.
         /// </summary>
         public Dictionary<GameSession, long> LastHitBy { get; } = new(ReferenceEqualityComparer.Instance);
-        public List<(long, long)> Heals { get; } = [];
+        public List<(long Amount, long Until)> Heals { get; } = [];
         public Dictionary<int, long> UsedSubType { get; } = [];
         public HashSet<long> OpenedCrates { get; } = [];
         public Dictionary<int, long> EquipQuality { get; } = [];

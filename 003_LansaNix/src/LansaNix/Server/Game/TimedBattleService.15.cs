@@ -61,10 +61,10 @@ public sealed partial class TimedBattleService : IGameTicker
         /// </summary>
         public readonly Dictionary<GameSession, long> BossDamage = new();
         /// <summary>
-        /// Keyed by a long id; each pickup keeps its monster with an int tick, so a later pass can
-        /// tell how long it has lain on the map.
+        /// Keyed by the pickup's unit id; each pickup keeps its monster and the skill a cast on it
+        /// must name.
         /// </summary>
-        public readonly Dictionary<long, (MonsterUnit Mote, int Tick)> Pickups = new();
+        public readonly Dictionary<long, (MonsterUnit Npc, int Skill)> Pickups = new();
     }
 
     /// <summary>
@@ -223,5 +223,12 @@ public sealed partial class TimedBattleService : IGameTicker
     /// the same TaskPlan the recorded world launches were conjured with - computing either from
     /// the post-flush world would make the two arguments differ.
     /// </summary>
-    private sealed record FrozenRecipient(GameSession Player, State Next, RoleProgress PaidProgress, TimedBattleObligationRow Obligation, CharacterService.FirstCardSightPlan TaskPlan);
+    private sealed record FrozenRecipient(GameSession Player, State Next, RoleProgress PaidProgress, TimedBattleObligationRow Obligation, CharacterService.FirstCardSightPlan TaskPlan)
+    {
+        /// <summary>The recipient's lines of the settlement's economy record: what he is credited
+        /// and charged, and the owner deltas of both.</summary>
+        public IReadOnlyList<Economy.EconomyQuantity> Grants { get; init; } = [];
+        public IReadOnlyList<Economy.EconomyQuantity> Costs { get; init; } = [];
+        public IReadOnlyList<Economy.EventEconomyOwnerDelta> OwnerDeltas { get; init; } = [];
+    }
 }

@@ -25,7 +25,7 @@ public sealed partial class TimedBattleService : IGameTicker
             return 159;
         resp.Count = count;
         resp.ItemInfo = taken[0];
-        await AfterPickupAsync(match, run, session, taken, new pc<ChickenChestUnit>(chest));
+        await AfterPickupAsync(match, run, session, taken, [chest]);
         return 0;
     }
 

@@ -51,7 +51,7 @@ public sealed partial class TimedBattleService
         foreach (var (player, amount) in damage)
             if (Chicken(player) is { Me.State: ChickenPlayer.Alive } && !player.Dead)
             {
-                await _buffs.AddAsync(player, PoisonBuff(), 1500);
+                await _buffs.AddAsync(player, PoisonBuff(), 1500, match.Room?.Id ?? 0);
                 // The callback lets the damage routine confirm the player is still in a chicken
                 // match after its own awaits.
                 await _combat.EnvironmentDamageAsync(player, amount, () => Chicken(player) != null);
@@ -77,7 +77,7 @@ public sealed partial class TimedBattleService
             // aborts instead of starting.
             if (match.Players.Where(p => !match.Absent.Contains(p)).Select(p => match.Faction[p]).Distinct().Count() < 2)
             {
-                await AbortMatchAsync(match);
+                await AbortMatchAsync(match, null);
                 return;
             }
             // Any player who never chose a career is given the default before stats are rebuilt.
@@ -126,6 +126,26 @@ public sealed partial class TimedBattleService
         if (run.Stage == 3)
             foreach (var f in match.Players.Select(p => match.Faction[p]).Distinct())
                 await SyncTeamAsync(match, f);
+    }
+
+    /// <summary>
+    /// Scatters the supply crates over the island as the fight begins: CratesPerPlayer a player,
+    /// within MinCrates..MaxCrates, each box drawn by CrateWeights and filled from its BoxDrop
+    /// pool. A spot with no walkable ground is skipped.
+    /// </summary>
+    private async Task SpawnCratesAsync(Match match, ChickenRun run)
+    {
+        int count = Math.Clamp(match.Players.Length * ChickenRules.CratesPerPlayer, ChickenRules.MinCrates, ChickenRules.MaxCrates);
+        for (int i = 0; i < count && !match.Settled; i++)
+        {
+            int box = Weighted(ChickenRules.CrateWeights, c => c.Weight, run.Rng).Box;
+            var (x, z) = RandomPoint(run, ChickenRules.IslandX, ChickenRules.IslandZ, ChickenRules.IslandRadius * 0.8f);
+            if (WalkablePoint(x, z) is not { } point) continue;
+            await SpawnChestAsync(match, run, box, point, crate =>
+            {
+                foreach (var (item, amount) in RollPool(run.Rng, ChickenRules.BoxDrop[box])) AddToChest(run, crate, item, amount);
+            });
+        }
     }
 
     private async Task DropUnloadedAsync(Match match, GameSession player)
@@ -327,52 +347,41 @@ public sealed partial class TimedBattleService
         return [.. run.Dice.Select(d => (d.Uid, d.X, d.Z))];
     }
 
+    /// <summary>
+    /// A magic die in reach deals its user an adventure offer from the deck: the drawn cards to
+    /// pick from until the offer's end second. On success only the adventure sync answers.
+    /// </summary>
     private async Task<bool> TryDieInteractAsync(GameSession session, NpcInteractionReq req)
     {
         if (Chicken(session) is not var (match, run, me)
-            || run.Dice.FirstOrDefault(d => d.Uid == req.NpcRuntimeId) is not { } die) return false;
+            || run.Dice.FirstOrDefault(d => d.Uid == req.NpcUid) is not { } die) return false;
         int result = 82;     // EVENT_FAIL
         await RunMatchTransitionAsync(match, "chicken die", async () =>
         {
-            // A die with an open offer cannot be used again until that offer is resolved.
-            if (session.Dead || me.State != ChickenPlayer.Alive || die.Offering.HasValue) return;
-            // A die still inside the opening protection window is locked like
-            // any chest: cleared only after ProtectionCd once no enemy is inside.
-            if (run.PackageReleased
-                && (die.Protection == null || match.Clock >= die.ProtectionStart + die.Protection.ProtectionCd)
-                && FindEnemyNear(match, run, session, die.X, die.Z, ChestRateRadius) != null)
+            if (session.Dead || me.State != ChickenPlayer.Alive || Deck() is not { } deck) return;
+            if (MonsterService.Distance(session.Position.X, session.Position.Z, die.X, die.Z) > ChickenRules.PickupReach)
             {
-                result = 81;     // EVENT_INVALID
+                result = 804;
                 return;
             }
-            // Using the die ends its protection.
-            die.Protection = null;
-            long now = NowMs();
-            // AdventureEventConfig 10001: COST / LIMITED_TIMES / PICK (per AdventureDeckConfig 20001)
-            var deck = Deck();
-            // With no deck configured, the offer carries no cards and a choose count of 0.
-            long[] cards = deck is { } d ? DrawCards(run, d.Pool, d.Limit) : [];
+            long[] cards = DrawCards(run, deck.Pool, deck.Limit);
             var offer = new AdventureOffer
             {
-                OperateId = Interlocked.Increment(ref _chestSerial),
-                DieUid = die.Uid, StartMs = now, EndMs = now + 17000,
-                ChooseCount = deck?.Limit ?? 0, AutoSelection = (int)(deck?.Auto ?? 0),
-                Prize = deck?.Prize ?? [], Cards = cards,
+                OperateId = ++run.NextOperateId, PoolId = deck.Pool,
+                ChooseCount = Math.Min(deck.Limit, cards.Length), Cards = cards,
+                EndSec = NowMs() / 1000 + 17,
             };
             me.Offers[offer.OperateId] = offer;
-            die.Offering = offer.OperateId;
+            me.EventTriggers++;
             await SyncAdventureAsync(match, session, me);
-            if (_diag.Enabled) _chests.Trace(session,
-                $"die {die.Uid} offer {offer.OperateId} cards {string.Join(',', cards)} ends in 17s");
             result = 0;      // EVENT_SUCCESS
         });
-        // On success, only the adventure sync answers; the interaction reply is sent only on
-        // failure.
         if (result != 0)
             await session.SendGameAsync(32700, new NpcInteractionRsp { Result = result, Req = req });
         return true;
     }
 
+    /// <summary>Re-deals an open offer's cards once, for RefreshPay coins from the pack.</summary>
     public async Task RefreshAdventureAsync(GameSession session, AdventureRefreshReq req)
     {
         int result = 82;
@@ -380,141 +389,54 @@ public sealed partial class TimedBattleService
         if (Chicken(session) is var (match, run, me))
             await RunMatchTransitionAsync(match, "chicken adventure refresh", () =>
             {
-                // Refresh is allowed only in the last 8 s of a 17 s offer, once per offer, and
-                // costs 20 score.
-                if (session.Dead || me.State != ChickenPlayer.Alive) result = 81;   // EVENT_INVALID
-                else if (!me.Offers.TryGetValue(req.OperateId, out var offer) || NowMs() >= offer.EndMs)
-                    result = 81;
-                else if (offer.EndMs - NowMs() > 8000)
-                    result = 84;     // EVENT_ACTION_FORBID
-                else if (offer.OfferedCards.Count > 0)
+                if (session.Dead || me.State != ChickenPlayer.Alive
+                    || !me.Offers.TryGetValue(req.OperateId, out var offer) || NowMs() / 1000 >= offer.EndSec
+                    || offer.RefreshCount > 0)
                     result = 81;     // EVENT_INVALID
-                else if (me.Score < 20)
+                else if (Count(me, ChickenRules.CurrencyItem) < RefreshPay)
                     result = 1044;   // EVENT_NOT_ENOUGH_SCORE
                 else
                 {
-                    AddScore(me, -20);
-                    // REFRESH: requires a buff to add the offered cards back into the deck.
-                    offer.OfferedCards.AddRange(offer.Cards);
+                    PayCoins(me, RefreshPay);
+                    offer.Cards = DrawCards(run, offer.PoolId, offer.Cards.Length);
+                    offer.RefreshCount++;
                     changed = true;
+                    result = 0;
                 }
                 return Task.CompletedTask;
             });
-        // The answer is always sent, including the default 82 when the sender is not in a match.
         await session.SendGameAsync(AdventureRefresh, new AdventureRefreshResp { Result = result, Req = req });
-        // The panel syncs only after a paid refresh, behind the answer
-        if (changed)
-            if (Chicken(session) is var (m, _, p))
-                await RunMatchTransitionAsync(m, "chicken adventure sync", () => SyncAdventureAsync(m, session, p));
+        // The panel and the spent coins sync behind the answer.
+        if (changed && Chicken(session) is var (m, r, p))
+            await RunMatchTransitionAsync(m, "chicken adventure sync", async () =>
+            {
+                await SyncAdventureAsync(m, session, p);
+                await SyncRoundAsync(m, r, session);
+            });
     }
 
+    /// <summary>Takes ChooseCount of the offered cards, each once, and applies them.</summary>
     public async Task SelectAdventureAsync(GameSession session, AdventureEventSelectReq req)
     {
         int result = 82;
         if (Chicken(session) is var (match, run, me))
             await RunMatchTransitionAsync(match, "chicken adventure select", async () =>
             {
-                if (session.Dead || me.State != ChickenPlayer.Alive) result = 81;
-                else if (!me.Offers.TryGetValue(req.OperateId, out var offer) || NowMs() >= offer.EndMs)
-                    result = 81;
-                else if (req.CardId.Except(offer.Cards).Any()
-                         || req.CardId.Distinct().Count() != req.CardId.Count)
-                    // Cards must be offered to the sender, each picked once.
-                    result = 81;
-                else if (req.CardId.Count != offer.ChooseCount)
-                    // Exchange credit: a pick short of ChooseCount must burn
-                    // what is owed before it completes. Aid buffs
-                    // (622003207/208/209) raise the target; FRAGMENT as the
-                    // fourth burn is served by GM_GIVE_TEMPORARY_GOODS's
-                    // owner-keyed fragment pool (ChickenItemService), filling
-                    // the difference toward ChooseCount = 4.
-                    result = 81;
-                else
+                if (session.Dead || me.State != ChickenPlayer.Alive
+                    || !me.Offers.TryGetValue(req.OperateId, out var offer) || NowMs() / 1000 >= offer.EndSec
+                    || req.CardId.Except(offer.Cards).Any() || req.CardId.Distinct().Count() != req.CardId.Count
+                    || req.CardId.Count != offer.ChooseCount)
                 {
-                    // The card cost source depends on the save logic version.
-                    long score = req.CardId.Sum(c => _saveOptions.Logic >= 20250214
-                        ? ChickenCardInstance(c)?.Cost ?? 0
-                        : ChickenCardCost(c));
-                    // Exchange: an insufficient personal profit burns what is
-                    // owed in dice and knifes into the fragment pool the
-                    // same as GM_GIVE_TEMPORARY_GOODS's owner-keyed
-                    // fragments. The deficit is screened before split.
-                    if (score > me.Score)
-                    {
-                        // The addition row is looked up only when the player's score is zero or
-                        // less; a positive score that still falls short gets result 85.
-                        var shop = me.Score <= 0
-                            ? _data.Row("AdventureEventConfig", ChickenAdventureEventId)
-                            : null;
-                        GeneralAdditionConfig? add = null;
-                        if (shop != null
-                            && new ConfigSource(ConfigFile.Battle).Fetch("GeneralAdditionConfig").TryGetProperty(
-                                (((int)new AdventureEventConfig(shop.Value).DeductionType) * 10000 + 1 + me.Career).ToString(), out var row))
-                            add = new GeneralAdditionConfig(row);
-                        if (add == null || add.DestroyPropResumeType != 1 || add.ResumePropExpr.Length < 3
-                            || add.ResumePropExpr[0] != 1)
-                        {
-                            result = 85;    // Fourteenth frame: short, no fragments to burn
-                            await session.SendGameAsync(AdventureSelect, new AdventureEventSelectResp { Result = result, Req = req });
-                            if (_diag.Enabled) _chests.Trace(session, $"adventure select {req.OperateId} cards {string.Join(',', req.CardId)} -> {result} short {score}");
-                            return;
-                        }
-                        ChickenItem? dice = me.Pack.Values.FirstOrDefault(i => i.Entry == (int)add.ResumePropExpr[1]);
-                        // A die is a stack-1 entry (ItemConfig.json id 10001): 83
-                        // soft consumption failure when too few remain.
-                        if (dice is not { Stack: 1 })
-                        {
-                            result = 83;    // CSC_ERR_SYSTEM_RESTRAIN in the client's answer table
-                            await session.SendGameAsync(AdventureSelect, new AdventureEventSelectResp { Result = result, Req = req });
-                            if (_diag.Enabled) _chests.Trace(session, $"adventure select {req.OperateId} cards {string.Join(',', req.CardId)} -> {result} short {score}");
-                            return;
-                        }
-                        RemoveFromPack(me, dice.Guid, 1);
-                        var wish = MapTeam(run, match.Faction[session]).OrderByDescending(p => p.Score).FirstOrDefault();
-                        ChickenPlayer? fund = wish != null && add.ResumeBalanceFund[0] == 1 && add.ResumeBalanceFund[1] > 0
-                            && match.Participants.TryGetValue(wish.Participant, out var partner)
-                            && match.Players.FirstOrDefault(p => p.Id == partner) is { } partnerPlayer
-                            && run.Players.TryGetValue(partnerPlayer, out var _) ? run.Players[partnerPlayer] : null;
-                        // Fragments come from the top-scoring teammate's fund when one is found;
-                        // otherwise the configured amount is used, and a fund type above 1 gives
-                        // none.
-                        int fragments = (int)(fund != null
-                            ? PayOwingsFor(fund, (int)add.ResumeBalanceFund[1])
-                            : add.ResumeBalanceFund[0] > 1 ? 0 : add.ResumeBalanceFund[1]);
-                        if (fragments > 0 && ItemRow(ChickenItem.Fragment)?.GetProperty("Func").EnumerateArray() is { } funcs) foreach (var func in funcs)
-                        {
-                            if (func.TryGetProperty("FuncType", out var type) && (int)type.GetInt64() == 1
-                                && func.TryGetProperty("Arg", out var arg))
-                            {
-                                AddScore(me, fragments * (int)arg.GetInt64());
-                                break;
-                            }
-                        }
-                        // The cost is reduced by the score the player now holds, but never below
-                        // zero.
-                        score = Math.Max(0, score - me.Score);
-                    }
-                    // One up-front reward when the pick is won (DIE_Settlement, frame 3):
-                    // the deck's Prize//IntervalTime, per DIE_Performance
-                    if (offer.Prize is [> 0, var prize] && prize <= int.MaxValue)
-                        AddToPack(run, me, (int)prize, offer.ChooseCount > 0 ? offer.ChooseCount : 1, 0, "");
-                    // The deduction is capped at the player's score so it cannot go below zero.
-                    if (score > me.Score) score = me.Score;
-                    await ChooseCardsAsync(match, run, session, me, offer, [.. req.CardId], false);
-                    var die = run.Dice.FirstOrDefault(d => d.Uid == offer.DieUid);
-                    // Releasing the die lets it be used again, with new skill protection starting
-                    // now.
-                    if (die != null) { die.Offering = null; die.Protection = ChickenRules.SkillProtection(NowMs(), match.Clock); }
-                    AddScore(me, -score);
-                    result = 0;
+                    result = 81;     // EVENT_INVALID
+                    return;
                 }
+                await ChooseCardsAsync(match, run, session, me, offer, [.. req.CardId], false);
+                result = 0;
             });
-        // This answer goes out even after an early return, so a 83 or 85 result is sent twice.
         await session.SendGameAsync(AdventureSelect, new AdventureEventSelectResp { Result = result, Req = req });
-        // Flush the new total after the verdict
-        if (result == 0)
-            if (Chicken(session) is var (m, _, p))
-                await RunMatchTransitionAsync(m, "chicken adventure sync", () => SyncAdventureAsync(m, session, p));
+        // Flush the new cards after the verdict
+        if (result == 0 && Chicken(session) is var (m, _, p))
+            await RunMatchTransitionAsync(m, "chicken adventure sync", () => SyncAdventureAsync(m, session, p));
     }
 
     // Applies the chosen cards and drops the offer; with `reply` (a pick that

@@ -19,10 +19,10 @@ public sealed partial class TimedBattleService : IGameTicker
             return Task.CompletedTask;
         var info = new DBAdventureInfo
         {
-            CurActiveFunctionId = deck.Func,
+            CurActiveFunctionId = deck.Pool,
             CurActiveSourceId = match.Room.Id,
         };
-        var cards = new AdventureCardDeck { FunctionId = deck.Func, CreateTime = match.Open };
+        var cards = new AdventureCardDeck { FunctionId = deck.Pool, CreateTime = match.Open };
         for (var i = 0; i < me.Cards.Count; i++)
             cards.Cards[i] = new AdventureCardInfo { CardId = me.Cards[i] };
         foreach (var offer in me.Offers.Values)
@@ -43,7 +43,7 @@ public sealed partial class TimedBattleService : IGameTicker
             };
         var functions = new AdventureFunctionInfo();
         functions.Deck[match.Room.Id] = cards;
-        info.FunctionInfos[deck.Func] = functions;
+        info.FunctionInfos[deck.Pool] = functions;
         return CharacterService.SyncAsync(session, AdventureSync, info);
     }
 
@@ -81,7 +81,7 @@ public sealed partial class TimedBattleService : IGameTicker
                     return Task.CompletedTask;
                 }
                 if (!InRoom(match).Any(p => p != session && match.Faction[p] == match.Faction[session]
-                    && match.Participants.TryGetValue(p, out var ally) && ally.Id == req.SelectedId))
+                    && match.Participants.TryGetValue(p, out var ally) && ally.Id == req.FollowedRoleId))
                 {
                     result = 827;
                     return Task.CompletedTask;
@@ -95,13 +95,13 @@ public sealed partial class TimedBattleService : IGameTicker
                 // caller. For example, if B already follows A, A picking B would give A→B→A.
                 // Without this check a loop could form, and FollowLeader would only stop at its
                 // hop cap.
-                if (FollowLeader(run, req.SelectedId) == match.Participants[session].Id)
+                if (FollowLeader(run, req.FollowedRoleId) == match.Participants[session].Id)
                 {
                     result = 826;
                     return Task.CompletedTask;
                 }
                 // Replaces any earlier choice, so a player follows at most one ally.
-                run.Follow[match.Participants[session].Id] = req.SelectedId;
+                run.Follow[match.Participants[session].Id] = req.FollowedRoleId;
                 result = 0;
                 return SendFollowAsync(match, run, InRoom(match)
                     .Where(p => match.Faction[p] == match.Faction[session]));
@@ -159,6 +159,9 @@ public sealed partial class TimedBattleService : IGameTicker
     }
 
     private long Weight(ChickenPlayer me) => Weight(me, ItemWeight);
+
+    /// <summary>How many pieces of the entry the pack holds, over all its stacks.</summary>
+    private static int Count(ChickenPlayer me, int entry) => me.Pack.Values.Where(i => i.Entry == entry).Sum(i => i.Stack);
 
     private long ItemWeight(int entry) =>
         ItemRow(entry) is { } item ? new EatChickenItemConfig(item).Weight : 0;
@@ -450,7 +453,7 @@ public sealed partial class TimedBattleService : IGameTicker
                 else
                 {
                     // A non-positive requested number means the whole stack.
-                    var amount = req.ItemNum > 0 ? (int)req.ItemNum : item.Stack;
+                    var amount = req.Count > 0 ? req.Count : item.Stack;
                     if (Take(run, me, chest, item, amount, picked) == 0) result = 803;
                 }
                 // Chest viewers are only updated when something was actually moved.

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Text.Json;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
+using LansaNix.Server.Maps;
 
 namespace LansaNix.Server.Game;
 
@@ -18,7 +19,7 @@ public sealed partial class TimedBattleService : IGameTicker
             var (match, run, me) = state;
             await RunMatchTransitionAsync(match, "chicken pickup all", async () =>
             {
-                result = CanAct(run, me, session);
+                result = (Romsg.ItemProcessResult)CanAct(run, me, session);
                 if (result != Romsg.ItemProcessResult.QirSucceeded) return;
                 var picked = new List<Romsg.ItemBaseInfo>();
                 var chests = new List<ChickenChestUnit>();
@@ -28,7 +29,9 @@ public sealed partial class TimedBattleService : IGameTicker
                 {
                     // An unreachable chest is skipped, but it still sets result. That value is
                     // replaced at the end of the loop.
-                    if (ChestInReach(run, session, id, out result) is not { } chest) continue;
+                    var chest = ChestInReach(run, session, id, out var error);
+                    result = (Romsg.ItemProcessResult)error;
+                    if (chest is null) continue;
                     chests.Add(chest);
                     foreach (var it in chest.Items.Values.ToArray())
                     {
@@ -81,35 +84,12 @@ public sealed partial class TimedBattleService : IGameTicker
     public async Task DiscardAsync(GameSession session, Romsg.DiscardChickenItemReq req)
     {
         var resp = new Romsg.DiscardChickenItemResp { NpcId = req.NpcId, Pos = req.Pos };
-        var result = Romsg.ItemProcessResult.QirInvalidCmd;
+        var result = 82;
         if (Chicken(session) is { } state)
         {
             var (match, run, me) = state;
             await RunMatchTransitionAsync(match, "chicken discard", async () =>
-            {
-                result = CanAct(run, me, session);
-                if (result != Romsg.ItemProcessResult.QirSucceeded) return;
-                // NpcId 0 means the player is dropping from their own pack at Pos. Any other id
-                // names a box or corpse within ActionDistance whose item is being taken.
-                if (req.NpcId == 0)
-                {
-                    if (!RemoveFromPack(me, req.Pos, req.Count)) result = Romsg.ItemProcessResult.QirInvalidParam;
-                    return;
-                }
-                if (!run.Things.TryGetValue(req.NpcId, out var thing) || thing.Type is not ChickenUnitType.Box and not ChickenUnitType.Dead
-                    || run.Positions[session].DistanceXZ(thing.Position) > ActionDistance
-                    || thing.Items.FirstOrDefault(x => x.Guid == req.Pos) is not { } item)
-                {
-                    result = Romsg.ItemProcessResult.QirInvalidParam;
-                    return;
-                }
-                var got = Take(run, me, thing, item, req.Count, []);
-                // When nothing could be moved, a corpse reports a bad parameter and a box reports
-                // a full bag. Only boxes broadcast a content change.
-                if (got == 0) result = thing.Type == ChickenUnitType.Dead
-                    ? Romsg.ItemProcessResult.QirInvalidParam : Romsg.ItemProcessResult.QirBagFull;
-                else if (thing.Type == ChickenUnitType.Box) await ChestChangedAsync(match, run, thing);
-            });
+                result = await DiscardChickenItemAsync(match, run, me, session, req, resp));
         }
         resp.Result = result;
         await session.SendGameAsync(DiscardItem, resp);
@@ -123,25 +103,26 @@ public sealed partial class TimedBattleService : IGameTicker
             var (match, run, me) = state;
             await RunMatchTransitionAsync(match, "chicken insert", async () =>
             {
-                result = CanAct(run, me, session);
+                result = (Romsg.ItemProcessResult)CanAct(run, me, session);
                 if (result != Romsg.ItemProcessResult.QirSucceeded) return;
                 // Type picks the bar: 1 is the item bar keyed by entry, and 2 and 3 are the skill
                 // and equip bars keyed by guid. Slots run from 1 to 10 inclusive.
-                if (req.Type is not (1 or 2 or 3) || req.Index is < 1 or > 10)
+                var type = (int)req.Type;
+                if (type is not (1 or 2 or 3) || req.Index is < 1 or > 10)
                 { result = Romsg.ItemProcessResult.QirInvalidCmd; return; }
-                var equip = req.Type == 3;
+                var equip = type == 3;
                 // An item guid of 0 clears the slot instead of filling it.
                 if (req.ItemGuid == 0)
                 {
-                    if (req.Type == 1) me.ItemBar.Remove(req.Index);
-                    else if (req.Type == 2) me.SkillBar.Remove(req.Index);
+                    if (type == 1) me.ItemBar.Remove(req.Index);
+                    else if (type == 2) me.SkillBar.Remove(req.Index);
                     else me.EquipBar.Remove(req.Index);
                 }
                 else
                 {
-                    if (!me.Pack.TryGetValue(req.ItemGuid, out var item) || ItemType(item.Entry) != req.Type)
+                    if (!me.Pack.TryGetValue(req.ItemGuid, out var item) || ItemType(item.Entry) != type)
                     { result = Romsg.ItemProcessResult.QirNotExitItem; return; }
-                    if (req.Type == 1)
+                    if (type == 1)
                     {
                         // An entry may sit in only one item-bar slot. Other slots holding it are
                         // cleared before the new slot is set.
@@ -149,7 +130,7 @@ public sealed partial class TimedBattleService : IGameTicker
                             me.ItemBar.Remove(slot);
                         me.ItemBar[req.Index] = item.Entry;
                     }
-                    else if (req.Type == 2)
+                    else if (type == 2)
                     {
                         foreach (var slot in me.SkillBar.Where(s => s.Value == item.Guid).Select(s => s.Key).ToArray())
                             me.SkillBar.Remove(slot);
@@ -189,7 +170,7 @@ public sealed partial class TimedBattleService : IGameTicker
             var (match, run, me) = state;
             await RunMatchTransitionAsync(match, "chicken use", async () =>
             {
-                result = CanAct(run, me, session);
+                result = (Romsg.ItemProcessResult)CanAct(run, me, session);
                 if (result != Romsg.ItemProcessResult.QirSucceeded) return;
                 if (!me.Pack.TryGetValue(req.ItemGuid, out var item) || Count(me, item.Entry) < Math.Max(1, req.Count))
                 { result = Romsg.ItemProcessResult.QirNotExitItem; return; }
@@ -197,13 +178,6 @@ public sealed partial class TimedBattleService : IGameTicker
                 // not consumed here.
                 if (item.Entry is 101 or 108 or 110 or 184 or 200)
                 {
-                    if (me.ReviveUsed) { result = Romsg.ItemProcessResult.QirNoCount; return; }
-                    var revive = ReviveTextDescription.Count(session.Role.LocaleId);
-                    revive.TryGetValue(item.Entry, out var reviveDescription);
-                    if (!TextConfig.TryReviveMinigame(reviveDescription, out _, out _))
-                    { result = Romsg.ItemProcessResult.QirInvalidCmd; return; }
-                    foreach (var backup in run.Players.Values)
-                        backup.ReviveUsed = false;
                     reviveChannel = true;
                     return;
                 }
@@ -217,11 +191,27 @@ public sealed partial class TimedBattleService : IGameTicker
         }
         // The revive channel starts after the match transition has finished, and its status
         // replaces the result sent back.
-        if (reviveChannel) result = await StartReviveCoreAsync(session);
+        if (reviveChannel) result = (Romsg.ItemProcessResult)await StartReviveCoreAsync(session);
         await session.SendGameAsync(UseItem, new Romsg.UseChickenItemResp
         {
             Result = (int)result, ItemGuid = req.ItemGuid, Count = req.Count
         });
+    }
+
+    /// <summary>
+    /// Uses one piece of the item: its entry's cooldown starts, the use counts for its sub type,
+    /// and each use effect gives the buff it names (healing over the buff's time).
+    /// </summary>
+    private async Task EffectAsync(Match match, ChickenRun run, GameSession session, ChickenPlayer me, JsonElement row)
+    {
+        var config = new EatChickenItemConfig(row);
+        int entry = (int)config.Id, subType = (int)config.SubType;
+        var now = NowMs();
+        if (me.Pack.Values.FirstOrDefault(i => i.Entry == entry) is { } piece) RemoveFromPack(me, piece.Guid, 1);
+        if (config.Cd > 0) me.ItemCd[entry] = now + config.Cd;
+        me.UsedSubType[subType] = me.UsedSubType.GetValueOrDefault(subType) + 1;
+        foreach (var (_, buff) in UseEffects(row)) await ApplyItemBuffAsync(session, me, buff, now);
+        await SyncRoundAsync(match, run, session);
     }
 
     // Client effect table: "_iUseEffect": [[effect_type, value], ...].
@@ -285,7 +275,7 @@ public sealed partial class TimedBattleService : IGameTicker
             var (match, run, me) = state;
             await RunMatchTransitionAsync(match, "chicken upgrade", async () =>
             {
-                result = CanAct(run, me, session);
+                result = (Romsg.ItemProcessResult)CanAct(run, me, session);
                 if (result != Romsg.ItemProcessResult.QirSucceeded) return;
                 guid = UpgradeOnce(run, me, req.ItemConfigId, out result);
             });
@@ -305,7 +295,7 @@ public sealed partial class TimedBattleService : IGameTicker
             var (match, run, me) = state;
             await RunMatchTransitionAsync(match, "chicken upgrade all", async () =>
             {
-                result = CanAct(run, me, session);
+                result = (Romsg.ItemProcessResult)CanAct(run, me, session);
                 if (result != Romsg.ItemProcessResult.QirSucceeded) return;
                 // Entries are snapshotted before the loop because upgrading changes the pack.
                 foreach (var entry in me.Pack.Values.Select(i => i.Entry).Distinct().ToArray())
@@ -390,7 +380,9 @@ public sealed partial class TimedBattleService : IGameTicker
     }
 
     private Task CountersAsync(Match match, IEnumerable<GameSession> players) => RoleFanout.EachAsync(
-        players.Where(p => Session(p) is not null), p => _rounds.SendCounterAsync(match, p, p));
+        players.Where(p => match.Loaded.Contains(p) && !match.Absent.Contains(p)), p => p.SendGameAsync(30123,
+            DungeonService.PlayerCounters(match.Participants[p].Id, match.Kills.GetValueOrDefault(p),
+                match.Chicken?.Players.GetValueOrDefault(p)?.Assists ?? 0)));
 
     private Task ChickenCastAsync(GameSession caster, JsonElement skill)
     {
@@ -474,69 +466,27 @@ public sealed partial class TimedBattleService : IGameTicker
                 run.EliminatedFactions.Add(faction);
     }
 
+    /// <summary>
+    /// An eliminated player's pack falls into a death crate where he fell, together with his
+    /// identity card (at most IdentityDropLimit times a match), which lets a teammate who picks it
+    /// up revive him. His pack and bars are left empty.
+    /// </summary>
     private async Task DropBelongingsAsync(Match match, ChickenRun run, GameSession player, ChickenPlayer me)
     {
-        var dropped = new List<(int Entry, int Count)>();
-        void Move(Dictionary<int, int> carried)
+        var dropped = me.Pack.Values.ToArray();
+        var owner = match.Participants[player];
+        bool card = me.TagDrops < ChickenRules.IdentityDropLimit;
+        me.Pack.Clear(); me.SkillBar.Clear(); me.EquipBar.Clear(); me.ItemBar.Clear(); me.IdentityCards.Clear();
+        if (dropped.Length == 0 && !card) return;
+        if (card) { me.TagDrops++; run.TagDropped.Add(owner.Id); }
+        var spot = WalkablePoint(player.Position.X, player.Position.Z)
+            ?? new MapPoint(player.Position.X, player.Position.Y, player.Position.Z, 0f);
+        await SpawnChestAsync(match, run, ChickenRules.DeathCrate, spot, crate =>
         {
-            // Dropped goods go to a spy attacker's config when there is one. Otherwise they go to
-            // the victim's own.
-            var death = me.Attacker is { } k
-            && Session(k) is { EyeType: Romsg.EyeType.Spy } thief ? thief : player;
-            foreach (var (entry, bound) in carried.ToArray())
-            {
-                // Only the amount above the bound count is dropped. For example, carrying 5 with a
-                // bound of 2 drops 3.
-                var count = Math.Max(0, Count(me, entry) - bound);
-                // Kit items that have a row in RiftKitIncidentDropConfig are never dropped here.
-                if (count <= 0 || ItemRow(entry) is not { } row
-                    || (KitTypes.Contains(ItemType(entry)) && _data.TableHasRow("RiftKitIncidentDropConfig", entry)))
-                    continue;
-                RemoveFromPack(me, 0, count, entry);
-                for (var i = 0; i < count; i++) AddToPack(run, death.MainConfig, entry, 1);
-                dropped.Add((entry, count));
-            }
-        }
-        // With no PemEntry, everything carried is dropped. A PemEntry that is not purchased, or
-        // not held above its bound, is cleared instead.
-        if (me.PemEntry == 0)
-        { Move(new(me.Carried)); me.Carried.Clear(); }
-        else if (!me.CarriedPurchased.TryGetValue(me.PemEntry, out var bound) || Count(me, me.PemEntry) <= bound)
-            me.PemEntry = 0;
-        if (me.PemEntry != 0)
-        {
-            // Move with an empty map drops nothing. Only the PemEntry itself is recorded as a
-            // single drop.
-            Move(new());
-            dropped.Add((me.PemEntry, 1));
-            if (me.Attacker is { } thief && Session(thief) is { EyeType: Romsg.EyeType.Spy } thiefSession)
-            {
-                var family = MagazineFamily(me.PemEntry);
-                // The item goes into the first of the spy's six slots that shares its magazine
-                // family. Family 0 uses slot 6, and no match falls back to slot 0.
-                var slot = family == 0 ? 6 : thiefSession.MainConfig.GameConfig.ChickenInfo.Equipments.Take(6)
-                    .Index()
-                    .FirstOrDefault(pair => MagazineFamily(pair.Item) == family)
-                    .Index;
-                var cap = ItemRow(me.PemEntry) is { } row
-                    ? new EatChickenItemConfig(row).MaxOnce : 0;
-                thiefSession.MainConfig.GameConfig.ChickenInfo.Equipments[slot]
-                    = new Romsg.EquipmentInfo(me.PemEntry, cap > 0 ? cap : 30);
-                await _character.RefreshStatsAsync(thiefSession);
-                await thiefSession.SendGameAsync(PacketTypes.UpdateInfoFightSinglePacket,
-                    new Romsg.UpdateInfoFightSingle{ Role = thiefSession.MainConfig.ToProto() });
-                await ChickenPanelAsync(thiefSession, run, 5);
-            }
-        }
-        if (dropped.Count == 0) return;
-        long x = (int)player.Position.X, y = (int)player.Position.Z;
-        foreach (var (entry, count) in dropped) await BagSpawner.DropAsync(run.Map, entry, count > 1 ? 30 : 8, 1, x, y, count);
-        // The reloaded unit is registered before the content change is broadcast to everyone.
-        if (await ReloadMapAsync(match, run, run.Map) is ChickenUnit unit)
-        {
-            run.Things[unit.Id] = unit;
-            await AllFanoutAsync(async () => await ChestChangedAsync(match, run, unit), run);
-        }
+            foreach (var item in dropped)
+                AddToChest(run, crate, item.Entry, item.Stack, item.OwnerId, item.OwnerName);
+            if (card) AddToChest(run, crate, ChickenRules.IdentityCardItem, 1, owner.Id, owner.Name);
+        });
     }
 
     private static async Task OpenRelifeAsync(GameSession player, ChickenPlayer me, float x, float z, long now)
@@ -565,11 +515,11 @@ public sealed partial class TimedBattleService : IGameTicker
                 me.RelifeX = req.PositionX; me.RelifeZ = req.PositionY;
                 // On success the response is sent before the revive, inside the transition. The
                 // send at the end is skipped so it is not sent twice.
-                await session.SendGameAsync(Relife, new Romsg.ChickenRelifeResp { Result = result });
+                await session.SendGameAsync(Relife, new Romsg.ChickenRelifeResp { Result = (int)result });
                 await ReviveAtAsync(match, run, session, req.PositionX, req.PositionY);
             });
         }
         if (result != Romsg.ItemProcessResult.QirSucceeded)
-            await session.SendGameAsync(Relife, new Romsg.ChickenRelifeResp { Result = result });
+            await session.SendGameAsync(Relife, new Romsg.ChickenRelifeResp { Result = (int)result });
     }
 }

@@ -58,6 +58,31 @@ public sealed partial class TimedBattleService : IGameTicker
         await session.SendGameAsync(StartRevive, new Romsg.ChickenStartReviveResp { Result = result });
     }
 
+    /// <summary>
+    /// Starts a revive channel where the reviver stands, for every fallen teammate whose identity
+    /// card he carries; TickLifeAsync completes it after 20 seconds or breaks it.
+    /// </summary>
+    private async Task<int> StartReviveCoreAsync(GameSession session)
+    {
+        int result = 82;
+        if (Chicken(session) is var (match, run, me))
+            await RunMatchTransitionAsync(match, "chicken revive", async () =>
+            {
+                if ((result = CanAct(run, me, session)) != 0) return;
+                var targets = Team(match, match.Faction[session]).Where(mate => mate != session && mate.Dead
+                    && match.Fallen.Contains(mate) && !match.Absent.Contains(mate)
+                    && me.IdentityCards.ContainsKey(match.Participants[mate].Id)).ToArray();
+                if (targets.Length == 0 || run.Channels.Any(c => c.Reviver == session)) { result = 82; return; }
+                var channel = new ReviveChannel
+                {
+                    Reviver = session, StartMs = NowMs(), X = session.Position.X, Z = session.Position.Z, Targets = targets,
+                };
+                run.Channels.Add(channel);
+                await NotifyChannelAsync(match, channel, false);
+            });
+        return result;
+    }
+
     // Revive channels last 20 seconds; the reviver's team members in the room see the progress.
     private Task NotifyChannelAsync(Match match, ReviveChannel channel, bool interrupted)
     {
@@ -184,7 +209,7 @@ public sealed partial class TimedBattleService : IGameTicker
         // Eliminated factions come next in reverse elimination order, so the last one out ranks
         // highest among them. Any faction still unplaced is appended by id.
         if (run is not null)
-            foreach (var faction in run.EliminatedFactions.Reverse())
+            foreach (var faction in run.EliminatedFactions.AsEnumerable().Reverse())
                 if (!ordered.Contains(faction)) ordered.Add(faction);
         foreach (var faction in factions.Order())
             if (!ordered.Contains(faction)) ordered.Add(faction);
@@ -367,7 +392,7 @@ public sealed partial class TimedBattleService : IGameTicker
             var groups = new ShopConfig(row).Group;
             foreach (var pair in groups.Where(p => p.Length >= 2))
             {
-                var candidates = rows.Where(r => new ShopCommodityConfig(r).Type == pair[0]).ToList();
+                var candidates = rows.Where(r => new ShopCommodityConfig(r).Group == pair[0]).ToList();
                 for (var pick = 0; pick < pair[1] && candidates.Count > 0; pick++)
                 {
                     // The total is recomputed after each removal so the roll range always matches

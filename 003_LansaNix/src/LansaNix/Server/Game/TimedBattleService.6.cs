@@ -4,6 +4,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
+using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using Romsg;
 
@@ -12,31 +13,37 @@ namespace LansaNix.Server.Game;
 /// <summary>Time-boxed match dungeons.</summary>
 public sealed partial class TimedBattleService : IGameTicker
 {
+    /// <summary>
+    /// A purchase from one of this run's shops: paid in coins from the pack, held to the goods'
+    /// global stock and to each player's own limit, and put into the pack. Requests for any other
+    /// NPC are left to the other handlers.
+    /// </summary>
     public async Task<bool> TryBuyAsync(GameSession session, BuyCommodityReq req)
     {
-        // Only requests for an NPC that is one of this run's shops are claimed; returning false
-        // leaves any other purchase to other handlers.
         if (Chicken(session) is not (var match, var run, var me) || run.Shops.All(s => s.Unit.Uid != req.NpcId)) return false;
-        // The result stays 82 unless the transition body overwrites it, so a purchase that never
-        // reaches shop resolution is answered with 82.
-        int result = 82, price = 0; LongSet? stock = null;
+        int result = 82, price = 0; GetDungeonShopResp? stock = null;
         await RunMatchTransitionAsync(match, "chicken buy", async () =>
         {
-            // On failure, TryResolveChickenShop writes its own result code through the out
-            // parameter, and the reply carries that code.
-            if (!TryResolveChickenShop(run, req, out var shop, out var good, out result)) return;
-            if (!ChickenRules.TryPurchase(run, me, req.CommodityId, req.Count, out price))
-            {
-                // After a refused purchase the client is resynced, with the whole loaded scene
-                // when one can be claimed and otherwise with the money alone.
-                result = ChickenRules.InsufficientMoney;
-                City? city = await _scene.ClaimLoadedAsync(session);
-                if (city is not null) await _scene.SendLoadedSceneAsync(session, city, hasOwnership: true, claimAlreadyOwned: true);
-                else await SyncMoneyAsync(session, me); return;
-            }
-            // Only timed goods draw down the shop's local stock, and only then is the updated
-            // stock pushed after the reply.
-            if (good.Timed) stock = await ConsumeLocalCommodityAsync(shop, req.CommodityId, me);
+            if ((result = CanAct(run, me, session)) != 0) return;
+            if (ShopInReach(run, session, req.NpcId) is not { } shop) { result = 804; return; }
+            if (!shop.Goods.TryGetValue(req.CommodityId, out var row) || req.Count <= 0) { result = 2301; return; }
+            var good = new ShopCommodityConfig(row);
+            // A limit of 0 in the table is no limit.
+            if (good.GlobalPurchase > 0 && shop.Sold.GetValueOrDefault(req.CommodityId) + req.Count > good.GlobalPurchase
+                || good.PurchaseNum > 0 && me.Bought.GetValueOrDefault(req.CommodityId) + req.Count > good.PurchaseNum)
+            { result = 2304; return; }
+            price = good.ItemPerPrice is [_, var unit, ..] ? checked((int)unit * req.Count) : 0;
+            int item = (int)good.ItemId, amount = checked((int)Math.Max(1, good.ItemPerMount) * req.Count);
+            if (Count(me, ChickenRules.CurrencyItem) < price) { result = 192; return; }
+            if (ItemRow(item) is null || Fits(me, item, amount) < amount) { result = 82; return; }
+            PayCoins(me, price);
+            AddToPack(run, me, item, amount);
+            shop.Sold[req.CommodityId] = shop.Sold.GetValueOrDefault(req.CommodityId) + req.Count;
+            me.Bought[req.CommodityId] = me.Bought.GetValueOrDefault(req.CommodityId) + req.Count;
+            result = 0;
+            stock = new GetDungeonShopResp();
+            foreach (var (id, goods) in shop.Goods) stock.CommodityInfo[id] = GoodsInfo(shop, me, id, goods);
+            await SyncRoundAsync(match, run, session);
         });
         // Count and BuyTimes are zero on any failure, so the client never shows a partial
         // purchase.
@@ -80,13 +87,13 @@ public sealed partial class TimedBattleService : IGameTicker
         // Passing except as a participant id skips the teammate already being watched, which lets
         // a watcher switch to someone else.
         return Team(match, match.Faction[player]).Where(mate => mate != player && room.Contains(mate) &&
-            !mate.Dead && run.Players[mate].State == RoundRoleStatus.Normal && match.Participants[mate].Id != except)
+            !mate.Dead && run.Players[mate].State == RoundRoleStatus.InWar && match.Participants[mate].Id != except)
             .OrderBy(mate => run.Players[mate].TeamIndex).FirstOrDefault();
     }
     public async Task ChangeWatchAsync(GameSession session, ChickenChangeWatchPlayerReq req)
     {
         if (Chicken(session) is not (var match, var run, _)) return;
-        await RunMatchTransitionAsync(match, "chicken watch", async () => { await WatchAsync(match, run, session, req.Participant, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()); });
+        await RunMatchTransitionAsync(match, "chicken watch", async () => { await WatchAsync(match, run, session, req.PlayerId, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()); });
     }
     private async Task WatchAsync(Match match, ChickenRun run, GameSession watcher, long target, long now)
     {
@@ -98,7 +105,7 @@ public sealed partial class TimedBattleService : IGameTicker
         me.WatchSwitchMs = now;
         // Only dead or watching players change state, with a nonzero target giving GodWatch and 0
         // going back to Death; other states are left alone.
-        if (me.State is RoundRoleStatus.Death or RoundRoleStatus.Watch) me.State = target != 0 ? RoundRoleStatus.GodWatch : RoundRoleStatus.Death;
+        if (me.State is RoundRoleStatus.Death or RoundRoleStatus.Watch) me.State = target != 0 ? RoundRoleStatus.Watch : RoundRoleStatus.Death;
         await SendCameraAsync(watcher, target);
         await SyncTeamAsync(match, match.Faction[watcher]);
         // Visibility is refreshed only when the watcher first joins the spectator set, so
@@ -151,7 +158,7 @@ public sealed partial class TimedBattleService : IGameTicker
             // The watched mate counts as fighting only while alive, in Normal state and still in
             // the room.
             bool fighting = Team(match, match.Faction[player]).Any(mate =>
-                match.Participants[mate].Id == me.Watching && !mate.Dead && run.Players[mate].State == RoundRoleStatus.Normal && InRoom(match).Contains(mate));
+                match.Participants[mate].Id == me.Watching && !mate.Dead && run.Players[mate].State == RoundRoleStatus.InWar && InRoom(match).Contains(mate));
             await FollowViewAsync(match, player, me);
             // The watcher stays at least 3000 ms on a target before being moved off a fallen one,
             // which stops rapid camera flicker.
@@ -272,7 +279,7 @@ public sealed partial class TimedBattleService : IGameTicker
         {
             // Dead players, players not in Normal state, and players without loaded progress take
             // no poison.
-            if (player.Dead || run.Players[player].State != RoundRoleStatus.Normal || player.Progress is null) continue;
+            if (player.Dead || run.Players[player].State != RoundRoleStatus.InWar || player.Progress is null) continue;
             if (MonsterService.Distance(player.Position.X, player.Position.Z, x, z) <= radius) continue;
             long max = _character.Stats(player)[101];
             // Damage is max HP times strength over 10000, at least 1, for example 8000 max HP at
@@ -310,7 +317,7 @@ public sealed partial class TimedBattleService : IGameTicker
             RecentRecords = { state.CasualRecords.Select(r => new CasualBattleHistoryRecord { ResultId = r.ResultId, BattleTime = r.BattleTime, Outcome = r.Outcome }) }
         };
     }
-    private static (long Uid, string Label, int Career) Presentation(Match match, GameSession player)
+    private static (long Id, string Name, int Profession) Presentation(Match match, GameSession player)
     {
         Participant row = match.Participants[player];
         // Live role data is used only while the session still holds the exact role, owner and

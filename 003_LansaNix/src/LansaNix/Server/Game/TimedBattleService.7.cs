@@ -28,7 +28,7 @@ public async Task ReadyAsync(GameSession session, MatchReadyReq req) {
   if (match.Ready.Count != match.Players.Length) return;
   int scene = match.Entry is 2 ? 2240101 : DragonScene;
   try { match.Room = _instances.Create(scene, match.Players); }
-  catch (Exception e) { _log.LogWarning(e, "Timed battle room create failed"); await CancelReadyAsync(match); return; }
+  catch (Exception e) { _log.LogWarning(e, "Timed battle room create failed"); await CancelReadyAsync(match, false); return; }
   // Players leave the preparing table only after the room exists. If creation throws, they stay
   // there until CancelReadyAsync handles them.
   foreach (var player in match.Players) _preparing.Remove(player);
@@ -235,7 +235,7 @@ public async Task ClaimDragonAsync(GameSession session, DragonIslandClaimRankRew
      $"timed-battle/dragon-rank/{session.Role!.Id}/{rank}", Array.Empty<(int, long)>(), plan.Grants,
      new { Rank = rank, Award = award }));
   },
-  publish: () => session.TimedBattle = next);
+  committed: () => session.TimedBattle = next);
   // On a storage failure the client gets 24 and no state sync.
   if (!ok) result = 24;
  }

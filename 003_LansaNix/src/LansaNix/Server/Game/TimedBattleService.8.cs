@@ -7,7 +7,6 @@ using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
 using LansaNix.Server.Game.Ownership;
 using LansaNix.Server.Maps;
-using static LansaNix.Server.Progress.ProgressStrings;
 
 namespace LansaNix.Server.Game;
 
@@ -43,10 +42,10 @@ public sealed partial class TimedBattleService : IGameTicker
         {
         foreach (var entry in _queue.Keys.ToArray())
         {
-            if (!await DropQueuedAsync(entry, p => p == session, game: false, session)) continue;
+            if (!await DropQueuedAsync(entry, p => p == session, manual: false, session)) continue;
             await SendQueueCountAsync(entry);
         }
-        if (_preparing.TryGetValue(session, out var prep)) await CancelReadyAsync(prep, game: false, session);
+        if (_preparing.TryGetValue(session, out var prep)) await CancelReadyAsync(prep, manual: false, session);
         // A session with no live match only has its treasure entry closed.
         if (!_active.TryGetValue(session, out var match) || match.Settled) { if (_treasure.TryGetValue(session, out var x)) { x.Settled = true; _treasure.Remove(session); } return; }
         // Refreshes the recorded name and career only while the same role and lease are attached.
@@ -126,11 +125,9 @@ public sealed partial class TimedBattleService : IGameTicker
         _lastSecond = now;
         foreach (var match in _preparing.Values.Distinct().ToArray())
             if (!_schedule.IsOpen(match.Entry == 2 ? 114 : 126) || match.Players.Any(p => p.Role is null))
-                _loop.PostRuntime(() => RunMatchTransitionAsync(match, "timed match ready timeout", () => CancelReadyAsync(match, game: false)), nameof(Tick));
+                _loop.PostRuntime(() => RunMatchTransitionAsync(match, "timed match ready timeout", () => CancelReadyAsync(match, manual: false)), nameof(Tick));
             else if (now >= match.Open + DragonPrepareSeconds)
-                _loop.PostRuntime(() => RunMatchTransitionAsync(match, "timed match ready timeout", () => { var failed = match.Players.FirstOrDefault(p => !match.Ready.Contains(p)); return failed is null ? CancelReadyAsync(match, game: false) : FailReadyAsync(match, failed); }), nameof(Tick));
-        foreach (var entry in _queue.Keys.ToArray())
-            _loop.PostRuntime(async () => { if (now >= DeadlineOf(entry)) { foreach (var player in QueuedSessions(entry)) await DropQueuedAsync(entry, p => p == player, ticket: now - LastDetailOf(entry) * 10 < QueueDetailRefreshSeconds * 10 / 15); await QueueDetailAsync(entry); if (now >= DeadlineOf(entry) + 3) await RunQueueTransitionAsync(entry); } }, nameof(Tick));
+                _loop.PostRuntime(() => RunMatchTransitionAsync(match, "timed match ready timeout", () => { var failed = match.Players.FirstOrDefault(p => !match.Ready.Contains(p)); return failed is null ? CancelReadyAsync(match, manual: false) : FailReadyAsync(match, failed); }), nameof(Tick));
         // The order of the branches matters. Chicken matches tick until their deadline. Other
         // matches still loading 60 s after open are aborted. Any match past its deadline settles.
         // Only then does the dragon timeline run.

@@ -132,7 +132,7 @@ public sealed partial class TimedBattleService : IGameTicker
     {
         var open = session.Progress?.Level >= 44 && _schedule.IsOpen(200)
             && _functions.IsOpen(session, 95) && _riftRound >= 0;
-        await session.SendGameAsync(OnePieceMap, new HiddenTreasureMapInfoNotify { RoundState = open ? EHiddenTreasureRoundState.ERoundStateOpen : EHiddenTreasureRoundState.ERoundStateClose, NpcCount = open ? RiftRemaining(session.SceneEntry) : 0, MaxNpcCount = open ? _riftMapTotals.GetValueOrDefault(session.SceneEntry, 0) : 0, EndTime = RiftRoundEnd() });
+        await session.SendGameAsync(OnePieceMap, new HiddenTreasureMapInfoNotify { RoundState = open ? EHiddenTreasureRoundState.Open : EHiddenTreasureRoundState.NotOpen, NpcCount = open ? RiftRemaining(session.SceneEntry) : 0, MaxNpcCount = open ? _riftMapTotals.GetValueOrDefault(session.SceneEntry, 0) : 0, EndTime = RiftRoundEnd() });
     }
 
     private (long Start, long End) TreasureWindow()

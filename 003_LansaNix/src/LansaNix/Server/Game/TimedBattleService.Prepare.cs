@@ -206,11 +206,11 @@ public sealed partial class TimedBattleService : IGameTicker
         // multi-member party larger than one team is rejected with 1209 before admission is
         // checked.
         var result = req.OperateId != 0 || req.MatchData?.MultiDungeon is not null ? 82
-            : group.Error is 0
+            : group.Code is 0
                 ? group.Members.Length > 1 && group.Members.Length > shape.TeamSize
                     ? 1209
                     : group.Members.Select(member => Admission(member, req.MatchEntryId)).FirstOrDefault(error => error != 0)
-            : group.Error;
+            : group.Code;
         var startTime = _time.GetUtcNow().ToUnixTimeSeconds();
         await session.SendGameAsync(StartMatch, new StartMatchResp
         {
@@ -373,8 +373,7 @@ public sealed partial class TimedBattleService : IGameTicker
         {
             PlayerNum = waiting.Count, MaxNum = MatchShape(entry).Players
         };
-        var recipients = new OrderedRecipients<GameSession>(waiting.ToArray());
-        return RoleFanout.EachAsync(recipients, player => player.SendGameAsync(MatchPlayerNum, notify));
+        return RoleFanout.EachAsync(waiting, player => player.SendGameAsync(MatchPlayerNum, notify));
     }
 
     public async Task<bool> CancelMatchAsync(GameSession session, CancelMatchReq req)
@@ -453,7 +452,7 @@ public sealed partial class TimedBattleService : IGameTicker
             notify.ReadyInfos.Add(new MatchRoleReadyInfo
             {
                 PlayerId = match.Participants[player].Id,
-                Status = match.Ready.Contains(player) ? MatchReadyStatus.Ready : MatchReadyStatus.Initial
+                Status = match.Ready.Contains(player) ? MatchReadyStatus.Ready : MatchReadyStatus.None
             });
         }
         // A 30 s client dial ending at the 25 s Dragon body deadline. Chicken's

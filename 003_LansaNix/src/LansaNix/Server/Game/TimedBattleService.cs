@@ -420,7 +420,7 @@ public sealed partial class TimedBattleService : IGameTicker
         {
             return;
         }
-        await to.EachAsync(p => p.SendGameAsync(PositionNotify, notify));
+        await RoleFanout.EachAsync(to, p => p.SendGameAsync(PositionNotify, notify));
     }
 
     /// <summary>The picker's team gets the single delta, everyone else in the room the full list.</summary>
@@ -432,8 +432,8 @@ public sealed partial class TimedBattleService : IGameTicker
         int faction = match.Faction[picker];
         var delta = new Romsg.SelectRolePositionNotify();
         delta.Infos[match.Participants[picker].Id] = PickInfo(match, run, picker);
-        await room.Where(p => match.Faction[p] == faction)
-            .EachAsync(p => p.SendGameAsync(TeamPositionNotify, delta));
+        await RoleFanout.EachAsync(room.Where(p => match.Faction[p] == faction),
+            p => p.SendGameAsync(TeamPositionNotify, delta));
         // Players on other factions get the full list through the regular notify id, while the
         // picker's team gets just the one entry on the team id.
         await SendPicksAsync(match, run, room.Where(p => match.Faction[p] != faction));
@@ -548,7 +548,7 @@ public sealed partial class TimedBattleService : IGameTicker
 
     private Task SyncTeamAsync(Match match, int faction) =>
         match.Chicken is { } run
-            ? Team(match, faction).EachAsync(player => SyncRoundAsync(match, run, player))
+            ? RoleFanout.EachAsync(Team(match, faction), player => SyncRoundAsync(match, run, player))
             : Task.CompletedTask;
 
     /// <summary>
@@ -625,7 +625,7 @@ public sealed partial class TimedBattleService : IGameTicker
         // When the var sequence is empty, no event is sent.
         if (notify.Vars.Count > 0)
         {
-            await InRoom(match).EachAsync(player => player.SendGameAsync(30404, notify));
+            await RoleFanout.EachAsync(InRoom(match), player => player.SendGameAsync(30404, notify));
         }
     }
 
@@ -636,7 +636,7 @@ public sealed partial class TimedBattleService : IGameTicker
     private Task BroadcastBaseInfoAsync(Match match, ChickenRun run)
     {
         Romsg.DungeonBaseInfoNotify notify = ChickenBaseInfo(match, run);
-        return InRoom(match).EachAsync(player => player.SendGameAsync(30401, notify));
+        return RoleFanout.EachAsync(InRoom(match), player => player.SendGameAsync(30401, notify));
     }
 
     private async Task ChickenLoadedAsync(Match match, GameSession session)
