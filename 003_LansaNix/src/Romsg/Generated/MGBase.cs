@@ -32,836 +32,889 @@ public static partial class MGBaseReflection {
           "bi5wcm90bxoUTUdfTmV3QWN0aXZpdHkucHJvdG8aDE1HX1BldC5wcm90bxoU",
           "TUdfU2NlbmVTdHJlYW0ucHJvdG8aD01HX1NlYXNvbi5wcm90bxoTTUdfU2Vh",
           "c29uUGFnZS5wcm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8aDU1HX1Rhc2su",
-          "cHJvdG8aDU1HX1RlYW0ucHJvdG8aFGNsaWVudDJzZXJ2aWNlLnByb3RvIjsK",
-          "D0FGS0Ryb3BTbmFwc2hvdBIVCg1pdGVtRHJvcENvdW50GAEgAygDEhEKCXRp",
-          "bWVzdGFtcBgCIAEoAyJdCgtBUElFcnJvck1zZxIRCgllcnJvckNvZGUYASAB",
-          "KAUSJgoLZXJyb3JQYXJhbXMYAiADKAsyES5yb21zZy5FcnJvclBhcmFtEhMK",
-          "C29yaWdpbk1zZ0lkGAMgASgNIg4KDEFjdGl2aXR5SW5mbyIQCg5BY3Rpdml0",
-          "eU5vdGlmeSI4ChVBZGRFbW9qaUNvbGxlY3Rpb25Sc3ASDwoHZW1vamlJZBgB",
-          "IAEoBRIOCgZyZXN1bHQYAiABKAUirwIKEUFkdmVudHVyZUNhcmREZWNrEicK",
-          "BWNhcmRzGAEgAygLMhgucm9tc2cuQWR2ZW50dXJlQ2FyZEluZm8SEgoKY3Jl",
-          "YXRlVGltZRgCIAEoAxISCgpmdW5jdGlvbklkGAMgASgDEkIKDW5lZWRTZWxl",
-          "Y3RNYXAYBCADKAsyKy5yb21zZy5BZHZlbnR1cmVDYXJkRGVjay5OZWVkU2Vs",
-          "ZWN0TWFwRW50cnkSLgoMcHJvZ3Jlc3NJbmZvGAUgAygLMhgucm9tc2cuQWR2",
-          "ZW50dXJlUHJvZ3Jlc3MaVQoSTmVlZFNlbGVjdE1hcEVudHJ5EgsKA2tleRgB",
-          "IAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNnLkFkdmVudHVyZUV2ZW50U2Vs",
-          "ZWN0SW5mbzoCOAEiIwoRQWR2ZW50dXJlQ2FyZEluZm8SDgoGY2FyZElkGAEg",
-          "ASgDIogBChhBZHZlbnR1cmVFdmVudFNlbGVjdEluZm8SDQoFY2FyZHMYASAD",
-          "KAMSEwoLY2hvb3NlQ291bnQYAiABKAUSDwoHZW5kVGltZRgDIAEoAxIRCglv",
-          "cGVyYXRlSWQYBCABKAMSDgoGcG9vbElkGAUgASgFEhQKDHJlZnJlc2hDb3Vu",
-          "dBgGIAEoBSI8ChdBZHZlbnR1cmVFdmVudFNlbGVjdFJlcRIOCgZjYXJkSWQY",
-          "ASADKAMSEQoJb3BlcmF0ZUlkGAIgASgDIlcKGEFkdmVudHVyZUV2ZW50U2Vs",
-          "ZWN0UmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5BZHZlbnR1cmVFdmVudFNl",
-          "bGVjdFJlcRIOCgZyZXN1bHQYAiABKAUilAEKFUFkdmVudHVyZUZ1bmN0aW9u",
-          "SW5mbxI0CgRkZWNrGAEgAygLMiYucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25J",
-          "bmZvLkRlY2tFbnRyeRpFCglEZWNrRW50cnkSCwoDa2V5GAEgASgDEicKBXZh",
-          "bHVlGAIgASgLMhgucm9tc2cuQWR2ZW50dXJlQ2FyZERlY2s6AjgBIj4KEUFk",
-          "dmVudHVyZVByb2dyZXNzEhMKC2FkdmVudHVyZUlkGAEgASgFEhQKDHRyaWdn",
-          "ZXJUaW1lcxgCIAEoAyIoChNBZHZlbnR1cmVSZWZyZXNoUmVxEhEKCW9wZXJh",
-          "dGVJZBgBIAEoAyJPChRBZHZlbnR1cmVSZWZyZXNoUmVzcBInCgNyZXEYASAB",
-          "KAsyGi5yb21zZy5BZHZlbnR1cmVSZWZyZXNoUmVxEg4KBnJlc3VsdBgCIAEo",
-          "BSIkChJBZmtEdW5nZW9uU3RhcnRSc3ASDgoGcmVzdWx0GAEgASgFIlgKE0Fw",
-          "cGx5TGlzdE9wZXJhdGVSZXESLQoIb3BlclR5cGUYASABKA4yGy5yb21zZy5B",
-          "cHBseUxpc3RPcGVyYXRlVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIiYKFEFw",
-          "cGx5TGlzdE9wZXJhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSKgAQoaQXJlYUNv",
-          "bmN1ckdhaW5BcmVhQXdhcmRSZXESDgoGYXJlYUlkGAEgASgDEkEKCHN0YWdl",
-          "SWRzGAIgAygLMi8ucm9tc2cuQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRSZXEu",
-          "U3RhZ2VJZHNFbnRyeRovCg1TdGFnZUlkc0VudHJ5EgsKA2tleRgBIAEoAxIN",
-          "CgV2YWx1ZRgCIAEoAzoCOAEiTQobQXJlYUNvbmN1ckdhaW5BcmVhQXdhcmRS",
-          "ZXNwEi4KA3JlcRgBIAEoCzIhLnJvbXNnLkFyZWFDb25jdXJHYWluQXJlYUF3",
-          "YXJkUmVxIqkBCh1BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcRIRCglt",
-          "b25zdGVySWQYASABKAMSRAoIc3RhZ2VJZHMYAiADKAsyMi5yb21zZy5BcmVh",
-          "Q29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlcS5TdGFnZUlkc0VudHJ5Gi8KDVN0",
-          "YWdlSWRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJT",
-          "Ch5BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJlc3ASMQoDcmVxGAEgASgL",
-          "MiQucm9tc2cuQXJlYUNvbmN1ckdhaW5Nb25zdGVyQXdhcmRSZXEiEAoOQXJl",
-          "YUNvbmN1ckluZm8iigEKCEFyZWFJbmZvEjcKDGNsYWltZWRBd2FyZBgBIAMo",
-          "CzIhLnJvbXNnLkFyZWFJbmZvLkNsYWltZWRBd2FyZEVudHJ5EhAKCGN1clNj",
-          "b3JlGAIgASgDGjMKEUNsYWltZWRBd2FyZEVudHJ5EgsKA2tleRgBIAEoAxIN",
-          "CgV2YWx1ZRgCIAEoCDoCOAEiEwoRQXVjdGlvblRpbWVOb3RpZnkiDQoLQmFy",
-          "cm9vbUluZm8iDAoKQmF0dGxlRGF0YSKSAQoYQmF0dGxlR2xvcnlSYW5rUmV3",
-          "YXJkUmVxEkMKCnJhbmtSZXdhcmQYASADKAsyLy5yb21zZy5CYXR0bGVHbG9y",
-          "eVJhbmtSZXdhcmRSZXEuUmFua1Jld2FyZEVudHJ5GjEKD1JhbmtSZXdhcmRF",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIhAKDkJhdHRs",
-          "ZVBhc3NJbmZvIt8BChRCcm9hZENhc3RNZW1iZXJMZWF2ZRIMCgRndWlkGAEg",
-          "ASgDEiQKCWxlYXZlVHlwZRgCIAEoDjIRLnJvbXNnLkVMZWF2ZVR5cGUSQQoL",
-          "bWVtYmVySW5kZXgYAyADKAsyLC5yb21zZy5Ccm9hZENhc3RNZW1iZXJMZWF2",
-          "ZS5NZW1iZXJJbmRleEVudHJ5EgwKBG5hbWUYBCABKAkSDgoGdGVhbUlkGAUg",
-          "ASgDGjIKEE1lbWJlckluZGV4RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgFOgI4ASJtChdCcm9hZENhc3ROZXdNZW1iZXJFbnRlchIvCgpkZXRh",
-          "aWxJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm8SIQoI",
-          "dGVhbVR5cGUYAiABKA4yDy5yb21zZy5UZWFtVHlwZSIWChRCdWlsZERpc2Nv",
-          "bm5lY3RTdGF0ZSJ6CgxCdWlsZEpvYkluZm8SNwoKcmVjaXBlTGlzdBgBIAMo",
-          "CzIjLnJvbXNnLkJ1aWxkSm9iSW5mby5SZWNpcGVMaXN0RW50cnkaMQoPUmVj",
-          "aXBlTGlzdEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
-          "DwoNQnVsbGV0TnBjVHlwZSI6ChRCdXlHdWlsZENvbW1vZGl0eVJlcRITCgtj",
-          "b21tb2RpdHlJZBgBIAEoBRINCgVjb3VudBgCIAEoAyJKChRCdXlHdWlsZENv",
-          "bW1vZGl0eVJlcxITCgtjb21tb2RpdHlJZBgBIAEoAxINCgVjb3VudBgCIAEo",
-          "AxIOCgZyZXN1bHQYAyABKAUiDAoKQ01EU2NlbmVJZCISChBDTURTY2VuZVJl",
-          "c3VsdElkImMKEkNhbXBGaXJlUGxheWVySW5mbxIUCgxhZGRTZWVkQ291bnQY",
-          "ASABKAUSGgoSYnViYmxlc1Jld2FyZENvdW50GAIgASgFEhsKE2ZpcmVCbGVz",
-          "c2luZ0VuZFRpbWUYAyABKAUiOwofQ2FuY2VsTGVhc2VDYXJlZXJTcGVjaWFs",
-          "SXRlbVJlcRIYChBjYXJ0UmVtb3VsZENmZ0lkGAEgASgDIjIKH0NhbmNlbExl",
-          "YXNlQ2FyZWVyU3BlY2lhbEl0ZW1Sc3ASDwoHZXJyQ29kZRgBIAEoBSJSChlD",
-          "YXN1YWxCYXR0bGVIaXN0b3J5UmVjb3JkEhIKCmJhdHRsZVRpbWUYASABKAMS",
-          "DwoHb3V0Y29tZRgCIAEoBRIQCghyZXN1bHRJZBgDIAEoCSISChBDYXN1YWxC",
-          "YXR0bGVJbmZvIhEKD0NjQ29tcG9zaXRlSXRlbSJ2ChFDaGFuZ2VUZWFtSW5m",
-          "b1JlcRITCgtpc0F1dG9BZ3JlZRgBIAEoCBIWCg5taW5CYXR0bGVQb2ludBgC",
-          "IAEoAxIQCgh0YXJnZXRJZBgDIAEoAxIQCgh0ZWFtRGVzYxgEIAEoCRIQCgh0",
-          "ZWFtTmFtZRgFIAEoCSIkChJDaGFuZ2VUZWFtSW5mb1Jlc3ASDgoGcmVzdWx0",
-          "GAEgASgFIt0BChhDaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXESLQoJY2hhdFN0",
-          "YXRlGAEgASgOMhoucm9tc2cuVGVhbU1lbWJlckNoYXRTdGF0ZRIyCgllT3Bl",
-          "clR5cGUYAiABKA4yHy5yb21zZy5FVGVhbU1lbWJlclN0YXRlT3BlckVudW0S",
-          "FwoPaXNGb3JiaWRkZW5DaGF0GAMgASgIEhIKCm1lbWJlckd1aWQYBCABKAMS",
-          "MQoLb25saW5lU3RhdGUYBSABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25saW5l",
-          "U3RhdGUiWgoZQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVzcBItCgRpbmZvGAEg",
-          "ASgLMh8ucm9tc2cuQ2hhbmdlVGVhbU1lbWJlclN0YXRlUmVxEg4KBnJlc3Vs",
-          "dBgCIAEoBSI2ChFDaGFuZ2VUZWFtVHlwZVJlcRIhCgh0ZWFtVHlwZRgBIAEo",
-          "DjIPLnJvbXNnLlRlYW1UeXBlImgKEkNoYW5nZVRlYW1UeXBlUmVzcBIMCgRn",
-          "dWlkGAEgASgDEhEKCW5ld1RlYW1JZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUS",
-          "IQoIdGVhbVR5cGUYBCABKA4yDy5yb21zZy5UZWFtVHlwZSIPCg1DaGFyYWN0",
-          "ZXJJdGVtIhEKD0NoYXJhY3RlclN0YXR1cyJIChBDaGlja2VuRm9sbG93UmVx",
-          "EhYKDmZvbGxvd2VkUm9sZUlkGAEgASgDEg4KBnJvbGVJZBgCIAEoBRIMCgR0",
-          "eXBlGAMgASgDIhgKFkNoaWNrZW5TZWFzb25TdGF0aXN0aWMiEwoRQ2hpY2tl",
-          "blVwZGF0ZURhdGEiHwoMQ2xhaW1NYWlsUmVxEg8KB21haWxVaWQYASADKAMi",
-          "LwoMQ2xhaW1NYWlsUnNwEg8KB21haWxVaWQYASADKAMSDgoGcmVzdWx0GAIg",
-          "ASgFIgsKCUNsYXNzSW5mbyI6ChZDbGllbnRDdXN0b21KdW1wTWFwUmVxEg8K",
-          "B3BvaW50SWQYASABKAMSDwoHc2NlbmVJZBgCIAEoAyIpChdDbGllbnRDdXN0",
-          "b21KdW1wTWFwUmVzcBIOCgZyZXN1bHQYASABKAUiDwoNQ2xpZW50U0RLSW5m",
-          "byLQAQoSQ2xpbVRvd2VyRW5kTm90aWZ5EhcKD2NsaW1Ub3dlclJlc3VsdBgB",
-          "IAEoCBIPCgdjdXJUaW1lGAIgASgDEhAKCGR1cmF0aW9uGAMgASgFEhMKC2lz",
-          "TmV3UmVjb3JkGAQgASgIEg0KBWxheWVyGAUgASgFEhwKFHBhc3NlZE1heExh",
-          "eWVyQ29uZklEGAYgASgDEg4KBnJlc3VsdBgHIAEoBRIsCgxyZXdhcmROb3Rp",
-          "ZnkYCCABKAsyFi5yb21zZy5HZXRSZXdhcmROb3RpZnkingEKEENsaW1Ub3dl",
-          "ckluZm9Sc3ASDgoGY3VyRGF5GAEgASgDEhQKDGR1cmF0aW9uVGltZRgCIAEo",
-          "AxIXCg9sYXN0TGF5ZXJDb25mSUQYAyABKAMSDQoFbGF5ZXIYBCABKAUSHAoU",
-          "cGFzc2VkTWF4TGF5ZXJDb25mSUQYBSABKAMSDgoGcGV0SWRzGAYgAygDEg4K",
-          "BnJlc3VsdBgHIAEoBSI5ChFDbGltVG93ZXJTdGFydFJlcRIVCg1pc0luQ2xp",
-          "bVRvd2VyGAEgASgIEg0KBWxheWVyGAIgASgDIiMKEUNsaW1Ub3dlclN0YXJ0",
-          "UmVzEg4KBnJlc3VsdBgBIAEoBSIjChFDbGltVG93ZXJTd2VlcFJlcxIOCgZy",
-          "ZXN1bHQYASABKAUiTQohQ2xpbWJUb3dlckNsYWltRmlyc3RQYXNzUmV3YXJk",
-          "UmVzEhgKEGNsYWltZWRVcFRvTGF5ZXIYASABKAMSDgoGcmVzdWx0GAIgASgF",
-          "IpMBChdDbGltYlRvd2VyRmlyc3RQYXNzRGF0YRIOCgZnZW5kZXIYASABKAUS",
-          "FAoMaGFzRmlyc3RQYXNzGAIgASgIEgsKA2pvYhgDIAEoBRINCgVsYXllchgE",
-          "IAEoAxIQCghwYXNzVGltZRgFIAEoAxIQCghwbGF5ZXJJZBgGIAEoAxISCgpw",
-          "bGF5ZXJOYW1lGAcgASgJIjUKHUNsaW1iVG93ZXJTeW5jUGV0RGVhZFN0YXRl",
-          "UmVzEhQKDHBldERlYWRTdGF0ZRgBIAMoAyIJCgdDbWRFbnVtIgoKCENvZGVJ",
-          "bmZvIkAKD0NvbWJpbmVUb3RlbVJlcRIVCg1sZWZ0VG90ZW1HdWlkGAEgASgD",
-          "EhYKDnJpZ2h0VG90ZW1HdWlkGAIgASgDIjgKEENvbWJpbmVUb3RlbVJlc3AS",
-          "FAoMbmV3VG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSITChFDb21t",
-          "YW5kTWFya05vdGlmeSIUChJDb21tYW5kU2tpbGxOb3RpZnkiIgoRQ29uZmly",
-          "bUNvbnZlbmVSZXESDQoFdG9rZW4YASABKAMiIwoRQ29uZmlybUNvbnZlbmVS",
-          "ZXMSDgoGcmVzdWx0GAEgASgFIhsKGUNyZWF0ZUR1bmdlb25SZXN1bHROb3Rp",
-          "ZnkiTwoXQ3JlYXRlSGVscGVyQXBwbHlPcGVSZXESDQoFYWdyZWUYASABKAgS",
-          "DwoHaXNCYXRjaBgCIAEoCBIUCgxwbGF5ZXJJRExpc3QYAyADKAMiXwoXQ3Jl",
-          "YXRlSGVscGVyQXBwbHlPcGVSZXMSDQoFYWdyZWUYASABKAgSDwoHaXNCYXRj",
-          "aBgCIAEoCBIUCgxwbGF5ZXJJRExpc3QYAyADKAMSDgoGcmVzdWx0GAQgASgF",
-          "Ik4KFkNyZWF0ZU1vbnN0ZXJGcnVpdEluZm8SIwoOY3JlYXRlUG9zaXRpb24Y",
-          "ASABKAsyCy5yb21zZy5WZWMzEg8KB25wY0d1aWQYAiABKAMiNgoOQ3JlYXRl",
-          "T3JkZXJSZXESEAoIY2hhcmdlSWQYASABKAMSEgoKY2hhcmdlVHlwZRgCIAEo",
-          "AyJ7Cg9DcmVhdGVPcmRlclJlc3ASEAoIY2hhcmdlSWQYASABKAMSEgoKY2hh",
-          "cmdlVHlwZRgCIAEoAxIOCgZlcnJNc2cYAyABKAkSEQoJb3JkZXJEYXRhGAQg",
-          "ASgJEg8KB29yZGVySWQYBSABKAkSDgoGcmVzdWx0GAYgASgFIg0KC0N1cnJl",
-          "bnRQbGFuIt4CChxEQkFkdmVudHVyZUdyb3VwUmVsYXRpb25EYXRhEhgKEGFk",
-          "dmVudHVyZUdyb3VwSWQYASABKAMSGwoTYXZhaWxhYmxlYmFja2dyb3VuZBgC",
-          "IAMoAxITCgtjaGF0R3JvdXBpZBgDIAEoCRIzCgpjcmVhdGVUeXBlGAQgASgO",
-          "Mh8ucm9tc2cuQWR2ZW50dXJlR3JvdXBDcmVhdGVUeXBlEg0KBWxldmVsGAUg",
-          "ASgFEhUKDWxvY2tBcHBseVRpbWUYBiABKAMSHgoWbWFuYWdlckxlYXZlUHVu",
-          "aXNoVGltZRgHIAEoAxINCgVvd25lchgIIAEoAxIcChRzb2NpYWxNb25leVdl",
-          "ZWtMaW1pdBgJIAEoAxIrCgZzdGF0dXMYCiABKA4yGy5yb21zZy5BZHZlbnR1",
-          "cmVHcm91cFN0YXR1cxIdChV0YWtlbkdyb3VwUmV3YXJkTGV2ZWwYCyADKAMi",
-          "fgoPREJBZHZlbnR1cmVJbmZvEhsKE2N1ckFjdGl2ZUZ1bmN0aW9uSWQYASAB",
-          "KAMSGQoRY3VyQWN0aXZlU291cmNlSWQYAiABKAMSMwoNZnVuY3Rpb25JbmZv",
-          "cxgDIAMoCzIcLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mbyI/ChBEQkFw",
-          "cGVhcmFuY2VJbmZvEhQKDGFwcGVhcmFuY2VJZBgBIAEoBRIVCg1vdmVyZHVl",
-          "VGltZU1zGAIgASgDIlYKEERCQXBwZWFyYW5jZVBsYW4SEwoLYXBwZWFyYW5j",
-          "ZXMYASADKAUSDQoFaW5kZXgYAiABKAUSEAoIaXNVbmxvY2sYAyABKAgSDAoE",
-          "bmFtZRgEIAEoCSL9AgoQREJBcmVhQ29uY3VySW5mbxI3CghhcmVhSW5mbxgB",
-          "IAMoCzIlLnJvbXNnLkRCQXJlYUNvbmN1ckluZm8uQXJlYUluZm9FbnRyeRI1",
-          "CgdtYXBJbmZvGAIgAygLMiQucm9tc2cuREJBcmVhQ29uY3VySW5mby5NYXBJ",
-          "bmZvRW50cnkSPQoLbW9uc3RlckluZm8YAyADKAsyKC5yb21zZy5EQkFyZWFD",
-          "b25jdXJJbmZvLk1vbnN0ZXJJbmZvRW50cnkaQAoNQXJlYUluZm9FbnRyeRIL",
-          "CgNrZXkYASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5BcmVhSW5mbzoC",
-          "OAEaRAoMTWFwSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIjCgV2YWx1ZRgCIAEo",
-          "CzIULmNsaWVudHJvbXNnLk1hcEluZm86AjgBGjIKEE1vbnN0ZXJJbmZvRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLJAgoJREJBdWN0",
-          "aW9uElgKHGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXMYASADKAsyMi5y",
-          "b21zZy5EQkF1Y3Rpb24uR3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25JdGVtc0Vu",
-          "dHJ5EhwKFGd1aWxkSGlzdG9yeU9sZGVzdElkGAIgASgDEjIKCXByZUJ1eU51",
-          "bRgDIAMoCzIfLnJvbXNnLkRCQXVjdGlvbi5QcmVCdXlOdW1FbnRyeRpeCiFH",
-          "dWlsZEhpc3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSCwoDa2V5GAEgASgD",
-          "EigKBXZhbHVlGAIgASgLMhkucm9tc2cuSGlzdG9yeUF1Y3Rpb25JdGVtOgI4",
-          "ARowCg5QcmVCdXlOdW1FbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBIuUBChFEQkJhdHRsZUdsb3J5SW5mbxIRCgljdXJSYW5rSWQYASAB",
-          "KAMSFAoMZGF5R2FpblNjb3JlGAIgASgDEhUKDWlzU3BlY2lhbFJhbmsYAyAB",
-          "KAgSUgoVcmFua1Jld2FyZFJlY2VpdmVJbmZvGAQgAygLMjMucm9tc2cuREJC",
-          "YXR0bGVHbG9yeUluZm8uUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaPAoa",
-          "UmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgFOgI4ASI6Cg9EQkNhcmVlclNwZWNpYWwSEgoKbW91bnRzU2xv",
-          "dBgBIAEoAxITCgtwZW5kYW50U2xvdBgCIAEoAyJjChJEQkNhc3VhbEJhdHRs",
-          "ZUluZm8SEgoKYmVzdFJlY29yZBgBIAEoAxIVCg1saWZldGltZVRvdGFsGAIg",
-          "ASgDEgsKA21tchgDIAEoBRIVCg1yZWNlbnRSZWNvcmRzGAQgAygDIhcKFURC",
-          "Q2hpY2tlbkNhcmVlclJlY29yZCKxAgoNREJDaGlja2VuSW5mbxIVCg1jYXJl",
-          "ZXJMaWJyYXJ5GAEgAygFEjMKDWNhcmVlclJlY29yZHMYAiADKAsyHC5yb21z",
-          "Zy5EQkNoaWNrZW5DYXJlZXJSZWNvcmQSFAoMY2hpY2tlblRpbWVzGAMgASgF",
-          "Eg4KBnJhbmtJZBgEIAEoBRI2Cg9zZWFzb25TdGF0aXN0aWMYBSADKAsyHS5y",
-          "b21zZy5DaGlja2VuU2Vhc29uU3RhdGlzdGljEhQKDHNraWxsTGlicmFyeRgG",
-          "IAMoBRIaChJzb2xvU3RhdGlzdGljc1RpbWUYByADKAUSFgoOc3RhdGlzdGlj",
-          "c1RpbWUYCCADKAUSLAoKdXBkYXRlRGF0YRgJIAMoCzIYLnJvbXNnLkNoaWNr",
-          "ZW5VcGRhdGVEYXRhIuACCgtEQkNsaW1Ub3dlchIVCg1jaGFsbGVuZ2VUaW1l",
-          "GAEgASgDEhQKDGNvbXBsZXRlVGltZRgCIAEoAxIOCgZjdXJEYXkYAyABKAMS",
-          "EgoKaXNDYW5Td2VlcBgEIAEoCBIUCgxpc05ld2JlZUluaXQYBSABKAgSFwoP",
-          "bGFzdExheWVyQ29uZklEGAYgASgDEhMKC2xheWVyQ29uZklEGAcgASgDEg4K",
-          "BnBldElkcxgIIAMoBRIWCg5yZW1haW5EdXJhdGlvbhgJIAEoBRI6CgxyZXdh",
-          "cmRSZWNvcmQYCiADKAsyJC5yb21zZy5EQkNsaW1Ub3dlci5SZXdhcmRSZWNv",
-          "cmRFbnRyeRIjChtzZXJ2ZXJGaXJzdFBhc3NDbGFpbWVkTGF5ZXIYCyABKAMa",
-          "MwoRUmV3YXJkUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgIOgI4ASLSAgoTREJEYWlseUFjdGl2aXR5RGF0YRISCgphY3Rpdml0eUlk",
-          "GAEgASgFEi8KDGFjdGl2aXR5SW5mbxgCIAEoCzIZLnJvbXNnLlBsYXllckFj",
-          "dGl2aXR5SW5mbxIpCg1hY3Rpdml0eVN0YXRlGAMgASgOMhIucm9tc2cuRURh",
-          "aWx5U3RhdGUSDwoHZW5kVGltZRgEIAEoAxIXCg9sYXN0UmVmcmVzaFRpbWUY",
-          "BSABKAMSEQoJc3RhcnRUaW1lGAYgASgDEhkKEXRhc2tDb21wbGV0ZVRpbWVz",
-          "GAcgASgFEjQKBXRhc2tzGAggAygLMiUucm9tc2cuREJEYWlseUFjdGl2aXR5",
-          "RGF0YS5UYXNrc0VudHJ5Gj0KClRhc2tzRW50cnkSCwoDa2V5GAEgASgDEh4K",
-          "BXZhbHVlGAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBIqoBChNEQkRhaWx5",
-          "QWN0aXZpdHlJbmZvEkIKDGFjdGl2aXR5RGF0YRgBIAMoCzIsLnJvbXNnLkRC",
-          "RGFpbHlBY3Rpdml0eUluZm8uQWN0aXZpdHlEYXRhRW50cnkaTwoRQWN0aXZp",
-          "dHlEYXRhRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9t",
-          "c2cuREJEYWlseUFjdGl2aXR5RGF0YToCOAEitAEKEkRCRHJhZ29uSXNsYW5k",
-          "SW5mbxIYChByYW5rQXdhcmRDbGFpbWVkGAEgAygIEg4KBnJhbmtJZBgCIAEo",
-          "BRI3Cg1yZWNlbnRSZWNvcmRzGAMgAygLMiAucm9tc2cuRHJhZ29uSXNsYW5k",
-          "SGlzdG9yeVJlY29yZBI7Cg9zZWFzb25TdGF0aXN0aWMYBCADKAsyIi5yb21z",
-          "Zy5EcmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiPAoVREJEdW5nZW9uRW1v",
-          "amlJbnN0YWxsEhEKCWR1bmdlb25JZBgBIAEoAxIQCghlbW9qaUlkcxgCIAMo",
-          "BSLKAQoTREJEdW5nZW9uUmVzdWx0RGF0YRISCgpjcmVhdGVUaW1lGAEgASgD",
-          "EhYKDmR1bmdlb25FbnRyeUlkGAIgASgFEhEKCWR1bmdlb25JZBgDIAEoAxIQ",
-          "CghtZXRhRGF0YRgEIAMoAxIQCghyZXN1bHRJZBgFIAEoCRIQCghzZXJ2ZXJJ",
-          "ZBgGIAEoBRItCglzbmFwc2hvdHMYByADKAsyGi5yb21zZy5EdW5nZW9uU25h",
-          "cHNob3REYXRhEg8KB3dpbkNhbXAYCCABKAMiXAoMREJFbWJsZW1JbmZvEhMK",
-          "C2N1cnJlbnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMYAiADKAsyEy5yb21z",
-          "Zy5EQkVtYmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIsECCgtEQkVtb2ppSW5m",
-          "bxJKChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAMoCzIsLnJvbXNnLkRCRW1v",
-          "amlJbmZvLkR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkSQAoPZW1vamlFeHBp",
-          "cmVUaW1lGAIgAygLMicucm9tc2cuREJFbW9qaUluZm8uRW1vamlFeHBpcmVU",
-          "aW1lRW50cnkSEQoJZW1vamlJbmZvGAMgAygDGlkKGUR1bmdlb25FbW9qaUlu",
-          "c3RhbGxzRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVlGAIgASgLMhwucm9t",
-          "c2cuREJEdW5nZW9uRW1vamlJbnN0YWxsOgI4ARo2ChRFbW9qaUV4cGlyZVRp",
-          "bWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIlYKD0RC",
-          "RW1vamlQbGF5SW5mbxIYChBlbW9qaUNvbGxlY3Rpb25zGAEgAygFEhQKDGVt",
-          "b2ppVW5sb2NrcxgCIAMoAxITCgtpZGxlRW1vamlJRBgDIAEoBSKwAgocREJG",
-          "aXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YRJLCgxhY3Rpdml0eURhdGEYASAD",
-          "KAsyNS5yb21zZy5EQkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhLkFjdGl2",
-          "aXR5RGF0YUVudHJ5EkUKCWdldEx2VGltZRgCIAMoCzIyLnJvbXNnLkRCRmly",
-          "c3RIZWFydFRhc2tBY3Rpdml0eURhdGEuR2V0THZUaW1lRW50cnkaSgoRQWN0",
-          "aXZpdHlEYXRhRW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUu",
-          "cm9tc2cuREJBY3Rpdml0eURhdGE6AjgBGjAKDkdldEx2VGltZUVudHJ5EgsK",
-          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi8QEKB0RCR2VucmUSIwoI",
-          "Y29kZUluZm8YASABKAsyES5lem1zZy5NYWlsSGVhZGVyEhMKC2N1cnJlbnRQ",
-          "bGFuGAIgASgFEg0KBWdlbnJlGAMgASgDEiIKCGdlbnJlTWFwGAQgASgLMhAu",
-          "cm9tc2cuR2VucmVJbmZvEg4KBmluaXRlZBgFIAEoCBIWCg5pc05ld1NlYXNv",
-          "bk50ZhgGIAEoCBITCgtteVJlY29tbWVuZBgHIAEoAxIWCg5vdGhlclJlY29t",
-          "bWVuZBgIIAEoAxISCgpyZXNwb25zZUlkGAkgASgFEhAKCHNlZWtlcklkGAog",
-          "ASgDIkAKC0RCR2VucmVQbGFuEh8KBXBvd2VyGAEgASgLMhAucm9tc2cuUG93",
-          "ZXJVbml0EhAKCHByb3BlcnR5GAIgAygDIhgKFkRCR210QXJlYURhdGFJbmNy",
-          "ZW1lbnQi1gEKEURCR3Jvd3RoQ2xhc3NJbmZvEh0KFW1vZHVsZVRhc2tDb21w",
-          "bGV0ZU51bRgBIAMoBRIbChNtb2R1bGVVbmxvY2tlZFN0YWdlGAIgAygFEhQK",
-          "DHJhbmtQcm9ncmVzcxgDIAEoBRI8CgpyYW5rUmV3YXJkGAQgAygLMigucm9t",
-          "c2cuREJHcm93dGhDbGFzc0luZm8uUmFua1Jld2FyZEVudHJ5GjEKD1JhbmtS",
-          "ZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIkIK",
-          "C0RCR3VpZGVJbmZvEhgKEGZpbmlzaGVkR3VpZGVJZHMYASADKAMSGQoRZ3Vp",
-          "ZGVGaW5pc2hSZWNvcmQYAiADKAUiTAoPREJHdWlsZEJ1aWxkaW5nEhIKCmJ1",
-          "aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2",
-          "ZWwYAyABKAMi1wEKEkRCR3VpbGRDYXRTaG9wSW5mbxIQCghjdXJSb3VuZBgB",
-          "IAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhgKEGhlbHBlck90aGVyQ291bnQY",
-          "AyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIXCg9sYXN0UmVmbGVzaFRpbWUY",
-          "BSABKAMSEAoIcGxheWVySUQYBiABKAMSFAoMcmVmcmVzaFRpbWVzGAcgASgD",
-          "EhsKE3JlcUhlbHBlck90aGVyQ291bnQYCCABKAMSDwoHc2t1RGF0YRgJIAMo",
-          "AyKaAQoRREJHdWlsZENhdFNob3BTa3USDQoFY2ZnSWQYASABKAMSEAoIaGVs",
-          "cGVySWQYAiABKAMSEgoKaGVscGVyTmFtZRgDIAEoCRINCgVpbmRleBgEIAEo",
-          "AxITCgtyZXFIZWxwVGltZRgFIAEoAxIsCgZzdGF0dXMYBiABKA4yHC5yb21z",
-          "Zy5HdWlsZENhdFNob3BJdGVtU3RhdHUiFgoUREJHdWlsZERhdGFJbmNyZW1l",
-          "bnQi3wEKEkRCSGVyb2ljU3Bpcml0SW5mbxJLChFmaW5pc2hlZENoYWxsZW5n",
-          "ZRgBIAMoCzIwLnJvbXNnLkRCSGVyb2ljU3Bpcml0SW5mby5GaW5pc2hlZENo",
-          "YWxsZW5nZUVudHJ5EhkKEWxhdGVzdENoYWxsZW5nZUlkGAIgASgDEicKCm9k",
-          "aW5TdGF0dWUYAyABKAsyEy5yb21zZy5EQk9kaW5TdGF0dWUaOAoWRmluaXNo",
-          "ZWRDaGFsbGVuZ2VFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6",
-          "AjgBIloKEERCSW5zZXJ0Q2FyZEluZm8SFAoMY2FyZFNsb3RJbmZvGAEgAygD",
-          "EgsKA2tleRgCIAEoAxIjCgV2YWx1ZRgDIAEoCzIULnJvbXNnLkVxdWlwQ2Fy",
-          "ZEluZm8iyQIKDURCTGlicmFyeUluZm8SLgoFY2FyZHMYASADKAsyHy5yb21z",
-          "Zy5EQkxpYnJhcnlJbmZvLkNhcmRzRW50cnkSNAoIbW9uc3RlcnMYAiADKAsy",
-          "Ii5yb21zZy5EQkxpYnJhcnlJbmZvLk1vbnN0ZXJzRW50cnkSFQoNb3ZlcnZp",
-          "ZXdUaGVtZRgDIAEoAxIuCgVwYWdlcxgEIAMoCzIfLnJvbXNnLkRCTGlicmFy",
-          "eUluZm8uUGFnZXNFbnRyeRosCgpDYXJkc0VudHJ5EgsKA2tleRgBIAEoBRIN",
-          "CgV2YWx1ZRgCIAEoAzoCOAEaLwoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASAB",
-          "KAUSDQoFdmFsdWUYAiABKAM6AjgBGiwKClBhZ2VzRW50cnkSCwoDa2V5GAEg",
-          "ASgFEg0KBXZhbHVlGAIgASgDOgI4ASLUBAoNREJMaWZlSm9iSW5mbxI+Cg1h",
-          "Y3RpdmVMaWZlam9iGAEgAygLMicucm9tc2cuREJMaWZlSm9iSW5mby5BY3Rp",
-          "dmVMaWZlam9iRW50cnkSWgobZ2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFw",
-          "GAIgAygLMjUucm9tc2cuREJMaWZlSm9iSW5mby5HZW5lcmFsQ29sbGVjdGlv",
-          "blRpbWVzQnlNYXBFbnRyeRJACg5saWZlSm9iSW5mb01hcBgDIAMoCzIoLnJv",
-          "bXNnLkRCTGlmZUpvYkluZm8uTGlmZUpvYkluZm9NYXBFbnRyeRJGChFsaWZl",
-          "Sm9iVW5Mb2NrRHJvcBgEIAMoCzIrLnJvbXNnLkRCTGlmZUpvYkluZm8uTGlm",
-          "ZUpvYlVuTG9ja0Ryb3BFbnRyeRIWCg5tYWdpY0Zvb2RUaW1lcxgFIAMoAxo0",
-          "ChJBY3RpdmVMaWZlam9iRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ARpCCiBHZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGlEKE0xpZmVKb2JJbmZv",
-          "TWFwRW50cnkSCwoDa2V5GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cu",
-          "REJMaWZlSm9iSW5mb0RldGFpbDoCOAEaOAoWTGlmZUpvYlVuTG9ja0Ryb3BF",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIvABChNEQkxp",
-          "ZmVKb2JJbmZvRGV0YWlsEiYKCWJ1aWxkSW5mbxgBIAEoCzITLnJvbXNnLkJ1",
-          "aWxkSm9iSW5mbxIoCgpnYXRoZXJJbmZvGAIgASgLMhQucm9tc2cuR2F0aGVy",
-          "Sm9iSW5mbxIOCgZqb2JFeHAYAyABKAMSDQoFam9iSWQYBCABKAMSEAoIam9i",
-          "TGV2ZWwYBSABKAUSKgoJdGl0bGVJbmZvGAYgASgLMhcucm9tc2cuTGlmZUpv",
-          "YlRpdGxlSW5mbxIqCgl0b29sc0luZm8YByABKAsyFy5yb21zZy5MaWZlSm9i",
-          "VG9vbHNJbmZvIpYCChZEQkxpZmVKb2JJbmZvSW5jcmVtZW50EhUKDWFjdGl2",
-          "ZUxpZmVqb2IYASADKAMSLAoObGlmZUpvYkluZm9NYXAYAiADKAsyFC5yb21z",
-          "Zy5EQkxpZmVKb2JJbmZvEhkKEWxpZmVKb2JVbkxvY2tEcm9wGAMgAygDEhMK",
-          "C3N5bmNBbGxNYXJrGAQgASgIGioKG2FjdGl2ZUxpZmVqb2JGaWVsZEluY3Jl",
-          "bWVudBILCgNkZWwYASABKAgaKwocbGlmZUpvYkluZm9NYXBGaWVsZEluY3Jl",
-          "bWVudBILCgNkZWwYASABKAgaLgofbGlmZUpvYlVuTG9ja0Ryb3BGaWVsZElu",
-          "Y3JlbWVudBILCgNkZWwYASABKAgivAIKDURCTG90dGVyeURhdGESMwoLZGFp",
-          "bHlSZWNvcmQYASADKAsyHi5yb21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3Vu",
-          "dBI6Cgtsb3R0ZXJ5UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEu",
-          "TG90dGVyeVBvb2xFbnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNn",
-          "LkRCTG90dGVyeURhdGEuUGl0eVJlY29yZHNFbnRyeRpKChBMb3R0ZXJ5UG9v",
-          "bEVudHJ5EgsKA2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxv",
-          "dHRlcnlQb29sRGF0YToCOAEaMgoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkY",
-          "ASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIuMBCgdEQk1vdW50EhEKCWV0Q2hh",
-          "bnRJZBgBIAEoBRI0CgtldENoYW50SW5mbxgCIAMoCzIfLnJvbXNnLkRCTW91",
-          "bnQuRXRDaGFudEluZm9FbnRyeRIPCgdtb3VudElkGAMgASgDEhUKDW92ZXJk",
-          "dWVUaW1lTXMYBCABKAMSDAoEdHlwZRgFIAEoBRIQCgh1bmlxdWVJZBgGIAEo",
-          "BRpHChBFdENoYW50SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgC",
-          "IAEoCzITLnJvbXNnLk1vdW50RXRjaGFudDoCOAEi9gEKDERCTW91bnRzSW5m",
-          "bxIzCghtb3VudElkcxgBIAMoCzIhLnJvbXNnLkRCTW91bnRzSW5mby5Nb3Vu",
-          "dElkc0VudHJ5Ei8KBm1vdW50cxgCIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5m",
-          "by5Nb3VudHNFbnRyeRpBCg1Nb3VudElkc0VudHJ5EgsKA2tleRgBIAEoBRIf",
-          "CgV2YWx1ZRgCIAEoCzIQLnJvbXNnLk1vdW50SW5mbzoCOAEaPQoLTW91bnRz",
-          "RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuREJN",
-          "b3VudDoCOAEi6wEKEkRCTXVsdGlEdW5nZW9uSW5mbxI/CgtkdW5nZW9uSW5m",
-          "bxgBIAMoCzIqLnJvbXNnLkRCTXVsdGlEdW5nZW9uSW5mby5EdW5nZW9uSW5m",
-          "b0VudHJ5EhMKC2ZpcnN0U2V0dGVkGAIgASgIEhMKC2pvYlBvc2l0aW9uGAMg",
-          "ASgDEh8KF211bHRpRHVuZ2VvblVubG9ja0luZGV4GAQgAygDGkkKEER1bmdl",
-          "b25JbmZvRW50cnkSCwoDa2V5GAEgASgFEiQKBXZhbHVlGAIgASgLMhUucm9t",
-          "c2cuREJNdWx0aUR1bmdlb246AjgBIt4CChFEQk5ld0FjdGl2aXR5SW5mbxJA",
-          "CgxhY3Rpdml0eUluZm8YASADKAsyKi5yb21zZy5EQk5ld0FjdGl2aXR5SW5m",
-          "by5BY3Rpdml0eUluZm9FbnRyeRJKChFhY3Rpdml0eVR5cGVTdGF0ZRgCIAMo",
-          "CzIvLnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5VHlwZVN0YXRl",
-          "RW50cnkSFQoNbmV3QWN0aXZpdGllcxgDIAEoAxpKChFBY3Rpdml0eUluZm9F",
-          "bnRyeRILCgNrZXkYASABKAMSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQkFj",
-          "dGl2aXR5RGF0YToCOAEaWAoWQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRILCgNr",
-          "ZXkYASABKAMSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5QbGF5ZXJBY3Rpdml0",
-          "eVR5cGVTdGF0ZToCOAEiPQoMREJPZGluU3RhdHVlEg4KBmN1ckV4cBgBIAEo",
-          "AxINCgVjdXJMdhgCIAEoAxIOCgZpbml0ZWQYAyABKAUirQEKDkRCT25lUGll",
-          "Y2VJbmZvEkkKEmR1bmdlb25NaW5QYXNzVGltZRgBIAMoCzItLnJvbXNnLkRC",
-          "T25lUGllY2VJbmZvLkR1bmdlb25NaW5QYXNzVGltZUVudHJ5EhUKDW5wY1B1",
-          "bmlzaFRpbWUYAiADKAUaOQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5AQoOREJQYXJhZ29uTGV2",
-          "ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhwGAIgASgDEhAKCGV4dHJh",
-          "QWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMSCgoCbHYYBSABKAUSDwoH",
-          "bHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByADKAsyJC5yb21zZy5EQlBh",
-          "cmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5SdW5lZ3JvdXBFbnRyeRIL",
-          "CgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5QYXJhZ29uTGV2",
-          "ZWxSdW5lOgI4ASLGAgoOREJQZXJzb25hbEluZm8SEQoJY3VyUGxhbklkGAEg",
-          "ASgFEjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNnLkRCUGVyc29uYWxJbmZv",
-          "LlBsYW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9zGAMgAygLMiYucm9tc2cu",
-          "REJQZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRyeRITCgt1cHZvdGVUaW1l",
-          "cxgEIAMoAxpFCg5QbGFuSW5mb3NFbnRyeRILCgNrZXkYASABKAUSIgoFdmFs",
-          "dWUYAiABKAsyEy5yb21zZy5QZXJzb25hbEluZm86AjgBGk8KEFVubG9ja0lu",
-          "Zm9zRW50cnkSCwoDa2V5GAEgASgFEioKBXZhbHVlGAIgASgLMhsucm9tc2cu",
-          "REJQZXJzb25hbFVubG9ja0luZm86AjgBIikKFERCUGVyc29uYWxVbmxvY2tJ",
-          "bmZvEhEKCXVubG9ja01hcBgBIAMoCCKuBAoJREJQZXRJbmZvEhMKC2N1cnJl",
-          "bnRQbGFuGAEgASgFEhcKD2luY3ViYXRpb25Db3VudBgCIAEoAxIVCg1pbmN1",
-          "YmF0aW9uRXhwGAMgASgDEhkKEWluY3ViYXRpb25IaXN0b3J5GAQgAygDEhQK",
-          "DGluY3ViYXRpb25MdhgFIAEoBRI8Cg5pbmN1YmF0aW9uU2xvdBgGIAMoCzIk",
-          "LnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRl",
-          "ZBgHIAEoCBIuCgdsaXN0UGV0GAggAygLMh0ucm9tc2cuREJQZXRJbmZvLkxp",
-          "c3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21MdhgJIAEoBRIMCgRwZXRzGAog",
-          "ASgDEjQKCnNldHVwUGxhbnMYCyADKAsyIC5yb21zZy5EQlBldEluZm8uU2V0",
-          "dXBQbGFuc0VudHJ5EhAKCHNraXBBbmltGAwgASgIGjUKE0luY3ViYXRpb25T",
-          "bG90RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo+CgxM",
-          "aXN0UGV0RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9t",
-          "c2cuUGV0RGF0YToCOAEaSAoPU2V0dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEo",
-          "BRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCUGV0U2V0VXBQbGFuOgI4ASKH",
-          "DQoVREJQbGF5ZXJJbmZvSW5jcmVtZW50EhQKDGFjdGl2aXR5SW5mbxgBIAEo",
-          "AxIUCgxhY3Rpdml0eVRhc2sYAiABKAMSEQoJYWR2ZW50dXJlGAMgASgDEjUK",
-          "EmFkdmVudHVyZUdyb3VwRGF0YRgEIAEoCzIZLnJvbXNnLkFkdmVudHVyZUdy",
-          "b3VwRGF0YRIWCg5hcmVhQ29uY3VySW5mbxgFIAEoAxIPCgdhdWN0aW9uGAYg",
-          "ASgDEhMKC2JhcnJvb21JbmZvGAcgASgDEhIKCmJhdHRsZURhdGEYCCABKAMS",
-          "EwoLYmF0dGxlR2xvcnkYCSABKAMSFgoOYmF0dGxlUGFzc0luZm8YCiABKAMS",
-          "FQoNY2FyZWVyU3BlY2lhbBgLIAEoAxIYChBjYXN1YWxCYXR0bGVJbmZvGAwg",
-          "ASgDEicKC2NoaWNrZW5JbmZvGA0gASgLMhIucm9tc2cuQ2hpY2tlbkluZm8S",
-          "EQoJY2xhc3NJbmZvGA4gASgDEisKDWNsaWVudFNES0luZm8YDyABKAsyFC5y",
-          "b21zZy5DbGllbnRTREtJbmZvEhkKEWRhaWx5QWN0aXZpdHlJbmZvGBAgASgD",
-          "EhgKEGRyYWdvbklzbGFuZEluZm8YESABKAMSEgoKZW1ibGVtSW5mbxgSIAEo",
-          "AxIVCg1lbW9qaVBsYXlJbmZvGBMgASgDEhYKDmZpcnN0SGVhcnREYXRhGBQg",
-          "ASgDEhgKEGZyaWVuZFN5c3RlbUluZm8YFSABKAMSMQoQZnVuY3Rpb25PcGVu",
-          "SW5mbxgWIAEoCzIXLnJvbXNnLkZ1bmN0aW9uT3BlbkluZm8SFAoMZ2FtZUxv",
-          "Y2F0aW9uGBcgASgDEhEKCWdlbnJlSW5mbxgYIAEoAxIRCglndWlkZUluZm8Y",
-          "GSABKAMSGAoQaGFzQ2xpZW50U0RLSW5mbxgaIAEoCBIXCg9oYXNHYW1lTG9j",
-          "YXRpb24YGyABKAgSFgoOaGFzTmV3Um9sZUZsYWcYHCABKAgSFAoMaGVyb2lj",
-          "U3Bpcml0GB0gASgDEhMKC2xpYnJhcnlJbmZvGB4gASgDEhMKC2xpZmVqb2JJ",
-          "bmZvGB8gASgDEhMKC2xvdHRlcnlEYXRhGCAgASgDEhMKC21haWxQZXJzaXN0",
-          "GCEgASgDEhEKCW1hdGNoSW5mbxgiIAEoAxIxChBtdWx0aUR1bmdlb25JbmZv",
-          "GCMgASgLMhcucm9tc2cuTXVsdGlEdW5nZW9uSW5mbxIXCg9uZXdBY3Rpdml0",
-          "eUluZm8YJCABKAMSEwoLbmV3Um9sZUZsYWcYJSABKAMSEwoLb2ZmbGluZUlu",
-          "Zm8YJiABKAMSFAoMb25lUGllY2VJbmZvGCcgASgDEhQKDHBhcmFnb25MZXZl",
-          "bBgoIAEoAxIPCgdwYXlJbmZvGCkgASgDEikKDHBlcnNvbmFsSW5mbxgqIAEo",
-          "CzITLnJvbXNnLlBlcnNvbmFsSW5mbxIPCgdwZXRJbmZvGCsgASgDEhcKD3Bv",
-          "cHVsYXJpdHlWYWx1ZRgsIAEoAxIZChFxdWVzdGlvbm5haXJlRGF0YRgtIAEo",
-          "AxIpCgxyZXN0cmljdEluZm8YLiABKAsyEy5yb21zZy5SZXN0cmljdEluZm8S",
-          "EgoKcmV2aXZlSW5mbxgvIAEoAxITCgtyb2xlR210RGF0YRgwIAEoAxISCgpz",
-          "ZWFzb25JbmZvGDEgASgDEhIKCnNlYXNvblBhZ2UYMiABKAMSFAoMc2Vhc29u",
-          "UmVmaW5lGDMgASgDEhQKDHNlYXNvblRhbGVudBg0IAEoAxIQCghzaG9wSW5m",
-          "bxg1IAEoAxIRCglzaWVnZURhdGEYNiABKAMSMQoQc29jaWFsT3V0Zml0RGF0",
-          "YRg3IAEoCzIXLnJvbXNnLlNvY2lhbE91dGZpdERhdGESEgoKc3RhbGxzSW5m",
-          "bxg4IAEoAxIXCg9zdG9yYWdlSG9sZUluZm8YOSABKAMSFwoPc3lzdGVtUmVz",
-          "ZXRJbmZvGDogASgDEhQKDHN5c3RlbVN3aXRjaBg7IAEoAxIRCgl0b3RlbUlu",
-          "Zm8YPCABKAMSEQoJdHJhZGVMb2NrGD0gASgDEhoKEnRyYWluaW5nR3JvdW5k",
-          "SW5mbxg+IAEoAxIUCgx0cmVhc3VyZUluZm8YPyABKAMSFQoNdXNlclRyYWRl",
-          "SW5mbxhAIAEoAxIUCgx3YXJkUm9iZUluZm8YQSABKAMSEgoKd2l6YXJkSW5m",
-          "bxhCIAEoAyIVChNEQlF1ZXN0aW9ubmFpcmVEYXRhIpwBCg5EQlJlc3RyaWN0",
-          "SW5mbxI/Cg1yZXN0cmljdENvdW50GAEgAygLMigucm9tc2cuREJSZXN0cmlj",
-          "dEluZm8uUmVzdHJpY3RDb3VudEVudHJ5GkkKElJlc3RyaWN0Q291bnRFbnRy",
-          "eRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5SZXN0cmlj",
-          "dEluZm86AjgBIsUCChVEQlJvbGVBY2hpZXZlbWVudEluZm8SVAoUYWNoaWV2",
-          "ZW1lbnRMZXZlbEluZm8YASADKAsyNi5yb21zZy5EQlJvbGVBY2hpZXZlbWVu",
-          "dEluZm8uQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRyeRI2CgVpbmZvcxgCIAMo",
-          "CzInLnJvbXNnLkRCUm9sZUFjaGlldmVtZW50SW5mby5JbmZvc0VudHJ5GlgK",
-          "GUFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSCwoDa2V5GAEgASgFEioKBXZh",
-          "bHVlGAIgASgLMhsucm9tc2cuQWNoaWV2ZW1lbnRMZXZlbEluZm86AjgBGkQK",
-          "CkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiUKBXZhbHVlGAIgASgLMhYucm9t",
-          "c2cuQWNoaWV2ZW1lbnRJbmZvOgI4ASL3AwoPREJSb2xlR3VpbGRJbmZvEhwK",
-          "FGFjdGl2ZVJld2FyZFJlY2VpdmVkGAEgAygDEhUKDWNhbnRCZUludml0ZWQY",
-          "AiABKAgSLgoLY2F0U2hvcEluZm8YAyABKAsyGS5yb21zZy5EQkd1aWxkQ2F0",
-          "U2hvcEluZm8SJwoJZ3VpbGRJY29uGAQgASgLMhQucm9tc2cuR3VpbGRIZWFk",
-          "SWNvbhIPCgdndWlsZElkGAUgASgDEhUKDWd1aWxkTGVhZGVySWQYBiABKAMS",
-          "FgoOZ3VpbGRMZWFkZXJKb2IYByABKAUSFwoPZ3VpbGRMZWFkZXJOYW1lGAgg",
-          "ASgJEhEKCWd1aWxkTmFtZRgJIAEoCRIZChFoaXN0b3J5Q29udHJpYnV0ZRgK",
-          "IAEoAxIVCg1ob25vck9mZmljaWFsGAsgASgDEgoKAmlkGAwgASgDEhoKEmlz",
-          "Q2F0U2hvcEFsbFN1Ym1pdBgNIAEoCBITCgtsYXN0R3VpbGRJZBgOIAEoAxIc",
-          "ChRtdWx0aUFwcGxpY2F0aW9uVGltZRgPIAEoAxIQCghvZmZpY2lhbBgQIAEo",
-          "AxISCgpwdW5pc2hUaW1lGBEgASgDEicKBXJpZ2h0GBIgASgLMhgucm9tc2cu",
-          "R3VpbGRPZmZpY2FsUmlnaHQSDgoGc3RhdHVzGBMgASgFItUCCg9EQlJvbGVT",
-          "aWVnZURhdGESMAoLZmF0aWd1ZUluZm8YASABKAsyGy5yb21zZy5UZXJyaXRv",
-          "cnlGYXRpZ3VlSW5mbxJGChBndWlsZFZhbG9yUG9pbnRzGAIgAygLMiwucm9t",
-          "c2cuREJSb2xlU2llZ2VEYXRhLkd1aWxkVmFsb3JQb2ludHNFbnRyeRIoCgxo",
-          "aXN0b3J5SG9ub3IYAyABKAsyEi5yb21zZy5QbGF5ZXJIb25vchITCgtob25v",
-          "clBvaW50cxgEIAEoAxIcChRpc1JveWFsUXVhbGlmaWNhdGlvbhgFIAEoCBId",
-          "ChVpc1NlbmlvclF1YWxpZmljYXRpb24YBiABKAgSEwoLdmFsb3JQb2ludHMY",
-          "ByABKAMaNwoVR3VpbGRWYWxvclBvaW50c0VudHJ5EgsKA2tleRgBIAEoAxIN",
-          "CgV2YWx1ZRgCIAEoAzoCOAEiDQoLREJTY2VuZUluZm8iFgoUREJTY2VuZUlu",
-          "Zm9JbmNyZW1lbnQiMAoMREJTZWFzb25JbmZvEg8KB2N1cnJlbnQYASABKAMS",
-          "DwoHaGlzdG9yeRgCIAMoAyLkAwoMREJTZWFzb25QYWdlEksKGGhpc3RvcnlG",
-          "dW5jdGlvblNjb3JlRGF0YRgBIAMoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0",
-          "b3J5RnVuY3Rpb25TY29yZURhdGESQgoPaGlzdG9yeVNuYXBzaG90GAIgASgL",
-          "Mikucm9tc2cuU2Vhc29uUGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRI/",
-          "Cg5ob25vckJhZGdlRGF0YRgDIAMoCzInLnJvbXNnLkRCU2Vhc29uUGFnZS5I",
-          "b25vckJhZGdlRGF0YUVudHJ5Eh0KFW1haWxSZXdhcmRSZWNlaXZlSW5mbxgE",
-          "IAMoAxJNChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBSADKAsyLi5yb21zZy5E",
-          "QlNlYXNvblBhZ2UuUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaVgoTSG9u",
-          "b3JCYWRnZURhdGFFbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiABKAsy",
-          "Hy5yb21zZy5TZWFzb25QYWdlSG9ub3JCYWRnZURhdGE6AjgBGjwKGlJhbmtS",
-          "ZXdhcmRSZWNlaXZlSW5mb0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEi8AIKFURCU2Vhc29uUGFnZUluY3JlbWVudBIgChhoaXN0b3J5",
-          "RnVuY3Rpb25TY29yZURhdGEYASADKAMSFgoOaG9ub3JCYWRnZURhdGEYAiAD",
-          "KAMSHQoVbWFpbFJld2FyZFJlY2VpdmVJbmZvGAMgAygDEh0KFXJhbmtSZXdh",
-          "cmRSZWNlaXZlSW5mbxgEIAMoAxITCgtzeW5jQWxsTWFyaxgFIAEoCBo1CiZo",
-          "aXN0b3J5RnVuY3Rpb25TY29yZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwY",
-          "ASABKAgaKwocaG9ub3JCYWRnZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwY",
-          "ASABKAgaMgojbWFpbFJld2FyZFJlY2VpdmVJbmZvRmllbGRJbmNyZW1lbnQS",
-          "CwoDZGVsGAEgASgIGjIKI3JhbmtSZXdhcmRSZWNlaXZlSW5mb0ZpZWxkSW5j",
-          "cmVtZW50EgsKA2RlbBgBIAEoCCKeAQoOREJTZWFzb25SZWZpbmUSOQoKZXF1",
-          "aXBQYXJ0cxgBIAMoCzIlLnJvbXNnLkRCU2Vhc29uUmVmaW5lLkVxdWlwUGFy",
-          "dHNFbnRyeRpRCg9FcXVpcFBhcnRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZh",
-          "bHVlGAIgASgLMh4ucm9tc2cuREJTZWFzb25SZWZpbmVFcXVpcFBhcnQ6AjgB",
-          "IpMBChdEQlNlYXNvblJlZmluZUVxdWlwUGFydBJECgtyZWZpbmVTbG90cxgB",
-          "IAMoCzIvLnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0LlJlZmluZVNs",
-          "b3RzRW50cnkaMgoQUmVmaW5lU2xvdHNFbnRyeRILCgNrZXkYASABKAMSDQoF",
-          "dmFsdWUYAiABKAM6AjgBIkEKEkRCU2Vhc29uUmVmaW5lU2xvdBISCgphY3Rp",
-          "dmVBdHRyGAEgASgJEhcKD2NhblNlbGVjdGVkQXR0chgCIAMoBSJoCgpEQlNo",
-          "b3BJbmZvEhoKEmNvbGxlY3RDb21tb2RpdGllcxgBIAMoCBIZChFjb21tb2Rp",
-          "dHlCdXlUaW1lcxgCIAMoBRIjChtzaG9wcGluZ0NhcnRQcm90b2NvbFZlcnNp",
-          "b24YAyABKAUi6wEKC0RCU2tpbGxEYXRhEhkKEWN1cnJlbnRBdGtTa2lsbElk",
-          "GAEgASgFEhgKEGN1cnJlbnRQbGFuSW5kZXgYAiABKAUSFAoMbWF4UGxhbkNv",
-          "dW50GAMgASgFEisKEG9yaWdpblNraWxsV2hlZWwYBCABKAsyES5yb21zZy5T",
-          "a2lsbFdoZWVsEioKEHNraWxsQXNzaWduUGxhbnMYBSADKAsyEC5yb21zZy5T",
-          "a2lsbFBsYW4SEQoJc2tpbGxMaXN0GAYgAygFEiUKCnNraWxsV2hlZWwYByAB",
-          "KAsyES5yb21zZy5Ta2lsbFdoZWVsIlwKDkRCU2xvdEl0ZW1JbmZvEhQKDGl0",
-          "ZW1CaW5kSW5mbxgBIAEoAxIOCgZpdGVtSWQYAiABKAUSEQoJc3RhckxldmVs",
-          "GAMgASgDEhEKCXRyZWFzdXJlZBgEIAEoAyKiAgoOREJTb2NpYWxPdXRmaXQS",
-          "TwoVc29jaWFsT3V0Zml0Q29udGFpbmVyGAEgAygLMjAucm9tc2cuREJTb2Np",
-          "YWxPdXRmaXQuU29jaWFsT3V0Zml0Q29udGFpbmVyRW50cnkSRwoRc29jaWFs",
-          "T3V0Zml0RXF1aXAYAiADKAsyLC5yb21zZy5EQlNvY2lhbE91dGZpdC5Tb2Np",
-          "YWxPdXRmaXRFcXVpcEVudHJ5GjwKGlNvY2lhbE91dGZpdENvbnRhaW5lckVu",
-          "dHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEaOAoWU29jaWFs",
-          "T3V0Zml0RXF1aXBFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIjQKEURCU3RhZ2VSZXdhcmRJbmZvEh8KF2FsbFN0YWdlUmV3YXJkc0Zp",
-          "bmlzaGVkGAEgAygDIpoBCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgL",
-          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSEgoK",
-          "c3RhbGxFbmRUcxgDIAEoAxIVCg1zdGFsbHNTY2VuZUlEGAQgASgFEiYKCXdl",
-          "ZWtNb25leRgFIAEoCzITLnJvbXNnLkxvbmdMb25nUGFpciLJAQoRREJTdG9y",
-          "YWdlSG9sZUluZm8SEwoLY3VycmVudFBsYW4YASABKAUSDgoGaW5pdGVkGAIg",
-          "ASgIEkAKDHN0b3JhZ2VQbGFucxgDIAMoCzIqLnJvbXNnLkRCU3RvcmFnZUhv",
-          "bGVJbmZvLlN0b3JhZ2VQbGFuc0VudHJ5Gk0KEVN0b3JhZ2VQbGFuc0VudHJ5",
-          "EgsKA2tleRgBIAEoBRInCgV2YWx1ZRgCIAEoCzIYLnJvbXNnLkRCU3RvcmFn",
-          "ZVBsYW5JbmZvOgI4ASJQChFEQlN0b3JhZ2VQbGFuSW5mbxIpCghjYXJkSW5m",
-          "bxgBIAMoCzIXLnJvbXNnLkRCSW5zZXJ0Q2FyZEluZm8SEAoIcGxhbk5hbWUY",
-          "AiABKAkimwIKCkRCVGFza0luZm8SFwoPY29tcGxldGVUYXNrTnVtGAEgASgD",
-          "EisKBWluZm9zGAIgAygLMhwucm9tc2cuREJUYXNrSW5mby5JbmZvc0VudHJ5",
-          "EjkKDHNlbGVjdEJyYW5jaBgDIAMoCzIjLnJvbXNnLkRCVGFza0luZm8uU2Vs",
-          "ZWN0QnJhbmNoRW50cnkSGAoQd2FpdFNlbGVjdEJyYW5jaBgEIAMoAxo9CgpJ",
-          "bmZvc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNn",
-          "LlRhc2tJbmZvOgI4ARozChFTZWxlY3RCcmFuY2hFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIh4KC0RCVGl0bGVJbmZvEg8KB3RpdGxl",
-          "SWQYASABKAMiPwoUREJUcmFpbmluZ0dyb3VuZEluZm8SFwoPY2xhaW1lZEF3",
-          "YXJkSWRzGAEgAygDEg4KBm1heERwcxgCIAEoAyJTCg5EQlRyZWFzdXJlSW5m",
-          "bxIPCgdldmVudElkGAEgASgDEg8KB2dyb3VwSWQYAiABKAMSDgoGaXRlbUlk",
-          "GAMgASgDEg8KB3BvaW50SWQYBCABKAMiqgQKDkRCV2FyZFJvYmVJbmZvEk8K",
-          "FWFsbExpZ2h0VXBBcHBlYXJhbmNlcxgBIAMoCzIwLnJvbXNnLkRCV2FyZFJv",
-          "YmVJbmZvLkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5EkMKD2FwcGVhcmFu",
-          "Y2VQbGFucxgCIAMoCzIqLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFwcGVhcmFu",
-          "Y2VQbGFuc0VudHJ5Eh0KFWN1clVzZUFwcGVhcmFuY2VBdHRycxgDIAMoAxJH",
-          "ChFjdXJVc2VBcHBlYXJhbmNlcxgEIAMoCzIsLnJvbXNnLkRCV2FyZFJvYmVJ",
-          "bmZvLkN1clVzZUFwcGVhcmFuY2VzRW50cnkSDgoGaXNJbml0GAUgASgIEhYK",
-          "Dmxpa2VBcHBlYXJhbmNlGAYgAygDEhAKCHdhcmRyb2JlGAcgASgDGlUKGkFs",
-          "bExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1",
-          "ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZUluZm86AjgBGk8KFEFwcGVh",
-          "cmFuY2VQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIX",
-          "LnJvbXNnLkRCQXBwZWFyYW5jZVBsYW46AjgBGjgKFkN1clVzZUFwcGVhcmFu",
-          "Y2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASLIAwoN",
-          "REJXaWxkQUZLSW5mbxIvCg9jdXJyZW50U25hcHNob3QYASABKAsyFi5yb21z",
-          "Zy5BRktEcm9wU25hcHNob3QSRAoQZGFpbHlEcm9wUmVjb3JkcxgCIAMoCzIq",
-          "LnJvbXNnLkRCV2lsZEFGS0luZm8uRGFpbHlEcm9wUmVjb3Jkc0VudHJ5Eh4K",
-          "FmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQYAyABKAMSIQoZaGlnaE11bHRpcGxp",
-          "ZXJUaW1lU2Vjb25kcxgEIAEoAxIbChNpc0hpZ2hNYWduaWZpY2F0aW9uGAUg",
-          "ASgIEg4KBmlzSW5pdBgGIAEoCBITCgtpc1N1c3BlbmRlZBgHIAEoCBIZChFt",
-          "b25zdGVyQ29sbGVjdGlvbhgIIAEoAxIwChBwcmV2aW91c1NuYXBzaG90GAkg",
-          "ASgLMhYucm9tc2cuQUZLRHJvcFNuYXBzaG90Eh0KFXN1bUhpZ2hNdWx0aXBs",
-          "aWVyVGltZRgKIAEoBRIWCg50b2RheUtpbGxDb3VudBgLIAEoBRo3ChVEYWls",
-          "eURyb3BSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
-          "OgI4ASIOCgxEQldpemFyZEluZm8iFAoSRGFpbHlBRktEcm9wUmVjb3JkIhMK",
-          "EURhaWx5QWN0aXZpdHlJbmZvImAKEERhbWFnZVJlc3VsdEluZm8SDAoEZHN0",
-          "cxgBIAMoAxIaChJlbnN1cmVSb3dzRnJvbURzdHMYAiABKAMSEQoJc2Vzc2lv",
-          "bklkGAMgASgDEg8KB3NraWxsSUQYBCABKAUiOAoVRGVsRW1vamlDb2xsZWN0",
-          "aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoGcmVzdWx0GAIgASgFIiYKFERp",
-          "c2Nvbm5lY3RDbGllbnRJbmZvEg4KBnJlYXNvbhgBIAEoBSIgCh5EcmFnb25J",
-          "c2xhbmRDbGFpbVJhbmtSZXdhcmRSZXEiMwoeRHJhZ29uSXNsYW5kQ2xhaW1S",
-          "YW5rUmV3YXJkUmVzEhEKCWVycm9yQ29kZRgBIAEoBSISChBEcmFnb25Jc2xh",
-          "bmRJbmZvIh0KG0RyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyIpChREdW5n",
-          "ZW9uQ2FsbE1lbWJlclJlcRIRCglkdW5nZW9uSUQYASABKAUiOQoURHVuZ2Vv",
-          "bkNhbGxNZW1iZXJSc3ASEQoJZHVuZ2VvbklEGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBSI9ChZEdW5nZW9uRW1vamlJbnN0YWxsUmVxEhEKCWR1bmdlb25JZBgB",
-          "IAEoAxIQCghlbW9qaUlkcxgCIAMoAyIpChdEdW5nZW9uRW1vamlJbnN0YWxs",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUiYQoaRHVuZ2VvblBsYXllclN0YXRpc3Rp",
-          "Y3NOdGYSEAoIcGxheWVySWQYASABKAMSMQoOc3RhdGlzdGljc0luZm8YAiAB",
-          "KAsyGS5yb21zZy5Sb2xlU3RhdGlzdGljc0luZm8iVQoTRHVuZ2VvblJlc3Vs",
-          "dE5vdGlmeRIQCghyZXN1bHRJZBgBIAEoCRIsCgpyZXN1bHRJbmZvGAIgASgL",
-          "Mhgucm9tc2cuRHVuZ2VvblJlc3VsdEluZm8iOwojRHVuZ2VvblN0YXRpc3Rp",
-          "Y3NJbmZvV2l0aER1bmdlb25SZXESFAoMc3RhaXN0aWNzSWRzGAEgAygDInoK",
-          "JER1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVzcBJCChFkdW5n",
-          "ZW9uU3RhdGlzdGljcxgBIAMoCzInLnJvbXNnLkR1bmdlb25TdGF0aXN0aWNz",
-          "SW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSI4Cg1FZGl0b3JUZWFt",
-          "UmVxEhIKCmluZGV4Rmlyc3QYASABKAUSEwoLaW5kZXhTZWNvbmQYAiABKAUi",
-          "WwoORWRpdG9yVGVhbVJlc3ASEgoKaW5kZXhGaXJzdBgBIAEoAxITCgtpbmRl",
-          "eFNlY29uZBgCIAEoAxIQCghvcGVyR3VpZBgDIAEoAxIOCgZyZXN1bHQYBCAB",
-          "KAUiEwoRRWZmZWN0aXZlQmluZFR5cGUiXAoKRWxpdGVHcm91cBIUCgxlbGl0",
-          "VW5pdERhdGEYASADKAMSJwoJbGFiZWxUeXBlGAIgASgOMhQucm9tc2cuRW51",
-          "bUxhYmVsVHlwZRIPCgd2ZXJzaW9uGAMgASgFIkUKFkVsaXRlR3JvdXBDaGFu",
-          "Z2VOb3RpZnkSKwoQY3VycmVudEVsaXRlRGF0YRgBIAMoCzIRLnJvbXNnLkVs",
-          "aXRlR3JvdXAiLAoJRWxpdGVVbml0Eg0KBWluZGV4GAEgASgFEhAKCHBsYXll",
-          "cklkGAIgASgDIikKEkVtYmxlU3dpdGNoUGxhblJlcRITCgt0YXJnZXRJbmRl",
-          "eBgBIAEoBSI6ChNFbWJsZVN3aXRjaFBsYW5SZXNwEhMKC2N1cnJlbnRQbGFu",
-          "GAEgASgFEg4KBnJlc3VsdBgCIAEoBSIMCgpFbWJsZW1JbmZvIjwKF0VtYmxl",
-          "bVBsYW5DaGFuZ2VOYW1lUmVxEgwKBG5hbWUYASABKAkSEwoLdGFyZ2V0SW5k",
-          "ZXgYAiABKAUiKgoYRW1ibGVtUGxhbkNoYW5nZU5hbWVSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBSI4ChRFbW9qaUludml0ZUFjY2VwdFJlcRIPCgdlbW9qaUlkGAEg",
-          "ASgFEg8KB293bmVySWQYAiABKAMiJgoURW1vamlJbnZpdGVBY2NlcHRSc3AS",
-          "DgoGcmVzdWx0GAEgASgFIlkKDkVtb2ppSW52aXRlTnRmEg8KB2Vtb2ppSWQY",
-          "ASABKAMSEgoKZXhwaXJlVGltZRgCIAEoAxIPCgdvd25lcklkGAMgASgDEhEK",
-          "CW93bmVyTmFtZRgEIAEoCSI4ChRFbW9qaUludml0ZVJlZnVzZVJlcRIPCgdl",
-          "bW9qaUlkGAEgASgFEg8KB293bmVySWQYAiABKAMiJgoURW1vamlJbnZpdGVS",
-          "ZWZ1c2VSc3ASDgoGcmVzdWx0GAEgASgFIjAKDkVtb2ppSW52aXRlUmVxEg8K",
-          "B2Vtb2ppSWQYASABKAUSDQoFdXVpZHMYAiADKAMiYQoWRW1vamlJbnZpdGVS",
-          "ZXNwb25zZU50ZhIPCgdlbW9qaUlkGAEgASgFEhEKCWVycm9yQ29kZRgCIAEo",
-          "BRIRCglpbnZpdGVlSWQYAyABKAMSEAoIaXNBY2NlcHQYBCABKAgiWAoORW1v",
-          "amlJbnZpdGVSc3ASDwoHZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIg",
-          "ASgDEhEKCWludml0ZWVJZBgDIAMoBBIOCgZyZXN1bHQYBCABKAUiDwoNRW1v",
-          "amlQbGF5SW5mbyIkChFFbW9qaVN0YXJ0UGxheVJlcRIPCgdlbW9qaUlkGAEg",
-          "ASgFIiMKEUVtb2ppU3RhcnRQbGF5UnNwEg4KBnJlc3VsdBgBIAEoBSISChBF",
-          "bW9qaVN0b3BQbGF5UnNwIh4KDEVudGVyVGVhbVJlcRIOCgZ0ZWFtSWQYASAB",
-          "KAMiLwoNRW50ZXJUZWFtUmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlk",
-          "GAIgASgDIhgKFkVudGl0eURhbWFnZVNob3dSZXN1bHQiaAoTRW50aXR5Um9s",
-          "ZVNraWxsSW5mbxIQCghhY3Rpb25NcxgBIAEoBRIMCgRmYWNlGAIgASgCEg8K",
-          "B3NraWxsSUQYAyABKAUSDQoFc3JjSUQYBCABKAMSEQoJc3RhcnRUaW1lGAUg",
-          "ASgDIjMKFEVxdWlwU29jaWFsT3V0Zml0UmVxEg0KBWNmZ0lkGAEgASgDEgwK",
-          "BHR5cGUYAiABKAUiIwoURXF1aXBTb2NpYWxPdXRmaXRSZXMSCwoDZXJyGAEg",
-          "ASgFIk8KFkVxdWlwbWVudENhcmRJbnNlcnRSZXESEAoIY2FyZEd1aWQYASAB",
-          "KAMSEAoIZXF1aXBQb3MYAiABKAUSEQoJc2xvdEluZGV4GAMgASgDIocBChdF",
-          "cXVpcG1lbnRDYXJkSW5zZXJ0UmVzcBIQCghjYXJkR3VpZBgBIAEoAxIlCghj",
-          "YXJkSW5mbxgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIQCghlcXVpcFBv",
-          "cxgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEQoJc2xvdEluZGV4GAUgASgDIoQC",
-          "ChlFcXVpcG1lbnRDYXJkVHJhbnNmZXJSZXNwEikKDGRlc3RDYXJkSW5mbxgB",
-          "IAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIqCgxkZXN0RXF1aXBQb3MYAiAB",
-          "KA4yFC5yb21zZy5FcXVpcEdyaWRUeXBlEhUKDWRlc3RFcXVpcFNsb3QYAyAB",
-          "KAUSDgoGcmVzdWx0GAQgASgFEigKC3NyY0NhcmRJbmZvGAUgASgLMhMucm9t",
-          "c2cuSXRlbUJhc2VJbmZvEikKC3NyY0VxdWlwUG9zGAYgASgOMhQucm9tc2cu",
-          "RXF1aXBHcmlkVHlwZRIUCgxzcmNFcXVpcFNsb3QYByABKAUiDwoNRXF1aXBt",
-          "ZW50SW5mbyIPCg1GYXRpZ3VlTm90aWZ5IhAKDkZpcnN0SGVhcnREYXRhIj0K",
-          "G0ZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEo",
-          "AxIMCgR0eXBlGAIgASgDIi4KHEZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJl",
-          "c3ASDgoGcmVzdWx0GAEgASgFIjoKGkZpcnN0SGVhcnRHZXRUYXNrUmV3YXJk",
-          "UmVxEg4KBnRhc2tJZBgBIAEoAxIMCgR0eXBlGAIgASgDIi0KG0ZpcnN0SGVh",
-          "cnRHZXRUYXNrUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUi/wIKFUZpcnN0",
-          "SGVhcnRUYXNrQ2ZnRGF0YRI6CgdjZmdEYXRhGAEgAygLMikucm9tc2cuRmly",
-          "c3RIZWFydFRhc2tDZmdEYXRhLkNmZ0RhdGFFbnRyeRJACgpnZXRSZXdhcmRz",
-          "GAIgAygLMiwucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLkdldFJld2Fy",
-          "ZHNFbnRyeRIOCgZzY29yZXMYAyABKAMSNgoFdGFza3MYBCADKAsyJy5yb21z",
-          "Zy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuVGFza3NFbnRyeRouCgxDZmdEYXRh",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARoxCg9HZXRS",
-          "ZXdhcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo9",
-          "CgpUYXNrc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJv",
-          "bXNnLlRhc2tJbmZvOgI4ASIkChJGaXJzdEhlYXJ0VGFza0luZm8SDgoGdGFz",
-          "a0lkGAEgASgDIi4KHEZseWluZ0RyYWdvbkFzc2lzdFByb2R1Y2VSZXMSDgoG",
-          "cmVzdWx0GAEgASgFIjEKH0ZseWluZ0RyYWdvbkNlcmVtb255VGh1bWJzVXBS",
-          "ZXMSDgoGcmVzdWx0GAEgASgFIjAKHkZseWluZ0RyYWdvbkNvbXBsZXRlUHJv",
-          "ZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiSQoZRmx5aW5nRHJhZ29uUHJvZHVj",
-          "dE5vdGlmeRIsCgRpbmZvGAEgASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJv",
-          "ZHVjZUluZm8iLwodRmx5aW5nRHJhZ29uU2VsZkFjY2VsZXJhdGVSZXMSDgoG",
-          "cmVzdWx0GAEgASgFIjcKG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcRIY",
-          "ChBleHRyYVJld2FyZEluZGV4GAEgASgFIi0KG0ZseWluZ0RyYWdvblN0YXJ0",
-          "UHJvZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiEgoQRnJpZW5kU3lzdGVtSW5m",
-          "byItChBGdW5jdGlvbk9wZW5JbmZvEhkKEWZ1bmN0aW9uT3BlbkluZm9zGAEg",
-          "AygIIgUKA0dJRCJ/Cg1HYXRoZXJKb2JJbmZvEjoKC2l0ZW1EZXRhaWxzGAEg",
-          "AygLMiUucm9tc2cuR2F0aGVySm9iSW5mby5JdGVtRGV0YWlsc0VudHJ5GjIK",
-          "EEl0ZW1EZXRhaWxzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgF",
-          "OgI4ASIsChpHZW5lcmF0ZUFGS0Ryb3BTbmFwc2hvdFJzcBIOCgZyZXN1bHQY",
-          "ASABKAUiigEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASADKAsyHy5yb21z",
-          "Zy5HZW5yZUluZm8uU3lzdGVtTWFwRW50cnkaSQoOU3lzdGVtTWFwRW50cnkS",
-          "CwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuUGxhbkJhc2VQ",
-          "cm9wZXJ0eToCOAEidwohR2V0RHVuZ2VvblN0YXRpc3RpY3NJbkR1bmdlb25S",
-          "ZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgASgLMicucm9tc2cuRHVuZ2Vv",
-          "blN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIgASgFIkEK",
-          "FEdldEVsaXRlR3JvdXBEYXRhUmVzEikKDmVsaXRlR3JvdXBEYXRhGAEgAygL",
-          "MhEucm9tc2cuRWxpdGVHcm91cCJcChNHZXRHdWlsZENhbXBGaXJlUnNwEjMK",
-          "DG5vd1N0YWdlSW5mbxgBIAEoCzIdLnJvbXNnLkd1aWxkQ2FtcEZpcmVTdGFn",
-          "ZUluZm8SEAoIc2hvd0xpc3QYAiADKAMiSgoUR2V0R3VpbGRJdGVtRGF0YVJl",
-          "c3ASIgoEaW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESDgoGcmVz",
-          "dWx0GAIgASgFInoKIEdldEd1aWxkV2FydGltZVRvb2xCZWxvbmdMaXN0UnNw",
-          "EkYKFWl0ZW1QZXJtaXNzaW9uQWxsRGF0YRgBIAMoCzInLnJvbXNnLkd1aWxk",
-          "V2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50Eg4KBnJlc3VsdBgCIAEoBSI7",
-          "ChlHZXRSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEg4KBmlkTGlzdBgBIAMoAxIO",
-          "CgZyZXN1bHQYAiABKAUiNAoOR2V0VGVhbUxpc3RSZXESEAoIYXJlYUluZm8Y",
-          "ASABKAkSEAoIdGFyZ2V0SWQYAiABKAMiOwoPR2V0VGVhbUxpc3RSZXNwEigK",
-          "BGxpc3QYASADKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJbmZvIgwKCkds",
-          "b2JhbEluZm8iFAoSR2xvYmFsT2JqZWN0Tm90aWZ5IgsKCUdsb3J5U3luYyIt",
-          "ChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSZXESDgoGcmFua0lkGAEgASgF",
-          "Ij0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJzcBIOCgZyYW5rSWQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90aWZ5QWNr",
-          "Eg4KBmNhc3RlchgBIAEoAxIXCg9wcm92aWRlclNraWxsSWQYAiABKAUiCwoJ",
-          "R3VpZGVJbmZvIkIKEUd1aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFjdGl2aXR5",
-          "GAEgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYAiABKAMiZwoTR3VpbGRBcHBs",
-          "eUVudGVySW5mbxIRCglhcHBseVRpbWUYASABKAMSDgoGY2FyZWVyGAIgASgF",
-          "Eg0KBWxldmVsGAMgASgFEgwKBG5hbWUYBCABKAkSEAoIcGxheWVySUQYBSAB",
-          "KAMiQQoXR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXESDAoEZmFjZRgBIAEoAxIY",
-          "CgNwb3MYAiABKAsyCy5yb21zZy5WZWMzIlEKGEd1aWxkQXR0YWNrQ2l0eUJ1",
-          "aWxkUmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRl",
-          "bRIOCgZyZXN1bHQYAiABKAUimwoKFkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYS",
-          "KgoIYWN0aXZpdHkYASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIX",
-          "Cg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSOgoEYmFzZRgDIAEoCzIsLnJvbXNn",
-          "Lkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYuQmFzZUNoYW5nZUluZm8SFwoPYnJv",
-          "YWRFbWFpbExpbWl0GAQgASgFEiMKBWJ1aWxkGAUgASgLMhQucm9tc2cuR3Vp",
-          "bGRCdWlsZGluZxItCg5ndWlsZEJvbnVzRGF0YRgGIAEoCzIVLnJvbXNnLkd1",
-          "aWxkQm9udXNJbmZvEhUKDWlzTGVhZ3VlRWxpdGUYByABKAgSIwoFaXRlbXMY",
-          "CCABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEhYKDmpvaW5MZXZlbExpbWl0",
-          "GAkgASgFEhoKEm5leHRCcm9hZEVtYWlsVGltZRgKIAEoAxIkCgVwZWFjaBgL",
-          "IAEoCzIVLnJvbXNnLkd1aWxkUGVhY2hJbmZvEiYKCHJlc291cmNlGAwgASgL",
-          "MhQucm9tc2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29tbW9kaXR5RGF0YRgN",
-          "IAMoAxI0CgJ0cBgOIAEoDjIoLnJvbXNnLkd1aWxkQmFzZUluZm9DaGFuZ2VO",
-          "dGYuQ2hhbmdlVHlwZRIrCgV0eXBlcxgPIAEoCzIcLnJvbXNnLkR1bmdlb25C",
-          "YXNlSW5mb05vdGlmeRIaChJ1bkxvY2tIZWFkSWNvbkRhdGEYECADKAMa+AEK",
-          "DkJhc2VDaGFuZ2VJbmZvEhAKCGFubm91bmNlGAEgASgJEhQKDGhpc3RvcnlO",
-          "YW1lcxgCIAMoCRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYAyABKAMSHAoUbGFz",
-          "dENoYW5nZU5vdGljZVRpbWUYBCABKAUSDQoFbGV2ZWwYBSABKAUSFgoObWF4",
-          "TWVtYmVyQ291bnQYBiABKAMSDAoEbmFtZRgHIAEoCRIOCgZub3RpY2UYCCAB",
-          "KAkSGwoTcGVuZGluZ01lcmdlR3VpbGRJZBgJIAEoAxIiCgZzdGF0dXMYCiAB",
-          "KA4yEi5yb21zZy5HdWlsZFN0YXR1cyK/AwoKQ2hhbmdlVHlwZRIiCh5DaGFu",
-          "Z2VUeXBlX0NoYW5nZUFjdGl2aXR5Qm9udXMQABIkCiBDaGFuZ2VUeXBlX0No",
-          "YW5nZUF1dG9BY2NlcHRBcHBseRABEhkKFUNoYW5nZVR5cGVfQ2hhbmdlQmFz",
-          "ZRACEh8KG0NoYW5nZVR5cGVfQ2hhbmdlQnJvYWRFbWFpbBADEh0KGUNoYW5n",
-          "ZVR5cGVfQ2hhbmdlQnVpbGRpbmcQBBIiCh5DaGFuZ2VUeXBlX0NoYW5nZUd1",
-          "aWxkQWN0aXZpdHkQBRIZChVDaGFuZ2VUeXBlX0NoYW5nZUl0ZW0QBhIjCh9D",
-          "aGFuZ2VUeXBlX0NoYW5nZUpvaW5MZXZlbExpbWl0EAcSIAocQ2hhbmdlVHlw",
-          "ZV9DaGFuZ2VMZWFndWVFbGl0ZRAIEhoKFkNoYW5nZVR5cGVfQ2hhbmdlUGVh",
-          "Y2gQCRIdChlDaGFuZ2VUeXBlX0NoYW5nZVJlc291cmNlEAoSJgoiQ2hhbmdl",
-          "VHlwZV9DaGFuZ2VTaG9wQ29tbW9kaXR5SW5mbxALEiMKH0NoYW5nZVR5cGVf",
-          "Q2hhbmdlVW5Mb2NrSGVhZEljb24QDCJXCg5HdWlsZEJvbnVzSW5mbxInCgpi",
-          "b251c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1Nl",
-          "bmRBY3Rpdml0eUJvbnVzGAIgASgIIiEKEkd1aWxkQnJvYWRFbWFpbFJlcRIL",
-          "CgNyZXEYASABKAMiWgoTR3VpbGRCcm9hZEVtYWlsUmVzcBIXCg9icm9hZEVt",
-          "YWlsTGltaXQYASABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAIgASgDEg4K",
-          "BnJlc3VsdBgDIAEoBSIqChRHdWlsZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWls",
-          "ZGluZ0lEGAEgASgDIlMKFUd1aWxkQnVpbGRMZXZlbFVwUmVzcBISCgpidWls",
-          "ZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg4KBnJlc3Vs",
-          "dBgDIAEoAyJKCg1HdWlsZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQYASABKAMS",
-          "FgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2ZWwYAyABKAMiSwodR3Vp",
-          "bGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSZXESFgoOYWNjZWxlYW50Q2ZnSWQY",
-          "ASABKAMSEgoKY2FtcEZpcmVJZBgCIAEoAyIvCh1HdWlsZENhbXBGaXJlQWRk",
-          "QWNjZWxlcmFudFJzcBIOCgZyZXN1bHQYASABKAUiHQobR3VpbGRDYW1wRmly",
-          "ZUJvc3NEZWFkTm90aWZ5IngKJUd1aWxkQ2FtcEZpcmVDcmVhdGVNb25zdGVy",
-          "RnJ1aXROb3RpZnkSIQoMZGVhZFBvc2lpdG9uGAEgASgLMgsucm9tc2cuVmVj",
-          "MxIsCgVpbmZvcxgCIAMoCzIdLnJvbXNnLkNyZWF0ZU1vbnN0ZXJGcnVpdElu",
-          "Zm8iGwoZR3VpbGRDYW1wRmlyZUZpbmlzaE5vdGlmeSJPChlHdWlsZENhbXBG",
-          "aXJlSHVycmF5Tm90aWZ5EjIKCmh1cnJheVR5cGUYASABKA4yHi5yb21zZy5H",
-          "dWlsZENhbXBGaXJlSHVycmF5VHlwZSJmChxHdWlsZENhbXBGaXJlTHVja3lQ",
-          "bGF5ZXJJbmZvEhEKCWF3YXJkTGlzdBgBIAMoAxIRCglib251c1Nob3cYAiAB",
-          "KAMSDgoGYnVmZklkGAMgASgDEhAKCHBsYXllcklkGAQgASgDIm0KHkd1aWxk",
-          "Q2FtcEZpcmVMdWNreVBsYXllck5vdGlmeRISCgphd2FyZExldmVsGAEgASgD",
-          "EjcKCnBsYXllckxpc3QYAiADKAsyIy5yb21zZy5HdWlsZENhbXBGaXJlTHVj",
-          "a3lQbGF5ZXJJbmZvImoKFUd1aWxkQ2FtcEZpcmVTaG93SW5mbxINCgVwYXJh",
-          "bRgBIAEoBRIWCg5zdGFydFRpbWVTdGFtcBgCIAEoAxIqCgR0eXBlGAMgASgO",
-          "Mhwucm9tc2cuR3VpbGRDYW1wRmlyZVNob3dUeXBlIpoBChZHdWlsZENhbXBG",
-          "aXJlU3RhZ2VJbmZvEhAKCGJvc3NEZWFkGAEgASgIEhYKDm5vd0hlbnNoaW5U",
-          "eXBlGAIgASgFEjEKC25vd1Nob3dJbmZvGAMgASgLMhwucm9tc2cuR3VpbGRD",
-          "YW1wRmlyZVNob3dJbmZvEhAKCG5vd1N0YWdlGAQgASgFEhEKCXN0YXJ0VGlt",
-          "ZRgFIAEoAyInChVHdWlsZENhbmNsZUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgDImAKFkd1aWxkQ2F0U2hvcERlcGFydFJlc3ASJQoFYXdhcmQYASABKAsy",
-          "Fi5yb21zZy5HZXRSZXdhcmROb3RpZnkSDwoHYXdhcmRJZBgCIAEoAxIOCgZy",
-          "ZXN1bHQYAyABKAUiLAoWR3VpbGRDYXRTaG9wSGVscE5vdGlmeRISCgpoZWxw",
-          "ZXJOYW1lGAEgASgJIogBChxHdWlsZENhdFNob3BJdGVtSGVscExpc3RSZXNw",
-          "EhIKCmRheVZlcnNpb24YASABKAMSFgoOaGVscE90aGVyQ291bnQYAiABKAMS",
-          "DgoGcmVzdWx0GAMgASgFEiwKBHNrdXMYBCADKAsyHi5yb21zZy5HdWlsZENh",
-          "dFNob3BJdGVtSGVscFNrdSJWChxHdWlsZENhdFNob3BJdGVtSGVscE90aGVy",
-          "UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIcGxheWVySUQYAiADKAMSEAoI",
-          "c2t1SW5kZXgYAyABKAMidAodR3VpbGRDYXRTaG9wSXRlbUhlbHBPdGhlclJl",
-          "c3ASDgoGaXRlbUlkGAEgASgFEg8KB2l0ZW1OdW0YAiABKAUSEAoIcGxheWVy",
-          "SUQYAyABKAMSDgoGcmVzdWx0GAQgASgFEhAKCHNrdUluZGV4GAUgASgDIk0K",
-          "F0d1aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1EgwKBGRhdGEYASABKAMSEAoIcGxh",
-          "eWVySUQYAiABKAMSEgoKcGxheWVyTmFtZRgDIAEoCSJBChlHdWlsZENhdFNo",
-          "b3BJdGVtU3VibWl0UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIc2t1SW5k",
-          "ZXgYAiABKAMivAEKGkd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXNwEg0KBWF3",
-          "YXJkGAEgASgDEhAKCGN1clJvdW5kGAIgASgDEiYKBGRhdGEYAyABKAsyGC5y",
-          "b21zZy5EQkd1aWxkQ2F0U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhlckNvdW50",
-          "GAQgASgDEg4KBnJlc3VsdBgFIAEoBRIQCghza3VJbmRleBgGIAEoAxIWCg5z",
-          "dWJtaXR0ZWRDb3VudBgHIAEoBSJVChtHdWlsZENhdFNob3BJdGVtV2FudEhl",
-          "bHBSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghpc0NhbmNsZRgCIAEoCBIQ",
-          "Cghza3VJbmRleBgDIAEoAyKFAQocR3VpbGRDYXRTaG9wSXRlbVdhbnRIZWxw",
-          "UmVzcBImCgRkYXRhGAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3US",
-          "GwoTcmVxSGVscGVyT3RoZXJDb3VudBgCIAEoAxIOCgZyZXN1bHQYAyABKAUS",
-          "EAoIc2t1SW5kZXgYBCABKAMiLAoWR3VpbGRDYXRTaG9wUmVmcmVzaFJlcRIS",
-          "CgpkYXlWZXJzaW9uGAEgASgDIikKF0d1aWxkQ2F0U2hvcFJlZnJlc2hSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBSK6AQoUR3VpbGRDYXRTaG9wU2hvd1Jlc3ASEAoI",
-          "Y3VyUm91bmQYASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIWCg5oZWxwT3Ro",
-          "ZXJDb3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhQKDHJlZnJlc2hU",
-          "aW1lcxgFIAEoAxIZChFyZXFIZWxwT3RoZXJDb3VudBgGIAEoAxIOCgZyZXN1",
-          "bHQYByABKAUSDwoHc2t1RGF0YRgIIAMoAyJVChZHdWlsZENoYW5nZU9mZmlj",
-          "aWFsUmVxEhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lhbBgCIAEo",
-          "BRITCgt0YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9mZmljaWFs",
-          "UmVzcBIRCglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rh",
-          "ck9mZmljaWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIKD0d1aWxk",
-          "Q29udmVuZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIh",
-          "Cg9HdWlsZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVHdWlsZENy",
-          "ZWF0ZUhlbHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZjYXJlZXIY",
-          "AiABKAUSEgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgEIAEoCBIN",
-          "CgVsZXZlbBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklEGAcgASgD",
-          "IiwKGUd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJZBgBIAEo",
-          "AyI9ChpHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWlsZElkGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBlckxpc3RS",
-          "ZXESEgoKc2VhcmNoTmFtZRgBIAEoCSKZAQoZR3VpbGRDcmVhdGVIZWxwZXJM",
-          "aXN0UmVzcBIMCgRkYXRhGAEgAygDEg4KBnJlc3VsdBgCIAEoBRISCgpzZWFy",
-          "Y2hOYW1lGAMgASgJGkoKD0d1aWxkSGVscGVySW5mbxISCgpmaW5pc2hUaW1l",
-          "GAEgASgDEiMKBWd1aWxkGAIgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbyL4",
-          "AQogR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VOdGYSKgoEaW5mbxgB",
-          "IAEoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5mbxJCCgZzdGF0dXMY",
-          "AiABKA4yMi5yb21zZy5HdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50",
-          "Zi5DaGFuZ2VUeXBlEisKBXR5cGVzGAMgASgLMhwucm9tc2cuRHVuZ2VvbkJh",
-          "c2VJbmZvTm90aWZ5IjcKCkNoYW5nZVR5cGUSEgoOQ2hhbmdlVHlwZV9BZGQQ",
-          "ABIVChFDaGFuZ2VUeXBlX0RlbGV0ZRABIisKF0d1aWxkQ3JlYXRlSGVscGVy",
-          "T3BlUmVxEhAKCGd1aWxkSWRzGAEgAygDInYKGEd1aWxkQ3JlYXRlSGVscGVy",
-          "T3BlUmVzcBIUCgxoZWxwZXJSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgD",
-          "GjQKEGhlbHBlclJlc3VsdERhdGESDwoHZ3VpbGRJZBgBIAEoAxIPCgdzdWNj",
-          "ZXNzGAIgASgIIoEBCg5HdWlsZENyZWF0ZVJlcRIQCghhbm5vdW5jZRgBIAEo",
-          "CRIYChBhdXRvQ3JlYXRlSGVscGVyGAIgASgIEiIKBGljb24YAyABKAsyFC5y",
-          "b21zZy5HdWlsZEhlYWRJY29uEgwKBG5hbWUYBCABKAkSEQoJb25seUNoZWNr",
-          "GAUgASgIIiEKD0d1aWxkQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUiEQoP",
-          "R3VpbGREZXRhaWxJbmZvIiUKEkd1aWxkRGV0YWlsSW5mb1JlcRIPCgdndWls",
-          "ZElkGAEgASgDIpABChNHdWlsZERldGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0",
-          "YRgBIAMoAxIPCgdndWlsZElkGAIgASgDEhkKEXBsYXllckhpc3RvcnlEYXRh",
-          "GAMgAygDEg4KBnJlc3VsdBgEIAEoBRIqCgxzbmFwc2hvdERhdGEYBSABKAsy",
-          "FC5yb21zZy5HdWlsZFNuYXBJbmZvIlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJy",
-          "aWRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFz",
-          "ZRIVCg1icmlkZVBsYXllcklkGAIgASgDIrMBCh5HdWlsZERyYWN1bGFXZWRk",
-          "aW5nQ29tcGxldGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5F",
-          "bnRpdHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMSKAoNcmVzY3VlckVu",
-          "dGl0eRgDIAEoCzIRLnJvbXNnLkVudGl0eUJhc2USFwoPcmVzY3VlclBsYXll",
-          "cklkGAQgASgDEg8KB3dpbkNhbXAYBSABKAUicwobR3VpbGREcmFjdWxhV2Vk",
-          "ZGluZ1N0YXRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50",
-          "aXR5QmFzZRIVCg1icmlkZVBsYXllcklkGAIgASgDEhUKDXN0YWdlMlNjZW5l",
-          "SWQYAyABKAMiQQocR3VpbGREdW5nZW9uQ2hhbGxlbmdlT3BlblJlcRISCgpk",
-          "aWZmaWN1bHR5GAEgASgFEg0KBXN0YWdlGAIgASgFIlIKHUd1aWxkRHVuZ2Vv",
-          "bkNoYWxsZW5nZU9wZW5SZXNwEhIKCmRpZmZpY3VsdHkYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFEg0KBXN0YWdlGAMgASgDIlsKGUd1aWxkRHVuZ2VvbkNoYWxs",
-          "ZW5nZVJlc3ASLgoEZGF0YRgBIAEoCzIgLnJvbXNnLkd1aWxkRHVuZ2VvbkNo",
-          "YWxsZW5nZVN5bmMSDgoGcmVzdWx0GAIgASgFIqACCg1HdWlsZEVkaXRSZXNw",
-          "EhAKCGFubm91bmNlGAEgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIY",
-          "ChBhdXRvQ3JlYXRlSGVscGVyGAMgASgIEhUKDWNhbnRCZUludml0ZWQYBCAB",
-          "KAgSIgoEaWNvbhgFIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SFAoMaXNP",
-          "cGVSZWNydWl0GAYgASgIEhYKDmpvaW5MZXZlbExpbWl0GAcgASgFEgwKBG5h",
-          "bWUYCCABKAkSDgoGbm90aWNlGAkgASgJEg4KBnJlc3VsdBgKIAEoBRInCgVy",
-          "aWdodBgLIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EgoKAnRwGAwg",
-          "ASgFIpABChhHdWlsZEVudGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEg",
-          "AygDEisKBXR5cGVzGAIgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90",
-          "aWZ5IjcKCkNoYW5nZVR5cGUSEgoOQ2hhbmdlVHlwZV9BZGQQABIVChFDaGFu",
-          "Z2VUeXBlX0RlbGV0ZRABIkoKFUd1aWxkRW50ZXJBcHBseU9wZVJlcRINCgVh",
-          "Z3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgIEhEKCXBsYXllcklkcxgDIAMo",
-          "AyKEAQoWR3VpbGRFbnRlckFwcGx5T3BlUmVzcBINCgVhZ3JlZRgBIAEoCBIM",
-          "CgRkYXRhGAIgAygDEg8KB2lzQmF0Y2gYAyABKAgSDgoGcmVzdWx0GAQgASgF",
-          "GiwKCEFwcGx5UmVzEhAKCHBsYXllcklkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BSJKChJHdWlsZEVudGVyQXBwbHlSZXESEgoKYmF0Y2hBcHBseRgBIAEoAxIO",
-          "CgZjYW5jZWwYAiABKAgSEAoIZ3VpbGRJZHMYAyADKAMijgEKE0d1aWxkRW50",
-          "ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQYASADKAMSEgoKYmF0Y2hBcHBs",
-          "eRgCIAEoAxIOCgZjYW5jZWwYAyABKAgSDgoGcmVzdWx0GAQgASgFGi4KC0Fw",
-          "cGx5UmVzdWx0Eg8KB2d1aWxkSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjoK",
-          "Ekd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNjZW5lSWQYASABKAMSDgoG",
-          "cmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRhEhIKCmV2ZW50Q2ZnSUQY",
-          "ASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5MYW5ndWFnZURhdGESEAoI",
-          "cGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJnCg1HdWlsZEV2ZW50UmVx",
-          "Eg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgCIAEoAxINCgVnZXRVcBgD",
-          "IAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZhbGlkVHlwZRgFIAMoAyLS",
-          "AQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASABKAMSDQoFZGF0YXMYAiAD",
-          "KAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVwGAQgASgIEhEKCWxhc3RJ",
-          "bmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgIEg4KBnJlc3VsdBgHIAEo",
-          "BRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJIAEoCBooCglldmVudERh",
-          "dGESDAoEZGF0YRgBIAEoAxINCgVpbmRleBgCIAEoAyLbBwoQR3VpbGRGdWxs",
-          "SW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsyGC5yb21zZy5HdWlsZEFj",
-          "dGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRIjCglhcHBseUluZm8YAyAD",
-          "KAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0b0FjY2VwdEFwcGx5GAQgASgI",
-          "EhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgSFwoPYnJvYWRFbWFpbExpbWl0",
-          "GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0KFWNyZWF0ZUhlbHBlckFwcGx5",
-          "RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJFbmRUaW1lGAkgASgDEhgKEGNy",
-          "ZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3JlYXRlVGltZRgLIAEoAxIMCgRn",
-          "dWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgNIAMoCRImCghpY29uSW5mbxgO",
-          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDgoGaXNKb2luGA8gASgIEhUK",
-          "DWlzTGVhZ3VlRWxpdGUYECABKAgSIwoFaXRlbXMYESABKAsyFC5yb21zZy5H",
-          "dWlsZEl0ZW1EYXRhEhYKDmpvaW5MZXZlbExpbWl0GBIgASgFEhoKEmxhc3RD",
-          "aGFuZ2VOYW1lVGltZRgTIAEoAxIcChRsYXN0Q2hhbmdlTm90aWNlVGltZRgU",
-          "IAEoBRINCgVsZXZlbBgVIAEoBRIaChJtYXhDcmVhdGVIZWxwZXJOdW0YFiAB",
-          "KAMSFgoObWF4TWVtYmVyQ291bnQYFyABKAMSJQoKbWVtYmVySW5mbxgYIAMo",
-          "CzIRLnJvbXNnLk1lbWJlckluZm8SDAoEbmFtZRgZIAEoCRIaChJuZXh0QnJv",
-          "YWRFbWFpbFRpbWUYGiABKAMSDgoGbm90aWNlGBsgASgJEi4KDG9mZmljYWxS",
-          "aWdodBgcIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EigKCXBlYWNo",
-          "SW5mbxgdIAEoCzIVLnJvbXNnLkd1aWxkUGVhY2hJbmZvEhsKE3BlbmRpbmdN",
-          "ZXJnZUd1aWxkSWQYHiABKAMSJgoIcmVzb3VyY2UYHyABKAsyFC5yb21zZy5H",
-          "dWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRhGCAgAygDEhAKCHNo",
-          "b3J0VWlkGCEgASgDEiIKBnN0YXR1cxgiIAEoDjISLnJvbXNnLkd1aWxkU3Rh",
-          "dHVzEhoKEnVuTG9ja0hlYWRJY29uRGF0YRgjIAMoAyILCglHdWlsZEluZm8i",
-          "QwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEgASgIEg8KB2d1aWxk",
-          "SUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJbnZpdGVBY2tSZXNw",
-          "Eg4KBmFjY2VwdBgBIAEoCBIPCgdndWlsZElEGAIgASgDEg4KBnJlc3VsdBgD",
-          "IAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEgASgLMhQucm9tc2cu",
-          "R3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxINCgV0b2tlbhgDIAEo",
-          "AyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEgASgIEhMKC3RhclBs",
-          "YXllcklEGAIgAygDIoABCg9HdWlsZEludml0ZVJlc3ASFAoMaW52aXRlUmVz",
-          "dWx0GAEgAygDEg8KB2lzQmF0Y2gYAiABKAgSDgoGcmVzdWx0GAMgASgFGjYK",
+          "cHJvdG8aDU1HX1RlYW0ucHJvdG8aFGNsaWVudDJzZXJ2aWNlLnByb3RvIpwB",
+          "Cg9BRktEcm9wU25hcHNob3QSQAoNaXRlbURyb3BDb3VudBgBIAMoCzIpLnJv",
+          "bXNnLkFGS0Ryb3BTbmFwc2hvdC5JdGVtRHJvcENvdW50RW50cnkSEQoJdGlt",
+          "ZXN0YW1wGAIgASgDGjQKEkl0ZW1Ecm9wQ291bnRFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAM6AjgBIl0KC0FQSUVycm9yTXNnEhEKCWVycm9y",
+          "Q29kZRgBIAEoBRImCgtlcnJvclBhcmFtcxgCIAMoCzIRLnJvbXNnLkVycm9y",
+          "UGFyYW0SEwoLb3JpZ2luTXNnSWQYAyABKA0iDgoMQWN0aXZpdHlJbmZvIhAK",
+          "DkFjdGl2aXR5Tm90aWZ5IjgKFUFkZEVtb2ppQ29sbGVjdGlvblJzcBIPCgdl",
+          "bW9qaUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSKvAgoRQWR2ZW50dXJlQ2Fy",
+          "ZERlY2sSJwoFY2FyZHMYASADKAsyGC5yb21zZy5BZHZlbnR1cmVDYXJkSW5m",
+          "bxISCgpjcmVhdGVUaW1lGAIgASgDEhIKCmZ1bmN0aW9uSWQYAyABKAMSQgoN",
+          "bmVlZFNlbGVjdE1hcBgEIAMoCzIrLnJvbXNnLkFkdmVudHVyZUNhcmREZWNr",
+          "Lk5lZWRTZWxlY3RNYXBFbnRyeRIuCgxwcm9ncmVzc0luZm8YBSADKAsyGC5y",
+          "b21zZy5BZHZlbnR1cmVQcm9ncmVzcxpVChJOZWVkU2VsZWN0TWFwRW50cnkS",
+          "CwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuQWR2ZW50dXJl",
+          "RXZlbnRTZWxlY3RJbmZvOgI4ASIjChFBZHZlbnR1cmVDYXJkSW5mbxIOCgZj",
+          "YXJkSWQYASABKAMiiAEKGEFkdmVudHVyZUV2ZW50U2VsZWN0SW5mbxINCgVj",
+          "YXJkcxgBIAMoAxITCgtjaG9vc2VDb3VudBgCIAEoBRIPCgdlbmRUaW1lGAMg",
+          "ASgDEhEKCW9wZXJhdGVJZBgEIAEoAxIOCgZwb29sSWQYBSABKAUSFAoMcmVm",
+          "cmVzaENvdW50GAYgASgFIjwKF0FkdmVudHVyZUV2ZW50U2VsZWN0UmVxEg4K",
+          "BmNhcmRJZBgBIAMoAxIRCglvcGVyYXRlSWQYAiABKAMiVwoYQWR2ZW50dXJl",
+          "RXZlbnRTZWxlY3RSZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLkFkdmVudHVy",
+          "ZUV2ZW50U2VsZWN0UmVxEg4KBnJlc3VsdBgCIAEoBSKUAQoVQWR2ZW50dXJl",
+          "RnVuY3Rpb25JbmZvEjQKBGRlY2sYASADKAsyJi5yb21zZy5BZHZlbnR1cmVG",
+          "dW5jdGlvbkluZm8uRGVja0VudHJ5GkUKCURlY2tFbnRyeRILCgNrZXkYASAB",
+          "KAMSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5BZHZlbnR1cmVDYXJkRGVjazoC",
+          "OAEiPgoRQWR2ZW50dXJlUHJvZ3Jlc3MSEwoLYWR2ZW50dXJlSWQYASABKAUS",
+          "FAoMdHJpZ2dlclRpbWVzGAIgASgDIigKE0FkdmVudHVyZVJlZnJlc2hSZXES",
+          "EQoJb3BlcmF0ZUlkGAEgASgDIk8KFEFkdmVudHVyZVJlZnJlc2hSZXNwEicK",
+          "A3JlcRgBIAEoCzIaLnJvbXNnLkFkdmVudHVyZVJlZnJlc2hSZXESDgoGcmVz",
+          "dWx0GAIgASgFIiQKEkFma0R1bmdlb25TdGFydFJzcBIOCgZyZXN1bHQYASAB",
+          "KAUiWAoTQXBwbHlMaXN0T3BlcmF0ZVJlcRItCghvcGVyVHlwZRgBIAEoDjIb",
+          "LnJvbXNnLkFwcGx5TGlzdE9wZXJhdGVUeXBlEhIKCnRhcmdldEd1aWQYAiAB",
+          "KAMiJgoUQXBwbHlMaXN0T3BlcmF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFIqAB",
+          "ChpBcmVhQ29uY3VyR2FpbkFyZWFBd2FyZFJlcRIOCgZhcmVhSWQYASABKAMS",
+          "QQoIc3RhZ2VJZHMYAiADKAsyLy5yb21zZy5BcmVhQ29uY3VyR2FpbkFyZWFB",
+          "d2FyZFJlcS5TdGFnZUlkc0VudHJ5Gi8KDVN0YWdlSWRzRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASJNChtBcmVhQ29uY3VyR2FpbkFy",
+          "ZWFBd2FyZFJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuQXJlYUNvbmN1ckdh",
+          "aW5BcmVhQXdhcmRSZXEiqQEKHUFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJk",
+          "UmVxEhEKCW1vbnN0ZXJJZBgBIAEoAxJECghzdGFnZUlkcxgCIAMoCzIyLnJv",
+          "bXNnLkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVxLlN0YWdlSWRzRW50",
+          "cnkaLwoNU3RhZ2VJZHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
+          "KAg6AjgBIlMKHkFyZWFDb25jdXJHYWluTW9uc3RlckF3YXJkUmVzcBIxCgNy",
+          "ZXEYASABKAsyJC5yb21zZy5BcmVhQ29uY3VyR2Fpbk1vbnN0ZXJBd2FyZFJl",
+          "cSIQCg5BcmVhQ29uY3VySW5mbyKKAQoIQXJlYUluZm8SNwoMY2xhaW1lZEF3",
+          "YXJkGAEgAygLMiEucm9tc2cuQXJlYUluZm8uQ2xhaW1lZEF3YXJkRW50cnkS",
+          "EAoIY3VyU2NvcmUYAiABKAMaMwoRQ2xhaW1lZEF3YXJkRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASITChFBdWN0aW9uVGltZU5vdGlm",
+          "eSINCgtCYXJyb29tSW5mbyIMCgpCYXR0bGVEYXRhIpIBChhCYXR0bGVHbG9y",
+          "eVJhbmtSZXdhcmRSZXESQwoKcmFua1Jld2FyZBgBIAMoCzIvLnJvbXNnLkJh",
+          "dHRsZUdsb3J5UmFua1Jld2FyZFJlcS5SYW5rUmV3YXJkRW50cnkaMQoPUmFu",
+          "a1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEi",
+          "EAoOQmF0dGxlUGFzc0luZm8i3wEKFEJyb2FkQ2FzdE1lbWJlckxlYXZlEgwK",
+          "BGd1aWQYASABKAMSJAoJbGVhdmVUeXBlGAIgASgOMhEucm9tc2cuRUxlYXZl",
+          "VHlwZRJBCgttZW1iZXJJbmRleBgDIAMoCzIsLnJvbXNnLkJyb2FkQ2FzdE1l",
+          "bWJlckxlYXZlLk1lbWJlckluZGV4RW50cnkSDAoEbmFtZRgEIAEoCRIOCgZ0",
+          "ZWFtSWQYBSABKAMaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNrZXkYASABKAMS",
+          "DQoFdmFsdWUYAiABKAU6AjgBIm0KF0Jyb2FkQ2FzdE5ld01lbWJlckVudGVy",
+          "Ei8KCmRldGFpbEluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWls",
+          "SW5mbxIhCgh0ZWFtVHlwZRgCIAEoDjIPLnJvbXNnLlRlYW1UeXBlIhYKFEJ1",
+          "aWxkRGlzY29ubmVjdFN0YXRlInoKDEJ1aWxkSm9iSW5mbxI3CgpyZWNpcGVM",
+          "aXN0GAEgAygLMiMucm9tc2cuQnVpbGRKb2JJbmZvLlJlY2lwZUxpc3RFbnRy",
+          "eRoxCg9SZWNpcGVMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
+          "ASgIOgI4ASIPCg1CdWxsZXROcGNUeXBlIjoKFEJ1eUd1aWxkQ29tbW9kaXR5",
+          "UmVxEhMKC2NvbW1vZGl0eUlkGAEgASgFEg0KBWNvdW50GAIgASgFIkoKFEJ1",
+          "eUd1aWxkQ29tbW9kaXR5UmVzEhMKC2NvbW1vZGl0eUlkGAEgASgDEg0KBWNv",
+          "dW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBSIMCgpDTURTY2VuZUlkIhIKEENN",
+          "RFNjZW5lUmVzdWx0SWQiYwoSQ2FtcEZpcmVQbGF5ZXJJbmZvEhQKDGFkZFNl",
+          "ZWRDb3VudBgBIAEoBRIaChJidWJibGVzUmV3YXJkQ291bnQYAiABKAUSGwoT",
+          "ZmlyZUJsZXNzaW5nRW5kVGltZRgDIAEoBSI7Ch9DYW5jZWxMZWFzZUNhcmVl",
+          "clNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMiMgof",
+          "Q2FuY2VsTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2RlGAEg",
+          "ASgFIlIKGUNhc3VhbEJhdHRsZUhpc3RvcnlSZWNvcmQSEgoKYmF0dGxlVGlt",
+          "ZRgBIAEoAxIPCgdvdXRjb21lGAIgASgFEhAKCHJlc3VsdElkGAMgASgJIhIK",
+          "EENhc3VhbEJhdHRsZUluZm8iEQoPQ2NDb21wb3NpdGVJdGVtInYKEUNoYW5n",
+          "ZVRlYW1JbmZvUmVxEhMKC2lzQXV0b0FncmVlGAEgASgIEhYKDm1pbkJhdHRs",
+          "ZVBvaW50GAIgASgDEhAKCHRhcmdldElkGAMgASgDEhAKCHRlYW1EZXNjGAQg",
+          "ASgJEhAKCHRlYW1OYW1lGAUgASgJIiQKEkNoYW5nZVRlYW1JbmZvUmVzcBIO",
+          "CgZyZXN1bHQYASABKAUi3QEKGENoYW5nZVRlYW1NZW1iZXJTdGF0ZVJlcRIt",
+          "CgljaGF0U3RhdGUYASABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0YXRl",
+          "EjIKCWVPcGVyVHlwZRgCIAEoDjIfLnJvbXNnLkVUZWFtTWVtYmVyU3RhdGVP",
+          "cGVyRW51bRIXCg9pc0ZvcmJpZGRlbkNoYXQYAyABKAgSEgoKbWVtYmVyR3Vp",
+          "ZBgEIAEoAxIxCgtvbmxpbmVTdGF0ZRgFIAEoDjIcLnJvbXNnLlRlYW1NZW1i",
+          "ZXJPbmxpbmVTdGF0ZSJaChlDaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXNwEi0K",
+          "BGluZm8YASABKAsyHy5yb21zZy5DaGFuZ2VUZWFtTWVtYmVyU3RhdGVSZXES",
+          "DgoGcmVzdWx0GAIgASgFIjYKEUNoYW5nZVRlYW1UeXBlUmVxEiEKCHRlYW1U",
+          "eXBlGAEgASgOMg8ucm9tc2cuVGVhbVR5cGUiaAoSQ2hhbmdlVGVhbVR5cGVS",
+          "ZXNwEgwKBGd1aWQYASABKAMSEQoJbmV3VGVhbUlkGAIgASgDEg4KBnJlc3Vs",
+          "dBgDIAEoBRIhCgh0ZWFtVHlwZRgEIAEoDjIPLnJvbXNnLlRlYW1UeXBlIg8K",
+          "DUNoYXJhY3Rlckl0ZW0iEQoPQ2hhcmFjdGVyU3RhdHVzIkgKEENoaWNrZW5G",
+          "b2xsb3dSZXESFgoOZm9sbG93ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlkGAIg",
+          "ASgFEgwKBHR5cGUYAyABKAMiGAoWQ2hpY2tlblNlYXNvblN0YXRpc3RpYyIT",
+          "ChFDaGlja2VuVXBkYXRlRGF0YSIfCgxDbGFpbU1haWxSZXESDwoHbWFpbFVp",
+          "ZBgBIAMoAyIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiCwoJQ2xhc3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1bXBN",
+          "YXBSZXESDwoHcG9pbnRJZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIikKF0Ns",
+          "aWVudEN1c3RvbUp1bXBNYXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1DbGll",
+          "bnRTREtJbmZvItABChJDbGltVG93ZXJFbmROb3RpZnkSFwoPY2xpbVRvd2Vy",
+          "UmVzdWx0GAEgASgIEg8KB2N1clRpbWUYAiABKAMSEAoIZHVyYXRpb24YAyAB",
+          "KAUSEwoLaXNOZXdSZWNvcmQYBCABKAgSDQoFbGF5ZXIYBSABKAUSHAoUcGFz",
+          "c2VkTWF4TGF5ZXJDb25mSUQYBiABKAMSDgoGcmVzdWx0GAcgASgFEiwKDHJl",
+          "d2FyZE5vdGlmeRgIIAEoCzIWLnJvbXNnLkdldFJld2FyZE5vdGlmeSKeAQoQ",
+          "Q2xpbVRvd2VySW5mb1JzcBIOCgZjdXJEYXkYASABKAMSFAoMZHVyYXRpb25U",
+          "aW1lGAIgASgDEhcKD2xhc3RMYXllckNvbmZJRBgDIAEoAxINCgVsYXllchgE",
+          "IAEoBRIcChRwYXNzZWRNYXhMYXllckNvbmZJRBgFIAEoAxIOCgZwZXRJZHMY",
+          "BiADKAUSDgoGcmVzdWx0GAcgASgFIjkKEUNsaW1Ub3dlclN0YXJ0UmVxEhUK",
+          "DWlzSW5DbGltVG93ZXIYASABKAgSDQoFbGF5ZXIYAiABKAMiIwoRQ2xpbVRv",
+          "d2VyU3RhcnRSZXMSDgoGcmVzdWx0GAEgASgFIiMKEUNsaW1Ub3dlclN3ZWVw",
+          "UmVzEg4KBnJlc3VsdBgBIAEoBSJNCiFDbGltYlRvd2VyQ2xhaW1GaXJzdFBh",
+          "c3NSZXdhcmRSZXMSGAoQY2xhaW1lZFVwVG9MYXllchgBIAEoAxIOCgZyZXN1",
+          "bHQYAiABKAUikwEKF0NsaW1iVG93ZXJGaXJzdFBhc3NEYXRhEg4KBmdlbmRl",
+          "chgBIAEoBRIUCgxoYXNGaXJzdFBhc3MYAiABKAgSCwoDam9iGAMgASgFEg0K",
+          "BWxheWVyGAQgASgDEhAKCHBhc3NUaW1lGAUgASgDEhAKCHBsYXllcklkGAYg",
+          "ASgDEhIKCnBsYXllck5hbWUYByABKAkiNQodQ2xpbWJUb3dlclN5bmNQZXRE",
+          "ZWFkU3RhdGVSZXMSFAoMcGV0RGVhZFN0YXRlGAEgAygDIgkKB0NtZEVudW0i",
+          "QAoPQ29tYmluZVRvdGVtUmVxEhUKDWxlZnRUb3RlbUd1aWQYASABKAMSFgoO",
+          "cmlnaHRUb3RlbUd1aWQYAiABKAMiOAoQQ29tYmluZVRvdGVtUmVzcBIUCgxu",
+          "ZXdUb3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIhMKEUNvbW1hbmRN",
+          "YXJrTm90aWZ5IhQKEkNvbW1hbmRTa2lsbE5vdGlmeSIiChFDb25maXJtQ29u",
+          "dmVuZVJlcRINCgV0b2tlbhgBIAEoAyIjChFDb25maXJtQ29udmVuZVJlcxIO",
+          "CgZyZXN1bHQYASABKAUiGwoZQ3JlYXRlRHVuZ2VvblJlc3VsdE5vdGlmeSJP",
+          "ChdDcmVhdGVIZWxwZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdp",
+          "c0JhdGNoGAIgASgIEhQKDHBsYXllcklETGlzdBgDIAMoAyJfChdDcmVhdGVI",
+          "ZWxwZXJBcHBseU9wZVJlcxINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIg",
+          "ASgIEhQKDHBsYXllcklETGlzdBgDIAMoAxIOCgZyZXN1bHQYBCABKAUiTgoW",
+          "Q3JlYXRlTW9uc3RlckZydWl0SW5mbxIjCg5jcmVhdGVQb3NpdGlvbhgBIAEo",
+          "CzILLnJvbXNnLlZlYzMSDwoHbnBjR3VpZBgCIAEoAyI2Cg5DcmVhdGVPcmRl",
+          "clJlcRIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VUeXBlGAIgASgDInsK",
+          "D0NyZWF0ZU9yZGVyUmVzcBIQCghjaGFyZ2VJZBgBIAEoAxISCgpjaGFyZ2VU",
+          "eXBlGAIgASgDEg4KBmVyck1zZxgDIAEoCRIRCglvcmRlckRhdGEYBCABKAkS",
+          "DwoHb3JkZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiABKAUiDQoLQ3VycmVudFBs",
+          "YW4i3gIKHERCQWR2ZW50dXJlR3JvdXBSZWxhdGlvbkRhdGESGAoQYWR2ZW50",
+          "dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFpbGFibGViYWNrZ3JvdW5kGAIgAygD",
+          "EhMKC2NoYXRHcm91cGlkGAMgASgJEjMKCmNyZWF0ZVR5cGUYBCABKA4yHy5y",
+          "b21zZy5BZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUSDQoFbGV2ZWwYBSABKAUS",
+          "FQoNbG9ja0FwcGx5VGltZRgGIAEoAxIeChZtYW5hZ2VyTGVhdmVQdW5pc2hU",
+          "aW1lGAcgASgDEg0KBW93bmVyGAggASgDEhwKFHNvY2lhbE1vbmV5V2Vla0xp",
+          "bWl0GAkgASgDEisKBnN0YXR1cxgKIAEoDjIbLnJvbXNnLkFkdmVudHVyZUdy",
+          "b3VwU3RhdHVzEh0KFXRha2VuR3JvdXBSZXdhcmRMZXZlbBgLIAMoAyJ+Cg9E",
+          "QkFkdmVudHVyZUluZm8SGwoTY3VyQWN0aXZlRnVuY3Rpb25JZBgBIAEoAxIZ",
+          "ChFjdXJBY3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1mdW5jdGlvbkluZm9zGAMg",
+          "AygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvIj8KEERCQXBwZWFy",
+          "YW5jZUluZm8SFAoMYXBwZWFyYW5jZUlkGAEgASgFEhUKDW92ZXJkdWVUaW1l",
+          "TXMYAiABKAMiVgoQREJBcHBlYXJhbmNlUGxhbhITCgthcHBlYXJhbmNlcxgB",
+          "IAMoBRINCgVpbmRleBgCIAEoBRIQCghpc1VubG9jaxgDIAEoCBIMCgRuYW1l",
+          "GAQgASgJIpIDChBEQkFyZWFDb25jdXJJbmZvEjcKCGFyZWFJbmZvGAEgAygL",
+          "MiUucm9tc2cuREJBcmVhQ29uY3VySW5mby5BcmVhSW5mb0VudHJ5EjUKB21h",
+          "cEluZm8YAiADKAsyJC5yb21zZy5EQkFyZWFDb25jdXJJbmZvLk1hcEluZm9F",
+          "bnRyeRI9Cgttb25zdGVySW5mbxgDIAMoCzIoLnJvbXNnLkRCQXJlYUNvbmN1",
+          "ckluZm8uTW9uc3RlckluZm9FbnRyeRpACg1BcmVhSW5mb0VudHJ5EgsKA2tl",
+          "eRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLkFyZWFJbmZvOgI4ARpI",
+          "CgxNYXBJbmZvRW50cnkSCwoDa2V5GAEgASgDEicKBXZhbHVlGAIgASgLMhgu",
+          "cm9tc2cuQXJlYUNvbmN1ck1hcEluZm86AjgBGkMKEE1vbnN0ZXJJbmZvRW50",
+          "cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVlGAIgASgLMg8ucm9tc2cuQXJlYUlu",
+          "Zm86AjgBIskCCglEQkF1Y3Rpb24SWAocZ3VpbGRIaXN0b3J5Sm9pbkF1Y3Rp",
+          "b25JdGVtcxgBIAMoCzIyLnJvbXNnLkRCQXVjdGlvbi5HdWlsZEhpc3RvcnlK",
+          "b2luQXVjdGlvbkl0ZW1zRW50cnkSHAoUZ3VpbGRIaXN0b3J5T2xkZXN0SWQY",
+          "AiABKAMSMgoJcHJlQnV5TnVtGAMgAygLMh8ucm9tc2cuREJBdWN0aW9uLlBy",
+          "ZUJ1eU51bUVudHJ5Gl4KIUd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNF",
+          "bnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5IaXN0",
+          "b3J5QXVjdGlvbkl0ZW06AjgBGjAKDlByZUJ1eU51bUVudHJ5EgsKA2tleRgB",
+          "IAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEi5QEKEURCQmF0dGxlR2xvcnlJbmZv",
+          "EhEKCWN1clJhbmtJZBgBIAEoAxIUCgxkYXlHYWluU2NvcmUYAiABKAMSFQoN",
+          "aXNTcGVjaWFsUmFuaxgDIAEoCBJSChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8Y",
+          "BCADKAsyMy5yb21zZy5EQkJhdHRsZUdsb3J5SW5mby5SYW5rUmV3YXJkUmVj",
+          "ZWl2ZUluZm9FbnRyeRo8ChpSYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBInIKD0RCQ2FyZWVyU3Bl",
+          "Y2lhbBIuCgptb3VudHNTbG90GAEgASgLMhoucm9tc2cuREJDYXJlZXJTcGVj",
+          "aWFsU2xvdBIvCgtwZW5kYW50U2xvdBgCIAEoCzIaLnJvbXNnLkRCQ2FyZWVy",
+          "U3BlY2lhbFNsb3QiYwoSREJDYXN1YWxCYXR0bGVJbmZvEhIKCmJlc3RSZWNv",
+          "cmQYASABKAMSFQoNbGlmZXRpbWVUb3RhbBgCIAEoAxILCgNtbXIYAyABKAUS",
+          "FQoNcmVjZW50UmVjb3JkcxgEIAMoAyIXChVEQkNoaWNrZW5DYXJlZXJSZWNv",
+          "cmQisQIKDURCQ2hpY2tlbkluZm8SFQoNY2FyZWVyTGlicmFyeRgBIAMoBRIz",
+          "Cg1jYXJlZXJSZWNvcmRzGAIgAygLMhwucm9tc2cuREJDaGlja2VuQ2FyZWVy",
+          "UmVjb3JkEhQKDGNoaWNrZW5UaW1lcxgDIAEoBRIOCgZyYW5rSWQYBCABKAUS",
+          "NgoPc2Vhc29uU3RhdGlzdGljGAUgAygLMh0ucm9tc2cuQ2hpY2tlblNlYXNv",
+          "blN0YXRpc3RpYxIUCgxza2lsbExpYnJhcnkYBiADKAUSGgoSc29sb1N0YXRp",
+          "c3RpY3NUaW1lGAcgAygFEhYKDnN0YXRpc3RpY3NUaW1lGAggAygFEiwKCnVw",
+          "ZGF0ZURhdGEYCSADKAsyGC5yb21zZy5DaGlja2VuVXBkYXRlRGF0YSLgAgoL",
+          "REJDbGltVG93ZXISFQoNY2hhbGxlbmdlVGltZRgBIAEoAxIUCgxjb21wbGV0",
+          "ZVRpbWUYAiABKAMSDgoGY3VyRGF5GAMgASgDEhIKCmlzQ2FuU3dlZXAYBCAB",
+          "KAgSFAoMaXNOZXdiZWVJbml0GAUgASgIEhcKD2xhc3RMYXllckNvbmZJRBgG",
+          "IAEoAxITCgtsYXllckNvbmZJRBgHIAEoAxIOCgZwZXRJZHMYCCADKAUSFgoO",
+          "cmVtYWluRHVyYXRpb24YCSABKAUSOgoMcmV3YXJkUmVjb3JkGAogAygLMiQu",
+          "cm9tc2cuREJDbGltVG93ZXIuUmV3YXJkUmVjb3JkRW50cnkSIwobc2VydmVy",
+          "Rmlyc3RQYXNzQ2xhaW1lZExheWVyGAsgASgDGjMKEVJld2FyZFJlY29yZEVu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEiwQIKE0RCRGFp",
+          "bHlBY3Rpdml0eURhdGESEgoKYWN0aXZpdHlJZBgBIAEoBRIvCgxhY3Rpdml0",
+          "eUluZm8YAiABKAsyGS5yb21zZy5QbGF5ZXJBY3Rpdml0eUluZm8SKQoNYWN0",
+          "aXZpdHlTdGF0ZRgDIAEoDjISLnJvbXNnLkVEYWlseVN0YXRlEg8KB2VuZFRp",
+          "bWUYBCABKAMSFwoPbGFzdFJlZnJlc2hUaW1lGAUgASgDEhEKCXN0YXJ0VGlt",
+          "ZRgGIAEoAxIZChF0YXNrQ29tcGxldGVUaW1lcxgHIAEoBRI0CgV0YXNrcxgI",
+          "IAMoCzIlLnJvbXNnLkRCRGFpbHlBY3Rpdml0eURhdGEuVGFza3NFbnRyeRos",
+          "CgpUYXNrc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi",
+          "qgEKE0RCRGFpbHlBY3Rpdml0eUluZm8SQgoMYWN0aXZpdHlEYXRhGAEgAygL",
+          "Miwucm9tc2cuREJEYWlseUFjdGl2aXR5SW5mby5BY3Rpdml0eURhdGFFbnRy",
+          "eRpPChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUY",
+          "AiABKAsyGi5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhOgI4ASK0AQoSREJE",
+          "cmFnb25Jc2xhbmRJbmZvEhgKEHJhbmtBd2FyZENsYWltZWQYASADKAgSDgoG",
+          "cmFua0lkGAIgASgFEjcKDXJlY2VudFJlY29yZHMYAyADKAsyIC5yb21zZy5E",
+          "cmFnb25Jc2xhbmRIaXN0b3J5UmVjb3JkEjsKD3NlYXNvblN0YXRpc3RpYxgE",
+          "IAMoCzIiLnJvbXNnLkRyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyI8ChVE",
+          "QkR1bmdlb25FbW9qaUluc3RhbGwSEQoJZHVuZ2VvbklkGAEgASgDEhAKCGVt",
+          "b2ppSWRzGAIgAygFIqUCChNEQkR1bmdlb25SZXN1bHREYXRhEhIKCmNyZWF0",
+          "ZVRpbWUYASABKAMSFgoOZHVuZ2VvbkVudHJ5SWQYAiABKAUSEQoJZHVuZ2Vv",
+          "bklkGAMgASgDEjoKCG1ldGFEYXRhGAQgAygLMigucm9tc2cuREJEdW5nZW9u",
+          "UmVzdWx0RGF0YS5NZXRhRGF0YUVudHJ5EhAKCHJlc3VsdElkGAUgASgJEhAK",
+          "CHNlcnZlcklkGAYgASgFEi0KCXNuYXBzaG90cxgHIAMoCzIaLnJvbXNnLkR1",
+          "bmdlb25TbmFwc2hvdERhdGESDwoHd2luQ2FtcBgIIAEoAxovCg1NZXRhRGF0",
+          "YUVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoCToCOAEiXAoMREJF",
+          "bWJsZW1JbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMY",
+          "AiADKAsyEy5yb21zZy5EQkVtYmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIsEC",
+          "CgtEQkVtb2ppSW5mbxJKChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAMoCzIs",
+          "LnJvbXNnLkRCRW1vamlJbmZvLkR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkS",
+          "QAoPZW1vamlFeHBpcmVUaW1lGAIgAygLMicucm9tc2cuREJFbW9qaUluZm8u",
+          "RW1vamlFeHBpcmVUaW1lRW50cnkSEQoJZW1vamlJbmZvGAMgAygDGlkKGUR1",
+          "bmdlb25FbW9qaUluc3RhbGxzRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVl",
+          "GAIgASgLMhwucm9tc2cuREJEdW5nZW9uRW1vamlJbnN0YWxsOgI4ARo2ChRF",
+          "bW9qaUV4cGlyZVRpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBIlYKD0RCRW1vamlQbGF5SW5mbxIYChBlbW9qaUNvbGxlY3Rpb25z",
+          "GAEgAygFEhQKDGVtb2ppVW5sb2NrcxgCIAMoBRITCgtpZGxlRW1vamlJRBgD",
+          "IAEoBSK3AgocREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YRJLCgxhY3Rp",
+          "dml0eURhdGEYASADKAsyNS5yb21zZy5EQkZpcnN0SGVhcnRUYXNrQWN0aXZp",
+          "dHlEYXRhLkFjdGl2aXR5RGF0YUVudHJ5EkUKCWdldEx2VGltZRgCIAMoCzIy",
+          "LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGEuR2V0THZUaW1l",
+          "RW50cnkaUQoRQWN0aXZpdHlEYXRhRW50cnkSCwoDa2V5GAEgASgDEisKBXZh",
+          "bHVlGAIgASgLMhwucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhOgI4ARow",
+          "Cg5HZXRMdlRpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBIrUCCgdEQkdlbnJlEiYKCGNvZGVJbmZvGAEgASgLMhQucm9tc2cuR2Vu",
+          "cmVDb2RlSW5mbxITCgtjdXJyZW50UGxhbhgCIAEoBRINCgVnZW5yZRgDIAEo",
+          "AxIiCghnZW5yZU1hcBgEIAEoCzIQLnJvbXNnLkdlbnJlSW5mbxIOCgZpbml0",
+          "ZWQYBSABKAgSFgoOaXNOZXdTZWFzb25OdGYYBiABKAgSMgoLbXlSZWNvbW1l",
+          "bmQYByABKAsyHS5yb21zZy5EQkdlbnJlTXlSZWNvbW1lbmRQbGFuEjgKDm90",
+          "aGVyUmVjb21tZW5kGAggASgLMiAucm9tc2cuREJHZW5yZU90aGVyUmVjb21t",
+          "ZW5kUGxhbhISCgpyZXNwb25zZUlkGAkgASgFEhAKCHNlZWtlcklkGAogASgD",
+          "IpACCgtEQkdlbnJlUGxhbhIfCgVwb3dlchgBIAEoCzIQLnJvbXNnLlBvd2Vy",
+          "VW5pdBIyCghwcm9wZXJ0eRgCIAMoCzIgLnJvbXNnLkRCR2VucmVQbGFuLlBy",
+          "b3BlcnR5RW50cnkSNgoKZ2VucmVQbGFucxgDIAMoCzIiLnJvbXNnLkRCR2Vu",
+          "cmVQbGFuLkdlbnJlUGxhbnNFbnRyeRIQCghwbGFuTmFtZRgEIAEoCRovCg1Q",
+          "cm9wZXJ0eUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEa",
+          "MQoPR2VucmVQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
+          "BToCOAEiGAoWREJHbXRBcmVhRGF0YUluY3JlbWVudCLWAQoRREJHcm93dGhD",
+          "bGFzc0luZm8SHQoVbW9kdWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsKE21v",
+          "ZHVsZVVubG9ja2VkU3RhZ2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMgASgF",
+          "EjwKCnJhbmtSZXdhcmQYBCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNzSW5m",
+          "by5SYW5rUmV3YXJkRW50cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEipwEKC0RCR3VpZGVJbmZvEhgKEGZp",
+          "bmlzaGVkR3VpZGVJZHMYASADKAMSRAoRZ3VpZGVGaW5pc2hSZWNvcmQYAiAD",
+          "KAsyKS5yb21zZy5EQkd1aWRlSW5mby5HdWlkZUZpbmlzaFJlY29yZEVudHJ5",
+          "GjgKFkd1aWRlRmluaXNoUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgFOgI4ASJMCg9EQkd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJ",
+          "RBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEo",
+          "AyLxAQoSREJHdWlsZENhdFNob3BJbmZvEhAKCGN1clJvdW5kGAEgASgDEhIK",
+          "CmRheVZlcnNpb24YAiABKAMSGAoQaGVscGVyT3RoZXJDb3VudBgDIAEoAxIS",
+          "Cgppc0F3YXJkR290GAQgASgIEhcKD2xhc3RSZWZsZXNoVGltZRgFIAEoAxIQ",
+          "CghwbGF5ZXJJRBgGIAEoAxIUCgxyZWZyZXNoVGltZXMYByABKAMSGwoTcmVx",
+          "SGVscGVyT3RoZXJDb3VudBgIIAEoAxIpCgdza3VEYXRhGAkgAygLMhgucm9t",
+          "c2cuREJHdWlsZENhdFNob3BTa3UimgEKEURCR3VpbGRDYXRTaG9wU2t1Eg0K",
+          "BWNmZ0lkGAEgASgDEhAKCGhlbHBlcklkGAIgASgDEhIKCmhlbHBlck5hbWUY",
+          "AyABKAkSDQoFaW5kZXgYBCABKAMSEwoLcmVxSGVscFRpbWUYBSABKAMSLAoG",
+          "c3RhdHVzGAYgASgOMhwucm9tc2cuR3VpbGRDYXRTaG9wSXRlbVN0YXR1IhYK",
+          "FERCR3VpbGREYXRhSW5jcmVtZW50It8BChJEQkhlcm9pY1NwaXJpdEluZm8S",
+          "SwoRZmluaXNoZWRDaGFsbGVuZ2UYASADKAsyMC5yb21zZy5EQkhlcm9pY1Nw",
+          "aXJpdEluZm8uRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRIZChFsYXRlc3RDaGFs",
+          "bGVuZ2VJZBgCIAEoAxInCgpvZGluU3RhdHVlGAMgASgLMhMucm9tc2cuREJP",
+          "ZGluU3RhdHVlGjgKFkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSCwoDa2V5GAEg",
+          "ASgDEg0KBXZhbHVlGAIgASgFOgI4ASKfAQoQREJJbnNlcnRDYXJkSW5mbxI/",
+          "CgxjYXJkU2xvdEluZm8YASADKAsyKS5yb21zZy5EQkluc2VydENhcmRJbmZv",
+          "LkNhcmRTbG90SW5mb0VudHJ5GkoKEUNhcmRTbG90SW5mb0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCU2xvdEl0ZW1JbmZv",
+          "OgI4ASKUAwoNREJMaWJyYXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJvbXNn",
+          "LkRCTGlicmFyeUluZm8uQ2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMoCzIi",
+          "LnJvbXNnLkRCTGlicmFyeUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVydmll",
+          "d1RoZW1lGAMgASgDEi4KBXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJyYXJ5",
+          "SW5mby5QYWdlc0VudHJ5GkQKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEiUK",
+          "BXZhbHVlGAIgASgLMhYucm9tc2cuTGlicmFyeUNhcmRJbmZvOgI4ARpKCg1N",
+          "b25zdGVyc0VudHJ5EgsKA2tleRgBIAEoBRIoCgV2YWx1ZRgCIAEoCzIZLnJv",
+          "bXNnLkxpYnJhcnlNb25zdGVySW5mbzoCOAEaRAoKUGFnZXNFbnRyeRILCgNr",
+          "ZXkYASABKAUSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5MaWJyYXJ5UGFnZUlu",
+          "Zm86AjgBItQECg1EQkxpZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVqb2IYASAD",
+          "KAsyJy5yb21zZy5EQkxpZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JFbnRyeRJa",
+          "ChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAYAiADKAsyNS5yb21zZy5E",
+          "QkxpZmVKb2JJbmZvLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5",
+          "EkAKDmxpZmVKb2JJbmZvTWFwGAMgAygLMigucm9tc2cuREJMaWZlSm9iSW5m",
+          "by5MaWZlSm9iSW5mb01hcEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tEcm9wGAQg",
+          "AygLMisucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iVW5Mb2NrRHJvcEVu",
+          "dHJ5EhYKDm1hZ2ljRm9vZFRpbWVzGAUgAygDGjQKEkFjdGl2ZUxpZmVqb2JF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGkIKIEdlbmVy",
+          "YWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEaUQoTTGlmZUpvYkluZm9NYXBFbnRyeRILCgNrZXkY",
+          "ASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkxpZmVKb2JJbmZvRGV0",
+          "YWlsOgI4ARo4ChZMaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EgsKA2tleRgBIAEo",
+          "AxINCgV2YWx1ZRgCIAEoBToCOAEi8AEKE0RCTGlmZUpvYkluZm9EZXRhaWwS",
+          "JgoJYnVpbGRJbmZvGAEgASgLMhMucm9tc2cuQnVpbGRKb2JJbmZvEigKCmdh",
+          "dGhlckluZm8YAiABKAsyFC5yb21zZy5HYXRoZXJKb2JJbmZvEg4KBmpvYkV4",
+          "cBgDIAEoAxINCgVqb2JJZBgEIAEoAxIQCghqb2JMZXZlbBgFIAEoBRIqCgl0",
+          "aXRsZUluZm8YBiABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJbmZvEioKCXRv",
+          "b2xzSW5mbxgHIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0luZm8ilgIKFkRC",
+          "TGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpvYhgBIAMoAxIs",
+          "Cg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlmZUpvYkluZm8S",
+          "GQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0FsbE1hcmsYBCAB",
+          "KAgaKgobYWN0aXZlTGlmZWpvYkZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEo",
+          "CBorChxsaWZlSm9iSW5mb01hcEZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEo",
+          "CBouCh9saWZlSm9iVW5Mb2NrRHJvcEZpZWxkSW5jcmVtZW50EgsKA2RlbBgB",
+          "IAEoCCKxAwoNREJMb3R0ZXJ5RGF0YRI6CgtkYWlseVJlY29yZBgBIAMoCzIl",
+          "LnJvbXNnLkRCTG90dGVyeURhdGEuRGFpbHlSZWNvcmRFbnRyeRI6Cgtsb3R0",
+          "ZXJ5UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuTG90dGVyeVBv",
+          "b2xFbnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNnLkRCTG90dGVy",
+          "eURhdGEuUGl0eVJlY29yZHNFbnRyeRpSChBEYWlseVJlY29yZEVudHJ5EgsK",
+          "A2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLkxvdHRlcnlNb2R1",
+          "bGVEYWlseUNvdW50OgI4ARpKChBMb3R0ZXJ5UG9vbEVudHJ5EgsKA2tleRgB",
+          "IAEoBRIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YToC",
+          "OAEaTAoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSJwoFdmFsdWUY",
+          "AiABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29yZDoCOAEi4wEKB0RCTW91",
+          "bnQSEQoJZXRDaGFudElkGAEgASgFEjQKC2V0Q2hhbnRJbmZvGAIgAygLMh8u",
+          "cm9tc2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5Eg8KB21vdW50SWQYAyAB",
+          "KAMSFQoNb3ZlcmR1ZVRpbWVNcxgEIAEoAxIMCgR0eXBlGAUgASgFEhAKCHVu",
+          "aXF1ZUlkGAYgASgFGkcKEEV0Q2hhbnRJbmZvRW50cnkSCwoDa2V5GAEgASgF",
+          "EiIKBXZhbHVlGAIgASgLMhMucm9tc2cuTW91bnRFdGNoYW50OgI4ASL2AQoM",
+          "REJNb3VudHNJbmZvEjMKCG1vdW50SWRzGAEgAygLMiEucm9tc2cuREJNb3Vu",
+          "dHNJbmZvLk1vdW50SWRzRW50cnkSLwoGbW91bnRzGAIgAygLMh8ucm9tc2cu",
+          "REJNb3VudHNJbmZvLk1vdW50c0VudHJ5GkEKDU1vdW50SWRzRW50cnkSCwoD",
+          "a2V5GAEgASgFEh8KBXZhbHVlGAIgASgLMhAucm9tc2cuTW91bnRJbmZvOgI4",
+          "ARo9CgtNb3VudHNFbnRyeRILCgNrZXkYASABKAMSHQoFdmFsdWUYAiABKAsy",
+          "Di5yb21zZy5EQk1vdW50OgI4ASLrAQoSREJNdWx0aUR1bmdlb25JbmZvEj8K",
+          "C2R1bmdlb25JbmZvGAEgAygLMioucm9tc2cuREJNdWx0aUR1bmdlb25JbmZv",
+          "LkR1bmdlb25JbmZvRW50cnkSEwoLZmlyc3RTZXR0ZWQYAiABKAgSEwoLam9i",
+          "UG9zaXRpb24YAyABKAMSHwoXbXVsdGlEdW5nZW9uVW5sb2NrSW5kZXgYBCAD",
+          "KAMaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUY",
+          "AiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEi4gIKEURCTmV3QWN0",
+          "aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIqLnJvbXNnLkRCTmV3",
+          "QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoKEWFjdGl2aXR5VHlw",
+          "ZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0eUluZm8uQWN0aXZp",
+          "dHlUeXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0aWVzGAMgASgDGk4KEUFj",
+          "dGl2aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZ",
+          "LnJvbXNnLlBsYXllckFjdGl2aXR5SW5mbzoCOAEaWAoWQWN0aXZpdHlUeXBl",
+          "U3RhdGVFbnRyeRILCgNrZXkYASABKAMSLQoFdmFsdWUYAiABKAsyHi5yb21z",
+          "Zy5QbGF5ZXJBY3Rpdml0eVR5cGVTdGF0ZToCOAEiPQoMREJPZGluU3RhdHVl",
+          "Eg4KBmN1ckV4cBgBIAEoAxINCgVjdXJMdhgCIAEoAxIOCgZpbml0ZWQYAyAB",
+          "KAUirQEKDkRCT25lUGllY2VJbmZvEkkKEmR1bmdlb25NaW5QYXNzVGltZRgB",
+          "IAMoCzItLnJvbXNnLkRCT25lUGllY2VJbmZvLkR1bmdlb25NaW5QYXNzVGlt",
+          "ZUVudHJ5EhUKDW5wY1B1bmlzaFRpbWUYAiADKAUaOQoXRHVuZ2Vvbk1pblBh",
+          "c3NUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5",
+          "AQoOREJQYXJhZ29uTGV2ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhw",
+          "GAIgASgDEhAKCGV4dHJhQWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMS",
+          "CgoCbHYYBSABKAUSDwoHbHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByAD",
+          "KAsyJC5yb21zZy5EQlBhcmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5S",
+          "dW5lZ3JvdXBFbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5y",
+          "b21zZy5QYXJhZ29uTGV2ZWxSdW5lOgI4ASLGAgoOREJQZXJzb25hbEluZm8S",
+          "EQoJY3VyUGxhbklkGAEgASgFEjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNn",
+          "LkRCUGVyc29uYWxJbmZvLlBsYW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9z",
+          "GAMgAygLMiYucm9tc2cuREJQZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRy",
+          "eRITCgt1cHZvdGVUaW1lcxgEIAMoAxpFCg5QbGFuSW5mb3NFbnRyeRILCgNr",
+          "ZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5QZXJzb25hbEluZm86",
+          "AjgBGk8KEFVubG9ja0luZm9zRW50cnkSCwoDa2V5GAEgASgFEioKBXZhbHVl",
+          "GAIgASgLMhsucm9tc2cuREJQZXJzb25hbFVubG9ja0luZm86AjgBIikKFERC",
+          "UGVyc29uYWxVbmxvY2tJbmZvEhEKCXVubG9ja01hcBgBIAMoCCKuBAoJREJQ",
+          "ZXRJbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEhcKD2luY3ViYXRpb25Db3Vu",
+          "dBgCIAEoAxIVCg1pbmN1YmF0aW9uRXhwGAMgASgDEhkKEWluY3ViYXRpb25I",
+          "aXN0b3J5GAQgAygDEhQKDGluY3ViYXRpb25MdhgFIAEoBRI8Cg5pbmN1YmF0",
+          "aW9uU2xvdBgGIAMoCzIkLnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9uU2xv",
+          "dEVudHJ5Eg4KBmluaXRlZBgHIAEoCBIuCgdsaXN0UGV0GAggAygLMh0ucm9t",
+          "c2cuREJQZXRJbmZvLkxpc3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21MdhgJ",
+          "IAEoBRIMCgRwZXRzGAogASgDEjQKCnNldHVwUGxhbnMYCyADKAsyIC5yb21z",
+          "Zy5EQlBldEluZm8uU2V0dXBQbGFuc0VudHJ5EhAKCHNraXBBbmltGAwgASgI",
+          "GjUKE0luY3ViYXRpb25TbG90RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ARo+CgxMaXN0UGV0RW50cnkSCwoDa2V5GAEgASgFEh0KBXZh",
+          "bHVlGAIgASgLMg4ucm9tc2cuUGV0RGF0YToCOAEaSAoPU2V0dXBQbGFuc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCUGV0",
+          "U2V0VXBQbGFuOgI4ASKHDQoVREJQbGF5ZXJJbmZvSW5jcmVtZW50EhQKDGFj",
+          "dGl2aXR5SW5mbxgBIAEoAxIUCgxhY3Rpdml0eVRhc2sYAiABKAMSEQoJYWR2",
+          "ZW50dXJlGAMgASgDEjUKEmFkdmVudHVyZUdyb3VwRGF0YRgEIAEoCzIZLnJv",
+          "bXNnLkFkdmVudHVyZUdyb3VwRGF0YRIWCg5hcmVhQ29uY3VySW5mbxgFIAEo",
+          "AxIPCgdhdWN0aW9uGAYgASgDEhMKC2JhcnJvb21JbmZvGAcgASgDEhIKCmJh",
+          "dHRsZURhdGEYCCABKAMSEwoLYmF0dGxlR2xvcnkYCSABKAMSFgoOYmF0dGxl",
+          "UGFzc0luZm8YCiABKAMSFQoNY2FyZWVyU3BlY2lhbBgLIAEoAxIYChBjYXN1",
+          "YWxCYXR0bGVJbmZvGAwgASgDEicKC2NoaWNrZW5JbmZvGA0gASgLMhIucm9t",
+          "c2cuQ2hpY2tlbkluZm8SEQoJY2xhc3NJbmZvGA4gASgDEisKDWNsaWVudFNE",
+          "S0luZm8YDyABKAsyFC5yb21zZy5DbGllbnRTREtJbmZvEhkKEWRhaWx5QWN0",
+          "aXZpdHlJbmZvGBAgASgDEhgKEGRyYWdvbklzbGFuZEluZm8YESABKAMSEgoK",
+          "ZW1ibGVtSW5mbxgSIAEoAxIVCg1lbW9qaVBsYXlJbmZvGBMgASgDEhYKDmZp",
+          "cnN0SGVhcnREYXRhGBQgASgDEhgKEGZyaWVuZFN5c3RlbUluZm8YFSABKAMS",
+          "MQoQZnVuY3Rpb25PcGVuSW5mbxgWIAEoCzIXLnJvbXNnLkZ1bmN0aW9uT3Bl",
+          "bkluZm8SFAoMZ2FtZUxvY2F0aW9uGBcgASgDEhEKCWdlbnJlSW5mbxgYIAEo",
+          "AxIRCglndWlkZUluZm8YGSABKAMSGAoQaGFzQ2xpZW50U0RLSW5mbxgaIAEo",
+          "CBIXCg9oYXNHYW1lTG9jYXRpb24YGyABKAgSFgoOaGFzTmV3Um9sZUZsYWcY",
+          "HCABKAgSFAoMaGVyb2ljU3Bpcml0GB0gASgDEhMKC2xpYnJhcnlJbmZvGB4g",
+          "ASgDEhMKC2xpZmVqb2JJbmZvGB8gASgDEhMKC2xvdHRlcnlEYXRhGCAgASgD",
+          "EhMKC21haWxQZXJzaXN0GCEgASgDEhEKCW1hdGNoSW5mbxgiIAEoAxIxChBt",
+          "dWx0aUR1bmdlb25JbmZvGCMgASgLMhcucm9tc2cuTXVsdGlEdW5nZW9uSW5m",
+          "bxIXCg9uZXdBY3Rpdml0eUluZm8YJCABKAMSEwoLbmV3Um9sZUZsYWcYJSAB",
+          "KAMSEwoLb2ZmbGluZUluZm8YJiABKAMSFAoMb25lUGllY2VJbmZvGCcgASgD",
+          "EhQKDHBhcmFnb25MZXZlbBgoIAEoAxIPCgdwYXlJbmZvGCkgASgDEikKDHBl",
+          "cnNvbmFsSW5mbxgqIAEoCzITLnJvbXNnLlBlcnNvbmFsSW5mbxIPCgdwZXRJ",
+          "bmZvGCsgASgDEhcKD3BvcHVsYXJpdHlWYWx1ZRgsIAEoAxIZChFxdWVzdGlv",
+          "bm5haXJlRGF0YRgtIAEoAxIpCgxyZXN0cmljdEluZm8YLiABKAsyEy5yb21z",
+          "Zy5SZXN0cmljdEluZm8SEgoKcmV2aXZlSW5mbxgvIAEoAxITCgtyb2xlR210",
+          "RGF0YRgwIAEoAxISCgpzZWFzb25JbmZvGDEgASgDEhIKCnNlYXNvblBhZ2UY",
+          "MiABKAMSFAoMc2Vhc29uUmVmaW5lGDMgASgDEhQKDHNlYXNvblRhbGVudBg0",
+          "IAEoAxIQCghzaG9wSW5mbxg1IAEoAxIRCglzaWVnZURhdGEYNiABKAMSMQoQ",
+          "c29jaWFsT3V0Zml0RGF0YRg3IAEoCzIXLnJvbXNnLlNvY2lhbE91dGZpdERh",
+          "dGESEgoKc3RhbGxzSW5mbxg4IAEoAxIXCg9zdG9yYWdlSG9sZUluZm8YOSAB",
+          "KAMSFwoPc3lzdGVtUmVzZXRJbmZvGDogASgDEhQKDHN5c3RlbVN3aXRjaBg7",
+          "IAEoAxIRCgl0b3RlbUluZm8YPCABKAMSEQoJdHJhZGVMb2NrGD0gASgDEhoK",
+          "EnRyYWluaW5nR3JvdW5kSW5mbxg+IAEoAxIUCgx0cmVhc3VyZUluZm8YPyAB",
+          "KAMSFQoNdXNlclRyYWRlSW5mbxhAIAEoAxIUCgx3YXJkUm9iZUluZm8YQSAB",
+          "KAMSEgoKd2l6YXJkSW5mbxhCIAEoAyIVChNEQlF1ZXN0aW9ubmFpcmVEYXRh",
+          "IpwBCg5EQlJlc3RyaWN0SW5mbxI/Cg1yZXN0cmljdENvdW50GAEgAygLMigu",
+          "cm9tc2cuREJSZXN0cmljdEluZm8uUmVzdHJpY3RDb3VudEVudHJ5GkkKElJl",
+          "c3RyaWN0Q291bnRFbnRyeRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsy",
+          "Ey5yb21zZy5SZXN0cmljdEluZm86AjgBIsUCChVEQlJvbGVBY2hpZXZlbWVu",
+          "dEluZm8SVAoUYWNoaWV2ZW1lbnRMZXZlbEluZm8YASADKAsyNi5yb21zZy5E",
+          "QlJvbGVBY2hpZXZlbWVudEluZm8uQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRy",
+          "eRI2CgVpbmZvcxgCIAMoCzInLnJvbXNnLkRCUm9sZUFjaGlldmVtZW50SW5m",
+          "by5JbmZvc0VudHJ5GlgKGUFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSCwoD",
+          "a2V5GAEgASgFEioKBXZhbHVlGAIgASgLMhsucm9tc2cuQWNoaWV2ZW1lbnRM",
+          "ZXZlbEluZm86AjgBGkQKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiUKBXZh",
+          "bHVlGAIgASgLMhYucm9tc2cuQWNoaWV2ZW1lbnRJbmZvOgI4ASLmBAoPREJS",
+          "b2xlR3VpbGRJbmZvEk4KFGFjdGl2ZVJld2FyZFJlY2VpdmVkGAEgAygLMjAu",
+          "cm9tc2cuREJSb2xlR3VpbGRJbmZvLkFjdGl2ZVJld2FyZFJlY2VpdmVkRW50",
+          "cnkSFQoNY2FudEJlSW52aXRlZBgCIAEoCBIuCgtjYXRTaG9wSW5mbxgDIAEo",
+          "CzIZLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mbxInCglndWlsZEljb24YBCAB",
+          "KAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg8KB2d1aWxkSWQYBSABKAMSFQoN",
+          "Z3VpbGRMZWFkZXJJZBgGIAEoAxIWCg5ndWlsZExlYWRlckpvYhgHIAEoBRIX",
+          "Cg9ndWlsZExlYWRlck5hbWUYCCABKAkSEQoJZ3VpbGROYW1lGAkgASgJEhkK",
+          "EWhpc3RvcnlDb250cmlidXRlGAogASgDEhUKDWhvbm9yT2ZmaWNpYWwYCyAB",
+          "KAMSCgoCaWQYDCABKAMSGgoSaXNDYXRTaG9wQWxsU3VibWl0GA0gASgIEhMK",
+          "C2xhc3RHdWlsZElkGA4gASgDEhwKFG11bHRpQXBwbGljYXRpb25UaW1lGA8g",
+          "ASgDEhAKCG9mZmljaWFsGBAgASgDEhIKCnB1bmlzaFRpbWUYESABKAMSJwoF",
+          "cmlnaHQYEiABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIOCgZzdGF0",
+          "dXMYEyABKAUaOwoZQWN0aXZlUmV3YXJkUmVjZWl2ZWRFbnRyeRILCgNrZXkY",
+          "ASABKAMSDQoFdmFsdWUYAiABKAM6AjgBItUCCg9EQlJvbGVTaWVnZURhdGES",
+          "MAoLZmF0aWd1ZUluZm8YASABKAsyGy5yb21zZy5UZXJyaXRvcnlGYXRpZ3Vl",
+          "SW5mbxJGChBndWlsZFZhbG9yUG9pbnRzGAIgAygLMiwucm9tc2cuREJSb2xl",
+          "U2llZ2VEYXRhLkd1aWxkVmFsb3JQb2ludHNFbnRyeRIoCgxoaXN0b3J5SG9u",
+          "b3IYAyABKAsyEi5yb21zZy5QbGF5ZXJIb25vchITCgtob25vclBvaW50cxgE",
+          "IAEoAxIcChRpc1JveWFsUXVhbGlmaWNhdGlvbhgFIAEoCBIdChVpc1Nlbmlv",
+          "clF1YWxpZmljYXRpb24YBiABKAgSEwoLdmFsb3JQb2ludHMYByABKAMaNwoV",
+          "R3VpbGRWYWxvclBvaW50c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEiDQoLREJTY2VuZUluZm8iFgoUREJTY2VuZUluZm9JbmNyZW1l",
+          "bnQi5AMKDERCU2Vhc29uUGFnZRJLChhoaXN0b3J5RnVuY3Rpb25TY29yZURh",
+          "dGEYASADKAsyKS5yb21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2Nv",
+          "cmVEYXRhEkIKD2hpc3RvcnlTbmFwc2hvdBgCIAEoCzIpLnJvbXNnLlNlYXNv",
+          "blBhZ2VIaXN0b3J5RnVuY3Rpb25TY29yZURhdGESPwoOaG9ub3JCYWRnZURh",
+          "dGEYAyADKAsyJy5yb21zZy5EQlNlYXNvblBhZ2UuSG9ub3JCYWRnZURhdGFF",
+          "bnRyeRIdChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YBCADKAMSTQoVcmFua1Jl",
+          "d2FyZFJlY2VpdmVJbmZvGAUgAygLMi4ucm9tc2cuREJTZWFzb25QYWdlLlJh",
+          "bmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5GlYKE0hvbm9yQmFkZ2VEYXRhRW50",
+          "cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuU2Vhc29u",
+          "UGFnZUhvbm9yQmFkZ2VEYXRhOgI4ARo8ChpSYW5rUmV3YXJkUmVjZWl2ZUlu",
+          "Zm9FbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIvACChVE",
+          "QlNlYXNvblBhZ2VJbmNyZW1lbnQSIAoYaGlzdG9yeUZ1bmN0aW9uU2NvcmVE",
+          "YXRhGAEgAygDEhYKDmhvbm9yQmFkZ2VEYXRhGAIgAygDEh0KFW1haWxSZXdh",
+          "cmRSZWNlaXZlSW5mbxgDIAMoAxIdChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8Y",
+          "BCADKAMSEwoLc3luY0FsbE1hcmsYBSABKAgaNQomaGlzdG9yeUZ1bmN0aW9u",
+          "U2NvcmVEYXRhRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGisKHGhvbm9y",
+          "QmFkZ2VEYXRhRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGjIKI21haWxS",
+          "ZXdhcmRSZWNlaXZlSW5mb0ZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEoCBoy",
+          "CiNyYW5rUmV3YXJkUmVjZWl2ZUluZm9GaWVsZEluY3JlbWVudBILCgNkZWwY",
+          "ASABKAgingEKDkRCU2Vhc29uUmVmaW5lEjkKCmVxdWlwUGFydHMYASADKAsy",
+          "JS5yb21zZy5EQlNlYXNvblJlZmluZS5FcXVpcFBhcnRzRW50cnkaUQoPRXF1",
+          "aXBQYXJ0c0VudHJ5EgsKA2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJv",
+          "bXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0OgI4ASKTAQoXREJTZWFzb25S",
+          "ZWZpbmVFcXVpcFBhcnQSRAoLcmVmaW5lU2xvdHMYASADKAsyLy5yb21zZy5E",
+          "QlNlYXNvblJlZmluZUVxdWlwUGFydC5SZWZpbmVTbG90c0VudHJ5GjIKEFJl",
+          "ZmluZVNsb3RzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
+          "ASJBChJEQlNlYXNvblJlZmluZVNsb3QSEgoKYWN0aXZlQXR0chgBIAEoCRIX",
+          "Cg9jYW5TZWxlY3RlZEF0dHIYAiADKAUiaAoKREJTaG9wSW5mbxIaChJjb2xs",
+          "ZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9kaXR5QnV5VGltZXMYAiAD",
+          "KAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJzaW9uGAMgASgFIusBCgtE",
+          "QlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJZBgBIAEoBRIYChBjdXJy",
+          "ZW50UGxhbkluZGV4GAIgASgFEhQKDG1heFBsYW5Db3VudBgDIAEoBRIrChBv",
+          "cmlnaW5Ta2lsbFdoZWVsGAQgASgLMhEucm9tc2cuU2tpbGxXaGVlbBIqChBz",
+          "a2lsbEFzc2lnblBsYW5zGAUgAygLMhAucm9tc2cuU2tpbGxQbGFuEhEKCXNr",
+          "aWxsTGlzdBgGIAMoBRIlCgpza2lsbFdoZWVsGAcgASgLMhEucm9tc2cuU2tp",
+          "bGxXaGVlbCJxCg5EQlNsb3RJdGVtSW5mbxIpCgxpdGVtQmluZEluZm8YASAB",
+          "KAsyEy5yb21zZy5JdGVtQmluZEluZm8SDgoGaXRlbUlkGAIgASgFEhEKCXN0",
+          "YXJMZXZlbBgDIAEoAxIRCgl0cmVhc3VyZWQYBCABKAMiogIKDkRCU29jaWFs",
+          "T3V0Zml0Ek8KFXNvY2lhbE91dGZpdENvbnRhaW5lchgBIAMoCzIwLnJvbXNn",
+          "LkRCU29jaWFsT3V0Zml0LlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5EkcK",
+          "EXNvY2lhbE91dGZpdEVxdWlwGAIgAygLMiwucm9tc2cuREJTb2NpYWxPdXRm",
+          "aXQuU29jaWFsT3V0Zml0RXF1aXBFbnRyeRo8ChpTb2NpYWxPdXRmaXRDb250",
+          "YWluZXJFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjgK",
+          "FlNvY2lhbE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ASI0ChFEQlN0YWdlUmV3YXJkSW5mbxIfChdhbGxTdGFnZVJl",
+          "d2FyZHNGaW5pc2hlZBgBIAMoBSKaAQoMREJTdGFsbHNJbmZvEiMKBmN1clRh",
+          "eBgBIAEoCzITLnJvbXNnLkxvbmdMb25nUGFpchISCgpuZWVkTm90aWZ5GAIg",
+          "ASgIEhIKCnN0YWxsRW5kVHMYAyABKAMSFQoNc3RhbGxzU2NlbmVJRBgEIAEo",
+          "BRImCgl3ZWVrTW9uZXkYBSABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXIiyQEK",
+          "EURCU3RvcmFnZUhvbGVJbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEg4KBmlu",
+          "aXRlZBgCIAEoCBJACgxzdG9yYWdlUGxhbnMYAyADKAsyKi5yb21zZy5EQlN0",
+          "b3JhZ2VIb2xlSW5mby5TdG9yYWdlUGxhbnNFbnRyeRpNChFTdG9yYWdlUGxh",
+          "bnNFbnRyeRILCgNrZXkYASABKAUSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5E",
+          "QlN0b3JhZ2VQbGFuSW5mbzoCOAEiqQEKEURCU3RvcmFnZVBsYW5JbmZvEjgK",
+          "CGNhcmRJbmZvGAEgAygLMiYucm9tc2cuREJTdG9yYWdlUGxhbkluZm8uQ2Fy",
+          "ZEluZm9FbnRyeRIQCghwbGFuTmFtZRgCIAEoCRpICg1DYXJkSW5mb0VudHJ5",
+          "EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCSW5zZXJ0",
+          "Q2FyZEluZm86AjgBIt0DCgpEQlRhc2tJbmZvEj8KD2NvbXBsZXRlVGFza051",
+          "bRgBIAMoCzImLnJvbXNnLkRCVGFza0luZm8uQ29tcGxldGVUYXNrTnVtRW50",
+          "cnkSKwoFaW5mb3MYAiADKAsyHC5yb21zZy5EQlRhc2tJbmZvLkluZm9zRW50",
+          "cnkSOQoMc2VsZWN0QnJhbmNoGAMgAygLMiMucm9tc2cuREJUYXNrSW5mby5T",
+          "ZWxlY3RCcmFuY2hFbnRyeRJBChB3YWl0U2VsZWN0QnJhbmNoGAQgAygLMicu",
+          "cm9tc2cuREJUYXNrSW5mby5XYWl0U2VsZWN0QnJhbmNoRW50cnkaNgoUQ29t",
+          "cGxldGVUYXNrTnVtRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgF",
+          "OgI4ARo9CgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEo",
+          "CzIPLnJvbXNnLlRhc2tJbmZvOgI4ARozChFTZWxlY3RCcmFuY2hFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBGjcKFVdhaXRTZWxlY3RC",
+          "cmFuY2hFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIh4K",
+          "C0RCVGl0bGVJbmZvEg8KB3RpdGxlSWQYASABKAMiPwoUREJUcmFpbmluZ0dy",
+          "b3VuZEluZm8SFwoPY2xhaW1lZEF3YXJkSWRzGAEgAygDEg4KBm1heERwcxgC",
+          "IAEoAyJTCg5EQlRyZWFzdXJlSW5mbxIPCgdldmVudElkGAEgASgDEg8KB2dy",
+          "b3VwSWQYAiABKAMSDgoGaXRlbUlkGAMgASgDEg8KB3BvaW50SWQYBCABKAMi",
+          "qgQKDkRCV2FyZFJvYmVJbmZvEk8KFWFsbExpZ2h0VXBBcHBlYXJhbmNlcxgB",
+          "IAMoCzIwLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFsbExpZ2h0VXBBcHBlYXJh",
+          "bmNlc0VudHJ5EkMKD2FwcGVhcmFuY2VQbGFucxgCIAMoCzIqLnJvbXNnLkRC",
+          "V2FyZFJvYmVJbmZvLkFwcGVhcmFuY2VQbGFuc0VudHJ5Eh0KFWN1clVzZUFw",
+          "cGVhcmFuY2VBdHRycxgDIAMoAxJHChFjdXJVc2VBcHBlYXJhbmNlcxgEIAMo",
+          "CzIsLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkN1clVzZUFwcGVhcmFuY2VzRW50",
+          "cnkSDgoGaXNJbml0GAUgASgIEhYKDmxpa2VBcHBlYXJhbmNlGAYgAygDEhAK",
+          "CHdhcmRyb2JlGAcgASgDGlUKGkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5",
+          "EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFy",
+          "YW5jZUluZm86AjgBGk8KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsKA2tleRgB",
+          "IAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZVBsYW46",
+          "AjgBGjgKFkN1clVzZUFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0K",
+          "BXZhbHVlGAIgASgFOgI4ASLjAwoNREJXaWxkQUZLSW5mbxIvCg9jdXJyZW50",
+          "U25hcHNob3QYASABKAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSRAoQZGFp",
+          "bHlEcm9wUmVjb3JkcxgCIAMoCzIqLnJvbXNnLkRCV2lsZEFGS0luZm8uRGFp",
+          "bHlEcm9wUmVjb3Jkc0VudHJ5Eh4KFmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQY",
+          "AyABKAMSIQoZaGlnaE11bHRpcGxpZXJUaW1lU2Vjb25kcxgEIAEoAxIbChNp",
+          "c0hpZ2hNYWduaWZpY2F0aW9uGAUgASgIEg4KBmlzSW5pdBgGIAEoCBITCgtp",
+          "c1N1c3BlbmRlZBgHIAEoCBIZChFtb25zdGVyQ29sbGVjdGlvbhgIIAMoAxIw",
+          "ChBwcmV2aW91c1NuYXBzaG90GAkgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBz",
+          "aG90Eh0KFXN1bUhpZ2hNdWx0aXBsaWVyVGltZRgKIAEoAxIWCg50b2RheUtp",
+          "bGxDb3VudBgLIAEoBRpSChVEYWlseURyb3BSZWNvcmRzRW50cnkSCwoDa2V5",
+          "GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuRGFpbHlBRktEcm9wUmVj",
+          "b3JkOgI4ASIOCgxEQldpemFyZEluZm8ikwIKEkRhaWx5QUZLRHJvcFJlY29y",
+          "ZBJJChBtb25zdGVyS2lsbENvdW50GAEgAygLMi8ucm9tc2cuRGFpbHlBRktE",
+          "cm9wUmVjb3JkLk1vbnN0ZXJLaWxsQ291bnRFbnRyeRJDCg1pdGVtRHJvcENv",
+          "dW50GAIgAygLMiwucm9tc2cuRGFpbHlBRktEcm9wUmVjb3JkLkl0ZW1Ecm9w",
+          "Q291bnRFbnRyeRo3ChVNb25zdGVyS2lsbENvdW50RW50cnkSCwoDa2V5GAEg",
+          "ASgFEg0KBXZhbHVlGAIgASgFOgI4ARo0ChJJdGVtRHJvcENvdW50RW50cnkS",
+          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASITChFEYWlseUFjdGl2",
+          "aXR5SW5mbyJgChBEYW1hZ2VSZXN1bHRJbmZvEgwKBGRzdHMYASADKAMSGgoS",
+          "ZW5zdXJlUm93c0Zyb21Ec3RzGAIgASgDEhEKCXNlc3Npb25JZBgDIAEoAxIP",
+          "Cgdza2lsbElEGAQgASgFIjgKFURlbEVtb2ppQ29sbGVjdGlvblJzcBIPCgdl",
+          "bW9qaUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSImChREaXNjb25uZWN0Q2xp",
+          "ZW50SW5mbxIOCgZyZWFzb24YASABKAUiIAoeRHJhZ29uSXNsYW5kQ2xhaW1S",
+          "YW5rUmV3YXJkUmVxIjMKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJl",
+          "cxIRCgllcnJvckNvZGUYASABKAUiEgoQRHJhZ29uSXNsYW5kSW5mbyIdChtE",
+          "cmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiKQoURHVuZ2VvbkNhbGxNZW1i",
+          "ZXJSZXESEQoJZHVuZ2VvbklEGAEgASgFIjkKFER1bmdlb25DYWxsTWVtYmVy",
+          "UnNwEhEKCWR1bmdlb25JRBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiPQoWRHVu",
+          "Z2VvbkVtb2ppSW5zdGFsbFJlcRIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1v",
+          "amlJZHMYAiADKAUiKQoXRHVuZ2VvbkVtb2ppSW5zdGFsbFJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFImEKGkR1bmdlb25QbGF5ZXJTdGF0aXN0aWNzTnRmEhAKCHBs",
+          "YXllcklkGAEgASgDEjEKDnN0YXRpc3RpY3NJbmZvGAIgASgLMhkucm9tc2cu",
+          "Um9sZVN0YXRpc3RpY3NJbmZvIlUKE0R1bmdlb25SZXN1bHROb3RpZnkSEAoI",
+          "cmVzdWx0SWQYASABKAkSLAoKcmVzdWx0SW5mbxgCIAEoCzIYLnJvbXNnLkR1",
+          "bmdlb25SZXN1bHRJbmZvIjsKI0R1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhE",
+          "dW5nZW9uUmVxEhQKDHN0YWlzdGljc0lkcxgBIAMoAyJ6CiREdW5nZW9uU3Rh",
+          "dGlzdGljc0luZm9XaXRoRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3Rp",
+          "Y3MYASADKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVu",
+          "Z2VvbhIOCgZyZXN1bHQYAiABKAUiOAoNRWRpdG9yVGVhbVJlcRISCgppbmRl",
+          "eEZpcnN0GAEgASgFEhMKC2luZGV4U2Vjb25kGAIgASgFIlsKDkVkaXRvclRl",
+          "YW1SZXNwEhIKCmluZGV4Rmlyc3QYASABKAMSEwoLaW5kZXhTZWNvbmQYAiAB",
+          "KAMSEAoIb3Blckd1aWQYAyABKAMSDgoGcmVzdWx0GAQgASgFIhMKEUVmZmVj",
+          "dGl2ZUJpbmRUeXBlIm4KCkVsaXRlR3JvdXASJgoMZWxpdFVuaXREYXRhGAEg",
+          "AygLMhAucm9tc2cuRWxpdGVVbml0EicKCWxhYmVsVHlwZRgCIAEoDjIULnJv",
+          "bXNnLkVudW1MYWJlbFR5cGUSDwoHdmVyc2lvbhgDIAEoBSJFChZFbGl0ZUdy",
+          "b3VwQ2hhbmdlTm90aWZ5EisKEGN1cnJlbnRFbGl0ZURhdGEYASADKAsyES5y",
+          "b21zZy5FbGl0ZUdyb3VwIiwKCUVsaXRlVW5pdBINCgVpbmRleBgBIAEoBRIQ",
+          "CghwbGF5ZXJJZBgCIAEoAyIpChJFbWJsZVN3aXRjaFBsYW5SZXESEwoLdGFy",
+          "Z2V0SW5kZXgYASABKAUiOgoTRW1ibGVTd2l0Y2hQbGFuUmVzcBITCgtjdXJy",
+          "ZW50UGxhbhgBIAEoBRIOCgZyZXN1bHQYAiABKAUiDAoKRW1ibGVtSW5mbyI8",
+          "ChdFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlcRIMCgRuYW1lGAEgASgJEhMKC3Rh",
+          "cmdldEluZGV4GAIgASgFIioKGEVtYmxlbVBsYW5DaGFuZ2VOYW1lUmVzcBIO",
+          "CgZyZXN1bHQYASABKAUiOAoURW1vamlJbnZpdGVBY2NlcHRSZXESDwoHZW1v",
+          "amlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2ppSW52aXRlQWNj",
+          "ZXB0UnNwEg4KBnJlc3VsdBgBIAEoBSJZCg5FbW9qaUludml0ZU50ZhIPCgdl",
+          "bW9qaUlkGAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMSDwoHb3duZXJJZBgD",
+          "IAEoAxIRCglvd25lck5hbWUYBCABKAkiOAoURW1vamlJbnZpdGVSZWZ1c2VS",
+          "ZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2pp",
+          "SW52aXRlUmVmdXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIwCg5FbW9qaUludml0",
+          "ZVJlcRIPCgdlbW9qaUlkGAEgASgFEg0KBXV1aWRzGAIgAygDImEKFkVtb2pp",
+          "SW52aXRlUmVzcG9uc2VOdGYSDwoHZW1vamlJZBgBIAEoBRIRCgllcnJvckNv",
+          "ZGUYAiABKAUSEQoJaW52aXRlZUlkGAMgASgDEhAKCGlzQWNjZXB0GAQgASgI",
+          "IlgKDkVtb2ppSW52aXRlUnNwEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhwaXJl",
+          "VGltZRgCIAEoAxIRCglpbnZpdGVlSWQYAyADKAQSDgoGcmVzdWx0GAQgASgF",
+          "Ig8KDUVtb2ppUGxheUluZm8iJAoRRW1vamlTdGFydFBsYXlSZXESDwoHZW1v",
+          "amlJZBgBIAEoBSIjChFFbW9qaVN0YXJ0UGxheVJzcBIOCgZyZXN1bHQYASAB",
+          "KAUiEgoQRW1vamlTdG9wUGxheVJzcCIeCgxFbnRlclRlYW1SZXESDgoGdGVh",
+          "bUlkGAEgASgDIi8KDUVudGVyVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFEg4K",
+          "BnRlYW1JZBgCIAEoAyIYChZFbnRpdHlEYW1hZ2VTaG93UmVzdWx0ImgKE0Vu",
+          "dGl0eVJvbGVTa2lsbEluZm8SEAoIYWN0aW9uTXMYASABKAUSDAoEZmFjZRgC",
+          "IAEoAhIPCgdza2lsbElEGAMgASgFEg0KBXNyY0lEGAQgASgDEhEKCXN0YXJ0",
+          "VGltZRgFIAEoAyIzChRFcXVpcFNvY2lhbE91dGZpdFJlcRINCgVjZmdJZBgB",
+          "IAEoAxIMCgR0eXBlGAIgASgFIiMKFEVxdWlwU29jaWFsT3V0Zml0UmVzEgsK",
+          "A2VychgBIAEoBSJPChZFcXVpcG1lbnRDYXJkSW5zZXJ0UmVxEhAKCGNhcmRH",
+          "dWlkGAEgASgDEhAKCGVxdWlwUG9zGAIgASgFEhEKCXNsb3RJbmRleBgDIAEo",
+          "AyKHAQoXRXF1aXBtZW50Q2FyZEluc2VydFJlc3ASEAoIY2FyZEd1aWQYASAB",
+          "KAMSJQoIY2FyZEluZm8YAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SEAoI",
+          "ZXF1aXBQb3MYAyABKAMSDgoGcmVzdWx0GAQgASgFEhEKCXNsb3RJbmRleBgF",
+          "IAEoAyKEAgoZRXF1aXBtZW50Q2FyZFRyYW5zZmVyUmVzcBIpCgxkZXN0Q2Fy",
+          "ZEluZm8YASABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKgoMZGVzdEVxdWlw",
+          "UG9zGAIgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIVCg1kZXN0RXF1aXBT",
+          "bG90GAMgASgFEg4KBnJlc3VsdBgEIAEoBRIoCgtzcmNDYXJkSW5mbxgFIAEo",
+          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIpCgtzcmNFcXVpcFBvcxgGIAEoDjIU",
+          "LnJvbXNnLkVxdWlwR3JpZFR5cGUSFAoMc3JjRXF1aXBTbG90GAcgASgFIg8K",
+          "DUVxdWlwbWVudEluZm8iDwoNRmF0aWd1ZU5vdGlmeSIQCg5GaXJzdEhlYXJ0",
+          "RGF0YSI9ChtGaXJzdEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXESEAoIcmV3YXJk",
+          "SWQYASABKAMSDAoEdHlwZRgCIAEoAyIuChxGaXJzdEhlYXJ0R2V0U2NvcmVS",
+          "ZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSI6ChpGaXJzdEhlYXJ0R2V0VGFz",
+          "a1Jld2FyZFJlcRIOCgZ0YXNrSWQYASABKAMSDAoEdHlwZRgCIAEoAyItChtG",
+          "aXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIqQD",
+          "ChVGaXJzdEhlYXJ0VGFza0NmZ0RhdGESOgoHY2ZnRGF0YRgBIAMoCzIpLnJv",
+          "bXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5DZmdEYXRhRW50cnkSQAoKZ2V0",
+          "UmV3YXJkcxgCIAMoCzIsLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5H",
+          "ZXRSZXdhcmRzRW50cnkSDgoGc2NvcmVzGAMgASgDEjYKBXRhc2tzGAQgAygL",
+          "Micucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLlRhc2tzRW50cnkSGQoR",
+          "aXNBbGxUYXNrQ29tcGxldGUYBSABKAgaLgoMQ2ZnRGF0YUVudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaMQoPR2V0UmV3YXJkc0VudHJ5",
+          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaRwoKVGFza3NFbnRy",
+          "eRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5GaXJzdEhl",
+          "YXJ0VGFza0luZm86AjgBImAKEkZpcnN0SGVhcnRUYXNrSW5mbxIOCgZ0YXNr",
+          "SWQYASABKAMSKgoGc3RhdHVzGAIgASgOMhoucm9tc2cuRmlyc3RIZWFydFRh",
+          "c2tTdGF0ZRIOCgZzY29yZXMYAyADKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0",
+          "UHJvZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2Vy",
+          "ZW1vbnlUaHVtYnNVcFJlcxIOCgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJh",
+          "Z29uQ29tcGxldGVQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlp",
+          "bmdEcmFnb25Qcm9kdWN0Tm90aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5G",
+          "bHlpbmdEcmFnb25Qcm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNj",
+          "ZWxlcmF0ZVJlcxIOCgZyZXN1bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3Rh",
+          "cnRQcm9kdWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5",
+          "aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSISChBG",
+          "cmllbmRTeXN0ZW1JbmZvIpcBChBGdW5jdGlvbk9wZW5JbmZvEkkKEWZ1bmN0",
+          "aW9uT3BlbkluZm9zGAEgAygLMi4ucm9tc2cuRnVuY3Rpb25PcGVuSW5mby5G",
+          "dW5jdGlvbk9wZW5JbmZvc0VudHJ5GjgKFkZ1bmN0aW9uT3BlbkluZm9zRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIFCgNHSUQifwoN",
+          "R2F0aGVySm9iSW5mbxI6CgtpdGVtRGV0YWlscxgBIAMoCzIlLnJvbXNnLkdh",
+          "dGhlckpvYkluZm8uSXRlbURldGFpbHNFbnRyeRoyChBJdGVtRGV0YWlsc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiLAoaR2VuZXJh",
+          "dGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0GAEgASgFIoUBCglHZW5y",
+          "ZUluZm8SMgoJc3lzdGVtTWFwGAEgAygLMh8ucm9tc2cuR2VucmVJbmZvLlN5",
+          "c3RlbU1hcEVudHJ5GkQKDlN5c3RlbU1hcEVudHJ5EgsKA2tleRgBIAEoBRIh",
+          "CgV2YWx1ZRgCIAEoCzISLnJvbXNnLkRCR2VucmVQbGFuOgI4ASJ3CiFHZXRE",
+          "dW5nZW9uU3RhdGlzdGljc0luRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRp",
+          "c3RpY3MYASABKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRo",
+          "RHVuZ2VvbhIOCgZyZXN1bHQYAiABKAUiQQoUR2V0RWxpdGVHcm91cERhdGFS",
+          "ZXMSKQoOZWxpdGVHcm91cERhdGEYASADKAsyES5yb21zZy5FbGl0ZUdyb3Vw",
+          "IlwKE0dldEd1aWxkQ2FtcEZpcmVSc3ASMwoMbm93U3RhZ2VJbmZvGAEgASgL",
+          "Mh0ucm9tc2cuR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghzaG93TGlzdBgC",
+          "IAMoAyJKChRHZXRHdWlsZEl0ZW1EYXRhUmVzcBIiCgRpbmZvGAEgASgLMhQu",
+          "cm9tc2cuR3VpbGRJdGVtRGF0YRIOCgZyZXN1bHQYAiABKAUiegogR2V0R3Vp",
+          "bGRXYXJ0aW1lVG9vbEJlbG9uZ0xpc3RSc3ASRgoVaXRlbVBlcm1pc3Npb25B",
+          "bGxEYXRhGAEgAygLMicucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Np",
+          "b25DbGllbnQSDgoGcmVzdWx0GAIgASgFIjsKGUdldFJlY2hhcmdlRmlyc3RB",
+          "d2FyZFJlc3ASDgoGaWRMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI0Cg5H",
+          "ZXRUZWFtTGlzdFJlcRIQCghhcmVhSW5mbxgBIAEoCRIQCgh0YXJnZXRJZBgC",
+          "IAEoAyI7Cg9HZXRUZWFtTGlzdFJlc3ASKAoEbGlzdBgBIAMoCzIaLnJvbXNn",
+          "LlRlYW1Ub3RhbFNpbXBsZUluZm8iDAoKR2xvYmFsSW5mbyIUChJHbG9iYWxP",
+          "YmplY3ROb3RpZnkiCwoJR2xvcnlTeW5jIi0KG0dyb3d0aENsYXNzR2V0UmFu",
+          "a1Jld2FyZFJlcRIOCgZyYW5rSWQYASABKAUiPQobR3Jvd3RoQ2xhc3NHZXRS",
+          "YW5rUmV3YXJkUnNwEg4KBnJhbmtJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
+          "QgoXR3VhcmRpYW5FZmZlY3ROb3RpZnlBY2sSDgoGY2FzdGVyGAEgASgDEhcK",
+          "D3Byb3ZpZGVyU2tpbGxJZBgCIAEoBSILCglHdWlkZUluZm8iQgoRR3VpbGRB",
+          "Y3Rpdml0eUluZm8SEwoLY3VyQWN0aXZpdHkYASABKAMSGAoQbGFzdFdlZWtB",
+          "Y3Rpdml0eRgCIAEoAyJnChNHdWlsZEFwcGx5RW50ZXJJbmZvEhEKCWFwcGx5",
+          "VGltZRgBIAEoAxIOCgZjYXJlZXIYAiABKAUSDQoFbGV2ZWwYAyABKAUSDAoE",
+          "bmFtZRgEIAEoCRIQCghwbGF5ZXJJRBgFIAEoAyJBChdHdWlsZEF0dGFja0Np",
+          "dHlCdWlsZFJlcRIMCgRmYWNlGAEgASgDEhgKA3BvcxgCIAEoCzILLnJvbXNn",
+          "LlZlYzMiUQoYR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXNwEiUKBGl0ZW0YASAB",
+          "KAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSKf",
+          "CgoWR3VpbGRCYXNlSW5mb0NoYW5nZU50ZhIqCghhY3Rpdml0eRgBIAEoCzIY",
+          "LnJvbXNnLkd1aWxkQWN0aXZpdHlJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgC",
+          "IAEoCBI6CgRiYXNlGAMgASgLMiwucm9tc2cuR3VpbGRCYXNlSW5mb0NoYW5n",
+          "ZU50Zi5CYXNlQ2hhbmdlSW5mbxIXCg9icm9hZEVtYWlsTGltaXQYBCABKAUS",
+          "IwoFYnVpbGQYBSABKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEi0KDmd1aWxk",
+          "Qm9udXNEYXRhGAYgASgLMhUucm9tc2cuR3VpbGRCb251c0luZm8SFQoNaXNM",
+          "ZWFndWVFbGl0ZRgHIAEoCBIjCgVpdGVtcxgIIAEoCzIULnJvbXNnLkd1aWxk",
+          "SXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYCSABKAUSGgoSbmV4dEJyb2Fk",
+          "RW1haWxUaW1lGAogASgDEiQKBXBlYWNoGAsgASgLMhUucm9tc2cuR3VpbGRQ",
+          "ZWFjaEluZm8SJgoIcmVzb3VyY2UYDCABKAsyFC5yb21zZy5HdWlsZFJlc291",
+          "cmNlEjMKEXNob3BDb21tb2RpdHlEYXRhGA0gAygLMhgucm9tc2cuU2hvcENv",
+          "bW1vZGl0eUluZm8SNAoCdHAYDiABKA4yKC5yb21zZy5HdWlsZEJhc2VJbmZv",
+          "Q2hhbmdlTnRmLkNoYW5nZVR5cGUSMQoSdW5Mb2NrSGVhZEljb25EYXRhGBAg",
+          "AygLMhUucm9tc2cuVW5Mb2NrSGVhZEljb24a+AEKDkJhc2VDaGFuZ2VJbmZv",
+          "EhAKCGFubm91bmNlGAEgASgJEhQKDGhpc3RvcnlOYW1lcxgCIAMoCRIaChJs",
+          "YXN0Q2hhbmdlTmFtZVRpbWUYAyABKAMSHAoUbGFzdENoYW5nZU5vdGljZVRp",
+          "bWUYBCABKAUSDQoFbGV2ZWwYBSABKAUSFgoObWF4TWVtYmVyQ291bnQYBiAB",
+          "KAMSDAoEbmFtZRgHIAEoCRIOCgZub3RpY2UYCCABKAkSGwoTcGVuZGluZ01l",
+          "cmdlR3VpbGRJZBgJIAEoAxIiCgZzdGF0dXMYCiABKA4yEi5yb21zZy5HdWls",
+          "ZFN0YXR1cyK/AwoKQ2hhbmdlVHlwZRIiCh5DaGFuZ2VUeXBlX0NoYW5nZUFj",
+          "dGl2aXR5Qm9udXMQABIkCiBDaGFuZ2VUeXBlX0NoYW5nZUF1dG9BY2NlcHRB",
+          "cHBseRABEhkKFUNoYW5nZVR5cGVfQ2hhbmdlQmFzZRACEh8KG0NoYW5nZVR5",
+          "cGVfQ2hhbmdlQnJvYWRFbWFpbBADEh0KGUNoYW5nZVR5cGVfQ2hhbmdlQnVp",
+          "bGRpbmcQBBIiCh5DaGFuZ2VUeXBlX0NoYW5nZUd1aWxkQWN0aXZpdHkQBRIZ",
+          "ChVDaGFuZ2VUeXBlX0NoYW5nZUl0ZW0QBhIjCh9DaGFuZ2VUeXBlX0NoYW5n",
+          "ZUpvaW5MZXZlbExpbWl0EAcSIAocQ2hhbmdlVHlwZV9DaGFuZ2VMZWFndWVF",
+          "bGl0ZRAIEhoKFkNoYW5nZVR5cGVfQ2hhbmdlUGVhY2gQCRIdChlDaGFuZ2VU",
+          "eXBlX0NoYW5nZVJlc291cmNlEAoSJgoiQ2hhbmdlVHlwZV9DaGFuZ2VTaG9w",
+          "Q29tbW9kaXR5SW5mbxALEiMKH0NoYW5nZVR5cGVfQ2hhbmdlVW5Mb2NrSGVh",
+          "ZEljb24QDCJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251c0l0ZW1zGAEgAygL",
+          "MhMucm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRBY3Rpdml0eUJvbnVz",
+          "GAIgASgIIj0KEkd1aWxkQnJvYWRFbWFpbFJlcRInCgNyZXEYASABKAsyGi5y",
+          "b21zZy5HdWlsZEJyb2FkRW1haWxJbmZvIloKE0d1aWxkQnJvYWRFbWFpbFJl",
+          "c3ASFwoPYnJvYWRFbWFpbExpbWl0GAEgASgFEhoKEm5leHRCcm9hZEVtYWls",
+          "VGltZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiKgoUR3VpbGRCdWlsZExldmVs",
+          "VXBSZXESEgoKYnVpbGRpbmdJRBgBIAEoAyJTChVHdWlsZEJ1aWxkTGV2ZWxV",
+          "cFJlc3ASEgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgC",
+          "IAEoAxIOCgZyZXN1bHQYAyABKAMiSgoNR3VpbGRCdWlsZGluZxISCgpidWls",
+          "ZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxldmVs",
+          "GAMgASgDIksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFj",
+          "Y2VsZWFudENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3Vp",
+          "bGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0K",
+          "G0d1aWxkQ2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJl",
+          "Q3JlYXRlTW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEo",
+          "CzILLnJvbXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVN",
+          "b25zdGVyRnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnki",
+          "TwoZR3VpbGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEg",
+          "ASgOMh4ucm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRD",
+          "YW1wRmlyZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJ",
+          "Ym9udXNTaG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgE",
+          "IAEoAyJtCh5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdh",
+          "cmRMZXZlbBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3Vp",
+          "bGRDYW1wRmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hv",
+          "d0luZm8SDQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMS",
+          "KgoEdHlwZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKa",
+          "AQoWR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIW",
+          "Cg5ub3dIZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIc",
+          "LnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEo",
+          "BRIRCglzdGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUK",
+          "BWF3YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJk",
+          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBO",
+          "b3RpZnkSEgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRl",
+          "bUhlbHBMaXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhl",
+          "ckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4u",
+          "cm9tc2cuR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9w",
+          "SXRlbUhlbHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXll",
+          "cklEGAIgASgDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0",
+          "ZW1IZWxwT3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIg",
+          "ASgFEhAKCHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJ",
+          "bmRleBgFIAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRh",
+          "GAEgASgDEhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAki",
+          "QQoZR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEg",
+          "ASgDEhAKCHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3Vi",
+          "bWl0UmVzcBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRk",
+          "YXRhGAMgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVs",
+          "cGVyT3RoZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5k",
+          "ZXgYBiABKAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRT",
+          "aG9wSXRlbVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXND",
+          "YW5jbGUYAiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hv",
+          "cEl0ZW1XYW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3Vp",
+          "bGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hv",
+          "cFJlZnJlc2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNo",
+          "b3BSZWZyZXNoUmVzcBIOCgZyZXN1bHQYASABKAUi1AEKFEd1aWxkQ2F0U2hv",
+          "cFNob3dSZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiAB",
+          "KAMSFgoOaGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEo",
+          "CBIUCgxyZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQY",
+          "BiABKAMSDgoGcmVzdWx0GAcgASgFEikKB3NrdURhdGEYCCADKAsyGC5yb21z",
+          "Zy5EQkd1aWxkQ2F0U2hvcFNrdSJVChZHdWlsZENoYW5nZU9mZmljaWFsUmVx",
+          "EhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lhbBgCIAEoBRITCgt0",
+          "YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9mZmljaWFsUmVzcBIR",
+          "CglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rhck9mZmlj",
+          "aWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIKD0d1aWxkQ29udmVu",
+          "ZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIhCg9HdWls",
+          "ZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVHdWlsZENyZWF0ZUhl",
+          "bHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZjYXJlZXIYAiABKAUS",
+          "EgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgEIAEoCBINCgVsZXZl",
+          "bBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklEGAcgASgDIiwKGUd1",
+          "aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJZBgBIAEoAyI9ChpH",
+          "dWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWlsZElkGAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBlckxpc3RSZXESEgoK",
+          "c2VhcmNoTmFtZRgBIAEoCSLLAQoZR3VpbGRDcmVhdGVIZWxwZXJMaXN0UmVz",
+          "cBI+CgRkYXRhGAEgAygLMjAucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJMaXN0",
+          "UmVzcC5HdWlsZEhlbHBlckluZm8SDgoGcmVzdWx0GAIgASgFEhIKCnNlYXJj",
+          "aE5hbWUYAyABKAkaSgoPR3VpbGRIZWxwZXJJbmZvEhIKCmZpbmlzaFRpbWUY",
+          "ASABKAMSIwoFZ3VpbGQYAiABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvIssB",
+          "CiBHdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50ZhIqCgRpbmZvGAEg",
+          "ASgLMhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEkIKBnN0YXR1cxgC",
+          "IAEoDjIyLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVyTWVtYmVyQ2hhbmdlTnRm",
+          "LkNoYW5nZVR5cGUiNwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAA",
+          "EhUKEUNoYW5nZVR5cGVfRGVsZXRlEAEiKwoXR3VpbGRDcmVhdGVIZWxwZXJP",
+          "cGVSZXESEAoIZ3VpbGRJZHMYASADKAMiqAEKGEd1aWxkQ3JlYXRlSGVscGVy",
+          "T3BlUmVzcBJGCgxoZWxwZXJSZXN1bHQYASADKAsyMC5yb21zZy5HdWlsZENy",
+          "ZWF0ZUhlbHBlck9wZVJlc3AuaGVscGVyUmVzdWx0RGF0YRIOCgZyZXN1bHQY",
+          "AiABKAMaNAoQaGVscGVyUmVzdWx0RGF0YRIPCgdndWlsZElkGAEgASgDEg8K",
+          "B3N1Y2Nlc3MYAiABKAgigQEKDkd1aWxkQ3JlYXRlUmVxEhAKCGFubm91bmNl",
+          "GAEgASgJEhgKEGF1dG9DcmVhdGVIZWxwZXIYAiABKAgSIgoEaWNvbhgDIAEo",
+          "CzIULnJvbXNnLkd1aWxkSGVhZEljb24SDAoEbmFtZRgEIAEoCRIRCglvbmx5",
+          "Q2hlY2sYBSABKAgiIQoPR3VpbGRDcmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSIRCg9HdWlsZERldGFpbEluZm8iJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8K",
+          "B2d1aWxkSWQYASABKAMiwgEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASKQoJYnVp",
+          "bGREYXRhGAEgAygLMhYucm9tc2cuREJHdWlsZEJ1aWxkaW5nEg8KB2d1aWxk",
+          "SWQYAiABKAMSMwoRcGxheWVySGlzdG9yeURhdGEYAyADKAsyGC5yb21zZy5Q",
+          "bGF5ZXJIaXN0b3J5SW5mbxIOCgZyZXN1bHQYBCABKAUSKgoMc25hcHNob3RE",
+          "YXRhGAUgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbyJbChpHdWlsZERyYWN1",
+          "bGFTZWxlY3RCcmlkZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNn",
+          "LkVudGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAyKzAQoeR3VpbGRE",
+          "cmFjdWxhV2VkZGluZ0NvbXBsZXRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgL",
+          "MhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBsYXllcklkGAIgASgDEigK",
+          "DXJlc2N1ZXJFbnRpdHkYAyABKAsyES5yb21zZy5FbnRpdHlCYXNlEhcKD3Jl",
+          "c2N1ZXJQbGF5ZXJJZBgEIAEoAxIPCgd3aW5DYW1wGAUgASgFInMKG0d1aWxk",
+          "RHJhY3VsYVdlZGRpbmdTdGF0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIR",
+          "LnJvbXNnLkVudGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIVCg1z",
+          "dGFnZTJTY2VuZUlkGAMgASgDIkEKHEd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9w",
+          "ZW5SZXESEgoKZGlmZmljdWx0eRgBIAEoBRINCgVzdGFnZRgCIAEoBSJSCh1H",
+          "dWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVzcBISCgpkaWZmaWN1bHR5GAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoBRINCgVzdGFnZRgDIAEoAyJbChlHdWlsZER1",
+          "bmdlb25DaGFsbGVuZ2VSZXNwEi4KBGRhdGEYASABKAsyIC5yb21zZy5HdWls",
+          "ZER1bmdlb25DaGFsbGVuZ2VTeW5jEg4KBnJlc3VsdBgCIAEoBSKgAgoNR3Vp",
+          "bGRFZGl0UmVzcBIQCghhbm5vdW5jZRgBIAEoCRIXCg9hdXRvQWNjZXB0QXBw",
+          "bHkYAiABKAgSGAoQYXV0b0NyZWF0ZUhlbHBlchgDIAEoCBIVCg1jYW50QmVJ",
+          "bnZpdGVkGAQgASgIEiIKBGljb24YBSABKAsyFC5yb21zZy5HdWlsZEhlYWRJ",
+          "Y29uEhQKDGlzT3BlUmVjcnVpdBgGIAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgH",
+          "IAEoBRIMCgRuYW1lGAggASgJEg4KBm5vdGljZRgJIAEoCRIOCgZyZXN1bHQY",
+          "CiABKAUSJwoFcmlnaHQYCyABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdo",
+          "dBIKCgJ0cBgMIAEoBSKJAgoYR3VpbGRFbnRlckFwcGx5Q2hhbmdlTnRmEjsK",
+          "BmNoYW5nZRgBIAMoCzIrLnJvbXNnLkd1aWxkRW50ZXJBcHBseUNoYW5nZU50",
+          "Zi5BcHBseUNoYW5nZRp3CgtBcHBseUNoYW5nZRI+CgpjaGFuZ2VUeXBlGAEg",
+          "ASgOMioucm9tc2cuR3VpbGRFbnRlckFwcGx5Q2hhbmdlTnRmLkNoYW5nZVR5",
+          "cGUSKAoEaW5mbxgCIAEoCzIaLnJvbXNnLkd1aWxkQXBwbHlFbnRlckluZm8i",
+          "NwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5nZVR5",
+          "cGVfRGVsZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVxEg0KBWFncmVl",
+          "GAEgASgIEg8KB2lzQmF0Y2gYAiABKAgSEQoJcGxheWVySWRzGAMgAygDIqwB",
+          "ChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEgASgIEjQKBGRh",
+          "dGEYAiADKAsyJi5yb21zZy5HdWlsZEVudGVyQXBwbHlPcGVSZXNwLkFwcGx5",
+          "UmVzEg8KB2lzQmF0Y2gYAyABKAgSDgoGcmVzdWx0GAQgASgFGiwKCEFwcGx5",
+          "UmVzEhAKCHBsYXllcklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJKChJHdWls",
+          "ZEVudGVyQXBwbHlSZXESEgoKYmF0Y2hBcHBseRgBIAEoAxIOCgZjYW5jZWwY",
+          "AiABKAgSEAoIZ3VpbGRJZHMYAyADKAMitgEKE0d1aWxkRW50ZXJBcHBseVJl",
+          "c3ASOwoLYXBwbHlSZXN1bHQYASADKAsyJi5yb21zZy5HdWlsZEVudGVyQXBw",
+          "bHlSZXNwLkFwcGx5UmVzdWx0EhIKCmJhdGNoQXBwbHkYAiABKAMSDgoGY2Fu",
+          "Y2VsGAMgASgIEg4KBnJlc3VsdBgEIAEoBRouCgtBcHBseVJlc3VsdBIPCgdn",
+          "dWlsZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI6ChJHdWlsZEVudGVySG9t",
+          "ZVJlc3ASFAoMZ3VpbGRTY2VuZUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJo",
+          "Cg5HdWlsZEV2ZW50RGF0YRISCgpldmVudENmZ0lEGAEgASgFEiIKBXBhcmFt",
+          "GAIgASgLMhMucm9tc2cuTGFuZ3VhZ2VEYXRhEhAKCHBsYXllcklEGAMgAygD",
+          "EgwKBHRpbWUYBCABKAMiZwoNR3VpbGRFdmVudFJlcRINCgVjb3VudBgBIAEo",
+          "AxIRCglmcm9tSW5kZXgYAiABKAMSDQoFZ2V0VXAYAyABKAgSEgoKb25seVNo",
+          "b3dNZRgEIAEoCBIRCgl2YWxpZFR5cGUYBSADKAMiigIKDkd1aWxkRXZlbnRS",
+          "ZXNwEg0KBWNvdW50GAEgASgDEi4KBWRhdGFzGAIgAygLMh8ucm9tc2cuR3Vp",
+          "bGRFdmVudFJlc3AuZXZlbnREYXRhEhEKCWZyb21JbmRleBgDIAEoAxINCgVn",
+          "ZXRVcBgEIAEoCBIRCglsYXN0SW5kZXgYBSABKAMSEgoKb25seVNob3dNZRgG",
+          "IAEoCBIOCgZyZXN1bHQYByABKAUSEAoIdG9Cb3R0b20YCCABKAgSDQoFdG9U",
+          "b3AYCSABKAgaPwoJZXZlbnREYXRhEiMKBGRhdGEYASABKAsyFS5yb21zZy5H",
+          "dWlsZEV2ZW50RGF0YRINCgVpbmRleBgCIAEoAyLtCAoQR3VpbGRGdWxsSW5m",
+          "b050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsyGC5yb21zZy5HdWlsZEFjdGl2",
+          "aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRItCglhcHBseUluZm8YAyADKAsy",
+          "Gi5yb21zZy5HdWlsZEFwcGx5RW50ZXJJbmZvEhcKD2F1dG9BY2NlcHRBcHBs",
+          "eRgEIAEoCBIYChBhdXRvQ3JlYXRlSGVscGVyGAUgASgIEhcKD2Jyb2FkRW1h",
+          "aWxMaW1pdBgGIAEoBRImCghidWlsZGluZxgHIAMoCzIULnJvbXNnLkd1aWxk",
+          "QnVpbGRpbmcSOwoVY3JlYXRlSGVscGVyQXBwbHlEYXRhGAggAygLMhwucm9t",
+          "c2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEhsKE2NyZWF0ZUhlbHBlckVuZFRp",
+          "bWUYCSABKAMSNgoQY3JlYXRlSGVscGVySW5mbxgKIAMoCzIcLnJvbXNnLkd1",
+          "aWxkQ3JlYXRlSGVscGVySW5mbxISCgpjcmVhdGVUaW1lGAsgASgDEgwKBGd1",
+          "aWQYDCABKAMSFAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25JbmZvGA4g",
+          "ASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyABKAgSFQoN",
+          "aXNMZWFndWVFbGl0ZRgQIAEoCBIjCgVpdGVtcxgRIAEoCzIULnJvbXNnLkd1",
+          "aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENo",
+          "YW5nZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQg",
+          "ASgFEg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEo",
+          "AxIWCg5tYXhNZW1iZXJDb3VudBgXIAEoAxIqCgptZW1iZXJJbmZvGBggAygL",
+          "MhYucm9tc2cuR3VpbGRNZW1iZXJJbmZvEgwKBG5hbWUYGSABKAkSGgoSbmV4",
+          "dEJyb2FkRW1haWxUaW1lGBogASgDEg4KBm5vdGljZRgbIAEoCRIuCgxvZmZp",
+          "Y2FsUmlnaHQYHCABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIoCglw",
+          "ZWFjaEluZm8YHSABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5mbxIbChNwZW5k",
+          "aW5nTWVyZ2VHdWlsZElkGB4gASgDEiYKCHJlc291cmNlGB8gASgLMhQucm9t",
+          "c2cuR3VpbGRSZXNvdXJjZRIzChFzaG9wQ29tbW9kaXR5RGF0YRggIAMoCzIY",
+          "LnJvbXNnLlNob3BDb21tb2RpdHlJbmZvEhAKCHNob3J0VWlkGCEgASgDEiIK",
+          "BnN0YXR1cxgiIAEoDjISLnJvbXNnLkd1aWxkU3RhdHVzEjEKEnVuTG9ja0hl",
+          "YWRJY29uRGF0YRgjIAMoCzIVLnJvbXNnLlVuTG9ja0hlYWRJY29uIgsKCUd1",
+          "aWxkSW5mbyJDChFHdWlsZEludml0ZUFja1JlcRIOCgZhY2NlcHQYASABKAgS",
+          "DwoHZ3VpbGRJRBgCIAEoAxINCgV0b2tlbhgDIAEoAyJFChJHdWlsZEludml0",
+          "ZUFja1Jlc3ASDgoGYWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFIlUKDkd1aWxkSW52aXRlTnRmEiIKBGluZm8YASABKAsy",
+          "FC5yb21zZy5HdWlsZFNuYXBJbmZvEhAKCHBsYXllcklkGAIgASgDEg0KBXRv",
+          "a2VuGAMgASgDIjYKDkd1aWxkSW52aXRlUmVxEg8KB2lzQmF0Y2gYASABKAgS",
+          "EwoLdGFyUGxheWVySUQYAiADKAMipQEKD0d1aWxkSW52aXRlUmVzcBI5Cgxp",
+          "bnZpdGVSZXN1bHQYASADKAsyIy5yb21zZy5HdWlsZEludml0ZVJlc3AuSW52",
+          "aXRlUmVzdWx0Eg8KB2lzQmF0Y2gYAiABKAgSDgoGcmVzdWx0GAMgASgFGjYK",
           "DEludml0ZVJlc3VsdBIOCgZyZXN1bHQYASABKAUSFgoOdGFyZ2V0UGxheWVy",
           "SWQYAiABKAMiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJv",
           "bXNnLkRCSXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoU",
@@ -872,138 +925,136 @@ public static partial class MGBaseReflection {
           "ChFoaXN0b3J5Q29udHJpYnV0ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5",
           "GAUgASgFEg0KBWxldmVsGAYgASgFEgwKBG5hbWUYByABKAkSEAoIb2ZmaWNp",
           "YWwYCCABKAUSEwoLb2ZmbGluZVRpbWUYCSABKAMSEAoIcGxheWVySUQYCiAB",
-          "KAMijgIKGEd1aWxkTWVtYmVySW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygL",
+          "KAMi4QEKGEd1aWxkTWVtYmVySW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygL",
           "MhYucm9tc2cuR3VpbGRNZW1iZXJJbmZvEjoKBnN0YXR1cxgCIAEoDjIqLnJv",
-          "bXNnLkd1aWxkTWVtYmVySW5mb0NoYW5nZU50Zi5DaGFuZ2VUeXBlEisKBXR5",
-          "cGVzGAMgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5ImMKCkNo",
+          "bXNnLkd1aWxkTWVtYmVySW5mb0NoYW5nZU50Zi5DaGFuZ2VUeXBlImMKCkNo",
           "YW5nZVR5cGUSEwoPQ2hhbmdlVHlwZV9Kb2luEAASEwoPQ2hhbmdlVHlwZV9L",
           "aWNrEAESFAoQQ2hhbmdlVHlwZV9MZWF2ZRACEhUKEUNoYW5nZVR5cGVfVXBk",
           "YXRlEAMiQAoSR3VpbGRNZW1iZXJLaWNrUmVxEhQKDGlmU2luZ2xlS2ljaxgB",
-          "IAEoAxIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiOwoTR3VpbGRNZW1iZXJLaWNr",
+          "IAEoCBIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiOwoTR3VpbGRNZW1iZXJLaWNr",
           "UmVzcBIOCgZyZXN1bHQYASABKAUSFAoMdGFyUGxheWVySURzGAIgAygDIiYK",
           "FEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSKyAQoOR3Vp",
           "bGRNZXJnZUluZm8SEAoIYWN0aXZpdHkYASABKAUSJgoIYnVpbGRpbmQYAiAD",
           "KAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEgwKBGd1aWQYAyABKAMSJgoIaWNv",
           "bkluZm8YBCABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg0KBWxldmVsGAUg",
-          "ASgFEhMKC21lbWJlckNvdW50GAYgASgFEgwKBG5hbWUYByABKAkiLwoSR3Vp",
-          "bGRNb25leVJhbmtSZXNwEhkKEXBsYXllckhpc3RvcnlEYXRhGAEgAygDIg0K",
-          "C0d1aWxkTm90aWZ5IiUKE0d1aWxkUGVhY2hBcHBseVJlc3ASDgoGcmVzdWx0",
-          "GAEgASgDIqQBCg5HdWlsZFBlYWNoSW5mbxIQCghjYW5QZWFjaBgBIAEoCBIS",
-          "Cgppc1BlYWNoaW5nGAIgASgIEhEKCW5lZWRDb3VudBgDIAEoBRIVCg1uZXh0",
-          "UGVhY2hUaW1lGAQgASgDEhQKDHBlYWNoRW5kVGltZRgFIAEoAxIUCgxwZWFj",
-          "aE93bmVySUQYBiABKAMSFgoOcGVhY2hQbGF5ZXJJRHMYByADKAMiIQoNR3Vp",
-          "bGRQZWFjaFJlcRIQCghpc0NhbmNsZRgBIAEoCCIyCg5HdWlsZFBlYWNoUmVz",
-          "cBIQCghpc0NhbmNsZRgBIAEoCBIOCgZyZXN1bHQYAiABKAUiZwoVR3VpbGRS",
-          "ZWNvbW1lbmRMaXN0UmVxEg0KBWNvdW50GAEgASgFEhEKCWlzQ2FuSm9pbhgC",
-          "IAEoCBIYChBsYXN0R3VpbGRTaG9ydElkGAMgASgDEhIKCnNlYXJjaE5hbWUY",
-          "BCABKAkidwoWR3VpbGRSZWNvbW1lbmRMaXN0UmVzcBIgCgZndWlsZHMYASAD",
-          "KAsyEC5yb21zZy5HdWlsZEluZm8SDgoGcmVzdWx0GAIgASgDEhIKCnNlYXJj",
-          "aE5hbWUYAyABKAkSFwoPdG90YWxHdWlsZENvdW50GAQgASgDIrEBChBHdWls",
-          "ZFJlZG90Tm90aWZ5EjYKCmNoYW5nZVR5cGUYASABKA4yIi5yb21zZy5HdWls",
-          "ZFJlZG90Tm90aWZ5LkNoYW5nZVR5cGUSDQoFY291bnQYAiABKAUSKwoFdHlw",
-          "ZXMYAyABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiKQoKQ2hh",
-          "bmdlVHlwZRIbChdDaGFuZ2VUeXBlX0NyZWF0ZUhlbHBlchAAInMKDUd1aWxk",
-          "UmVzb3VyY2USGAoQYXVjdGlvbk1hdGVyaWFscxgBIAEoAxISCgpjb250cmli",
-          "dXRlGAIgASgDEhEKCW1hdGVyaWFscxgDIAEoAxINCgVtb25leRgEIAEoAxIS",
-          "CgpyZXB1dGF0aW9uGAUgASgDIikKEkd1aWxkVmVoaWNsZVVzZVJlcRITCgt2",
-          "ZWhpY2xlSXRlbRgBIAEoAyIkChJHdWlsZFZlaGljbGVVc2VSc3ASDgoGcmVz",
-          "dWx0GAEgASgFIhsKGUd1aWxkV2FydGltZUluZm9JbmNyZW1lbnQiNQoQR3Vp",
-          "bGRXYXJ0aW1lSXRlbRIRCglpdGVtQ291bnQYASABKAUSDgoGaXRlbUlkGAIg",
-          "ASgFIoEBCiBHdWlsZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIzCghp",
-          "bmZvTGlzdBgBIAMoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJ",
-          "bmZvEigKCHRvb2xUeXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBl",
-          "Ii4KHEd1aWxkV2FydGltZVN0b3JlSXRlbUFkZFJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIlsKIkd1aWxkV2FydGltZVN0b3JlSXRlbUNhbmNlbFVzZVJlc3ASJQoE",
-          "aXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0",
-          "GAIgASgFIjAKGEd1aWxkV2FydGltZVN0b3JlSXRlbU50ZhIUCgx3YXJ0aW1l",
-          "SXRlbXMYASADKAMiKgoaR3VpbGRXYXJ0aW1lU3RvcmVQcmVwYXlSZXESDAoE",
-          "aXRlbRgBIAEoAyJaChtHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlc3ASKwoK",
-          "cHJlcGF5SXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoG",
-          "cmVzdWx0GAIgASgFIpkBCiBHdWlsZFdhcnRpbWVUb29sQmVsb25nRGV0YWls",
-          "SW5mbxIQCghiYWdJbmRleBgBIAEoBRI5Cg50b29sQmVsb25nSW5mbxgCIAEo",
-          "CzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xU",
-          "eXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIkoKGkd1aWxkV2Fy",
-          "dGltZVRvb2xCZWxvbmdJbmZvEhMKC3JvbGVHdWlsZElkGAEgASgDEhcKD3Jv",
-          "bGVVc2luZ1Rvb2xJZBgCIAEoAyI3CiNHdWlsZFdhcnRpbWVUb29sQmVsb25n",
-          "SW5mb0NoYW5nZU50ZhIQCghpbmZvTGlzdBgBIAMoAyJwCh1HdWlsZFdhcnRp",
-          "bWVUb29sQmVsb25nT3BlclJlcRIQCghiYWdJbmRleBgBIAEoBRITCgtyb2xl",
-          "R3VpbGRJZBgCIAEoAxIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRp",
-          "bWVUb29sVHlwZSKAAQodR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ09wZXJSc3AS",
-          "EAoIYmFnSW5kZXgYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3JvbGVHdWls",
-          "ZElkGAMgASgDEigKCHRvb2xUeXBlGAQgASgOMhYucm9tc2cuV2FydGltZVRv",
-          "b2xUeXBlIngKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSZXESEwoL",
-          "c3JjQmFnSW5kZXgYASABKAUSFgoOdGFyZ2V0QmFnSW5kZXgYAiABKAUSKAoI",
-          "dG9vbFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiiAEKH0d1",
-          "aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoGcmVzdWx0GAEgASgF",
-          "EhMKC3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJhZ0luZGV4GAMgASgD",
-          "EigKCHRvb2xUeXBlGAQgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlImYK",
-          "IUd1aWxkV2FydGltZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNp",
-          "bmdUb29sSWQYASABKAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0",
-          "aW1lVG9vbFR5cGUiEgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0",
-          "aW9uSW5mbxISCgphY3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIg",
-          "ASgDIlYKFEhlcm9Qb3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsy",
-          "GC5yb21zZy5IZXJvUG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEo",
-          "BSIvChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQY",
-          "ASABKAMiJwoYSGVyb2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEo",
-          "BSI2ChNIZXJvaWNTcGlyaXRQcmF5UmVzEh8KA2VychgBIAEoDjISLnJvbXNn",
-          "LkdhbWVTdnJDb2RlIgoKCEluU3RhdHVzIhMKEUludmVudG9yeUdyaWRQbGFu",
-          "InQKGEludml0ZUNyZWF0ZUhlbHBlck5vdGlmeRIPCgdndWlsZElkGAEgASgD",
-          "EhEKCWd1aWxkTmFtZRgCIAEoCRITCgtoZWxwZXJDb3VudBgDIAEoBRIQCghw",
-          "bGF5ZXJJZBgEIAEoAxINCgV0b2tlbhgFIAEoAyI4ChhJbnZpdGVDcmVhdGVI",
-          "ZWxwZXJPcGVSZXESDQoFYWdyZWUYASABKAgSDQoFdG9rZW4YAiABKAMiKgoY",
-          "SW52aXRlQ3JlYXRlSGVscGVyT3BlUmVzEg4KBnJlc3VsdBgBIAEoBSI0ChpJ",
-          "bnZpdGVDcmVhdGVIZWxwZXJUb2tlblJlcRIWCg5pbnZpdGVQbGF5ZXJJZBgB",
-          "IAEoAyI7ChpJbnZpdGVDcmVhdGVIZWxwZXJUb2tlblJlcxIOCgZyZXN1bHQY",
-          "ASABKAUSDQoFdG9rZW4YAiABKAMiIQoRSW52aXRlSW50b1RlYW1SZXESDAoE",
-          "Z3VpZBgBIAEoAyIkChJJbnZpdGVJbnRvVGVhbVJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIkkKE0ludml0ZU1lcmdlR3VpbGRSZXESEAoIYW5ub3VuY2UYASABKAkS",
-          "DwoHZ3VpbGRpZBgCIAEoBRIPCgdpc0FncmVlGAMgASgIIkcKE0ludml0ZU1l",
-          "cmdlR3VpbGRSZXMSDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgI",
-          "Eg4KBnJlc3VsdBgDIAEoBSIuCgtJbnZpdGVlUmVzcBIPCgdpc0FncmVlGAEg",
-          "ASgIEg4KBnRlYW1JZBgCIAEoAyIxCg9JbnZpdGVlUmVzcFJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAyIwCg9JdGVtRXhjaGFuZ2VSZXES",
-          "DQoFY291bnQYASABKAMSDgoGaXRlbUlkGAIgASgDIiIKEEl0ZW1FeGNoYW5n",
-          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIsYCChFJdGVtUHJvY2Vzc1Jlc3VsdBIS",
-          "CgpxaXJCYWdGdWxsGAEgASgDEg8KB3FpckluQ2QYAiABKAMSLwoNcWlySW52",
-          "YWxpZENtZBgDIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhcKD3Fp",
-          "ckludmFsaWRQYXJhbRgEIAEoAxIsCgpxaXJOb0NvdW50GAUgASgLMhgucm9t",
-          "c2cuSXRlbVByb2Nlc3NSZXN1bHQSFgoOcWlyTm90RXhpdEl0ZW0YBiABKAMS",
-          "FwoPcWlyTm90UGVybWl0VXNlGAcgASgDEhgKEHFpck5vdFJlbGlmZVRpbWUY",
-          "CCABKAMSLgoMcWlyU3VjY2VlZGVkGAkgASgLMhgucm9tc2cuSXRlbVByb2Nl",
-          "c3NSZXN1bHQSGQoRcWlyU3VjY2Vzc0FuZEZ1bGwYCiABKAMiKgoKSXRlbVN0",
-          "cnVjdBINCgVjb3VudBgBIAEoAxINCgVlbnRyeRgCIAEoAyI1ChlMZWFzZUNh",
-          "cmVlclNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMi",
-          "LAoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2RlGAEgASgF",
-          "Ih8KDUxlYXZlVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIlwKD0xpYnJhcnlD",
-          "YXJkSW5mbxIOCgZjYXJkSWQYASABKAUSFgoOdHJlYXN1cmVVbmxvY2sYAiAB",
-          "KAgSEQoJdHJlYXN1cmVkGAMgASgFEg4KBnVubG9jaxgEIAEoCCI6ChRMaWJy",
-          "YXJ5Q2FyZFVubG9ja1JlcRIOCgZjYXJkSWQYASABKAUSEgoKaXNUcmVhc3Vy",
-          "ZRgCIAEoCCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5",
-          "TW9uc3RlclVubG9ja1JlcRIRCgltb25zdGVySWQYASABKAUiKgoYTGlicmFy",
-          "eU1vbnN0ZXJVbmxvY2tSZXNwEg4KBnJlc3VsdBgBIAEoBSIoChVMaWJyYXJ5",
-          "U3dpdGNoVGhlbWVSZXESDwoHdGhlbWVJZBgBIAEoAyI5ChZMaWJyYXJ5U3dp",
-          "dGNoVGhlbWVSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aGVtZUlkGAIgASgD",
-          "InMKEExpZmVKb2JUaXRsZUluZm8SEAoIam9iTGV2ZWwYASABKAUSNAoOam9i",
-          "VGl0bGVEZXRhaWwYAiADKAsyHC5yb21zZy5MaWZlSm9iVGl0bGVTa2lsbElu",
-          "Zm8SFwoPc2tpbGxFeHRyYVNraWxsGAMgAygDIowBChVMaWZlSm9iVGl0bGVT",
-          "a2lsbEluZm8SLQoJZXh0cmFJbmZvGAEgASgLMhoucm9tc2cuTVZQUmVwb3J0",
-          "UGxheWVySW5mbxIWCg5vcHRpb25hbFNraWxscxgCIAMoBRIVCg1vcmlnaW5h",
-          "bFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwYBCABKAUiEgoQTGlmZUpv",
-          "YlRvb2xzSW5mbyINCgtMaWZlam9iSW5mbyIJCgdMb25nU2V0Ig0KC0xvdHRl",
-          "cnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0YRIQCghpc0Jyb2tlbhgBIAEoCBIN",
-          "CgVpc1BldBgCIAEoCBIRCglpdGVtQ291bnQYAyABKAUSDgoGaXRlbUlkGAQg",
-          "ASgFEg4KBnBvb2xJZBgFIAEoAyIoChdMb3R0ZXJ5TW9kdWxlRGFpbHlDb3Vu",
-          "dBINCgVjb3VudBgBIAEoAyJjChFMb3R0ZXJ5UGl0eVJlY29yZBIUCgxoaXRQ",
-          "aXR5Q291bnQYASABKAMSEQoJbXVzdENvdW50GAIgASgFEhEKCXBpdHlDb3Vu",
-          "dBgDIAEoBRISCgp0b3RhbENvdW50GAQgASgDIl4KD0xvdHRlcnlQb29sRGF0",
-          "YRISCgpkYWlseUNvdW50GAEgASgDEg4KBmlzT3BlbhgCIAEoCBIXCg9tYXhE",
-          "cmF3VHlwZU9wZW4YAyABKAgSDgoGcG9vbElkGAQgASgFIioKCkxvdHRlcnlS",
-          "ZXESDgoGcG9vbElkGAEgASgFEgwKBHR5cGUYAiABKAUilAEKC0xvdHRlcnlS",
-          "ZXNwEigKCGl0ZW1MaXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRh",
-          "EhMKC3BpdHlSZWNvcmRzGAIgAygDEigKCHBvb2xEYXRhGAMgASgLMhYucm9t",
-          "c2cuTG90dGVyeVBvb2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIMCgR0eXBlGAUg",
-          "ASgDIhAKDk1HR3VpbGRJbmZvUmVzIhAKDk1HR3VpbGRMaXN0UmVzIjIKDE1h",
+          "ASgFEhMKC21lbWJlckNvdW50GAYgASgFEgwKBG5hbWUYByABKAkiSQoSR3Vp",
+          "bGRNb25leVJhbmtSZXNwEjMKEXBsYXllckhpc3RvcnlEYXRhGAEgAygLMhgu",
+          "cm9tc2cuUGxheWVySGlzdG9yeUluZm8iDQoLR3VpbGROb3RpZnkiJQoTR3Vp",
+          "bGRQZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMipAEKDkd1aWxkUGVh",
+          "Y2hJbmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVhY2hpbmcYAiABKAgS",
+          "EQoJbmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRpbWUYBCABKAMSFAoM",
+          "cGVhY2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJRBgGIAEoAxIWCg5w",
+          "ZWFjaFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNoUmVxEhAKCGlzQ2Fu",
+          "Y2xlGAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlzQ2FuY2xlGAEgASgI",
+          "Eg4KBnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVuZExpc3RSZXESDQoF",
+          "Y291bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgKEGxhc3RHdWlsZFNo",
+          "b3J0SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ7ChZHdWlsZFJlY29t",
+          "bWVuZExpc3RSZXNwEiQKBmd1aWxkcxgBIAMoCzIULnJvbXNnLkd1aWxkU25h",
+          "cEluZm8SDgoGcmVzdWx0GAIgASgDEhIKCnNlYXJjaE5hbWUYAyABKAkSFwoP",
+          "dG90YWxHdWlsZENvdW50GAQgASgDIoQBChBHdWlsZFJlZG90Tm90aWZ5EjYK",
+          "CmNoYW5nZVR5cGUYASABKA4yIi5yb21zZy5HdWlsZFJlZG90Tm90aWZ5LkNo",
+          "YW5nZVR5cGUSDQoFY291bnQYAiABKAUiKQoKQ2hhbmdlVHlwZRIbChdDaGFu",
+          "Z2VUeXBlX0NyZWF0ZUhlbHBlchAAInMKDUd1aWxkUmVzb3VyY2USGAoQYXVj",
+          "dGlvbk1hdGVyaWFscxgBIAEoAxISCgpjb250cmlidXRlGAIgASgDEhEKCW1h",
+          "dGVyaWFscxgDIAEoAxINCgVtb25leRgEIAEoAxISCgpyZXB1dGF0aW9uGAUg",
+          "ASgDIkIKEkd1aWxkVmVoaWNsZVVzZVJlcRIsCgt2ZWhpY2xlSXRlbRgBIAEo",
+          "CzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0iJAoSR3VpbGRWZWhpY2xlVXNl",
+          "UnNwEg4KBnJlc3VsdBgBIAEoBSIbChlHdWlsZFdhcnRpbWVJbmZvSW5jcmVt",
+          "ZW50IjUKEEd1aWxkV2FydGltZUl0ZW0SEQoJaXRlbUNvdW50GAEgASgFEg4K",
+          "Bml0ZW1JZBgCIAEoBSKBAQogR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25D",
+          "bGllbnQSMwoIaW5mb0xpc3QYASADKAsyIS5yb21zZy5HdWlsZFdhcnRpbWVU",
+          "b29sQmVsb25nSW5mbxIoCgh0b29sVHlwZRgCIAEoDjIWLnJvbXNnLldhcnRp",
+          "bWVUb29sVHlwZSIuChxHdWlsZFdhcnRpbWVTdG9yZUl0ZW1BZGRSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSJbCiJHdWlsZFdhcnRpbWVTdG9yZUl0ZW1DYW5jZWxV",
+          "c2VSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJdGVt",
+          "Eg4KBnJlc3VsdBgCIAEoBSJJChhHdWlsZFdhcnRpbWVTdG9yZUl0ZW1OdGYS",
+          "LQoMd2FydGltZUl0ZW1zGAEgAygLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRl",
+          "bSJDChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIlCgRpdGVtGAEgASgL",
+          "Mhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbSJaChtHdWlsZFdhcnRpbWVTdG9y",
+          "ZVByZXBheVJlc3ASKwoKcHJlcGF5SXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxk",
+          "V2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIpkBCiBHdWlsZFdhcnRpbWVU",
+          "b29sQmVsb25nRGV0YWlsSW5mbxIQCghiYWdJbmRleBgBIAEoBRI5Cg50b29s",
+          "QmVsb25nSW5mbxgCIAEoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxv",
+          "bmdJbmZvEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xU",
+          "eXBlIkoKGkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEhMKC3JvbGVHdWls",
+          "ZElkGAEgASgDEhcKD3JvbGVVc2luZ1Rvb2xJZBgCIAEoAyJgCiNHdWlsZFdh",
+          "cnRpbWVUb29sQmVsb25nSW5mb0NoYW5nZU50ZhI5CghpbmZvTGlzdBgBIAMo",
+          "CzInLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvInAK",
+          "HUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEg",
+          "ASgFEhMKC3JvbGVHdWlsZElkGAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYu",
+          "cm9tc2cuV2FydGltZVRvb2xUeXBlIoABCh1HdWlsZFdhcnRpbWVUb29sQmVs",
+          "b25nT3BlclJzcBIQCghiYWdJbmRleBgBIAEoAxIOCgZyZXN1bHQYAiABKAUS",
+          "EwoLcm9sZUd1aWxkSWQYAyABKAMSKAoIdG9vbFR5cGUYBCABKA4yFi5yb21z",
+          "Zy5XYXJ0aW1lVG9vbFR5cGUieAofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdl",
+          "T3BlclJlcRITCgtzcmNCYWdJbmRleBgBIAEoBRIWCg50YXJnZXRCYWdJbmRl",
+          "eBgCIAEoBRIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29s",
+          "VHlwZSKIAQofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdlT3BlclJzcBIOCgZy",
+          "ZXN1bHQYASABKAUSEwoLc3JjQmFnSW5kZXgYAiABKAMSFgoOdGFyZ2V0QmFn",
+          "SW5kZXgYAyABKAMSKAoIdG9vbFR5cGUYBCABKA4yFi5yb21zZy5XYXJ0aW1l",
+          "VG9vbFR5cGUiZgohR3VpbGRXYXJ0aW1lVG9vbFJvbGVQZXJtaXNzaW9uTnRm",
+          "EhcKD3JvbGVVc2luZ1Rvb2xJZBgBIAEoAxIoCgh0b29sVHlwZRgCIAEoDjIW",
+          "LnJvbXNnLldhcnRpbWVUb29sVHlwZSISChBIYXNDbGllbnRTREtJbmZvIjwK",
+          "EUhlcm9Qb3NBY3Rpb25JbmZvEhIKCmFjdGlvbk5hbWUYASABKAUSEwoLYWN0",
+          "aW9uVmFsdWUYAiABKAMiVgoUSGVyb1Bvc0FuZFN5U3RhdEluZm8SKQoHYWN0",
+          "aW9ucxgBIAMoCzIYLnJvbXNnLkhlcm9Qb3NBY3Rpb25JbmZvEhMKC3F1ZXJ5",
+          "UmVhc29uGAIgASgFIi8KGEhlcm9pY1NwaXJpdENoYWxsZW5nZVJlcRITCgtj",
+          "aGFsbGVuZ2VJZBgBIAEoAyInChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXMS",
+          "CwoDZXJyGAEgASgFIjYKE0hlcm9pY1NwaXJpdFByYXlSZXMSHwoDZXJyGAEg",
+          "ASgOMhIucm9tc2cuR2FtZVN2ckNvZGUiCgoISW5TdGF0dXMiEwoRSW52ZW50",
+          "b3J5R3JpZFBsYW4idAoYSW52aXRlQ3JlYXRlSGVscGVyTm90aWZ5Eg8KB2d1",
+          "aWxkSWQYASABKAMSEQoJZ3VpbGROYW1lGAIgASgJEhMKC2hlbHBlckNvdW50",
+          "GAMgASgFEhAKCHBsYXllcklkGAQgASgDEg0KBXRva2VuGAUgASgDIjgKGElu",
+          "dml0ZUNyZWF0ZUhlbHBlck9wZVJlcRINCgVhZ3JlZRgBIAEoCBINCgV0b2tl",
+          "bhgCIAEoAyIqChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVSZXMSDgoGcmVzdWx0",
+          "GAEgASgFIjQKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVxEhYKDmludml0",
+          "ZVBsYXllcklkGAEgASgDIjsKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVz",
+          "Eg4KBnJlc3VsdBgBIAEoBRINCgV0b2tlbhgCIAEoAyIhChFJbnZpdGVJbnRv",
+          "VGVhbVJlcRIMCgRndWlkGAEgASgDIiQKEkludml0ZUludG9UZWFtUmVzcBIO",
+          "CgZyZXN1bHQYASABKAUiSQoTSW52aXRlTWVyZ2VHdWlsZFJlcRIQCghhbm5v",
+          "dW5jZRgBIAEoCRIPCgdndWlsZGlkGAIgASgFEg8KB2lzQWdyZWUYAyABKAgi",
+          "RwoTSW52aXRlTWVyZ2VHdWlsZFJlcxIPCgdndWlsZGlkGAEgASgDEg8KB2lz",
+          "QWdyZWUYAiABKAgSDgoGcmVzdWx0GAMgASgFIi4KC0ludml0ZWVSZXNwEg8K",
+          "B2lzQWdyZWUYASABKAgSDgoGdGVhbUlkGAIgASgDIjEKD0ludml0ZWVSZXNw",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDIjAKD0l0ZW1F",
+          "eGNoYW5nZVJlcRINCgVjb3VudBgBIAEoAxIOCgZpdGVtSWQYAiABKAMiIgoQ",
+          "SXRlbUV4Y2hhbmdlUmVzcBIOCgZyZXN1bHQYASABKAUiKgoKSXRlbVN0cnVj",
+          "dBINCgVjb3VudBgBIAEoAxINCgVlbnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVl",
+          "clNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZ",
+          "TGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2RlGAEgASgFIh8K",
+          "DUxlYXZlVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIm4KD0xpYnJhcnlDYXJk",
+          "SW5mbxIOCgZjYXJkSWQYASABKAUSFgoOdHJlYXN1cmVVbmxvY2sYAiABKAgS",
+          "EQoJdHJlYXN1cmVkGAMgASgDEg4KBnVubG9jaxgEIAEoCBIQCghjYXJkU3Rh",
+          "chgFIAEoBSI6ChRMaWJyYXJ5Q2FyZFVubG9ja1JlcRIOCgZjYXJkSWQYASAB",
+          "KAUSEgoKaXNUcmVhc3VyZRgCIAEoCCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jl",
+          "c3ASDgoGY2FyZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5",
+          "SW5mbyIsChdMaWJyYXJ5TW9uc3RlclVubG9ja1JlcRIRCgltb25zdGVySWQY",
+          "ASABKAUiKgoYTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoBSIoChVMaWJyYXJ5U3dpdGNoVGhlbWVSZXESDwoHdGhlbWVJZBgBIAEo",
+          "AyI5ChZMaWJyYXJ5U3dpdGNoVGhlbWVSZXNwEg4KBnJlc3VsdBgBIAEoBRIP",
+          "Cgd0aGVtZUlkGAIgASgDInMKEExpZmVKb2JUaXRsZUluZm8SEAoIam9iTGV2",
+          "ZWwYASABKAUSNAoOam9iVGl0bGVEZXRhaWwYAiADKAsyHC5yb21zZy5MaWZl",
+          "Sm9iVGl0bGVTa2lsbEluZm8SFwoPc2tpbGxFeHRyYVNraWxsGAMgAygDIowB",
+          "ChVMaWZlSm9iVGl0bGVTa2lsbEluZm8SLQoJZXh0cmFJbmZvGAEgASgLMhou",
+          "cm9tc2cuTVZQUmVwb3J0UGxheWVySW5mbxIWCg5vcHRpb25hbFNraWxscxgC",
+          "IAMoBRIVCg1vcmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwY",
+          "BCABKAUiEgoQTGlmZUpvYlRvb2xzSW5mbyINCgtMaWZlam9iSW5mbyIJCgdM",
+          "b25nU2V0Ig0KC0xvdHRlcnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0YRIQCghp",
+          "c0Jyb2tlbhgBIAEoCBINCgVpc1BldBgCIAEoCBIRCglpdGVtQ291bnQYAyAB",
+          "KAUSDgoGaXRlbUlkGAQgASgFEg4KBnBvb2xJZBgFIAEoAyIoChdMb3R0ZXJ5",
+          "TW9kdWxlRGFpbHlDb3VudBINCgVjb3VudBgBIAEoAyJjChFMb3R0ZXJ5UGl0",
+          "eVJlY29yZBIUCgxoaXRQaXR5Q291bnQYASABKAUSEQoJbXVzdENvdW50GAIg",
+          "ASgFEhEKCXBpdHlDb3VudBgDIAEoBRISCgp0b3RhbENvdW50GAQgASgFIl4K",
+          "D0xvdHRlcnlQb29sRGF0YRISCgpkYWlseUNvdW50GAEgASgFEg4KBmlzT3Bl",
+          "bhgCIAEoCBIXCg9tYXhEcmF3VHlwZU9wZW4YAyABKAgSDgoGcG9vbElkGAQg",
+          "ASgFIkMKCkxvdHRlcnlSZXESDgoGcG9vbElkGAEgASgFEiUKBHR5cGUYAiAB",
+          "KA4yFy5yb21zZy5FTG90dGVyeVBvb2xUeXBlIqACCgtMb3R0ZXJ5UmVzcBIo",
+          "CghpdGVtTGlzdBgBIAMoCzIWLnJvbXNnLkxvdHRlcnlJdGVtRGF0YRI4Cgtw",
+          "aXR5UmVjb3JkcxgCIAMoCzIjLnJvbXNnLkxvdHRlcnlSZXNwLlBpdHlSZWNv",
+          "cmRzRW50cnkSKAoIcG9vbERhdGEYAyABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9v",
+          "bERhdGESDgoGcmVzdWx0GAQgASgFEiUKBHR5cGUYBSABKA4yFy5yb21zZy5F",
+          "TG90dGVyeVBvb2xUeXBlGkwKEFBpdHlSZWNvcmRzRW50cnkSCwoDa2V5GAEg",
+          "ASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cuTG90dGVyeVBpdHlSZWNvcmQ6",
+          "AjgBIhAKDk1HR3VpbGRJbmZvUmVzIhAKDk1HR3VpbGRMaXN0UmVzIjIKDE1h",
           "aWxJdGVtTGlzdBIiCgVpdGVtcxgBIAMoCzITLnJvbXNnLkl0ZW1CYXNlSW5m",
           "byILCglNYXBOb3RpZnkiDAoKTWFya05vdGlmeSILCglNYXRjaEluZm8iPAoW",
           "TWVkaWNpbmVzQXV0b1VzZVNldFJlcxISCgphdXRvVXNlU2V0GAEgASgDEg4K",
@@ -1067,307 +1118,346 @@ public static partial class MGBaseReflection {
           "bHlCdWZmTnRmEhIKCmFwcGVuZE9ubHkYASABKAgSKQoFaW5mb3MYAiADKAsy",
           "Gi5yb21zZy5QcmVzZXRTa2lsbE9ubHlCdWZmIj8KD1ByaW1hcnlTa2lsbE50",
           "ZhIMCgRmcmVlGAEgASgDEg8KB3ByZXNzZWQYAiABKAgSDQoFc2tpbGwYAyAB",
-          "KAMiOQoYUHVsbENyZWF0ZUhlbHBlckFwcGx5UmVzEh0KFWNyZWF0ZUhlbHBl",
-          "ckFwcGx5RGF0YRgBIAMoAyJPChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSEgoK",
-          "cmVjdkludml0ZRgBIAMoAxIOCgZyZXN1bHQYAiABKAUSEgoKc2VuZEludml0",
-          "ZRgDIAMoAyI+Ch5QdWxsUmVjb21tZW5kTWVyZ2VHdWlsZERhdGFSZXMSDAoE",
-          "ZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUiRgogUXVlcnlDbGltYlRvd2Vy",
-          "Rmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4TGF5ZXIYASABKAMSEAoIbWluTGF5",
-          "ZXIYAiABKAMiRAohUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBRIPCgdyZXN1bHRzGAIgAygDIioKFVF1ZXJ5RHVu",
-          "Z2VvblJlc3VsdFJlcRIRCglyZXN1bHRJZHMYASADKAMiKQoWUXVlcnlEdW5n",
-          "ZW9uUmVzdWx0UmVzcBIPCgdyZXN1bHRzGAEgAygDIhMKEVF1ZXN0aW9ubmFp",
-          "cmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxpdGVUZWFtUmVzEg4KBnJlc3VsdBgB",
-          "IAEoBSIyChZRdWlja0pvaW5FbGl0ZUdyb3VwUmVxEhgKEGN1cnJlbnRFbGl0",
-          "ZURhdGEYASABKAMiVQoWUXVpY2tKb2luRWxpdGVHcm91cFJlcxIrChBjdXJy",
-          "ZW50RWxpdGVEYXRhGAEgASgLMhEucm9tc2cuRWxpdGVHcm91cBIOCgZyZXN1",
-          "bHQYAiABKAUieQoXUmFsbHlUZWFtTWVtYmVyUmVzcG9uc2USEgoKaW52aXRl",
-          "R3VpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgIEhAKCG9wZXJHdWlkGAMgASgD",
-          "EicKCXJhbGx5VHlwZRgEIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiZwob",
-          "UmFsbHlUZWFtTWVtYmVyUmVzcG9uc2VSZXNwEg8KB2lzQWdyZWUYASABKAgS",
-          "JwoJcmFsbHlUeXBlGAIgASgOMhQucm9tc2cuUmFsbHlUZWFtVHlwZRIOCgZy",
-          "ZXN1bHQYAyABKAUiTAoPUmFsbHlUZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEg",
-          "ASgDEicKCXJhbGx5VHlwZRgCIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUi",
-          "NwoMUmFsbHlUZWFtUmVxEicKCXJhbGx5VHlwZRgBIAEoDjIULnJvbXNnLlJh",
-          "bGx5VGVhbVR5cGUiSAoNUmFsbHlUZWFtUmVzcBInCglyYWxseVR5cGUYASAB",
-          "KA4yFC5yb21zZy5SYWxseVRlYW1UeXBlEg4KBnJlc3VsdBgCIAEoBSIzCh9S",
-          "ZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVxEhAKCHJld2FyZElkGAEg",
-          "ASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVSZXdhcmRSZXMSDgoGcmVz",
-          "dWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikKF1JlY2VpdmVPZmZsaW5l",
-          "UmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJSZWZpbmVUb3RlbUF0dHJS",
-          "ZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3VpZBgCIAEoAxIQCgh0b3Rl",
-          "bVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJSZXNwEg4KBmF0dHJJZBgB",
-          "IAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMgASgDEhAKCHRv",
-          "dGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tpbGxSZXESFQoNc2tpbGxC",
-          "b29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MY",
-          "AyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3ASDgoGcmVzdWx0GAEgASgF",
-          "EhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90ZW1HdWlkGAMgASgDEhAK",
-          "CHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2NpYWxPdXRmaXRSZXMSCwoD",
-          "ZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpSZXZpdmVJbmZvIg0KC1Jv",
-          "bGVHbXREYXRhIi0KF1JvbGVMb2FkRmluaXNoZWRSZXF1ZXN0GhIKEEdhbWVT",
-          "dGFydFJlcXVlc3QiPgoXUm9sZVNraWxsUGxheUVmZmVjdEluZm8SEAoIZWZm",
-          "ZWN0SWQYASABKAUSEQoJdGlja1BvaW50GAIgASgDIiAKDlJvb21RdWl0Tm90",
-          "aWZ5Eg4KBnJvb21JZBgBIAEoAyILCglScGNWYWx1ZXMiOAoSU2F2ZU1lcmdl",
-          "TWVtYmVyUmVxEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygD",
-          "IkgKElNhdmVNZXJnZU1lbWJlclJlcxIPCgdndWlsZGlkGAEgASgDEhEKCW1l",
-          "bWJlcmlkcxgCIAMoAxIOCgZyZXN1bHQYAyABKAUiEgoQU2NlbmVQb2ludE5v",
-          "dGlmeSKqAQoVU2Vhc29uUGFnZUdldERhdGFSZXNwEj4KCXJhbmtTY29yZRgB",
-          "IAMoCzIrLnJvbXNnLlNlYXNvblBhZ2VHZXREYXRhUmVzcC5SYW5rU2NvcmVF",
-          "bnRyeRIOCgZyZXN1bHQYAiABKAUSDwoHc3RhZ2VJRBgDIAEoAxowCg5SYW5r",
-          "U2NvcmVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIjsK",
-          "HFNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXESCgoCaWQYASABKAMSDwoH",
-          "aXNQdXRPbhgCIAEoCCIvCh1TZWFzb25QYWdlUHV0T25Ib25vckJhZGdlUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUiNAoeU2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3",
-          "YXJkUmVxEhIKCnJhbmtSZXdhcmQYASADKAMiSAofU2Vhc29uUGFnZVJlY2Vp",
-          "dmVSYW5rUmV3YXJkUmVzcBIVCg1yZWNlaXZlUmVzdWx0GAEgAygDEg4KBnJl",
-          "c3VsdBgCIAEoBSI8ChVTZWFzb25SZWZpbmVHaXZlVXBSZXESEQoJZXF1aXBU",
-          "eXBlGAEgASgFEhAKCHJlZmluZUlkGAIgAygFIigKFlNlYXNvblJlZmluZUdp",
-          "dmVVcFJlc3ASDgoGcmVzdWx0GAEgASgFIjwKFVNlYXNvblJlZmluZVJlY2Fz",
-          "dFJlcRIRCgllcXVpcFR5cGUYASABKAUSEAoIcmVmaW5lSWQYAiADKAUiOwoW",
-          "U2Vhc29uUmVmaW5lUmVjYXN0UmVzcBIRCgllcXVpcFR5cGUYASABKAUSDgoG",
-          "cmVzdWx0GAIgASgFIlEKGVNlYXNvblJlZmluZVNlbGVjdEF0dHJSZXESEQoJ",
-          "ZXF1aXBUeXBlGAEgAygFEg8KB2dyb3VwSWQYAiABKAMSEAoIcmVmaW5lSWQY",
-          "AyABKAUiPwoaU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlc3ASEQoJZXF1aXBU",
-          "eXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIsCgxTZWFzb25SZXdhcmQSHAoU",
-          "c2VyaWFsaXplVG9CeXRlQXJyYXkYASABKAMiSgoTU2Vhc29uU3RhZ2VUaW1l",
-          "SW5mbxIPCgdlbmRUaW1lGAEgASgDEg8KB3N0YWdlSWQYAiABKAMSEQoJc3Rh",
-          "cnRUaW1lGAMgASgDInEKF1NlYXNvblN0YXRlQ2hhbmdlTm90aWZ5EioKDm5l",
-          "d1NlYXNvblN0YXRlGAEgASgLMhIucm9tc2cuU2Vhc29uU3RhdGUSKgoOb2xk",
-          "U2Vhc29uU3RhdGUYAiABKAsyEi5yb21zZy5TZWFzb25TdGF0ZSIrChlTZWFz",
-          "b25UYWxlbnRTZXRDdXJQbGFuUmVxEg4KBnBsYW5JZBgBIAEoAyJbChpTZWFz",
-          "b25UYWxlbnRTZXRDdXJQbGFuUmVzcBItCgNyZXEYASABKAsyIC5yb21zZy5T",
-          "ZWFzb25UYWxlbnRTZXRDdXJQbGFuUmVxEg4KBnJlc3VsdBgCIAEoBSI+ChpT",
-          "ZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAMSEAoI",
-          "cGxhbk5hbWUYAiABKAkiXQobU2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXNw",
-          "Ei4KA3JlcRgBIAEoCzIhLnJvbXNnLlNlYXNvblRhbGVudFNldFBsYW5OYW1l",
-          "UmVxEg4KBnJlc3VsdBgCIAEoBSIqChZTZWFzb25UYWxlbnRVcGdyYWRlUmVx",
-          "EhAKCHRhbGVudElkGAEgASgDIjsKF1NlYXNvblRhbGVudFVwZ3JhZGVSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBRIQCgh0YWxlbnRJZBgCIAEoAyKeAgoUU2Vhc29u",
-          "VGltZUluZm9Ob3RpZnkSHAoUc2Vhc29uQnJlYWtTdGFydFRpbWUYASABKAMS",
-          "FwoPc2Vhc29uU3RhcnRUaW1lGAIgASgDEhsKE3NlcnZlck1hdGNoVXBDaXJj",
-          "bGUYAyABKAMSGQoRc2hvd0NvdW50RG93blRpbWUYBCABKAMSRQoNc3RhZ2VU",
-          "aW1lSW5mbxgFIAMoCzIuLnJvbXNnLlNlYXNvblRpbWVJbmZvTm90aWZ5LlN0",
-          "YWdlVGltZUluZm9FbnRyeRpQChJTdGFnZVRpbWVJbmZvRW50cnkSCwoDa2V5",
-          "GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuU2Vhc29uU3RhZ2VUaW1l",
-          "SW5mbzoCOAEiMwoTU2V0Q2xpbVRvd2VyUGV0c1JlcRIcCgRwZXRzGAEgAygL",
-          "Mg4ucm9tc2cuUGV0SW5mbyJDChNTZXRDbGltVG93ZXJQZXRzUmVzEhwKBHBl",
-          "dHMYASADKAsyDi5yb21zZy5QZXRJbmZvEg4KBnJlc3VsdBgCIAEoBSIlChBT",
-          "ZXREb3duRW1ibGVtUmVxEhEKCWVtYmxlbVBvcxgBIAEoBSJKChFTZXREb3du",
-          "RW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgC",
-          "IAEoAxIOCgZyZXN1bHQYAyABKAUiOQoXU2V0SGlnaE1hZ25pZmljYXRpb25S",
-          "c3ASDgoGcmVzdWx0GAEgASgFEg4KBnN0YXR1cxgCIAEoCCIiCg9TZXRJZGxl",
-          "RW1vamlSZXESDwoHZW1vamlJZBgBIAEoBSIyCg9TZXRJZGxlRW1vamlSc3AS",
-          "DwoHZW1vamlJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOwoXU2V0TW9uc3Rl",
-          "ckNvbGxlY3Rpb25SZXESDQoFaXNBZGQYASABKAgSEQoJbW9uc3RlcklkGAIg",
-          "ASgDIksKF1NldE1vbnN0ZXJDb2xsZWN0aW9uUnNwEg0KBWlzQWRkGAEgASgI",
-          "EhEKCW1vbnN0ZXJJZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiNwoOU2V0VXBF",
-          "bWJsZW1SZXESEgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiAD",
-          "KAMiXwoPU2V0VXBFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJ",
-          "ZW1ibGVtUG9zGAIgASgDEhUKDW9sZEVtYmxlbUd1aWQYAyABKAMSDgoGcmVz",
-          "dWx0GAQgASgFIjQKDVNldFVwVG90ZW1SZXESEQoJdG90ZW1HdWlkGAEgASgD",
-          "EhAKCHRvdGVtUG9zGAIgASgFIlsKDlNldFVwVG90ZW1SZXNwEhQKDG9sZFRv",
-          "dGVtR3VpZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMg",
-          "ASgDEhAKCHRvdGVtUG9zGAQgASgDIjoKEVNob3BDb21tb2RpdHlJbmZvEhAK",
-          "CGJ1eWNvdW50GAEgASgDEhMKC2NvbW1vZGl0eWlkGAIgASgDIgoKCFNob3BJ",
-          "bmZvIgsKCVNpZWdlRGF0YSITChFTaWVnZVJlc3VsdE5vdGlmeSJCCh1Ta2ls",
-          "bEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlcRITCgtsZXZlbFVwTGlzdBgBIAMo",
-          "AxIMCgRwbGFuGAIgASgFIjAKHlNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRl",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUiZgoMU2tpbGxMb2FkUmVxEgwKBGluZm8Y",
-          "ASABKAMSEAoIaXNNYW51YWwYAiABKAgSDgoGb3BUeXBlGAMgASgFEhMKC3Jl",
-          "cGxhY2VJbmZvGAQgASgDEhEKCXNvY2tldE51bRgFIAEoBSIxCg1Ta2lsbExv",
-          "YWRSZXNwEhAKCGlzTWFudWFsGAEgASgIEg4KBnJlc3VsdBgCIAEoBSIdCg1T",
-          "a2lsbFJlc2V0UmVxEgwKBHBsYW4YASABKAUiLgoOU2tpbGxSZXNldFJlc3AS",
-          "DAoEcGxhbhgBIAEoAxIOCgZyZXN1bHQYAiABKAUiJAoTU2tpbGxTd2l0Y2hH",
-          "ZW5yZVJlcRINCgVnZW5yZRgBIAEoBSImChRTa2lsbFN3aXRjaEdlbnJlUmVz",
-          "cBIOCgZyZXN1bHQYASABKAUiDQoLU3RhZ2VOb3RpZnkiKwoXU3RhZ2VSZXdh",
-          "cmRCYXRjaEdhaW5SZXESEAoIc3RhZ2VJZHMYASADKAMiVwoYU3RhZ2VSZXdh",
-          "cmRCYXRjaEdhaW5SZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLlN0YWdlUmV3",
-          "YXJkQmF0Y2hHYWluUmVxEg4KBnJlc3VsdBgCIAEoBSIlChJTdGFnZVJld2Fy",
-          "ZEdhaW5SZXESDwoHc3RhZ2VJZBgBIAEoBSI2ChNTdGFnZVJld2FyZEdhaW5S",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgdzdGFnZUlkGAIgASgDIkoKGlN0YXJ0",
-          "SGlnaE11bHRpcGxpZXJUaW1lUnNwEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRz",
-          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBSIRCg9TdG9yYWdlSG9sZUluZm8iIgoQ",
-          "U3VzcGVuZFJlYXNvblJlcxIOCgZyZWFzb24YASABKAkiHQoNU3dpdGNoUGxh",
-          "blJlcRIMCgRwbGFuGAEgASgFIjwKDlN3aXRjaFBsYW5SZXNwEgwKBGZsYWcY",
-          "ASABKAUSDAoEcGxhbhgCIAEoAxIOCgZyZXN1bHQYAyABKAUiJwoUU3luY0d1",
-          "aWxkRGF0YU9uY2VSZXESDwoHZ3VpbGRpZBgBIAEoAyIWChRTeW5jR3VpbGRE",
-          "YXRhT25jZVJlcyKEAQoVU3lzdGVtQm9hcmRDYXN0TXNnTnRmEg4KBmNoYXRJ",
-          "ZBgBIAEoBRInCglwYXJhbUxpc3QYAiADKAsyFC5yb21zZy5DaGF0UGFyYW1l",
-          "dGVyEhAKCHBsYXllcklkGAMgASgDEiAKBnNvdXJjZRgEIAEoDjIQLnJvbXNn",
-          "Lk1zZ1NvdXJjZSIRCg9TeXN0ZW1SZXNldEluZm8iTQoUVGFrZUFjdGl2aXR5",
-          "Qm9udXNSZXMSJQoIYmFzZUluZm8YASADKAsyEy5yb21zZy5JdGVtQmFzZUlu",
-          "Zm8SDgoGcmVzdWx0GAIgASgFIjAKGlRlYW1Db25maXJtUmVtaW5kZXJzTm90",
-          "aWZ5EhIKCm1lbWJlckd1aWQYASABKAMiQgoXVGVhbUNvbmZpcm1SZW1pbmRl",
-          "cnNSZXESEAoIcGxheWVySWQYASABKAMSFQoNcmVtaW5kZXJzR3VpZBgCIAEo",
-          "AyIqChhUZWFtQ29uZmlybVJlbWluZGVyc1Jlc3ASDgoGcmVzdWx0GAEgASgF",
-          "IpQBCg1UZWFtQ3JlYXRlUmVxEhIKCmxpbWl0U2NvcmUYASABKAMSEgoKcGxh",
-          "eUJvb2tJZBgCIAEoAxIQCgh0YXJnZXRJZBgDIAEoAxIUCgx0ZWFtQXJlYUlu",
-          "Zm8YBCABKAkSEAoIdGVhbURlc2MYBSABKAkSIQoIdGVhbVR5cGUYBiABKA4y",
-          "Dy5yb21zZy5UZWFtVHlwZSJTCg5UZWFtQ3JlYXRlUmVzcBIOCgZyZXN1bHQY",
-          "ASABKAUSDgoGdGVhbUlkGAIgASgDEiEKCHRlYW1UeXBlGAMgASgOMg8ucm9t",
-          "c2cuVGVhbVR5cGUizQEKDlRlYW1EZXRhaWxJbmZvEjsKC2FwcGx5ZXJMaXN0",
-          "GAEgAygLMiYucm9tc2cuVGVhbURldGFpbEluZm8uQXBwbHllckxpc3RFbnRy",
-          "eRIlCghmbGFnTGlzdBgCIAMoCzITLnJvbXNnLlRlYW1GbGFnSW5mbxIjCgRp",
-          "bmZvGAMgASgLMhUucm9tc2cuVGVhbVNpbXBsZUluZm8aMgoQQXBwbHllckxp",
-          "c3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIpcCChlU",
-          "ZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5Eg4KBmNhbmNlbBgBIAEoCBIXCg9j",
-          "YW5jZWxFcnJvckNvZGUYAiABKAUSFAoMY2FuY2VsUm9sZUlkGAMgASgDEhEK",
-          "CWR1bmdlb25JZBgEIAEoAxIvCg9kdW5nZW9uSW5pdERhdGEYBSABKAsyFi5y",
-          "b21zZy5EdW5nZW9uSW5pdERhdGESRAoKcmVhZHlRdWV1ZRgGIAMoCzIwLnJv",
-          "bXNnLlRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnkuUmVhZHlRdWV1ZUVudHJ5",
-          "GjEKD1JlYWR5UXVldWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
-          "KAg6AjgBIg4KDFRlYW1GbGFnSW5mbyIzChFUZWFtRm9sbG93T3BlclJlcRIQ",
-          "Cghpc0ZvbGxvdxgBIAEoCBIMCgR0eXBlGAIgASgDIkQKElRlYW1Gb2xsb3dP",
-          "cGVyUmVzcBIQCghpc0ZvbGxvdxgBIAEoCBIOCgZyZXN1bHQYAiABKAUSDAoE",
-          "dHlwZRgDIAEoAyITChFUZWFtSW52aXRlTGlzdFJlcSJPChJUZWFtSW52aXRl",
-          "TGlzdFJlc3ASKQoEbGlzdBgBIAMoCzIbLnJvbXNnLlRlYW1JbnZpdGVQbGF5",
-          "ZXJJbmZvEg4KBnJlc3VsdBgCIAEoBSJqChRUZWFtSW52aXRlUGxheWVySW5m",
-          "bxIMCgRndWlkGAEgASgDEhoKEmlzUmVjZW50bHlTYW1lVGVhbRgCIAEoCBIL",
-          "CgNqb2IYAyABKAUSDQoFbGV2ZWwYBCABKAUSDAoEbmFtZRgFIAEoCSKLAQoU",
-          "VGVhbU1lbWJlckJhdHRsZUluZm8SEQoJaHBQZXJjZW50GAEgASgFEhIKCm1h",
-          "eEhwVmFsdWUYAiABKAMSEgoKbWF4TXBWYWx1ZRgDIAEoAxIRCgltcFBlcmNl",
-          "bnQYBCABKAUSGAoQcGxheWVyTGlmZVN0YXR1cxgFIAEoAxILCgNwb3MYBiAB",
-          "KAMiXgodVGVhbU1lbWJlckJhdHRsZUluZm9DaGFuZ2VSZXMSLwoKYmF0dGxl",
-          "SW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJbmZvEgwKBGd1",
-          "aWQYAiABKAMitwEKFFRlYW1NZW1iZXJDaGFuZ2VSZXNwEj8KCm1lbWJlckxp",
-          "c3QYASADKAsyKy5yb21zZy5UZWFtTWVtYmVyQ2hhbmdlUmVzcC5NZW1iZXJM",
-          "aXN0RW50cnkSDgoGdGVhbUlkGAIgASgDGk4KD01lbWJlckxpc3RFbnRyeRIL",
-          "CgNrZXkYASABKAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVy",
-          "RGV0YWlsSW5mbzoCOAEioQMKFFRlYW1NZW1iZXJEZXRhaWxJbmZvEi8KCmJh",
-          "dHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0dGxlSW5mbxIt",
-          "CgljaGF0U3RhdGUYAiABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0YXRl",
-          "Eg4KBmdlbmRlchgDIAEoBRIMCgRndWlkGAQgASgDEhEKCWd1aWxkTmFtZRgF",
-          "IAEoCRIQCghpc0ZvbGxvdxgGIAEoCBIXCg9pc0ZvcmJpZGRlbkNoYXQYByAB",
-          "KAgSCwoDam9iGAggASgFEhQKDGpvaW5UZWFtVGltZRgJIAEoAxINCgVsZXZl",
-          "bBgKIAEoBRIOCgZsaW5lSWQYCyABKAUSDQoFbWFwSWQYDCABKAUSGQoRbXVs",
-          "dGlEdW5nZW9uQnl0ZXMYDSABKAwSDAoEbmFtZRgOIAEoCRIxCgtvbmxpbmVT",
-          "dGF0ZRgPIAEoDjIcLnJvbXNnLlRlYW1NZW1iZXJPbmxpbmVTdGF0ZRIRCgl0",
-          "ZWFtSW5kZXgYECABKAUSDQoFdGl0bGUYESABKAMilQEKGFRlYW1NZW1iZXJJ",
-          "bmRleENoYW5nZVJlcxJFCgttZW1iZXJJbmRleBgBIAMoCzIwLnJvbXNnLlRl",
-          "YW1NZW1iZXJJbmRleENoYW5nZVJlcy5NZW1iZXJJbmRleEVudHJ5GjIKEE1l",
-          "bWJlckluZGV4RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4",
-          "ASJPChFUZWFtT3BlcmF0ZU5vdGlmeRImCgRvcGVyGAEgASgOMhgucm9tc2cu",
-          "VGVhbU9wZXJhdGlvblR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJMCg5UZWFt",
-          "T3BlcmF0ZVJlcRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlv",
-          "blR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJdCg9UZWFtT3BlcmF0ZVJlc3AS",
-          "JgoEb3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEg4KBnJl",
-          "c3VsdBgCIAEoBRISCgp0YXJnZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0",
-          "UmVxEg8KB2NvbnRlbnQYASABKAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBSIwCg5UZWFtU2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEo",
-          "AxIMCgRzbG90GAIgASgFIlMKD1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5m",
-          "bxgBIAEoAxIQCghvcGVyR3VpZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoE",
-          "c2xvdBgEIAEoAyJDChJUZWFtVGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFy",
-          "Z2V0SWQYASABKAMSFQoNdGVhbUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRv",
-          "dGFsRGV0YWlsSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFp",
-          "bEluZm8SPgoKbWVtYmVyTGlzdBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERl",
-          "dGFpbEluZm8uTWVtYmVyTGlzdEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRIL",
-          "CgNrZXkYASABKAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVy",
-          "RGV0YWlsSW5mbzoCOAEiYQoTVGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZv",
-          "GAEgASgLMhUucm9tc2cuVGVhbVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgC",
-          "IAMoCzIRLnJvbXNnLk1lbWJlckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIr",
-          "ChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIb",
-          "ChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9C",
-          "aWRTZXRSZXESEgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMS",
-          "DQoFc3R5bGUYAyABKAUSDgoGem9uZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1",
-          "dG9CaWRTZXRSZXMiswEKIFRlcnJpdG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdl",
-          "TnRmEhIKCmluaXRpYWxCaWQYASABKAMSLgoIaXNBY3RpdmUYAiABKA4yHC5y",
-          "b21zZy5UZXJyaXRvcnlBdXRvQmlkU3RhdGUSDgoGbWF4QmlkGAMgASgDEisK",
-          "BXN0eWxlGAQgASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0eWxlEg4K",
-          "BnpvbmVJZBgFIAEoAyK9AQoUVGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0",
-          "aWd1ZUJ1ZmZQaWxlGAEgASgFEhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMS",
-          "HgoWZmF0aWd1ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVh",
-          "dmVUaW1lGAQgASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoT",
-          "bGFzdERlbEJ1ZmZQaWxlVGltZRgGIAEoAyIwCg1UaXRsZUxldmVsUnNwEg4K",
-          "BnJlc3VsdBgBIAEoBRIPCgd0aXRsZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRl",
-          "ckR1bmdlb25SZXN1bHQSEQoJZHVuZ2VvbklkGAEgASgDEg8KB3NjZW5lSWQY",
-          "AiABKAMiJQoQVG90ZW1BcHByYWlzZVJlcRIRCglpdGVtR3VpZHMYASADKAMi",
-          "UAoRVG90ZW1BcHByYWlzZVJlc3ASKwoOYXBwcmFpc2VSZXN1bHQYASADKAsy",
-          "Ey5yb21zZy5JdGVtQmFzZUluZm8SDgoGcmVzdWx0GAIgASgFIioKGFRvdGVt",
-          "Q2hhbmdlVG90ZW1OYW1lUmVzcBIOCgZyZXN1bHQYASABKAUiCwoJVG90ZW1J",
-          "bmZvIh8KDVRvdGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEgASgFIioKE1RyYWlu",
-          "aW5nQWltQXdhcmRSZXESEwoLYWltQXdhcmRJZHMYASADKAMiJgoUVHJhaW5p",
-          "bmdBaW1Bd2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIisKGVRyYWluaW5nQ2hh",
-          "bGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUKHVRyYWluaW5nQ2hh",
-          "bGxlbmdlUmVjb25uZWN0UmVzEg8KB2VuZFRpbWUYASABKAMSEwoLdG90YWxE",
-          "YW1hZ2UYAiABKAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZy",
-          "ZXN1bHQYASABKAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3AS",
-          "DgoGcmVzdWx0GAEgASgFIhQKElRyYWluaW5nR3JvdW5kSW5mbyJUChRUcmFp",
-          "bmluZ1JlY29ubmVjdFJlcxIMCgRib2R5GAEgASgFEgsKA2VsZRgCIAEoBRIT",
-          "Cgtpc0NoYWxsZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgFIk8KHFRyYWluaW5n",
-          "VXBkYXRlV29vZE5wY0F0dHJSZXESEAoIYm9keVR5cGUYASABKAUSDwoHZWxl",
-          "bWVudBgCIAEoBRIMCgRyYWNlGAMgASgFIi8KHVRyYWluaW5nVXBkYXRlV29v",
-          "ZE5wY0F0dHJSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxUcmVhc3VyZUluZm8i",
-          "MAoOVW5Mb2NrSGVhZEljb24SCgoCaWQYASABKAUSEgoKcmVtb3ZldGltZRgC",
-          "IAEoAyIqChhVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXESDgoGcGxhbklkGAEg",
-          "ASgFIjsKGVVwZGF0ZUN1clBlcnNvbmFsUGxhblJlc3ASDgoGcGxhbklkGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBSIzCg5VcGRhdGVHdWlkZVJlcRIQCghndWlk",
-          "ZUlkcxgBIAMoAxIPCgdyZWNvcmRzGAIgAygDIiUKFVVwZGF0ZUluZm9GaWdo",
-          "dFNpbmdsZRIMCgRyb2xlGAEgASgDIjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFy",
-          "YW5jZVJlcRIMCgRpbmZvGAEgASgDEg4KBnBsYW5JZBgCIAEoBSJfChxVcGRh",
-          "dGVQZXJzb25hbEFwcGVhcmFuY2VSZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNn",
-          "LlVwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUi",
-          "PQoZVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAUS",
-          "EAoIcGxhbk5hbWUYAiABKAkiWwoaVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJl",
-          "c3ASLQoDcmVxGAEgASgLMiAucm9tc2cuVXBkYXRlUGVyc29uYWxQbGFuTmFt",
-          "ZVJlcRIOCgZyZXN1bHQYAiABKAUiMgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3",
-          "YXJkUmVzcBISCgpyZWNoYXJnZUlkGAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1S",
-          "ZXESGgoSY29uc3VtZUVtYmxlbUd1aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVt",
-          "cxgCIAMoAxISCgplbWJsZW1HdWlkGAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1S",
-          "ZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkEKFVVw",
-          "Z3JhZGVUb3RlbVN5c3RlbVJlcRIUCgxjb25zdW1lSXRlbXMYASADKAMSEgoK",
-          "dG90ZW1HdWlkcxgCIAMoAyI7ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEK",
-          "CWdhaW5JdGVtcxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVy",
-          "c29uYWxSZXESDgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBlcnNvbmFsUmVz",
-          "cBIlCgNyZXEYASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25hbFJlcRIOCgZy",
-          "ZXN1bHQYAiABKAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5",
-          "QXBwZWFyYW5jZVBsYW5SZXESDQoFaW5kZXgYASABKAUiZAoeV2FyZFJvYmVB",
-          "cHBseUFwcGVhcmFuY2VQbGFuUmVzEjIKA3JlcRgBIAEoCzIlLnJvbXNnLldh",
-          "cmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQYAiABKAUi",
-          "DgoMV2FyZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFy",
-          "YW5jZVJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAoiV2FyZFJvYmVSZWRl",
-          "ZW1VbmxvY2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEKHVdh",
-          "cmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2VzGAEg",
-          "AygLMjUucm9tc2cuV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEuQXBw",
-          "ZWFyYW5jZXNFbnRyeRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNlc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiYgodV2FyZFJv",
-          "YmVTYXZlQXBwZWFyYW5jZVBsYW5SZXMSMQoDcmVxGAEgASgLMiQucm9tc2cu",
-          "V2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESDgoGcmVzdWx0GAIgASgF",
-          "IjkKEldhcmRSb2JlU2V0TGlrZVJlcRITCgthcHByZWFuY2VJZBgBIAEoBRIO",
-          "CgZvcFR5cGUYAiABKAUiJQoTV2FyZFJvYmVTZXRMaWtlUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiKQoRV2FyZFJvYmVVbkxvY2tOdGYSFAoMYXBwZWFyYW5jZUlk",
-          "GAEgASgFIjQKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJSZXESFAoMYXBw",
-          "ZWFyYW5jZUlkGAEgASgFImAKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJS",
-          "ZXMSMAoDcmVxGAEgASgLMiMucm9tc2cuV2FyZFJvYmVVc2VBcHBlYXJhbmNl",
-          "QXR0clJlcRIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJvYmVVc2VBcHBlYXJh",
-          "bmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiWAoYV2FyZFJvYmVVc2VB",
-          "cHBlYXJhbmNlUmVzEiwKA3JlcRgBIAEoCzIfLnJvbXNnLldhcmRSb2JlVXNl",
-          "QXBwZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiJAoOV2lsZEFGS0luZm9S",
-          "c3ASEgoKY3VyQWZrVGltZRgBIAEoAyIMCgpXaXphcmRJbmZvKioKCkFjdGlv",
-          "bk5hbWUSHAoYQWN0aW9uTmFtZV9TeVN0YXRDaGFuZ2VkEAAqlgEKFEFwcGx5",
-          "TGlzdE9wZXJhdGVUeXBlEh0KGUFwcGx5TGlzdE9wZXJhdGVUeXBlX05vbmUQ",
-          "ABIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9BZ3JlZRABEh4KGkFwcGx5TGlz",
-          "dE9wZXJhdGVUeXBlX0NsZWFyEAISHwobQXBwbHlMaXN0T3BlcmF0ZVR5cGVf",
-          "UmVmdXNlEAMqJQoNQXVjdGlvblJlc3VsdBIUChBBdWN0aW9uUmVzdWx0X09r",
-          "EAAqIwoKRUNvbW1vbkNtZBIVChFFQ29tbW9uQ21kX05vdGlmeRAAKiEKCkVu",
-          "dGl0eVR5cGUSEwoPRW50aXR5VHlwZV9Ecm9wEAAqLgoNRW51bUxhYmVsVHlw",
-          "ZRIdChlFbnVtTGFiZWxUeXBlX0xlYWd1ZUxhYmVsEAAqhQEKE0Vycm9yaW5m",
-          "b1JlYXNvblR5cGUSHwobRXJyb3JpbmZvUmVhc29uVHlwZV9GZWxsT3V0EAAS",
-          "KAokRXJyb3JpbmZvUmVhc29uVHlwZV9Ob0pvaW5lZEluc3RhbmNlEAESIwof",
-          "RXJyb3JpbmZvUmVhc29uVHlwZV9Sb2xlTm90RGVhZBACKhoKB0V5ZVR5cGUS",
-          "DwoLRXllVHlwZV9TcHkQACpwCglNc2dTb3VyY2USEgoOTXNnU291cmNlX05v",
-          "bmUQABIQCgxNc2dTb3VyY2VfR20QARIUChBNc2dTb3VyY2VfU3lzdGVtEAIS",
-          "FAoQTXNnU291cmNlX1BsYXllchADEhEKDU1zZ1NvdXJjZV9OcGMQBCp8ChVU",
-          "ZXJyaXRvcnlBdXRvQmlkU3RhdGUSHgoaVGVycml0b3J5QXV0b0JpZFN0YXRl",
-          "X05vbmUQABIgChxUZXJyaXRvcnlBdXRvQmlkU3RhdGVfQWN0aXZlEAESIQod",
-          "VGVycml0b3J5QXV0b0JpZFN0YXRlX0V2aWN0ZWQQAiqyAQoVVGVycml0b3J5",
-          "QXV0b0JpZFN0eWxlEiIKHlRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzTm9u",
-          "ZRAAEigKJFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzQWdncmVzc2l2ZRAB",
-          "EiQKIFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzU3RlYWR5EAISJQohVGVy",
-          "cml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhbHRoEANiBnByb3RvMw=="));
+          "KAMiVwoYUHVsbENyZWF0ZUhlbHBlckFwcGx5UmVzEjsKFWNyZWF0ZUhlbHBl",
+          "ckFwcGx5RGF0YRgBIAMoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5m",
+          "byJ7ChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSKAoKcmVjdkludml0ZRgBIAMo",
+          "CzIULnJvbXNnLkd1aWxkU25hcEluZm8SDgoGcmVzdWx0GAIgASgFEigKCnNl",
+          "bmRJbnZpdGUYAyADKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvIlQKHlB1bGxS",
+          "ZWNvbW1lbmRNZXJnZUd1aWxkRGF0YVJlcxIiCgRkYXRhGAEgAygLMhQucm9t",
+          "c2cuR3VpbGRTbmFwSW5mbxIOCgZyZXN1bHQYAiABKAUiRgogUXVlcnlDbGlt",
+          "YlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4TGF5ZXIYASABKAMSEAoI",
+          "bWluTGF5ZXIYAiABKAMiZAohUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFu",
+          "Z2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIvCgdyZXN1bHRzGAIgAygLMh4ucm9t",
+          "c2cuQ2xpbWJUb3dlckZpcnN0UGFzc0RhdGEiKgoVUXVlcnlEdW5nZW9uUmVz",
+          "dWx0UmVxEhEKCXJlc3VsdElkcxgBIAMoCSJFChZRdWVyeUR1bmdlb25SZXN1",
+          "bHRSZXNwEisKB3Jlc3VsdHMYASADKAsyGi5yb21zZy5EQkR1bmdlb25SZXN1",
+          "bHREYXRhIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxp",
+          "dGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSJFChZRdWlja0pvaW5FbGl0ZUdy",
+          "b3VwUmVxEisKEGN1cnJlbnRFbGl0ZURhdGEYASABKAsyES5yb21zZy5FbGl0",
+          "ZUdyb3VwIlUKFlF1aWNrSm9pbkVsaXRlR3JvdXBSZXMSKwoQY3VycmVudEVs",
+          "aXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3JvdXASDgoGcmVzdWx0GAIg",
+          "ASgFInkKF1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlEhIKCmludml0ZUd1aWQY",
+          "ASABKAMSDwoHaXNBZ3JlZRgCIAEoCBIQCghvcGVyR3VpZBgDIAEoAxInCgly",
+          "YWxseVR5cGUYBCABKA4yFC5yb21zZy5SYWxseVRlYW1UeXBlImcKG1JhbGx5",
+          "VGVhbU1lbWJlclJlc3BvbnNlUmVzcBIPCgdpc0FncmVlGAEgASgIEicKCXJh",
+          "bGx5VHlwZRgCIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUSDgoGcmVzdWx0",
+          "GAMgASgFIkwKD1JhbGx5VGVhbU5vdGlmeRIQCghvcGVyR3VpZBgBIAEoAxIn",
+          "CglyYWxseVR5cGUYAiABKA4yFC5yb21zZy5SYWxseVRlYW1UeXBlIjcKDFJh",
+          "bGx5VGVhbVJlcRInCglyYWxseVR5cGUYASABKA4yFC5yb21zZy5SYWxseVRl",
+          "YW1UeXBlIkgKDVJhbGx5VGVhbVJlc3ASJwoJcmFsbHlUeXBlGAEgASgOMhQu",
+          "cm9tc2cuUmFsbHlUZWFtVHlwZRIOCgZyZXN1bHQYAiABKAUiMwofUmVjZWl2",
+          "ZUd1aWxkV2Vla0FjdGl2ZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAyJD",
+          "Ch9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVzEg4KBnJlc3VsdBgB",
+          "IAEoBRIQCghyZXdhcmRJZBgCIAEoAyIpChdSZWNlaXZlT2ZmbGluZVJld2Fy",
+          "ZFJzcBIOCgZyZXN1bHQYASABKAUiSQoSUmVmaW5lVG90ZW1BdHRyUmVxEg4K",
+          "BmF0dHJJZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MY",
+          "AyABKAUiWgoTUmVmaW5lVG90ZW1BdHRyUmVzcBIOCgZhdHRySWQYASABKAMS",
+          "DgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBv",
+          "cxgEIAEoAyJRChNSZWZpbmVUb3RlbVNraWxsUmVxEhUKDXNraWxsQm9va0d1",
+          "aWQYASABKAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgF",
+          "ImIKFFJlZmluZVRvdGVtU2tpbGxSZXNwEg4KBnJlc3VsdBgBIAEoBRIVCg1z",
+          "a2lsbEJvb2tHdWlkGAIgASgDEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3Rl",
+          "bVBvcxgEIAEoAyIlChZSZWZyZXNoU29jaWFsT3V0Zml0UmVzEgsKA2VychgB",
+          "IAEoBSIOCgxSZXN1bHROb3RpZnkiDAoKUmV2aXZlSW5mbyINCgtSb2xlR210",
+          "RGF0YSItChdSb2xlTG9hZEZpbmlzaGVkUmVxdWVzdBoSChBHYW1lU3RhcnRS",
+          "ZXF1ZXN0Ij4KF1JvbGVTa2lsbFBsYXlFZmZlY3RJbmZvEhAKCGVmZmVjdElk",
+          "GAEgASgFEhEKCXRpY2tQb2ludBgCIAEoAyIgCg5Sb29tUXVpdE5vdGlmeRIO",
+          "CgZyb29tSWQYASABKAMiCwoJUnBjVmFsdWVzIjgKElNhdmVNZXJnZU1lbWJl",
+          "clJlcRIPCgdndWlsZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAyJIChJT",
+          "YXZlTWVyZ2VNZW1iZXJSZXMSDwoHZ3VpbGRpZBgBIAEoAxIRCgltZW1iZXJp",
+          "ZHMYAiADKAMSDgoGcmVzdWx0GAMgASgFIhIKEFNjZW5lUG9pbnROb3RpZnki",
+          "qgEKFVNlYXNvblBhZ2VHZXREYXRhUmVzcBI+CglyYW5rU2NvcmUYASADKAsy",
+          "Ky5yb21zZy5TZWFzb25QYWdlR2V0RGF0YVJlc3AuUmFua1Njb3JlRW50cnkS",
+          "DgoGcmVzdWx0GAIgASgFEg8KB3N0YWdlSUQYAyABKAMaMAoOUmFua1Njb3Jl",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASI7ChxTZWFz",
+          "b25QYWdlUHV0T25Ib25vckJhZGdlUmVxEgoKAmlkGAEgASgDEg8KB2lzUHV0",
+          "T24YAiABKAgiLwodU2Vhc29uUGFnZVB1dE9uSG9ub3JCYWRnZVJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFIjQKHlNlYXNvblBhZ2VSZWNlaXZlUmFua1Jld2FyZFJl",
+          "cRISCgpyYW5rUmV3YXJkGAEgAygDIkgKH1NlYXNvblBhZ2VSZWNlaXZlUmFu",
+          "a1Jld2FyZFJlc3ASFQoNcmVjZWl2ZVJlc3VsdBgBIAMoAxIOCgZyZXN1bHQY",
+          "AiABKAUiPAoVU2Vhc29uUmVmaW5lR2l2ZVVwUmVxEhEKCWVxdWlwVHlwZRgB",
+          "IAEoBRIQCghyZWZpbmVJZBgCIAMoBSIoChZTZWFzb25SZWZpbmVHaXZlVXBS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSI8ChVTZWFzb25SZWZpbmVSZWNhc3RSZXES",
+          "EQoJZXF1aXBUeXBlGAEgASgFEhAKCHJlZmluZUlkGAIgAygFIjsKFlNlYXNv",
+          "blJlZmluZVJlY2FzdFJlc3ASEQoJZXF1aXBUeXBlGAEgASgFEg4KBnJlc3Vs",
+          "dBgCIAEoBSJRChlTZWFzb25SZWZpbmVTZWxlY3RBdHRyUmVxEhEKCWVxdWlw",
+          "VHlwZRgBIAMoBRIPCgdncm91cElkGAIgASgDEhAKCHJlZmluZUlkGAMgASgF",
+          "Ij8KGlNlYXNvblJlZmluZVNlbGVjdEF0dHJSZXNwEhEKCWVxdWlwVHlwZRgB",
+          "IAEoAxIOCgZyZXN1bHQYAiABKAUiLAoMU2Vhc29uUmV3YXJkEhwKFHNlcmlh",
+          "bGl6ZVRvQnl0ZUFycmF5GAEgASgDIkoKE1NlYXNvblN0YWdlVGltZUluZm8S",
+          "DwoHZW5kVGltZRgBIAEoAxIPCgdzdGFnZUlkGAIgASgDEhEKCXN0YXJ0VGlt",
+          "ZRgDIAEoAyJxChdTZWFzb25TdGF0ZUNoYW5nZU5vdGlmeRIqCg5uZXdTZWFz",
+          "b25TdGF0ZRgBIAEoCzISLnJvbXNnLlNlYXNvblN0YXRlEioKDm9sZFNlYXNv",
+          "blN0YXRlGAIgASgLMhIucm9tc2cuU2Vhc29uU3RhdGUiKwoZU2Vhc29uVGFs",
+          "ZW50U2V0Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFs",
+          "ZW50U2V0Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29u",
+          "VGFsZW50U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29u",
+          "VGFsZW50U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5O",
+          "YW1lGAIgASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNy",
+          "ZXEYASABKAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIO",
+          "CgZyZXN1bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0",
+          "YWxlbnRJZBgBIAEoAyI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJ",
+          "bmZvTm90aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3Nl",
+          "YXNvblN0YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMg",
+          "ASgDEhkKEXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUlu",
+          "Zm8YBSADKAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRp",
+          "bWVJbmZvRW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86",
+          "AjgBIiMKE1NldENsaW1Ub3dlclBldHNSZXESDAoEcGV0cxgBIAMoBSIzChNT",
+          "ZXRDbGltVG93ZXJQZXRzUmVzEgwKBHBldHMYASADKAUSDgoGcmVzdWx0GAIg",
+          "ASgFIiUKEFNldERvd25FbWJsZW1SZXESEQoJZW1ibGVtUG9zGAEgASgFIkoK",
+          "EVNldERvd25FbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJZW1i",
+          "bGVtUG9zGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI5ChdTZXRIaWdoTWFnbmlm",
+          "aWNhdGlvblJzcBIOCgZyZXN1bHQYASABKAUSDgoGc3RhdHVzGAIgASgIIiIK",
+          "D1NldElkbGVFbW9qaVJlcRIPCgdlbW9qaUlkGAEgASgFIjIKD1NldElkbGVF",
+          "bW9qaVJzcBIPCgdlbW9qaUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI7ChdT",
+          "ZXRNb25zdGVyQ29sbGVjdGlvblJlcRINCgVpc0FkZBgBIAEoCBIRCgltb25z",
+          "dGVySWQYAiABKAMiSwoXU2V0TW9uc3RlckNvbGxlY3Rpb25Sc3ASDQoFaXNB",
+          "ZGQYASABKAgSEQoJbW9uc3RlcklkGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI3",
+          "Cg5TZXRVcEVtYmxlbVJlcRISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxl",
+          "bVBvcxgCIAEoBSJfCg9TZXRVcEVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgB",
+          "IAEoAxIRCgllbWJsZW1Qb3MYAiABKAUSFQoNb2xkRW1ibGVtR3VpZBgDIAEo",
+          "AxIOCgZyZXN1bHQYBCABKAUiNAoNU2V0VXBUb3RlbVJlcRIRCgl0b3RlbUd1",
+          "aWQYASABKAMSEAoIdG90ZW1Qb3MYAiABKAUiWwoOU2V0VXBUb3RlbVJlc3AS",
+          "FAoMb2xkVG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBRIRCgl0b3Rl",
+          "bUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiOgoRU2hvcENvbW1vZGl0",
+          "eUluZm8SEAoIYnV5Y291bnQYASABKAMSEwoLY29tbW9kaXR5aWQYAiABKAMi",
+          "CgoIU2hvcEluZm8iCwoJU2llZ2VEYXRhIhMKEVNpZWdlUmVzdWx0Tm90aWZ5",
+          "Ir8BCh1Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlcRJKCgtsZXZlbFVw",
+          "TGlzdBgBIAMoCzI1LnJvbXNnLlNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRl",
+          "UmVxLkxldmVsVXBMaXN0RW50cnkSDAoEcGxhbhgCIAEoBRpEChBMZXZlbFVw",
+          "TGlzdEVudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgCIAEoCzIQLnJvbXNn",
+          "LlNraWxsRGF0YToCOAEiMAoeU2tpbGxHcm93dGhTa2lsbFBsYW5VcGRhdGVS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSKKAQoMU2tpbGxMb2FkUmVxEh4KBGluZm8Y",
+          "ASABKAsyEC5yb21zZy5Ta2lsbERhdGESEAoIaXNNYW51YWwYAiABKAgSDgoG",
+          "b3BUeXBlGAMgASgFEiUKC3JlcGxhY2VJbmZvGAQgASgLMhAucm9tc2cuU2tp",
+          "bGxEYXRhEhEKCXNvY2tldE51bRgFIAEoBSIxCg1Ta2lsbExvYWRSZXNwEhAK",
+          "CGlzTWFudWFsGAEgASgIEg4KBnJlc3VsdBgCIAEoBSIdCg1Ta2lsbFJlc2V0",
+          "UmVxEgwKBHBsYW4YASABKAUiLgoOU2tpbGxSZXNldFJlc3ASDAoEcGxhbhgB",
+          "IAEoAxIOCgZyZXN1bHQYAiABKAUiJAoTU2tpbGxTd2l0Y2hHZW5yZVJlcRIN",
+          "CgVnZW5yZRgBIAEoBSImChRTa2lsbFN3aXRjaEdlbnJlUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUiDQoLU3RhZ2VOb3RpZnkiKwoXU3RhZ2VSZXdhcmRCYXRjaEdh",
+          "aW5SZXESEAoIc3RhZ2VJZHMYASADKAUiVwoYU3RhZ2VSZXdhcmRCYXRjaEdh",
+          "aW5SZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLlN0YWdlUmV3YXJkQmF0Y2hH",
+          "YWluUmVxEg4KBnJlc3VsdBgCIAEoBSIlChJTdGFnZVJld2FyZEdhaW5SZXES",
+          "DwoHc3RhZ2VJZBgBIAEoBSI2ChNTdGFnZVJld2FyZEdhaW5SZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBRIPCgdzdGFnZUlkGAIgASgDIkoKGlN0YXJ0SGlnaE11bHRp",
+          "cGxpZXJUaW1lUnNwEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoBSIRCg9TdG9yYWdlSG9sZUluZm8iIgoQU3VzcGVuZFJl",
+          "YXNvblJlcxIOCgZyZWFzb24YASABKAkiHQoNU3dpdGNoUGxhblJlcRIMCgRw",
+          "bGFuGAEgASgFIjwKDlN3aXRjaFBsYW5SZXNwEgwKBGZsYWcYASABKAUSDAoE",
+          "cGxhbhgCIAEoAxIOCgZyZXN1bHQYAyABKAUiJwoUU3luY0d1aWxkRGF0YU9u",
+          "Y2VSZXESDwoHZ3VpbGRpZBgBIAEoAyIWChRTeW5jR3VpbGREYXRhT25jZVJl",
+          "cyKEAQoVU3lzdGVtQm9hcmRDYXN0TXNnTnRmEg4KBmNoYXRJZBgBIAEoBRIn",
+          "CglwYXJhbUxpc3QYAiADKAsyFC5yb21zZy5DaGF0UGFyYW1ldGVyEhAKCHBs",
+          "YXllcklkGAMgASgDEiAKBnNvdXJjZRgEIAEoDjIQLnJvbXNnLk1zZ1NvdXJj",
+          "ZSIRCg9TeXN0ZW1SZXNldEluZm8iTQoUVGFrZUFjdGl2aXR5Qm9udXNSZXMS",
+          "JQoIYmFzZUluZm8YASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SDgoGcmVz",
+          "dWx0GAIgASgFIjAKGlRlYW1Db25maXJtUmVtaW5kZXJzTm90aWZ5EhIKCm1l",
+          "bWJlckd1aWQYASABKAMiQgoXVGVhbUNvbmZpcm1SZW1pbmRlcnNSZXESEAoI",
+          "cGxheWVySWQYASABKAMSFQoNcmVtaW5kZXJzR3VpZBgCIAEoAyIqChhUZWFt",
+          "Q29uZmlybVJlbWluZGVyc1Jlc3ASDgoGcmVzdWx0GAEgASgFIpQBCg1UZWFt",
+          "Q3JlYXRlUmVxEhIKCmxpbWl0U2NvcmUYASABKAMSEgoKcGxheUJvb2tJZBgC",
+          "IAEoAxIQCgh0YXJnZXRJZBgDIAEoAxIUCgx0ZWFtQXJlYUluZm8YBCABKAkS",
+          "EAoIdGVhbURlc2MYBSABKAkSIQoIdGVhbVR5cGUYBiABKA4yDy5yb21zZy5U",
+          "ZWFtVHlwZSJTCg5UZWFtQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUSDgoG",
+          "dGVhbUlkGAIgASgDEiEKCHRlYW1UeXBlGAMgASgOMg8ucm9tc2cuVGVhbVR5",
+          "cGUizQEKDlRlYW1EZXRhaWxJbmZvEjsKC2FwcGx5ZXJMaXN0GAEgAygLMiYu",
+          "cm9tc2cuVGVhbURldGFpbEluZm8uQXBwbHllckxpc3RFbnRyeRIlCghmbGFn",
+          "TGlzdBgCIAMoCzITLnJvbXNnLlRlYW1GbGFnSW5mbxIjCgRpbmZvGAMgASgL",
+          "MhUucm9tc2cuVGVhbVNpbXBsZUluZm8aMgoQQXBwbHllckxpc3RFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIpcCChlUZWFtRW50ZXJS",
+          "ZWFkeVF1ZXVlTm90aWZ5Eg4KBmNhbmNlbBgBIAEoCBIXCg9jYW5jZWxFcnJv",
+          "ckNvZGUYAiABKAUSFAoMY2FuY2VsUm9sZUlkGAMgASgDEhEKCWR1bmdlb25J",
+          "ZBgEIAEoAxIvCg9kdW5nZW9uSW5pdERhdGEYBSABKAsyFi5yb21zZy5EdW5n",
+          "ZW9uSW5pdERhdGESRAoKcmVhZHlRdWV1ZRgGIAMoCzIwLnJvbXNnLlRlYW1F",
+          "bnRlclJlYWR5UXVldWVOb3RpZnkuUmVhZHlRdWV1ZUVudHJ5GjEKD1JlYWR5",
+          "UXVldWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBIg4K",
+          "DFRlYW1GbGFnSW5mbyIzChFUZWFtRm9sbG93T3BlclJlcRIQCghpc0ZvbGxv",
+          "dxgBIAEoCBIMCgR0eXBlGAIgASgDIkQKElRlYW1Gb2xsb3dPcGVyUmVzcBIQ",
+          "Cghpc0ZvbGxvdxgBIAEoCBIOCgZyZXN1bHQYAiABKAUSDAoEdHlwZRgDIAEo",
+          "AyITChFUZWFtSW52aXRlTGlzdFJlcSJPChJUZWFtSW52aXRlTGlzdFJlc3AS",
+          "KQoEbGlzdBgBIAMoCzIbLnJvbXNnLlRlYW1JbnZpdGVQbGF5ZXJJbmZvEg4K",
+          "BnJlc3VsdBgCIAEoBSJqChRUZWFtSW52aXRlUGxheWVySW5mbxIMCgRndWlk",
+          "GAEgASgDEhoKEmlzUmVjZW50bHlTYW1lVGVhbRgCIAEoCBILCgNqb2IYAyAB",
+          "KAUSDQoFbGV2ZWwYBCABKAUSDAoEbmFtZRgFIAEoCSKLAQoUVGVhbU1lbWJl",
+          "ckJhdHRsZUluZm8SEQoJaHBQZXJjZW50GAEgASgFEhIKCm1heEhwVmFsdWUY",
+          "AiABKAMSEgoKbWF4TXBWYWx1ZRgDIAEoAxIRCgltcFBlcmNlbnQYBCABKAUS",
+          "GAoQcGxheWVyTGlmZVN0YXR1cxgFIAEoAxILCgNwb3MYBiABKAMiXgodVGVh",
+          "bU1lbWJlckJhdHRsZUluZm9DaGFuZ2VSZXMSLwoKYmF0dGxlSW5mbxgBIAEo",
+          "CzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJbmZvEgwKBGd1aWQYAiABKAMi",
+          "twEKFFRlYW1NZW1iZXJDaGFuZ2VSZXNwEj8KCm1lbWJlckxpc3QYASADKAsy",
+          "Ky5yb21zZy5UZWFtTWVtYmVyQ2hhbmdlUmVzcC5NZW1iZXJMaXN0RW50cnkS",
+          "DgoGdGVhbUlkGAIgASgDGk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASAB",
+          "KAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5m",
+          "bzoCOAEioQMKFFRlYW1NZW1iZXJEZXRhaWxJbmZvEi8KCmJhdHRsZUluZm8Y",
+          "ASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0dGxlSW5mbxItCgljaGF0U3Rh",
+          "dGUYAiABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0YXRlEg4KBmdlbmRl",
+          "chgDIAEoBRIMCgRndWlkGAQgASgDEhEKCWd1aWxkTmFtZRgFIAEoCRIQCghp",
+          "c0ZvbGxvdxgGIAEoCBIXCg9pc0ZvcmJpZGRlbkNoYXQYByABKAgSCwoDam9i",
+          "GAggASgFEhQKDGpvaW5UZWFtVGltZRgJIAEoAxINCgVsZXZlbBgKIAEoBRIO",
+          "CgZsaW5lSWQYCyABKAUSDQoFbWFwSWQYDCABKAUSGQoRbXVsdGlEdW5nZW9u",
+          "Qnl0ZXMYDSABKAwSDAoEbmFtZRgOIAEoCRIxCgtvbmxpbmVTdGF0ZRgPIAEo",
+          "DjIcLnJvbXNnLlRlYW1NZW1iZXJPbmxpbmVTdGF0ZRIRCgl0ZWFtSW5kZXgY",
+          "ECABKAUSDQoFdGl0bGUYESABKAMilQEKGFRlYW1NZW1iZXJJbmRleENoYW5n",
+          "ZVJlcxJFCgttZW1iZXJJbmRleBgBIAMoCzIwLnJvbXNnLlRlYW1NZW1iZXJJ",
+          "bmRleENoYW5nZVJlcy5NZW1iZXJJbmRleEVudHJ5GjIKEE1lbWJlckluZGV4",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASJPChFUZWFt",
+          "T3BlcmF0ZU5vdGlmeRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJh",
+          "dGlvblR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJMCg5UZWFtT3BlcmF0ZVJl",
+          "cRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoK",
+          "dGFyZ2V0R3VpZBgCIAEoAyJdCg9UZWFtT3BlcmF0ZVJlc3ASJgoEb3BlchgB",
+          "IAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEg4KBnJlc3VsdBgCIAEo",
+          "BRISCgp0YXJnZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2Nv",
+          "bnRlbnQYASABKAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEo",
+          "BSIwCg5UZWFtU2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90",
+          "GAIgASgFIlMKD1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQ",
+          "CghvcGVyR3VpZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEo",
+          "AyJDChJUZWFtVGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASAB",
+          "KAMSFQoNdGVhbUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWls",
+          "SW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoK",
+          "bWVtYmVyTGlzdBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8u",
+          "TWVtYmVyTGlzdEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASAB",
+          "KAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5m",
+          "bzoCOAEiYQoTVGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUu",
+          "cm9tc2cuVGVhbVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJv",
+          "bXNnLk1lbWJlckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRv",
+          "cnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRv",
+          "cnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXES",
+          "EgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUY",
+          "AyABKAUSDgoGem9uZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1dG9CaWRTZXRS",
+          "ZXMiswEKIFRlcnJpdG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdlTnRmEhIKCmlu",
+          "aXRpYWxCaWQYASABKAMSLgoIaXNBY3RpdmUYAiABKA4yHC5yb21zZy5UZXJy",
+          "aXRvcnlBdXRvQmlkU3RhdGUSDgoGbWF4QmlkGAMgASgDEisKBXN0eWxlGAQg",
+          "ASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0eWxlEg4KBnpvbmVJZBgF",
+          "IAEoAyK9AQoUVGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQ",
+          "aWxlGAEgASgFEhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMSHgoWZmF0aWd1",
+          "ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVhdmVUaW1lGAQg",
+          "ASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoTbGFzdERlbEJ1",
+          "ZmZQaWxlVGltZRgGIAEoAyIwCg1UaXRsZUxldmVsUnNwEg4KBnJlc3VsdBgB",
+          "IAEoBRIPCgd0aXRsZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRlckR1bmdlb25S",
+          "ZXN1bHQSEQoJZHVuZ2VvbklkGAEgASgDEg8KB3NjZW5lSWQYAiABKAMiJQoQ",
+          "VG90ZW1BcHByYWlzZVJlcRIRCglpdGVtR3VpZHMYASADKAMiUAoRVG90ZW1B",
+          "cHByYWlzZVJlc3ASKwoOYXBwcmFpc2VSZXN1bHQYASADKAsyEy5yb21zZy5J",
+          "dGVtQmFzZUluZm8SDgoGcmVzdWx0GAIgASgFIioKGFRvdGVtQ2hhbmdlVG90",
+          "ZW1OYW1lUmVzcBIOCgZyZXN1bHQYASABKAUiCwoJVG90ZW1JbmZvIh8KDVRv",
+          "dGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEgASgFIioKE1RyYWluaW5nQWltQXdh",
+          "cmRSZXESEwoLYWltQXdhcmRJZHMYASADKAMiJgoUVHJhaW5pbmdBaW1Bd2Fy",
+          "ZFJlc3ASDgoGcmVzdWx0GAEgASgFIisKGVRyYWluaW5nQ2hhbGxlbmdlTW9k",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUKHVRyYWluaW5nQ2hhbGxlbmdlUmVj",
+          "b25uZWN0UmVzEg8KB2VuZFRpbWUYASABKAMSEwoLdG90YWxEYW1hZ2UYAiAB",
+          "KAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZyZXN1bHQYASAB",
+          "KAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFIhQKElRyYWluaW5nR3JvdW5kSW5mbyJUChRUcmFpbmluZ1JlY29u",
+          "bmVjdFJlcxIMCgRib2R5GAEgASgFEgsKA2VsZRgCIAEoBRITCgtpc0NoYWxs",
+          "ZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgFIk8KHFRyYWluaW5nVXBkYXRlV29v",
+          "ZE5wY0F0dHJSZXESEAoIYm9keVR5cGUYASABKAUSDwoHZWxlbWVudBgCIAEo",
+          "BRIMCgRyYWNlGAMgASgFIi8KHVRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxUcmVhc3VyZUluZm8iMAoOVW5Mb2Nr",
+          "SGVhZEljb24SCgoCaWQYASABKAUSEgoKcmVtb3ZldGltZRgCIAEoAyIqChhV",
+          "cGRhdGVDdXJQZXJzb25hbFBsYW5SZXESDgoGcGxhbklkGAEgASgFIjsKGVVw",
+          "ZGF0ZUN1clBlcnNvbmFsUGxhblJlc3ASDgoGcGxhbklkGAEgASgDEg4KBnJl",
+          "c3VsdBgCIAEoBSKHAQoOVXBkYXRlR3VpZGVSZXESEAoIZ3VpZGVJZHMYASAD",
+          "KAMSMwoHcmVjb3JkcxgCIAMoCzIiLnJvbXNnLlVwZGF0ZUd1aWRlUmVxLlJl",
+          "Y29yZHNFbnRyeRouCgxSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgFOgI4ASIlChVVcGRhdGVJbmZvRmlnaHRTaW5nbGUSDAoEcm9s",
+          "ZRgBIAEoAyI7ChtVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDAoEaW5m",
+          "bxgBIAEoAxIOCgZwbGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBl",
+          "YXJhbmNlUmVzcBIvCgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25h",
+          "bEFwcGVhcmFuY2VSZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNv",
+          "bmFsUGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIg",
+          "ASgJIlsKGlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEo",
+          "CzIgLnJvbXNnLlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0",
+          "GAIgASgFIjIKHFVwZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVj",
+          "aGFyZ2VJZBgBIAEoAyK4AQoQVXBncmFkZUVtYmxlbVJlcRIaChJjb25zdW1l",
+          "RW1ibGVtR3VpZHMYASADKAMSPwoMY29uc3VtZUl0ZW1zGAIgAygLMikucm9t",
+          "c2cuVXBncmFkZUVtYmxlbVJlcS5Db25zdW1lSXRlbXNFbnRyeRISCgplbWJs",
+          "ZW1HdWlkGAMgASgDGjMKEUNvbnN1bWVJdGVtc0VudHJ5EgsKA2tleRgBIAEo",
+          "BRINCgV2YWx1ZRgCIAEoBToCOAEiNwoRVXBncmFkZUVtYmxlbVJlc3ASEgoK",
+          "ZW1ibGVtR3VpZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUipgEKFVVwZ3JhZGVU",
+          "b3RlbVN5c3RlbVJlcRJECgxjb25zdW1lSXRlbXMYASADKAsyLi5yb21zZy5V",
+          "cGdyYWRlVG90ZW1TeXN0ZW1SZXEuQ29uc3VtZUl0ZW1zRW50cnkSEgoKdG90",
+          "ZW1HdWlkcxgCIAMoAxozChFDb25zdW1lSXRlbXNFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAU6AjgBIjsKFlVwZ3JhZGVUb3RlbVN5c3RlbVJl",
+          "c3ASEQoJZ2Fpbkl0ZW1zGAEgAygFEg4KBnJlc3VsdBgCIAEoBSIjChFVcHZv",
+          "dGVQZXJzb25hbFJlcRIOCgZyb2xlSWQYASABKAMiSwoSVXB2b3RlUGVyc29u",
+          "YWxSZXNwEiUKA3JlcRgBIAEoCzIYLnJvbXNnLlVwdm90ZVBlcnNvbmFsUmVx",
+          "Eg4KBnJlc3VsdBgCIAEoBSIPCg1Vc2VyVHJhZGVJbmZvIi8KHldhcmRSb2Jl",
+          "QXBwbHlBcHBlYXJhbmNlUGxhblJlcRINCgVpbmRleBgBIAEoBSJkCh5XYXJk",
+          "Um9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXMSMgoDcmVxGAEgASgLMiUucm9t",
+          "c2cuV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg4KBnJlc3VsdBgC",
+          "IAEoBSIOCgxXYXJkUm9iZUluZm8iOQohV2FyZFJvYmVSZWRlZW1VbmxvY2tB",
+          "cHBlYXJhbmNlUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI0CiJXYXJkUm9i",
+          "ZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VSZXNwEg4KBnJlc3VsdBgBIAEoBSKu",
+          "AQodV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESSgoLYXBwZWFyYW5j",
+          "ZXMYASADKAsyNS5yb21zZy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJl",
+          "cS5BcHBlYXJhbmNlc0VudHJ5Eg0KBWluZGV4GAIgASgFGjIKEEFwcGVhcmFu",
+          "Y2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASJiCh1X",
+          "YXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcxIxCgNyZXEYASABKAsyJC5y",
+          "b21zZy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQY",
+          "AiABKAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVxEhMKC2FwcHJlYW5jZUlkGAEg",
+          "ASgFEg4KBm9wVHlwZRgCIAEoBSIlChNXYXJkUm9iZVNldExpa2VSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSIpChFXYXJkUm9iZVVuTG9ja050ZhIUCgxhcHBlYXJh",
+          "bmNlSWQYASABKAUiNAocV2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJlcRIU",
+          "CgxhcHBlYXJhbmNlSWQYASABKAUiYAocV2FyZFJvYmVVc2VBcHBlYXJhbmNl",
+          "QXR0clJlcxIwCgNyZXEYASABKAsyIy5yb21zZy5XYXJkUm9iZVVzZUFwcGVh",
+          "cmFuY2VBdHRyUmVxEg4KBnJlc3VsdBgCIAEoBSIxChhXYXJkUm9iZVVzZUFw",
+          "cGVhcmFuY2VSZXESFQoNYXBwZWFyYW5jZUlkcxgBIAMoAyJYChhXYXJkUm9i",
+          "ZVVzZUFwcGVhcmFuY2VSZXMSLAoDcmVxGAEgASgLMh8ucm9tc2cuV2FyZFJv",
+          "YmVVc2VBcHBlYXJhbmNlUmVxEg4KBnJlc3VsdBgCIAEoBSIkCg5XaWxkQUZL",
+          "SW5mb1JzcBISCgpjdXJBZmtUaW1lGAEgASgDIgwKCldpemFyZEluZm8iLQoT",
+          "REJDYXJlZXJTcGVjaWFsU2xvdBIWCg5jYXJ0UmVtb3VsZENmZxgBIAEoAyJK",
+          "ChJMaWJyYXJ5TW9uc3RlckluZm8SEQoJbW9uc3RlcklkGAEgASgFEhEKCWtp",
+          "bGxDb3VudBgCIAEoBRIOCgZ1bmxvY2sYAyABKAgiSQoPTGlicmFyeVBhZ2VJ",
+          "bmZvEg4KBnBhZ2VJZBgBIAEoBRImCgVzdGF0ZRgCIAEoDjIXLnJvbXNnLkxp",
+          "YnJhcnlQYWdlU3RhdGUiPQoRQXJlYUNvbmN1ck1hcEluZm8SEAoIY3VyU2Nv",
+          "cmUYASABKAMSFgoOaXNDbGFpbWVkQXdhcmQYAiABKAgiNQoNR2VucmVDb2Rl",
+          "SW5mbxIQCghjb2RlSW5mbxgBIAEoCRISCgpleHBpcmVUaW1lGAIgASgDIiYK",
+          "E0d1aWxkQnJvYWRFbWFpbEluZm8SDwoHY29udGVudBgBIAEoCSIpChZTd2l0",
+          "Y2hTY2VuZVN5bmNHdWlsZElkEg8KB2d1aWxkaWQYASABKAMqKgoKQWN0aW9u",
+          "TmFtZRIcChhBY3Rpb25OYW1lX1N5U3RhdENoYW5nZWQQACqWAQoUQXBwbHlM",
+          "aXN0T3BlcmF0ZVR5cGUSHQoZQXBwbHlMaXN0T3BlcmF0ZVR5cGVfTm9uZRAA",
+          "Eh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0FncmVlEAESHgoaQXBwbHlMaXN0",
+          "T3BlcmF0ZVR5cGVfQ2xlYXIQAhIfChtBcHBseUxpc3RPcGVyYXRlVHlwZV9S",
+          "ZWZ1c2UQAyolCg1BdWN0aW9uUmVzdWx0EhQKEEF1Y3Rpb25SZXN1bHRfT2sQ",
+          "ACojCgpFQ29tbW9uQ21kEhUKEUVDb21tb25DbWRfTm90aWZ5EAAqIQoKRW50",
+          "aXR5VHlwZRITCg9FbnRpdHlUeXBlX0Ryb3AQACouCg1FbnVtTGFiZWxUeXBl",
+          "Eh0KGUVudW1MYWJlbFR5cGVfTGVhZ3VlTGFiZWwQACqFAQoTRXJyb3JpbmZv",
+          "UmVhc29uVHlwZRIfChtFcnJvcmluZm9SZWFzb25UeXBlX0ZlbGxPdXQQABIo",
+          "CiRFcnJvcmluZm9SZWFzb25UeXBlX05vSm9pbmVkSW5zdGFuY2UQARIjCh9F",
+          "cnJvcmluZm9SZWFzb25UeXBlX1JvbGVOb3REZWFkEAIqGgoHRXllVHlwZRIP",
+          "CgtFeWVUeXBlX1NweRAAKnAKCU1zZ1NvdXJjZRISCg5Nc2dTb3VyY2VfTm9u",
+          "ZRAAEhAKDE1zZ1NvdXJjZV9HbRABEhQKEE1zZ1NvdXJjZV9TeXN0ZW0QAhIU",
+          "ChBNc2dTb3VyY2VfUGxheWVyEAMSEQoNTXNnU291cmNlX05wYxAEKnwKFVRl",
+          "cnJpdG9yeUF1dG9CaWRTdGF0ZRIeChpUZXJyaXRvcnlBdXRvQmlkU3RhdGVf",
+          "Tm9uZRAAEiAKHFRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9BY3RpdmUQARIhCh1U",
+          "ZXJyaXRvcnlBdXRvQmlkU3RhdGVfRXZpY3RlZBACKrIBChVUZXJyaXRvcnlB",
+          "dXRvQmlkU3R5bGUSIgoeVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNOb25l",
+          "EAASKAokVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNBZ2dyZXNzaXZlEAES",
+          "JAogVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhZHkQAhIlCiFUZXJy",
+          "aXRvcnlBdXRvQmlkU3R5bGVfVGFic1N0ZWFsdGgQAypjChBMaWJyYXJ5UGFn",
+          "ZVN0YXRlEhkKFUxpYnJhcnlQYWdlU3RhdGVfTm9uZRAAEhkKFUxpYnJhcnlQ",
+          "YWdlU3RhdGVfUmVhZBABEhkKFUxpYnJhcnlQYWdlU3RhdGVfR2FpbhACKpUB",
+          "ChBFTG90dGVyeVBvb2xUeXBlEhgKFEVMb3R0ZXJ5UG9vbFR5cGVOb25lEAAS",
+          "IQodRUxvdHRlcnlQb29sVHlwZUdhY2hhQ291bnRNaW4QARIhCh1FTG90dGVy",
+          "eVBvb2xUeXBlR2FjaGFDb3VudE1pZBACEiEKHUVMb3R0ZXJ5UG9vbFR5cGVH",
+          "YWNoYUNvdW50TWF4EAMqdgoTRmlyc3RIZWFydFRhc2tTdGF0ZRIcChhGaXJz",
+          "dEhlYXJ0VGFza1N0YXRlX05vbmUQABIeChpGaXJzdEhlYXJ0VGFza1N0YXRl",
+          "X0FjY2VwdBABEiEKHUZpcnN0SGVhcnRUYXNrU3RhdGVfR2V0UmV3YXJkEAIq",
+          "hAMKEUl0ZW1Qcm9jZXNzUmVzdWx0EiIKHkl0ZW1Qcm9jZXNzUmVzdWx0X1Fp",
+          "clN1Y2NlZWRlZBAAEicKI0l0ZW1Qcm9jZXNzUmVzdWx0X1FpclN1Y2Nlc3NB",
+          "bmRGdWxsEAESIAocSXRlbVByb2Nlc3NSZXN1bHRfUWlyQmFnRnVsbBACEh0K",
+          "GUl0ZW1Qcm9jZXNzUmVzdWx0X1FpckluQ2QQAxIjCh9JdGVtUHJvY2Vzc1Jl",
+          "c3VsdF9RaXJJbnZhbGlkQ21kEAQSJQohSXRlbVByb2Nlc3NSZXN1bHRfUWly",
+          "SW52YWxpZFBhcmFtEAUSIAocSXRlbVByb2Nlc3NSZXN1bHRfUWlyTm9Db3Vu",
+          "dBAGEiQKIEl0ZW1Qcm9jZXNzUmVzdWx0X1Fpck5vdEV4aXRJdGVtEAcSJQoh",
+          "SXRlbVByb2Nlc3NSZXN1bHRfUWlyTm90UGVybWl0VXNlEAgSJgoiSXRlbVBy",
+          "b2Nlc3NSZXN1bHRfUWlyTm90UmVsaWZlVGltZRAJYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, null),
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), typeof(global::Romsg.LibraryPageState), typeof(global::Romsg.ELotteryPoolType), typeof(global::Romsg.FirstHeartTaskState), typeof(global::Romsg.ItemProcessResult), }, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityInfo), global::Romsg.ActivityInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityNotify), global::Romsg.ActivityNotify.Parser, null, null, null, null, null),
@@ -1436,7 +1526,6 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ClimbTowerFirstPassData), global::Romsg.ClimbTowerFirstPassData.Parser, new[]{ "Gender", "HasFirstPass", "Job", "Layer", "PassTime", "PlayerId", "PlayerName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ClimbTowerSyncPetDeadStateRes), global::Romsg.ClimbTowerSyncPetDeadStateRes.Parser, new[]{ "PetDeadState" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CmdEnum), global::Romsg.CmdEnum.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CodeInfo), global::Romsg.CodeInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CombineTotemReq), global::Romsg.CombineTotemReq.Parser, new[]{ "LeftTotemGuid", "RightTotemGuid" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CombineTotemResp), global::Romsg.CombineTotemResp.Parser, new[]{ "NewTotemGuid", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CommandMarkNotify), global::Romsg.CommandMarkNotify.Parser, null, null, null, null, null),
@@ -1466,29 +1555,29 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityInfo), global::Romsg.DBDailyActivityInfo.Parser, new[]{ "ActivityData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstall), global::Romsg.DBDungeonEmojiInstall.Parser, new[]{ "DungeonId", "EmojiIds" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiCollections", "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityData), global::Romsg.DBFirstHeartTaskActivityData.Parser, new[]{ "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CodeInfo", "CurrentPlan", "Genre", "GenreMap", "Inited", "IsNewSeasonNtf", "MyRecommend", "OtherRecommend", "ResponseId", "SeekerId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property", "GenrePlans", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaDataIncrement), global::Romsg.DBGmtAreaDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, new[]{ "FinishedGuideIds", "GuideFinishRecord" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, new[]{ "FinishedGuideIds", "GuideFinishRecord" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuilding), global::Romsg.DBGuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopInfo), global::Romsg.DBGuildCatShopInfo.Parser, new[]{ "CurRound", "DayVersion", "HelperOtherCount", "IsAwardGot", "LastRefleshTime", "PlayerID", "RefreshTimes", "ReqHelperOtherCount", "SkuData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopSku), global::Romsg.DBGuildCatShopSku.Parser, new[]{ "CfgId", "HelperId", "HelperName", "Index", "ReqHelpTime", "Status" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildDataIncrement), global::Romsg.DBGuildDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBHeroicSpiritInfo), global::Romsg.DBHeroicSpiritInfo.Parser, new[]{ "FinishedChallenge", "LatestChallengeId", "OdinStatue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo", "Key", "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLibraryInfo), global::Romsg.DBLibraryInfo.Parser, new[]{ "Cards", "Monsters", "OverviewTheme", "Pages" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfo), global::Romsg.DBLifeJobInfo.Parser, new[]{ "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobExp", "JobId", "JobLevel", "TitleInfo", "ToolsInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement), global::Romsg.DBLifeJobInfoIncrement.Parser, new[]{ "ActiveLifejob", "LifeJobInfoMap", "LifeJobUnLockDrop", "SyncAllMark" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null)}),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantId", "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1503,11 +1592,10 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRestrictInfo), global::Romsg.DBRestrictInfo.Parser, new[]{ "RestrictCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleAchievementInfo), global::Romsg.DBRoleAchievementInfo.Parser, new[]{ "AchievementLevelInfo", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleGuildInfo), global::Romsg.DBRoleGuildInfo.Parser, new[]{ "ActiveRewardReceived", "CantBeInvited", "CatShopInfo", "GuildIcon", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "HonorOfficial", "Id", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Right", "Status" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleGuildInfo), global::Romsg.DBRoleGuildInfo.Parser, new[]{ "ActiveRewardReceived", "CantBeInvited", "CatShopInfo", "GuildIcon", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "HonorOfficial", "Id", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Right", "Status" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleSiegeData), global::Romsg.DBRoleSiegeData.Parser, new[]{ "FatigueInfo", "GuildValorPoints", "HistoryHonor", "HonorPoints", "IsRoyalQualification", "IsSeniorQualification", "ValorPoints" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfo), global::Romsg.DBSceneInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfoIncrement), global::Romsg.DBSceneInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfo), global::Romsg.DBSeasonInfo.Parser, new[]{ "Current", "History" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, new[]{ "HistoryFunctionScoreData", "HistorySnapshot", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "HistoryFunctionScoreData", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo", "SyncAllMark" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
@@ -1523,15 +1611,15 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStageRewardInfo), global::Romsg.DBStageRewardInfo.Parser, new[]{ "AllStageRewardsFinished" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfo), global::Romsg.DBStallsInfo.Parser, new[]{ "CurTax", "NeedNotify", "StallEndTs", "StallsSceneID", "WeekMoney" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStorageHoleInfo), global::Romsg.DBStorageHoleInfo.Parser, new[]{ "CurrentPlan", "Inited", "StoragePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfo), global::Romsg.DBStoragePlanInfo.Parser, new[]{ "CardInfo", "PlanName" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos", "SelectBranch", "WaitSelectBranch" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfo), global::Romsg.DBStoragePlanInfo.Parser, new[]{ "CardInfo", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTaskInfo), global::Romsg.DBTaskInfo.Parser, new[]{ "CompleteTaskNum", "Infos", "SelectBranch", "WaitSelectBranch" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTitleInfo), global::Romsg.DBTitleInfo.Parser, new[]{ "TitleId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, new[]{ "ClaimedAwardIds", "MaxDps" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTreasureInfo), global::Romsg.DBTreasureInfo.Parser, new[]{ "EventId", "GroupId", "ItemId", "PointId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWardRobeInfo), global::Romsg.DBWardRobeInfo.Parser, new[]{ "AllLightUpAppearances", "AppearancePlans", "CurUseAppearanceAttrs", "CurUseAppearances", "IsInit", "LikeAppearance", "Wardrobe" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWildAFKInfo), global::Romsg.DBWildAFKInfo.Parser, new[]{ "CurrentSnapshot", "DailyDropRecords", "HighMultiplierPausedAt", "HighMultiplierTimeSeconds", "IsHighMagnification", "IsInit", "IsSuspended", "MonsterCollection", "PreviousSnapshot", "SumHighMultiplierTime", "TodayKillCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWizardInfo), global::Romsg.DBWizardInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DailyAFKDropRecord), global::Romsg.DailyAFKDropRecord.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DailyAFKDropRecord), global::Romsg.DailyAFKDropRecord.Parser, new[]{ "MonsterKillCount", "ItemDropCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DailyActivityInfo), global::Romsg.DailyActivityInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DamageResultInfo), global::Romsg.DamageResultInfo.Parser, new[]{ "Dsts", "EnsureRowsFromDsts", "SessionId", "SkillID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DelEmojiCollectionRsp), global::Romsg.DelEmojiCollectionRsp.Parser, new[]{ "EmojiId", "Result" }, null, null, null, null),
@@ -1587,8 +1675,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetScoreRewardResp), global::Romsg.FirstHeartGetScoreRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardReq), global::Romsg.FirstHeartGetTaskRewardReq.Parser, new[]{ "TaskId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartGetTaskRewardResp), global::Romsg.FirstHeartGetTaskRewardResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData", "GetRewards", "Scores", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskInfo), global::Romsg.FirstHeartTaskInfo.Parser, new[]{ "TaskId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgData), global::Romsg.FirstHeartTaskCfgData.Parser, new[]{ "CfgData", "GetRewards", "Scores", "Tasks", "IsAllTaskComplete" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskInfo), global::Romsg.FirstHeartTaskInfo.Parser, new[]{ "TaskId", "Status", "Scores" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonAssistProduceRes), global::Romsg.FlyingDragonAssistProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonCeremonyThumbsUpRes), global::Romsg.FlyingDragonCeremonyThumbsUpRes.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonCompleteProduceRes), global::Romsg.FlyingDragonCompleteProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1597,7 +1685,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonStartProduceReq), global::Romsg.FlyingDragonStartProduceReq.Parser, new[]{ "ExtraRewardIndex" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonStartProduceRes), global::Romsg.FlyingDragonStartProduceRes.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FriendSystemInfo), global::Romsg.FriendSystemInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FunctionOpenInfo), global::Romsg.FunctionOpenInfo.Parser, new[]{ "FunctionOpenInfos" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FunctionOpenInfo), global::Romsg.FunctionOpenInfo.Parser, new[]{ "FunctionOpenInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GID), global::Romsg.GID.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GatherJobInfo), global::Romsg.GatherJobInfo.Parser, new[]{ "ItemDetails" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenerateAFKDropSnapshotRsp), global::Romsg.GenerateAFKDropSnapshotRsp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1621,7 +1709,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildApplyEnterInfo), global::Romsg.GuildApplyEnterInfo.Parser, new[]{ "ApplyTime", "Career", "Level", "Name", "PlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildReq), global::Romsg.GuildAttackCityBuildReq.Parser, new[]{ "Face", "Pos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildAttackCityBuildResp), global::Romsg.GuildAttackCityBuildResp.Parser, new[]{ "Item", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "Base", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "Types_", "UnLockHeadIconData" }, null, new[]{ typeof(global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType) }, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo), global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo.Parser, new[]{ "Announce", "HistoryNames", "LastChangeNameTime", "LastChangeNoticeTime", "Level", "MaxMemberCount", "Name", "Notice", "PendingMergeGuildId", "Status" }, null, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf), global::Romsg.GuildBaseInfoChangeNtf.Parser, new[]{ "Activity", "AutoAcceptApply", "Base", "BroadEmailLimit", "Build", "GuildBonusData", "IsLeagueElite", "Items", "JoinLevelLimit", "NextBroadEmailTime", "Peach", "Resource", "ShopCommodityData", "Tp", "UnLockHeadIconData" }, null, new[]{ typeof(global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType) }, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo), global::Romsg.GuildBaseInfoChangeNtf.Types.BaseChangeInfo.Parser, new[]{ "Announce", "HistoryNames", "LastChangeNameTime", "LastChangeNoticeTime", "Level", "MaxMemberCount", "Name", "Notice", "PendingMergeGuildId", "Status" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBonusInfo), global::Romsg.GuildBonusInfo.Parser, new[]{ "BonusItems", "HasSendActivityBonus" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailReq), global::Romsg.GuildBroadEmailReq.Parser, new[]{ "Req" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailResp), global::Romsg.GuildBroadEmailResp.Parser, new[]{ "BroadEmailLimit", "NextBroadEmailTime", "Result" }, null, null, null, null),
@@ -1661,7 +1749,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperLeaveResp), global::Romsg.GuildCreateHelperLeaveResp.Parser, new[]{ "GuildId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListReq), global::Romsg.GuildCreateHelperListReq.Parser, new[]{ "SearchName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListResp), global::Romsg.GuildCreateHelperListResp.Parser, new[]{ "Data", "Result", "SearchName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo), global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo.Parser, new[]{ "FinishTime", "Guild" }, null, null, null, null)}),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperMemberChangeNtf), global::Romsg.GuildCreateHelperMemberChangeNtf.Parser, new[]{ "Info", "Status", "Types_" }, null, new[]{ typeof(global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType) }, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperMemberChangeNtf), global::Romsg.GuildCreateHelperMemberChangeNtf.Parser, new[]{ "Info", "Status" }, null, new[]{ typeof(global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType) }, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeReq), global::Romsg.GuildCreateHelperOpeReq.Parser, new[]{ "GuildIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp), global::Romsg.GuildCreateHelperOpeResp.Parser, new[]{ "HelperResult", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData), global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData.Parser, new[]{ "GuildId", "Success" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateReq), global::Romsg.GuildCreateReq.Parser, new[]{ "Announce", "AutoCreateHelper", "Icon", "Name", "OnlyCheck" }, null, null, null, null),
@@ -1676,7 +1764,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeOpenResp), global::Romsg.GuildDungeonChallengeOpenResp.Parser, new[]{ "Difficulty", "Result", "Stage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDungeonChallengeResp), global::Romsg.GuildDungeonChallengeResp.Parser, new[]{ "Data", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEditResp), global::Romsg.GuildEditResp.Parser, new[]{ "Announce", "AutoAcceptApply", "AutoCreateHelper", "CantBeInvited", "Icon", "IsOpeRecruit", "JoinLevelLimit", "Name", "Notice", "Result", "Right", "Tp" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyChangeNtf), global::Romsg.GuildEnterApplyChangeNtf.Parser, new[]{ "Change", "Types_" }, null, new[]{ typeof(global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType) }, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyChangeNtf), global::Romsg.GuildEnterApplyChangeNtf.Parser, new[]{ "Change" }, null, new[]{ typeof(global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType) }, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyChangeNtf.Types.ApplyChange), global::Romsg.GuildEnterApplyChangeNtf.Types.ApplyChange.Parser, new[]{ "ChangeType", "Info" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeReq), global::Romsg.GuildEnterApplyOpeReq.Parser, new[]{ "Agree", "IsBatch", "PlayerIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeResp), global::Romsg.GuildEnterApplyOpeResp.Parser, new[]{ "Agree", "Data", "IsBatch", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes), global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes.Parser, new[]{ "PlayerId", "Result" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEnterApplyReq), global::Romsg.GuildEnterApplyReq.Parser, new[]{ "BatchApply", "Cancel", "GuildIds" }, null, null, null, null),
@@ -1697,7 +1785,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListReq), global::Romsg.GuildMemberIDListReq.Parser, new[]{ "GuildID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListResp), global::Romsg.GuildMemberIDListResp.Parser, new[]{ "PlayerIDList", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberInfo), global::Romsg.GuildMemberInfo.Parser, new[]{ "Career", "CurContribute", "EnterTime", "HistoryContribute", "LastWeekActivity", "Level", "Name", "Official", "OfflineTime", "PlayerID" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberInfoChangeNtf), global::Romsg.GuildMemberInfoChangeNtf.Parser, new[]{ "Info", "Status", "Types_" }, null, new[]{ typeof(global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType) }, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberInfoChangeNtf), global::Romsg.GuildMemberInfoChangeNtf.Parser, new[]{ "Info", "Status" }, null, new[]{ typeof(global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType) }, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickReq), global::Romsg.GuildMemberKickReq.Parser, new[]{ "IfSingleKick", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberKickResp), global::Romsg.GuildMemberKickResp.Parser, new[]{ "Result", "TarPlayerIDs" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberLeaveResp), global::Romsg.GuildMemberLeaveResp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1710,7 +1798,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildPeachResp), global::Romsg.GuildPeachResp.Parser, new[]{ "IsCancle", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListReq), global::Romsg.GuildRecommendListReq.Parser, new[]{ "Count", "IsCanJoin", "LastGuildShortId", "SearchName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecommendListResp), global::Romsg.GuildRecommendListResp.Parser, new[]{ "Guilds", "Result", "SearchName", "TotalGuildCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRedotNotify), global::Romsg.GuildRedotNotify.Parser, new[]{ "ChangeType", "Count", "Types_" }, null, new[]{ typeof(global::Romsg.GuildRedotNotify.Types.ChangeType) }, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRedotNotify), global::Romsg.GuildRedotNotify.Parser, new[]{ "ChangeType", "Count" }, null, new[]{ typeof(global::Romsg.GuildRedotNotify.Types.ChangeType) }, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildResource), global::Romsg.GuildResource.Parser, new[]{ "AuctionMaterials", "Contribute", "Materials", "Money", "Reputation" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseReq), global::Romsg.GuildVehicleUseReq.Parser, new[]{ "VehicleItem" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildVehicleUseRsp), global::Romsg.GuildVehicleUseRsp.Parser, new[]{ "Result" }, null, null, null, null),
@@ -1751,12 +1839,11 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.InviteeRespResp), global::Romsg.InviteeRespResp.Parser, new[]{ "Result", "TeamId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemExchangeReq), global::Romsg.ItemExchangeReq.Parser, new[]{ "Count", "ItemId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemExchangeResp), global::Romsg.ItemExchangeResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemProcessResult), global::Romsg.ItemProcessResult.Parser, new[]{ "QirBagFull", "QirInCd", "QirInvalidCmd", "QirInvalidParam", "QirNoCount", "QirNotExitItem", "QirNotPermitUse", "QirNotRelifeTime", "QirSucceeded", "QirSuccessAndFull" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemStruct), global::Romsg.ItemStruct.Parser, new[]{ "Count", "Entry" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeaseCareerSpecialItemReq), global::Romsg.LeaseCareerSpecialItemReq.Parser, new[]{ "CartRemouldCfgId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeaseCareerSpecialItemRsp), global::Romsg.LeaseCareerSpecialItemRsp.Parser, new[]{ "ErrCode" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeaveTeamResp), global::Romsg.LeaveTeamResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryCardInfo), global::Romsg.LibraryCardInfo.Parser, new[]{ "CardId", "TreasureUnlock", "Treasured", "Unlock" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryCardInfo), global::Romsg.LibraryCardInfo.Parser, new[]{ "CardId", "TreasureUnlock", "Treasured", "Unlock", "CardStar" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryCardUnlockReq), global::Romsg.LibraryCardUnlockReq.Parser, new[]{ "CardId", "IsTreasure" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryCardUnlockResp), global::Romsg.LibraryCardUnlockResp.Parser, new[]{ "CardId", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryInfo), global::Romsg.LibraryInfo.Parser, null, null, null, null, null),
@@ -1775,7 +1862,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, new[]{ "HitPityCount", "MustCount", "PityCount", "TotalCount" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "MaxDrawTypeOpen", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryReq), global::Romsg.LotteryReq.Parser, new[]{ "PoolId", "Type" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryResp), global::Romsg.LotteryResp.Parser, new[]{ "ItemList", "PityRecords", "PoolData", "Result", "Type" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryResp), global::Romsg.LotteryResp.Parser, new[]{ "ItemList", "PityRecords", "PoolData", "Result", "Type" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildInfoRes), global::Romsg.MGGuildInfoRes.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildListRes), global::Romsg.MGGuildListRes.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MailItemList), global::Romsg.MailItemList.Parser, new[]{ "Items" }, null, null, null, null),
@@ -1894,7 +1981,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ShopInfo), global::Romsg.ShopInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SiegeData), global::Romsg.SiegeData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SiegeResultNotify), global::Romsg.SiegeResultNotify.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillGrowthSkillPlanUpdateReq), global::Romsg.SkillGrowthSkillPlanUpdateReq.Parser, new[]{ "LevelUpList", "Plan" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillGrowthSkillPlanUpdateReq), global::Romsg.SkillGrowthSkillPlanUpdateReq.Parser, new[]{ "LevelUpList", "Plan" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillGrowthSkillPlanUpdateResp), global::Romsg.SkillGrowthSkillPlanUpdateResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillLoadReq), global::Romsg.SkillLoadReq.Parser, new[]{ "Info", "IsManual", "OpType", "ReplaceInfo", "SocketNum" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillLoadResp), global::Romsg.SkillLoadResp.Parser, new[]{ "IsManual", "Result" }, null, null, null, null),
@@ -1973,16 +2060,16 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UnLockHeadIcon), global::Romsg.UnLockHeadIcon.Parser, new[]{ "Id", "Removetime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdateCurPersonalPlanReq), global::Romsg.UpdateCurPersonalPlanReq.Parser, new[]{ "PlanId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdateCurPersonalPlanResp), global::Romsg.UpdateCurPersonalPlanResp.Parser, new[]{ "PlanId", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdateGuideReq), global::Romsg.UpdateGuideReq.Parser, new[]{ "GuideIds", "Records" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdateGuideReq), global::Romsg.UpdateGuideReq.Parser, new[]{ "GuideIds", "Records" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdateInfoFightSingle), global::Romsg.UpdateInfoFightSingle.Parser, new[]{ "Role" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdatePersonalAppearanceReq), global::Romsg.UpdatePersonalAppearanceReq.Parser, new[]{ "Info", "PlanId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdatePersonalAppearanceResp), global::Romsg.UpdatePersonalAppearanceResp.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdatePersonalPlanNameReq), global::Romsg.UpdatePersonalPlanNameReq.Parser, new[]{ "PlanId", "PlanName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdatePersonalPlanNameResp), global::Romsg.UpdatePersonalPlanNameResp.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpdateRechargeFirstAwardResp), global::Romsg.UpdateRechargeFirstAwardResp.Parser, new[]{ "RechargeId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpgradeEmblemReq), global::Romsg.UpgradeEmblemReq.Parser, new[]{ "ConsumeEmblemGuids", "ConsumeItems", "EmblemGuid" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpgradeEmblemReq), global::Romsg.UpgradeEmblemReq.Parser, new[]{ "ConsumeEmblemGuids", "ConsumeItems", "EmblemGuid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpgradeEmblemResp), global::Romsg.UpgradeEmblemResp.Parser, new[]{ "EmblemGuid", "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpgradeTotemSystemReq), global::Romsg.UpgradeTotemSystemReq.Parser, new[]{ "ConsumeItems", "TotemGuids" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpgradeTotemSystemReq), global::Romsg.UpgradeTotemSystemReq.Parser, new[]{ "ConsumeItems", "TotemGuids" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpgradeTotemSystemResp), global::Romsg.UpgradeTotemSystemResp.Parser, new[]{ "GainItems", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpvotePersonalReq), global::Romsg.UpvotePersonalReq.Parser, new[]{ "RoleId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.UpvotePersonalResp), global::Romsg.UpvotePersonalResp.Parser, new[]{ "Req", "Result" }, null, null, null, null),
@@ -2002,7 +2089,14 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeUseAppearanceReq), global::Romsg.WardRobeUseAppearanceReq.Parser, new[]{ "AppearanceIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WardRobeUseAppearanceRes), global::Romsg.WardRobeUseAppearanceRes.Parser, new[]{ "Req", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WildAFKInfoRsp), global::Romsg.WildAFKInfoRsp.Parser, new[]{ "CurAfkTime" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WizardInfo), global::Romsg.WizardInfo.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WizardInfo), global::Romsg.WizardInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCareerSpecialSlot), global::Romsg.DBCareerSpecialSlot.Parser, new[]{ "CartRemouldCfg" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterInfo), global::Romsg.LibraryMonsterInfo.Parser, new[]{ "MonsterId", "KillCount", "Unlock" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryPageInfo), global::Romsg.LibraryPageInfo.Parser, new[]{ "PageId", "State" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurMapInfo), global::Romsg.AreaConcurMapInfo.Parser, new[]{ "CurScore", "IsClaimedAward" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreCodeInfo), global::Romsg.GenreCodeInfo.Parser, new[]{ "CodeInfo", "ExpireTime" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailInfo), global::Romsg.GuildBroadEmailInfo.Parser, new[]{ "Content" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SwitchSceneSyncGuildId), global::Romsg.SwitchSceneSyncGuildId.Parser, new[]{ "Guildid" }, null, null, null, null)
         }));
   }
 
@@ -2031,6 +2125,19 @@ public enum ErrorinfoReasonType {
 
 public enum EyeType {
   [pbr::OriginalName("EyeType_Spy")] Spy = 0,
+}
+
+public enum ItemProcessResult {
+  [pbr::OriginalName("ItemProcessResult_QirSucceeded")] QirSucceeded = 0,
+  [pbr::OriginalName("ItemProcessResult_QirSuccessAndFull")] QirSuccessAndFull = 1,
+  [pbr::OriginalName("ItemProcessResult_QirBagFull")] QirBagFull = 2,
+  [pbr::OriginalName("ItemProcessResult_QirInCd")] QirInCd = 3,
+  [pbr::OriginalName("ItemProcessResult_QirInvalidCmd")] QirInvalidCmd = 4,
+  [pbr::OriginalName("ItemProcessResult_QirInvalidParam")] QirInvalidParam = 5,
+  [pbr::OriginalName("ItemProcessResult_QirNoCount")] QirNoCount = 6,
+  [pbr::OriginalName("ItemProcessResult_QirNotExitItem")] QirNotExitItem = 7,
+  [pbr::OriginalName("ItemProcessResult_QirNotPermitUse")] QirNotPermitUse = 8,
+  [pbr::OriginalName("ItemProcessResult_QirNotRelifeTime")] QirNotRelifeTime = 9,
 }
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
@@ -2062,10 +2169,10 @@ public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
   }
 
   public const int ItemDropCountFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_itemDropCount_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> itemDropCount_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ItemDropCount {
+  private static readonly pbc::MapField<int, long>.Codec _map_itemDropCount_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
+  private readonly pbc::MapField<int, long> itemDropCount_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> ItemDropCount {
     get { return itemDropCount_; }
   }
 
@@ -2089,14 +2196,14 @@ public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!itemDropCount_.Equals(other.itemDropCount_)) return false;
+    if (!ItemDropCount.Equals(other.ItemDropCount)) return false;
     if (Timestamp != other.Timestamp) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= itemDropCount_.GetHashCode();
+    hash ^= ItemDropCount.GetHashCode();
     if (Timestamp != 0L) hash ^= Timestamp.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -2113,7 +2220,7 @@ public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    itemDropCount_.WriteTo(ref output, _repeated_itemDropCount_codec);
+    itemDropCount_.WriteTo(ref output, _map_itemDropCount_codec);
     if (Timestamp != 0L) {
       output.WriteRawTag(16);
       output.WriteInt64(Timestamp);
@@ -2125,7 +2232,7 @@ public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
 
   public int CalculateSize() {
     int size = 0;
-    size += itemDropCount_.CalculateSize(_repeated_itemDropCount_codec);
+    size += itemDropCount_.CalculateSize(_map_itemDropCount_codec);
     if (Timestamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Timestamp);
     }
@@ -2139,7 +2246,7 @@ public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
     if (other == null) {
       return;
     }
-    itemDropCount_.Add(other.itemDropCount_);
+    itemDropCount_.MergeFrom(other.itemDropCount_);
     if (other.Timestamp != 0L) {
       Timestamp = other.Timestamp;
     }
@@ -2161,9 +2268,8 @@ public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          itemDropCount_.AddEntriesFrom(ref input, _repeated_itemDropCount_codec);
+        case 10: {
+          itemDropCount_.AddEntriesFrom(ref input, _map_itemDropCount_codec);
           break;
         }
         case 16: {
@@ -4563,10 +4669,10 @@ public sealed partial class AreaConcurGainAreaAwardReq : pb::IMessage<AreaConcur
   }
 
   public const int StageIdsFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_stageIds_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> stageIds_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> StageIds {
+  private static readonly pbc::MapField<long, bool>.Codec _map_stageIds_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 18);
+  private readonly pbc::MapField<long, bool> stageIds_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> StageIds {
     get { return stageIds_; }
   }
 
@@ -4837,10 +4943,10 @@ public sealed partial class AreaConcurGainMonsterAwardReq : pb::IMessage<AreaCon
   }
 
   public const int StageIdsFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_stageIds_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> stageIds_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> StageIds {
+  private static readonly pbc::MapField<long, bool>.Codec _map_stageIds_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 18);
+  private readonly pbc::MapField<long, bool> stageIds_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> StageIds {
     get { return stageIds_; }
   }
 
@@ -6559,8 +6665,8 @@ public sealed partial class BuyGuildCommodityReq : pb::IMessage<BuyGuildCommodit
   }
 
   public const int CountFieldNumber = 2;
-  private long count_;
-  public long Count {
+  private int count_;
+  public int Count {
     get { return count_; }
     set {
       count_ = value;
@@ -6586,7 +6692,7 @@ public sealed partial class BuyGuildCommodityReq : pb::IMessage<BuyGuildCommodit
   public override int GetHashCode() {
     int hash = 1;
     if (CommodityId != 0) hash ^= CommodityId.GetHashCode();
-    if (Count != 0L) hash ^= Count.GetHashCode();
+    if (Count != 0) hash ^= Count.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -6606,9 +6712,9 @@ public sealed partial class BuyGuildCommodityReq : pb::IMessage<BuyGuildCommodit
       output.WriteRawTag(8);
       output.WriteInt32(CommodityId);
     }
-    if (Count != 0L) {
+    if (Count != 0) {
       output.WriteRawTag(16);
-      output.WriteInt64(Count);
+      output.WriteInt32(Count);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -6620,8 +6726,8 @@ public sealed partial class BuyGuildCommodityReq : pb::IMessage<BuyGuildCommodit
     if (CommodityId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CommodityId);
     }
-    if (Count != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Count);
+    if (Count != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Count);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -6636,7 +6742,7 @@ public sealed partial class BuyGuildCommodityReq : pb::IMessage<BuyGuildCommodit
     if (other.CommodityId != 0) {
       CommodityId = other.CommodityId;
     }
-    if (other.Count != 0L) {
+    if (other.Count != 0) {
       Count = other.Count;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -6662,7 +6768,7 @@ public sealed partial class BuyGuildCommodityReq : pb::IMessage<BuyGuildCommodit
           break;
         }
         case 16: {
-          Count = input.ReadInt64();
+          Count = input.ReadInt32();
           break;
         }
       }
@@ -10618,10 +10724,10 @@ public sealed partial class ClimTowerInfoRsp : pb::IMessage<ClimTowerInfoRsp>
   }
 
   public const int PetIdsFieldNumber = 6;
-  private static readonly pb::FieldCodec<long> _repeated_petIds_codec
-      = pb::FieldCodec.ForInt64(50);
-  private readonly pbc::RepeatedField<long> petIds_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> PetIds {
+  private static readonly pb::FieldCodec<int> _repeated_petIds_codec
+      = pb::FieldCodec.ForInt32(50);
+  private readonly pbc::RepeatedField<int> petIds_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> PetIds {
     get { return petIds_; }
   }
 
@@ -11863,105 +11969,6 @@ public sealed partial class CmdEnum : pb::IMessage<CmdEnum>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class CodeInfo : pb::IMessage<CodeInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<CodeInfo> _parser = new pb::MessageParser<CodeInfo>(() => new CodeInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<CodeInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[69]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public CodeInfo() {
-  }
-
-  public CodeInfo(CodeInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public CodeInfo Clone() {
-    return new CodeInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as CodeInfo);
-  }
-
-  public bool Equals(CodeInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(CodeInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class CombineTotemReq : pb::IMessage<CombineTotemReq>
     , pb::IBufferMessage
 {
@@ -11970,7 +11977,7 @@ public sealed partial class CombineTotemReq : pb::IMessage<CombineTotemReq>
   public static pb::MessageParser<CombineTotemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[70]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[69]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12121,7 +12128,7 @@ public sealed partial class CombineTotemResp : pb::IMessage<CombineTotemResp>
   public static pb::MessageParser<CombineTotemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[71]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[70]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12272,7 +12279,7 @@ public sealed partial class CommandMarkNotify : pb::IMessage<CommandMarkNotify>
   public static pb::MessageParser<CommandMarkNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[72]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[71]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12371,7 +12378,7 @@ public sealed partial class CommandSkillNotify : pb::IMessage<CommandSkillNotify
   public static pb::MessageParser<CommandSkillNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[73]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[72]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12470,7 +12477,7 @@ public sealed partial class ConfirmConveneReq : pb::IMessage<ConfirmConveneReq>
   public static pb::MessageParser<ConfirmConveneReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[74]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[73]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12595,7 +12602,7 @@ public sealed partial class ConfirmConveneRes : pb::IMessage<ConfirmConveneRes>
   public static pb::MessageParser<ConfirmConveneRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[75]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[74]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12720,7 +12727,7 @@ public sealed partial class CreateDungeonResultNotify : pb::IMessage<CreateDunge
   public static pb::MessageParser<CreateDungeonResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[76]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[75]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12819,7 +12826,7 @@ public sealed partial class CreateHelperApplyOpeReq : pb::IMessage<CreateHelperA
   public static pb::MessageParser<CreateHelperApplyOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[77]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[76]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12989,7 +12996,7 @@ public sealed partial class CreateHelperApplyOpeRes : pb::IMessage<CreateHelperA
   public static pb::MessageParser<CreateHelperApplyOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[78]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[77]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13185,7 +13192,7 @@ public sealed partial class CreateMonsterFruitInfo : pb::IMessage<CreateMonsterF
   public static pb::MessageParser<CreateMonsterFruitInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[79]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[78]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13342,7 +13349,7 @@ public sealed partial class CreateOrderReq : pb::IMessage<CreateOrderReq>
   public static pb::MessageParser<CreateOrderReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[80]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[79]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13493,7 +13500,7 @@ public sealed partial class CreateOrderResp : pb::IMessage<CreateOrderResp>
   public static pb::MessageParser<CreateOrderResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[81]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[80]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13748,7 +13755,7 @@ public sealed partial class CurrentPlan : pb::IMessage<CurrentPlan>
   public static pb::MessageParser<CurrentPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[82]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[81]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -13847,7 +13854,7 @@ public sealed partial class DBAdventureGroupRelationData : pb::IMessage<DBAdvent
   public static pb::MessageParser<DBAdventureGroupRelationData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[83]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[82]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14218,7 +14225,7 @@ public sealed partial class DBAdventureInfo : pb::IMessage<DBAdventureInfo>
   public static pb::MessageParser<DBAdventureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[84]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[83]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14387,7 +14394,7 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
   public static pb::MessageParser<DBAppearanceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[85]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[84]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14538,7 +14545,7 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
   public static pb::MessageParser<DBAppearancePlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[86]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[85]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14734,7 +14741,7 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   public static pb::MessageParser<DBAreaConcurInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[87]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[86]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -14764,18 +14771,18 @@ public sealed partial class DBAreaConcurInfo : pb::IMessage<DBAreaConcurInfo>
   }
 
   public const int MapInfoFieldNumber = 2;
-  private static readonly pbc::MapField<long, global::Clientromsg.MapInfo>.Codec _map_mapInfo_codec
-      = new pbc::MapField<long, global::Clientromsg.MapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Clientromsg.MapInfo.Parser), 18);
-  private readonly pbc::MapField<long, global::Clientromsg.MapInfo> mapInfo_ = new pbc::MapField<long, global::Clientromsg.MapInfo>();
-  public pbc::MapField<long, global::Clientromsg.MapInfo> MapInfo {
+  private static readonly pbc::MapField<long, global::Romsg.AreaConcurMapInfo>.Codec _map_mapInfo_codec
+      = new pbc::MapField<long, global::Romsg.AreaConcurMapInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AreaConcurMapInfo.Parser), 18);
+  private readonly pbc::MapField<long, global::Romsg.AreaConcurMapInfo> mapInfo_ = new pbc::MapField<long, global::Romsg.AreaConcurMapInfo>();
+  public pbc::MapField<long, global::Romsg.AreaConcurMapInfo> MapInfo {
     get { return mapInfo_; }
   }
 
   public const int MonsterInfoFieldNumber = 3;
-  private static readonly pbc::MapField<long, long>.Codec _map_monsterInfo_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
-  private readonly pbc::MapField<long, long> monsterInfo_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> MonsterInfo {
+  private static readonly pbc::MapField<long, global::Romsg.AreaInfo>.Codec _map_monsterInfo_codec
+      = new pbc::MapField<long, global::Romsg.AreaInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AreaInfo.Parser), 26);
+  private readonly pbc::MapField<long, global::Romsg.AreaInfo> monsterInfo_ = new pbc::MapField<long, global::Romsg.AreaInfo>();
+  public pbc::MapField<long, global::Romsg.AreaInfo> MonsterInfo {
     get { return monsterInfo_; }
   }
 
@@ -14887,7 +14894,7 @@ public sealed partial class DBAuction : pb::IMessage<DBAuction>
   public static pb::MessageParser<DBAuction> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[88]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[87]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15048,7 +15055,7 @@ public sealed partial class DBBattleGloryInfo : pb::IMessage<DBBattleGloryInfo>
   public static pb::MessageParser<DBBattleGloryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[89]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[88]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15243,7 +15250,7 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
   public static pb::MessageParser<DBCareerSpecial> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[90]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[89]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15254,8 +15261,8 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
   }
 
   public DBCareerSpecial(DBCareerSpecial other) : this() {
-    mountsSlot_ = other.mountsSlot_;
-    pendantSlot_ = other.pendantSlot_;
+    mountsSlot_ = other.mountsSlot_ != null ? other.mountsSlot_.Clone() : null;
+    pendantSlot_ = other.pendantSlot_ != null ? other.pendantSlot_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -15264,8 +15271,8 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
   }
 
   public const int MountsSlotFieldNumber = 1;
-  private long mountsSlot_;
-  public long MountsSlot {
+  private global::Romsg.DBCareerSpecialSlot mountsSlot_;
+  public global::Romsg.DBCareerSpecialSlot MountsSlot {
     get { return mountsSlot_; }
     set {
       mountsSlot_ = value;
@@ -15273,8 +15280,8 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
   }
 
   public const int PendantSlotFieldNumber = 2;
-  private long pendantSlot_;
-  public long PendantSlot {
+  private global::Romsg.DBCareerSpecialSlot pendantSlot_;
+  public global::Romsg.DBCareerSpecialSlot PendantSlot {
     get { return pendantSlot_; }
     set {
       pendantSlot_ = value;
@@ -15292,15 +15299,15 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (MountsSlot != other.MountsSlot) return false;
-    if (PendantSlot != other.PendantSlot) return false;
+    if (!object.Equals(MountsSlot, other.MountsSlot)) return false;
+    if (!object.Equals(PendantSlot, other.PendantSlot)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (MountsSlot != 0L) hash ^= MountsSlot.GetHashCode();
-    if (PendantSlot != 0L) hash ^= PendantSlot.GetHashCode();
+    if (mountsSlot_ != null) hash ^= MountsSlot.GetHashCode();
+    if (pendantSlot_ != null) hash ^= PendantSlot.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -15316,13 +15323,13 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (MountsSlot != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(MountsSlot);
+    if (mountsSlot_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(MountsSlot);
     }
-    if (PendantSlot != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(PendantSlot);
+    if (pendantSlot_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(PendantSlot);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -15331,11 +15338,11 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
 
   public int CalculateSize() {
     int size = 0;
-    if (MountsSlot != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MountsSlot);
+    if (mountsSlot_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(MountsSlot);
     }
-    if (PendantSlot != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PendantSlot);
+    if (pendantSlot_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(PendantSlot);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -15347,11 +15354,17 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
     if (other == null) {
       return;
     }
-    if (other.MountsSlot != 0L) {
-      MountsSlot = other.MountsSlot;
+    if (other.mountsSlot_ != null) {
+      if (mountsSlot_ == null) {
+        MountsSlot = new global::Romsg.DBCareerSpecialSlot();
+      }
+      MountsSlot.MergeFrom(other.MountsSlot);
     }
-    if (other.PendantSlot != 0L) {
-      PendantSlot = other.PendantSlot;
+    if (other.pendantSlot_ != null) {
+      if (pendantSlot_ == null) {
+        PendantSlot = new global::Romsg.DBCareerSpecialSlot();
+      }
+      PendantSlot.MergeFrom(other.PendantSlot);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -15371,12 +15384,18 @@ public sealed partial class DBCareerSpecial : pb::IMessage<DBCareerSpecial>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          MountsSlot = input.ReadInt64();
+        case 10: {
+          if (mountsSlot_ == null) {
+            MountsSlot = new global::Romsg.DBCareerSpecialSlot();
+          }
+          input.ReadMessage(MountsSlot);
           break;
         }
-        case 16: {
-          PendantSlot = input.ReadInt64();
+        case 18: {
+          if (pendantSlot_ == null) {
+            PendantSlot = new global::Romsg.DBCareerSpecialSlot();
+          }
+          input.ReadMessage(PendantSlot);
           break;
         }
       }
@@ -15394,7 +15413,7 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
   public static pb::MessageParser<DBCasualBattleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[91]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[90]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15590,7 +15609,7 @@ public sealed partial class DBChickenCareerRecord : pb::IMessage<DBChickenCareer
   public static pb::MessageParser<DBChickenCareerRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[92]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[91]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15689,7 +15708,7 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   public static pb::MessageParser<DBChickenInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[93]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[92]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -15970,7 +15989,7 @@ public sealed partial class DBClimTower : pb::IMessage<DBClimTower>
   public static pb::MessageParser<DBClimTower> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[94]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[93]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16340,7 +16359,7 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   public static pb::MessageParser<DBDailyActivityData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[95]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[94]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16430,10 +16449,10 @@ public sealed partial class DBDailyActivityData : pb::IMessage<DBDailyActivityDa
   }
 
   public const int TasksFieldNumber = 8;
-  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
-      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 66);
-  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
-  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
+  private static readonly pbc::MapField<long, int>.Codec _map_tasks_codec
+      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 66);
+  private readonly pbc::MapField<long, int> tasks_ = new pbc::MapField<long, int>();
+  public pbc::MapField<long, int> Tasks {
     get { return tasks_; }
   }
 
@@ -16645,7 +16664,7 @@ public sealed partial class DBDailyActivityInfo : pb::IMessage<DBDailyActivityIn
   public static pb::MessageParser<DBDailyActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[96]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[95]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16762,7 +16781,7 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   public static pb::MessageParser<DBDragonIslandInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[97]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[96]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -16942,7 +16961,7 @@ public sealed partial class DBDungeonEmojiInstall : pb::IMessage<DBDungeonEmojiI
   public static pb::MessageParser<DBDungeonEmojiInstall> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[98]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[97]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17086,7 +17105,7 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
   public static pb::MessageParser<DBDungeonResultData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[99]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[98]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17140,10 +17159,10 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
   }
 
   public const int MetaDataFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_metaData_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> metaData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MetaData {
+  private static readonly pbc::MapField<string, string>.Codec _map_metaData_codec
+      = new pbc::MapField<string, string>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForString(18, ""), 34);
+  private readonly pbc::MapField<string, string> metaData_ = new pbc::MapField<string, string>();
+  public pbc::MapField<string, string> MetaData {
     get { return metaData_; }
   }
 
@@ -17196,7 +17215,7 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
     if (CreateTime != other.CreateTime) return false;
     if (DungeonEntryId != other.DungeonEntryId) return false;
     if (DungeonId != other.DungeonId) return false;
-    if(!metaData_.Equals(other.metaData_)) return false;
+    if (!MetaData.Equals(other.MetaData)) return false;
     if (ResultId != other.ResultId) return false;
     if (ServerId != other.ServerId) return false;
     if(!snapshots_.Equals(other.snapshots_)) return false;
@@ -17209,7 +17228,7 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
     if (CreateTime != 0L) hash ^= CreateTime.GetHashCode();
     if (DungeonEntryId != 0) hash ^= DungeonEntryId.GetHashCode();
     if (DungeonId != 0L) hash ^= DungeonId.GetHashCode();
-    hash ^= metaData_.GetHashCode();
+    hash ^= MetaData.GetHashCode();
     if (ResultId.Length != 0) hash ^= ResultId.GetHashCode();
     if (ServerId != 0) hash ^= ServerId.GetHashCode();
     hash ^= snapshots_.GetHashCode();
@@ -17241,7 +17260,7 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
       output.WriteRawTag(24);
       output.WriteInt64(DungeonId);
     }
-    metaData_.WriteTo(ref output, _repeated_metaData_codec);
+    metaData_.WriteTo(ref output, _map_metaData_codec);
     if (ResultId.Length != 0) {
       output.WriteRawTag(42);
       output.WriteString(ResultId);
@@ -17271,7 +17290,7 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
     if (DungeonId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DungeonId);
     }
-    size += metaData_.CalculateSize(_repeated_metaData_codec);
+    size += metaData_.CalculateSize(_map_metaData_codec);
     if (ResultId.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(ResultId);
     }
@@ -17301,7 +17320,7 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
     if (other.DungeonId != 0L) {
       DungeonId = other.DungeonId;
     }
-    metaData_.Add(other.metaData_);
+    metaData_.MergeFrom(other.metaData_);
     if (other.ResultId.Length != 0) {
       ResultId = other.ResultId;
     }
@@ -17342,9 +17361,8 @@ public sealed partial class DBDungeonResultData : pb::IMessage<DBDungeonResultDa
           DungeonId = input.ReadInt64();
           break;
         }
-        case 34:
-        case 32: {
-          metaData_.AddEntriesFrom(ref input, _repeated_metaData_codec);
+        case 34: {
+          metaData_.AddEntriesFrom(ref input, _map_metaData_codec);
           break;
         }
         case 42: {
@@ -17378,7 +17396,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
   public static pb::MessageParser<DBEmblemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[100]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[99]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17547,7 +17565,7 @@ public sealed partial class DBEmojiInfo : pb::IMessage<DBEmojiInfo>
   public static pb::MessageParser<DBEmojiInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[101]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[100]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17701,7 +17719,7 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   public static pb::MessageParser<DBEmojiPlayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[102]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[101]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17731,10 +17749,10 @@ public sealed partial class DBEmojiPlayInfo : pb::IMessage<DBEmojiPlayInfo>
   }
 
   public const int EmojiUnlocksFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_emojiUnlocks_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> emojiUnlocks_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> EmojiUnlocks {
+  private static readonly pb::FieldCodec<int> _repeated_emojiUnlocks_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> emojiUnlocks_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> EmojiUnlocks {
     get { return emojiUnlocks_; }
   }
 
@@ -17864,7 +17882,7 @@ public sealed partial class DBFirstHeartTaskActivityData : pb::IMessage<DBFirstH
   public static pb::MessageParser<DBFirstHeartTaskActivityData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[103]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[102]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -17885,10 +17903,10 @@ public sealed partial class DBFirstHeartTaskActivityData : pb::IMessage<DBFirstH
   }
 
   public const int ActivityDataFieldNumber = 1;
-  private static readonly pbc::MapField<long, global::Romsg.DBActivityData>.Codec _map_activityData_codec
-      = new pbc::MapField<long, global::Romsg.DBActivityData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBActivityData.Parser), 10);
-  private readonly pbc::MapField<long, global::Romsg.DBActivityData> activityData_ = new pbc::MapField<long, global::Romsg.DBActivityData>();
-  public pbc::MapField<long, global::Romsg.DBActivityData> ActivityData {
+  private static readonly pbc::MapField<long, global::Romsg.FirstHeartTaskCfgData>.Codec _map_activityData_codec
+      = new pbc::MapField<long, global::Romsg.FirstHeartTaskCfgData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.FirstHeartTaskCfgData.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.FirstHeartTaskCfgData> activityData_ = new pbc::MapField<long, global::Romsg.FirstHeartTaskCfgData>();
+  public pbc::MapField<long, global::Romsg.FirstHeartTaskCfgData> ActivityData {
     get { return activityData_; }
   }
 
@@ -17999,7 +18017,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   public static pb::MessageParser<DBGenre> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[104]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[103]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18016,8 +18034,8 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     genreMap_ = other.genreMap_ != null ? other.genreMap_.Clone() : null;
     inited_ = other.inited_;
     isNewSeasonNtf_ = other.isNewSeasonNtf_;
-    myRecommend_ = other.myRecommend_;
-    otherRecommend_ = other.otherRecommend_;
+    myRecommend_ = other.myRecommend_ != null ? other.myRecommend_.Clone() : null;
+    otherRecommend_ = other.otherRecommend_ != null ? other.otherRecommend_.Clone() : null;
     responseId_ = other.responseId_;
     seekerId_ = other.seekerId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -18028,8 +18046,8 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   public const int CodeInfoFieldNumber = 1;
-  private global::Norviro.MailHeader codeInfo_;
-  public global::Norviro.MailHeader CodeInfo {
+  private global::Romsg.GenreCodeInfo codeInfo_;
+  public global::Romsg.GenreCodeInfo CodeInfo {
     get { return codeInfo_; }
     set {
       codeInfo_ = value;
@@ -18082,8 +18100,8 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   public const int MyRecommendFieldNumber = 7;
-  private long myRecommend_;
-  public long MyRecommend {
+  private global::Romsg.DBGenreMyRecommendPlan myRecommend_;
+  public global::Romsg.DBGenreMyRecommendPlan MyRecommend {
     get { return myRecommend_; }
     set {
       myRecommend_ = value;
@@ -18091,8 +18109,8 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
   }
 
   public const int OtherRecommendFieldNumber = 8;
-  private long otherRecommend_;
-  public long OtherRecommend {
+  private global::Romsg.DBGenreOtherRecommendPlan otherRecommend_;
+  public global::Romsg.DBGenreOtherRecommendPlan OtherRecommend {
     get { return otherRecommend_; }
     set {
       otherRecommend_ = value;
@@ -18134,8 +18152,8 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (!object.Equals(GenreMap, other.GenreMap)) return false;
     if (Inited != other.Inited) return false;
     if (IsNewSeasonNtf != other.IsNewSeasonNtf) return false;
-    if (MyRecommend != other.MyRecommend) return false;
-    if (OtherRecommend != other.OtherRecommend) return false;
+    if (!object.Equals(MyRecommend, other.MyRecommend)) return false;
+    if (!object.Equals(OtherRecommend, other.OtherRecommend)) return false;
     if (ResponseId != other.ResponseId) return false;
     if (SeekerId != other.SeekerId) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -18149,8 +18167,8 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (genreMap_ != null) hash ^= GenreMap.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
     if (IsNewSeasonNtf != false) hash ^= IsNewSeasonNtf.GetHashCode();
-    if (MyRecommend != 0L) hash ^= MyRecommend.GetHashCode();
-    if (OtherRecommend != 0L) hash ^= OtherRecommend.GetHashCode();
+    if (myRecommend_ != null) hash ^= MyRecommend.GetHashCode();
+    if (otherRecommend_ != null) hash ^= OtherRecommend.GetHashCode();
     if (ResponseId != 0) hash ^= ResponseId.GetHashCode();
     if (SeekerId != 0L) hash ^= SeekerId.GetHashCode();
     if (_unknownFields != null) {
@@ -18192,13 +18210,13 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
       output.WriteRawTag(48);
       output.WriteBool(IsNewSeasonNtf);
     }
-    if (MyRecommend != 0L) {
-      output.WriteRawTag(56);
-      output.WriteInt64(MyRecommend);
+    if (myRecommend_ != null) {
+      output.WriteRawTag(58);
+      output.WriteMessage(MyRecommend);
     }
-    if (OtherRecommend != 0L) {
-      output.WriteRawTag(64);
-      output.WriteInt64(OtherRecommend);
+    if (otherRecommend_ != null) {
+      output.WriteRawTag(66);
+      output.WriteMessage(OtherRecommend);
     }
     if (ResponseId != 0) {
       output.WriteRawTag(72);
@@ -18233,11 +18251,11 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (IsNewSeasonNtf != false) {
       size += 1 + 1;
     }
-    if (MyRecommend != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MyRecommend);
+    if (myRecommend_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(MyRecommend);
     }
-    if (OtherRecommend != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(OtherRecommend);
+    if (otherRecommend_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(OtherRecommend);
     }
     if (ResponseId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ResponseId);
@@ -18257,7 +18275,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     }
     if (other.codeInfo_ != null) {
       if (codeInfo_ == null) {
-        CodeInfo = new global::Norviro.MailHeader();
+        CodeInfo = new global::Romsg.GenreCodeInfo();
       }
       CodeInfo.MergeFrom(other.CodeInfo);
     }
@@ -18279,11 +18297,17 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
     if (other.IsNewSeasonNtf != false) {
       IsNewSeasonNtf = other.IsNewSeasonNtf;
     }
-    if (other.MyRecommend != 0L) {
-      MyRecommend = other.MyRecommend;
+    if (other.myRecommend_ != null) {
+      if (myRecommend_ == null) {
+        MyRecommend = new global::Romsg.DBGenreMyRecommendPlan();
+      }
+      MyRecommend.MergeFrom(other.MyRecommend);
     }
-    if (other.OtherRecommend != 0L) {
-      OtherRecommend = other.OtherRecommend;
+    if (other.otherRecommend_ != null) {
+      if (otherRecommend_ == null) {
+        OtherRecommend = new global::Romsg.DBGenreOtherRecommendPlan();
+      }
+      OtherRecommend.MergeFrom(other.OtherRecommend);
     }
     if (other.ResponseId != 0) {
       ResponseId = other.ResponseId;
@@ -18311,7 +18335,7 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
           break;
         case 10: {
           if (codeInfo_ == null) {
-            CodeInfo = new global::Norviro.MailHeader();
+            CodeInfo = new global::Romsg.GenreCodeInfo();
           }
           input.ReadMessage(CodeInfo);
           break;
@@ -18339,12 +18363,18 @@ public sealed partial class DBGenre : pb::IMessage<DBGenre>
           IsNewSeasonNtf = input.ReadBool();
           break;
         }
-        case 56: {
-          MyRecommend = input.ReadInt64();
+        case 58: {
+          if (myRecommend_ == null) {
+            MyRecommend = new global::Romsg.DBGenreMyRecommendPlan();
+          }
+          input.ReadMessage(MyRecommend);
           break;
         }
-        case 64: {
-          OtherRecommend = input.ReadInt64();
+        case 66: {
+          if (otherRecommend_ == null) {
+            OtherRecommend = new global::Romsg.DBGenreOtherRecommendPlan();
+          }
+          input.ReadMessage(OtherRecommend);
           break;
         }
         case 72: {
@@ -18370,7 +18400,7 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
   public static pb::MessageParser<DBGenrePlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[105]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[104]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18383,6 +18413,8 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
   public DBGenrePlan(DBGenrePlan other) : this() {
     power_ = other.power_ != null ? other.power_.Clone() : null;
     property_ = other.property_.Clone();
+    genrePlans_ = other.genrePlans_.Clone();
+    planName_ = other.planName_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -18400,11 +18432,28 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
   }
 
   public const int PropertyFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_property_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> property_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Property {
+  private static readonly pbc::MapField<int, long>.Codec _map_property_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 18);
+  private readonly pbc::MapField<int, long> property_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> Property {
     get { return property_; }
+  }
+
+  public const int GenrePlansFieldNumber = 3;
+  private static readonly pbc::MapField<int, int>.Codec _map_genrePlans_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 26);
+  private readonly pbc::MapField<int, int> genrePlans_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> GenrePlans {
+    get { return genrePlans_; }
+  }
+
+  public const int PlanNameFieldNumber = 4;
+  private string planName_ = "";
+  public string PlanName {
+    get { return planName_; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
   }
 
   public override bool Equals(object other) {
@@ -18419,14 +18468,18 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
       return true;
     }
     if (!object.Equals(Power, other.Power)) return false;
-    if(!property_.Equals(other.property_)) return false;
+    if (!Property.Equals(other.Property)) return false;
+    if (!GenrePlans.Equals(other.GenrePlans)) return false;
+    if (PlanName != other.PlanName) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (power_ != null) hash ^= Power.GetHashCode();
-    hash ^= property_.GetHashCode();
+    hash ^= Property.GetHashCode();
+    hash ^= GenrePlans.GetHashCode();
+    if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -18446,7 +18499,12 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
       output.WriteRawTag(10);
       output.WriteMessage(Power);
     }
-    property_.WriteTo(ref output, _repeated_property_codec);
+    property_.WriteTo(ref output, _map_property_codec);
+    genrePlans_.WriteTo(ref output, _map_genrePlans_codec);
+    if (PlanName.Length != 0) {
+      output.WriteRawTag(34);
+      output.WriteString(PlanName);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -18457,7 +18515,11 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
     if (power_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Power);
     }
-    size += property_.CalculateSize(_repeated_property_codec);
+    size += property_.CalculateSize(_map_property_codec);
+    size += genrePlans_.CalculateSize(_map_genrePlans_codec);
+    if (PlanName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -18474,7 +18536,11 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
       }
       Power.MergeFrom(other.Power);
     }
-    property_.Add(other.property_);
+    property_.MergeFrom(other.property_);
+    genrePlans_.MergeFrom(other.genrePlans_);
+    if (other.PlanName.Length != 0) {
+      PlanName = other.PlanName;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -18500,9 +18566,16 @@ public sealed partial class DBGenrePlan : pb::IMessage<DBGenrePlan>
           input.ReadMessage(Power);
           break;
         }
-        case 18:
-        case 16: {
-          property_.AddEntriesFrom(ref input, _repeated_property_codec);
+        case 18: {
+          property_.AddEntriesFrom(ref input, _map_property_codec);
+          break;
+        }
+        case 26: {
+          genrePlans_.AddEntriesFrom(ref input, _map_genrePlans_codec);
+          break;
+        }
+        case 34: {
+          PlanName = input.ReadString();
           break;
         }
       }
@@ -18520,7 +18593,7 @@ public sealed partial class DBGmtAreaDataIncrement : pb::IMessage<DBGmtAreaDataI
   public static pb::MessageParser<DBGmtAreaDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[106]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[105]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18619,7 +18692,7 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
   public static pb::MessageParser<DBGrowthClassInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[107]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[106]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18800,7 +18873,7 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   public static pb::MessageParser<DBGuideInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[108]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[107]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -18829,10 +18902,10 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   }
 
   public const int GuideFinishRecordFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_guideFinishRecord_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> guideFinishRecord_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> GuideFinishRecord {
+  private static readonly pbc::MapField<long, int>.Codec _map_guideFinishRecord_codec
+      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<long, int> guideFinishRecord_ = new pbc::MapField<long, int>();
+  public pbc::MapField<long, int> GuideFinishRecord {
     get { return guideFinishRecord_; }
   }
 
@@ -18848,14 +18921,14 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
       return true;
     }
     if(!finishedGuideIds_.Equals(other.finishedGuideIds_)) return false;
-    if(!guideFinishRecord_.Equals(other.guideFinishRecord_)) return false;
+    if (!GuideFinishRecord.Equals(other.GuideFinishRecord)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= finishedGuideIds_.GetHashCode();
-    hash ^= guideFinishRecord_.GetHashCode();
+    hash ^= GuideFinishRecord.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -18872,7 +18945,7 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     finishedGuideIds_.WriteTo(ref output, _repeated_finishedGuideIds_codec);
-    guideFinishRecord_.WriteTo(ref output, _repeated_guideFinishRecord_codec);
+    guideFinishRecord_.WriteTo(ref output, _map_guideFinishRecord_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -18881,7 +18954,7 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
   public int CalculateSize() {
     int size = 0;
     size += finishedGuideIds_.CalculateSize(_repeated_finishedGuideIds_codec);
-    size += guideFinishRecord_.CalculateSize(_repeated_guideFinishRecord_codec);
+    size += guideFinishRecord_.CalculateSize(_map_guideFinishRecord_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -18893,7 +18966,7 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
       return;
     }
     finishedGuideIds_.Add(other.finishedGuideIds_);
-    guideFinishRecord_.Add(other.guideFinishRecord_);
+    guideFinishRecord_.MergeFrom(other.guideFinishRecord_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -18917,9 +18990,8 @@ public sealed partial class DBGuideInfo : pb::IMessage<DBGuideInfo>
           finishedGuideIds_.AddEntriesFrom(ref input, _repeated_finishedGuideIds_codec);
           break;
         }
-        case 18:
-        case 16: {
-          guideFinishRecord_.AddEntriesFrom(ref input, _repeated_guideFinishRecord_codec);
+        case 18: {
+          guideFinishRecord_.AddEntriesFrom(ref input, _map_guideFinishRecord_codec);
           break;
         }
       }
@@ -18937,7 +19009,7 @@ public sealed partial class DBGuildBuilding : pb::IMessage<DBGuildBuilding>
   public static pb::MessageParser<DBGuildBuilding> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[109]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[108]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19114,7 +19186,7 @@ public sealed partial class DBGuildCatShopInfo : pb::IMessage<DBGuildCatShopInfo
   public static pb::MessageParser<DBGuildCatShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[110]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[109]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19214,10 +19286,10 @@ public sealed partial class DBGuildCatShopInfo : pb::IMessage<DBGuildCatShopInfo
   }
 
   public const int SkuDataFieldNumber = 9;
-  private static readonly pb::FieldCodec<long> _repeated_skuData_codec
-      = pb::FieldCodec.ForInt64(74);
-  private readonly pbc::RepeatedField<long> skuData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> SkuData {
+  private static readonly pb::FieldCodec<global::Romsg.DBGuildCatShopSku> _repeated_skuData_codec
+      = pb::FieldCodec.ForMessage(74, global::Romsg.DBGuildCatShopSku.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DBGuildCatShopSku> skuData_ = new pbc::RepeatedField<global::Romsg.DBGuildCatShopSku>();
+  public pbc::RepeatedField<global::Romsg.DBGuildCatShopSku> SkuData {
     get { return skuData_; }
   }
 
@@ -19420,8 +19492,7 @@ public sealed partial class DBGuildCatShopInfo : pb::IMessage<DBGuildCatShopInfo
           ReqHelperOtherCount = input.ReadInt64();
           break;
         }
-        case 74:
-        case 72: {
+        case 74: {
           skuData_.AddEntriesFrom(ref input, _repeated_skuData_codec);
           break;
         }
@@ -19440,7 +19511,7 @@ public sealed partial class DBGuildCatShopSku : pb::IMessage<DBGuildCatShopSku>
   public static pb::MessageParser<DBGuildCatShopSku> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[111]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[110]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19695,7 +19766,7 @@ public sealed partial class DBGuildDataIncrement : pb::IMessage<DBGuildDataIncre
   public static pb::MessageParser<DBGuildDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[112]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[111]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19794,7 +19865,7 @@ public sealed partial class DBHeroicSpiritInfo : pb::IMessage<DBHeroicSpiritInfo
   public static pb::MessageParser<DBHeroicSpiritInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[113]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[112]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19969,7 +20040,7 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   public static pb::MessageParser<DBInsertCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[114]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[113]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -19981,8 +20052,6 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   public DBInsertCardInfo(DBInsertCardInfo other) : this() {
     cardSlotInfo_ = other.cardSlotInfo_.Clone();
-    key_ = other.key_;
-    value_ = other.value_ != null ? other.value_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -19991,29 +20060,11 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   }
 
   public const int CardSlotInfoFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_cardSlotInfo_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> cardSlotInfo_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> CardSlotInfo {
+  private static readonly pbc::MapField<int, global::Romsg.DBSlotItemInfo>.Codec _map_cardSlotInfo_codec
+      = new pbc::MapField<int, global::Romsg.DBSlotItemInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBSlotItemInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.DBSlotItemInfo> cardSlotInfo_ = new pbc::MapField<int, global::Romsg.DBSlotItemInfo>();
+  public pbc::MapField<int, global::Romsg.DBSlotItemInfo> CardSlotInfo {
     get { return cardSlotInfo_; }
-  }
-
-  public const int KeyFieldNumber = 2;
-  private long key_;
-  public long Key {
-    get { return key_; }
-    set {
-      key_ = value;
-    }
-  }
-
-  public const int ValueFieldNumber = 3;
-  private global::Romsg.EquipCardInfo value_;
-  public global::Romsg.EquipCardInfo Value {
-    get { return value_; }
-    set {
-      value_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -20027,17 +20078,13 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!cardSlotInfo_.Equals(other.cardSlotInfo_)) return false;
-    if (Key != other.Key) return false;
-    if (!object.Equals(Value, other.Value)) return false;
+    if (!CardSlotInfo.Equals(other.CardSlotInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= cardSlotInfo_.GetHashCode();
-    if (Key != 0L) hash ^= Key.GetHashCode();
-    if (value_ != null) hash ^= Value.GetHashCode();
+    hash ^= CardSlotInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -20053,15 +20100,7 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    cardSlotInfo_.WriteTo(ref output, _repeated_cardSlotInfo_codec);
-    if (Key != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Key);
-    }
-    if (value_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(Value);
-    }
+    cardSlotInfo_.WriteTo(ref output, _map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -20069,13 +20108,7 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += cardSlotInfo_.CalculateSize(_repeated_cardSlotInfo_codec);
-    if (Key != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Key);
-    }
-    if (value_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Value);
-    }
+    size += cardSlotInfo_.CalculateSize(_map_cardSlotInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -20086,16 +20119,7 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
     if (other == null) {
       return;
     }
-    cardSlotInfo_.Add(other.cardSlotInfo_);
-    if (other.Key != 0L) {
-      Key = other.Key;
-    }
-    if (other.value_ != null) {
-      if (value_ == null) {
-        Value = new global::Romsg.EquipCardInfo();
-      }
-      Value.MergeFrom(other.Value);
-    }
+    cardSlotInfo_.MergeFrom(other.cardSlotInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -20114,20 +20138,8 @@ public sealed partial class DBInsertCardInfo : pb::IMessage<DBInsertCardInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          cardSlotInfo_.AddEntriesFrom(ref input, _repeated_cardSlotInfo_codec);
-          break;
-        }
-        case 16: {
-          Key = input.ReadInt64();
-          break;
-        }
-        case 26: {
-          if (value_ == null) {
-            Value = new global::Romsg.EquipCardInfo();
-          }
-          input.ReadMessage(Value);
+        case 10: {
+          cardSlotInfo_.AddEntriesFrom(ref input, _map_cardSlotInfo_codec);
           break;
         }
       }
@@ -20145,7 +20157,7 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
   public static pb::MessageParser<DBLibraryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[115]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[114]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20168,18 +20180,18 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
   }
 
   public const int CardsFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_cards_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> cards_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> Cards {
+  private static readonly pbc::MapField<int, global::Romsg.LibraryCardInfo>.Codec _map_cards_codec
+      = new pbc::MapField<int, global::Romsg.LibraryCardInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LibraryCardInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.LibraryCardInfo> cards_ = new pbc::MapField<int, global::Romsg.LibraryCardInfo>();
+  public pbc::MapField<int, global::Romsg.LibraryCardInfo> Cards {
     get { return cards_; }
   }
 
   public const int MonstersFieldNumber = 2;
-  private static readonly pbc::MapField<int, long>.Codec _map_monsters_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<int, long> monsters_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> Monsters {
+  private static readonly pbc::MapField<int, global::Romsg.LibraryMonsterInfo>.Codec _map_monsters_codec
+      = new pbc::MapField<int, global::Romsg.LibraryMonsterInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LibraryMonsterInfo.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.LibraryMonsterInfo> monsters_ = new pbc::MapField<int, global::Romsg.LibraryMonsterInfo>();
+  public pbc::MapField<int, global::Romsg.LibraryMonsterInfo> Monsters {
     get { return monsters_; }
   }
 
@@ -20193,10 +20205,10 @@ public sealed partial class DBLibraryInfo : pb::IMessage<DBLibraryInfo>
   }
 
   public const int PagesFieldNumber = 4;
-  private static readonly pbc::MapField<int, long>.Codec _map_pages_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 34);
-  private readonly pbc::MapField<int, long> pages_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> Pages {
+  private static readonly pbc::MapField<int, global::Romsg.LibraryPageInfo>.Codec _map_pages_codec
+      = new pbc::MapField<int, global::Romsg.LibraryPageInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LibraryPageInfo.Parser), 34);
+  private readonly pbc::MapField<int, global::Romsg.LibraryPageInfo> pages_ = new pbc::MapField<int, global::Romsg.LibraryPageInfo>();
+  public pbc::MapField<int, global::Romsg.LibraryPageInfo> Pages {
     get { return pages_; }
   }
 
@@ -20324,7 +20336,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
   public static pb::MessageParser<DBLifeJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[116]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[115]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20514,7 +20526,7 @@ public sealed partial class DBLifeJobInfoDetail : pb::IMessage<DBLifeJobInfoDeta
   public static pb::MessageParser<DBLifeJobInfoDetail> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[117]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[116]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -20819,7 +20831,7 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
   public static pb::MessageParser<DBLifeJobInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[118]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[117]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21378,7 +21390,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
   public static pb::MessageParser<DBLotteryData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[119]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[118]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21400,26 +21412,26 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
   }
 
   public const int DailyRecordFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.LotteryModuleDailyCount> _repeated_dailyRecord_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.LotteryModuleDailyCount.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.LotteryModuleDailyCount> dailyRecord_ = new pbc::RepeatedField<global::Romsg.LotteryModuleDailyCount>();
-  public pbc::RepeatedField<global::Romsg.LotteryModuleDailyCount> DailyRecord {
+  private static readonly pbc::MapField<int, global::Romsg.LotteryModuleDailyCount>.Codec _map_dailyRecord_codec
+      = new pbc::MapField<int, global::Romsg.LotteryModuleDailyCount>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LotteryModuleDailyCount.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.LotteryModuleDailyCount> dailyRecord_ = new pbc::MapField<int, global::Romsg.LotteryModuleDailyCount>();
+  public pbc::MapField<int, global::Romsg.LotteryModuleDailyCount> DailyRecord {
     get { return dailyRecord_; }
   }
 
   public const int LotteryPoolFieldNumber = 2;
-  private static readonly pbc::MapField<long, global::Romsg.LotteryPoolData>.Codec _map_lotteryPool_codec
-      = new pbc::MapField<long, global::Romsg.LotteryPoolData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.LotteryPoolData.Parser), 18);
-  private readonly pbc::MapField<long, global::Romsg.LotteryPoolData> lotteryPool_ = new pbc::MapField<long, global::Romsg.LotteryPoolData>();
-  public pbc::MapField<long, global::Romsg.LotteryPoolData> LotteryPool {
+  private static readonly pbc::MapField<int, global::Romsg.LotteryPoolData>.Codec _map_lotteryPool_codec
+      = new pbc::MapField<int, global::Romsg.LotteryPoolData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LotteryPoolData.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.LotteryPoolData> lotteryPool_ = new pbc::MapField<int, global::Romsg.LotteryPoolData>();
+  public pbc::MapField<int, global::Romsg.LotteryPoolData> LotteryPool {
     get { return lotteryPool_; }
   }
 
   public const int PityRecordsFieldNumber = 3;
-  private static readonly pbc::MapField<int, long>.Codec _map_pityRecords_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 26);
-  private readonly pbc::MapField<int, long> pityRecords_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> PityRecords {
+  private static readonly pbc::MapField<int, global::Romsg.LotteryPityRecord>.Codec _map_pityRecords_codec
+      = new pbc::MapField<int, global::Romsg.LotteryPityRecord>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LotteryPityRecord.Parser), 26);
+  private readonly pbc::MapField<int, global::Romsg.LotteryPityRecord> pityRecords_ = new pbc::MapField<int, global::Romsg.LotteryPityRecord>();
+  public pbc::MapField<int, global::Romsg.LotteryPityRecord> PityRecords {
     get { return pityRecords_; }
   }
 
@@ -21434,7 +21446,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!dailyRecord_.Equals(other.dailyRecord_)) return false;
+    if (!DailyRecord.Equals(other.DailyRecord)) return false;
     if (!LotteryPool.Equals(other.LotteryPool)) return false;
     if (!PityRecords.Equals(other.PityRecords)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -21442,7 +21454,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= dailyRecord_.GetHashCode();
+    hash ^= DailyRecord.GetHashCode();
     hash ^= LotteryPool.GetHashCode();
     hash ^= PityRecords.GetHashCode();
     if (_unknownFields != null) {
@@ -21460,7 +21472,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    dailyRecord_.WriteTo(ref output, _repeated_dailyRecord_codec);
+    dailyRecord_.WriteTo(ref output, _map_dailyRecord_codec);
     lotteryPool_.WriteTo(ref output, _map_lotteryPool_codec);
     pityRecords_.WriteTo(ref output, _map_pityRecords_codec);
     if (_unknownFields != null) {
@@ -21470,7 +21482,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
 
   public int CalculateSize() {
     int size = 0;
-    size += dailyRecord_.CalculateSize(_repeated_dailyRecord_codec);
+    size += dailyRecord_.CalculateSize(_map_dailyRecord_codec);
     size += lotteryPool_.CalculateSize(_map_lotteryPool_codec);
     size += pityRecords_.CalculateSize(_map_pityRecords_codec);
     if (_unknownFields != null) {
@@ -21483,7 +21495,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
     if (other == null) {
       return;
     }
-    dailyRecord_.Add(other.dailyRecord_);
+    dailyRecord_.MergeFrom(other.dailyRecord_);
     lotteryPool_.MergeFrom(other.lotteryPool_);
     pityRecords_.MergeFrom(other.pityRecords_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -21505,7 +21517,7 @@ public sealed partial class DBLotteryData : pb::IMessage<DBLotteryData>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
-          dailyRecord_.AddEntriesFrom(ref input, _repeated_dailyRecord_codec);
+          dailyRecord_.AddEntriesFrom(ref input, _map_dailyRecord_codec);
           break;
         }
         case 18: {
@@ -21531,7 +21543,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   public static pb::MessageParser<DBMount> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[120]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[119]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21778,7 +21790,7 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   public static pb::MessageParser<DBMountsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[121]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[120]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21807,10 +21819,10 @@ public sealed partial class DBMountsInfo : pb::IMessage<DBMountsInfo>
   }
 
   public const int MountsFieldNumber = 2;
-  private static readonly pbc::MapField<int, global::Romsg.DBMount>.Codec _map_mounts_codec
-      = new pbc::MapField<int, global::Romsg.DBMount>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBMount.Parser), 18);
-  private readonly pbc::MapField<int, global::Romsg.DBMount> mounts_ = new pbc::MapField<int, global::Romsg.DBMount>();
-  public pbc::MapField<int, global::Romsg.DBMount> Mounts {
+  private static readonly pbc::MapField<long, global::Romsg.DBMount>.Codec _map_mounts_codec
+      = new pbc::MapField<long, global::Romsg.DBMount>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBMount.Parser), 18);
+  private readonly pbc::MapField<long, global::Romsg.DBMount> mounts_ = new pbc::MapField<long, global::Romsg.DBMount>();
+  public pbc::MapField<long, global::Romsg.DBMount> Mounts {
     get { return mounts_; }
   }
 
@@ -21913,7 +21925,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
   public static pb::MessageParser<DBMultiDungeonInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[122]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[121]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22101,7 +22113,7 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
   public static pb::MessageParser<DBNewActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[123]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[122]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22123,10 +22135,10 @@ public sealed partial class DBNewActivityInfo : pb::IMessage<DBNewActivityInfo>
   }
 
   public const int ActivityInfoFieldNumber = 1;
-  private static readonly pbc::MapField<long, global::Romsg.DBActivityData>.Codec _map_activityInfo_codec
-      = new pbc::MapField<long, global::Romsg.DBActivityData>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBActivityData.Parser), 10);
-  private readonly pbc::MapField<long, global::Romsg.DBActivityData> activityInfo_ = new pbc::MapField<long, global::Romsg.DBActivityData>();
-  public pbc::MapField<long, global::Romsg.DBActivityData> ActivityInfo {
+  private static readonly pbc::MapField<long, global::Romsg.PlayerActivityInfo>.Codec _map_activityInfo_codec
+      = new pbc::MapField<long, global::Romsg.PlayerActivityInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.PlayerActivityInfo.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.PlayerActivityInfo> activityInfo_ = new pbc::MapField<long, global::Romsg.PlayerActivityInfo>();
+  public pbc::MapField<long, global::Romsg.PlayerActivityInfo> ActivityInfo {
     get { return activityInfo_; }
   }
 
@@ -22262,7 +22274,7 @@ public sealed partial class DBOdinStatue : pb::IMessage<DBOdinStatue>
   public static pb::MessageParser<DBOdinStatue> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[124]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[123]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22439,7 +22451,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   public static pb::MessageParser<DBOnePieceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[125]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[124]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22575,7 +22587,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
   public static pb::MessageParser<DBParagonLevel> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[126]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[125]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22841,7 +22853,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
   public static pb::MessageParser<DBPersonalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[127]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[126]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23021,7 +23033,7 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
   public static pb::MessageParser<DBPersonalUnlockInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[128]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[127]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23139,7 +23151,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
   public static pb::MessageParser<DBPetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[129]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[128]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23519,7 +23531,7 @@ public sealed partial class DBPlayerInfoIncrement : pb::IMessage<DBPlayerInfoInc
   public static pb::MessageParser<DBPlayerInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[130]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[129]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25382,7 +25394,7 @@ public sealed partial class DBQuestionnaireData : pb::IMessage<DBQuestionnaireDa
   public static pb::MessageParser<DBQuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[131]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[130]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25481,7 +25493,7 @@ public sealed partial class DBRestrictInfo : pb::IMessage<DBRestrictInfo>
   public static pb::MessageParser<DBRestrictInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[132]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[131]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25598,7 +25610,7 @@ public sealed partial class DBRoleAchievementInfo : pb::IMessage<DBRoleAchieveme
   public static pb::MessageParser<DBRoleAchievementInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[133]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[132]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25733,7 +25745,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
   public static pb::MessageParser<DBRoleGuildInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[134]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[133]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25771,10 +25783,10 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
   }
 
   public const int ActiveRewardReceivedFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_activeRewardReceived_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> activeRewardReceived_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ActiveRewardReceived {
+  private static readonly pbc::MapField<long, long>.Codec _map_activeRewardReceived_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
+  private readonly pbc::MapField<long, long> activeRewardReceived_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> ActiveRewardReceived {
     get { return activeRewardReceived_; }
   }
 
@@ -25951,7 +25963,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!activeRewardReceived_.Equals(other.activeRewardReceived_)) return false;
+    if (!ActiveRewardReceived.Equals(other.ActiveRewardReceived)) return false;
     if (CantBeInvited != other.CantBeInvited) return false;
     if (!object.Equals(CatShopInfo, other.CatShopInfo)) return false;
     if (!object.Equals(GuildIcon, other.GuildIcon)) return false;
@@ -25975,7 +25987,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= activeRewardReceived_.GetHashCode();
+    hash ^= ActiveRewardReceived.GetHashCode();
     if (CantBeInvited != false) hash ^= CantBeInvited.GetHashCode();
     if (catShopInfo_ != null) hash ^= CatShopInfo.GetHashCode();
     if (guildIcon_ != null) hash ^= GuildIcon.GetHashCode();
@@ -26009,7 +26021,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    activeRewardReceived_.WriteTo(ref output, _repeated_activeRewardReceived_codec);
+    activeRewardReceived_.WriteTo(ref output, _map_activeRewardReceived_codec);
     if (CantBeInvited != false) {
       output.WriteRawTag(16);
       output.WriteBool(CantBeInvited);
@@ -26089,7 +26101,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += activeRewardReceived_.CalculateSize(_repeated_activeRewardReceived_codec);
+    size += activeRewardReceived_.CalculateSize(_map_activeRewardReceived_codec);
     if (CantBeInvited != false) {
       size += 1 + 1;
     }
@@ -26154,7 +26166,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (other == null) {
       return;
     }
-    activeRewardReceived_.Add(other.activeRewardReceived_);
+    activeRewardReceived_.MergeFrom(other.activeRewardReceived_);
     if (other.CantBeInvited != false) {
       CantBeInvited = other.CantBeInvited;
     }
@@ -26236,9 +26248,8 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          activeRewardReceived_.AddEntriesFrom(ref input, _repeated_activeRewardReceived_codec);
+        case 10: {
+          activeRewardReceived_.AddEntriesFrom(ref input, _map_activeRewardReceived_codec);
           break;
         }
         case 16: {
@@ -26337,7 +26348,7 @@ public sealed partial class DBRoleSiegeData : pb::IMessage<DBRoleSiegeData>
   public static pb::MessageParser<DBRoleSiegeData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[135]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[134]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26622,7 +26633,7 @@ public sealed partial class DBSceneInfo : pb::IMessage<DBSceneInfo>
   public static pb::MessageParser<DBSceneInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[136]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[135]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26721,7 +26732,7 @@ public sealed partial class DBSceneInfoIncrement : pb::IMessage<DBSceneInfoIncre
   public static pb::MessageParser<DBSceneInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[137]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[136]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26812,150 +26823,6 @@ public sealed partial class DBSceneInfoIncrement : pb::IMessage<DBSceneInfoIncre
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBSeasonInfo : pb::IMessage<DBSeasonInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBSeasonInfo> _parser = new pb::MessageParser<DBSeasonInfo>(() => new DBSeasonInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBSeasonInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[138]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBSeasonInfo() {
-  }
-
-  public DBSeasonInfo(DBSeasonInfo other) : this() {
-    current_ = other.current_;
-    history_ = other.history_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBSeasonInfo Clone() {
-    return new DBSeasonInfo(this);
-  }
-
-  public const int CurrentFieldNumber = 1;
-  private long current_;
-  public long Current {
-    get { return current_; }
-    set {
-      current_ = value;
-    }
-  }
-
-  public const int HistoryFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_history_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> history_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> History {
-    get { return history_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBSeasonInfo);
-  }
-
-  public bool Equals(DBSeasonInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (Current != other.Current) return false;
-    if(!history_.Equals(other.history_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (Current != 0L) hash ^= Current.GetHashCode();
-    hash ^= history_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Current != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Current);
-    }
-    history_.WriteTo(ref output, _repeated_history_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (Current != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Current);
-    }
-    size += history_.CalculateSize(_repeated_history_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBSeasonInfo other) {
-    if (other == null) {
-      return;
-    }
-    if (other.Current != 0L) {
-      Current = other.Current;
-    }
-    history_.Add(other.history_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          Current = input.ReadInt64();
-          break;
-        }
-        case 18:
-        case 16: {
-          history_.AddEntriesFrom(ref input, _repeated_history_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     , pb::IBufferMessage
 {
@@ -26964,7 +26831,7 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   public static pb::MessageParser<DBSeasonPage> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[139]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[137]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27168,7 +27035,7 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
   public static pb::MessageParser<DBSeasonPageIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[140]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[138]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27872,7 +27739,7 @@ public sealed partial class DBSeasonRefine : pb::IMessage<DBSeasonRefine>
   public static pb::MessageParser<DBSeasonRefine> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[141]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[139]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27989,7 +27856,7 @@ public sealed partial class DBSeasonRefineEquipPart : pb::IMessage<DBSeasonRefin
   public static pb::MessageParser<DBSeasonRefineEquipPart> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[142]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[140]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28106,7 +27973,7 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
   public static pb::MessageParser<DBSeasonRefineSlot> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[143]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[141]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28250,7 +28117,7 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
   public static pb::MessageParser<DBShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[144]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[142]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28413,7 +28280,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
   public static pb::MessageParser<DBSkillData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[145]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[143]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28691,7 +28558,7 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
   public static pb::MessageParser<DBSlotItemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[146]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[144]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28702,7 +28569,7 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
   }
 
   public DBSlotItemInfo(DBSlotItemInfo other) : this() {
-    itemBindInfo_ = other.itemBindInfo_;
+    itemBindInfo_ = other.itemBindInfo_ != null ? other.itemBindInfo_.Clone() : null;
     itemId_ = other.itemId_;
     starLevel_ = other.starLevel_;
     treasured_ = other.treasured_;
@@ -28714,8 +28581,8 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
   }
 
   public const int ItemBindInfoFieldNumber = 1;
-  private long itemBindInfo_;
-  public long ItemBindInfo {
+  private global::Romsg.ItemBindInfo itemBindInfo_;
+  public global::Romsg.ItemBindInfo ItemBindInfo {
     get { return itemBindInfo_; }
     set {
       itemBindInfo_ = value;
@@ -28760,7 +28627,7 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (ItemBindInfo != other.ItemBindInfo) return false;
+    if (!object.Equals(ItemBindInfo, other.ItemBindInfo)) return false;
     if (ItemId != other.ItemId) return false;
     if (StarLevel != other.StarLevel) return false;
     if (Treasured != other.Treasured) return false;
@@ -28769,7 +28636,7 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ItemBindInfo != 0L) hash ^= ItemBindInfo.GetHashCode();
+    if (itemBindInfo_ != null) hash ^= ItemBindInfo.GetHashCode();
     if (ItemId != 0) hash ^= ItemId.GetHashCode();
     if (StarLevel != 0L) hash ^= StarLevel.GetHashCode();
     if (Treasured != 0L) hash ^= Treasured.GetHashCode();
@@ -28788,9 +28655,9 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ItemBindInfo != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(ItemBindInfo);
+    if (itemBindInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(ItemBindInfo);
     }
     if (ItemId != 0) {
       output.WriteRawTag(16);
@@ -28811,8 +28678,8 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (ItemBindInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ItemBindInfo);
+    if (itemBindInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ItemBindInfo);
     }
     if (ItemId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ItemId);
@@ -28833,8 +28700,11 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
     if (other == null) {
       return;
     }
-    if (other.ItemBindInfo != 0L) {
-      ItemBindInfo = other.ItemBindInfo;
+    if (other.itemBindInfo_ != null) {
+      if (itemBindInfo_ == null) {
+        ItemBindInfo = new global::Romsg.ItemBindInfo();
+      }
+      ItemBindInfo.MergeFrom(other.ItemBindInfo);
     }
     if (other.ItemId != 0) {
       ItemId = other.ItemId;
@@ -28863,8 +28733,11 @@ public sealed partial class DBSlotItemInfo : pb::IMessage<DBSlotItemInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          ItemBindInfo = input.ReadInt64();
+        case 10: {
+          if (itemBindInfo_ == null) {
+            ItemBindInfo = new global::Romsg.ItemBindInfo();
+          }
+          input.ReadMessage(ItemBindInfo);
           break;
         }
         case 16: {
@@ -28894,7 +28767,7 @@ public sealed partial class DBSocialOutfit : pb::IMessage<DBSocialOutfit>
   public static pb::MessageParser<DBSocialOutfit> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[147]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[145]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29029,7 +28902,7 @@ public sealed partial class DBStageRewardInfo : pb::IMessage<DBStageRewardInfo>
   public static pb::MessageParser<DBStageRewardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[148]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[146]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29049,10 +28922,10 @@ public sealed partial class DBStageRewardInfo : pb::IMessage<DBStageRewardInfo>
   }
 
   public const int AllStageRewardsFinishedFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_allStageRewardsFinished_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> allStageRewardsFinished_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> AllStageRewardsFinished {
+  private static readonly pb::FieldCodec<int> _repeated_allStageRewardsFinished_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> allStageRewardsFinished_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> AllStageRewardsFinished {
     get { return allStageRewardsFinished_; }
   }
 
@@ -29147,7 +29020,7 @@ public sealed partial class DBStallsInfo : pb::IMessage<DBStallsInfo>
   public static pb::MessageParser<DBStallsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[149]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[147]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29388,7 +29261,7 @@ public sealed partial class DBStorageHoleInfo : pb::IMessage<DBStorageHoleInfo>
   public static pb::MessageParser<DBStorageHoleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[150]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[148]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29557,7 +29430,7 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
   public static pb::MessageParser<DBStoragePlanInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[151]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[149]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29578,10 +29451,10 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
   }
 
   public const int CardInfoFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DBInsertCardInfo> _repeated_cardInfo_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DBInsertCardInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBInsertCardInfo> cardInfo_ = new pbc::RepeatedField<global::Romsg.DBInsertCardInfo>();
-  public pbc::RepeatedField<global::Romsg.DBInsertCardInfo> CardInfo {
+  private static readonly pbc::MapField<int, global::Romsg.DBInsertCardInfo>.Codec _map_cardInfo_codec
+      = new pbc::MapField<int, global::Romsg.DBInsertCardInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBInsertCardInfo.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.DBInsertCardInfo> cardInfo_ = new pbc::MapField<int, global::Romsg.DBInsertCardInfo>();
+  public pbc::MapField<int, global::Romsg.DBInsertCardInfo> CardInfo {
     get { return cardInfo_; }
   }
 
@@ -29605,14 +29478,14 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!cardInfo_.Equals(other.cardInfo_)) return false;
+    if (!CardInfo.Equals(other.CardInfo)) return false;
     if (PlanName != other.PlanName) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= cardInfo_.GetHashCode();
+    hash ^= CardInfo.GetHashCode();
     if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -29629,7 +29502,7 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    cardInfo_.WriteTo(ref output, _repeated_cardInfo_codec);
+    cardInfo_.WriteTo(ref output, _map_cardInfo_codec);
     if (PlanName.Length != 0) {
       output.WriteRawTag(18);
       output.WriteString(PlanName);
@@ -29641,7 +29514,7 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += cardInfo_.CalculateSize(_repeated_cardInfo_codec);
+    size += cardInfo_.CalculateSize(_map_cardInfo_codec);
     if (PlanName.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
     }
@@ -29655,7 +29528,7 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
     if (other == null) {
       return;
     }
-    cardInfo_.Add(other.cardInfo_);
+    cardInfo_.MergeFrom(other.cardInfo_);
     if (other.PlanName.Length != 0) {
       PlanName = other.PlanName;
     }
@@ -29678,7 +29551,7 @@ public sealed partial class DBStoragePlanInfo : pb::IMessage<DBStoragePlanInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
-          cardInfo_.AddEntriesFrom(ref input, _repeated_cardInfo_codec);
+          cardInfo_.AddEntriesFrom(ref input, _map_cardInfo_codec);
           break;
         }
         case 18: {
@@ -29700,7 +29573,7 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   public static pb::MessageParser<DBTaskInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[152]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[150]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29711,7 +29584,7 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   }
 
   public DBTaskInfo(DBTaskInfo other) : this() {
-    completeTaskNum_ = other.completeTaskNum_;
+    completeTaskNum_ = other.completeTaskNum_.Clone();
     infos_ = other.infos_.Clone();
     selectBranch_ = other.selectBranch_.Clone();
     waitSelectBranch_ = other.waitSelectBranch_.Clone();
@@ -29723,12 +29596,11 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   }
 
   public const int CompleteTaskNumFieldNumber = 1;
-  private long completeTaskNum_;
-  public long CompleteTaskNum {
+  private static readonly pbc::MapField<long, int>.Codec _map_completeTaskNum_codec
+      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<long, int> completeTaskNum_ = new pbc::MapField<long, int>();
+  public pbc::MapField<long, int> CompleteTaskNum {
     get { return completeTaskNum_; }
-    set {
-      completeTaskNum_ = value;
-    }
   }
 
   public const int InfosFieldNumber = 2;
@@ -29740,18 +29612,18 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   }
 
   public const int SelectBranchFieldNumber = 3;
-  private static readonly pbc::MapField<long, long>.Codec _map_selectBranch_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
-  private readonly pbc::MapField<long, long> selectBranch_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> SelectBranch {
+  private static readonly pbc::MapField<long, bool>.Codec _map_selectBranch_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 26);
+  private readonly pbc::MapField<long, bool> selectBranch_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> SelectBranch {
     get { return selectBranch_; }
   }
 
   public const int WaitSelectBranchFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_waitSelectBranch_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> waitSelectBranch_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> WaitSelectBranch {
+  private static readonly pbc::MapField<int, long>.Codec _map_waitSelectBranch_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 34);
+  private readonly pbc::MapField<int, long> waitSelectBranch_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> WaitSelectBranch {
     get { return waitSelectBranch_; }
   }
 
@@ -29766,19 +29638,19 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (CompleteTaskNum != other.CompleteTaskNum) return false;
+    if (!CompleteTaskNum.Equals(other.CompleteTaskNum)) return false;
     if (!Infos.Equals(other.Infos)) return false;
     if (!SelectBranch.Equals(other.SelectBranch)) return false;
-    if(!waitSelectBranch_.Equals(other.waitSelectBranch_)) return false;
+    if (!WaitSelectBranch.Equals(other.WaitSelectBranch)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CompleteTaskNum != 0L) hash ^= CompleteTaskNum.GetHashCode();
+    hash ^= CompleteTaskNum.GetHashCode();
     hash ^= Infos.GetHashCode();
     hash ^= SelectBranch.GetHashCode();
-    hash ^= waitSelectBranch_.GetHashCode();
+    hash ^= WaitSelectBranch.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -29794,13 +29666,10 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CompleteTaskNum != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CompleteTaskNum);
-    }
+    completeTaskNum_.WriteTo(ref output, _map_completeTaskNum_codec);
     infos_.WriteTo(ref output, _map_infos_codec);
     selectBranch_.WriteTo(ref output, _map_selectBranch_codec);
-    waitSelectBranch_.WriteTo(ref output, _repeated_waitSelectBranch_codec);
+    waitSelectBranch_.WriteTo(ref output, _map_waitSelectBranch_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -29808,12 +29677,10 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (CompleteTaskNum != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CompleteTaskNum);
-    }
+    size += completeTaskNum_.CalculateSize(_map_completeTaskNum_codec);
     size += infos_.CalculateSize(_map_infos_codec);
     size += selectBranch_.CalculateSize(_map_selectBranch_codec);
-    size += waitSelectBranch_.CalculateSize(_repeated_waitSelectBranch_codec);
+    size += waitSelectBranch_.CalculateSize(_map_waitSelectBranch_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -29824,12 +29691,10 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
     if (other == null) {
       return;
     }
-    if (other.CompleteTaskNum != 0L) {
-      CompleteTaskNum = other.CompleteTaskNum;
-    }
+    completeTaskNum_.MergeFrom(other.completeTaskNum_);
     infos_.MergeFrom(other.infos_);
     selectBranch_.MergeFrom(other.selectBranch_);
-    waitSelectBranch_.Add(other.waitSelectBranch_);
+    waitSelectBranch_.MergeFrom(other.waitSelectBranch_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -29848,8 +29713,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          CompleteTaskNum = input.ReadInt64();
+        case 10: {
+          completeTaskNum_.AddEntriesFrom(ref input, _map_completeTaskNum_codec);
           break;
         }
         case 18: {
@@ -29860,9 +29725,8 @@ public sealed partial class DBTaskInfo : pb::IMessage<DBTaskInfo>
           selectBranch_.AddEntriesFrom(ref input, _map_selectBranch_codec);
           break;
         }
-        case 34:
-        case 32: {
-          waitSelectBranch_.AddEntriesFrom(ref input, _repeated_waitSelectBranch_codec);
+        case 34: {
+          waitSelectBranch_.AddEntriesFrom(ref input, _map_waitSelectBranch_codec);
           break;
         }
       }
@@ -29880,7 +29744,7 @@ public sealed partial class DBTitleInfo : pb::IMessage<DBTitleInfo>
   public static pb::MessageParser<DBTitleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[153]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[151]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30005,7 +29869,7 @@ public sealed partial class DBTrainingGroundInfo : pb::IMessage<DBTrainingGround
   public static pb::MessageParser<DBTrainingGroundInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[154]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[152]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30149,7 +30013,7 @@ public sealed partial class DBTreasureInfo : pb::IMessage<DBTreasureInfo>
   public static pb::MessageParser<DBTreasureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[155]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[153]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30352,7 +30216,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
   public static pb::MessageParser<DBWardRobeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[156]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[154]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30595,7 +30459,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
   public static pb::MessageParser<DBWildAFKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[157]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[155]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30613,7 +30477,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     isHighMagnification_ = other.isHighMagnification_;
     isInit_ = other.isInit_;
     isSuspended_ = other.isSuspended_;
-    monsterCollection_ = other.monsterCollection_;
+    monsterCollection_ = other.monsterCollection_.Clone();
     previousSnapshot_ = other.previousSnapshot_ != null ? other.previousSnapshot_.Clone() : null;
     sumHighMultiplierTime_ = other.sumHighMultiplierTime_;
     todayKillCount_ = other.todayKillCount_;
@@ -30634,10 +30498,10 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
   }
 
   public const int DailyDropRecordsFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_dailyDropRecords_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> dailyDropRecords_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> DailyDropRecords {
+  private static readonly pbc::MapField<long, global::Romsg.DailyAFKDropRecord>.Codec _map_dailyDropRecords_codec
+      = new pbc::MapField<long, global::Romsg.DailyAFKDropRecord>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DailyAFKDropRecord.Parser), 18);
+  private readonly pbc::MapField<long, global::Romsg.DailyAFKDropRecord> dailyDropRecords_ = new pbc::MapField<long, global::Romsg.DailyAFKDropRecord>();
+  public pbc::MapField<long, global::Romsg.DailyAFKDropRecord> DailyDropRecords {
     get { return dailyDropRecords_; }
   }
 
@@ -30687,12 +30551,11 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
   }
 
   public const int MonsterCollectionFieldNumber = 8;
-  private long monsterCollection_;
-  public long MonsterCollection {
+  private static readonly pb::FieldCodec<long> _repeated_monsterCollection_codec
+      = pb::FieldCodec.ForInt64(66);
+  private readonly pbc::RepeatedField<long> monsterCollection_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> MonsterCollection {
     get { return monsterCollection_; }
-    set {
-      monsterCollection_ = value;
-    }
   }
 
   public const int PreviousSnapshotFieldNumber = 9;
@@ -30705,8 +30568,8 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
   }
 
   public const int SumHighMultiplierTimeFieldNumber = 10;
-  private int sumHighMultiplierTime_;
-  public int SumHighMultiplierTime {
+  private long sumHighMultiplierTime_;
+  public long SumHighMultiplierTime {
     get { return sumHighMultiplierTime_; }
     set {
       sumHighMultiplierTime_ = value;
@@ -30740,7 +30603,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     if (IsHighMagnification != other.IsHighMagnification) return false;
     if (IsInit != other.IsInit) return false;
     if (IsSuspended != other.IsSuspended) return false;
-    if (MonsterCollection != other.MonsterCollection) return false;
+    if(!monsterCollection_.Equals(other.monsterCollection_)) return false;
     if (!object.Equals(PreviousSnapshot, other.PreviousSnapshot)) return false;
     if (SumHighMultiplierTime != other.SumHighMultiplierTime) return false;
     if (TodayKillCount != other.TodayKillCount) return false;
@@ -30756,9 +30619,9 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     if (IsHighMagnification != false) hash ^= IsHighMagnification.GetHashCode();
     if (IsInit != false) hash ^= IsInit.GetHashCode();
     if (IsSuspended != false) hash ^= IsSuspended.GetHashCode();
-    if (MonsterCollection != 0L) hash ^= MonsterCollection.GetHashCode();
+    hash ^= monsterCollection_.GetHashCode();
     if (previousSnapshot_ != null) hash ^= PreviousSnapshot.GetHashCode();
-    if (SumHighMultiplierTime != 0) hash ^= SumHighMultiplierTime.GetHashCode();
+    if (SumHighMultiplierTime != 0L) hash ^= SumHighMultiplierTime.GetHashCode();
     if (TodayKillCount != 0) hash ^= TodayKillCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -30800,17 +30663,14 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
       output.WriteRawTag(56);
       output.WriteBool(IsSuspended);
     }
-    if (MonsterCollection != 0L) {
-      output.WriteRawTag(64);
-      output.WriteInt64(MonsterCollection);
-    }
+    monsterCollection_.WriteTo(ref output, _repeated_monsterCollection_codec);
     if (previousSnapshot_ != null) {
       output.WriteRawTag(74);
       output.WriteMessage(PreviousSnapshot);
     }
-    if (SumHighMultiplierTime != 0) {
+    if (SumHighMultiplierTime != 0L) {
       output.WriteRawTag(80);
-      output.WriteInt32(SumHighMultiplierTime);
+      output.WriteInt64(SumHighMultiplierTime);
     }
     if (TodayKillCount != 0) {
       output.WriteRawTag(88);
@@ -30842,14 +30702,12 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     if (IsSuspended != false) {
       size += 1 + 1;
     }
-    if (MonsterCollection != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MonsterCollection);
-    }
+    size += monsterCollection_.CalculateSize(_repeated_monsterCollection_codec);
     if (previousSnapshot_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(PreviousSnapshot);
     }
-    if (SumHighMultiplierTime != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SumHighMultiplierTime);
+    if (SumHighMultiplierTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SumHighMultiplierTime);
     }
     if (TodayKillCount != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(TodayKillCount);
@@ -30886,16 +30744,14 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
     if (other.IsSuspended != false) {
       IsSuspended = other.IsSuspended;
     }
-    if (other.MonsterCollection != 0L) {
-      MonsterCollection = other.MonsterCollection;
-    }
+    monsterCollection_.Add(other.monsterCollection_);
     if (other.previousSnapshot_ != null) {
       if (previousSnapshot_ == null) {
         PreviousSnapshot = new global::Romsg.AFKDropSnapshot();
       }
       PreviousSnapshot.MergeFrom(other.PreviousSnapshot);
     }
-    if (other.SumHighMultiplierTime != 0) {
+    if (other.SumHighMultiplierTime != 0L) {
       SumHighMultiplierTime = other.SumHighMultiplierTime;
     }
     if (other.TodayKillCount != 0) {
@@ -30950,8 +30806,9 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
           IsSuspended = input.ReadBool();
           break;
         }
+        case 66:
         case 64: {
-          MonsterCollection = input.ReadInt64();
+          monsterCollection_.AddEntriesFrom(ref input, _repeated_monsterCollection_codec);
           break;
         }
         case 74: {
@@ -30962,7 +30819,7 @@ public sealed partial class DBWildAFKInfo : pb::IMessage<DBWildAFKInfo>
           break;
         }
         case 80: {
-          SumHighMultiplierTime = input.ReadInt32();
+          SumHighMultiplierTime = input.ReadInt64();
           break;
         }
         case 88: {
@@ -30984,7 +30841,7 @@ public sealed partial class DBWizardInfo : pb::IMessage<DBWizardInfo>
   public static pb::MessageParser<DBWizardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[158]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[156]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31083,7 +30940,7 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
   public static pb::MessageParser<DailyAFKDropRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[159]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[157]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31094,11 +30951,29 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
   }
 
   public DailyAFKDropRecord(DailyAFKDropRecord other) : this() {
+    monsterKillCount_ = other.monsterKillCount_.Clone();
+    itemDropCount_ = other.itemDropCount_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DailyAFKDropRecord Clone() {
     return new DailyAFKDropRecord(this);
+  }
+
+  public const int MonsterKillCountFieldNumber = 1;
+  private static readonly pbc::MapField<int, int>.Codec _map_monsterKillCount_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> monsterKillCount_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> MonsterKillCount {
+    get { return monsterKillCount_; }
+  }
+
+  public const int ItemDropCountFieldNumber = 2;
+  private static readonly pbc::MapField<int, long>.Codec _map_itemDropCount_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 18);
+  private readonly pbc::MapField<int, long> itemDropCount_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> ItemDropCount {
+    get { return itemDropCount_; }
   }
 
   public override bool Equals(object other) {
@@ -31112,11 +30987,15 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!MonsterKillCount.Equals(other.MonsterKillCount)) return false;
+    if (!ItemDropCount.Equals(other.ItemDropCount)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= MonsterKillCount.GetHashCode();
+    hash ^= ItemDropCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -31132,6 +31011,8 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    monsterKillCount_.WriteTo(ref output, _map_monsterKillCount_codec);
+    itemDropCount_.WriteTo(ref output, _map_itemDropCount_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -31139,6 +31020,8 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
 
   public int CalculateSize() {
     int size = 0;
+    size += monsterKillCount_.CalculateSize(_map_monsterKillCount_codec);
+    size += itemDropCount_.CalculateSize(_map_itemDropCount_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -31149,6 +31032,8 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
     if (other == null) {
       return;
     }
+    monsterKillCount_.MergeFrom(other.monsterKillCount_);
+    itemDropCount_.MergeFrom(other.itemDropCount_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -31167,6 +31052,14 @@ public sealed partial class DailyAFKDropRecord : pb::IMessage<DailyAFKDropRecord
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          monsterKillCount_.AddEntriesFrom(ref input, _map_monsterKillCount_codec);
+          break;
+        }
+        case 18: {
+          itemDropCount_.AddEntriesFrom(ref input, _map_itemDropCount_codec);
+          break;
+        }
       }
     }
   }
@@ -31182,7 +31075,7 @@ public sealed partial class DailyActivityInfo : pb::IMessage<DailyActivityInfo>
   public static pb::MessageParser<DailyActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[160]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[158]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31281,7 +31174,7 @@ public sealed partial class DamageResultInfo : pb::IMessage<DamageResultInfo>
   public static pb::MessageParser<DamageResultInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[161]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[159]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31477,7 +31370,7 @@ public sealed partial class DelEmojiCollectionRsp : pb::IMessage<DelEmojiCollect
   public static pb::MessageParser<DelEmojiCollectionRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[162]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[160]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31628,7 +31521,7 @@ public sealed partial class DisconnectClientInfo : pb::IMessage<DisconnectClient
   public static pb::MessageParser<DisconnectClientInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[163]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[161]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31753,7 +31646,7 @@ public sealed partial class DragonIslandClaimRankRewardReq : pb::IMessage<Dragon
   public static pb::MessageParser<DragonIslandClaimRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[164]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[162]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31852,7 +31745,7 @@ public sealed partial class DragonIslandClaimRankRewardRes : pb::IMessage<Dragon
   public static pb::MessageParser<DragonIslandClaimRankRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[165]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[163]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31977,7 +31870,7 @@ public sealed partial class DragonIslandInfo : pb::IMessage<DragonIslandInfo>
   public static pb::MessageParser<DragonIslandInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[166]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[164]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32076,7 +31969,7 @@ public sealed partial class DragonIslandSeasonStatistic : pb::IMessage<DragonIsl
   public static pb::MessageParser<DragonIslandSeasonStatistic> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[167]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[165]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32175,7 +32068,7 @@ public sealed partial class DungeonCallMemberReq : pb::IMessage<DungeonCallMembe
   public static pb::MessageParser<DungeonCallMemberReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[168]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[166]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32300,7 +32193,7 @@ public sealed partial class DungeonCallMemberRsp : pb::IMessage<DungeonCallMembe
   public static pb::MessageParser<DungeonCallMemberRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[169]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[167]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32451,7 +32344,7 @@ public sealed partial class DungeonEmojiInstallReq : pb::IMessage<DungeonEmojiIn
   public static pb::MessageParser<DungeonEmojiInstallReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[170]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[168]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32481,10 +32374,10 @@ public sealed partial class DungeonEmojiInstallReq : pb::IMessage<DungeonEmojiIn
   }
 
   public const int EmojiIdsFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_emojiIds_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> emojiIds_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> EmojiIds {
+  private static readonly pb::FieldCodec<int> _repeated_emojiIds_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> emojiIds_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> EmojiIds {
     get { return emojiIds_; }
   }
 
@@ -32595,7 +32488,7 @@ public sealed partial class DungeonEmojiInstallResp : pb::IMessage<DungeonEmojiI
   public static pb::MessageParser<DungeonEmojiInstallResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[171]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[169]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32720,7 +32613,7 @@ public sealed partial class DungeonPlayerStatisticsNtf : pb::IMessage<DungeonPla
   public static pb::MessageParser<DungeonPlayerStatisticsNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[172]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[170]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32877,7 +32770,7 @@ public sealed partial class DungeonResultNotify : pb::IMessage<DungeonResultNoti
   public static pb::MessageParser<DungeonResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[173]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[171]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33034,7 +32927,7 @@ public sealed partial class DungeonStatisticsInfoWithDungeonReq : pb::IMessage<D
   public static pb::MessageParser<DungeonStatisticsInfoWithDungeonReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[174]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[172]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33152,7 +33045,7 @@ public sealed partial class DungeonStatisticsInfoWithDungeonResp : pb::IMessage<
   public static pb::MessageParser<DungeonStatisticsInfoWithDungeonResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[175]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[173]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33295,7 +33188,7 @@ public sealed partial class EditorTeamReq : pb::IMessage<EditorTeamReq>
   public static pb::MessageParser<EditorTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[176]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[174]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33446,7 +33339,7 @@ public sealed partial class EditorTeamResp : pb::IMessage<EditorTeamResp>
   public static pb::MessageParser<EditorTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[177]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[175]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33649,7 +33542,7 @@ public sealed partial class EffectiveBindType : pb::IMessage<EffectiveBindType>
   public static pb::MessageParser<EffectiveBindType> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[178]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[176]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33748,7 +33641,7 @@ public sealed partial class EliteGroup : pb::IMessage<EliteGroup>
   public static pb::MessageParser<EliteGroup> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[179]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[177]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33770,10 +33663,10 @@ public sealed partial class EliteGroup : pb::IMessage<EliteGroup>
   }
 
   public const int ElitUnitDataFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_elitUnitData_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> elitUnitData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ElitUnitData {
+  private static readonly pb::FieldCodec<global::Romsg.EliteUnit> _repeated_elitUnitData_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.EliteUnit.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.EliteUnit> elitUnitData_ = new pbc::RepeatedField<global::Romsg.EliteUnit>();
+  public pbc::RepeatedField<global::Romsg.EliteUnit> ElitUnitData {
     get { return elitUnitData_; }
   }
 
@@ -33890,8 +33783,7 @@ public sealed partial class EliteGroup : pb::IMessage<EliteGroup>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           elitUnitData_.AddEntriesFrom(ref input, _repeated_elitUnitData_codec);
           break;
         }
@@ -33918,7 +33810,7 @@ public sealed partial class EliteGroupChangeNotify : pb::IMessage<EliteGroupChan
   public static pb::MessageParser<EliteGroupChangeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[180]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[178]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34035,7 +33927,7 @@ public sealed partial class EliteUnit : pb::IMessage<EliteUnit>
   public static pb::MessageParser<EliteUnit> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[181]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[179]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34186,7 +34078,7 @@ public sealed partial class EmbleSwitchPlanReq : pb::IMessage<EmbleSwitchPlanReq
   public static pb::MessageParser<EmbleSwitchPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[182]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[180]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34311,7 +34203,7 @@ public sealed partial class EmbleSwitchPlanResp : pb::IMessage<EmbleSwitchPlanRe
   public static pb::MessageParser<EmbleSwitchPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[183]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[181]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34462,7 +34354,7 @@ public sealed partial class EmblemInfo : pb::IMessage<EmblemInfo>
   public static pb::MessageParser<EmblemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[184]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[182]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34561,7 +34453,7 @@ public sealed partial class EmblemPlanChangeNameReq : pb::IMessage<EmblemPlanCha
   public static pb::MessageParser<EmblemPlanChangeNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[185]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[183]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34712,7 +34604,7 @@ public sealed partial class EmblemPlanChangeNameResp : pb::IMessage<EmblemPlanCh
   public static pb::MessageParser<EmblemPlanChangeNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[186]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[184]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34837,7 +34729,7 @@ public sealed partial class EmojiInviteAcceptReq : pb::IMessage<EmojiInviteAccep
   public static pb::MessageParser<EmojiInviteAcceptReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[187]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[185]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34988,7 +34880,7 @@ public sealed partial class EmojiInviteAcceptRsp : pb::IMessage<EmojiInviteAccep
   public static pb::MessageParser<EmojiInviteAcceptRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[188]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[186]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35113,7 +35005,7 @@ public sealed partial class EmojiInviteNtf : pb::IMessage<EmojiInviteNtf>
   public static pb::MessageParser<EmojiInviteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[189]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[187]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35316,7 +35208,7 @@ public sealed partial class EmojiInviteRefuseReq : pb::IMessage<EmojiInviteRefus
   public static pb::MessageParser<EmojiInviteRefuseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[190]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[188]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35467,7 +35359,7 @@ public sealed partial class EmojiInviteRefuseRsp : pb::IMessage<EmojiInviteRefus
   public static pb::MessageParser<EmojiInviteRefuseRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[191]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[189]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35592,7 +35484,7 @@ public sealed partial class EmojiInviteReq : pb::IMessage<EmojiInviteReq>
   public static pb::MessageParser<EmojiInviteReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[192]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[190]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35736,7 +35628,7 @@ public sealed partial class EmojiInviteResponseNtf : pb::IMessage<EmojiInviteRes
   public static pb::MessageParser<EmojiInviteResponseNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[193]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[191]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35939,7 +35831,7 @@ public sealed partial class EmojiInviteRsp : pb::IMessage<EmojiInviteRsp>
   public static pb::MessageParser<EmojiInviteRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[194]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[192]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36135,7 +36027,7 @@ public sealed partial class EmojiPlayInfo : pb::IMessage<EmojiPlayInfo>
   public static pb::MessageParser<EmojiPlayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[195]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[193]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36234,7 +36126,7 @@ public sealed partial class EmojiStartPlayReq : pb::IMessage<EmojiStartPlayReq>
   public static pb::MessageParser<EmojiStartPlayReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[196]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[194]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36359,7 +36251,7 @@ public sealed partial class EmojiStartPlayRsp : pb::IMessage<EmojiStartPlayRsp>
   public static pb::MessageParser<EmojiStartPlayRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[197]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[195]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36484,7 +36376,7 @@ public sealed partial class EmojiStopPlayRsp : pb::IMessage<EmojiStopPlayRsp>
   public static pb::MessageParser<EmojiStopPlayRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[198]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[196]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36583,7 +36475,7 @@ public sealed partial class EnterTeamReq : pb::IMessage<EnterTeamReq>
   public static pb::MessageParser<EnterTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[199]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[197]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36708,7 +36600,7 @@ public sealed partial class EnterTeamResp : pb::IMessage<EnterTeamResp>
   public static pb::MessageParser<EnterTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[200]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[198]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36859,7 +36751,7 @@ public sealed partial class EntityDamageShowResult : pb::IMessage<EntityDamageSh
   public static pb::MessageParser<EntityDamageShowResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[201]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[199]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -36958,7 +36850,7 @@ public sealed partial class EntityRoleSkillInfo : pb::IMessage<EntityRoleSkillIn
   public static pb::MessageParser<EntityRoleSkillInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[202]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[200]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37187,7 +37079,7 @@ public sealed partial class EquipSocialOutfitReq : pb::IMessage<EquipSocialOutfi
   public static pb::MessageParser<EquipSocialOutfitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[203]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[201]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37338,7 +37230,7 @@ public sealed partial class EquipSocialOutfitRes : pb::IMessage<EquipSocialOutfi
   public static pb::MessageParser<EquipSocialOutfitRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[204]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[202]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37463,7 +37355,7 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
   public static pb::MessageParser<EquipmentCardInsertReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[205]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[203]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37640,7 +37532,7 @@ public sealed partial class EquipmentCardInsertResp : pb::IMessage<EquipmentCard
   public static pb::MessageParser<EquipmentCardInsertResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[206]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[204]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -37875,7 +37767,7 @@ public sealed partial class EquipmentCardTransferResp : pb::IMessage<EquipmentCa
   public static pb::MessageParser<EquipmentCardTransferResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[207]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[205]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38168,7 +38060,7 @@ public sealed partial class EquipmentInfo : pb::IMessage<EquipmentInfo>
   public static pb::MessageParser<EquipmentInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[208]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[206]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38267,7 +38159,7 @@ public sealed partial class FatigueNotify : pb::IMessage<FatigueNotify>
   public static pb::MessageParser<FatigueNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[209]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[207]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38366,7 +38258,7 @@ public sealed partial class FirstHeartData : pb::IMessage<FirstHeartData>
   public static pb::MessageParser<FirstHeartData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[210]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[208]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38465,7 +38357,7 @@ public sealed partial class FirstHeartGetScoreRewardReq : pb::IMessage<FirstHear
   public static pb::MessageParser<FirstHeartGetScoreRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[211]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[209]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38616,7 +38508,7 @@ public sealed partial class FirstHeartGetScoreRewardResp : pb::IMessage<FirstHea
   public static pb::MessageParser<FirstHeartGetScoreRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[212]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[210]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38741,7 +38633,7 @@ public sealed partial class FirstHeartGetTaskRewardReq : pb::IMessage<FirstHeart
   public static pb::MessageParser<FirstHeartGetTaskRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[213]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[211]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -38892,7 +38784,7 @@ public sealed partial class FirstHeartGetTaskRewardResp : pb::IMessage<FirstHear
   public static pb::MessageParser<FirstHeartGetTaskRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[214]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[212]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39017,7 +38909,7 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
   public static pb::MessageParser<FirstHeartTaskCfgData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[215]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[213]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39032,6 +38924,7 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
     getRewards_ = other.getRewards_.Clone();
     scores_ = other.scores_;
     tasks_ = other.tasks_.Clone();
+    isAllTaskComplete_ = other.isAllTaskComplete_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -39065,11 +38958,20 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
   }
 
   public const int TasksFieldNumber = 4;
-  private static readonly pbc::MapField<long, global::Romsg.TaskInfo>.Codec _map_tasks_codec
-      = new pbc::MapField<long, global::Romsg.TaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TaskInfo.Parser), 34);
-  private readonly pbc::MapField<long, global::Romsg.TaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.TaskInfo>();
-  public pbc::MapField<long, global::Romsg.TaskInfo> Tasks {
+  private static readonly pbc::MapField<long, global::Romsg.FirstHeartTaskInfo>.Codec _map_tasks_codec
+      = new pbc::MapField<long, global::Romsg.FirstHeartTaskInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.FirstHeartTaskInfo.Parser), 34);
+  private readonly pbc::MapField<long, global::Romsg.FirstHeartTaskInfo> tasks_ = new pbc::MapField<long, global::Romsg.FirstHeartTaskInfo>();
+  public pbc::MapField<long, global::Romsg.FirstHeartTaskInfo> Tasks {
     get { return tasks_; }
+  }
+
+  public const int IsAllTaskCompleteFieldNumber = 5;
+  private bool isAllTaskComplete_;
+  public bool IsAllTaskComplete {
+    get { return isAllTaskComplete_; }
+    set {
+      isAllTaskComplete_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -39087,6 +38989,7 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
     if (!GetRewards.Equals(other.GetRewards)) return false;
     if (Scores != other.Scores) return false;
     if (!Tasks.Equals(other.Tasks)) return false;
+    if (IsAllTaskComplete != other.IsAllTaskComplete) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -39096,6 +38999,7 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
     hash ^= GetRewards.GetHashCode();
     if (Scores != 0L) hash ^= Scores.GetHashCode();
     hash ^= Tasks.GetHashCode();
+    if (IsAllTaskComplete != false) hash ^= IsAllTaskComplete.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -39118,6 +39022,10 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       output.WriteInt64(Scores);
     }
     tasks_.WriteTo(ref output, _map_tasks_codec);
+    if (IsAllTaskComplete != false) {
+      output.WriteRawTag(40);
+      output.WriteBool(IsAllTaskComplete);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -39131,6 +39039,9 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Scores);
     }
     size += tasks_.CalculateSize(_map_tasks_codec);
+    if (IsAllTaskComplete != false) {
+      size += 1 + 1;
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -39147,6 +39058,9 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
       Scores = other.Scores;
     }
     tasks_.MergeFrom(other.tasks_);
+    if (other.IsAllTaskComplete != false) {
+      IsAllTaskComplete = other.IsAllTaskComplete;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -39181,6 +39095,10 @@ public sealed partial class FirstHeartTaskCfgData : pb::IMessage<FirstHeartTaskC
           tasks_.AddEntriesFrom(ref input, _map_tasks_codec);
           break;
         }
+        case 40: {
+          IsAllTaskComplete = input.ReadBool();
+          break;
+        }
       }
     }
   }
@@ -39196,7 +39114,7 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
   public static pb::MessageParser<FirstHeartTaskInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[216]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[214]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39208,6 +39126,8 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
 
   public FirstHeartTaskInfo(FirstHeartTaskInfo other) : this() {
     taskId_ = other.taskId_;
+    status_ = other.status_;
+    scores_ = other.scores_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -39224,6 +39144,23 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
     }
   }
 
+  public const int StatusFieldNumber = 2;
+  private global::Romsg.FirstHeartTaskState status_ = global::Romsg.FirstHeartTaskState.None;
+  public global::Romsg.FirstHeartTaskState Status {
+    get { return status_; }
+    set {
+      status_ = value;
+    }
+  }
+
+  public const int ScoresFieldNumber = 3;
+  private static readonly pb::FieldCodec<long> _repeated_scores_codec
+      = pb::FieldCodec.ForInt64(26);
+  private readonly pbc::RepeatedField<long> scores_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> Scores {
+    get { return scores_; }
+  }
+
   public override bool Equals(object other) {
     return Equals(other as FirstHeartTaskInfo);
   }
@@ -39236,12 +39173,16 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
       return true;
     }
     if (TaskId != other.TaskId) return false;
+    if (Status != other.Status) return false;
+    if(!scores_.Equals(other.scores_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (TaskId != 0L) hash ^= TaskId.GetHashCode();
+    if (Status != global::Romsg.FirstHeartTaskState.None) hash ^= Status.GetHashCode();
+    hash ^= scores_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -39261,6 +39202,11 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
       output.WriteRawTag(8);
       output.WriteInt64(TaskId);
     }
+    if (Status != global::Romsg.FirstHeartTaskState.None) {
+      output.WriteRawTag(16);
+      output.WriteEnum((int) Status);
+    }
+    scores_.WriteTo(ref output, _repeated_scores_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -39271,6 +39217,10 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
     if (TaskId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(TaskId);
     }
+    if (Status != global::Romsg.FirstHeartTaskState.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
+    }
+    size += scores_.CalculateSize(_repeated_scores_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -39284,6 +39234,10 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
     if (other.TaskId != 0L) {
       TaskId = other.TaskId;
     }
+    if (other.Status != global::Romsg.FirstHeartTaskState.None) {
+      Status = other.Status;
+    }
+    scores_.Add(other.scores_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -39306,6 +39260,15 @@ public sealed partial class FirstHeartTaskInfo : pb::IMessage<FirstHeartTaskInfo
           TaskId = input.ReadInt64();
           break;
         }
+        case 16: {
+          Status = (global::Romsg.FirstHeartTaskState) input.ReadEnum();
+          break;
+        }
+        case 26:
+        case 24: {
+          scores_.AddEntriesFrom(ref input, _repeated_scores_codec);
+          break;
+        }
       }
     }
   }
@@ -39321,7 +39284,7 @@ public sealed partial class FlyingDragonAssistProduceRes : pb::IMessage<FlyingDr
   public static pb::MessageParser<FlyingDragonAssistProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[217]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[215]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39446,7 +39409,7 @@ public sealed partial class FlyingDragonCeremonyThumbsUpRes : pb::IMessage<Flyin
   public static pb::MessageParser<FlyingDragonCeremonyThumbsUpRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[218]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[216]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39571,7 +39534,7 @@ public sealed partial class FlyingDragonCompleteProduceRes : pb::IMessage<Flying
   public static pb::MessageParser<FlyingDragonCompleteProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[219]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[217]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39696,7 +39659,7 @@ public sealed partial class FlyingDragonProductNotify : pb::IMessage<FlyingDrago
   public static pb::MessageParser<FlyingDragonProductNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[220]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[218]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39827,7 +39790,7 @@ public sealed partial class FlyingDragonSelfAccelerateRes : pb::IMessage<FlyingD
   public static pb::MessageParser<FlyingDragonSelfAccelerateRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[221]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[219]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -39952,7 +39915,7 @@ public sealed partial class FlyingDragonStartProduceReq : pb::IMessage<FlyingDra
   public static pb::MessageParser<FlyingDragonStartProduceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[222]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[220]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40077,7 +40040,7 @@ public sealed partial class FlyingDragonStartProduceRes : pb::IMessage<FlyingDra
   public static pb::MessageParser<FlyingDragonStartProduceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[223]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[221]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40202,7 +40165,7 @@ public sealed partial class FriendSystemInfo : pb::IMessage<FriendSystemInfo>
   public static pb::MessageParser<FriendSystemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[224]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[222]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40301,7 +40264,7 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
   public static pb::MessageParser<FunctionOpenInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[225]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[223]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40321,10 +40284,10 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
   }
 
   public const int FunctionOpenInfosFieldNumber = 1;
-  private static readonly pb::FieldCodec<bool> _repeated_functionOpenInfos_codec
-      = pb::FieldCodec.ForBool(10);
-  private readonly pbc::RepeatedField<bool> functionOpenInfos_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> FunctionOpenInfos {
+  private static readonly pbc::MapField<long, bool>.Codec _map_functionOpenInfos_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<long, bool> functionOpenInfos_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> FunctionOpenInfos {
     get { return functionOpenInfos_; }
   }
 
@@ -40339,13 +40302,13 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!functionOpenInfos_.Equals(other.functionOpenInfos_)) return false;
+    if (!FunctionOpenInfos.Equals(other.FunctionOpenInfos)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= functionOpenInfos_.GetHashCode();
+    hash ^= FunctionOpenInfos.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -40361,7 +40324,7 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    functionOpenInfos_.WriteTo(ref output, _repeated_functionOpenInfos_codec);
+    functionOpenInfos_.WriteTo(ref output, _map_functionOpenInfos_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -40369,7 +40332,7 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += functionOpenInfos_.CalculateSize(_repeated_functionOpenInfos_codec);
+    size += functionOpenInfos_.CalculateSize(_map_functionOpenInfos_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -40380,7 +40343,7 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
     if (other == null) {
       return;
     }
-    functionOpenInfos_.Add(other.functionOpenInfos_);
+    functionOpenInfos_.MergeFrom(other.functionOpenInfos_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -40399,9 +40362,8 @@ public sealed partial class FunctionOpenInfo : pb::IMessage<FunctionOpenInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          functionOpenInfos_.AddEntriesFrom(ref input, _repeated_functionOpenInfos_codec);
+        case 10: {
+          functionOpenInfos_.AddEntriesFrom(ref input, _map_functionOpenInfos_codec);
           break;
         }
       }
@@ -40419,7 +40381,7 @@ public sealed partial class GID : pb::IMessage<GID>
   public static pb::MessageParser<GID> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[226]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[224]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40518,7 +40480,7 @@ public sealed partial class GatherJobInfo : pb::IMessage<GatherJobInfo>
   public static pb::MessageParser<GatherJobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[225]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40635,7 +40597,7 @@ public sealed partial class GenerateAFKDropSnapshotRsp : pb::IMessage<GenerateAF
   public static pb::MessageParser<GenerateAFKDropSnapshotRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[226]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40760,7 +40722,7 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   public static pb::MessageParser<GenreInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[227]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -40780,10 +40742,10 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   }
 
   public const int SystemMapFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec _map_systemMap_codec
-      = new pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PlanBaseProperty.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.PlanBaseProperty> systemMap_ = new pbc::MapField<int, global::Romsg.PlanBaseProperty>();
-  public pbc::MapField<int, global::Romsg.PlanBaseProperty> SystemMap {
+  private static readonly pbc::MapField<int, global::Romsg.DBGenrePlan>.Codec _map_systemMap_codec
+      = new pbc::MapField<int, global::Romsg.DBGenrePlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBGenrePlan.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.DBGenrePlan> systemMap_ = new pbc::MapField<int, global::Romsg.DBGenrePlan>();
+  public pbc::MapField<int, global::Romsg.DBGenrePlan> SystemMap {
     get { return systemMap_; }
   }
 
@@ -40877,7 +40839,7 @@ public sealed partial class GetDungeonStatisticsInDungeonResp : pb::IMessage<Get
   public static pb::MessageParser<GetDungeonStatisticsInDungeonResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[228]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41034,7 +40996,7 @@ public sealed partial class GetEliteGroupDataRes : pb::IMessage<GetEliteGroupDat
   public static pb::MessageParser<GetEliteGroupDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[229]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41151,7 +41113,7 @@ public sealed partial class GetGuildCampFireRsp : pb::IMessage<GetGuildCampFireR
   public static pb::MessageParser<GetGuildCampFireRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[230]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41301,7 +41263,7 @@ public sealed partial class GetGuildItemDataResp : pb::IMessage<GetGuildItemData
   public static pb::MessageParser<GetGuildItemDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[231]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41458,7 +41420,7 @@ public sealed partial class GetGuildWartimeToolBelongListRsp : pb::IMessage<GetG
   public static pb::MessageParser<GetGuildWartimeToolBelongListRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[232]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41601,7 +41563,7 @@ public sealed partial class GetRechargeFirstAwardResp : pb::IMessage<GetRecharge
   public static pb::MessageParser<GetRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[233]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41745,7 +41707,7 @@ public sealed partial class GetTeamListReq : pb::IMessage<GetTeamListReq>
   public static pb::MessageParser<GetTeamListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[234]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -41896,7 +41858,7 @@ public sealed partial class GetTeamListResp : pb::IMessage<GetTeamListResp>
   public static pb::MessageParser<GetTeamListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[235]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42013,7 +41975,7 @@ public sealed partial class GlobalInfo : pb::IMessage<GlobalInfo>
   public static pb::MessageParser<GlobalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[236]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42112,7 +42074,7 @@ public sealed partial class GlobalObjectNotify : pb::IMessage<GlobalObjectNotify
   public static pb::MessageParser<GlobalObjectNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[237]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42211,7 +42173,7 @@ public sealed partial class GlorySync : pb::IMessage<GlorySync>
   public static pb::MessageParser<GlorySync> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[238]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42310,7 +42272,7 @@ public sealed partial class GrowthClassGetRankRewardReq : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[239]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42435,7 +42397,7 @@ public sealed partial class GrowthClassGetRankRewardRsp : pb::IMessage<GrowthCla
   public static pb::MessageParser<GrowthClassGetRankRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[240]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42586,7 +42548,7 @@ public sealed partial class GuardianEffectNotifyAck : pb::IMessage<GuardianEffec
   public static pb::MessageParser<GuardianEffectNotifyAck> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[241]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42737,7 +42699,7 @@ public sealed partial class GuideInfo : pb::IMessage<GuideInfo>
   public static pb::MessageParser<GuideInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[242]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42836,7 +42798,7 @@ public sealed partial class GuildActivityInfo : pb::IMessage<GuildActivityInfo>
   public static pb::MessageParser<GuildActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[243]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -42987,7 +42949,7 @@ public sealed partial class GuildApplyEnterInfo : pb::IMessage<GuildApplyEnterIn
   public static pb::MessageParser<GuildApplyEnterInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[244]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43216,7 +43178,7 @@ public sealed partial class GuildAttackCityBuildReq : pb::IMessage<GuildAttackCi
   public static pb::MessageParser<GuildAttackCityBuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[245]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43373,7 +43335,7 @@ public sealed partial class GuildAttackCityBuildResp : pb::IMessage<GuildAttackC
   public static pb::MessageParser<GuildAttackCityBuildResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[246]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43530,7 +43492,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   public static pb::MessageParser<GuildBaseInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[247]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -43555,7 +43517,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     resource_ = other.resource_ != null ? other.resource_.Clone() : null;
     shopCommodityData_ = other.shopCommodityData_.Clone();
     tp_ = other.tp_;
-    types_ = other.types_ != null ? other.types_.Clone() : null;
     unLockHeadIconData_ = other.unLockHeadIconData_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -43673,10 +43634,10 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
   }
 
   public const int ShopCommodityDataFieldNumber = 13;
-  private static readonly pb::FieldCodec<long> _repeated_shopCommodityData_codec
-      = pb::FieldCodec.ForInt64(106);
-  private readonly pbc::RepeatedField<long> shopCommodityData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ShopCommodityData {
+  private static readonly pb::FieldCodec<global::Romsg.ShopCommodityInfo> _repeated_shopCommodityData_codec
+      = pb::FieldCodec.ForMessage(106, global::Romsg.ShopCommodityInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.ShopCommodityInfo> shopCommodityData_ = new pbc::RepeatedField<global::Romsg.ShopCommodityInfo>();
+  public pbc::RepeatedField<global::Romsg.ShopCommodityInfo> ShopCommodityData {
     get { return shopCommodityData_; }
   }
 
@@ -43689,20 +43650,11 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     }
   }
 
-  public const int Types_FieldNumber = 15;
-  private global::Romsg.DungeonBaseInfoNotify types_;
-  public global::Romsg.DungeonBaseInfoNotify Types_ {
-    get { return types_; }
-    set {
-      types_ = value;
-    }
-  }
-
   public const int UnLockHeadIconDataFieldNumber = 16;
-  private static readonly pb::FieldCodec<long> _repeated_unLockHeadIconData_codec
-      = pb::FieldCodec.ForInt64(130);
-  private readonly pbc::RepeatedField<long> unLockHeadIconData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> UnLockHeadIconData {
+  private static readonly pb::FieldCodec<global::Romsg.UnLockHeadIcon> _repeated_unLockHeadIconData_codec
+      = pb::FieldCodec.ForMessage(130, global::Romsg.UnLockHeadIcon.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.UnLockHeadIcon> unLockHeadIconData_ = new pbc::RepeatedField<global::Romsg.UnLockHeadIcon>();
+  public pbc::RepeatedField<global::Romsg.UnLockHeadIcon> UnLockHeadIconData {
     get { return unLockHeadIconData_; }
   }
 
@@ -43731,7 +43683,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (!object.Equals(Resource, other.Resource)) return false;
     if(!shopCommodityData_.Equals(other.shopCommodityData_)) return false;
     if (Tp != other.Tp) return false;
-    if (!object.Equals(Types_, other.Types_)) return false;
     if(!unLockHeadIconData_.Equals(other.unLockHeadIconData_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -43752,7 +43703,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     if (resource_ != null) hash ^= Resource.GetHashCode();
     hash ^= shopCommodityData_.GetHashCode();
     if (Tp != global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus) hash ^= Tp.GetHashCode();
-    if (types_ != null) hash ^= Types_.GetHashCode();
     hash ^= unLockHeadIconData_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -43822,10 +43772,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
       output.WriteRawTag(112);
       output.WriteEnum((int) Tp);
     }
-    if (types_ != null) {
-      output.WriteRawTag(122);
-      output.WriteMessage(Types_);
-    }
     unLockHeadIconData_.WriteTo(ref output, _repeated_unLockHeadIconData_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -43873,9 +43819,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     size += shopCommodityData_.CalculateSize(_repeated_shopCommodityData_codec);
     if (Tp != global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Tp);
-    }
-    if (types_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     size += unLockHeadIconData_.CalculateSize(_repeated_unLockHeadIconData_codec);
     if (_unknownFields != null) {
@@ -43948,12 +43891,6 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
     shopCommodityData_.Add(other.shopCommodityData_);
     if (other.Tp != global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType.ChangeActivityBonus) {
       Tp = other.Tp;
-    }
-    if (other.types_ != null) {
-      if (types_ == null) {
-        Types_ = new global::Romsg.DungeonBaseInfoNotify();
-      }
-      Types_.MergeFrom(other.Types_);
     }
     unLockHeadIconData_.Add(other.unLockHeadIconData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -44043,8 +43980,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
           input.ReadMessage(Resource);
           break;
         }
-        case 106:
-        case 104: {
+        case 106: {
           shopCommodityData_.AddEntriesFrom(ref input, _repeated_shopCommodityData_codec);
           break;
         }
@@ -44052,15 +43988,7 @@ public sealed partial class GuildBaseInfoChangeNtf : pb::IMessage<GuildBaseInfoC
           Tp = (global::Romsg.GuildBaseInfoChangeNtf.Types.ChangeType) input.ReadEnum();
           break;
         }
-        case 122: {
-          if (types_ == null) {
-            Types_ = new global::Romsg.DungeonBaseInfoNotify();
-          }
-          input.ReadMessage(Types_);
-          break;
-        }
-        case 130:
-        case 128: {
+        case 130: {
           unLockHeadIconData_.AddEntriesFrom(ref input, _repeated_unLockHeadIconData_codec);
           break;
         }
@@ -44449,7 +44377,7 @@ public sealed partial class GuildBonusInfo : pb::IMessage<GuildBonusInfo>
   public static pb::MessageParser<GuildBonusInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[248]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44592,7 +44520,7 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
   public static pb::MessageParser<GuildBroadEmailReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[249]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44603,7 +44531,7 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
   }
 
   public GuildBroadEmailReq(GuildBroadEmailReq other) : this() {
-    req_ = other.req_;
+    req_ = other.req_ != null ? other.req_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -44612,8 +44540,8 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
   }
 
   public const int ReqFieldNumber = 1;
-  private long req_;
-  public long Req {
+  private global::Romsg.GuildBroadEmailInfo req_;
+  public global::Romsg.GuildBroadEmailInfo Req {
     get { return req_; }
     set {
       req_ = value;
@@ -44631,13 +44559,13 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Req != other.Req) return false;
+    if (!object.Equals(Req, other.Req)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Req != 0L) hash ^= Req.GetHashCode();
+    if (req_ != null) hash ^= Req.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -44653,9 +44581,9 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Req != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Req);
+    if (req_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Req);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -44664,8 +44592,8 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
 
   public int CalculateSize() {
     int size = 0;
-    if (Req != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Req);
+    if (req_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Req);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -44677,8 +44605,11 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
     if (other == null) {
       return;
     }
-    if (other.Req != 0L) {
-      Req = other.Req;
+    if (other.req_ != null) {
+      if (req_ == null) {
+        Req = new global::Romsg.GuildBroadEmailInfo();
+      }
+      Req.MergeFrom(other.Req);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -44698,8 +44629,11 @@ public sealed partial class GuildBroadEmailReq : pb::IMessage<GuildBroadEmailReq
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Req = input.ReadInt64();
+        case 10: {
+          if (req_ == null) {
+            Req = new global::Romsg.GuildBroadEmailInfo();
+          }
+          input.ReadMessage(Req);
           break;
         }
       }
@@ -44717,7 +44651,7 @@ public sealed partial class GuildBroadEmailResp : pb::IMessage<GuildBroadEmailRe
   public static pb::MessageParser<GuildBroadEmailResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[250]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -44894,7 +44828,7 @@ public sealed partial class GuildBuildLevelUpReq : pb::IMessage<GuildBuildLevelU
   public static pb::MessageParser<GuildBuildLevelUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[251]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45019,7 +44953,7 @@ public sealed partial class GuildBuildLevelUpResp : pb::IMessage<GuildBuildLevel
   public static pb::MessageParser<GuildBuildLevelUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[252]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45196,7 +45130,7 @@ public sealed partial class GuildBuilding : pb::IMessage<GuildBuilding>
   public static pb::MessageParser<GuildBuilding> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[253]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45373,7 +45307,7 @@ public sealed partial class GuildCampFireAddAccelerantReq : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[254]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45524,7 +45458,7 @@ public sealed partial class GuildCampFireAddAccelerantRsp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCampFireAddAccelerantRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[255]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45649,7 +45583,7 @@ public sealed partial class GuildCampFireBossDeadNotify : pb::IMessage<GuildCamp
   public static pb::MessageParser<GuildCampFireBossDeadNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[256]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45748,7 +45682,7 @@ public sealed partial class GuildCampFireCreateMonsterFruitNotify : pb::IMessage
   public static pb::MessageParser<GuildCampFireCreateMonsterFruitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[257]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45897,7 +45831,7 @@ public sealed partial class GuildCampFireFinishNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireFinishNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[258]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -45996,7 +45930,7 @@ public sealed partial class GuildCampFireHurrayNotify : pb::IMessage<GuildCampFi
   public static pb::MessageParser<GuildCampFireHurrayNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[259]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46121,7 +46055,7 @@ public sealed partial class GuildCampFireLuckyPlayerInfo : pb::IMessage<GuildCam
   public static pb::MessageParser<GuildCampFireLuckyPlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[260]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46317,7 +46251,7 @@ public sealed partial class GuildCampFireLuckyPlayerNotify : pb::IMessage<GuildC
   public static pb::MessageParser<GuildCampFireLuckyPlayerNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[261]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46460,7 +46394,7 @@ public sealed partial class GuildCampFireShowInfo : pb::IMessage<GuildCampFireSh
   public static pb::MessageParser<GuildCampFireShowInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[262]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46637,7 +46571,7 @@ public sealed partial class GuildCampFireStageInfo : pb::IMessage<GuildCampFireS
   public static pb::MessageParser<GuildCampFireStageInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[263]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46872,7 +46806,7 @@ public sealed partial class GuildCancleCreateResp : pb::IMessage<GuildCancleCrea
   public static pb::MessageParser<GuildCancleCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[264]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -46997,7 +46931,7 @@ public sealed partial class GuildCatShopDepartResp : pb::IMessage<GuildCatShopDe
   public static pb::MessageParser<GuildCatShopDepartResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[265]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47180,7 +47114,7 @@ public sealed partial class GuildCatShopHelpNotify : pb::IMessage<GuildCatShopHe
   public static pb::MessageParser<GuildCatShopHelpNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[266]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47305,7 +47239,7 @@ public sealed partial class GuildCatShopItemHelpListResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[267]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47500,7 +47434,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemHelpOtherReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[268]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47512,7 +47446,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
 
   public GuildCatShopItemHelpOtherReq(GuildCatShopItemHelpOtherReq other) : this() {
     dayVersion_ = other.dayVersion_;
-    playerID_ = other.playerID_.Clone();
+    playerID_ = other.playerID_;
     skuIndex_ = other.skuIndex_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -47531,11 +47465,12 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   }
 
   public const int PlayerIDFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_playerID_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> playerID_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> PlayerID {
+  private long playerID_;
+  public long PlayerID {
     get { return playerID_; }
+    set {
+      playerID_ = value;
+    }
   }
 
   public const int SkuIndexFieldNumber = 3;
@@ -47559,7 +47494,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
       return true;
     }
     if (DayVersion != other.DayVersion) return false;
-    if(!playerID_.Equals(other.playerID_)) return false;
+    if (PlayerID != other.PlayerID) return false;
     if (SkuIndex != other.SkuIndex) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -47567,7 +47502,7 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
   public override int GetHashCode() {
     int hash = 1;
     if (DayVersion != 0L) hash ^= DayVersion.GetHashCode();
-    hash ^= playerID_.GetHashCode();
+    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
     if (SkuIndex != 0L) hash ^= SkuIndex.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -47588,7 +47523,10 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
       output.WriteRawTag(8);
       output.WriteInt64(DayVersion);
     }
-    playerID_.WriteTo(ref output, _repeated_playerID_codec);
+    if (PlayerID != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(PlayerID);
+    }
     if (SkuIndex != 0L) {
       output.WriteRawTag(24);
       output.WriteInt64(SkuIndex);
@@ -47603,7 +47541,9 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
     if (DayVersion != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DayVersion);
     }
-    size += playerID_.CalculateSize(_repeated_playerID_codec);
+    if (PlayerID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
+    }
     if (SkuIndex != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(SkuIndex);
     }
@@ -47620,7 +47560,9 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
     if (other.DayVersion != 0L) {
       DayVersion = other.DayVersion;
     }
-    playerID_.Add(other.playerID_);
+    if (other.PlayerID != 0L) {
+      PlayerID = other.PlayerID;
+    }
     if (other.SkuIndex != 0L) {
       SkuIndex = other.SkuIndex;
     }
@@ -47646,9 +47588,8 @@ public sealed partial class GuildCatShopItemHelpOtherReq : pb::IMessage<GuildCat
           DayVersion = input.ReadInt64();
           break;
         }
-        case 18:
         case 16: {
-          playerID_.AddEntriesFrom(ref input, _repeated_playerID_codec);
+          PlayerID = input.ReadInt64();
           break;
         }
         case 24: {
@@ -47670,7 +47611,7 @@ public sealed partial class GuildCatShopItemHelpOtherResp : pb::IMessage<GuildCa
   public static pb::MessageParser<GuildCatShopItemHelpOtherResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[269]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -47899,7 +47840,7 @@ public sealed partial class GuildCatShopItemHelpSku : pb::IMessage<GuildCatShopI
   public static pb::MessageParser<GuildCatShopItemHelpSku> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[270]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48076,7 +48017,7 @@ public sealed partial class GuildCatShopItemSubmitReq : pb::IMessage<GuildCatSho
   public static pb::MessageParser<GuildCatShopItemSubmitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[271]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48227,7 +48168,7 @@ public sealed partial class GuildCatShopItemSubmitResp : pb::IMessage<GuildCatSh
   public static pb::MessageParser<GuildCatShopItemSubmitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[272]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48514,7 +48455,7 @@ public sealed partial class GuildCatShopItemWantHelpReq : pb::IMessage<GuildCatS
   public static pb::MessageParser<GuildCatShopItemWantHelpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[273]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48691,7 +48632,7 @@ public sealed partial class GuildCatShopItemWantHelpResp : pb::IMessage<GuildCat
   public static pb::MessageParser<GuildCatShopItemWantHelpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[274]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -48900,7 +48841,7 @@ public sealed partial class GuildCatShopRefreshReq : pb::IMessage<GuildCatShopRe
   public static pb::MessageParser<GuildCatShopRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[275]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49025,7 +48966,7 @@ public sealed partial class GuildCatShopRefreshResp : pb::IMessage<GuildCatShopR
   public static pb::MessageParser<GuildCatShopRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[276]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49150,7 +49091,7 @@ public sealed partial class GuildCatShopShowResp : pb::IMessage<GuildCatShopShow
   public static pb::MessageParser<GuildCatShopShowResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[277]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49240,10 +49181,10 @@ public sealed partial class GuildCatShopShowResp : pb::IMessage<GuildCatShopShow
   }
 
   public const int SkuDataFieldNumber = 8;
-  private static readonly pb::FieldCodec<long> _repeated_skuData_codec
-      = pb::FieldCodec.ForInt64(66);
-  private readonly pbc::RepeatedField<long> skuData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> SkuData {
+  private static readonly pb::FieldCodec<global::Romsg.DBGuildCatShopSku> _repeated_skuData_codec
+      = pb::FieldCodec.ForMessage(66, global::Romsg.DBGuildCatShopSku.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DBGuildCatShopSku> skuData_ = new pbc::RepeatedField<global::Romsg.DBGuildCatShopSku>();
+  public pbc::RepeatedField<global::Romsg.DBGuildCatShopSku> SkuData {
     get { return skuData_; }
   }
 
@@ -49430,8 +49371,7 @@ public sealed partial class GuildCatShopShowResp : pb::IMessage<GuildCatShopShow
           Result = input.ReadInt32();
           break;
         }
-        case 66:
-        case 64: {
+        case 66: {
           skuData_.AddEntriesFrom(ref input, _repeated_skuData_codec);
           break;
         }
@@ -49450,7 +49390,7 @@ public sealed partial class GuildChangeOfficialReq : pb::IMessage<GuildChangeOff
   public static pb::MessageParser<GuildChangeOfficialReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[278]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49627,7 +49567,7 @@ public sealed partial class GuildChangeOfficialResp : pb::IMessage<GuildChangeOf
   public static pb::MessageParser<GuildChangeOfficialResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[279]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49830,7 +49770,7 @@ public sealed partial class GuildConveneNtf : pb::IMessage<GuildConveneNtf>
   public static pb::MessageParser<GuildConveneNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[280]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -49981,7 +49921,7 @@ public sealed partial class GuildConveneRes : pb::IMessage<GuildConveneRes>
   public static pb::MessageParser<GuildConveneRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[281]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50106,7 +50046,7 @@ public sealed partial class GuildCreateHelperInfo : pb::IMessage<GuildCreateHelp
   public static pb::MessageParser<GuildCreateHelperInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[282]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50387,7 +50327,7 @@ public sealed partial class GuildCreateHelperLeaveReq : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperLeaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[283]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50512,7 +50452,7 @@ public sealed partial class GuildCreateHelperLeaveResp : pb::IMessage<GuildCreat
   public static pb::MessageParser<GuildCreateHelperLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[284]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50663,7 +50603,7 @@ public sealed partial class GuildCreateHelperListReq : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[285]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50788,7 +50728,7 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
   public static pb::MessageParser<GuildCreateHelperListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[286]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -50810,10 +50750,10 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
   }
 
   public const int DataFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_data_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> data_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Data {
+  private static readonly pb::FieldCodec<global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo> _repeated_data_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo> data_ = new pbc::RepeatedField<global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildCreateHelperListResp.Types.GuildHelperInfo> Data {
     get { return data_; }
   }
 
@@ -50930,8 +50870,7 @@ public sealed partial class GuildCreateHelperListResp : pb::IMessage<GuildCreate
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           data_.AddEntriesFrom(ref input, _repeated_data_codec);
           break;
         }
@@ -51118,7 +51057,7 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   public static pb::MessageParser<GuildCreateHelperMemberChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[287]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51131,7 +51070,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
   public GuildCreateHelperMemberChangeNtf(GuildCreateHelperMemberChangeNtf other) : this() {
     info_ = other.info_ != null ? other.info_.Clone() : null;
     status_ = other.status_;
-    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -51157,15 +51095,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
   }
 
-  public const int Types_FieldNumber = 3;
-  private global::Romsg.DungeonBaseInfoNotify types_;
-  public global::Romsg.DungeonBaseInfoNotify Types_ {
-    get { return types_; }
-    set {
-      types_ = value;
-    }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as GuildCreateHelperMemberChangeNtf);
   }
@@ -51179,7 +51108,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
     if (!object.Equals(Info, other.Info)) return false;
     if (Status != other.Status) return false;
-    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -51187,7 +51115,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     int hash = 1;
     if (info_ != null) hash ^= Info.GetHashCode();
     if (Status != global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add) hash ^= Status.GetHashCode();
-    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -51211,10 +51138,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
       output.WriteRawTag(16);
       output.WriteEnum((int) Status);
     }
-    if (types_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(Types_);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -51227,9 +51150,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
     if (Status != global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
-    }
-    if (types_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -51249,12 +51169,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
     }
     if (other.Status != global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType.Add) {
       Status = other.Status;
-    }
-    if (other.types_ != null) {
-      if (types_ == null) {
-        Types_ = new global::Romsg.DungeonBaseInfoNotify();
-      }
-      Types_.MergeFrom(other.Types_);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -51285,13 +51199,6 @@ public sealed partial class GuildCreateHelperMemberChangeNtf : pb::IMessage<Guil
           Status = (global::Romsg.GuildCreateHelperMemberChangeNtf.Types.ChangeType) input.ReadEnum();
           break;
         }
-        case 26: {
-          if (types_ == null) {
-            Types_ = new global::Romsg.DungeonBaseInfoNotify();
-          }
-          input.ReadMessage(Types_);
-          break;
-        }
       }
     }
   }
@@ -51315,7 +51222,7 @@ public sealed partial class GuildCreateHelperOpeReq : pb::IMessage<GuildCreateHe
   public static pb::MessageParser<GuildCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[288]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51433,7 +51340,7 @@ public sealed partial class GuildCreateHelperOpeResp : pb::IMessage<GuildCreateH
   public static pb::MessageParser<GuildCreateHelperOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[289]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51454,10 +51361,10 @@ public sealed partial class GuildCreateHelperOpeResp : pb::IMessage<GuildCreateH
   }
 
   public const int HelperResultFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_helperResult_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> helperResult_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> HelperResult {
+  private static readonly pb::FieldCodec<global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData> _repeated_helperResult_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData> helperResult_ = new pbc::RepeatedField<global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData>();
+  public pbc::RepeatedField<global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData> HelperResult {
     get { return helperResult_; }
   }
 
@@ -51553,8 +51460,7 @@ public sealed partial class GuildCreateHelperOpeResp : pb::IMessage<GuildCreateH
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           helperResult_.AddEntriesFrom(ref input, _repeated_helperResult_codec);
           break;
         }
@@ -51731,7 +51637,7 @@ public sealed partial class GuildCreateReq : pb::IMessage<GuildCreateReq>
   public static pb::MessageParser<GuildCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[290]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -51966,7 +51872,7 @@ public sealed partial class GuildCreateResp : pb::IMessage<GuildCreateResp>
   public static pb::MessageParser<GuildCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[291]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52091,7 +51997,7 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
   public static pb::MessageParser<GuildDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[292]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52190,7 +52096,7 @@ public sealed partial class GuildDetailInfoReq : pb::IMessage<GuildDetailInfoReq
   public static pb::MessageParser<GuildDetailInfoReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[293]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52315,7 +52221,7 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
   public static pb::MessageParser<GuildDetailInfoResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[294]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52339,10 +52245,10 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
   }
 
   public const int BuildDataFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_buildData_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> buildData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> BuildData {
+  private static readonly pb::FieldCodec<global::Romsg.DBGuildBuilding> _repeated_buildData_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.DBGuildBuilding.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DBGuildBuilding> buildData_ = new pbc::RepeatedField<global::Romsg.DBGuildBuilding>();
+  public pbc::RepeatedField<global::Romsg.DBGuildBuilding> BuildData {
     get { return buildData_; }
   }
 
@@ -52356,10 +52262,10 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
   }
 
   public const int PlayerHistoryDataFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_playerHistoryData_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> playerHistoryData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> PlayerHistoryData {
+  private static readonly pb::FieldCodec<global::Romsg.PlayerHistoryInfo> _repeated_playerHistoryData_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.PlayerHistoryInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.PlayerHistoryInfo> playerHistoryData_ = new pbc::RepeatedField<global::Romsg.PlayerHistoryInfo>();
+  public pbc::RepeatedField<global::Romsg.PlayerHistoryInfo> PlayerHistoryData {
     get { return playerHistoryData_; }
   }
 
@@ -52496,8 +52402,7 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           buildData_.AddEntriesFrom(ref input, _repeated_buildData_codec);
           break;
         }
@@ -52505,8 +52410,7 @@ public sealed partial class GuildDetailInfoResp : pb::IMessage<GuildDetailInfoRe
           GuildId = input.ReadInt64();
           break;
         }
-        case 26:
-        case 24: {
+        case 26: {
           playerHistoryData_.AddEntriesFrom(ref input, _repeated_playerHistoryData_codec);
           break;
         }
@@ -52536,7 +52440,7 @@ public sealed partial class GuildDraculaSelectBrideNtf : pb::IMessage<GuildDracu
   public static pb::MessageParser<GuildDraculaSelectBrideNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[295]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52693,7 +52597,7 @@ public sealed partial class GuildDraculaWeddingCompleteNtf : pb::IMessage<GuildD
   public static pb::MessageParser<GuildDraculaWeddingCompleteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[296]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -52934,7 +52838,7 @@ public sealed partial class GuildDraculaWeddingStateNtf : pb::IMessage<GuildDrac
   public static pb::MessageParser<GuildDraculaWeddingStateNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[297]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53117,7 +53021,7 @@ public sealed partial class GuildDungeonChallengeOpenReq : pb::IMessage<GuildDun
   public static pb::MessageParser<GuildDungeonChallengeOpenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[298]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53268,7 +53172,7 @@ public sealed partial class GuildDungeonChallengeOpenResp : pb::IMessage<GuildDu
   public static pb::MessageParser<GuildDungeonChallengeOpenResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[299]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53445,7 +53349,7 @@ public sealed partial class GuildDungeonChallengeResp : pb::IMessage<GuildDungeo
   public static pb::MessageParser<GuildDungeonChallengeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[300]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53602,7 +53506,7 @@ public sealed partial class GuildEditResp : pb::IMessage<GuildEditResp>
   public static pb::MessageParser<GuildEditResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[301]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54025,7 +53929,7 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
   public static pb::MessageParser<GuildEnterApplyChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[302]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54037,7 +53941,6 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
 
   public GuildEnterApplyChangeNtf(GuildEnterApplyChangeNtf other) : this() {
     change_ = other.change_.Clone();
-    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -54046,20 +53949,11 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
   }
 
   public const int ChangeFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_change_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> change_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Change {
+  private static readonly pb::FieldCodec<global::Romsg.GuildEnterApplyChangeNtf.Types.ApplyChange> _repeated_change_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildEnterApplyChangeNtf.Types.ApplyChange.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildEnterApplyChangeNtf.Types.ApplyChange> change_ = new pbc::RepeatedField<global::Romsg.GuildEnterApplyChangeNtf.Types.ApplyChange>();
+  public pbc::RepeatedField<global::Romsg.GuildEnterApplyChangeNtf.Types.ApplyChange> Change {
     get { return change_; }
-  }
-
-  public const int Types_FieldNumber = 2;
-  private global::Romsg.DungeonBaseInfoNotify types_;
-  public global::Romsg.DungeonBaseInfoNotify Types_ {
-    get { return types_; }
-    set {
-      types_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -54074,14 +53968,12 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
       return true;
     }
     if(!change_.Equals(other.change_)) return false;
-    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= change_.GetHashCode();
-    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -54098,10 +53990,6 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     change_.WriteTo(ref output, _repeated_change_codec);
-    if (types_ != null) {
-      output.WriteRawTag(18);
-      output.WriteMessage(Types_);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -54110,9 +53998,6 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
   public int CalculateSize() {
     int size = 0;
     size += change_.CalculateSize(_repeated_change_codec);
-    if (types_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -54124,12 +54009,6 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
       return;
     }
     change_.Add(other.change_);
-    if (other.types_ != null) {
-      if (types_ == null) {
-        Types_ = new global::Romsg.DungeonBaseInfoNotify();
-      }
-      Types_.MergeFrom(other.Types_);
-    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -54148,16 +54027,8 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           change_.AddEntriesFrom(ref input, _repeated_change_codec);
-          break;
-        }
-        case 18: {
-          if (types_ == null) {
-            Types_ = new global::Romsg.DungeonBaseInfoNotify();
-          }
-          input.ReadMessage(Types_);
           break;
         }
       }
@@ -54168,6 +54039,163 @@ public sealed partial class GuildEnterApplyChangeNtf : pb::IMessage<GuildEnterAp
     public enum ChangeType {
       [pbr::OriginalName("ChangeType_Add")] Add = 0,
       [pbr::OriginalName("ChangeType_Delete")] Delete = 1,
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class ApplyChange : pb::IMessage<ApplyChange>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<ApplyChange> _parser = new pb::MessageParser<ApplyChange>(() => new ApplyChange());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<ApplyChange> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.GuildEnterApplyChangeNtf.Descriptor.NestedTypes[0]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public ApplyChange() {
+      }
+
+      public ApplyChange(ApplyChange other) : this() {
+        changeType_ = other.changeType_;
+        info_ = other.info_ != null ? other.info_.Clone() : null;
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public ApplyChange Clone() {
+        return new ApplyChange(this);
+      }
+
+      public const int ChangeTypeFieldNumber = 1;
+      private global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType changeType_ = global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType.Add;
+      public global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType ChangeType {
+        get { return changeType_; }
+        set {
+          changeType_ = value;
+        }
+      }
+
+      public const int InfoFieldNumber = 2;
+      private global::Romsg.GuildApplyEnterInfo info_;
+      public global::Romsg.GuildApplyEnterInfo Info {
+        get { return info_; }
+        set {
+          info_ = value;
+        }
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as ApplyChange);
+      }
+
+      public bool Equals(ApplyChange other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (ChangeType != other.ChangeType) return false;
+        if (!object.Equals(Info, other.Info)) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (ChangeType != global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType.Add) hash ^= ChangeType.GetHashCode();
+        if (info_ != null) hash ^= Info.GetHashCode();
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (ChangeType != global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType.Add) {
+          output.WriteRawTag(8);
+          output.WriteEnum((int) ChangeType);
+        }
+        if (info_ != null) {
+          output.WriteRawTag(18);
+          output.WriteMessage(Info);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (ChangeType != global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType.Add) {
+          size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ChangeType);
+        }
+        if (info_ != null) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(Info);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(ApplyChange other) {
+        if (other == null) {
+          return;
+        }
+        if (other.ChangeType != global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType.Add) {
+          ChangeType = other.ChangeType;
+        }
+        if (other.info_ != null) {
+          if (info_ == null) {
+            Info = new global::Romsg.GuildApplyEnterInfo();
+          }
+          Info.MergeFrom(other.Info);
+        }
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              ChangeType = (global::Romsg.GuildEnterApplyChangeNtf.Types.ChangeType) input.ReadEnum();
+              break;
+            }
+            case 18: {
+              if (info_ == null) {
+                Info = new global::Romsg.GuildApplyEnterInfo();
+              }
+              input.ReadMessage(Info);
+              break;
+            }
+          }
+        }
+      }
+
     }
 
   }
@@ -54183,7 +54211,7 @@ public sealed partial class GuildEnterApplyOpeReq : pb::IMessage<GuildEnterApply
   public static pb::MessageParser<GuildEnterApplyOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[303]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54353,7 +54381,7 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   public static pb::MessageParser<GuildEnterApplyOpeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[304]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54385,10 +54413,10 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
   }
 
   public const int DataFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_data_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> data_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Data {
+  private static readonly pb::FieldCodec<global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes> _repeated_data_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes> data_ = new pbc::RepeatedField<global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes>();
+  public pbc::RepeatedField<global::Romsg.GuildEnterApplyOpeResp.Types.ApplyRes> Data {
     get { return data_; }
   }
 
@@ -54521,8 +54549,7 @@ public sealed partial class GuildEnterApplyOpeResp : pb::IMessage<GuildEnterAppl
           Agree = input.ReadBool();
           break;
         }
-        case 18:
-        case 16: {
+        case 18: {
           data_.AddEntriesFrom(ref input, _repeated_data_codec);
           break;
         }
@@ -54703,7 +54730,7 @@ public sealed partial class GuildEnterApplyReq : pb::IMessage<GuildEnterApplyReq
   public static pb::MessageParser<GuildEnterApplyReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[305]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54873,7 +54900,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
   public static pb::MessageParser<GuildEnterApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[306]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -54896,10 +54923,10 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
   }
 
   public const int ApplyResultFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_applyResult_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> applyResult_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ApplyResult {
+  private static readonly pb::FieldCodec<global::Romsg.GuildEnterApplyResp.Types.ApplyResult> _repeated_applyResult_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildEnterApplyResp.Types.ApplyResult.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildEnterApplyResp.Types.ApplyResult> applyResult_ = new pbc::RepeatedField<global::Romsg.GuildEnterApplyResp.Types.ApplyResult>();
+  public pbc::RepeatedField<global::Romsg.GuildEnterApplyResp.Types.ApplyResult> ApplyResult {
     get { return applyResult_; }
   }
 
@@ -55037,8 +55064,7 @@ public sealed partial class GuildEnterApplyResp : pb::IMessage<GuildEnterApplyRe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           applyResult_.AddEntriesFrom(ref input, _repeated_applyResult_codec);
           break;
         }
@@ -55223,7 +55249,7 @@ public sealed partial class GuildEnterHomeResp : pb::IMessage<GuildEnterHomeResp
   public static pb::MessageParser<GuildEnterHomeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[307]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55374,7 +55400,7 @@ public sealed partial class GuildEventData : pb::IMessage<GuildEventData>
   public static pb::MessageParser<GuildEventData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[308]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55576,7 +55602,7 @@ public sealed partial class GuildEventReq : pb::IMessage<GuildEventReq>
   public static pb::MessageParser<GuildEventReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[309]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55798,7 +55824,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
   public static pb::MessageParser<GuildEventResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[310]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -55835,10 +55861,10 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
   }
 
   public const int DatasFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_datas_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> datas_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Datas {
+  private static readonly pb::FieldCodec<global::Romsg.GuildEventResp.Types.eventData> _repeated_datas_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.GuildEventResp.Types.eventData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildEventResp.Types.eventData> datas_ = new pbc::RepeatedField<global::Romsg.GuildEventResp.Types.eventData>();
+  public pbc::RepeatedField<global::Romsg.GuildEventResp.Types.eventData> Datas {
     get { return datas_; }
   }
 
@@ -56076,8 +56102,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
           Count = input.ReadInt64();
           break;
         }
-        case 18:
-        case 16: {
+        case 18: {
           datas_.AddEntriesFrom(ref input, _repeated_datas_codec);
           break;
         }
@@ -56134,7 +56159,7 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
       }
 
       public eventData(eventData other) : this() {
-        data_ = other.data_;
+        data_ = other.data_ != null ? other.data_.Clone() : null;
         index_ = other.index_;
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
@@ -56144,8 +56169,8 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
       }
 
       public const int DataFieldNumber = 1;
-      private long data_;
-      public long Data {
+      private global::Romsg.GuildEventData data_;
+      public global::Romsg.GuildEventData Data {
         get { return data_; }
         set {
           data_ = value;
@@ -56172,14 +56197,14 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
         if (ReferenceEquals(other, this)) {
           return true;
         }
-        if (Data != other.Data) return false;
+        if (!object.Equals(Data, other.Data)) return false;
         if (Index != other.Index) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Data != 0L) hash ^= Data.GetHashCode();
+        if (data_ != null) hash ^= Data.GetHashCode();
         if (Index != 0L) hash ^= Index.GetHashCode();
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
@@ -56196,9 +56221,9 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Data != 0L) {
-          output.WriteRawTag(8);
-          output.WriteInt64(Data);
+        if (data_ != null) {
+          output.WriteRawTag(10);
+          output.WriteMessage(Data);
         }
         if (Index != 0L) {
           output.WriteRawTag(16);
@@ -56211,8 +56236,8 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
 
       public int CalculateSize() {
         int size = 0;
-        if (Data != 0L) {
-          size += 1 + pb::CodedOutputStream.ComputeInt64Size(Data);
+        if (data_ != null) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(Data);
         }
         if (Index != 0L) {
           size += 1 + pb::CodedOutputStream.ComputeInt64Size(Index);
@@ -56227,8 +56252,11 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
         if (other == null) {
           return;
         }
-        if (other.Data != 0L) {
-          Data = other.Data;
+        if (other.data_ != null) {
+          if (data_ == null) {
+            Data = new global::Romsg.GuildEventData();
+          }
+          Data.MergeFrom(other.Data);
         }
         if (other.Index != 0L) {
           Index = other.Index;
@@ -56251,8 +56279,11 @@ public sealed partial class GuildEventResp : pb::IMessage<GuildEventResp>
             default:
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
-            case 8: {
-              Data = input.ReadInt64();
+            case 10: {
+              if (data_ == null) {
+                Data = new global::Romsg.GuildEventData();
+              }
+              input.ReadMessage(Data);
               break;
             }
             case 16: {
@@ -56278,7 +56309,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   public static pb::MessageParser<GuildFullInfoNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[311]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -56350,10 +56381,10 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int ApplyInfoFieldNumber = 3;
-  private static readonly pb::FieldCodec<global::Romsg.ApplyInfo> _repeated_applyInfo_codec
-      = pb::FieldCodec.ForMessage(26, global::Romsg.ApplyInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ApplyInfo> applyInfo_ = new pbc::RepeatedField<global::Romsg.ApplyInfo>();
-  public pbc::RepeatedField<global::Romsg.ApplyInfo> ApplyInfo {
+  private static readonly pb::FieldCodec<global::Romsg.GuildApplyEnterInfo> _repeated_applyInfo_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.GuildApplyEnterInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildApplyEnterInfo> applyInfo_ = new pbc::RepeatedField<global::Romsg.GuildApplyEnterInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildApplyEnterInfo> ApplyInfo {
     get { return applyInfo_; }
   }
 
@@ -56385,18 +56416,18 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int BuildingFieldNumber = 7;
-  private static readonly pb::FieldCodec<long> _repeated_building_codec
-      = pb::FieldCodec.ForInt64(58);
-  private readonly pbc::RepeatedField<long> building_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Building {
+  private static readonly pb::FieldCodec<global::Romsg.GuildBuilding> _repeated_building_codec
+      = pb::FieldCodec.ForMessage(58, global::Romsg.GuildBuilding.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildBuilding> building_ = new pbc::RepeatedField<global::Romsg.GuildBuilding>();
+  public pbc::RepeatedField<global::Romsg.GuildBuilding> Building {
     get { return building_; }
   }
 
   public const int CreateHelperApplyDataFieldNumber = 8;
-  private static readonly pb::FieldCodec<long> _repeated_createHelperApplyData_codec
-      = pb::FieldCodec.ForInt64(66);
-  private readonly pbc::RepeatedField<long> createHelperApplyData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> CreateHelperApplyData {
+  private static readonly pb::FieldCodec<global::Romsg.GuildCreateHelperInfo> _repeated_createHelperApplyData_codec
+      = pb::FieldCodec.ForMessage(66, global::Romsg.GuildCreateHelperInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo> createHelperApplyData_ = new pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo> CreateHelperApplyData {
     get { return createHelperApplyData_; }
   }
 
@@ -56410,10 +56441,10 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int CreateHelperInfoFieldNumber = 10;
-  private static readonly pb::FieldCodec<long> _repeated_createHelperInfo_codec
-      = pb::FieldCodec.ForInt64(82);
-  private readonly pbc::RepeatedField<long> createHelperInfo_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> CreateHelperInfo {
+  private static readonly pb::FieldCodec<global::Romsg.GuildCreateHelperInfo> _repeated_createHelperInfo_codec
+      = pb::FieldCodec.ForMessage(82, global::Romsg.GuildCreateHelperInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo> createHelperInfo_ = new pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo> CreateHelperInfo {
     get { return createHelperInfo_; }
   }
 
@@ -56534,10 +56565,10 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int MemberInfoFieldNumber = 24;
-  private static readonly pb::FieldCodec<global::Romsg.MemberInfo> _repeated_memberInfo_codec
-      = pb::FieldCodec.ForMessage(194, global::Romsg.MemberInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.MemberInfo> memberInfo_ = new pbc::RepeatedField<global::Romsg.MemberInfo>();
-  public pbc::RepeatedField<global::Romsg.MemberInfo> MemberInfo {
+  private static readonly pb::FieldCodec<global::Romsg.GuildMemberInfo> _repeated_memberInfo_codec
+      = pb::FieldCodec.ForMessage(194, global::Romsg.GuildMemberInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildMemberInfo> memberInfo_ = new pbc::RepeatedField<global::Romsg.GuildMemberInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildMemberInfo> MemberInfo {
     get { return memberInfo_; }
   }
 
@@ -56605,10 +56636,10 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int ShopCommodityDataFieldNumber = 32;
-  private static readonly pb::FieldCodec<long> _repeated_shopCommodityData_codec
-      = pb::FieldCodec.ForInt64(258);
-  private readonly pbc::RepeatedField<long> shopCommodityData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ShopCommodityData {
+  private static readonly pb::FieldCodec<global::Romsg.ShopCommodityInfo> _repeated_shopCommodityData_codec
+      = pb::FieldCodec.ForMessage(258, global::Romsg.ShopCommodityInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.ShopCommodityInfo> shopCommodityData_ = new pbc::RepeatedField<global::Romsg.ShopCommodityInfo>();
+  public pbc::RepeatedField<global::Romsg.ShopCommodityInfo> ShopCommodityData {
     get { return shopCommodityData_; }
   }
 
@@ -56631,10 +56662,10 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
   }
 
   public const int UnLockHeadIconDataFieldNumber = 35;
-  private static readonly pb::FieldCodec<long> _repeated_unLockHeadIconData_codec
-      = pb::FieldCodec.ForInt64(282);
-  private readonly pbc::RepeatedField<long> unLockHeadIconData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> UnLockHeadIconData {
+  private static readonly pb::FieldCodec<global::Romsg.UnLockHeadIcon> _repeated_unLockHeadIconData_codec
+      = pb::FieldCodec.ForMessage(282, global::Romsg.UnLockHeadIcon.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.UnLockHeadIcon> unLockHeadIconData_ = new pbc::RepeatedField<global::Romsg.UnLockHeadIcon>();
+  public pbc::RepeatedField<global::Romsg.UnLockHeadIcon> UnLockHeadIconData {
     get { return unLockHeadIconData_; }
   }
 
@@ -57113,13 +57144,11 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
           BroadEmailLimit = input.ReadInt32();
           break;
         }
-        case 58:
-        case 56: {
+        case 58: {
           building_.AddEntriesFrom(ref input, _repeated_building_codec);
           break;
         }
-        case 66:
-        case 64: {
+        case 66: {
           createHelperApplyData_.AddEntriesFrom(ref input, _repeated_createHelperApplyData_codec);
           break;
         }
@@ -57127,8 +57156,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
           CreateHelperEndTime = input.ReadInt64();
           break;
         }
-        case 82:
-        case 80: {
+        case 82: {
           createHelperInfo_.AddEntriesFrom(ref input, _repeated_createHelperInfo_codec);
           break;
         }
@@ -57231,8 +57259,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
           input.ReadMessage(Resource);
           break;
         }
-        case 258:
-        case 256: {
+        case 258: {
           shopCommodityData_.AddEntriesFrom(ref input, _repeated_shopCommodityData_codec);
           break;
         }
@@ -57244,8 +57271,7 @@ public sealed partial class GuildFullInfoNtf : pb::IMessage<GuildFullInfoNtf>
           Status = (global::Romsg.GuildStatus) input.ReadEnum();
           break;
         }
-        case 282:
-        case 280: {
+        case 282: {
           unLockHeadIconData_.AddEntriesFrom(ref input, _repeated_unLockHeadIconData_codec);
           break;
         }
@@ -57264,7 +57290,7 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
   public static pb::MessageParser<GuildInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[312]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57363,7 +57389,7 @@ public sealed partial class GuildInviteAckReq : pb::IMessage<GuildInviteAckReq>
   public static pb::MessageParser<GuildInviteAckReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[313]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57540,7 +57566,7 @@ public sealed partial class GuildInviteAckResp : pb::IMessage<GuildInviteAckResp
   public static pb::MessageParser<GuildInviteAckResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[314]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57717,7 +57743,7 @@ public sealed partial class GuildInviteNtf : pb::IMessage<GuildInviteNtf>
   public static pb::MessageParser<GuildInviteNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[315]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -57900,7 +57926,7 @@ public sealed partial class GuildInviteReq : pb::IMessage<GuildInviteReq>
   public static pb::MessageParser<GuildInviteReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[316]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58044,7 +58070,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   public static pb::MessageParser<GuildInviteResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[317]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58066,10 +58092,10 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
   }
 
   public const int InviteResultFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_inviteResult_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> inviteResult_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> InviteResult {
+  private static readonly pb::FieldCodec<global::Romsg.GuildInviteResp.Types.InviteResult> _repeated_inviteResult_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildInviteResp.Types.InviteResult.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildInviteResp.Types.InviteResult> inviteResult_ = new pbc::RepeatedField<global::Romsg.GuildInviteResp.Types.InviteResult>();
+  public pbc::RepeatedField<global::Romsg.GuildInviteResp.Types.InviteResult> InviteResult {
     get { return inviteResult_; }
   }
 
@@ -58186,8 +58212,7 @@ public sealed partial class GuildInviteResp : pb::IMessage<GuildInviteResp>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           inviteResult_.AddEntriesFrom(ref input, _repeated_inviteResult_codec);
           break;
         }
@@ -58368,7 +58393,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
   public static pb::MessageParser<GuildItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[318]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58485,7 +58510,7 @@ public sealed partial class GuildItemDataIncrement : pb::IMessage<GuildItemDataI
   public static pb::MessageParser<GuildItemDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[319]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58584,7 +58609,7 @@ public sealed partial class GuildMemberIDListReq : pb::IMessage<GuildMemberIDLis
   public static pb::MessageParser<GuildMemberIDListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[320]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58709,7 +58734,7 @@ public sealed partial class GuildMemberIDListResp : pb::IMessage<GuildMemberIDLi
   public static pb::MessageParser<GuildMemberIDListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[321]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -58853,7 +58878,7 @@ public sealed partial class GuildMemberInfo : pb::IMessage<GuildMemberInfo>
   public static pb::MessageParser<GuildMemberInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[322]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59212,7 +59237,7 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public static pb::MessageParser<GuildMemberInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[323]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59225,7 +59250,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
   public GuildMemberInfoChangeNtf(GuildMemberInfoChangeNtf other) : this() {
     info_ = other.info_.Clone();
     status_ = other.status_;
-    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -59250,15 +59274,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     }
   }
 
-  public const int Types_FieldNumber = 3;
-  private global::Romsg.DungeonBaseInfoNotify types_;
-  public global::Romsg.DungeonBaseInfoNotify Types_ {
-    get { return types_; }
-    set {
-      types_ = value;
-    }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as GuildMemberInfoChangeNtf);
   }
@@ -59272,7 +59287,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     }
     if(!info_.Equals(other.info_)) return false;
     if (Status != other.Status) return false;
-    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -59280,7 +59294,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     int hash = 1;
     hash ^= info_.GetHashCode();
     if (Status != global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join) hash ^= Status.GetHashCode();
-    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -59301,10 +59314,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
       output.WriteRawTag(16);
       output.WriteEnum((int) Status);
     }
-    if (types_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(Types_);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -59315,9 +59324,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     size += info_.CalculateSize(_repeated_info_codec);
     if (Status != global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join) {
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Status);
-    }
-    if (types_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -59332,12 +59338,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
     info_.Add(other.info_);
     if (other.Status != global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Join) {
       Status = other.Status;
-    }
-    if (other.types_ != null) {
-      if (types_ == null) {
-        Types_ = new global::Romsg.DungeonBaseInfoNotify();
-      }
-      Types_.MergeFrom(other.Types_);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -59365,13 +59365,6 @@ public sealed partial class GuildMemberInfoChangeNtf : pb::IMessage<GuildMemberI
           Status = (global::Romsg.GuildMemberInfoChangeNtf.Types.ChangeType) input.ReadEnum();
           break;
         }
-        case 26: {
-          if (types_ == null) {
-            Types_ = new global::Romsg.DungeonBaseInfoNotify();
-          }
-          input.ReadMessage(Types_);
-          break;
-        }
       }
     }
   }
@@ -59397,7 +59390,7 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
   public static pb::MessageParser<GuildMemberKickReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[324]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59418,8 +59411,8 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
   }
 
   public const int IfSingleKickFieldNumber = 1;
-  private long ifSingleKick_;
-  public long IfSingleKick {
+  private bool ifSingleKick_;
+  public bool IfSingleKick {
     get { return ifSingleKick_; }
     set {
       ifSingleKick_ = value;
@@ -59452,7 +59445,7 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
 
   public override int GetHashCode() {
     int hash = 1;
-    if (IfSingleKick != 0L) hash ^= IfSingleKick.GetHashCode();
+    if (IfSingleKick != false) hash ^= IfSingleKick.GetHashCode();
     hash ^= tarPlayerIDs_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -59469,9 +59462,9 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (IfSingleKick != 0L) {
+    if (IfSingleKick != false) {
       output.WriteRawTag(8);
-      output.WriteInt64(IfSingleKick);
+      output.WriteBool(IfSingleKick);
     }
     tarPlayerIDs_.WriteTo(ref output, _repeated_tarPlayerIDs_codec);
     if (_unknownFields != null) {
@@ -59481,8 +59474,8 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
 
   public int CalculateSize() {
     int size = 0;
-    if (IfSingleKick != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(IfSingleKick);
+    if (IfSingleKick != false) {
+      size += 1 + 1;
     }
     size += tarPlayerIDs_.CalculateSize(_repeated_tarPlayerIDs_codec);
     if (_unknownFields != null) {
@@ -59495,7 +59488,7 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
     if (other == null) {
       return;
     }
-    if (other.IfSingleKick != 0L) {
+    if (other.IfSingleKick != false) {
       IfSingleKick = other.IfSingleKick;
     }
     tarPlayerIDs_.Add(other.tarPlayerIDs_);
@@ -59518,7 +59511,7 @@ public sealed partial class GuildMemberKickReq : pb::IMessage<GuildMemberKickReq
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          IfSingleKick = input.ReadInt64();
+          IfSingleKick = input.ReadBool();
           break;
         }
         case 18:
@@ -59541,7 +59534,7 @@ public sealed partial class GuildMemberKickResp : pb::IMessage<GuildMemberKickRe
   public static pb::MessageParser<GuildMemberKickResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[325]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59685,7 +59678,7 @@ public sealed partial class GuildMemberLeaveResp : pb::IMessage<GuildMemberLeave
   public static pb::MessageParser<GuildMemberLeaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[326]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -59810,7 +59803,7 @@ public sealed partial class GuildMergeInfo : pb::IMessage<GuildMergeInfo>
   public static pb::MessageParser<GuildMergeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[327]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60089,7 +60082,7 @@ public sealed partial class GuildMoneyRankResp : pb::IMessage<GuildMoneyRankResp
   public static pb::MessageParser<GuildMoneyRankResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[328]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60109,10 +60102,10 @@ public sealed partial class GuildMoneyRankResp : pb::IMessage<GuildMoneyRankResp
   }
 
   public const int PlayerHistoryDataFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_playerHistoryData_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> playerHistoryData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> PlayerHistoryData {
+  private static readonly pb::FieldCodec<global::Romsg.PlayerHistoryInfo> _repeated_playerHistoryData_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.PlayerHistoryInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.PlayerHistoryInfo> playerHistoryData_ = new pbc::RepeatedField<global::Romsg.PlayerHistoryInfo>();
+  public pbc::RepeatedField<global::Romsg.PlayerHistoryInfo> PlayerHistoryData {
     get { return playerHistoryData_; }
   }
 
@@ -60187,8 +60180,7 @@ public sealed partial class GuildMoneyRankResp : pb::IMessage<GuildMoneyRankResp
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           playerHistoryData_.AddEntriesFrom(ref input, _repeated_playerHistoryData_codec);
           break;
         }
@@ -60207,7 +60199,7 @@ public sealed partial class GuildNotify : pb::IMessage<GuildNotify>
   public static pb::MessageParser<GuildNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[329]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60306,7 +60298,7 @@ public sealed partial class GuildPeachApplyResp : pb::IMessage<GuildPeachApplyRe
   public static pb::MessageParser<GuildPeachApplyResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[330]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60431,7 +60423,7 @@ public sealed partial class GuildPeachInfo : pb::IMessage<GuildPeachInfo>
   public static pb::MessageParser<GuildPeachInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[331]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60705,7 +60697,7 @@ public sealed partial class GuildPeachReq : pb::IMessage<GuildPeachReq>
   public static pb::MessageParser<GuildPeachReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[332]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60830,7 +60822,7 @@ public sealed partial class GuildPeachResp : pb::IMessage<GuildPeachResp>
   public static pb::MessageParser<GuildPeachResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[333]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -60981,7 +60973,7 @@ public sealed partial class GuildRecommendListReq : pb::IMessage<GuildRecommendL
   public static pb::MessageParser<GuildRecommendListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[334]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61184,7 +61176,7 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
   public static pb::MessageParser<GuildRecommendListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[335]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61207,10 +61199,10 @@ public sealed partial class GuildRecommendListResp : pb::IMessage<GuildRecommend
   }
 
   public const int GuildsFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.GuildInfo> _repeated_guilds_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.GuildInfo> guilds_ = new pbc::RepeatedField<global::Romsg.GuildInfo>();
-  public pbc::RepeatedField<global::Romsg.GuildInfo> Guilds {
+  private static readonly pb::FieldCodec<global::Romsg.GuildSnapInfo> _repeated_guilds_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildSnapInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildSnapInfo> guilds_ = new pbc::RepeatedField<global::Romsg.GuildSnapInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildSnapInfo> Guilds {
     get { return guilds_; }
   }
 
@@ -61379,7 +61371,7 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   public static pb::MessageParser<GuildRedotNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[336]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61392,7 +61384,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
   public GuildRedotNotify(GuildRedotNotify other) : this() {
     changeType_ = other.changeType_;
     count_ = other.count_;
-    types_ = other.types_ != null ? other.types_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -61418,15 +61409,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
   }
 
-  public const int Types_FieldNumber = 3;
-  private global::Romsg.DungeonBaseInfoNotify types_;
-  public global::Romsg.DungeonBaseInfoNotify Types_ {
-    get { return types_; }
-    set {
-      types_ = value;
-    }
-  }
-
   public override bool Equals(object other) {
     return Equals(other as GuildRedotNotify);
   }
@@ -61440,7 +61422,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
     if (ChangeType != other.ChangeType) return false;
     if (Count != other.Count) return false;
-    if (!object.Equals(Types_, other.Types_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -61448,7 +61429,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     int hash = 1;
     if (ChangeType != global::Romsg.GuildRedotNotify.Types.ChangeType.CreateHelper) hash ^= ChangeType.GetHashCode();
     if (Count != 0) hash ^= Count.GetHashCode();
-    if (types_ != null) hash ^= Types_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -61472,10 +61452,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
       output.WriteRawTag(16);
       output.WriteInt32(Count);
     }
-    if (types_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(Types_);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -61488,9 +61464,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
     if (Count != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Count);
-    }
-    if (types_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Types_);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -61507,12 +61480,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
     }
     if (other.Count != 0) {
       Count = other.Count;
-    }
-    if (other.types_ != null) {
-      if (types_ == null) {
-        Types_ = new global::Romsg.DungeonBaseInfoNotify();
-      }
-      Types_.MergeFrom(other.Types_);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -61540,13 +61507,6 @@ public sealed partial class GuildRedotNotify : pb::IMessage<GuildRedotNotify>
           Count = input.ReadInt32();
           break;
         }
-        case 26: {
-          if (types_ == null) {
-            Types_ = new global::Romsg.DungeonBaseInfoNotify();
-          }
-          input.ReadMessage(Types_);
-          break;
-        }
       }
     }
   }
@@ -61569,7 +61529,7 @@ public sealed partial class GuildResource : pb::IMessage<GuildResource>
   public static pb::MessageParser<GuildResource> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[337]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61798,7 +61758,7 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
   public static pb::MessageParser<GuildVehicleUseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[338]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -61809,7 +61769,7 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
   }
 
   public GuildVehicleUseReq(GuildVehicleUseReq other) : this() {
-    vehicleItem_ = other.vehicleItem_;
+    vehicleItem_ = other.vehicleItem_ != null ? other.vehicleItem_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -61818,8 +61778,8 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
   }
 
   public const int VehicleItemFieldNumber = 1;
-  private long vehicleItem_;
-  public long VehicleItem {
+  private global::Romsg.GuildWartimeItem vehicleItem_;
+  public global::Romsg.GuildWartimeItem VehicleItem {
     get { return vehicleItem_; }
     set {
       vehicleItem_ = value;
@@ -61837,13 +61797,13 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (VehicleItem != other.VehicleItem) return false;
+    if (!object.Equals(VehicleItem, other.VehicleItem)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (VehicleItem != 0L) hash ^= VehicleItem.GetHashCode();
+    if (vehicleItem_ != null) hash ^= VehicleItem.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -61859,9 +61819,9 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (VehicleItem != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(VehicleItem);
+    if (vehicleItem_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(VehicleItem);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -61870,8 +61830,8 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
 
   public int CalculateSize() {
     int size = 0;
-    if (VehicleItem != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(VehicleItem);
+    if (vehicleItem_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(VehicleItem);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -61883,8 +61843,11 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
     if (other == null) {
       return;
     }
-    if (other.VehicleItem != 0L) {
-      VehicleItem = other.VehicleItem;
+    if (other.vehicleItem_ != null) {
+      if (vehicleItem_ == null) {
+        VehicleItem = new global::Romsg.GuildWartimeItem();
+      }
+      VehicleItem.MergeFrom(other.VehicleItem);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -61904,8 +61867,11 @@ public sealed partial class GuildVehicleUseReq : pb::IMessage<GuildVehicleUseReq
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          VehicleItem = input.ReadInt64();
+        case 10: {
+          if (vehicleItem_ == null) {
+            VehicleItem = new global::Romsg.GuildWartimeItem();
+          }
+          input.ReadMessage(VehicleItem);
           break;
         }
       }
@@ -61923,7 +61889,7 @@ public sealed partial class GuildVehicleUseRsp : pb::IMessage<GuildVehicleUseRsp
   public static pb::MessageParser<GuildVehicleUseRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[339]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62048,7 +62014,7 @@ public sealed partial class GuildWartimeInfoIncrement : pb::IMessage<GuildWartim
   public static pb::MessageParser<GuildWartimeInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[340]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62147,7 +62113,7 @@ public sealed partial class GuildWartimeItem : pb::IMessage<GuildWartimeItem>
   public static pb::MessageParser<GuildWartimeItem> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[341]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62298,7 +62264,7 @@ public sealed partial class GuildWartimeItemPermissionClient : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeItemPermissionClient> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[342]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62441,7 +62407,7 @@ public sealed partial class GuildWartimeStoreItemAddResp : pb::IMessage<GuildWar
   public static pb::MessageParser<GuildWartimeStoreItemAddResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[343]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62566,7 +62532,7 @@ public sealed partial class GuildWartimeStoreItemCancelUseResp : pb::IMessage<Gu
   public static pb::MessageParser<GuildWartimeStoreItemCancelUseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[344]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62723,7 +62689,7 @@ public sealed partial class GuildWartimeStoreItemNtf : pb::IMessage<GuildWartime
   public static pb::MessageParser<GuildWartimeStoreItemNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[345]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62743,10 +62709,10 @@ public sealed partial class GuildWartimeStoreItemNtf : pb::IMessage<GuildWartime
   }
 
   public const int WartimeItemsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_wartimeItems_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> wartimeItems_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> WartimeItems {
+  private static readonly pb::FieldCodec<global::Romsg.GuildWartimeItem> _repeated_wartimeItems_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildWartimeItem.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildWartimeItem> wartimeItems_ = new pbc::RepeatedField<global::Romsg.GuildWartimeItem>();
+  public pbc::RepeatedField<global::Romsg.GuildWartimeItem> WartimeItems {
     get { return wartimeItems_; }
   }
 
@@ -62821,8 +62787,7 @@ public sealed partial class GuildWartimeStoreItemNtf : pb::IMessage<GuildWartime
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           wartimeItems_.AddEntriesFrom(ref input, _repeated_wartimeItems_codec);
           break;
         }
@@ -62841,7 +62806,7 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeStorePrepayReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[346]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -62852,7 +62817,7 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
   }
 
   public GuildWartimeStorePrepayReq(GuildWartimeStorePrepayReq other) : this() {
-    item_ = other.item_;
+    item_ = other.item_ != null ? other.item_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -62861,8 +62826,8 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
   }
 
   public const int ItemFieldNumber = 1;
-  private long item_;
-  public long Item {
+  private global::Romsg.GuildWartimeItem item_;
+  public global::Romsg.GuildWartimeItem Item {
     get { return item_; }
     set {
       item_ = value;
@@ -62880,13 +62845,13 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Item != other.Item) return false;
+    if (!object.Equals(Item, other.Item)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Item != 0L) hash ^= Item.GetHashCode();
+    if (item_ != null) hash ^= Item.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -62902,9 +62867,9 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Item != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Item);
+    if (item_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Item);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -62913,8 +62878,8 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
 
   public int CalculateSize() {
     int size = 0;
-    if (Item != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Item);
+    if (item_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Item);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -62926,8 +62891,11 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
     if (other == null) {
       return;
     }
-    if (other.Item != 0L) {
-      Item = other.Item;
+    if (other.item_ != null) {
+      if (item_ == null) {
+        Item = new global::Romsg.GuildWartimeItem();
+      }
+      Item.MergeFrom(other.Item);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -62947,8 +62915,11 @@ public sealed partial class GuildWartimeStorePrepayReq : pb::IMessage<GuildWarti
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Item = input.ReadInt64();
+        case 10: {
+          if (item_ == null) {
+            Item = new global::Romsg.GuildWartimeItem();
+          }
+          input.ReadMessage(Item);
           break;
         }
       }
@@ -62966,7 +62937,7 @@ public sealed partial class GuildWartimeStorePrepayResp : pb::IMessage<GuildWart
   public static pb::MessageParser<GuildWartimeStorePrepayResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[347]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63123,7 +63094,7 @@ public sealed partial class GuildWartimeToolBelongDetailInfo : pb::IMessage<Guil
   public static pb::MessageParser<GuildWartimeToolBelongDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[348]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63306,7 +63277,7 @@ public sealed partial class GuildWartimeToolBelongInfo : pb::IMessage<GuildWarti
   public static pb::MessageParser<GuildWartimeToolBelongInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[349]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63457,7 +63428,7 @@ public sealed partial class GuildWartimeToolBelongInfoChangeNtf : pb::IMessage<G
   public static pb::MessageParser<GuildWartimeToolBelongInfoChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[350]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63477,10 +63448,10 @@ public sealed partial class GuildWartimeToolBelongInfoChangeNtf : pb::IMessage<G
   }
 
   public const int InfoListFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_infoList_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> infoList_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> InfoList {
+  private static readonly pb::FieldCodec<global::Romsg.GuildWartimeToolBelongDetailInfo> _repeated_infoList_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildWartimeToolBelongDetailInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildWartimeToolBelongDetailInfo> infoList_ = new pbc::RepeatedField<global::Romsg.GuildWartimeToolBelongDetailInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildWartimeToolBelongDetailInfo> InfoList {
     get { return infoList_; }
   }
 
@@ -63555,8 +63526,7 @@ public sealed partial class GuildWartimeToolBelongInfoChangeNtf : pb::IMessage<G
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           infoList_.AddEntriesFrom(ref input, _repeated_infoList_codec);
           break;
         }
@@ -63575,7 +63545,7 @@ public sealed partial class GuildWartimeToolBelongOperReq : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[351]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63752,7 +63722,7 @@ public sealed partial class GuildWartimeToolBelongOperRsp : pb::IMessage<GuildWa
   public static pb::MessageParser<GuildWartimeToolBelongOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[352]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -63955,7 +63925,7 @@ public sealed partial class GuildWartimeToolExchangeOperReq : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[353]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64132,7 +64102,7 @@ public sealed partial class GuildWartimeToolExchangeOperRsp : pb::IMessage<Guild
   public static pb::MessageParser<GuildWartimeToolExchangeOperRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[354]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64335,7 +64305,7 @@ public sealed partial class GuildWartimeToolRolePermissionNtf : pb::IMessage<Gui
   public static pb::MessageParser<GuildWartimeToolRolePermissionNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[355]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64486,7 +64456,7 @@ public sealed partial class HasClientSDKInfo : pb::IMessage<HasClientSDKInfo>
   public static pb::MessageParser<HasClientSDKInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[356]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64585,7 +64555,7 @@ public sealed partial class HeroPosActionInfo : pb::IMessage<HeroPosActionInfo>
   public static pb::MessageParser<HeroPosActionInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[357]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64736,7 +64706,7 @@ public sealed partial class HeroPosAndSyStatInfo : pb::IMessage<HeroPosAndSyStat
   public static pb::MessageParser<HeroPosAndSyStatInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[358]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -64879,7 +64849,7 @@ public sealed partial class HeroicSpiritChallengeReq : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[359]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65004,7 +64974,7 @@ public sealed partial class HeroicSpiritChallengeRes : pb::IMessage<HeroicSpirit
   public static pb::MessageParser<HeroicSpiritChallengeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[360]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65129,7 +65099,7 @@ public sealed partial class HeroicSpiritPrayRes : pb::IMessage<HeroicSpiritPrayR
   public static pb::MessageParser<HeroicSpiritPrayRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[361]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65254,7 +65224,7 @@ public sealed partial class InStatus : pb::IMessage<InStatus>
   public static pb::MessageParser<InStatus> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[362]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65353,7 +65323,7 @@ public sealed partial class InventoryGridPlan : pb::IMessage<InventoryGridPlan>
   public static pb::MessageParser<InventoryGridPlan> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[363]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65452,7 +65422,7 @@ public sealed partial class InviteCreateHelperNotify : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[364]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65681,7 +65651,7 @@ public sealed partial class InviteCreateHelperOpeReq : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[365]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65832,7 +65802,7 @@ public sealed partial class InviteCreateHelperOpeRes : pb::IMessage<InviteCreate
   public static pb::MessageParser<InviteCreateHelperOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[366]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -65957,7 +65927,7 @@ public sealed partial class InviteCreateHelperTokenReq : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[367]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66082,7 +66052,7 @@ public sealed partial class InviteCreateHelperTokenRes : pb::IMessage<InviteCrea
   public static pb::MessageParser<InviteCreateHelperTokenRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[368]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66233,7 +66203,7 @@ public sealed partial class InviteIntoTeamReq : pb::IMessage<InviteIntoTeamReq>
   public static pb::MessageParser<InviteIntoTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[369]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66358,7 +66328,7 @@ public sealed partial class InviteIntoTeamResp : pb::IMessage<InviteIntoTeamResp
   public static pb::MessageParser<InviteIntoTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[370]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66483,7 +66453,7 @@ public sealed partial class InviteMergeGuildReq : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[371]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66660,7 +66630,7 @@ public sealed partial class InviteMergeGuildRes : pb::IMessage<InviteMergeGuildR
   public static pb::MessageParser<InviteMergeGuildRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[372]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66837,7 +66807,7 @@ public sealed partial class InviteeResp : pb::IMessage<InviteeResp>
   public static pb::MessageParser<InviteeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[373]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -66988,7 +66958,7 @@ public sealed partial class InviteeRespResp : pb::IMessage<InviteeRespResp>
   public static pb::MessageParser<InviteeRespResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[374]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67139,7 +67109,7 @@ public sealed partial class ItemExchangeReq : pb::IMessage<ItemExchangeReq>
   public static pb::MessageParser<ItemExchangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[375]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67290,7 +67260,7 @@ public sealed partial class ItemExchangeResp : pb::IMessage<ItemExchangeResp>
   public static pb::MessageParser<ItemExchangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[376]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67407,383 +67377,6 @@ public sealed partial class ItemExchangeResp : pb::IMessage<ItemExchangeResp>
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ItemProcessResult : pb::IMessage<ItemProcessResult>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ItemProcessResult> _parser = new pb::MessageParser<ItemProcessResult>(() => new ItemProcessResult());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ItemProcessResult> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ItemProcessResult() {
-  }
-
-  public ItemProcessResult(ItemProcessResult other) : this() {
-    qirBagFull_ = other.qirBagFull_;
-    qirInCd_ = other.qirInCd_;
-    qirInvalidCmd_ = other.qirInvalidCmd_ != null ? other.qirInvalidCmd_.Clone() : null;
-    qirInvalidParam_ = other.qirInvalidParam_;
-    qirNoCount_ = other.qirNoCount_ != null ? other.qirNoCount_.Clone() : null;
-    qirNotExitItem_ = other.qirNotExitItem_;
-    qirNotPermitUse_ = other.qirNotPermitUse_;
-    qirNotRelifeTime_ = other.qirNotRelifeTime_;
-    qirSucceeded_ = other.qirSucceeded_ != null ? other.qirSucceeded_.Clone() : null;
-    qirSuccessAndFull_ = other.qirSuccessAndFull_;
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ItemProcessResult Clone() {
-    return new ItemProcessResult(this);
-  }
-
-  public const int QirBagFullFieldNumber = 1;
-  private long qirBagFull_;
-  public long QirBagFull {
-    get { return qirBagFull_; }
-    set {
-      qirBagFull_ = value;
-    }
-  }
-
-  public const int QirInCdFieldNumber = 2;
-  private long qirInCd_;
-  public long QirInCd {
-    get { return qirInCd_; }
-    set {
-      qirInCd_ = value;
-    }
-  }
-
-  public const int QirInvalidCmdFieldNumber = 3;
-  private global::Romsg.ItemProcessResult qirInvalidCmd_;
-  public global::Romsg.ItemProcessResult QirInvalidCmd {
-    get { return qirInvalidCmd_; }
-    set {
-      qirInvalidCmd_ = value;
-    }
-  }
-
-  public const int QirInvalidParamFieldNumber = 4;
-  private long qirInvalidParam_;
-  public long QirInvalidParam {
-    get { return qirInvalidParam_; }
-    set {
-      qirInvalidParam_ = value;
-    }
-  }
-
-  public const int QirNoCountFieldNumber = 5;
-  private global::Romsg.ItemProcessResult qirNoCount_;
-  public global::Romsg.ItemProcessResult QirNoCount {
-    get { return qirNoCount_; }
-    set {
-      qirNoCount_ = value;
-    }
-  }
-
-  public const int QirNotExitItemFieldNumber = 6;
-  private long qirNotExitItem_;
-  public long QirNotExitItem {
-    get { return qirNotExitItem_; }
-    set {
-      qirNotExitItem_ = value;
-    }
-  }
-
-  public const int QirNotPermitUseFieldNumber = 7;
-  private long qirNotPermitUse_;
-  public long QirNotPermitUse {
-    get { return qirNotPermitUse_; }
-    set {
-      qirNotPermitUse_ = value;
-    }
-  }
-
-  public const int QirNotRelifeTimeFieldNumber = 8;
-  private long qirNotRelifeTime_;
-  public long QirNotRelifeTime {
-    get { return qirNotRelifeTime_; }
-    set {
-      qirNotRelifeTime_ = value;
-    }
-  }
-
-  public const int QirSucceededFieldNumber = 9;
-  private global::Romsg.ItemProcessResult qirSucceeded_;
-  public global::Romsg.ItemProcessResult QirSucceeded {
-    get { return qirSucceeded_; }
-    set {
-      qirSucceeded_ = value;
-    }
-  }
-
-  public const int QirSuccessAndFullFieldNumber = 10;
-  private long qirSuccessAndFull_;
-  public long QirSuccessAndFull {
-    get { return qirSuccessAndFull_; }
-    set {
-      qirSuccessAndFull_ = value;
-    }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ItemProcessResult);
-  }
-
-  public bool Equals(ItemProcessResult other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (QirBagFull != other.QirBagFull) return false;
-    if (QirInCd != other.QirInCd) return false;
-    if (!object.Equals(QirInvalidCmd, other.QirInvalidCmd)) return false;
-    if (QirInvalidParam != other.QirInvalidParam) return false;
-    if (!object.Equals(QirNoCount, other.QirNoCount)) return false;
-    if (QirNotExitItem != other.QirNotExitItem) return false;
-    if (QirNotPermitUse != other.QirNotPermitUse) return false;
-    if (QirNotRelifeTime != other.QirNotRelifeTime) return false;
-    if (!object.Equals(QirSucceeded, other.QirSucceeded)) return false;
-    if (QirSuccessAndFull != other.QirSuccessAndFull) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (QirBagFull != 0L) hash ^= QirBagFull.GetHashCode();
-    if (QirInCd != 0L) hash ^= QirInCd.GetHashCode();
-    if (qirInvalidCmd_ != null) hash ^= QirInvalidCmd.GetHashCode();
-    if (QirInvalidParam != 0L) hash ^= QirInvalidParam.GetHashCode();
-    if (qirNoCount_ != null) hash ^= QirNoCount.GetHashCode();
-    if (QirNotExitItem != 0L) hash ^= QirNotExitItem.GetHashCode();
-    if (QirNotPermitUse != 0L) hash ^= QirNotPermitUse.GetHashCode();
-    if (QirNotRelifeTime != 0L) hash ^= QirNotRelifeTime.GetHashCode();
-    if (qirSucceeded_ != null) hash ^= QirSucceeded.GetHashCode();
-    if (QirSuccessAndFull != 0L) hash ^= QirSuccessAndFull.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (QirBagFull != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(QirBagFull);
-    }
-    if (QirInCd != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(QirInCd);
-    }
-    if (qirInvalidCmd_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(QirInvalidCmd);
-    }
-    if (QirInvalidParam != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(QirInvalidParam);
-    }
-    if (qirNoCount_ != null) {
-      output.WriteRawTag(42);
-      output.WriteMessage(QirNoCount);
-    }
-    if (QirNotExitItem != 0L) {
-      output.WriteRawTag(48);
-      output.WriteInt64(QirNotExitItem);
-    }
-    if (QirNotPermitUse != 0L) {
-      output.WriteRawTag(56);
-      output.WriteInt64(QirNotPermitUse);
-    }
-    if (QirNotRelifeTime != 0L) {
-      output.WriteRawTag(64);
-      output.WriteInt64(QirNotRelifeTime);
-    }
-    if (qirSucceeded_ != null) {
-      output.WriteRawTag(74);
-      output.WriteMessage(QirSucceeded);
-    }
-    if (QirSuccessAndFull != 0L) {
-      output.WriteRawTag(80);
-      output.WriteInt64(QirSuccessAndFull);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (QirBagFull != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(QirBagFull);
-    }
-    if (QirInCd != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(QirInCd);
-    }
-    if (qirInvalidCmd_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(QirInvalidCmd);
-    }
-    if (QirInvalidParam != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(QirInvalidParam);
-    }
-    if (qirNoCount_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(QirNoCount);
-    }
-    if (QirNotExitItem != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(QirNotExitItem);
-    }
-    if (QirNotPermitUse != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(QirNotPermitUse);
-    }
-    if (QirNotRelifeTime != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(QirNotRelifeTime);
-    }
-    if (qirSucceeded_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(QirSucceeded);
-    }
-    if (QirSuccessAndFull != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(QirSuccessAndFull);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ItemProcessResult other) {
-    if (other == null) {
-      return;
-    }
-    if (other.QirBagFull != 0L) {
-      QirBagFull = other.QirBagFull;
-    }
-    if (other.QirInCd != 0L) {
-      QirInCd = other.QirInCd;
-    }
-    if (other.qirInvalidCmd_ != null) {
-      if (qirInvalidCmd_ == null) {
-        QirInvalidCmd = new global::Romsg.ItemProcessResult();
-      }
-      QirInvalidCmd.MergeFrom(other.QirInvalidCmd);
-    }
-    if (other.QirInvalidParam != 0L) {
-      QirInvalidParam = other.QirInvalidParam;
-    }
-    if (other.qirNoCount_ != null) {
-      if (qirNoCount_ == null) {
-        QirNoCount = new global::Romsg.ItemProcessResult();
-      }
-      QirNoCount.MergeFrom(other.QirNoCount);
-    }
-    if (other.QirNotExitItem != 0L) {
-      QirNotExitItem = other.QirNotExitItem;
-    }
-    if (other.QirNotPermitUse != 0L) {
-      QirNotPermitUse = other.QirNotPermitUse;
-    }
-    if (other.QirNotRelifeTime != 0L) {
-      QirNotRelifeTime = other.QirNotRelifeTime;
-    }
-    if (other.qirSucceeded_ != null) {
-      if (qirSucceeded_ == null) {
-        QirSucceeded = new global::Romsg.ItemProcessResult();
-      }
-      QirSucceeded.MergeFrom(other.QirSucceeded);
-    }
-    if (other.QirSuccessAndFull != 0L) {
-      QirSuccessAndFull = other.QirSuccessAndFull;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          QirBagFull = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          QirInCd = input.ReadInt64();
-          break;
-        }
-        case 26: {
-          if (qirInvalidCmd_ == null) {
-            QirInvalidCmd = new global::Romsg.ItemProcessResult();
-          }
-          input.ReadMessage(QirInvalidCmd);
-          break;
-        }
-        case 32: {
-          QirInvalidParam = input.ReadInt64();
-          break;
-        }
-        case 42: {
-          if (qirNoCount_ == null) {
-            QirNoCount = new global::Romsg.ItemProcessResult();
-          }
-          input.ReadMessage(QirNoCount);
-          break;
-        }
-        case 48: {
-          QirNotExitItem = input.ReadInt64();
-          break;
-        }
-        case 56: {
-          QirNotPermitUse = input.ReadInt64();
-          break;
-        }
-        case 64: {
-          QirNotRelifeTime = input.ReadInt64();
-          break;
-        }
-        case 74: {
-          if (qirSucceeded_ == null) {
-            QirSucceeded = new global::Romsg.ItemProcessResult();
-          }
-          input.ReadMessage(QirSucceeded);
-          break;
-        }
-        case 80: {
-          QirSuccessAndFull = input.ReadInt64();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class ItemStruct : pb::IMessage<ItemStruct>
     , pb::IBufferMessage
 {
@@ -67792,7 +67385,7 @@ public sealed partial class ItemStruct : pb::IMessage<ItemStruct>
   public static pb::MessageParser<ItemStruct> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[377]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -67943,7 +67536,7 @@ public sealed partial class LeaseCareerSpecialItemReq : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[378]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68068,7 +67661,7 @@ public sealed partial class LeaseCareerSpecialItemRsp : pb::IMessage<LeaseCareer
   public static pb::MessageParser<LeaseCareerSpecialItemRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[379]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68193,7 +67786,7 @@ public sealed partial class LeaveTeamResp : pb::IMessage<LeaveTeamResp>
   public static pb::MessageParser<LeaveTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[380]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68318,7 +67911,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
   public static pb::MessageParser<LibraryCardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[381]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68333,6 +67926,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     treasureUnlock_ = other.treasureUnlock_;
     treasured_ = other.treasured_;
     unlock_ = other.unlock_;
+    cardStar_ = other.cardStar_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -68359,8 +67953,8 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
   }
 
   public const int TreasuredFieldNumber = 3;
-  private int treasured_;
-  public int Treasured {
+  private long treasured_;
+  public long Treasured {
     get { return treasured_; }
     set {
       treasured_ = value;
@@ -68373,6 +67967,15 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     get { return unlock_; }
     set {
       unlock_ = value;
+    }
+  }
+
+  public const int CardStarFieldNumber = 5;
+  private int cardStar_;
+  public int CardStar {
+    get { return cardStar_; }
+    set {
+      cardStar_ = value;
     }
   }
 
@@ -68391,6 +67994,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     if (TreasureUnlock != other.TreasureUnlock) return false;
     if (Treasured != other.Treasured) return false;
     if (Unlock != other.Unlock) return false;
+    if (CardStar != other.CardStar) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -68398,8 +68002,9 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     int hash = 1;
     if (CardId != 0) hash ^= CardId.GetHashCode();
     if (TreasureUnlock != false) hash ^= TreasureUnlock.GetHashCode();
-    if (Treasured != 0) hash ^= Treasured.GetHashCode();
+    if (Treasured != 0L) hash ^= Treasured.GetHashCode();
     if (Unlock != false) hash ^= Unlock.GetHashCode();
+    if (CardStar != 0) hash ^= CardStar.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -68423,13 +68028,17 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
       output.WriteRawTag(16);
       output.WriteBool(TreasureUnlock);
     }
-    if (Treasured != 0) {
+    if (Treasured != 0L) {
       output.WriteRawTag(24);
-      output.WriteInt32(Treasured);
+      output.WriteInt64(Treasured);
     }
     if (Unlock != false) {
       output.WriteRawTag(32);
       output.WriteBool(Unlock);
+    }
+    if (CardStar != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(CardStar);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -68444,11 +68053,14 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     if (TreasureUnlock != false) {
       size += 1 + 1;
     }
-    if (Treasured != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Treasured);
+    if (Treasured != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Treasured);
     }
     if (Unlock != false) {
       size += 1 + 1;
+    }
+    if (CardStar != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CardStar);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -68466,11 +68078,14 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     if (other.TreasureUnlock != false) {
       TreasureUnlock = other.TreasureUnlock;
     }
-    if (other.Treasured != 0) {
+    if (other.Treasured != 0L) {
       Treasured = other.Treasured;
     }
     if (other.Unlock != false) {
       Unlock = other.Unlock;
+    }
+    if (other.CardStar != 0) {
+      CardStar = other.CardStar;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -68499,11 +68114,15 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
           break;
         }
         case 24: {
-          Treasured = input.ReadInt32();
+          Treasured = input.ReadInt64();
           break;
         }
         case 32: {
           Unlock = input.ReadBool();
+          break;
+        }
+        case 40: {
+          CardStar = input.ReadInt32();
           break;
         }
       }
@@ -68521,7 +68140,7 @@ public sealed partial class LibraryCardUnlockReq : pb::IMessage<LibraryCardUnloc
   public static pb::MessageParser<LibraryCardUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[382]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68672,7 +68291,7 @@ public sealed partial class LibraryCardUnlockResp : pb::IMessage<LibraryCardUnlo
   public static pb::MessageParser<LibraryCardUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[383]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68823,7 +68442,7 @@ public sealed partial class LibraryInfo : pb::IMessage<LibraryInfo>
   public static pb::MessageParser<LibraryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[384]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -68922,7 +68541,7 @@ public sealed partial class LibraryMonsterUnlockReq : pb::IMessage<LibraryMonste
   public static pb::MessageParser<LibraryMonsterUnlockReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[385]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69047,7 +68666,7 @@ public sealed partial class LibraryMonsterUnlockResp : pb::IMessage<LibraryMonst
   public static pb::MessageParser<LibraryMonsterUnlockResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[386]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69172,7 +68791,7 @@ public sealed partial class LibrarySwitchThemeReq : pb::IMessage<LibrarySwitchTh
   public static pb::MessageParser<LibrarySwitchThemeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[387]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69297,7 +68916,7 @@ public sealed partial class LibrarySwitchThemeResp : pb::IMessage<LibrarySwitchT
   public static pb::MessageParser<LibrarySwitchThemeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[388]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69448,7 +69067,7 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
   public static pb::MessageParser<LifeJobTitleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[389]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69610,7 +69229,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   public static pb::MessageParser<LifeJobTitleSkillInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[390]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69812,7 +69431,7 @@ public sealed partial class LifeJobToolsInfo : pb::IMessage<LifeJobToolsInfo>
   public static pb::MessageParser<LifeJobToolsInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[391]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -69911,7 +69530,7 @@ public sealed partial class LifejobInfo : pb::IMessage<LifejobInfo>
   public static pb::MessageParser<LifejobInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[392]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70010,7 +69629,7 @@ public sealed partial class LongSet : pb::IMessage<LongSet>
   public static pb::MessageParser<LongSet> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[393]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70109,7 +69728,7 @@ public sealed partial class LotteryData : pb::IMessage<LotteryData>
   public static pb::MessageParser<LotteryData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[394]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70208,7 +69827,7 @@ public sealed partial class LotteryItemData : pb::IMessage<LotteryItemData>
   public static pb::MessageParser<LotteryItemData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[395]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70437,7 +70056,7 @@ public sealed partial class LotteryModuleDailyCount : pb::IMessage<LotteryModule
   public static pb::MessageParser<LotteryModuleDailyCount> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[396]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70562,7 +70181,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   public static pb::MessageParser<LotteryPityRecord> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[397]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70585,8 +70204,8 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   public const int HitPityCountFieldNumber = 1;
-  private long hitPityCount_;
-  public long HitPityCount {
+  private int hitPityCount_;
+  public int HitPityCount {
     get { return hitPityCount_; }
     set {
       hitPityCount_ = value;
@@ -70612,8 +70231,8 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   public const int TotalCountFieldNumber = 4;
-  private long totalCount_;
-  public long TotalCount {
+  private int totalCount_;
+  public int TotalCount {
     get { return totalCount_; }
     set {
       totalCount_ = value;
@@ -70640,10 +70259,10 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (HitPityCount != 0L) hash ^= HitPityCount.GetHashCode();
+    if (HitPityCount != 0) hash ^= HitPityCount.GetHashCode();
     if (MustCount != 0) hash ^= MustCount.GetHashCode();
     if (PityCount != 0) hash ^= PityCount.GetHashCode();
-    if (TotalCount != 0L) hash ^= TotalCount.GetHashCode();
+    if (TotalCount != 0) hash ^= TotalCount.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -70659,9 +70278,9 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HitPityCount != 0L) {
+    if (HitPityCount != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(HitPityCount);
+      output.WriteInt32(HitPityCount);
     }
     if (MustCount != 0) {
       output.WriteRawTag(16);
@@ -70671,9 +70290,9 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
       output.WriteRawTag(24);
       output.WriteInt32(PityCount);
     }
-    if (TotalCount != 0L) {
+    if (TotalCount != 0) {
       output.WriteRawTag(32);
-      output.WriteInt64(TotalCount);
+      output.WriteInt32(TotalCount);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -70682,8 +70301,8 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
 
   public int CalculateSize() {
     int size = 0;
-    if (HitPityCount != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(HitPityCount);
+    if (HitPityCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(HitPityCount);
     }
     if (MustCount != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(MustCount);
@@ -70691,8 +70310,8 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     if (PityCount != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(PityCount);
     }
-    if (TotalCount != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TotalCount);
+    if (TotalCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(TotalCount);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -70704,7 +70323,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     if (other == null) {
       return;
     }
-    if (other.HitPityCount != 0L) {
+    if (other.HitPityCount != 0) {
       HitPityCount = other.HitPityCount;
     }
     if (other.MustCount != 0) {
@@ -70713,7 +70332,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     if (other.PityCount != 0) {
       PityCount = other.PityCount;
     }
-    if (other.TotalCount != 0L) {
+    if (other.TotalCount != 0) {
       TotalCount = other.TotalCount;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -70735,7 +70354,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          HitPityCount = input.ReadInt64();
+          HitPityCount = input.ReadInt32();
           break;
         }
         case 16: {
@@ -70747,7 +70366,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
           break;
         }
         case 32: {
-          TotalCount = input.ReadInt64();
+          TotalCount = input.ReadInt32();
           break;
         }
       }
@@ -70765,7 +70384,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public static pb::MessageParser<LotteryPoolData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[398]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70788,8 +70407,8 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   }
 
   public const int DailyCountFieldNumber = 1;
-  private long dailyCount_;
-  public long DailyCount {
+  private int dailyCount_;
+  public int DailyCount {
     get { return dailyCount_; }
     set {
       dailyCount_ = value;
@@ -70843,7 +70462,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (DailyCount != 0L) hash ^= DailyCount.GetHashCode();
+    if (DailyCount != 0) hash ^= DailyCount.GetHashCode();
     if (IsOpen != false) hash ^= IsOpen.GetHashCode();
     if (MaxDrawTypeOpen != false) hash ^= MaxDrawTypeOpen.GetHashCode();
     if (PoolId != 0) hash ^= PoolId.GetHashCode();
@@ -70862,9 +70481,9 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (DailyCount != 0L) {
+    if (DailyCount != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(DailyCount);
+      output.WriteInt32(DailyCount);
     }
     if (IsOpen != false) {
       output.WriteRawTag(16);
@@ -70885,8 +70504,8 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
 
   public int CalculateSize() {
     int size = 0;
-    if (DailyCount != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DailyCount);
+    if (DailyCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(DailyCount);
     }
     if (IsOpen != false) {
       size += 1 + 1;
@@ -70907,7 +70526,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     if (other == null) {
       return;
     }
-    if (other.DailyCount != 0L) {
+    if (other.DailyCount != 0) {
       DailyCount = other.DailyCount;
     }
     if (other.IsOpen != false) {
@@ -70938,7 +70557,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          DailyCount = input.ReadInt64();
+          DailyCount = input.ReadInt32();
           break;
         }
         case 16: {
@@ -70968,7 +70587,7 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
   public static pb::MessageParser<LotteryReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[399]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -70998,8 +70617,8 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
   }
 
   public const int TypeFieldNumber = 2;
-  private int type_;
-  public int Type {
+  private global::Romsg.ELotteryPoolType type_ = global::Romsg.ELotteryPoolType.None;
+  public global::Romsg.ELotteryPoolType Type {
     get { return type_; }
     set {
       type_ = value;
@@ -71025,7 +70644,7 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
   public override int GetHashCode() {
     int hash = 1;
     if (PoolId != 0) hash ^= PoolId.GetHashCode();
-    if (Type != 0) hash ^= Type.GetHashCode();
+    if (Type != global::Romsg.ELotteryPoolType.None) hash ^= Type.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -71045,9 +70664,9 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
       output.WriteRawTag(8);
       output.WriteInt32(PoolId);
     }
-    if (Type != 0) {
+    if (Type != global::Romsg.ELotteryPoolType.None) {
       output.WriteRawTag(16);
-      output.WriteInt32(Type);
+      output.WriteEnum((int) Type);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -71059,8 +70678,8 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
     if (PoolId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(PoolId);
     }
-    if (Type != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Type);
+    if (Type != global::Romsg.ELotteryPoolType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -71075,7 +70694,7 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
     if (other.PoolId != 0) {
       PoolId = other.PoolId;
     }
-    if (other.Type != 0) {
+    if (other.Type != global::Romsg.ELotteryPoolType.None) {
       Type = other.Type;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -71101,7 +70720,7 @@ public sealed partial class LotteryReq : pb::IMessage<LotteryReq>
           break;
         }
         case 16: {
-          Type = input.ReadInt32();
+          Type = (global::Romsg.ELotteryPoolType) input.ReadEnum();
           break;
         }
       }
@@ -71119,7 +70738,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   public static pb::MessageParser<LotteryResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[400]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71151,10 +70770,10 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   }
 
   public const int PityRecordsFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_pityRecords_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> pityRecords_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> PityRecords {
+  private static readonly pbc::MapField<int, global::Romsg.LotteryPityRecord>.Codec _map_pityRecords_codec
+      = new pbc::MapField<int, global::Romsg.LotteryPityRecord>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LotteryPityRecord.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.LotteryPityRecord> pityRecords_ = new pbc::MapField<int, global::Romsg.LotteryPityRecord>();
+  public pbc::MapField<int, global::Romsg.LotteryPityRecord> PityRecords {
     get { return pityRecords_; }
   }
 
@@ -71177,8 +70796,8 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   }
 
   public const int TypeFieldNumber = 5;
-  private long type_;
-  public long Type {
+  private global::Romsg.ELotteryPoolType type_ = global::Romsg.ELotteryPoolType.None;
+  public global::Romsg.ELotteryPoolType Type {
     get { return type_; }
     set {
       type_ = value;
@@ -71197,7 +70816,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
       return true;
     }
     if(!itemList_.Equals(other.itemList_)) return false;
-    if(!pityRecords_.Equals(other.pityRecords_)) return false;
+    if (!PityRecords.Equals(other.PityRecords)) return false;
     if (!object.Equals(PoolData, other.PoolData)) return false;
     if (Result != other.Result) return false;
     if (Type != other.Type) return false;
@@ -71207,10 +70826,10 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   public override int GetHashCode() {
     int hash = 1;
     hash ^= itemList_.GetHashCode();
-    hash ^= pityRecords_.GetHashCode();
+    hash ^= PityRecords.GetHashCode();
     if (poolData_ != null) hash ^= PoolData.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (Type != 0L) hash ^= Type.GetHashCode();
+    if (Type != global::Romsg.ELotteryPoolType.None) hash ^= Type.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -71227,7 +70846,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     itemList_.WriteTo(ref output, _repeated_itemList_codec);
-    pityRecords_.WriteTo(ref output, _repeated_pityRecords_codec);
+    pityRecords_.WriteTo(ref output, _map_pityRecords_codec);
     if (poolData_ != null) {
       output.WriteRawTag(26);
       output.WriteMessage(PoolData);
@@ -71236,9 +70855,9 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
       output.WriteRawTag(32);
       output.WriteInt32(Result);
     }
-    if (Type != 0L) {
+    if (Type != global::Romsg.ELotteryPoolType.None) {
       output.WriteRawTag(40);
-      output.WriteInt64(Type);
+      output.WriteEnum((int) Type);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -71248,15 +70867,15 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
   public int CalculateSize() {
     int size = 0;
     size += itemList_.CalculateSize(_repeated_itemList_codec);
-    size += pityRecords_.CalculateSize(_repeated_pityRecords_codec);
+    size += pityRecords_.CalculateSize(_map_pityRecords_codec);
     if (poolData_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(PoolData);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (Type != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Type);
+    if (Type != global::Romsg.ELotteryPoolType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -71269,7 +70888,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
       return;
     }
     itemList_.Add(other.itemList_);
-    pityRecords_.Add(other.pityRecords_);
+    pityRecords_.MergeFrom(other.pityRecords_);
     if (other.poolData_ != null) {
       if (poolData_ == null) {
         PoolData = new global::Romsg.LotteryPoolData();
@@ -71279,7 +70898,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.Type != 0L) {
+    if (other.Type != global::Romsg.ELotteryPoolType.None) {
       Type = other.Type;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -71304,9 +70923,8 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
           itemList_.AddEntriesFrom(ref input, _repeated_itemList_codec);
           break;
         }
-        case 18:
-        case 16: {
-          pityRecords_.AddEntriesFrom(ref input, _repeated_pityRecords_codec);
+        case 18: {
+          pityRecords_.AddEntriesFrom(ref input, _map_pityRecords_codec);
           break;
         }
         case 26: {
@@ -71321,7 +70939,7 @@ public sealed partial class LotteryResp : pb::IMessage<LotteryResp>
           break;
         }
         case 40: {
-          Type = input.ReadInt64();
+          Type = (global::Romsg.ELotteryPoolType) input.ReadEnum();
           break;
         }
       }
@@ -71339,7 +70957,7 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
   public static pb::MessageParser<MGGuildInfoRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[401]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71438,7 +71056,7 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
   public static pb::MessageParser<MGGuildListRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[402]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71537,7 +71155,7 @@ public sealed partial class MailItemList : pb::IMessage<MailItemList>
   public static pb::MessageParser<MailItemList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[403]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71654,7 +71272,7 @@ public sealed partial class MapNotify : pb::IMessage<MapNotify>
   public static pb::MessageParser<MapNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[404]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71753,7 +71371,7 @@ public sealed partial class MarkNotify : pb::IMessage<MarkNotify>
   public static pb::MessageParser<MarkNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[405]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71852,7 +71470,7 @@ public sealed partial class MatchInfo : pb::IMessage<MatchInfo>
   public static pb::MessageParser<MatchInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[406]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -71951,7 +71569,7 @@ public sealed partial class MedicinesAutoUseSetRes : pb::IMessage<MedicinesAutoU
   public static pb::MessageParser<MedicinesAutoUseSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[407]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72102,7 +71720,7 @@ public sealed partial class MergeGuildDetailDataReq : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[408]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72253,7 +71871,7 @@ public sealed partial class MergeGuildDetailDataRes : pb::IMessage<MergeGuildDet
   public static pb::MessageParser<MergeGuildDetailDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[409]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72571,7 +72189,7 @@ public sealed partial class MergeGuildOpeReq : pb::IMessage<MergeGuildOpeReq>
   public static pb::MessageParser<MergeGuildOpeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[410]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72722,7 +72340,7 @@ public sealed partial class MergeGuildOpeRes : pb::IMessage<MergeGuildOpeRes>
   public static pb::MessageParser<MergeGuildOpeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[411]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72873,7 +72491,7 @@ public sealed partial class MountEtchant : pb::IMessage<MountEtchant>
   public static pb::MessageParser<MountEtchant> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[412]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -72991,7 +72609,7 @@ public sealed partial class MountEtchantRefreshReq : pb::IMessage<MountEtchantRe
   public static pb::MessageParser<MountEtchantRefreshReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[413]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73168,7 +72786,7 @@ public sealed partial class MountEtchantRefreshResp : pb::IMessage<MountEtchantR
   public static pb::MessageParser<MountEtchantRefreshResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[414]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73351,7 +72969,7 @@ public sealed partial class MountEtchantSaveReq : pb::IMessage<MountEtchantSaveR
   public static pb::MessageParser<MountEtchantSaveReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[415]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73554,7 +73172,7 @@ public sealed partial class MountEtchantSaveResp : pb::IMessage<MountEtchantSave
   public static pb::MessageParser<MountEtchantSaveResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[416]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73679,7 +73297,7 @@ public sealed partial class MountInfo : pb::IMessage<MountInfo>
   public static pb::MessageParser<MountInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[417]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73830,7 +73448,7 @@ public sealed partial class MountSetEtchantPlanReq : pb::IMessage<MountSetEtchan
   public static pb::MessageParser<MountSetEtchantPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[418]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -73981,7 +73599,7 @@ public sealed partial class MountSetEtchantPlanResp : pb::IMessage<MountSetEtcha
   public static pb::MessageParser<MountSetEtchantPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[419]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74106,7 +73724,7 @@ public sealed partial class MsgDSInfo : pb::IMessage<MsgDSInfo>
   public static pb::MessageParser<MsgDSInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[420]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74257,7 +73875,7 @@ public sealed partial class NewActivityInfo : pb::IMessage<NewActivityInfo>
   public static pb::MessageParser<NewActivityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[421]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74356,7 +73974,7 @@ public sealed partial class NotifyInvitee : pb::IMessage<NotifyInvitee>
   public static pb::MessageParser<NotifyInvitee> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[422]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74513,7 +74131,7 @@ public sealed partial class OfflineInfo : pb::IMessage<OfflineInfo>
   public static pb::MessageParser<OfflineInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[423]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74612,7 +74230,7 @@ public sealed partial class OnePieceInfo : pb::IMessage<OnePieceInfo>
   public static pb::MessageParser<OnePieceInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[424]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74711,7 +74329,7 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
   public static pb::MessageParser<ParagonLevelRune> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[425]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -74868,7 +74486,7 @@ public sealed partial class PauseHighMultiplierTimeRsp : pb::IMessage<PauseHighM
   public static pb::MessageParser<PauseHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[426]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75045,7 +74663,7 @@ public sealed partial class PayInfo : pb::IMessage<PayInfo>
   public static pb::MessageParser<PayInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[427]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75144,7 +74762,7 @@ public sealed partial class PayResultReq : pb::IMessage<PayResultReq>
   public static pb::MessageParser<PayResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[428]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75269,7 +74887,7 @@ public sealed partial class PayResultResp : pb::IMessage<PayResultResp>
   public static pb::MessageParser<PayResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[429]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75420,7 +75038,7 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
   public static pb::MessageParser<PersonalInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[430]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75784,7 +75402,7 @@ public sealed partial class PersonalUpvoteList : pb::IMessage<PersonalUpvoteList
   public static pb::MessageParser<PersonalUpvoteList> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[431]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -75901,7 +75519,7 @@ public sealed partial class PetInfo : pb::IMessage<PetInfo>
   public static pb::MessageParser<PetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[432]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76000,7 +75618,7 @@ public sealed partial class PlayerActivityStates : pb::IMessage<PlayerActivitySt
   public static pb::MessageParser<PlayerActivityStates> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[433]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76131,7 +75749,7 @@ public sealed partial class PlayerActivityUpdateStateNotify : pb::IMessage<Playe
   public static pb::MessageParser<PlayerActivityUpdateStateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[434]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76262,7 +75880,7 @@ public sealed partial class PlayerGetMountScoreAwardReq : pb::IMessage<PlayerGet
   public static pb::MessageParser<PlayerGetMountScoreAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[435]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76380,7 +75998,7 @@ public sealed partial class PlayerGetMountScoreAwardResp : pb::IMessage<PlayerGe
   public static pb::MessageParser<PlayerGetMountScoreAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[436]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76524,7 +76142,7 @@ public sealed partial class PlayerHistoryInfo : pb::IMessage<PlayerHistoryInfo>
   public static pb::MessageParser<PlayerHistoryInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[437]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76727,7 +76345,7 @@ public sealed partial class PlayerMountUnLockNtf : pb::IMessage<PlayerMountUnLoc
   public static pb::MessageParser<PlayerMountUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[438]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -76878,7 +76496,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   public static pb::MessageParser<PlayerMountsSetCfgReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[439]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77029,7 +76647,7 @@ public sealed partial class PlayerMountsSetCfgResp : pb::IMessage<PlayerMountsSe
   public static pb::MessageParser<PlayerMountsSetCfgResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[440]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77206,7 +76824,7 @@ public sealed partial class PlayerRiderMountReq : pb::IMessage<PlayerRiderMountR
   public static pb::MessageParser<PlayerRiderMountReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[441]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77331,7 +76949,7 @@ public sealed partial class PlayerRiderMountResp : pb::IMessage<PlayerRiderMount
   public static pb::MessageParser<PlayerRiderMountResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[442]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77482,7 +77100,7 @@ public sealed partial class PlotActingEndReq : pb::IMessage<PlotActingEndReq>
   public static pb::MessageParser<PlotActingEndReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[443]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77607,7 +77225,7 @@ public sealed partial class PresetSkillOnlyBuff : pb::IMessage<PresetSkillOnlyBu
   public static pb::MessageParser<PresetSkillOnlyBuff> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[444]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77803,7 +77421,7 @@ public sealed partial class PresetSkillOnlyBuffNtf : pb::IMessage<PresetSkillOnl
   public static pb::MessageParser<PresetSkillOnlyBuffNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[445]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -77946,7 +77564,7 @@ public sealed partial class PrimarySkillNtf : pb::IMessage<PrimarySkillNtf>
   public static pb::MessageParser<PrimarySkillNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[446]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78123,7 +77741,7 @@ public sealed partial class PullCreateHelperApplyRes : pb::IMessage<PullCreateHe
   public static pb::MessageParser<PullCreateHelperApplyRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[447]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78143,10 +77761,10 @@ public sealed partial class PullCreateHelperApplyRes : pb::IMessage<PullCreateHe
   }
 
   public const int CreateHelperApplyDataFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_createHelperApplyData_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> createHelperApplyData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> CreateHelperApplyData {
+  private static readonly pb::FieldCodec<global::Romsg.GuildCreateHelperInfo> _repeated_createHelperApplyData_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildCreateHelperInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo> createHelperApplyData_ = new pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildCreateHelperInfo> CreateHelperApplyData {
     get { return createHelperApplyData_; }
   }
 
@@ -78221,8 +77839,7 @@ public sealed partial class PullCreateHelperApplyRes : pb::IMessage<PullCreateHe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           createHelperApplyData_.AddEntriesFrom(ref input, _repeated_createHelperApplyData_codec);
           break;
         }
@@ -78241,7 +77858,7 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
   public static pb::MessageParser<PullMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[448]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78263,10 +77880,10 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
   }
 
   public const int RecvInviteFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_recvInvite_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> recvInvite_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> RecvInvite {
+  private static readonly pb::FieldCodec<global::Romsg.GuildSnapInfo> _repeated_recvInvite_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildSnapInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildSnapInfo> recvInvite_ = new pbc::RepeatedField<global::Romsg.GuildSnapInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildSnapInfo> RecvInvite {
     get { return recvInvite_; }
   }
 
@@ -78280,10 +77897,10 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
   }
 
   public const int SendInviteFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_sendInvite_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> sendInvite_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> SendInvite {
+  private static readonly pb::FieldCodec<global::Romsg.GuildSnapInfo> _repeated_sendInvite_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.GuildSnapInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildSnapInfo> sendInvite_ = new pbc::RepeatedField<global::Romsg.GuildSnapInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildSnapInfo> SendInvite {
     get { return sendInvite_; }
   }
 
@@ -78375,8 +77992,7 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           recvInvite_.AddEntriesFrom(ref input, _repeated_recvInvite_codec);
           break;
         }
@@ -78384,8 +78000,7 @@ public sealed partial class PullMergeGuildDataRes : pb::IMessage<PullMergeGuildD
           Result = input.ReadInt32();
           break;
         }
-        case 26:
-        case 24: {
+        case 26: {
           sendInvite_.AddEntriesFrom(ref input, _repeated_sendInvite_codec);
           break;
         }
@@ -78404,7 +78019,7 @@ public sealed partial class PullRecommendMergeGuildDataRes : pb::IMessage<PullRe
   public static pb::MessageParser<PullRecommendMergeGuildDataRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[449]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78425,10 +78040,10 @@ public sealed partial class PullRecommendMergeGuildDataRes : pb::IMessage<PullRe
   }
 
   public const int DataFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_data_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> data_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Data {
+  private static readonly pb::FieldCodec<global::Romsg.GuildSnapInfo> _repeated_data_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildSnapInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildSnapInfo> data_ = new pbc::RepeatedField<global::Romsg.GuildSnapInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildSnapInfo> Data {
     get { return data_; }
   }
 
@@ -78524,8 +78139,7 @@ public sealed partial class PullRecommendMergeGuildDataRes : pb::IMessage<PullRe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           data_.AddEntriesFrom(ref input, _repeated_data_codec);
           break;
         }
@@ -78548,7 +78162,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeReq : pb::IMessage<Quer
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[450]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78699,7 +78313,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeResp : pb::IMessage<Que
   public static pb::MessageParser<QueryClimbTowerFirstPassRangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[451]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78729,10 +78343,10 @@ public sealed partial class QueryClimbTowerFirstPassRangeResp : pb::IMessage<Que
   }
 
   public const int ResultsFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_results_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> results_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Results {
+  private static readonly pb::FieldCodec<global::Romsg.ClimbTowerFirstPassData> _repeated_results_codec
+      = pb::FieldCodec.ForMessage(18, global::Romsg.ClimbTowerFirstPassData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.ClimbTowerFirstPassData> results_ = new pbc::RepeatedField<global::Romsg.ClimbTowerFirstPassData>();
+  public pbc::RepeatedField<global::Romsg.ClimbTowerFirstPassData> Results {
     get { return results_; }
   }
 
@@ -78823,8 +78437,7 @@ public sealed partial class QueryClimbTowerFirstPassRangeResp : pb::IMessage<Que
           Result = input.ReadInt32();
           break;
         }
-        case 18:
-        case 16: {
+        case 18: {
           results_.AddEntriesFrom(ref input, _repeated_results_codec);
           break;
         }
@@ -78843,7 +78456,7 @@ public sealed partial class QueryDungeonResultReq : pb::IMessage<QueryDungeonRes
   public static pb::MessageParser<QueryDungeonResultReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[452]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78863,10 +78476,10 @@ public sealed partial class QueryDungeonResultReq : pb::IMessage<QueryDungeonRes
   }
 
   public const int ResultIdsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_resultIds_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> resultIds_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ResultIds {
+  private static readonly pb::FieldCodec<string> _repeated_resultIds_codec
+      = pb::FieldCodec.ForString(10);
+  private readonly pbc::RepeatedField<string> resultIds_ = new pbc::RepeatedField<string>();
+  public pbc::RepeatedField<string> ResultIds {
     get { return resultIds_; }
   }
 
@@ -78941,8 +78554,7 @@ public sealed partial class QueryDungeonResultReq : pb::IMessage<QueryDungeonRes
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           resultIds_.AddEntriesFrom(ref input, _repeated_resultIds_codec);
           break;
         }
@@ -78961,7 +78573,7 @@ public sealed partial class QueryDungeonResultResp : pb::IMessage<QueryDungeonRe
   public static pb::MessageParser<QueryDungeonResultResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[453]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -78981,10 +78593,10 @@ public sealed partial class QueryDungeonResultResp : pb::IMessage<QueryDungeonRe
   }
 
   public const int ResultsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_results_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> results_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Results {
+  private static readonly pb::FieldCodec<global::Romsg.DBDungeonResultData> _repeated_results_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.DBDungeonResultData.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DBDungeonResultData> results_ = new pbc::RepeatedField<global::Romsg.DBDungeonResultData>();
+  public pbc::RepeatedField<global::Romsg.DBDungeonResultData> Results {
     get { return results_; }
   }
 
@@ -79059,8 +78671,7 @@ public sealed partial class QueryDungeonResultResp : pb::IMessage<QueryDungeonRe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           results_.AddEntriesFrom(ref input, _repeated_results_codec);
           break;
         }
@@ -79079,7 +78690,7 @@ public sealed partial class QuestionnaireData : pb::IMessage<QuestionnaireData>
   public static pb::MessageParser<QuestionnaireData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[454]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79178,7 +78789,7 @@ public sealed partial class QuickCreateEliteTeamRes : pb::IMessage<QuickCreateEl
   public static pb::MessageParser<QuickCreateEliteTeamRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[455]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79303,7 +78914,7 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[456]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79314,7 +78925,7 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
   }
 
   public QuickJoinEliteGroupReq(QuickJoinEliteGroupReq other) : this() {
-    currentEliteData_ = other.currentEliteData_;
+    currentEliteData_ = other.currentEliteData_ != null ? other.currentEliteData_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -79323,8 +78934,8 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
   }
 
   public const int CurrentEliteDataFieldNumber = 1;
-  private long currentEliteData_;
-  public long CurrentEliteData {
+  private global::Romsg.EliteGroup currentEliteData_;
+  public global::Romsg.EliteGroup CurrentEliteData {
     get { return currentEliteData_; }
     set {
       currentEliteData_ = value;
@@ -79342,13 +78953,13 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (CurrentEliteData != other.CurrentEliteData) return false;
+    if (!object.Equals(CurrentEliteData, other.CurrentEliteData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CurrentEliteData != 0L) hash ^= CurrentEliteData.GetHashCode();
+    if (currentEliteData_ != null) hash ^= CurrentEliteData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -79364,9 +78975,9 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurrentEliteData != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(CurrentEliteData);
+    if (currentEliteData_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(CurrentEliteData);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -79375,8 +78986,8 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
 
   public int CalculateSize() {
     int size = 0;
-    if (CurrentEliteData != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurrentEliteData);
+    if (currentEliteData_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CurrentEliteData);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -79388,8 +78999,11 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
     if (other == null) {
       return;
     }
-    if (other.CurrentEliteData != 0L) {
-      CurrentEliteData = other.CurrentEliteData;
+    if (other.currentEliteData_ != null) {
+      if (currentEliteData_ == null) {
+        CurrentEliteData = new global::Romsg.EliteGroup();
+      }
+      CurrentEliteData.MergeFrom(other.CurrentEliteData);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -79409,8 +79023,11 @@ public sealed partial class QuickJoinEliteGroupReq : pb::IMessage<QuickJoinElite
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          CurrentEliteData = input.ReadInt64();
+        case 10: {
+          if (currentEliteData_ == null) {
+            CurrentEliteData = new global::Romsg.EliteGroup();
+          }
+          input.ReadMessage(CurrentEliteData);
           break;
         }
       }
@@ -79428,7 +79045,7 @@ public sealed partial class QuickJoinEliteGroupRes : pb::IMessage<QuickJoinElite
   public static pb::MessageParser<QuickJoinEliteGroupRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[457]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79585,7 +79202,7 @@ public sealed partial class RallyTeamMemberResponse : pb::IMessage<RallyTeamMemb
   public static pb::MessageParser<RallyTeamMemberResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[458]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79788,7 +79405,7 @@ public sealed partial class RallyTeamMemberResponseResp : pb::IMessage<RallyTeam
   public static pb::MessageParser<RallyTeamMemberResponseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[459]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -79965,7 +79582,7 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
   public static pb::MessageParser<RallyTeamNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[460]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80116,7 +79733,7 @@ public sealed partial class RallyTeamReq : pb::IMessage<RallyTeamReq>
   public static pb::MessageParser<RallyTeamReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[461]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80241,7 +79858,7 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
   public static pb::MessageParser<RallyTeamResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[462]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80392,7 +80009,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardReq : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[463]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80517,7 +80134,7 @@ public sealed partial class ReceiveGuildWeekActiveRewardRes : pb::IMessage<Recei
   public static pb::MessageParser<ReceiveGuildWeekActiveRewardRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[464]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80668,7 +80285,7 @@ public sealed partial class ReceiveOfflineRewardRsp : pb::IMessage<ReceiveOfflin
   public static pb::MessageParser<ReceiveOfflineRewardRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[465]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80793,7 +80410,7 @@ public sealed partial class RefineTotemAttrReq : pb::IMessage<RefineTotemAttrReq
   public static pb::MessageParser<RefineTotemAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[466]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -80970,7 +80587,7 @@ public sealed partial class RefineTotemAttrResp : pb::IMessage<RefineTotemAttrRe
   public static pb::MessageParser<RefineTotemAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[467]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81173,7 +80790,7 @@ public sealed partial class RefineTotemSkillReq : pb::IMessage<RefineTotemSkillR
   public static pb::MessageParser<RefineTotemSkillReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[468]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81350,7 +80967,7 @@ public sealed partial class RefineTotemSkillResp : pb::IMessage<RefineTotemSkill
   public static pb::MessageParser<RefineTotemSkillResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[469]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81553,7 +81170,7 @@ public sealed partial class RefreshSocialOutfitRes : pb::IMessage<RefreshSocialO
   public static pb::MessageParser<RefreshSocialOutfitRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[470]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81678,7 +81295,7 @@ public sealed partial class ResultNotify : pb::IMessage<ResultNotify>
   public static pb::MessageParser<ResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[471]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81777,7 +81394,7 @@ public sealed partial class ReviveInfo : pb::IMessage<ReviveInfo>
   public static pb::MessageParser<ReviveInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[472]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81876,7 +81493,7 @@ public sealed partial class RoleGmtData : pb::IMessage<RoleGmtData>
   public static pb::MessageParser<RoleGmtData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[473]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -81975,7 +81592,7 @@ public sealed partial class RoleLoadFinishedRequest : pb::IMessage<RoleLoadFinis
   public static pb::MessageParser<RoleLoadFinishedRequest> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[474]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82176,7 +81793,7 @@ public sealed partial class RoleSkillPlayEffectInfo : pb::IMessage<RoleSkillPlay
   public static pb::MessageParser<RoleSkillPlayEffectInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[475]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82327,7 +81944,7 @@ public sealed partial class RoomQuitNotify : pb::IMessage<RoomQuitNotify>
   public static pb::MessageParser<RoomQuitNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[476]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82452,7 +82069,7 @@ public sealed partial class RpcValues : pb::IMessage<RpcValues>
   public static pb::MessageParser<RpcValues> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[477]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82551,7 +82168,7 @@ public sealed partial class SaveMergeMemberReq : pb::IMessage<SaveMergeMemberReq
   public static pb::MessageParser<SaveMergeMemberReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[478]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82695,7 +82312,7 @@ public sealed partial class SaveMergeMemberRes : pb::IMessage<SaveMergeMemberRes
   public static pb::MessageParser<SaveMergeMemberRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[479]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82865,7 +82482,7 @@ public sealed partial class ScenePointNotify : pb::IMessage<ScenePointNotify>
   public static pb::MessageParser<ScenePointNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[480]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -82964,7 +82581,7 @@ public sealed partial class SeasonPageGetDataResp : pb::IMessage<SeasonPageGetDa
   public static pb::MessageParser<SeasonPageGetDataResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[481]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83133,7 +82750,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeReq : pb::IMessage<SeasonPa
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[482]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83284,7 +82901,7 @@ public sealed partial class SeasonPagePutOnHonorBadgeResp : pb::IMessage<SeasonP
   public static pb::MessageParser<SeasonPagePutOnHonorBadgeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[483]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83409,7 +83026,7 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
   public static pb::MessageParser<SeasonPageReceiveRankRewardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[484]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83527,7 +83144,7 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
   public static pb::MessageParser<SeasonPageReceiveRankRewardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[485]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83671,7 +83288,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   public static pb::MessageParser<SeasonRefineGiveUpReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[486]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83815,7 +83432,7 @@ public sealed partial class SeasonRefineGiveUpResp : pb::IMessage<SeasonRefineGi
   public static pb::MessageParser<SeasonRefineGiveUpResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[487]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -83940,7 +83557,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   public static pb::MessageParser<SeasonRefineRecastReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[488]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84084,7 +83701,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   public static pb::MessageParser<SeasonRefineRecastResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[489]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84235,7 +83852,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   public static pb::MessageParser<SeasonRefineSelectAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[490]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84405,7 +84022,7 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
   public static pb::MessageParser<SeasonRefineSelectAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[491]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84556,7 +84173,7 @@ public sealed partial class SeasonReward : pb::IMessage<SeasonReward>
   public static pb::MessageParser<SeasonReward> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[492]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84681,7 +84298,7 @@ public sealed partial class SeasonStageTimeInfo : pb::IMessage<SeasonStageTimeIn
   public static pb::MessageParser<SeasonStageTimeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[493]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -84858,7 +84475,7 @@ public sealed partial class SeasonStateChangeNotify : pb::IMessage<SeasonStateCh
   public static pb::MessageParser<SeasonStateChangeNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[494]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85021,7 +84638,7 @@ public sealed partial class SeasonTalentSetCurPlanReq : pb::IMessage<SeasonTalen
   public static pb::MessageParser<SeasonTalentSetCurPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[495]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85146,7 +84763,7 @@ public sealed partial class SeasonTalentSetCurPlanResp : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetCurPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[496]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85303,7 +84920,7 @@ public sealed partial class SeasonTalentSetPlanNameReq : pb::IMessage<SeasonTale
   public static pb::MessageParser<SeasonTalentSetPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[497]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85454,7 +85071,7 @@ public sealed partial class SeasonTalentSetPlanNameResp : pb::IMessage<SeasonTal
   public static pb::MessageParser<SeasonTalentSetPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[498]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85611,7 +85228,7 @@ public sealed partial class SeasonTalentUpgradeReq : pb::IMessage<SeasonTalentUp
   public static pb::MessageParser<SeasonTalentUpgradeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[499]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85736,7 +85353,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   public static pb::MessageParser<SeasonTalentUpgradeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[500]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -85887,7 +85504,7 @@ public sealed partial class SeasonTimeInfoNotify : pb::IMessage<SeasonTimeInfoNo
   public static pb::MessageParser<SeasonTimeInfoNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[501]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86108,7 +85725,7 @@ public sealed partial class SetClimTowerPetsReq : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[502]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86128,10 +85745,10 @@ public sealed partial class SetClimTowerPetsReq : pb::IMessage<SetClimTowerPetsR
   }
 
   public const int PetsFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.PetInfo> _repeated_pets_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.PetInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.PetInfo> pets_ = new pbc::RepeatedField<global::Romsg.PetInfo>();
-  public pbc::RepeatedField<global::Romsg.PetInfo> Pets {
+  private static readonly pb::FieldCodec<int> _repeated_pets_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> pets_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> Pets {
     get { return pets_; }
   }
 
@@ -86206,7 +85823,8 @@ public sealed partial class SetClimTowerPetsReq : pb::IMessage<SetClimTowerPetsR
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
+        case 10:
+        case 8: {
           pets_.AddEntriesFrom(ref input, _repeated_pets_codec);
           break;
         }
@@ -86225,7 +85843,7 @@ public sealed partial class SetClimTowerPetsRes : pb::IMessage<SetClimTowerPetsR
   public static pb::MessageParser<SetClimTowerPetsRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[503]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86246,10 +85864,10 @@ public sealed partial class SetClimTowerPetsRes : pb::IMessage<SetClimTowerPetsR
   }
 
   public const int PetsFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.PetInfo> _repeated_pets_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.PetInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.PetInfo> pets_ = new pbc::RepeatedField<global::Romsg.PetInfo>();
-  public pbc::RepeatedField<global::Romsg.PetInfo> Pets {
+  private static readonly pb::FieldCodec<int> _repeated_pets_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> pets_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> Pets {
     get { return pets_; }
   }
 
@@ -86345,7 +85963,8 @@ public sealed partial class SetClimTowerPetsRes : pb::IMessage<SetClimTowerPetsR
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
+        case 10:
+        case 8: {
           pets_.AddEntriesFrom(ref input, _repeated_pets_codec);
           break;
         }
@@ -86368,7 +85987,7 @@ public sealed partial class SetDownEmblemReq : pb::IMessage<SetDownEmblemReq>
   public static pb::MessageParser<SetDownEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[504]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86493,7 +86112,7 @@ public sealed partial class SetDownEmblemResp : pb::IMessage<SetDownEmblemResp>
   public static pb::MessageParser<SetDownEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[505]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86670,7 +86289,7 @@ public sealed partial class SetHighMagnificationRsp : pb::IMessage<SetHighMagnif
   public static pb::MessageParser<SetHighMagnificationRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[506]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86821,7 +86440,7 @@ public sealed partial class SetIdleEmojiReq : pb::IMessage<SetIdleEmojiReq>
   public static pb::MessageParser<SetIdleEmojiReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[507]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -86946,7 +86565,7 @@ public sealed partial class SetIdleEmojiRsp : pb::IMessage<SetIdleEmojiRsp>
   public static pb::MessageParser<SetIdleEmojiRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[508]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87097,7 +86716,7 @@ public sealed partial class SetMonsterCollectionReq : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[509]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87248,7 +86867,7 @@ public sealed partial class SetMonsterCollectionRsp : pb::IMessage<SetMonsterCol
   public static pb::MessageParser<SetMonsterCollectionRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[510]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87425,7 +87044,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   public static pb::MessageParser<SetUpEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[511]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87437,7 +87056,7 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
 
   public SetUpEmblemReq(SetUpEmblemReq other) : this() {
     emblemGuid_ = other.emblemGuid_;
-    emblemPos_ = other.emblemPos_.Clone();
+    emblemPos_ = other.emblemPos_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -87455,11 +87074,12 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
   }
 
   public const int EmblemPosFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_emblemPos_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> emblemPos_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> EmblemPos {
+  private int emblemPos_;
+  public int EmblemPos {
     get { return emblemPos_; }
+    set {
+      emblemPos_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -87474,14 +87094,14 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
       return true;
     }
     if (EmblemGuid != other.EmblemGuid) return false;
-    if(!emblemPos_.Equals(other.emblemPos_)) return false;
+    if (EmblemPos != other.EmblemPos) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (EmblemGuid != 0L) hash ^= EmblemGuid.GetHashCode();
-    hash ^= emblemPos_.GetHashCode();
+    if (EmblemPos != 0) hash ^= EmblemPos.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -87501,7 +87121,10 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
       output.WriteRawTag(8);
       output.WriteInt64(EmblemGuid);
     }
-    emblemPos_.WriteTo(ref output, _repeated_emblemPos_codec);
+    if (EmblemPos != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(EmblemPos);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -87512,7 +87135,9 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
     if (EmblemGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemGuid);
     }
-    size += emblemPos_.CalculateSize(_repeated_emblemPos_codec);
+    if (EmblemPos != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EmblemPos);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -87526,7 +87151,9 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
     if (other.EmblemGuid != 0L) {
       EmblemGuid = other.EmblemGuid;
     }
-    emblemPos_.Add(other.emblemPos_);
+    if (other.EmblemPos != 0) {
+      EmblemPos = other.EmblemPos;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -87549,9 +87176,8 @@ public sealed partial class SetUpEmblemReq : pb::IMessage<SetUpEmblemReq>
           EmblemGuid = input.ReadInt64();
           break;
         }
-        case 18:
         case 16: {
-          emblemPos_.AddEntriesFrom(ref input, _repeated_emblemPos_codec);
+          EmblemPos = input.ReadInt32();
           break;
         }
       }
@@ -87569,7 +87195,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   public static pb::MessageParser<SetUpEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[512]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87601,8 +87227,8 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   }
 
   public const int EmblemPosFieldNumber = 2;
-  private long emblemPos_;
-  public long EmblemPos {
+  private int emblemPos_;
+  public int EmblemPos {
     get { return emblemPos_; }
     set {
       emblemPos_ = value;
@@ -87648,7 +87274,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   public override int GetHashCode() {
     int hash = 1;
     if (EmblemGuid != 0L) hash ^= EmblemGuid.GetHashCode();
-    if (EmblemPos != 0L) hash ^= EmblemPos.GetHashCode();
+    if (EmblemPos != 0) hash ^= EmblemPos.GetHashCode();
     if (OldEmblemGuid != 0L) hash ^= OldEmblemGuid.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
@@ -87670,9 +87296,9 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
       output.WriteRawTag(8);
       output.WriteInt64(EmblemGuid);
     }
-    if (EmblemPos != 0L) {
+    if (EmblemPos != 0) {
       output.WriteRawTag(16);
-      output.WriteInt64(EmblemPos);
+      output.WriteInt32(EmblemPos);
     }
     if (OldEmblemGuid != 0L) {
       output.WriteRawTag(24);
@@ -87692,8 +87318,8 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
     if (EmblemGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemGuid);
     }
-    if (EmblemPos != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemPos);
+    if (EmblemPos != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EmblemPos);
     }
     if (OldEmblemGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OldEmblemGuid);
@@ -87714,7 +87340,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
     if (other.EmblemGuid != 0L) {
       EmblemGuid = other.EmblemGuid;
     }
-    if (other.EmblemPos != 0L) {
+    if (other.EmblemPos != 0) {
       EmblemPos = other.EmblemPos;
     }
     if (other.OldEmblemGuid != 0L) {
@@ -87746,7 +87372,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
           break;
         }
         case 16: {
-          EmblemPos = input.ReadInt64();
+          EmblemPos = input.ReadInt32();
           break;
         }
         case 24: {
@@ -87772,7 +87398,7 @@ public sealed partial class SetUpTotemReq : pb::IMessage<SetUpTotemReq>
   public static pb::MessageParser<SetUpTotemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[513]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -87923,7 +87549,7 @@ public sealed partial class SetUpTotemResp : pb::IMessage<SetUpTotemResp>
   public static pb::MessageParser<SetUpTotemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[514]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88126,7 +87752,7 @@ public sealed partial class ShopCommodityInfo : pb::IMessage<ShopCommodityInfo>
   public static pb::MessageParser<ShopCommodityInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[515]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88277,7 +87903,7 @@ public sealed partial class ShopInfo : pb::IMessage<ShopInfo>
   public static pb::MessageParser<ShopInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[516]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88376,7 +88002,7 @@ public sealed partial class SiegeData : pb::IMessage<SiegeData>
   public static pb::MessageParser<SiegeData> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[517]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88475,7 +88101,7 @@ public sealed partial class SiegeResultNotify : pb::IMessage<SiegeResultNotify>
   public static pb::MessageParser<SiegeResultNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[518]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88574,7 +88200,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[519]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88595,10 +88221,10 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
   }
 
   public const int LevelUpListFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_levelUpList_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> levelUpList_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> LevelUpList {
+  private static readonly pbc::MapField<int, global::Romsg.SkillData>.Codec _map_levelUpList_codec
+      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.SkillData> levelUpList_ = new pbc::MapField<int, global::Romsg.SkillData>();
+  public pbc::MapField<int, global::Romsg.SkillData> LevelUpList {
     get { return levelUpList_; }
   }
 
@@ -88622,14 +88248,14 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!levelUpList_.Equals(other.levelUpList_)) return false;
+    if (!LevelUpList.Equals(other.LevelUpList)) return false;
     if (Plan != other.Plan) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= levelUpList_.GetHashCode();
+    hash ^= LevelUpList.GetHashCode();
     if (Plan != 0) hash ^= Plan.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -88646,7 +88272,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    levelUpList_.WriteTo(ref output, _repeated_levelUpList_codec);
+    levelUpList_.WriteTo(ref output, _map_levelUpList_codec);
     if (Plan != 0) {
       output.WriteRawTag(16);
       output.WriteInt32(Plan);
@@ -88658,7 +88284,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
 
   public int CalculateSize() {
     int size = 0;
-    size += levelUpList_.CalculateSize(_repeated_levelUpList_codec);
+    size += levelUpList_.CalculateSize(_map_levelUpList_codec);
     if (Plan != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Plan);
     }
@@ -88672,7 +88298,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
     if (other == null) {
       return;
     }
-    levelUpList_.Add(other.levelUpList_);
+    levelUpList_.MergeFrom(other.levelUpList_);
     if (other.Plan != 0) {
       Plan = other.Plan;
     }
@@ -88694,9 +88320,8 @@ public sealed partial class SkillGrowthSkillPlanUpdateReq : pb::IMessage<SkillGr
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          levelUpList_.AddEntriesFrom(ref input, _repeated_levelUpList_codec);
+        case 10: {
+          levelUpList_.AddEntriesFrom(ref input, _map_levelUpList_codec);
           break;
         }
         case 16: {
@@ -88718,7 +88343,7 @@ public sealed partial class SkillGrowthSkillPlanUpdateResp : pb::IMessage<SkillG
   public static pb::MessageParser<SkillGrowthSkillPlanUpdateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[520]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88843,7 +88468,7 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   public static pb::MessageParser<SkillLoadReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[521]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -88854,10 +88479,10 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   }
 
   public SkillLoadReq(SkillLoadReq other) : this() {
-    info_ = other.info_;
+    info_ = other.info_ != null ? other.info_.Clone() : null;
     isManual_ = other.isManual_;
     opType_ = other.opType_;
-    replaceInfo_ = other.replaceInfo_;
+    replaceInfo_ = other.replaceInfo_ != null ? other.replaceInfo_.Clone() : null;
     socketNum_ = other.socketNum_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -88867,8 +88492,8 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   }
 
   public const int InfoFieldNumber = 1;
-  private long info_;
-  public long Info {
+  private global::Romsg.SkillData info_;
+  public global::Romsg.SkillData Info {
     get { return info_; }
     set {
       info_ = value;
@@ -88894,8 +88519,8 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   }
 
   public const int ReplaceInfoFieldNumber = 4;
-  private long replaceInfo_;
-  public long ReplaceInfo {
+  private global::Romsg.SkillData replaceInfo_;
+  public global::Romsg.SkillData ReplaceInfo {
     get { return replaceInfo_; }
     set {
       replaceInfo_ = value;
@@ -88922,20 +88547,20 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Info != other.Info) return false;
+    if (!object.Equals(Info, other.Info)) return false;
     if (IsManual != other.IsManual) return false;
     if (OpType != other.OpType) return false;
-    if (ReplaceInfo != other.ReplaceInfo) return false;
+    if (!object.Equals(ReplaceInfo, other.ReplaceInfo)) return false;
     if (SocketNum != other.SocketNum) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Info != 0L) hash ^= Info.GetHashCode();
+    if (info_ != null) hash ^= Info.GetHashCode();
     if (IsManual != false) hash ^= IsManual.GetHashCode();
     if (OpType != 0) hash ^= OpType.GetHashCode();
-    if (ReplaceInfo != 0L) hash ^= ReplaceInfo.GetHashCode();
+    if (replaceInfo_ != null) hash ^= ReplaceInfo.GetHashCode();
     if (SocketNum != 0) hash ^= SocketNum.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -88952,9 +88577,9 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Info != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Info);
+    if (info_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Info);
     }
     if (IsManual != false) {
       output.WriteRawTag(16);
@@ -88964,9 +88589,9 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
       output.WriteRawTag(24);
       output.WriteInt32(OpType);
     }
-    if (ReplaceInfo != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(ReplaceInfo);
+    if (replaceInfo_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(ReplaceInfo);
     }
     if (SocketNum != 0) {
       output.WriteRawTag(40);
@@ -88979,8 +88604,8 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (Info != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Info);
+    if (info_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Info);
     }
     if (IsManual != false) {
       size += 1 + 1;
@@ -88988,8 +88613,8 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
     if (OpType != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(OpType);
     }
-    if (ReplaceInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ReplaceInfo);
+    if (replaceInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ReplaceInfo);
     }
     if (SocketNum != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(SocketNum);
@@ -89004,8 +88629,11 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
     if (other == null) {
       return;
     }
-    if (other.Info != 0L) {
-      Info = other.Info;
+    if (other.info_ != null) {
+      if (info_ == null) {
+        Info = new global::Romsg.SkillData();
+      }
+      Info.MergeFrom(other.Info);
     }
     if (other.IsManual != false) {
       IsManual = other.IsManual;
@@ -89013,8 +88641,11 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
     if (other.OpType != 0) {
       OpType = other.OpType;
     }
-    if (other.ReplaceInfo != 0L) {
-      ReplaceInfo = other.ReplaceInfo;
+    if (other.replaceInfo_ != null) {
+      if (replaceInfo_ == null) {
+        ReplaceInfo = new global::Romsg.SkillData();
+      }
+      ReplaceInfo.MergeFrom(other.ReplaceInfo);
     }
     if (other.SocketNum != 0) {
       SocketNum = other.SocketNum;
@@ -89037,8 +88668,11 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Info = input.ReadInt64();
+        case 10: {
+          if (info_ == null) {
+            Info = new global::Romsg.SkillData();
+          }
+          input.ReadMessage(Info);
           break;
         }
         case 16: {
@@ -89049,8 +88683,11 @@ public sealed partial class SkillLoadReq : pb::IMessage<SkillLoadReq>
           OpType = input.ReadInt32();
           break;
         }
-        case 32: {
-          ReplaceInfo = input.ReadInt64();
+        case 34: {
+          if (replaceInfo_ == null) {
+            ReplaceInfo = new global::Romsg.SkillData();
+          }
+          input.ReadMessage(ReplaceInfo);
           break;
         }
         case 40: {
@@ -89072,7 +88709,7 @@ public sealed partial class SkillLoadResp : pb::IMessage<SkillLoadResp>
   public static pb::MessageParser<SkillLoadResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[522]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89223,7 +88860,7 @@ public sealed partial class SkillResetReq : pb::IMessage<SkillResetReq>
   public static pb::MessageParser<SkillResetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[523]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89348,7 +88985,7 @@ public sealed partial class SkillResetResp : pb::IMessage<SkillResetResp>
   public static pb::MessageParser<SkillResetResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[524]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89499,7 +89136,7 @@ public sealed partial class SkillSwitchGenreReq : pb::IMessage<SkillSwitchGenreR
   public static pb::MessageParser<SkillSwitchGenreReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[525]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89624,7 +89261,7 @@ public sealed partial class SkillSwitchGenreResp : pb::IMessage<SkillSwitchGenre
   public static pb::MessageParser<SkillSwitchGenreResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[526]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89749,7 +89386,7 @@ public sealed partial class StageNotify : pb::IMessage<StageNotify>
   public static pb::MessageParser<StageNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[527]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89848,7 +89485,7 @@ public sealed partial class StageRewardBatchGainReq : pb::IMessage<StageRewardBa
   public static pb::MessageParser<StageRewardBatchGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[528]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -89868,10 +89505,10 @@ public sealed partial class StageRewardBatchGainReq : pb::IMessage<StageRewardBa
   }
 
   public const int StageIdsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_stageIds_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> stageIds_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> StageIds {
+  private static readonly pb::FieldCodec<int> _repeated_stageIds_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> stageIds_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> StageIds {
     get { return stageIds_; }
   }
 
@@ -89966,7 +89603,7 @@ public sealed partial class StageRewardBatchGainResp : pb::IMessage<StageRewardB
   public static pb::MessageParser<StageRewardBatchGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[529]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90123,7 +89760,7 @@ public sealed partial class StageRewardGainReq : pb::IMessage<StageRewardGainReq
   public static pb::MessageParser<StageRewardGainReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[530]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90248,7 +89885,7 @@ public sealed partial class StageRewardGainResp : pb::IMessage<StageRewardGainRe
   public static pb::MessageParser<StageRewardGainResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[531]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90399,7 +90036,7 @@ public sealed partial class StartHighMultiplierTimeRsp : pb::IMessage<StartHighM
   public static pb::MessageParser<StartHighMultiplierTimeRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[532]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90550,7 +90187,7 @@ public sealed partial class StorageHoleInfo : pb::IMessage<StorageHoleInfo>
   public static pb::MessageParser<StorageHoleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[533]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90649,7 +90286,7 @@ public sealed partial class SuspendReasonRes : pb::IMessage<SuspendReasonRes>
   public static pb::MessageParser<SuspendReasonRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[534]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90774,7 +90411,7 @@ public sealed partial class SwitchPlanReq : pb::IMessage<SwitchPlanReq>
   public static pb::MessageParser<SwitchPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[535]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -90899,7 +90536,7 @@ public sealed partial class SwitchPlanResp : pb::IMessage<SwitchPlanResp>
   public static pb::MessageParser<SwitchPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[536]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91076,7 +90713,7 @@ public sealed partial class SyncGuildDataOnceReq : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[537]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91201,7 +90838,7 @@ public sealed partial class SyncGuildDataOnceRes : pb::IMessage<SyncGuildDataOnc
   public static pb::MessageParser<SyncGuildDataOnceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[538]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91300,7 +90937,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
   public static pb::MessageParser<SystemBoardCastMsgNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[539]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91495,7 +91132,7 @@ public sealed partial class SystemResetInfo : pb::IMessage<SystemResetInfo>
   public static pb::MessageParser<SystemResetInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[540]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91594,7 +91231,7 @@ public sealed partial class TakeActivityBonusRes : pb::IMessage<TakeActivityBonu
   public static pb::MessageParser<TakeActivityBonusRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[541]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91737,7 +91374,7 @@ public sealed partial class TeamConfirmRemindersNotify : pb::IMessage<TeamConfir
   public static pb::MessageParser<TeamConfirmRemindersNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[542]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -91862,7 +91499,7 @@ public sealed partial class TeamConfirmRemindersReq : pb::IMessage<TeamConfirmRe
   public static pb::MessageParser<TeamConfirmRemindersReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[543]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92013,7 +91650,7 @@ public sealed partial class TeamConfirmRemindersResp : pb::IMessage<TeamConfirmR
   public static pb::MessageParser<TeamConfirmRemindersResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[544]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92138,7 +91775,7 @@ public sealed partial class TeamCreateReq : pb::IMessage<TeamCreateReq>
   public static pb::MessageParser<TeamCreateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[545]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92393,7 +92030,7 @@ public sealed partial class TeamCreateResp : pb::IMessage<TeamCreateResp>
   public static pb::MessageParser<TeamCreateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[546]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92570,7 +92207,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
   public static pb::MessageParser<TeamDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[547]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92737,7 +92374,7 @@ public sealed partial class TeamEnterReadyQueueNotify : pb::IMessage<TeamEnterRe
   public static pb::MessageParser<TeamEnterReadyQueueNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[548]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -92990,7 +92627,7 @@ public sealed partial class TeamFlagInfo : pb::IMessage<TeamFlagInfo>
   public static pb::MessageParser<TeamFlagInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[549]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93089,7 +92726,7 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
   public static pb::MessageParser<TeamFollowOperReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[550]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93240,7 +92877,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
   public static pb::MessageParser<TeamFollowOperResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[551]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93417,7 +93054,7 @@ public sealed partial class TeamInviteListReq : pb::IMessage<TeamInviteListReq>
   public static pb::MessageParser<TeamInviteListReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[552]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93516,7 +93153,7 @@ public sealed partial class TeamInviteListResp : pb::IMessage<TeamInviteListResp
   public static pb::MessageParser<TeamInviteListResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[553]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93659,7 +93296,7 @@ public sealed partial class TeamInvitePlayerInfo : pb::IMessage<TeamInvitePlayer
   public static pb::MessageParser<TeamInvitePlayerInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[554]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -93888,7 +93525,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
   public static pb::MessageParser<TeamMemberBattleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[555]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94143,7 +93780,7 @@ public sealed partial class TeamMemberBattleInfoChangeRes : pb::IMessage<TeamMem
   public static pb::MessageParser<TeamMemberBattleInfoChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[556]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94300,7 +93937,7 @@ public sealed partial class TeamMemberChangeResp : pb::IMessage<TeamMemberChange
   public static pb::MessageParser<TeamMemberChangeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[557]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94443,7 +94080,7 @@ public sealed partial class TeamMemberDetailInfo : pb::IMessage<TeamMemberDetail
   public static pb::MessageParser<TeamMemberDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[558]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -94990,7 +94627,7 @@ public sealed partial class TeamMemberIndexChangeRes : pb::IMessage<TeamMemberIn
   public static pb::MessageParser<TeamMemberIndexChangeRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[559]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95107,7 +94744,7 @@ public sealed partial class TeamOperateNotify : pb::IMessage<TeamOperateNotify>
   public static pb::MessageParser<TeamOperateNotify> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[560]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95258,7 +94895,7 @@ public sealed partial class TeamOperateReq : pb::IMessage<TeamOperateReq>
   public static pb::MessageParser<TeamOperateReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[561]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95409,7 +95046,7 @@ public sealed partial class TeamOperateResp : pb::IMessage<TeamOperateResp>
   public static pb::MessageParser<TeamOperateResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[562]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95586,7 +95223,7 @@ public sealed partial class TeamRecruitReq : pb::IMessage<TeamRecruitReq>
   public static pb::MessageParser<TeamRecruitReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[563]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95711,7 +95348,7 @@ public sealed partial class TeamRecruitResp : pb::IMessage<TeamRecruitResp>
   public static pb::MessageParser<TeamRecruitResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[564]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95836,7 +95473,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   public static pb::MessageParser<TeamSetFlagReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[565]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -95987,7 +95624,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   public static pb::MessageParser<TeamSetFlagResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[566]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96190,7 +95827,7 @@ public sealed partial class TeamTargetAndEnemy : pb::IMessage<TeamTargetAndEnemy
   public static pb::MessageParser<TeamTargetAndEnemy> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[567]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96334,7 +95971,7 @@ public sealed partial class TeamTotalDetailInfo : pb::IMessage<TeamTotalDetailIn
   public static pb::MessageParser<TeamTotalDetailInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[568]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96483,7 +96120,7 @@ public sealed partial class TeamTotalSimpleInfo : pb::IMessage<TeamTotalSimpleIn
   public static pb::MessageParser<TeamTotalSimpleInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[569]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96632,7 +96269,7 @@ public sealed partial class TeleportResponse : pb::IMessage<TeleportResponse>
   public static pb::MessageParser<TeleportResponse> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[570]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96731,7 +96368,7 @@ public sealed partial class TerritoryAutoBidCancelReq : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[571]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96856,7 +96493,7 @@ public sealed partial class TerritoryAutoBidCancelRes : pb::IMessage<TerritoryAu
   public static pb::MessageParser<TerritoryAutoBidCancelRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[572]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -96955,7 +96592,7 @@ public sealed partial class TerritoryAutoBidSetReq : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[573]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97158,7 +96795,7 @@ public sealed partial class TerritoryAutoBidSetRes : pb::IMessage<TerritoryAutoB
   public static pb::MessageParser<TerritoryAutoBidSetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[574]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97257,7 +96894,7 @@ public sealed partial class TerritoryAutoBidSettingChangeNtf : pb::IMessage<Terr
   public static pb::MessageParser<TerritoryAutoBidSettingChangeNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[575]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97486,7 +97123,7 @@ public sealed partial class TerritoryFatigueInfo : pb::IMessage<TerritoryFatigue
   public static pb::MessageParser<TerritoryFatigueInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[576]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97741,7 +97378,7 @@ public sealed partial class TitleLevelRsp : pb::IMessage<TitleLevelRsp>
   public static pb::MessageParser<TitleLevelRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[577]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -97892,7 +97529,7 @@ public sealed partial class ToSceneEnterDungeonResult : pb::IMessage<ToSceneEnte
   public static pb::MessageParser<ToSceneEnterDungeonResult> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[578]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98043,7 +97680,7 @@ public sealed partial class TotemAppraiseReq : pb::IMessage<TotemAppraiseReq>
   public static pb::MessageParser<TotemAppraiseReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[579]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98161,7 +97798,7 @@ public sealed partial class TotemAppraiseResp : pb::IMessage<TotemAppraiseResp>
   public static pb::MessageParser<TotemAppraiseResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[580]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98304,7 +97941,7 @@ public sealed partial class TotemChangeTotemNameResp : pb::IMessage<TotemChangeT
   public static pb::MessageParser<TotemChangeTotemNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[581]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98429,7 +98066,7 @@ public sealed partial class TotemInfo : pb::IMessage<TotemInfo>
   public static pb::MessageParser<TotemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[582]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98528,7 +98165,7 @@ public sealed partial class TotemSwapResp : pb::IMessage<TotemSwapResp>
   public static pb::MessageParser<TotemSwapResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[583]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98653,7 +98290,7 @@ public sealed partial class TrainingAimAwardReq : pb::IMessage<TrainingAimAwardR
   public static pb::MessageParser<TrainingAimAwardReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[584]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98771,7 +98408,7 @@ public sealed partial class TrainingAimAwardResp : pb::IMessage<TrainingAimAward
   public static pb::MessageParser<TrainingAimAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[585]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -98896,7 +98533,7 @@ public sealed partial class TrainingChallengeModeResp : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[586]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99021,7 +98658,7 @@ public sealed partial class TrainingChallengeReconnectRes : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingChallengeReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[587]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99172,7 +98809,7 @@ public sealed partial class TrainingChallengeResetRes : pb::IMessage<TrainingCha
   public static pb::MessageParser<TrainingChallengeResetRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[588]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99297,7 +98934,7 @@ public sealed partial class TrainingExitChallengeModeResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingExitChallengeModeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[589]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99422,7 +99059,7 @@ public sealed partial class TrainingGroundInfo : pb::IMessage<TrainingGroundInfo
   public static pb::MessageParser<TrainingGroundInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[590]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99521,7 +99158,7 @@ public sealed partial class TrainingReconnectRes : pb::IMessage<TrainingReconnec
   public static pb::MessageParser<TrainingReconnectRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[591]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99724,7 +99361,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrReq : pb::IMessage<Training
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[592]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -99901,7 +99538,7 @@ public sealed partial class TrainingUpdateWoodNpcAttrResp : pb::IMessage<Trainin
   public static pb::MessageParser<TrainingUpdateWoodNpcAttrResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[593]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100026,7 +99663,7 @@ public sealed partial class TreasureInfo : pb::IMessage<TreasureInfo>
   public static pb::MessageParser<TreasureInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[594]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100125,7 +99762,7 @@ public sealed partial class UnLockHeadIcon : pb::IMessage<UnLockHeadIcon>
   public static pb::MessageParser<UnLockHeadIcon> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[595]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100276,7 +99913,7 @@ public sealed partial class UpdateCurPersonalPlanReq : pb::IMessage<UpdateCurPer
   public static pb::MessageParser<UpdateCurPersonalPlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[596]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100401,7 +100038,7 @@ public sealed partial class UpdateCurPersonalPlanResp : pb::IMessage<UpdateCurPe
   public static pb::MessageParser<UpdateCurPersonalPlanResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[597]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100552,7 +100189,7 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
   public static pb::MessageParser<UpdateGuideReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[598]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100581,10 +100218,10 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
   }
 
   public const int RecordsFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_records_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> records_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Records {
+  private static readonly pbc::MapField<long, int>.Codec _map_records_codec
+      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<long, int> records_ = new pbc::MapField<long, int>();
+  public pbc::MapField<long, int> Records {
     get { return records_; }
   }
 
@@ -100600,14 +100237,14 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
       return true;
     }
     if(!guideIds_.Equals(other.guideIds_)) return false;
-    if(!records_.Equals(other.records_)) return false;
+    if (!Records.Equals(other.Records)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= guideIds_.GetHashCode();
-    hash ^= records_.GetHashCode();
+    hash ^= Records.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -100624,7 +100261,7 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     guideIds_.WriteTo(ref output, _repeated_guideIds_codec);
-    records_.WriteTo(ref output, _repeated_records_codec);
+    records_.WriteTo(ref output, _map_records_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -100633,7 +100270,7 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
   public int CalculateSize() {
     int size = 0;
     size += guideIds_.CalculateSize(_repeated_guideIds_codec);
-    size += records_.CalculateSize(_repeated_records_codec);
+    size += records_.CalculateSize(_map_records_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -100645,7 +100282,7 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
       return;
     }
     guideIds_.Add(other.guideIds_);
-    records_.Add(other.records_);
+    records_.MergeFrom(other.records_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -100669,9 +100306,8 @@ public sealed partial class UpdateGuideReq : pb::IMessage<UpdateGuideReq>
           guideIds_.AddEntriesFrom(ref input, _repeated_guideIds_codec);
           break;
         }
-        case 18:
-        case 16: {
-          records_.AddEntriesFrom(ref input, _repeated_records_codec);
+        case 18: {
+          records_.AddEntriesFrom(ref input, _map_records_codec);
           break;
         }
       }
@@ -100689,7 +100325,7 @@ public sealed partial class UpdateInfoFightSingle : pb::IMessage<UpdateInfoFight
   public static pb::MessageParser<UpdateInfoFightSingle> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[599]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100814,7 +100450,7 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
   public static pb::MessageParser<UpdatePersonalAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[600]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -100965,7 +100601,7 @@ public sealed partial class UpdatePersonalAppearanceResp : pb::IMessage<UpdatePe
   public static pb::MessageParser<UpdatePersonalAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[601]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101122,7 +100758,7 @@ public sealed partial class UpdatePersonalPlanNameReq : pb::IMessage<UpdatePerso
   public static pb::MessageParser<UpdatePersonalPlanNameReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[602]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101273,7 +100909,7 @@ public sealed partial class UpdatePersonalPlanNameResp : pb::IMessage<UpdatePers
   public static pb::MessageParser<UpdatePersonalPlanNameResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[603]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101430,7 +101066,7 @@ public sealed partial class UpdateRechargeFirstAwardResp : pb::IMessage<UpdateRe
   public static pb::MessageParser<UpdateRechargeFirstAwardResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[604]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101555,7 +101191,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
   public static pb::MessageParser<UpgradeEmblemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[605]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101585,10 +101221,10 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
   }
 
   public const int ConsumeItemsFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_consumeItems_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> consumeItems_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ConsumeItems {
+  private static readonly pbc::MapField<int, int>.Codec _map_consumeItems_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<int, int> consumeItems_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ConsumeItems {
     get { return consumeItems_; }
   }
 
@@ -101613,7 +101249,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
       return true;
     }
     if(!consumeEmblemGuids_.Equals(other.consumeEmblemGuids_)) return false;
-    if(!consumeItems_.Equals(other.consumeItems_)) return false;
+    if (!ConsumeItems.Equals(other.ConsumeItems)) return false;
     if (EmblemGuid != other.EmblemGuid) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -101621,7 +101257,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
   public override int GetHashCode() {
     int hash = 1;
     hash ^= consumeEmblemGuids_.GetHashCode();
-    hash ^= consumeItems_.GetHashCode();
+    hash ^= ConsumeItems.GetHashCode();
     if (EmblemGuid != 0L) hash ^= EmblemGuid.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -101639,7 +101275,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     consumeEmblemGuids_.WriteTo(ref output, _repeated_consumeEmblemGuids_codec);
-    consumeItems_.WriteTo(ref output, _repeated_consumeItems_codec);
+    consumeItems_.WriteTo(ref output, _map_consumeItems_codec);
     if (EmblemGuid != 0L) {
       output.WriteRawTag(24);
       output.WriteInt64(EmblemGuid);
@@ -101652,7 +101288,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
   public int CalculateSize() {
     int size = 0;
     size += consumeEmblemGuids_.CalculateSize(_repeated_consumeEmblemGuids_codec);
-    size += consumeItems_.CalculateSize(_repeated_consumeItems_codec);
+    size += consumeItems_.CalculateSize(_map_consumeItems_codec);
     if (EmblemGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemGuid);
     }
@@ -101667,7 +101303,7 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
       return;
     }
     consumeEmblemGuids_.Add(other.consumeEmblemGuids_);
-    consumeItems_.Add(other.consumeItems_);
+    consumeItems_.MergeFrom(other.consumeItems_);
     if (other.EmblemGuid != 0L) {
       EmblemGuid = other.EmblemGuid;
     }
@@ -101694,9 +101330,8 @@ public sealed partial class UpgradeEmblemReq : pb::IMessage<UpgradeEmblemReq>
           consumeEmblemGuids_.AddEntriesFrom(ref input, _repeated_consumeEmblemGuids_codec);
           break;
         }
-        case 18:
-        case 16: {
-          consumeItems_.AddEntriesFrom(ref input, _repeated_consumeItems_codec);
+        case 18: {
+          consumeItems_.AddEntriesFrom(ref input, _map_consumeItems_codec);
           break;
         }
         case 24: {
@@ -101718,7 +101353,7 @@ public sealed partial class UpgradeEmblemResp : pb::IMessage<UpgradeEmblemResp>
   public static pb::MessageParser<UpgradeEmblemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[606]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101869,7 +101504,7 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
   public static pb::MessageParser<UpgradeTotemSystemReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[607]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -101890,10 +101525,10 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
   }
 
   public const int ConsumeItemsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_consumeItems_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> consumeItems_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ConsumeItems {
+  private static readonly pbc::MapField<int, int>.Codec _map_consumeItems_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> consumeItems_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ConsumeItems {
     get { return consumeItems_; }
   }
 
@@ -101916,14 +101551,14 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!consumeItems_.Equals(other.consumeItems_)) return false;
+    if (!ConsumeItems.Equals(other.ConsumeItems)) return false;
     if(!totemGuids_.Equals(other.totemGuids_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= consumeItems_.GetHashCode();
+    hash ^= ConsumeItems.GetHashCode();
     hash ^= totemGuids_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -101940,7 +101575,7 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    consumeItems_.WriteTo(ref output, _repeated_consumeItems_codec);
+    consumeItems_.WriteTo(ref output, _map_consumeItems_codec);
     totemGuids_.WriteTo(ref output, _repeated_totemGuids_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -101949,7 +101584,7 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
 
   public int CalculateSize() {
     int size = 0;
-    size += consumeItems_.CalculateSize(_repeated_consumeItems_codec);
+    size += consumeItems_.CalculateSize(_map_consumeItems_codec);
     size += totemGuids_.CalculateSize(_repeated_totemGuids_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -101961,7 +101596,7 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
     if (other == null) {
       return;
     }
-    consumeItems_.Add(other.consumeItems_);
+    consumeItems_.MergeFrom(other.consumeItems_);
     totemGuids_.Add(other.totemGuids_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -101981,9 +101616,8 @@ public sealed partial class UpgradeTotemSystemReq : pb::IMessage<UpgradeTotemSys
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          consumeItems_.AddEntriesFrom(ref input, _repeated_consumeItems_codec);
+        case 10: {
+          consumeItems_.AddEntriesFrom(ref input, _map_consumeItems_codec);
           break;
         }
         case 18:
@@ -102006,7 +101640,7 @@ public sealed partial class UpgradeTotemSystemResp : pb::IMessage<UpgradeTotemSy
   public static pb::MessageParser<UpgradeTotemSystemResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[608]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102150,7 +101784,7 @@ public sealed partial class UpvotePersonalReq : pb::IMessage<UpvotePersonalReq>
   public static pb::MessageParser<UpvotePersonalReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[609]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102275,7 +101909,7 @@ public sealed partial class UpvotePersonalResp : pb::IMessage<UpvotePersonalResp
   public static pb::MessageParser<UpvotePersonalResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[610]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102432,7 +102066,7 @@ public sealed partial class UserTradeInfo : pb::IMessage<UserTradeInfo>
   public static pb::MessageParser<UserTradeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[611]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102531,7 +102165,7 @@ public sealed partial class WardRobeApplyAppearancePlanReq : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[612]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102656,7 +102290,7 @@ public sealed partial class WardRobeApplyAppearancePlanRes : pb::IMessage<WardRo
   public static pb::MessageParser<WardRobeApplyAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[613]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102813,7 +102447,7 @@ public sealed partial class WardRobeInfo : pb::IMessage<WardRobeInfo>
   public static pb::MessageParser<WardRobeInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[614]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -102912,7 +102546,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceReq : pb::IMessage<War
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[615]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103037,7 +102671,7 @@ public sealed partial class WardRobeRedeemUnlockAppearanceResp : pb::IMessage<Wa
   public static pb::MessageParser<WardRobeRedeemUnlockAppearanceResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[616]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103162,7 +102796,7 @@ public sealed partial class WardRobeSaveAppearancePlanReq : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[617]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103305,7 +102939,7 @@ public sealed partial class WardRobeSaveAppearancePlanRes : pb::IMessage<WardRob
   public static pb::MessageParser<WardRobeSaveAppearancePlanRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[618]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103462,7 +103096,7 @@ public sealed partial class WardRobeSetLikeReq : pb::IMessage<WardRobeSetLikeReq
   public static pb::MessageParser<WardRobeSetLikeReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[619]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103613,7 +103247,7 @@ public sealed partial class WardRobeSetLikeResp : pb::IMessage<WardRobeSetLikeRe
   public static pb::MessageParser<WardRobeSetLikeResp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[620]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103738,7 +103372,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   public static pb::MessageParser<WardRobeUnLockNtf> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[621]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103863,7 +103497,7 @@ public sealed partial class WardRobeUseAppearanceAttrReq : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[622]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -103988,7 +103622,7 @@ public sealed partial class WardRobeUseAppearanceAttrRes : pb::IMessage<WardRobe
   public static pb::MessageParser<WardRobeUseAppearanceAttrRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[623]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104145,7 +103779,7 @@ public sealed partial class WardRobeUseAppearanceReq : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceReq> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[624]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104263,7 +103897,7 @@ public sealed partial class WardRobeUseAppearanceRes : pb::IMessage<WardRobeUseA
   public static pb::MessageParser<WardRobeUseAppearanceRes> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[625]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104420,7 +104054,7 @@ public sealed partial class WildAFKInfoRsp : pb::IMessage<WildAFKInfoRsp>
   public static pb::MessageParser<WildAFKInfoRsp> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[626]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104545,7 +104179,7 @@ public sealed partial class WizardInfo : pb::IMessage<WizardInfo>
   public static pb::MessageParser<WizardInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[627]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -104629,6 +104263,1011 @@ public sealed partial class WizardInfo : pb::IMessage<WizardInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBCareerSpecialSlot : pb::IMessage<DBCareerSpecialSlot>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBCareerSpecialSlot> _parser = new pb::MessageParser<DBCareerSpecialSlot>(() => new DBCareerSpecialSlot());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBCareerSpecialSlot> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[628]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBCareerSpecialSlot() {
+  }
+
+  public DBCareerSpecialSlot(DBCareerSpecialSlot other) : this() {
+    cartRemouldCfg_ = other.cartRemouldCfg_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBCareerSpecialSlot Clone() {
+    return new DBCareerSpecialSlot(this);
+  }
+
+  public const int CartRemouldCfgFieldNumber = 1;
+  private long cartRemouldCfg_;
+  public long CartRemouldCfg {
+    get { return cartRemouldCfg_; }
+    set {
+      cartRemouldCfg_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBCareerSpecialSlot);
+  }
+
+  public bool Equals(DBCareerSpecialSlot other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (CartRemouldCfg != other.CartRemouldCfg) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (CartRemouldCfg != 0L) hash ^= CartRemouldCfg.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CartRemouldCfg != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CartRemouldCfg);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (CartRemouldCfg != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CartRemouldCfg);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBCareerSpecialSlot other) {
+    if (other == null) {
+      return;
+    }
+    if (other.CartRemouldCfg != 0L) {
+      CartRemouldCfg = other.CartRemouldCfg;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          CartRemouldCfg = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class LibraryMonsterInfo : pb::IMessage<LibraryMonsterInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<LibraryMonsterInfo> _parser = new pb::MessageParser<LibraryMonsterInfo>(() => new LibraryMonsterInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<LibraryMonsterInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[629]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public LibraryMonsterInfo() {
+  }
+
+  public LibraryMonsterInfo(LibraryMonsterInfo other) : this() {
+    monsterId_ = other.monsterId_;
+    killCount_ = other.killCount_;
+    unlock_ = other.unlock_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public LibraryMonsterInfo Clone() {
+    return new LibraryMonsterInfo(this);
+  }
+
+  public const int MonsterIdFieldNumber = 1;
+  private int monsterId_;
+  public int MonsterId {
+    get { return monsterId_; }
+    set {
+      monsterId_ = value;
+    }
+  }
+
+  public const int KillCountFieldNumber = 2;
+  private int killCount_;
+  public int KillCount {
+    get { return killCount_; }
+    set {
+      killCount_ = value;
+    }
+  }
+
+  public const int UnlockFieldNumber = 3;
+  private bool unlock_;
+  public bool Unlock {
+    get { return unlock_; }
+    set {
+      unlock_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as LibraryMonsterInfo);
+  }
+
+  public bool Equals(LibraryMonsterInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (MonsterId != other.MonsterId) return false;
+    if (KillCount != other.KillCount) return false;
+    if (Unlock != other.Unlock) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (MonsterId != 0) hash ^= MonsterId.GetHashCode();
+    if (KillCount != 0) hash ^= KillCount.GetHashCode();
+    if (Unlock != false) hash ^= Unlock.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (MonsterId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(MonsterId);
+    }
+    if (KillCount != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(KillCount);
+    }
+    if (Unlock != false) {
+      output.WriteRawTag(24);
+      output.WriteBool(Unlock);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (MonsterId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MonsterId);
+    }
+    if (KillCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(KillCount);
+    }
+    if (Unlock != false) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(LibraryMonsterInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.MonsterId != 0) {
+      MonsterId = other.MonsterId;
+    }
+    if (other.KillCount != 0) {
+      KillCount = other.KillCount;
+    }
+    if (other.Unlock != false) {
+      Unlock = other.Unlock;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          MonsterId = input.ReadInt32();
+          break;
+        }
+        case 16: {
+          KillCount = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          Unlock = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class LibraryPageInfo : pb::IMessage<LibraryPageInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<LibraryPageInfo> _parser = new pb::MessageParser<LibraryPageInfo>(() => new LibraryPageInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<LibraryPageInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[630]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public LibraryPageInfo() {
+  }
+
+  public LibraryPageInfo(LibraryPageInfo other) : this() {
+    pageId_ = other.pageId_;
+    state_ = other.state_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public LibraryPageInfo Clone() {
+    return new LibraryPageInfo(this);
+  }
+
+  public const int PageIdFieldNumber = 1;
+  private int pageId_;
+  public int PageId {
+    get { return pageId_; }
+    set {
+      pageId_ = value;
+    }
+  }
+
+  public const int StateFieldNumber = 2;
+  private global::Romsg.LibraryPageState state_ = global::Romsg.LibraryPageState.None;
+  public global::Romsg.LibraryPageState State {
+    get { return state_; }
+    set {
+      state_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as LibraryPageInfo);
+  }
+
+  public bool Equals(LibraryPageInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (PageId != other.PageId) return false;
+    if (State != other.State) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (PageId != 0) hash ^= PageId.GetHashCode();
+    if (State != global::Romsg.LibraryPageState.None) hash ^= State.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (PageId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(PageId);
+    }
+    if (State != global::Romsg.LibraryPageState.None) {
+      output.WriteRawTag(16);
+      output.WriteEnum((int) State);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (PageId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(PageId);
+    }
+    if (State != global::Romsg.LibraryPageState.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) State);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(LibraryPageInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.PageId != 0) {
+      PageId = other.PageId;
+    }
+    if (other.State != global::Romsg.LibraryPageState.None) {
+      State = other.State;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          PageId = input.ReadInt32();
+          break;
+        }
+        case 16: {
+          State = (global::Romsg.LibraryPageState) input.ReadEnum();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AreaConcurMapInfo : pb::IMessage<AreaConcurMapInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AreaConcurMapInfo> _parser = new pb::MessageParser<AreaConcurMapInfo>(() => new AreaConcurMapInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AreaConcurMapInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[631]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AreaConcurMapInfo() {
+  }
+
+  public AreaConcurMapInfo(AreaConcurMapInfo other) : this() {
+    curScore_ = other.curScore_;
+    isClaimedAward_ = other.isClaimedAward_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AreaConcurMapInfo Clone() {
+    return new AreaConcurMapInfo(this);
+  }
+
+  public const int CurScoreFieldNumber = 1;
+  private long curScore_;
+  public long CurScore {
+    get { return curScore_; }
+    set {
+      curScore_ = value;
+    }
+  }
+
+  public const int IsClaimedAwardFieldNumber = 2;
+  private bool isClaimedAward_;
+  public bool IsClaimedAward {
+    get { return isClaimedAward_; }
+    set {
+      isClaimedAward_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AreaConcurMapInfo);
+  }
+
+  public bool Equals(AreaConcurMapInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (CurScore != other.CurScore) return false;
+    if (IsClaimedAward != other.IsClaimedAward) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (CurScore != 0L) hash ^= CurScore.GetHashCode();
+    if (IsClaimedAward != false) hash ^= IsClaimedAward.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CurScore != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CurScore);
+    }
+    if (IsClaimedAward != false) {
+      output.WriteRawTag(16);
+      output.WriteBool(IsClaimedAward);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (CurScore != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CurScore);
+    }
+    if (IsClaimedAward != false) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AreaConcurMapInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.CurScore != 0L) {
+      CurScore = other.CurScore;
+    }
+    if (other.IsClaimedAward != false) {
+      IsClaimedAward = other.IsClaimedAward;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          CurScore = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          IsClaimedAward = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GenreCodeInfo : pb::IMessage<GenreCodeInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GenreCodeInfo> _parser = new pb::MessageParser<GenreCodeInfo>(() => new GenreCodeInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GenreCodeInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[632]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GenreCodeInfo() {
+  }
+
+  public GenreCodeInfo(GenreCodeInfo other) : this() {
+    codeInfo_ = other.codeInfo_;
+    expireTime_ = other.expireTime_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GenreCodeInfo Clone() {
+    return new GenreCodeInfo(this);
+  }
+
+  public const int CodeInfoFieldNumber = 1;
+  private string codeInfo_ = "";
+  public string CodeInfo {
+    get { return codeInfo_; }
+    set {
+      codeInfo_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int ExpireTimeFieldNumber = 2;
+  private long expireTime_;
+  public long ExpireTime {
+    get { return expireTime_; }
+    set {
+      expireTime_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GenreCodeInfo);
+  }
+
+  public bool Equals(GenreCodeInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (CodeInfo != other.CodeInfo) return false;
+    if (ExpireTime != other.ExpireTime) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (CodeInfo.Length != 0) hash ^= CodeInfo.GetHashCode();
+    if (ExpireTime != 0L) hash ^= ExpireTime.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CodeInfo.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(CodeInfo);
+    }
+    if (ExpireTime != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(ExpireTime);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (CodeInfo.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(CodeInfo);
+    }
+    if (ExpireTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ExpireTime);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GenreCodeInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.CodeInfo.Length != 0) {
+      CodeInfo = other.CodeInfo;
+    }
+    if (other.ExpireTime != 0L) {
+      ExpireTime = other.ExpireTime;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          CodeInfo = input.ReadString();
+          break;
+        }
+        case 16: {
+          ExpireTime = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildBroadEmailInfo : pb::IMessage<GuildBroadEmailInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildBroadEmailInfo> _parser = new pb::MessageParser<GuildBroadEmailInfo>(() => new GuildBroadEmailInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildBroadEmailInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[633]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildBroadEmailInfo() {
+  }
+
+  public GuildBroadEmailInfo(GuildBroadEmailInfo other) : this() {
+    content_ = other.content_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildBroadEmailInfo Clone() {
+    return new GuildBroadEmailInfo(this);
+  }
+
+  public const int ContentFieldNumber = 1;
+  private string content_ = "";
+  public string Content {
+    get { return content_; }
+    set {
+      content_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildBroadEmailInfo);
+  }
+
+  public bool Equals(GuildBroadEmailInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Content != other.Content) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (Content.Length != 0) hash ^= Content.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Content.Length != 0) {
+      output.WriteRawTag(10);
+      output.WriteString(Content);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (Content.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(Content);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildBroadEmailInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.Content.Length != 0) {
+      Content = other.Content;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          Content = input.ReadString();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SwitchSceneSyncGuildId : pb::IMessage<SwitchSceneSyncGuildId>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SwitchSceneSyncGuildId> _parser = new pb::MessageParser<SwitchSceneSyncGuildId>(() => new SwitchSceneSyncGuildId());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SwitchSceneSyncGuildId> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[634]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SwitchSceneSyncGuildId() {
+  }
+
+  public SwitchSceneSyncGuildId(SwitchSceneSyncGuildId other) : this() {
+    guildid_ = other.guildid_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SwitchSceneSyncGuildId Clone() {
+    return new SwitchSceneSyncGuildId(this);
+  }
+
+  public const int GuildidFieldNumber = 1;
+  private long guildid_;
+  public long Guildid {
+    get { return guildid_; }
+    set {
+      guildid_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SwitchSceneSyncGuildId);
+  }
+
+  public bool Equals(SwitchSceneSyncGuildId other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Guildid != other.Guildid) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (Guildid != 0L) hash ^= Guildid.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Guildid != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(Guildid);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (Guildid != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guildid);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SwitchSceneSyncGuildId other) {
+    if (other == null) {
+      return;
+    }
+    if (other.Guildid != 0L) {
+      Guildid = other.Guildid;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          Guildid = input.ReadInt64();
+          break;
+        }
       }
     }
   }

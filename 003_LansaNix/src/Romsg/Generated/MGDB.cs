@@ -16,253 +16,271 @@ public static partial class MGDBReflection {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
           "CgtNR19EQi5wcm90bxIFcm9tc2caD01HX0NvbW1vbi5wcm90bxoNTUdfUGFj",
-          "ay5wcm90bxoUTUdfU2tpbGxHcm93dGgucHJvdG8iowEKCkRCU2xvdEluZm8S",
-          "DgoGc2xvdElkGAEgASgDEjkKDGluY3ViYXRlSW5mbxgCIAMoCzIjLnJvbXNn",
-          "LkRCU2xvdEluZm8uSW5jdWJhdGVJbmZvRW50cnkaSgoRSW5jdWJhdGVJbmZv",
-          "RW50cnkSCwoDa2V5GAEgASgDEiQKBXZhbHVlGAIgASgLMhUucm9tc2cuREJJ",
-          "bmN1YmF0ZUluZm86AjgBIm8KDkRCSW5jdWJhdGVJbmZvEhQKDGluY3ViYXRl",
-          "VGltZRgBIAEoAxIPCgdhY2NUaW1lGAIgASgDEhEKCWF3YXJkVHlwZRgDIAEo",
-          "AxIPCgdhd2FyZElkGAQgASgDEhIKCmF3YXJkQ291bnQYBSABKAMinwIKDkRC",
-          "UGV0U2V0VXBQbGFuEjcKCXNldFVwUGV0cxgBIAMoCzIkLnJvbXNnLkRCUGV0",
-          "U2V0VXBQbGFuLlNldFVwUGV0c0VudHJ5EjsKC3N1cHBvcnRQZXRzGAIgAygL",
-          "MiYucm9tc2cuREJQZXRTZXRVcFBsYW4uU3VwcG9ydFBldHNFbnRyeRIQCghw",
-          "bGFuTmFtZRgDIAEoCRIfCgVwb3dlchgEIAEoCzIQLnJvbXNnLlBvd2VyVW5p",
-          "dBowCg5TZXRVcFBldHNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
-          "KAU6AjgBGjIKEFN1cHBvcnRQZXRzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
-          "bHVlGAIgASgFOgI4ASJHChBTaG9wcGluZ0NhcnRJdGVtEhMKC2NvbW1vZGl0",
-          "eUlkGAEgASgFEg0KBWNvdW50GAIgASgFEg8KB2FkZFRpbWUYAyABKAMijQQK",
-          "DURCVGVzdF9MYXllcjESDwoHbDFTMVN0chgBIAEoCRIkCghsMU4xTm9kZRgC",
-          "IAEoCzISLnJvbXNnLkRCVGVzdF9Ob2RlEjAKEmwxTjJSZXBlYXRlZExheWVy",
-          "MhgDIAMoCzIULnJvbXNnLkRCVGVzdF9MYXllcjISPgoNbDFOM01hcExheWVy",
-          "MhgEIAMoCzInLnJvbXNnLkRCVGVzdF9MYXllcjEuTDFOM01hcExheWVyMkVu",
-          "dHJ5EhgKDmwxT25lb2ZuNE4xSW50GAUgASgFSAASGAoObDFPbmVvZm40TjJJ",
-          "bnQYBiABKAVIABItCg9sMU9uZW9mbjVOMU5vZGUYCCABKAsyEi5yb21zZy5E",
-          "QlRlc3RfTm9kZUgBEjEKEWwxT25lb2ZuNU4yTGF5ZXIyGAkgASgLMhQucm9t",
-          "c2cuREJUZXN0X0xheWVyMkgBEjEKEWwxT25lb2ZuNU4zTGF5ZXIyGAogASgL",
-          "MhQucm9tc2cuREJUZXN0X0xheWVyMkgBEigKCmwxTjZMYXllcjIYCyABKAsy",
-          "FC5yb21zZy5EQlRlc3RfTGF5ZXIyGkoKEkwxTjNNYXBMYXllcjJFbnRyeRIL",
-          "CgNrZXkYASABKAUSIwoFdmFsdWUYAiABKAsyFC5yb21zZy5EQlRlc3RfTGF5",
-          "ZXIyOgI4AUIJCgduNE9uZW9mQgkKB241T25lb2Yi5QEKC0RCVG90ZW1JbmZv",
-          "Eh0KFHJvM0RlZmluZVN5bmNWZXJzaW9uGI5OIAEoAxIVCg10b3RlbVRvdGFs",
-          "RXhwGAEgASgDEjYKCnRvdGVtUGxhbnMYAiADKAsyIi5yb21zZy5EQlRvdGVt",
-          "SW5mby5Ub3RlbVBsYW5zRW50cnkSEwoLY3VycmVudFBsYW4YAyABKAUSDgoG",
-          "aW5pdGVkGAQgASgIGkMKD1RvdGVtUGxhbnNFbnRyeRILCgNrZXkYASABKAUS",
-          "HwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ub3RlbVBsYW46AjgBIqcBCglUb3Rl",
-          "bVBsYW4SNAoKc2V0VXBUb3RlbRgBIAMoCzIgLnJvbXNnLlRvdGVtUGxhbi5T",
-          "ZXRVcFRvdGVtRW50cnkSEAoIcGxhbk5hbWUYAiABKAkSHwoFcG93ZXIYAyAB",
-          "KAsyEC5yb21zZy5Qb3dlclVuaXQaMQoPU2V0VXBUb3RlbUVudHJ5EgsKA2tl",
-          "eRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEiywEKDURCQmFyUm9vbUluZm8S",
-          "HQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgDEhIKCnBvcHVsYXJpdHkY",
-          "ASABKAUSDwoHYWN0RGF5cxgCIAEoBRIYChBiZWdpbkJhclJvb21UaW1lGAMg",
-          "ASgDEhUKDWluQmFyUm9vbVRpbWUYBCABKAUSGgoSaXNUb0RheUFjdENvbXBs",
-          "ZXRlGAUgASgIEhYKDndlZWtQb3B1bGFyaXR5GAYgASgFEhEKCWJhclJvb21J",
-          "ZBgHIAEoAyJnChBEQlBvcHVsYXJpdHlTdGFyEhEKCWFmZmVjdGlvbhgCIAEo",
-          "BRISCgpwb3B1bGFyaXR5GAMgASgFEhgKEHBvcHVsYXJpdHlXZWVrbHkYBCAB",
-          "KAUSEgoKdXBkYXRlVGltZRgFIAEoAyLfAgoRR2VucmVQbGFuQ29uY3JldGUS",
-          "JQoJZXF1aXBQbGFuGAEgASgLMhIucm9tc2cuREJFcXVpcFBsYW4SIwoJdG90",
-          "ZW1QbGFuGAIgASgLMhAucm9tc2cuVG90ZW1QbGFuEiYKCGNhcmRQbGFuGAMg",
-          "ASgLMhQucm9tc2cuREJTdG9yYWdlUGFjaxImCgllbWJsZVBsYW4YBCABKAsy",
-          "Ey5yb21zZy5EQkVtYmxlbVBsYW4SJgoHcGV0UGxhbhgFIAEoCzIVLnJvbXNn",
-          "LkRCUGV0U2V0VXBQbGFuEiMKCXNraWxsUGxhbhgGIAEoCzIQLnJvbXNnLlNr",
-          "aWxsUGxhbhIuCg1hdHRyUG9pbnRQbGFuGAcgASgLMhcucm9tc2cuUGxhbkJh",
-          "c2VQcm9wZXJ0eRIxChBzZWFzb25UYWxlbnRQbGFuGAggASgLMhcucm9tc2cu",
-          "U2Vhc29uVGFsZW50UGxhbiK0BwoPREJVc2VyVHJhZGVJbmZvEh0KFHJvM0Rl",
-          "ZmluZVN5bmNWZXJzaW9uGI5OIAEoAxI6Cgp0cmFkZVRpbWVzGAEgAygLMiYu",
-          "cm9tc2cuREJVc2VyVHJhZGVJbmZvLlRyYWRlVGltZXNFbnRyeRJKChJhdHRl",
-          "bnRpb25JdGVtVHlwZXMYAiADKAsyLi5yb21zZy5EQlVzZXJUcmFkZUluZm8u",
-          "QXR0ZW50aW9uSXRlbVR5cGVzRW50cnkSTgoUYXR0ZW50aW9uVW5pcXVlSXRl",
-          "bXMYAyADKAsyMC5yb21zZy5EQlVzZXJUcmFkZUluZm8uQXR0ZW50aW9uVW5p",
-          "cXVlSXRlbXNFbnRyeRIXCg9sYXN0UmVmcmVzaFRpbWUYBCABKAMSEQoJc3Rh",
-          "bGxzTnVtGAUgASgFEhMKC2NyZWRpdFBvaW50GAYgASgFEkAKDXNlcmlhbE51",
-          "bWJlcnMYByADKAsyKS5yb21zZy5EQlVzZXJUcmFkZUluZm8uU2VyaWFsTnVt",
-          "YmVyc0VudHJ5EjYKCHNrdVF1ZXVlGAggAygLMiQucm9tc2cuREJVc2VyVHJh",
-          "ZGVJbmZvLlNrdVF1ZXVlRW50cnkSHQoVbGFzdENsaWVudFJlZnJlc2hUaW1l",
-          "GAkgASgDEi4KDHRyYWRlQXBwb3ZhbBgKIAEoCzIYLnJvbXNnLlRyYWRlQXBw",
-          "cm92YWxMaXN0EhoKEmxvd0NyZWRpdEFsZXJ0U2VudBgLIAEoCBIfChdhdXRv",
-          "UmVtb3ZlZEZvckxvd0NyZWRpdBgMIAEoCBIhChlhdXRvUmVtb3ZlZEZvckZ1",
-          "bmN0aW9uQmFuGA0gASgIEhgKEGNyZWRpdFNjb3JlUmF0aW8YDiABKAUaMQoP",
-          "VHJhZGVUaW1lc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToC",
-          "OAEaTwoXQXR0ZW50aW9uSXRlbVR5cGVzRW50cnkSCwoDa2V5GAEgASgFEiMK",
-          "BXZhbHVlGAIgASgLMhQucm9tc2cuVHJhZGVDYXJlSW5mbzoCOAEaOwoZQXR0",
-          "ZW50aW9uVW5pcXVlSXRlbXNFbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUY",
-          "AiABKAM6AjgBGjQKElNlcmlhbE51bWJlcnNFbnRyeRILCgNrZXkYASABKAkS",
-          "DQoFdmFsdWUYAiABKAM6AjgBGi8KDVNrdVF1ZXVlRW50cnkSCwoDa2V5GAEg",
-          "ASgJEg0KBXZhbHVlGAIgASgDOgI4ASJcCgxFZGl0b3JEZWNhbHMSEAoIaURl",
-          "Y2FsSWQYASABKAUSKAoLa0VkaXRvckRhdGEYAiABKAsyEy5yb21zZy5FZGl0",
-          "b3JCYXNlVUkSEAoIaUdyb3VwSWQYAyABKAUi+wEKCkVkaXRvclJvbGUSDgoG",
-          "aUpvYklEGAEgASgFEgwKBGlTZXgYAiABKAUSJgoKa0VxdWlwSW5mbxgDIAEo",
-          "CzISLnJvbXNnLkRCRXF1aXBJbmZvEjkKDGtBcHBlYXJhbmNlcxgEIAMoCzIj",
-          "LnJvbXNnLkVkaXRvclJvbGUuS0FwcGVhcmFuY2VzRW50cnkSKAoLa0VkaXRv",
-          "ckRhdGEYBSABKAsyEy5yb21zZy5FZGl0b3JCYXNlVUkSDQoFaUd1aWQYBiAB",
-          "KAMaMwoRS0FwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVl",
-          "GAIgASgFOgI4ASJFCglFZGl0b3JQZXQSDgoGaVBldElkGAEgASgFEigKC2tF",
-          "ZGl0b3JEYXRhGAIgASgLMhMucm9tc2cuRWRpdG9yQmFzZVVJIpMICg1EQkdt",
-          "dEFyZWFEYXRhEh0KFHJvM0RlZmluZVNhdmVWZXJzaW9uGI9OIAEoAxIYCg9y",
-          "bzNEZWZpbmVEYlRlcm0YkE4gASgDEg4KBmFyZWFJZBgBIAEoAxI+Cg1rR210",
-          "TWFpbEluZm9zGAIgAygLMicucm9tc2cuREJHbXRBcmVhRGF0YS5LR210TWFp",
-          "bEluZm9zRW50cnkSSAoSa0dtdEJyb2FkY2FzdEluZm9zGAMgAygLMiwucm9t",
-          "c2cuREJHbXRBcmVhRGF0YS5LR210QnJvYWRjYXN0SW5mb3NFbnRyeRJMChRr",
-          "R210U3lzdGVtQ2xvc2VJbmZvcxgEIAMoCzIuLnJvbXNnLkRCR210QXJlYURh",
-          "dGEuS0dtdFN5c3RlbUNsb3NlSW5mb3NFbnRyeRJCChhrR210UGxheWVyRm9y",
-          "YmlkQ2hhdEluZm8YBSABKAsyIC5yb21zZy5EQkdtdFBsYXllckZvcmJpZENo",
-          "YXRJbmZvEjwKFWtHbXRIb3RmaXhWZXJzaW9uSW5mbxgGIAEoCzIdLnJvbXNn",
-          "LkRCR210SG90Zml4VmVyc2lvbkluZm8SPAoVa0dtdFF1ZXN0aW9ubmFpcmVE",
-          "YXRhGAcgASgLMh0ucm9tc2cuREJHbXRRdWVzdGlvbm5haXJlRGF0YRJEChlr",
-          "TGVhZGVyQm9hcmRMYXN0Q2xvc2VUaW1lGAggASgLMiEucm9tc2cuREJMZWFk",
-          "ZXJCb2FyZExhc3RDbG9zZVRpbWUSNgoSa0dtdFBvcHVwSW1hZ2VJbmZvGAkg",
-          "ASgLMhoucm9tc2cuREJHbXRQb3B1cEltYWdlSW5mbxIbChNzZXJ2ZXJGdW5j",
-          "dGlvbkluZm9zGAogAygDEjUKD2l0ZW1Db250cm9sSW5mbxgLIAEoCzIcLnJv",
-          "bXNnLkl0ZW1Db250cm9sU2VydmVySW5mbxIdChVjbG9zZWREdW5nZW9uRW50",
-          "cnlJZHMYDCADKAMSMAoLbGVhZGVyQm9hcmQYDSABKAsyGy5yb21zZy5EQkdt",
-          "dExlYWRlckJvYXJkSW5mbxpOChJLR210TWFpbEluZm9zRW50cnkSCwoDa2V5",
-          "GAEgASgDEicKBXZhbHVlGAIgASgLMhgucm9tc2cuREJHbXRBcmVhTWFpbElu",
-          "Zm86AjgBGlQKF0tHbXRCcm9hZGNhc3RJbmZvc0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkRCR210QnJvYWRjYXN0SW5mbzoC",
-          "OAEaWAoZS0dtdFN5c3RlbUNsb3NlSW5mb3NFbnRyeRILCgNrZXkYASABKAMS",
-          "KgoFdmFsdWUYAiABKAsyGy5yb21zZy5EQkdtdFN5c3RlbUNsb3NlSW5mbzoC",
-          "OAEiygEKFUdtdExlYWRlckJvYXJkQmFuSW5mbxIPCgdiYW5UeXBlGAEgASgD",
-          "EjEKCnRhcmdldFR5cGUYAiABKA4yHS5yb21zZy5FR210TGVhZGVyQm9hcmRC",
-          "YW5UeXBlEg0KBWJhbklkGAMgASgDEhUKDWxlYWRlckJvYXJkSWQYBCABKAMS",
-          "EgoKY3JlYXRlVGltZRgFIAEoAxIPCgdiYW5UaW1lGAYgASgDEhIKCmJhbkd1",
-          "aWxkSWQYByABKAMSDgoGcmVhc29uGAggASgJIqUBChREQlJvbGVQb3B1cElt",
-          "YWdlRGF0YRJRChNyZWNlaXZlZFBvcHVwSW1hZ2VzGAEgAygLMjQucm9tc2cu",
-          "REJSb2xlUG9wdXBJbWFnZURhdGEuUmVjZWl2ZWRQb3B1cEltYWdlc0VudHJ5",
-          "GjoKGFJlY2VpdmVkUG9wdXBJbWFnZXNFbnRyeRILCgNrZXkYASABKAMSDQoF",
-          "dmFsdWUYAiABKAM6AjgBIkQKDURCUm9sZUdtdERhdGESMwoOcG9wdXBJbWFn",
-          "ZURhdGEYASABKAsyGy5yb21zZy5EQlJvbGVQb3B1cEltYWdlRGF0YSLjBAoO",
-          "REJTZWFzb25UYWxlbnQSHQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgD",
-          "Ei0KBHBsYW4YASADKAsyHy5yb21zZy5EQlNlYXNvblRhbGVudC5QbGFuRW50",
-          "cnkSPwoNdW5sb2NrZWRUcmVlcxgCIAMoCzIoLnJvbXNnLkRCU2Vhc29uVGFs",
-          "ZW50LlVubG9ja2VkVHJlZXNFbnRyeRI9Cgx1bmxvY2tlZE5vZGUYAyADKAsy",
-          "Jy5yb21zZy5EQlNlYXNvblRhbGVudC5VbmxvY2tlZE5vZGVFbnRyeRI7Cgt0",
-          "YWxlbnROb2RlcxgEIAMoCzImLnJvbXNnLkRCU2Vhc29uVGFsZW50LlRhbGVu",
-          "dE5vZGVzRW50cnkSFwoPYmF0dGxlT2F0aExldmVsGAUgASgDEhoKEmJhdHRs",
-          "ZU9hdGhNYXhMZXZlbBgGIAEoAxIRCgljdXJQbGFuSWQYByABKAMaRAoJUGxh",
-          "bkVudHJ5EgsKA2tleRgBIAEoAxImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLlNl",
-          "YXNvblRhbGVudFBsYW46AjgBGjQKElVubG9ja2VkVHJlZXNFbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBGjMKEVVubG9ja2VkTm9kZUVu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEaTQoQVGFsZW50",
-          "Tm9kZXNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21z",
-          "Zy5EQlNlYXNvblRhbGVudE5vZGU6AjgBIrIBChBTZWFzb25UYWxlbnRQbGFu",
-          "Ej0KC3RhbGVudE5vZGVzGAEgAygLMigucm9tc2cuU2Vhc29uVGFsZW50UGxh",
-          "bi5UYWxlbnROb2Rlc0VudHJ5EhAKCHBsYW5OYW1lGAIgASgJGk0KEFRhbGVu",
-          "dE5vZGVzRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9t",
-          "c2cuREJTZWFzb25UYWxlbnROb2RlOgI4ASK8AgoZRHJhZ29uSXNsYW5kSGlz",
-          "dG9yeVJlY29yZBISCgpyZXN1bHRUeXBlGAEgASgFEg4KBnJhbmtJZBgCIAEo",
-          "BRIVCg1uZXRTY29yZURlbHRhGAMgASgDEhkKEXByb3RlY3RTY29yZURlbHRh",
-          "GAQgASgDEg8KB3JhbmtpbmcYBSABKAUSEQoJa2lsbENvdW50GAYgASgFEhYK",
-          "Dm5lYXJEZWF0aENvdW50GAcgASgFEhMKC2Fzc2lzdENvdW50GAggASgFEg0K",
-          "BWlzTXZwGAkgASgIEhEKCXRpdGxlTGlzdBgKIAMoBRIQCghyZXN1bHRJZBgL",
-          "IAEoCRITCgtuZXdOZXRTY29yZRgMIAEoAxIWCg5pc05lZ2F0aXZlUGxheRgN",
-          "IAEoCBIXCg9wcm90ZWN0Q29uc3VtZWQYDiABKAMisAEKDERCRW1ibGVtUGxh",
-          "bhIQCghwbGFuTmFtZRgBIAEoCRIfCgVwb3dlchgCIAEoCzIQLnJvbXNnLlBv",
-          "d2VyVW5pdBI5CgtzZXRVcEVtYmxlbRgDIAMoCzIkLnJvbXNnLkRCRW1ibGVt",
-          "UGxhbi5TZXRVcEVtYmxlbUVudHJ5GjIKEFNldFVwRW1ibGVtRW50cnkSCwoD",
-          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASJ2ChBEQkVxdWlwQ3JhZnRJ",
-          "bmZvEhIKCmNyYWZ0Q291bnQYASABKAMSEQoJZXF1aXBUeXBlGAIgASgFEhcK",
-          "D29yYW5nZUd1YXJhbnRlZRgDIAEoBRIMCgRyYW5rGAQgASgFEhQKDHJlZEd1",
-          "YXJhbnRlZRgFIAEoBSL7BAoLREJFcXVpcEluZm8SNAoJY3JhZnRJbmZvGAEg",
-          "AygLMiEucm9tc2cuREJFcXVpcEluZm8uQ3JhZnRJbmZvRW50cnkSPgoOY3Jh",
-          "ZnRSYW5rQ291bnQYAiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5DcmFmdFJh",
-          "bmtDb3VudEVudHJ5EhgKEGN1cnJlbnRFcXVpcFBsYW4YAyABKAUSNgoKZXF1",
-          "aXBQbGFucxgEIAMoCzIiLnJvbXNnLkRCRXF1aXBJbmZvLkVxdWlwUGxhbnNF",
-          "bnRyeRIOCgZpbml0ZWQYBSABKAgSLAoFaXRlbXMYBiADKAsyHS5yb21zZy5E",
-          "QkVxdWlwSW5mby5JdGVtc0VudHJ5EhMKC2l0ZW1zUmVmaW5lGAcgAygFEhUK",
-          "DWl0ZW1zU3RyZW5ndGgYCCADKAUSFgoOcmVmaW5lRWZmZWN0THYYCSABKAUS",
-          "FgoOcmVmaW5lTHVja3lBZGQYCiADKAUaSQoOQ3JhZnRJbmZvRW50cnkSCwoD",
-          "a2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJFcXVpcENyYWZ0",
-          "SW5mbzoCOAEaNQoTQ3JhZnRSYW5rQ291bnRFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAM6AjgBGkUKD0VxdWlwUGxhbnNFbnRyeRILCgNrZXkY",
-          "ASABKAUSIQoFdmFsdWUYAiABKAsyEi5yb21zZy5EQkVxdWlwUGxhbjoCOAEa",
-          "QQoKSXRlbXNFbnRyeRILCgNrZXkYASABKAMSIgoFdmFsdWUYAiABKAsyEy5y",
-          "b21zZy5JdGVtQmFzZUluZm86AjgBIr0GCgtEQkl0ZW1zSW5mbxIdChRybzNE",
-          "ZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMSMgoIcGFja0luZm8YASADKAsyIC5y",
-          "b21zZy5EQkl0ZW1zSW5mby5QYWNrSW5mb0VudHJ5Ei4KDXF1aWNrVXNlSW5m",
-          "b3MYAiADKAsyFy5yb21zZy5RdWlja1VzZVNhdmVJbmZvEh4KB2l0ZW1DZHMY",
-          "AyABKAsyDS5yb21zZy5DZERhdGESHwoIc2hhcmVDZHMYBCABKAsyDS5yb21z",
-          "Zy5DZERhdGESMgoIdXNlVGltZXMYBSADKAsyIC5yb21zZy5EQkl0ZW1zSW5m",
-          "by5Vc2VUaW1lc0VudHJ5EjQKEG1lZGljaW5lc0F1dG9Vc2UYBiABKAsyGi5y",
-          "b21zZy5NZWRpY2luZXNBdXRvVXNlU2V0EhYKDmN1cnJlbnRBcnJvd0lEGAcg",
-          "ASgDEjkKFGF1dG9EZWNvbXBvc2VTZXR0aW5nGAggASgLMhsucm9tc2cuQXV0",
-          "b0RlY29tcG9zZVNldHRpbmcSDgoGZmxvd0lkGAkgASgDEjIKCGN1cnJlbmN5",
-          "GAogAygLMiAucm9tc2cuREJJdGVtc0luZm8uQ3VycmVuY3lFbnRyeRIpCgtz",
-          "dG9yYWdlUGFjaxgLIAEoCzIULnJvbXNnLkRCU3RvcmFnZVBhY2sSNAoJZ3Vp",
-          "ZFRvTmV3GAwgAygLMiEucm9tc2cuREJJdGVtc0luZm8uR3VpZFRvTmV3RW50",
-          "cnkSMAoQc2hvcnRjdXRCYXJJbmZvcxgNIAMoCzIWLnJvbXNnLlNob3J0Y3V0",
-          "QmFySW5mbxpCCg1QYWNrSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIgCgV2YWx1",
-          "ZRgCIAEoCzIRLnJvbXNnLkRCUGFja0luZm86AjgBGi8KDVVzZVRpbWVzRW50",
-          "cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARovCg1DdXJyZW5j",
-          "eUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEaMAoOR3Vp",
-          "ZFRvTmV3RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASKW",
-          "AQoLREJFcXVpcFBsYW4SPgoOaXRlbXNFcXVpcEdyaWQYASADKAsyJi5yb21z",
-          "Zy5EQkVxdWlwUGxhbi5JdGVtc0VxdWlwR3JpZEVudHJ5EhAKCHBsYW5OYW1l",
-          "GAIgASgJGjUKE0l0ZW1zRXF1aXBHcmlkRW50cnkSCwoDa2V5GAEgASgDEg0K",
-          "BXZhbHVlGAIgASgDOgI4ASIYChZEQkdlbnJlTXlSZWNvbW1lbmRQbGFuIhMK",
-          "EURCR210QXJlYU1haWxJbmZvIhQKEkRCR210QnJvYWRjYXN0SW5mbyIYChZE",
-          "QkdtdEhvdGZpeFZlcnNpb25JbmZvIhYKFERCR210TGVhZGVyQm9hcmRJbmZv",
-          "IhsKGURCR210UGxheWVyRm9yYmlkQ2hhdEluZm8iFQoTREJHbXRQb3B1cElt",
-          "YWdlSW5mbyIYChZEQkdtdFF1ZXN0aW9ubmFpcmVEYXRhIhYKFERCR210U3lz",
-          "dGVtQ2xvc2VJbmZvIhwKGkRCTGVhZGVyQm9hcmRMYXN0Q2xvc2VUaW1lIqYB",
-          "ChNEQk11bHRpRHVuZ2Vvbkhvbm9yEjwKCWhvbm9ySW5mbxgBIAMoCzIpLnJv",
-          "bXNnLkRCTXVsdGlEdW5nZW9uSG9ub3IuSG9ub3JJbmZvRW50cnkaUQoOSG9u",
-          "b3JJbmZvRW50cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgOMh8ucm9t",
-          "c2cuREJNdWx0aUR1bmdlb25Ib25vclN0YXRlOgI4ASKiAQodREJNdWx0aUR1",
-          "bmdlb25TYWNyZWRCbGVzc2luZ3MSHwoXZmlyc3RQYXNzVGVhbUxlYWRlck5h",
-          "bWUYASABKAkSFwoPZmlyc3RVbmxvY2tUaW1lGAIgASgDEhEKCWlzTmVlZFRp",
-          "cBgDIAEoCBIUCgx0ZWFtTGVhZGVySWQYBCABKAMSHgoWdW5sb2NrU2FjcmVk",
-          "Qmxlc3NpbmdJRBgFIAEoAyL/AQoKREJQYWNrSW5mbxIrCgVpdGVtcxgBIAMo",
-          "CzIcLnJvbXNnLkRCUGFja0luZm8uSXRlbXNFbnRyeRIUCgxwYWNrQ2FwYWNp",
-          "dHkYAiABKAUSNwoLc29ydGVkSW5kZXgYAyADKAsyIi5yb21zZy5EQlBhY2tJ",
-          "bmZvLlNvcnRlZEluZGV4RW50cnkaQQoKSXRlbXNFbnRyeRILCgNrZXkYASAB",
-          "KAMSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBGjIK",
-          "EFNvcnRlZEluZGV4RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
-          "OgI4ASJgChJEQlNlYXNvblRhbGVudE5vZGUSFAoMY3VycmVudExldmVsGAEg",
-          "ASgDEhMKC2lzQWN0aXZhdGVkGAIgASgIEg0KBWxldmVsGAMgASgDEhAKCHRh",
-          "bGVudElkGAQgASgDIg4KDERCU2VydmVySW5mbyKUAQoNREJTdG9yYWdlUGFj",
-          "axI0CghjYXJkSW5mbxgBIAMoCzIiLnJvbXNnLkRCU3RvcmFnZVBhY2suQ2Fy",
-          "ZEluZm9FbnRyeRpNCg1DYXJkSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIrCgV2",
-          "YWx1ZRgCIAEoCzIcLnJvbXNnLkRCU3RvcmFnZVBhY2tDYXJkSW5mbzoCOAEi",
-          "pwEKFURCU3RvcmFnZVBhY2tDYXJkSW5mbxJECgxjYXJkU2xvdEluZm8YASAD",
-          "KAsyLi5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm8uQ2FyZFNsb3RJbmZv",
-          "RW50cnkaSAoRQ2FyZFNsb3RJbmZvRW50cnkSCwoDa2V5GAEgASgFEiIKBXZh",
-          "bHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ASIPCg1EQlRlc3Rf",
-          "TGF5ZXIyIg0KC0RCVGVzdF9Ob2RlIvUECg9EQlVzZXJHZW5yZURhdGESOAoJ",
-          "Y2FyZGl0ZW1zGAEgAygLMiUucm9tc2cuREJVc2VyR2VucmVEYXRhLkNhcmRp",
-          "dGVtc0VudHJ5EjoKCmVtYmxlaXRlbXMYAiADKAsyJi5yb21zZy5EQlVzZXJH",
-          "ZW5yZURhdGEuRW1ibGVpdGVtc0VudHJ5EjoKCmVxdWlwaXRlbXMYAyADKAsy",
-          "Ji5yb21zZy5EQlVzZXJHZW5yZURhdGEuRXF1aXBpdGVtc0VudHJ5EgsKA2pv",
-          "YhgEIAEoBRIPCgdsaXN0UGV0GAUgAygDEgoKAmx2GAYgASgFEgsKA3NleBgH",
-          "IAEoBRI6Cgp0b3RlbWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2VucmVE",
-          "YXRhLlRvdGVtaXRlbXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9uZWlk",
-          "GAogASgFGkUKDkNhcmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1",
-          "ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVpdGVt",
-          "c0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0",
-          "ZW1CYXNlSW5mbzoCOAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoP",
-          "VG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzIT",
-          "LnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9yQmFzZVVJIhcKFUl0",
-          "ZW1Db250cm9sU2VydmVySW5mbyKoAQoYUGxhbkdlbnJlQ29uY3JldGVBbmRJ",
-          "bmZvEhIKCmNvbW1pdFRpbWUYASABKAMSFAoMaGF2ZUNvbW1pdGVkGAIgASgI",
-          "Eg8KB25vdFdvcmsYAyABKAgSFQoNcGxhbkJlZ2luVGltZRgEIAEoAxInCgVw",
-          "bGFucxgFIAEoCzIYLnJvbXNnLkdlbnJlUGxhbkNvbmNyZXRlEhEKCXJvdWdl",
-          "SW5mbxgGIAEoAyISChBQbGF5ZXJTaGllbGRJbmZvIogBCgxSZXN0cmljdElu",
-          "Zm8SDQoFY291bnQYASABKAMSFwoPaGlzdG9yeVVzZUNvdW50GAIgASgDEgoK",
-          "AmlkGAMgASgFEhcKD2xhc3RSZWNvdmVyVGltZRgEIAEoAxISCgpsaW1pdENv",
-          "dW50GAUgASgDEhcKD25leHRSZWNvdmVyVGltZRgGIAEoAyITChFUcmFkZUFw",
-          "cHJvdmFsTGlzdCIjCg1UcmFkZUNhcmVJbmZvEhIKCml0ZW1JZExpc3QYASAD",
-          "KAMqjgEKGERCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZRImCiJEQk11bHRpRHVu",
-          "Z2Vvbkhvbm9yU3RhdGVfTm90RmluaXNoEAASIwofREJNdWx0aUR1bmdlb25I",
-          "b25vclN0YXRlX0ZpbmlzaBABEiUKIURCTXVsdGlEdW5nZW9uSG9ub3JTdGF0",
-          "ZV9SZWNlaXZlZBACKo0BCgtFRGFpbHlTdGF0ZRInCiNFRGFpbHlTdGF0ZV9F",
-          "ZGFpbHlBY3Rpdml0eVN0YXRlTm9uZRAAEioKJkVEYWlseVN0YXRlX0VkYWls",
-          "eUFjdGl2aXR5U3RhdGVSdW5uaW5nEAESKQolRURhaWx5U3RhdGVfRWRhaWx5",
-          "QWN0aXZpdHlTdGF0ZUZpbmlzaBACKp8BChZFR210TGVhZGVyQm9hcmRCYW5U",
-          "eXBlEh8KG0VHbXRMZWFkZXJCb2FyZEJhblR5cGVfTm9uZRAAEh8KG0VHbXRM",
-          "ZWFkZXJCb2FyZEJhblR5cGVfSXRlbRABEiEKHUVHbXRMZWFkZXJCb2FyZEJh",
-          "blR5cGVfUGxheWVyEAISIAocRUdtdExlYWRlckJvYXJkQmFuVHlwZV9HdWls",
-          "ZBADYgZwcm90bzM="));
+          "ay5wcm90bxoMTUdfUGV0LnByb3RvGhRNR19Ta2lsbEdyb3d0aC5wcm90byKj",
+          "AQoKREJTbG90SW5mbxIOCgZzbG90SWQYASABKAMSOQoMaW5jdWJhdGVJbmZv",
+          "GAIgAygLMiMucm9tc2cuREJTbG90SW5mby5JbmN1YmF0ZUluZm9FbnRyeRpK",
+          "ChFJbmN1YmF0ZUluZm9FbnRyeRILCgNrZXkYASABKAMSJAoFdmFsdWUYAiAB",
+          "KAsyFS5yb21zZy5EQkluY3ViYXRlSW5mbzoCOAEibwoOREJJbmN1YmF0ZUlu",
+          "Zm8SFAoMaW5jdWJhdGVUaW1lGAEgASgDEg8KB2FjY1RpbWUYAiABKAMSEQoJ",
+          "YXdhcmRUeXBlGAMgASgDEg8KB2F3YXJkSWQYBCABKAMSEgoKYXdhcmRDb3Vu",
+          "dBgFIAEoAyKfAgoOREJQZXRTZXRVcFBsYW4SNwoJc2V0VXBQZXRzGAEgAygL",
+          "MiQucm9tc2cuREJQZXRTZXRVcFBsYW4uU2V0VXBQZXRzRW50cnkSOwoLc3Vw",
+          "cG9ydFBldHMYAiADKAsyJi5yb21zZy5EQlBldFNldFVwUGxhbi5TdXBwb3J0",
+          "UGV0c0VudHJ5EhAKCHBsYW5OYW1lGAMgASgJEh8KBXBvd2VyGAQgASgLMhAu",
+          "cm9tc2cuUG93ZXJVbml0GjAKDlNldFVwUGV0c0VudHJ5EgsKA2tleRgBIAEo",
+          "BRINCgV2YWx1ZRgCIAEoBToCOAEaMgoQU3VwcG9ydFBldHNFbnRyeRILCgNr",
+          "ZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIkcKEFNob3BwaW5nQ2FydEl0",
+          "ZW0SEwoLY29tbW9kaXR5SWQYASABKAUSDQoFY291bnQYAiABKAUSDwoHYWRk",
+          "VGltZRgDIAEoAyKNBAoNREJUZXN0X0xheWVyMRIPCgdsMVMxU3RyGAEgASgJ",
+          "EiQKCGwxTjFOb2RlGAIgASgLMhIucm9tc2cuREJUZXN0X05vZGUSMAoSbDFO",
+          "MlJlcGVhdGVkTGF5ZXIyGAMgAygLMhQucm9tc2cuREJUZXN0X0xheWVyMhI+",
+          "Cg1sMU4zTWFwTGF5ZXIyGAQgAygLMicucm9tc2cuREJUZXN0X0xheWVyMS5M",
+          "MU4zTWFwTGF5ZXIyRW50cnkSGAoObDFPbmVvZm40TjFJbnQYBSABKAVIABIY",
+          "Cg5sMU9uZW9mbjROMkludBgGIAEoBUgAEi0KD2wxT25lb2ZuNU4xTm9kZRgI",
+          "IAEoCzISLnJvbXNnLkRCVGVzdF9Ob2RlSAESMQoRbDFPbmVvZm41TjJMYXll",
+          "cjIYCSABKAsyFC5yb21zZy5EQlRlc3RfTGF5ZXIySAESMQoRbDFPbmVvZm41",
+          "TjNMYXllcjIYCiABKAsyFC5yb21zZy5EQlRlc3RfTGF5ZXIySAESKAoKbDFO",
+          "NkxheWVyMhgLIAEoCzIULnJvbXNnLkRCVGVzdF9MYXllcjIaSgoSTDFOM01h",
+          "cExheWVyMkVudHJ5EgsKA2tleRgBIAEoBRIjCgV2YWx1ZRgCIAEoCzIULnJv",
+          "bXNnLkRCVGVzdF9MYXllcjI6AjgBQgkKB240T25lb2ZCCQoHbjVPbmVvZiLl",
+          "AQoLREJUb3RlbUluZm8SHQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgD",
+          "EhUKDXRvdGVtVG90YWxFeHAYASABKAMSNgoKdG90ZW1QbGFucxgCIAMoCzIi",
+          "LnJvbXNnLkRCVG90ZW1JbmZvLlRvdGVtUGxhbnNFbnRyeRITCgtjdXJyZW50",
+          "UGxhbhgDIAEoBRIOCgZpbml0ZWQYBCABKAgaQwoPVG90ZW1QbGFuc0VudHJ5",
+          "EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgCIAEoCzIQLnJvbXNnLlRvdGVtUGxh",
+          "bjoCOAEipwEKCVRvdGVtUGxhbhI0CgpzZXRVcFRvdGVtGAEgAygLMiAucm9t",
+          "c2cuVG90ZW1QbGFuLlNldFVwVG90ZW1FbnRyeRIQCghwbGFuTmFtZRgCIAEo",
+          "CRIfCgVwb3dlchgDIAEoCzIQLnJvbXNnLlBvd2VyVW5pdBoxCg9TZXRVcFRv",
+          "dGVtRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASLLAQoN",
+          "REJCYXJSb29tSW5mbxIdChRybzNEZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMS",
+          "EgoKcG9wdWxhcml0eRgBIAEoBRIPCgdhY3REYXlzGAIgASgFEhgKEGJlZ2lu",
+          "QmFyUm9vbVRpbWUYAyABKAMSFQoNaW5CYXJSb29tVGltZRgEIAEoBRIaChJp",
+          "c1RvRGF5QWN0Q29tcGxldGUYBSABKAgSFgoOd2Vla1BvcHVsYXJpdHkYBiAB",
+          "KAUSEQoJYmFyUm9vbUlkGAcgASgDImcKEERCUG9wdWxhcml0eVN0YXISEQoJ",
+          "YWZmZWN0aW9uGAIgASgFEhIKCnBvcHVsYXJpdHkYAyABKAUSGAoQcG9wdWxh",
+          "cml0eVdlZWtseRgEIAEoBRISCgp1cGRhdGVUaW1lGAUgASgDIt8CChFHZW5y",
+          "ZVBsYW5Db25jcmV0ZRIlCgllcXVpcFBsYW4YASABKAsyEi5yb21zZy5EQkVx",
+          "dWlwUGxhbhIjCgl0b3RlbVBsYW4YAiABKAsyEC5yb21zZy5Ub3RlbVBsYW4S",
+          "JgoIY2FyZFBsYW4YAyABKAsyFC5yb21zZy5EQlN0b3JhZ2VQYWNrEiYKCWVt",
+          "YmxlUGxhbhgEIAEoCzITLnJvbXNnLkRCRW1ibGVtUGxhbhImCgdwZXRQbGFu",
+          "GAUgASgLMhUucm9tc2cuREJQZXRTZXRVcFBsYW4SIwoJc2tpbGxQbGFuGAYg",
+          "ASgLMhAucm9tc2cuU2tpbGxQbGFuEi4KDWF0dHJQb2ludFBsYW4YByABKAsy",
+          "Fy5yb21zZy5QbGFuQmFzZVByb3BlcnR5EjEKEHNlYXNvblRhbGVudFBsYW4Y",
+          "CCABKAsyFy5yb21zZy5TZWFzb25UYWxlbnRQbGFuIrQHCg9EQlVzZXJUcmFk",
+          "ZUluZm8SHQoUcm8zRGVmaW5lU3luY1ZlcnNpb24Yjk4gASgDEjoKCnRyYWRl",
+          "VGltZXMYASADKAsyJi5yb21zZy5EQlVzZXJUcmFkZUluZm8uVHJhZGVUaW1l",
+          "c0VudHJ5EkoKEmF0dGVudGlvbkl0ZW1UeXBlcxgCIAMoCzIuLnJvbXNnLkRC",
+          "VXNlclRyYWRlSW5mby5BdHRlbnRpb25JdGVtVHlwZXNFbnRyeRJOChRhdHRl",
+          "bnRpb25VbmlxdWVJdGVtcxgDIAMoCzIwLnJvbXNnLkRCVXNlclRyYWRlSW5m",
+          "by5BdHRlbnRpb25VbmlxdWVJdGVtc0VudHJ5EhcKD2xhc3RSZWZyZXNoVGlt",
+          "ZRgEIAEoAxIRCglzdGFsbHNOdW0YBSABKAUSEwoLY3JlZGl0UG9pbnQYBiAB",
+          "KAUSQAoNc2VyaWFsTnVtYmVycxgHIAMoCzIpLnJvbXNnLkRCVXNlclRyYWRl",
+          "SW5mby5TZXJpYWxOdW1iZXJzRW50cnkSNgoIc2t1UXVldWUYCCADKAsyJC5y",
+          "b21zZy5EQlVzZXJUcmFkZUluZm8uU2t1UXVldWVFbnRyeRIdChVsYXN0Q2xp",
+          "ZW50UmVmcmVzaFRpbWUYCSABKAMSLgoMdHJhZGVBcHBvdmFsGAogASgLMhgu",
+          "cm9tc2cuVHJhZGVBcHByb3ZhbExpc3QSGgoSbG93Q3JlZGl0QWxlcnRTZW50",
+          "GAsgASgIEh8KF2F1dG9SZW1vdmVkRm9yTG93Q3JlZGl0GAwgASgIEiEKGWF1",
+          "dG9SZW1vdmVkRm9yRnVuY3Rpb25CYW4YDSABKAgSGAoQY3JlZGl0U2NvcmVS",
+          "YXRpbxgOIAEoBRoxCg9UcmFkZVRpbWVzRW50cnkSCwoDa2V5GAEgASgFEg0K",
+          "BXZhbHVlGAIgASgFOgI4ARpPChdBdHRlbnRpb25JdGVtVHlwZXNFbnRyeRIL",
+          "CgNrZXkYASABKAUSIwoFdmFsdWUYAiABKAsyFC5yb21zZy5UcmFkZUNhcmVJ",
+          "bmZvOgI4ARo7ChlBdHRlbnRpb25VbmlxdWVJdGVtc0VudHJ5EgsKA2tleRgB",
+          "IAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEaNAoSU2VyaWFsTnVtYmVyc0VudHJ5",
+          "EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEaLwoNU2t1UXVldWVF",
+          "bnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6AjgBIlwKDEVkaXRv",
+          "ckRlY2FscxIQCghpRGVjYWxJZBgBIAEoBRIoCgtrRWRpdG9yRGF0YRgCIAEo",
+          "CzITLnJvbXNnLkVkaXRvckJhc2VVSRIQCghpR3JvdXBJZBgDIAEoBSL7AQoK",
+          "RWRpdG9yUm9sZRIOCgZpSm9iSUQYASABKAUSDAoEaVNleBgCIAEoBRImCgpr",
+          "RXF1aXBJbmZvGAMgASgLMhIucm9tc2cuREJFcXVpcEluZm8SOQoMa0FwcGVh",
+          "cmFuY2VzGAQgAygLMiMucm9tc2cuRWRpdG9yUm9sZS5LQXBwZWFyYW5jZXNF",
+          "bnRyeRIoCgtrRWRpdG9yRGF0YRgFIAEoCzITLnJvbXNnLkVkaXRvckJhc2VV",
+          "SRINCgVpR3VpZBgGIAEoAxozChFLQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkY",
+          "ASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIkUKCUVkaXRvclBldBIOCgZpUGV0",
+          "SWQYASABKAUSKAoLa0VkaXRvckRhdGEYAiABKAsyEy5yb21zZy5FZGl0b3JC",
+          "YXNlVUkikwgKDURCR210QXJlYURhdGESHQoUcm8zRGVmaW5lU2F2ZVZlcnNp",
+          "b24Yj04gASgDEhgKD3JvM0RlZmluZURiVGVybRiQTiABKAMSDgoGYXJlYUlk",
+          "GAEgASgDEj4KDWtHbXRNYWlsSW5mb3MYAiADKAsyJy5yb21zZy5EQkdtdEFy",
+          "ZWFEYXRhLktHbXRNYWlsSW5mb3NFbnRyeRJIChJrR210QnJvYWRjYXN0SW5m",
+          "b3MYAyADKAsyLC5yb21zZy5EQkdtdEFyZWFEYXRhLktHbXRCcm9hZGNhc3RJ",
+          "bmZvc0VudHJ5EkwKFGtHbXRTeXN0ZW1DbG9zZUluZm9zGAQgAygLMi4ucm9t",
+          "c2cuREJHbXRBcmVhRGF0YS5LR210U3lzdGVtQ2xvc2VJbmZvc0VudHJ5EkIK",
+          "GGtHbXRQbGF5ZXJGb3JiaWRDaGF0SW5mbxgFIAEoCzIgLnJvbXNnLkRCR210",
+          "UGxheWVyRm9yYmlkQ2hhdEluZm8SPAoVa0dtdEhvdGZpeFZlcnNpb25JbmZv",
+          "GAYgASgLMh0ucm9tc2cuREJHbXRIb3RmaXhWZXJzaW9uSW5mbxI8ChVrR210",
+          "UXVlc3Rpb25uYWlyZURhdGEYByABKAsyHS5yb21zZy5EQkdtdFF1ZXN0aW9u",
+          "bmFpcmVEYXRhEkQKGWtMZWFkZXJCb2FyZExhc3RDbG9zZVRpbWUYCCABKAsy",
+          "IS5yb21zZy5EQkxlYWRlckJvYXJkTGFzdENsb3NlVGltZRI2ChJrR210UG9w",
+          "dXBJbWFnZUluZm8YCSABKAsyGi5yb21zZy5EQkdtdFBvcHVwSW1hZ2VJbmZv",
+          "EhsKE3NlcnZlckZ1bmN0aW9uSW5mb3MYCiADKAMSNQoPaXRlbUNvbnRyb2xJ",
+          "bmZvGAsgASgLMhwucm9tc2cuSXRlbUNvbnRyb2xTZXJ2ZXJJbmZvEh0KFWNs",
+          "b3NlZER1bmdlb25FbnRyeUlkcxgMIAMoAxIwCgtsZWFkZXJCb2FyZBgNIAEo",
+          "CzIbLnJvbXNnLkRCR210TGVhZGVyQm9hcmRJbmZvGk4KEktHbXRNYWlsSW5m",
+          "b3NFbnRyeRILCgNrZXkYASABKAMSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5E",
+          "QkdtdEFyZWFNYWlsSW5mbzoCOAEaVAoXS0dtdEJyb2FkY2FzdEluZm9zRW50",
+          "cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuREJHbXRC",
+          "cm9hZGNhc3RJbmZvOgI4ARpYChlLR210U3lzdGVtQ2xvc2VJbmZvc0VudHJ5",
+          "EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLkRCR210U3lz",
+          "dGVtQ2xvc2VJbmZvOgI4ASLKAQoVR210TGVhZGVyQm9hcmRCYW5JbmZvEg8K",
+          "B2JhblR5cGUYASABKAMSMQoKdGFyZ2V0VHlwZRgCIAEoDjIdLnJvbXNnLkVH",
+          "bXRMZWFkZXJCb2FyZEJhblR5cGUSDQoFYmFuSWQYAyABKAMSFQoNbGVhZGVy",
+          "Qm9hcmRJZBgEIAEoAxISCgpjcmVhdGVUaW1lGAUgASgDEg8KB2JhblRpbWUY",
+          "BiABKAMSEgoKYmFuR3VpbGRJZBgHIAEoAxIOCgZyZWFzb24YCCABKAkipQEK",
+          "FERCUm9sZVBvcHVwSW1hZ2VEYXRhElEKE3JlY2VpdmVkUG9wdXBJbWFnZXMY",
+          "ASADKAsyNC5yb21zZy5EQlJvbGVQb3B1cEltYWdlRGF0YS5SZWNlaXZlZFBv",
+          "cHVwSW1hZ2VzRW50cnkaOgoYUmVjZWl2ZWRQb3B1cEltYWdlc0VudHJ5EgsK",
+          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiRAoNREJSb2xlR210RGF0",
+          "YRIzCg5wb3B1cEltYWdlRGF0YRgBIAEoCzIbLnJvbXNnLkRCUm9sZVBvcHVw",
+          "SW1hZ2VEYXRhIuMECg5EQlNlYXNvblRhbGVudBIdChRybzNEZWZpbmVTeW5j",
+          "VmVyc2lvbhiOTiABKAMSLQoEcGxhbhgBIAMoCzIfLnJvbXNnLkRCU2Vhc29u",
+          "VGFsZW50LlBsYW5FbnRyeRI/Cg11bmxvY2tlZFRyZWVzGAIgAygLMigucm9t",
+          "c2cuREJTZWFzb25UYWxlbnQuVW5sb2NrZWRUcmVlc0VudHJ5Ej0KDHVubG9j",
+          "a2VkTm9kZRgDIAMoCzInLnJvbXNnLkRCU2Vhc29uVGFsZW50LlVubG9ja2Vk",
+          "Tm9kZUVudHJ5EjsKC3RhbGVudE5vZGVzGAQgAygLMiYucm9tc2cuREJTZWFz",
+          "b25UYWxlbnQuVGFsZW50Tm9kZXNFbnRyeRIXCg9iYXR0bGVPYXRoTGV2ZWwY",
+          "BSABKAMSGgoSYmF0dGxlT2F0aE1heExldmVsGAYgASgDEhEKCWN1clBsYW5J",
+          "ZBgHIAEoAxpECglQbGFuRW50cnkSCwoDa2V5GAEgASgDEiYKBXZhbHVlGAIg",
+          "ASgLMhcucm9tc2cuU2Vhc29uVGFsZW50UGxhbjoCOAEaNAoSVW5sb2NrZWRU",
+          "cmVlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEaMwoR",
+          "VW5sb2NrZWROb2RlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgI",
+          "OgI4ARpNChBUYWxlbnROb2Rlc0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1",
+          "ZRgCIAEoCzIZLnJvbXNnLkRCU2Vhc29uVGFsZW50Tm9kZToCOAEisgEKEFNl",
+          "YXNvblRhbGVudFBsYW4SPQoLdGFsZW50Tm9kZXMYASADKAsyKC5yb21zZy5T",
+          "ZWFzb25UYWxlbnRQbGFuLlRhbGVudE5vZGVzRW50cnkSEAoIcGxhbk5hbWUY",
+          "AiABKAkaTQoQVGFsZW50Tm9kZXNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFs",
+          "dWUYAiABKAsyGS5yb21zZy5EQlNlYXNvblRhbGVudE5vZGU6AjgBIrwCChlE",
+          "cmFnb25Jc2xhbmRIaXN0b3J5UmVjb3JkEhIKCnJlc3VsdFR5cGUYASABKAUS",
+          "DgoGcmFua0lkGAIgASgFEhUKDW5ldFNjb3JlRGVsdGEYAyABKAMSGQoRcHJv",
+          "dGVjdFNjb3JlRGVsdGEYBCABKAMSDwoHcmFua2luZxgFIAEoBRIRCglraWxs",
+          "Q291bnQYBiABKAUSFgoObmVhckRlYXRoQ291bnQYByABKAUSEwoLYXNzaXN0",
+          "Q291bnQYCCABKAUSDQoFaXNNdnAYCSABKAgSEQoJdGl0bGVMaXN0GAogAygF",
+          "EhAKCHJlc3VsdElkGAsgASgJEhMKC25ld05ldFNjb3JlGAwgASgDEhYKDmlz",
+          "TmVnYXRpdmVQbGF5GA0gASgIEhcKD3Byb3RlY3RDb25zdW1lZBgOIAEoAyKw",
+          "AQoMREJFbWJsZW1QbGFuEhAKCHBsYW5OYW1lGAEgASgJEh8KBXBvd2VyGAIg",
+          "ASgLMhAucm9tc2cuUG93ZXJVbml0EjkKC3NldFVwRW1ibGVtGAMgAygLMiQu",
+          "cm9tc2cuREJFbWJsZW1QbGFuLlNldFVwRW1ibGVtRW50cnkaMgoQU2V0VXBF",
+          "bWJsZW1FbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBInYK",
+          "EERCRXF1aXBDcmFmdEluZm8SEgoKY3JhZnRDb3VudBgBIAEoAxIRCgllcXVp",
+          "cFR5cGUYAiABKAUSFwoPb3JhbmdlR3VhcmFudGVlGAMgASgFEgwKBHJhbmsY",
+          "BCABKAUSFAoMcmVkR3VhcmFudGVlGAUgASgFIvsECgtEQkVxdWlwSW5mbxI0",
+          "CgljcmFmdEluZm8YASADKAsyIS5yb21zZy5EQkVxdWlwSW5mby5DcmFmdElu",
+          "Zm9FbnRyeRI+Cg5jcmFmdFJhbmtDb3VudBgCIAMoCzImLnJvbXNnLkRCRXF1",
+          "aXBJbmZvLkNyYWZ0UmFua0NvdW50RW50cnkSGAoQY3VycmVudEVxdWlwUGxh",
+          "bhgDIAEoBRI2CgplcXVpcFBsYW5zGAQgAygLMiIucm9tc2cuREJFcXVpcElu",
+          "Zm8uRXF1aXBQbGFuc0VudHJ5Eg4KBmluaXRlZBgFIAEoCBIsCgVpdGVtcxgG",
+          "IAMoCzIdLnJvbXNnLkRCRXF1aXBJbmZvLkl0ZW1zRW50cnkSEwoLaXRlbXNS",
+          "ZWZpbmUYByADKAUSFQoNaXRlbXNTdHJlbmd0aBgIIAMoBRIWCg5yZWZpbmVF",
+          "ZmZlY3RMdhgJIAEoBRIWCg5yZWZpbmVMdWNreUFkZBgKIAMoBRpJCg5DcmFm",
+          "dEluZm9FbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21z",
+          "Zy5EQkVxdWlwQ3JhZnRJbmZvOgI4ARo1ChNDcmFmdFJhbmtDb3VudEVudHJ5",
+          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaRQoPRXF1aXBQbGFu",
+          "c0VudHJ5EgsKA2tleRgBIAEoBRIhCgV2YWx1ZRgCIAEoCzISLnJvbXNnLkRC",
+          "RXF1aXBQbGFuOgI4ARpBCgpJdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2",
+          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEivQYKC0RCSXRl",
+          "bXNJbmZvEh0KFHJvM0RlZmluZVN5bmNWZXJzaW9uGI5OIAEoAxIyCghwYWNr",
+          "SW5mbxgBIAMoCzIgLnJvbXNnLkRCSXRlbXNJbmZvLlBhY2tJbmZvRW50cnkS",
+          "LgoNcXVpY2tVc2VJbmZvcxgCIAMoCzIXLnJvbXNnLlF1aWNrVXNlU2F2ZUlu",
+          "Zm8SHgoHaXRlbUNkcxgDIAEoCzINLnJvbXNnLkNkRGF0YRIfCghzaGFyZUNk",
+          "cxgEIAEoCzINLnJvbXNnLkNkRGF0YRIyCgh1c2VUaW1lcxgFIAMoCzIgLnJv",
+          "bXNnLkRCSXRlbXNJbmZvLlVzZVRpbWVzRW50cnkSNAoQbWVkaWNpbmVzQXV0",
+          "b1VzZRgGIAEoCzIaLnJvbXNnLk1lZGljaW5lc0F1dG9Vc2VTZXQSFgoOY3Vy",
+          "cmVudEFycm93SUQYByABKAMSOQoUYXV0b0RlY29tcG9zZVNldHRpbmcYCCAB",
+          "KAsyGy5yb21zZy5BdXRvRGVjb21wb3NlU2V0dGluZxIOCgZmbG93SWQYCSAB",
+          "KAMSMgoIY3VycmVuY3kYCiADKAsyIC5yb21zZy5EQkl0ZW1zSW5mby5DdXJy",
+          "ZW5jeUVudHJ5EikKC3N0b3JhZ2VQYWNrGAsgASgLMhQucm9tc2cuREJTdG9y",
+          "YWdlUGFjaxI0CglndWlkVG9OZXcYDCADKAsyIS5yb21zZy5EQkl0ZW1zSW5m",
+          "by5HdWlkVG9OZXdFbnRyeRIwChBzaG9ydGN1dEJhckluZm9zGA0gAygLMhYu",
+          "cm9tc2cuU2hvcnRjdXRCYXJJbmZvGkIKDVBhY2tJbmZvRW50cnkSCwoDa2V5",
+          "GAEgASgFEiAKBXZhbHVlGAIgASgLMhEucm9tc2cuREJQYWNrSW5mbzoCOAEa",
+          "LwoNVXNlVGltZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6",
+          "AjgBGi8KDUN1cnJlbmN5RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
+          "ASgDOgI4ARowCg5HdWlkVG9OZXdFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
+          "dWUYAiABKAg6AjgBIpYBCgtEQkVxdWlwUGxhbhI+Cg5pdGVtc0VxdWlwR3Jp",
+          "ZBgBIAMoCzImLnJvbXNnLkRCRXF1aXBQbGFuLkl0ZW1zRXF1aXBHcmlkRW50",
+          "cnkSEAoIcGxhbk5hbWUYAiABKAkaNQoTSXRlbXNFcXVpcEdyaWRFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIr4BChZEQkdlbnJlTXlS",
+          "ZWNvbW1lbmRQbGFuEk0KEG15UmVjb21tZW5kUGxhbnMYASADKAsyMy5yb21z",
+          "Zy5EQkdlbnJlTXlSZWNvbW1lbmRQbGFuLk15UmVjb21tZW5kUGxhbnNFbnRy",
+          "eRpVChVNeVJlY29tbWVuZFBsYW5zRW50cnkSCwoDa2V5GAEgASgDEisKBXZh",
+          "bHVlGAIgASgLMhwucm9tc2cuREJHZW5yZVJlY29tbWVuZFBsYW5zOgI4ASIT",
+          "ChFEQkdtdEFyZWFNYWlsSW5mbyIUChJEQkdtdEJyb2FkY2FzdEluZm8iGAoW",
+          "REJHbXRIb3RmaXhWZXJzaW9uSW5mbyIWChREQkdtdExlYWRlckJvYXJkSW5m",
+          "byIbChlEQkdtdFBsYXllckZvcmJpZENoYXRJbmZvIhUKE0RCR210UG9wdXBJ",
+          "bWFnZUluZm8iGAoWREJHbXRRdWVzdGlvbm5haXJlRGF0YSIWChREQkdtdFN5",
+          "c3RlbUNsb3NlSW5mbyIcChpEQkxlYWRlckJvYXJkTGFzdENsb3NlVGltZSKm",
+          "AQoTREJNdWx0aUR1bmdlb25Ib25vchI8Cglob25vckluZm8YASADKAsyKS5y",
+          "b21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9yLkhvbm9ySW5mb0VudHJ5GlEKDkhv",
+          "bm9ySW5mb0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoDjIfLnJv",
+          "bXNnLkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZToCOAEiogEKHURCTXVsdGlE",
+          "dW5nZW9uU2FjcmVkQmxlc3NpbmdzEh8KF2ZpcnN0UGFzc1RlYW1MZWFkZXJO",
+          "YW1lGAEgASgJEhcKD2ZpcnN0VW5sb2NrVGltZRgCIAEoAxIRCglpc05lZWRU",
+          "aXAYAyABKAgSFAoMdGVhbUxlYWRlcklkGAQgASgDEh4KFnVubG9ja1NhY3Jl",
+          "ZEJsZXNzaW5nSUQYBSABKAMi/wEKCkRCUGFja0luZm8SKwoFaXRlbXMYASAD",
+          "KAsyHC5yb21zZy5EQlBhY2tJbmZvLkl0ZW1zRW50cnkSFAoMcGFja0NhcGFj",
+          "aXR5GAIgASgFEjcKC3NvcnRlZEluZGV4GAMgAygLMiIucm9tc2cuREJQYWNr",
+          "SW5mby5Tb3J0ZWRJbmRleEVudHJ5GkEKCkl0ZW1zRW50cnkSCwoDa2V5GAEg",
+          "ASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARoy",
+          "ChBTb3J0ZWRJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEiYAoSREJTZWFzb25UYWxlbnROb2RlEhQKDGN1cnJlbnRMZXZlbBgB",
+          "IAEoAxITCgtpc0FjdGl2YXRlZBgCIAEoCBINCgVsZXZlbBgDIAEoAxIQCgh0",
+          "YWxlbnRJZBgEIAEoAyIOCgxEQlNlcnZlckluZm8ilAEKDURCU3RvcmFnZVBh",
+          "Y2sSNAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0b3JhZ2VQYWNrLkNh",
+          "cmRJbmZvRW50cnkaTQoNQ2FyZEluZm9FbnRyeRILCgNrZXkYASABKAUSKwoF",
+          "dmFsdWUYAiABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm86AjgB",
+          "IqcBChVEQlN0b3JhZ2VQYWNrQ2FyZEluZm8SRAoMY2FyZFNsb3RJbmZvGAEg",
+          "AygLMi4ucm9tc2cuREJTdG9yYWdlUGFja0NhcmRJbmZvLkNhcmRTbG90SW5m",
+          "b0VudHJ5GkgKEUNhcmRTbG90SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2",
+          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDwoNREJUZXN0",
+          "X0xheWVyMiINCgtEQlRlc3RfTm9kZSLaBQoPREJVc2VyR2VucmVEYXRhEjgK",
+          "CWNhcmRpdGVtcxgBIAMoCzIlLnJvbXNnLkRCVXNlckdlbnJlRGF0YS5DYXJk",
+          "aXRlbXNFbnRyeRI6CgplbWJsZWl0ZW1zGAIgAygLMiYucm9tc2cuREJVc2Vy",
+          "R2VucmVEYXRhLkVtYmxlaXRlbXNFbnRyeRI6CgplcXVpcGl0ZW1zGAMgAygL",
+          "MiYucm9tc2cuREJVc2VyR2VucmVEYXRhLkVxdWlwaXRlbXNFbnRyeRILCgNq",
+          "b2IYBCABKAUSNAoHbGlzdFBldBgFIAMoCzIjLnJvbXNnLkRCVXNlckdlbnJl",
+          "RGF0YS5MaXN0UGV0RW50cnkSCgoCbHYYBiABKAUSCwoDc2V4GAcgASgFEjoK",
+          "CnRvdGVtaXRlbXMYCCADKAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuVG90",
+          "ZW1pdGVtc0VudHJ5Eg4KBnVzZXJJZBgJIAEoAxIOCgZ6b25laWQYCiABKAUa",
+          "RQoOQ2FyZGl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgL",
+          "MhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARpGCg9FbWJsZWl0ZW1zRW50cnkS",
+          "CwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJ",
+          "bmZvOgI4ARpGCg9FcXVpcGl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZh",
+          "bHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARo+CgxMaXN0UGV0",
+          "RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuUGV0",
+          "RGF0YToCOAEaRgoPVG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2",
+          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9y",
+          "QmFzZVVJIhcKFUl0ZW1Db250cm9sU2VydmVySW5mbyLEAQoYUGxhbkdlbnJl",
+          "Q29uY3JldGVBbmRJbmZvEhIKCmNvbW1pdFRpbWUYASABKAMSFAoMaGF2ZUNv",
+          "bW1pdGVkGAIgASgIEg8KB25vdFdvcmsYAyABKAgSFQoNcGxhbkJlZ2luVGlt",
+          "ZRgEIAEoAxInCgVwbGFucxgFIAEoCzIYLnJvbXNnLkdlbnJlUGxhbkNvbmNy",
+          "ZXRlEi0KCXJvdWdlSW5mbxgGIAEoCzIaLnJvbXNnLkdlbnJlUm91Z2VSZWNv",
+          "bW1lbmQiEgoQUGxheWVyU2hpZWxkSW5mbyKIAQoMUmVzdHJpY3RJbmZvEg0K",
+          "BWNvdW50GAEgASgDEhcKD2hpc3RvcnlVc2VDb3VudBgCIAEoAxIKCgJpZBgD",
+          "IAEoBRIXCg9sYXN0UmVjb3ZlclRpbWUYBCABKAMSEgoKbGltaXRDb3VudBgF",
+          "IAEoAxIXCg9uZXh0UmVjb3ZlclRpbWUYBiABKAMiEwoRVHJhZGVBcHByb3Zh",
+          "bExpc3QiIwoNVHJhZGVDYXJlSW5mbxISCgppdGVtSWRMaXN0GAEgAygDIq8B",
+          "ChlEQkdlbnJlT3RoZXJSZWNvbW1lbmRQbGFuEkIKCXJlY29tbWVuZBgBIAMo",
+          "CzIvLnJvbXNnLkRCR2VucmVPdGhlclJlY29tbWVuZFBsYW4uUmVjb21tZW5k",
+          "RW50cnkaTgoOUmVjb21tZW5kRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVl",
+          "GAIgASgLMhwucm9tc2cuREJHZW5yZVJlY29tbWVuZFBsYW5zOgI4ASKtAQoV",
+          "REJHZW5yZVJlY29tbWVuZFBsYW5zEkAKCmdlbnJlUGxhbnMYASADKAsyLC5y",
+          "b21zZy5EQkdlbnJlUmVjb21tZW5kUGxhbnMuR2VucmVQbGFuc0VudHJ5GlIK",
+          "D0dlbnJlUGxhbnNFbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiABKAsy",
+          "Hy5yb21zZy5QbGFuR2VucmVDb25jcmV0ZUFuZEluZm86AjgBIq4BChNHZW5y",
+          "ZVJvdWdlUmVjb21tZW5kEhIKCnNlZWtVc2VySWQYASABKAMSDgoGem9uZUlk",
+          "GAIgASgFEhAKCHBsYW5OYW1lGAMgASgJEhMKC3BsYW5FeHBsYWluGAQgASgJ",
+          "Eh8KBXBvd2VyGAUgASgLMhAucm9tc2cuUG93ZXJVbml0EhcKD3Jlc3BvbnNl",
+          "clVzZXJJZBgGIAEoAxISCgpyZXNwb25zZUlkGAcgASgDKo4BChhEQk11bHRp",
+          "RHVuZ2Vvbkhvbm9yU3RhdGUSJgoiREJNdWx0aUR1bmdlb25Ib25vclN0YXRl",
+          "X05vdEZpbmlzaBAAEiMKH0RCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9GaW5p",
+          "c2gQARIlCiFEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVfUmVjZWl2ZWQQAiqN",
+          "AQoLRURhaWx5U3RhdGUSJwojRURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlT",
+          "dGF0ZU5vbmUQABIqCiZFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0eVN0YXRl",
+          "UnVubmluZxABEikKJUVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5U3RhdGVG",
+          "aW5pc2gQAiqfAQoWRUdtdExlYWRlckJvYXJkQmFuVHlwZRIfChtFR210TGVh",
+          "ZGVyQm9hcmRCYW5UeXBlX05vbmUQABIfChtFR210TGVhZGVyQm9hcmRCYW5U",
+          "eXBlX0l0ZW0QARIhCh1FR210TGVhZGVyQm9hcmRCYW5UeXBlX1BsYXllchAC",
+          "EiAKHEVHbXRMZWFkZXJCb2FyZEJhblR5cGVfR3VpbGQQA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
+        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EDailyState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotInfo), global::Romsg.DBSlotInfo.Parser, new[]{ "SlotId", "IncubateInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBIncubateInfo), global::Romsg.DBIncubateInfo.Parser, new[]{ "IncubateTime", "AccTime", "AwardType", "AwardId", "AwardCount" }, null, null, null, null),
@@ -290,7 +308,7 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlan), global::Romsg.DBGenreMyRecommendPlan.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlan), global::Romsg.DBGenreMyRecommendPlan.Parser, new[]{ "MyRecommendPlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaMailInfo), global::Romsg.DBGmtAreaMailInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtBroadcastInfo), global::Romsg.DBGmtBroadcastInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtHotfixVersionInfo), global::Romsg.DBGmtHotfixVersionInfo.Parser, null, null, null, null, null),
@@ -309,14 +327,17 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfo), global::Romsg.DBStoragePackCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Layer2), global::Romsg.DBTest_Layer2.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTest_Node), global::Romsg.DBTest_Node.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserGenreData), global::Romsg.DBUserGenreData.Parser, new[]{ "Carditems", "Embleitems", "Equipitems", "Job", "ListPet", "Lv", "Sex", "Totemitems", "UserId", "Zoneid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBUserGenreData), global::Romsg.DBUserGenreData.Parser, new[]{ "Carditems", "Embleitems", "Equipitems", "Job", "ListPet", "Lv", "Sex", "Totemitems", "UserId", "Zoneid" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EditorBaseUI), global::Romsg.EditorBaseUI.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerInfo), global::Romsg.ItemControlServerInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanGenreConcreteAndInfo), global::Romsg.PlanGenreConcreteAndInfo.Parser, new[]{ "CommitTime", "HaveCommited", "NotWork", "PlanBeginTime", "Plans", "RougeInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerShieldInfo), global::Romsg.PlayerShieldInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfo), global::Romsg.RestrictInfo.Parser, new[]{ "Count", "HistoryUseCount", "Id", "LastRecoverTime", "LimitCount", "NextRecoverTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalList), global::Romsg.TradeApprovalList.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfo), global::Romsg.TradeCareInfo.Parser, new[]{ "ItemIdList" }, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfo), global::Romsg.TradeCareInfo.Parser, new[]{ "ItemIdList" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreOtherRecommendPlan), global::Romsg.DBGenreOtherRecommendPlan.Parser, new[]{ "Recommend" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreRecommendPlans), global::Romsg.DBGenreRecommendPlans.Parser, new[]{ "GenrePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreRougeRecommend), global::Romsg.GenreRougeRecommend.Parser, new[]{ "SeekUserId", "ZoneId", "PlanName", "PlanExplain", "Power", "ResponserUserId", "ResponseId" }, null, null, null, null)
         }));
   }
 
@@ -1195,11 +1216,20 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
   }
 
   public DBGenreMyRecommendPlan(DBGenreMyRecommendPlan other) : this() {
+    myRecommendPlans_ = other.myRecommendPlans_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBGenreMyRecommendPlan Clone() {
     return new DBGenreMyRecommendPlan(this);
+  }
+
+  public const int MyRecommendPlansFieldNumber = 1;
+  private static readonly pbc::MapField<long, global::Romsg.DBGenreRecommendPlans>.Codec _map_myRecommendPlans_codec
+      = new pbc::MapField<long, global::Romsg.DBGenreRecommendPlans>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBGenreRecommendPlans.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.DBGenreRecommendPlans> myRecommendPlans_ = new pbc::MapField<long, global::Romsg.DBGenreRecommendPlans>();
+  public pbc::MapField<long, global::Romsg.DBGenreRecommendPlans> MyRecommendPlans {
+    get { return myRecommendPlans_; }
   }
 
   public override bool Equals(object other) {
@@ -1213,11 +1243,13 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!MyRecommendPlans.Equals(other.MyRecommendPlans)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= MyRecommendPlans.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1233,6 +1265,7 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    myRecommendPlans_.WriteTo(ref output, _map_myRecommendPlans_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1240,6 +1273,7 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
 
   public int CalculateSize() {
     int size = 0;
+    size += myRecommendPlans_.CalculateSize(_map_myRecommendPlans_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1250,6 +1284,7 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
     if (other == null) {
       return;
     }
+    myRecommendPlans_.MergeFrom(other.myRecommendPlans_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -1268,6 +1303,10 @@ public sealed partial class DBGenreMyRecommendPlan : pb::IMessage<DBGenreMyRecom
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 10: {
+          myRecommendPlans_.AddEntriesFrom(ref input, _map_myRecommendPlans_codec);
+          break;
+        }
       }
     }
   }
@@ -3477,10 +3516,10 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
   }
 
   public const int ListPetFieldNumber = 5;
-  private static readonly pb::FieldCodec<long> _repeated_listPet_codec
-      = pb::FieldCodec.ForInt64(42);
-  private readonly pbc::RepeatedField<long> listPet_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ListPet {
+  private static readonly pbc::MapField<int, global::Romsg.PetData>.Codec _map_listPet_codec
+      = new pbc::MapField<int, global::Romsg.PetData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PetData.Parser), 42);
+  private readonly pbc::MapField<int, global::Romsg.PetData> listPet_ = new pbc::MapField<int, global::Romsg.PetData>();
+  public pbc::MapField<int, global::Romsg.PetData> ListPet {
     get { return listPet_; }
   }
 
@@ -3543,7 +3582,7 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
     if (!Embleitems.Equals(other.Embleitems)) return false;
     if (!Equipitems.Equals(other.Equipitems)) return false;
     if (Job != other.Job) return false;
-    if(!listPet_.Equals(other.listPet_)) return false;
+    if (!ListPet.Equals(other.ListPet)) return false;
     if (Lv != other.Lv) return false;
     if (Sex != other.Sex) return false;
     if (!Totemitems.Equals(other.Totemitems)) return false;
@@ -3558,7 +3597,7 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
     hash ^= Embleitems.GetHashCode();
     hash ^= Equipitems.GetHashCode();
     if (Job != 0) hash ^= Job.GetHashCode();
-    hash ^= listPet_.GetHashCode();
+    hash ^= ListPet.GetHashCode();
     if (Lv != 0) hash ^= Lv.GetHashCode();
     if (Sex != 0) hash ^= Sex.GetHashCode();
     hash ^= Totemitems.GetHashCode();
@@ -3586,7 +3625,7 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
       output.WriteRawTag(32);
       output.WriteInt32(Job);
     }
-    listPet_.WriteTo(ref output, _repeated_listPet_codec);
+    listPet_.WriteTo(ref output, _map_listPet_codec);
     if (Lv != 0) {
       output.WriteRawTag(48);
       output.WriteInt32(Lv);
@@ -3617,7 +3656,7 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
     if (Job != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Job);
     }
-    size += listPet_.CalculateSize(_repeated_listPet_codec);
+    size += listPet_.CalculateSize(_map_listPet_codec);
     if (Lv != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Lv);
     }
@@ -3647,7 +3686,7 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
     if (other.Job != 0) {
       Job = other.Job;
     }
-    listPet_.Add(other.listPet_);
+    listPet_.MergeFrom(other.listPet_);
     if (other.Lv != 0) {
       Lv = other.Lv;
     }
@@ -3695,9 +3734,8 @@ public sealed partial class DBUserGenreData : pb::IMessage<DBUserGenreData>
           Job = input.ReadInt32();
           break;
         }
-        case 42:
-        case 40: {
-          listPet_.AddEntriesFrom(ref input, _repeated_listPet_codec);
+        case 42: {
+          listPet_.AddEntriesFrom(ref input, _map_listPet_codec);
           break;
         }
         case 48: {
@@ -3949,7 +3987,7 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     notWork_ = other.notWork_;
     planBeginTime_ = other.planBeginTime_;
     plans_ = other.plans_ != null ? other.plans_.Clone() : null;
-    rougeInfo_ = other.rougeInfo_;
+    rougeInfo_ = other.rougeInfo_ != null ? other.rougeInfo_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -4003,8 +4041,8 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
   }
 
   public const int RougeInfoFieldNumber = 6;
-  private long rougeInfo_;
-  public long RougeInfo {
+  private global::Romsg.GenreRougeRecommend rougeInfo_;
+  public global::Romsg.GenreRougeRecommend RougeInfo {
     get { return rougeInfo_; }
     set {
       rougeInfo_ = value;
@@ -4027,7 +4065,7 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (NotWork != other.NotWork) return false;
     if (PlanBeginTime != other.PlanBeginTime) return false;
     if (!object.Equals(Plans, other.Plans)) return false;
-    if (RougeInfo != other.RougeInfo) return false;
+    if (!object.Equals(RougeInfo, other.RougeInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -4038,7 +4076,7 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (NotWork != false) hash ^= NotWork.GetHashCode();
     if (PlanBeginTime != 0L) hash ^= PlanBeginTime.GetHashCode();
     if (plans_ != null) hash ^= Plans.GetHashCode();
-    if (RougeInfo != 0L) hash ^= RougeInfo.GetHashCode();
+    if (rougeInfo_ != null) hash ^= RougeInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -4074,9 +4112,9 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
       output.WriteRawTag(42);
       output.WriteMessage(Plans);
     }
-    if (RougeInfo != 0L) {
-      output.WriteRawTag(48);
-      output.WriteInt64(RougeInfo);
+    if (rougeInfo_ != null) {
+      output.WriteRawTag(50);
+      output.WriteMessage(RougeInfo);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -4100,8 +4138,8 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
     if (plans_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Plans);
     }
-    if (RougeInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(RougeInfo);
+    if (rougeInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(RougeInfo);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -4131,8 +4169,11 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
       }
       Plans.MergeFrom(other.Plans);
     }
-    if (other.RougeInfo != 0L) {
-      RougeInfo = other.RougeInfo;
+    if (other.rougeInfo_ != null) {
+      if (rougeInfo_ == null) {
+        RougeInfo = new global::Romsg.GenreRougeRecommend();
+      }
+      RougeInfo.MergeFrom(other.RougeInfo);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -4175,8 +4216,11 @@ public sealed partial class PlanGenreConcreteAndInfo : pb::IMessage<PlanGenreCon
           input.ReadMessage(Plans);
           break;
         }
-        case 48: {
-          RougeInfo = input.ReadInt64();
+        case 50: {
+          if (rougeInfo_ == null) {
+            RougeInfo = new global::Romsg.GenreRougeRecommend();
+          }
+          input.ReadMessage(RougeInfo);
           break;
         }
       }
@@ -4748,6 +4792,527 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
         case 10:
         case 8: {
           itemIdList_.AddEntriesFrom(ref input, _repeated_itemIdList_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBGenreOtherRecommendPlan : pb::IMessage<DBGenreOtherRecommendPlan>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBGenreOtherRecommendPlan> _parser = new pb::MessageParser<DBGenreOtherRecommendPlan>(() => new DBGenreOtherRecommendPlan());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBGenreOtherRecommendPlan> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[53]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBGenreOtherRecommendPlan() {
+  }
+
+  public DBGenreOtherRecommendPlan(DBGenreOtherRecommendPlan other) : this() {
+    recommend_ = other.recommend_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBGenreOtherRecommendPlan Clone() {
+    return new DBGenreOtherRecommendPlan(this);
+  }
+
+  public const int RecommendFieldNumber = 1;
+  private static readonly pbc::MapField<long, global::Romsg.DBGenreRecommendPlans>.Codec _map_recommend_codec
+      = new pbc::MapField<long, global::Romsg.DBGenreRecommendPlans>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBGenreRecommendPlans.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.DBGenreRecommendPlans> recommend_ = new pbc::MapField<long, global::Romsg.DBGenreRecommendPlans>();
+  public pbc::MapField<long, global::Romsg.DBGenreRecommendPlans> Recommend {
+    get { return recommend_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBGenreOtherRecommendPlan);
+  }
+
+  public bool Equals(DBGenreOtherRecommendPlan other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!Recommend.Equals(other.Recommend)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= Recommend.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    recommend_.WriteTo(ref output, _map_recommend_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += recommend_.CalculateSize(_map_recommend_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBGenreOtherRecommendPlan other) {
+    if (other == null) {
+      return;
+    }
+    recommend_.MergeFrom(other.recommend_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          recommend_.AddEntriesFrom(ref input, _map_recommend_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBGenreRecommendPlans : pb::IMessage<DBGenreRecommendPlans>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBGenreRecommendPlans> _parser = new pb::MessageParser<DBGenreRecommendPlans>(() => new DBGenreRecommendPlans());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBGenreRecommendPlans> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[54]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBGenreRecommendPlans() {
+  }
+
+  public DBGenreRecommendPlans(DBGenreRecommendPlans other) : this() {
+    genrePlans_ = other.genrePlans_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBGenreRecommendPlans Clone() {
+    return new DBGenreRecommendPlans(this);
+  }
+
+  public const int GenrePlansFieldNumber = 1;
+  private static readonly pbc::MapField<long, global::Romsg.PlanGenreConcreteAndInfo>.Codec _map_genrePlans_codec
+      = new pbc::MapField<long, global::Romsg.PlanGenreConcreteAndInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.PlanGenreConcreteAndInfo.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.PlanGenreConcreteAndInfo> genrePlans_ = new pbc::MapField<long, global::Romsg.PlanGenreConcreteAndInfo>();
+  public pbc::MapField<long, global::Romsg.PlanGenreConcreteAndInfo> GenrePlans {
+    get { return genrePlans_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBGenreRecommendPlans);
+  }
+
+  public bool Equals(DBGenreRecommendPlans other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!GenrePlans.Equals(other.GenrePlans)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= GenrePlans.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    genrePlans_.WriteTo(ref output, _map_genrePlans_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += genrePlans_.CalculateSize(_map_genrePlans_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBGenreRecommendPlans other) {
+    if (other == null) {
+      return;
+    }
+    genrePlans_.MergeFrom(other.genrePlans_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          genrePlans_.AddEntriesFrom(ref input, _map_genrePlans_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GenreRougeRecommend : pb::IMessage<GenreRougeRecommend>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GenreRougeRecommend> _parser = new pb::MessageParser<GenreRougeRecommend>(() => new GenreRougeRecommend());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GenreRougeRecommend> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBReflection.Descriptor.MessageTypes[55]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GenreRougeRecommend() {
+  }
+
+  public GenreRougeRecommend(GenreRougeRecommend other) : this() {
+    seekUserId_ = other.seekUserId_;
+    zoneId_ = other.zoneId_;
+    planName_ = other.planName_;
+    planExplain_ = other.planExplain_;
+    power_ = other.power_ != null ? other.power_.Clone() : null;
+    responserUserId_ = other.responserUserId_;
+    responseId_ = other.responseId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GenreRougeRecommend Clone() {
+    return new GenreRougeRecommend(this);
+  }
+
+  public const int SeekUserIdFieldNumber = 1;
+  private long seekUserId_;
+  public long SeekUserId {
+    get { return seekUserId_; }
+    set {
+      seekUserId_ = value;
+    }
+  }
+
+  public const int ZoneIdFieldNumber = 2;
+  private int zoneId_;
+  public int ZoneId {
+    get { return zoneId_; }
+    set {
+      zoneId_ = value;
+    }
+  }
+
+  public const int PlanNameFieldNumber = 3;
+  private string planName_ = "";
+  public string PlanName {
+    get { return planName_; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int PlanExplainFieldNumber = 4;
+  private string planExplain_ = "";
+  public string PlanExplain {
+    get { return planExplain_; }
+    set {
+      planExplain_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+
+  public const int PowerFieldNumber = 5;
+  private global::Romsg.PowerUnit power_;
+  public global::Romsg.PowerUnit Power {
+    get { return power_; }
+    set {
+      power_ = value;
+    }
+  }
+
+  public const int ResponserUserIdFieldNumber = 6;
+  private long responserUserId_;
+  public long ResponserUserId {
+    get { return responserUserId_; }
+    set {
+      responserUserId_ = value;
+    }
+  }
+
+  public const int ResponseIdFieldNumber = 7;
+  private long responseId_;
+  public long ResponseId {
+    get { return responseId_; }
+    set {
+      responseId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GenreRougeRecommend);
+  }
+
+  public bool Equals(GenreRougeRecommend other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (SeekUserId != other.SeekUserId) return false;
+    if (ZoneId != other.ZoneId) return false;
+    if (PlanName != other.PlanName) return false;
+    if (PlanExplain != other.PlanExplain) return false;
+    if (!object.Equals(Power, other.Power)) return false;
+    if (ResponserUserId != other.ResponserUserId) return false;
+    if (ResponseId != other.ResponseId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (SeekUserId != 0L) hash ^= SeekUserId.GetHashCode();
+    if (ZoneId != 0) hash ^= ZoneId.GetHashCode();
+    if (PlanName.Length != 0) hash ^= PlanName.GetHashCode();
+    if (PlanExplain.Length != 0) hash ^= PlanExplain.GetHashCode();
+    if (power_ != null) hash ^= Power.GetHashCode();
+    if (ResponserUserId != 0L) hash ^= ResponserUserId.GetHashCode();
+    if (ResponseId != 0L) hash ^= ResponseId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (SeekUserId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(SeekUserId);
+    }
+    if (ZoneId != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(ZoneId);
+    }
+    if (PlanName.Length != 0) {
+      output.WriteRawTag(26);
+      output.WriteString(PlanName);
+    }
+    if (PlanExplain.Length != 0) {
+      output.WriteRawTag(34);
+      output.WriteString(PlanExplain);
+    }
+    if (power_ != null) {
+      output.WriteRawTag(42);
+      output.WriteMessage(Power);
+    }
+    if (ResponserUserId != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(ResponserUserId);
+    }
+    if (ResponseId != 0L) {
+      output.WriteRawTag(56);
+      output.WriteInt64(ResponseId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (SeekUserId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SeekUserId);
+    }
+    if (ZoneId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ZoneId);
+    }
+    if (PlanName.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
+    if (PlanExplain.Length != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanExplain);
+    }
+    if (power_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Power);
+    }
+    if (ResponserUserId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ResponserUserId);
+    }
+    if (ResponseId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ResponseId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GenreRougeRecommend other) {
+    if (other == null) {
+      return;
+    }
+    if (other.SeekUserId != 0L) {
+      SeekUserId = other.SeekUserId;
+    }
+    if (other.ZoneId != 0) {
+      ZoneId = other.ZoneId;
+    }
+    if (other.PlanName.Length != 0) {
+      PlanName = other.PlanName;
+    }
+    if (other.PlanExplain.Length != 0) {
+      PlanExplain = other.PlanExplain;
+    }
+    if (other.power_ != null) {
+      if (power_ == null) {
+        Power = new global::Romsg.PowerUnit();
+      }
+      Power.MergeFrom(other.Power);
+    }
+    if (other.ResponserUserId != 0L) {
+      ResponserUserId = other.ResponserUserId;
+    }
+    if (other.ResponseId != 0L) {
+      ResponseId = other.ResponseId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          SeekUserId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          ZoneId = input.ReadInt32();
+          break;
+        }
+        case 26: {
+          PlanName = input.ReadString();
+          break;
+        }
+        case 34: {
+          PlanExplain = input.ReadString();
+          break;
+        }
+        case 42: {
+          if (power_ == null) {
+            Power = new global::Romsg.PowerUnit();
+          }
+          input.ReadMessage(Power);
+          break;
+        }
+        case 48: {
+          ResponserUserId = input.ReadInt64();
+          break;
+        }
+        case 56: {
+          ResponseId = input.ReadInt64();
           break;
         }
       }

@@ -402,16 +402,29 @@ public static partial class MGDBIncrementReflection {
           "iAEBEhkKDHJlZEd1YXJhbnRlZRgoIAEoBUgDiAEBEhcKCmNyYWZ0Q291bnQY",
           "MiABKAVIBIgBAUIHCgVfcmFua0IMCgpfZXF1aXBUeXBlQhIKEF9vcmFuZ2VH",
           "dWFyYW50ZWVCDwoNX3JlZEd1YXJhbnRlZUINCgtfY3JhZnRDb3VudCIbChlQ",
-          "bGFuQmFzZVByb3BlcnR5SW5jcmVtZW50IgwKClNlYXNvbkluZm8iFQoTU2Vh",
-          "c29uSW5mb0luY3JlbWVudCIbChlTZWFzb25UYWxlbnRQbGFuSW5jcmVtZW50",
-          "Ig4KDFNwdVByaWNlSW5mbyIXChVTcHVQcmljZUluZm9JbmNyZW1lbnQiFAoS",
-          "VG90ZW1QbGFuSW5jcmVtZW50IhwKGlRyYWRlQXBwcm92YWxMaXN0SW5jcmVt",
-          "ZW50IhgKFlRyYWRlQ2FyZUluZm9JbmNyZW1lbnQiFQoTY29weVNhbGVIaXN0",
-          "b3J5SW5mbyIeChxjb3B5U2FsZUhpc3RvcnlJbmZvSW5jcmVtZW50IgkKB3Zl",
-          "Y3RvcjIiEgoQdmVjdG9yMkluY3JlbWVudCqOAQoTRVBlcnNvbmFsRWRpdG9y",
-          "VHlwZRIcChhFUGVyc29uYWxFZGl0b3JUeXBlX05vbmUQABIeChpFUGVyc29u",
-          "YWxFZGl0b3JUeXBlX0RlY2FscxABEhwKGEVQZXJzb25hbEVkaXRvclR5cGVf",
-          "Um9sZRACEhsKF0VQZXJzb25hbEVkaXRvclR5cGVfUGV0EANiBnByb3RvMw=="));
+          "bGFuQmFzZVByb3BlcnR5SW5jcmVtZW50IpABCgpTZWFzb25JbmZvEhAKCHNl",
+          "YXNvbklkGAEgASgFEhIKCnBsYXlCb29rSWQYAiABKAUSFAoMc2Vhc29uQXJl",
+          "YUlkGAMgASgFEhEKCXN0YXJ0VGltZRgEIAEoAxIPCgdlbmRUaW1lGAUgASgD",
+          "EhEKCWJyZWFrVGltZRgGIAEoAxIPCgdzdGFnZUlkGAcgASgDIp0CChNTZWFz",
+          "b25JbmZvSW5jcmVtZW50EhUKCHNlYXNvbklkGAogASgFSACIAQESFwoKcGxh",
+          "eUJvb2tJZBgUIAEoBUgBiAEBEhkKDHNlYXNvbkFyZWFJZBgeIAEoBUgCiAEB",
+          "EhYKCXN0YXJ0VGltZRgoIAEoA0gDiAEBEhQKB2VuZFRpbWUYMiABKANIBIgB",
+          "ARIWCglicmVha1RpbWUYPCABKANIBYgBARIUCgdzdGFnZUlkGEYgASgDSAaI",
+          "AQFCCwoJX3NlYXNvbklkQg0KC19wbGF5Qm9va0lkQg8KDV9zZWFzb25BcmVh",
+          "SWRCDAoKX3N0YXJ0VGltZUIKCghfZW5kVGltZUIMCgpfYnJlYWtUaW1lQgoK",
+          "CF9zdGFnZUlkIhsKGVNlYXNvblRhbGVudFBsYW5JbmNyZW1lbnQiDgoMU3B1",
+          "UHJpY2VJbmZvIhcKFVNwdVByaWNlSW5mb0luY3JlbWVudCIUChJUb3RlbVBs",
+          "YW5JbmNyZW1lbnQiHAoaVHJhZGVBcHByb3ZhbExpc3RJbmNyZW1lbnQiGAoW",
+          "VHJhZGVDYXJlSW5mb0luY3JlbWVudCIVChNjb3B5U2FsZUhpc3RvcnlJbmZv",
+          "Ih4KHGNvcHlTYWxlSGlzdG9yeUluZm9JbmNyZW1lbnQiCQoHdmVjdG9yMiIS",
+          "ChB2ZWN0b3IySW5jcmVtZW50IqgBCgxEQlNlYXNvbkluZm8SIgoHY3VycmVu",
+          "dBgBIAEoCzIRLnJvbXNnLlNlYXNvbkluZm8SMQoHaGlzdG9yeRgCIAMoCzIg",
+          "LnJvbXNnLkRCU2Vhc29uSW5mby5IaXN0b3J5RW50cnkaQQoMSGlzdG9yeUVu",
+          "dHJ5EgsKA2tleRgBIAEoBRIgCgV2YWx1ZRgCIAEoCzIRLnJvbXNnLlNlYXNv",
+          "bkluZm86AjgBKo4BChNFUGVyc29uYWxFZGl0b3JUeXBlEhwKGEVQZXJzb25h",
+          "bEVkaXRvclR5cGVfTm9uZRAAEh4KGkVQZXJzb25hbEVkaXRvclR5cGVfRGVj",
+          "YWxzEAESHAoYRVBlcnNvbmFsRWRpdG9yVHlwZV9Sb2xlEAISGwoXRVBlcnNv",
+          "bmFsRWRpdG9yVHlwZV9QZXQQA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGBaseReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGCommonIncrementReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGSkillGrowthIncrementReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.EPersonalEditorType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -513,8 +526,8 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantIncrement), global::Romsg.MountEtchantIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfoIncrement), global::Romsg.DBEquipCraftInfoIncrement.Parser, new[]{ "Rank", "EquipType", "OrangeGuarantee", "RedGuarantee", "CraftCount" }, new[]{ "Rank", "EquipType", "OrangeGuarantee", "RedGuarantee", "CraftCount" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyIncrement), global::Romsg.PlanBasePropertyIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfo), global::Romsg.SeasonInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfoIncrement), global::Romsg.SeasonInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfo), global::Romsg.SeasonInfo.Parser, new[]{ "SeasonId", "PlayBookId", "SeasonAreaId", "StartTime", "EndTime", "BreakTime", "StageId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfoIncrement), global::Romsg.SeasonInfoIncrement.Parser, new[]{ "SeasonId", "PlayBookId", "SeasonAreaId", "StartTime", "EndTime", "BreakTime", "StageId" }, new[]{ "SeasonId", "PlayBookId", "SeasonAreaId", "StartTime", "EndTime", "BreakTime", "StageId" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlanIncrement), global::Romsg.SeasonTalentPlanIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfo), global::Romsg.SpuPriceInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfoIncrement), global::Romsg.SpuPriceInfoIncrement.Parser, null, null, null, null, null),
@@ -524,7 +537,8 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfo), global::Romsg.copySaleHistoryInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfoIncrement), global::Romsg.copySaleHistoryInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2), global::Romsg.vector2.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2Increment), global::Romsg.vector2Increment.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2Increment), global::Romsg.vector2Increment.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonInfo), global::Romsg.DBSeasonInfo.Parser, new[]{ "Current", "History" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, })
         }));
   }
 
@@ -2431,11 +2445,81 @@ public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
   }
 
   public SeasonInfo(SeasonInfo other) : this() {
+    seasonId_ = other.seasonId_;
+    playBookId_ = other.playBookId_;
+    seasonAreaId_ = other.seasonAreaId_;
+    startTime_ = other.startTime_;
+    endTime_ = other.endTime_;
+    breakTime_ = other.breakTime_;
+    stageId_ = other.stageId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public SeasonInfo Clone() {
     return new SeasonInfo(this);
+  }
+
+  public const int SeasonIdFieldNumber = 1;
+  private int seasonId_;
+  public int SeasonId {
+    get { return seasonId_; }
+    set {
+      seasonId_ = value;
+    }
+  }
+
+  public const int PlayBookIdFieldNumber = 2;
+  private int playBookId_;
+  public int PlayBookId {
+    get { return playBookId_; }
+    set {
+      playBookId_ = value;
+    }
+  }
+
+  public const int SeasonAreaIdFieldNumber = 3;
+  private int seasonAreaId_;
+  public int SeasonAreaId {
+    get { return seasonAreaId_; }
+    set {
+      seasonAreaId_ = value;
+    }
+  }
+
+  public const int StartTimeFieldNumber = 4;
+  private long startTime_;
+  public long StartTime {
+    get { return startTime_; }
+    set {
+      startTime_ = value;
+    }
+  }
+
+  public const int EndTimeFieldNumber = 5;
+  private long endTime_;
+  public long EndTime {
+    get { return endTime_; }
+    set {
+      endTime_ = value;
+    }
+  }
+
+  public const int BreakTimeFieldNumber = 6;
+  private long breakTime_;
+  public long BreakTime {
+    get { return breakTime_; }
+    set {
+      breakTime_ = value;
+    }
+  }
+
+  public const int StageIdFieldNumber = 7;
+  private long stageId_;
+  public long StageId {
+    get { return stageId_; }
+    set {
+      stageId_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -2449,11 +2533,25 @@ public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (SeasonId != other.SeasonId) return false;
+    if (PlayBookId != other.PlayBookId) return false;
+    if (SeasonAreaId != other.SeasonAreaId) return false;
+    if (StartTime != other.StartTime) return false;
+    if (EndTime != other.EndTime) return false;
+    if (BreakTime != other.BreakTime) return false;
+    if (StageId != other.StageId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (SeasonId != 0) hash ^= SeasonId.GetHashCode();
+    if (PlayBookId != 0) hash ^= PlayBookId.GetHashCode();
+    if (SeasonAreaId != 0) hash ^= SeasonAreaId.GetHashCode();
+    if (StartTime != 0L) hash ^= StartTime.GetHashCode();
+    if (EndTime != 0L) hash ^= EndTime.GetHashCode();
+    if (BreakTime != 0L) hash ^= BreakTime.GetHashCode();
+    if (StageId != 0L) hash ^= StageId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2469,6 +2567,34 @@ public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (SeasonId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(SeasonId);
+    }
+    if (PlayBookId != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(PlayBookId);
+    }
+    if (SeasonAreaId != 0) {
+      output.WriteRawTag(24);
+      output.WriteInt32(SeasonAreaId);
+    }
+    if (StartTime != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(StartTime);
+    }
+    if (EndTime != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(EndTime);
+    }
+    if (BreakTime != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(BreakTime);
+    }
+    if (StageId != 0L) {
+      output.WriteRawTag(56);
+      output.WriteInt64(StageId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2476,6 +2602,27 @@ public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
 
   public int CalculateSize() {
     int size = 0;
+    if (SeasonId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SeasonId);
+    }
+    if (PlayBookId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(PlayBookId);
+    }
+    if (SeasonAreaId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SeasonAreaId);
+    }
+    if (StartTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StartTime);
+    }
+    if (EndTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EndTime);
+    }
+    if (BreakTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BreakTime);
+    }
+    if (StageId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(StageId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2485,6 +2632,27 @@ public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
   public void MergeFrom(SeasonInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.SeasonId != 0) {
+      SeasonId = other.SeasonId;
+    }
+    if (other.PlayBookId != 0) {
+      PlayBookId = other.PlayBookId;
+    }
+    if (other.SeasonAreaId != 0) {
+      SeasonAreaId = other.SeasonAreaId;
+    }
+    if (other.StartTime != 0L) {
+      StartTime = other.StartTime;
+    }
+    if (other.EndTime != 0L) {
+      EndTime = other.EndTime;
+    }
+    if (other.BreakTime != 0L) {
+      BreakTime = other.BreakTime;
+    }
+    if (other.StageId != 0L) {
+      StageId = other.StageId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2504,6 +2672,34 @@ public sealed partial class SeasonInfo : pb::IMessage<SeasonInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          SeasonId = input.ReadInt32();
+          break;
+        }
+        case 16: {
+          PlayBookId = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          SeasonAreaId = input.ReadInt32();
+          break;
+        }
+        case 32: {
+          StartTime = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          EndTime = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          BreakTime = input.ReadInt64();
+          break;
+        }
+        case 56: {
+          StageId = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -2516,6 +2712,7 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
 {
   private static readonly pb::MessageParser<SeasonInfoIncrement> _parser = new pb::MessageParser<SeasonInfoIncrement>(() => new SeasonInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<SeasonInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -2530,11 +2727,159 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
   }
 
   public SeasonInfoIncrement(SeasonInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    seasonId_ = other.seasonId_;
+    playBookId_ = other.playBookId_;
+    seasonAreaId_ = other.seasonAreaId_;
+    startTime_ = other.startTime_;
+    endTime_ = other.endTime_;
+    breakTime_ = other.breakTime_;
+    stageId_ = other.stageId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public SeasonInfoIncrement Clone() {
     return new SeasonInfoIncrement(this);
+  }
+
+  public const int SeasonIdFieldNumber = 10;
+  private readonly static int SeasonIdDefaultValue = 0;
+
+  private int seasonId_;
+  public int SeasonId {
+    get { if ((_hasBits0 & 1) != 0) { return seasonId_; } else { return SeasonIdDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      seasonId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "seasonId" field is set</summary>
+  public bool HasSeasonId {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "seasonId" field</summary>
+  public void ClearSeasonId() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int PlayBookIdFieldNumber = 20;
+  private readonly static int PlayBookIdDefaultValue = 0;
+
+  private int playBookId_;
+  public int PlayBookId {
+    get { if ((_hasBits0 & 2) != 0) { return playBookId_; } else { return PlayBookIdDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      playBookId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "playBookId" field is set</summary>
+  public bool HasPlayBookId {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "playBookId" field</summary>
+  public void ClearPlayBookId() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int SeasonAreaIdFieldNumber = 30;
+  private readonly static int SeasonAreaIdDefaultValue = 0;
+
+  private int seasonAreaId_;
+  public int SeasonAreaId {
+    get { if ((_hasBits0 & 4) != 0) { return seasonAreaId_; } else { return SeasonAreaIdDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      seasonAreaId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "seasonAreaId" field is set</summary>
+  public bool HasSeasonAreaId {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "seasonAreaId" field</summary>
+  public void ClearSeasonAreaId() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int StartTimeFieldNumber = 40;
+  private readonly static long StartTimeDefaultValue = 0L;
+
+  private long startTime_;
+  public long StartTime {
+    get { if ((_hasBits0 & 8) != 0) { return startTime_; } else { return StartTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      startTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "startTime" field is set</summary>
+  public bool HasStartTime {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "startTime" field</summary>
+  public void ClearStartTime() {
+    _hasBits0 &= ~8;
+  }
+
+  public const int EndTimeFieldNumber = 50;
+  private readonly static long EndTimeDefaultValue = 0L;
+
+  private long endTime_;
+  public long EndTime {
+    get { if ((_hasBits0 & 16) != 0) { return endTime_; } else { return EndTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 16;
+      endTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "endTime" field is set</summary>
+  public bool HasEndTime {
+    get { return (_hasBits0 & 16) != 0; }
+  }
+  /// <summary>Clears the value of the "endTime" field</summary>
+  public void ClearEndTime() {
+    _hasBits0 &= ~16;
+  }
+
+  public const int BreakTimeFieldNumber = 60;
+  private readonly static long BreakTimeDefaultValue = 0L;
+
+  private long breakTime_;
+  public long BreakTime {
+    get { if ((_hasBits0 & 32) != 0) { return breakTime_; } else { return BreakTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 32;
+      breakTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "breakTime" field is set</summary>
+  public bool HasBreakTime {
+    get { return (_hasBits0 & 32) != 0; }
+  }
+  /// <summary>Clears the value of the "breakTime" field</summary>
+  public void ClearBreakTime() {
+    _hasBits0 &= ~32;
+  }
+
+  public const int StageIdFieldNumber = 70;
+  private readonly static long StageIdDefaultValue = 0L;
+
+  private long stageId_;
+  public long StageId {
+    get { if ((_hasBits0 & 64) != 0) { return stageId_; } else { return StageIdDefaultValue; } }
+    set {
+      _hasBits0 |= 64;
+      stageId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "stageId" field is set</summary>
+  public bool HasStageId {
+    get { return (_hasBits0 & 64) != 0; }
+  }
+  /// <summary>Clears the value of the "stageId" field</summary>
+  public void ClearStageId() {
+    _hasBits0 &= ~64;
   }
 
   public override bool Equals(object other) {
@@ -2548,11 +2893,25 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (SeasonId != other.SeasonId) return false;
+    if (PlayBookId != other.PlayBookId) return false;
+    if (SeasonAreaId != other.SeasonAreaId) return false;
+    if (StartTime != other.StartTime) return false;
+    if (EndTime != other.EndTime) return false;
+    if (BreakTime != other.BreakTime) return false;
+    if (StageId != other.StageId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasSeasonId) hash ^= SeasonId.GetHashCode();
+    if (HasPlayBookId) hash ^= PlayBookId.GetHashCode();
+    if (HasSeasonAreaId) hash ^= SeasonAreaId.GetHashCode();
+    if (HasStartTime) hash ^= StartTime.GetHashCode();
+    if (HasEndTime) hash ^= EndTime.GetHashCode();
+    if (HasBreakTime) hash ^= BreakTime.GetHashCode();
+    if (HasStageId) hash ^= StageId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2568,6 +2927,34 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasSeasonId) {
+      output.WriteRawTag(80);
+      output.WriteInt32(SeasonId);
+    }
+    if (HasPlayBookId) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt32(PlayBookId);
+    }
+    if (HasSeasonAreaId) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt32(SeasonAreaId);
+    }
+    if (HasStartTime) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt64(StartTime);
+    }
+    if (HasEndTime) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt64(EndTime);
+    }
+    if (HasBreakTime) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt64(BreakTime);
+    }
+    if (HasStageId) {
+      output.WriteRawTag(176, 4);
+      output.WriteInt64(StageId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2575,6 +2962,27 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
 
   public int CalculateSize() {
     int size = 0;
+    if (HasSeasonId) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SeasonId);
+    }
+    if (HasPlayBookId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(PlayBookId);
+    }
+    if (HasSeasonAreaId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(SeasonAreaId);
+    }
+    if (HasStartTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(StartTime);
+    }
+    if (HasEndTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(EndTime);
+    }
+    if (HasBreakTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(BreakTime);
+    }
+    if (HasStageId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(StageId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2584,6 +2992,27 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
   public void MergeFrom(SeasonInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasSeasonId) {
+      SeasonId = other.SeasonId;
+    }
+    if (other.HasPlayBookId) {
+      PlayBookId = other.PlayBookId;
+    }
+    if (other.HasSeasonAreaId) {
+      SeasonAreaId = other.SeasonAreaId;
+    }
+    if (other.HasStartTime) {
+      StartTime = other.StartTime;
+    }
+    if (other.HasEndTime) {
+      EndTime = other.EndTime;
+    }
+    if (other.HasBreakTime) {
+      BreakTime = other.BreakTime;
+    }
+    if (other.HasStageId) {
+      StageId = other.StageId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2603,6 +3032,34 @@ public sealed partial class SeasonInfoIncrement : pb::IMessage<SeasonInfoIncreme
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          SeasonId = input.ReadInt32();
+          break;
+        }
+        case 160: {
+          PlayBookId = input.ReadInt32();
+          break;
+        }
+        case 240: {
+          SeasonAreaId = input.ReadInt32();
+          break;
+        }
+        case 320: {
+          StartTime = input.ReadInt64();
+          break;
+        }
+        case 400: {
+          EndTime = input.ReadInt64();
+          break;
+        }
+        case 480: {
+          BreakTime = input.ReadInt64();
+          break;
+        }
+        case 560: {
+          StageId = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -3593,6 +4050,155 @@ public sealed partial class vector2Increment : pb::IMessage<vector2Increment>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBSeasonInfo : pb::IMessage<DBSeasonInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBSeasonInfo> _parser = new pb::MessageParser<DBSeasonInfo>(() => new DBSeasonInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBSeasonInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[63]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBSeasonInfo() {
+  }
+
+  public DBSeasonInfo(DBSeasonInfo other) : this() {
+    current_ = other.current_ != null ? other.current_.Clone() : null;
+    history_ = other.history_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBSeasonInfo Clone() {
+    return new DBSeasonInfo(this);
+  }
+
+  public const int CurrentFieldNumber = 1;
+  private global::Romsg.SeasonInfo current_;
+  public global::Romsg.SeasonInfo Current {
+    get { return current_; }
+    set {
+      current_ = value;
+    }
+  }
+
+  public const int HistoryFieldNumber = 2;
+  private static readonly pbc::MapField<int, global::Romsg.SeasonInfo>.Codec _map_history_codec
+      = new pbc::MapField<int, global::Romsg.SeasonInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SeasonInfo.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.SeasonInfo> history_ = new pbc::MapField<int, global::Romsg.SeasonInfo>();
+  public pbc::MapField<int, global::Romsg.SeasonInfo> History {
+    get { return history_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBSeasonInfo);
+  }
+
+  public bool Equals(DBSeasonInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(Current, other.Current)) return false;
+    if (!History.Equals(other.History)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (current_ != null) hash ^= Current.GetHashCode();
+    hash ^= History.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (current_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Current);
+    }
+    history_.WriteTo(ref output, _map_history_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (current_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Current);
+    }
+    size += history_.CalculateSize(_map_history_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBSeasonInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.current_ != null) {
+      if (current_ == null) {
+        Current = new global::Romsg.SeasonInfo();
+      }
+      Current.MergeFrom(other.Current);
+    }
+    history_.MergeFrom(other.history_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          if (current_ == null) {
+            Current = new global::Romsg.SeasonInfo();
+          }
+          input.ReadMessage(Current);
+          break;
+        }
+        case 18: {
+          history_.AddEntriesFrom(ref input, _map_history_codec);
+          break;
+        }
       }
     }
   }

@@ -32,36 +32,42 @@ public static partial class MGFlyingDragonReflection {
           "cmVtb255U3RhcnRUaW1lGAIgASgDEhwKFHRodW1ic1VwRW5kVGltZVN0YW1w",
           "GAMgASgDEj8KDXRodW1ic1VwUm9sZXMYBCADKAsyKC5yb21zZy5EQkNlcmVt",
           "b255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJzVXBSb2xlc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEihAIKGURCRmx5",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEimgIKGURCRmx5",
           "aW5nRHJhZ29uUHJvZHVjZUluZm8SKwoMY2VyZW1vbnlJbmZvGAEgASgLMhUu",
           "cm9tc2cuREJDZXJlbW9ueUluZm8SEwoLb3duZXJSb2xlSWQYAiABKAMSFwoP",
-          "cHJvY2Vzc1VuaXF1ZUlkGAMgASgDEhMKC3Byb2R1Y3RJbmZvGAQgASgDEkQK",
-          "CnN0YXJ0Um9sZXMYBSADKAsyMC5yb21zZy5EQkZseWluZ0RyYWdvblByb2R1",
-          "Y2VJbmZvLlN0YXJ0Um9sZXNFbnRyeRoxCg9TdGFydFJvbGVzRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASJYCg1EQlByb2R1Y3RJbmZv",
-          "EhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUSEAoIb3JpSXRlbXMYAiADKAMS",
-          "GwoTcHJvY2Vzc0VuZFRpbWVTdGFtcBgDIAEoAyIyChtGbHlpbmdEcmFnb25R",
-          "dWVyeVByb2R1Y2VSZXESEwoLcGxhY2VIb2xkZXIYASABKAUiSwobRmx5aW5n",
-          "RHJhZ29uUXVlcnlQcm9kdWNlUmVzEiwKBGluZm8YASABKAsyHi5yb21zZy5G",
-          "bHlpbmdEcmFnb25Qcm9kdWNlSW5mbyLnAQoXRmx5aW5nRHJhZ29uUHJvZHVj",
-          "ZUluZm8SMAoGc3RhdHVzGAEgASgOMiAucm9tc2cuRmx5aW5nRHJhZ29uUHJv",
-          "ZHVjdFN0YXR1cxIpCgtwcm9kdWN0SW5mbxgCIAEoCzISLnJvbXNnLlByb2R1",
-          "Y3RJbmZvSAASKwoMY2VyZW1vbnlJbmZvGAMgASgLMhMucm9tc2cuQ2VyZW1v",
-          "bnlJbmZvSAASFwoPcHJvY2Vzc1VuaXF1ZUlkGAQgASgDEhMKC293bmVyUm9s",
-          "ZUlkGAUgASgDQhQKEnByb2R1Y2VQcm9jZXNzRGF0YSJyCgtQcm9kdWN0SW5m",
-          "bxIYChBleHRyYVJld2FyZEluZGV4GAEgASgDEhMKC2hhc0Fzc2lzdGVkGAIg",
-          "ASgIEhsKE3Byb2Nlc3NFbmRUaW1lU3RhbXAYAyABKAMSFwoPcmVsZWFzZVBy",
-          "b2dyZXNzGAQgASgFKo4BChlGbHlpbmdEcmFnb25Qcm9kdWN0U3RhdHVzEiIK",
-          "HkZseWluZ0RyYWdvblByb2R1Y3RTdGF0dXNfSWRsZRAAEiUKIUZseWluZ0Ry",
-          "YWdvblByb2R1Y3RTdGF0dXNfUHJvZHVjdBABEiYKIkZseWluZ0RyYWdvblBy",
-          "b2R1Y3RTdGF0dXNfQ2VyZW1vbnkQAmIGcHJvdG8z"));
+          "cHJvY2Vzc1VuaXF1ZUlkGAMgASgDEikKC3Byb2R1Y3RJbmZvGAQgASgLMhQu",
+          "cm9tc2cuREJQcm9kdWN0SW5mbxJECgpzdGFydFJvbGVzGAUgAygLMjAucm9t",
+          "c2cuREJGbHlpbmdEcmFnb25Qcm9kdWNlSW5mby5TdGFydFJvbGVzRW50cnka",
+          "MQoPU3RhcnRSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEi2gIKDURCUHJvZHVjdEluZm8SGAoQZXh0cmFSZXdhcmRJbmRleBgB",
+          "IAEoBRI0CghvcmlJdGVtcxgCIAMoCzIiLnJvbXNnLkRCUHJvZHVjdEluZm8u",
+          "T3JpSXRlbXNFbnRyeRIbChNwcm9jZXNzRW5kVGltZVN0YW1wGAMgASgDEhcK",
+          "D3JlbGVhc2VQcm9ncmVzcxgEIAEoBRJACg5hc3Npc3RhbnRSb2xlcxgFIAMo",
+          "CzIoLnJvbXNnLkRCUHJvZHVjdEluZm8uQXNzaXN0YW50Um9sZXNFbnRyeRIZ",
+          "ChFoYXNTZWxmQWNjZWxlcmF0ZRgGIAEoCBovCg1PcmlJdGVtc0VudHJ5EgsK",
+          "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaNQoTQXNzaXN0YW50Um9s",
+          "ZXNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBIjIKG0Zs",
+          "eWluZ0RyYWdvblF1ZXJ5UHJvZHVjZVJlcRITCgtwbGFjZUhvbGRlchgBIAEo",
+          "BSJLChtGbHlpbmdEcmFnb25RdWVyeVByb2R1Y2VSZXMSLAoEaW5mbxgBIAEo",
+          "CzIeLnJvbXNnLkZseWluZ0RyYWdvblByb2R1Y2VJbmZvIucBChdGbHlpbmdE",
+          "cmFnb25Qcm9kdWNlSW5mbxIwCgZzdGF0dXMYASABKA4yIC5yb21zZy5GbHlp",
+          "bmdEcmFnb25Qcm9kdWN0U3RhdHVzEikKC3Byb2R1Y3RJbmZvGAIgASgLMhIu",
+          "cm9tc2cuUHJvZHVjdEluZm9IABIrCgxjZXJlbW9ueUluZm8YAyABKAsyEy5y",
+          "b21zZy5DZXJlbW9ueUluZm9IABIXCg9wcm9jZXNzVW5pcXVlSWQYBCABKAMS",
+          "EwoLb3duZXJSb2xlSWQYBSABKANCFAoScHJvZHVjZVByb2Nlc3NEYXRhInIK",
+          "C1Byb2R1Y3RJbmZvEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAMSEwoLaGFz",
+          "QXNzaXN0ZWQYAiABKAgSGwoTcHJvY2Vzc0VuZFRpbWVTdGFtcBgDIAEoAxIX",
+          "Cg9yZWxlYXNlUHJvZ3Jlc3MYBCABKAUqjgEKGUZseWluZ0RyYWdvblByb2R1",
+          "Y3RTdGF0dXMSIgoeRmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1c19JZGxlEAAS",
+          "JQohRmx5aW5nRHJhZ29uUHJvZHVjdFN0YXR1c19Qcm9kdWN0EAESJgoiRmx5",
+          "aW5nRHJhZ29uUHJvZHVjdFN0YXR1c19DZXJlbW9ueRACYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.FlyingDragonProductStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CeremonyInfo), global::Romsg.CeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "IsAlreadyThumbsUp", "ThumbsUpEndTimeStamp", "ThumbsUpRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCeremonyInfo), global::Romsg.DBCeremonyInfo.Parser, new[]{ "CanThumbsUp", "CeremonyStartTime", "ThumbsUpEndTimeStamp", "ThumbsUpRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFlyingDragonProduceInfo), global::Romsg.DBFlyingDragonProduceInfo.Parser, new[]{ "CeremonyInfo", "OwnerRoleId", "ProcessUniqueId", "ProductInfo", "StartRoles" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBProductInfo), global::Romsg.DBProductInfo.Parser, new[]{ "ExtraRewardIndex", "OriItems", "ProcessEndTimeStamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBProductInfo), global::Romsg.DBProductInfo.Parser, new[]{ "ExtraRewardIndex", "OriItems", "ProcessEndTimeStamp", "ReleaseProgress", "AssistantRoles", "HasSelfAccelerate" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceReq), global::Romsg.FlyingDragonQueryProduceReq.Parser, new[]{ "PlaceHolder" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonQueryProduceRes), global::Romsg.FlyingDragonQueryProduceRes.Parser, new[]{ "Info" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FlyingDragonProduceInfo), global::Romsg.FlyingDragonProduceInfo.Parser, new[]{ "Status", "ProductInfo", "CeremonyInfo", "ProcessUniqueId", "OwnerRoleId" }, new[]{ "ProduceProcessData" }, null, null, null),
@@ -509,7 +515,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     ceremonyInfo_ = other.ceremonyInfo_ != null ? other.ceremonyInfo_.Clone() : null;
     ownerRoleId_ = other.ownerRoleId_;
     processUniqueId_ = other.processUniqueId_;
-    productInfo_ = other.productInfo_;
+    productInfo_ = other.productInfo_ != null ? other.productInfo_.Clone() : null;
     startRoles_ = other.startRoles_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -546,8 +552,8 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   }
 
   public const int ProductInfoFieldNumber = 4;
-  private long productInfo_;
-  public long ProductInfo {
+  private global::Romsg.DBProductInfo productInfo_;
+  public global::Romsg.DBProductInfo ProductInfo {
     get { return productInfo_; }
     set {
       productInfo_ = value;
@@ -576,7 +582,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     if (!object.Equals(CeremonyInfo, other.CeremonyInfo)) return false;
     if (OwnerRoleId != other.OwnerRoleId) return false;
     if (ProcessUniqueId != other.ProcessUniqueId) return false;
-    if (ProductInfo != other.ProductInfo) return false;
+    if (!object.Equals(ProductInfo, other.ProductInfo)) return false;
     if (!StartRoles.Equals(other.StartRoles)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -586,7 +592,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     if (ceremonyInfo_ != null) hash ^= CeremonyInfo.GetHashCode();
     if (OwnerRoleId != 0L) hash ^= OwnerRoleId.GetHashCode();
     if (ProcessUniqueId != 0L) hash ^= ProcessUniqueId.GetHashCode();
-    if (ProductInfo != 0L) hash ^= ProductInfo.GetHashCode();
+    if (productInfo_ != null) hash ^= ProductInfo.GetHashCode();
     hash ^= StartRoles.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -615,9 +621,9 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
       output.WriteRawTag(24);
       output.WriteInt64(ProcessUniqueId);
     }
-    if (ProductInfo != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(ProductInfo);
+    if (productInfo_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(ProductInfo);
     }
     startRoles_.WriteTo(ref output, _map_startRoles_codec);
     if (_unknownFields != null) {
@@ -636,8 +642,8 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     if (ProcessUniqueId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ProcessUniqueId);
     }
-    if (ProductInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ProductInfo);
+    if (productInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ProductInfo);
     }
     size += startRoles_.CalculateSize(_map_startRoles_codec);
     if (_unknownFields != null) {
@@ -662,8 +668,11 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     if (other.ProcessUniqueId != 0L) {
       ProcessUniqueId = other.ProcessUniqueId;
     }
-    if (other.ProductInfo != 0L) {
-      ProductInfo = other.ProductInfo;
+    if (other.productInfo_ != null) {
+      if (productInfo_ == null) {
+        ProductInfo = new global::Romsg.DBProductInfo();
+      }
+      ProductInfo.MergeFrom(other.ProductInfo);
     }
     startRoles_.MergeFrom(other.startRoles_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -699,8 +708,11 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
           ProcessUniqueId = input.ReadInt64();
           break;
         }
-        case 32: {
-          ProductInfo = input.ReadInt64();
+        case 34: {
+          if (productInfo_ == null) {
+            ProductInfo = new global::Romsg.DBProductInfo();
+          }
+          input.ReadMessage(ProductInfo);
           break;
         }
         case 42: {
@@ -736,6 +748,9 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     extraRewardIndex_ = other.extraRewardIndex_;
     oriItems_ = other.oriItems_.Clone();
     processEndTimeStamp_ = other.processEndTimeStamp_;
+    releaseProgress_ = other.releaseProgress_;
+    assistantRoles_ = other.assistantRoles_.Clone();
+    hasSelfAccelerate_ = other.hasSelfAccelerate_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -753,10 +768,10 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
   }
 
   public const int OriItemsFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_oriItems_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> oriItems_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> OriItems {
+  private static readonly pbc::MapField<int, int>.Codec _map_oriItems_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<int, int> oriItems_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> OriItems {
     get { return oriItems_; }
   }
 
@@ -766,6 +781,32 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     get { return processEndTimeStamp_; }
     set {
       processEndTimeStamp_ = value;
+    }
+  }
+
+  public const int ReleaseProgressFieldNumber = 4;
+  private int releaseProgress_;
+  public int ReleaseProgress {
+    get { return releaseProgress_; }
+    set {
+      releaseProgress_ = value;
+    }
+  }
+
+  public const int AssistantRolesFieldNumber = 5;
+  private static readonly pbc::MapField<long, bool>.Codec _map_assistantRoles_codec
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 42);
+  private readonly pbc::MapField<long, bool> assistantRoles_ = new pbc::MapField<long, bool>();
+  public pbc::MapField<long, bool> AssistantRoles {
+    get { return assistantRoles_; }
+  }
+
+  public const int HasSelfAccelerateFieldNumber = 6;
+  private bool hasSelfAccelerate_;
+  public bool HasSelfAccelerate {
+    get { return hasSelfAccelerate_; }
+    set {
+      hasSelfAccelerate_ = value;
     }
   }
 
@@ -781,16 +822,22 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
       return true;
     }
     if (ExtraRewardIndex != other.ExtraRewardIndex) return false;
-    if(!oriItems_.Equals(other.oriItems_)) return false;
+    if (!OriItems.Equals(other.OriItems)) return false;
     if (ProcessEndTimeStamp != other.ProcessEndTimeStamp) return false;
+    if (ReleaseProgress != other.ReleaseProgress) return false;
+    if (!AssistantRoles.Equals(other.AssistantRoles)) return false;
+    if (HasSelfAccelerate != other.HasSelfAccelerate) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (ExtraRewardIndex != 0) hash ^= ExtraRewardIndex.GetHashCode();
-    hash ^= oriItems_.GetHashCode();
+    hash ^= OriItems.GetHashCode();
     if (ProcessEndTimeStamp != 0L) hash ^= ProcessEndTimeStamp.GetHashCode();
+    if (ReleaseProgress != 0) hash ^= ReleaseProgress.GetHashCode();
+    hash ^= AssistantRoles.GetHashCode();
+    if (HasSelfAccelerate != false) hash ^= HasSelfAccelerate.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -810,10 +857,19 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
       output.WriteRawTag(8);
       output.WriteInt32(ExtraRewardIndex);
     }
-    oriItems_.WriteTo(ref output, _repeated_oriItems_codec);
+    oriItems_.WriteTo(ref output, _map_oriItems_codec);
     if (ProcessEndTimeStamp != 0L) {
       output.WriteRawTag(24);
       output.WriteInt64(ProcessEndTimeStamp);
+    }
+    if (ReleaseProgress != 0) {
+      output.WriteRawTag(32);
+      output.WriteInt32(ReleaseProgress);
+    }
+    assistantRoles_.WriteTo(ref output, _map_assistantRoles_codec);
+    if (HasSelfAccelerate != false) {
+      output.WriteRawTag(48);
+      output.WriteBool(HasSelfAccelerate);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -825,9 +881,16 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     if (ExtraRewardIndex != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ExtraRewardIndex);
     }
-    size += oriItems_.CalculateSize(_repeated_oriItems_codec);
+    size += oriItems_.CalculateSize(_map_oriItems_codec);
     if (ProcessEndTimeStamp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(ProcessEndTimeStamp);
+    }
+    if (ReleaseProgress != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ReleaseProgress);
+    }
+    size += assistantRoles_.CalculateSize(_map_assistantRoles_codec);
+    if (HasSelfAccelerate != false) {
+      size += 1 + 1;
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -842,9 +905,16 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     if (other.ExtraRewardIndex != 0) {
       ExtraRewardIndex = other.ExtraRewardIndex;
     }
-    oriItems_.Add(other.oriItems_);
+    oriItems_.MergeFrom(other.oriItems_);
     if (other.ProcessEndTimeStamp != 0L) {
       ProcessEndTimeStamp = other.ProcessEndTimeStamp;
+    }
+    if (other.ReleaseProgress != 0) {
+      ReleaseProgress = other.ReleaseProgress;
+    }
+    assistantRoles_.MergeFrom(other.assistantRoles_);
+    if (other.HasSelfAccelerate != false) {
+      HasSelfAccelerate = other.HasSelfAccelerate;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -868,13 +938,24 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
           ExtraRewardIndex = input.ReadInt32();
           break;
         }
-        case 18:
-        case 16: {
-          oriItems_.AddEntriesFrom(ref input, _repeated_oriItems_codec);
+        case 18: {
+          oriItems_.AddEntriesFrom(ref input, _map_oriItems_codec);
           break;
         }
         case 24: {
           ProcessEndTimeStamp = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          ReleaseProgress = input.ReadInt32();
+          break;
+        }
+        case 42: {
+          assistantRoles_.AddEntriesFrom(ref input, _map_assistantRoles_codec);
+          break;
+        }
+        case 48: {
+          HasSelfAccelerate = input.ReadBool();
           break;
         }
       }

@@ -70,7 +70,7 @@ public static partial class MGGuildReflection {
           "FC5yb21zZy5TY2VuZUNhbGxEYXRhEhIKCmRpZmZpY3VsdHkYAiABKAUSDwoH",
           "ZW5kdGltZRgDIAEoAxIUCgxzY2VuZUVudHJ5SUQYBCABKAUSCwoDdUlkGAUg",
           "ASgDIpsBCg5HdWlsZENoYWxsZW5nZRIWCg5hdWN0aW9uUmV3YXJkcxgBIAMo",
-          "AxIbChNjdXJUaW1lTWF4RGlmZml1bHR5GAIgASgFEjYKDmRpZmZpY3VsdHlJ",
+          "BRIbChNjdXJUaW1lTWF4RGlmZml1bHR5GAIgASgFEjYKDmRpZmZpY3VsdHlJ",
           "bmZvGAMgAygLMh4ucm9tc2cuQ2hhbGxlbmdlRGlmZmljdWx0eUluZm8SHAoU",
           "bGFzdFRpbWVNYXhEaWZmaXVsdHkYBCABKAUiGgoYR3VpbGRHdmVEdW5nZW9u",
           "U2NvcmVJbmZvIhgKFkd1aWxkSGVhZEljb25JbmNyZW1lbnQiEwoRR3VpbGRI",
@@ -88,36 +88,39 @@ public static partial class MGGuildReflection {
           "dGlzdGljc0luZm86AjgBIj0KD0d1aWxkTGVhZ3VlSW5mbxIqCgdoaXN0b3J5",
           "GAEgAygLMhkucm9tc2cuR3VpbGRMZWFndWVIaXN0b3J5IjYKEUd1aWxkT2Zm",
           "aWNhbFJpZ2h0EiEKBGRhdGEYASADKAsyEy5yb21zZy5PZmZpY2FsUmlnaHQi",
-          "9wIKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0Fj",
-          "Y2VwdEFwcGx5GAIgASgIEgwKBGd1aWQYAyABKAMSGAoQZ3VpbGRNYW5hZ2Vy",
-          "RGF0YRgEIAMoAxIUCgxoaXN0b3J5TmFtZXMYBSADKAMSIgoEaWNvbhgGIAEo",
-          "CzIULnJvbXNnLkd1aWxkSGVhZEljb24SEQoJaXNBcHBseWVkGAcgASgIEhYK",
-          "DmpvaW5MZXZlbExpbWl0GAggASgFEhAKCGxlYWRlcklkGAkgASgDEhIKCmxl",
-          "YWRlck5hbWUYCiABKAkSDQoFbGV2ZWwYCyABKAUSEwoLbWVtYmVyQ291bnQY",
-          "DCABKAUSDAoEbmFtZRgNIAEoCRISCgpyZXB1dGF0aW9uGA4gASgDEhAKCHNo",
-          "b3J0VWlkGA8gASgDEhYKDnN0cmF0ZWdpc3ROYW1lGBAgASgJEhgKEHRvdGFs",
-          "TWVtYmVyQ291bnQYESABKAMiEgoQTGVhZ3VlUmVzdWx0SW5mbyI4CgxPZmZp",
-          "Y2FsUmlnaHQSFQoNYWJsZWRPZmZpY2lhbBgBIAMoAxIRCglyaWdodFR5cGUY",
-          "AiABKAUiKwoNU2NlbmVDYWxsRGF0YRIaChJndWlsZENoYWxsZW5nZURhdGEY",
-          "ASABKAMihgEKFlRlcnJpdG9yeVdhcnNHdWlsZERhdGESGQoRYXVjdGlvbkZp",
-          "bmlzaFRpbWUYASABKAMSFgoOYXVjdGlvblN0YXRlSWQYAiABKAMSEgoKZ3Vp",
-          "bGRTY29yZRgDIAEoAxIVCg1vY2N1cHlXYXJ6b25lGAQgAygIEg4KBnpvbmVJ",
-          "ZBgFIAEoBSIaChhzbmFwc2hvdFBvc2l0aW9uQW5kQm9udXMqtAEKF0d1aWxk",
-          "Q2FtcEZpcmVIdXJyYXlUeXBlEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBl",
-          "X0h1cnJheU1pbhAAEiQKIEd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0NoZWVy",
-          "aW5nEAESJQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfQXBwYXVkaW5nEAIS",
-          "JQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfRmlyZXdvcmtzEAMqdwoVR3Vp",
-          "bGRDYW1wRmlyZVNob3dUeXBlEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9O",
-          "b25lEAASHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX1Nob3cQARIeChpHdWls",
-          "ZENhbXBGaXJlU2hvd1R5cGVfRHJhdxACKnoKFUd1aWxkQ2F0U2hvcEl0ZW1T",
-          "dGF0dRIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU05vbmUQABIfChtHdWls",
-          "ZENhdFNob3BJdGVtU3RhdHVfU0RvbmUQARIfChtHdWlsZENhdFNob3BJdGVt",
-          "U3RhdHVfU0hlbHAQAiptChNHdWlsZExlYWd1ZVJhbmtMaWZ0EhwKGEd1aWxk",
-          "TGVhZ3VlUmFua0xpZnRfTm9uZRAAEhoKFkd1aWxkTGVhZ3VlUmFua0xpZnRf",
-          "VXAQARIcChhHdWlsZExlYWd1ZVJhbmtMaWZ0X0Rvd24QAipyCgtHdWlsZFN0",
-          "YXR1cxIUChBHdWlsZFN0YXR1c19Ob25lEAASGQoVR3VpbGRTdGF0dXNfUHJl",
-          "Q3JlYXRlEAESFgoSR3VpbGRTdGF0dXNfTm9ybWFsEAISGgoWR3VpbGRTdGF0",
-          "dXNfUmV2b2x1dGlvbhADYgZwcm90bzM="));
+          "kAMKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0Fj",
+          "Y2VwdEFwcGx5GAIgASgIEgwKBGd1aWQYAyABKAMSMQoQZ3VpbGRNYW5hZ2Vy",
+          "RGF0YRgEIAMoCzIXLnJvbXNnLkd1aWxkTWFuYWdlckluZm8SFAoMaGlzdG9y",
+          "eU5hbWVzGAUgAygJEiIKBGljb24YBiABKAsyFC5yb21zZy5HdWlsZEhlYWRJ",
+          "Y29uEhEKCWlzQXBwbHllZBgHIAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgIIAEo",
+          "BRIQCghsZWFkZXJJZBgJIAEoAxISCgpsZWFkZXJOYW1lGAogASgJEg0KBWxl",
+          "dmVsGAsgASgFEhMKC21lbWJlckNvdW50GAwgASgFEgwKBG5hbWUYDSABKAkS",
+          "EgoKcmVwdXRhdGlvbhgOIAEoAxIQCghzaG9ydFVpZBgPIAEoAxIWCg5zdHJh",
+          "dGVnaXN0TmFtZRgQIAEoCRIYChB0b3RhbE1lbWJlckNvdW50GBEgASgDIhIK",
+          "EExlYWd1ZVJlc3VsdEluZm8iOAoMT2ZmaWNhbFJpZ2h0EhUKDWFibGVkT2Zm",
+          "aWNpYWwYASADKAMSEQoJcmlnaHRUeXBlGAIgASgFIkoKDVNjZW5lQ2FsbERh",
+          "dGESOQoSZ3VpbGRDaGFsbGVuZ2VEYXRhGAEgASgLMh0ucm9tc2cuR3VpbGRD",
+          "aGFsbGVuZ2VDYWxsRGF0YSKGAQoWVGVycml0b3J5V2Fyc0d1aWxkRGF0YRIZ",
+          "ChFhdWN0aW9uRmluaXNoVGltZRgBIAEoAxIWCg5hdWN0aW9uU3RhdGVJZBgC",
+          "IAEoAxISCgpndWlsZFNjb3JlGAMgASgDEhUKDW9jY3VweVdhcnpvbmUYBCAD",
+          "KAgSDgoGem9uZUlkGAUgASgFIhoKGHNuYXBzaG90UG9zaXRpb25BbmRCb251",
+          "cyIqChZHdWlsZENoYWxsZW5nZUNhbGxEYXRhEhAKCGNvbmZpZ0lkGAEgASgF",
+          "IjcKEEd1aWxkTWFuYWdlckluZm8SEAoIcGxheWVySUQYASABKAMSEQoJcmln",
+          "aHRUeXBlGAIgASgFKrQBChdHdWlsZENhbXBGaXJlSHVycmF5VHlwZRIlCiFH",
+          "dWlsZENhbXBGaXJlSHVycmF5VHlwZV9IdXJyYXlNaW4QABIkCiBHdWlsZENh",
+          "bXBGaXJlSHVycmF5VHlwZV9DaGVlcmluZxABEiUKIUd1aWxkQ2FtcEZpcmVI",
+          "dXJyYXlUeXBlX0FwcGF1ZGluZxACEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlU",
+          "eXBlX0ZpcmV3b3JrcxADKncKFUd1aWxkQ2FtcEZpcmVTaG93VHlwZRIeChpH",
+          "dWlsZENhbXBGaXJlU2hvd1R5cGVfTm9uZRAAEh4KGkd1aWxkQ2FtcEZpcmVT",
+          "aG93VHlwZV9TaG93EAESHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX0RyYXcQ",
+          "Aip6ChVHdWlsZENhdFNob3BJdGVtU3RhdHUSHwobR3VpbGRDYXRTaG9wSXRl",
+          "bVN0YXR1X1NOb25lEAASHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NEb25l",
+          "EAESHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NIZWxwEAIqbQoTR3VpbGRM",
+          "ZWFndWVSYW5rTGlmdBIcChhHdWlsZExlYWd1ZVJhbmtMaWZ0X05vbmUQABIa",
+          "ChZHdWlsZExlYWd1ZVJhbmtMaWZ0X1VwEAESHAoYR3VpbGRMZWFndWVSYW5r",
+          "TGlmdF9Eb3duEAIqcgoLR3VpbGRTdGF0dXMSFAoQR3VpbGRTdGF0dXNfTm9u",
+          "ZRAAEhkKFUd1aWxkU3RhdHVzX1ByZUNyZWF0ZRABEhYKEkd1aWxkU3RhdHVz",
+          "X05vcm1hbBACEhoKFkd1aWxkU3RhdHVzX1Jldm9sdXRpb24QA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -144,7 +147,9 @@ public static partial class MGGuildReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OfficalRight), global::Romsg.OfficalRight.Parser, new[]{ "AbledOfficial", "RightType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneCallData), global::Romsg.SceneCallData.Parser, new[]{ "GuildChallengeData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildData), global::Romsg.TerritoryWarsGuildData.Parser, new[]{ "AuctionFinishTime", "AuctionStateId", "GuildScore", "OccupyWarzone", "ZoneId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.snapshotPositionAndBonus), global::Romsg.snapshotPositionAndBonus.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.snapshotPositionAndBonus), global::Romsg.snapshotPositionAndBonus.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChallengeCallData), global::Romsg.GuildChallengeCallData.Parser, new[]{ "ConfigId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfo), global::Romsg.GuildManagerInfo.Parser, new[]{ "PlayerID", "RightType" }, null, null, null, null)
         }));
   }
 
@@ -561,10 +566,10 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
   }
 
   public const int AuctionRewardsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_auctionRewards_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> auctionRewards_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> AuctionRewards {
+  private static readonly pb::FieldCodec<int> _repeated_auctionRewards_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> auctionRewards_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> AuctionRewards {
     get { return auctionRewards_; }
   }
 
@@ -1953,18 +1958,18 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
   }
 
   public const int GuildManagerDataFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_guildManagerData_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> guildManagerData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> GuildManagerData {
+  private static readonly pb::FieldCodec<global::Romsg.GuildManagerInfo> _repeated_guildManagerData_codec
+      = pb::FieldCodec.ForMessage(34, global::Romsg.GuildManagerInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildManagerInfo> guildManagerData_ = new pbc::RepeatedField<global::Romsg.GuildManagerInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildManagerInfo> GuildManagerData {
     get { return guildManagerData_; }
   }
 
   public const int HistoryNamesFieldNumber = 5;
-  private static readonly pb::FieldCodec<long> _repeated_historyNames_codec
-      = pb::FieldCodec.ForInt64(42);
-  private readonly pbc::RepeatedField<long> historyNames_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> HistoryNames {
+  private static readonly pb::FieldCodec<string> _repeated_historyNames_codec
+      = pb::FieldCodec.ForString(42);
+  private readonly pbc::RepeatedField<string> historyNames_ = new pbc::RepeatedField<string>();
+  public pbc::RepeatedField<string> HistoryNames {
     get { return historyNames_; }
   }
 
@@ -2347,13 +2352,11 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
           Guid = input.ReadInt64();
           break;
         }
-        case 34:
-        case 32: {
+        case 34: {
           guildManagerData_.AddEntriesFrom(ref input, _repeated_guildManagerData_codec);
           break;
         }
-        case 42:
-        case 40: {
+        case 42: {
           historyNames_.AddEntriesFrom(ref input, _repeated_historyNames_codec);
           break;
         }
@@ -2677,7 +2680,7 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
   }
 
   public SceneCallData(SceneCallData other) : this() {
-    guildChallengeData_ = other.guildChallengeData_;
+    guildChallengeData_ = other.guildChallengeData_ != null ? other.guildChallengeData_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -2686,8 +2689,8 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
   }
 
   public const int GuildChallengeDataFieldNumber = 1;
-  private long guildChallengeData_;
-  public long GuildChallengeData {
+  private global::Romsg.GuildChallengeCallData guildChallengeData_;
+  public global::Romsg.GuildChallengeCallData GuildChallengeData {
     get { return guildChallengeData_; }
     set {
       guildChallengeData_ = value;
@@ -2705,13 +2708,13 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (GuildChallengeData != other.GuildChallengeData) return false;
+    if (!object.Equals(GuildChallengeData, other.GuildChallengeData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (GuildChallengeData != 0L) hash ^= GuildChallengeData.GetHashCode();
+    if (guildChallengeData_ != null) hash ^= GuildChallengeData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2727,9 +2730,9 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (GuildChallengeData != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(GuildChallengeData);
+    if (guildChallengeData_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(GuildChallengeData);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -2738,8 +2741,8 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
 
   public int CalculateSize() {
     int size = 0;
-    if (GuildChallengeData != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildChallengeData);
+    if (guildChallengeData_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(GuildChallengeData);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -2751,8 +2754,11 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
     if (other == null) {
       return;
     }
-    if (other.GuildChallengeData != 0L) {
-      GuildChallengeData = other.GuildChallengeData;
+    if (other.guildChallengeData_ != null) {
+      if (guildChallengeData_ == null) {
+        GuildChallengeData = new global::Romsg.GuildChallengeCallData();
+      }
+      GuildChallengeData.MergeFrom(other.GuildChallengeData);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2772,8 +2778,11 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          GuildChallengeData = input.ReadInt64();
+        case 10: {
+          if (guildChallengeData_ == null) {
+            GuildChallengeData = new global::Romsg.GuildChallengeCallData();
+          }
+          input.ReadMessage(GuildChallengeData);
           break;
         }
       }
@@ -3097,6 +3106,282 @@ public sealed partial class snapshotPositionAndBonus : pb::IMessage<snapshotPosi
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildChallengeCallData : pb::IMessage<GuildChallengeCallData>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildChallengeCallData> _parser = new pb::MessageParser<GuildChallengeCallData>(() => new GuildChallengeCallData());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildChallengeCallData> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[24]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildChallengeCallData() {
+  }
+
+  public GuildChallengeCallData(GuildChallengeCallData other) : this() {
+    configId_ = other.configId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildChallengeCallData Clone() {
+    return new GuildChallengeCallData(this);
+  }
+
+  public const int ConfigIdFieldNumber = 1;
+  private int configId_;
+  public int ConfigId {
+    get { return configId_; }
+    set {
+      configId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildChallengeCallData);
+  }
+
+  public bool Equals(GuildChallengeCallData other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (ConfigId != other.ConfigId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (ConfigId != 0) hash ^= ConfigId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ConfigId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ConfigId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (ConfigId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ConfigId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildChallengeCallData other) {
+    if (other == null) {
+      return;
+    }
+    if (other.ConfigId != 0) {
+      ConfigId = other.ConfigId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          ConfigId = input.ReadInt32();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildManagerInfo> _parser = new pb::MessageParser<GuildManagerInfo>(() => new GuildManagerInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildManagerInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[25]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildManagerInfo() {
+  }
+
+  public GuildManagerInfo(GuildManagerInfo other) : this() {
+    playerID_ = other.playerID_;
+    rightType_ = other.rightType_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildManagerInfo Clone() {
+    return new GuildManagerInfo(this);
+  }
+
+  public const int PlayerIDFieldNumber = 1;
+  private long playerID_;
+  public long PlayerID {
+    get { return playerID_; }
+    set {
+      playerID_ = value;
+    }
+  }
+
+  public const int RightTypeFieldNumber = 2;
+  private int rightType_;
+  public int RightType {
+    get { return rightType_; }
+    set {
+      rightType_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildManagerInfo);
+  }
+
+  public bool Equals(GuildManagerInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (PlayerID != other.PlayerID) return false;
+    if (RightType != other.RightType) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
+    if (RightType != 0) hash ^= RightType.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (PlayerID != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(PlayerID);
+    }
+    if (RightType != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(RightType);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (PlayerID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
+    }
+    if (RightType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RightType);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildManagerInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.PlayerID != 0L) {
+      PlayerID = other.PlayerID;
+    }
+    if (other.RightType != 0) {
+      RightType = other.RightType;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          PlayerID = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          RightType = input.ReadInt32();
+          break;
+        }
       }
     }
   }

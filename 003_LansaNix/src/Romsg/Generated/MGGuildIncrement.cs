@@ -127,19 +127,17 @@ public static partial class MGGuildIncrementReflection {
           "KAsyQi5yb21zZy5UZXJyaXRvcnlXYXJzR3VpbGREYXRhSW5jcmVtZW50Lm9j",
           "Y3VweVdhcnpvbmVGaWVsZEluY3JlbWVudDoCOAFCCQoHX3pvbmVJZEIRCg9f",
           "YXVjdGlvblN0YXRlSWRCFAoSX2F1Y3Rpb25GaW5pc2hUaW1lQhAKDl9mYWls",
-          "ZWRTdGF0ZUlkQg0KC19ndWlsZFNjb3JlIjcKEEd1aWxkTWFuYWdlckluZm8S",
-          "EAoIcGxheWVySUQYASABKAMSEQoJcmlnaHRUeXBlGAIgASgFIhsKGUd1aWxk",
-          "TWFuYWdlckluZm9JbmNyZW1lbnQi+gIKIERCR3VpbGRDcmVhdGVIZWxwZXJJ",
-          "bmZvSW5jcmVtZW50EhUKCHBsYXllcklEGAogASgDSACIAQESEQoEbmFtZRgU",
-          "IAEoCUgBiAEBEhIKBWxldmVsGB4gASgDSAKIAQESFwoKZmlnaHRQb3dlchgo",
-          "IAEoA0gDiAEBEhcKCmNyZWF0ZVRpbWUYMiABKANIBIgBARITCgZjYXJlZXIY",
-          "PCABKANIBYgBARIZCgxiYXNlQWN0aXZpdHkYRiABKANIBogBARIeChFjcmVh",
-          "dGVBY2NvdW50VGltZRhQIAEoBUgHiAEBEhcKCmJvcm5BcmVhSWQYWiABKANI",
-          "CIgBAUILCglfcGxheWVySURCBwoFX25hbWVCCAoGX2xldmVsQg0KC19maWdo",
-          "dFBvd2VyQg0KC19jcmVhdGVUaW1lQgkKB19jYXJlZXJCDwoNX2Jhc2VBY3Rp",
-          "dml0eUIUChJfY3JlYXRlQWNjb3VudFRpbWVCDQoLX2Jvcm5BcmVhSWQiEgoQ",
-          "U3RyYXRlZ3lJdGVtSW5mbyIbChlTdHJhdGVneUl0ZW1JbmZvSW5jcmVtZW50",
-          "YgZwcm90bzM="));
+          "ZWRTdGF0ZUlkQg0KC19ndWlsZFNjb3JlIhIKEFN0cmF0ZWd5SXRlbUluZm8i",
+          "GwoZR3VpbGRNYW5hZ2VySW5mb0luY3JlbWVudCL6AgogREJHdWlsZENyZWF0",
+          "ZUhlbHBlckluZm9JbmNyZW1lbnQSFQoIcGxheWVySUQYCiABKANIAIgBARIR",
+          "CgRuYW1lGBQgASgJSAGIAQESEgoFbGV2ZWwYHiABKANIAogBARIXCgpmaWdo",
+          "dFBvd2VyGCggASgDSAOIAQESFwoKY3JlYXRlVGltZRgyIAEoA0gEiAEBEhMK",
+          "BmNhcmVlchg8IAEoA0gFiAEBEhkKDGJhc2VBY3Rpdml0eRhGIAEoA0gGiAEB",
+          "Eh4KEWNyZWF0ZUFjY291bnRUaW1lGFAgASgFSAeIAQESFwoKYm9ybkFyZWFJ",
+          "ZBhaIAEoA0gIiAEBQgsKCV9wbGF5ZXJJREIHCgVfbmFtZUIICgZfbGV2ZWxC",
+          "DQoLX2ZpZ2h0UG93ZXJCDQoLX2NyZWF0ZVRpbWVCCQoHX2NhcmVlckIPCg1f",
+          "YmFzZUFjdGl2aXR5QhQKEl9jcmVhdGVBY2NvdW50VGltZUINCgtfYm9ybkFy",
+          "ZWFJZCIbChlTdHJhdGVneUl0ZW1JbmZvSW5jcmVtZW50YgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -164,10 +162,9 @@ public static partial class MGGuildIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.singleInviteDataIncrement), global::Romsg.singleInviteDataIncrement.Parser, new[]{ "Time", "PlayerID" }, new[]{ "Time", "PlayerID" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildDataIncrement), global::Romsg.TerritoryWarsGuildDataIncrement.Parser, new[]{ "ZoneId", "AuctionStateId", "OccupyWarzone", "AuctionFinishTime", "FailedStateId", "GuildScore" }, new[]{ "ZoneId", "AuctionStateId", "AuctionFinishTime", "FailedStateId", "GuildScore" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildDataIncrement.Types.occupyWarzoneFieldIncrement), global::Romsg.TerritoryWarsGuildDataIncrement.Types.occupyWarzoneFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfo), global::Romsg.GuildManagerInfo.Parser, new[]{ "PlayerID", "RightType" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfo), global::Romsg.StrategyItemInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfoIncrement), global::Romsg.GuildManagerInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCreateHelperInfoIncrement), global::Romsg.DBGuildCreateHelperInfoIncrement.Parser, new[]{ "PlayerID", "Name", "Level", "FightPower", "CreateTime", "Career", "BaseActivity", "CreateAccountTime", "BornAreaId" }, new[]{ "PlayerID", "Name", "Level", "FightPower", "CreateTime", "Career", "BaseActivity", "CreateAccountTime", "BornAreaId" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfo), global::Romsg.StrategyItemInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfoIncrement), global::Romsg.StrategyItemInfoIncrement.Parser, null, null, null, null, null)
         }));
   }
@@ -175,12 +172,12 @@ public static partial class MGGuildIncrementReflection {
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
+public sealed partial class StrategyItemInfo : pb::IMessage<StrategyItemInfo>
     , pb::IBufferMessage
 {
-  private static readonly pb::MessageParser<GuildManagerInfo> _parser = new pb::MessageParser<GuildManagerInfo>(() => new GuildManagerInfo());
+  private static readonly pb::MessageParser<StrategyItemInfo> _parser = new pb::MessageParser<StrategyItemInfo>(() => new StrategyItemInfo());
   private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GuildManagerInfo> Parser { get { return _parser; } }
+  public static pb::MessageParser<StrategyItemInfo> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
     get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[8]; }
@@ -190,57 +187,33 @@ public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
     get { return Descriptor; }
   }
 
-  public GuildManagerInfo() {
+  public StrategyItemInfo() {
   }
 
-  public GuildManagerInfo(GuildManagerInfo other) : this() {
-    playerID_ = other.playerID_;
-    rightType_ = other.rightType_;
+  public StrategyItemInfo(StrategyItemInfo other) : this() {
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
-  public GuildManagerInfo Clone() {
-    return new GuildManagerInfo(this);
-  }
-
-  public const int PlayerIDFieldNumber = 1;
-  private long playerID_;
-  public long PlayerID {
-    get { return playerID_; }
-    set {
-      playerID_ = value;
-    }
-  }
-
-  public const int RightTypeFieldNumber = 2;
-  private int rightType_;
-  public int RightType {
-    get { return rightType_; }
-    set {
-      rightType_ = value;
-    }
+  public StrategyItemInfo Clone() {
+    return new StrategyItemInfo(this);
   }
 
   public override bool Equals(object other) {
-    return Equals(other as GuildManagerInfo);
+    return Equals(other as StrategyItemInfo);
   }
 
-  public bool Equals(GuildManagerInfo other) {
+  public bool Equals(StrategyItemInfo other) {
     if (ReferenceEquals(other, null)) {
       return false;
     }
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (PlayerID != other.PlayerID) return false;
-    if (RightType != other.RightType) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
-    if (RightType != 0) hash ^= RightType.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -256,14 +229,6 @@ public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (PlayerID != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(PlayerID);
-    }
-    if (RightType != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(RightType);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -271,27 +236,15 @@ public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (PlayerID != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
-    }
-    if (RightType != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RightType);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
     return size;
   }
 
-  public void MergeFrom(GuildManagerInfo other) {
+  public void MergeFrom(StrategyItemInfo other) {
     if (other == null) {
       return;
-    }
-    if (other.PlayerID != 0L) {
-      PlayerID = other.PlayerID;
-    }
-    if (other.RightType != 0) {
-      RightType = other.RightType;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -311,14 +264,6 @@ public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          PlayerID = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          RightType = input.ReadInt32();
-          break;
-        }
       }
     }
   }
@@ -425,105 +370,6 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class StrategyItemInfo : pb::IMessage<StrategyItemInfo>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<StrategyItemInfo> _parser = new pb::MessageParser<StrategyItemInfo>(() => new StrategyItemInfo());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<StrategyItemInfo> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[11]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public StrategyItemInfo() {
-  }
-
-  public StrategyItemInfo(StrategyItemInfo other) : this() {
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public StrategyItemInfo Clone() {
-    return new StrategyItemInfo(this);
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as StrategyItemInfo);
-  }
-
-  public bool Equals(StrategyItemInfo other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(StrategyItemInfo other) {
-    if (other == null) {
-      return;
-    }
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class StrategyItemInfoIncrement : pb::IMessage<StrategyItemInfoIncrement>
     , pb::IBufferMessage
 {
@@ -532,7 +378,7 @@ public sealed partial class StrategyItemInfoIncrement : pb::IMessage<StrategyIte
   public static pb::MessageParser<StrategyItemInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[12]; }
+    get { return global::Romsg.MGGuildIncrementReflection.Descriptor.MessageTypes[11]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

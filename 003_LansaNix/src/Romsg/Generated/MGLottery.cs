@@ -22,12 +22,27 @@ public static partial class MGLotteryReflection {
   static MGLotteryReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChBNR19Mb3R0ZXJ5LnByb3RvEgVyb21zZ2IGcHJvdG8z"));
+          "ChBNR19Mb3R0ZXJ5LnByb3RvEgVyb21zZyrWAQoGUmVzdWx0Eg0KCVJlc3Vs",
+          "dF9PaxAAEhgKFFJlc3VsdF9FcnJMb2dpbk15c3FsEAESGgoWUmVzdWx0X0Vy",
+          "ckRyYXdOb3RGb3VuZBACEhkKFVJlc3VsdF9FcnJEcmF3Tm90T3BlbhADEhcK",
+          "E1Jlc3VsdF9FcnJEcmF3Q291bnQQBBIbChdSZXN1bHRfRXJySXRlbU5vdEVu",
+          "b3VnaBAFEhsKF1Jlc3VsdF9FcnJEcmF3UG9vbEVtcHR5EAYSGQoVUmVzdWx0",
+          "X0VyclBldE1heENvdW50EAdiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.Result), }, null, null));
   }
 
+}
+public enum Result {
+  [pbr::OriginalName("Result_Ok")] Ok = 0,
+  [pbr::OriginalName("Result_ErrLoginMysql")] ErrLoginMysql = 1,
+  [pbr::OriginalName("Result_ErrDrawNotFound")] ErrDrawNotFound = 2,
+  [pbr::OriginalName("Result_ErrDrawNotOpen")] ErrDrawNotOpen = 3,
+  [pbr::OriginalName("Result_ErrDrawCount")] ErrDrawCount = 4,
+  [pbr::OriginalName("Result_ErrItemNotEnough")] ErrItemNotEnough = 5,
+  [pbr::OriginalName("Result_ErrDrawPoolEmpty")] ErrDrawPoolEmpty = 6,
+  [pbr::OriginalName("Result_ErrPetMaxCount")] ErrPetMaxCount = 7,
 }
 
 }

@@ -22,12 +22,30 @@ public static partial class MGRainbowKoiInitReflection {
   static MGRainbowKoiInitReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChhNR19SYWluYm93S29pX0luaXQucHJvdG8SBXJvbXNnYgZwcm90bzM="));
+          "ChhNR19SYWluYm93S29pX0luaXQucHJvdG8SBXJvbXNnKrQCCgllcnJvckNv",
+          "ZGUSEwoPZXJyb3JDb2RlX0Vyck9LEAASHQoZZXJyb3JDb2RlX0VyckludmFs",
+          "aWRQYXJhbRABEhsKF2Vycm9yQ29kZV9FcnJTeXN0ZW1CdXN5EAISIAocZXJy",
+          "b3JDb2RlX0VyckZ1bmN0aW9uTm90T3BlbhADEiIKHmVycm9yQ29kZV9FcnJO",
+          "b3RJbkFjdGl2aXR5VGltZRAEEikKJWVycm9yQ29kZV9FcnJQbGF5ZXJBY3Rp",
+          "dml0eUhhZFRpY2tldHMQBRIdChllcnJvckNvZGVfRXJyU2NlbmVMb2FkaW5n",
+          "EAYSIQodZXJyb3JDb2RlX0VyckFscmVhZHlJbkR1bmdlb24QBxIjCh9lcnJv",
+          "ckNvZGVfRXJyTm90SW5DYW5kaWRhdGVMaXN0EAhiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.errorCode), }, null, null));
   }
 
+}
+public enum errorCode {
+  [pbr::OriginalName("errorCode_ErrOK")] ErrOK = 0,
+  [pbr::OriginalName("errorCode_ErrInvalidParam")] ErrInvalidParam = 1,
+  [pbr::OriginalName("errorCode_ErrSystemBusy")] ErrSystemBusy = 2,
+  [pbr::OriginalName("errorCode_ErrFunctionNotOpen")] ErrFunctionNotOpen = 3,
+  [pbr::OriginalName("errorCode_ErrNotInActivityTime")] ErrNotInActivityTime = 4,
+  [pbr::OriginalName("errorCode_ErrPlayerActivityHadTickets")] ErrPlayerActivityHadTickets = 5,
+  [pbr::OriginalName("errorCode_ErrSceneLoading")] ErrSceneLoading = 6,
+  [pbr::OriginalName("errorCode_ErrAlreadyInDungeon")] ErrAlreadyInDungeon = 7,
+  [pbr::OriginalName("errorCode_ErrNotInCandidateList")] ErrNotInCandidateList = 8,
 }
 
 }

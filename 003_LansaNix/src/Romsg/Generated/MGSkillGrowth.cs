@@ -43,23 +43,25 @@ public static partial class MGSkillGrowthReflection {
           "T3BlcmF0aW9uEhIKCnF1ZXVlSW5kZXgYAyABKAUSHgoEaW5mbxgEIAEoCzIQ",
           "LnJvbXNnLlNraWxsRGF0YSI0ChRTa2lsbFF1ZXVlVXBkYXRlUmVzcBIOCgZy",
           "ZXN1bHQYASABKAUSDAoEcGxhbhgCIAEoBSIwCglTa2lsbERhdGESDwoHc2tp",
-          "bGxJZBgBIAEoBRISCgpza2lsbExldmVsGAIgASgFIqQDCglTa2lsbFBsYW4S",
+          "bGxJZBgBIAEoBRISCgpza2lsbExldmVsGAIgASgFIvsDCglTa2lsbFBsYW4S",
           "JwoNYXV0b0xvYWRTa2lsbBgBIAMoCzIQLnJvbXNnLlNraWxsRGF0YRIQCghp",
           "c1VubG9jaxgCIAEoCBIpCg9tYW51YWxMb2FkU2tpbGwYAyADKAsyEC5yb21z",
           "Zy5Ta2lsbERhdGESDAoEbmFtZRgEIAEoCRI4Cgxza2lsbEFzc2lnbnMYBSAD",
           "KAsyIi5yb21zZy5Ta2lsbFBsYW4uU2tpbGxBc3NpZ25zRW50cnkSEgoKc2tp",
-          "bGxHZW5yZRgGIAEoBRITCgtza2lsbFBvaW50cxgHIAMoBRI0Cgpza2lsbFF1",
-          "ZXVlGAggAygLMiAucm9tc2cuU2tpbGxQbGFuLlNraWxsUXVldWVFbnRyeRpF",
-          "ChFTa2lsbEFzc2lnbnNFbnRyeRILCgNrZXkYASABKAUSHwoFdmFsdWUYAiAB",
-          "KAsyEC5yb21zZy5Ta2lsbERhdGE6AjgBGkMKD1NraWxsUXVldWVFbnRyeRIL",
-          "CgNrZXkYASABKAUSHwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ta2lsbERhdGE6",
-          "AjgBKm0KE0VTa2lsbERpc2FibGVSZWFzb24SHgoaRVNraWxsRGlzYWJsZVJl",
-          "YXNvbl9Ob3JtYWwQABI2CjJFU2tpbGxEaXNhYmxlUmVhc29uX1RlbkR1bmdl",
-          "b25SZXZpdmVDb3VudE5vdEVub3VnaBAUKrkBChJTa2lsbExvYWRPcGVyYXRp",
-          "b24SJgoiU2tpbGxMb2FkT3BlcmF0aW9uX1NraWxsTG9hZE9wTm9uZRAAEiYK",
-          "IlNraWxsTG9hZE9wZXJhdGlvbl9Ta2lsbExvYWRPcExvYWQQARIoCiRTa2ls",
-          "bExvYWRPcGVyYXRpb25fU2tpbGxMb2FkT3BVbmxvYWQQAhIpCiVTa2lsbExv",
-          "YWRPcGVyYXRpb25fU2tpbGxMb2FkT3BSZXBsYWNlEANiBnByb3RvMw=="));
+          "bGxHZW5yZRgGIAEoBRI2Cgtza2lsbFBvaW50cxgHIAMoCzIhLnJvbXNnLlNr",
+          "aWxsUGxhbi5Ta2lsbFBvaW50c0VudHJ5EjQKCnNraWxsUXVldWUYCCADKAsy",
+          "IC5yb21zZy5Ta2lsbFBsYW4uU2tpbGxRdWV1ZUVudHJ5GkUKEVNraWxsQXNz",
+          "aWduc0VudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgCIAEoCzIQLnJvbXNn",
+          "LlNraWxsRGF0YToCOAEaMgoQU2tpbGxQb2ludHNFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAU6AjgBGkMKD1NraWxsUXVldWVFbnRyeRILCgNr",
+          "ZXkYASABKAUSHwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ta2lsbERhdGE6AjgB",
+          "Km0KE0VTa2lsbERpc2FibGVSZWFzb24SHgoaRVNraWxsRGlzYWJsZVJlYXNv",
+          "bl9Ob3JtYWwQABI2CjJFU2tpbGxEaXNhYmxlUmVhc29uX1RlbkR1bmdlb25S",
+          "ZXZpdmVDb3VudE5vdEVub3VnaBAUKrkBChJTa2lsbExvYWRPcGVyYXRpb24S",
+          "JgoiU2tpbGxMb2FkT3BlcmF0aW9uX1NraWxsTG9hZE9wTm9uZRAAEiYKIlNr",
+          "aWxsTG9hZE9wZXJhdGlvbl9Ta2lsbExvYWRPcExvYWQQARIoCiRTa2lsbExv",
+          "YWRPcGVyYXRpb25fU2tpbGxMb2FkT3BVbmxvYWQQAhIpCiVTa2lsbExvYWRP",
+          "cGVyYXRpb25fU2tpbGxMb2FkT3BSZXBsYWNlEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ESkillDisableReason), typeof(global::Romsg.SkillLoadOperation), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -70,7 +72,7 @@ public static partial class MGSkillGrowthReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillQueueUpdateReq), global::Romsg.SkillQueueUpdateReq.Parser, new[]{ "Plan", "OpType", "QueueIndex", "Info" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillQueueUpdateResp), global::Romsg.SkillQueueUpdateResp.Parser, new[]{ "Result", "Plan" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillData), global::Romsg.SkillData.Parser, new[]{ "SkillId", "SkillLevel" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlan), global::Romsg.SkillPlan.Parser, new[]{ "AutoLoadSkill", "IsUnlock", "ManualLoadSkill", "Name", "SkillAssigns", "SkillGenre", "SkillPoints", "SkillQueue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, })
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SkillPlan), global::Romsg.SkillPlan.Parser, new[]{ "AutoLoadSkill", "IsUnlock", "ManualLoadSkill", "Name", "SkillAssigns", "SkillGenre", "SkillPoints", "SkillQueue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, })
         }));
   }
 
@@ -314,10 +316,10 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
   }
 
   public const int SkillPointsFieldNumber = 7;
-  private static readonly pb::FieldCodec<int> _repeated_skillPoints_codec
-      = pb::FieldCodec.ForInt32(58);
-  private readonly pbc::RepeatedField<int> skillPoints_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> SkillPoints {
+  private static readonly pbc::MapField<int, int>.Codec _map_skillPoints_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 58);
+  private readonly pbc::MapField<int, int> skillPoints_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> SkillPoints {
     get { return skillPoints_; }
   }
 
@@ -346,7 +348,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     if (Name != other.Name) return false;
     if (!SkillAssigns.Equals(other.SkillAssigns)) return false;
     if (SkillGenre != other.SkillGenre) return false;
-    if(!skillPoints_.Equals(other.skillPoints_)) return false;
+    if (!SkillPoints.Equals(other.SkillPoints)) return false;
     if (!SkillQueue.Equals(other.SkillQueue)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -359,7 +361,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     if (Name.Length != 0) hash ^= Name.GetHashCode();
     hash ^= SkillAssigns.GetHashCode();
     if (SkillGenre != 0) hash ^= SkillGenre.GetHashCode();
-    hash ^= skillPoints_.GetHashCode();
+    hash ^= SkillPoints.GetHashCode();
     hash ^= SkillQueue.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -391,7 +393,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
       output.WriteRawTag(48);
       output.WriteInt32(SkillGenre);
     }
-    skillPoints_.WriteTo(ref output, _repeated_skillPoints_codec);
+    skillPoints_.WriteTo(ref output, _map_skillPoints_codec);
     skillQueue_.WriteTo(ref output, _map_skillQueue_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -412,7 +414,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     if (SkillGenre != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(SkillGenre);
     }
-    size += skillPoints_.CalculateSize(_repeated_skillPoints_codec);
+    size += skillPoints_.CalculateSize(_map_skillPoints_codec);
     size += skillQueue_.CalculateSize(_map_skillQueue_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -436,7 +438,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     if (other.SkillGenre != 0) {
       SkillGenre = other.SkillGenre;
     }
-    skillPoints_.Add(other.skillPoints_);
+    skillPoints_.MergeFrom(other.skillPoints_);
     skillQueue_.MergeFrom(other.skillQueue_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -480,9 +482,8 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
           SkillGenre = input.ReadInt32();
           break;
         }
-        case 58:
-        case 56: {
-          skillPoints_.AddEntriesFrom(ref input, _repeated_skillPoints_codec);
+        case 58: {
+          skillPoints_.AddEntriesFrom(ref input, _map_skillPoints_codec);
           break;
         }
         case 66: {

@@ -65,41 +65,38 @@ public static partial class MGTeamReflection {
           "b3dLb2lJbml0RGF0YRgKIAEoCzIZLnJvbXNnLlJhaW5ib3dLb2lJbml0RGF0",
           "YRIrCg1zaWVnZUluaXREYXRhGAsgASgLMhQucm9tc2cuU2llZ2VJbml0RGF0",
           "YRI6ChR0ZXJyaXRvcnlXYXJJbml0RGF0YRgMIAEoCzIcLnJvbXNnLlRlcnJp",
-          "dG9yeVdhcnNJbml0RGF0YSLiAQoSUmFpbmJvd0tvaUluaXREYXRhEhgKEGFj",
-          "dGl2aXR5SW5zdGFuY2UYASABKAMSEwoLYWN0aXZpdHlLZXkYAiABKAkSTQoS",
-          "Y2FuZGlkYXRlUGxheWVySWRzGAMgAygLMjEucm9tc2cuUmFpbmJvd0tvaUlu",
-          "aXREYXRhLkNhbmRpZGF0ZVBsYXllcklkc0VudHJ5EhMKC3F1ZXN0aW9uSWRz",
-          "GAQgAygDGjkKF0NhbmRpZGF0ZVBsYXllcklkc0VudHJ5EgsKA2tleRgBIAEo",
-          "AxINCgV2YWx1ZRgCIAEoAzoCOAEiRAoeVGVhbU11bHRpRHVuZ2VvbkJvc3NQ",
-          "bGF5ZXJCb25kEg4KBmJvc3NJZBgBIAEoAxISCgpwbGF5ZXJCb25kGAIgAygD",
-          "Kv0BChhFVGVhbU1lbWJlclN0YXRlT3BlckVudW0SNQoxRVRlYW1NZW1iZXJT",
-          "dGF0ZU9wZXJFbnVtX0V0ZWFtTWVtYmVyU3RhdGVPcGVyTm9uZRAAEjcKM0VU",
-          "ZWFtTWVtYmVyU3RhdGVPcGVyRW51bV9FdGVhbU1lbWJlclN0YXRlT3Blck9u",
-          "bGluZRABEjUKMUVUZWFtTWVtYmVyU3RhdGVPcGVyRW51bV9FdGVhbU1lbWJl",
-          "clN0YXRlT3BlckNoYXQQAhI6CjZFVGVhbU1lbWJlclN0YXRlT3BlckVudW1f",
-          "RXRlYW1NZW1iZXJTdGF0ZUZvcmJpZGRlbkNoYXQQAyqaAQoaTXVsdGlEdW5n",
-          "ZW9uRmlyc3RQYXNzU3RhdGUSJgoiTXVsdGlEdW5nZW9uRmlyc3RQYXNzU3Rh",
-          "dGVfTm90UGFzcxAAEicKI011bHRpRHVuZ2VvbkZpcnN0UGFzc1N0YXRlX0p1",
-          "c3RQYXNzEAESKwonTXVsdGlEdW5nZW9uRmlyc3RQYXNzU3RhdGVfUGFzc0xv",
-          "bmdUaW1lEAIqiQEKDVJhbGx5VGVhbVR5cGUSFgoSUmFsbHlUZWFtVHlwZV9O",
-          "b25lEAASFgoSUmFsbHlUZWFtVHlwZV9UZWFtEAESFwoTUmFsbHlUZWFtVHlw",
-          "ZV9Hcm91cBACEhUKEVJhbGx5VGVhbVR5cGVfUG9zEAMSGAoUUmFsbHlUZWFt",
-          "VHlwZV9CZWNrb24QBCpyChNUZWFtTWVtYmVyQ2hhdFN0YXRlEhwKGFRlYW1N",
-          "ZW1iZXJDaGF0U3RhdGVfTm9uZRAAEh4KGlRlYW1NZW1iZXJDaGF0U3RhdGVf",
-          "TGlzdGVuEAESHQoZVGVhbU1lbWJlckNoYXRTdGF0ZV9DbG9zZRACKqIBChVU",
-          "ZWFtTWVtYmVyT25saW5lU3RhdGUSHgoaVGVhbU1lbWJlck9ubGluZVN0YXRl",
-          "X05vbmUQABIhCh1UZWFtTWVtYmVyT25saW5lU3RhdGVfT2ZmbGluZRABEiMK",
-          "H1RlYW1NZW1iZXJPbmxpbmVTdGF0ZV9TYXZlUG93ZXIQAhIhCh1UZWFtTWVt",
-          "YmVyT25saW5lU3RhdGVfRmFyYXdheRADKq4CChFUZWFtT3BlcmF0aW9uVHlw",
-          "ZRImCiJUZWFtT3BlcmF0aW9uVHlwZV9UZWFtT3BlclR5cGVOb25lEAASJgoi",
-          "VGVhbU9wZXJhdGlvblR5cGVfVGVhbU9wZXJUeXBlS2ljaxABEi4KKlRlYW1P",
-          "cGVyYXRpb25UeXBlX1RlYW1PcGVyVHlwZUNoYW5nZUxlYWRlchACEjMKL1Rl",
-          "YW1PcGVyYXRpb25UeXBlX1RlYW1PcGVyVHlwZUFwcG9pbnRWaWNlTGVhZGVy",
-          "EAMSMwovVGVhbU9wZXJhdGlvblR5cGVfVGVhbU9wZXJUeXBlUmVtb3ZhbFZp",
-          "Y2VMZWFkZXIQBBIvCitUZWFtT3BlcmF0aW9uVHlwZV9UZWFtT3BlclR5cGVG",
-          "b3JiaWRkZW5DaGF0EAUqRAoIVGVhbVR5cGUSEQoNVGVhbVR5cGVfTm9uZRAA",
-          "EhEKDVRlYW1UeXBlX0ZpdmUQARISCg5UZWFtVHlwZV9Gb3J0eRACYgZwcm90",
-          "bzM="));
+          "dG9yeVdhcnNJbml0RGF0YSJ0ChJSYWluYm93S29pSW5pdERhdGESGAoQYWN0",
+          "aXZpdHlJbnN0YW5jZRgBIAEoAxITCgthY3Rpdml0eUtleRgCIAEoCRIaChJj",
+          "YW5kaWRhdGVQbGF5ZXJJZHMYAyADKAMSEwoLcXVlc3Rpb25JZHMYBCADKAUi",
+          "RAoeVGVhbU11bHRpRHVuZ2VvbkJvc3NQbGF5ZXJCb25kEg4KBmJvc3NJZBgB",
+          "IAEoAxISCgpwbGF5ZXJCb25kGAIgAygDKv0BChhFVGVhbU1lbWJlclN0YXRl",
+          "T3BlckVudW0SNQoxRVRlYW1NZW1iZXJTdGF0ZU9wZXJFbnVtX0V0ZWFtTWVt",
+          "YmVyU3RhdGVPcGVyTm9uZRAAEjcKM0VUZWFtTWVtYmVyU3RhdGVPcGVyRW51",
+          "bV9FdGVhbU1lbWJlclN0YXRlT3Blck9ubGluZRABEjUKMUVUZWFtTWVtYmVy",
+          "U3RhdGVPcGVyRW51bV9FdGVhbU1lbWJlclN0YXRlT3BlckNoYXQQAhI6CjZF",
+          "VGVhbU1lbWJlclN0YXRlT3BlckVudW1fRXRlYW1NZW1iZXJTdGF0ZUZvcmJp",
+          "ZGRlbkNoYXQQAyqaAQoaTXVsdGlEdW5nZW9uRmlyc3RQYXNzU3RhdGUSJgoi",
+          "TXVsdGlEdW5nZW9uRmlyc3RQYXNzU3RhdGVfTm90UGFzcxAAEicKI011bHRp",
+          "RHVuZ2VvbkZpcnN0UGFzc1N0YXRlX0p1c3RQYXNzEAESKwonTXVsdGlEdW5n",
+          "ZW9uRmlyc3RQYXNzU3RhdGVfUGFzc0xvbmdUaW1lEAIqiQEKDVJhbGx5VGVh",
+          "bVR5cGUSFgoSUmFsbHlUZWFtVHlwZV9Ob25lEAASFgoSUmFsbHlUZWFtVHlw",
+          "ZV9UZWFtEAESFwoTUmFsbHlUZWFtVHlwZV9Hcm91cBACEhUKEVJhbGx5VGVh",
+          "bVR5cGVfUG9zEAMSGAoUUmFsbHlUZWFtVHlwZV9CZWNrb24QBCpyChNUZWFt",
+          "TWVtYmVyQ2hhdFN0YXRlEhwKGFRlYW1NZW1iZXJDaGF0U3RhdGVfTm9uZRAA",
+          "Eh4KGlRlYW1NZW1iZXJDaGF0U3RhdGVfTGlzdGVuEAESHQoZVGVhbU1lbWJl",
+          "ckNoYXRTdGF0ZV9DbG9zZRACKqIBChVUZWFtTWVtYmVyT25saW5lU3RhdGUS",
+          "HgoaVGVhbU1lbWJlck9ubGluZVN0YXRlX05vbmUQABIhCh1UZWFtTWVtYmVy",
+          "T25saW5lU3RhdGVfT2ZmbGluZRABEiMKH1RlYW1NZW1iZXJPbmxpbmVTdGF0",
+          "ZV9TYXZlUG93ZXIQAhIhCh1UZWFtTWVtYmVyT25saW5lU3RhdGVfRmFyYXdh",
+          "eRADKq4CChFUZWFtT3BlcmF0aW9uVHlwZRImCiJUZWFtT3BlcmF0aW9uVHlw",
+          "ZV9UZWFtT3BlclR5cGVOb25lEAASJgoiVGVhbU9wZXJhdGlvblR5cGVfVGVh",
+          "bU9wZXJUeXBlS2ljaxABEi4KKlRlYW1PcGVyYXRpb25UeXBlX1RlYW1PcGVy",
+          "VHlwZUNoYW5nZUxlYWRlchACEjMKL1RlYW1PcGVyYXRpb25UeXBlX1RlYW1P",
+          "cGVyVHlwZUFwcG9pbnRWaWNlTGVhZGVyEAMSMwovVGVhbU9wZXJhdGlvblR5",
+          "cGVfVGVhbU9wZXJUeXBlUmVtb3ZhbFZpY2VMZWFkZXIQBBIvCitUZWFtT3Bl",
+          "cmF0aW9uVHlwZV9UZWFtT3BlclR5cGVGb3JiaWRkZW5DaGF0EAUqRAoIVGVh",
+          "bVR5cGUSEQoNVGVhbVR5cGVfTm9uZRAAEhEKDVRlYW1UeXBlX0ZpdmUQARIS",
+          "Cg5UZWFtVHlwZV9Gb3J0eRACYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGChickenReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGGuildLeagueReflection.Descriptor, global::Romsg.MGHeroicSpiritReflection.Descriptor, global::Romsg.MGHiddenTreasureReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGSiegeReflection.Descriptor, global::Romsg.MGTerritoryWarsReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ETeamMemberStateOperEnum), typeof(global::Romsg.MultiDungeonFirstPassState), typeof(global::Romsg.RallyTeamType), typeof(global::Romsg.TeamMemberChatState), typeof(global::Romsg.TeamMemberOnlineState), typeof(global::Romsg.TeamOperationType), typeof(global::Romsg.TeamType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -110,7 +107,7 @@ public static partial class MGTeamReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandBattleInitData), global::Romsg.DragonIslandBattleInitData.Parser, new[]{ "MatchEntryId", "Players" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandBattlePlayerSlot), global::Romsg.DragonIslandBattlePlayerSlot.Parser, new[]{ "Faction", "PlayerId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonInitData), global::Romsg.DungeonInitData.Parser, new[]{ "AdventureGroupDungeonInitData", "ChickenInitData", "ClimbTowerInit", "DragonIslandBattleInitData", "GuildLeagueInitStr", "HeroicSpiritDungeonInitData", "HiddenTreasureInitData", "MultiDungeonInitData", "PlaybookId", "RainbowKoiInitData", "SiegeInitData", "TerritoryWarInitData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RainbowKoiInitData), global::Romsg.RainbowKoiInitData.Parser, new[]{ "ActivityInstance", "ActivityKey", "CandidatePlayerIds", "QuestionIds" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RainbowKoiInitData), global::Romsg.RainbowKoiInitData.Parser, new[]{ "ActivityInstance", "ActivityKey", "CandidatePlayerIds", "QuestionIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamMultiDungeonBossPlayerBond), global::Romsg.TeamMultiDungeonBossPlayerBond.Parser, new[]{ "BossId", "PlayerBond" }, null, null, null, null)
         }));
   }
@@ -1374,18 +1371,18 @@ public sealed partial class RainbowKoiInitData : pb::IMessage<RainbowKoiInitData
   }
 
   public const int CandidatePlayerIdsFieldNumber = 3;
-  private static readonly pbc::MapField<long, long>.Codec _map_candidatePlayerIds_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 26);
-  private readonly pbc::MapField<long, long> candidatePlayerIds_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> CandidatePlayerIds {
+  private static readonly pb::FieldCodec<long> _repeated_candidatePlayerIds_codec
+      = pb::FieldCodec.ForInt64(26);
+  private readonly pbc::RepeatedField<long> candidatePlayerIds_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> CandidatePlayerIds {
     get { return candidatePlayerIds_; }
   }
 
   public const int QuestionIdsFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_questionIds_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> questionIds_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> QuestionIds {
+  private static readonly pb::FieldCodec<int> _repeated_questionIds_codec
+      = pb::FieldCodec.ForInt32(34);
+  private readonly pbc::RepeatedField<int> questionIds_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> QuestionIds {
     get { return questionIds_; }
   }
 
@@ -1402,7 +1399,7 @@ public sealed partial class RainbowKoiInitData : pb::IMessage<RainbowKoiInitData
     }
     if (ActivityInstance != other.ActivityInstance) return false;
     if (ActivityKey != other.ActivityKey) return false;
-    if (!CandidatePlayerIds.Equals(other.CandidatePlayerIds)) return false;
+    if(!candidatePlayerIds_.Equals(other.candidatePlayerIds_)) return false;
     if(!questionIds_.Equals(other.questionIds_)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -1411,7 +1408,7 @@ public sealed partial class RainbowKoiInitData : pb::IMessage<RainbowKoiInitData
     int hash = 1;
     if (ActivityInstance != 0L) hash ^= ActivityInstance.GetHashCode();
     if (ActivityKey.Length != 0) hash ^= ActivityKey.GetHashCode();
-    hash ^= CandidatePlayerIds.GetHashCode();
+    hash ^= candidatePlayerIds_.GetHashCode();
     hash ^= questionIds_.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -1436,7 +1433,7 @@ public sealed partial class RainbowKoiInitData : pb::IMessage<RainbowKoiInitData
       output.WriteRawTag(18);
       output.WriteString(ActivityKey);
     }
-    candidatePlayerIds_.WriteTo(ref output, _map_candidatePlayerIds_codec);
+    candidatePlayerIds_.WriteTo(ref output, _repeated_candidatePlayerIds_codec);
     questionIds_.WriteTo(ref output, _repeated_questionIds_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -1451,7 +1448,7 @@ public sealed partial class RainbowKoiInitData : pb::IMessage<RainbowKoiInitData
     if (ActivityKey.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(ActivityKey);
     }
-    size += candidatePlayerIds_.CalculateSize(_map_candidatePlayerIds_codec);
+    size += candidatePlayerIds_.CalculateSize(_repeated_candidatePlayerIds_codec);
     size += questionIds_.CalculateSize(_repeated_questionIds_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -1469,7 +1466,7 @@ public sealed partial class RainbowKoiInitData : pb::IMessage<RainbowKoiInitData
     if (other.ActivityKey.Length != 0) {
       ActivityKey = other.ActivityKey;
     }
-    candidatePlayerIds_.MergeFrom(other.candidatePlayerIds_);
+    candidatePlayerIds_.Add(other.candidatePlayerIds_);
     questionIds_.Add(other.questionIds_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1497,8 +1494,9 @@ public sealed partial class RainbowKoiInitData : pb::IMessage<RainbowKoiInitData
           ActivityKey = input.ReadString();
           break;
         }
-        case 26: {
-          candidatePlayerIds_.AddEntriesFrom(ref input, _map_candidatePlayerIds_codec);
+        case 26:
+        case 24: {
+          candidatePlayerIds_.AddEntriesFrom(ref input, _repeated_candidatePlayerIds_codec);
           break;
         }
         case 34:
