@@ -22,10 +22,264 @@ public static partial class MGAFKReflection {
   static MGAFKReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "CgxNR19BRksucHJvdG8SBXJvbXNnYgZwcm90bzM="));
+          "CgxNR19BRksucHJvdG8SBXJvbXNnIikKF1NldEhpZ2hNYWduaWZpY2F0aW9u",
+          "UmVxEg4KBnN0YXR1cxgBIAEoCCIsChRXaWxkQWZrU2F2ZUNoYXJnZVJlcRIU",
+          "Cgxpc1NhdmVDaGFyZ2UYASABKAhiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SetHighMagnificationReq), global::Romsg.SetHighMagnificationReq.Parser, new[]{ "Status" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.WildAfkSaveChargeReq), global::Romsg.WildAfkSaveChargeReq.Parser, new[]{ "IsSaveCharge" }, null, null, null, null)
+        }));
+  }
+
+}
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SetHighMagnificationReq : pb::IMessage<SetHighMagnificationReq>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SetHighMagnificationReq> _parser = new pb::MessageParser<SetHighMagnificationReq>(() => new SetHighMagnificationReq());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SetHighMagnificationReq> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGAFKReflection.Descriptor.MessageTypes[0]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SetHighMagnificationReq() {
+  }
+
+  public SetHighMagnificationReq(SetHighMagnificationReq other) : this() {
+    status_ = other.status_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SetHighMagnificationReq Clone() {
+    return new SetHighMagnificationReq(this);
+  }
+
+  public const int StatusFieldNumber = 1;
+  private bool status_;
+  public bool Status {
+    get { return status_; }
+    set {
+      status_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SetHighMagnificationReq);
+  }
+
+  public bool Equals(SetHighMagnificationReq other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Status != other.Status) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (Status != false) hash ^= Status.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Status != false) {
+      output.WriteRawTag(8);
+      output.WriteBool(Status);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (Status != false) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SetHighMagnificationReq other) {
+    if (other == null) {
+      return;
+    }
+    if (other.Status != false) {
+      Status = other.Status;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          Status = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class WildAfkSaveChargeReq : pb::IMessage<WildAfkSaveChargeReq>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<WildAfkSaveChargeReq> _parser = new pb::MessageParser<WildAfkSaveChargeReq>(() => new WildAfkSaveChargeReq());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<WildAfkSaveChargeReq> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGAFKReflection.Descriptor.MessageTypes[1]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public WildAfkSaveChargeReq() {
+  }
+
+  public WildAfkSaveChargeReq(WildAfkSaveChargeReq other) : this() {
+    isSaveCharge_ = other.isSaveCharge_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public WildAfkSaveChargeReq Clone() {
+    return new WildAfkSaveChargeReq(this);
+  }
+
+  public const int IsSaveChargeFieldNumber = 1;
+  private bool isSaveCharge_;
+  public bool IsSaveCharge {
+    get { return isSaveCharge_; }
+    set {
+      isSaveCharge_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as WildAfkSaveChargeReq);
+  }
+
+  public bool Equals(WildAfkSaveChargeReq other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (IsSaveCharge != other.IsSaveCharge) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (IsSaveCharge != false) hash ^= IsSaveCharge.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (IsSaveCharge != false) {
+      output.WriteRawTag(8);
+      output.WriteBool(IsSaveCharge);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (IsSaveCharge != false) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(WildAfkSaveChargeReq other) {
+    if (other == null) {
+      return;
+    }
+    if (other.IsSaveCharge != false) {
+      IsSaveCharge = other.IsSaveCharge;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          IsSaveCharge = input.ReadBool();
+          break;
+        }
+      }
+    }
   }
 
 }

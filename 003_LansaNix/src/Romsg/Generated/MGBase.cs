@@ -126,7 +126,7 @@ public static partial class MGBaseReflection {
           "b2xsb3dSZXESFgoOZm9sbG93ZWRSb2xlSWQYASABKAMSDgoGcm9sZUlkGAIg",
           "ASgFEgwKBHR5cGUYAyABKAMiGAoWQ2hpY2tlblNlYXNvblN0YXRpc3RpYyIT",
           "ChFDaGlja2VuVXBkYXRlRGF0YSIfCgxDbGFpbU1haWxSZXESDwoHbWFpbFVp",
-          "ZBgBIAMoAyIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgBIAMoAxIOCgZy",
+          "ZBgBIAMoCSIvCgxDbGFpbU1haWxSc3ASDwoHbWFpbFVpZBgBIAMoCRIOCgZy",
           "ZXN1bHQYAiABKAUiCwoJQ2xhc3NJbmZvIjoKFkNsaWVudEN1c3RvbUp1bXBN",
           "YXBSZXESDwoHcG9pbnRJZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIikKF0Ns",
           "aWVudEN1c3RvbUp1bXBNYXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIPCg1DbGll",
@@ -165,7 +165,7 @@ public static partial class MGBaseReflection {
           "eXBlGAIgASgDEg4KBmVyck1zZxgDIAEoCRIRCglvcmRlckRhdGEYBCABKAkS",
           "DwoHb3JkZXJJZBgFIAEoCRIOCgZyZXN1bHQYBiABKAUiDQoLQ3VycmVudFBs",
           "YW4i3gIKHERCQWR2ZW50dXJlR3JvdXBSZWxhdGlvbkRhdGESGAoQYWR2ZW50",
-          "dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFpbGFibGViYWNrZ3JvdW5kGAIgAygD",
+          "dXJlR3JvdXBJZBgBIAEoAxIbChNhdmFpbGFibGViYWNrZ3JvdW5kGAIgAygF",
           "EhMKC2NoYXRHcm91cGlkGAMgASgJEjMKCmNyZWF0ZVR5cGUYBCABKA4yHy5y",
           "b21zZy5BZHZlbnR1cmVHcm91cENyZWF0ZVR5cGUSDQoFbGV2ZWwYBSABKAUS",
           "FQoNbG9ja0FwcGx5VGltZRgGIAEoAxIeChZtYW5hZ2VyTGVhdmVQdW5pc2hU",
@@ -176,331 +176,411 @@ public static partial class MGBaseReflection {
           "ChFjdXJBY3RpdmVTb3VyY2VJZBgCIAEoAxIzCg1mdW5jdGlvbkluZm9zGAMg",
           "AygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvIj8KEERCQXBwZWFy",
           "YW5jZUluZm8SFAoMYXBwZWFyYW5jZUlkGAEgASgFEhUKDW92ZXJkdWVUaW1l",
-          "TXMYAiABKAMiVgoQREJBcHBlYXJhbmNlUGxhbhITCgthcHBlYXJhbmNlcxgB",
-          "IAMoBRINCgVpbmRleBgCIAEoBRIQCghpc1VubG9jaxgDIAEoCBIMCgRuYW1l",
-          "GAQgASgJIpIDChBEQkFyZWFDb25jdXJJbmZvEjcKCGFyZWFJbmZvGAEgAygL",
-          "MiUucm9tc2cuREJBcmVhQ29uY3VySW5mby5BcmVhSW5mb0VudHJ5EjUKB21h",
-          "cEluZm8YAiADKAsyJC5yb21zZy5EQkFyZWFDb25jdXJJbmZvLk1hcEluZm9F",
-          "bnRyeRI9Cgttb25zdGVySW5mbxgDIAMoCzIoLnJvbXNnLkRCQXJlYUNvbmN1",
-          "ckluZm8uTW9uc3RlckluZm9FbnRyeRpACg1BcmVhSW5mb0VudHJ5EgsKA2tl",
-          "eRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLkFyZWFJbmZvOgI4ARpI",
-          "CgxNYXBJbmZvRW50cnkSCwoDa2V5GAEgASgDEicKBXZhbHVlGAIgASgLMhgu",
-          "cm9tc2cuQXJlYUNvbmN1ck1hcEluZm86AjgBGkMKEE1vbnN0ZXJJbmZvRW50",
-          "cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVlGAIgASgLMg8ucm9tc2cuQXJlYUlu",
-          "Zm86AjgBIskCCglEQkF1Y3Rpb24SWAocZ3VpbGRIaXN0b3J5Sm9pbkF1Y3Rp",
-          "b25JdGVtcxgBIAMoCzIyLnJvbXNnLkRCQXVjdGlvbi5HdWlsZEhpc3RvcnlK",
-          "b2luQXVjdGlvbkl0ZW1zRW50cnkSHAoUZ3VpbGRIaXN0b3J5T2xkZXN0SWQY",
-          "AiABKAMSMgoJcHJlQnV5TnVtGAMgAygLMh8ucm9tc2cuREJBdWN0aW9uLlBy",
-          "ZUJ1eU51bUVudHJ5Gl4KIUd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNF",
-          "bnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5IaXN0",
-          "b3J5QXVjdGlvbkl0ZW06AjgBGjAKDlByZUJ1eU51bUVudHJ5EgsKA2tleRgB",
-          "IAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEi5QEKEURCQmF0dGxlR2xvcnlJbmZv",
-          "EhEKCWN1clJhbmtJZBgBIAEoAxIUCgxkYXlHYWluU2NvcmUYAiABKAMSFQoN",
-          "aXNTcGVjaWFsUmFuaxgDIAEoCBJSChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8Y",
-          "BCADKAsyMy5yb21zZy5EQkJhdHRsZUdsb3J5SW5mby5SYW5rUmV3YXJkUmVj",
-          "ZWl2ZUluZm9FbnRyeRo8ChpSYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBInIKD0RCQ2FyZWVyU3Bl",
-          "Y2lhbBIuCgptb3VudHNTbG90GAEgASgLMhoucm9tc2cuREJDYXJlZXJTcGVj",
-          "aWFsU2xvdBIvCgtwZW5kYW50U2xvdBgCIAEoCzIaLnJvbXNnLkRCQ2FyZWVy",
-          "U3BlY2lhbFNsb3QiYwoSREJDYXN1YWxCYXR0bGVJbmZvEhIKCmJlc3RSZWNv",
-          "cmQYASABKAMSFQoNbGlmZXRpbWVUb3RhbBgCIAEoAxILCgNtbXIYAyABKAUS",
-          "FQoNcmVjZW50UmVjb3JkcxgEIAMoAyIXChVEQkNoaWNrZW5DYXJlZXJSZWNv",
-          "cmQisQIKDURCQ2hpY2tlbkluZm8SFQoNY2FyZWVyTGlicmFyeRgBIAMoBRIz",
-          "Cg1jYXJlZXJSZWNvcmRzGAIgAygLMhwucm9tc2cuREJDaGlja2VuQ2FyZWVy",
-          "UmVjb3JkEhQKDGNoaWNrZW5UaW1lcxgDIAEoBRIOCgZyYW5rSWQYBCABKAUS",
-          "NgoPc2Vhc29uU3RhdGlzdGljGAUgAygLMh0ucm9tc2cuQ2hpY2tlblNlYXNv",
-          "blN0YXRpc3RpYxIUCgxza2lsbExpYnJhcnkYBiADKAUSGgoSc29sb1N0YXRp",
-          "c3RpY3NUaW1lGAcgAygFEhYKDnN0YXRpc3RpY3NUaW1lGAggAygFEiwKCnVw",
-          "ZGF0ZURhdGEYCSADKAsyGC5yb21zZy5DaGlja2VuVXBkYXRlRGF0YSLgAgoL",
-          "REJDbGltVG93ZXISFQoNY2hhbGxlbmdlVGltZRgBIAEoAxIUCgxjb21wbGV0",
-          "ZVRpbWUYAiABKAMSDgoGY3VyRGF5GAMgASgDEhIKCmlzQ2FuU3dlZXAYBCAB",
-          "KAgSFAoMaXNOZXdiZWVJbml0GAUgASgIEhcKD2xhc3RMYXllckNvbmZJRBgG",
-          "IAEoAxITCgtsYXllckNvbmZJRBgHIAEoAxIOCgZwZXRJZHMYCCADKAUSFgoO",
-          "cmVtYWluRHVyYXRpb24YCSABKAUSOgoMcmV3YXJkUmVjb3JkGAogAygLMiQu",
-          "cm9tc2cuREJDbGltVG93ZXIuUmV3YXJkUmVjb3JkRW50cnkSIwobc2VydmVy",
-          "Rmlyc3RQYXNzQ2xhaW1lZExheWVyGAsgASgDGjMKEVJld2FyZFJlY29yZEVu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEiwQIKE0RCRGFp",
-          "bHlBY3Rpdml0eURhdGESEgoKYWN0aXZpdHlJZBgBIAEoBRIvCgxhY3Rpdml0",
-          "eUluZm8YAiABKAsyGS5yb21zZy5QbGF5ZXJBY3Rpdml0eUluZm8SKQoNYWN0",
-          "aXZpdHlTdGF0ZRgDIAEoDjISLnJvbXNnLkVEYWlseVN0YXRlEg8KB2VuZFRp",
-          "bWUYBCABKAMSFwoPbGFzdFJlZnJlc2hUaW1lGAUgASgDEhEKCXN0YXJ0VGlt",
-          "ZRgGIAEoAxIZChF0YXNrQ29tcGxldGVUaW1lcxgHIAEoBRI0CgV0YXNrcxgI",
-          "IAMoCzIlLnJvbXNnLkRCRGFpbHlBY3Rpdml0eURhdGEuVGFza3NFbnRyeRos",
-          "CgpUYXNrc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi",
-          "qgEKE0RCRGFpbHlBY3Rpdml0eUluZm8SQgoMYWN0aXZpdHlEYXRhGAEgAygL",
-          "Miwucm9tc2cuREJEYWlseUFjdGl2aXR5SW5mby5BY3Rpdml0eURhdGFFbnRy",
-          "eRpPChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUY",
-          "AiABKAsyGi5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhOgI4ASK0AQoSREJE",
-          "cmFnb25Jc2xhbmRJbmZvEhgKEHJhbmtBd2FyZENsYWltZWQYASADKAgSDgoG",
-          "cmFua0lkGAIgASgFEjcKDXJlY2VudFJlY29yZHMYAyADKAsyIC5yb21zZy5E",
-          "cmFnb25Jc2xhbmRIaXN0b3J5UmVjb3JkEjsKD3NlYXNvblN0YXRpc3RpYxgE",
-          "IAMoCzIiLnJvbXNnLkRyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyI8ChVE",
-          "QkR1bmdlb25FbW9qaUluc3RhbGwSEQoJZHVuZ2VvbklkGAEgASgDEhAKCGVt",
-          "b2ppSWRzGAIgAygFIqUCChNEQkR1bmdlb25SZXN1bHREYXRhEhIKCmNyZWF0",
-          "ZVRpbWUYASABKAMSFgoOZHVuZ2VvbkVudHJ5SWQYAiABKAUSEQoJZHVuZ2Vv",
-          "bklkGAMgASgDEjoKCG1ldGFEYXRhGAQgAygLMigucm9tc2cuREJEdW5nZW9u",
-          "UmVzdWx0RGF0YS5NZXRhRGF0YUVudHJ5EhAKCHJlc3VsdElkGAUgASgJEhAK",
-          "CHNlcnZlcklkGAYgASgFEi0KCXNuYXBzaG90cxgHIAMoCzIaLnJvbXNnLkR1",
-          "bmdlb25TbmFwc2hvdERhdGESDwoHd2luQ2FtcBgIIAEoAxovCg1NZXRhRGF0",
-          "YUVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoCToCOAEiXAoMREJF",
-          "bWJsZW1JbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEicKCmVtYmxlUGxhbnMY",
-          "AiADKAsyEy5yb21zZy5EQkVtYmxlbVBsYW4SDgoGaW5pdGVkGAMgASgIIsEC",
-          "CgtEQkVtb2ppSW5mbxJKChRkdW5nZW9uRW1vamlJbnN0YWxscxgBIAMoCzIs",
-          "LnJvbXNnLkRCRW1vamlJbmZvLkR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkS",
-          "QAoPZW1vamlFeHBpcmVUaW1lGAIgAygLMicucm9tc2cuREJFbW9qaUluZm8u",
-          "RW1vamlFeHBpcmVUaW1lRW50cnkSEQoJZW1vamlJbmZvGAMgAygDGlkKGUR1",
-          "bmdlb25FbW9qaUluc3RhbGxzRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVl",
-          "GAIgASgLMhwucm9tc2cuREJEdW5nZW9uRW1vamlJbnN0YWxsOgI4ARo2ChRF",
-          "bW9qaUV4cGlyZVRpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
-          "KAM6AjgBIlYKD0RCRW1vamlQbGF5SW5mbxIYChBlbW9qaUNvbGxlY3Rpb25z",
-          "GAEgAygFEhQKDGVtb2ppVW5sb2NrcxgCIAMoBRITCgtpZGxlRW1vamlJRBgD",
-          "IAEoBSK3AgocREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YRJLCgxhY3Rp",
-          "dml0eURhdGEYASADKAsyNS5yb21zZy5EQkZpcnN0SGVhcnRUYXNrQWN0aXZp",
-          "dHlEYXRhLkFjdGl2aXR5RGF0YUVudHJ5EkUKCWdldEx2VGltZRgCIAMoCzIy",
-          "LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGEuR2V0THZUaW1l",
-          "RW50cnkaUQoRQWN0aXZpdHlEYXRhRW50cnkSCwoDa2V5GAEgASgDEisKBXZh",
-          "bHVlGAIgASgLMhwucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhOgI4ARow",
-          "Cg5HZXRMdlRpbWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIrUCCgdEQkdlbnJlEiYKCGNvZGVJbmZvGAEgASgLMhQucm9tc2cuR2Vu",
-          "cmVDb2RlSW5mbxITCgtjdXJyZW50UGxhbhgCIAEoBRINCgVnZW5yZRgDIAEo",
-          "AxIiCghnZW5yZU1hcBgEIAEoCzIQLnJvbXNnLkdlbnJlSW5mbxIOCgZpbml0",
-          "ZWQYBSABKAgSFgoOaXNOZXdTZWFzb25OdGYYBiABKAgSMgoLbXlSZWNvbW1l",
-          "bmQYByABKAsyHS5yb21zZy5EQkdlbnJlTXlSZWNvbW1lbmRQbGFuEjgKDm90",
-          "aGVyUmVjb21tZW5kGAggASgLMiAucm9tc2cuREJHZW5yZU90aGVyUmVjb21t",
-          "ZW5kUGxhbhISCgpyZXNwb25zZUlkGAkgASgFEhAKCHNlZWtlcklkGAogASgD",
-          "IpACCgtEQkdlbnJlUGxhbhIfCgVwb3dlchgBIAEoCzIQLnJvbXNnLlBvd2Vy",
-          "VW5pdBIyCghwcm9wZXJ0eRgCIAMoCzIgLnJvbXNnLkRCR2VucmVQbGFuLlBy",
-          "b3BlcnR5RW50cnkSNgoKZ2VucmVQbGFucxgDIAMoCzIiLnJvbXNnLkRCR2Vu",
-          "cmVQbGFuLkdlbnJlUGxhbnNFbnRyeRIQCghwbGFuTmFtZRgEIAEoCRovCg1Q",
-          "cm9wZXJ0eUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEa",
-          "MQoPR2VucmVQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
-          "BToCOAEiGAoWREJHbXRBcmVhRGF0YUluY3JlbWVudCLWAQoRREJHcm93dGhD",
-          "bGFzc0luZm8SHQoVbW9kdWxlVGFza0NvbXBsZXRlTnVtGAEgAygFEhsKE21v",
-          "ZHVsZVVubG9ja2VkU3RhZ2UYAiADKAUSFAoMcmFua1Byb2dyZXNzGAMgASgF",
-          "EjwKCnJhbmtSZXdhcmQYBCADKAsyKC5yb21zZy5EQkdyb3d0aENsYXNzSW5m",
-          "by5SYW5rUmV3YXJkRW50cnkaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgB",
-          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEipwEKC0RCR3VpZGVJbmZvEhgKEGZp",
-          "bmlzaGVkR3VpZGVJZHMYASADKAMSRAoRZ3VpZGVGaW5pc2hSZWNvcmQYAiAD",
-          "KAsyKS5yb21zZy5EQkd1aWRlSW5mby5HdWlkZUZpbmlzaFJlY29yZEVudHJ5",
-          "GjgKFkd1aWRlRmluaXNoUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgFOgI4ASJMCg9EQkd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJ",
-          "RBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgDIAEo",
-          "AyLxAQoSREJHdWlsZENhdFNob3BJbmZvEhAKCGN1clJvdW5kGAEgASgDEhIK",
-          "CmRheVZlcnNpb24YAiABKAMSGAoQaGVscGVyT3RoZXJDb3VudBgDIAEoAxIS",
-          "Cgppc0F3YXJkR290GAQgASgIEhcKD2xhc3RSZWZsZXNoVGltZRgFIAEoAxIQ",
-          "CghwbGF5ZXJJRBgGIAEoAxIUCgxyZWZyZXNoVGltZXMYByABKAMSGwoTcmVx",
-          "SGVscGVyT3RoZXJDb3VudBgIIAEoAxIpCgdza3VEYXRhGAkgAygLMhgucm9t",
-          "c2cuREJHdWlsZENhdFNob3BTa3UimgEKEURCR3VpbGRDYXRTaG9wU2t1Eg0K",
-          "BWNmZ0lkGAEgASgDEhAKCGhlbHBlcklkGAIgASgDEhIKCmhlbHBlck5hbWUY",
-          "AyABKAkSDQoFaW5kZXgYBCABKAMSEwoLcmVxSGVscFRpbWUYBSABKAMSLAoG",
-          "c3RhdHVzGAYgASgOMhwucm9tc2cuR3VpbGRDYXRTaG9wSXRlbVN0YXR1IhYK",
-          "FERCR3VpbGREYXRhSW5jcmVtZW50It8BChJEQkhlcm9pY1NwaXJpdEluZm8S",
-          "SwoRZmluaXNoZWRDaGFsbGVuZ2UYASADKAsyMC5yb21zZy5EQkhlcm9pY1Nw",
-          "aXJpdEluZm8uRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRIZChFsYXRlc3RDaGFs",
-          "bGVuZ2VJZBgCIAEoAxInCgpvZGluU3RhdHVlGAMgASgLMhMucm9tc2cuREJP",
-          "ZGluU3RhdHVlGjgKFkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSCwoDa2V5GAEg",
-          "ASgDEg0KBXZhbHVlGAIgASgFOgI4ASKfAQoQREJJbnNlcnRDYXJkSW5mbxI/",
-          "CgxjYXJkU2xvdEluZm8YASADKAsyKS5yb21zZy5EQkluc2VydENhcmRJbmZv",
-          "LkNhcmRTbG90SW5mb0VudHJ5GkoKEUNhcmRTbG90SW5mb0VudHJ5EgsKA2tl",
-          "eRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCU2xvdEl0ZW1JbmZv",
-          "OgI4ASKUAwoNREJMaWJyYXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJvbXNn",
-          "LkRCTGlicmFyeUluZm8uQ2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMoCzIi",
-          "LnJvbXNnLkRCTGlicmFyeUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVydmll",
-          "d1RoZW1lGAMgASgDEi4KBXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJyYXJ5",
-          "SW5mby5QYWdlc0VudHJ5GkQKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEiUK",
-          "BXZhbHVlGAIgASgLMhYucm9tc2cuTGlicmFyeUNhcmRJbmZvOgI4ARpKCg1N",
-          "b25zdGVyc0VudHJ5EgsKA2tleRgBIAEoBRIoCgV2YWx1ZRgCIAEoCzIZLnJv",
-          "bXNnLkxpYnJhcnlNb25zdGVySW5mbzoCOAEaRAoKUGFnZXNFbnRyeRILCgNr",
-          "ZXkYASABKAUSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5MaWJyYXJ5UGFnZUlu",
-          "Zm86AjgBItQECg1EQkxpZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVqb2IYASAD",
-          "KAsyJy5yb21zZy5EQkxpZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JFbnRyeRJa",
-          "ChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAYAiADKAsyNS5yb21zZy5E",
-          "QkxpZmVKb2JJbmZvLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5",
-          "EkAKDmxpZmVKb2JJbmZvTWFwGAMgAygLMigucm9tc2cuREJMaWZlSm9iSW5m",
-          "by5MaWZlSm9iSW5mb01hcEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tEcm9wGAQg",
-          "AygLMisucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iVW5Mb2NrRHJvcEVu",
-          "dHJ5EhYKDm1hZ2ljRm9vZFRpbWVzGAUgAygDGjQKEkFjdGl2ZUxpZmVqb2JF",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGkIKIEdlbmVy",
-          "YWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
-          "YWx1ZRgCIAEoAzoCOAEaUQoTTGlmZUpvYkluZm9NYXBFbnRyeRILCgNrZXkY",
-          "ASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkxpZmVKb2JJbmZvRGV0",
-          "YWlsOgI4ARo4ChZMaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EgsKA2tleRgBIAEo",
-          "AxINCgV2YWx1ZRgCIAEoBToCOAEi8AEKE0RCTGlmZUpvYkluZm9EZXRhaWwS",
-          "JgoJYnVpbGRJbmZvGAEgASgLMhMucm9tc2cuQnVpbGRKb2JJbmZvEigKCmdh",
-          "dGhlckluZm8YAiABKAsyFC5yb21zZy5HYXRoZXJKb2JJbmZvEg4KBmpvYkV4",
-          "cBgDIAEoAxINCgVqb2JJZBgEIAEoAxIQCghqb2JMZXZlbBgFIAEoBRIqCgl0",
-          "aXRsZUluZm8YBiABKAsyFy5yb21zZy5MaWZlSm9iVGl0bGVJbmZvEioKCXRv",
-          "b2xzSW5mbxgHIAEoCzIXLnJvbXNnLkxpZmVKb2JUb29sc0luZm8ilgIKFkRC",
-          "TGlmZUpvYkluZm9JbmNyZW1lbnQSFQoNYWN0aXZlTGlmZWpvYhgBIAMoAxIs",
-          "Cg5saWZlSm9iSW5mb01hcBgCIAMoCzIULnJvbXNnLkRCTGlmZUpvYkluZm8S",
-          "GQoRbGlmZUpvYlVuTG9ja0Ryb3AYAyADKAMSEwoLc3luY0FsbE1hcmsYBCAB",
-          "KAgaKgobYWN0aXZlTGlmZWpvYkZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEo",
-          "CBorChxsaWZlSm9iSW5mb01hcEZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEo",
-          "CBouCh9saWZlSm9iVW5Mb2NrRHJvcEZpZWxkSW5jcmVtZW50EgsKA2RlbBgB",
-          "IAEoCCKxAwoNREJMb3R0ZXJ5RGF0YRI6CgtkYWlseVJlY29yZBgBIAMoCzIl",
-          "LnJvbXNnLkRCTG90dGVyeURhdGEuRGFpbHlSZWNvcmRFbnRyeRI6Cgtsb3R0",
-          "ZXJ5UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuTG90dGVyeVBv",
-          "b2xFbnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNnLkRCTG90dGVy",
-          "eURhdGEuUGl0eVJlY29yZHNFbnRyeRpSChBEYWlseVJlY29yZEVudHJ5EgsK",
-          "A2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLkxvdHRlcnlNb2R1",
-          "bGVEYWlseUNvdW50OgI4ARpKChBMb3R0ZXJ5UG9vbEVudHJ5EgsKA2tleRgB",
-          "IAEoBRIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YToC",
-          "OAEaTAoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSJwoFdmFsdWUY",
-          "AiABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29yZDoCOAEi4wEKB0RCTW91",
-          "bnQSEQoJZXRDaGFudElkGAEgASgFEjQKC2V0Q2hhbnRJbmZvGAIgAygLMh8u",
-          "cm9tc2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5Eg8KB21vdW50SWQYAyAB",
-          "KAMSFQoNb3ZlcmR1ZVRpbWVNcxgEIAEoAxIMCgR0eXBlGAUgASgFEhAKCHVu",
-          "aXF1ZUlkGAYgASgFGkcKEEV0Q2hhbnRJbmZvRW50cnkSCwoDa2V5GAEgASgF",
-          "EiIKBXZhbHVlGAIgASgLMhMucm9tc2cuTW91bnRFdGNoYW50OgI4ASL2AQoM",
-          "REJNb3VudHNJbmZvEjMKCG1vdW50SWRzGAEgAygLMiEucm9tc2cuREJNb3Vu",
-          "dHNJbmZvLk1vdW50SWRzRW50cnkSLwoGbW91bnRzGAIgAygLMh8ucm9tc2cu",
-          "REJNb3VudHNJbmZvLk1vdW50c0VudHJ5GkEKDU1vdW50SWRzRW50cnkSCwoD",
-          "a2V5GAEgASgFEh8KBXZhbHVlGAIgASgLMhAucm9tc2cuTW91bnRJbmZvOgI4",
-          "ARo9CgtNb3VudHNFbnRyeRILCgNrZXkYASABKAMSHQoFdmFsdWUYAiABKAsy",
-          "Di5yb21zZy5EQk1vdW50OgI4ASLrAQoSREJNdWx0aUR1bmdlb25JbmZvEj8K",
-          "C2R1bmdlb25JbmZvGAEgAygLMioucm9tc2cuREJNdWx0aUR1bmdlb25JbmZv",
-          "LkR1bmdlb25JbmZvRW50cnkSEwoLZmlyc3RTZXR0ZWQYAiABKAgSEwoLam9i",
-          "UG9zaXRpb24YAyABKAMSHwoXbXVsdGlEdW5nZW9uVW5sb2NrSW5kZXgYBCAD",
-          "KAMaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUY",
-          "AiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEi4gIKEURCTmV3QWN0",
-          "aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIqLnJvbXNnLkRCTmV3",
-          "QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoKEWFjdGl2aXR5VHlw",
-          "ZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0eUluZm8uQWN0aXZp",
-          "dHlUeXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0aWVzGAMgASgDGk4KEUFj",
-          "dGl2aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZ",
-          "LnJvbXNnLlBsYXllckFjdGl2aXR5SW5mbzoCOAEaWAoWQWN0aXZpdHlUeXBl",
-          "U3RhdGVFbnRyeRILCgNrZXkYASABKAMSLQoFdmFsdWUYAiABKAsyHi5yb21z",
-          "Zy5QbGF5ZXJBY3Rpdml0eVR5cGVTdGF0ZToCOAEiPQoMREJPZGluU3RhdHVl",
-          "Eg4KBmN1ckV4cBgBIAEoAxINCgVjdXJMdhgCIAEoAxIOCgZpbml0ZWQYAyAB",
-          "KAUirQEKDkRCT25lUGllY2VJbmZvEkkKEmR1bmdlb25NaW5QYXNzVGltZRgB",
-          "IAMoCzItLnJvbXNnLkRCT25lUGllY2VJbmZvLkR1bmdlb25NaW5QYXNzVGlt",
-          "ZUVudHJ5EhUKDW5wY1B1bmlzaFRpbWUYAiADKAUaOQoXRHVuZ2Vvbk1pblBh",
-          "c3NUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5",
-          "AQoOREJQYXJhZ29uTGV2ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhw",
-          "GAIgASgDEhAKCGV4dHJhQWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMS",
-          "CgoCbHYYBSABKAUSDwoHbHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByAD",
-          "KAsyJC5yb21zZy5EQlBhcmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5S",
-          "dW5lZ3JvdXBFbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5y",
-          "b21zZy5QYXJhZ29uTGV2ZWxSdW5lOgI4ASLGAgoOREJQZXJzb25hbEluZm8S",
-          "EQoJY3VyUGxhbklkGAEgASgFEjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNn",
-          "LkRCUGVyc29uYWxJbmZvLlBsYW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9z",
-          "GAMgAygLMiYucm9tc2cuREJQZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRy",
-          "eRITCgt1cHZvdGVUaW1lcxgEIAMoAxpFCg5QbGFuSW5mb3NFbnRyeRILCgNr",
-          "ZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5QZXJzb25hbEluZm86",
-          "AjgBGk8KEFVubG9ja0luZm9zRW50cnkSCwoDa2V5GAEgASgFEioKBXZhbHVl",
-          "GAIgASgLMhsucm9tc2cuREJQZXJzb25hbFVubG9ja0luZm86AjgBIikKFERC",
-          "UGVyc29uYWxVbmxvY2tJbmZvEhEKCXVubG9ja01hcBgBIAMoCCKuBAoJREJQ",
-          "ZXRJbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEhcKD2luY3ViYXRpb25Db3Vu",
-          "dBgCIAEoAxIVCg1pbmN1YmF0aW9uRXhwGAMgASgDEhkKEWluY3ViYXRpb25I",
-          "aXN0b3J5GAQgAygDEhQKDGluY3ViYXRpb25MdhgFIAEoBRI8Cg5pbmN1YmF0",
-          "aW9uU2xvdBgGIAMoCzIkLnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9uU2xv",
-          "dEVudHJ5Eg4KBmluaXRlZBgHIAEoCBIuCgdsaXN0UGV0GAggAygLMh0ucm9t",
-          "c2cuREJQZXRJbmZvLkxpc3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21MdhgJ",
-          "IAEoBRIMCgRwZXRzGAogASgDEjQKCnNldHVwUGxhbnMYCyADKAsyIC5yb21z",
-          "Zy5EQlBldEluZm8uU2V0dXBQbGFuc0VudHJ5EhAKCHNraXBBbmltGAwgASgI",
-          "GjUKE0luY3ViYXRpb25TbG90RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgDOgI4ARo+CgxMaXN0UGV0RW50cnkSCwoDa2V5GAEgASgFEh0KBXZh",
-          "bHVlGAIgASgLMg4ucm9tc2cuUGV0RGF0YToCOAEaSAoPU2V0dXBQbGFuc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCUGV0",
-          "U2V0VXBQbGFuOgI4ASKHDQoVREJQbGF5ZXJJbmZvSW5jcmVtZW50EhQKDGFj",
-          "dGl2aXR5SW5mbxgBIAEoAxIUCgxhY3Rpdml0eVRhc2sYAiABKAMSEQoJYWR2",
-          "ZW50dXJlGAMgASgDEjUKEmFkdmVudHVyZUdyb3VwRGF0YRgEIAEoCzIZLnJv",
-          "bXNnLkFkdmVudHVyZUdyb3VwRGF0YRIWCg5hcmVhQ29uY3VySW5mbxgFIAEo",
-          "AxIPCgdhdWN0aW9uGAYgASgDEhMKC2JhcnJvb21JbmZvGAcgASgDEhIKCmJh",
-          "dHRsZURhdGEYCCABKAMSEwoLYmF0dGxlR2xvcnkYCSABKAMSFgoOYmF0dGxl",
-          "UGFzc0luZm8YCiABKAMSFQoNY2FyZWVyU3BlY2lhbBgLIAEoAxIYChBjYXN1",
-          "YWxCYXR0bGVJbmZvGAwgASgDEicKC2NoaWNrZW5JbmZvGA0gASgLMhIucm9t",
-          "c2cuQ2hpY2tlbkluZm8SEQoJY2xhc3NJbmZvGA4gASgDEisKDWNsaWVudFNE",
-          "S0luZm8YDyABKAsyFC5yb21zZy5DbGllbnRTREtJbmZvEhkKEWRhaWx5QWN0",
-          "aXZpdHlJbmZvGBAgASgDEhgKEGRyYWdvbklzbGFuZEluZm8YESABKAMSEgoK",
-          "ZW1ibGVtSW5mbxgSIAEoAxIVCg1lbW9qaVBsYXlJbmZvGBMgASgDEhYKDmZp",
-          "cnN0SGVhcnREYXRhGBQgASgDEhgKEGZyaWVuZFN5c3RlbUluZm8YFSABKAMS",
-          "MQoQZnVuY3Rpb25PcGVuSW5mbxgWIAEoCzIXLnJvbXNnLkZ1bmN0aW9uT3Bl",
-          "bkluZm8SFAoMZ2FtZUxvY2F0aW9uGBcgASgDEhEKCWdlbnJlSW5mbxgYIAEo",
-          "AxIRCglndWlkZUluZm8YGSABKAMSGAoQaGFzQ2xpZW50U0RLSW5mbxgaIAEo",
-          "CBIXCg9oYXNHYW1lTG9jYXRpb24YGyABKAgSFgoOaGFzTmV3Um9sZUZsYWcY",
-          "HCABKAgSFAoMaGVyb2ljU3Bpcml0GB0gASgDEhMKC2xpYnJhcnlJbmZvGB4g",
-          "ASgDEhMKC2xpZmVqb2JJbmZvGB8gASgDEhMKC2xvdHRlcnlEYXRhGCAgASgD",
-          "EhMKC21haWxQZXJzaXN0GCEgASgDEhEKCW1hdGNoSW5mbxgiIAEoAxIxChBt",
-          "dWx0aUR1bmdlb25JbmZvGCMgASgLMhcucm9tc2cuTXVsdGlEdW5nZW9uSW5m",
-          "bxIXCg9uZXdBY3Rpdml0eUluZm8YJCABKAMSEwoLbmV3Um9sZUZsYWcYJSAB",
-          "KAMSEwoLb2ZmbGluZUluZm8YJiABKAMSFAoMb25lUGllY2VJbmZvGCcgASgD",
-          "EhQKDHBhcmFnb25MZXZlbBgoIAEoAxIPCgdwYXlJbmZvGCkgASgDEikKDHBl",
-          "cnNvbmFsSW5mbxgqIAEoCzITLnJvbXNnLlBlcnNvbmFsSW5mbxIPCgdwZXRJ",
-          "bmZvGCsgASgDEhcKD3BvcHVsYXJpdHlWYWx1ZRgsIAEoAxIZChFxdWVzdGlv",
-          "bm5haXJlRGF0YRgtIAEoAxIpCgxyZXN0cmljdEluZm8YLiABKAsyEy5yb21z",
-          "Zy5SZXN0cmljdEluZm8SEgoKcmV2aXZlSW5mbxgvIAEoAxITCgtyb2xlR210",
-          "RGF0YRgwIAEoAxISCgpzZWFzb25JbmZvGDEgASgDEhIKCnNlYXNvblBhZ2UY",
-          "MiABKAMSFAoMc2Vhc29uUmVmaW5lGDMgASgDEhQKDHNlYXNvblRhbGVudBg0",
-          "IAEoAxIQCghzaG9wSW5mbxg1IAEoAxIRCglzaWVnZURhdGEYNiABKAMSMQoQ",
-          "c29jaWFsT3V0Zml0RGF0YRg3IAEoCzIXLnJvbXNnLlNvY2lhbE91dGZpdERh",
-          "dGESEgoKc3RhbGxzSW5mbxg4IAEoAxIXCg9zdG9yYWdlSG9sZUluZm8YOSAB",
-          "KAMSFwoPc3lzdGVtUmVzZXRJbmZvGDogASgDEhQKDHN5c3RlbVN3aXRjaBg7",
-          "IAEoAxIRCgl0b3RlbUluZm8YPCABKAMSEQoJdHJhZGVMb2NrGD0gASgDEhoK",
-          "EnRyYWluaW5nR3JvdW5kSW5mbxg+IAEoAxIUCgx0cmVhc3VyZUluZm8YPyAB",
-          "KAMSFQoNdXNlclRyYWRlSW5mbxhAIAEoAxIUCgx3YXJkUm9iZUluZm8YQSAB",
-          "KAMSEgoKd2l6YXJkSW5mbxhCIAEoAyIVChNEQlF1ZXN0aW9ubmFpcmVEYXRh",
-          "IpwBCg5EQlJlc3RyaWN0SW5mbxI/Cg1yZXN0cmljdENvdW50GAEgAygLMigu",
-          "cm9tc2cuREJSZXN0cmljdEluZm8uUmVzdHJpY3RDb3VudEVudHJ5GkkKElJl",
-          "c3RyaWN0Q291bnRFbnRyeRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsy",
-          "Ey5yb21zZy5SZXN0cmljdEluZm86AjgBIsUCChVEQlJvbGVBY2hpZXZlbWVu",
-          "dEluZm8SVAoUYWNoaWV2ZW1lbnRMZXZlbEluZm8YASADKAsyNi5yb21zZy5E",
-          "QlJvbGVBY2hpZXZlbWVudEluZm8uQWNoaWV2ZW1lbnRMZXZlbEluZm9FbnRy",
-          "eRI2CgVpbmZvcxgCIAMoCzInLnJvbXNnLkRCUm9sZUFjaGlldmVtZW50SW5m",
-          "by5JbmZvc0VudHJ5GlgKGUFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSCwoD",
-          "a2V5GAEgASgFEioKBXZhbHVlGAIgASgLMhsucm9tc2cuQWNoaWV2ZW1lbnRM",
-          "ZXZlbEluZm86AjgBGkQKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiUKBXZh",
-          "bHVlGAIgASgLMhYucm9tc2cuQWNoaWV2ZW1lbnRJbmZvOgI4ASLmBAoPREJS",
-          "b2xlR3VpbGRJbmZvEk4KFGFjdGl2ZVJld2FyZFJlY2VpdmVkGAEgAygLMjAu",
-          "cm9tc2cuREJSb2xlR3VpbGRJbmZvLkFjdGl2ZVJld2FyZFJlY2VpdmVkRW50",
-          "cnkSFQoNY2FudEJlSW52aXRlZBgCIAEoCBIuCgtjYXRTaG9wSW5mbxgDIAEo",
-          "CzIZLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mbxInCglndWlsZEljb24YBCAB",
-          "KAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg8KB2d1aWxkSWQYBSABKAMSFQoN",
-          "Z3VpbGRMZWFkZXJJZBgGIAEoAxIWCg5ndWlsZExlYWRlckpvYhgHIAEoBRIX",
-          "Cg9ndWlsZExlYWRlck5hbWUYCCABKAkSEQoJZ3VpbGROYW1lGAkgASgJEhkK",
-          "EWhpc3RvcnlDb250cmlidXRlGAogASgDEhUKDWhvbm9yT2ZmaWNpYWwYCyAB",
-          "KAMSCgoCaWQYDCABKAMSGgoSaXNDYXRTaG9wQWxsU3VibWl0GA0gASgIEhMK",
-          "C2xhc3RHdWlsZElkGA4gASgDEhwKFG11bHRpQXBwbGljYXRpb25UaW1lGA8g",
-          "ASgDEhAKCG9mZmljaWFsGBAgASgDEhIKCnB1bmlzaFRpbWUYESABKAMSJwoF",
-          "cmlnaHQYEiABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIOCgZzdGF0",
-          "dXMYEyABKAUaOwoZQWN0aXZlUmV3YXJkUmVjZWl2ZWRFbnRyeRILCgNrZXkY",
-          "ASABKAMSDQoFdmFsdWUYAiABKAM6AjgBItUCCg9EQlJvbGVTaWVnZURhdGES",
-          "MAoLZmF0aWd1ZUluZm8YASABKAsyGy5yb21zZy5UZXJyaXRvcnlGYXRpZ3Vl",
-          "SW5mbxJGChBndWlsZFZhbG9yUG9pbnRzGAIgAygLMiwucm9tc2cuREJSb2xl",
-          "U2llZ2VEYXRhLkd1aWxkVmFsb3JQb2ludHNFbnRyeRIoCgxoaXN0b3J5SG9u",
-          "b3IYAyABKAsyEi5yb21zZy5QbGF5ZXJIb25vchITCgtob25vclBvaW50cxgE",
-          "IAEoAxIcChRpc1JveWFsUXVhbGlmaWNhdGlvbhgFIAEoCBIdChVpc1Nlbmlv",
-          "clF1YWxpZmljYXRpb24YBiABKAgSEwoLdmFsb3JQb2ludHMYByABKAMaNwoV",
-          "R3VpbGRWYWxvclBvaW50c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEiDQoLREJTY2VuZUluZm8iFgoUREJTY2VuZUluZm9JbmNyZW1l",
-          "bnQi5AMKDERCU2Vhc29uUGFnZRJLChhoaXN0b3J5RnVuY3Rpb25TY29yZURh",
-          "dGEYASADKAsyKS5yb21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2Nv",
-          "cmVEYXRhEkIKD2hpc3RvcnlTbmFwc2hvdBgCIAEoCzIpLnJvbXNnLlNlYXNv",
-          "blBhZ2VIaXN0b3J5RnVuY3Rpb25TY29yZURhdGESPwoOaG9ub3JCYWRnZURh",
-          "dGEYAyADKAsyJy5yb21zZy5EQlNlYXNvblBhZ2UuSG9ub3JCYWRnZURhdGFF",
-          "bnRyeRIdChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YBCADKAMSTQoVcmFua1Jl",
-          "d2FyZFJlY2VpdmVJbmZvGAUgAygLMi4ucm9tc2cuREJTZWFzb25QYWdlLlJh",
-          "bmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5GlYKE0hvbm9yQmFkZ2VEYXRhRW50",
-          "cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuU2Vhc29u",
-          "UGFnZUhvbm9yQmFkZ2VEYXRhOgI4ARo8ChpSYW5rUmV3YXJkUmVjZWl2ZUlu",
-          "Zm9FbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIvACChVE",
-          "QlNlYXNvblBhZ2VJbmNyZW1lbnQSIAoYaGlzdG9yeUZ1bmN0aW9uU2NvcmVE",
-          "YXRhGAEgAygDEhYKDmhvbm9yQmFkZ2VEYXRhGAIgAygDEh0KFW1haWxSZXdh",
-          "cmRSZWNlaXZlSW5mbxgDIAMoAxIdChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8Y",
-          "BCADKAMSEwoLc3luY0FsbE1hcmsYBSABKAgaNQomaGlzdG9yeUZ1bmN0aW9u",
-          "U2NvcmVEYXRhRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGisKHGhvbm9y",
-          "QmFkZ2VEYXRhRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgIGjIKI21haWxS",
-          "ZXdhcmRSZWNlaXZlSW5mb0ZpZWxkSW5jcmVtZW50EgsKA2RlbBgBIAEoCBoy",
-          "CiNyYW5rUmV3YXJkUmVjZWl2ZUluZm9GaWVsZEluY3JlbWVudBILCgNkZWwY",
-          "ASABKAgingEKDkRCU2Vhc29uUmVmaW5lEjkKCmVxdWlwUGFydHMYASADKAsy",
-          "JS5yb21zZy5EQlNlYXNvblJlZmluZS5FcXVpcFBhcnRzRW50cnkaUQoPRXF1",
-          "aXBQYXJ0c0VudHJ5EgsKA2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJv",
-          "bXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0OgI4ASKTAQoXREJTZWFzb25S",
-          "ZWZpbmVFcXVpcFBhcnQSRAoLcmVmaW5lU2xvdHMYASADKAsyLy5yb21zZy5E",
-          "QlNlYXNvblJlZmluZUVxdWlwUGFydC5SZWZpbmVTbG90c0VudHJ5GjIKEFJl",
-          "ZmluZVNsb3RzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASJBChJEQlNlYXNvblJlZmluZVNsb3QSEgoKYWN0aXZlQXR0chgBIAEoCRIX",
-          "Cg9jYW5TZWxlY3RlZEF0dHIYAiADKAUiaAoKREJTaG9wSW5mbxIaChJjb2xs",
+          "TXMYAiABKAMitAEKEERCQXBwZWFyYW5jZVBsYW4SPQoLYXBwZWFyYW5jZXMY",
+          "ASADKAsyKC5yb21zZy5EQkFwcGVhcmFuY2VQbGFuLkFwcGVhcmFuY2VzRW50",
+          "cnkSDQoFaW5kZXgYAiABKAUSEAoIaXNVbmxvY2sYAyABKAgSDAoEbmFtZRgE",
+          "IAEoCRoyChBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
+          "ZRgCIAEoBToCOAEikgMKEERCQXJlYUNvbmN1ckluZm8SNwoIYXJlYUluZm8Y",
+          "ASADKAsyJS5yb21zZy5EQkFyZWFDb25jdXJJbmZvLkFyZWFJbmZvRW50cnkS",
+          "NQoHbWFwSW5mbxgCIAMoCzIkLnJvbXNnLkRCQXJlYUNvbmN1ckluZm8uTWFw",
+          "SW5mb0VudHJ5Ej0KC21vbnN0ZXJJbmZvGAMgAygLMigucm9tc2cuREJBcmVh",
+          "Q29uY3VySW5mby5Nb25zdGVySW5mb0VudHJ5GkAKDUFyZWFJbmZvRW50cnkS",
+          "CwoDa2V5GAEgASgDEh4KBXZhbHVlGAIgASgLMg8ucm9tc2cuQXJlYUluZm86",
+          "AjgBGkgKDE1hcEluZm9FbnRyeRILCgNrZXkYASABKAMSJwoFdmFsdWUYAiAB",
+          "KAsyGC5yb21zZy5BcmVhQ29uY3VyTWFwSW5mbzoCOAEaQwoQTW9uc3Rlcklu",
+          "Zm9FbnRyeRILCgNrZXkYASABKAMSHgoFdmFsdWUYAiABKAsyDy5yb21zZy5B",
+          "cmVhSW5mbzoCOAEiyQIKCURCQXVjdGlvbhJYChxndWlsZEhpc3RvcnlKb2lu",
+          "QXVjdGlvbkl0ZW1zGAEgAygLMjIucm9tc2cuREJBdWN0aW9uLkd1aWxkSGlz",
+          "dG9yeUpvaW5BdWN0aW9uSXRlbXNFbnRyeRIcChRndWlsZEhpc3RvcnlPbGRl",
+          "c3RJZBgCIAEoAxIyCglwcmVCdXlOdW0YAyADKAsyHy5yb21zZy5EQkF1Y3Rp",
+          "b24uUHJlQnV5TnVtRW50cnkaXgohR3VpbGRIaXN0b3J5Sm9pbkF1Y3Rpb25J",
+          "dGVtc0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNn",
+          "Lkhpc3RvcnlBdWN0aW9uSXRlbToCOAEaMAoOUHJlQnV5TnVtRW50cnkSCwoD",
+          "a2V5GAEgASgJEg0KBXZhbHVlGAIgASgDOgI4ASLlAQoRREJCYXR0bGVHbG9y",
+          "eUluZm8SEQoJY3VyUmFua0lkGAEgASgDEhQKDGRheUdhaW5TY29yZRgCIAEo",
+          "AxIVCg1pc1NwZWNpYWxSYW5rGAMgASgIElIKFXJhbmtSZXdhcmRSZWNlaXZl",
+          "SW5mbxgEIAMoCzIzLnJvbXNnLkRCQmF0dGxlR2xvcnlJbmZvLlJhbmtSZXdh",
+          "cmRSZWNlaXZlSW5mb0VudHJ5GjwKGlJhbmtSZXdhcmRSZWNlaXZlSW5mb0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEicgoPREJDYXJl",
+          "ZXJTcGVjaWFsEi4KCm1vdW50c1Nsb3QYASABKAsyGi5yb21zZy5EQkNhcmVl",
+          "clNwZWNpYWxTbG90Ei8KC3BlbmRhbnRTbG90GAIgASgLMhoucm9tc2cuREJD",
+          "YXJlZXJTcGVjaWFsU2xvdCK5AQoSREJDYXN1YWxCYXR0bGVJbmZvEiwKCmJl",
+          "c3RSZWNvcmQYASABKAsyGC5yb21zZy5DYXN1YWxCYXR0bGVTdGF0cxIvCg1s",
+          "aWZldGltZVRvdGFsGAIgASgLMhgucm9tc2cuQ2FzdWFsQmF0dGxlU3RhdHMS",
+          "CwoDbW1yGAMgASgFEjcKDXJlY2VudFJlY29yZHMYBCADKAsyIC5yb21zZy5D",
+          "YXN1YWxCYXR0bGVIaXN0b3J5UmVjb3JkIhcKFURCQ2hpY2tlbkNhcmVlclJl",
+          "Y29yZCKxAgoNREJDaGlja2VuSW5mbxIVCg1jYXJlZXJMaWJyYXJ5GAEgAygF",
+          "EjMKDWNhcmVlclJlY29yZHMYAiADKAsyHC5yb21zZy5EQkNoaWNrZW5DYXJl",
+          "ZXJSZWNvcmQSFAoMY2hpY2tlblRpbWVzGAMgASgFEg4KBnJhbmtJZBgEIAEo",
+          "BRI2Cg9zZWFzb25TdGF0aXN0aWMYBSADKAsyHS5yb21zZy5DaGlja2VuU2Vh",
+          "c29uU3RhdGlzdGljEhQKDHNraWxsTGlicmFyeRgGIAMoBRIaChJzb2xvU3Rh",
+          "dGlzdGljc1RpbWUYByADKAUSFgoOc3RhdGlzdGljc1RpbWUYCCADKAUSLAoK",
+          "dXBkYXRlRGF0YRgJIAMoCzIYLnJvbXNnLkNoaWNrZW5VcGRhdGVEYXRhIuAC",
+          "CgtEQkNsaW1Ub3dlchIVCg1jaGFsbGVuZ2VUaW1lGAEgASgDEhQKDGNvbXBs",
+          "ZXRlVGltZRgCIAEoAxIOCgZjdXJEYXkYAyABKAMSEgoKaXNDYW5Td2VlcBgE",
+          "IAEoCBIUCgxpc05ld2JlZUluaXQYBSABKAgSFwoPbGFzdExheWVyQ29uZklE",
+          "GAYgASgDEhMKC2xheWVyQ29uZklEGAcgASgDEg4KBnBldElkcxgIIAMoBRIW",
+          "Cg5yZW1haW5EdXJhdGlvbhgJIAEoBRI6CgxyZXdhcmRSZWNvcmQYCiADKAsy",
+          "JC5yb21zZy5EQkNsaW1Ub3dlci5SZXdhcmRSZWNvcmRFbnRyeRIjChtzZXJ2",
+          "ZXJGaXJzdFBhc3NDbGFpbWVkTGF5ZXIYCyABKAMaMwoRUmV3YXJkUmVjb3Jk",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASLBAgoTREJE",
+          "YWlseUFjdGl2aXR5RGF0YRISCgphY3Rpdml0eUlkGAEgASgFEi8KDGFjdGl2",
+          "aXR5SW5mbxgCIAEoCzIZLnJvbXNnLlBsYXllckFjdGl2aXR5SW5mbxIpCg1h",
+          "Y3Rpdml0eVN0YXRlGAMgASgOMhIucm9tc2cuRURhaWx5U3RhdGUSDwoHZW5k",
+          "VGltZRgEIAEoAxIXCg9sYXN0UmVmcmVzaFRpbWUYBSABKAMSEQoJc3RhcnRU",
+          "aW1lGAYgASgDEhkKEXRhc2tDb21wbGV0ZVRpbWVzGAcgASgFEjQKBXRhc2tz",
+          "GAggAygLMiUucm9tc2cuREJEYWlseUFjdGl2aXR5RGF0YS5UYXNrc0VudHJ5",
+          "GiwKClRhc2tzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4",
+          "ASKqAQoTREJEYWlseUFjdGl2aXR5SW5mbxJCCgxhY3Rpdml0eURhdGEYASAD",
+          "KAsyLC5yb21zZy5EQkRhaWx5QWN0aXZpdHlJbmZvLkFjdGl2aXR5RGF0YUVu",
+          "dHJ5Gk8KEUFjdGl2aXR5RGF0YUVudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1",
+          "ZRgCIAEoCzIaLnJvbXNnLkRCRGFpbHlBY3Rpdml0eURhdGE6AjgBIrQBChJE",
+          "QkRyYWdvbklzbGFuZEluZm8SGAoQcmFua0F3YXJkQ2xhaW1lZBgBIAMoCBIO",
+          "CgZyYW5rSWQYAiABKAUSNwoNcmVjZW50UmVjb3JkcxgDIAMoCzIgLnJvbXNn",
+          "LkRyYWdvbklzbGFuZEhpc3RvcnlSZWNvcmQSOwoPc2Vhc29uU3RhdGlzdGlj",
+          "GAQgAygLMiIucm9tc2cuRHJhZ29uSXNsYW5kU2Vhc29uU3RhdGlzdGljIjwK",
+          "FURCRHVuZ2VvbkVtb2ppSW5zdGFsbBIRCglkdW5nZW9uSWQYASABKAMSEAoI",
+          "ZW1vamlJZHMYAiADKAUipQIKE0RCRHVuZ2VvblJlc3VsdERhdGESEgoKY3Jl",
+          "YXRlVGltZRgBIAEoAxIWCg5kdW5nZW9uRW50cnlJZBgCIAEoBRIRCglkdW5n",
+          "ZW9uSWQYAyABKAMSOgoIbWV0YURhdGEYBCADKAsyKC5yb21zZy5EQkR1bmdl",
+          "b25SZXN1bHREYXRhLk1ldGFEYXRhRW50cnkSEAoIcmVzdWx0SWQYBSABKAkS",
+          "EAoIc2VydmVySWQYBiABKAUSLQoJc25hcHNob3RzGAcgAygLMhoucm9tc2cu",
+          "RHVuZ2VvblNuYXBzaG90RGF0YRIPCgd3aW5DYW1wGAggASgDGi8KDU1ldGFE",
+          "YXRhRW50cnkSCwoDa2V5GAEgASgJEg0KBXZhbHVlGAIgASgJOgI4ASJcCgxE",
+          "QkVtYmxlbUluZm8SEwoLY3VycmVudFBsYW4YASABKAUSJwoKZW1ibGVQbGFu",
+          "cxgCIAMoCzITLnJvbXNnLkRCRW1ibGVtUGxhbhIOCgZpbml0ZWQYAyABKAgi",
+          "wQIKC0RCRW1vamlJbmZvEkoKFGR1bmdlb25FbW9qaUluc3RhbGxzGAEgAygL",
+          "Miwucm9tc2cuREJFbW9qaUluZm8uRHVuZ2VvbkVtb2ppSW5zdGFsbHNFbnRy",
+          "eRJACg9lbW9qaUV4cGlyZVRpbWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5m",
+          "by5FbW9qaUV4cGlyZVRpbWVFbnRyeRIRCgllbW9qaUluZm8YAyADKAMaWQoZ",
+          "RHVuZ2VvbkVtb2ppSW5zdGFsbHNFbnRyeRILCgNrZXkYASABKAMSKwoFdmFs",
+          "dWUYAiABKAsyHC5yb21zZy5EQkR1bmdlb25FbW9qaUluc3RhbGw6AjgBGjYK",
+          "FEVtb2ppRXhwaXJlVGltZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEiVgoPREJFbW9qaVBsYXlJbmZvEhgKEGVtb2ppQ29sbGVjdGlv",
+          "bnMYASADKAUSFAoMZW1vamlVbmxvY2tzGAIgAygFEhMKC2lkbGVFbW9qaUlE",
+          "GAMgASgFIrcCChxEQkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhEksKDGFj",
+          "dGl2aXR5RGF0YRgBIAMoCzI1LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rp",
+          "dml0eURhdGEuQWN0aXZpdHlEYXRhRW50cnkSRQoJZ2V0THZUaW1lGAIgAygL",
+          "MjIucm9tc2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YS5HZXRMdlRp",
+          "bWVFbnRyeRpRChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSKwoF",
+          "dmFsdWUYAiABKAsyHC5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGE6AjgB",
+          "GjAKDkdldEx2VGltZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "AzoCOAEitQIKB0RCR2VucmUSJgoIY29kZUluZm8YASABKAsyFC5yb21zZy5H",
+          "ZW5yZUNvZGVJbmZvEhMKC2N1cnJlbnRQbGFuGAIgASgFEg0KBWdlbnJlGAMg",
+          "ASgDEiIKCGdlbnJlTWFwGAQgASgLMhAucm9tc2cuR2VucmVJbmZvEg4KBmlu",
+          "aXRlZBgFIAEoCBIWCg5pc05ld1NlYXNvbk50ZhgGIAEoCBIyCgtteVJlY29t",
+          "bWVuZBgHIAEoCzIdLnJvbXNnLkRCR2VucmVNeVJlY29tbWVuZFBsYW4SOAoO",
+          "b3RoZXJSZWNvbW1lbmQYCCABKAsyIC5yb21zZy5EQkdlbnJlT3RoZXJSZWNv",
+          "bW1lbmRQbGFuEhIKCnJlc3BvbnNlSWQYCSABKAUSEAoIc2Vla2VySWQYCiAB",
+          "KAMikAIKC0RCR2VucmVQbGFuEh8KBXBvd2VyGAEgASgLMhAucm9tc2cuUG93",
+          "ZXJVbml0EjIKCHByb3BlcnR5GAIgAygLMiAucm9tc2cuREJHZW5yZVBsYW4u",
+          "UHJvcGVydHlFbnRyeRI2CgpnZW5yZVBsYW5zGAMgAygLMiIucm9tc2cuREJH",
+          "ZW5yZVBsYW4uR2VucmVQbGFuc0VudHJ5EhAKCHBsYW5OYW1lGAQgASgJGi8K",
+          "DVByb3BlcnR5RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4",
+          "ARoxCg9HZW5yZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
+          "ASgFOgI4ASIYChZEQkdtdEFyZWFEYXRhSW5jcmVtZW50IrgDChFEQkdyb3d0",
+          "aENsYXNzSW5mbxJSChVtb2R1bGVUYXNrQ29tcGxldGVOdW0YASADKAsyMy5y",
+          "b21zZy5EQkdyb3d0aENsYXNzSW5mby5Nb2R1bGVUYXNrQ29tcGxldGVOdW1F",
+          "bnRyeRJOChNtb2R1bGVVbmxvY2tlZFN0YWdlGAIgAygLMjEucm9tc2cuREJH",
+          "cm93dGhDbGFzc0luZm8uTW9kdWxlVW5sb2NrZWRTdGFnZUVudHJ5EhQKDHJh",
+          "bmtQcm9ncmVzcxgDIAEoBRI8CgpyYW5rUmV3YXJkGAQgAygLMigucm9tc2cu",
+          "REJHcm93dGhDbGFzc0luZm8uUmFua1Jld2FyZEVudHJ5GjwKGk1vZHVsZVRh",
+          "c2tDb21wbGV0ZU51bUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
+          "BToCOAEaOgoYTW9kdWxlVW5sb2NrZWRTdGFnZUVudHJ5EgsKA2tleRgBIAEo",
+          "BRINCgV2YWx1ZRgCIAEoBToCOAEaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEipwEKC0RCR3VpZGVJbmZvEhgK",
+          "EGZpbmlzaGVkR3VpZGVJZHMYASADKAMSRAoRZ3VpZGVGaW5pc2hSZWNvcmQY",
+          "AiADKAsyKS5yb21zZy5EQkd1aWRlSW5mby5HdWlkZUZpbmlzaFJlY29yZEVu",
+          "dHJ5GjgKFkd1aWRlRmluaXNoUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0K",
+          "BXZhbHVlGAIgASgFOgI4ASJMCg9EQkd1aWxkQnVpbGRpbmcSEgoKYnVpbGRp",
+          "bmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgD",
+          "IAEoAyLxAQoSREJHdWlsZENhdFNob3BJbmZvEhAKCGN1clJvdW5kGAEgASgD",
+          "EhIKCmRheVZlcnNpb24YAiABKAMSGAoQaGVscGVyT3RoZXJDb3VudBgDIAEo",
+          "AxISCgppc0F3YXJkR290GAQgASgIEhcKD2xhc3RSZWZsZXNoVGltZRgFIAEo",
+          "AxIQCghwbGF5ZXJJRBgGIAEoAxIUCgxyZWZyZXNoVGltZXMYByABKAMSGwoT",
+          "cmVxSGVscGVyT3RoZXJDb3VudBgIIAEoAxIpCgdza3VEYXRhGAkgAygLMhgu",
+          "cm9tc2cuREJHdWlsZENhdFNob3BTa3UimgEKEURCR3VpbGRDYXRTaG9wU2t1",
+          "Eg0KBWNmZ0lkGAEgASgDEhAKCGhlbHBlcklkGAIgASgDEhIKCmhlbHBlck5h",
+          "bWUYAyABKAkSDQoFaW5kZXgYBCABKAMSEwoLcmVxSGVscFRpbWUYBSABKAMS",
+          "LAoGc3RhdHVzGAYgASgOMhwucm9tc2cuR3VpbGRDYXRTaG9wSXRlbVN0YXR1",
+          "IhYKFERCR3VpbGREYXRhSW5jcmVtZW50It8BChJEQkhlcm9pY1NwaXJpdElu",
+          "Zm8SSwoRZmluaXNoZWRDaGFsbGVuZ2UYASADKAsyMC5yb21zZy5EQkhlcm9p",
+          "Y1NwaXJpdEluZm8uRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRIZChFsYXRlc3RD",
+          "aGFsbGVuZ2VJZBgCIAEoAxInCgpvZGluU3RhdHVlGAMgASgLMhMucm9tc2cu",
+          "REJPZGluU3RhdHVlGjgKFkZpbmlzaGVkQ2hhbGxlbmdlRW50cnkSCwoDa2V5",
+          "GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASKfAQoQREJJbnNlcnRDYXJkSW5m",
+          "bxI/CgxjYXJkU2xvdEluZm8YASADKAsyKS5yb21zZy5EQkluc2VydENhcmRJ",
+          "bmZvLkNhcmRTbG90SW5mb0VudHJ5GkoKEUNhcmRTbG90SW5mb0VudHJ5EgsK",
+          "A2tleRgBIAEoBRIkCgV2YWx1ZRgCIAEoCzIVLnJvbXNnLkRCU2xvdEl0ZW1J",
+          "bmZvOgI4ASKUAwoNREJMaWJyYXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJv",
+          "bXNnLkRCTGlicmFyeUluZm8uQ2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMo",
+          "CzIiLnJvbXNnLkRCTGlicmFyeUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVy",
+          "dmlld1RoZW1lGAMgASgDEi4KBXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJy",
+          "YXJ5SW5mby5QYWdlc0VudHJ5GkQKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgF",
+          "EiUKBXZhbHVlGAIgASgLMhYucm9tc2cuTGlicmFyeUNhcmRJbmZvOgI4ARpK",
+          "Cg1Nb25zdGVyc0VudHJ5EgsKA2tleRgBIAEoBRIoCgV2YWx1ZRgCIAEoCzIZ",
+          "LnJvbXNnLkxpYnJhcnlNb25zdGVySW5mbzoCOAEaRAoKUGFnZXNFbnRyeRIL",
+          "CgNrZXkYASABKAUSJQoFdmFsdWUYAiABKAsyFi5yb21zZy5MaWJyYXJ5UGFn",
+          "ZUluZm86AjgBItkFCg1EQkxpZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVqb2IY",
+          "ASADKAsyJy5yb21zZy5EQkxpZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JFbnRy",
+          "eRJaChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAYAiADKAsyNS5yb21z",
+          "Zy5EQkxpZmVKb2JJbmZvLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVu",
+          "dHJ5EkAKDmxpZmVKb2JJbmZvTWFwGAMgAygLMigucm9tc2cuREJMaWZlSm9i",
+          "SW5mby5MaWZlSm9iSW5mb01hcEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tEcm9w",
+          "GAQgAygLMisucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iVW5Mb2NrRHJv",
+          "cEVudHJ5EkAKDm1hZ2ljRm9vZFRpbWVzGAUgAygLMigucm9tc2cuREJMaWZl",
+          "Sm9iSW5mby5NYWdpY0Zvb2RUaW1lc0VudHJ5GjQKEkFjdGl2ZUxpZmVqb2JF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGmYKIEdlbmVy",
+          "YWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EgsKA2tleRgBIAEoAxIxCgV2",
+          "YWx1ZRgCIAEoCzIiLnJvbXNnLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1h",
+          "cDoCOAEaUQoTTGlmZUpvYkluZm9NYXBFbnRyeRILCgNrZXkYASABKAMSKQoF",
+          "dmFsdWUYAiABKAsyGi5yb21zZy5EQkxpZmVKb2JJbmZvRGV0YWlsOgI4ARo4",
+          "ChZMaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
+          "ZRgCIAEoBToCOAEaNQoTTWFnaWNGb29kVGltZXNFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAM6AjgBIvABChNEQkxpZmVKb2JJbmZvRGV0YWls",
+          "EiYKCWJ1aWxkSW5mbxgBIAEoCzITLnJvbXNnLkJ1aWxkSm9iSW5mbxIoCgpn",
+          "YXRoZXJJbmZvGAIgASgLMhQucm9tc2cuR2F0aGVySm9iSW5mbxIOCgZqb2JF",
+          "eHAYAyABKAMSDQoFam9iSWQYBCABKAMSEAoIam9iTGV2ZWwYBSABKAUSKgoJ",
+          "dGl0bGVJbmZvGAYgASgLMhcucm9tc2cuTGlmZUpvYlRpdGxlSW5mbxIqCgl0",
+          "b29sc0luZm8YByABKAsyFy5yb21zZy5MaWZlSm9iVG9vbHNJbmZvIpAMChZE",
+          "QkxpZmVKb2JJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3lu",
+          "Y0FsbE1hcmsYAiABKAgSRwoNYWN0aXZlTGlmZWpvYhgKIAMoCzIwLnJvbXNn",
+          "LkRCTGlmZUpvYkluZm9JbmNyZW1lbnQuQWN0aXZlTGlmZWpvYkVudHJ5EmMK",
+          "G2dlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcBgUIAMoCzI+LnJvbXNnLkRC",
+          "TGlmZUpvYkluZm9JbmNyZW1lbnQuR2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5",
+          "TWFwRW50cnkSSQoObGlmZUpvYkluZm9NYXAYHiADKAsyMS5yb21zZy5EQkxp",
+          "ZmVKb2JJbmZvSW5jcmVtZW50LkxpZmVKb2JJbmZvTWFwRW50cnkSTwoRbGlm",
+          "ZUpvYlVuTG9ja0Ryb3AYKCADKAsyNC5yb21zZy5EQkxpZmVKb2JJbmZvSW5j",
+          "cmVtZW50LkxpZmVKb2JVbkxvY2tEcm9wRW50cnkSSQoObWFnaWNGb29kVGlt",
+          "ZXMYMiADKAsyMS5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50Lk1hZ2lj",
+          "Rm9vZFRpbWVzRW50cnkaUwobYWN0aXZlTGlmZWpvYkZpZWxkSW5jcmVtZW50",
+          "Eg0KA2FsbBgBIAEoA0gAEg0KA2luYxgCIAEoA0gAEg0KA2RlbBgDIAEoCEgA",
+          "QgcKBXZhbHVlGnYKKWdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEZpZWxk",
+          "SW5jcmVtZW50EjEKA2FsbBgBIAEoCzIiLnJvbXNnLkdlbmVyYWxDb2xsZWN0",
+          "aW9uVGltZXNCeU1hcEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGmEKHGxp",
+          "ZmVKb2JJbmZvTWFwRmllbGRJbmNyZW1lbnQSKQoDYWxsGAEgASgLMhoucm9t",
+          "c2cuREJMaWZlSm9iSW5mb0RldGFpbEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZh",
+          "bHVlGlcKH2xpZmVKb2JVbkxvY2tEcm9wRmllbGRJbmNyZW1lbnQSDQoDYWxs",
+          "GAEgASgFSAASDQoDaW5jGAIgASgFSAASDQoDZGVsGAMgASgISABCBwoFdmFs",
+          "dWUaVAocbWFnaWNGb29kVGltZXNGaWVsZEluY3JlbWVudBINCgNhbGwYASAB",
+          "KANIABINCgNpbmMYAiABKANIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRpv",
+          "ChJBY3RpdmVMaWZlam9iRW50cnkSCwoDa2V5GAEgASgDEkgKBXZhbHVlGAIg",
+          "ASgLMjkucm9tc2cuREJMaWZlSm9iSW5mb0luY3JlbWVudC5hY3RpdmVMaWZl",
+          "am9iRmllbGRJbmNyZW1lbnQ6AjgBGosBCiBHZW5lcmFsQ29sbGVjdGlvblRp",
+          "bWVzQnlNYXBFbnRyeRILCgNrZXkYASABKAMSVgoFdmFsdWUYAiABKAsyRy5y",
+          "b21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50LmdlbmVyYWxDb2xsZWN0aW9u",
+          "VGltZXNCeU1hcEZpZWxkSW5jcmVtZW50OgI4ARpxChNMaWZlSm9iSW5mb01h",
+          "cEVudHJ5EgsKA2tleRgBIAEoAxJJCgV2YWx1ZRgCIAEoCzI6LnJvbXNnLkRC",
+          "TGlmZUpvYkluZm9JbmNyZW1lbnQubGlmZUpvYkluZm9NYXBGaWVsZEluY3Jl",
+          "bWVudDoCOAEadwoWTGlmZUpvYlVuTG9ja0Ryb3BFbnRyeRILCgNrZXkYASAB",
+          "KAMSTAoFdmFsdWUYAiABKAsyPS5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVt",
+          "ZW50LmxpZmVKb2JVbkxvY2tEcm9wRmllbGRJbmNyZW1lbnQ6AjgBGnEKE01h",
+          "Z2ljRm9vZFRpbWVzRW50cnkSCwoDa2V5GAEgASgFEkkKBXZhbHVlGAIgASgL",
+          "Mjoucm9tc2cuREJMaWZlSm9iSW5mb0luY3JlbWVudC5tYWdpY0Zvb2RUaW1l",
+          "c0ZpZWxkSW5jcmVtZW50OgI4ASKxAwoNREJMb3R0ZXJ5RGF0YRI6CgtkYWls",
+          "eVJlY29yZBgBIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuRGFpbHlSZWNv",
+          "cmRFbnRyeRI6Cgtsb3R0ZXJ5UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVy",
+          "eURhdGEuTG90dGVyeVBvb2xFbnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIl",
+          "LnJvbXNnLkRCTG90dGVyeURhdGEuUGl0eVJlY29yZHNFbnRyeRpSChBEYWls",
+          "eVJlY29yZEVudHJ5EgsKA2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJv",
+          "bXNnLkxvdHRlcnlNb2R1bGVEYWlseUNvdW50OgI4ARpKChBMb3R0ZXJ5UG9v",
+          "bEVudHJ5EgsKA2tleRgBIAEoBRIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxv",
+          "dHRlcnlQb29sRGF0YToCOAEaTAoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkY",
+          "ASABKAUSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29y",
+          "ZDoCOAEi4wEKB0RCTW91bnQSEQoJZXRDaGFudElkGAEgASgFEjQKC2V0Q2hh",
+          "bnRJbmZvGAIgAygLMh8ucm9tc2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5",
+          "Eg8KB21vdW50SWQYAyABKAMSFQoNb3ZlcmR1ZVRpbWVNcxgEIAEoAxIMCgR0",
+          "eXBlGAUgASgFEhAKCHVuaXF1ZUlkGAYgASgFGkcKEEV0Q2hhbnRJbmZvRW50",
+          "cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuTW91bnRF",
+          "dGNoYW50OgI4ASL2AQoMREJNb3VudHNJbmZvEjMKCG1vdW50SWRzGAEgAygL",
+          "MiEucm9tc2cuREJNb3VudHNJbmZvLk1vdW50SWRzRW50cnkSLwoGbW91bnRz",
+          "GAIgAygLMh8ucm9tc2cuREJNb3VudHNJbmZvLk1vdW50c0VudHJ5GkEKDU1v",
+          "dW50SWRzRW50cnkSCwoDa2V5GAEgASgFEh8KBXZhbHVlGAIgASgLMhAucm9t",
+          "c2cuTW91bnRJbmZvOgI4ARo9CgtNb3VudHNFbnRyeRILCgNrZXkYASABKAMS",
+          "HQoFdmFsdWUYAiABKAsyDi5yb21zZy5EQk1vdW50OgI4ASLrAQoSREJNdWx0",
+          "aUR1bmdlb25JbmZvEj8KC2R1bmdlb25JbmZvGAEgAygLMioucm9tc2cuREJN",
+          "dWx0aUR1bmdlb25JbmZvLkR1bmdlb25JbmZvRW50cnkSEwoLZmlyc3RTZXR0",
+          "ZWQYAiABKAgSEwoLam9iUG9zaXRpb24YAyABKAMSHwoXbXVsdGlEdW5nZW9u",
+          "VW5sb2NrSW5kZXgYBCADKAMaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkY",
+          "ASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbjoC",
+          "OAEi4gIKEURCTmV3QWN0aXZpdHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMo",
+          "CzIqLnJvbXNnLkRCTmV3QWN0aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5",
+          "EkoKEWFjdGl2aXR5VHlwZVN0YXRlGAIgAygLMi8ucm9tc2cuREJOZXdBY3Rp",
+          "dml0eUluZm8uQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0",
+          "aWVzGAMgASgDGk4KEUFjdGl2aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIo",
+          "CgV2YWx1ZRgCIAEoCzIZLnJvbXNnLlBsYXllckFjdGl2aXR5SW5mbzoCOAEa",
+          "WAoWQWN0aXZpdHlUeXBlU3RhdGVFbnRyeRILCgNrZXkYASABKAMSLQoFdmFs",
+          "dWUYAiABKAsyHi5yb21zZy5QbGF5ZXJBY3Rpdml0eVR5cGVTdGF0ZToCOAEi",
+          "PQoMREJPZGluU3RhdHVlEg4KBmN1ckV4cBgBIAEoAxINCgVjdXJMdhgCIAEo",
+          "AxIOCgZpbml0ZWQYAyABKAUirQEKDkRCT25lUGllY2VJbmZvEkkKEmR1bmdl",
+          "b25NaW5QYXNzVGltZRgBIAMoCzItLnJvbXNnLkRCT25lUGllY2VJbmZvLkR1",
+          "bmdlb25NaW5QYXNzVGltZUVudHJ5EhUKDW5wY1B1bmlzaFRpbWUYAiADKAUa",
+          "OQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgDOgI4ASL5AQoOREJQYXJhZ29uTGV2ZWwSEwoLYWN0aXZlR3Jv",
+          "dXAYASADKAUSCwoDZXhwGAIgASgDEhAKCGV4dHJhQWRkGAMgASgDEhIKCmxl",
+          "ZnRQb2ludHMYBCABKAMSCgoCbHYYBSABKAUSDwoHbHZQb3dlchgGIAEoBRI3",
+          "CglydW5lZ3JvdXAYByADKAsyJC5yb21zZy5EQlBhcmFnb25MZXZlbC5SdW5l",
+          "Z3JvdXBFbnRyeRpJCg5SdW5lZ3JvdXBFbnRyeRILCgNrZXkYASABKAUSJgoF",
+          "dmFsdWUYAiABKAsyFy5yb21zZy5QYXJhZ29uTGV2ZWxSdW5lOgI4ASKiAwoO",
+          "REJQZXJzb25hbEluZm8SEQoJY3VyUGxhbklkGAEgASgFEjcKCXBsYW5JbmZv",
+          "cxgCIAMoCzIkLnJvbXNnLkRCUGVyc29uYWxJbmZvLlBsYW5JbmZvc0VudHJ5",
+          "EjsKC3VubG9ja0luZm9zGAMgAygLMiYucm9tc2cuREJQZXJzb25hbEluZm8u",
+          "VW5sb2NrSW5mb3NFbnRyeRI7Cgt1cHZvdGVUaW1lcxgEIAMoCzImLnJvbXNn",
+          "LkRCUGVyc29uYWxJbmZvLlVwdm90ZVRpbWVzRW50cnkaRQoOUGxhbkluZm9z",
+          "RW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuUGVy",
+          "c29uYWxJbmZvOgI4ARpPChBVbmxvY2tJbmZvc0VudHJ5EgsKA2tleRgBIAEo",
+          "BRIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLkRCUGVyc29uYWxVbmxvY2tJbmZv",
+          "OgI4ARoyChBVcHZvdGVUaW1lc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
+          "ZRgCIAEoAzoCOAEihwEKFERCUGVyc29uYWxVbmxvY2tJbmZvEj0KCXVubG9j",
+          "a01hcBgBIAMoCzIqLnJvbXNnLkRCUGVyc29uYWxVbmxvY2tJbmZvLlVubG9j",
+          "a01hcEVudHJ5GjAKDlVubG9ja01hcEVudHJ5EgsKA2tleRgBIAEoBRINCgV2",
+          "YWx1ZRgCIAEoCDoCOAEi2wQKCURCUGV0SW5mbxITCgtjdXJyZW50UGxhbhgB",
+          "IAEoBRIXCg9pbmN1YmF0aW9uQ291bnQYAiABKAMSFQoNaW5jdWJhdGlvbkV4",
+          "cBgDIAEoAxIzChFpbmN1YmF0aW9uSGlzdG9yeRgEIAMoCzIYLnJvbXNnLkRC",
+          "SW5jdWJhdGVIaXN0b3J5EhQKDGluY3ViYXRpb25MdhgFIAEoBRI8Cg5pbmN1",
+          "YmF0aW9uU2xvdBgGIAMoCzIkLnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9u",
+          "U2xvdEVudHJ5Eg4KBmluaXRlZBgHIAEoCBIuCgdsaXN0UGV0GAggAygLMh0u",
+          "cm9tc2cuREJQZXRJbmZvLkxpc3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21M",
+          "dhgJIAEoBRIMCgRwZXRzGAogASgDEjQKCnNldHVwUGxhbnMYCyADKAsyIC5y",
+          "b21zZy5EQlBldEluZm8uU2V0dXBQbGFuc0VudHJ5EhAKCHNraXBBbmltGAwg",
+          "ASgIGkgKE0luY3ViYXRpb25TbG90RW50cnkSCwoDa2V5GAEgASgDEiAKBXZh",
+          "bHVlGAIgASgLMhEucm9tc2cuREJTbG90SW5mbzoCOAEaPgoMTGlzdFBldEVu",
+          "dHJ5EgsKA2tleRgBIAEoBRIdCgV2YWx1ZRgCIAEoCzIOLnJvbXNnLlBldERh",
+          "dGE6AjgBGkgKD1NldHVwUGxhbnNFbnRyeRILCgNrZXkYASABKAUSJAoFdmFs",
+          "dWUYAiABKAsyFS5yb21zZy5EQlBldFNldFVwUGxhbjoCOAEihw0KFURCUGxh",
+          "eWVySW5mb0luY3JlbWVudBIUCgxhY3Rpdml0eUluZm8YASABKAMSFAoMYWN0",
+          "aXZpdHlUYXNrGAIgASgDEhEKCWFkdmVudHVyZRgDIAEoAxI1ChJhZHZlbnR1",
+          "cmVHcm91cERhdGEYBCABKAsyGS5yb21zZy5BZHZlbnR1cmVHcm91cERhdGES",
+          "FgoOYXJlYUNvbmN1ckluZm8YBSABKAMSDwoHYXVjdGlvbhgGIAEoAxITCgti",
+          "YXJyb29tSW5mbxgHIAEoAxISCgpiYXR0bGVEYXRhGAggASgDEhMKC2JhdHRs",
+          "ZUdsb3J5GAkgASgDEhYKDmJhdHRsZVBhc3NJbmZvGAogASgDEhUKDWNhcmVl",
+          "clNwZWNpYWwYCyABKAMSGAoQY2FzdWFsQmF0dGxlSW5mbxgMIAEoAxInCgtj",
+          "aGlja2VuSW5mbxgNIAEoCzISLnJvbXNnLkNoaWNrZW5JbmZvEhEKCWNsYXNz",
+          "SW5mbxgOIAEoAxIrCg1jbGllbnRTREtJbmZvGA8gASgLMhQucm9tc2cuQ2xp",
+          "ZW50U0RLSW5mbxIZChFkYWlseUFjdGl2aXR5SW5mbxgQIAEoAxIYChBkcmFn",
+          "b25Jc2xhbmRJbmZvGBEgASgDEhIKCmVtYmxlbUluZm8YEiABKAMSFQoNZW1v",
+          "amlQbGF5SW5mbxgTIAEoAxIWCg5maXJzdEhlYXJ0RGF0YRgUIAEoAxIYChBm",
+          "cmllbmRTeXN0ZW1JbmZvGBUgASgDEjEKEGZ1bmN0aW9uT3BlbkluZm8YFiAB",
+          "KAsyFy5yb21zZy5GdW5jdGlvbk9wZW5JbmZvEhQKDGdhbWVMb2NhdGlvbhgX",
+          "IAEoAxIRCglnZW5yZUluZm8YGCABKAMSEQoJZ3VpZGVJbmZvGBkgASgDEhgK",
+          "EGhhc0NsaWVudFNES0luZm8YGiABKAgSFwoPaGFzR2FtZUxvY2F0aW9uGBsg",
+          "ASgIEhYKDmhhc05ld1JvbGVGbGFnGBwgASgIEhQKDGhlcm9pY1NwaXJpdBgd",
+          "IAEoAxITCgtsaWJyYXJ5SW5mbxgeIAEoAxITCgtsaWZlam9iSW5mbxgfIAEo",
+          "AxITCgtsb3R0ZXJ5RGF0YRggIAEoAxITCgttYWlsUGVyc2lzdBghIAEoAxIR",
+          "CgltYXRjaEluZm8YIiABKAMSMQoQbXVsdGlEdW5nZW9uSW5mbxgjIAEoCzIX",
+          "LnJvbXNnLk11bHRpRHVuZ2VvbkluZm8SFwoPbmV3QWN0aXZpdHlJbmZvGCQg",
+          "ASgDEhMKC25ld1JvbGVGbGFnGCUgASgDEhMKC29mZmxpbmVJbmZvGCYgASgD",
+          "EhQKDG9uZVBpZWNlSW5mbxgnIAEoAxIUCgxwYXJhZ29uTGV2ZWwYKCABKAMS",
+          "DwoHcGF5SW5mbxgpIAEoAxIpCgxwZXJzb25hbEluZm8YKiABKAsyEy5yb21z",
+          "Zy5QZXJzb25hbEluZm8SDwoHcGV0SW5mbxgrIAEoAxIXCg9wb3B1bGFyaXR5",
+          "VmFsdWUYLCABKAMSGQoRcXVlc3Rpb25uYWlyZURhdGEYLSABKAMSKQoMcmVz",
+          "dHJpY3RJbmZvGC4gASgLMhMucm9tc2cuUmVzdHJpY3RJbmZvEhIKCnJldml2",
+          "ZUluZm8YLyABKAMSEwoLcm9sZUdtdERhdGEYMCABKAMSEgoKc2Vhc29uSW5m",
+          "bxgxIAEoAxISCgpzZWFzb25QYWdlGDIgASgDEhQKDHNlYXNvblJlZmluZRgz",
+          "IAEoAxIUCgxzZWFzb25UYWxlbnQYNCABKAMSEAoIc2hvcEluZm8YNSABKAMS",
+          "EQoJc2llZ2VEYXRhGDYgASgDEjEKEHNvY2lhbE91dGZpdERhdGEYNyABKAsy",
+          "Fy5yb21zZy5Tb2NpYWxPdXRmaXREYXRhEhIKCnN0YWxsc0luZm8YOCABKAMS",
+          "FwoPc3RvcmFnZUhvbGVJbmZvGDkgASgDEhcKD3N5c3RlbVJlc2V0SW5mbxg6",
+          "IAEoAxIUCgxzeXN0ZW1Td2l0Y2gYOyABKAMSEQoJdG90ZW1JbmZvGDwgASgD",
+          "EhEKCXRyYWRlTG9jaxg9IAEoAxIaChJ0cmFpbmluZ0dyb3VuZEluZm8YPiAB",
+          "KAMSFAoMdHJlYXN1cmVJbmZvGD8gASgDEhUKDXVzZXJUcmFkZUluZm8YQCAB",
+          "KAMSFAoMd2FyZFJvYmVJbmZvGEEgASgDEhIKCndpemFyZEluZm8YQiABKAMi",
+          "FQoTREJRdWVzdGlvbm5haXJlRGF0YSKcAQoOREJSZXN0cmljdEluZm8SPwoN",
+          "cmVzdHJpY3RDb3VudBgBIAMoCzIoLnJvbXNnLkRCUmVzdHJpY3RJbmZvLlJl",
+          "c3RyaWN0Q291bnRFbnRyeRpJChJSZXN0cmljdENvdW50RW50cnkSCwoDa2V5",
+          "GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuUmVzdHJpY3RJbmZvOgI4",
+          "ASLFAgoVREJSb2xlQWNoaWV2ZW1lbnRJbmZvElQKFGFjaGlldmVtZW50TGV2",
+          "ZWxJbmZvGAEgAygLMjYucm9tc2cuREJSb2xlQWNoaWV2ZW1lbnRJbmZvLkFj",
+          "aGlldmVtZW50TGV2ZWxJbmZvRW50cnkSNgoFaW5mb3MYAiADKAsyJy5yb21z",
+          "Zy5EQlJvbGVBY2hpZXZlbWVudEluZm8uSW5mb3NFbnRyeRpYChlBY2hpZXZl",
+          "bWVudExldmVsSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEo",
+          "CzIbLnJvbXNnLkFjaGlldmVtZW50TGV2ZWxJbmZvOgI4ARpECgpJbmZvc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkFjaGll",
+          "dmVtZW50SW5mbzoCOAEi5gQKD0RCUm9sZUd1aWxkSW5mbxJOChRhY3RpdmVS",
+          "ZXdhcmRSZWNlaXZlZBgBIAMoCzIwLnJvbXNnLkRCUm9sZUd1aWxkSW5mby5B",
+          "Y3RpdmVSZXdhcmRSZWNlaXZlZEVudHJ5EhUKDWNhbnRCZUludml0ZWQYAiAB",
+          "KAgSLgoLY2F0U2hvcEluZm8YAyABKAsyGS5yb21zZy5EQkd1aWxkQ2F0U2hv",
+          "cEluZm8SJwoJZ3VpbGRJY29uGAQgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNv",
+          "bhIPCgdndWlsZElkGAUgASgDEhUKDWd1aWxkTGVhZGVySWQYBiABKAMSFgoO",
+          "Z3VpbGRMZWFkZXJKb2IYByABKAUSFwoPZ3VpbGRMZWFkZXJOYW1lGAggASgJ",
+          "EhEKCWd1aWxkTmFtZRgJIAEoCRIZChFoaXN0b3J5Q29udHJpYnV0ZRgKIAEo",
+          "AxIVCg1ob25vck9mZmljaWFsGAsgASgDEgoKAmlkGAwgASgDEhoKEmlzQ2F0",
+          "U2hvcEFsbFN1Ym1pdBgNIAEoCBITCgtsYXN0R3VpbGRJZBgOIAEoAxIcChRt",
+          "dWx0aUFwcGxpY2F0aW9uVGltZRgPIAEoAxIQCghvZmZpY2lhbBgQIAEoAxIS",
+          "CgpwdW5pc2hUaW1lGBEgASgDEicKBXJpZ2h0GBIgASgLMhgucm9tc2cuR3Vp",
+          "bGRPZmZpY2FsUmlnaHQSDgoGc3RhdHVzGBMgASgFGjsKGUFjdGl2ZVJld2Fy",
+          "ZFJlY2VpdmVkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
+          "ASLVAgoPREJSb2xlU2llZ2VEYXRhEjAKC2ZhdGlndWVJbmZvGAEgASgLMhsu",
+          "cm9tc2cuVGVycml0b3J5RmF0aWd1ZUluZm8SRgoQZ3VpbGRWYWxvclBvaW50",
+          "cxgCIAMoCzIsLnJvbXNnLkRCUm9sZVNpZWdlRGF0YS5HdWlsZFZhbG9yUG9p",
+          "bnRzRW50cnkSKAoMaGlzdG9yeUhvbm9yGAMgASgLMhIucm9tc2cuUGxheWVy",
+          "SG9ub3ISEwoLaG9ub3JQb2ludHMYBCABKAMSHAoUaXNSb3lhbFF1YWxpZmlj",
+          "YXRpb24YBSABKAgSHQoVaXNTZW5pb3JRdWFsaWZpY2F0aW9uGAYgASgIEhMK",
+          "C3ZhbG9yUG9pbnRzGAcgASgDGjcKFUd1aWxkVmFsb3JQb2ludHNFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIg0KC0RCU2NlbmVJbmZv",
+          "IhYKFERCU2NlbmVJbmZvSW5jcmVtZW50IvAFCgxEQlNlYXNvblBhZ2USUwoY",
+          "aGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygLMjEucm9tc2cuREJTZWFz",
+          "b25QYWdlLkhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUVudHJ5EkIKD2hpc3Rv",
+          "cnlTbmFwc2hvdBgCIAEoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0b3J5RnVu",
+          "Y3Rpb25TY29yZURhdGESPwoOaG9ub3JCYWRnZURhdGEYAyADKAsyJy5yb21z",
+          "Zy5EQlNlYXNvblBhZ2UuSG9ub3JCYWRnZURhdGFFbnRyeRJNChVtYWlsUmV3",
+          "YXJkUmVjZWl2ZUluZm8YBCADKAsyLi5yb21zZy5EQlNlYXNvblBhZ2UuTWFp",
+          "bFJld2FyZFJlY2VpdmVJbmZvRW50cnkSTQoVcmFua1Jld2FyZFJlY2VpdmVJ",
+          "bmZvGAUgAygLMi4ucm9tc2cuREJTZWFzb25QYWdlLlJhbmtSZXdhcmRSZWNl",
+          "aXZlSW5mb0VudHJ5GmoKHUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUVudHJ5",
+          "EgsKA2tleRgBIAEoBRI4CgV2YWx1ZRgCIAEoCzIpLnJvbXNnLlNlYXNvblBh",
+          "Z2VIaXN0b3J5RnVuY3Rpb25TY29yZURhdGE6AjgBGlYKE0hvbm9yQmFkZ2VE",
+          "YXRhRW50cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cu",
+          "U2Vhc29uUGFnZUhvbm9yQmFkZ2VEYXRhOgI4ARpRChpNYWlsUmV3YXJkUmVj",
+          "ZWl2ZUluZm9FbnRyeRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5y",
+          "b21zZy5GdW5jdGlvbkxpc3Q6AjgBGlEKGlJhbmtSZXdhcmRSZWNlaXZlSW5m",
+          "b0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkZ1",
+          "bmN0aW9uTGlzdDoCOAEi8QsKFURCU2Vhc29uUGFnZUluY3JlbWVudBIPCgd2",
+          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIElwKGGhpc3RvcnlG",
+          "dW5jdGlvblNjb3JlRGF0YRgKIAMoCzI6LnJvbXNnLkRCU2Vhc29uUGFnZUlu",
+          "Y3JlbWVudC5IaXN0b3J5RnVuY3Rpb25TY29yZURhdGFFbnRyeRJTCg9oaXN0",
+          "b3J5U25hcHNob3QYFCABKAsyOi5yb21zZy5EQlNlYXNvblBhZ2VJbmNyZW1l",
+          "bnQuaGlzdG9yeVNuYXBzaG90RmllbGRJbmNyZW1lbnQSSAoOaG9ub3JCYWRn",
+          "ZURhdGEYHiADKAsyMC5yb21zZy5EQlNlYXNvblBhZ2VJbmNyZW1lbnQuSG9u",
+          "b3JCYWRnZURhdGFFbnRyeRJWChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YKCAD",
+          "KAsyNy5yb21zZy5EQlNlYXNvblBhZ2VJbmNyZW1lbnQuTWFpbFJld2FyZFJl",
+          "Y2VpdmVJbmZvRW50cnkSVgoVcmFua1Jld2FyZFJlY2VpdmVJbmZvGDIgAygL",
+          "Mjcucm9tc2cuREJTZWFzb25QYWdlSW5jcmVtZW50LlJhbmtSZXdhcmRSZWNl",
+          "aXZlSW5mb0VudHJ5GnoKJmhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUZpZWxk",
+          "SW5jcmVtZW50EjgKA2FsbBgBIAEoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0",
+          "b3J5RnVuY3Rpb25TY29yZURhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
+          "ZRpiCh1oaXN0b3J5U25hcHNob3RGaWVsZEluY3JlbWVudBI4CgNhbGwYASAB",
+          "KAsyKS5yb21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRh",
+          "SABCBwoFdmFsdWUaZgocaG9ub3JCYWRnZURhdGFGaWVsZEluY3JlbWVudBIu",
+          "CgNhbGwYASABKAsyHy5yb21zZy5TZWFzb25QYWdlSG9ub3JCYWRnZURhdGFI",
+          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRphCiNtYWlsUmV3YXJkUmVjZWl2",
+          "ZUluZm9GaWVsZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21zZy5GdW5j",
+          "dGlvbkxpc3RIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRphCiNyYW5rUmV3",
+          "YXJkUmVjZWl2ZUluZm9GaWVsZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5y",
+          "b21zZy5GdW5jdGlvbkxpc3RIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRqE",
+          "AQodSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhRW50cnkSCwoDa2V5GAEgASgF",
+          "ElIKBXZhbHVlGAIgASgLMkMucm9tc2cuREJTZWFzb25QYWdlSW5jcmVtZW50",
+          "Lmhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUZpZWxkSW5jcmVtZW50OgI4ARpw",
+          "ChNIb25vckJhZGdlRGF0YUVudHJ5EgsKA2tleRgBIAEoAxJICgV2YWx1ZRgC",
+          "IAEoCzI5LnJvbXNnLkRCU2Vhc29uUGFnZUluY3JlbWVudC5ob25vckJhZGdl",
+          "RGF0YUZpZWxkSW5jcmVtZW50OgI4ARp+ChpNYWlsUmV3YXJkUmVjZWl2ZUlu",
+          "Zm9FbnRyeRILCgNrZXkYASABKAUSTwoFdmFsdWUYAiABKAsyQC5yb21zZy5E",
+          "QlNlYXNvblBhZ2VJbmNyZW1lbnQubWFpbFJld2FyZFJlY2VpdmVJbmZvRmll",
+          "bGRJbmNyZW1lbnQ6AjgBGn4KGlJhbmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5",
+          "EgsKA2tleRgBIAEoBRJPCgV2YWx1ZRgCIAEoCzJALnJvbXNnLkRCU2Vhc29u",
+          "UGFnZUluY3JlbWVudC5yYW5rUmV3YXJkUmVjZWl2ZUluZm9GaWVsZEluY3Jl",
+          "bWVudDoCOAEingEKDkRCU2Vhc29uUmVmaW5lEjkKCmVxdWlwUGFydHMYASAD",
+          "KAsyJS5yb21zZy5EQlNlYXNvblJlZmluZS5FcXVpcFBhcnRzRW50cnkaUQoP",
+          "RXF1aXBQYXJ0c0VudHJ5EgsKA2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIe",
+          "LnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0OgI4ASKuAQoXREJTZWFz",
+          "b25SZWZpbmVFcXVpcFBhcnQSRAoLcmVmaW5lU2xvdHMYASADKAsyLy5yb21z",
+          "Zy5EQlNlYXNvblJlZmluZUVxdWlwUGFydC5SZWZpbmVTbG90c0VudHJ5Gk0K",
+          "EFJlZmluZVNsb3RzRW50cnkSCwoDa2V5GAEgASgFEigKBXZhbHVlGAIgASgL",
+          "Mhkucm9tc2cuREJTZWFzb25SZWZpbmVTbG90OgI4ASKpAQoSREJTZWFzb25S",
+          "ZWZpbmVTbG90EhIKCmFjdGl2ZUF0dHIYASABKAUSRwoPY2FuU2VsZWN0ZWRB",
+          "dHRyGAIgAygLMi4ucm9tc2cuREJTZWFzb25SZWZpbmVTbG90LkNhblNlbGVj",
+          "dGVkQXR0ckVudHJ5GjYKFENhblNlbGVjdGVkQXR0ckVudHJ5EgsKA2tleRgB",
+          "IAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiaAoKREJTaG9wSW5mbxIaChJjb2xs",
           "ZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9kaXR5QnV5VGltZXMYAiAD",
           "KAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJzaW9uGAMgASgFIusBCgtE",
           "QlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJZBgBIAEoBRIYChBjdXJy",
@@ -510,819 +590,841 @@ public static partial class MGBaseReflection {
           "aWxsTGlzdBgGIAMoBRIlCgpza2lsbFdoZWVsGAcgASgLMhEucm9tc2cuU2tp",
           "bGxXaGVlbCJxCg5EQlNsb3RJdGVtSW5mbxIpCgxpdGVtQmluZEluZm8YASAB",
           "KAsyEy5yb21zZy5JdGVtQmluZEluZm8SDgoGaXRlbUlkGAIgASgFEhEKCXN0",
-          "YXJMZXZlbBgDIAEoAxIRCgl0cmVhc3VyZWQYBCABKAMiogIKDkRCU29jaWFs",
+          "YXJMZXZlbBgDIAEoAxIRCgl0cmVhc3VyZWQYBCABKAMi2gIKDkRCU29jaWFs",
           "T3V0Zml0Ek8KFXNvY2lhbE91dGZpdENvbnRhaW5lchgBIAMoCzIwLnJvbXNn",
           "LkRCU29jaWFsT3V0Zml0LlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5EkcK",
           "EXNvY2lhbE91dGZpdEVxdWlwGAIgAygLMiwucm9tc2cuREJTb2NpYWxPdXRm",
-          "aXQuU29jaWFsT3V0Zml0RXF1aXBFbnRyeRo8ChpTb2NpYWxPdXRmaXRDb250",
-          "YWluZXJFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBGjgK",
-          "FlNvY2lhbE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
-          "GAIgASgDOgI4ASI0ChFEQlN0YWdlUmV3YXJkSW5mbxIfChdhbGxTdGFnZVJl",
-          "d2FyZHNGaW5pc2hlZBgBIAMoBSKaAQoMREJTdGFsbHNJbmZvEiMKBmN1clRh",
-          "eBgBIAEoCzITLnJvbXNnLkxvbmdMb25nUGFpchISCgpuZWVkTm90aWZ5GAIg",
-          "ASgIEhIKCnN0YWxsRW5kVHMYAyABKAMSFQoNc3RhbGxzU2NlbmVJRBgEIAEo",
-          "BRImCgl3ZWVrTW9uZXkYBSABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXIiyQEK",
-          "EURCU3RvcmFnZUhvbGVJbmZvEhMKC2N1cnJlbnRQbGFuGAEgASgFEg4KBmlu",
-          "aXRlZBgCIAEoCBJACgxzdG9yYWdlUGxhbnMYAyADKAsyKi5yb21zZy5EQlN0",
-          "b3JhZ2VIb2xlSW5mby5TdG9yYWdlUGxhbnNFbnRyeRpNChFTdG9yYWdlUGxh",
-          "bnNFbnRyeRILCgNrZXkYASABKAUSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5E",
-          "QlN0b3JhZ2VQbGFuSW5mbzoCOAEiqQEKEURCU3RvcmFnZVBsYW5JbmZvEjgK",
-          "CGNhcmRJbmZvGAEgAygLMiYucm9tc2cuREJTdG9yYWdlUGxhbkluZm8uQ2Fy",
-          "ZEluZm9FbnRyeRIQCghwbGFuTmFtZRgCIAEoCRpICg1DYXJkSW5mb0VudHJ5",
-          "EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCSW5zZXJ0",
-          "Q2FyZEluZm86AjgBIt0DCgpEQlRhc2tJbmZvEj8KD2NvbXBsZXRlVGFza051",
-          "bRgBIAMoCzImLnJvbXNnLkRCVGFza0luZm8uQ29tcGxldGVUYXNrTnVtRW50",
-          "cnkSKwoFaW5mb3MYAiADKAsyHC5yb21zZy5EQlRhc2tJbmZvLkluZm9zRW50",
-          "cnkSOQoMc2VsZWN0QnJhbmNoGAMgAygLMiMucm9tc2cuREJUYXNrSW5mby5T",
-          "ZWxlY3RCcmFuY2hFbnRyeRJBChB3YWl0U2VsZWN0QnJhbmNoGAQgAygLMicu",
-          "cm9tc2cuREJUYXNrSW5mby5XYWl0U2VsZWN0QnJhbmNoRW50cnkaNgoUQ29t",
-          "cGxldGVUYXNrTnVtRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgF",
-          "OgI4ARo9CgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEo",
-          "CzIPLnJvbXNnLlRhc2tJbmZvOgI4ARozChFTZWxlY3RCcmFuY2hFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBGjcKFVdhaXRTZWxlY3RC",
-          "cmFuY2hFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIh4K",
-          "C0RCVGl0bGVJbmZvEg8KB3RpdGxlSWQYASABKAMiPwoUREJUcmFpbmluZ0dy",
-          "b3VuZEluZm8SFwoPY2xhaW1lZEF3YXJkSWRzGAEgAygDEg4KBm1heERwcxgC",
-          "IAEoAyJTCg5EQlRyZWFzdXJlSW5mbxIPCgdldmVudElkGAEgASgDEg8KB2dy",
-          "b3VwSWQYAiABKAMSDgoGaXRlbUlkGAMgASgDEg8KB3BvaW50SWQYBCABKAMi",
-          "qgQKDkRCV2FyZFJvYmVJbmZvEk8KFWFsbExpZ2h0VXBBcHBlYXJhbmNlcxgB",
-          "IAMoCzIwLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFsbExpZ2h0VXBBcHBlYXJh",
-          "bmNlc0VudHJ5EkMKD2FwcGVhcmFuY2VQbGFucxgCIAMoCzIqLnJvbXNnLkRC",
-          "V2FyZFJvYmVJbmZvLkFwcGVhcmFuY2VQbGFuc0VudHJ5Eh0KFWN1clVzZUFw",
-          "cGVhcmFuY2VBdHRycxgDIAMoAxJHChFjdXJVc2VBcHBlYXJhbmNlcxgEIAMo",
-          "CzIsLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkN1clVzZUFwcGVhcmFuY2VzRW50",
-          "cnkSDgoGaXNJbml0GAUgASgIEhYKDmxpa2VBcHBlYXJhbmNlGAYgAygDEhAK",
-          "CHdhcmRyb2JlGAcgASgDGlUKGkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5",
-          "EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFy",
-          "YW5jZUluZm86AjgBGk8KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsKA2tleRgB",
-          "IAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZVBsYW46",
-          "AjgBGjgKFkN1clVzZUFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0K",
-          "BXZhbHVlGAIgASgFOgI4ASLjAwoNREJXaWxkQUZLSW5mbxIvCg9jdXJyZW50",
-          "U25hcHNob3QYASABKAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSRAoQZGFp",
-          "bHlEcm9wUmVjb3JkcxgCIAMoCzIqLnJvbXNnLkRCV2lsZEFGS0luZm8uRGFp",
-          "bHlEcm9wUmVjb3Jkc0VudHJ5Eh4KFmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQY",
-          "AyABKAMSIQoZaGlnaE11bHRpcGxpZXJUaW1lU2Vjb25kcxgEIAEoAxIbChNp",
-          "c0hpZ2hNYWduaWZpY2F0aW9uGAUgASgIEg4KBmlzSW5pdBgGIAEoCBITCgtp",
-          "c1N1c3BlbmRlZBgHIAEoCBIZChFtb25zdGVyQ29sbGVjdGlvbhgIIAMoAxIw",
-          "ChBwcmV2aW91c1NuYXBzaG90GAkgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBz",
-          "aG90Eh0KFXN1bUhpZ2hNdWx0aXBsaWVyVGltZRgKIAEoAxIWCg50b2RheUtp",
-          "bGxDb3VudBgLIAEoBRpSChVEYWlseURyb3BSZWNvcmRzRW50cnkSCwoDa2V5",
-          "GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuRGFpbHlBRktEcm9wUmVj",
-          "b3JkOgI4ASIOCgxEQldpemFyZEluZm8ikwIKEkRhaWx5QUZLRHJvcFJlY29y",
-          "ZBJJChBtb25zdGVyS2lsbENvdW50GAEgAygLMi8ucm9tc2cuRGFpbHlBRktE",
-          "cm9wUmVjb3JkLk1vbnN0ZXJLaWxsQ291bnRFbnRyeRJDCg1pdGVtRHJvcENv",
-          "dW50GAIgAygLMiwucm9tc2cuRGFpbHlBRktEcm9wUmVjb3JkLkl0ZW1Ecm9w",
-          "Q291bnRFbnRyeRo3ChVNb25zdGVyS2lsbENvdW50RW50cnkSCwoDa2V5GAEg",
-          "ASgFEg0KBXZhbHVlGAIgASgFOgI4ARo0ChJJdGVtRHJvcENvdW50RW50cnkS",
-          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASITChFEYWlseUFjdGl2",
-          "aXR5SW5mbyJgChBEYW1hZ2VSZXN1bHRJbmZvEgwKBGRzdHMYASADKAMSGgoS",
-          "ZW5zdXJlUm93c0Zyb21Ec3RzGAIgASgDEhEKCXNlc3Npb25JZBgDIAEoAxIP",
-          "Cgdza2lsbElEGAQgASgFIjgKFURlbEVtb2ppQ29sbGVjdGlvblJzcBIPCgdl",
-          "bW9qaUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSImChREaXNjb25uZWN0Q2xp",
-          "ZW50SW5mbxIOCgZyZWFzb24YASABKAUiIAoeRHJhZ29uSXNsYW5kQ2xhaW1S",
-          "YW5rUmV3YXJkUmVxIjMKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJl",
-          "cxIRCgllcnJvckNvZGUYASABKAUiEgoQRHJhZ29uSXNsYW5kSW5mbyIdChtE",
-          "cmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiKQoURHVuZ2VvbkNhbGxNZW1i",
-          "ZXJSZXESEQoJZHVuZ2VvbklEGAEgASgFIjkKFER1bmdlb25DYWxsTWVtYmVy",
-          "UnNwEhEKCWR1bmdlb25JRBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiPQoWRHVu",
-          "Z2VvbkVtb2ppSW5zdGFsbFJlcRIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1v",
-          "amlJZHMYAiADKAUiKQoXRHVuZ2VvbkVtb2ppSW5zdGFsbFJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFImEKGkR1bmdlb25QbGF5ZXJTdGF0aXN0aWNzTnRmEhAKCHBs",
-          "YXllcklkGAEgASgDEjEKDnN0YXRpc3RpY3NJbmZvGAIgASgLMhkucm9tc2cu",
-          "Um9sZVN0YXRpc3RpY3NJbmZvIlUKE0R1bmdlb25SZXN1bHROb3RpZnkSEAoI",
-          "cmVzdWx0SWQYASABKAkSLAoKcmVzdWx0SW5mbxgCIAEoCzIYLnJvbXNnLkR1",
-          "bmdlb25SZXN1bHRJbmZvIjsKI0R1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhE",
-          "dW5nZW9uUmVxEhQKDHN0YWlzdGljc0lkcxgBIAMoAyJ6CiREdW5nZW9uU3Rh",
-          "dGlzdGljc0luZm9XaXRoRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3Rp",
-          "Y3MYASADKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVu",
-          "Z2VvbhIOCgZyZXN1bHQYAiABKAUiOAoNRWRpdG9yVGVhbVJlcRISCgppbmRl",
-          "eEZpcnN0GAEgASgFEhMKC2luZGV4U2Vjb25kGAIgASgFIlsKDkVkaXRvclRl",
-          "YW1SZXNwEhIKCmluZGV4Rmlyc3QYASABKAMSEwoLaW5kZXhTZWNvbmQYAiAB",
-          "KAMSEAoIb3Blckd1aWQYAyABKAMSDgoGcmVzdWx0GAQgASgFIhMKEUVmZmVj",
-          "dGl2ZUJpbmRUeXBlIm4KCkVsaXRlR3JvdXASJgoMZWxpdFVuaXREYXRhGAEg",
-          "AygLMhAucm9tc2cuRWxpdGVVbml0EicKCWxhYmVsVHlwZRgCIAEoDjIULnJv",
-          "bXNnLkVudW1MYWJlbFR5cGUSDwoHdmVyc2lvbhgDIAEoBSJFChZFbGl0ZUdy",
-          "b3VwQ2hhbmdlTm90aWZ5EisKEGN1cnJlbnRFbGl0ZURhdGEYASADKAsyES5y",
-          "b21zZy5FbGl0ZUdyb3VwIiwKCUVsaXRlVW5pdBINCgVpbmRleBgBIAEoBRIQ",
-          "CghwbGF5ZXJJZBgCIAEoAyIpChJFbWJsZVN3aXRjaFBsYW5SZXESEwoLdGFy",
-          "Z2V0SW5kZXgYASABKAUiOgoTRW1ibGVTd2l0Y2hQbGFuUmVzcBITCgtjdXJy",
-          "ZW50UGxhbhgBIAEoBRIOCgZyZXN1bHQYAiABKAUiDAoKRW1ibGVtSW5mbyI8",
-          "ChdFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlcRIMCgRuYW1lGAEgASgJEhMKC3Rh",
-          "cmdldEluZGV4GAIgASgFIioKGEVtYmxlbVBsYW5DaGFuZ2VOYW1lUmVzcBIO",
-          "CgZyZXN1bHQYASABKAUiOAoURW1vamlJbnZpdGVBY2NlcHRSZXESDwoHZW1v",
-          "amlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2ppSW52aXRlQWNj",
-          "ZXB0UnNwEg4KBnJlc3VsdBgBIAEoBSJZCg5FbW9qaUludml0ZU50ZhIPCgdl",
-          "bW9qaUlkGAEgASgDEhIKCmV4cGlyZVRpbWUYAiABKAMSDwoHb3duZXJJZBgD",
-          "IAEoAxIRCglvd25lck5hbWUYBCABKAkiOAoURW1vamlJbnZpdGVSZWZ1c2VS",
-          "ZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2pp",
-          "SW52aXRlUmVmdXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIwCg5FbW9qaUludml0",
-          "ZVJlcRIPCgdlbW9qaUlkGAEgASgFEg0KBXV1aWRzGAIgAygDImEKFkVtb2pp",
-          "SW52aXRlUmVzcG9uc2VOdGYSDwoHZW1vamlJZBgBIAEoBRIRCgllcnJvckNv",
-          "ZGUYAiABKAUSEQoJaW52aXRlZUlkGAMgASgDEhAKCGlzQWNjZXB0GAQgASgI",
-          "IlgKDkVtb2ppSW52aXRlUnNwEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhwaXJl",
-          "VGltZRgCIAEoAxIRCglpbnZpdGVlSWQYAyADKAQSDgoGcmVzdWx0GAQgASgF",
-          "Ig8KDUVtb2ppUGxheUluZm8iJAoRRW1vamlTdGFydFBsYXlSZXESDwoHZW1v",
-          "amlJZBgBIAEoBSIjChFFbW9qaVN0YXJ0UGxheVJzcBIOCgZyZXN1bHQYASAB",
-          "KAUiEgoQRW1vamlTdG9wUGxheVJzcCIeCgxFbnRlclRlYW1SZXESDgoGdGVh",
-          "bUlkGAEgASgDIi8KDUVudGVyVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFEg4K",
-          "BnRlYW1JZBgCIAEoAyIYChZFbnRpdHlEYW1hZ2VTaG93UmVzdWx0ImgKE0Vu",
-          "dGl0eVJvbGVTa2lsbEluZm8SEAoIYWN0aW9uTXMYASABKAUSDAoEZmFjZRgC",
-          "IAEoAhIPCgdza2lsbElEGAMgASgFEg0KBXNyY0lEGAQgASgDEhEKCXN0YXJ0",
-          "VGltZRgFIAEoAyIzChRFcXVpcFNvY2lhbE91dGZpdFJlcRINCgVjZmdJZBgB",
-          "IAEoAxIMCgR0eXBlGAIgASgFIiMKFEVxdWlwU29jaWFsT3V0Zml0UmVzEgsK",
-          "A2VychgBIAEoBSJPChZFcXVpcG1lbnRDYXJkSW5zZXJ0UmVxEhAKCGNhcmRH",
-          "dWlkGAEgASgDEhAKCGVxdWlwUG9zGAIgASgFEhEKCXNsb3RJbmRleBgDIAEo",
-          "AyKHAQoXRXF1aXBtZW50Q2FyZEluc2VydFJlc3ASEAoIY2FyZEd1aWQYASAB",
-          "KAMSJQoIY2FyZEluZm8YAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SEAoI",
-          "ZXF1aXBQb3MYAyABKAMSDgoGcmVzdWx0GAQgASgFEhEKCXNsb3RJbmRleBgF",
-          "IAEoAyKEAgoZRXF1aXBtZW50Q2FyZFRyYW5zZmVyUmVzcBIpCgxkZXN0Q2Fy",
-          "ZEluZm8YASABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SKgoMZGVzdEVxdWlw",
-          "UG9zGAIgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIVCg1kZXN0RXF1aXBT",
-          "bG90GAMgASgFEg4KBnJlc3VsdBgEIAEoBRIoCgtzcmNDYXJkSW5mbxgFIAEo",
-          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIpCgtzcmNFcXVpcFBvcxgGIAEoDjIU",
-          "LnJvbXNnLkVxdWlwR3JpZFR5cGUSFAoMc3JjRXF1aXBTbG90GAcgASgFIg8K",
-          "DUVxdWlwbWVudEluZm8iDwoNRmF0aWd1ZU5vdGlmeSIQCg5GaXJzdEhlYXJ0",
-          "RGF0YSI9ChtGaXJzdEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXESEAoIcmV3YXJk",
-          "SWQYASABKAMSDAoEdHlwZRgCIAEoAyIuChxGaXJzdEhlYXJ0R2V0U2NvcmVS",
-          "ZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSI6ChpGaXJzdEhlYXJ0R2V0VGFz",
-          "a1Jld2FyZFJlcRIOCgZ0YXNrSWQYASABKAMSDAoEdHlwZRgCIAEoAyItChtG",
-          "aXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIqQD",
-          "ChVGaXJzdEhlYXJ0VGFza0NmZ0RhdGESOgoHY2ZnRGF0YRgBIAMoCzIpLnJv",
-          "bXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5DZmdEYXRhRW50cnkSQAoKZ2V0",
-          "UmV3YXJkcxgCIAMoCzIsLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5H",
-          "ZXRSZXdhcmRzRW50cnkSDgoGc2NvcmVzGAMgASgDEjYKBXRhc2tzGAQgAygL",
-          "Micucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLlRhc2tzRW50cnkSGQoR",
-          "aXNBbGxUYXNrQ29tcGxldGUYBSABKAgaLgoMQ2ZnRGF0YUVudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaMQoPR2V0UmV3YXJkc0VudHJ5",
-          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaRwoKVGFza3NFbnRy",
-          "eRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5GaXJzdEhl",
-          "YXJ0VGFza0luZm86AjgBImAKEkZpcnN0SGVhcnRUYXNrSW5mbxIOCgZ0YXNr",
-          "SWQYASABKAMSKgoGc3RhdHVzGAIgASgOMhoucm9tc2cuRmlyc3RIZWFydFRh",
-          "c2tTdGF0ZRIOCgZzY29yZXMYAyADKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0",
-          "UHJvZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2Vy",
-          "ZW1vbnlUaHVtYnNVcFJlcxIOCgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJh",
-          "Z29uQ29tcGxldGVQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlp",
-          "bmdEcmFnb25Qcm9kdWN0Tm90aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5G",
-          "bHlpbmdEcmFnb25Qcm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNj",
-          "ZWxlcmF0ZVJlcxIOCgZyZXN1bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3Rh",
-          "cnRQcm9kdWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5",
-          "aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSISChBG",
-          "cmllbmRTeXN0ZW1JbmZvIpcBChBGdW5jdGlvbk9wZW5JbmZvEkkKEWZ1bmN0",
-          "aW9uT3BlbkluZm9zGAEgAygLMi4ucm9tc2cuRnVuY3Rpb25PcGVuSW5mby5G",
-          "dW5jdGlvbk9wZW5JbmZvc0VudHJ5GjgKFkZ1bmN0aW9uT3BlbkluZm9zRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIFCgNHSUQifwoN",
-          "R2F0aGVySm9iSW5mbxI6CgtpdGVtRGV0YWlscxgBIAMoCzIlLnJvbXNnLkdh",
-          "dGhlckpvYkluZm8uSXRlbURldGFpbHNFbnRyeRoyChBJdGVtRGV0YWlsc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiLAoaR2VuZXJh",
-          "dGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0GAEgASgFIoUBCglHZW5y",
-          "ZUluZm8SMgoJc3lzdGVtTWFwGAEgAygLMh8ucm9tc2cuR2VucmVJbmZvLlN5",
-          "c3RlbU1hcEVudHJ5GkQKDlN5c3RlbU1hcEVudHJ5EgsKA2tleRgBIAEoBRIh",
-          "CgV2YWx1ZRgCIAEoCzISLnJvbXNnLkRCR2VucmVQbGFuOgI4ASJ3CiFHZXRE",
-          "dW5nZW9uU3RhdGlzdGljc0luRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRp",
-          "c3RpY3MYASABKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRo",
-          "RHVuZ2VvbhIOCgZyZXN1bHQYAiABKAUiQQoUR2V0RWxpdGVHcm91cERhdGFS",
-          "ZXMSKQoOZWxpdGVHcm91cERhdGEYASADKAsyES5yb21zZy5FbGl0ZUdyb3Vw",
-          "IlwKE0dldEd1aWxkQ2FtcEZpcmVSc3ASMwoMbm93U3RhZ2VJbmZvGAEgASgL",
-          "Mh0ucm9tc2cuR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghzaG93TGlzdBgC",
-          "IAMoAyJKChRHZXRHdWlsZEl0ZW1EYXRhUmVzcBIiCgRpbmZvGAEgASgLMhQu",
-          "cm9tc2cuR3VpbGRJdGVtRGF0YRIOCgZyZXN1bHQYAiABKAUiegogR2V0R3Vp",
-          "bGRXYXJ0aW1lVG9vbEJlbG9uZ0xpc3RSc3ASRgoVaXRlbVBlcm1pc3Npb25B",
-          "bGxEYXRhGAEgAygLMicucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Np",
-          "b25DbGllbnQSDgoGcmVzdWx0GAIgASgFIjsKGUdldFJlY2hhcmdlRmlyc3RB",
-          "d2FyZFJlc3ASDgoGaWRMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI0Cg5H",
-          "ZXRUZWFtTGlzdFJlcRIQCghhcmVhSW5mbxgBIAEoCRIQCgh0YXJnZXRJZBgC",
-          "IAEoAyI7Cg9HZXRUZWFtTGlzdFJlc3ASKAoEbGlzdBgBIAMoCzIaLnJvbXNn",
-          "LlRlYW1Ub3RhbFNpbXBsZUluZm8iDAoKR2xvYmFsSW5mbyIUChJHbG9iYWxP",
-          "YmplY3ROb3RpZnkiCwoJR2xvcnlTeW5jIi0KG0dyb3d0aENsYXNzR2V0UmFu",
-          "a1Jld2FyZFJlcRIOCgZyYW5rSWQYASABKAUiPQobR3Jvd3RoQ2xhc3NHZXRS",
-          "YW5rUmV3YXJkUnNwEg4KBnJhbmtJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
-          "QgoXR3VhcmRpYW5FZmZlY3ROb3RpZnlBY2sSDgoGY2FzdGVyGAEgASgDEhcK",
-          "D3Byb3ZpZGVyU2tpbGxJZBgCIAEoBSILCglHdWlkZUluZm8iQgoRR3VpbGRB",
-          "Y3Rpdml0eUluZm8SEwoLY3VyQWN0aXZpdHkYASABKAMSGAoQbGFzdFdlZWtB",
-          "Y3Rpdml0eRgCIAEoAyJnChNHdWlsZEFwcGx5RW50ZXJJbmZvEhEKCWFwcGx5",
-          "VGltZRgBIAEoAxIOCgZjYXJlZXIYAiABKAUSDQoFbGV2ZWwYAyABKAUSDAoE",
-          "bmFtZRgEIAEoCRIQCghwbGF5ZXJJRBgFIAEoAyJBChdHdWlsZEF0dGFja0Np",
-          "dHlCdWlsZFJlcRIMCgRmYWNlGAEgASgDEhgKA3BvcxgCIAEoCzILLnJvbXNn",
-          "LlZlYzMiUQoYR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXNwEiUKBGl0ZW0YASAB",
-          "KAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSKf",
-          "CgoWR3VpbGRCYXNlSW5mb0NoYW5nZU50ZhIqCghhY3Rpdml0eRgBIAEoCzIY",
-          "LnJvbXNnLkd1aWxkQWN0aXZpdHlJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgC",
-          "IAEoCBI6CgRiYXNlGAMgASgLMiwucm9tc2cuR3VpbGRCYXNlSW5mb0NoYW5n",
-          "ZU50Zi5CYXNlQ2hhbmdlSW5mbxIXCg9icm9hZEVtYWlsTGltaXQYBCABKAUS",
-          "IwoFYnVpbGQYBSABKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEi0KDmd1aWxk",
-          "Qm9udXNEYXRhGAYgASgLMhUucm9tc2cuR3VpbGRCb251c0luZm8SFQoNaXNM",
-          "ZWFndWVFbGl0ZRgHIAEoCBIjCgVpdGVtcxgIIAEoCzIULnJvbXNnLkd1aWxk",
-          "SXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYCSABKAUSGgoSbmV4dEJyb2Fk",
-          "RW1haWxUaW1lGAogASgDEiQKBXBlYWNoGAsgASgLMhUucm9tc2cuR3VpbGRQ",
-          "ZWFjaEluZm8SJgoIcmVzb3VyY2UYDCABKAsyFC5yb21zZy5HdWlsZFJlc291",
-          "cmNlEjMKEXNob3BDb21tb2RpdHlEYXRhGA0gAygLMhgucm9tc2cuU2hvcENv",
-          "bW1vZGl0eUluZm8SNAoCdHAYDiABKA4yKC5yb21zZy5HdWlsZEJhc2VJbmZv",
-          "Q2hhbmdlTnRmLkNoYW5nZVR5cGUSMQoSdW5Mb2NrSGVhZEljb25EYXRhGBAg",
-          "AygLMhUucm9tc2cuVW5Mb2NrSGVhZEljb24a+AEKDkJhc2VDaGFuZ2VJbmZv",
-          "EhAKCGFubm91bmNlGAEgASgJEhQKDGhpc3RvcnlOYW1lcxgCIAMoCRIaChJs",
-          "YXN0Q2hhbmdlTmFtZVRpbWUYAyABKAMSHAoUbGFzdENoYW5nZU5vdGljZVRp",
-          "bWUYBCABKAUSDQoFbGV2ZWwYBSABKAUSFgoObWF4TWVtYmVyQ291bnQYBiAB",
-          "KAMSDAoEbmFtZRgHIAEoCRIOCgZub3RpY2UYCCABKAkSGwoTcGVuZGluZ01l",
-          "cmdlR3VpbGRJZBgJIAEoAxIiCgZzdGF0dXMYCiABKA4yEi5yb21zZy5HdWls",
-          "ZFN0YXR1cyK/AwoKQ2hhbmdlVHlwZRIiCh5DaGFuZ2VUeXBlX0NoYW5nZUFj",
-          "dGl2aXR5Qm9udXMQABIkCiBDaGFuZ2VUeXBlX0NoYW5nZUF1dG9BY2NlcHRB",
-          "cHBseRABEhkKFUNoYW5nZVR5cGVfQ2hhbmdlQmFzZRACEh8KG0NoYW5nZVR5",
-          "cGVfQ2hhbmdlQnJvYWRFbWFpbBADEh0KGUNoYW5nZVR5cGVfQ2hhbmdlQnVp",
-          "bGRpbmcQBBIiCh5DaGFuZ2VUeXBlX0NoYW5nZUd1aWxkQWN0aXZpdHkQBRIZ",
-          "ChVDaGFuZ2VUeXBlX0NoYW5nZUl0ZW0QBhIjCh9DaGFuZ2VUeXBlX0NoYW5n",
-          "ZUpvaW5MZXZlbExpbWl0EAcSIAocQ2hhbmdlVHlwZV9DaGFuZ2VMZWFndWVF",
-          "bGl0ZRAIEhoKFkNoYW5nZVR5cGVfQ2hhbmdlUGVhY2gQCRIdChlDaGFuZ2VU",
-          "eXBlX0NoYW5nZVJlc291cmNlEAoSJgoiQ2hhbmdlVHlwZV9DaGFuZ2VTaG9w",
-          "Q29tbW9kaXR5SW5mbxALEiMKH0NoYW5nZVR5cGVfQ2hhbmdlVW5Mb2NrSGVh",
-          "ZEljb24QDCJXCg5HdWlsZEJvbnVzSW5mbxInCgpib251c0l0ZW1zGAEgAygL",
-          "MhMucm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1NlbmRBY3Rpdml0eUJvbnVz",
-          "GAIgASgIIj0KEkd1aWxkQnJvYWRFbWFpbFJlcRInCgNyZXEYASABKAsyGi5y",
-          "b21zZy5HdWlsZEJyb2FkRW1haWxJbmZvIloKE0d1aWxkQnJvYWRFbWFpbFJl",
-          "c3ASFwoPYnJvYWRFbWFpbExpbWl0GAEgASgFEhoKEm5leHRCcm9hZEVtYWls",
-          "VGltZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiKgoUR3VpbGRCdWlsZExldmVs",
-          "VXBSZXESEgoKYnVpbGRpbmdJRBgBIAEoAyJTChVHdWlsZEJ1aWxkTGV2ZWxV",
-          "cFJlc3ASEgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgC",
-          "IAEoAxIOCgZyZXN1bHQYAyABKAMiSgoNR3VpbGRCdWlsZGluZxISCgpidWls",
-          "ZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxldmVs",
-          "GAMgASgDIksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFj",
-          "Y2VsZWFudENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3Vp",
-          "bGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0K",
-          "G0d1aWxkQ2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJl",
-          "Q3JlYXRlTW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEo",
-          "CzILLnJvbXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVN",
-          "b25zdGVyRnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnki",
-          "TwoZR3VpbGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEg",
-          "ASgOMh4ucm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRD",
-          "YW1wRmlyZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJ",
-          "Ym9udXNTaG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgE",
-          "IAEoAyJtCh5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdh",
-          "cmRMZXZlbBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3Vp",
-          "bGRDYW1wRmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hv",
-          "d0luZm8SDQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMS",
-          "KgoEdHlwZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKa",
-          "AQoWR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIW",
-          "Cg5ub3dIZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIc",
-          "LnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEo",
-          "BRIRCglzdGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUK",
-          "BWF3YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJk",
-          "SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBO",
-          "b3RpZnkSEgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRl",
-          "bUhlbHBMaXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhl",
-          "ckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4u",
-          "cm9tc2cuR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9w",
-          "SXRlbUhlbHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXll",
-          "cklEGAIgASgDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0",
-          "ZW1IZWxwT3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIg",
-          "ASgFEhAKCHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJ",
-          "bmRleBgFIAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRh",
-          "GAEgASgDEhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAki",
-          "QQoZR3VpbGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEg",
-          "ASgDEhAKCHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3Vi",
-          "bWl0UmVzcBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRk",
-          "YXRhGAMgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVs",
-          "cGVyT3RoZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5k",
-          "ZXgYBiABKAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRT",
-          "aG9wSXRlbVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXND",
-          "YW5jbGUYAiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hv",
-          "cEl0ZW1XYW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3Vp",
-          "bGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoG",
-          "cmVzdWx0GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hv",
-          "cFJlZnJlc2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNo",
-          "b3BSZWZyZXNoUmVzcBIOCgZyZXN1bHQYASABKAUi1AEKFEd1aWxkQ2F0U2hv",
-          "cFNob3dSZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiAB",
-          "KAMSFgoOaGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEo",
-          "CBIUCgxyZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQY",
-          "BiABKAMSDgoGcmVzdWx0GAcgASgFEikKB3NrdURhdGEYCCADKAsyGC5yb21z",
-          "Zy5EQkd1aWxkQ2F0U2hvcFNrdSJVChZHdWlsZENoYW5nZU9mZmljaWFsUmVx",
-          "EhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lhbBgCIAEoBRITCgt0",
-          "YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9mZmljaWFsUmVzcBIR",
-          "CglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rhck9mZmlj",
-          "aWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIKD0d1aWxkQ29udmVu",
-          "ZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIhCg9HdWls",
-          "ZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVHdWlsZENyZWF0ZUhl",
-          "bHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZjYXJlZXIYAiABKAUS",
-          "EgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgEIAEoCBINCgVsZXZl",
-          "bBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklEGAcgASgDIiwKGUd1",
-          "aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJZBgBIAEoAyI9ChpH",
-          "dWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWlsZElkGAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBlckxpc3RSZXESEgoK",
-          "c2VhcmNoTmFtZRgBIAEoCSLLAQoZR3VpbGRDcmVhdGVIZWxwZXJMaXN0UmVz",
-          "cBI+CgRkYXRhGAEgAygLMjAucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJMaXN0",
-          "UmVzcC5HdWlsZEhlbHBlckluZm8SDgoGcmVzdWx0GAIgASgFEhIKCnNlYXJj",
-          "aE5hbWUYAyABKAkaSgoPR3VpbGRIZWxwZXJJbmZvEhIKCmZpbmlzaFRpbWUY",
-          "ASABKAMSIwoFZ3VpbGQYAiABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvIssB",
-          "CiBHdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50ZhIqCgRpbmZvGAEg",
-          "ASgLMhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEkIKBnN0YXR1cxgC",
-          "IAEoDjIyLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVyTWVtYmVyQ2hhbmdlTnRm",
-          "LkNoYW5nZVR5cGUiNwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAA",
-          "EhUKEUNoYW5nZVR5cGVfRGVsZXRlEAEiKwoXR3VpbGRDcmVhdGVIZWxwZXJP",
-          "cGVSZXESEAoIZ3VpbGRJZHMYASADKAMiqAEKGEd1aWxkQ3JlYXRlSGVscGVy",
-          "T3BlUmVzcBJGCgxoZWxwZXJSZXN1bHQYASADKAsyMC5yb21zZy5HdWlsZENy",
-          "ZWF0ZUhlbHBlck9wZVJlc3AuaGVscGVyUmVzdWx0RGF0YRIOCgZyZXN1bHQY",
-          "AiABKAMaNAoQaGVscGVyUmVzdWx0RGF0YRIPCgdndWlsZElkGAEgASgDEg8K",
-          "B3N1Y2Nlc3MYAiABKAgigQEKDkd1aWxkQ3JlYXRlUmVxEhAKCGFubm91bmNl",
-          "GAEgASgJEhgKEGF1dG9DcmVhdGVIZWxwZXIYAiABKAgSIgoEaWNvbhgDIAEo",
-          "CzIULnJvbXNnLkd1aWxkSGVhZEljb24SDAoEbmFtZRgEIAEoCRIRCglvbmx5",
-          "Q2hlY2sYBSABKAgiIQoPR3VpbGRDcmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSIRCg9HdWlsZERldGFpbEluZm8iJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8K",
-          "B2d1aWxkSWQYASABKAMiwgEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASKQoJYnVp",
-          "bGREYXRhGAEgAygLMhYucm9tc2cuREJHdWlsZEJ1aWxkaW5nEg8KB2d1aWxk",
-          "SWQYAiABKAMSMwoRcGxheWVySGlzdG9yeURhdGEYAyADKAsyGC5yb21zZy5Q",
-          "bGF5ZXJIaXN0b3J5SW5mbxIOCgZyZXN1bHQYBCABKAUSKgoMc25hcHNob3RE",
-          "YXRhGAUgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbyJbChpHdWlsZERyYWN1",
-          "bGFTZWxlY3RCcmlkZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNn",
-          "LkVudGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAyKzAQoeR3VpbGRE",
-          "cmFjdWxhV2VkZGluZ0NvbXBsZXRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgL",
-          "MhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBsYXllcklkGAIgASgDEigK",
-          "DXJlc2N1ZXJFbnRpdHkYAyABKAsyES5yb21zZy5FbnRpdHlCYXNlEhcKD3Jl",
-          "c2N1ZXJQbGF5ZXJJZBgEIAEoAxIPCgd3aW5DYW1wGAUgASgFInMKG0d1aWxk",
-          "RHJhY3VsYVdlZGRpbmdTdGF0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIR",
-          "LnJvbXNnLkVudGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIVCg1z",
-          "dGFnZTJTY2VuZUlkGAMgASgDIkEKHEd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9w",
-          "ZW5SZXESEgoKZGlmZmljdWx0eRgBIAEoBRINCgVzdGFnZRgCIAEoBSJSCh1H",
-          "dWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVzcBISCgpkaWZmaWN1bHR5GAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBRINCgVzdGFnZRgDIAEoAyJbChlHdWlsZER1",
-          "bmdlb25DaGFsbGVuZ2VSZXNwEi4KBGRhdGEYASABKAsyIC5yb21zZy5HdWls",
-          "ZER1bmdlb25DaGFsbGVuZ2VTeW5jEg4KBnJlc3VsdBgCIAEoBSKgAgoNR3Vp",
-          "bGRFZGl0UmVzcBIQCghhbm5vdW5jZRgBIAEoCRIXCg9hdXRvQWNjZXB0QXBw",
-          "bHkYAiABKAgSGAoQYXV0b0NyZWF0ZUhlbHBlchgDIAEoCBIVCg1jYW50QmVJ",
-          "bnZpdGVkGAQgASgIEiIKBGljb24YBSABKAsyFC5yb21zZy5HdWlsZEhlYWRJ",
-          "Y29uEhQKDGlzT3BlUmVjcnVpdBgGIAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgH",
-          "IAEoBRIMCgRuYW1lGAggASgJEg4KBm5vdGljZRgJIAEoCRIOCgZyZXN1bHQY",
-          "CiABKAUSJwoFcmlnaHQYCyABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdo",
-          "dBIKCgJ0cBgMIAEoBSKJAgoYR3VpbGRFbnRlckFwcGx5Q2hhbmdlTnRmEjsK",
-          "BmNoYW5nZRgBIAMoCzIrLnJvbXNnLkd1aWxkRW50ZXJBcHBseUNoYW5nZU50",
-          "Zi5BcHBseUNoYW5nZRp3CgtBcHBseUNoYW5nZRI+CgpjaGFuZ2VUeXBlGAEg",
-          "ASgOMioucm9tc2cuR3VpbGRFbnRlckFwcGx5Q2hhbmdlTnRmLkNoYW5nZVR5",
-          "cGUSKAoEaW5mbxgCIAEoCzIaLnJvbXNnLkd1aWxkQXBwbHlFbnRlckluZm8i",
+          "aXQuU29jaWFsT3V0Zml0RXF1aXBFbnRyeRpaChpTb2NpYWxPdXRmaXRDb250",
+          "YWluZXJFbnRyeRILCgNrZXkYASABKAUSKwoFdmFsdWUYAiABKAsyHC5yb21z",
+          "Zy5Tb2NpYWxPdXRmaXRDb250YWluZXI6AjgBGlIKFlNvY2lhbE91dGZpdEVx",
+          "dWlwRW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cu",
+          "U29jaWFsT3V0Zml0RXF1aXA6AjgBIjQKEURCU3RhZ2VSZXdhcmRJbmZvEh8K",
+          "F2FsbFN0YWdlUmV3YXJkc0ZpbmlzaGVkGAEgAygFIpoBCgxEQlN0YWxsc0lu",
+          "Zm8SIwoGY3VyVGF4GAEgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyEhIKCm5l",
+          "ZWROb3RpZnkYAiABKAgSEgoKc3RhbGxFbmRUcxgDIAEoAxIVCg1zdGFsbHNT",
+          "Y2VuZUlEGAQgASgFEiYKCXdlZWtNb25leRgFIAEoCzITLnJvbXNnLkxvbmdM",
+          "b25nUGFpciLJAQoRREJTdG9yYWdlSG9sZUluZm8SEwoLY3VycmVudFBsYW4Y",
+          "ASABKAUSDgoGaW5pdGVkGAIgASgIEkAKDHN0b3JhZ2VQbGFucxgDIAMoCzIq",
+          "LnJvbXNnLkRCU3RvcmFnZUhvbGVJbmZvLlN0b3JhZ2VQbGFuc0VudHJ5Gk0K",
+          "EVN0b3JhZ2VQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRInCgV2YWx1ZRgCIAEo",
+          "CzIYLnJvbXNnLkRCU3RvcmFnZVBsYW5JbmZvOgI4ASKpAQoRREJTdG9yYWdl",
+          "UGxhbkluZm8SOAoIY2FyZEluZm8YASADKAsyJi5yb21zZy5EQlN0b3JhZ2VQ",
+          "bGFuSW5mby5DYXJkSW5mb0VudHJ5EhAKCHBsYW5OYW1lGAIgASgJGkgKDUNh",
+          "cmRJbmZvRW50cnkSCwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9t",
+          "c2cuREJJbnNlcnRDYXJkSW5mbzoCOAEi3QMKCkRCVGFza0luZm8SPwoPY29t",
+          "cGxldGVUYXNrTnVtGAEgAygLMiYucm9tc2cuREJUYXNrSW5mby5Db21wbGV0",
+          "ZVRhc2tOdW1FbnRyeRIrCgVpbmZvcxgCIAMoCzIcLnJvbXNnLkRCVGFza0lu",
+          "Zm8uSW5mb3NFbnRyeRI5CgxzZWxlY3RCcmFuY2gYAyADKAsyIy5yb21zZy5E",
+          "QlRhc2tJbmZvLlNlbGVjdEJyYW5jaEVudHJ5EkEKEHdhaXRTZWxlY3RCcmFu",
+          "Y2gYBCADKAsyJy5yb21zZy5EQlRhc2tJbmZvLldhaXRTZWxlY3RCcmFuY2hF",
+          "bnRyeRo2ChRDb21wbGV0ZVRhc2tOdW1FbnRyeRILCgNrZXkYASABKAMSDQoF",
+          "dmFsdWUYAiABKAU6AjgBGj0KCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEh4K",
+          "BXZhbHVlGAIgASgLMg8ucm9tc2cuVGFza0luZm86AjgBGjMKEVNlbGVjdEJy",
+          "YW5jaEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEaNwoV",
+          "V2FpdFNlbGVjdEJyYW5jaEVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEiHgoLREJUaXRsZUluZm8SDwoHdGl0bGVJZBgBIAEoAyI/ChRE",
+          "QlRyYWluaW5nR3JvdW5kSW5mbxIXCg9jbGFpbWVkQXdhcmRJZHMYASADKAMS",
+          "DgoGbWF4RHBzGAIgASgDIlMKDkRCVHJlYXN1cmVJbmZvEg8KB2V2ZW50SWQY",
+          "ASABKAMSDwoHZ3JvdXBJZBgCIAEoAxIOCgZpdGVtSWQYAyABKAMSDwoHcG9p",
+          "bnRJZBgEIAEoAyKaBQoOREJXYXJkUm9iZUluZm8STwoVYWxsTGlnaHRVcEFw",
+          "cGVhcmFuY2VzGAEgAygLMjAucm9tc2cuREJXYXJkUm9iZUluZm8uQWxsTGln",
+          "aHRVcEFwcGVhcmFuY2VzRW50cnkSQwoPYXBwZWFyYW5jZVBsYW5zGAIgAygL",
+          "Mioucm9tc2cuREJXYXJkUm9iZUluZm8uQXBwZWFyYW5jZVBsYW5zRW50cnkS",
+          "TwoVY3VyVXNlQXBwZWFyYW5jZUF0dHJzGAMgAygLMjAucm9tc2cuREJXYXJk",
+          "Um9iZUluZm8uQ3VyVXNlQXBwZWFyYW5jZUF0dHJzRW50cnkSRwoRY3VyVXNl",
+          "QXBwZWFyYW5jZXMYBCADKAsyLC5yb21zZy5EQldhcmRSb2JlSW5mby5DdXJV",
+          "c2VBcHBlYXJhbmNlc0VudHJ5Eg4KBmlzSW5pdBgFIAEoCBIWCg5saWtlQXBw",
+          "ZWFyYW5jZRgGIAMoAxIQCgh3YXJkcm9iZRgHIAEoAxpVChpBbGxMaWdodFVw",
+          "QXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsy",
+          "Fy5yb21zZy5EQkFwcGVhcmFuY2VJbmZvOgI4ARpPChRBcHBlYXJhbmNlUGxh",
+          "bnNFbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5E",
+          "QkFwcGVhcmFuY2VQbGFuOgI4ARo8ChpDdXJVc2VBcHBlYXJhbmNlQXR0cnNF",
+          "bnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBGjgKFkN1clVz",
+          "ZUFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgF",
+          "OgI4ASLjAwoNREJXaWxkQUZLSW5mbxIvCg9jdXJyZW50U25hcHNob3QYASAB",
+          "KAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSRAoQZGFpbHlEcm9wUmVjb3Jk",
+          "cxgCIAMoCzIqLnJvbXNnLkRCV2lsZEFGS0luZm8uRGFpbHlEcm9wUmVjb3Jk",
+          "c0VudHJ5Eh4KFmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQYAyABKAMSIQoZaGln",
+          "aE11bHRpcGxpZXJUaW1lU2Vjb25kcxgEIAEoAxIbChNpc0hpZ2hNYWduaWZp",
+          "Y2F0aW9uGAUgASgIEg4KBmlzSW5pdBgGIAEoCBITCgtpc1N1c3BlbmRlZBgH",
+          "IAEoCBIZChFtb25zdGVyQ29sbGVjdGlvbhgIIAMoAxIwChBwcmV2aW91c1Nu",
+          "YXBzaG90GAkgASgLMhYucm9tc2cuQUZLRHJvcFNuYXBzaG90Eh0KFXN1bUhp",
+          "Z2hNdWx0aXBsaWVyVGltZRgKIAEoAxIWCg50b2RheUtpbGxDb3VudBgLIAEo",
+          "BRpSChVEYWlseURyb3BSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgDEigKBXZh",
+          "bHVlGAIgASgLMhkucm9tc2cuRGFpbHlBRktEcm9wUmVjb3JkOgI4ASIOCgxE",
+          "QldpemFyZEluZm8ikwIKEkRhaWx5QUZLRHJvcFJlY29yZBJJChBtb25zdGVy",
+          "S2lsbENvdW50GAEgAygLMi8ucm9tc2cuRGFpbHlBRktEcm9wUmVjb3JkLk1v",
+          "bnN0ZXJLaWxsQ291bnRFbnRyeRJDCg1pdGVtRHJvcENvdW50GAIgAygLMiwu",
+          "cm9tc2cuRGFpbHlBRktEcm9wUmVjb3JkLkl0ZW1Ecm9wQ291bnRFbnRyeRo3",
+          "ChVNb25zdGVyS2lsbENvdW50RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVl",
+          "GAIgASgFOgI4ARo0ChJJdGVtRHJvcENvdW50RW50cnkSCwoDa2V5GAEgASgF",
+          "Eg0KBXZhbHVlGAIgASgDOgI4ASITChFEYWlseUFjdGl2aXR5SW5mbyJgChBE",
+          "YW1hZ2VSZXN1bHRJbmZvEgwKBGRzdHMYASADKAMSGgoSZW5zdXJlUm93c0Zy",
+          "b21Ec3RzGAIgASgDEhEKCXNlc3Npb25JZBgDIAEoAxIPCgdza2lsbElEGAQg",
+          "ASgFIjgKFURlbEVtb2ppQ29sbGVjdGlvblJzcBIPCgdlbW9qaUlkGAEgASgF",
+          "Eg4KBnJlc3VsdBgCIAEoBSImChREaXNjb25uZWN0Q2xpZW50SW5mbxIOCgZy",
+          "ZWFzb24YASABKAUiIAoeRHJhZ29uSXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVx",
+          "IjMKHkRyYWdvbklzbGFuZENsYWltUmFua1Jld2FyZFJlcxIRCgllcnJvckNv",
+          "ZGUYASABKAUiEgoQRHJhZ29uSXNsYW5kSW5mbyIdChtEcmFnb25Jc2xhbmRT",
+          "ZWFzb25TdGF0aXN0aWMiKQoURHVuZ2VvbkNhbGxNZW1iZXJSZXESEQoJZHVu",
+          "Z2VvbklEGAEgASgFIjkKFER1bmdlb25DYWxsTWVtYmVyUnNwEhEKCWR1bmdl",
+          "b25JRBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiPQoWRHVuZ2VvbkVtb2ppSW5z",
+          "dGFsbFJlcRIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1vamlJZHMYAiADKAUi",
+          "KQoXRHVuZ2VvbkVtb2ppSW5zdGFsbFJlc3ASDgoGcmVzdWx0GAEgASgFImEK",
+          "GkR1bmdlb25QbGF5ZXJTdGF0aXN0aWNzTnRmEhAKCHBsYXllcklkGAEgASgD",
+          "EjEKDnN0YXRpc3RpY3NJbmZvGAIgASgLMhkucm9tc2cuUm9sZVN0YXRpc3Rp",
+          "Y3NJbmZvIlUKE0R1bmdlb25SZXN1bHROb3RpZnkSEAoIcmVzdWx0SWQYASAB",
+          "KAkSLAoKcmVzdWx0SW5mbxgCIAEoCzIYLnJvbXNnLkR1bmdlb25SZXN1bHRJ",
+          "bmZvIjsKI0R1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVxEhQK",
+          "DHN0YWlzdGljc0lkcxgBIAMoAyJ6CiREdW5nZW9uU3RhdGlzdGljc0luZm9X",
+          "aXRoRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MYASADKAsyJy5y",
+          "b21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvbhIOCgZyZXN1",
+          "bHQYAiABKAUiOAoNRWRpdG9yVGVhbVJlcRISCgppbmRleEZpcnN0GAEgASgF",
+          "EhMKC2luZGV4U2Vjb25kGAIgASgFIlsKDkVkaXRvclRlYW1SZXNwEhIKCmlu",
+          "ZGV4Rmlyc3QYASABKAMSEwoLaW5kZXhTZWNvbmQYAiABKAMSEAoIb3Blckd1",
+          "aWQYAyABKAMSDgoGcmVzdWx0GAQgASgFIhMKEUVmZmVjdGl2ZUJpbmRUeXBl",
+          "Im4KCkVsaXRlR3JvdXASJgoMZWxpdFVuaXREYXRhGAEgAygLMhAucm9tc2cu",
+          "RWxpdGVVbml0EicKCWxhYmVsVHlwZRgCIAEoDjIULnJvbXNnLkVudW1MYWJl",
+          "bFR5cGUSDwoHdmVyc2lvbhgDIAEoBSJFChZFbGl0ZUdyb3VwQ2hhbmdlTm90",
+          "aWZ5EisKEGN1cnJlbnRFbGl0ZURhdGEYASADKAsyES5yb21zZy5FbGl0ZUdy",
+          "b3VwIiwKCUVsaXRlVW5pdBINCgVpbmRleBgBIAEoBRIQCghwbGF5ZXJJZBgC",
+          "IAEoAyIpChJFbWJsZVN3aXRjaFBsYW5SZXESEwoLdGFyZ2V0SW5kZXgYASAB",
+          "KAUiOgoTRW1ibGVTd2l0Y2hQbGFuUmVzcBITCgtjdXJyZW50UGxhbhgBIAEo",
+          "BRIOCgZyZXN1bHQYAiABKAUiDAoKRW1ibGVtSW5mbyI8ChdFbWJsZW1QbGFu",
+          "Q2hhbmdlTmFtZVJlcRIMCgRuYW1lGAEgASgJEhMKC3RhcmdldEluZGV4GAIg",
+          "ASgFIioKGEVtYmxlbVBsYW5DaGFuZ2VOYW1lUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAUiOAoURW1vamlJbnZpdGVBY2NlcHRSZXESDwoHZW1vamlJZBgBIAEoBRIP",
+          "Cgdvd25lcklkGAIgASgDIiYKFEVtb2ppSW52aXRlQWNjZXB0UnNwEg4KBnJl",
+          "c3VsdBgBIAEoBSJZCg5FbW9qaUludml0ZU50ZhIPCgdlbW9qaUlkGAEgASgD",
+          "EhIKCmV4cGlyZVRpbWUYAiABKAMSDwoHb3duZXJJZBgDIAEoAxIRCglvd25l",
+          "ck5hbWUYBCABKAkiOAoURW1vamlJbnZpdGVSZWZ1c2VSZXESDwoHZW1vamlJ",
+          "ZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYKFEVtb2ppSW52aXRlUmVmdXNl",
+          "UnNwEg4KBnJlc3VsdBgBIAEoBSIwCg5FbW9qaUludml0ZVJlcRIPCgdlbW9q",
+          "aUlkGAEgASgFEg0KBXV1aWRzGAIgAygDImEKFkVtb2ppSW52aXRlUmVzcG9u",
+          "c2VOdGYSDwoHZW1vamlJZBgBIAEoBRIRCgllcnJvckNvZGUYAiABKAUSEQoJ",
+          "aW52aXRlZUlkGAMgASgDEhAKCGlzQWNjZXB0GAQgASgIIlgKDkVtb2ppSW52",
+          "aXRlUnNwEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhwaXJlVGltZRgCIAEoAxIR",
+          "CglpbnZpdGVlSWQYAyADKAQSDgoGcmVzdWx0GAQgASgFIg8KDUVtb2ppUGxh",
+          "eUluZm8iJAoRRW1vamlTdGFydFBsYXlSZXESDwoHZW1vamlJZBgBIAEoBSIj",
+          "ChFFbW9qaVN0YXJ0UGxheVJzcBIOCgZyZXN1bHQYASABKAUiEgoQRW1vamlT",
+          "dG9wUGxheVJzcCIeCgxFbnRlclRlYW1SZXESDgoGdGVhbUlkGAEgASgDIi8K",
+          "DUVudGVyVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEo",
+          "AyIYChZFbnRpdHlEYW1hZ2VTaG93UmVzdWx0ImgKE0VudGl0eVJvbGVTa2ls",
+          "bEluZm8SEAoIYWN0aW9uTXMYASABKAUSDAoEZmFjZRgCIAEoAhIPCgdza2ls",
+          "bElEGAMgASgFEg0KBXNyY0lEGAQgASgDEhEKCXN0YXJ0VGltZRgFIAEoAyIz",
+          "ChRFcXVpcFNvY2lhbE91dGZpdFJlcRINCgVjZmdJZBgBIAEoAxIMCgR0eXBl",
+          "GAIgASgFIiMKFEVxdWlwU29jaWFsT3V0Zml0UmVzEgsKA2VychgBIAEoBSJP",
+          "ChZFcXVpcG1lbnRDYXJkSW5zZXJ0UmVxEhAKCGNhcmRHdWlkGAEgASgDEhAK",
+          "CGVxdWlwUG9zGAIgASgFEhEKCXNsb3RJbmRleBgDIAEoBSKHAQoXRXF1aXBt",
+          "ZW50Q2FyZEluc2VydFJlc3ASEAoIY2FyZEd1aWQYASABKAMSJQoIY2FyZElu",
+          "Zm8YAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SEAoIZXF1aXBQb3MYAyAB",
+          "KAMSDgoGcmVzdWx0GAQgASgFEhEKCXNsb3RJbmRleBgFIAEoAyKEAgoZRXF1",
+          "aXBtZW50Q2FyZFRyYW5zZmVyUmVzcBIpCgxkZXN0Q2FyZEluZm8YASABKAsy",
+          "Ey5yb21zZy5JdGVtQmFzZUluZm8SKgoMZGVzdEVxdWlwUG9zGAIgASgOMhQu",
+          "cm9tc2cuRXF1aXBHcmlkVHlwZRIVCg1kZXN0RXF1aXBTbG90GAMgASgFEg4K",
+          "BnJlc3VsdBgEIAEoBRIoCgtzcmNDYXJkSW5mbxgFIAEoCzITLnJvbXNnLkl0",
+          "ZW1CYXNlSW5mbxIpCgtzcmNFcXVpcFBvcxgGIAEoDjIULnJvbXNnLkVxdWlw",
+          "R3JpZFR5cGUSFAoMc3JjRXF1aXBTbG90GAcgASgFIg8KDUVxdWlwbWVudElu",
+          "Zm8iDwoNRmF0aWd1ZU5vdGlmeSIQCg5GaXJzdEhlYXJ0RGF0YSI9ChtGaXJz",
+          "dEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMSDAoE",
+          "dHlwZRgCIAEoAyIuChxGaXJzdEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXNwEg4K",
+          "BnJlc3VsdBgBIAEoBSI6ChpGaXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlcRIO",
+          "CgZ0YXNrSWQYASABKAMSDAoEdHlwZRgCIAEoAyItChtGaXJzdEhlYXJ0R2V0",
+          "VGFza1Jld2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIqQDChVGaXJzdEhlYXJ0",
+          "VGFza0NmZ0RhdGESOgoHY2ZnRGF0YRgBIAMoCzIpLnJvbXNnLkZpcnN0SGVh",
+          "cnRUYXNrQ2ZnRGF0YS5DZmdEYXRhRW50cnkSQAoKZ2V0UmV3YXJkcxgCIAMo",
+          "CzIsLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5HZXRSZXdhcmRzRW50",
+          "cnkSDgoGc2NvcmVzGAMgASgDEjYKBXRhc2tzGAQgAygLMicucm9tc2cuRmly",
+          "c3RIZWFydFRhc2tDZmdEYXRhLlRhc2tzRW50cnkSGQoRaXNBbGxUYXNrQ29t",
+          "cGxldGUYBSABKAgaLgoMQ2ZnRGF0YUVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEaMQoPR2V0UmV3YXJkc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxINCgV2YWx1ZRgCIAEoAzoCOAEaRwoKVGFza3NFbnRyeRILCgNrZXkYASAB",
+          "KAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5GaXJzdEhlYXJ0VGFza0luZm86",
+          "AjgBImAKEkZpcnN0SGVhcnRUYXNrSW5mbxIOCgZ0YXNrSWQYASABKAMSKgoG",
+          "c3RhdHVzGAIgASgOMhoucm9tc2cuRmlyc3RIZWFydFRhc2tTdGF0ZRIOCgZz",
+          "Y29yZXMYAyADKAMiLgocRmx5aW5nRHJhZ29uQXNzaXN0UHJvZHVjZVJlcxIO",
+          "CgZyZXN1bHQYASABKAUiMQofRmx5aW5nRHJhZ29uQ2VyZW1vbnlUaHVtYnNV",
+          "cFJlcxIOCgZyZXN1bHQYASABKAUiMAoeRmx5aW5nRHJhZ29uQ29tcGxldGVQ",
+          "cm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSJJChlGbHlpbmdEcmFnb25Qcm9k",
+          "dWN0Tm90aWZ5EiwKBGluZm8YASABKAsyHi5yb21zZy5GbHlpbmdEcmFnb25Q",
+          "cm9kdWNlSW5mbyIvCh1GbHlpbmdEcmFnb25TZWxmQWNjZWxlcmF0ZVJlcxIO",
+          "CgZyZXN1bHQYASABKAUiNwobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVx",
+          "EhgKEGV4dHJhUmV3YXJkSW5kZXgYASABKAUiLQobRmx5aW5nRHJhZ29uU3Rh",
+          "cnRQcm9kdWNlUmVzEg4KBnJlc3VsdBgBIAEoBSISChBGcmllbmRTeXN0ZW1J",
+          "bmZvIpcBChBGdW5jdGlvbk9wZW5JbmZvEkkKEWZ1bmN0aW9uT3BlbkluZm9z",
+          "GAEgAygLMi4ucm9tc2cuRnVuY3Rpb25PcGVuSW5mby5GdW5jdGlvbk9wZW5J",
+          "bmZvc0VudHJ5GjgKFkZ1bmN0aW9uT3BlbkluZm9zRW50cnkSCwoDa2V5GAEg",
+          "ASgDEg0KBXZhbHVlGAIgASgIOgI4ASIFCgNHSUQifwoNR2F0aGVySm9iSW5m",
+          "bxI6CgtpdGVtRGV0YWlscxgBIAMoCzIlLnJvbXNnLkdhdGhlckpvYkluZm8u",
+          "SXRlbURldGFpbHNFbnRyeRoyChBJdGVtRGV0YWlsc0VudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiLAoaR2VuZXJhdGVBRktEcm9wU25h",
+          "cHNob3RSc3ASDgoGcmVzdWx0GAEgASgFIoUBCglHZW5yZUluZm8SMgoJc3lz",
+          "dGVtTWFwGAEgAygLMh8ucm9tc2cuR2VucmVJbmZvLlN5c3RlbU1hcEVudHJ5",
+          "GkQKDlN5c3RlbU1hcEVudHJ5EgsKA2tleRgBIAEoBRIhCgV2YWx1ZRgCIAEo",
+          "CzISLnJvbXNnLkRCR2VucmVQbGFuOgI4ASJ3CiFHZXREdW5nZW9uU3RhdGlz",
+          "dGljc0luRHVuZ2VvblJlc3ASQgoRZHVuZ2VvblN0YXRpc3RpY3MYASABKAsy",
+          "Jy5yb21zZy5EdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvbhIOCgZy",
+          "ZXN1bHQYAiABKAUiQQoUR2V0RWxpdGVHcm91cERhdGFSZXMSKQoOZWxpdGVH",
+          "cm91cERhdGEYASADKAsyES5yb21zZy5FbGl0ZUdyb3VwIlwKE0dldEd1aWxk",
+          "Q2FtcEZpcmVSc3ASMwoMbm93U3RhZ2VJbmZvGAEgASgLMh0ucm9tc2cuR3Vp",
+          "bGRDYW1wRmlyZVN0YWdlSW5mbxIQCghzaG93TGlzdBgCIAMoAyJKChRHZXRH",
+          "dWlsZEl0ZW1EYXRhUmVzcBIiCgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRJ",
+          "dGVtRGF0YRIOCgZyZXN1bHQYAiABKAUiegogR2V0R3VpbGRXYXJ0aW1lVG9v",
+          "bEJlbG9uZ0xpc3RSc3ASRgoVaXRlbVBlcm1pc3Npb25BbGxEYXRhGAEgAygL",
+          "Micucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25DbGllbnQSDgoG",
+          "cmVzdWx0GAIgASgFIjsKGUdldFJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASDgoG",
+          "aWRMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSI0Cg5HZXRUZWFtTGlzdFJl",
+          "cRIQCghhcmVhSW5mbxgBIAEoCRIQCgh0YXJnZXRJZBgCIAEoAyI7Cg9HZXRU",
+          "ZWFtTGlzdFJlc3ASKAoEbGlzdBgBIAMoCzIaLnJvbXNnLlRlYW1Ub3RhbFNp",
+          "bXBsZUluZm8iDAoKR2xvYmFsSW5mbyIUChJHbG9iYWxPYmplY3ROb3RpZnki",
+          "CwoJR2xvcnlTeW5jIi0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJlcRIO",
+          "CgZyYW5rSWQYASABKAUiPQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUnNw",
+          "Eg4KBnJhbmtJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiQgoXR3VhcmRpYW5F",
+          "ZmZlY3ROb3RpZnlBY2sSDgoGY2FzdGVyGAEgASgDEhcKD3Byb3ZpZGVyU2tp",
+          "bGxJZBgCIAEoBSILCglHdWlkZUluZm8iQgoRR3VpbGRBY3Rpdml0eUluZm8S",
+          "EwoLY3VyQWN0aXZpdHkYASABKAMSGAoQbGFzdFdlZWtBY3Rpdml0eRgCIAEo",
+          "AyJnChNHdWlsZEFwcGx5RW50ZXJJbmZvEhEKCWFwcGx5VGltZRgBIAEoAxIO",
+          "CgZjYXJlZXIYAiABKAUSDQoFbGV2ZWwYAyABKAUSDAoEbmFtZRgEIAEoCRIQ",
+          "CghwbGF5ZXJJRBgFIAEoAyJBChdHdWlsZEF0dGFja0NpdHlCdWlsZFJlcRIM",
+          "CgRmYWNlGAEgASgDEhgKA3BvcxgCIAEoCzILLnJvbXNnLlZlYzMiUQoYR3Vp",
+          "bGRBdHRhY2tDaXR5QnVpbGRSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21zZy5H",
+          "dWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSKfCgoWR3VpbGRCYXNl",
+          "SW5mb0NoYW5nZU50ZhIqCghhY3Rpdml0eRgBIAEoCzIYLnJvbXNnLkd1aWxk",
+          "QWN0aXZpdHlJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBI6CgRiYXNl",
+          "GAMgASgLMiwucm9tc2cuR3VpbGRCYXNlSW5mb0NoYW5nZU50Zi5CYXNlQ2hh",
+          "bmdlSW5mbxIXCg9icm9hZEVtYWlsTGltaXQYBCABKAUSIwoFYnVpbGQYBSAB",
+          "KAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAYg",
+          "ASgLMhUucm9tc2cuR3VpbGRCb251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgH",
+          "IAEoCBIjCgVpdGVtcxgIIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoO",
+          "am9pbkxldmVsTGltaXQYCSABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAog",
+          "ASgDEiQKBXBlYWNoGAsgASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoI",
+          "cmVzb3VyY2UYDCABKAsyFC5yb21zZy5HdWlsZFJlc291cmNlEjMKEXNob3BD",
+          "b21tb2RpdHlEYXRhGA0gAygLMhgucm9tc2cuU2hvcENvbW1vZGl0eUluZm8S",
+          "NAoCdHAYDiABKA4yKC5yb21zZy5HdWlsZEJhc2VJbmZvQ2hhbmdlTnRmLkNo",
+          "YW5nZVR5cGUSMQoSdW5Mb2NrSGVhZEljb25EYXRhGBAgAygLMhUucm9tc2cu",
+          "VW5Mb2NrSGVhZEljb24a+AEKDkJhc2VDaGFuZ2VJbmZvEhAKCGFubm91bmNl",
+          "GAEgASgJEhQKDGhpc3RvcnlOYW1lcxgCIAMoCRIaChJsYXN0Q2hhbmdlTmFt",
+          "ZVRpbWUYAyABKAMSHAoUbGFzdENoYW5nZU5vdGljZVRpbWUYBCABKAUSDQoF",
+          "bGV2ZWwYBSABKAUSFgoObWF4TWVtYmVyQ291bnQYBiABKAMSDAoEbmFtZRgH",
+          "IAEoCRIOCgZub3RpY2UYCCABKAkSGwoTcGVuZGluZ01lcmdlR3VpbGRJZBgJ",
+          "IAEoAxIiCgZzdGF0dXMYCiABKA4yEi5yb21zZy5HdWlsZFN0YXR1cyK/AwoK",
+          "Q2hhbmdlVHlwZRIiCh5DaGFuZ2VUeXBlX0NoYW5nZUFjdGl2aXR5Qm9udXMQ",
+          "ABIkCiBDaGFuZ2VUeXBlX0NoYW5nZUF1dG9BY2NlcHRBcHBseRABEhkKFUNo",
+          "YW5nZVR5cGVfQ2hhbmdlQmFzZRACEh8KG0NoYW5nZVR5cGVfQ2hhbmdlQnJv",
+          "YWRFbWFpbBADEh0KGUNoYW5nZVR5cGVfQ2hhbmdlQnVpbGRpbmcQBBIiCh5D",
+          "aGFuZ2VUeXBlX0NoYW5nZUd1aWxkQWN0aXZpdHkQBRIZChVDaGFuZ2VUeXBl",
+          "X0NoYW5nZUl0ZW0QBhIjCh9DaGFuZ2VUeXBlX0NoYW5nZUpvaW5MZXZlbExp",
+          "bWl0EAcSIAocQ2hhbmdlVHlwZV9DaGFuZ2VMZWFndWVFbGl0ZRAIEhoKFkNo",
+          "YW5nZVR5cGVfQ2hhbmdlUGVhY2gQCRIdChlDaGFuZ2VUeXBlX0NoYW5nZVJl",
+          "c291cmNlEAoSJgoiQ2hhbmdlVHlwZV9DaGFuZ2VTaG9wQ29tbW9kaXR5SW5m",
+          "bxALEiMKH0NoYW5nZVR5cGVfQ2hhbmdlVW5Mb2NrSGVhZEljb24QDCJXCg5H",
+          "dWlsZEJvbnVzSW5mbxInCgpib251c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRl",
+          "bUJhc2VJbmZvEhwKFGhhc1NlbmRBY3Rpdml0eUJvbnVzGAIgASgIIj0KEkd1",
+          "aWxkQnJvYWRFbWFpbFJlcRInCgNyZXEYASABKAsyGi5yb21zZy5HdWlsZEJy",
+          "b2FkRW1haWxJbmZvIloKE0d1aWxkQnJvYWRFbWFpbFJlc3ASFwoPYnJvYWRF",
+          "bWFpbExpbWl0GAEgASgFEhoKEm5leHRCcm9hZEVtYWlsVGltZRgCIAEoAxIO",
+          "CgZyZXN1bHQYAyABKAUiKgoUR3VpbGRCdWlsZExldmVsVXBSZXESEgoKYnVp",
+          "bGRpbmdJRBgBIAEoAyJTChVHdWlsZEJ1aWxkTGV2ZWxVcFJlc3ASEgoKYnVp",
+          "bGRpbmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxIOCgZyZXN1",
+          "bHQYAyABKAMiSgoNR3VpbGRCdWlsZGluZxISCgpidWlsZGluZ0lEGAEgASgD",
+          "EhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxldmVsGAMgASgDIksKHUd1",
+          "aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFjY2VsZWFudENmZ0lk",
+          "GAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3VpbGRDYW1wRmlyZUFk",
+          "ZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0KG0d1aWxkQ2FtcEZp",
+          "cmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJlQ3JlYXRlTW9uc3Rl",
+          "ckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEoCzILLnJvbXNnLlZl",
+          "YzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVNb25zdGVyRnJ1aXRJ",
+          "bmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnkiTwoZR3VpbGRDYW1w",
+          "RmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEgASgOMh4ucm9tc2cu",
+          "R3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRDYW1wRmlyZUx1Y2t5",
+          "UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJYm9udXNTaG93GAIg",
+          "ASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgEIAEoAyJtCh5HdWls",
+          "ZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdhcmRMZXZlbBgBIAEo",
+          "AxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3VpbGRDYW1wRmlyZUx1",
+          "Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hvd0luZm8SDQoFcGFy",
+          "YW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMSKgoEdHlwZRgDIAEo",
+          "DjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKaAQoWR3VpbGRDYW1w",
+          "RmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIWCg5ub3dIZW5zaGlu",
+          "VHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIcLnJvbXNnLkd1aWxk",
+          "Q2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEoBRIRCglzdGFydFRp",
+          "bWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUKBWF3YXJkGAEgASgL",
+          "MhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJkSWQYAiABKAMSDgoG",
+          "cmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBOb3RpZnkSEgoKaGVs",
+          "cGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRlbUhlbHBMaXN0UmVz",
+          "cBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhlckNvdW50GAIgASgD",
+          "Eg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4ucm9tc2cuR3VpbGRD",
+          "YXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9wSXRlbUhlbHBPdGhl",
+          "clJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXllcklEGAIgASgDEhAK",
+          "CHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0ZW1IZWxwT3RoZXJS",
+          "ZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIgASgFEhAKCHBsYXll",
+          "cklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJbmRleBgFIAEoAyJN",
+          "ChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRhGAEgASgDEhAKCHBs",
+          "YXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAkiQQoZR3VpbGRDYXRT",
+          "aG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHNrdUlu",
+          "ZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3VibWl0UmVzcBINCgVh",
+          "d2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRkYXRhGAMgASgLMhgu",
+          "cm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVscGVyT3RoZXJDb3Vu",
+          "dBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5kZXgYBiABKAMSFgoO",
+          "c3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRTaG9wSXRlbVdhbnRI",
+          "ZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXNDYW5jbGUYAiABKAgS",
+          "EAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hvcEl0ZW1XYW50SGVs",
+          "cFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3VpbGRDYXRTaG9wU2t1",
+          "EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoGcmVzdWx0GAMgASgF",
+          "EhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hvcFJlZnJlc2hSZXES",
+          "EgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNob3BSZWZyZXNoUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUi1AEKFEd1aWxkQ2F0U2hvcFNob3dSZXNwEhAK",
+          "CGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiABKAMSFgoOaGVscE90",
+          "aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIUCgxyZWZyZXNo",
+          "VGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQYBiABKAMSDgoGcmVz",
+          "dWx0GAcgASgFEikKB3NrdURhdGEYCCADKAsyGC5yb21zZy5EQkd1aWxkQ2F0",
+          "U2hvcFNrdSJVChZHdWlsZENoYW5nZU9mZmljaWFsUmVxEhEKCXJlc2V0RWxp",
+          "dBgBIAEoAxITCgt0YXJPZmZpY2lhbBgCIAEoBRITCgt0YXJQbGF5ZXJJRBgD",
+          "IAEoAyJmChdHdWlsZENoYW5nZU9mZmljaWFsUmVzcBIRCglyZXNldEVsaXQY",
+          "ASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rhck9mZmljaWFsGAMgASgDEhMK",
+          "C3RhclBsYXllcklEGAQgASgDIjIKD0d1aWxkQ29udmVuZU50ZhIQCghwbGF5",
+          "ZXJJZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIhCg9HdWlsZENvbnZlbmVSZXMS",
+          "DgoGcmVzdWx0GAEgASgFIpABChVHdWlsZENyZWF0ZUhlbHBlckluZm8SEgoK",
+          "Ym9ybkFyZWFJZBgBIAEoAxIOCgZjYXJlZXIYAiABKAUSEgoKY3JlYXRlVGlt",
+          "ZRgDIAEoAxIQCghpc09ubGluZRgEIAEoCBINCgVsZXZlbBgFIAEoBRIMCgRu",
+          "YW1lGAYgASgJEhAKCHBsYXllcklEGAcgASgDIiwKGUd1aWxkQ3JlYXRlSGVs",
+          "cGVyTGVhdmVSZXESDwoHZ3VpbGRJZBgBIAEoAyI9ChpHdWlsZENyZWF0ZUhl",
+          "bHBlckxlYXZlUmVzcBIPCgdndWlsZElkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "AyIuChhHdWlsZENyZWF0ZUhlbHBlckxpc3RSZXESEgoKc2VhcmNoTmFtZRgB",
+          "IAEoCSLLAQoZR3VpbGRDcmVhdGVIZWxwZXJMaXN0UmVzcBI+CgRkYXRhGAEg",
+          "AygLMjAucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJMaXN0UmVzcC5HdWlsZEhl",
+          "bHBlckluZm8SDgoGcmVzdWx0GAIgASgFEhIKCnNlYXJjaE5hbWUYAyABKAka",
+          "SgoPR3VpbGRIZWxwZXJJbmZvEhIKCmZpbmlzaFRpbWUYASABKAMSIwoFZ3Vp",
+          "bGQYAiABKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvIssBCiBHdWlsZENyZWF0",
+          "ZUhlbHBlck1lbWJlckNoYW5nZU50ZhIqCgRpbmZvGAEgASgLMhwucm9tc2cu",
+          "R3VpbGRDcmVhdGVIZWxwZXJJbmZvEkIKBnN0YXR1cxgCIAEoDjIyLnJvbXNn",
+          "Lkd1aWxkQ3JlYXRlSGVscGVyTWVtYmVyQ2hhbmdlTnRmLkNoYW5nZVR5cGUi",
           "NwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5nZVR5",
-          "cGVfRGVsZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVxEg0KBWFncmVl",
-          "GAEgASgIEg8KB2lzQmF0Y2gYAiABKAgSEQoJcGxheWVySWRzGAMgAygDIqwB",
-          "ChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEgASgIEjQKBGRh",
-          "dGEYAiADKAsyJi5yb21zZy5HdWlsZEVudGVyQXBwbHlPcGVSZXNwLkFwcGx5",
-          "UmVzEg8KB2lzQmF0Y2gYAyABKAgSDgoGcmVzdWx0GAQgASgFGiwKCEFwcGx5",
-          "UmVzEhAKCHBsYXllcklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJKChJHdWls",
-          "ZEVudGVyQXBwbHlSZXESEgoKYmF0Y2hBcHBseRgBIAEoAxIOCgZjYW5jZWwY",
-          "AiABKAgSEAoIZ3VpbGRJZHMYAyADKAMitgEKE0d1aWxkRW50ZXJBcHBseVJl",
-          "c3ASOwoLYXBwbHlSZXN1bHQYASADKAsyJi5yb21zZy5HdWlsZEVudGVyQXBw",
-          "bHlSZXNwLkFwcGx5UmVzdWx0EhIKCmJhdGNoQXBwbHkYAiABKAMSDgoGY2Fu",
-          "Y2VsGAMgASgIEg4KBnJlc3VsdBgEIAEoBRouCgtBcHBseVJlc3VsdBIPCgdn",
-          "dWlsZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI6ChJHdWlsZEVudGVySG9t",
-          "ZVJlc3ASFAoMZ3VpbGRTY2VuZUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJo",
-          "Cg5HdWlsZEV2ZW50RGF0YRISCgpldmVudENmZ0lEGAEgASgFEiIKBXBhcmFt",
-          "GAIgASgLMhMucm9tc2cuTGFuZ3VhZ2VEYXRhEhAKCHBsYXllcklEGAMgAygD",
-          "EgwKBHRpbWUYBCABKAMiZwoNR3VpbGRFdmVudFJlcRINCgVjb3VudBgBIAEo",
-          "AxIRCglmcm9tSW5kZXgYAiABKAMSDQoFZ2V0VXAYAyABKAgSEgoKb25seVNo",
-          "b3dNZRgEIAEoCBIRCgl2YWxpZFR5cGUYBSADKAMiigIKDkd1aWxkRXZlbnRS",
-          "ZXNwEg0KBWNvdW50GAEgASgDEi4KBWRhdGFzGAIgAygLMh8ucm9tc2cuR3Vp",
-          "bGRFdmVudFJlc3AuZXZlbnREYXRhEhEKCWZyb21JbmRleBgDIAEoAxINCgVn",
-          "ZXRVcBgEIAEoCBIRCglsYXN0SW5kZXgYBSABKAMSEgoKb25seVNob3dNZRgG",
-          "IAEoCBIOCgZyZXN1bHQYByABKAUSEAoIdG9Cb3R0b20YCCABKAgSDQoFdG9U",
-          "b3AYCSABKAgaPwoJZXZlbnREYXRhEiMKBGRhdGEYASABKAsyFS5yb21zZy5H",
-          "dWlsZEV2ZW50RGF0YRINCgVpbmRleBgCIAEoAyLtCAoQR3VpbGRGdWxsSW5m",
-          "b050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsyGC5yb21zZy5HdWlsZEFjdGl2",
-          "aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRItCglhcHBseUluZm8YAyADKAsy",
-          "Gi5yb21zZy5HdWlsZEFwcGx5RW50ZXJJbmZvEhcKD2F1dG9BY2NlcHRBcHBs",
-          "eRgEIAEoCBIYChBhdXRvQ3JlYXRlSGVscGVyGAUgASgIEhcKD2Jyb2FkRW1h",
-          "aWxMaW1pdBgGIAEoBRImCghidWlsZGluZxgHIAMoCzIULnJvbXNnLkd1aWxk",
-          "QnVpbGRpbmcSOwoVY3JlYXRlSGVscGVyQXBwbHlEYXRhGAggAygLMhwucm9t",
-          "c2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEhsKE2NyZWF0ZUhlbHBlckVuZFRp",
-          "bWUYCSABKAMSNgoQY3JlYXRlSGVscGVySW5mbxgKIAMoCzIcLnJvbXNnLkd1",
-          "aWxkQ3JlYXRlSGVscGVySW5mbxISCgpjcmVhdGVUaW1lGAsgASgDEgwKBGd1",
-          "aWQYDCABKAMSFAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25JbmZvGA4g",
-          "ASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyABKAgSFQoN",
-          "aXNMZWFndWVFbGl0ZRgQIAEoCBIjCgVpdGVtcxgRIAEoCzIULnJvbXNnLkd1",
-          "aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENo",
-          "YW5nZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQg",
-          "ASgFEg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEo",
-          "AxIWCg5tYXhNZW1iZXJDb3VudBgXIAEoAxIqCgptZW1iZXJJbmZvGBggAygL",
-          "MhYucm9tc2cuR3VpbGRNZW1iZXJJbmZvEgwKBG5hbWUYGSABKAkSGgoSbmV4",
-          "dEJyb2FkRW1haWxUaW1lGBogASgDEg4KBm5vdGljZRgbIAEoCRIuCgxvZmZp",
-          "Y2FsUmlnaHQYHCABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIoCglw",
-          "ZWFjaEluZm8YHSABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5mbxIbChNwZW5k",
-          "aW5nTWVyZ2VHdWlsZElkGB4gASgDEiYKCHJlc291cmNlGB8gASgLMhQucm9t",
-          "c2cuR3VpbGRSZXNvdXJjZRIzChFzaG9wQ29tbW9kaXR5RGF0YRggIAMoCzIY",
-          "LnJvbXNnLlNob3BDb21tb2RpdHlJbmZvEhAKCHNob3J0VWlkGCEgASgDEiIK",
-          "BnN0YXR1cxgiIAEoDjISLnJvbXNnLkd1aWxkU3RhdHVzEjEKEnVuTG9ja0hl",
-          "YWRJY29uRGF0YRgjIAMoCzIVLnJvbXNnLlVuTG9ja0hlYWRJY29uIgsKCUd1",
-          "aWxkSW5mbyJDChFHdWlsZEludml0ZUFja1JlcRIOCgZhY2NlcHQYASABKAgS",
-          "DwoHZ3VpbGRJRBgCIAEoAxINCgV0b2tlbhgDIAEoAyJFChJHdWlsZEludml0",
-          "ZUFja1Jlc3ASDgoGYWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMSDgoG",
-          "cmVzdWx0GAMgASgFIlUKDkd1aWxkSW52aXRlTnRmEiIKBGluZm8YASABKAsy",
-          "FC5yb21zZy5HdWlsZFNuYXBJbmZvEhAKCHBsYXllcklkGAIgASgDEg0KBXRv",
-          "a2VuGAMgASgDIjYKDkd1aWxkSW52aXRlUmVxEg8KB2lzQmF0Y2gYASABKAgS",
-          "EwoLdGFyUGxheWVySUQYAiADKAMipQEKD0d1aWxkSW52aXRlUmVzcBI5Cgxp",
-          "bnZpdGVSZXN1bHQYASADKAsyIy5yb21zZy5HdWlsZEludml0ZVJlc3AuSW52",
-          "aXRlUmVzdWx0Eg8KB2lzQmF0Y2gYAiABKAgSDgoGcmVzdWx0GAMgASgFGjYK",
-          "DEludml0ZVJlc3VsdBIOCgZyZXN1bHQYASABKAUSFgoOdGFyZ2V0UGxheWVy",
-          "SWQYAiABKAMiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJv",
-          "bXNnLkRCSXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoU",
-          "R3VpbGRNZW1iZXJJRExpc3RSZXESDwoHZ3VpbGRJRBgBIAEoAyI9ChVHdWls",
-          "ZE1lbWJlcklETGlzdFJlc3ASFAoMcGxheWVySURMaXN0GAEgAygDEg4KBnJl",
-          "c3VsdBgCIAEoBSLWAQoPR3VpbGRNZW1iZXJJbmZvEg4KBmNhcmVlchgBIAEo",
-          "BRIVCg1jdXJDb250cmlidXRlGAIgASgDEhEKCWVudGVyVGltZRgDIAEoAxIZ",
-          "ChFoaXN0b3J5Q29udHJpYnV0ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5",
-          "GAUgASgFEg0KBWxldmVsGAYgASgFEgwKBG5hbWUYByABKAkSEAoIb2ZmaWNp",
-          "YWwYCCABKAUSEwoLb2ZmbGluZVRpbWUYCSABKAMSEAoIcGxheWVySUQYCiAB",
-          "KAMi4QEKGEd1aWxkTWVtYmVySW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygL",
-          "MhYucm9tc2cuR3VpbGRNZW1iZXJJbmZvEjoKBnN0YXR1cxgCIAEoDjIqLnJv",
-          "bXNnLkd1aWxkTWVtYmVySW5mb0NoYW5nZU50Zi5DaGFuZ2VUeXBlImMKCkNo",
-          "YW5nZVR5cGUSEwoPQ2hhbmdlVHlwZV9Kb2luEAASEwoPQ2hhbmdlVHlwZV9L",
-          "aWNrEAESFAoQQ2hhbmdlVHlwZV9MZWF2ZRACEhUKEUNoYW5nZVR5cGVfVXBk",
-          "YXRlEAMiQAoSR3VpbGRNZW1iZXJLaWNrUmVxEhQKDGlmU2luZ2xlS2ljaxgB",
-          "IAEoCBIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiOwoTR3VpbGRNZW1iZXJLaWNr",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUSFAoMdGFyUGxheWVySURzGAIgAygDIiYK",
-          "FEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSKyAQoOR3Vp",
-          "bGRNZXJnZUluZm8SEAoIYWN0aXZpdHkYASABKAUSJgoIYnVpbGRpbmQYAiAD",
-          "KAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEgwKBGd1aWQYAyABKAMSJgoIaWNv",
-          "bkluZm8YBCABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg0KBWxldmVsGAUg",
-          "ASgFEhMKC21lbWJlckNvdW50GAYgASgFEgwKBG5hbWUYByABKAkiSQoSR3Vp",
-          "bGRNb25leVJhbmtSZXNwEjMKEXBsYXllckhpc3RvcnlEYXRhGAEgAygLMhgu",
-          "cm9tc2cuUGxheWVySGlzdG9yeUluZm8iDQoLR3VpbGROb3RpZnkiJQoTR3Vp",
-          "bGRQZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASABKAMipAEKDkd1aWxkUGVh",
-          "Y2hJbmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlzUGVhY2hpbmcYAiABKAgS",
-          "EQoJbmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFjaFRpbWUYBCABKAMSFAoM",
-          "cGVhY2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3duZXJJRBgGIAEoAxIWCg5w",
-          "ZWFjaFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBlYWNoUmVxEhAKCGlzQ2Fu",
-          "Y2xlGAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAKCGlzQ2FuY2xlGAEgASgI",
-          "Eg4KBnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29tbWVuZExpc3RSZXESDQoF",
-          "Y291bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgIEhgKEGxhc3RHdWlsZFNo",
-          "b3J0SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEoCSJ7ChZHdWlsZFJlY29t",
-          "bWVuZExpc3RSZXNwEiQKBmd1aWxkcxgBIAMoCzIULnJvbXNnLkd1aWxkU25h",
-          "cEluZm8SDgoGcmVzdWx0GAIgASgDEhIKCnNlYXJjaE5hbWUYAyABKAkSFwoP",
-          "dG90YWxHdWlsZENvdW50GAQgASgDIoQBChBHdWlsZFJlZG90Tm90aWZ5EjYK",
-          "CmNoYW5nZVR5cGUYASABKA4yIi5yb21zZy5HdWlsZFJlZG90Tm90aWZ5LkNo",
-          "YW5nZVR5cGUSDQoFY291bnQYAiABKAUiKQoKQ2hhbmdlVHlwZRIbChdDaGFu",
-          "Z2VUeXBlX0NyZWF0ZUhlbHBlchAAInMKDUd1aWxkUmVzb3VyY2USGAoQYXVj",
-          "dGlvbk1hdGVyaWFscxgBIAEoAxISCgpjb250cmlidXRlGAIgASgDEhEKCW1h",
-          "dGVyaWFscxgDIAEoAxINCgVtb25leRgEIAEoAxISCgpyZXB1dGF0aW9uGAUg",
-          "ASgDIkIKEkd1aWxkVmVoaWNsZVVzZVJlcRIsCgt2ZWhpY2xlSXRlbRgBIAEo",
-          "CzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0iJAoSR3VpbGRWZWhpY2xlVXNl",
-          "UnNwEg4KBnJlc3VsdBgBIAEoBSIbChlHdWlsZFdhcnRpbWVJbmZvSW5jcmVt",
-          "ZW50IjUKEEd1aWxkV2FydGltZUl0ZW0SEQoJaXRlbUNvdW50GAEgASgFEg4K",
-          "Bml0ZW1JZBgCIAEoBSKBAQogR3VpbGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25D",
-          "bGllbnQSMwoIaW5mb0xpc3QYASADKAsyIS5yb21zZy5HdWlsZFdhcnRpbWVU",
-          "b29sQmVsb25nSW5mbxIoCgh0b29sVHlwZRgCIAEoDjIWLnJvbXNnLldhcnRp",
-          "bWVUb29sVHlwZSIuChxHdWlsZFdhcnRpbWVTdG9yZUl0ZW1BZGRSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSJbCiJHdWlsZFdhcnRpbWVTdG9yZUl0ZW1DYW5jZWxV",
-          "c2VSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJdGVt",
-          "Eg4KBnJlc3VsdBgCIAEoBSJJChhHdWlsZFdhcnRpbWVTdG9yZUl0ZW1OdGYS",
-          "LQoMd2FydGltZUl0ZW1zGAEgAygLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRl",
-          "bSJDChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlcRIlCgRpdGVtGAEgASgL",
-          "Mhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbSJaChtHdWlsZFdhcnRpbWVTdG9y",
-          "ZVByZXBheVJlc3ASKwoKcHJlcGF5SXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxk",
-          "V2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIpkBCiBHdWlsZFdhcnRpbWVU",
-          "b29sQmVsb25nRGV0YWlsSW5mbxIQCghiYWdJbmRleBgBIAEoBRI5Cg50b29s",
-          "QmVsb25nSW5mbxgCIAEoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxv",
-          "bmdJbmZvEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xU",
-          "eXBlIkoKGkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEhMKC3JvbGVHdWls",
-          "ZElkGAEgASgDEhcKD3JvbGVVc2luZ1Rvb2xJZBgCIAEoAyJgCiNHdWlsZFdh",
-          "cnRpbWVUb29sQmVsb25nSW5mb0NoYW5nZU50ZhI5CghpbmZvTGlzdBgBIAMo",
-          "CzInLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvInAK",
-          "HUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEg",
-          "ASgFEhMKC3JvbGVHdWlsZElkGAIgASgDEigKCHRvb2xUeXBlGAMgASgOMhYu",
-          "cm9tc2cuV2FydGltZVRvb2xUeXBlIoABCh1HdWlsZFdhcnRpbWVUb29sQmVs",
-          "b25nT3BlclJzcBIQCghiYWdJbmRleBgBIAEoAxIOCgZyZXN1bHQYAiABKAUS",
-          "EwoLcm9sZUd1aWxkSWQYAyABKAMSKAoIdG9vbFR5cGUYBCABKA4yFi5yb21z",
-          "Zy5XYXJ0aW1lVG9vbFR5cGUieAofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdl",
-          "T3BlclJlcRITCgtzcmNCYWdJbmRleBgBIAEoBRIWCg50YXJnZXRCYWdJbmRl",
-          "eBgCIAEoBRIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29s",
-          "VHlwZSKIAQofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdlT3BlclJzcBIOCgZy",
-          "ZXN1bHQYASABKAUSEwoLc3JjQmFnSW5kZXgYAiABKAMSFgoOdGFyZ2V0QmFn",
-          "SW5kZXgYAyABKAMSKAoIdG9vbFR5cGUYBCABKA4yFi5yb21zZy5XYXJ0aW1l",
-          "VG9vbFR5cGUiZgohR3VpbGRXYXJ0aW1lVG9vbFJvbGVQZXJtaXNzaW9uTnRm",
-          "EhcKD3JvbGVVc2luZ1Rvb2xJZBgBIAEoAxIoCgh0b29sVHlwZRgCIAEoDjIW",
-          "LnJvbXNnLldhcnRpbWVUb29sVHlwZSISChBIYXNDbGllbnRTREtJbmZvIjwK",
-          "EUhlcm9Qb3NBY3Rpb25JbmZvEhIKCmFjdGlvbk5hbWUYASABKAUSEwoLYWN0",
-          "aW9uVmFsdWUYAiABKAMiVgoUSGVyb1Bvc0FuZFN5U3RhdEluZm8SKQoHYWN0",
-          "aW9ucxgBIAMoCzIYLnJvbXNnLkhlcm9Qb3NBY3Rpb25JbmZvEhMKC3F1ZXJ5",
-          "UmVhc29uGAIgASgFIi8KGEhlcm9pY1NwaXJpdENoYWxsZW5nZVJlcRITCgtj",
-          "aGFsbGVuZ2VJZBgBIAEoAyInChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXMS",
-          "CwoDZXJyGAEgASgFIjYKE0hlcm9pY1NwaXJpdFByYXlSZXMSHwoDZXJyGAEg",
-          "ASgOMhIucm9tc2cuR2FtZVN2ckNvZGUiCgoISW5TdGF0dXMiEwoRSW52ZW50",
-          "b3J5R3JpZFBsYW4idAoYSW52aXRlQ3JlYXRlSGVscGVyTm90aWZ5Eg8KB2d1",
-          "aWxkSWQYASABKAMSEQoJZ3VpbGROYW1lGAIgASgJEhMKC2hlbHBlckNvdW50",
-          "GAMgASgFEhAKCHBsYXllcklkGAQgASgDEg0KBXRva2VuGAUgASgDIjgKGElu",
-          "dml0ZUNyZWF0ZUhlbHBlck9wZVJlcRINCgVhZ3JlZRgBIAEoCBINCgV0b2tl",
-          "bhgCIAEoAyIqChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVSZXMSDgoGcmVzdWx0",
-          "GAEgASgFIjQKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVxEhYKDmludml0",
-          "ZVBsYXllcklkGAEgASgDIjsKGkludml0ZUNyZWF0ZUhlbHBlclRva2VuUmVz",
-          "Eg4KBnJlc3VsdBgBIAEoBRINCgV0b2tlbhgCIAEoAyIhChFJbnZpdGVJbnRv",
-          "VGVhbVJlcRIMCgRndWlkGAEgASgDIiQKEkludml0ZUludG9UZWFtUmVzcBIO",
-          "CgZyZXN1bHQYASABKAUiSQoTSW52aXRlTWVyZ2VHdWlsZFJlcRIQCghhbm5v",
-          "dW5jZRgBIAEoCRIPCgdndWlsZGlkGAIgASgFEg8KB2lzQWdyZWUYAyABKAgi",
-          "RwoTSW52aXRlTWVyZ2VHdWlsZFJlcxIPCgdndWlsZGlkGAEgASgDEg8KB2lz",
-          "QWdyZWUYAiABKAgSDgoGcmVzdWx0GAMgASgFIi4KC0ludml0ZWVSZXNwEg8K",
-          "B2lzQWdyZWUYASABKAgSDgoGdGVhbUlkGAIgASgDIjEKD0ludml0ZWVSZXNw",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDIjAKD0l0ZW1F",
-          "eGNoYW5nZVJlcRINCgVjb3VudBgBIAEoAxIOCgZpdGVtSWQYAiABKAMiIgoQ",
-          "SXRlbUV4Y2hhbmdlUmVzcBIOCgZyZXN1bHQYASABKAUiKgoKSXRlbVN0cnVj",
-          "dBINCgVjb3VudBgBIAEoAxINCgVlbnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVl",
-          "clNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZ",
-          "TGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2RlGAEgASgFIh8K",
-          "DUxlYXZlVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIm4KD0xpYnJhcnlDYXJk",
-          "SW5mbxIOCgZjYXJkSWQYASABKAUSFgoOdHJlYXN1cmVVbmxvY2sYAiABKAgS",
-          "EQoJdHJlYXN1cmVkGAMgASgDEg4KBnVubG9jaxgEIAEoCBIQCghjYXJkU3Rh",
-          "chgFIAEoBSI6ChRMaWJyYXJ5Q2FyZFVubG9ja1JlcRIOCgZjYXJkSWQYASAB",
-          "KAUSEgoKaXNUcmVhc3VyZRgCIAEoCCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jl",
-          "c3ASDgoGY2FyZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5",
-          "SW5mbyIsChdMaWJyYXJ5TW9uc3RlclVubG9ja1JlcRIRCgltb25zdGVySWQY",
-          "ASABKAUiKgoYTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoBSIoChVMaWJyYXJ5U3dpdGNoVGhlbWVSZXESDwoHdGhlbWVJZBgBIAEo",
-          "AyI5ChZMaWJyYXJ5U3dpdGNoVGhlbWVSZXNwEg4KBnJlc3VsdBgBIAEoBRIP",
-          "Cgd0aGVtZUlkGAIgASgDInMKEExpZmVKb2JUaXRsZUluZm8SEAoIam9iTGV2",
-          "ZWwYASABKAUSNAoOam9iVGl0bGVEZXRhaWwYAiADKAsyHC5yb21zZy5MaWZl",
-          "Sm9iVGl0bGVTa2lsbEluZm8SFwoPc2tpbGxFeHRyYVNraWxsGAMgAygDIowB",
-          "ChVMaWZlSm9iVGl0bGVTa2lsbEluZm8SLQoJZXh0cmFJbmZvGAEgASgLMhou",
-          "cm9tc2cuTVZQUmVwb3J0UGxheWVySW5mbxIWCg5vcHRpb25hbFNraWxscxgC",
-          "IAMoBRIVCg1vcmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwY",
-          "BCABKAUiEgoQTGlmZUpvYlRvb2xzSW5mbyINCgtMaWZlam9iSW5mbyIJCgdM",
-          "b25nU2V0Ig0KC0xvdHRlcnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0YRIQCghp",
-          "c0Jyb2tlbhgBIAEoCBINCgVpc1BldBgCIAEoCBIRCglpdGVtQ291bnQYAyAB",
-          "KAUSDgoGaXRlbUlkGAQgASgFEg4KBnBvb2xJZBgFIAEoAyIoChdMb3R0ZXJ5",
-          "TW9kdWxlRGFpbHlDb3VudBINCgVjb3VudBgBIAEoAyJjChFMb3R0ZXJ5UGl0",
-          "eVJlY29yZBIUCgxoaXRQaXR5Q291bnQYASABKAUSEQoJbXVzdENvdW50GAIg",
-          "ASgFEhEKCXBpdHlDb3VudBgDIAEoBRISCgp0b3RhbENvdW50GAQgASgFIl4K",
-          "D0xvdHRlcnlQb29sRGF0YRISCgpkYWlseUNvdW50GAEgASgFEg4KBmlzT3Bl",
-          "bhgCIAEoCBIXCg9tYXhEcmF3VHlwZU9wZW4YAyABKAgSDgoGcG9vbElkGAQg",
-          "ASgFIkMKCkxvdHRlcnlSZXESDgoGcG9vbElkGAEgASgFEiUKBHR5cGUYAiAB",
-          "KA4yFy5yb21zZy5FTG90dGVyeVBvb2xUeXBlIqACCgtMb3R0ZXJ5UmVzcBIo",
-          "CghpdGVtTGlzdBgBIAMoCzIWLnJvbXNnLkxvdHRlcnlJdGVtRGF0YRI4Cgtw",
-          "aXR5UmVjb3JkcxgCIAMoCzIjLnJvbXNnLkxvdHRlcnlSZXNwLlBpdHlSZWNv",
-          "cmRzRW50cnkSKAoIcG9vbERhdGEYAyABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9v",
-          "bERhdGESDgoGcmVzdWx0GAQgASgFEiUKBHR5cGUYBSABKA4yFy5yb21zZy5F",
-          "TG90dGVyeVBvb2xUeXBlGkwKEFBpdHlSZWNvcmRzRW50cnkSCwoDa2V5GAEg",
-          "ASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cuTG90dGVyeVBpdHlSZWNvcmQ6",
-          "AjgBIhAKDk1HR3VpbGRJbmZvUmVzIhAKDk1HR3VpbGRMaXN0UmVzIjIKDE1h",
-          "aWxJdGVtTGlzdBIiCgVpdGVtcxgBIAMoCzITLnJvbXNnLkl0ZW1CYXNlSW5m",
-          "byILCglNYXBOb3RpZnkiDAoKTWFya05vdGlmeSILCglNYXRjaEluZm8iPAoW",
-          "TWVkaWNpbmVzQXV0b1VzZVNldFJlcxISCgphdXRvVXNlU2V0GAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoAyI8ChdNZXJnZUd1aWxkRGV0YWlsRGF0YVJlcRIPCgdn",
-          "dWlsZGlkGAEgASgDEhAKCGlzSW52aXRlGAIgASgIIooCChdNZXJnZUd1aWxk",
-          "RGV0YWlsRGF0YVJlcxIQCghhbm5vdW5jZRgBIAEoCRIVCg1jYW5NZXJnZUNv",
-          "dW50GAIgASgFEi8KEGludml0ZWRHdWlsZERhdGEYAyABKAsyFS5yb21zZy5H",
-          "dWlsZE1lcmdlSW5mbxIVCg1sYXN0TWVyZ2VUaW1lGAQgASgDEhEKCW1lbWJl",
-          "cmlkcxgFIAMoAxIrCgxuZXdHdWlsZERhdGEYBiABKAsyFS5yb21zZy5HdWls",
-          "ZE1lcmdlSW5mbxIOCgZyZXN1bHQYByABKAUSLgoPdGFyZ2V0R3VpbGREYXRh",
-          "GAggASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8iNAoQTWVyZ2VHdWlsZE9w",
-          "ZVJlcRIPCgdndWlsZGlkGAEgASgFEg8KB2lzQWdyZWUYAiABKAgiMwoQTWVy",
-          "Z2VHdWlsZE9wZVJlcxIPCgdndWlsZGlkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BSIjCgxNb3VudEV0Y2hhbnQSEwoLZXRDaGFudERhdGEYASADKAUiRwoWTW91",
-          "bnRFdGNoYW50UmVmcmVzaFJlcRIPCgdtb3VudElkGAEgASgFEgwKBHBhcnQY",
-          "AiABKAUSDgoGcGxhbklkGAMgASgFImQKF01vdW50RXRjaGFudFJlZnJlc2hS",
-          "ZXNwEg0KBWNmZ0lkGAEgASgFEioKA3JlcRgCIAEoCzIdLnJvbXNnLk1vdW50",
-          "RXRjaGFudFJlZnJlc2hSZXESDgoGcmVzdWx0GAMgASgFIlMKE01vdW50RXRj",
-          "aGFudFNhdmVSZXESDQoFY2ZnSWQYASABKAUSDwoHbW91bnRJZBgCIAEoBRIM",
-          "CgRwYXJ0GAMgASgFEg4KBnBsYW5JZBgEIAEoBSImChRNb3VudEV0Y2hhbnRT",
-          "YXZlUmVzcBIOCgZyZXN1bHQYASABKAUiLgoJTW91bnRJbmZvEhAKCGlzUmlk",
-          "aW5nGAEgASgIEg8KB21vdW50SWQYAiABKAMiOQoWTW91bnRTZXRFdGNoYW50",
-          "UGxhblJlcRIPCgdtb3VudElkGAEgASgFEg4KBnBsYW5JZBgCIAEoBSIpChdN",
-          "b3VudFNldEV0Y2hhbnRQbGFuUmVzcBIOCgZyZXN1bHQYASABKAUiJQoJTXNn",
-          "RFNJbmZvEgwKBGRhdGEYASABKAwSCgoCaWQYAiABKAMiEQoPTmV3QWN0aXZp",
-          "dHlJbmZvIlwKDU5vdGlmeUludml0ZWUSEgoKaW52aXRlR3VpZBgBIAEoAxI3",
-          "ChN0ZWFtVG90YWxTaW1wbGVJbmZvGAIgASgLMhoucm9tc2cuVGVhbVRvdGFs",
-          "U2ltcGxlSW5mbyINCgtPZmZsaW5lSW5mbyIOCgxPbmVQaWVjZUluZm8iRQoQ",
-          "UGFyYWdvbkxldmVsUnVuZRIOCgZwb2ludHMYASABKAMSIQoEcnVuZRgCIAEo",
-          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbyJnChpQYXVzZUhpZ2hNdWx0aXBsaWVy",
-          "VGltZVJzcBIbChNjb25zdW1lZFRpbWVTZWNvbmRzGAEgASgDEhwKFHJlbWFp",
-          "bmluZ1RpbWVTZWNvbmRzGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIJCgdQYXlJ",
-          "bmZvIh8KDFBheVJlc3VsdFJlcRIPCgdvcmRlcklkGAEgASgJIjAKDVBheVJl",
-          "c3VsdFJlc3ASDwoHb3JkZXJJZBgBIAEoCRIOCgZyZXN1bHQYAiABKAUi6QEK",
-          "DFBlcnNvbmFsSW5mbxIVCg1hdmF0YXJGcmFtZUlkGAEgASgFEhAKCGF2YXRh",
-          "cklkGAIgASgFEhQKDGJhY2tncm91bmRJZBgDIAEoBRISCgpkZWNhbEluZm9z",
-          "GAQgAygDEgwKBG1vb2QYBSABKAUSFwoPcGVyc29uYWxUaXRsZUlkGAYgASgF",
-          "EhAKCHBsYW5OYW1lGAcgASgJEhEKCXJvbGVJbmZvcxgIIAMoAxIbChNzaG93",
-          "Y2FzZVZpc2libGVMaXN0GAkgAygFEgwKBHNpZ24YCiABKAkSDwoHdGhlbWVJ",
-          "ZBgLIAEoBSJ3ChJQZXJzb25hbFVwdm90ZUxpc3QSMwoFaW5mb3MYASADKAsy",
-          "JC5yb21zZy5QZXJzb25hbFVwdm90ZUxpc3QuSW5mb3NFbnRyeRosCgpJbmZv",
-          "c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiCQoHUGV0",
-          "SW5mbyJXChRQbGF5ZXJBY3Rpdml0eVN0YXRlcxI/ChRhY3Rpdml0eVRlcnJp",
-          "dG9yeVdhchgBIAEoCzIhLnJvbXNnLlBsYXllckFjdGl2aXR5VGVycml0b3J5",
-          "V2FyIk0KH1BsYXllckFjdGl2aXR5VXBkYXRlU3RhdGVOb3RpZnkSKgoFc3Rh",
-          "dGUYASABKAsyGy5yb21zZy5QbGF5ZXJBY3Rpdml0eVN0YXRlcyIsChtQbGF5",
-          "ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXESDQoFaW5kZXgYASADKAMiPQocUGxh",
-          "eWVyR2V0TW91bnRTY29yZUF3YXJkUmVzcBINCgVpbmRleBgBIAMoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiawoRUGxheWVySGlzdG9yeUluZm8SFwoPY29udHJpYnV0",
-          "ZU1vbmV5GAEgASgDEhkKEWhpc3RvcnlDb250cmlidXRlGAIgASgFEhAKCG9m",
-          "ZmljaWFsGAMgASgFEhAKCHBsYXllcklkGAQgASgDIjgKFFBsYXllck1vdW50",
-          "VW5Mb2NrTnRmEg8KB2VuZFRpbWUYASABKAMSDwoHcmlkZXJJZBgCIAEoBSI0",
-          "ChVQbGF5ZXJNb3VudHNTZXRDZmdSZXESDwoHbW91bnRJZBgBIAEoBRIKCgJ0",
-          "cBgCIAEoBSJLChZQbGF5ZXJNb3VudHNTZXRDZmdSZXNwEhAKCGNoYW5nZVRw",
-          "GAEgASgFEg8KB21vdW50SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiEKE1Bs",
-          "YXllclJpZGVyTW91bnRSZXESCgoCdHAYASABKAUiMgoUUGxheWVyUmlkZXJN",
-          "b3VudFJlc3ASDgoGcmVzdWx0GAEgASgFEgoKAnRwGAIgASgFIiIKEFBsb3RB",
-          "Y3RpbmdFbmRSZXESDgoGcGxvdElkGAEgASgDIlkKE1ByZXNldFNraWxsT25s",
-          "eUJ1ZmYSEQoJYmF0Y2hEYXRhGAEgAygFEg8KB2d1aWxkSWQYAiABKAMSDgoG",
-          "bGFuZElkGAMgASgFEg4KBnJvbGVJZBgEIAEoAyJXChZQcmVzZXRTa2lsbE9u",
-          "bHlCdWZmTnRmEhIKCmFwcGVuZE9ubHkYASABKAgSKQoFaW5mb3MYAiADKAsy",
-          "Gi5yb21zZy5QcmVzZXRTa2lsbE9ubHlCdWZmIj8KD1ByaW1hcnlTa2lsbE50",
-          "ZhIMCgRmcmVlGAEgASgDEg8KB3ByZXNzZWQYAiABKAgSDQoFc2tpbGwYAyAB",
-          "KAMiVwoYUHVsbENyZWF0ZUhlbHBlckFwcGx5UmVzEjsKFWNyZWF0ZUhlbHBl",
-          "ckFwcGx5RGF0YRgBIAMoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5m",
-          "byJ7ChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSKAoKcmVjdkludml0ZRgBIAMo",
-          "CzIULnJvbXNnLkd1aWxkU25hcEluZm8SDgoGcmVzdWx0GAIgASgFEigKCnNl",
-          "bmRJbnZpdGUYAyADKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvIlQKHlB1bGxS",
-          "ZWNvbW1lbmRNZXJnZUd1aWxkRGF0YVJlcxIiCgRkYXRhGAEgAygLMhQucm9t",
-          "c2cuR3VpbGRTbmFwSW5mbxIOCgZyZXN1bHQYAiABKAUiRgogUXVlcnlDbGlt",
-          "YlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4TGF5ZXIYASABKAMSEAoI",
-          "bWluTGF5ZXIYAiABKAMiZAohUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFu",
-          "Z2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIvCgdyZXN1bHRzGAIgAygLMh4ucm9t",
-          "c2cuQ2xpbWJUb3dlckZpcnN0UGFzc0RhdGEiKgoVUXVlcnlEdW5nZW9uUmVz",
-          "dWx0UmVxEhEKCXJlc3VsdElkcxgBIAMoCSJFChZRdWVyeUR1bmdlb25SZXN1",
-          "bHRSZXNwEisKB3Jlc3VsdHMYASADKAsyGi5yb21zZy5EQkR1bmdlb25SZXN1",
-          "bHREYXRhIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxp",
-          "dGVUZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSJFChZRdWlja0pvaW5FbGl0ZUdy",
-          "b3VwUmVxEisKEGN1cnJlbnRFbGl0ZURhdGEYASABKAsyES5yb21zZy5FbGl0",
-          "ZUdyb3VwIlUKFlF1aWNrSm9pbkVsaXRlR3JvdXBSZXMSKwoQY3VycmVudEVs",
-          "aXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3JvdXASDgoGcmVzdWx0GAIg",
-          "ASgFInkKF1JhbGx5VGVhbU1lbWJlclJlc3BvbnNlEhIKCmludml0ZUd1aWQY",
-          "ASABKAMSDwoHaXNBZ3JlZRgCIAEoCBIQCghvcGVyR3VpZBgDIAEoAxInCgly",
-          "YWxseVR5cGUYBCABKA4yFC5yb21zZy5SYWxseVRlYW1UeXBlImcKG1JhbGx5",
-          "VGVhbU1lbWJlclJlc3BvbnNlUmVzcBIPCgdpc0FncmVlGAEgASgIEicKCXJh",
-          "bGx5VHlwZRgCIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUSDgoGcmVzdWx0",
-          "GAMgASgFIkwKD1JhbGx5VGVhbU5vdGlmeRIQCghvcGVyR3VpZBgBIAEoAxIn",
-          "CglyYWxseVR5cGUYAiABKA4yFC5yb21zZy5SYWxseVRlYW1UeXBlIjcKDFJh",
-          "bGx5VGVhbVJlcRInCglyYWxseVR5cGUYASABKA4yFC5yb21zZy5SYWxseVRl",
-          "YW1UeXBlIkgKDVJhbGx5VGVhbVJlc3ASJwoJcmFsbHlUeXBlGAEgASgOMhQu",
-          "cm9tc2cuUmFsbHlUZWFtVHlwZRIOCgZyZXN1bHQYAiABKAUiMwofUmVjZWl2",
-          "ZUd1aWxkV2Vla0FjdGl2ZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAyJD",
-          "Ch9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVzEg4KBnJlc3VsdBgB",
-          "IAEoBRIQCghyZXdhcmRJZBgCIAEoAyIpChdSZWNlaXZlT2ZmbGluZVJld2Fy",
-          "ZFJzcBIOCgZyZXN1bHQYASABKAUiSQoSUmVmaW5lVG90ZW1BdHRyUmVxEg4K",
-          "BmF0dHJJZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MY",
-          "AyABKAUiWgoTUmVmaW5lVG90ZW1BdHRyUmVzcBIOCgZhdHRySWQYASABKAMS",
-          "DgoGcmVzdWx0GAIgASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBv",
-          "cxgEIAEoAyJRChNSZWZpbmVUb3RlbVNraWxsUmVxEhUKDXNraWxsQm9va0d1",
-          "aWQYASABKAMSEQoJdG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgF",
-          "ImIKFFJlZmluZVRvdGVtU2tpbGxSZXNwEg4KBnJlc3VsdBgBIAEoBRIVCg1z",
-          "a2lsbEJvb2tHdWlkGAIgASgDEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3Rl",
-          "bVBvcxgEIAEoAyIlChZSZWZyZXNoU29jaWFsT3V0Zml0UmVzEgsKA2VychgB",
-          "IAEoBSIOCgxSZXN1bHROb3RpZnkiDAoKUmV2aXZlSW5mbyINCgtSb2xlR210",
-          "RGF0YSItChdSb2xlTG9hZEZpbmlzaGVkUmVxdWVzdBoSChBHYW1lU3RhcnRS",
-          "ZXF1ZXN0Ij4KF1JvbGVTa2lsbFBsYXlFZmZlY3RJbmZvEhAKCGVmZmVjdElk",
-          "GAEgASgFEhEKCXRpY2tQb2ludBgCIAEoAyIgCg5Sb29tUXVpdE5vdGlmeRIO",
-          "CgZyb29tSWQYASABKAMiCwoJUnBjVmFsdWVzIjgKElNhdmVNZXJnZU1lbWJl",
-          "clJlcRIPCgdndWlsZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAyJIChJT",
-          "YXZlTWVyZ2VNZW1iZXJSZXMSDwoHZ3VpbGRpZBgBIAEoAxIRCgltZW1iZXJp",
-          "ZHMYAiADKAMSDgoGcmVzdWx0GAMgASgFIhIKEFNjZW5lUG9pbnROb3RpZnki",
-          "qgEKFVNlYXNvblBhZ2VHZXREYXRhUmVzcBI+CglyYW5rU2NvcmUYASADKAsy",
-          "Ky5yb21zZy5TZWFzb25QYWdlR2V0RGF0YVJlc3AuUmFua1Njb3JlRW50cnkS",
-          "DgoGcmVzdWx0GAIgASgFEg8KB3N0YWdlSUQYAyABKAMaMAoOUmFua1Njb3Jl",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASI7ChxTZWFz",
-          "b25QYWdlUHV0T25Ib25vckJhZGdlUmVxEgoKAmlkGAEgASgDEg8KB2lzUHV0",
-          "T24YAiABKAgiLwodU2Vhc29uUGFnZVB1dE9uSG9ub3JCYWRnZVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIjQKHlNlYXNvblBhZ2VSZWNlaXZlUmFua1Jld2FyZFJl",
-          "cRISCgpyYW5rUmV3YXJkGAEgAygDIkgKH1NlYXNvblBhZ2VSZWNlaXZlUmFu",
-          "a1Jld2FyZFJlc3ASFQoNcmVjZWl2ZVJlc3VsdBgBIAMoAxIOCgZyZXN1bHQY",
-          "AiABKAUiPAoVU2Vhc29uUmVmaW5lR2l2ZVVwUmVxEhEKCWVxdWlwVHlwZRgB",
-          "IAEoBRIQCghyZWZpbmVJZBgCIAMoBSIoChZTZWFzb25SZWZpbmVHaXZlVXBS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSI8ChVTZWFzb25SZWZpbmVSZWNhc3RSZXES",
-          "EQoJZXF1aXBUeXBlGAEgASgFEhAKCHJlZmluZUlkGAIgAygFIjsKFlNlYXNv",
-          "blJlZmluZVJlY2FzdFJlc3ASEQoJZXF1aXBUeXBlGAEgASgFEg4KBnJlc3Vs",
-          "dBgCIAEoBSJRChlTZWFzb25SZWZpbmVTZWxlY3RBdHRyUmVxEhEKCWVxdWlw",
-          "VHlwZRgBIAMoBRIPCgdncm91cElkGAIgASgDEhAKCHJlZmluZUlkGAMgASgF",
-          "Ij8KGlNlYXNvblJlZmluZVNlbGVjdEF0dHJSZXNwEhEKCWVxdWlwVHlwZRgB",
-          "IAEoAxIOCgZyZXN1bHQYAiABKAUiLAoMU2Vhc29uUmV3YXJkEhwKFHNlcmlh",
-          "bGl6ZVRvQnl0ZUFycmF5GAEgASgDIkoKE1NlYXNvblN0YWdlVGltZUluZm8S",
-          "DwoHZW5kVGltZRgBIAEoAxIPCgdzdGFnZUlkGAIgASgDEhEKCXN0YXJ0VGlt",
-          "ZRgDIAEoAyJxChdTZWFzb25TdGF0ZUNoYW5nZU5vdGlmeRIqCg5uZXdTZWFz",
-          "b25TdGF0ZRgBIAEoCzISLnJvbXNnLlNlYXNvblN0YXRlEioKDm9sZFNlYXNv",
-          "blN0YXRlGAIgASgLMhIucm9tc2cuU2Vhc29uU3RhdGUiKwoZU2Vhc29uVGFs",
-          "ZW50U2V0Q3VyUGxhblJlcRIOCgZwbGFuSWQYASABKAMiWwoaU2Vhc29uVGFs",
-          "ZW50U2V0Q3VyUGxhblJlc3ASLQoDcmVxGAEgASgLMiAucm9tc2cuU2Vhc29u",
-          "VGFsZW50U2V0Q3VyUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiPgoaU2Vhc29u",
-          "VGFsZW50U2V0UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgDEhAKCHBsYW5O",
-          "YW1lGAIgASgJIl0KG1NlYXNvblRhbGVudFNldFBsYW5OYW1lUmVzcBIuCgNy",
-          "ZXEYASABKAsyIS5yb21zZy5TZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIO",
-          "CgZyZXN1bHQYAiABKAUiKgoWU2Vhc29uVGFsZW50VXBncmFkZVJlcRIQCgh0",
-          "YWxlbnRJZBgBIAEoAyI7ChdTZWFzb25UYWxlbnRVcGdyYWRlUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUSEAoIdGFsZW50SWQYAiABKAMingIKFFNlYXNvblRpbWVJ",
-          "bmZvTm90aWZ5EhwKFHNlYXNvbkJyZWFrU3RhcnRUaW1lGAEgASgDEhcKD3Nl",
-          "YXNvblN0YXJ0VGltZRgCIAEoAxIbChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMg",
-          "ASgDEhkKEXNob3dDb3VudERvd25UaW1lGAQgASgDEkUKDXN0YWdlVGltZUlu",
-          "Zm8YBSADKAsyLi5yb21zZy5TZWFzb25UaW1lSW5mb05vdGlmeS5TdGFnZVRp",
-          "bWVJbmZvRW50cnkaUAoSU3RhZ2VUaW1lSW5mb0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLlNlYXNvblN0YWdlVGltZUluZm86",
-          "AjgBIiMKE1NldENsaW1Ub3dlclBldHNSZXESDAoEcGV0cxgBIAMoBSIzChNT",
-          "ZXRDbGltVG93ZXJQZXRzUmVzEgwKBHBldHMYASADKAUSDgoGcmVzdWx0GAIg",
-          "ASgFIiUKEFNldERvd25FbWJsZW1SZXESEQoJZW1ibGVtUG9zGAEgASgFIkoK",
-          "EVNldERvd25FbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJZW1i",
-          "bGVtUG9zGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI5ChdTZXRIaWdoTWFnbmlm",
-          "aWNhdGlvblJzcBIOCgZyZXN1bHQYASABKAUSDgoGc3RhdHVzGAIgASgIIiIK",
-          "D1NldElkbGVFbW9qaVJlcRIPCgdlbW9qaUlkGAEgASgFIjIKD1NldElkbGVF",
-          "bW9qaVJzcBIPCgdlbW9qaUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI7ChdT",
-          "ZXRNb25zdGVyQ29sbGVjdGlvblJlcRINCgVpc0FkZBgBIAEoCBIRCgltb25z",
-          "dGVySWQYAiABKAMiSwoXU2V0TW9uc3RlckNvbGxlY3Rpb25Sc3ASDQoFaXNB",
-          "ZGQYASABKAgSEQoJbW9uc3RlcklkGAIgASgDEg4KBnJlc3VsdBgDIAEoBSI3",
-          "Cg5TZXRVcEVtYmxlbVJlcRISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxl",
-          "bVBvcxgCIAEoBSJfCg9TZXRVcEVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgB",
-          "IAEoAxIRCgllbWJsZW1Qb3MYAiABKAUSFQoNb2xkRW1ibGVtR3VpZBgDIAEo",
-          "AxIOCgZyZXN1bHQYBCABKAUiNAoNU2V0VXBUb3RlbVJlcRIRCgl0b3RlbUd1",
-          "aWQYASABKAMSEAoIdG90ZW1Qb3MYAiABKAUiWwoOU2V0VXBUb3RlbVJlc3AS",
-          "FAoMb2xkVG90ZW1HdWlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBRIRCgl0b3Rl",
-          "bUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiOgoRU2hvcENvbW1vZGl0",
-          "eUluZm8SEAoIYnV5Y291bnQYASABKAMSEwoLY29tbW9kaXR5aWQYAiABKAMi",
-          "CgoIU2hvcEluZm8iCwoJU2llZ2VEYXRhIhMKEVNpZWdlUmVzdWx0Tm90aWZ5",
-          "Ir8BCh1Ta2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlcRJKCgtsZXZlbFVw",
-          "TGlzdBgBIAMoCzI1LnJvbXNnLlNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRl",
-          "UmVxLkxldmVsVXBMaXN0RW50cnkSDAoEcGxhbhgCIAEoBRpEChBMZXZlbFVw",
-          "TGlzdEVudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgCIAEoCzIQLnJvbXNn",
-          "LlNraWxsRGF0YToCOAEiMAoeU2tpbGxHcm93dGhTa2lsbFBsYW5VcGRhdGVS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSKKAQoMU2tpbGxMb2FkUmVxEh4KBGluZm8Y",
-          "ASABKAsyEC5yb21zZy5Ta2lsbERhdGESEAoIaXNNYW51YWwYAiABKAgSDgoG",
-          "b3BUeXBlGAMgASgFEiUKC3JlcGxhY2VJbmZvGAQgASgLMhAucm9tc2cuU2tp",
-          "bGxEYXRhEhEKCXNvY2tldE51bRgFIAEoBSIxCg1Ta2lsbExvYWRSZXNwEhAK",
-          "CGlzTWFudWFsGAEgASgIEg4KBnJlc3VsdBgCIAEoBSIdCg1Ta2lsbFJlc2V0",
-          "UmVxEgwKBHBsYW4YASABKAUiLgoOU2tpbGxSZXNldFJlc3ASDAoEcGxhbhgB",
-          "IAEoAxIOCgZyZXN1bHQYAiABKAUiJAoTU2tpbGxTd2l0Y2hHZW5yZVJlcRIN",
-          "CgVnZW5yZRgBIAEoBSImChRTa2lsbFN3aXRjaEdlbnJlUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiDQoLU3RhZ2VOb3RpZnkiKwoXU3RhZ2VSZXdhcmRCYXRjaEdh",
-          "aW5SZXESEAoIc3RhZ2VJZHMYASADKAUiVwoYU3RhZ2VSZXdhcmRCYXRjaEdh",
-          "aW5SZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLlN0YWdlUmV3YXJkQmF0Y2hH",
-          "YWluUmVxEg4KBnJlc3VsdBgCIAEoBSIlChJTdGFnZVJld2FyZEdhaW5SZXES",
-          "DwoHc3RhZ2VJZBgBIAEoBSI2ChNTdGFnZVJld2FyZEdhaW5SZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBRIPCgdzdGFnZUlkGAIgASgDIkoKGlN0YXJ0SGlnaE11bHRp",
-          "cGxpZXJUaW1lUnNwEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoBSIRCg9TdG9yYWdlSG9sZUluZm8iIgoQU3VzcGVuZFJl",
-          "YXNvblJlcxIOCgZyZWFzb24YASABKAkiHQoNU3dpdGNoUGxhblJlcRIMCgRw",
-          "bGFuGAEgASgFIjwKDlN3aXRjaFBsYW5SZXNwEgwKBGZsYWcYASABKAUSDAoE",
-          "cGxhbhgCIAEoAxIOCgZyZXN1bHQYAyABKAUiJwoUU3luY0d1aWxkRGF0YU9u",
-          "Y2VSZXESDwoHZ3VpbGRpZBgBIAEoAyIWChRTeW5jR3VpbGREYXRhT25jZVJl",
-          "cyKEAQoVU3lzdGVtQm9hcmRDYXN0TXNnTnRmEg4KBmNoYXRJZBgBIAEoBRIn",
-          "CglwYXJhbUxpc3QYAiADKAsyFC5yb21zZy5DaGF0UGFyYW1ldGVyEhAKCHBs",
-          "YXllcklkGAMgASgDEiAKBnNvdXJjZRgEIAEoDjIQLnJvbXNnLk1zZ1NvdXJj",
-          "ZSIRCg9TeXN0ZW1SZXNldEluZm8iTQoUVGFrZUFjdGl2aXR5Qm9udXNSZXMS",
-          "JQoIYmFzZUluZm8YASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SDgoGcmVz",
-          "dWx0GAIgASgFIjAKGlRlYW1Db25maXJtUmVtaW5kZXJzTm90aWZ5EhIKCm1l",
-          "bWJlckd1aWQYASABKAMiQgoXVGVhbUNvbmZpcm1SZW1pbmRlcnNSZXESEAoI",
-          "cGxheWVySWQYASABKAMSFQoNcmVtaW5kZXJzR3VpZBgCIAEoAyIqChhUZWFt",
-          "Q29uZmlybVJlbWluZGVyc1Jlc3ASDgoGcmVzdWx0GAEgASgFIpQBCg1UZWFt",
-          "Q3JlYXRlUmVxEhIKCmxpbWl0U2NvcmUYASABKAMSEgoKcGxheUJvb2tJZBgC",
-          "IAEoAxIQCgh0YXJnZXRJZBgDIAEoAxIUCgx0ZWFtQXJlYUluZm8YBCABKAkS",
-          "EAoIdGVhbURlc2MYBSABKAkSIQoIdGVhbVR5cGUYBiABKA4yDy5yb21zZy5U",
-          "ZWFtVHlwZSJTCg5UZWFtQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUSDgoG",
-          "dGVhbUlkGAIgASgDEiEKCHRlYW1UeXBlGAMgASgOMg8ucm9tc2cuVGVhbVR5",
-          "cGUizQEKDlRlYW1EZXRhaWxJbmZvEjsKC2FwcGx5ZXJMaXN0GAEgAygLMiYu",
-          "cm9tc2cuVGVhbURldGFpbEluZm8uQXBwbHllckxpc3RFbnRyeRIlCghmbGFn",
-          "TGlzdBgCIAMoCzITLnJvbXNnLlRlYW1GbGFnSW5mbxIjCgRpbmZvGAMgASgL",
-          "MhUucm9tc2cuVGVhbVNpbXBsZUluZm8aMgoQQXBwbHllckxpc3RFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIpcCChlUZWFtRW50ZXJS",
-          "ZWFkeVF1ZXVlTm90aWZ5Eg4KBmNhbmNlbBgBIAEoCBIXCg9jYW5jZWxFcnJv",
-          "ckNvZGUYAiABKAUSFAoMY2FuY2VsUm9sZUlkGAMgASgDEhEKCWR1bmdlb25J",
-          "ZBgEIAEoAxIvCg9kdW5nZW9uSW5pdERhdGEYBSABKAsyFi5yb21zZy5EdW5n",
-          "ZW9uSW5pdERhdGESRAoKcmVhZHlRdWV1ZRgGIAMoCzIwLnJvbXNnLlRlYW1F",
-          "bnRlclJlYWR5UXVldWVOb3RpZnkuUmVhZHlRdWV1ZUVudHJ5GjEKD1JlYWR5",
-          "UXVldWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAg6AjgBIg4K",
-          "DFRlYW1GbGFnSW5mbyIzChFUZWFtRm9sbG93T3BlclJlcRIQCghpc0ZvbGxv",
-          "dxgBIAEoCBIMCgR0eXBlGAIgASgDIkQKElRlYW1Gb2xsb3dPcGVyUmVzcBIQ",
-          "Cghpc0ZvbGxvdxgBIAEoCBIOCgZyZXN1bHQYAiABKAUSDAoEdHlwZRgDIAEo",
-          "AyITChFUZWFtSW52aXRlTGlzdFJlcSJPChJUZWFtSW52aXRlTGlzdFJlc3AS",
-          "KQoEbGlzdBgBIAMoCzIbLnJvbXNnLlRlYW1JbnZpdGVQbGF5ZXJJbmZvEg4K",
-          "BnJlc3VsdBgCIAEoBSJqChRUZWFtSW52aXRlUGxheWVySW5mbxIMCgRndWlk",
-          "GAEgASgDEhoKEmlzUmVjZW50bHlTYW1lVGVhbRgCIAEoCBILCgNqb2IYAyAB",
-          "KAUSDQoFbGV2ZWwYBCABKAUSDAoEbmFtZRgFIAEoCSKLAQoUVGVhbU1lbWJl",
-          "ckJhdHRsZUluZm8SEQoJaHBQZXJjZW50GAEgASgFEhIKCm1heEhwVmFsdWUY",
-          "AiABKAMSEgoKbWF4TXBWYWx1ZRgDIAEoAxIRCgltcFBlcmNlbnQYBCABKAUS",
-          "GAoQcGxheWVyTGlmZVN0YXR1cxgFIAEoAxILCgNwb3MYBiABKAMiXgodVGVh",
-          "bU1lbWJlckJhdHRsZUluZm9DaGFuZ2VSZXMSLwoKYmF0dGxlSW5mbxgBIAEo",
-          "CzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJbmZvEgwKBGd1aWQYAiABKAMi",
-          "twEKFFRlYW1NZW1iZXJDaGFuZ2VSZXNwEj8KCm1lbWJlckxpc3QYASADKAsy",
-          "Ky5yb21zZy5UZWFtTWVtYmVyQ2hhbmdlUmVzcC5NZW1iZXJMaXN0RW50cnkS",
-          "DgoGdGVhbUlkGAIgASgDGk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASAB",
-          "KAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5m",
-          "bzoCOAEioQMKFFRlYW1NZW1iZXJEZXRhaWxJbmZvEi8KCmJhdHRsZUluZm8Y",
-          "ASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0dGxlSW5mbxItCgljaGF0U3Rh",
-          "dGUYAiABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0YXRlEg4KBmdlbmRl",
-          "chgDIAEoBRIMCgRndWlkGAQgASgDEhEKCWd1aWxkTmFtZRgFIAEoCRIQCghp",
-          "c0ZvbGxvdxgGIAEoCBIXCg9pc0ZvcmJpZGRlbkNoYXQYByABKAgSCwoDam9i",
-          "GAggASgFEhQKDGpvaW5UZWFtVGltZRgJIAEoAxINCgVsZXZlbBgKIAEoBRIO",
-          "CgZsaW5lSWQYCyABKAUSDQoFbWFwSWQYDCABKAUSGQoRbXVsdGlEdW5nZW9u",
-          "Qnl0ZXMYDSABKAwSDAoEbmFtZRgOIAEoCRIxCgtvbmxpbmVTdGF0ZRgPIAEo",
-          "DjIcLnJvbXNnLlRlYW1NZW1iZXJPbmxpbmVTdGF0ZRIRCgl0ZWFtSW5kZXgY",
-          "ECABKAUSDQoFdGl0bGUYESABKAMilQEKGFRlYW1NZW1iZXJJbmRleENoYW5n",
-          "ZVJlcxJFCgttZW1iZXJJbmRleBgBIAMoCzIwLnJvbXNnLlRlYW1NZW1iZXJJ",
-          "bmRleENoYW5nZVJlcy5NZW1iZXJJbmRleEVudHJ5GjIKEE1lbWJlckluZGV4",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASJPChFUZWFt",
-          "T3BlcmF0ZU5vdGlmeRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJh",
-          "dGlvblR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJMCg5UZWFtT3BlcmF0ZVJl",
-          "cRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSEgoK",
-          "dGFyZ2V0R3VpZBgCIAEoAyJdCg9UZWFtT3BlcmF0ZVJlc3ASJgoEb3BlchgB",
-          "IAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEg4KBnJlc3VsdBgCIAEo",
-          "BRISCgp0YXJnZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0UmVxEg8KB2Nv",
-          "bnRlbnQYASABKAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJlc3VsdBgBIAEo",
-          "BSIwCg5UZWFtU2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEoAxIMCgRzbG90",
-          "GAIgASgFIlMKD1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5mbxgBIAEoAxIQ",
-          "CghvcGVyR3VpZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoEc2xvdBgEIAEo",
-          "AyJDChJUZWFtVGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFyZ2V0SWQYASAB",
-          "KAMSFQoNdGVhbUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRvdGFsRGV0YWls",
-          "SW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFpbEluZm8SPgoK",
-          "bWVtYmVyTGlzdBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERldGFpbEluZm8u",
-          "TWVtYmVyTGlzdEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRILCgNrZXkYASAB",
-          "KAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVyRGV0YWlsSW5m",
-          "bzoCOAEiYQoTVGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZvGAEgASgLMhUu",
-          "cm9tc2cuVGVhbVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgCIAMoCzIRLnJv",
-          "bXNnLk1lbWJlckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRv",
+          "cGVfRGVsZXRlEAEiKwoXR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXESEAoIZ3Vp",
+          "bGRJZHMYASADKAMiqAEKGEd1aWxkQ3JlYXRlSGVscGVyT3BlUmVzcBJGCgxo",
+          "ZWxwZXJSZXN1bHQYASADKAsyMC5yb21zZy5HdWlsZENyZWF0ZUhlbHBlck9w",
+          "ZVJlc3AuaGVscGVyUmVzdWx0RGF0YRIOCgZyZXN1bHQYAiABKAMaNAoQaGVs",
+          "cGVyUmVzdWx0RGF0YRIPCgdndWlsZElkGAEgASgDEg8KB3N1Y2Nlc3MYAiAB",
+          "KAgigQEKDkd1aWxkQ3JlYXRlUmVxEhAKCGFubm91bmNlGAEgASgJEhgKEGF1",
+          "dG9DcmVhdGVIZWxwZXIYAiABKAgSIgoEaWNvbhgDIAEoCzIULnJvbXNnLkd1",
+          "aWxkSGVhZEljb24SDAoEbmFtZRgEIAEoCRIRCglvbmx5Q2hlY2sYBSABKAgi",
+          "IQoPR3VpbGRDcmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIRCg9HdWlsZERl",
+          "dGFpbEluZm8iJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8KB2d1aWxkSWQYASAB",
+          "KAMiwgEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASKQoJYnVpbGREYXRhGAEgAygL",
+          "MhYucm9tc2cuREJHdWlsZEJ1aWxkaW5nEg8KB2d1aWxkSWQYAiABKAMSMwoR",
+          "cGxheWVySGlzdG9yeURhdGEYAyADKAsyGC5yb21zZy5QbGF5ZXJIaXN0b3J5",
+          "SW5mbxIOCgZyZXN1bHQYBCABKAUSKgoMc25hcHNob3REYXRhGAUgASgLMhQu",
+          "cm9tc2cuR3VpbGRTbmFwSW5mbyJbChpHdWlsZERyYWN1bGFTZWxlY3RCcmlk",
+          "ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJhc2US",
+          "FQoNYnJpZGVQbGF5ZXJJZBgCIAEoAyKzAQoeR3VpbGREcmFjdWxhV2VkZGlu",
+          "Z0NvbXBsZXRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50",
+          "aXR5QmFzZRIVCg1icmlkZVBsYXllcklkGAIgASgDEigKDXJlc2N1ZXJFbnRp",
+          "dHkYAyABKAsyES5yb21zZy5FbnRpdHlCYXNlEhcKD3Jlc2N1ZXJQbGF5ZXJJ",
+          "ZBgEIAEoAxIPCgd3aW5DYW1wGAUgASgFInMKG0d1aWxkRHJhY3VsYVdlZGRp",
+          "bmdTdGF0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0",
+          "eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIVCg1zdGFnZTJTY2VuZUlk",
+          "GAMgASgDIkEKHEd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9wZW5SZXESEgoKZGlm",
+          "ZmljdWx0eRgBIAEoBRINCgVzdGFnZRgCIAEoBSJSCh1HdWlsZER1bmdlb25D",
+          "aGFsbGVuZ2VPcGVuUmVzcBISCgpkaWZmaWN1bHR5GAEgASgDEg4KBnJlc3Vs",
+          "dBgCIAEoBRINCgVzdGFnZRgDIAEoAyJbChlHdWlsZER1bmdlb25DaGFsbGVu",
+          "Z2VSZXNwEi4KBGRhdGEYASABKAsyIC5yb21zZy5HdWlsZER1bmdlb25DaGFs",
+          "bGVuZ2VTeW5jEg4KBnJlc3VsdBgCIAEoBSKgAgoNR3VpbGRFZGl0UmVzcBIQ",
+          "Cghhbm5vdW5jZRgBIAEoCRIXCg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSGAoQ",
+          "YXV0b0NyZWF0ZUhlbHBlchgDIAEoCBIVCg1jYW50QmVJbnZpdGVkGAQgASgI",
+          "EiIKBGljb24YBSABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhQKDGlzT3Bl",
+          "UmVjcnVpdBgGIAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgHIAEoBRIMCgRuYW1l",
+          "GAggASgJEg4KBm5vdGljZRgJIAEoCRIOCgZyZXN1bHQYCiABKAUSJwoFcmln",
+          "aHQYCyABKAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIKCgJ0cBgMIAEo",
+          "BSKJAgoYR3VpbGRFbnRlckFwcGx5Q2hhbmdlTnRmEjsKBmNoYW5nZRgBIAMo",
+          "CzIrLnJvbXNnLkd1aWxkRW50ZXJBcHBseUNoYW5nZU50Zi5BcHBseUNoYW5n",
+          "ZRp3CgtBcHBseUNoYW5nZRI+CgpjaGFuZ2VUeXBlGAEgASgOMioucm9tc2cu",
+          "R3VpbGRFbnRlckFwcGx5Q2hhbmdlTnRmLkNoYW5nZVR5cGUSKAoEaW5mbxgC",
+          "IAEoCzIaLnJvbXNnLkd1aWxkQXBwbHlFbnRlckluZm8iNwoKQ2hhbmdlVHlw",
+          "ZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUKEUNoYW5nZVR5cGVfRGVsZXRlEAEi",
+          "SgoVR3VpbGRFbnRlckFwcGx5T3BlUmVxEg0KBWFncmVlGAEgASgIEg8KB2lz",
+          "QmF0Y2gYAiABKAgSEQoJcGxheWVySWRzGAMgAygDIqwBChZHdWlsZEVudGVy",
+          "QXBwbHlPcGVSZXNwEg0KBWFncmVlGAEgASgIEjQKBGRhdGEYAiADKAsyJi5y",
+          "b21zZy5HdWlsZEVudGVyQXBwbHlPcGVSZXNwLkFwcGx5UmVzEg8KB2lzQmF0",
+          "Y2gYAyABKAgSDgoGcmVzdWx0GAQgASgFGiwKCEFwcGx5UmVzEhAKCHBsYXll",
+          "cklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJKChJHdWlsZEVudGVyQXBwbHlS",
+          "ZXESEgoKYmF0Y2hBcHBseRgBIAEoAxIOCgZjYW5jZWwYAiABKAgSEAoIZ3Vp",
+          "bGRJZHMYAyADKAMitgEKE0d1aWxkRW50ZXJBcHBseVJlc3ASOwoLYXBwbHlS",
+          "ZXN1bHQYASADKAsyJi5yb21zZy5HdWlsZEVudGVyQXBwbHlSZXNwLkFwcGx5",
+          "UmVzdWx0EhIKCmJhdGNoQXBwbHkYAiABKAMSDgoGY2FuY2VsGAMgASgIEg4K",
+          "BnJlc3VsdBgEIAEoBRouCgtBcHBseVJlc3VsdBIPCgdndWlsZElkGAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoBSI6ChJHdWlsZEVudGVySG9tZVJlc3ASFAoMZ3Vp",
+          "bGRTY2VuZUlkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJoCg5HdWlsZEV2ZW50",
+          "RGF0YRISCgpldmVudENmZ0lEGAEgASgFEiIKBXBhcmFtGAIgASgLMhMucm9t",
+          "c2cuTGFuZ3VhZ2VEYXRhEhAKCHBsYXllcklEGAMgAygDEgwKBHRpbWUYBCAB",
+          "KAMiZwoNR3VpbGRFdmVudFJlcRINCgVjb3VudBgBIAEoAxIRCglmcm9tSW5k",
+          "ZXgYAiABKAMSDQoFZ2V0VXAYAyABKAgSEgoKb25seVNob3dNZRgEIAEoCBIR",
+          "Cgl2YWxpZFR5cGUYBSADKAMiigIKDkd1aWxkRXZlbnRSZXNwEg0KBWNvdW50",
+          "GAEgASgDEi4KBWRhdGFzGAIgAygLMh8ucm9tc2cuR3VpbGRFdmVudFJlc3Au",
+          "ZXZlbnREYXRhEhEKCWZyb21JbmRleBgDIAEoAxINCgVnZXRVcBgEIAEoCBIR",
+          "CglsYXN0SW5kZXgYBSABKAMSEgoKb25seVNob3dNZRgGIAEoCBIOCgZyZXN1",
+          "bHQYByABKAUSEAoIdG9Cb3R0b20YCCABKAgSDQoFdG9Ub3AYCSABKAgaPwoJ",
+          "ZXZlbnREYXRhEiMKBGRhdGEYASABKAsyFS5yb21zZy5HdWlsZEV2ZW50RGF0",
+          "YRINCgVpbmRleBgCIAEoAyLtCAoQR3VpbGRGdWxsSW5mb050ZhIuCgxhY3Rp",
+          "dml0eUluZm8YASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIQCghh",
+          "bm5vdW5jZRgCIAEoCRItCglhcHBseUluZm8YAyADKAsyGi5yb21zZy5HdWls",
+          "ZEFwcGx5RW50ZXJJbmZvEhcKD2F1dG9BY2NlcHRBcHBseRgEIAEoCBIYChBh",
+          "dXRvQ3JlYXRlSGVscGVyGAUgASgIEhcKD2Jyb2FkRW1haWxMaW1pdBgGIAEo",
+          "BRImCghidWlsZGluZxgHIAMoCzIULnJvbXNnLkd1aWxkQnVpbGRpbmcSOwoV",
+          "Y3JlYXRlSGVscGVyQXBwbHlEYXRhGAggAygLMhwucm9tc2cuR3VpbGRDcmVh",
+          "dGVIZWxwZXJJbmZvEhsKE2NyZWF0ZUhlbHBlckVuZFRpbWUYCSABKAMSNgoQ",
+          "Y3JlYXRlSGVscGVySW5mbxgKIAMoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVs",
+          "cGVySW5mbxISCgpjcmVhdGVUaW1lGAsgASgDEgwKBGd1aWQYDCABKAMSFAoM",
+          "aGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25JbmZvGA4gASgLMhQucm9tc2cu",
+          "R3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyABKAgSFQoNaXNMZWFndWVFbGl0",
+          "ZRgQIAEoCBIjCgVpdGVtcxgRIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGES",
+          "FgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoSbGFzdENoYW5nZU5hbWVUaW1l",
+          "GBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGBQgASgFEg0KBWxldmVs",
+          "GBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51bRgWIAEoAxIWCg5tYXhNZW1i",
+          "ZXJDb3VudBgXIAEoAxIqCgptZW1iZXJJbmZvGBggAygLMhYucm9tc2cuR3Vp",
+          "bGRNZW1iZXJJbmZvEgwKBG5hbWUYGSABKAkSGgoSbmV4dEJyb2FkRW1haWxU",
+          "aW1lGBogASgDEg4KBm5vdGljZRgbIAEoCRIuCgxvZmZpY2FsUmlnaHQYHCAB",
+          "KAsyGC5yb21zZy5HdWlsZE9mZmljYWxSaWdodBIoCglwZWFjaEluZm8YHSAB",
+          "KAsyFS5yb21zZy5HdWlsZFBlYWNoSW5mbxIbChNwZW5kaW5nTWVyZ2VHdWls",
+          "ZElkGB4gASgDEiYKCHJlc291cmNlGB8gASgLMhQucm9tc2cuR3VpbGRSZXNv",
+          "dXJjZRIzChFzaG9wQ29tbW9kaXR5RGF0YRggIAMoCzIYLnJvbXNnLlNob3BD",
+          "b21tb2RpdHlJbmZvEhAKCHNob3J0VWlkGCEgASgDEiIKBnN0YXR1cxgiIAEo",
+          "DjISLnJvbXNnLkd1aWxkU3RhdHVzEjEKEnVuTG9ja0hlYWRJY29uRGF0YRgj",
+          "IAMoCzIVLnJvbXNnLlVuTG9ja0hlYWRJY29uIgsKCUd1aWxkSW5mbyJDChFH",
+          "dWlsZEludml0ZUFja1JlcRIOCgZhY2NlcHQYASABKAgSDwoHZ3VpbGRJRBgC",
+          "IAEoAxINCgV0b2tlbhgDIAEoAyJFChJHdWlsZEludml0ZUFja1Jlc3ASDgoG",
+          "YWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMSDgoGcmVzdWx0GAMgASgF",
+          "IlUKDkd1aWxkSW52aXRlTnRmEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWls",
+          "ZFNuYXBJbmZvEhAKCHBsYXllcklkGAIgASgDEg0KBXRva2VuGAMgASgDIjYK",
+          "Dkd1aWxkSW52aXRlUmVxEg8KB2lzQmF0Y2gYASABKAgSEwoLdGFyUGxheWVy",
+          "SUQYAiADKAMipQEKD0d1aWxkSW52aXRlUmVzcBI5CgxpbnZpdGVSZXN1bHQY",
+          "ASADKAsyIy5yb21zZy5HdWlsZEludml0ZVJlc3AuSW52aXRlUmVzdWx0Eg8K",
+          "B2lzQmF0Y2gYAiABKAgSDgoGcmVzdWx0GAMgASgFGjYKDEludml0ZVJlc3Vs",
+          "dBIOCgZyZXN1bHQYASABKAUSFgoOdGFyZ2V0UGxheWVySWQYAiABKAMiggEK",
+          "DUd1aWxkSXRlbURhdGESLgoFaXRlbXMYASADKAsyHy5yb21zZy5HdWlsZEl0",
+          "ZW1EYXRhLkl0ZW1zRW50cnkaQQoKSXRlbXNFbnRyeRILCgNrZXkYASABKAMS",
+          "IgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBIhgKFkd1",
+          "aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoUR3VpbGRNZW1iZXJJRExpc3RSZXES",
+          "DwoHZ3VpbGRJRBgBIAEoAyI9ChVHdWlsZE1lbWJlcklETGlzdFJlc3ASFAoM",
+          "cGxheWVySURMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSLWAQoPR3VpbGRN",
+          "ZW1iZXJJbmZvEg4KBmNhcmVlchgBIAEoBRIVCg1jdXJDb250cmlidXRlGAIg",
+          "ASgDEhEKCWVudGVyVGltZRgDIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgE",
+          "IAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAUgASgFEg0KBWxldmVsGAYgASgF",
+          "EgwKBG5hbWUYByABKAkSEAoIb2ZmaWNpYWwYCCABKAUSEwoLb2ZmbGluZVRp",
+          "bWUYCSABKAMSEAoIcGxheWVySUQYCiABKAMi4QEKGEd1aWxkTWVtYmVySW5m",
+          "b0NoYW5nZU50ZhIkCgRpbmZvGAEgAygLMhYucm9tc2cuR3VpbGRNZW1iZXJJ",
+          "bmZvEjoKBnN0YXR1cxgCIAEoDjIqLnJvbXNnLkd1aWxkTWVtYmVySW5mb0No",
+          "YW5nZU50Zi5DaGFuZ2VUeXBlImMKCkNoYW5nZVR5cGUSEwoPQ2hhbmdlVHlw",
+          "ZV9Kb2luEAASEwoPQ2hhbmdlVHlwZV9LaWNrEAESFAoQQ2hhbmdlVHlwZV9M",
+          "ZWF2ZRACEhUKEUNoYW5nZVR5cGVfVXBkYXRlEAMiQAoSR3VpbGRNZW1iZXJL",
+          "aWNrUmVxEhQKDGlmU2luZ2xlS2ljaxgBIAEoCBIUCgx0YXJQbGF5ZXJJRHMY",
+          "AiADKAMiOwoTR3VpbGRNZW1iZXJLaWNrUmVzcBIOCgZyZXN1bHQYASABKAUS",
+          "FAoMdGFyUGxheWVySURzGAIgAygDIiYKFEd1aWxkTWVtYmVyTGVhdmVSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBSKyAQoOR3VpbGRNZXJnZUluZm8SEAoIYWN0aXZp",
+          "dHkYASABKAUSJgoIYnVpbGRpbmQYAiADKAsyFC5yb21zZy5HdWlsZEJ1aWxk",
+          "aW5nEgwKBGd1aWQYAyABKAMSJgoIaWNvbkluZm8YBCABKAsyFC5yb21zZy5H",
+          "dWlsZEhlYWRJY29uEg0KBWxldmVsGAUgASgFEhMKC21lbWJlckNvdW50GAYg",
+          "ASgFEgwKBG5hbWUYByABKAkiSQoSR3VpbGRNb25leVJhbmtSZXNwEjMKEXBs",
+          "YXllckhpc3RvcnlEYXRhGAEgAygLMhgucm9tc2cuUGxheWVySGlzdG9yeUlu",
+          "Zm8iDQoLR3VpbGROb3RpZnkiJQoTR3VpbGRQZWFjaEFwcGx5UmVzcBIOCgZy",
+          "ZXN1bHQYASABKAMipAEKDkd1aWxkUGVhY2hJbmZvEhAKCGNhblBlYWNoGAEg",
+          "ASgIEhIKCmlzUGVhY2hpbmcYAiABKAgSEQoJbmVlZENvdW50GAMgASgFEhUK",
+          "DW5leHRQZWFjaFRpbWUYBCABKAMSFAoMcGVhY2hFbmRUaW1lGAUgASgDEhQK",
+          "DHBlYWNoT3duZXJJRBgGIAEoAxIWCg5wZWFjaFBsYXllcklEcxgHIAMoAyIh",
+          "Cg1HdWlsZFBlYWNoUmVxEhAKCGlzQ2FuY2xlGAEgASgIIjIKDkd1aWxkUGVh",
+          "Y2hSZXNwEhAKCGlzQ2FuY2xlGAEgASgIEg4KBnJlc3VsdBgCIAEoBSJnChVH",
+          "dWlsZFJlY29tbWVuZExpc3RSZXESDQoFY291bnQYASABKAUSEQoJaXNDYW5K",
+          "b2luGAIgASgIEhgKEGxhc3RHdWlsZFNob3J0SWQYAyABKAMSEgoKc2VhcmNo",
+          "TmFtZRgEIAEoCSJ7ChZHdWlsZFJlY29tbWVuZExpc3RSZXNwEiQKBmd1aWxk",
+          "cxgBIAMoCzIULnJvbXNnLkd1aWxkU25hcEluZm8SDgoGcmVzdWx0GAIgASgD",
+          "EhIKCnNlYXJjaE5hbWUYAyABKAkSFwoPdG90YWxHdWlsZENvdW50GAQgASgD",
+          "IoQBChBHdWlsZFJlZG90Tm90aWZ5EjYKCmNoYW5nZVR5cGUYASABKA4yIi5y",
+          "b21zZy5HdWlsZFJlZG90Tm90aWZ5LkNoYW5nZVR5cGUSDQoFY291bnQYAiAB",
+          "KAUiKQoKQ2hhbmdlVHlwZRIbChdDaGFuZ2VUeXBlX0NyZWF0ZUhlbHBlchAA",
+          "InMKDUd1aWxkUmVzb3VyY2USGAoQYXVjdGlvbk1hdGVyaWFscxgBIAEoAxIS",
+          "Cgpjb250cmlidXRlGAIgASgDEhEKCW1hdGVyaWFscxgDIAEoAxINCgVtb25l",
+          "eRgEIAEoAxISCgpyZXB1dGF0aW9uGAUgASgDIkIKEkd1aWxkVmVoaWNsZVVz",
+          "ZVJlcRIsCgt2ZWhpY2xlSXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGlt",
+          "ZUl0ZW0iJAoSR3VpbGRWZWhpY2xlVXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIb",
+          "ChlHdWlsZFdhcnRpbWVJbmZvSW5jcmVtZW50IjUKEEd1aWxkV2FydGltZUl0",
+          "ZW0SEQoJaXRlbUNvdW50GAEgASgFEg4KBml0ZW1JZBgCIAEoBSKBAQogR3Vp",
+          "bGRXYXJ0aW1lSXRlbVBlcm1pc3Npb25DbGllbnQSMwoIaW5mb0xpc3QYASAD",
+          "KAsyIS5yb21zZy5HdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mbxIoCgh0b29s",
+          "VHlwZRgCIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSIuChxHdWlsZFdh",
+          "cnRpbWVTdG9yZUl0ZW1BZGRSZXNwEg4KBnJlc3VsdBgBIAEoBSJbCiJHdWls",
+          "ZFdhcnRpbWVTdG9yZUl0ZW1DYW5jZWxVc2VSZXNwEiUKBGl0ZW0YASABKAsy",
+          "Fy5yb21zZy5HdWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSJJChhH",
+          "dWlsZFdhcnRpbWVTdG9yZUl0ZW1OdGYSLQoMd2FydGltZUl0ZW1zGAEgAygL",
+          "Mhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbSJDChpHdWlsZFdhcnRpbWVTdG9y",
+          "ZVByZXBheVJlcRIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1l",
+          "SXRlbSJaChtHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlc3ASKwoKcHJlcGF5",
+          "SXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0",
+          "GAIgASgFIpkBCiBHdWlsZFdhcnRpbWVUb29sQmVsb25nRGV0YWlsSW5mbxIQ",
+          "CghiYWdJbmRleBgBIAEoBRI5Cg50b29sQmVsb25nSW5mbxgCIAEoCzIhLnJv",
+          "bXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAMg",
+          "ASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIkoKGkd1aWxkV2FydGltZVRv",
+          "b2xCZWxvbmdJbmZvEhMKC3JvbGVHdWlsZElkGAEgASgDEhcKD3JvbGVVc2lu",
+          "Z1Rvb2xJZBgCIAEoAyJgCiNHdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mb0No",
+          "YW5nZU50ZhI5CghpbmZvTGlzdBgBIAMoCzInLnJvbXNnLkd1aWxkV2FydGlt",
+          "ZVRvb2xCZWxvbmdEZXRhaWxJbmZvInAKHUd1aWxkV2FydGltZVRvb2xCZWxv",
+          "bmdPcGVyUmVxEhAKCGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElkGAIg",
+          "ASgDEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBl",
+          "IoABCh1HdWlsZFdhcnRpbWVUb29sQmVsb25nT3BlclJzcBIQCghiYWdJbmRl",
+          "eBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEwoLcm9sZUd1aWxkSWQYAyABKAMS",
+          "KAoIdG9vbFR5cGUYBCABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUieAof",
+          "R3VpbGRXYXJ0aW1lVG9vbEV4Y2hhbmdlT3BlclJlcRITCgtzcmNCYWdJbmRl",
+          "eBgBIAEoBRIWCg50YXJnZXRCYWdJbmRleBgCIAEoBRIoCgh0b29sVHlwZRgD",
+          "IAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSKIAQofR3VpbGRXYXJ0aW1l",
+          "VG9vbEV4Y2hhbmdlT3BlclJzcBIOCgZyZXN1bHQYASABKAUSEwoLc3JjQmFn",
+          "SW5kZXgYAiABKAMSFgoOdGFyZ2V0QmFnSW5kZXgYAyABKAMSKAoIdG9vbFR5",
+          "cGUYBCABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiZgohR3VpbGRXYXJ0",
+          "aW1lVG9vbFJvbGVQZXJtaXNzaW9uTnRmEhcKD3JvbGVVc2luZ1Rvb2xJZBgB",
+          "IAEoAxIoCgh0b29sVHlwZRgCIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlw",
+          "ZSISChBIYXNDbGllbnRTREtJbmZvIjwKEUhlcm9Qb3NBY3Rpb25JbmZvEhIK",
+          "CmFjdGlvbk5hbWUYASABKAUSEwoLYWN0aW9uVmFsdWUYAiABKAMiVgoUSGVy",
+          "b1Bvc0FuZFN5U3RhdEluZm8SKQoHYWN0aW9ucxgBIAMoCzIYLnJvbXNnLkhl",
+          "cm9Qb3NBY3Rpb25JbmZvEhMKC3F1ZXJ5UmVhc29uGAIgASgFIi8KGEhlcm9p",
+          "Y1NwaXJpdENoYWxsZW5nZVJlcRITCgtjaGFsbGVuZ2VJZBgBIAEoAyInChhI",
+          "ZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXMSCwoDZXJyGAEgASgFIjYKE0hlcm9p",
+          "Y1NwaXJpdFByYXlSZXMSHwoDZXJyGAEgASgOMhIucm9tc2cuR2FtZVN2ckNv",
+          "ZGUiCgoISW5TdGF0dXMiEwoRSW52ZW50b3J5R3JpZFBsYW4idAoYSW52aXRl",
+          "Q3JlYXRlSGVscGVyTm90aWZ5Eg8KB2d1aWxkSWQYASABKAMSEQoJZ3VpbGRO",
+          "YW1lGAIgASgJEhMKC2hlbHBlckNvdW50GAMgASgFEhAKCHBsYXllcklkGAQg",
+          "ASgDEg0KBXRva2VuGAUgASgDIjgKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJl",
+          "cRINCgVhZ3JlZRgBIAEoCBINCgV0b2tlbhgCIAEoAyIqChhJbnZpdGVDcmVh",
+          "dGVIZWxwZXJPcGVSZXMSDgoGcmVzdWx0GAEgASgFIjQKGkludml0ZUNyZWF0",
+          "ZUhlbHBlclRva2VuUmVxEhYKDmludml0ZVBsYXllcklkGAEgASgDIjsKGklu",
+          "dml0ZUNyZWF0ZUhlbHBlclRva2VuUmVzEg4KBnJlc3VsdBgBIAEoBRINCgV0",
+          "b2tlbhgCIAEoAyIhChFJbnZpdGVJbnRvVGVhbVJlcRIMCgRndWlkGAEgASgD",
+          "IiQKEkludml0ZUludG9UZWFtUmVzcBIOCgZyZXN1bHQYASABKAUiSQoTSW52",
+          "aXRlTWVyZ2VHdWlsZFJlcRIQCghhbm5vdW5jZRgBIAEoCRIPCgdndWlsZGlk",
+          "GAIgASgFEg8KB2lzQWdyZWUYAyABKAgiRwoTSW52aXRlTWVyZ2VHdWlsZFJl",
+          "cxIPCgdndWlsZGlkGAEgASgDEg8KB2lzQWdyZWUYAiABKAgSDgoGcmVzdWx0",
+          "GAMgASgFIi4KC0ludml0ZWVSZXNwEg8KB2lzQWdyZWUYASABKAgSDgoGdGVh",
+          "bUlkGAIgASgDIjEKD0ludml0ZWVSZXNwUmVzcBIOCgZyZXN1bHQYASABKAUS",
+          "DgoGdGVhbUlkGAIgASgDIjAKD0l0ZW1FeGNoYW5nZVJlcRINCgVjb3VudBgB",
+          "IAEoAxIOCgZpdGVtSWQYAiABKAMiIgoQSXRlbUV4Y2hhbmdlUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUiKgoKSXRlbVN0cnVjdBINCgVjb3VudBgBIAEoAxINCgVl",
+          "bnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVlclNwZWNpYWxJdGVtUmVxEhgKEGNh",
+          "cnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZTGVhc2VDYXJlZXJTcGVjaWFsSXRl",
+          "bVJzcBIPCgdlcnJDb2RlGAEgASgFIh8KDUxlYXZlVGVhbVJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFIm4KD0xpYnJhcnlDYXJkSW5mbxIOCgZjYXJkSWQYASABKAUS",
+          "FgoOdHJlYXN1cmVVbmxvY2sYAiABKAgSEQoJdHJlYXN1cmVkGAMgASgDEg4K",
+          "BnVubG9jaxgEIAEoCBIQCghjYXJkU3RhchgFIAEoBSI6ChRMaWJyYXJ5Q2Fy",
+          "ZFVubG9ja1JlcRIOCgZjYXJkSWQYASABKAUSEgoKaXNUcmVhc3VyZRgCIAEo",
+          "CCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9uc3Rl",
+          "clVubG9ja1JlcRIRCgltb25zdGVySWQYASABKAUiKgoYTGlicmFyeU1vbnN0",
+          "ZXJVbmxvY2tSZXNwEg4KBnJlc3VsdBgBIAEoBSIoChVMaWJyYXJ5U3dpdGNo",
+          "VGhlbWVSZXESDwoHdGhlbWVJZBgBIAEoAyI5ChZMaWJyYXJ5U3dpdGNoVGhl",
+          "bWVSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aGVtZUlkGAIgASgDItsCChBM",
+          "aWZlSm9iVGl0bGVJbmZvEhAKCGpvYkxldmVsGAEgASgFEkMKDmpvYlRpdGxl",
+          "RGV0YWlsGAIgAygLMisucm9tc2cuTGlmZUpvYlRpdGxlSW5mby5Kb2JUaXRs",
+          "ZURldGFpbEVudHJ5EkUKD3NraWxsRXh0cmFTa2lsbBgDIAMoCzIsLnJvbXNn",
+          "LkxpZmVKb2JUaXRsZUluZm8uU2tpbGxFeHRyYVNraWxsRW50cnkaUwoTSm9i",
+          "VGl0bGVEZXRhaWxFbnRyeRILCgNrZXkYASABKAUSKwoFdmFsdWUYAiABKAsy",
+          "HC5yb21zZy5MaWZlSm9iVGl0bGVTa2lsbEluZm86AjgBGlQKFFNraWxsRXh0",
+          "cmFTa2lsbEVudHJ5EgsKA2tleRgBIAEoBRIrCgV2YWx1ZRgCIAEoCzIcLnJv",
+          "bXNnLkxpZmVKb2JUaXRsZVNraWxsSW5mbzoCOAEi9QEKFUxpZmVKb2JUaXRs",
+          "ZVNraWxsSW5mbxItCglleHRyYUluZm8YASABKAsyGi5yb21zZy5NVlBSZXBv",
+          "cnRQbGF5ZXJJbmZvEkgKDm9wdGlvbmFsU2tpbGxzGAIgAygLMjAucm9tc2cu",
+          "TGlmZUpvYlRpdGxlU2tpbGxJbmZvLk9wdGlvbmFsU2tpbGxzRW50cnkSFQoN",
+          "b3JpZ2luYWxTa2lsbBgDIAEoBRIVCg1zZWxlY3RlZFNraWxsGAQgASgFGjUK",
+          "E09wdGlvbmFsU2tpbGxzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
+          "ASgFOgI4ASISChBMaWZlSm9iVG9vbHNJbmZvIg0KC0xpZmVqb2JJbmZvIgkK",
+          "B0xvbmdTZXQiDQoLTG90dGVyeURhdGEiZQoPTG90dGVyeUl0ZW1EYXRhEhAK",
+          "CGlzQnJva2VuGAEgASgIEg0KBWlzUGV0GAIgASgIEhEKCWl0ZW1Db3VudBgD",
+          "IAEoBRIOCgZpdGVtSWQYBCABKAUSDgoGcG9vbElkGAUgASgDIigKF0xvdHRl",
+          "cnlNb2R1bGVEYWlseUNvdW50Eg0KBWNvdW50GAEgASgDImMKEUxvdHRlcnlQ",
+          "aXR5UmVjb3JkEhQKDGhpdFBpdHlDb3VudBgBIAEoBRIRCgltdXN0Q291bnQY",
+          "AiABKAUSEQoJcGl0eUNvdW50GAMgASgFEhIKCnRvdGFsQ291bnQYBCABKAUi",
+          "XgoPTG90dGVyeVBvb2xEYXRhEhIKCmRhaWx5Q291bnQYASABKAUSDgoGaXNP",
+          "cGVuGAIgASgIEhcKD21heERyYXdUeXBlT3BlbhgDIAEoCBIOCgZwb29sSWQY",
+          "BCABKAUiQwoKTG90dGVyeVJlcRIOCgZwb29sSWQYASABKAUSJQoEdHlwZRgC",
+          "IAEoDjIXLnJvbXNnLkVMb3R0ZXJ5UG9vbFR5cGUioAIKC0xvdHRlcnlSZXNw",
+          "EigKCGl0ZW1MaXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEjgK",
+          "C3BpdHlSZWNvcmRzGAIgAygLMiMucm9tc2cuTG90dGVyeVJlc3AuUGl0eVJl",
+          "Y29yZHNFbnRyeRIoCghwb29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQ",
+          "b29sRGF0YRIOCgZyZXN1bHQYBCABKAUSJQoEdHlwZRgFIAEoDjIXLnJvbXNn",
+          "LkVMb3R0ZXJ5UG9vbFR5cGUaTAoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkY",
+          "ASABKAUSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29y",
+          "ZDoCOAEiEAoOTUdHdWlsZEluZm9SZXMiEAoOTUdHdWlsZExpc3RSZXMiMgoM",
+          "TWFpbEl0ZW1MaXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJ",
+          "bmZvIgsKCU1hcE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNoSW5mbyI8",
+          "ChZNZWRpY2luZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQYASABKAMS",
+          "DgoGcmVzdWx0GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRhUmVxEg8K",
+          "B2d1aWxkaWQYASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01lcmdlR3Vp",
+          "bGREZXRhaWxEYXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNhbk1lcmdl",
+          "Q291bnQYAiABKAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIVLnJvbXNn",
+          "Lkd1aWxkTWVyZ2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMSEQoJbWVt",
+          "YmVyaWRzGAUgAygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJvbXNnLkd1",
+          "aWxkTWVyZ2VJbmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRHdWlsZERh",
+          "dGEYCCABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJnZUd1aWxk",
+          "T3BlUmVxEg8KB2d1aWxkaWQYASABKAUSDwoHaXNBZ3JlZRgCIAEoCCIzChBN",
+          "ZXJnZUd1aWxkT3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVzdWx0GAIg",
+          "ASgFIiMKDE1vdW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMoBSJHChZN",
+          "b3VudEV0Y2hhbnRSZWZyZXNoUmVxEg8KB21vdW50SWQYASABKAUSDAoEcGFy",
+          "dBgCIAEoBRIOCgZwbGFuSWQYAyABKAUiZAoXTW91bnRFdGNoYW50UmVmcmVz",
+          "aFJlc3ASDQoFY2ZnSWQYASABKAUSKgoDcmVxGAIgASgLMh0ucm9tc2cuTW91",
+          "bnRFdGNoYW50UmVmcmVzaFJlcRIOCgZyZXN1bHQYAyABKAUiUwoTTW91bnRF",
+          "dGNoYW50U2F2ZVJlcRINCgVjZmdJZBgBIAEoBRIPCgdtb3VudElkGAIgASgF",
+          "EgwKBHBhcnQYAyABKAUSDgoGcGxhbklkGAQgASgFIiYKFE1vdW50RXRjaGFu",
+          "dFNhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSIuCglNb3VudEluZm8SEAoIaXNS",
+          "aWRpbmcYASABKAgSDwoHbW91bnRJZBgCIAEoAyI5ChZNb3VudFNldEV0Y2hh",
+          "bnRQbGFuUmVxEg8KB21vdW50SWQYASABKAUSDgoGcGxhbklkGAIgASgFIikK",
+          "F01vdW50U2V0RXRjaGFudFBsYW5SZXNwEg4KBnJlc3VsdBgBIAEoBSIlCglN",
+          "c2dEU0luZm8SDAoEZGF0YRgBIAEoDBIKCgJpZBgCIAEoAyIRCg9OZXdBY3Rp",
+          "dml0eUluZm8iXAoNTm90aWZ5SW52aXRlZRISCgppbnZpdGVHdWlkGAEgASgD",
+          "EjcKE3RlYW1Ub3RhbFNpbXBsZUluZm8YAiABKAsyGi5yb21zZy5UZWFtVG90",
+          "YWxTaW1wbGVJbmZvIg0KC09mZmxpbmVJbmZvIg4KDE9uZVBpZWNlSW5mbyJF",
+          "ChBQYXJhZ29uTGV2ZWxSdW5lEg4KBnBvaW50cxgBIAEoBRIhCgRydW5lGAIg",
+          "ASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvImcKGlBhdXNlSGlnaE11bHRpcGxp",
+          "ZXJUaW1lUnNwEhsKE2NvbnN1bWVkVGltZVNlY29uZHMYASABKAMSHAoUcmVt",
+          "YWluaW5nVGltZVNlY29uZHMYAiABKAMSDgoGcmVzdWx0GAMgASgFIgkKB1Bh",
+          "eUluZm8iHwoMUGF5UmVzdWx0UmVxEg8KB29yZGVySWQYASABKAkiMAoNUGF5",
+          "UmVzdWx0UmVzcBIPCgdvcmRlcklkGAEgASgJEg4KBnJlc3VsdBgCIAEoBSKc",
+          "AgoMUGVyc29uYWxJbmZvEhUKDWF2YXRhckZyYW1lSWQYASABKAUSEAoIYXZh",
+          "dGFySWQYAiABKAUSFAoMYmFja2dyb3VuZElkGAMgASgFEiwKCmRlY2FsSW5m",
+          "b3MYBCADKAsyGC5yb21zZy5QZXJzb25hbERlY2FsSW5mbxIMCgRtb29kGAUg",
+          "ASgFEhcKD3BlcnNvbmFsVGl0bGVJZBgGIAEoBRIQCghwbGFuTmFtZRgHIAEo",
+          "CRIqCglyb2xlSW5mb3MYCCADKAsyFy5yb21zZy5QZXJzb25hbFJvbGVJbmZv",
+          "EhsKE3Nob3djYXNlVmlzaWJsZUxpc3QYCSADKAUSDAoEc2lnbhgKIAEoCRIP",
+          "Cgd0aGVtZUlkGAsgASgFIncKElBlcnNvbmFsVXB2b3RlTGlzdBIzCgVpbmZv",
+          "cxgBIAMoCzIkLnJvbXNnLlBlcnNvbmFsVXB2b3RlTGlzdC5JbmZvc0VudHJ5",
+          "GiwKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
+          "ASIJCgdQZXRJbmZvIlcKFFBsYXllckFjdGl2aXR5U3RhdGVzEj8KFGFjdGl2",
+          "aXR5VGVycml0b3J5V2FyGAEgASgLMiEucm9tc2cuUGxheWVyQWN0aXZpdHlU",
+          "ZXJyaXRvcnlXYXIiTQofUGxheWVyQWN0aXZpdHlVcGRhdGVTdGF0ZU5vdGlm",
+          "eRIqCgVzdGF0ZRgBIAEoCzIbLnJvbXNnLlBsYXllckFjdGl2aXR5U3RhdGVz",
+          "IiwKG1BsYXllckdldE1vdW50U2NvcmVBd2FyZFJlcRINCgVpbmRleBgBIAMo",
+          "AyI9ChxQbGF5ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXNwEg0KBWluZGV4GAEg",
+          "AygDEg4KBnJlc3VsdBgCIAEoBSJrChFQbGF5ZXJIaXN0b3J5SW5mbxIXCg9j",
+          "b250cmlidXRlTW9uZXkYASABKAMSGQoRaGlzdG9yeUNvbnRyaWJ1dGUYAiAB",
+          "KAUSEAoIb2ZmaWNpYWwYAyABKAUSEAoIcGxheWVySWQYBCABKAMiOAoUUGxh",
+          "eWVyTW91bnRVbkxvY2tOdGYSDwoHZW5kVGltZRgBIAEoAxIPCgdyaWRlcklk",
+          "GAIgASgFIkkKFVBsYXllck1vdW50c1NldENmZ1JlcRIPCgdtb3VudElkGAEg",
+          "ASgFEh8KAnRwGAIgASgOMhMucm9tc2cuUm8zUmlkZXJUeXBlIksKFlBsYXll",
+          "ck1vdW50c1NldENmZ1Jlc3ASEAoIY2hhbmdlVHAYASABKAUSDwoHbW91bnRJ",
+          "ZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiIQoTUGxheWVyUmlkZXJNb3VudFJl",
+          "cRIKCgJ0cBgBIAEoBSIyChRQbGF5ZXJSaWRlck1vdW50UmVzcBIOCgZyZXN1",
+          "bHQYASABKAUSCgoCdHAYAiABKAUiIgoQUGxvdEFjdGluZ0VuZFJlcRIOCgZw",
+          "bG90SWQYASABKAMiWQoTUHJlc2V0U2tpbGxPbmx5QnVmZhIRCgliYXRjaERh",
+          "dGEYASADKAUSDwoHZ3VpbGRJZBgCIAEoAxIOCgZsYW5kSWQYAyABKAUSDgoG",
+          "cm9sZUlkGAQgASgDIlcKFlByZXNldFNraWxsT25seUJ1ZmZOdGYSEgoKYXBw",
+          "ZW5kT25seRgBIAEoCBIpCgVpbmZvcxgCIAMoCzIaLnJvbXNnLlByZXNldFNr",
+          "aWxsT25seUJ1ZmYiPwoPUHJpbWFyeVNraWxsTnRmEgwKBGZyZWUYASABKAMS",
+          "DwoHcHJlc3NlZBgCIAEoCBINCgVza2lsbBgDIAEoAyJXChhQdWxsQ3JlYXRl",
+          "SGVscGVyQXBwbHlSZXMSOwoVY3JlYXRlSGVscGVyQXBwbHlEYXRhGAEgAygL",
+          "Mhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvInsKFVB1bGxNZXJnZUd1",
+          "aWxkRGF0YVJlcxIoCgpyZWN2SW52aXRlGAEgAygLMhQucm9tc2cuR3VpbGRT",
+          "bmFwSW5mbxIOCgZyZXN1bHQYAiABKAUSKAoKc2VuZEludml0ZRgDIAMoCzIU",
+          "LnJvbXNnLkd1aWxkU25hcEluZm8iVAoeUHVsbFJlY29tbWVuZE1lcmdlR3Vp",
+          "bGREYXRhUmVzEiIKBGRhdGEYASADKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZv",
+          "Eg4KBnJlc3VsdBgCIAEoBSJGCiBRdWVyeUNsaW1iVG93ZXJGaXJzdFBhc3NS",
+          "YW5nZVJlcRIQCghtYXhMYXllchgBIAEoAxIQCghtaW5MYXllchgCIAEoAyJk",
+          "CiFRdWVyeUNsaW1iVG93ZXJGaXJzdFBhc3NSYW5nZVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgFEi8KB3Jlc3VsdHMYAiADKAsyHi5yb21zZy5DbGltYlRvd2VyRmly",
+          "c3RQYXNzRGF0YSIqChVRdWVyeUR1bmdlb25SZXN1bHRSZXESEQoJcmVzdWx0",
+          "SWRzGAEgAygJIkUKFlF1ZXJ5RHVuZ2VvblJlc3VsdFJlc3ASKwoHcmVzdWx0",
+          "cxgBIAMoCzIaLnJvbXNnLkRCRHVuZ2VvblJlc3VsdERhdGEiEwoRUXVlc3Rp",
+          "b25uYWlyZURhdGEiKQoXUXVpY2tDcmVhdGVFbGl0ZVRlYW1SZXMSDgoGcmVz",
+          "dWx0GAEgASgFIkUKFlF1aWNrSm9pbkVsaXRlR3JvdXBSZXESKwoQY3VycmVu",
+          "dEVsaXRlRGF0YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3JvdXAiVQoWUXVpY2tK",
+          "b2luRWxpdGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgLMhEu",
+          "cm9tc2cuRWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlUZWFt",
+          "TWVtYmVyUmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0FncmVl",
+          "GAIgASgIEhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEoDjIU",
+          "LnJvbXNnLlJhbGx5VGVhbVR5cGUiZwobUmFsbHlUZWFtTWVtYmVyUmVzcG9u",
+          "c2VSZXNwEg8KB2lzQWdyZWUYASABKAgSJwoJcmFsbHlUeXBlGAIgASgOMhQu",
+          "cm9tc2cuUmFsbHlUZWFtVHlwZRIOCgZyZXN1bHQYAyABKAUiTAoPUmFsbHlU",
+          "ZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEgASgDEicKCXJhbGx5VHlwZRgCIAEo",
+          "DjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiNwoMUmFsbHlUZWFtUmVxEicKCXJh",
+          "bGx5VHlwZRgBIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiSAoNUmFsbHlU",
+          "ZWFtUmVzcBInCglyYWxseVR5cGUYASABKA4yFC5yb21zZy5SYWxseVRlYW1U",
+          "eXBlEg4KBnJlc3VsdBgCIAEoBSIzCh9SZWNlaXZlR3VpbGRXZWVrQWN0aXZl",
+          "UmV3YXJkUmVxEhAKCHJld2FyZElkGAEgASgDIkMKH1JlY2VpdmVHdWlsZFdl",
+          "ZWtBY3RpdmVSZXdhcmRSZXMSDgoGcmVzdWx0GAEgASgFEhAKCHJld2FyZElk",
+          "GAIgASgDIikKF1JlY2VpdmVPZmZsaW5lUmV3YXJkUnNwEg4KBnJlc3VsdBgB",
+          "IAEoBSJJChJSZWZpbmVUb3RlbUF0dHJSZXESDgoGYXR0cklkGAEgASgDEhEK",
+          "CXRvdGVtR3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJaChNSZWZpbmVU",
+          "b3RlbUF0dHJSZXNwEg4KBmF0dHJJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUS",
+          "EQoJdG90ZW1HdWlkGAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIlEKE1JlZmlu",
+          "ZVRvdGVtU2tpbGxSZXESFQoNc2tpbGxCb29rR3VpZBgBIAEoAxIRCgl0b3Rl",
+          "bUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MYAyABKAUiYgoUUmVmaW5lVG90ZW1T",
+          "a2lsbFJlc3ASDgoGcmVzdWx0GAEgASgFEhUKDXNraWxsQm9va0d1aWQYAiAB",
+          "KAMSEQoJdG90ZW1HdWlkGAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIiUKFlJl",
+          "ZnJlc2hTb2NpYWxPdXRmaXRSZXMSCwoDZXJyGAEgASgFIg4KDFJlc3VsdE5v",
+          "dGlmeSIMCgpSZXZpdmVJbmZvIg0KC1JvbGVHbXREYXRhIi0KF1JvbGVMb2Fk",
+          "RmluaXNoZWRSZXF1ZXN0GhIKEEdhbWVTdGFydFJlcXVlc3QiPgoXUm9sZVNr",
+          "aWxsUGxheUVmZmVjdEluZm8SEAoIZWZmZWN0SWQYASABKAUSEQoJdGlja1Bv",
+          "aW50GAIgASgDIiAKDlJvb21RdWl0Tm90aWZ5Eg4KBnJvb21JZBgBIAEoAyIL",
+          "CglScGNWYWx1ZXMiOAoSU2F2ZU1lcmdlTWVtYmVyUmVxEg8KB2d1aWxkaWQY",
+          "ASABKAMSEQoJbWVtYmVyaWRzGAIgAygDIkgKElNhdmVNZXJnZU1lbWJlclJl",
+          "cxIPCgdndWlsZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAxIOCgZyZXN1",
+          "bHQYAyABKAUiEgoQU2NlbmVQb2ludE5vdGlmeSKqAQoVU2Vhc29uUGFnZUdl",
+          "dERhdGFSZXNwEj4KCXJhbmtTY29yZRgBIAMoCzIrLnJvbXNnLlNlYXNvblBh",
+          "Z2VHZXREYXRhUmVzcC5SYW5rU2NvcmVFbnRyeRIOCgZyZXN1bHQYAiABKAUS",
+          "DwoHc3RhZ2VJRBgDIAEoAxowCg5SYW5rU2NvcmVFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAM6AjgBIjsKHFNlYXNvblBhZ2VQdXRPbkhvbm9y",
+          "QmFkZ2VSZXESCgoCaWQYASABKAMSDwoHaXNQdXRPbhgCIAEoCCIvCh1TZWFz",
+          "b25QYWdlUHV0T25Ib25vckJhZGdlUmVzcBIOCgZyZXN1bHQYASABKAUingEK",
+          "HlNlYXNvblBhZ2VSZWNlaXZlUmFua1Jld2FyZFJlcRJJCgpyYW5rUmV3YXJk",
+          "GAEgAygLMjUucm9tc2cuU2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3YXJkUmVx",
+          "LlJhbmtSZXdhcmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50cnkSCwoDa2V5GAEg",
+          "ASgFEg0KBXZhbHVlGAIgASgFOgI4ASK5AQofU2Vhc29uUGFnZVJlY2VpdmVS",
+          "YW5rUmV3YXJkUmVzcBJQCg1yZWNlaXZlUmVzdWx0GAEgAygLMjkucm9tc2cu",
+          "U2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3YXJkUmVzcC5SZWNlaXZlUmVzdWx0",
+          "RW50cnkSDgoGcmVzdWx0GAIgASgFGjQKElJlY2VpdmVSZXN1bHRFbnRyeRIL",
+          "CgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIjwKFVNlYXNvblJlZmlu",
+          "ZUdpdmVVcFJlcRIRCgllcXVpcFR5cGUYASABKAUSEAoIcmVmaW5lSWQYAiAB",
+          "KAUiKAoWU2Vhc29uUmVmaW5lR2l2ZVVwUmVzcBIOCgZyZXN1bHQYASABKAUi",
+          "PAoVU2Vhc29uUmVmaW5lUmVjYXN0UmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIQ",
+          "CghyZWZpbmVJZBgCIAEoBSI7ChZTZWFzb25SZWZpbmVSZWNhc3RSZXNwEhEK",
+          "CWVxdWlwVHlwZRgBIAEoBRIOCgZyZXN1bHQYAiABKAUiUQoZU2Vhc29uUmVm",
+          "aW5lU2VsZWN0QXR0clJlcRIRCgllcXVpcFR5cGUYASABKAUSDwoHZ3JvdXBJ",
+          "ZBgCIAEoBRIQCghyZWZpbmVJZBgDIAEoBSI/ChpTZWFzb25SZWZpbmVTZWxl",
+          "Y3RBdHRyUmVzcBIRCgllcXVpcFR5cGUYASABKAUSDgoGcmVzdWx0GAIgASgF",
+          "IiwKDFNlYXNvblJld2FyZBIcChRzZXJpYWxpemVUb0J5dGVBcnJheRgBIAEo",
+          "AyJKChNTZWFzb25TdGFnZVRpbWVJbmZvEg8KB2VuZFRpbWUYASABKAMSDwoH",
+          "c3RhZ2VJZBgCIAEoAxIRCglzdGFydFRpbWUYAyABKAMicQoXU2Vhc29uU3Rh",
+          "dGVDaGFuZ2VOb3RpZnkSKgoObmV3U2Vhc29uU3RhdGUYASABKAsyEi5yb21z",
+          "Zy5TZWFzb25TdGF0ZRIqCg5vbGRTZWFzb25TdGF0ZRgCIAEoCzISLnJvbXNn",
+          "LlNlYXNvblN0YXRlIisKGVNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoG",
+          "cGxhbklkGAEgASgDIlsKGlNlYXNvblRhbGVudFNldEN1clBsYW5SZXNwEi0K",
+          "A3JlcRgBIAEoCzIgLnJvbXNnLlNlYXNvblRhbGVudFNldEN1clBsYW5SZXES",
+          "DgoGcmVzdWx0GAIgASgFIj4KGlNlYXNvblRhbGVudFNldFBsYW5OYW1lUmVx",
+          "Eg4KBnBsYW5JZBgBIAEoAxIQCghwbGFuTmFtZRgCIAEoCSJdChtTZWFzb25U",
+          "YWxlbnRTZXRQbGFuTmFtZVJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuU2Vh",
+          "c29uVGFsZW50U2V0UGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIioKFlNl",
+          "YXNvblRhbGVudFVwZ3JhZGVSZXESEAoIdGFsZW50SWQYASABKAMiOwoXU2Vh",
+          "c29uVGFsZW50VXBncmFkZVJlc3ASDgoGcmVzdWx0GAEgASgFEhAKCHRhbGVu",
+          "dElkGAIgASgDIp4CChRTZWFzb25UaW1lSW5mb05vdGlmeRIcChRzZWFzb25C",
+          "cmVha1N0YXJ0VGltZRgBIAEoAxIXCg9zZWFzb25TdGFydFRpbWUYAiABKAMS",
+          "GwoTc2VydmVyTWF0Y2hVcENpcmNsZRgDIAEoAxIZChFzaG93Q291bnREb3du",
+          "VGltZRgEIAEoAxJFCg1zdGFnZVRpbWVJbmZvGAUgAygLMi4ucm9tc2cuU2Vh",
+          "c29uVGltZUluZm9Ob3RpZnkuU3RhZ2VUaW1lSW5mb0VudHJ5GlAKElN0YWdl",
+          "VGltZUluZm9FbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5y",
+          "b21zZy5TZWFzb25TdGFnZVRpbWVJbmZvOgI4ASIjChNTZXRDbGltVG93ZXJQ",
+          "ZXRzUmVxEgwKBHBldHMYASADKAUiMwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIM",
+          "CgRwZXRzGAEgAygFEg4KBnJlc3VsdBgCIAEoBSIlChBTZXREb3duRW1ibGVt",
+          "UmVxEhEKCWVtYmxlbVBvcxgBIAEoBSJKChFTZXREb3duRW1ibGVtUmVzcBIS",
+          "CgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgCIAEoAxIOCgZyZXN1",
+          "bHQYAyABKAUiOQoXU2V0SGlnaE1hZ25pZmljYXRpb25Sc3ASDgoGcmVzdWx0",
+          "GAEgASgFEg4KBnN0YXR1cxgCIAEoCCIiCg9TZXRJZGxlRW1vamlSZXESDwoH",
+          "ZW1vamlJZBgBIAEoBSIyCg9TZXRJZGxlRW1vamlSc3ASDwoHZW1vamlJZBgB",
+          "IAEoAxIOCgZyZXN1bHQYAiABKAUiOwoXU2V0TW9uc3RlckNvbGxlY3Rpb25S",
+          "ZXESDQoFaXNBZGQYASABKAgSEQoJbW9uc3RlcklkGAIgASgDIksKF1NldE1v",
+          "bnN0ZXJDb2xsZWN0aW9uUnNwEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJ",
+          "ZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiNwoOU2V0VXBFbWJsZW1SZXESEgoK",
+          "ZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAUiXwoPU2V0VXBF",
+          "bWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJZW1ibGVtUG9zGAIg",
+          "ASgFEhUKDW9sZEVtYmxlbUd1aWQYAyABKAMSDgoGcmVzdWx0GAQgASgFIjQK",
+          "DVNldFVwVG90ZW1SZXESEQoJdG90ZW1HdWlkGAEgASgDEhAKCHRvdGVtUG9z",
+          "GAIgASgFIlsKDlNldFVwVG90ZW1SZXNwEhQKDG9sZFRvdGVtR3VpZBgBIAEo",
+          "AxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMgASgDEhAKCHRvdGVt",
+          "UG9zGAQgASgDIjoKEVNob3BDb21tb2RpdHlJbmZvEhAKCGJ1eWNvdW50GAEg",
+          "ASgDEhMKC2NvbW1vZGl0eWlkGAIgASgDIgoKCFNob3BJbmZvIgsKCVNpZWdl",
+          "RGF0YSITChFTaWVnZVJlc3VsdE5vdGlmeSK/AQodU2tpbGxHcm93dGhTa2ls",
+          "bFBsYW5VcGRhdGVSZXESSgoLbGV2ZWxVcExpc3QYASADKAsyNS5yb21zZy5T",
+          "a2lsbEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlcS5MZXZlbFVwTGlzdEVudHJ5",
+          "EgwKBHBsYW4YAiABKAUaRAoQTGV2ZWxVcExpc3RFbnRyeRILCgNrZXkYASAB",
+          "KAUSHwoFdmFsdWUYAiABKAsyEC5yb21zZy5Ta2lsbERhdGE6AjgBIjAKHlNr",
+          "aWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRlUmVzcBIOCgZyZXN1bHQYASABKAUi",
+          "igEKDFNraWxsTG9hZFJlcRIeCgRpbmZvGAEgASgLMhAucm9tc2cuU2tpbGxE",
+          "YXRhEhAKCGlzTWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRIlCgtyZXBs",
+          "YWNlSW5mbxgEIAEoCzIQLnJvbXNnLlNraWxsRGF0YRIRCglzb2NrZXROdW0Y",
+          "BSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQCghpc01hbnVhbBgBIAEoCBIOCgZy",
+          "ZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNldFJlcRIMCgRwbGFuGAEgASgFIi4K",
+          "DlNraWxsUmVzZXRSZXNwEgwKBHBsYW4YASABKAMSDgoGcmVzdWx0GAIgASgF",
+          "IiQKE1NraWxsU3dpdGNoR2VucmVSZXESDQoFZ2VucmUYASABKAUiJgoUU2tp",
+          "bGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVzdWx0GAEgASgFIg0KC1N0YWdlTm90",
+          "aWZ5IisKF1N0YWdlUmV3YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRzGAEg",
+          "AygFIlcKGFN0YWdlUmV3YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASABKAsy",
+          "Hi5yb21zZy5TdGFnZVJld2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQYAiAB",
+          "KAUiJQoSU3RhZ2VSZXdhcmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUiNgoT",
+          "U3RhZ2VSZXdhcmRHYWluUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3RhZ2VJ",
+          "ZBgCIAEoAyJKChpTdGFydEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRyZW1h",
+          "aW5pbmdUaW1lU2Vjb25kcxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoPU3Rv",
+          "cmFnZUhvbGVJbmZvIiIKEFN1c3BlbmRSZWFzb25SZXMSDgoGcmVhc29uGAEg",
+          "ASgJIh0KDVN3aXRjaFBsYW5SZXESDAoEcGxhbhgBIAEoBSI8Cg5Td2l0Y2hQ",
+          "bGFuUmVzcBIMCgRmbGFnGAEgASgFEgwKBHBsYW4YAiABKAMSDgoGcmVzdWx0",
+          "GAMgASgFIicKFFN5bmNHdWlsZERhdGFPbmNlUmVxEg8KB2d1aWxkaWQYASAB",
+          "KAMiFgoUU3luY0d1aWxkRGF0YU9uY2VSZXMihAEKFVN5c3RlbUJvYXJkQ2Fz",
+          "dE1zZ050ZhIOCgZjaGF0SWQYASABKAUSJwoJcGFyYW1MaXN0GAIgAygLMhQu",
+          "cm9tc2cuQ2hhdFBhcmFtZXRlchIQCghwbGF5ZXJJZBgDIAEoAxIgCgZzb3Vy",
+          "Y2UYBCABKA4yEC5yb21zZy5Nc2dTb3VyY2UiEQoPU3lzdGVtUmVzZXRJbmZv",
+          "Ik0KFFRha2VBY3Rpdml0eUJvbnVzUmVzEiUKCGJhc2VJbmZvGAEgAygLMhMu",
+          "cm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIwChpUZWFtQ29u",
+          "ZmlybVJlbWluZGVyc05vdGlmeRISCgptZW1iZXJHdWlkGAEgASgDIkIKF1Rl",
+          "YW1Db25maXJtUmVtaW5kZXJzUmVxEhAKCHBsYXllcklkGAEgASgDEhUKDXJl",
+          "bWluZGVyc0d1aWQYAiABKAMiKgoYVGVhbUNvbmZpcm1SZW1pbmRlcnNSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVhbUNyZWF0ZVJlcRISCgpsaW1pdFNj",
+          "b3JlGAEgASgDEhIKCnBsYXlCb29rSWQYAiABKAMSEAoIdGFyZ2V0SWQYAyAB",
+          "KAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJEhAKCHRlYW1EZXNjGAUgASgJEiEK",
+          "CHRlYW1UeXBlGAYgASgOMg8ucm9tc2cuVGVhbVR5cGUiUwoOVGVhbUNyZWF0",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAxIhCgh0ZWFt",
+          "VHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1UeXBlIs0BCg5UZWFtRGV0YWlsSW5m",
+          "bxI7CgthcHBseWVyTGlzdBgBIAMoCzImLnJvbXNnLlRlYW1EZXRhaWxJbmZv",
+          "LkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxhZ0xpc3QYAiADKAsyEy5yb21zZy5U",
+          "ZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJ",
+          "bmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ASKXAgoZVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeRIOCgZj",
+          "YW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JDb2RlGAIgASgFEhQKDGNhbmNl",
+          "bFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQYBCABKAMSLwoPZHVuZ2Vvbklu",
+          "aXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2VvbkluaXREYXRhEkQKCnJlYWR5",
+          "UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5",
+          "LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1ZXVlRW50cnkSCwoDa2V5GAEg",
+          "ASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxUZWFtRmxhZ0luZm8iSwoRVGVh",
+          "bUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cYASABKAgSJAoEdHlwZRgCIAEo",
+          "DjIWLnJvbXNnLkVUZWFtRm9sbG93VHlwZSJcChJUZWFtRm9sbG93T3BlclJl",
+          "c3ASEAoIaXNGb2xsb3cYASABKAgSDgoGcmVzdWx0GAIgASgFEiQKBHR5cGUY",
+          "AyABKA4yFi5yb21zZy5FVGVhbUZvbGxvd1R5cGUiEwoRVGVhbUludml0ZUxp",
+          "c3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikKBGxpc3QYASADKAsyGy5y",
+          "b21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZyZXN1bHQYAiABKAUiagoU",
+          "VGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2Vu",
+          "dGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgF",
+          "EgwKBG5hbWUYBSABKAkisgEKFFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhw",
+          "UGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIgASgDEhIKCm1heE1wVmFs",
+          "dWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEjIKEHBsYXllckxpZmVTdGF0",
+          "dXMYBSABKA4yGC5yb21zZy5FUGxheWVyTGlmZVN0YXR1cxIYCgNwb3MYBiAB",
+          "KAsyCy5yb21zZy5WZWMzIl4KHVRlYW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdl",
+          "UmVzEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0",
+          "dGxlSW5mbxIMCgRndWlkGAIgASgDIrcBChRUZWFtTWVtYmVyQ2hhbmdlUmVz",
+          "cBI/CgptZW1iZXJMaXN0GAEgAygLMisucm9tc2cuVGVhbU1lbWJlckNoYW5n",
+          "ZVJlc3AuTWVtYmVyTGlzdEVudHJ5Eg4KBnRlYW1JZBgCIAEoAxpOCg9NZW1i",
+          "ZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9t",
+          "c2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgBIqEDChRUZWFtTWVtYmVyRGV0",
+          "YWlsSW5mbxIvCgpiYXR0bGVJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJl",
+          "ckJhdHRsZUluZm8SLQoJY2hhdFN0YXRlGAIgASgOMhoucm9tc2cuVGVhbU1l",
+          "bWJlckNoYXRTdGF0ZRIOCgZnZW5kZXIYAyABKAUSDAoEZ3VpZBgEIAEoAxIR",
+          "CglndWlsZE5hbWUYBSABKAkSEAoIaXNGb2xsb3cYBiABKAgSFwoPaXNGb3Ji",
+          "aWRkZW5DaGF0GAcgASgIEgsKA2pvYhgIIAEoBRIUCgxqb2luVGVhbVRpbWUY",
+          "CSABKAMSDQoFbGV2ZWwYCiABKAUSDgoGbGluZUlkGAsgASgFEg0KBW1hcElk",
+          "GAwgASgFEhkKEW11bHRpRHVuZ2VvbkJ5dGVzGA0gASgMEgwKBG5hbWUYDiAB",
+          "KAkSMQoLb25saW5lU3RhdGUYDyABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25s",
+          "aW5lU3RhdGUSEQoJdGVhbUluZGV4GBAgASgFEg0KBXRpdGxlGBEgASgDIpUB",
+          "ChhUZWFtTWVtYmVySW5kZXhDaGFuZ2VSZXMSRQoLbWVtYmVySW5kZXgYASAD",
+          "KAsyMC5yb21zZy5UZWFtTWVtYmVySW5kZXhDaGFuZ2VSZXMuTWVtYmVySW5k",
+          "ZXhFbnRyeRoyChBNZW1iZXJJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoBToCOAEiTwoRVGVhbU9wZXJhdGVOb3RpZnkSJgoEb3BlchgB",
+          "IAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRhcmdldEd1aWQY",
+          "AiABKAMiTAoOVGVhbU9wZXJhdGVSZXESJgoEb3BlchgBIAEoDjIYLnJvbXNn",
+          "LlRlYW1PcGVyYXRpb25UeXBlEhIKCnRhcmdldEd1aWQYAiABKAMiXQoPVGVh",
+          "bU9wZXJhdGVSZXNwEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0",
+          "aW9uVHlwZRIOCgZyZXN1bHQYAiABKAUSEgoKdGFyZ2V0R3VpZBgDIAEoAyIh",
+          "Cg5UZWFtUmVjcnVpdFJlcRIPCgdjb250ZW50GAEgASgJIiEKD1RlYW1SZWNy",
+          "dWl0UmVzcBIOCgZyZXN1bHQYASABKAUiRQoOVGVhbVNldEZsYWdSZXESJQoI",
+          "ZmxhZ0luZm8YASABKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SDAoEc2xvdBgC",
+          "IAEoBSJoCg9UZWFtU2V0RmxhZ1Jlc3ASJQoIZmxhZ0luZm8YASABKAsyEy5y",
+          "b21zZy5UZWFtRmxhZ0luZm8SEAoIb3Blckd1aWQYAiABKAMSDgoGcmVzdWx0",
+          "GAMgASgFEgwKBHNsb3QYBCABKAUiQwoSVGVhbVRhcmdldEFuZEVuZW15EhYK",
+          "DmxlYWRlclRhcmdldElkGAEgASgDEhUKDXRlYW1FbmVteUxpc3QYAiADKAMi",
+          "ygEKE1RlYW1Ub3RhbERldGFpbEluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNn",
+          "LlRlYW1EZXRhaWxJbmZvEj4KCm1lbWJlckxpc3QYAiADKAsyKi5yb21zZy5U",
+          "ZWFtVG90YWxEZXRhaWxJbmZvLk1lbWJlckxpc3RFbnRyeRpOCg9NZW1iZXJM",
+          "aXN0RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9tc2cu",
+          "VGVhbU1lbWJlckRldGFpbEluZm86AjgBIk4KE1RlYW1Ub3RhbFNpbXBsZUlu",
+          "Zm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvEhIKCm1l",
+          "bWJlckxpc3QYAiADKAMiEgoQVGVsZXBvcnRSZXNwb25zZSIrChlUZXJyaXRv",
           "cnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIbChlUZXJyaXRv",
           "cnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9CaWRTZXRSZXES",
           "EgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMSDQoFc3R5bGUY",
@@ -1362,101 +1464,126 @@ public static partial class MGBaseReflection {
           "KAMSMwoHcmVjb3JkcxgCIAMoCzIiLnJvbXNnLlVwZGF0ZUd1aWRlUmVxLlJl",
           "Y29yZHNFbnRyeRouCgxSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
           "bHVlGAIgASgFOgI4ASIlChVVcGRhdGVJbmZvRmlnaHRTaW5nbGUSDAoEcm9s",
-          "ZRgBIAEoAyI7ChtVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDAoEaW5m",
-          "bxgBIAEoAxIOCgZwbGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBl",
-          "YXJhbmNlUmVzcBIvCgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25h",
-          "bEFwcGVhcmFuY2VSZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNv",
-          "bmFsUGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIg",
-          "ASgJIlsKGlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEo",
-          "CzIgLnJvbXNnLlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0",
-          "GAIgASgFIjIKHFVwZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVj",
-          "aGFyZ2VJZBgBIAEoAyK4AQoQVXBncmFkZUVtYmxlbVJlcRIaChJjb25zdW1l",
-          "RW1ibGVtR3VpZHMYASADKAMSPwoMY29uc3VtZUl0ZW1zGAIgAygLMikucm9t",
-          "c2cuVXBncmFkZUVtYmxlbVJlcS5Db25zdW1lSXRlbXNFbnRyeRISCgplbWJs",
-          "ZW1HdWlkGAMgASgDGjMKEUNvbnN1bWVJdGVtc0VudHJ5EgsKA2tleRgBIAEo",
-          "BRINCgV2YWx1ZRgCIAEoBToCOAEiNwoRVXBncmFkZUVtYmxlbVJlc3ASEgoK",
-          "ZW1ibGVtR3VpZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUipgEKFVVwZ3JhZGVU",
-          "b3RlbVN5c3RlbVJlcRJECgxjb25zdW1lSXRlbXMYASADKAsyLi5yb21zZy5V",
-          "cGdyYWRlVG90ZW1TeXN0ZW1SZXEuQ29uc3VtZUl0ZW1zRW50cnkSEgoKdG90",
-          "ZW1HdWlkcxgCIAMoAxozChFDb25zdW1lSXRlbXNFbnRyeRILCgNrZXkYASAB",
-          "KAUSDQoFdmFsdWUYAiABKAU6AjgBIjsKFlVwZ3JhZGVUb3RlbVN5c3RlbVJl",
-          "c3ASEQoJZ2Fpbkl0ZW1zGAEgAygFEg4KBnJlc3VsdBgCIAEoBSIjChFVcHZv",
-          "dGVQZXJzb25hbFJlcRIOCgZyb2xlSWQYASABKAMiSwoSVXB2b3RlUGVyc29u",
-          "YWxSZXNwEiUKA3JlcRgBIAEoCzIYLnJvbXNnLlVwdm90ZVBlcnNvbmFsUmVx",
-          "Eg4KBnJlc3VsdBgCIAEoBSIPCg1Vc2VyVHJhZGVJbmZvIi8KHldhcmRSb2Jl",
-          "QXBwbHlBcHBlYXJhbmNlUGxhblJlcRINCgVpbmRleBgBIAEoBSJkCh5XYXJk",
-          "Um9iZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXMSMgoDcmVxGAEgASgLMiUucm9t",
-          "c2cuV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg4KBnJlc3VsdBgC",
-          "IAEoBSIOCgxXYXJkUm9iZUluZm8iOQohV2FyZFJvYmVSZWRlZW1VbmxvY2tB",
-          "cHBlYXJhbmNlUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI0CiJXYXJkUm9i",
-          "ZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VSZXNwEg4KBnJlc3VsdBgBIAEoBSKu",
-          "AQodV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESSgoLYXBwZWFyYW5j",
-          "ZXMYASADKAsyNS5yb21zZy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJl",
-          "cS5BcHBlYXJhbmNlc0VudHJ5Eg0KBWluZGV4GAIgASgFGjIKEEFwcGVhcmFu",
-          "Y2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASJiCh1X",
-          "YXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcxIxCgNyZXEYASABKAsyJC5y",
-          "b21zZy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQY",
-          "AiABKAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVxEhMKC2FwcHJlYW5jZUlkGAEg",
-          "ASgFEg4KBm9wVHlwZRgCIAEoBSIlChNXYXJkUm9iZVNldExpa2VSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSIpChFXYXJkUm9iZVVuTG9ja050ZhIUCgxhcHBlYXJh",
-          "bmNlSWQYASABKAUiNAocV2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJlcRIU",
-          "CgxhcHBlYXJhbmNlSWQYASABKAUiYAocV2FyZFJvYmVVc2VBcHBlYXJhbmNl",
-          "QXR0clJlcxIwCgNyZXEYASABKAsyIy5yb21zZy5XYXJkUm9iZVVzZUFwcGVh",
-          "cmFuY2VBdHRyUmVxEg4KBnJlc3VsdBgCIAEoBSIxChhXYXJkUm9iZVVzZUFw",
-          "cGVhcmFuY2VSZXESFQoNYXBwZWFyYW5jZUlkcxgBIAMoAyJYChhXYXJkUm9i",
-          "ZVVzZUFwcGVhcmFuY2VSZXMSLAoDcmVxGAEgASgLMh8ucm9tc2cuV2FyZFJv",
-          "YmVVc2VBcHBlYXJhbmNlUmVxEg4KBnJlc3VsdBgCIAEoBSIkCg5XaWxkQUZL",
-          "SW5mb1JzcBISCgpjdXJBZmtUaW1lGAEgASgDIgwKCldpemFyZEluZm8iLQoT",
-          "REJDYXJlZXJTcGVjaWFsU2xvdBIWCg5jYXJ0UmVtb3VsZENmZxgBIAEoAyJK",
-          "ChJMaWJyYXJ5TW9uc3RlckluZm8SEQoJbW9uc3RlcklkGAEgASgFEhEKCWtp",
-          "bGxDb3VudBgCIAEoBRIOCgZ1bmxvY2sYAyABKAgiSQoPTGlicmFyeVBhZ2VJ",
-          "bmZvEg4KBnBhZ2VJZBgBIAEoBRImCgVzdGF0ZRgCIAEoDjIXLnJvbXNnLkxp",
-          "YnJhcnlQYWdlU3RhdGUiPQoRQXJlYUNvbmN1ck1hcEluZm8SEAoIY3VyU2Nv",
-          "cmUYASABKAMSFgoOaXNDbGFpbWVkQXdhcmQYAiABKAgiNQoNR2VucmVDb2Rl",
-          "SW5mbxIQCghjb2RlSW5mbxgBIAEoCRISCgpleHBpcmVUaW1lGAIgASgDIiYK",
-          "E0d1aWxkQnJvYWRFbWFpbEluZm8SDwoHY29udGVudBgBIAEoCSIpChZTd2l0",
-          "Y2hTY2VuZVN5bmNHdWlsZElkEg8KB2d1aWxkaWQYASABKAMqKgoKQWN0aW9u",
-          "TmFtZRIcChhBY3Rpb25OYW1lX1N5U3RhdENoYW5nZWQQACqWAQoUQXBwbHlM",
-          "aXN0T3BlcmF0ZVR5cGUSHQoZQXBwbHlMaXN0T3BlcmF0ZVR5cGVfTm9uZRAA",
-          "Eh4KGkFwcGx5TGlzdE9wZXJhdGVUeXBlX0FncmVlEAESHgoaQXBwbHlMaXN0",
-          "T3BlcmF0ZVR5cGVfQ2xlYXIQAhIfChtBcHBseUxpc3RPcGVyYXRlVHlwZV9S",
-          "ZWZ1c2UQAyolCg1BdWN0aW9uUmVzdWx0EhQKEEF1Y3Rpb25SZXN1bHRfT2sQ",
-          "ACojCgpFQ29tbW9uQ21kEhUKEUVDb21tb25DbWRfTm90aWZ5EAAqIQoKRW50",
-          "aXR5VHlwZRITCg9FbnRpdHlUeXBlX0Ryb3AQACouCg1FbnVtTGFiZWxUeXBl",
-          "Eh0KGUVudW1MYWJlbFR5cGVfTGVhZ3VlTGFiZWwQACqFAQoTRXJyb3JpbmZv",
-          "UmVhc29uVHlwZRIfChtFcnJvcmluZm9SZWFzb25UeXBlX0ZlbGxPdXQQABIo",
-          "CiRFcnJvcmluZm9SZWFzb25UeXBlX05vSm9pbmVkSW5zdGFuY2UQARIjCh9F",
-          "cnJvcmluZm9SZWFzb25UeXBlX1JvbGVOb3REZWFkEAIqGgoHRXllVHlwZRIP",
-          "CgtFeWVUeXBlX1NweRAAKnAKCU1zZ1NvdXJjZRISCg5Nc2dTb3VyY2VfTm9u",
-          "ZRAAEhAKDE1zZ1NvdXJjZV9HbRABEhQKEE1zZ1NvdXJjZV9TeXN0ZW0QAhIU",
-          "ChBNc2dTb3VyY2VfUGxheWVyEAMSEQoNTXNnU291cmNlX05wYxAEKnwKFVRl",
-          "cnJpdG9yeUF1dG9CaWRTdGF0ZRIeChpUZXJyaXRvcnlBdXRvQmlkU3RhdGVf",
-          "Tm9uZRAAEiAKHFRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9BY3RpdmUQARIhCh1U",
-          "ZXJyaXRvcnlBdXRvQmlkU3RhdGVfRXZpY3RlZBACKrIBChVUZXJyaXRvcnlB",
-          "dXRvQmlkU3R5bGUSIgoeVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNOb25l",
-          "EAASKAokVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNBZ2dyZXNzaXZlEAES",
-          "JAogVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhZHkQAhIlCiFUZXJy",
-          "aXRvcnlBdXRvQmlkU3R5bGVfVGFic1N0ZWFsdGgQAypjChBMaWJyYXJ5UGFn",
-          "ZVN0YXRlEhkKFUxpYnJhcnlQYWdlU3RhdGVfTm9uZRAAEhkKFUxpYnJhcnlQ",
-          "YWdlU3RhdGVfUmVhZBABEhkKFUxpYnJhcnlQYWdlU3RhdGVfR2FpbhACKpUB",
-          "ChBFTG90dGVyeVBvb2xUeXBlEhgKFEVMb3R0ZXJ5UG9vbFR5cGVOb25lEAAS",
-          "IQodRUxvdHRlcnlQb29sVHlwZUdhY2hhQ291bnRNaW4QARIhCh1FTG90dGVy",
-          "eVBvb2xUeXBlR2FjaGFDb3VudE1pZBACEiEKHUVMb3R0ZXJ5UG9vbFR5cGVH",
-          "YWNoYUNvdW50TWF4EAMqdgoTRmlyc3RIZWFydFRhc2tTdGF0ZRIcChhGaXJz",
-          "dEhlYXJ0VGFza1N0YXRlX05vbmUQABIeChpGaXJzdEhlYXJ0VGFza1N0YXRl",
-          "X0FjY2VwdBABEiEKHUZpcnN0SGVhcnRUYXNrU3RhdGVfR2V0UmV3YXJkEAIq",
-          "hAMKEUl0ZW1Qcm9jZXNzUmVzdWx0EiIKHkl0ZW1Qcm9jZXNzUmVzdWx0X1Fp",
-          "clN1Y2NlZWRlZBAAEicKI0l0ZW1Qcm9jZXNzUmVzdWx0X1FpclN1Y2Nlc3NB",
-          "bmRGdWxsEAESIAocSXRlbVByb2Nlc3NSZXN1bHRfUWlyQmFnRnVsbBACEh0K",
-          "GUl0ZW1Qcm9jZXNzUmVzdWx0X1FpckluQ2QQAxIjCh9JdGVtUHJvY2Vzc1Jl",
-          "c3VsdF9RaXJJbnZhbGlkQ21kEAQSJQohSXRlbVByb2Nlc3NSZXN1bHRfUWly",
-          "SW52YWxpZFBhcmFtEAUSIAocSXRlbVByb2Nlc3NSZXN1bHRfUWlyTm9Db3Vu",
-          "dBAGEiQKIEl0ZW1Qcm9jZXNzUmVzdWx0X1Fpck5vdEV4aXRJdGVtEAcSJQoh",
-          "SXRlbVByb2Nlc3NSZXN1bHRfUWlyTm90UGVybWl0VXNlEAgSJgoiSXRlbVBy",
-          "b2Nlc3NSZXN1bHRfUWlyTm90UmVsaWZlVGltZRAJYgZwcm90bzM="));
+          "ZRgBIAEoAyJQChtVcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESIQoEaW5m",
+          "bxgBIAEoCzITLnJvbXNnLlBlcnNvbmFsSW5mbxIOCgZwbGFuSWQYAiABKAUi",
+          "XwocVXBkYXRlUGVyc29uYWxBcHBlYXJhbmNlUmVzcBIvCgNyZXEYASABKAsy",
+          "Ii5yb21zZy5VcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDgoGcmVzdWx0",
+          "GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcGxhbklk",
+          "GAEgASgFEhAKCHBsYW5OYW1lGAIgASgJIlsKGlVwZGF0ZVBlcnNvbmFsUGxh",
+          "bk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIgLnJvbXNnLlVwZGF0ZVBlcnNvbmFs",
+          "UGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIjIKHFVwZGF0ZVJlY2hhcmdl",
+          "Rmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFyZ2VJZBgBIAEoAyK4AQoQVXBncmFk",
+          "ZUVtYmxlbVJlcRIaChJjb25zdW1lRW1ibGVtR3VpZHMYASADKAMSPwoMY29u",
+          "c3VtZUl0ZW1zGAIgAygLMikucm9tc2cuVXBncmFkZUVtYmxlbVJlcS5Db25z",
+          "dW1lSXRlbXNFbnRyeRISCgplbWJsZW1HdWlkGAMgASgDGjMKEUNvbnN1bWVJ",
+          "dGVtc0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiNwoR",
+          "VXBncmFkZUVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgBIAEoAxIOCgZyZXN1",
+          "bHQYAiABKAUipgEKFVVwZ3JhZGVUb3RlbVN5c3RlbVJlcRJECgxjb25zdW1l",
+          "SXRlbXMYASADKAsyLi5yb21zZy5VcGdyYWRlVG90ZW1TeXN0ZW1SZXEuQ29u",
+          "c3VtZUl0ZW1zRW50cnkSEgoKdG90ZW1HdWlkcxgCIAMoAxozChFDb25zdW1l",
+          "SXRlbXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIjsK",
+          "FlVwZ3JhZGVUb3RlbVN5c3RlbVJlc3ASEQoJZ2Fpbkl0ZW1zGAEgAygFEg4K",
+          "BnJlc3VsdBgCIAEoBSIjChFVcHZvdGVQZXJzb25hbFJlcRIOCgZyb2xlSWQY",
+          "ASABKAMiSwoSVXB2b3RlUGVyc29uYWxSZXNwEiUKA3JlcRgBIAEoCzIYLnJv",
+          "bXNnLlVwdm90ZVBlcnNvbmFsUmVxEg4KBnJlc3VsdBgCIAEoBSIPCg1Vc2Vy",
+          "VHJhZGVJbmZvIi8KHldhcmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcRIN",
+          "CgVpbmRleBgBIAEoBSJkCh5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5S",
+          "ZXMSMgoDcmVxGAEgASgLMiUucm9tc2cuV2FyZFJvYmVBcHBseUFwcGVhcmFu",
+          "Y2VQbGFuUmVxEg4KBnJlc3VsdBgCIAEoBSIOCgxXYXJkUm9iZUluZm8iOQoh",
+          "V2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBlYXJhbmNlUmVxEhQKDGFwcGVhcmFu",
+          "Y2VJZBgBIAEoBSI0CiJXYXJkUm9iZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VS",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBSKuAQodV2FyZFJvYmVTYXZlQXBwZWFyYW5j",
+          "ZVBsYW5SZXESSgoLYXBwZWFyYW5jZXMYASADKAsyNS5yb21zZy5XYXJkUm9i",
+          "ZVNhdmVBcHBlYXJhbmNlUGxhblJlcS5BcHBlYXJhbmNlc0VudHJ5Eg0KBWlu",
+          "ZGV4GAIgASgFGjIKEEFwcGVhcmFuY2VzRW50cnkSCwoDa2V5GAEgASgFEg0K",
+          "BXZhbHVlGAIgASgFOgI4ASJiCh1XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxh",
+          "blJlcxIxCgNyZXEYASABKAsyJC5yb21zZy5XYXJkUm9iZVNhdmVBcHBlYXJh",
+          "bmNlUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiOQoSV2FyZFJvYmVTZXRMaWtl",
+          "UmVxEhMKC2FwcHJlYW5jZUlkGAEgASgFEg4KBm9wVHlwZRgCIAEoBSIlChNX",
+          "YXJkUm9iZVNldExpa2VSZXNwEg4KBnJlc3VsdBgBIAEoBSIpChFXYXJkUm9i",
+          "ZVVuTG9ja050ZhIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAocV2FyZFJvYmVV",
+          "c2VBcHBlYXJhbmNlQXR0clJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiYAoc",
+          "V2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJlcxIwCgNyZXEYASABKAsyIy5y",
+          "b21zZy5XYXJkUm9iZVVzZUFwcGVhcmFuY2VBdHRyUmVxEg4KBnJlc3VsdBgC",
+          "IAEoBSIxChhXYXJkUm9iZVVzZUFwcGVhcmFuY2VSZXESFQoNYXBwZWFyYW5j",
+          "ZUlkcxgBIAMoAyJYChhXYXJkUm9iZVVzZUFwcGVhcmFuY2VSZXMSLAoDcmVx",
+          "GAEgASgLMh8ucm9tc2cuV2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVxEg4KBnJl",
+          "c3VsdBgCIAEoBSIkCg5XaWxkQUZLSW5mb1JzcBISCgpjdXJBZmtUaW1lGAEg",
+          "ASgDIgwKCldpemFyZEluZm8iLQoTREJDYXJlZXJTcGVjaWFsU2xvdBIWCg5j",
+          "YXJ0UmVtb3VsZENmZxgBIAEoAyJKChJMaWJyYXJ5TW9uc3RlckluZm8SEQoJ",
+          "bW9uc3RlcklkGAEgASgFEhEKCWtpbGxDb3VudBgCIAEoBRIOCgZ1bmxvY2sY",
+          "AyABKAgiSQoPTGlicmFyeVBhZ2VJbmZvEg4KBnBhZ2VJZBgBIAEoBRImCgVz",
+          "dGF0ZRgCIAEoDjIXLnJvbXNnLkxpYnJhcnlQYWdlU3RhdGUiPQoRQXJlYUNv",
+          "bmN1ck1hcEluZm8SEAoIY3VyU2NvcmUYASABKAMSFgoOaXNDbGFpbWVkQXdh",
+          "cmQYAiABKAgiNQoNR2VucmVDb2RlSW5mbxIQCghjb2RlSW5mbxgBIAEoCRIS",
+          "CgpleHBpcmVUaW1lGAIgASgDIiYKE0d1aWxkQnJvYWRFbWFpbEluZm8SDwoH",
+          "Y29udGVudBgBIAEoCSIpChZTd2l0Y2hTY2VuZVN5bmNHdWlsZElkEg8KB2d1",
+          "aWxkaWQYASABKAMiiQEKG0dlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcBI8",
+          "CgV0aW1lcxgBIAMoCzItLnJvbXNnLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNC",
+          "eU1hcC5UaW1lc0VudHJ5GiwKClRpbWVzRW50cnkSCwoDa2V5GAEgASgDEg0K",
+          "BXZhbHVlGAIgASgFOgI4ASJQChFEQkluY3ViYXRlSGlzdG9yeRIPCgdyb3Vu",
+          "ZElkGAEgASgDEg4KBml0ZW1JZBgCIAEoBRIMCgR0eXBlGAMgASgDEgwKBHRp",
+          "bWUYBCABKAMiJAoQUGVyc29uYWxSb2xlSW5mbxIQCghhY3Rpb25JZBgBIAEo",
+          "BSIkChFQZXJzb25hbERlY2FsSW5mbxIPCgdkZWNhbElkGAEgASgFIroBChVT",
+          "b2NpYWxPdXRmaXRDb250YWluZXISTgoRc29jaWFsT3V0Zml0SW5mb3MYASAD",
+          "KAsyMy5yb21zZy5Tb2NpYWxPdXRmaXRDb250YWluZXIuU29jaWFsT3V0Zml0",
+          "SW5mb3NFbnRyeRpRChZTb2NpYWxPdXRmaXRJbmZvc0VudHJ5EgsKA2tleRgB",
+          "IAEoAxImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLlNvY2lhbE91dGZpdEluZm86",
+          "AjgBImMKEFNvY2lhbE91dGZpdEluZm8SDQoFY2ZnSWQYASABKAMSDgoGc3Rh",
+          "dHVzGAIgASgFEhcKD3VubG9ja1RpbWVzdGFtcBgDIAEoAxIXCg9leHBpcmVU",
+          "aW1lc3RhbXAYBCABKAMiIgoRU29jaWFsT3V0Zml0RXF1aXASDQoFY2ZnSWQY",
+          "ASABKAMigAEKEUNhc3VhbEJhdHRsZVN0YXRzEhUKDXBlcnNvbmFsU2NvcmUY",
+          "ASABKAMSDgoGZGFtYWdlGAIgASgDEg0KBWtpbGxzGAMgASgDEg8KB2Fzc2lz",
+          "dHMYBCABKAMSEwoLZGFtYWdlVGFrZW4YBSABKAMSDwoHaGVhbGluZxgGIAEo",
+          "AyoqCgpBY3Rpb25OYW1lEhwKGEFjdGlvbk5hbWVfU3lTdGF0Q2hhbmdlZBAA",
+          "KpYBChRBcHBseUxpc3RPcGVyYXRlVHlwZRIdChlBcHBseUxpc3RPcGVyYXRl",
+          "VHlwZV9Ob25lEAASHgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVfQWdyZWUQARIe",
+          "ChpBcHBseUxpc3RPcGVyYXRlVHlwZV9DbGVhchACEh8KG0FwcGx5TGlzdE9w",
+          "ZXJhdGVUeXBlX1JlZnVzZRADKiUKDUF1Y3Rpb25SZXN1bHQSFAoQQXVjdGlv",
+          "blJlc3VsdF9PaxAAKiMKCkVDb21tb25DbWQSFQoRRUNvbW1vbkNtZF9Ob3Rp",
+          "ZnkQACohCgpFbnRpdHlUeXBlEhMKD0VudGl0eVR5cGVfRHJvcBAAKi4KDUVu",
+          "dW1MYWJlbFR5cGUSHQoZRW51bUxhYmVsVHlwZV9MZWFndWVMYWJlbBAAKoUB",
+          "ChNFcnJvcmluZm9SZWFzb25UeXBlEh8KG0Vycm9yaW5mb1JlYXNvblR5cGVf",
+          "RmVsbE91dBAAEigKJEVycm9yaW5mb1JlYXNvblR5cGVfTm9Kb2luZWRJbnN0",
+          "YW5jZRABEiMKH0Vycm9yaW5mb1JlYXNvblR5cGVfUm9sZU5vdERlYWQQAioa",
+          "CgdFeWVUeXBlEg8KC0V5ZVR5cGVfU3B5EAAqcAoJTXNnU291cmNlEhIKDk1z",
+          "Z1NvdXJjZV9Ob25lEAASEAoMTXNnU291cmNlX0dtEAESFAoQTXNnU291cmNl",
+          "X1N5c3RlbRACEhQKEE1zZ1NvdXJjZV9QbGF5ZXIQAxIRCg1Nc2dTb3VyY2Vf",
+          "TnBjEAQqfAoVVGVycml0b3J5QXV0b0JpZFN0YXRlEh4KGlRlcnJpdG9yeUF1",
+          "dG9CaWRTdGF0ZV9Ob25lEAASIAocVGVycml0b3J5QXV0b0JpZFN0YXRlX0Fj",
+          "dGl2ZRABEiEKHVRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9FdmljdGVkEAIqsgEK",
+          "FVRlcnJpdG9yeUF1dG9CaWRTdHlsZRIiCh5UZXJyaXRvcnlBdXRvQmlkU3R5",
+          "bGVfVGFic05vbmUQABIoCiRUZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic0Fn",
+          "Z3Jlc3NpdmUQARIkCiBUZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic1N0ZWFk",
+          "eRACEiUKIVRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzU3RlYWx0aBADKmMK",
+          "EExpYnJhcnlQYWdlU3RhdGUSGQoVTGlicmFyeVBhZ2VTdGF0ZV9Ob25lEAAS",
+          "GQoVTGlicmFyeVBhZ2VTdGF0ZV9SZWFkEAESGQoVTGlicmFyeVBhZ2VTdGF0",
+          "ZV9HYWluEAIqlQEKEEVMb3R0ZXJ5UG9vbFR5cGUSGAoURUxvdHRlcnlQb29s",
+          "VHlwZU5vbmUQABIhCh1FTG90dGVyeVBvb2xUeXBlR2FjaGFDb3VudE1pbhAB",
+          "EiEKHUVMb3R0ZXJ5UG9vbFR5cGVHYWNoYUNvdW50TWlkEAISIQodRUxvdHRl",
+          "cnlQb29sVHlwZUdhY2hhQ291bnRNYXgQAyp2ChNGaXJzdEhlYXJ0VGFza1N0",
+          "YXRlEhwKGEZpcnN0SGVhcnRUYXNrU3RhdGVfTm9uZRAAEh4KGkZpcnN0SGVh",
+          "cnRUYXNrU3RhdGVfQWNjZXB0EAESIQodRmlyc3RIZWFydFRhc2tTdGF0ZV9H",
+          "ZXRSZXdhcmQQAiqEAwoRSXRlbVByb2Nlc3NSZXN1bHQSIgoeSXRlbVByb2Nl",
+          "c3NSZXN1bHRfUWlyU3VjY2VlZGVkEAASJwojSXRlbVByb2Nlc3NSZXN1bHRf",
+          "UWlyU3VjY2Vzc0FuZEZ1bGwQARIgChxJdGVtUHJvY2Vzc1Jlc3VsdF9RaXJC",
+          "YWdGdWxsEAISHQoZSXRlbVByb2Nlc3NSZXN1bHRfUWlySW5DZBADEiMKH0l0",
+          "ZW1Qcm9jZXNzUmVzdWx0X1FpckludmFsaWRDbWQQBBIlCiFJdGVtUHJvY2Vz",
+          "c1Jlc3VsdF9RaXJJbnZhbGlkUGFyYW0QBRIgChxJdGVtUHJvY2Vzc1Jlc3Vs",
+          "dF9RaXJOb0NvdW50EAYSJAogSXRlbVByb2Nlc3NSZXN1bHRfUWlyTm90RXhp",
+          "dEl0ZW0QBxIlCiFJdGVtUHJvY2Vzc1Jlc3VsdF9RaXJOb3RQZXJtaXRVc2UQ",
+          "CBImCiJJdGVtUHJvY2Vzc1Jlc3VsdF9RaXJOb3RSZWxpZmVUaW1lEAkqVwoM",
+          "Um8zUmlkZXJUeXBlEhUKEVJvM1JpZGVyVHlwZV9Ob25lEAASFwoTUm8zUmlk",
+          "ZXJUeXBlX1N5c3RlbRABEhcKE1JvM1JpZGVyVHlwZV9CYXR0bGUQAipdCg9F",
+          "VGVhbUZvbGxvd1R5cGUSFwoTRVRlYW1Gb2xsb3dUeXBlTm9uZRAAEhcKE0VU",
+          "ZWFtRm9sbG93VHlwZVRlYW0QARIYChRFVGVhbUZvbGxvd1R5cGVHcm91cBAC",
+          "Kl0KEFBob25lTG9naW5SZXN1bHQSIgoeUGhvbmVMb2dpblJlc3VsdF9SZXN1",
+          "bHRTdWNjZXNzEAASJQohUGhvbmVMb2dpblJlc3VsdF9SZXN1bHRNZXNzYWdl",
+          "RmFxEAEqQAoNR3VpbGRQb3NpdGlvbhIWChJHdWlsZFBvc2l0aW9uX05vbmUQ",
+          "ABIXChNHdWlsZFBvc2l0aW9uX0NoZWlmEAFiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
-        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), typeof(global::Romsg.LibraryPageState), typeof(global::Romsg.ELotteryPoolType), typeof(global::Romsg.FirstHeartTaskState), typeof(global::Romsg.ItemProcessResult), }, null, new pbr::GeneratedClrTypeInfo[] {
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), typeof(global::Romsg.LibraryPageState), typeof(global::Romsg.ELotteryPoolType), typeof(global::Romsg.FirstHeartTaskState), typeof(global::Romsg.ItemProcessResult), typeof(global::Romsg.Ro3RiderType), typeof(global::Romsg.ETeamFollowType), typeof(global::Romsg.PhoneLoginResult), typeof(global::Romsg.GuildPosition), }, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AFKDropSnapshot), global::Romsg.AFKDropSnapshot.Parser, new[]{ "ItemDropCount", "Timestamp" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.APIErrorMsg), global::Romsg.APIErrorMsg.Parser, new[]{ "ErrorCode", "ErrorParams", "OriginMsgId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ActivityInfo), global::Romsg.ActivityInfo.Parser, null, null, null, null, null),
@@ -1542,7 +1669,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAdventureGroupRelationData), global::Romsg.DBAdventureGroupRelationData.Parser, new[]{ "AdventureGroupId", "Availablebackground", "ChatGroupid", "CreateType", "Level", "LockApplyTime", "ManagerLeavePunishTime", "Owner", "SocialMoneyWeekLimit", "Status", "TakenGroupRewardLevel" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAdventureInfo), global::Romsg.DBAdventureInfo.Parser, new[]{ "CurActiveFunctionId", "CurActiveSourceId", "FunctionInfos" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearanceInfo), global::Romsg.DBAppearanceInfo.Parser, new[]{ "AppearanceId", "OverdueTimeMs" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearancePlan), global::Romsg.DBAppearancePlan.Parser, new[]{ "Appearances", "Index", "IsUnlock", "Name" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearancePlan), global::Romsg.DBAppearancePlan.Parser, new[]{ "Appearances", "Index", "IsUnlock", "Name" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAreaConcurInfo), global::Romsg.DBAreaConcurInfo.Parser, new[]{ "AreaInfo", "MapInfo", "MonsterInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAuction), global::Romsg.DBAuction.Parser, new[]{ "GuildHistoryJoinAuctionItems", "GuildHistoryOldestId", "PreBuyNum" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBBattleGloryInfo), global::Romsg.DBBattleGloryInfo.Parser, new[]{ "CurRankId", "DayGainScore", "IsSpecialRank", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1563,7 +1690,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenre), global::Romsg.DBGenre.Parser, new[]{ "CodeInfo", "CurrentPlan", "Genre", "GenreMap", "Inited", "IsNewSeasonNtf", "MyRecommend", "OtherRecommend", "ResponseId", "SeekerId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenrePlan), global::Romsg.DBGenrePlan.Parser, new[]{ "Power", "Property", "GenrePlans", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtAreaDataIncrement), global::Romsg.DBGmtAreaDataIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGrowthClassInfo), global::Romsg.DBGrowthClassInfo.Parser, new[]{ "ModuleTaskCompleteNum", "ModuleUnlockedStage", "RankProgress", "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuideInfo), global::Romsg.DBGuideInfo.Parser, new[]{ "FinishedGuideIds", "GuideFinishRecord" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildBuilding), global::Romsg.DBGuildBuilding.Parser, new[]{ "BuildingID", "EndLevelUpTime", "Level" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCatShopInfo), global::Romsg.DBGuildCatShopInfo.Parser, new[]{ "CurRound", "DayVersion", "HelperOtherCount", "IsAwardGot", "LastRefleshTime", "PlayerID", "RefreshTimes", "ReqHelperOtherCount", "SkuData" }, null, null, null, null),
@@ -1572,11 +1699,14 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBHeroicSpiritInfo), global::Romsg.DBHeroicSpiritInfo.Parser, new[]{ "FinishedChallenge", "LatestChallengeId", "OdinStatue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBInsertCardInfo), global::Romsg.DBInsertCardInfo.Parser, new[]{ "CardSlotInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLibraryInfo), global::Romsg.DBLibraryInfo.Parser, new[]{ "Cards", "Monsters", "OverviewTheme", "Pages" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfo), global::Romsg.DBLifeJobInfo.Parser, new[]{ "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfo), global::Romsg.DBLifeJobInfo.Parser, new[]{ "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoDetail), global::Romsg.DBLifeJobInfoDetail.Parser, new[]{ "BuildInfo", "GatherInfo", "JobExp", "JobId", "JobLevel", "TitleInfo", "ToolsInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement), global::Romsg.DBLifeJobInfoIncrement.Parser, new[]{ "ActiveLifejob", "LifeJobInfoMap", "LifeJobUnLockDrop", "SyncAllMark" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement), global::Romsg.DBLifeJobInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "ActiveLifejob", "GeneralCollectionTimesByMap", "LifeJobInfoMap", "LifeJobUnLockDrop", "MagicFoodTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement), global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantId", "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -1585,8 +1715,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevel), global::Romsg.DBParagonLevel.Parser, new[]{ "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfo), global::Romsg.DBPersonalInfo.Parser, new[]{ "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalUnlockInfo), global::Romsg.DBPersonalUnlockInfo.Parser, new[]{ "UnlockMap" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfo), global::Romsg.DBPersonalInfo.Parser, new[]{ "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalUnlockInfo), global::Romsg.DBPersonalUnlockInfo.Parser, new[]{ "UnlockMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationHistory", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans", "SkipAnim" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPlayerInfoIncrement), global::Romsg.DBPlayerInfoIncrement.Parser, new[]{ "ActivityInfo", "ActivityTask", "Adventure", "AdventureGroupData", "AreaConcurInfo", "Auction", "BarroomInfo", "BattleData", "BattleGlory", "BattlePassInfo", "CareerSpecial", "CasualBattleInfo", "ChickenInfo", "ClassInfo", "ClientSDKInfo", "DailyActivityInfo", "DragonIslandInfo", "EmblemInfo", "EmojiPlayInfo", "FirstHeartData", "FriendSystemInfo", "FunctionOpenInfo", "GameLocation", "GenreInfo", "GuideInfo", "HasClientSDKInfo", "HasGameLocation", "HasNewRoleFlag", "HeroicSpirit", "LibraryInfo", "LifejobInfo", "LotteryData", "MailPersist", "MatchInfo", "MultiDungeonInfo", "NewActivityInfo", "NewRoleFlag", "OfflineInfo", "OnePieceInfo", "ParagonLevel", "PayInfo", "PersonalInfo", "PetInfo", "PopularityValue", "QuestionnaireData", "RestrictInfo", "ReviveInfo", "RoleGmtData", "SeasonInfo", "SeasonPage", "SeasonRefine", "SeasonTalent", "ShopInfo", "SiegeData", "SocialOutfitData", "StallsInfo", "StorageHoleInfo", "SystemResetInfo", "SystemSwitch", "TotemInfo", "TradeLock", "TrainingGroundInfo", "TreasureInfo", "UserTradeInfo", "WardRobeInfo", "WizardInfo" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
@@ -1596,14 +1726,16 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleSiegeData), global::Romsg.DBRoleSiegeData.Parser, new[]{ "FatigueInfo", "GuildValorPoints", "HistoryHonor", "HonorPoints", "IsRoyalQualification", "IsSeniorQualification", "ValorPoints" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfo), global::Romsg.DBSceneInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfoIncrement), global::Romsg.DBSceneInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, new[]{ "HistoryFunctionScoreData", "HistorySnapshot", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "HistoryFunctionScoreData", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo", "SyncAllMark" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement.Parser, new[]{ "Del" }, null, null, null, null)}),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPage), global::Romsg.DBSeasonPage.Parser, new[]{ "HistoryFunctionScoreData", "HistorySnapshot", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement), global::Romsg.DBSeasonPageIncrement.Parser, new[]{ "Version", "SyncAllMark", "HistoryFunctionScoreData", "HistorySnapshot", "HonorBadgeData", "MailRewardReceiveInfo", "RankRewardReceiveInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.historySnapshotFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.historySnapshotFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement), global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefine), global::Romsg.DBSeasonRefine.Parser, new[]{ "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPart), global::Romsg.DBSeasonRefineEquipPart.Parser, new[]{ "RefineSlots" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineSlot), global::Romsg.DBSeasonRefineSlot.Parser, new[]{ "ActiveAttr", "CanSelectedAttr" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineSlot), global::Romsg.DBSeasonRefineSlot.Parser, new[]{ "ActiveAttr", "CanSelectedAttr" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBShopInfo), global::Romsg.DBShopInfo.Parser, new[]{ "CollectCommodities", "CommodityBuyTimes", "ShoppingCartProtocolVersion" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSkillData), global::Romsg.DBSkillData.Parser, new[]{ "CurrentAtkSkillId", "CurrentPlanIndex", "MaxPlanCount", "OriginSkillWheel", "SkillAssignPlans", "SkillList", "SkillWheel" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotItemInfo), global::Romsg.DBSlotItemInfo.Parser, new[]{ "ItemBindInfo", "ItemId", "StarLevel", "Treasured" }, null, null, null, null),
@@ -1616,7 +1748,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTitleInfo), global::Romsg.DBTitleInfo.Parser, new[]{ "TitleId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTrainingGroundInfo), global::Romsg.DBTrainingGroundInfo.Parser, new[]{ "ClaimedAwardIds", "MaxDps" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBTreasureInfo), global::Romsg.DBTreasureInfo.Parser, new[]{ "EventId", "GroupId", "ItemId", "PointId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWardRobeInfo), global::Romsg.DBWardRobeInfo.Parser, new[]{ "AllLightUpAppearances", "AppearancePlans", "CurUseAppearanceAttrs", "CurUseAppearances", "IsInit", "LikeAppearance", "Wardrobe" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWardRobeInfo), global::Romsg.DBWardRobeInfo.Parser, new[]{ "AllLightUpAppearances", "AppearancePlans", "CurUseAppearanceAttrs", "CurUseAppearances", "IsInit", "LikeAppearance", "Wardrobe" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWildAFKInfo), global::Romsg.DBWildAFKInfo.Parser, new[]{ "CurrentSnapshot", "DailyDropRecords", "HighMultiplierPausedAt", "HighMultiplierTimeSeconds", "IsHighMagnification", "IsInit", "IsSuspended", "MonsterCollection", "PreviousSnapshot", "SumHighMultiplierTime", "TodayKillCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBWizardInfo), global::Romsg.DBWizardInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DailyAFKDropRecord), global::Romsg.DailyAFKDropRecord.Parser, new[]{ "MonsterKillCount", "ItemDropCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -1780,7 +1912,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteNtf), global::Romsg.GuildInviteNtf.Parser, new[]{ "Info", "PlayerId", "Token" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteReq), global::Romsg.GuildInviteReq.Parser, new[]{ "IsBatch", "TarPlayerID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteResp), global::Romsg.GuildInviteResp.Parser, new[]{ "InviteResult", "IsBatch", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteResp.Types.InviteResult), global::Romsg.GuildInviteResp.Types.InviteResult.Parser, new[]{ "Result", "TargetPlayerId" }, null, null, null, null)}),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildItemData), global::Romsg.GuildItemData.Parser, new[]{ "Items" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildItemData), global::Romsg.GuildItemData.Parser, new[]{ "Items" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildItemDataIncrement), global::Romsg.GuildItemDataIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListReq), global::Romsg.GuildMemberIDListReq.Parser, new[]{ "GuildID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildMemberIDListResp), global::Romsg.GuildMemberIDListResp.Parser, new[]{ "PlayerIDList", "Result" }, null, null, null, null),
@@ -1851,8 +1983,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterUnlockResp), global::Romsg.LibraryMonsterUnlockResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeReq), global::Romsg.LibrarySwitchThemeReq.Parser, new[]{ "ThemeId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibrarySwitchThemeResp), global::Romsg.LibrarySwitchThemeResp.Parser, new[]{ "Result", "ThemeId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel", "JobTitleDetail", "SkillExtraSkill" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleSkillInfo), global::Romsg.LifeJobTitleSkillInfo.Parser, new[]{ "ExtraInfo", "OptionalSkills", "OriginalSkill", "SelectedSkill" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleInfo), global::Romsg.LifeJobTitleInfo.Parser, new[]{ "JobLevel", "JobTitleDetail", "SkillExtraSkill" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobTitleSkillInfo), global::Romsg.LifeJobTitleSkillInfo.Parser, new[]{ "ExtraInfo", "OptionalSkills", "OriginalSkill", "SelectedSkill" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifeJobToolsInfo), global::Romsg.LifeJobToolsInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LifejobInfo), global::Romsg.LifejobInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LongSet), global::Romsg.LongSet.Parser, null, null, null, null, null),
@@ -1946,8 +2078,8 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageGetDataResp), global::Romsg.SeasonPageGetDataResp.Parser, new[]{ "RankScore", "Result", "StageID" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPagePutOnHonorBadgeReq), global::Romsg.SeasonPagePutOnHonorBadgeReq.Parser, new[]{ "Id", "IsPutOn" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPagePutOnHonorBadgeResp), global::Romsg.SeasonPagePutOnHonorBadgeResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageReceiveRankRewardReq), global::Romsg.SeasonPageReceiveRankRewardReq.Parser, new[]{ "RankReward" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageReceiveRankRewardResp), global::Romsg.SeasonPageReceiveRankRewardResp.Parser, new[]{ "ReceiveResult", "Result" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageReceiveRankRewardReq), global::Romsg.SeasonPageReceiveRankRewardReq.Parser, new[]{ "RankReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageReceiveRankRewardResp), global::Romsg.SeasonPageReceiveRankRewardResp.Parser, new[]{ "ReceiveResult", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonRefineGiveUpReq), global::Romsg.SeasonRefineGiveUpReq.Parser, new[]{ "EquipType", "RefineId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonRefineGiveUpResp), global::Romsg.SeasonRefineGiveUpResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonRefineRecastReq), global::Romsg.SeasonRefineRecastReq.Parser, new[]{ "EquipType", "RefineId" }, null, null, null, null),
@@ -2096,7 +2228,15 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurMapInfo), global::Romsg.AreaConcurMapInfo.Parser, new[]{ "CurScore", "IsClaimedAward" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreCodeInfo), global::Romsg.GenreCodeInfo.Parser, new[]{ "CodeInfo", "ExpireTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildBroadEmailInfo), global::Romsg.GuildBroadEmailInfo.Parser, new[]{ "Content" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SwitchSceneSyncGuildId), global::Romsg.SwitchSceneSyncGuildId.Parser, new[]{ "Guildid" }, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SwitchSceneSyncGuildId), global::Romsg.SwitchSceneSyncGuildId.Parser, new[]{ "Guildid" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GeneralCollectionTimesByMap), global::Romsg.GeneralCollectionTimesByMap.Parser, new[]{ "Times" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBIncubateHistory), global::Romsg.DBIncubateHistory.Parser, new[]{ "RoundId", "ItemId", "Type", "Time" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PersonalRoleInfo), global::Romsg.PersonalRoleInfo.Parser, new[]{ "ActionId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PersonalDecalInfo), global::Romsg.PersonalDecalInfo.Parser, new[]{ "DecalId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SocialOutfitContainer), global::Romsg.SocialOutfitContainer.Parser, new[]{ "SocialOutfitInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SocialOutfitInfo), global::Romsg.SocialOutfitInfo.Parser, new[]{ "CfgId", "Status", "UnlockTimestamp", "ExpireTimestamp" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SocialOutfitEquip), global::Romsg.SocialOutfitEquip.Parser, new[]{ "CfgId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CasualBattleStats), global::Romsg.CasualBattleStats.Parser, new[]{ "PersonalScore", "Damage", "Kills", "Assists", "DamageTaken", "Healing" }, null, null, null, null)
         }));
   }
 
@@ -2138,6 +2278,16 @@ public enum ItemProcessResult {
   [pbr::OriginalName("ItemProcessResult_QirNotExitItem")] QirNotExitItem = 7,
   [pbr::OriginalName("ItemProcessResult_QirNotPermitUse")] QirNotPermitUse = 8,
   [pbr::OriginalName("ItemProcessResult_QirNotRelifeTime")] QirNotRelifeTime = 9,
+}
+
+public enum PhoneLoginResult {
+  [pbr::OriginalName("PhoneLoginResult_ResultSuccess")] ResultSuccess = 0,
+  [pbr::OriginalName("PhoneLoginResult_ResultMessageFaq")] ResultMessageFaq = 1,
+}
+
+public enum GuildPosition {
+  [pbr::OriginalName("GuildPosition_None")] None = 0,
+  [pbr::OriginalName("GuildPosition_Cheif")] Cheif = 1,
 }
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class AFKDropSnapshot : pb::IMessage<AFKDropSnapshot>
@@ -9624,10 +9774,10 @@ public sealed partial class ClaimMailReq : pb::IMessage<ClaimMailReq>
   }
 
   public const int MailUidFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_mailUid_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> mailUid_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MailUid {
+  private static readonly pb::FieldCodec<string> _repeated_mailUid_codec
+      = pb::FieldCodec.ForString(10);
+  private readonly pbc::RepeatedField<string> mailUid_ = new pbc::RepeatedField<string>();
+  public pbc::RepeatedField<string> MailUid {
     get { return mailUid_; }
   }
 
@@ -9702,8 +9852,7 @@ public sealed partial class ClaimMailReq : pb::IMessage<ClaimMailReq>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           mailUid_.AddEntriesFrom(ref input, _repeated_mailUid_codec);
           break;
         }
@@ -9743,10 +9892,10 @@ public sealed partial class ClaimMailRsp : pb::IMessage<ClaimMailRsp>
   }
 
   public const int MailUidFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_mailUid_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> mailUid_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MailUid {
+  private static readonly pb::FieldCodec<string> _repeated_mailUid_codec
+      = pb::FieldCodec.ForString(10);
+  private readonly pbc::RepeatedField<string> mailUid_ = new pbc::RepeatedField<string>();
+  public pbc::RepeatedField<string> MailUid {
     get { return mailUid_; }
   }
 
@@ -9842,8 +9991,7 @@ public sealed partial class ClaimMailRsp : pb::IMessage<ClaimMailRsp>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
+        case 10: {
           mailUid_.AddEntriesFrom(ref input, _repeated_mailUid_codec);
           break;
         }
@@ -13893,10 +14041,10 @@ public sealed partial class DBAdventureGroupRelationData : pb::IMessage<DBAdvent
   }
 
   public const int AvailablebackgroundFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_availablebackground_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> availablebackground_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Availablebackground {
+  private static readonly pb::FieldCodec<int> _repeated_availablebackground_codec
+      = pb::FieldCodec.ForInt32(18);
+  private readonly pbc::RepeatedField<int> availablebackground_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> Availablebackground {
     get { return availablebackground_; }
   }
 
@@ -14568,10 +14716,10 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
   }
 
   public const int AppearancesFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_appearances_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> appearances_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> Appearances {
+  private static readonly pbc::MapField<int, int>.Codec _map_appearances_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> appearances_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> Appearances {
     get { return appearances_; }
   }
 
@@ -14613,7 +14761,7 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!appearances_.Equals(other.appearances_)) return false;
+    if (!Appearances.Equals(other.Appearances)) return false;
     if (Index != other.Index) return false;
     if (IsUnlock != other.IsUnlock) return false;
     if (Name != other.Name) return false;
@@ -14622,7 +14770,7 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= appearances_.GetHashCode();
+    hash ^= Appearances.GetHashCode();
     if (Index != 0) hash ^= Index.GetHashCode();
     if (IsUnlock != false) hash ^= IsUnlock.GetHashCode();
     if (Name.Length != 0) hash ^= Name.GetHashCode();
@@ -14641,7 +14789,7 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    appearances_.WriteTo(ref output, _repeated_appearances_codec);
+    appearances_.WriteTo(ref output, _map_appearances_codec);
     if (Index != 0) {
       output.WriteRawTag(16);
       output.WriteInt32(Index);
@@ -14661,7 +14809,7 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
 
   public int CalculateSize() {
     int size = 0;
-    size += appearances_.CalculateSize(_repeated_appearances_codec);
+    size += appearances_.CalculateSize(_map_appearances_codec);
     if (Index != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Index);
     }
@@ -14681,7 +14829,7 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
     if (other == null) {
       return;
     }
-    appearances_.Add(other.appearances_);
+    appearances_.MergeFrom(other.appearances_);
     if (other.Index != 0) {
       Index = other.Index;
     }
@@ -14709,9 +14857,8 @@ public sealed partial class DBAppearancePlan : pb::IMessage<DBAppearancePlan>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          appearances_.AddEntriesFrom(ref input, _repeated_appearances_codec);
+        case 10: {
+          appearances_.AddEntriesFrom(ref input, _map_appearances_codec);
           break;
         }
         case 16: {
@@ -15424,8 +15571,8 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
   }
 
   public DBCasualBattleInfo(DBCasualBattleInfo other) : this() {
-    bestRecord_ = other.bestRecord_;
-    lifetimeTotal_ = other.lifetimeTotal_;
+    bestRecord_ = other.bestRecord_ != null ? other.bestRecord_.Clone() : null;
+    lifetimeTotal_ = other.lifetimeTotal_ != null ? other.lifetimeTotal_.Clone() : null;
     mmr_ = other.mmr_;
     recentRecords_ = other.recentRecords_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -15436,8 +15583,8 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
   }
 
   public const int BestRecordFieldNumber = 1;
-  private long bestRecord_;
-  public long BestRecord {
+  private global::Romsg.CasualBattleStats bestRecord_;
+  public global::Romsg.CasualBattleStats BestRecord {
     get { return bestRecord_; }
     set {
       bestRecord_ = value;
@@ -15445,8 +15592,8 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
   }
 
   public const int LifetimeTotalFieldNumber = 2;
-  private long lifetimeTotal_;
-  public long LifetimeTotal {
+  private global::Romsg.CasualBattleStats lifetimeTotal_;
+  public global::Romsg.CasualBattleStats LifetimeTotal {
     get { return lifetimeTotal_; }
     set {
       lifetimeTotal_ = value;
@@ -15463,10 +15610,10 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
   }
 
   public const int RecentRecordsFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_recentRecords_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> recentRecords_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> RecentRecords {
+  private static readonly pb::FieldCodec<global::Romsg.CasualBattleHistoryRecord> _repeated_recentRecords_codec
+      = pb::FieldCodec.ForMessage(34, global::Romsg.CasualBattleHistoryRecord.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.CasualBattleHistoryRecord> recentRecords_ = new pbc::RepeatedField<global::Romsg.CasualBattleHistoryRecord>();
+  public pbc::RepeatedField<global::Romsg.CasualBattleHistoryRecord> RecentRecords {
     get { return recentRecords_; }
   }
 
@@ -15481,8 +15628,8 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (BestRecord != other.BestRecord) return false;
-    if (LifetimeTotal != other.LifetimeTotal) return false;
+    if (!object.Equals(BestRecord, other.BestRecord)) return false;
+    if (!object.Equals(LifetimeTotal, other.LifetimeTotal)) return false;
     if (Mmr != other.Mmr) return false;
     if(!recentRecords_.Equals(other.recentRecords_)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -15490,8 +15637,8 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
 
   public override int GetHashCode() {
     int hash = 1;
-    if (BestRecord != 0L) hash ^= BestRecord.GetHashCode();
-    if (LifetimeTotal != 0L) hash ^= LifetimeTotal.GetHashCode();
+    if (bestRecord_ != null) hash ^= BestRecord.GetHashCode();
+    if (lifetimeTotal_ != null) hash ^= LifetimeTotal.GetHashCode();
     if (Mmr != 0) hash ^= Mmr.GetHashCode();
     hash ^= recentRecords_.GetHashCode();
     if (_unknownFields != null) {
@@ -15509,13 +15656,13 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (BestRecord != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(BestRecord);
+    if (bestRecord_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(BestRecord);
     }
-    if (LifetimeTotal != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(LifetimeTotal);
+    if (lifetimeTotal_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(LifetimeTotal);
     }
     if (Mmr != 0) {
       output.WriteRawTag(24);
@@ -15529,11 +15676,11 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
 
   public int CalculateSize() {
     int size = 0;
-    if (BestRecord != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BestRecord);
+    if (bestRecord_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BestRecord);
     }
-    if (LifetimeTotal != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LifetimeTotal);
+    if (lifetimeTotal_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(LifetimeTotal);
     }
     if (Mmr != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Mmr);
@@ -15549,11 +15696,17 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
     if (other == null) {
       return;
     }
-    if (other.BestRecord != 0L) {
-      BestRecord = other.BestRecord;
+    if (other.bestRecord_ != null) {
+      if (bestRecord_ == null) {
+        BestRecord = new global::Romsg.CasualBattleStats();
+      }
+      BestRecord.MergeFrom(other.BestRecord);
     }
-    if (other.LifetimeTotal != 0L) {
-      LifetimeTotal = other.LifetimeTotal;
+    if (other.lifetimeTotal_ != null) {
+      if (lifetimeTotal_ == null) {
+        LifetimeTotal = new global::Romsg.CasualBattleStats();
+      }
+      LifetimeTotal.MergeFrom(other.LifetimeTotal);
     }
     if (other.Mmr != 0) {
       Mmr = other.Mmr;
@@ -15577,20 +15730,25 @@ public sealed partial class DBCasualBattleInfo : pb::IMessage<DBCasualBattleInfo
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          BestRecord = input.ReadInt64();
+        case 10: {
+          if (bestRecord_ == null) {
+            BestRecord = new global::Romsg.CasualBattleStats();
+          }
+          input.ReadMessage(BestRecord);
           break;
         }
-        case 16: {
-          LifetimeTotal = input.ReadInt64();
+        case 18: {
+          if (lifetimeTotal_ == null) {
+            LifetimeTotal = new global::Romsg.CasualBattleStats();
+          }
+          input.ReadMessage(LifetimeTotal);
           break;
         }
         case 24: {
           Mmr = input.ReadInt32();
           break;
         }
-        case 34:
-        case 32: {
+        case 34: {
           recentRecords_.AddEntriesFrom(ref input, _repeated_recentRecords_codec);
           break;
         }
@@ -18715,18 +18873,18 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
   }
 
   public const int ModuleTaskCompleteNumFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_moduleTaskCompleteNum_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> moduleTaskCompleteNum_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ModuleTaskCompleteNum {
+  private static readonly pbc::MapField<int, int>.Codec _map_moduleTaskCompleteNum_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> moduleTaskCompleteNum_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ModuleTaskCompleteNum {
     get { return moduleTaskCompleteNum_; }
   }
 
   public const int ModuleUnlockedStageFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_moduleUnlockedStage_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> moduleUnlockedStage_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ModuleUnlockedStage {
+  private static readonly pbc::MapField<int, int>.Codec _map_moduleUnlockedStage_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<int, int> moduleUnlockedStage_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ModuleUnlockedStage {
     get { return moduleUnlockedStage_; }
   }
 
@@ -18758,8 +18916,8 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!moduleTaskCompleteNum_.Equals(other.moduleTaskCompleteNum_)) return false;
-    if(!moduleUnlockedStage_.Equals(other.moduleUnlockedStage_)) return false;
+    if (!ModuleTaskCompleteNum.Equals(other.ModuleTaskCompleteNum)) return false;
+    if (!ModuleUnlockedStage.Equals(other.ModuleUnlockedStage)) return false;
     if (RankProgress != other.RankProgress) return false;
     if (!RankReward.Equals(other.RankReward)) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -18767,8 +18925,8 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= moduleTaskCompleteNum_.GetHashCode();
-    hash ^= moduleUnlockedStage_.GetHashCode();
+    hash ^= ModuleTaskCompleteNum.GetHashCode();
+    hash ^= ModuleUnlockedStage.GetHashCode();
     if (RankProgress != 0) hash ^= RankProgress.GetHashCode();
     hash ^= RankReward.GetHashCode();
     if (_unknownFields != null) {
@@ -18786,8 +18944,8 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    moduleTaskCompleteNum_.WriteTo(ref output, _repeated_moduleTaskCompleteNum_codec);
-    moduleUnlockedStage_.WriteTo(ref output, _repeated_moduleUnlockedStage_codec);
+    moduleTaskCompleteNum_.WriteTo(ref output, _map_moduleTaskCompleteNum_codec);
+    moduleUnlockedStage_.WriteTo(ref output, _map_moduleUnlockedStage_codec);
     if (RankProgress != 0) {
       output.WriteRawTag(24);
       output.WriteInt32(RankProgress);
@@ -18800,8 +18958,8 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += moduleTaskCompleteNum_.CalculateSize(_repeated_moduleTaskCompleteNum_codec);
-    size += moduleUnlockedStage_.CalculateSize(_repeated_moduleUnlockedStage_codec);
+    size += moduleTaskCompleteNum_.CalculateSize(_map_moduleTaskCompleteNum_codec);
+    size += moduleUnlockedStage_.CalculateSize(_map_moduleUnlockedStage_codec);
     if (RankProgress != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankProgress);
     }
@@ -18816,8 +18974,8 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
     if (other == null) {
       return;
     }
-    moduleTaskCompleteNum_.Add(other.moduleTaskCompleteNum_);
-    moduleUnlockedStage_.Add(other.moduleUnlockedStage_);
+    moduleTaskCompleteNum_.MergeFrom(other.moduleTaskCompleteNum_);
+    moduleUnlockedStage_.MergeFrom(other.moduleUnlockedStage_);
     if (other.RankProgress != 0) {
       RankProgress = other.RankProgress;
     }
@@ -18840,14 +18998,12 @@ public sealed partial class DBGrowthClassInfo : pb::IMessage<DBGrowthClassInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          moduleTaskCompleteNum_.AddEntriesFrom(ref input, _repeated_moduleTaskCompleteNum_codec);
+        case 10: {
+          moduleTaskCompleteNum_.AddEntriesFrom(ref input, _map_moduleTaskCompleteNum_codec);
           break;
         }
-        case 18:
-        case 16: {
-          moduleUnlockedStage_.AddEntriesFrom(ref input, _repeated_moduleUnlockedStage_codec);
+        case 18: {
+          moduleUnlockedStage_.AddEntriesFrom(ref input, _map_moduleUnlockedStage_codec);
           break;
         }
         case 24: {
@@ -20368,10 +20524,10 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
   }
 
   public const int GeneralCollectionTimesByMapFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_generalCollectionTimesByMap_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> generalCollectionTimesByMap_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> GeneralCollectionTimesByMap {
+  private static readonly pbc::MapField<long, global::Romsg.GeneralCollectionTimesByMap>.Codec _map_generalCollectionTimesByMap_codec
+      = new pbc::MapField<long, global::Romsg.GeneralCollectionTimesByMap>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.GeneralCollectionTimesByMap.Parser), 18);
+  private readonly pbc::MapField<long, global::Romsg.GeneralCollectionTimesByMap> generalCollectionTimesByMap_ = new pbc::MapField<long, global::Romsg.GeneralCollectionTimesByMap>();
+  public pbc::MapField<long, global::Romsg.GeneralCollectionTimesByMap> GeneralCollectionTimesByMap {
     get { return generalCollectionTimesByMap_; }
   }
 
@@ -20392,10 +20548,10 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
   }
 
   public const int MagicFoodTimesFieldNumber = 5;
-  private static readonly pb::FieldCodec<long> _repeated_magicFoodTimes_codec
-      = pb::FieldCodec.ForInt64(42);
-  private readonly pbc::RepeatedField<long> magicFoodTimes_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MagicFoodTimes {
+  private static readonly pbc::MapField<int, long>.Codec _map_magicFoodTimes_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 42);
+  private readonly pbc::MapField<int, long> magicFoodTimes_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> MagicFoodTimes {
     get { return magicFoodTimes_; }
   }
 
@@ -20414,7 +20570,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
     if (!GeneralCollectionTimesByMap.Equals(other.GeneralCollectionTimesByMap)) return false;
     if (!LifeJobInfoMap.Equals(other.LifeJobInfoMap)) return false;
     if (!LifeJobUnLockDrop.Equals(other.LifeJobUnLockDrop)) return false;
-    if(!magicFoodTimes_.Equals(other.magicFoodTimes_)) return false;
+    if (!MagicFoodTimes.Equals(other.MagicFoodTimes)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -20424,7 +20580,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
     hash ^= GeneralCollectionTimesByMap.GetHashCode();
     hash ^= LifeJobInfoMap.GetHashCode();
     hash ^= LifeJobUnLockDrop.GetHashCode();
-    hash ^= magicFoodTimes_.GetHashCode();
+    hash ^= MagicFoodTimes.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -20444,7 +20600,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
     generalCollectionTimesByMap_.WriteTo(ref output, _map_generalCollectionTimesByMap_codec);
     lifeJobInfoMap_.WriteTo(ref output, _map_lifeJobInfoMap_codec);
     lifeJobUnLockDrop_.WriteTo(ref output, _map_lifeJobUnLockDrop_codec);
-    magicFoodTimes_.WriteTo(ref output, _repeated_magicFoodTimes_codec);
+    magicFoodTimes_.WriteTo(ref output, _map_magicFoodTimes_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -20456,7 +20612,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
     size += generalCollectionTimesByMap_.CalculateSize(_map_generalCollectionTimesByMap_codec);
     size += lifeJobInfoMap_.CalculateSize(_map_lifeJobInfoMap_codec);
     size += lifeJobUnLockDrop_.CalculateSize(_map_lifeJobUnLockDrop_codec);
-    size += magicFoodTimes_.CalculateSize(_repeated_magicFoodTimes_codec);
+    size += magicFoodTimes_.CalculateSize(_map_magicFoodTimes_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -20471,7 +20627,7 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
     generalCollectionTimesByMap_.MergeFrom(other.generalCollectionTimesByMap_);
     lifeJobInfoMap_.MergeFrom(other.lifeJobInfoMap_);
     lifeJobUnLockDrop_.MergeFrom(other.lifeJobUnLockDrop_);
-    magicFoodTimes_.Add(other.magicFoodTimes_);
+    magicFoodTimes_.MergeFrom(other.magicFoodTimes_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -20506,9 +20662,8 @@ public sealed partial class DBLifeJobInfo : pb::IMessage<DBLifeJobInfo>
           lifeJobUnLockDrop_.AddEntriesFrom(ref input, _map_lifeJobUnLockDrop_codec);
           break;
         }
-        case 42:
-        case 40: {
-          magicFoodTimes_.AddEntriesFrom(ref input, _repeated_magicFoodTimes_codec);
+        case 42: {
+          magicFoodTimes_.AddEntriesFrom(ref input, _map_magicFoodTimes_codec);
           break;
         }
       }
@@ -20842,10 +20997,13 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
   }
 
   public DBLifeJobInfoIncrement(DBLifeJobInfoIncrement other) : this() {
+    version_ = other.version_;
+    syncAllMark_ = other.syncAllMark_;
     activeLifejob_ = other.activeLifejob_.Clone();
+    generalCollectionTimesByMap_ = other.generalCollectionTimesByMap_.Clone();
     lifeJobInfoMap_ = other.lifeJobInfoMap_.Clone();
     lifeJobUnLockDrop_ = other.lifeJobUnLockDrop_.Clone();
-    syncAllMark_ = other.syncAllMark_;
+    magicFoodTimes_ = other.magicFoodTimes_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -20853,37 +21011,62 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
     return new DBLifeJobInfoIncrement(this);
   }
 
-  public const int ActiveLifejobFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_activeLifejob_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> activeLifejob_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ActiveLifejob {
-    get { return activeLifejob_; }
+  public const int VersionFieldNumber = 1;
+  private long version_;
+  public long Version {
+    get { return version_; }
+    set {
+      version_ = value;
+    }
   }
 
-  public const int LifeJobInfoMapFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.DBLifeJobInfo> _repeated_lifeJobInfoMap_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.DBLifeJobInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBLifeJobInfo> lifeJobInfoMap_ = new pbc::RepeatedField<global::Romsg.DBLifeJobInfo>();
-  public pbc::RepeatedField<global::Romsg.DBLifeJobInfo> LifeJobInfoMap {
-    get { return lifeJobInfoMap_; }
-  }
-
-  public const int LifeJobUnLockDropFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_lifeJobUnLockDrop_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> lifeJobUnLockDrop_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> LifeJobUnLockDrop {
-    get { return lifeJobUnLockDrop_; }
-  }
-
-  public const int SyncAllMarkFieldNumber = 4;
+  public const int SyncAllMarkFieldNumber = 2;
   private bool syncAllMark_;
   public bool SyncAllMark {
     get { return syncAllMark_; }
     set {
       syncAllMark_ = value;
     }
+  }
+
+  public const int ActiveLifejobFieldNumber = 10;
+  private static readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement>.Codec _map_activeLifejob_codec
+      = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement> activeLifejob_ = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.activeLifejobFieldIncrement> ActiveLifejob {
+    get { return activeLifejob_; }
+  }
+
+  public const int GeneralCollectionTimesByMapFieldNumber = 20;
+  private static readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement>.Codec _map_generalCollectionTimesByMap_codec
+      = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement.Parser), 162);
+  private readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement> generalCollectionTimesByMap_ = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.generalCollectionTimesByMapFieldIncrement> GeneralCollectionTimesByMap {
+    get { return generalCollectionTimesByMap_; }
+  }
+
+  public const int LifeJobInfoMapFieldNumber = 30;
+  private static readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement>.Codec _map_lifeJobInfoMap_codec
+      = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement.Parser), 242);
+  private readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement> lifeJobInfoMap_ = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobInfoMapFieldIncrement> LifeJobInfoMap {
+    get { return lifeJobInfoMap_; }
+  }
+
+  public const int LifeJobUnLockDropFieldNumber = 40;
+  private static readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement>.Codec _map_lifeJobUnLockDrop_codec
+      = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement.Parser), 322);
+  private readonly pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement> lifeJobUnLockDrop_ = new pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DBLifeJobInfoIncrement.Types.lifeJobUnLockDropFieldIncrement> LifeJobUnLockDrop {
+    get { return lifeJobUnLockDrop_; }
+  }
+
+  public const int MagicFoodTimesFieldNumber = 50;
+  private static readonly pbc::MapField<int, global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement>.Codec _map_magicFoodTimes_codec
+      = new pbc::MapField<int, global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement.Parser), 402);
+  private readonly pbc::MapField<int, global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement> magicFoodTimes_ = new pbc::MapField<int, global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBLifeJobInfoIncrement.Types.magicFoodTimesFieldIncrement> MagicFoodTimes {
+    get { return magicFoodTimes_; }
   }
 
   public override bool Equals(object other) {
@@ -20897,19 +21080,25 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!activeLifejob_.Equals(other.activeLifejob_)) return false;
-    if(!lifeJobInfoMap_.Equals(other.lifeJobInfoMap_)) return false;
-    if(!lifeJobUnLockDrop_.Equals(other.lifeJobUnLockDrop_)) return false;
+    if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
+    if (!ActiveLifejob.Equals(other.ActiveLifejob)) return false;
+    if (!GeneralCollectionTimesByMap.Equals(other.GeneralCollectionTimesByMap)) return false;
+    if (!LifeJobInfoMap.Equals(other.LifeJobInfoMap)) return false;
+    if (!LifeJobUnLockDrop.Equals(other.LifeJobUnLockDrop)) return false;
+    if (!MagicFoodTimes.Equals(other.MagicFoodTimes)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= activeLifejob_.GetHashCode();
-    hash ^= lifeJobInfoMap_.GetHashCode();
-    hash ^= lifeJobUnLockDrop_.GetHashCode();
+    if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
+    hash ^= ActiveLifejob.GetHashCode();
+    hash ^= GeneralCollectionTimesByMap.GetHashCode();
+    hash ^= LifeJobInfoMap.GetHashCode();
+    hash ^= LifeJobUnLockDrop.GetHashCode();
+    hash ^= MagicFoodTimes.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -20925,13 +21114,19 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    activeLifejob_.WriteTo(ref output, _repeated_activeLifejob_codec);
-    lifeJobInfoMap_.WriteTo(ref output, _repeated_lifeJobInfoMap_codec);
-    lifeJobUnLockDrop_.WriteTo(ref output, _repeated_lifeJobUnLockDrop_codec);
+    if (Version != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(Version);
+    }
     if (SyncAllMark != false) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(16);
       output.WriteBool(SyncAllMark);
     }
+    activeLifejob_.WriteTo(ref output, _map_activeLifejob_codec);
+    generalCollectionTimesByMap_.WriteTo(ref output, _map_generalCollectionTimesByMap_codec);
+    lifeJobInfoMap_.WriteTo(ref output, _map_lifeJobInfoMap_codec);
+    lifeJobUnLockDrop_.WriteTo(ref output, _map_lifeJobUnLockDrop_codec);
+    magicFoodTimes_.WriteTo(ref output, _map_magicFoodTimes_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -20939,12 +21134,17 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
 
   public int CalculateSize() {
     int size = 0;
-    size += activeLifejob_.CalculateSize(_repeated_activeLifejob_codec);
-    size += lifeJobInfoMap_.CalculateSize(_repeated_lifeJobInfoMap_codec);
-    size += lifeJobUnLockDrop_.CalculateSize(_repeated_lifeJobUnLockDrop_codec);
+    if (Version != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Version);
+    }
     if (SyncAllMark != false) {
       size += 1 + 1;
     }
+    size += activeLifejob_.CalculateSize(_map_activeLifejob_codec);
+    size += generalCollectionTimesByMap_.CalculateSize(_map_generalCollectionTimesByMap_codec);
+    size += lifeJobInfoMap_.CalculateSize(_map_lifeJobInfoMap_codec);
+    size += lifeJobUnLockDrop_.CalculateSize(_map_lifeJobUnLockDrop_codec);
+    size += magicFoodTimes_.CalculateSize(_map_magicFoodTimes_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -20955,12 +21155,17 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
     if (other == null) {
       return;
     }
-    activeLifejob_.Add(other.activeLifejob_);
-    lifeJobInfoMap_.Add(other.lifeJobInfoMap_);
-    lifeJobUnLockDrop_.Add(other.lifeJobUnLockDrop_);
+    if (other.Version != 0L) {
+      Version = other.Version;
+    }
     if (other.SyncAllMark != false) {
       SyncAllMark = other.SyncAllMark;
     }
+    activeLifejob_.MergeFrom(other.activeLifejob_);
+    generalCollectionTimesByMap_.MergeFrom(other.generalCollectionTimesByMap_);
+    lifeJobInfoMap_.MergeFrom(other.lifeJobInfoMap_);
+    lifeJobUnLockDrop_.MergeFrom(other.lifeJobUnLockDrop_);
+    magicFoodTimes_.MergeFrom(other.magicFoodTimes_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -20979,22 +21184,32 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
         case 8: {
-          activeLifejob_.AddEntriesFrom(ref input, _repeated_activeLifejob_codec);
+          Version = input.ReadInt64();
           break;
         }
-        case 18: {
-          lifeJobInfoMap_.AddEntriesFrom(ref input, _repeated_lifeJobInfoMap_codec);
-          break;
-        }
-        case 26:
-        case 24: {
-          lifeJobUnLockDrop_.AddEntriesFrom(ref input, _repeated_lifeJobUnLockDrop_codec);
-          break;
-        }
-        case 32: {
+        case 16: {
           SyncAllMark = input.ReadBool();
+          break;
+        }
+        case 82: {
+          activeLifejob_.AddEntriesFrom(ref input, _map_activeLifejob_codec);
+          break;
+        }
+        case 162: {
+          generalCollectionTimesByMap_.AddEntriesFrom(ref input, _map_generalCollectionTimesByMap_codec);
+          break;
+        }
+        case 242: {
+          lifeJobInfoMap_.AddEntriesFrom(ref input, _map_lifeJobInfoMap_codec);
+          break;
+        }
+        case 322: {
+          lifeJobUnLockDrop_.AddEntriesFrom(ref input, _map_lifeJobUnLockDrop_codec);
+          break;
+        }
+        case 402: {
+          magicFoodTimes_.AddEntriesFrom(ref input, _map_magicFoodTimes_codec);
           break;
         }
       }
@@ -21022,7 +21237,18 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       }
 
       public activeLifejobFieldIncrement(activeLifejobFieldIncrement other) : this() {
-        del_ = other.del_;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All;
+            break;
+          case ValueOneofCase.Inc:
+            Inc = other.Inc;
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
 
@@ -21030,13 +21256,79 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         return new activeLifejobFieldIncrement(this);
       }
 
-      public const int DelFieldNumber = 1;
-      private bool del_;
-      public bool Del {
-        get { return del_; }
+      public const int AllFieldNumber = 1;
+      public long All {
+        get { return HasAll ? (long) value_ : 0L; }
         set {
-          del_ = value;
+          value_ = value;
+          valueCase_ = ValueOneofCase.All;
         }
+      }
+      /// <summary>Gets whether the "all" field is set</summary>
+      public bool HasAll {
+        get { return valueCase_ == ValueOneofCase.All; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+      public void ClearAll() {
+        if (HasAll) {
+          ClearValue();
+        }
+      }
+
+      public const int IncFieldNumber = 2;
+      public long Inc {
+        get { return HasInc ? (long) value_ : 0L; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Inc;
+        }
+      }
+      /// <summary>Gets whether the "inc" field is set</summary>
+      public bool HasInc {
+        get { return valueCase_ == ValueOneofCase.Inc; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "inc" </summary>
+      public void ClearInc() {
+        if (HasInc) {
+          ClearValue();
+        }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Inc = 2,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
       }
 
       public override bool Equals(object other) {
@@ -21050,13 +21342,19 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         if (ReferenceEquals(other, this)) {
           return true;
         }
+        if (All != other.All) return false;
+        if (Inc != other.Inc) return false;
         if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Del != false) hash ^= Del.GetHashCode();
+        if (HasAll) hash ^= All.GetHashCode();
+        if (HasInc) hash ^= Inc.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
         }
@@ -21072,8 +21370,16 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Del != false) {
+        if (HasAll) {
           output.WriteRawTag(8);
+          output.WriteInt64(All);
+        }
+        if (HasInc) {
+          output.WriteRawTag(16);
+          output.WriteInt64(Inc);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
           output.WriteBool(Del);
         }
         if (_unknownFields != null) {
@@ -21083,7 +21389,13 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
 
       public int CalculateSize() {
         int size = 0;
-        if (Del != false) {
+        if (HasAll) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(All);
+        }
+        if (HasInc) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(Inc);
+        }
+        if (HasDel) {
           size += 1 + 1;
         }
         if (_unknownFields != null) {
@@ -21096,9 +21408,18 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         if (other == null) {
           return;
         }
-        if (other.Del != false) {
-          Del = other.Del;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All;
+            break;
+          case ValueOneofCase.Inc:
+            Inc = other.Inc;
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
         }
+
         _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
       }
 
@@ -21118,6 +21439,212 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
             case 8: {
+              All = input.ReadInt64();
+              break;
+            }
+            case 16: {
+              Inc = input.ReadInt64();
+              break;
+            }
+            case 24: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class generalCollectionTimesByMapFieldIncrement : pb::IMessage<generalCollectionTimesByMapFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<generalCollectionTimesByMapFieldIncrement> _parser = new pb::MessageParser<generalCollectionTimesByMapFieldIncrement>(() => new generalCollectionTimesByMapFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<generalCollectionTimesByMapFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[1]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public generalCollectionTimesByMapFieldIncrement() {
+      }
+
+      public generalCollectionTimesByMapFieldIncrement(generalCollectionTimesByMapFieldIncrement other) : this() {
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All.Clone();
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public generalCollectionTimesByMapFieldIncrement Clone() {
+        return new generalCollectionTimesByMapFieldIncrement(this);
+      }
+
+      public const int AllFieldNumber = 1;
+      public global::Romsg.GeneralCollectionTimesByMap All {
+        get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.GeneralCollectionTimesByMap) value_ : null; }
+        set {
+          value_ = value;
+          valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+        }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as generalCollectionTimesByMapFieldIncrement);
+      }
+
+      public bool Equals(generalCollectionTimesByMapFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (!object.Equals(All, other.All)) return false;
+        if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (valueCase_ == ValueOneofCase.All) {
+          output.WriteRawTag(10);
+          output.WriteMessage(All);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (valueCase_ == ValueOneofCase.All) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+        }
+        if (HasDel) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(generalCollectionTimesByMapFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            if (All == null) {
+              All = new global::Romsg.GeneralCollectionTimesByMap();
+            }
+            All.MergeFrom(other.All);
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 10: {
+              global::Romsg.GeneralCollectionTimesByMap subBuilder = new global::Romsg.GeneralCollectionTimesByMap();
+              if (valueCase_ == ValueOneofCase.All) {
+                subBuilder.MergeFrom(All);
+              }
+              input.ReadMessage(subBuilder);
+              All = subBuilder;
+              break;
+            }
+            case 24: {
               Del = input.ReadBool();
               break;
             }
@@ -21136,7 +21663,7 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       public static pb::MessageParser<lifeJobInfoMapFieldIncrement> Parser { get { return _parser; } }
 
       public static pbr::MessageDescriptor Descriptor {
-        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[1]; }
+        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[2]; }
       }
 
       pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21147,7 +21674,15 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       }
 
       public lifeJobInfoMapFieldIncrement(lifeJobInfoMapFieldIncrement other) : this() {
-        del_ = other.del_;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All.Clone();
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
 
@@ -21155,13 +21690,49 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         return new lifeJobInfoMapFieldIncrement(this);
       }
 
-      public const int DelFieldNumber = 1;
-      private bool del_;
-      public bool Del {
-        get { return del_; }
+      public const int AllFieldNumber = 1;
+      public global::Romsg.DBLifeJobInfoDetail All {
+        get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DBLifeJobInfoDetail) value_ : null; }
         set {
-          del_ = value;
+          value_ = value;
+          valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
         }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
       }
 
       public override bool Equals(object other) {
@@ -21175,13 +21746,17 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         if (ReferenceEquals(other, this)) {
           return true;
         }
+        if (!object.Equals(All, other.All)) return false;
         if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Del != false) hash ^= Del.GetHashCode();
+        if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
         }
@@ -21197,8 +21772,12 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Del != false) {
-          output.WriteRawTag(8);
+        if (valueCase_ == ValueOneofCase.All) {
+          output.WriteRawTag(10);
+          output.WriteMessage(All);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
           output.WriteBool(Del);
         }
         if (_unknownFields != null) {
@@ -21208,7 +21787,10 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
 
       public int CalculateSize() {
         int size = 0;
-        if (Del != false) {
+        if (valueCase_ == ValueOneofCase.All) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+        }
+        if (HasDel) {
           size += 1 + 1;
         }
         if (_unknownFields != null) {
@@ -21221,9 +21803,18 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         if (other == null) {
           return;
         }
-        if (other.Del != false) {
-          Del = other.Del;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            if (All == null) {
+              All = new global::Romsg.DBLifeJobInfoDetail();
+            }
+            All.MergeFrom(other.All);
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
         }
+
         _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
       }
 
@@ -21242,7 +21833,16 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
             default:
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
-            case 8: {
+            case 10: {
+              global::Romsg.DBLifeJobInfoDetail subBuilder = new global::Romsg.DBLifeJobInfoDetail();
+              if (valueCase_ == ValueOneofCase.All) {
+                subBuilder.MergeFrom(All);
+              }
+              input.ReadMessage(subBuilder);
+              All = subBuilder;
+              break;
+            }
+            case 24: {
               Del = input.ReadBool();
               break;
             }
@@ -21261,7 +21861,7 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       public static pb::MessageParser<lifeJobUnLockDropFieldIncrement> Parser { get { return _parser; } }
 
       public static pbr::MessageDescriptor Descriptor {
-        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[2]; }
+        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[3]; }
       }
 
       pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -21272,7 +21872,18 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       }
 
       public lifeJobUnLockDropFieldIncrement(lifeJobUnLockDropFieldIncrement other) : this() {
-        del_ = other.del_;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All;
+            break;
+          case ValueOneofCase.Inc:
+            Inc = other.Inc;
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
 
@@ -21280,13 +21891,79 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         return new lifeJobUnLockDropFieldIncrement(this);
       }
 
-      public const int DelFieldNumber = 1;
-      private bool del_;
-      public bool Del {
-        get { return del_; }
+      public const int AllFieldNumber = 1;
+      public int All {
+        get { return HasAll ? (int) value_ : 0; }
         set {
-          del_ = value;
+          value_ = value;
+          valueCase_ = ValueOneofCase.All;
         }
+      }
+      /// <summary>Gets whether the "all" field is set</summary>
+      public bool HasAll {
+        get { return valueCase_ == ValueOneofCase.All; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+      public void ClearAll() {
+        if (HasAll) {
+          ClearValue();
+        }
+      }
+
+      public const int IncFieldNumber = 2;
+      public int Inc {
+        get { return HasInc ? (int) value_ : 0; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Inc;
+        }
+      }
+      /// <summary>Gets whether the "inc" field is set</summary>
+      public bool HasInc {
+        get { return valueCase_ == ValueOneofCase.Inc; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "inc" </summary>
+      public void ClearInc() {
+        if (HasInc) {
+          ClearValue();
+        }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Inc = 2,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
       }
 
       public override bool Equals(object other) {
@@ -21300,13 +21977,19 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         if (ReferenceEquals(other, this)) {
           return true;
         }
+        if (All != other.All) return false;
+        if (Inc != other.Inc) return false;
         if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Del != false) hash ^= Del.GetHashCode();
+        if (HasAll) hash ^= All.GetHashCode();
+        if (HasInc) hash ^= Inc.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
         }
@@ -21322,8 +22005,16 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Del != false) {
+        if (HasAll) {
           output.WriteRawTag(8);
+          output.WriteInt32(All);
+        }
+        if (HasInc) {
+          output.WriteRawTag(16);
+          output.WriteInt32(Inc);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
           output.WriteBool(Del);
         }
         if (_unknownFields != null) {
@@ -21333,7 +22024,13 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
 
       public int CalculateSize() {
         int size = 0;
-        if (Del != false) {
+        if (HasAll) {
+          size += 1 + pb::CodedOutputStream.ComputeInt32Size(All);
+        }
+        if (HasInc) {
+          size += 1 + pb::CodedOutputStream.ComputeInt32Size(Inc);
+        }
+        if (HasDel) {
           size += 1 + 1;
         }
         if (_unknownFields != null) {
@@ -21346,9 +22043,18 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
         if (other == null) {
           return;
         }
-        if (other.Del != false) {
-          Del = other.Del;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All;
+            break;
+          case ValueOneofCase.Inc:
+            Inc = other.Inc;
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
         }
+
         _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
       }
 
@@ -21368,6 +22074,253 @@ public sealed partial class DBLifeJobInfoIncrement : pb::IMessage<DBLifeJobInfoI
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
             case 8: {
+              All = input.ReadInt32();
+              break;
+            }
+            case 16: {
+              Inc = input.ReadInt32();
+              break;
+            }
+            case 24: {
+              Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class magicFoodTimesFieldIncrement : pb::IMessage<magicFoodTimesFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<magicFoodTimesFieldIncrement> _parser = new pb::MessageParser<magicFoodTimesFieldIncrement>(() => new magicFoodTimesFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<magicFoodTimesFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBLifeJobInfoIncrement.Descriptor.NestedTypes[4]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public magicFoodTimesFieldIncrement() {
+      }
+
+      public magicFoodTimesFieldIncrement(magicFoodTimesFieldIncrement other) : this() {
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All;
+            break;
+          case ValueOneofCase.Inc:
+            Inc = other.Inc;
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public magicFoodTimesFieldIncrement Clone() {
+        return new magicFoodTimesFieldIncrement(this);
+      }
+
+      public const int AllFieldNumber = 1;
+      public long All {
+        get { return HasAll ? (long) value_ : 0L; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.All;
+        }
+      }
+      /// <summary>Gets whether the "all" field is set</summary>
+      public bool HasAll {
+        get { return valueCase_ == ValueOneofCase.All; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+      public void ClearAll() {
+        if (HasAll) {
+          ClearValue();
+        }
+      }
+
+      public const int IncFieldNumber = 2;
+      public long Inc {
+        get { return HasInc ? (long) value_ : 0L; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Inc;
+        }
+      }
+      /// <summary>Gets whether the "inc" field is set</summary>
+      public bool HasInc {
+        get { return valueCase_ == ValueOneofCase.Inc; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "inc" </summary>
+      public void ClearInc() {
+        if (HasInc) {
+          ClearValue();
+        }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Inc = 2,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as magicFoodTimesFieldIncrement);
+      }
+
+      public bool Equals(magicFoodTimesFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (All != other.All) return false;
+        if (Inc != other.Inc) return false;
+        if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (HasAll) hash ^= All.GetHashCode();
+        if (HasInc) hash ^= Inc.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (HasAll) {
+          output.WriteRawTag(8);
+          output.WriteInt64(All);
+        }
+        if (HasInc) {
+          output.WriteRawTag(16);
+          output.WriteInt64(Inc);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
+          output.WriteBool(Del);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (HasAll) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(All);
+        }
+        if (HasInc) {
+          size += 1 + pb::CodedOutputStream.ComputeInt64Size(Inc);
+        }
+        if (HasDel) {
+          size += 1 + 1;
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(magicFoodTimesFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All;
+            break;
+          case ValueOneofCase.Inc:
+            Inc = other.Inc;
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 8: {
+              All = input.ReadInt64();
+              break;
+            }
+            case 16: {
+              Inc = input.ReadInt64();
+              break;
+            }
+            case 24: {
               Del = input.ReadBool();
               break;
             }
@@ -22901,10 +23854,10 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
   }
 
   public const int UpvoteTimesFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_upvoteTimes_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> upvoteTimes_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> UpvoteTimes {
+  private static readonly pbc::MapField<long, long>.Codec _map_upvoteTimes_codec
+      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 34);
+  private readonly pbc::MapField<long, long> upvoteTimes_ = new pbc::MapField<long, long>();
+  public pbc::MapField<long, long> UpvoteTimes {
     get { return upvoteTimes_; }
   }
 
@@ -22922,7 +23875,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
     if (CurPlanId != other.CurPlanId) return false;
     if (!PlanInfos.Equals(other.PlanInfos)) return false;
     if (!UnlockInfos.Equals(other.UnlockInfos)) return false;
-    if(!upvoteTimes_.Equals(other.upvoteTimes_)) return false;
+    if (!UpvoteTimes.Equals(other.UpvoteTimes)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -22931,7 +23884,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
     if (CurPlanId != 0) hash ^= CurPlanId.GetHashCode();
     hash ^= PlanInfos.GetHashCode();
     hash ^= UnlockInfos.GetHashCode();
-    hash ^= upvoteTimes_.GetHashCode();
+    hash ^= UpvoteTimes.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -22953,7 +23906,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
     }
     planInfos_.WriteTo(ref output, _map_planInfos_codec);
     unlockInfos_.WriteTo(ref output, _map_unlockInfos_codec);
-    upvoteTimes_.WriteTo(ref output, _repeated_upvoteTimes_codec);
+    upvoteTimes_.WriteTo(ref output, _map_upvoteTimes_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -22966,7 +23919,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
     }
     size += planInfos_.CalculateSize(_map_planInfos_codec);
     size += unlockInfos_.CalculateSize(_map_unlockInfos_codec);
-    size += upvoteTimes_.CalculateSize(_repeated_upvoteTimes_codec);
+    size += upvoteTimes_.CalculateSize(_map_upvoteTimes_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -22982,7 +23935,7 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
     }
     planInfos_.MergeFrom(other.planInfos_);
     unlockInfos_.MergeFrom(other.unlockInfos_);
-    upvoteTimes_.Add(other.upvoteTimes_);
+    upvoteTimes_.MergeFrom(other.upvoteTimes_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -23013,9 +23966,8 @@ public sealed partial class DBPersonalInfo : pb::IMessage<DBPersonalInfo>
           unlockInfos_.AddEntriesFrom(ref input, _map_unlockInfos_codec);
           break;
         }
-        case 34:
-        case 32: {
-          upvoteTimes_.AddEntriesFrom(ref input, _repeated_upvoteTimes_codec);
+        case 34: {
+          upvoteTimes_.AddEntriesFrom(ref input, _map_upvoteTimes_codec);
           break;
         }
       }
@@ -23053,10 +24005,10 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
   }
 
   public const int UnlockMapFieldNumber = 1;
-  private static readonly pb::FieldCodec<bool> _repeated_unlockMap_codec
-      = pb::FieldCodec.ForBool(10);
-  private readonly pbc::RepeatedField<bool> unlockMap_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> UnlockMap {
+  private static readonly pbc::MapField<int, bool>.Codec _map_unlockMap_codec
+      = new pbc::MapField<int, bool>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<int, bool> unlockMap_ = new pbc::MapField<int, bool>();
+  public pbc::MapField<int, bool> UnlockMap {
     get { return unlockMap_; }
   }
 
@@ -23071,13 +24023,13 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!unlockMap_.Equals(other.unlockMap_)) return false;
+    if (!UnlockMap.Equals(other.UnlockMap)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= unlockMap_.GetHashCode();
+    hash ^= UnlockMap.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -23093,7 +24045,7 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    unlockMap_.WriteTo(ref output, _repeated_unlockMap_codec);
+    unlockMap_.WriteTo(ref output, _map_unlockMap_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -23101,7 +24053,7 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
 
   public int CalculateSize() {
     int size = 0;
-    size += unlockMap_.CalculateSize(_repeated_unlockMap_codec);
+    size += unlockMap_.CalculateSize(_map_unlockMap_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -23112,7 +24064,7 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
     if (other == null) {
       return;
     }
-    unlockMap_.Add(other.unlockMap_);
+    unlockMap_.MergeFrom(other.unlockMap_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -23131,9 +24083,8 @@ public sealed partial class DBPersonalUnlockInfo : pb::IMessage<DBPersonalUnlock
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          unlockMap_.AddEntriesFrom(ref input, _repeated_unlockMap_codec);
+        case 10: {
+          unlockMap_.AddEntriesFrom(ref input, _map_unlockMap_codec);
           break;
         }
       }
@@ -23209,10 +24160,10 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
   }
 
   public const int IncubationHistoryFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_incubationHistory_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> incubationHistory_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> IncubationHistory {
+  private static readonly pb::FieldCodec<global::Romsg.DBIncubateHistory> _repeated_incubationHistory_codec
+      = pb::FieldCodec.ForMessage(34, global::Romsg.DBIncubateHistory.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.DBIncubateHistory> incubationHistory_ = new pbc::RepeatedField<global::Romsg.DBIncubateHistory>();
+  public pbc::RepeatedField<global::Romsg.DBIncubateHistory> IncubationHistory {
     get { return incubationHistory_; }
   }
 
@@ -23226,10 +24177,10 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
   }
 
   public const int IncubationSlotFieldNumber = 6;
-  private static readonly pbc::MapField<long, long>.Codec _map_incubationSlot_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 50);
-  private readonly pbc::MapField<long, long> incubationSlot_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> IncubationSlot {
+  private static readonly pbc::MapField<long, global::Romsg.DBSlotInfo>.Codec _map_incubationSlot_codec
+      = new pbc::MapField<long, global::Romsg.DBSlotInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBSlotInfo.Parser), 50);
+  private readonly pbc::MapField<long, global::Romsg.DBSlotInfo> incubationSlot_ = new pbc::MapField<long, global::Romsg.DBSlotInfo>();
+  public pbc::MapField<long, global::Romsg.DBSlotInfo> IncubationSlot {
     get { return incubationSlot_; }
   }
 
@@ -23479,8 +24430,7 @@ public sealed partial class DBPetInfo : pb::IMessage<DBPetInfo>
           IncubationExp = input.ReadInt64();
           break;
         }
-        case 34:
-        case 32: {
+        case 34: {
           incubationHistory_.AddEntriesFrom(ref input, _repeated_incubationHistory_codec);
           break;
         }
@@ -25631,10 +26581,10 @@ public sealed partial class DBRoleAchievementInfo : pb::IMessage<DBRoleAchieveme
   }
 
   public const int AchievementLevelInfoFieldNumber = 1;
-  private static readonly pbc::MapField<int, global::Romsg.AchievementLevelInfo>.Codec _map_achievementLevelInfo_codec
-      = new pbc::MapField<int, global::Romsg.AchievementLevelInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.AchievementLevelInfo.Parser), 10);
-  private readonly pbc::MapField<int, global::Romsg.AchievementLevelInfo> achievementLevelInfo_ = new pbc::MapField<int, global::Romsg.AchievementLevelInfo>();
-  public pbc::MapField<int, global::Romsg.AchievementLevelInfo> AchievementLevelInfo {
+  private static readonly pbc::MapField<long, global::Romsg.AchievementLevelInfo>.Codec _map_achievementLevelInfo_codec
+      = new pbc::MapField<long, global::Romsg.AchievementLevelInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AchievementLevelInfo.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.AchievementLevelInfo> achievementLevelInfo_ = new pbc::MapField<long, global::Romsg.AchievementLevelInfo>();
+  public pbc::MapField<long, global::Romsg.AchievementLevelInfo> AchievementLevelInfo {
     get { return achievementLevelInfo_; }
   }
 
@@ -26855,10 +27805,10 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   public const int HistoryFunctionScoreDataFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.SeasonPageHistoryFunctionScoreData> _repeated_historyFunctionScoreData_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.SeasonPageHistoryFunctionScoreData.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> historyFunctionScoreData_ = new pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData>();
-  public pbc::RepeatedField<global::Romsg.SeasonPageHistoryFunctionScoreData> HistoryFunctionScoreData {
+  private static readonly pbc::MapField<int, global::Romsg.SeasonPageHistoryFunctionScoreData>.Codec _map_historyFunctionScoreData_codec
+      = new pbc::MapField<int, global::Romsg.SeasonPageHistoryFunctionScoreData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SeasonPageHistoryFunctionScoreData.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.SeasonPageHistoryFunctionScoreData> historyFunctionScoreData_ = new pbc::MapField<int, global::Romsg.SeasonPageHistoryFunctionScoreData>();
+  public pbc::MapField<int, global::Romsg.SeasonPageHistoryFunctionScoreData> HistoryFunctionScoreData {
     get { return historyFunctionScoreData_; }
   }
 
@@ -26880,18 +27830,18 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   public const int MailRewardReceiveInfoFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_mailRewardReceiveInfo_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> mailRewardReceiveInfo_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MailRewardReceiveInfo {
+  private static readonly pbc::MapField<int, global::Romsg.FunctionList>.Codec _map_mailRewardReceiveInfo_codec
+      = new pbc::MapField<int, global::Romsg.FunctionList>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.FunctionList.Parser), 34);
+  private readonly pbc::MapField<int, global::Romsg.FunctionList> mailRewardReceiveInfo_ = new pbc::MapField<int, global::Romsg.FunctionList>();
+  public pbc::MapField<int, global::Romsg.FunctionList> MailRewardReceiveInfo {
     get { return mailRewardReceiveInfo_; }
   }
 
   public const int RankRewardReceiveInfoFieldNumber = 5;
-  private static readonly pbc::MapField<int, long>.Codec _map_rankRewardReceiveInfo_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 42);
-  private readonly pbc::MapField<int, long> rankRewardReceiveInfo_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> RankRewardReceiveInfo {
+  private static readonly pbc::MapField<int, global::Romsg.FunctionList>.Codec _map_rankRewardReceiveInfo_codec
+      = new pbc::MapField<int, global::Romsg.FunctionList>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.FunctionList.Parser), 42);
+  private readonly pbc::MapField<int, global::Romsg.FunctionList> rankRewardReceiveInfo_ = new pbc::MapField<int, global::Romsg.FunctionList>();
+  public pbc::MapField<int, global::Romsg.FunctionList> RankRewardReceiveInfo {
     get { return rankRewardReceiveInfo_; }
   }
 
@@ -26906,20 +27856,20 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!historyFunctionScoreData_.Equals(other.historyFunctionScoreData_)) return false;
+    if (!HistoryFunctionScoreData.Equals(other.HistoryFunctionScoreData)) return false;
     if (!object.Equals(HistorySnapshot, other.HistorySnapshot)) return false;
     if (!HonorBadgeData.Equals(other.HonorBadgeData)) return false;
-    if(!mailRewardReceiveInfo_.Equals(other.mailRewardReceiveInfo_)) return false;
+    if (!MailRewardReceiveInfo.Equals(other.MailRewardReceiveInfo)) return false;
     if (!RankRewardReceiveInfo.Equals(other.RankRewardReceiveInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= historyFunctionScoreData_.GetHashCode();
+    hash ^= HistoryFunctionScoreData.GetHashCode();
     if (historySnapshot_ != null) hash ^= HistorySnapshot.GetHashCode();
     hash ^= HonorBadgeData.GetHashCode();
-    hash ^= mailRewardReceiveInfo_.GetHashCode();
+    hash ^= MailRewardReceiveInfo.GetHashCode();
     hash ^= RankRewardReceiveInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -26936,13 +27886,13 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    historyFunctionScoreData_.WriteTo(ref output, _repeated_historyFunctionScoreData_codec);
+    historyFunctionScoreData_.WriteTo(ref output, _map_historyFunctionScoreData_codec);
     if (historySnapshot_ != null) {
       output.WriteRawTag(18);
       output.WriteMessage(HistorySnapshot);
     }
     honorBadgeData_.WriteTo(ref output, _map_honorBadgeData_codec);
-    mailRewardReceiveInfo_.WriteTo(ref output, _repeated_mailRewardReceiveInfo_codec);
+    mailRewardReceiveInfo_.WriteTo(ref output, _map_mailRewardReceiveInfo_codec);
     rankRewardReceiveInfo_.WriteTo(ref output, _map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -26951,12 +27901,12 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
 
   public int CalculateSize() {
     int size = 0;
-    size += historyFunctionScoreData_.CalculateSize(_repeated_historyFunctionScoreData_codec);
+    size += historyFunctionScoreData_.CalculateSize(_map_historyFunctionScoreData_codec);
     if (historySnapshot_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(HistorySnapshot);
     }
     size += honorBadgeData_.CalculateSize(_map_honorBadgeData_codec);
-    size += mailRewardReceiveInfo_.CalculateSize(_repeated_mailRewardReceiveInfo_codec);
+    size += mailRewardReceiveInfo_.CalculateSize(_map_mailRewardReceiveInfo_codec);
     size += rankRewardReceiveInfo_.CalculateSize(_map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -26968,7 +27918,7 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
     if (other == null) {
       return;
     }
-    historyFunctionScoreData_.Add(other.historyFunctionScoreData_);
+    historyFunctionScoreData_.MergeFrom(other.historyFunctionScoreData_);
     if (other.historySnapshot_ != null) {
       if (historySnapshot_ == null) {
         HistorySnapshot = new global::Romsg.SeasonPageHistoryFunctionScoreData();
@@ -26976,7 +27926,7 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
       HistorySnapshot.MergeFrom(other.HistorySnapshot);
     }
     honorBadgeData_.MergeFrom(other.honorBadgeData_);
-    mailRewardReceiveInfo_.Add(other.mailRewardReceiveInfo_);
+    mailRewardReceiveInfo_.MergeFrom(other.mailRewardReceiveInfo_);
     rankRewardReceiveInfo_.MergeFrom(other.rankRewardReceiveInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -26997,7 +27947,7 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
-          historyFunctionScoreData_.AddEntriesFrom(ref input, _repeated_historyFunctionScoreData_codec);
+          historyFunctionScoreData_.AddEntriesFrom(ref input, _map_historyFunctionScoreData_codec);
           break;
         }
         case 18: {
@@ -27011,9 +27961,8 @@ public sealed partial class DBSeasonPage : pb::IMessage<DBSeasonPage>
           honorBadgeData_.AddEntriesFrom(ref input, _map_honorBadgeData_codec);
           break;
         }
-        case 34:
-        case 32: {
-          mailRewardReceiveInfo_.AddEntriesFrom(ref input, _repeated_mailRewardReceiveInfo_codec);
+        case 34: {
+          mailRewardReceiveInfo_.AddEntriesFrom(ref input, _map_mailRewardReceiveInfo_codec);
           break;
         }
         case 42: {
@@ -27046,11 +27995,13 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
   }
 
   public DBSeasonPageIncrement(DBSeasonPageIncrement other) : this() {
+    version_ = other.version_;
+    syncAllMark_ = other.syncAllMark_;
     historyFunctionScoreData_ = other.historyFunctionScoreData_.Clone();
+    historySnapshot_ = other.historySnapshot_ != null ? other.historySnapshot_.Clone() : null;
     honorBadgeData_ = other.honorBadgeData_.Clone();
     mailRewardReceiveInfo_ = other.mailRewardReceiveInfo_.Clone();
     rankRewardReceiveInfo_ = other.rankRewardReceiveInfo_.Clone();
-    syncAllMark_ = other.syncAllMark_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -27058,45 +28009,63 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
     return new DBSeasonPageIncrement(this);
   }
 
-  public const int HistoryFunctionScoreDataFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_historyFunctionScoreData_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> historyFunctionScoreData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> HistoryFunctionScoreData {
-    get { return historyFunctionScoreData_; }
+  public const int VersionFieldNumber = 1;
+  private long version_;
+  public long Version {
+    get { return version_; }
+    set {
+      version_ = value;
+    }
   }
 
-  public const int HonorBadgeDataFieldNumber = 2;
-  private static readonly pb::FieldCodec<long> _repeated_honorBadgeData_codec
-      = pb::FieldCodec.ForInt64(18);
-  private readonly pbc::RepeatedField<long> honorBadgeData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> HonorBadgeData {
-    get { return honorBadgeData_; }
-  }
-
-  public const int MailRewardReceiveInfoFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_mailRewardReceiveInfo_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> mailRewardReceiveInfo_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MailRewardReceiveInfo {
-    get { return mailRewardReceiveInfo_; }
-  }
-
-  public const int RankRewardReceiveInfoFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_rankRewardReceiveInfo_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> rankRewardReceiveInfo_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> RankRewardReceiveInfo {
-    get { return rankRewardReceiveInfo_; }
-  }
-
-  public const int SyncAllMarkFieldNumber = 5;
+  public const int SyncAllMarkFieldNumber = 2;
   private bool syncAllMark_;
   public bool SyncAllMark {
     get { return syncAllMark_; }
     set {
       syncAllMark_ = value;
     }
+  }
+
+  public const int HistoryFunctionScoreDataFieldNumber = 10;
+  private static readonly pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement>.Codec _map_historyFunctionScoreData_codec
+      = new pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement> historyFunctionScoreData_ = new pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.historyFunctionScoreDataFieldIncrement> HistoryFunctionScoreData {
+    get { return historyFunctionScoreData_; }
+  }
+
+  public const int HistorySnapshotFieldNumber = 20;
+  private global::Romsg.DBSeasonPageIncrement.Types.historySnapshotFieldIncrement historySnapshot_;
+  public global::Romsg.DBSeasonPageIncrement.Types.historySnapshotFieldIncrement HistorySnapshot {
+    get { return historySnapshot_; }
+    set {
+      historySnapshot_ = value;
+    }
+  }
+
+  public const int HonorBadgeDataFieldNumber = 30;
+  private static readonly pbc::MapField<long, global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement>.Codec _map_honorBadgeData_codec
+      = new pbc::MapField<long, global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement.Parser), 242);
+  private readonly pbc::MapField<long, global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement> honorBadgeData_ = new pbc::MapField<long, global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DBSeasonPageIncrement.Types.honorBadgeDataFieldIncrement> HonorBadgeData {
+    get { return honorBadgeData_; }
+  }
+
+  public const int MailRewardReceiveInfoFieldNumber = 40;
+  private static readonly pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement>.Codec _map_mailRewardReceiveInfo_codec
+      = new pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement.Parser), 322);
+  private readonly pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement> mailRewardReceiveInfo_ = new pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.mailRewardReceiveInfoFieldIncrement> MailRewardReceiveInfo {
+    get { return mailRewardReceiveInfo_; }
+  }
+
+  public const int RankRewardReceiveInfoFieldNumber = 50;
+  private static readonly pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement>.Codec _map_rankRewardReceiveInfo_codec
+      = new pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement.Parser), 402);
+  private readonly pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement> rankRewardReceiveInfo_ = new pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBSeasonPageIncrement.Types.rankRewardReceiveInfoFieldIncrement> RankRewardReceiveInfo {
+    get { return rankRewardReceiveInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -27110,21 +28079,25 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!historyFunctionScoreData_.Equals(other.historyFunctionScoreData_)) return false;
-    if(!honorBadgeData_.Equals(other.honorBadgeData_)) return false;
-    if(!mailRewardReceiveInfo_.Equals(other.mailRewardReceiveInfo_)) return false;
-    if(!rankRewardReceiveInfo_.Equals(other.rankRewardReceiveInfo_)) return false;
+    if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
+    if (!HistoryFunctionScoreData.Equals(other.HistoryFunctionScoreData)) return false;
+    if (!object.Equals(HistorySnapshot, other.HistorySnapshot)) return false;
+    if (!HonorBadgeData.Equals(other.HonorBadgeData)) return false;
+    if (!MailRewardReceiveInfo.Equals(other.MailRewardReceiveInfo)) return false;
+    if (!RankRewardReceiveInfo.Equals(other.RankRewardReceiveInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= historyFunctionScoreData_.GetHashCode();
-    hash ^= honorBadgeData_.GetHashCode();
-    hash ^= mailRewardReceiveInfo_.GetHashCode();
-    hash ^= rankRewardReceiveInfo_.GetHashCode();
+    if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
+    hash ^= HistoryFunctionScoreData.GetHashCode();
+    if (historySnapshot_ != null) hash ^= HistorySnapshot.GetHashCode();
+    hash ^= HonorBadgeData.GetHashCode();
+    hash ^= MailRewardReceiveInfo.GetHashCode();
+    hash ^= RankRewardReceiveInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -27140,14 +28113,22 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    historyFunctionScoreData_.WriteTo(ref output, _repeated_historyFunctionScoreData_codec);
-    honorBadgeData_.WriteTo(ref output, _repeated_honorBadgeData_codec);
-    mailRewardReceiveInfo_.WriteTo(ref output, _repeated_mailRewardReceiveInfo_codec);
-    rankRewardReceiveInfo_.WriteTo(ref output, _repeated_rankRewardReceiveInfo_codec);
+    if (Version != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(Version);
+    }
     if (SyncAllMark != false) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(16);
       output.WriteBool(SyncAllMark);
     }
+    historyFunctionScoreData_.WriteTo(ref output, _map_historyFunctionScoreData_codec);
+    if (historySnapshot_ != null) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(HistorySnapshot);
+    }
+    honorBadgeData_.WriteTo(ref output, _map_honorBadgeData_codec);
+    mailRewardReceiveInfo_.WriteTo(ref output, _map_mailRewardReceiveInfo_codec);
+    rankRewardReceiveInfo_.WriteTo(ref output, _map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -27155,13 +28136,19 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
 
   public int CalculateSize() {
     int size = 0;
-    size += historyFunctionScoreData_.CalculateSize(_repeated_historyFunctionScoreData_codec);
-    size += honorBadgeData_.CalculateSize(_repeated_honorBadgeData_codec);
-    size += mailRewardReceiveInfo_.CalculateSize(_repeated_mailRewardReceiveInfo_codec);
-    size += rankRewardReceiveInfo_.CalculateSize(_repeated_rankRewardReceiveInfo_codec);
+    if (Version != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Version);
+    }
     if (SyncAllMark != false) {
       size += 1 + 1;
     }
+    size += historyFunctionScoreData_.CalculateSize(_map_historyFunctionScoreData_codec);
+    if (historySnapshot_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(HistorySnapshot);
+    }
+    size += honorBadgeData_.CalculateSize(_map_honorBadgeData_codec);
+    size += mailRewardReceiveInfo_.CalculateSize(_map_mailRewardReceiveInfo_codec);
+    size += rankRewardReceiveInfo_.CalculateSize(_map_rankRewardReceiveInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -27172,13 +28159,22 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
     if (other == null) {
       return;
     }
-    historyFunctionScoreData_.Add(other.historyFunctionScoreData_);
-    honorBadgeData_.Add(other.honorBadgeData_);
-    mailRewardReceiveInfo_.Add(other.mailRewardReceiveInfo_);
-    rankRewardReceiveInfo_.Add(other.rankRewardReceiveInfo_);
+    if (other.Version != 0L) {
+      Version = other.Version;
+    }
     if (other.SyncAllMark != false) {
       SyncAllMark = other.SyncAllMark;
     }
+    historyFunctionScoreData_.MergeFrom(other.historyFunctionScoreData_);
+    if (other.historySnapshot_ != null) {
+      if (historySnapshot_ == null) {
+        HistorySnapshot = new global::Romsg.DBSeasonPageIncrement.Types.historySnapshotFieldIncrement();
+      }
+      HistorySnapshot.MergeFrom(other.HistorySnapshot);
+    }
+    honorBadgeData_.MergeFrom(other.honorBadgeData_);
+    mailRewardReceiveInfo_.MergeFrom(other.mailRewardReceiveInfo_);
+    rankRewardReceiveInfo_.MergeFrom(other.rankRewardReceiveInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -27197,28 +28193,35 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
         case 8: {
-          historyFunctionScoreData_.AddEntriesFrom(ref input, _repeated_historyFunctionScoreData_codec);
+          Version = input.ReadInt64();
           break;
         }
-        case 18:
         case 16: {
-          honorBadgeData_.AddEntriesFrom(ref input, _repeated_honorBadgeData_codec);
-          break;
-        }
-        case 26:
-        case 24: {
-          mailRewardReceiveInfo_.AddEntriesFrom(ref input, _repeated_mailRewardReceiveInfo_codec);
-          break;
-        }
-        case 34:
-        case 32: {
-          rankRewardReceiveInfo_.AddEntriesFrom(ref input, _repeated_rankRewardReceiveInfo_codec);
-          break;
-        }
-        case 40: {
           SyncAllMark = input.ReadBool();
+          break;
+        }
+        case 82: {
+          historyFunctionScoreData_.AddEntriesFrom(ref input, _map_historyFunctionScoreData_codec);
+          break;
+        }
+        case 162: {
+          if (historySnapshot_ == null) {
+            HistorySnapshot = new global::Romsg.DBSeasonPageIncrement.Types.historySnapshotFieldIncrement();
+          }
+          input.ReadMessage(HistorySnapshot);
+          break;
+        }
+        case 242: {
+          honorBadgeData_.AddEntriesFrom(ref input, _map_honorBadgeData_codec);
+          break;
+        }
+        case 322: {
+          mailRewardReceiveInfo_.AddEntriesFrom(ref input, _map_mailRewardReceiveInfo_codec);
+          break;
+        }
+        case 402: {
+          rankRewardReceiveInfo_.AddEntriesFrom(ref input, _map_rankRewardReceiveInfo_codec);
           break;
         }
       }
@@ -27246,7 +28249,15 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       public historyFunctionScoreDataFieldIncrement(historyFunctionScoreDataFieldIncrement other) : this() {
-        del_ = other.del_;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All.Clone();
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
 
@@ -27254,13 +28265,49 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         return new historyFunctionScoreDataFieldIncrement(this);
       }
 
-      public const int DelFieldNumber = 1;
-      private bool del_;
-      public bool Del {
-        get { return del_; }
+      public const int AllFieldNumber = 1;
+      public global::Romsg.SeasonPageHistoryFunctionScoreData All {
+        get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.SeasonPageHistoryFunctionScoreData) value_ : null; }
         set {
-          del_ = value;
+          value_ = value;
+          valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
         }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
       }
 
       public override bool Equals(object other) {
@@ -27274,13 +28321,17 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (ReferenceEquals(other, this)) {
           return true;
         }
+        if (!object.Equals(All, other.All)) return false;
         if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Del != false) hash ^= Del.GetHashCode();
+        if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
         }
@@ -27296,8 +28347,12 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Del != false) {
-          output.WriteRawTag(8);
+        if (valueCase_ == ValueOneofCase.All) {
+          output.WriteRawTag(10);
+          output.WriteMessage(All);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
           output.WriteBool(Del);
         }
         if (_unknownFields != null) {
@@ -27307,7 +28362,10 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
 
       public int CalculateSize() {
         int size = 0;
-        if (Del != false) {
+        if (valueCase_ == ValueOneofCase.All) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+        }
+        if (HasDel) {
           size += 1 + 1;
         }
         if (_unknownFields != null) {
@@ -27320,9 +28378,18 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (other == null) {
           return;
         }
-        if (other.Del != false) {
-          Del = other.Del;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            if (All == null) {
+              All = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+            }
+            All.MergeFrom(other.All);
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
         }
+
         _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
       }
 
@@ -27341,8 +28408,176 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
             default:
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
-            case 8: {
+            case 10: {
+              global::Romsg.SeasonPageHistoryFunctionScoreData subBuilder = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+              if (valueCase_ == ValueOneofCase.All) {
+                subBuilder.MergeFrom(All);
+              }
+              input.ReadMessage(subBuilder);
+              All = subBuilder;
+              break;
+            }
+            case 24: {
               Del = input.ReadBool();
+              break;
+            }
+          }
+        }
+      }
+
+    }
+
+    [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+    public sealed partial class historySnapshotFieldIncrement : pb::IMessage<historySnapshotFieldIncrement>
+        , pb::IBufferMessage
+    {
+      private static readonly pb::MessageParser<historySnapshotFieldIncrement> _parser = new pb::MessageParser<historySnapshotFieldIncrement>(() => new historySnapshotFieldIncrement());
+      private pb::UnknownFieldSet _unknownFields;
+      public static pb::MessageParser<historySnapshotFieldIncrement> Parser { get { return _parser; } }
+
+      public static pbr::MessageDescriptor Descriptor {
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[1]; }
+      }
+
+      pbr::MessageDescriptor pb::IMessage.Descriptor {
+        get { return Descriptor; }
+      }
+
+      public historySnapshotFieldIncrement() {
+      }
+
+      public historySnapshotFieldIncrement(historySnapshotFieldIncrement other) : this() {
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All.Clone();
+            break;
+        }
+
+        _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+      }
+
+      public historySnapshotFieldIncrement Clone() {
+        return new historySnapshotFieldIncrement(this);
+      }
+
+      public const int AllFieldNumber = 1;
+      public global::Romsg.SeasonPageHistoryFunctionScoreData All {
+        get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.SeasonPageHistoryFunctionScoreData) value_ : null; }
+        set {
+          value_ = value;
+          valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
+      }
+
+      public override bool Equals(object other) {
+        return Equals(other as historySnapshotFieldIncrement);
+      }
+
+      public bool Equals(historySnapshotFieldIncrement other) {
+        if (ReferenceEquals(other, null)) {
+          return false;
+        }
+        if (ReferenceEquals(other, this)) {
+          return true;
+        }
+        if (!object.Equals(All, other.All)) return false;
+        if (ValueCase != other.ValueCase) return false;
+        return Equals(_unknownFields, other._unknownFields);
+      }
+
+      public override int GetHashCode() {
+        int hash = 1;
+        if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+        hash ^= (int) valueCase_;
+        if (_unknownFields != null) {
+          hash ^= _unknownFields.GetHashCode();
+        }
+        return hash;
+      }
+
+      public override string ToString() {
+        return pb::JsonFormatter.ToDiagnosticString(this);
+      }
+
+      public void WriteTo(pb::CodedOutputStream output) {
+        output.WriteRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+        if (valueCase_ == ValueOneofCase.All) {
+          output.WriteRawTag(10);
+          output.WriteMessage(All);
+        }
+        if (_unknownFields != null) {
+          _unknownFields.WriteTo(ref output);
+        }
+      }
+
+      public int CalculateSize() {
+        int size = 0;
+        if (valueCase_ == ValueOneofCase.All) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+        }
+        if (_unknownFields != null) {
+          size += _unknownFields.CalculateSize();
+        }
+        return size;
+      }
+
+      public void MergeFrom(historySnapshotFieldIncrement other) {
+        if (other == null) {
+          return;
+        }
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            if (All == null) {
+              All = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+            }
+            All.MergeFrom(other.All);
+            break;
+        }
+
+        _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+      }
+
+      public void MergeFrom(pb::CodedInputStream input) {
+        input.ReadRawMessage(this);
+      }
+
+      void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+        uint tag;
+        while ((tag = input.ReadTag()) != 0) {
+        if ((tag & 7) == 4) {
+          // Abort on any end group tag.
+          return;
+        }
+        switch(tag) {
+            default:
+              _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+              break;
+            case 10: {
+              global::Romsg.SeasonPageHistoryFunctionScoreData subBuilder = new global::Romsg.SeasonPageHistoryFunctionScoreData();
+              if (valueCase_ == ValueOneofCase.All) {
+                subBuilder.MergeFrom(All);
+              }
+              input.ReadMessage(subBuilder);
+              All = subBuilder;
               break;
             }
           }
@@ -27360,7 +28595,7 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       public static pb::MessageParser<honorBadgeDataFieldIncrement> Parser { get { return _parser; } }
 
       public static pbr::MessageDescriptor Descriptor {
-        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[1]; }
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[2]; }
       }
 
       pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27371,7 +28606,15 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       public honorBadgeDataFieldIncrement(honorBadgeDataFieldIncrement other) : this() {
-        del_ = other.del_;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All.Clone();
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
 
@@ -27379,13 +28622,49 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         return new honorBadgeDataFieldIncrement(this);
       }
 
-      public const int DelFieldNumber = 1;
-      private bool del_;
-      public bool Del {
-        get { return del_; }
+      public const int AllFieldNumber = 1;
+      public global::Romsg.SeasonPageHonorBadgeData All {
+        get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.SeasonPageHonorBadgeData) value_ : null; }
         set {
-          del_ = value;
+          value_ = value;
+          valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
         }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
       }
 
       public override bool Equals(object other) {
@@ -27399,13 +28678,17 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (ReferenceEquals(other, this)) {
           return true;
         }
+        if (!object.Equals(All, other.All)) return false;
         if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Del != false) hash ^= Del.GetHashCode();
+        if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
         }
@@ -27421,8 +28704,12 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Del != false) {
-          output.WriteRawTag(8);
+        if (valueCase_ == ValueOneofCase.All) {
+          output.WriteRawTag(10);
+          output.WriteMessage(All);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
           output.WriteBool(Del);
         }
         if (_unknownFields != null) {
@@ -27432,7 +28719,10 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
 
       public int CalculateSize() {
         int size = 0;
-        if (Del != false) {
+        if (valueCase_ == ValueOneofCase.All) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+        }
+        if (HasDel) {
           size += 1 + 1;
         }
         if (_unknownFields != null) {
@@ -27445,9 +28735,18 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (other == null) {
           return;
         }
-        if (other.Del != false) {
-          Del = other.Del;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            if (All == null) {
+              All = new global::Romsg.SeasonPageHonorBadgeData();
+            }
+            All.MergeFrom(other.All);
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
         }
+
         _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
       }
 
@@ -27466,7 +28765,16 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
             default:
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
-            case 8: {
+            case 10: {
+              global::Romsg.SeasonPageHonorBadgeData subBuilder = new global::Romsg.SeasonPageHonorBadgeData();
+              if (valueCase_ == ValueOneofCase.All) {
+                subBuilder.MergeFrom(All);
+              }
+              input.ReadMessage(subBuilder);
+              All = subBuilder;
+              break;
+            }
+            case 24: {
               Del = input.ReadBool();
               break;
             }
@@ -27485,7 +28793,7 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       public static pb::MessageParser<mailRewardReceiveInfoFieldIncrement> Parser { get { return _parser; } }
 
       public static pbr::MessageDescriptor Descriptor {
-        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[2]; }
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[3]; }
       }
 
       pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27496,7 +28804,15 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       public mailRewardReceiveInfoFieldIncrement(mailRewardReceiveInfoFieldIncrement other) : this() {
-        del_ = other.del_;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All.Clone();
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
 
@@ -27504,13 +28820,49 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         return new mailRewardReceiveInfoFieldIncrement(this);
       }
 
-      public const int DelFieldNumber = 1;
-      private bool del_;
-      public bool Del {
-        get { return del_; }
+      public const int AllFieldNumber = 1;
+      public global::Romsg.FunctionList All {
+        get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.FunctionList) value_ : null; }
         set {
-          del_ = value;
+          value_ = value;
+          valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
         }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
       }
 
       public override bool Equals(object other) {
@@ -27524,13 +28876,17 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (ReferenceEquals(other, this)) {
           return true;
         }
+        if (!object.Equals(All, other.All)) return false;
         if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Del != false) hash ^= Del.GetHashCode();
+        if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
         }
@@ -27546,8 +28902,12 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Del != false) {
-          output.WriteRawTag(8);
+        if (valueCase_ == ValueOneofCase.All) {
+          output.WriteRawTag(10);
+          output.WriteMessage(All);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
           output.WriteBool(Del);
         }
         if (_unknownFields != null) {
@@ -27557,7 +28917,10 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
 
       public int CalculateSize() {
         int size = 0;
-        if (Del != false) {
+        if (valueCase_ == ValueOneofCase.All) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+        }
+        if (HasDel) {
           size += 1 + 1;
         }
         if (_unknownFields != null) {
@@ -27570,9 +28933,18 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (other == null) {
           return;
         }
-        if (other.Del != false) {
-          Del = other.Del;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            if (All == null) {
+              All = new global::Romsg.FunctionList();
+            }
+            All.MergeFrom(other.All);
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
         }
+
         _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
       }
 
@@ -27591,7 +28963,16 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
             default:
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
-            case 8: {
+            case 10: {
+              global::Romsg.FunctionList subBuilder = new global::Romsg.FunctionList();
+              if (valueCase_ == ValueOneofCase.All) {
+                subBuilder.MergeFrom(All);
+              }
+              input.ReadMessage(subBuilder);
+              All = subBuilder;
+              break;
+            }
+            case 24: {
               Del = input.ReadBool();
               break;
             }
@@ -27610,7 +28991,7 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       public static pb::MessageParser<rankRewardReceiveInfoFieldIncrement> Parser { get { return _parser; } }
 
       public static pbr::MessageDescriptor Descriptor {
-        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[3]; }
+        get { return global::Romsg.DBSeasonPageIncrement.Descriptor.NestedTypes[4]; }
       }
 
       pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27621,7 +29002,15 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       public rankRewardReceiveInfoFieldIncrement(rankRewardReceiveInfoFieldIncrement other) : this() {
-        del_ = other.del_;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            All = other.All.Clone();
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
+        }
+
         _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
       }
 
@@ -27629,13 +29018,49 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         return new rankRewardReceiveInfoFieldIncrement(this);
       }
 
-      public const int DelFieldNumber = 1;
-      private bool del_;
-      public bool Del {
-        get { return del_; }
+      public const int AllFieldNumber = 1;
+      public global::Romsg.FunctionList All {
+        get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.FunctionList) value_ : null; }
         set {
-          del_ = value;
+          value_ = value;
+          valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
         }
+      }
+
+      public const int DelFieldNumber = 3;
+      public bool Del {
+        get { return HasDel ? (bool) value_ : false; }
+        set {
+          value_ = value;
+          valueCase_ = ValueOneofCase.Del;
+        }
+      }
+      /// <summary>Gets whether the "del" field is set</summary>
+      public bool HasDel {
+        get { return valueCase_ == ValueOneofCase.Del; }
+      }
+      /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+      public void ClearDel() {
+        if (HasDel) {
+          ClearValue();
+        }
+      }
+
+      private object value_;
+      /// <summary>Enum of possible cases for the "value" oneof.</summary>
+      public enum ValueOneofCase {
+        None = 0,
+        All = 1,
+        Del = 3,
+      }
+      private ValueOneofCase valueCase_ = ValueOneofCase.None;
+      public ValueOneofCase ValueCase {
+        get { return valueCase_; }
+      }
+
+      public void ClearValue() {
+        valueCase_ = ValueOneofCase.None;
+        value_ = null;
       }
 
       public override bool Equals(object other) {
@@ -27649,13 +29074,17 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (ReferenceEquals(other, this)) {
           return true;
         }
+        if (!object.Equals(All, other.All)) return false;
         if (Del != other.Del) return false;
+        if (ValueCase != other.ValueCase) return false;
         return Equals(_unknownFields, other._unknownFields);
       }
 
       public override int GetHashCode() {
         int hash = 1;
-        if (Del != false) hash ^= Del.GetHashCode();
+        if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+        if (HasDel) hash ^= Del.GetHashCode();
+        hash ^= (int) valueCase_;
         if (_unknownFields != null) {
           hash ^= _unknownFields.GetHashCode();
         }
@@ -27671,8 +29100,12 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
       }
 
       void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-        if (Del != false) {
-          output.WriteRawTag(8);
+        if (valueCase_ == ValueOneofCase.All) {
+          output.WriteRawTag(10);
+          output.WriteMessage(All);
+        }
+        if (HasDel) {
+          output.WriteRawTag(24);
           output.WriteBool(Del);
         }
         if (_unknownFields != null) {
@@ -27682,7 +29115,10 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
 
       public int CalculateSize() {
         int size = 0;
-        if (Del != false) {
+        if (valueCase_ == ValueOneofCase.All) {
+          size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+        }
+        if (HasDel) {
           size += 1 + 1;
         }
         if (_unknownFields != null) {
@@ -27695,9 +29131,18 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
         if (other == null) {
           return;
         }
-        if (other.Del != false) {
-          Del = other.Del;
+        switch (other.ValueCase) {
+          case ValueOneofCase.All:
+            if (All == null) {
+              All = new global::Romsg.FunctionList();
+            }
+            All.MergeFrom(other.All);
+            break;
+          case ValueOneofCase.Del:
+            Del = other.Del;
+            break;
         }
+
         _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
       }
 
@@ -27716,7 +29161,16 @@ public sealed partial class DBSeasonPageIncrement : pb::IMessage<DBSeasonPageInc
             default:
               _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
               break;
-            case 8: {
+            case 10: {
+              global::Romsg.FunctionList subBuilder = new global::Romsg.FunctionList();
+              if (valueCase_ == ValueOneofCase.All) {
+                subBuilder.MergeFrom(All);
+              }
+              input.ReadMessage(subBuilder);
+              All = subBuilder;
+              break;
+            }
+            case 24: {
               Del = input.ReadBool();
               break;
             }
@@ -27876,10 +29330,10 @@ public sealed partial class DBSeasonRefineEquipPart : pb::IMessage<DBSeasonRefin
   }
 
   public const int RefineSlotsFieldNumber = 1;
-  private static readonly pbc::MapField<long, long>.Codec _map_refineSlots_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<long, long> refineSlots_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> RefineSlots {
+  private static readonly pbc::MapField<int, global::Romsg.DBSeasonRefineSlot>.Codec _map_refineSlots_codec
+      = new pbc::MapField<int, global::Romsg.DBSeasonRefineSlot>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBSeasonRefineSlot.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.DBSeasonRefineSlot> refineSlots_ = new pbc::MapField<int, global::Romsg.DBSeasonRefineSlot>();
+  public pbc::MapField<int, global::Romsg.DBSeasonRefineSlot> RefineSlots {
     get { return refineSlots_; }
   }
 
@@ -27994,19 +29448,19 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
   }
 
   public const int ActiveAttrFieldNumber = 1;
-  private string activeAttr_ = "";
-  public string ActiveAttr {
+  private int activeAttr_;
+  public int ActiveAttr {
     get { return activeAttr_; }
     set {
-      activeAttr_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      activeAttr_ = value;
     }
   }
 
   public const int CanSelectedAttrFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_canSelectedAttr_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> canSelectedAttr_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> CanSelectedAttr {
+  private static readonly pbc::MapField<int, int>.Codec _map_canSelectedAttr_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<int, int> canSelectedAttr_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> CanSelectedAttr {
     get { return canSelectedAttr_; }
   }
 
@@ -28022,14 +29476,14 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
       return true;
     }
     if (ActiveAttr != other.ActiveAttr) return false;
-    if(!canSelectedAttr_.Equals(other.canSelectedAttr_)) return false;
+    if (!CanSelectedAttr.Equals(other.CanSelectedAttr)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (ActiveAttr.Length != 0) hash ^= ActiveAttr.GetHashCode();
-    hash ^= canSelectedAttr_.GetHashCode();
+    if (ActiveAttr != 0) hash ^= ActiveAttr.GetHashCode();
+    hash ^= CanSelectedAttr.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -28045,11 +29499,11 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ActiveAttr.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(ActiveAttr);
+    if (ActiveAttr != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ActiveAttr);
     }
-    canSelectedAttr_.WriteTo(ref output, _repeated_canSelectedAttr_codec);
+    canSelectedAttr_.WriteTo(ref output, _map_canSelectedAttr_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -28057,10 +29511,10 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
 
   public int CalculateSize() {
     int size = 0;
-    if (ActiveAttr.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(ActiveAttr);
+    if (ActiveAttr != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ActiveAttr);
     }
-    size += canSelectedAttr_.CalculateSize(_repeated_canSelectedAttr_codec);
+    size += canSelectedAttr_.CalculateSize(_map_canSelectedAttr_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -28071,10 +29525,10 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
     if (other == null) {
       return;
     }
-    if (other.ActiveAttr.Length != 0) {
+    if (other.ActiveAttr != 0) {
       ActiveAttr = other.ActiveAttr;
     }
-    canSelectedAttr_.Add(other.canSelectedAttr_);
+    canSelectedAttr_.MergeFrom(other.canSelectedAttr_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -28093,13 +29547,12 @@ public sealed partial class DBSeasonRefineSlot : pb::IMessage<DBSeasonRefineSlot
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          ActiveAttr = input.ReadString();
+        case 8: {
+          ActiveAttr = input.ReadInt32();
           break;
         }
-        case 18:
-        case 16: {
-          canSelectedAttr_.AddEntriesFrom(ref input, _repeated_canSelectedAttr_codec);
+        case 18: {
+          canSelectedAttr_.AddEntriesFrom(ref input, _map_canSelectedAttr_codec);
           break;
         }
       }
@@ -28788,18 +30241,18 @@ public sealed partial class DBSocialOutfit : pb::IMessage<DBSocialOutfit>
   }
 
   public const int SocialOutfitContainerFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_socialOutfitContainer_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> socialOutfitContainer_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> SocialOutfitContainer {
+  private static readonly pbc::MapField<int, global::Romsg.SocialOutfitContainer>.Codec _map_socialOutfitContainer_codec
+      = new pbc::MapField<int, global::Romsg.SocialOutfitContainer>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SocialOutfitContainer.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.SocialOutfitContainer> socialOutfitContainer_ = new pbc::MapField<int, global::Romsg.SocialOutfitContainer>();
+  public pbc::MapField<int, global::Romsg.SocialOutfitContainer> SocialOutfitContainer {
     get { return socialOutfitContainer_; }
   }
 
   public const int SocialOutfitEquipFieldNumber = 2;
-  private static readonly pbc::MapField<long, long>.Codec _map_socialOutfitEquip_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 18);
-  private readonly pbc::MapField<long, long> socialOutfitEquip_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> SocialOutfitEquip {
+  private static readonly pbc::MapField<int, global::Romsg.SocialOutfitEquip>.Codec _map_socialOutfitEquip_codec
+      = new pbc::MapField<int, global::Romsg.SocialOutfitEquip>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SocialOutfitEquip.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.SocialOutfitEquip> socialOutfitEquip_ = new pbc::MapField<int, global::Romsg.SocialOutfitEquip>();
+  public pbc::MapField<int, global::Romsg.SocialOutfitEquip> SocialOutfitEquip {
     get { return socialOutfitEquip_; }
   }
 
@@ -30258,10 +31711,10 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
   }
 
   public const int CurUseAppearanceAttrsFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_curUseAppearanceAttrs_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> curUseAppearanceAttrs_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> CurUseAppearanceAttrs {
+  private static readonly pbc::MapField<int, int>.Codec _map_curUseAppearanceAttrs_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 26);
+  private readonly pbc::MapField<int, int> curUseAppearanceAttrs_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> CurUseAppearanceAttrs {
     get { return curUseAppearanceAttrs_; }
   }
 
@@ -30312,7 +31765,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     }
     if (!AllLightUpAppearances.Equals(other.AllLightUpAppearances)) return false;
     if (!AppearancePlans.Equals(other.AppearancePlans)) return false;
-    if(!curUseAppearanceAttrs_.Equals(other.curUseAppearanceAttrs_)) return false;
+    if (!CurUseAppearanceAttrs.Equals(other.CurUseAppearanceAttrs)) return false;
     if (!CurUseAppearances.Equals(other.CurUseAppearances)) return false;
     if (IsInit != other.IsInit) return false;
     if(!likeAppearance_.Equals(other.likeAppearance_)) return false;
@@ -30324,7 +31777,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     int hash = 1;
     hash ^= AllLightUpAppearances.GetHashCode();
     hash ^= AppearancePlans.GetHashCode();
-    hash ^= curUseAppearanceAttrs_.GetHashCode();
+    hash ^= CurUseAppearanceAttrs.GetHashCode();
     hash ^= CurUseAppearances.GetHashCode();
     if (IsInit != false) hash ^= IsInit.GetHashCode();
     hash ^= likeAppearance_.GetHashCode();
@@ -30346,7 +31799,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     allLightUpAppearances_.WriteTo(ref output, _map_allLightUpAppearances_codec);
     appearancePlans_.WriteTo(ref output, _map_appearancePlans_codec);
-    curUseAppearanceAttrs_.WriteTo(ref output, _repeated_curUseAppearanceAttrs_codec);
+    curUseAppearanceAttrs_.WriteTo(ref output, _map_curUseAppearanceAttrs_codec);
     curUseAppearances_.WriteTo(ref output, _map_curUseAppearances_codec);
     if (IsInit != false) {
       output.WriteRawTag(40);
@@ -30366,7 +31819,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     int size = 0;
     size += allLightUpAppearances_.CalculateSize(_map_allLightUpAppearances_codec);
     size += appearancePlans_.CalculateSize(_map_appearancePlans_codec);
-    size += curUseAppearanceAttrs_.CalculateSize(_repeated_curUseAppearanceAttrs_codec);
+    size += curUseAppearanceAttrs_.CalculateSize(_map_curUseAppearanceAttrs_codec);
     size += curUseAppearances_.CalculateSize(_map_curUseAppearances_codec);
     if (IsInit != false) {
       size += 1 + 1;
@@ -30387,7 +31840,7 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
     }
     allLightUpAppearances_.MergeFrom(other.allLightUpAppearances_);
     appearancePlans_.MergeFrom(other.appearancePlans_);
-    curUseAppearanceAttrs_.Add(other.curUseAppearanceAttrs_);
+    curUseAppearanceAttrs_.MergeFrom(other.curUseAppearanceAttrs_);
     curUseAppearances_.MergeFrom(other.curUseAppearances_);
     if (other.IsInit != false) {
       IsInit = other.IsInit;
@@ -30422,9 +31875,8 @@ public sealed partial class DBWardRobeInfo : pb::IMessage<DBWardRobeInfo>
           appearancePlans_.AddEntriesFrom(ref input, _map_appearancePlans_codec);
           break;
         }
-        case 26:
-        case 24: {
-          curUseAppearanceAttrs_.AddEntriesFrom(ref input, _repeated_curUseAppearanceAttrs_codec);
+        case 26: {
+          curUseAppearanceAttrs_.AddEntriesFrom(ref input, _map_curUseAppearanceAttrs_codec);
           break;
         }
         case 34: {
@@ -37395,8 +38847,8 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
   }
 
   public const int SlotIndexFieldNumber = 3;
-  private long slotIndex_;
-  public long SlotIndex {
+  private int slotIndex_;
+  public int SlotIndex {
     get { return slotIndex_; }
     set {
       slotIndex_ = value;
@@ -37424,7 +38876,7 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
     int hash = 1;
     if (CardGuid != 0L) hash ^= CardGuid.GetHashCode();
     if (EquipPos != 0) hash ^= EquipPos.GetHashCode();
-    if (SlotIndex != 0L) hash ^= SlotIndex.GetHashCode();
+    if (SlotIndex != 0) hash ^= SlotIndex.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -37448,9 +38900,9 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
       output.WriteRawTag(16);
       output.WriteInt32(EquipPos);
     }
-    if (SlotIndex != 0L) {
+    if (SlotIndex != 0) {
       output.WriteRawTag(24);
-      output.WriteInt64(SlotIndex);
+      output.WriteInt32(SlotIndex);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -37465,8 +38917,8 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
     if (EquipPos != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipPos);
     }
-    if (SlotIndex != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SlotIndex);
+    if (SlotIndex != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SlotIndex);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -37484,7 +38936,7 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
     if (other.EquipPos != 0) {
       EquipPos = other.EquipPos;
     }
-    if (other.SlotIndex != 0L) {
+    if (other.SlotIndex != 0) {
       SlotIndex = other.SlotIndex;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -37514,7 +38966,7 @@ public sealed partial class EquipmentCardInsertReq : pb::IMessage<EquipmentCardI
           break;
         }
         case 24: {
-          SlotIndex = input.ReadInt64();
+          SlotIndex = input.ReadInt32();
           break;
         }
       }
@@ -58413,10 +59865,10 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
   }
 
   public const int ItemsFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DBItemsInfo> _repeated_items_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DBItemsInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBItemsInfo> items_ = new pbc::RepeatedField<global::Romsg.DBItemsInfo>();
-  public pbc::RepeatedField<global::Romsg.DBItemsInfo> Items {
+  private static readonly pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec _map_items_codec
+      = new pbc::MapField<long, global::Romsg.ItemBaseInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.ItemBaseInfo.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.ItemBaseInfo> items_ = new pbc::MapField<long, global::Romsg.ItemBaseInfo>();
+  public pbc::MapField<long, global::Romsg.ItemBaseInfo> Items {
     get { return items_; }
   }
 
@@ -58431,13 +59883,13 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!items_.Equals(other.items_)) return false;
+    if (!Items.Equals(other.Items)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= items_.GetHashCode();
+    hash ^= Items.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -58453,7 +59905,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    items_.WriteTo(ref output, _repeated_items_codec);
+    items_.WriteTo(ref output, _map_items_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -58461,7 +59913,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
 
   public int CalculateSize() {
     int size = 0;
-    size += items_.CalculateSize(_repeated_items_codec);
+    size += items_.CalculateSize(_map_items_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -58472,7 +59924,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
     if (other == null) {
       return;
     }
-    items_.Add(other.items_);
+    items_.MergeFrom(other.items_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -58492,7 +59944,7 @@ public sealed partial class GuildItemData : pb::IMessage<GuildItemData>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
-          items_.AddEntriesFrom(ref input, _repeated_items_codec);
+          items_.AddEntriesFrom(ref input, _map_items_codec);
           break;
         }
       }
@@ -69098,18 +70550,18 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
   }
 
   public const int JobTitleDetailFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.LifeJobTitleSkillInfo> _repeated_jobTitleDetail_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.LifeJobTitleSkillInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> jobTitleDetail_ = new pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo>();
-  public pbc::RepeatedField<global::Romsg.LifeJobTitleSkillInfo> JobTitleDetail {
+  private static readonly pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo>.Codec _map_jobTitleDetail_codec
+      = new pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LifeJobTitleSkillInfo.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo> jobTitleDetail_ = new pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo>();
+  public pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo> JobTitleDetail {
     get { return jobTitleDetail_; }
   }
 
   public const int SkillExtraSkillFieldNumber = 3;
-  private static readonly pb::FieldCodec<long> _repeated_skillExtraSkill_codec
-      = pb::FieldCodec.ForInt64(26);
-  private readonly pbc::RepeatedField<long> skillExtraSkill_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> SkillExtraSkill {
+  private static readonly pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo>.Codec _map_skillExtraSkill_codec
+      = new pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.LifeJobTitleSkillInfo.Parser), 26);
+  private readonly pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo> skillExtraSkill_ = new pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo>();
+  public pbc::MapField<int, global::Romsg.LifeJobTitleSkillInfo> SkillExtraSkill {
     get { return skillExtraSkill_; }
   }
 
@@ -69125,16 +70577,16 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       return true;
     }
     if (JobLevel != other.JobLevel) return false;
-    if(!jobTitleDetail_.Equals(other.jobTitleDetail_)) return false;
-    if(!skillExtraSkill_.Equals(other.skillExtraSkill_)) return false;
+    if (!JobTitleDetail.Equals(other.JobTitleDetail)) return false;
+    if (!SkillExtraSkill.Equals(other.SkillExtraSkill)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (JobLevel != 0) hash ^= JobLevel.GetHashCode();
-    hash ^= jobTitleDetail_.GetHashCode();
-    hash ^= skillExtraSkill_.GetHashCode();
+    hash ^= JobTitleDetail.GetHashCode();
+    hash ^= SkillExtraSkill.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -69154,8 +70606,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
       output.WriteRawTag(8);
       output.WriteInt32(JobLevel);
     }
-    jobTitleDetail_.WriteTo(ref output, _repeated_jobTitleDetail_codec);
-    skillExtraSkill_.WriteTo(ref output, _repeated_skillExtraSkill_codec);
+    jobTitleDetail_.WriteTo(ref output, _map_jobTitleDetail_codec);
+    skillExtraSkill_.WriteTo(ref output, _map_skillExtraSkill_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -69166,8 +70618,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (JobLevel != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(JobLevel);
     }
-    size += jobTitleDetail_.CalculateSize(_repeated_jobTitleDetail_codec);
-    size += skillExtraSkill_.CalculateSize(_repeated_skillExtraSkill_codec);
+    size += jobTitleDetail_.CalculateSize(_map_jobTitleDetail_codec);
+    size += skillExtraSkill_.CalculateSize(_map_skillExtraSkill_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -69181,8 +70633,8 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
     if (other.JobLevel != 0) {
       JobLevel = other.JobLevel;
     }
-    jobTitleDetail_.Add(other.jobTitleDetail_);
-    skillExtraSkill_.Add(other.skillExtraSkill_);
+    jobTitleDetail_.MergeFrom(other.jobTitleDetail_);
+    skillExtraSkill_.MergeFrom(other.skillExtraSkill_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -69206,12 +70658,11 @@ public sealed partial class LifeJobTitleInfo : pb::IMessage<LifeJobTitleInfo>
           break;
         }
         case 18: {
-          jobTitleDetail_.AddEntriesFrom(ref input, _repeated_jobTitleDetail_codec);
+          jobTitleDetail_.AddEntriesFrom(ref input, _map_jobTitleDetail_codec);
           break;
         }
-        case 26:
-        case 24: {
-          skillExtraSkill_.AddEntriesFrom(ref input, _repeated_skillExtraSkill_codec);
+        case 26: {
+          skillExtraSkill_.AddEntriesFrom(ref input, _map_skillExtraSkill_codec);
           break;
         }
       }
@@ -69261,10 +70712,10 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   }
 
   public const int OptionalSkillsFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_optionalSkills_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> optionalSkills_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> OptionalSkills {
+  private static readonly pbc::MapField<int, int>.Codec _map_optionalSkills_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<int, int> optionalSkills_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> OptionalSkills {
     get { return optionalSkills_; }
   }
 
@@ -69298,7 +70749,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
       return true;
     }
     if (!object.Equals(ExtraInfo, other.ExtraInfo)) return false;
-    if(!optionalSkills_.Equals(other.optionalSkills_)) return false;
+    if (!OptionalSkills.Equals(other.OptionalSkills)) return false;
     if (OriginalSkill != other.OriginalSkill) return false;
     if (SelectedSkill != other.SelectedSkill) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -69307,7 +70758,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
   public override int GetHashCode() {
     int hash = 1;
     if (extraInfo_ != null) hash ^= ExtraInfo.GetHashCode();
-    hash ^= optionalSkills_.GetHashCode();
+    hash ^= OptionalSkills.GetHashCode();
     if (OriginalSkill != 0) hash ^= OriginalSkill.GetHashCode();
     if (SelectedSkill != 0) hash ^= SelectedSkill.GetHashCode();
     if (_unknownFields != null) {
@@ -69329,7 +70780,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
       output.WriteRawTag(10);
       output.WriteMessage(ExtraInfo);
     }
-    optionalSkills_.WriteTo(ref output, _repeated_optionalSkills_codec);
+    optionalSkills_.WriteTo(ref output, _map_optionalSkills_codec);
     if (OriginalSkill != 0) {
       output.WriteRawTag(24);
       output.WriteInt32(OriginalSkill);
@@ -69348,7 +70799,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
     if (extraInfo_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(ExtraInfo);
     }
-    size += optionalSkills_.CalculateSize(_repeated_optionalSkills_codec);
+    size += optionalSkills_.CalculateSize(_map_optionalSkills_codec);
     if (OriginalSkill != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(OriginalSkill);
     }
@@ -69371,7 +70822,7 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
       }
       ExtraInfo.MergeFrom(other.ExtraInfo);
     }
-    optionalSkills_.Add(other.optionalSkills_);
+    optionalSkills_.MergeFrom(other.optionalSkills_);
     if (other.OriginalSkill != 0) {
       OriginalSkill = other.OriginalSkill;
     }
@@ -69403,9 +70854,8 @@ public sealed partial class LifeJobTitleSkillInfo : pb::IMessage<LifeJobTitleSki
           input.ReadMessage(ExtraInfo);
           break;
         }
-        case 18:
-        case 16: {
-          optionalSkills_.AddEntriesFrom(ref input, _repeated_optionalSkills_codec);
+        case 18: {
+          optionalSkills_.AddEntriesFrom(ref input, _map_optionalSkills_codec);
           break;
         }
         case 24: {
@@ -74350,8 +75800,8 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
   }
 
   public const int PointsFieldNumber = 1;
-  private long points_;
-  public long Points {
+  private int points_;
+  public int Points {
     get { return points_; }
     set {
       points_ = value;
@@ -74385,7 +75835,7 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Points != 0L) hash ^= Points.GetHashCode();
+    if (Points != 0) hash ^= Points.GetHashCode();
     if (rune_ != null) hash ^= Rune.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -74402,9 +75852,9 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Points != 0L) {
+    if (Points != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(Points);
+      output.WriteInt32(Points);
     }
     if (rune_ != null) {
       output.WriteRawTag(18);
@@ -74417,8 +75867,8 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
 
   public int CalculateSize() {
     int size = 0;
-    if (Points != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Points);
+    if (Points != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Points);
     }
     if (rune_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Rune);
@@ -74433,7 +75883,7 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
     if (other == null) {
       return;
     }
-    if (other.Points != 0L) {
+    if (other.Points != 0) {
       Points = other.Points;
     }
     if (other.rune_ != null) {
@@ -74461,7 +75911,7 @@ public sealed partial class ParagonLevelRune : pb::IMessage<ParagonLevelRune>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Points = input.ReadInt64();
+          Points = input.ReadInt32();
           break;
         }
         case 18: {
@@ -75095,10 +76545,10 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
   }
 
   public const int DecalInfosFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_decalInfos_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> decalInfos_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> DecalInfos {
+  private static readonly pb::FieldCodec<global::Romsg.PersonalDecalInfo> _repeated_decalInfos_codec
+      = pb::FieldCodec.ForMessage(34, global::Romsg.PersonalDecalInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.PersonalDecalInfo> decalInfos_ = new pbc::RepeatedField<global::Romsg.PersonalDecalInfo>();
+  public pbc::RepeatedField<global::Romsg.PersonalDecalInfo> DecalInfos {
     get { return decalInfos_; }
   }
 
@@ -75130,10 +76580,10 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
   }
 
   public const int RoleInfosFieldNumber = 8;
-  private static readonly pb::FieldCodec<long> _repeated_roleInfos_codec
-      = pb::FieldCodec.ForInt64(66);
-  private readonly pbc::RepeatedField<long> roleInfos_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> RoleInfos {
+  private static readonly pb::FieldCodec<global::Romsg.PersonalRoleInfo> _repeated_roleInfos_codec
+      = pb::FieldCodec.ForMessage(66, global::Romsg.PersonalRoleInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.PersonalRoleInfo> roleInfos_ = new pbc::RepeatedField<global::Romsg.PersonalRoleInfo>();
+  public pbc::RepeatedField<global::Romsg.PersonalRoleInfo> RoleInfos {
     get { return roleInfos_; }
   }
 
@@ -75352,8 +76802,7 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
           BackgroundId = input.ReadInt32();
           break;
         }
-        case 34:
-        case 32: {
+        case 34: {
           decalInfos_.AddEntriesFrom(ref input, _repeated_decalInfos_codec);
           break;
         }
@@ -75369,8 +76818,7 @@ public sealed partial class PersonalInfo : pb::IMessage<PersonalInfo>
           PlanName = input.ReadString();
           break;
         }
-        case 66:
-        case 64: {
+        case 66: {
           roleInfos_.AddEntriesFrom(ref input, _repeated_roleInfos_codec);
           break;
         }
@@ -76526,8 +77974,8 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   }
 
   public const int TpFieldNumber = 2;
-  private int tp_;
-  public int Tp {
+  private global::Romsg.Ro3RiderType tp_ = global::Romsg.Ro3RiderType.None;
+  public global::Romsg.Ro3RiderType Tp {
     get { return tp_; }
     set {
       tp_ = value;
@@ -76553,7 +78001,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
   public override int GetHashCode() {
     int hash = 1;
     if (MountId != 0) hash ^= MountId.GetHashCode();
-    if (Tp != 0) hash ^= Tp.GetHashCode();
+    if (Tp != global::Romsg.Ro3RiderType.None) hash ^= Tp.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -76573,9 +78021,9 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
       output.WriteRawTag(8);
       output.WriteInt32(MountId);
     }
-    if (Tp != 0) {
+    if (Tp != global::Romsg.Ro3RiderType.None) {
       output.WriteRawTag(16);
-      output.WriteInt32(Tp);
+      output.WriteEnum((int) Tp);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -76587,8 +78035,8 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
     if (MountId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(MountId);
     }
-    if (Tp != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Tp);
+    if (Tp != global::Romsg.Ro3RiderType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Tp);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -76603,7 +78051,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
     if (other.MountId != 0) {
       MountId = other.MountId;
     }
-    if (other.Tp != 0) {
+    if (other.Tp != global::Romsg.Ro3RiderType.None) {
       Tp = other.Tp;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -76629,7 +78077,7 @@ public sealed partial class PlayerMountsSetCfgReq : pb::IMessage<PlayerMountsSet
           break;
         }
         case 16: {
-          Tp = input.ReadInt32();
+          Tp = (global::Romsg.Ro3RiderType) input.ReadEnum();
           break;
         }
       }
@@ -82603,10 +84051,10 @@ public sealed partial class SeasonPageGetDataResp : pb::IMessage<SeasonPageGetDa
   }
 
   public const int RankScoreFieldNumber = 1;
-  private static readonly pbc::MapField<long, long>.Codec _map_rankScore_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<long, long> rankScore_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> RankScore {
+  private static readonly pbc::MapField<int, long>.Codec _map_rankScore_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
+  private readonly pbc::MapField<int, long> rankScore_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> RankScore {
     get { return rankScore_; }
   }
 
@@ -83046,10 +84494,10 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
   }
 
   public const int RankRewardFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_rankReward_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> rankReward_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> RankReward {
+  private static readonly pbc::MapField<int, int>.Codec _map_rankReward_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> rankReward_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> RankReward {
     get { return rankReward_; }
   }
 
@@ -83064,13 +84512,13 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!rankReward_.Equals(other.rankReward_)) return false;
+    if (!RankReward.Equals(other.RankReward)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= rankReward_.GetHashCode();
+    hash ^= RankReward.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -83086,7 +84534,7 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    rankReward_.WriteTo(ref output, _repeated_rankReward_codec);
+    rankReward_.WriteTo(ref output, _map_rankReward_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -83094,7 +84542,7 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
 
   public int CalculateSize() {
     int size = 0;
-    size += rankReward_.CalculateSize(_repeated_rankReward_codec);
+    size += rankReward_.CalculateSize(_map_rankReward_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -83105,7 +84553,7 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
     if (other == null) {
       return;
     }
-    rankReward_.Add(other.rankReward_);
+    rankReward_.MergeFrom(other.rankReward_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -83124,9 +84572,8 @@ public sealed partial class SeasonPageReceiveRankRewardReq : pb::IMessage<Season
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          rankReward_.AddEntriesFrom(ref input, _repeated_rankReward_codec);
+        case 10: {
+          rankReward_.AddEntriesFrom(ref input, _map_rankReward_codec);
           break;
         }
       }
@@ -83165,10 +84612,10 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
   }
 
   public const int ReceiveResultFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_receiveResult_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> receiveResult_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ReceiveResult {
+  private static readonly pbc::MapField<int, int>.Codec _map_receiveResult_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> receiveResult_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ReceiveResult {
     get { return receiveResult_; }
   }
 
@@ -83192,14 +84639,14 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!receiveResult_.Equals(other.receiveResult_)) return false;
+    if (!ReceiveResult.Equals(other.ReceiveResult)) return false;
     if (Result != other.Result) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= receiveResult_.GetHashCode();
+    hash ^= ReceiveResult.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -83216,7 +84663,7 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    receiveResult_.WriteTo(ref output, _repeated_receiveResult_codec);
+    receiveResult_.WriteTo(ref output, _map_receiveResult_codec);
     if (Result != 0) {
       output.WriteRawTag(16);
       output.WriteInt32(Result);
@@ -83228,7 +84675,7 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
 
   public int CalculateSize() {
     int size = 0;
-    size += receiveResult_.CalculateSize(_repeated_receiveResult_codec);
+    size += receiveResult_.CalculateSize(_map_receiveResult_codec);
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
@@ -83242,7 +84689,7 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
     if (other == null) {
       return;
     }
-    receiveResult_.Add(other.receiveResult_);
+    receiveResult_.MergeFrom(other.receiveResult_);
     if (other.Result != 0) {
       Result = other.Result;
     }
@@ -83264,9 +84711,8 @@ public sealed partial class SeasonPageReceiveRankRewardResp : pb::IMessage<Seaso
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          receiveResult_.AddEntriesFrom(ref input, _repeated_receiveResult_codec);
+        case 10: {
+          receiveResult_.AddEntriesFrom(ref input, _map_receiveResult_codec);
           break;
         }
         case 16: {
@@ -83300,7 +84746,7 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
 
   public SeasonRefineGiveUpReq(SeasonRefineGiveUpReq other) : this() {
     equipType_ = other.equipType_;
-    refineId_ = other.refineId_.Clone();
+    refineId_ = other.refineId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -83318,11 +84764,12 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
   }
 
   public const int RefineIdFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_refineId_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> refineId_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> RefineId {
+  private int refineId_;
+  public int RefineId {
     get { return refineId_; }
+    set {
+      refineId_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -83337,14 +84784,14 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
       return true;
     }
     if (EquipType != other.EquipType) return false;
-    if(!refineId_.Equals(other.refineId_)) return false;
+    if (RefineId != other.RefineId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (EquipType != 0) hash ^= EquipType.GetHashCode();
-    hash ^= refineId_.GetHashCode();
+    if (RefineId != 0) hash ^= RefineId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -83364,7 +84811,10 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
       output.WriteRawTag(8);
       output.WriteInt32(EquipType);
     }
-    refineId_.WriteTo(ref output, _repeated_refineId_codec);
+    if (RefineId != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(RefineId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -83375,7 +84825,9 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
     if (EquipType != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
-    size += refineId_.CalculateSize(_repeated_refineId_codec);
+    if (RefineId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -83389,7 +84841,9 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
     if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
-    refineId_.Add(other.refineId_);
+    if (other.RefineId != 0) {
+      RefineId = other.RefineId;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -83412,9 +84866,8 @@ public sealed partial class SeasonRefineGiveUpReq : pb::IMessage<SeasonRefineGiv
           EquipType = input.ReadInt32();
           break;
         }
-        case 18:
         case 16: {
-          refineId_.AddEntriesFrom(ref input, _repeated_refineId_codec);
+          RefineId = input.ReadInt32();
           break;
         }
       }
@@ -83569,7 +85022,7 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
 
   public SeasonRefineRecastReq(SeasonRefineRecastReq other) : this() {
     equipType_ = other.equipType_;
-    refineId_ = other.refineId_.Clone();
+    refineId_ = other.refineId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -83587,11 +85040,12 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
   }
 
   public const int RefineIdFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_refineId_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> refineId_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> RefineId {
+  private int refineId_;
+  public int RefineId {
     get { return refineId_; }
+    set {
+      refineId_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -83606,14 +85060,14 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
       return true;
     }
     if (EquipType != other.EquipType) return false;
-    if(!refineId_.Equals(other.refineId_)) return false;
+    if (RefineId != other.RefineId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (EquipType != 0) hash ^= EquipType.GetHashCode();
-    hash ^= refineId_.GetHashCode();
+    if (RefineId != 0) hash ^= RefineId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -83633,7 +85087,10 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
       output.WriteRawTag(8);
       output.WriteInt32(EquipType);
     }
-    refineId_.WriteTo(ref output, _repeated_refineId_codec);
+    if (RefineId != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(RefineId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -83644,7 +85101,9 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
     if (EquipType != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
-    size += refineId_.CalculateSize(_repeated_refineId_codec);
+    if (RefineId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -83658,7 +85117,9 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
     if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
-    refineId_.Add(other.refineId_);
+    if (other.RefineId != 0) {
+      RefineId = other.RefineId;
+    }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -83681,9 +85142,8 @@ public sealed partial class SeasonRefineRecastReq : pb::IMessage<SeasonRefineRec
           EquipType = input.ReadInt32();
           break;
         }
-        case 18:
         case 16: {
-          refineId_.AddEntriesFrom(ref input, _repeated_refineId_codec);
+          RefineId = input.ReadInt32();
           break;
         }
       }
@@ -83863,7 +85323,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   }
 
   public SeasonRefineSelectAttrReq(SeasonRefineSelectAttrReq other) : this() {
-    equipType_ = other.equipType_.Clone();
+    equipType_ = other.equipType_;
     groupId_ = other.groupId_;
     refineId_ = other.refineId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
@@ -83874,16 +85334,17 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   }
 
   public const int EquipTypeFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_equipType_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> equipType_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> EquipType {
+  private int equipType_;
+  public int EquipType {
     get { return equipType_; }
+    set {
+      equipType_ = value;
+    }
   }
 
   public const int GroupIdFieldNumber = 2;
-  private long groupId_;
-  public long GroupId {
+  private int groupId_;
+  public int GroupId {
     get { return groupId_; }
     set {
       groupId_ = value;
@@ -83910,7 +85371,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!equipType_.Equals(other.equipType_)) return false;
+    if (EquipType != other.EquipType) return false;
     if (GroupId != other.GroupId) return false;
     if (RefineId != other.RefineId) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -83918,8 +85379,8 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= equipType_.GetHashCode();
-    if (GroupId != 0L) hash ^= GroupId.GetHashCode();
+    if (EquipType != 0) hash ^= EquipType.GetHashCode();
+    if (GroupId != 0) hash ^= GroupId.GetHashCode();
     if (RefineId != 0) hash ^= RefineId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -83936,10 +85397,13 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    equipType_.WriteTo(ref output, _repeated_equipType_codec);
-    if (GroupId != 0L) {
+    if (EquipType != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EquipType);
+    }
+    if (GroupId != 0) {
       output.WriteRawTag(16);
-      output.WriteInt64(GroupId);
+      output.WriteInt32(GroupId);
     }
     if (RefineId != 0) {
       output.WriteRawTag(24);
@@ -83952,9 +85416,11 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
 
   public int CalculateSize() {
     int size = 0;
-    size += equipType_.CalculateSize(_repeated_equipType_codec);
-    if (GroupId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GroupId);
+    if (EquipType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
+    }
+    if (GroupId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(GroupId);
     }
     if (RefineId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineId);
@@ -83969,8 +85435,10 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
     if (other == null) {
       return;
     }
-    equipType_.Add(other.equipType_);
-    if (other.GroupId != 0L) {
+    if (other.EquipType != 0) {
+      EquipType = other.EquipType;
+    }
+    if (other.GroupId != 0) {
       GroupId = other.GroupId;
     }
     if (other.RefineId != 0) {
@@ -83994,13 +85462,12 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
         case 8: {
-          equipType_.AddEntriesFrom(ref input, _repeated_equipType_codec);
+          EquipType = input.ReadInt32();
           break;
         }
         case 16: {
-          GroupId = input.ReadInt64();
+          GroupId = input.ReadInt32();
           break;
         }
         case 24: {
@@ -84043,8 +85510,8 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
   }
 
   public const int EquipTypeFieldNumber = 1;
-  private long equipType_;
-  public long EquipType {
+  private int equipType_;
+  public int EquipType {
     get { return equipType_; }
     set {
       equipType_ = value;
@@ -84078,7 +85545,7 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EquipType != 0L) hash ^= EquipType.GetHashCode();
+    if (EquipType != 0) hash ^= EquipType.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -84095,9 +85562,9 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EquipType != 0L) {
+    if (EquipType != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(EquipType);
+      output.WriteInt32(EquipType);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -84110,8 +85577,8 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
 
   public int CalculateSize() {
     int size = 0;
-    if (EquipType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EquipType);
+    if (EquipType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -84126,7 +85593,7 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
     if (other == null) {
       return;
     }
-    if (other.EquipType != 0L) {
+    if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
     if (other.Result != 0) {
@@ -84151,7 +85618,7 @@ public sealed partial class SeasonRefineSelectAttrResp : pb::IMessage<SeasonRefi
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          EquipType = input.ReadInt64();
+          EquipType = input.ReadInt32();
           break;
         }
         case 16: {
@@ -92756,8 +94223,8 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
   }
 
   public const int TypeFieldNumber = 2;
-  private long type_;
-  public long Type {
+  private global::Romsg.ETeamFollowType type_ = global::Romsg.ETeamFollowType.None;
+  public global::Romsg.ETeamFollowType Type {
     get { return type_; }
     set {
       type_ = value;
@@ -92783,7 +94250,7 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
   public override int GetHashCode() {
     int hash = 1;
     if (IsFollow != false) hash ^= IsFollow.GetHashCode();
-    if (Type != 0L) hash ^= Type.GetHashCode();
+    if (Type != global::Romsg.ETeamFollowType.None) hash ^= Type.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -92803,9 +94270,9 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
       output.WriteRawTag(8);
       output.WriteBool(IsFollow);
     }
-    if (Type != 0L) {
+    if (Type != global::Romsg.ETeamFollowType.None) {
       output.WriteRawTag(16);
-      output.WriteInt64(Type);
+      output.WriteEnum((int) Type);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -92817,8 +94284,8 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
     if (IsFollow != false) {
       size += 1 + 1;
     }
-    if (Type != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Type);
+    if (Type != global::Romsg.ETeamFollowType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -92833,7 +94300,7 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
     if (other.IsFollow != false) {
       IsFollow = other.IsFollow;
     }
-    if (other.Type != 0L) {
+    if (other.Type != global::Romsg.ETeamFollowType.None) {
       Type = other.Type;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -92859,7 +94326,7 @@ public sealed partial class TeamFollowOperReq : pb::IMessage<TeamFollowOperReq>
           break;
         }
         case 16: {
-          Type = input.ReadInt64();
+          Type = (global::Romsg.ETeamFollowType) input.ReadEnum();
           break;
         }
       }
@@ -92917,8 +94384,8 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
   }
 
   public const int TypeFieldNumber = 3;
-  private long type_;
-  public long Type {
+  private global::Romsg.ETeamFollowType type_ = global::Romsg.ETeamFollowType.None;
+  public global::Romsg.ETeamFollowType Type {
     get { return type_; }
     set {
       type_ = value;
@@ -92946,7 +94413,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
     int hash = 1;
     if (IsFollow != false) hash ^= IsFollow.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (Type != 0L) hash ^= Type.GetHashCode();
+    if (Type != global::Romsg.ETeamFollowType.None) hash ^= Type.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -92970,9 +94437,9 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
       output.WriteRawTag(16);
       output.WriteInt32(Result);
     }
-    if (Type != 0L) {
+    if (Type != global::Romsg.ETeamFollowType.None) {
       output.WriteRawTag(24);
-      output.WriteInt64(Type);
+      output.WriteEnum((int) Type);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -92987,8 +94454,8 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (Type != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Type);
+    if (Type != global::Romsg.ETeamFollowType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Type);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -93006,7 +94473,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.Type != 0L) {
+    if (other.Type != global::Romsg.ETeamFollowType.None) {
       Type = other.Type;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -93036,7 +94503,7 @@ public sealed partial class TeamFollowOperResp : pb::IMessage<TeamFollowOperResp
           break;
         }
         case 24: {
-          Type = input.ReadInt64();
+          Type = (global::Romsg.ETeamFollowType) input.ReadEnum();
           break;
         }
       }
@@ -93541,7 +95008,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     maxMpValue_ = other.maxMpValue_;
     mpPercent_ = other.mpPercent_;
     playerLifeStatus_ = other.playerLifeStatus_;
-    pos_ = other.pos_;
+    pos_ = other.pos_ != null ? other.pos_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -93586,8 +95053,8 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
   }
 
   public const int PlayerLifeStatusFieldNumber = 5;
-  private long playerLifeStatus_;
-  public long PlayerLifeStatus {
+  private global::Romsg.EPlayerLifeStatus playerLifeStatus_ = global::Romsg.EPlayerLifeStatus.Alive;
+  public global::Romsg.EPlayerLifeStatus PlayerLifeStatus {
     get { return playerLifeStatus_; }
     set {
       playerLifeStatus_ = value;
@@ -93595,8 +95062,8 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
   }
 
   public const int PosFieldNumber = 6;
-  private long pos_;
-  public long Pos {
+  private global::Romsg.Vec3 pos_;
+  public global::Romsg.Vec3 Pos {
     get { return pos_; }
     set {
       pos_ = value;
@@ -93619,7 +95086,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     if (MaxMpValue != other.MaxMpValue) return false;
     if (MpPercent != other.MpPercent) return false;
     if (PlayerLifeStatus != other.PlayerLifeStatus) return false;
-    if (Pos != other.Pos) return false;
+    if (!object.Equals(Pos, other.Pos)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -93629,8 +95096,8 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     if (MaxHpValue != 0L) hash ^= MaxHpValue.GetHashCode();
     if (MaxMpValue != 0L) hash ^= MaxMpValue.GetHashCode();
     if (MpPercent != 0) hash ^= MpPercent.GetHashCode();
-    if (PlayerLifeStatus != 0L) hash ^= PlayerLifeStatus.GetHashCode();
-    if (Pos != 0L) hash ^= Pos.GetHashCode();
+    if (PlayerLifeStatus != global::Romsg.EPlayerLifeStatus.Alive) hash ^= PlayerLifeStatus.GetHashCode();
+    if (pos_ != null) hash ^= Pos.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -93662,13 +95129,13 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
       output.WriteRawTag(32);
       output.WriteInt32(MpPercent);
     }
-    if (PlayerLifeStatus != 0L) {
+    if (PlayerLifeStatus != global::Romsg.EPlayerLifeStatus.Alive) {
       output.WriteRawTag(40);
-      output.WriteInt64(PlayerLifeStatus);
+      output.WriteEnum((int) PlayerLifeStatus);
     }
-    if (Pos != 0L) {
-      output.WriteRawTag(48);
-      output.WriteInt64(Pos);
+    if (pos_ != null) {
+      output.WriteRawTag(50);
+      output.WriteMessage(Pos);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -93689,11 +95156,11 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     if (MpPercent != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(MpPercent);
     }
-    if (PlayerLifeStatus != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerLifeStatus);
+    if (PlayerLifeStatus != global::Romsg.EPlayerLifeStatus.Alive) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) PlayerLifeStatus);
     }
-    if (Pos != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Pos);
+    if (pos_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Pos);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -93717,11 +95184,14 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     if (other.MpPercent != 0) {
       MpPercent = other.MpPercent;
     }
-    if (other.PlayerLifeStatus != 0L) {
+    if (other.PlayerLifeStatus != global::Romsg.EPlayerLifeStatus.Alive) {
       PlayerLifeStatus = other.PlayerLifeStatus;
     }
-    if (other.Pos != 0L) {
-      Pos = other.Pos;
+    if (other.pos_ != null) {
+      if (pos_ == null) {
+        Pos = new global::Romsg.Vec3();
+      }
+      Pos.MergeFrom(other.Pos);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -93758,11 +95228,14 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
           break;
         }
         case 40: {
-          PlayerLifeStatus = input.ReadInt64();
+          PlayerLifeStatus = (global::Romsg.EPlayerLifeStatus) input.ReadEnum();
           break;
         }
-        case 48: {
-          Pos = input.ReadInt64();
+        case 50: {
+          if (pos_ == null) {
+            Pos = new global::Romsg.Vec3();
+          }
+          input.ReadMessage(Pos);
           break;
         }
       }
@@ -95484,7 +96957,7 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   }
 
   public TeamSetFlagReq(TeamSetFlagReq other) : this() {
-    flagInfo_ = other.flagInfo_;
+    flagInfo_ = other.flagInfo_ != null ? other.flagInfo_.Clone() : null;
     slot_ = other.slot_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -95494,8 +96967,8 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   }
 
   public const int FlagInfoFieldNumber = 1;
-  private long flagInfo_;
-  public long FlagInfo {
+  private global::Romsg.TeamFlagInfo flagInfo_;
+  public global::Romsg.TeamFlagInfo FlagInfo {
     get { return flagInfo_; }
     set {
       flagInfo_ = value;
@@ -95522,14 +96995,14 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (FlagInfo != other.FlagInfo) return false;
+    if (!object.Equals(FlagInfo, other.FlagInfo)) return false;
     if (Slot != other.Slot) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (FlagInfo != 0L) hash ^= FlagInfo.GetHashCode();
+    if (flagInfo_ != null) hash ^= FlagInfo.GetHashCode();
     if (Slot != 0) hash ^= Slot.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -95546,9 +97019,9 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (FlagInfo != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(FlagInfo);
+    if (flagInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(FlagInfo);
     }
     if (Slot != 0) {
       output.WriteRawTag(16);
@@ -95561,8 +97034,8 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
 
   public int CalculateSize() {
     int size = 0;
-    if (FlagInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(FlagInfo);
+    if (flagInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(FlagInfo);
     }
     if (Slot != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Slot);
@@ -95577,8 +97050,11 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
     if (other == null) {
       return;
     }
-    if (other.FlagInfo != 0L) {
-      FlagInfo = other.FlagInfo;
+    if (other.flagInfo_ != null) {
+      if (flagInfo_ == null) {
+        FlagInfo = new global::Romsg.TeamFlagInfo();
+      }
+      FlagInfo.MergeFrom(other.FlagInfo);
     }
     if (other.Slot != 0) {
       Slot = other.Slot;
@@ -95601,8 +97077,11 @@ public sealed partial class TeamSetFlagReq : pb::IMessage<TeamSetFlagReq>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          FlagInfo = input.ReadInt64();
+        case 10: {
+          if (flagInfo_ == null) {
+            FlagInfo = new global::Romsg.TeamFlagInfo();
+          }
+          input.ReadMessage(FlagInfo);
           break;
         }
         case 16: {
@@ -95635,7 +97114,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   }
 
   public TeamSetFlagResp(TeamSetFlagResp other) : this() {
-    flagInfo_ = other.flagInfo_;
+    flagInfo_ = other.flagInfo_ != null ? other.flagInfo_.Clone() : null;
     operGuid_ = other.operGuid_;
     result_ = other.result_;
     slot_ = other.slot_;
@@ -95647,8 +97126,8 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   }
 
   public const int FlagInfoFieldNumber = 1;
-  private long flagInfo_;
-  public long FlagInfo {
+  private global::Romsg.TeamFlagInfo flagInfo_;
+  public global::Romsg.TeamFlagInfo FlagInfo {
     get { return flagInfo_; }
     set {
       flagInfo_ = value;
@@ -95674,8 +97153,8 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   }
 
   public const int SlotFieldNumber = 4;
-  private long slot_;
-  public long Slot {
+  private int slot_;
+  public int Slot {
     get { return slot_; }
     set {
       slot_ = value;
@@ -95693,7 +97172,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (FlagInfo != other.FlagInfo) return false;
+    if (!object.Equals(FlagInfo, other.FlagInfo)) return false;
     if (OperGuid != other.OperGuid) return false;
     if (Result != other.Result) return false;
     if (Slot != other.Slot) return false;
@@ -95702,10 +97181,10 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (FlagInfo != 0L) hash ^= FlagInfo.GetHashCode();
+    if (flagInfo_ != null) hash ^= FlagInfo.GetHashCode();
     if (OperGuid != 0L) hash ^= OperGuid.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (Slot != 0L) hash ^= Slot.GetHashCode();
+    if (Slot != 0) hash ^= Slot.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -95721,9 +97200,9 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (FlagInfo != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(FlagInfo);
+    if (flagInfo_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(FlagInfo);
     }
     if (OperGuid != 0L) {
       output.WriteRawTag(16);
@@ -95733,9 +97212,9 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
       output.WriteRawTag(24);
       output.WriteInt32(Result);
     }
-    if (Slot != 0L) {
+    if (Slot != 0) {
       output.WriteRawTag(32);
-      output.WriteInt64(Slot);
+      output.WriteInt32(Slot);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -95744,8 +97223,8 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
 
   public int CalculateSize() {
     int size = 0;
-    if (FlagInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(FlagInfo);
+    if (flagInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(FlagInfo);
     }
     if (OperGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OperGuid);
@@ -95753,8 +97232,8 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (Slot != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Slot);
+    if (Slot != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Slot);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -95766,8 +97245,11 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
     if (other == null) {
       return;
     }
-    if (other.FlagInfo != 0L) {
-      FlagInfo = other.FlagInfo;
+    if (other.flagInfo_ != null) {
+      if (flagInfo_ == null) {
+        FlagInfo = new global::Romsg.TeamFlagInfo();
+      }
+      FlagInfo.MergeFrom(other.FlagInfo);
     }
     if (other.OperGuid != 0L) {
       OperGuid = other.OperGuid;
@@ -95775,7 +97257,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.Slot != 0L) {
+    if (other.Slot != 0) {
       Slot = other.Slot;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -95796,8 +97278,11 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          FlagInfo = input.ReadInt64();
+        case 10: {
+          if (flagInfo_ == null) {
+            FlagInfo = new global::Romsg.TeamFlagInfo();
+          }
+          input.ReadMessage(FlagInfo);
           break;
         }
         case 16: {
@@ -95809,7 +97294,7 @@ public sealed partial class TeamSetFlagResp : pb::IMessage<TeamSetFlagResp>
           break;
         }
         case 32: {
-          Slot = input.ReadInt64();
+          Slot = input.ReadInt32();
           break;
         }
       }
@@ -96150,10 +97635,10 @@ public sealed partial class TeamTotalSimpleInfo : pb::IMessage<TeamTotalSimpleIn
   }
 
   public const int MemberListFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.MemberInfo> _repeated_memberList_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.MemberInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.MemberInfo> memberList_ = new pbc::RepeatedField<global::Romsg.MemberInfo>();
-  public pbc::RepeatedField<global::Romsg.MemberInfo> MemberList {
+  private static readonly pb::FieldCodec<long> _repeated_memberList_codec
+      = pb::FieldCodec.ForInt64(18);
+  private readonly pbc::RepeatedField<long> memberList_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> MemberList {
     get { return memberList_; }
   }
 
@@ -96250,7 +97735,8 @@ public sealed partial class TeamTotalSimpleInfo : pb::IMessage<TeamTotalSimpleIn
           input.ReadMessage(Info);
           break;
         }
-        case 18: {
+        case 18:
+        case 16: {
           memberList_.AddEntriesFrom(ref input, _repeated_memberList_codec);
           break;
         }
@@ -100461,7 +101947,7 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
   }
 
   public UpdatePersonalAppearanceReq(UpdatePersonalAppearanceReq other) : this() {
-    info_ = other.info_;
+    info_ = other.info_ != null ? other.info_.Clone() : null;
     planId_ = other.planId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -100471,8 +101957,8 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
   }
 
   public const int InfoFieldNumber = 1;
-  private long info_;
-  public long Info {
+  private global::Romsg.PersonalInfo info_;
+  public global::Romsg.PersonalInfo Info {
     get { return info_; }
     set {
       info_ = value;
@@ -100499,14 +101985,14 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Info != other.Info) return false;
+    if (!object.Equals(Info, other.Info)) return false;
     if (PlanId != other.PlanId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Info != 0L) hash ^= Info.GetHashCode();
+    if (info_ != null) hash ^= Info.GetHashCode();
     if (PlanId != 0) hash ^= PlanId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -100523,9 +102009,9 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Info != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Info);
+    if (info_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(Info);
     }
     if (PlanId != 0) {
       output.WriteRawTag(16);
@@ -100538,8 +102024,8 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
 
   public int CalculateSize() {
     int size = 0;
-    if (Info != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Info);
+    if (info_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(Info);
     }
     if (PlanId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(PlanId);
@@ -100554,8 +102040,11 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
     if (other == null) {
       return;
     }
-    if (other.Info != 0L) {
-      Info = other.Info;
+    if (other.info_ != null) {
+      if (info_ == null) {
+        Info = new global::Romsg.PersonalInfo();
+      }
+      Info.MergeFrom(other.Info);
     }
     if (other.PlanId != 0) {
       PlanId = other.PlanId;
@@ -100578,8 +102067,11 @@ public sealed partial class UpdatePersonalAppearanceReq : pb::IMessage<UpdatePer
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Info = input.ReadInt64();
+        case 10: {
+          if (info_ == null) {
+            Info = new global::Romsg.PersonalInfo();
+          }
+          input.ReadMessage(Info);
           break;
         }
         case 16: {
@@ -105266,6 +106758,1276 @@ public sealed partial class SwitchSceneSyncGuildId : pb::IMessage<SwitchSceneSyn
           break;
         case 8: {
           Guildid = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GeneralCollectionTimesByMap : pb::IMessage<GeneralCollectionTimesByMap>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GeneralCollectionTimesByMap> _parser = new pb::MessageParser<GeneralCollectionTimesByMap>(() => new GeneralCollectionTimesByMap());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GeneralCollectionTimesByMap> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[635]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GeneralCollectionTimesByMap() {
+  }
+
+  public GeneralCollectionTimesByMap(GeneralCollectionTimesByMap other) : this() {
+    times_ = other.times_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GeneralCollectionTimesByMap Clone() {
+    return new GeneralCollectionTimesByMap(this);
+  }
+
+  public const int TimesFieldNumber = 1;
+  private static readonly pbc::MapField<long, int>.Codec _map_times_codec
+      = new pbc::MapField<long, int>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<long, int> times_ = new pbc::MapField<long, int>();
+  public pbc::MapField<long, int> Times {
+    get { return times_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GeneralCollectionTimesByMap);
+  }
+
+  public bool Equals(GeneralCollectionTimesByMap other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!Times.Equals(other.Times)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= Times.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    times_.WriteTo(ref output, _map_times_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += times_.CalculateSize(_map_times_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GeneralCollectionTimesByMap other) {
+    if (other == null) {
+      return;
+    }
+    times_.MergeFrom(other.times_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          times_.AddEntriesFrom(ref input, _map_times_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBIncubateHistory : pb::IMessage<DBIncubateHistory>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBIncubateHistory> _parser = new pb::MessageParser<DBIncubateHistory>(() => new DBIncubateHistory());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBIncubateHistory> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[636]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBIncubateHistory() {
+  }
+
+  public DBIncubateHistory(DBIncubateHistory other) : this() {
+    roundId_ = other.roundId_;
+    itemId_ = other.itemId_;
+    type_ = other.type_;
+    time_ = other.time_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBIncubateHistory Clone() {
+    return new DBIncubateHistory(this);
+  }
+
+  public const int RoundIdFieldNumber = 1;
+  private long roundId_;
+  public long RoundId {
+    get { return roundId_; }
+    set {
+      roundId_ = value;
+    }
+  }
+
+  public const int ItemIdFieldNumber = 2;
+  private int itemId_;
+  public int ItemId {
+    get { return itemId_; }
+    set {
+      itemId_ = value;
+    }
+  }
+
+  public const int TypeFieldNumber = 3;
+  private long type_;
+  public long Type {
+    get { return type_; }
+    set {
+      type_ = value;
+    }
+  }
+
+  public const int TimeFieldNumber = 4;
+  private long time_;
+  public long Time {
+    get { return time_; }
+    set {
+      time_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBIncubateHistory);
+  }
+
+  public bool Equals(DBIncubateHistory other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (RoundId != other.RoundId) return false;
+    if (ItemId != other.ItemId) return false;
+    if (Type != other.Type) return false;
+    if (Time != other.Time) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (RoundId != 0L) hash ^= RoundId.GetHashCode();
+    if (ItemId != 0) hash ^= ItemId.GetHashCode();
+    if (Type != 0L) hash ^= Type.GetHashCode();
+    if (Time != 0L) hash ^= Time.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (RoundId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(RoundId);
+    }
+    if (ItemId != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(ItemId);
+    }
+    if (Type != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Type);
+    }
+    if (Time != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(Time);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (RoundId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(RoundId);
+    }
+    if (ItemId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ItemId);
+    }
+    if (Type != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Type);
+    }
+    if (Time != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Time);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBIncubateHistory other) {
+    if (other == null) {
+      return;
+    }
+    if (other.RoundId != 0L) {
+      RoundId = other.RoundId;
+    }
+    if (other.ItemId != 0) {
+      ItemId = other.ItemId;
+    }
+    if (other.Type != 0L) {
+      Type = other.Type;
+    }
+    if (other.Time != 0L) {
+      Time = other.Time;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          RoundId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          ItemId = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          Type = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          Time = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PersonalRoleInfo : pb::IMessage<PersonalRoleInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PersonalRoleInfo> _parser = new pb::MessageParser<PersonalRoleInfo>(() => new PersonalRoleInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PersonalRoleInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[637]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PersonalRoleInfo() {
+  }
+
+  public PersonalRoleInfo(PersonalRoleInfo other) : this() {
+    actionId_ = other.actionId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PersonalRoleInfo Clone() {
+    return new PersonalRoleInfo(this);
+  }
+
+  public const int ActionIdFieldNumber = 1;
+  private int actionId_;
+  public int ActionId {
+    get { return actionId_; }
+    set {
+      actionId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PersonalRoleInfo);
+  }
+
+  public bool Equals(PersonalRoleInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (ActionId != other.ActionId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (ActionId != 0) hash ^= ActionId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ActionId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ActionId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (ActionId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ActionId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PersonalRoleInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.ActionId != 0) {
+      ActionId = other.ActionId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          ActionId = input.ReadInt32();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PersonalDecalInfo : pb::IMessage<PersonalDecalInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PersonalDecalInfo> _parser = new pb::MessageParser<PersonalDecalInfo>(() => new PersonalDecalInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PersonalDecalInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[638]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PersonalDecalInfo() {
+  }
+
+  public PersonalDecalInfo(PersonalDecalInfo other) : this() {
+    decalId_ = other.decalId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PersonalDecalInfo Clone() {
+    return new PersonalDecalInfo(this);
+  }
+
+  public const int DecalIdFieldNumber = 1;
+  private int decalId_;
+  public int DecalId {
+    get { return decalId_; }
+    set {
+      decalId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PersonalDecalInfo);
+  }
+
+  public bool Equals(PersonalDecalInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (DecalId != other.DecalId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (DecalId != 0) hash ^= DecalId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (DecalId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(DecalId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (DecalId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(DecalId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PersonalDecalInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.DecalId != 0) {
+      DecalId = other.DecalId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          DecalId = input.ReadInt32();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SocialOutfitContainer : pb::IMessage<SocialOutfitContainer>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SocialOutfitContainer> _parser = new pb::MessageParser<SocialOutfitContainer>(() => new SocialOutfitContainer());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SocialOutfitContainer> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[639]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SocialOutfitContainer() {
+  }
+
+  public SocialOutfitContainer(SocialOutfitContainer other) : this() {
+    socialOutfitInfos_ = other.socialOutfitInfos_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SocialOutfitContainer Clone() {
+    return new SocialOutfitContainer(this);
+  }
+
+  public const int SocialOutfitInfosFieldNumber = 1;
+  private static readonly pbc::MapField<long, global::Romsg.SocialOutfitInfo>.Codec _map_socialOutfitInfos_codec
+      = new pbc::MapField<long, global::Romsg.SocialOutfitInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.SocialOutfitInfo.Parser), 10);
+  private readonly pbc::MapField<long, global::Romsg.SocialOutfitInfo> socialOutfitInfos_ = new pbc::MapField<long, global::Romsg.SocialOutfitInfo>();
+  public pbc::MapField<long, global::Romsg.SocialOutfitInfo> SocialOutfitInfos {
+    get { return socialOutfitInfos_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SocialOutfitContainer);
+  }
+
+  public bool Equals(SocialOutfitContainer other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!SocialOutfitInfos.Equals(other.SocialOutfitInfos)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= SocialOutfitInfos.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    socialOutfitInfos_.WriteTo(ref output, _map_socialOutfitInfos_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += socialOutfitInfos_.CalculateSize(_map_socialOutfitInfos_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SocialOutfitContainer other) {
+    if (other == null) {
+      return;
+    }
+    socialOutfitInfos_.MergeFrom(other.socialOutfitInfos_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          socialOutfitInfos_.AddEntriesFrom(ref input, _map_socialOutfitInfos_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SocialOutfitInfo : pb::IMessage<SocialOutfitInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SocialOutfitInfo> _parser = new pb::MessageParser<SocialOutfitInfo>(() => new SocialOutfitInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SocialOutfitInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[640]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SocialOutfitInfo() {
+  }
+
+  public SocialOutfitInfo(SocialOutfitInfo other) : this() {
+    cfgId_ = other.cfgId_;
+    status_ = other.status_;
+    unlockTimestamp_ = other.unlockTimestamp_;
+    expireTimestamp_ = other.expireTimestamp_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SocialOutfitInfo Clone() {
+    return new SocialOutfitInfo(this);
+  }
+
+  public const int CfgIdFieldNumber = 1;
+  private long cfgId_;
+  public long CfgId {
+    get { return cfgId_; }
+    set {
+      cfgId_ = value;
+    }
+  }
+
+  public const int StatusFieldNumber = 2;
+  private int status_;
+  public int Status {
+    get { return status_; }
+    set {
+      status_ = value;
+    }
+  }
+
+  public const int UnlockTimestampFieldNumber = 3;
+  private long unlockTimestamp_;
+  public long UnlockTimestamp {
+    get { return unlockTimestamp_; }
+    set {
+      unlockTimestamp_ = value;
+    }
+  }
+
+  public const int ExpireTimestampFieldNumber = 4;
+  private long expireTimestamp_;
+  public long ExpireTimestamp {
+    get { return expireTimestamp_; }
+    set {
+      expireTimestamp_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SocialOutfitInfo);
+  }
+
+  public bool Equals(SocialOutfitInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (CfgId != other.CfgId) return false;
+    if (Status != other.Status) return false;
+    if (UnlockTimestamp != other.UnlockTimestamp) return false;
+    if (ExpireTimestamp != other.ExpireTimestamp) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (CfgId != 0L) hash ^= CfgId.GetHashCode();
+    if (Status != 0) hash ^= Status.GetHashCode();
+    if (UnlockTimestamp != 0L) hash ^= UnlockTimestamp.GetHashCode();
+    if (ExpireTimestamp != 0L) hash ^= ExpireTimestamp.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CfgId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CfgId);
+    }
+    if (Status != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(Status);
+    }
+    if (UnlockTimestamp != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(UnlockTimestamp);
+    }
+    if (ExpireTimestamp != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(ExpireTimestamp);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (CfgId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CfgId);
+    }
+    if (Status != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Status);
+    }
+    if (UnlockTimestamp != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(UnlockTimestamp);
+    }
+    if (ExpireTimestamp != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ExpireTimestamp);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SocialOutfitInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.CfgId != 0L) {
+      CfgId = other.CfgId;
+    }
+    if (other.Status != 0) {
+      Status = other.Status;
+    }
+    if (other.UnlockTimestamp != 0L) {
+      UnlockTimestamp = other.UnlockTimestamp;
+    }
+    if (other.ExpireTimestamp != 0L) {
+      ExpireTimestamp = other.ExpireTimestamp;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          CfgId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Status = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          UnlockTimestamp = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          ExpireTimestamp = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SocialOutfitEquip : pb::IMessage<SocialOutfitEquip>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SocialOutfitEquip> _parser = new pb::MessageParser<SocialOutfitEquip>(() => new SocialOutfitEquip());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SocialOutfitEquip> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[641]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SocialOutfitEquip() {
+  }
+
+  public SocialOutfitEquip(SocialOutfitEquip other) : this() {
+    cfgId_ = other.cfgId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SocialOutfitEquip Clone() {
+    return new SocialOutfitEquip(this);
+  }
+
+  public const int CfgIdFieldNumber = 1;
+  private long cfgId_;
+  public long CfgId {
+    get { return cfgId_; }
+    set {
+      cfgId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SocialOutfitEquip);
+  }
+
+  public bool Equals(SocialOutfitEquip other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (CfgId != other.CfgId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (CfgId != 0L) hash ^= CfgId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (CfgId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(CfgId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (CfgId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CfgId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SocialOutfitEquip other) {
+    if (other == null) {
+      return;
+    }
+    if (other.CfgId != 0L) {
+      CfgId = other.CfgId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          CfgId = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class CasualBattleStats : pb::IMessage<CasualBattleStats>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<CasualBattleStats> _parser = new pb::MessageParser<CasualBattleStats>(() => new CasualBattleStats());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<CasualBattleStats> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGBaseReflection.Descriptor.MessageTypes[642]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public CasualBattleStats() {
+  }
+
+  public CasualBattleStats(CasualBattleStats other) : this() {
+    personalScore_ = other.personalScore_;
+    damage_ = other.damage_;
+    kills_ = other.kills_;
+    assists_ = other.assists_;
+    damageTaken_ = other.damageTaken_;
+    healing_ = other.healing_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public CasualBattleStats Clone() {
+    return new CasualBattleStats(this);
+  }
+
+  public const int PersonalScoreFieldNumber = 1;
+  private long personalScore_;
+  public long PersonalScore {
+    get { return personalScore_; }
+    set {
+      personalScore_ = value;
+    }
+  }
+
+  public const int DamageFieldNumber = 2;
+  private long damage_;
+  public long Damage {
+    get { return damage_; }
+    set {
+      damage_ = value;
+    }
+  }
+
+  public const int KillsFieldNumber = 3;
+  private long kills_;
+  public long Kills {
+    get { return kills_; }
+    set {
+      kills_ = value;
+    }
+  }
+
+  public const int AssistsFieldNumber = 4;
+  private long assists_;
+  public long Assists {
+    get { return assists_; }
+    set {
+      assists_ = value;
+    }
+  }
+
+  public const int DamageTakenFieldNumber = 5;
+  private long damageTaken_;
+  public long DamageTaken {
+    get { return damageTaken_; }
+    set {
+      damageTaken_ = value;
+    }
+  }
+
+  public const int HealingFieldNumber = 6;
+  private long healing_;
+  public long Healing {
+    get { return healing_; }
+    set {
+      healing_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as CasualBattleStats);
+  }
+
+  public bool Equals(CasualBattleStats other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (PersonalScore != other.PersonalScore) return false;
+    if (Damage != other.Damage) return false;
+    if (Kills != other.Kills) return false;
+    if (Assists != other.Assists) return false;
+    if (DamageTaken != other.DamageTaken) return false;
+    if (Healing != other.Healing) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (PersonalScore != 0L) hash ^= PersonalScore.GetHashCode();
+    if (Damage != 0L) hash ^= Damage.GetHashCode();
+    if (Kills != 0L) hash ^= Kills.GetHashCode();
+    if (Assists != 0L) hash ^= Assists.GetHashCode();
+    if (DamageTaken != 0L) hash ^= DamageTaken.GetHashCode();
+    if (Healing != 0L) hash ^= Healing.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (PersonalScore != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(PersonalScore);
+    }
+    if (Damage != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Damage);
+    }
+    if (Kills != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(Kills);
+    }
+    if (Assists != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(Assists);
+    }
+    if (DamageTaken != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(DamageTaken);
+    }
+    if (Healing != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(Healing);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (PersonalScore != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PersonalScore);
+    }
+    if (Damage != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Damage);
+    }
+    if (Kills != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Kills);
+    }
+    if (Assists != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Assists);
+    }
+    if (DamageTaken != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(DamageTaken);
+    }
+    if (Healing != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Healing);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(CasualBattleStats other) {
+    if (other == null) {
+      return;
+    }
+    if (other.PersonalScore != 0L) {
+      PersonalScore = other.PersonalScore;
+    }
+    if (other.Damage != 0L) {
+      Damage = other.Damage;
+    }
+    if (other.Kills != 0L) {
+      Kills = other.Kills;
+    }
+    if (other.Assists != 0L) {
+      Assists = other.Assists;
+    }
+    if (other.DamageTaken != 0L) {
+      DamageTaken = other.DamageTaken;
+    }
+    if (other.Healing != 0L) {
+      Healing = other.Healing;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          PersonalScore = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          Damage = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Kills = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          Assists = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          DamageTaken = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          Healing = input.ReadInt64();
           break;
         }
       }

@@ -197,7 +197,7 @@ public static partial class MGDBReflection {
           "dWUYAiABKAg6AjgBIpYBCgtEQkVxdWlwUGxhbhI+Cg5pdGVtc0VxdWlwR3Jp",
           "ZBgBIAMoCzImLnJvbXNnLkRCRXF1aXBQbGFuLkl0ZW1zRXF1aXBHcmlkRW50",
           "cnkSEAoIcGxhbk5hbWUYAiABKAkaNQoTSXRlbXNFcXVpcEdyaWRFbnRyeRIL",
-          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIr4BChZEQkdlbnJlTXlS",
+          "CgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIr4BChZEQkdlbnJlTXlS",
           "ZWNvbW1lbmRQbGFuEk0KEG15UmVjb21tZW5kUGxhbnMYASADKAsyMy5yb21z",
           "Zy5EQkdlbnJlTXlSZWNvbW1lbmRQbGFuLk15UmVjb21tZW5kUGxhbnNFbnRy",
           "eRpVChVNeVJlY29tbWVuZFBsYW5zRW50cnkSCwoDa2V5GAEgASgDEisKBXZh",
@@ -256,29 +256,31 @@ public static partial class MGDBReflection {
           "BWNvdW50GAEgASgDEhcKD2hpc3RvcnlVc2VDb3VudBgCIAEoAxIKCgJpZBgD",
           "IAEoBRIXCg9sYXN0UmVjb3ZlclRpbWUYBCABKAMSEgoKbGltaXRDb3VudBgF",
           "IAEoAxIXCg9uZXh0UmVjb3ZlclRpbWUYBiABKAMiEwoRVHJhZGVBcHByb3Zh",
-          "bExpc3QiIwoNVHJhZGVDYXJlSW5mbxISCgppdGVtSWRMaXN0GAEgAygDIq8B",
-          "ChlEQkdlbnJlT3RoZXJSZWNvbW1lbmRQbGFuEkIKCXJlY29tbWVuZBgBIAMo",
-          "CzIvLnJvbXNnLkRCR2VucmVPdGhlclJlY29tbWVuZFBsYW4uUmVjb21tZW5k",
-          "RW50cnkaTgoOUmVjb21tZW5kRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVl",
-          "GAIgASgLMhwucm9tc2cuREJHZW5yZVJlY29tbWVuZFBsYW5zOgI4ASKtAQoV",
-          "REJHZW5yZVJlY29tbWVuZFBsYW5zEkAKCmdlbnJlUGxhbnMYASADKAsyLC5y",
-          "b21zZy5EQkdlbnJlUmVjb21tZW5kUGxhbnMuR2VucmVQbGFuc0VudHJ5GlIK",
-          "D0dlbnJlUGxhbnNFbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiABKAsy",
-          "Hy5yb21zZy5QbGFuR2VucmVDb25jcmV0ZUFuZEluZm86AjgBIq4BChNHZW5y",
-          "ZVJvdWdlUmVjb21tZW5kEhIKCnNlZWtVc2VySWQYASABKAMSDgoGem9uZUlk",
-          "GAIgASgFEhAKCHBsYW5OYW1lGAMgASgJEhMKC3BsYW5FeHBsYWluGAQgASgJ",
-          "Eh8KBXBvd2VyGAUgASgLMhAucm9tc2cuUG93ZXJVbml0EhcKD3Jlc3BvbnNl",
-          "clVzZXJJZBgGIAEoAxISCgpyZXNwb25zZUlkGAcgASgDKo4BChhEQk11bHRp",
-          "RHVuZ2Vvbkhvbm9yU3RhdGUSJgoiREJNdWx0aUR1bmdlb25Ib25vclN0YXRl",
-          "X05vdEZpbmlzaBAAEiMKH0RCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9GaW5p",
-          "c2gQARIlCiFEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVfUmVjZWl2ZWQQAiqN",
-          "AQoLRURhaWx5U3RhdGUSJwojRURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlT",
-          "dGF0ZU5vbmUQABIqCiZFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0eVN0YXRl",
-          "UnVubmluZxABEikKJUVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5U3RhdGVG",
-          "aW5pc2gQAiqfAQoWRUdtdExlYWRlckJvYXJkQmFuVHlwZRIfChtFR210TGVh",
-          "ZGVyQm9hcmRCYW5UeXBlX05vbmUQABIfChtFR210TGVhZGVyQm9hcmRCYW5U",
-          "eXBlX0l0ZW0QARIhCh1FR210TGVhZGVyQm9hcmRCYW5UeXBlX1BsYXllchAC",
-          "EiAKHEVHbXRMZWFkZXJCb2FyZEJhblR5cGVfR3VpbGQQA2IGcHJvdG8z"));
+          "bExpc3QifAoNVHJhZGVDYXJlSW5mbxI4CgppdGVtSWRMaXN0GAEgAygLMiQu",
+          "cm9tc2cuVHJhZGVDYXJlSW5mby5JdGVtSWRMaXN0RW50cnkaMQoPSXRlbUlk",
+          "TGlzdEVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEirwEK",
+          "GURCR2VucmVPdGhlclJlY29tbWVuZFBsYW4SQgoJcmVjb21tZW5kGAEgAygL",
+          "Mi8ucm9tc2cuREJHZW5yZU90aGVyUmVjb21tZW5kUGxhbi5SZWNvbW1lbmRF",
+          "bnRyeRpOCg5SZWNvbW1lbmRFbnRyeRILCgNrZXkYASABKAMSKwoFdmFsdWUY",
+          "AiABKAsyHC5yb21zZy5EQkdlbnJlUmVjb21tZW5kUGxhbnM6AjgBIq0BChVE",
+          "QkdlbnJlUmVjb21tZW5kUGxhbnMSQAoKZ2VucmVQbGFucxgBIAMoCzIsLnJv",
+          "bXNnLkRCR2VucmVSZWNvbW1lbmRQbGFucy5HZW5yZVBsYW5zRW50cnkaUgoP",
+          "R2VucmVQbGFuc0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIf",
+          "LnJvbXNnLlBsYW5HZW5yZUNvbmNyZXRlQW5kSW5mbzoCOAEirgEKE0dlbnJl",
+          "Um91Z2VSZWNvbW1lbmQSEgoKc2Vla1VzZXJJZBgBIAEoAxIOCgZ6b25lSWQY",
+          "AiABKAUSEAoIcGxhbk5hbWUYAyABKAkSEwoLcGxhbkV4cGxhaW4YBCABKAkS",
+          "HwoFcG93ZXIYBSABKAsyEC5yb21zZy5Qb3dlclVuaXQSFwoPcmVzcG9uc2Vy",
+          "VXNlcklkGAYgASgDEhIKCnJlc3BvbnNlSWQYByABKAMqjgEKGERCTXVsdGlE",
+          "dW5nZW9uSG9ub3JTdGF0ZRImCiJEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVf",
+          "Tm90RmluaXNoEAASIwofREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX0Zpbmlz",
+          "aBABEiUKIURCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9SZWNlaXZlZBACKo0B",
+          "CgtFRGFpbHlTdGF0ZRInCiNFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0eVN0",
+          "YXRlTm9uZRAAEioKJkVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5U3RhdGVS",
+          "dW5uaW5nEAESKQolRURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlTdGF0ZUZp",
+          "bmlzaBACKp8BChZFR210TGVhZGVyQm9hcmRCYW5UeXBlEh8KG0VHbXRMZWFk",
+          "ZXJCb2FyZEJhblR5cGVfTm9uZRAAEh8KG0VHbXRMZWFkZXJCb2FyZEJhblR5",
+          "cGVfSXRlbRABEiEKHUVHbXRMZWFkZXJCb2FyZEJhblR5cGVfUGxheWVyEAIS",
+          "IAocRUdtdExlYWRlckJvYXJkQmFuVHlwZV9HdWlsZBADYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EDailyState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -334,7 +336,7 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlayerShieldInfo), global::Romsg.PlayerShieldInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfo), global::Romsg.RestrictInfo.Parser, new[]{ "Count", "HistoryUseCount", "Id", "LastRecoverTime", "LimitCount", "NextRecoverTime" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalList), global::Romsg.TradeApprovalList.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfo), global::Romsg.TradeCareInfo.Parser, new[]{ "ItemIdList" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfo), global::Romsg.TradeCareInfo.Parser, new[]{ "ItemIdList" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreOtherRecommendPlan), global::Romsg.DBGenreOtherRecommendPlan.Parser, new[]{ "Recommend" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreRecommendPlans), global::Romsg.DBGenreRecommendPlans.Parser, new[]{ "GenrePlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreRougeRecommend), global::Romsg.GenreRougeRecommend.Parser, new[]{ "SeekUserId", "ZoneId", "PlanName", "PlanExplain", "Power", "ResponserUserId", "ResponseId" }, null, null, null, null)
@@ -1083,10 +1085,10 @@ public sealed partial class DBEquipPlan : pb::IMessage<DBEquipPlan>
   }
 
   public const int ItemsEquipGridFieldNumber = 1;
-  private static readonly pbc::MapField<long, long>.Codec _map_itemsEquipGrid_codec
-      = new pbc::MapField<long, long>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<long, long> itemsEquipGrid_ = new pbc::MapField<long, long>();
-  public pbc::MapField<long, long> ItemsEquipGrid {
+  private static readonly pbc::MapField<int, long>.Codec _map_itemsEquipGrid_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
+  private readonly pbc::MapField<int, long> itemsEquipGrid_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> ItemsEquipGrid {
     get { return itemsEquipGrid_; }
   }
 
@@ -4711,10 +4713,10 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
   }
 
   public const int ItemIdListFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_itemIdList_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> itemIdList_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> ItemIdList {
+  private static readonly pbc::MapField<string, long>.Codec _map_itemIdList_codec
+      = new pbc::MapField<string, long>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForInt64(16, 0L), 10);
+  private readonly pbc::MapField<string, long> itemIdList_ = new pbc::MapField<string, long>();
+  public pbc::MapField<string, long> ItemIdList {
     get { return itemIdList_; }
   }
 
@@ -4729,13 +4731,13 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!itemIdList_.Equals(other.itemIdList_)) return false;
+    if (!ItemIdList.Equals(other.ItemIdList)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= itemIdList_.GetHashCode();
+    hash ^= ItemIdList.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -4751,7 +4753,7 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    itemIdList_.WriteTo(ref output, _repeated_itemIdList_codec);
+    itemIdList_.WriteTo(ref output, _map_itemIdList_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -4759,7 +4761,7 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += itemIdList_.CalculateSize(_repeated_itemIdList_codec);
+    size += itemIdList_.CalculateSize(_map_itemIdList_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -4770,7 +4772,7 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
     if (other == null) {
       return;
     }
-    itemIdList_.Add(other.itemIdList_);
+    itemIdList_.MergeFrom(other.itemIdList_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -4789,9 +4791,8 @@ public sealed partial class TradeCareInfo : pb::IMessage<TradeCareInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          itemIdList_.AddEntriesFrom(ref input, _repeated_itemIdList_codec);
+        case 10: {
+          itemIdList_.AddEntriesFrom(ref input, _map_itemIdList_codec);
           break;
         }
       }

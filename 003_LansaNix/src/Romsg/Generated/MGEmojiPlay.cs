@@ -22,10 +22,264 @@ public static partial class MGEmojiPlayReflection {
   static MGEmojiPlayReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChJNR19FbW9qaVBsYXkucHJvdG8SBXJvbXNnYgZwcm90bzM="));
+          "ChJNR19FbW9qaVBsYXkucHJvdG8SBXJvbXNnIigKFUFkZEVtb2ppQ29sbGVj",
+          "dGlvblJlcRIPCgdlbW9qaUlkGAEgASgFIigKFURlbEVtb2ppQ29sbGVjdGlv",
+          "blJlcRIPCgdlbW9qaUlkGAEgASgFYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AddEmojiCollectionReq), global::Romsg.AddEmojiCollectionReq.Parser, new[]{ "EmojiId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DelEmojiCollectionReq), global::Romsg.DelEmojiCollectionReq.Parser, new[]{ "EmojiId" }, null, null, null, null)
+        }));
+  }
+
+}
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AddEmojiCollectionReq : pb::IMessage<AddEmojiCollectionReq>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AddEmojiCollectionReq> _parser = new pb::MessageParser<AddEmojiCollectionReq>(() => new AddEmojiCollectionReq());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AddEmojiCollectionReq> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGEmojiPlayReflection.Descriptor.MessageTypes[0]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AddEmojiCollectionReq() {
+  }
+
+  public AddEmojiCollectionReq(AddEmojiCollectionReq other) : this() {
+    emojiId_ = other.emojiId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AddEmojiCollectionReq Clone() {
+    return new AddEmojiCollectionReq(this);
+  }
+
+  public const int EmojiIdFieldNumber = 1;
+  private int emojiId_;
+  public int EmojiId {
+    get { return emojiId_; }
+    set {
+      emojiId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AddEmojiCollectionReq);
+  }
+
+  public bool Equals(AddEmojiCollectionReq other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (EmojiId != other.EmojiId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (EmojiId != 0) hash ^= EmojiId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (EmojiId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EmojiId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (EmojiId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EmojiId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AddEmojiCollectionReq other) {
+    if (other == null) {
+      return;
+    }
+    if (other.EmojiId != 0) {
+      EmojiId = other.EmojiId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          EmojiId = input.ReadInt32();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DelEmojiCollectionReq : pb::IMessage<DelEmojiCollectionReq>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DelEmojiCollectionReq> _parser = new pb::MessageParser<DelEmojiCollectionReq>(() => new DelEmojiCollectionReq());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DelEmojiCollectionReq> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGEmojiPlayReflection.Descriptor.MessageTypes[1]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DelEmojiCollectionReq() {
+  }
+
+  public DelEmojiCollectionReq(DelEmojiCollectionReq other) : this() {
+    emojiId_ = other.emojiId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DelEmojiCollectionReq Clone() {
+    return new DelEmojiCollectionReq(this);
+  }
+
+  public const int EmojiIdFieldNumber = 1;
+  private int emojiId_;
+  public int EmojiId {
+    get { return emojiId_; }
+    set {
+      emojiId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DelEmojiCollectionReq);
+  }
+
+  public bool Equals(DelEmojiCollectionReq other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (EmojiId != other.EmojiId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (EmojiId != 0) hash ^= EmojiId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (EmojiId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EmojiId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (EmojiId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EmojiId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DelEmojiCollectionReq other) {
+    if (other == null) {
+      return;
+    }
+    if (other.EmojiId != 0) {
+      EmojiId = other.EmojiId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          EmojiId = input.ReadInt32();
+          break;
+        }
+      }
+    }
   }
 
 }

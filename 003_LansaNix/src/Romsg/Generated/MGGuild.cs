@@ -80,47 +80,52 @@ public static partial class MGGuildReflection {
           "YXJlYRgDIAEoBRIMCgRuYW1lGAQgASgJEgwKBHJhbmsYBSABKAUSLAoIcmFu",
           "a0xpZnQYBiABKA4yGi5yb21zZy5HdWlsZExlYWd1ZVJhbmtMaWZ0Eg8KB3Jh",
           "bmtOdW0YByABKAUSEQoJcmFua09yZGVyGAggASgFEg0KBXNjb3JlGAkgASgF",
-          "Iu0BChJHdWlsZExlYWd1ZUhpc3RvcnkSSQoQZHVuZ2VvblJvbGVzSW5mbxgB",
+          "IoYCChJHdWlsZExlYWd1ZUhpc3RvcnkSSQoQZHVuZ2VvblJvbGVzSW5mbxgB",
           "IAMoCzIvLnJvbXNnLkd1aWxkTGVhZ3VlSGlzdG9yeS5EdW5nZW9uUm9sZXNJ",
-          "bmZvRW50cnkSDwoHb3duZXJJZBgCIAEoCRIQCghyZXN1bHRJZBgDIAEoCRIS",
-          "CgpyZXN1bHRJbmZvGAQgASgDGlUKFUR1bmdlb25Sb2xlc0luZm9FbnRyeRIL",
-          "CgNrZXkYASABKAMSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EdW5nZW9uU3Rh",
-          "dGlzdGljc0luZm86AjgBIj0KD0d1aWxkTGVhZ3VlSW5mbxIqCgdoaXN0b3J5",
-          "GAEgAygLMhkucm9tc2cuR3VpbGRMZWFndWVIaXN0b3J5IjYKEUd1aWxkT2Zm",
-          "aWNhbFJpZ2h0EiEKBGRhdGEYASADKAsyEy5yb21zZy5PZmZpY2FsUmlnaHQi",
-          "kAMKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0Fj",
-          "Y2VwdEFwcGx5GAIgASgIEgwKBGd1aWQYAyABKAMSMQoQZ3VpbGRNYW5hZ2Vy",
-          "RGF0YRgEIAMoCzIXLnJvbXNnLkd1aWxkTWFuYWdlckluZm8SFAoMaGlzdG9y",
-          "eU5hbWVzGAUgAygJEiIKBGljb24YBiABKAsyFC5yb21zZy5HdWlsZEhlYWRJ",
-          "Y29uEhEKCWlzQXBwbHllZBgHIAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgIIAEo",
-          "BRIQCghsZWFkZXJJZBgJIAEoAxISCgpsZWFkZXJOYW1lGAogASgJEg0KBWxl",
-          "dmVsGAsgASgFEhMKC21lbWJlckNvdW50GAwgASgFEgwKBG5hbWUYDSABKAkS",
-          "EgoKcmVwdXRhdGlvbhgOIAEoAxIQCghzaG9ydFVpZBgPIAEoAxIWCg5zdHJh",
-          "dGVnaXN0TmFtZRgQIAEoCRIYChB0b3RhbE1lbWJlckNvdW50GBEgASgDIhIK",
-          "EExlYWd1ZVJlc3VsdEluZm8iOAoMT2ZmaWNhbFJpZ2h0EhUKDWFibGVkT2Zm",
-          "aWNpYWwYASADKAMSEQoJcmlnaHRUeXBlGAIgASgFIkoKDVNjZW5lQ2FsbERh",
-          "dGESOQoSZ3VpbGRDaGFsbGVuZ2VEYXRhGAEgASgLMh0ucm9tc2cuR3VpbGRD",
-          "aGFsbGVuZ2VDYWxsRGF0YSKGAQoWVGVycml0b3J5V2Fyc0d1aWxkRGF0YRIZ",
-          "ChFhdWN0aW9uRmluaXNoVGltZRgBIAEoAxIWCg5hdWN0aW9uU3RhdGVJZBgC",
-          "IAEoAxISCgpndWlsZFNjb3JlGAMgASgDEhUKDW9jY3VweVdhcnpvbmUYBCAD",
-          "KAgSDgoGem9uZUlkGAUgASgFIhoKGHNuYXBzaG90UG9zaXRpb25BbmRCb251",
-          "cyIqChZHdWlsZENoYWxsZW5nZUNhbGxEYXRhEhAKCGNvbmZpZ0lkGAEgASgF",
-          "IjcKEEd1aWxkTWFuYWdlckluZm8SEAoIcGxheWVySUQYASABKAMSEQoJcmln",
-          "aHRUeXBlGAIgASgFKrQBChdHdWlsZENhbXBGaXJlSHVycmF5VHlwZRIlCiFH",
-          "dWlsZENhbXBGaXJlSHVycmF5VHlwZV9IdXJyYXlNaW4QABIkCiBHdWlsZENh",
-          "bXBGaXJlSHVycmF5VHlwZV9DaGVlcmluZxABEiUKIUd1aWxkQ2FtcEZpcmVI",
-          "dXJyYXlUeXBlX0FwcGF1ZGluZxACEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlU",
-          "eXBlX0ZpcmV3b3JrcxADKncKFUd1aWxkQ2FtcEZpcmVTaG93VHlwZRIeChpH",
-          "dWlsZENhbXBGaXJlU2hvd1R5cGVfTm9uZRAAEh4KGkd1aWxkQ2FtcEZpcmVT",
-          "aG93VHlwZV9TaG93EAESHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX0RyYXcQ",
-          "Aip6ChVHdWlsZENhdFNob3BJdGVtU3RhdHUSHwobR3VpbGRDYXRTaG9wSXRl",
-          "bVN0YXR1X1NOb25lEAASHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NEb25l",
-          "EAESHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NIZWxwEAIqbQoTR3VpbGRM",
-          "ZWFndWVSYW5rTGlmdBIcChhHdWlsZExlYWd1ZVJhbmtMaWZ0X05vbmUQABIa",
-          "ChZHdWlsZExlYWd1ZVJhbmtMaWZ0X1VwEAESHAoYR3VpbGRMZWFndWVSYW5r",
-          "TGlmdF9Eb3duEAIqcgoLR3VpbGRTdGF0dXMSFAoQR3VpbGRTdGF0dXNfTm9u",
-          "ZRAAEhkKFUd1aWxkU3RhdHVzX1ByZUNyZWF0ZRABEhYKEkd1aWxkU3RhdHVz",
-          "X05vcm1hbBACEhoKFkd1aWxkU3RhdHVzX1Jldm9sdXRpb24QA2IGcHJvdG8z"));
+          "bmZvRW50cnkSDwoHb3duZXJJZBgCIAEoCRIQCghyZXN1bHRJZBgDIAEoCRIr",
+          "CgpyZXN1bHRJbmZvGAQgASgLMhcucm9tc2cuTGVhZ3VlUmVzdWx0SW5mbxpV",
+          "ChVEdW5nZW9uUm9sZXNJbmZvRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVl",
+          "GAIgASgLMhwucm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NJbmZvOgI4ASI9Cg9H",
+          "dWlsZExlYWd1ZUluZm8SKgoHaGlzdG9yeRgBIAMoCzIZLnJvbXNnLkd1aWxk",
+          "TGVhZ3VlSGlzdG9yeSI2ChFHdWlsZE9mZmljYWxSaWdodBIhCgRkYXRhGAEg",
+          "AygLMhMucm9tc2cuT2ZmaWNhbFJpZ2h0IpADCg1HdWlsZFNuYXBJbmZvEhAK",
+          "CGFubm91bmNlGAEgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIMCgRn",
+          "dWlkGAMgASgDEjEKEGd1aWxkTWFuYWdlckRhdGEYBCADKAsyFy5yb21zZy5H",
+          "dWlsZE1hbmFnZXJJbmZvEhQKDGhpc3RvcnlOYW1lcxgFIAMoCRIiCgRpY29u",
+          "GAYgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIRCglpc0FwcGx5ZWQYByAB",
+          "KAgSFgoOam9pbkxldmVsTGltaXQYCCABKAUSEAoIbGVhZGVySWQYCSABKAMS",
+          "EgoKbGVhZGVyTmFtZRgKIAEoCRINCgVsZXZlbBgLIAEoBRITCgttZW1iZXJD",
+          "b3VudBgMIAEoBRIMCgRuYW1lGA0gASgJEhIKCnJlcHV0YXRpb24YDiABKAMS",
+          "EAoIc2hvcnRVaWQYDyABKAMSFgoOc3RyYXRlZ2lzdE5hbWUYECABKAkSGAoQ",
+          "dG90YWxNZW1iZXJDb3VudBgRIAEoAyLBAQoQTGVhZ3VlUmVzdWx0SW5mbxIQ",
+          "CghyYW5rVHlwZRgBIAEoBRI1CglibHVlR3VpbGQYAiABKAsyIi5yb21zZy5H",
+          "dWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESNAoIcmVkR3VpbGQYAyABKAsy",
+          "Ii5yb21zZy5HdWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESDgoGcmVzdWx0",
+          "GAQgASgFEgwKBHRpbWUYBSABKAMSEAoIY3VyU3RhZ2UYBiABKAUiOAoMT2Zm",
+          "aWNhbFJpZ2h0EhUKDWFibGVkT2ZmaWNpYWwYASADKAMSEQoJcmlnaHRUeXBl",
+          "GAIgASgFIkoKDVNjZW5lQ2FsbERhdGESOQoSZ3VpbGRDaGFsbGVuZ2VEYXRh",
+          "GAEgASgLMh0ucm9tc2cuR3VpbGRDaGFsbGVuZ2VDYWxsRGF0YSKGAQoWVGVy",
+          "cml0b3J5V2Fyc0d1aWxkRGF0YRIZChFhdWN0aW9uRmluaXNoVGltZRgBIAEo",
+          "AxIWCg5hdWN0aW9uU3RhdGVJZBgCIAEoAxISCgpndWlsZFNjb3JlGAMgASgD",
+          "EhUKDW9jY3VweVdhcnpvbmUYBCADKAgSDgoGem9uZUlkGAUgASgFIhoKGHNu",
+          "YXBzaG90UG9zaXRpb25BbmRCb251cyIqChZHdWlsZENoYWxsZW5nZUNhbGxE",
+          "YXRhEhAKCGNvbmZpZ0lkGAEgASgFIjcKEEd1aWxkTWFuYWdlckluZm8SEAoI",
+          "cGxheWVySUQYASABKAMSEQoJcmlnaHRUeXBlGAIgASgFKrQBChdHdWlsZENh",
+          "bXBGaXJlSHVycmF5VHlwZRIlCiFHdWlsZENhbXBGaXJlSHVycmF5VHlwZV9I",
+          "dXJyYXlNaW4QABIkCiBHdWlsZENhbXBGaXJlSHVycmF5VHlwZV9DaGVlcmlu",
+          "ZxABEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0FwcGF1ZGluZxACEiUK",
+          "IUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0ZpcmV3b3JrcxADKncKFUd1aWxk",
+          "Q2FtcEZpcmVTaG93VHlwZRIeChpHdWlsZENhbXBGaXJlU2hvd1R5cGVfTm9u",
+          "ZRAAEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9TaG93EAESHgoaR3VpbGRD",
+          "YW1wRmlyZVNob3dUeXBlX0RyYXcQAip6ChVHdWlsZENhdFNob3BJdGVtU3Rh",
+          "dHUSHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NOb25lEAASHwobR3VpbGRD",
+          "YXRTaG9wSXRlbVN0YXR1X1NEb25lEAESHwobR3VpbGRDYXRTaG9wSXRlbVN0",
+          "YXR1X1NIZWxwEAIqbQoTR3VpbGRMZWFndWVSYW5rTGlmdBIcChhHdWlsZExl",
+          "YWd1ZVJhbmtMaWZ0X05vbmUQABIaChZHdWlsZExlYWd1ZVJhbmtMaWZ0X1Vw",
+          "EAESHAoYR3VpbGRMZWFndWVSYW5rTGlmdF9Eb3duEAIqcgoLR3VpbGRTdGF0",
+          "dXMSFAoQR3VpbGRTdGF0dXNfTm9uZRAAEhkKFUd1aWxkU3RhdHVzX1ByZUNy",
+          "ZWF0ZRABEhYKEkd1aWxkU3RhdHVzX05vcm1hbBACEhoKFkd1aWxkU3RhdHVz",
+          "X1Jldm9sdXRpb24QA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -143,7 +148,7 @@ public static partial class MGGuildReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeagueInfo), global::Romsg.GuildLeagueInfo.Parser, new[]{ "History" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildOfficalRight), global::Romsg.GuildOfficalRight.Parser, new[]{ "Data" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfo), global::Romsg.GuildSnapInfo.Parser, new[]{ "Announce", "AutoAcceptApply", "Guid", "GuildManagerData", "HistoryNames", "Icon", "IsApplyed", "JoinLevelLimit", "LeaderId", "LeaderName", "Level", "MemberCount", "Name", "Reputation", "ShortUid", "StrategistName", "TotalMemberCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfo), global::Romsg.LeagueResultInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfo), global::Romsg.LeagueResultInfo.Parser, new[]{ "RankType", "BlueGuild", "RedGuild", "Result", "Time", "CurStage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OfficalRight), global::Romsg.OfficalRight.Parser, new[]{ "AbledOfficial", "RightType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneCallData), global::Romsg.SceneCallData.Parser, new[]{ "GuildChallengeData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildData), global::Romsg.TerritoryWarsGuildData.Parser, new[]{ "AuctionFinishTime", "AuctionStateId", "GuildScore", "OccupyWarzone", "ZoneId" }, null, null, null, null),
@@ -1480,7 +1485,7 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     dungeonRolesInfo_ = other.dungeonRolesInfo_.Clone();
     ownerId_ = other.ownerId_;
     resultId_ = other.resultId_;
-    resultInfo_ = other.resultInfo_;
+    resultInfo_ = other.resultInfo_ != null ? other.resultInfo_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -1515,8 +1520,8 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
   }
 
   public const int ResultInfoFieldNumber = 4;
-  private long resultInfo_;
-  public long ResultInfo {
+  private global::Romsg.LeagueResultInfo resultInfo_;
+  public global::Romsg.LeagueResultInfo ResultInfo {
     get { return resultInfo_; }
     set {
       resultInfo_ = value;
@@ -1537,7 +1542,7 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     if (!DungeonRolesInfo.Equals(other.DungeonRolesInfo)) return false;
     if (OwnerId != other.OwnerId) return false;
     if (ResultId != other.ResultId) return false;
-    if (ResultInfo != other.ResultInfo) return false;
+    if (!object.Equals(ResultInfo, other.ResultInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -1546,7 +1551,7 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     hash ^= DungeonRolesInfo.GetHashCode();
     if (OwnerId.Length != 0) hash ^= OwnerId.GetHashCode();
     if (ResultId.Length != 0) hash ^= ResultId.GetHashCode();
-    if (ResultInfo != 0L) hash ^= ResultInfo.GetHashCode();
+    if (resultInfo_ != null) hash ^= ResultInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1571,9 +1576,9 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
       output.WriteRawTag(26);
       output.WriteString(ResultId);
     }
-    if (ResultInfo != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(ResultInfo);
+    if (resultInfo_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(ResultInfo);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -1589,8 +1594,8 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     if (ResultId.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(ResultId);
     }
-    if (ResultInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ResultInfo);
+    if (resultInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ResultInfo);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -1609,8 +1614,11 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     if (other.ResultId.Length != 0) {
       ResultId = other.ResultId;
     }
-    if (other.ResultInfo != 0L) {
-      ResultInfo = other.ResultInfo;
+    if (other.resultInfo_ != null) {
+      if (resultInfo_ == null) {
+        ResultInfo = new global::Romsg.LeagueResultInfo();
+      }
+      ResultInfo.MergeFrom(other.ResultInfo);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1642,8 +1650,11 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
           ResultId = input.ReadString();
           break;
         }
-        case 32: {
-          ResultInfo = input.ReadInt64();
+        case 34: {
+          if (resultInfo_ == null) {
+            ResultInfo = new global::Romsg.LeagueResultInfo();
+          }
+          input.ReadMessage(ResultInfo);
           break;
         }
       }
@@ -2437,11 +2448,71 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
   }
 
   public LeagueResultInfo(LeagueResultInfo other) : this() {
+    rankType_ = other.rankType_;
+    blueGuild_ = other.blueGuild_ != null ? other.blueGuild_.Clone() : null;
+    redGuild_ = other.redGuild_ != null ? other.redGuild_.Clone() : null;
+    result_ = other.result_;
+    time_ = other.time_;
+    curStage_ = other.curStage_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public LeagueResultInfo Clone() {
     return new LeagueResultInfo(this);
+  }
+
+  public const int RankTypeFieldNumber = 1;
+  private int rankType_;
+  public int RankType {
+    get { return rankType_; }
+    set {
+      rankType_ = value;
+    }
+  }
+
+  public const int BlueGuildFieldNumber = 2;
+  private global::Romsg.GuildLeagueGuildDungeonData blueGuild_;
+  public global::Romsg.GuildLeagueGuildDungeonData BlueGuild {
+    get { return blueGuild_; }
+    set {
+      blueGuild_ = value;
+    }
+  }
+
+  public const int RedGuildFieldNumber = 3;
+  private global::Romsg.GuildLeagueGuildDungeonData redGuild_;
+  public global::Romsg.GuildLeagueGuildDungeonData RedGuild {
+    get { return redGuild_; }
+    set {
+      redGuild_ = value;
+    }
+  }
+
+  public const int ResultFieldNumber = 4;
+  private int result_;
+  public int Result {
+    get { return result_; }
+    set {
+      result_ = value;
+    }
+  }
+
+  public const int TimeFieldNumber = 5;
+  private long time_;
+  public long Time {
+    get { return time_; }
+    set {
+      time_ = value;
+    }
+  }
+
+  public const int CurStageFieldNumber = 6;
+  private int curStage_;
+  public int CurStage {
+    get { return curStage_; }
+    set {
+      curStage_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -2455,11 +2526,23 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (RankType != other.RankType) return false;
+    if (!object.Equals(BlueGuild, other.BlueGuild)) return false;
+    if (!object.Equals(RedGuild, other.RedGuild)) return false;
+    if (Result != other.Result) return false;
+    if (Time != other.Time) return false;
+    if (CurStage != other.CurStage) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (RankType != 0) hash ^= RankType.GetHashCode();
+    if (blueGuild_ != null) hash ^= BlueGuild.GetHashCode();
+    if (redGuild_ != null) hash ^= RedGuild.GetHashCode();
+    if (Result != 0) hash ^= Result.GetHashCode();
+    if (Time != 0L) hash ^= Time.GetHashCode();
+    if (CurStage != 0) hash ^= CurStage.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2475,6 +2558,30 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (RankType != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(RankType);
+    }
+    if (blueGuild_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(BlueGuild);
+    }
+    if (redGuild_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(RedGuild);
+    }
+    if (Result != 0) {
+      output.WriteRawTag(32);
+      output.WriteInt32(Result);
+    }
+    if (Time != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(Time);
+    }
+    if (CurStage != 0) {
+      output.WriteRawTag(48);
+      output.WriteInt32(CurStage);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2482,6 +2589,24 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
 
   public int CalculateSize() {
     int size = 0;
+    if (RankType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankType);
+    }
+    if (blueGuild_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BlueGuild);
+    }
+    if (redGuild_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(RedGuild);
+    }
+    if (Result != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
+    }
+    if (Time != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Time);
+    }
+    if (CurStage != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurStage);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2491,6 +2616,30 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
   public void MergeFrom(LeagueResultInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.RankType != 0) {
+      RankType = other.RankType;
+    }
+    if (other.blueGuild_ != null) {
+      if (blueGuild_ == null) {
+        BlueGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+      }
+      BlueGuild.MergeFrom(other.BlueGuild);
+    }
+    if (other.redGuild_ != null) {
+      if (redGuild_ == null) {
+        RedGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+      }
+      RedGuild.MergeFrom(other.RedGuild);
+    }
+    if (other.Result != 0) {
+      Result = other.Result;
+    }
+    if (other.Time != 0L) {
+      Time = other.Time;
+    }
+    if (other.CurStage != 0) {
+      CurStage = other.CurStage;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2510,6 +2659,36 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          RankType = input.ReadInt32();
+          break;
+        }
+        case 18: {
+          if (blueGuild_ == null) {
+            BlueGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+          }
+          input.ReadMessage(BlueGuild);
+          break;
+        }
+        case 26: {
+          if (redGuild_ == null) {
+            RedGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+          }
+          input.ReadMessage(RedGuild);
+          break;
+        }
+        case 32: {
+          Result = input.ReadInt32();
+          break;
+        }
+        case 40: {
+          Time = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          CurStage = input.ReadInt32();
+          break;
+        }
       }
     }
   }

@@ -22,10 +22,137 @@ public static partial class MGPlotActingReflection {
   static MGPlotActingReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChNNR19QbG90QWN0aW5nLnByb3RvEgVyb21zZ2IGcHJvdG8z"));
+          "ChNNR19QbG90QWN0aW5nLnByb3RvEgVyb21zZyImChRQbG90QWN0aW5nVHJp",
+          "Z2dlclJlcRIOCgZwbG90SWQYASABKANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlotActingTriggerReq), global::Romsg.PlotActingTriggerReq.Parser, new[]{ "PlotId" }, null, null, null, null)
+        }));
+  }
+
+}
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PlotActingTriggerReq : pb::IMessage<PlotActingTriggerReq>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PlotActingTriggerReq> _parser = new pb::MessageParser<PlotActingTriggerReq>(() => new PlotActingTriggerReq());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PlotActingTriggerReq> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGPlotActingReflection.Descriptor.MessageTypes[0]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PlotActingTriggerReq() {
+  }
+
+  public PlotActingTriggerReq(PlotActingTriggerReq other) : this() {
+    plotId_ = other.plotId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PlotActingTriggerReq Clone() {
+    return new PlotActingTriggerReq(this);
+  }
+
+  public const int PlotIdFieldNumber = 1;
+  private long plotId_;
+  public long PlotId {
+    get { return plotId_; }
+    set {
+      plotId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PlotActingTriggerReq);
+  }
+
+  public bool Equals(PlotActingTriggerReq other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (PlotId != other.PlotId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (PlotId != 0L) hash ^= PlotId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (PlotId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(PlotId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (PlotId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlotId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PlotActingTriggerReq other) {
+    if (other == null) {
+      return;
+    }
+    if (other.PlotId != 0L) {
+      PlotId = other.PlotId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          PlotId = input.ReadInt64();
+          break;
+        }
+      }
+    }
   }
 
 }

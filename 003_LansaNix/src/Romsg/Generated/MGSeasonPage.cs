@@ -33,13 +33,15 @@ public static partial class MGSeasonPageReflection {
           "ASgDEg0KBXZhbHVlGAIgASgDOgI4ASJ0ChhTZWFzb25QYWdlSG9ub3JCYWRn",
           "ZURhdGESFQoNZ2V0UGxheUJvb2tJZBgBIAEoAxITCgtnZXRTZWFzb25JZBgC",
           "IAEoAxIPCgdnZXRUaW1lGAMgASgDEgoKAmlkGAQgASgFEg8KB2lzUHV0T24Y",
-          "BSABKAhiBnByb3RvMw=="));
+          "BSABKAgiIQoMRnVuY3Rpb25MaXN0EhEKCWZ1bmN0aW9ucxgBIAMoBWIGcHJv",
+          "dG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BattleGloryRankRewardResp), global::Romsg.BattleGloryRankRewardResp.Parser, new[]{ "Result", "ReceiveResult" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageHistoryFunctionScoreData), global::Romsg.SeasonPageHistoryFunctionScoreData.Parser, new[]{ "FunctionScore" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageHonorBadgeData), global::Romsg.SeasonPageHonorBadgeData.Parser, new[]{ "GetPlayBookId", "GetSeasonId", "GetTime", "Id", "IsPutOn" }, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonPageHonorBadgeData), global::Romsg.SeasonPageHonorBadgeData.Parser, new[]{ "GetPlayBookId", "GetSeasonId", "GetTime", "Id", "IsPutOn" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FunctionList), global::Romsg.FunctionList.Parser, new[]{ "Functions" }, null, null, null, null)
         }));
   }
 
@@ -383,6 +385,124 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
         }
         case 40: {
           IsPutOn = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class FunctionList : pb::IMessage<FunctionList>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<FunctionList> _parser = new pb::MessageParser<FunctionList>(() => new FunctionList());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<FunctionList> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGSeasonPageReflection.Descriptor.MessageTypes[3]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public FunctionList() {
+  }
+
+  public FunctionList(FunctionList other) : this() {
+    functions_ = other.functions_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public FunctionList Clone() {
+    return new FunctionList(this);
+  }
+
+  public const int FunctionsFieldNumber = 1;
+  private static readonly pb::FieldCodec<int> _repeated_functions_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> functions_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> Functions {
+    get { return functions_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as FunctionList);
+  }
+
+  public bool Equals(FunctionList other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if(!functions_.Equals(other.functions_)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= functions_.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    functions_.WriteTo(ref output, _repeated_functions_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += functions_.CalculateSize(_repeated_functions_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(FunctionList other) {
+    if (other == null) {
+      return;
+    }
+    functions_.Add(other.functions_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10:
+        case 8: {
+          functions_.AddEntriesFrom(ref input, _repeated_functions_codec);
           break;
         }
       }

@@ -36,8 +36,10 @@ public static partial class CommonServiceReflection {
           "AyABKAkiOAoTTXNEZXJlZ2lzdHJhdGlvbkFjaxIPCgdhZGRyZXNzGAEgASgJ",
           "EhAKCG1ldGFkYXRhGAIgASgMIlkKC1N0YXRlZnVsTXNnEgwKBGZyb20YASAB",
           "KAkSCgoCdG8YAiABKAkSDwoHc2VydmljZRgDIAEoCRIOCgZwYXJhbXMYBCAB",
-          "KAwSDwoHY29udGV4dBgFIAEoDCITChFFbnVtTWljcm9Qcm90b2NvbEIQqgIN",
-          "VmVscm96by5Qcm90bw=="));
+          "KAwSDwoHY29udGV4dBgFIAEoDCITChFFbnVtTWljcm9Qcm90b2NvbCIlChBF",
+          "bmNyeXB0S2V5U3RyaW5nEhEKCWtleVN0cmluZxgBIAEoDCIoCgpFbmNyeXB0",
+          "S2V5Eg0KBXRva2VuGAEgASgDEgsKA2tleRgCIAEoDEIQqgINVmVscm96by5Q",
+          "cm90bw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -49,7 +51,9 @@ public static partial class CommonServiceReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Velrozo.Proto.MsDeregistration), global::Velrozo.Proto.MsDeregistration.Parser, new[]{ "Reason", "Metadata", "ProcessName" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Velrozo.Proto.MsDeregistrationAck), global::Velrozo.Proto.MsDeregistrationAck.Parser, new[]{ "Address", "Metadata" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Velrozo.Proto.StatefulMsg), global::Velrozo.Proto.StatefulMsg.Parser, new[]{ "From", "To", "Service", "Params", "Context" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Velrozo.Proto.EnumMicroProtocol), global::Velrozo.Proto.EnumMicroProtocol.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Velrozo.Proto.EnumMicroProtocol), global::Velrozo.Proto.EnumMicroProtocol.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Velrozo.Proto.EncryptKeyString), global::Velrozo.Proto.EncryptKeyString.Parser, new[]{ "KeyString" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Velrozo.Proto.EncryptKey), global::Velrozo.Proto.EncryptKey.Parser, new[]{ "Token", "Key" }, null, null, null, null)
         }));
   }
 
@@ -529,6 +533,315 @@ public sealed partial class EncryptToken : pb::IMessage<EncryptToken>
           break;
         case 8: {
           Token = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class EncryptKeyString : pb::IMessage<EncryptKeyString>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<EncryptKeyString> _parser = new pb::MessageParser<EncryptKeyString>(() => new EncryptKeyString());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<EncryptKeyString> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Velrozo.Proto.CommonServiceReflection.Descriptor.MessageTypes[9]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public EncryptKeyString() {
+  }
+
+  public EncryptKeyString(EncryptKeyString other) : this() {
+    keyString_ = other.keyString_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public EncryptKeyString Clone() {
+    return new EncryptKeyString(this);
+  }
+
+  public const int KeyStringFieldNumber = 1;
+  private readonly static pb::ByteString KeyStringDefaultValue = pb::ByteString.Empty;
+
+  private pb::ByteString keyString_;
+  public pb::ByteString KeyString {
+    get { return keyString_ ?? KeyStringDefaultValue; }
+    set {
+      keyString_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "keyString" field is set</summary>
+  public bool HasKeyString {
+    get { return keyString_ != null; }
+  }
+  /// <summary>Clears the value of the "keyString" field</summary>
+  public void ClearKeyString() {
+    keyString_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as EncryptKeyString);
+  }
+
+  public bool Equals(EncryptKeyString other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (KeyString != other.KeyString) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (HasKeyString) hash ^= KeyString.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasKeyString) {
+      output.WriteRawTag(10);
+      output.WriteBytes(KeyString);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (HasKeyString) {
+      size += 1 + pb::CodedOutputStream.ComputeBytesSize(KeyString);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(EncryptKeyString other) {
+    if (other == null) {
+      return;
+    }
+    if (other.HasKeyString) {
+      KeyString = other.KeyString;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          KeyString = input.ReadBytes();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class EncryptKey : pb::IMessage<EncryptKey>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<EncryptKey> _parser = new pb::MessageParser<EncryptKey>(() => new EncryptKey());
+  private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
+  public static pb::MessageParser<EncryptKey> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Velrozo.Proto.CommonServiceReflection.Descriptor.MessageTypes[10]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public EncryptKey() {
+  }
+
+  public EncryptKey(EncryptKey other) : this() {
+    _hasBits0 = other._hasBits0;
+    token_ = other.token_;
+    key_ = other.key_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public EncryptKey Clone() {
+    return new EncryptKey(this);
+  }
+
+  public const int TokenFieldNumber = 1;
+  private readonly static long TokenDefaultValue = 0L;
+
+  private long token_;
+  public long Token {
+    get { if ((_hasBits0 & 1) != 0) { return token_; } else { return TokenDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      token_ = value;
+    }
+  }
+  /// <summary>Gets whether the "token" field is set</summary>
+  public bool HasToken {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "token" field</summary>
+  public void ClearToken() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int KeyFieldNumber = 2;
+  private readonly static pb::ByteString KeyDefaultValue = pb::ByteString.Empty;
+
+  private pb::ByteString key_;
+  public pb::ByteString Key {
+    get { return key_ ?? KeyDefaultValue; }
+    set {
+      key_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "key" field is set</summary>
+  public bool HasKey {
+    get { return key_ != null; }
+  }
+  /// <summary>Clears the value of the "key" field</summary>
+  public void ClearKey() {
+    key_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as EncryptKey);
+  }
+
+  public bool Equals(EncryptKey other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Token != other.Token) return false;
+    if (Key != other.Key) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (HasToken) hash ^= Token.GetHashCode();
+    if (HasKey) hash ^= Key.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasToken) {
+      output.WriteRawTag(8);
+      output.WriteInt64(Token);
+    }
+    if (HasKey) {
+      output.WriteRawTag(18);
+      output.WriteBytes(Key);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (HasToken) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Token);
+    }
+    if (HasKey) {
+      size += 1 + pb::CodedOutputStream.ComputeBytesSize(Key);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(EncryptKey other) {
+    if (other == null) {
+      return;
+    }
+    if (other.HasToken) {
+      Token = other.Token;
+    }
+    if (other.HasKey) {
+      Key = other.Key;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          Token = input.ReadInt64();
+          break;
+        }
+        case 18: {
+          Key = input.ReadBytes();
           break;
         }
       }
