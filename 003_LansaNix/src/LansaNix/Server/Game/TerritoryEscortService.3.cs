@@ -143,7 +143,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
         if (guildId<=0 || amount<=0 || string.IsNullOrWhiteSpace(sourceKey) || _guilds.Get(guildId)==null)
             throw new ArgumentOutOfRangeException(nameof(amount));
         using var reservation=await EnterGateAsync(
-            "escort/goods source",guildIds:[guildId]);
+            "escort/goods source",additionalGuilds:[guildId]);
         using var stagedEscortLedger=StageLedger();
         try
         {
@@ -212,12 +212,12 @@ public sealed partial class TerritoryEscortService : IGameTicker
             case 83100: await RankAsync(s); break;
             case 83086: await TimesAsync(s); break;
             case 83080: await GuildPlayAsync(s,TerritoryWarsEscortGuildPlayInfoReq.Parser.ParseFrom(body.Span)); break;
-            case 83081: await PlayersPlayAsync(s,TerritoryWarsEscortGuildPlayersPlayInfoReq.Parser.ParseFrom(body.Span)); break;
+            case 83081: await SendInfoAsync(s); break;
             case 83084: await GuildsAsync(s,TerritoryWarsEscortGuildsReq.Parser.ParseFrom(body.Span)); break;
             case 83079: await PlayTimeAsync(s,TerritoryWarsEscortPlayTimeReq.Parser.ParseFrom(body.Span)); break;
             case 83082: await CartAsync(s,TerritoryWarsEscortCartReq.Parser.ParseFrom(body.Span)); break;
             case 83092: await SubmitAsync(s,TerritoryWarsEscortSubmitReq.Parser.ParseFrom(body.Span)); break;
-            case 83093: await DropSubmitAsync(s); break;
+            case 83093: await DropAsync(s); break;
             case 83091: await ClaimAsync(s,TerritoryWarsEscortGuildPlayerGetScoreAwardReq.Parser.ParseFrom(body.Span)); break;
             case 83055: await QueryOwnerAsync(s,EscortQueryGuildByOwnerReq.Parser.ParseFrom(body.Span)); break;
             case 83095: await MarkAsync(s,EscortSetMarkPosReq.Parser.ParseFrom(body.Span)); break;

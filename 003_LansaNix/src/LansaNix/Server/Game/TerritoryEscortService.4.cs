@@ -98,7 +98,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
                                 || l.State != 0)) result = 82;
             if (result == 0)
             {
-                var l = ledger.Listings[req.GoodsUid];
+                l = ledger.Listings[req.GoodsUid];
                 var plan = _accounts.NewTransaction();
                 // The escrowed count goes back to the seller's stock, checked against overflow,
                 // and pending applications are dropped because a withdrawn listing can't be
@@ -141,7 +141,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
                 result = 82;
             if (result == 0)
             {
-                var l = ledger.Listings[req.GoodsUid];
+                l = ledger.Listings[req.GoodsUid];
                 seller = l.Seller; // the seller guild's online members get the NTF
                 var plan = _accounts.NewTransaction();
                 l.Applications[guild!.Id] = new Application { Guild = guild.Id, Time = _clock.Now, Message = req.Message };
@@ -166,7 +166,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
     }
 
     async Task NotifySellerAsync(long guildId) => await RoleFanout.EachAsync(
-        _sessions.All().Where(other => other.Guild?.Id == guildId), target =>
+        _sessions.All().Where(other => other.Guild?.GuildId == guildId), target =>
             target.SendGameAsync(ToOperateNtf, new Romsg.TerritoryWarsEscortToOperateApplyNtf
             {
                 HasUnProcessedApply = true
@@ -180,7 +180,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
         // The target guild is named in the reservation because an accept also changes that guild's
         // balance.
         using var reservation = await EnterGateAsync("escort/request", s,
-            targetGuilds: [req.TargetGuildId]);
+            additionalGuilds: [req.TargetGuildId]);
         using var staged = StageLedger();
         try
         {
@@ -209,7 +209,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
             }
             if (result == 0)
             {
-                var l = ledger.Listings[req.GoodsUid];
+                l = ledger.Listings[req.GoodsUid];
                 var plan = _accounts.NewTransaction();
                 // The application is removed before either branch, so an accept or a reject
                 // consumes it exactly once.

@@ -25,7 +25,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
         var catalog = EventEconomy.Catalog(_data); var txId = Guid.NewGuid().ToString("N"); var account = actor?.Account ?? "realm"; var role = actor?.Role?.Id ?? 0;
         return new EventEconomyMutation(catalog, txId, account, role, "event/escort-" + kind, sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), costs, goods, deltas, JsonSerializer.SerializeToUtf8Bytes(new { kind, sourceKey, ledger = b.Select(x => new { owner = x.key.Item1, asset = x.key.Item2, key = x.key.Item3, delta = x.delta }) }), EconomyReason.ActivityReward, EconomyReason.ItemUse, EconomyReason.MailDelivery);
     }
-    private Romsg.TerritoryWarsEscortStageRes StageData() => new() { Stage = Trading ? Romsg.TerritoryWarsEscortStage.Signup : Playing ? Romsg.TerritoryWarsEscortStage.Playing : Romsg.TerritoryWarsEscortStage.StageNone, StartTime = Trading || Playing ? _clock.Current.StartTime : 0, EndTime = Trading || Playing ? _clock.Current.EndTime : 0 };
+    private Romsg.TerritoryWarsEscortStageRes StageData() => new() { Stage = Trading ? Romsg.TerritoryWarsEscortStage.Trading : Playing ? Romsg.TerritoryWarsEscortStage.Playing : Romsg.TerritoryWarsEscortStage.None, StartTime = Trading || Playing ? _clock.Current.StartTime : 0, EndTime = Trading || Playing ? _clock.Current.EndTime : 0 };
     private Task SendStageAsync(GameSession s) => s.SendGameAsync(Stage, StageData());
     public async Task ReconcileAsync()
     {
@@ -35,7 +35,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
         // This is read before the commit, which can move the committed epoch. It decides whether
         // every player gets a stage notice afterwards.
         var stageChanged = _lastStageType != _clock.Current.Type || Volatile.Read(ref _committedEpoch) != Epoch;
-        using var reservation = await EnterGateAsync("escort/reconciliation", resetOwnership: ledger.SeasonStart != _clock.SeasonStart || ledger.PlayBook != _clock.PlayBook || ledger.Cycle != _clock.Cycle);
+        using var reservation = await EnterGateAsync("escort/reconciliation", includeOnlineRoles: ledger.SeasonStart != _clock.SeasonStart || ledger.PlayBook != _clock.PlayBook || ledger.Cycle != _clock.Cycle);
         using var stagedEscortLedger = StageLedger(); // The ledger has its own independent concurrent readers. A failed rotation, market write or cart coordinate write must restore this live principal with the transaction.
         try
         {

@@ -84,7 +84,7 @@ public sealed partial class TerritoryEscortService(
  /// </summary>
  public bool Hostile(GameSession attacker, GameSession target) { if (!Playing || _leavingEscort.ContainsKey(attacker)||_leavingEscort.ContainsKey(target) || !EscortLine(attacker) || !EscortLine(target) || attacker.WorldScene != target.WorldScene || attacker.Role==null || target.Role==null || attacker.Role.Id==target.Role.Id || data.Table("EscortPointAreaConfig").Values.All(row=>GameData.Int(row,"_iMapId")!=attacker.SceneEntry)) return false; return Own(attacker) is { } g1 && Own(target) is { } g2 && g1.Id != g2.Id; }
  Game.Ownership.ReservationKey[] SceneKeys(GameSession session) => session.Role == null || session.TerritoryEscort == null || !EscortLine(session)
-  ? [] : MutationKeys();
+  ? [] : MutationKeys(session, false);
 
  async Task SceneLoadedAsync(GameSession session)
  {
@@ -150,7 +150,7 @@ public sealed partial class TerritoryEscortService(
    var owner=sessions.All().FirstOrDefault(s=>s.Role?.Id==cart.Owner && !s.SceneLoading && EscortLine(s)); if(owner==null)continue;
    long uid=CartUidBase|cart.Id; if(_cartRespawnAfter.TryGetValue(uid,out var nextAt)){ if(MonsterService.NowMs<nextAt)continue; _cartRespawnAfter.TryRemove(uid,out _); }
    if(!_liveCarts.TryGetValue(uid,out var entry)) { var unit=MakeCart(cart,owner);_liveCarts[uid]=(unit,cart.Guild,cart.Owner);await world.AddUnitAsync(unit); continue;}
-   var unit2=entry.Unit;
+   var unit2=entry.Monster;
    if(unit2.SceneEntry!=owner.SceneEntry){await world.RemoveUnitAsync(unit2);unit2.SceneEntry=owner.SceneEntry;unit2.X=owner.Position.X-3;unit2.Y=owner.Position.Y;unit2.Z=owner.Position.Z;await world.AddUnitAsync(unit2);}
    else if(!Near(unit2.Pos,owner.Position,3.5f)){unit2.X=owner.Position.X-3;unit2.Y=owner.Position.Y;unit2.Z=owner.Position.Z;unit2.Face=owner.Face;await world.MoveUnitAsync(unit2,new MovementChangeNtf{Uid=unit2.Uid,TransType=MovementTransitionType.MoveTransNormal,MovementInfo=new MovementInfo{Pos=unit2.Pos,ServerTime=MonsterService.NowMs,Face=unit2.Face,MoveType=MovementType.MoveTypeNone}});}
   }

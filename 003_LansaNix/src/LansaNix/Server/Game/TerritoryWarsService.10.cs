@@ -224,7 +224,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     {
         // Evaluate each battle-result rule once, after its stage has ended and every
         // battle of its round has settled.
-        foreach (var stage in _clock.Stages.Where(s => s.Type is (int)TwClStageType.InstanceBattle or (int)TwClStageType.TileSiege or (int)TwClStageType.TerritoryCenterSiege && s.EndTime <= _clock.Now))
+        foreach (var stage in _clock.Stages.Where(s => s.Type is (int)Romsg.TerritoryWarStageType.PointWarType or (int)Romsg.TerritoryWarStageType.CapitalWarType or (int)Romsg.TerritoryWarStageType.SiegeWarType && s.EndTime <= _clock.Now))
         {
             // A stored result makes the rule run once; only rule type 2 is a battle-result rule.
             if (state.RuleResults.ContainsKey(stage.ResultRule) || ResultRule(stage.ResultRule) is not { } rule || Data.GameData.Int(rule, "_iRuleType") != 2)

@@ -240,7 +240,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         });
     }
     static Dictionary<int, ScenePoint> DefaultScenePoints(long scene) => scene is not StrongholdScene ? [] :
-        StrongholdGameplayPoints.ToDictionary(p => p.Key, p => new ScenePoint { Id = p.Key, Type = p.Value, Status = (int)EnumGlobalScenePoint.GlobalScenePointNormal });
+        StrongholdGameplayPoints.ToDictionary(p => p.Key, p => new ScenePoint { Id = p.Key, Type = p.Value, Status = (int)EnumGlobalScenePoint.UnReady });
     /// <summary>
     /// A battle with no stored points uses the stronghold defaults; any other scene gets none.
     /// </summary>
@@ -291,7 +291,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         {
             // Points that already have an actor, or that have no spawn position on the map, are
             // skipped, so a repeat call only adds what is missing.
-            if (b.ScenePointActors.ContainsKey(pointId) || !map.Points.TryGetValue(pointId, out MapPoint? spawn)) continue;
+            if (b.ScenePointActors.ContainsKey(pointId) || !map.Points.TryGetValue(pointId, out MapPoint spawn)) continue;
             var unit = new ScenePointUnit
             {
                 Uid = ScenePointUidBase | Interlocked.Increment(ref _scenePointSerial),

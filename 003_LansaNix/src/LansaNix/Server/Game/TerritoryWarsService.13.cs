@@ -4,7 +4,6 @@ using LansaNix.Server.Data.Config;
 using LansaNix.Server.Maps;
 using LansaNix.Server.Net;
 
-using static LansaNix.Server.Game.GameServer;
 using static LansaNix.Server.Game.InstanceService;
 
 namespace LansaNix.Server.Game;

@@ -208,10 +208,10 @@ public sealed partial class TerritoryWarsService : IGameTicker
         var drop=new WorldDrop{Id=next.NextWorldDropId++,Scene=victim.SceneEntry,X=victim.Position.X,Y=victim.Position.Y,Z=victim.Position.Z,Amount=dropped};
         next.WorldDrops.Add(drop.Id,drop);
         var asset=new EconomyAsset(EconomyAssetKind.Currency,133);
-        var movement=new EventEconomyMutation(EventEconomy.Catalog(_data),Guid.NewGuid().ToString("N"),victim.Account,victim.Role.Id,"event/territory-world-death",$"territory-drop:{state.Epoch}:{drop.Id}:create",DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),[],[],new[]{new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Character,victim.Role.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)),asset,-dropped),new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Escrow,"territory-drop:"+state.Epoch),asset,dropped)},JsonSerializer.SerializeToUtf8Bytes(new{drop=drop.Id,amount=drop.Amount,owner=victim.Role.Id}),EconomyReason.ActivityReward,EconomyReason.ItemUse,EconomyReason.MailDelivery);
+        var movement=new EventEconomyMutation(EventEconomy.Catalog(_data),Guid.NewGuid().ToString("N"),victim.Account,victim.Role.Id,"event/territory-world-death",$"territory-drop:{state.Epoch}:{drop.Id}:create",DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),[],[],new[]{new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Role,victim.Role.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)),asset,-dropped),new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Escrow,"territory-drop:"+state.Epoch),asset,dropped)},JsonSerializer.SerializeToUtf8Bytes(new{drop=drop.Id,amount=drop.Amount,owner=victim.Role.Id}),EconomyReason.ActivityReward,EconomyReason.ItemUse,EconomyReason.MailDelivery);
         try
         {
-            var pickup=await _character.ExchangeLockedAsync(victim,[(133,dropped)],[],null,false,false,plan=>next.AppendPlan(plan),saveLastVisibleForBinding:true,worldState: ()=>PublishCommitted(next));
+            var pickup=await _character.ExchangeLockedAsync(victim,[(133,dropped)],[],null,false,false,plan=>{Save(next,plan);plan.WithEventEconomy(movement);},committed: ()=>PublishCommitted(next));
             if(pickup==null)return;
         }catch{
             // If the exchange throws, the drop may still have been committed with the inventory.

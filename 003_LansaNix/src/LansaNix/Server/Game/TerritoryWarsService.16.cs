@@ -305,7 +305,7 @@ public sealed partial class TerritoryWarsService
         [43] = [225, 236, 237]
     };
 
-    private static readonly IReadOnlyDictionary<int, (int, int)> PlatformChats = new Dictionary<int, (int, int)>
+    private static readonly IReadOnlyDictionary<int, (int Opened, int Captured)> PlatformChats = new Dictionary<int, (int, int)>
     {
         [49] = (4111013, 4111018),
         [57] = (4111014, 4111019),
@@ -443,7 +443,7 @@ public sealed partial class TerritoryWarsService
         public long Hp { get; set; }
         public int Captures { get; set; }
         public bool Crystal { get; set; }
-        public MapPoint Position => new(X, Y, Z);
+        public MapPoint Position => new(X, Y, Z, 0);
     }
 
     public sealed class Battle(TerritoryWarsService owner, int key, InstanceService.Room room)

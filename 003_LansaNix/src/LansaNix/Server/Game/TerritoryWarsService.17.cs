@@ -113,13 +113,13 @@ public sealed partial class TerritoryWarsService : IGameTicker
         /// <summary>
         /// Each peer session maps to a long and the attachment lease it holds for this batch.
         /// </summary>
-        public readonly Dictionary<GameSession, (long, AttachmentLease)> Peers;
+        public readonly Dictionary<GameSession, (long Role, AttachmentLease Attachment)> Peers;
         public bool Active;
 
         public ActivityBatch(GameLoop.WorkPermit permit)
         {
             Permit = permit;
-            Peers = new Dictionary<GameSession, (long, AttachmentLease)>();
+            Peers = new Dictionary<GameSession, (long Role, AttachmentLease Attachment)>();
             Active = true;
         }
     }

@@ -176,7 +176,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
         /// <summary>Refresh points and intervals.</summary>
         public Dictionary<int, long[]> Refresh { get; set; } = new();
         /// <summary>Placed ladders.</summary>
-        public List<int> PlacedLadders { get; set; } = new();
+        public HashSet<int> PlacedLadders { get; set; } = new();
         /// <summary>Settlement time.</summary>
         public long SettledAt { get; set; }
         /// <summary>Players.</summary>

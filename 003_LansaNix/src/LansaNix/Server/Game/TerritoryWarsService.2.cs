@@ -14,7 +14,7 @@ namespace LansaNix.Server.Game;
 public sealed partial class TerritoryWarsService : IGameTicker
 {
     private async Task AwardGloryAsync(GameSession s, GloryKind kind,
-        long other, long basePoints, long? powerDifference)
+        long other, long basePoints, long? powerDifference = null)
     {
         if (s.Role is not { } role) return;
         Ownership.AttachmentLease? attachment = s.Attachment;
@@ -58,14 +58,14 @@ public sealed partial class TerritoryWarsService : IGameTicker
                 // same opponent are never merged as one event.
                 string source = $"battle-glory:{Epoch}:{role.Id}:{kind}:{other}:{Guid.NewGuid():N}";
                 bool granted = await _character.ApplyAwardAsync(
-                    s, new(0, 0, grants), 0, save: tx =>
+                    s, new(0, 0, grants), 0, persist: tx =>
                 {
                     SaveRole(role.Id, next, tx);
                     tx.WithEventEconomy(EventEconomy.ForRole(_data, s,
                         "battle-glory", source, [], grants,
                         new { kind = kind.ToString(), other, points = points,
                             rank = glory.Rank }));
-                }, rollback: () => s.TerritoryWars = next);
+                }, stateLockHeld: true, committed: () => s.TerritoryWars = next);
                 if (!granted) return;
                 sync = true;
                 LogGloryEarned(_log, role.Id, points, (int)kind, other, glory.Rank);
@@ -145,7 +145,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                 tx.WithEventEconomy(EventEconomy.ForRole(_data, s,
                     "battle-glory-rank", source, [], plan.Grants,
                     new { level, group, awardId = plan.AwardId }));
-        }, rollback: () => s.TerritoryWars = next);
+        }, stateLockHeld: true, committed: () => s.TerritoryWars = next);
         return granted ? 0 : 24;
     }
 
@@ -240,7 +240,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                     await _mail.SendTemplateOnceAsync(row.Role, GlorySeasonMail,
                         attachments, $"battle-merit-season:{epoch}:{row.Role}",
                         _ => { }, ownerContext: reservation?.Context,
-                        vars: new { place = row.Place });
+                        contentParams: [row.Place]);
             }
             catch (Exception ex) when (ex is not OperationCanceledException)
             {
@@ -331,7 +331,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                 await SendQueueAsync(s, _queue[s]);
                 return true;
             }
-            await AdmitAsync(s, zone, reply: true);
+            await AdmitBattleAsync(s, zone, reply: true);
             return true;
         }
         finally { stagedTerritoryState.Dispose(); _gate.Release(); reservation?.Dispose(); }
@@ -482,8 +482,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                         continue;
                     }
                     monster = await _instances.SpawnAsync(b.Room,
-                            point.Npc, point.Position, 10000, 10000,
-                            dropSafeId: true)
+                            point.Npc, point.Position, 10000, 10000)
                         ?? throw new InvalidOperationException(
                             $"Configured territory objective {point.Npc} could not spawn");
                     // A respawned crystal keeps any lower HP it still had recorded.

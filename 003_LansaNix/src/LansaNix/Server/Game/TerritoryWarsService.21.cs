@@ -45,7 +45,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                 try
                 {
                     EconomyAsset gold133 = new(EconomyAssetKind.Currency, 133, "");
-                    EconomyOwner player = new(EconomyOwnerKind.Account, s.Role.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)), escrow = new(EconomyOwnerKind.Escrow, "territory-drop:" + state.Epoch);
+                    EconomyOwner player = new(EconomyOwnerKind.Role, s.Role.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)), escrow = new(EconomyOwnerKind.Escrow, "territory-drop:" + state.Epoch);
                     string sourceRef = unit.DropId != 0 ? $"territory-drop:{state.Epoch}:{unit.DropId}:claim" : $"territory-world-pickup:{state.Epoch}:{unit.Slot}:{unit.Ordinal}";
                     // Drop claims move gold out of the epoch escrow to the player, while world
                     // pickups mint new gold; the source reference keys each claim by epoch, drop
@@ -53,7 +53,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                     var movement = new EventEconomyMutation(EventEconomy.Catalog(_data), Guid.NewGuid().ToString("N"), s.Account, s.Role.Id, "event/territory-world-pickup", sourceRef, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), Array.Empty<EconomyQuantity>(), unit.DropId != 0 ? Array.Empty<EconomyQuantity>() : [new(gold133, unit.Amount)], unit.DropId != 0 ? [new(escrow, gold133, -unit.Amount), new(player, gold133, unit.Amount)] : [new(player, gold133, unit.Amount)], JsonSerializer.SerializeToUtf8Bytes(new { unit.Uid, unit.DropId, unit.Amount, s.Role.Id }), EconomyReason.ActivityReward, EconomyReason.ItemUse, EconomyReason.MailDelivery, null, 2);
                     // The new world state is published only through the commit callback, so memory
                     // changes only if the exchange commits.
-                    if (await _character.ExchangeLockedAsync(s, Array.Empty<(int, long)>(), [(133, unit.Amount)], null, false, false, b => b.Economy(movement), 0, null, default, null, null, null, 0, 0, null, true, () => PublishCommitted(next!), null, null, null, null) is null) { unit.Taken = false; return 159; }
+                    if (await _character.ExchangeLockedAsync(s, Array.Empty<(int, long)>(), [(133, unit.Amount)], null, false, false, b => { Save(next!, b); b.WithEventEconomy(movement); }, 0, null, default, null, null, null, 0, 0, null, true, () => PublishCommitted(next!), null, null, null, null) is null) { unit.Taken = false; return 159; }
                 }
                 catch (Exception)
                 {
@@ -81,14 +81,14 @@ public sealed partial class TerritoryWarsService : IGameTicker
                             long generation = _worldGeneration;
                             // The respawn delay comes from the stored eligibility time, clamped at
                             // zero so an already elapsed time respawns at once.
-                            _loop.ScheduleRuntime(TimeSpan.FromSeconds(Math.Max(0, occurrence!.NextEligible - _clock.Now)), () => MissingRuntime(unit, generation), "CollectWorldPickupAsync");
+                            _loop.ScheduleRuntime(TimeSpan.FromSeconds(Math.Max(0, occurrence!.NextEligible - _clock.Now)), () => RespawnWorldPickupAsync(unit, generation), "CollectWorldPickupAsync");
                         }
                     }
                     else unit.Taken = false;
                     throw;
                 }
                 _worldPickups.Remove(unit.Uid); await _world.RemoveUnitAsync(unit);
-                if (unit.Slot.Length > 0 && unit.RespawnSeconds > 0) { long generation = _worldGeneration; _loop.ScheduleRuntime(TimeSpan.FromSeconds(unit.RespawnSeconds), () => MissingRuntime(unit, generation), "CollectWorldPickupAsync"); }
+                if (unit.Slot.Length > 0 && unit.RespawnSeconds > 0) { long generation = _worldGeneration; _loop.ScheduleRuntime(TimeSpan.FromSeconds(unit.RespawnSeconds), () => RespawnWorldPickupAsync(unit, generation), "CollectWorldPickupAsync"); }
                 await _character.ItemsChangedAsync(s);
                 if (unit.DropId == 0) foreach (System.Action<GameSession> observer in CrystalCollected) observer(s);
                 return 0;

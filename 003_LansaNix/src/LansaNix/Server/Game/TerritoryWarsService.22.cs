@@ -12,7 +12,7 @@ using LansaNix.Server.Game.Ownership;
 
 namespace LansaNix.Server.Game;
 public sealed partial class TerritoryWarsService : IGameTicker {
-    public async Task RespawnWorldPickupAsync(WorldPickupUnit old, long generation) {
+    private async Task RespawnWorldPickupAsync(WorldPickupUnit old, long generation) {
             using (LegacyOwnerScope scope = await EnterGateAsync("territory/world pickup respawn"))
             using (IDisposable stage = StageState()) {
                 try {

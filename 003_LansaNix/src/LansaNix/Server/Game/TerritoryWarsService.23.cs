@@ -20,7 +20,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         long[] guilds = seed ? [long.Parse(args[2], CultureInfo.InvariantCulture), long.Parse(args[3], CultureInfo.InvariantCulture)] : [];
         // Guild ids are parsed before the gate is entered, so a malformed number fails without
         // taking the gate. For seed they are the attack and defense guilds.
-        using var owner = await EnterGateAsync("territory/siege gm", null, guilds, gm: true);
+        using var owner = await EnterGateAsync("territory/siege gm", null, guilds, includeParticipants: true);
         using var frozen = StageState();
         try
         {

@@ -4,6 +4,7 @@ using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Game.Ownership;
+using LansaNix.Server.Economy;
 using LansaNix.Server.Maps;
 
 namespace LansaNix.Server.Game;
@@ -17,8 +18,8 @@ public sealed partial class TerritoryWarsService
         var map = _maps.Map(s.SceneEntry);
         // A usable NPC must be within 180 units. It is looked up before the guild check but is
         // only needed for the 6035 rejection.
-        var near = map?.Npcs.FirstOrDefault(n => n.CanUse(_definitions, s) &&
-            n.DistanceTo(s.X, s.Y, s.Z) <= 180.0);
+        var near = map?.Npcs.FirstOrDefault(n => n.Kind == WorldNpcKind.Npc &&
+            MonsterService.Distance(n.X, n.Z, s.Position.X, s.Position.Z) <= 180.0);
         if (guild is null)
         {
             await Error(s, SubmitDrop, 6001);
@@ -58,9 +59,8 @@ public sealed partial class TerritoryWarsService
         var rows = await _character.ExchangeLockedAsync(s,
             [(133, count)],
             [],
-            execute: false,
-            allowUnequip: false,
-            itemPlan: plan => Donation(plan, guild, role, next));
+            null, false, false,
+            plan => Donation(plan, s, count, guild, role, next));
         if (rows is null)
         {
             await Error(s, SubmitDrop, 82);
@@ -71,6 +71,25 @@ public sealed partial class TerritoryWarsService
         await _character.ItemsChangedAsync(s);
         await _guilds.RefreshResourceAsync(guild.Id);
         await Send(s, SubmitDrop, new NullArg());
+    }
+
+    /// <summary>
+    /// The donation's writes, in the exchange that takes the materials from the donor: the guild's
+    /// stock, the donor's record, the world's donation table and the move of the materials.
+    /// </summary>
+    private void Donation(RoleItemPlanBuilder plan, GameSession s, long count, GuildStore.State guild, RoleState role, WorldState next)
+    {
+        _guildStore.EnlistSave(guild, plan, "Guild changed during territory donation");
+        SaveRole(s.Role!.Id, role, plan);
+        Save(next, plan);
+        var material = new EconomyAsset(EconomyAssetKind.Currency, 133, "");
+        var stock = new EconomyAsset(EconomyAssetKind.GuildResource, 3, "");
+        plan.WithEventEconomy(new EventEconomyMutation(EventEconomy.Catalog(_data), Guid.NewGuid().ToString("N"), s.Account, s.Role.Id,
+            "event/territory-donation", $"territory-donation:{Epoch}:{s.Role.Id}:{_clock.Now}:{role.Donated}", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+            [new EconomyQuantity(material, count)], [new EconomyQuantity(stock, count)],
+            [new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Role, s.Role.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)), material, -count),
+             new EventEconomyOwnerDelta(new EconomyOwner(EconomyOwnerKind.Guild, guild.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)), stock, count)],
+            JsonSerializer.SerializeToUtf8Bytes(new { role = s.Role.Id, guild = guild.Id, count })));
     }
 
     public async Task WorldLoadedAsync(GameSession s)
@@ -94,7 +113,7 @@ public sealed partial class TerritoryWarsService
             {
                 foreach (var group in map.SpawnGroups.Where(group =>
                     group.Points.Count > 0 &&
-                    group.Limits.Any(limit => SupplyAmount(limit.NpcId) > 0)))
+                    group.Limits.Any(limit => SupplyAmount(limit.Type) > 0)))
                 {
                     // The random shuffle means each spawn point is used at most once per group.
                     var points = group.Points
@@ -107,10 +126,10 @@ public sealed partial class TerritoryWarsService
                     for (var limitIndex = 0; limitIndex < group.Limits.Count; limitIndex++)
                     {
                         var limit = group.Limits[limitIndex];
-                        if (SupplyAmount(limit.NpcId) <= 0)
+                        if (SupplyAmount(limit.Type) <= 0)
                             continue;
                         for (var instance = 0;
-                            instance < limit.Total && index < points.Length && index < group.Total;
+                            instance < limit.MaxAlive && index < points.Length && index < group.Total;
                             instance++)
                         {
                             var point = points[index++];
@@ -127,8 +146,8 @@ public sealed partial class TerritoryWarsService
                                 Y=grounded.Y,
                                 Z=grounded.Z,
                                 Face=grounded.Face,
-                                NpcId=limit.NpcId,
-                                Amount=SupplyAmount(limit.NpcId),
+                                NpcId=limit.Type,
+                                Amount=SupplyAmount(limit.Type),
                                 InteractionId=7000004,
                                 Slot=slot,
                                 Ordinal=prior?.Ordinal??0,
@@ -152,7 +171,7 @@ public sealed partial class TerritoryWarsService
                 }
             }
             foreach (var drop in state.WorldDrops.Values
-                .Where(drop => drop.SceneEntry == s.SceneEntry))
+                .Where(drop => drop.Scene == s.SceneEntry))
                 await AddWorldDropActorAsync(drop);
         }
         foreach (var row in WorldLandRows(s.SceneEntry))

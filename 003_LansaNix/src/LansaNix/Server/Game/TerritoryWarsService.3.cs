@@ -43,14 +43,14 @@ public sealed partial class TerritoryWarsService : IGameTicker
         int stage = st.Settled ? 3 : _clock.Now < st.Start ? 1 : 2;
         return new Romsg.DungeonBaseInfoNotify { DungeonEntry = st.Scene, DungeonId = b.Room.Id, Stage = stage, Level = 99, InitData = new Romsg.DungeonInitData { TerritoryWarInitData = init, PlaybookId = _clock.PlayBook }, StageModuleData = new Romsg.DungeonStageModuleData { MapState = stage, Stage = stage, StageStartTime = st.Start * FollowDistanceCm, StageEndTime = st.End * FollowDistanceCm, MapStateStartTime = st.Start * FollowDistanceCm, MapStateEndTime = st.End * FollowDistanceCm }, ChangeType = Romsg.DungeonBaseInfoNotify.Types.eChangeType.All };
     }
-    public async Task DisconnectAsync(GameSession s) { await CancelQueueAsync(s, Romsg.TerritoryWarQueueExitReason.Disconnect); await LeavingAsync(s); await SiegeLeavingAsync(s); }
+    public async Task DisconnectAsync(GameSession s) { await CancelQueueAsync(s, Romsg.TerritoryWarQueueExitReason.Disconnect); await OnLeaveSceneAsync(s); await SiegeLeavingAsync(s); }
     public async Task<bool> LeaveAsync(GameSession s) {
         // Returns false only when the session is in neither kind of battle, so other leave
         // handling can take over.
         if (s.TerritoryBattle is null && s.SiegeBattle is null) return false;
         await Send(s, 30402u, new Romsg.LeaveDungeonRsp()); await _instances.LeaveAsync(s); return true;
     }
-    private async Task SendCountsAsync(Battle b) { foreach (long g in b.State.Guilds) { var msg = new Romsg.TerritoryWarsGuildScenePlayerCountNtf { GuildId = g, PlayerCount = b.Room.ActiveMembers.Count(m => OwnId(m.Session) == g) }; await RoleFanout.EachAsync(b.Room.ActiveMembers.Select(m => m.Session), s => Send(s, msg)); } }
+    private async Task SendCountsAsync(Battle b) { foreach (long g in b.State.Guilds) { var msg = new Romsg.TerritoryWarsGuildScenePlayerCountNtf { GuildId = g, PlayerCount = b.Room.ActiveMembers.Count(m => OwnId(m.Session) == g) }; await RoleFanout.EachAsync(b.Room.ActiveMembers.Select(m => m.Session), s => Send(s, 83094, msg)); } }
     private Task SendMarkersAsync(GameSession s) { var msg = new Romsg.TerritoryWarsMapNotify(); { Battle? b = s.TerritoryBattle; if (b is not null) foreach (CapturePoint p in b.State.Points.Values) msg.MapInfo.Add(new Romsg.TerritoryWarsMapInfo { SceneConfigId = b.State.Scene, PointId = p.EditorPoint, Data = new Romsg.InteractInfo { StateId = p.Owner, ActiveObjId = b.Actors.GetValueOrDefault(p.Id)?.Uid ?? 0 } }); } return Send(s, MarkerNotify, msg); }
     private Task SendObjectsAsync(GameSession s, Battle b) {
         var msg = new Romsg.GlobalObjectDataNotify();
@@ -107,7 +107,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         // CapturedActors.Add fails for a uid already recorded, so a second kill report for the
         // same actor never triggers a second capture or score award.
         if (!b.State.Points.TryGetValue(cp.Key, out CapturePoint? p) || !b.CapturedActors.Add(m.Uid)) return;
-        long guild = Own(s).Id; await CaptureAsync(b, p, guild, async () => { (p.Hp, p.RespawnAt) = (0, _clock.Now + Gvg("GVGEmperiumReviveTime", 30)); b.State.Players[owning!.Id].Score += LansaNix.Server.Data.Config.WarzoneTaskConfig.ScoreOf(_data, 1); await SaveAsync(state); }); } finally { _stk.Dispose(); _gate.Release(); _j?.Dispose(); } }
+        long guild = Own(s).Id; await CaptureAsync(b, p, guild, async () => { (p.Hp, p.RespawnAt) = (0, _clock.Now + Gvg("GVGEmperiumReviveTime", 30)); b.State.Players[owning!.Id].Score += LansaNix.Server.Data.Config.WarzoneTaskConfig.ScoreOf(_data, 1, m.Template.NpcId); await SaveAsync(state); }); } finally { _stk.Dispose(); _gate.Release(); _j?.Dispose(); } }
     private async Task ScoreKillAsync(Battle b, long role, LansaNix.Server.Maps.MonsterUnit m) { long add = LansaNix.Server.Data.Config.WarzoneTaskConfig.ScoreOf(_data, 2, m.Template.NpcId); if (add > 0 && b.State.Players.TryGetValue(role, out Participant? p)) { p.Score += add; await SaveAsync(state); } }
     private async Task CaptureAsync(Battle b, CapturePoint p, long guild, Func<Task>? afterCapture = null) {
         bool changed = p.Owner != guild;
@@ -141,5 +141,5 @@ public sealed partial class TerritoryWarsService : IGameTicker
     /// session is not dead. It returns true whenever a territory battle exists, so other handlers
     /// never see the request.
     /// </summary>
-    public async Task<bool> ReviveAsync(GameSession s, Romsg.EntityReliveReq req, CombatService combat) { Battle? b = s.TerritoryBattle; if (b is null) return false; if (!s.Dead || b.State.Players[s.Role!.Id].DeadUntil > _clock.Now) await Send(s, 31013u, new Romsg.EntityReliveAck { Result = (int)Romsg.EntityReliveAck.Types.Result.EnoRevivePersonTimeNotMatch, EntityID = (ulong)s.Role.Id }); else await combat.ReviveAsync(s, req); return true; }
+    public async Task<bool> ReviveAsync(GameSession s, Romsg.EntityReliveReq req, CombatService combat) { Battle? b = s.TerritoryBattle; if (b is null) return false; if (!s.Dead || b.State.Players[s.Role!.Id].DeadUntil > _clock.Now) await Send(s, 31013u, new Romsg.EntityReliveAck { Result = 28, EntityID = (ulong)s.Role.Id }); else await combat.ReviveAsync(s, req); return true; }
 }

@@ -222,7 +222,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         {
             // Dying, changing scene or losing eligibility drops the entry; the reason sent is Dead
             // only for death.
-            if (s.Role == null || s.Dead || s.SceneEntry != e.Scene || EntryError(s, e.Zone) != 0) { await CancelQueueAsync(s, s.Dead ? TerritoryWarQueueExitReason.Dead : TerritoryWarQueueExitReason.SceneChange); continue; }
+            if (s.Role == null || s.Dead || s.SceneEntry != e.Scene || EntryError(s, e.Zone) != 0) { await CancelQueueAsync(s, s.Dead ? TerritoryWarQueueExitReason.Dead : TerritoryWarQueueExitReason.LeaveScene); continue; }
             var away = MonsterService.Distance(s.Position.X, s.Position.Z, e.Position.X, e.Position.Z) > 5;
             if (away)
             {
@@ -240,7 +240,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             // entry is removed before admitting so the player is never queued and admitted
             // together.
             if (e.EnterAt == 0) { e.EnterAt = _clock.Now + 3; await Send(s, QueueEnter, new TerritoryWarQueueEnterNotify { EnterTime = e.EnterAt * FollowDistanceCm }); }
-            else if (_clock.Now >= e.EnterAt) { await CancelQueueAsync(s, TerritoryWarQueueExitReason.EnterMatch); await AdmitAsync(s, e.Zone, false); }
+            else if (_clock.Now >= e.EnterAt) { await CancelQueueAsync(s, TerritoryWarQueueExitReason.EnterMatch); await AdmitBattleAsync(s, e.Zone, false); }
         }
     }
     /// <summary>
@@ -277,7 +277,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             // anything else returns 806.
             if (current != unit || req.InteractionId != cfg.ExitInteractId) return 806;
             await Send(s, 32700, new NpcInteractionRsp { Result = 0, Req = req });
-            await LeaveCannonAsync(s);
+            await LeaveCannonAsync(s, false);
             return 0;
         }
         var rsp = CanEnterCannon(s, unit, room, req);

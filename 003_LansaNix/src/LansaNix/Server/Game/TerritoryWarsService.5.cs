@@ -254,9 +254,9 @@ public sealed partial class TerritoryWarsService : IGameTicker
     Vec3?[]? MarkSlotsFor(GameSession s, CommandSide side, DungeonMarkType type)
     {
         if (type == DungeonMarkType.DungeonMarkCommander)
-            return Commands(s, side.Guild) ? GetValueOrNew(side.Board.CommanderMarks, side.Guild) : null;
+            return Commands(s, side.Guild) ? MarksFor(side.Board.CommanderMarks, side.Guild) : null;
         if (type == DungeonMarkType.DungeonMarkTeamLeader)
-            return LeadsTeam(s) is var team and > 0 ? GetValueOrNew(side.Board.TeamMarks, team) : null;
+            return LeadsTeam(s) is var team and > 0 ? MarksFor(side.Board.TeamMarks, team) : null;
         return null;
     }
 
@@ -468,4 +468,15 @@ public sealed partial class TerritoryWarsService : IGameTicker
 
     static Task SendCommandSkillsAsync(CommandSide side, GameSession anyMember)
         => RoleFanout.EachAsync(side.Members, p => p.SendGameAsync(CommandSkillNotify, CommandSkillSnapshot(CommandSkillsOf(side), CommandRules(anyMember), CommandNow)));
+
+    /// <summary>The protocol's error codes as the int results these replies carry.</summary>
+    static class ErrorCode
+    {
+        public const int Success = (int)Romsg.ErrorCode.Success, ChangeActionCoolDown = (int)Romsg.ErrorCode.ChangeActionCoolDown,
+            ChangeActionEmptyRemains = (int)Romsg.ErrorCode.ChangeActionEmptyRemains, RoleArgument = (int)Romsg.ErrorCode.RoleArgument,
+            SceneActionInvalid = (int)Romsg.ErrorCode.SceneActionInvalid,
+            TerritoryCommandSkillSourceError = (int)Romsg.ErrorCode.TerritoryCommandSkillSourceError,
+            TerritoryNoAuthority = (int)Romsg.ErrorCode.TerritoryNoAuthority,
+            TerritoryPlayerNotInTerritory = (int)Romsg.ErrorCode.TerritoryPlayerNotInTerritory;
+    }
 }

@@ -33,7 +33,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     public List<Action<long, int>> BattleSettled { get; } = [];
     readonly Dictionary<GameSession, Activation> _activators = [];
     long _cannonBuffGuid = 108086391056891904;
-    readonly ConcurrentDictionary<long, (CannonUnit M, InstanceService.Room Room)> _cannons = new();
+    readonly ConcurrentDictionary<long, (CannonUnit Unit, InstanceService.Room Room)> _cannons = new();
     readonly Dictionary<VehicleUnit, RepairZoneUnit> _repairing = [];
     long _vehicleBuffGuid = 90071992547409920;
     readonly ConcurrentDictionary<long, (VehicleUnit Unit, InstanceService.Room Room)> _vehicles = new();
@@ -75,13 +75,58 @@ public sealed partial class TerritoryWarsService : IGameTicker
     private bool _siegeDirty, _glorySettling, _ticking, _reconciledOnce;
     private TimeSpan _lastTick;
     private long _glorySettleRetryAt;
-    private long _nextWorldPickupUid, _scenePointSerial, _vehicleSerial, _siegeBagSerial, _repairSerial, _bulletSerial;
+    private long _nextWorldPickupUid, _cannonSerial, _scenePointSerial, _vehicleSerial, _siegeBagSerial, _repairSerial, _bulletSerial;
     private VehicleSeats? _vehicleSeats;
     private (int Point, int Npc)[]? _siegeVehicleRows;
     private Dictionary<int, int>? _platformVehicleNpcs;
     private BattleGloryRules? _gloryRules;
     /// <summary>Milliseconds per second: the wire carries times in milliseconds, the war clock seconds.</summary>
     private const long FollowDistanceCm = 1000;
+
+    // Message ids (MSG_Type), by the message each one carries.
+    const uint MapNotify = 83002, GuildNotify = 83003, Camp = 83007, LegacyBid = 83010, LegacyQuery = 83011,
+        StageNotify = 83013, History = 83014, ResultNotify = 83015, AuctionTimeNotify = 83016, MarkerNotify = 83017,
+        FatigueNotify = 83019, QueueEnter = 83021, QueueArea = 83023, SubmitDrop = 83024, GloryRankReward = 83400,
+        AutoSet = 84033, AutoCancel = 84034, WarHall = 84081, ActivityNotify = 82977,
+        SiegeBaseQuery = 44402, SiegeHistoryQuery = 44403, SiegeResultNotify = 44404,
+        GlobalObjectNotify = 30115, ScenePointNotify = 30129, SetMark = 30407, MarkNotify = 30408, GatherMark = 30431,
+        CommandMark = 30436, CommandMarkNotify = 30437, CommandSkillNotify = 30439,
+        TeleportInvite = 30118, TeleportResponse = 30119, TeleportClear = 30120, TeleportCount = 30122,
+        NpcSkillCd = 32705, SystemBroadcast = 1022;
+    /// <summary>The battle glory record goes out as the sync of asset type 60 (Asset_BattleGlory).</summary>
+    const uint GlorySync = 5001;
+    /// <summary>Mail ids, currency, chat lines and the siege's daily activity.</summary>
+    const int GlorySeasonMail = 10502, GloryCurrency = 137, GatherChat = 4111011, SiegeActivity = 3401;
+    /// <summary>An emergency call takes at most this many players and lasts CallMs; the same cap
+    /// bounds fatigue, kept results and marks (two rows of MarkSlots).</summary>
+    const int CallMaxPlayers = 20, MarkSlots = 10, EmergencyCall = 4909301, BattlefieldCommandRight = GuildHuntingService.CommanderRight;
+    const long CallMs = 15000, CommandCommonCdMs = 10000;
+    // Interaction condition kinds (LCConditionList data[0]).
+    const long CheckCamp = VehicleSeats.CheckCamp, InStatus = VehicleSeats.InStatus, CheckHaveBuff = 2002,
+        CheckBuilder = 2201, SameAttackGuild = 2202, GvgPermission = 2203;
+    // Custom data slots of machines, rings and the camera.
+    const long BelongGuild = 10003, InteractionCurrentProgress = 10001, InteractionRate = 10002, BulletRestNum = 10004,
+        CameraFollowBullet = TimedBattleService.CustomCamera;
+    const double MaxFlightSeconds = 12, CannonReachSlack = 2;
+    const long BulletNpcType = 9;
+    // Uid ranges of the war's own units, beside the cannon shells' 0x0002_0100_0000_0000.
+    const long ScenePointUidBase = 0x0002_0200_0000_0000L, CannonUidBase = 0x0002_0300_0000_0000L,
+        VehicleUidBase = 0x0002_0400_0000_0000L, RepairZoneUidBase = 0x0002_0500_0000_0000L,
+        SiegeBagUidBase = 0x0002_0600_0000_0000L, SiegeBagUidMask = ~0xFF_FFFF_FFFFL,
+        WorldPickupUidBase = 0x0002_0700_0000_0000L, WorldPickupUidEnd = 0x0002_0800_0000_0000L;
+    // The stronghold's scene points and platforms.
+    const long StrongholdScene = 2230201;
+    const int ScenePointNpc = 4905010, OpenRingNpc = 4905011, GuildRingNpc = 4905012, DefendersPlatform = 49,
+        PlatformRechargeSeconds = 180, RepairZoneNpc = 4902001, RepairBuff = 4902001;
+    const string RepairFormula = "T_AXaddBadd3_etc";
+    // The siege scene, its authored points and units.
+    const long SiegeScene = 2230101;
+    const int SiegeGatePoint = 36, SiegeCrystalPoint = 44, SiegeRamPoint = 48, SiegeRamEnd = 37,
+        SiegeCampGatePoint = 214, SiegeContestedAttackerRevive = 287, SiegeCrystal = 4900001, SiegeArcherNpc = 4903001,
+        BattleStartProtection = 4900101;
+    const float SiegeRamEscortRadius = 10;
+    // Dungeon vars of the siege top bar, beside the wall var 133.
+    const int TopBarStateVar = 130, TopBarTimestampVar = 131, StageCountdownVar = 132, GateNpcUidVar = 134;
 
     public TerritoryWarsService(
         GameData data, AccountStore accounts, RoleStore roles, GuildStore guildStore, GuildService guilds, CharacterService character,
@@ -118,10 +163,10 @@ public sealed partial class TerritoryWarsService : IGameTicker
         var loaded = accounts.ReadSync<byte[]>(new TerritoryRealmReadPlan(RealmStateKind.TerritoryWars));
         state = loaded is null ? new() : JsonSerializer.Deserialize<WorldState>(loaded);
         scene.Loaded.Add(LoadedAsync);
-        scene.Loaded.Add(SiegeLoadedAsync);
+        scene.Loaded.Add(EnterAsync);
         scene.Loaded.Add(WorldLoadedAsync);
         scene.LoadedKeys.Add(SceneKeys);
-        scene.Leaving.Add(LeavingAsync);
+        scene.Leaving.Add(OnLeaveSceneAsync);
         scene.Leaving.Add(SiegeLeavingAsync);
         scene.Leaving.Add(GloryLeavingAsync);
         scene.Leaving.Add(CannonLeavingAsync);

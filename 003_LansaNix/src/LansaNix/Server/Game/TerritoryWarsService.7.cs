@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using Google.Protobuf;
 using Romsg;
 using LansaNix.Panel;
-using SkillCfgItem = LansaNix.Server.Data.SkillCfgItem;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Data;
@@ -40,7 +39,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
             case 83014: await HistoryAsync(s, GetTerritoryWarsHistoryStatisticsReq.Parser.ParseFrom(body.Span)); break;
             case 83018: s.TerritoryMinimapOpen = TerritoryWarsMapOpenMinimapStatus.Parser.ParseFrom(body.Span).IsOpen; if (s.TerritoryMinimapOpen) await SendMarkersAsync(s); break;
             case 83022: await CancelQueueAsync(s, TerritoryWarQueueExitReason.Cancel); await Send(s, id, new TerritoryWarQueueCancelRes()); break;
-            case 83024: await SubmitDropAsync(s); break;
+            case 83024: await DonateMaterialsAsync(s); break;
             case 44402: await SiegeBaseAsync(s, GetSiegeBaseInfoReq.Parser.ParseFrom(body.Span)); break;
             case 44403: await SiegeHistoryAsync(s, SiegeCityHistoryInfoReq.Parser.ParseFrom(body.Span)); break;
             case 32275: await Send(s, id, new GuildWartimeStoreItemAddResp { Result = 28 }); break;
@@ -77,7 +76,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
       s.TerritoryBattle = null; s.SiegeBattle = null; s.TerritoryMinimapOpen = false; if (s.Role is not { } r) return;
       // Align and publish one role snapshot under ownership without waiting for the process-wide mutation gate; a forced logoff rejects the snapshot instead of committing after detach.
       var roleId = r.Id; var attachment = s.Attachment;
-      using (var ownerScope = _loop.Owners is { } owners ? await owners.EnterAsync("territory/login season role", ReservationKey.Role(roleId, nameof(OwnedRoleSection.WholeRole))!,
+      using (var ownerScope = _loop.Owners is { } owners ? await owners.EnterAsync("territory/login season role", ReservationKey.Role(roleId, "WholeRole")!,
             ReservationKey.SharedEntity("territory_season", Epoch)!) : null)
       {
          // The awaited ownership entry may resume after logoff or a role switch. The role id and
@@ -168,7 +167,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
 
    private async Task DeliverAsync(GameSession s) {
       RoleState r;
-      using (s.Owners is { } owners ? await owners.EnterAsync("territory pending delivery", ReservationKey.Role(s.Role!.Id, nameof(OwnedRoleSection.WholeRole))!) : null)
+      using (s.Owners is { } owners ? await owners.EnterAsync("territory pending delivery", ReservationKey.Role(s.Role!.Id, "WholeRole")!) : null)
       using (await CharacterService.Lock(s)) {
          // The role is reloaded for every invoice so that each check sees what the previous
          // exchange committed. An invoice already in Paid is never paid twice.
@@ -193,7 +192,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
                      JsonSerializer.SerializeToUtf8Bytes(new { roleId = s.Role.Id, invoice = key }),
                      EconomyReason.ActivityReward, EconomyReason.ItemUse,
                      EconomyReason.MailDelivery));
-            }, goods: [.. goods.Select(g => (g.Entry, g.Count, g.Bind))]) is not null) r = next; }
+            }, boundGoods: [.. goods.Select(g => (g.Entry, g.Count, g.Bind))]) is not null) r = next; }
          // A rejected exchange must not leave the caller's invoice set stale for its next settlement transaction.
          s.TerritoryWars = LoadRole(s.Role!.Id);
       }

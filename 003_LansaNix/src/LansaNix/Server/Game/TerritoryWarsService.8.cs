@@ -22,7 +22,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         // and once per character and asset for owner deltas, so an overflow throws instead of
         // wrapping.
         EventEconomyMutation mutation = null;  if (grants.Length != 0) mutation = new EventEconomyMutation(catalog, Guid.NewGuid().ToString("N"), "realm", 0, "event/territory-" + kind, sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), [],
-            grants.GroupBy(x => x.Asset).Select(g => new EconomyQuantity(g.Key, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(), grants.GroupBy(x => (x.Key, x.Asset)).Select(g => new EventEconomyOwnerDelta(new(EconomyOwnerKind.Character, g.Key.Key.ToString(CultureInfo.InvariantCulture)), g.Key.Asset, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(),
+            grants.GroupBy(x => x.Asset).Select(g => new EconomyQuantity(g.Key, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(), grants.GroupBy(x => (x.Key, x.Asset)).Select(g => new EventEconomyOwnerDelta(new(EconomyOwnerKind.Role, g.Key.Key.ToString(CultureInfo.InvariantCulture)), g.Key.Asset, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(),
             JsonSerializer.SerializeToUtf8Bytes(new
                 { Kind = kind, Source = sourceKey, Grants = grants.Select(x => new { Owner = x.Key, Entry = x.Grant.Entry, Count = x.Grant.Count, Bind = x.Grant.Bind }) }), EconomyReason.ActivityReward, EconomyReason.ItemUse, EconomyReason.MailDelivery);
         return mutation;
@@ -40,7 +40,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             .ToArray();
         EventEconomyMutation mutation = null;
         if (grants.Length != 0) mutation = new EventEconomyMutation(catalog, Guid.NewGuid().ToString("N"), "realm", 0, "event/territory-siege-settle", sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), [],
-            grants.GroupBy(x => x.Asset).Select(g => new EconomyQuantity(g.Key, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(), grants.GroupBy(x => (x.Key, x.Asset)).Select(g => new EventEconomyOwnerDelta(new(EconomyOwnerKind.Character, g.Key.Key.ToString(CultureInfo.InvariantCulture)), g.Key.Asset, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(),
+            grants.GroupBy(x => x.Asset).Select(g => new EconomyQuantity(g.Key, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(), grants.GroupBy(x => (x.Key, x.Asset)).Select(g => new EventEconomyOwnerDelta(new(EconomyOwnerKind.Role, g.Key.Key.ToString(CultureInfo.InvariantCulture)), g.Key.Asset, g.Aggregate(0L, (n, x) => checked(n + x.Grant.Count)))).ToArray(),
             JsonSerializer.SerializeToUtf8Bytes(new
                 { Source = sourceKey, Grants = grants.Select(x => new { Owner = x.Key, Entry = x.Grant.Entry, Count = x.Grant.Count, Bind = x.Grant.Bind }) }), EconomyReason.ActivityReward, EconomyReason.ItemUse, EconomyReason.MailDelivery);
         return mutation;

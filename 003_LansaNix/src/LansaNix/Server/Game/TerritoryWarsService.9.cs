@@ -45,7 +45,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         // Without an acting session the entry is attributed to "realm" with role id 0.
         return new(catalog, Guid.NewGuid().ToString("N"), actor?.Account ?? "realm", actor?.Role?.Id ?? 0, $"event/territory-{kind}", sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             [.. nets.Where(x => x.Delta < 0).Select(x => new EconomyQuantity(x.Asset, -x.Delta))], [.. nets.Where(x => x.Delta > 0).Select(x => new EconomyQuantity(x.Asset, x.Delta))], deltas,
-            JsonSerializer.SerializeToUtf8Bytes(new { kind, source = sourceKey, ledger = ledger.Select(x => new { x.Key.Owner, x.Key.Asset, x.Key.Source, x.Delta }) }),
+            JsonSerializer.SerializeToUtf8Bytes(new { kind, source = sourceKey, ledger = ledger.Select(x => new { x.Key.Owner, x.Key.Asset, Source = x.Key.Location, x.Delta }) }),
             EconomyReason.ActivityReward, EconomyReason.ItemUse, EconomyReason.MailDelivery);
     }
 
@@ -67,6 +67,9 @@ public sealed partial class TerritoryWarsService : IGameTicker
             (2002L, unit.Template.Level)
         }) entity.Property.Add(new AoIProperty { Idx = key, Data = value, BaseData = value });
     }
+
+    /// <summary>A machine stands while it is neither destroyed nor taken out of its room.</summary>
+    private static bool MachineAlive(MonsterUnit m) => !m.Dead && !m.Removed;
 
     private static long? MachineCamp(MonsterUnit m) => m is CannonUnit c ? c.Camp : (m as VehicleUnit)?.Camp;
 

@@ -48,7 +48,7 @@ public sealed partial class TerritoryWarsService
         if (_buffs.HasForbidden(fallen, 16) || !_combat.TryClaimRevive(fallen)) return false;
         try
         {
-            if (!_combat.CommitReviveClaim(fallen, preKilledBuffMs: 7_000)) return false;
+            if (!_combat.CommitReviveClaim(fallen)) return false;
             await _combat.PublishReviveAsync(fallen);
             return true;
         }
@@ -133,7 +133,7 @@ public sealed partial class TerritoryWarsService
         if (_seasonCleanupState is { Epoch.Length: > 0 } cleanupState)
             keys.Add(Ownership.ReservationKey.Entity("territory_season", cleanupState.Epoch, "state"));
         if (actor?.Role is { } actorRole)
-            keys.Add(Ownership.ReservationKey.Role(actorRole.Id, RoleDataDomains.WholeRole));
+            keys.Add(Ownership.ReservationKey.Role(actorRole.Id, "WholeRole"));
         if (includeParticipants)
         {
             // Participants whose role needs recovery are left out, so a change never waits on a
@@ -145,13 +145,13 @@ public sealed partial class TerritoryWarsService
                          || (_seasonCleanupState is not null
                              && (s.TerritoryBattle?.Epoch == _seasonCleanupState.Epoch
                                  || s.SiegeBattle?.Epoch == _seasonCleanupState.Epoch)))))
-                keys.Add(Ownership.ReservationKey.Role(session.Role!.Id, RoleDataDomains.WholeRole));
+                keys.Add(Ownership.ReservationKey.Role(session.Role!.Id, "WholeRole"));
             var activeBattleRoles = state.Battles.Values.SelectMany(b => b.Players.Keys)
                 .Concat(state.SiegeRuns.Values.SelectMany(b => b.Players.Keys))
                 .Concat(_seasonCleanupState?.Battles.Values.SelectMany(b => b.Players.Keys) ?? [])
                 .Concat(_seasonCleanupState?.SiegeRuns.Values.SelectMany(b => b.Players.Keys) ?? [])
                 .Concat(_seasonRoleProjectionPending.Where(id => !RoleRequiresRecovery(id)));
-            foreach (var roleId in activeBattleRoles) keys.Add(Ownership.ReservationKey.Role(roleId, RoleDataDomains.WholeRole));
+            foreach (var roleId in activeBattleRoles) keys.Add(Ownership.ReservationKey.Role(roleId, "WholeRole"));
         }
         // Guild ids of zero or below are dropped, so an actor without a guild adds no key.
         foreach (var guildId in state.Rounds.Values.SelectMany(r => r.Zones.Values)

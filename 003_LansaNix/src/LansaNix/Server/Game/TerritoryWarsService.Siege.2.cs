@@ -63,7 +63,7 @@ public sealed partial class TerritoryWarsService
         // waiting, the kill is ignored.
         var expectedRole = s.Role;
         var expectedAttachment = s.Attachment;
-        var gate = await EnterGateAsync("territory/siege crystal kill", s, demandUsable: true);
+        var gate = await EnterGateAsync("territory/siege crystal kill", s, includeParticipants: true);
         try
         {
             using (gate)
@@ -99,7 +99,7 @@ public sealed partial class TerritoryWarsService
             if (!_siegeBattles.TryGetValue(key, out var battle) || battle.Room.Closed) continue;
             await RoleFanout.EachAsync(battle.Room.ActiveMembers.Select(m => m.Session), async s =>
             {
-                if (ReferenceEquals(s.SiegeBattle, battle) && !s.SceneLoading && !SiegeMember(s, battle)) await _instances.LeaveAsync(s, notify: false);
+                if (ReferenceEquals(s.SiegeBattle, battle) && !s.SceneLoading && !SiegeMember(s, battle)) await _instances.LeaveAsync(s);
             });
             // Thirty seconds after settlement every remaining loaded member is sent out of the
             // room, members or not; until then only non-members are removed.
@@ -107,7 +107,7 @@ public sealed partial class TerritoryWarsService
             {
                 await RoleFanout.EachAsync(battle.Room.ActiveMembers.Select(m => m.Session), async s =>
                 {
-                    if (ReferenceEquals(s.SiegeBattle, battle) && !s.SceneLoading) await _instances.LeaveAsync(s, notify: false);
+                    if (ReferenceEquals(s.SiegeBattle, battle) && !s.SceneLoading) await _instances.LeaveAsync(s);
                 });
                 continue;
             }
@@ -145,7 +145,7 @@ public sealed partial class TerritoryWarsService
         var zone = SiegeZone(run.City);
         AssignTerritoryOwner(next, zone, winner);
         var result = new DungeonResultInfo { FirstResultType = 1, SecondResultType = 1, Result = 1, WinEntityId = winner,
-            StatisticsId = run.StatisticsId, DungeonId = (uint)SiegeScene, StatisticsTime = _clock.Now * 1000L,
+            StatisticsId = run.StatisticsId, DungeonId = (int)SiegeScene, StatisticsTime = _clock.Now * 1000L,
             DungeonStartTimestamp = run.Start * 1000L };
         result.SceneStatistics[run.StatisticsId] = SiegeStatistics(run).SceneStatistics[run.StatisticsId];
         run.Result = result.ToByteArray();
@@ -242,7 +242,7 @@ public sealed partial class TerritoryWarsService
 
     internal async Task SettleSiegeForTestAsync(string key, long winner)
     {
-        using (var reservation = await EnterGateAsync("territory/siege fixture settlement", demandUsable: true))
+        using (var reservation = await EnterGateAsync("territory/siege fixture settlement", includeParticipants: true))
         using (var stage = StageState())
             await SiegeSettleAsync(key, winner);
         await FlushActivityAsync();
@@ -290,7 +290,7 @@ public sealed partial class TerritoryWarsService
 
     DungeonStatisticsInfoWithDungeon SiegeStatistics(SiegeRunState run)
     {
-        var scene = new SceneStatisticsInfo { SceneId = run.StatisticsId, DungeonId = (uint)SiegeScene };
+        var scene = new SceneStatisticsInfo { SceneId = run.StatisticsId, DungeonId = (int)SiegeScene };
         foreach (var p in run.Players.Values) scene.RoleStatistics[p.Id] = SiegeRoleStatistics(p);
         // Both guild snapshots must parse, so a run with a bad snapshot makes the whole statistics
         // request throw.
@@ -301,7 +301,7 @@ public sealed partial class TerritoryWarsService
                 GuildIcon = snapshot.Icon?.Clone() ?? new GuildHeadIcon() };
         }
         // A settled run keeps its settlement time, so repeated requests return a stable timestamp.
-        return new DungeonStatisticsInfoWithDungeon { StatisticsId = run.StatisticsId, DungeonId = (uint)SiegeScene,
+        return new DungeonStatisticsInfoWithDungeon { StatisticsId = run.StatisticsId, DungeonId = (int)SiegeScene,
             StatisticsTime = (run.Settled ? run.SettledAt : _clock.Now) * 1000L,
             SceneStatistics = { [run.StatisticsId] = scene } };
     }

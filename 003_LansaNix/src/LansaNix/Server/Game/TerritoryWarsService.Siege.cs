@@ -85,9 +85,9 @@ public sealed partial class TerritoryWarsService
             return false;
         var result = s.SiegeBattle is { } battle
             && battle.Bags.TryGetValue(request.NpcUid, out var bag)
-            ? SiegeBagInteraction(s, battle, bag, request) : (int)LansaNix.Server.Requests.ResultCode.SceneNoObject;
+            ? SiegeBagInteraction(s, battle, bag, request) : ErrorCodes.NpcMissing;
         // The response echoes the request and is sent for every bag uid, including the
-        // SceneNoObject case.
+        // NpcMissing case.
         await Send(s, id, new Romsg.NpcInteractionRsp { Result = result, Req = request });
         return true;
     }
@@ -98,20 +98,20 @@ public sealed partial class TerritoryWarsService
         // bag reports the bag as absent.
         if (s.Role is null || s.Dead || s.SceneLoading || bag.Removed || battle.Room.Closed || s.InstanceId != battle.Room.Id
             || !SiegeActive(battle) || !SiegeMember(s, battle))
-            return (int)LansaNix.Server.Requests.ResultCode.SceneNoObject;
+            return ErrorCodes.NpcMissing;
         if (Data.Config.NPCConfig.Get(_data, bag.NpcId) is not { } npc || !npc.InteractId.Contains(req.InteractionId)
             || Data.Config.NPCInteractConfig.Get(_data, req.InteractionId) is not { } interaction)
-            return (int)LansaNix.Server.Requests.ResultCode.NPCNotMatchInteractionID;
+            return ErrorCodes.NpcParameter;
         // Range is the configured distance with a floor of 3 plus one unit of slack; a distance of
         // 0 allows 4.
         if (MonsterService.Distance(s.Position.X, s.Position.Z, bag.X, bag.Z)
             > Math.Max(npc.InteractDistance, 3) + 1)
-            return (int)LansaNix.Server.Requests.ResultCode.TooFarNPCInteract;
+            return ErrorCodes.NpcTooFar;
         // Both the player condition and the NPC condition must hold; a missing condition id 0
         // counts as met.
         return SiegeBagCondition(s, bag, interaction.Condition) && SiegeBagCondition(s, bag, interaction.NPCCondition)
-            ? (int)LansaNix.Server.Requests.ResultCode.OK
-            : (int)LansaNix.Server.Requests.ResultCode.NPCNotMatchInteractionID;
+            ? 0
+            : ErrorCodes.NpcParameter;
     }
 
     // A condition with a SubConditionList is the AND over every sub-condition; the head condition
@@ -182,25 +182,25 @@ public sealed partial class TerritoryWarsService
             await ReconcileLockedAsync();
             if (SiegeWindow() is not { } occurrence || !occurrence.Contains(_clock.Now))
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.SiegeInactive });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.TerritoryWarClosed });
                 return true;
             }
             if (s.Role is null || s.Progress is null || s.Dead || s.SceneLoading || s.InstanceId != 0)
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.InTeamDungeonCantEnter });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.Parameter });
                 return true;
             }
             if (!_functions.IsOpen(s, 67))
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.FunctionClosed });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.FeatureUnavailable });
                 return true;
             }
             // Only the attacking or defending guild of a region may enter; a role without a guild fails.
             var guild = Own(s)?.Id ?? 0;
-            // Roles without a guild are rejected with NpcMonsterInOtherCamp.
+            // Roles without a guild are rejected with TerritoryGuild.
             if (guild == 0)
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.NpcMonsterInOtherCamp });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.TerritoryGuild });
                 return true;
             }
             var sides = _data.Table("SiegeConfig").Values
@@ -211,7 +211,7 @@ public sealed partial class TerritoryWarsService
             var region = requestedRegion == 0 ? sides.FirstOrDefault() : requestedRegion;
             if (!sides.Contains(region))
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.SiegeNotMapState });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.TerritoryNotQualified });
                 return true;
             }
             var key = SiegeKey(region, occurrence.Start);
@@ -223,7 +223,7 @@ public sealed partial class TerritoryWarsService
                 if (pair.Attack == 0 || pair.Defense == 0)
                 {
                     // Never admit an incomplete side pair.
-                    await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.SiegeNotMapState });
+                    await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.TerritoryNotQualified });
                     return true;
                 }
                 else
@@ -244,21 +244,21 @@ public sealed partial class TerritoryWarsService
             if (record.Settled || (guild != record.Attack && guild != record.Defense)
                 || (record.Players.TryGetValue(s.Role.Id, out var current) && current.Guild != guild))
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.SiegeNotMapState });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.TerritoryNotQualified });
                 return true;
             }
             // A closed room is replaced by a new instance, reusing the same run record.
             if (!_siegeBattles.TryGetValue(key, out var battle) || battle.Room.Closed)
-                _siegeBattles[key] = battle = new(this, key, _instances.Create(SiegeScene, s));
+                _siegeBattles[key] = battle = new(this, key, _instances.Create(SiegeScene, [s]));
             else if (_data.Row("DungeonConfig", SiegeScene) is { } dungeon
                 && Data.GameData.Int(dungeon, "_iRoleCntLimit") is var limit && limit > 0 && battle.Room.ActiveMembers.Count >= limit)
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.InTeamDungeonCantEnter });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.Parameter });
                 return true;
             }
             else if (!_instances.AddParticipant(battle.Room, s, false))
             {
-                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = (int)LansaNix.Server.Requests.ResultCode.InTeamDungeonCantEnter });
+                await Send(s, 30400, new Romsg.EnterDungeonRsp { Result = ErrorCodes.Parameter });
                 return true;
             }
             // TryAdd keeps the first entry, so re-entering keeps accumulated damage and healing.

@@ -68,6 +68,139 @@ public sealed partial class TerritoryWarsService : IGameTicker
         return Send(s, LegacyQuery, a);
     }
 
+    /// <summary>The auction record of the clock's round, null until that round's auction opens.</summary>
+    private AuctionRound? Round() => state.Rounds.GetValueOrDefault(_clock.Current.Round);
+
+    /// <summary>Bids are taken in the free and the final auction stages of each round.</summary>
+    private static bool Bidding(int type) => type is 4 or 8 or 12 or 16 or 17 or 18;
+
+    /// <summary>
+    /// A round auctions the zones its battles are fought for: round one the parents of its points,
+    /// later rounds the battle zones themselves. Each battle seats two guilds, and a zone's owner
+    /// holds a seat as occupier without bidding. Bidding ends with the round's last auction stage.
+    /// </summary>
+    private AuctionRound NewRound(int round)
+    {
+        var next = new AuctionRound { Round = round, FinalEnd = (_clock.RoundStage(round, 16, 17, 18) ?? _clock.RoundStage(round, 4, 8, 12))?.EndTime ?? 0 };
+        foreach (var id in BattleZones(round).Select(z => round == 1 ? Parent(z) : z).Distinct())
+        {
+            var zone = next.Zones[id] = new AuctionZone { Id = id, Seats = 2 * (round == 1 ? BattleZones(1).Count(z => Parent(z) == id) : 1) };
+            if (OwnerOf(id) is > 0 and var owner) zone.Entries.Add(new BidEntry { GuildId = owner, Occupier = true, Time = _clock.Now });
+        }
+        return next;
+    }
+
+    /// <summary>A legacy request names a state: the round auctions either that state or its parent.</summary>
+    private int LegacyZone(int stateId) => Round()?.Zones.ContainsKey(stateId) != false ? stateId : Parent(stateId);
+
+    /// <summary>
+    /// Why a guild may not bid on a zone now, or 0. An automatic plan may be set while the auction is
+    /// still being prepared; bids wait for the free or final auction. A guild bids on one zone a round.
+    /// </summary>
+    private int BidEligibility(GameSession s, GuildStore.State? g, AuctionRound? round, int zone, bool legacy, bool auto)
+    {
+        var type = _clock.Current.Type;
+        if (g is null) return 6001;
+        if (!Right(g, s.Role!.Id, 25)) return 1204;
+        if (g.Members.Count < Param("TerritoryAuctionMinGuildMemberCount", 20)) return 6129;
+        if (round is null || !(Bidding(type) || auto && type is 3 or 7 or 11)) return 6121;
+        if (round.Settled) return 6127;
+        if (!round.Zones.TryGetValue(zone, out var target)) return 6035;
+        if (target.Entries.Any(e => e.GuildId == g.Id && e.Occupier)) return legacy ? 6051 : 6126;
+        return round.Zones.Values.Any(z => z.Id != zone && z.Entries.Any(e => e.GuildId == g.Id)) ? 6123 : 0;
+    }
+
+    /// <summary>Materials and auction materials count alike, so a bid is worth its amount.</summary>
+    private static double BidUnit(bool legacy) => 1;
+    private static double BidValue(BidEntry e) => e.Amount * BidUnit(e.Legacy);
+
+    /// <summary>Occupiers first, then the higher bid, the higher escort score, the earlier bid and the lower guild id.</summary>
+    private static IEnumerable<BidEntry> Ranked(AuctionZone z) => z.Entries.OrderByDescending(e => e.Occupier)
+        .ThenByDescending(BidValue).ThenByDescending(e => e.EscortScore).ThenBy(e => e.Time).ThenBy(e => e.GuildId);
+
+    /// <summary>
+    /// The least a guild may bid on a zone: the minimum bid cost, and while other guilds hold every
+    /// seat, one more than the lowest of them.
+    /// </summary>
+    private long Minimum(AuctionZone zone, long guildId, bool legacy)
+    {
+        long least = Param("TerritoryAuctionMinBidCost", FollowDistanceCm);
+        var seated = Ranked(zone).Where(e => e.GuildId != guildId).Take(zone.Seats).ToArray();
+        return seated.Length == 0 || seated.Length < zone.Seats ? least
+            : Math.Max(least, (long)Math.Floor(BidValue(seated[^1]) / BidUnit(legacy)) + 1);
+    }
+
+    /// <summary>
+    /// Raises a guild's bid on a zone of the clock's round from old to amount. The guild pays the
+    /// difference from its materials (a legacy bid) or its auction materials, in the commit that
+    /// records the bid. Returns the error and the guilds bidding on the zone.
+    /// </summary>
+    private async Task<(int, long[])> PlaceBidAsync(long guildId, int zone, long amount, long old, bool legacy, GameSession? actor)
+    {
+        var next = Copy(state);
+        var target = next.Rounds[_clock.Current.Round].Zones[zone];
+        var entry = target.Entries.FirstOrDefault(e => e.GuildId == guildId);
+        if ((entry?.Amount ?? 0) != old || entry is not null && entry.Legacy != legacy) return (6124, []);
+        if (amount <= old || amount < Minimum(target, guildId, legacy)) return (legacy ? 6052 : 6122, []);
+        if (_guildStore.Get(guildId) is not { } guild) return (6001, []);
+        long cost = amount - old;
+        if ((legacy ? guild.Materials : guild.AuctionMaterials) < cost) return (6128, []);
+        if (legacy) guild.Materials -= cost; else guild.AuctionMaterials -= cost;
+        if (entry is null) target.Entries.Add(entry = new BidEntry { GuildId = guildId, Legacy = legacy });
+        entry.Amount = amount;
+        entry.Time = _clock.Now;
+        entry.EscortScore = GuildEscortScore(guildId, _clock.Current.Round);
+        target.Bidded.Add(guildId);
+        await CommitAsync(next, [guild], "auction-bid", actor, $"territory-auction-bid:{Epoch}:{_clock.Current.Round}:{zone}:{guildId}:{amount}");
+        return (0, [.. target.Entries.Where(e => !e.Occupier).Select(e => e.GuildId)]);
+    }
+
+    /// <summary>After bids or a settlement moved guild funds: the guilds' resources are refreshed and
+    /// their online members get the new ranking.</summary>
+    private async Task AuctionChangedAsync(IEnumerable<long> guilds)
+    {
+        var ids = guilds.Where(id => id > 0).ToHashSet();
+        foreach (var id in ids) await _guilds.RefreshResourceAsync(id);
+        var ranks = Ranks();
+        await RoleFanout.EachAsync(_sessions.All().Where(x => x.Role != null && ids.Contains(OwnId(x))), member => Send(member, 84037, ranks));
+    }
+
+    private async Task BidAsync(GameSession s, TerritoryAuctionBidReq req)
+    {
+        var g = Own(s);
+        var error = BidEligibility(s, g, Round(), req.ZoneId, false, false);
+        long[] changed = [];
+        if (error == 0)
+            (error, changed) = await PlaceBidAsync(g!.Id, req.ZoneId, req.BidAmount,
+                Round()!.Zones[req.ZoneId].Entries.FirstOrDefault(e => e.GuildId == g.Id)?.Amount ?? 0, false, s);
+        await Send(s, 84031, new TerritoryAuctionBidRes { Result = error, ZoneId = req.ZoneId, BidAmount = req.BidAmount });
+        if (error == 0) await AuctionChangedAsync(changed);
+    }
+
+    private Task SendRanksAsync(GameSession s) => Send(s, 84032, Ranks());
+
+    /// <summary>The clock round's auction: its phase, its end and each zone's bids in seat order.</summary>
+    private TerritoryAuctionRankDataNtf Ranks()
+    {
+        var round = Round();
+        var type = _clock.Current.Type;
+        var ranks = new TerritoryAuctionRankDataNtf
+        {
+            Phase = round is null ? TerritoryAuctionPhase.TerritoryPhaseUnknown : round.Settled ? TerritoryAuctionPhase.TerritoryPhaseSettling
+                : type is 16 or 17 or 18 ? TerritoryAuctionPhase.TerritoryPhaseFinalAuction : Bidding(type) ? TerritoryAuctionPhase.TerritoryPhaseFreeAuction
+                : TerritoryAuctionPhase.TerritoryPhasePreparation,
+            FinishTime = (round?.FinalEnd ?? 0) * FollowDistanceCm,
+        };
+        foreach (var zone in round?.Zones.Values.ToArray() ?? [])
+        {
+            var ranked = new TerritoryAuctionZoneRank { ZoneId = zone.Id, Seats = zone.Seats };
+            ranked.Bids.AddRange(Ranked(zone).Select(e => new TerritoryAuctionBidInfo
+                { GuildId = e.GuildId, BidAmount = e.Amount, BidTime = e.Time * FollowDistanceCm, Occupier = e.Occupier }));
+            ranks.Zones.Add(ranked);
+        }
+        return ranks;
+    }
+
     private long AutoDelay(int style)
     {
         var key = style switch
