@@ -263,6 +263,7 @@ public sealed class GuildStore
     {
         public string Id { get; set; } = "";
         public long GuildId { get; set; }
+        public long SellerRoleId { get; set; }
         public long UnitPrice { get; set; }
         public long TotalCount { get; set; }
         public long RemainCount { get; set; }
@@ -425,8 +426,8 @@ public sealed class GuildStore
     internal int JournalCap { get; set; } = 500;
 
     // ===== Guild journal =====
-    internal List<(long Type, byte[] Data)> Journal(long guildId)
-        => _accounts.ReadSync<List<(long Type, byte[] Data)>>(new GuildEventReadPlan(guildId));
+    internal List<(long Idx, byte[] Payload)> Journal(long guildId)
+        => _accounts.ReadSync<List<(long Idx, byte[] Payload)>>(new GuildEventReadPlan(guildId));
 
     internal void EnlistEvents(
         long guildId, byte[][] events, RoleItemPlanBuilder transaction)

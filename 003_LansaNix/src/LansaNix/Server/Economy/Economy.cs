@@ -30,7 +30,7 @@ public enum EconomyCompartment
   EscortCart = 20, EscortCargo = 21, Pending = 22, Recovery = 23 }
 public enum EconomyAssetKind { Item = 1, Currency = 2, GuildResource = 3, EventResource = 4 }
 /// <summary>
-/// Numbers are stored in the ledger. Gaps group reasons by block: 64 to 119, 130 to 139, 149 to 199
+/// Numbers are stored in the ledger. Gaps group reasons by block: 67 to 119, 130 to 139, 149 to 199
 /// and 209 to 300 are unused, so new reasons go into a free slot of the fitting block.
 /// </summary>
 public enum EconomyReason
@@ -49,6 +49,7 @@ public enum EconomyReason
   TotemRefund = 53, DungeonRewardDelivery = 54, FriendGiftCost = 55, CaravanPendingDelivery = 56,
   GuildActivityCost = 57, GuildServiceCost = 58, ChallengePendingDelivery = 59,
   ValhallaCost = 60, ParagonCost = 61, ParagonGoods = 62, GuildFoundingRefund = 63,
+  HelperMail = 64, AdminMail = 65, GuildDeposit = 66,
   OwnedGrant = 120, OwnedAwardCost = 121, DailyReset = 122, AchievementReward = 123,
   AdventureGroupReward = 124, MonsterHuntReward = 125, GuildReward = 126,
   GrowthClassReward = 127, LibraryReward = 128, FirstHeartReward = 129,

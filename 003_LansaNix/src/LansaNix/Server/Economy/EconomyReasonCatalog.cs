@@ -27,7 +27,8 @@ public static class EconomyReasonCatalog
             or EconomyReason.AchievementReward or EconomyReason.AdventureGroupReward or EconomyReason.MonsterHuntReward
             or EconomyReason.GuildReward or EconomyReason.GrowthClassReward or EconomyReason.LibraryReward or EconomyReason.FirstHeartReward
             or EconomyReason.EnchantRefund or EconomyReason.CardOutput or EconomyReason.ShopGoods or EconomyReason.ItemBoxGoods or EconomyReason.LifeGoods
-            or EconomyReason.SeasonGoods or EconomyReason.SeasonRefund or EconomyReason.SkillPlanRefund or EconomyReason.CastAdmissionRefund => kind == EconomyLegKind.Source,
+            or EconomyReason.SeasonGoods or EconomyReason.SeasonRefund or EconomyReason.SkillPlanRefund or EconomyReason.CastAdmissionRefund
+            or EconomyReason.HelperMail or EconomyReason.AdminMail or EconomyReason.GuildDeposit => kind == EconomyLegKind.Source,
         EconomyReason.MailDelivery or EconomyReason.MailClaim or EconomyReason.MailReturn or EconomyReason.TradeEscrow
             or EconomyReason.AuctionReserve or EconomyReason.AuctionRefund or EconomyReason.AuctionSettlement or EconomyReason.GuildResourceTransfer
             or EconomyReason.InventoryRelocation or EconomyReason.DungeonRewardDelivery or EconomyReason.CaravanPendingDelivery

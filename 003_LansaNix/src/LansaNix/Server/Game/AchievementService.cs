@@ -1546,9 +1546,9 @@ public sealed class AchievementService : IGameTicker
         try
         {
             var committed = await _character.ApplyAwardAsync(s, new AwardPlan(0, 0, grants), 0,
-                afterCommit: () => s.Achievements = next,
-                additionalTransaction: tx => _roles.SaveAchievements(role, state, tx),
-                ownedSource: new CharacterService.OwnedAwardSource("cd13e/achievement-award",
+                committed: () => s.Achievements = next,
+                persist: tx => _roles.SaveAchievements(role, state, tx),
+                ownedAward: new CharacterService.OwnedAwardSource("cd13e/achievement-award",
                     sourceKey, new
                     {
                         Version = 1, Kind = kind, Description = description,

@@ -110,10 +110,10 @@ public sealed partial class ActivitiesMessages : IMessageModule
         routes.AdmitRole(static id => id is 30110 or 30114 or 30116 or 30117 or 30128 or 82583 or 82585 or
             82588 or 82590 or 82592);
         routes.AdmitEconomic(static id => id is 82587 or 82589);
-        // Calls with deferred: true pass no counterpart user id, unlike the calls that forward one
+        // Calls with codes: true pass no counterpart user id, unlike the calls that forward one
         // of the request's user ids.
         routes.Map(82800, "genre", async (session, msgId, body) =>
-            await missionPlanner.RunOwnedAsync(session, () => missionPlanner.SeekAsync(session), deferred: true));
+            await missionPlanner.RunOwnedAsync(session, () => missionPlanner.SeekAsync(session), codes: true));
         routes.Map(82801, "genre", async (session, msgId, body) =>
         {
             var req = GenreResponserReq.Parser.ParseFrom(body.Span);
@@ -148,7 +148,7 @@ public sealed partial class ActivitiesMessages : IMessageModule
             await missionPlanner.RunOwnedAsync(session, () => missionPlanner.SwitchAsync(session, req));
         });
         routes.Map(82807, "genre", async (session, msgId, body) =>
-            await missionPlanner.RunOwnedAsync(session, () => missionPlanner.CodeAsync(session), deferred: true));
+            await missionPlanner.RunOwnedAsync(session, () => missionPlanner.CodeAsync(session), codes: true));
         routes.Map(82808, "genre", async (session, msgId, body) =>
             await missionPlanner.RunOwnedAsync(session, () => missionPlanner.MyRecommendationsAsync(session)));
         routes.Map(82809, "genre", async (session, msgId, body) =>

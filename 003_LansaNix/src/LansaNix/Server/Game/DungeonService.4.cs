@@ -352,12 +352,9 @@ public sealed partial class DungeonService
             // totals.
             var oldStacks = s.Items.ToDictionary(item => item.Guid, item => item.Stack);
             List<InvItem>? responses = await _character.ExchangeLockedAsync(s, [], [], null, false, false,
-                tx => { _obligations.EnlistOne(row.Key, row.RoleId, next, tx); _obligations.EnlistRetainShare(row, tx); },
-                0, null, null, [.. row.Goods.Where(g => g.Count > 0).Select(g => (type: 0, entry: g.Entry, count: g.Count))],
-                null, null,
-                row.Goods.Where(g => g.Count < 0).Sum(g => (long)-g.Count),
-                row.Goods.Where(g => g.Count < 0).Sum(g => g.Gold),
-                () => s.Dungeons = next, rememberShare: true, accountEvent: null, commitOnly: settlement);
+                tx => { tx.RoleBlob(row.RoleId, "dungeons", JsonSerializer.SerializeToUtf8Bytes(next)); _obligations.EnlistComplete(row.Key, tx); },
+                boundGoods: [.. row.Goods.Where(g => g.Count > 0).Select(g => (g.Entry, g.Count, g.Bind))],
+                committed: () => s.Dungeons = next, rewardSettlement: settlement);
             // A row that passed validation and is still refused is treated as an error, so the
             // caller keeps it pending.
             if (responses is null || !settlement.Committed)

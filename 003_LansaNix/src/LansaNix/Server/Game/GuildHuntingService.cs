@@ -447,7 +447,7 @@ public sealed class GuildHuntingService : IGameTicker
 			if (_current != week || !InCombat(week) || room.Closed || _bosses.ContainsKey(guild)) return;
 			var point = _maps.Map(_home.Scene)?.DungeonGroups.GetValueOrDefault(ArenaGroup)?.FirstOrDefault(p => p.Id == BossPoint);
 			if (point == null) return;
-			var boss = await _instances.SpawnAsync(room, BossNpc, new MapPoint(point.X, point.Y, point.Z, point.Face), 10000, 10000, spawnMinions: true);
+			var boss = await _instances.SpawnAsync(room, BossNpc, new MapPoint(point.X, point.Y, point.Z, point.Face), 10000, 10000);
 			if (boss == null) return;
 			// The spawn was awaited, so the week may have ended meanwhile; the new boss is removed
 			// instead of being kept.

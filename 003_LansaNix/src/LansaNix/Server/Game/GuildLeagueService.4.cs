@@ -97,9 +97,9 @@ public sealed partial class GuildLeagueService : IGameTicker
             {
                 m.Dirty = false;
                 await PublishVarsAsync(m);
-                foreach (var s in Present(m).Where(s => s.Role is not null).ToArray())
-                    _loop.PostOwned(s, async () => await SendAllAsync([s],
-                        36397, _data.ExtData(29191)), "guild league morale");
+                foreach (var s in Present(m).Where(s => s.Role is not null && MoraleBuffStale(s, m, GuildOf(s))).ToArray())
+                    _loop.PostOwned(s, async () => await MoraleBuffAsync(s, m, GuildOf(s)),
+                        "guild league morale");
             }
             // Players are sent home 60 s after the end; the match entry is dropped only once
             // results are committed and both fields are shut down.

@@ -245,13 +245,9 @@ public sealed partial class GuildService
 
     private long NowSec() => _clock.GetUtcNow().ToUnixTimeSeconds();
     /// <summary>
-    /// A session matches either by its own role id or through a jurisdiction lookup on its role.
-    /// Sessions with no role only match when the id equals their null id, which never happens for a
-    /// real id.
+    /// A session matches by its own role id. Sessions with no role never match a real id.
     /// </summary>
-    private GameSession? Online(long id) => _sessions.All().FirstOrDefault(s =>
-        s.Role == null || s.Role.Id == id
-        ? s.Role?.Id == id : _owners.Jurisdiction(s.Role.Id) == id);
+    private GameSession? Online(long id) => _sessions.All().FirstOrDefault(s => s.Role?.Id == id);
 
     // — Manager data ————————————————————————————————————————————————————————————————————————————
 
@@ -328,7 +324,7 @@ public sealed partial class GuildService
         member.OfflineTime = online ? -1 : NowSec();
         await SaveGuildAsync(guild);
         await PushMember(guild, member, Romsg.GuildMemberInfoChangeNtf.Types.ChangeType.Update,
-            exclude: online ? 0 : member.RoleId);
+            excludeOnlineRole: online ? 0 : member.RoleId);
     }
 
     private Task SyncRole(GameSession session)

@@ -140,8 +140,7 @@ public sealed partial class GuildService {
         // reattached while queued is abandoned instead of trading on its behalf.
         if(!MarketStillCurrent()) throw new OperationCanceledException("Guild market requester attachment changed.");
         var marketView=_store.LoadMarket(); var now=MarketNowMs();
-        var claimableView=marketView.Stalls.Where(x=>x.SellerRoleId==roleId&&x.ExpiresMs<=now&&x.RemainCount>0L
-            &&(id!=MarketBuy||x.ListPosId==s.PosId)).ToArray();
+        var claimableView=marketView.Stalls.Where(x=>x.SellerRoleId==roleId&&x.ExpiresMs<=now&&x.RemainCount>0L).ToArray();
         var buyerView=claimableView.Length==0?Own(s):null;
         // Keys are derived from an unlocked view, so the locked reload below compares revisions
         // and loops when the view went stale. A claim locks only the sellers' guilds; a buy also
@@ -167,7 +166,7 @@ public sealed partial class GuildService {
         // A revision mismatch means the locked guild set may be incomplete for the current stalls,
         // so nothing is changed on this pass and the request is staged again.
         if(marketView.CapturedRevision!=market.CapturedRevision)restage=true;
-        // Claim used its confirmed connection-local position; expiry is shared, so
+        // A claim takes the requester's own expired stalls; expiry is shared, so
         // expire with a public ID predicate. No caller-local market snapshot is passed.
         else if(claimableView.Length!=0){
             // Expiring claimable stalls always restages, so after the claim the requester's

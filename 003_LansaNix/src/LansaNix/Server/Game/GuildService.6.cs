@@ -75,6 +75,7 @@ public sealed partial class GuildService
                     {
                         Id = $"stall-{++market.NextId}",
                         GuildId = guild.Id,
+                        SellerRoleId = s.Role.Id,
                         UnitPrice = req.UnitPrice,
                         TotalCount = req.Count,
                         RemainCount = req.Count,

@@ -75,7 +75,7 @@ public sealed partial class GuildService
         var effect = new EconomyEffect(
             new EconomyAsset(resource ? EconomyAssetKind.GuildResource : EconomyAssetKind.Item, entry, ""),
             new EconomyOwner(EconomyOwnerKind.Role, actor.Role.Id.ToString(System.Globalization.CultureInfo.InvariantCulture)),
-            resource ? EconomyCompartment.GuildContribution : EconomyCompartment.Inventory, -amount,
+            resource ? EconomyCompartment.GuildTreasury : EconomyCompartment.Inventory, -amount,
             EconomyLegKind.Sink, EconomyReason.GuildServiceCost, 0);
         // A fresh id is generated on every call, so each payment is unique rather than
         // deduplicated across retries.

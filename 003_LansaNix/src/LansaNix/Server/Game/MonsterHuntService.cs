@@ -304,8 +304,7 @@ public sealed class MonsterHuntService
                     s.AreaConcur = next;
                     s.AreaConcurPersisted = bytes;   // 缓存与 DB 一致
                 }, // 角色事务提交之后才换上 —— 回滚/抛出后的旧缓存仍与 DB 一致
-                runtimeBroadcast: false,
-                ownedSource: new("cd13e/monsterhunt-award", $"monsterhunt/{role}/{claim}",
+                ownedAward: new("cd13e/monsterhunt-award", $"monsterhunt/{role}/{claim}",
                     new { v = 1, claim, awards = plans.Select(p => p.AwardId).ToArray() })))
                 Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(_log, "Monster Hunt {Claim} not paid for {Role}", claim, role);
         }

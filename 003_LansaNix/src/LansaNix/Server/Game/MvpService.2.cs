@@ -131,9 +131,9 @@ public sealed partial class MvpService : IGameTicker
         {
             at = map.Born.GetValueOrDefault();
         }
-        var hp = 10000L;
+        var hp = 10000;
         st.Unit = await _monsters.SpawnSingleAsync(
-            st.Runtime, st.Def.NpcId, at, hp, hp, special: true);
+            st.Runtime, st.Def.NpcId, at, hp, hp);
         if (st.Unit is not null) st.Unit.SpecialsOwnedByMvp = true;
         // Retirement can happen during the awaited spawn. Retirement is checked after the await
         // and before the unit is exposed.

@@ -30,7 +30,7 @@ public sealed partial class MvpService : IGameTicker
         await RoleFanout.EachAsync(online.Values,_tasks.PrepareProgressAsync);
         // Reserves every online role plus the settlement and cooldown entities before anything is
         // read. The line 1 state key is added only when line 1 also writes that state.
-        IEnumerable<ReservationKey>keys=online.Keys.Select(id=>ReservationKey.Role(id,"WholeRole")).Concat(online.Keys.Select(RoleItemPlanBuilder.ReservationFor)).Append(ReservationKey.Entity("mvp_settlement",parentSource,"state")).Append(ReservationKey.Entity("mvp_cooldown",st.Def.CfgId.ToString(System.Globalization.CultureInfo.InvariantCulture),"state"));
+        IEnumerable<ReservationKey>keys=online.Keys.Select(id=>ReservationKey.Role(id,"WholeRole")).Concat(online.Keys.Select(ReservationKey.Lifecycle)).Append(ReservationKey.Entity("mvp_settlement",parentSource,"state")).Append(ReservationKey.Entity("mvp_cooldown",st.Def.CfgId.ToString(System.Globalization.CultureInfo.InvariantCulture),"state"));
         if(st.Runtime.LineNumber==1)
             keys=keys.Append(ReservationKey.Entity("mvp_state",st.Def.CfgId.ToString(System.Globalization.CultureInfo.InvariantCulture),"state"));
         using LegacyOwnerScope?ownerScope=_loop.Owners==null?null:await _loop.Owners.EnterAsync("mvp/kill-settlement",keys.ToArray());

@@ -325,7 +325,7 @@ public sealed class PersonalService {
         var effects = GameData.Pairs(row, "_iUseEffect").ToList();
         // The product is taken in long and capped at int.MaxValue, so a large count cannot wrap
         // negative. For example, an effect value of 10 with a count of 5 gives 50.
-        int Sum(int effect) => (int)Math.Min(int.MaxValue, effects.Where(e => e.Type == effect).Sum(e => (long)e.Value * count));
+        int Sum(int effect) => (int)Math.Min(int.MaxValue, effects.Where(e => e.Key == effect).Sum(e => (long)e.Value * count));
         return (Sum(EffectPopularity), Sum(EffectCharity));
     }
     /// <summary>Credit the receiver's popularity and the sender's affection.</summary>

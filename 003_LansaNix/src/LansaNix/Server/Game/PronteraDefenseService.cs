@@ -429,7 +429,7 @@ public sealed class PronteraDefenseService : IGameTicker
                         tx.WithEventEconomy(Economy.EventEconomy.ForRole(_data, session,
                             "prontera-round", $"prontera/round/{next.SeasonOpen}/{round}/{session.Role.Id}",
                             [], plan.Grants, new { next.SeasonOpen, round, map }));
-                }, afterCommittedAsync: () => session.Defense = next);
+                }, committed: () => session.Defense = next);
                 if (applied) await NotifyAsync(session); else _log.LogWarning("Prontera round {Round} reward transaction failed for {Role} on {Map}", round, session.Role.Id, map);
             }
             catch (AwardResolutionException exception) { _log.LogWarning(exception, "Prontera round {Round} reward {Group} rejected for {Role}", round, group, session.Role.Id); }
@@ -596,13 +596,13 @@ public sealed class PronteraDefenseService : IGameTicker
         // applied after commit.
         byte[] blob = JsonSerializer.SerializeToUtf8Bytes(next);
         long open = Opening();
-        var items = await _character.ExchangeAsync(session, [(SupplyItem, amount)], settlementMutation: tx =>
+        var items = await _character.ExchangeAsync(session, [(SupplyItem, amount)], [], persist: tx =>
         {
             tx.RoleBlob(session.Role!.Id, "timed_activity", blob);
             tx.Add(new Accounts.Persistence.PronteraDefenseGuildPrepPlan(open, guild.Id, amount));
             // A fresh Guid makes each donation a distinct economy event.
             tx.WithEventEconomy(Economy.EventEconomy.ForRole(_data, session, "prontera-donate", $"prontera/donate/{open}/{session.Role.Id}/{Guid.NewGuid():N}", [(SupplyItem, amount)], [], new { Count = amount, next.ContributionPoint, GuildId = guild.Id }));
-        }, afterCommittedAsync: () => session.Defense = next);
+        }, committed: () => session.Defense = next);
         // A null result means the exchange did not commit. Neither the session nor guild prep was
         // changed.
         response.Result = items == null ? 24 : 0; if (items == null) return;

@@ -170,7 +170,7 @@ public sealed partial class RankRewardService(
 					ReservationKey.Role(role, "WholeRole"))
 				: null;
 			await _mail.SendTemplateOnceAsync(role, (int)board.MailId, attachments,
-				$"rank-reward:{board.Id}:{period}:{role}", _ => { }, scope?.Context, custom: place);
+				$"rank-reward:{board.Id}:{period}:{role}", _ => { }, scope?.Context, contentParams: [place]);
 			return true;
 		}
 		catch (Exception error) when (error is not OperationCanceledException)

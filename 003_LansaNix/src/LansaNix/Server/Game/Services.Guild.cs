@@ -217,7 +217,7 @@ public sealed partial class GuildService
             {
                 Journal(g, 2, [removed.RoleId], [Str(removed.Name)]);
                 await SaveGuildAsync(g, [removed.RoleId]);
-                if (leftElite) await PushElitesAsync(g, [.. LeagueElites(g).Values]);
+                if (leftElite) await PushElitesAsync(g, LeagueElites(g).Values.ToHashSet());
                 await PushToolChangesAsync(g, wartimeLost);
                 if (returned) await PushStoreAsync(g);
                 if (impeachmentEnded != null) await impeachmentEnded();
@@ -311,7 +311,7 @@ public sealed partial class GuildService
                 await SendMemberClear(target.Session, g);
             }
         }
-        if (code == 0 && g is not null && eliteDropped) await PushElitesAsync(g, [.. LeagueElites(g).Values]);
+        if (code == 0 && g is not null && eliteDropped) await PushElitesAsync(g, LeagueElites(g).Values.ToHashSet());
         if (code == 0 && g is not null) await PushToolChangesAsync(g, wartime);
         if (code == 0 && g is not null)
         {

@@ -66,7 +66,7 @@ public sealed partial class TaskService
             302001 => Enumerable.Range(1,7).LongCount(slot => s.EquipLevels.Strength.GetValueOrDefault(slot)>=t[1]),
             302002 => s.Items.LongCount(i => ItemQuality(i.Entry)>=t[1]),
             302003 => s.Items.Where(i => i.Entry==t[1]).Sum(i => Math.Max(i.Stack,1L)),
-            302005 => s.Items.LongCount(i => !i.IsSealed && i.Entry==t[1]),
+            302005 => s.Items.LongCount(i => !i.IsLocked && i.Entry==t[1]),
             306001 => s.Pets == null ? -1 : FightPets(s).LongCount(x => PetQuality(x.PetId)>=t[1]),
             306002 => s.Pets == null ? -1
                 : FightPets(s).Select(x => PetQuality(x.PetId)).Where(q => q>=0).GroupBy(q => q).Any(g => g.Count()>1) ? 1 : 0,
@@ -171,7 +171,7 @@ public sealed partial class TaskService
             ?? throw new InvalidOperationException("Kill task progress requires its owner.");
         long[] roles = settlement.TaskParticipantIds
             ?? throw new InvalidOperationException("Kill task roles were not reserved.");
-        var frozen = new List<(long Role, byte[] Expected, byte[] Next)>();
+        var frozen = new List<KillTaskProgress>();
         var applied = new List<(GameSession Session, object Attachment, DBTaskInfo Tasks)>();
         foreach (long role in roles)
         {
@@ -218,9 +218,13 @@ public sealed partial class TaskService
             }
             if (changed)
             {
-                // The stored task bytes loaded here become the expected value for ReplaceTasks.
+                // The stored task and follow-up bytes loaded here become the expected values of the
+                // kill progress write, which also records this kill as a follow-up of the role.
                 byte[] expected = _roles.LoadTasks(role);
-                frozen.Add((role, expected, tasks.ToByteArray()));
+                byte[]? followup = _roles.LoadTaskFollowup(role);
+                var sources = followup is { Length: > 0 } ? JsonSerializer.Deserialize<HashSet<string>>(followup) ?? [] : [];
+                sources.Add("kill/" + settlement.SourceKey);
+                frozen.Add(new KillTaskProgress(role, expected, tasks.ToByteArray(), followup, JsonSerializer.SerializeToUtf8Bytes(sources)));
                 // The attachment is captured so Applied only writes tasks back to the session that
                 // was attached at staging time.
                 applied.Add((holder, holder.Attachment, tasks));
@@ -244,8 +248,7 @@ public sealed partial class TaskService
             settlement.EnlistAfterCards = builder =>
             {
                 priorAfterCards?.Invoke(builder);
-                foreach (var (role, expected, next) in frozen)
-                    builder.ReplaceTasks(role, expected, next);
+                builder.Add(new KillTaskProgressPlan(settlement.SourceKey, frozen));
             };
             settlement.Applied = () =>
             {

@@ -207,7 +207,7 @@ public sealed partial class TaskService
     private List<long> Mates(long role) => PartyMembers?.Invoke(role)
         .Where(id => id != role).Distinct().ToList() ?? [];
     public Task OnConnectBossClearedAsync(GameSession s, long boss, IReadOnlyCollection<GameSession> party) =>
-        party.Any(p => p.Role is { } r && r.Id != s.Role.Id && r.Id != s.Role.LinkUid)
+        party.Any(p => p.Role is { } r && r.Id != s.Role.Id)
             ? ProgressAsync(s, TConnectBoss, t => ConnectMvp(t, boss, true) ? 1 : 0) : Task.CompletedTask;
     private static bool ConnectMvp(long[] target, long npc, bool withParty) =>
         withParty && target is [106012, _, var n] && n == npc;

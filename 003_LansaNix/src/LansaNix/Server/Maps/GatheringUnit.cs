@@ -44,7 +44,7 @@ public sealed class GatheringUnit : WorldUnit
 
     public override Romsg.EntityBase Entity() => new()
     {
-        Uuid = (ulong)Uid, EntityTemplateID = (ulong)NpcId, EntityType = (uint)Romsg.EntityType.Drop,
+        Uuid = (ulong)Uid, EntityTemplateID = (ulong)NpcId, EntityType = (int)Romsg.EntityType.Drop,
         State = Romsg.EntityState.Alive, Name = Name, EntityCamp = Camp, Face = Face, BornTimeMs = BornTimeMs,
         MovementInfo = new Romsg.MovementInfo
         { Pos = Pos, Face = Face, ServerTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
