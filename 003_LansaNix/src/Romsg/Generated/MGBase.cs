@@ -143,7 +143,7 @@ public static partial class MGBaseReflection {
           "UmVzEhgKEGNsYWltZWRVcFRvTGF5ZXIYASABKAMSDgoGcmVzdWx0GAIgASgF",
           "IpMBChdDbGltYlRvd2VyRmlyc3RQYXNzRGF0YRIOCgZnZW5kZXIYASABKAUS",
           "FAoMaGFzRmlyc3RQYXNzGAIgASgIEgsKA2pvYhgDIAEoBRINCgVsYXllchgE",
-          "IAEoBRIQCghwYXNzVGltZRgFIAEoAxIQCghwbGF5ZXJJZBgGIAEoAxISCgpw",
+          "IAEoAxIQCghwYXNzVGltZRgFIAEoAxIQCghwbGF5ZXJJZBgGIAEoAxISCgpw",
           "bGF5ZXJOYW1lGAcgASgJIjUKHUNsaW1iVG93ZXJTeW5jUGV0RGVhZFN0YXRl",
           "UmVzEhQKDHBldERlYWRTdGF0ZRgBIAMoAyIJCgdDbWRFbnVtIgoKCENvZGVJ",
           "bmZvIkAKD0NvbWJpbmVUb3RlbVJlcRIVCg1sZWZ0VG90ZW1HdWlkGAEgASgD",
@@ -173,7 +173,7 @@ public static partial class MGBaseReflection {
           "fgoPREJBZHZlbnR1cmVJbmZvEhsKE2N1ckFjdGl2ZUZ1bmN0aW9uSWQYASAB",
           "KAMSGQoRY3VyQWN0aXZlU291cmNlSWQYAiABKAMSMwoNZnVuY3Rpb25JbmZv",
           "cxgDIAMoCzIcLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mbyI/ChBEQkFw",
-          "cGVhcmFuY2VJbmZvEhQKDGFwcGVhcmFuY2VJZBgBIAEoCRIVCg1vdmVyZHVl",
+          "cGVhcmFuY2VJbmZvEhQKDGFwcGVhcmFuY2VJZBgBIAEoBRIVCg1vdmVyZHVl",
           "VGltZU1zGAIgASgDIlYKEERCQXBwZWFyYW5jZVBsYW4SEwoLYXBwZWFyYW5j",
           "ZXMYASADKAUSDQoFaW5kZXgYAiABKAUSEAoIaXNVbmxvY2sYAyABKAgSDAoE",
           "bmFtZRgEIAEoCSL9AgoQREJBcmVhQ29uY3VySW5mbxI3CghhcmVhSW5mbxgB",
@@ -430,943 +430,940 @@ public static partial class MGBaseReflection {
           "GUFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSCwoDa2V5GAEgASgFEioKBXZh",
           "bHVlGAIgASgLMhsucm9tc2cuQWNoaWV2ZW1lbnRMZXZlbEluZm86AjgBGkQK",
           "CkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiUKBXZhbHVlGAIgASgLMhYucm9t",
-          "c2cuQWNoaWV2ZW1lbnRJbmZvOgI4ASLrAwoPREJSb2xlR3VpbGRJbmZvEhwK",
+          "c2cuQWNoaWV2ZW1lbnRJbmZvOgI4ASL3AwoPREJSb2xlR3VpbGRJbmZvEhwK",
           "FGFjdGl2ZVJld2FyZFJlY2VpdmVkGAEgAygDEhUKDWNhbnRCZUludml0ZWQY",
           "AiABKAgSLgoLY2F0U2hvcEluZm8YAyABKAsyGS5yb21zZy5EQkd1aWxkQ2F0",
           "U2hvcEluZm8SJwoJZ3VpbGRJY29uGAQgASgLMhQucm9tc2cuR3VpbGRIZWFk",
           "SWNvbhIPCgdndWlsZElkGAUgASgDEhUKDWd1aWxkTGVhZGVySWQYBiABKAMS",
           "FgoOZ3VpbGRMZWFkZXJKb2IYByABKAUSFwoPZ3VpbGRMZWFkZXJOYW1lGAgg",
           "ASgJEhEKCWd1aWxkTmFtZRgJIAEoCRIZChFoaXN0b3J5Q29udHJpYnV0ZRgK",
-          "IAEoAxIVCg1ob25vck9mZmljaWFsGAsgASgDEhoKEmlzQ2F0U2hvcEFsbFN1",
-          "Ym1pdBgMIAEoCBITCgtsYXN0R3VpbGRJZBgNIAEoAxIcChRtdWx0aUFwcGxp",
-          "Y2F0aW9uVGltZRgOIAEoAxIQCghvZmZpY2lhbBgPIAEoAxISCgpwdW5pc2hU",
-          "aW1lGBAgASgDEicKBXJpZ2h0GBEgASgLMhgucm9tc2cuR3VpbGRPZmZpY2Fs",
-          "UmlnaHQSDgoGc3RhdHVzGBIgASgFItUCCg9EQlJvbGVTaWVnZURhdGESMAoL",
-          "ZmF0aWd1ZUluZm8YASABKAsyGy5yb21zZy5UZXJyaXRvcnlGYXRpZ3VlSW5m",
-          "bxJGChBndWlsZFZhbG9yUG9pbnRzGAIgAygLMiwucm9tc2cuREJSb2xlU2ll",
-          "Z2VEYXRhLkd1aWxkVmFsb3JQb2ludHNFbnRyeRIoCgxoaXN0b3J5SG9ub3IY",
-          "AyABKAsyEi5yb21zZy5QbGF5ZXJIb25vchITCgtob25vclBvaW50cxgEIAEo",
-          "AxIcChRpc1JveWFsUXVhbGlmaWNhdGlvbhgFIAEoCBIdChVpc1NlbmlvclF1",
-          "YWxpZmljYXRpb24YBiABKAgSEwoLdmFsb3JQb2ludHMYByABKAMaNwoVR3Vp",
-          "bGRWYWxvclBvaW50c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEiDQoLREJTY2VuZUluZm8iFgoUREJTY2VuZUluZm9JbmNyZW1lbnQi",
-          "MAoMREJTZWFzb25JbmZvEg8KB2N1cnJlbnQYASABKAMSDwoHaGlzdG9yeRgC",
-          "IAMoAyLkAwoMREJTZWFzb25QYWdlEksKGGhpc3RvcnlGdW5jdGlvblNjb3Jl",
-          "RGF0YRgBIAMoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0b3J5RnVuY3Rpb25T",
-          "Y29yZURhdGESQgoPaGlzdG9yeVNuYXBzaG90GAIgASgLMikucm9tc2cuU2Vh",
-          "c29uUGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRI/Cg5ob25vckJhZGdl",
-          "RGF0YRgDIAMoCzInLnJvbXNnLkRCU2Vhc29uUGFnZS5Ib25vckJhZGdlRGF0",
-          "YUVudHJ5Eh0KFW1haWxSZXdhcmRSZWNlaXZlSW5mbxgEIAMoAxJNChVyYW5r",
-          "UmV3YXJkUmVjZWl2ZUluZm8YBSADKAsyLi5yb21zZy5EQlNlYXNvblBhZ2Uu",
-          "UmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaVgoTSG9ub3JCYWRnZURhdGFF",
-          "bnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiABKAsyHy5yb21zZy5TZWFz",
-          "b25QYWdlSG9ub3JCYWRnZURhdGE6AjgBGjwKGlJhbmtSZXdhcmRSZWNlaXZl",
-          "SW5mb0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEi8AIK",
-          "FURCU2Vhc29uUGFnZUluY3JlbWVudBIgChhoaXN0b3J5RnVuY3Rpb25TY29y",
-          "ZURhdGEYASADKAMSFgoOaG9ub3JCYWRnZURhdGEYAiADKAMSHQoVbWFpbFJl",
-          "d2FyZFJlY2VpdmVJbmZvGAMgAygDEh0KFXJhbmtSZXdhcmRSZWNlaXZlSW5m",
-          "bxgEIAMoAxITCgtzeW5jQWxsTWFyaxgFIAEoCBo1CiZoaXN0b3J5RnVuY3Rp",
-          "b25TY29yZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwYASABKAgaKwocaG9u",
-          "b3JCYWRnZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwYASABKAgaMgojbWFp",
-          "bFJld2FyZFJlY2VpdmVJbmZvRmllbGRJbmNyZW1lbnQSCwoDZGVsGAEgASgI",
-          "GjIKI3JhbmtSZXdhcmRSZWNlaXZlSW5mb0ZpZWxkSW5jcmVtZW50EgsKA2Rl",
-          "bBgBIAEoCCKeAQoOREJTZWFzb25SZWZpbmUSOQoKZXF1aXBQYXJ0cxgBIAMo",
-          "CzIlLnJvbXNnLkRCU2Vhc29uUmVmaW5lLkVxdWlwUGFydHNFbnRyeRpRCg9F",
-          "cXVpcFBhcnRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZhbHVlGAIgASgLMh4u",
-          "cm9tc2cuREJTZWFzb25SZWZpbmVFcXVpcFBhcnQ6AjgBIpMBChdEQlNlYXNv",
-          "blJlZmluZUVxdWlwUGFydBJECgtyZWZpbmVTbG90cxgBIAMoCzIvLnJvbXNn",
-          "LkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0LlJlZmluZVNsb3RzRW50cnkaMgoQ",
-          "UmVmaW5lU2xvdHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIkEKEkRCU2Vhc29uUmVmaW5lU2xvdBISCgphY3RpdmVBdHRyGAEgASgJ",
-          "EhcKD2NhblNlbGVjdGVkQXR0chgCIAMoBSJoCgpEQlNob3BJbmZvEhoKEmNv",
-          "bGxlY3RDb21tb2RpdGllcxgBIAMoCBIZChFjb21tb2RpdHlCdXlUaW1lcxgC",
-          "IAMoBRIjChtzaG9wcGluZ0NhcnRQcm90b2NvbFZlcnNpb24YAyABKAUi6wEK",
-          "C0RCU2tpbGxEYXRhEhkKEWN1cnJlbnRBdGtTa2lsbElkGAEgASgFEhgKEGN1",
-          "cnJlbnRQbGFuSW5kZXgYAiABKAUSFAoMbWF4UGxhbkNvdW50GAMgASgFEisK",
-          "EG9yaWdpblNraWxsV2hlZWwYBCABKAsyES5yb21zZy5Ta2lsbFdoZWVsEioK",
-          "EHNraWxsQXNzaWduUGxhbnMYBSADKAsyEC5yb21zZy5Ta2lsbFBsYW4SEQoJ",
-          "c2tpbGxMaXN0GAYgAygFEiUKCnNraWxsV2hlZWwYByABKAsyES5yb21zZy5T",
-          "a2lsbFdoZWVsIlwKDkRCU2xvdEl0ZW1JbmZvEhQKDGl0ZW1CaW5kSW5mbxgB",
-          "IAEoAxIOCgZpdGVtSWQYAiABKAUSEQoJc3RhckxldmVsGAMgASgDEhEKCXRy",
-          "ZWFzdXJlZBgEIAEoAyKiAgoOREJTb2NpYWxPdXRmaXQSTwoVc29jaWFsT3V0",
-          "Zml0Q29udGFpbmVyGAEgAygLMjAucm9tc2cuREJTb2NpYWxPdXRmaXQuU29j",
-          "aWFsT3V0Zml0Q29udGFpbmVyRW50cnkSRwoRc29jaWFsT3V0Zml0RXF1aXAY",
-          "AiADKAsyLC5yb21zZy5EQlNvY2lhbE91dGZpdC5Tb2NpYWxPdXRmaXRFcXVp",
-          "cEVudHJ5GjwKGlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5EgsKA2tleRgB",
-          "IAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEaOAoWU29jaWFsT3V0Zml0RXF1aXBF",
-          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIjQKEURCU3Rh",
-          "Z2VSZXdhcmRJbmZvEh8KF2FsbFN0YWdlUmV3YXJkc0ZpbmlzaGVkGAEgAygD",
-          "IpoBCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgLMhMucm9tc2cuTG9u",
-          "Z0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSEgoKc3RhbGxFbmRUcxgD",
-          "IAEoAxIVCg1zdGFsbHNTY2VuZUlEGAQgASgFEiYKCXdlZWtNb25leRgFIAEo",
-          "CzITLnJvbXNnLkxvbmdMb25nUGFpciLJAQoRREJTdG9yYWdlSG9sZUluZm8S",
-          "EwoLY3VycmVudFBsYW4YASABKAUSDgoGaW5pdGVkGAIgASgIEkAKDHN0b3Jh",
-          "Z2VQbGFucxgDIAMoCzIqLnJvbXNnLkRCU3RvcmFnZUhvbGVJbmZvLlN0b3Jh",
-          "Z2VQbGFuc0VudHJ5Gk0KEVN0b3JhZ2VQbGFuc0VudHJ5EgsKA2tleRgBIAEo",
-          "BRInCgV2YWx1ZRgCIAEoCzIYLnJvbXNnLkRCU3RvcmFnZVBsYW5JbmZvOgI4",
-          "ASJQChFEQlN0b3JhZ2VQbGFuSW5mbxIpCghjYXJkSW5mbxgBIAMoCzIXLnJv",
-          "bXNnLkRCSW5zZXJ0Q2FyZEluZm8SEAoIcGxhbk5hbWUYAiABKAkimwIKCkRC",
-          "VGFza0luZm8SFwoPY29tcGxldGVUYXNrTnVtGAEgASgDEisKBWluZm9zGAIg",
-          "AygLMhwucm9tc2cuREJUYXNrSW5mby5JbmZvc0VudHJ5EjkKDHNlbGVjdEJy",
-          "YW5jaBgDIAMoCzIjLnJvbXNnLkRCVGFza0luZm8uU2VsZWN0QnJhbmNoRW50",
-          "cnkSGAoQd2FpdFNlbGVjdEJyYW5jaBgEIAMoAxo9CgpJbmZvc0VudHJ5EgsK",
-          "A2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLlRhc2tJbmZvOgI4",
-          "ARozChFTZWxlY3RCcmFuY2hFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAM6AjgBIh4KC0RCVGl0bGVJbmZvEg8KB3RpdGxlSWQYASABKAMiPwoU",
-          "REJUcmFpbmluZ0dyb3VuZEluZm8SFwoPY2xhaW1lZEF3YXJkSWRzGAEgAygD",
-          "Eg4KBm1heERwcxgCIAEoAyJTCg5EQlRyZWFzdXJlSW5mbxIPCgdldmVudElk",
-          "GAEgASgDEg8KB2dyb3VwSWQYAiABKAMSDgoGaXRlbUlkGAMgASgDEg8KB3Bv",
-          "aW50SWQYBCABKAMiqgQKDkRCV2FyZFJvYmVJbmZvEk8KFWFsbExpZ2h0VXBB",
-          "cHBlYXJhbmNlcxgBIAMoCzIwLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFsbExp",
-          "Z2h0VXBBcHBlYXJhbmNlc0VudHJ5EkMKD2FwcGVhcmFuY2VQbGFucxgCIAMo",
-          "CzIqLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFwcGVhcmFuY2VQbGFuc0VudHJ5",
-          "Eh0KFWN1clVzZUFwcGVhcmFuY2VBdHRycxgDIAMoAxJHChFjdXJVc2VBcHBl",
-          "YXJhbmNlcxgEIAMoCzIsLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkN1clVzZUFw",
-          "cGVhcmFuY2VzRW50cnkSDgoGaXNJbml0GAUgASgIEhYKDmxpa2VBcHBlYXJh",
-          "bmNlGAYgAygDEhAKCHdhcmRyb2JlGAcgASgDGlUKGkFsbExpZ2h0VXBBcHBl",
-          "YXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJv",
-          "bXNnLkRCQXBwZWFyYW5jZUluZm86AjgBGk8KFEFwcGVhcmFuY2VQbGFuc0Vu",
-          "dHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBw",
-          "ZWFyYW5jZVBsYW46AjgBGjgKFkN1clVzZUFwcGVhcmFuY2VzRW50cnkSCwoD",
-          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASLIAwoNREJXaWxkQUZLSW5m",
-          "bxIvCg9jdXJyZW50U25hcHNob3QYASABKAsyFi5yb21zZy5BRktEcm9wU25h",
-          "cHNob3QSRAoQZGFpbHlEcm9wUmVjb3JkcxgCIAMoCzIqLnJvbXNnLkRCV2ls",
-          "ZEFGS0luZm8uRGFpbHlEcm9wUmVjb3Jkc0VudHJ5Eh4KFmhpZ2hNdWx0aXBs",
-          "aWVyUGF1c2VkQXQYAyABKAMSIQoZaGlnaE11bHRpcGxpZXJUaW1lU2Vjb25k",
-          "cxgEIAEoAxIbChNpc0hpZ2hNYWduaWZpY2F0aW9uGAUgASgIEg4KBmlzSW5p",
-          "dBgGIAEoCBITCgtpc1N1c3BlbmRlZBgHIAEoCBIZChFtb25zdGVyQ29sbGVj",
-          "dGlvbhgIIAEoAxIwChBwcmV2aW91c1NuYXBzaG90GAkgASgLMhYucm9tc2cu",
-          "QUZLRHJvcFNuYXBzaG90Eh0KFXN1bUhpZ2hNdWx0aXBsaWVyVGltZRgKIAEo",
-          "BRIWCg50b2RheUtpbGxDb3VudBgLIAEoBRo3ChVEYWlseURyb3BSZWNvcmRz",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIOCgxEQldp",
-          "emFyZEluZm8iFAoSRGFpbHlBRktEcm9wUmVjb3JkIhMKEURhaWx5QWN0aXZp",
-          "dHlJbmZvImAKEERhbWFnZVJlc3VsdEluZm8SDAoEZHN0cxgBIAMoAxIaChJl",
-          "bnN1cmVSb3dzRnJvbURzdHMYAiABKAMSEQoJc2Vzc2lvbklkGAMgASgDEg8K",
-          "B3NraWxsSUQYBCABKAUiOAoVRGVsRW1vamlDb2xsZWN0aW9uUnNwEg8KB2Vt",
-          "b2ppSWQYASABKAUSDgoGcmVzdWx0GAIgASgFIiYKFERpc2Nvbm5lY3RDbGll",
-          "bnRJbmZvEg4KBnJlYXNvbhgBIAEoBSIgCh5EcmFnb25Jc2xhbmRDbGFpbVJh",
-          "bmtSZXdhcmRSZXEiMwoeRHJhZ29uSXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVz",
-          "EhEKCWVycm9yQ29kZRgBIAEoBSISChBEcmFnb25Jc2xhbmRJbmZvIh0KG0Ry",
-          "YWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyIpChREdW5nZW9uQ2FsbE1lbWJl",
-          "clJlcRIRCglkdW5nZW9uSUQYASABKAUiOQoURHVuZ2VvbkNhbGxNZW1iZXJS",
-          "c3ASEQoJZHVuZ2VvbklEGAEgASgDEg4KBnJlc3VsdBgCIAEoBSI9ChZEdW5n",
-          "ZW9uRW1vamlJbnN0YWxsUmVxEhEKCWR1bmdlb25JZBgBIAEoAxIQCghlbW9q",
-          "aUlkcxgCIAMoAyIpChdEdW5nZW9uRW1vamlJbnN0YWxsUmVzcBIOCgZyZXN1",
-          "bHQYASABKAUiYQoaRHVuZ2VvblBsYXllclN0YXRpc3RpY3NOdGYSEAoIcGxh",
-          "eWVySWQYASABKAMSMQoOc3RhdGlzdGljc0luZm8YAiABKAsyGS5yb21zZy5S",
-          "b2xlU3RhdGlzdGljc0luZm8iVQoTRHVuZ2VvblJlc3VsdE5vdGlmeRIQCghy",
-          "ZXN1bHRJZBgBIAEoCRIsCgpyZXN1bHRJbmZvGAIgASgLMhgucm9tc2cuRHVu",
-          "Z2VvblJlc3VsdEluZm8iOwojRHVuZ2VvblN0YXRpc3RpY3NJbmZvV2l0aER1",
-          "bmdlb25SZXESFAoMc3RhaXN0aWNzSWRzGAEgAygDInoKJER1bmdlb25TdGF0",
-          "aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVzcBJCChFkdW5nZW9uU3RhdGlzdGlj",
-          "cxgBIAMoCzInLnJvbXNnLkR1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5n",
-          "ZW9uEg4KBnJlc3VsdBgCIAEoBSI4Cg1FZGl0b3JUZWFtUmVxEhIKCmluZGV4",
-          "Rmlyc3QYASABKAUSEwoLaW5kZXhTZWNvbmQYAiABKAUiWwoORWRpdG9yVGVh",
-          "bVJlc3ASEgoKaW5kZXhGaXJzdBgBIAEoAxITCgtpbmRleFNlY29uZBgCIAEo",
-          "AxIQCghvcGVyR3VpZBgDIAEoAxIOCgZyZXN1bHQYBCABKAUiEwoRRWZmZWN0",
-          "aXZlQmluZFR5cGUiXAoKRWxpdGVHcm91cBIUCgxlbGl0VW5pdERhdGEYASAD",
-          "KAMSJwoJbGFiZWxUeXBlGAIgASgOMhQucm9tc2cuRW51bUxhYmVsVHlwZRIP",
-          "Cgd2ZXJzaW9uGAMgASgFIkUKFkVsaXRlR3JvdXBDaGFuZ2VOb3RpZnkSKwoQ",
-          "Y3VycmVudEVsaXRlRGF0YRgBIAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiLAoJ",
-          "RWxpdGVVbml0Eg0KBWluZGV4GAEgASgFEhAKCHBsYXllcklkGAIgASgDIikK",
-          "EkVtYmxlU3dpdGNoUGxhblJlcRITCgt0YXJnZXRJbmRleBgBIAEoBSI6ChNF",
-          "bWJsZVN3aXRjaFBsYW5SZXNwEhMKC2N1cnJlbnRQbGFuGAEgASgFEg4KBnJl",
-          "c3VsdBgCIAEoBSIMCgpFbWJsZW1JbmZvIjwKF0VtYmxlbVBsYW5DaGFuZ2VO",
-          "YW1lUmVxEgwKBG5hbWUYASABKAkSEwoLdGFyZ2V0SW5kZXgYAiABKAUiKgoY",
-          "RW1ibGVtUGxhbkNoYW5nZU5hbWVSZXNwEg4KBnJlc3VsdBgBIAEoBSI4ChRF",
-          "bW9qaUludml0ZUFjY2VwdFJlcRIPCgdlbW9qaUlkGAEgASgFEg8KB293bmVy",
-          "SWQYAiABKAMiJgoURW1vamlJbnZpdGVBY2NlcHRSc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIlkKDkVtb2ppSW52aXRlTnRmEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhw",
-          "aXJlVGltZRgCIAEoAxIPCgdvd25lcklkGAMgASgDEhEKCW93bmVyTmFtZRgE",
-          "IAEoCSI4ChRFbW9qaUludml0ZVJlZnVzZVJlcRIPCgdlbW9qaUlkGAEgASgF",
-          "Eg8KB293bmVySWQYAiABKAMiJgoURW1vamlJbnZpdGVSZWZ1c2VSc3ASDgoG",
-          "cmVzdWx0GAEgASgFIjAKDkVtb2ppSW52aXRlUmVxEg8KB2Vtb2ppSWQYASAB",
-          "KAUSDQoFdXVpZHMYAiADKAMiYQoWRW1vamlJbnZpdGVSZXNwb25zZU50ZhIP",
-          "CgdlbW9qaUlkGAEgASgFEhEKCWVycm9yQ29kZRgCIAEoBRIRCglpbnZpdGVl",
-          "SWQYAyABKAMSEAoIaXNBY2NlcHQYBCABKAgiWAoORW1vamlJbnZpdGVSc3AS",
-          "DwoHZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIgASgDEhEKCWludml0",
-          "ZWVJZBgDIAMoBBIOCgZyZXN1bHQYBCABKAUiDwoNRW1vamlQbGF5SW5mbyIk",
-          "ChFFbW9qaVN0YXJ0UGxheVJlcRIPCgdlbW9qaUlkGAEgASgFIiMKEUVtb2pp",
-          "U3RhcnRQbGF5UnNwEg4KBnJlc3VsdBgBIAEoBSISChBFbW9qaVN0b3BQbGF5",
-          "UnNwIh4KDEVudGVyVGVhbVJlcRIOCgZ0ZWFtSWQYASABKAMiLwoNRW50ZXJU",
-          "ZWFtUmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDIhgKFkVu",
-          "dGl0eURhbWFnZVNob3dSZXN1bHQiaAoTRW50aXR5Um9sZVNraWxsSW5mbxIQ",
-          "CghhY3Rpb25NcxgBIAEoBRIMCgRmYWNlGAIgASgCEg8KB3NraWxsSUQYAyAB",
-          "KAUSDQoFc3JjSUQYBCABKAMSEQoJc3RhcnRUaW1lGAUgASgDIjMKFEVxdWlw",
-          "U29jaWFsT3V0Zml0UmVxEg0KBWNmZ0lkGAEgASgDEgwKBHR5cGUYAiABKAUi",
-          "IwoURXF1aXBTb2NpYWxPdXRmaXRSZXMSCwoDZXJyGAEgASgFIk8KFkVxdWlw",
-          "bWVudENhcmRJbnNlcnRSZXESEAoIY2FyZEd1aWQYASABKAMSEAoIZXF1aXBQ",
-          "b3MYAiABKAUSEQoJc2xvdEluZGV4GAMgASgDIocBChdFcXVpcG1lbnRDYXJk",
-          "SW5zZXJ0UmVzcBIQCghjYXJkR3VpZBgBIAEoAxIlCghjYXJkSW5mbxgCIAEo",
-          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIQCghlcXVpcFBvcxgDIAEoAxIOCgZy",
-          "ZXN1bHQYBCABKAUSEQoJc2xvdEluZGV4GAUgASgDIoQCChlFcXVpcG1lbnRD",
-          "YXJkVHJhbnNmZXJSZXNwEikKDGRlc3RDYXJkSW5mbxgBIAEoCzITLnJvbXNn",
-          "Lkl0ZW1CYXNlSW5mbxIqCgxkZXN0RXF1aXBQb3MYAiABKA4yFC5yb21zZy5F",
-          "cXVpcEdyaWRUeXBlEhUKDWRlc3RFcXVpcFNsb3QYAyABKAUSDgoGcmVzdWx0",
-          "GAQgASgFEigKC3NyY0NhcmRJbmZvGAUgASgLMhMucm9tc2cuSXRlbUJhc2VJ",
-          "bmZvEikKC3NyY0VxdWlwUG9zGAYgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlw",
-          "ZRIUCgxzcmNFcXVpcFNsb3QYByABKAUiDwoNRXF1aXBtZW50SW5mbyIPCg1G",
-          "YXRpZ3VlTm90aWZ5IhAKDkZpcnN0SGVhcnREYXRhIj0KG0ZpcnN0SGVhcnRH",
-          "ZXRTY29yZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAxIMCgR0eXBlGAIg",
-          "ASgDIi4KHEZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJlc3ASDgoGcmVzdWx0",
-          "GAEgASgFIjoKGkZpcnN0SGVhcnRHZXRUYXNrUmV3YXJkUmVxEg4KBnRhc2tJ",
-          "ZBgBIAEoAxIMCgR0eXBlGAIgASgDIi0KG0ZpcnN0SGVhcnRHZXRUYXNrUmV3",
-          "YXJkUmVzcBIOCgZyZXN1bHQYASABKAUi/wIKFUZpcnN0SGVhcnRUYXNrQ2Zn",
-          "RGF0YRI6CgdjZmdEYXRhGAEgAygLMikucm9tc2cuRmlyc3RIZWFydFRhc2tD",
-          "ZmdEYXRhLkNmZ0RhdGFFbnRyeRJACgpnZXRSZXdhcmRzGAIgAygLMiwucm9t",
-          "c2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLkdldFJld2FyZHNFbnRyeRIOCgZz",
-          "Y29yZXMYAyABKAMSNgoFdGFza3MYBCADKAsyJy5yb21zZy5GaXJzdEhlYXJ0",
-          "VGFza0NmZ0RhdGEuVGFza3NFbnRyeRouCgxDZmdEYXRhRW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARoxCg9HZXRSZXdhcmRzRW50cnkS",
-          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo9CgpUYXNrc0VudHJ5",
-          "EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNnLlRhc2tJbmZv",
-          "OgI4ASIkChJGaXJzdEhlYXJ0VGFza0luZm8SDgoGdGFza0lkGAEgASgDIi4K",
-          "HEZseWluZ0RyYWdvbkFzc2lzdFByb2R1Y2VSZXMSDgoGcmVzdWx0GAEgASgF",
-          "IjEKH0ZseWluZ0RyYWdvbkNlcmVtb255VGh1bWJzVXBSZXMSDgoGcmVzdWx0",
-          "GAEgASgFIjAKHkZseWluZ0RyYWdvbkNvbXBsZXRlUHJvZHVjZVJlcxIOCgZy",
-          "ZXN1bHQYASABKAUiSQoZRmx5aW5nRHJhZ29uUHJvZHVjdE5vdGlmeRIsCgRp",
-          "bmZvGAEgASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJvZHVjZUluZm8iLwod",
-          "Rmx5aW5nRHJhZ29uU2VsZkFjY2VsZXJhdGVSZXMSDgoGcmVzdWx0GAEgASgF",
-          "IjcKG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcRIYChBleHRyYVJld2Fy",
-          "ZEluZGV4GAEgASgFIi0KG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcxIO",
-          "CgZyZXN1bHQYASABKAUiEgoQRnJpZW5kU3lzdGVtSW5mbyItChBGdW5jdGlv",
-          "bk9wZW5JbmZvEhkKEWZ1bmN0aW9uT3BlbkluZm9zGAEgAygIIgUKA0dJRCJ/",
-          "Cg1HYXRoZXJKb2JJbmZvEjoKC2l0ZW1EZXRhaWxzGAEgAygLMiUucm9tc2cu",
-          "R2F0aGVySm9iSW5mby5JdGVtRGV0YWlsc0VudHJ5GjIKEEl0ZW1EZXRhaWxz",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASIsChpHZW5l",
-          "cmF0ZUFGS0Ryb3BTbmFwc2hvdFJzcBIOCgZyZXN1bHQYASABKAUicQoJR2Vu",
-          "cmVJbmZvEjIKCXN5c3RlbU1hcBgBIAMoCzIfLnJvbXNnLkdlbnJlSW5mby5T",
-          "eXN0ZW1NYXBFbnRyeRowCg5TeXN0ZW1NYXBFbnRyeRILCgNrZXkYASABKAUS",
-          "DQoFdmFsdWUYAiABKAM6AjgBIncKIUdldER1bmdlb25TdGF0aXN0aWNzSW5E",
-          "dW5nZW9uUmVzcBJCChFkdW5nZW9uU3RhdGlzdGljcxgBIAEoCzInLnJvbXNn",
-          "LkR1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgC",
-          "IAEoBSJBChRHZXRFbGl0ZUdyb3VwRGF0YVJlcxIpCg5lbGl0ZUdyb3VwRGF0",
-          "YRgBIAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiXAoTR2V0R3VpbGRDYW1wRmly",
-          "ZVJzcBIzCgxub3dTdGFnZUluZm8YASABKAsyHS5yb21zZy5HdWlsZENhbXBG",
-          "aXJlU3RhZ2VJbmZvEhAKCHNob3dMaXN0GAIgAygDIkoKFEdldEd1aWxkSXRl",
-          "bURhdGFSZXNwEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRh",
-          "Eg4KBnJlc3VsdBgCIAEoBSJ6CiBHZXRHdWlsZFdhcnRpbWVUb29sQmVsb25n",
-          "TGlzdFJzcBJGChVpdGVtUGVybWlzc2lvbkFsbERhdGEYASADKAsyJy5yb21z",
-          "Zy5HdWlsZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIOCgZyZXN1bHQY",
-          "AiABKAUiOwoZR2V0UmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIOCgZpZExpc3QY",
-          "ASADKAMSDgoGcmVzdWx0GAIgASgFIjQKDkdldFRlYW1MaXN0UmVxEhAKCGFy",
-          "ZWFJbmZvGAEgASgJEhAKCHRhcmdldElkGAIgASgDIjsKD0dldFRlYW1MaXN0",
-          "UmVzcBIoCgRsaXN0GAEgAygLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5m",
-          "byIMCgpHbG9iYWxJbmZvIhQKEkdsb2JhbE9iamVjdE5vdGlmeSILCglHbG9y",
-          "eVN5bmMiLQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUmVxEg4KBnJhbmtJ",
-          "ZBgBIAEoBSI9ChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSc3ASDgoGcmFu",
-          "a0lkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSJCChdHdWFyZGlhbkVmZmVjdE5v",
-          "dGlmeUFjaxIOCgZjYXN0ZXIYASABKAMSFwoPcHJvdmlkZXJTa2lsbElkGAIg",
-          "ASgFIgsKCUd1aWRlSW5mbyJCChFHdWlsZEFjdGl2aXR5SW5mbxITCgtjdXJB",
-          "Y3Rpdml0eRgBIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAIgASgDImcKE0d1",
-          "aWxkQXBwbHlFbnRlckluZm8SEQoJYXBwbHlUaW1lGAEgASgDEg4KBmNhcmVl",
-          "chgCIAEoBRINCgVsZXZlbBgDIAEoBRIMCgRuYW1lGAQgASgJEhAKCHBsYXll",
-          "cklEGAUgASgDIkEKF0d1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVxEgwKBGZhY2UY",
-          "ASABKAMSGAoDcG9zGAIgASgLMgsucm9tc2cuVmVjMyJRChhHdWlsZEF0dGFj",
-          "a0NpdHlCdWlsZFJlc3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2Fy",
-          "dGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIpsKChZHdWlsZEJhc2VJbmZvQ2hh",
-          "bmdlTnRmEioKCGFjdGl2aXR5GAEgASgLMhgucm9tc2cuR3VpbGRBY3Rpdml0",
-          "eUluZm8SFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEjoKBGJhc2UYAyABKAsy",
-          "LC5yb21zZy5HdWlsZEJhc2VJbmZvQ2hhbmdlTnRmLkJhc2VDaGFuZ2VJbmZv",
-          "EhcKD2Jyb2FkRW1haWxMaW1pdBgEIAEoBRIjCgVidWlsZBgFIAEoCzIULnJv",
-          "bXNnLkd1aWxkQnVpbGRpbmcSLQoOZ3VpbGRCb251c0RhdGEYBiABKAsyFS5y",
-          "b21zZy5HdWlsZEJvbnVzSW5mbxIVCg1pc0xlYWd1ZUVsaXRlGAcgASgIEiMK",
-          "BWl0ZW1zGAggASgLMhQucm9tc2cuR3VpbGRJdGVtRGF0YRIWCg5qb2luTGV2",
-          "ZWxMaW1pdBgJIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYCiABKAMSJAoF",
-          "cGVhY2gYCyABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5mbxImCghyZXNvdXJj",
-          "ZRgMIAEoCzIULnJvbXNnLkd1aWxkUmVzb3VyY2USGQoRc2hvcENvbW1vZGl0",
-          "eURhdGEYDSADKAMSNAoCdHAYDiABKA4yKC5yb21zZy5HdWlsZEJhc2VJbmZv",
-          "Q2hhbmdlTnRmLkNoYW5nZVR5cGUSKwoFdHlwZXMYDyABKAsyHC5yb21zZy5E",
-          "dW5nZW9uQmFzZUluZm9Ob3RpZnkSGgoSdW5Mb2NrSGVhZEljb25EYXRhGBAg",
-          "AygDGvgBCg5CYXNlQ2hhbmdlSW5mbxIQCghhbm5vdW5jZRgBIAEoCRIUCgxo",
-          "aXN0b3J5TmFtZXMYAiADKAkSGgoSbGFzdENoYW5nZU5hbWVUaW1lGAMgASgD",
-          "EhwKFGxhc3RDaGFuZ2VOb3RpY2VUaW1lGAQgASgFEg0KBWxldmVsGAUgASgF",
-          "EhYKDm1heE1lbWJlckNvdW50GAYgASgDEgwKBG5hbWUYByABKAkSDgoGbm90",
-          "aWNlGAggASgJEhsKE3BlbmRpbmdNZXJnZUd1aWxkSWQYCSABKAMSIgoGc3Rh",
-          "dHVzGAogASgOMhIucm9tc2cuR3VpbGRTdGF0dXMivwMKCkNoYW5nZVR5cGUS",
-          "IgoeQ2hhbmdlVHlwZV9DaGFuZ2VBY3Rpdml0eUJvbnVzEAASJAogQ2hhbmdl",
-          "VHlwZV9DaGFuZ2VBdXRvQWNjZXB0QXBwbHkQARIZChVDaGFuZ2VUeXBlX0No",
-          "YW5nZUJhc2UQAhIfChtDaGFuZ2VUeXBlX0NoYW5nZUJyb2FkRW1haWwQAxId",
-          "ChlDaGFuZ2VUeXBlX0NoYW5nZUJ1aWxkaW5nEAQSIgoeQ2hhbmdlVHlwZV9D",
-          "aGFuZ2VHdWlsZEFjdGl2aXR5EAUSGQoVQ2hhbmdlVHlwZV9DaGFuZ2VJdGVt",
-          "EAYSIwofQ2hhbmdlVHlwZV9DaGFuZ2VKb2luTGV2ZWxMaW1pdBAHEiAKHENo",
-          "YW5nZVR5cGVfQ2hhbmdlTGVhZ3VlRWxpdGUQCBIaChZDaGFuZ2VUeXBlX0No",
-          "YW5nZVBlYWNoEAkSHQoZQ2hhbmdlVHlwZV9DaGFuZ2VSZXNvdXJjZRAKEiYK",
-          "IkNoYW5nZVR5cGVfQ2hhbmdlU2hvcENvbW1vZGl0eUluZm8QCxIjCh9DaGFu",
-          "Z2VUeXBlX0NoYW5nZVVuTG9ja0hlYWRJY29uEAwiVwoOR3VpbGRCb251c0lu",
-          "Zm8SJwoKYm9udXNJdGVtcxgBIAMoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIc",
-          "ChRoYXNTZW5kQWN0aXZpdHlCb251cxgCIAEoCCIhChJHdWlsZEJyb2FkRW1h",
-          "aWxSZXESCwoDcmVxGAEgASgDIloKE0d1aWxkQnJvYWRFbWFpbFJlc3ASFwoP",
-          "YnJvYWRFbWFpbExpbWl0GAEgASgFEhoKEm5leHRCcm9hZEVtYWlsVGltZRgC",
-          "IAEoAxIOCgZyZXN1bHQYAyABKAUiKgoUR3VpbGRCdWlsZExldmVsVXBSZXES",
-          "EgoKYnVpbGRpbmdJRBgBIAEoAyJTChVHdWlsZEJ1aWxkTGV2ZWxVcFJlc3AS",
-          "EgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxIO",
-          "CgZyZXN1bHQYAyABKAMiSgoNR3VpbGRCdWlsZGluZxISCgpidWlsZGluZ0lE",
-          "GAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg0KBWxldmVsGAMgASgD",
-          "IksKHUd1aWxkQ2FtcEZpcmVBZGRBY2NlbGVyYW50UmVxEhYKDmFjY2VsZWFu",
-          "dENmZ0lkGAEgASgDEhIKCmNhbXBGaXJlSWQYAiABKAMiLwodR3VpbGRDYW1w",
-          "RmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoGcmVzdWx0GAEgASgFIh0KG0d1aWxk",
-          "Q2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4CiVHdWlsZENhbXBGaXJlQ3JlYXRl",
-          "TW9uc3RlckZydWl0Tm90aWZ5EiEKDGRlYWRQb3NpaXRvbhgBIAEoCzILLnJv",
-          "bXNnLlZlYzMSLAoFaW5mb3MYAiADKAsyHS5yb21zZy5DcmVhdGVNb25zdGVy",
-          "RnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZpcmVGaW5pc2hOb3RpZnkiTwoZR3Vp",
-          "bGRDYW1wRmlyZUh1cnJheU5vdGlmeRIyCgpodXJyYXlUeXBlGAEgASgOMh4u",
-          "cm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJheVR5cGUiZgocR3VpbGRDYW1wRmly",
-          "ZUx1Y2t5UGxheWVySW5mbxIRCglhd2FyZExpc3QYASADKAMSEQoJYm9udXNT",
-          "aG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEoAxIQCghwbGF5ZXJJZBgEIAEoAyJt",
-          "Ch5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJOb3RpZnkSEgoKYXdhcmRMZXZl",
-          "bBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIgAygLMiMucm9tc2cuR3VpbGRDYW1w",
-          "RmlyZUx1Y2t5UGxheWVySW5mbyJqChVHdWlsZENhbXBGaXJlU2hvd0luZm8S",
-          "DQoFcGFyYW0YASABKAUSFgoOc3RhcnRUaW1lU3RhbXAYAiABKAMSKgoEdHlw",
-          "ZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93VHlwZSKaAQoWR3Vp",
-          "bGRDYW1wRmlyZVN0YWdlSW5mbxIQCghib3NzRGVhZBgBIAEoCBIWCg5ub3dI",
-          "ZW5zaGluVHlwZRgCIAEoBRIxCgtub3dTaG93SW5mbxgDIAEoCzIcLnJvbXNn",
-          "Lkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQCghub3dTdGFnZRgEIAEoBRIRCglz",
-          "dGFydFRpbWUYBSABKAMiJwoVR3VpbGRDYW5jbGVDcmVhdGVSZXNwEg4KBnJl",
-          "c3VsdBgBIAEoAyJgChZHdWlsZENhdFNob3BEZXBhcnRSZXNwEiUKBWF3YXJk",
-          "GAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5Eg8KB2F3YXJkSWQYAiAB",
-          "KAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1aWxkQ2F0U2hvcEhlbHBOb3RpZnkS",
-          "EgoKaGVscGVyTmFtZRgBIAEoCSKIAQocR3VpbGRDYXRTaG9wSXRlbUhlbHBM",
-          "aXN0UmVzcBISCgpkYXlWZXJzaW9uGAEgASgDEhYKDmhlbHBPdGhlckNvdW50",
-          "GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIsCgRza3VzGAQgAygLMh4ucm9tc2cu",
-          "R3VpbGRDYXRTaG9wSXRlbUhlbHBTa3UiVgocR3VpbGRDYXRTaG9wSXRlbUhl",
-          "bHBPdGhlclJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCHBsYXllcklEGAIg",
-          "AygDEhAKCHNrdUluZGV4GAMgASgDInQKHUd1aWxkQ2F0U2hvcEl0ZW1IZWxw",
-          "T3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEoBRIPCgdpdGVtTnVtGAIgASgFEhAK",
-          "CHBsYXllcklEGAMgASgDEg4KBnJlc3VsdBgEIAEoBRIQCghza3VJbmRleBgF",
-          "IAEoAyJNChdHdWlsZENhdFNob3BJdGVtSGVscFNrdRIMCgRkYXRhGAEgASgD",
-          "EhAKCHBsYXllcklEGAIgASgDEhIKCnBsYXllck5hbWUYAyABKAkiQQoZR3Vp",
-          "bGRDYXRTaG9wSXRlbVN1Ym1pdFJlcRISCgpkYXlWZXJzaW9uGAEgASgDEhAK",
-          "CHNrdUluZGV4GAIgASgDIrwBChpHdWlsZENhdFNob3BJdGVtU3VibWl0UmVz",
-          "cBINCgVhd2FyZBgBIAEoAxIQCghjdXJSb3VuZBgCIAEoAxImCgRkYXRhGAMg",
-          "ASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVscGVyT3Ro",
-          "ZXJDb3VudBgEIAEoAxIOCgZyZXN1bHQYBSABKAUSEAoIc2t1SW5kZXgYBiAB",
-          "KAMSFgoOc3VibWl0dGVkQ291bnQYByABKAUiVQobR3VpbGRDYXRTaG9wSXRl",
-          "bVdhbnRIZWxwUmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIaXNDYW5jbGUY",
-          "AiABKAgSEAoIc2t1SW5kZXgYAyABKAMihQEKHEd1aWxkQ2F0U2hvcEl0ZW1X",
-          "YW50SGVscFJlc3ASJgoEZGF0YRgBIAEoCzIYLnJvbXNnLkRCR3VpbGRDYXRT",
-          "aG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYAiABKAMSDgoGcmVzdWx0",
-          "GAMgASgFEhAKCHNrdUluZGV4GAQgASgDIiwKFkd1aWxkQ2F0U2hvcFJlZnJl",
-          "c2hSZXESEgoKZGF5VmVyc2lvbhgBIAEoAyIpChdHdWlsZENhdFNob3BSZWZy",
-          "ZXNoUmVzcBIOCgZyZXN1bHQYASABKAUiugEKFEd1aWxkQ2F0U2hvcFNob3dS",
-          "ZXNwEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiABKAMSFgoO",
-          "aGVscE90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIUCgxy",
-          "ZWZyZXNoVGltZXMYBSABKAMSGQoRcmVxSGVscE90aGVyQ291bnQYBiABKAMS",
-          "DgoGcmVzdWx0GAcgASgFEg8KB3NrdURhdGEYCCADKAMiVQoWR3VpbGRDaGFu",
-          "Z2VPZmZpY2lhbFJlcRIRCglyZXNldEVsaXQYASABKAMSEwoLdGFyT2ZmaWNp",
-          "YWwYAiABKAUSEwoLdGFyUGxheWVySUQYAyABKAMiZgoXR3VpbGRDaGFuZ2VP",
-          "ZmZpY2lhbFJlc3ASEQoJcmVzZXRFbGl0GAEgASgDEg4KBnJlc3VsdBgCIAEo",
-          "BRITCgt0YXJPZmZpY2lhbBgDIAEoAxITCgt0YXJQbGF5ZXJJRBgEIAEoAyIy",
-          "Cg9HdWlsZENvbnZlbmVOdGYSEAoIcGxheWVySWQYASABKAMSDQoFdG9rZW4Y",
-          "AiABKAMiIQoPR3VpbGRDb252ZW5lUmVzEg4KBnJlc3VsdBgBIAEoBSKQAQoV",
-          "R3VpbGRDcmVhdGVIZWxwZXJJbmZvEhIKCmJvcm5BcmVhSWQYASABKAMSDgoG",
-          "Y2FyZWVyGAIgASgFEhIKCmNyZWF0ZVRpbWUYAyABKAMSEAoIaXNPbmxpbmUY",
-          "BCABKAgSDQoFbGV2ZWwYBSABKAUSDAoEbmFtZRgGIAEoCRIQCghwbGF5ZXJJ",
-          "RBgHIAEoAyIsChlHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVxEg8KB2d1aWxk",
-          "SWQYASABKAMiPQoaR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlc3ASDwoHZ3Vp",
-          "bGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiLgoYR3VpbGRDcmVhdGVIZWxw",
-          "ZXJMaXN0UmVxEhIKCnNlYXJjaE5hbWUYASABKAkimQEKGUd1aWxkQ3JlYXRl",
-          "SGVscGVyTGlzdFJlc3ASDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUS",
-          "EgoKc2VhcmNoTmFtZRgDIAEoCRpKCg9HdWlsZEhlbHBlckluZm8SEgoKZmlu",
-          "aXNoVGltZRgBIAEoAxIjCgVndWlsZBgCIAEoCzIULnJvbXNnLkd1aWxkU25h",
-          "cEluZm8i+AEKIEd1aWxkQ3JlYXRlSGVscGVyTWVtYmVyQ2hhbmdlTnRmEioK",
-          "BGluZm8YASABKAsyHC5yb21zZy5HdWlsZENyZWF0ZUhlbHBlckluZm8SQgoG",
-          "c3RhdHVzGAIgASgOMjIucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJD",
-          "aGFuZ2VOdGYuQ2hhbmdlVHlwZRIrCgV0eXBlcxgDIAEoCzIcLnJvbXNnLkR1",
-          "bmdlb25CYXNlSW5mb05vdGlmeSI3CgpDaGFuZ2VUeXBlEhIKDkNoYW5nZVR5",
-          "cGVfQWRkEAASFQoRQ2hhbmdlVHlwZV9EZWxldGUQASIrChdHdWlsZENyZWF0",
-          "ZUhlbHBlck9wZVJlcRIQCghndWlsZElkcxgBIAMoAyJ2ChhHdWlsZENyZWF0",
-          "ZUhlbHBlck9wZVJlc3ASFAoMaGVscGVyUmVzdWx0GAEgAygDEg4KBnJlc3Vs",
-          "dBgCIAEoAxo0ChBoZWxwZXJSZXN1bHREYXRhEg8KB2d1aWxkSWQYASABKAMS",
-          "DwoHc3VjY2VzcxgCIAEoCCKBAQoOR3VpbGRDcmVhdGVSZXESEAoIYW5ub3Vu",
-          "Y2UYASABKAkSGAoQYXV0b0NyZWF0ZUhlbHBlchgCIAEoCBIiCgRpY29uGAMg",
-          "ASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIMCgRuYW1lGAQgASgJEhEKCW9u",
-          "bHlDaGVjaxgFIAEoCCIhCg9HdWlsZENyZWF0ZVJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIjwKD0d1aWxkRGV0YWlsSW5mbxIMCgRndWlkGAEgASgDEg0KBWxldmVs",
-          "GAIgASgDEgwKBG5hbWUYAyABKAMiJQoSR3VpbGREZXRhaWxJbmZvUmVxEg8K",
-          "B2d1aWxkSWQYASABKAMikAEKE0d1aWxkRGV0YWlsSW5mb1Jlc3ASEQoJYnVp",
-          "bGREYXRhGAEgAygDEg8KB2d1aWxkSWQYAiABKAMSGQoRcGxheWVySGlzdG9y",
-          "eURhdGEYAyADKAMSDgoGcmVzdWx0GAQgASgFEioKDHNuYXBzaG90RGF0YRgF",
-          "IAEoCzIULnJvbXNnLkd1aWxkU25hcEluZm8iWwoaR3VpbGREcmFjdWxhU2Vs",
-          "ZWN0QnJpZGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRp",
-          "dHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMiswEKHkd1aWxkRHJhY3Vs",
-          "YVdlZGRpbmdDb21wbGV0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJv",
-          "bXNnLkVudGl0eUJhc2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIoCg1yZXNj",
-          "dWVyRW50aXR5GAMgASgLMhEucm9tc2cuRW50aXR5QmFzZRIXCg9yZXNjdWVy",
-          "UGxheWVySWQYBCABKAMSDwoHd2luQ2FtcBgFIAEoBSJzChtHdWlsZERyYWN1",
-          "bGFXZWRkaW5nU3RhdGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21z",
-          "Zy5FbnRpdHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMSFQoNc3RhZ2Uy",
-          "U2NlbmVJZBgDIAEoAyJBChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVx",
-          "EhIKCmRpZmZpY3VsdHkYASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGRE",
-          "dW5nZW9uQ2hhbGxlbmdlT3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUSDQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9u",
-          "Q2hhbGxlbmdlUmVzcBIuCgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5n",
-          "ZW9uQ2hhbGxlbmdlU3luYxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRp",
-          "dFJlc3ASEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIg",
-          "ASgIEhgKEGF1dG9DcmVhdGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRl",
-          "ZBgEIAEoCBIiCgRpY29uGAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIU",
-          "Cgxpc09wZVJlY3J1aXQYBiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUS",
-          "DAoEbmFtZRgIIAEoCRIOCgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgF",
-          "EicKBXJpZ2h0GAsgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoC",
-          "dHAYDCABKAUikAEKGEd1aWxkRW50ZXJBcHBseUNoYW5nZU50ZhIOCgZjaGFu",
-          "Z2UYASADKAMSKwoFdHlwZXMYAiABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUlu",
-          "Zm9Ob3RpZnkiNwoKQ2hhbmdlVHlwZRISCg5DaGFuZ2VUeXBlX0FkZBAAEhUK",
-          "EUNoYW5nZVR5cGVfRGVsZXRlEAEiSgoVR3VpbGRFbnRlckFwcGx5T3BlUmVx",
-          "Eg0KBWFncmVlGAEgASgIEg8KB2lzQmF0Y2gYAiABKAgSEQoJcGxheWVySWRz",
-          "GAMgAygDIoQBChZHdWlsZEVudGVyQXBwbHlPcGVSZXNwEg0KBWFncmVlGAEg",
-          "ASgIEgwKBGRhdGEYAiADKAMSDwoHaXNCYXRjaBgDIAEoCBIOCgZyZXN1bHQY",
-          "BCABKAUaLAoIQXBwbHlSZXMSEAoIcGxheWVySWQYASABKAMSDgoGcmVzdWx0",
-          "GAIgASgFIkoKEkd1aWxkRW50ZXJBcHBseVJlcRISCgpiYXRjaEFwcGx5GAEg",
-          "ASgDEg4KBmNhbmNlbBgCIAEoCBIQCghndWlsZElkcxgDIAMoAyKOAQoTR3Vp",
-          "bGRFbnRlckFwcGx5UmVzcBITCgthcHBseVJlc3VsdBgBIAMoAxISCgpiYXRj",
-          "aEFwcGx5GAIgASgDEg4KBmNhbmNlbBgDIAEoCBIOCgZyZXN1bHQYBCABKAUa",
-          "LgoLQXBwbHlSZXN1bHQSDwoHZ3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiAB",
-          "KAUiOgoSR3VpbGRFbnRlckhvbWVSZXNwEhQKDGd1aWxkU2NlbmVJZBgBIAEo",
-          "AxIOCgZyZXN1bHQYAiABKAUiaAoOR3VpbGRFdmVudERhdGESEgoKZXZlbnRD",
-          "ZmdJRBgBIAEoBRIiCgVwYXJhbRgCIAEoCzITLnJvbXNnLkxhbmd1YWdlRGF0",
-          "YRIQCghwbGF5ZXJJRBgDIAMoAxIMCgR0aW1lGAQgASgDImcKDUd1aWxkRXZl",
-          "bnRSZXESDQoFY291bnQYASABKAMSEQoJZnJvbUluZGV4GAIgASgDEg0KBWdl",
-          "dFVwGAMgASgIEhIKCm9ubHlTaG93TWUYBCABKAgSEQoJdmFsaWRUeXBlGAUg",
-          "AygDItIBCg5HdWlsZEV2ZW50UmVzcBINCgVjb3VudBgBIAEoAxINCgVkYXRh",
-          "cxgCIAMoAxIRCglmcm9tSW5kZXgYAyABKAMSDQoFZ2V0VXAYBCABKAgSEQoJ",
-          "bGFzdEluZGV4GAUgASgDEhIKCm9ubHlTaG93TWUYBiABKAgSDgoGcmVzdWx0",
-          "GAcgASgFEhAKCHRvQm90dG9tGAggASgIEg0KBXRvVG9wGAkgASgIGigKCWV2",
-          "ZW50RGF0YRIMCgRkYXRhGAEgASgDEg0KBWluZGV4GAIgASgDItsHChBHdWls",
-          "ZEZ1bGxJbmZvTnRmEi4KDGFjdGl2aXR5SW5mbxgBIAEoCzIYLnJvbXNnLkd1",
-          "aWxkQWN0aXZpdHlJbmZvEhAKCGFubm91bmNlGAIgASgJEiMKCWFwcGx5SW5m",
-          "bxgDIAMoCzIQLnJvbXNnLkFwcGx5SW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkY",
-          "BCABKAgSGAoQYXV0b0NyZWF0ZUhlbHBlchgFIAEoCBIXCg9icm9hZEVtYWls",
-          "TGltaXQYBiABKAUSEAoIYnVpbGRpbmcYByADKAMSHQoVY3JlYXRlSGVscGVy",
-          "QXBwbHlEYXRhGAggAygDEhsKE2NyZWF0ZUhlbHBlckVuZFRpbWUYCSABKAMS",
-          "GAoQY3JlYXRlSGVscGVySW5mbxgKIAMoAxISCgpjcmVhdGVUaW1lGAsgASgD",
-          "EgwKBGd1aWQYDCABKAMSFAoMaGlzdG9yeU5hbWVzGA0gAygJEiYKCGljb25J",
-          "bmZvGA4gASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIOCgZpc0pvaW4YDyAB",
-          "KAgSFQoNaXNMZWFndWVFbGl0ZRgQIAEoCBIjCgVpdGVtcxgRIAEoCzIULnJv",
-          "bXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYEiABKAUSGgoS",
-          "bGFzdENoYW5nZU5hbWVUaW1lGBMgASgDEhwKFGxhc3RDaGFuZ2VOb3RpY2VU",
-          "aW1lGBQgASgFEg0KBWxldmVsGBUgASgFEhoKEm1heENyZWF0ZUhlbHBlck51",
-          "bRgWIAEoAxIWCg5tYXhNZW1iZXJDb3VudBgXIAEoAxIlCgptZW1iZXJJbmZv",
-          "GBggAygLMhEucm9tc2cuTWVtYmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5l",
-          "eHRCcm9hZEVtYWlsVGltZRgaIAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2Zm",
-          "aWNhbFJpZ2h0GBwgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJ",
-          "cGVhY2hJbmZvGB0gASgLMhUucm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVu",
-          "ZGluZ01lcmdlR3VpbGRJZBgeIAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJv",
-          "bXNnLkd1aWxkUmVzb3VyY2USGQoRc2hvcENvbW1vZGl0eURhdGEYICADKAMS",
-          "EAoIc2hvcnRVaWQYISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3Vp",
-          "bGRTdGF0dXMSGgoSdW5Mb2NrSGVhZEljb25EYXRhGCMgAygDIkgKCUd1aWxk",
-          "SW5mbxIQCghhbm5vdW5jZRgBIAEoCRIMCgRndWlkGAIgASgDEg0KBWxldmVs",
-          "GAMgASgDEgwKBG5hbWUYBCABKAMiQwoRR3VpbGRJbnZpdGVBY2tSZXESDgoG",
-          "YWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMSDQoFdG9rZW4YAyABKAMi",
-          "RQoSR3VpbGRJbnZpdGVBY2tSZXNwEg4KBmFjY2VwdBgBIAEoCBIPCgdndWls",
-          "ZElEGAIgASgDEg4KBnJlc3VsdBgDIAEoBSJVCg5HdWlsZEludml0ZU50ZhIi",
-          "CgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJ",
-          "ZBgCIAEoAxINCgV0b2tlbhgDIAEoAyI2Cg5HdWlsZEludml0ZVJlcRIPCgdp",
-          "c0JhdGNoGAEgASgIEhMKC3RhclBsYXllcklEGAIgAygDIoABCg9HdWlsZElu",
-          "dml0ZVJlc3ASFAoMaW52aXRlUmVzdWx0GAEgAygDEg8KB2lzQmF0Y2gYAiAB",
-          "KAgSDgoGcmVzdWx0GAMgASgFGjYKDEludml0ZVJlc3VsdBIOCgZyZXN1bHQY",
-          "ASABKAUSFgoOdGFyZ2V0UGxheWVySWQYAiABKAMiMgoNR3VpbGRJdGVtRGF0",
-          "YRIhCgVpdGVtcxgBIAMoCzISLnJvbXNnLkRCSXRlbXNJbmZvIhgKFkd1aWxk",
-          "SXRlbURhdGFJbmNyZW1lbnQiJwoUR3VpbGRNZW1iZXJJRExpc3RSZXESDwoH",
-          "Z3VpbGRJRBgBIAEoAyI9ChVHdWlsZE1lbWJlcklETGlzdFJlc3ASFAoMcGxh",
-          "eWVySURMaXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSLWAQoPR3VpbGRNZW1i",
-          "ZXJJbmZvEg4KBmNhcmVlchgBIAEoBRIVCg1jdXJDb250cmlidXRlGAIgASgD",
-          "EhEKCWVudGVyVGltZRgDIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgEIAEo",
-          "AxIYChBsYXN0V2Vla0FjdGl2aXR5GAUgASgFEg0KBWxldmVsGAYgASgFEgwK",
-          "BG5hbWUYByABKAkSEAoIb2ZmaWNpYWwYCCABKAUSEwoLb2ZmbGluZVRpbWUY",
-          "CSABKAMSEAoIcGxheWVySUQYCiABKAMijgIKGEd1aWxkTWVtYmVySW5mb0No",
-          "YW5nZU50ZhIkCgRpbmZvGAEgAygLMhYucm9tc2cuR3VpbGRNZW1iZXJJbmZv",
-          "EjoKBnN0YXR1cxgCIAEoDjIqLnJvbXNnLkd1aWxkTWVtYmVySW5mb0NoYW5n",
-          "ZU50Zi5DaGFuZ2VUeXBlEisKBXR5cGVzGAMgASgLMhwucm9tc2cuRHVuZ2Vv",
-          "bkJhc2VJbmZvTm90aWZ5ImMKCkNoYW5nZVR5cGUSEwoPQ2hhbmdlVHlwZV9K",
-          "b2luEAASEwoPQ2hhbmdlVHlwZV9LaWNrEAESFAoQQ2hhbmdlVHlwZV9MZWF2",
-          "ZRACEhUKEUNoYW5nZVR5cGVfVXBkYXRlEAMiQAoSR3VpbGRNZW1iZXJLaWNr",
-          "UmVxEhQKDGlmU2luZ2xlS2ljaxgBIAEoAxIUCgx0YXJQbGF5ZXJJRHMYAiAD",
-          "KAMiOwoTR3VpbGRNZW1iZXJLaWNrUmVzcBIOCgZyZXN1bHQYASABKAUSFAoM",
-          "dGFyUGxheWVySURzGAIgAygDIiYKFEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBSKyAQoOR3VpbGRNZXJnZUluZm8SEAoIYWN0aXZpdHkY",
-          "ASABKAUSJgoIYnVpbGRpbmQYAiADKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5n",
-          "EgwKBGd1aWQYAyABKAMSJgoIaWNvbkluZm8YBCABKAsyFC5yb21zZy5HdWls",
-          "ZEhlYWRJY29uEg0KBWxldmVsGAUgASgFEhMKC21lbWJlckNvdW50GAYgASgF",
-          "EgwKBG5hbWUYByABKAkiLwoSR3VpbGRNb25leVJhbmtSZXNwEhkKEXBsYXll",
-          "ckhpc3RvcnlEYXRhGAEgAygDIg0KC0d1aWxkTm90aWZ5IiUKE0d1aWxkUGVh",
-          "Y2hBcHBseVJlc3ASDgoGcmVzdWx0GAEgASgDIqQBCg5HdWlsZFBlYWNoSW5m",
-          "bxIQCghjYW5QZWFjaBgBIAEoCBISCgppc1BlYWNoaW5nGAIgASgIEhEKCW5l",
-          "ZWRDb3VudBgDIAEoBRIVCg1uZXh0UGVhY2hUaW1lGAQgASgDEhQKDHBlYWNo",
-          "RW5kVGltZRgFIAEoAxIUCgxwZWFjaE93bmVySUQYBiABKAMSFgoOcGVhY2hQ",
-          "bGF5ZXJJRHMYByADKAMiIQoNR3VpbGRQZWFjaFJlcRIQCghpc0NhbmNsZRgB",
-          "IAEoCCIyCg5HdWlsZFBlYWNoUmVzcBIQCghpc0NhbmNsZRgBIAEoCBIOCgZy",
-          "ZXN1bHQYAiABKAUiZwoVR3VpbGRSZWNvbW1lbmRMaXN0UmVxEg0KBWNvdW50",
-          "GAEgASgFEhEKCWlzQ2FuSm9pbhgCIAEoCBIYChBsYXN0R3VpbGRTaG9ydElk",
-          "GAMgASgDEhIKCnNlYXJjaE5hbWUYBCABKAkidwoWR3VpbGRSZWNvbW1lbmRM",
-          "aXN0UmVzcBIgCgZndWlsZHMYASADKAsyEC5yb21zZy5HdWlsZEluZm8SDgoG",
-          "cmVzdWx0GAIgASgDEhIKCnNlYXJjaE5hbWUYAyABKAkSFwoPdG90YWxHdWls",
-          "ZENvdW50GAQgASgDIrEBChBHdWlsZFJlZG90Tm90aWZ5EjYKCmNoYW5nZVR5",
-          "cGUYASABKA4yIi5yb21zZy5HdWlsZFJlZG90Tm90aWZ5LkNoYW5nZVR5cGUS",
-          "DQoFY291bnQYAiABKAUSKwoFdHlwZXMYAyABKAsyHC5yb21zZy5EdW5nZW9u",
-          "QmFzZUluZm9Ob3RpZnkiKQoKQ2hhbmdlVHlwZRIbChdDaGFuZ2VUeXBlX0Ny",
-          "ZWF0ZUhlbHBlchAAInMKDUd1aWxkUmVzb3VyY2USGAoQYXVjdGlvbk1hdGVy",
-          "aWFscxgBIAEoAxISCgpjb250cmlidXRlGAIgASgDEhEKCW1hdGVyaWFscxgD",
-          "IAEoAxINCgVtb25leRgEIAEoAxISCgpyZXB1dGF0aW9uGAUgASgDIikKEkd1",
-          "aWxkVmVoaWNsZVVzZVJlcRITCgt2ZWhpY2xlSXRlbRgBIAEoAyIkChJHdWls",
-          "ZFZlaGljbGVVc2VSc3ASDgoGcmVzdWx0GAEgASgFIhsKGUd1aWxkV2FydGlt",
-          "ZUluZm9JbmNyZW1lbnQiNQoQR3VpbGRXYXJ0aW1lSXRlbRIRCglpdGVtQ291",
-          "bnQYASABKAUSDgoGaXRlbUlkGAIgASgFIoEBCiBHdWlsZFdhcnRpbWVJdGVt",
-          "UGVybWlzc2lvbkNsaWVudBIzCghpbmZvTGlzdBgBIAMoCzIhLnJvbXNnLkd1",
-          "aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAIgASgOMhYu",
-          "cm9tc2cuV2FydGltZVRvb2xUeXBlIi4KHEd1aWxkV2FydGltZVN0b3JlSXRl",
-          "bUFkZFJlc3ASDgoGcmVzdWx0GAEgASgFIlsKIkd1aWxkV2FydGltZVN0b3Jl",
-          "SXRlbUNhbmNlbFVzZVJlc3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxk",
-          "V2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIjAKGEd1aWxkV2FydGltZVN0",
-          "b3JlSXRlbU50ZhIUCgx3YXJ0aW1lSXRlbXMYASADKAMiKgoaR3VpbGRXYXJ0",
-          "aW1lU3RvcmVQcmVwYXlSZXESDAoEaXRlbRgBIAEoAyJaChtHdWlsZFdhcnRp",
-          "bWVTdG9yZVByZXBheVJlc3ASKwoKcHJlcGF5SXRlbRgBIAEoCzIXLnJvbXNn",
-          "Lkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIpkBCiBHdWlsZFdh",
-          "cnRpbWVUb29sQmVsb25nRGV0YWlsSW5mbxIQCghiYWdJbmRleBgBIAEoBRI5",
-          "Cg50b29sQmVsb25nSW5mbxgCIAEoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRv",
-          "b2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGlt",
-          "ZVRvb2xUeXBlIkoKGkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEhMKC3Jv",
-          "bGVHdWlsZElkGAEgASgDEhcKD3JvbGVVc2luZ1Rvb2xJZBgCIAEoAyI3CiNH",
-          "dWlsZFdhcnRpbWVUb29sQmVsb25nSW5mb0NoYW5nZU50ZhIQCghpbmZvTGlz",
-          "dBgBIAMoAyJwCh1HdWlsZFdhcnRpbWVUb29sQmVsb25nT3BlclJlcRIQCghi",
-          "YWdJbmRleBgBIAEoBRITCgtyb2xlR3VpbGRJZBgCIAEoAxIoCgh0b29sVHlw",
-          "ZRgDIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSKAAQodR3VpbGRXYXJ0",
-          "aW1lVG9vbEJlbG9uZ09wZXJSc3ASEAoIYmFnSW5kZXgYASABKAMSDgoGcmVz",
-          "dWx0GAIgASgFEhMKC3JvbGVHdWlsZElkGAMgASgDEigKCHRvb2xUeXBlGAQg",
-          "ASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIngKH0d1aWxkV2FydGltZVRv",
-          "b2xFeGNoYW5nZU9wZXJSZXESEwoLc3JjQmFnSW5kZXgYASABKAUSFgoOdGFy",
-          "Z2V0QmFnSW5kZXgYAiABKAUSKAoIdG9vbFR5cGUYAyABKA4yFi5yb21zZy5X",
-          "YXJ0aW1lVG9vbFR5cGUiiAEKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9w",
-          "ZXJSc3ASDgoGcmVzdWx0GAEgASgFEhMKC3NyY0JhZ0luZGV4GAIgASgDEhYK",
-          "DnRhcmdldEJhZ0luZGV4GAMgASgDEigKCHRvb2xUeXBlGAQgASgOMhYucm9t",
-          "c2cuV2FydGltZVRvb2xUeXBlImYKIUd1aWxkV2FydGltZVRvb2xSb2xlUGVy",
-          "bWlzc2lvbk50ZhIXCg9yb2xlVXNpbmdUb29sSWQYASABKAMSKAoIdG9vbFR5",
-          "cGUYAiABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiEgoQSGFzQ2xpZW50",
-          "U0RLSW5mbyI8ChFIZXJvUG9zQWN0aW9uSW5mbxISCgphY3Rpb25OYW1lGAEg",
-          "ASgFEhMKC2FjdGlvblZhbHVlGAIgASgDIlYKFEhlcm9Qb3NBbmRTeVN0YXRJ",
-          "bmZvEikKB2FjdGlvbnMYASADKAsyGC5yb21zZy5IZXJvUG9zQWN0aW9uSW5m",
-          "bxITCgtxdWVyeVJlYXNvbhgCIAEoBSIvChhIZXJvaWNTcGlyaXRDaGFsbGVu",
-          "Z2VSZXESEwoLY2hhbGxlbmdlSWQYASABKAMiJwoYSGVyb2ljU3Bpcml0Q2hh",
-          "bGxlbmdlUmVzEgsKA2VychgBIAEoBSI2ChNIZXJvaWNTcGlyaXRQcmF5UmVz",
-          "Eh8KA2VychgBIAEoDjISLnJvbXNnLkdhbWVTdnJDb2RlIgoKCEluU3RhdHVz",
-          "IhMKEUludmVudG9yeUdyaWRQbGFuInQKGEludml0ZUNyZWF0ZUhlbHBlck5v",
-          "dGlmeRIPCgdndWlsZElkGAEgASgDEhEKCWd1aWxkTmFtZRgCIAEoCRITCgto",
-          "ZWxwZXJDb3VudBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAxINCgV0b2tlbhgF",
-          "IAEoAyI4ChhJbnZpdGVDcmVhdGVIZWxwZXJPcGVSZXESDQoFYWdyZWUYASAB",
-          "KAgSDQoFdG9rZW4YAiABKAMiKgoYSW52aXRlQ3JlYXRlSGVscGVyT3BlUmVz",
-          "Eg4KBnJlc3VsdBgBIAEoBSI0ChpJbnZpdGVDcmVhdGVIZWxwZXJUb2tlblJl",
-          "cRIWCg5pbnZpdGVQbGF5ZXJJZBgBIAEoAyI7ChpJbnZpdGVDcmVhdGVIZWxw",
-          "ZXJUb2tlblJlcxIOCgZyZXN1bHQYASABKAUSDQoFdG9rZW4YAiABKAMiIQoR",
-          "SW52aXRlSW50b1RlYW1SZXESDAoEZ3VpZBgBIAEoAyIkChJJbnZpdGVJbnRv",
-          "VGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIkkKE0ludml0ZU1lcmdlR3VpbGRS",
-          "ZXESEAoIYW5ub3VuY2UYASABKAkSDwoHZ3VpbGRpZBgCIAEoBRIPCgdpc0Fn",
-          "cmVlGAMgASgIIkcKE0ludml0ZU1lcmdlR3VpbGRSZXMSDwoHZ3VpbGRpZBgB",
-          "IAEoAxIPCgdpc0FncmVlGAIgASgIEg4KBnJlc3VsdBgDIAEoBSIuCgtJbnZp",
-          "dGVlUmVzcBIPCgdpc0FncmVlGAEgASgIEg4KBnRlYW1JZBgCIAEoAyIxCg9J",
-          "bnZpdGVlUmVzcFJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEo",
-          "AyIwCg9JdGVtRXhjaGFuZ2VSZXESDQoFY291bnQYASABKAMSDgoGaXRlbUlk",
-          "GAIgASgDIiIKEEl0ZW1FeGNoYW5nZVJlc3ASDgoGcmVzdWx0GAEgASgFIsYC",
-          "ChFJdGVtUHJvY2Vzc1Jlc3VsdBISCgpxaXJCYWdGdWxsGAEgASgDEg8KB3Fp",
-          "ckluQ2QYAiABKAMSLwoNcWlySW52YWxpZENtZBgDIAEoCzIYLnJvbXNnLkl0",
-          "ZW1Qcm9jZXNzUmVzdWx0EhcKD3FpckludmFsaWRQYXJhbRgEIAEoAxIsCgpx",
-          "aXJOb0NvdW50GAUgASgLMhgucm9tc2cuSXRlbVByb2Nlc3NSZXN1bHQSFgoO",
-          "cWlyTm90RXhpdEl0ZW0YBiABKAMSFwoPcWlyTm90UGVybWl0VXNlGAcgASgD",
-          "EhgKEHFpck5vdFJlbGlmZVRpbWUYCCABKAMSLgoMcWlyU3VjY2VlZGVkGAkg",
-          "ASgLMhgucm9tc2cuSXRlbVByb2Nlc3NSZXN1bHQSGQoRcWlyU3VjY2Vzc0Fu",
-          "ZEZ1bGwYCiABKAMiKgoKSXRlbVN0cnVjdBINCgVjb3VudBgBIAEoAxINCgVl",
-          "bnRyeRgCIAEoAyI1ChlMZWFzZUNhcmVlclNwZWNpYWxJdGVtUmVxEhgKEGNh",
-          "cnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZTGVhc2VDYXJlZXJTcGVjaWFsSXRl",
-          "bVJzcBIPCgdlcnJDb2RlGAEgASgFIh8KDUxlYXZlVGVhbVJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFIlwKD0xpYnJhcnlDYXJkSW5mbxIOCgZjYXJkSWQYASABKAUS",
-          "FgoOdHJlYXN1cmVVbmxvY2sYAiABKAgSEQoJdHJlYXN1cmVkGAMgASgFEg4K",
-          "BnVubG9jaxgEIAEoCCI6ChRMaWJyYXJ5Q2FyZFVubG9ja1JlcRIOCgZjYXJk",
-          "SWQYASABKAUSEgoKaXNUcmVhc3VyZRgCIAEoCCI3ChVMaWJyYXJ5Q2FyZFVu",
-          "bG9ja1Jlc3ASDgoGY2FyZElkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSINCgtM",
-          "aWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9uc3RlclVubG9ja1JlcRIRCgltb25z",
-          "dGVySWQYASABKAUiKgoYTGlicmFyeU1vbnN0ZXJVbmxvY2tSZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBSIoChVMaWJyYXJ5U3dpdGNoVGhlbWVSZXESDwoHdGhlbWVJ",
-          "ZBgBIAEoAyI5ChZMaWJyYXJ5U3dpdGNoVGhlbWVSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoBRIPCgd0aGVtZUlkGAIgASgDInMKEExpZmVKb2JUaXRsZUluZm8SEAoI",
-          "am9iTGV2ZWwYASABKAUSNAoOam9iVGl0bGVEZXRhaWwYAiADKAsyHC5yb21z",
-          "Zy5MaWZlSm9iVGl0bGVTa2lsbEluZm8SFwoPc2tpbGxFeHRyYVNraWxsGAMg",
-          "AygDIowBChVMaWZlSm9iVGl0bGVTa2lsbEluZm8SLQoJZXh0cmFJbmZvGAEg",
-          "ASgLMhoucm9tc2cuTVZQUmVwb3J0UGxheWVySW5mbxIWCg5vcHRpb25hbFNr",
-          "aWxscxgCIAMoBRIVCg1vcmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVk",
-          "U2tpbGwYBCABKAUiEgoQTGlmZUpvYlRvb2xzSW5mbyINCgtMaWZlam9iSW5m",
-          "byIJCgdMb25nU2V0Ig0KC0xvdHRlcnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0",
-          "YRIQCghpc0Jyb2tlbhgBIAEoCBINCgVpc1BldBgCIAEoCBIRCglpdGVtQ291",
-          "bnQYAyABKAUSDgoGaXRlbUlkGAQgASgFEg4KBnBvb2xJZBgFIAEoAyIoChdM",
-          "b3R0ZXJ5TW9kdWxlRGFpbHlDb3VudBINCgVjb3VudBgBIAEoAyJjChFMb3R0",
-          "ZXJ5UGl0eVJlY29yZBIUCgxoaXRQaXR5Q291bnQYASABKAMSEQoJbXVzdENv",
-          "dW50GAIgASgFEhEKCXBpdHlDb3VudBgDIAEoBRISCgp0b3RhbENvdW50GAQg",
-          "ASgDIkUKD0xvdHRlcnlQb29sRGF0YRISCgpkYWlseUNvdW50GAEgASgDEg4K",
-          "BmlzT3BlbhgCIAEoCBIOCgZwb29sSWQYAyABKAUiKgoKTG90dGVyeVJlcRIO",
-          "CgZwb29sSWQYASABKAUSDAoEdHlwZRgCIAEoBSKUAQoLTG90dGVyeVJlc3AS",
-          "KAoIaXRlbUxpc3QYASADKAsyFi5yb21zZy5Mb3R0ZXJ5SXRlbURhdGESEwoL",
-          "cGl0eVJlY29yZHMYAiADKAMSKAoIcG9vbERhdGEYAyABKAsyFi5yb21zZy5M",
-          "b3R0ZXJ5UG9vbERhdGESDgoGcmVzdWx0GAQgASgFEgwKBHR5cGUYBSABKAMi",
-          "OwoOTUdHdWlsZEluZm9SZXMSKQoJZ3VpbGRJbmZvGAEgASgLMhYucm9tc2cu",
-          "R3VpbGREZXRhaWxJbmZvIlUKDk1HR3VpbGRMaXN0UmVzEiAKBmd1aWxkcxgB",
-          "IAMoCzIQLnJvbXNnLkd1aWxkSW5mbxITCgttZW1iZXJDb3VudBgCIAEoBRIM",
-          "CgR0eXBlGAMgASgFIjIKDE1haWxJdGVtTGlzdBIiCgVpdGVtcxgBIAMoCzIT",
-          "LnJvbXNnLkl0ZW1CYXNlSW5mbyILCglNYXBOb3RpZnkiDAoKTWFya05vdGlm",
-          "eSILCglNYXRjaEluZm8iPAoWTWVkaWNpbmVzQXV0b1VzZVNldFJlcxISCgph",
-          "dXRvVXNlU2V0GAEgASgDEg4KBnJlc3VsdBgCIAEoAyI8ChdNZXJnZUd1aWxk",
-          "RGV0YWlsRGF0YVJlcRIPCgdndWlsZGlkGAEgASgDEhAKCGlzSW52aXRlGAIg",
-          "ASgIIooCChdNZXJnZUd1aWxkRGV0YWlsRGF0YVJlcxIQCghhbm5vdW5jZRgB",
-          "IAEoCRIVCg1jYW5NZXJnZUNvdW50GAIgASgFEi8KEGludml0ZWRHdWlsZERh",
-          "dGEYAyABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIVCg1sYXN0TWVyZ2VU",
-          "aW1lGAQgASgDEhEKCW1lbWJlcmlkcxgFIAMoAxIrCgxuZXdHdWlsZERhdGEY",
-          "BiABKAsyFS5yb21zZy5HdWlsZE1lcmdlSW5mbxIOCgZyZXN1bHQYByABKAUS",
-          "LgoPdGFyZ2V0R3VpbGREYXRhGAggASgLMhUucm9tc2cuR3VpbGRNZXJnZUlu",
-          "Zm8iNAoQTWVyZ2VHdWlsZE9wZVJlcRIPCgdndWlsZGlkGAEgASgFEg8KB2lz",
-          "QWdyZWUYAiABKAgiMwoQTWVyZ2VHdWlsZE9wZVJlcxIPCgdndWlsZGlkGAEg",
-          "ASgDEg4KBnJlc3VsdBgCIAEoBSIjCgxNb3VudEV0Y2hhbnQSEwoLZXRDaGFu",
-          "dERhdGEYASADKAUiRwoWTW91bnRFdGNoYW50UmVmcmVzaFJlcRIPCgdtb3Vu",
-          "dElkGAEgASgFEgwKBHBhcnQYAiABKAUSDgoGcGxhbklkGAMgASgFImQKF01v",
-          "dW50RXRjaGFudFJlZnJlc2hSZXNwEg0KBWNmZ0lkGAEgASgFEioKA3JlcRgC",
-          "IAEoCzIdLnJvbXNnLk1vdW50RXRjaGFudFJlZnJlc2hSZXESDgoGcmVzdWx0",
-          "GAMgASgFIlMKE01vdW50RXRjaGFudFNhdmVSZXESDQoFY2ZnSWQYASABKAUS",
-          "DwoHbW91bnRJZBgCIAEoBRIMCgRwYXJ0GAMgASgFEg4KBnBsYW5JZBgEIAEo",
-          "BSImChRNb3VudEV0Y2hhbnRTYXZlUmVzcBIOCgZyZXN1bHQYASABKAUiLgoJ",
-          "TW91bnRJbmZvEhAKCGlzUmlkaW5nGAEgASgIEg8KB21vdW50SWQYAiABKAMi",
-          "OQoWTW91bnRTZXRFdGNoYW50UGxhblJlcRIPCgdtb3VudElkGAEgASgFEg4K",
-          "BnBsYW5JZBgCIAEoBSIpChdNb3VudFNldEV0Y2hhbnRQbGFuUmVzcBIOCgZy",
-          "ZXN1bHQYASABKAUiJQoJTXNnRFNJbmZvEgwKBGRhdGEYASABKAwSCgoCaWQY",
-          "AiABKAMiEQoPTmV3QWN0aXZpdHlJbmZvIlwKDU5vdGlmeUludml0ZWUSEgoK",
-          "aW52aXRlR3VpZBgBIAEoAxI3ChN0ZWFtVG90YWxTaW1wbGVJbmZvGAIgASgL",
-          "Mhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyINCgtPZmZsaW5lSW5mbyIO",
-          "CgxPbmVQaWVjZUluZm8iRQoQUGFyYWdvbkxldmVsUnVuZRIOCgZwb2ludHMY",
-          "ASABKAMSIQoEcnVuZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbyJnChpQ",
-          "YXVzZUhpZ2hNdWx0aXBsaWVyVGltZVJzcBIbChNjb25zdW1lZFRpbWVTZWNv",
-          "bmRzGAEgASgDEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRzGAIgASgDEg4KBnJl",
-          "c3VsdBgDIAEoBSIJCgdQYXlJbmZvIh8KDFBheVJlc3VsdFJlcRIPCgdvcmRl",
-          "cklkGAEgASgJIjAKDVBheVJlc3VsdFJlc3ASDwoHb3JkZXJJZBgBIAEoCRIO",
-          "CgZyZXN1bHQYAiABKAUi6QEKDFBlcnNvbmFsSW5mbxIVCg1hdmF0YXJGcmFt",
-          "ZUlkGAEgASgFEhAKCGF2YXRhcklkGAIgASgFEhQKDGJhY2tncm91bmRJZBgD",
-          "IAEoBRISCgpkZWNhbEluZm9zGAQgAygDEgwKBG1vb2QYBSABKAUSFwoPcGVy",
-          "c29uYWxUaXRsZUlkGAYgASgFEhAKCHBsYW5OYW1lGAcgASgJEhEKCXJvbGVJ",
-          "bmZvcxgIIAMoAxIbChNzaG93Y2FzZVZpc2libGVMaXN0GAkgAygFEgwKBHNp",
-          "Z24YCiABKAkSDwoHdGhlbWVJZBgLIAEoBSJ3ChJQZXJzb25hbFVwdm90ZUxp",
-          "c3QSMwoFaW5mb3MYASADKAsyJC5yb21zZy5QZXJzb25hbFVwdm90ZUxpc3Qu",
-          "SW5mb3NFbnRyeRosCgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1",
-          "ZRgCIAEoAzoCOAEiCQoHUGV0SW5mbyJXChRQbGF5ZXJBY3Rpdml0eVN0YXRl",
-          "cxI/ChRhY3Rpdml0eVRlcnJpdG9yeVdhchgBIAEoCzIhLnJvbXNnLlBsYXll",
-          "ckFjdGl2aXR5VGVycml0b3J5V2FyIk0KH1BsYXllckFjdGl2aXR5VXBkYXRl",
-          "U3RhdGVOb3RpZnkSKgoFc3RhdGUYASABKAsyGy5yb21zZy5QbGF5ZXJBY3Rp",
-          "dml0eVN0YXRlcyIsChtQbGF5ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXESDQoF",
-          "aW5kZXgYASADKAMiPQocUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVzcBIN",
-          "CgVpbmRleBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiawoRUGxheWVySGlzdG9y",
-          "eUluZm8SFwoPY29udHJpYnV0ZU1vbmV5GAEgASgDEhkKEWhpc3RvcnlDb250",
-          "cmlidXRlGAIgASgFEhAKCG9mZmljaWFsGAMgASgFEhAKCHBsYXllcklkGAQg",
-          "ASgDIjgKFFBsYXllck1vdW50VW5Mb2NrTnRmEg8KB2VuZFRpbWUYASABKAMS",
-          "DwoHcmlkZXJJZBgCIAEoBSI0ChVQbGF5ZXJNb3VudHNTZXRDZmdSZXESDwoH",
-          "bW91bnRJZBgBIAEoBRIKCgJ0cBgCIAEoBSJLChZQbGF5ZXJNb3VudHNTZXRD",
-          "ZmdSZXNwEhAKCGNoYW5nZVRwGAEgASgFEg8KB21vdW50SWQYAiABKAMSDgoG",
-          "cmVzdWx0GAMgASgFIiEKE1BsYXllclJpZGVyTW91bnRSZXESCgoCdHAYASAB",
-          "KAUiMgoUUGxheWVyUmlkZXJNb3VudFJlc3ASDgoGcmVzdWx0GAEgASgFEgoK",
-          "AnRwGAIgASgFIiIKEFBsb3RBY3RpbmdFbmRSZXESDgoGcGxvdElkGAEgASgD",
-          "IlkKE1ByZXNldFNraWxsT25seUJ1ZmYSEQoJYmF0Y2hEYXRhGAEgAygFEg8K",
-          "B2d1aWxkSWQYAiABKAMSDgoGbGFuZElkGAMgASgFEg4KBnJvbGVJZBgEIAEo",
-          "AyJXChZQcmVzZXRTa2lsbE9ubHlCdWZmTnRmEhIKCmFwcGVuZE9ubHkYASAB",
-          "KAgSKQoFaW5mb3MYAiADKAsyGi5yb21zZy5QcmVzZXRTa2lsbE9ubHlCdWZm",
-          "Ij8KD1ByaW1hcnlTa2lsbE50ZhIMCgRmcmVlGAEgASgDEg8KB3ByZXNzZWQY",
-          "AiABKAgSDQoFc2tpbGwYAyABKAMiOQoYUHVsbENyZWF0ZUhlbHBlckFwcGx5",
-          "UmVzEh0KFWNyZWF0ZUhlbHBlckFwcGx5RGF0YRgBIAMoAyJPChVQdWxsTWVy",
-          "Z2VHdWlsZERhdGFSZXMSEgoKcmVjdkludml0ZRgBIAMoAxIOCgZyZXN1bHQY",
-          "AiABKAUSEgoKc2VuZEludml0ZRgDIAMoAyI+Ch5QdWxsUmVjb21tZW5kTWVy",
-          "Z2VHdWlsZERhdGFSZXMSDAoEZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUi",
-          "RgogUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4TGF5",
-          "ZXIYASABKAMSEAoIbWluTGF5ZXIYAiABKAMiRAohUXVlcnlDbGltYlRvd2Vy",
-          "Rmlyc3RQYXNzUmFuZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgdyZXN1bHRz",
-          "GAIgAygDIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIRCglyZXN1bHRJZHMY",
-          "ASADKAMiKQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIPCgdyZXN1bHRzGAEg",
-          "AygDIhMKEVF1ZXN0aW9ubmFpcmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxpdGVU",
-          "ZWFtUmVzEg4KBnJlc3VsdBgBIAEoBSIyChZRdWlja0pvaW5FbGl0ZUdyb3Vw",
-          "UmVxEhgKEGN1cnJlbnRFbGl0ZURhdGEYASABKAMiVQoWUXVpY2tKb2luRWxp",
-          "dGVHcm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgLMhEucm9tc2cu",
-          "RWxpdGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlUZWFtTWVtYmVy",
-          "UmVzcG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgI",
-          "EhAKCG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEoDjIULnJvbXNn",
-          "LlJhbGx5VGVhbVR5cGUiZwobUmFsbHlUZWFtTWVtYmVyUmVzcG9uc2VSZXNw",
-          "Eg8KB2lzQWdyZWUYASABKAgSJwoJcmFsbHlUeXBlGAIgASgOMhQucm9tc2cu",
-          "UmFsbHlUZWFtVHlwZRIOCgZyZXN1bHQYAyABKAUiNgoPUmFsbHlUZWFtTm90",
-          "aWZ5EhAKCG9wZXJHdWlkGAEgASgDEhEKCXJhbGx5VHlwZRgCIAEoAyI3CgxS",
-          "YWxseVRlYW1SZXESJwoJcmFsbHlUeXBlGAEgASgOMhQucm9tc2cuUmFsbHlU",
-          "ZWFtVHlwZSIyCg1SYWxseVRlYW1SZXNwEhEKCXJhbGx5VHlwZRgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUiMwofUmVjZWl2ZUd1aWxkV2Vla0FjdGl2ZVJld2Fy",
-          "ZFJlcRIQCghyZXdhcmRJZBgBIAEoAyJDCh9SZWNlaXZlR3VpbGRXZWVrQWN0",
-          "aXZlUmV3YXJkUmVzEg4KBnJlc3VsdBgBIAEoBRIQCghyZXdhcmRJZBgCIAEo",
-          "AyIpChdSZWNlaXZlT2ZmbGluZVJld2FyZFJzcBIOCgZyZXN1bHQYASABKAUi",
-          "SQoSUmVmaW5lVG90ZW1BdHRyUmVxEg4KBmF0dHJJZBgBIAEoAxIRCgl0b3Rl",
-          "bUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MYAyABKAUiWgoTUmVmaW5lVG90ZW1B",
-          "dHRyUmVzcBIOCgZhdHRySWQYASABKAMSDgoGcmVzdWx0GAIgASgFEhEKCXRv",
-          "dGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBvcxgEIAEoAyJRChNSZWZpbmVUb3Rl",
-          "bVNraWxsUmVxEhUKDXNraWxsQm9va0d1aWQYASABKAMSEQoJdG90ZW1HdWlk",
-          "GAIgASgDEhAKCHRvdGVtUG9zGAMgASgFImIKFFJlZmluZVRvdGVtU2tpbGxS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBRIVCg1za2lsbEJvb2tHdWlkGAIgASgDEhEK",
-          "CXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBvcxgEIAEoAyIlChZSZWZyZXNo",
-          "U29jaWFsT3V0Zml0UmVzEgsKA2VychgBIAEoBSIOCgxSZXN1bHROb3RpZnki",
-          "DAoKUmV2aXZlSW5mbyINCgtSb2xlR210RGF0YSItChdSb2xlTG9hZEZpbmlz",
-          "aGVkUmVxdWVzdBoSChBHYW1lU3RhcnRSZXF1ZXN0Ij4KF1JvbGVTa2lsbFBs",
-          "YXlFZmZlY3RJbmZvEhAKCGVmZmVjdElkGAEgASgFEhEKCXRpY2tQb2ludBgC",
-          "IAEoAyIgCg5Sb29tUXVpdE5vdGlmeRIOCgZyb29tSWQYASABKAMiCwoJUnBj",
-          "VmFsdWVzIjgKElNhdmVNZXJnZU1lbWJlclJlcRIPCgdndWlsZGlkGAEgASgD",
-          "EhEKCW1lbWJlcmlkcxgCIAMoAyJIChJTYXZlTWVyZ2VNZW1iZXJSZXMSDwoH",
-          "Z3VpbGRpZBgBIAEoAxIRCgltZW1iZXJpZHMYAiADKAMSDgoGcmVzdWx0GAMg",
-          "ASgFIhIKEFNjZW5lUG9pbnROb3RpZnkiqgEKFVNlYXNvblBhZ2VHZXREYXRh",
-          "UmVzcBI+CglyYW5rU2NvcmUYASADKAsyKy5yb21zZy5TZWFzb25QYWdlR2V0",
-          "RGF0YVJlc3AuUmFua1Njb3JlRW50cnkSDgoGcmVzdWx0GAIgASgFEg8KB3N0",
-          "YWdlSUQYAyABKAMaMAoOUmFua1Njb3JlRW50cnkSCwoDa2V5GAEgASgDEg0K",
-          "BXZhbHVlGAIgASgDOgI4ASI7ChxTZWFzb25QYWdlUHV0T25Ib25vckJhZGdl",
-          "UmVxEgoKAmlkGAEgASgDEg8KB2lzUHV0T24YAiABKAgiLwodU2Vhc29uUGFn",
-          "ZVB1dE9uSG9ub3JCYWRnZVJlc3ASDgoGcmVzdWx0GAEgASgFIjQKHlNlYXNv",
-          "blBhZ2VSZWNlaXZlUmFua1Jld2FyZFJlcRISCgpyYW5rUmV3YXJkGAEgAygD",
-          "IkgKH1NlYXNvblBhZ2VSZWNlaXZlUmFua1Jld2FyZFJlc3ASFQoNcmVjZWl2",
-          "ZVJlc3VsdBgBIAMoAxIOCgZyZXN1bHQYAiABKAUiPAoVU2Vhc29uUmVmaW5l",
-          "R2l2ZVVwUmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIQCghyZWZpbmVJZBgCIAMo",
-          "BSIoChZTZWFzb25SZWZpbmVHaXZlVXBSZXNwEg4KBnJlc3VsdBgBIAEoBSI8",
-          "ChVTZWFzb25SZWZpbmVSZWNhc3RSZXESEQoJZXF1aXBUeXBlGAEgASgFEhAK",
-          "CHJlZmluZUlkGAIgAygFIjsKFlNlYXNvblJlZmluZVJlY2FzdFJlc3ASEQoJ",
-          "ZXF1aXBUeXBlGAEgASgJEg4KBnJlc3VsdBgCIAEoBSJRChlTZWFzb25SZWZp",
-          "bmVTZWxlY3RBdHRyUmVxEhEKCWVxdWlwVHlwZRgBIAMoBRIPCgdncm91cElk",
-          "GAIgASgJEhAKCHJlZmluZUlkGAMgASgFIj8KGlNlYXNvblJlZmluZVNlbGVj",
-          "dEF0dHJSZXNwEhEKCWVxdWlwVHlwZRgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
-          "LAoMU2Vhc29uUmV3YXJkEhwKFHNlcmlhbGl6ZVRvQnl0ZUFycmF5GAEgASgD",
-          "IkoKE1NlYXNvblN0YWdlVGltZUluZm8SDwoHZW5kVGltZRgBIAEoAxIPCgdz",
-          "dGFnZUlkGAIgASgDEhEKCXN0YXJ0VGltZRgDIAEoAyJxChdTZWFzb25TdGF0",
-          "ZUNoYW5nZU5vdGlmeRIqCg5uZXdTZWFzb25TdGF0ZRgBIAEoCzISLnJvbXNn",
-          "LlNlYXNvblN0YXRlEioKDm9sZFNlYXNvblN0YXRlGAIgASgLMhIucm9tc2cu",
-          "U2Vhc29uU3RhdGUiKwoZU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIOCgZw",
-          "bGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlc3ASLQoD",
-          "cmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIO",
-          "CgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXES",
-          "DgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1lGAIgASgJIl0KG1NlYXNvblRh",
-          "bGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEYASABKAsyIS5yb21zZy5TZWFz",
-          "b25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiABKAUiKgoWU2Vh",
-          "c29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxlbnRJZBgBIAEoAyI7ChdTZWFz",
-          "b25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1bHQYASABKAUSEAoIdGFsZW50",
-          "SWQYAiABKAkingIKFFNlYXNvblRpbWVJbmZvTm90aWZ5EhwKFHNlYXNvbkJy",
-          "ZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNvblN0YXJ0VGltZRgCIAEoAxIb",
-          "ChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgDEhkKEXNob3dDb3VudERvd25U",
-          "aW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8YBSADKAsyLi5yb21zZy5TZWFz",
-          "b25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJbmZvRW50cnkaUAoSU3RhZ2VU",
-          "aW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJv",
-          "bXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgBIjMKE1NldENsaW1Ub3dlclBl",
-          "dHNSZXESHAoEcGV0cxgBIAMoCzIOLnJvbXNnLlBldEluZm8iQwoTU2V0Q2xp",
-          "bVRvd2VyUGV0c1JlcxIcCgRwZXRzGAEgAygLMg4ucm9tc2cuUGV0SW5mbxIO",
-          "CgZyZXN1bHQYAiABKAUiJQoQU2V0RG93bkVtYmxlbVJlcRIRCgllbWJsZW1Q",
-          "b3MYASABKAUiSgoRU2V0RG93bkVtYmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgB",
-          "IAEoAxIRCgllbWJsZW1Qb3MYAiABKAMSDgoGcmVzdWx0GAMgASgFIjkKF1Nl",
-          "dEhpZ2hNYWduaWZpY2F0aW9uUnNwEg4KBnJlc3VsdBgBIAEoBRIOCgZzdGF0",
-          "dXMYAiABKAgiIgoPU2V0SWRsZUVtb2ppUmVxEg8KB2Vtb2ppSWQYASABKAUi",
-          "MgoPU2V0SWRsZUVtb2ppUnNwEg8KB2Vtb2ppSWQYASABKAMSDgoGcmVzdWx0",
-          "GAIgASgFIjsKF1NldE1vbnN0ZXJDb2xsZWN0aW9uUmVxEg0KBWlzQWRkGAEg",
-          "ASgIEhEKCW1vbnN0ZXJJZBgCIAEoAyJLChdTZXRNb25zdGVyQ29sbGVjdGlv",
-          "blJzcBINCgVpc0FkZBgBIAEoCBIRCgltb25zdGVySWQYAiABKAMSDgoGcmVz",
-          "dWx0GAMgASgFIjcKDlNldFVwRW1ibGVtUmVxEhIKCmVtYmxlbUd1aWQYASAB",
-          "KAMSEQoJZW1ibGVtUG9zGAIgAygDIl8KD1NldFVwRW1ibGVtUmVzcBISCgpl",
-          "bWJsZW1HdWlkGAEgASgJEhEKCWVtYmxlbVBvcxgCIAEoAxIVCg1vbGRFbWJs",
-          "ZW1HdWlkGAMgASgDEg4KBnJlc3VsdBgEIAEoBSI0Cg1TZXRVcFRvdGVtUmVx",
-          "EhEKCXRvdGVtR3VpZBgBIAEoAxIQCgh0b3RlbVBvcxgCIAEoBSJbCg5TZXRV",
-          "cFRvdGVtUmVzcBIUCgxvbGRUb3RlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIg",
-          "ASgFEhEKCXRvdGVtR3VpZBgDIAEoAxIQCgh0b3RlbVBvcxgEIAEoAyI6ChFT",
-          "aG9wQ29tbW9kaXR5SW5mbxIQCghidXljb3VudBgBIAEoAxITCgtjb21tb2Rp",
-          "dHlpZBgCIAEoAyIKCghTaG9wSW5mbyILCglTaWVnZURhdGEiEwoRU2llZ2VS",
-          "ZXN1bHROb3RpZnkiQgodU2tpbGxHcm93dGhTa2lsbFBsYW5VcGRhdGVSZXES",
-          "EwoLbGV2ZWxVcExpc3QYASADKAMSDAoEcGxhbhgCIAEoBSIwCh5Ta2lsbEdy",
-          "b3d0aFNraWxsUGxhblVwZGF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFImYKDFNr",
-          "aWxsTG9hZFJlcRIMCgRpbmZvGAEgASgDEhAKCGlzTWFudWFsGAIgASgIEg4K",
-          "Bm9wVHlwZRgDIAEoBRITCgtyZXBsYWNlSW5mbxgEIAEoAxIRCglzb2NrZXRO",
-          "dW0YBSABKAUiMQoNU2tpbGxMb2FkUmVzcBIQCghpc01hbnVhbBgBIAEoCBIO",
-          "CgZyZXN1bHQYAiABKAUiHQoNU2tpbGxSZXNldFJlcRIMCgRwbGFuGAEgASgF",
-          "Ii4KDlNraWxsUmVzZXRSZXNwEgwKBHBsYW4YASABKAMSDgoGcmVzdWx0GAIg",
-          "ASgFIiQKE1NraWxsU3dpdGNoR2VucmVSZXESDQoFZ2VucmUYASABKAUiJgoU",
-          "U2tpbGxTd2l0Y2hHZW5yZVJlc3ASDgoGcmVzdWx0GAEgASgFIg0KC1N0YWdl",
-          "Tm90aWZ5IisKF1N0YWdlUmV3YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRz",
-          "GAEgAygDIlcKGFN0YWdlUmV3YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASAB",
-          "KAsyHi5yb21zZy5TdGFnZVJld2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQY",
-          "AiABKAUiJQoSU3RhZ2VSZXdhcmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUi",
-          "NgoTU3RhZ2VSZXdhcmRHYWluUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3Rh",
-          "Z2VJZBgCIAEoAyJKChpTdGFydEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRy",
-          "ZW1haW5pbmdUaW1lU2Vjb25kcxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoP",
-          "U3RvcmFnZUhvbGVJbmZvIiIKEFN1c3BlbmRSZWFzb25SZXMSDgoGcmVhc29u",
-          "GAEgASgJIh0KDVN3aXRjaFBsYW5SZXESDAoEcGxhbhgBIAEoBSI8Cg5Td2l0",
-          "Y2hQbGFuUmVzcBIMCgRmbGFnGAEgASgFEgwKBHBsYW4YAiABKAMSDgoGcmVz",
-          "dWx0GAMgASgFIicKFFN5bmNHdWlsZERhdGFPbmNlUmVxEg8KB2d1aWxkaWQY",
-          "ASABKAMiFgoUU3luY0d1aWxkRGF0YU9uY2VSZXMihAEKFVN5c3RlbUJvYXJk",
-          "Q2FzdE1zZ050ZhIOCgZjaGF0SWQYASABKAUSJwoJcGFyYW1MaXN0GAIgAygL",
-          "MhQucm9tc2cuQ2hhdFBhcmFtZXRlchIQCghwbGF5ZXJJZBgDIAEoAxIgCgZz",
-          "b3VyY2UYBCABKA4yEC5yb21zZy5Nc2dTb3VyY2UiEQoPU3lzdGVtUmVzZXRJ",
-          "bmZvIk0KFFRha2VBY3Rpdml0eUJvbnVzUmVzEiUKCGJhc2VJbmZvGAEgAygL",
-          "MhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIwChpUZWFt",
-          "Q29uZmlybVJlbWluZGVyc05vdGlmeRISCgptZW1iZXJHdWlkGAEgASgDIkIK",
-          "F1RlYW1Db25maXJtUmVtaW5kZXJzUmVxEhAKCHBsYXllcklkGAEgASgDEhUK",
-          "DXJlbWluZGVyc0d1aWQYAiABKAMiKgoYVGVhbUNvbmZpcm1SZW1pbmRlcnNS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSKUAQoNVGVhbUNyZWF0ZVJlcRISCgpsaW1p",
-          "dFNjb3JlGAEgASgDEhIKCnBsYXlCb29rSWQYAiABKAMSEAoIdGFyZ2V0SWQY",
-          "AyABKAMSFAoMdGVhbUFyZWFJbmZvGAQgASgJEhAKCHRlYW1EZXNjGAUgASgJ",
-          "EiEKCHRlYW1UeXBlGAYgASgOMg8ucm9tc2cuVGVhbVR5cGUiUwoOVGVhbUNy",
-          "ZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAxIhCgh0",
-          "ZWFtVHlwZRgDIAEoDjIPLnJvbXNnLlRlYW1UeXBlIs0BCg5UZWFtRGV0YWls",
-          "SW5mbxI7CgthcHBseWVyTGlzdBgBIAMoCzImLnJvbXNnLlRlYW1EZXRhaWxJ",
-          "bmZvLkFwcGx5ZXJMaXN0RW50cnkSJQoIZmxhZ0xpc3QYAiADKAsyEy5yb21z",
-          "Zy5UZWFtRmxhZ0luZm8SIwoEaW5mbxgDIAEoCzIVLnJvbXNnLlRlYW1TaW1w",
-          "bGVJbmZvGjIKEEFwcGx5ZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgDOgI4ASKXAgoZVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeRIO",
-          "CgZjYW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JDb2RlGAIgASgFEhQKDGNh",
-          "bmNlbFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQYBCABKAMSLwoPZHVuZ2Vv",
-          "bkluaXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2VvbkluaXREYXRhEkQKCnJl",
-          "YWR5UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50ZXJSZWFkeVF1ZXVlTm90",
-          "aWZ5LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1ZXVlRW50cnkSCwoDa2V5",
-          "GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxUZWFtRmxhZ0luZm8iMwoR",
-          "VGVhbUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cYASABKAgSDAoEdHlwZRgC",
-          "IAEoAyJEChJUZWFtRm9sbG93T3BlclJlc3ASEAoIaXNGb2xsb3cYASABKAgS",
-          "DgoGcmVzdWx0GAIgASgFEgwKBHR5cGUYAyABKAMiEwoRVGVhbUludml0ZUxp",
-          "c3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikKBGxpc3QYASADKAsyGy5y",
-          "b21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZyZXN1bHQYAiABKAUiagoU",
-          "VGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2Vu",
-          "dGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgF",
-          "EgwKBG5hbWUYBSABKAkiiwEKFFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhw",
-          "UGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIgASgDEhIKCm1heE1wVmFs",
-          "dWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEhgKEHBsYXllckxpZmVTdGF0",
-          "dXMYBSABKAMSCwoDcG9zGAYgASgDIl4KHVRlYW1NZW1iZXJCYXR0bGVJbmZv",
-          "Q2hhbmdlUmVzEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVt",
-          "YmVyQmF0dGxlSW5mbxIMCgRndWlkGAIgASgDIrcBChRUZWFtTWVtYmVyQ2hh",
-          "bmdlUmVzcBI/CgptZW1iZXJMaXN0GAEgAygLMisucm9tc2cuVGVhbU1lbWJl",
-          "ckNoYW5nZVJlc3AuTWVtYmVyTGlzdEVudHJ5Eg4KBnRlYW1JZBgCIAEoAxpO",
-          "Cg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgL",
-          "Mhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgBIqEDChRUZWFtTWVt",
-          "YmVyRGV0YWlsSW5mbxIvCgpiYXR0bGVJbmZvGAEgASgLMhsucm9tc2cuVGVh",
-          "bU1lbWJlckJhdHRsZUluZm8SLQoJY2hhdFN0YXRlGAIgASgOMhoucm9tc2cu",
-          "VGVhbU1lbWJlckNoYXRTdGF0ZRIOCgZnZW5kZXIYAyABKAUSDAoEZ3VpZBgE",
-          "IAEoAxIRCglndWlsZE5hbWUYBSABKAkSEAoIaXNGb2xsb3cYBiABKAgSFwoP",
-          "aXNGb3JiaWRkZW5DaGF0GAcgASgIEgsKA2pvYhgIIAEoBRIUCgxqb2luVGVh",
-          "bVRpbWUYCSABKAMSDQoFbGV2ZWwYCiABKAUSDgoGbGluZUlkGAsgASgFEg0K",
-          "BW1hcElkGAwgASgFEhkKEW11bHRpRHVuZ2VvbkJ5dGVzGA0gASgMEgwKBG5h",
-          "bWUYDiABKAkSMQoLb25saW5lU3RhdGUYDyABKA4yHC5yb21zZy5UZWFtTWVt",
-          "YmVyT25saW5lU3RhdGUSEQoJdGVhbUluZGV4GBAgASgFEg0KBXRpdGxlGBEg",
-          "ASgDIpUBChhUZWFtTWVtYmVySW5kZXhDaGFuZ2VSZXMSRQoLbWVtYmVySW5k",
-          "ZXgYASADKAsyMC5yb21zZy5UZWFtTWVtYmVySW5kZXhDaGFuZ2VSZXMuTWVt",
-          "YmVySW5kZXhFbnRyeRoyChBNZW1iZXJJbmRleEVudHJ5EgsKA2tleRgBIAEo",
-          "AxINCgV2YWx1ZRgCIAEoBToCOAEiTwoRVGVhbU9wZXJhdGVOb3RpZnkSJgoE",
-          "b3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRhcmdl",
-          "dEd1aWQYAiABKAMiTAoOVGVhbU9wZXJhdGVSZXESJgoEb3BlchgBIAEoDjIY",
-          "LnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRhcmdldEd1aWQYAiABKAMi",
-          "XQoPVGVhbU9wZXJhdGVSZXNwEiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFt",
-          "T3BlcmF0aW9uVHlwZRIOCgZyZXN1bHQYAiABKAUSEgoKdGFyZ2V0R3VpZBgD",
-          "IAEoAyIhCg5UZWFtUmVjcnVpdFJlcRIPCgdjb250ZW50GAEgASgJIiEKD1Rl",
-          "YW1SZWNydWl0UmVzcBIOCgZyZXN1bHQYASABKAUiMAoOVGVhbVNldEZsYWdS",
-          "ZXESEAoIZmxhZ0luZm8YASABKAMSDAoEc2xvdBgCIAEoBSJTCg9UZWFtU2V0",
-          "RmxhZ1Jlc3ASEAoIZmxhZ0luZm8YASABKAMSEAoIb3Blckd1aWQYAiABKAMS",
-          "DgoGcmVzdWx0GAMgASgFEgwKBHNsb3QYBCABKAMiQwoSVGVhbVRhcmdldEFu",
-          "ZEVuZW15EhYKDmxlYWRlclRhcmdldElkGAEgASgDEhUKDXRlYW1FbmVteUxp",
-          "c3QYAiADKAMiygEKE1RlYW1Ub3RhbERldGFpbEluZm8SIwoEaW5mbxgBIAEo",
-          "CzIVLnJvbXNnLlRlYW1EZXRhaWxJbmZvEj4KCm1lbWJlckxpc3QYAiADKAsy",
-          "Ki5yb21zZy5UZWFtVG90YWxEZXRhaWxJbmZvLk1lbWJlckxpc3RFbnRyeRpO",
-          "Cg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgL",
-          "Mhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgBImEKE1RlYW1Ub3Rh",
-          "bFNpbXBsZUluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJ",
-          "bmZvEiUKCm1lbWJlckxpc3QYAiADKAsyES5yb21zZy5NZW1iZXJJbmZvIhIK",
-          "EFRlbGVwb3J0UmVzcG9uc2UiKwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJl",
-          "cRIOCgZ6b25lSWQYASABKAMiGwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJl",
-          "cyJbChZUZXJyaXRvcnlBdXRvQmlkU2V0UmVxEhIKCmluaXRpYWxCaWQYASAB",
-          "KAMSDgoGbWF4QmlkGAIgASgDEg0KBXN0eWxlGAMgASgFEg4KBnpvbmVJZBgE",
-          "IAEoBSIYChZUZXJyaXRvcnlBdXRvQmlkU2V0UmVzIrMBCiBUZXJyaXRvcnlB",
-          "dXRvQmlkU2V0dGluZ0NoYW5nZU50ZhISCgppbml0aWFsQmlkGAEgASgDEi4K",
-          "CGlzQWN0aXZlGAIgASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0YXRl",
-          "Eg4KBm1heEJpZBgDIAEoAxIrCgVzdHlsZRgEIAEoDjIcLnJvbXNnLlRlcnJp",
-          "dG9yeUF1dG9CaWRTdHlsZRIOCgZ6b25lSWQYBSABKAMivQEKFFRlcnJpdG9y",
-          "eUZhdGlndWVJbmZvEhcKD2ZhdGlndWVCdWZmUGlsZRgBIAEoBRIYChBmYXRp",
-          "Z3VlRW50ZXJUaW1lGAIgASgDEh4KFmZhdGlndWVLaWxsUGxheWVyQ291bnQY",
-          "AyABKAUSGAoQZmF0aWd1ZUxlYXZlVGltZRgEIAEoAxIbChNsYXN0QWRkQnVm",
-          "ZlBpbGVUaW1lGAUgASgDEhsKE2xhc3REZWxCdWZmUGlsZVRpbWUYBiABKAMi",
-          "MAoNVGl0bGVMZXZlbFJzcBIOCgZyZXN1bHQYASABKAUSDwoHdGl0bGVJZBgC",
-          "IAEoAyI/ChlUb1NjZW5lRW50ZXJEdW5nZW9uUmVzdWx0EhEKCWR1bmdlb25J",
-          "ZBgBIAEoAxIPCgdzY2VuZUlkGAIgASgDIiUKEFRvdGVtQXBwcmFpc2VSZXES",
-          "EQoJaXRlbUd1aWRzGAEgAygDIlAKEVRvdGVtQXBwcmFpc2VSZXNwEisKDmFw",
-          "cHJhaXNlUmVzdWx0GAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJl",
-          "c3VsdBgCIAEoBSIqChhUb3RlbUNoYW5nZVRvdGVtTmFtZVJlc3ASDgoGcmVz",
-          "dWx0GAEgASgFIgsKCVRvdGVtSW5mbyIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBSIqChNUcmFpbmluZ0FpbUF3YXJkUmVxEhMKC2FpbUF3YXJk",
-          "SWRzGAEgAygDIiYKFFRyYWluaW5nQWltQXdhcmRSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoBSIrChlUcmFpbmluZ0NoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoBSJFCh1UcmFpbmluZ0NoYWxsZW5nZVJlY29ubmVjdFJlcxIPCgdlbmRU",
-          "aW1lGAEgASgDEhMKC3RvdGFsRGFtYWdlGAIgASgDIisKGVRyYWluaW5nQ2hh",
-          "bGxlbmdlUmVzZXRSZXMSDgoGcmVzdWx0GAEgASgFIi8KHVRyYWluaW5nRXhp",
-          "dENoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIUChJUcmFpbmlu",
-          "Z0dyb3VuZEluZm8iVAoUVHJhaW5pbmdSZWNvbm5lY3RSZXMSDAoEYm9keRgB",
-          "IAEoBRILCgNlbGUYAiABKAUSEwoLaXNDaGFsbGVuZ2UYAyABKAUSDAoEcmFj",
-          "ZRgEIAEoBSJPChxUcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVxEhAKCGJv",
-          "ZHlUeXBlGAEgASgFEg8KB2VsZW1lbnQYAiABKAUSDAoEcmFjZRgDIAEoBSIv",
-          "Ch1UcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUiDgoMVHJlYXN1cmVJbmZvIjAKDlVuTG9ja0hlYWRJY29uEgoKAmlkGAEg",
-          "ASgFEhIKCnJlbW92ZXRpbWUYAiABKAMiKgoYVXBkYXRlQ3VyUGVyc29uYWxQ",
-          "bGFuUmVxEg4KBnBsYW5JZBgBIAEoBSI7ChlVcGRhdGVDdXJQZXJzb25hbFBs",
-          "YW5SZXNwEg4KBnBsYW5JZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiMwoOVXBk",
-          "YXRlR3VpZGVSZXESEAoIZ3VpZGVJZHMYASADKAMSDwoHcmVjb3JkcxgCIAMo",
-          "AyIlChVVcGRhdGVJbmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgBIAEoAyI7ChtV",
-          "cGRhdGVQZXJzb25hbEFwcGVhcmFuY2VSZXESDAoEaW5mbxgBIAEoAxIOCgZw",
-          "bGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBlYXJhbmNlUmVzcBIv",
-          "CgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25hbEFwcGVhcmFuY2VS",
-          "ZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVS",
-          "ZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIgASgJIlsKGlVwZGF0",
-          "ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIgLnJvbXNnLlVw",
-          "ZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIjIKHFVw",
-          "ZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFyZ2VJZBgBIAEo",
-          "AyJYChBVcGdyYWRlRW1ibGVtUmVxEhoKEmNvbnN1bWVFbWJsZW1HdWlkcxgB",
-          "IAMoAxIUCgxjb25zdW1lSXRlbXMYAiADKAMSEgoKZW1ibGVtR3VpZBgDIAEo",
-          "AyI3ChFVcGdyYWRlRW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEg4K",
-          "BnJlc3VsdBgCIAEoBSJBChVVcGdyYWRlVG90ZW1TeXN0ZW1SZXESFAoMY29u",
-          "c3VtZUl0ZW1zGAEgAygDEhIKCnRvdGVtR3VpZHMYAiADKAMiOwoWVXBncmFk",
-          "ZVRvdGVtU3lzdGVtUmVzcBIRCglnYWluSXRlbXMYASADKAUSDgoGcmVzdWx0",
-          "GAIgASgFIiMKEVVwdm90ZVBlcnNvbmFsUmVxEg4KBnJvbGVJZBgBIAEoAyJL",
-          "ChJVcHZvdGVQZXJzb25hbFJlc3ASJQoDcmVxGAEgASgLMhgucm9tc2cuVXB2",
-          "b3RlUGVyc29uYWxSZXESDgoGcmVzdWx0GAIgASgFIg8KDVVzZXJUcmFkZUlu",
-          "Zm8iLwoeV2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg0KBWluZGV4",
-          "GAEgASgFImQKHldhcmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcxIyCgNy",
-          "ZXEYASABKAsyJS5yb21zZy5XYXJkUm9iZUFwcGx5QXBwZWFyYW5jZVBsYW5S",
-          "ZXESDgoGcmVzdWx0GAIgASgFIg4KDFdhcmRSb2JlSW5mbyI5CiFXYXJkUm9i",
-          "ZVJlZGVlbVVubG9ja0FwcGVhcmFuY2VSZXESFAoMYXBwZWFyYW5jZUlkGAEg",
-          "ASgFIjQKIldhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIq4BCh1XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJl",
-          "cRJKCgthcHBlYXJhbmNlcxgBIAMoCzI1LnJvbXNnLldhcmRSb2JlU2F2ZUFw",
-          "cGVhcmFuY2VQbGFuUmVxLkFwcGVhcmFuY2VzRW50cnkSDQoFaW5kZXgYAiAB",
-          "KAUaMgoQQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUY",
-          "AiABKAU6AjgBImIKHVdhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVzEjEK",
-          "A3JlcRgBIAEoCzIkLnJvbXNnLldhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFu",
-          "UmVxEg4KBnJlc3VsdBgCIAEoBSI5ChJXYXJkUm9iZVNldExpa2VSZXESEwoL",
-          "YXBwcmVhbmNlSWQYASABKAUSDgoGb3BUeXBlGAIgASgFIiUKE1dhcmRSb2Jl",
-          "U2V0TGlrZVJlc3ASDgoGcmVzdWx0GAEgASgFIikKEVdhcmRSb2JlVW5Mb2Nr",
-          "TnRmEhQKDGFwcGVhcmFuY2VJZBgBIAEoCSI0ChxXYXJkUm9iZVVzZUFwcGVh",
-          "cmFuY2VBdHRyUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSJgChxXYXJkUm9i",
-          "ZVVzZUFwcGVhcmFuY2VBdHRyUmVzEjAKA3JlcRgBIAEoCzIjLnJvbXNnLldh",
-          "cmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJSZXESDgoGcmVzdWx0GAIgASgFIjEK",
-          "GFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcRIVCg1hcHBlYXJhbmNlSWRzGAEg",
-          "AygDIlgKGFdhcmRSb2JlVXNlQXBwZWFyYW5jZVJlcxIsCgNyZXEYASABKAsy",
-          "Hy5yb21zZy5XYXJkUm9iZVVzZUFwcGVhcmFuY2VSZXESDgoGcmVzdWx0GAIg",
-          "ASgFIiQKDldpbGRBRktJbmZvUnNwEhIKCmN1ckFma1RpbWUYASABKAMiDAoK",
-          "V2l6YXJkSW5mbyoqCgpBY3Rpb25OYW1lEhwKGEFjdGlvbk5hbWVfU3lTdGF0",
-          "Q2hhbmdlZBAAKpYBChRBcHBseUxpc3RPcGVyYXRlVHlwZRIdChlBcHBseUxp",
-          "c3RPcGVyYXRlVHlwZV9Ob25lEAASHgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVf",
-          "QWdyZWUQARIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9DbGVhchACEh8KG0Fw",
-          "cGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVzZRADKiUKDUF1Y3Rpb25SZXN1bHQS",
-          "FAoQQXVjdGlvblJlc3VsdF9PaxAAKiMKCkVDb21tb25DbWQSFQoRRUNvbW1v",
-          "bkNtZF9Ob3RpZnkQACohCgpFbnRpdHlUeXBlEhMKD0VudGl0eVR5cGVfRHJv",
-          "cBAAKi4KDUVudW1MYWJlbFR5cGUSHQoZRW51bUxhYmVsVHlwZV9MZWFndWVM",
-          "YWJlbBAAKoUBChNFcnJvcmluZm9SZWFzb25UeXBlEh8KG0Vycm9yaW5mb1Jl",
-          "YXNvblR5cGVfRmVsbE91dBAAEigKJEVycm9yaW5mb1JlYXNvblR5cGVfTm9K",
-          "b2luZWRJbnN0YW5jZRABEiMKH0Vycm9yaW5mb1JlYXNvblR5cGVfUm9sZU5v",
-          "dERlYWQQAioaCgdFeWVUeXBlEg8KC0V5ZVR5cGVfU3B5EAAqcAoJTXNnU291",
-          "cmNlEhIKDk1zZ1NvdXJjZV9Ob25lEAASEAoMTXNnU291cmNlX0dtEAESFAoQ",
-          "TXNnU291cmNlX1N5c3RlbRACEhQKEE1zZ1NvdXJjZV9QbGF5ZXIQAxIRCg1N",
-          "c2dTb3VyY2VfTnBjEAQqfAoVVGVycml0b3J5QXV0b0JpZFN0YXRlEh4KGlRl",
-          "cnJpdG9yeUF1dG9CaWRTdGF0ZV9Ob25lEAASIAocVGVycml0b3J5QXV0b0Jp",
-          "ZFN0YXRlX0FjdGl2ZRABEiEKHVRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9Fdmlj",
-          "dGVkEAIqsgEKFVRlcnJpdG9yeUF1dG9CaWRTdHlsZRIiCh5UZXJyaXRvcnlB",
-          "dXRvQmlkU3R5bGVfVGFic05vbmUQABIoCiRUZXJyaXRvcnlBdXRvQmlkU3R5",
-          "bGVfVGFic0FnZ3Jlc3NpdmUQARIkCiBUZXJyaXRvcnlBdXRvQmlkU3R5bGVf",
-          "VGFic1N0ZWFkeRACEiUKIVRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzU3Rl",
-          "YWx0aBADYgZwcm90bzM="));
+          "IAEoAxIVCg1ob25vck9mZmljaWFsGAsgASgDEgoKAmlkGAwgASgDEhoKEmlz",
+          "Q2F0U2hvcEFsbFN1Ym1pdBgNIAEoCBITCgtsYXN0R3VpbGRJZBgOIAEoAxIc",
+          "ChRtdWx0aUFwcGxpY2F0aW9uVGltZRgPIAEoAxIQCghvZmZpY2lhbBgQIAEo",
+          "AxISCgpwdW5pc2hUaW1lGBEgASgDEicKBXJpZ2h0GBIgASgLMhgucm9tc2cu",
+          "R3VpbGRPZmZpY2FsUmlnaHQSDgoGc3RhdHVzGBMgASgFItUCCg9EQlJvbGVT",
+          "aWVnZURhdGESMAoLZmF0aWd1ZUluZm8YASABKAsyGy5yb21zZy5UZXJyaXRv",
+          "cnlGYXRpZ3VlSW5mbxJGChBndWlsZFZhbG9yUG9pbnRzGAIgAygLMiwucm9t",
+          "c2cuREJSb2xlU2llZ2VEYXRhLkd1aWxkVmFsb3JQb2ludHNFbnRyeRIoCgxo",
+          "aXN0b3J5SG9ub3IYAyABKAsyEi5yb21zZy5QbGF5ZXJIb25vchITCgtob25v",
+          "clBvaW50cxgEIAEoAxIcChRpc1JveWFsUXVhbGlmaWNhdGlvbhgFIAEoCBId",
+          "ChVpc1NlbmlvclF1YWxpZmljYXRpb24YBiABKAgSEwoLdmFsb3JQb2ludHMY",
+          "ByABKAMaNwoVR3VpbGRWYWxvclBvaW50c0VudHJ5EgsKA2tleRgBIAEoAxIN",
+          "CgV2YWx1ZRgCIAEoAzoCOAEiDQoLREJTY2VuZUluZm8iFgoUREJTY2VuZUlu",
+          "Zm9JbmNyZW1lbnQiMAoMREJTZWFzb25JbmZvEg8KB2N1cnJlbnQYASABKAMS",
+          "DwoHaGlzdG9yeRgCIAMoAyLkAwoMREJTZWFzb25QYWdlEksKGGhpc3RvcnlG",
+          "dW5jdGlvblNjb3JlRGF0YRgBIAMoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0",
+          "b3J5RnVuY3Rpb25TY29yZURhdGESQgoPaGlzdG9yeVNuYXBzaG90GAIgASgL",
+          "Mikucm9tc2cuU2Vhc29uUGFnZUhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRI/",
+          "Cg5ob25vckJhZGdlRGF0YRgDIAMoCzInLnJvbXNnLkRCU2Vhc29uUGFnZS5I",
+          "b25vckJhZGdlRGF0YUVudHJ5Eh0KFW1haWxSZXdhcmRSZWNlaXZlSW5mbxgE",
+          "IAMoAxJNChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YBSADKAsyLi5yb21zZy5E",
+          "QlNlYXNvblBhZ2UuUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaVgoTSG9u",
+          "b3JCYWRnZURhdGFFbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiABKAsy",
+          "Hy5yb21zZy5TZWFzb25QYWdlSG9ub3JCYWRnZURhdGE6AjgBGjwKGlJhbmtS",
+          "ZXdhcmRSZWNlaXZlSW5mb0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgC",
+          "IAEoAzoCOAEi8AIKFURCU2Vhc29uUGFnZUluY3JlbWVudBIgChhoaXN0b3J5",
+          "RnVuY3Rpb25TY29yZURhdGEYASADKAMSFgoOaG9ub3JCYWRnZURhdGEYAiAD",
+          "KAMSHQoVbWFpbFJld2FyZFJlY2VpdmVJbmZvGAMgAygDEh0KFXJhbmtSZXdh",
+          "cmRSZWNlaXZlSW5mbxgEIAMoAxITCgtzeW5jQWxsTWFyaxgFIAEoCBo1CiZo",
+          "aXN0b3J5RnVuY3Rpb25TY29yZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwY",
+          "ASABKAgaKwocaG9ub3JCYWRnZURhdGFGaWVsZEluY3JlbWVudBILCgNkZWwY",
+          "ASABKAgaMgojbWFpbFJld2FyZFJlY2VpdmVJbmZvRmllbGRJbmNyZW1lbnQS",
+          "CwoDZGVsGAEgASgIGjIKI3JhbmtSZXdhcmRSZWNlaXZlSW5mb0ZpZWxkSW5j",
+          "cmVtZW50EgsKA2RlbBgBIAEoCCKeAQoOREJTZWFzb25SZWZpbmUSOQoKZXF1",
+          "aXBQYXJ0cxgBIAMoCzIlLnJvbXNnLkRCU2Vhc29uUmVmaW5lLkVxdWlwUGFy",
+          "dHNFbnRyeRpRCg9FcXVpcFBhcnRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZh",
+          "bHVlGAIgASgLMh4ucm9tc2cuREJTZWFzb25SZWZpbmVFcXVpcFBhcnQ6AjgB",
+          "IpMBChdEQlNlYXNvblJlZmluZUVxdWlwUGFydBJECgtyZWZpbmVTbG90cxgB",
+          "IAMoCzIvLnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0LlJlZmluZVNs",
+          "b3RzRW50cnkaMgoQUmVmaW5lU2xvdHNFbnRyeRILCgNrZXkYASABKAMSDQoF",
+          "dmFsdWUYAiABKAM6AjgBIkEKEkRCU2Vhc29uUmVmaW5lU2xvdBISCgphY3Rp",
+          "dmVBdHRyGAEgASgJEhcKD2NhblNlbGVjdGVkQXR0chgCIAMoBSJoCgpEQlNo",
+          "b3BJbmZvEhoKEmNvbGxlY3RDb21tb2RpdGllcxgBIAMoCBIZChFjb21tb2Rp",
+          "dHlCdXlUaW1lcxgCIAMoBRIjChtzaG9wcGluZ0NhcnRQcm90b2NvbFZlcnNp",
+          "b24YAyABKAUi6wEKC0RCU2tpbGxEYXRhEhkKEWN1cnJlbnRBdGtTa2lsbElk",
+          "GAEgASgFEhgKEGN1cnJlbnRQbGFuSW5kZXgYAiABKAUSFAoMbWF4UGxhbkNv",
+          "dW50GAMgASgFEisKEG9yaWdpblNraWxsV2hlZWwYBCABKAsyES5yb21zZy5T",
+          "a2lsbFdoZWVsEioKEHNraWxsQXNzaWduUGxhbnMYBSADKAsyEC5yb21zZy5T",
+          "a2lsbFBsYW4SEQoJc2tpbGxMaXN0GAYgAygFEiUKCnNraWxsV2hlZWwYByAB",
+          "KAsyES5yb21zZy5Ta2lsbFdoZWVsIlwKDkRCU2xvdEl0ZW1JbmZvEhQKDGl0",
+          "ZW1CaW5kSW5mbxgBIAEoAxIOCgZpdGVtSWQYAiABKAUSEQoJc3RhckxldmVs",
+          "GAMgASgDEhEKCXRyZWFzdXJlZBgEIAEoAyKiAgoOREJTb2NpYWxPdXRmaXQS",
+          "TwoVc29jaWFsT3V0Zml0Q29udGFpbmVyGAEgAygLMjAucm9tc2cuREJTb2Np",
+          "YWxPdXRmaXQuU29jaWFsT3V0Zml0Q29udGFpbmVyRW50cnkSRwoRc29jaWFs",
+          "T3V0Zml0RXF1aXAYAiADKAsyLC5yb21zZy5EQlNvY2lhbE91dGZpdC5Tb2Np",
+          "YWxPdXRmaXRFcXVpcEVudHJ5GjwKGlNvY2lhbE91dGZpdENvbnRhaW5lckVu",
+          "dHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEaOAoWU29jaWFs",
+          "T3V0Zml0RXF1aXBFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6",
+          "AjgBIjQKEURCU3RhZ2VSZXdhcmRJbmZvEh8KF2FsbFN0YWdlUmV3YXJkc0Zp",
+          "bmlzaGVkGAEgAygDIpoBCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgL",
+          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSEgoK",
+          "c3RhbGxFbmRUcxgDIAEoAxIVCg1zdGFsbHNTY2VuZUlEGAQgASgFEiYKCXdl",
+          "ZWtNb25leRgFIAEoCzITLnJvbXNnLkxvbmdMb25nUGFpciLJAQoRREJTdG9y",
+          "YWdlSG9sZUluZm8SEwoLY3VycmVudFBsYW4YASABKAUSDgoGaW5pdGVkGAIg",
+          "ASgIEkAKDHN0b3JhZ2VQbGFucxgDIAMoCzIqLnJvbXNnLkRCU3RvcmFnZUhv",
+          "bGVJbmZvLlN0b3JhZ2VQbGFuc0VudHJ5Gk0KEVN0b3JhZ2VQbGFuc0VudHJ5",
+          "EgsKA2tleRgBIAEoBRInCgV2YWx1ZRgCIAEoCzIYLnJvbXNnLkRCU3RvcmFn",
+          "ZVBsYW5JbmZvOgI4ASJQChFEQlN0b3JhZ2VQbGFuSW5mbxIpCghjYXJkSW5m",
+          "bxgBIAMoCzIXLnJvbXNnLkRCSW5zZXJ0Q2FyZEluZm8SEAoIcGxhbk5hbWUY",
+          "AiABKAkimwIKCkRCVGFza0luZm8SFwoPY29tcGxldGVUYXNrTnVtGAEgASgD",
+          "EisKBWluZm9zGAIgAygLMhwucm9tc2cuREJUYXNrSW5mby5JbmZvc0VudHJ5",
+          "EjkKDHNlbGVjdEJyYW5jaBgDIAMoCzIjLnJvbXNnLkRCVGFza0luZm8uU2Vs",
+          "ZWN0QnJhbmNoRW50cnkSGAoQd2FpdFNlbGVjdEJyYW5jaBgEIAMoAxo9CgpJ",
+          "bmZvc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJvbXNn",
+          "LlRhc2tJbmZvOgI4ARozChFTZWxlY3RCcmFuY2hFbnRyeRILCgNrZXkYASAB",
+          "KAMSDQoFdmFsdWUYAiABKAM6AjgBIh4KC0RCVGl0bGVJbmZvEg8KB3RpdGxl",
+          "SWQYASABKAMiPwoUREJUcmFpbmluZ0dyb3VuZEluZm8SFwoPY2xhaW1lZEF3",
+          "YXJkSWRzGAEgAygDEg4KBm1heERwcxgCIAEoAyJTCg5EQlRyZWFzdXJlSW5m",
+          "bxIPCgdldmVudElkGAEgASgDEg8KB2dyb3VwSWQYAiABKAMSDgoGaXRlbUlk",
+          "GAMgASgDEg8KB3BvaW50SWQYBCABKAMiqgQKDkRCV2FyZFJvYmVJbmZvEk8K",
+          "FWFsbExpZ2h0VXBBcHBlYXJhbmNlcxgBIAMoCzIwLnJvbXNnLkRCV2FyZFJv",
+          "YmVJbmZvLkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5EkMKD2FwcGVhcmFu",
+          "Y2VQbGFucxgCIAMoCzIqLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkFwcGVhcmFu",
+          "Y2VQbGFuc0VudHJ5Eh0KFWN1clVzZUFwcGVhcmFuY2VBdHRycxgDIAMoAxJH",
+          "ChFjdXJVc2VBcHBlYXJhbmNlcxgEIAMoCzIsLnJvbXNnLkRCV2FyZFJvYmVJ",
+          "bmZvLkN1clVzZUFwcGVhcmFuY2VzRW50cnkSDgoGaXNJbml0GAUgASgIEhYK",
+          "Dmxpa2VBcHBlYXJhbmNlGAYgAygDEhAKCHdhcmRyb2JlGAcgASgDGlUKGkFs",
+          "bExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1",
+          "ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5jZUluZm86AjgBGk8KFEFwcGVh",
+          "cmFuY2VQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIX",
+          "LnJvbXNnLkRCQXBwZWFyYW5jZVBsYW46AjgBGjgKFkN1clVzZUFwcGVhcmFu",
+          "Y2VzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASLIAwoN",
+          "REJXaWxkQUZLSW5mbxIvCg9jdXJyZW50U25hcHNob3QYASABKAsyFi5yb21z",
+          "Zy5BRktEcm9wU25hcHNob3QSRAoQZGFpbHlEcm9wUmVjb3JkcxgCIAMoCzIq",
+          "LnJvbXNnLkRCV2lsZEFGS0luZm8uRGFpbHlEcm9wUmVjb3Jkc0VudHJ5Eh4K",
+          "FmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQYAyABKAMSIQoZaGlnaE11bHRpcGxp",
+          "ZXJUaW1lU2Vjb25kcxgEIAEoAxIbChNpc0hpZ2hNYWduaWZpY2F0aW9uGAUg",
+          "ASgIEg4KBmlzSW5pdBgGIAEoCBITCgtpc1N1c3BlbmRlZBgHIAEoCBIZChFt",
+          "b25zdGVyQ29sbGVjdGlvbhgIIAEoAxIwChBwcmV2aW91c1NuYXBzaG90GAkg",
+          "ASgLMhYucm9tc2cuQUZLRHJvcFNuYXBzaG90Eh0KFXN1bUhpZ2hNdWx0aXBs",
+          "aWVyVGltZRgKIAEoBRIWCg50b2RheUtpbGxDb3VudBgLIAEoBRo3ChVEYWls",
+          "eURyb3BSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
+          "OgI4ASIOCgxEQldpemFyZEluZm8iFAoSRGFpbHlBRktEcm9wUmVjb3JkIhMK",
+          "EURhaWx5QWN0aXZpdHlJbmZvImAKEERhbWFnZVJlc3VsdEluZm8SDAoEZHN0",
+          "cxgBIAMoAxIaChJlbnN1cmVSb3dzRnJvbURzdHMYAiABKAMSEQoJc2Vzc2lv",
+          "bklkGAMgASgDEg8KB3NraWxsSUQYBCABKAUiOAoVRGVsRW1vamlDb2xsZWN0",
+          "aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoGcmVzdWx0GAIgASgFIiYKFERp",
+          "c2Nvbm5lY3RDbGllbnRJbmZvEg4KBnJlYXNvbhgBIAEoBSIgCh5EcmFnb25J",
+          "c2xhbmRDbGFpbVJhbmtSZXdhcmRSZXEiMwoeRHJhZ29uSXNsYW5kQ2xhaW1S",
+          "YW5rUmV3YXJkUmVzEhEKCWVycm9yQ29kZRgBIAEoBSISChBEcmFnb25Jc2xh",
+          "bmRJbmZvIh0KG0RyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpYyIpChREdW5n",
+          "ZW9uQ2FsbE1lbWJlclJlcRIRCglkdW5nZW9uSUQYASABKAUiOQoURHVuZ2Vv",
+          "bkNhbGxNZW1iZXJSc3ASEQoJZHVuZ2VvbklEGAEgASgDEg4KBnJlc3VsdBgC",
+          "IAEoBSI9ChZEdW5nZW9uRW1vamlJbnN0YWxsUmVxEhEKCWR1bmdlb25JZBgB",
+          "IAEoAxIQCghlbW9qaUlkcxgCIAMoAyIpChdEdW5nZW9uRW1vamlJbnN0YWxs",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUiYQoaRHVuZ2VvblBsYXllclN0YXRpc3Rp",
+          "Y3NOdGYSEAoIcGxheWVySWQYASABKAMSMQoOc3RhdGlzdGljc0luZm8YAiAB",
+          "KAsyGS5yb21zZy5Sb2xlU3RhdGlzdGljc0luZm8iVQoTRHVuZ2VvblJlc3Vs",
+          "dE5vdGlmeRIQCghyZXN1bHRJZBgBIAEoCRIsCgpyZXN1bHRJbmZvGAIgASgL",
+          "Mhgucm9tc2cuRHVuZ2VvblJlc3VsdEluZm8iOwojRHVuZ2VvblN0YXRpc3Rp",
+          "Y3NJbmZvV2l0aER1bmdlb25SZXESFAoMc3RhaXN0aWNzSWRzGAEgAygDInoK",
+          "JER1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVzcBJCChFkdW5n",
+          "ZW9uU3RhdGlzdGljcxgBIAMoCzInLnJvbXNnLkR1bmdlb25TdGF0aXN0aWNz",
+          "SW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSI4Cg1FZGl0b3JUZWFt",
+          "UmVxEhIKCmluZGV4Rmlyc3QYASABKAUSEwoLaW5kZXhTZWNvbmQYAiABKAUi",
+          "WwoORWRpdG9yVGVhbVJlc3ASEgoKaW5kZXhGaXJzdBgBIAEoAxITCgtpbmRl",
+          "eFNlY29uZBgCIAEoAxIQCghvcGVyR3VpZBgDIAEoAxIOCgZyZXN1bHQYBCAB",
+          "KAUiEwoRRWZmZWN0aXZlQmluZFR5cGUiXAoKRWxpdGVHcm91cBIUCgxlbGl0",
+          "VW5pdERhdGEYASADKAMSJwoJbGFiZWxUeXBlGAIgASgOMhQucm9tc2cuRW51",
+          "bUxhYmVsVHlwZRIPCgd2ZXJzaW9uGAMgASgFIkUKFkVsaXRlR3JvdXBDaGFu",
+          "Z2VOb3RpZnkSKwoQY3VycmVudEVsaXRlRGF0YRgBIAMoCzIRLnJvbXNnLkVs",
+          "aXRlR3JvdXAiLAoJRWxpdGVVbml0Eg0KBWluZGV4GAEgASgFEhAKCHBsYXll",
+          "cklkGAIgASgDIikKEkVtYmxlU3dpdGNoUGxhblJlcRITCgt0YXJnZXRJbmRl",
+          "eBgBIAEoBSI6ChNFbWJsZVN3aXRjaFBsYW5SZXNwEhMKC2N1cnJlbnRQbGFu",
+          "GAEgASgFEg4KBnJlc3VsdBgCIAEoBSIMCgpFbWJsZW1JbmZvIjwKF0VtYmxl",
+          "bVBsYW5DaGFuZ2VOYW1lUmVxEgwKBG5hbWUYASABKAkSEwoLdGFyZ2V0SW5k",
+          "ZXgYAiABKAUiKgoYRW1ibGVtUGxhbkNoYW5nZU5hbWVSZXNwEg4KBnJlc3Vs",
+          "dBgBIAEoBSI4ChRFbW9qaUludml0ZUFjY2VwdFJlcRIPCgdlbW9qaUlkGAEg",
+          "ASgFEg8KB293bmVySWQYAiABKAMiJgoURW1vamlJbnZpdGVBY2NlcHRSc3AS",
+          "DgoGcmVzdWx0GAEgASgFIlkKDkVtb2ppSW52aXRlTnRmEg8KB2Vtb2ppSWQY",
+          "ASABKAMSEgoKZXhwaXJlVGltZRgCIAEoAxIPCgdvd25lcklkGAMgASgDEhEK",
+          "CW93bmVyTmFtZRgEIAEoCSI4ChRFbW9qaUludml0ZVJlZnVzZVJlcRIPCgdl",
+          "bW9qaUlkGAEgASgFEg8KB293bmVySWQYAiABKAMiJgoURW1vamlJbnZpdGVS",
+          "ZWZ1c2VSc3ASDgoGcmVzdWx0GAEgASgFIjAKDkVtb2ppSW52aXRlUmVxEg8K",
+          "B2Vtb2ppSWQYASABKAUSDQoFdXVpZHMYAiADKAMiYQoWRW1vamlJbnZpdGVS",
+          "ZXNwb25zZU50ZhIPCgdlbW9qaUlkGAEgASgFEhEKCWVycm9yQ29kZRgCIAEo",
+          "BRIRCglpbnZpdGVlSWQYAyABKAMSEAoIaXNBY2NlcHQYBCABKAgiWAoORW1v",
+          "amlJbnZpdGVSc3ASDwoHZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIg",
+          "ASgDEhEKCWludml0ZWVJZBgDIAMoBBIOCgZyZXN1bHQYBCABKAUiDwoNRW1v",
+          "amlQbGF5SW5mbyIkChFFbW9qaVN0YXJ0UGxheVJlcRIPCgdlbW9qaUlkGAEg",
+          "ASgFIiMKEUVtb2ppU3RhcnRQbGF5UnNwEg4KBnJlc3VsdBgBIAEoBSISChBF",
+          "bW9qaVN0b3BQbGF5UnNwIh4KDEVudGVyVGVhbVJlcRIOCgZ0ZWFtSWQYASAB",
+          "KAMiLwoNRW50ZXJUZWFtUmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlk",
+          "GAIgASgDIhgKFkVudGl0eURhbWFnZVNob3dSZXN1bHQiaAoTRW50aXR5Um9s",
+          "ZVNraWxsSW5mbxIQCghhY3Rpb25NcxgBIAEoBRIMCgRmYWNlGAIgASgCEg8K",
+          "B3NraWxsSUQYAyABKAUSDQoFc3JjSUQYBCABKAMSEQoJc3RhcnRUaW1lGAUg",
+          "ASgDIjMKFEVxdWlwU29jaWFsT3V0Zml0UmVxEg0KBWNmZ0lkGAEgASgDEgwK",
+          "BHR5cGUYAiABKAUiIwoURXF1aXBTb2NpYWxPdXRmaXRSZXMSCwoDZXJyGAEg",
+          "ASgFIk8KFkVxdWlwbWVudENhcmRJbnNlcnRSZXESEAoIY2FyZEd1aWQYASAB",
+          "KAMSEAoIZXF1aXBQb3MYAiABKAUSEQoJc2xvdEluZGV4GAMgASgDIocBChdF",
+          "cXVpcG1lbnRDYXJkSW5zZXJ0UmVzcBIQCghjYXJkR3VpZBgBIAEoAxIlCghj",
+          "YXJkSW5mbxgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIQCghlcXVpcFBv",
+          "cxgDIAEoAxIOCgZyZXN1bHQYBCABKAUSEQoJc2xvdEluZGV4GAUgASgDIoQC",
+          "ChlFcXVpcG1lbnRDYXJkVHJhbnNmZXJSZXNwEikKDGRlc3RDYXJkSW5mbxgB",
+          "IAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIqCgxkZXN0RXF1aXBQb3MYAiAB",
+          "KA4yFC5yb21zZy5FcXVpcEdyaWRUeXBlEhUKDWRlc3RFcXVpcFNsb3QYAyAB",
+          "KAUSDgoGcmVzdWx0GAQgASgFEigKC3NyY0NhcmRJbmZvGAUgASgLMhMucm9t",
+          "c2cuSXRlbUJhc2VJbmZvEikKC3NyY0VxdWlwUG9zGAYgASgOMhQucm9tc2cu",
+          "RXF1aXBHcmlkVHlwZRIUCgxzcmNFcXVpcFNsb3QYByABKAUiDwoNRXF1aXBt",
+          "ZW50SW5mbyIPCg1GYXRpZ3VlTm90aWZ5IhAKDkZpcnN0SGVhcnREYXRhIj0K",
+          "G0ZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEo",
+          "AxIMCgR0eXBlGAIgASgDIi4KHEZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJl",
+          "c3ASDgoGcmVzdWx0GAEgASgFIjoKGkZpcnN0SGVhcnRHZXRUYXNrUmV3YXJk",
+          "UmVxEg4KBnRhc2tJZBgBIAEoAxIMCgR0eXBlGAIgASgDIi0KG0ZpcnN0SGVh",
+          "cnRHZXRUYXNrUmV3YXJkUmVzcBIOCgZyZXN1bHQYASABKAUi/wIKFUZpcnN0",
+          "SGVhcnRUYXNrQ2ZnRGF0YRI6CgdjZmdEYXRhGAEgAygLMikucm9tc2cuRmly",
+          "c3RIZWFydFRhc2tDZmdEYXRhLkNmZ0RhdGFFbnRyeRJACgpnZXRSZXdhcmRz",
+          "GAIgAygLMiwucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhLkdldFJld2Fy",
+          "ZHNFbnRyeRIOCgZzY29yZXMYAyABKAMSNgoFdGFza3MYBCADKAsyJy5yb21z",
+          "Zy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGEuVGFza3NFbnRyeRouCgxDZmdEYXRh",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARoxCg9HZXRS",
+          "ZXdhcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ARo9",
+          "CgpUYXNrc0VudHJ5EgsKA2tleRgBIAEoAxIeCgV2YWx1ZRgCIAEoCzIPLnJv",
+          "bXNnLlRhc2tJbmZvOgI4ASIkChJGaXJzdEhlYXJ0VGFza0luZm8SDgoGdGFz",
+          "a0lkGAEgASgDIi4KHEZseWluZ0RyYWdvbkFzc2lzdFByb2R1Y2VSZXMSDgoG",
+          "cmVzdWx0GAEgASgFIjEKH0ZseWluZ0RyYWdvbkNlcmVtb255VGh1bWJzVXBS",
+          "ZXMSDgoGcmVzdWx0GAEgASgFIjAKHkZseWluZ0RyYWdvbkNvbXBsZXRlUHJv",
+          "ZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiSQoZRmx5aW5nRHJhZ29uUHJvZHVj",
+          "dE5vdGlmeRIsCgRpbmZvGAEgASgLMh4ucm9tc2cuRmx5aW5nRHJhZ29uUHJv",
+          "ZHVjZUluZm8iLwodRmx5aW5nRHJhZ29uU2VsZkFjY2VsZXJhdGVSZXMSDgoG",
+          "cmVzdWx0GAEgASgFIjcKG0ZseWluZ0RyYWdvblN0YXJ0UHJvZHVjZVJlcRIY",
+          "ChBleHRyYVJld2FyZEluZGV4GAEgASgFIi0KG0ZseWluZ0RyYWdvblN0YXJ0",
+          "UHJvZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiEgoQRnJpZW5kU3lzdGVtSW5m",
+          "byItChBGdW5jdGlvbk9wZW5JbmZvEhkKEWZ1bmN0aW9uT3BlbkluZm9zGAEg",
+          "AygIIgUKA0dJRCJ/Cg1HYXRoZXJKb2JJbmZvEjoKC2l0ZW1EZXRhaWxzGAEg",
+          "AygLMiUucm9tc2cuR2F0aGVySm9iSW5mby5JdGVtRGV0YWlsc0VudHJ5GjIK",
+          "EEl0ZW1EZXRhaWxzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgF",
+          "OgI4ASIsChpHZW5lcmF0ZUFGS0Ryb3BTbmFwc2hvdFJzcBIOCgZyZXN1bHQY",
+          "ASABKAUiigEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASADKAsyHy5yb21z",
+          "Zy5HZW5yZUluZm8uU3lzdGVtTWFwRW50cnkaSQoOU3lzdGVtTWFwRW50cnkS",
+          "CwoDa2V5GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuUGxhbkJhc2VQ",
+          "cm9wZXJ0eToCOAEidwohR2V0RHVuZ2VvblN0YXRpc3RpY3NJbkR1bmdlb25S",
+          "ZXNwEkIKEWR1bmdlb25TdGF0aXN0aWNzGAEgASgLMicucm9tc2cuRHVuZ2Vv",
+          "blN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb24SDgoGcmVzdWx0GAIgASgFIkEK",
+          "FEdldEVsaXRlR3JvdXBEYXRhUmVzEikKDmVsaXRlR3JvdXBEYXRhGAEgAygL",
+          "MhEucm9tc2cuRWxpdGVHcm91cCJcChNHZXRHdWlsZENhbXBGaXJlUnNwEjMK",
+          "DG5vd1N0YWdlSW5mbxgBIAEoCzIdLnJvbXNnLkd1aWxkQ2FtcEZpcmVTdGFn",
+          "ZUluZm8SEAoIc2hvd0xpc3QYAiADKAMiSgoUR2V0R3VpbGRJdGVtRGF0YVJl",
+          "c3ASIgoEaW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkSXRlbURhdGESDgoGcmVz",
+          "dWx0GAIgASgFInoKIEdldEd1aWxkV2FydGltZVRvb2xCZWxvbmdMaXN0UnNw",
+          "EkYKFWl0ZW1QZXJtaXNzaW9uQWxsRGF0YRgBIAMoCzInLnJvbXNnLkd1aWxk",
+          "V2FydGltZUl0ZW1QZXJtaXNzaW9uQ2xpZW50Eg4KBnJlc3VsdBgCIAEoBSI7",
+          "ChlHZXRSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEg4KBmlkTGlzdBgBIAMoAxIO",
+          "CgZyZXN1bHQYAiABKAUiNAoOR2V0VGVhbUxpc3RSZXESEAoIYXJlYUluZm8Y",
+          "ASABKAkSEAoIdGFyZ2V0SWQYAiABKAMiOwoPR2V0VGVhbUxpc3RSZXNwEigK",
+          "BGxpc3QYASADKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJbmZvIgwKCkds",
+          "b2JhbEluZm8iFAoSR2xvYmFsT2JqZWN0Tm90aWZ5IgsKCUdsb3J5U3luYyIt",
+          "ChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSZXESDgoGcmFua0lkGAEgASgF",
+          "Ij0KG0dyb3d0aENsYXNzR2V0UmFua1Jld2FyZFJzcBIOCgZyYW5rSWQYASAB",
+          "KAMSDgoGcmVzdWx0GAIgASgFIkIKF0d1YXJkaWFuRWZmZWN0Tm90aWZ5QWNr",
+          "Eg4KBmNhc3RlchgBIAEoAxIXCg9wcm92aWRlclNraWxsSWQYAiABKAUiCwoJ",
+          "R3VpZGVJbmZvIkIKEUd1aWxkQWN0aXZpdHlJbmZvEhMKC2N1ckFjdGl2aXR5",
+          "GAEgASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYAiABKAMiZwoTR3VpbGRBcHBs",
+          "eUVudGVySW5mbxIRCglhcHBseVRpbWUYASABKAMSDgoGY2FyZWVyGAIgASgF",
+          "Eg0KBWxldmVsGAMgASgFEgwKBG5hbWUYBCABKAkSEAoIcGxheWVySUQYBSAB",
+          "KAMiQQoXR3VpbGRBdHRhY2tDaXR5QnVpbGRSZXESDAoEZmFjZRgBIAEoAxIY",
+          "CgNwb3MYAiABKAsyCy5yb21zZy5WZWMzIlEKGEd1aWxkQXR0YWNrQ2l0eUJ1",
+          "aWxkUmVzcBIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRl",
+          "bRIOCgZyZXN1bHQYAiABKAUimwoKFkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYS",
+          "KgoIYWN0aXZpdHkYASABKAsyGC5yb21zZy5HdWlsZEFjdGl2aXR5SW5mbxIX",
+          "Cg9hdXRvQWNjZXB0QXBwbHkYAiABKAgSOgoEYmFzZRgDIAEoCzIsLnJvbXNn",
+          "Lkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYuQmFzZUNoYW5nZUluZm8SFwoPYnJv",
+          "YWRFbWFpbExpbWl0GAQgASgFEiMKBWJ1aWxkGAUgASgLMhQucm9tc2cuR3Vp",
+          "bGRCdWlsZGluZxItCg5ndWlsZEJvbnVzRGF0YRgGIAEoCzIVLnJvbXNnLkd1",
+          "aWxkQm9udXNJbmZvEhUKDWlzTGVhZ3VlRWxpdGUYByABKAgSIwoFaXRlbXMY",
+          "CCABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEhYKDmpvaW5MZXZlbExpbWl0",
+          "GAkgASgFEhoKEm5leHRCcm9hZEVtYWlsVGltZRgKIAEoAxIkCgVwZWFjaBgL",
+          "IAEoCzIVLnJvbXNnLkd1aWxkUGVhY2hJbmZvEiYKCHJlc291cmNlGAwgASgL",
+          "MhQucm9tc2cuR3VpbGRSZXNvdXJjZRIZChFzaG9wQ29tbW9kaXR5RGF0YRgN",
+          "IAMoAxI0CgJ0cBgOIAEoDjIoLnJvbXNnLkd1aWxkQmFzZUluZm9DaGFuZ2VO",
+          "dGYuQ2hhbmdlVHlwZRIrCgV0eXBlcxgPIAEoCzIcLnJvbXNnLkR1bmdlb25C",
+          "YXNlSW5mb05vdGlmeRIaChJ1bkxvY2tIZWFkSWNvbkRhdGEYECADKAMa+AEK",
+          "DkJhc2VDaGFuZ2VJbmZvEhAKCGFubm91bmNlGAEgASgJEhQKDGhpc3RvcnlO",
+          "YW1lcxgCIAMoCRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYAyABKAMSHAoUbGFz",
+          "dENoYW5nZU5vdGljZVRpbWUYBCABKAUSDQoFbGV2ZWwYBSABKAUSFgoObWF4",
+          "TWVtYmVyQ291bnQYBiABKAMSDAoEbmFtZRgHIAEoCRIOCgZub3RpY2UYCCAB",
+          "KAkSGwoTcGVuZGluZ01lcmdlR3VpbGRJZBgJIAEoAxIiCgZzdGF0dXMYCiAB",
+          "KA4yEi5yb21zZy5HdWlsZFN0YXR1cyK/AwoKQ2hhbmdlVHlwZRIiCh5DaGFu",
+          "Z2VUeXBlX0NoYW5nZUFjdGl2aXR5Qm9udXMQABIkCiBDaGFuZ2VUeXBlX0No",
+          "YW5nZUF1dG9BY2NlcHRBcHBseRABEhkKFUNoYW5nZVR5cGVfQ2hhbmdlQmFz",
+          "ZRACEh8KG0NoYW5nZVR5cGVfQ2hhbmdlQnJvYWRFbWFpbBADEh0KGUNoYW5n",
+          "ZVR5cGVfQ2hhbmdlQnVpbGRpbmcQBBIiCh5DaGFuZ2VUeXBlX0NoYW5nZUd1",
+          "aWxkQWN0aXZpdHkQBRIZChVDaGFuZ2VUeXBlX0NoYW5nZUl0ZW0QBhIjCh9D",
+          "aGFuZ2VUeXBlX0NoYW5nZUpvaW5MZXZlbExpbWl0EAcSIAocQ2hhbmdlVHlw",
+          "ZV9DaGFuZ2VMZWFndWVFbGl0ZRAIEhoKFkNoYW5nZVR5cGVfQ2hhbmdlUGVh",
+          "Y2gQCRIdChlDaGFuZ2VUeXBlX0NoYW5nZVJlc291cmNlEAoSJgoiQ2hhbmdl",
+          "VHlwZV9DaGFuZ2VTaG9wQ29tbW9kaXR5SW5mbxALEiMKH0NoYW5nZVR5cGVf",
+          "Q2hhbmdlVW5Mb2NrSGVhZEljb24QDCJXCg5HdWlsZEJvbnVzSW5mbxInCgpi",
+          "b251c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1Nl",
+          "bmRBY3Rpdml0eUJvbnVzGAIgASgIIiEKEkd1aWxkQnJvYWRFbWFpbFJlcRIL",
+          "CgNyZXEYASABKAMiWgoTR3VpbGRCcm9hZEVtYWlsUmVzcBIXCg9icm9hZEVt",
+          "YWlsTGltaXQYASABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAIgASgDEg4K",
+          "BnJlc3VsdBgDIAEoBSIqChRHdWlsZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWls",
+          "ZGluZ0lEGAEgASgDIlMKFUd1aWxkQnVpbGRMZXZlbFVwUmVzcBISCgpidWls",
+          "ZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg4KBnJlc3Vs",
+          "dBgDIAEoAyJKCg1HdWlsZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQYASABKAMS",
+          "FgoOZW5kTGV2ZWxVcFRpbWUYAiABKAMSDQoFbGV2ZWwYAyABKAMiSwodR3Vp",
+          "bGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSZXESFgoOYWNjZWxlYW50Q2ZnSWQY",
+          "ASABKAMSEgoKY2FtcEZpcmVJZBgCIAEoAyIvCh1HdWlsZENhbXBGaXJlQWRk",
+          "QWNjZWxlcmFudFJzcBIOCgZyZXN1bHQYASABKAUiHQobR3VpbGRDYW1wRmly",
+          "ZUJvc3NEZWFkTm90aWZ5IngKJUd1aWxkQ2FtcEZpcmVDcmVhdGVNb25zdGVy",
+          "RnJ1aXROb3RpZnkSIQoMZGVhZFBvc2lpdG9uGAEgASgLMgsucm9tc2cuVmVj",
+          "MxIsCgVpbmZvcxgCIAMoCzIdLnJvbXNnLkNyZWF0ZU1vbnN0ZXJGcnVpdElu",
+          "Zm8iGwoZR3VpbGRDYW1wRmlyZUZpbmlzaE5vdGlmeSJPChlHdWlsZENhbXBG",
+          "aXJlSHVycmF5Tm90aWZ5EjIKCmh1cnJheVR5cGUYASABKA4yHi5yb21zZy5H",
+          "dWlsZENhbXBGaXJlSHVycmF5VHlwZSJmChxHdWlsZENhbXBGaXJlTHVja3lQ",
+          "bGF5ZXJJbmZvEhEKCWF3YXJkTGlzdBgBIAMoAxIRCglib251c1Nob3cYAiAB",
+          "KAMSDgoGYnVmZklkGAMgASgDEhAKCHBsYXllcklkGAQgASgDIm0KHkd1aWxk",
+          "Q2FtcEZpcmVMdWNreVBsYXllck5vdGlmeRISCgphd2FyZExldmVsGAEgASgD",
+          "EjcKCnBsYXllckxpc3QYAiADKAsyIy5yb21zZy5HdWlsZENhbXBGaXJlTHVj",
+          "a3lQbGF5ZXJJbmZvImoKFUd1aWxkQ2FtcEZpcmVTaG93SW5mbxINCgVwYXJh",
+          "bRgBIAEoBRIWCg5zdGFydFRpbWVTdGFtcBgCIAEoAxIqCgR0eXBlGAMgASgO",
+          "Mhwucm9tc2cuR3VpbGRDYW1wRmlyZVNob3dUeXBlIpoBChZHdWlsZENhbXBG",
+          "aXJlU3RhZ2VJbmZvEhAKCGJvc3NEZWFkGAEgASgIEhYKDm5vd0hlbnNoaW5U",
+          "eXBlGAIgASgFEjEKC25vd1Nob3dJbmZvGAMgASgLMhwucm9tc2cuR3VpbGRD",
+          "YW1wRmlyZVNob3dJbmZvEhAKCG5vd1N0YWdlGAQgASgFEhEKCXN0YXJ0VGlt",
+          "ZRgFIAEoAyInChVHdWlsZENhbmNsZUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgDImAKFkd1aWxkQ2F0U2hvcERlcGFydFJlc3ASJQoFYXdhcmQYASABKAsy",
+          "Fi5yb21zZy5HZXRSZXdhcmROb3RpZnkSDwoHYXdhcmRJZBgCIAEoAxIOCgZy",
+          "ZXN1bHQYAyABKAUiLAoWR3VpbGRDYXRTaG9wSGVscE5vdGlmeRISCgpoZWxw",
+          "ZXJOYW1lGAEgASgJIogBChxHdWlsZENhdFNob3BJdGVtSGVscExpc3RSZXNw",
+          "EhIKCmRheVZlcnNpb24YASABKAMSFgoOaGVscE90aGVyQ291bnQYAiABKAMS",
+          "DgoGcmVzdWx0GAMgASgFEiwKBHNrdXMYBCADKAsyHi5yb21zZy5HdWlsZENh",
+          "dFNob3BJdGVtSGVscFNrdSJWChxHdWlsZENhdFNob3BJdGVtSGVscE90aGVy",
+          "UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIcGxheWVySUQYAiADKAMSEAoI",
+          "c2t1SW5kZXgYAyABKAMidAodR3VpbGRDYXRTaG9wSXRlbUhlbHBPdGhlclJl",
+          "c3ASDgoGaXRlbUlkGAEgASgFEg8KB2l0ZW1OdW0YAiABKAUSEAoIcGxheWVy",
+          "SUQYAyABKAMSDgoGcmVzdWx0GAQgASgFEhAKCHNrdUluZGV4GAUgASgDIk0K",
+          "F0d1aWxkQ2F0U2hvcEl0ZW1IZWxwU2t1EgwKBGRhdGEYASABKAMSEAoIcGxh",
+          "eWVySUQYAiABKAMSEgoKcGxheWVyTmFtZRgDIAEoCSJBChlHdWlsZENhdFNo",
+          "b3BJdGVtU3VibWl0UmVxEhIKCmRheVZlcnNpb24YASABKAMSEAoIc2t1SW5k",
+          "ZXgYAiABKAMivAEKGkd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXNwEg0KBWF3",
+          "YXJkGAEgASgDEhAKCGN1clJvdW5kGAIgASgDEiYKBGRhdGEYAyABKAsyGC5y",
+          "b21zZy5EQkd1aWxkQ2F0U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhlckNvdW50",
+          "GAQgASgDEg4KBnJlc3VsdBgFIAEoBRIQCghza3VJbmRleBgGIAEoAxIWCg5z",
+          "dWJtaXR0ZWRDb3VudBgHIAEoBSJVChtHdWlsZENhdFNob3BJdGVtV2FudEhl",
+          "bHBSZXESEgoKZGF5VmVyc2lvbhgBIAEoAxIQCghpc0NhbmNsZRgCIAEoCBIQ",
+          "Cghza3VJbmRleBgDIAEoAyKFAQocR3VpbGRDYXRTaG9wSXRlbVdhbnRIZWxw",
+          "UmVzcBImCgRkYXRhGAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3US",
+          "GwoTcmVxSGVscGVyT3RoZXJDb3VudBgCIAEoAxIOCgZyZXN1bHQYAyABKAUS",
+          "EAoIc2t1SW5kZXgYBCABKAMiLAoWR3VpbGRDYXRTaG9wUmVmcmVzaFJlcRIS",
+          "CgpkYXlWZXJzaW9uGAEgASgDIikKF0d1aWxkQ2F0U2hvcFJlZnJlc2hSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBSK6AQoUR3VpbGRDYXRTaG9wU2hvd1Jlc3ASEAoI",
+          "Y3VyUm91bmQYASABKAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIWCg5oZWxwT3Ro",
+          "ZXJDb3VudBgDIAEoAxISCgppc0F3YXJkR290GAQgASgIEhQKDHJlZnJlc2hU",
+          "aW1lcxgFIAEoAxIZChFyZXFIZWxwT3RoZXJDb3VudBgGIAEoAxIOCgZyZXN1",
+          "bHQYByABKAUSDwoHc2t1RGF0YRgIIAMoAyJVChZHdWlsZENoYW5nZU9mZmlj",
+          "aWFsUmVxEhEKCXJlc2V0RWxpdBgBIAEoAxITCgt0YXJPZmZpY2lhbBgCIAEo",
+          "BRITCgt0YXJQbGF5ZXJJRBgDIAEoAyJmChdHdWlsZENoYW5nZU9mZmljaWFs",
+          "UmVzcBIRCglyZXNldEVsaXQYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3Rh",
+          "ck9mZmljaWFsGAMgASgDEhMKC3RhclBsYXllcklEGAQgASgDIjIKD0d1aWxk",
+          "Q29udmVuZU50ZhIQCghwbGF5ZXJJZBgBIAEoAxINCgV0b2tlbhgCIAEoAyIh",
+          "Cg9HdWlsZENvbnZlbmVSZXMSDgoGcmVzdWx0GAEgASgFIpABChVHdWlsZENy",
+          "ZWF0ZUhlbHBlckluZm8SEgoKYm9ybkFyZWFJZBgBIAEoAxIOCgZjYXJlZXIY",
+          "AiABKAUSEgoKY3JlYXRlVGltZRgDIAEoAxIQCghpc09ubGluZRgEIAEoCBIN",
+          "CgVsZXZlbBgFIAEoBRIMCgRuYW1lGAYgASgJEhAKCHBsYXllcklEGAcgASgD",
+          "IiwKGUd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXESDwoHZ3VpbGRJZBgBIAEo",
+          "AyI9ChpHdWlsZENyZWF0ZUhlbHBlckxlYXZlUmVzcBIPCgdndWlsZElkGAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoAyIuChhHdWlsZENyZWF0ZUhlbHBlckxpc3RS",
+          "ZXESEgoKc2VhcmNoTmFtZRgBIAEoCSKZAQoZR3VpbGRDcmVhdGVIZWxwZXJM",
+          "aXN0UmVzcBIMCgRkYXRhGAEgAygDEg4KBnJlc3VsdBgCIAEoBRISCgpzZWFy",
+          "Y2hOYW1lGAMgASgJGkoKD0d1aWxkSGVscGVySW5mbxISCgpmaW5pc2hUaW1l",
+          "GAEgASgDEiMKBWd1aWxkGAIgASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbyL4",
+          "AQogR3VpbGRDcmVhdGVIZWxwZXJNZW1iZXJDaGFuZ2VOdGYSKgoEaW5mbxgB",
+          "IAEoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVySW5mbxJCCgZzdGF0dXMY",
+          "AiABKA4yMi5yb21zZy5HdWlsZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50",
+          "Zi5DaGFuZ2VUeXBlEisKBXR5cGVzGAMgASgLMhwucm9tc2cuRHVuZ2VvbkJh",
+          "c2VJbmZvTm90aWZ5IjcKCkNoYW5nZVR5cGUSEgoOQ2hhbmdlVHlwZV9BZGQQ",
+          "ABIVChFDaGFuZ2VUeXBlX0RlbGV0ZRABIisKF0d1aWxkQ3JlYXRlSGVscGVy",
+          "T3BlUmVxEhAKCGd1aWxkSWRzGAEgAygDInYKGEd1aWxkQ3JlYXRlSGVscGVy",
+          "T3BlUmVzcBIUCgxoZWxwZXJSZXN1bHQYASADKAMSDgoGcmVzdWx0GAIgASgD",
+          "GjQKEGhlbHBlclJlc3VsdERhdGESDwoHZ3VpbGRJZBgBIAEoAxIPCgdzdWNj",
+          "ZXNzGAIgASgIIoEBCg5HdWlsZENyZWF0ZVJlcRIQCghhbm5vdW5jZRgBIAEo",
+          "CRIYChBhdXRvQ3JlYXRlSGVscGVyGAIgASgIEiIKBGljb24YAyABKAsyFC5y",
+          "b21zZy5HdWlsZEhlYWRJY29uEgwKBG5hbWUYBCABKAkSEQoJb25seUNoZWNr",
+          "GAUgASgIIiEKD0d1aWxkQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUiEQoP",
+          "R3VpbGREZXRhaWxJbmZvIiUKEkd1aWxkRGV0YWlsSW5mb1JlcRIPCgdndWls",
+          "ZElkGAEgASgDIpABChNHdWlsZERldGFpbEluZm9SZXNwEhEKCWJ1aWxkRGF0",
+          "YRgBIAMoAxIPCgdndWlsZElkGAIgASgDEhkKEXBsYXllckhpc3RvcnlEYXRh",
+          "GAMgAygDEg4KBnJlc3VsdBgEIAEoBRIqCgxzbmFwc2hvdERhdGEYBSABKAsy",
+          "FC5yb21zZy5HdWlsZFNuYXBJbmZvIlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJy",
+          "aWRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFz",
+          "ZRIVCg1icmlkZVBsYXllcklkGAIgASgDIrMBCh5HdWlsZERyYWN1bGFXZWRk",
+          "aW5nQ29tcGxldGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5F",
+          "bnRpdHlCYXNlEhUKDWJyaWRlUGxheWVySWQYAiABKAMSKAoNcmVzY3VlckVu",
+          "dGl0eRgDIAEoCzIRLnJvbXNnLkVudGl0eUJhc2USFwoPcmVzY3VlclBsYXll",
+          "cklkGAQgASgDEg8KB3dpbkNhbXAYBSABKAUicwobR3VpbGREcmFjdWxhV2Vk",
+          "ZGluZ1N0YXRlTnRmEiYKC2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50",
+          "aXR5QmFzZRIVCg1icmlkZVBsYXllcklkGAIgASgDEhUKDXN0YWdlMlNjZW5l",
+          "SWQYAyABKAMiQQocR3VpbGREdW5nZW9uQ2hhbGxlbmdlT3BlblJlcRISCgpk",
+          "aWZmaWN1bHR5GAEgASgFEg0KBXN0YWdlGAIgASgFIlIKHUd1aWxkRHVuZ2Vv",
+          "bkNoYWxsZW5nZU9wZW5SZXNwEhIKCmRpZmZpY3VsdHkYASABKAMSDgoGcmVz",
+          "dWx0GAIgASgFEg0KBXN0YWdlGAMgASgDIlsKGUd1aWxkRHVuZ2VvbkNoYWxs",
+          "ZW5nZVJlc3ASLgoEZGF0YRgBIAEoCzIgLnJvbXNnLkd1aWxkRHVuZ2VvbkNo",
+          "YWxsZW5nZVN5bmMSDgoGcmVzdWx0GAIgASgFIqACCg1HdWlsZEVkaXRSZXNw",
+          "EhAKCGFubm91bmNlGAEgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIY",
+          "ChBhdXRvQ3JlYXRlSGVscGVyGAMgASgIEhUKDWNhbnRCZUludml0ZWQYBCAB",
+          "KAgSIgoEaWNvbhgFIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SFAoMaXNP",
+          "cGVSZWNydWl0GAYgASgIEhYKDmpvaW5MZXZlbExpbWl0GAcgASgFEgwKBG5h",
+          "bWUYCCABKAkSDgoGbm90aWNlGAkgASgJEg4KBnJlc3VsdBgKIAEoBRInCgVy",
+          "aWdodBgLIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EgoKAnRwGAwg",
+          "ASgFIpABChhHdWlsZEVudGVyQXBwbHlDaGFuZ2VOdGYSDgoGY2hhbmdlGAEg",
+          "AygDEisKBXR5cGVzGAIgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90",
+          "aWZ5IjcKCkNoYW5nZVR5cGUSEgoOQ2hhbmdlVHlwZV9BZGQQABIVChFDaGFu",
+          "Z2VUeXBlX0RlbGV0ZRABIkoKFUd1aWxkRW50ZXJBcHBseU9wZVJlcRINCgVh",
+          "Z3JlZRgBIAEoCBIPCgdpc0JhdGNoGAIgASgIEhEKCXBsYXllcklkcxgDIAMo",
+          "AyKEAQoWR3VpbGRFbnRlckFwcGx5T3BlUmVzcBINCgVhZ3JlZRgBIAEoCBIM",
+          "CgRkYXRhGAIgAygDEg8KB2lzQmF0Y2gYAyABKAgSDgoGcmVzdWx0GAQgASgF",
+          "GiwKCEFwcGx5UmVzEhAKCHBsYXllcklkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BSJKChJHdWlsZEVudGVyQXBwbHlSZXESEgoKYmF0Y2hBcHBseRgBIAEoAxIO",
+          "CgZjYW5jZWwYAiABKAgSEAoIZ3VpbGRJZHMYAyADKAMijgEKE0d1aWxkRW50",
+          "ZXJBcHBseVJlc3ASEwoLYXBwbHlSZXN1bHQYASADKAMSEgoKYmF0Y2hBcHBs",
+          "eRgCIAEoAxIOCgZjYW5jZWwYAyABKAgSDgoGcmVzdWx0GAQgASgFGi4KC0Fw",
+          "cGx5UmVzdWx0Eg8KB2d1aWxkSWQYASABKAMSDgoGcmVzdWx0GAIgASgFIjoK",
+          "Ekd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNjZW5lSWQYASABKAMSDgoG",
+          "cmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRhEhIKCmV2ZW50Q2ZnSUQY",
+          "ASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5MYW5ndWFnZURhdGESEAoI",
+          "cGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJnCg1HdWlsZEV2ZW50UmVx",
+          "Eg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgCIAEoAxINCgVnZXRVcBgD",
+          "IAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZhbGlkVHlwZRgFIAMoAyLS",
+          "AQoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASABKAMSDQoFZGF0YXMYAiAD",
+          "KAMSEQoJZnJvbUluZGV4GAMgASgDEg0KBWdldFVwGAQgASgIEhEKCWxhc3RJ",
+          "bmRleBgFIAEoAxISCgpvbmx5U2hvd01lGAYgASgIEg4KBnJlc3VsdBgHIAEo",
+          "BRIQCgh0b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJIAEoCBooCglldmVudERh",
+          "dGESDAoEZGF0YRgBIAEoAxINCgVpbmRleBgCIAEoAyLbBwoQR3VpbGRGdWxs",
+          "SW5mb050ZhIuCgxhY3Rpdml0eUluZm8YASABKAsyGC5yb21zZy5HdWlsZEFj",
+          "dGl2aXR5SW5mbxIQCghhbm5vdW5jZRgCIAEoCRIjCglhcHBseUluZm8YAyAD",
+          "KAsyEC5yb21zZy5BcHBseUluZm8SFwoPYXV0b0FjY2VwdEFwcGx5GAQgASgI",
+          "EhgKEGF1dG9DcmVhdGVIZWxwZXIYBSABKAgSFwoPYnJvYWRFbWFpbExpbWl0",
+          "GAYgASgFEhAKCGJ1aWxkaW5nGAcgAygDEh0KFWNyZWF0ZUhlbHBlckFwcGx5",
+          "RGF0YRgIIAMoAxIbChNjcmVhdGVIZWxwZXJFbmRUaW1lGAkgASgDEhgKEGNy",
+          "ZWF0ZUhlbHBlckluZm8YCiADKAMSEgoKY3JlYXRlVGltZRgLIAEoAxIMCgRn",
+          "dWlkGAwgASgDEhQKDGhpc3RvcnlOYW1lcxgNIAMoCRImCghpY29uSW5mbxgO",
+          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SDgoGaXNKb2luGA8gASgIEhUK",
+          "DWlzTGVhZ3VlRWxpdGUYECABKAgSIwoFaXRlbXMYESABKAsyFC5yb21zZy5H",
+          "dWlsZEl0ZW1EYXRhEhYKDmpvaW5MZXZlbExpbWl0GBIgASgFEhoKEmxhc3RD",
+          "aGFuZ2VOYW1lVGltZRgTIAEoAxIcChRsYXN0Q2hhbmdlTm90aWNlVGltZRgU",
+          "IAEoBRINCgVsZXZlbBgVIAEoBRIaChJtYXhDcmVhdGVIZWxwZXJOdW0YFiAB",
+          "KAMSFgoObWF4TWVtYmVyQ291bnQYFyABKAMSJQoKbWVtYmVySW5mbxgYIAMo",
+          "CzIRLnJvbXNnLk1lbWJlckluZm8SDAoEbmFtZRgZIAEoCRIaChJuZXh0QnJv",
+          "YWRFbWFpbFRpbWUYGiABKAMSDgoGbm90aWNlGBsgASgJEi4KDG9mZmljYWxS",
+          "aWdodBgcIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EigKCXBlYWNo",
+          "SW5mbxgdIAEoCzIVLnJvbXNnLkd1aWxkUGVhY2hJbmZvEhsKE3BlbmRpbmdN",
+          "ZXJnZUd1aWxkSWQYHiABKAMSJgoIcmVzb3VyY2UYHyABKAsyFC5yb21zZy5H",
+          "dWlsZFJlc291cmNlEhkKEXNob3BDb21tb2RpdHlEYXRhGCAgAygDEhAKCHNo",
+          "b3J0VWlkGCEgASgDEiIKBnN0YXR1cxgiIAEoDjISLnJvbXNnLkd1aWxkU3Rh",
+          "dHVzEhoKEnVuTG9ja0hlYWRJY29uRGF0YRgjIAMoAyILCglHdWlsZEluZm8i",
+          "QwoRR3VpbGRJbnZpdGVBY2tSZXESDgoGYWNjZXB0GAEgASgIEg8KB2d1aWxk",
+          "SUQYAiABKAMSDQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJbnZpdGVBY2tSZXNw",
+          "Eg4KBmFjY2VwdBgBIAEoCBIPCgdndWlsZElEGAIgASgDEg4KBnJlc3VsdBgD",
+          "IAEoBSJVCg5HdWlsZEludml0ZU50ZhIiCgRpbmZvGAEgASgLMhQucm9tc2cu",
+          "R3VpbGRTbmFwSW5mbxIQCghwbGF5ZXJJZBgCIAEoAxINCgV0b2tlbhgDIAEo",
+          "AyI2Cg5HdWlsZEludml0ZVJlcRIPCgdpc0JhdGNoGAEgASgIEhMKC3RhclBs",
+          "YXllcklEGAIgAygDIoABCg9HdWlsZEludml0ZVJlc3ASFAoMaW52aXRlUmVz",
+          "dWx0GAEgAygDEg8KB2lzQmF0Y2gYAiABKAgSDgoGcmVzdWx0GAMgASgFGjYK",
+          "DEludml0ZVJlc3VsdBIOCgZyZXN1bHQYASABKAUSFgoOdGFyZ2V0UGxheWVy",
+          "SWQYAiABKAMiMgoNR3VpbGRJdGVtRGF0YRIhCgVpdGVtcxgBIAMoCzISLnJv",
+          "bXNnLkRCSXRlbXNJbmZvIhgKFkd1aWxkSXRlbURhdGFJbmNyZW1lbnQiJwoU",
+          "R3VpbGRNZW1iZXJJRExpc3RSZXESDwoHZ3VpbGRJRBgBIAEoAyI9ChVHdWls",
+          "ZE1lbWJlcklETGlzdFJlc3ASFAoMcGxheWVySURMaXN0GAEgAygDEg4KBnJl",
+          "c3VsdBgCIAEoBSLWAQoPR3VpbGRNZW1iZXJJbmZvEg4KBmNhcmVlchgBIAEo",
+          "BRIVCg1jdXJDb250cmlidXRlGAIgASgDEhEKCWVudGVyVGltZRgDIAEoAxIZ",
+          "ChFoaXN0b3J5Q29udHJpYnV0ZRgEIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5",
+          "GAUgASgFEg0KBWxldmVsGAYgASgFEgwKBG5hbWUYByABKAkSEAoIb2ZmaWNp",
+          "YWwYCCABKAUSEwoLb2ZmbGluZVRpbWUYCSABKAMSEAoIcGxheWVySUQYCiAB",
+          "KAMijgIKGEd1aWxkTWVtYmVySW5mb0NoYW5nZU50ZhIkCgRpbmZvGAEgAygL",
+          "MhYucm9tc2cuR3VpbGRNZW1iZXJJbmZvEjoKBnN0YXR1cxgCIAEoDjIqLnJv",
+          "bXNnLkd1aWxkTWVtYmVySW5mb0NoYW5nZU50Zi5DaGFuZ2VUeXBlEisKBXR5",
+          "cGVzGAMgASgLMhwucm9tc2cuRHVuZ2VvbkJhc2VJbmZvTm90aWZ5ImMKCkNo",
+          "YW5nZVR5cGUSEwoPQ2hhbmdlVHlwZV9Kb2luEAASEwoPQ2hhbmdlVHlwZV9L",
+          "aWNrEAESFAoQQ2hhbmdlVHlwZV9MZWF2ZRACEhUKEUNoYW5nZVR5cGVfVXBk",
+          "YXRlEAMiQAoSR3VpbGRNZW1iZXJLaWNrUmVxEhQKDGlmU2luZ2xlS2ljaxgB",
+          "IAEoAxIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiOwoTR3VpbGRNZW1iZXJLaWNr",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUSFAoMdGFyUGxheWVySURzGAIgAygDIiYK",
+          "FEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4KBnJlc3VsdBgBIAEoBSKyAQoOR3Vp",
+          "bGRNZXJnZUluZm8SEAoIYWN0aXZpdHkYASABKAUSJgoIYnVpbGRpbmQYAiAD",
+          "KAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEgwKBGd1aWQYAyABKAMSJgoIaWNv",
+          "bkluZm8YBCABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEg0KBWxldmVsGAUg",
+          "ASgFEhMKC21lbWJlckNvdW50GAYgASgFEgwKBG5hbWUYByABKAkiLwoSR3Vp",
+          "bGRNb25leVJhbmtSZXNwEhkKEXBsYXllckhpc3RvcnlEYXRhGAEgAygDIg0K",
+          "C0d1aWxkTm90aWZ5IiUKE0d1aWxkUGVhY2hBcHBseVJlc3ASDgoGcmVzdWx0",
+          "GAEgASgDIqQBCg5HdWlsZFBlYWNoSW5mbxIQCghjYW5QZWFjaBgBIAEoCBIS",
+          "Cgppc1BlYWNoaW5nGAIgASgIEhEKCW5lZWRDb3VudBgDIAEoBRIVCg1uZXh0",
+          "UGVhY2hUaW1lGAQgASgDEhQKDHBlYWNoRW5kVGltZRgFIAEoAxIUCgxwZWFj",
+          "aE93bmVySUQYBiABKAMSFgoOcGVhY2hQbGF5ZXJJRHMYByADKAMiIQoNR3Vp",
+          "bGRQZWFjaFJlcRIQCghpc0NhbmNsZRgBIAEoCCIyCg5HdWlsZFBlYWNoUmVz",
+          "cBIQCghpc0NhbmNsZRgBIAEoCBIOCgZyZXN1bHQYAiABKAUiZwoVR3VpbGRS",
+          "ZWNvbW1lbmRMaXN0UmVxEg0KBWNvdW50GAEgASgFEhEKCWlzQ2FuSm9pbhgC",
+          "IAEoCBIYChBsYXN0R3VpbGRTaG9ydElkGAMgASgDEhIKCnNlYXJjaE5hbWUY",
+          "BCABKAkidwoWR3VpbGRSZWNvbW1lbmRMaXN0UmVzcBIgCgZndWlsZHMYASAD",
+          "KAsyEC5yb21zZy5HdWlsZEluZm8SDgoGcmVzdWx0GAIgASgDEhIKCnNlYXJj",
+          "aE5hbWUYAyABKAkSFwoPdG90YWxHdWlsZENvdW50GAQgASgDIrEBChBHdWls",
+          "ZFJlZG90Tm90aWZ5EjYKCmNoYW5nZVR5cGUYASABKA4yIi5yb21zZy5HdWls",
+          "ZFJlZG90Tm90aWZ5LkNoYW5nZVR5cGUSDQoFY291bnQYAiABKAUSKwoFdHlw",
+          "ZXMYAyABKAsyHC5yb21zZy5EdW5nZW9uQmFzZUluZm9Ob3RpZnkiKQoKQ2hh",
+          "bmdlVHlwZRIbChdDaGFuZ2VUeXBlX0NyZWF0ZUhlbHBlchAAInMKDUd1aWxk",
+          "UmVzb3VyY2USGAoQYXVjdGlvbk1hdGVyaWFscxgBIAEoAxISCgpjb250cmli",
+          "dXRlGAIgASgDEhEKCW1hdGVyaWFscxgDIAEoAxINCgVtb25leRgEIAEoAxIS",
+          "CgpyZXB1dGF0aW9uGAUgASgDIikKEkd1aWxkVmVoaWNsZVVzZVJlcRITCgt2",
+          "ZWhpY2xlSXRlbRgBIAEoAyIkChJHdWlsZFZlaGljbGVVc2VSc3ASDgoGcmVz",
+          "dWx0GAEgASgFIhsKGUd1aWxkV2FydGltZUluZm9JbmNyZW1lbnQiNQoQR3Vp",
+          "bGRXYXJ0aW1lSXRlbRIRCglpdGVtQ291bnQYASABKAUSDgoGaXRlbUlkGAIg",
+          "ASgFIoEBCiBHdWlsZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIzCghp",
+          "bmZvTGlzdBgBIAMoCzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJ",
+          "bmZvEigKCHRvb2xUeXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBl",
+          "Ii4KHEd1aWxkV2FydGltZVN0b3JlSXRlbUFkZFJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIlsKIkd1aWxkV2FydGltZVN0b3JlSXRlbUNhbmNlbFVzZVJlc3ASJQoE",
+          "aXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0",
+          "GAIgASgFIjAKGEd1aWxkV2FydGltZVN0b3JlSXRlbU50ZhIUCgx3YXJ0aW1l",
+          "SXRlbXMYASADKAMiKgoaR3VpbGRXYXJ0aW1lU3RvcmVQcmVwYXlSZXESDAoE",
+          "aXRlbRgBIAEoAyJaChtHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJlc3ASKwoK",
+          "cHJlcGF5SXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoG",
+          "cmVzdWx0GAIgASgFIpkBCiBHdWlsZFdhcnRpbWVUb29sQmVsb25nRGV0YWls",
+          "SW5mbxIQCghiYWdJbmRleBgBIAEoBRI5Cg50b29sQmVsb25nSW5mbxgCIAEo",
+          "CzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xU",
+          "eXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIkoKGkd1aWxkV2Fy",
+          "dGltZVRvb2xCZWxvbmdJbmZvEhMKC3JvbGVHdWlsZElkGAEgASgDEhcKD3Jv",
+          "bGVVc2luZ1Rvb2xJZBgCIAEoAyI3CiNHdWlsZFdhcnRpbWVUb29sQmVsb25n",
+          "SW5mb0NoYW5nZU50ZhIQCghpbmZvTGlzdBgBIAMoAyJwCh1HdWlsZFdhcnRp",
+          "bWVUb29sQmVsb25nT3BlclJlcRIQCghiYWdJbmRleBgBIAEoBRITCgtyb2xl",
+          "R3VpbGRJZBgCIAEoAxIoCgh0b29sVHlwZRgDIAEoDjIWLnJvbXNnLldhcnRp",
+          "bWVUb29sVHlwZSKAAQodR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ09wZXJSc3AS",
+          "EAoIYmFnSW5kZXgYASABKAMSDgoGcmVzdWx0GAIgASgFEhMKC3JvbGVHdWls",
+          "ZElkGAMgASgDEigKCHRvb2xUeXBlGAQgASgOMhYucm9tc2cuV2FydGltZVRv",
+          "b2xUeXBlIngKH0d1aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSZXESEwoL",
+          "c3JjQmFnSW5kZXgYASABKAUSFgoOdGFyZ2V0QmFnSW5kZXgYAiABKAUSKAoI",
+          "dG9vbFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiiAEKH0d1",
+          "aWxkV2FydGltZVRvb2xFeGNoYW5nZU9wZXJSc3ASDgoGcmVzdWx0GAEgASgF",
+          "EhMKC3NyY0JhZ0luZGV4GAIgASgDEhYKDnRhcmdldEJhZ0luZGV4GAMgASgD",
+          "EigKCHRvb2xUeXBlGAQgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlImYK",
+          "IUd1aWxkV2FydGltZVRvb2xSb2xlUGVybWlzc2lvbk50ZhIXCg9yb2xlVXNp",
+          "bmdUb29sSWQYASABKAMSKAoIdG9vbFR5cGUYAiABKA4yFi5yb21zZy5XYXJ0",
+          "aW1lVG9vbFR5cGUiEgoQSGFzQ2xpZW50U0RLSW5mbyI8ChFIZXJvUG9zQWN0",
+          "aW9uSW5mbxISCgphY3Rpb25OYW1lGAEgASgFEhMKC2FjdGlvblZhbHVlGAIg",
+          "ASgDIlYKFEhlcm9Qb3NBbmRTeVN0YXRJbmZvEikKB2FjdGlvbnMYASADKAsy",
+          "GC5yb21zZy5IZXJvUG9zQWN0aW9uSW5mbxITCgtxdWVyeVJlYXNvbhgCIAEo",
+          "BSIvChhIZXJvaWNTcGlyaXRDaGFsbGVuZ2VSZXESEwoLY2hhbGxlbmdlSWQY",
+          "ASABKAMiJwoYSGVyb2ljU3Bpcml0Q2hhbGxlbmdlUmVzEgsKA2VychgBIAEo",
+          "BSI2ChNIZXJvaWNTcGlyaXRQcmF5UmVzEh8KA2VychgBIAEoDjISLnJvbXNn",
+          "LkdhbWVTdnJDb2RlIgoKCEluU3RhdHVzIhMKEUludmVudG9yeUdyaWRQbGFu",
+          "InQKGEludml0ZUNyZWF0ZUhlbHBlck5vdGlmeRIPCgdndWlsZElkGAEgASgD",
+          "EhEKCWd1aWxkTmFtZRgCIAEoCRITCgtoZWxwZXJDb3VudBgDIAEoBRIQCghw",
+          "bGF5ZXJJZBgEIAEoAxINCgV0b2tlbhgFIAEoAyI4ChhJbnZpdGVDcmVhdGVI",
+          "ZWxwZXJPcGVSZXESDQoFYWdyZWUYASABKAgSDQoFdG9rZW4YAiABKAMiKgoY",
+          "SW52aXRlQ3JlYXRlSGVscGVyT3BlUmVzEg4KBnJlc3VsdBgBIAEoBSI0ChpJ",
+          "bnZpdGVDcmVhdGVIZWxwZXJUb2tlblJlcRIWCg5pbnZpdGVQbGF5ZXJJZBgB",
+          "IAEoAyI7ChpJbnZpdGVDcmVhdGVIZWxwZXJUb2tlblJlcxIOCgZyZXN1bHQY",
+          "ASABKAUSDQoFdG9rZW4YAiABKAMiIQoRSW52aXRlSW50b1RlYW1SZXESDAoE",
+          "Z3VpZBgBIAEoAyIkChJJbnZpdGVJbnRvVGVhbVJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIkkKE0ludml0ZU1lcmdlR3VpbGRSZXESEAoIYW5ub3VuY2UYASABKAkS",
+          "DwoHZ3VpbGRpZBgCIAEoBRIPCgdpc0FncmVlGAMgASgIIkcKE0ludml0ZU1l",
+          "cmdlR3VpbGRSZXMSDwoHZ3VpbGRpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgI",
+          "Eg4KBnJlc3VsdBgDIAEoBSIuCgtJbnZpdGVlUmVzcBIPCgdpc0FncmVlGAEg",
+          "ASgIEg4KBnRlYW1JZBgCIAEoAyIxCg9JbnZpdGVlUmVzcFJlc3ASDgoGcmVz",
+          "dWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAyIwCg9JdGVtRXhjaGFuZ2VSZXES",
+          "DQoFY291bnQYASABKAMSDgoGaXRlbUlkGAIgASgDIiIKEEl0ZW1FeGNoYW5n",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIsYCChFJdGVtUHJvY2Vzc1Jlc3VsdBIS",
+          "CgpxaXJCYWdGdWxsGAEgASgDEg8KB3FpckluQ2QYAiABKAMSLwoNcWlySW52",
+          "YWxpZENtZBgDIAEoCzIYLnJvbXNnLkl0ZW1Qcm9jZXNzUmVzdWx0EhcKD3Fp",
+          "ckludmFsaWRQYXJhbRgEIAEoAxIsCgpxaXJOb0NvdW50GAUgASgLMhgucm9t",
+          "c2cuSXRlbVByb2Nlc3NSZXN1bHQSFgoOcWlyTm90RXhpdEl0ZW0YBiABKAMS",
+          "FwoPcWlyTm90UGVybWl0VXNlGAcgASgDEhgKEHFpck5vdFJlbGlmZVRpbWUY",
+          "CCABKAMSLgoMcWlyU3VjY2VlZGVkGAkgASgLMhgucm9tc2cuSXRlbVByb2Nl",
+          "c3NSZXN1bHQSGQoRcWlyU3VjY2Vzc0FuZEZ1bGwYCiABKAMiKgoKSXRlbVN0",
+          "cnVjdBINCgVjb3VudBgBIAEoAxINCgVlbnRyeRgCIAEoAyI1ChlMZWFzZUNh",
+          "cmVlclNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxkQ2ZnSWQYASABKAMi",
+          "LAoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdlcnJDb2RlGAEgASgF",
+          "Ih8KDUxlYXZlVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgFIlwKD0xpYnJhcnlD",
+          "YXJkSW5mbxIOCgZjYXJkSWQYASABKAUSFgoOdHJlYXN1cmVVbmxvY2sYAiAB",
+          "KAgSEQoJdHJlYXN1cmVkGAMgASgFEg4KBnVubG9jaxgEIAEoCCI6ChRMaWJy",
+          "YXJ5Q2FyZFVubG9ja1JlcRIOCgZjYXJkSWQYASABKAUSEgoKaXNUcmVhc3Vy",
+          "ZRgCIAEoCCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5",
+          "TW9uc3RlclVubG9ja1JlcRIRCgltb25zdGVySWQYASABKAUiKgoYTGlicmFy",
+          "eU1vbnN0ZXJVbmxvY2tSZXNwEg4KBnJlc3VsdBgBIAEoBSIoChVMaWJyYXJ5",
+          "U3dpdGNoVGhlbWVSZXESDwoHdGhlbWVJZBgBIAEoAyI5ChZMaWJyYXJ5U3dp",
+          "dGNoVGhlbWVSZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aGVtZUlkGAIgASgD",
+          "InMKEExpZmVKb2JUaXRsZUluZm8SEAoIam9iTGV2ZWwYASABKAUSNAoOam9i",
+          "VGl0bGVEZXRhaWwYAiADKAsyHC5yb21zZy5MaWZlSm9iVGl0bGVTa2lsbElu",
+          "Zm8SFwoPc2tpbGxFeHRyYVNraWxsGAMgAygDIowBChVMaWZlSm9iVGl0bGVT",
+          "a2lsbEluZm8SLQoJZXh0cmFJbmZvGAEgASgLMhoucm9tc2cuTVZQUmVwb3J0",
+          "UGxheWVySW5mbxIWCg5vcHRpb25hbFNraWxscxgCIAMoBRIVCg1vcmlnaW5h",
+          "bFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwYBCABKAUiEgoQTGlmZUpv",
+          "YlRvb2xzSW5mbyINCgtMaWZlam9iSW5mbyIJCgdMb25nU2V0Ig0KC0xvdHRl",
+          "cnlEYXRhImUKD0xvdHRlcnlJdGVtRGF0YRIQCghpc0Jyb2tlbhgBIAEoCBIN",
+          "CgVpc1BldBgCIAEoCBIRCglpdGVtQ291bnQYAyABKAUSDgoGaXRlbUlkGAQg",
+          "ASgFEg4KBnBvb2xJZBgFIAEoAyIoChdMb3R0ZXJ5TW9kdWxlRGFpbHlDb3Vu",
+          "dBINCgVjb3VudBgBIAEoAyJjChFMb3R0ZXJ5UGl0eVJlY29yZBIUCgxoaXRQ",
+          "aXR5Q291bnQYASABKAMSEQoJbXVzdENvdW50GAIgASgFEhEKCXBpdHlDb3Vu",
+          "dBgDIAEoBRISCgp0b3RhbENvdW50GAQgASgDIl4KD0xvdHRlcnlQb29sRGF0",
+          "YRISCgpkYWlseUNvdW50GAEgASgDEg4KBmlzT3BlbhgCIAEoCBIXCg9tYXhE",
+          "cmF3VHlwZU9wZW4YAyABKAgSDgoGcG9vbElkGAQgASgFIioKCkxvdHRlcnlS",
+          "ZXESDgoGcG9vbElkGAEgASgFEgwKBHR5cGUYAiABKAUilAEKC0xvdHRlcnlS",
+          "ZXNwEigKCGl0ZW1MaXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRh",
+          "EhMKC3BpdHlSZWNvcmRzGAIgAygDEigKCHBvb2xEYXRhGAMgASgLMhYucm9t",
+          "c2cuTG90dGVyeVBvb2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIMCgR0eXBlGAUg",
+          "ASgDIhAKDk1HR3VpbGRJbmZvUmVzIhAKDk1HR3VpbGRMaXN0UmVzIjIKDE1h",
+          "aWxJdGVtTGlzdBIiCgVpdGVtcxgBIAMoCzITLnJvbXNnLkl0ZW1CYXNlSW5m",
+          "byILCglNYXBOb3RpZnkiDAoKTWFya05vdGlmeSILCglNYXRjaEluZm8iPAoW",
+          "TWVkaWNpbmVzQXV0b1VzZVNldFJlcxISCgphdXRvVXNlU2V0GAEgASgDEg4K",
+          "BnJlc3VsdBgCIAEoAyI8ChdNZXJnZUd1aWxkRGV0YWlsRGF0YVJlcRIPCgdn",
+          "dWlsZGlkGAEgASgDEhAKCGlzSW52aXRlGAIgASgIIooCChdNZXJnZUd1aWxk",
+          "RGV0YWlsRGF0YVJlcxIQCghhbm5vdW5jZRgBIAEoCRIVCg1jYW5NZXJnZUNv",
+          "dW50GAIgASgFEi8KEGludml0ZWRHdWlsZERhdGEYAyABKAsyFS5yb21zZy5H",
+          "dWlsZE1lcmdlSW5mbxIVCg1sYXN0TWVyZ2VUaW1lGAQgASgDEhEKCW1lbWJl",
+          "cmlkcxgFIAMoAxIrCgxuZXdHdWlsZERhdGEYBiABKAsyFS5yb21zZy5HdWls",
+          "ZE1lcmdlSW5mbxIOCgZyZXN1bHQYByABKAUSLgoPdGFyZ2V0R3VpbGREYXRh",
+          "GAggASgLMhUucm9tc2cuR3VpbGRNZXJnZUluZm8iNAoQTWVyZ2VHdWlsZE9w",
+          "ZVJlcRIPCgdndWlsZGlkGAEgASgFEg8KB2lzQWdyZWUYAiABKAgiMwoQTWVy",
+          "Z2VHdWlsZE9wZVJlcxIPCgdndWlsZGlkGAEgASgDEg4KBnJlc3VsdBgCIAEo",
+          "BSIjCgxNb3VudEV0Y2hhbnQSEwoLZXRDaGFudERhdGEYASADKAUiRwoWTW91",
+          "bnRFdGNoYW50UmVmcmVzaFJlcRIPCgdtb3VudElkGAEgASgFEgwKBHBhcnQY",
+          "AiABKAUSDgoGcGxhbklkGAMgASgFImQKF01vdW50RXRjaGFudFJlZnJlc2hS",
+          "ZXNwEg0KBWNmZ0lkGAEgASgFEioKA3JlcRgCIAEoCzIdLnJvbXNnLk1vdW50",
+          "RXRjaGFudFJlZnJlc2hSZXESDgoGcmVzdWx0GAMgASgFIlMKE01vdW50RXRj",
+          "aGFudFNhdmVSZXESDQoFY2ZnSWQYASABKAUSDwoHbW91bnRJZBgCIAEoBRIM",
+          "CgRwYXJ0GAMgASgFEg4KBnBsYW5JZBgEIAEoBSImChRNb3VudEV0Y2hhbnRT",
+          "YXZlUmVzcBIOCgZyZXN1bHQYASABKAUiLgoJTW91bnRJbmZvEhAKCGlzUmlk",
+          "aW5nGAEgASgIEg8KB21vdW50SWQYAiABKAMiOQoWTW91bnRTZXRFdGNoYW50",
+          "UGxhblJlcRIPCgdtb3VudElkGAEgASgFEg4KBnBsYW5JZBgCIAEoBSIpChdN",
+          "b3VudFNldEV0Y2hhbnRQbGFuUmVzcBIOCgZyZXN1bHQYASABKAUiJQoJTXNn",
+          "RFNJbmZvEgwKBGRhdGEYASABKAwSCgoCaWQYAiABKAMiEQoPTmV3QWN0aXZp",
+          "dHlJbmZvIlwKDU5vdGlmeUludml0ZWUSEgoKaW52aXRlR3VpZBgBIAEoAxI3",
+          "ChN0ZWFtVG90YWxTaW1wbGVJbmZvGAIgASgLMhoucm9tc2cuVGVhbVRvdGFs",
+          "U2ltcGxlSW5mbyINCgtPZmZsaW5lSW5mbyIOCgxPbmVQaWVjZUluZm8iRQoQ",
+          "UGFyYWdvbkxldmVsUnVuZRIOCgZwb2ludHMYASABKAMSIQoEcnVuZRgCIAEo",
+          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbyJnChpQYXVzZUhpZ2hNdWx0aXBsaWVy",
+          "VGltZVJzcBIbChNjb25zdW1lZFRpbWVTZWNvbmRzGAEgASgDEhwKFHJlbWFp",
+          "bmluZ1RpbWVTZWNvbmRzGAIgASgDEg4KBnJlc3VsdBgDIAEoBSIJCgdQYXlJ",
+          "bmZvIh8KDFBheVJlc3VsdFJlcRIPCgdvcmRlcklkGAEgASgJIjAKDVBheVJl",
+          "c3VsdFJlc3ASDwoHb3JkZXJJZBgBIAEoCRIOCgZyZXN1bHQYAiABKAUi6QEK",
+          "DFBlcnNvbmFsSW5mbxIVCg1hdmF0YXJGcmFtZUlkGAEgASgFEhAKCGF2YXRh",
+          "cklkGAIgASgFEhQKDGJhY2tncm91bmRJZBgDIAEoBRISCgpkZWNhbEluZm9z",
+          "GAQgAygDEgwKBG1vb2QYBSABKAUSFwoPcGVyc29uYWxUaXRsZUlkGAYgASgF",
+          "EhAKCHBsYW5OYW1lGAcgASgJEhEKCXJvbGVJbmZvcxgIIAMoAxIbChNzaG93",
+          "Y2FzZVZpc2libGVMaXN0GAkgAygFEgwKBHNpZ24YCiABKAkSDwoHdGhlbWVJ",
+          "ZBgLIAEoBSJ3ChJQZXJzb25hbFVwdm90ZUxpc3QSMwoFaW5mb3MYASADKAsy",
+          "JC5yb21zZy5QZXJzb25hbFVwdm90ZUxpc3QuSW5mb3NFbnRyeRosCgpJbmZv",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiCQoHUGV0",
+          "SW5mbyJXChRQbGF5ZXJBY3Rpdml0eVN0YXRlcxI/ChRhY3Rpdml0eVRlcnJp",
+          "dG9yeVdhchgBIAEoCzIhLnJvbXNnLlBsYXllckFjdGl2aXR5VGVycml0b3J5",
+          "V2FyIk0KH1BsYXllckFjdGl2aXR5VXBkYXRlU3RhdGVOb3RpZnkSKgoFc3Rh",
+          "dGUYASABKAsyGy5yb21zZy5QbGF5ZXJBY3Rpdml0eVN0YXRlcyIsChtQbGF5",
+          "ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXESDQoFaW5kZXgYASADKAMiPQocUGxh",
+          "eWVyR2V0TW91bnRTY29yZUF3YXJkUmVzcBINCgVpbmRleBgBIAMoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiawoRUGxheWVySGlzdG9yeUluZm8SFwoPY29udHJpYnV0",
+          "ZU1vbmV5GAEgASgDEhkKEWhpc3RvcnlDb250cmlidXRlGAIgASgFEhAKCG9m",
+          "ZmljaWFsGAMgASgFEhAKCHBsYXllcklkGAQgASgDIjgKFFBsYXllck1vdW50",
+          "VW5Mb2NrTnRmEg8KB2VuZFRpbWUYASABKAMSDwoHcmlkZXJJZBgCIAEoBSI0",
+          "ChVQbGF5ZXJNb3VudHNTZXRDZmdSZXESDwoHbW91bnRJZBgBIAEoBRIKCgJ0",
+          "cBgCIAEoBSJLChZQbGF5ZXJNb3VudHNTZXRDZmdSZXNwEhAKCGNoYW5nZVRw",
+          "GAEgASgFEg8KB21vdW50SWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiEKE1Bs",
+          "YXllclJpZGVyTW91bnRSZXESCgoCdHAYASABKAUiMgoUUGxheWVyUmlkZXJN",
+          "b3VudFJlc3ASDgoGcmVzdWx0GAEgASgFEgoKAnRwGAIgASgFIiIKEFBsb3RB",
+          "Y3RpbmdFbmRSZXESDgoGcGxvdElkGAEgASgDIlkKE1ByZXNldFNraWxsT25s",
+          "eUJ1ZmYSEQoJYmF0Y2hEYXRhGAEgAygFEg8KB2d1aWxkSWQYAiABKAMSDgoG",
+          "bGFuZElkGAMgASgFEg4KBnJvbGVJZBgEIAEoAyJXChZQcmVzZXRTa2lsbE9u",
+          "bHlCdWZmTnRmEhIKCmFwcGVuZE9ubHkYASABKAgSKQoFaW5mb3MYAiADKAsy",
+          "Gi5yb21zZy5QcmVzZXRTa2lsbE9ubHlCdWZmIj8KD1ByaW1hcnlTa2lsbE50",
+          "ZhIMCgRmcmVlGAEgASgDEg8KB3ByZXNzZWQYAiABKAgSDQoFc2tpbGwYAyAB",
+          "KAMiOQoYUHVsbENyZWF0ZUhlbHBlckFwcGx5UmVzEh0KFWNyZWF0ZUhlbHBl",
+          "ckFwcGx5RGF0YRgBIAMoAyJPChVQdWxsTWVyZ2VHdWlsZERhdGFSZXMSEgoK",
+          "cmVjdkludml0ZRgBIAMoAxIOCgZyZXN1bHQYAiABKAUSEgoKc2VuZEludml0",
+          "ZRgDIAMoAyI+Ch5QdWxsUmVjb21tZW5kTWVyZ2VHdWlsZERhdGFSZXMSDAoE",
+          "ZGF0YRgBIAMoAxIOCgZyZXN1bHQYAiABKAUiRgogUXVlcnlDbGltYlRvd2Vy",
+          "Rmlyc3RQYXNzUmFuZ2VSZXESEAoIbWF4TGF5ZXIYASABKAMSEAoIbWluTGF5",
+          "ZXIYAiABKAMiRAohUXVlcnlDbGltYlRvd2VyRmlyc3RQYXNzUmFuZ2VSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBRIPCgdyZXN1bHRzGAIgAygDIioKFVF1ZXJ5RHVu",
+          "Z2VvblJlc3VsdFJlcRIRCglyZXN1bHRJZHMYASADKAMiKQoWUXVlcnlEdW5n",
+          "ZW9uUmVzdWx0UmVzcBIPCgdyZXN1bHRzGAEgAygDIhMKEVF1ZXN0aW9ubmFp",
+          "cmVEYXRhIikKF1F1aWNrQ3JlYXRlRWxpdGVUZWFtUmVzEg4KBnJlc3VsdBgB",
+          "IAEoBSIyChZRdWlja0pvaW5FbGl0ZUdyb3VwUmVxEhgKEGN1cnJlbnRFbGl0",
+          "ZURhdGEYASABKAMiVQoWUXVpY2tKb2luRWxpdGVHcm91cFJlcxIrChBjdXJy",
+          "ZW50RWxpdGVEYXRhGAEgASgLMhEucm9tc2cuRWxpdGVHcm91cBIOCgZyZXN1",
+          "bHQYAiABKAUieQoXUmFsbHlUZWFtTWVtYmVyUmVzcG9uc2USEgoKaW52aXRl",
+          "R3VpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgIEhAKCG9wZXJHdWlkGAMgASgD",
+          "EicKCXJhbGx5VHlwZRgEIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiZwob",
+          "UmFsbHlUZWFtTWVtYmVyUmVzcG9uc2VSZXNwEg8KB2lzQWdyZWUYASABKAgS",
+          "JwoJcmFsbHlUeXBlGAIgASgOMhQucm9tc2cuUmFsbHlUZWFtVHlwZRIOCgZy",
+          "ZXN1bHQYAyABKAUiTAoPUmFsbHlUZWFtTm90aWZ5EhAKCG9wZXJHdWlkGAEg",
+          "ASgDEicKCXJhbGx5VHlwZRgCIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUi",
+          "NwoMUmFsbHlUZWFtUmVxEicKCXJhbGx5VHlwZRgBIAEoDjIULnJvbXNnLlJh",
+          "bGx5VGVhbVR5cGUiSAoNUmFsbHlUZWFtUmVzcBInCglyYWxseVR5cGUYASAB",
+          "KA4yFC5yb21zZy5SYWxseVRlYW1UeXBlEg4KBnJlc3VsdBgCIAEoBSIzCh9S",
+          "ZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVxEhAKCHJld2FyZElkGAEg",
+          "ASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVSZXdhcmRSZXMSDgoGcmVz",
+          "dWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikKF1JlY2VpdmVPZmZsaW5l",
+          "UmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJSZWZpbmVUb3RlbUF0dHJS",
+          "ZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3VpZBgCIAEoAxIQCgh0b3Rl",
+          "bVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJSZXNwEg4KBmF0dHJJZBgB",
+          "IAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMgASgDEhAKCHRv",
+          "dGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tpbGxSZXESFQoNc2tpbGxC",
+          "b29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiABKAMSEAoIdG90ZW1Qb3MY",
+          "AyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3ASDgoGcmVzdWx0GAEgASgF",
+          "EhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90ZW1HdWlkGAMgASgDEhAK",
+          "CHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2NpYWxPdXRmaXRSZXMSCwoD",
+          "ZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpSZXZpdmVJbmZvIg0KC1Jv",
+          "bGVHbXREYXRhIi0KF1JvbGVMb2FkRmluaXNoZWRSZXF1ZXN0GhIKEEdhbWVT",
+          "dGFydFJlcXVlc3QiPgoXUm9sZVNraWxsUGxheUVmZmVjdEluZm8SEAoIZWZm",
+          "ZWN0SWQYASABKAUSEQoJdGlja1BvaW50GAIgASgDIiAKDlJvb21RdWl0Tm90",
+          "aWZ5Eg4KBnJvb21JZBgBIAEoAyILCglScGNWYWx1ZXMiOAoSU2F2ZU1lcmdl",
+          "TWVtYmVyUmVxEg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygD",
+          "IkgKElNhdmVNZXJnZU1lbWJlclJlcxIPCgdndWlsZGlkGAEgASgDEhEKCW1l",
+          "bWJlcmlkcxgCIAMoAxIOCgZyZXN1bHQYAyABKAUiEgoQU2NlbmVQb2ludE5v",
+          "dGlmeSKqAQoVU2Vhc29uUGFnZUdldERhdGFSZXNwEj4KCXJhbmtTY29yZRgB",
+          "IAMoCzIrLnJvbXNnLlNlYXNvblBhZ2VHZXREYXRhUmVzcC5SYW5rU2NvcmVF",
+          "bnRyeRIOCgZyZXN1bHQYAiABKAUSDwoHc3RhZ2VJRBgDIAEoAxowCg5SYW5r",
+          "U2NvcmVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIjsK",
+          "HFNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXESCgoCaWQYASABKAMSDwoH",
+          "aXNQdXRPbhgCIAEoCCIvCh1TZWFzb25QYWdlUHV0T25Ib25vckJhZGdlUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUiNAoeU2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3",
+          "YXJkUmVxEhIKCnJhbmtSZXdhcmQYASADKAMiSAofU2Vhc29uUGFnZVJlY2Vp",
+          "dmVSYW5rUmV3YXJkUmVzcBIVCg1yZWNlaXZlUmVzdWx0GAEgAygDEg4KBnJl",
+          "c3VsdBgCIAEoBSI8ChVTZWFzb25SZWZpbmVHaXZlVXBSZXESEQoJZXF1aXBU",
+          "eXBlGAEgASgFEhAKCHJlZmluZUlkGAIgAygFIigKFlNlYXNvblJlZmluZUdp",
+          "dmVVcFJlc3ASDgoGcmVzdWx0GAEgASgFIjwKFVNlYXNvblJlZmluZVJlY2Fz",
+          "dFJlcRIRCgllcXVpcFR5cGUYASABKAUSEAoIcmVmaW5lSWQYAiADKAUiOwoW",
+          "U2Vhc29uUmVmaW5lUmVjYXN0UmVzcBIRCgllcXVpcFR5cGUYASABKAUSDgoG",
+          "cmVzdWx0GAIgASgFIlEKGVNlYXNvblJlZmluZVNlbGVjdEF0dHJSZXESEQoJ",
+          "ZXF1aXBUeXBlGAEgAygFEg8KB2dyb3VwSWQYAiABKAMSEAoIcmVmaW5lSWQY",
+          "AyABKAUiPwoaU2Vhc29uUmVmaW5lU2VsZWN0QXR0clJlc3ASEQoJZXF1aXBU",
+          "eXBlGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIsCgxTZWFzb25SZXdhcmQSHAoU",
+          "c2VyaWFsaXplVG9CeXRlQXJyYXkYASABKAMiSgoTU2Vhc29uU3RhZ2VUaW1l",
+          "SW5mbxIPCgdlbmRUaW1lGAEgASgDEg8KB3N0YWdlSWQYAiABKAMSEQoJc3Rh",
+          "cnRUaW1lGAMgASgDInEKF1NlYXNvblN0YXRlQ2hhbmdlTm90aWZ5EioKDm5l",
+          "d1NlYXNvblN0YXRlGAEgASgLMhIucm9tc2cuU2Vhc29uU3RhdGUSKgoOb2xk",
+          "U2Vhc29uU3RhdGUYAiABKAsyEi5yb21zZy5TZWFzb25TdGF0ZSIrChlTZWFz",
+          "b25UYWxlbnRTZXRDdXJQbGFuUmVxEg4KBnBsYW5JZBgBIAEoAyJbChpTZWFz",
+          "b25UYWxlbnRTZXRDdXJQbGFuUmVzcBItCgNyZXEYASABKAsyIC5yb21zZy5T",
+          "ZWFzb25UYWxlbnRTZXRDdXJQbGFuUmVxEg4KBnJlc3VsdBgCIAEoBSI+ChpT",
+          "ZWFzb25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAMSEAoI",
+          "cGxhbk5hbWUYAiABKAkiXQobU2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXNw",
+          "Ei4KA3JlcRgBIAEoCzIhLnJvbXNnLlNlYXNvblRhbGVudFNldFBsYW5OYW1l",
+          "UmVxEg4KBnJlc3VsdBgCIAEoBSIqChZTZWFzb25UYWxlbnRVcGdyYWRlUmVx",
+          "EhAKCHRhbGVudElkGAEgASgDIjsKF1NlYXNvblRhbGVudFVwZ3JhZGVSZXNw",
+          "Eg4KBnJlc3VsdBgBIAEoBRIQCgh0YWxlbnRJZBgCIAEoAyKeAgoUU2Vhc29u",
+          "VGltZUluZm9Ob3RpZnkSHAoUc2Vhc29uQnJlYWtTdGFydFRpbWUYASABKAMS",
+          "FwoPc2Vhc29uU3RhcnRUaW1lGAIgASgDEhsKE3NlcnZlck1hdGNoVXBDaXJj",
+          "bGUYAyABKAMSGQoRc2hvd0NvdW50RG93blRpbWUYBCABKAMSRQoNc3RhZ2VU",
+          "aW1lSW5mbxgFIAMoCzIuLnJvbXNnLlNlYXNvblRpbWVJbmZvTm90aWZ5LlN0",
+          "YWdlVGltZUluZm9FbnRyeRpQChJTdGFnZVRpbWVJbmZvRW50cnkSCwoDa2V5",
+          "GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuU2Vhc29uU3RhZ2VUaW1l",
+          "SW5mbzoCOAEiMwoTU2V0Q2xpbVRvd2VyUGV0c1JlcRIcCgRwZXRzGAEgAygL",
+          "Mg4ucm9tc2cuUGV0SW5mbyJDChNTZXRDbGltVG93ZXJQZXRzUmVzEhwKBHBl",
+          "dHMYASADKAsyDi5yb21zZy5QZXRJbmZvEg4KBnJlc3VsdBgCIAEoBSIlChBT",
+          "ZXREb3duRW1ibGVtUmVxEhEKCWVtYmxlbVBvcxgBIAEoBSJKChFTZXREb3du",
+          "RW1ibGVtUmVzcBISCgplbWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgC",
+          "IAEoAxIOCgZyZXN1bHQYAyABKAUiOQoXU2V0SGlnaE1hZ25pZmljYXRpb25S",
+          "c3ASDgoGcmVzdWx0GAEgASgFEg4KBnN0YXR1cxgCIAEoCCIiCg9TZXRJZGxl",
+          "RW1vamlSZXESDwoHZW1vamlJZBgBIAEoBSIyCg9TZXRJZGxlRW1vamlSc3AS",
+          "DwoHZW1vamlJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiOwoXU2V0TW9uc3Rl",
+          "ckNvbGxlY3Rpb25SZXESDQoFaXNBZGQYASABKAgSEQoJbW9uc3RlcklkGAIg",
+          "ASgDIksKF1NldE1vbnN0ZXJDb2xsZWN0aW9uUnNwEg0KBWlzQWRkGAEgASgI",
+          "EhEKCW1vbnN0ZXJJZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiNwoOU2V0VXBF",
+          "bWJsZW1SZXESEgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiAD",
+          "KAMiXwoPU2V0VXBFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSEQoJ",
+          "ZW1ibGVtUG9zGAIgASgDEhUKDW9sZEVtYmxlbUd1aWQYAyABKAMSDgoGcmVz",
+          "dWx0GAQgASgFIjQKDVNldFVwVG90ZW1SZXESEQoJdG90ZW1HdWlkGAEgASgD",
+          "EhAKCHRvdGVtUG9zGAIgASgFIlsKDlNldFVwVG90ZW1SZXNwEhQKDG9sZFRv",
+          "dGVtR3VpZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMg",
+          "ASgDEhAKCHRvdGVtUG9zGAQgASgDIjoKEVNob3BDb21tb2RpdHlJbmZvEhAK",
+          "CGJ1eWNvdW50GAEgASgDEhMKC2NvbW1vZGl0eWlkGAIgASgDIgoKCFNob3BJ",
+          "bmZvIgsKCVNpZWdlRGF0YSITChFTaWVnZVJlc3VsdE5vdGlmeSJCCh1Ta2ls",
+          "bEdyb3d0aFNraWxsUGxhblVwZGF0ZVJlcRITCgtsZXZlbFVwTGlzdBgBIAMo",
+          "AxIMCgRwbGFuGAIgASgFIjAKHlNraWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRl",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUiZgoMU2tpbGxMb2FkUmVxEgwKBGluZm8Y",
+          "ASABKAMSEAoIaXNNYW51YWwYAiABKAgSDgoGb3BUeXBlGAMgASgFEhMKC3Jl",
+          "cGxhY2VJbmZvGAQgASgDEhEKCXNvY2tldE51bRgFIAEoBSIxCg1Ta2lsbExv",
+          "YWRSZXNwEhAKCGlzTWFudWFsGAEgASgIEg4KBnJlc3VsdBgCIAEoBSIdCg1T",
+          "a2lsbFJlc2V0UmVxEgwKBHBsYW4YASABKAUiLgoOU2tpbGxSZXNldFJlc3AS",
+          "DAoEcGxhbhgBIAEoAxIOCgZyZXN1bHQYAiABKAUiJAoTU2tpbGxTd2l0Y2hH",
+          "ZW5yZVJlcRINCgVnZW5yZRgBIAEoBSImChRTa2lsbFN3aXRjaEdlbnJlUmVz",
+          "cBIOCgZyZXN1bHQYASABKAUiDQoLU3RhZ2VOb3RpZnkiKwoXU3RhZ2VSZXdh",
+          "cmRCYXRjaEdhaW5SZXESEAoIc3RhZ2VJZHMYASADKAMiVwoYU3RhZ2VSZXdh",
+          "cmRCYXRjaEdhaW5SZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLlN0YWdlUmV3",
+          "YXJkQmF0Y2hHYWluUmVxEg4KBnJlc3VsdBgCIAEoBSIlChJTdGFnZVJld2Fy",
+          "ZEdhaW5SZXESDwoHc3RhZ2VJZBgBIAEoBSI2ChNTdGFnZVJld2FyZEdhaW5S",
+          "ZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgdzdGFnZUlkGAIgASgDIkoKGlN0YXJ0",
+          "SGlnaE11bHRpcGxpZXJUaW1lUnNwEhwKFHJlbWFpbmluZ1RpbWVTZWNvbmRz",
+          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBSIRCg9TdG9yYWdlSG9sZUluZm8iIgoQ",
+          "U3VzcGVuZFJlYXNvblJlcxIOCgZyZWFzb24YASABKAkiHQoNU3dpdGNoUGxh",
+          "blJlcRIMCgRwbGFuGAEgASgFIjwKDlN3aXRjaFBsYW5SZXNwEgwKBGZsYWcY",
+          "ASABKAUSDAoEcGxhbhgCIAEoAxIOCgZyZXN1bHQYAyABKAUiJwoUU3luY0d1",
+          "aWxkRGF0YU9uY2VSZXESDwoHZ3VpbGRpZBgBIAEoAyIWChRTeW5jR3VpbGRE",
+          "YXRhT25jZVJlcyKEAQoVU3lzdGVtQm9hcmRDYXN0TXNnTnRmEg4KBmNoYXRJ",
+          "ZBgBIAEoBRInCglwYXJhbUxpc3QYAiADKAsyFC5yb21zZy5DaGF0UGFyYW1l",
+          "dGVyEhAKCHBsYXllcklkGAMgASgDEiAKBnNvdXJjZRgEIAEoDjIQLnJvbXNn",
+          "Lk1zZ1NvdXJjZSIRCg9TeXN0ZW1SZXNldEluZm8iTQoUVGFrZUFjdGl2aXR5",
+          "Qm9udXNSZXMSJQoIYmFzZUluZm8YASADKAsyEy5yb21zZy5JdGVtQmFzZUlu",
+          "Zm8SDgoGcmVzdWx0GAIgASgFIjAKGlRlYW1Db25maXJtUmVtaW5kZXJzTm90",
+          "aWZ5EhIKCm1lbWJlckd1aWQYASABKAMiQgoXVGVhbUNvbmZpcm1SZW1pbmRl",
+          "cnNSZXESEAoIcGxheWVySWQYASABKAMSFQoNcmVtaW5kZXJzR3VpZBgCIAEo",
+          "AyIqChhUZWFtQ29uZmlybVJlbWluZGVyc1Jlc3ASDgoGcmVzdWx0GAEgASgF",
+          "IpQBCg1UZWFtQ3JlYXRlUmVxEhIKCmxpbWl0U2NvcmUYASABKAMSEgoKcGxh",
+          "eUJvb2tJZBgCIAEoAxIQCgh0YXJnZXRJZBgDIAEoAxIUCgx0ZWFtQXJlYUlu",
+          "Zm8YBCABKAkSEAoIdGVhbURlc2MYBSABKAkSIQoIdGVhbVR5cGUYBiABKA4y",
+          "Dy5yb21zZy5UZWFtVHlwZSJTCg5UZWFtQ3JlYXRlUmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUSDgoGdGVhbUlkGAIgASgDEiEKCHRlYW1UeXBlGAMgASgOMg8ucm9t",
+          "c2cuVGVhbVR5cGUizQEKDlRlYW1EZXRhaWxJbmZvEjsKC2FwcGx5ZXJMaXN0",
+          "GAEgAygLMiYucm9tc2cuVGVhbURldGFpbEluZm8uQXBwbHllckxpc3RFbnRy",
+          "eRIlCghmbGFnTGlzdBgCIAMoCzITLnJvbXNnLlRlYW1GbGFnSW5mbxIjCgRp",
+          "bmZvGAMgASgLMhUucm9tc2cuVGVhbVNpbXBsZUluZm8aMgoQQXBwbHllckxp",
+          "c3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIpcCChlU",
+          "ZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5Eg4KBmNhbmNlbBgBIAEoCBIXCg9j",
+          "YW5jZWxFcnJvckNvZGUYAiABKAUSFAoMY2FuY2VsUm9sZUlkGAMgASgDEhEK",
+          "CWR1bmdlb25JZBgEIAEoAxIvCg9kdW5nZW9uSW5pdERhdGEYBSABKAsyFi5y",
+          "b21zZy5EdW5nZW9uSW5pdERhdGESRAoKcmVhZHlRdWV1ZRgGIAMoCzIwLnJv",
+          "bXNnLlRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnkuUmVhZHlRdWV1ZUVudHJ5",
+          "GjEKD1JlYWR5UXVldWVFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiAB",
+          "KAg6AjgBIg4KDFRlYW1GbGFnSW5mbyIzChFUZWFtRm9sbG93T3BlclJlcRIQ",
+          "Cghpc0ZvbGxvdxgBIAEoCBIMCgR0eXBlGAIgASgDIkQKElRlYW1Gb2xsb3dP",
+          "cGVyUmVzcBIQCghpc0ZvbGxvdxgBIAEoCBIOCgZyZXN1bHQYAiABKAUSDAoE",
+          "dHlwZRgDIAEoAyITChFUZWFtSW52aXRlTGlzdFJlcSJPChJUZWFtSW52aXRl",
+          "TGlzdFJlc3ASKQoEbGlzdBgBIAMoCzIbLnJvbXNnLlRlYW1JbnZpdGVQbGF5",
+          "ZXJJbmZvEg4KBnJlc3VsdBgCIAEoBSJqChRUZWFtSW52aXRlUGxheWVySW5m",
+          "bxIMCgRndWlkGAEgASgDEhoKEmlzUmVjZW50bHlTYW1lVGVhbRgCIAEoCBIL",
+          "CgNqb2IYAyABKAUSDQoFbGV2ZWwYBCABKAUSDAoEbmFtZRgFIAEoCSKLAQoU",
+          "VGVhbU1lbWJlckJhdHRsZUluZm8SEQoJaHBQZXJjZW50GAEgASgFEhIKCm1h",
+          "eEhwVmFsdWUYAiABKAMSEgoKbWF4TXBWYWx1ZRgDIAEoAxIRCgltcFBlcmNl",
+          "bnQYBCABKAUSGAoQcGxheWVyTGlmZVN0YXR1cxgFIAEoAxILCgNwb3MYBiAB",
+          "KAMiXgodVGVhbU1lbWJlckJhdHRsZUluZm9DaGFuZ2VSZXMSLwoKYmF0dGxl",
+          "SW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0bGVJbmZvEgwKBGd1",
+          "aWQYAiABKAMitwEKFFRlYW1NZW1iZXJDaGFuZ2VSZXNwEj8KCm1lbWJlckxp",
+          "c3QYASADKAsyKy5yb21zZy5UZWFtTWVtYmVyQ2hhbmdlUmVzcC5NZW1iZXJM",
+          "aXN0RW50cnkSDgoGdGVhbUlkGAIgASgDGk4KD01lbWJlckxpc3RFbnRyeRIL",
+          "CgNrZXkYASABKAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVy",
+          "RGV0YWlsSW5mbzoCOAEioQMKFFRlYW1NZW1iZXJEZXRhaWxJbmZvEi8KCmJh",
+          "dHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0dGxlSW5mbxIt",
+          "CgljaGF0U3RhdGUYAiABKA4yGi5yb21zZy5UZWFtTWVtYmVyQ2hhdFN0YXRl",
+          "Eg4KBmdlbmRlchgDIAEoBRIMCgRndWlkGAQgASgDEhEKCWd1aWxkTmFtZRgF",
+          "IAEoCRIQCghpc0ZvbGxvdxgGIAEoCBIXCg9pc0ZvcmJpZGRlbkNoYXQYByAB",
+          "KAgSCwoDam9iGAggASgFEhQKDGpvaW5UZWFtVGltZRgJIAEoAxINCgVsZXZl",
+          "bBgKIAEoBRIOCgZsaW5lSWQYCyABKAUSDQoFbWFwSWQYDCABKAUSGQoRbXVs",
+          "dGlEdW5nZW9uQnl0ZXMYDSABKAwSDAoEbmFtZRgOIAEoCRIxCgtvbmxpbmVT",
+          "dGF0ZRgPIAEoDjIcLnJvbXNnLlRlYW1NZW1iZXJPbmxpbmVTdGF0ZRIRCgl0",
+          "ZWFtSW5kZXgYECABKAUSDQoFdGl0bGUYESABKAMilQEKGFRlYW1NZW1iZXJJ",
+          "bmRleENoYW5nZVJlcxJFCgttZW1iZXJJbmRleBgBIAMoCzIwLnJvbXNnLlRl",
+          "YW1NZW1iZXJJbmRleENoYW5nZVJlcy5NZW1iZXJJbmRleEVudHJ5GjIKEE1l",
+          "bWJlckluZGV4RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4",
+          "ASJPChFUZWFtT3BlcmF0ZU5vdGlmeRImCgRvcGVyGAEgASgOMhgucm9tc2cu",
+          "VGVhbU9wZXJhdGlvblR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJMCg5UZWFt",
+          "T3BlcmF0ZVJlcRImCgRvcGVyGAEgASgOMhgucm9tc2cuVGVhbU9wZXJhdGlv",
+          "blR5cGUSEgoKdGFyZ2V0R3VpZBgCIAEoAyJdCg9UZWFtT3BlcmF0ZVJlc3AS",
+          "JgoEb3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEg4KBnJl",
+          "c3VsdBgCIAEoBRISCgp0YXJnZXRHdWlkGAMgASgDIiEKDlRlYW1SZWNydWl0",
+          "UmVxEg8KB2NvbnRlbnQYASABKAkiIQoPVGVhbVJlY3J1aXRSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBSIwCg5UZWFtU2V0RmxhZ1JlcRIQCghmbGFnSW5mbxgBIAEo",
+          "AxIMCgRzbG90GAIgASgFIlMKD1RlYW1TZXRGbGFnUmVzcBIQCghmbGFnSW5m",
+          "bxgBIAEoAxIQCghvcGVyR3VpZBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSDAoE",
+          "c2xvdBgEIAEoAyJDChJUZWFtVGFyZ2V0QW5kRW5lbXkSFgoObGVhZGVyVGFy",
+          "Z2V0SWQYASABKAMSFQoNdGVhbUVuZW15TGlzdBgCIAMoAyLKAQoTVGVhbVRv",
+          "dGFsRGV0YWlsSW5mbxIjCgRpbmZvGAEgASgLMhUucm9tc2cuVGVhbURldGFp",
+          "bEluZm8SPgoKbWVtYmVyTGlzdBgCIAMoCzIqLnJvbXNnLlRlYW1Ub3RhbERl",
+          "dGFpbEluZm8uTWVtYmVyTGlzdEVudHJ5Gk4KD01lbWJlckxpc3RFbnRyeRIL",
+          "CgNrZXkYASABKAMSKgoFdmFsdWUYAiABKAsyGy5yb21zZy5UZWFtTWVtYmVy",
+          "RGV0YWlsSW5mbzoCOAEiYQoTVGVhbVRvdGFsU2ltcGxlSW5mbxIjCgRpbmZv",
+          "GAEgASgLMhUucm9tc2cuVGVhbVNpbXBsZUluZm8SJQoKbWVtYmVyTGlzdBgC",
+          "IAMoCzIRLnJvbXNnLk1lbWJlckluZm8iEgoQVGVsZXBvcnRSZXNwb25zZSIr",
+          "ChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpvbmVJZBgBIAEoAyIb",
+          "ChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRlcnJpdG9yeUF1dG9C",
+          "aWRTZXRSZXESEgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZtYXhCaWQYAiABKAMS",
+          "DQoFc3R5bGUYAyABKAUSDgoGem9uZUlkGAQgASgFIhgKFlRlcnJpdG9yeUF1",
+          "dG9CaWRTZXRSZXMiswEKIFRlcnJpdG9yeUF1dG9CaWRTZXR0aW5nQ2hhbmdl",
+          "TnRmEhIKCmluaXRpYWxCaWQYASABKAMSLgoIaXNBY3RpdmUYAiABKA4yHC5y",
+          "b21zZy5UZXJyaXRvcnlBdXRvQmlkU3RhdGUSDgoGbWF4QmlkGAMgASgDEisK",
+          "BXN0eWxlGAQgASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0eWxlEg4K",
+          "BnpvbmVJZBgFIAEoAyK9AQoUVGVycml0b3J5RmF0aWd1ZUluZm8SFwoPZmF0",
+          "aWd1ZUJ1ZmZQaWxlGAEgASgFEhgKEGZhdGlndWVFbnRlclRpbWUYAiABKAMS",
+          "HgoWZmF0aWd1ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIYChBmYXRpZ3VlTGVh",
+          "dmVUaW1lGAQgASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRpbWUYBSABKAMSGwoT",
+          "bGFzdERlbEJ1ZmZQaWxlVGltZRgGIAEoAyIwCg1UaXRsZUxldmVsUnNwEg4K",
+          "BnJlc3VsdBgBIAEoBRIPCgd0aXRsZUlkGAIgASgDIj8KGVRvU2NlbmVFbnRl",
+          "ckR1bmdlb25SZXN1bHQSEQoJZHVuZ2VvbklkGAEgASgDEg8KB3NjZW5lSWQY",
+          "AiABKAMiJQoQVG90ZW1BcHByYWlzZVJlcRIRCglpdGVtR3VpZHMYASADKAMi",
+          "UAoRVG90ZW1BcHByYWlzZVJlc3ASKwoOYXBwcmFpc2VSZXN1bHQYASADKAsy",
+          "Ey5yb21zZy5JdGVtQmFzZUluZm8SDgoGcmVzdWx0GAIgASgFIioKGFRvdGVt",
+          "Q2hhbmdlVG90ZW1OYW1lUmVzcBIOCgZyZXN1bHQYASABKAUiCwoJVG90ZW1J",
+          "bmZvIh8KDVRvdGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEgASgFIioKE1RyYWlu",
+          "aW5nQWltQXdhcmRSZXESEwoLYWltQXdhcmRJZHMYASADKAMiJgoUVHJhaW5p",
+          "bmdBaW1Bd2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIisKGVRyYWluaW5nQ2hh",
+          "bGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUKHVRyYWluaW5nQ2hh",
+          "bGxlbmdlUmVjb25uZWN0UmVzEg8KB2VuZFRpbWUYASABKAMSEwoLdG90YWxE",
+          "YW1hZ2UYAiABKAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VSZXNldFJlcxIOCgZy",
+          "ZXN1bHQYASABKAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxlbmdlTW9kZVJlc3AS",
+          "DgoGcmVzdWx0GAEgASgFIhQKElRyYWluaW5nR3JvdW5kSW5mbyJUChRUcmFp",
+          "bmluZ1JlY29ubmVjdFJlcxIMCgRib2R5GAEgASgFEgsKA2VsZRgCIAEoBRIT",
+          "Cgtpc0NoYWxsZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgFIk8KHFRyYWluaW5n",
+          "VXBkYXRlV29vZE5wY0F0dHJSZXESEAoIYm9keVR5cGUYASABKAUSDwoHZWxl",
+          "bWVudBgCIAEoBRIMCgRyYWNlGAMgASgFIi8KHVRyYWluaW5nVXBkYXRlV29v",
+          "ZE5wY0F0dHJSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxUcmVhc3VyZUluZm8i",
+          "MAoOVW5Mb2NrSGVhZEljb24SCgoCaWQYASABKAUSEgoKcmVtb3ZldGltZRgC",
+          "IAEoAyIqChhVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXESDgoGcGxhbklkGAEg",
+          "ASgFIjsKGVVwZGF0ZUN1clBlcnNvbmFsUGxhblJlc3ASDgoGcGxhbklkGAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoBSIzCg5VcGRhdGVHdWlkZVJlcRIQCghndWlk",
+          "ZUlkcxgBIAMoAxIPCgdyZWNvcmRzGAIgAygDIiUKFVVwZGF0ZUluZm9GaWdo",
+          "dFNpbmdsZRIMCgRyb2xlGAEgASgDIjsKG1VwZGF0ZVBlcnNvbmFsQXBwZWFy",
+          "YW5jZVJlcRIMCgRpbmZvGAEgASgDEg4KBnBsYW5JZBgCIAEoBSJfChxVcGRh",
+          "dGVQZXJzb25hbEFwcGVhcmFuY2VSZXNwEi8KA3JlcRgBIAEoCzIiLnJvbXNn",
+          "LlVwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUi",
+          "PQoZVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJlcRIOCgZwbGFuSWQYASABKAUS",
+          "EAoIcGxhbk5hbWUYAiABKAkiWwoaVXBkYXRlUGVyc29uYWxQbGFuTmFtZVJl",
+          "c3ASLQoDcmVxGAEgASgLMiAucm9tc2cuVXBkYXRlUGVyc29uYWxQbGFuTmFt",
+          "ZVJlcRIOCgZyZXN1bHQYAiABKAUiMgocVXBkYXRlUmVjaGFyZ2VGaXJzdEF3",
+          "YXJkUmVzcBISCgpyZWNoYXJnZUlkGAEgASgDIlgKEFVwZ3JhZGVFbWJsZW1S",
+          "ZXESGgoSY29uc3VtZUVtYmxlbUd1aWRzGAEgAygDEhQKDGNvbnN1bWVJdGVt",
+          "cxgCIAMoAxISCgplbWJsZW1HdWlkGAMgASgDIjcKEVVwZ3JhZGVFbWJsZW1S",
+          "ZXNwEhIKCmVtYmxlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIkEKFVVw",
+          "Z3JhZGVUb3RlbVN5c3RlbVJlcRIUCgxjb25zdW1lSXRlbXMYASADKAMSEgoK",
+          "dG90ZW1HdWlkcxgCIAMoAyI7ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEK",
+          "CWdhaW5JdGVtcxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVy",
+          "c29uYWxSZXESDgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBlcnNvbmFsUmVz",
+          "cBIlCgNyZXEYASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25hbFJlcRIOCgZy",
+          "ZXN1bHQYAiABKAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5",
+          "QXBwZWFyYW5jZVBsYW5SZXESDQoFaW5kZXgYASABKAUiZAoeV2FyZFJvYmVB",
+          "cHBseUFwcGVhcmFuY2VQbGFuUmVzEjIKA3JlcRgBIAEoCzIlLnJvbXNnLldh",
+          "cmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQYAiABKAUi",
+          "DgoMV2FyZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFy",
+          "YW5jZVJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAoiV2FyZFJvYmVSZWRl",
+          "ZW1VbmxvY2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEKHVdh",
+          "cmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2VzGAEg",
+          "AygLMjUucm9tc2cuV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEuQXBw",
+          "ZWFyYW5jZXNFbnRyeRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNlc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiYgodV2FyZFJv",
+          "YmVTYXZlQXBwZWFyYW5jZVBsYW5SZXMSMQoDcmVxGAEgASgLMiQucm9tc2cu",
+          "V2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESDgoGcmVzdWx0GAIgASgF",
+          "IjkKEldhcmRSb2JlU2V0TGlrZVJlcRITCgthcHByZWFuY2VJZBgBIAEoBRIO",
+          "CgZvcFR5cGUYAiABKAUiJQoTV2FyZFJvYmVTZXRMaWtlUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUiKQoRV2FyZFJvYmVVbkxvY2tOdGYSFAoMYXBwZWFyYW5jZUlk",
+          "GAEgASgFIjQKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJSZXESFAoMYXBw",
+          "ZWFyYW5jZUlkGAEgASgFImAKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJS",
+          "ZXMSMAoDcmVxGAEgASgLMiMucm9tc2cuV2FyZFJvYmVVc2VBcHBlYXJhbmNl",
+          "QXR0clJlcRIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJvYmVVc2VBcHBlYXJh",
+          "bmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiWAoYV2FyZFJvYmVVc2VB",
+          "cHBlYXJhbmNlUmVzEiwKA3JlcRgBIAEoCzIfLnJvbXNnLldhcmRSb2JlVXNl",
+          "QXBwZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiJAoOV2lsZEFGS0luZm9S",
+          "c3ASEgoKY3VyQWZrVGltZRgBIAEoAyIMCgpXaXphcmRJbmZvKioKCkFjdGlv",
+          "bk5hbWUSHAoYQWN0aW9uTmFtZV9TeVN0YXRDaGFuZ2VkEAAqlgEKFEFwcGx5",
+          "TGlzdE9wZXJhdGVUeXBlEh0KGUFwcGx5TGlzdE9wZXJhdGVUeXBlX05vbmUQ",
+          "ABIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9BZ3JlZRABEh4KGkFwcGx5TGlz",
+          "dE9wZXJhdGVUeXBlX0NsZWFyEAISHwobQXBwbHlMaXN0T3BlcmF0ZVR5cGVf",
+          "UmVmdXNlEAMqJQoNQXVjdGlvblJlc3VsdBIUChBBdWN0aW9uUmVzdWx0X09r",
+          "EAAqIwoKRUNvbW1vbkNtZBIVChFFQ29tbW9uQ21kX05vdGlmeRAAKiEKCkVu",
+          "dGl0eVR5cGUSEwoPRW50aXR5VHlwZV9Ecm9wEAAqLgoNRW51bUxhYmVsVHlw",
+          "ZRIdChlFbnVtTGFiZWxUeXBlX0xlYWd1ZUxhYmVsEAAqhQEKE0Vycm9yaW5m",
+          "b1JlYXNvblR5cGUSHwobRXJyb3JpbmZvUmVhc29uVHlwZV9GZWxsT3V0EAAS",
+          "KAokRXJyb3JpbmZvUmVhc29uVHlwZV9Ob0pvaW5lZEluc3RhbmNlEAESIwof",
+          "RXJyb3JpbmZvUmVhc29uVHlwZV9Sb2xlTm90RGVhZBACKhoKB0V5ZVR5cGUS",
+          "DwoLRXllVHlwZV9TcHkQACpwCglNc2dTb3VyY2USEgoOTXNnU291cmNlX05v",
+          "bmUQABIQCgxNc2dTb3VyY2VfR20QARIUChBNc2dTb3VyY2VfU3lzdGVtEAIS",
+          "FAoQTXNnU291cmNlX1BsYXllchADEhEKDU1zZ1NvdXJjZV9OcGMQBCp8ChVU",
+          "ZXJyaXRvcnlBdXRvQmlkU3RhdGUSHgoaVGVycml0b3J5QXV0b0JpZFN0YXRl",
+          "X05vbmUQABIgChxUZXJyaXRvcnlBdXRvQmlkU3RhdGVfQWN0aXZlEAESIQod",
+          "VGVycml0b3J5QXV0b0JpZFN0YXRlX0V2aWN0ZWQQAiqyAQoVVGVycml0b3J5",
+          "QXV0b0JpZFN0eWxlEiIKHlRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzTm9u",
+          "ZRAAEigKJFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzQWdncmVzc2l2ZRAB",
+          "EiQKIFRlcnJpdG9yeUF1dG9CaWRTdHlsZV9UYWJzU3RlYWR5EAISJQohVGVy",
+          "cml0b3J5QXV0b0JpZFN0eWxlX1RhYnNTdGVhbHRoEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -1506,7 +1503,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireData), global::Romsg.DBQuestionnaireData.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRestrictInfo), global::Romsg.DBRestrictInfo.Parser, new[]{ "RestrictCount" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleAchievementInfo), global::Romsg.DBRoleAchievementInfo.Parser, new[]{ "AchievementLevelInfo", "Infos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleGuildInfo), global::Romsg.DBRoleGuildInfo.Parser, new[]{ "ActiveRewardReceived", "CantBeInvited", "CatShopInfo", "GuildIcon", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "HonorOfficial", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Right", "Status" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleGuildInfo), global::Romsg.DBRoleGuildInfo.Parser, new[]{ "ActiveRewardReceived", "CantBeInvited", "CatShopInfo", "GuildIcon", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "HonorOfficial", "Id", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Right", "Status" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleSiegeData), global::Romsg.DBRoleSiegeData.Parser, new[]{ "FatigueInfo", "GuildValorPoints", "HistoryHonor", "HonorPoints", "IsRoyalQualification", "IsSeniorQualification", "ValorPoints" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfo), global::Romsg.DBSceneInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSceneInfoIncrement), global::Romsg.DBSceneInfoIncrement.Parser, null, null, null, null, null),
@@ -1669,7 +1666,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp), global::Romsg.GuildCreateHelperOpeResp.Parser, new[]{ "HelperResult", "Result" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData), global::Romsg.GuildCreateHelperOpeResp.Types.helperResultData.Parser, new[]{ "GuildId", "Success" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateReq), global::Romsg.GuildCreateReq.Parser, new[]{ "Announce", "AutoCreateHelper", "Icon", "Name", "OnlyCheck" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildCreateResp), global::Romsg.GuildCreateResp.Parser, new[]{ "Result" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfo), global::Romsg.GuildDetailInfo.Parser, new[]{ "Guid", "Level", "Name" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfo), global::Romsg.GuildDetailInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfoReq), global::Romsg.GuildDetailInfoReq.Parser, new[]{ "GuildId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDetailInfoResp), global::Romsg.GuildDetailInfoResp.Parser, new[]{ "BuildData", "GuildId", "PlayerHistoryData", "Result", "SnapshotData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildDraculaSelectBrideNtf), global::Romsg.GuildDraculaSelectBrideNtf.Parser, new[]{ "BrideEntity", "BridePlayerId" }, null, null, null, null),
@@ -1689,7 +1686,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventReq), global::Romsg.GuildEventReq.Parser, new[]{ "Count", "FromIndex", "GetUp", "OnlyShowMe", "ValidType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventResp), global::Romsg.GuildEventResp.Parser, new[]{ "Count", "Datas", "FromIndex", "GetUp", "LastIndex", "OnlyShowMe", "Result", "ToBottom", "ToTop" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildEventResp.Types.eventData), global::Romsg.GuildEventResp.Types.eventData.Parser, new[]{ "Data", "Index" }, null, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildFullInfoNtf), global::Romsg.GuildFullInfoNtf.Parser, new[]{ "ActivityInfo", "Announce", "ApplyInfo", "AutoAcceptApply", "AutoCreateHelper", "BroadEmailLimit", "Building", "CreateHelperApplyData", "CreateHelperEndTime", "CreateHelperInfo", "CreateTime", "Guid", "HistoryNames", "IconInfo", "IsJoin", "IsLeagueElite", "Items", "JoinLevelLimit", "LastChangeNameTime", "LastChangeNoticeTime", "Level", "MaxCreateHelperNum", "MaxMemberCount", "MemberInfo", "Name", "NextBroadEmailTime", "Notice", "OfficalRight", "PeachInfo", "PendingMergeGuildId", "Resource", "ShopCommodityData", "ShortUid", "Status", "UnLockHeadIconData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInfo), global::Romsg.GuildInfo.Parser, new[]{ "Announce", "Guid", "Level", "Name" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInfo), global::Romsg.GuildInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteAckReq), global::Romsg.GuildInviteAckReq.Parser, new[]{ "Accept", "GuildID", "Token" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteAckResp), global::Romsg.GuildInviteAckResp.Parser, new[]{ "Accept", "GuildID", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildInviteNtf), global::Romsg.GuildInviteNtf.Parser, new[]{ "Info", "PlayerId", "Token" }, null, null, null, null),
@@ -1776,11 +1773,11 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryItemData), global::Romsg.LotteryItemData.Parser, new[]{ "IsBroken", "IsPet", "ItemCount", "ItemId", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryModuleDailyCount), global::Romsg.LotteryModuleDailyCount.Parser, new[]{ "Count" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecord), global::Romsg.LotteryPityRecord.Parser, new[]{ "HitPityCount", "MustCount", "PityCount", "TotalCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "PoolId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolData), global::Romsg.LotteryPoolData.Parser, new[]{ "DailyCount", "IsOpen", "MaxDrawTypeOpen", "PoolId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryReq), global::Romsg.LotteryReq.Parser, new[]{ "PoolId", "Type" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryResp), global::Romsg.LotteryResp.Parser, new[]{ "ItemList", "PityRecords", "PoolData", "Result", "Type" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildInfoRes), global::Romsg.MGGuildInfoRes.Parser, new[]{ "GuildInfo" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildListRes), global::Romsg.MGGuildListRes.Parser, new[]{ "Guilds", "MemberCount", "Type" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildInfoRes), global::Romsg.MGGuildInfoRes.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MGGuildListRes), global::Romsg.MGGuildListRes.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MailItemList), global::Romsg.MailItemList.Parser, new[]{ "Items" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MapNotify), global::Romsg.MapNotify.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MarkNotify), global::Romsg.MarkNotify.Parser, null, null, null, null, null),
@@ -11429,8 +11426,8 @@ public sealed partial class ClimbTowerFirstPassData : pb::IMessage<ClimbTowerFir
   }
 
   public const int LayerFieldNumber = 4;
-  private int layer_;
-  public int Layer {
+  private long layer_;
+  public long Layer {
     get { return layer_; }
     set {
       layer_ = value;
@@ -11490,7 +11487,7 @@ public sealed partial class ClimbTowerFirstPassData : pb::IMessage<ClimbTowerFir
     if (Gender != 0) hash ^= Gender.GetHashCode();
     if (HasFirstPass != false) hash ^= HasFirstPass.GetHashCode();
     if (Job != 0) hash ^= Job.GetHashCode();
-    if (Layer != 0) hash ^= Layer.GetHashCode();
+    if (Layer != 0L) hash ^= Layer.GetHashCode();
     if (PassTime != 0L) hash ^= PassTime.GetHashCode();
     if (PlayerId != 0L) hash ^= PlayerId.GetHashCode();
     if (PlayerName.Length != 0) hash ^= PlayerName.GetHashCode();
@@ -11521,9 +11518,9 @@ public sealed partial class ClimbTowerFirstPassData : pb::IMessage<ClimbTowerFir
       output.WriteRawTag(24);
       output.WriteInt32(Job);
     }
-    if (Layer != 0) {
+    if (Layer != 0L) {
       output.WriteRawTag(32);
-      output.WriteInt32(Layer);
+      output.WriteInt64(Layer);
     }
     if (PassTime != 0L) {
       output.WriteRawTag(40);
@@ -11553,8 +11550,8 @@ public sealed partial class ClimbTowerFirstPassData : pb::IMessage<ClimbTowerFir
     if (Job != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Job);
     }
-    if (Layer != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Layer);
+    if (Layer != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Layer);
     }
     if (PassTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PassTime);
@@ -11584,7 +11581,7 @@ public sealed partial class ClimbTowerFirstPassData : pb::IMessage<ClimbTowerFir
     if (other.Job != 0) {
       Job = other.Job;
     }
-    if (other.Layer != 0) {
+    if (other.Layer != 0L) {
       Layer = other.Layer;
     }
     if (other.PassTime != 0L) {
@@ -11627,7 +11624,7 @@ public sealed partial class ClimbTowerFirstPassData : pb::IMessage<ClimbTowerFir
           break;
         }
         case 32: {
-          Layer = input.ReadInt32();
+          Layer = input.ReadInt64();
           break;
         }
         case 40: {
@@ -14411,11 +14408,11 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
   }
 
   public const int AppearanceIdFieldNumber = 1;
-  private string appearanceId_ = "";
-  public string AppearanceId {
+  private int appearanceId_;
+  public int AppearanceId {
     get { return appearanceId_; }
     set {
-      appearanceId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      appearanceId_ = value;
     }
   }
 
@@ -14446,7 +14443,7 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (AppearanceId.Length != 0) hash ^= AppearanceId.GetHashCode();
+    if (AppearanceId != 0) hash ^= AppearanceId.GetHashCode();
     if (OverdueTimeMs != 0L) hash ^= OverdueTimeMs.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -14463,9 +14460,9 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AppearanceId.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(AppearanceId);
+    if (AppearanceId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(AppearanceId);
     }
     if (OverdueTimeMs != 0L) {
       output.WriteRawTag(16);
@@ -14478,8 +14475,8 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (AppearanceId.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(AppearanceId);
+    if (AppearanceId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(AppearanceId);
     }
     if (OverdueTimeMs != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OverdueTimeMs);
@@ -14494,7 +14491,7 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
     if (other == null) {
       return;
     }
-    if (other.AppearanceId.Length != 0) {
+    if (other.AppearanceId != 0) {
       AppearanceId = other.AppearanceId;
     }
     if (other.OverdueTimeMs != 0L) {
@@ -14518,8 +14515,8 @@ public sealed partial class DBAppearanceInfo : pb::IMessage<DBAppearanceInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          AppearanceId = input.ReadString();
+        case 8: {
+          AppearanceId = input.ReadInt32();
           break;
         }
         case 16: {
@@ -25758,6 +25755,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     guildName_ = other.guildName_;
     historyContribute_ = other.historyContribute_;
     honorOfficial_ = other.honorOfficial_;
+    id_ = other.id_;
     isCatShopAllSubmit_ = other.isCatShopAllSubmit_;
     lastGuildId_ = other.lastGuildId_;
     multiApplicationTime_ = other.multiApplicationTime_;
@@ -25870,7 +25868,16 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int IsCatShopAllSubmitFieldNumber = 12;
+  public const int IdFieldNumber = 12;
+  private long id_;
+  public long Id {
+    get { return id_; }
+    set {
+      id_ = value;
+    }
+  }
+
+  public const int IsCatShopAllSubmitFieldNumber = 13;
   private bool isCatShopAllSubmit_;
   public bool IsCatShopAllSubmit {
     get { return isCatShopAllSubmit_; }
@@ -25879,7 +25886,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int LastGuildIdFieldNumber = 13;
+  public const int LastGuildIdFieldNumber = 14;
   private long lastGuildId_;
   public long LastGuildId {
     get { return lastGuildId_; }
@@ -25888,7 +25895,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int MultiApplicationTimeFieldNumber = 14;
+  public const int MultiApplicationTimeFieldNumber = 15;
   private long multiApplicationTime_;
   public long MultiApplicationTime {
     get { return multiApplicationTime_; }
@@ -25897,7 +25904,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int OfficialFieldNumber = 15;
+  public const int OfficialFieldNumber = 16;
   private long official_;
   public long Official {
     get { return official_; }
@@ -25906,7 +25913,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int PunishTimeFieldNumber = 16;
+  public const int PunishTimeFieldNumber = 17;
   private long punishTime_;
   public long PunishTime {
     get { return punishTime_; }
@@ -25915,7 +25922,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int RightFieldNumber = 17;
+  public const int RightFieldNumber = 18;
   private global::Romsg.GuildOfficalRight right_;
   public global::Romsg.GuildOfficalRight Right {
     get { return right_; }
@@ -25924,7 +25931,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
   }
 
-  public const int StatusFieldNumber = 18;
+  public const int StatusFieldNumber = 19;
   private int status_;
   public int Status {
     get { return status_; }
@@ -25955,6 +25962,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (GuildName != other.GuildName) return false;
     if (HistoryContribute != other.HistoryContribute) return false;
     if (HonorOfficial != other.HonorOfficial) return false;
+    if (Id != other.Id) return false;
     if (IsCatShopAllSubmit != other.IsCatShopAllSubmit) return false;
     if (LastGuildId != other.LastGuildId) return false;
     if (MultiApplicationTime != other.MultiApplicationTime) return false;
@@ -25978,6 +25986,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (GuildName.Length != 0) hash ^= GuildName.GetHashCode();
     if (HistoryContribute != 0L) hash ^= HistoryContribute.GetHashCode();
     if (HonorOfficial != 0L) hash ^= HonorOfficial.GetHashCode();
+    if (Id != 0L) hash ^= Id.GetHashCode();
     if (IsCatShopAllSubmit != false) hash ^= IsCatShopAllSubmit.GetHashCode();
     if (LastGuildId != 0L) hash ^= LastGuildId.GetHashCode();
     if (MultiApplicationTime != 0L) hash ^= MultiApplicationTime.GetHashCode();
@@ -26041,32 +26050,36 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
       output.WriteRawTag(88);
       output.WriteInt64(HonorOfficial);
     }
-    if (IsCatShopAllSubmit != false) {
+    if (Id != 0L) {
       output.WriteRawTag(96);
+      output.WriteInt64(Id);
+    }
+    if (IsCatShopAllSubmit != false) {
+      output.WriteRawTag(104);
       output.WriteBool(IsCatShopAllSubmit);
     }
     if (LastGuildId != 0L) {
-      output.WriteRawTag(104);
+      output.WriteRawTag(112);
       output.WriteInt64(LastGuildId);
     }
     if (MultiApplicationTime != 0L) {
-      output.WriteRawTag(112);
+      output.WriteRawTag(120);
       output.WriteInt64(MultiApplicationTime);
     }
     if (Official != 0L) {
-      output.WriteRawTag(120);
+      output.WriteRawTag(128, 1);
       output.WriteInt64(Official);
     }
     if (PunishTime != 0L) {
-      output.WriteRawTag(128, 1);
+      output.WriteRawTag(136, 1);
       output.WriteInt64(PunishTime);
     }
     if (right_ != null) {
-      output.WriteRawTag(138, 1);
+      output.WriteRawTag(146, 1);
       output.WriteMessage(Right);
     }
     if (Status != 0) {
-      output.WriteRawTag(144, 1);
+      output.WriteRawTag(152, 1);
       output.WriteInt32(Status);
     }
     if (_unknownFields != null) {
@@ -26107,6 +26120,9 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     if (HonorOfficial != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(HonorOfficial);
     }
+    if (Id != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Id);
+    }
     if (IsCatShopAllSubmit != false) {
       size += 1 + 1;
     }
@@ -26117,7 +26133,7 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(MultiApplicationTime);
     }
     if (Official != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Official);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Official);
     }
     if (PunishTime != 0L) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(PunishTime);
@@ -26174,6 +26190,9 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
     }
     if (other.HonorOfficial != 0L) {
       HonorOfficial = other.HonorOfficial;
+    }
+    if (other.Id != 0L) {
+      Id = other.Id;
     }
     if (other.IsCatShopAllSubmit != false) {
       IsCatShopAllSubmit = other.IsCatShopAllSubmit;
@@ -26269,33 +26288,37 @@ public sealed partial class DBRoleGuildInfo : pb::IMessage<DBRoleGuildInfo>
           break;
         }
         case 96: {
-          IsCatShopAllSubmit = input.ReadBool();
+          Id = input.ReadInt64();
           break;
         }
         case 104: {
-          LastGuildId = input.ReadInt64();
+          IsCatShopAllSubmit = input.ReadBool();
           break;
         }
         case 112: {
-          MultiApplicationTime = input.ReadInt64();
+          LastGuildId = input.ReadInt64();
           break;
         }
         case 120: {
-          Official = input.ReadInt64();
+          MultiApplicationTime = input.ReadInt64();
           break;
         }
         case 128: {
+          Official = input.ReadInt64();
+          break;
+        }
+        case 136: {
           PunishTime = input.ReadInt64();
           break;
         }
-        case 138: {
+        case 146: {
           if (right_ == null) {
             Right = new global::Romsg.GuildOfficalRight();
           }
           input.ReadMessage(Right);
           break;
         }
-        case 144: {
+        case 152: {
           Status = input.ReadInt32();
           break;
         }
@@ -40757,10 +40780,10 @@ public sealed partial class GenreInfo : pb::IMessage<GenreInfo>
   }
 
   public const int SystemMapFieldNumber = 1;
-  private static readonly pbc::MapField<int, long>.Codec _map_systemMap_codec
-      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 10);
-  private readonly pbc::MapField<int, long> systemMap_ = new pbc::MapField<int, long>();
-  public pbc::MapField<int, long> SystemMap {
+  private static readonly pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec _map_systemMap_codec
+      = new pbc::MapField<int, global::Romsg.PlanBaseProperty>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PlanBaseProperty.Parser), 10);
+  private readonly pbc::MapField<int, global::Romsg.PlanBaseProperty> systemMap_ = new pbc::MapField<int, global::Romsg.PlanBaseProperty>();
+  public pbc::MapField<int, global::Romsg.PlanBaseProperty> SystemMap {
     get { return systemMap_; }
   }
 
@@ -52079,41 +52102,11 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
   }
 
   public GuildDetailInfo(GuildDetailInfo other) : this() {
-    guid_ = other.guid_;
-    level_ = other.level_;
-    name_ = other.name_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildDetailInfo Clone() {
     return new GuildDetailInfo(this);
-  }
-
-  public const int GuidFieldNumber = 1;
-  private long guid_;
-  public long Guid {
-    get { return guid_; }
-    set {
-      guid_ = value;
-    }
-  }
-
-  public const int LevelFieldNumber = 2;
-  private long level_;
-  public long Level {
-    get { return level_; }
-    set {
-      level_ = value;
-    }
-  }
-
-  public const int NameFieldNumber = 3;
-  private long name_;
-  public long Name {
-    get { return name_; }
-    set {
-      name_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -52127,17 +52120,11 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Guid != other.Guid) return false;
-    if (Level != other.Level) return false;
-    if (Name != other.Name) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Guid != 0L) hash ^= Guid.GetHashCode();
-    if (Level != 0L) hash ^= Level.GetHashCode();
-    if (Name != 0L) hash ^= Name.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -52153,18 +52140,6 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Guid != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Guid);
-    }
-    if (Level != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Level);
-    }
-    if (Name != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Name);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -52172,15 +52147,6 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (Guid != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
-    }
-    if (Level != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Level);
-    }
-    if (Name != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Name);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -52190,15 +52156,6 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
   public void MergeFrom(GuildDetailInfo other) {
     if (other == null) {
       return;
-    }
-    if (other.Guid != 0L) {
-      Guid = other.Guid;
-    }
-    if (other.Level != 0L) {
-      Level = other.Level;
-    }
-    if (other.Name != 0L) {
-      Name = other.Name;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -52218,18 +52175,6 @@ public sealed partial class GuildDetailInfo : pb::IMessage<GuildDetailInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          Guid = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          Level = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Name = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -57330,51 +57275,11 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
   }
 
   public GuildInfo(GuildInfo other) : this() {
-    announce_ = other.announce_;
-    guid_ = other.guid_;
-    level_ = other.level_;
-    name_ = other.name_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildInfo Clone() {
     return new GuildInfo(this);
-  }
-
-  public const int AnnounceFieldNumber = 1;
-  private string announce_ = "";
-  public string Announce {
-    get { return announce_; }
-    set {
-      announce_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-    }
-  }
-
-  public const int GuidFieldNumber = 2;
-  private long guid_;
-  public long Guid {
-    get { return guid_; }
-    set {
-      guid_ = value;
-    }
-  }
-
-  public const int LevelFieldNumber = 3;
-  private long level_;
-  public long Level {
-    get { return level_; }
-    set {
-      level_ = value;
-    }
-  }
-
-  public const int NameFieldNumber = 4;
-  private long name_;
-  public long Name {
-    get { return name_; }
-    set {
-      name_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -57388,19 +57293,11 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (Announce != other.Announce) return false;
-    if (Guid != other.Guid) return false;
-    if (Level != other.Level) return false;
-    if (Name != other.Name) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (Announce.Length != 0) hash ^= Announce.GetHashCode();
-    if (Guid != 0L) hash ^= Guid.GetHashCode();
-    if (Level != 0L) hash ^= Level.GetHashCode();
-    if (Name != 0L) hash ^= Name.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -57416,22 +57313,6 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Announce.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(Announce);
-    }
-    if (Guid != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(Guid);
-    }
-    if (Level != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Level);
-    }
-    if (Name != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(Name);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -57439,18 +57320,6 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (Announce.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(Announce);
-    }
-    if (Guid != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
-    }
-    if (Level != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Level);
-    }
-    if (Name != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Name);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -57460,18 +57329,6 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
   public void MergeFrom(GuildInfo other) {
     if (other == null) {
       return;
-    }
-    if (other.Announce.Length != 0) {
-      Announce = other.Announce;
-    }
-    if (other.Guid != 0L) {
-      Guid = other.Guid;
-    }
-    if (other.Level != 0L) {
-      Level = other.Level;
-    }
-    if (other.Name != 0L) {
-      Name = other.Name;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -57491,22 +57348,6 @@ public sealed partial class GuildInfo : pb::IMessage<GuildInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          Announce = input.ReadString();
-          break;
-        }
-        case 16: {
-          Guid = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Level = input.ReadInt64();
-          break;
-        }
-        case 32: {
-          Name = input.ReadInt64();
-          break;
-        }
       }
     }
   }
@@ -70937,6 +70778,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   public LotteryPoolData(LotteryPoolData other) : this() {
     dailyCount_ = other.dailyCount_;
     isOpen_ = other.isOpen_;
+    maxDrawTypeOpen_ = other.maxDrawTypeOpen_;
     poolId_ = other.poolId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -70963,7 +70805,16 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int PoolIdFieldNumber = 3;
+  public const int MaxDrawTypeOpenFieldNumber = 3;
+  private bool maxDrawTypeOpen_;
+  public bool MaxDrawTypeOpen {
+    get { return maxDrawTypeOpen_; }
+    set {
+      maxDrawTypeOpen_ = value;
+    }
+  }
+
+  public const int PoolIdFieldNumber = 4;
   private int poolId_;
   public int PoolId {
     get { return poolId_; }
@@ -70985,6 +70836,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (DailyCount != other.DailyCount) return false;
     if (IsOpen != other.IsOpen) return false;
+    if (MaxDrawTypeOpen != other.MaxDrawTypeOpen) return false;
     if (PoolId != other.PoolId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -70993,6 +70845,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     int hash = 1;
     if (DailyCount != 0L) hash ^= DailyCount.GetHashCode();
     if (IsOpen != false) hash ^= IsOpen.GetHashCode();
+    if (MaxDrawTypeOpen != false) hash ^= MaxDrawTypeOpen.GetHashCode();
     if (PoolId != 0) hash ^= PoolId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -71017,8 +70870,12 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       output.WriteRawTag(16);
       output.WriteBool(IsOpen);
     }
-    if (PoolId != 0) {
+    if (MaxDrawTypeOpen != false) {
       output.WriteRawTag(24);
+      output.WriteBool(MaxDrawTypeOpen);
+    }
+    if (PoolId != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(PoolId);
     }
     if (_unknownFields != null) {
@@ -71032,6 +70889,9 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(DailyCount);
     }
     if (IsOpen != false) {
+      size += 1 + 1;
+    }
+    if (MaxDrawTypeOpen != false) {
       size += 1 + 1;
     }
     if (PoolId != 0) {
@@ -71052,6 +70912,9 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
     if (other.IsOpen != false) {
       IsOpen = other.IsOpen;
+    }
+    if (other.MaxDrawTypeOpen != false) {
+      MaxDrawTypeOpen = other.MaxDrawTypeOpen;
     }
     if (other.PoolId != 0) {
       PoolId = other.PoolId;
@@ -71083,6 +70946,10 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
           break;
         }
         case 24: {
+          MaxDrawTypeOpen = input.ReadBool();
+          break;
+        }
+        case 32: {
           PoolId = input.ReadInt32();
           break;
         }
@@ -71483,21 +71350,11 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
   }
 
   public MGGuildInfoRes(MGGuildInfoRes other) : this() {
-    guildInfo_ = other.guildInfo_ != null ? other.guildInfo_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public MGGuildInfoRes Clone() {
     return new MGGuildInfoRes(this);
-  }
-
-  public const int GuildInfoFieldNumber = 1;
-  private global::Romsg.GuildDetailInfo guildInfo_;
-  public global::Romsg.GuildDetailInfo GuildInfo {
-    get { return guildInfo_; }
-    set {
-      guildInfo_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -71511,13 +71368,11 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (!object.Equals(GuildInfo, other.GuildInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (guildInfo_ != null) hash ^= GuildInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -71533,10 +71388,6 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (guildInfo_ != null) {
-      output.WriteRawTag(10);
-      output.WriteMessage(GuildInfo);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -71544,9 +71395,6 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
 
   public int CalculateSize() {
     int size = 0;
-    if (guildInfo_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(GuildInfo);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -71556,12 +71404,6 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
   public void MergeFrom(MGGuildInfoRes other) {
     if (other == null) {
       return;
-    }
-    if (other.guildInfo_ != null) {
-      if (guildInfo_ == null) {
-        GuildInfo = new global::Romsg.GuildDetailInfo();
-      }
-      GuildInfo.MergeFrom(other.GuildInfo);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -71581,13 +71423,6 @@ public sealed partial class MGGuildInfoRes : pb::IMessage<MGGuildInfoRes>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          if (guildInfo_ == null) {
-            GuildInfo = new global::Romsg.GuildDetailInfo();
-          }
-          input.ReadMessage(GuildInfo);
-          break;
-        }
       }
     }
   }
@@ -71614,40 +71449,11 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
   }
 
   public MGGuildListRes(MGGuildListRes other) : this() {
-    guilds_ = other.guilds_.Clone();
-    memberCount_ = other.memberCount_;
-    type_ = other.type_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public MGGuildListRes Clone() {
     return new MGGuildListRes(this);
-  }
-
-  public const int GuildsFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.GuildInfo> _repeated_guilds_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.GuildInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.GuildInfo> guilds_ = new pbc::RepeatedField<global::Romsg.GuildInfo>();
-  public pbc::RepeatedField<global::Romsg.GuildInfo> Guilds {
-    get { return guilds_; }
-  }
-
-  public const int MemberCountFieldNumber = 2;
-  private int memberCount_;
-  public int MemberCount {
-    get { return memberCount_; }
-    set {
-      memberCount_ = value;
-    }
-  }
-
-  public const int TypeFieldNumber = 3;
-  private int type_;
-  public int Type {
-    get { return type_; }
-    set {
-      type_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -71661,17 +71467,11 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!guilds_.Equals(other.guilds_)) return false;
-    if (MemberCount != other.MemberCount) return false;
-    if (Type != other.Type) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= guilds_.GetHashCode();
-    if (MemberCount != 0) hash ^= MemberCount.GetHashCode();
-    if (Type != 0) hash ^= Type.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -71687,15 +71487,6 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    guilds_.WriteTo(ref output, _repeated_guilds_codec);
-    if (MemberCount != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(MemberCount);
-    }
-    if (Type != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(Type);
-    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -71703,13 +71494,6 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
 
   public int CalculateSize() {
     int size = 0;
-    size += guilds_.CalculateSize(_repeated_guilds_codec);
-    if (MemberCount != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MemberCount);
-    }
-    if (Type != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Type);
-    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -71719,13 +71503,6 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
   public void MergeFrom(MGGuildListRes other) {
     if (other == null) {
       return;
-    }
-    guilds_.Add(other.guilds_);
-    if (other.MemberCount != 0) {
-      MemberCount = other.MemberCount;
-    }
-    if (other.Type != 0) {
-      Type = other.Type;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -71745,18 +71522,6 @@ public sealed partial class MGGuildListRes : pb::IMessage<MGGuildListRes>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          guilds_.AddEntriesFrom(ref input, _repeated_guilds_codec);
-          break;
-        }
-        case 16: {
-          MemberCount = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          Type = input.ReadInt32();
-          break;
-        }
       }
     }
   }
@@ -80230,8 +79995,8 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
   }
 
   public const int RallyTypeFieldNumber = 2;
-  private long rallyType_;
-  public long RallyType {
+  private global::Romsg.RallyTeamType rallyType_ = global::Romsg.RallyTeamType.None;
+  public global::Romsg.RallyTeamType RallyType {
     get { return rallyType_; }
     set {
       rallyType_ = value;
@@ -80257,7 +80022,7 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
   public override int GetHashCode() {
     int hash = 1;
     if (OperGuid != 0L) hash ^= OperGuid.GetHashCode();
-    if (RallyType != 0L) hash ^= RallyType.GetHashCode();
+    if (RallyType != global::Romsg.RallyTeamType.None) hash ^= RallyType.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -80277,9 +80042,9 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
       output.WriteRawTag(8);
       output.WriteInt64(OperGuid);
     }
-    if (RallyType != 0L) {
+    if (RallyType != global::Romsg.RallyTeamType.None) {
       output.WriteRawTag(16);
-      output.WriteInt64(RallyType);
+      output.WriteEnum((int) RallyType);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -80291,8 +80056,8 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
     if (OperGuid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(OperGuid);
     }
-    if (RallyType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(RallyType);
+    if (RallyType != global::Romsg.RallyTeamType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) RallyType);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -80307,7 +80072,7 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
     if (other.OperGuid != 0L) {
       OperGuid = other.OperGuid;
     }
-    if (other.RallyType != 0L) {
+    if (other.RallyType != global::Romsg.RallyTeamType.None) {
       RallyType = other.RallyType;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -80333,7 +80098,7 @@ public sealed partial class RallyTeamNotify : pb::IMessage<RallyTeamNotify>
           break;
         }
         case 16: {
-          RallyType = input.ReadInt64();
+          RallyType = (global::Romsg.RallyTeamType) input.ReadEnum();
           break;
         }
       }
@@ -80497,8 +80262,8 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
   }
 
   public const int RallyTypeFieldNumber = 1;
-  private long rallyType_;
-  public long RallyType {
+  private global::Romsg.RallyTeamType rallyType_ = global::Romsg.RallyTeamType.None;
+  public global::Romsg.RallyTeamType RallyType {
     get { return rallyType_; }
     set {
       rallyType_ = value;
@@ -80532,7 +80297,7 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (RallyType != 0L) hash ^= RallyType.GetHashCode();
+    if (RallyType != global::Romsg.RallyTeamType.None) hash ^= RallyType.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -80549,9 +80314,9 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (RallyType != 0L) {
+    if (RallyType != global::Romsg.RallyTeamType.None) {
       output.WriteRawTag(8);
-      output.WriteInt64(RallyType);
+      output.WriteEnum((int) RallyType);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -80564,8 +80329,8 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
 
   public int CalculateSize() {
     int size = 0;
-    if (RallyType != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(RallyType);
+    if (RallyType != global::Romsg.RallyTeamType.None) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) RallyType);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -80580,7 +80345,7 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
     if (other == null) {
       return;
     }
-    if (other.RallyType != 0L) {
+    if (other.RallyType != global::Romsg.RallyTeamType.None) {
       RallyType = other.RallyType;
     }
     if (other.Result != 0) {
@@ -80605,7 +80370,7 @@ public sealed partial class RallyTeamResp : pb::IMessage<RallyTeamResp>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          RallyType = input.ReadInt64();
+          RallyType = (global::Romsg.RallyTeamType) input.ReadEnum();
           break;
         }
         case 16: {
@@ -84340,11 +84105,11 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   }
 
   public const int EquipTypeFieldNumber = 1;
-  private string equipType_ = "";
-  public string EquipType {
+  private int equipType_;
+  public int EquipType {
     get { return equipType_; }
     set {
-      equipType_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      equipType_ = value;
     }
   }
 
@@ -84375,7 +84140,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EquipType.Length != 0) hash ^= EquipType.GetHashCode();
+    if (EquipType != 0) hash ^= EquipType.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -84392,9 +84157,9 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EquipType.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(EquipType);
+    if (EquipType != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(EquipType);
     }
     if (Result != 0) {
       output.WriteRawTag(16);
@@ -84407,8 +84172,8 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
 
   public int CalculateSize() {
     int size = 0;
-    if (EquipType.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(EquipType);
+    if (EquipType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
     }
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
@@ -84423,7 +84188,7 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
     if (other == null) {
       return;
     }
-    if (other.EquipType.Length != 0) {
+    if (other.EquipType != 0) {
       EquipType = other.EquipType;
     }
     if (other.Result != 0) {
@@ -84447,8 +84212,8 @@ public sealed partial class SeasonRefineRecastResp : pb::IMessage<SeasonRefineRe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          EquipType = input.ReadString();
+        case 8: {
+          EquipType = input.ReadInt32();
           break;
         }
         case 16: {
@@ -84500,11 +84265,11 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   }
 
   public const int GroupIdFieldNumber = 2;
-  private string groupId_ = "";
-  public string GroupId {
+  private long groupId_;
+  public long GroupId {
     get { return groupId_; }
     set {
-      groupId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      groupId_ = value;
     }
   }
 
@@ -84537,7 +84302,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   public override int GetHashCode() {
     int hash = 1;
     hash ^= equipType_.GetHashCode();
-    if (GroupId.Length != 0) hash ^= GroupId.GetHashCode();
+    if (GroupId != 0L) hash ^= GroupId.GetHashCode();
     if (RefineId != 0) hash ^= RefineId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -84555,9 +84320,9 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     equipType_.WriteTo(ref output, _repeated_equipType_codec);
-    if (GroupId.Length != 0) {
-      output.WriteRawTag(18);
-      output.WriteString(GroupId);
+    if (GroupId != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(GroupId);
     }
     if (RefineId != 0) {
       output.WriteRawTag(24);
@@ -84571,8 +84336,8 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
   public int CalculateSize() {
     int size = 0;
     size += equipType_.CalculateSize(_repeated_equipType_codec);
-    if (GroupId.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(GroupId);
+    if (GroupId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GroupId);
     }
     if (RefineId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineId);
@@ -84588,7 +84353,7 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
       return;
     }
     equipType_.Add(other.equipType_);
-    if (other.GroupId.Length != 0) {
+    if (other.GroupId != 0L) {
       GroupId = other.GroupId;
     }
     if (other.RefineId != 0) {
@@ -84617,8 +84382,8 @@ public sealed partial class SeasonRefineSelectAttrReq : pb::IMessage<SeasonRefin
           equipType_.AddEntriesFrom(ref input, _repeated_equipType_codec);
           break;
         }
-        case 18: {
-          GroupId = input.ReadString();
+        case 16: {
+          GroupId = input.ReadInt64();
           break;
         }
         case 24: {
@@ -86001,11 +85766,11 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   }
 
   public const int TalentIdFieldNumber = 2;
-  private string talentId_ = "";
-  public string TalentId {
+  private long talentId_;
+  public long TalentId {
     get { return talentId_; }
     set {
-      talentId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      talentId_ = value;
     }
   }
 
@@ -86028,7 +85793,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
   public override int GetHashCode() {
     int hash = 1;
     if (Result != 0) hash ^= Result.GetHashCode();
-    if (TalentId.Length != 0) hash ^= TalentId.GetHashCode();
+    if (TalentId != 0L) hash ^= TalentId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -86048,9 +85813,9 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
       output.WriteRawTag(8);
       output.WriteInt32(Result);
     }
-    if (TalentId.Length != 0) {
-      output.WriteRawTag(18);
-      output.WriteString(TalentId);
+    if (TalentId != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(TalentId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -86062,8 +85827,8 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
     if (Result != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
     }
-    if (TalentId.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(TalentId);
+    if (TalentId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TalentId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -86078,7 +85843,7 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
     if (other.Result != 0) {
       Result = other.Result;
     }
-    if (other.TalentId.Length != 0) {
+    if (other.TalentId != 0L) {
       TalentId = other.TalentId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -86103,8 +85868,8 @@ public sealed partial class SeasonTalentUpgradeResp : pb::IMessage<SeasonTalentU
           Result = input.ReadInt32();
           break;
         }
-        case 18: {
-          TalentId = input.ReadString();
+        case 16: {
+          TalentId = input.ReadInt64();
           break;
         }
       }
@@ -87827,11 +87592,11 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   }
 
   public const int EmblemGuidFieldNumber = 1;
-  private string emblemGuid_ = "";
-  public string EmblemGuid {
+  private long emblemGuid_;
+  public long EmblemGuid {
     get { return emblemGuid_; }
     set {
-      emblemGuid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      emblemGuid_ = value;
     }
   }
 
@@ -87882,7 +87647,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (EmblemGuid.Length != 0) hash ^= EmblemGuid.GetHashCode();
+    if (EmblemGuid != 0L) hash ^= EmblemGuid.GetHashCode();
     if (EmblemPos != 0L) hash ^= EmblemPos.GetHashCode();
     if (OldEmblemGuid != 0L) hash ^= OldEmblemGuid.GetHashCode();
     if (Result != 0) hash ^= Result.GetHashCode();
@@ -87901,9 +87666,9 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EmblemGuid.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(EmblemGuid);
+    if (EmblemGuid != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(EmblemGuid);
     }
     if (EmblemPos != 0L) {
       output.WriteRawTag(16);
@@ -87924,8 +87689,8 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
 
   public int CalculateSize() {
     int size = 0;
-    if (EmblemGuid.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(EmblemGuid);
+    if (EmblemGuid != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemGuid);
     }
     if (EmblemPos != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(EmblemPos);
@@ -87946,7 +87711,7 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
     if (other == null) {
       return;
     }
-    if (other.EmblemGuid.Length != 0) {
+    if (other.EmblemGuid != 0L) {
       EmblemGuid = other.EmblemGuid;
     }
     if (other.EmblemPos != 0L) {
@@ -87976,8 +87741,8 @@ public sealed partial class SetUpEmblemResp : pb::IMessage<SetUpEmblemResp>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          EmblemGuid = input.ReadString();
+        case 8: {
+          EmblemGuid = input.ReadInt64();
           break;
         }
         case 16: {
@@ -103993,11 +103758,11 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   }
 
   public const int AppearanceIdFieldNumber = 1;
-  private string appearanceId_ = "";
-  public string AppearanceId {
+  private int appearanceId_;
+  public int AppearanceId {
     get { return appearanceId_; }
     set {
-      appearanceId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      appearanceId_ = value;
     }
   }
 
@@ -104018,7 +103783,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (AppearanceId.Length != 0) hash ^= AppearanceId.GetHashCode();
+    if (AppearanceId != 0) hash ^= AppearanceId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -104034,9 +103799,9 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AppearanceId.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(AppearanceId);
+    if (AppearanceId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(AppearanceId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -104045,8 +103810,8 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
 
   public int CalculateSize() {
     int size = 0;
-    if (AppearanceId.Length != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeStringSize(AppearanceId);
+    if (AppearanceId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(AppearanceId);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -104058,7 +103823,7 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
     if (other == null) {
       return;
     }
-    if (other.AppearanceId.Length != 0) {
+    if (other.AppearanceId != 0) {
       AppearanceId = other.AppearanceId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
@@ -104079,8 +103844,8 @@ public sealed partial class WardRobeUnLockNtf : pb::IMessage<WardRobeUnLockNtf>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          AppearanceId = input.ReadString();
+        case 8: {
+          AppearanceId = input.ReadInt32();
           break;
         }
       }
