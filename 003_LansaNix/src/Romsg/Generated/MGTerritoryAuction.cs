@@ -22,10 +22,899 @@ public static partial class MGTerritoryAuctionReflection {
   static MGTerritoryAuctionReflection() {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
-          "ChlNR19UZXJyaXRvcnlBdWN0aW9uLnByb3RvEgVyb21zZ2IGcHJvdG8z"));
+          "ChlNR19UZXJyaXRvcnlBdWN0aW9uLnByb3RvEgVyb21zZyI7ChZUZXJyaXRv",
+          "cnlBdWN0aW9uQmlkUmVxEg4KBnpvbmVJZBgBIAEoBRIRCgliaWRBbW91bnQY",
+          "AiABKAMiSwoWVGVycml0b3J5QXVjdGlvbkJpZFJlcxIOCgZyZXN1bHQYASAB",
+          "KAUSDgoGem9uZUlkGAIgASgFEhEKCWJpZEFtb3VudBgDIAEoAyKOAQobVGVy",
+          "cml0b3J5QXVjdGlvblJhbmtEYXRhTnRmEisKBXBoYXNlGAEgASgOMhwucm9t",
+          "c2cuVGVycml0b3J5QXVjdGlvblBoYXNlEhIKCmZpbmlzaFRpbWUYAiABKAMS",
+          "LgoFem9uZXMYAyADKAsyHy5yb21zZy5UZXJyaXRvcnlBdWN0aW9uWm9uZVJh",
+          "bmsiZwoYVGVycml0b3J5QXVjdGlvblpvbmVSYW5rEg4KBnpvbmVJZBgBIAEo",
+          "BRINCgVzZWF0cxgCIAEoBRIsCgRiaWRzGAMgAygLMh4ucm9tc2cuVGVycml0",
+          "b3J5QXVjdGlvbkJpZEluZm8iYAoXVGVycml0b3J5QXVjdGlvbkJpZEluZm8S",
+          "DwoHZ3VpbGRJZBgBIAEoAxIRCgliaWRBbW91bnQYAiABKAMSDwoHYmlkVGlt",
+          "ZRgDIAEoAxIQCghvY2N1cGllchgEIAEoCCq4AQoVVGVycml0b3J5QXVjdGlv",
+          "blBoYXNlEhsKF1RFUlJJVE9SWV9QSEFTRV9VTktOT1dOEAASHwobVEVSUklU",
+          "T1JZX1BIQVNFX1BSRVBBUkFUSU9OEAESIAocVEVSUklUT1JZX1BIQVNFX0ZS",
+          "RUVfQVVDVElPThACEiEKHVRFUlJJVE9SWV9QSEFTRV9GSU5BTF9BVUNUSU9O",
+          "EAMSHAoYVEVSUklUT1JZX1BIQVNFX1NFVFRMSU5HEARiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
-        new pbr::GeneratedClrTypeInfo(null, null, null));
+        new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.TerritoryAuctionPhase), }, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryAuctionBidReq), global::Romsg.TerritoryAuctionBidReq.Parser, new[]{ "ZoneId", "BidAmount" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryAuctionBidRes), global::Romsg.TerritoryAuctionBidRes.Parser, new[]{ "Result", "ZoneId", "BidAmount" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryAuctionRankDataNtf), global::Romsg.TerritoryAuctionRankDataNtf.Parser, new[]{ "Phase", "FinishTime", "Zones" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryAuctionZoneRank), global::Romsg.TerritoryAuctionZoneRank.Parser, new[]{ "ZoneId", "Seats", "Bids" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryAuctionBidInfo), global::Romsg.TerritoryAuctionBidInfo.Parser, new[]{ "GuildId", "BidAmount", "BidTime", "Occupier" }, null, null, null, null)
+        }));
+  }
+
+}
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TerritoryAuctionBidReq : pb::IMessage<TerritoryAuctionBidReq>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TerritoryAuctionBidReq> _parser = new pb::MessageParser<TerritoryAuctionBidReq>(() => new TerritoryAuctionBidReq());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TerritoryAuctionBidReq> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGTerritoryAuctionReflection.Descriptor.MessageTypes[0]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TerritoryAuctionBidReq() {
+  }
+
+  public TerritoryAuctionBidReq(TerritoryAuctionBidReq other) : this() {
+    zoneId_ = other.zoneId_;
+    bidAmount_ = other.bidAmount_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TerritoryAuctionBidReq Clone() {
+    return new TerritoryAuctionBidReq(this);
+  }
+
+  public const int ZoneIdFieldNumber = 1;
+  private int zoneId_;
+  public int ZoneId {
+    get { return zoneId_; }
+    set {
+      zoneId_ = value;
+    }
+  }
+
+  public const int BidAmountFieldNumber = 2;
+  private long bidAmount_;
+  public long BidAmount {
+    get { return bidAmount_; }
+    set {
+      bidAmount_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TerritoryAuctionBidReq);
+  }
+
+  public bool Equals(TerritoryAuctionBidReq other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (ZoneId != other.ZoneId) return false;
+    if (BidAmount != other.BidAmount) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (ZoneId != 0) hash ^= ZoneId.GetHashCode();
+    if (BidAmount != 0L) hash ^= BidAmount.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ZoneId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ZoneId);
+    }
+    if (BidAmount != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(BidAmount);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (ZoneId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ZoneId);
+    }
+    if (BidAmount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BidAmount);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TerritoryAuctionBidReq other) {
+    if (other == null) {
+      return;
+    }
+    if (other.ZoneId != 0) {
+      ZoneId = other.ZoneId;
+    }
+    if (other.BidAmount != 0L) {
+      BidAmount = other.BidAmount;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          ZoneId = input.ReadInt32();
+          break;
+        }
+        case 16: {
+          BidAmount = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TerritoryAuctionBidRes : pb::IMessage<TerritoryAuctionBidRes>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TerritoryAuctionBidRes> _parser = new pb::MessageParser<TerritoryAuctionBidRes>(() => new TerritoryAuctionBidRes());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TerritoryAuctionBidRes> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGTerritoryAuctionReflection.Descriptor.MessageTypes[1]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TerritoryAuctionBidRes() {
+  }
+
+  public TerritoryAuctionBidRes(TerritoryAuctionBidRes other) : this() {
+    result_ = other.result_;
+    zoneId_ = other.zoneId_;
+    bidAmount_ = other.bidAmount_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TerritoryAuctionBidRes Clone() {
+    return new TerritoryAuctionBidRes(this);
+  }
+
+  public const int ResultFieldNumber = 1;
+  private int result_;
+  public int Result {
+    get { return result_; }
+    set {
+      result_ = value;
+    }
+  }
+
+  public const int ZoneIdFieldNumber = 2;
+  private int zoneId_;
+  public int ZoneId {
+    get { return zoneId_; }
+    set {
+      zoneId_ = value;
+    }
+  }
+
+  public const int BidAmountFieldNumber = 3;
+  private long bidAmount_;
+  public long BidAmount {
+    get { return bidAmount_; }
+    set {
+      bidAmount_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TerritoryAuctionBidRes);
+  }
+
+  public bool Equals(TerritoryAuctionBidRes other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Result != other.Result) return false;
+    if (ZoneId != other.ZoneId) return false;
+    if (BidAmount != other.BidAmount) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (Result != 0) hash ^= Result.GetHashCode();
+    if (ZoneId != 0) hash ^= ZoneId.GetHashCode();
+    if (BidAmount != 0L) hash ^= BidAmount.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Result != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(Result);
+    }
+    if (ZoneId != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(ZoneId);
+    }
+    if (BidAmount != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(BidAmount);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (Result != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
+    }
+    if (ZoneId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ZoneId);
+    }
+    if (BidAmount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BidAmount);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TerritoryAuctionBidRes other) {
+    if (other == null) {
+      return;
+    }
+    if (other.Result != 0) {
+      Result = other.Result;
+    }
+    if (other.ZoneId != 0) {
+      ZoneId = other.ZoneId;
+    }
+    if (other.BidAmount != 0L) {
+      BidAmount = other.BidAmount;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          Result = input.ReadInt32();
+          break;
+        }
+        case 16: {
+          ZoneId = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          BidAmount = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TerritoryAuctionRankDataNtf : pb::IMessage<TerritoryAuctionRankDataNtf>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TerritoryAuctionRankDataNtf> _parser = new pb::MessageParser<TerritoryAuctionRankDataNtf>(() => new TerritoryAuctionRankDataNtf());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TerritoryAuctionRankDataNtf> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGTerritoryAuctionReflection.Descriptor.MessageTypes[2]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TerritoryAuctionRankDataNtf() {
+  }
+
+  public TerritoryAuctionRankDataNtf(TerritoryAuctionRankDataNtf other) : this() {
+    phase_ = other.phase_;
+    finishTime_ = other.finishTime_;
+    zones_ = other.zones_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TerritoryAuctionRankDataNtf Clone() {
+    return new TerritoryAuctionRankDataNtf(this);
+  }
+
+  public const int PhaseFieldNumber = 1;
+  private global::Romsg.TerritoryAuctionPhase phase_ = global::Romsg.TerritoryAuctionPhase.TerritoryPhaseUnknown;
+  public global::Romsg.TerritoryAuctionPhase Phase {
+    get { return phase_; }
+    set {
+      phase_ = value;
+    }
+  }
+
+  public const int FinishTimeFieldNumber = 2;
+  private long finishTime_;
+  public long FinishTime {
+    get { return finishTime_; }
+    set {
+      finishTime_ = value;
+    }
+  }
+
+  public const int ZonesFieldNumber = 3;
+  private static readonly pb::FieldCodec<global::Romsg.TerritoryAuctionZoneRank> _repeated_zones_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.TerritoryAuctionZoneRank.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.TerritoryAuctionZoneRank> zones_ = new pbc::RepeatedField<global::Romsg.TerritoryAuctionZoneRank>();
+  public pbc::RepeatedField<global::Romsg.TerritoryAuctionZoneRank> Zones {
+    get { return zones_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TerritoryAuctionRankDataNtf);
+  }
+
+  public bool Equals(TerritoryAuctionRankDataNtf other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Phase != other.Phase) return false;
+    if (FinishTime != other.FinishTime) return false;
+    if(!zones_.Equals(other.zones_)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (Phase != global::Romsg.TerritoryAuctionPhase.TerritoryPhaseUnknown) hash ^= Phase.GetHashCode();
+    if (FinishTime != 0L) hash ^= FinishTime.GetHashCode();
+    hash ^= zones_.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Phase != global::Romsg.TerritoryAuctionPhase.TerritoryPhaseUnknown) {
+      output.WriteRawTag(8);
+      output.WriteEnum((int) Phase);
+    }
+    if (FinishTime != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(FinishTime);
+    }
+    zones_.WriteTo(ref output, _repeated_zones_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (Phase != global::Romsg.TerritoryAuctionPhase.TerritoryPhaseUnknown) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Phase);
+    }
+    if (FinishTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(FinishTime);
+    }
+    size += zones_.CalculateSize(_repeated_zones_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TerritoryAuctionRankDataNtf other) {
+    if (other == null) {
+      return;
+    }
+    if (other.Phase != global::Romsg.TerritoryAuctionPhase.TerritoryPhaseUnknown) {
+      Phase = other.Phase;
+    }
+    if (other.FinishTime != 0L) {
+      FinishTime = other.FinishTime;
+    }
+    zones_.Add(other.zones_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          Phase = (global::Romsg.TerritoryAuctionPhase) input.ReadEnum();
+          break;
+        }
+        case 16: {
+          FinishTime = input.ReadInt64();
+          break;
+        }
+        case 26: {
+          zones_.AddEntriesFrom(ref input, _repeated_zones_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TerritoryAuctionZoneRank : pb::IMessage<TerritoryAuctionZoneRank>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TerritoryAuctionZoneRank> _parser = new pb::MessageParser<TerritoryAuctionZoneRank>(() => new TerritoryAuctionZoneRank());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TerritoryAuctionZoneRank> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGTerritoryAuctionReflection.Descriptor.MessageTypes[3]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TerritoryAuctionZoneRank() {
+  }
+
+  public TerritoryAuctionZoneRank(TerritoryAuctionZoneRank other) : this() {
+    zoneId_ = other.zoneId_;
+    seats_ = other.seats_;
+    bids_ = other.bids_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TerritoryAuctionZoneRank Clone() {
+    return new TerritoryAuctionZoneRank(this);
+  }
+
+  public const int ZoneIdFieldNumber = 1;
+  private int zoneId_;
+  public int ZoneId {
+    get { return zoneId_; }
+    set {
+      zoneId_ = value;
+    }
+  }
+
+  public const int SeatsFieldNumber = 2;
+  private int seats_;
+  public int Seats {
+    get { return seats_; }
+    set {
+      seats_ = value;
+    }
+  }
+
+  public const int BidsFieldNumber = 3;
+  private static readonly pb::FieldCodec<global::Romsg.TerritoryAuctionBidInfo> _repeated_bids_codec
+      = pb::FieldCodec.ForMessage(26, global::Romsg.TerritoryAuctionBidInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.TerritoryAuctionBidInfo> bids_ = new pbc::RepeatedField<global::Romsg.TerritoryAuctionBidInfo>();
+  public pbc::RepeatedField<global::Romsg.TerritoryAuctionBidInfo> Bids {
+    get { return bids_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TerritoryAuctionZoneRank);
+  }
+
+  public bool Equals(TerritoryAuctionZoneRank other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (ZoneId != other.ZoneId) return false;
+    if (Seats != other.Seats) return false;
+    if(!bids_.Equals(other.bids_)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (ZoneId != 0) hash ^= ZoneId.GetHashCode();
+    if (Seats != 0) hash ^= Seats.GetHashCode();
+    hash ^= bids_.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ZoneId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ZoneId);
+    }
+    if (Seats != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(Seats);
+    }
+    bids_.WriteTo(ref output, _repeated_bids_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (ZoneId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ZoneId);
+    }
+    if (Seats != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Seats);
+    }
+    size += bids_.CalculateSize(_repeated_bids_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TerritoryAuctionZoneRank other) {
+    if (other == null) {
+      return;
+    }
+    if (other.ZoneId != 0) {
+      ZoneId = other.ZoneId;
+    }
+    if (other.Seats != 0) {
+      Seats = other.Seats;
+    }
+    bids_.Add(other.bids_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          ZoneId = input.ReadInt32();
+          break;
+        }
+        case 16: {
+          Seats = input.ReadInt32();
+          break;
+        }
+        case 26: {
+          bids_.AddEntriesFrom(ref input, _repeated_bids_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TerritoryAuctionBidInfo : pb::IMessage<TerritoryAuctionBidInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TerritoryAuctionBidInfo> _parser = new pb::MessageParser<TerritoryAuctionBidInfo>(() => new TerritoryAuctionBidInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TerritoryAuctionBidInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGTerritoryAuctionReflection.Descriptor.MessageTypes[4]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TerritoryAuctionBidInfo() {
+  }
+
+  public TerritoryAuctionBidInfo(TerritoryAuctionBidInfo other) : this() {
+    guildId_ = other.guildId_;
+    bidAmount_ = other.bidAmount_;
+    bidTime_ = other.bidTime_;
+    occupier_ = other.occupier_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TerritoryAuctionBidInfo Clone() {
+    return new TerritoryAuctionBidInfo(this);
+  }
+
+  public const int GuildIdFieldNumber = 1;
+  private long guildId_;
+  public long GuildId {
+    get { return guildId_; }
+    set {
+      guildId_ = value;
+    }
+  }
+
+  public const int BidAmountFieldNumber = 2;
+  private long bidAmount_;
+  public long BidAmount {
+    get { return bidAmount_; }
+    set {
+      bidAmount_ = value;
+    }
+  }
+
+  public const int BidTimeFieldNumber = 3;
+  private long bidTime_;
+  public long BidTime {
+    get { return bidTime_; }
+    set {
+      bidTime_ = value;
+    }
+  }
+
+  public const int OccupierFieldNumber = 4;
+  private bool occupier_;
+  public bool Occupier {
+    get { return occupier_; }
+    set {
+      occupier_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TerritoryAuctionBidInfo);
+  }
+
+  public bool Equals(TerritoryAuctionBidInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (GuildId != other.GuildId) return false;
+    if (BidAmount != other.BidAmount) return false;
+    if (BidTime != other.BidTime) return false;
+    if (Occupier != other.Occupier) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (GuildId != 0L) hash ^= GuildId.GetHashCode();
+    if (BidAmount != 0L) hash ^= BidAmount.GetHashCode();
+    if (BidTime != 0L) hash ^= BidTime.GetHashCode();
+    if (Occupier != false) hash ^= Occupier.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (GuildId != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(GuildId);
+    }
+    if (BidAmount != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(BidAmount);
+    }
+    if (BidTime != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(BidTime);
+    }
+    if (Occupier != false) {
+      output.WriteRawTag(32);
+      output.WriteBool(Occupier);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (GuildId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildId);
+    }
+    if (BidAmount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BidAmount);
+    }
+    if (BidTime != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BidTime);
+    }
+    if (Occupier != false) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TerritoryAuctionBidInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.GuildId != 0L) {
+      GuildId = other.GuildId;
+    }
+    if (other.BidAmount != 0L) {
+      BidAmount = other.BidAmount;
+    }
+    if (other.BidTime != 0L) {
+      BidTime = other.BidTime;
+    }
+    if (other.Occupier != false) {
+      Occupier = other.Occupier;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          GuildId = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          BidAmount = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          BidTime = input.ReadInt64();
+          break;
+        }
+        case 32: {
+          Occupier = input.ReadBool();
+          break;
+        }
+      }
+    }
   }
 
 }
