@@ -89,7 +89,51 @@ public static partial class MGCommonIncrementReflection {
           "RHVuZ2VvblN0YXRpc3RpY3NNb2R1bGVSc3BJbmNyZW1lbnQuZHVuZ2VvblRp",
           "dGxlRGF0YUZpZWxkSW5jcmVtZW50OgI4AUIJCgdfcmVzdWx0Qg8KDV9zdGF0",
           "aXN0aWNzSWRCDAoKX2R1bmdlb25JZEIRCg9fc3RhdGlzdGljc1RpbWUiDwoN",
-          "VmVjM0luY3JlbWVudGIGcHJvdG8z"));
+          "VmVjM0luY3JlbWVudCKvCgoVUm9sZUJhc2VJbmZvSW5jcmVtZW50Eg8KB3Zl",
+          "cnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSJAoVcm8zRGVmaW5l",
+          "X1N5bmNWZXJzaW9uGIyNBiABKANIAIgBARIPCgJpZBgKIAEoA0gBiAEBEhEK",
+          "BG5hbWUYFCABKAlIAogBARIQCgNzZXgYHiABKAVIA4gBARITCgZjYXJlZXIY",
+          "KCABKAVIBIgBARISCgVsZXZlbBgyIAEoBUgFiAEBEhMKBmZsYWdzMRg8IAEo",
+          "A0gGiAEBEhUKCGpvYkxldmVsGFAgASgFSAeIAQESEAoDZXhwGFogASgDSAiI",
+          "AQESEwoGam9iRXhwGGQgASgDSAmIAQESFQoIdmlwTGV2ZWwYeCABKANICogB",
+          "ARIlChdsYXN0RnJpZW5kUmVjb21tZW5kVGltZRiMASABKANIC4gBARIYCgpj",
+          "cmVhdGVUaW1lGJYBIAEoA0gMiAEBEhsKDWxhc3RMb2dpblRpbWUYoAEgASgD",
+          "SA2IAQESHAoObGFzdExvZ291dFRpbWUYqgEgASgDSA6IAQESIAoSbGFzdExv",
+          "Z2luU2NlbmVIYXNoGLQBIAEoA0gPiAEBEjYKEmxhc3RMb2dpblNjZW5lVmVj",
+          "Mxi+ASABKAsyGS5yb21zZy5WZWMzRmllbGRJbmNyZW1lbnQSIwoVbGFzdExv",
+          "Z2luU2NlbmVMaW5lTnVtGMgBIAEoBUgQiAEBEiMKFWxvZ2luRGF5Q3VtdWxh",
+          "dGl2ZU51bRjSASABKAVIEYgBARIeChBhY2hpZXZlbWVudExldmVsGNwBIAEo",
+          "BUgSiAEBEhUKB2FjY291bnQY5gEgASgJSBOIAQESGQoLYWNjb3VudE5pY2sY",
+          "8AEgASgJSBSIAQESMQoIY3VyUG93ZXIYhAIgASgLMh4ucm9tc2cuUG93ZXJV",
+          "bml0RmllbGRJbmNyZW1lbnQSOAoPaGlzdG9yeU1heFBvd2VyGI4CIAEoCzIe",
+          "LnJvbXNnLlBvd2VyVW5pdEZpZWxkSW5jcmVtZW50Eh8KEWxhc3RBdGtQbGF5",
+          "ZXJUaW1lGJgCIAEoA0gViAEBEhYKCGJvcm5BcmVhGKICIAEoA0gWiAEBEhoK",
+          "DHBhdGNoVmVyc2lvbhisAiABKANIF4gBARIaCgxleGN1dGVkUGF0Y2gYtgIg",
+          "ASgISBiIAQESFQoHY291bnRyeRjAAiABKAlIGYgBAUIYChZfcm8zRGVmaW5l",
+          "X1N5bmNWZXJzaW9uQgUKA19pZEIHCgVfbmFtZUIGCgRfc2V4QgkKB19jYXJl",
+          "ZXJCCAoGX2xldmVsQgkKB19mbGFnczFCCwoJX2pvYkxldmVsQgYKBF9leHBC",
+          "CQoHX2pvYkV4cEILCglfdmlwTGV2ZWxCGgoYX2xhc3RGcmllbmRSZWNvbW1l",
+          "bmRUaW1lQg0KC19jcmVhdGVUaW1lQhAKDl9sYXN0TG9naW5UaW1lQhEKD19s",
+          "YXN0TG9nb3V0VGltZUIVChNfbGFzdExvZ2luU2NlbmVIYXNoQhgKFl9sYXN0",
+          "TG9naW5TY2VuZUxpbmVOdW1CGAoWX2xvZ2luRGF5Q3VtdWxhdGl2ZU51bUIT",
+          "ChFfYWNoaWV2ZW1lbnRMZXZlbEIKCghfYWNjb3VudEIOCgxfYWNjb3VudE5p",
+          "Y2tCFAoSX2xhc3RBdGtQbGF5ZXJUaW1lQgsKCV9ib3JuQXJlYUIPCg1fcGF0",
+          "Y2hWZXJzaW9uQg8KDV9leGN1dGVkUGF0Y2hCCgoIX2NvdW50cnkijgMKFUJh",
+          "c2VBdHRySW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNB",
+          "bGxNYXJrGAIgASgIEiQKFXJvM0RlZmluZV9TeW5jVmVyc2lvbhiMjQYgASgD",
+          "SACIAQESUgoTYWxsUGxhbkJhc2VQcm9wZXJ0eRgKIAMoCzI1LnJvbXNnLkJh",
+          "c2VBdHRySW5mb0luY3JlbWVudC5BbGxQbGFuQmFzZVByb3BlcnR5RW50cnkS",
+          "GQoMY3VyUGxhbkluZGV4GBQgASgFSAGIAQESGgoNYWxsQXR0clBvaW50cxge",
+          "IAEoBUgCiAEBGmEKGEFsbFBsYW5CYXNlUHJvcGVydHlFbnRyeRILCgNrZXkY",
+          "ASABKAUSNAoFdmFsdWUYAiABKAsyJS5yb21zZy5QbGFuQmFzZVByb3BlcnR5",
+          "RmllbGRJbmNyZW1lbnQ6AjgBQhgKFl9ybzNEZWZpbmVfU3luY1ZlcnNpb25C",
+          "DwoNX2N1clBsYW5JbmRleEIQCg5fYWxsQXR0clBvaW50cyJgCh5QbGFuQmFz",
+          "ZVByb3BlcnR5RmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cu",
+          "UGxhbkJhc2VQcm9wZXJ0eUgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlIK",
+          "F1Bvd2VyVW5pdEZpZWxkSW5jcmVtZW50Eh8KA2FsbBgBIAEoCzIQLnJvbXNn",
+          "LlBvd2VyVW5pdEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIkgKElZlYzNG",
+          "aWVsZEluY3JlbWVudBIaCgNhbGwYASABKAsyCy5yb21zZy5WZWMzSAASDQoD",
+          "ZGVsGAMgASgISABCBwoFdmFsdWViBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -118,7 +162,12 @@ public static partial class MGCommonIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Parser, new[]{ "Result", "StatisticsId", "SceneStatistics", "DungeonId", "StatisticsTime", "DungeonTitleData" }, new[]{ "Result", "StatisticsId", "DungeonId", "StatisticsTime" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement.Types.sceneStatisticsFieldIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Types.sceneStatisticsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement.Types.dungeonTitleDataFieldIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Types.dungeonTitleDataFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3Increment), global::Romsg.Vec3Increment.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3Increment), global::Romsg.Vec3Increment.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleBaseInfoIncrement), global::Romsg.RoleBaseInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "Ro3DefineSyncVersion", "Id", "Name", "Sex", "Career", "Level", "Flags1", "JobLevel", "Exp", "JobExp", "VipLevel", "LastFriendRecommendTime", "CreateTime", "LastLoginTime", "LastLogoutTime", "LastLoginSceneHash", "LastLoginSceneVec3", "LastLoginSceneLineNum", "LoginDayCumulativeNum", "AchievementLevel", "Account", "AccountNick", "CurPower", "HistoryMaxPower", "LastAtkPlayerTime", "BornArea", "PatchVersion", "ExcutedPatch", "Country" }, new[]{ "Ro3DefineSyncVersion", "Id", "Name", "Sex", "Career", "Level", "Flags1", "JobLevel", "Exp", "JobExp", "VipLevel", "LastFriendRecommendTime", "CreateTime", "LastLoginTime", "LastLogoutTime", "LastLoginSceneHash", "LastLoginSceneLineNum", "LoginDayCumulativeNum", "AchievementLevel", "Account", "AccountNick", "LastAtkPlayerTime", "BornArea", "PatchVersion", "ExcutedPatch", "Country" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BaseAttrInfoIncrement), global::Romsg.BaseAttrInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "Ro3DefineSyncVersion", "AllPlanBaseProperty", "CurPlanIndex", "AllAttrPoints" }, new[]{ "Ro3DefineSyncVersion", "CurPlanIndex", "AllAttrPoints" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyFieldIncrement), global::Romsg.PlanBasePropertyFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PowerUnitFieldIncrement), global::Romsg.PowerUnitFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3FieldIncrement), global::Romsg.Vec3FieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
         }));
   }
 
@@ -1603,6 +1652,2089 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class RoleBaseInfoIncrement : pb::IMessage<RoleBaseInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<RoleBaseInfoIncrement> _parser = new pb::MessageParser<RoleBaseInfoIncrement>(() => new RoleBaseInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
+  public static pb::MessageParser<RoleBaseInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[20]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public RoleBaseInfoIncrement() {
+  }
+
+  public RoleBaseInfoIncrement(RoleBaseInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    version_ = other.version_;
+    syncAllMark_ = other.syncAllMark_;
+    ro3DefineSyncVersion_ = other.ro3DefineSyncVersion_;
+    id_ = other.id_;
+    name_ = other.name_;
+    sex_ = other.sex_;
+    career_ = other.career_;
+    level_ = other.level_;
+    flags1_ = other.flags1_;
+    jobLevel_ = other.jobLevel_;
+    exp_ = other.exp_;
+    jobExp_ = other.jobExp_;
+    vipLevel_ = other.vipLevel_;
+    lastFriendRecommendTime_ = other.lastFriendRecommendTime_;
+    createTime_ = other.createTime_;
+    lastLoginTime_ = other.lastLoginTime_;
+    lastLogoutTime_ = other.lastLogoutTime_;
+    lastLoginSceneHash_ = other.lastLoginSceneHash_;
+    lastLoginSceneVec3_ = other.lastLoginSceneVec3_ != null ? other.lastLoginSceneVec3_.Clone() : null;
+    lastLoginSceneLineNum_ = other.lastLoginSceneLineNum_;
+    loginDayCumulativeNum_ = other.loginDayCumulativeNum_;
+    achievementLevel_ = other.achievementLevel_;
+    account_ = other.account_;
+    accountNick_ = other.accountNick_;
+    curPower_ = other.curPower_ != null ? other.curPower_.Clone() : null;
+    historyMaxPower_ = other.historyMaxPower_ != null ? other.historyMaxPower_.Clone() : null;
+    lastAtkPlayerTime_ = other.lastAtkPlayerTime_;
+    bornArea_ = other.bornArea_;
+    patchVersion_ = other.patchVersion_;
+    excutedPatch_ = other.excutedPatch_;
+    country_ = other.country_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public RoleBaseInfoIncrement Clone() {
+    return new RoleBaseInfoIncrement(this);
+  }
+
+  public const int VersionFieldNumber = 1;
+  private long version_;
+  public long Version {
+    get { return version_; }
+    set {
+      version_ = value;
+    }
+  }
+
+  public const int SyncAllMarkFieldNumber = 2;
+  private bool syncAllMark_;
+  public bool SyncAllMark {
+    get { return syncAllMark_; }
+    set {
+      syncAllMark_ = value;
+    }
+  }
+
+  public const int Ro3DefineSyncVersionFieldNumber = 99980;
+  private readonly static long Ro3DefineSyncVersionDefaultValue = 0L;
+
+  private long ro3DefineSyncVersion_;
+  public long Ro3DefineSyncVersion {
+    get { if ((_hasBits0 & 2097152) != 0) { return ro3DefineSyncVersion_; } else { return Ro3DefineSyncVersionDefaultValue; } }
+    set {
+      _hasBits0 |= 2097152;
+      ro3DefineSyncVersion_ = value;
+    }
+  }
+  /// <summary>Gets whether the "ro3Define_SyncVersion" field is set</summary>
+  public bool HasRo3DefineSyncVersion {
+    get { return (_hasBits0 & 2097152) != 0; }
+  }
+  /// <summary>Clears the value of the "ro3Define_SyncVersion" field</summary>
+  public void ClearRo3DefineSyncVersion() {
+    _hasBits0 &= ~2097152;
+  }
+
+  public const int IdFieldNumber = 10;
+  private readonly static long IdDefaultValue = 0L;
+
+  private long id_;
+  public long Id {
+    get { if ((_hasBits0 & 1) != 0) { return id_; } else { return IdDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      id_ = value;
+    }
+  }
+  /// <summary>Gets whether the "id" field is set</summary>
+  public bool HasId {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "id" field</summary>
+  public void ClearId() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int NameFieldNumber = 20;
+  private readonly static string NameDefaultValue = "";
+
+  private string name_;
+  public string Name {
+    get { return name_ ?? NameDefaultValue; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "name" field is set</summary>
+  public bool HasName {
+    get { return name_ != null; }
+  }
+  /// <summary>Clears the value of the "name" field</summary>
+  public void ClearName() {
+    name_ = null;
+  }
+
+  public const int SexFieldNumber = 30;
+  private readonly static int SexDefaultValue = 0;
+
+  private int sex_;
+  public int Sex {
+    get { if ((_hasBits0 & 2) != 0) { return sex_; } else { return SexDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      sex_ = value;
+    }
+  }
+  /// <summary>Gets whether the "sex" field is set</summary>
+  public bool HasSex {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "sex" field</summary>
+  public void ClearSex() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int CareerFieldNumber = 40;
+  private readonly static int CareerDefaultValue = 0;
+
+  private int career_;
+  public int Career {
+    get { if ((_hasBits0 & 4) != 0) { return career_; } else { return CareerDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      career_ = value;
+    }
+  }
+  /// <summary>Gets whether the "career" field is set</summary>
+  public bool HasCareer {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "career" field</summary>
+  public void ClearCareer() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int LevelFieldNumber = 50;
+  private readonly static int LevelDefaultValue = 0;
+
+  private int level_;
+  public int Level {
+    get { if ((_hasBits0 & 8) != 0) { return level_; } else { return LevelDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      level_ = value;
+    }
+  }
+  /// <summary>Gets whether the "level" field is set</summary>
+  public bool HasLevel {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "level" field</summary>
+  public void ClearLevel() {
+    _hasBits0 &= ~8;
+  }
+
+  public const int Flags1FieldNumber = 60;
+  private readonly static long Flags1DefaultValue = 0L;
+
+  private long flags1_;
+  public long Flags1 {
+    get { if ((_hasBits0 & 16) != 0) { return flags1_; } else { return Flags1DefaultValue; } }
+    set {
+      _hasBits0 |= 16;
+      flags1_ = value;
+    }
+  }
+  /// <summary>Gets whether the "flags1" field is set</summary>
+  public bool HasFlags1 {
+    get { return (_hasBits0 & 16) != 0; }
+  }
+  /// <summary>Clears the value of the "flags1" field</summary>
+  public void ClearFlags1() {
+    _hasBits0 &= ~16;
+  }
+
+  public const int JobLevelFieldNumber = 80;
+  private readonly static int JobLevelDefaultValue = 0;
+
+  private int jobLevel_;
+  public int JobLevel {
+    get { if ((_hasBits0 & 32) != 0) { return jobLevel_; } else { return JobLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 32;
+      jobLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "jobLevel" field is set</summary>
+  public bool HasJobLevel {
+    get { return (_hasBits0 & 32) != 0; }
+  }
+  /// <summary>Clears the value of the "jobLevel" field</summary>
+  public void ClearJobLevel() {
+    _hasBits0 &= ~32;
+  }
+
+  public const int ExpFieldNumber = 90;
+  private readonly static long ExpDefaultValue = 0L;
+
+  private long exp_;
+  public long Exp {
+    get { if ((_hasBits0 & 64) != 0) { return exp_; } else { return ExpDefaultValue; } }
+    set {
+      _hasBits0 |= 64;
+      exp_ = value;
+    }
+  }
+  /// <summary>Gets whether the "exp" field is set</summary>
+  public bool HasExp {
+    get { return (_hasBits0 & 64) != 0; }
+  }
+  /// <summary>Clears the value of the "exp" field</summary>
+  public void ClearExp() {
+    _hasBits0 &= ~64;
+  }
+
+  public const int JobExpFieldNumber = 100;
+  private readonly static long JobExpDefaultValue = 0L;
+
+  private long jobExp_;
+  public long JobExp {
+    get { if ((_hasBits0 & 128) != 0) { return jobExp_; } else { return JobExpDefaultValue; } }
+    set {
+      _hasBits0 |= 128;
+      jobExp_ = value;
+    }
+  }
+  /// <summary>Gets whether the "jobExp" field is set</summary>
+  public bool HasJobExp {
+    get { return (_hasBits0 & 128) != 0; }
+  }
+  /// <summary>Clears the value of the "jobExp" field</summary>
+  public void ClearJobExp() {
+    _hasBits0 &= ~128;
+  }
+
+  public const int VipLevelFieldNumber = 120;
+  private readonly static long VipLevelDefaultValue = 0L;
+
+  private long vipLevel_;
+  public long VipLevel {
+    get { if ((_hasBits0 & 256) != 0) { return vipLevel_; } else { return VipLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 256;
+      vipLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "vipLevel" field is set</summary>
+  public bool HasVipLevel {
+    get { return (_hasBits0 & 256) != 0; }
+  }
+  /// <summary>Clears the value of the "vipLevel" field</summary>
+  public void ClearVipLevel() {
+    _hasBits0 &= ~256;
+  }
+
+  public const int LastFriendRecommendTimeFieldNumber = 140;
+  private readonly static long LastFriendRecommendTimeDefaultValue = 0L;
+
+  private long lastFriendRecommendTime_;
+  public long LastFriendRecommendTime {
+    get { if ((_hasBits0 & 512) != 0) { return lastFriendRecommendTime_; } else { return LastFriendRecommendTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 512;
+      lastFriendRecommendTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "lastFriendRecommendTime" field is set</summary>
+  public bool HasLastFriendRecommendTime {
+    get { return (_hasBits0 & 512) != 0; }
+  }
+  /// <summary>Clears the value of the "lastFriendRecommendTime" field</summary>
+  public void ClearLastFriendRecommendTime() {
+    _hasBits0 &= ~512;
+  }
+
+  public const int CreateTimeFieldNumber = 150;
+  private readonly static long CreateTimeDefaultValue = 0L;
+
+  private long createTime_;
+  public long CreateTime {
+    get { if ((_hasBits0 & 1024) != 0) { return createTime_; } else { return CreateTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 1024;
+      createTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "createTime" field is set</summary>
+  public bool HasCreateTime {
+    get { return (_hasBits0 & 1024) != 0; }
+  }
+  /// <summary>Clears the value of the "createTime" field</summary>
+  public void ClearCreateTime() {
+    _hasBits0 &= ~1024;
+  }
+
+  public const int LastLoginTimeFieldNumber = 160;
+  private readonly static long LastLoginTimeDefaultValue = 0L;
+
+  private long lastLoginTime_;
+  public long LastLoginTime {
+    get { if ((_hasBits0 & 2048) != 0) { return lastLoginTime_; } else { return LastLoginTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 2048;
+      lastLoginTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "lastLoginTime" field is set</summary>
+  public bool HasLastLoginTime {
+    get { return (_hasBits0 & 2048) != 0; }
+  }
+  /// <summary>Clears the value of the "lastLoginTime" field</summary>
+  public void ClearLastLoginTime() {
+    _hasBits0 &= ~2048;
+  }
+
+  public const int LastLogoutTimeFieldNumber = 170;
+  private readonly static long LastLogoutTimeDefaultValue = 0L;
+
+  private long lastLogoutTime_;
+  public long LastLogoutTime {
+    get { if ((_hasBits0 & 4096) != 0) { return lastLogoutTime_; } else { return LastLogoutTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 4096;
+      lastLogoutTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "lastLogoutTime" field is set</summary>
+  public bool HasLastLogoutTime {
+    get { return (_hasBits0 & 4096) != 0; }
+  }
+  /// <summary>Clears the value of the "lastLogoutTime" field</summary>
+  public void ClearLastLogoutTime() {
+    _hasBits0 &= ~4096;
+  }
+
+  public const int LastLoginSceneHashFieldNumber = 180;
+  private readonly static long LastLoginSceneHashDefaultValue = 0L;
+
+  private long lastLoginSceneHash_;
+  public long LastLoginSceneHash {
+    get { if ((_hasBits0 & 8192) != 0) { return lastLoginSceneHash_; } else { return LastLoginSceneHashDefaultValue; } }
+    set {
+      _hasBits0 |= 8192;
+      lastLoginSceneHash_ = value;
+    }
+  }
+  /// <summary>Gets whether the "lastLoginSceneHash" field is set</summary>
+  public bool HasLastLoginSceneHash {
+    get { return (_hasBits0 & 8192) != 0; }
+  }
+  /// <summary>Clears the value of the "lastLoginSceneHash" field</summary>
+  public void ClearLastLoginSceneHash() {
+    _hasBits0 &= ~8192;
+  }
+
+  public const int LastLoginSceneVec3FieldNumber = 190;
+  private global::Romsg.Vec3FieldIncrement lastLoginSceneVec3_;
+  public global::Romsg.Vec3FieldIncrement LastLoginSceneVec3 {
+    get { return lastLoginSceneVec3_; }
+    set {
+      lastLoginSceneVec3_ = value;
+    }
+  }
+
+  public const int LastLoginSceneLineNumFieldNumber = 200;
+  private readonly static int LastLoginSceneLineNumDefaultValue = 0;
+
+  private int lastLoginSceneLineNum_;
+  public int LastLoginSceneLineNum {
+    get { if ((_hasBits0 & 16384) != 0) { return lastLoginSceneLineNum_; } else { return LastLoginSceneLineNumDefaultValue; } }
+    set {
+      _hasBits0 |= 16384;
+      lastLoginSceneLineNum_ = value;
+    }
+  }
+  /// <summary>Gets whether the "lastLoginSceneLineNum" field is set</summary>
+  public bool HasLastLoginSceneLineNum {
+    get { return (_hasBits0 & 16384) != 0; }
+  }
+  /// <summary>Clears the value of the "lastLoginSceneLineNum" field</summary>
+  public void ClearLastLoginSceneLineNum() {
+    _hasBits0 &= ~16384;
+  }
+
+  public const int LoginDayCumulativeNumFieldNumber = 210;
+  private readonly static int LoginDayCumulativeNumDefaultValue = 0;
+
+  private int loginDayCumulativeNum_;
+  public int LoginDayCumulativeNum {
+    get { if ((_hasBits0 & 32768) != 0) { return loginDayCumulativeNum_; } else { return LoginDayCumulativeNumDefaultValue; } }
+    set {
+      _hasBits0 |= 32768;
+      loginDayCumulativeNum_ = value;
+    }
+  }
+  /// <summary>Gets whether the "loginDayCumulativeNum" field is set</summary>
+  public bool HasLoginDayCumulativeNum {
+    get { return (_hasBits0 & 32768) != 0; }
+  }
+  /// <summary>Clears the value of the "loginDayCumulativeNum" field</summary>
+  public void ClearLoginDayCumulativeNum() {
+    _hasBits0 &= ~32768;
+  }
+
+  public const int AchievementLevelFieldNumber = 220;
+  private readonly static int AchievementLevelDefaultValue = 0;
+
+  private int achievementLevel_;
+  public int AchievementLevel {
+    get { if ((_hasBits0 & 65536) != 0) { return achievementLevel_; } else { return AchievementLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 65536;
+      achievementLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "achievementLevel" field is set</summary>
+  public bool HasAchievementLevel {
+    get { return (_hasBits0 & 65536) != 0; }
+  }
+  /// <summary>Clears the value of the "achievementLevel" field</summary>
+  public void ClearAchievementLevel() {
+    _hasBits0 &= ~65536;
+  }
+
+  public const int AccountFieldNumber = 230;
+  private readonly static string AccountDefaultValue = "";
+
+  private string account_;
+  public string Account {
+    get { return account_ ?? AccountDefaultValue; }
+    set {
+      account_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "account" field is set</summary>
+  public bool HasAccount {
+    get { return account_ != null; }
+  }
+  /// <summary>Clears the value of the "account" field</summary>
+  public void ClearAccount() {
+    account_ = null;
+  }
+
+  public const int AccountNickFieldNumber = 240;
+  private readonly static string AccountNickDefaultValue = "";
+
+  private string accountNick_;
+  public string AccountNick {
+    get { return accountNick_ ?? AccountNickDefaultValue; }
+    set {
+      accountNick_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "accountNick" field is set</summary>
+  public bool HasAccountNick {
+    get { return accountNick_ != null; }
+  }
+  /// <summary>Clears the value of the "accountNick" field</summary>
+  public void ClearAccountNick() {
+    accountNick_ = null;
+  }
+
+  public const int CurPowerFieldNumber = 260;
+  private global::Romsg.PowerUnitFieldIncrement curPower_;
+  public global::Romsg.PowerUnitFieldIncrement CurPower {
+    get { return curPower_; }
+    set {
+      curPower_ = value;
+    }
+  }
+
+  public const int HistoryMaxPowerFieldNumber = 270;
+  private global::Romsg.PowerUnitFieldIncrement historyMaxPower_;
+  public global::Romsg.PowerUnitFieldIncrement HistoryMaxPower {
+    get { return historyMaxPower_; }
+    set {
+      historyMaxPower_ = value;
+    }
+  }
+
+  public const int LastAtkPlayerTimeFieldNumber = 280;
+  private readonly static long LastAtkPlayerTimeDefaultValue = 0L;
+
+  private long lastAtkPlayerTime_;
+  public long LastAtkPlayerTime {
+    get { if ((_hasBits0 & 131072) != 0) { return lastAtkPlayerTime_; } else { return LastAtkPlayerTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 131072;
+      lastAtkPlayerTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "lastAtkPlayerTime" field is set</summary>
+  public bool HasLastAtkPlayerTime {
+    get { return (_hasBits0 & 131072) != 0; }
+  }
+  /// <summary>Clears the value of the "lastAtkPlayerTime" field</summary>
+  public void ClearLastAtkPlayerTime() {
+    _hasBits0 &= ~131072;
+  }
+
+  public const int BornAreaFieldNumber = 290;
+  private readonly static long BornAreaDefaultValue = 0L;
+
+  private long bornArea_;
+  public long BornArea {
+    get { if ((_hasBits0 & 262144) != 0) { return bornArea_; } else { return BornAreaDefaultValue; } }
+    set {
+      _hasBits0 |= 262144;
+      bornArea_ = value;
+    }
+  }
+  /// <summary>Gets whether the "bornArea" field is set</summary>
+  public bool HasBornArea {
+    get { return (_hasBits0 & 262144) != 0; }
+  }
+  /// <summary>Clears the value of the "bornArea" field</summary>
+  public void ClearBornArea() {
+    _hasBits0 &= ~262144;
+  }
+
+  public const int PatchVersionFieldNumber = 300;
+  private readonly static long PatchVersionDefaultValue = 0L;
+
+  private long patchVersion_;
+  public long PatchVersion {
+    get { if ((_hasBits0 & 524288) != 0) { return patchVersion_; } else { return PatchVersionDefaultValue; } }
+    set {
+      _hasBits0 |= 524288;
+      patchVersion_ = value;
+    }
+  }
+  /// <summary>Gets whether the "patchVersion" field is set</summary>
+  public bool HasPatchVersion {
+    get { return (_hasBits0 & 524288) != 0; }
+  }
+  /// <summary>Clears the value of the "patchVersion" field</summary>
+  public void ClearPatchVersion() {
+    _hasBits0 &= ~524288;
+  }
+
+  public const int ExcutedPatchFieldNumber = 310;
+  private readonly static bool ExcutedPatchDefaultValue = false;
+
+  private bool excutedPatch_;
+  public bool ExcutedPatch {
+    get { if ((_hasBits0 & 1048576) != 0) { return excutedPatch_; } else { return ExcutedPatchDefaultValue; } }
+    set {
+      _hasBits0 |= 1048576;
+      excutedPatch_ = value;
+    }
+  }
+  /// <summary>Gets whether the "excutedPatch" field is set</summary>
+  public bool HasExcutedPatch {
+    get { return (_hasBits0 & 1048576) != 0; }
+  }
+  /// <summary>Clears the value of the "excutedPatch" field</summary>
+  public void ClearExcutedPatch() {
+    _hasBits0 &= ~1048576;
+  }
+
+  public const int CountryFieldNumber = 320;
+  private readonly static string CountryDefaultValue = "";
+
+  private string country_;
+  public string Country {
+    get { return country_ ?? CountryDefaultValue; }
+    set {
+      country_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "country" field is set</summary>
+  public bool HasCountry {
+    get { return country_ != null; }
+  }
+  /// <summary>Clears the value of the "country" field</summary>
+  public void ClearCountry() {
+    country_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as RoleBaseInfoIncrement);
+  }
+
+  public bool Equals(RoleBaseInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Version != other.Version) return false;
+    if (SyncAllMark != other.SyncAllMark) return false;
+    if (Ro3DefineSyncVersion != other.Ro3DefineSyncVersion) return false;
+    if (Id != other.Id) return false;
+    if (Name != other.Name) return false;
+    if (Sex != other.Sex) return false;
+    if (Career != other.Career) return false;
+    if (Level != other.Level) return false;
+    if (Flags1 != other.Flags1) return false;
+    if (JobLevel != other.JobLevel) return false;
+    if (Exp != other.Exp) return false;
+    if (JobExp != other.JobExp) return false;
+    if (VipLevel != other.VipLevel) return false;
+    if (LastFriendRecommendTime != other.LastFriendRecommendTime) return false;
+    if (CreateTime != other.CreateTime) return false;
+    if (LastLoginTime != other.LastLoginTime) return false;
+    if (LastLogoutTime != other.LastLogoutTime) return false;
+    if (LastLoginSceneHash != other.LastLoginSceneHash) return false;
+    if (!object.Equals(LastLoginSceneVec3, other.LastLoginSceneVec3)) return false;
+    if (LastLoginSceneLineNum != other.LastLoginSceneLineNum) return false;
+    if (LoginDayCumulativeNum != other.LoginDayCumulativeNum) return false;
+    if (AchievementLevel != other.AchievementLevel) return false;
+    if (Account != other.Account) return false;
+    if (AccountNick != other.AccountNick) return false;
+    if (!object.Equals(CurPower, other.CurPower)) return false;
+    if (!object.Equals(HistoryMaxPower, other.HistoryMaxPower)) return false;
+    if (LastAtkPlayerTime != other.LastAtkPlayerTime) return false;
+    if (BornArea != other.BornArea) return false;
+    if (PatchVersion != other.PatchVersion) return false;
+    if (ExcutedPatch != other.ExcutedPatch) return false;
+    if (Country != other.Country) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (Version != 0L) hash ^= Version.GetHashCode();
+    if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
+    if (HasRo3DefineSyncVersion) hash ^= Ro3DefineSyncVersion.GetHashCode();
+    if (HasId) hash ^= Id.GetHashCode();
+    if (HasName) hash ^= Name.GetHashCode();
+    if (HasSex) hash ^= Sex.GetHashCode();
+    if (HasCareer) hash ^= Career.GetHashCode();
+    if (HasLevel) hash ^= Level.GetHashCode();
+    if (HasFlags1) hash ^= Flags1.GetHashCode();
+    if (HasJobLevel) hash ^= JobLevel.GetHashCode();
+    if (HasExp) hash ^= Exp.GetHashCode();
+    if (HasJobExp) hash ^= JobExp.GetHashCode();
+    if (HasVipLevel) hash ^= VipLevel.GetHashCode();
+    if (HasLastFriendRecommendTime) hash ^= LastFriendRecommendTime.GetHashCode();
+    if (HasCreateTime) hash ^= CreateTime.GetHashCode();
+    if (HasLastLoginTime) hash ^= LastLoginTime.GetHashCode();
+    if (HasLastLogoutTime) hash ^= LastLogoutTime.GetHashCode();
+    if (HasLastLoginSceneHash) hash ^= LastLoginSceneHash.GetHashCode();
+    if (lastLoginSceneVec3_ != null) hash ^= LastLoginSceneVec3.GetHashCode();
+    if (HasLastLoginSceneLineNum) hash ^= LastLoginSceneLineNum.GetHashCode();
+    if (HasLoginDayCumulativeNum) hash ^= LoginDayCumulativeNum.GetHashCode();
+    if (HasAchievementLevel) hash ^= AchievementLevel.GetHashCode();
+    if (HasAccount) hash ^= Account.GetHashCode();
+    if (HasAccountNick) hash ^= AccountNick.GetHashCode();
+    if (curPower_ != null) hash ^= CurPower.GetHashCode();
+    if (historyMaxPower_ != null) hash ^= HistoryMaxPower.GetHashCode();
+    if (HasLastAtkPlayerTime) hash ^= LastAtkPlayerTime.GetHashCode();
+    if (HasBornArea) hash ^= BornArea.GetHashCode();
+    if (HasPatchVersion) hash ^= PatchVersion.GetHashCode();
+    if (HasExcutedPatch) hash ^= ExcutedPatch.GetHashCode();
+    if (HasCountry) hash ^= Country.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Version != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(Version);
+    }
+    if (SyncAllMark != false) {
+      output.WriteRawTag(16);
+      output.WriteBool(SyncAllMark);
+    }
+    if (HasId) {
+      output.WriteRawTag(80);
+      output.WriteInt64(Id);
+    }
+    if (HasName) {
+      output.WriteRawTag(162, 1);
+      output.WriteString(Name);
+    }
+    if (HasSex) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt32(Sex);
+    }
+    if (HasCareer) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt32(Career);
+    }
+    if (HasLevel) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt32(Level);
+    }
+    if (HasFlags1) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt64(Flags1);
+    }
+    if (HasJobLevel) {
+      output.WriteRawTag(128, 5);
+      output.WriteInt32(JobLevel);
+    }
+    if (HasExp) {
+      output.WriteRawTag(208, 5);
+      output.WriteInt64(Exp);
+    }
+    if (HasJobExp) {
+      output.WriteRawTag(160, 6);
+      output.WriteInt64(JobExp);
+    }
+    if (HasVipLevel) {
+      output.WriteRawTag(192, 7);
+      output.WriteInt64(VipLevel);
+    }
+    if (HasLastFriendRecommendTime) {
+      output.WriteRawTag(224, 8);
+      output.WriteInt64(LastFriendRecommendTime);
+    }
+    if (HasCreateTime) {
+      output.WriteRawTag(176, 9);
+      output.WriteInt64(CreateTime);
+    }
+    if (HasLastLoginTime) {
+      output.WriteRawTag(128, 10);
+      output.WriteInt64(LastLoginTime);
+    }
+    if (HasLastLogoutTime) {
+      output.WriteRawTag(208, 10);
+      output.WriteInt64(LastLogoutTime);
+    }
+    if (HasLastLoginSceneHash) {
+      output.WriteRawTag(160, 11);
+      output.WriteInt64(LastLoginSceneHash);
+    }
+    if (lastLoginSceneVec3_ != null) {
+      output.WriteRawTag(242, 11);
+      output.WriteMessage(LastLoginSceneVec3);
+    }
+    if (HasLastLoginSceneLineNum) {
+      output.WriteRawTag(192, 12);
+      output.WriteInt32(LastLoginSceneLineNum);
+    }
+    if (HasLoginDayCumulativeNum) {
+      output.WriteRawTag(144, 13);
+      output.WriteInt32(LoginDayCumulativeNum);
+    }
+    if (HasAchievementLevel) {
+      output.WriteRawTag(224, 13);
+      output.WriteInt32(AchievementLevel);
+    }
+    if (HasAccount) {
+      output.WriteRawTag(178, 14);
+      output.WriteString(Account);
+    }
+    if (HasAccountNick) {
+      output.WriteRawTag(130, 15);
+      output.WriteString(AccountNick);
+    }
+    if (curPower_ != null) {
+      output.WriteRawTag(162, 16);
+      output.WriteMessage(CurPower);
+    }
+    if (historyMaxPower_ != null) {
+      output.WriteRawTag(242, 16);
+      output.WriteMessage(HistoryMaxPower);
+    }
+    if (HasLastAtkPlayerTime) {
+      output.WriteRawTag(192, 17);
+      output.WriteInt64(LastAtkPlayerTime);
+    }
+    if (HasBornArea) {
+      output.WriteRawTag(144, 18);
+      output.WriteInt64(BornArea);
+    }
+    if (HasPatchVersion) {
+      output.WriteRawTag(224, 18);
+      output.WriteInt64(PatchVersion);
+    }
+    if (HasExcutedPatch) {
+      output.WriteRawTag(176, 19);
+      output.WriteBool(ExcutedPatch);
+    }
+    if (HasCountry) {
+      output.WriteRawTag(130, 20);
+      output.WriteString(Country);
+    }
+    if (HasRo3DefineSyncVersion) {
+      output.WriteRawTag(224, 232, 48);
+      output.WriteInt64(Ro3DefineSyncVersion);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (Version != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Version);
+    }
+    if (SyncAllMark != false) {
+      size += 1 + 1;
+    }
+    if (HasRo3DefineSyncVersion) {
+      size += 3 + pb::CodedOutputStream.ComputeInt64Size(Ro3DefineSyncVersion);
+    }
+    if (HasId) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Id);
+    }
+    if (HasName) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
+    if (HasSex) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Sex);
+    }
+    if (HasCareer) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Career);
+    }
+    if (HasLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Level);
+    }
+    if (HasFlags1) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Flags1);
+    }
+    if (HasJobLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(JobLevel);
+    }
+    if (HasExp) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Exp);
+    }
+    if (HasJobExp) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(JobExp);
+    }
+    if (HasVipLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(VipLevel);
+    }
+    if (HasLastFriendRecommendTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LastFriendRecommendTime);
+    }
+    if (HasCreateTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(CreateTime);
+    }
+    if (HasLastLoginTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LastLoginTime);
+    }
+    if (HasLastLogoutTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LastLogoutTime);
+    }
+    if (HasLastLoginSceneHash) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LastLoginSceneHash);
+    }
+    if (lastLoginSceneVec3_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(LastLoginSceneVec3);
+    }
+    if (HasLastLoginSceneLineNum) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(LastLoginSceneLineNum);
+    }
+    if (HasLoginDayCumulativeNum) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(LoginDayCumulativeNum);
+    }
+    if (HasAchievementLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(AchievementLevel);
+    }
+    if (HasAccount) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(Account);
+    }
+    if (HasAccountNick) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(AccountNick);
+    }
+    if (curPower_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(CurPower);
+    }
+    if (historyMaxPower_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(HistoryMaxPower);
+    }
+    if (HasLastAtkPlayerTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(LastAtkPlayerTime);
+    }
+    if (HasBornArea) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(BornArea);
+    }
+    if (HasPatchVersion) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(PatchVersion);
+    }
+    if (HasExcutedPatch) {
+      size += 2 + 1;
+    }
+    if (HasCountry) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(Country);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(RoleBaseInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    if (other.Version != 0L) {
+      Version = other.Version;
+    }
+    if (other.SyncAllMark != false) {
+      SyncAllMark = other.SyncAllMark;
+    }
+    if (other.HasRo3DefineSyncVersion) {
+      Ro3DefineSyncVersion = other.Ro3DefineSyncVersion;
+    }
+    if (other.HasId) {
+      Id = other.Id;
+    }
+    if (other.HasName) {
+      Name = other.Name;
+    }
+    if (other.HasSex) {
+      Sex = other.Sex;
+    }
+    if (other.HasCareer) {
+      Career = other.Career;
+    }
+    if (other.HasLevel) {
+      Level = other.Level;
+    }
+    if (other.HasFlags1) {
+      Flags1 = other.Flags1;
+    }
+    if (other.HasJobLevel) {
+      JobLevel = other.JobLevel;
+    }
+    if (other.HasExp) {
+      Exp = other.Exp;
+    }
+    if (other.HasJobExp) {
+      JobExp = other.JobExp;
+    }
+    if (other.HasVipLevel) {
+      VipLevel = other.VipLevel;
+    }
+    if (other.HasLastFriendRecommendTime) {
+      LastFriendRecommendTime = other.LastFriendRecommendTime;
+    }
+    if (other.HasCreateTime) {
+      CreateTime = other.CreateTime;
+    }
+    if (other.HasLastLoginTime) {
+      LastLoginTime = other.LastLoginTime;
+    }
+    if (other.HasLastLogoutTime) {
+      LastLogoutTime = other.LastLogoutTime;
+    }
+    if (other.HasLastLoginSceneHash) {
+      LastLoginSceneHash = other.LastLoginSceneHash;
+    }
+    if (other.lastLoginSceneVec3_ != null) {
+      if (lastLoginSceneVec3_ == null) {
+        LastLoginSceneVec3 = new global::Romsg.Vec3FieldIncrement();
+      }
+      LastLoginSceneVec3.MergeFrom(other.LastLoginSceneVec3);
+    }
+    if (other.HasLastLoginSceneLineNum) {
+      LastLoginSceneLineNum = other.LastLoginSceneLineNum;
+    }
+    if (other.HasLoginDayCumulativeNum) {
+      LoginDayCumulativeNum = other.LoginDayCumulativeNum;
+    }
+    if (other.HasAchievementLevel) {
+      AchievementLevel = other.AchievementLevel;
+    }
+    if (other.HasAccount) {
+      Account = other.Account;
+    }
+    if (other.HasAccountNick) {
+      AccountNick = other.AccountNick;
+    }
+    if (other.curPower_ != null) {
+      if (curPower_ == null) {
+        CurPower = new global::Romsg.PowerUnitFieldIncrement();
+      }
+      CurPower.MergeFrom(other.CurPower);
+    }
+    if (other.historyMaxPower_ != null) {
+      if (historyMaxPower_ == null) {
+        HistoryMaxPower = new global::Romsg.PowerUnitFieldIncrement();
+      }
+      HistoryMaxPower.MergeFrom(other.HistoryMaxPower);
+    }
+    if (other.HasLastAtkPlayerTime) {
+      LastAtkPlayerTime = other.LastAtkPlayerTime;
+    }
+    if (other.HasBornArea) {
+      BornArea = other.BornArea;
+    }
+    if (other.HasPatchVersion) {
+      PatchVersion = other.PatchVersion;
+    }
+    if (other.HasExcutedPatch) {
+      ExcutedPatch = other.ExcutedPatch;
+    }
+    if (other.HasCountry) {
+      Country = other.Country;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          Version = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          SyncAllMark = input.ReadBool();
+          break;
+        }
+        case 80: {
+          Id = input.ReadInt64();
+          break;
+        }
+        case 162: {
+          Name = input.ReadString();
+          break;
+        }
+        case 240: {
+          Sex = input.ReadInt32();
+          break;
+        }
+        case 320: {
+          Career = input.ReadInt32();
+          break;
+        }
+        case 400: {
+          Level = input.ReadInt32();
+          break;
+        }
+        case 480: {
+          Flags1 = input.ReadInt64();
+          break;
+        }
+        case 640: {
+          JobLevel = input.ReadInt32();
+          break;
+        }
+        case 720: {
+          Exp = input.ReadInt64();
+          break;
+        }
+        case 800: {
+          JobExp = input.ReadInt64();
+          break;
+        }
+        case 960: {
+          VipLevel = input.ReadInt64();
+          break;
+        }
+        case 1120: {
+          LastFriendRecommendTime = input.ReadInt64();
+          break;
+        }
+        case 1200: {
+          CreateTime = input.ReadInt64();
+          break;
+        }
+        case 1280: {
+          LastLoginTime = input.ReadInt64();
+          break;
+        }
+        case 1360: {
+          LastLogoutTime = input.ReadInt64();
+          break;
+        }
+        case 1440: {
+          LastLoginSceneHash = input.ReadInt64();
+          break;
+        }
+        case 1522: {
+          if (lastLoginSceneVec3_ == null) {
+            LastLoginSceneVec3 = new global::Romsg.Vec3FieldIncrement();
+          }
+          input.ReadMessage(LastLoginSceneVec3);
+          break;
+        }
+        case 1600: {
+          LastLoginSceneLineNum = input.ReadInt32();
+          break;
+        }
+        case 1680: {
+          LoginDayCumulativeNum = input.ReadInt32();
+          break;
+        }
+        case 1760: {
+          AchievementLevel = input.ReadInt32();
+          break;
+        }
+        case 1842: {
+          Account = input.ReadString();
+          break;
+        }
+        case 1922: {
+          AccountNick = input.ReadString();
+          break;
+        }
+        case 2082: {
+          if (curPower_ == null) {
+            CurPower = new global::Romsg.PowerUnitFieldIncrement();
+          }
+          input.ReadMessage(CurPower);
+          break;
+        }
+        case 2162: {
+          if (historyMaxPower_ == null) {
+            HistoryMaxPower = new global::Romsg.PowerUnitFieldIncrement();
+          }
+          input.ReadMessage(HistoryMaxPower);
+          break;
+        }
+        case 2240: {
+          LastAtkPlayerTime = input.ReadInt64();
+          break;
+        }
+        case 2320: {
+          BornArea = input.ReadInt64();
+          break;
+        }
+        case 2400: {
+          PatchVersion = input.ReadInt64();
+          break;
+        }
+        case 2480: {
+          ExcutedPatch = input.ReadBool();
+          break;
+        }
+        case 2562: {
+          Country = input.ReadString();
+          break;
+        }
+        case 799840: {
+          Ro3DefineSyncVersion = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class BaseAttrInfoIncrement : pb::IMessage<BaseAttrInfoIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<BaseAttrInfoIncrement> _parser = new pb::MessageParser<BaseAttrInfoIncrement>(() => new BaseAttrInfoIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
+  public static pb::MessageParser<BaseAttrInfoIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[21]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public BaseAttrInfoIncrement() {
+  }
+
+  public BaseAttrInfoIncrement(BaseAttrInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    version_ = other.version_;
+    syncAllMark_ = other.syncAllMark_;
+    ro3DefineSyncVersion_ = other.ro3DefineSyncVersion_;
+    allPlanBaseProperty_ = other.allPlanBaseProperty_.Clone();
+    curPlanIndex_ = other.curPlanIndex_;
+    allAttrPoints_ = other.allAttrPoints_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public BaseAttrInfoIncrement Clone() {
+    return new BaseAttrInfoIncrement(this);
+  }
+
+  public const int VersionFieldNumber = 1;
+  private long version_;
+  public long Version {
+    get { return version_; }
+    set {
+      version_ = value;
+    }
+  }
+
+  public const int SyncAllMarkFieldNumber = 2;
+  private bool syncAllMark_;
+  public bool SyncAllMark {
+    get { return syncAllMark_; }
+    set {
+      syncAllMark_ = value;
+    }
+  }
+
+  public const int Ro3DefineSyncVersionFieldNumber = 99980;
+  private readonly static long Ro3DefineSyncVersionDefaultValue = 0L;
+
+  private long ro3DefineSyncVersion_;
+  public long Ro3DefineSyncVersion {
+    get { if ((_hasBits0 & 4) != 0) { return ro3DefineSyncVersion_; } else { return Ro3DefineSyncVersionDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      ro3DefineSyncVersion_ = value;
+    }
+  }
+  /// <summary>Gets whether the "ro3Define_SyncVersion" field is set</summary>
+  public bool HasRo3DefineSyncVersion {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "ro3Define_SyncVersion" field</summary>
+  public void ClearRo3DefineSyncVersion() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int AllPlanBasePropertyFieldNumber = 10;
+  private static readonly pbc::MapField<int, global::Romsg.PlanBasePropertyFieldIncrement>.Codec _map_allPlanBaseProperty_codec
+      = new pbc::MapField<int, global::Romsg.PlanBasePropertyFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.PlanBasePropertyFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.PlanBasePropertyFieldIncrement> allPlanBaseProperty_ = new pbc::MapField<int, global::Romsg.PlanBasePropertyFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.PlanBasePropertyFieldIncrement> AllPlanBaseProperty {
+    get { return allPlanBaseProperty_; }
+  }
+
+  public const int CurPlanIndexFieldNumber = 20;
+  private readonly static int CurPlanIndexDefaultValue = 0;
+
+  private int curPlanIndex_;
+  public int CurPlanIndex {
+    get { if ((_hasBits0 & 1) != 0) { return curPlanIndex_; } else { return CurPlanIndexDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      curPlanIndex_ = value;
+    }
+  }
+  /// <summary>Gets whether the "curPlanIndex" field is set</summary>
+  public bool HasCurPlanIndex {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "curPlanIndex" field</summary>
+  public void ClearCurPlanIndex() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int AllAttrPointsFieldNumber = 30;
+  private readonly static int AllAttrPointsDefaultValue = 0;
+
+  private int allAttrPoints_;
+  public int AllAttrPoints {
+    get { if ((_hasBits0 & 2) != 0) { return allAttrPoints_; } else { return AllAttrPointsDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      allAttrPoints_ = value;
+    }
+  }
+  /// <summary>Gets whether the "allAttrPoints" field is set</summary>
+  public bool HasAllAttrPoints {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "allAttrPoints" field</summary>
+  public void ClearAllAttrPoints() {
+    _hasBits0 &= ~2;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as BaseAttrInfoIncrement);
+  }
+
+  public bool Equals(BaseAttrInfoIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (Version != other.Version) return false;
+    if (SyncAllMark != other.SyncAllMark) return false;
+    if (Ro3DefineSyncVersion != other.Ro3DefineSyncVersion) return false;
+    if (!AllPlanBaseProperty.Equals(other.AllPlanBaseProperty)) return false;
+    if (CurPlanIndex != other.CurPlanIndex) return false;
+    if (AllAttrPoints != other.AllAttrPoints) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (Version != 0L) hash ^= Version.GetHashCode();
+    if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
+    if (HasRo3DefineSyncVersion) hash ^= Ro3DefineSyncVersion.GetHashCode();
+    hash ^= AllPlanBaseProperty.GetHashCode();
+    if (HasCurPlanIndex) hash ^= CurPlanIndex.GetHashCode();
+    if (HasAllAttrPoints) hash ^= AllAttrPoints.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (Version != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(Version);
+    }
+    if (SyncAllMark != false) {
+      output.WriteRawTag(16);
+      output.WriteBool(SyncAllMark);
+    }
+    allPlanBaseProperty_.WriteTo(ref output, _map_allPlanBaseProperty_codec);
+    if (HasCurPlanIndex) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt32(CurPlanIndex);
+    }
+    if (HasAllAttrPoints) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt32(AllAttrPoints);
+    }
+    if (HasRo3DefineSyncVersion) {
+      output.WriteRawTag(224, 232, 48);
+      output.WriteInt64(Ro3DefineSyncVersion);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (Version != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Version);
+    }
+    if (SyncAllMark != false) {
+      size += 1 + 1;
+    }
+    if (HasRo3DefineSyncVersion) {
+      size += 3 + pb::CodedOutputStream.ComputeInt64Size(Ro3DefineSyncVersion);
+    }
+    size += allPlanBaseProperty_.CalculateSize(_map_allPlanBaseProperty_codec);
+    if (HasCurPlanIndex) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(CurPlanIndex);
+    }
+    if (HasAllAttrPoints) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(AllAttrPoints);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(BaseAttrInfoIncrement other) {
+    if (other == null) {
+      return;
+    }
+    if (other.Version != 0L) {
+      Version = other.Version;
+    }
+    if (other.SyncAllMark != false) {
+      SyncAllMark = other.SyncAllMark;
+    }
+    if (other.HasRo3DefineSyncVersion) {
+      Ro3DefineSyncVersion = other.Ro3DefineSyncVersion;
+    }
+    allPlanBaseProperty_.MergeFrom(other.allPlanBaseProperty_);
+    if (other.HasCurPlanIndex) {
+      CurPlanIndex = other.CurPlanIndex;
+    }
+    if (other.HasAllAttrPoints) {
+      AllAttrPoints = other.AllAttrPoints;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          Version = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          SyncAllMark = input.ReadBool();
+          break;
+        }
+        case 82: {
+          allPlanBaseProperty_.AddEntriesFrom(ref input, _map_allPlanBaseProperty_codec);
+          break;
+        }
+        case 160: {
+          CurPlanIndex = input.ReadInt32();
+          break;
+        }
+        case 240: {
+          AllAttrPoints = input.ReadInt32();
+          break;
+        }
+        case 799840: {
+          Ro3DefineSyncVersion = input.ReadInt64();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PlanBasePropertyFieldIncrement : pb::IMessage<PlanBasePropertyFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PlanBasePropertyFieldIncrement> _parser = new pb::MessageParser<PlanBasePropertyFieldIncrement>(() => new PlanBasePropertyFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PlanBasePropertyFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[22]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PlanBasePropertyFieldIncrement() {
+  }
+
+  public PlanBasePropertyFieldIncrement(PlanBasePropertyFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PlanBasePropertyFieldIncrement Clone() {
+    return new PlanBasePropertyFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.PlanBaseProperty All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.PlanBaseProperty) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PlanBasePropertyFieldIncrement);
+  }
+
+  public bool Equals(PlanBasePropertyFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PlanBasePropertyFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.PlanBaseProperty();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.PlanBaseProperty subBuilder = new global::Romsg.PlanBaseProperty();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PowerUnitFieldIncrement : pb::IMessage<PowerUnitFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PowerUnitFieldIncrement> _parser = new pb::MessageParser<PowerUnitFieldIncrement>(() => new PowerUnitFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PowerUnitFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[23]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PowerUnitFieldIncrement() {
+  }
+
+  public PowerUnitFieldIncrement(PowerUnitFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PowerUnitFieldIncrement Clone() {
+    return new PowerUnitFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.PowerUnit All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.PowerUnit) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PowerUnitFieldIncrement);
+  }
+
+  public bool Equals(PowerUnitFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PowerUnitFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.PowerUnit();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.PowerUnit subBuilder = new global::Romsg.PowerUnit();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class Vec3FieldIncrement : pb::IMessage<Vec3FieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<Vec3FieldIncrement> _parser = new pb::MessageParser<Vec3FieldIncrement>(() => new Vec3FieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<Vec3FieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[24]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public Vec3FieldIncrement() {
+  }
+
+  public Vec3FieldIncrement(Vec3FieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public Vec3FieldIncrement Clone() {
+    return new Vec3FieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.Vec3 All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.Vec3) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as Vec3FieldIncrement);
+  }
+
+  public bool Equals(Vec3FieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(Vec3FieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.Vec3();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.Vec3 subBuilder = new global::Romsg.Vec3();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
       }
     }
   }
