@@ -42,16 +42,16 @@ public static partial class MGBaseReflection {
           "DkFjdGl2aXR5Tm90aWZ5IjgKFUFkZEVtb2ppQ29sbGVjdGlvblJzcBIPCgdl",
           "bW9qaUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSKvAgoRQWR2ZW50dXJlQ2Fy",
           "ZERlY2sSJwoFY2FyZHMYASADKAsyGC5yb21zZy5BZHZlbnR1cmVDYXJkSW5m",
-          "bxISCgpjcmVhdGVUaW1lGAIgASgDEhIKCmZ1bmN0aW9uSWQYAyABKAMSQgoN",
-          "bmVlZFNlbGVjdE1hcBgEIAMoCzIrLnJvbXNnLkFkdmVudHVyZUNhcmREZWNr",
-          "Lk5lZWRTZWxlY3RNYXBFbnRyeRIuCgxwcm9ncmVzc0luZm8YBSADKAsyGC5y",
+          "bxISCgpjcmVhdGVUaW1lGAUgASgDEhIKCmZ1bmN0aW9uSWQYAiABKAMSQgoN",
+          "bmVlZFNlbGVjdE1hcBgDIAMoCzIrLnJvbXNnLkFkdmVudHVyZUNhcmREZWNr",
+          "Lk5lZWRTZWxlY3RNYXBFbnRyeRIuCgxwcm9ncmVzc0luZm8YBCADKAsyGC5y",
           "b21zZy5BZHZlbnR1cmVQcm9ncmVzcxpVChJOZWVkU2VsZWN0TWFwRW50cnkS",
           "CwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuQWR2ZW50dXJl",
           "RXZlbnRTZWxlY3RJbmZvOgI4ASIjChFBZHZlbnR1cmVDYXJkSW5mbxIOCgZj",
           "YXJkSWQYASABKAMiiAEKGEFkdmVudHVyZUV2ZW50U2VsZWN0SW5mbxINCgVj",
-          "YXJkcxgBIAMoAxITCgtjaG9vc2VDb3VudBgCIAEoBRIPCgdlbmRUaW1lGAMg",
-          "ASgDEhEKCW9wZXJhdGVJZBgEIAEoAxIOCgZwb29sSWQYBSABKAUSFAoMcmVm",
-          "cmVzaENvdW50GAYgASgFIjwKF0FkdmVudHVyZUV2ZW50U2VsZWN0UmVxEg4K",
+          "YXJkcxgFIAMoAxITCgtjaG9vc2VDb3VudBgEIAEoBRIPCgdlbmRUaW1lGAYg",
+          "ASgDEhEKCW9wZXJhdGVJZBgBIAEoAxIOCgZwb29sSWQYAiABKAUSFAoMcmVm",
+          "cmVzaENvdW50GAMgASgFIjwKF0FkdmVudHVyZUV2ZW50U2VsZWN0UmVxEg4K",
           "BmNhcmRJZBgBIAMoAxIRCglvcGVyYXRlSWQYAiABKAMiVwoYQWR2ZW50dXJl",
           "RXZlbnRTZWxlY3RSZXNwEisKA3JlcRgBIAEoCzIeLnJvbXNnLkFkdmVudHVy",
           "ZUV2ZW50U2VsZWN0UmVxEg4KBnJlc3VsdBgCIAEoBSKUAQoVQWR2ZW50dXJl",
@@ -293,7 +293,7 @@ public static partial class MGBaseReflection {
           "AiADKAsyKS5yb21zZy5EQkd1aWRlSW5mby5HdWlkZUZpbmlzaFJlY29yZEVu",
           "dHJ5GjgKFkd1aWRlRmluaXNoUmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0K",
           "BXZhbHVlGAIgASgFOgI4ASJMCg9EQkd1aWxkQnVpbGRpbmcSEgoKYnVpbGRp",
-          "bmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgCIAEoAxINCgVsZXZlbBgD",
+          "bmdJRBgBIAEoAxIWCg5lbmRMZXZlbFVwVGltZRgDIAEoAxINCgVsZXZlbBgC",
           "IAEoAyLxAQoSREJHdWlsZENhdFNob3BJbmZvEhAKCGN1clJvdW5kGAEgASgD",
           "EhIKCmRheVZlcnNpb24YAiABKAMSGAoQaGVscGVyT3RoZXJDb3VudBgDIAEo",
           "AxISCgppc0F3YXJkR290GAQgASgIEhcKD2xhc3RSZWZsZXNoVGltZRgFIAEo",
@@ -387,10 +387,10 @@ public static partial class MGBaseReflection {
           "bEVudHJ5EgsKA2tleRgBIAEoBRIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxv",
           "dHRlcnlQb29sRGF0YToCOAEaTAoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkY",
           "ASABKAUSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29y",
-          "ZDoCOAEi4wEKB0RCTW91bnQSEQoJZXRDaGFudElkGAEgASgFEjQKC2V0Q2hh",
-          "bnRJbmZvGAIgAygLMh8ucm9tc2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5",
-          "Eg8KB21vdW50SWQYAyABKAMSFQoNb3ZlcmR1ZVRpbWVNcxgEIAEoAxIMCgR0",
-          "eXBlGAUgASgFEhAKCHVuaXF1ZUlkGAYgASgFGkcKEEV0Q2hhbnRJbmZvRW50",
+          "ZDoCOAEi4wEKB0RCTW91bnQSEQoJZXRDaGFudElkGAUgASgFEjQKC2V0Q2hh",
+          "bnRJbmZvGAYgAygLMh8ucm9tc2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5",
+          "Eg8KB21vdW50SWQYASABKAMSFQoNb3ZlcmR1ZVRpbWVNcxgCIAEoAxIMCgR0",
+          "eXBlGAMgASgFEhAKCHVuaXF1ZUlkGAQgASgFGkcKEEV0Q2hhbnRJbmZvRW50",
           "cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuTW91bnRF",
           "dGNoYW50OgI4ASL2AQoMREJNb3VudHNJbmZvEjMKCG1vdW50SWRzGAEgAygL",
           "MiEucm9tc2cuREJNb3VudHNJbmZvLk1vdW50SWRzRW50cnkSLwoGbW91bnRz",
@@ -583,11 +583,11 @@ public static partial class MGBaseReflection {
           "IAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiaAoKREJTaG9wSW5mbxIaChJjb2xs",
           "ZWN0Q29tbW9kaXRpZXMYASADKAgSGQoRY29tbW9kaXR5QnV5VGltZXMYAiAD",
           "KAUSIwobc2hvcHBpbmdDYXJ0UHJvdG9jb2xWZXJzaW9uGAMgASgFIusBCgtE",
-          "QlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJZBgBIAEoBRIYChBjdXJy",
-          "ZW50UGxhbkluZGV4GAIgASgFEhQKDG1heFBsYW5Db3VudBgDIAEoBRIrChBv",
-          "cmlnaW5Ta2lsbFdoZWVsGAQgASgLMhEucm9tc2cuU2tpbGxXaGVlbBIqChBz",
-          "a2lsbEFzc2lnblBsYW5zGAUgAygLMhAucm9tc2cuU2tpbGxQbGFuEhEKCXNr",
-          "aWxsTGlzdBgGIAMoBRIlCgpza2lsbFdoZWVsGAcgASgLMhEucm9tc2cuU2tp",
+          "QlNraWxsRGF0YRIZChFjdXJyZW50QXRrU2tpbGxJZBgFIAEoBRIYChBjdXJy",
+          "ZW50UGxhbkluZGV4GAIgASgFEhQKDG1heFBsYW5Db3VudBgBIAEoBRIrChBv",
+          "cmlnaW5Ta2lsbFdoZWVsGAggASgLMhEucm9tc2cuU2tpbGxXaGVlbBIqChBz",
+          "a2lsbEFzc2lnblBsYW5zGAQgAygLMhAucm9tc2cuU2tpbGxQbGFuEhEKCXNr",
+          "aWxsTGlzdBgDIAMoBRIlCgpza2lsbFdoZWVsGAYgASgLMhEucm9tc2cuU2tp",
           "bGxXaGVlbCJxCg5EQlNsb3RJdGVtSW5mbxIpCgxpdGVtQmluZEluZm8YASAB",
           "KAsyEy5yb21zZy5JdGVtQmluZEluZm8SDgoGaXRlbUlkGAIgASgFEhEKCXN0",
           "YXJMZXZlbBgDIAEoAxIRCgl0cmVhc3VyZWQYBCABKAMi2gIKDkRCU29jaWFs",
@@ -1108,8 +1108,8 @@ public static partial class MGBaseReflection {
           "cnRSZW1vdWxkQ2ZnSWQYASABKAMiLAoZTGVhc2VDYXJlZXJTcGVjaWFsSXRl",
           "bVJzcBIPCgdlcnJDb2RlGAEgASgFIh8KDUxlYXZlVGVhbVJlc3ASDgoGcmVz",
           "dWx0GAEgASgFIm4KD0xpYnJhcnlDYXJkSW5mbxIOCgZjYXJkSWQYASABKAUS",
-          "FgoOdHJlYXN1cmVVbmxvY2sYAiABKAgSEQoJdHJlYXN1cmVkGAMgASgDEg4K",
-          "BnVubG9jaxgEIAEoCBIQCghjYXJkU3RhchgFIAEoBSI6ChRMaWJyYXJ5Q2Fy",
+          "FgoOdHJlYXN1cmVVbmxvY2sYBSABKAgSEQoJdHJlYXN1cmVkGAQgASgDEg4K",
+          "BnVubG9jaxgCIAEoCBIQCghjYXJkU3RhchgDIAEoBSI6ChRMaWJyYXJ5Q2Fy",
           "ZFVubG9ja1JlcRIOCgZjYXJkSWQYASABKAUSEgoKaXNUcmVhc3VyZRgCIAEo",
           "CCI3ChVMaWJyYXJ5Q2FyZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEgASgDEg4K",
           "BnJlc3VsdBgCIAEoBSINCgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9uc3Rl",
@@ -1135,11 +1135,11 @@ public static partial class MGBaseReflection {
           "CGlzQnJva2VuGAEgASgIEg0KBWlzUGV0GAIgASgIEhEKCWl0ZW1Db3VudBgD",
           "IAEoBRIOCgZpdGVtSWQYBCABKAUSDgoGcG9vbElkGAUgASgDIigKF0xvdHRl",
           "cnlNb2R1bGVEYWlseUNvdW50Eg0KBWNvdW50GAEgASgDImMKEUxvdHRlcnlQ",
-          "aXR5UmVjb3JkEhQKDGhpdFBpdHlDb3VudBgBIAEoBRIRCgltdXN0Q291bnQY",
-          "AiABKAUSEQoJcGl0eUNvdW50GAMgASgFEhIKCnRvdGFsQ291bnQYBCABKAUi",
-          "XgoPTG90dGVyeVBvb2xEYXRhEhIKCmRhaWx5Q291bnQYASABKAUSDgoGaXNP",
-          "cGVuGAIgASgIEhcKD21heERyYXdUeXBlT3BlbhgDIAEoCBIOCgZwb29sSWQY",
-          "BCABKAUiQwoKTG90dGVyeVJlcRIOCgZwb29sSWQYASABKAUSJQoEdHlwZRgC",
+          "aXR5UmVjb3JkEhQKDGhpdFBpdHlDb3VudBgEIAEoBRIRCgltdXN0Q291bnQY",
+          "AiABKAUSEQoJcGl0eUNvdW50GAEgASgFEhIKCnRvdGFsQ291bnQYAyABKAUi",
+          "XgoPTG90dGVyeVBvb2xEYXRhEhIKCmRhaWx5Q291bnQYAyABKAUSDgoGaXNP",
+          "cGVuGAQgASgIEhcKD21heERyYXdUeXBlT3BlbhgGIAEoCBIOCgZwb29sSWQY",
+          "ASABKAUiQwoKTG90dGVyeVJlcRIOCgZwb29sSWQYASABKAUSJQoEdHlwZRgC",
           "IAEoDjIXLnJvbXNnLkVMb3R0ZXJ5UG9vbFR5cGUioAIKC0xvdHRlcnlSZXNw",
           "EigKCGl0ZW1MaXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEjgK",
           "C3BpdHlSZWNvcmRzGAIgAygLMiMucm9tc2cuTG90dGVyeVJlc3AuUGl0eVJl",
@@ -1383,9 +1383,9 @@ public static partial class MGBaseReflection {
           "VGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2Vu",
           "dGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgF",
           "EgwKBG5hbWUYBSABKAkisgEKFFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhw",
-          "UGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAIgASgDEhIKCm1heE1wVmFs",
-          "dWUYAyABKAMSEQoJbXBQZXJjZW50GAQgASgFEjIKEHBsYXllckxpZmVTdGF0",
-          "dXMYBSABKA4yGC5yb21zZy5FUGxheWVyTGlmZVN0YXR1cxIYCgNwb3MYBiAB",
+          "UGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAUgASgDEhIKCm1heE1wVmFs",
+          "dWUYBiABKAMSEQoJbXBQZXJjZW50GAIgASgFEjIKEHBsYXllckxpZmVTdGF0",
+          "dXMYCCABKA4yGC5yb21zZy5FUGxheWVyTGlmZVN0YXR1cxIYCgNwb3MYBCAB",
           "KAsyCy5yb21zZy5WZWMzIl4KHVRlYW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdl",
           "UmVzEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0",
           "dGxlSW5mbxIMCgRndWlkGAIgASgDIrcBChRUZWFtTWVtYmVyQ2hhbmdlUmVz",
@@ -2990,7 +2990,7 @@ public sealed partial class AdventureCardDeck : pb::IMessage<AdventureCardDeck>
     get { return cards_; }
   }
 
-  public const int CreateTimeFieldNumber = 2;
+  public const int CreateTimeFieldNumber = 5;
   private long createTime_;
   public long CreateTime {
     get { return createTime_; }
@@ -2999,7 +2999,7 @@ public sealed partial class AdventureCardDeck : pb::IMessage<AdventureCardDeck>
     }
   }
 
-  public const int FunctionIdFieldNumber = 3;
+  public const int FunctionIdFieldNumber = 2;
   private long functionId_;
   public long FunctionId {
     get { return functionId_; }
@@ -3008,17 +3008,17 @@ public sealed partial class AdventureCardDeck : pb::IMessage<AdventureCardDeck>
     }
   }
 
-  public const int NeedSelectMapFieldNumber = 4;
+  public const int NeedSelectMapFieldNumber = 3;
   private static readonly pbc::MapField<long, global::Romsg.AdventureEventSelectInfo>.Codec _map_needSelectMap_codec
-      = new pbc::MapField<long, global::Romsg.AdventureEventSelectInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AdventureEventSelectInfo.Parser), 34);
+      = new pbc::MapField<long, global::Romsg.AdventureEventSelectInfo>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.AdventureEventSelectInfo.Parser), 26);
   private readonly pbc::MapField<long, global::Romsg.AdventureEventSelectInfo> needSelectMap_ = new pbc::MapField<long, global::Romsg.AdventureEventSelectInfo>();
   public pbc::MapField<long, global::Romsg.AdventureEventSelectInfo> NeedSelectMap {
     get { return needSelectMap_; }
   }
 
-  public const int ProgressInfoFieldNumber = 5;
+  public const int ProgressInfoFieldNumber = 4;
   private static readonly pb::FieldCodec<global::Romsg.AdventureProgress> _repeated_progressInfo_codec
-      = pb::FieldCodec.ForMessage(42, global::Romsg.AdventureProgress.Parser);
+      = pb::FieldCodec.ForMessage(34, global::Romsg.AdventureProgress.Parser);
   private readonly pbc::RepeatedField<global::Romsg.AdventureProgress> progressInfo_ = new pbc::RepeatedField<global::Romsg.AdventureProgress>();
   public pbc::RepeatedField<global::Romsg.AdventureProgress> ProgressInfo {
     get { return progressInfo_; }
@@ -3066,16 +3066,16 @@ public sealed partial class AdventureCardDeck : pb::IMessage<AdventureCardDeck>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     cards_.WriteTo(ref output, _repeated_cards_codec);
-    if (CreateTime != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(CreateTime);
-    }
     if (FunctionId != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(FunctionId);
     }
     needSelectMap_.WriteTo(ref output, _map_needSelectMap_codec);
     progressInfo_.WriteTo(ref output, _repeated_progressInfo_codec);
+    if (CreateTime != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(CreateTime);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -3134,19 +3134,19 @@ public sealed partial class AdventureCardDeck : pb::IMessage<AdventureCardDeck>
           break;
         }
         case 16: {
-          CreateTime = input.ReadInt64();
-          break;
-        }
-        case 24: {
           FunctionId = input.ReadInt64();
           break;
         }
-        case 34: {
+        case 26: {
           needSelectMap_.AddEntriesFrom(ref input, _map_needSelectMap_codec);
           break;
         }
-        case 42: {
+        case 34: {
           progressInfo_.AddEntriesFrom(ref input, _repeated_progressInfo_codec);
+          break;
+        }
+        case 40: {
+          CreateTime = input.ReadInt64();
           break;
         }
       }
@@ -3313,15 +3313,15 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
     return new AdventureEventSelectInfo(this);
   }
 
-  public const int CardsFieldNumber = 1;
+  public const int CardsFieldNumber = 5;
   private static readonly pb::FieldCodec<long> _repeated_cards_codec
-      = pb::FieldCodec.ForInt64(10);
+      = pb::FieldCodec.ForInt64(42);
   private readonly pbc::RepeatedField<long> cards_ = new pbc::RepeatedField<long>();
   public pbc::RepeatedField<long> Cards {
     get { return cards_; }
   }
 
-  public const int ChooseCountFieldNumber = 2;
+  public const int ChooseCountFieldNumber = 4;
   private int chooseCount_;
   public int ChooseCount {
     get { return chooseCount_; }
@@ -3330,7 +3330,7 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
     }
   }
 
-  public const int EndTimeFieldNumber = 3;
+  public const int EndTimeFieldNumber = 6;
   private long endTime_;
   public long EndTime {
     get { return endTime_; }
@@ -3339,7 +3339,7 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
     }
   }
 
-  public const int OperateIdFieldNumber = 4;
+  public const int OperateIdFieldNumber = 1;
   private long operateId_;
   public long OperateId {
     get { return operateId_; }
@@ -3348,7 +3348,7 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
     }
   }
 
-  public const int PoolIdFieldNumber = 5;
+  public const int PoolIdFieldNumber = 2;
   private int poolId_;
   public int PoolId {
     get { return poolId_; }
@@ -3357,7 +3357,7 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
     }
   }
 
-  public const int RefreshCountFieldNumber = 6;
+  public const int RefreshCountFieldNumber = 3;
   private int refreshCount_;
   public int RefreshCount {
     get { return refreshCount_; }
@@ -3409,26 +3409,26 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    cards_.WriteTo(ref output, _repeated_cards_codec);
-    if (ChooseCount != 0) {
-      output.WriteRawTag(16);
-      output.WriteInt32(ChooseCount);
-    }
-    if (EndTime != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(EndTime);
-    }
     if (OperateId != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(8);
       output.WriteInt64(OperateId);
     }
     if (PoolId != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(16);
       output.WriteInt32(PoolId);
     }
     if (RefreshCount != 0) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(24);
       output.WriteInt32(RefreshCount);
+    }
+    if (ChooseCount != 0) {
+      output.WriteRawTag(32);
+      output.WriteInt32(ChooseCount);
+    }
+    cards_.WriteTo(ref output, _repeated_cards_codec);
+    if (EndTime != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(EndTime);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -3497,29 +3497,29 @@ public sealed partial class AdventureEventSelectInfo : pb::IMessage<AdventureEve
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
         case 8: {
-          cards_.AddEntriesFrom(ref input, _repeated_cards_codec);
-          break;
-        }
-        case 16: {
-          ChooseCount = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          EndTime = input.ReadInt64();
-          break;
-        }
-        case 32: {
           OperateId = input.ReadInt64();
           break;
         }
-        case 40: {
+        case 16: {
           PoolId = input.ReadInt32();
           break;
         }
-        case 48: {
+        case 24: {
           RefreshCount = input.ReadInt32();
+          break;
+        }
+        case 32: {
+          ChooseCount = input.ReadInt32();
+          break;
+        }
+        case 42:
+        case 40: {
+          cards_.AddEntriesFrom(ref input, _repeated_cards_codec);
+          break;
+        }
+        case 48: {
+          EndTime = input.ReadInt64();
           break;
         }
       }
@@ -19195,7 +19195,7 @@ public sealed partial class DBGuildBuilding : pb::IMessage<DBGuildBuilding>
     }
   }
 
-  public const int EndLevelUpTimeFieldNumber = 2;
+  public const int EndLevelUpTimeFieldNumber = 3;
   private long endLevelUpTime_;
   public long EndLevelUpTime {
     get { return endLevelUpTime_; }
@@ -19204,7 +19204,7 @@ public sealed partial class DBGuildBuilding : pb::IMessage<DBGuildBuilding>
     }
   }
 
-  public const int LevelFieldNumber = 3;
+  public const int LevelFieldNumber = 2;
   private long level_;
   public long Level {
     get { return level_; }
@@ -19254,13 +19254,13 @@ public sealed partial class DBGuildBuilding : pb::IMessage<DBGuildBuilding>
       output.WriteRawTag(8);
       output.WriteInt64(BuildingID);
     }
-    if (EndLevelUpTime != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(EndLevelUpTime);
-    }
     if (Level != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(Level);
+    }
+    if (EndLevelUpTime != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(EndLevelUpTime);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -19320,11 +19320,11 @@ public sealed partial class DBGuildBuilding : pb::IMessage<DBGuildBuilding>
           break;
         }
         case 16: {
-          EndLevelUpTime = input.ReadInt64();
+          Level = input.ReadInt64();
           break;
         }
         case 24: {
-          Level = input.ReadInt64();
+          EndLevelUpTime = input.ReadInt64();
           break;
         }
       }
@@ -22520,7 +22520,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     return new DBMount(this);
   }
 
-  public const int EtChantIdFieldNumber = 1;
+  public const int EtChantIdFieldNumber = 5;
   private int etChantId_;
   public int EtChantId {
     get { return etChantId_; }
@@ -22529,15 +22529,15 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int EtChantInfoFieldNumber = 2;
+  public const int EtChantInfoFieldNumber = 6;
   private static readonly pbc::MapField<int, global::Romsg.MountEtchant>.Codec _map_etChantInfo_codec
-      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 18);
+      = new pbc::MapField<int, global::Romsg.MountEtchant>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.MountEtchant.Parser), 50);
   private readonly pbc::MapField<int, global::Romsg.MountEtchant> etChantInfo_ = new pbc::MapField<int, global::Romsg.MountEtchant>();
   public pbc::MapField<int, global::Romsg.MountEtchant> EtChantInfo {
     get { return etChantInfo_; }
   }
 
-  public const int MountIdFieldNumber = 3;
+  public const int MountIdFieldNumber = 1;
   private long mountId_;
   public long MountId {
     get { return mountId_; }
@@ -22546,7 +22546,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int OverdueTimeMsFieldNumber = 4;
+  public const int OverdueTimeMsFieldNumber = 2;
   private long overdueTimeMs_;
   public long OverdueTimeMs {
     get { return overdueTimeMs_; }
@@ -22555,7 +22555,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int TypeFieldNumber = 5;
+  public const int TypeFieldNumber = 3;
   private int type_;
   public int Type {
     get { return type_; }
@@ -22564,7 +22564,7 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
     }
   }
 
-  public const int UniqueIdFieldNumber = 6;
+  public const int UniqueIdFieldNumber = 4;
   private int uniqueId_;
   public int UniqueId {
     get { return uniqueId_; }
@@ -22616,27 +22616,27 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (EtChantId != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(EtChantId);
-    }
-    etChantInfo_.WriteTo(ref output, _map_etChantInfo_codec);
     if (MountId != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(8);
       output.WriteInt64(MountId);
     }
     if (OverdueTimeMs != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(16);
       output.WriteInt64(OverdueTimeMs);
     }
     if (Type != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(24);
       output.WriteInt32(Type);
     }
     if (UniqueId != 0) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(32);
       output.WriteInt32(UniqueId);
     }
+    if (EtChantId != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(EtChantId);
+    }
+    etChantInfo_.WriteTo(ref output, _map_etChantInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -22705,27 +22705,27 @@ public sealed partial class DBMount : pb::IMessage<DBMount>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          EtChantId = input.ReadInt32();
-          break;
-        }
-        case 18: {
-          etChantInfo_.AddEntriesFrom(ref input, _map_etChantInfo_codec);
-          break;
-        }
-        case 24: {
           MountId = input.ReadInt64();
           break;
         }
-        case 32: {
+        case 16: {
           OverdueTimeMs = input.ReadInt64();
           break;
         }
-        case 40: {
+        case 24: {
           Type = input.ReadInt32();
           break;
         }
-        case 48: {
+        case 32: {
           UniqueId = input.ReadInt32();
+          break;
+        }
+        case 40: {
+          EtChantId = input.ReadInt32();
+          break;
+        }
+        case 50: {
+          etChantInfo_.AddEntriesFrom(ref input, _map_etChantInfo_codec);
           break;
         }
       }
@@ -29758,7 +29758,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
     return new DBSkillData(this);
   }
 
-  public const int CurrentAtkSkillIdFieldNumber = 1;
+  public const int CurrentAtkSkillIdFieldNumber = 5;
   private int currentAtkSkillId_;
   public int CurrentAtkSkillId {
     get { return currentAtkSkillId_; }
@@ -29776,7 +29776,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
     }
   }
 
-  public const int MaxPlanCountFieldNumber = 3;
+  public const int MaxPlanCountFieldNumber = 1;
   private int maxPlanCount_;
   public int MaxPlanCount {
     get { return maxPlanCount_; }
@@ -29785,7 +29785,7 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
     }
   }
 
-  public const int OriginSkillWheelFieldNumber = 4;
+  public const int OriginSkillWheelFieldNumber = 8;
   private global::Romsg.SkillWheel originSkillWheel_;
   public global::Romsg.SkillWheel OriginSkillWheel {
     get { return originSkillWheel_; }
@@ -29794,23 +29794,23 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
     }
   }
 
-  public const int SkillAssignPlansFieldNumber = 5;
+  public const int SkillAssignPlansFieldNumber = 4;
   private static readonly pb::FieldCodec<global::Romsg.SkillPlan> _repeated_skillAssignPlans_codec
-      = pb::FieldCodec.ForMessage(42, global::Romsg.SkillPlan.Parser);
+      = pb::FieldCodec.ForMessage(34, global::Romsg.SkillPlan.Parser);
   private readonly pbc::RepeatedField<global::Romsg.SkillPlan> skillAssignPlans_ = new pbc::RepeatedField<global::Romsg.SkillPlan>();
   public pbc::RepeatedField<global::Romsg.SkillPlan> SkillAssignPlans {
     get { return skillAssignPlans_; }
   }
 
-  public const int SkillListFieldNumber = 6;
+  public const int SkillListFieldNumber = 3;
   private static readonly pb::FieldCodec<int> _repeated_skillList_codec
-      = pb::FieldCodec.ForInt32(50);
+      = pb::FieldCodec.ForInt32(26);
   private readonly pbc::RepeatedField<int> skillList_ = new pbc::RepeatedField<int>();
   public pbc::RepeatedField<int> SkillList {
     get { return skillList_; }
   }
 
-  public const int SkillWheelFieldNumber = 7;
+  public const int SkillWheelFieldNumber = 6;
   private global::Romsg.SkillWheel skillWheel_;
   public global::Romsg.SkillWheel SkillWheel {
     get { return skillWheel_; }
@@ -29864,27 +29864,27 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CurrentAtkSkillId != 0) {
+    if (MaxPlanCount != 0) {
       output.WriteRawTag(8);
-      output.WriteInt32(CurrentAtkSkillId);
+      output.WriteInt32(MaxPlanCount);
     }
     if (CurrentPlanIndex != 0) {
       output.WriteRawTag(16);
       output.WriteInt32(CurrentPlanIndex);
     }
-    if (MaxPlanCount != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(MaxPlanCount);
+    skillList_.WriteTo(ref output, _repeated_skillList_codec);
+    skillAssignPlans_.WriteTo(ref output, _repeated_skillAssignPlans_codec);
+    if (CurrentAtkSkillId != 0) {
+      output.WriteRawTag(40);
+      output.WriteInt32(CurrentAtkSkillId);
+    }
+    if (skillWheel_ != null) {
+      output.WriteRawTag(50);
+      output.WriteMessage(SkillWheel);
     }
     if (originSkillWheel_ != null) {
-      output.WriteRawTag(34);
+      output.WriteRawTag(66);
       output.WriteMessage(OriginSkillWheel);
-    }
-    skillAssignPlans_.WriteTo(ref output, _repeated_skillAssignPlans_codec);
-    skillList_.WriteTo(ref output, _repeated_skillList_codec);
-    if (skillWheel_ != null) {
-      output.WriteRawTag(58);
-      output.WriteMessage(SkillWheel);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -29962,38 +29962,38 @@ public sealed partial class DBSkillData : pb::IMessage<DBSkillData>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          CurrentAtkSkillId = input.ReadInt32();
+          MaxPlanCount = input.ReadInt32();
           break;
         }
         case 16: {
           CurrentPlanIndex = input.ReadInt32();
           break;
         }
+        case 26:
         case 24: {
-          MaxPlanCount = input.ReadInt32();
-          break;
-        }
-        case 34: {
-          if (originSkillWheel_ == null) {
-            OriginSkillWheel = new global::Romsg.SkillWheel();
-          }
-          input.ReadMessage(OriginSkillWheel);
-          break;
-        }
-        case 42: {
-          skillAssignPlans_.AddEntriesFrom(ref input, _repeated_skillAssignPlans_codec);
-          break;
-        }
-        case 50:
-        case 48: {
           skillList_.AddEntriesFrom(ref input, _repeated_skillList_codec);
           break;
         }
-        case 58: {
+        case 34: {
+          skillAssignPlans_.AddEntriesFrom(ref input, _repeated_skillAssignPlans_codec);
+          break;
+        }
+        case 40: {
+          CurrentAtkSkillId = input.ReadInt32();
+          break;
+        }
+        case 50: {
           if (skillWheel_ == null) {
             SkillWheel = new global::Romsg.SkillWheel();
           }
           input.ReadMessage(SkillWheel);
+          break;
+        }
+        case 66: {
+          if (originSkillWheel_ == null) {
+            OriginSkillWheel = new global::Romsg.SkillWheel();
+          }
+          input.ReadMessage(OriginSkillWheel);
           break;
         }
       }
@@ -69395,7 +69395,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     }
   }
 
-  public const int TreasureUnlockFieldNumber = 2;
+  public const int TreasureUnlockFieldNumber = 5;
   private bool treasureUnlock_;
   public bool TreasureUnlock {
     get { return treasureUnlock_; }
@@ -69404,7 +69404,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     }
   }
 
-  public const int TreasuredFieldNumber = 3;
+  public const int TreasuredFieldNumber = 4;
   private long treasured_;
   public long Treasured {
     get { return treasured_; }
@@ -69413,7 +69413,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     }
   }
 
-  public const int UnlockFieldNumber = 4;
+  public const int UnlockFieldNumber = 2;
   private bool unlock_;
   public bool Unlock {
     get { return unlock_; }
@@ -69422,7 +69422,7 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
     }
   }
 
-  public const int CardStarFieldNumber = 5;
+  public const int CardStarFieldNumber = 3;
   private int cardStar_;
   public int CardStar {
     get { return cardStar_; }
@@ -69476,21 +69476,21 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
       output.WriteRawTag(8);
       output.WriteInt32(CardId);
     }
-    if (TreasureUnlock != false) {
-      output.WriteRawTag(16);
-      output.WriteBool(TreasureUnlock);
-    }
-    if (Treasured != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(Treasured);
-    }
     if (Unlock != false) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(16);
       output.WriteBool(Unlock);
     }
     if (CardStar != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(24);
       output.WriteInt32(CardStar);
+    }
+    if (Treasured != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(Treasured);
+    }
+    if (TreasureUnlock != false) {
+      output.WriteRawTag(40);
+      output.WriteBool(TreasureUnlock);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -69562,19 +69562,19 @@ public sealed partial class LibraryCardInfo : pb::IMessage<LibraryCardInfo>
           break;
         }
         case 16: {
-          TreasureUnlock = input.ReadBool();
-          break;
-        }
-        case 24: {
-          Treasured = input.ReadInt64();
-          break;
-        }
-        case 32: {
           Unlock = input.ReadBool();
           break;
         }
-        case 40: {
+        case 24: {
           CardStar = input.ReadInt32();
+          break;
+        }
+        case 32: {
+          Treasured = input.ReadInt64();
+          break;
+        }
+        case 40: {
+          TreasureUnlock = input.ReadBool();
           break;
         }
       }
@@ -71653,7 +71653,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     return new LotteryPityRecord(this);
   }
 
-  public const int HitPityCountFieldNumber = 1;
+  public const int HitPityCountFieldNumber = 4;
   private int hitPityCount_;
   public int HitPityCount {
     get { return hitPityCount_; }
@@ -71671,7 +71671,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     }
   }
 
-  public const int PityCountFieldNumber = 3;
+  public const int PityCountFieldNumber = 1;
   private int pityCount_;
   public int PityCount {
     get { return pityCount_; }
@@ -71680,7 +71680,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
     }
   }
 
-  public const int TotalCountFieldNumber = 4;
+  public const int TotalCountFieldNumber = 3;
   private int totalCount_;
   public int TotalCount {
     get { return totalCount_; }
@@ -71728,21 +71728,21 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HitPityCount != 0) {
+    if (PityCount != 0) {
       output.WriteRawTag(8);
-      output.WriteInt32(HitPityCount);
+      output.WriteInt32(PityCount);
     }
     if (MustCount != 0) {
       output.WriteRawTag(16);
       output.WriteInt32(MustCount);
     }
-    if (PityCount != 0) {
-      output.WriteRawTag(24);
-      output.WriteInt32(PityCount);
-    }
     if (TotalCount != 0) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt32(TotalCount);
+    }
+    if (HitPityCount != 0) {
+      output.WriteRawTag(32);
+      output.WriteInt32(HitPityCount);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -71804,7 +71804,7 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          HitPityCount = input.ReadInt32();
+          PityCount = input.ReadInt32();
           break;
         }
         case 16: {
@@ -71812,11 +71812,11 @@ public sealed partial class LotteryPityRecord : pb::IMessage<LotteryPityRecord>
           break;
         }
         case 24: {
-          PityCount = input.ReadInt32();
+          TotalCount = input.ReadInt32();
           break;
         }
         case 32: {
-          TotalCount = input.ReadInt32();
+          HitPityCount = input.ReadInt32();
           break;
         }
       }
@@ -71856,7 +71856,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     return new LotteryPoolData(this);
   }
 
-  public const int DailyCountFieldNumber = 1;
+  public const int DailyCountFieldNumber = 3;
   private int dailyCount_;
   public int DailyCount {
     get { return dailyCount_; }
@@ -71865,7 +71865,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int IsOpenFieldNumber = 2;
+  public const int IsOpenFieldNumber = 4;
   private bool isOpen_;
   public bool IsOpen {
     get { return isOpen_; }
@@ -71874,7 +71874,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int MaxDrawTypeOpenFieldNumber = 3;
+  public const int MaxDrawTypeOpenFieldNumber = 6;
   private bool maxDrawTypeOpen_;
   public bool MaxDrawTypeOpen {
     get { return maxDrawTypeOpen_; }
@@ -71883,7 +71883,7 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
     }
   }
 
-  public const int PoolIdFieldNumber = 4;
+  public const int PoolIdFieldNumber = 1;
   private int poolId_;
   public int PoolId {
     get { return poolId_; }
@@ -71931,21 +71931,21 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (DailyCount != 0) {
+    if (PoolId != 0) {
       output.WriteRawTag(8);
+      output.WriteInt32(PoolId);
+    }
+    if (DailyCount != 0) {
+      output.WriteRawTag(24);
       output.WriteInt32(DailyCount);
     }
     if (IsOpen != false) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(32);
       output.WriteBool(IsOpen);
     }
     if (MaxDrawTypeOpen != false) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(48);
       output.WriteBool(MaxDrawTypeOpen);
-    }
-    if (PoolId != 0) {
-      output.WriteRawTag(32);
-      output.WriteInt32(PoolId);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -72007,19 +72007,19 @@ public sealed partial class LotteryPoolData : pb::IMessage<LotteryPoolData>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          DailyCount = input.ReadInt32();
-          break;
-        }
-        case 16: {
-          IsOpen = input.ReadBool();
+          PoolId = input.ReadInt32();
           break;
         }
         case 24: {
-          MaxDrawTypeOpen = input.ReadBool();
+          DailyCount = input.ReadInt32();
           break;
         }
         case 32: {
-          PoolId = input.ReadInt32();
+          IsOpen = input.ReadBool();
+          break;
+        }
+        case 48: {
+          MaxDrawTypeOpen = input.ReadBool();
           break;
         }
       }
@@ -95025,7 +95025,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     }
   }
 
-  public const int MaxHpValueFieldNumber = 2;
+  public const int MaxHpValueFieldNumber = 5;
   private long maxHpValue_;
   public long MaxHpValue {
     get { return maxHpValue_; }
@@ -95034,7 +95034,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     }
   }
 
-  public const int MaxMpValueFieldNumber = 3;
+  public const int MaxMpValueFieldNumber = 6;
   private long maxMpValue_;
   public long MaxMpValue {
     get { return maxMpValue_; }
@@ -95043,7 +95043,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     }
   }
 
-  public const int MpPercentFieldNumber = 4;
+  public const int MpPercentFieldNumber = 2;
   private int mpPercent_;
   public int MpPercent {
     get { return mpPercent_; }
@@ -95052,7 +95052,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     }
   }
 
-  public const int PlayerLifeStatusFieldNumber = 5;
+  public const int PlayerLifeStatusFieldNumber = 8;
   private global::Romsg.EPlayerLifeStatus playerLifeStatus_ = global::Romsg.EPlayerLifeStatus.Alive;
   public global::Romsg.EPlayerLifeStatus PlayerLifeStatus {
     get { return playerLifeStatus_; }
@@ -95061,7 +95061,7 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
     }
   }
 
-  public const int PosFieldNumber = 6;
+  public const int PosFieldNumber = 4;
   private global::Romsg.Vec3 pos_;
   public global::Romsg.Vec3 Pos {
     get { return pos_; }
@@ -95117,25 +95117,25 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
       output.WriteRawTag(8);
       output.WriteInt32(HpPercent);
     }
-    if (MaxHpValue != 0L) {
+    if (MpPercent != 0) {
       output.WriteRawTag(16);
+      output.WriteInt32(MpPercent);
+    }
+    if (pos_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(Pos);
+    }
+    if (MaxHpValue != 0L) {
+      output.WriteRawTag(40);
       output.WriteInt64(MaxHpValue);
     }
     if (MaxMpValue != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(48);
       output.WriteInt64(MaxMpValue);
     }
-    if (MpPercent != 0) {
-      output.WriteRawTag(32);
-      output.WriteInt32(MpPercent);
-    }
     if (PlayerLifeStatus != global::Romsg.EPlayerLifeStatus.Alive) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(64);
       output.WriteEnum((int) PlayerLifeStatus);
-    }
-    if (pos_ != null) {
-      output.WriteRawTag(50);
-      output.WriteMessage(Pos);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -95216,26 +95216,26 @@ public sealed partial class TeamMemberBattleInfo : pb::IMessage<TeamMemberBattle
           break;
         }
         case 16: {
-          MaxHpValue = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          MaxMpValue = input.ReadInt64();
-          break;
-        }
-        case 32: {
           MpPercent = input.ReadInt32();
           break;
         }
-        case 40: {
-          PlayerLifeStatus = (global::Romsg.EPlayerLifeStatus) input.ReadEnum();
-          break;
-        }
-        case 50: {
+        case 34: {
           if (pos_ == null) {
             Pos = new global::Romsg.Vec3();
           }
           input.ReadMessage(Pos);
+          break;
+        }
+        case 40: {
+          MaxHpValue = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          MaxMpValue = input.ReadInt64();
+          break;
+        }
+        case 64: {
+          PlayerLifeStatus = (global::Romsg.EPlayerLifeStatus) input.ReadEnum();
           break;
         }
       }

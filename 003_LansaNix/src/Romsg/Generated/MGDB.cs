@@ -159,9 +159,9 @@ public static partial class MGDBReflection {
           "ASgLMhAucm9tc2cuUG93ZXJVbml0EjkKC3NldFVwRW1ibGVtGAMgAygLMiQu",
           "cm9tc2cuREJFbWJsZW1QbGFuLlNldFVwRW1ibGVtRW50cnkaMgoQU2V0VXBF",
           "bWJsZW1FbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBInYK",
-          "EERCRXF1aXBDcmFmdEluZm8SEgoKY3JhZnRDb3VudBgBIAEoAxIRCgllcXVp",
+          "EERCRXF1aXBDcmFmdEluZm8SEgoKY3JhZnRDb3VudBgFIAEoAxIRCgllcXVp",
           "cFR5cGUYAiABKAUSFwoPb3JhbmdlR3VhcmFudGVlGAMgASgFEgwKBHJhbmsY",
-          "BCABKAUSFAoMcmVkR3VhcmFudGVlGAUgASgFIvsECgtEQkVxdWlwSW5mbxI0",
+          "ASABKAUSFAoMcmVkR3VhcmFudGVlGAQgASgFIvsECgtEQkVxdWlwSW5mbxI0",
           "CgljcmFmdEluZm8YASADKAsyIS5yb21zZy5EQkVxdWlwSW5mby5DcmFmdElu",
           "Zm9FbnRyeRI+Cg5jcmFmdFJhbmtDb3VudBgCIAMoCzImLnJvbXNnLkRCRXF1",
           "aXBJbmZvLkNyYWZ0UmFua0NvdW50RW50cnkSGAoQY3VycmVudEVxdWlwUGxh",
@@ -253,9 +253,9 @@ public static partial class MGDBReflection {
           "ZRgEIAEoAxInCgVwbGFucxgFIAEoCzIYLnJvbXNnLkdlbnJlUGxhbkNvbmNy",
           "ZXRlEi0KCXJvdWdlSW5mbxgGIAEoCzIaLnJvbXNnLkdlbnJlUm91Z2VSZWNv",
           "bW1lbmQiEgoQUGxheWVyU2hpZWxkSW5mbyKIAQoMUmVzdHJpY3RJbmZvEg0K",
-          "BWNvdW50GAEgASgDEhcKD2hpc3RvcnlVc2VDb3VudBgCIAEoAxIKCgJpZBgD",
-          "IAEoBRIXCg9sYXN0UmVjb3ZlclRpbWUYBCABKAMSEgoKbGltaXRDb3VudBgF",
-          "IAEoAxIXCg9uZXh0UmVjb3ZlclRpbWUYBiABKAMiEwoRVHJhZGVBcHByb3Zh",
+          "BWNvdW50GAIgASgDEhcKD2hpc3RvcnlVc2VDb3VudBgEIAEoAxIKCgJpZBgB",
+          "IAEoBRIXCg9sYXN0UmVjb3ZlclRpbWUYAyABKAMSEgoKbGltaXRDb3VudBgG",
+          "IAEoAxIXCg9uZXh0UmVjb3ZlclRpbWUYBSABKAMiEwoRVHJhZGVBcHByb3Zh",
           "bExpc3QifAoNVHJhZGVDYXJlSW5mbxI4CgppdGVtSWRMaXN0GAEgAygLMiQu",
           "cm9tc2cuVHJhZGVDYXJlSW5mby5JdGVtSWRMaXN0RW50cnkaMQoPSXRlbUlk",
           "TGlzdEVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEirwEK",
@@ -552,7 +552,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     return new DBEquipCraftInfo(this);
   }
 
-  public const int CraftCountFieldNumber = 1;
+  public const int CraftCountFieldNumber = 5;
   private long craftCount_;
   public long CraftCount {
     get { return craftCount_; }
@@ -579,7 +579,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
   }
 
-  public const int RankFieldNumber = 4;
+  public const int RankFieldNumber = 1;
   private int rank_;
   public int Rank {
     get { return rank_; }
@@ -588,7 +588,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     }
   }
 
-  public const int RedGuaranteeFieldNumber = 5;
+  public const int RedGuaranteeFieldNumber = 4;
   private int redGuarantee_;
   public int RedGuarantee {
     get { return redGuarantee_; }
@@ -638,9 +638,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (CraftCount != 0L) {
+    if (Rank != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(CraftCount);
+      output.WriteInt32(Rank);
     }
     if (EquipType != 0) {
       output.WriteRawTag(16);
@@ -650,13 +650,13 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
       output.WriteRawTag(24);
       output.WriteInt32(OrangeGuarantee);
     }
-    if (Rank != 0) {
-      output.WriteRawTag(32);
-      output.WriteInt32(Rank);
-    }
     if (RedGuarantee != 0) {
-      output.WriteRawTag(40);
+      output.WriteRawTag(32);
       output.WriteInt32(RedGuarantee);
+    }
+    if (CraftCount != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(CraftCount);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -724,7 +724,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          CraftCount = input.ReadInt64();
+          Rank = input.ReadInt32();
           break;
         }
         case 16: {
@@ -736,11 +736,11 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
           break;
         }
         case 32: {
-          Rank = input.ReadInt32();
+          RedGuarantee = input.ReadInt32();
           break;
         }
         case 40: {
-          RedGuarantee = input.ReadInt32();
+          CraftCount = input.ReadInt64();
           break;
         }
       }
@@ -4363,7 +4363,7 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
     return new RestrictInfo(this);
   }
 
-  public const int CountFieldNumber = 1;
+  public const int CountFieldNumber = 2;
   private long count_;
   public long Count {
     get { return count_; }
@@ -4372,7 +4372,7 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
     }
   }
 
-  public const int HistoryUseCountFieldNumber = 2;
+  public const int HistoryUseCountFieldNumber = 4;
   private long historyUseCount_;
   public long HistoryUseCount {
     get { return historyUseCount_; }
@@ -4381,7 +4381,7 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
     }
   }
 
-  public const int IdFieldNumber = 3;
+  public const int IdFieldNumber = 1;
   private int id_;
   public int Id {
     get { return id_; }
@@ -4390,7 +4390,7 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
     }
   }
 
-  public const int LastRecoverTimeFieldNumber = 4;
+  public const int LastRecoverTimeFieldNumber = 3;
   private long lastRecoverTime_;
   public long LastRecoverTime {
     get { return lastRecoverTime_; }
@@ -4399,7 +4399,7 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
     }
   }
 
-  public const int LimitCountFieldNumber = 5;
+  public const int LimitCountFieldNumber = 6;
   private long limitCount_;
   public long LimitCount {
     get { return limitCount_; }
@@ -4408,7 +4408,7 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
     }
   }
 
-  public const int NextRecoverTimeFieldNumber = 6;
+  public const int NextRecoverTimeFieldNumber = 5;
   private long nextRecoverTime_;
   public long NextRecoverTime {
     get { return nextRecoverTime_; }
@@ -4460,29 +4460,29 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Count != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(Count);
-    }
-    if (HistoryUseCount != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(HistoryUseCount);
-    }
     if (Id != 0) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(8);
       output.WriteInt32(Id);
     }
+    if (Count != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(Count);
+    }
     if (LastRecoverTime != 0L) {
-      output.WriteRawTag(32);
+      output.WriteRawTag(24);
       output.WriteInt64(LastRecoverTime);
     }
-    if (LimitCount != 0L) {
-      output.WriteRawTag(40);
-      output.WriteInt64(LimitCount);
+    if (HistoryUseCount != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(HistoryUseCount);
     }
     if (NextRecoverTime != 0L) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(40);
       output.WriteInt64(NextRecoverTime);
+    }
+    if (LimitCount != 0L) {
+      output.WriteRawTag(48);
+      output.WriteInt64(LimitCount);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -4556,27 +4556,27 @@ public sealed partial class RestrictInfo : pb::IMessage<RestrictInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Count = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          HistoryUseCount = input.ReadInt64();
-          break;
-        }
-        case 24: {
           Id = input.ReadInt32();
           break;
         }
-        case 32: {
+        case 16: {
+          Count = input.ReadInt64();
+          break;
+        }
+        case 24: {
           LastRecoverTime = input.ReadInt64();
           break;
         }
+        case 32: {
+          HistoryUseCount = input.ReadInt64();
+          break;
+        }
         case 40: {
-          LimitCount = input.ReadInt64();
+          NextRecoverTime = input.ReadInt64();
           break;
         }
         case 48: {
-          NextRecoverTime = input.ReadInt64();
+          LimitCount = input.ReadInt64();
           break;
         }
       }

@@ -460,7 +460,7 @@ public static partial class MGDBIncrementReflection {
           "ChNjb3B5U2FsZUhpc3RvcnlJbmZvIh4KHGNvcHlTYWxlSGlzdG9yeUluZm9J",
           "bmNyZW1lbnQiCQoHdmVjdG9yMiISChB2ZWN0b3IySW5jcmVtZW50IqgBCgxE",
           "QlNlYXNvbkluZm8SIgoHY3VycmVudBgBIAEoCzIRLnJvbXNnLlNlYXNvbklu",
-          "Zm8SMQoHaGlzdG9yeRgCIAMoCzIgLnJvbXNnLkRCU2Vhc29uSW5mby5IaXN0",
+          "Zm8SMQoHaGlzdG9yeRgDIAMoCzIgLnJvbXNnLkRCU2Vhc29uSW5mby5IaXN0",
           "b3J5RW50cnkaQQoMSGlzdG9yeUVudHJ5EgsKA2tleRgBIAEoBRIgCgV2YWx1",
           "ZRgCIAEoCzIRLnJvbXNnLlNlYXNvbkluZm86AjgBIpsFCiVEQkFkdmVudHVy",
           "ZUdyb3VwUmVsYXRpb25EYXRhSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMS",
@@ -5273,9 +5273,9 @@ public sealed partial class DBSeasonInfo : pb::IMessage<DBSeasonInfo>
     }
   }
 
-  public const int HistoryFieldNumber = 2;
+  public const int HistoryFieldNumber = 3;
   private static readonly pbc::MapField<int, global::Romsg.SeasonInfo>.Codec _map_history_codec
-      = new pbc::MapField<int, global::Romsg.SeasonInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SeasonInfo.Parser), 18);
+      = new pbc::MapField<int, global::Romsg.SeasonInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SeasonInfo.Parser), 26);
   private readonly pbc::MapField<int, global::Romsg.SeasonInfo> history_ = new pbc::MapField<int, global::Romsg.SeasonInfo>();
   public pbc::MapField<int, global::Romsg.SeasonInfo> History {
     get { return history_; }
@@ -5374,7 +5374,7 @@ public sealed partial class DBSeasonInfo : pb::IMessage<DBSeasonInfo>
           input.ReadMessage(Current);
           break;
         }
-        case 18: {
+        case 26: {
           history_.AddEntriesFrom(ref input, _map_history_codec);
           break;
         }

@@ -29,20 +29,20 @@ public static partial class MGFlyingDragonReflection {
           "bXNnLkNlcmVtb255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJz",
           "VXBSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEi",
           "1QEKDkRCQ2VyZW1vbnlJbmZvEhMKC2NhblRodW1ic1VwGAEgASgIEhkKEWNl",
-          "cmVtb255U3RhcnRUaW1lGAIgASgDEhwKFHRodW1ic1VwRW5kVGltZVN0YW1w",
-          "GAMgASgDEj8KDXRodW1ic1VwUm9sZXMYBCADKAsyKC5yb21zZy5EQkNlcmVt",
+          "cmVtb255U3RhcnRUaW1lGAQgASgDEhwKFHRodW1ic1VwRW5kVGltZVN0YW1w",
+          "GAIgASgDEj8KDXRodW1ic1VwUm9sZXMYAyADKAsyKC5yb21zZy5EQkNlcmVt",
           "b255SW5mby5UaHVtYnNVcFJvbGVzRW50cnkaNAoSVGh1bWJzVXBSb2xlc0Vu",
           "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEimgIKGURCRmx5",
-          "aW5nRHJhZ29uUHJvZHVjZUluZm8SKwoMY2VyZW1vbnlJbmZvGAEgASgLMhUu",
-          "cm9tc2cuREJDZXJlbW9ueUluZm8SEwoLb3duZXJSb2xlSWQYAiABKAMSFwoP",
-          "cHJvY2Vzc1VuaXF1ZUlkGAMgASgDEikKC3Byb2R1Y3RJbmZvGAQgASgLMhQu",
+          "aW5nRHJhZ29uUHJvZHVjZUluZm8SKwoMY2VyZW1vbnlJbmZvGAIgASgLMhUu",
+          "cm9tc2cuREJDZXJlbW9ueUluZm8SEwoLb3duZXJSb2xlSWQYBCABKAMSFwoP",
+          "cHJvY2Vzc1VuaXF1ZUlkGAMgASgDEikKC3Byb2R1Y3RJbmZvGAEgASgLMhQu",
           "cm9tc2cuREJQcm9kdWN0SW5mbxJECgpzdGFydFJvbGVzGAUgAygLMjAucm9t",
           "c2cuREJGbHlpbmdEcmFnb25Qcm9kdWNlSW5mby5TdGFydFJvbGVzRW50cnka",
           "MQoPU3RhcnRSb2xlc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEi2gIKDURCUHJvZHVjdEluZm8SGAoQZXh0cmFSZXdhcmRJbmRleBgB",
-          "IAEoBRI0CghvcmlJdGVtcxgCIAMoCzIiLnJvbXNnLkRCUHJvZHVjdEluZm8u",
-          "T3JpSXRlbXNFbnRyeRIbChNwcm9jZXNzRW5kVGltZVN0YW1wGAMgASgDEhcK",
-          "D3JlbGVhc2VQcm9ncmVzcxgEIAEoBRJACg5hc3Npc3RhbnRSb2xlcxgFIAMo",
+          "AzoCOAEi2gIKDURCUHJvZHVjdEluZm8SGAoQZXh0cmFSZXdhcmRJbmRleBgE",
+          "IAEoBRI0CghvcmlJdGVtcxgFIAMoCzIiLnJvbXNnLkRCUHJvZHVjdEluZm8u",
+          "T3JpSXRlbXNFbnRyeRIbChNwcm9jZXNzRW5kVGltZVN0YW1wGAIgASgDEhcK",
+          "D3JlbGVhc2VQcm9ncmVzcxgBIAEoBRJACg5hc3Npc3RhbnRSb2xlcxgDIAMo",
           "CzIoLnJvbXNnLkRCUHJvZHVjdEluZm8uQXNzaXN0YW50Um9sZXNFbnRyeRIZ",
           "ChFoYXNTZWxmQWNjZWxlcmF0ZRgGIAEoCBovCg1PcmlJdGVtc0VudHJ5EgsK",
           "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaNQoTQXNzaXN0YW50Um9s",
@@ -337,7 +337,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     }
   }
 
-  public const int CeremonyStartTimeFieldNumber = 2;
+  public const int CeremonyStartTimeFieldNumber = 4;
   private long ceremonyStartTime_;
   public long CeremonyStartTime {
     get { return ceremonyStartTime_; }
@@ -346,7 +346,7 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     }
   }
 
-  public const int ThumbsUpEndTimeStampFieldNumber = 3;
+  public const int ThumbsUpEndTimeStampFieldNumber = 2;
   private long thumbsUpEndTimeStamp_;
   public long ThumbsUpEndTimeStamp {
     get { return thumbsUpEndTimeStamp_; }
@@ -355,9 +355,9 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
     }
   }
 
-  public const int ThumbsUpRolesFieldNumber = 4;
+  public const int ThumbsUpRolesFieldNumber = 3;
   private static readonly pbc::MapField<long, bool>.Codec _map_thumbsUpRoles_codec
-      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 34);
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 26);
   private readonly pbc::MapField<long, bool> thumbsUpRoles_ = new pbc::MapField<long, bool>();
   public pbc::MapField<long, bool> ThumbsUpRoles {
     get { return thumbsUpRoles_; }
@@ -406,15 +406,15 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
       output.WriteRawTag(8);
       output.WriteBool(CanThumbsUp);
     }
-    if (CeremonyStartTime != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(CeremonyStartTime);
-    }
     if (ThumbsUpEndTimeStamp != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(ThumbsUpEndTimeStamp);
     }
     thumbsUpRoles_.WriteTo(ref output, _map_thumbsUpRoles_codec);
+    if (CeremonyStartTime != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(CeremonyStartTime);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -475,15 +475,15 @@ public sealed partial class DBCeremonyInfo : pb::IMessage<DBCeremonyInfo>
           break;
         }
         case 16: {
-          CeremonyStartTime = input.ReadInt64();
-          break;
-        }
-        case 24: {
           ThumbsUpEndTimeStamp = input.ReadInt64();
           break;
         }
-        case 34: {
+        case 26: {
           thumbsUpRoles_.AddEntriesFrom(ref input, _map_thumbsUpRoles_codec);
+          break;
+        }
+        case 32: {
+          CeremonyStartTime = input.ReadInt64();
           break;
         }
       }
@@ -524,7 +524,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     return new DBFlyingDragonProduceInfo(this);
   }
 
-  public const int CeremonyInfoFieldNumber = 1;
+  public const int CeremonyInfoFieldNumber = 2;
   private global::Romsg.DBCeremonyInfo ceremonyInfo_;
   public global::Romsg.DBCeremonyInfo CeremonyInfo {
     get { return ceremonyInfo_; }
@@ -533,7 +533,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     }
   }
 
-  public const int OwnerRoleIdFieldNumber = 2;
+  public const int OwnerRoleIdFieldNumber = 4;
   private long ownerRoleId_;
   public long OwnerRoleId {
     get { return ownerRoleId_; }
@@ -551,7 +551,7 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
     }
   }
 
-  public const int ProductInfoFieldNumber = 4;
+  public const int ProductInfoFieldNumber = 1;
   private global::Romsg.DBProductInfo productInfo_;
   public global::Romsg.DBProductInfo ProductInfo {
     get { return productInfo_; }
@@ -609,21 +609,21 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ceremonyInfo_ != null) {
+    if (productInfo_ != null) {
       output.WriteRawTag(10);
-      output.WriteMessage(CeremonyInfo);
+      output.WriteMessage(ProductInfo);
     }
-    if (OwnerRoleId != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(OwnerRoleId);
+    if (ceremonyInfo_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(CeremonyInfo);
     }
     if (ProcessUniqueId != 0L) {
       output.WriteRawTag(24);
       output.WriteInt64(ProcessUniqueId);
     }
-    if (productInfo_ != null) {
-      output.WriteRawTag(34);
-      output.WriteMessage(ProductInfo);
+    if (OwnerRoleId != 0L) {
+      output.WriteRawTag(32);
+      output.WriteInt64(OwnerRoleId);
     }
     startRoles_.WriteTo(ref output, _map_startRoles_codec);
     if (_unknownFields != null) {
@@ -694,25 +694,25 @@ public sealed partial class DBFlyingDragonProduceInfo : pb::IMessage<DBFlyingDra
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
+          if (productInfo_ == null) {
+            ProductInfo = new global::Romsg.DBProductInfo();
+          }
+          input.ReadMessage(ProductInfo);
+          break;
+        }
+        case 18: {
           if (ceremonyInfo_ == null) {
             CeremonyInfo = new global::Romsg.DBCeremonyInfo();
           }
           input.ReadMessage(CeremonyInfo);
           break;
         }
-        case 16: {
-          OwnerRoleId = input.ReadInt64();
-          break;
-        }
         case 24: {
           ProcessUniqueId = input.ReadInt64();
           break;
         }
-        case 34: {
-          if (productInfo_ == null) {
-            ProductInfo = new global::Romsg.DBProductInfo();
-          }
-          input.ReadMessage(ProductInfo);
+        case 32: {
+          OwnerRoleId = input.ReadInt64();
           break;
         }
         case 42: {
@@ -758,7 +758,7 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     return new DBProductInfo(this);
   }
 
-  public const int ExtraRewardIndexFieldNumber = 1;
+  public const int ExtraRewardIndexFieldNumber = 4;
   private int extraRewardIndex_;
   public int ExtraRewardIndex {
     get { return extraRewardIndex_; }
@@ -767,15 +767,15 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     }
   }
 
-  public const int OriItemsFieldNumber = 2;
+  public const int OriItemsFieldNumber = 5;
   private static readonly pbc::MapField<int, int>.Codec _map_oriItems_codec
-      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 42);
   private readonly pbc::MapField<int, int> oriItems_ = new pbc::MapField<int, int>();
   public pbc::MapField<int, int> OriItems {
     get { return oriItems_; }
   }
 
-  public const int ProcessEndTimeStampFieldNumber = 3;
+  public const int ProcessEndTimeStampFieldNumber = 2;
   private long processEndTimeStamp_;
   public long ProcessEndTimeStamp {
     get { return processEndTimeStamp_; }
@@ -784,7 +784,7 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     }
   }
 
-  public const int ReleaseProgressFieldNumber = 4;
+  public const int ReleaseProgressFieldNumber = 1;
   private int releaseProgress_;
   public int ReleaseProgress {
     get { return releaseProgress_; }
@@ -793,9 +793,9 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
     }
   }
 
-  public const int AssistantRolesFieldNumber = 5;
+  public const int AssistantRolesFieldNumber = 3;
   private static readonly pbc::MapField<long, bool>.Codec _map_assistantRoles_codec
-      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 42);
+      = new pbc::MapField<long, bool>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForBool(16, false), 26);
   private readonly pbc::MapField<long, bool> assistantRoles_ = new pbc::MapField<long, bool>();
   public pbc::MapField<long, bool> AssistantRoles {
     get { return assistantRoles_; }
@@ -853,20 +853,20 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (ExtraRewardIndex != 0) {
+    if (ReleaseProgress != 0) {
       output.WriteRawTag(8);
+      output.WriteInt32(ReleaseProgress);
+    }
+    if (ProcessEndTimeStamp != 0L) {
+      output.WriteRawTag(16);
+      output.WriteInt64(ProcessEndTimeStamp);
+    }
+    assistantRoles_.WriteTo(ref output, _map_assistantRoles_codec);
+    if (ExtraRewardIndex != 0) {
+      output.WriteRawTag(32);
       output.WriteInt32(ExtraRewardIndex);
     }
     oriItems_.WriteTo(ref output, _map_oriItems_codec);
-    if (ProcessEndTimeStamp != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(ProcessEndTimeStamp);
-    }
-    if (ReleaseProgress != 0) {
-      output.WriteRawTag(32);
-      output.WriteInt32(ReleaseProgress);
-    }
-    assistantRoles_.WriteTo(ref output, _map_assistantRoles_codec);
     if (HasSelfAccelerate != false) {
       output.WriteRawTag(48);
       output.WriteBool(HasSelfAccelerate);
@@ -935,23 +935,23 @@ public sealed partial class DBProductInfo : pb::IMessage<DBProductInfo>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          ExtraRewardIndex = input.ReadInt32();
-          break;
-        }
-        case 18: {
-          oriItems_.AddEntriesFrom(ref input, _map_oriItems_codec);
-          break;
-        }
-        case 24: {
-          ProcessEndTimeStamp = input.ReadInt64();
-          break;
-        }
-        case 32: {
           ReleaseProgress = input.ReadInt32();
           break;
         }
-        case 42: {
+        case 16: {
+          ProcessEndTimeStamp = input.ReadInt64();
+          break;
+        }
+        case 26: {
           assistantRoles_.AddEntriesFrom(ref input, _map_assistantRoles_codec);
+          break;
+        }
+        case 32: {
+          ExtraRewardIndex = input.ReadInt32();
+          break;
+        }
+        case 42: {
+          oriItems_.AddEntriesFrom(ref input, _map_oriItems_codec);
           break;
         }
         case 48: {

@@ -89,15 +89,15 @@ public static partial class MGGuildReflection {
           "dWlsZExlYWd1ZUluZm8SKgoHaGlzdG9yeRgBIAMoCzIZLnJvbXNnLkd1aWxk",
           "TGVhZ3VlSGlzdG9yeSI2ChFHdWlsZE9mZmljYWxSaWdodBIhCgRkYXRhGAEg",
           "AygLMhMucm9tc2cuT2ZmaWNhbFJpZ2h0IpADCg1HdWlsZFNuYXBJbmZvEhAK",
-          "CGFubm91bmNlGAEgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIMCgRn",
-          "dWlkGAMgASgDEjEKEGd1aWxkTWFuYWdlckRhdGEYBCADKAsyFy5yb21zZy5H",
+          "CGFubm91bmNlGAQgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgUIAEoCBIMCgRn",
+          "dWlkGAEgASgDEjEKEGd1aWxkTWFuYWdlckRhdGEYEyADKAsyFy5yb21zZy5H",
           "dWlsZE1hbmFnZXJJbmZvEhQKDGhpc3RvcnlOYW1lcxgFIAMoCRIiCgRpY29u",
-          "GAYgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIRCglpc0FwcGx5ZWQYByAB",
-          "KAgSFgoOam9pbkxldmVsTGltaXQYCCABKAUSEAoIbGVhZGVySWQYCSABKAMS",
-          "EgoKbGVhZGVyTmFtZRgKIAEoCRINCgVsZXZlbBgLIAEoBRITCgttZW1iZXJD",
-          "b3VudBgMIAEoBRIMCgRuYW1lGA0gASgJEhIKCnJlcHV0YXRpb24YDiABKAMS",
-          "EAoIc2hvcnRVaWQYDyABKAMSFgoOc3RyYXRlZ2lzdE5hbWUYECABKAkSGAoQ",
-          "dG90YWxNZW1iZXJDb3VudBgRIAEoAyLBAQoQTGVhZ3VlUmVzdWx0SW5mbxIQ",
+          "GAkgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIRCglpc0FwcGx5ZWQYCyAB",
+          "KAgSFgoOam9pbkxldmVsTGltaXQYESABKAUSEAoIbGVhZGVySWQYDSABKAMS",
+          "EgoKbGVhZGVyTmFtZRgKIAEoCRINCgVsZXZlbBgDIAEoBRITCgttZW1iZXJD",
+          "b3VudBgHIAEoBRIMCgRuYW1lGAIgASgJEhIKCnJlcHV0YXRpb24YEiABKAMS",
+          "EAoIc2hvcnRVaWQYFSABKAMSFgoOc3RyYXRlZ2lzdE5hbWUYDCABKAkSGAoQ",
+          "dG90YWxNZW1iZXJDb3VudBgIIAEoAyLBAQoQTGVhZ3VlUmVzdWx0SW5mbxIQ",
           "CghyYW5rVHlwZRgBIAEoBRI1CglibHVlR3VpbGQYAiABKAsyIi5yb21zZy5H",
           "dWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESNAoIcmVkR3VpbGQYAyABKAsy",
           "Ii5yb21zZy5HdWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESDgoGcmVzdWx0",
@@ -105,9 +105,9 @@ public static partial class MGGuildReflection {
           "aWNhbFJpZ2h0EhUKDWFibGVkT2ZmaWNpYWwYASADKAMSEQoJcmlnaHRUeXBl",
           "GAIgASgFIkoKDVNjZW5lQ2FsbERhdGESOQoSZ3VpbGRDaGFsbGVuZ2VEYXRh",
           "GAEgASgLMh0ucm9tc2cuR3VpbGRDaGFsbGVuZ2VDYWxsRGF0YSKGAQoWVGVy",
-          "cml0b3J5V2Fyc0d1aWxkRGF0YRIZChFhdWN0aW9uRmluaXNoVGltZRgBIAEo",
-          "AxIWCg5hdWN0aW9uU3RhdGVJZBgCIAEoAxISCgpndWlsZFNjb3JlGAMgASgD",
-          "EhUKDW9jY3VweVdhcnpvbmUYBCADKAgSDgoGem9uZUlkGAUgASgFIhoKGHNu",
+          "cml0b3J5V2Fyc0d1aWxkRGF0YRIZChFhdWN0aW9uRmluaXNoVGltZRgFIAEo",
+          "AxIWCg5hdWN0aW9uU3RhdGVJZBgDIAEoAxISCgpndWlsZFNjb3JlGAcgASgD",
+          "EhUKDW9jY3VweVdhcnpvbmUYBCADKAgSDgoGem9uZUlkGAEgASgFIhoKGHNu",
           "YXBzaG90UG9zaXRpb25BbmRCb251cyIqChZHdWlsZENoYWxsZW5nZUNhbGxE",
           "YXRhEhAKCGNvbmZpZ0lkGAEgASgFIjcKEEd1aWxkTWFuYWdlckluZm8SEAoI",
           "cGxheWVySUQYASABKAMSEQoJcmlnaHRUeXBlGAIgASgFKrQBChdHdWlsZENh",
@@ -1941,7 +1941,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     return new GuildSnapInfo(this);
   }
 
-  public const int AnnounceFieldNumber = 1;
+  public const int AnnounceFieldNumber = 4;
   private string announce_ = "";
   public string Announce {
     get { return announce_; }
@@ -1950,7 +1950,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int AutoAcceptApplyFieldNumber = 2;
+  public const int AutoAcceptApplyFieldNumber = 20;
   private bool autoAcceptApply_;
   public bool AutoAcceptApply {
     get { return autoAcceptApply_; }
@@ -1959,7 +1959,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int GuidFieldNumber = 3;
+  public const int GuidFieldNumber = 1;
   private long guid_;
   public long Guid {
     get { return guid_; }
@@ -1968,9 +1968,9 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int GuildManagerDataFieldNumber = 4;
+  public const int GuildManagerDataFieldNumber = 19;
   private static readonly pb::FieldCodec<global::Romsg.GuildManagerInfo> _repeated_guildManagerData_codec
-      = pb::FieldCodec.ForMessage(34, global::Romsg.GuildManagerInfo.Parser);
+      = pb::FieldCodec.ForMessage(154, global::Romsg.GuildManagerInfo.Parser);
   private readonly pbc::RepeatedField<global::Romsg.GuildManagerInfo> guildManagerData_ = new pbc::RepeatedField<global::Romsg.GuildManagerInfo>();
   public pbc::RepeatedField<global::Romsg.GuildManagerInfo> GuildManagerData {
     get { return guildManagerData_; }
@@ -1984,7 +1984,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     get { return historyNames_; }
   }
 
-  public const int IconFieldNumber = 6;
+  public const int IconFieldNumber = 9;
   private global::Romsg.GuildHeadIcon icon_;
   public global::Romsg.GuildHeadIcon Icon {
     get { return icon_; }
@@ -1993,7 +1993,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int IsApplyedFieldNumber = 7;
+  public const int IsApplyedFieldNumber = 11;
   private bool isApplyed_;
   public bool IsApplyed {
     get { return isApplyed_; }
@@ -2002,7 +2002,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int JoinLevelLimitFieldNumber = 8;
+  public const int JoinLevelLimitFieldNumber = 17;
   private int joinLevelLimit_;
   public int JoinLevelLimit {
     get { return joinLevelLimit_; }
@@ -2011,7 +2011,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int LeaderIdFieldNumber = 9;
+  public const int LeaderIdFieldNumber = 13;
   private long leaderId_;
   public long LeaderId {
     get { return leaderId_; }
@@ -2029,7 +2029,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int LevelFieldNumber = 11;
+  public const int LevelFieldNumber = 3;
   private int level_;
   public int Level {
     get { return level_; }
@@ -2038,7 +2038,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int MemberCountFieldNumber = 12;
+  public const int MemberCountFieldNumber = 7;
   private int memberCount_;
   public int MemberCount {
     get { return memberCount_; }
@@ -2047,7 +2047,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int NameFieldNumber = 13;
+  public const int NameFieldNumber = 2;
   private string name_ = "";
   public string Name {
     get { return name_; }
@@ -2056,7 +2056,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int ReputationFieldNumber = 14;
+  public const int ReputationFieldNumber = 18;
   private long reputation_;
   public long Reputation {
     get { return reputation_; }
@@ -2065,7 +2065,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int ShortUidFieldNumber = 15;
+  public const int ShortUidFieldNumber = 21;
   private long shortUid_;
   public long ShortUid {
     get { return shortUid_; }
@@ -2074,7 +2074,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int StrategistNameFieldNumber = 16;
+  public const int StrategistNameFieldNumber = 12;
   private string strategistName_ = "";
   public string StrategistName {
     get { return strategistName_; }
@@ -2083,7 +2083,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     }
   }
 
-  public const int TotalMemberCountFieldNumber = 17;
+  public const int TotalMemberCountFieldNumber = 8;
   private long totalMemberCount_;
   public long TotalMemberCount {
     get { return totalMemberCount_; }
@@ -2157,67 +2157,67 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Announce.Length != 0) {
-      output.WriteRawTag(10);
-      output.WriteString(Announce);
-    }
-    if (AutoAcceptApply != false) {
-      output.WriteRawTag(16);
-      output.WriteBool(AutoAcceptApply);
-    }
     if (Guid != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(8);
       output.WriteInt64(Guid);
     }
-    guildManagerData_.WriteTo(ref output, _repeated_guildManagerData_codec);
+    if (Name.Length != 0) {
+      output.WriteRawTag(18);
+      output.WriteString(Name);
+    }
+    if (Level != 0) {
+      output.WriteRawTag(24);
+      output.WriteInt32(Level);
+    }
+    if (Announce.Length != 0) {
+      output.WriteRawTag(34);
+      output.WriteString(Announce);
+    }
     historyNames_.WriteTo(ref output, _repeated_historyNames_codec);
-    if (icon_ != null) {
-      output.WriteRawTag(50);
-      output.WriteMessage(Icon);
-    }
-    if (IsApplyed != false) {
+    if (MemberCount != 0) {
       output.WriteRawTag(56);
-      output.WriteBool(IsApplyed);
+      output.WriteInt32(MemberCount);
     }
-    if (JoinLevelLimit != 0) {
+    if (TotalMemberCount != 0L) {
       output.WriteRawTag(64);
-      output.WriteInt32(JoinLevelLimit);
+      output.WriteInt64(TotalMemberCount);
     }
-    if (LeaderId != 0L) {
-      output.WriteRawTag(72);
-      output.WriteInt64(LeaderId);
+    if (icon_ != null) {
+      output.WriteRawTag(74);
+      output.WriteMessage(Icon);
     }
     if (LeaderName.Length != 0) {
       output.WriteRawTag(82);
       output.WriteString(LeaderName);
     }
-    if (Level != 0) {
+    if (IsApplyed != false) {
       output.WriteRawTag(88);
-      output.WriteInt32(Level);
-    }
-    if (MemberCount != 0) {
-      output.WriteRawTag(96);
-      output.WriteInt32(MemberCount);
-    }
-    if (Name.Length != 0) {
-      output.WriteRawTag(106);
-      output.WriteString(Name);
-    }
-    if (Reputation != 0L) {
-      output.WriteRawTag(112);
-      output.WriteInt64(Reputation);
-    }
-    if (ShortUid != 0L) {
-      output.WriteRawTag(120);
-      output.WriteInt64(ShortUid);
+      output.WriteBool(IsApplyed);
     }
     if (StrategistName.Length != 0) {
-      output.WriteRawTag(130, 1);
+      output.WriteRawTag(98);
       output.WriteString(StrategistName);
     }
-    if (TotalMemberCount != 0L) {
+    if (LeaderId != 0L) {
+      output.WriteRawTag(104);
+      output.WriteInt64(LeaderId);
+    }
+    if (JoinLevelLimit != 0) {
       output.WriteRawTag(136, 1);
-      output.WriteInt64(TotalMemberCount);
+      output.WriteInt32(JoinLevelLimit);
+    }
+    if (Reputation != 0L) {
+      output.WriteRawTag(144, 1);
+      output.WriteInt64(Reputation);
+    }
+    guildManagerData_.WriteTo(ref output, _repeated_guildManagerData_codec);
+    if (AutoAcceptApply != false) {
+      output.WriteRawTag(160, 1);
+      output.WriteBool(AutoAcceptApply);
+    }
+    if (ShortUid != 0L) {
+      output.WriteRawTag(168, 1);
+      output.WriteInt64(ShortUid);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -2230,7 +2230,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
       size += 1 + pb::CodedOutputStream.ComputeStringSize(Announce);
     }
     if (AutoAcceptApply != false) {
-      size += 1 + 1;
+      size += 2 + 1;
     }
     if (Guid != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Guid);
@@ -2244,7 +2244,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
       size += 1 + 1;
     }
     if (JoinLevelLimit != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(JoinLevelLimit);
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(JoinLevelLimit);
     }
     if (LeaderId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(LeaderId);
@@ -2262,16 +2262,16 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
       size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
     }
     if (Reputation != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Reputation);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Reputation);
     }
     if (ShortUid != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ShortUid);
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(ShortUid);
     }
     if (StrategistName.Length != 0) {
-      size += 2 + pb::CodedOutputStream.ComputeStringSize(StrategistName);
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(StrategistName);
     }
     if (TotalMemberCount != 0L) {
-      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TotalMemberCount);
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(TotalMemberCount);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -2351,43 +2351,39 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          Announce = input.ReadString();
-          break;
-        }
-        case 16: {
-          AutoAcceptApply = input.ReadBool();
-          break;
-        }
-        case 24: {
+        case 8: {
           Guid = input.ReadInt64();
           break;
         }
+        case 18: {
+          Name = input.ReadString();
+          break;
+        }
+        case 24: {
+          Level = input.ReadInt32();
+          break;
+        }
         case 34: {
-          guildManagerData_.AddEntriesFrom(ref input, _repeated_guildManagerData_codec);
+          Announce = input.ReadString();
           break;
         }
         case 42: {
           historyNames_.AddEntriesFrom(ref input, _repeated_historyNames_codec);
           break;
         }
-        case 50: {
+        case 56: {
+          MemberCount = input.ReadInt32();
+          break;
+        }
+        case 64: {
+          TotalMemberCount = input.ReadInt64();
+          break;
+        }
+        case 74: {
           if (icon_ == null) {
             Icon = new global::Romsg.GuildHeadIcon();
           }
           input.ReadMessage(Icon);
-          break;
-        }
-        case 56: {
-          IsApplyed = input.ReadBool();
-          break;
-        }
-        case 64: {
-          JoinLevelLimit = input.ReadInt32();
-          break;
-        }
-        case 72: {
-          LeaderId = input.ReadInt64();
           break;
         }
         case 82: {
@@ -2395,31 +2391,35 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
           break;
         }
         case 88: {
-          Level = input.ReadInt32();
+          IsApplyed = input.ReadBool();
           break;
         }
-        case 96: {
-          MemberCount = input.ReadInt32();
-          break;
-        }
-        case 106: {
-          Name = input.ReadString();
-          break;
-        }
-        case 112: {
-          Reputation = input.ReadInt64();
-          break;
-        }
-        case 120: {
-          ShortUid = input.ReadInt64();
-          break;
-        }
-        case 130: {
+        case 98: {
           StrategistName = input.ReadString();
           break;
         }
+        case 104: {
+          LeaderId = input.ReadInt64();
+          break;
+        }
         case 136: {
-          TotalMemberCount = input.ReadInt64();
+          JoinLevelLimit = input.ReadInt32();
+          break;
+        }
+        case 144: {
+          Reputation = input.ReadInt64();
+          break;
+        }
+        case 154: {
+          guildManagerData_.AddEntriesFrom(ref input, _repeated_guildManagerData_codec);
+          break;
+        }
+        case 160: {
+          AutoAcceptApply = input.ReadBool();
+          break;
+        }
+        case 168: {
+          ShortUid = input.ReadInt64();
           break;
         }
       }
@@ -3002,7 +3002,7 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
     return new TerritoryWarsGuildData(this);
   }
 
-  public const int AuctionFinishTimeFieldNumber = 1;
+  public const int AuctionFinishTimeFieldNumber = 5;
   private long auctionFinishTime_;
   public long AuctionFinishTime {
     get { return auctionFinishTime_; }
@@ -3011,7 +3011,7 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
     }
   }
 
-  public const int AuctionStateIdFieldNumber = 2;
+  public const int AuctionStateIdFieldNumber = 3;
   private long auctionStateId_;
   public long AuctionStateId {
     get { return auctionStateId_; }
@@ -3020,7 +3020,7 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
     }
   }
 
-  public const int GuildScoreFieldNumber = 3;
+  public const int GuildScoreFieldNumber = 7;
   private long guildScore_;
   public long GuildScore {
     get { return guildScore_; }
@@ -3037,7 +3037,7 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
     get { return occupyWarzone_; }
   }
 
-  public const int ZoneIdFieldNumber = 5;
+  public const int ZoneIdFieldNumber = 1;
   private int zoneId_;
   public int ZoneId {
     get { return zoneId_; }
@@ -3087,22 +3087,22 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (AuctionFinishTime != 0L) {
+    if (ZoneId != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(AuctionFinishTime);
+      output.WriteInt32(ZoneId);
     }
     if (AuctionStateId != 0L) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(24);
       output.WriteInt64(AuctionStateId);
     }
-    if (GuildScore != 0L) {
-      output.WriteRawTag(24);
-      output.WriteInt64(GuildScore);
-    }
     occupyWarzone_.WriteTo(ref output, _repeated_occupyWarzone_codec);
-    if (ZoneId != 0) {
+    if (AuctionFinishTime != 0L) {
       output.WriteRawTag(40);
-      output.WriteInt32(ZoneId);
+      output.WriteInt64(AuctionFinishTime);
+    }
+    if (GuildScore != 0L) {
+      output.WriteRawTag(56);
+      output.WriteInt64(GuildScore);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -3166,15 +3166,11 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          AuctionFinishTime = input.ReadInt64();
-          break;
-        }
-        case 16: {
-          AuctionStateId = input.ReadInt64();
+          ZoneId = input.ReadInt32();
           break;
         }
         case 24: {
-          GuildScore = input.ReadInt64();
+          AuctionStateId = input.ReadInt64();
           break;
         }
         case 34:
@@ -3183,7 +3179,11 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
           break;
         }
         case 40: {
-          ZoneId = input.ReadInt32();
+          AuctionFinishTime = input.ReadInt64();
+          break;
+        }
+        case 56: {
+          GuildScore = input.ReadInt64();
           break;
         }
       }

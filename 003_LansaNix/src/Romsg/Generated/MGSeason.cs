@@ -24,7 +24,7 @@ public static partial class MGSeasonReflection {
         string.Concat(
           "Cg9NR19TZWFzb24ucHJvdG8SBXJvbXNnIhcKFVNlYXNvbkFyZWFNYXRjaFJl",
           "c3VsdCIbChlTZWFzb25BcmVhTWF0Y2hSZXN1bHRJdGVtIkQKC1NlYXNvblN0",
-          "YXRlEhIKCnBsYXlCb29rSWQYASABKAUSEAoIc2Vhc29uSWQYAiABKAUSDwoH",
+          "YXRlEhIKCnBsYXlCb29rSWQYAiABKAUSEAoIc2Vhc29uSWQYASABKAUSDwoH",
           "c3RhZ2VJZBgDIAEoA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
@@ -264,7 +264,7 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
     return new SeasonState(this);
   }
 
-  public const int PlayBookIdFieldNumber = 1;
+  public const int PlayBookIdFieldNumber = 2;
   private int playBookId_;
   public int PlayBookId {
     get { return playBookId_; }
@@ -273,7 +273,7 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
     }
   }
 
-  public const int SeasonIdFieldNumber = 2;
+  public const int SeasonIdFieldNumber = 1;
   private int seasonId_;
   public int SeasonId {
     get { return seasonId_; }
@@ -328,13 +328,13 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (PlayBookId != 0) {
-      output.WriteRawTag(8);
-      output.WriteInt32(PlayBookId);
-    }
     if (SeasonId != 0) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(8);
       output.WriteInt32(SeasonId);
+    }
+    if (PlayBookId != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(PlayBookId);
     }
     if (StageId != 0L) {
       output.WriteRawTag(24);
@@ -394,11 +394,11 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          PlayBookId = input.ReadInt32();
+          SeasonId = input.ReadInt32();
           break;
         }
         case 16: {
-          SeasonId = input.ReadInt32();
+          PlayBookId = input.ReadInt32();
           break;
         }
         case 24: {

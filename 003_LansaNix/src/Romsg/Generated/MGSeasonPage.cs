@@ -31,8 +31,8 @@ public static partial class MGSeasonPageReflection {
           "b21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhLkZ1bmN0",
           "aW9uU2NvcmVFbnRyeRo0ChJGdW5jdGlvblNjb3JlRW50cnkSCwoDa2V5GAEg",
           "ASgDEg0KBXZhbHVlGAIgASgDOgI4ASJ0ChhTZWFzb25QYWdlSG9ub3JCYWRn",
-          "ZURhdGESFQoNZ2V0UGxheUJvb2tJZBgBIAEoAxITCgtnZXRTZWFzb25JZBgC",
-          "IAEoAxIPCgdnZXRUaW1lGAMgASgDEgoKAmlkGAQgASgFEg8KB2lzUHV0T24Y",
+          "ZURhdGESFQoNZ2V0UGxheUJvb2tJZBgEIAEoAxITCgtnZXRTZWFzb25JZBgD",
+          "IAEoAxIPCgdnZXRUaW1lGAIgASgDEgoKAmlkGAEgASgFEg8KB2lzUHV0T24Y",
           "BSABKAgiIQoMRnVuY3Rpb25MaXN0EhEKCWZ1bmN0aW9ucxgBIAMoBWIGcHJv",
           "dG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
@@ -196,7 +196,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     return new SeasonPageHonorBadgeData(this);
   }
 
-  public const int GetPlayBookIdFieldNumber = 1;
+  public const int GetPlayBookIdFieldNumber = 4;
   private long getPlayBookId_;
   public long GetPlayBookId {
     get { return getPlayBookId_; }
@@ -205,7 +205,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     }
   }
 
-  public const int GetSeasonIdFieldNumber = 2;
+  public const int GetSeasonIdFieldNumber = 3;
   private long getSeasonId_;
   public long GetSeasonId {
     get { return getSeasonId_; }
@@ -214,7 +214,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     }
   }
 
-  public const int GetTimeFieldNumber = 3;
+  public const int GetTimeFieldNumber = 2;
   private long getTime_;
   public long GetTime {
     get { return getTime_; }
@@ -223,7 +223,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     }
   }
 
-  public const int IdFieldNumber = 4;
+  public const int IdFieldNumber = 1;
   private int id_;
   public int Id {
     get { return id_; }
@@ -282,21 +282,21 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (GetPlayBookId != 0L) {
+    if (Id != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(GetPlayBookId);
-    }
-    if (GetSeasonId != 0L) {
-      output.WriteRawTag(16);
-      output.WriteInt64(GetSeasonId);
+      output.WriteInt32(Id);
     }
     if (GetTime != 0L) {
-      output.WriteRawTag(24);
+      output.WriteRawTag(16);
       output.WriteInt64(GetTime);
     }
-    if (Id != 0) {
+    if (GetSeasonId != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(GetSeasonId);
+    }
+    if (GetPlayBookId != 0L) {
       output.WriteRawTag(32);
-      output.WriteInt32(Id);
+      output.WriteInt64(GetPlayBookId);
     }
     if (IsPutOn != false) {
       output.WriteRawTag(40);
@@ -368,19 +368,19 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          GetPlayBookId = input.ReadInt64();
+          Id = input.ReadInt32();
           break;
         }
         case 16: {
-          GetSeasonId = input.ReadInt64();
-          break;
-        }
-        case 24: {
           GetTime = input.ReadInt64();
           break;
         }
+        case 24: {
+          GetSeasonId = input.ReadInt64();
+          break;
+        }
         case 32: {
-          Id = input.ReadInt32();
+          GetPlayBookId = input.ReadInt64();
           break;
         }
         case 40: {

@@ -44,12 +44,12 @@ public static partial class MGSkillGrowthReflection {
           "LnJvbXNnLlNraWxsRGF0YSI0ChRTa2lsbFF1ZXVlVXBkYXRlUmVzcBIOCgZy",
           "ZXN1bHQYASABKAUSDAoEcGxhbhgCIAEoBSIwCglTa2lsbERhdGESDwoHc2tp",
           "bGxJZBgBIAEoBRISCgpza2lsbExldmVsGAIgASgFIvsDCglTa2lsbFBsYW4S",
-          "JwoNYXV0b0xvYWRTa2lsbBgBIAMoCzIQLnJvbXNnLlNraWxsRGF0YRIQCghp",
-          "c1VubG9jaxgCIAEoCBIpCg9tYW51YWxMb2FkU2tpbGwYAyADKAsyEC5yb21z",
-          "Zy5Ta2lsbERhdGESDAoEbmFtZRgEIAEoCRI4Cgxza2lsbEFzc2lnbnMYBSAD",
+          "JwoNYXV0b0xvYWRTa2lsbBgEIAMoCzIQLnJvbXNnLlNraWxsRGF0YRIQCghp",
+          "c1VubG9jaxgBIAEoCBIpCg9tYW51YWxMb2FkU2tpbGwYAyADKAsyEC5yb21z",
+          "Zy5Ta2lsbERhdGESDAoEbmFtZRgGIAEoCRI4Cgxza2lsbEFzc2lnbnMYAiAD",
           "KAsyIi5yb21zZy5Ta2lsbFBsYW4uU2tpbGxBc3NpZ25zRW50cnkSEgoKc2tp",
-          "bGxHZW5yZRgGIAEoBRI2Cgtza2lsbFBvaW50cxgHIAMoCzIhLnJvbXNnLlNr",
-          "aWxsUGxhbi5Ta2lsbFBvaW50c0VudHJ5EjQKCnNraWxsUXVldWUYCCADKAsy",
+          "bGxHZW5yZRgIIAEoBRI2Cgtza2lsbFBvaW50cxgJIAMoCzIhLnJvbXNnLlNr",
+          "aWxsUGxhbi5Ta2lsbFBvaW50c0VudHJ5EjQKCnNraWxsUXVldWUYBSADKAsy",
           "IC5yb21zZy5Ta2lsbFBsYW4uU2tpbGxRdWV1ZUVudHJ5GkUKEVNraWxsQXNz",
           "aWduc0VudHJ5EgsKA2tleRgBIAEoBRIfCgV2YWx1ZRgCIAEoCzIQLnJvbXNn",
           "LlNraWxsRGF0YToCOAEaMgoQU2tpbGxQb2ludHNFbnRyeRILCgNrZXkYASAB",
@@ -264,15 +264,15 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     return new SkillPlan(this);
   }
 
-  public const int AutoLoadSkillFieldNumber = 1;
+  public const int AutoLoadSkillFieldNumber = 4;
   private static readonly pb::FieldCodec<global::Romsg.SkillData> _repeated_autoLoadSkill_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.SkillData.Parser);
+      = pb::FieldCodec.ForMessage(34, global::Romsg.SkillData.Parser);
   private readonly pbc::RepeatedField<global::Romsg.SkillData> autoLoadSkill_ = new pbc::RepeatedField<global::Romsg.SkillData>();
   public pbc::RepeatedField<global::Romsg.SkillData> AutoLoadSkill {
     get { return autoLoadSkill_; }
   }
 
-  public const int IsUnlockFieldNumber = 2;
+  public const int IsUnlockFieldNumber = 1;
   private bool isUnlock_;
   public bool IsUnlock {
     get { return isUnlock_; }
@@ -289,7 +289,7 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     get { return manualLoadSkill_; }
   }
 
-  public const int NameFieldNumber = 4;
+  public const int NameFieldNumber = 6;
   private string name_ = "";
   public string Name {
     get { return name_; }
@@ -298,15 +298,15 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     }
   }
 
-  public const int SkillAssignsFieldNumber = 5;
+  public const int SkillAssignsFieldNumber = 2;
   private static readonly pbc::MapField<int, global::Romsg.SkillData>.Codec _map_skillAssigns_codec
-      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 42);
+      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 18);
   private readonly pbc::MapField<int, global::Romsg.SkillData> skillAssigns_ = new pbc::MapField<int, global::Romsg.SkillData>();
   public pbc::MapField<int, global::Romsg.SkillData> SkillAssigns {
     get { return skillAssigns_; }
   }
 
-  public const int SkillGenreFieldNumber = 6;
+  public const int SkillGenreFieldNumber = 8;
   private int skillGenre_;
   public int SkillGenre {
     get { return skillGenre_; }
@@ -315,17 +315,17 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
     }
   }
 
-  public const int SkillPointsFieldNumber = 7;
+  public const int SkillPointsFieldNumber = 9;
   private static readonly pbc::MapField<int, int>.Codec _map_skillPoints_codec
-      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 58);
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 74);
   private readonly pbc::MapField<int, int> skillPoints_ = new pbc::MapField<int, int>();
   public pbc::MapField<int, int> SkillPoints {
     get { return skillPoints_; }
   }
 
-  public const int SkillQueueFieldNumber = 8;
+  public const int SkillQueueFieldNumber = 5;
   private static readonly pbc::MapField<int, global::Romsg.SkillData>.Codec _map_skillQueue_codec
-      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 66);
+      = new pbc::MapField<int, global::Romsg.SkillData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.SkillData.Parser), 42);
   private readonly pbc::MapField<int, global::Romsg.SkillData> skillQueue_ = new pbc::MapField<int, global::Romsg.SkillData>();
   public pbc::MapField<int, global::Romsg.SkillData> SkillQueue {
     get { return skillQueue_; }
@@ -378,23 +378,23 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    autoLoadSkill_.WriteTo(ref output, _repeated_autoLoadSkill_codec);
     if (IsUnlock != false) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(8);
       output.WriteBool(IsUnlock);
     }
+    skillAssigns_.WriteTo(ref output, _map_skillAssigns_codec);
     manualLoadSkill_.WriteTo(ref output, _repeated_manualLoadSkill_codec);
+    autoLoadSkill_.WriteTo(ref output, _repeated_autoLoadSkill_codec);
+    skillQueue_.WriteTo(ref output, _map_skillQueue_codec);
     if (Name.Length != 0) {
-      output.WriteRawTag(34);
+      output.WriteRawTag(50);
       output.WriteString(Name);
     }
-    skillAssigns_.WriteTo(ref output, _map_skillAssigns_codec);
     if (SkillGenre != 0) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(64);
       output.WriteInt32(SkillGenre);
     }
     skillPoints_.WriteTo(ref output, _map_skillPoints_codec);
-    skillQueue_.WriteTo(ref output, _map_skillQueue_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -458,12 +458,12 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          autoLoadSkill_.AddEntriesFrom(ref input, _repeated_autoLoadSkill_codec);
+        case 8: {
+          IsUnlock = input.ReadBool();
           break;
         }
-        case 16: {
-          IsUnlock = input.ReadBool();
+        case 18: {
+          skillAssigns_.AddEntriesFrom(ref input, _map_skillAssigns_codec);
           break;
         }
         case 26: {
@@ -471,23 +471,23 @@ public sealed partial class SkillPlan : pb::IMessage<SkillPlan>
           break;
         }
         case 34: {
-          Name = input.ReadString();
+          autoLoadSkill_.AddEntriesFrom(ref input, _repeated_autoLoadSkill_codec);
           break;
         }
         case 42: {
-          skillAssigns_.AddEntriesFrom(ref input, _map_skillAssigns_codec);
+          skillQueue_.AddEntriesFrom(ref input, _map_skillQueue_codec);
           break;
         }
-        case 48: {
+        case 50: {
+          Name = input.ReadString();
+          break;
+        }
+        case 64: {
           SkillGenre = input.ReadInt32();
           break;
         }
-        case 58: {
+        case 74: {
           skillPoints_.AddEntriesFrom(ref input, _map_skillPoints_codec);
-          break;
-        }
-        case 66: {
-          skillQueue_.AddEntriesFrom(ref input, _map_skillQueue_codec);
           break;
         }
       }

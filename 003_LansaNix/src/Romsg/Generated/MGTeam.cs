@@ -36,14 +36,14 @@ public static partial class MGTeamReflection {
           "CgZ0ZWFtSWQYBSABKAMSEAoIdGVhbU5hbWUYBiABKAkSEAoIYXJlYUluZm8Y",
           "ByABKAkSEwoLaXNBdXRvQWdyZWUYCCABKAgSEQoJY3JlYXRUaW1lGAkgASgD",
           "EhEKCXJlY3J1aXRDZBgKIAEoAxISCgpwbGF5Qm9va0lkGAsgASgDIlsKDkRC",
-          "TXVsdGlEdW5nZW9uEjEKCWF3YXJkSW5mbxgBIAMoCzIeLnJvbXNnLkRCTXVs",
-          "dGlEdW5nZW9uQXdhcmRJbmZvEhYKDm11bHRpRHVuZ2VvbklkGAIgASgFIosC",
-          "ChdEQk11bHRpRHVuZ2VvbkF3YXJkSW5mbxISCgpmYXN0UmVjb3JkGAEgASgD",
+          "TXVsdGlEdW5nZW9uEjEKCWF3YXJkSW5mbxgCIAMoCzIeLnJvbXNnLkRCTXVs",
+          "dGlEdW5nZW9uQXdhcmRJbmZvEhYKDm11bHRpRHVuZ2VvbklkGAEgASgFIosC",
+          "ChdEQk11bHRpRHVuZ2VvbkF3YXJkSW5mbxISCgpmYXN0UmVjb3JkGAMgASgD",
           "EjkKDmZpcnN0UGFzc1N0YXRlGAIgASgOMiEucm9tc2cuTXVsdGlEdW5nZW9u",
-          "Rmlyc3RQYXNzU3RhdGUSKQoFaG9ub3IYAyABKAsyGi5yb21zZy5EQk11bHRp",
-          "RHVuZ2Vvbkhvbm9yEg8KB2lzRmlyc3QYBCABKAUSPQoPc2FjcmVkQmxlc3Np",
-          "bmdzGAUgASgLMiQucm9tc2cuREJNdWx0aUR1bmdlb25TYWNyZWRCbGVzc2lu",
-          "Z3MSEwoLdG90YWxOdW1iZXIYBiABKAUSEQoJdXNlTnVtYmVyGAcgASgFIsgB",
+          "Rmlyc3RQYXNzU3RhdGUSKQoFaG9ub3IYByABKAsyGi5yb21zZy5EQk11bHRp",
+          "RHVuZ2Vvbkhvbm9yEg8KB2lzRmlyc3QYASABKAUSPQoPc2FjcmVkQmxlc3Np",
+          "bmdzGAYgASgLMiQucm9tc2cuREJNdWx0aUR1bmdlb25TYWNyZWRCbGVzc2lu",
+          "Z3MSEwoLdG90YWxOdW1iZXIYBCABKAUSEQoJdXNlTnVtYmVyGAUgASgFIsgB",
           "ChpEcmFnb25Jc2xhbmRCYXR0bGVJbml0RGF0YRIUCgxtYXRjaEVudHJ5SWQY",
           "ASABKAUSPwoHcGxheWVycxgCIAMoCzIuLnJvbXNnLkRyYWdvbklzbGFuZEJh",
           "dHRsZUluaXREYXRhLlBsYXllcnNFbnRyeRpTCgxQbGF5ZXJzRW50cnkSCwoD",
@@ -143,15 +143,15 @@ public sealed partial class DBMultiDungeon : pb::IMessage<DBMultiDungeon>
     return new DBMultiDungeon(this);
   }
 
-  public const int AwardInfoFieldNumber = 1;
+  public const int AwardInfoFieldNumber = 2;
   private static readonly pb::FieldCodec<global::Romsg.DBMultiDungeonAwardInfo> _repeated_awardInfo_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DBMultiDungeonAwardInfo.Parser);
+      = pb::FieldCodec.ForMessage(18, global::Romsg.DBMultiDungeonAwardInfo.Parser);
   private readonly pbc::RepeatedField<global::Romsg.DBMultiDungeonAwardInfo> awardInfo_ = new pbc::RepeatedField<global::Romsg.DBMultiDungeonAwardInfo>();
   public pbc::RepeatedField<global::Romsg.DBMultiDungeonAwardInfo> AwardInfo {
     get { return awardInfo_; }
   }
 
-  public const int MultiDungeonIdFieldNumber = 2;
+  public const int MultiDungeonIdFieldNumber = 1;
   private int multiDungeonId_;
   public int MultiDungeonId {
     get { return multiDungeonId_; }
@@ -195,11 +195,11 @@ public sealed partial class DBMultiDungeon : pb::IMessage<DBMultiDungeon>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    awardInfo_.WriteTo(ref output, _repeated_awardInfo_codec);
     if (MultiDungeonId != 0) {
-      output.WriteRawTag(16);
+      output.WriteRawTag(8);
       output.WriteInt32(MultiDungeonId);
     }
+    awardInfo_.WriteTo(ref output, _repeated_awardInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -243,12 +243,12 @@ public sealed partial class DBMultiDungeon : pb::IMessage<DBMultiDungeon>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10: {
-          awardInfo_.AddEntriesFrom(ref input, _repeated_awardInfo_codec);
+        case 8: {
+          MultiDungeonId = input.ReadInt32();
           break;
         }
-        case 16: {
-          MultiDungeonId = input.ReadInt32();
+        case 18: {
+          awardInfo_.AddEntriesFrom(ref input, _repeated_awardInfo_codec);
           break;
         }
       }
@@ -291,7 +291,7 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
     return new DBMultiDungeonAwardInfo(this);
   }
 
-  public const int FastRecordFieldNumber = 1;
+  public const int FastRecordFieldNumber = 3;
   private long fastRecord_;
   public long FastRecord {
     get { return fastRecord_; }
@@ -309,7 +309,7 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
     }
   }
 
-  public const int HonorFieldNumber = 3;
+  public const int HonorFieldNumber = 7;
   private global::Romsg.DBMultiDungeonHonor honor_;
   public global::Romsg.DBMultiDungeonHonor Honor {
     get { return honor_; }
@@ -318,7 +318,7 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
     }
   }
 
-  public const int IsFirstFieldNumber = 4;
+  public const int IsFirstFieldNumber = 1;
   private int isFirst_;
   public int IsFirst {
     get { return isFirst_; }
@@ -327,7 +327,7 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
     }
   }
 
-  public const int SacredBlessingsFieldNumber = 5;
+  public const int SacredBlessingsFieldNumber = 6;
   private global::Romsg.DBMultiDungeonSacredBlessings sacredBlessings_;
   public global::Romsg.DBMultiDungeonSacredBlessings SacredBlessings {
     get { return sacredBlessings_; }
@@ -336,7 +336,7 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
     }
   }
 
-  public const int TotalNumberFieldNumber = 6;
+  public const int TotalNumberFieldNumber = 4;
   private int totalNumber_;
   public int TotalNumber {
     get { return totalNumber_; }
@@ -345,7 +345,7 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
     }
   }
 
-  public const int UseNumberFieldNumber = 7;
+  public const int UseNumberFieldNumber = 5;
   private int useNumber_;
   public int UseNumber {
     get { return useNumber_; }
@@ -399,33 +399,33 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (FastRecord != 0L) {
+    if (IsFirst != 0) {
       output.WriteRawTag(8);
-      output.WriteInt64(FastRecord);
+      output.WriteInt32(IsFirst);
     }
     if (FirstPassState != global::Romsg.MultiDungeonFirstPassState.NotPass) {
       output.WriteRawTag(16);
       output.WriteEnum((int) FirstPassState);
     }
-    if (honor_ != null) {
-      output.WriteRawTag(26);
-      output.WriteMessage(Honor);
-    }
-    if (IsFirst != 0) {
-      output.WriteRawTag(32);
-      output.WriteInt32(IsFirst);
-    }
-    if (sacredBlessings_ != null) {
-      output.WriteRawTag(42);
-      output.WriteMessage(SacredBlessings);
+    if (FastRecord != 0L) {
+      output.WriteRawTag(24);
+      output.WriteInt64(FastRecord);
     }
     if (TotalNumber != 0) {
-      output.WriteRawTag(48);
+      output.WriteRawTag(32);
       output.WriteInt32(TotalNumber);
     }
     if (UseNumber != 0) {
-      output.WriteRawTag(56);
+      output.WriteRawTag(40);
       output.WriteInt32(UseNumber);
+    }
+    if (sacredBlessings_ != null) {
+      output.WriteRawTag(50);
+      output.WriteMessage(SacredBlessings);
+    }
+    if (honor_ != null) {
+      output.WriteRawTag(58);
+      output.WriteMessage(Honor);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -511,37 +511,37 @@ public sealed partial class DBMultiDungeonAwardInfo : pb::IMessage<DBMultiDungeo
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          FastRecord = input.ReadInt64();
+          IsFirst = input.ReadInt32();
           break;
         }
         case 16: {
           FirstPassState = (global::Romsg.MultiDungeonFirstPassState) input.ReadEnum();
           break;
         }
-        case 26: {
-          if (honor_ == null) {
-            Honor = new global::Romsg.DBMultiDungeonHonor();
-          }
-          input.ReadMessage(Honor);
+        case 24: {
+          FastRecord = input.ReadInt64();
           break;
         }
         case 32: {
-          IsFirst = input.ReadInt32();
+          TotalNumber = input.ReadInt32();
           break;
         }
-        case 42: {
+        case 40: {
+          UseNumber = input.ReadInt32();
+          break;
+        }
+        case 50: {
           if (sacredBlessings_ == null) {
             SacredBlessings = new global::Romsg.DBMultiDungeonSacredBlessings();
           }
           input.ReadMessage(SacredBlessings);
           break;
         }
-        case 48: {
-          TotalNumber = input.ReadInt32();
-          break;
-        }
-        case 56: {
-          UseNumber = input.ReadInt32();
+        case 58: {
+          if (honor_ == null) {
+            Honor = new global::Romsg.DBMultiDungeonHonor();
+          }
+          input.ReadMessage(Honor);
           break;
         }
       }
