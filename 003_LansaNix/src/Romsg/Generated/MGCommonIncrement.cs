@@ -16,58 +16,186 @@ public static partial class MGCommonIncrementReflection {
     byte[] descriptorData = global::System.Convert.FromBase64String(
         string.Concat(
           "ChlNR19Db21tb25fSW5jcmVtZW50LnByb3RvEgVyb21zZxoPTUdfQ29tbW9u",
-          "LnByb3RvIs4CChlPYmpTY29yZUJhc2VJbmZvSW5jcmVtZW50Eg8KAmlkGAog",
-          "ASgDSACIAQESEQoEYXJlYRgUIAEoBUgBiAEBEhEKBG5hbWUYHiABKAlIAogB",
-          "ARIQCgNqb2IYKCABKAVIA4gBARJNCgpyZXdhcmREYXRhGDIgASgLMjkucm9t",
-          "c2cuT2JqU2NvcmVCYXNlSW5mb0luY3JlbWVudC5yZXdhcmREYXRhRmllbGRJ",
-          "bmNyZW1lbnQaeAoYcmV3YXJkRGF0YUZpZWxkSW5jcmVtZW50EiQKA2FsbBgB",
-          "IAEoCzIVLnJvbXNnLkF3YXJkQ2hlY2tEYXRhSAASLQoDaW5jGAIgASgLMh4u",
-          "cm9tc2cuQXdhcmRDaGVja0RhdGFJbmNyZW1lbnRIAEIHCgV2YWx1ZUIFCgNf",
-          "aWRCBwoFX2FyZWFCBwoFX25hbWVCBgoEX2pvYiLOAQoRUHJvcGVydHlJbmNy",
-          "ZW1lbnQSEQoEbmFtZRgKIAEoCUgBiAEBEhcKCnByb3BlcnR5SWQYMiABKAVI",
-          "AogBARIRCgRkYXRhGDwgASgDSAOIAQESFQoIYmFzZURhdGEYRiABKANIBIgB",
-          "ARIOCgR2aTY0GBQgASgDSAASDgoEdmQ2NBgeIAEoAUgAEg4KBHZzdHIYKCAB",
-          "KAlIAEIFCgN2YWxCBwoFX25hbWVCDQoLX3Byb3BlcnR5SWRCBwoFX2RhdGFC",
-          "CwoJX2Jhc2VEYXRhIhYKFEFsbFByb3BlcnR5SW5jcmVtZW50IhkKF0F3YXJk",
-          "Q2hlY2tEYXRhSW5jcmVtZW50Ih4KHEF3YXJkQ29uZGl0aW9uUGFyYW1JbmNy",
-          "ZW1lbnQiHAoaRHVuZ2VvblJlc3VsdEluZm9JbmNyZW1lbnQiwQUKG0NhbXBT",
-          "dGF0aXN0aWNzSW5mb0luY3JlbWVudBITCgZjYW1wSWQYCiABKANIAIgBARJE",
-          "CglleHRyYURhdGEYFCADKAsyMS5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9J",
-          "bmNyZW1lbnQuRXh0cmFEYXRhRW50cnkSSAoLa2lsbE5wY0RhdGEYHiADKAsy",
-          "My5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9JbmNyZW1lbnQuS2lsbE5wY0Rh",
-          "dGFFbnRyeRqGAQoXZXh0cmFEYXRhRmllbGRJbmNyZW1lbnQSJAoDYWxsGAEg",
-          "ASgLMhUucm9tc2cuRXh0cmFWYWx1ZURhdGFIABItCgNpbmMYAiABKAsyHi5y",
-          "b21zZy5FeHRyYVZhbHVlRGF0YUluY3JlbWVudEgAEg0KA2RlbBgDIAEoCEgA",
-          "QgcKBXZhbHVlGogBChlraWxsTnBjRGF0YUZpZWxkSW5jcmVtZW50EiQKA2Fs",
-          "bBgBIAEoCzIVLnJvbXNnLkV4dHJhVmFsdWVEYXRhSAASLQoDaW5jGAIgASgL",
-          "Mh4ucm9tc2cuRXh0cmFWYWx1ZURhdGFJbmNyZW1lbnRIABINCgNkZWwYAyAB",
-          "KAhIAEIHCgV2YWx1ZRpsCg5FeHRyYURhdGFFbnRyeRILCgNrZXkYASABKAUS",
-          "SQoFdmFsdWUYAiABKAsyOi5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9JbmNy",
-          "ZW1lbnQuZXh0cmFEYXRhRmllbGRJbmNyZW1lbnQ6AjgBGnAKEEtpbGxOcGNE",
-          "YXRhRW50cnkSCwoDa2V5GAEgASgFEksKBXZhbHVlGAIgASgLMjwucm9tc2cu",
-          "Q2FtcFN0YXRpc3RpY3NJbmZvSW5jcmVtZW50LmtpbGxOcGNEYXRhRmllbGRJ",
-          "bmNyZW1lbnQ6AjgBQgkKB19jYW1wSWQiGwoZRHVuZ2VvblRpdGxlRGF0YUlu",
-          "Y3JlbWVudCIZChdFeHRyYVZhbHVlRGF0YUluY3JlbWVudCIfCh1HdmVIdW50",
-          "aW5nTWF0Y2hHcm91cEluY3JlbWVudCIXChVJdGVtQmFzZUluZm9JbmNyZW1l",
-          "bnQiGwoZTGVhZ3VlUmVzdWx0SW5mb0luY3JlbWVudCIXChVMb25nTG9uZ1Bh",
-          "aXJJbmNyZW1lbnQipwUKGER1bmdlb25Sb2xlSW5mb0luY3JlbWVudBJICghy",
-          "b2xlQmFzZRgKIAEoCzI2LnJvbXNnLkR1bmdlb25Sb2xlSW5mb0luY3JlbWVu",
-          "dC5yb2xlQmFzZUZpZWxkSW5jcmVtZW50EhgKC3RvdGFsRGFtYWdlGBQgASgD",
-          "SACIAQESGgoNdG90YWxCZURhbWFnZRgeIAEoA0gBiAEBEhYKCXRvdGFsQ3Vy",
-          "ZRgoIAEoA0gCiAEBEhcKCnRvdGFsc2NvcmUYMiABKANIA4gBARJBCglkaWNQ",
-          "YXJhbXMYPCADKAsyLi5yb21zZy5EdW5nZW9uUm9sZUluZm9JbmNyZW1lbnQu",
-          "RGljUGFyYW1zRW50cnkSFAoHZ3VpbGRJZBhGIAEoA0gEiAEBGnoKFnJvbGVC",
-          "YXNlRmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cuT2JqU2Nv",
-          "cmVCYXNlSW5mb0gAEi8KA2luYxgCIAEoCzIgLnJvbXNnLk9ialNjb3JlQmFz",
-          "ZUluZm9JbmNyZW1lbnRIAEIHCgV2YWx1ZRpPChdkaWNQYXJhbXNGaWVsZElu",
-          "Y3JlbWVudBINCgNhbGwYASABKANIABINCgNpbmMYAiABKANIABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZRppCg5EaWNQYXJhbXNFbnRyeRILCgNrZXkYASAB",
-          "KAUSRgoFdmFsdWUYAiABKAsyNy5yb21zZy5EdW5nZW9uUm9sZUluZm9JbmNy",
-          "ZW1lbnQuZGljUGFyYW1zRmllbGRJbmNyZW1lbnQ6AjgBQg4KDF90b3RhbERh",
-          "bWFnZUIQCg5fdG90YWxCZURhbWFnZUIMCgpfdG90YWxDdXJlQg0KC190b3Rh",
-          "bHNjb3JlQgoKCF9ndWlsZElkIhQKElBvd2VyVW5pdEluY3JlbWVudCIdChtS",
-          "b2xlUHVibGljQmFzZUluZm9JbmNyZW1lbnQiHgocU2NlbmVTdGF0aXN0aWNz",
-          "SW5mb0luY3JlbWVudCIWChRUaW1lU2VnbWVudEluY3JlbWVudCKyBwojRHVu",
+          "LnByb3RvGg5NR19HdWlsZC5wcm90byLOAgoZT2JqU2NvcmVCYXNlSW5mb0lu",
+          "Y3JlbWVudBIPCgJpZBgKIAEoA0gAiAEBEhEKBGFyZWEYFCABKAVIAYgBARIR",
+          "CgRuYW1lGB4gASgJSAKIAQESEAoDam9iGCggASgFSAOIAQESTQoKcmV3YXJk",
+          "RGF0YRgyIAEoCzI5LnJvbXNnLk9ialNjb3JlQmFzZUluZm9JbmNyZW1lbnQu",
+          "cmV3YXJkRGF0YUZpZWxkSW5jcmVtZW50GngKGHJld2FyZERhdGFGaWVsZElu",
+          "Y3JlbWVudBIkCgNhbGwYASABKAsyFS5yb21zZy5Bd2FyZENoZWNrRGF0YUgA",
+          "Ei0KA2luYxgCIAEoCzIeLnJvbXNnLkF3YXJkQ2hlY2tEYXRhSW5jcmVtZW50",
+          "SABCBwoFdmFsdWVCBQoDX2lkQgcKBV9hcmVhQgcKBV9uYW1lQgYKBF9qb2Ii",
+          "zgEKEVByb3BlcnR5SW5jcmVtZW50EhEKBG5hbWUYCiABKAlIAYgBARIXCgpw",
+          "cm9wZXJ0eUlkGDIgASgFSAKIAQESEQoEZGF0YRg8IAEoA0gDiAEBEhUKCGJh",
+          "c2VEYXRhGEYgASgDSASIAQESDgoEdmk2NBgUIAEoA0gAEg4KBHZkNjQYHiAB",
+          "KAFIABIOCgR2c3RyGCggASgJSABCBQoDdmFsQgcKBV9uYW1lQg0KC19wcm9w",
+          "ZXJ0eUlkQgcKBV9kYXRhQgsKCV9iYXNlRGF0YSJ0ChRBbGxQcm9wZXJ0eUlu",
+          "Y3JlbWVudBIVCghlbnRpdHlJRBgKIAEoA0gAiAEBEjgKCXByb3BlcnR5cxgU",
+          "IAEoCzIlLnJvbXNnLlByb3BlcnR5UmVwZWF0ZWRGaWVsZEluY3JlbWVudEIL",
+          "CglfZW50aXR5SUQinwIKF0F3YXJkQ2hlY2tEYXRhSW5jcmVtZW50EhgKC3Nl",
+          "cnZlckxldmVsGAogASgFSACIAQESGAoLcGxheWVyTGV2ZWwYFCABKAVIAYgB",
+          "ARIQCgNqb2IYHiABKAVIAogBARI0CghsaXN0VGFzaxgoIAEoCzIiLnJvbXNn",
+          "LkludDY0UmVwZWF0ZWRGaWVsZEluY3JlbWVudBIXCgpkcm9wQ2hhbmdlGDIg",
+          "ASgDSAOIAQESOAoGcGFyYW1zGDwgASgLMigucm9tc2cuQXdhcmRDb25kaXRp",
+          "b25QYXJhbUZpZWxkSW5jcmVtZW50Qg4KDF9zZXJ2ZXJMZXZlbEIOCgxfcGxh",
+          "eWVyTGV2ZWxCBgoEX2pvYkINCgtfZHJvcENoYW5nZSKvAgocQXdhcmRDb25k",
+          "aXRpb25QYXJhbUluY3JlbWVudBI8ChBhY3RpdmVBY3Rpdml0aWVzGAogASgL",
+          "MiIucm9tc2cuSW50NjRSZXBlYXRlZEZpZWxkSW5jcmVtZW50EhYKCWJhc2VM",
+          "ZXZlbBgUIAEoA0gAiAEBEhAKA2pvYhgeIAEoA0gBiAEBEhEKBGFyZWEYKCAB",
+          "KANIAogBARITCgZzZWFzb24YMiABKANIA4gBARIVCghwbGF5Qm9vaxg8IAEo",
+          "A0gEiAEBEjEKBXNlZWRzGEYgASgLMiIucm9tc2cuSW50MzJSZXBlYXRlZEZp",
+          "ZWxkSW5jcmVtZW50QgwKCl9iYXNlTGV2ZWxCBgoEX2pvYkIHCgVfYXJlYUIJ",
+          "Cgdfc2Vhc29uQgsKCV9wbGF5Qm9vayKfCAoaRHVuZ2VvblJlc3VsdEluZm9J",
+          "bmNyZW1lbnQSHAoPZmlyc3RSZXN1bHRUeXBlGAogASgFSACIAQESEwoGcmVz",
+          "dWx0GBQgASgFSAGIAQESGAoLd2luRW50aXR5SWQYHiABKANIAogBARIZCgxz",
+          "dGF0aXN0aWNzSWQYKCABKANIA4gBARJPCg9zY2VuZVN0YXRpc3RpY3MYMiAD",
+          "KAsyNi5yb21zZy5EdW5nZW9uUmVzdWx0SW5mb0luY3JlbWVudC5TY2VuZVN0",
+          "YXRpc3RpY3NFbnRyeRIWCglkdW5nZW9uSWQYPCABKAVIBIgBARIbCg5zdGF0",
+          "aXN0aWNzVGltZRhGIAEoA0gFiAEBElEKEGR1bmdlb25UaXRsZURhdGEYUCAD",
+          "KAsyNy5yb21zZy5EdW5nZW9uUmVzdWx0SW5mb0luY3JlbWVudC5EdW5nZW9u",
+          "VGl0bGVEYXRhRW50cnkSFAoHd2luQ2FtcBhaIAEoBUgGiAEBEh0KEHNlY29u",
+          "ZFJlc3VsdFR5cGUYZCABKAVIB4gBARI3CgtyZXN1bHRQYXJhbRhuIAEoCzIi",
+          "LnJvbXNnLkludDY0UmVwZWF0ZWRGaWVsZEluY3JlbWVudBJBCghtZXRhRGF0",
+          "YRh4IAMoCzIvLnJvbXNnLkR1bmdlb25SZXN1bHRJbmZvSW5jcmVtZW50Lk1l",
+          "dGFEYXRhRW50cnkSPgoPZHVuZ2Vvbk1ldGFEYXRhGIIBIAEoCzIkLnJvbXNn",
+          "LkR1bmdlb25NZXRhRGF0YUZpZWxkSW5jcmVtZW50EiMKFWR1bmdlb25TdGFy",
+          "dFRpbWVzdGFtcBiMASABKANICIgBARpgChRTY2VuZVN0YXRpc3RpY3NFbnRy",
+          "eRILCgNrZXkYASABKAMSNwoFdmFsdWUYAiABKAsyKC5yb21zZy5TY2VuZVN0",
+          "YXRpc3RpY3NJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGl4KFUR1bmdlb25UaXRs",
+          "ZURhdGFFbnRyeRILCgNrZXkYASABKAMSNAoFdmFsdWUYAiABKAsyJS5yb21z",
+          "Zy5EdW5nZW9uVGl0bGVEYXRhRmllbGRJbmNyZW1lbnQ6AjgBGkwKDU1ldGFE",
+          "YXRhRW50cnkSCwoDa2V5GAEgASgJEioKBXZhbHVlGAIgASgLMhsucm9tc2cu",
+          "U3RyaW5nRmllbGRJbmNyZW1lbnQ6AjgBQhIKEF9maXJzdFJlc3VsdFR5cGVC",
+          "CQoHX3Jlc3VsdEIOCgxfd2luRW50aXR5SWRCDwoNX3N0YXRpc3RpY3NJZEIM",
+          "CgpfZHVuZ2VvbklkQhEKD19zdGF0aXN0aWNzVGltZUIKCghfd2luQ2FtcEIT",
+          "ChFfc2Vjb25kUmVzdWx0VHlwZUIYChZfZHVuZ2VvblN0YXJ0VGltZXN0YW1w",
+          "IsEFChtDYW1wU3RhdGlzdGljc0luZm9JbmNyZW1lbnQSEwoGY2FtcElkGAog",
+          "ASgDSACIAQESRAoJZXh0cmFEYXRhGBQgAygLMjEucm9tc2cuQ2FtcFN0YXRp",
+          "c3RpY3NJbmZvSW5jcmVtZW50LkV4dHJhRGF0YUVudHJ5EkgKC2tpbGxOcGNE",
+          "YXRhGB4gAygLMjMucm9tc2cuQ2FtcFN0YXRpc3RpY3NJbmZvSW5jcmVtZW50",
+          "LktpbGxOcGNEYXRhRW50cnkahgEKF2V4dHJhRGF0YUZpZWxkSW5jcmVtZW50",
+          "EiQKA2FsbBgBIAEoCzIVLnJvbXNnLkV4dHJhVmFsdWVEYXRhSAASLQoDaW5j",
+          "GAIgASgLMh4ucm9tc2cuRXh0cmFWYWx1ZURhdGFJbmNyZW1lbnRIABINCgNk",
+          "ZWwYAyABKAhIAEIHCgV2YWx1ZRqIAQoZa2lsbE5wY0RhdGFGaWVsZEluY3Jl",
+          "bWVudBIkCgNhbGwYASABKAsyFS5yb21zZy5FeHRyYVZhbHVlRGF0YUgAEi0K",
+          "A2luYxgCIAEoCzIeLnJvbXNnLkV4dHJhVmFsdWVEYXRhSW5jcmVtZW50SAAS",
+          "DQoDZGVsGAMgASgISABCBwoFdmFsdWUabAoORXh0cmFEYXRhRW50cnkSCwoD",
+          "a2V5GAEgASgFEkkKBXZhbHVlGAIgASgLMjoucm9tc2cuQ2FtcFN0YXRpc3Rp",
+          "Y3NJbmZvSW5jcmVtZW50LmV4dHJhRGF0YUZpZWxkSW5jcmVtZW50OgI4ARpw",
+          "ChBLaWxsTnBjRGF0YUVudHJ5EgsKA2tleRgBIAEoBRJLCgV2YWx1ZRgCIAEo",
+          "CzI8LnJvbXNnLkNhbXBTdGF0aXN0aWNzSW5mb0luY3JlbWVudC5raWxsTnBj",
+          "RGF0YUZpZWxkSW5jcmVtZW50OgI4AUIJCgdfY2FtcElkIpsCChlEdW5nZW9u",
+          "VGl0bGVEYXRhSW5jcmVtZW50EjYKCnBsYXllckxpc3QYCiABKAsyIi5yb21z",
+          "Zy5JbnQ2NFJlcGVhdGVkRmllbGRJbmNyZW1lbnQSNAoIc29ydExpc3QYFCAB",
+          "KAsyIi5yb21zZy5JbnQ2NFJlcGVhdGVkRmllbGRJbmNyZW1lbnQSQgoJdGl0",
+          "bGVEYXRhGB4gAygLMi8ucm9tc2cuRHVuZ2VvblRpdGxlRGF0YUluY3JlbWVu",
+          "dC5UaXRsZURhdGFFbnRyeRpMCg5UaXRsZURhdGFFbnRyeRILCgNrZXkYASAB",
+          "KAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5jcmVtZW50",
+          "OgI4ASJ6ChdFeHRyYVZhbHVlRGF0YUluY3JlbWVudBIWCglsb25nVmFsdWUY",
+          "CiABKANIAIgBARI5Cg1sb25nTGlzdFZhbHVlGBQgASgLMiIucm9tc2cuSW50",
+          "NjRSZXBlYXRlZEZpZWxkSW5jcmVtZW50QgwKCl9sb25nVmFsdWUinQEKHUd2",
+          "ZUh1bnRpbmdNYXRjaEdyb3VwSW5jcmVtZW50EhQKB2dyb3VwSWQYCiABKANI",
+          "AIgBARI0CghndWlsZElkcxgUIAEoCzIiLnJvbXNnLkludDY0UmVwZWF0ZWRG",
+          "aWVsZEluY3JlbWVudBIWCglpc1NldHRsZWQYHiABKAhIAYgBAUIKCghfZ3Jv",
+          "dXBJZEIMCgpfaXNTZXR0bGVkItIGChVJdGVtQmFzZUluZm9JbmNyZW1lbnQS",
+          "FQoIaXRlbUd1aWQYCiABKANIAIgBARIWCglpdGVtRW50cnkYFCABKAVIAYgB",
+          "ARISCgVzdGFjaxgeIAEoBUgCiAEBEhUKCGV4cGlyZVRtGCggASgDSAOIAQES",
+          "FQoIaXNMb2NrZWQYMiABKAhIBIgBARI3CgxpdGVtQmluZEluZm8YPCABKAsy",
+          "IS5yb21zZy5JdGVtQmluZEluZm9GaWVsZEluY3JlbWVudBITCgZzZWFzb24Y",
+          "RiABKANIBYgBARIVCghwbGF5Qm9vaxhQIAEoBUgGiAEBEj4KCWl0ZW1JbmZv",
+          "cxhaIAMoCzIrLnJvbXNnLkl0ZW1CYXNlSW5mb0luY3JlbWVudC5JdGVtSW5m",
+          "b3NFbnRyeRJCCgtlbmNoYW50bWVudBhkIAMoCzItLnJvbXNnLkl0ZW1CYXNl",
+          "SW5mb0luY3JlbWVudC5FbmNoYW50bWVudEVudHJ5ElIKE3BsYXlCb29rRW5j",
+          "aGFudG1lbnQYbiADKAsyNS5yb21zZy5JdGVtQmFzZUluZm9JbmNyZW1lbnQu",
+          "UGxheUJvb2tFbmNoYW50bWVudEVudHJ5EhkKDG93bmVyR3VpbGRJZBh4IAEo",
+          "A0gHiAEBGlQKDkl0ZW1JbmZvc0VudHJ5EgsKA2tleRgBIAEoBRIxCgV2YWx1",
+          "ZRgCIAEoCzIiLnJvbXNnLkl0ZW1BdHRyVmFsdWVGaWVsZEluY3JlbWVudDoC",
+          "OAEaVAoQRW5jaGFudG1lbnRFbnRyeRILCgNrZXkYASABKAUSLwoFdmFsdWUY",
+          "AiABKAsyIC5yb21zZy5FbmNoYW50QXR0ckZpZWxkSW5jcmVtZW50OgI4ARpc",
+          "ChhQbGF5Qm9va0VuY2hhbnRtZW50RW50cnkSCwoDa2V5GAEgASgFEi8KBXZh",
+          "bHVlGAIgASgLMiAucm9tc2cuRW5jaGFudEF0dHJGaWVsZEluY3JlbWVudDoC",
+          "OAFCCwoJX2l0ZW1HdWlkQgwKCl9pdGVtRW50cnlCCAoGX3N0YWNrQgsKCV9l",
+          "eHBpcmVUbUILCglfaXNMb2NrZWRCCQoHX3NlYXNvbkILCglfcGxheUJvb2tC",
+          "DwoNX293bmVyR3VpbGRJZCKoAgoZTGVhZ3VlUmVzdWx0SW5mb0luY3JlbWVu",
+          "dBIVCghyYW5rVHlwZRgKIAEoBUgAiAEBEkMKCWJsdWVHdWlsZBgUIAEoCzIw",
+          "LnJvbXNnLkd1aWxkTGVhZ3VlR3VpbGREdW5nZW9uRGF0YUZpZWxkSW5jcmVt",
+          "ZW50EkIKCHJlZEd1aWxkGB4gASgLMjAucm9tc2cuR3VpbGRMZWFndWVHdWls",
+          "ZER1bmdlb25EYXRhRmllbGRJbmNyZW1lbnQSEwoGcmVzdWx0GCggASgFSAGI",
+          "AQESEQoEdGltZRgyIAEoA0gCiAEBEhUKCGN1clN0YWdlGDwgASgFSAOIAQFC",
+          "CwoJX3JhbmtUeXBlQgkKB19yZXN1bHRCBwoFX3RpbWVCCwoJX2N1clN0YWdl",
+          "Ik8KFUxvbmdMb25nUGFpckluY3JlbWVudBIQCgNrZXkYCiABKANIAIgBARIS",
+          "CgV2YWx1ZRgUIAEoA0gBiAEBQgYKBF9rZXlCCAoGX3ZhbHVlIqcFChhEdW5n",
+          "ZW9uUm9sZUluZm9JbmNyZW1lbnQSSAoIcm9sZUJhc2UYCiABKAsyNi5yb21z",
+          "Zy5EdW5nZW9uUm9sZUluZm9JbmNyZW1lbnQucm9sZUJhc2VGaWVsZEluY3Jl",
+          "bWVudBIYCgt0b3RhbERhbWFnZRgUIAEoA0gAiAEBEhoKDXRvdGFsQmVEYW1h",
+          "Z2UYHiABKANIAYgBARIWCgl0b3RhbEN1cmUYKCABKANIAogBARIXCgp0b3Rh",
+          "bHNjb3JlGDIgASgDSAOIAQESQQoJZGljUGFyYW1zGDwgAygLMi4ucm9tc2cu",
+          "RHVuZ2VvblJvbGVJbmZvSW5jcmVtZW50LkRpY1BhcmFtc0VudHJ5EhQKB2d1",
+          "aWxkSWQYRiABKANIBIgBARp6ChZyb2xlQmFzZUZpZWxkSW5jcmVtZW50EiYK",
+          "A2FsbBgBIAEoCzIXLnJvbXNnLk9ialNjb3JlQmFzZUluZm9IABIvCgNpbmMY",
+          "AiABKAsyIC5yb21zZy5PYmpTY29yZUJhc2VJbmZvSW5jcmVtZW50SABCBwoF",
+          "dmFsdWUaTwoXZGljUGFyYW1zRmllbGRJbmNyZW1lbnQSDQoDYWxsGAEgASgD",
+          "SAASDQoDaW5jGAIgASgDSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUaaQoO",
+          "RGljUGFyYW1zRW50cnkSCwoDa2V5GAEgASgFEkYKBXZhbHVlGAIgASgLMjcu",
+          "cm9tc2cuRHVuZ2VvblJvbGVJbmZvSW5jcmVtZW50LmRpY1BhcmFtc0ZpZWxk",
+          "SW5jcmVtZW50OgI4AUIOCgxfdG90YWxEYW1hZ2VCEAoOX3RvdGFsQmVEYW1h",
+          "Z2VCDAoKX3RvdGFsQ3VyZUINCgtfdG90YWxzY29yZUIKCghfZ3VpbGRJZCJo",
+          "ChJQb3dlclVuaXRJbmNyZW1lbnQSGAoLbm9ybWFsUG93ZXIYCiABKANIAIgB",
+          "ARIYCgtzZWFzb25Qb3dlchgUIAEoA0gBiAEBQg4KDF9ub3JtYWxQb3dlckIO",
+          "Cgxfc2Vhc29uUG93ZXIihgkKG1JvbGVQdWJsaWNCYXNlSW5mb0luY3JlbWVu",
+          "dBITCgZyb2xlaWQYCiABKANIAIgBARIRCgRuYW1lGBQgASgJSAGIAQESFAoH",
+          "Z3VpbGRJRBgeIAEoA0gCiAEBEhYKCWhlYWR0aXRsZRgyIAEoA0gDiAEBEhIK",
+          "BXRpdGxlGDwgASgDSASIAQESEwoGY2FyZWVyGFAgASgFSAWIAQESGAoLb2Zm",
+          "bGluZXRpbWUYWiABKANIBogBARIaCg1ndWlsZE9mZmljaWFsGGQgASgDSAeI",
+          "AQESHgoRZ3VpbGRIb25vck9mZmNpYWwYbiABKANICIgBARI1CglndWlsZElj",
+          "b24YeCABKAsyIi5yb21zZy5HdWlsZEhlYWRJY29uRmllbGRJbmNyZW1lbnQS",
+          "FwoJYmFzZUxldmVsGIIBIAEoBUgJiAEBEhYKCGpvYkxldmVsGIwBIAEoBUgK",
+          "iAEBEhoKDGlzU2hvd0RldGFpbBiWASABKAhIC4gBARIeChBBY2hpZXZlbWVu",
+          "dExldmVsGKABIAEoBUgMiAEBEhQKBkdlbmRlchiqASABKAVIDYgBARIWCghT",
+          "ZXJ2ZXJJZBi0ASABKAlIDogBARIbCg1kYWlseUFjdGl2aXR5GL4BIAEoBUgP",
+          "iAEBEhkKC2JTYXZlQ2hhcmdlGMgBIAEoCEgQiAEBEhYKCGF2YXRhcklkGNIB",
+          "IAEoBUgRiAEBEhsKDWF2YXRhckZyYW1lSWQY3AEgASgFSBKIAQESHQoPcGVy",
+          "c29uYWxUaXRsZUlkGOYBIAEoBUgTiAEBEi4KBXBvd2VyGPABIAEoCzIeLnJv",
+          "bXNnLlBvd2VyVW5pdEZpZWxkSW5jcmVtZW50EkkKC2FwcGVhcmFuY2VzGPoB",
+          "IAMoCzIzLnJvbXNnLlJvbGVQdWJsaWNCYXNlSW5mb0luY3JlbWVudC5BcHBl",
+          "YXJhbmNlc0VudHJ5EkAKEHNvY2lhbE91dGZpdERhdGEYhAIgASgLMiUucm9t",
+          "c2cuU29jaWFsT3V0Zml0RGF0YUZpZWxkSW5jcmVtZW50Gk4KEEFwcGVhcmFu",
+          "Y2VzRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cu",
+          "SW50MzJGaWVsZEluY3JlbWVudDoCOAFCCQoHX3JvbGVpZEIHCgVfbmFtZUIK",
+          "CghfZ3VpbGRJREIMCgpfaGVhZHRpdGxlQggKBl90aXRsZUIJCgdfY2FyZWVy",
+          "Qg4KDF9vZmZsaW5ldGltZUIQCg5fZ3VpbGRPZmZpY2lhbEIUChJfZ3VpbGRI",
+          "b25vck9mZmNpYWxCDAoKX2Jhc2VMZXZlbEILCglfam9iTGV2ZWxCDwoNX2lz",
+          "U2hvd0RldGFpbEITChFfQWNoaWV2ZW1lbnRMZXZlbEIJCgdfR2VuZGVyQgsK",
+          "CV9TZXJ2ZXJJZEIQCg5fZGFpbHlBY3Rpdml0eUIOCgxfYlNhdmVDaGFyZ2VC",
+          "CwoJX2F2YXRhcklkQhAKDl9hdmF0YXJGcmFtZUlkQhIKEF9wZXJzb25hbFRp",
+          "dGxlSWQiggkKHFNjZW5lU3RhdGlzdGljc0luZm9JbmNyZW1lbnQSFAoHc2Nl",
+          "bmVJZBgKIAEoA0gAiAEBEhYKCWR1bmdlb25JZBgUIAEoBUgBiAEBEk8KDnJv",
+          "bGVTdGF0aXN0aWNzGB4gAygLMjcucm9tc2cuU2NlbmVTdGF0aXN0aWNzSW5m",
+          "b0luY3JlbWVudC5Sb2xlU3RhdGlzdGljc0VudHJ5Ek8KDnRlYW1TdGF0aXN0",
+          "aWNzGCggAygLMjcucm9tc2cuU2NlbmVTdGF0aXN0aWNzSW5mb0luY3JlbWVu",
+          "dC5UZWFtU3RhdGlzdGljc0VudHJ5ElEKD2d1aWxkU3RhdGlzdGljcxgyIAMo",
+          "CzI4LnJvbXNnLlNjZW5lU3RhdGlzdGljc0luZm9JbmNyZW1lbnQuR3VpbGRT",
+          "dGF0aXN0aWNzRW50cnkSUQoPc2NlbmVTdGF0aXN0aWNzGDwgAygLMjgucm9t",
+          "c2cuU2NlbmVTdGF0aXN0aWNzSW5mb0luY3JlbWVudC5TY2VuZVN0YXRpc3Rp",
+          "Y3NFbnRyeRJJCgtraWxsTnBjRGF0YRhGIAMoCzI0LnJvbXNnLlNjZW5lU3Rh",
+          "dGlzdGljc0luZm9JbmNyZW1lbnQuS2lsbE5wY0RhdGFFbnRyeRJPCg5jYW1w",
+          "U3RhdGlzdGljcxhQIAMoCzI3LnJvbXNnLlNjZW5lU3RhdGlzdGljc0luZm9J",
+          "bmNyZW1lbnQuQ2FtcFN0YXRpc3RpY3NFbnRyeRpeChNSb2xlU3RhdGlzdGlj",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1ZRgCIAEoCzInLnJvbXNnLlJv",
+          "bGVTdGF0aXN0aWNzSW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpeChNUZWFtU3Rh",
+          "dGlzdGljc0VudHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1ZRgCIAEoCzInLnJv",
+          "bXNnLlRlYW1TdGF0aXN0aWNzSW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpgChRH",
+          "dWlsZFN0YXRpc3RpY3NFbnRyeRILCgNrZXkYASABKAMSNwoFdmFsdWUYAiAB",
+          "KAsyKC5yb21zZy5HdWlsZFN0YXRpc3RpY3NJbmZvRmllbGRJbmNyZW1lbnQ6",
+          "AjgBGlsKFFNjZW5lU3RhdGlzdGljc0VudHJ5EgsKA2tleRgBIAEoBRIyCgV2",
+          "YWx1ZRgCIAEoCzIjLnJvbXNnLkV4dHJhVmFsdWVEYXRhRmllbGRJbmNyZW1l",
+          "bnQ6AjgBGlcKEEtpbGxOcGNEYXRhRW50cnkSCwoDa2V5GAEgASgFEjIKBXZh",
+          "bHVlGAIgASgLMiMucm9tc2cuRXh0cmFWYWx1ZURhdGFGaWVsZEluY3JlbWVu",
+          "dDoCOAEaXgoTQ2FtcFN0YXRpc3RpY3NFbnRyeRILCgNrZXkYASABKAMSNgoF",
+          "dmFsdWUYAiABKAsyJy5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9GaWVsZElu",
+          "Y3JlbWVudDoCOAFCCgoIX3NjZW5lSWRCDAoKX2R1bmdlb25JZCKEAQoUVGlt",
+          "ZVNlZ21lbnRJbmNyZW1lbnQSFgoJc3RhdGVOYW1lGAogASgJSACIAQESFgoJ",
+          "c3RhcnRUaW1lGBQgASgDSAGIAQESFAoHZW5kVGltZRgeIAEoA0gCiAEBQgwK",
+          "Cl9zdGF0ZU5hbWVCDAoKX3N0YXJ0VGltZUIKCghfZW5kVGltZSKyBwojRHVu",
           "Z2VvblN0YXRpc3RpY3NNb2R1bGVSc3BJbmNyZW1lbnQSEwoGcmVzdWx0GAog",
           "ASgFSACIAQESGQoMc3RhdGlzdGljc0lkGBQgASgDSAGIAQESWAoPc2NlbmVT",
           "dGF0aXN0aWNzGB4gAygLMj8ucm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NNb2R1",
@@ -88,86 +216,167 @@ public static partial class MGCommonIncrementReflection {
           "YXRhRW50cnkSCwoDa2V5GAEgASgDElgKBXZhbHVlGAIgASgLMkkucm9tc2cu",
           "RHVuZ2VvblN0YXRpc3RpY3NNb2R1bGVSc3BJbmNyZW1lbnQuZHVuZ2VvblRp",
           "dGxlRGF0YUZpZWxkSW5jcmVtZW50OgI4AUIJCgdfcmVzdWx0Qg8KDV9zdGF0",
-          "aXN0aWNzSWRCDAoKX2R1bmdlb25JZEIRCg9fc3RhdGlzdGljc1RpbWUiDwoN",
-          "VmVjM0luY3JlbWVudCKvCgoVUm9sZUJhc2VJbmZvSW5jcmVtZW50Eg8KB3Zl",
-          "cnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSJAoVcm8zRGVmaW5l",
-          "X1N5bmNWZXJzaW9uGIyNBiABKANIAIgBARIPCgJpZBgKIAEoA0gBiAEBEhEK",
-          "BG5hbWUYFCABKAlIAogBARIQCgNzZXgYHiABKAVIA4gBARITCgZjYXJlZXIY",
-          "KCABKAVIBIgBARISCgVsZXZlbBgyIAEoBUgFiAEBEhMKBmZsYWdzMRg8IAEo",
-          "A0gGiAEBEhUKCGpvYkxldmVsGFAgASgFSAeIAQESEAoDZXhwGFogASgDSAiI",
-          "AQESEwoGam9iRXhwGGQgASgDSAmIAQESFQoIdmlwTGV2ZWwYeCABKANICogB",
-          "ARIlChdsYXN0RnJpZW5kUmVjb21tZW5kVGltZRiMASABKANIC4gBARIYCgpj",
-          "cmVhdGVUaW1lGJYBIAEoA0gMiAEBEhsKDWxhc3RMb2dpblRpbWUYoAEgASgD",
-          "SA2IAQESHAoObGFzdExvZ291dFRpbWUYqgEgASgDSA6IAQESIAoSbGFzdExv",
-          "Z2luU2NlbmVIYXNoGLQBIAEoA0gPiAEBEjYKEmxhc3RMb2dpblNjZW5lVmVj",
-          "Mxi+ASABKAsyGS5yb21zZy5WZWMzRmllbGRJbmNyZW1lbnQSIwoVbGFzdExv",
-          "Z2luU2NlbmVMaW5lTnVtGMgBIAEoBUgQiAEBEiMKFWxvZ2luRGF5Q3VtdWxh",
-          "dGl2ZU51bRjSASABKAVIEYgBARIeChBhY2hpZXZlbWVudExldmVsGNwBIAEo",
-          "BUgSiAEBEhUKB2FjY291bnQY5gEgASgJSBOIAQESGQoLYWNjb3VudE5pY2sY",
-          "8AEgASgJSBSIAQESMQoIY3VyUG93ZXIYhAIgASgLMh4ucm9tc2cuUG93ZXJV",
-          "bml0RmllbGRJbmNyZW1lbnQSOAoPaGlzdG9yeU1heFBvd2VyGI4CIAEoCzIe",
-          "LnJvbXNnLlBvd2VyVW5pdEZpZWxkSW5jcmVtZW50Eh8KEWxhc3RBdGtQbGF5",
-          "ZXJUaW1lGJgCIAEoA0gViAEBEhYKCGJvcm5BcmVhGKICIAEoA0gWiAEBEhoK",
-          "DHBhdGNoVmVyc2lvbhisAiABKANIF4gBARIaCgxleGN1dGVkUGF0Y2gYtgIg",
-          "ASgISBiIAQESFQoHY291bnRyeRjAAiABKAlIGYgBAUIYChZfcm8zRGVmaW5l",
-          "X1N5bmNWZXJzaW9uQgUKA19pZEIHCgVfbmFtZUIGCgRfc2V4QgkKB19jYXJl",
-          "ZXJCCAoGX2xldmVsQgkKB19mbGFnczFCCwoJX2pvYkxldmVsQgYKBF9leHBC",
-          "CQoHX2pvYkV4cEILCglfdmlwTGV2ZWxCGgoYX2xhc3RGcmllbmRSZWNvbW1l",
-          "bmRUaW1lQg0KC19jcmVhdGVUaW1lQhAKDl9sYXN0TG9naW5UaW1lQhEKD19s",
-          "YXN0TG9nb3V0VGltZUIVChNfbGFzdExvZ2luU2NlbmVIYXNoQhgKFl9sYXN0",
-          "TG9naW5TY2VuZUxpbmVOdW1CGAoWX2xvZ2luRGF5Q3VtdWxhdGl2ZU51bUIT",
-          "ChFfYWNoaWV2ZW1lbnRMZXZlbEIKCghfYWNjb3VudEIOCgxfYWNjb3VudE5p",
-          "Y2tCFAoSX2xhc3RBdGtQbGF5ZXJUaW1lQgsKCV9ib3JuQXJlYUIPCg1fcGF0",
-          "Y2hWZXJzaW9uQg8KDV9leGN1dGVkUGF0Y2hCCgoIX2NvdW50cnkijgMKFUJh",
-          "c2VBdHRySW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNB",
-          "bGxNYXJrGAIgASgIEiQKFXJvM0RlZmluZV9TeW5jVmVyc2lvbhiMjQYgASgD",
-          "SACIAQESUgoTYWxsUGxhbkJhc2VQcm9wZXJ0eRgKIAMoCzI1LnJvbXNnLkJh",
-          "c2VBdHRySW5mb0luY3JlbWVudC5BbGxQbGFuQmFzZVByb3BlcnR5RW50cnkS",
-          "GQoMY3VyUGxhbkluZGV4GBQgASgFSAGIAQESGgoNYWxsQXR0clBvaW50cxge",
-          "IAEoBUgCiAEBGmEKGEFsbFBsYW5CYXNlUHJvcGVydHlFbnRyeRILCgNrZXkY",
-          "ASABKAUSNAoFdmFsdWUYAiABKAsyJS5yb21zZy5QbGFuQmFzZVByb3BlcnR5",
-          "RmllbGRJbmNyZW1lbnQ6AjgBQhgKFl9ybzNEZWZpbmVfU3luY1ZlcnNpb25C",
-          "DwoNX2N1clBsYW5JbmRleEIQCg5fYWxsQXR0clBvaW50cyJgCh5QbGFuQmFz",
-          "ZVByb3BlcnR5RmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cu",
-          "UGxhbkJhc2VQcm9wZXJ0eUgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlIK",
-          "F1Bvd2VyVW5pdEZpZWxkSW5jcmVtZW50Eh8KA2FsbBgBIAEoCzIQLnJvbXNn",
-          "LlBvd2VyVW5pdEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIkgKElZlYzNG",
-          "aWVsZEluY3JlbWVudBIaCgNhbGwYASABKAsyCy5yb21zZy5WZWMzSAASDQoD",
-          "ZGVsGAMgASgISABCBwoFdmFsdWViBnByb3RvMw=="));
+          "aXN0aWNzSWRCDAoKX2R1bmdlb25JZEIRCg9fc3RhdGlzdGljc1RpbWUiUQoN",
+          "VmVjM0luY3JlbWVudBIOCgF4GAogASgCSACIAQESDgoBeRgUIAEoAkgBiAEB",
+          "Eg4KAXoYHiABKAJIAogBAUIECgJfeEIECgJfeUIECgJfeiKvCgoVUm9sZUJh",
+          "c2VJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1h",
+          "cmsYAiABKAgSJAoVcm8zRGVmaW5lX1N5bmNWZXJzaW9uGIyNBiABKANIAIgB",
+          "ARIPCgJpZBgKIAEoA0gBiAEBEhEKBG5hbWUYFCABKAlIAogBARIQCgNzZXgY",
+          "HiABKAVIA4gBARITCgZjYXJlZXIYKCABKAVIBIgBARISCgVsZXZlbBgyIAEo",
+          "BUgFiAEBEhMKBmZsYWdzMRg8IAEoA0gGiAEBEhUKCGpvYkxldmVsGFAgASgF",
+          "SAeIAQESEAoDZXhwGFogASgDSAiIAQESEwoGam9iRXhwGGQgASgDSAmIAQES",
+          "FQoIdmlwTGV2ZWwYeCABKANICogBARIlChdsYXN0RnJpZW5kUmVjb21tZW5k",
+          "VGltZRiMASABKANIC4gBARIYCgpjcmVhdGVUaW1lGJYBIAEoA0gMiAEBEhsK",
+          "DWxhc3RMb2dpblRpbWUYoAEgASgDSA2IAQESHAoObGFzdExvZ291dFRpbWUY",
+          "qgEgASgDSA6IAQESIAoSbGFzdExvZ2luU2NlbmVIYXNoGLQBIAEoA0gPiAEB",
+          "EjYKEmxhc3RMb2dpblNjZW5lVmVjMxi+ASABKAsyGS5yb21zZy5WZWMzRmll",
+          "bGRJbmNyZW1lbnQSIwoVbGFzdExvZ2luU2NlbmVMaW5lTnVtGMgBIAEoBUgQ",
+          "iAEBEiMKFWxvZ2luRGF5Q3VtdWxhdGl2ZU51bRjSASABKAVIEYgBARIeChBh",
+          "Y2hpZXZlbWVudExldmVsGNwBIAEoBUgSiAEBEhUKB2FjY291bnQY5gEgASgJ",
+          "SBOIAQESGQoLYWNjb3VudE5pY2sY8AEgASgJSBSIAQESMQoIY3VyUG93ZXIY",
+          "hAIgASgLMh4ucm9tc2cuUG93ZXJVbml0RmllbGRJbmNyZW1lbnQSOAoPaGlz",
+          "dG9yeU1heFBvd2VyGI4CIAEoCzIeLnJvbXNnLlBvd2VyVW5pdEZpZWxkSW5j",
+          "cmVtZW50Eh8KEWxhc3RBdGtQbGF5ZXJUaW1lGJgCIAEoA0gViAEBEhYKCGJv",
+          "cm5BcmVhGKICIAEoA0gWiAEBEhoKDHBhdGNoVmVyc2lvbhisAiABKANIF4gB",
+          "ARIaCgxleGN1dGVkUGF0Y2gYtgIgASgISBiIAQESFQoHY291bnRyeRjAAiAB",
+          "KAlIGYgBAUIYChZfcm8zRGVmaW5lX1N5bmNWZXJzaW9uQgUKA19pZEIHCgVf",
+          "bmFtZUIGCgRfc2V4QgkKB19jYXJlZXJCCAoGX2xldmVsQgkKB19mbGFnczFC",
+          "CwoJX2pvYkxldmVsQgYKBF9leHBCCQoHX2pvYkV4cEILCglfdmlwTGV2ZWxC",
+          "GgoYX2xhc3RGcmllbmRSZWNvbW1lbmRUaW1lQg0KC19jcmVhdGVUaW1lQhAK",
+          "Dl9sYXN0TG9naW5UaW1lQhEKD19sYXN0TG9nb3V0VGltZUIVChNfbGFzdExv",
+          "Z2luU2NlbmVIYXNoQhgKFl9sYXN0TG9naW5TY2VuZUxpbmVOdW1CGAoWX2xv",
+          "Z2luRGF5Q3VtdWxhdGl2ZU51bUITChFfYWNoaWV2ZW1lbnRMZXZlbEIKCghf",
+          "YWNjb3VudEIOCgxfYWNjb3VudE5pY2tCFAoSX2xhc3RBdGtQbGF5ZXJUaW1l",
+          "QgsKCV9ib3JuQXJlYUIPCg1fcGF0Y2hWZXJzaW9uQg8KDV9leGN1dGVkUGF0",
+          "Y2hCCgoIX2NvdW50cnkijgMKFUJhc2VBdHRySW5mb0luY3JlbWVudBIPCgd2",
+          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEiQKFXJvM0RlZmlu",
+          "ZV9TeW5jVmVyc2lvbhiMjQYgASgDSACIAQESUgoTYWxsUGxhbkJhc2VQcm9w",
+          "ZXJ0eRgKIAMoCzI1LnJvbXNnLkJhc2VBdHRySW5mb0luY3JlbWVudC5BbGxQ",
+          "bGFuQmFzZVByb3BlcnR5RW50cnkSGQoMY3VyUGxhbkluZGV4GBQgASgFSAGI",
+          "AQESGgoNYWxsQXR0clBvaW50cxgeIAEoBUgCiAEBGmEKGEFsbFBsYW5CYXNl",
+          "UHJvcGVydHlFbnRyeRILCgNrZXkYASABKAUSNAoFdmFsdWUYAiABKAsyJS5y",
+          "b21zZy5QbGFuQmFzZVByb3BlcnR5RmllbGRJbmNyZW1lbnQ6AjgBQhgKFl9y",
+          "bzNEZWZpbmVfU3luY1ZlcnNpb25CDwoNX2N1clBsYW5JbmRleEIQCg5fYWxs",
+          "QXR0clBvaW50cyJgCh5QbGFuQmFzZVByb3BlcnR5RmllbGRJbmNyZW1lbnQS",
+          "JgoDYWxsGAEgASgLMhcucm9tc2cuUGxhbkJhc2VQcm9wZXJ0eUgAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlIlIKF1Bvd2VyVW5pdEZpZWxkSW5jcmVtZW50",
+          "Eh8KA2FsbBgBIAEoCzIQLnJvbXNnLlBvd2VyVW5pdEgAEg0KA2RlbBgDIAEo",
+          "CEgAQgcKBXZhbHVlIkgKElZlYzNGaWVsZEluY3JlbWVudBIaCgNhbGwYASAB",
+          "KAsyCy5yb21zZy5WZWMzSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiZgoh",
+          "QXdhcmRDb25kaXRpb25QYXJhbUZpZWxkSW5jcmVtZW50EikKA2FsbBgBIAEo",
+          "CzIaLnJvbXNnLkF3YXJkQ29uZGl0aW9uUGFyYW1IABINCgNkZWwYAyABKAhI",
+          "AEIHCgV2YWx1ZSJkCiBDYW1wU3RhdGlzdGljc0luZm9GaWVsZEluY3JlbWVu",
+          "dBIoCgNhbGwYASABKAsyGS5yb21zZy5DYW1wU3RhdGlzdGljc0luZm9IABIN",
+          "CgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJeCh1EdW5nZW9uTWV0YURhdGFGaWVs",
+          "ZEluY3JlbWVudBIlCgNhbGwYASABKAsyFi5yb21zZy5EdW5nZW9uTWV0YURh",
+          "dGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJgCh5EdW5nZW9uVGl0bGVE",
+          "YXRhRmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cuRHVuZ2Vv",
+          "blRpdGxlRGF0YUgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlYKGUVuY2hh",
+          "bnRBdHRyRmllbGRJbmNyZW1lbnQSIQoDYWxsGAEgASgLMhIucm9tc2cuRW5j",
+          "aGFudEF0dHJIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJcChxFeHRyYVZh",
+          "bHVlRGF0YUZpZWxkSW5jcmVtZW50EiQKA2FsbBgBIAEoCzIVLnJvbXNnLkV4",
+          "dHJhVmFsdWVEYXRhSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUidgopR3Vp",
+          "bGRMZWFndWVHdWlsZER1bmdlb25EYXRhRmllbGRJbmNyZW1lbnQSMQoDYWxs",
+          "GAEgASgLMiIucm9tc2cuR3VpbGRMZWFndWVHdWlsZER1bmdlb25EYXRhSAAS",
+          "DQoDZGVsGAMgASgISABCBwoFdmFsdWUiZgohR3VpbGRTdGF0aXN0aWNzSW5m",
+          "b0ZpZWxkSW5jcmVtZW50EikKA2FsbBgBIAEoCzIaLnJvbXNnLkd1aWxkU3Rh",
+          "dGlzdGljc0luZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJaChtJdGVt",
+          "QXR0clZhbHVlRmllbGRJbmNyZW1lbnQSIwoDYWxsGAEgASgLMhQucm9tc2cu",
+          "SXRlbUF0dHJWYWx1ZUgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlgKGkl0",
+          "ZW1CaW5kSW5mb0ZpZWxkSW5jcmVtZW50EiIKA2FsbBgBIAEoCzITLnJvbXNn",
+          "Lkl0ZW1CaW5kSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlcKHlBy",
+          "b3BlcnR5UmVwZWF0ZWRGaWVsZEluY3JlbWVudBIsCgNhbGwYASABKAsyHS5y",
+          "b21zZy5Qcm9wZXJ0eVJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiOAoWUHJv",
+          "cGVydHlSZXBlYXRlZE9yaWdpbhIeCgV2YWx1ZRgBIAMoCzIPLnJvbXNnLlBy",
+          "b3BlcnR5ImQKIFJvbGVTdGF0aXN0aWNzSW5mb0ZpZWxkSW5jcmVtZW50EigK",
+          "A2FsbBgBIAEoCzIZLnJvbXNnLlJvbGVTdGF0aXN0aWNzSW5mb0gAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlImYKIVNjZW5lU3RhdGlzdGljc0luZm9GaWVs",
+          "ZEluY3JlbWVudBIpCgNhbGwYASABKAsyGi5yb21zZy5TY2VuZVN0YXRpc3Rp",
+          "Y3NJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiYAoeU29jaWFsT3V0",
+          "Zml0RGF0YUZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIXLnJvbXNnLlNv",
+          "Y2lhbE91dGZpdERhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSI9ChRT",
+          "dHJpbmdGaWVsZEluY3JlbWVudBINCgNhbGwYASABKAlIABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZSJkCiBUZWFtU3RhdGlzdGljc0luZm9GaWVsZEluY3Jl",
+          "bWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5UZWFtU3RhdGlzdGljc0luZm9I",
+          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSI8ChNJbnQzMkZpZWxkSW5jcmVt",
+          "ZW50Eg0KA2FsbBgBIAEoBUgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlEK",
+          "G0ludDMyUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIpCgNhbGwYASABKAsyGi5y",
+          "b21zZy5JbnQzMlJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiJAoTSW50MzJS",
+          "ZXBlYXRlZE9yaWdpbhINCgV2YWx1ZRgBIAMoBSI8ChNJbnQ2NEZpZWxkSW5j",
+          "cmVtZW50Eg0KA2FsbBgBIAEoA0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVl",
+          "IlEKG0ludDY0UmVwZWF0ZWRGaWVsZEluY3JlbWVudBIpCgNhbGwYASABKAsy",
+          "Gi5yb21zZy5JbnQ2NFJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiJAoTSW50",
+          "NjRSZXBlYXRlZE9yaWdpbhINCgV2YWx1ZRgBIAMoAyI7ChJCb29sRmllbGRJ",
+          "bmNyZW1lbnQSDQoDYWxsGAEgASgISAASDQoDZGVsGAMgASgISABCBwoFdmFs",
+          "dWUiTwoaQm9vbFJlcGVhdGVkRmllbGRJbmNyZW1lbnQSKAoDYWxsGAEgASgL",
+          "Mhkucm9tc2cuQm9vbFJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiIwoSQm9v",
+          "bFJlcGVhdGVkT3JpZ2luEg0KBXZhbHVlGAEgAygIIloKG0d1aWxkSGVhZElj",
+          "b25GaWVsZEluY3JlbWVudBIjCgNhbGwYASABKAsyFC5yb21zZy5HdWlsZEhl",
+          "YWRJY29uSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiWAoaSXRlbUJhc2VJ",
+          "bmZvRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMucm9tc2cuSXRlbUJh",
+          "c2VJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWViBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, },
+        new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ObjScoreBaseInfoIncrement), global::Romsg.ObjScoreBaseInfoIncrement.Parser, new[]{ "Id", "Area", "Name", "Job", "RewardData" }, new[]{ "Id", "Area", "Name", "Job" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ObjScoreBaseInfoIncrement.Types.rewardDataFieldIncrement), global::Romsg.ObjScoreBaseInfoIncrement.Types.rewardDataFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null)}),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PropertyIncrement), global::Romsg.PropertyIncrement.Parser, new[]{ "Name", "PropertyId", "Data", "BaseData", "Vi64", "Vd64", "Vstr" }, new[]{ "Val", "Name", "PropertyId", "Data", "BaseData" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AllPropertyIncrement), global::Romsg.AllPropertyIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardCheckDataIncrement), global::Romsg.AwardCheckDataIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardConditionParamIncrement), global::Romsg.AwardConditionParamIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonResultInfoIncrement), global::Romsg.DungeonResultInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AllPropertyIncrement), global::Romsg.AllPropertyIncrement.Parser, new[]{ "EntityID", "Propertys" }, new[]{ "EntityID" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardCheckDataIncrement), global::Romsg.AwardCheckDataIncrement.Parser, new[]{ "ServerLevel", "PlayerLevel", "Job", "ListTask", "DropChange", "Params" }, new[]{ "ServerLevel", "PlayerLevel", "Job", "DropChange" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardConditionParamIncrement), global::Romsg.AwardConditionParamIncrement.Parser, new[]{ "ActiveActivities", "BaseLevel", "Job", "Area", "Season", "PlayBook", "Seeds" }, new[]{ "BaseLevel", "Job", "Area", "Season", "PlayBook" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonResultInfoIncrement), global::Romsg.DungeonResultInfoIncrement.Parser, new[]{ "FirstResultType", "Result", "WinEntityId", "StatisticsId", "SceneStatistics", "DungeonId", "StatisticsTime", "DungeonTitleData", "WinCamp", "SecondResultType", "ResultParam", "MetaData", "DungeonMetaData", "DungeonStartTimestamp" }, new[]{ "FirstResultType", "Result", "WinEntityId", "StatisticsId", "DungeonId", "StatisticsTime", "WinCamp", "SecondResultType", "DungeonStartTimestamp" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoIncrement), global::Romsg.CampStatisticsInfoIncrement.Parser, new[]{ "CampId", "ExtraData", "KillNpcData" }, new[]{ "CampId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoIncrement.Types.extraDataFieldIncrement), global::Romsg.CampStatisticsInfoIncrement.Types.extraDataFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoIncrement.Types.killNpcDataFieldIncrement), global::Romsg.CampStatisticsInfoIncrement.Types.killNpcDataFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonTitleDataIncrement), global::Romsg.DungeonTitleDataIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ExtraValueDataIncrement), global::Romsg.ExtraValueDataIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GveHuntingMatchGroupIncrement), global::Romsg.GveHuntingMatchGroupIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBaseInfoIncrement), global::Romsg.ItemBaseInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfoIncrement), global::Romsg.LeagueResultInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LongLongPairIncrement), global::Romsg.LongLongPairIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonTitleDataIncrement), global::Romsg.DungeonTitleDataIncrement.Parser, new[]{ "PlayerList", "SortList", "TitleData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ExtraValueDataIncrement), global::Romsg.ExtraValueDataIncrement.Parser, new[]{ "LongValue", "LongListValue" }, new[]{ "LongValue" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GveHuntingMatchGroupIncrement), global::Romsg.GveHuntingMatchGroupIncrement.Parser, new[]{ "GroupId", "GuildIds", "IsSettled" }, new[]{ "GroupId", "IsSettled" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBaseInfoIncrement), global::Romsg.ItemBaseInfoIncrement.Parser, new[]{ "ItemGuid", "ItemEntry", "Stack", "ExpireTm", "IsLocked", "ItemBindInfo", "Season", "PlayBook", "ItemInfos", "Enchantment", "PlayBookEnchantment", "OwnerGuildId" }, new[]{ "ItemGuid", "ItemEntry", "Stack", "ExpireTm", "IsLocked", "Season", "PlayBook", "OwnerGuildId" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfoIncrement), global::Romsg.LeagueResultInfoIncrement.Parser, new[]{ "RankType", "BlueGuild", "RedGuild", "Result", "Time", "CurStage" }, new[]{ "RankType", "Result", "Time", "CurStage" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LongLongPairIncrement), global::Romsg.LongLongPairIncrement.Parser, new[]{ "Key", "Value" }, new[]{ "Key", "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonRoleInfoIncrement), global::Romsg.DungeonRoleInfoIncrement.Parser, new[]{ "RoleBase", "TotalDamage", "TotalBeDamage", "TotalCure", "Totalscore", "DicParams", "GuildId" }, new[]{ "TotalDamage", "TotalBeDamage", "TotalCure", "Totalscore", "GuildId" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonRoleInfoIncrement.Types.roleBaseFieldIncrement), global::Romsg.DungeonRoleInfoIncrement.Types.roleBaseFieldIncrement.Parser, new[]{ "All", "Inc" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonRoleInfoIncrement.Types.dicParamsFieldIncrement), global::Romsg.DungeonRoleInfoIncrement.Types.dicParamsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PowerUnitIncrement), global::Romsg.PowerUnitIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RolePublicBaseInfoIncrement), global::Romsg.RolePublicBaseInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneStatisticsInfoIncrement), global::Romsg.SceneStatisticsInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TimeSegmentIncrement), global::Romsg.TimeSegmentIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PowerUnitIncrement), global::Romsg.PowerUnitIncrement.Parser, new[]{ "NormalPower", "SeasonPower" }, new[]{ "NormalPower", "SeasonPower" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RolePublicBaseInfoIncrement), global::Romsg.RolePublicBaseInfoIncrement.Parser, new[]{ "Roleid", "Name", "GuildID", "Headtitle", "Title", "Career", "Offlinetime", "GuildOfficial", "GuildHonorOffcial", "GuildIcon", "BaseLevel", "JobLevel", "IsShowDetail", "AchievementLevel", "Gender", "ServerId", "DailyActivity", "BSaveCharge", "AvatarId", "AvatarFrameId", "PersonalTitleId", "Power", "Appearances", "SocialOutfitData" }, new[]{ "Roleid", "Name", "GuildID", "Headtitle", "Title", "Career", "Offlinetime", "GuildOfficial", "GuildHonorOffcial", "BaseLevel", "JobLevel", "IsShowDetail", "AchievementLevel", "Gender", "ServerId", "DailyActivity", "BSaveCharge", "AvatarId", "AvatarFrameId", "PersonalTitleId" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneStatisticsInfoIncrement), global::Romsg.SceneStatisticsInfoIncrement.Parser, new[]{ "SceneId", "DungeonId", "RoleStatistics", "TeamStatistics", "GuildStatistics", "SceneStatistics", "KillNpcData", "CampStatistics" }, new[]{ "SceneId", "DungeonId" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TimeSegmentIncrement), global::Romsg.TimeSegmentIncrement.Parser, new[]{ "StateName", "StartTime", "EndTime" }, new[]{ "StateName", "StartTime", "EndTime" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Parser, new[]{ "Result", "StatisticsId", "SceneStatistics", "DungeonId", "StatisticsTime", "DungeonTitleData" }, new[]{ "Result", "StatisticsId", "DungeonId", "StatisticsTime" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement.Types.sceneStatisticsFieldIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Types.sceneStatisticsFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonStatisticsModuleRspIncrement.Types.dungeonTitleDataFieldIncrement), global::Romsg.DungeonStatisticsModuleRspIncrement.Types.dungeonTitleDataFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3Increment), global::Romsg.Vec3Increment.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3Increment), global::Romsg.Vec3Increment.Parser, new[]{ "X", "Y", "Z" }, new[]{ "X", "Y", "Z" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleBaseInfoIncrement), global::Romsg.RoleBaseInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "Ro3DefineSyncVersion", "Id", "Name", "Sex", "Career", "Level", "Flags1", "JobLevel", "Exp", "JobExp", "VipLevel", "LastFriendRecommendTime", "CreateTime", "LastLoginTime", "LastLogoutTime", "LastLoginSceneHash", "LastLoginSceneVec3", "LastLoginSceneLineNum", "LoginDayCumulativeNum", "AchievementLevel", "Account", "AccountNick", "CurPower", "HistoryMaxPower", "LastAtkPlayerTime", "BornArea", "PatchVersion", "ExcutedPatch", "Country" }, new[]{ "Ro3DefineSyncVersion", "Id", "Name", "Sex", "Career", "Level", "Flags1", "JobLevel", "Exp", "JobExp", "VipLevel", "LastFriendRecommendTime", "CreateTime", "LastLoginTime", "LastLogoutTime", "LastLoginSceneHash", "LastLoginSceneLineNum", "LoginDayCumulativeNum", "AchievementLevel", "Account", "AccountNick", "LastAtkPlayerTime", "BornArea", "PatchVersion", "ExcutedPatch", "Country" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BaseAttrInfoIncrement), global::Romsg.BaseAttrInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "Ro3DefineSyncVersion", "AllPlanBaseProperty", "CurPlanIndex", "AllAttrPoints" }, new[]{ "Ro3DefineSyncVersion", "CurPlanIndex", "AllAttrPoints" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyFieldIncrement), global::Romsg.PlanBasePropertyFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PowerUnitFieldIncrement), global::Romsg.PowerUnitFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3FieldIncrement), global::Romsg.Vec3FieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Vec3FieldIncrement), global::Romsg.Vec3FieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AwardConditionParamFieldIncrement), global::Romsg.AwardConditionParamFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CampStatisticsInfoFieldIncrement), global::Romsg.CampStatisticsInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonMetaDataFieldIncrement), global::Romsg.DungeonMetaDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonTitleDataFieldIncrement), global::Romsg.DungeonTitleDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.EnchantAttrFieldIncrement), global::Romsg.EnchantAttrFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ExtraValueDataFieldIncrement), global::Romsg.ExtraValueDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement), global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildStatisticsInfoFieldIncrement), global::Romsg.GuildStatisticsInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemAttrValueFieldIncrement), global::Romsg.ItemAttrValueFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBindInfoFieldIncrement), global::Romsg.ItemBindInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PropertyRepeatedFieldIncrement), global::Romsg.PropertyRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PropertyRepeatedOrigin), global::Romsg.PropertyRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RoleStatisticsInfoFieldIncrement), global::Romsg.RoleStatisticsInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneStatisticsInfoFieldIncrement), global::Romsg.SceneStatisticsInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SocialOutfitDataFieldIncrement), global::Romsg.SocialOutfitDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StringFieldIncrement), global::Romsg.StringFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamStatisticsInfoFieldIncrement), global::Romsg.TeamStatisticsInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int32FieldIncrement), global::Romsg.Int32FieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int32RepeatedFieldIncrement), global::Romsg.Int32RepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int32RepeatedOrigin), global::Romsg.Int32RepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64FieldIncrement), global::Romsg.Int64FieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64RepeatedFieldIncrement), global::Romsg.Int64RepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64RepeatedOrigin), global::Romsg.Int64RepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolFieldIncrement), global::Romsg.BoolFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolRepeatedFieldIncrement), global::Romsg.BoolRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolRepeatedOrigin), global::Romsg.BoolRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHeadIconFieldIncrement), global::Romsg.GuildHeadIconFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBaseInfoFieldIncrement), global::Romsg.ItemBaseInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
         }));
   }
 
@@ -179,6 +388,7 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
 {
   private static readonly pb::MessageParser<AllPropertyIncrement> _parser = new pb::MessageParser<AllPropertyIncrement>(() => new AllPropertyIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<AllPropertyIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -193,11 +403,43 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
   }
 
   public AllPropertyIncrement(AllPropertyIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    entityID_ = other.entityID_;
+    propertys_ = other.propertys_ != null ? other.propertys_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AllPropertyIncrement Clone() {
     return new AllPropertyIncrement(this);
+  }
+
+  public const int EntityIDFieldNumber = 10;
+  private readonly static long EntityIDDefaultValue = 0L;
+
+  private long entityID_;
+  public long EntityID {
+    get { if ((_hasBits0 & 1) != 0) { return entityID_; } else { return EntityIDDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      entityID_ = value;
+    }
+  }
+  /// <summary>Gets whether the "entityID" field is set</summary>
+  public bool HasEntityID {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "entityID" field</summary>
+  public void ClearEntityID() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int PropertysFieldNumber = 20;
+  private global::Romsg.PropertyRepeatedFieldIncrement propertys_;
+  public global::Romsg.PropertyRepeatedFieldIncrement Propertys {
+    get { return propertys_; }
+    set {
+      propertys_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -211,11 +453,15 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (EntityID != other.EntityID) return false;
+    if (!object.Equals(Propertys, other.Propertys)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasEntityID) hash ^= EntityID.GetHashCode();
+    if (propertys_ != null) hash ^= Propertys.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -231,6 +477,14 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasEntityID) {
+      output.WriteRawTag(80);
+      output.WriteInt64(EntityID);
+    }
+    if (propertys_ != null) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(Propertys);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -238,6 +492,12 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
 
   public int CalculateSize() {
     int size = 0;
+    if (HasEntityID) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(EntityID);
+    }
+    if (propertys_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Propertys);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -247,6 +507,15 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
   public void MergeFrom(AllPropertyIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasEntityID) {
+      EntityID = other.EntityID;
+    }
+    if (other.propertys_ != null) {
+      if (propertys_ == null) {
+        Propertys = new global::Romsg.PropertyRepeatedFieldIncrement();
+      }
+      Propertys.MergeFrom(other.Propertys);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -266,6 +535,17 @@ public sealed partial class AllPropertyIncrement : pb::IMessage<AllPropertyIncre
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          EntityID = input.ReadInt64();
+          break;
+        }
+        case 162: {
+          if (propertys_ == null) {
+            Propertys = new global::Romsg.PropertyRepeatedFieldIncrement();
+          }
+          input.ReadMessage(Propertys);
+          break;
+        }
       }
     }
   }
@@ -278,6 +558,7 @@ public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDat
 {
   private static readonly pb::MessageParser<AwardCheckDataIncrement> _parser = new pb::MessageParser<AwardCheckDataIncrement>(() => new AwardCheckDataIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<AwardCheckDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -292,11 +573,116 @@ public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDat
   }
 
   public AwardCheckDataIncrement(AwardCheckDataIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    serverLevel_ = other.serverLevel_;
+    playerLevel_ = other.playerLevel_;
+    job_ = other.job_;
+    listTask_ = other.listTask_ != null ? other.listTask_.Clone() : null;
+    dropChange_ = other.dropChange_;
+    params_ = other.params_ != null ? other.params_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AwardCheckDataIncrement Clone() {
     return new AwardCheckDataIncrement(this);
+  }
+
+  public const int ServerLevelFieldNumber = 10;
+  private readonly static int ServerLevelDefaultValue = 0;
+
+  private int serverLevel_;
+  public int ServerLevel {
+    get { if ((_hasBits0 & 1) != 0) { return serverLevel_; } else { return ServerLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      serverLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "serverLevel" field is set</summary>
+  public bool HasServerLevel {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "serverLevel" field</summary>
+  public void ClearServerLevel() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int PlayerLevelFieldNumber = 20;
+  private readonly static int PlayerLevelDefaultValue = 0;
+
+  private int playerLevel_;
+  public int PlayerLevel {
+    get { if ((_hasBits0 & 2) != 0) { return playerLevel_; } else { return PlayerLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      playerLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "playerLevel" field is set</summary>
+  public bool HasPlayerLevel {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "playerLevel" field</summary>
+  public void ClearPlayerLevel() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int JobFieldNumber = 30;
+  private readonly static int JobDefaultValue = 0;
+
+  private int job_;
+  public int Job {
+    get { if ((_hasBits0 & 4) != 0) { return job_; } else { return JobDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      job_ = value;
+    }
+  }
+  /// <summary>Gets whether the "job" field is set</summary>
+  public bool HasJob {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "job" field</summary>
+  public void ClearJob() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int ListTaskFieldNumber = 40;
+  private global::Romsg.Int64RepeatedFieldIncrement listTask_;
+  public global::Romsg.Int64RepeatedFieldIncrement ListTask {
+    get { return listTask_; }
+    set {
+      listTask_ = value;
+    }
+  }
+
+  public const int DropChangeFieldNumber = 50;
+  private readonly static long DropChangeDefaultValue = 0L;
+
+  private long dropChange_;
+  public long DropChange {
+    get { if ((_hasBits0 & 8) != 0) { return dropChange_; } else { return DropChangeDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      dropChange_ = value;
+    }
+  }
+  /// <summary>Gets whether the "dropChange" field is set</summary>
+  public bool HasDropChange {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "dropChange" field</summary>
+  public void ClearDropChange() {
+    _hasBits0 &= ~8;
+  }
+
+  public const int ParamsFieldNumber = 60;
+  private global::Romsg.AwardConditionParamFieldIncrement params_;
+  public global::Romsg.AwardConditionParamFieldIncrement Params {
+    get { return params_; }
+    set {
+      params_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -310,11 +696,23 @@ public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDat
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (ServerLevel != other.ServerLevel) return false;
+    if (PlayerLevel != other.PlayerLevel) return false;
+    if (Job != other.Job) return false;
+    if (!object.Equals(ListTask, other.ListTask)) return false;
+    if (DropChange != other.DropChange) return false;
+    if (!object.Equals(Params, other.Params)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasServerLevel) hash ^= ServerLevel.GetHashCode();
+    if (HasPlayerLevel) hash ^= PlayerLevel.GetHashCode();
+    if (HasJob) hash ^= Job.GetHashCode();
+    if (listTask_ != null) hash ^= ListTask.GetHashCode();
+    if (HasDropChange) hash ^= DropChange.GetHashCode();
+    if (params_ != null) hash ^= Params.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -330,6 +728,30 @@ public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDat
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasServerLevel) {
+      output.WriteRawTag(80);
+      output.WriteInt32(ServerLevel);
+    }
+    if (HasPlayerLevel) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt32(PlayerLevel);
+    }
+    if (HasJob) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt32(Job);
+    }
+    if (listTask_ != null) {
+      output.WriteRawTag(194, 2);
+      output.WriteMessage(ListTask);
+    }
+    if (HasDropChange) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt64(DropChange);
+    }
+    if (params_ != null) {
+      output.WriteRawTag(226, 3);
+      output.WriteMessage(Params);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -337,6 +759,24 @@ public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDat
 
   public int CalculateSize() {
     int size = 0;
+    if (HasServerLevel) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ServerLevel);
+    }
+    if (HasPlayerLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(PlayerLevel);
+    }
+    if (HasJob) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Job);
+    }
+    if (listTask_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(ListTask);
+    }
+    if (HasDropChange) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(DropChange);
+    }
+    if (params_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Params);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -346,6 +786,30 @@ public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDat
   public void MergeFrom(AwardCheckDataIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasServerLevel) {
+      ServerLevel = other.ServerLevel;
+    }
+    if (other.HasPlayerLevel) {
+      PlayerLevel = other.PlayerLevel;
+    }
+    if (other.HasJob) {
+      Job = other.Job;
+    }
+    if (other.listTask_ != null) {
+      if (listTask_ == null) {
+        ListTask = new global::Romsg.Int64RepeatedFieldIncrement();
+      }
+      ListTask.MergeFrom(other.ListTask);
+    }
+    if (other.HasDropChange) {
+      DropChange = other.DropChange;
+    }
+    if (other.params_ != null) {
+      if (params_ == null) {
+        Params = new global::Romsg.AwardConditionParamFieldIncrement();
+      }
+      Params.MergeFrom(other.Params);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -365,6 +829,36 @@ public sealed partial class AwardCheckDataIncrement : pb::IMessage<AwardCheckDat
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          ServerLevel = input.ReadInt32();
+          break;
+        }
+        case 160: {
+          PlayerLevel = input.ReadInt32();
+          break;
+        }
+        case 240: {
+          Job = input.ReadInt32();
+          break;
+        }
+        case 322: {
+          if (listTask_ == null) {
+            ListTask = new global::Romsg.Int64RepeatedFieldIncrement();
+          }
+          input.ReadMessage(ListTask);
+          break;
+        }
+        case 400: {
+          DropChange = input.ReadInt64();
+          break;
+        }
+        case 482: {
+          if (params_ == null) {
+            Params = new global::Romsg.AwardConditionParamFieldIncrement();
+          }
+          input.ReadMessage(Params);
+          break;
+        }
       }
     }
   }
@@ -377,6 +871,7 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
 {
   private static readonly pb::MessageParser<AwardConditionParamIncrement> _parser = new pb::MessageParser<AwardConditionParamIncrement>(() => new AwardConditionParamIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<AwardConditionParamIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -391,11 +886,137 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
   }
 
   public AwardConditionParamIncrement(AwardConditionParamIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    activeActivities_ = other.activeActivities_ != null ? other.activeActivities_.Clone() : null;
+    baseLevel_ = other.baseLevel_;
+    job_ = other.job_;
+    area_ = other.area_;
+    season_ = other.season_;
+    playBook_ = other.playBook_;
+    seeds_ = other.seeds_ != null ? other.seeds_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AwardConditionParamIncrement Clone() {
     return new AwardConditionParamIncrement(this);
+  }
+
+  public const int ActiveActivitiesFieldNumber = 10;
+  private global::Romsg.Int64RepeatedFieldIncrement activeActivities_;
+  public global::Romsg.Int64RepeatedFieldIncrement ActiveActivities {
+    get { return activeActivities_; }
+    set {
+      activeActivities_ = value;
+    }
+  }
+
+  public const int BaseLevelFieldNumber = 20;
+  private readonly static long BaseLevelDefaultValue = 0L;
+
+  private long baseLevel_;
+  public long BaseLevel {
+    get { if ((_hasBits0 & 1) != 0) { return baseLevel_; } else { return BaseLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      baseLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "baseLevel" field is set</summary>
+  public bool HasBaseLevel {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "baseLevel" field</summary>
+  public void ClearBaseLevel() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int JobFieldNumber = 30;
+  private readonly static long JobDefaultValue = 0L;
+
+  private long job_;
+  public long Job {
+    get { if ((_hasBits0 & 2) != 0) { return job_; } else { return JobDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      job_ = value;
+    }
+  }
+  /// <summary>Gets whether the "job" field is set</summary>
+  public bool HasJob {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "job" field</summary>
+  public void ClearJob() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int AreaFieldNumber = 40;
+  private readonly static long AreaDefaultValue = 0L;
+
+  private long area_;
+  public long Area {
+    get { if ((_hasBits0 & 4) != 0) { return area_; } else { return AreaDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      area_ = value;
+    }
+  }
+  /// <summary>Gets whether the "area" field is set</summary>
+  public bool HasArea {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "area" field</summary>
+  public void ClearArea() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int SeasonFieldNumber = 50;
+  private readonly static long SeasonDefaultValue = 0L;
+
+  private long season_;
+  public long Season {
+    get { if ((_hasBits0 & 8) != 0) { return season_; } else { return SeasonDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      season_ = value;
+    }
+  }
+  /// <summary>Gets whether the "season" field is set</summary>
+  public bool HasSeason {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "season" field</summary>
+  public void ClearSeason() {
+    _hasBits0 &= ~8;
+  }
+
+  public const int PlayBookFieldNumber = 60;
+  private readonly static long PlayBookDefaultValue = 0L;
+
+  private long playBook_;
+  public long PlayBook {
+    get { if ((_hasBits0 & 16) != 0) { return playBook_; } else { return PlayBookDefaultValue; } }
+    set {
+      _hasBits0 |= 16;
+      playBook_ = value;
+    }
+  }
+  /// <summary>Gets whether the "playBook" field is set</summary>
+  public bool HasPlayBook {
+    get { return (_hasBits0 & 16) != 0; }
+  }
+  /// <summary>Clears the value of the "playBook" field</summary>
+  public void ClearPlayBook() {
+    _hasBits0 &= ~16;
+  }
+
+  public const int SeedsFieldNumber = 70;
+  private global::Romsg.Int32RepeatedFieldIncrement seeds_;
+  public global::Romsg.Int32RepeatedFieldIncrement Seeds {
+    get { return seeds_; }
+    set {
+      seeds_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -409,11 +1030,25 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!object.Equals(ActiveActivities, other.ActiveActivities)) return false;
+    if (BaseLevel != other.BaseLevel) return false;
+    if (Job != other.Job) return false;
+    if (Area != other.Area) return false;
+    if (Season != other.Season) return false;
+    if (PlayBook != other.PlayBook) return false;
+    if (!object.Equals(Seeds, other.Seeds)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (activeActivities_ != null) hash ^= ActiveActivities.GetHashCode();
+    if (HasBaseLevel) hash ^= BaseLevel.GetHashCode();
+    if (HasJob) hash ^= Job.GetHashCode();
+    if (HasArea) hash ^= Area.GetHashCode();
+    if (HasSeason) hash ^= Season.GetHashCode();
+    if (HasPlayBook) hash ^= PlayBook.GetHashCode();
+    if (seeds_ != null) hash ^= Seeds.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -429,6 +1064,34 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (activeActivities_ != null) {
+      output.WriteRawTag(82);
+      output.WriteMessage(ActiveActivities);
+    }
+    if (HasBaseLevel) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(BaseLevel);
+    }
+    if (HasJob) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt64(Job);
+    }
+    if (HasArea) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt64(Area);
+    }
+    if (HasSeason) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt64(Season);
+    }
+    if (HasPlayBook) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt64(PlayBook);
+    }
+    if (seeds_ != null) {
+      output.WriteRawTag(178, 4);
+      output.WriteMessage(Seeds);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -436,6 +1099,27 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
 
   public int CalculateSize() {
     int size = 0;
+    if (activeActivities_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ActiveActivities);
+    }
+    if (HasBaseLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(BaseLevel);
+    }
+    if (HasJob) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Job);
+    }
+    if (HasArea) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Area);
+    }
+    if (HasSeason) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Season);
+    }
+    if (HasPlayBook) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(PlayBook);
+    }
+    if (seeds_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Seeds);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -445,6 +1129,33 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
   public void MergeFrom(AwardConditionParamIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.activeActivities_ != null) {
+      if (activeActivities_ == null) {
+        ActiveActivities = new global::Romsg.Int64RepeatedFieldIncrement();
+      }
+      ActiveActivities.MergeFrom(other.ActiveActivities);
+    }
+    if (other.HasBaseLevel) {
+      BaseLevel = other.BaseLevel;
+    }
+    if (other.HasJob) {
+      Job = other.Job;
+    }
+    if (other.HasArea) {
+      Area = other.Area;
+    }
+    if (other.HasSeason) {
+      Season = other.Season;
+    }
+    if (other.HasPlayBook) {
+      PlayBook = other.PlayBook;
+    }
+    if (other.seeds_ != null) {
+      if (seeds_ == null) {
+        Seeds = new global::Romsg.Int32RepeatedFieldIncrement();
+      }
+      Seeds.MergeFrom(other.Seeds);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -464,6 +1175,40 @@ public sealed partial class AwardConditionParamIncrement : pb::IMessage<AwardCon
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          if (activeActivities_ == null) {
+            ActiveActivities = new global::Romsg.Int64RepeatedFieldIncrement();
+          }
+          input.ReadMessage(ActiveActivities);
+          break;
+        }
+        case 160: {
+          BaseLevel = input.ReadInt64();
+          break;
+        }
+        case 240: {
+          Job = input.ReadInt64();
+          break;
+        }
+        case 320: {
+          Area = input.ReadInt64();
+          break;
+        }
+        case 400: {
+          Season = input.ReadInt64();
+          break;
+        }
+        case 480: {
+          PlayBook = input.ReadInt64();
+          break;
+        }
+        case 562: {
+          if (seeds_ == null) {
+            Seeds = new global::Romsg.Int32RepeatedFieldIncrement();
+          }
+          input.ReadMessage(Seeds);
+          break;
+        }
       }
     }
   }
@@ -476,6 +1221,7 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
 {
   private static readonly pb::MessageParser<DungeonResultInfoIncrement> _parser = new pb::MessageParser<DungeonResultInfoIncrement>(() => new DungeonResultInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<DungeonResultInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -490,11 +1236,248 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
   }
 
   public DungeonResultInfoIncrement(DungeonResultInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    firstResultType_ = other.firstResultType_;
+    result_ = other.result_;
+    winEntityId_ = other.winEntityId_;
+    statisticsId_ = other.statisticsId_;
+    sceneStatistics_ = other.sceneStatistics_.Clone();
+    dungeonId_ = other.dungeonId_;
+    statisticsTime_ = other.statisticsTime_;
+    dungeonTitleData_ = other.dungeonTitleData_.Clone();
+    winCamp_ = other.winCamp_;
+    secondResultType_ = other.secondResultType_;
+    resultParam_ = other.resultParam_ != null ? other.resultParam_.Clone() : null;
+    metaData_ = other.metaData_.Clone();
+    dungeonMetaData_ = other.dungeonMetaData_ != null ? other.dungeonMetaData_.Clone() : null;
+    dungeonStartTimestamp_ = other.dungeonStartTimestamp_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DungeonResultInfoIncrement Clone() {
     return new DungeonResultInfoIncrement(this);
+  }
+
+  public const int FirstResultTypeFieldNumber = 10;
+  private readonly static int FirstResultTypeDefaultValue = 0;
+
+  private int firstResultType_;
+  public int FirstResultType {
+    get { if ((_hasBits0 & 1) != 0) { return firstResultType_; } else { return FirstResultTypeDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      firstResultType_ = value;
+    }
+  }
+  /// <summary>Gets whether the "firstResultType" field is set</summary>
+  public bool HasFirstResultType {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "firstResultType" field</summary>
+  public void ClearFirstResultType() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int ResultFieldNumber = 20;
+  private readonly static int ResultDefaultValue = 0;
+
+  private int result_;
+  public int Result {
+    get { if ((_hasBits0 & 2) != 0) { return result_; } else { return ResultDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      result_ = value;
+    }
+  }
+  /// <summary>Gets whether the "result" field is set</summary>
+  public bool HasResult {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "result" field</summary>
+  public void ClearResult() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int WinEntityIdFieldNumber = 30;
+  private readonly static long WinEntityIdDefaultValue = 0L;
+
+  private long winEntityId_;
+  public long WinEntityId {
+    get { if ((_hasBits0 & 4) != 0) { return winEntityId_; } else { return WinEntityIdDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      winEntityId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "winEntityId" field is set</summary>
+  public bool HasWinEntityId {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "winEntityId" field</summary>
+  public void ClearWinEntityId() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int StatisticsIdFieldNumber = 40;
+  private readonly static long StatisticsIdDefaultValue = 0L;
+
+  private long statisticsId_;
+  public long StatisticsId {
+    get { if ((_hasBits0 & 8) != 0) { return statisticsId_; } else { return StatisticsIdDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      statisticsId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "statisticsId" field is set</summary>
+  public bool HasStatisticsId {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "statisticsId" field</summary>
+  public void ClearStatisticsId() {
+    _hasBits0 &= ~8;
+  }
+
+  public const int SceneStatisticsFieldNumber = 50;
+  private static readonly pbc::MapField<long, global::Romsg.SceneStatisticsInfoFieldIncrement>.Codec _map_sceneStatistics_codec
+      = new pbc::MapField<long, global::Romsg.SceneStatisticsInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.SceneStatisticsInfoFieldIncrement.Parser), 402);
+  private readonly pbc::MapField<long, global::Romsg.SceneStatisticsInfoFieldIncrement> sceneStatistics_ = new pbc::MapField<long, global::Romsg.SceneStatisticsInfoFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.SceneStatisticsInfoFieldIncrement> SceneStatistics {
+    get { return sceneStatistics_; }
+  }
+
+  public const int DungeonIdFieldNumber = 60;
+  private readonly static int DungeonIdDefaultValue = 0;
+
+  private int dungeonId_;
+  public int DungeonId {
+    get { if ((_hasBits0 & 16) != 0) { return dungeonId_; } else { return DungeonIdDefaultValue; } }
+    set {
+      _hasBits0 |= 16;
+      dungeonId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "dungeonId" field is set</summary>
+  public bool HasDungeonId {
+    get { return (_hasBits0 & 16) != 0; }
+  }
+  /// <summary>Clears the value of the "dungeonId" field</summary>
+  public void ClearDungeonId() {
+    _hasBits0 &= ~16;
+  }
+
+  public const int StatisticsTimeFieldNumber = 70;
+  private readonly static long StatisticsTimeDefaultValue = 0L;
+
+  private long statisticsTime_;
+  public long StatisticsTime {
+    get { if ((_hasBits0 & 32) != 0) { return statisticsTime_; } else { return StatisticsTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 32;
+      statisticsTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "statisticsTime" field is set</summary>
+  public bool HasStatisticsTime {
+    get { return (_hasBits0 & 32) != 0; }
+  }
+  /// <summary>Clears the value of the "statisticsTime" field</summary>
+  public void ClearStatisticsTime() {
+    _hasBits0 &= ~32;
+  }
+
+  public const int DungeonTitleDataFieldNumber = 80;
+  private static readonly pbc::MapField<long, global::Romsg.DungeonTitleDataFieldIncrement>.Codec _map_dungeonTitleData_codec
+      = new pbc::MapField<long, global::Romsg.DungeonTitleDataFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DungeonTitleDataFieldIncrement.Parser), 642);
+  private readonly pbc::MapField<long, global::Romsg.DungeonTitleDataFieldIncrement> dungeonTitleData_ = new pbc::MapField<long, global::Romsg.DungeonTitleDataFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DungeonTitleDataFieldIncrement> DungeonTitleData {
+    get { return dungeonTitleData_; }
+  }
+
+  public const int WinCampFieldNumber = 90;
+  private readonly static int WinCampDefaultValue = 0;
+
+  private int winCamp_;
+  public int WinCamp {
+    get { if ((_hasBits0 & 64) != 0) { return winCamp_; } else { return WinCampDefaultValue; } }
+    set {
+      _hasBits0 |= 64;
+      winCamp_ = value;
+    }
+  }
+  /// <summary>Gets whether the "winCamp" field is set</summary>
+  public bool HasWinCamp {
+    get { return (_hasBits0 & 64) != 0; }
+  }
+  /// <summary>Clears the value of the "winCamp" field</summary>
+  public void ClearWinCamp() {
+    _hasBits0 &= ~64;
+  }
+
+  public const int SecondResultTypeFieldNumber = 100;
+  private readonly static int SecondResultTypeDefaultValue = 0;
+
+  private int secondResultType_;
+  public int SecondResultType {
+    get { if ((_hasBits0 & 128) != 0) { return secondResultType_; } else { return SecondResultTypeDefaultValue; } }
+    set {
+      _hasBits0 |= 128;
+      secondResultType_ = value;
+    }
+  }
+  /// <summary>Gets whether the "secondResultType" field is set</summary>
+  public bool HasSecondResultType {
+    get { return (_hasBits0 & 128) != 0; }
+  }
+  /// <summary>Clears the value of the "secondResultType" field</summary>
+  public void ClearSecondResultType() {
+    _hasBits0 &= ~128;
+  }
+
+  public const int ResultParamFieldNumber = 110;
+  private global::Romsg.Int64RepeatedFieldIncrement resultParam_;
+  public global::Romsg.Int64RepeatedFieldIncrement ResultParam {
+    get { return resultParam_; }
+    set {
+      resultParam_ = value;
+    }
+  }
+
+  public const int MetaDataFieldNumber = 120;
+  private static readonly pbc::MapField<string, global::Romsg.StringFieldIncrement>.Codec _map_metaData_codec
+      = new pbc::MapField<string, global::Romsg.StringFieldIncrement>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForMessage(18, global::Romsg.StringFieldIncrement.Parser), 962);
+  private readonly pbc::MapField<string, global::Romsg.StringFieldIncrement> metaData_ = new pbc::MapField<string, global::Romsg.StringFieldIncrement>();
+  public pbc::MapField<string, global::Romsg.StringFieldIncrement> MetaData {
+    get { return metaData_; }
+  }
+
+  public const int DungeonMetaDataFieldNumber = 130;
+  private global::Romsg.DungeonMetaDataFieldIncrement dungeonMetaData_;
+  public global::Romsg.DungeonMetaDataFieldIncrement DungeonMetaData {
+    get { return dungeonMetaData_; }
+    set {
+      dungeonMetaData_ = value;
+    }
+  }
+
+  public const int DungeonStartTimestampFieldNumber = 140;
+  private readonly static long DungeonStartTimestampDefaultValue = 0L;
+
+  private long dungeonStartTimestamp_;
+  public long DungeonStartTimestamp {
+    get { if ((_hasBits0 & 256) != 0) { return dungeonStartTimestamp_; } else { return DungeonStartTimestampDefaultValue; } }
+    set {
+      _hasBits0 |= 256;
+      dungeonStartTimestamp_ = value;
+    }
+  }
+  /// <summary>Gets whether the "dungeonStartTimestamp" field is set</summary>
+  public bool HasDungeonStartTimestamp {
+    get { return (_hasBits0 & 256) != 0; }
+  }
+  /// <summary>Clears the value of the "dungeonStartTimestamp" field</summary>
+  public void ClearDungeonStartTimestamp() {
+    _hasBits0 &= ~256;
   }
 
   public override bool Equals(object other) {
@@ -508,11 +1491,39 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (FirstResultType != other.FirstResultType) return false;
+    if (Result != other.Result) return false;
+    if (WinEntityId != other.WinEntityId) return false;
+    if (StatisticsId != other.StatisticsId) return false;
+    if (!SceneStatistics.Equals(other.SceneStatistics)) return false;
+    if (DungeonId != other.DungeonId) return false;
+    if (StatisticsTime != other.StatisticsTime) return false;
+    if (!DungeonTitleData.Equals(other.DungeonTitleData)) return false;
+    if (WinCamp != other.WinCamp) return false;
+    if (SecondResultType != other.SecondResultType) return false;
+    if (!object.Equals(ResultParam, other.ResultParam)) return false;
+    if (!MetaData.Equals(other.MetaData)) return false;
+    if (!object.Equals(DungeonMetaData, other.DungeonMetaData)) return false;
+    if (DungeonStartTimestamp != other.DungeonStartTimestamp) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasFirstResultType) hash ^= FirstResultType.GetHashCode();
+    if (HasResult) hash ^= Result.GetHashCode();
+    if (HasWinEntityId) hash ^= WinEntityId.GetHashCode();
+    if (HasStatisticsId) hash ^= StatisticsId.GetHashCode();
+    hash ^= SceneStatistics.GetHashCode();
+    if (HasDungeonId) hash ^= DungeonId.GetHashCode();
+    if (HasStatisticsTime) hash ^= StatisticsTime.GetHashCode();
+    hash ^= DungeonTitleData.GetHashCode();
+    if (HasWinCamp) hash ^= WinCamp.GetHashCode();
+    if (HasSecondResultType) hash ^= SecondResultType.GetHashCode();
+    if (resultParam_ != null) hash ^= ResultParam.GetHashCode();
+    hash ^= MetaData.GetHashCode();
+    if (dungeonMetaData_ != null) hash ^= DungeonMetaData.GetHashCode();
+    if (HasDungeonStartTimestamp) hash ^= DungeonStartTimestamp.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -528,6 +1539,53 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasFirstResultType) {
+      output.WriteRawTag(80);
+      output.WriteInt32(FirstResultType);
+    }
+    if (HasResult) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt32(Result);
+    }
+    if (HasWinEntityId) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt64(WinEntityId);
+    }
+    if (HasStatisticsId) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt64(StatisticsId);
+    }
+    sceneStatistics_.WriteTo(ref output, _map_sceneStatistics_codec);
+    if (HasDungeonId) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt32(DungeonId);
+    }
+    if (HasStatisticsTime) {
+      output.WriteRawTag(176, 4);
+      output.WriteInt64(StatisticsTime);
+    }
+    dungeonTitleData_.WriteTo(ref output, _map_dungeonTitleData_codec);
+    if (HasWinCamp) {
+      output.WriteRawTag(208, 5);
+      output.WriteInt32(WinCamp);
+    }
+    if (HasSecondResultType) {
+      output.WriteRawTag(160, 6);
+      output.WriteInt32(SecondResultType);
+    }
+    if (resultParam_ != null) {
+      output.WriteRawTag(242, 6);
+      output.WriteMessage(ResultParam);
+    }
+    metaData_.WriteTo(ref output, _map_metaData_codec);
+    if (dungeonMetaData_ != null) {
+      output.WriteRawTag(146, 8);
+      output.WriteMessage(DungeonMetaData);
+    }
+    if (HasDungeonStartTimestamp) {
+      output.WriteRawTag(224, 8);
+      output.WriteInt64(DungeonStartTimestamp);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -535,6 +1593,42 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
 
   public int CalculateSize() {
     int size = 0;
+    if (HasFirstResultType) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(FirstResultType);
+    }
+    if (HasResult) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Result);
+    }
+    if (HasWinEntityId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(WinEntityId);
+    }
+    if (HasStatisticsId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(StatisticsId);
+    }
+    size += sceneStatistics_.CalculateSize(_map_sceneStatistics_codec);
+    if (HasDungeonId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(DungeonId);
+    }
+    if (HasStatisticsTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(StatisticsTime);
+    }
+    size += dungeonTitleData_.CalculateSize(_map_dungeonTitleData_codec);
+    if (HasWinCamp) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(WinCamp);
+    }
+    if (HasSecondResultType) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(SecondResultType);
+    }
+    if (resultParam_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(ResultParam);
+    }
+    size += metaData_.CalculateSize(_map_metaData_codec);
+    if (dungeonMetaData_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(DungeonMetaData);
+    }
+    if (HasDungeonStartTimestamp) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(DungeonStartTimestamp);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -544,6 +1638,48 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
   public void MergeFrom(DungeonResultInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasFirstResultType) {
+      FirstResultType = other.FirstResultType;
+    }
+    if (other.HasResult) {
+      Result = other.Result;
+    }
+    if (other.HasWinEntityId) {
+      WinEntityId = other.WinEntityId;
+    }
+    if (other.HasStatisticsId) {
+      StatisticsId = other.StatisticsId;
+    }
+    sceneStatistics_.MergeFrom(other.sceneStatistics_);
+    if (other.HasDungeonId) {
+      DungeonId = other.DungeonId;
+    }
+    if (other.HasStatisticsTime) {
+      StatisticsTime = other.StatisticsTime;
+    }
+    dungeonTitleData_.MergeFrom(other.dungeonTitleData_);
+    if (other.HasWinCamp) {
+      WinCamp = other.WinCamp;
+    }
+    if (other.HasSecondResultType) {
+      SecondResultType = other.SecondResultType;
+    }
+    if (other.resultParam_ != null) {
+      if (resultParam_ == null) {
+        ResultParam = new global::Romsg.Int64RepeatedFieldIncrement();
+      }
+      ResultParam.MergeFrom(other.ResultParam);
+    }
+    metaData_.MergeFrom(other.metaData_);
+    if (other.dungeonMetaData_ != null) {
+      if (dungeonMetaData_ == null) {
+        DungeonMetaData = new global::Romsg.DungeonMetaDataFieldIncrement();
+      }
+      DungeonMetaData.MergeFrom(other.DungeonMetaData);
+    }
+    if (other.HasDungeonStartTimestamp) {
+      DungeonStartTimestamp = other.DungeonStartTimestamp;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -563,6 +1699,68 @@ public sealed partial class DungeonResultInfoIncrement : pb::IMessage<DungeonRes
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          FirstResultType = input.ReadInt32();
+          break;
+        }
+        case 160: {
+          Result = input.ReadInt32();
+          break;
+        }
+        case 240: {
+          WinEntityId = input.ReadInt64();
+          break;
+        }
+        case 320: {
+          StatisticsId = input.ReadInt64();
+          break;
+        }
+        case 402: {
+          sceneStatistics_.AddEntriesFrom(ref input, _map_sceneStatistics_codec);
+          break;
+        }
+        case 480: {
+          DungeonId = input.ReadInt32();
+          break;
+        }
+        case 560: {
+          StatisticsTime = input.ReadInt64();
+          break;
+        }
+        case 642: {
+          dungeonTitleData_.AddEntriesFrom(ref input, _map_dungeonTitleData_codec);
+          break;
+        }
+        case 720: {
+          WinCamp = input.ReadInt32();
+          break;
+        }
+        case 800: {
+          SecondResultType = input.ReadInt32();
+          break;
+        }
+        case 882: {
+          if (resultParam_ == null) {
+            ResultParam = new global::Romsg.Int64RepeatedFieldIncrement();
+          }
+          input.ReadMessage(ResultParam);
+          break;
+        }
+        case 962: {
+          metaData_.AddEntriesFrom(ref input, _map_metaData_codec);
+          break;
+        }
+        case 1042: {
+          if (dungeonMetaData_ == null) {
+            DungeonMetaData = new global::Romsg.DungeonMetaDataFieldIncrement();
+          }
+          input.ReadMessage(DungeonMetaData);
+          break;
+        }
+        case 1120: {
+          DungeonStartTimestamp = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -589,11 +1787,40 @@ public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitl
   }
 
   public DungeonTitleDataIncrement(DungeonTitleDataIncrement other) : this() {
+    playerList_ = other.playerList_ != null ? other.playerList_.Clone() : null;
+    sortList_ = other.sortList_ != null ? other.sortList_.Clone() : null;
+    titleData_ = other.titleData_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DungeonTitleDataIncrement Clone() {
     return new DungeonTitleDataIncrement(this);
+  }
+
+  public const int PlayerListFieldNumber = 10;
+  private global::Romsg.Int64RepeatedFieldIncrement playerList_;
+  public global::Romsg.Int64RepeatedFieldIncrement PlayerList {
+    get { return playerList_; }
+    set {
+      playerList_ = value;
+    }
+  }
+
+  public const int SortListFieldNumber = 20;
+  private global::Romsg.Int64RepeatedFieldIncrement sortList_;
+  public global::Romsg.Int64RepeatedFieldIncrement SortList {
+    get { return sortList_; }
+    set {
+      sortList_ = value;
+    }
+  }
+
+  public const int TitleDataFieldNumber = 30;
+  private static readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec _map_titleData_codec
+      = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int64FieldIncrement.Parser), 242);
+  private readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement> titleData_ = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int64FieldIncrement> TitleData {
+    get { return titleData_; }
   }
 
   public override bool Equals(object other) {
@@ -607,11 +1834,17 @@ public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitl
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!object.Equals(PlayerList, other.PlayerList)) return false;
+    if (!object.Equals(SortList, other.SortList)) return false;
+    if (!TitleData.Equals(other.TitleData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (playerList_ != null) hash ^= PlayerList.GetHashCode();
+    if (sortList_ != null) hash ^= SortList.GetHashCode();
+    hash ^= TitleData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -627,6 +1860,15 @@ public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitl
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (playerList_ != null) {
+      output.WriteRawTag(82);
+      output.WriteMessage(PlayerList);
+    }
+    if (sortList_ != null) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(SortList);
+    }
+    titleData_.WriteTo(ref output, _map_titleData_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -634,6 +1876,13 @@ public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitl
 
   public int CalculateSize() {
     int size = 0;
+    if (playerList_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(PlayerList);
+    }
+    if (sortList_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SortList);
+    }
+    size += titleData_.CalculateSize(_map_titleData_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -644,6 +1893,19 @@ public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitl
     if (other == null) {
       return;
     }
+    if (other.playerList_ != null) {
+      if (playerList_ == null) {
+        PlayerList = new global::Romsg.Int64RepeatedFieldIncrement();
+      }
+      PlayerList.MergeFrom(other.PlayerList);
+    }
+    if (other.sortList_ != null) {
+      if (sortList_ == null) {
+        SortList = new global::Romsg.Int64RepeatedFieldIncrement();
+      }
+      SortList.MergeFrom(other.SortList);
+    }
+    titleData_.MergeFrom(other.titleData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -662,6 +1924,24 @@ public sealed partial class DungeonTitleDataIncrement : pb::IMessage<DungeonTitl
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          if (playerList_ == null) {
+            PlayerList = new global::Romsg.Int64RepeatedFieldIncrement();
+          }
+          input.ReadMessage(PlayerList);
+          break;
+        }
+        case 162: {
+          if (sortList_ == null) {
+            SortList = new global::Romsg.Int64RepeatedFieldIncrement();
+          }
+          input.ReadMessage(SortList);
+          break;
+        }
+        case 242: {
+          titleData_.AddEntriesFrom(ref input, _map_titleData_codec);
+          break;
+        }
       }
     }
   }
@@ -674,6 +1954,7 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
 {
   private static readonly pb::MessageParser<ExtraValueDataIncrement> _parser = new pb::MessageParser<ExtraValueDataIncrement>(() => new ExtraValueDataIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<ExtraValueDataIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -688,11 +1969,43 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
   }
 
   public ExtraValueDataIncrement(ExtraValueDataIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    longValue_ = other.longValue_;
+    longListValue_ = other.longListValue_ != null ? other.longListValue_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public ExtraValueDataIncrement Clone() {
     return new ExtraValueDataIncrement(this);
+  }
+
+  public const int LongValueFieldNumber = 10;
+  private readonly static long LongValueDefaultValue = 0L;
+
+  private long longValue_;
+  public long LongValue {
+    get { if ((_hasBits0 & 1) != 0) { return longValue_; } else { return LongValueDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      longValue_ = value;
+    }
+  }
+  /// <summary>Gets whether the "longValue" field is set</summary>
+  public bool HasLongValue {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "longValue" field</summary>
+  public void ClearLongValue() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int LongListValueFieldNumber = 20;
+  private global::Romsg.Int64RepeatedFieldIncrement longListValue_;
+  public global::Romsg.Int64RepeatedFieldIncrement LongListValue {
+    get { return longListValue_; }
+    set {
+      longListValue_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -706,11 +2019,15 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (LongValue != other.LongValue) return false;
+    if (!object.Equals(LongListValue, other.LongListValue)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasLongValue) hash ^= LongValue.GetHashCode();
+    if (longListValue_ != null) hash ^= LongListValue.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -726,6 +2043,14 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasLongValue) {
+      output.WriteRawTag(80);
+      output.WriteInt64(LongValue);
+    }
+    if (longListValue_ != null) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(LongListValue);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -733,6 +2058,12 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
 
   public int CalculateSize() {
     int size = 0;
+    if (HasLongValue) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(LongValue);
+    }
+    if (longListValue_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(LongListValue);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -742,6 +2073,15 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
   public void MergeFrom(ExtraValueDataIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasLongValue) {
+      LongValue = other.LongValue;
+    }
+    if (other.longListValue_ != null) {
+      if (longListValue_ == null) {
+        LongListValue = new global::Romsg.Int64RepeatedFieldIncrement();
+      }
+      LongListValue.MergeFrom(other.LongListValue);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -761,6 +2101,17 @@ public sealed partial class ExtraValueDataIncrement : pb::IMessage<ExtraValueDat
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          LongValue = input.ReadInt64();
+          break;
+        }
+        case 162: {
+          if (longListValue_ == null) {
+            LongListValue = new global::Romsg.Int64RepeatedFieldIncrement();
+          }
+          input.ReadMessage(LongListValue);
+          break;
+        }
       }
     }
   }
@@ -773,6 +2124,7 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
 {
   private static readonly pb::MessageParser<GveHuntingMatchGroupIncrement> _parser = new pb::MessageParser<GveHuntingMatchGroupIncrement>(() => new GveHuntingMatchGroupIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<GveHuntingMatchGroupIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -787,11 +2139,64 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
   }
 
   public GveHuntingMatchGroupIncrement(GveHuntingMatchGroupIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    groupId_ = other.groupId_;
+    guildIds_ = other.guildIds_ != null ? other.guildIds_.Clone() : null;
+    isSettled_ = other.isSettled_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GveHuntingMatchGroupIncrement Clone() {
     return new GveHuntingMatchGroupIncrement(this);
+  }
+
+  public const int GroupIdFieldNumber = 10;
+  private readonly static long GroupIdDefaultValue = 0L;
+
+  private long groupId_;
+  public long GroupId {
+    get { if ((_hasBits0 & 1) != 0) { return groupId_; } else { return GroupIdDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      groupId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "groupId" field is set</summary>
+  public bool HasGroupId {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "groupId" field</summary>
+  public void ClearGroupId() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int GuildIdsFieldNumber = 20;
+  private global::Romsg.Int64RepeatedFieldIncrement guildIds_;
+  public global::Romsg.Int64RepeatedFieldIncrement GuildIds {
+    get { return guildIds_; }
+    set {
+      guildIds_ = value;
+    }
+  }
+
+  public const int IsSettledFieldNumber = 30;
+  private readonly static bool IsSettledDefaultValue = false;
+
+  private bool isSettled_;
+  public bool IsSettled {
+    get { if ((_hasBits0 & 2) != 0) { return isSettled_; } else { return IsSettledDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      isSettled_ = value;
+    }
+  }
+  /// <summary>Gets whether the "isSettled" field is set</summary>
+  public bool HasIsSettled {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "isSettled" field</summary>
+  public void ClearIsSettled() {
+    _hasBits0 &= ~2;
   }
 
   public override bool Equals(object other) {
@@ -805,11 +2210,17 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (GroupId != other.GroupId) return false;
+    if (!object.Equals(GuildIds, other.GuildIds)) return false;
+    if (IsSettled != other.IsSettled) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasGroupId) hash ^= GroupId.GetHashCode();
+    if (guildIds_ != null) hash ^= GuildIds.GetHashCode();
+    if (HasIsSettled) hash ^= IsSettled.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -825,6 +2236,18 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasGroupId) {
+      output.WriteRawTag(80);
+      output.WriteInt64(GroupId);
+    }
+    if (guildIds_ != null) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(GuildIds);
+    }
+    if (HasIsSettled) {
+      output.WriteRawTag(240, 1);
+      output.WriteBool(IsSettled);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -832,6 +2255,15 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
 
   public int CalculateSize() {
     int size = 0;
+    if (HasGroupId) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GroupId);
+    }
+    if (guildIds_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(GuildIds);
+    }
+    if (HasIsSettled) {
+      size += 2 + 1;
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -841,6 +2273,18 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
   public void MergeFrom(GveHuntingMatchGroupIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasGroupId) {
+      GroupId = other.GroupId;
+    }
+    if (other.guildIds_ != null) {
+      if (guildIds_ == null) {
+        GuildIds = new global::Romsg.Int64RepeatedFieldIncrement();
+      }
+      GuildIds.MergeFrom(other.GuildIds);
+    }
+    if (other.HasIsSettled) {
+      IsSettled = other.IsSettled;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -860,6 +2304,21 @@ public sealed partial class GveHuntingMatchGroupIncrement : pb::IMessage<GveHunt
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          GroupId = input.ReadInt64();
+          break;
+        }
+        case 162: {
+          if (guildIds_ == null) {
+            GuildIds = new global::Romsg.Int64RepeatedFieldIncrement();
+          }
+          input.ReadMessage(GuildIds);
+          break;
+        }
+        case 240: {
+          IsSettled = input.ReadBool();
+          break;
+        }
       }
     }
   }
@@ -872,6 +2331,7 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
 {
   private static readonly pb::MessageParser<ItemBaseInfoIncrement> _parser = new pb::MessageParser<ItemBaseInfoIncrement>(() => new ItemBaseInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<ItemBaseInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -886,11 +2346,217 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
   }
 
   public ItemBaseInfoIncrement(ItemBaseInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    itemGuid_ = other.itemGuid_;
+    itemEntry_ = other.itemEntry_;
+    stack_ = other.stack_;
+    expireTm_ = other.expireTm_;
+    isLocked_ = other.isLocked_;
+    itemBindInfo_ = other.itemBindInfo_ != null ? other.itemBindInfo_.Clone() : null;
+    season_ = other.season_;
+    playBook_ = other.playBook_;
+    itemInfos_ = other.itemInfos_.Clone();
+    enchantment_ = other.enchantment_.Clone();
+    playBookEnchantment_ = other.playBookEnchantment_.Clone();
+    ownerGuildId_ = other.ownerGuildId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public ItemBaseInfoIncrement Clone() {
     return new ItemBaseInfoIncrement(this);
+  }
+
+  public const int ItemGuidFieldNumber = 10;
+  private readonly static long ItemGuidDefaultValue = 0L;
+
+  private long itemGuid_;
+  public long ItemGuid {
+    get { if ((_hasBits0 & 1) != 0) { return itemGuid_; } else { return ItemGuidDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      itemGuid_ = value;
+    }
+  }
+  /// <summary>Gets whether the "itemGuid" field is set</summary>
+  public bool HasItemGuid {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "itemGuid" field</summary>
+  public void ClearItemGuid() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int ItemEntryFieldNumber = 20;
+  private readonly static int ItemEntryDefaultValue = 0;
+
+  private int itemEntry_;
+  public int ItemEntry {
+    get { if ((_hasBits0 & 2) != 0) { return itemEntry_; } else { return ItemEntryDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      itemEntry_ = value;
+    }
+  }
+  /// <summary>Gets whether the "itemEntry" field is set</summary>
+  public bool HasItemEntry {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "itemEntry" field</summary>
+  public void ClearItemEntry() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int StackFieldNumber = 30;
+  private readonly static int StackDefaultValue = 0;
+
+  private int stack_;
+  public int Stack {
+    get { if ((_hasBits0 & 4) != 0) { return stack_; } else { return StackDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      stack_ = value;
+    }
+  }
+  /// <summary>Gets whether the "stack" field is set</summary>
+  public bool HasStack {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "stack" field</summary>
+  public void ClearStack() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int ExpireTmFieldNumber = 40;
+  private readonly static long ExpireTmDefaultValue = 0L;
+
+  private long expireTm_;
+  public long ExpireTm {
+    get { if ((_hasBits0 & 8) != 0) { return expireTm_; } else { return ExpireTmDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      expireTm_ = value;
+    }
+  }
+  /// <summary>Gets whether the "expireTm" field is set</summary>
+  public bool HasExpireTm {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "expireTm" field</summary>
+  public void ClearExpireTm() {
+    _hasBits0 &= ~8;
+  }
+
+  public const int IsLockedFieldNumber = 50;
+  private readonly static bool IsLockedDefaultValue = false;
+
+  private bool isLocked_;
+  public bool IsLocked {
+    get { if ((_hasBits0 & 16) != 0) { return isLocked_; } else { return IsLockedDefaultValue; } }
+    set {
+      _hasBits0 |= 16;
+      isLocked_ = value;
+    }
+  }
+  /// <summary>Gets whether the "isLocked" field is set</summary>
+  public bool HasIsLocked {
+    get { return (_hasBits0 & 16) != 0; }
+  }
+  /// <summary>Clears the value of the "isLocked" field</summary>
+  public void ClearIsLocked() {
+    _hasBits0 &= ~16;
+  }
+
+  public const int ItemBindInfoFieldNumber = 60;
+  private global::Romsg.ItemBindInfoFieldIncrement itemBindInfo_;
+  public global::Romsg.ItemBindInfoFieldIncrement ItemBindInfo {
+    get { return itemBindInfo_; }
+    set {
+      itemBindInfo_ = value;
+    }
+  }
+
+  public const int SeasonFieldNumber = 70;
+  private readonly static long SeasonDefaultValue = 0L;
+
+  private long season_;
+  public long Season {
+    get { if ((_hasBits0 & 32) != 0) { return season_; } else { return SeasonDefaultValue; } }
+    set {
+      _hasBits0 |= 32;
+      season_ = value;
+    }
+  }
+  /// <summary>Gets whether the "season" field is set</summary>
+  public bool HasSeason {
+    get { return (_hasBits0 & 32) != 0; }
+  }
+  /// <summary>Clears the value of the "season" field</summary>
+  public void ClearSeason() {
+    _hasBits0 &= ~32;
+  }
+
+  public const int PlayBookFieldNumber = 80;
+  private readonly static int PlayBookDefaultValue = 0;
+
+  private int playBook_;
+  public int PlayBook {
+    get { if ((_hasBits0 & 64) != 0) { return playBook_; } else { return PlayBookDefaultValue; } }
+    set {
+      _hasBits0 |= 64;
+      playBook_ = value;
+    }
+  }
+  /// <summary>Gets whether the "playBook" field is set</summary>
+  public bool HasPlayBook {
+    get { return (_hasBits0 & 64) != 0; }
+  }
+  /// <summary>Clears the value of the "playBook" field</summary>
+  public void ClearPlayBook() {
+    _hasBits0 &= ~64;
+  }
+
+  public const int ItemInfosFieldNumber = 90;
+  private static readonly pbc::MapField<int, global::Romsg.ItemAttrValueFieldIncrement>.Codec _map_itemInfos_codec
+      = new pbc::MapField<int, global::Romsg.ItemAttrValueFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ItemAttrValueFieldIncrement.Parser), 722);
+  private readonly pbc::MapField<int, global::Romsg.ItemAttrValueFieldIncrement> itemInfos_ = new pbc::MapField<int, global::Romsg.ItemAttrValueFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.ItemAttrValueFieldIncrement> ItemInfos {
+    get { return itemInfos_; }
+  }
+
+  public const int EnchantmentFieldNumber = 100;
+  private static readonly pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement>.Codec _map_enchantment_codec
+      = new pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.EnchantAttrFieldIncrement.Parser), 802);
+  private readonly pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement> enchantment_ = new pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement> Enchantment {
+    get { return enchantment_; }
+  }
+
+  public const int PlayBookEnchantmentFieldNumber = 110;
+  private static readonly pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement>.Codec _map_playBookEnchantment_codec
+      = new pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.EnchantAttrFieldIncrement.Parser), 882);
+  private readonly pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement> playBookEnchantment_ = new pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.EnchantAttrFieldIncrement> PlayBookEnchantment {
+    get { return playBookEnchantment_; }
+  }
+
+  public const int OwnerGuildIdFieldNumber = 120;
+  private readonly static long OwnerGuildIdDefaultValue = 0L;
+
+  private long ownerGuildId_;
+  public long OwnerGuildId {
+    get { if ((_hasBits0 & 128) != 0) { return ownerGuildId_; } else { return OwnerGuildIdDefaultValue; } }
+    set {
+      _hasBits0 |= 128;
+      ownerGuildId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "ownerGuildId" field is set</summary>
+  public bool HasOwnerGuildId {
+    get { return (_hasBits0 & 128) != 0; }
+  }
+  /// <summary>Clears the value of the "ownerGuildId" field</summary>
+  public void ClearOwnerGuildId() {
+    _hasBits0 &= ~128;
   }
 
   public override bool Equals(object other) {
@@ -904,11 +2570,35 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (ItemGuid != other.ItemGuid) return false;
+    if (ItemEntry != other.ItemEntry) return false;
+    if (Stack != other.Stack) return false;
+    if (ExpireTm != other.ExpireTm) return false;
+    if (IsLocked != other.IsLocked) return false;
+    if (!object.Equals(ItemBindInfo, other.ItemBindInfo)) return false;
+    if (Season != other.Season) return false;
+    if (PlayBook != other.PlayBook) return false;
+    if (!ItemInfos.Equals(other.ItemInfos)) return false;
+    if (!Enchantment.Equals(other.Enchantment)) return false;
+    if (!PlayBookEnchantment.Equals(other.PlayBookEnchantment)) return false;
+    if (OwnerGuildId != other.OwnerGuildId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasItemGuid) hash ^= ItemGuid.GetHashCode();
+    if (HasItemEntry) hash ^= ItemEntry.GetHashCode();
+    if (HasStack) hash ^= Stack.GetHashCode();
+    if (HasExpireTm) hash ^= ExpireTm.GetHashCode();
+    if (HasIsLocked) hash ^= IsLocked.GetHashCode();
+    if (itemBindInfo_ != null) hash ^= ItemBindInfo.GetHashCode();
+    if (HasSeason) hash ^= Season.GetHashCode();
+    if (HasPlayBook) hash ^= PlayBook.GetHashCode();
+    hash ^= ItemInfos.GetHashCode();
+    hash ^= Enchantment.GetHashCode();
+    hash ^= PlayBookEnchantment.GetHashCode();
+    if (HasOwnerGuildId) hash ^= OwnerGuildId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -924,6 +2614,45 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasItemGuid) {
+      output.WriteRawTag(80);
+      output.WriteInt64(ItemGuid);
+    }
+    if (HasItemEntry) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt32(ItemEntry);
+    }
+    if (HasStack) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt32(Stack);
+    }
+    if (HasExpireTm) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt64(ExpireTm);
+    }
+    if (HasIsLocked) {
+      output.WriteRawTag(144, 3);
+      output.WriteBool(IsLocked);
+    }
+    if (itemBindInfo_ != null) {
+      output.WriteRawTag(226, 3);
+      output.WriteMessage(ItemBindInfo);
+    }
+    if (HasSeason) {
+      output.WriteRawTag(176, 4);
+      output.WriteInt64(Season);
+    }
+    if (HasPlayBook) {
+      output.WriteRawTag(128, 5);
+      output.WriteInt32(PlayBook);
+    }
+    itemInfos_.WriteTo(ref output, _map_itemInfos_codec);
+    enchantment_.WriteTo(ref output, _map_enchantment_codec);
+    playBookEnchantment_.WriteTo(ref output, _map_playBookEnchantment_codec);
+    if (HasOwnerGuildId) {
+      output.WriteRawTag(192, 7);
+      output.WriteInt64(OwnerGuildId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -931,6 +2660,36 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
 
   public int CalculateSize() {
     int size = 0;
+    if (HasItemGuid) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ItemGuid);
+    }
+    if (HasItemEntry) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(ItemEntry);
+    }
+    if (HasStack) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Stack);
+    }
+    if (HasExpireTm) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(ExpireTm);
+    }
+    if (HasIsLocked) {
+      size += 2 + 1;
+    }
+    if (itemBindInfo_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(ItemBindInfo);
+    }
+    if (HasSeason) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Season);
+    }
+    if (HasPlayBook) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(PlayBook);
+    }
+    size += itemInfos_.CalculateSize(_map_itemInfos_codec);
+    size += enchantment_.CalculateSize(_map_enchantment_codec);
+    size += playBookEnchantment_.CalculateSize(_map_playBookEnchantment_codec);
+    if (HasOwnerGuildId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(OwnerGuildId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -940,6 +2699,39 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
   public void MergeFrom(ItemBaseInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasItemGuid) {
+      ItemGuid = other.ItemGuid;
+    }
+    if (other.HasItemEntry) {
+      ItemEntry = other.ItemEntry;
+    }
+    if (other.HasStack) {
+      Stack = other.Stack;
+    }
+    if (other.HasExpireTm) {
+      ExpireTm = other.ExpireTm;
+    }
+    if (other.HasIsLocked) {
+      IsLocked = other.IsLocked;
+    }
+    if (other.itemBindInfo_ != null) {
+      if (itemBindInfo_ == null) {
+        ItemBindInfo = new global::Romsg.ItemBindInfoFieldIncrement();
+      }
+      ItemBindInfo.MergeFrom(other.ItemBindInfo);
+    }
+    if (other.HasSeason) {
+      Season = other.Season;
+    }
+    if (other.HasPlayBook) {
+      PlayBook = other.PlayBook;
+    }
+    itemInfos_.MergeFrom(other.itemInfos_);
+    enchantment_.MergeFrom(other.enchantment_);
+    playBookEnchantment_.MergeFrom(other.playBookEnchantment_);
+    if (other.HasOwnerGuildId) {
+      OwnerGuildId = other.OwnerGuildId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -959,6 +2751,57 @@ public sealed partial class ItemBaseInfoIncrement : pb::IMessage<ItemBaseInfoInc
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          ItemGuid = input.ReadInt64();
+          break;
+        }
+        case 160: {
+          ItemEntry = input.ReadInt32();
+          break;
+        }
+        case 240: {
+          Stack = input.ReadInt32();
+          break;
+        }
+        case 320: {
+          ExpireTm = input.ReadInt64();
+          break;
+        }
+        case 400: {
+          IsLocked = input.ReadBool();
+          break;
+        }
+        case 482: {
+          if (itemBindInfo_ == null) {
+            ItemBindInfo = new global::Romsg.ItemBindInfoFieldIncrement();
+          }
+          input.ReadMessage(ItemBindInfo);
+          break;
+        }
+        case 560: {
+          Season = input.ReadInt64();
+          break;
+        }
+        case 640: {
+          PlayBook = input.ReadInt32();
+          break;
+        }
+        case 722: {
+          itemInfos_.AddEntriesFrom(ref input, _map_itemInfos_codec);
+          break;
+        }
+        case 802: {
+          enchantment_.AddEntriesFrom(ref input, _map_enchantment_codec);
+          break;
+        }
+        case 882: {
+          playBookEnchantment_.AddEntriesFrom(ref input, _map_playBookEnchantment_codec);
+          break;
+        }
+        case 960: {
+          OwnerGuildId = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -971,6 +2814,7 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
 {
   private static readonly pb::MessageParser<LeagueResultInfoIncrement> _parser = new pb::MessageParser<LeagueResultInfoIncrement>(() => new LeagueResultInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<LeagueResultInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -985,11 +2829,116 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
   }
 
   public LeagueResultInfoIncrement(LeagueResultInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    rankType_ = other.rankType_;
+    blueGuild_ = other.blueGuild_ != null ? other.blueGuild_.Clone() : null;
+    redGuild_ = other.redGuild_ != null ? other.redGuild_.Clone() : null;
+    result_ = other.result_;
+    time_ = other.time_;
+    curStage_ = other.curStage_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public LeagueResultInfoIncrement Clone() {
     return new LeagueResultInfoIncrement(this);
+  }
+
+  public const int RankTypeFieldNumber = 10;
+  private readonly static int RankTypeDefaultValue = 0;
+
+  private int rankType_;
+  public int RankType {
+    get { if ((_hasBits0 & 1) != 0) { return rankType_; } else { return RankTypeDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      rankType_ = value;
+    }
+  }
+  /// <summary>Gets whether the "rankType" field is set</summary>
+  public bool HasRankType {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "rankType" field</summary>
+  public void ClearRankType() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int BlueGuildFieldNumber = 20;
+  private global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement blueGuild_;
+  public global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement BlueGuild {
+    get { return blueGuild_; }
+    set {
+      blueGuild_ = value;
+    }
+  }
+
+  public const int RedGuildFieldNumber = 30;
+  private global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement redGuild_;
+  public global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement RedGuild {
+    get { return redGuild_; }
+    set {
+      redGuild_ = value;
+    }
+  }
+
+  public const int ResultFieldNumber = 40;
+  private readonly static int ResultDefaultValue = 0;
+
+  private int result_;
+  public int Result {
+    get { if ((_hasBits0 & 2) != 0) { return result_; } else { return ResultDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      result_ = value;
+    }
+  }
+  /// <summary>Gets whether the "result" field is set</summary>
+  public bool HasResult {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "result" field</summary>
+  public void ClearResult() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int TimeFieldNumber = 50;
+  private readonly static long TimeDefaultValue = 0L;
+
+  private long time_;
+  public long Time {
+    get { if ((_hasBits0 & 4) != 0) { return time_; } else { return TimeDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      time_ = value;
+    }
+  }
+  /// <summary>Gets whether the "time" field is set</summary>
+  public bool HasTime {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "time" field</summary>
+  public void ClearTime() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int CurStageFieldNumber = 60;
+  private readonly static int CurStageDefaultValue = 0;
+
+  private int curStage_;
+  public int CurStage {
+    get { if ((_hasBits0 & 8) != 0) { return curStage_; } else { return CurStageDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      curStage_ = value;
+    }
+  }
+  /// <summary>Gets whether the "curStage" field is set</summary>
+  public bool HasCurStage {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "curStage" field</summary>
+  public void ClearCurStage() {
+    _hasBits0 &= ~8;
   }
 
   public override bool Equals(object other) {
@@ -1003,11 +2952,23 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (RankType != other.RankType) return false;
+    if (!object.Equals(BlueGuild, other.BlueGuild)) return false;
+    if (!object.Equals(RedGuild, other.RedGuild)) return false;
+    if (Result != other.Result) return false;
+    if (Time != other.Time) return false;
+    if (CurStage != other.CurStage) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasRankType) hash ^= RankType.GetHashCode();
+    if (blueGuild_ != null) hash ^= BlueGuild.GetHashCode();
+    if (redGuild_ != null) hash ^= RedGuild.GetHashCode();
+    if (HasResult) hash ^= Result.GetHashCode();
+    if (HasTime) hash ^= Time.GetHashCode();
+    if (HasCurStage) hash ^= CurStage.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1023,6 +2984,30 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasRankType) {
+      output.WriteRawTag(80);
+      output.WriteInt32(RankType);
+    }
+    if (blueGuild_ != null) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(BlueGuild);
+    }
+    if (redGuild_ != null) {
+      output.WriteRawTag(242, 1);
+      output.WriteMessage(RedGuild);
+    }
+    if (HasResult) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt32(Result);
+    }
+    if (HasTime) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt64(Time);
+    }
+    if (HasCurStage) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt32(CurStage);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1030,6 +3015,24 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
 
   public int CalculateSize() {
     int size = 0;
+    if (HasRankType) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankType);
+    }
+    if (blueGuild_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(BlueGuild);
+    }
+    if (redGuild_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(RedGuild);
+    }
+    if (HasResult) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Result);
+    }
+    if (HasTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Time);
+    }
+    if (HasCurStage) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(CurStage);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1039,6 +3042,30 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
   public void MergeFrom(LeagueResultInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasRankType) {
+      RankType = other.RankType;
+    }
+    if (other.blueGuild_ != null) {
+      if (blueGuild_ == null) {
+        BlueGuild = new global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement();
+      }
+      BlueGuild.MergeFrom(other.BlueGuild);
+    }
+    if (other.redGuild_ != null) {
+      if (redGuild_ == null) {
+        RedGuild = new global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement();
+      }
+      RedGuild.MergeFrom(other.RedGuild);
+    }
+    if (other.HasResult) {
+      Result = other.Result;
+    }
+    if (other.HasTime) {
+      Time = other.Time;
+    }
+    if (other.HasCurStage) {
+      CurStage = other.CurStage;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1058,6 +3085,36 @@ public sealed partial class LeagueResultInfoIncrement : pb::IMessage<LeagueResul
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          RankType = input.ReadInt32();
+          break;
+        }
+        case 162: {
+          if (blueGuild_ == null) {
+            BlueGuild = new global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement();
+          }
+          input.ReadMessage(BlueGuild);
+          break;
+        }
+        case 242: {
+          if (redGuild_ == null) {
+            RedGuild = new global::Romsg.GuildLeagueGuildDungeonDataFieldIncrement();
+          }
+          input.ReadMessage(RedGuild);
+          break;
+        }
+        case 320: {
+          Result = input.ReadInt32();
+          break;
+        }
+        case 400: {
+          Time = input.ReadInt64();
+          break;
+        }
+        case 480: {
+          CurStage = input.ReadInt32();
+          break;
+        }
       }
     }
   }
@@ -1070,6 +3127,7 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
 {
   private static readonly pb::MessageParser<LongLongPairIncrement> _parser = new pb::MessageParser<LongLongPairIncrement>(() => new LongLongPairIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<LongLongPairIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1084,11 +3142,54 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
   }
 
   public LongLongPairIncrement(LongLongPairIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    key_ = other.key_;
+    value_ = other.value_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public LongLongPairIncrement Clone() {
     return new LongLongPairIncrement(this);
+  }
+
+  public const int KeyFieldNumber = 10;
+  private readonly static long KeyDefaultValue = 0L;
+
+  private long key_;
+  public long Key {
+    get { if ((_hasBits0 & 1) != 0) { return key_; } else { return KeyDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      key_ = value;
+    }
+  }
+  /// <summary>Gets whether the "key" field is set</summary>
+  public bool HasKey {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "key" field</summary>
+  public void ClearKey() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int ValueFieldNumber = 20;
+  private readonly static long ValueDefaultValue = 0L;
+
+  private long value_;
+  public long Value {
+    get { if ((_hasBits0 & 2) != 0) { return value_; } else { return ValueDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      value_ = value;
+    }
+  }
+  /// <summary>Gets whether the "value" field is set</summary>
+  public bool HasValue {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "value" field</summary>
+  public void ClearValue() {
+    _hasBits0 &= ~2;
   }
 
   public override bool Equals(object other) {
@@ -1102,11 +3203,15 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (Key != other.Key) return false;
+    if (Value != other.Value) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasKey) hash ^= Key.GetHashCode();
+    if (HasValue) hash ^= Value.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1122,6 +3227,14 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasKey) {
+      output.WriteRawTag(80);
+      output.WriteInt64(Key);
+    }
+    if (HasValue) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(Value);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1129,6 +3242,12 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
 
   public int CalculateSize() {
     int size = 0;
+    if (HasKey) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Key);
+    }
+    if (HasValue) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Value);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1138,6 +3257,12 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
   public void MergeFrom(LongLongPairIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasKey) {
+      Key = other.Key;
+    }
+    if (other.HasValue) {
+      Value = other.Value;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1157,6 +3282,14 @@ public sealed partial class LongLongPairIncrement : pb::IMessage<LongLongPairInc
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          Key = input.ReadInt64();
+          break;
+        }
+        case 160: {
+          Value = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -1169,6 +3302,7 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
 {
   private static readonly pb::MessageParser<PowerUnitIncrement> _parser = new pb::MessageParser<PowerUnitIncrement>(() => new PowerUnitIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<PowerUnitIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1183,11 +3317,54 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
   }
 
   public PowerUnitIncrement(PowerUnitIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    normalPower_ = other.normalPower_;
+    seasonPower_ = other.seasonPower_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public PowerUnitIncrement Clone() {
     return new PowerUnitIncrement(this);
+  }
+
+  public const int NormalPowerFieldNumber = 10;
+  private readonly static long NormalPowerDefaultValue = 0L;
+
+  private long normalPower_;
+  public long NormalPower {
+    get { if ((_hasBits0 & 1) != 0) { return normalPower_; } else { return NormalPowerDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      normalPower_ = value;
+    }
+  }
+  /// <summary>Gets whether the "normalPower" field is set</summary>
+  public bool HasNormalPower {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "normalPower" field</summary>
+  public void ClearNormalPower() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int SeasonPowerFieldNumber = 20;
+  private readonly static long SeasonPowerDefaultValue = 0L;
+
+  private long seasonPower_;
+  public long SeasonPower {
+    get { if ((_hasBits0 & 2) != 0) { return seasonPower_; } else { return SeasonPowerDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      seasonPower_ = value;
+    }
+  }
+  /// <summary>Gets whether the "seasonPower" field is set</summary>
+  public bool HasSeasonPower {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "seasonPower" field</summary>
+  public void ClearSeasonPower() {
+    _hasBits0 &= ~2;
   }
 
   public override bool Equals(object other) {
@@ -1201,11 +3378,15 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (NormalPower != other.NormalPower) return false;
+    if (SeasonPower != other.SeasonPower) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasNormalPower) hash ^= NormalPower.GetHashCode();
+    if (HasSeasonPower) hash ^= SeasonPower.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1221,6 +3402,14 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasNormalPower) {
+      output.WriteRawTag(80);
+      output.WriteInt64(NormalPower);
+    }
+    if (HasSeasonPower) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(SeasonPower);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1228,6 +3417,12 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
 
   public int CalculateSize() {
     int size = 0;
+    if (HasNormalPower) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(NormalPower);
+    }
+    if (HasSeasonPower) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(SeasonPower);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1237,6 +3432,12 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
   public void MergeFrom(PowerUnitIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasNormalPower) {
+      NormalPower = other.NormalPower;
+    }
+    if (other.HasSeasonPower) {
+      SeasonPower = other.SeasonPower;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1256,6 +3457,14 @@ public sealed partial class PowerUnitIncrement : pb::IMessage<PowerUnitIncrement
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          NormalPower = input.ReadInt64();
+          break;
+        }
+        case 160: {
+          SeasonPower = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -1268,6 +3477,7 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
 {
   private static readonly pb::MessageParser<RolePublicBaseInfoIncrement> _parser = new pb::MessageParser<RolePublicBaseInfoIncrement>(() => new RolePublicBaseInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<RolePublicBaseInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1282,11 +3492,469 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
   }
 
   public RolePublicBaseInfoIncrement(RolePublicBaseInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    roleid_ = other.roleid_;
+    name_ = other.name_;
+    guildID_ = other.guildID_;
+    headtitle_ = other.headtitle_;
+    title_ = other.title_;
+    career_ = other.career_;
+    offlinetime_ = other.offlinetime_;
+    guildOfficial_ = other.guildOfficial_;
+    guildHonorOffcial_ = other.guildHonorOffcial_;
+    guildIcon_ = other.guildIcon_ != null ? other.guildIcon_.Clone() : null;
+    baseLevel_ = other.baseLevel_;
+    jobLevel_ = other.jobLevel_;
+    isShowDetail_ = other.isShowDetail_;
+    achievementLevel_ = other.achievementLevel_;
+    gender_ = other.gender_;
+    serverId_ = other.serverId_;
+    dailyActivity_ = other.dailyActivity_;
+    bSaveCharge_ = other.bSaveCharge_;
+    avatarId_ = other.avatarId_;
+    avatarFrameId_ = other.avatarFrameId_;
+    personalTitleId_ = other.personalTitleId_;
+    power_ = other.power_ != null ? other.power_.Clone() : null;
+    appearances_ = other.appearances_.Clone();
+    socialOutfitData_ = other.socialOutfitData_ != null ? other.socialOutfitData_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public RolePublicBaseInfoIncrement Clone() {
     return new RolePublicBaseInfoIncrement(this);
+  }
+
+  public const int RoleidFieldNumber = 10;
+  private readonly static long RoleidDefaultValue = 0L;
+
+  private long roleid_;
+  public long Roleid {
+    get { if ((_hasBits0 & 1) != 0) { return roleid_; } else { return RoleidDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      roleid_ = value;
+    }
+  }
+  /// <summary>Gets whether the "roleid" field is set</summary>
+  public bool HasRoleid {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "roleid" field</summary>
+  public void ClearRoleid() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int NameFieldNumber = 20;
+  private readonly static string NameDefaultValue = "";
+
+  private string name_;
+  public string Name {
+    get { return name_ ?? NameDefaultValue; }
+    set {
+      name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "name" field is set</summary>
+  public bool HasName {
+    get { return name_ != null; }
+  }
+  /// <summary>Clears the value of the "name" field</summary>
+  public void ClearName() {
+    name_ = null;
+  }
+
+  public const int GuildIDFieldNumber = 30;
+  private readonly static long GuildIDDefaultValue = 0L;
+
+  private long guildID_;
+  public long GuildID {
+    get { if ((_hasBits0 & 2) != 0) { return guildID_; } else { return GuildIDDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      guildID_ = value;
+    }
+  }
+  /// <summary>Gets whether the "guildID" field is set</summary>
+  public bool HasGuildID {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "guildID" field</summary>
+  public void ClearGuildID() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int HeadtitleFieldNumber = 50;
+  private readonly static long HeadtitleDefaultValue = 0L;
+
+  private long headtitle_;
+  public long Headtitle {
+    get { if ((_hasBits0 & 4) != 0) { return headtitle_; } else { return HeadtitleDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      headtitle_ = value;
+    }
+  }
+  /// <summary>Gets whether the "headtitle" field is set</summary>
+  public bool HasHeadtitle {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "headtitle" field</summary>
+  public void ClearHeadtitle() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int TitleFieldNumber = 60;
+  private readonly static long TitleDefaultValue = 0L;
+
+  private long title_;
+  public long Title {
+    get { if ((_hasBits0 & 8) != 0) { return title_; } else { return TitleDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      title_ = value;
+    }
+  }
+  /// <summary>Gets whether the "title" field is set</summary>
+  public bool HasTitle {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "title" field</summary>
+  public void ClearTitle() {
+    _hasBits0 &= ~8;
+  }
+
+  public const int CareerFieldNumber = 80;
+  private readonly static int CareerDefaultValue = 0;
+
+  private int career_;
+  public int Career {
+    get { if ((_hasBits0 & 16) != 0) { return career_; } else { return CareerDefaultValue; } }
+    set {
+      _hasBits0 |= 16;
+      career_ = value;
+    }
+  }
+  /// <summary>Gets whether the "career" field is set</summary>
+  public bool HasCareer {
+    get { return (_hasBits0 & 16) != 0; }
+  }
+  /// <summary>Clears the value of the "career" field</summary>
+  public void ClearCareer() {
+    _hasBits0 &= ~16;
+  }
+
+  public const int OfflinetimeFieldNumber = 90;
+  private readonly static long OfflinetimeDefaultValue = 0L;
+
+  private long offlinetime_;
+  public long Offlinetime {
+    get { if ((_hasBits0 & 32) != 0) { return offlinetime_; } else { return OfflinetimeDefaultValue; } }
+    set {
+      _hasBits0 |= 32;
+      offlinetime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "offlinetime" field is set</summary>
+  public bool HasOfflinetime {
+    get { return (_hasBits0 & 32) != 0; }
+  }
+  /// <summary>Clears the value of the "offlinetime" field</summary>
+  public void ClearOfflinetime() {
+    _hasBits0 &= ~32;
+  }
+
+  public const int GuildOfficialFieldNumber = 100;
+  private readonly static long GuildOfficialDefaultValue = 0L;
+
+  private long guildOfficial_;
+  public long GuildOfficial {
+    get { if ((_hasBits0 & 64) != 0) { return guildOfficial_; } else { return GuildOfficialDefaultValue; } }
+    set {
+      _hasBits0 |= 64;
+      guildOfficial_ = value;
+    }
+  }
+  /// <summary>Gets whether the "guildOfficial" field is set</summary>
+  public bool HasGuildOfficial {
+    get { return (_hasBits0 & 64) != 0; }
+  }
+  /// <summary>Clears the value of the "guildOfficial" field</summary>
+  public void ClearGuildOfficial() {
+    _hasBits0 &= ~64;
+  }
+
+  public const int GuildHonorOffcialFieldNumber = 110;
+  private readonly static long GuildHonorOffcialDefaultValue = 0L;
+
+  private long guildHonorOffcial_;
+  public long GuildHonorOffcial {
+    get { if ((_hasBits0 & 128) != 0) { return guildHonorOffcial_; } else { return GuildHonorOffcialDefaultValue; } }
+    set {
+      _hasBits0 |= 128;
+      guildHonorOffcial_ = value;
+    }
+  }
+  /// <summary>Gets whether the "guildHonorOffcial" field is set</summary>
+  public bool HasGuildHonorOffcial {
+    get { return (_hasBits0 & 128) != 0; }
+  }
+  /// <summary>Clears the value of the "guildHonorOffcial" field</summary>
+  public void ClearGuildHonorOffcial() {
+    _hasBits0 &= ~128;
+  }
+
+  public const int GuildIconFieldNumber = 120;
+  private global::Romsg.GuildHeadIconFieldIncrement guildIcon_;
+  public global::Romsg.GuildHeadIconFieldIncrement GuildIcon {
+    get { return guildIcon_; }
+    set {
+      guildIcon_ = value;
+    }
+  }
+
+  public const int BaseLevelFieldNumber = 130;
+  private readonly static int BaseLevelDefaultValue = 0;
+
+  private int baseLevel_;
+  public int BaseLevel {
+    get { if ((_hasBits0 & 256) != 0) { return baseLevel_; } else { return BaseLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 256;
+      baseLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "baseLevel" field is set</summary>
+  public bool HasBaseLevel {
+    get { return (_hasBits0 & 256) != 0; }
+  }
+  /// <summary>Clears the value of the "baseLevel" field</summary>
+  public void ClearBaseLevel() {
+    _hasBits0 &= ~256;
+  }
+
+  public const int JobLevelFieldNumber = 140;
+  private readonly static int JobLevelDefaultValue = 0;
+
+  private int jobLevel_;
+  public int JobLevel {
+    get { if ((_hasBits0 & 512) != 0) { return jobLevel_; } else { return JobLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 512;
+      jobLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "jobLevel" field is set</summary>
+  public bool HasJobLevel {
+    get { return (_hasBits0 & 512) != 0; }
+  }
+  /// <summary>Clears the value of the "jobLevel" field</summary>
+  public void ClearJobLevel() {
+    _hasBits0 &= ~512;
+  }
+
+  public const int IsShowDetailFieldNumber = 150;
+  private readonly static bool IsShowDetailDefaultValue = false;
+
+  private bool isShowDetail_;
+  public bool IsShowDetail {
+    get { if ((_hasBits0 & 1024) != 0) { return isShowDetail_; } else { return IsShowDetailDefaultValue; } }
+    set {
+      _hasBits0 |= 1024;
+      isShowDetail_ = value;
+    }
+  }
+  /// <summary>Gets whether the "isShowDetail" field is set</summary>
+  public bool HasIsShowDetail {
+    get { return (_hasBits0 & 1024) != 0; }
+  }
+  /// <summary>Clears the value of the "isShowDetail" field</summary>
+  public void ClearIsShowDetail() {
+    _hasBits0 &= ~1024;
+  }
+
+  public const int AchievementLevelFieldNumber = 160;
+  private readonly static int AchievementLevelDefaultValue = 0;
+
+  private int achievementLevel_;
+  public int AchievementLevel {
+    get { if ((_hasBits0 & 2048) != 0) { return achievementLevel_; } else { return AchievementLevelDefaultValue; } }
+    set {
+      _hasBits0 |= 2048;
+      achievementLevel_ = value;
+    }
+  }
+  /// <summary>Gets whether the "AchievementLevel" field is set</summary>
+  public bool HasAchievementLevel {
+    get { return (_hasBits0 & 2048) != 0; }
+  }
+  /// <summary>Clears the value of the "AchievementLevel" field</summary>
+  public void ClearAchievementLevel() {
+    _hasBits0 &= ~2048;
+  }
+
+  public const int GenderFieldNumber = 170;
+  private readonly static int GenderDefaultValue = 0;
+
+  private int gender_;
+  public int Gender {
+    get { if ((_hasBits0 & 4096) != 0) { return gender_; } else { return GenderDefaultValue; } }
+    set {
+      _hasBits0 |= 4096;
+      gender_ = value;
+    }
+  }
+  /// <summary>Gets whether the "Gender" field is set</summary>
+  public bool HasGender {
+    get { return (_hasBits0 & 4096) != 0; }
+  }
+  /// <summary>Clears the value of the "Gender" field</summary>
+  public void ClearGender() {
+    _hasBits0 &= ~4096;
+  }
+
+  public const int ServerIdFieldNumber = 180;
+  private readonly static string ServerIdDefaultValue = "";
+
+  private string serverId_;
+  public string ServerId {
+    get { return serverId_ ?? ServerIdDefaultValue; }
+    set {
+      serverId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "ServerId" field is set</summary>
+  public bool HasServerId {
+    get { return serverId_ != null; }
+  }
+  /// <summary>Clears the value of the "ServerId" field</summary>
+  public void ClearServerId() {
+    serverId_ = null;
+  }
+
+  public const int DailyActivityFieldNumber = 190;
+  private readonly static int DailyActivityDefaultValue = 0;
+
+  private int dailyActivity_;
+  public int DailyActivity {
+    get { if ((_hasBits0 & 8192) != 0) { return dailyActivity_; } else { return DailyActivityDefaultValue; } }
+    set {
+      _hasBits0 |= 8192;
+      dailyActivity_ = value;
+    }
+  }
+  /// <summary>Gets whether the "dailyActivity" field is set</summary>
+  public bool HasDailyActivity {
+    get { return (_hasBits0 & 8192) != 0; }
+  }
+  /// <summary>Clears the value of the "dailyActivity" field</summary>
+  public void ClearDailyActivity() {
+    _hasBits0 &= ~8192;
+  }
+
+  public const int BSaveChargeFieldNumber = 200;
+  private readonly static bool BSaveChargeDefaultValue = false;
+
+  private bool bSaveCharge_;
+  public bool BSaveCharge {
+    get { if ((_hasBits0 & 16384) != 0) { return bSaveCharge_; } else { return BSaveChargeDefaultValue; } }
+    set {
+      _hasBits0 |= 16384;
+      bSaveCharge_ = value;
+    }
+  }
+  /// <summary>Gets whether the "bSaveCharge" field is set</summary>
+  public bool HasBSaveCharge {
+    get { return (_hasBits0 & 16384) != 0; }
+  }
+  /// <summary>Clears the value of the "bSaveCharge" field</summary>
+  public void ClearBSaveCharge() {
+    _hasBits0 &= ~16384;
+  }
+
+  public const int AvatarIdFieldNumber = 210;
+  private readonly static int AvatarIdDefaultValue = 0;
+
+  private int avatarId_;
+  public int AvatarId {
+    get { if ((_hasBits0 & 32768) != 0) { return avatarId_; } else { return AvatarIdDefaultValue; } }
+    set {
+      _hasBits0 |= 32768;
+      avatarId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "avatarId" field is set</summary>
+  public bool HasAvatarId {
+    get { return (_hasBits0 & 32768) != 0; }
+  }
+  /// <summary>Clears the value of the "avatarId" field</summary>
+  public void ClearAvatarId() {
+    _hasBits0 &= ~32768;
+  }
+
+  public const int AvatarFrameIdFieldNumber = 220;
+  private readonly static int AvatarFrameIdDefaultValue = 0;
+
+  private int avatarFrameId_;
+  public int AvatarFrameId {
+    get { if ((_hasBits0 & 65536) != 0) { return avatarFrameId_; } else { return AvatarFrameIdDefaultValue; } }
+    set {
+      _hasBits0 |= 65536;
+      avatarFrameId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "avatarFrameId" field is set</summary>
+  public bool HasAvatarFrameId {
+    get { return (_hasBits0 & 65536) != 0; }
+  }
+  /// <summary>Clears the value of the "avatarFrameId" field</summary>
+  public void ClearAvatarFrameId() {
+    _hasBits0 &= ~65536;
+  }
+
+  public const int PersonalTitleIdFieldNumber = 230;
+  private readonly static int PersonalTitleIdDefaultValue = 0;
+
+  private int personalTitleId_;
+  public int PersonalTitleId {
+    get { if ((_hasBits0 & 131072) != 0) { return personalTitleId_; } else { return PersonalTitleIdDefaultValue; } }
+    set {
+      _hasBits0 |= 131072;
+      personalTitleId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "personalTitleId" field is set</summary>
+  public bool HasPersonalTitleId {
+    get { return (_hasBits0 & 131072) != 0; }
+  }
+  /// <summary>Clears the value of the "personalTitleId" field</summary>
+  public void ClearPersonalTitleId() {
+    _hasBits0 &= ~131072;
+  }
+
+  public const int PowerFieldNumber = 240;
+  private global::Romsg.PowerUnitFieldIncrement power_;
+  public global::Romsg.PowerUnitFieldIncrement Power {
+    get { return power_; }
+    set {
+      power_ = value;
+    }
+  }
+
+  public const int AppearancesFieldNumber = 250;
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_appearances_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 2002);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> appearances_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> Appearances {
+    get { return appearances_; }
+  }
+
+  public const int SocialOutfitDataFieldNumber = 260;
+  private global::Romsg.SocialOutfitDataFieldIncrement socialOutfitData_;
+  public global::Romsg.SocialOutfitDataFieldIncrement SocialOutfitData {
+    get { return socialOutfitData_; }
+    set {
+      socialOutfitData_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -1300,11 +3968,59 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (Roleid != other.Roleid) return false;
+    if (Name != other.Name) return false;
+    if (GuildID != other.GuildID) return false;
+    if (Headtitle != other.Headtitle) return false;
+    if (Title != other.Title) return false;
+    if (Career != other.Career) return false;
+    if (Offlinetime != other.Offlinetime) return false;
+    if (GuildOfficial != other.GuildOfficial) return false;
+    if (GuildHonorOffcial != other.GuildHonorOffcial) return false;
+    if (!object.Equals(GuildIcon, other.GuildIcon)) return false;
+    if (BaseLevel != other.BaseLevel) return false;
+    if (JobLevel != other.JobLevel) return false;
+    if (IsShowDetail != other.IsShowDetail) return false;
+    if (AchievementLevel != other.AchievementLevel) return false;
+    if (Gender != other.Gender) return false;
+    if (ServerId != other.ServerId) return false;
+    if (DailyActivity != other.DailyActivity) return false;
+    if (BSaveCharge != other.BSaveCharge) return false;
+    if (AvatarId != other.AvatarId) return false;
+    if (AvatarFrameId != other.AvatarFrameId) return false;
+    if (PersonalTitleId != other.PersonalTitleId) return false;
+    if (!object.Equals(Power, other.Power)) return false;
+    if (!Appearances.Equals(other.Appearances)) return false;
+    if (!object.Equals(SocialOutfitData, other.SocialOutfitData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasRoleid) hash ^= Roleid.GetHashCode();
+    if (HasName) hash ^= Name.GetHashCode();
+    if (HasGuildID) hash ^= GuildID.GetHashCode();
+    if (HasHeadtitle) hash ^= Headtitle.GetHashCode();
+    if (HasTitle) hash ^= Title.GetHashCode();
+    if (HasCareer) hash ^= Career.GetHashCode();
+    if (HasOfflinetime) hash ^= Offlinetime.GetHashCode();
+    if (HasGuildOfficial) hash ^= GuildOfficial.GetHashCode();
+    if (HasGuildHonorOffcial) hash ^= GuildHonorOffcial.GetHashCode();
+    if (guildIcon_ != null) hash ^= GuildIcon.GetHashCode();
+    if (HasBaseLevel) hash ^= BaseLevel.GetHashCode();
+    if (HasJobLevel) hash ^= JobLevel.GetHashCode();
+    if (HasIsShowDetail) hash ^= IsShowDetail.GetHashCode();
+    if (HasAchievementLevel) hash ^= AchievementLevel.GetHashCode();
+    if (HasGender) hash ^= Gender.GetHashCode();
+    if (HasServerId) hash ^= ServerId.GetHashCode();
+    if (HasDailyActivity) hash ^= DailyActivity.GetHashCode();
+    if (HasBSaveCharge) hash ^= BSaveCharge.GetHashCode();
+    if (HasAvatarId) hash ^= AvatarId.GetHashCode();
+    if (HasAvatarFrameId) hash ^= AvatarFrameId.GetHashCode();
+    if (HasPersonalTitleId) hash ^= PersonalTitleId.GetHashCode();
+    if (power_ != null) hash ^= Power.GetHashCode();
+    hash ^= Appearances.GetHashCode();
+    if (socialOutfitData_ != null) hash ^= SocialOutfitData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1320,6 +4036,99 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasRoleid) {
+      output.WriteRawTag(80);
+      output.WriteInt64(Roleid);
+    }
+    if (HasName) {
+      output.WriteRawTag(162, 1);
+      output.WriteString(Name);
+    }
+    if (HasGuildID) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt64(GuildID);
+    }
+    if (HasHeadtitle) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt64(Headtitle);
+    }
+    if (HasTitle) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt64(Title);
+    }
+    if (HasCareer) {
+      output.WriteRawTag(128, 5);
+      output.WriteInt32(Career);
+    }
+    if (HasOfflinetime) {
+      output.WriteRawTag(208, 5);
+      output.WriteInt64(Offlinetime);
+    }
+    if (HasGuildOfficial) {
+      output.WriteRawTag(160, 6);
+      output.WriteInt64(GuildOfficial);
+    }
+    if (HasGuildHonorOffcial) {
+      output.WriteRawTag(240, 6);
+      output.WriteInt64(GuildHonorOffcial);
+    }
+    if (guildIcon_ != null) {
+      output.WriteRawTag(194, 7);
+      output.WriteMessage(GuildIcon);
+    }
+    if (HasBaseLevel) {
+      output.WriteRawTag(144, 8);
+      output.WriteInt32(BaseLevel);
+    }
+    if (HasJobLevel) {
+      output.WriteRawTag(224, 8);
+      output.WriteInt32(JobLevel);
+    }
+    if (HasIsShowDetail) {
+      output.WriteRawTag(176, 9);
+      output.WriteBool(IsShowDetail);
+    }
+    if (HasAchievementLevel) {
+      output.WriteRawTag(128, 10);
+      output.WriteInt32(AchievementLevel);
+    }
+    if (HasGender) {
+      output.WriteRawTag(208, 10);
+      output.WriteInt32(Gender);
+    }
+    if (HasServerId) {
+      output.WriteRawTag(162, 11);
+      output.WriteString(ServerId);
+    }
+    if (HasDailyActivity) {
+      output.WriteRawTag(240, 11);
+      output.WriteInt32(DailyActivity);
+    }
+    if (HasBSaveCharge) {
+      output.WriteRawTag(192, 12);
+      output.WriteBool(BSaveCharge);
+    }
+    if (HasAvatarId) {
+      output.WriteRawTag(144, 13);
+      output.WriteInt32(AvatarId);
+    }
+    if (HasAvatarFrameId) {
+      output.WriteRawTag(224, 13);
+      output.WriteInt32(AvatarFrameId);
+    }
+    if (HasPersonalTitleId) {
+      output.WriteRawTag(176, 14);
+      output.WriteInt32(PersonalTitleId);
+    }
+    if (power_ != null) {
+      output.WriteRawTag(130, 15);
+      output.WriteMessage(Power);
+    }
+    appearances_.WriteTo(ref output, _map_appearances_codec);
+    if (socialOutfitData_ != null) {
+      output.WriteRawTag(162, 16);
+      output.WriteMessage(SocialOutfitData);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1327,6 +4136,76 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
 
   public int CalculateSize() {
     int size = 0;
+    if (HasRoleid) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Roleid);
+    }
+    if (HasName) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(Name);
+    }
+    if (HasGuildID) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(GuildID);
+    }
+    if (HasHeadtitle) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Headtitle);
+    }
+    if (HasTitle) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Title);
+    }
+    if (HasCareer) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Career);
+    }
+    if (HasOfflinetime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(Offlinetime);
+    }
+    if (HasGuildOfficial) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(GuildOfficial);
+    }
+    if (HasGuildHonorOffcial) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(GuildHonorOffcial);
+    }
+    if (guildIcon_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(GuildIcon);
+    }
+    if (HasBaseLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(BaseLevel);
+    }
+    if (HasJobLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(JobLevel);
+    }
+    if (HasIsShowDetail) {
+      size += 2 + 1;
+    }
+    if (HasAchievementLevel) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(AchievementLevel);
+    }
+    if (HasGender) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Gender);
+    }
+    if (HasServerId) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(ServerId);
+    }
+    if (HasDailyActivity) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(DailyActivity);
+    }
+    if (HasBSaveCharge) {
+      size += 2 + 1;
+    }
+    if (HasAvatarId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(AvatarId);
+    }
+    if (HasAvatarFrameId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(AvatarFrameId);
+    }
+    if (HasPersonalTitleId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(PersonalTitleId);
+    }
+    if (power_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Power);
+    }
+    size += appearances_.CalculateSize(_map_appearances_codec);
+    if (socialOutfitData_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SocialOutfitData);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1336,6 +4215,85 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
   public void MergeFrom(RolePublicBaseInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasRoleid) {
+      Roleid = other.Roleid;
+    }
+    if (other.HasName) {
+      Name = other.Name;
+    }
+    if (other.HasGuildID) {
+      GuildID = other.GuildID;
+    }
+    if (other.HasHeadtitle) {
+      Headtitle = other.Headtitle;
+    }
+    if (other.HasTitle) {
+      Title = other.Title;
+    }
+    if (other.HasCareer) {
+      Career = other.Career;
+    }
+    if (other.HasOfflinetime) {
+      Offlinetime = other.Offlinetime;
+    }
+    if (other.HasGuildOfficial) {
+      GuildOfficial = other.GuildOfficial;
+    }
+    if (other.HasGuildHonorOffcial) {
+      GuildHonorOffcial = other.GuildHonorOffcial;
+    }
+    if (other.guildIcon_ != null) {
+      if (guildIcon_ == null) {
+        GuildIcon = new global::Romsg.GuildHeadIconFieldIncrement();
+      }
+      GuildIcon.MergeFrom(other.GuildIcon);
+    }
+    if (other.HasBaseLevel) {
+      BaseLevel = other.BaseLevel;
+    }
+    if (other.HasJobLevel) {
+      JobLevel = other.JobLevel;
+    }
+    if (other.HasIsShowDetail) {
+      IsShowDetail = other.IsShowDetail;
+    }
+    if (other.HasAchievementLevel) {
+      AchievementLevel = other.AchievementLevel;
+    }
+    if (other.HasGender) {
+      Gender = other.Gender;
+    }
+    if (other.HasServerId) {
+      ServerId = other.ServerId;
+    }
+    if (other.HasDailyActivity) {
+      DailyActivity = other.DailyActivity;
+    }
+    if (other.HasBSaveCharge) {
+      BSaveCharge = other.BSaveCharge;
+    }
+    if (other.HasAvatarId) {
+      AvatarId = other.AvatarId;
+    }
+    if (other.HasAvatarFrameId) {
+      AvatarFrameId = other.AvatarFrameId;
+    }
+    if (other.HasPersonalTitleId) {
+      PersonalTitleId = other.PersonalTitleId;
+    }
+    if (other.power_ != null) {
+      if (power_ == null) {
+        Power = new global::Romsg.PowerUnitFieldIncrement();
+      }
+      Power.MergeFrom(other.Power);
+    }
+    appearances_.MergeFrom(other.appearances_);
+    if (other.socialOutfitData_ != null) {
+      if (socialOutfitData_ == null) {
+        SocialOutfitData = new global::Romsg.SocialOutfitDataFieldIncrement();
+      }
+      SocialOutfitData.MergeFrom(other.SocialOutfitData);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1355,6 +4313,111 @@ public sealed partial class RolePublicBaseInfoIncrement : pb::IMessage<RolePubli
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          Roleid = input.ReadInt64();
+          break;
+        }
+        case 162: {
+          Name = input.ReadString();
+          break;
+        }
+        case 240: {
+          GuildID = input.ReadInt64();
+          break;
+        }
+        case 400: {
+          Headtitle = input.ReadInt64();
+          break;
+        }
+        case 480: {
+          Title = input.ReadInt64();
+          break;
+        }
+        case 640: {
+          Career = input.ReadInt32();
+          break;
+        }
+        case 720: {
+          Offlinetime = input.ReadInt64();
+          break;
+        }
+        case 800: {
+          GuildOfficial = input.ReadInt64();
+          break;
+        }
+        case 880: {
+          GuildHonorOffcial = input.ReadInt64();
+          break;
+        }
+        case 962: {
+          if (guildIcon_ == null) {
+            GuildIcon = new global::Romsg.GuildHeadIconFieldIncrement();
+          }
+          input.ReadMessage(GuildIcon);
+          break;
+        }
+        case 1040: {
+          BaseLevel = input.ReadInt32();
+          break;
+        }
+        case 1120: {
+          JobLevel = input.ReadInt32();
+          break;
+        }
+        case 1200: {
+          IsShowDetail = input.ReadBool();
+          break;
+        }
+        case 1280: {
+          AchievementLevel = input.ReadInt32();
+          break;
+        }
+        case 1360: {
+          Gender = input.ReadInt32();
+          break;
+        }
+        case 1442: {
+          ServerId = input.ReadString();
+          break;
+        }
+        case 1520: {
+          DailyActivity = input.ReadInt32();
+          break;
+        }
+        case 1600: {
+          BSaveCharge = input.ReadBool();
+          break;
+        }
+        case 1680: {
+          AvatarId = input.ReadInt32();
+          break;
+        }
+        case 1760: {
+          AvatarFrameId = input.ReadInt32();
+          break;
+        }
+        case 1840: {
+          PersonalTitleId = input.ReadInt32();
+          break;
+        }
+        case 1922: {
+          if (power_ == null) {
+            Power = new global::Romsg.PowerUnitFieldIncrement();
+          }
+          input.ReadMessage(Power);
+          break;
+        }
+        case 2002: {
+          appearances_.AddEntriesFrom(ref input, _map_appearances_codec);
+          break;
+        }
+        case 2082: {
+          if (socialOutfitData_ == null) {
+            SocialOutfitData = new global::Romsg.SocialOutfitDataFieldIncrement();
+          }
+          input.ReadMessage(SocialOutfitData);
+          break;
+        }
       }
     }
   }
@@ -1367,6 +4430,7 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
 {
   private static readonly pb::MessageParser<SceneStatisticsInfoIncrement> _parser = new pb::MessageParser<SceneStatisticsInfoIncrement>(() => new SceneStatisticsInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<SceneStatisticsInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1381,11 +4445,108 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
   }
 
   public SceneStatisticsInfoIncrement(SceneStatisticsInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    sceneId_ = other.sceneId_;
+    dungeonId_ = other.dungeonId_;
+    roleStatistics_ = other.roleStatistics_.Clone();
+    teamStatistics_ = other.teamStatistics_.Clone();
+    guildStatistics_ = other.guildStatistics_.Clone();
+    sceneStatistics_ = other.sceneStatistics_.Clone();
+    killNpcData_ = other.killNpcData_.Clone();
+    campStatistics_ = other.campStatistics_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public SceneStatisticsInfoIncrement Clone() {
     return new SceneStatisticsInfoIncrement(this);
+  }
+
+  public const int SceneIdFieldNumber = 10;
+  private readonly static long SceneIdDefaultValue = 0L;
+
+  private long sceneId_;
+  public long SceneId {
+    get { if ((_hasBits0 & 1) != 0) { return sceneId_; } else { return SceneIdDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      sceneId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "sceneId" field is set</summary>
+  public bool HasSceneId {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "sceneId" field</summary>
+  public void ClearSceneId() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int DungeonIdFieldNumber = 20;
+  private readonly static int DungeonIdDefaultValue = 0;
+
+  private int dungeonId_;
+  public int DungeonId {
+    get { if ((_hasBits0 & 2) != 0) { return dungeonId_; } else { return DungeonIdDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      dungeonId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "dungeonId" field is set</summary>
+  public bool HasDungeonId {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "dungeonId" field</summary>
+  public void ClearDungeonId() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int RoleStatisticsFieldNumber = 30;
+  private static readonly pbc::MapField<long, global::Romsg.RoleStatisticsInfoFieldIncrement>.Codec _map_roleStatistics_codec
+      = new pbc::MapField<long, global::Romsg.RoleStatisticsInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.RoleStatisticsInfoFieldIncrement.Parser), 242);
+  private readonly pbc::MapField<long, global::Romsg.RoleStatisticsInfoFieldIncrement> roleStatistics_ = new pbc::MapField<long, global::Romsg.RoleStatisticsInfoFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.RoleStatisticsInfoFieldIncrement> RoleStatistics {
+    get { return roleStatistics_; }
+  }
+
+  public const int TeamStatisticsFieldNumber = 40;
+  private static readonly pbc::MapField<long, global::Romsg.TeamStatisticsInfoFieldIncrement>.Codec _map_teamStatistics_codec
+      = new pbc::MapField<long, global::Romsg.TeamStatisticsInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.TeamStatisticsInfoFieldIncrement.Parser), 322);
+  private readonly pbc::MapField<long, global::Romsg.TeamStatisticsInfoFieldIncrement> teamStatistics_ = new pbc::MapField<long, global::Romsg.TeamStatisticsInfoFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.TeamStatisticsInfoFieldIncrement> TeamStatistics {
+    get { return teamStatistics_; }
+  }
+
+  public const int GuildStatisticsFieldNumber = 50;
+  private static readonly pbc::MapField<long, global::Romsg.GuildStatisticsInfoFieldIncrement>.Codec _map_guildStatistics_codec
+      = new pbc::MapField<long, global::Romsg.GuildStatisticsInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.GuildStatisticsInfoFieldIncrement.Parser), 402);
+  private readonly pbc::MapField<long, global::Romsg.GuildStatisticsInfoFieldIncrement> guildStatistics_ = new pbc::MapField<long, global::Romsg.GuildStatisticsInfoFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.GuildStatisticsInfoFieldIncrement> GuildStatistics {
+    get { return guildStatistics_; }
+  }
+
+  public const int SceneStatisticsFieldNumber = 60;
+  private static readonly pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement>.Codec _map_sceneStatistics_codec
+      = new pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ExtraValueDataFieldIncrement.Parser), 482);
+  private readonly pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement> sceneStatistics_ = new pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement> SceneStatistics {
+    get { return sceneStatistics_; }
+  }
+
+  public const int KillNpcDataFieldNumber = 70;
+  private static readonly pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement>.Codec _map_killNpcData_codec
+      = new pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ExtraValueDataFieldIncrement.Parser), 562);
+  private readonly pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement> killNpcData_ = new pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.ExtraValueDataFieldIncrement> KillNpcData {
+    get { return killNpcData_; }
+  }
+
+  public const int CampStatisticsFieldNumber = 80;
+  private static readonly pbc::MapField<long, global::Romsg.CampStatisticsInfoFieldIncrement>.Codec _map_campStatistics_codec
+      = new pbc::MapField<long, global::Romsg.CampStatisticsInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.CampStatisticsInfoFieldIncrement.Parser), 642);
+  private readonly pbc::MapField<long, global::Romsg.CampStatisticsInfoFieldIncrement> campStatistics_ = new pbc::MapField<long, global::Romsg.CampStatisticsInfoFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.CampStatisticsInfoFieldIncrement> CampStatistics {
+    get { return campStatistics_; }
   }
 
   public override bool Equals(object other) {
@@ -1399,11 +4560,27 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (SceneId != other.SceneId) return false;
+    if (DungeonId != other.DungeonId) return false;
+    if (!RoleStatistics.Equals(other.RoleStatistics)) return false;
+    if (!TeamStatistics.Equals(other.TeamStatistics)) return false;
+    if (!GuildStatistics.Equals(other.GuildStatistics)) return false;
+    if (!SceneStatistics.Equals(other.SceneStatistics)) return false;
+    if (!KillNpcData.Equals(other.KillNpcData)) return false;
+    if (!CampStatistics.Equals(other.CampStatistics)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasSceneId) hash ^= SceneId.GetHashCode();
+    if (HasDungeonId) hash ^= DungeonId.GetHashCode();
+    hash ^= RoleStatistics.GetHashCode();
+    hash ^= TeamStatistics.GetHashCode();
+    hash ^= GuildStatistics.GetHashCode();
+    hash ^= SceneStatistics.GetHashCode();
+    hash ^= KillNpcData.GetHashCode();
+    hash ^= CampStatistics.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1419,6 +4596,20 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasSceneId) {
+      output.WriteRawTag(80);
+      output.WriteInt64(SceneId);
+    }
+    if (HasDungeonId) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt32(DungeonId);
+    }
+    roleStatistics_.WriteTo(ref output, _map_roleStatistics_codec);
+    teamStatistics_.WriteTo(ref output, _map_teamStatistics_codec);
+    guildStatistics_.WriteTo(ref output, _map_guildStatistics_codec);
+    sceneStatistics_.WriteTo(ref output, _map_sceneStatistics_codec);
+    killNpcData_.WriteTo(ref output, _map_killNpcData_codec);
+    campStatistics_.WriteTo(ref output, _map_campStatistics_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1426,6 +4617,18 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
 
   public int CalculateSize() {
     int size = 0;
+    if (HasSceneId) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SceneId);
+    }
+    if (HasDungeonId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(DungeonId);
+    }
+    size += roleStatistics_.CalculateSize(_map_roleStatistics_codec);
+    size += teamStatistics_.CalculateSize(_map_teamStatistics_codec);
+    size += guildStatistics_.CalculateSize(_map_guildStatistics_codec);
+    size += sceneStatistics_.CalculateSize(_map_sceneStatistics_codec);
+    size += killNpcData_.CalculateSize(_map_killNpcData_codec);
+    size += campStatistics_.CalculateSize(_map_campStatistics_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1436,6 +4639,18 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
     if (other == null) {
       return;
     }
+    if (other.HasSceneId) {
+      SceneId = other.SceneId;
+    }
+    if (other.HasDungeonId) {
+      DungeonId = other.DungeonId;
+    }
+    roleStatistics_.MergeFrom(other.roleStatistics_);
+    teamStatistics_.MergeFrom(other.teamStatistics_);
+    guildStatistics_.MergeFrom(other.guildStatistics_);
+    sceneStatistics_.MergeFrom(other.sceneStatistics_);
+    killNpcData_.MergeFrom(other.killNpcData_);
+    campStatistics_.MergeFrom(other.campStatistics_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -1454,6 +4669,38 @@ public sealed partial class SceneStatisticsInfoIncrement : pb::IMessage<SceneSta
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          SceneId = input.ReadInt64();
+          break;
+        }
+        case 160: {
+          DungeonId = input.ReadInt32();
+          break;
+        }
+        case 242: {
+          roleStatistics_.AddEntriesFrom(ref input, _map_roleStatistics_codec);
+          break;
+        }
+        case 322: {
+          teamStatistics_.AddEntriesFrom(ref input, _map_teamStatistics_codec);
+          break;
+        }
+        case 402: {
+          guildStatistics_.AddEntriesFrom(ref input, _map_guildStatistics_codec);
+          break;
+        }
+        case 482: {
+          sceneStatistics_.AddEntriesFrom(ref input, _map_sceneStatistics_codec);
+          break;
+        }
+        case 562: {
+          killNpcData_.AddEntriesFrom(ref input, _map_killNpcData_codec);
+          break;
+        }
+        case 642: {
+          campStatistics_.AddEntriesFrom(ref input, _map_campStatistics_codec);
+          break;
+        }
       }
     }
   }
@@ -1466,6 +4713,7 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
 {
   private static readonly pb::MessageParser<TimeSegmentIncrement> _parser = new pb::MessageParser<TimeSegmentIncrement>(() => new TimeSegmentIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<TimeSegmentIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1480,11 +4728,74 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
   }
 
   public TimeSegmentIncrement(TimeSegmentIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    stateName_ = other.stateName_;
+    startTime_ = other.startTime_;
+    endTime_ = other.endTime_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public TimeSegmentIncrement Clone() {
     return new TimeSegmentIncrement(this);
+  }
+
+  public const int StateNameFieldNumber = 10;
+  private readonly static string StateNameDefaultValue = "";
+
+  private string stateName_;
+  public string StateName {
+    get { return stateName_ ?? StateNameDefaultValue; }
+    set {
+      stateName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "stateName" field is set</summary>
+  public bool HasStateName {
+    get { return stateName_ != null; }
+  }
+  /// <summary>Clears the value of the "stateName" field</summary>
+  public void ClearStateName() {
+    stateName_ = null;
+  }
+
+  public const int StartTimeFieldNumber = 20;
+  private readonly static long StartTimeDefaultValue = 0L;
+
+  private long startTime_;
+  public long StartTime {
+    get { if ((_hasBits0 & 1) != 0) { return startTime_; } else { return StartTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      startTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "startTime" field is set</summary>
+  public bool HasStartTime {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "startTime" field</summary>
+  public void ClearStartTime() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int EndTimeFieldNumber = 30;
+  private readonly static long EndTimeDefaultValue = 0L;
+
+  private long endTime_;
+  public long EndTime {
+    get { if ((_hasBits0 & 2) != 0) { return endTime_; } else { return EndTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      endTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "endTime" field is set</summary>
+  public bool HasEndTime {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "endTime" field</summary>
+  public void ClearEndTime() {
+    _hasBits0 &= ~2;
   }
 
   public override bool Equals(object other) {
@@ -1498,11 +4809,17 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (StateName != other.StateName) return false;
+    if (StartTime != other.StartTime) return false;
+    if (EndTime != other.EndTime) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasStateName) hash ^= StateName.GetHashCode();
+    if (HasStartTime) hash ^= StartTime.GetHashCode();
+    if (HasEndTime) hash ^= EndTime.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1518,6 +4835,18 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasStateName) {
+      output.WriteRawTag(82);
+      output.WriteString(StateName);
+    }
+    if (HasStartTime) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(StartTime);
+    }
+    if (HasEndTime) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt64(EndTime);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1525,6 +4854,15 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
 
   public int CalculateSize() {
     int size = 0;
+    if (HasStateName) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(StateName);
+    }
+    if (HasStartTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(StartTime);
+    }
+    if (HasEndTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(EndTime);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1534,6 +4872,15 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
   public void MergeFrom(TimeSegmentIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasStateName) {
+      StateName = other.StateName;
+    }
+    if (other.HasStartTime) {
+      StartTime = other.StartTime;
+    }
+    if (other.HasEndTime) {
+      EndTime = other.EndTime;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1553,6 +4900,18 @@ public sealed partial class TimeSegmentIncrement : pb::IMessage<TimeSegmentIncre
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          StateName = input.ReadString();
+          break;
+        }
+        case 160: {
+          StartTime = input.ReadInt64();
+          break;
+        }
+        case 240: {
+          EndTime = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -1565,6 +4924,7 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
 {
   private static readonly pb::MessageParser<Vec3Increment> _parser = new pb::MessageParser<Vec3Increment>(() => new Vec3Increment());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<Vec3Increment> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1579,11 +4939,75 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
   }
 
   public Vec3Increment(Vec3Increment other) : this() {
+    _hasBits0 = other._hasBits0;
+    x_ = other.x_;
+    y_ = other.y_;
+    z_ = other.z_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public Vec3Increment Clone() {
     return new Vec3Increment(this);
+  }
+
+  public const int XFieldNumber = 10;
+  private readonly static float XDefaultValue = 0F;
+
+  private float x_;
+  public float X {
+    get { if ((_hasBits0 & 1) != 0) { return x_; } else { return XDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      x_ = value;
+    }
+  }
+  /// <summary>Gets whether the "x" field is set</summary>
+  public bool HasX {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "x" field</summary>
+  public void ClearX() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int YFieldNumber = 20;
+  private readonly static float YDefaultValue = 0F;
+
+  private float y_;
+  public float Y {
+    get { if ((_hasBits0 & 2) != 0) { return y_; } else { return YDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      y_ = value;
+    }
+  }
+  /// <summary>Gets whether the "y" field is set</summary>
+  public bool HasY {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "y" field</summary>
+  public void ClearY() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int ZFieldNumber = 30;
+  private readonly static float ZDefaultValue = 0F;
+
+  private float z_;
+  public float Z {
+    get { if ((_hasBits0 & 4) != 0) { return z_; } else { return ZDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      z_ = value;
+    }
+  }
+  /// <summary>Gets whether the "z" field is set</summary>
+  public bool HasZ {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "z" field</summary>
+  public void ClearZ() {
+    _hasBits0 &= ~4;
   }
 
   public override bool Equals(object other) {
@@ -1597,11 +5021,17 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(X, other.X)) return false;
+    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Y, other.Y)) return false;
+    if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Z, other.Z)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasX) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(X);
+    if (HasY) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Y);
+    if (HasZ) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Z);
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1617,6 +5047,18 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasX) {
+      output.WriteRawTag(85);
+      output.WriteFloat(X);
+    }
+    if (HasY) {
+      output.WriteRawTag(165, 1);
+      output.WriteFloat(Y);
+    }
+    if (HasZ) {
+      output.WriteRawTag(245, 1);
+      output.WriteFloat(Z);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1624,6 +5066,15 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
 
   public int CalculateSize() {
     int size = 0;
+    if (HasX) {
+      size += 1 + 4;
+    }
+    if (HasY) {
+      size += 2 + 4;
+    }
+    if (HasZ) {
+      size += 2 + 4;
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1633,6 +5084,15 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
   public void MergeFrom(Vec3Increment other) {
     if (other == null) {
       return;
+    }
+    if (other.HasX) {
+      X = other.X;
+    }
+    if (other.HasY) {
+      Y = other.Y;
+    }
+    if (other.HasZ) {
+      Z = other.Z;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1652,6 +5112,18 @@ public sealed partial class Vec3Increment : pb::IMessage<Vec3Increment>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 85: {
+          X = input.ReadFloat();
+          break;
+        }
+        case 165: {
+          Y = input.ReadFloat();
+          break;
+        }
+        case 245: {
+          Z = input.ReadFloat();
+          break;
+        }
       }
     }
   }
@@ -3724,6 +7196,5081 @@ public sealed partial class Vec3FieldIncrement : pb::IMessage<Vec3FieldIncrement
           break;
         case 10: {
           global::Romsg.Vec3 subBuilder = new global::Romsg.Vec3();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class AwardConditionParamFieldIncrement : pb::IMessage<AwardConditionParamFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<AwardConditionParamFieldIncrement> _parser = new pb::MessageParser<AwardConditionParamFieldIncrement>(() => new AwardConditionParamFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<AwardConditionParamFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[25]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public AwardConditionParamFieldIncrement() {
+  }
+
+  public AwardConditionParamFieldIncrement(AwardConditionParamFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public AwardConditionParamFieldIncrement Clone() {
+    return new AwardConditionParamFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.AwardConditionParam All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.AwardConditionParam) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as AwardConditionParamFieldIncrement);
+  }
+
+  public bool Equals(AwardConditionParamFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(AwardConditionParamFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.AwardConditionParam();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.AwardConditionParam subBuilder = new global::Romsg.AwardConditionParam();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class CampStatisticsInfoFieldIncrement : pb::IMessage<CampStatisticsInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<CampStatisticsInfoFieldIncrement> _parser = new pb::MessageParser<CampStatisticsInfoFieldIncrement>(() => new CampStatisticsInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<CampStatisticsInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[26]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public CampStatisticsInfoFieldIncrement() {
+  }
+
+  public CampStatisticsInfoFieldIncrement(CampStatisticsInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public CampStatisticsInfoFieldIncrement Clone() {
+    return new CampStatisticsInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.CampStatisticsInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.CampStatisticsInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as CampStatisticsInfoFieldIncrement);
+  }
+
+  public bool Equals(CampStatisticsInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(CampStatisticsInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.CampStatisticsInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.CampStatisticsInfo subBuilder = new global::Romsg.CampStatisticsInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DungeonMetaDataFieldIncrement : pb::IMessage<DungeonMetaDataFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DungeonMetaDataFieldIncrement> _parser = new pb::MessageParser<DungeonMetaDataFieldIncrement>(() => new DungeonMetaDataFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DungeonMetaDataFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[27]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DungeonMetaDataFieldIncrement() {
+  }
+
+  public DungeonMetaDataFieldIncrement(DungeonMetaDataFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DungeonMetaDataFieldIncrement Clone() {
+    return new DungeonMetaDataFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DungeonMetaData All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DungeonMetaData) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DungeonMetaDataFieldIncrement);
+  }
+
+  public bool Equals(DungeonMetaDataFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DungeonMetaDataFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.DungeonMetaData();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.DungeonMetaData subBuilder = new global::Romsg.DungeonMetaData();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DungeonTitleDataFieldIncrement : pb::IMessage<DungeonTitleDataFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DungeonTitleDataFieldIncrement> _parser = new pb::MessageParser<DungeonTitleDataFieldIncrement>(() => new DungeonTitleDataFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DungeonTitleDataFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[28]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DungeonTitleDataFieldIncrement() {
+  }
+
+  public DungeonTitleDataFieldIncrement(DungeonTitleDataFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DungeonTitleDataFieldIncrement Clone() {
+    return new DungeonTitleDataFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DungeonTitleData All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DungeonTitleData) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DungeonTitleDataFieldIncrement);
+  }
+
+  public bool Equals(DungeonTitleDataFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DungeonTitleDataFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.DungeonTitleData();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.DungeonTitleData subBuilder = new global::Romsg.DungeonTitleData();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class EnchantAttrFieldIncrement : pb::IMessage<EnchantAttrFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<EnchantAttrFieldIncrement> _parser = new pb::MessageParser<EnchantAttrFieldIncrement>(() => new EnchantAttrFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<EnchantAttrFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[29]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public EnchantAttrFieldIncrement() {
+  }
+
+  public EnchantAttrFieldIncrement(EnchantAttrFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public EnchantAttrFieldIncrement Clone() {
+    return new EnchantAttrFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.EnchantAttr All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.EnchantAttr) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as EnchantAttrFieldIncrement);
+  }
+
+  public bool Equals(EnchantAttrFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(EnchantAttrFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.EnchantAttr();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.EnchantAttr subBuilder = new global::Romsg.EnchantAttr();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ExtraValueDataFieldIncrement : pb::IMessage<ExtraValueDataFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ExtraValueDataFieldIncrement> _parser = new pb::MessageParser<ExtraValueDataFieldIncrement>(() => new ExtraValueDataFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ExtraValueDataFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[30]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ExtraValueDataFieldIncrement() {
+  }
+
+  public ExtraValueDataFieldIncrement(ExtraValueDataFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ExtraValueDataFieldIncrement Clone() {
+    return new ExtraValueDataFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.ExtraValueData All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ExtraValueData) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ExtraValueDataFieldIncrement);
+  }
+
+  public bool Equals(ExtraValueDataFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ExtraValueDataFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.ExtraValueData();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.ExtraValueData subBuilder = new global::Romsg.ExtraValueData();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildLeagueGuildDungeonDataFieldIncrement : pb::IMessage<GuildLeagueGuildDungeonDataFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildLeagueGuildDungeonDataFieldIncrement> _parser = new pb::MessageParser<GuildLeagueGuildDungeonDataFieldIncrement>(() => new GuildLeagueGuildDungeonDataFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildLeagueGuildDungeonDataFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[31]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildLeagueGuildDungeonDataFieldIncrement() {
+  }
+
+  public GuildLeagueGuildDungeonDataFieldIncrement(GuildLeagueGuildDungeonDataFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildLeagueGuildDungeonDataFieldIncrement Clone() {
+    return new GuildLeagueGuildDungeonDataFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.GuildLeagueGuildDungeonData All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.GuildLeagueGuildDungeonData) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildLeagueGuildDungeonDataFieldIncrement);
+  }
+
+  public bool Equals(GuildLeagueGuildDungeonDataFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildLeagueGuildDungeonDataFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.GuildLeagueGuildDungeonData();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.GuildLeagueGuildDungeonData subBuilder = new global::Romsg.GuildLeagueGuildDungeonData();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildStatisticsInfoFieldIncrement : pb::IMessage<GuildStatisticsInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildStatisticsInfoFieldIncrement> _parser = new pb::MessageParser<GuildStatisticsInfoFieldIncrement>(() => new GuildStatisticsInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildStatisticsInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[32]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildStatisticsInfoFieldIncrement() {
+  }
+
+  public GuildStatisticsInfoFieldIncrement(GuildStatisticsInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildStatisticsInfoFieldIncrement Clone() {
+    return new GuildStatisticsInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.GuildStatisticsInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.GuildStatisticsInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildStatisticsInfoFieldIncrement);
+  }
+
+  public bool Equals(GuildStatisticsInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildStatisticsInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.GuildStatisticsInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.GuildStatisticsInfo subBuilder = new global::Romsg.GuildStatisticsInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ItemAttrValueFieldIncrement : pb::IMessage<ItemAttrValueFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ItemAttrValueFieldIncrement> _parser = new pb::MessageParser<ItemAttrValueFieldIncrement>(() => new ItemAttrValueFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ItemAttrValueFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[33]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ItemAttrValueFieldIncrement() {
+  }
+
+  public ItemAttrValueFieldIncrement(ItemAttrValueFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ItemAttrValueFieldIncrement Clone() {
+    return new ItemAttrValueFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.ItemAttrValue All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ItemAttrValue) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ItemAttrValueFieldIncrement);
+  }
+
+  public bool Equals(ItemAttrValueFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ItemAttrValueFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.ItemAttrValue();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.ItemAttrValue subBuilder = new global::Romsg.ItemAttrValue();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ItemBindInfoFieldIncrement : pb::IMessage<ItemBindInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ItemBindInfoFieldIncrement> _parser = new pb::MessageParser<ItemBindInfoFieldIncrement>(() => new ItemBindInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ItemBindInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[34]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ItemBindInfoFieldIncrement() {
+  }
+
+  public ItemBindInfoFieldIncrement(ItemBindInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ItemBindInfoFieldIncrement Clone() {
+    return new ItemBindInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.ItemBindInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ItemBindInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ItemBindInfoFieldIncrement);
+  }
+
+  public bool Equals(ItemBindInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ItemBindInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.ItemBindInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.ItemBindInfo subBuilder = new global::Romsg.ItemBindInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PropertyRepeatedFieldIncrement : pb::IMessage<PropertyRepeatedFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PropertyRepeatedFieldIncrement> _parser = new pb::MessageParser<PropertyRepeatedFieldIncrement>(() => new PropertyRepeatedFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PropertyRepeatedFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[35]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PropertyRepeatedFieldIncrement() {
+  }
+
+  public PropertyRepeatedFieldIncrement(PropertyRepeatedFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PropertyRepeatedFieldIncrement Clone() {
+    return new PropertyRepeatedFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.PropertyRepeatedOrigin All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.PropertyRepeatedOrigin) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PropertyRepeatedFieldIncrement);
+  }
+
+  public bool Equals(PropertyRepeatedFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PropertyRepeatedFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.PropertyRepeatedOrigin();
+        }
+        All.MergeFrom(other.All);
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.PropertyRepeatedOrigin subBuilder = new global::Romsg.PropertyRepeatedOrigin();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class PropertyRepeatedOrigin : pb::IMessage<PropertyRepeatedOrigin>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<PropertyRepeatedOrigin> _parser = new pb::MessageParser<PropertyRepeatedOrigin>(() => new PropertyRepeatedOrigin());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<PropertyRepeatedOrigin> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[36]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public PropertyRepeatedOrigin() {
+  }
+
+  public PropertyRepeatedOrigin(PropertyRepeatedOrigin other) : this() {
+    value_ = other.value_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public PropertyRepeatedOrigin Clone() {
+    return new PropertyRepeatedOrigin(this);
+  }
+
+  public const int ValueFieldNumber = 1;
+  private static readonly pb::FieldCodec<global::Romsg.Property> _repeated_value_codec
+      = pb::FieldCodec.ForMessage(10, global::Romsg.Property.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.Property> value_ = new pbc::RepeatedField<global::Romsg.Property>();
+  public pbc::RepeatedField<global::Romsg.Property> Value {
+    get { return value_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as PropertyRepeatedOrigin);
+  }
+
+  public bool Equals(PropertyRepeatedOrigin other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if(!value_.Equals(other.value_)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= value_.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    value_.WriteTo(ref output, _repeated_value_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += value_.CalculateSize(_repeated_value_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(PropertyRepeatedOrigin other) {
+    if (other == null) {
+      return;
+    }
+    value_.Add(other.value_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          value_.AddEntriesFrom(ref input, _repeated_value_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class RoleStatisticsInfoFieldIncrement : pb::IMessage<RoleStatisticsInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<RoleStatisticsInfoFieldIncrement> _parser = new pb::MessageParser<RoleStatisticsInfoFieldIncrement>(() => new RoleStatisticsInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<RoleStatisticsInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[37]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public RoleStatisticsInfoFieldIncrement() {
+  }
+
+  public RoleStatisticsInfoFieldIncrement(RoleStatisticsInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public RoleStatisticsInfoFieldIncrement Clone() {
+    return new RoleStatisticsInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.RoleStatisticsInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.RoleStatisticsInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as RoleStatisticsInfoFieldIncrement);
+  }
+
+  public bool Equals(RoleStatisticsInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(RoleStatisticsInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.RoleStatisticsInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.RoleStatisticsInfo subBuilder = new global::Romsg.RoleStatisticsInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SceneStatisticsInfoFieldIncrement : pb::IMessage<SceneStatisticsInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SceneStatisticsInfoFieldIncrement> _parser = new pb::MessageParser<SceneStatisticsInfoFieldIncrement>(() => new SceneStatisticsInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SceneStatisticsInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[38]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SceneStatisticsInfoFieldIncrement() {
+  }
+
+  public SceneStatisticsInfoFieldIncrement(SceneStatisticsInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SceneStatisticsInfoFieldIncrement Clone() {
+    return new SceneStatisticsInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.SceneStatisticsInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.SceneStatisticsInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SceneStatisticsInfoFieldIncrement);
+  }
+
+  public bool Equals(SceneStatisticsInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SceneStatisticsInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.SceneStatisticsInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.SceneStatisticsInfo subBuilder = new global::Romsg.SceneStatisticsInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class SocialOutfitDataFieldIncrement : pb::IMessage<SocialOutfitDataFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<SocialOutfitDataFieldIncrement> _parser = new pb::MessageParser<SocialOutfitDataFieldIncrement>(() => new SocialOutfitDataFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<SocialOutfitDataFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[39]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public SocialOutfitDataFieldIncrement() {
+  }
+
+  public SocialOutfitDataFieldIncrement(SocialOutfitDataFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public SocialOutfitDataFieldIncrement Clone() {
+    return new SocialOutfitDataFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.SocialOutfitData All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.SocialOutfitData) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as SocialOutfitDataFieldIncrement);
+  }
+
+  public bool Equals(SocialOutfitDataFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(SocialOutfitDataFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.SocialOutfitData();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.SocialOutfitData subBuilder = new global::Romsg.SocialOutfitData();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class StringFieldIncrement : pb::IMessage<StringFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<StringFieldIncrement> _parser = new pb::MessageParser<StringFieldIncrement>(() => new StringFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<StringFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[40]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public StringFieldIncrement() {
+  }
+
+  public StringFieldIncrement(StringFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public StringFieldIncrement Clone() {
+    return new StringFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public string All {
+    get { return HasAll ? (string) value_ : ""; }
+    set {
+      value_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      valueCase_ = ValueOneofCase.All;
+    }
+  }
+  /// <summary>Gets whether the "all" field is set</summary>
+  public bool HasAll {
+    get { return valueCase_ == ValueOneofCase.All; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+  public void ClearAll() {
+    if (HasAll) {
+      ClearValue();
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as StringFieldIncrement);
+  }
+
+  public bool Equals(StringFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (All != other.All) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (HasAll) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasAll) {
+      output.WriteRawTag(10);
+      output.WriteString(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (HasAll) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(StringFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          All = input.ReadString();
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class TeamStatisticsInfoFieldIncrement : pb::IMessage<TeamStatisticsInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<TeamStatisticsInfoFieldIncrement> _parser = new pb::MessageParser<TeamStatisticsInfoFieldIncrement>(() => new TeamStatisticsInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<TeamStatisticsInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[41]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public TeamStatisticsInfoFieldIncrement() {
+  }
+
+  public TeamStatisticsInfoFieldIncrement(TeamStatisticsInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public TeamStatisticsInfoFieldIncrement Clone() {
+    return new TeamStatisticsInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.TeamStatisticsInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.TeamStatisticsInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as TeamStatisticsInfoFieldIncrement);
+  }
+
+  public bool Equals(TeamStatisticsInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(TeamStatisticsInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.TeamStatisticsInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.TeamStatisticsInfo subBuilder = new global::Romsg.TeamStatisticsInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class Int32FieldIncrement : pb::IMessage<Int32FieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<Int32FieldIncrement> _parser = new pb::MessageParser<Int32FieldIncrement>(() => new Int32FieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<Int32FieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[42]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public Int32FieldIncrement() {
+  }
+
+  public Int32FieldIncrement(Int32FieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public Int32FieldIncrement Clone() {
+    return new Int32FieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public int All {
+    get { return HasAll ? (int) value_ : 0; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.All;
+    }
+  }
+  /// <summary>Gets whether the "all" field is set</summary>
+  public bool HasAll {
+    get { return valueCase_ == ValueOneofCase.All; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+  public void ClearAll() {
+    if (HasAll) {
+      ClearValue();
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as Int32FieldIncrement);
+  }
+
+  public bool Equals(Int32FieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (All != other.All) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (HasAll) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasAll) {
+      output.WriteRawTag(8);
+      output.WriteInt32(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (HasAll) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(Int32FieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          All = input.ReadInt32();
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class Int32RepeatedFieldIncrement : pb::IMessage<Int32RepeatedFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<Int32RepeatedFieldIncrement> _parser = new pb::MessageParser<Int32RepeatedFieldIncrement>(() => new Int32RepeatedFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<Int32RepeatedFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[43]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public Int32RepeatedFieldIncrement() {
+  }
+
+  public Int32RepeatedFieldIncrement(Int32RepeatedFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public Int32RepeatedFieldIncrement Clone() {
+    return new Int32RepeatedFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.Int32RepeatedOrigin All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.Int32RepeatedOrigin) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as Int32RepeatedFieldIncrement);
+  }
+
+  public bool Equals(Int32RepeatedFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(Int32RepeatedFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.Int32RepeatedOrigin();
+        }
+        All.MergeFrom(other.All);
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.Int32RepeatedOrigin subBuilder = new global::Romsg.Int32RepeatedOrigin();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class Int32RepeatedOrigin : pb::IMessage<Int32RepeatedOrigin>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<Int32RepeatedOrigin> _parser = new pb::MessageParser<Int32RepeatedOrigin>(() => new Int32RepeatedOrigin());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<Int32RepeatedOrigin> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[44]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public Int32RepeatedOrigin() {
+  }
+
+  public Int32RepeatedOrigin(Int32RepeatedOrigin other) : this() {
+    value_ = other.value_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public Int32RepeatedOrigin Clone() {
+    return new Int32RepeatedOrigin(this);
+  }
+
+  public const int ValueFieldNumber = 1;
+  private static readonly pb::FieldCodec<int> _repeated_value_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> value_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> Value {
+    get { return value_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as Int32RepeatedOrigin);
+  }
+
+  public bool Equals(Int32RepeatedOrigin other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if(!value_.Equals(other.value_)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= value_.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    value_.WriteTo(ref output, _repeated_value_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += value_.CalculateSize(_repeated_value_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(Int32RepeatedOrigin other) {
+    if (other == null) {
+      return;
+    }
+    value_.Add(other.value_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10:
+        case 8: {
+          value_.AddEntriesFrom(ref input, _repeated_value_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class Int64FieldIncrement : pb::IMessage<Int64FieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<Int64FieldIncrement> _parser = new pb::MessageParser<Int64FieldIncrement>(() => new Int64FieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<Int64FieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[45]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public Int64FieldIncrement() {
+  }
+
+  public Int64FieldIncrement(Int64FieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public Int64FieldIncrement Clone() {
+    return new Int64FieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public long All {
+    get { return HasAll ? (long) value_ : 0L; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.All;
+    }
+  }
+  /// <summary>Gets whether the "all" field is set</summary>
+  public bool HasAll {
+    get { return valueCase_ == ValueOneofCase.All; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+  public void ClearAll() {
+    if (HasAll) {
+      ClearValue();
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as Int64FieldIncrement);
+  }
+
+  public bool Equals(Int64FieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (All != other.All) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (HasAll) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasAll) {
+      output.WriteRawTag(8);
+      output.WriteInt64(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (HasAll) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(Int64FieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          All = input.ReadInt64();
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class Int64RepeatedFieldIncrement : pb::IMessage<Int64RepeatedFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<Int64RepeatedFieldIncrement> _parser = new pb::MessageParser<Int64RepeatedFieldIncrement>(() => new Int64RepeatedFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<Int64RepeatedFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[46]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public Int64RepeatedFieldIncrement() {
+  }
+
+  public Int64RepeatedFieldIncrement(Int64RepeatedFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public Int64RepeatedFieldIncrement Clone() {
+    return new Int64RepeatedFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.Int64RepeatedOrigin All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.Int64RepeatedOrigin) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as Int64RepeatedFieldIncrement);
+  }
+
+  public bool Equals(Int64RepeatedFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(Int64RepeatedFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.Int64RepeatedOrigin();
+        }
+        All.MergeFrom(other.All);
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.Int64RepeatedOrigin subBuilder = new global::Romsg.Int64RepeatedOrigin();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class Int64RepeatedOrigin : pb::IMessage<Int64RepeatedOrigin>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<Int64RepeatedOrigin> _parser = new pb::MessageParser<Int64RepeatedOrigin>(() => new Int64RepeatedOrigin());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<Int64RepeatedOrigin> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[47]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public Int64RepeatedOrigin() {
+  }
+
+  public Int64RepeatedOrigin(Int64RepeatedOrigin other) : this() {
+    value_ = other.value_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public Int64RepeatedOrigin Clone() {
+    return new Int64RepeatedOrigin(this);
+  }
+
+  public const int ValueFieldNumber = 1;
+  private static readonly pb::FieldCodec<long> _repeated_value_codec
+      = pb::FieldCodec.ForInt64(10);
+  private readonly pbc::RepeatedField<long> value_ = new pbc::RepeatedField<long>();
+  public pbc::RepeatedField<long> Value {
+    get { return value_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as Int64RepeatedOrigin);
+  }
+
+  public bool Equals(Int64RepeatedOrigin other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if(!value_.Equals(other.value_)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= value_.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    value_.WriteTo(ref output, _repeated_value_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += value_.CalculateSize(_repeated_value_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(Int64RepeatedOrigin other) {
+    if (other == null) {
+      return;
+    }
+    value_.Add(other.value_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10:
+        case 8: {
+          value_.AddEntriesFrom(ref input, _repeated_value_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class BoolFieldIncrement : pb::IMessage<BoolFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<BoolFieldIncrement> _parser = new pb::MessageParser<BoolFieldIncrement>(() => new BoolFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<BoolFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[48]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public BoolFieldIncrement() {
+  }
+
+  public BoolFieldIncrement(BoolFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public BoolFieldIncrement Clone() {
+    return new BoolFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public bool All {
+    get { return HasAll ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.All;
+    }
+  }
+  /// <summary>Gets whether the "all" field is set</summary>
+  public bool HasAll {
+    get { return valueCase_ == ValueOneofCase.All; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+  public void ClearAll() {
+    if (HasAll) {
+      ClearValue();
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as BoolFieldIncrement);
+  }
+
+  public bool Equals(BoolFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (All != other.All) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (HasAll) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasAll) {
+      output.WriteRawTag(8);
+      output.WriteBool(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (HasAll) {
+      size += 1 + 1;
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(BoolFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          All = input.ReadBool();
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class BoolRepeatedFieldIncrement : pb::IMessage<BoolRepeatedFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<BoolRepeatedFieldIncrement> _parser = new pb::MessageParser<BoolRepeatedFieldIncrement>(() => new BoolRepeatedFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<BoolRepeatedFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[49]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public BoolRepeatedFieldIncrement() {
+  }
+
+  public BoolRepeatedFieldIncrement(BoolRepeatedFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public BoolRepeatedFieldIncrement Clone() {
+    return new BoolRepeatedFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.BoolRepeatedOrigin All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.BoolRepeatedOrigin) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as BoolRepeatedFieldIncrement);
+  }
+
+  public bool Equals(BoolRepeatedFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(BoolRepeatedFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.BoolRepeatedOrigin();
+        }
+        All.MergeFrom(other.All);
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.BoolRepeatedOrigin subBuilder = new global::Romsg.BoolRepeatedOrigin();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class BoolRepeatedOrigin : pb::IMessage<BoolRepeatedOrigin>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<BoolRepeatedOrigin> _parser = new pb::MessageParser<BoolRepeatedOrigin>(() => new BoolRepeatedOrigin());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<BoolRepeatedOrigin> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[50]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public BoolRepeatedOrigin() {
+  }
+
+  public BoolRepeatedOrigin(BoolRepeatedOrigin other) : this() {
+    value_ = other.value_.Clone();
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public BoolRepeatedOrigin Clone() {
+    return new BoolRepeatedOrigin(this);
+  }
+
+  public const int ValueFieldNumber = 1;
+  private static readonly pb::FieldCodec<bool> _repeated_value_codec
+      = pb::FieldCodec.ForBool(10);
+  private readonly pbc::RepeatedField<bool> value_ = new pbc::RepeatedField<bool>();
+  public pbc::RepeatedField<bool> Value {
+    get { return value_; }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as BoolRepeatedOrigin);
+  }
+
+  public bool Equals(BoolRepeatedOrigin other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if(!value_.Equals(other.value_)) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    hash ^= value_.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    value_.WriteTo(ref output, _repeated_value_codec);
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    size += value_.CalculateSize(_repeated_value_codec);
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(BoolRepeatedOrigin other) {
+    if (other == null) {
+      return;
+    }
+    value_.Add(other.value_);
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10:
+        case 8: {
+          value_.AddEntriesFrom(ref input, _repeated_value_codec);
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildHeadIconFieldIncrement : pb::IMessage<GuildHeadIconFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildHeadIconFieldIncrement> _parser = new pb::MessageParser<GuildHeadIconFieldIncrement>(() => new GuildHeadIconFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildHeadIconFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[51]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildHeadIconFieldIncrement() {
+  }
+
+  public GuildHeadIconFieldIncrement(GuildHeadIconFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildHeadIconFieldIncrement Clone() {
+    return new GuildHeadIconFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.GuildHeadIcon All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.GuildHeadIcon) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildHeadIconFieldIncrement);
+  }
+
+  public bool Equals(GuildHeadIconFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildHeadIconFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.GuildHeadIcon();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.GuildHeadIcon subBuilder = new global::Romsg.GuildHeadIcon();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ItemBaseInfoFieldIncrement : pb::IMessage<ItemBaseInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ItemBaseInfoFieldIncrement> _parser = new pb::MessageParser<ItemBaseInfoFieldIncrement>(() => new ItemBaseInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ItemBaseInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[52]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ItemBaseInfoFieldIncrement() {
+  }
+
+  public ItemBaseInfoFieldIncrement(ItemBaseInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ItemBaseInfoFieldIncrement Clone() {
+    return new ItemBaseInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.ItemBaseInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ItemBaseInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ItemBaseInfoFieldIncrement);
+  }
+
+  public bool Equals(ItemBaseInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ItemBaseInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.ItemBaseInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.ItemBaseInfo subBuilder = new global::Romsg.ItemBaseInfo();
           if (valueCase_ == ValueOneofCase.All) {
             subBuilder.MergeFrom(All);
           }

@@ -159,7 +159,7 @@ public static partial class MGDBReflection {
           "ASgLMhAucm9tc2cuUG93ZXJVbml0EjkKC3NldFVwRW1ibGVtGAMgAygLMiQu",
           "cm9tc2cuREJFbWJsZW1QbGFuLlNldFVwRW1ibGVtRW50cnkaMgoQU2V0VXBF",
           "bWJsZW1FbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBInYK",
-          "EERCRXF1aXBDcmFmdEluZm8SEgoKY3JhZnRDb3VudBgFIAEoAxIRCgllcXVp",
+          "EERCRXF1aXBDcmFmdEluZm8SEgoKY3JhZnRDb3VudBgFIAEoBRIRCgllcXVp",
           "cFR5cGUYAiABKAUSFwoPb3JhbmdlR3VhcmFudGVlGAMgASgFEgwKBHJhbmsY",
           "ASABKAUSFAoMcmVkR3VhcmFudGVlGAQgASgFIvsECgtEQkVxdWlwSW5mbxI0",
           "CgljcmFmdEluZm8YASADKAsyIS5yb21zZy5EQkVxdWlwSW5mby5DcmFmdElu",
@@ -553,8 +553,8 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
   }
 
   public const int CraftCountFieldNumber = 5;
-  private long craftCount_;
-  public long CraftCount {
+  private int craftCount_;
+  public int CraftCount {
     get { return craftCount_; }
     set {
       craftCount_ = value;
@@ -618,7 +618,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (CraftCount != 0L) hash ^= CraftCount.GetHashCode();
+    if (CraftCount != 0) hash ^= CraftCount.GetHashCode();
     if (EquipType != 0) hash ^= EquipType.GetHashCode();
     if (OrangeGuarantee != 0) hash ^= OrangeGuarantee.GetHashCode();
     if (Rank != 0) hash ^= Rank.GetHashCode();
@@ -654,9 +654,9 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
       output.WriteRawTag(32);
       output.WriteInt32(RedGuarantee);
     }
-    if (CraftCount != 0L) {
+    if (CraftCount != 0) {
       output.WriteRawTag(40);
-      output.WriteInt64(CraftCount);
+      output.WriteInt32(CraftCount);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -665,8 +665,8 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
 
   public int CalculateSize() {
     int size = 0;
-    if (CraftCount != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CraftCount);
+    if (CraftCount != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CraftCount);
     }
     if (EquipType != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(EquipType);
@@ -690,7 +690,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
     if (other == null) {
       return;
     }
-    if (other.CraftCount != 0L) {
+    if (other.CraftCount != 0) {
       CraftCount = other.CraftCount;
     }
     if (other.EquipType != 0) {
@@ -740,7 +740,7 @@ public sealed partial class DBEquipCraftInfo : pb::IMessage<DBEquipCraftInfo>
           break;
         }
         case 40: {
-          CraftCount = input.ReadInt64();
+          CraftCount = input.ReadInt32();
           break;
         }
       }

@@ -396,743 +396,785 @@ public static partial class MGDBIncrementReflection {
           "c3RvcnlVc2VDb3VudBgoIAEoA0gDiAEBEhwKD25leHRSZWNvdmVyVGltZRgy",
           "IAEoA0gEiAEBEhcKCmxpbWl0Q291bnQYPCABKANIBYgBAUIFCgNfaWRCCAoG",
           "X2NvdW50QhIKEF9sYXN0UmVjb3ZlclRpbWVCEgoQX2hpc3RvcnlVc2VDb3Vu",
-          "dEISChBfbmV4dFJlY292ZXJUaW1lQg0KC19saW1pdENvdW50IhwKGkFkdmVu",
-          "dHVyZUNhcmRJbmZvSW5jcmVtZW50IhoKGEFkdmVudHVyZUNhcmRMaWJyYXJ5",
-          "SW5mbyIjCiFBZHZlbnR1cmVDYXJkTGlicmFyeUluZm9JbmNyZW1lbnQiHAoa",
-          "QWR2ZW50dXJlUHJvZ3Jlc3NJbmNyZW1lbnQiFwoVREJFbWJsZW1QbGFuSW5j",
-          "cmVtZW50IsIHChREQkVxdWlwSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEg",
-          "ASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEj0KCWNyYWZ0SW5mbxgKIAMoCzIq",
-          "LnJvbXNnLkRCRXF1aXBJbmZvSW5jcmVtZW50LkNyYWZ0SW5mb0VudHJ5EkcK",
-          "DmNyYWZ0UmFua0NvdW50GBQgAygLMi8ucm9tc2cuREJFcXVpcEluZm9JbmNy",
-          "ZW1lbnQuQ3JhZnRSYW5rQ291bnRFbnRyeRIdChBjdXJyZW50RXF1aXBQbGFu",
-          "GB4gASgFSACIAQESPwoKZXF1aXBQbGFucxgoIAMoCzIrLnJvbXNnLkRCRXF1",
-          "aXBJbmZvSW5jcmVtZW50LkVxdWlwUGxhbnNFbnRyeRITCgZpbml0ZWQYMiAB",
-          "KAhIAYgBARI1CgVpdGVtcxg8IAMoCzImLnJvbXNnLkRCRXF1aXBJbmZvSW5j",
-          "cmVtZW50Lkl0ZW1zRW50cnkSNwoLaXRlbXNSZWZpbmUYRiABKAsyIi5yb21z",
-          "Zy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSOQoNaXRlbXNTdHJlbmd0",
-          "aBhQIAEoCzIiLnJvbXNnLkludDMyUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIb",
-          "Cg5yZWZpbmVFZmZlY3RMdhhaIAEoBUgCiAEBEjoKDnJlZmluZUx1Y2t5QWRk",
-          "GGQgASgLMiIucm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50GlcK",
-          "DkNyYWZ0SW5mb0VudHJ5EgsKA2tleRgBIAEoBRI0CgV2YWx1ZRgCIAEoCzIl",
-          "LnJvbXNnLkRCRXF1aXBDcmFmdEluZm9GaWVsZEluY3JlbWVudDoCOAEaUQoT",
-          "Q3JhZnRSYW5rQ291bnRFbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiAB",
-          "KAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5jcmVtZW50OgI4ARpTCg9FcXVpcFBs",
-          "YW5zRW50cnkSCwoDa2V5GAEgASgFEi8KBXZhbHVlGAIgASgLMiAucm9tc2cu",
-          "REJFcXVpcFBsYW5GaWVsZEluY3JlbWVudDoCOAEaTwoKSXRlbXNFbnRyeRIL",
-          "CgNrZXkYASABKAMSMAoFdmFsdWUYAiABKAsyIS5yb21zZy5JdGVtQmFzZUlu",
-          "Zm9GaWVsZEluY3JlbWVudDoCOAFCEwoRX2N1cnJlbnRFcXVpcFBsYW5CCQoH",
-          "X2luaXRlZEIRCg9fcmVmaW5lRWZmZWN0THYinwMKHkRCQ2hpY2tlbkNhcmVl",
-          "clJlY29yZEluY3JlbWVudBIVCgh1c2VUaW1lcxgKIAEoBUgAiAEBEhwKD2Zp",
-          "cnN0UGxhY2VDb3VudBgUIAEoBUgBiAEBElMKD21heFJlY29yZFZhbHVlcxge",
-          "IAMoCzI6LnJvbXNnLkRCQ2hpY2tlbkNhcmVlclJlY29yZEluY3JlbWVudC5N",
-          "YXhSZWNvcmRWYWx1ZXNFbnRyeRpVCh1tYXhSZWNvcmRWYWx1ZXNGaWVsZElu",
-          "Y3JlbWVudBINCgNhbGwYASABKANIABINCgNpbmMYAiABKANIABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZRp7ChRNYXhSZWNvcmRWYWx1ZXNFbnRyeRILCgNr",
-          "ZXkYASABKAUSUgoFdmFsdWUYAiABKAsyQy5yb21zZy5EQkNoaWNrZW5DYXJl",
-          "ZXJSZWNvcmRJbmNyZW1lbnQubWF4UmVjb3JkVmFsdWVzRmllbGRJbmNyZW1l",
-          "bnQ6AjgBQgsKCV91c2VUaW1lc0ISChBfZmlyc3RQbGFjZUNvdW50IhYKFERC",
-          "RXF1aXBQbGFuSW5jcmVtZW50IhgKFkRCR210UXVlc3Rpb25uYWlyZUluZm8i",
-          "IQofREJHbXRRdWVzdGlvbm5haXJlSW5mb0luY3JlbWVudCIeChxEQk11bHRp",
-          "RHVuZ2Vvbkhvbm9ySW5jcmVtZW50IigKJkRCTXVsdGlEdW5nZW9uU2FjcmVk",
-          "Qmxlc3NpbmdzSW5jcmVtZW50IiIKIERCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0",
-          "SW5jcmVtZW50IhgKFkRCU3RvcmFnZVBhY2tJbmNyZW1lbnQiCwoJR21CYW5J",
+          "dEISChBfbmV4dFJlY292ZXJUaW1lQg0KC19saW1pdENvdW50IjwKGkFkdmVu",
+          "dHVyZUNhcmRJbmZvSW5jcmVtZW50EhMKBmNhcmRJZBgKIAEoA0gAiAEBQgkK",
+          "B19jYXJkSWQiGgoYQWR2ZW50dXJlQ2FyZExpYnJhcnlJbmZvIiMKIUFkdmVu",
+          "dHVyZUNhcmRMaWJyYXJ5SW5mb0luY3JlbWVudCJyChpBZHZlbnR1cmVQcm9n",
+          "cmVzc0luY3JlbWVudBIYCgthZHZlbnR1cmVJZBgKIAEoBUgAiAEBEhkKDHRy",
+          "aWdnZXJUaW1lcxgUIAEoA0gBiAEBQg4KDF9hZHZlbnR1cmVJZEIPCg1fdHJp",
+          "Z2dlclRpbWVzIv4BChVEQkVtYmxlbVBsYW5JbmNyZW1lbnQSFQoIcGxhbk5h",
+          "bWUYCiABKAlIAIgBARItCgVwb3dlchgUIAEoCzIeLnJvbXNnLlBvd2VyVW5p",
+          "dEZpZWxkSW5jcmVtZW50EkIKC3NldFVwRW1ibGVtGB4gAygLMi0ucm9tc2cu",
+          "REJFbWJsZW1QbGFuSW5jcmVtZW50LlNldFVwRW1ibGVtRW50cnkaTgoQU2V0",
+          "VXBFbWJsZW1FbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5y",
+          "b21zZy5JbnQ2NEZpZWxkSW5jcmVtZW50OgI4AUILCglfcGxhbk5hbWUiwgcK",
+          "FERCRXF1aXBJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3lu",
+          "Y0FsbE1hcmsYAiABKAgSPQoJY3JhZnRJbmZvGAogAygLMioucm9tc2cuREJF",
+          "cXVpcEluZm9JbmNyZW1lbnQuQ3JhZnRJbmZvRW50cnkSRwoOY3JhZnRSYW5r",
+          "Q291bnQYFCADKAsyLy5yb21zZy5EQkVxdWlwSW5mb0luY3JlbWVudC5DcmFm",
+          "dFJhbmtDb3VudEVudHJ5Eh0KEGN1cnJlbnRFcXVpcFBsYW4YHiABKAVIAIgB",
+          "ARI/CgplcXVpcFBsYW5zGCggAygLMisucm9tc2cuREJFcXVpcEluZm9JbmNy",
+          "ZW1lbnQuRXF1aXBQbGFuc0VudHJ5EhMKBmluaXRlZBgyIAEoCEgBiAEBEjUK",
+          "BWl0ZW1zGDwgAygLMiYucm9tc2cuREJFcXVpcEluZm9JbmNyZW1lbnQuSXRl",
+          "bXNFbnRyeRI3CgtpdGVtc1JlZmluZRhGIAEoCzIiLnJvbXNnLkludDMyUmVw",
+          "ZWF0ZWRGaWVsZEluY3JlbWVudBI5Cg1pdGVtc1N0cmVuZ3RoGFAgASgLMiIu",
+          "cm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50EhsKDnJlZmluZUVm",
+          "ZmVjdEx2GFogASgFSAKIAQESOgoOcmVmaW5lTHVja3lBZGQYZCABKAsyIi5y",
+          "b21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQaVwoOQ3JhZnRJbmZv",
+          "RW50cnkSCwoDa2V5GAEgASgFEjQKBXZhbHVlGAIgASgLMiUucm9tc2cuREJF",
+          "cXVpcENyYWZ0SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpRChNDcmFmdFJhbmtD",
+          "b3VudEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNn",
+          "LkludDY0RmllbGRJbmNyZW1lbnQ6AjgBGlMKD0VxdWlwUGxhbnNFbnRyeRIL",
+          "CgNrZXkYASABKAUSLwoFdmFsdWUYAiABKAsyIC5yb21zZy5EQkVxdWlwUGxh",
+          "bkZpZWxkSW5jcmVtZW50OgI4ARpPCgpJdGVtc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIwCgV2YWx1ZRgCIAEoCzIhLnJvbXNnLkl0ZW1CYXNlSW5mb0ZpZWxkSW5j",
+          "cmVtZW50OgI4AUITChFfY3VycmVudEVxdWlwUGxhbkIJCgdfaW5pdGVkQhEK",
+          "D19yZWZpbmVFZmZlY3RMdiKfAwoeREJDaGlja2VuQ2FyZWVyUmVjb3JkSW5j",
+          "cmVtZW50EhUKCHVzZVRpbWVzGAogASgFSACIAQESHAoPZmlyc3RQbGFjZUNv",
+          "dW50GBQgASgFSAGIAQESUwoPbWF4UmVjb3JkVmFsdWVzGB4gAygLMjoucm9t",
+          "c2cuREJDaGlja2VuQ2FyZWVyUmVjb3JkSW5jcmVtZW50Lk1heFJlY29yZFZh",
+          "bHVlc0VudHJ5GlUKHW1heFJlY29yZFZhbHVlc0ZpZWxkSW5jcmVtZW50Eg0K",
+          "A2FsbBgBIAEoA0gAEg0KA2luYxgCIAEoA0gAEg0KA2RlbBgDIAEoCEgAQgcK",
+          "BXZhbHVlGnsKFE1heFJlY29yZFZhbHVlc0VudHJ5EgsKA2tleRgBIAEoBRJS",
+          "CgV2YWx1ZRgCIAEoCzJDLnJvbXNnLkRCQ2hpY2tlbkNhcmVlclJlY29yZElu",
+          "Y3JlbWVudC5tYXhSZWNvcmRWYWx1ZXNGaWVsZEluY3JlbWVudDoCOAFCCwoJ",
+          "X3VzZVRpbWVzQhIKEF9maXJzdFBsYWNlQ291bnQi1gEKFERCRXF1aXBQbGFu",
+          "SW5jcmVtZW50EkcKDml0ZW1zRXF1aXBHcmlkGAogAygLMi8ucm9tc2cuREJF",
+          "cXVpcFBsYW5JbmNyZW1lbnQuSXRlbXNFcXVpcEdyaWRFbnRyeRIVCghwbGFu",
+          "TmFtZRgUIAEoCUgAiAEBGlEKE0l0ZW1zRXF1aXBHcmlkRW50cnkSCwoDa2V5",
+          "GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3Jl",
+          "bWVudDoCOAFCCwoJX3BsYW5OYW1lIhgKFkRCR210UXVlc3Rpb25uYWlyZUlu",
+          "Zm8iIQofREJHbXRRdWVzdGlvbm5haXJlSW5mb0luY3JlbWVudCLGAQocREJN",
+          "dWx0aUR1bmdlb25Ib25vckluY3JlbWVudBJFCglob25vckluZm8YCiADKAsy",
+          "Mi5yb21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9ySW5jcmVtZW50Lkhvbm9ySW5m",
+          "b0VudHJ5Gl8KDkhvbm9ySW5mb0VudHJ5EgsKA2tleRgBIAEoAxI8CgV2YWx1",
+          "ZRgCIAEoCzItLnJvbXNnLkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZUZpZWxk",
+          "SW5jcmVtZW50OgI4ASKuAgomREJNdWx0aUR1bmdlb25TYWNyZWRCbGVzc2lu",
+          "Z3NJbmNyZW1lbnQSJAoXZmlyc3RQYXNzVGVhbUxlYWRlck5hbWUYCiABKAlI",
+          "AIgBARIcCg9maXJzdFVubG9ja1RpbWUYFCABKANIAYgBARIWCglpc05lZWRU",
+          "aXAYHiABKAhIAogBARIZCgx0ZWFtTGVhZGVySWQYKCABKANIA4gBARIjChZ1",
+          "bmxvY2tTYWNyZWRCbGVzc2luZ0lEGDIgASgDSASIAQFCGgoYX2ZpcnN0UGFz",
+          "c1RlYW1MZWFkZXJOYW1lQhIKEF9maXJzdFVubG9ja1RpbWVCDAoKX2lzTmVl",
+          "ZFRpcEIPCg1fdGVhbUxlYWRlcklkQhkKF191bmxvY2tTYWNyZWRCbGVzc2lu",
+          "Z0lEIs4BCiBEQlNlYXNvblJlZmluZUVxdWlwUGFydEluY3JlbWVudBJNCgty",
+          "ZWZpbmVTbG90cxgKIAMoCzI4LnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQ",
+          "YXJ0SW5jcmVtZW50LlJlZmluZVNsb3RzRW50cnkaWwoQUmVmaW5lU2xvdHNF",
+          "bnRyeRILCgNrZXkYASABKAUSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5EQlNl",
+          "YXNvblJlZmluZVNsb3RGaWVsZEluY3JlbWVudDoCOAEitAEKFkRCU3RvcmFn",
+          "ZVBhY2tJbmNyZW1lbnQSPQoIY2FyZEluZm8YCiADKAsyKy5yb21zZy5EQlN0",
+          "b3JhZ2VQYWNrSW5jcmVtZW50LkNhcmRJbmZvRW50cnkaWwoNQ2FyZEluZm9F",
+          "bnRyeRILCgNrZXkYASABKAUSOQoFdmFsdWUYAiABKAsyKi5yb21zZy5EQlN0",
+          "b3JhZ2VQYWNrQ2FyZEluZm9GaWVsZEluY3JlbWVudDoCOAEiCwoJR21CYW5J",
           "bmZvIhQKEkdtQmFuSW5mb0luY3JlbWVudCITChFJdGVtQ29udHJvbFNlcnZl",
-          "ciIcChpJdGVtQ29udHJvbFNlcnZlckluY3JlbWVudCIXChVNb3VudEV0Y2hh",
-          "bnRJbmNyZW1lbnQi4wEKGURCRXF1aXBDcmFmdEluZm9JbmNyZW1lbnQSEQoE",
-          "cmFuaxgKIAEoBUgAiAEBEhYKCWVxdWlwVHlwZRgUIAEoBUgBiAEBEhwKD29y",
-          "YW5nZUd1YXJhbnRlZRgeIAEoBUgCiAEBEhkKDHJlZEd1YXJhbnRlZRgoIAEo",
-          "BUgDiAEBEhcKCmNyYWZ0Q291bnQYMiABKAVIBIgBAUIHCgVfcmFua0IMCgpf",
-          "ZXF1aXBUeXBlQhIKEF9vcmFuZ2VHdWFyYW50ZWVCDwoNX3JlZEd1YXJhbnRl",
-          "ZUINCgtfY3JhZnRDb3VudCIbChlQbGFuQmFzZVByb3BlcnR5SW5jcmVtZW50",
-          "IpABCgpTZWFzb25JbmZvEhAKCHNlYXNvbklkGAEgASgFEhIKCnBsYXlCb29r",
-          "SWQYAiABKAUSFAoMc2Vhc29uQXJlYUlkGAMgASgFEhEKCXN0YXJ0VGltZRgE",
-          "IAEoAxIPCgdlbmRUaW1lGAUgASgDEhEKCWJyZWFrVGltZRgGIAEoAxIPCgdz",
-          "dGFnZUlkGAcgASgDIp0CChNTZWFzb25JbmZvSW5jcmVtZW50EhUKCHNlYXNv",
-          "bklkGAogASgFSACIAQESFwoKcGxheUJvb2tJZBgUIAEoBUgBiAEBEhkKDHNl",
-          "YXNvbkFyZWFJZBgeIAEoBUgCiAEBEhYKCXN0YXJ0VGltZRgoIAEoA0gDiAEB",
-          "EhQKB2VuZFRpbWUYMiABKANIBIgBARIWCglicmVha1RpbWUYPCABKANIBYgB",
-          "ARIUCgdzdGFnZUlkGEYgASgDSAaIAQFCCwoJX3NlYXNvbklkQg0KC19wbGF5",
-          "Qm9va0lkQg8KDV9zZWFzb25BcmVhSWRCDAoKX3N0YXJ0VGltZUIKCghfZW5k",
-          "VGltZUIMCgpfYnJlYWtUaW1lQgoKCF9zdGFnZUlkIhsKGVNlYXNvblRhbGVu",
-          "dFBsYW5JbmNyZW1lbnQiDgoMU3B1UHJpY2VJbmZvIhcKFVNwdVByaWNlSW5m",
-          "b0luY3JlbWVudCIUChJUb3RlbVBsYW5JbmNyZW1lbnQiHAoaVHJhZGVBcHBy",
-          "b3ZhbExpc3RJbmNyZW1lbnQiGAoWVHJhZGVDYXJlSW5mb0luY3JlbWVudCIV",
-          "ChNjb3B5U2FsZUhpc3RvcnlJbmZvIh4KHGNvcHlTYWxlSGlzdG9yeUluZm9J",
-          "bmNyZW1lbnQiCQoHdmVjdG9yMiISChB2ZWN0b3IySW5jcmVtZW50IqgBCgxE",
-          "QlNlYXNvbkluZm8SIgoHY3VycmVudBgBIAEoCzIRLnJvbXNnLlNlYXNvbklu",
-          "Zm8SMQoHaGlzdG9yeRgDIAMoCzIgLnJvbXNnLkRCU2Vhc29uSW5mby5IaXN0",
-          "b3J5RW50cnkaQQoMSGlzdG9yeUVudHJ5EgsKA2tleRgBIAEoBRIgCgV2YWx1",
-          "ZRgCIAEoCzIRLnJvbXNnLlNlYXNvbkluZm86AjgBIpsFCiVEQkFkdmVudHVy",
-          "ZUdyb3VwUmVsYXRpb25EYXRhSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMS",
-          "EwoLc3luY0FsbE1hcmsYAiABKAgSHQoQYWR2ZW50dXJlR3JvdXBJZBgKIAEo",
-          "A0gAiAEBEj8KE2F2YWlsYWJsZWJhY2tncm91bmQYFCABKAsyIi5yb21zZy5J",
-          "bnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSGAoLY2hhdEdyb3VwaWQYHiAB",
-          "KAlIAYgBARI4CgpjcmVhdGVUeXBlGCggASgOMh8ucm9tc2cuQWR2ZW50dXJl",
-          "R3JvdXBDcmVhdGVUeXBlSAKIAQESEgoFbGV2ZWwYMiABKAVIA4gBARIaCg1s",
-          "b2NrQXBwbHlUaW1lGDwgASgDSASIAQESIwoWbWFuYWdlckxlYXZlUHVuaXNo",
-          "VGltZRhGIAEoA0gFiAEBEhIKBW93bmVyGFAgASgDSAaIAQESIQoUc29jaWFs",
-          "TW9uZXlXZWVrTGltaXQYWiABKANIB4gBARIwCgZzdGF0dXMYZCABKA4yGy5y",
-          "b21zZy5BZHZlbnR1cmVHcm91cFN0YXR1c0gIiAEBEkEKFXRha2VuR3JvdXBS",
-          "ZXdhcmRMZXZlbBhuIAEoCzIiLnJvbXNnLkludDY0UmVwZWF0ZWRGaWVsZElu",
-          "Y3JlbWVudEITChFfYWR2ZW50dXJlR3JvdXBJZEIOCgxfY2hhdEdyb3VwaWRC",
-          "DQoLX2NyZWF0ZVR5cGVCCAoGX2xldmVsQhAKDl9sb2NrQXBwbHlUaW1lQhkK",
-          "F19tYW5hZ2VyTGVhdmVQdW5pc2hUaW1lQggKBl9vd25lckIXChVfc29jaWFs",
-          "TW9uZXlXZWVrTGltaXRCCQoHX3N0YXR1cyL7AQoYREJBZHZlbnR1cmVJbmZv",
-          "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
-          "KAgSIAoTY3VyQWN0aXZlRnVuY3Rpb25JZBgKIAEoA0gAiAEBEh4KEWN1ckFj",
-          "dGl2ZVNvdXJjZUlkGBQgASgDSAGIAQESSQoNZnVuY3Rpb25JbmZvcxgeIAEo",
-          "CzIyLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mb1JlcGVhdGVkRmllbGRJ",
-          "bmNyZW1lbnRCFgoUX2N1ckFjdGl2ZUZ1bmN0aW9uSWRCFAoSX2N1ckFjdGl2",
-          "ZVNvdXJjZUlkIoYEChlEQkFyZWFDb25jdXJJbmZvSW5jcmVtZW50Eg8KB3Zl",
-          "cnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSQAoIYXJlYUluZm8Y",
-          "CiADKAsyLi5yb21zZy5EQkFyZWFDb25jdXJJbmZvSW5jcmVtZW50LkFyZWFJ",
-          "bmZvRW50cnkSPgoHbWFwSW5mbxgUIAMoCzItLnJvbXNnLkRCQXJlYUNvbmN1",
-          "ckluZm9JbmNyZW1lbnQuTWFwSW5mb0VudHJ5EkYKC21vbnN0ZXJJbmZvGB4g",
-          "AygLMjEucm9tc2cuREJBcmVhQ29uY3VySW5mb0luY3JlbWVudC5Nb25zdGVy",
-          "SW5mb0VudHJ5Gk4KDUFyZWFJbmZvRW50cnkSCwoDa2V5GAEgASgDEiwKBXZh",
-          "bHVlGAIgASgLMh0ucm9tc2cuQXJlYUluZm9GaWVsZEluY3JlbWVudDoCOAEa",
-          "VgoMTWFwSW5mb0VudHJ5EgsKA2tleRgBIAEoAxI1CgV2YWx1ZRgCIAEoCzIm",
-          "LnJvbXNnLkFyZWFDb25jdXJNYXBJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGlEK",
-          "EE1vbnN0ZXJJbmZvRW50cnkSCwoDa2V5GAEgASgDEiwKBXZhbHVlGAIgASgL",
-          "Mh0ucm9tc2cuQXJlYUluZm9GaWVsZEluY3JlbWVudDoCOAEi0gMKEkRCQXVj",
-          "dGlvbkluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
-          "GAIgASgIEmEKHGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXMYCiADKAsy",
-          "Oy5yb21zZy5EQkF1Y3Rpb25JbmNyZW1lbnQuR3VpbGRIaXN0b3J5Sm9pbkF1",
-          "Y3Rpb25JdGVtc0VudHJ5EiEKFGd1aWxkSGlzdG9yeU9sZGVzdElkGBQgASgD",
-          "SACIAQESOwoJcHJlQnV5TnVtGB4gAygLMigucm9tc2cuREJBdWN0aW9uSW5j",
-          "cmVtZW50LlByZUJ1eU51bUVudHJ5GmwKIUd1aWxkSGlzdG9yeUpvaW5BdWN0",
-          "aW9uSXRlbXNFbnRyeRILCgNrZXkYASABKAMSNgoFdmFsdWUYAiABKAsyJy5y",
-          "b21zZy5IaXN0b3J5QXVjdGlvbkl0ZW1GaWVsZEluY3JlbWVudDoCOAEaTAoO",
-          "UHJlQnV5TnVtRW50cnkSCwoDa2V5GAEgASgJEikKBXZhbHVlGAIgASgLMhou",
-          "cm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAFCFwoVX2d1aWxkSGlzdG9y",
-          "eU9sZGVzdElkIrYDChZEQkJhclJvb21JbmZvSW5jcmVtZW50Eg8KB3ZlcnNp",
-          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSIwoUcm8zRGVmaW5lU3lu",
-          "Y1ZlcnNpb24YjI0GIAEoA0gAiAEBEhcKCnBvcHVsYXJpdHkYCiABKAVIAYgB",
-          "ARIUCgdhY3REYXlzGBQgASgFSAKIAQESHQoQYmVnaW5CYXJSb29tVGltZRge",
-          "IAEoA0gDiAEBEhoKDWluQmFyUm9vbVRpbWUYKCABKAVIBIgBARIfChJpc1Rv",
-          "RGF5QWN0Q29tcGxldGUYMiABKAhIBYgBARIbCg53ZWVrUG9wdWxhcml0eRg8",
-          "IAEoBUgGiAEBEhYKCWJhclJvb21JZBhGIAEoA0gHiAEBQhcKFV9ybzNEZWZp",
-          "bmVTeW5jVmVyc2lvbkINCgtfcG9wdWxhcml0eUIKCghfYWN0RGF5c0ITChFf",
-          "YmVnaW5CYXJSb29tVGltZUIQCg5faW5CYXJSb29tVGltZUIVChNfaXNUb0Rh",
-          "eUFjdENvbXBsZXRlQhEKD193ZWVrUG9wdWxhcml0eUIMCgpfYmFyUm9vbUlk",
-          "IvkCChpEQkJhdHRsZUdsb3J5SW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEg",
-          "ASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhYKCWN1clJhbmtJZBgKIAEoA0gA",
-          "iAEBEhkKDGRheUdhaW5TY29yZRgUIAEoA0gBiAEBEhoKDWlzU3BlY2lhbFJh",
-          "bmsYHiABKAhIAogBARJbChVyYW5rUmV3YXJkUmVjZWl2ZUluZm8YKCADKAsy",
-          "PC5yb21zZy5EQkJhdHRsZUdsb3J5SW5mb0luY3JlbWVudC5SYW5rUmV3YXJk",
-          "UmVjZWl2ZUluZm9FbnRyeRpYChpSYW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRy",
-          "eRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZp",
-          "ZWxkSW5jcmVtZW50OgI4AUIMCgpfY3VyUmFua0lkQg8KDV9kYXlHYWluU2Nv",
-          "cmVCEAoOX2lzU3BlY2lhbFJhbmsivQEKGERCQ2FyZWVyU3BlY2lhbEluY3Jl",
-          "bWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEjwK",
-          "Cm1vdW50c1Nsb3QYCiABKAsyKC5yb21zZy5EQkNhcmVlclNwZWNpYWxTbG90",
-          "RmllbGRJbmNyZW1lbnQSPQoLcGVuZGFudFNsb3QYFCABKAsyKC5yb21zZy5E",
-          "QkNhcmVlclNwZWNpYWxTbG90RmllbGRJbmNyZW1lbnQipwIKG0RCQ2FzdWFs",
-          "QmF0dGxlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNB",
-          "bGxNYXJrGAIgASgIEjoKCmJlc3RSZWNvcmQYCiABKAsyJi5yb21zZy5DYXN1",
-          "YWxCYXR0bGVTdGF0c0ZpZWxkSW5jcmVtZW50Ej0KDWxpZmV0aW1lVG90YWwY",
-          "FCABKAsyJi5yb21zZy5DYXN1YWxCYXR0bGVTdGF0c0ZpZWxkSW5jcmVtZW50",
-          "EhAKA21tchgeIAEoBUgAiAEBEk0KDXJlY2VudFJlY29yZHMYKCABKAsyNi5y",
-          "b21zZy5DYXN1YWxCYXR0bGVIaXN0b3J5UmVjb3JkUmVwZWF0ZWRGaWVsZElu",
-          "Y3JlbWVudEIGCgRfbW1yItgEChZEQkNoaWNrZW5JbmZvSW5jcmVtZW50Eg8K",
-          "B3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSOQoNY2FyZWVy",
-          "TGlicmFyeRgKIAEoCzIiLnJvbXNnLkludDMyUmVwZWF0ZWRGaWVsZEluY3Jl",
-          "bWVudBJJCg1jYXJlZXJSZWNvcmRzGBQgASgLMjIucm9tc2cuREJDaGlja2Vu",
-          "Q2FyZWVyUmVjb3JkUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIZCgxjaGlja2Vu",
-          "VGltZXMYHiABKAVIAIgBARITCgZyYW5rSWQYKCABKAVIAYgBARJMCg9zZWFz",
-          "b25TdGF0aXN0aWMYMiABKAsyMy5yb21zZy5DaGlja2VuU2Vhc29uU3RhdGlz",
-          "dGljUmVwZWF0ZWRGaWVsZEluY3JlbWVudBI4Cgxza2lsbExpYnJhcnkYPCAB",
-          "KAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSPgoSc29s",
-          "b1N0YXRpc3RpY3NUaW1lGEYgASgLMiIucm9tc2cuSW50MzJSZXBlYXRlZEZp",
-          "ZWxkSW5jcmVtZW50EjoKDnN0YXRpc3RpY3NUaW1lGFAgASgLMiIucm9tc2cu",
-          "SW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50EkIKCnVwZGF0ZURhdGEYWiAB",
-          "KAsyLi5yb21zZy5DaGlja2VuVXBkYXRlRGF0YVJlcGVhdGVkRmllbGRJbmNy",
-          "ZW1lbnRCDwoNX2NoaWNrZW5UaW1lc0IJCgdfcmFua0lkIqkFChREQkNsaW1U",
-          "b3dlckluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
-          "GAIgASgIEhoKDWNoYWxsZW5nZVRpbWUYCiABKANIAIgBARIZCgxjb21wbGV0",
-          "ZVRpbWUYFCABKANIAYgBARITCgZjdXJEYXkYHiABKANIAogBARIXCgppc0Nh",
-          "blN3ZWVwGCggASgISAOIAQESGQoMaXNOZXdiZWVJbml0GDIgASgISASIAQES",
-          "HAoPbGFzdExheWVyQ29uZklEGDwgASgDSAWIAQESGAoLbGF5ZXJDb25mSUQY",
-          "RiABKANIBogBARIyCgZwZXRJZHMYUCABKAsyIi5yb21zZy5JbnQzMlJlcGVh",
-          "dGVkRmllbGRJbmNyZW1lbnQSGwoOcmVtYWluRHVyYXRpb24YWiABKAVIB4gB",
-          "ARJDCgxyZXdhcmRSZWNvcmQYZCADKAsyLS5yb21zZy5EQkNsaW1Ub3dlcklu",
-          "Y3JlbWVudC5SZXdhcmRSZWNvcmRFbnRyeRIoChtzZXJ2ZXJGaXJzdFBhc3ND",
-          "bGFpbWVkTGF5ZXIYbiABKANICIgBARpOChFSZXdhcmRSZWNvcmRFbnRyeRIL",
-          "CgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5Cb29sRmllbGRJ",
-          "bmNyZW1lbnQ6AjgBQhAKDl9jaGFsbGVuZ2VUaW1lQg8KDV9jb21wbGV0ZVRp",
-          "bWVCCQoHX2N1ckRheUINCgtfaXNDYW5Td2VlcEIPCg1faXNOZXdiZWVJbml0",
-          "QhIKEF9sYXN0TGF5ZXJDb25mSURCDgoMX2xheWVyQ29uZklEQhEKD19yZW1h",
-          "aW5EdXJhdGlvbkIeChxfc2VydmVyRmlyc3RQYXNzQ2xhaW1lZExheWVyIvAB",
-          "ChxEQkRhaWx5QWN0aXZpdHlJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASAB",
-          "KAMSEwoLc3luY0FsbE1hcmsYAiABKAgSSwoMYWN0aXZpdHlEYXRhGAogAygL",
-          "MjUucm9tc2cuREJEYWlseUFjdGl2aXR5SW5mb0luY3JlbWVudC5BY3Rpdml0",
-          "eURhdGFFbnRyeRpdChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAUS",
-          "NwoFdmFsdWUYAiABKAsyKC5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhRmll",
-          "bGRJbmNyZW1lbnQ6AjgBIsICChtEQkRyYWdvbklzbGFuZEluZm9JbmNyZW1l",
-          "bnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI7ChBy",
-          "YW5rQXdhcmRDbGFpbWVkGAogASgLMiEucm9tc2cuQm9vbFJlcGVhdGVkRmll",
-          "bGRJbmNyZW1lbnQSEwoGcmFua0lkGBQgASgFSACIAQESTQoNcmVjZW50UmVj",
-          "b3JkcxgeIAEoCzI2LnJvbXNnLkRyYWdvbklzbGFuZEhpc3RvcnlSZWNvcmRS",
-          "ZXBlYXRlZEZpZWxkSW5jcmVtZW50ElEKD3NlYXNvblN0YXRpc3RpYxgoIAEo",
-          "CzI4LnJvbXNnLkRyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpY1JlcGVhdGVk",
-          "RmllbGRJbmNyZW1lbnRCCQoHX3JhbmtJZCLGAQoVREJFbWJsZW1JbmZvSW5j",
+          "ciIcChpJdGVtQ29udHJvbFNlcnZlckluY3JlbWVudCJQChVNb3VudEV0Y2hh",
+          "bnRJbmNyZW1lbnQSNwoLZXRDaGFudERhdGEYCiABKAsyIi5yb21zZy5JbnQz",
+          "MlJlcGVhdGVkRmllbGRJbmNyZW1lbnQi4wEKGURCRXF1aXBDcmFmdEluZm9J",
+          "bmNyZW1lbnQSEQoEcmFuaxgKIAEoBUgAiAEBEhYKCWVxdWlwVHlwZRgUIAEo",
+          "BUgBiAEBEhwKD29yYW5nZUd1YXJhbnRlZRgeIAEoBUgCiAEBEhkKDHJlZEd1",
+          "YXJhbnRlZRgoIAEoBUgDiAEBEhcKCmNyYWZ0Q291bnQYMiABKAVIBIgBAUIH",
+          "CgVfcmFua0IMCgpfZXF1aXBUeXBlQhIKEF9vcmFuZ2VHdWFyYW50ZWVCDwoN",
+          "X3JlZEd1YXJhbnRlZUINCgtfY3JhZnRDb3VudCKJAwoZUGxhbkJhc2VQcm9w",
+          "ZXJ0eUluY3JlbWVudBJICgxiYXNlUHJvcGVydHkYCiADKAsyMi5yb21zZy5Q",
+          "bGFuQmFzZVByb3BlcnR5SW5jcmVtZW50LkJhc2VQcm9wZXJ0eUVudHJ5EhUK",
+          "CHBsYW5OYW1lGBQgASgJSACIAQESFwoKYXR0clBvaW50cxgeIAEoBUgBiAEB",
+          "EhsKDnVzZWRBdHRyUG9pbnRzGCggASgFSAKIAQESLQoFcG93ZXIYMiABKAsy",
+          "Hi5yb21zZy5Qb3dlclVuaXRGaWVsZEluY3JlbWVudBIXCgpza2lsbEdlbnJl",
+          "GDwgASgFSAOIAQEaTwoRQmFzZVByb3BlcnR5RW50cnkSCwoDa2V5GAEgASgF",
+          "EikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoC",
+          "OAFCCwoJX3BsYW5OYW1lQg0KC19hdHRyUG9pbnRzQhEKD191c2VkQXR0clBv",
+          "aW50c0INCgtfc2tpbGxHZW5yZSKQAQoKU2Vhc29uSW5mbxIQCghzZWFzb25J",
+          "ZBgBIAEoBRISCgpwbGF5Qm9va0lkGAIgASgFEhQKDHNlYXNvbkFyZWFJZBgD",
+          "IAEoBRIRCglzdGFydFRpbWUYBCABKAMSDwoHZW5kVGltZRgFIAEoAxIRCgli",
+          "cmVha1RpbWUYBiABKAMSDwoHc3RhZ2VJZBgHIAEoAyKdAgoTU2Vhc29uSW5m",
+          "b0luY3JlbWVudBIVCghzZWFzb25JZBgKIAEoBUgAiAEBEhcKCnBsYXlCb29r",
+          "SWQYFCABKAVIAYgBARIZCgxzZWFzb25BcmVhSWQYHiABKAVIAogBARIWCglz",
+          "dGFydFRpbWUYKCABKANIA4gBARIUCgdlbmRUaW1lGDIgASgDSASIAQESFgoJ",
+          "YnJlYWtUaW1lGDwgASgDSAWIAQESFAoHc3RhZ2VJZBhGIAEoA0gGiAEBQgsK",
+          "CV9zZWFzb25JZEINCgtfcGxheUJvb2tJZEIPCg1fc2Vhc29uQXJlYUlkQgwK",
+          "Cl9zdGFydFRpbWVCCgoIX2VuZFRpbWVCDAoKX2JyZWFrVGltZUIKCghfc3Rh",
+          "Z2VJZCLkAQoZU2Vhc29uVGFsZW50UGxhbkluY3JlbWVudBJGCgt0YWxlbnRO",
+          "b2RlcxgKIAMoCzIxLnJvbXNnLlNlYXNvblRhbGVudFBsYW5JbmNyZW1lbnQu",
+          "VGFsZW50Tm9kZXNFbnRyeRIVCghwbGFuTmFtZRgUIAEoCUgAiAEBGlsKEFRh",
+          "bGVudE5vZGVzRW50cnkSCwoDa2V5GAEgASgDEjYKBXZhbHVlGAIgASgLMicu",
+          "cm9tc2cuREJTZWFzb25UYWxlbnROb2RlRmllbGRJbmNyZW1lbnQ6AjgBQgsK",
+          "CV9wbGFuTmFtZSIOCgxTcHVQcmljZUluZm8iFwoVU3B1UHJpY2VJbmZvSW5j",
+          "cmVtZW50IvUBChJUb3RlbVBsYW5JbmNyZW1lbnQSPQoKc2V0VXBUb3RlbRgK",
+          "IAMoCzIpLnJvbXNnLlRvdGVtUGxhbkluY3JlbWVudC5TZXRVcFRvdGVtRW50",
+          "cnkSFQoIcGxhbk5hbWUYFCABKAlIAIgBARItCgVwb3dlchgeIAEoCzIeLnJv",
+          "bXNnLlBvd2VyVW5pdEZpZWxkSW5jcmVtZW50Gk0KD1NldFVwVG90ZW1FbnRy",
+          "eRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZp",
+          "ZWxkSW5jcmVtZW50OgI4AUILCglfcGxhbk5hbWUiHAoaVHJhZGVBcHByb3Zh",
+          "bExpc3RJbmNyZW1lbnQiqgEKFlRyYWRlQ2FyZUluZm9JbmNyZW1lbnQSQQoK",
+          "aXRlbUlkTGlzdBgKIAMoCzItLnJvbXNnLlRyYWRlQ2FyZUluZm9JbmNyZW1l",
+          "bnQuSXRlbUlkTGlzdEVudHJ5Gk0KD0l0ZW1JZExpc3RFbnRyeRILCgNrZXkY",
+          "ASABKAkSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5jcmVt",
+          "ZW50OgI4ASIVChNjb3B5U2FsZUhpc3RvcnlJbmZvIh4KHGNvcHlTYWxlSGlz",
+          "dG9yeUluZm9JbmNyZW1lbnQiCQoHdmVjdG9yMiISChB2ZWN0b3IySW5jcmVt",
+          "ZW50IqgBCgxEQlNlYXNvbkluZm8SIgoHY3VycmVudBgBIAEoCzIRLnJvbXNn",
+          "LlNlYXNvbkluZm8SMQoHaGlzdG9yeRgDIAMoCzIgLnJvbXNnLkRCU2Vhc29u",
+          "SW5mby5IaXN0b3J5RW50cnkaQQoMSGlzdG9yeUVudHJ5EgsKA2tleRgBIAEo",
+          "BRIgCgV2YWx1ZRgCIAEoCzIRLnJvbXNnLlNlYXNvbkluZm86AjgBIpsFCiVE",
+          "QkFkdmVudHVyZUdyb3VwUmVsYXRpb25EYXRhSW5jcmVtZW50Eg8KB3ZlcnNp",
+          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSHQoQYWR2ZW50dXJlR3Jv",
+          "dXBJZBgKIAEoA0gAiAEBEj8KE2F2YWlsYWJsZWJhY2tncm91bmQYFCABKAsy",
+          "Ii5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSGAoLY2hhdEdy",
+          "b3VwaWQYHiABKAlIAYgBARI4CgpjcmVhdGVUeXBlGCggASgOMh8ucm9tc2cu",
+          "QWR2ZW50dXJlR3JvdXBDcmVhdGVUeXBlSAKIAQESEgoFbGV2ZWwYMiABKAVI",
+          "A4gBARIaCg1sb2NrQXBwbHlUaW1lGDwgASgDSASIAQESIwoWbWFuYWdlckxl",
+          "YXZlUHVuaXNoVGltZRhGIAEoA0gFiAEBEhIKBW93bmVyGFAgASgDSAaIAQES",
+          "IQoUc29jaWFsTW9uZXlXZWVrTGltaXQYWiABKANIB4gBARIwCgZzdGF0dXMY",
+          "ZCABKA4yGy5yb21zZy5BZHZlbnR1cmVHcm91cFN0YXR1c0gIiAEBEkEKFXRh",
+          "a2VuR3JvdXBSZXdhcmRMZXZlbBhuIAEoCzIiLnJvbXNnLkludDY0UmVwZWF0",
+          "ZWRGaWVsZEluY3JlbWVudEITChFfYWR2ZW50dXJlR3JvdXBJZEIOCgxfY2hh",
+          "dEdyb3VwaWRCDQoLX2NyZWF0ZVR5cGVCCAoGX2xldmVsQhAKDl9sb2NrQXBw",
+          "bHlUaW1lQhkKF19tYW5hZ2VyTGVhdmVQdW5pc2hUaW1lQggKBl9vd25lckIX",
+          "ChVfc29jaWFsTW9uZXlXZWVrTGltaXRCCQoHX3N0YXR1cyL7AQoYREJBZHZl",
+          "bnR1cmVJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0Fs",
+          "bE1hcmsYAiABKAgSIAoTY3VyQWN0aXZlRnVuY3Rpb25JZBgKIAEoA0gAiAEB",
+          "Eh4KEWN1ckFjdGl2ZVNvdXJjZUlkGBQgASgDSAGIAQESSQoNZnVuY3Rpb25J",
+          "bmZvcxgeIAEoCzIyLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mb1JlcGVh",
+          "dGVkRmllbGRJbmNyZW1lbnRCFgoUX2N1ckFjdGl2ZUZ1bmN0aW9uSWRCFAoS",
+          "X2N1ckFjdGl2ZVNvdXJjZUlkIoYEChlEQkFyZWFDb25jdXJJbmZvSW5jcmVt",
+          "ZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSQAoI",
+          "YXJlYUluZm8YCiADKAsyLi5yb21zZy5EQkFyZWFDb25jdXJJbmZvSW5jcmVt",
+          "ZW50LkFyZWFJbmZvRW50cnkSPgoHbWFwSW5mbxgUIAMoCzItLnJvbXNnLkRC",
+          "QXJlYUNvbmN1ckluZm9JbmNyZW1lbnQuTWFwSW5mb0VudHJ5EkYKC21vbnN0",
+          "ZXJJbmZvGB4gAygLMjEucm9tc2cuREJBcmVhQ29uY3VySW5mb0luY3JlbWVu",
+          "dC5Nb25zdGVySW5mb0VudHJ5Gk4KDUFyZWFJbmZvRW50cnkSCwoDa2V5GAEg",
+          "ASgDEiwKBXZhbHVlGAIgASgLMh0ucm9tc2cuQXJlYUluZm9GaWVsZEluY3Jl",
+          "bWVudDoCOAEaVgoMTWFwSW5mb0VudHJ5EgsKA2tleRgBIAEoAxI1CgV2YWx1",
+          "ZRgCIAEoCzImLnJvbXNnLkFyZWFDb25jdXJNYXBJbmZvRmllbGRJbmNyZW1l",
+          "bnQ6AjgBGlEKEE1vbnN0ZXJJbmZvRW50cnkSCwoDa2V5GAEgASgDEiwKBXZh",
+          "bHVlGAIgASgLMh0ucm9tc2cuQXJlYUluZm9GaWVsZEluY3JlbWVudDoCOAEi",
+          "0gMKEkRCQXVjdGlvbkluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
+          "bmNBbGxNYXJrGAIgASgIEmEKHGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRl",
+          "bXMYCiADKAsyOy5yb21zZy5EQkF1Y3Rpb25JbmNyZW1lbnQuR3VpbGRIaXN0",
+          "b3J5Sm9pbkF1Y3Rpb25JdGVtc0VudHJ5EiEKFGd1aWxkSGlzdG9yeU9sZGVz",
+          "dElkGBQgASgDSACIAQESOwoJcHJlQnV5TnVtGB4gAygLMigucm9tc2cuREJB",
+          "dWN0aW9uSW5jcmVtZW50LlByZUJ1eU51bUVudHJ5GmwKIUd1aWxkSGlzdG9y",
+          "eUpvaW5BdWN0aW9uSXRlbXNFbnRyeRILCgNrZXkYASABKAMSNgoFdmFsdWUY",
+          "AiABKAsyJy5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW1GaWVsZEluY3JlbWVu",
+          "dDoCOAEaTAoOUHJlQnV5TnVtRW50cnkSCwoDa2V5GAEgASgJEikKBXZhbHVl",
+          "GAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAFCFwoVX2d1",
+          "aWxkSGlzdG9yeU9sZGVzdElkIrYDChZEQkJhclJvb21JbmZvSW5jcmVtZW50",
+          "Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSIwoUcm8z",
+          "RGVmaW5lU3luY1ZlcnNpb24YjI0GIAEoA0gAiAEBEhcKCnBvcHVsYXJpdHkY",
+          "CiABKAVIAYgBARIUCgdhY3REYXlzGBQgASgFSAKIAQESHQoQYmVnaW5CYXJS",
+          "b29tVGltZRgeIAEoA0gDiAEBEhoKDWluQmFyUm9vbVRpbWUYKCABKAVIBIgB",
+          "ARIfChJpc1RvRGF5QWN0Q29tcGxldGUYMiABKAhIBYgBARIbCg53ZWVrUG9w",
+          "dWxhcml0eRg8IAEoBUgGiAEBEhYKCWJhclJvb21JZBhGIAEoA0gHiAEBQhcK",
+          "FV9ybzNEZWZpbmVTeW5jVmVyc2lvbkINCgtfcG9wdWxhcml0eUIKCghfYWN0",
+          "RGF5c0ITChFfYmVnaW5CYXJSb29tVGltZUIQCg5faW5CYXJSb29tVGltZUIV",
+          "ChNfaXNUb0RheUFjdENvbXBsZXRlQhEKD193ZWVrUG9wdWxhcml0eUIMCgpf",
+          "YmFyUm9vbUlkIvkCChpEQkJhdHRsZUdsb3J5SW5mb0luY3JlbWVudBIPCgd2",
+          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhYKCWN1clJhbmtJ",
+          "ZBgKIAEoA0gAiAEBEhkKDGRheUdhaW5TY29yZRgUIAEoA0gBiAEBEhoKDWlz",
+          "U3BlY2lhbFJhbmsYHiABKAhIAogBARJbChVyYW5rUmV3YXJkUmVjZWl2ZUlu",
+          "Zm8YKCADKAsyPC5yb21zZy5EQkJhdHRsZUdsb3J5SW5mb0luY3JlbWVudC5S",
+          "YW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRpYChpSYW5rUmV3YXJkUmVjZWl2",
+          "ZUluZm9FbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21z",
+          "Zy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4AUIMCgpfY3VyUmFua0lkQg8KDV9k",
+          "YXlHYWluU2NvcmVCEAoOX2lzU3BlY2lhbFJhbmsivQEKGERCQ2FyZWVyU3Bl",
+          "Y2lhbEluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
+          "GAIgASgIEjwKCm1vdW50c1Nsb3QYCiABKAsyKC5yb21zZy5EQkNhcmVlclNw",
+          "ZWNpYWxTbG90RmllbGRJbmNyZW1lbnQSPQoLcGVuZGFudFNsb3QYFCABKAsy",
+          "KC5yb21zZy5EQkNhcmVlclNwZWNpYWxTbG90RmllbGRJbmNyZW1lbnQipwIK",
+          "G0RCQ2FzdWFsQmF0dGxlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
+          "EhMKC3N5bmNBbGxNYXJrGAIgASgIEjoKCmJlc3RSZWNvcmQYCiABKAsyJi5y",
+          "b21zZy5DYXN1YWxCYXR0bGVTdGF0c0ZpZWxkSW5jcmVtZW50Ej0KDWxpZmV0",
+          "aW1lVG90YWwYFCABKAsyJi5yb21zZy5DYXN1YWxCYXR0bGVTdGF0c0ZpZWxk",
+          "SW5jcmVtZW50EhAKA21tchgeIAEoBUgAiAEBEk0KDXJlY2VudFJlY29yZHMY",
+          "KCABKAsyNi5yb21zZy5DYXN1YWxCYXR0bGVIaXN0b3J5UmVjb3JkUmVwZWF0",
+          "ZWRGaWVsZEluY3JlbWVudEIGCgRfbW1yItgEChZEQkNoaWNrZW5JbmZvSW5j",
           "cmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgS",
-          "GAoLY3VycmVudFBsYW4YCiABKAVIAIgBARI9CgplbWJsZVBsYW5zGBQgASgL",
-          "Mikucm9tc2cuREJFbWJsZW1QbGFuUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIT",
-          "CgZpbml0ZWQYHiABKAhIAYgBAUIOCgxfY3VycmVudFBsYW5CCQoHX2luaXRl",
-          "ZCLQAwoUREJFbW9qaUluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxIT",
-          "CgtzeW5jQWxsTWFyaxgCIAEoCBJTChRkdW5nZW9uRW1vamlJbnN0YWxscxgK",
-          "IAMoCzI1LnJvbXNnLkRCRW1vamlJbmZvSW5jcmVtZW50LkR1bmdlb25FbW9q",
-          "aUluc3RhbGxzRW50cnkSSQoPZW1vamlFeHBpcmVUaW1lGBQgAygLMjAucm9t",
-          "c2cuREJFbW9qaUluZm9JbmNyZW1lbnQuRW1vamlFeHBpcmVUaW1lRW50cnkS",
-          "NQoJZW1vamlJbmZvGB4gASgLMiIucm9tc2cuSW50NjRSZXBlYXRlZEZpZWxk",
-          "SW5jcmVtZW50GmcKGUR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkSCwoDa2V5",
-          "GAEgASgDEjkKBXZhbHVlGAIgASgLMioucm9tc2cuREJEdW5nZW9uRW1vamlJ",
-          "bnN0YWxsRmllbGRJbmNyZW1lbnQ6AjgBGlIKFEVtb2ppRXhwaXJlVGltZUVu",
-          "dHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0",
-          "RmllbGRJbmNyZW1lbnQ6AjgBIuIBChhEQkVtb2ppUGxheUluZm9JbmNyZW1l",
-          "bnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI8ChBl",
-          "bW9qaUNvbGxlY3Rpb25zGAogASgLMiIucm9tc2cuSW50MzJSZXBlYXRlZEZp",
-          "ZWxkSW5jcmVtZW50EjgKDGVtb2ppVW5sb2NrcxgUIAEoCzIiLnJvbXNnLklu",
-          "dDMyUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIYCgtpZGxlRW1vamlJRBgeIAEo",
-          "BUgAiAEBQg4KDF9pZGxlRW1vamlJRCKiAwolREJGaXJzdEhlYXJ0VGFza0Fj",
-          "dGl2aXR5RGF0YUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNB",
-          "bGxNYXJrGAIgASgIElQKDGFjdGl2aXR5RGF0YRgKIAMoCzI+LnJvbXNnLkRC",
-          "Rmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGFJbmNyZW1lbnQuQWN0aXZpdHlE",
-          "YXRhRW50cnkSTgoJZ2V0THZUaW1lGBQgAygLMjsucm9tc2cuREJGaXJzdEhl",
-          "YXJ0VGFza0FjdGl2aXR5RGF0YUluY3JlbWVudC5HZXRMdlRpbWVFbnRyeRpf",
-          "ChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSOQoFdmFsdWUYAiAB",
-          "KAsyKi5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGFGaWVsZEluY3JlbWVu",
-          "dDoCOAEaTAoOR2V0THZUaW1lRW50cnkSCwoDa2V5GAEgASgDEikKBXZhbHVl",
-          "GAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAEijgQKEERC",
-          "R2VucmVJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFy",
-          "axgCIAEoCBI0Cghjb2RlSW5mbxgKIAEoCzIiLnJvbXNnLkdlbnJlQ29kZUlu",
-          "Zm9GaWVsZEluY3JlbWVudBIYCgtjdXJyZW50UGxhbhgUIAEoBUgAiAEBEhIK",
-          "BWdlbnJlGB4gASgDSAGIAQESMAoIZ2VucmVNYXAYKCABKAsyHi5yb21zZy5H",
-          "ZW5yZUluZm9GaWVsZEluY3JlbWVudBITCgZpbml0ZWQYMiABKAhIAogBARIb",
-          "Cg5pc05ld1NlYXNvbk50Zhg8IAEoCEgDiAEBEkAKC215UmVjb21tZW5kGEYg",
-          "ASgLMisucm9tc2cuREJHZW5yZU15UmVjb21tZW5kUGxhbkZpZWxkSW5jcmVt",
-          "ZW50EkYKDm90aGVyUmVjb21tZW5kGFAgASgLMi4ucm9tc2cuREJHZW5yZU90",
-          "aGVyUmVjb21tZW5kUGxhbkZpZWxkSW5jcmVtZW50EhcKCnJlc3BvbnNlSWQY",
-          "WiABKAVIBIgBARIVCghzZWVrZXJJZBhkIAEoA0gFiAEBQg4KDF9jdXJyZW50",
-          "UGxhbkIICgZfZ2VucmVCCQoHX2luaXRlZEIRCg9faXNOZXdTZWFzb25OdGZC",
-          "DQoLX3Jlc3BvbnNlSWRCCwoJX3NlZWtlcklkIuwEChpEQkdyb3d0aENsYXNz",
-          "SW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
-          "GAIgASgIElsKFW1vZHVsZVRhc2tDb21wbGV0ZU51bRgKIAMoCzI8LnJvbXNn",
-          "LkRCR3Jvd3RoQ2xhc3NJbmZvSW5jcmVtZW50Lk1vZHVsZVRhc2tDb21wbGV0",
-          "ZU51bUVudHJ5ElcKE21vZHVsZVVubG9ja2VkU3RhZ2UYFCADKAsyOi5yb21z",
-          "Zy5EQkdyb3d0aENsYXNzSW5mb0luY3JlbWVudC5Nb2R1bGVVbmxvY2tlZFN0",
-          "YWdlRW50cnkSGQoMcmFua1Byb2dyZXNzGB4gASgFSACIAQESRQoKcmFua1Jl",
-          "d2FyZBgoIAMoCzIxLnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZvSW5jcmVtZW50",
-          "LlJhbmtSZXdhcmRFbnRyeRpYChpNb2R1bGVUYXNrQ29tcGxldGVOdW1FbnRy",
-          "eRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZp",
-          "ZWxkSW5jcmVtZW50OgI4ARpWChhNb2R1bGVVbmxvY2tlZFN0YWdlRW50cnkS",
-          "CwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50MzJGaWVs",
-          "ZEluY3JlbWVudDoCOAEaTQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEo",
-          "AxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJbmNyZW1lbnQ6",
-          "AjgBQg8KDV9yYW5rUHJvZ3Jlc3MinwIKFERCR3VpZGVJbmZvSW5jcmVtZW50",
-          "Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSPAoQZmlu",
-          "aXNoZWRHdWlkZUlkcxgKIAEoCzIiLnJvbXNnLkludDY0UmVwZWF0ZWRGaWVs",
-          "ZEluY3JlbWVudBJNChFndWlkZUZpbmlzaFJlY29yZBgUIAMoCzIyLnJvbXNn",
-          "LkRCR3VpZGVJbmZvSW5jcmVtZW50Lkd1aWRlRmluaXNoUmVjb3JkRW50cnka",
-          "VAoWR3VpZGVGaW5pc2hSZWNvcmRFbnRyeRILCgNrZXkYASABKAMSKQoFdmFs",
-          "dWUYAiABKAsyGi5yb21zZy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4ASLcAgob",
-          "REJIZXJvaWNTcGlyaXRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMS",
-          "EwoLc3luY0FsbE1hcmsYAiABKAgSVAoRZmluaXNoZWRDaGFsbGVuZ2UYCiAD",
-          "KAsyOS5yb21zZy5EQkhlcm9pY1NwaXJpdEluZm9JbmNyZW1lbnQuRmluaXNo",
-          "ZWRDaGFsbGVuZ2VFbnRyeRIeChFsYXRlc3RDaGFsbGVuZ2VJZBgUIAEoA0gA",
-          "iAEBEjUKCm9kaW5TdGF0dWUYHiABKAsyIS5yb21zZy5EQk9kaW5TdGF0dWVG",
-          "aWVsZEluY3JlbWVudBpUChZGaW5pc2hlZENoYWxsZW5nZUVudHJ5EgsKA2tl",
-          "eRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNy",
-          "ZW1lbnQ6AjgBQhQKEl9sYXRlc3RDaGFsbGVuZ2VJZCKrCQoUREJJdGVtc0lu",
+          "OQoNY2FyZWVyTGlicmFyeRgKIAEoCzIiLnJvbXNnLkludDMyUmVwZWF0ZWRG",
+          "aWVsZEluY3JlbWVudBJJCg1jYXJlZXJSZWNvcmRzGBQgASgLMjIucm9tc2cu",
+          "REJDaGlja2VuQ2FyZWVyUmVjb3JkUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIZ",
+          "CgxjaGlja2VuVGltZXMYHiABKAVIAIgBARITCgZyYW5rSWQYKCABKAVIAYgB",
+          "ARJMCg9zZWFzb25TdGF0aXN0aWMYMiABKAsyMy5yb21zZy5DaGlja2VuU2Vh",
+          "c29uU3RhdGlzdGljUmVwZWF0ZWRGaWVsZEluY3JlbWVudBI4Cgxza2lsbExp",
+          "YnJhcnkYPCABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1l",
+          "bnQSPgoSc29sb1N0YXRpc3RpY3NUaW1lGEYgASgLMiIucm9tc2cuSW50MzJS",
+          "ZXBlYXRlZEZpZWxkSW5jcmVtZW50EjoKDnN0YXRpc3RpY3NUaW1lGFAgASgL",
+          "MiIucm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50EkIKCnVwZGF0",
+          "ZURhdGEYWiABKAsyLi5yb21zZy5DaGlja2VuVXBkYXRlRGF0YVJlcGVhdGVk",
+          "RmllbGRJbmNyZW1lbnRCDwoNX2NoaWNrZW5UaW1lc0IJCgdfcmFua0lkIqkF",
+          "ChREQkNsaW1Ub3dlckluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
+          "bmNBbGxNYXJrGAIgASgIEhoKDWNoYWxsZW5nZVRpbWUYCiABKANIAIgBARIZ",
+          "Cgxjb21wbGV0ZVRpbWUYFCABKANIAYgBARITCgZjdXJEYXkYHiABKANIAogB",
+          "ARIXCgppc0NhblN3ZWVwGCggASgISAOIAQESGQoMaXNOZXdiZWVJbml0GDIg",
+          "ASgISASIAQESHAoPbGFzdExheWVyQ29uZklEGDwgASgDSAWIAQESGAoLbGF5",
+          "ZXJDb25mSUQYRiABKANIBogBARIyCgZwZXRJZHMYUCABKAsyIi5yb21zZy5J",
+          "bnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSGwoOcmVtYWluRHVyYXRpb24Y",
+          "WiABKAVIB4gBARJDCgxyZXdhcmRSZWNvcmQYZCADKAsyLS5yb21zZy5EQkNs",
+          "aW1Ub3dlckluY3JlbWVudC5SZXdhcmRSZWNvcmRFbnRyeRIoChtzZXJ2ZXJG",
+          "aXJzdFBhc3NDbGFpbWVkTGF5ZXIYbiABKANICIgBARpOChFSZXdhcmRSZWNv",
+          "cmRFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5C",
+          "b29sRmllbGRJbmNyZW1lbnQ6AjgBQhAKDl9jaGFsbGVuZ2VUaW1lQg8KDV9j",
+          "b21wbGV0ZVRpbWVCCQoHX2N1ckRheUINCgtfaXNDYW5Td2VlcEIPCg1faXNO",
+          "ZXdiZWVJbml0QhIKEF9sYXN0TGF5ZXJDb25mSURCDgoMX2xheWVyQ29uZklE",
+          "QhEKD19yZW1haW5EdXJhdGlvbkIeChxfc2VydmVyRmlyc3RQYXNzQ2xhaW1l",
+          "ZExheWVyIvABChxEQkRhaWx5QWN0aXZpdHlJbmZvSW5jcmVtZW50Eg8KB3Zl",
+          "cnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSSwoMYWN0aXZpdHlE",
+          "YXRhGAogAygLMjUucm9tc2cuREJEYWlseUFjdGl2aXR5SW5mb0luY3JlbWVu",
+          "dC5BY3Rpdml0eURhdGFFbnRyeRpdChFBY3Rpdml0eURhdGFFbnRyeRILCgNr",
+          "ZXkYASABKAUSNwoFdmFsdWUYAiABKAsyKC5yb21zZy5EQkRhaWx5QWN0aXZp",
+          "dHlEYXRhRmllbGRJbmNyZW1lbnQ6AjgBIsICChtEQkRyYWdvbklzbGFuZElu",
           "Zm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgC",
-          "IAEoCBIjChRybzNEZWZpbmVTeW5jVmVyc2lvbhiMjQYgASgDSACIAQESOwoI",
-          "cGFja0luZm8YCiADKAsyKS5yb21zZy5EQkl0ZW1zSW5mb0luY3JlbWVudC5Q",
-          "YWNrSW5mb0VudHJ5EkQKDXF1aWNrVXNlSW5mb3MYFCABKAsyLS5yb21zZy5R",
-          "dWlja1VzZVNhdmVJbmZvUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIsCgdpdGVt",
-          "Q2RzGB4gASgLMhsucm9tc2cuQ2REYXRhRmllbGRJbmNyZW1lbnQSLQoIc2hh",
-          "cmVDZHMYKCABKAsyGy5yb21zZy5DZERhdGFGaWVsZEluY3JlbWVudBI7Cgh1",
-          "c2VUaW1lcxgyIAMoCzIpLnJvbXNnLkRCSXRlbXNJbmZvSW5jcmVtZW50LlVz",
-          "ZVRpbWVzRW50cnkSQgoQbWVkaWNpbmVzQXV0b1VzZRg8IAEoCzIoLnJvbXNn",
-          "Lk1lZGljaW5lc0F1dG9Vc2VTZXRGaWVsZEluY3JlbWVudBIbCg5jdXJyZW50",
-          "QXJyb3dJRBhGIAEoA0gBiAEBEkcKFGF1dG9EZWNvbXBvc2VTZXR0aW5nGFAg",
-          "ASgLMikucm9tc2cuQXV0b0RlY29tcG9zZVNldHRpbmdGaWVsZEluY3JlbWVu",
-          "dBITCgZmbG93SWQYWiABKANIAogBARI7CghjdXJyZW5jeRhkIAMoCzIpLnJv",
-          "bXNnLkRCSXRlbXNJbmZvSW5jcmVtZW50LkN1cnJlbmN5RW50cnkSNwoLc3Rv",
-          "cmFnZVBhY2sYbiABKAsyIi5yb21zZy5EQlN0b3JhZ2VQYWNrRmllbGRJbmNy",
-          "ZW1lbnQSPQoJZ3VpZFRvTmV3GHggAygLMioucm9tc2cuREJJdGVtc0luZm9J",
-          "bmNyZW1lbnQuR3VpZFRvTmV3RW50cnkSRwoQc2hvcnRjdXRCYXJJbmZvcxiC",
-          "ASABKAsyLC5yb21zZy5TaG9ydGN1dEJhckluZm9SZXBlYXRlZEZpZWxkSW5j",
-          "cmVtZW50GlAKDVBhY2tJbmZvRW50cnkSCwoDa2V5GAEgASgFEi4KBXZhbHVl",
-          "GAIgASgLMh8ucm9tc2cuREJQYWNrSW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpL",
-          "Cg1Vc2VUaW1lc0VudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1ZRgCIAEoCzIa",
-          "LnJvbXNnLkludDMyRmllbGRJbmNyZW1lbnQ6AjgBGksKDUN1cnJlbmN5RW50",
-          "cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRG",
-          "aWVsZEluY3JlbWVudDoCOAEaSwoOR3VpZFRvTmV3RW50cnkSCwoDa2V5GAEg",
-          "ASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuQm9vbEZpZWxkSW5jcmVtZW50",
-          "OgI4AUIXChVfcm8zRGVmaW5lU3luY1ZlcnNpb25CEQoPX2N1cnJlbnRBcnJv",
-          "d0lEQgkKB19mbG93SWQinwQKFkRCTGlicmFyeUluZm9JbmNyZW1lbnQSDwoH",
-          "dmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI3CgVjYXJkcxgK",
-          "IAMoCzIoLnJvbXNnLkRCTGlicmFyeUluZm9JbmNyZW1lbnQuQ2FyZHNFbnRy",
-          "eRI9Cghtb25zdGVycxgUIAMoCzIrLnJvbXNnLkRCTGlicmFyeUluZm9JbmNy",
-          "ZW1lbnQuTW9uc3RlcnNFbnRyeRIaCg1vdmVydmlld1RoZW1lGB4gASgDSACI",
-          "AQESNwoFcGFnZXMYKCADKAsyKC5yb21zZy5EQkxpYnJhcnlJbmZvSW5jcmVt",
-          "ZW50LlBhZ2VzRW50cnkaUgoKQ2FyZHNFbnRyeRILCgNrZXkYASABKAUSMwoF",
-          "dmFsdWUYAiABKAsyJC5yb21zZy5MaWJyYXJ5Q2FyZEluZm9GaWVsZEluY3Jl",
-          "bWVudDoCOAEaWAoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASABKAUSNgoFdmFs",
-          "dWUYAiABKAsyJy5yb21zZy5MaWJyYXJ5TW9uc3RlckluZm9GaWVsZEluY3Jl",
-          "bWVudDoCOAEaUgoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUSMwoFdmFsdWUY",
-          "AiABKAsyJC5yb21zZy5MaWJyYXJ5UGFnZUluZm9GaWVsZEluY3JlbWVudDoC",
-          "OAFCEAoOX292ZXJ2aWV3VGhlbWUipQQKFkRCTG90dGVyeURhdGFJbmNyZW1l",
-          "bnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJDCgtk",
-          "YWlseVJlY29yZBgKIAMoCzIuLnJvbXNnLkRCTG90dGVyeURhdGFJbmNyZW1l",
-          "bnQuRGFpbHlSZWNvcmRFbnRyeRJDCgtsb3R0ZXJ5UG9vbBgUIAMoCzIuLnJv",
-          "bXNnLkRCTG90dGVyeURhdGFJbmNyZW1lbnQuTG90dGVyeVBvb2xFbnRyeRJD",
-          "CgtwaXR5UmVjb3JkcxgeIAMoCzIuLnJvbXNnLkRCTG90dGVyeURhdGFJbmNy",
-          "ZW1lbnQuUGl0eVJlY29yZHNFbnRyeRpgChBEYWlseVJlY29yZEVudHJ5EgsK",
-          "A2tleRgBIAEoBRI7CgV2YWx1ZRgCIAEoCzIsLnJvbXNnLkxvdHRlcnlNb2R1",
-          "bGVEYWlseUNvdW50RmllbGRJbmNyZW1lbnQ6AjgBGlgKEExvdHRlcnlQb29s",
-          "RW50cnkSCwoDa2V5GAEgASgFEjMKBXZhbHVlGAIgASgLMiQucm9tc2cuTG90",
-          "dGVyeVBvb2xEYXRhRmllbGRJbmNyZW1lbnQ6AjgBGloKEFBpdHlSZWNvcmRz",
-          "RW50cnkSCwoDa2V5GAEgASgFEjUKBXZhbHVlGAIgASgLMiYucm9tc2cuTG90",
-          "dGVyeVBpdHlSZWNvcmRGaWVsZEluY3JlbWVudDoCOAEi0wIKFURCTW91bnRz",
-          "SW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
-          "GAIgASgIEjwKCG1vdW50SWRzGAogAygLMioucm9tc2cuREJNb3VudHNJbmZv",
-          "SW5jcmVtZW50Lk1vdW50SWRzRW50cnkSOAoGbW91bnRzGBQgAygLMigucm9t",
-          "c2cuREJNb3VudHNJbmZvSW5jcmVtZW50Lk1vdW50c0VudHJ5Gk8KDU1vdW50",
-          "SWRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZhbHVlGAIgASgLMh4ucm9tc2cu",
-          "TW91bnRJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGksKC01vdW50c0VudHJ5EgsK",
-          "A2tleRgBIAEoAxIrCgV2YWx1ZRgCIAEoCzIcLnJvbXNnLkRCTW91bnRGaWVs",
-          "ZEluY3JlbWVudDoCOAEi/wIKG0RCTXVsdGlEdW5nZW9uSW5mb0luY3JlbWVu",
-          "dBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEkgKC2R1",
-          "bmdlb25JbmZvGAogAygLMjMucm9tc2cuREJNdWx0aUR1bmdlb25JbmZvSW5j",
-          "cmVtZW50LkR1bmdlb25JbmZvRW50cnkSGAoLZmlyc3RTZXR0ZWQYFCABKAhI",
-          "AIgBARIYCgtqb2JQb3NpdGlvbhgeIAEoA0gBiAEBEkMKF211bHRpRHVuZ2Vv",
-          "blVubG9ja0luZGV4GCggASgLMiIucm9tc2cuSW50NjRSZXBlYXRlZEZpZWxk",
-          "SW5jcmVtZW50GlcKEER1bmdlb25JbmZvRW50cnkSCwoDa2V5GAEgASgFEjIK",
-          "BXZhbHVlGAIgASgLMiMucm9tc2cuREJNdWx0aUR1bmdlb25GaWVsZEluY3Jl",
-          "bWVudDoCOAFCDgoMX2ZpcnN0U2V0dGVkQg4KDF9qb2JQb3NpdGlvbiLWAwoa",
-          "REJOZXdBY3Rpdml0eUluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxIT",
-          "CgtzeW5jQWxsTWFyaxgCIAEoCBJJCgxhY3Rpdml0eUluZm8YCiADKAsyMy5y",
-          "b21zZy5EQk5ld0FjdGl2aXR5SW5mb0luY3JlbWVudC5BY3Rpdml0eUluZm9F",
-          "bnRyeRJTChFhY3Rpdml0eVR5cGVTdGF0ZRgUIAMoCzI4LnJvbXNnLkRCTmV3",
-          "QWN0aXZpdHlJbmZvSW5jcmVtZW50LkFjdGl2aXR5VHlwZVN0YXRlRW50cnkS",
-          "GgoNbmV3QWN0aXZpdGllcxgeIAEoA0gAiAEBGlwKEUFjdGl2aXR5SW5mb0Vu",
-          "dHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1ZRgCIAEoCzInLnJvbXNnLlBsYXll",
-          "ckFjdGl2aXR5SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpmChZBY3Rpdml0eVR5",
-          "cGVTdGF0ZUVudHJ5EgsKA2tleRgBIAEoAxI7CgV2YWx1ZRgCIAEoCzIsLnJv",
-          "bXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRlRmllbGRJbmNyZW1lbnQ6AjgB",
-          "QhAKDl9uZXdBY3Rpdml0aWVzIqUCChdEQk9uZVBpZWNlSW5mb0luY3JlbWVu",
-          "dBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIElIKEmR1",
-          "bmdlb25NaW5QYXNzVGltZRgKIAMoCzI2LnJvbXNnLkRCT25lUGllY2VJbmZv",
-          "SW5jcmVtZW50LkR1bmdlb25NaW5QYXNzVGltZUVudHJ5EjkKDW5wY1B1bmlz",
-          "aFRpbWUYFCABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1l",
-          "bnQaVQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoDa2V5GAEgASgDEikK",
-          "BXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAEi",
-          "swMKF0RCUGFyYWdvbkxldmVsSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMS",
-          "EwoLc3luY0FsbE1hcmsYAiABKAgSNwoLYWN0aXZlR3JvdXAYCiABKAsyIi5y",
-          "b21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSEAoDZXhwGBQgASgD",
-          "SACIAQESFQoIZXh0cmFBZGQYHiABKANIAYgBARIXCgpsZWZ0UG9pbnRzGCgg",
-          "ASgDSAKIAQESDwoCbHYYMiABKAVIA4gBARIUCgdsdlBvd2VyGDwgASgFSASI",
-          "AQESQAoJcnVuZWdyb3VwGEYgAygLMi0ucm9tc2cuREJQYXJhZ29uTGV2ZWxJ",
-          "bmNyZW1lbnQuUnVuZWdyb3VwRW50cnkaVwoOUnVuZWdyb3VwRW50cnkSCwoD",
-          "a2V5GAEgASgFEjQKBXZhbHVlGAIgASgLMiUucm9tc2cuUGFyYWdvbkxldmVs",
-          "UnVuZUZpZWxkSW5jcmVtZW50OgI4AUIGCgRfZXhwQgsKCV9leHRyYUFkZEIN",
-          "CgtfbGVmdFBvaW50c0IFCgNfbHZCCgoIX2x2UG93ZXIitwQKF0RCUGVyc29u",
-          "YWxJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1h",
-          "cmsYAiABKAgSFgoJY3VyUGxhbklkGAogASgFSACIAQESQAoJcGxhbkluZm9z",
-          "GBQgAygLMi0ucm9tc2cuREJQZXJzb25hbEluZm9JbmNyZW1lbnQuUGxhbklu",
-          "Zm9zRW50cnkSRAoLdW5sb2NrSW5mb3MYHiADKAsyLy5yb21zZy5EQlBlcnNv",
-          "bmFsSW5mb0luY3JlbWVudC5VbmxvY2tJbmZvc0VudHJ5EkQKC3Vwdm90ZVRp",
-          "bWVzGCggAygLMi8ucm9tc2cuREJQZXJzb25hbEluZm9JbmNyZW1lbnQuVXB2",
-          "b3RlVGltZXNFbnRyeRpTCg5QbGFuSW5mb3NFbnRyeRILCgNrZXkYASABKAUS",
-          "MAoFdmFsdWUYAiABKAsyIS5yb21zZy5QZXJzb25hbEluZm9GaWVsZEluY3Jl",
-          "bWVudDoCOAEaXQoQVW5sb2NrSW5mb3NFbnRyeRILCgNrZXkYASABKAUSOAoF",
-          "dmFsdWUYAiABKAsyKS5yb21zZy5EQlBlcnNvbmFsVW5sb2NrSW5mb0ZpZWxk",
-          "SW5jcmVtZW50OgI4ARpOChBVcHZvdGVUaW1lc0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJbmNyZW1lbnQ6",
-          "AjgBQgwKCl9jdXJQbGFuSWQiiAcKEkRCUGV0SW5mb0luY3JlbWVudBIPCgd2",
-          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhgKC2N1cnJlbnRQ",
-          "bGFuGAogASgFSACIAQESHAoPaW5jdWJhdGlvbkNvdW50GBQgASgDSAGIAQES",
-          "GgoNaW5jdWJhdGlvbkV4cBgeIAEoA0gCiAEBEkkKEWluY3ViYXRpb25IaXN0",
-          "b3J5GCggASgLMi4ucm9tc2cuREJJbmN1YmF0ZUhpc3RvcnlSZXBlYXRlZEZp",
-          "ZWxkSW5jcmVtZW50EhkKDGluY3ViYXRpb25MdhgyIAEoBUgDiAEBEkUKDmlu",
-          "Y3ViYXRpb25TbG90GDwgAygLMi0ucm9tc2cuREJQZXRJbmZvSW5jcmVtZW50",
-          "LkluY3ViYXRpb25TbG90RW50cnkSEwoGaW5pdGVkGEYgASgISASIAQESNwoH",
-          "bGlzdFBldBhQIAMoCzImLnJvbXNnLkRCUGV0SW5mb0luY3JlbWVudC5MaXN0",
-          "UGV0RW50cnkSGwoOb25PcGVuVUlSb29tTHYYWiABKAVIBYgBARIRCgRwZXRz",
-          "GGQgASgDSAaIAQESPQoKc2V0dXBQbGFucxhuIAMoCzIpLnJvbXNnLkRCUGV0",
-          "SW5mb0luY3JlbWVudC5TZXR1cFBsYW5zRW50cnkSFQoIc2tpcEFuaW0YeCAB",
-          "KAhIB4gBARpWChNJbmN1YmF0aW9uU2xvdEVudHJ5EgsKA2tleRgBIAEoAxIu",
-          "CgV2YWx1ZRgCIAEoCzIfLnJvbXNnLkRCU2xvdEluZm9GaWVsZEluY3JlbWVu",
-          "dDoCOAEaTAoMTGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRIrCgV2YWx1ZRgC",
-          "IAEoCzIcLnJvbXNnLlBldERhdGFGaWVsZEluY3JlbWVudDoCOAEaVgoPU2V0",
-          "dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIyCgV2YWx1ZRgCIAEoCzIjLnJv",
-          "bXNnLkRCUGV0U2V0VXBQbGFuRmllbGRJbmNyZW1lbnQ6AjgBQg4KDF9jdXJy",
-          "ZW50UGxhbkISChBfaW5jdWJhdGlvbkNvdW50QhAKDl9pbmN1YmF0aW9uRXhw",
-          "Qg8KDV9pbmN1YmF0aW9uTHZCCQoHX2luaXRlZEIRCg9fb25PcGVuVUlSb29t",
-          "THZCBwoFX3BldHNCCwoJX3NraXBBbmltIkQKHERCUXVlc3Rpb25uYWlyZURh",
+          "IAEoCBI7ChByYW5rQXdhcmRDbGFpbWVkGAogASgLMiEucm9tc2cuQm9vbFJl",
+          "cGVhdGVkRmllbGRJbmNyZW1lbnQSEwoGcmFua0lkGBQgASgFSACIAQESTQoN",
+          "cmVjZW50UmVjb3JkcxgeIAEoCzI2LnJvbXNnLkRyYWdvbklzbGFuZEhpc3Rv",
+          "cnlSZWNvcmRSZXBlYXRlZEZpZWxkSW5jcmVtZW50ElEKD3NlYXNvblN0YXRp",
+          "c3RpYxgoIAEoCzI4LnJvbXNnLkRyYWdvbklzbGFuZFNlYXNvblN0YXRpc3Rp",
+          "Y1JlcGVhdGVkRmllbGRJbmNyZW1lbnRCCQoHX3JhbmtJZCLGAQoVREJFbWJs",
+          "ZW1JbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1h",
+          "cmsYAiABKAgSGAoLY3VycmVudFBsYW4YCiABKAVIAIgBARI9CgplbWJsZVBs",
+          "YW5zGBQgASgLMikucm9tc2cuREJFbWJsZW1QbGFuUmVwZWF0ZWRGaWVsZElu",
+          "Y3JlbWVudBITCgZpbml0ZWQYHiABKAhIAYgBAUIOCgxfY3VycmVudFBsYW5C",
+          "CQoHX2luaXRlZCLQAwoUREJFbW9qaUluZm9JbmNyZW1lbnQSDwoHdmVyc2lv",
+          "bhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJTChRkdW5nZW9uRW1vamlJ",
+          "bnN0YWxscxgKIAMoCzI1LnJvbXNnLkRCRW1vamlJbmZvSW5jcmVtZW50LkR1",
+          "bmdlb25FbW9qaUluc3RhbGxzRW50cnkSSQoPZW1vamlFeHBpcmVUaW1lGBQg",
+          "AygLMjAucm9tc2cuREJFbW9qaUluZm9JbmNyZW1lbnQuRW1vamlFeHBpcmVU",
+          "aW1lRW50cnkSNQoJZW1vamlJbmZvGB4gASgLMiIucm9tc2cuSW50NjRSZXBl",
+          "YXRlZEZpZWxkSW5jcmVtZW50GmcKGUR1bmdlb25FbW9qaUluc3RhbGxzRW50",
+          "cnkSCwoDa2V5GAEgASgDEjkKBXZhbHVlGAIgASgLMioucm9tc2cuREJEdW5n",
+          "ZW9uRW1vamlJbnN0YWxsRmllbGRJbmNyZW1lbnQ6AjgBGlIKFEVtb2ppRXhw",
+          "aXJlVGltZUVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJv",
+          "bXNnLkludDY0RmllbGRJbmNyZW1lbnQ6AjgBIuIBChhEQkVtb2ppUGxheUlu",
+          "Zm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgC",
+          "IAEoCBI8ChBlbW9qaUNvbGxlY3Rpb25zGAogASgLMiIucm9tc2cuSW50MzJS",
+          "ZXBlYXRlZEZpZWxkSW5jcmVtZW50EjgKDGVtb2ppVW5sb2NrcxgUIAEoCzIi",
+          "LnJvbXNnLkludDMyUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIYCgtpZGxlRW1v",
+          "amlJRBgeIAEoBUgAiAEBQg4KDF9pZGxlRW1vamlJRCKiAwolREJGaXJzdEhl",
+          "YXJ0VGFza0FjdGl2aXR5RGF0YUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
+          "EhMKC3N5bmNBbGxNYXJrGAIgASgIElQKDGFjdGl2aXR5RGF0YRgKIAMoCzI+",
+          "LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGFJbmNyZW1lbnQu",
+          "QWN0aXZpdHlEYXRhRW50cnkSTgoJZ2V0THZUaW1lGBQgAygLMjsucm9tc2cu",
+          "REJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YUluY3JlbWVudC5HZXRMdlRp",
+          "bWVFbnRyeRpfChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSOQoF",
+          "dmFsdWUYAiABKAsyKi5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGFGaWVs",
+          "ZEluY3JlbWVudDoCOAEaTAoOR2V0THZUaW1lRW50cnkSCwoDa2V5GAEgASgD",
+          "EikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoC",
+          "OAEijgQKEERCR2VucmVJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtz",
+          "eW5jQWxsTWFyaxgCIAEoCBI0Cghjb2RlSW5mbxgKIAEoCzIiLnJvbXNnLkdl",
+          "bnJlQ29kZUluZm9GaWVsZEluY3JlbWVudBIYCgtjdXJyZW50UGxhbhgUIAEo",
+          "BUgAiAEBEhIKBWdlbnJlGB4gASgDSAGIAQESMAoIZ2VucmVNYXAYKCABKAsy",
+          "Hi5yb21zZy5HZW5yZUluZm9GaWVsZEluY3JlbWVudBITCgZpbml0ZWQYMiAB",
+          "KAhIAogBARIbCg5pc05ld1NlYXNvbk50Zhg8IAEoCEgDiAEBEkAKC215UmVj",
+          "b21tZW5kGEYgASgLMisucm9tc2cuREJHZW5yZU15UmVjb21tZW5kUGxhbkZp",
+          "ZWxkSW5jcmVtZW50EkYKDm90aGVyUmVjb21tZW5kGFAgASgLMi4ucm9tc2cu",
+          "REJHZW5yZU90aGVyUmVjb21tZW5kUGxhbkZpZWxkSW5jcmVtZW50EhcKCnJl",
+          "c3BvbnNlSWQYWiABKAVIBIgBARIVCghzZWVrZXJJZBhkIAEoA0gFiAEBQg4K",
+          "DF9jdXJyZW50UGxhbkIICgZfZ2VucmVCCQoHX2luaXRlZEIRCg9faXNOZXdT",
+          "ZWFzb25OdGZCDQoLX3Jlc3BvbnNlSWRCCwoJX3NlZWtlcklkIuwEChpEQkdy",
+          "b3d0aENsYXNzSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
+          "bmNBbGxNYXJrGAIgASgIElsKFW1vZHVsZVRhc2tDb21wbGV0ZU51bRgKIAMo",
+          "CzI8LnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZvSW5jcmVtZW50Lk1vZHVsZVRh",
+          "c2tDb21wbGV0ZU51bUVudHJ5ElcKE21vZHVsZVVubG9ja2VkU3RhZ2UYFCAD",
+          "KAsyOi5yb21zZy5EQkdyb3d0aENsYXNzSW5mb0luY3JlbWVudC5Nb2R1bGVV",
+          "bmxvY2tlZFN0YWdlRW50cnkSGQoMcmFua1Byb2dyZXNzGB4gASgFSACIAQES",
+          "RQoKcmFua1Jld2FyZBgoIAMoCzIxLnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZv",
+          "SW5jcmVtZW50LlJhbmtSZXdhcmRFbnRyeRpYChpNb2R1bGVUYXNrQ29tcGxl",
+          "dGVOdW1FbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21z",
+          "Zy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4ARpWChhNb2R1bGVVbmxvY2tlZFN0",
+          "YWdlRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cu",
+          "SW50MzJGaWVsZEluY3JlbWVudDoCOAEaTQoPUmFua1Jld2FyZEVudHJ5EgsK",
+          "A2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJ",
+          "bmNyZW1lbnQ6AjgBQg8KDV9yYW5rUHJvZ3Jlc3MinwIKFERCR3VpZGVJbmZv",
+          "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
+          "KAgSPAoQZmluaXNoZWRHdWlkZUlkcxgKIAEoCzIiLnJvbXNnLkludDY0UmVw",
+          "ZWF0ZWRGaWVsZEluY3JlbWVudBJNChFndWlkZUZpbmlzaFJlY29yZBgUIAMo",
+          "CzIyLnJvbXNnLkRCR3VpZGVJbmZvSW5jcmVtZW50Lkd1aWRlRmluaXNoUmVj",
+          "b3JkRW50cnkaVAoWR3VpZGVGaW5pc2hSZWNvcmRFbnRyeRILCgNrZXkYASAB",
+          "KAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZpZWxkSW5jcmVtZW50",
+          "OgI4ASLcAgobREJIZXJvaWNTcGlyaXRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNp",
+          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSVAoRZmluaXNoZWRDaGFs",
+          "bGVuZ2UYCiADKAsyOS5yb21zZy5EQkhlcm9pY1NwaXJpdEluZm9JbmNyZW1l",
+          "bnQuRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRIeChFsYXRlc3RDaGFsbGVuZ2VJ",
+          "ZBgUIAEoA0gAiAEBEjUKCm9kaW5TdGF0dWUYHiABKAsyIS5yb21zZy5EQk9k",
+          "aW5TdGF0dWVGaWVsZEluY3JlbWVudBpUChZGaW5pc2hlZENoYWxsZW5nZUVu",
+          "dHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMy",
+          "RmllbGRJbmNyZW1lbnQ6AjgBQhQKEl9sYXRlc3RDaGFsbGVuZ2VJZCKrCQoU",
+          "REJJdGVtc0luZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5j",
+          "QWxsTWFyaxgCIAEoCBIjChRybzNEZWZpbmVTeW5jVmVyc2lvbhiMjQYgASgD",
+          "SACIAQESOwoIcGFja0luZm8YCiADKAsyKS5yb21zZy5EQkl0ZW1zSW5mb0lu",
+          "Y3JlbWVudC5QYWNrSW5mb0VudHJ5EkQKDXF1aWNrVXNlSW5mb3MYFCABKAsy",
+          "LS5yb21zZy5RdWlja1VzZVNhdmVJbmZvUmVwZWF0ZWRGaWVsZEluY3JlbWVu",
+          "dBIsCgdpdGVtQ2RzGB4gASgLMhsucm9tc2cuQ2REYXRhRmllbGRJbmNyZW1l",
+          "bnQSLQoIc2hhcmVDZHMYKCABKAsyGy5yb21zZy5DZERhdGFGaWVsZEluY3Jl",
+          "bWVudBI7Cgh1c2VUaW1lcxgyIAMoCzIpLnJvbXNnLkRCSXRlbXNJbmZvSW5j",
+          "cmVtZW50LlVzZVRpbWVzRW50cnkSQgoQbWVkaWNpbmVzQXV0b1VzZRg8IAEo",
+          "CzIoLnJvbXNnLk1lZGljaW5lc0F1dG9Vc2VTZXRGaWVsZEluY3JlbWVudBIb",
+          "Cg5jdXJyZW50QXJyb3dJRBhGIAEoA0gBiAEBEkcKFGF1dG9EZWNvbXBvc2VT",
+          "ZXR0aW5nGFAgASgLMikucm9tc2cuQXV0b0RlY29tcG9zZVNldHRpbmdGaWVs",
+          "ZEluY3JlbWVudBITCgZmbG93SWQYWiABKANIAogBARI7CghjdXJyZW5jeRhk",
+          "IAMoCzIpLnJvbXNnLkRCSXRlbXNJbmZvSW5jcmVtZW50LkN1cnJlbmN5RW50",
+          "cnkSNwoLc3RvcmFnZVBhY2sYbiABKAsyIi5yb21zZy5EQlN0b3JhZ2VQYWNr",
+          "RmllbGRJbmNyZW1lbnQSPQoJZ3VpZFRvTmV3GHggAygLMioucm9tc2cuREJJ",
+          "dGVtc0luZm9JbmNyZW1lbnQuR3VpZFRvTmV3RW50cnkSRwoQc2hvcnRjdXRC",
+          "YXJJbmZvcxiCASABKAsyLC5yb21zZy5TaG9ydGN1dEJhckluZm9SZXBlYXRl",
+          "ZEZpZWxkSW5jcmVtZW50GlAKDVBhY2tJbmZvRW50cnkSCwoDa2V5GAEgASgF",
+          "Ei4KBXZhbHVlGAIgASgLMh8ucm9tc2cuREJQYWNrSW5mb0ZpZWxkSW5jcmVt",
+          "ZW50OgI4ARpLCg1Vc2VUaW1lc0VudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1",
+          "ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNyZW1lbnQ6AjgBGksKDUN1",
+          "cnJlbmN5RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9t",
+          "c2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAEaSwoOR3VpZFRvTmV3RW50cnkS",
+          "CwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuQm9vbEZpZWxk",
+          "SW5jcmVtZW50OgI4AUIXChVfcm8zRGVmaW5lU3luY1ZlcnNpb25CEQoPX2N1",
+          "cnJlbnRBcnJvd0lEQgkKB19mbG93SWQinwQKFkRCTGlicmFyeUluZm9JbmNy",
+          "ZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI3",
+          "CgVjYXJkcxgKIAMoCzIoLnJvbXNnLkRCTGlicmFyeUluZm9JbmNyZW1lbnQu",
+          "Q2FyZHNFbnRyeRI9Cghtb25zdGVycxgUIAMoCzIrLnJvbXNnLkRCTGlicmFy",
+          "eUluZm9JbmNyZW1lbnQuTW9uc3RlcnNFbnRyeRIaCg1vdmVydmlld1RoZW1l",
+          "GB4gASgDSACIAQESNwoFcGFnZXMYKCADKAsyKC5yb21zZy5EQkxpYnJhcnlJ",
+          "bmZvSW5jcmVtZW50LlBhZ2VzRW50cnkaUgoKQ2FyZHNFbnRyeRILCgNrZXkY",
+          "ASABKAUSMwoFdmFsdWUYAiABKAsyJC5yb21zZy5MaWJyYXJ5Q2FyZEluZm9G",
+          "aWVsZEluY3JlbWVudDoCOAEaWAoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASAB",
+          "KAUSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5MaWJyYXJ5TW9uc3RlckluZm9G",
+          "aWVsZEluY3JlbWVudDoCOAEaUgoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUS",
+          "MwoFdmFsdWUYAiABKAsyJC5yb21zZy5MaWJyYXJ5UGFnZUluZm9GaWVsZElu",
+          "Y3JlbWVudDoCOAFCEAoOX292ZXJ2aWV3VGhlbWUipQQKFkRCTG90dGVyeURh",
           "dGFJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgC",
-          "IAEoCCLiAQoXREJSZXN0cmljdEluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgB",
-          "IAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJICg1yZXN0cmljdENvdW50GAog",
-          "AygLMjEucm9tc2cuREJSZXN0cmljdEluZm9JbmNyZW1lbnQuUmVzdHJpY3RD",
-          "b3VudEVudHJ5GlcKElJlc3RyaWN0Q291bnRFbnRyeRILCgNrZXkYASABKAUS",
-          "MAoFdmFsdWUYAiABKAsyIS5yb21zZy5SZXN0cmljdEluZm9GaWVsZEluY3Jl",
-          "bWVudDoCOAEiogMKHkRCUm9sZUFjaGlldmVtZW50SW5mb0luY3JlbWVudBIP",
-          "Cgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEl0KFGFjaGll",
-          "dmVtZW50TGV2ZWxJbmZvGAogAygLMj8ucm9tc2cuREJSb2xlQWNoaWV2ZW1l",
-          "bnRJbmZvSW5jcmVtZW50LkFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSPwoF",
-          "aW5mb3MYFCADKAsyMC5yb21zZy5EQlJvbGVBY2hpZXZlbWVudEluZm9JbmNy",
-          "ZW1lbnQuSW5mb3NFbnRyeRpmChlBY2hpZXZlbWVudExldmVsSW5mb0VudHJ5",
-          "EgsKA2tleRgBIAEoAxI4CgV2YWx1ZRgCIAEoCzIpLnJvbXNnLkFjaGlldmVt",
-          "ZW50TGV2ZWxJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGlIKCkluZm9zRW50cnkS",
-          "CwoDa2V5GAEgASgDEjMKBXZhbHVlGAIgASgLMiQucm9tc2cuQWNoaWV2ZW1l",
-          "bnRJbmZvRmllbGRJbmNyZW1lbnQ6AjgBIrEIChhEQlJvbGVHdWlsZEluZm9J",
-          "bmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEo",
-          "CBJXChRhY3RpdmVSZXdhcmRSZWNlaXZlZBgKIAMoCzI5LnJvbXNnLkRCUm9s",
-          "ZUd1aWxkSW5mb0luY3JlbWVudC5BY3RpdmVSZXdhcmRSZWNlaXZlZEVudHJ5",
-          "EhoKDWNhbnRCZUludml0ZWQYFCABKAhIAIgBARI8CgtjYXRTaG9wSW5mbxge",
-          "IAEoCzInLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mb0ZpZWxkSW5jcmVtZW50",
-          "EjUKCWd1aWxkSWNvbhgoIAEoCzIiLnJvbXNnLkd1aWxkSGVhZEljb25GaWVs",
-          "ZEluY3JlbWVudBIUCgdndWlsZElkGDIgASgDSAGIAQESGgoNZ3VpbGRMZWFk",
-          "ZXJJZBg8IAEoA0gCiAEBEhsKDmd1aWxkTGVhZGVySm9iGEYgASgFSAOIAQES",
-          "HAoPZ3VpbGRMZWFkZXJOYW1lGFAgASgJSASIAQESFgoJZ3VpbGROYW1lGFog",
-          "ASgJSAWIAQESHgoRaGlzdG9yeUNvbnRyaWJ1dGUYZCABKANIBogBARIaCg1o",
-          "b25vck9mZmljaWFsGG4gASgDSAeIAQESDwoCaWQYeCABKANICIgBARIgChJp",
-          "c0NhdFNob3BBbGxTdWJtaXQYggEgASgISAmIAQESGQoLbGFzdEd1aWxkSWQY",
-          "jAEgASgDSAqIAQESIgoUbXVsdGlBcHBsaWNhdGlvblRpbWUYlgEgASgDSAuI",
-          "AQESFgoIb2ZmaWNpYWwYoAEgASgDSAyIAQESGAoKcHVuaXNoVGltZRiqASAB",
-          "KANIDYgBARI2CgVyaWdodBi0ASABKAsyJi5yb21zZy5HdWlsZE9mZmljYWxS",
-          "aWdodEZpZWxkSW5jcmVtZW50EhQKBnN0YXR1cxi+ASABKAVIDogBARpXChlB",
-          "Y3RpdmVSZXdhcmRSZWNlaXZlZEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1",
-          "ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJbmNyZW1lbnQ6AjgBQhAKDl9j",
-          "YW50QmVJbnZpdGVkQgoKCF9ndWlsZElkQhAKDl9ndWlsZExlYWRlcklkQhEK",
-          "D19ndWlsZExlYWRlckpvYkISChBfZ3VpbGRMZWFkZXJOYW1lQgwKCl9ndWls",
-          "ZE5hbWVCFAoSX2hpc3RvcnlDb250cmlidXRlQhAKDl9ob25vck9mZmljaWFs",
-          "QgUKA19pZEIVChNfaXNDYXRTaG9wQWxsU3VibWl0Qg4KDF9sYXN0R3VpbGRJ",
-          "ZEIXChVfbXVsdGlBcHBsaWNhdGlvblRpbWVCCwoJX29mZmljaWFsQg0KC19w",
-          "dW5pc2hUaW1lQgkKB19zdGF0dXMirAQKGERCUm9sZVNpZWdlRGF0YUluY3Jl",
-          "bWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEj4K",
-          "C2ZhdGlndWVJbmZvGAogASgLMikucm9tc2cuVGVycml0b3J5RmF0aWd1ZUlu",
-          "Zm9GaWVsZEluY3JlbWVudBJPChBndWlsZFZhbG9yUG9pbnRzGBQgAygLMjUu",
-          "cm9tc2cuREJSb2xlU2llZ2VEYXRhSW5jcmVtZW50Lkd1aWxkVmFsb3JQb2lu",
-          "dHNFbnRyeRI2CgxoaXN0b3J5SG9ub3IYHiABKAsyIC5yb21zZy5QbGF5ZXJI",
-          "b25vckZpZWxkSW5jcmVtZW50EhgKC2hvbm9yUG9pbnRzGCggASgDSACIAQES",
-          "IQoUaXNSb3lhbFF1YWxpZmljYXRpb24YMiABKAhIAYgBARIiChVpc1Nlbmlv",
-          "clF1YWxpZmljYXRpb24YPCABKAhIAogBARIYCgt2YWxvclBvaW50cxhGIAEo",
-          "A0gDiAEBGlMKFUd1aWxkVmFsb3JQb2ludHNFbnRyeRILCgNrZXkYASABKAMS",
-          "KQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5jcmVtZW50OgI4",
-          "AUIOCgxfaG9ub3JQb2ludHNCFwoVX2lzUm95YWxRdWFsaWZpY2F0aW9uQhgK",
-          "Fl9pc1NlbmlvclF1YWxpZmljYXRpb25CDgoMX3ZhbG9yUG9pbnRzIu8GChdE",
-          "QlNlYXNvblRhbGVudEluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
-          "bmNBbGxNYXJrGAIgASgIEiMKFHJvM0RlZmluZVN5bmNWZXJzaW9uGIyNBiAB",
-          "KANIAIgBARI2CgRwbGFuGAogAygLMigucm9tc2cuREJTZWFzb25UYWxlbnRJ",
-          "bmNyZW1lbnQuUGxhbkVudHJ5EkgKDXVubG9ja2VkVHJlZXMYFCADKAsyMS5y",
-          "b21zZy5EQlNlYXNvblRhbGVudEluY3JlbWVudC5VbmxvY2tlZFRyZWVzRW50",
-          "cnkSRgoMdW5sb2NrZWROb2RlGB4gAygLMjAucm9tc2cuREJTZWFzb25UYWxl",
-          "bnRJbmNyZW1lbnQuVW5sb2NrZWROb2RlRW50cnkSRAoLdGFsZW50Tm9kZXMY",
-          "KCADKAsyLy5yb21zZy5EQlNlYXNvblRhbGVudEluY3JlbWVudC5UYWxlbnRO",
-          "b2Rlc0VudHJ5EhwKD2JhdHRsZU9hdGhMZXZlbBgyIAEoA0gBiAEBEh8KEmJh",
-          "dHRsZU9hdGhNYXhMZXZlbBg8IAEoA0gCiAEBEhYKCWN1clBsYW5JZBhGIAEo",
-          "A0gDiAEBGlIKCVBsYW5FbnRyeRILCgNrZXkYASABKAMSNAoFdmFsdWUYAiAB",
-          "KAsyJS5yb21zZy5TZWFzb25UYWxlbnRQbGFuRmllbGRJbmNyZW1lbnQ6AjgB",
-          "Gk8KElVubG9ja2VkVHJlZXNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUY",
-          "AiABKAsyGS5yb21zZy5Cb29sRmllbGRJbmNyZW1lbnQ6AjgBGk4KEVVubG9j",
-          "a2VkTm9kZUVudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJv",
-          "bXNnLkJvb2xGaWVsZEluY3JlbWVudDoCOAEaWwoQVGFsZW50Tm9kZXNFbnRy",
-          "eRILCgNrZXkYASABKAMSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5EQlNlYXNv",
-          "blRhbGVudE5vZGVGaWVsZEluY3JlbWVudDoCOAFCFwoVX3JvM0RlZmluZVN5",
-          "bmNWZXJzaW9uQhIKEF9iYXR0bGVPYXRoTGV2ZWxCFQoTX2JhdHRsZU9hdGhN",
-          "YXhMZXZlbEIMCgpfY3VyUGxhbklkIoMCChNEQlNob3BJbmZvSW5jcmVtZW50",
-          "Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSPQoSY29s",
-          "bGVjdENvbW1vZGl0aWVzGAogASgLMiEucm9tc2cuQm9vbFJlcGVhdGVkRmll",
-          "bGRJbmNyZW1lbnQSPQoRY29tbW9kaXR5QnV5VGltZXMYFCABKAsyIi5yb21z",
-          "Zy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSKAobc2hvcHBpbmdDYXJ0",
-          "UHJvdG9jb2xWZXJzaW9uGB4gASgFSACIAQFCHgocX3Nob3BwaW5nQ2FydFBy",
-          "b3RvY29sVmVyc2lvbiK3AwoXREJTb2NpYWxPdXRmaXRJbmNyZW1lbnQSDwoH",
-          "dmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJYChVzb2NpYWxP",
-          "dXRmaXRDb250YWluZXIYCiADKAsyOS5yb21zZy5EQlNvY2lhbE91dGZpdElu",
-          "Y3JlbWVudC5Tb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRJQChFzb2NpYWxP",
-          "dXRmaXRFcXVpcBgUIAMoCzI1LnJvbXNnLkRCU29jaWFsT3V0Zml0SW5jcmVt",
-          "ZW50LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaaAoaU29jaWFsT3V0Zml0Q29u",
-          "dGFpbmVyRW50cnkSCwoDa2V5GAEgASgFEjkKBXZhbHVlGAIgASgLMioucm9t",
-          "c2cuU29jaWFsT3V0Zml0Q29udGFpbmVyRmllbGRJbmNyZW1lbnQ6AjgBGmAK",
-          "FlNvY2lhbE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEgASgFEjUKBXZhbHVl",
-          "GAIgASgLMiYucm9tc2cuU29jaWFsT3V0Zml0RXF1aXBGaWVsZEluY3JlbWVu",
-          "dDoCOAEihwEKGkRCU3RhZ2VSZXdhcmRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNp",
-          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSQwoXYWxsU3RhZ2VSZXdh",
-          "cmRzRmluaXNoZWQYCiABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJ",
-          "bmNyZW1lbnQipAIKFURCU3RhbGxzSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9u",
-          "GAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEjEKBmN1clRheBgKIAEoCzIh",
-          "LnJvbXNnLkxvbmdMb25nUGFpckZpZWxkSW5jcmVtZW50EhcKCm5lZWROb3Rp",
-          "ZnkYFCABKAhIAIgBARIXCgpzdGFsbEVuZFRzGB4gASgDSAGIAQESGgoNc3Rh",
-          "bGxzU2NlbmVJRBgoIAEoBUgCiAEBEjQKCXdlZWtNb25leRgyIAEoCzIhLnJv",
-          "bXNnLkxvbmdMb25nUGFpckZpZWxkSW5jcmVtZW50Qg0KC19uZWVkTm90aWZ5",
-          "Qg0KC19zdGFsbEVuZFRzQhAKDl9zdGFsbHNTY2VuZUlEIrQCChpEQlN0b3Jh",
-          "Z2VIb2xlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNB",
-          "bGxNYXJrGAIgASgIEhgKC2N1cnJlbnRQbGFuGAogASgFSACIAQESEwoGaW5p",
-          "dGVkGBQgASgISAGIAQESSQoMc3RvcmFnZVBsYW5zGB4gAygLMjMucm9tc2cu",
-          "REJTdG9yYWdlSG9sZUluZm9JbmNyZW1lbnQuU3RvcmFnZVBsYW5zRW50cnka",
-          "WwoRU3RvcmFnZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEjUKBXZhbHVlGAIg",
-          "ASgLMiYucm9tc2cuREJTdG9yYWdlUGxhbkluZm9GaWVsZEluY3JlbWVudDoC",
-          "OAFCDgoMX2N1cnJlbnRQbGFuQgkKB19pbml0ZWQikQUKE0RCVGFza0luZm9J",
-          "bmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEo",
-          "CBJICg9jb21wbGV0ZVRhc2tOdW0YCiADKAsyLy5yb21zZy5EQlRhc2tJbmZv",
-          "SW5jcmVtZW50LkNvbXBsZXRlVGFza051bUVudHJ5EjQKBWluZm9zGBQgAygL",
-          "MiUucm9tc2cuREJUYXNrSW5mb0luY3JlbWVudC5JbmZvc0VudHJ5EkIKDHNl",
-          "bGVjdEJyYW5jaBgeIAMoCzIsLnJvbXNnLkRCVGFza0luZm9JbmNyZW1lbnQu",
-          "U2VsZWN0QnJhbmNoRW50cnkSSgoQd2FpdFNlbGVjdEJyYW5jaBgoIAMoCzIw",
-          "LnJvbXNnLkRCVGFza0luZm9JbmNyZW1lbnQuV2FpdFNlbGVjdEJyYW5jaEVu",
-          "dHJ5GlIKFENvbXBsZXRlVGFza051bUVudHJ5EgsKA2tleRgBIAEoAxIpCgV2",
-          "YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNyZW1lbnQ6AjgBGksK",
-          "CkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiwKBXZhbHVlGAIgASgLMh0ucm9t",
-          "c2cuVGFza0luZm9GaWVsZEluY3JlbWVudDoCOAEaTgoRU2VsZWN0QnJhbmNo",
-          "RW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuQm9v",
-          "bEZpZWxkSW5jcmVtZW50OgI4ARpTChVXYWl0U2VsZWN0QnJhbmNoRW50cnkS",
-          "CwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVs",
-          "ZEluY3JlbWVudDoCOAEiXgoUREJUaXRsZUluZm9JbmNyZW1lbnQSDwoHdmVy",
-          "c2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBIUCgd0aXRsZUlkGAog",
-          "ASgDSACIAQFCCgoIX3RpdGxlSWQiogEKHURCVHJhaW5pbmdHcm91bmRJbmZv",
+          "IAEoCBJDCgtkYWlseVJlY29yZBgKIAMoCzIuLnJvbXNnLkRCTG90dGVyeURh",
+          "dGFJbmNyZW1lbnQuRGFpbHlSZWNvcmRFbnRyeRJDCgtsb3R0ZXJ5UG9vbBgU",
+          "IAMoCzIuLnJvbXNnLkRCTG90dGVyeURhdGFJbmNyZW1lbnQuTG90dGVyeVBv",
+          "b2xFbnRyeRJDCgtwaXR5UmVjb3JkcxgeIAMoCzIuLnJvbXNnLkRCTG90dGVy",
+          "eURhdGFJbmNyZW1lbnQuUGl0eVJlY29yZHNFbnRyeRpgChBEYWlseVJlY29y",
+          "ZEVudHJ5EgsKA2tleRgBIAEoBRI7CgV2YWx1ZRgCIAEoCzIsLnJvbXNnLkxv",
+          "dHRlcnlNb2R1bGVEYWlseUNvdW50RmllbGRJbmNyZW1lbnQ6AjgBGlgKEExv",
+          "dHRlcnlQb29sRW50cnkSCwoDa2V5GAEgASgFEjMKBXZhbHVlGAIgASgLMiQu",
+          "cm9tc2cuTG90dGVyeVBvb2xEYXRhRmllbGRJbmNyZW1lbnQ6AjgBGloKEFBp",
+          "dHlSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgFEjUKBXZhbHVlGAIgASgLMiYu",
+          "cm9tc2cuTG90dGVyeVBpdHlSZWNvcmRGaWVsZEluY3JlbWVudDoCOAEi0wIK",
+          "FURCTW91bnRzSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
+          "bmNBbGxNYXJrGAIgASgIEjwKCG1vdW50SWRzGAogAygLMioucm9tc2cuREJN",
+          "b3VudHNJbmZvSW5jcmVtZW50Lk1vdW50SWRzRW50cnkSOAoGbW91bnRzGBQg",
+          "AygLMigucm9tc2cuREJNb3VudHNJbmZvSW5jcmVtZW50Lk1vdW50c0VudHJ5",
+          "Gk8KDU1vdW50SWRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZhbHVlGAIgASgL",
+          "Mh4ucm9tc2cuTW91bnRJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGksKC01vdW50",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxIrCgV2YWx1ZRgCIAEoCzIcLnJvbXNnLkRC",
+          "TW91bnRGaWVsZEluY3JlbWVudDoCOAEi/wIKG0RCTXVsdGlEdW5nZW9uSW5m",
+          "b0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIg",
+          "ASgIEkgKC2R1bmdlb25JbmZvGAogAygLMjMucm9tc2cuREJNdWx0aUR1bmdl",
+          "b25JbmZvSW5jcmVtZW50LkR1bmdlb25JbmZvRW50cnkSGAoLZmlyc3RTZXR0",
+          "ZWQYFCABKAhIAIgBARIYCgtqb2JQb3NpdGlvbhgeIAEoA0gBiAEBEkMKF211",
+          "bHRpRHVuZ2VvblVubG9ja0luZGV4GCggASgLMiIucm9tc2cuSW50NjRSZXBl",
+          "YXRlZEZpZWxkSW5jcmVtZW50GlcKEER1bmdlb25JbmZvRW50cnkSCwoDa2V5",
+          "GAEgASgFEjIKBXZhbHVlGAIgASgLMiMucm9tc2cuREJNdWx0aUR1bmdlb25G",
+          "aWVsZEluY3JlbWVudDoCOAFCDgoMX2ZpcnN0U2V0dGVkQg4KDF9qb2JQb3Np",
+          "dGlvbiLWAwoaREJOZXdBY3Rpdml0eUluZm9JbmNyZW1lbnQSDwoHdmVyc2lv",
+          "bhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJJCgxhY3Rpdml0eUluZm8Y",
+          "CiADKAsyMy5yb21zZy5EQk5ld0FjdGl2aXR5SW5mb0luY3JlbWVudC5BY3Rp",
+          "dml0eUluZm9FbnRyeRJTChFhY3Rpdml0eVR5cGVTdGF0ZRgUIAMoCzI4LnJv",
+          "bXNnLkRCTmV3QWN0aXZpdHlJbmZvSW5jcmVtZW50LkFjdGl2aXR5VHlwZVN0",
+          "YXRlRW50cnkSGgoNbmV3QWN0aXZpdGllcxgeIAEoA0gAiAEBGlwKEUFjdGl2",
+          "aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1ZRgCIAEoCzInLnJv",
+          "bXNnLlBsYXllckFjdGl2aXR5SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpmChZB",
+          "Y3Rpdml0eVR5cGVTdGF0ZUVudHJ5EgsKA2tleRgBIAEoAxI7CgV2YWx1ZRgC",
+          "IAEoCzIsLnJvbXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRlRmllbGRJbmNy",
+          "ZW1lbnQ6AjgBQhAKDl9uZXdBY3Rpdml0aWVzIqUCChdEQk9uZVBpZWNlSW5m",
+          "b0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIg",
+          "ASgIElIKEmR1bmdlb25NaW5QYXNzVGltZRgKIAMoCzI2LnJvbXNnLkRCT25l",
+          "UGllY2VJbmZvSW5jcmVtZW50LkR1bmdlb25NaW5QYXNzVGltZUVudHJ5EjkK",
+          "DW5wY1B1bmlzaFRpbWUYFCABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmll",
+          "bGRJbmNyZW1lbnQaVQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoDa2V5",
+          "GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3Jl",
+          "bWVudDoCOAEiswMKF0RCUGFyYWdvbkxldmVsSW5jcmVtZW50Eg8KB3ZlcnNp",
+          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSNwoLYWN0aXZlR3JvdXAY",
+          "CiABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSEAoD",
+          "ZXhwGBQgASgDSACIAQESFQoIZXh0cmFBZGQYHiABKANIAYgBARIXCgpsZWZ0",
+          "UG9pbnRzGCggASgDSAKIAQESDwoCbHYYMiABKAVIA4gBARIUCgdsdlBvd2Vy",
+          "GDwgASgFSASIAQESQAoJcnVuZWdyb3VwGEYgAygLMi0ucm9tc2cuREJQYXJh",
+          "Z29uTGV2ZWxJbmNyZW1lbnQuUnVuZWdyb3VwRW50cnkaVwoOUnVuZWdyb3Vw",
+          "RW50cnkSCwoDa2V5GAEgASgFEjQKBXZhbHVlGAIgASgLMiUucm9tc2cuUGFy",
+          "YWdvbkxldmVsUnVuZUZpZWxkSW5jcmVtZW50OgI4AUIGCgRfZXhwQgsKCV9l",
+          "eHRyYUFkZEINCgtfbGVmdFBvaW50c0IFCgNfbHZCCgoIX2x2UG93ZXIitwQK",
+          "F0RCUGVyc29uYWxJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoL",
+          "c3luY0FsbE1hcmsYAiABKAgSFgoJY3VyUGxhbklkGAogASgFSACIAQESQAoJ",
+          "cGxhbkluZm9zGBQgAygLMi0ucm9tc2cuREJQZXJzb25hbEluZm9JbmNyZW1l",
+          "bnQuUGxhbkluZm9zRW50cnkSRAoLdW5sb2NrSW5mb3MYHiADKAsyLy5yb21z",
+          "Zy5EQlBlcnNvbmFsSW5mb0luY3JlbWVudC5VbmxvY2tJbmZvc0VudHJ5EkQK",
+          "C3Vwdm90ZVRpbWVzGCggAygLMi8ucm9tc2cuREJQZXJzb25hbEluZm9JbmNy",
+          "ZW1lbnQuVXB2b3RlVGltZXNFbnRyeRpTCg5QbGFuSW5mb3NFbnRyeRILCgNr",
+          "ZXkYASABKAUSMAoFdmFsdWUYAiABKAsyIS5yb21zZy5QZXJzb25hbEluZm9G",
+          "aWVsZEluY3JlbWVudDoCOAEaXQoQVW5sb2NrSW5mb3NFbnRyeRILCgNrZXkY",
+          "ASABKAUSOAoFdmFsdWUYAiABKAsyKS5yb21zZy5EQlBlcnNvbmFsVW5sb2Nr",
+          "SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpOChBVcHZvdGVUaW1lc0VudHJ5EgsK",
+          "A2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJ",
+          "bmNyZW1lbnQ6AjgBQgwKCl9jdXJQbGFuSWQiiAcKEkRCUGV0SW5mb0luY3Jl",
+          "bWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhgK",
+          "C2N1cnJlbnRQbGFuGAogASgFSACIAQESHAoPaW5jdWJhdGlvbkNvdW50GBQg",
+          "ASgDSAGIAQESGgoNaW5jdWJhdGlvbkV4cBgeIAEoA0gCiAEBEkkKEWluY3Vi",
+          "YXRpb25IaXN0b3J5GCggASgLMi4ucm9tc2cuREJJbmN1YmF0ZUhpc3RvcnlS",
+          "ZXBlYXRlZEZpZWxkSW5jcmVtZW50EhkKDGluY3ViYXRpb25MdhgyIAEoBUgD",
+          "iAEBEkUKDmluY3ViYXRpb25TbG90GDwgAygLMi0ucm9tc2cuREJQZXRJbmZv",
+          "SW5jcmVtZW50LkluY3ViYXRpb25TbG90RW50cnkSEwoGaW5pdGVkGEYgASgI",
+          "SASIAQESNwoHbGlzdFBldBhQIAMoCzImLnJvbXNnLkRCUGV0SW5mb0luY3Jl",
+          "bWVudC5MaXN0UGV0RW50cnkSGwoOb25PcGVuVUlSb29tTHYYWiABKAVIBYgB",
+          "ARIRCgRwZXRzGGQgASgDSAaIAQESPQoKc2V0dXBQbGFucxhuIAMoCzIpLnJv",
+          "bXNnLkRCUGV0SW5mb0luY3JlbWVudC5TZXR1cFBsYW5zRW50cnkSFQoIc2tp",
+          "cEFuaW0YeCABKAhIB4gBARpWChNJbmN1YmF0aW9uU2xvdEVudHJ5EgsKA2tl",
+          "eRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNnLkRCU2xvdEluZm9GaWVs",
+          "ZEluY3JlbWVudDoCOAEaTAoMTGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRIr",
+          "CgV2YWx1ZRgCIAEoCzIcLnJvbXNnLlBldERhdGFGaWVsZEluY3JlbWVudDoC",
+          "OAEaVgoPU2V0dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIyCgV2YWx1ZRgC",
+          "IAEoCzIjLnJvbXNnLkRCUGV0U2V0VXBQbGFuRmllbGRJbmNyZW1lbnQ6AjgB",
+          "Qg4KDF9jdXJyZW50UGxhbkISChBfaW5jdWJhdGlvbkNvdW50QhAKDl9pbmN1",
+          "YmF0aW9uRXhwQg8KDV9pbmN1YmF0aW9uTHZCCQoHX2luaXRlZEIRCg9fb25P",
+          "cGVuVUlSb29tTHZCBwoFX3BldHNCCwoJX3NraXBBbmltIkQKHERCUXVlc3Rp",
+          "b25uYWlyZURhdGFJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5j",
+          "QWxsTWFyaxgCIAEoCCLiAQoXREJSZXN0cmljdEluZm9JbmNyZW1lbnQSDwoH",
+          "dmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJICg1yZXN0cmlj",
+          "dENvdW50GAogAygLMjEucm9tc2cuREJSZXN0cmljdEluZm9JbmNyZW1lbnQu",
+          "UmVzdHJpY3RDb3VudEVudHJ5GlcKElJlc3RyaWN0Q291bnRFbnRyeRILCgNr",
+          "ZXkYASABKAUSMAoFdmFsdWUYAiABKAsyIS5yb21zZy5SZXN0cmljdEluZm9G",
+          "aWVsZEluY3JlbWVudDoCOAEiogMKHkRCUm9sZUFjaGlldmVtZW50SW5mb0lu",
+          "Y3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgI",
+          "El0KFGFjaGlldmVtZW50TGV2ZWxJbmZvGAogAygLMj8ucm9tc2cuREJSb2xl",
+          "QWNoaWV2ZW1lbnRJbmZvSW5jcmVtZW50LkFjaGlldmVtZW50TGV2ZWxJbmZv",
+          "RW50cnkSPwoFaW5mb3MYFCADKAsyMC5yb21zZy5EQlJvbGVBY2hpZXZlbWVu",
+          "dEluZm9JbmNyZW1lbnQuSW5mb3NFbnRyeRpmChlBY2hpZXZlbWVudExldmVs",
+          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxI4CgV2YWx1ZRgCIAEoCzIpLnJvbXNn",
+          "LkFjaGlldmVtZW50TGV2ZWxJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGlIKCklu",
+          "Zm9zRW50cnkSCwoDa2V5GAEgASgDEjMKBXZhbHVlGAIgASgLMiQucm9tc2cu",
+          "QWNoaWV2ZW1lbnRJbmZvRmllbGRJbmNyZW1lbnQ6AjgBIrEIChhEQlJvbGVH",
+          "dWlsZEluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
+          "TWFyaxgCIAEoCBJXChRhY3RpdmVSZXdhcmRSZWNlaXZlZBgKIAMoCzI5LnJv",
+          "bXNnLkRCUm9sZUd1aWxkSW5mb0luY3JlbWVudC5BY3RpdmVSZXdhcmRSZWNl",
+          "aXZlZEVudHJ5EhoKDWNhbnRCZUludml0ZWQYFCABKAhIAIgBARI8CgtjYXRT",
+          "aG9wSW5mbxgeIAEoCzInLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mb0ZpZWxk",
+          "SW5jcmVtZW50EjUKCWd1aWxkSWNvbhgoIAEoCzIiLnJvbXNnLkd1aWxkSGVh",
+          "ZEljb25GaWVsZEluY3JlbWVudBIUCgdndWlsZElkGDIgASgDSAGIAQESGgoN",
+          "Z3VpbGRMZWFkZXJJZBg8IAEoA0gCiAEBEhsKDmd1aWxkTGVhZGVySm9iGEYg",
+          "ASgFSAOIAQESHAoPZ3VpbGRMZWFkZXJOYW1lGFAgASgJSASIAQESFgoJZ3Vp",
+          "bGROYW1lGFogASgJSAWIAQESHgoRaGlzdG9yeUNvbnRyaWJ1dGUYZCABKANI",
+          "BogBARIaCg1ob25vck9mZmljaWFsGG4gASgDSAeIAQESDwoCaWQYeCABKANI",
+          "CIgBARIgChJpc0NhdFNob3BBbGxTdWJtaXQYggEgASgISAmIAQESGQoLbGFz",
+          "dEd1aWxkSWQYjAEgASgDSAqIAQESIgoUbXVsdGlBcHBsaWNhdGlvblRpbWUY",
+          "lgEgASgDSAuIAQESFgoIb2ZmaWNpYWwYoAEgASgDSAyIAQESGAoKcHVuaXNo",
+          "VGltZRiqASABKANIDYgBARI2CgVyaWdodBi0ASABKAsyJi5yb21zZy5HdWls",
+          "ZE9mZmljYWxSaWdodEZpZWxkSW5jcmVtZW50EhQKBnN0YXR1cxi+ASABKAVI",
+          "DogBARpXChlBY3RpdmVSZXdhcmRSZWNlaXZlZEVudHJ5EgsKA2tleRgBIAEo",
+          "AxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJbmNyZW1lbnQ6",
+          "AjgBQhAKDl9jYW50QmVJbnZpdGVkQgoKCF9ndWlsZElkQhAKDl9ndWlsZExl",
+          "YWRlcklkQhEKD19ndWlsZExlYWRlckpvYkISChBfZ3VpbGRMZWFkZXJOYW1l",
+          "QgwKCl9ndWlsZE5hbWVCFAoSX2hpc3RvcnlDb250cmlidXRlQhAKDl9ob25v",
+          "ck9mZmljaWFsQgUKA19pZEIVChNfaXNDYXRTaG9wQWxsU3VibWl0Qg4KDF9s",
+          "YXN0R3VpbGRJZEIXChVfbXVsdGlBcHBsaWNhdGlvblRpbWVCCwoJX29mZmlj",
+          "aWFsQg0KC19wdW5pc2hUaW1lQgkKB19zdGF0dXMirAQKGERCUm9sZVNpZWdl",
+          "RGF0YUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
+          "GAIgASgIEj4KC2ZhdGlndWVJbmZvGAogASgLMikucm9tc2cuVGVycml0b3J5",
+          "RmF0aWd1ZUluZm9GaWVsZEluY3JlbWVudBJPChBndWlsZFZhbG9yUG9pbnRz",
+          "GBQgAygLMjUucm9tc2cuREJSb2xlU2llZ2VEYXRhSW5jcmVtZW50Lkd1aWxk",
+          "VmFsb3JQb2ludHNFbnRyeRI2CgxoaXN0b3J5SG9ub3IYHiABKAsyIC5yb21z",
+          "Zy5QbGF5ZXJIb25vckZpZWxkSW5jcmVtZW50EhgKC2hvbm9yUG9pbnRzGCgg",
+          "ASgDSACIAQESIQoUaXNSb3lhbFF1YWxpZmljYXRpb24YMiABKAhIAYgBARIi",
+          "ChVpc1NlbmlvclF1YWxpZmljYXRpb24YPCABKAhIAogBARIYCgt2YWxvclBv",
+          "aW50cxhGIAEoA0gDiAEBGlMKFUd1aWxkVmFsb3JQb2ludHNFbnRyeRILCgNr",
+          "ZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5j",
+          "cmVtZW50OgI4AUIOCgxfaG9ub3JQb2ludHNCFwoVX2lzUm95YWxRdWFsaWZp",
+          "Y2F0aW9uQhgKFl9pc1NlbmlvclF1YWxpZmljYXRpb25CDgoMX3ZhbG9yUG9p",
+          "bnRzIu8GChdEQlNlYXNvblRhbGVudEluY3JlbWVudBIPCgd2ZXJzaW9uGAEg",
+          "ASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEiMKFHJvM0RlZmluZVN5bmNWZXJz",
+          "aW9uGIyNBiABKANIAIgBARI2CgRwbGFuGAogAygLMigucm9tc2cuREJTZWFz",
+          "b25UYWxlbnRJbmNyZW1lbnQuUGxhbkVudHJ5EkgKDXVubG9ja2VkVHJlZXMY",
+          "FCADKAsyMS5yb21zZy5EQlNlYXNvblRhbGVudEluY3JlbWVudC5VbmxvY2tl",
+          "ZFRyZWVzRW50cnkSRgoMdW5sb2NrZWROb2RlGB4gAygLMjAucm9tc2cuREJT",
+          "ZWFzb25UYWxlbnRJbmNyZW1lbnQuVW5sb2NrZWROb2RlRW50cnkSRAoLdGFs",
+          "ZW50Tm9kZXMYKCADKAsyLy5yb21zZy5EQlNlYXNvblRhbGVudEluY3JlbWVu",
+          "dC5UYWxlbnROb2Rlc0VudHJ5EhwKD2JhdHRsZU9hdGhMZXZlbBgyIAEoA0gB",
+          "iAEBEh8KEmJhdHRsZU9hdGhNYXhMZXZlbBg8IAEoA0gCiAEBEhYKCWN1clBs",
+          "YW5JZBhGIAEoA0gDiAEBGlIKCVBsYW5FbnRyeRILCgNrZXkYASABKAMSNAoF",
+          "dmFsdWUYAiABKAsyJS5yb21zZy5TZWFzb25UYWxlbnRQbGFuRmllbGRJbmNy",
+          "ZW1lbnQ6AjgBGk8KElVubG9ja2VkVHJlZXNFbnRyeRILCgNrZXkYASABKAMS",
+          "KAoFdmFsdWUYAiABKAsyGS5yb21zZy5Cb29sRmllbGRJbmNyZW1lbnQ6AjgB",
+          "Gk4KEVVubG9ja2VkTm9kZUVudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgC",
+          "IAEoCzIZLnJvbXNnLkJvb2xGaWVsZEluY3JlbWVudDoCOAEaWwoQVGFsZW50",
+          "Tm9kZXNFbnRyeRILCgNrZXkYASABKAMSNgoFdmFsdWUYAiABKAsyJy5yb21z",
+          "Zy5EQlNlYXNvblRhbGVudE5vZGVGaWVsZEluY3JlbWVudDoCOAFCFwoVX3Jv",
+          "M0RlZmluZVN5bmNWZXJzaW9uQhIKEF9iYXR0bGVPYXRoTGV2ZWxCFQoTX2Jh",
+          "dHRsZU9hdGhNYXhMZXZlbEIMCgpfY3VyUGxhbklkIoMCChNEQlNob3BJbmZv",
           "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
-          "KAgSOwoPY2xhaW1lZEF3YXJkSWRzGAogASgLMiIucm9tc2cuSW50NjRSZXBl",
-          "YXRlZEZpZWxkSW5jcmVtZW50EhMKBm1heERwcxgUIAEoA0gAiAEBQgkKB19t",
-          "YXhEcHMixQEKF0RCVHJlYXN1cmVJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24Y",
-          "ASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSFAoHZXZlbnRJZBgKIAEoA0gA",
-          "iAEBEhQKB2dyb3VwSWQYFCABKANIAYgBARITCgZpdGVtSWQYHiABKANIAogB",
-          "ARIUCgdwb2ludElkGCggASgDSAOIAQFCCgoIX2V2ZW50SWRCCgoIX2dyb3Vw",
-          "SWRCCQoHX2l0ZW1JZEIKCghfcG9pbnRJZCKHBwoXREJXYXJkUm9iZUluZm9J",
+          "KAgSPQoSY29sbGVjdENvbW1vZGl0aWVzGAogASgLMiEucm9tc2cuQm9vbFJl",
+          "cGVhdGVkRmllbGRJbmNyZW1lbnQSPQoRY29tbW9kaXR5QnV5VGltZXMYFCAB",
+          "KAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSKAobc2hv",
+          "cHBpbmdDYXJ0UHJvdG9jb2xWZXJzaW9uGB4gASgFSACIAQFCHgocX3Nob3Bw",
+          "aW5nQ2FydFByb3RvY29sVmVyc2lvbiK3AwoXREJTb2NpYWxPdXRmaXRJbmNy",
+          "ZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJY",
+          "ChVzb2NpYWxPdXRmaXRDb250YWluZXIYCiADKAsyOS5yb21zZy5EQlNvY2lh",
+          "bE91dGZpdEluY3JlbWVudC5Tb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRJQ",
+          "ChFzb2NpYWxPdXRmaXRFcXVpcBgUIAMoCzI1LnJvbXNnLkRCU29jaWFsT3V0",
+          "Zml0SW5jcmVtZW50LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaaAoaU29jaWFs",
+          "T3V0Zml0Q29udGFpbmVyRW50cnkSCwoDa2V5GAEgASgFEjkKBXZhbHVlGAIg",
+          "ASgLMioucm9tc2cuU29jaWFsT3V0Zml0Q29udGFpbmVyRmllbGRJbmNyZW1l",
+          "bnQ6AjgBGmAKFlNvY2lhbE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEgASgF",
+          "EjUKBXZhbHVlGAIgASgLMiYucm9tc2cuU29jaWFsT3V0Zml0RXF1aXBGaWVs",
+          "ZEluY3JlbWVudDoCOAEihwEKGkRCU3RhZ2VSZXdhcmRJbmZvSW5jcmVtZW50",
+          "Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSQwoXYWxs",
+          "U3RhZ2VSZXdhcmRzRmluaXNoZWQYCiABKAsyIi5yb21zZy5JbnQzMlJlcGVh",
+          "dGVkRmllbGRJbmNyZW1lbnQipAIKFURCU3RhbGxzSW5mb0luY3JlbWVudBIP",
+          "Cgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEjEKBmN1clRh",
+          "eBgKIAEoCzIhLnJvbXNnLkxvbmdMb25nUGFpckZpZWxkSW5jcmVtZW50EhcK",
+          "Cm5lZWROb3RpZnkYFCABKAhIAIgBARIXCgpzdGFsbEVuZFRzGB4gASgDSAGI",
+          "AQESGgoNc3RhbGxzU2NlbmVJRBgoIAEoBUgCiAEBEjQKCXdlZWtNb25leRgy",
+          "IAEoCzIhLnJvbXNnLkxvbmdMb25nUGFpckZpZWxkSW5jcmVtZW50Qg0KC19u",
+          "ZWVkTm90aWZ5Qg0KC19zdGFsbEVuZFRzQhAKDl9zdGFsbHNTY2VuZUlEIrQC",
+          "ChpEQlN0b3JhZ2VIb2xlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
+          "EhMKC3N5bmNBbGxNYXJrGAIgASgIEhgKC2N1cnJlbnRQbGFuGAogASgFSACI",
+          "AQESEwoGaW5pdGVkGBQgASgISAGIAQESSQoMc3RvcmFnZVBsYW5zGB4gAygL",
+          "MjMucm9tc2cuREJTdG9yYWdlSG9sZUluZm9JbmNyZW1lbnQuU3RvcmFnZVBs",
+          "YW5zRW50cnkaWwoRU3RvcmFnZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEjUK",
+          "BXZhbHVlGAIgASgLMiYucm9tc2cuREJTdG9yYWdlUGxhbkluZm9GaWVsZElu",
+          "Y3JlbWVudDoCOAFCDgoMX2N1cnJlbnRQbGFuQgkKB19pbml0ZWQikQUKE0RC",
+          "VGFza0luZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
+          "TWFyaxgCIAEoCBJICg9jb21wbGV0ZVRhc2tOdW0YCiADKAsyLy5yb21zZy5E",
+          "QlRhc2tJbmZvSW5jcmVtZW50LkNvbXBsZXRlVGFza051bUVudHJ5EjQKBWlu",
+          "Zm9zGBQgAygLMiUucm9tc2cuREJUYXNrSW5mb0luY3JlbWVudC5JbmZvc0Vu",
+          "dHJ5EkIKDHNlbGVjdEJyYW5jaBgeIAMoCzIsLnJvbXNnLkRCVGFza0luZm9J",
+          "bmNyZW1lbnQuU2VsZWN0QnJhbmNoRW50cnkSSgoQd2FpdFNlbGVjdEJyYW5j",
+          "aBgoIAMoCzIwLnJvbXNnLkRCVGFza0luZm9JbmNyZW1lbnQuV2FpdFNlbGVj",
+          "dEJyYW5jaEVudHJ5GlIKFENvbXBsZXRlVGFza051bUVudHJ5EgsKA2tleRgB",
+          "IAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNyZW1l",
+          "bnQ6AjgBGksKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiwKBXZhbHVlGAIg",
+          "ASgLMh0ucm9tc2cuVGFza0luZm9GaWVsZEluY3JlbWVudDoCOAEaTgoRU2Vs",
+          "ZWN0QnJhbmNoRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhku",
+          "cm9tc2cuQm9vbEZpZWxkSW5jcmVtZW50OgI4ARpTChVXYWl0U2VsZWN0QnJh",
+          "bmNoRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cu",
+          "SW50NjRGaWVsZEluY3JlbWVudDoCOAEiXgoUREJUaXRsZUluZm9JbmNyZW1l",
+          "bnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBIUCgd0",
+          "aXRsZUlkGAogASgDSACIAQFCCgoIX3RpdGxlSWQiogEKHURCVHJhaW5pbmdH",
+          "cm91bmRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0Fs",
+          "bE1hcmsYAiABKAgSOwoPY2xhaW1lZEF3YXJkSWRzGAogASgLMiIucm9tc2cu",
+          "SW50NjRSZXBlYXRlZEZpZWxkSW5jcmVtZW50EhMKBm1heERwcxgUIAEoA0gA",
+          "iAEBQgkKB19tYXhEcHMixQEKF0RCVHJlYXN1cmVJbmZvSW5jcmVtZW50Eg8K",
+          "B3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSFAoHZXZlbnRJ",
+          "ZBgKIAEoA0gAiAEBEhQKB2dyb3VwSWQYFCABKANIAYgBARITCgZpdGVtSWQY",
+          "HiABKANIAogBARIUCgdwb2ludElkGCggASgDSAOIAQFCCgoIX2V2ZW50SWRC",
+          "CgoIX2dyb3VwSWRCCQoHX2l0ZW1JZEIKCghfcG9pbnRJZCKHBwoXREJXYXJk",
+          "Um9iZUluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
+          "TWFyaxgCIAEoCBJYChVhbGxMaWdodFVwQXBwZWFyYW5jZXMYCiADKAsyOS5y",
+          "b21zZy5EQldhcmRSb2JlSW5mb0luY3JlbWVudC5BbGxMaWdodFVwQXBwZWFy",
+          "YW5jZXNFbnRyeRJMCg9hcHBlYXJhbmNlUGxhbnMYFCADKAsyMy5yb21zZy5E",
+          "QldhcmRSb2JlSW5mb0luY3JlbWVudC5BcHBlYXJhbmNlUGxhbnNFbnRyeRJY",
+          "ChVjdXJVc2VBcHBlYXJhbmNlQXR0cnMYHiADKAsyOS5yb21zZy5EQldhcmRS",
+          "b2JlSW5mb0luY3JlbWVudC5DdXJVc2VBcHBlYXJhbmNlQXR0cnNFbnRyeRJQ",
+          "ChFjdXJVc2VBcHBlYXJhbmNlcxgoIAMoCzI1LnJvbXNnLkRCV2FyZFJvYmVJ",
+          "bmZvSW5jcmVtZW50LkN1clVzZUFwcGVhcmFuY2VzRW50cnkSEwoGaXNJbml0",
+          "GDIgASgISACIAQESOgoObGlrZUFwcGVhcmFuY2UYPCABKAsyIi5yb21zZy5J",
+          "bnQ2NFJlcGVhdGVkRmllbGRJbmNyZW1lbnQSFQoId2FyZHJvYmUYRiABKANI",
+          "AYgBARpjChpBbGxMaWdodFVwQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASAB",
+          "KAUSNAoFdmFsdWUYAiABKAsyJS5yb21zZy5EQkFwcGVhcmFuY2VJbmZvRmll",
+          "bGRJbmNyZW1lbnQ6AjgBGl0KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRI0CgV2YWx1ZRgCIAEoCzIlLnJvbXNnLkRCQXBwZWFyYW5jZVBs",
+          "YW5GaWVsZEluY3JlbWVudDoCOAEaWAoaQ3VyVXNlQXBwZWFyYW5jZUF0dHJz",
+          "RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50",
+          "MzJGaWVsZEluY3JlbWVudDoCOAEaVAoWQ3VyVXNlQXBwZWFyYW5jZXNFbnRy",
+          "eRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZp",
+          "ZWxkSW5jcmVtZW50OgI4AUIJCgdfaXNJbml0QgsKCV93YXJkcm9iZSKlBgoW",
+          "REJXaWxkQUZLSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
+          "bmNBbGxNYXJrGAIgASgIEj0KD2N1cnJlbnRTbmFwc2hvdBgKIAEoCzIkLnJv",
+          "bXNnLkFGS0Ryb3BTbmFwc2hvdEZpZWxkSW5jcmVtZW50Ek0KEGRhaWx5RHJv",
+          "cFJlY29yZHMYFCADKAsyMy5yb21zZy5EQldpbGRBRktJbmZvSW5jcmVtZW50",
+          "LkRhaWx5RHJvcFJlY29yZHNFbnRyeRIjChZoaWdoTXVsdGlwbGllclBhdXNl",
+          "ZEF0GB4gASgDSACIAQESJgoZaGlnaE11bHRpcGxpZXJUaW1lU2Vjb25kcxgo",
+          "IAEoA0gBiAEBEiAKE2lzSGlnaE1hZ25pZmljYXRpb24YMiABKAhIAogBARIT",
+          "CgZpc0luaXQYPCABKAhIA4gBARIYCgtpc1N1c3BlbmRlZBhGIAEoCEgEiAEB",
+          "Ej0KEW1vbnN0ZXJDb2xsZWN0aW9uGFAgASgLMiIucm9tc2cuSW50NjRSZXBl",
+          "YXRlZEZpZWxkSW5jcmVtZW50Ej4KEHByZXZpb3VzU25hcHNob3QYWiABKAsy",
+          "JC5yb21zZy5BRktEcm9wU25hcHNob3RGaWVsZEluY3JlbWVudBIiChVzdW1I",
+          "aWdoTXVsdGlwbGllclRpbWUYZCABKANIBYgBARIbCg50b2RheUtpbGxDb3Vu",
+          "dBhuIAEoBUgGiAEBGmAKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNrZXkY",
+          "ASABKAMSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5EYWlseUFGS0Ryb3BSZWNv",
+          "cmRGaWVsZEluY3JlbWVudDoCOAFCGQoXX2hpZ2hNdWx0aXBsaWVyUGF1c2Vk",
+          "QXRCHAoaX2hpZ2hNdWx0aXBsaWVyVGltZVNlY29uZHNCFgoUX2lzSGlnaE1h",
+          "Z25pZmljYXRpb25CCQoHX2lzSW5pdEIOCgxfaXNTdXNwZW5kZWRCGAoWX3N1",
+          "bUhpZ2hNdWx0aXBsaWVyVGltZUIRCg9fdG9kYXlLaWxsQ291bnQiPQoVREJX",
+          "aXphcmRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0Fs",
+          "bE1hcmsYAiABKAgi6gEKGUZ1bmN0aW9uT3BlbkluZm9JbmNyZW1lbnQSDwoH",
+          "dmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJSChFmdW5jdGlv",
+          "bk9wZW5JbmZvcxgKIAMoCzI3LnJvbXNnLkZ1bmN0aW9uT3BlbkluZm9JbmNy",
+          "ZW1lbnQuRnVuY3Rpb25PcGVuSW5mb3NFbnRyeRpTChZGdW5jdGlvbk9wZW5J",
+          "bmZvc0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNn",
+          "LkJvb2xGaWVsZEluY3JlbWVudDoCOAEiQgoaSW52ZW50b3J5R3JpZFBsYW5J",
           "bmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEo",
-          "CBJYChVhbGxMaWdodFVwQXBwZWFyYW5jZXMYCiADKAsyOS5yb21zZy5EQldh",
-          "cmRSb2JlSW5mb0luY3JlbWVudC5BbGxMaWdodFVwQXBwZWFyYW5jZXNFbnRy",
-          "eRJMCg9hcHBlYXJhbmNlUGxhbnMYFCADKAsyMy5yb21zZy5EQldhcmRSb2Jl",
-          "SW5mb0luY3JlbWVudC5BcHBlYXJhbmNlUGxhbnNFbnRyeRJYChVjdXJVc2VB",
-          "cHBlYXJhbmNlQXR0cnMYHiADKAsyOS5yb21zZy5EQldhcmRSb2JlSW5mb0lu",
-          "Y3JlbWVudC5DdXJVc2VBcHBlYXJhbmNlQXR0cnNFbnRyeRJQChFjdXJVc2VB",
-          "cHBlYXJhbmNlcxgoIAMoCzI1LnJvbXNnLkRCV2FyZFJvYmVJbmZvSW5jcmVt",
-          "ZW50LkN1clVzZUFwcGVhcmFuY2VzRW50cnkSEwoGaXNJbml0GDIgASgISACI",
-          "AQESOgoObGlrZUFwcGVhcmFuY2UYPCABKAsyIi5yb21zZy5JbnQ2NFJlcGVh",
-          "dGVkRmllbGRJbmNyZW1lbnQSFQoId2FyZHJvYmUYRiABKANIAYgBARpjChpB",
-          "bGxMaWdodFVwQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASABKAUSNAoFdmFs",
-          "dWUYAiABKAsyJS5yb21zZy5EQkFwcGVhcmFuY2VJbmZvRmllbGRJbmNyZW1l",
-          "bnQ6AjgBGl0KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRI0",
-          "CgV2YWx1ZRgCIAEoCzIlLnJvbXNnLkRCQXBwZWFyYW5jZVBsYW5GaWVsZElu",
-          "Y3JlbWVudDoCOAEaWAoaQ3VyVXNlQXBwZWFyYW5jZUF0dHJzRW50cnkSCwoD",
-          "a2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50MzJGaWVsZElu",
-          "Y3JlbWVudDoCOAEaVAoWQ3VyVXNlQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkY",
-          "ASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZpZWxkSW5jcmVt",
-          "ZW50OgI4AUIJCgdfaXNJbml0QgsKCV93YXJkcm9iZSKlBgoWREJXaWxkQUZL",
-          "SW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
-          "GAIgASgIEj0KD2N1cnJlbnRTbmFwc2hvdBgKIAEoCzIkLnJvbXNnLkFGS0Ry",
-          "b3BTbmFwc2hvdEZpZWxkSW5jcmVtZW50Ek0KEGRhaWx5RHJvcFJlY29yZHMY",
-          "FCADKAsyMy5yb21zZy5EQldpbGRBRktJbmZvSW5jcmVtZW50LkRhaWx5RHJv",
-          "cFJlY29yZHNFbnRyeRIjChZoaWdoTXVsdGlwbGllclBhdXNlZEF0GB4gASgD",
-          "SACIAQESJgoZaGlnaE11bHRpcGxpZXJUaW1lU2Vjb25kcxgoIAEoA0gBiAEB",
-          "EiAKE2lzSGlnaE1hZ25pZmljYXRpb24YMiABKAhIAogBARITCgZpc0luaXQY",
-          "PCABKAhIA4gBARIYCgtpc1N1c3BlbmRlZBhGIAEoCEgEiAEBEj0KEW1vbnN0",
-          "ZXJDb2xsZWN0aW9uGFAgASgLMiIucm9tc2cuSW50NjRSZXBlYXRlZEZpZWxk",
-          "SW5jcmVtZW50Ej4KEHByZXZpb3VzU25hcHNob3QYWiABKAsyJC5yb21zZy5B",
-          "RktEcm9wU25hcHNob3RGaWVsZEluY3JlbWVudBIiChVzdW1IaWdoTXVsdGlw",
-          "bGllclRpbWUYZCABKANIBYgBARIbCg50b2RheUtpbGxDb3VudBhuIAEoBUgG",
-          "iAEBGmAKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNrZXkYASABKAMSNgoF",
-          "dmFsdWUYAiABKAsyJy5yb21zZy5EYWlseUFGS0Ryb3BSZWNvcmRGaWVsZElu",
-          "Y3JlbWVudDoCOAFCGQoXX2hpZ2hNdWx0aXBsaWVyUGF1c2VkQXRCHAoaX2hp",
-          "Z2hNdWx0aXBsaWVyVGltZVNlY29uZHNCFgoUX2lzSGlnaE1hZ25pZmljYXRp",
-          "b25CCQoHX2lzSW5pdEIOCgxfaXNTdXNwZW5kZWRCGAoWX3N1bUhpZ2hNdWx0",
-          "aXBsaWVyVGltZUIRCg9fdG9kYXlLaWxsQ291bnQiPQoVREJXaXphcmRJbmZv",
-          "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
-          "KAgi6gEKGUZ1bmN0aW9uT3BlbkluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgB",
-          "IAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJSChFmdW5jdGlvbk9wZW5JbmZv",
-          "cxgKIAMoCzI3LnJvbXNnLkZ1bmN0aW9uT3BlbkluZm9JbmNyZW1lbnQuRnVu",
-          "Y3Rpb25PcGVuSW5mb3NFbnRyeRpTChZGdW5jdGlvbk9wZW5JbmZvc0VudHJ5",
-          "EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkJvb2xGaWVs",
-          "ZEluY3JlbWVudDoCOAEiQgoaSW52ZW50b3J5R3JpZFBsYW5JbmNyZW1lbnQS",
-          "DwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCCJeCh1BRktE",
-          "cm9wU25hcHNob3RGaWVsZEluY3JlbWVudBIlCgNhbGwYASABKAsyFi5yb21z",
-          "Zy5BRktEcm9wU25hcHNob3RIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJe",
-          "Ch1BY2hpZXZlbWVudEluZm9GaWVsZEluY3JlbWVudBIlCgNhbGwYASABKAsy",
-          "Fi5yb21zZy5BY2hpZXZlbWVudEluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2",
-          "YWx1ZSJoCiJBY2hpZXZlbWVudExldmVsSW5mb0ZpZWxkSW5jcmVtZW50EioK",
-          "A2FsbBgBIAEoCzIbLnJvbXNnLkFjaGlldmVtZW50TGV2ZWxJbmZvSAASDQoD",
-          "ZGVsGAMgASgISABCBwoFdmFsdWUicQorQWR2ZW50dXJlRnVuY3Rpb25JbmZv",
-          "UmVwZWF0ZWRGaWVsZEluY3JlbWVudBI5CgNhbGwYASABKAsyKi5yb21zZy5B",
-          "ZHZlbnR1cmVGdW5jdGlvbkluZm9SZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVl",
-          "IlIKI0FkdmVudHVyZUZ1bmN0aW9uSW5mb1JlcGVhdGVkT3JpZ2luEisKBXZh",
-          "bHVlGAEgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25JbmZvImIKH0Fy",
-          "ZWFDb25jdXJNYXBJbmZvRmllbGRJbmNyZW1lbnQSJwoDYWxsGAEgASgLMhgu",
-          "cm9tc2cuQXJlYUNvbmN1ck1hcEluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2",
-          "YWx1ZSJQChZBcmVhSW5mb0ZpZWxkSW5jcmVtZW50Eh4KA2FsbBgBIAEoCzIP",
-          "LnJvbXNnLkFyZWFJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiaAoi",
-          "QXV0b0RlY29tcG9zZVNldHRpbmdGaWVsZEluY3JlbWVudBIqCgNhbGwYASAB",
-          "KAsyGy5yb21zZy5BdXRvRGVjb21wb3NlU2V0dGluZ0gAEg0KA2RlbBgDIAEo",
-          "CEgAQgcKBXZhbHVlIjsKEkJvb2xGaWVsZEluY3JlbWVudBINCgNhbGwYASAB",
-          "KAhIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJPChpCb29sUmVwZWF0ZWRG",
-          "aWVsZEluY3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5Cb29sUmVwZWF0",
-          "ZWRPcmlnaW5IAEIHCgV2YWx1ZSIjChJCb29sUmVwZWF0ZWRPcmlnaW4SDQoF",
-          "dmFsdWUYASADKAgieQovQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZFJlcGVh",
-          "dGVkRmllbGRJbmNyZW1lbnQSPQoDYWxsGAEgASgLMi4ucm9tc2cuQ2FzdWFs",
-          "QmF0dGxlSGlzdG9yeVJlY29yZFJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUi",
-          "WgonQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZFJlcGVhdGVkT3JpZ2luEi8K",
-          "BXZhbHVlGAEgAygLMiAucm9tc2cuQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29y",
-          "ZCJiCh9DYXN1YWxCYXR0bGVTdGF0c0ZpZWxkSW5jcmVtZW50EicKA2FsbBgB",
-          "IAEoCzIYLnJvbXNnLkNhc3VhbEJhdHRsZVN0YXRzSAASDQoDZGVsGAMgASgI",
-          "SABCBwoFdmFsdWUiTAoUQ2REYXRhRmllbGRJbmNyZW1lbnQSHAoDYWxsGAEg",
-          "ASgLMg0ucm9tc2cuQ2REYXRhSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUi",
-          "cwosQ2hpY2tlblNlYXNvblN0YXRpc3RpY1JlcGVhdGVkRmllbGRJbmNyZW1l",
-          "bnQSOgoDYWxsGAEgASgLMisucm9tc2cuQ2hpY2tlblNlYXNvblN0YXRpc3Rp",
-          "Y1JlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiVAokQ2hpY2tlblNlYXNvblN0",
-          "YXRpc3RpY1JlcGVhdGVkT3JpZ2luEiwKBXZhbHVlGAEgAygLMh0ucm9tc2cu",
-          "Q2hpY2tlblNlYXNvblN0YXRpc3RpYyJpCidDaGlja2VuVXBkYXRlRGF0YVJl",
-          "cGVhdGVkRmllbGRJbmNyZW1lbnQSNQoDYWxsGAEgASgLMiYucm9tc2cuQ2hp",
-          "Y2tlblVwZGF0ZURhdGFSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVlIkoKH0No",
-          "aWNrZW5VcGRhdGVEYXRhUmVwZWF0ZWRPcmlnaW4SJwoFdmFsdWUYASADKAsy",
-          "GC5yb21zZy5DaGlja2VuVXBkYXRlRGF0YSJgCh5EQkFwcGVhcmFuY2VJbmZv",
-          "RmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cuREJBcHBlYXJh",
-          "bmNlSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImAKHkRCQXBwZWFy",
-          "YW5jZVBsYW5GaWVsZEluY3JlbWVudBImCgNhbGwYASABKAsyFy5yb21zZy5E",
-          "QkFwcGVhcmFuY2VQbGFuSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiZgoh",
-          "REJDYXJlZXJTcGVjaWFsU2xvdEZpZWxkSW5jcmVtZW50EikKA2FsbBgBIAEo",
-          "CzIaLnJvbXNnLkRCQ2FyZWVyU3BlY2lhbFNsb3RIABINCgNkZWwYAyABKAhI",
-          "AEIHCgV2YWx1ZSJxCitEQkNoaWNrZW5DYXJlZXJSZWNvcmRSZXBlYXRlZEZp",
-          "ZWxkSW5jcmVtZW50EjkKA2FsbBgBIAEoCzIqLnJvbXNnLkRCQ2hpY2tlbkNh",
-          "cmVlclJlY29yZFJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiUgojREJDaGlj",
-          "a2VuQ2FyZWVyUmVjb3JkUmVwZWF0ZWRPcmlnaW4SKwoFdmFsdWUYASADKAsy",
-          "HC5yb21zZy5EQkNoaWNrZW5DYXJlZXJSZWNvcmQiZgohREJEYWlseUFjdGl2",
-          "aXR5RGF0YUZpZWxkSW5jcmVtZW50EikKA2FsbBgBIAEoCzIaLnJvbXNnLkRC",
-          "RGFpbHlBY3Rpdml0eURhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJq",
-          "CiNEQkR1bmdlb25FbW9qaUluc3RhbGxGaWVsZEluY3JlbWVudBIrCgNhbGwY",
-          "ASABKAsyHC5yb21zZy5EQkR1bmdlb25FbW9qaUluc3RhbGxIABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZSJfCiJEQkVtYmxlbVBsYW5SZXBlYXRlZEZpZWxk",
-          "SW5jcmVtZW50EjAKA2FsbBgBIAEoCzIhLnJvbXNnLkRCRW1ibGVtUGxhblJl",
-          "cGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiQAoaREJFbWJsZW1QbGFuUmVwZWF0",
-          "ZWRPcmlnaW4SIgoFdmFsdWUYASADKAsyEy5yb21zZy5EQkVtYmxlbVBsYW4i",
-          "YAoeREJFcXVpcENyYWZ0SW5mb0ZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEo",
-          "CzIXLnJvbXNnLkRCRXF1aXBDcmFmdEluZm9IABINCgNkZWwYAyABKAhIAEIH",
-          "CgV2YWx1ZSJWChlEQkVxdWlwUGxhbkZpZWxkSW5jcmVtZW50EiEKA2FsbBgB",
-          "IAEoCzISLnJvbXNnLkRCRXF1aXBQbGFuSAASDQoDZGVsGAMgASgISABCBwoF",
-          "dmFsdWUibAokREJHZW5yZU15UmVjb21tZW5kUGxhbkZpZWxkSW5jcmVtZW50",
-          "EiwKA2FsbBgBIAEoCzIdLnJvbXNnLkRCR2VucmVNeVJlY29tbWVuZFBsYW5I",
-          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJyCidEQkdlbnJlT3RoZXJSZWNv",
-          "bW1lbmRQbGFuRmllbGRJbmNyZW1lbnQSLwoDYWxsGAEgASgLMiAucm9tc2cu",
-          "REJHZW5yZU90aGVyUmVjb21tZW5kUGxhbkgAEg0KA2RlbBgDIAEoCEgAQgcK",
-          "BXZhbHVlImQKIERCR3VpbGRDYXRTaG9wSW5mb0ZpZWxkSW5jcmVtZW50EigK",
-          "A2FsbBgBIAEoCzIZLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mb0gAEg0KA2Rl",
-          "bBgDIAEoCEgAQgcKBXZhbHVlImkKJ0RCSW5jdWJhdGVIaXN0b3J5UmVwZWF0",
-          "ZWRGaWVsZEluY3JlbWVudBI1CgNhbGwYASABKAsyJi5yb21zZy5EQkluY3Vi",
-          "YXRlSGlzdG9yeVJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiSgofREJJbmN1",
-          "YmF0ZUhpc3RvcnlSZXBlYXRlZE9yaWdpbhInCgV2YWx1ZRgBIAMoCzIYLnJv",
-          "bXNnLkRCSW5jdWJhdGVIaXN0b3J5Ik4KFURCTW91bnRGaWVsZEluY3JlbWVu",
-          "dBIdCgNhbGwYASABKAsyDi5yb21zZy5EQk1vdW50SAASDQoDZGVsGAMgASgI",
-          "SABCBwoFdmFsdWUiXAocREJNdWx0aUR1bmdlb25GaWVsZEluY3JlbWVudBIk",
-          "CgNhbGwYASABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbkgAEg0KA2RlbBgD",
-          "IAEoCEgAQgcKBXZhbHVlIlgKGkRCT2RpblN0YXR1ZUZpZWxkSW5jcmVtZW50",
-          "EiIKA2FsbBgBIAEoCzITLnJvbXNnLkRCT2RpblN0YXR1ZUgAEg0KA2RlbBgD",
-          "IAEoCEgAQgcKBXZhbHVlIlQKGERCUGFja0luZm9GaWVsZEluY3JlbWVudBIg",
-          "CgNhbGwYASABKAsyES5yb21zZy5EQlBhY2tJbmZvSAASDQoDZGVsGAMgASgI",
-          "SABCBwoFdmFsdWUiaAoiREJQZXJzb25hbFVubG9ja0luZm9GaWVsZEluY3Jl",
-          "bWVudBIqCgNhbGwYASABKAsyGy5yb21zZy5EQlBlcnNvbmFsVW5sb2NrSW5m",
-          "b0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlwKHERCUGV0U2V0VXBQbGFu",
-          "RmllbGRJbmNyZW1lbnQSJAoDYWxsGAEgASgLMhUucm9tc2cuREJQZXRTZXRV",
-          "cFBsYW5IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJkCiBEQlNlYXNvblRh",
-          "bGVudE5vZGVGaWVsZEluY3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5E",
-          "QlNlYXNvblRhbGVudE5vZGVIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJU",
-          "ChhEQlNsb3RJbmZvRmllbGRJbmNyZW1lbnQSIAoDYWxsGAEgASgLMhEucm9t",
-          "c2cuREJTbG90SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIloKG0RC",
-          "U3RvcmFnZVBhY2tGaWVsZEluY3JlbWVudBIjCgNhbGwYASABKAsyFC5yb21z",
-          "Zy5EQlN0b3JhZ2VQYWNrSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiYgof",
-          "REJTdG9yYWdlUGxhbkluZm9GaWVsZEluY3JlbWVudBInCgNhbGwYASABKAsy",
-          "GC5yb21zZy5EQlN0b3JhZ2VQbGFuSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcK",
-          "BXZhbHVlImQKIERhaWx5QUZLRHJvcFJlY29yZEZpZWxkSW5jcmVtZW50EigK",
-          "A2FsbBgBIAEoCzIZLnJvbXNnLkRhaWx5QUZLRHJvcFJlY29yZEgAEg0KA2Rl",
-          "bBgDIAEoCEgAQgcKBXZhbHVlInkKL0RyYWdvbklzbGFuZEhpc3RvcnlSZWNv",
-          "cmRSZXBlYXRlZEZpZWxkSW5jcmVtZW50Ej0KA2FsbBgBIAEoCzIuLnJvbXNn",
-          "LkRyYWdvbklzbGFuZEhpc3RvcnlSZWNvcmRSZXBlYXRlZE9yaWdpbkgAQgcK",
-          "BXZhbHVlIloKJ0RyYWdvbklzbGFuZEhpc3RvcnlSZWNvcmRSZXBlYXRlZE9y",
-          "aWdpbhIvCgV2YWx1ZRgBIAMoCzIgLnJvbXNnLkRyYWdvbklzbGFuZEhpc3Rv",
-          "cnlSZWNvcmQifQoxRHJhZ29uSXNsYW5kU2Vhc29uU3RhdGlzdGljUmVwZWF0",
-          "ZWRGaWVsZEluY3JlbWVudBI/CgNhbGwYASABKAsyMC5yb21zZy5EcmFnb25J",
-          "c2xhbmRTZWFzb25TdGF0aXN0aWNSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVl",
-          "Il4KKURyYWdvbklzbGFuZFNlYXNvblN0YXRpc3RpY1JlcGVhdGVkT3JpZ2lu",
-          "EjEKBXZhbHVlGAEgAygLMiIucm9tc2cuRHJhZ29uSXNsYW5kU2Vhc29uU3Rh",
-          "dGlzdGljImoKI0ZpcnN0SGVhcnRUYXNrQ2ZnRGF0YUZpZWxkSW5jcmVtZW50",
-          "EisKA2FsbBgBIAEoCzIcLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YUgA",
-          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIloKG0dlbnJlQ29kZUluZm9GaWVs",
-          "ZEluY3JlbWVudBIjCgNhbGwYASABKAsyFC5yb21zZy5HZW5yZUNvZGVJbmZv",
-          "SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiUgoXR2VucmVJbmZvRmllbGRJ",
-          "bmNyZW1lbnQSHwoDYWxsGAEgASgLMhAucm9tc2cuR2VucmVJbmZvSAASDQoD",
-          "ZGVsGAMgASgISABCBwoFdmFsdWUiWgobR3VpbGRIZWFkSWNvbkZpZWxkSW5j",
-          "cmVtZW50EiMKA2FsbBgBIAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb25IABIN",
-          "CgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJiCh9HdWlsZE9mZmljYWxSaWdodEZp",
-          "ZWxkSW5jcmVtZW50EicKA2FsbBgBIAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNh",
-          "bFJpZ2h0SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiZAogSGlzdG9yeUF1",
-          "Y3Rpb25JdGVtRmllbGRJbmNyZW1lbnQSKAoDYWxsGAEgASgLMhkucm9tc2cu",
-          "SGlzdG9yeUF1Y3Rpb25JdGVtSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUi",
-          "PAoTSW50MzJGaWVsZEluY3JlbWVudBINCgNhbGwYASABKAVIABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZSJRChtJbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1l",
-          "bnQSKQoDYWxsGAEgASgLMhoucm9tc2cuSW50MzJSZXBlYXRlZE9yaWdpbkgA",
-          "QgcKBXZhbHVlIiQKE0ludDMyUmVwZWF0ZWRPcmlnaW4SDQoFdmFsdWUYASAD",
-          "KAUiPAoTSW50NjRGaWVsZEluY3JlbWVudBINCgNhbGwYASABKANIABINCgNk",
-          "ZWwYAyABKAhIAEIHCgV2YWx1ZSJRChtJbnQ2NFJlcGVhdGVkRmllbGRJbmNy",
-          "ZW1lbnQSKQoDYWxsGAEgASgLMhoucm9tc2cuSW50NjRSZXBlYXRlZE9yaWdp",
-          "bkgAQgcKBXZhbHVlIiQKE0ludDY0UmVwZWF0ZWRPcmlnaW4SDQoFdmFsdWUY",
-          "ASADKAMiWAoaSXRlbUJhc2VJbmZvRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEg",
-          "ASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvSAASDQoDZGVsGAMgASgISABCBwoF",
-          "dmFsdWUiXgodTGlicmFyeUNhcmRJbmZvRmllbGRJbmNyZW1lbnQSJQoDYWxs",
-          "GAEgASgLMhYucm9tc2cuTGlicmFyeUNhcmRJbmZvSAASDQoDZGVsGAMgASgI",
-          "SABCBwoFdmFsdWUiZAogTGlicmFyeU1vbnN0ZXJJbmZvRmllbGRJbmNyZW1l",
-          "bnQSKAoDYWxsGAEgASgLMhkucm9tc2cuTGlicmFyeU1vbnN0ZXJJbmZvSAAS",
-          "DQoDZGVsGAMgASgISABCBwoFdmFsdWUiXgodTGlicmFyeVBhZ2VJbmZvRmll",
-          "bGRJbmNyZW1lbnQSJQoDYWxsGAEgASgLMhYucm9tc2cuTGlicmFyeVBhZ2VJ",
-          "bmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiWAoaTG9uZ0xvbmdQYWly",
-          "RmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMucm9tc2cuTG9uZ0xvbmdQ",
-          "YWlySAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUibgolTG90dGVyeU1vZHVs",
-          "ZURhaWx5Q291bnRGaWVsZEluY3JlbWVudBItCgNhbGwYASABKAsyHi5yb21z",
-          "Zy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3VudEgAEg0KA2RlbBgDIAEoCEgAQgcK",
-          "BXZhbHVlImIKH0xvdHRlcnlQaXR5UmVjb3JkRmllbGRJbmNyZW1lbnQSJwoD",
-          "YWxsGAEgASgLMhgucm9tc2cuTG90dGVyeVBpdHlSZWNvcmRIABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZSJeCh1Mb3R0ZXJ5UG9vbERhdGFGaWVsZEluY3Jl",
-          "bWVudBIlCgNhbGwYASABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9vbERhdGFIABIN",
-          "CgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJmCiFNZWRpY2luZXNBdXRvVXNlU2V0",
-          "RmllbGRJbmNyZW1lbnQSKQoDYWxsGAEgASgLMhoucm9tc2cuTWVkaWNpbmVz",
-          "QXV0b1VzZVNldEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlIKF01vdW50",
-          "SW5mb0ZpZWxkSW5jcmVtZW50Eh8KA2FsbBgBIAEoCzIQLnJvbXNnLk1vdW50",
-          "SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImAKHlBhcmFnb25MZXZl",
-          "bFJ1bmVGaWVsZEluY3JlbWVudBImCgNhbGwYASABKAsyFy5yb21zZy5QYXJh",
-          "Z29uTGV2ZWxSdW5lSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiWAoaUGVy",
-          "c29uYWxJbmZvRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMucm9tc2cu",
-          "UGVyc29uYWxJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiTgoVUGV0",
-          "RGF0YUZpZWxkSW5jcmVtZW50Eh0KA2FsbBgBIAEoCzIOLnJvbXNnLlBldERh",
-          "dGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJkCiBQbGF5ZXJBY3Rpdml0",
-          "eUluZm9GaWVsZEluY3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5QbGF5",
-          "ZXJBY3Rpdml0eUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJuCiVQ",
-          "bGF5ZXJBY3Rpdml0eVR5cGVTdGF0ZUZpZWxkSW5jcmVtZW50Ei0KA2FsbBgB",
-          "IAEoCzIeLnJvbXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRlSAASDQoDZGVs",
-          "GAMgASgISABCBwoFdmFsdWUiVgoZUGxheWVySG9ub3JGaWVsZEluY3JlbWVu",
-          "dBIhCgNhbGwYASABKAsyEi5yb21zZy5QbGF5ZXJIb25vckgAEg0KA2RlbBgD",
-          "IAEoCEgAQgcKBXZhbHVlImcKJlF1aWNrVXNlU2F2ZUluZm9SZXBlYXRlZEZp",
-          "ZWxkSW5jcmVtZW50EjQKA2FsbBgBIAEoCzIlLnJvbXNnLlF1aWNrVXNlU2F2",
-          "ZUluZm9SZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVlIkgKHlF1aWNrVXNlU2F2",
-          "ZUluZm9SZXBlYXRlZE9yaWdpbhImCgV2YWx1ZRgBIAMoCzIXLnJvbXNnLlF1",
-          "aWNrVXNlU2F2ZUluZm8iWAoaUmVzdHJpY3RJbmZvRmllbGRJbmNyZW1lbnQS",
-          "IgoDYWxsGAEgASgLMhMucm9tc2cuUmVzdHJpY3RJbmZvSAASDQoDZGVsGAMg",
-          "ASgISABCBwoFdmFsdWUiYAoeU2Vhc29uVGFsZW50UGxhbkZpZWxkSW5jcmVt",
-          "ZW50EiYKA2FsbBgBIAEoCzIXLnJvbXNnLlNlYXNvblRhbGVudFBsYW5IABIN",
-          "CgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJlCiVTaG9ydGN1dEJhckluZm9SZXBl",
-          "YXRlZEZpZWxkSW5jcmVtZW50EjMKA2FsbBgBIAEoCzIkLnJvbXNnLlNob3J0",
-          "Y3V0QmFySW5mb1JlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiRgodU2hvcnRj",
-          "dXRCYXJJbmZvUmVwZWF0ZWRPcmlnaW4SJQoFdmFsdWUYASADKAsyFi5yb21z",
-          "Zy5TaG9ydGN1dEJhckluZm8iagojU29jaWFsT3V0Zml0Q29udGFpbmVyRmll",
-          "bGRJbmNyZW1lbnQSKwoDYWxsGAEgASgLMhwucm9tc2cuU29jaWFsT3V0Zml0",
-          "Q29udGFpbmVySAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiYgofU29jaWFs",
-          "T3V0Zml0RXF1aXBGaWVsZEluY3JlbWVudBInCgNhbGwYASABKAsyGC5yb21z",
-          "Zy5Tb2NpYWxPdXRmaXRFcXVpcEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVl",
-          "IlAKFlRhc2tJbmZvRmllbGRJbmNyZW1lbnQSHgoDYWxsGAEgASgLMg8ucm9t",
-          "c2cuVGFza0luZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJoCiJUZXJy",
-          "aXRvcnlGYXRpZ3VlSW5mb0ZpZWxkSW5jcmVtZW50EioKA2FsbBgBIAEoCzIb",
-          "LnJvbXNnLlRlcnJpdG9yeUZhdGlndWVJbmZvSAASDQoDZGVsGAMgASgISABC",
-          "BwoFdmFsdWUqjgEKE0VQZXJzb25hbEVkaXRvclR5cGUSHAoYRVBlcnNvbmFs",
-          "RWRpdG9yVHlwZV9Ob25lEAASHgoaRVBlcnNvbmFsRWRpdG9yVHlwZV9EZWNh",
-          "bHMQARIcChhFUGVyc29uYWxFZGl0b3JUeXBlX1JvbGUQAhIbChdFUGVyc29u",
-          "YWxFZGl0b3JUeXBlX1BldBADYgZwcm90bzM="));
+          "CCJeCh1BRktEcm9wU25hcHNob3RGaWVsZEluY3JlbWVudBIlCgNhbGwYASAB",
+          "KAsyFi5yb21zZy5BRktEcm9wU25hcHNob3RIABINCgNkZWwYAyABKAhIAEIH",
+          "CgV2YWx1ZSJeCh1BY2hpZXZlbWVudEluZm9GaWVsZEluY3JlbWVudBIlCgNh",
+          "bGwYASABKAsyFi5yb21zZy5BY2hpZXZlbWVudEluZm9IABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZSJoCiJBY2hpZXZlbWVudExldmVsSW5mb0ZpZWxkSW5j",
+          "cmVtZW50EioKA2FsbBgBIAEoCzIbLnJvbXNnLkFjaGlldmVtZW50TGV2ZWxJ",
+          "bmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUicQorQWR2ZW50dXJlRnVu",
+          "Y3Rpb25JbmZvUmVwZWF0ZWRGaWVsZEluY3JlbWVudBI5CgNhbGwYASABKAsy",
+          "Ki5yb21zZy5BZHZlbnR1cmVGdW5jdGlvbkluZm9SZXBlYXRlZE9yaWdpbkgA",
+          "QgcKBXZhbHVlIlIKI0FkdmVudHVyZUZ1bmN0aW9uSW5mb1JlcGVhdGVkT3Jp",
+          "Z2luEisKBXZhbHVlGAEgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25J",
+          "bmZvImIKH0FyZWFDb25jdXJNYXBJbmZvRmllbGRJbmNyZW1lbnQSJwoDYWxs",
+          "GAEgASgLMhgucm9tc2cuQXJlYUNvbmN1ck1hcEluZm9IABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZSJQChZBcmVhSW5mb0ZpZWxkSW5jcmVtZW50Eh4KA2Fs",
+          "bBgBIAEoCzIPLnJvbXNnLkFyZWFJbmZvSAASDQoDZGVsGAMgASgISABCBwoF",
+          "dmFsdWUiaAoiQXV0b0RlY29tcG9zZVNldHRpbmdGaWVsZEluY3JlbWVudBIq",
+          "CgNhbGwYASABKAsyGy5yb21zZy5BdXRvRGVjb21wb3NlU2V0dGluZ0gAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlInkKL0Nhc3VhbEJhdHRsZUhpc3RvcnlS",
+          "ZWNvcmRSZXBlYXRlZEZpZWxkSW5jcmVtZW50Ej0KA2FsbBgBIAEoCzIuLnJv",
+          "bXNnLkNhc3VhbEJhdHRsZUhpc3RvcnlSZWNvcmRSZXBlYXRlZE9yaWdpbkgA",
+          "QgcKBXZhbHVlIloKJ0Nhc3VhbEJhdHRsZUhpc3RvcnlSZWNvcmRSZXBlYXRl",
+          "ZE9yaWdpbhIvCgV2YWx1ZRgBIAMoCzIgLnJvbXNnLkNhc3VhbEJhdHRsZUhp",
+          "c3RvcnlSZWNvcmQiYgofQ2FzdWFsQmF0dGxlU3RhdHNGaWVsZEluY3JlbWVu",
+          "dBInCgNhbGwYASABKAsyGC5yb21zZy5DYXN1YWxCYXR0bGVTdGF0c0gAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlIkwKFENkRGF0YUZpZWxkSW5jcmVtZW50",
+          "EhwKA2FsbBgBIAEoCzINLnJvbXNnLkNkRGF0YUgAEg0KA2RlbBgDIAEoCEgA",
+          "QgcKBXZhbHVlInMKLENoaWNrZW5TZWFzb25TdGF0aXN0aWNSZXBlYXRlZEZp",
+          "ZWxkSW5jcmVtZW50EjoKA2FsbBgBIAEoCzIrLnJvbXNnLkNoaWNrZW5TZWFz",
+          "b25TdGF0aXN0aWNSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVlIlQKJENoaWNr",
+          "ZW5TZWFzb25TdGF0aXN0aWNSZXBlYXRlZE9yaWdpbhIsCgV2YWx1ZRgBIAMo",
+          "CzIdLnJvbXNnLkNoaWNrZW5TZWFzb25TdGF0aXN0aWMiaQonQ2hpY2tlblVw",
+          "ZGF0ZURhdGFSZXBlYXRlZEZpZWxkSW5jcmVtZW50EjUKA2FsbBgBIAEoCzIm",
+          "LnJvbXNnLkNoaWNrZW5VcGRhdGVEYXRhUmVwZWF0ZWRPcmlnaW5IAEIHCgV2",
+          "YWx1ZSJKCh9DaGlja2VuVXBkYXRlRGF0YVJlcGVhdGVkT3JpZ2luEicKBXZh",
+          "bHVlGAEgAygLMhgucm9tc2cuQ2hpY2tlblVwZGF0ZURhdGEiYAoeREJBcHBl",
+          "YXJhbmNlSW5mb0ZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIXLnJvbXNn",
+          "LkRCQXBwZWFyYW5jZUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJg",
+          "Ch5EQkFwcGVhcmFuY2VQbGFuRmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgL",
+          "Mhcucm9tc2cuREJBcHBlYXJhbmNlUGxhbkgAEg0KA2RlbBgDIAEoCEgAQgcK",
+          "BXZhbHVlImYKIURCQ2FyZWVyU3BlY2lhbFNsb3RGaWVsZEluY3JlbWVudBIp",
+          "CgNhbGwYASABKAsyGi5yb21zZy5EQkNhcmVlclNwZWNpYWxTbG90SAASDQoD",
+          "ZGVsGAMgASgISABCBwoFdmFsdWUicQorREJDaGlja2VuQ2FyZWVyUmVjb3Jk",
+          "UmVwZWF0ZWRGaWVsZEluY3JlbWVudBI5CgNhbGwYASABKAsyKi5yb21zZy5E",
+          "QkNoaWNrZW5DYXJlZXJSZWNvcmRSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVl",
+          "IlIKI0RCQ2hpY2tlbkNhcmVlclJlY29yZFJlcGVhdGVkT3JpZ2luEisKBXZh",
+          "bHVlGAEgAygLMhwucm9tc2cuREJDaGlja2VuQ2FyZWVyUmVjb3JkImYKIURC",
+          "RGFpbHlBY3Rpdml0eURhdGFGaWVsZEluY3JlbWVudBIpCgNhbGwYASABKAsy",
+          "Gi5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhSAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUiagojREJEdW5nZW9uRW1vamlJbnN0YWxsRmllbGRJbmNyZW1l",
+          "bnQSKwoDYWxsGAEgASgLMhwucm9tc2cuREJEdW5nZW9uRW1vamlJbnN0YWxs",
+          "SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiXwoiREJFbWJsZW1QbGFuUmVw",
+          "ZWF0ZWRGaWVsZEluY3JlbWVudBIwCgNhbGwYASABKAsyIS5yb21zZy5EQkVt",
+          "YmxlbVBsYW5SZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVlIkAKGkRCRW1ibGVt",
+          "UGxhblJlcGVhdGVkT3JpZ2luEiIKBXZhbHVlGAEgAygLMhMucm9tc2cuREJF",
+          "bWJsZW1QbGFuImAKHkRCRXF1aXBDcmFmdEluZm9GaWVsZEluY3JlbWVudBIm",
+          "CgNhbGwYASABKAsyFy5yb21zZy5EQkVxdWlwQ3JhZnRJbmZvSAASDQoDZGVs",
+          "GAMgASgISABCBwoFdmFsdWUiVgoZREJFcXVpcFBsYW5GaWVsZEluY3JlbWVu",
+          "dBIhCgNhbGwYASABKAsyEi5yb21zZy5EQkVxdWlwUGxhbkgAEg0KA2RlbBgD",
+          "IAEoCEgAQgcKBXZhbHVlImwKJERCR2VucmVNeVJlY29tbWVuZFBsYW5GaWVs",
+          "ZEluY3JlbWVudBIsCgNhbGwYASABKAsyHS5yb21zZy5EQkdlbnJlTXlSZWNv",
+          "bW1lbmRQbGFuSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUicgonREJHZW5y",
+          "ZU90aGVyUmVjb21tZW5kUGxhbkZpZWxkSW5jcmVtZW50Ei8KA2FsbBgBIAEo",
+          "CzIgLnJvbXNnLkRCR2VucmVPdGhlclJlY29tbWVuZFBsYW5IABINCgNkZWwY",
+          "AyABKAhIAEIHCgV2YWx1ZSJkCiBEQkd1aWxkQ2F0U2hvcEluZm9GaWVsZElu",
+          "Y3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5EQkd1aWxkQ2F0U2hvcElu",
+          "Zm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJpCidEQkluY3ViYXRlSGlz",
+          "dG9yeVJlcGVhdGVkRmllbGRJbmNyZW1lbnQSNQoDYWxsGAEgASgLMiYucm9t",
+          "c2cuREJJbmN1YmF0ZUhpc3RvcnlSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVl",
+          "IkoKH0RCSW5jdWJhdGVIaXN0b3J5UmVwZWF0ZWRPcmlnaW4SJwoFdmFsdWUY",
+          "ASADKAsyGC5yb21zZy5EQkluY3ViYXRlSGlzdG9yeSJOChVEQk1vdW50Rmll",
+          "bGRJbmNyZW1lbnQSHQoDYWxsGAEgASgLMg4ucm9tc2cuREJNb3VudEgAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlIlwKHERCTXVsdGlEdW5nZW9uRmllbGRJ",
+          "bmNyZW1lbnQSJAoDYWxsGAEgASgLMhUucm9tc2cuREJNdWx0aUR1bmdlb25I",
+          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJYChpEQk9kaW5TdGF0dWVGaWVs",
+          "ZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21zZy5EQk9kaW5TdGF0dWVI",
+          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJUChhEQlBhY2tJbmZvRmllbGRJ",
+          "bmNyZW1lbnQSIAoDYWxsGAEgASgLMhEucm9tc2cuREJQYWNrSW5mb0gAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlImgKIkRCUGVyc29uYWxVbmxvY2tJbmZv",
+          "RmllbGRJbmNyZW1lbnQSKgoDYWxsGAEgASgLMhsucm9tc2cuREJQZXJzb25h",
+          "bFVubG9ja0luZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJcChxEQlBl",
+          "dFNldFVwUGxhbkZpZWxkSW5jcmVtZW50EiQKA2FsbBgBIAEoCzIVLnJvbXNn",
+          "LkRCUGV0U2V0VXBQbGFuSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiZAog",
+          "REJTZWFzb25UYWxlbnROb2RlRmllbGRJbmNyZW1lbnQSKAoDYWxsGAEgASgL",
+          "Mhkucm9tc2cuREJTZWFzb25UYWxlbnROb2RlSAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUiVAoYREJTbG90SW5mb0ZpZWxkSW5jcmVtZW50EiAKA2FsbBgB",
+          "IAEoCzIRLnJvbXNnLkRCU2xvdEluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2",
+          "YWx1ZSJaChtEQlN0b3JhZ2VQYWNrRmllbGRJbmNyZW1lbnQSIwoDYWxsGAEg",
+          "ASgLMhQucm9tc2cuREJTdG9yYWdlUGFja0gAEg0KA2RlbBgDIAEoCEgAQgcK",
+          "BXZhbHVlImIKH0RCU3RvcmFnZVBsYW5JbmZvRmllbGRJbmNyZW1lbnQSJwoD",
+          "YWxsGAEgASgLMhgucm9tc2cuREJTdG9yYWdlUGxhbkluZm9IABINCgNkZWwY",
+          "AyABKAhIAEIHCgV2YWx1ZSJkCiBEYWlseUFGS0Ryb3BSZWNvcmRGaWVsZElu",
+          "Y3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5EYWlseUFGS0Ryb3BSZWNv",
+          "cmRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJ5Ci9EcmFnb25Jc2xhbmRI",
+          "aXN0b3J5UmVjb3JkUmVwZWF0ZWRGaWVsZEluY3JlbWVudBI9CgNhbGwYASAB",
+          "KAsyLi5yb21zZy5EcmFnb25Jc2xhbmRIaXN0b3J5UmVjb3JkUmVwZWF0ZWRP",
+          "cmlnaW5IAEIHCgV2YWx1ZSJaCidEcmFnb25Jc2xhbmRIaXN0b3J5UmVjb3Jk",
+          "UmVwZWF0ZWRPcmlnaW4SLwoFdmFsdWUYASADKAsyIC5yb21zZy5EcmFnb25J",
+          "c2xhbmRIaXN0b3J5UmVjb3JkIn0KMURyYWdvbklzbGFuZFNlYXNvblN0YXRp",
+          "c3RpY1JlcGVhdGVkRmllbGRJbmNyZW1lbnQSPwoDYWxsGAEgASgLMjAucm9t",
+          "c2cuRHJhZ29uSXNsYW5kU2Vhc29uU3RhdGlzdGljUmVwZWF0ZWRPcmlnaW5I",
+          "AEIHCgV2YWx1ZSJeCilEcmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWNSZXBl",
+          "YXRlZE9yaWdpbhIxCgV2YWx1ZRgBIAMoCzIiLnJvbXNnLkRyYWdvbklzbGFu",
+          "ZFNlYXNvblN0YXRpc3RpYyJqCiNGaXJzdEhlYXJ0VGFza0NmZ0RhdGFGaWVs",
+          "ZEluY3JlbWVudBIrCgNhbGwYASABKAsyHC5yb21zZy5GaXJzdEhlYXJ0VGFz",
+          "a0NmZ0RhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJaChtHZW5yZUNv",
+          "ZGVJbmZvRmllbGRJbmNyZW1lbnQSIwoDYWxsGAEgASgLMhQucm9tc2cuR2Vu",
+          "cmVDb2RlSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlIKF0dlbnJl",
+          "SW5mb0ZpZWxkSW5jcmVtZW50Eh8KA2FsbBgBIAEoCzIQLnJvbXNnLkdlbnJl",
+          "SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImIKH0d1aWxkT2ZmaWNh",
+          "bFJpZ2h0RmllbGRJbmNyZW1lbnQSJwoDYWxsGAEgASgLMhgucm9tc2cuR3Vp",
+          "bGRPZmZpY2FsUmlnaHRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJkCiBI",
+          "aXN0b3J5QXVjdGlvbkl0ZW1GaWVsZEluY3JlbWVudBIoCgNhbGwYASABKAsy",
+          "GS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW1IABINCgNkZWwYAyABKAhIAEIH",
+          "CgV2YWx1ZSJeCh1MaWJyYXJ5Q2FyZEluZm9GaWVsZEluY3JlbWVudBIlCgNh",
+          "bGwYASABKAsyFi5yb21zZy5MaWJyYXJ5Q2FyZEluZm9IABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZSJkCiBMaWJyYXJ5TW9uc3RlckluZm9GaWVsZEluY3Jl",
+          "bWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5MaWJyYXJ5TW9uc3RlckluZm9I",
+          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJeCh1MaWJyYXJ5UGFnZUluZm9G",
+          "aWVsZEluY3JlbWVudBIlCgNhbGwYASABKAsyFi5yb21zZy5MaWJyYXJ5UGFn",
+          "ZUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJYChpMb25nTG9uZ1Bh",
+          "aXJGaWVsZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21zZy5Mb25nTG9u",
+          "Z1BhaXJIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJuCiVMb3R0ZXJ5TW9k",
+          "dWxlRGFpbHlDb3VudEZpZWxkSW5jcmVtZW50Ei0KA2FsbBgBIAEoCzIeLnJv",
+          "bXNnLkxvdHRlcnlNb2R1bGVEYWlseUNvdW50SAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUiYgofTG90dGVyeVBpdHlSZWNvcmRGaWVsZEluY3JlbWVudBIn",
+          "CgNhbGwYASABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29yZEgAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlIl4KHUxvdHRlcnlQb29sRGF0YUZpZWxkSW5j",
+          "cmVtZW50EiUKA2FsbBgBIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YUgA",
+          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImYKIU1lZGljaW5lc0F1dG9Vc2VT",
+          "ZXRGaWVsZEluY3JlbWVudBIpCgNhbGwYASABKAsyGi5yb21zZy5NZWRpY2lu",
+          "ZXNBdXRvVXNlU2V0SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiUgoXTW91",
+          "bnRJbmZvRmllbGRJbmNyZW1lbnQSHwoDYWxsGAEgASgLMhAucm9tc2cuTW91",
+          "bnRJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiYAoeUGFyYWdvbkxl",
+          "dmVsUnVuZUZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIXLnJvbXNnLlBh",
+          "cmFnb25MZXZlbFJ1bmVIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJYChpQ",
+          "ZXJzb25hbEluZm9GaWVsZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21z",
+          "Zy5QZXJzb25hbEluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJOChVQ",
+          "ZXREYXRhRmllbGRJbmNyZW1lbnQSHQoDYWxsGAEgASgLMg4ucm9tc2cuUGV0",
+          "RGF0YUgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImQKIFBsYXllckFjdGl2",
+          "aXR5SW5mb0ZpZWxkSW5jcmVtZW50EigKA2FsbBgBIAEoCzIZLnJvbXNnLlBs",
+          "YXllckFjdGl2aXR5SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIm4K",
+          "JVBsYXllckFjdGl2aXR5VHlwZVN0YXRlRmllbGRJbmNyZW1lbnQSLQoDYWxs",
+          "GAEgASgLMh4ucm9tc2cuUGxheWVyQWN0aXZpdHlUeXBlU3RhdGVIABINCgNk",
+          "ZWwYAyABKAhIAEIHCgV2YWx1ZSJWChlQbGF5ZXJIb25vckZpZWxkSW5jcmVt",
+          "ZW50EiEKA2FsbBgBIAEoCzISLnJvbXNnLlBsYXllckhvbm9ySAASDQoDZGVs",
+          "GAMgASgISABCBwoFdmFsdWUiZwomUXVpY2tVc2VTYXZlSW5mb1JlcGVhdGVk",
+          "RmllbGRJbmNyZW1lbnQSNAoDYWxsGAEgASgLMiUucm9tc2cuUXVpY2tVc2VT",
+          "YXZlSW5mb1JlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiSAoeUXVpY2tVc2VT",
+          "YXZlSW5mb1JlcGVhdGVkT3JpZ2luEiYKBXZhbHVlGAEgAygLMhcucm9tc2cu",
+          "UXVpY2tVc2VTYXZlSW5mbyJYChpSZXN0cmljdEluZm9GaWVsZEluY3JlbWVu",
+          "dBIiCgNhbGwYASABKAsyEy5yb21zZy5SZXN0cmljdEluZm9IABINCgNkZWwY",
+          "AyABKAhIAEIHCgV2YWx1ZSJgCh5TZWFzb25UYWxlbnRQbGFuRmllbGRJbmNy",
+          "ZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cuU2Vhc29uVGFsZW50UGxhbkgA",
+          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImUKJVNob3J0Y3V0QmFySW5mb1Jl",
+          "cGVhdGVkRmllbGRJbmNyZW1lbnQSMwoDYWxsGAEgASgLMiQucm9tc2cuU2hv",
+          "cnRjdXRCYXJJbmZvUmVwZWF0ZWRPcmlnaW5IAEIHCgV2YWx1ZSJGCh1TaG9y",
+          "dGN1dEJhckluZm9SZXBlYXRlZE9yaWdpbhIlCgV2YWx1ZRgBIAMoCzIWLnJv",
+          "bXNnLlNob3J0Y3V0QmFySW5mbyJqCiNTb2NpYWxPdXRmaXRDb250YWluZXJG",
+          "aWVsZEluY3JlbWVudBIrCgNhbGwYASABKAsyHC5yb21zZy5Tb2NpYWxPdXRm",
+          "aXRDb250YWluZXJIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJiCh9Tb2Np",
+          "YWxPdXRmaXRFcXVpcEZpZWxkSW5jcmVtZW50EicKA2FsbBgBIAEoCzIYLnJv",
+          "bXNnLlNvY2lhbE91dGZpdEVxdWlwSAASDQoDZGVsGAMgASgISABCBwoFdmFs",
+          "dWUiUAoWVGFza0luZm9GaWVsZEluY3JlbWVudBIeCgNhbGwYASABKAsyDy5y",
+          "b21zZy5UYXNrSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImgKIlRl",
+          "cnJpdG9yeUZhdGlndWVJbmZvRmllbGRJbmNyZW1lbnQSKgoDYWxsGAEgASgL",
+          "Mhsucm9tc2cuVGVycml0b3J5RmF0aWd1ZUluZm9IABINCgNkZWwYAyABKAhI",
+          "AEIHCgV2YWx1ZSJwCiZEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVGaWVsZElu",
+          "Y3JlbWVudBIuCgNhbGwYASABKA4yHy5yb21zZy5EQk11bHRpRHVuZ2Vvbkhv",
+          "bm9yU3RhdGVIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJkCiBEQlNlYXNv",
+          "blJlZmluZVNsb3RGaWVsZEluY3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21z",
+          "Zy5EQlNlYXNvblJlZmluZVNsb3RIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
+          "ZSJqCiNEQlN0b3JhZ2VQYWNrQ2FyZEluZm9GaWVsZEluY3JlbWVudBIrCgNh",
+          "bGwYASABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm9IABINCgNk",
+          "ZWwYAyABKAhIAEIHCgV2YWx1ZSqOAQoTRVBlcnNvbmFsRWRpdG9yVHlwZRIc",
+          "ChhFUGVyc29uYWxFZGl0b3JUeXBlX05vbmUQABIeChpFUGVyc29uYWxFZGl0",
+          "b3JUeXBlX0RlY2FscxABEhwKGEVQZXJzb25hbEVkaXRvclR5cGVfUm9sZRAC",
+          "EhsKF0VQZXJzb25hbEVkaXRvclR5cGVfUGV0EANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBaseReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGCommonIncrementReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGSkillGrowthIncrementReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.EPersonalEditorType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -1212,36 +1254,36 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPityRecordIncrement), global::Romsg.LotteryPityRecordIncrement.Parser, new[]{ "PityCount", "MustCount", "TotalCount", "HitPityCount" }, new[]{ "PityCount", "MustCount", "TotalCount", "HitPityCount" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LotteryPoolDataIncrement), global::Romsg.LotteryPoolDataIncrement.Parser, new[]{ "PoolId", "FreeCount", "DailyCount", "IsOpen", "MaxDrawTypeOpen" }, new[]{ "PoolId", "FreeCount", "DailyCount", "IsOpen", "MaxDrawTypeOpen" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.RestrictInfoIncrement), global::Romsg.RestrictInfoIncrement.Parser, new[]{ "Id", "Count", "LastRecoverTime", "HistoryUseCount", "NextRecoverTime", "LimitCount" }, new[]{ "Id", "Count", "LastRecoverTime", "HistoryUseCount", "NextRecoverTime", "LimitCount" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardInfoIncrement), global::Romsg.AdventureCardInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardInfoIncrement), global::Romsg.AdventureCardInfoIncrement.Parser, new[]{ "CardId" }, new[]{ "CardId" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardLibraryInfo), global::Romsg.AdventureCardLibraryInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardLibraryInfoIncrement), global::Romsg.AdventureCardLibraryInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureProgressIncrement), global::Romsg.AdventureProgressIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanIncrement), global::Romsg.DBEmblemPlanIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureProgressIncrement), global::Romsg.AdventureProgressIncrement.Parser, new[]{ "AdventureId", "TriggerTimes" }, new[]{ "AdventureId", "TriggerTimes" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanIncrement), global::Romsg.DBEmblemPlanIncrement.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, new[]{ "PlanName" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfoIncrement), global::Romsg.DBEquipInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, new[]{ "CurrentEquipPlan", "Inited", "RefineEffectLv" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordIncrement), global::Romsg.DBChickenCareerRecordIncrement.Parser, new[]{ "UseTimes", "FirstPlaceCount", "MaxRecordValues" }, new[]{ "UseTimes", "FirstPlaceCount" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordIncrement.Types.maxRecordValuesFieldIncrement), global::Romsg.DBChickenCareerRecordIncrement.Types.maxRecordValuesFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanIncrement), global::Romsg.DBEquipPlanIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanIncrement), global::Romsg.DBEquipPlanIncrement.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, new[]{ "PlanName" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfo), global::Romsg.DBGmtQuestionnaireInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGmtQuestionnaireInfoIncrement), global::Romsg.DBGmtQuestionnaireInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorIncrement), global::Romsg.DBMultiDungeonHonorIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonSacredBlessingsIncrement), global::Romsg.DBMultiDungeonSacredBlessingsIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPartIncrement), global::Romsg.DBSeasonRefineEquipPartIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackIncrement), global::Romsg.DBStoragePackIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorIncrement), global::Romsg.DBMultiDungeonHonorIncrement.Parser, new[]{ "HonorInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonSacredBlessingsIncrement), global::Romsg.DBMultiDungeonSacredBlessingsIncrement.Parser, new[]{ "FirstPassTeamLeaderName", "FirstUnlockTime", "IsNeedTip", "TeamLeaderId", "UnlockSacredBlessingID" }, new[]{ "FirstPassTeamLeaderName", "FirstUnlockTime", "IsNeedTip", "TeamLeaderId", "UnlockSacredBlessingID" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPartIncrement), global::Romsg.DBSeasonRefineEquipPartIncrement.Parser, new[]{ "RefineSlots" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackIncrement), global::Romsg.DBStoragePackIncrement.Parser, new[]{ "CardInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmBanInfo), global::Romsg.GmBanInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GmBanInfoIncrement), global::Romsg.GmBanInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServer), global::Romsg.ItemControlServer.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemControlServerIncrement), global::Romsg.ItemControlServerIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantIncrement), global::Romsg.MountEtchantIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MountEtchantIncrement), global::Romsg.MountEtchantIncrement.Parser, new[]{ "EtChantData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfoIncrement), global::Romsg.DBEquipCraftInfoIncrement.Parser, new[]{ "Rank", "EquipType", "OrangeGuarantee", "RedGuarantee", "CraftCount" }, new[]{ "Rank", "EquipType", "OrangeGuarantee", "RedGuarantee", "CraftCount" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyIncrement), global::Romsg.PlanBasePropertyIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.PlanBasePropertyIncrement), global::Romsg.PlanBasePropertyIncrement.Parser, new[]{ "BaseProperty", "PlanName", "AttrPoints", "UsedAttrPoints", "Power", "SkillGenre" }, new[]{ "PlanName", "AttrPoints", "UsedAttrPoints", "SkillGenre" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfo), global::Romsg.SeasonInfo.Parser, new[]{ "SeasonId", "PlayBookId", "SeasonAreaId", "StartTime", "EndTime", "BreakTime", "StageId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonInfoIncrement), global::Romsg.SeasonInfoIncrement.Parser, new[]{ "SeasonId", "PlayBookId", "SeasonAreaId", "StartTime", "EndTime", "BreakTime", "StageId" }, new[]{ "SeasonId", "PlayBookId", "SeasonAreaId", "StartTime", "EndTime", "BreakTime", "StageId" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlanIncrement), global::Romsg.SeasonTalentPlanIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SeasonTalentPlanIncrement), global::Romsg.SeasonTalentPlanIncrement.Parser, new[]{ "TalentNodes", "PlanName" }, new[]{ "PlanName" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfo), global::Romsg.SpuPriceInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SpuPriceInfoIncrement), global::Romsg.SpuPriceInfoIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemPlanIncrement), global::Romsg.TotemPlanIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TotemPlanIncrement), global::Romsg.TotemPlanIncrement.Parser, new[]{ "SetUpTotem", "PlanName", "Power" }, new[]{ "PlanName" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeApprovalListIncrement), global::Romsg.TradeApprovalListIncrement.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfoIncrement), global::Romsg.TradeCareInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TradeCareInfoIncrement), global::Romsg.TradeCareInfoIncrement.Parser, new[]{ "ItemIdList" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfo), global::Romsg.copySaleHistoryInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.copySaleHistoryInfoIncrement), global::Romsg.copySaleHistoryInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.vector2), global::Romsg.vector2.Parser, null, null, null, null, null),
@@ -1305,9 +1347,6 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaConcurMapInfoFieldIncrement), global::Romsg.AreaConcurMapInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AreaInfoFieldIncrement), global::Romsg.AreaInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AutoDecomposeSettingFieldIncrement), global::Romsg.AutoDecomposeSettingFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolFieldIncrement), global::Romsg.BoolFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolRepeatedFieldIncrement), global::Romsg.BoolRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolRepeatedOrigin), global::Romsg.BoolRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CasualBattleHistoryRecordRepeatedFieldIncrement), global::Romsg.CasualBattleHistoryRecordRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CasualBattleHistoryRecordRepeatedOrigin), global::Romsg.CasualBattleHistoryRecordRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CasualBattleStatsFieldIncrement), global::Romsg.CasualBattleStatsFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
@@ -1350,16 +1389,8 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgDataFieldIncrement), global::Romsg.FirstHeartTaskCfgDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreCodeInfoFieldIncrement), global::Romsg.GenreCodeInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreInfoFieldIncrement), global::Romsg.GenreInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHeadIconFieldIncrement), global::Romsg.GuildHeadIconFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildOfficalRightFieldIncrement), global::Romsg.GuildOfficalRightFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.HistoryAuctionItemFieldIncrement), global::Romsg.HistoryAuctionItemFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int32FieldIncrement), global::Romsg.Int32FieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int32RepeatedFieldIncrement), global::Romsg.Int32RepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int32RepeatedOrigin), global::Romsg.Int32RepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64FieldIncrement), global::Romsg.Int64FieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64RepeatedFieldIncrement), global::Romsg.Int64RepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64RepeatedOrigin), global::Romsg.Int64RepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBaseInfoFieldIncrement), global::Romsg.ItemBaseInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryCardInfoFieldIncrement), global::Romsg.LibraryCardInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryMonsterInfoFieldIncrement), global::Romsg.LibraryMonsterInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LibraryPageInfoFieldIncrement), global::Romsg.LibraryPageInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
@@ -1384,7 +1415,10 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SocialOutfitContainerFieldIncrement), global::Romsg.SocialOutfitContainerFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SocialOutfitEquipFieldIncrement), global::Romsg.SocialOutfitEquipFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TaskInfoFieldIncrement), global::Romsg.TaskInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryFatigueInfoFieldIncrement), global::Romsg.TerritoryFatigueInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryFatigueInfoFieldIncrement), global::Romsg.TerritoryFatigueInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorStateFieldIncrement), global::Romsg.DBMultiDungeonHonorStateFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineSlotFieldIncrement), global::Romsg.DBSeasonRefineSlotFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfoFieldIncrement), global::Romsg.DBStoragePackCardInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
         }));
   }
 
@@ -1396,6 +1430,7 @@ public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureC
 {
   private static readonly pb::MessageParser<AdventureCardInfoIncrement> _parser = new pb::MessageParser<AdventureCardInfoIncrement>(() => new AdventureCardInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<AdventureCardInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1410,11 +1445,33 @@ public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureC
   }
 
   public AdventureCardInfoIncrement(AdventureCardInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    cardId_ = other.cardId_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AdventureCardInfoIncrement Clone() {
     return new AdventureCardInfoIncrement(this);
+  }
+
+  public const int CardIdFieldNumber = 10;
+  private readonly static long CardIdDefaultValue = 0L;
+
+  private long cardId_;
+  public long CardId {
+    get { if ((_hasBits0 & 1) != 0) { return cardId_; } else { return CardIdDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      cardId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "cardId" field is set</summary>
+  public bool HasCardId {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "cardId" field</summary>
+  public void ClearCardId() {
+    _hasBits0 &= ~1;
   }
 
   public override bool Equals(object other) {
@@ -1428,11 +1485,13 @@ public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureC
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (CardId != other.CardId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasCardId) hash ^= CardId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1448,6 +1507,10 @@ public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureC
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasCardId) {
+      output.WriteRawTag(80);
+      output.WriteInt64(CardId);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1455,6 +1518,9 @@ public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureC
 
   public int CalculateSize() {
     int size = 0;
+    if (HasCardId) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(CardId);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1464,6 +1530,9 @@ public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureC
   public void MergeFrom(AdventureCardInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasCardId) {
+      CardId = other.CardId;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1483,6 +1552,10 @@ public sealed partial class AdventureCardInfoIncrement : pb::IMessage<AdventureC
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          CardId = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -1693,6 +1766,7 @@ public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureP
 {
   private static readonly pb::MessageParser<AdventureProgressIncrement> _parser = new pb::MessageParser<AdventureProgressIncrement>(() => new AdventureProgressIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<AdventureProgressIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -1707,11 +1781,54 @@ public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureP
   }
 
   public AdventureProgressIncrement(AdventureProgressIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    adventureId_ = other.adventureId_;
+    triggerTimes_ = other.triggerTimes_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public AdventureProgressIncrement Clone() {
     return new AdventureProgressIncrement(this);
+  }
+
+  public const int AdventureIdFieldNumber = 10;
+  private readonly static int AdventureIdDefaultValue = 0;
+
+  private int adventureId_;
+  public int AdventureId {
+    get { if ((_hasBits0 & 1) != 0) { return adventureId_; } else { return AdventureIdDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      adventureId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "adventureId" field is set</summary>
+  public bool HasAdventureId {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "adventureId" field</summary>
+  public void ClearAdventureId() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int TriggerTimesFieldNumber = 20;
+  private readonly static long TriggerTimesDefaultValue = 0L;
+
+  private long triggerTimes_;
+  public long TriggerTimes {
+    get { if ((_hasBits0 & 2) != 0) { return triggerTimes_; } else { return TriggerTimesDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      triggerTimes_ = value;
+    }
+  }
+  /// <summary>Gets whether the "triggerTimes" field is set</summary>
+  public bool HasTriggerTimes {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "triggerTimes" field</summary>
+  public void ClearTriggerTimes() {
+    _hasBits0 &= ~2;
   }
 
   public override bool Equals(object other) {
@@ -1725,11 +1842,15 @@ public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureP
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (AdventureId != other.AdventureId) return false;
+    if (TriggerTimes != other.TriggerTimes) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasAdventureId) hash ^= AdventureId.GetHashCode();
+    if (HasTriggerTimes) hash ^= TriggerTimes.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1745,6 +1866,14 @@ public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureP
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasAdventureId) {
+      output.WriteRawTag(80);
+      output.WriteInt32(AdventureId);
+    }
+    if (HasTriggerTimes) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(TriggerTimes);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1752,6 +1881,12 @@ public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureP
 
   public int CalculateSize() {
     int size = 0;
+    if (HasAdventureId) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(AdventureId);
+    }
+    if (HasTriggerTimes) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TriggerTimes);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1761,6 +1896,12 @@ public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureP
   public void MergeFrom(AdventureProgressIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasAdventureId) {
+      AdventureId = other.AdventureId;
+    }
+    if (other.HasTriggerTimes) {
+      TriggerTimes = other.TriggerTimes;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1780,6 +1921,14 @@ public sealed partial class AdventureProgressIncrement : pb::IMessage<AdventureP
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          AdventureId = input.ReadInt32();
+          break;
+        }
+        case 160: {
+          TriggerTimes = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -1806,11 +1955,50 @@ public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanInc
   }
 
   public DBEmblemPlanIncrement(DBEmblemPlanIncrement other) : this() {
+    planName_ = other.planName_;
+    power_ = other.power_ != null ? other.power_.Clone() : null;
+    setUpEmblem_ = other.setUpEmblem_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBEmblemPlanIncrement Clone() {
     return new DBEmblemPlanIncrement(this);
+  }
+
+  public const int PlanNameFieldNumber = 10;
+  private readonly static string PlanNameDefaultValue = "";
+
+  private string planName_;
+  public string PlanName {
+    get { return planName_ ?? PlanNameDefaultValue; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "planName" field is set</summary>
+  public bool HasPlanName {
+    get { return planName_ != null; }
+  }
+  /// <summary>Clears the value of the "planName" field</summary>
+  public void ClearPlanName() {
+    planName_ = null;
+  }
+
+  public const int PowerFieldNumber = 20;
+  private global::Romsg.PowerUnitFieldIncrement power_;
+  public global::Romsg.PowerUnitFieldIncrement Power {
+    get { return power_; }
+    set {
+      power_ = value;
+    }
+  }
+
+  public const int SetUpEmblemFieldNumber = 30;
+  private static readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec _map_setUpEmblem_codec
+      = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int64FieldIncrement.Parser), 242);
+  private readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement> setUpEmblem_ = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int64FieldIncrement> SetUpEmblem {
+    get { return setUpEmblem_; }
   }
 
   public override bool Equals(object other) {
@@ -1824,11 +2012,17 @@ public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanInc
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (PlanName != other.PlanName) return false;
+    if (!object.Equals(Power, other.Power)) return false;
+    if (!SetUpEmblem.Equals(other.SetUpEmblem)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasPlanName) hash ^= PlanName.GetHashCode();
+    if (power_ != null) hash ^= Power.GetHashCode();
+    hash ^= SetUpEmblem.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1844,6 +2038,15 @@ public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanInc
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasPlanName) {
+      output.WriteRawTag(82);
+      output.WriteString(PlanName);
+    }
+    if (power_ != null) {
+      output.WriteRawTag(162, 1);
+      output.WriteMessage(Power);
+    }
+    setUpEmblem_.WriteTo(ref output, _map_setUpEmblem_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -1851,6 +2054,13 @@ public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanInc
 
   public int CalculateSize() {
     int size = 0;
+    if (HasPlanName) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
+    if (power_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Power);
+    }
+    size += setUpEmblem_.CalculateSize(_map_setUpEmblem_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -1861,6 +2071,16 @@ public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanInc
     if (other == null) {
       return;
     }
+    if (other.HasPlanName) {
+      PlanName = other.PlanName;
+    }
+    if (other.power_ != null) {
+      if (power_ == null) {
+        Power = new global::Romsg.PowerUnitFieldIncrement();
+      }
+      Power.MergeFrom(other.Power);
+    }
+    setUpEmblem_.MergeFrom(other.setUpEmblem_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -1879,6 +2099,21 @@ public sealed partial class DBEmblemPlanIncrement : pb::IMessage<DBEmblemPlanInc
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          PlanName = input.ReadString();
+          break;
+        }
+        case 162: {
+          if (power_ == null) {
+            Power = new global::Romsg.PowerUnitFieldIncrement();
+          }
+          input.ReadMessage(Power);
+          break;
+        }
+        case 242: {
+          setUpEmblem_.AddEntriesFrom(ref input, _map_setUpEmblem_codec);
+          break;
+        }
       }
     }
   }
@@ -2337,11 +2572,40 @@ public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncre
   }
 
   public DBEquipPlanIncrement(DBEquipPlanIncrement other) : this() {
+    itemsEquipGrid_ = other.itemsEquipGrid_.Clone();
+    planName_ = other.planName_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBEquipPlanIncrement Clone() {
     return new DBEquipPlanIncrement(this);
+  }
+
+  public const int ItemsEquipGridFieldNumber = 10;
+  private static readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec _map_itemsEquipGrid_codec
+      = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int64FieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement> itemsEquipGrid_ = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int64FieldIncrement> ItemsEquipGrid {
+    get { return itemsEquipGrid_; }
+  }
+
+  public const int PlanNameFieldNumber = 20;
+  private readonly static string PlanNameDefaultValue = "";
+
+  private string planName_;
+  public string PlanName {
+    get { return planName_ ?? PlanNameDefaultValue; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "planName" field is set</summary>
+  public bool HasPlanName {
+    get { return planName_ != null; }
+  }
+  /// <summary>Clears the value of the "planName" field</summary>
+  public void ClearPlanName() {
+    planName_ = null;
   }
 
   public override bool Equals(object other) {
@@ -2355,11 +2619,15 @@ public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncre
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!ItemsEquipGrid.Equals(other.ItemsEquipGrid)) return false;
+    if (PlanName != other.PlanName) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= ItemsEquipGrid.GetHashCode();
+    if (HasPlanName) hash ^= PlanName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2375,6 +2643,11 @@ public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncre
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    itemsEquipGrid_.WriteTo(ref output, _map_itemsEquipGrid_codec);
+    if (HasPlanName) {
+      output.WriteRawTag(162, 1);
+      output.WriteString(PlanName);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2382,6 +2655,10 @@ public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncre
 
   public int CalculateSize() {
     int size = 0;
+    size += itemsEquipGrid_.CalculateSize(_map_itemsEquipGrid_codec);
+    if (HasPlanName) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2391,6 +2668,10 @@ public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncre
   public void MergeFrom(DBEquipPlanIncrement other) {
     if (other == null) {
       return;
+    }
+    itemsEquipGrid_.MergeFrom(other.itemsEquipGrid_);
+    if (other.HasPlanName) {
+      PlanName = other.PlanName;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2410,6 +2691,14 @@ public sealed partial class DBEquipPlanIncrement : pb::IMessage<DBEquipPlanIncre
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          itemsEquipGrid_.AddEntriesFrom(ref input, _map_itemsEquipGrid_codec);
+          break;
+        }
+        case 162: {
+          PlanName = input.ReadString();
+          break;
+        }
       }
     }
   }
@@ -2634,11 +2923,20 @@ public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiD
   }
 
   public DBMultiDungeonHonorIncrement(DBMultiDungeonHonorIncrement other) : this() {
+    honorInfo_ = other.honorInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBMultiDungeonHonorIncrement Clone() {
     return new DBMultiDungeonHonorIncrement(this);
+  }
+
+  public const int HonorInfoFieldNumber = 10;
+  private static readonly pbc::MapField<long, global::Romsg.DBMultiDungeonHonorStateFieldIncrement>.Codec _map_honorInfo_codec
+      = new pbc::MapField<long, global::Romsg.DBMultiDungeonHonorStateFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBMultiDungeonHonorStateFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<long, global::Romsg.DBMultiDungeonHonorStateFieldIncrement> honorInfo_ = new pbc::MapField<long, global::Romsg.DBMultiDungeonHonorStateFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DBMultiDungeonHonorStateFieldIncrement> HonorInfo {
+    get { return honorInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -2652,11 +2950,13 @@ public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiD
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!HonorInfo.Equals(other.HonorInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= HonorInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2672,6 +2972,7 @@ public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiD
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    honorInfo_.WriteTo(ref output, _map_honorInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2679,6 +2980,7 @@ public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiD
 
   public int CalculateSize() {
     int size = 0;
+    size += honorInfo_.CalculateSize(_map_honorInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2689,6 +2991,7 @@ public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiD
     if (other == null) {
       return;
     }
+    honorInfo_.MergeFrom(other.honorInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -2707,6 +3010,10 @@ public sealed partial class DBMultiDungeonHonorIncrement : pb::IMessage<DBMultiD
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          honorInfo_.AddEntriesFrom(ref input, _map_honorInfo_codec);
+          break;
+        }
       }
     }
   }
@@ -2719,6 +3026,7 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
 {
   private static readonly pb::MessageParser<DBMultiDungeonSacredBlessingsIncrement> _parser = new pb::MessageParser<DBMultiDungeonSacredBlessingsIncrement>(() => new DBMultiDungeonSacredBlessingsIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<DBMultiDungeonSacredBlessingsIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -2733,11 +3041,116 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
   }
 
   public DBMultiDungeonSacredBlessingsIncrement(DBMultiDungeonSacredBlessingsIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    firstPassTeamLeaderName_ = other.firstPassTeamLeaderName_;
+    firstUnlockTime_ = other.firstUnlockTime_;
+    isNeedTip_ = other.isNeedTip_;
+    teamLeaderId_ = other.teamLeaderId_;
+    unlockSacredBlessingID_ = other.unlockSacredBlessingID_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBMultiDungeonSacredBlessingsIncrement Clone() {
     return new DBMultiDungeonSacredBlessingsIncrement(this);
+  }
+
+  public const int FirstPassTeamLeaderNameFieldNumber = 10;
+  private readonly static string FirstPassTeamLeaderNameDefaultValue = "";
+
+  private string firstPassTeamLeaderName_;
+  public string FirstPassTeamLeaderName {
+    get { return firstPassTeamLeaderName_ ?? FirstPassTeamLeaderNameDefaultValue; }
+    set {
+      firstPassTeamLeaderName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "firstPassTeamLeaderName" field is set</summary>
+  public bool HasFirstPassTeamLeaderName {
+    get { return firstPassTeamLeaderName_ != null; }
+  }
+  /// <summary>Clears the value of the "firstPassTeamLeaderName" field</summary>
+  public void ClearFirstPassTeamLeaderName() {
+    firstPassTeamLeaderName_ = null;
+  }
+
+  public const int FirstUnlockTimeFieldNumber = 20;
+  private readonly static long FirstUnlockTimeDefaultValue = 0L;
+
+  private long firstUnlockTime_;
+  public long FirstUnlockTime {
+    get { if ((_hasBits0 & 1) != 0) { return firstUnlockTime_; } else { return FirstUnlockTimeDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      firstUnlockTime_ = value;
+    }
+  }
+  /// <summary>Gets whether the "firstUnlockTime" field is set</summary>
+  public bool HasFirstUnlockTime {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "firstUnlockTime" field</summary>
+  public void ClearFirstUnlockTime() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int IsNeedTipFieldNumber = 30;
+  private readonly static bool IsNeedTipDefaultValue = false;
+
+  private bool isNeedTip_;
+  public bool IsNeedTip {
+    get { if ((_hasBits0 & 2) != 0) { return isNeedTip_; } else { return IsNeedTipDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      isNeedTip_ = value;
+    }
+  }
+  /// <summary>Gets whether the "isNeedTip" field is set</summary>
+  public bool HasIsNeedTip {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "isNeedTip" field</summary>
+  public void ClearIsNeedTip() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int TeamLeaderIdFieldNumber = 40;
+  private readonly static long TeamLeaderIdDefaultValue = 0L;
+
+  private long teamLeaderId_;
+  public long TeamLeaderId {
+    get { if ((_hasBits0 & 4) != 0) { return teamLeaderId_; } else { return TeamLeaderIdDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      teamLeaderId_ = value;
+    }
+  }
+  /// <summary>Gets whether the "teamLeaderId" field is set</summary>
+  public bool HasTeamLeaderId {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "teamLeaderId" field</summary>
+  public void ClearTeamLeaderId() {
+    _hasBits0 &= ~4;
+  }
+
+  public const int UnlockSacredBlessingIDFieldNumber = 50;
+  private readonly static long UnlockSacredBlessingIDDefaultValue = 0L;
+
+  private long unlockSacredBlessingID_;
+  public long UnlockSacredBlessingID {
+    get { if ((_hasBits0 & 8) != 0) { return unlockSacredBlessingID_; } else { return UnlockSacredBlessingIDDefaultValue; } }
+    set {
+      _hasBits0 |= 8;
+      unlockSacredBlessingID_ = value;
+    }
+  }
+  /// <summary>Gets whether the "unlockSacredBlessingID" field is set</summary>
+  public bool HasUnlockSacredBlessingID {
+    get { return (_hasBits0 & 8) != 0; }
+  }
+  /// <summary>Clears the value of the "unlockSacredBlessingID" field</summary>
+  public void ClearUnlockSacredBlessingID() {
+    _hasBits0 &= ~8;
   }
 
   public override bool Equals(object other) {
@@ -2751,11 +3164,21 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (FirstPassTeamLeaderName != other.FirstPassTeamLeaderName) return false;
+    if (FirstUnlockTime != other.FirstUnlockTime) return false;
+    if (IsNeedTip != other.IsNeedTip) return false;
+    if (TeamLeaderId != other.TeamLeaderId) return false;
+    if (UnlockSacredBlessingID != other.UnlockSacredBlessingID) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasFirstPassTeamLeaderName) hash ^= FirstPassTeamLeaderName.GetHashCode();
+    if (HasFirstUnlockTime) hash ^= FirstUnlockTime.GetHashCode();
+    if (HasIsNeedTip) hash ^= IsNeedTip.GetHashCode();
+    if (HasTeamLeaderId) hash ^= TeamLeaderId.GetHashCode();
+    if (HasUnlockSacredBlessingID) hash ^= UnlockSacredBlessingID.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2771,6 +3194,26 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasFirstPassTeamLeaderName) {
+      output.WriteRawTag(82);
+      output.WriteString(FirstPassTeamLeaderName);
+    }
+    if (HasFirstUnlockTime) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(FirstUnlockTime);
+    }
+    if (HasIsNeedTip) {
+      output.WriteRawTag(240, 1);
+      output.WriteBool(IsNeedTip);
+    }
+    if (HasTeamLeaderId) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt64(TeamLeaderId);
+    }
+    if (HasUnlockSacredBlessingID) {
+      output.WriteRawTag(144, 3);
+      output.WriteInt64(UnlockSacredBlessingID);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2778,6 +3221,21 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
 
   public int CalculateSize() {
     int size = 0;
+    if (HasFirstPassTeamLeaderName) {
+      size += 1 + pb::CodedOutputStream.ComputeStringSize(FirstPassTeamLeaderName);
+    }
+    if (HasFirstUnlockTime) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(FirstUnlockTime);
+    }
+    if (HasIsNeedTip) {
+      size += 2 + 1;
+    }
+    if (HasTeamLeaderId) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(TeamLeaderId);
+    }
+    if (HasUnlockSacredBlessingID) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(UnlockSacredBlessingID);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2787,6 +3245,21 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
   public void MergeFrom(DBMultiDungeonSacredBlessingsIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasFirstPassTeamLeaderName) {
+      FirstPassTeamLeaderName = other.FirstPassTeamLeaderName;
+    }
+    if (other.HasFirstUnlockTime) {
+      FirstUnlockTime = other.FirstUnlockTime;
+    }
+    if (other.HasIsNeedTip) {
+      IsNeedTip = other.IsNeedTip;
+    }
+    if (other.HasTeamLeaderId) {
+      TeamLeaderId = other.TeamLeaderId;
+    }
+    if (other.HasUnlockSacredBlessingID) {
+      UnlockSacredBlessingID = other.UnlockSacredBlessingID;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2806,6 +3279,26 @@ public sealed partial class DBMultiDungeonSacredBlessingsIncrement : pb::IMessag
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          FirstPassTeamLeaderName = input.ReadString();
+          break;
+        }
+        case 160: {
+          FirstUnlockTime = input.ReadInt64();
+          break;
+        }
+        case 240: {
+          IsNeedTip = input.ReadBool();
+          break;
+        }
+        case 320: {
+          TeamLeaderId = input.ReadInt64();
+          break;
+        }
+        case 400: {
+          UnlockSacredBlessingID = input.ReadInt64();
+          break;
+        }
       }
     }
   }
@@ -2832,11 +3325,20 @@ public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSe
   }
 
   public DBSeasonRefineEquipPartIncrement(DBSeasonRefineEquipPartIncrement other) : this() {
+    refineSlots_ = other.refineSlots_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBSeasonRefineEquipPartIncrement Clone() {
     return new DBSeasonRefineEquipPartIncrement(this);
+  }
+
+  public const int RefineSlotsFieldNumber = 10;
+  private static readonly pbc::MapField<int, global::Romsg.DBSeasonRefineSlotFieldIncrement>.Codec _map_refineSlots_codec
+      = new pbc::MapField<int, global::Romsg.DBSeasonRefineSlotFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBSeasonRefineSlotFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.DBSeasonRefineSlotFieldIncrement> refineSlots_ = new pbc::MapField<int, global::Romsg.DBSeasonRefineSlotFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBSeasonRefineSlotFieldIncrement> RefineSlots {
+    get { return refineSlots_; }
   }
 
   public override bool Equals(object other) {
@@ -2850,11 +3352,13 @@ public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSe
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!RefineSlots.Equals(other.RefineSlots)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= RefineSlots.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2870,6 +3374,7 @@ public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSe
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    refineSlots_.WriteTo(ref output, _map_refineSlots_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2877,6 +3382,7 @@ public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSe
 
   public int CalculateSize() {
     int size = 0;
+    size += refineSlots_.CalculateSize(_map_refineSlots_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2887,6 +3393,7 @@ public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSe
     if (other == null) {
       return;
     }
+    refineSlots_.MergeFrom(other.refineSlots_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -2905,6 +3412,10 @@ public sealed partial class DBSeasonRefineEquipPartIncrement : pb::IMessage<DBSe
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          refineSlots_.AddEntriesFrom(ref input, _map_refineSlots_codec);
+          break;
+        }
       }
     }
   }
@@ -2931,11 +3442,20 @@ public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackI
   }
 
   public DBStoragePackIncrement(DBStoragePackIncrement other) : this() {
+    cardInfo_ = other.cardInfo_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public DBStoragePackIncrement Clone() {
     return new DBStoragePackIncrement(this);
+  }
+
+  public const int CardInfoFieldNumber = 10;
+  private static readonly pbc::MapField<int, global::Romsg.DBStoragePackCardInfoFieldIncrement>.Codec _map_cardInfo_codec
+      = new pbc::MapField<int, global::Romsg.DBStoragePackCardInfoFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBStoragePackCardInfoFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.DBStoragePackCardInfoFieldIncrement> cardInfo_ = new pbc::MapField<int, global::Romsg.DBStoragePackCardInfoFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBStoragePackCardInfoFieldIncrement> CardInfo {
+    get { return cardInfo_; }
   }
 
   public override bool Equals(object other) {
@@ -2949,11 +3469,13 @@ public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackI
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!CardInfo.Equals(other.CardInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= CardInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2969,6 +3491,7 @@ public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackI
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    cardInfo_.WriteTo(ref output, _map_cardInfo_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2976,6 +3499,7 @@ public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackI
 
   public int CalculateSize() {
     int size = 0;
+    size += cardInfo_.CalculateSize(_map_cardInfo_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2986,6 +3510,7 @@ public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackI
     if (other == null) {
       return;
     }
+    cardInfo_.MergeFrom(other.cardInfo_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -3004,6 +3529,10 @@ public sealed partial class DBStoragePackIncrement : pb::IMessage<DBStoragePackI
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          cardInfo_.AddEntriesFrom(ref input, _map_cardInfo_codec);
+          break;
+        }
       }
     }
   }
@@ -3426,11 +3955,21 @@ public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantInc
   }
 
   public MountEtchantIncrement(MountEtchantIncrement other) : this() {
+    etChantData_ = other.etChantData_ != null ? other.etChantData_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public MountEtchantIncrement Clone() {
     return new MountEtchantIncrement(this);
+  }
+
+  public const int EtChantDataFieldNumber = 10;
+  private global::Romsg.Int32RepeatedFieldIncrement etChantData_;
+  public global::Romsg.Int32RepeatedFieldIncrement EtChantData {
+    get { return etChantData_; }
+    set {
+      etChantData_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -3444,11 +3983,13 @@ public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantInc
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!object.Equals(EtChantData, other.EtChantData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (etChantData_ != null) hash ^= EtChantData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -3464,6 +4005,10 @@ public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantInc
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (etChantData_ != null) {
+      output.WriteRawTag(82);
+      output.WriteMessage(EtChantData);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -3471,6 +4016,9 @@ public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantInc
 
   public int CalculateSize() {
     int size = 0;
+    if (etChantData_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(EtChantData);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -3480,6 +4028,12 @@ public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantInc
   public void MergeFrom(MountEtchantIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.etChantData_ != null) {
+      if (etChantData_ == null) {
+        EtChantData = new global::Romsg.Int32RepeatedFieldIncrement();
+      }
+      EtChantData.MergeFrom(other.EtChantData);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -3499,6 +4053,13 @@ public sealed partial class MountEtchantIncrement : pb::IMessage<MountEtchantInc
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          if (etChantData_ == null) {
+            EtChantData = new global::Romsg.Int32RepeatedFieldIncrement();
+          }
+          input.ReadMessage(EtChantData);
+          break;
+        }
       }
     }
   }
@@ -3511,6 +4072,7 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
 {
   private static readonly pb::MessageParser<PlanBasePropertyIncrement> _parser = new pb::MessageParser<PlanBasePropertyIncrement>(() => new PlanBasePropertyIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<PlanBasePropertyIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -3525,11 +4087,114 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
   }
 
   public PlanBasePropertyIncrement(PlanBasePropertyIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    baseProperty_ = other.baseProperty_.Clone();
+    planName_ = other.planName_;
+    attrPoints_ = other.attrPoints_;
+    usedAttrPoints_ = other.usedAttrPoints_;
+    power_ = other.power_ != null ? other.power_.Clone() : null;
+    skillGenre_ = other.skillGenre_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public PlanBasePropertyIncrement Clone() {
     return new PlanBasePropertyIncrement(this);
+  }
+
+  public const int BasePropertyFieldNumber = 10;
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_baseProperty_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> baseProperty_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> BaseProperty {
+    get { return baseProperty_; }
+  }
+
+  public const int PlanNameFieldNumber = 20;
+  private readonly static string PlanNameDefaultValue = "";
+
+  private string planName_;
+  public string PlanName {
+    get { return planName_ ?? PlanNameDefaultValue; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "planName" field is set</summary>
+  public bool HasPlanName {
+    get { return planName_ != null; }
+  }
+  /// <summary>Clears the value of the "planName" field</summary>
+  public void ClearPlanName() {
+    planName_ = null;
+  }
+
+  public const int AttrPointsFieldNumber = 30;
+  private readonly static int AttrPointsDefaultValue = 0;
+
+  private int attrPoints_;
+  public int AttrPoints {
+    get { if ((_hasBits0 & 1) != 0) { return attrPoints_; } else { return AttrPointsDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      attrPoints_ = value;
+    }
+  }
+  /// <summary>Gets whether the "attrPoints" field is set</summary>
+  public bool HasAttrPoints {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "attrPoints" field</summary>
+  public void ClearAttrPoints() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int UsedAttrPointsFieldNumber = 40;
+  private readonly static int UsedAttrPointsDefaultValue = 0;
+
+  private int usedAttrPoints_;
+  public int UsedAttrPoints {
+    get { if ((_hasBits0 & 2) != 0) { return usedAttrPoints_; } else { return UsedAttrPointsDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      usedAttrPoints_ = value;
+    }
+  }
+  /// <summary>Gets whether the "usedAttrPoints" field is set</summary>
+  public bool HasUsedAttrPoints {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "usedAttrPoints" field</summary>
+  public void ClearUsedAttrPoints() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int PowerFieldNumber = 50;
+  private global::Romsg.PowerUnitFieldIncrement power_;
+  public global::Romsg.PowerUnitFieldIncrement Power {
+    get { return power_; }
+    set {
+      power_ = value;
+    }
+  }
+
+  public const int SkillGenreFieldNumber = 60;
+  private readonly static int SkillGenreDefaultValue = 0;
+
+  private int skillGenre_;
+  public int SkillGenre {
+    get { if ((_hasBits0 & 4) != 0) { return skillGenre_; } else { return SkillGenreDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      skillGenre_ = value;
+    }
+  }
+  /// <summary>Gets whether the "skillGenre" field is set</summary>
+  public bool HasSkillGenre {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "skillGenre" field</summary>
+  public void ClearSkillGenre() {
+    _hasBits0 &= ~4;
   }
 
   public override bool Equals(object other) {
@@ -3543,11 +4208,23 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!BaseProperty.Equals(other.BaseProperty)) return false;
+    if (PlanName != other.PlanName) return false;
+    if (AttrPoints != other.AttrPoints) return false;
+    if (UsedAttrPoints != other.UsedAttrPoints) return false;
+    if (!object.Equals(Power, other.Power)) return false;
+    if (SkillGenre != other.SkillGenre) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= BaseProperty.GetHashCode();
+    if (HasPlanName) hash ^= PlanName.GetHashCode();
+    if (HasAttrPoints) hash ^= AttrPoints.GetHashCode();
+    if (HasUsedAttrPoints) hash ^= UsedAttrPoints.GetHashCode();
+    if (power_ != null) hash ^= Power.GetHashCode();
+    if (HasSkillGenre) hash ^= SkillGenre.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -3563,6 +4240,27 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    baseProperty_.WriteTo(ref output, _map_baseProperty_codec);
+    if (HasPlanName) {
+      output.WriteRawTag(162, 1);
+      output.WriteString(PlanName);
+    }
+    if (HasAttrPoints) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt32(AttrPoints);
+    }
+    if (HasUsedAttrPoints) {
+      output.WriteRawTag(192, 2);
+      output.WriteInt32(UsedAttrPoints);
+    }
+    if (power_ != null) {
+      output.WriteRawTag(146, 3);
+      output.WriteMessage(Power);
+    }
+    if (HasSkillGenre) {
+      output.WriteRawTag(224, 3);
+      output.WriteInt32(SkillGenre);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -3570,6 +4268,22 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
 
   public int CalculateSize() {
     int size = 0;
+    size += baseProperty_.CalculateSize(_map_baseProperty_codec);
+    if (HasPlanName) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
+    if (HasAttrPoints) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(AttrPoints);
+    }
+    if (HasUsedAttrPoints) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(UsedAttrPoints);
+    }
+    if (power_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Power);
+    }
+    if (HasSkillGenre) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(SkillGenre);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -3579,6 +4293,25 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
   public void MergeFrom(PlanBasePropertyIncrement other) {
     if (other == null) {
       return;
+    }
+    baseProperty_.MergeFrom(other.baseProperty_);
+    if (other.HasPlanName) {
+      PlanName = other.PlanName;
+    }
+    if (other.HasAttrPoints) {
+      AttrPoints = other.AttrPoints;
+    }
+    if (other.HasUsedAttrPoints) {
+      UsedAttrPoints = other.UsedAttrPoints;
+    }
+    if (other.power_ != null) {
+      if (power_ == null) {
+        Power = new global::Romsg.PowerUnitFieldIncrement();
+      }
+      Power.MergeFrom(other.Power);
+    }
+    if (other.HasSkillGenre) {
+      SkillGenre = other.SkillGenre;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -3598,6 +4331,33 @@ public sealed partial class PlanBasePropertyIncrement : pb::IMessage<PlanBasePro
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          baseProperty_.AddEntriesFrom(ref input, _map_baseProperty_codec);
+          break;
+        }
+        case 162: {
+          PlanName = input.ReadString();
+          break;
+        }
+        case 240: {
+          AttrPoints = input.ReadInt32();
+          break;
+        }
+        case 320: {
+          UsedAttrPoints = input.ReadInt32();
+          break;
+        }
+        case 402: {
+          if (power_ == null) {
+            Power = new global::Romsg.PowerUnitFieldIncrement();
+          }
+          input.ReadMessage(Power);
+          break;
+        }
+        case 480: {
+          SkillGenre = input.ReadInt32();
+          break;
+        }
       }
     }
   }
@@ -4265,11 +5025,40 @@ public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalen
   }
 
   public SeasonTalentPlanIncrement(SeasonTalentPlanIncrement other) : this() {
+    talentNodes_ = other.talentNodes_.Clone();
+    planName_ = other.planName_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public SeasonTalentPlanIncrement Clone() {
     return new SeasonTalentPlanIncrement(this);
+  }
+
+  public const int TalentNodesFieldNumber = 10;
+  private static readonly pbc::MapField<long, global::Romsg.DBSeasonTalentNodeFieldIncrement>.Codec _map_talentNodes_codec
+      = new pbc::MapField<long, global::Romsg.DBSeasonTalentNodeFieldIncrement>.Codec(pb::FieldCodec.ForInt64(8, 0L), pb::FieldCodec.ForMessage(18, global::Romsg.DBSeasonTalentNodeFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<long, global::Romsg.DBSeasonTalentNodeFieldIncrement> talentNodes_ = new pbc::MapField<long, global::Romsg.DBSeasonTalentNodeFieldIncrement>();
+  public pbc::MapField<long, global::Romsg.DBSeasonTalentNodeFieldIncrement> TalentNodes {
+    get { return talentNodes_; }
+  }
+
+  public const int PlanNameFieldNumber = 20;
+  private readonly static string PlanNameDefaultValue = "";
+
+  private string planName_;
+  public string PlanName {
+    get { return planName_ ?? PlanNameDefaultValue; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "planName" field is set</summary>
+  public bool HasPlanName {
+    get { return planName_ != null; }
+  }
+  /// <summary>Clears the value of the "planName" field</summary>
+  public void ClearPlanName() {
+    planName_ = null;
   }
 
   public override bool Equals(object other) {
@@ -4283,11 +5072,15 @@ public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalen
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!TalentNodes.Equals(other.TalentNodes)) return false;
+    if (PlanName != other.PlanName) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= TalentNodes.GetHashCode();
+    if (HasPlanName) hash ^= PlanName.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -4303,6 +5096,11 @@ public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalen
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    talentNodes_.WriteTo(ref output, _map_talentNodes_codec);
+    if (HasPlanName) {
+      output.WriteRawTag(162, 1);
+      output.WriteString(PlanName);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -4310,6 +5108,10 @@ public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalen
 
   public int CalculateSize() {
     int size = 0;
+    size += talentNodes_.CalculateSize(_map_talentNodes_codec);
+    if (HasPlanName) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -4319,6 +5121,10 @@ public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalen
   public void MergeFrom(SeasonTalentPlanIncrement other) {
     if (other == null) {
       return;
+    }
+    talentNodes_.MergeFrom(other.talentNodes_);
+    if (other.HasPlanName) {
+      PlanName = other.PlanName;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -4338,6 +5144,14 @@ public sealed partial class SeasonTalentPlanIncrement : pb::IMessage<SeasonTalen
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          talentNodes_.AddEntriesFrom(ref input, _map_talentNodes_codec);
+          break;
+        }
+        case 162: {
+          PlanName = input.ReadString();
+          break;
+        }
       }
     }
   }
@@ -4562,11 +5376,50 @@ public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement
   }
 
   public TotemPlanIncrement(TotemPlanIncrement other) : this() {
+    setUpTotem_ = other.setUpTotem_.Clone();
+    planName_ = other.planName_;
+    power_ = other.power_ != null ? other.power_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public TotemPlanIncrement Clone() {
     return new TotemPlanIncrement(this);
+  }
+
+  public const int SetUpTotemFieldNumber = 10;
+  private static readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec _map_setUpTotem_codec
+      = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int64FieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement> setUpTotem_ = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int64FieldIncrement> SetUpTotem {
+    get { return setUpTotem_; }
+  }
+
+  public const int PlanNameFieldNumber = 20;
+  private readonly static string PlanNameDefaultValue = "";
+
+  private string planName_;
+  public string PlanName {
+    get { return planName_ ?? PlanNameDefaultValue; }
+    set {
+      planName_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+    }
+  }
+  /// <summary>Gets whether the "planName" field is set</summary>
+  public bool HasPlanName {
+    get { return planName_ != null; }
+  }
+  /// <summary>Clears the value of the "planName" field</summary>
+  public void ClearPlanName() {
+    planName_ = null;
+  }
+
+  public const int PowerFieldNumber = 30;
+  private global::Romsg.PowerUnitFieldIncrement power_;
+  public global::Romsg.PowerUnitFieldIncrement Power {
+    get { return power_; }
+    set {
+      power_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -4580,11 +5433,17 @@ public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!SetUpTotem.Equals(other.SetUpTotem)) return false;
+    if (PlanName != other.PlanName) return false;
+    if (!object.Equals(Power, other.Power)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= SetUpTotem.GetHashCode();
+    if (HasPlanName) hash ^= PlanName.GetHashCode();
+    if (power_ != null) hash ^= Power.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -4600,6 +5459,15 @@ public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    setUpTotem_.WriteTo(ref output, _map_setUpTotem_codec);
+    if (HasPlanName) {
+      output.WriteRawTag(162, 1);
+      output.WriteString(PlanName);
+    }
+    if (power_ != null) {
+      output.WriteRawTag(242, 1);
+      output.WriteMessage(Power);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -4607,6 +5475,13 @@ public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement
 
   public int CalculateSize() {
     int size = 0;
+    size += setUpTotem_.CalculateSize(_map_setUpTotem_codec);
+    if (HasPlanName) {
+      size += 2 + pb::CodedOutputStream.ComputeStringSize(PlanName);
+    }
+    if (power_ != null) {
+      size += 2 + pb::CodedOutputStream.ComputeMessageSize(Power);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -4616,6 +5491,16 @@ public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement
   public void MergeFrom(TotemPlanIncrement other) {
     if (other == null) {
       return;
+    }
+    setUpTotem_.MergeFrom(other.setUpTotem_);
+    if (other.HasPlanName) {
+      PlanName = other.PlanName;
+    }
+    if (other.power_ != null) {
+      if (power_ == null) {
+        Power = new global::Romsg.PowerUnitFieldIncrement();
+      }
+      Power.MergeFrom(other.Power);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -4635,6 +5520,21 @@ public sealed partial class TotemPlanIncrement : pb::IMessage<TotemPlanIncrement
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          setUpTotem_.AddEntriesFrom(ref input, _map_setUpTotem_codec);
+          break;
+        }
+        case 162: {
+          PlanName = input.ReadString();
+          break;
+        }
+        case 242: {
+          if (power_ == null) {
+            Power = new global::Romsg.PowerUnitFieldIncrement();
+          }
+          input.ReadMessage(Power);
+          break;
+        }
       }
     }
   }
@@ -4760,11 +5660,20 @@ public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoI
   }
 
   public TradeCareInfoIncrement(TradeCareInfoIncrement other) : this() {
+    itemIdList_ = other.itemIdList_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public TradeCareInfoIncrement Clone() {
     return new TradeCareInfoIncrement(this);
+  }
+
+  public const int ItemIdListFieldNumber = 10;
+  private static readonly pbc::MapField<string, global::Romsg.Int64FieldIncrement>.Codec _map_itemIdList_codec
+      = new pbc::MapField<string, global::Romsg.Int64FieldIncrement>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForMessage(18, global::Romsg.Int64FieldIncrement.Parser), 82);
+  private readonly pbc::MapField<string, global::Romsg.Int64FieldIncrement> itemIdList_ = new pbc::MapField<string, global::Romsg.Int64FieldIncrement>();
+  public pbc::MapField<string, global::Romsg.Int64FieldIncrement> ItemIdList {
+    get { return itemIdList_; }
   }
 
   public override bool Equals(object other) {
@@ -4778,11 +5687,13 @@ public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoI
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (!ItemIdList.Equals(other.ItemIdList)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    hash ^= ItemIdList.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -4798,6 +5709,7 @@ public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoI
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    itemIdList_.WriteTo(ref output, _map_itemIdList_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -4805,6 +5717,7 @@ public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoI
 
   public int CalculateSize() {
     int size = 0;
+    size += itemIdList_.CalculateSize(_map_itemIdList_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -4815,6 +5728,7 @@ public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoI
     if (other == null) {
       return;
     }
+    itemIdList_.MergeFrom(other.itemIdList_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -4833,6 +5747,10 @@ public sealed partial class TradeCareInfoIncrement : pb::IMessage<TradeCareInfoI
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 82: {
+          itemIdList_.AddEntriesFrom(ref input, _map_itemIdList_codec);
+          break;
+        }
       }
     }
   }
@@ -21480,483 +22398,6 @@ public sealed partial class AutoDecomposeSettingFieldIncrement : pb::IMessage<Au
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class BoolFieldIncrement : pb::IMessage<BoolFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<BoolFieldIncrement> _parser = new pb::MessageParser<BoolFieldIncrement>(() => new BoolFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<BoolFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[122]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public BoolFieldIncrement() {
-  }
-
-  public BoolFieldIncrement(BoolFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All;
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public BoolFieldIncrement Clone() {
-    return new BoolFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public bool All {
-    get { return HasAll ? (bool) value_ : false; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.All;
-    }
-  }
-  /// <summary>Gets whether the "all" field is set</summary>
-  public bool HasAll {
-    get { return valueCase_ == ValueOneofCase.All; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
-  public void ClearAll() {
-    if (HasAll) {
-      ClearValue();
-    }
-  }
-
-  public const int DelFieldNumber = 3;
-  public bool Del {
-    get { return HasDel ? (bool) value_ : false; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.Del;
-    }
-  }
-  /// <summary>Gets whether the "del" field is set</summary>
-  public bool HasDel {
-    get { return valueCase_ == ValueOneofCase.Del; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
-  public void ClearDel() {
-    if (HasDel) {
-      ClearValue();
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-    Del = 3,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as BoolFieldIncrement);
-  }
-
-  public bool Equals(BoolFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (All != other.All) return false;
-    if (Del != other.Del) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (HasAll) hash ^= All.GetHashCode();
-    if (HasDel) hash ^= Del.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HasAll) {
-      output.WriteRawTag(8);
-      output.WriteBool(All);
-    }
-    if (HasDel) {
-      output.WriteRawTag(24);
-      output.WriteBool(Del);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (HasAll) {
-      size += 1 + 1;
-    }
-    if (HasDel) {
-      size += 1 + 1;
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(BoolFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All;
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          All = input.ReadBool();
-          break;
-        }
-        case 24: {
-          Del = input.ReadBool();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class BoolRepeatedFieldIncrement : pb::IMessage<BoolRepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<BoolRepeatedFieldIncrement> _parser = new pb::MessageParser<BoolRepeatedFieldIncrement>(() => new BoolRepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<BoolRepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[123]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public BoolRepeatedFieldIncrement() {
-  }
-
-  public BoolRepeatedFieldIncrement(BoolRepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public BoolRepeatedFieldIncrement Clone() {
-    return new BoolRepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.BoolRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.BoolRepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as BoolRepeatedFieldIncrement);
-  }
-
-  public bool Equals(BoolRepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(BoolRepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.BoolRepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.BoolRepeatedOrigin subBuilder = new global::Romsg.BoolRepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class BoolRepeatedOrigin : pb::IMessage<BoolRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<BoolRepeatedOrigin> _parser = new pb::MessageParser<BoolRepeatedOrigin>(() => new BoolRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<BoolRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[124]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public BoolRepeatedOrigin() {
-  }
-
-  public BoolRepeatedOrigin(BoolRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public BoolRepeatedOrigin Clone() {
-    return new BoolRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<bool> _repeated_value_codec
-      = pb::FieldCodec.ForBool(10);
-  private readonly pbc::RepeatedField<bool> value_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as BoolRepeatedOrigin);
-  }
-
-  public bool Equals(BoolRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(BoolRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class CasualBattleHistoryRecordRepeatedFieldIncrement : pb::IMessage<CasualBattleHistoryRecordRepeatedFieldIncrement>
     , pb::IBufferMessage
 {
@@ -21965,7 +22406,7 @@ public sealed partial class CasualBattleHistoryRecordRepeatedFieldIncrement : pb
   public static pb::MessageParser<CasualBattleHistoryRecordRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[125]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[122]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22124,7 +22565,7 @@ public sealed partial class CasualBattleHistoryRecordRepeatedOrigin : pb::IMessa
   public static pb::MessageParser<CasualBattleHistoryRecordRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[126]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[123]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22241,7 +22682,7 @@ public sealed partial class CasualBattleStatsFieldIncrement : pb::IMessage<Casua
   public static pb::MessageParser<CasualBattleStatsFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[127]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[124]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22439,7 +22880,7 @@ public sealed partial class CdDataFieldIncrement : pb::IMessage<CdDataFieldIncre
   public static pb::MessageParser<CdDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[128]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[125]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22637,7 +23078,7 @@ public sealed partial class ChickenSeasonStatisticRepeatedFieldIncrement : pb::I
   public static pb::MessageParser<ChickenSeasonStatisticRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[129]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[126]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22796,7 +23237,7 @@ public sealed partial class ChickenSeasonStatisticRepeatedOrigin : pb::IMessage<
   public static pb::MessageParser<ChickenSeasonStatisticRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[130]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[127]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -22913,7 +23354,7 @@ public sealed partial class ChickenUpdateDataRepeatedFieldIncrement : pb::IMessa
   public static pb::MessageParser<ChickenUpdateDataRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[131]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[128]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23072,7 +23513,7 @@ public sealed partial class ChickenUpdateDataRepeatedOrigin : pb::IMessage<Chick
   public static pb::MessageParser<ChickenUpdateDataRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[132]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[129]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23189,7 +23630,7 @@ public sealed partial class DBAppearanceInfoFieldIncrement : pb::IMessage<DBAppe
   public static pb::MessageParser<DBAppearanceInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[133]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[130]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23387,7 +23828,7 @@ public sealed partial class DBAppearancePlanFieldIncrement : pb::IMessage<DBAppe
   public static pb::MessageParser<DBAppearancePlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[134]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[131]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23585,7 +24026,7 @@ public sealed partial class DBCareerSpecialSlotFieldIncrement : pb::IMessage<DBC
   public static pb::MessageParser<DBCareerSpecialSlotFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[135]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[132]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23783,7 +24224,7 @@ public sealed partial class DBChickenCareerRecordRepeatedFieldIncrement : pb::IM
   public static pb::MessageParser<DBChickenCareerRecordRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[136]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[133]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23942,7 +24383,7 @@ public sealed partial class DBChickenCareerRecordRepeatedOrigin : pb::IMessage<D
   public static pb::MessageParser<DBChickenCareerRecordRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[137]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[134]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24059,7 +24500,7 @@ public sealed partial class DBDailyActivityDataFieldIncrement : pb::IMessage<DBD
   public static pb::MessageParser<DBDailyActivityDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[138]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[135]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24257,7 +24698,7 @@ public sealed partial class DBDungeonEmojiInstallFieldIncrement : pb::IMessage<D
   public static pb::MessageParser<DBDungeonEmojiInstallFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[139]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[136]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24455,7 +24896,7 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
   public static pb::MessageParser<DBEmblemPlanRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[140]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[137]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24614,7 +25055,7 @@ public sealed partial class DBEmblemPlanRepeatedOrigin : pb::IMessage<DBEmblemPl
   public static pb::MessageParser<DBEmblemPlanRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[141]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[138]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24731,7 +25172,7 @@ public sealed partial class DBEquipCraftInfoFieldIncrement : pb::IMessage<DBEqui
   public static pb::MessageParser<DBEquipCraftInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[142]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[139]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24929,7 +25370,7 @@ public sealed partial class DBEquipPlanFieldIncrement : pb::IMessage<DBEquipPlan
   public static pb::MessageParser<DBEquipPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[143]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[140]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25127,7 +25568,7 @@ public sealed partial class DBGenreMyRecommendPlanFieldIncrement : pb::IMessage<
   public static pb::MessageParser<DBGenreMyRecommendPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[144]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[141]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25325,7 +25766,7 @@ public sealed partial class DBGenreOtherRecommendPlanFieldIncrement : pb::IMessa
   public static pb::MessageParser<DBGenreOtherRecommendPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[145]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[142]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25523,7 +25964,7 @@ public sealed partial class DBGuildCatShopInfoFieldIncrement : pb::IMessage<DBGu
   public static pb::MessageParser<DBGuildCatShopInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[146]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[143]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25721,7 +26162,7 @@ public sealed partial class DBIncubateHistoryRepeatedFieldIncrement : pb::IMessa
   public static pb::MessageParser<DBIncubateHistoryRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[147]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[144]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25880,7 +26321,7 @@ public sealed partial class DBIncubateHistoryRepeatedOrigin : pb::IMessage<DBInc
   public static pb::MessageParser<DBIncubateHistoryRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[148]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[145]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25997,7 +26438,7 @@ public sealed partial class DBMountFieldIncrement : pb::IMessage<DBMountFieldInc
   public static pb::MessageParser<DBMountFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[149]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[146]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26195,7 +26636,7 @@ public sealed partial class DBMultiDungeonFieldIncrement : pb::IMessage<DBMultiD
   public static pb::MessageParser<DBMultiDungeonFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[150]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[147]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26393,7 +26834,7 @@ public sealed partial class DBOdinStatueFieldIncrement : pb::IMessage<DBOdinStat
   public static pb::MessageParser<DBOdinStatueFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[151]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[148]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26591,7 +27032,7 @@ public sealed partial class DBPackInfoFieldIncrement : pb::IMessage<DBPackInfoFi
   public static pb::MessageParser<DBPackInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[152]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[149]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26789,7 +27230,7 @@ public sealed partial class DBPersonalUnlockInfoFieldIncrement : pb::IMessage<DB
   public static pb::MessageParser<DBPersonalUnlockInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[153]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[150]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26987,7 +27428,7 @@ public sealed partial class DBPetSetUpPlanFieldIncrement : pb::IMessage<DBPetSet
   public static pb::MessageParser<DBPetSetUpPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[154]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[151]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27185,7 +27626,7 @@ public sealed partial class DBSeasonTalentNodeFieldIncrement : pb::IMessage<DBSe
   public static pb::MessageParser<DBSeasonTalentNodeFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[155]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[152]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27383,7 +27824,7 @@ public sealed partial class DBSlotInfoFieldIncrement : pb::IMessage<DBSlotInfoFi
   public static pb::MessageParser<DBSlotInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[156]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[153]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27581,7 +28022,7 @@ public sealed partial class DBStoragePackFieldIncrement : pb::IMessage<DBStorage
   public static pb::MessageParser<DBStoragePackFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[157]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[154]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27779,7 +28220,7 @@ public sealed partial class DBStoragePlanInfoFieldIncrement : pb::IMessage<DBSto
   public static pb::MessageParser<DBStoragePlanInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[158]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[155]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27977,7 +28418,7 @@ public sealed partial class DailyAFKDropRecordFieldIncrement : pb::IMessage<Dail
   public static pb::MessageParser<DailyAFKDropRecordFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[159]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[156]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28175,7 +28616,7 @@ public sealed partial class DragonIslandHistoryRecordRepeatedFieldIncrement : pb
   public static pb::MessageParser<DragonIslandHistoryRecordRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[160]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[157]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28334,7 +28775,7 @@ public sealed partial class DragonIslandHistoryRecordRepeatedOrigin : pb::IMessa
   public static pb::MessageParser<DragonIslandHistoryRecordRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[161]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[158]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28451,7 +28892,7 @@ public sealed partial class DragonIslandSeasonStatisticRepeatedFieldIncrement : 
   public static pb::MessageParser<DragonIslandSeasonStatisticRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[162]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[159]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28610,7 +29051,7 @@ public sealed partial class DragonIslandSeasonStatisticRepeatedOrigin : pb::IMes
   public static pb::MessageParser<DragonIslandSeasonStatisticRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[163]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[160]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28727,7 +29168,7 @@ public sealed partial class FirstHeartTaskCfgDataFieldIncrement : pb::IMessage<F
   public static pb::MessageParser<FirstHeartTaskCfgDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[164]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[161]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28925,7 +29366,7 @@ public sealed partial class GenreCodeInfoFieldIncrement : pb::IMessage<GenreCode
   public static pb::MessageParser<GenreCodeInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[165]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[162]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29123,7 +29564,7 @@ public sealed partial class GenreInfoFieldIncrement : pb::IMessage<GenreInfoFiel
   public static pb::MessageParser<GenreInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[166]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[163]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29313,204 +29754,6 @@ public sealed partial class GenreInfoFieldIncrement : pb::IMessage<GenreInfoFiel
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class GuildHeadIconFieldIncrement : pb::IMessage<GuildHeadIconFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<GuildHeadIconFieldIncrement> _parser = new pb::MessageParser<GuildHeadIconFieldIncrement>(() => new GuildHeadIconFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<GuildHeadIconFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[167]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public GuildHeadIconFieldIncrement() {
-  }
-
-  public GuildHeadIconFieldIncrement(GuildHeadIconFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public GuildHeadIconFieldIncrement Clone() {
-    return new GuildHeadIconFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.GuildHeadIcon All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.GuildHeadIcon) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  public const int DelFieldNumber = 3;
-  public bool Del {
-    get { return HasDel ? (bool) value_ : false; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.Del;
-    }
-  }
-  /// <summary>Gets whether the "del" field is set</summary>
-  public bool HasDel {
-    get { return valueCase_ == ValueOneofCase.Del; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
-  public void ClearDel() {
-    if (HasDel) {
-      ClearValue();
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-    Del = 3,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as GuildHeadIconFieldIncrement);
-  }
-
-  public bool Equals(GuildHeadIconFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (Del != other.Del) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    if (HasDel) hash ^= Del.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (HasDel) {
-      output.WriteRawTag(24);
-      output.WriteBool(Del);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (HasDel) {
-      size += 1 + 1;
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(GuildHeadIconFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.GuildHeadIcon();
-        }
-        All.MergeFrom(other.All);
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.GuildHeadIcon subBuilder = new global::Romsg.GuildHeadIcon();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-        case 24: {
-          Del = input.ReadBool();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class GuildOfficalRightFieldIncrement : pb::IMessage<GuildOfficalRightFieldIncrement>
     , pb::IBufferMessage
 {
@@ -29519,7 +29762,7 @@ public sealed partial class GuildOfficalRightFieldIncrement : pb::IMessage<Guild
   public static pb::MessageParser<GuildOfficalRightFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[168]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[164]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29717,7 +29960,7 @@ public sealed partial class HistoryAuctionItemFieldIncrement : pb::IMessage<Hist
   public static pb::MessageParser<HistoryAuctionItemFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[169]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[165]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29907,1158 +30150,6 @@ public sealed partial class HistoryAuctionItemFieldIncrement : pb::IMessage<Hist
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class Int32FieldIncrement : pb::IMessage<Int32FieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<Int32FieldIncrement> _parser = new pb::MessageParser<Int32FieldIncrement>(() => new Int32FieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<Int32FieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[170]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public Int32FieldIncrement() {
-  }
-
-  public Int32FieldIncrement(Int32FieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All;
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public Int32FieldIncrement Clone() {
-    return new Int32FieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public int All {
-    get { return HasAll ? (int) value_ : 0; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.All;
-    }
-  }
-  /// <summary>Gets whether the "all" field is set</summary>
-  public bool HasAll {
-    get { return valueCase_ == ValueOneofCase.All; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
-  public void ClearAll() {
-    if (HasAll) {
-      ClearValue();
-    }
-  }
-
-  public const int DelFieldNumber = 3;
-  public bool Del {
-    get { return HasDel ? (bool) value_ : false; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.Del;
-    }
-  }
-  /// <summary>Gets whether the "del" field is set</summary>
-  public bool HasDel {
-    get { return valueCase_ == ValueOneofCase.Del; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
-  public void ClearDel() {
-    if (HasDel) {
-      ClearValue();
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-    Del = 3,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as Int32FieldIncrement);
-  }
-
-  public bool Equals(Int32FieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (All != other.All) return false;
-    if (Del != other.Del) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (HasAll) hash ^= All.GetHashCode();
-    if (HasDel) hash ^= Del.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HasAll) {
-      output.WriteRawTag(8);
-      output.WriteInt32(All);
-    }
-    if (HasDel) {
-      output.WriteRawTag(24);
-      output.WriteBool(Del);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (HasAll) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(All);
-    }
-    if (HasDel) {
-      size += 1 + 1;
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(Int32FieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All;
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          All = input.ReadInt32();
-          break;
-        }
-        case 24: {
-          Del = input.ReadBool();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class Int32RepeatedFieldIncrement : pb::IMessage<Int32RepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<Int32RepeatedFieldIncrement> _parser = new pb::MessageParser<Int32RepeatedFieldIncrement>(() => new Int32RepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<Int32RepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[171]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public Int32RepeatedFieldIncrement() {
-  }
-
-  public Int32RepeatedFieldIncrement(Int32RepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public Int32RepeatedFieldIncrement Clone() {
-    return new Int32RepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.Int32RepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.Int32RepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as Int32RepeatedFieldIncrement);
-  }
-
-  public bool Equals(Int32RepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(Int32RepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.Int32RepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.Int32RepeatedOrigin subBuilder = new global::Romsg.Int32RepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class Int32RepeatedOrigin : pb::IMessage<Int32RepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<Int32RepeatedOrigin> _parser = new pb::MessageParser<Int32RepeatedOrigin>(() => new Int32RepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<Int32RepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[172]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public Int32RepeatedOrigin() {
-  }
-
-  public Int32RepeatedOrigin(Int32RepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public Int32RepeatedOrigin Clone() {
-    return new Int32RepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_value_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> value_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as Int32RepeatedOrigin);
-  }
-
-  public bool Equals(Int32RepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(Int32RepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class Int64FieldIncrement : pb::IMessage<Int64FieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<Int64FieldIncrement> _parser = new pb::MessageParser<Int64FieldIncrement>(() => new Int64FieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<Int64FieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[173]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public Int64FieldIncrement() {
-  }
-
-  public Int64FieldIncrement(Int64FieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All;
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public Int64FieldIncrement Clone() {
-    return new Int64FieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public long All {
-    get { return HasAll ? (long) value_ : 0L; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.All;
-    }
-  }
-  /// <summary>Gets whether the "all" field is set</summary>
-  public bool HasAll {
-    get { return valueCase_ == ValueOneofCase.All; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
-  public void ClearAll() {
-    if (HasAll) {
-      ClearValue();
-    }
-  }
-
-  public const int DelFieldNumber = 3;
-  public bool Del {
-    get { return HasDel ? (bool) value_ : false; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.Del;
-    }
-  }
-  /// <summary>Gets whether the "del" field is set</summary>
-  public bool HasDel {
-    get { return valueCase_ == ValueOneofCase.Del; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
-  public void ClearDel() {
-    if (HasDel) {
-      ClearValue();
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-    Del = 3,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as Int64FieldIncrement);
-  }
-
-  public bool Equals(Int64FieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (All != other.All) return false;
-    if (Del != other.Del) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (HasAll) hash ^= All.GetHashCode();
-    if (HasDel) hash ^= Del.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (HasAll) {
-      output.WriteRawTag(8);
-      output.WriteInt64(All);
-    }
-    if (HasDel) {
-      output.WriteRawTag(24);
-      output.WriteBool(Del);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (HasAll) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(All);
-    }
-    if (HasDel) {
-      size += 1 + 1;
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(Int64FieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All;
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 8: {
-          All = input.ReadInt64();
-          break;
-        }
-        case 24: {
-          Del = input.ReadBool();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class Int64RepeatedFieldIncrement : pb::IMessage<Int64RepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<Int64RepeatedFieldIncrement> _parser = new pb::MessageParser<Int64RepeatedFieldIncrement>(() => new Int64RepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<Int64RepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[174]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public Int64RepeatedFieldIncrement() {
-  }
-
-  public Int64RepeatedFieldIncrement(Int64RepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public Int64RepeatedFieldIncrement Clone() {
-    return new Int64RepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.Int64RepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.Int64RepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as Int64RepeatedFieldIncrement);
-  }
-
-  public bool Equals(Int64RepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(Int64RepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.Int64RepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.Int64RepeatedOrigin subBuilder = new global::Romsg.Int64RepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class Int64RepeatedOrigin : pb::IMessage<Int64RepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<Int64RepeatedOrigin> _parser = new pb::MessageParser<Int64RepeatedOrigin>(() => new Int64RepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<Int64RepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[175]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public Int64RepeatedOrigin() {
-  }
-
-  public Int64RepeatedOrigin(Int64RepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public Int64RepeatedOrigin Clone() {
-    return new Int64RepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_value_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> value_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as Int64RepeatedOrigin);
-  }
-
-  public bool Equals(Int64RepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(Int64RepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ItemBaseInfoFieldIncrement : pb::IMessage<ItemBaseInfoFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ItemBaseInfoFieldIncrement> _parser = new pb::MessageParser<ItemBaseInfoFieldIncrement>(() => new ItemBaseInfoFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ItemBaseInfoFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[176]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ItemBaseInfoFieldIncrement() {
-  }
-
-  public ItemBaseInfoFieldIncrement(ItemBaseInfoFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ItemBaseInfoFieldIncrement Clone() {
-    return new ItemBaseInfoFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.ItemBaseInfo All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ItemBaseInfo) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  public const int DelFieldNumber = 3;
-  public bool Del {
-    get { return HasDel ? (bool) value_ : false; }
-    set {
-      value_ = value;
-      valueCase_ = ValueOneofCase.Del;
-    }
-  }
-  /// <summary>Gets whether the "del" field is set</summary>
-  public bool HasDel {
-    get { return valueCase_ == ValueOneofCase.Del; }
-  }
-  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
-  public void ClearDel() {
-    if (HasDel) {
-      ClearValue();
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-    Del = 3,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ItemBaseInfoFieldIncrement);
-  }
-
-  public bool Equals(ItemBaseInfoFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (Del != other.Del) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    if (HasDel) hash ^= Del.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (HasDel) {
-      output.WriteRawTag(24);
-      output.WriteBool(Del);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (HasDel) {
-      size += 1 + 1;
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ItemBaseInfoFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.ItemBaseInfo();
-        }
-        All.MergeFrom(other.All);
-        break;
-      case ValueOneofCase.Del:
-        Del = other.Del;
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.ItemBaseInfo subBuilder = new global::Romsg.ItemBaseInfo();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-        case 24: {
-          Del = input.ReadBool();
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class LibraryCardInfoFieldIncrement : pb::IMessage<LibraryCardInfoFieldIncrement>
     , pb::IBufferMessage
 {
@@ -31067,7 +30158,7 @@ public sealed partial class LibraryCardInfoFieldIncrement : pb::IMessage<Library
   public static pb::MessageParser<LibraryCardInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[177]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[166]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31265,7 +30356,7 @@ public sealed partial class LibraryMonsterInfoFieldIncrement : pb::IMessage<Libr
   public static pb::MessageParser<LibraryMonsterInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[178]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[167]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31463,7 +30554,7 @@ public sealed partial class LibraryPageInfoFieldIncrement : pb::IMessage<Library
   public static pb::MessageParser<LibraryPageInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[179]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[168]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31661,7 +30752,7 @@ public sealed partial class LongLongPairFieldIncrement : pb::IMessage<LongLongPa
   public static pb::MessageParser<LongLongPairFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[180]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[169]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31859,7 +30950,7 @@ public sealed partial class LotteryModuleDailyCountFieldIncrement : pb::IMessage
   public static pb::MessageParser<LotteryModuleDailyCountFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[181]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[170]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32057,7 +31148,7 @@ public sealed partial class LotteryPityRecordFieldIncrement : pb::IMessage<Lotte
   public static pb::MessageParser<LotteryPityRecordFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[182]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[171]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32255,7 +31346,7 @@ public sealed partial class LotteryPoolDataFieldIncrement : pb::IMessage<Lottery
   public static pb::MessageParser<LotteryPoolDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[183]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[172]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32453,7 +31544,7 @@ public sealed partial class MedicinesAutoUseSetFieldIncrement : pb::IMessage<Med
   public static pb::MessageParser<MedicinesAutoUseSetFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[184]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[173]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32651,7 +31742,7 @@ public sealed partial class MountInfoFieldIncrement : pb::IMessage<MountInfoFiel
   public static pb::MessageParser<MountInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[185]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[174]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32849,7 +31940,7 @@ public sealed partial class ParagonLevelRuneFieldIncrement : pb::IMessage<Parago
   public static pb::MessageParser<ParagonLevelRuneFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[186]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[175]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33047,7 +32138,7 @@ public sealed partial class PersonalInfoFieldIncrement : pb::IMessage<PersonalIn
   public static pb::MessageParser<PersonalInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[187]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[176]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33245,7 +32336,7 @@ public sealed partial class PetDataFieldIncrement : pb::IMessage<PetDataFieldInc
   public static pb::MessageParser<PetDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[188]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[177]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33443,7 +32534,7 @@ public sealed partial class PlayerActivityInfoFieldIncrement : pb::IMessage<Play
   public static pb::MessageParser<PlayerActivityInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[189]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[178]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33641,7 +32732,7 @@ public sealed partial class PlayerActivityTypeStateFieldIncrement : pb::IMessage
   public static pb::MessageParser<PlayerActivityTypeStateFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[190]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[179]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33839,7 +32930,7 @@ public sealed partial class PlayerHonorFieldIncrement : pb::IMessage<PlayerHonor
   public static pb::MessageParser<PlayerHonorFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[191]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[180]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34037,7 +33128,7 @@ public sealed partial class QuickUseSaveInfoRepeatedFieldIncrement : pb::IMessag
   public static pb::MessageParser<QuickUseSaveInfoRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[192]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[181]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34196,7 +33287,7 @@ public sealed partial class QuickUseSaveInfoRepeatedOrigin : pb::IMessage<QuickU
   public static pb::MessageParser<QuickUseSaveInfoRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[193]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[182]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34313,7 +33404,7 @@ public sealed partial class RestrictInfoFieldIncrement : pb::IMessage<RestrictIn
   public static pb::MessageParser<RestrictInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[194]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[183]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34511,7 +33602,7 @@ public sealed partial class SeasonTalentPlanFieldIncrement : pb::IMessage<Season
   public static pb::MessageParser<SeasonTalentPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[195]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[184]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34709,7 +33800,7 @@ public sealed partial class ShortcutBarInfoRepeatedFieldIncrement : pb::IMessage
   public static pb::MessageParser<ShortcutBarInfoRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[196]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[185]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34868,7 +33959,7 @@ public sealed partial class ShortcutBarInfoRepeatedOrigin : pb::IMessage<Shortcu
   public static pb::MessageParser<ShortcutBarInfoRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[197]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[186]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34985,7 +34076,7 @@ public sealed partial class SocialOutfitContainerFieldIncrement : pb::IMessage<S
   public static pb::MessageParser<SocialOutfitContainerFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[198]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[187]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35183,7 +34274,7 @@ public sealed partial class SocialOutfitEquipFieldIncrement : pb::IMessage<Socia
   public static pb::MessageParser<SocialOutfitEquipFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[199]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[188]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35381,7 +34472,7 @@ public sealed partial class TaskInfoFieldIncrement : pb::IMessage<TaskInfoFieldI
   public static pb::MessageParser<TaskInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[200]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[189]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35579,7 +34670,7 @@ public sealed partial class TerritoryFatigueInfoFieldIncrement : pb::IMessage<Te
   public static pb::MessageParser<TerritoryFatigueInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[201]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[190]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35751,6 +34842,603 @@ public sealed partial class TerritoryFatigueInfoFieldIncrement : pb::IMessage<Te
           break;
         case 10: {
           global::Romsg.TerritoryFatigueInfo subBuilder = new global::Romsg.TerritoryFatigueInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBMultiDungeonHonorStateFieldIncrement : pb::IMessage<DBMultiDungeonHonorStateFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBMultiDungeonHonorStateFieldIncrement> _parser = new pb::MessageParser<DBMultiDungeonHonorStateFieldIncrement>(() => new DBMultiDungeonHonorStateFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBMultiDungeonHonorStateFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[191]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBMultiDungeonHonorStateFieldIncrement() {
+  }
+
+  public DBMultiDungeonHonorStateFieldIncrement(DBMultiDungeonHonorStateFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBMultiDungeonHonorStateFieldIncrement Clone() {
+    return new DBMultiDungeonHonorStateFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DBMultiDungeonHonorState All {
+    get { return HasAll ? (global::Romsg.DBMultiDungeonHonorState) value_ : global::Romsg.DBMultiDungeonHonorState.NotFinish; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.All;
+    }
+  }
+  /// <summary>Gets whether the "all" field is set</summary>
+  public bool HasAll {
+    get { return valueCase_ == ValueOneofCase.All; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "all" </summary>
+  public void ClearAll() {
+    if (HasAll) {
+      ClearValue();
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBMultiDungeonHonorStateFieldIncrement);
+  }
+
+  public bool Equals(DBMultiDungeonHonorStateFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (All != other.All) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (HasAll) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasAll) {
+      output.WriteRawTag(8);
+      output.WriteEnum((int) All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (HasAll) {
+      size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBMultiDungeonHonorStateFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All;
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          value_ = input.ReadEnum();
+          valueCase_ = ValueOneofCase.All;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBSeasonRefineSlotFieldIncrement : pb::IMessage<DBSeasonRefineSlotFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBSeasonRefineSlotFieldIncrement> _parser = new pb::MessageParser<DBSeasonRefineSlotFieldIncrement>(() => new DBSeasonRefineSlotFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBSeasonRefineSlotFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[192]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBSeasonRefineSlotFieldIncrement() {
+  }
+
+  public DBSeasonRefineSlotFieldIncrement(DBSeasonRefineSlotFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBSeasonRefineSlotFieldIncrement Clone() {
+    return new DBSeasonRefineSlotFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DBSeasonRefineSlot All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DBSeasonRefineSlot) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBSeasonRefineSlotFieldIncrement);
+  }
+
+  public bool Equals(DBSeasonRefineSlotFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBSeasonRefineSlotFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.DBSeasonRefineSlot();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.DBSeasonRefineSlot subBuilder = new global::Romsg.DBSeasonRefineSlot();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBStoragePackCardInfoFieldIncrement : pb::IMessage<DBStoragePackCardInfoFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBStoragePackCardInfoFieldIncrement> _parser = new pb::MessageParser<DBStoragePackCardInfoFieldIncrement>(() => new DBStoragePackCardInfoFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBStoragePackCardInfoFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[193]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBStoragePackCardInfoFieldIncrement() {
+  }
+
+  public DBStoragePackCardInfoFieldIncrement(DBStoragePackCardInfoFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBStoragePackCardInfoFieldIncrement Clone() {
+    return new DBStoragePackCardInfoFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DBStoragePackCardInfo All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DBStoragePackCardInfo) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBStoragePackCardInfoFieldIncrement);
+  }
+
+  public bool Equals(DBStoragePackCardInfoFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBStoragePackCardInfoFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.DBStoragePackCardInfo();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.DBStoragePackCardInfo subBuilder = new global::Romsg.DBStoragePackCardInfo();
           if (valueCase_ == ValueOneofCase.All) {
             subBuilder.MergeFrom(All);
           }

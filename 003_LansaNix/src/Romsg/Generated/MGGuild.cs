@@ -73,59 +73,64 @@ public static partial class MGGuildReflection {
           "BRIbChNjdXJUaW1lTWF4RGlmZml1bHR5GAIgASgFEjYKDmRpZmZpY3VsdHlJ",
           "bmZvGAMgAygLMh4ucm9tc2cuQ2hhbGxlbmdlRGlmZmljdWx0eUluZm8SHAoU",
           "bGFzdFRpbWVNYXhEaWZmaXVsdHkYBCABKAUiGgoYR3VpbGRHdmVEdW5nZW9u",
-          "U2NvcmVJbmZvIhgKFkd1aWxkSGVhZEljb25JbmNyZW1lbnQiEwoRR3VpbGRI",
-          "aXN0b3J5SG9ub3IiHAoaR3VpbGRIaXN0b3J5SG9ub3JJbmNyZW1lbnQi4gEK",
-          "G0d1aWxkTGVhZ3VlR3VpbGREdW5nZW9uRGF0YRIPCgdndWlsZElEGAEgASgD",
-          "EiIKBGljb24YAiABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29uEhEKCW1hdGNo",
-          "YXJlYRgDIAEoBRIMCgRuYW1lGAQgASgJEgwKBHJhbmsYBSABKAUSLAoIcmFu",
-          "a0xpZnQYBiABKA4yGi5yb21zZy5HdWlsZExlYWd1ZVJhbmtMaWZ0Eg8KB3Jh",
-          "bmtOdW0YByABKAUSEQoJcmFua09yZGVyGAggASgFEg0KBXNjb3JlGAkgASgF",
-          "IoYCChJHdWlsZExlYWd1ZUhpc3RvcnkSSQoQZHVuZ2VvblJvbGVzSW5mbxgB",
-          "IAMoCzIvLnJvbXNnLkd1aWxkTGVhZ3VlSGlzdG9yeS5EdW5nZW9uUm9sZXNJ",
-          "bmZvRW50cnkSDwoHb3duZXJJZBgCIAEoCRIQCghyZXN1bHRJZBgDIAEoCRIr",
-          "CgpyZXN1bHRJbmZvGAQgASgLMhcucm9tc2cuTGVhZ3VlUmVzdWx0SW5mbxpV",
-          "ChVEdW5nZW9uUm9sZXNJbmZvRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVl",
-          "GAIgASgLMhwucm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NJbmZvOgI4ASI9Cg9H",
-          "dWlsZExlYWd1ZUluZm8SKgoHaGlzdG9yeRgBIAMoCzIZLnJvbXNnLkd1aWxk",
-          "TGVhZ3VlSGlzdG9yeSI2ChFHdWlsZE9mZmljYWxSaWdodBIhCgRkYXRhGAEg",
-          "AygLMhMucm9tc2cuT2ZmaWNhbFJpZ2h0IpADCg1HdWlsZFNuYXBJbmZvEhAK",
-          "CGFubm91bmNlGAQgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgUIAEoCBIMCgRn",
-          "dWlkGAEgASgDEjEKEGd1aWxkTWFuYWdlckRhdGEYEyADKAsyFy5yb21zZy5H",
-          "dWlsZE1hbmFnZXJJbmZvEhQKDGhpc3RvcnlOYW1lcxgFIAMoCRIiCgRpY29u",
-          "GAkgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIRCglpc0FwcGx5ZWQYCyAB",
-          "KAgSFgoOam9pbkxldmVsTGltaXQYESABKAUSEAoIbGVhZGVySWQYDSABKAMS",
-          "EgoKbGVhZGVyTmFtZRgKIAEoCRINCgVsZXZlbBgDIAEoBRITCgttZW1iZXJD",
-          "b3VudBgHIAEoBRIMCgRuYW1lGAIgASgJEhIKCnJlcHV0YXRpb24YEiABKAMS",
-          "EAoIc2hvcnRVaWQYFSABKAMSFgoOc3RyYXRlZ2lzdE5hbWUYDCABKAkSGAoQ",
-          "dG90YWxNZW1iZXJDb3VudBgIIAEoAyLBAQoQTGVhZ3VlUmVzdWx0SW5mbxIQ",
-          "CghyYW5rVHlwZRgBIAEoBRI1CglibHVlR3VpbGQYAiABKAsyIi5yb21zZy5H",
-          "dWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESNAoIcmVkR3VpbGQYAyABKAsy",
-          "Ii5yb21zZy5HdWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESDgoGcmVzdWx0",
-          "GAQgASgFEgwKBHRpbWUYBSABKAMSEAoIY3VyU3RhZ2UYBiABKAUiOAoMT2Zm",
-          "aWNhbFJpZ2h0EhUKDWFibGVkT2ZmaWNpYWwYASADKAMSEQoJcmlnaHRUeXBl",
-          "GAIgASgFIkoKDVNjZW5lQ2FsbERhdGESOQoSZ3VpbGRDaGFsbGVuZ2VEYXRh",
-          "GAEgASgLMh0ucm9tc2cuR3VpbGRDaGFsbGVuZ2VDYWxsRGF0YSKGAQoWVGVy",
-          "cml0b3J5V2Fyc0d1aWxkRGF0YRIZChFhdWN0aW9uRmluaXNoVGltZRgFIAEo",
-          "AxIWCg5hdWN0aW9uU3RhdGVJZBgDIAEoAxISCgpndWlsZFNjb3JlGAcgASgD",
-          "EhUKDW9jY3VweVdhcnpvbmUYBCADKAgSDgoGem9uZUlkGAEgASgFIhoKGHNu",
-          "YXBzaG90UG9zaXRpb25BbmRCb251cyIqChZHdWlsZENoYWxsZW5nZUNhbGxE",
-          "YXRhEhAKCGNvbmZpZ0lkGAEgASgFIjcKEEd1aWxkTWFuYWdlckluZm8SEAoI",
-          "cGxheWVySUQYASABKAMSEQoJcmlnaHRUeXBlGAIgASgFKrQBChdHdWlsZENh",
-          "bXBGaXJlSHVycmF5VHlwZRIlCiFHdWlsZENhbXBGaXJlSHVycmF5VHlwZV9I",
-          "dXJyYXlNaW4QABIkCiBHdWlsZENhbXBGaXJlSHVycmF5VHlwZV9DaGVlcmlu",
-          "ZxABEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0FwcGF1ZGluZxACEiUK",
-          "IUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0ZpcmV3b3JrcxADKncKFUd1aWxk",
-          "Q2FtcEZpcmVTaG93VHlwZRIeChpHdWlsZENhbXBGaXJlU2hvd1R5cGVfTm9u",
-          "ZRAAEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9TaG93EAESHgoaR3VpbGRD",
-          "YW1wRmlyZVNob3dUeXBlX0RyYXcQAip6ChVHdWlsZENhdFNob3BJdGVtU3Rh",
-          "dHUSHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NOb25lEAASHwobR3VpbGRD",
-          "YXRTaG9wSXRlbVN0YXR1X1NEb25lEAESHwobR3VpbGRDYXRTaG9wSXRlbVN0",
-          "YXR1X1NIZWxwEAIqbQoTR3VpbGRMZWFndWVSYW5rTGlmdBIcChhHdWlsZExl",
-          "YWd1ZVJhbmtMaWZ0X05vbmUQABIaChZHdWlsZExlYWd1ZVJhbmtMaWZ0X1Vw",
-          "EAESHAoYR3VpbGRMZWFndWVSYW5rTGlmdF9Eb3duEAIqcgoLR3VpbGRTdGF0",
-          "dXMSFAoQR3VpbGRTdGF0dXNfTm9uZRAAEhkKFUd1aWxkU3RhdHVzX1ByZUNy",
-          "ZWF0ZRABEhYKEkd1aWxkU3RhdHVzX05vcm1hbBACEhoKFkd1aWxkU3RhdHVz",
-          "X1Jldm9sdXRpb24QA2IGcHJvdG8z"));
+          "U2NvcmVJbmZvIogBChZHdWlsZEhlYWRJY29uSW5jcmVtZW50EhsKDmJhY2tn",
+          "cm91bmRUeXBlGAogASgDSACIAQESFQoIaWNvblR5cGUYFCABKANIAYgBARIR",
+          "CgRzdGFyGB4gASgFSAKIAQFCEQoPX2JhY2tncm91bmRUeXBlQgsKCV9pY29u",
+          "VHlwZUIHCgVfc3RhciITChFHdWlsZEhpc3RvcnlIb25vciIcChpHdWlsZEhp",
+          "c3RvcnlIb25vckluY3JlbWVudCLiAQobR3VpbGRMZWFndWVHdWlsZER1bmdl",
+          "b25EYXRhEg8KB2d1aWxkSUQYASABKAMSIgoEaWNvbhgCIAEoCzIULnJvbXNn",
+          "Lkd1aWxkSGVhZEljb24SEQoJbWF0Y2hhcmVhGAMgASgFEgwKBG5hbWUYBCAB",
+          "KAkSDAoEcmFuaxgFIAEoBRIsCghyYW5rTGlmdBgGIAEoDjIaLnJvbXNnLkd1",
+          "aWxkTGVhZ3VlUmFua0xpZnQSDwoHcmFua051bRgHIAEoBRIRCglyYW5rT3Jk",
+          "ZXIYCCABKAUSDQoFc2NvcmUYCSABKAUihgIKEkd1aWxkTGVhZ3VlSGlzdG9y",
+          "eRJJChBkdW5nZW9uUm9sZXNJbmZvGAEgAygLMi8ucm9tc2cuR3VpbGRMZWFn",
+          "dWVIaXN0b3J5LkR1bmdlb25Sb2xlc0luZm9FbnRyeRIPCgdvd25lcklkGAIg",
+          "ASgJEhAKCHJlc3VsdElkGAMgASgJEisKCnJlc3VsdEluZm8YBCABKAsyFy5y",
+          "b21zZy5MZWFndWVSZXN1bHRJbmZvGlUKFUR1bmdlb25Sb2xlc0luZm9FbnRy",
+          "eRILCgNrZXkYASABKAMSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EdW5nZW9u",
+          "U3RhdGlzdGljc0luZm86AjgBIj0KD0d1aWxkTGVhZ3VlSW5mbxIqCgdoaXN0",
+          "b3J5GAEgAygLMhkucm9tc2cuR3VpbGRMZWFndWVIaXN0b3J5IjYKEUd1aWxk",
+          "T2ZmaWNhbFJpZ2h0EiEKBGRhdGEYASADKAsyEy5yb21zZy5PZmZpY2FsUmln",
+          "aHQikAMKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYBCABKAkSFwoPYXV0",
+          "b0FjY2VwdEFwcGx5GBQgASgIEgwKBGd1aWQYASABKAMSMQoQZ3VpbGRNYW5h",
+          "Z2VyRGF0YRgTIAMoCzIXLnJvbXNnLkd1aWxkTWFuYWdlckluZm8SFAoMaGlz",
+          "dG9yeU5hbWVzGAUgAygJEiIKBGljb24YCSABKAsyFC5yb21zZy5HdWlsZEhl",
+          "YWRJY29uEhEKCWlzQXBwbHllZBgLIAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgR",
+          "IAEoBRIQCghsZWFkZXJJZBgNIAEoAxISCgpsZWFkZXJOYW1lGAogASgJEg0K",
+          "BWxldmVsGAMgASgFEhMKC21lbWJlckNvdW50GAcgASgDEgwKBG5hbWUYAiAB",
+          "KAkSEgoKcmVwdXRhdGlvbhgSIAEoAxIQCghzaG9ydFVpZBgVIAEoAxIWCg5z",
+          "dHJhdGVnaXN0TmFtZRgMIAEoCRIYChB0b3RhbE1lbWJlckNvdW50GAggASgD",
+          "IsEBChBMZWFndWVSZXN1bHRJbmZvEhAKCHJhbmtUeXBlGAEgASgFEjUKCWJs",
+          "dWVHdWlsZBgCIAEoCzIiLnJvbXNnLkd1aWxkTGVhZ3VlR3VpbGREdW5nZW9u",
+          "RGF0YRI0CghyZWRHdWlsZBgDIAEoCzIiLnJvbXNnLkd1aWxkTGVhZ3VlR3Vp",
+          "bGREdW5nZW9uRGF0YRIOCgZyZXN1bHQYBCABKAUSDAoEdGltZRgFIAEoAxIQ",
+          "CghjdXJTdGFnZRgGIAEoBSI4CgxPZmZpY2FsUmlnaHQSFQoNYWJsZWRPZmZp",
+          "Y2lhbBgBIAMoAxIRCglyaWdodFR5cGUYAiABKAUiSgoNU2NlbmVDYWxsRGF0",
+          "YRI5ChJndWlsZENoYWxsZW5nZURhdGEYASABKAsyHS5yb21zZy5HdWlsZENo",
+          "YWxsZW5nZUNhbGxEYXRhIu4BChZUZXJyaXRvcnlXYXJzR3VpbGREYXRhEhkK",
+          "EWF1Y3Rpb25GaW5pc2hUaW1lGAUgASgDEhYKDmF1Y3Rpb25TdGF0ZUlkGAMg",
+          "ASgFEhIKCmd1aWxkU2NvcmUYByABKAMSRwoNb2NjdXB5V2Fyem9uZRgEIAMo",
+          "CzIwLnJvbXNnLlRlcnJpdG9yeVdhcnNHdWlsZERhdGEuT2NjdXB5V2Fyem9u",
+          "ZUVudHJ5Eg4KBnpvbmVJZBgBIAEoBRo0ChJPY2N1cHlXYXJ6b25lRW50cnkS",
+          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgIOgI4ASIaChhzbmFwc2hvdFBv",
+          "c2l0aW9uQW5kQm9udXMiKgoWR3VpbGRDaGFsbGVuZ2VDYWxsRGF0YRIQCghj",
+          "b25maWdJZBgBIAEoBSI3ChBHdWlsZE1hbmFnZXJJbmZvEhAKCHBsYXllcklE",
+          "GAEgASgDEhEKCXJpZ2h0VHlwZRgCIAEoBSq0AQoXR3VpbGRDYW1wRmlyZUh1",
+          "cnJheVR5cGUSJQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfSHVycmF5TWlu",
+          "EAASJAogR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfQ2hlZXJpbmcQARIlCiFH",
+          "dWlsZENhbXBGaXJlSHVycmF5VHlwZV9BcHBhdWRpbmcQAhIlCiFHdWlsZENh",
+          "bXBGaXJlSHVycmF5VHlwZV9GaXJld29ya3MQAyp3ChVHdWlsZENhbXBGaXJl",
+          "U2hvd1R5cGUSHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX05vbmUQABIeChpH",
+          "dWlsZENhbXBGaXJlU2hvd1R5cGVfU2hvdxABEh4KGkd1aWxkQ2FtcEZpcmVT",
+          "aG93VHlwZV9EcmF3EAIqegoVR3VpbGRDYXRTaG9wSXRlbVN0YXR1Eh8KG0d1",
+          "aWxkQ2F0U2hvcEl0ZW1TdGF0dV9TTm9uZRAAEh8KG0d1aWxkQ2F0U2hvcEl0",
+          "ZW1TdGF0dV9TRG9uZRABEh8KG0d1aWxkQ2F0U2hvcEl0ZW1TdGF0dV9TSGVs",
+          "cBACKm0KE0d1aWxkTGVhZ3VlUmFua0xpZnQSHAoYR3VpbGRMZWFndWVSYW5r",
+          "TGlmdF9Ob25lEAASGgoWR3VpbGRMZWFndWVSYW5rTGlmdF9VcBABEhwKGEd1",
+          "aWxkTGVhZ3VlUmFua0xpZnRfRG93bhACKnIKC0d1aWxkU3RhdHVzEhQKEEd1",
+          "aWxkU3RhdHVzX05vbmUQABIZChVHdWlsZFN0YXR1c19QcmVDcmVhdGUQARIW",
+          "ChJHdWlsZFN0YXR1c19Ob3JtYWwQAhIaChZHdWlsZFN0YXR1c19SZXZvbHV0",
+          "aW9uEANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -140,7 +145,7 @@ public static partial class MGGuildReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonCallMemberNtf), global::Romsg.DungeonCallMemberNtf.Parser, new[]{ "CallData", "Difficulty", "Endtime", "SceneEntryID", "UId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChallenge), global::Romsg.GuildChallenge.Parser, new[]{ "AuctionRewards", "CurTimeMaxDiffiulty", "DifficultyInfo", "LastTimeMaxDiffiulty" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildGveDungeonScoreInfo), global::Romsg.GuildGveDungeonScoreInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHeadIconIncrement), global::Romsg.GuildHeadIconIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHeadIconIncrement), global::Romsg.GuildHeadIconIncrement.Parser, new[]{ "BackgroundType", "IconType", "Star" }, new[]{ "BackgroundType", "IconType", "Star" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHistoryHonor), global::Romsg.GuildHistoryHonor.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHistoryHonorIncrement), global::Romsg.GuildHistoryHonorIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeagueGuildDungeonData), global::Romsg.GuildLeagueGuildDungeonData.Parser, new[]{ "GuildID", "Icon", "Matcharea", "Name", "Rank", "RankLift", "RankNum", "RankOrder", "Score" }, null, null, null, null),
@@ -151,7 +156,7 @@ public static partial class MGGuildReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfo), global::Romsg.LeagueResultInfo.Parser, new[]{ "RankType", "BlueGuild", "RedGuild", "Result", "Time", "CurStage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OfficalRight), global::Romsg.OfficalRight.Parser, new[]{ "AbledOfficial", "RightType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneCallData), global::Romsg.SceneCallData.Parser, new[]{ "GuildChallengeData" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildData), global::Romsg.TerritoryWarsGuildData.Parser, new[]{ "AuctionFinishTime", "AuctionStateId", "GuildScore", "OccupyWarzone", "ZoneId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildData), global::Romsg.TerritoryWarsGuildData.Parser, new[]{ "AuctionFinishTime", "AuctionStateId", "GuildScore", "OccupyWarzone", "ZoneId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.snapshotPositionAndBonus), global::Romsg.snapshotPositionAndBonus.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChallengeCallData), global::Romsg.GuildChallengeCallData.Parser, new[]{ "ConfigId" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfo), global::Romsg.GuildManagerInfo.Parser, new[]{ "PlayerID", "RightType" }, null, null, null, null)
@@ -832,6 +837,7 @@ public sealed partial class GuildHeadIconIncrement : pb::IMessage<GuildHeadIconI
 {
   private static readonly pb::MessageParser<GuildHeadIconIncrement> _parser = new pb::MessageParser<GuildHeadIconIncrement>(() => new GuildHeadIconIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<GuildHeadIconIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -846,11 +852,75 @@ public sealed partial class GuildHeadIconIncrement : pb::IMessage<GuildHeadIconI
   }
 
   public GuildHeadIconIncrement(GuildHeadIconIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    backgroundType_ = other.backgroundType_;
+    iconType_ = other.iconType_;
+    star_ = other.star_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildHeadIconIncrement Clone() {
     return new GuildHeadIconIncrement(this);
+  }
+
+  public const int BackgroundTypeFieldNumber = 10;
+  private readonly static long BackgroundTypeDefaultValue = 0L;
+
+  private long backgroundType_;
+  public long BackgroundType {
+    get { if ((_hasBits0 & 1) != 0) { return backgroundType_; } else { return BackgroundTypeDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      backgroundType_ = value;
+    }
+  }
+  /// <summary>Gets whether the "backgroundType" field is set</summary>
+  public bool HasBackgroundType {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "backgroundType" field</summary>
+  public void ClearBackgroundType() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int IconTypeFieldNumber = 20;
+  private readonly static long IconTypeDefaultValue = 0L;
+
+  private long iconType_;
+  public long IconType {
+    get { if ((_hasBits0 & 2) != 0) { return iconType_; } else { return IconTypeDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      iconType_ = value;
+    }
+  }
+  /// <summary>Gets whether the "iconType" field is set</summary>
+  public bool HasIconType {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "iconType" field</summary>
+  public void ClearIconType() {
+    _hasBits0 &= ~2;
+  }
+
+  public const int StarFieldNumber = 30;
+  private readonly static int StarDefaultValue = 0;
+
+  private int star_;
+  public int Star {
+    get { if ((_hasBits0 & 4) != 0) { return star_; } else { return StarDefaultValue; } }
+    set {
+      _hasBits0 |= 4;
+      star_ = value;
+    }
+  }
+  /// <summary>Gets whether the "star" field is set</summary>
+  public bool HasStar {
+    get { return (_hasBits0 & 4) != 0; }
+  }
+  /// <summary>Clears the value of the "star" field</summary>
+  public void ClearStar() {
+    _hasBits0 &= ~4;
   }
 
   public override bool Equals(object other) {
@@ -864,11 +934,17 @@ public sealed partial class GuildHeadIconIncrement : pb::IMessage<GuildHeadIconI
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (BackgroundType != other.BackgroundType) return false;
+    if (IconType != other.IconType) return false;
+    if (Star != other.Star) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasBackgroundType) hash ^= BackgroundType.GetHashCode();
+    if (HasIconType) hash ^= IconType.GetHashCode();
+    if (HasStar) hash ^= Star.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -884,6 +960,18 @@ public sealed partial class GuildHeadIconIncrement : pb::IMessage<GuildHeadIconI
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasBackgroundType) {
+      output.WriteRawTag(80);
+      output.WriteInt64(BackgroundType);
+    }
+    if (HasIconType) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt64(IconType);
+    }
+    if (HasStar) {
+      output.WriteRawTag(240, 1);
+      output.WriteInt32(Star);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -891,6 +979,15 @@ public sealed partial class GuildHeadIconIncrement : pb::IMessage<GuildHeadIconI
 
   public int CalculateSize() {
     int size = 0;
+    if (HasBackgroundType) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(BackgroundType);
+    }
+    if (HasIconType) {
+      size += 2 + pb::CodedOutputStream.ComputeInt64Size(IconType);
+    }
+    if (HasStar) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(Star);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -900,6 +997,15 @@ public sealed partial class GuildHeadIconIncrement : pb::IMessage<GuildHeadIconI
   public void MergeFrom(GuildHeadIconIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasBackgroundType) {
+      BackgroundType = other.BackgroundType;
+    }
+    if (other.HasIconType) {
+      IconType = other.IconType;
+    }
+    if (other.HasStar) {
+      Star = other.Star;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -919,6 +1025,18 @@ public sealed partial class GuildHeadIconIncrement : pb::IMessage<GuildHeadIconI
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          BackgroundType = input.ReadInt64();
+          break;
+        }
+        case 160: {
+          IconType = input.ReadInt64();
+          break;
+        }
+        case 240: {
+          Star = input.ReadInt32();
+          break;
+        }
       }
     }
   }
@@ -2039,8 +2157,8 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
   }
 
   public const int MemberCountFieldNumber = 7;
-  private int memberCount_;
-  public int MemberCount {
+  private long memberCount_;
+  public long MemberCount {
     get { return memberCount_; }
     set {
       memberCount_ = value;
@@ -2136,7 +2254,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     if (LeaderId != 0L) hash ^= LeaderId.GetHashCode();
     if (LeaderName.Length != 0) hash ^= LeaderName.GetHashCode();
     if (Level != 0) hash ^= Level.GetHashCode();
-    if (MemberCount != 0) hash ^= MemberCount.GetHashCode();
+    if (MemberCount != 0L) hash ^= MemberCount.GetHashCode();
     if (Name.Length != 0) hash ^= Name.GetHashCode();
     if (Reputation != 0L) hash ^= Reputation.GetHashCode();
     if (ShortUid != 0L) hash ^= ShortUid.GetHashCode();
@@ -2174,9 +2292,9 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
       output.WriteString(Announce);
     }
     historyNames_.WriteTo(ref output, _repeated_historyNames_codec);
-    if (MemberCount != 0) {
+    if (MemberCount != 0L) {
       output.WriteRawTag(56);
-      output.WriteInt32(MemberCount);
+      output.WriteInt64(MemberCount);
     }
     if (TotalMemberCount != 0L) {
       output.WriteRawTag(64);
@@ -2255,8 +2373,8 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     if (Level != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Level);
     }
-    if (MemberCount != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(MemberCount);
+    if (MemberCount != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(MemberCount);
     }
     if (Name.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
@@ -2315,7 +2433,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
     if (other.Level != 0) {
       Level = other.Level;
     }
-    if (other.MemberCount != 0) {
+    if (other.MemberCount != 0L) {
       MemberCount = other.MemberCount;
     }
     if (other.Name.Length != 0) {
@@ -2372,7 +2490,7 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
           break;
         }
         case 56: {
-          MemberCount = input.ReadInt32();
+          MemberCount = input.ReadInt64();
           break;
         }
         case 64: {
@@ -3012,8 +3130,8 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
   }
 
   public const int AuctionStateIdFieldNumber = 3;
-  private long auctionStateId_;
-  public long AuctionStateId {
+  private int auctionStateId_;
+  public int AuctionStateId {
     get { return auctionStateId_; }
     set {
       auctionStateId_ = value;
@@ -3030,10 +3148,10 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
   }
 
   public const int OccupyWarzoneFieldNumber = 4;
-  private static readonly pb::FieldCodec<bool> _repeated_occupyWarzone_codec
-      = pb::FieldCodec.ForBool(34);
-  private readonly pbc::RepeatedField<bool> occupyWarzone_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> OccupyWarzone {
+  private static readonly pbc::MapField<int, bool>.Codec _map_occupyWarzone_codec
+      = new pbc::MapField<int, bool>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForBool(16, false), 34);
+  private readonly pbc::MapField<int, bool> occupyWarzone_ = new pbc::MapField<int, bool>();
+  public pbc::MapField<int, bool> OccupyWarzone {
     get { return occupyWarzone_; }
   }
 
@@ -3060,7 +3178,7 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
     if (AuctionFinishTime != other.AuctionFinishTime) return false;
     if (AuctionStateId != other.AuctionStateId) return false;
     if (GuildScore != other.GuildScore) return false;
-    if(!occupyWarzone_.Equals(other.occupyWarzone_)) return false;
+    if (!OccupyWarzone.Equals(other.OccupyWarzone)) return false;
     if (ZoneId != other.ZoneId) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -3068,9 +3186,9 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
   public override int GetHashCode() {
     int hash = 1;
     if (AuctionFinishTime != 0L) hash ^= AuctionFinishTime.GetHashCode();
-    if (AuctionStateId != 0L) hash ^= AuctionStateId.GetHashCode();
+    if (AuctionStateId != 0) hash ^= AuctionStateId.GetHashCode();
     if (GuildScore != 0L) hash ^= GuildScore.GetHashCode();
-    hash ^= occupyWarzone_.GetHashCode();
+    hash ^= OccupyWarzone.GetHashCode();
     if (ZoneId != 0) hash ^= ZoneId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -3091,11 +3209,11 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
       output.WriteRawTag(8);
       output.WriteInt32(ZoneId);
     }
-    if (AuctionStateId != 0L) {
+    if (AuctionStateId != 0) {
       output.WriteRawTag(24);
-      output.WriteInt64(AuctionStateId);
+      output.WriteInt32(AuctionStateId);
     }
-    occupyWarzone_.WriteTo(ref output, _repeated_occupyWarzone_codec);
+    occupyWarzone_.WriteTo(ref output, _map_occupyWarzone_codec);
     if (AuctionFinishTime != 0L) {
       output.WriteRawTag(40);
       output.WriteInt64(AuctionFinishTime);
@@ -3114,13 +3232,13 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
     if (AuctionFinishTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(AuctionFinishTime);
     }
-    if (AuctionStateId != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(AuctionStateId);
+    if (AuctionStateId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(AuctionStateId);
     }
     if (GuildScore != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildScore);
     }
-    size += occupyWarzone_.CalculateSize(_repeated_occupyWarzone_codec);
+    size += occupyWarzone_.CalculateSize(_map_occupyWarzone_codec);
     if (ZoneId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ZoneId);
     }
@@ -3137,13 +3255,13 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
     if (other.AuctionFinishTime != 0L) {
       AuctionFinishTime = other.AuctionFinishTime;
     }
-    if (other.AuctionStateId != 0L) {
+    if (other.AuctionStateId != 0) {
       AuctionStateId = other.AuctionStateId;
     }
     if (other.GuildScore != 0L) {
       GuildScore = other.GuildScore;
     }
-    occupyWarzone_.Add(other.occupyWarzone_);
+    occupyWarzone_.MergeFrom(other.occupyWarzone_);
     if (other.ZoneId != 0) {
       ZoneId = other.ZoneId;
     }
@@ -3170,12 +3288,11 @@ public sealed partial class TerritoryWarsGuildData : pb::IMessage<TerritoryWarsG
           break;
         }
         case 24: {
-          AuctionStateId = input.ReadInt64();
+          AuctionStateId = input.ReadInt32();
           break;
         }
-        case 34:
-        case 32: {
-          occupyWarzone_.AddEntriesFrom(ref input, _repeated_occupyWarzone_codec);
+        case 34: {
+          occupyWarzone_.AddEntriesFrom(ref input, _map_occupyWarzone_codec);
           break;
         }
         case 40: {

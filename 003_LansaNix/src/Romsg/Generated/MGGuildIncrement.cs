@@ -128,16 +128,18 @@ public static partial class MGGuildIncrementReflection {
           "Y3VweVdhcnpvbmVGaWVsZEluY3JlbWVudDoCOAFCCQoHX3pvbmVJZEIRCg9f",
           "YXVjdGlvblN0YXRlSWRCFAoSX2F1Y3Rpb25GaW5pc2hUaW1lQhAKDl9mYWls",
           "ZWRTdGF0ZUlkQg0KC19ndWlsZFNjb3JlIhIKEFN0cmF0ZWd5SXRlbUluZm8i",
-          "GwoZR3VpbGRNYW5hZ2VySW5mb0luY3JlbWVudCL6AgogREJHdWlsZENyZWF0",
-          "ZUhlbHBlckluZm9JbmNyZW1lbnQSFQoIcGxheWVySUQYCiABKANIAIgBARIR",
-          "CgRuYW1lGBQgASgJSAGIAQESEgoFbGV2ZWwYHiABKANIAogBARIXCgpmaWdo",
-          "dFBvd2VyGCggASgDSAOIAQESFwoKY3JlYXRlVGltZRgyIAEoA0gEiAEBEhMK",
-          "BmNhcmVlchg8IAEoA0gFiAEBEhkKDGJhc2VBY3Rpdml0eRhGIAEoA0gGiAEB",
-          "Eh4KEWNyZWF0ZUFjY291bnRUaW1lGFAgASgFSAeIAQESFwoKYm9ybkFyZWFJ",
-          "ZBhaIAEoA0gIiAEBQgsKCV9wbGF5ZXJJREIHCgVfbmFtZUIICgZfbGV2ZWxC",
-          "DQoLX2ZpZ2h0UG93ZXJCDQoLX2NyZWF0ZVRpbWVCCQoHX2NhcmVlckIPCg1f",
-          "YmFzZUFjdGl2aXR5QhQKEl9jcmVhdGVBY2NvdW50VGltZUINCgtfYm9ybkFy",
-          "ZWFJZCIbChlTdHJhdGVneUl0ZW1JbmZvSW5jcmVtZW50YgZwcm90bzM="));
+          "ZQoZR3VpbGRNYW5hZ2VySW5mb0luY3JlbWVudBIVCghwbGF5ZXJJRBgKIAEo",
+          "A0gAiAEBEhYKCXJpZ2h0VHlwZRgUIAEoBUgBiAEBQgsKCV9wbGF5ZXJJREIM",
+          "CgpfcmlnaHRUeXBlIvoCCiBEQkd1aWxkQ3JlYXRlSGVscGVySW5mb0luY3Jl",
+          "bWVudBIVCghwbGF5ZXJJRBgKIAEoA0gAiAEBEhEKBG5hbWUYFCABKAlIAYgB",
+          "ARISCgVsZXZlbBgeIAEoA0gCiAEBEhcKCmZpZ2h0UG93ZXIYKCABKANIA4gB",
+          "ARIXCgpjcmVhdGVUaW1lGDIgASgDSASIAQESEwoGY2FyZWVyGDwgASgDSAWI",
+          "AQESGQoMYmFzZUFjdGl2aXR5GEYgASgDSAaIAQESHgoRY3JlYXRlQWNjb3Vu",
+          "dFRpbWUYUCABKAVIB4gBARIXCgpib3JuQXJlYUlkGFogASgDSAiIAQFCCwoJ",
+          "X3BsYXllcklEQgcKBV9uYW1lQggKBl9sZXZlbEINCgtfZmlnaHRQb3dlckIN",
+          "CgtfY3JlYXRlVGltZUIJCgdfY2FyZWVyQg8KDV9iYXNlQWN0aXZpdHlCFAoS",
+          "X2NyZWF0ZUFjY291bnRUaW1lQg0KC19ib3JuQXJlYUlkIhsKGVN0cmF0ZWd5",
+          "SXRlbUluZm9JbmNyZW1lbnRiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -163,7 +165,7 @@ public static partial class MGGuildIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildDataIncrement), global::Romsg.TerritoryWarsGuildDataIncrement.Parser, new[]{ "ZoneId", "AuctionStateId", "OccupyWarzone", "AuctionFinishTime", "FailedStateId", "GuildScore" }, new[]{ "ZoneId", "AuctionStateId", "AuctionFinishTime", "FailedStateId", "GuildScore" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildDataIncrement.Types.occupyWarzoneFieldIncrement), global::Romsg.TerritoryWarsGuildDataIncrement.Types.occupyWarzoneFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfo), global::Romsg.StrategyItemInfo.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfoIncrement), global::Romsg.GuildManagerInfoIncrement.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfoIncrement), global::Romsg.GuildManagerInfoIncrement.Parser, new[]{ "PlayerID", "RightType" }, new[]{ "PlayerID", "RightType" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildCreateHelperInfoIncrement), global::Romsg.DBGuildCreateHelperInfoIncrement.Parser, new[]{ "PlayerID", "Name", "Level", "FightPower", "CreateTime", "Career", "BaseActivity", "CreateAccountTime", "BornAreaId" }, new[]{ "PlayerID", "Name", "Level", "FightPower", "CreateTime", "Career", "BaseActivity", "CreateAccountTime", "BornAreaId" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.StrategyItemInfoIncrement), global::Romsg.StrategyItemInfoIncrement.Parser, null, null, null, null, null)
         }));
@@ -276,6 +278,7 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
 {
   private static readonly pb::MessageParser<GuildManagerInfoIncrement> _parser = new pb::MessageParser<GuildManagerInfoIncrement>(() => new GuildManagerInfoIncrement());
   private pb::UnknownFieldSet _unknownFields;
+  private int _hasBits0;
   public static pb::MessageParser<GuildManagerInfoIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
@@ -290,11 +293,54 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
   }
 
   public GuildManagerInfoIncrement(GuildManagerInfoIncrement other) : this() {
+    _hasBits0 = other._hasBits0;
+    playerID_ = other.playerID_;
+    rightType_ = other.rightType_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public GuildManagerInfoIncrement Clone() {
     return new GuildManagerInfoIncrement(this);
+  }
+
+  public const int PlayerIDFieldNumber = 10;
+  private readonly static long PlayerIDDefaultValue = 0L;
+
+  private long playerID_;
+  public long PlayerID {
+    get { if ((_hasBits0 & 1) != 0) { return playerID_; } else { return PlayerIDDefaultValue; } }
+    set {
+      _hasBits0 |= 1;
+      playerID_ = value;
+    }
+  }
+  /// <summary>Gets whether the "playerID" field is set</summary>
+  public bool HasPlayerID {
+    get { return (_hasBits0 & 1) != 0; }
+  }
+  /// <summary>Clears the value of the "playerID" field</summary>
+  public void ClearPlayerID() {
+    _hasBits0 &= ~1;
+  }
+
+  public const int RightTypeFieldNumber = 20;
+  private readonly static int RightTypeDefaultValue = 0;
+
+  private int rightType_;
+  public int RightType {
+    get { if ((_hasBits0 & 2) != 0) { return rightType_; } else { return RightTypeDefaultValue; } }
+    set {
+      _hasBits0 |= 2;
+      rightType_ = value;
+    }
+  }
+  /// <summary>Gets whether the "rightType" field is set</summary>
+  public bool HasRightType {
+    get { return (_hasBits0 & 2) != 0; }
+  }
+  /// <summary>Clears the value of the "rightType" field</summary>
+  public void ClearRightType() {
+    _hasBits0 &= ~2;
   }
 
   public override bool Equals(object other) {
@@ -308,11 +354,15 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (PlayerID != other.PlayerID) return false;
+    if (RightType != other.RightType) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (HasPlayerID) hash ^= PlayerID.GetHashCode();
+    if (HasRightType) hash ^= RightType.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -328,6 +378,14 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (HasPlayerID) {
+      output.WriteRawTag(80);
+      output.WriteInt64(PlayerID);
+    }
+    if (HasRightType) {
+      output.WriteRawTag(160, 1);
+      output.WriteInt32(RightType);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -335,6 +393,12 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
 
   public int CalculateSize() {
     int size = 0;
+    if (HasPlayerID) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
+    }
+    if (HasRightType) {
+      size += 2 + pb::CodedOutputStream.ComputeInt32Size(RightType);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -344,6 +408,12 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
   public void MergeFrom(GuildManagerInfoIncrement other) {
     if (other == null) {
       return;
+    }
+    if (other.HasPlayerID) {
+      PlayerID = other.PlayerID;
+    }
+    if (other.HasRightType) {
+      RightType = other.RightType;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -363,6 +433,14 @@ public sealed partial class GuildManagerInfoIncrement : pb::IMessage<GuildManage
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 80: {
+          PlayerID = input.ReadInt64();
+          break;
+        }
+        case 160: {
+          RightType = input.ReadInt32();
+          break;
+        }
       }
     }
   }

@@ -24,7 +24,7 @@ public static partial class MGSeasonReflection {
         string.Concat(
           "Cg9NR19TZWFzb24ucHJvdG8SBXJvbXNnIhcKFVNlYXNvbkFyZWFNYXRjaFJl",
           "c3VsdCIbChlTZWFzb25BcmVhTWF0Y2hSZXN1bHRJdGVtIkQKC1NlYXNvblN0",
-          "YXRlEhIKCnBsYXlCb29rSWQYAiABKAUSEAoIc2Vhc29uSWQYASABKAUSDwoH",
+          "YXRlEhIKCnBsYXlCb29rSWQYAiABKAMSEAoIc2Vhc29uSWQYASABKAMSDwoH",
           "c3RhZ2VJZBgDIAEoA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { },
@@ -265,8 +265,8 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
   }
 
   public const int PlayBookIdFieldNumber = 2;
-  private int playBookId_;
-  public int PlayBookId {
+  private long playBookId_;
+  public long PlayBookId {
     get { return playBookId_; }
     set {
       playBookId_ = value;
@@ -274,8 +274,8 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
   }
 
   public const int SeasonIdFieldNumber = 1;
-  private int seasonId_;
-  public int SeasonId {
+  private long seasonId_;
+  public long SeasonId {
     get { return seasonId_; }
     set {
       seasonId_ = value;
@@ -310,8 +310,8 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
 
   public override int GetHashCode() {
     int hash = 1;
-    if (PlayBookId != 0) hash ^= PlayBookId.GetHashCode();
-    if (SeasonId != 0) hash ^= SeasonId.GetHashCode();
+    if (PlayBookId != 0L) hash ^= PlayBookId.GetHashCode();
+    if (SeasonId != 0L) hash ^= SeasonId.GetHashCode();
     if (StageId != 0L) hash ^= StageId.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -328,13 +328,13 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (SeasonId != 0) {
+    if (SeasonId != 0L) {
       output.WriteRawTag(8);
-      output.WriteInt32(SeasonId);
+      output.WriteInt64(SeasonId);
     }
-    if (PlayBookId != 0) {
+    if (PlayBookId != 0L) {
       output.WriteRawTag(16);
-      output.WriteInt32(PlayBookId);
+      output.WriteInt64(PlayBookId);
     }
     if (StageId != 0L) {
       output.WriteRawTag(24);
@@ -347,11 +347,11 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
 
   public int CalculateSize() {
     int size = 0;
-    if (PlayBookId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(PlayBookId);
+    if (PlayBookId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayBookId);
     }
-    if (SeasonId != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(SeasonId);
+    if (SeasonId != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(SeasonId);
     }
     if (StageId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(StageId);
@@ -366,10 +366,10 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
     if (other == null) {
       return;
     }
-    if (other.PlayBookId != 0) {
+    if (other.PlayBookId != 0L) {
       PlayBookId = other.PlayBookId;
     }
-    if (other.SeasonId != 0) {
+    if (other.SeasonId != 0L) {
       SeasonId = other.SeasonId;
     }
     if (other.StageId != 0L) {
@@ -394,11 +394,11 @@ public sealed partial class SeasonState : pb::IMessage<SeasonState>
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          SeasonId = input.ReadInt32();
+          SeasonId = input.ReadInt64();
           break;
         }
         case 16: {
-          PlayBookId = input.ReadInt32();
+          PlayBookId = input.ReadInt64();
           break;
         }
         case 24: {

@@ -32,7 +32,7 @@ public static partial class MGSeasonPageReflection {
           "aW9uU2NvcmVFbnRyeRo0ChJGdW5jdGlvblNjb3JlRW50cnkSCwoDa2V5GAEg",
           "ASgDEg0KBXZhbHVlGAIgASgDOgI4ASJ0ChhTZWFzb25QYWdlSG9ub3JCYWRn",
           "ZURhdGESFQoNZ2V0UGxheUJvb2tJZBgEIAEoAxITCgtnZXRTZWFzb25JZBgD",
-          "IAEoAxIPCgdnZXRUaW1lGAIgASgDEgoKAmlkGAEgASgFEg8KB2lzUHV0T24Y",
+          "IAEoAxIPCgdnZXRUaW1lGAIgASgDEgoKAmlkGAEgASgDEg8KB2lzUHV0T24Y",
           "BSABKAgiIQoMRnVuY3Rpb25MaXN0EhEKCWZ1bmN0aW9ucxgBIAMoBWIGcHJv",
           "dG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
@@ -224,8 +224,8 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
   }
 
   public const int IdFieldNumber = 1;
-  private int id_;
-  public int Id {
+  private long id_;
+  public long Id {
     get { return id_; }
     set {
       id_ = value;
@@ -265,7 +265,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     if (GetPlayBookId != 0L) hash ^= GetPlayBookId.GetHashCode();
     if (GetSeasonId != 0L) hash ^= GetSeasonId.GetHashCode();
     if (GetTime != 0L) hash ^= GetTime.GetHashCode();
-    if (Id != 0) hash ^= Id.GetHashCode();
+    if (Id != 0L) hash ^= Id.GetHashCode();
     if (IsPutOn != false) hash ^= IsPutOn.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -282,9 +282,9 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (Id != 0) {
+    if (Id != 0L) {
       output.WriteRawTag(8);
-      output.WriteInt32(Id);
+      output.WriteInt64(Id);
     }
     if (GetTime != 0L) {
       output.WriteRawTag(16);
@@ -318,8 +318,8 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     if (GetTime != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(GetTime);
     }
-    if (Id != 0) {
-      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Id);
+    if (Id != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Id);
     }
     if (IsPutOn != false) {
       size += 1 + 1;
@@ -343,7 +343,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
     if (other.GetTime != 0L) {
       GetTime = other.GetTime;
     }
-    if (other.Id != 0) {
+    if (other.Id != 0L) {
       Id = other.Id;
     }
     if (other.IsPutOn != false) {
@@ -368,7 +368,7 @@ public sealed partial class SeasonPageHonorBadgeData : pb::IMessage<SeasonPageHo
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 8: {
-          Id = input.ReadInt32();
+          Id = input.ReadInt64();
           break;
         }
         case 16: {
