@@ -1,0 +1,39 @@
+// Stand-in game client (ro3): the message table it names game messages by, the exported msgtable.tsv
+// (id TAB name TAB request TAB response) that the server's MsgCatalog reads, matched to the linked protocol types.
+using System.Reflection;
+using Google.Protobuf;
+using Google.Protobuf.Reflection;
+
+namespace LansaNix.Stubs.Client;
+
+internal sealed class MsgTable
+{
+    public sealed record Entry(uint Id, string Name, string RequestName, string ResponseName);
+
+    public static readonly MsgTable Empty = new();
+
+    private readonly Dictionary<uint, Entry> _entries = [];
+
+    private static readonly Lazy<Dictionary<string, MessageDescriptor>> Types = new(() => typeof(MsgTable).Assembly.GetTypes()
+        .Where(t => typeof(IMessage).IsAssignableFrom(t) && !t.IsAbstract)
+        .Select(t => t.GetProperty("Descriptor", BindingFlags.Static | BindingFlags.Public)?.GetValue(null) as MessageDescriptor)
+        .OfType<MessageDescriptor>().ToDictionary(d => d.FullName));
+
+    public static MsgTable Load(string path)
+    {
+        MsgTable table = new();
+        foreach (string line in File.ReadLines(path))
+        {
+            string[] parts = line.Split('\t');
+            if (parts.Length >= 4 && uint.TryParse(parts[0], out uint id))
+            {
+                table._entries[id] = new Entry(id, parts[1], parts[2], parts[3]);
+            }
+        }
+        return table;
+    }
+
+    public Entry? Get(uint id) => _entries.GetValueOrDefault(id);
+
+    public MessageDescriptor? Type(string fullName) => Types.Value.GetValueOrDefault(fullName);
+}
