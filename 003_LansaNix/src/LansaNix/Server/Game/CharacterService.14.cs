@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using Romsg;
 using LansaNix.Server.Accounts;
 using LansaNix.Server.Accounts.Persistence;
-using LansaNix.Server.Characters;
 using LansaNix.Server.Data;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;
@@ -28,7 +27,7 @@ public sealed partial class CharacterService
     async Task<IDisposable> LockTreasureUseAsync(GameSession session, ItemUseReq req)
     {
         var item = session.Items.FirstOrDefault(i => i.Guid == req.ItemGuid && i.Grid == 0);
-        if (item is null || tap.Row("ItemConfig", item.Entry) is not { } row || !IsTreasureMapUse(row))
+        if (item is null || _data.Row("ItemConfig", item.Entry) is not { } row || !IsTreasureMapUse(row))
             return null!;
         await session.ActivityGate.WaitAsync();
         return new Releaser(session.ActivityGate, null);
@@ -57,12 +56,6 @@ public sealed partial class CharacterService
 
     private static readonly FrozenSet<uint> Packed = new uint[] { 5050 }.ToFrozenSet();
 
-    [LoggerMessage(Level = LogLevel.Information, Message = "Role {Role} already had its Job EXP catch-up")]
-    private static partial void LogJobExpCaughtUp(ILogger logger, long role);
-
-    [LoggerMessage(Level = LogLevel.Warning, Message = "Role {Role}: the rest of its Job EXP catch-up waits for a later login or rank: {Reason}")]
-    private static partial void LogJobExpCatchUpWaits(ILogger logger, long role, string reason);
-
     internal static async Task SyncAsync(GameSession session, uint msgId, IMessage now, Action<IMessage>? prepare = null)
     {
         session.PlanPowers?.Invoke(msgId, now);
@@ -88,7 +81,7 @@ public sealed partial class CharacterService
         if (stillOwner?.Invoke() is false) return;
         if (PruneEquipmentPlans(session))
         {
-            tan.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
+            _roles.SaveEquipPlans(session.Role.Id, session.EquipmentPlans.ToByteArray());
             await SyncEquipmentAsync(session);
         }
     }
@@ -193,5 +186,4 @@ public sealed partial class CharacterService
 
     private sealed record AutoDecomposePlan(ItemAutoDecomposeTipsNtf Notice, List<(InvItem Source, int Count)> Sources, Dictionary<int, int> Gains);
 
-    internal sealed partial record FirstCardSightPlan(Action<RoleItemPlanBuilder?> Persist, Action Apply);
 }

@@ -7,9 +7,7 @@ using LansaNix.Server.Accounts;
 using LansaNix.Server.Data;
 using LansaNix.Server.Data.Config;
 using LansaNix.Panel;
-using LansaNix.Server.Persistence;
 using LansaNix.Server.Maps;
-using LansaNix.Server.Packets;
 
 namespace LansaNix.Server.Game;
 
@@ -120,7 +118,7 @@ public sealed partial class CombatService : IGameTicker
         finally { ReleaseReviveClaim(p); }
     }
 
-    public async Task PublishReviveAsync(GameSession p, MapPoint? point)
+    public async Task PublishReviveAsync(GameSession p, MapPoint? point = null)
     {
         // Role can become null at any await, for example on logout, so each step checks it again
         // before continuing.

@@ -34,19 +34,19 @@ public sealed partial class PanelBackend : IPanelBackend
         var items = new List<PanelPetSummary>();
         // Pets with an empty display name are left out; the rest go best quality first, then by
         // name.
-        items.AddRange(PetBaseConfig.All(suc).Select(PetSummary).Where(p => p.Name.Length > 0).OrderByDescending(p => p.Quality).ThenBy(p => p.Name, StringComparer.OrdinalIgnoreCase));
-        return Task.FromResult<IReadOnlyList<PanelPetSummary>>(new pb<PanelPetSummary>(items));
+        items.AddRange(PetBaseConfig.All(_gameData).Select(PetSummary).Where(p => p.Name.Length > 0).OrderByDescending(p => p.Quality).ThenBy(p => p.Name, StringComparer.OrdinalIgnoreCase));
+        return Task.FromResult<IReadOnlyList<PanelPetSummary>>(new PanelList<PanelPetSummary>(items));
     });
 
     private PanelPetSummary PetSummary(PetBaseConfig pet) => new PanelPetSummary(pet.Id, Name(pet.Name), (int)pet.Quality, QualityLabel(pet.Quality), Image("pets", pet.HeadPic), Image("pets", pet.EncyclopediaPic), (int)pet.Camp);
 
     public async Task<PanelPet?> PetAsync(long id)
     {
-        if (PetBaseConfig.Get(suc, id) is not { } pet)
+        if (PetBaseConfig.Get(_gameData, id) is not { } pet)
             return null;
         var summary = PetSummary(pet);
         // Ordered by star then stage, so stars[0] is the lowest row and feeds the growth table.
-        var stars = PetStarConfig.All(suc).Where(s => s.PetId == id).OrderBy(s => s.Star).ThenBy(s => s.Stage).ToList();
+        var stars = PetStarConfig.All(_gameData).Where(s => s.PetId == id).OrderBy(s => s.Star).ThenBy(s => s.Stage).ToList();
         if (stars.Count == 0)
             return new PanelPet(summary, [], [], null, null);
         // Stats and collection attributes come from the stage 0 row of each star; a star without
@@ -59,8 +59,8 @@ public sealed partial class PanelBackend : IPanelBackend
             var (strength, assist) = PetPower(pet, s, 1);
             return new PanelPetStar((int)s.Star, (int)s.Stage, s.BaseAttr / 10000.0,
                 strength, assist,
-                new pb<PanelStat>(first.FightSkill.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
-                new pb<PanelStat>(first.CollectAttr.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
+                new PanelList<PanelStat>(first.FightSkill.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
+                new PanelList<PanelStat>(first.CollectAttr.Where(a => a.Length >= 2).Select(a => AttributeLine(a[0], a[1])).ToList()),
                 s.Piece is [var item, var piece, ..] && item > 0 ? Amount(item, piece) : null,
                 s.Stage == 0 ? PetSkills(s) : []);
         }).ToList();
@@ -76,11 +76,11 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // A missing NPC counts as variation 0, so the curve rows looked up are just the growth
         // levels.
-        var variated = NPCConfig.Get(suc, pet.Monster)?.AttributeVariated ?? 0;
-        var exp = PetExpConfig.All(suc).Where(e => e.Quality == pet.Quality).ToDictionary(e => e.Lv);
+        var variated = NPCConfig.Get(_gameData, pet.Monster)?.AttributeVariated ?? 0;
+        var exp = PetExpConfig.All(_gameData).Where(e => e.Quality == pet.Quality).ToDictionary(e => e.Lv);
         var result = new List<PanelPetGrowth>();
         foreach (var level in GrowthLevels)
-            if (AttriMonsterConfig.Get(suc, variated * Novice + level) is { } curve)
+            if (AttriMonsterConfig.Get(_gameData, variated * Novice + level) is { } curve)
             {
                 var values = curve.Attri.Where(a => a.Length >= 2).GroupBy(a => a[0]).ToDictionary(g => g.Key, g => g.First()[1]);
                 // BaseAttr is in ten-thousandths: a curve value of 500 with BaseAttr 12000 shows
@@ -95,7 +95,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private (int Strength, int Assist) PetPower(PetBaseConfig pet, PetStarConfig star, int level)
     {
-        var row = PetExpConfig.All(suc).Where(e => e.Quality == pet.Quality && e.Lv == level).Select(e => (PetExpConfig?)e).FirstOrDefault();
+        var row = PetExpConfig.All(_gameData).Where(e => e.Quality == pet.Quality && e.Lv == level).Select(e => (PetExpConfig?)e).FirstOrDefault();
         var multiple = star.FightOrAssistStrengthMultiple;
         var fight = row?.LvFightStrength ?? 0;
         var assist = row?.LvAssistStrength ?? 0;
@@ -108,14 +108,15 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         var skills = new List<PanelPetSkill>();
         foreach (var id in star.ActiveSkill)
-            AddSkill("Active", id);
-        AddSkill("Passive", star.PassiveMain);
-        AddSkill("Protect", star.ProtectSkill);
+            AddPetSkill("Active", id, skills);
+        AddPetSkill("Passive", star.PassiveMain, skills);
+        AddPetSkill("Protect", star.ProtectSkill, skills);
         return skills;
+#if false // kept out: another version's pet skill rows; AddPetSkill builds the rows PanelPetSkill takes
         void AddSkill(string type, long id)
         {
             // Ids of zero or below and skills with no level rows are skipped silently.
-            if (id <= 0 || SkillVariated.Best(PetSkillConfig.Get(suc, id)) is not { Length: > 0 } levels)
+            if (id <= 0 || SkillVariated.Best(PetSkillConfig.Get(_gameData, id)) is not { Length: > 0 } levels)
                 return;
             var first = levels[0];
             // The attack attribute is the first entry of the first ItemId element with three or
@@ -143,5 +144,6 @@ public sealed partial class PanelBackend : IPanelBackend
                 first.CastTime * 1000L,
                 string.Join(" / ", levels.Take(3).Select(l => $"{l.Duration}/{l.CoolTime}/{l.MpCost}"))));
         }
+#endif
     }
 }
