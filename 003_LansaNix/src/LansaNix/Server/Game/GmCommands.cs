@@ -165,9 +165,9 @@ public sealed class GmCommands(
                 return await services.GetRequiredService<TaskService>().GmAsync(s, "accept", id);
             case TaskSubmit or TaskComplete:
                 Romsg.TaskState? status = s.Tasks?.Infos.GetValueOrDefault(id)?.Status;
-                // Submit requires the quest to be in progress or killed. Complete does not check
+                // Submit requires the quest to be running or finished. Complete does not check
                 // its state.
-                if (state == TaskSubmit && status is not (Romsg.TaskState.TaskProgress or Romsg.TaskState.TaskKilled))
+                if (state == TaskSubmit && status is not (Romsg.TaskState.Running or Romsg.TaskState.Finish))
                     return $"Quest {id} is not running.";
                 return await services.GetRequiredService<TaskService>().GmAsync(s, "done", id);
             default:
@@ -371,7 +371,7 @@ public sealed class GmCommands(
         {
             await scene.TeleportInMapAsync(s, new Maps.MapPoint(x, y, z, s.Face));
         }
-        else if (runtimeMap.Kind == Maps.RuntimeMapKind.Public)
+        else if (runtimeMap.Kind == Maps.RuntimeMapKind.PublicLine)
         {
             await WarpAsync(s, sceneEntry, x, z);
         }
@@ -1074,7 +1074,7 @@ public sealed class GmCommands(
             ["siege"] = ("open|close|state|prepare|objects|seed <city> <attackGuild> <defenseGuild> (test aid)", async (s, a) =>
                 await ReplyAsync(s, await services.GetRequiredService<TerritoryWarsService>().SiegeGmAsync(a))),
             ["twpoint"] = ("<point> unready|ready|complete [readySeconds] [owner|self] (test aid: 30129 stronghold gameplay point)", async (s, a) =>
-                await ReplyAsync(s, await services.GetRequiredService<TerritoryWarsService>().ScenePointGmAsync(s, a))),
+                await ReplyAsync(s, await services.GetRequiredService<TerritoryWarsService>().RunPointCommandAsync(a, s))),
             ["guildchallenge"] = ("open|close (test aid)", async (s, a) =>
             {
                 if (a is not [var action] || action is not ("open" or "close")) throw new ArgumentException("Use !guildchallenge open|close");
