@@ -70,7 +70,7 @@ public static partial class MGGuildReflection {
           "FC5yb21zZy5TY2VuZUNhbGxEYXRhEhIKCmRpZmZpY3VsdHkYAiABKAUSDwoH",
           "ZW5kdGltZRgDIAEoAxIUCgxzY2VuZUVudHJ5SUQYBCABKAUSCwoDdUlkGAUg",
           "ASgDIpsBCg5HdWlsZENoYWxsZW5nZRIWCg5hdWN0aW9uUmV3YXJkcxgBIAMo",
-          "AxIbChNjdXJUaW1lTWF4RGlmZml1bHR5GAIgASgFEjYKDmRpZmZpY3VsdHlJ",
+          "BRIbChNjdXJUaW1lTWF4RGlmZml1bHR5GAIgASgFEjYKDmRpZmZpY3VsdHlJ",
           "bmZvGAMgAygLMh4ucm9tc2cuQ2hhbGxlbmdlRGlmZmljdWx0eUluZm8SHAoU",
           "bGFzdFRpbWVNYXhEaWZmaXVsdHkYBCABKAUiGgoYR3VpbGRHdmVEdW5nZW9u",
           "U2NvcmVJbmZvIhgKFkd1aWxkSGVhZEljb25JbmNyZW1lbnQiEwoRR3VpbGRI",
@@ -80,44 +80,52 @@ public static partial class MGGuildReflection {
           "YXJlYRgDIAEoBRIMCgRuYW1lGAQgASgJEgwKBHJhbmsYBSABKAUSLAoIcmFu",
           "a0xpZnQYBiABKA4yGi5yb21zZy5HdWlsZExlYWd1ZVJhbmtMaWZ0Eg8KB3Jh",
           "bmtOdW0YByABKAUSEQoJcmFua09yZGVyGAggASgFEg0KBXNjb3JlGAkgASgF",
-          "Iu0BChJHdWlsZExlYWd1ZUhpc3RvcnkSSQoQZHVuZ2VvblJvbGVzSW5mbxgB",
+          "IoYCChJHdWlsZExlYWd1ZUhpc3RvcnkSSQoQZHVuZ2VvblJvbGVzSW5mbxgB",
           "IAMoCzIvLnJvbXNnLkd1aWxkTGVhZ3VlSGlzdG9yeS5EdW5nZW9uUm9sZXNJ",
-          "bmZvRW50cnkSDwoHb3duZXJJZBgCIAEoCRIQCghyZXN1bHRJZBgDIAEoCRIS",
-          "CgpyZXN1bHRJbmZvGAQgASgDGlUKFUR1bmdlb25Sb2xlc0luZm9FbnRyeRIL",
-          "CgNrZXkYASABKAMSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EdW5nZW9uU3Rh",
-          "dGlzdGljc0luZm86AjgBIj0KD0d1aWxkTGVhZ3VlSW5mbxIqCgdoaXN0b3J5",
-          "GAEgAygLMhkucm9tc2cuR3VpbGRMZWFndWVIaXN0b3J5IjYKEUd1aWxkT2Zm",
-          "aWNhbFJpZ2h0EiEKBGRhdGEYASADKAsyEy5yb21zZy5PZmZpY2FsUmlnaHQi",
-          "9wIKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYASABKAkSFwoPYXV0b0Fj",
-          "Y2VwdEFwcGx5GAIgASgIEgwKBGd1aWQYAyABKAMSGAoQZ3VpbGRNYW5hZ2Vy",
-          "RGF0YRgEIAMoAxIUCgxoaXN0b3J5TmFtZXMYBSADKAMSIgoEaWNvbhgGIAEo",
-          "CzIULnJvbXNnLkd1aWxkSGVhZEljb24SEQoJaXNBcHBseWVkGAcgASgIEhYK",
-          "DmpvaW5MZXZlbExpbWl0GAggASgFEhAKCGxlYWRlcklkGAkgASgDEhIKCmxl",
-          "YWRlck5hbWUYCiABKAkSDQoFbGV2ZWwYCyABKAUSEwoLbWVtYmVyQ291bnQY",
-          "DCABKAUSDAoEbmFtZRgNIAEoCRISCgpyZXB1dGF0aW9uGA4gASgDEhAKCHNo",
-          "b3J0VWlkGA8gASgDEhYKDnN0cmF0ZWdpc3ROYW1lGBAgASgJEhgKEHRvdGFs",
-          "TWVtYmVyQ291bnQYESABKAMiEgoQTGVhZ3VlUmVzdWx0SW5mbyI4CgxPZmZp",
-          "Y2FsUmlnaHQSFQoNYWJsZWRPZmZpY2lhbBgBIAMoAxIRCglyaWdodFR5cGUY",
-          "AiABKAUiKwoNU2NlbmVDYWxsRGF0YRIaChJndWlsZENoYWxsZW5nZURhdGEY",
-          "ASABKAMihgEKFlRlcnJpdG9yeVdhcnNHdWlsZERhdGESGQoRYXVjdGlvbkZp",
-          "bmlzaFRpbWUYASABKAMSFgoOYXVjdGlvblN0YXRlSWQYAiABKAMSEgoKZ3Vp",
-          "bGRTY29yZRgDIAEoAxIVCg1vY2N1cHlXYXJ6b25lGAQgAygIEg4KBnpvbmVJ",
-          "ZBgFIAEoBSIaChhzbmFwc2hvdFBvc2l0aW9uQW5kQm9udXMqtAEKF0d1aWxk",
-          "Q2FtcEZpcmVIdXJyYXlUeXBlEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBl",
-          "X0h1cnJheU1pbhAAEiQKIEd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0NoZWVy",
-          "aW5nEAESJQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfQXBwYXVkaW5nEAIS",
-          "JQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfRmlyZXdvcmtzEAMqdwoVR3Vp",
-          "bGRDYW1wRmlyZVNob3dUeXBlEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9O",
-          "b25lEAASHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX1Nob3cQARIeChpHdWls",
-          "ZENhbXBGaXJlU2hvd1R5cGVfRHJhdxACKnoKFUd1aWxkQ2F0U2hvcEl0ZW1T",
-          "dGF0dRIfChtHdWlsZENhdFNob3BJdGVtU3RhdHVfU05vbmUQABIfChtHdWls",
-          "ZENhdFNob3BJdGVtU3RhdHVfU0RvbmUQARIfChtHdWlsZENhdFNob3BJdGVt",
-          "U3RhdHVfU0hlbHAQAiptChNHdWlsZExlYWd1ZVJhbmtMaWZ0EhwKGEd1aWxk",
-          "TGVhZ3VlUmFua0xpZnRfTm9uZRAAEhoKFkd1aWxkTGVhZ3VlUmFua0xpZnRf",
-          "VXAQARIcChhHdWlsZExlYWd1ZVJhbmtMaWZ0X0Rvd24QAipyCgtHdWlsZFN0",
-          "YXR1cxIUChBHdWlsZFN0YXR1c19Ob25lEAASGQoVR3VpbGRTdGF0dXNfUHJl",
-          "Q3JlYXRlEAESFgoSR3VpbGRTdGF0dXNfTm9ybWFsEAISGgoWR3VpbGRTdGF0",
-          "dXNfUmV2b2x1dGlvbhADYgZwcm90bzM="));
+          "bmZvRW50cnkSDwoHb3duZXJJZBgCIAEoCRIQCghyZXN1bHRJZBgDIAEoCRIr",
+          "CgpyZXN1bHRJbmZvGAQgASgLMhcucm9tc2cuTGVhZ3VlUmVzdWx0SW5mbxpV",
+          "ChVEdW5nZW9uUm9sZXNJbmZvRW50cnkSCwoDa2V5GAEgASgDEisKBXZhbHVl",
+          "GAIgASgLMhwucm9tc2cuRHVuZ2VvblN0YXRpc3RpY3NJbmZvOgI4ASI9Cg9H",
+          "dWlsZExlYWd1ZUluZm8SKgoHaGlzdG9yeRgBIAMoCzIZLnJvbXNnLkd1aWxk",
+          "TGVhZ3VlSGlzdG9yeSI2ChFHdWlsZE9mZmljYWxSaWdodBIhCgRkYXRhGAEg",
+          "AygLMhMucm9tc2cuT2ZmaWNhbFJpZ2h0IpADCg1HdWlsZFNuYXBJbmZvEhAK",
+          "CGFubm91bmNlGAEgASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIMCgRn",
+          "dWlkGAMgASgDEjEKEGd1aWxkTWFuYWdlckRhdGEYBCADKAsyFy5yb21zZy5H",
+          "dWlsZE1hbmFnZXJJbmZvEhQKDGhpc3RvcnlOYW1lcxgFIAMoCRIiCgRpY29u",
+          "GAYgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIRCglpc0FwcGx5ZWQYByAB",
+          "KAgSFgoOam9pbkxldmVsTGltaXQYCCABKAUSEAoIbGVhZGVySWQYCSABKAMS",
+          "EgoKbGVhZGVyTmFtZRgKIAEoCRINCgVsZXZlbBgLIAEoBRITCgttZW1iZXJD",
+          "b3VudBgMIAEoBRIMCgRuYW1lGA0gASgJEhIKCnJlcHV0YXRpb24YDiABKAMS",
+          "EAoIc2hvcnRVaWQYDyABKAMSFgoOc3RyYXRlZ2lzdE5hbWUYECABKAkSGAoQ",
+          "dG90YWxNZW1iZXJDb3VudBgRIAEoAyLBAQoQTGVhZ3VlUmVzdWx0SW5mbxIQ",
+          "CghyYW5rVHlwZRgBIAEoBRI1CglibHVlR3VpbGQYAiABKAsyIi5yb21zZy5H",
+          "dWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESNAoIcmVkR3VpbGQYAyABKAsy",
+          "Ii5yb21zZy5HdWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESDgoGcmVzdWx0",
+          "GAQgASgFEgwKBHRpbWUYBSABKAMSEAoIY3VyU3RhZ2UYBiABKAUiOAoMT2Zm",
+          "aWNhbFJpZ2h0EhUKDWFibGVkT2ZmaWNpYWwYASADKAMSEQoJcmlnaHRUeXBl",
+          "GAIgASgFIkoKDVNjZW5lQ2FsbERhdGESOQoSZ3VpbGRDaGFsbGVuZ2VEYXRh",
+          "GAEgASgLMh0ucm9tc2cuR3VpbGRDaGFsbGVuZ2VDYWxsRGF0YSKGAQoWVGVy",
+          "cml0b3J5V2Fyc0d1aWxkRGF0YRIZChFhdWN0aW9uRmluaXNoVGltZRgBIAEo",
+          "AxIWCg5hdWN0aW9uU3RhdGVJZBgCIAEoAxISCgpndWlsZFNjb3JlGAMgASgD",
+          "EhUKDW9jY3VweVdhcnpvbmUYBCADKAgSDgoGem9uZUlkGAUgASgFIhoKGHNu",
+          "YXBzaG90UG9zaXRpb25BbmRCb251cyIqChZHdWlsZENoYWxsZW5nZUNhbGxE",
+          "YXRhEhAKCGNvbmZpZ0lkGAEgASgFIjcKEEd1aWxkTWFuYWdlckluZm8SEAoI",
+          "cGxheWVySUQYASABKAMSEQoJcmlnaHRUeXBlGAIgASgFKrQBChdHdWlsZENh",
+          "bXBGaXJlSHVycmF5VHlwZRIlCiFHdWlsZENhbXBGaXJlSHVycmF5VHlwZV9I",
+          "dXJyYXlNaW4QABIkCiBHdWlsZENhbXBGaXJlSHVycmF5VHlwZV9DaGVlcmlu",
+          "ZxABEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0FwcGF1ZGluZxACEiUK",
+          "IUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0ZpcmV3b3JrcxADKncKFUd1aWxk",
+          "Q2FtcEZpcmVTaG93VHlwZRIeChpHdWlsZENhbXBGaXJlU2hvd1R5cGVfTm9u",
+          "ZRAAEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9TaG93EAESHgoaR3VpbGRD",
+          "YW1wRmlyZVNob3dUeXBlX0RyYXcQAip6ChVHdWlsZENhdFNob3BJdGVtU3Rh",
+          "dHUSHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NOb25lEAASHwobR3VpbGRD",
+          "YXRTaG9wSXRlbVN0YXR1X1NEb25lEAESHwobR3VpbGRDYXRTaG9wSXRlbVN0",
+          "YXR1X1NIZWxwEAIqbQoTR3VpbGRMZWFndWVSYW5rTGlmdBIcChhHdWlsZExl",
+          "YWd1ZVJhbmtMaWZ0X05vbmUQABIaChZHdWlsZExlYWd1ZVJhbmtMaWZ0X1Vw",
+          "EAESHAoYR3VpbGRMZWFndWVSYW5rTGlmdF9Eb3duEAIqcgoLR3VpbGRTdGF0",
+          "dXMSFAoQR3VpbGRTdGF0dXNfTm9uZRAAEhkKFUd1aWxkU3RhdHVzX1ByZUNy",
+          "ZWF0ZRABEhYKEkd1aWxkU3RhdHVzX05vcm1hbBACEhoKFkd1aWxkU3RhdHVz",
+          "X1Jldm9sdXRpb24QA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -140,11 +148,13 @@ public static partial class MGGuildReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildLeagueInfo), global::Romsg.GuildLeagueInfo.Parser, new[]{ "History" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildOfficalRight), global::Romsg.GuildOfficalRight.Parser, new[]{ "Data" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildSnapInfo), global::Romsg.GuildSnapInfo.Parser, new[]{ "Announce", "AutoAcceptApply", "Guid", "GuildManagerData", "HistoryNames", "Icon", "IsApplyed", "JoinLevelLimit", "LeaderId", "LeaderName", "Level", "MemberCount", "Name", "Reputation", "ShortUid", "StrategistName", "TotalMemberCount" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfo), global::Romsg.LeagueResultInfo.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.LeagueResultInfo), global::Romsg.LeagueResultInfo.Parser, new[]{ "RankType", "BlueGuild", "RedGuild", "Result", "Time", "CurStage" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.OfficalRight), global::Romsg.OfficalRight.Parser, new[]{ "AbledOfficial", "RightType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SceneCallData), global::Romsg.SceneCallData.Parser, new[]{ "GuildChallengeData" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryWarsGuildData), global::Romsg.TerritoryWarsGuildData.Parser, new[]{ "AuctionFinishTime", "AuctionStateId", "GuildScore", "OccupyWarzone", "ZoneId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.snapshotPositionAndBonus), global::Romsg.snapshotPositionAndBonus.Parser, null, null, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.snapshotPositionAndBonus), global::Romsg.snapshotPositionAndBonus.Parser, null, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChallengeCallData), global::Romsg.GuildChallengeCallData.Parser, new[]{ "ConfigId" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildManagerInfo), global::Romsg.GuildManagerInfo.Parser, new[]{ "PlayerID", "RightType" }, null, null, null, null)
         }));
   }
 
@@ -561,10 +571,10 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
   }
 
   public const int AuctionRewardsFieldNumber = 1;
-  private static readonly pb::FieldCodec<long> _repeated_auctionRewards_codec
-      = pb::FieldCodec.ForInt64(10);
-  private readonly pbc::RepeatedField<long> auctionRewards_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> AuctionRewards {
+  private static readonly pb::FieldCodec<int> _repeated_auctionRewards_codec
+      = pb::FieldCodec.ForInt32(10);
+  private readonly pbc::RepeatedField<int> auctionRewards_ = new pbc::RepeatedField<int>();
+  public pbc::RepeatedField<int> AuctionRewards {
     get { return auctionRewards_; }
   }
 
@@ -1475,7 +1485,7 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     dungeonRolesInfo_ = other.dungeonRolesInfo_.Clone();
     ownerId_ = other.ownerId_;
     resultId_ = other.resultId_;
-    resultInfo_ = other.resultInfo_;
+    resultInfo_ = other.resultInfo_ != null ? other.resultInfo_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -1510,8 +1520,8 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
   }
 
   public const int ResultInfoFieldNumber = 4;
-  private long resultInfo_;
-  public long ResultInfo {
+  private global::Romsg.LeagueResultInfo resultInfo_;
+  public global::Romsg.LeagueResultInfo ResultInfo {
     get { return resultInfo_; }
     set {
       resultInfo_ = value;
@@ -1532,7 +1542,7 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     if (!DungeonRolesInfo.Equals(other.DungeonRolesInfo)) return false;
     if (OwnerId != other.OwnerId) return false;
     if (ResultId != other.ResultId) return false;
-    if (ResultInfo != other.ResultInfo) return false;
+    if (!object.Equals(ResultInfo, other.ResultInfo)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -1541,7 +1551,7 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     hash ^= DungeonRolesInfo.GetHashCode();
     if (OwnerId.Length != 0) hash ^= OwnerId.GetHashCode();
     if (ResultId.Length != 0) hash ^= ResultId.GetHashCode();
-    if (ResultInfo != 0L) hash ^= ResultInfo.GetHashCode();
+    if (resultInfo_ != null) hash ^= ResultInfo.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -1566,9 +1576,9 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
       output.WriteRawTag(26);
       output.WriteString(ResultId);
     }
-    if (ResultInfo != 0L) {
-      output.WriteRawTag(32);
-      output.WriteInt64(ResultInfo);
+    if (resultInfo_ != null) {
+      output.WriteRawTag(34);
+      output.WriteMessage(ResultInfo);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -1584,8 +1594,8 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     if (ResultId.Length != 0) {
       size += 1 + pb::CodedOutputStream.ComputeStringSize(ResultId);
     }
-    if (ResultInfo != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(ResultInfo);
+    if (resultInfo_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ResultInfo);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -1604,8 +1614,11 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
     if (other.ResultId.Length != 0) {
       ResultId = other.ResultId;
     }
-    if (other.ResultInfo != 0L) {
-      ResultInfo = other.ResultInfo;
+    if (other.resultInfo_ != null) {
+      if (resultInfo_ == null) {
+        ResultInfo = new global::Romsg.LeagueResultInfo();
+      }
+      ResultInfo.MergeFrom(other.ResultInfo);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -1637,8 +1650,11 @@ public sealed partial class GuildLeagueHistory : pb::IMessage<GuildLeagueHistory
           ResultId = input.ReadString();
           break;
         }
-        case 32: {
-          ResultInfo = input.ReadInt64();
+        case 34: {
+          if (resultInfo_ == null) {
+            ResultInfo = new global::Romsg.LeagueResultInfo();
+          }
+          input.ReadMessage(ResultInfo);
           break;
         }
       }
@@ -1953,18 +1969,18 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
   }
 
   public const int GuildManagerDataFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_guildManagerData_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> guildManagerData_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> GuildManagerData {
+  private static readonly pb::FieldCodec<global::Romsg.GuildManagerInfo> _repeated_guildManagerData_codec
+      = pb::FieldCodec.ForMessage(34, global::Romsg.GuildManagerInfo.Parser);
+  private readonly pbc::RepeatedField<global::Romsg.GuildManagerInfo> guildManagerData_ = new pbc::RepeatedField<global::Romsg.GuildManagerInfo>();
+  public pbc::RepeatedField<global::Romsg.GuildManagerInfo> GuildManagerData {
     get { return guildManagerData_; }
   }
 
   public const int HistoryNamesFieldNumber = 5;
-  private static readonly pb::FieldCodec<long> _repeated_historyNames_codec
-      = pb::FieldCodec.ForInt64(42);
-  private readonly pbc::RepeatedField<long> historyNames_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> HistoryNames {
+  private static readonly pb::FieldCodec<string> _repeated_historyNames_codec
+      = pb::FieldCodec.ForString(42);
+  private readonly pbc::RepeatedField<string> historyNames_ = new pbc::RepeatedField<string>();
+  public pbc::RepeatedField<string> HistoryNames {
     get { return historyNames_; }
   }
 
@@ -2347,13 +2363,11 @@ public sealed partial class GuildSnapInfo : pb::IMessage<GuildSnapInfo>
           Guid = input.ReadInt64();
           break;
         }
-        case 34:
-        case 32: {
+        case 34: {
           guildManagerData_.AddEntriesFrom(ref input, _repeated_guildManagerData_codec);
           break;
         }
-        case 42:
-        case 40: {
+        case 42: {
           historyNames_.AddEntriesFrom(ref input, _repeated_historyNames_codec);
           break;
         }
@@ -2434,11 +2448,71 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
   }
 
   public LeagueResultInfo(LeagueResultInfo other) : this() {
+    rankType_ = other.rankType_;
+    blueGuild_ = other.blueGuild_ != null ? other.blueGuild_.Clone() : null;
+    redGuild_ = other.redGuild_ != null ? other.redGuild_.Clone() : null;
+    result_ = other.result_;
+    time_ = other.time_;
+    curStage_ = other.curStage_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
   public LeagueResultInfo Clone() {
     return new LeagueResultInfo(this);
+  }
+
+  public const int RankTypeFieldNumber = 1;
+  private int rankType_;
+  public int RankType {
+    get { return rankType_; }
+    set {
+      rankType_ = value;
+    }
+  }
+
+  public const int BlueGuildFieldNumber = 2;
+  private global::Romsg.GuildLeagueGuildDungeonData blueGuild_;
+  public global::Romsg.GuildLeagueGuildDungeonData BlueGuild {
+    get { return blueGuild_; }
+    set {
+      blueGuild_ = value;
+    }
+  }
+
+  public const int RedGuildFieldNumber = 3;
+  private global::Romsg.GuildLeagueGuildDungeonData redGuild_;
+  public global::Romsg.GuildLeagueGuildDungeonData RedGuild {
+    get { return redGuild_; }
+    set {
+      redGuild_ = value;
+    }
+  }
+
+  public const int ResultFieldNumber = 4;
+  private int result_;
+  public int Result {
+    get { return result_; }
+    set {
+      result_ = value;
+    }
+  }
+
+  public const int TimeFieldNumber = 5;
+  private long time_;
+  public long Time {
+    get { return time_; }
+    set {
+      time_ = value;
+    }
+  }
+
+  public const int CurStageFieldNumber = 6;
+  private int curStage_;
+  public int CurStage {
+    get { return curStage_; }
+    set {
+      curStage_ = value;
+    }
   }
 
   public override bool Equals(object other) {
@@ -2452,11 +2526,23 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
+    if (RankType != other.RankType) return false;
+    if (!object.Equals(BlueGuild, other.BlueGuild)) return false;
+    if (!object.Equals(RedGuild, other.RedGuild)) return false;
+    if (Result != other.Result) return false;
+    if (Time != other.Time) return false;
+    if (CurStage != other.CurStage) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
+    if (RankType != 0) hash ^= RankType.GetHashCode();
+    if (blueGuild_ != null) hash ^= BlueGuild.GetHashCode();
+    if (redGuild_ != null) hash ^= RedGuild.GetHashCode();
+    if (Result != 0) hash ^= Result.GetHashCode();
+    if (Time != 0L) hash ^= Time.GetHashCode();
+    if (CurStage != 0) hash ^= CurStage.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2472,6 +2558,30 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (RankType != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(RankType);
+    }
+    if (blueGuild_ != null) {
+      output.WriteRawTag(18);
+      output.WriteMessage(BlueGuild);
+    }
+    if (redGuild_ != null) {
+      output.WriteRawTag(26);
+      output.WriteMessage(RedGuild);
+    }
+    if (Result != 0) {
+      output.WriteRawTag(32);
+      output.WriteInt32(Result);
+    }
+    if (Time != 0L) {
+      output.WriteRawTag(40);
+      output.WriteInt64(Time);
+    }
+    if (CurStage != 0) {
+      output.WriteRawTag(48);
+      output.WriteInt32(CurStage);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2479,6 +2589,24 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
 
   public int CalculateSize() {
     int size = 0;
+    if (RankType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankType);
+    }
+    if (blueGuild_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(BlueGuild);
+    }
+    if (redGuild_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(RedGuild);
+    }
+    if (Result != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(Result);
+    }
+    if (Time != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(Time);
+    }
+    if (CurStage != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurStage);
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2488,6 +2616,30 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
   public void MergeFrom(LeagueResultInfo other) {
     if (other == null) {
       return;
+    }
+    if (other.RankType != 0) {
+      RankType = other.RankType;
+    }
+    if (other.blueGuild_ != null) {
+      if (blueGuild_ == null) {
+        BlueGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+      }
+      BlueGuild.MergeFrom(other.BlueGuild);
+    }
+    if (other.redGuild_ != null) {
+      if (redGuild_ == null) {
+        RedGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+      }
+      RedGuild.MergeFrom(other.RedGuild);
+    }
+    if (other.Result != 0) {
+      Result = other.Result;
+    }
+    if (other.Time != 0L) {
+      Time = other.Time;
+    }
+    if (other.CurStage != 0) {
+      CurStage = other.CurStage;
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2507,6 +2659,36 @@ public sealed partial class LeagueResultInfo : pb::IMessage<LeagueResultInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+        case 8: {
+          RankType = input.ReadInt32();
+          break;
+        }
+        case 18: {
+          if (blueGuild_ == null) {
+            BlueGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+          }
+          input.ReadMessage(BlueGuild);
+          break;
+        }
+        case 26: {
+          if (redGuild_ == null) {
+            RedGuild = new global::Romsg.GuildLeagueGuildDungeonData();
+          }
+          input.ReadMessage(RedGuild);
+          break;
+        }
+        case 32: {
+          Result = input.ReadInt32();
+          break;
+        }
+        case 40: {
+          Time = input.ReadInt64();
+          break;
+        }
+        case 48: {
+          CurStage = input.ReadInt32();
+          break;
+        }
       }
     }
   }
@@ -2677,7 +2859,7 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
   }
 
   public SceneCallData(SceneCallData other) : this() {
-    guildChallengeData_ = other.guildChallengeData_;
+    guildChallengeData_ = other.guildChallengeData_ != null ? other.guildChallengeData_.Clone() : null;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -2686,8 +2868,8 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
   }
 
   public const int GuildChallengeDataFieldNumber = 1;
-  private long guildChallengeData_;
-  public long GuildChallengeData {
+  private global::Romsg.GuildChallengeCallData guildChallengeData_;
+  public global::Romsg.GuildChallengeCallData GuildChallengeData {
     get { return guildChallengeData_; }
     set {
       guildChallengeData_ = value;
@@ -2705,13 +2887,13 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if (GuildChallengeData != other.GuildChallengeData) return false;
+    if (!object.Equals(GuildChallengeData, other.GuildChallengeData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    if (GuildChallengeData != 0L) hash ^= GuildChallengeData.GetHashCode();
+    if (guildChallengeData_ != null) hash ^= GuildChallengeData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2727,9 +2909,9 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (GuildChallengeData != 0L) {
-      output.WriteRawTag(8);
-      output.WriteInt64(GuildChallengeData);
+    if (guildChallengeData_ != null) {
+      output.WriteRawTag(10);
+      output.WriteMessage(GuildChallengeData);
     }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
@@ -2738,8 +2920,8 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
 
   public int CalculateSize() {
     int size = 0;
-    if (GuildChallengeData != 0L) {
-      size += 1 + pb::CodedOutputStream.ComputeInt64Size(GuildChallengeData);
+    if (guildChallengeData_ != null) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(GuildChallengeData);
     }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
@@ -2751,8 +2933,11 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
     if (other == null) {
       return;
     }
-    if (other.GuildChallengeData != 0L) {
-      GuildChallengeData = other.GuildChallengeData;
+    if (other.guildChallengeData_ != null) {
+      if (guildChallengeData_ == null) {
+        GuildChallengeData = new global::Romsg.GuildChallengeCallData();
+      }
+      GuildChallengeData.MergeFrom(other.GuildChallengeData);
     }
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
@@ -2772,8 +2957,11 @@ public sealed partial class SceneCallData : pb::IMessage<SceneCallData>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 8: {
-          GuildChallengeData = input.ReadInt64();
+        case 10: {
+          if (guildChallengeData_ == null) {
+            GuildChallengeData = new global::Romsg.GuildChallengeCallData();
+          }
+          input.ReadMessage(GuildChallengeData);
           break;
         }
       }
@@ -3097,6 +3285,282 @@ public sealed partial class snapshotPositionAndBonus : pb::IMessage<snapshotPosi
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildChallengeCallData : pb::IMessage<GuildChallengeCallData>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildChallengeCallData> _parser = new pb::MessageParser<GuildChallengeCallData>(() => new GuildChallengeCallData());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildChallengeCallData> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[24]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildChallengeCallData() {
+  }
+
+  public GuildChallengeCallData(GuildChallengeCallData other) : this() {
+    configId_ = other.configId_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildChallengeCallData Clone() {
+    return new GuildChallengeCallData(this);
+  }
+
+  public const int ConfigIdFieldNumber = 1;
+  private int configId_;
+  public int ConfigId {
+    get { return configId_; }
+    set {
+      configId_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildChallengeCallData);
+  }
+
+  public bool Equals(GuildChallengeCallData other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (ConfigId != other.ConfigId) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (ConfigId != 0) hash ^= ConfigId.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (ConfigId != 0) {
+      output.WriteRawTag(8);
+      output.WriteInt32(ConfigId);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (ConfigId != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(ConfigId);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildChallengeCallData other) {
+    if (other == null) {
+      return;
+    }
+    if (other.ConfigId != 0) {
+      ConfigId = other.ConfigId;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          ConfigId = input.ReadInt32();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class GuildManagerInfo : pb::IMessage<GuildManagerInfo>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<GuildManagerInfo> _parser = new pb::MessageParser<GuildManagerInfo>(() => new GuildManagerInfo());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<GuildManagerInfo> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGGuildReflection.Descriptor.MessageTypes[25]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public GuildManagerInfo() {
+  }
+
+  public GuildManagerInfo(GuildManagerInfo other) : this() {
+    playerID_ = other.playerID_;
+    rightType_ = other.rightType_;
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public GuildManagerInfo Clone() {
+    return new GuildManagerInfo(this);
+  }
+
+  public const int PlayerIDFieldNumber = 1;
+  private long playerID_;
+  public long PlayerID {
+    get { return playerID_; }
+    set {
+      playerID_ = value;
+    }
+  }
+
+  public const int RightTypeFieldNumber = 2;
+  private int rightType_;
+  public int RightType {
+    get { return rightType_; }
+    set {
+      rightType_ = value;
+    }
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as GuildManagerInfo);
+  }
+
+  public bool Equals(GuildManagerInfo other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (PlayerID != other.PlayerID) return false;
+    if (RightType != other.RightType) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (PlayerID != 0L) hash ^= PlayerID.GetHashCode();
+    if (RightType != 0) hash ^= RightType.GetHashCode();
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (PlayerID != 0L) {
+      output.WriteRawTag(8);
+      output.WriteInt64(PlayerID);
+    }
+    if (RightType != 0) {
+      output.WriteRawTag(16);
+      output.WriteInt32(RightType);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (PlayerID != 0L) {
+      size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerID);
+    }
+    if (RightType != 0) {
+      size += 1 + pb::CodedOutputStream.ComputeInt32Size(RightType);
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(GuildManagerInfo other) {
+    if (other == null) {
+      return;
+    }
+    if (other.PlayerID != 0L) {
+      PlayerID = other.PlayerID;
+    }
+    if (other.RightType != 0) {
+      RightType = other.RightType;
+    }
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 8: {
+          PlayerID = input.ReadInt64();
+          break;
+        }
+        case 16: {
+          RightType = input.ReadInt32();
+          break;
+        }
       }
     }
   }
