@@ -1,6 +1,8 @@
 // Stand-in game client (ro3): the message table it names game messages by, the exported msgtable.tsv
-// (id TAB name TAB request TAB response) that the server's MsgCatalog reads, matched to the linked protocol types.
+// (id TAB name TAB request TAB response) that the server's MsgCatalog reads, or the game folder's own
+// table script (m(id, "name", "request", "response") lines), matched to the linked protocol types.
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Google.Protobuf;
 using Google.Protobuf.Reflection;
 
@@ -25,6 +27,10 @@ internal sealed class MsgTable
         foreach (string line in File.ReadLines(path))
         {
             string[] parts = line.Split('\t');
+            if (Regex.Match(line, @"^m\((\d+), ""([^""]*)"", (?:""([^""]*)""|nil), (?:""([^""]*)""|nil)\)") is { Success: true } m)
+            {
+                parts = [m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value, m.Groups[4].Value];
+            }
             if (parts.Length >= 4 && uint.TryParse(parts[0], out uint id))
             {
                 table._entries[id] = new Entry(id, parts[1], parts[2], parts[3]);

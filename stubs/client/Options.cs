@@ -29,6 +29,7 @@ internal sealed class Options
             switch (args[i])
             {
                 case "--server":
+                case "-server":
                     options.Server = ServerAddress(Value());
                     break;
                 case "--account":
@@ -67,9 +68,15 @@ internal sealed class Options
         return Uri.TryCreate(address, UriKind.Absolute, out Uri? uri) ? uri : throw new ArgumentException($"--server: {address} is no address");
     }
 
-    /// <summary>The server's default data folder: data/ beside LansaNix.slnx, above this program.</summary>
+    /// <summary>The game folder's own message table beside this program, else the server's default data folder:
+    /// data/ beside LansaNix.slnx, above this program.</summary>
     private static string? DefaultMsgTable()
     {
+        string own = Path.Combine(AppContext.BaseDirectory, "ro3_Data", "StreamingAssets", "Recovery", "LuaPayload", "Network", "NW_Helper_PBDefine.lua.bytes");
+        if (File.Exists(own))
+        {
+            return own;
+        }
         for (DirectoryInfo? dir = new(AppContext.BaseDirectory); dir is not null; dir = dir.Parent)
         {
             if (File.Exists(Path.Combine(dir.FullName, "LansaNix.slnx")))
