@@ -70,7 +70,7 @@ public sealed class GameGateServer(
             case ConfirmEncryptKey:
                 // The session key comes from the token issued in step 1, so this must follow
                 // RequestEncryptToken.
-                channel.EnableConvertor(gate.OpenSessionKey(EncryptKeyString.Parser.ParseFrom(body.Span), session.HandshakeToken), encrypted: false);
+                channel.EnableConvertor(gate.OpenSessionKey(EncryptKeyString.Parser.ParseFrom(body.Span), session.HandshakeToken), plaintextNextSend: false);
                 await channel.SendAsync(ConfirmEncryptKeyAck, new Velrozo.Proto.Void());
                 Log.LogInformation("GameGate: {Remote} encrypted session up", channel.Remote);
                 break;

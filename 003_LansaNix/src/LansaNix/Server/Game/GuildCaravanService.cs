@@ -415,7 +415,7 @@ public sealed class GuildCaravanService : IGameTicker
     /// </summary>
     private long DepartureAward(State state)
     {
-        int owned = state.Skus.Count(s => s.Status == (int)GuildCatShopItemStatu.PEnumSubmitted);
+        int owned = state.Skus.Count(s => s.Status == (int)GuildCatShopItemStatu.SDone);
         var row = _data.Table("GuildTransportTaskConfig").Values.Where(r => GameData.Int(r, "_iNum") <= owned)
             .OrderByDescending(r => GameData.Int(r, "_iNum")).FirstOrDefault();
         return row.ValueKind == JsonValueKind.Object && row.TryGetProperty("_kAward", out var values)
@@ -446,7 +446,7 @@ public sealed class GuildCaravanService : IGameTicker
         {
             state.GuildId = guild.Id;
             foreach (var sku in state.Skus.Where(x =>
-                x.Status == (int)GuildCatShopItemStatu.PEnumWantHelp)) { sku.Status = 0; sku.ReqHelpTime = 0; }
+                x.Status == (int)GuildCatShopItemStatu.SHelp)) { sku.Status = 0; sku.ReqHelpTime = 0; }
             await SaveAsync(roleId, state);
         }
         // A board is only generated while rounds remain, and only if it is empty; a finished day
@@ -470,7 +470,7 @@ public sealed class GuildCaravanService : IGameTicker
         // day's record.
         var next = new State { Day = Day, GuildId = state.GuildId, Revision = state.Revision,
             PendingAwards = state.PendingAwards.ToList() };
-        long reward = state.IsAwardGot || state.Skus.Count(s => s.Status == (int)GuildCatShopItemStatu.PEnumSubmitted)
+        long reward = state.IsAwardGot || state.Skus.Count(s => s.Status == (int)GuildCatShopItemStatu.SDone)
             < Setting("GuildTransportRequestItemTypeNum", 5) ? 0 : DepartureAward(state);
         if (reward > 0)
         {
@@ -616,7 +616,7 @@ public sealed class GuildCaravanService : IGameTicker
         DBRoleGuildInfo next = s.Guild.Clone();
         next.CatShopInfo = Proto(state, s.Role.Id);
         next.IsCatShopAllSubmit = !state.IsAwardGot && state.Skus.Count > 0
-            && state.Skus.All(x => x.Status == (int)GuildCatShopItemStatu.PEnumSubmitted);
+            && state.Skus.All(x => x.Status == (int)GuildCatShopItemStatu.SDone);
         if (!next.Equals(s.Guild))
         {
             var transaction = _roles.NewTransaction();
@@ -1022,7 +1022,7 @@ public sealed class GuildCaravanService : IGameTicker
                         {
                             var notify = await ExchangeAwardAsync(s, state, award, guild.Id, [(item, (long)count)],
                                 next => next.Skus.Single(x => x.Index == req.SkuIndex).Status =
-                                    (int)GuildCatShopItemStatu.PEnumSubmitted,
+                                    (int)GuildCatShopItemStatu.SDone,
                                 stateLockHeld: operation.CharacterLocked,
                                 sourceKey: $"guild-caravan:submit:{s.Role.Id}:{state.Day}:{state.CurRound}:{req.SkuIndex}");
                             if (notify is null) resp.Result = 154;
@@ -1031,7 +1031,7 @@ public sealed class GuildCaravanService : IGameTicker
                                 resp.Award = notify;
                                 resp.Data = Proto(Slot(state, req.SkuIndex)!);
                                 resp.SubmittedCount = state.Skus.Count(x =>
-                                    x.Status == (int)GuildCatShopItemStatu.PEnumSubmitted);
+                                    x.Status == (int)GuildCatShopItemStatu.SDone);
                                 resp.ReqHelperOtherCount = state.ReqHelpOtherCount;
                                 resp.CurRound = state.CurRound;
                                 await PublishAsync(s, state);
@@ -1064,12 +1064,12 @@ public sealed class GuildCaravanService : IGameTicker
                     var sku = Slot(state, req.SkuIndex);
                     resp.Result = Check(state, req.DayVersion, sku);
                     // IsCancle: the flag name comes from the message type.
-                    if (resp.Result == 0 && req.IsCancle && sku!.Status != (int)GuildCatShopItemStatu.PEnumWantHelp)
+                    if (resp.Result == 0 && req.IsCancle && sku!.Status != (int)GuildCatShopItemStatu.SHelp)
                         resp.Result = 492;
                     if (resp.Result == 0 && !req.IsCancle && sku!.Status != 0) resp.Result = 493;
                     // Help can only be requested once the submit threshold is met.
                     if (resp.Result == 0 && !req.IsCancle
-                        && state.Skus.Count(x => x.Status == (int)GuildCatShopItemStatu.PEnumSubmitted)
+                        && state.Skus.Count(x => x.Status == (int)GuildCatShopItemStatu.SDone)
                         < Setting("GuildTransportRequestItemTypeNum", 5))
                         resp.Result = 498;
                     if (resp.Result == 0 && !req.IsCancle
@@ -1082,7 +1082,7 @@ public sealed class GuildCaravanService : IGameTicker
                         resp.Result = 161;
                     if (resp.Result == 0)
                     {
-                        sku!.Status = req.IsCancle ? 0 : (int)GuildCatShopItemStatu.PEnumWantHelp;
+                        sku!.Status = req.IsCancle ? 0 : (int)GuildCatShopItemStatu.SHelp;
                         sku.ReqHelpTime = req.IsCancle ? 0 : NowMs;
                         if (!req.IsCancle) state.ReqHelpOtherCount++;
                         await SaveAsync(s.Role.Id, state);
@@ -1121,7 +1121,7 @@ public sealed class GuildCaravanService : IGameTicker
                     {
                         var other = Read(member.RoleId);
                         if (other is null || other.GuildId != guild.Id || other.Day != state.Day) continue;
-                        foreach (var sku in other.Skus.Where(x => x.Status == (int)GuildCatShopItemStatu.PEnumWantHelp))
+                        foreach (var sku in other.Skus.Where(x => x.Status == (int)GuildCatShopItemStatu.SHelp))
                             resp.Skus.Add(new GuildCatShopItemHelpSku
                             {
                                 PlayerID = member.RoleId, PlayerName = member.Name, Data = Proto(sku)
@@ -1184,7 +1184,7 @@ public sealed class GuildCaravanService : IGameTicker
                             : req.DayVersion != Version(guild.Id, state.Day) ? 491
                             : sku is null ? 82 : 0;
                         if (resp.Result == 0 && target!.Day != state.Day) resp.Result = 491;
-                        if (resp.Result == 0 && sku!.Status != (int)GuildCatShopItemStatu.PEnumWantHelp) resp.Result = 494;
+                        if (resp.Result == 0 && sku!.Status != (int)GuildCatShopItemStatu.SHelp) resp.Result = 494;
                         if (resp.Result == 0 && state.HelpOtherCount >= Setting("GuildTransportHelpDayNum", 3))
                             resp.Result = 496;
                         if (resp.Result == 0 && _data.Row("GuildTransportConfig", sku!.CfgId) is { } row)
@@ -1198,7 +1198,7 @@ public sealed class GuildCaravanService : IGameTicker
                             {
                                 var targetNext = JsonSerializer.Deserialize<State>(JsonSerializer.SerializeToUtf8Bytes(target))!;
                                 var helped = targetNext.Skus.Single(x => x.Index == req.SkuIndex);
-                                helped.Status = (int)GuildCatShopItemStatu.PEnumSubmitted;
+                                helped.Status = (int)GuildCatShopItemStatu.SDone;
                                 helped.HelperName = helperName;
                                 helped.HelperId = helperId;
                                 helped.ReqHelpTime = 0;
@@ -1345,7 +1345,7 @@ public sealed class GuildCaravanService : IGameTicker
                 try
                 {
                     var state = await EnsureAsync(s, guild);
-                    int submitted = state.Skus.Count(x => x.Status == (int)GuildCatShopItemStatu.PEnumSubmitted);
+                    int submitted = state.Skus.Count(x => x.Status == (int)GuildCatShopItemStatu.SDone);
                     resp.Result = state.CurRound >= Setting("GuildTransportRoundNum", 5) ? 499
                         : submitted < Setting("GuildTransportRequestItemTypeNum", 5) ? 498 : 0;
                     if (resp.Result == 0)

@@ -258,7 +258,7 @@ public sealed partial class GuildLeagueService : IGameTicker
                 var result = await _auctions.PublishGuildLeagueAsync(key, guild, group.Tier, guild == outcome.Winner, roles);
                 // A refused auction is only logged, and AuctionDone is still set, so it is not
                 // tried again.
-                if (result != Romsg.AuctionResult.Ok)
+                if (result != (int)Romsg.AuctionResult.Ok)
                     _log.LogWarning("Guild League auction {Key} for guild {Guild} refused: {Result}", key, guild, result);
             }
             else

@@ -71,7 +71,7 @@ public sealed partial class GuildService
     }
     private async Task PushApplications(GuildStore.State g, GuildStore.Application a, GuildEnterApplyChangeNtf.Types.ChangeType kind)
     {
-        GuildEnterApplyChangeNtf ntf = new(); ntf.Change.Add(new() { ChangeType = kind, Info = ApplyInfo(a) });
+        GuildEnterApplyChangeNtf ntf = new(); ntf.Change.Add(new GuildEnterApplyChangeNtf.Types.ApplyChange { ChangeType = kind, Info = ApplyInfo(a) });
         // Application changes go only to online members who hold right 2.
         foreach (var member in g.Members.Values) if (HasRight(g, member.RoleId, 2) && Online(member.RoleId) is { } session) await session.SendGameAsync(ApplyChange, ntf);
     }

@@ -93,24 +93,24 @@ public sealed partial class NewActivityService
         bool allowInitializing = false)
     {
         if (!allowInitializing && !session.ActivitiesReady || session.Role is null ||
-            session.Progress is null || session.NewActivities is null) return ErrorCode.ActivityDataNotInit;
+            session.Progress is null || session.NewActivities is null) return (int)ErrorCode.ActivityDataNotInit;
         if (_data.Row("NewActivityConfig", activityId) is not { } definition ||
-            expectedType != 0 && GameData.Int(definition, "_iActivityType") != expectedType) return ErrorCode.ActivityIllegality;
-        if (!Applies(session, definition)) return ErrorCode.ActivityNotOpen;
-        if (!Gate(session, definition)) return ErrorCode.ConditionNotMeet;
+            expectedType != 0 && GameData.Int(definition, "_iActivityType") != expectedType) return (int)ErrorCode.ActivityIllegality;
+        if (!Applies(session, definition)) return (int)ErrorCode.ActivityNotOpen;
+        if (!Gate(session, definition)) return (int)ErrorCode.ConditionNotMeet;
         if (!_activityClock.ResolveActivity(definition, Now, session.Role.CreateTime, Playbook(session)).Contains(Now))
-            return ErrorCode.ActivityRewardOutOfTime;
+            return (int)ErrorCode.ActivityRewardOutOfTime;
         // Besides being open by config, the activity must already be projected into the player's
         // calendar.
-        if (!session.NewActivities.ActivityInfo.ContainsKey(activityId)) return ErrorCode.ActivityNotOpen;
-        return ErrorCode.Success;
+        if (!session.NewActivities.ActivityInfo.ContainsKey(activityId)) return (int)ErrorCode.ActivityNotOpen;
+        return (int)ErrorCode.Success;
     }
 
     public async Task ListAsync(GameSession session)
     {
         await ReconcileAsync(session);
         GetActivityListResp response = new();
-        if (!session.ActivitiesReady || session.NewActivities is null) response.Result = ErrorCode.ActivityDataNotInit;
+        if (!session.ActivitiesReady || session.NewActivities is null) response.Result = (int)ErrorCode.ActivityDataNotInit;
         else foreach (JsonElement definition in Definitions.Where(row => Applies(session, row)))
             {
                 long id = GameData.Int(definition, "_iID");
@@ -122,7 +122,7 @@ public sealed partial class NewActivityService
 
     public async Task ClaimAsync(GameSession session, NewActivityGetRewardCommonReq req)
     {
-        if (session.Role is null) { await session.SendGameAsync(NewActivityService.GetReward, new NewActivityGetRewardCommonResp { Result = ErrorCode.ActivityDataNotInit }); return; }
+        if (session.Role is null) { await session.SendGameAsync(NewActivityService.GetReward, new NewActivityGetRewardCommonResp { Result = (int)ErrorCode.ActivityDataNotInit }); return; }
         var lease = _deadlines.Capture(session);
         // Both paths must end up holding ActivityGate, because the finally block always releases
         // it.
@@ -144,7 +144,7 @@ public sealed partial class NewActivityService
             }
             // A failed check still syncs the client and sends a reply carrying the error code.
             int result = ActivityError(session, req.ActivityID);
-            if (result == ErrorCode.Success) result = await ClaimCoreAsync(session, req);
+            if (result == (int)ErrorCode.Success) result = await ClaimCoreAsync(session, req);
             if (!_deadlines.IsCurrent(session, lease)) return;
             if (session.ActivitiesReady) await SyncAsync(session);
             if (!_deadlines.IsCurrent(session, lease)) return;
@@ -160,8 +160,8 @@ public sealed partial class NewActivityService
         {
             if (_data.Row("SevenDaySignUpConfig", req.Index) is not { } loginReward) return 1511;
             // An index already claimed is rejected before the login-day requirement is checked.
-            if (login.RewardStatus.GetValueOrDefault(req.Index)) return ErrorCode.ActivityTimeLimit;
-            if (login.LoginDays < GameData.Int(loginReward, "_iRewardDate")) return ErrorCode.ParamError;
+            if (login.RewardStatus.GetValueOrDefault(req.Index)) return (int)ErrorCode.ActivityTimeLimit;
+            if (login.LoginDays < GameData.Int(loginReward, "_iRewardDate")) return (int)ErrorCode.ParamError;
             // The claim edits a clone and passes it to CommitAsync; session.NewActivities is not
             // modified here.
             DBNewActivityInfo next = session.NewActivities.Clone();
@@ -181,11 +181,11 @@ public sealed partial class NewActivityService
     private async Task<int> ClaimSimpleAsync(GameSession session, long activityId, long rewardId, bool preview = false)
     {
         int error = ActivityError(session, activityId, preview ? (int)ENewActivityType.FunctionPreview : (int)ENewActivityType.LevelAward);
-        if (error != ErrorCode.Success) return error;
+        if (error != (int)ErrorCode.Success) return error;
         if (_data.Row(preview ? "FunctionPreviewConfig" : "LevelAwardConfig", rewardId) is not { } config) return 1511;
         var param = session.NewActivities!.ActivityInfo[activityId].ActivityParam;
         var state = preview ? param.FunctionPreview : param.LevelAward;
-        if (state.AwardData.ContainsKey(rewardId)) return ErrorCode.ActivityTimeLimit;
+        if (state.AwardData.ContainsKey(rewardId)) return (int)ErrorCode.ActivityTimeLimit;
         // For preview rows with _iFunction > 0, the function must be open. Otherwise the player
         // level is compared with _iLv. Level-award rows use _iLevel.
         bool available = preview
@@ -193,7 +193,7 @@ public sealed partial class NewActivityService
                 ? _functions.IsOpen(session, function)
                 : session.Progress!.Level >= GameData.Int(config, "_iLv")
             : session.Progress!.Level >= GameData.Int(config, "_iLevel");
-        if (!available) return ErrorCode.ParamError;
+        if (!available) return (int)ErrorCode.ParamError;
         // As with the login claim, the award timestamp is written only into the clone handed to
         // CommitAsync.
         DBNewActivityInfo next = session.NewActivities.Clone();
@@ -425,7 +425,7 @@ public sealed partial class NewActivityService
             // An expired card still holding days or an unclaimed day award triggers a refresh, but
             // only if the month-card activity passes its checks.
             if (card.ExpireTs <= now && (card.LastDays != 0 || !card.DayAward) &&
-                ActivityError(session, MonthCardActivity, MonthCardType, true) == ErrorCode.Success) recalculate = true;
+                ActivityError(session, MonthCardActivity, MonthCardType, true) == (int)ErrorCode.Success) recalculate = true;
         }
         var treasure = session.ActivityRuntime.AdventureTreasure;
         // Adventure treasure expires 3 hours (10800 s) after Began.

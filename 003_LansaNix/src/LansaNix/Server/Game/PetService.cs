@@ -722,7 +722,7 @@ public sealed class PetService {
                 RemoveEgg(next, req.RoundId, slot);
                 next.IncubationCount++;
                 next.IncubationExp += GameData.Int(result, "_iExp");
-                next.IncubationHistory.Add(new() { RoundId = req.RoundId, ItemId = itemId, Type = egg.AwardType, Time = Now });
+                next.IncubationHistory.Add(new DBIncubateHistory { RoundId = req.RoundId, ItemId = itemId, Type = egg.AwardType, Time = Now });
             }
             if (code == 0 && !await ExchangeAsync(s, "egg-reward", next, [], goods)) code = 151;
             if (code == 0) {
@@ -791,7 +791,7 @@ public sealed class PetService {
                 RemoveEgg(next, req.RoundId, id);
                 next.IncubationCount++;
                 next.IncubationExp += GameData.Int(result, "_iExp");
-                next.IncubationHistory.Add(new() { RoundId = req.RoundId, ItemId = itemId, Type = egg.AwardType, Time = Now });
+                next.IncubationHistory.Add(new DBIncubateHistory { RoundId = req.RoundId, ItemId = itemId, Type = egg.AwardType, Time = Now });
             }
             if (placed == 0) code = 1875;
         }

@@ -74,7 +74,7 @@ public sealed partial class TaskService
                 : s.Pets.SetupPlans.GetValueOrDefault(s.Pets.CurrentPlan)?.SupportPets.Values.LongCount(id => id!=0) ?? 0,
             306004 => s.Pets?.IncubationLv ?? -1,
             314001 => !ReferenceEquals(s.CardLibraryReadyAttachment, s.Attachment) ? 0
-                : s.Library is { } library ? library.Cards.Values.LongCount(card => card.Level>=t[1]) : 0,
+                : s.Library is { } library ? library.Cards.Values.LongCount(card => card.CardStar>=t[1]) : 0,
             315002 => TotemService.Deployed(s,_data).SelectMany(TotemService.Skills).LongCount(skill => skill==t[1]),
             315003 => TotemService.Deployed(s,_data).Where(i => i.Entry==t[1]).Sum(i => ItemQuality(i.Entry)),
             316001 => EmblemService.Worn(s).LongCount(i => i.Entry==t[1]),

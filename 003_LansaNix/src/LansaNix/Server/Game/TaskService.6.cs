@@ -63,7 +63,7 @@ public sealed partial class TaskService
             if (!await _character.ApplyAwardAsync(session, plan, def.Exp, properties, ((IMessage)next).ToByteArray(), JsonSerializer.SerializeToUtf8Bytes(runtime), 1,
                 daily?.Before, daily?.After, beforeQuest, questMount is int ride ? tx => _mounts.PersistQuestRide(session, ride, tx) : null, false,
                 questMount is int appliedRide ? () => _mounts.ApplyQuestRideCore(session, context, appliedRide) : null,
-                source: new CharacterService.OwnedAwardSource("cd13e/quest-award", source, new { type = 1, target_id = id, delivery_count = next.CompleteTaskNum[id], award_id = plan.AwardId }))) return daily == null ? 154 : 24;
+                ownedAward: new CharacterService.OwnedAwardSource("cd13e/quest-award", source, new { type = 1, target_id = id, delivery_count = next.CompleteTaskNum[id], award_id = plan.AwardId }))) return daily == null ? 154 : 24;
             // Runtime state and plan are adopted only after the transaction reports success.
             session.TaskRuntime = runtime;
             deliveredPlan = plan;

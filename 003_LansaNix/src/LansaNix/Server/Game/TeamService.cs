@@ -503,7 +503,7 @@ public sealed class TeamService : IGameTicker
             GuildName = "",
             MapId = (int)(session?.SceneEntry ?? r?.SceneEntry ?? 0),
             LineId = session is { InstanceId: 0 } ? session.LineNumber : 1,
-            Title = team.Leader == role ? TeamTitleType.TeamTitleTypeLeader : team.ViceLeaders.Contains(role) ? TeamTitleType.TeamTitleTypeViceLeader : TeamTitleType.TeamTitleTypeNormal,
+            Title = team.Leader == role ? TeamTitleType.Leader : team.ViceLeaders.Contains(role) ? TeamTitleType.ViceLeader : TeamTitleType.None,
             TeamIndex = team.Members.IndexOf(role),
             JoinTeamTime = team.Joined.GetValueOrDefault(role),
             OnlineState = session is null ? TeamMemberOnlineState.Offline : team.OnlineStates.GetValueOrDefault(role),
@@ -525,7 +525,7 @@ public sealed class TeamService : IGameTicker
             battle.HpPercent = (int)Math.Min(int.MaxValue, session.CurrentHp ?? battle.MaxHpValue);
             battle.MpPercent = (int)Math.Min(int.MaxValue, session.CurrentSp ?? battle.MaxMpValue);
             battle.Pos = new() { X = session.Position.X, Y = session.Position.Y, Z = session.Position.Z };
-            battle.PlayerLifeStatus = session.Dead ? EPlayerLifeStatus.EplayerLifeStatusDead : EPlayerLifeStatus.EplayerLifeStatusNormal;
+            battle.PlayerLifeStatus = session.Dead ? EPlayerLifeStatus.Dead : EPlayerLifeStatus.Alive;
         }
         detail.BattleInfo = battle;
         if (session is not null && MultiDungeonInfo is not null)
@@ -850,7 +850,7 @@ public sealed class TeamService : IGameTicker
         long self = s.Role!.Id;
         int code = !_byMember.TryGetValue(self, out var t) ? 1206
             : (req.EOperType == ETeamMemberStateOperEnum.EteamMemberStateOperOnline && req.MemberGuid == self && req.OnlineState is TeamMemberOnlineState.None or TeamMemberOnlineState.SavePower)
-              || (req.EOperType == ETeamMemberStateOperEnum.EteamMemberStateOperChat && req.MemberGuid == self && req.ChatState is TeamMemberChatState.Unknown or TeamMemberChatState.Listen or TeamMemberChatState.Close)
+              || (req.EOperType == ETeamMemberStateOperEnum.EteamMemberStateOperChat && req.MemberGuid == self && req.ChatState is TeamMemberChatState.None or TeamMemberChatState.Listen or TeamMemberChatState.Close)
               || (req.EOperType == ETeamMemberStateOperEnum.EteamMemberStateForbiddenChat && t.Leader == self && t.Members.Contains(req.MemberGuid)) ? 0 : 1204;
         await s.SendGameAsync(TeamChangeMemberState, new ChangeTeamMemberStateResp { Result = code, Info = req });
         if (code != 0)

@@ -704,8 +704,8 @@ public sealed class TotemService
             next.TotemTotalExp = Math.Min(total, next.TotemTotalExp + gained);
             var cost = req.ConsumeItems.Select(p => (p.Key, (long)p.Value)).ToList();
             var semanticCost = cost.Concat(req.TotemGuids.Select(g => (Find(s, g)!.Entry, 1L))).ToList();
-            var paid = await _character.ExchangeLockedAsync(s, cost, refund, req.TotemGuids.ToDictionary(g => g, _ => 1), audit: false, touchRefineTime: true,
-                transaction: tx =>
+            var paid = await _character.ExchangeLockedAsync(s, cost, refund, req.TotemGuids.ToDictionary(g => g, _ => 1), true, true,
+                tx =>
                 {
                     tx.RoleBlob(s.Role.Id, "totems", MessageExtensions.ToByteArray(next));
                     tx.WithEconomy(_character.FamilyEconomy(s, "cd13b/totem-upgrade", semanticCost, refund, new

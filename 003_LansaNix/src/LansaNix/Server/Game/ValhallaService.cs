@@ -141,8 +141,8 @@ public sealed class ValhallaService
     {
         layer = default;
         // These session parts must be loaded before any layer checks can run.
-        if (s.Role == null || s.Progress == null || s.Dungeons == null) return GameSvrCode.FIELD_RETURN_PARAM_ERROR;
-        if (!_functions.IsOpen(s, Function)) return GameSvrCode.CS_FUNCTION_NOT_UNLOCKED;
+        if (s.Role == null || s.Progress == null || s.Dungeons == null) return (int)GameSvrCode.FIELD_RETURN_PARAM_ERROR;
+        if (!_functions.IsOpen(s, Function)) return (int)GameSvrCode.CS_FUNCTION_NOT_UNLOCKED;
         if (_data.Row("HeroicSpiritLayerConfig", layerId) is not { } row) return ErrNoLayer;
         layer = row;
 
@@ -152,7 +152,7 @@ public sealed class ValhallaService
         // A previous layer of 0 means the layer has no prerequisite.
         if (previous != 0 && !cleared.Contains(previous)) return ErrPrevious;
         if (s.Progress.Level < GameData.Int(row, "_iLevelLimit")) return ErrLevel;
-        return GameSvrCode.OK;
+        return (int)GameSvrCode.OK;
     }
 
     public async Task ChallengeAsync(GameSession s, HeroicSpiritChallengeReq req)
@@ -160,13 +160,13 @@ public sealed class ValhallaService
         int error = ChallengeError(s, req.ChallengeId, out var layer);
         // The catalog is consulted only after every check passes; a missing plan is reported as a
         // config error.
-        var plan = error == GameSvrCode.OK ? _catalog.Valhalla(layer) : null;
-        if (error == GameSvrCode.OK && plan == null) error = ErrConfig;
-        if (error == GameSvrCode.OK)
+        var plan = error == (int)GameSvrCode.OK ? _catalog.Valhalla(layer) : null;
+        if (error == (int)GameSvrCode.OK && plan == null) error = ErrConfig;
+        if (error == (int)GameSvrCode.OK)
             error = await _dungeons.AdmitValhallaAsync(s, plan!);
 
         await s.SendGameAsync(Challenge, new HeroicSpiritChallengeRes { Err = error });
-        if (error != GameSvrCode.OK)
+        if (error != (int)GameSvrCode.OK)
         {
             // Only a refusal is reported through the error channel.
             await WorldCoreService.ErrorAsync(s, Challenge, error);
@@ -222,7 +222,7 @@ public sealed class ValhallaService
 
                 // The count check happens before the exchange so the client gets a coin error
                 // without starting a transaction.
-                if (_character.CountOf(s, CoinItem) < cost[0].count) error = ErrCoins;
+                if (_character.CountOf(s, CoinItem) < cost[0].count) error = (GameSvrCode)ErrCoins;
             }
         }
 
@@ -241,7 +241,7 @@ public sealed class ValhallaService
             }, committed: () => s.OdinStatue = written);
             // A null result means the debit did not go through, which is reported as a coin
             // shortage.
-            if (debit == null) error = ErrCoins;
+            if (debit == null) error = (GameSvrCode)ErrCoins;
         }
 
         await s.SendGameAsync(Pray, new HeroicSpiritPrayRes { Err = error });

@@ -143,7 +143,7 @@ internal sealed class VehicleSeats(GameData data, World world, Func<GameSession,
         return new Romsg.AoIInfoTotal{AoITickMs = 50, TickNowMs = (ulong) MonsterService.NowMs,
             AoiData =
             {
-                new Romsg.AoIInfoSingle{EntityUuid = (ulong) s.Role!.Id, CarryInfo = new Romsg.AoICarryInfo{BeCarried={beCarried}}},
+                new Romsg.AoIInfoSingle{EntityUuid = (ulong) s.Role!.Id, CarryInfo = new Romsg.AoICarryInfo{BeCarried=beCarried}},
                 new Romsg.AoIInfoSingle{EntityUuid = (ulong) unit.Uid, CarryInfo = vehicleCarries}}};
     }
     public async Task BoardAsync(GameSession s, SeatedVehicle unit, int seat, long interaction)
