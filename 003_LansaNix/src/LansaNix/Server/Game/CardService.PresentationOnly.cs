@@ -140,8 +140,6 @@ namespace LansaNix.Server.Game
             IReadOnlyList<(int Entry, long Count)> currency, IReadOnlyDictionary<long, int> instances) =>
             currency.Concat(instances.Select(p => (session.Items.Single(item => item.Guid == p.Key).Entry, (long)p.Value))).ToList();
 
-        [LoggerMessage(Level = LogLevel.Error, Message = "Card {Card} collection failed for {Role}")]
-        private static partial void LogCollectionFailed(ILogger logger, int card, long role, Exception exception);
 
     }
 }

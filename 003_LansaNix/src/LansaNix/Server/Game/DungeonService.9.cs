@@ -311,20 +311,8 @@ public sealed partial class DungeonService
 
     internal static readonly long[] StartBattleScenes = { 3020101, 3020102, 3020103, 3020104, 3020108 };
 
-    [LoggerMessage(EventId = 0x1978b4cd, Level = LogLevel.Warning, Message = "Scripted scene {Scene} ride: moving unit {Npc} failed")]
-    static partial void LogRideMoveFailed(ILogger l, long scene, int npc);
-    [LoggerMessage(EventId = 0x1c741e43, Level = LogLevel.Information, Message = "Scripted scene {Scene} ride {Route} not started: carrier {Carrier}, route found {Found}")]
-    static partial void LogRideNotStartedCarrier(ILogger l, long scene, long route, int carrier, bool found);
-    [LoggerMessage(EventId = 0x5ef12f0c, Level = LogLevel.Information, Message = "Scripted scene {Scene} ride {Route} not started: speed {Speed} m/s, length {Length} m")]
-    static partial void LogRideNotStartedSpeed(ILogger l, long scene, long route, float speed, float length);
-    [LoggerMessage(EventId = 0x0b293004, Level = LogLevel.Information, Message = "Scripted scene {Scene} carrier {Carrier} shown again at {X:0.0},{Z:0.0} as {Uid}")]
-    static partial void LogCarrierShownAgain(ILogger l, long scene, int carrier, float x, float z, long uid);
-    [LoggerMessage(EventId = 0x66efefa9, Level = LogLevel.Information, Message = "Scripted scene {Scene} ride ended: carrier {Carrier} at {X:0.0},{Z:0.0}")]
-    static partial void LogRideEnded(ILogger l, long scene, int carrier, float x, float z);
     [LoggerMessage(EventId = 0x47f6e512, Level = LogLevel.Information, Message = "Dungeon {Scene} instance {Instance} settled (cleared: {Cleared}) at step {Step}/{Steps}")]
     static partial void LogSettled(ILogger l, long scene, long instance, bool cleared, int step, int steps);
-    [LoggerMessage(EventId = 0x128eebad, Level = LogLevel.Information, Message = "Scripted scene {Scene} step {Step} '{Stage}' begins; actors {Actors}")]
-    static partial void LogStepBegins(ILogger l, long scene, int step, string stage, string actors);
     [LoggerMessage(EventId = 0x109dfb3d, Level = LogLevel.Information, Message = "Raid {Raid} trial '{Trial}' starts ({Players} players, boss at {Hp}/{Max} HP)")]
     static partial void LogTrialStart(ILogger l, string raid, string trial, int players, long hp, long max);
     [LoggerMessage(EventId = 0x60a470d0, Level = LogLevel.Information, Message = "Raid {Raid} trial '{Trial}': {Verdict} ({Failing} failing)")]
