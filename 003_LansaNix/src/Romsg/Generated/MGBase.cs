@@ -215,1384 +215,1419 @@ public static partial class MGBaseReflection {
           "b21zZy5DYXN1YWxCYXR0bGVTdGF0cxIvCg1saWZldGltZVRvdGFsGAIgASgL",
           "Mhgucm9tc2cuQ2FzdWFsQmF0dGxlU3RhdHMSCwoDbW1yGAMgASgFEjcKDXJl",
           "Y2VudFJlY29yZHMYBCADKAsyIC5yb21zZy5DYXN1YWxCYXR0bGVIaXN0b3J5",
-          "UmVjb3JkIhcKFURCQ2hpY2tlbkNhcmVlclJlY29yZCKxAgoNREJDaGlja2Vu",
-          "SW5mbxIVCg1jYXJlZXJMaWJyYXJ5GAEgAygFEjMKDWNhcmVlclJlY29yZHMY",
-          "AiADKAsyHC5yb21zZy5EQkNoaWNrZW5DYXJlZXJSZWNvcmQSFAoMY2hpY2tl",
-          "blRpbWVzGAMgASgFEg4KBnJhbmtJZBgEIAEoBRI2Cg9zZWFzb25TdGF0aXN0",
-          "aWMYBSADKAsyHS5yb21zZy5DaGlja2VuU2Vhc29uU3RhdGlzdGljEhQKDHNr",
-          "aWxsTGlicmFyeRgGIAMoBRIaChJzb2xvU3RhdGlzdGljc1RpbWUYByADKAUS",
-          "FgoOc3RhdGlzdGljc1RpbWUYCCADKAUSLAoKdXBkYXRlRGF0YRgJIAMoCzIY",
-          "LnJvbXNnLkNoaWNrZW5VcGRhdGVEYXRhIuACCgtEQkNsaW1Ub3dlchIVCg1j",
-          "aGFsbGVuZ2VUaW1lGAEgASgDEhQKDGNvbXBsZXRlVGltZRgCIAEoAxIOCgZj",
-          "dXJEYXkYAyABKAMSEgoKaXNDYW5Td2VlcBgEIAEoCBIUCgxpc05ld2JlZUlu",
-          "aXQYBSABKAgSFwoPbGFzdExheWVyQ29uZklEGAYgASgDEhMKC2xheWVyQ29u",
-          "ZklEGAcgASgDEg4KBnBldElkcxgIIAMoBRIWCg5yZW1haW5EdXJhdGlvbhgJ",
-          "IAEoBRI6CgxyZXdhcmRSZWNvcmQYCiADKAsyJC5yb21zZy5EQkNsaW1Ub3dl",
-          "ci5SZXdhcmRSZWNvcmRFbnRyeRIjChtzZXJ2ZXJGaXJzdFBhc3NDbGFpbWVk",
-          "TGF5ZXIYCyABKAMaMwoRUmV3YXJkUmVjb3JkRW50cnkSCwoDa2V5GAEgASgD",
-          "Eg0KBXZhbHVlGAIgASgIOgI4ASLBAgoTREJEYWlseUFjdGl2aXR5RGF0YRIS",
-          "CgphY3Rpdml0eUlkGAEgASgFEi8KDGFjdGl2aXR5SW5mbxgCIAEoCzIZLnJv",
-          "bXNnLlBsYXllckFjdGl2aXR5SW5mbxIpCg1hY3Rpdml0eVN0YXRlGAMgASgO",
-          "MhIucm9tc2cuRURhaWx5U3RhdGUSDwoHZW5kVGltZRgEIAEoAxIXCg9sYXN0",
-          "UmVmcmVzaFRpbWUYBSABKAMSEQoJc3RhcnRUaW1lGAYgASgDEhkKEXRhc2tD",
-          "b21wbGV0ZVRpbWVzGAcgASgFEjQKBXRhc2tzGAggAygLMiUucm9tc2cuREJE",
-          "YWlseUFjdGl2aXR5RGF0YS5UYXNrc0VudHJ5GiwKClRhc2tzRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASKqAQoTREJEYWlseUFjdGl2",
-          "aXR5SW5mbxJCCgxhY3Rpdml0eURhdGEYASADKAsyLC5yb21zZy5EQkRhaWx5",
-          "QWN0aXZpdHlJbmZvLkFjdGl2aXR5RGF0YUVudHJ5Gk8KEUFjdGl2aXR5RGF0",
-          "YUVudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkRC",
-          "RGFpbHlBY3Rpdml0eURhdGE6AjgBIrQBChJEQkRyYWdvbklzbGFuZEluZm8S",
-          "GAoQcmFua0F3YXJkQ2xhaW1lZBgBIAMoCBIOCgZyYW5rSWQYAiABKAUSNwoN",
-          "cmVjZW50UmVjb3JkcxgDIAMoCzIgLnJvbXNnLkRyYWdvbklzbGFuZEhpc3Rv",
-          "cnlSZWNvcmQSOwoPc2Vhc29uU3RhdGlzdGljGAQgAygLMiIucm9tc2cuRHJh",
-          "Z29uSXNsYW5kU2Vhc29uU3RhdGlzdGljIjwKFURCRHVuZ2VvbkVtb2ppSW5z",
-          "dGFsbBIRCglkdW5nZW9uSWQYASABKAMSEAoIZW1vamlJZHMYAiADKAUipQIK",
-          "E0RCRHVuZ2VvblJlc3VsdERhdGESEgoKY3JlYXRlVGltZRgBIAEoAxIWCg5k",
-          "dW5nZW9uRW50cnlJZBgCIAEoBRIRCglkdW5nZW9uSWQYAyABKAMSOgoIbWV0",
-          "YURhdGEYBCADKAsyKC5yb21zZy5EQkR1bmdlb25SZXN1bHREYXRhLk1ldGFE",
-          "YXRhRW50cnkSEAoIcmVzdWx0SWQYBSABKAkSEAoIc2VydmVySWQYBiABKAUS",
-          "LQoJc25hcHNob3RzGAcgAygLMhoucm9tc2cuRHVuZ2VvblNuYXBzaG90RGF0",
-          "YRIPCgd3aW5DYW1wGAggASgDGi8KDU1ldGFEYXRhRW50cnkSCwoDa2V5GAEg",
-          "ASgJEg0KBXZhbHVlGAIgASgJOgI4ASJcCgxEQkVtYmxlbUluZm8SEwoLY3Vy",
-          "cmVudFBsYW4YASABKAUSJwoKZW1ibGVQbGFucxgCIAMoCzITLnJvbXNnLkRC",
-          "RW1ibGVtUGxhbhIOCgZpbml0ZWQYAyABKAgiwQIKC0RCRW1vamlJbmZvEkoK",
-          "FGR1bmdlb25FbW9qaUluc3RhbGxzGAEgAygLMiwucm9tc2cuREJFbW9qaUlu",
-          "Zm8uRHVuZ2VvbkVtb2ppSW5zdGFsbHNFbnRyeRJACg9lbW9qaUV4cGlyZVRp",
-          "bWUYAiADKAsyJy5yb21zZy5EQkVtb2ppSW5mby5FbW9qaUV4cGlyZVRpbWVF",
-          "bnRyeRIRCgllbW9qaUluZm8YAyADKAMaWQoZRHVuZ2VvbkVtb2ppSW5zdGFs",
-          "bHNFbnRyeRILCgNrZXkYASABKAMSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5E",
-          "QkR1bmdlb25FbW9qaUluc3RhbGw6AjgBGjYKFEVtb2ppRXhwaXJlVGltZUVu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEiVgoPREJFbW9q",
-          "aVBsYXlJbmZvEhgKEGVtb2ppQ29sbGVjdGlvbnMYASADKAUSFAoMZW1vamlV",
-          "bmxvY2tzGAIgAygFEhMKC2lkbGVFbW9qaUlEGAMgASgFIrcCChxEQkZpcnN0",
-          "SGVhcnRUYXNrQWN0aXZpdHlEYXRhEksKDGFjdGl2aXR5RGF0YRgBIAMoCzI1",
-          "LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGEuQWN0aXZpdHlE",
-          "YXRhRW50cnkSRQoJZ2V0THZUaW1lGAIgAygLMjIucm9tc2cuREJGaXJzdEhl",
-          "YXJ0VGFza0FjdGl2aXR5RGF0YS5HZXRMdlRpbWVFbnRyeRpRChFBY3Rpdml0",
-          "eURhdGFFbnRyeRILCgNrZXkYASABKAMSKwoFdmFsdWUYAiABKAsyHC5yb21z",
-          "Zy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGE6AjgBGjAKDkdldEx2VGltZUVudHJ5",
-          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEitQIKB0RCR2VucmUS",
-          "JgoIY29kZUluZm8YASABKAsyFC5yb21zZy5HZW5yZUNvZGVJbmZvEhMKC2N1",
-          "cnJlbnRQbGFuGAIgASgFEg0KBWdlbnJlGAMgASgDEiIKCGdlbnJlTWFwGAQg",
-          "ASgLMhAucm9tc2cuR2VucmVJbmZvEg4KBmluaXRlZBgFIAEoCBIWCg5pc05l",
-          "d1NlYXNvbk50ZhgGIAEoCBIyCgtteVJlY29tbWVuZBgHIAEoCzIdLnJvbXNn",
-          "LkRCR2VucmVNeVJlY29tbWVuZFBsYW4SOAoOb3RoZXJSZWNvbW1lbmQYCCAB",
-          "KAsyIC5yb21zZy5EQkdlbnJlT3RoZXJSZWNvbW1lbmRQbGFuEhIKCnJlc3Bv",
-          "bnNlSWQYCSABKAUSEAoIc2Vla2VySWQYCiABKAMikAIKC0RCR2VucmVQbGFu",
-          "Eh8KBXBvd2VyGAEgASgLMhAucm9tc2cuUG93ZXJVbml0EjIKCHByb3BlcnR5",
-          "GAIgAygLMiAucm9tc2cuREJHZW5yZVBsYW4uUHJvcGVydHlFbnRyeRI2Cgpn",
-          "ZW5yZVBsYW5zGAMgAygLMiIucm9tc2cuREJHZW5yZVBsYW4uR2VucmVQbGFu",
-          "c0VudHJ5EhAKCHBsYW5OYW1lGAQgASgJGi8KDVByb3BlcnR5RW50cnkSCwoD",
-          "a2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ARoxCg9HZW5yZVBsYW5zRW50",
-          "cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASIYChZEQkdtdEFy",
-          "ZWFEYXRhSW5jcmVtZW50IrgDChFEQkdyb3d0aENsYXNzSW5mbxJSChVtb2R1",
-          "bGVUYXNrQ29tcGxldGVOdW0YASADKAsyMy5yb21zZy5EQkdyb3d0aENsYXNz",
-          "SW5mby5Nb2R1bGVUYXNrQ29tcGxldGVOdW1FbnRyeRJOChNtb2R1bGVVbmxv",
-          "Y2tlZFN0YWdlGAIgAygLMjEucm9tc2cuREJHcm93dGhDbGFzc0luZm8uTW9k",
-          "dWxlVW5sb2NrZWRTdGFnZUVudHJ5EhQKDHJhbmtQcm9ncmVzcxgDIAEoBRI8",
-          "CgpyYW5rUmV3YXJkGAQgAygLMigucm9tc2cuREJHcm93dGhDbGFzc0luZm8u",
-          "UmFua1Jld2FyZEVudHJ5GjwKGk1vZHVsZVRhc2tDb21wbGV0ZU51bUVudHJ5",
-          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaOgoYTW9kdWxlVW5s",
-          "b2NrZWRTdGFnZUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToC",
-          "OAEaMQoPUmFua1Jld2FyZEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgC",
-          "IAEoAzoCOAEipwEKC0RCR3VpZGVJbmZvEhgKEGZpbmlzaGVkR3VpZGVJZHMY",
-          "ASADKAMSRAoRZ3VpZGVGaW5pc2hSZWNvcmQYAiADKAsyKS5yb21zZy5EQkd1",
-          "aWRlSW5mby5HdWlkZUZpbmlzaFJlY29yZEVudHJ5GjgKFkd1aWRlRmluaXNo",
-          "UmVjb3JkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASJM",
-          "Cg9EQkd1aWxkQnVpbGRpbmcSEgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5lbmRM",
-          "ZXZlbFVwVGltZRgDIAEoAxINCgVsZXZlbBgCIAEoAyLxAQoSREJHdWlsZENh",
-          "dFNob3BJbmZvEhAKCGN1clJvdW5kGAEgASgDEhIKCmRheVZlcnNpb24YAiAB",
-          "KAMSGAoQaGVscGVyT3RoZXJDb3VudBgDIAEoAxISCgppc0F3YXJkR290GAQg",
-          "ASgIEhcKD2xhc3RSZWZsZXNoVGltZRgFIAEoAxIQCghwbGF5ZXJJRBgGIAEo",
-          "AxIUCgxyZWZyZXNoVGltZXMYByABKAMSGwoTcmVxSGVscGVyT3RoZXJDb3Vu",
-          "dBgIIAEoAxIpCgdza3VEYXRhGAkgAygLMhgucm9tc2cuREJHdWlsZENhdFNo",
-          "b3BTa3UimgEKEURCR3VpbGRDYXRTaG9wU2t1Eg0KBWNmZ0lkGAEgASgDEhAK",
-          "CGhlbHBlcklkGAIgASgDEhIKCmhlbHBlck5hbWUYAyABKAkSDQoFaW5kZXgY",
-          "BCABKAMSEwoLcmVxSGVscFRpbWUYBSABKAMSLAoGc3RhdHVzGAYgASgOMhwu",
-          "cm9tc2cuR3VpbGRDYXRTaG9wSXRlbVN0YXR1IhYKFERCR3VpbGREYXRhSW5j",
-          "cmVtZW50It8BChJEQkhlcm9pY1NwaXJpdEluZm8SSwoRZmluaXNoZWRDaGFs",
-          "bGVuZ2UYASADKAsyMC5yb21zZy5EQkhlcm9pY1NwaXJpdEluZm8uRmluaXNo",
-          "ZWRDaGFsbGVuZ2VFbnRyeRIZChFsYXRlc3RDaGFsbGVuZ2VJZBgCIAEoAxIn",
-          "CgpvZGluU3RhdHVlGAMgASgLMhMucm9tc2cuREJPZGluU3RhdHVlGjgKFkZp",
-          "bmlzaGVkQ2hhbGxlbmdlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIg",
-          "ASgFOgI4ASKfAQoQREJJbnNlcnRDYXJkSW5mbxI/CgxjYXJkU2xvdEluZm8Y",
-          "ASADKAsyKS5yb21zZy5EQkluc2VydENhcmRJbmZvLkNhcmRTbG90SW5mb0Vu",
-          "dHJ5GkoKEUNhcmRTbG90SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIkCgV2YWx1",
-          "ZRgCIAEoCzIVLnJvbXNnLkRCU2xvdEl0ZW1JbmZvOgI4ASKUAwoNREJMaWJy",
-          "YXJ5SW5mbxIuCgVjYXJkcxgBIAMoCzIfLnJvbXNnLkRCTGlicmFyeUluZm8u",
-          "Q2FyZHNFbnRyeRI0Cghtb25zdGVycxgCIAMoCzIiLnJvbXNnLkRCTGlicmFy",
-          "eUluZm8uTW9uc3RlcnNFbnRyeRIVCg1vdmVydmlld1RoZW1lGAMgASgDEi4K",
-          "BXBhZ2VzGAQgAygLMh8ucm9tc2cuREJMaWJyYXJ5SW5mby5QYWdlc0VudHJ5",
-          "GkQKCkNhcmRzRW50cnkSCwoDa2V5GAEgASgFEiUKBXZhbHVlGAIgASgLMhYu",
-          "cm9tc2cuTGlicmFyeUNhcmRJbmZvOgI4ARpKCg1Nb25zdGVyc0VudHJ5EgsK",
-          "A2tleRgBIAEoBRIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkxpYnJhcnlNb25z",
-          "dGVySW5mbzoCOAEaRAoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUSJQoFdmFs",
-          "dWUYAiABKAsyFi5yb21zZy5MaWJyYXJ5UGFnZUluZm86AjgBItkFCg1EQkxp",
-          "ZmVKb2JJbmZvEj4KDWFjdGl2ZUxpZmVqb2IYASADKAsyJy5yb21zZy5EQkxp",
-          "ZmVKb2JJbmZvLkFjdGl2ZUxpZmVqb2JFbnRyeRJaChtnZW5lcmFsQ29sbGVj",
-          "dGlvblRpbWVzQnlNYXAYAiADKAsyNS5yb21zZy5EQkxpZmVKb2JJbmZvLkdl",
-          "bmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EkAKDmxpZmVKb2JJbmZv",
-          "TWFwGAMgAygLMigucm9tc2cuREJMaWZlSm9iSW5mby5MaWZlSm9iSW5mb01h",
-          "cEVudHJ5EkYKEWxpZmVKb2JVbkxvY2tEcm9wGAQgAygLMisucm9tc2cuREJM",
-          "aWZlSm9iSW5mby5MaWZlSm9iVW5Mb2NrRHJvcEVudHJ5EkAKDm1hZ2ljRm9v",
-          "ZFRpbWVzGAUgAygLMigucm9tc2cuREJMaWZlSm9iSW5mby5NYWdpY0Zvb2RU",
-          "aW1lc0VudHJ5GjQKEkFjdGl2ZUxpZmVqb2JFbnRyeRILCgNrZXkYASABKAMS",
-          "DQoFdmFsdWUYAiABKAM6AjgBGmYKIEdlbmVyYWxDb2xsZWN0aW9uVGltZXNC",
-          "eU1hcEVudHJ5EgsKA2tleRgBIAEoAxIxCgV2YWx1ZRgCIAEoCzIiLnJvbXNn",
-          "LkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcDoCOAEaUQoTTGlmZUpvYklu",
-          "Zm9NYXBFbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21z",
-          "Zy5EQkxpZmVKb2JJbmZvRGV0YWlsOgI4ARo4ChZMaWZlSm9iVW5Mb2NrRHJv",
-          "cEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEaNQoTTWFn",
-          "aWNGb29kVGltZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6",
-          "AjgBIvABChNEQkxpZmVKb2JJbmZvRGV0YWlsEiYKCWJ1aWxkSW5mbxgBIAEo",
-          "CzITLnJvbXNnLkJ1aWxkSm9iSW5mbxIoCgpnYXRoZXJJbmZvGAIgASgLMhQu",
-          "cm9tc2cuR2F0aGVySm9iSW5mbxIOCgZqb2JFeHAYAyABKAMSDQoFam9iSWQY",
-          "BCABKAMSEAoIam9iTGV2ZWwYBSABKAUSKgoJdGl0bGVJbmZvGAYgASgLMhcu",
-          "cm9tc2cuTGlmZUpvYlRpdGxlSW5mbxIqCgl0b29sc0luZm8YByABKAsyFy5y",
-          "b21zZy5MaWZlSm9iVG9vbHNJbmZvIpAMChZEQkxpZmVKb2JJbmZvSW5jcmVt",
-          "ZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSRwoN",
-          "YWN0aXZlTGlmZWpvYhgKIAMoCzIwLnJvbXNnLkRCTGlmZUpvYkluZm9JbmNy",
-          "ZW1lbnQuQWN0aXZlTGlmZWpvYkVudHJ5EmMKG2dlbmVyYWxDb2xsZWN0aW9u",
-          "VGltZXNCeU1hcBgUIAMoCzI+LnJvbXNnLkRCTGlmZUpvYkluZm9JbmNyZW1l",
-          "bnQuR2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwRW50cnkSSQoObGlmZUpv",
-          "YkluZm9NYXAYHiADKAsyMS5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50",
-          "LkxpZmVKb2JJbmZvTWFwRW50cnkSTwoRbGlmZUpvYlVuTG9ja0Ryb3AYKCAD",
-          "KAsyNC5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50LkxpZmVKb2JVbkxv",
-          "Y2tEcm9wRW50cnkSSQoObWFnaWNGb29kVGltZXMYMiADKAsyMS5yb21zZy5E",
-          "QkxpZmVKb2JJbmZvSW5jcmVtZW50Lk1hZ2ljRm9vZFRpbWVzRW50cnkaUwob",
-          "YWN0aXZlTGlmZWpvYkZpZWxkSW5jcmVtZW50Eg0KA2FsbBgBIAEoA0gAEg0K",
-          "A2luYxgCIAEoA0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGnYKKWdlbmVy",
-          "YWxDb2xsZWN0aW9uVGltZXNCeU1hcEZpZWxkSW5jcmVtZW50EjEKA2FsbBgB",
-          "IAEoCzIiLnJvbXNnLkdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEgAEg0K",
-          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlGmEKHGxpZmVKb2JJbmZvTWFwRmllbGRJ",
-          "bmNyZW1lbnQSKQoDYWxsGAEgASgLMhoucm9tc2cuREJMaWZlSm9iSW5mb0Rl",
-          "dGFpbEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlGlcKH2xpZmVKb2JVbkxv",
-          "Y2tEcm9wRmllbGRJbmNyZW1lbnQSDQoDYWxsGAEgASgFSAASDQoDaW5jGAIg",
-          "ASgFSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUaVAocbWFnaWNGb29kVGlt",
-          "ZXNGaWVsZEluY3JlbWVudBINCgNhbGwYASABKANIABINCgNpbmMYAiABKANI",
-          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRpvChJBY3RpdmVMaWZlam9iRW50",
-          "cnkSCwoDa2V5GAEgASgDEkgKBXZhbHVlGAIgASgLMjkucm9tc2cuREJMaWZl",
-          "Sm9iSW5mb0luY3JlbWVudC5hY3RpdmVMaWZlam9iRmllbGRJbmNyZW1lbnQ6",
-          "AjgBGosBCiBHZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBFbnRyeRILCgNr",
-          "ZXkYASABKAMSVgoFdmFsdWUYAiABKAsyRy5yb21zZy5EQkxpZmVKb2JJbmZv",
-          "SW5jcmVtZW50LmdlbmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcEZpZWxkSW5j",
-          "cmVtZW50OgI4ARpxChNMaWZlSm9iSW5mb01hcEVudHJ5EgsKA2tleRgBIAEo",
-          "AxJJCgV2YWx1ZRgCIAEoCzI6LnJvbXNnLkRCTGlmZUpvYkluZm9JbmNyZW1l",
-          "bnQubGlmZUpvYkluZm9NYXBGaWVsZEluY3JlbWVudDoCOAEadwoWTGlmZUpv",
-          "YlVuTG9ja0Ryb3BFbnRyeRILCgNrZXkYASABKAMSTAoFdmFsdWUYAiABKAsy",
-          "PS5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50LmxpZmVKb2JVbkxvY2tE",
-          "cm9wRmllbGRJbmNyZW1lbnQ6AjgBGnEKE01hZ2ljRm9vZFRpbWVzRW50cnkS",
-          "CwoDa2V5GAEgASgFEkkKBXZhbHVlGAIgASgLMjoucm9tc2cuREJMaWZlSm9i",
-          "SW5mb0luY3JlbWVudC5tYWdpY0Zvb2RUaW1lc0ZpZWxkSW5jcmVtZW50OgI4",
-          "ASKxAwoNREJMb3R0ZXJ5RGF0YRI6CgtkYWlseVJlY29yZBgBIAMoCzIlLnJv",
-          "bXNnLkRCTG90dGVyeURhdGEuRGFpbHlSZWNvcmRFbnRyeRI6Cgtsb3R0ZXJ5",
-          "UG9vbBgCIAMoCzIlLnJvbXNnLkRCTG90dGVyeURhdGEuTG90dGVyeVBvb2xF",
-          "bnRyeRI6CgtwaXR5UmVjb3JkcxgDIAMoCzIlLnJvbXNnLkRCTG90dGVyeURh",
-          "dGEuUGl0eVJlY29yZHNFbnRyeRpSChBEYWlseVJlY29yZEVudHJ5EgsKA2tl",
-          "eRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLkxvdHRlcnlNb2R1bGVE",
-          "YWlseUNvdW50OgI4ARpKChBMb3R0ZXJ5UG9vbEVudHJ5EgsKA2tleRgBIAEo",
-          "BRIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YToCOAEa",
-          "TAoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSJwoFdmFsdWUYAiAB",
-          "KAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29yZDoCOAEi4wEKB0RCTW91bnQS",
-          "EQoJZXRDaGFudElkGAUgASgFEjQKC2V0Q2hhbnRJbmZvGAYgAygLMh8ucm9t",
-          "c2cuREJNb3VudC5FdENoYW50SW5mb0VudHJ5Eg8KB21vdW50SWQYASABKAMS",
-          "FQoNb3ZlcmR1ZVRpbWVNcxgCIAEoAxIMCgR0eXBlGAMgASgFEhAKCHVuaXF1",
-          "ZUlkGAQgASgDGkcKEEV0Q2hhbnRJbmZvRW50cnkSCwoDa2V5GAEgASgFEiIK",
-          "BXZhbHVlGAIgASgLMhMucm9tc2cuTW91bnRFdGNoYW50OgI4ASL2AQoMREJN",
-          "b3VudHNJbmZvEjMKCG1vdW50SWRzGAEgAygLMiEucm9tc2cuREJNb3VudHNJ",
-          "bmZvLk1vdW50SWRzRW50cnkSLwoGbW91bnRzGAIgAygLMh8ucm9tc2cuREJN",
-          "b3VudHNJbmZvLk1vdW50c0VudHJ5GkEKDU1vdW50SWRzRW50cnkSCwoDa2V5",
-          "GAEgASgFEh8KBXZhbHVlGAIgASgLMhAucm9tc2cuTW91bnRJbmZvOgI4ARo9",
-          "CgtNb3VudHNFbnRyeRILCgNrZXkYASABKAMSHQoFdmFsdWUYAiABKAsyDi5y",
-          "b21zZy5EQk1vdW50OgI4ASLrAQoSREJNdWx0aUR1bmdlb25JbmZvEj8KC2R1",
-          "bmdlb25JbmZvGAEgAygLMioucm9tc2cuREJNdWx0aUR1bmdlb25JbmZvLkR1",
-          "bmdlb25JbmZvRW50cnkSEwoLZmlyc3RTZXR0ZWQYAiABKAgSEwoLam9iUG9z",
-          "aXRpb24YAyABKAMSHwoXbXVsdGlEdW5nZW9uVW5sb2NrSW5kZXgYBCADKAMa",
-          "SQoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUYAiAB",
-          "KAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEi4gIKEURCTmV3QWN0aXZp",
-          "dHlJbmZvEkAKDGFjdGl2aXR5SW5mbxgBIAMoCzIqLnJvbXNnLkRCTmV3QWN0",
-          "aXZpdHlJbmZvLkFjdGl2aXR5SW5mb0VudHJ5EkoKEWFjdGl2aXR5VHlwZVN0",
-          "YXRlGAIgAygLMi8ucm9tc2cuREJOZXdBY3Rpdml0eUluZm8uQWN0aXZpdHlU",
-          "eXBlU3RhdGVFbnRyeRIVCg1uZXdBY3Rpdml0aWVzGAMgASgDGk4KEUFjdGl2",
-          "aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJv",
-          "bXNnLlBsYXllckFjdGl2aXR5SW5mbzoCOAEaWAoWQWN0aXZpdHlUeXBlU3Rh",
-          "dGVFbnRyeRILCgNrZXkYASABKAMSLQoFdmFsdWUYAiABKAsyHi5yb21zZy5Q",
-          "bGF5ZXJBY3Rpdml0eVR5cGVTdGF0ZToCOAEiPQoMREJPZGluU3RhdHVlEg4K",
-          "BmN1ckV4cBgBIAEoAxINCgVjdXJMdhgCIAEoAxIOCgZpbml0ZWQYAyABKAUi",
-          "rQEKDkRCT25lUGllY2VJbmZvEkkKEmR1bmdlb25NaW5QYXNzVGltZRgBIAMo",
-          "CzItLnJvbXNnLkRCT25lUGllY2VJbmZvLkR1bmdlb25NaW5QYXNzVGltZUVu",
-          "dHJ5EhUKDW5wY1B1bmlzaFRpbWUYAiADKAUaOQoXRHVuZ2Vvbk1pblBhc3NU",
-          "aW1lRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASL5AQoO",
-          "REJQYXJhZ29uTGV2ZWwSEwoLYWN0aXZlR3JvdXAYASADKAUSCwoDZXhwGAIg",
-          "ASgDEhAKCGV4dHJhQWRkGAMgASgDEhIKCmxlZnRQb2ludHMYBCABKAMSCgoC",
-          "bHYYBSABKAUSDwoHbHZQb3dlchgGIAEoBRI3CglydW5lZ3JvdXAYByADKAsy",
-          "JC5yb21zZy5EQlBhcmFnb25MZXZlbC5SdW5lZ3JvdXBFbnRyeRpJCg5SdW5l",
-          "Z3JvdXBFbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21z",
-          "Zy5QYXJhZ29uTGV2ZWxSdW5lOgI4ASKiAwoOREJQZXJzb25hbEluZm8SEQoJ",
-          "Y3VyUGxhbklkGAEgASgFEjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNnLkRC",
-          "UGVyc29uYWxJbmZvLlBsYW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9zGAMg",
-          "AygLMiYucm9tc2cuREJQZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRyeRI7",
-          "Cgt1cHZvdGVUaW1lcxgEIAMoCzImLnJvbXNnLkRCUGVyc29uYWxJbmZvLlVw",
-          "dm90ZVRpbWVzRW50cnkaRQoOUGxhbkluZm9zRW50cnkSCwoDa2V5GAEgASgF",
-          "EiIKBXZhbHVlGAIgASgLMhMucm9tc2cuUGVyc29uYWxJbmZvOgI4ARpPChBV",
-          "bmxvY2tJbmZvc0VudHJ5EgsKA2tleRgBIAEoBRIqCgV2YWx1ZRgCIAEoCzIb",
-          "LnJvbXNnLkRCUGVyc29uYWxVbmxvY2tJbmZvOgI4ARoyChBVcHZvdGVUaW1l",
-          "c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEihwEKFERC",
-          "UGVyc29uYWxVbmxvY2tJbmZvEj0KCXVubG9ja01hcBgBIAMoCzIqLnJvbXNn",
-          "LkRCUGVyc29uYWxVbmxvY2tJbmZvLlVubG9ja01hcEVudHJ5GjAKDlVubG9j",
-          "a01hcEVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoCDoCOAEi2wQK",
-          "CURCUGV0SW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIXCg9pbmN1YmF0aW9u",
-          "Q291bnQYAiABKAMSFQoNaW5jdWJhdGlvbkV4cBgDIAEoAxIzChFpbmN1YmF0",
-          "aW9uSGlzdG9yeRgEIAMoCzIYLnJvbXNnLkRCSW5jdWJhdGVIaXN0b3J5EhQK",
-          "DGluY3ViYXRpb25MdhgFIAEoBRI8Cg5pbmN1YmF0aW9uU2xvdBgGIAMoCzIk",
-          "LnJvbXNnLkRCUGV0SW5mby5JbmN1YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRl",
-          "ZBgHIAEoCBIuCgdsaXN0UGV0GAggAygLMh0ucm9tc2cuREJQZXRJbmZvLkxp",
-          "c3RQZXRFbnRyeRIWCg5vbk9wZW5VSVJvb21MdhgJIAEoBRIMCgRwZXRzGAog",
-          "ASgDEjQKCnNldHVwUGxhbnMYCyADKAsyIC5yb21zZy5EQlBldEluZm8uU2V0",
-          "dXBQbGFuc0VudHJ5EhAKCHNraXBBbmltGAwgASgIGkgKE0luY3ViYXRpb25T",
-          "bG90RW50cnkSCwoDa2V5GAEgASgDEiAKBXZhbHVlGAIgASgLMhEucm9tc2cu",
-          "REJTbG90SW5mbzoCOAEaPgoMTGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRId",
-          "CgV2YWx1ZRgCIAEoCzIOLnJvbXNnLlBldERhdGE6AjgBGkgKD1NldHVwUGxh",
-          "bnNFbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5E",
-          "QlBldFNldFVwUGxhbjoCOAEihw0KFURCUGxheWVySW5mb0luY3JlbWVudBIU",
-          "CgxhY3Rpdml0eUluZm8YASABKAMSFAoMYWN0aXZpdHlUYXNrGAIgASgDEhEK",
-          "CWFkdmVudHVyZRgDIAEoAxI1ChJhZHZlbnR1cmVHcm91cERhdGEYBCABKAsy",
-          "GS5yb21zZy5BZHZlbnR1cmVHcm91cERhdGESFgoOYXJlYUNvbmN1ckluZm8Y",
-          "BSABKAMSDwoHYXVjdGlvbhgGIAEoAxITCgtiYXJyb29tSW5mbxgHIAEoAxIS",
-          "CgpiYXR0bGVEYXRhGAggASgDEhMKC2JhdHRsZUdsb3J5GAkgASgDEhYKDmJh",
-          "dHRsZVBhc3NJbmZvGAogASgDEhUKDWNhcmVlclNwZWNpYWwYCyABKAMSGAoQ",
-          "Y2FzdWFsQmF0dGxlSW5mbxgMIAEoAxInCgtjaGlja2VuSW5mbxgNIAEoCzIS",
-          "LnJvbXNnLkNoaWNrZW5JbmZvEhEKCWNsYXNzSW5mbxgOIAEoAxIrCg1jbGll",
-          "bnRTREtJbmZvGA8gASgLMhQucm9tc2cuQ2xpZW50U0RLSW5mbxIZChFkYWls",
-          "eUFjdGl2aXR5SW5mbxgQIAEoAxIYChBkcmFnb25Jc2xhbmRJbmZvGBEgASgD",
-          "EhIKCmVtYmxlbUluZm8YEiABKAMSFQoNZW1vamlQbGF5SW5mbxgTIAEoAxIW",
-          "Cg5maXJzdEhlYXJ0RGF0YRgUIAEoAxIYChBmcmllbmRTeXN0ZW1JbmZvGBUg",
-          "ASgDEjEKEGZ1bmN0aW9uT3BlbkluZm8YFiABKAsyFy5yb21zZy5GdW5jdGlv",
-          "bk9wZW5JbmZvEhQKDGdhbWVMb2NhdGlvbhgXIAEoAxIRCglnZW5yZUluZm8Y",
-          "GCABKAMSEQoJZ3VpZGVJbmZvGBkgASgDEhgKEGhhc0NsaWVudFNES0luZm8Y",
-          "GiABKAgSFwoPaGFzR2FtZUxvY2F0aW9uGBsgASgIEhYKDmhhc05ld1JvbGVG",
-          "bGFnGBwgASgIEhQKDGhlcm9pY1NwaXJpdBgdIAEoAxITCgtsaWJyYXJ5SW5m",
-          "bxgeIAEoAxITCgtsaWZlam9iSW5mbxgfIAEoAxITCgtsb3R0ZXJ5RGF0YRgg",
-          "IAEoAxITCgttYWlsUGVyc2lzdBghIAEoAxIRCgltYXRjaEluZm8YIiABKAMS",
-          "MQoQbXVsdGlEdW5nZW9uSW5mbxgjIAEoCzIXLnJvbXNnLk11bHRpRHVuZ2Vv",
-          "bkluZm8SFwoPbmV3QWN0aXZpdHlJbmZvGCQgASgDEhMKC25ld1JvbGVGbGFn",
-          "GCUgASgDEhMKC29mZmxpbmVJbmZvGCYgASgDEhQKDG9uZVBpZWNlSW5mbxgn",
-          "IAEoAxIUCgxwYXJhZ29uTGV2ZWwYKCABKAMSDwoHcGF5SW5mbxgpIAEoAxIp",
-          "CgxwZXJzb25hbEluZm8YKiABKAsyEy5yb21zZy5QZXJzb25hbEluZm8SDwoH",
-          "cGV0SW5mbxgrIAEoAxIXCg9wb3B1bGFyaXR5VmFsdWUYLCABKAMSGQoRcXVl",
-          "c3Rpb25uYWlyZURhdGEYLSABKAMSKQoMcmVzdHJpY3RJbmZvGC4gASgLMhMu",
-          "cm9tc2cuUmVzdHJpY3RJbmZvEhIKCnJldml2ZUluZm8YLyABKAMSEwoLcm9s",
-          "ZUdtdERhdGEYMCABKAMSEgoKc2Vhc29uSW5mbxgxIAEoAxISCgpzZWFzb25Q",
-          "YWdlGDIgASgDEhQKDHNlYXNvblJlZmluZRgzIAEoAxIUCgxzZWFzb25UYWxl",
-          "bnQYNCABKAMSEAoIc2hvcEluZm8YNSABKAMSEQoJc2llZ2VEYXRhGDYgASgD",
-          "EjEKEHNvY2lhbE91dGZpdERhdGEYNyABKAsyFy5yb21zZy5Tb2NpYWxPdXRm",
-          "aXREYXRhEhIKCnN0YWxsc0luZm8YOCABKAMSFwoPc3RvcmFnZUhvbGVJbmZv",
-          "GDkgASgDEhcKD3N5c3RlbVJlc2V0SW5mbxg6IAEoAxIUCgxzeXN0ZW1Td2l0",
-          "Y2gYOyABKAMSEQoJdG90ZW1JbmZvGDwgASgDEhEKCXRyYWRlTG9jaxg9IAEo",
-          "AxIaChJ0cmFpbmluZ0dyb3VuZEluZm8YPiABKAMSFAoMdHJlYXN1cmVJbmZv",
-          "GD8gASgDEhUKDXVzZXJUcmFkZUluZm8YQCABKAMSFAoMd2FyZFJvYmVJbmZv",
-          "GEEgASgDEhIKCndpemFyZEluZm8YQiABKAMiFQoTREJRdWVzdGlvbm5haXJl",
-          "RGF0YSKcAQoOREJSZXN0cmljdEluZm8SPwoNcmVzdHJpY3RDb3VudBgBIAMo",
-          "CzIoLnJvbXNnLkRCUmVzdHJpY3RJbmZvLlJlc3RyaWN0Q291bnRFbnRyeRpJ",
-          "ChJSZXN0cmljdENvdW50RW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIg",
-          "ASgLMhMucm9tc2cuUmVzdHJpY3RJbmZvOgI4ASLFAgoVREJSb2xlQWNoaWV2",
-          "ZW1lbnRJbmZvElQKFGFjaGlldmVtZW50TGV2ZWxJbmZvGAEgAygLMjYucm9t",
-          "c2cuREJSb2xlQWNoaWV2ZW1lbnRJbmZvLkFjaGlldmVtZW50TGV2ZWxJbmZv",
-          "RW50cnkSNgoFaW5mb3MYAiADKAsyJy5yb21zZy5EQlJvbGVBY2hpZXZlbWVu",
-          "dEluZm8uSW5mb3NFbnRyeRpYChlBY2hpZXZlbWVudExldmVsSW5mb0VudHJ5",
-          "EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLkFjaGlldmVt",
-          "ZW50TGV2ZWxJbmZvOgI4ARpECgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxIl",
-          "CgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkFjaGlldmVtZW50SW5mbzoCOAEi5gQK",
-          "D0RCUm9sZUd1aWxkSW5mbxJOChRhY3RpdmVSZXdhcmRSZWNlaXZlZBgBIAMo",
-          "CzIwLnJvbXNnLkRCUm9sZUd1aWxkSW5mby5BY3RpdmVSZXdhcmRSZWNlaXZl",
-          "ZEVudHJ5EhUKDWNhbnRCZUludml0ZWQYAiABKAgSLgoLY2F0U2hvcEluZm8Y",
-          "AyABKAsyGS5yb21zZy5EQkd1aWxkQ2F0U2hvcEluZm8SJwoJZ3VpbGRJY29u",
-          "GAQgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIPCgdndWlsZElkGAUgASgD",
-          "EhUKDWd1aWxkTGVhZGVySWQYBiABKAMSFgoOZ3VpbGRMZWFkZXJKb2IYByAB",
-          "KAUSFwoPZ3VpbGRMZWFkZXJOYW1lGAggASgJEhEKCWd1aWxkTmFtZRgJIAEo",
-          "CRIZChFoaXN0b3J5Q29udHJpYnV0ZRgKIAEoAxIVCg1ob25vck9mZmljaWFs",
-          "GAsgASgDEgoKAmlkGAwgASgDEhoKEmlzQ2F0U2hvcEFsbFN1Ym1pdBgNIAEo",
-          "CBITCgtsYXN0R3VpbGRJZBgOIAEoAxIcChRtdWx0aUFwcGxpY2F0aW9uVGlt",
-          "ZRgPIAEoAxIQCghvZmZpY2lhbBgQIAEoAxISCgpwdW5pc2hUaW1lGBEgASgD",
-          "EicKBXJpZ2h0GBIgASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSDgoG",
-          "c3RhdHVzGBMgASgFGjsKGUFjdGl2ZVJld2FyZFJlY2VpdmVkRW50cnkSCwoD",
-          "a2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASLVAgoPREJSb2xlU2llZ2VE",
-          "YXRhEjAKC2ZhdGlndWVJbmZvGAEgASgLMhsucm9tc2cuVGVycml0b3J5RmF0",
-          "aWd1ZUluZm8SRgoQZ3VpbGRWYWxvclBvaW50cxgCIAMoCzIsLnJvbXNnLkRC",
-          "Um9sZVNpZWdlRGF0YS5HdWlsZFZhbG9yUG9pbnRzRW50cnkSKAoMaGlzdG9y",
-          "eUhvbm9yGAMgASgLMhIucm9tc2cuUGxheWVySG9ub3ISEwoLaG9ub3JQb2lu",
-          "dHMYBCABKAMSHAoUaXNSb3lhbFF1YWxpZmljYXRpb24YBSABKAgSHQoVaXNT",
-          "ZW5pb3JRdWFsaWZpY2F0aW9uGAYgASgIEhMKC3ZhbG9yUG9pbnRzGAcgASgD",
-          "GjcKFUd1aWxkVmFsb3JQb2ludHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
-          "dWUYAiABKAM6AjgBIg0KC0RCU2NlbmVJbmZvIhYKFERCU2NlbmVJbmZvSW5j",
-          "cmVtZW50IvAFCgxEQlNlYXNvblBhZ2USUwoYaGlzdG9yeUZ1bmN0aW9uU2Nv",
-          "cmVEYXRhGAEgAygLMjEucm9tc2cuREJTZWFzb25QYWdlLkhpc3RvcnlGdW5j",
-          "dGlvblNjb3JlRGF0YUVudHJ5EkIKD2hpc3RvcnlTbmFwc2hvdBgCIAEoCzIp",
-          "LnJvbXNnLlNlYXNvblBhZ2VIaXN0b3J5RnVuY3Rpb25TY29yZURhdGESPwoO",
-          "aG9ub3JCYWRnZURhdGEYAyADKAsyJy5yb21zZy5EQlNlYXNvblBhZ2UuSG9u",
-          "b3JCYWRnZURhdGFFbnRyeRJNChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YBCAD",
-          "KAsyLi5yb21zZy5EQlNlYXNvblBhZ2UuTWFpbFJld2FyZFJlY2VpdmVJbmZv",
-          "RW50cnkSTQoVcmFua1Jld2FyZFJlY2VpdmVJbmZvGAUgAygLMi4ucm9tc2cu",
-          "REJTZWFzb25QYWdlLlJhbmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5GmoKHUhp",
-          "c3RvcnlGdW5jdGlvblNjb3JlRGF0YUVudHJ5EgsKA2tleRgBIAEoBRI4CgV2",
-          "YWx1ZRgCIAEoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0b3J5RnVuY3Rpb25T",
-          "Y29yZURhdGE6AjgBGlYKE0hvbm9yQmFkZ2VEYXRhRW50cnkSCwoDa2V5GAEg",
-          "ASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuU2Vhc29uUGFnZUhvbm9yQmFk",
-          "Z2VEYXRhOgI4ARpRChpNYWlsUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNr",
-          "ZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5GdW5jdGlvbkxpc3Q6",
-          "AjgBGlEKGlJhbmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5EgsKA2tleRgBIAEo",
-          "BRIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkZ1bmN0aW9uTGlzdDoCOAEi8QsK",
-          "FURCU2Vhc29uUGFnZUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
-          "bmNBbGxNYXJrGAIgASgIElwKGGhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRgK",
-          "IAMoCzI6LnJvbXNnLkRCU2Vhc29uUGFnZUluY3JlbWVudC5IaXN0b3J5RnVu",
-          "Y3Rpb25TY29yZURhdGFFbnRyeRJTCg9oaXN0b3J5U25hcHNob3QYFCABKAsy",
-          "Oi5yb21zZy5EQlNlYXNvblBhZ2VJbmNyZW1lbnQuaGlzdG9yeVNuYXBzaG90",
-          "RmllbGRJbmNyZW1lbnQSSAoOaG9ub3JCYWRnZURhdGEYHiADKAsyMC5yb21z",
-          "Zy5EQlNlYXNvblBhZ2VJbmNyZW1lbnQuSG9ub3JCYWRnZURhdGFFbnRyeRJW",
-          "ChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YKCADKAsyNy5yb21zZy5EQlNlYXNv",
-          "blBhZ2VJbmNyZW1lbnQuTWFpbFJld2FyZFJlY2VpdmVJbmZvRW50cnkSVgoV",
-          "cmFua1Jld2FyZFJlY2VpdmVJbmZvGDIgAygLMjcucm9tc2cuREJTZWFzb25Q",
-          "YWdlSW5jcmVtZW50LlJhbmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5GnoKJmhp",
-          "c3RvcnlGdW5jdGlvblNjb3JlRGF0YUZpZWxkSW5jcmVtZW50EjgKA2FsbBgB",
-          "IAEoCzIpLnJvbXNnLlNlYXNvblBhZ2VIaXN0b3J5RnVuY3Rpb25TY29yZURh",
-          "dGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRpiCh1oaXN0b3J5U25hcHNo",
-          "b3RGaWVsZEluY3JlbWVudBI4CgNhbGwYASABKAsyKS5yb21zZy5TZWFzb25Q",
-          "YWdlSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhSABCBwoFdmFsdWUaZgocaG9u",
-          "b3JCYWRnZURhdGFGaWVsZEluY3JlbWVudBIuCgNhbGwYASABKAsyHy5yb21z",
-          "Zy5TZWFzb25QYWdlSG9ub3JCYWRnZURhdGFIABINCgNkZWwYAyABKAhIAEIH",
-          "CgV2YWx1ZRphCiNtYWlsUmV3YXJkUmVjZWl2ZUluZm9GaWVsZEluY3JlbWVu",
-          "dBIiCgNhbGwYASABKAsyEy5yb21zZy5GdW5jdGlvbkxpc3RIABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZRphCiNyYW5rUmV3YXJkUmVjZWl2ZUluZm9GaWVs",
-          "ZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21zZy5GdW5jdGlvbkxpc3RI",
-          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRqEAQodSGlzdG9yeUZ1bmN0aW9u",
-          "U2NvcmVEYXRhRW50cnkSCwoDa2V5GAEgASgFElIKBXZhbHVlGAIgASgLMkMu",
-          "cm9tc2cuREJTZWFzb25QYWdlSW5jcmVtZW50Lmhpc3RvcnlGdW5jdGlvblNj",
-          "b3JlRGF0YUZpZWxkSW5jcmVtZW50OgI4ARpwChNIb25vckJhZGdlRGF0YUVu",
-          "dHJ5EgsKA2tleRgBIAEoAxJICgV2YWx1ZRgCIAEoCzI5LnJvbXNnLkRCU2Vh",
-          "c29uUGFnZUluY3JlbWVudC5ob25vckJhZGdlRGF0YUZpZWxkSW5jcmVtZW50",
-          "OgI4ARp+ChpNYWlsUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNrZXkYASAB",
-          "KAUSTwoFdmFsdWUYAiABKAsyQC5yb21zZy5EQlNlYXNvblBhZ2VJbmNyZW1l",
-          "bnQubWFpbFJld2FyZFJlY2VpdmVJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGn4K",
-          "GlJhbmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5EgsKA2tleRgBIAEoBRJPCgV2",
-          "YWx1ZRgCIAEoCzJALnJvbXNnLkRCU2Vhc29uUGFnZUluY3JlbWVudC5yYW5r",
-          "UmV3YXJkUmVjZWl2ZUluZm9GaWVsZEluY3JlbWVudDoCOAEingEKDkRCU2Vh",
-          "c29uUmVmaW5lEjkKCmVxdWlwUGFydHMYASADKAsyJS5yb21zZy5EQlNlYXNv",
-          "blJlZmluZS5FcXVpcFBhcnRzRW50cnkaUQoPRXF1aXBQYXJ0c0VudHJ5EgsK",
-          "A2tleRgBIAEoBRItCgV2YWx1ZRgCIAEoCzIeLnJvbXNnLkRCU2Vhc29uUmVm",
-          "aW5lRXF1aXBQYXJ0OgI4ASKuAQoXREJTZWFzb25SZWZpbmVFcXVpcFBhcnQS",
-          "RAoLcmVmaW5lU2xvdHMYASADKAsyLy5yb21zZy5EQlNlYXNvblJlZmluZUVx",
-          "dWlwUGFydC5SZWZpbmVTbG90c0VudHJ5Gk0KEFJlZmluZVNsb3RzRW50cnkS",
-          "CwoDa2V5GAEgASgFEigKBXZhbHVlGAIgASgLMhkucm9tc2cuREJTZWFzb25S",
-          "ZWZpbmVTbG90OgI4ASKpAQoSREJTZWFzb25SZWZpbmVTbG90EhIKCmFjdGl2",
-          "ZUF0dHIYASABKAUSRwoPY2FuU2VsZWN0ZWRBdHRyGAIgAygLMi4ucm9tc2cu",
-          "REJTZWFzb25SZWZpbmVTbG90LkNhblNlbGVjdGVkQXR0ckVudHJ5GjYKFENh",
-          "blNlbGVjdGVkQXR0ckVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEo",
-          "BToCOAEiaAoKREJTaG9wSW5mbxIaChJjb2xsZWN0Q29tbW9kaXRpZXMYASAD",
-          "KAgSGQoRY29tbW9kaXR5QnV5VGltZXMYAiADKAUSIwobc2hvcHBpbmdDYXJ0",
-          "UHJvdG9jb2xWZXJzaW9uGAMgASgFIusBCgtEQlNraWxsRGF0YRIZChFjdXJy",
-          "ZW50QXRrU2tpbGxJZBgFIAEoBRIYChBjdXJyZW50UGxhbkluZGV4GAIgASgF",
-          "EhQKDG1heFBsYW5Db3VudBgBIAEoBRIrChBvcmlnaW5Ta2lsbFdoZWVsGAgg",
-          "ASgLMhEucm9tc2cuU2tpbGxXaGVlbBIqChBza2lsbEFzc2lnblBsYW5zGAQg",
-          "AygLMhAucm9tc2cuU2tpbGxQbGFuEhEKCXNraWxsTGlzdBgDIAMoBRIlCgpz",
-          "a2lsbFdoZWVsGAYgASgLMhEucm9tc2cuU2tpbGxXaGVlbCJxCg5EQlNsb3RJ",
-          "dGVtSW5mbxIpCgxpdGVtQmluZEluZm8YASABKAsyEy5yb21zZy5JdGVtQmlu",
-          "ZEluZm8SDgoGaXRlbUlkGAIgASgFEhEKCXN0YXJMZXZlbBgDIAEoAxIRCgl0",
-          "cmVhc3VyZWQYBCABKAMi2gIKDkRCU29jaWFsT3V0Zml0Ek8KFXNvY2lhbE91",
-          "dGZpdENvbnRhaW5lchgBIAMoCzIwLnJvbXNnLkRCU29jaWFsT3V0Zml0LlNv",
-          "Y2lhbE91dGZpdENvbnRhaW5lckVudHJ5EkcKEXNvY2lhbE91dGZpdEVxdWlw",
-          "GAIgAygLMiwucm9tc2cuREJTb2NpYWxPdXRmaXQuU29jaWFsT3V0Zml0RXF1",
-          "aXBFbnRyeRpaChpTb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRILCgNrZXkY",
-          "ASABKAUSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5Tb2NpYWxPdXRmaXRDb250",
-          "YWluZXI6AjgBGlIKFlNvY2lhbE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEg",
-          "ASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cuU29jaWFsT3V0Zml0RXF1aXA6",
-          "AjgBIjQKEURCU3RhZ2VSZXdhcmRJbmZvEh8KF2FsbFN0YWdlUmV3YXJkc0Zp",
-          "bmlzaGVkGAEgAygFIpoBCgxEQlN0YWxsc0luZm8SIwoGY3VyVGF4GAEgASgL",
-          "MhMucm9tc2cuTG9uZ0xvbmdQYWlyEhIKCm5lZWROb3RpZnkYAiABKAgSEgoK",
-          "c3RhbGxFbmRUcxgDIAEoAxIVCg1zdGFsbHNTY2VuZUlEGAQgASgFEiYKCXdl",
-          "ZWtNb25leRgFIAEoCzITLnJvbXNnLkxvbmdMb25nUGFpciLJAQoRREJTdG9y",
-          "YWdlSG9sZUluZm8SEwoLY3VycmVudFBsYW4YASABKAUSDgoGaW5pdGVkGAIg",
-          "ASgIEkAKDHN0b3JhZ2VQbGFucxgDIAMoCzIqLnJvbXNnLkRCU3RvcmFnZUhv",
-          "bGVJbmZvLlN0b3JhZ2VQbGFuc0VudHJ5Gk0KEVN0b3JhZ2VQbGFuc0VudHJ5",
-          "EgsKA2tleRgBIAEoBRInCgV2YWx1ZRgCIAEoCzIYLnJvbXNnLkRCU3RvcmFn",
-          "ZVBsYW5JbmZvOgI4ASKpAQoRREJTdG9yYWdlUGxhbkluZm8SOAoIY2FyZElu",
-          "Zm8YASADKAsyJi5yb21zZy5EQlN0b3JhZ2VQbGFuSW5mby5DYXJkSW5mb0Vu",
-          "dHJ5EhAKCHBsYW5OYW1lGAIgASgJGkgKDUNhcmRJbmZvRW50cnkSCwoDa2V5",
-          "GAEgASgFEiYKBXZhbHVlGAIgASgLMhcucm9tc2cuREJJbnNlcnRDYXJkSW5m",
-          "bzoCOAEi3QMKCkRCVGFza0luZm8SPwoPY29tcGxldGVUYXNrTnVtGAEgAygL",
-          "MiYucm9tc2cuREJUYXNrSW5mby5Db21wbGV0ZVRhc2tOdW1FbnRyeRIrCgVp",
-          "bmZvcxgCIAMoCzIcLnJvbXNnLkRCVGFza0luZm8uSW5mb3NFbnRyeRI5Cgxz",
-          "ZWxlY3RCcmFuY2gYAyADKAsyIy5yb21zZy5EQlRhc2tJbmZvLlNlbGVjdEJy",
-          "YW5jaEVudHJ5EkEKEHdhaXRTZWxlY3RCcmFuY2gYBCADKAsyJy5yb21zZy5E",
-          "QlRhc2tJbmZvLldhaXRTZWxlY3RCcmFuY2hFbnRyeRo2ChRDb21wbGV0ZVRh",
-          "c2tOdW1FbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBGj0K",
-          "CkluZm9zRW50cnkSCwoDa2V5GAEgASgDEh4KBXZhbHVlGAIgASgLMg8ucm9t",
-          "c2cuVGFza0luZm86AjgBGjMKEVNlbGVjdEJyYW5jaEVudHJ5EgsKA2tleRgB",
-          "IAEoAxINCgV2YWx1ZRgCIAEoCDoCOAEaNwoVV2FpdFNlbGVjdEJyYW5jaEVu",
-          "dHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoAzoCOAEiHgoLREJUaXRs",
-          "ZUluZm8SDwoHdGl0bGVJZBgBIAEoAyI/ChREQlRyYWluaW5nR3JvdW5kSW5m",
-          "bxIXCg9jbGFpbWVkQXdhcmRJZHMYASADKAMSDgoGbWF4RHBzGAIgASgDIlMK",
-          "DkRCVHJlYXN1cmVJbmZvEg8KB2V2ZW50SWQYASABKAMSDwoHZ3JvdXBJZBgC",
-          "IAEoAxIOCgZpdGVtSWQYAyABKAMSDwoHcG9pbnRJZBgEIAEoAyKaBQoOREJX",
-          "YXJkUm9iZUluZm8STwoVYWxsTGlnaHRVcEFwcGVhcmFuY2VzGAEgAygLMjAu",
-          "cm9tc2cuREJXYXJkUm9iZUluZm8uQWxsTGlnaHRVcEFwcGVhcmFuY2VzRW50",
-          "cnkSQwoPYXBwZWFyYW5jZVBsYW5zGAIgAygLMioucm9tc2cuREJXYXJkUm9i",
-          "ZUluZm8uQXBwZWFyYW5jZVBsYW5zRW50cnkSTwoVY3VyVXNlQXBwZWFyYW5j",
-          "ZUF0dHJzGAMgAygLMjAucm9tc2cuREJXYXJkUm9iZUluZm8uQ3VyVXNlQXBw",
-          "ZWFyYW5jZUF0dHJzRW50cnkSRwoRY3VyVXNlQXBwZWFyYW5jZXMYBCADKAsy",
-          "LC5yb21zZy5EQldhcmRSb2JlSW5mby5DdXJVc2VBcHBlYXJhbmNlc0VudHJ5",
-          "Eg4KBmlzSW5pdBgFIAEoCBIWCg5saWtlQXBwZWFyYW5jZRgGIAMoAxIQCgh3",
-          "YXJkcm9iZRgHIAEoAxpVChpBbGxMaWdodFVwQXBwZWFyYW5jZXNFbnRyeRIL",
-          "CgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVhcmFu",
-          "Y2VJbmZvOgI4ARpPChRBcHBlYXJhbmNlUGxhbnNFbnRyeRILCgNrZXkYASAB",
-          "KAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkFwcGVhcmFuY2VQbGFuOgI4",
-          "ARo8ChpDdXJVc2VBcHBlYXJhbmNlQXR0cnNFbnRyeRILCgNrZXkYASABKAUS",
-          "DQoFdmFsdWUYAiABKAU6AjgBGjgKFkN1clVzZUFwcGVhcmFuY2VzRW50cnkS",
-          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASLjAwoNREJXaWxkQUZL",
-          "SW5mbxIvCg9jdXJyZW50U25hcHNob3QYASABKAsyFi5yb21zZy5BRktEcm9w",
-          "U25hcHNob3QSRAoQZGFpbHlEcm9wUmVjb3JkcxgCIAMoCzIqLnJvbXNnLkRC",
-          "V2lsZEFGS0luZm8uRGFpbHlEcm9wUmVjb3Jkc0VudHJ5Eh4KFmhpZ2hNdWx0",
-          "aXBsaWVyUGF1c2VkQXQYAyABKAMSIQoZaGlnaE11bHRpcGxpZXJUaW1lU2Vj",
-          "b25kcxgEIAEoAxIbChNpc0hpZ2hNYWduaWZpY2F0aW9uGAUgASgIEg4KBmlz",
-          "SW5pdBgGIAEoCBITCgtpc1N1c3BlbmRlZBgHIAEoCBIZChFtb25zdGVyQ29s",
-          "bGVjdGlvbhgIIAMoAxIwChBwcmV2aW91c1NuYXBzaG90GAkgASgLMhYucm9t",
-          "c2cuQUZLRHJvcFNuYXBzaG90Eh0KFXN1bUhpZ2hNdWx0aXBsaWVyVGltZRgK",
-          "IAEoAxIWCg50b2RheUtpbGxDb3VudBgLIAEoBRpSChVEYWlseURyb3BSZWNv",
-          "cmRzRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cu",
-          "RGFpbHlBRktEcm9wUmVjb3JkOgI4ASIOCgxEQldpemFyZEluZm8ikwIKEkRh",
-          "aWx5QUZLRHJvcFJlY29yZBJJChBtb25zdGVyS2lsbENvdW50GAEgAygLMi8u",
-          "cm9tc2cuRGFpbHlBRktEcm9wUmVjb3JkLk1vbnN0ZXJLaWxsQ291bnRFbnRy",
-          "eRJDCg1pdGVtRHJvcENvdW50GAIgAygLMiwucm9tc2cuRGFpbHlBRktEcm9w",
-          "UmVjb3JkLkl0ZW1Ecm9wQ291bnRFbnRyeRo3ChVNb25zdGVyS2lsbENvdW50",
-          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARo0ChJJdGVt",
-          "RHJvcENvdW50RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASITChFEYWlseUFjdGl2aXR5SW5mbyJgChBEYW1hZ2VSZXN1bHRJbmZvEgwK",
-          "BGRzdHMYASADKAMSGgoSZW5zdXJlUm93c0Zyb21Ec3RzGAIgASgDEhEKCXNl",
-          "c3Npb25JZBgDIAEoAxIPCgdza2lsbElEGAQgASgFIjgKFURlbEVtb2ppQ29s",
-          "bGVjdGlvblJzcBIPCgdlbW9qaUlkGAEgASgFEg4KBnJlc3VsdBgCIAEoBSIm",
-          "ChREaXNjb25uZWN0Q2xpZW50SW5mbxIOCgZyZWFzb24YASABKAUiIAoeRHJh",
-          "Z29uSXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVxIjMKHkRyYWdvbklzbGFuZENs",
-          "YWltUmFua1Jld2FyZFJlcxIRCgllcnJvckNvZGUYASABKAUiEgoQRHJhZ29u",
-          "SXNsYW5kSW5mbyIdChtEcmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWMiKQoU",
-          "RHVuZ2VvbkNhbGxNZW1iZXJSZXESEQoJZHVuZ2VvbklEGAEgASgFIjkKFER1",
-          "bmdlb25DYWxsTWVtYmVyUnNwEhEKCWR1bmdlb25JRBgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUiPQoWRHVuZ2VvbkVtb2ppSW5zdGFsbFJlcRIRCglkdW5nZW9u",
-          "SWQYASABKAMSEAoIZW1vamlJZHMYAiADKAUiKQoXRHVuZ2VvbkVtb2ppSW5z",
-          "dGFsbFJlc3ASDgoGcmVzdWx0GAEgASgFImEKGkR1bmdlb25QbGF5ZXJTdGF0",
-          "aXN0aWNzTnRmEhAKCHBsYXllcklkGAEgASgDEjEKDnN0YXRpc3RpY3NJbmZv",
-          "GAIgASgLMhkucm9tc2cuUm9sZVN0YXRpc3RpY3NJbmZvIlUKE0R1bmdlb25S",
-          "ZXN1bHROb3RpZnkSEAoIcmVzdWx0SWQYASABKAkSLAoKcmVzdWx0SW5mbxgC",
-          "IAEoCzIYLnJvbXNnLkR1bmdlb25SZXN1bHRJbmZvIjsKI0R1bmdlb25TdGF0",
-          "aXN0aWNzSW5mb1dpdGhEdW5nZW9uUmVxEhQKDHN0YWlzdGljc0lkcxgBIAMo",
-          "AyJ6CiREdW5nZW9uU3RhdGlzdGljc0luZm9XaXRoRHVuZ2VvblJlc3ASQgoR",
-          "ZHVuZ2VvblN0YXRpc3RpY3MYASADKAsyJy5yb21zZy5EdW5nZW9uU3RhdGlz",
-          "dGljc0luZm9XaXRoRHVuZ2VvbhIOCgZyZXN1bHQYAiABKAUiOAoNRWRpdG9y",
-          "VGVhbVJlcRISCgppbmRleEZpcnN0GAEgASgFEhMKC2luZGV4U2Vjb25kGAIg",
-          "ASgFIlsKDkVkaXRvclRlYW1SZXNwEhIKCmluZGV4Rmlyc3QYASABKAMSEwoL",
-          "aW5kZXhTZWNvbmQYAiABKAMSEAoIb3Blckd1aWQYAyABKAMSDgoGcmVzdWx0",
-          "GAQgASgFIhMKEUVmZmVjdGl2ZUJpbmRUeXBlIm4KCkVsaXRlR3JvdXASJgoM",
-          "ZWxpdFVuaXREYXRhGAEgAygLMhAucm9tc2cuRWxpdGVVbml0EicKCWxhYmVs",
-          "VHlwZRgCIAEoDjIULnJvbXNnLkVudW1MYWJlbFR5cGUSDwoHdmVyc2lvbhgD",
-          "IAEoBSJFChZFbGl0ZUdyb3VwQ2hhbmdlTm90aWZ5EisKEGN1cnJlbnRFbGl0",
-          "ZURhdGEYASADKAsyES5yb21zZy5FbGl0ZUdyb3VwIiwKCUVsaXRlVW5pdBIN",
-          "CgVpbmRleBgBIAEoBRIQCghwbGF5ZXJJZBgCIAEoAyIpChJFbWJsZVN3aXRj",
-          "aFBsYW5SZXESEwoLdGFyZ2V0SW5kZXgYASABKAUiOgoTRW1ibGVTd2l0Y2hQ",
-          "bGFuUmVzcBITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZyZXN1bHQYAiABKAUi",
-          "DAoKRW1ibGVtSW5mbyI8ChdFbWJsZW1QbGFuQ2hhbmdlTmFtZVJlcRIMCgRu",
-          "YW1lGAEgASgJEhMKC3RhcmdldEluZGV4GAIgASgFIioKGEVtYmxlbVBsYW5D",
-          "aGFuZ2VOYW1lUmVzcBIOCgZyZXN1bHQYASABKAUiOAoURW1vamlJbnZpdGVB",
-          "Y2NlcHRSZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklkGAIgASgDIiYK",
-          "FEVtb2ppSW52aXRlQWNjZXB0UnNwEg4KBnJlc3VsdBgBIAEoBSJZCg5FbW9q",
-          "aUludml0ZU50ZhIPCgdlbW9qaUlkGAEgASgDEhIKCmV4cGlyZVRpbWUYAiAB",
-          "KAMSDwoHb3duZXJJZBgDIAEoAxIRCglvd25lck5hbWUYBCABKAkiOAoURW1v",
-          "amlJbnZpdGVSZWZ1c2VSZXESDwoHZW1vamlJZBgBIAEoBRIPCgdvd25lcklk",
-          "GAIgASgDIiYKFEVtb2ppSW52aXRlUmVmdXNlUnNwEg4KBnJlc3VsdBgBIAEo",
-          "BSIwCg5FbW9qaUludml0ZVJlcRIPCgdlbW9qaUlkGAEgASgFEg0KBXV1aWRz",
-          "GAIgAygDImEKFkVtb2ppSW52aXRlUmVzcG9uc2VOdGYSDwoHZW1vamlJZBgB",
-          "IAEoBRIRCgllcnJvckNvZGUYAiABKAUSEQoJaW52aXRlZUlkGAMgASgDEhAK",
-          "CGlzQWNjZXB0GAQgASgIIlgKDkVtb2ppSW52aXRlUnNwEg8KB2Vtb2ppSWQY",
-          "ASABKAMSEgoKZXhwaXJlVGltZRgCIAEoAxIRCglpbnZpdGVlSWQYAyADKAQS",
-          "DgoGcmVzdWx0GAQgASgFIg8KDUVtb2ppUGxheUluZm8iJAoRRW1vamlTdGFy",
-          "dFBsYXlSZXESDwoHZW1vamlJZBgBIAEoBSIjChFFbW9qaVN0YXJ0UGxheVJz",
-          "cBIOCgZyZXN1bHQYASABKAUiEgoQRW1vamlTdG9wUGxheVJzcCIeCgxFbnRl",
-          "clRlYW1SZXESDgoGdGVhbUlkGAEgASgDIi8KDUVudGVyVGVhbVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAyIYChZFbnRpdHlEYW1hZ2VT",
-          "aG93UmVzdWx0ImgKE0VudGl0eVJvbGVTa2lsbEluZm8SEAoIYWN0aW9uTXMY",
-          "ASABKAUSDAoEZmFjZRgCIAEoAhIPCgdza2lsbElEGAMgASgFEg0KBXNyY0lE",
-          "GAQgASgDEhEKCXN0YXJ0VGltZRgFIAEoAyIzChRFcXVpcFNvY2lhbE91dGZp",
-          "dFJlcRINCgVjZmdJZBgBIAEoAxIMCgR0eXBlGAIgASgFIiMKFEVxdWlwU29j",
-          "aWFsT3V0Zml0UmVzEgsKA2VychgBIAEoBSJPChZFcXVpcG1lbnRDYXJkSW5z",
-          "ZXJ0UmVxEhAKCGNhcmRHdWlkGAEgASgDEhAKCGVxdWlwUG9zGAIgASgFEhEK",
-          "CXNsb3RJbmRleBgDIAEoBSKHAQoXRXF1aXBtZW50Q2FyZEluc2VydFJlc3AS",
-          "EAoIY2FyZEd1aWQYASABKAMSJQoIY2FyZEluZm8YAiABKAsyEy5yb21zZy5J",
-          "dGVtQmFzZUluZm8SEAoIZXF1aXBQb3MYAyABKAMSDgoGcmVzdWx0GAQgASgF",
-          "EhEKCXNsb3RJbmRleBgFIAEoAyKEAgoZRXF1aXBtZW50Q2FyZFRyYW5zZmVy",
-          "UmVzcBIpCgxkZXN0Q2FyZEluZm8YASABKAsyEy5yb21zZy5JdGVtQmFzZUlu",
-          "Zm8SKgoMZGVzdEVxdWlwUG9zGAIgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlw",
-          "ZRIVCg1kZXN0RXF1aXBTbG90GAMgASgFEg4KBnJlc3VsdBgEIAEoBRIoCgtz",
-          "cmNDYXJkSW5mbxgFIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIpCgtzcmNF",
-          "cXVpcFBvcxgGIAEoDjIULnJvbXNnLkVxdWlwR3JpZFR5cGUSFAoMc3JjRXF1",
-          "aXBTbG90GAcgASgFIg8KDUVxdWlwbWVudEluZm8iDwoNRmF0aWd1ZU5vdGlm",
-          "eSIQCg5GaXJzdEhlYXJ0RGF0YSI9ChtGaXJzdEhlYXJ0R2V0U2NvcmVSZXdh",
-          "cmRSZXESEAoIcmV3YXJkSWQYASABKAMSDAoEdHlwZRgCIAEoAyIuChxGaXJz",
-          "dEhlYXJ0R2V0U2NvcmVSZXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSI6ChpG",
-          "aXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlcRIOCgZ0YXNrSWQYASABKAMSDAoE",
-          "dHlwZRgCIAEoAyItChtGaXJzdEhlYXJ0R2V0VGFza1Jld2FyZFJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFIqQDChVGaXJzdEhlYXJ0VGFza0NmZ0RhdGESOgoHY2Zn",
-          "RGF0YRgBIAMoCzIpLnJvbXNnLkZpcnN0SGVhcnRUYXNrQ2ZnRGF0YS5DZmdE",
-          "YXRhRW50cnkSQAoKZ2V0UmV3YXJkcxgCIAMoCzIsLnJvbXNnLkZpcnN0SGVh",
-          "cnRUYXNrQ2ZnRGF0YS5HZXRSZXdhcmRzRW50cnkSDgoGc2NvcmVzGAMgASgD",
-          "EjYKBXRhc2tzGAQgAygLMicucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdEYXRh",
-          "LlRhc2tzRW50cnkSGQoRaXNBbGxUYXNrQ29tcGxldGUYBSABKAgaLgoMQ2Zn",
-          "RGF0YUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaMQoP",
-          "R2V0UmV3YXJkc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoC",
-          "OAEaRwoKVGFza3NFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsy",
-          "GS5yb21zZy5GaXJzdEhlYXJ0VGFza0luZm86AjgBImAKEkZpcnN0SGVhcnRU",
-          "YXNrSW5mbxIOCgZ0YXNrSWQYASABKAMSKgoGc3RhdHVzGAIgASgOMhoucm9t",
-          "c2cuRmlyc3RIZWFydFRhc2tTdGF0ZRIOCgZzY29yZXMYAyADKAMiLgocRmx5",
-          "aW5nRHJhZ29uQXNzaXN0UHJvZHVjZVJlcxIOCgZyZXN1bHQYASABKAUiMQof",
-          "Rmx5aW5nRHJhZ29uQ2VyZW1vbnlUaHVtYnNVcFJlcxIOCgZyZXN1bHQYASAB",
-          "KAUiMAoeRmx5aW5nRHJhZ29uQ29tcGxldGVQcm9kdWNlUmVzEg4KBnJlc3Vs",
-          "dBgBIAEoBSJJChlGbHlpbmdEcmFnb25Qcm9kdWN0Tm90aWZ5EiwKBGluZm8Y",
-          "ASABKAsyHi5yb21zZy5GbHlpbmdEcmFnb25Qcm9kdWNlSW5mbyIvCh1GbHlp",
-          "bmdEcmFnb25TZWxmQWNjZWxlcmF0ZVJlcxIOCgZyZXN1bHQYASABKAUiNwob",
-          "Rmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVxEhgKEGV4dHJhUmV3YXJkSW5k",
-          "ZXgYASABKAUiLQobRmx5aW5nRHJhZ29uU3RhcnRQcm9kdWNlUmVzEg4KBnJl",
-          "c3VsdBgBIAEoBSISChBGcmllbmRTeXN0ZW1JbmZvIpcBChBGdW5jdGlvbk9w",
-          "ZW5JbmZvEkkKEWZ1bmN0aW9uT3BlbkluZm9zGAEgAygLMi4ucm9tc2cuRnVu",
-          "Y3Rpb25PcGVuSW5mby5GdW5jdGlvbk9wZW5JbmZvc0VudHJ5GjgKFkZ1bmN0",
-          "aW9uT3BlbkluZm9zRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgI",
-          "OgI4ASIFCgNHSUQifwoNR2F0aGVySm9iSW5mbxI6CgtpdGVtRGV0YWlscxgB",
-          "IAMoCzIlLnJvbXNnLkdhdGhlckpvYkluZm8uSXRlbURldGFpbHNFbnRyeRoy",
-          "ChBJdGVtRGV0YWlsc0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "BToCOAEiLAoaR2VuZXJhdGVBRktEcm9wU25hcHNob3RSc3ASDgoGcmVzdWx0",
-          "GAEgASgFIoUBCglHZW5yZUluZm8SMgoJc3lzdGVtTWFwGAEgAygLMh8ucm9t",
-          "c2cuR2VucmVJbmZvLlN5c3RlbU1hcEVudHJ5GkQKDlN5c3RlbU1hcEVudHJ5",
-          "EgsKA2tleRgBIAEoBRIhCgV2YWx1ZRgCIAEoCzISLnJvbXNnLkRCR2VucmVQ",
-          "bGFuOgI4ASJ3CiFHZXREdW5nZW9uU3RhdGlzdGljc0luRHVuZ2VvblJlc3AS",
-          "QgoRZHVuZ2VvblN0YXRpc3RpY3MYASABKAsyJy5yb21zZy5EdW5nZW9uU3Rh",
-          "dGlzdGljc0luZm9XaXRoRHVuZ2VvbhIOCgZyZXN1bHQYAiABKAUiQQoUR2V0",
-          "RWxpdGVHcm91cERhdGFSZXMSKQoOZWxpdGVHcm91cERhdGEYASADKAsyES5y",
-          "b21zZy5FbGl0ZUdyb3VwIlwKE0dldEd1aWxkQ2FtcEZpcmVSc3ASMwoMbm93",
-          "U3RhZ2VJbmZvGAEgASgLMh0ucm9tc2cuR3VpbGRDYW1wRmlyZVN0YWdlSW5m",
-          "bxIQCghzaG93TGlzdBgCIAMoAyJKChRHZXRHdWlsZEl0ZW1EYXRhUmVzcBIi",
-          "CgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRJdGVtRGF0YRIOCgZyZXN1bHQY",
-          "AiABKAUiegogR2V0R3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0xpc3RSc3ASRgoV",
-          "aXRlbVBlcm1pc3Npb25BbGxEYXRhGAEgAygLMicucm9tc2cuR3VpbGRXYXJ0",
-          "aW1lSXRlbVBlcm1pc3Npb25DbGllbnQSDgoGcmVzdWx0GAIgASgFIjsKGUdl",
-          "dFJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASDgoGaWRMaXN0GAEgAygDEg4KBnJl",
-          "c3VsdBgCIAEoBSI0Cg5HZXRUZWFtTGlzdFJlcRIQCghhcmVhSW5mbxgBIAEo",
-          "CRIQCgh0YXJnZXRJZBgCIAEoAyI7Cg9HZXRUZWFtTGlzdFJlc3ASKAoEbGlz",
-          "dBgBIAMoCzIaLnJvbXNnLlRlYW1Ub3RhbFNpbXBsZUluZm8iDAoKR2xvYmFs",
-          "SW5mbyIUChJHbG9iYWxPYmplY3ROb3RpZnkiCwoJR2xvcnlTeW5jIi0KG0dy",
-          "b3d0aENsYXNzR2V0UmFua1Jld2FyZFJlcRIOCgZyYW5rSWQYASABKAUiPQob",
-          "R3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUnNwEg4KBnJhbmtJZBgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUiQgoXR3VhcmRpYW5FZmZlY3ROb3RpZnlBY2sSDgoG",
-          "Y2FzdGVyGAEgASgDEhcKD3Byb3ZpZGVyU2tpbGxJZBgCIAEoBSILCglHdWlk",
-          "ZUluZm8iQgoRR3VpbGRBY3Rpdml0eUluZm8SEwoLY3VyQWN0aXZpdHkYASAB",
-          "KAMSGAoQbGFzdFdlZWtBY3Rpdml0eRgCIAEoAyJnChNHdWlsZEFwcGx5RW50",
-          "ZXJJbmZvEhEKCWFwcGx5VGltZRgBIAEoAxIOCgZjYXJlZXIYAiABKAUSDQoF",
-          "bGV2ZWwYAyABKAUSDAoEbmFtZRgEIAEoCRIQCghwbGF5ZXJJRBgFIAEoAyJB",
-          "ChdHdWlsZEF0dGFja0NpdHlCdWlsZFJlcRIMCgRmYWNlGAEgASgDEhgKA3Bv",
-          "cxgCIAEoCzILLnJvbXNnLlZlYzMiUQoYR3VpbGRBdHRhY2tDaXR5QnVpbGRS",
-          "ZXNwEiUKBGl0ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJdGVtEg4K",
-          "BnJlc3VsdBgCIAEoBSKfCgoWR3VpbGRCYXNlSW5mb0NoYW5nZU50ZhIqCghh",
-          "Y3Rpdml0eRgBIAEoCzIYLnJvbXNnLkd1aWxkQWN0aXZpdHlJbmZvEhcKD2F1",
-          "dG9BY2NlcHRBcHBseRgCIAEoCBI6CgRiYXNlGAMgASgLMiwucm9tc2cuR3Vp",
-          "bGRCYXNlSW5mb0NoYW5nZU50Zi5CYXNlQ2hhbmdlSW5mbxIXCg9icm9hZEVt",
-          "YWlsTGltaXQYBCABKAUSIwoFYnVpbGQYBSABKAsyFC5yb21zZy5HdWlsZEJ1",
-          "aWxkaW5nEi0KDmd1aWxkQm9udXNEYXRhGAYgASgLMhUucm9tc2cuR3VpbGRC",
-          "b251c0luZm8SFQoNaXNMZWFndWVFbGl0ZRgHIAEoCBIjCgVpdGVtcxgIIAEo",
-          "CzIULnJvbXNnLkd1aWxkSXRlbURhdGESFgoOam9pbkxldmVsTGltaXQYCSAB",
-          "KAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAogASgDEiQKBXBlYWNoGAsgASgL",
-          "MhUucm9tc2cuR3VpbGRQZWFjaEluZm8SJgoIcmVzb3VyY2UYDCABKAsyFC5y",
-          "b21zZy5HdWlsZFJlc291cmNlEjMKEXNob3BDb21tb2RpdHlEYXRhGA0gAygL",
-          "Mhgucm9tc2cuU2hvcENvbW1vZGl0eUluZm8SNAoCdHAYDiABKA4yKC5yb21z",
-          "Zy5HdWlsZEJhc2VJbmZvQ2hhbmdlTnRmLkNoYW5nZVR5cGUSMQoSdW5Mb2Nr",
-          "SGVhZEljb25EYXRhGBAgAygLMhUucm9tc2cuVW5Mb2NrSGVhZEljb24a+AEK",
-          "DkJhc2VDaGFuZ2VJbmZvEhAKCGFubm91bmNlGAEgASgJEhQKDGhpc3RvcnlO",
-          "YW1lcxgCIAMoCRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYAyABKAMSHAoUbGFz",
-          "dENoYW5nZU5vdGljZVRpbWUYBCABKAUSDQoFbGV2ZWwYBSABKAUSFgoObWF4",
-          "TWVtYmVyQ291bnQYBiABKAMSDAoEbmFtZRgHIAEoCRIOCgZub3RpY2UYCCAB",
-          "KAkSGwoTcGVuZGluZ01lcmdlR3VpbGRJZBgJIAEoAxIiCgZzdGF0dXMYCiAB",
-          "KA4yEi5yb21zZy5HdWlsZFN0YXR1cyK/AwoKQ2hhbmdlVHlwZRIiCh5DaGFu",
-          "Z2VUeXBlX0NoYW5nZUFjdGl2aXR5Qm9udXMQABIkCiBDaGFuZ2VUeXBlX0No",
-          "YW5nZUF1dG9BY2NlcHRBcHBseRABEhkKFUNoYW5nZVR5cGVfQ2hhbmdlQmFz",
-          "ZRACEh8KG0NoYW5nZVR5cGVfQ2hhbmdlQnJvYWRFbWFpbBADEh0KGUNoYW5n",
-          "ZVR5cGVfQ2hhbmdlQnVpbGRpbmcQBBIiCh5DaGFuZ2VUeXBlX0NoYW5nZUd1",
-          "aWxkQWN0aXZpdHkQBRIZChVDaGFuZ2VUeXBlX0NoYW5nZUl0ZW0QBhIjCh9D",
-          "aGFuZ2VUeXBlX0NoYW5nZUpvaW5MZXZlbExpbWl0EAcSIAocQ2hhbmdlVHlw",
-          "ZV9DaGFuZ2VMZWFndWVFbGl0ZRAIEhoKFkNoYW5nZVR5cGVfQ2hhbmdlUGVh",
-          "Y2gQCRIdChlDaGFuZ2VUeXBlX0NoYW5nZVJlc291cmNlEAoSJgoiQ2hhbmdl",
-          "VHlwZV9DaGFuZ2VTaG9wQ29tbW9kaXR5SW5mbxALEiMKH0NoYW5nZVR5cGVf",
-          "Q2hhbmdlVW5Mb2NrSGVhZEljb24QDCJXCg5HdWlsZEJvbnVzSW5mbxInCgpi",
-          "b251c0l0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEhwKFGhhc1Nl",
-          "bmRBY3Rpdml0eUJvbnVzGAIgASgIIj0KEkd1aWxkQnJvYWRFbWFpbFJlcRIn",
-          "CgNyZXEYASABKAsyGi5yb21zZy5HdWlsZEJyb2FkRW1haWxJbmZvIloKE0d1",
-          "aWxkQnJvYWRFbWFpbFJlc3ASFwoPYnJvYWRFbWFpbExpbWl0GAEgASgFEhoK",
-          "Em5leHRCcm9hZEVtYWlsVGltZRgCIAEoAxIOCgZyZXN1bHQYAyABKAUiKgoU",
-          "R3VpbGRCdWlsZExldmVsVXBSZXESEgoKYnVpbGRpbmdJRBgBIAEoAyJTChVH",
-          "dWlsZEJ1aWxkTGV2ZWxVcFJlc3ASEgoKYnVpbGRpbmdJRBgBIAEoAxIWCg5l",
-          "bmRMZXZlbFVwVGltZRgCIAEoAxIOCgZyZXN1bHQYAyABKAMiSgoNR3VpbGRC",
-          "dWlsZGluZxISCgpidWlsZGluZ0lEGAEgASgDEhYKDmVuZExldmVsVXBUaW1l",
-          "GAIgASgDEg0KBWxldmVsGAMgASgDIksKHUd1aWxkQ2FtcEZpcmVBZGRBY2Nl",
-          "bGVyYW50UmVxEhYKDmFjY2VsZWFudENmZ0lkGAEgASgDEhIKCmNhbXBGaXJl",
-          "SWQYAiABKAMiLwodR3VpbGRDYW1wRmlyZUFkZEFjY2VsZXJhbnRSc3ASDgoG",
-          "cmVzdWx0GAEgASgFIh0KG0d1aWxkQ2FtcEZpcmVCb3NzRGVhZE5vdGlmeSJ4",
-          "CiVHdWlsZENhbXBGaXJlQ3JlYXRlTW9uc3RlckZydWl0Tm90aWZ5EiEKDGRl",
-          "YWRQb3NpaXRvbhgBIAEoCzILLnJvbXNnLlZlYzMSLAoFaW5mb3MYAiADKAsy",
-          "HS5yb21zZy5DcmVhdGVNb25zdGVyRnJ1aXRJbmZvIhsKGUd1aWxkQ2FtcEZp",
-          "cmVGaW5pc2hOb3RpZnkiTwoZR3VpbGRDYW1wRmlyZUh1cnJheU5vdGlmeRIy",
-          "CgpodXJyYXlUeXBlGAEgASgOMh4ucm9tc2cuR3VpbGRDYW1wRmlyZUh1cnJh",
-          "eVR5cGUiZgocR3VpbGRDYW1wRmlyZUx1Y2t5UGxheWVySW5mbxIRCglhd2Fy",
-          "ZExpc3QYASADKAMSEQoJYm9udXNTaG93GAIgASgDEg4KBmJ1ZmZJZBgDIAEo",
-          "AxIQCghwbGF5ZXJJZBgEIAEoAyJtCh5HdWlsZENhbXBGaXJlTHVja3lQbGF5",
-          "ZXJOb3RpZnkSEgoKYXdhcmRMZXZlbBgBIAEoAxI3CgpwbGF5ZXJMaXN0GAIg",
-          "AygLMiMucm9tc2cuR3VpbGRDYW1wRmlyZUx1Y2t5UGxheWVySW5mbyJqChVH",
-          "dWlsZENhbXBGaXJlU2hvd0luZm8SDQoFcGFyYW0YASABKAUSFgoOc3RhcnRU",
-          "aW1lU3RhbXAYAiABKAMSKgoEdHlwZRgDIAEoDjIcLnJvbXNnLkd1aWxkQ2Ft",
-          "cEZpcmVTaG93VHlwZSKaAQoWR3VpbGRDYW1wRmlyZVN0YWdlSW5mbxIQCghi",
-          "b3NzRGVhZBgBIAEoCBIWCg5ub3dIZW5zaGluVHlwZRgCIAEoBRIxCgtub3dT",
-          "aG93SW5mbxgDIAEoCzIcLnJvbXNnLkd1aWxkQ2FtcEZpcmVTaG93SW5mbxIQ",
-          "Cghub3dTdGFnZRgEIAEoBRIRCglzdGFydFRpbWUYBSABKAMiJwoVR3VpbGRD",
-          "YW5jbGVDcmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEoAyJgChZHdWlsZENhdFNo",
-          "b3BEZXBhcnRSZXNwEiUKBWF3YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJk",
-          "Tm90aWZ5Eg8KB2F3YXJkSWQYAiABKAMSDgoGcmVzdWx0GAMgASgFIiwKFkd1",
-          "aWxkQ2F0U2hvcEhlbHBOb3RpZnkSEgoKaGVscGVyTmFtZRgBIAEoCSKIAQoc",
-          "R3VpbGRDYXRTaG9wSXRlbUhlbHBMaXN0UmVzcBISCgpkYXlWZXJzaW9uGAEg",
-          "ASgDEhYKDmhlbHBPdGhlckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIs",
-          "CgRza3VzGAQgAygLMh4ucm9tc2cuR3VpbGRDYXRTaG9wSXRlbUhlbHBTa3Ui",
-          "VgocR3VpbGRDYXRTaG9wSXRlbUhlbHBPdGhlclJlcRISCgpkYXlWZXJzaW9u",
-          "GAEgASgDEhAKCHBsYXllcklEGAIgASgDEhAKCHNrdUluZGV4GAMgASgDInQK",
-          "HUd1aWxkQ2F0U2hvcEl0ZW1IZWxwT3RoZXJSZXNwEg4KBml0ZW1JZBgBIAEo",
-          "BRIPCgdpdGVtTnVtGAIgASgFEhAKCHBsYXllcklEGAMgASgDEg4KBnJlc3Vs",
-          "dBgEIAEoBRIQCghza3VJbmRleBgFIAEoAyJnChdHdWlsZENhdFNob3BJdGVt",
-          "SGVscFNrdRImCgRkYXRhGAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BT",
-          "a3USEAoIcGxheWVySUQYAiABKAMSEgoKcGxheWVyTmFtZRgDIAEoCSJBChlH",
-          "dWlsZENhdFNob3BJdGVtU3VibWl0UmVxEhIKCmRheVZlcnNpb24YASABKAMS",
-          "EAoIc2t1SW5kZXgYAiABKAMi1AEKGkd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRS",
-          "ZXNwEiUKBWF3YXJkGAEgASgLMhYucm9tc2cuR2V0UmV3YXJkTm90aWZ5EhAK",
-          "CGN1clJvdW5kGAIgASgDEiYKBGRhdGEYAyABKAsyGC5yb21zZy5EQkd1aWxk",
-          "Q2F0U2hvcFNrdRIbChNyZXFIZWxwZXJPdGhlckNvdW50GAQgASgDEg4KBnJl",
-          "c3VsdBgFIAEoBRIQCghza3VJbmRleBgGIAEoAxIWCg5zdWJtaXR0ZWRDb3Vu",
-          "dBgHIAEoBSJVChtHdWlsZENhdFNob3BJdGVtV2FudEhlbHBSZXESEgoKZGF5",
-          "VmVyc2lvbhgBIAEoAxIQCghpc0NhbmNsZRgCIAEoCBIQCghza3VJbmRleBgD",
-          "IAEoAyKFAQocR3VpbGRDYXRTaG9wSXRlbVdhbnRIZWxwUmVzcBImCgRkYXRh",
-          "GAEgASgLMhgucm9tc2cuREJHdWlsZENhdFNob3BTa3USGwoTcmVxSGVscGVy",
-          "T3RoZXJDb3VudBgCIAEoAxIOCgZyZXN1bHQYAyABKAUSEAoIc2t1SW5kZXgY",
-          "BCABKAMiLAoWR3VpbGRDYXRTaG9wUmVmcmVzaFJlcRISCgpkYXlWZXJzaW9u",
-          "GAEgASgDIikKF0d1aWxkQ2F0U2hvcFJlZnJlc2hSZXNwEg4KBnJlc3VsdBgB",
-          "IAEoBSLUAQoUR3VpbGRDYXRTaG9wU2hvd1Jlc3ASEAoIY3VyUm91bmQYASAB",
-          "KAMSEgoKZGF5VmVyc2lvbhgCIAEoAxIWCg5oZWxwT3RoZXJDb3VudBgDIAEo",
-          "AxISCgppc0F3YXJkR290GAQgASgIEhQKDHJlZnJlc2hUaW1lcxgFIAEoAxIZ",
-          "ChFyZXFIZWxwT3RoZXJDb3VudBgGIAEoAxIOCgZyZXN1bHQYByABKAUSKQoH",
-          "c2t1RGF0YRgIIAMoCzIYLnJvbXNnLkRCR3VpbGRDYXRTaG9wU2t1IlUKFkd1",
-          "aWxkQ2hhbmdlT2ZmaWNpYWxSZXESEQoJcmVzZXRFbGl0GAEgASgDEhMKC3Rh",
-          "ck9mZmljaWFsGAIgASgFEhMKC3RhclBsYXllcklEGAMgASgDImYKF0d1aWxk",
-          "Q2hhbmdlT2ZmaWNpYWxSZXNwEhEKCXJlc2V0RWxpdBgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUSEwoLdGFyT2ZmaWNpYWwYAyABKAMSEwoLdGFyUGxheWVySUQY",
-          "BCABKAMiMgoPR3VpbGRDb252ZW5lTnRmEhAKCHBsYXllcklkGAEgASgDEg0K",
-          "BXRva2VuGAIgASgDIiEKD0d1aWxkQ29udmVuZVJlcxIOCgZyZXN1bHQYASAB",
-          "KAUikAEKFUd1aWxkQ3JlYXRlSGVscGVySW5mbxISCgpib3JuQXJlYUlkGAEg",
-          "ASgDEg4KBmNhcmVlchgCIAEoBRISCgpjcmVhdGVUaW1lGAMgASgDEhAKCGlz",
-          "T25saW5lGAQgASgIEg0KBWxldmVsGAUgASgFEgwKBG5hbWUYBiABKAkSEAoI",
-          "cGxheWVySUQYByABKAMiLAoZR3VpbGRDcmVhdGVIZWxwZXJMZWF2ZVJlcRIP",
-          "CgdndWlsZElkGAEgASgDIj0KGkd1aWxkQ3JlYXRlSGVscGVyTGVhdmVSZXNw",
-          "Eg8KB2d1aWxkSWQYASABKAMSDgoGcmVzdWx0GAIgASgDIi4KGEd1aWxkQ3Jl",
-          "YXRlSGVscGVyTGlzdFJlcRISCgpzZWFyY2hOYW1lGAEgASgJIssBChlHdWls",
-          "ZENyZWF0ZUhlbHBlckxpc3RSZXNwEj4KBGRhdGEYASADKAsyMC5yb21zZy5H",
-          "dWlsZENyZWF0ZUhlbHBlckxpc3RSZXNwLkd1aWxkSGVscGVySW5mbxIOCgZy",
-          "ZXN1bHQYAiABKAUSEgoKc2VhcmNoTmFtZRgDIAEoCRpKCg9HdWlsZEhlbHBl",
-          "ckluZm8SEgoKZmluaXNoVGltZRgBIAEoAxIjCgVndWlsZBgCIAEoCzIULnJv",
-          "bXNnLkd1aWxkU25hcEluZm8iywEKIEd1aWxkQ3JlYXRlSGVscGVyTWVtYmVy",
-          "Q2hhbmdlTnRmEioKBGluZm8YASABKAsyHC5yb21zZy5HdWlsZENyZWF0ZUhl",
-          "bHBlckluZm8SQgoGc3RhdHVzGAIgASgOMjIucm9tc2cuR3VpbGRDcmVhdGVI",
-          "ZWxwZXJNZW1iZXJDaGFuZ2VOdGYuQ2hhbmdlVHlwZSI3CgpDaGFuZ2VUeXBl",
-          "EhIKDkNoYW5nZVR5cGVfQWRkEAASFQoRQ2hhbmdlVHlwZV9EZWxldGUQASIr",
-          "ChdHdWlsZENyZWF0ZUhlbHBlck9wZVJlcRIQCghndWlsZElkcxgBIAMoAyKo",
-          "AQoYR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNwEkYKDGhlbHBlclJlc3VsdBgB",
-          "IAMoCzIwLnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVyT3BlUmVzcC5oZWxwZXJS",
-          "ZXN1bHREYXRhEg4KBnJlc3VsdBgCIAEoAxo0ChBoZWxwZXJSZXN1bHREYXRh",
-          "Eg8KB2d1aWxkSWQYASABKAMSDwoHc3VjY2VzcxgCIAEoCCKBAQoOR3VpbGRD",
-          "cmVhdGVSZXESEAoIYW5ub3VuY2UYASABKAkSGAoQYXV0b0NyZWF0ZUhlbHBl",
-          "chgCIAEoCBIiCgRpY29uGAMgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIM",
-          "CgRuYW1lGAQgASgJEhEKCW9ubHlDaGVjaxgFIAEoCCIhCg9HdWlsZENyZWF0",
-          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFIhEKD0d1aWxkRGV0YWlsSW5mbyIlChJH",
-          "dWlsZERldGFpbEluZm9SZXESDwoHZ3VpbGRJZBgBIAEoAyLCAQoTR3VpbGRE",
-          "ZXRhaWxJbmZvUmVzcBIpCglidWlsZERhdGEYASADKAsyFi5yb21zZy5EQkd1",
-          "aWxkQnVpbGRpbmcSDwoHZ3VpbGRJZBgCIAEoAxIzChFwbGF5ZXJIaXN0b3J5",
-          "RGF0YRgDIAMoCzIYLnJvbXNnLlBsYXllckhpc3RvcnlJbmZvEg4KBnJlc3Vs",
-          "dBgEIAEoBRIqCgxzbmFwc2hvdERhdGEYBSABKAsyFC5yb21zZy5HdWlsZFNu",
-          "YXBJbmZvIlsKGkd1aWxkRHJhY3VsYVNlbGVjdEJyaWRlTnRmEiYKC2JyaWRl",
-          "RW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlkZVBsYXll",
-          "cklkGAIgASgDIrMBCh5HdWlsZERyYWN1bGFXZWRkaW5nQ29tcGxldGVOdGYS",
+          "UmVjb3JkIhcKFURCQ2hpY2tlbkNhcmVlclJlY29yZCLSBwoNREJDaGlja2Vu",
+          "SW5mbxI+Cg1jYXJlZXJMaWJyYXJ5GAEgAygLMicucm9tc2cuREJDaGlja2Vu",
+          "SW5mby5DYXJlZXJMaWJyYXJ5RW50cnkSPgoNY2FyZWVyUmVjb3JkcxgCIAMo",
+          "CzInLnJvbXNnLkRCQ2hpY2tlbkluZm8uQ2FyZWVyUmVjb3Jkc0VudHJ5EhQK",
+          "DGNoaWNrZW5UaW1lcxgDIAEoBRIOCgZyYW5rSWQYBCABKAUSQgoPc2Vhc29u",
+          "U3RhdGlzdGljGAUgAygLMikucm9tc2cuREJDaGlja2VuSW5mby5TZWFzb25T",
+          "dGF0aXN0aWNFbnRyeRI8Cgxza2lsbExpYnJhcnkYBiADKAsyJi5yb21zZy5E",
+          "QkNoaWNrZW5JbmZvLlNraWxsTGlicmFyeUVudHJ5EkgKEnNvbG9TdGF0aXN0",
+          "aWNzVGltZRgHIAMoCzIsLnJvbXNnLkRCQ2hpY2tlbkluZm8uU29sb1N0YXRp",
+          "c3RpY3NUaW1lRW50cnkSQAoOc3RhdGlzdGljc1RpbWUYCCADKAsyKC5yb21z",
+          "Zy5EQkNoaWNrZW5JbmZvLlN0YXRpc3RpY3NUaW1lRW50cnkSOAoKdXBkYXRl",
+          "RGF0YRgJIAMoCzIkLnJvbXNnLkRCQ2hpY2tlbkluZm8uVXBkYXRlRGF0YUVu",
+          "dHJ5GjQKEkNhcmVlckxpYnJhcnlFbnRyeRILCgNrZXkYASABKAUSDQoFdmFs",
+          "dWUYAiABKAU6AjgBGlIKEkNhcmVlclJlY29yZHNFbnRyeRILCgNrZXkYASAB",
+          "KAUSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EQkNoaWNrZW5DYXJlZXJSZWNv",
+          "cmQ6AjgBGlUKFFNlYXNvblN0YXRpc3RpY0VudHJ5EgsKA2tleRgBIAEoBRIs",
+          "CgV2YWx1ZRgCIAEoCzIdLnJvbXNnLkNoaWNrZW5TZWFzb25TdGF0aXN0aWM6",
+          "AjgBGjMKEVNraWxsTGlicmFyeUVudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1",
+          "ZRgCIAEoBToCOAEaOQoXU29sb1N0YXRpc3RpY3NUaW1lRW50cnkSCwoDa2V5",
+          "GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ARo1ChNTdGF0aXN0aWNzVGltZUVu",
+          "dHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaSwoPVXBkYXRl",
+          "RGF0YUVudHJ5EgsKA2tleRgBIAEoBRInCgV2YWx1ZRgCIAEoCzIYLnJvbXNn",
+          "LkNoaWNrZW5VcGRhdGVEYXRhOgI4ASLgAgoLREJDbGltVG93ZXISFQoNY2hh",
+          "bGxlbmdlVGltZRgBIAEoAxIUCgxjb21wbGV0ZVRpbWUYAiABKAMSDgoGY3Vy",
+          "RGF5GAMgASgDEhIKCmlzQ2FuU3dlZXAYBCABKAgSFAoMaXNOZXdiZWVJbml0",
+          "GAUgASgIEhcKD2xhc3RMYXllckNvbmZJRBgGIAEoAxITCgtsYXllckNvbmZJ",
+          "RBgHIAEoAxIOCgZwZXRJZHMYCCADKAUSFgoOcmVtYWluRHVyYXRpb24YCSAB",
+          "KAUSOgoMcmV3YXJkUmVjb3JkGAogAygLMiQucm9tc2cuREJDbGltVG93ZXIu",
+          "UmV3YXJkUmVjb3JkRW50cnkSIwobc2VydmVyRmlyc3RQYXNzQ2xhaW1lZExh",
+          "eWVyGAsgASgDGjMKEVJld2FyZFJlY29yZEVudHJ5EgsKA2tleRgBIAEoAxIN",
+          "CgV2YWx1ZRgCIAEoCDoCOAEiwQIKE0RCRGFpbHlBY3Rpdml0eURhdGESEgoK",
+          "YWN0aXZpdHlJZBgBIAEoBRIvCgxhY3Rpdml0eUluZm8YAiABKAsyGS5yb21z",
+          "Zy5QbGF5ZXJBY3Rpdml0eUluZm8SKQoNYWN0aXZpdHlTdGF0ZRgDIAEoDjIS",
+          "LnJvbXNnLkVEYWlseVN0YXRlEg8KB2VuZFRpbWUYBCABKAMSFwoPbGFzdFJl",
+          "ZnJlc2hUaW1lGAUgASgDEhEKCXN0YXJ0VGltZRgGIAEoAxIZChF0YXNrQ29t",
+          "cGxldGVUaW1lcxgHIAEoBRI0CgV0YXNrcxgIIAMoCzIlLnJvbXNnLkRCRGFp",
+          "bHlBY3Rpdml0eURhdGEuVGFza3NFbnRyeRosCgpUYXNrc0VudHJ5EgsKA2tl",
+          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiqgEKE0RCRGFpbHlBY3Rpdml0",
+          "eUluZm8SQgoMYWN0aXZpdHlEYXRhGAEgAygLMiwucm9tc2cuREJEYWlseUFj",
+          "dGl2aXR5SW5mby5BY3Rpdml0eURhdGFFbnRyeRpPChFBY3Rpdml0eURhdGFF",
+          "bnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5EQkRh",
+          "aWx5QWN0aXZpdHlEYXRhOgI4ASLqAwoSREJEcmFnb25Jc2xhbmRJbmZvEkkK",
+          "EHJhbmtBd2FyZENsYWltZWQYASADKAsyLy5yb21zZy5EQkRyYWdvbklzbGFu",
+          "ZEluZm8uUmFua0F3YXJkQ2xhaW1lZEVudHJ5Eg4KBnJhbmtJZBgCIAEoBRJD",
+          "Cg1yZWNlbnRSZWNvcmRzGAMgAygLMiwucm9tc2cuREJEcmFnb25Jc2xhbmRJ",
+          "bmZvLlJlY2VudFJlY29yZHNFbnRyeRJHCg9zZWFzb25TdGF0aXN0aWMYBCAD",
+          "KAsyLi5yb21zZy5EQkRyYWdvbklzbGFuZEluZm8uU2Vhc29uU3RhdGlzdGlj",
+          "RW50cnkaNwoVUmFua0F3YXJkQ2xhaW1lZEVudHJ5EgsKA2tleRgBIAEoBRIN",
+          "CgV2YWx1ZRgCIAEoCDoCOAEaVgoSUmVjZW50UmVjb3Jkc0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRIvCgV2YWx1ZRgCIAEoCzIgLnJvbXNnLkRyYWdvbklzbGFuZEhp",
+          "c3RvcnlSZWNvcmQ6AjgBGloKFFNlYXNvblN0YXRpc3RpY0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRIxCgV2YWx1ZRgCIAEoCzIiLnJvbXNnLkRyYWdvbklzbGFuZFNl",
+          "YXNvblN0YXRpc3RpYzoCOAEiPAoVREJEdW5nZW9uRW1vamlJbnN0YWxsEhEK",
+          "CWR1bmdlb25JZBgBIAEoAxIQCghlbW9qaUlkcxgCIAMoBSKlAgoTREJEdW5n",
+          "ZW9uUmVzdWx0RGF0YRISCgpjcmVhdGVUaW1lGAEgASgDEhYKDmR1bmdlb25F",
+          "bnRyeUlkGAIgASgFEhEKCWR1bmdlb25JZBgDIAEoAxI6CghtZXRhRGF0YRgE",
+          "IAMoCzIoLnJvbXNnLkRCRHVuZ2VvblJlc3VsdERhdGEuTWV0YURhdGFFbnRy",
+          "eRIQCghyZXN1bHRJZBgFIAEoCRIQCghzZXJ2ZXJJZBgGIAEoBRItCglzbmFw",
+          "c2hvdHMYByADKAsyGi5yb21zZy5EdW5nZW9uU25hcHNob3REYXRhEg8KB3dp",
+          "bkNhbXAYCCABKAMaLwoNTWV0YURhdGFFbnRyeRILCgNrZXkYASABKAkSDQoF",
+          "dmFsdWUYAiABKAk6AjgBIrQBCgxEQkVtYmxlbUluZm8SEwoLY3VycmVudFBs",
+          "YW4YASABKAUSNwoKZW1ibGVQbGFucxgCIAMoCzIjLnJvbXNnLkRCRW1ibGVt",
+          "SW5mby5FbWJsZVBsYW5zRW50cnkSDgoGaW5pdGVkGAMgASgIGkYKD0VtYmxl",
+          "UGxhbnNFbnRyeRILCgNrZXkYASABKAUSIgoFdmFsdWUYAiABKAsyEy5yb21z",
+          "Zy5EQkVtYmxlbVBsYW46AjgBIsECCgtEQkVtb2ppSW5mbxJKChRkdW5nZW9u",
+          "RW1vamlJbnN0YWxscxgBIAMoCzIsLnJvbXNnLkRCRW1vamlJbmZvLkR1bmdl",
+          "b25FbW9qaUluc3RhbGxzRW50cnkSQAoPZW1vamlFeHBpcmVUaW1lGAIgAygL",
+          "Micucm9tc2cuREJFbW9qaUluZm8uRW1vamlFeHBpcmVUaW1lRW50cnkSEQoJ",
+          "ZW1vamlJbmZvGAMgAygDGlkKGUR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkS",
+          "CwoDa2V5GAEgASgDEisKBXZhbHVlGAIgASgLMhwucm9tc2cuREJEdW5nZW9u",
+          "RW1vamlJbnN0YWxsOgI4ARo2ChRFbW9qaUV4cGlyZVRpbWVFbnRyeRILCgNr",
+          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIlYKD0RCRW1vamlQbGF5SW5m",
+          "bxIYChBlbW9qaUNvbGxlY3Rpb25zGAEgAygFEhQKDGVtb2ppVW5sb2NrcxgC",
+          "IAMoBRITCgtpZGxlRW1vamlJRBgDIAEoBSK3AgocREJGaXJzdEhlYXJ0VGFz",
+          "a0FjdGl2aXR5RGF0YRJLCgxhY3Rpdml0eURhdGEYASADKAsyNS5yb21zZy5E",
+          "QkZpcnN0SGVhcnRUYXNrQWN0aXZpdHlEYXRhLkFjdGl2aXR5RGF0YUVudHJ5",
+          "EkUKCWdldEx2VGltZRgCIAMoCzIyLnJvbXNnLkRCRmlyc3RIZWFydFRhc2tB",
+          "Y3Rpdml0eURhdGEuR2V0THZUaW1lRW50cnkaUQoRQWN0aXZpdHlEYXRhRW50",
+          "cnkSCwoDa2V5GAEgASgDEisKBXZhbHVlGAIgASgLMhwucm9tc2cuRmlyc3RI",
+          "ZWFydFRhc2tDZmdEYXRhOgI4ARowCg5HZXRMdlRpbWVFbnRyeRILCgNrZXkY",
+          "ASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIrUCCgdEQkdlbnJlEiYKCGNvZGVJ",
+          "bmZvGAEgASgLMhQucm9tc2cuR2VucmVDb2RlSW5mbxITCgtjdXJyZW50UGxh",
+          "bhgCIAEoBRINCgVnZW5yZRgDIAEoAxIiCghnZW5yZU1hcBgEIAEoCzIQLnJv",
+          "bXNnLkdlbnJlSW5mbxIOCgZpbml0ZWQYBSABKAgSFgoOaXNOZXdTZWFzb25O",
+          "dGYYBiABKAgSMgoLbXlSZWNvbW1lbmQYByABKAsyHS5yb21zZy5EQkdlbnJl",
+          "TXlSZWNvbW1lbmRQbGFuEjgKDm90aGVyUmVjb21tZW5kGAggASgLMiAucm9t",
+          "c2cuREJHZW5yZU90aGVyUmVjb21tZW5kUGxhbhISCgpyZXNwb25zZUlkGAkg",
+          "ASgFEhAKCHNlZWtlcklkGAogASgDIpACCgtEQkdlbnJlUGxhbhIfCgVwb3dl",
+          "chgBIAEoCzIQLnJvbXNnLlBvd2VyVW5pdBIyCghwcm9wZXJ0eRgCIAMoCzIg",
+          "LnJvbXNnLkRCR2VucmVQbGFuLlByb3BlcnR5RW50cnkSNgoKZ2VucmVQbGFu",
+          "cxgDIAMoCzIiLnJvbXNnLkRCR2VucmVQbGFuLkdlbnJlUGxhbnNFbnRyeRIQ",
+          "CghwbGFuTmFtZRgEIAEoCRovCg1Qcm9wZXJ0eUVudHJ5EgsKA2tleRgBIAEo",
+          "BRINCgV2YWx1ZRgCIAEoAzoCOAEaMQoPR2VucmVQbGFuc0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiGAoWREJHbXRBcmVhRGF0YUlu",
+          "Y3JlbWVudCK4AwoRREJHcm93dGhDbGFzc0luZm8SUgoVbW9kdWxlVGFza0Nv",
+          "bXBsZXRlTnVtGAEgAygLMjMucm9tc2cuREJHcm93dGhDbGFzc0luZm8uTW9k",
+          "dWxlVGFza0NvbXBsZXRlTnVtRW50cnkSTgoTbW9kdWxlVW5sb2NrZWRTdGFn",
+          "ZRgCIAMoCzIxLnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZvLk1vZHVsZVVubG9j",
+          "a2VkU3RhZ2VFbnRyeRIUCgxyYW5rUHJvZ3Jlc3MYAyABKAUSPAoKcmFua1Jl",
+          "d2FyZBgEIAMoCzIoLnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZvLlJhbmtSZXdh",
+          "cmRFbnRyeRo8ChpNb2R1bGVUYXNrQ29tcGxldGVOdW1FbnRyeRILCgNrZXkY",
+          "ASABKAUSDQoFdmFsdWUYAiABKAU6AjgBGjoKGE1vZHVsZVVubG9ja2VkU3Rh",
+          "Z2VFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBGjEKD1Jh",
+          "bmtSZXdhcmRFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
+          "IqcBCgtEQkd1aWRlSW5mbxIYChBmaW5pc2hlZEd1aWRlSWRzGAEgAygDEkQK",
+          "EWd1aWRlRmluaXNoUmVjb3JkGAIgAygLMikucm9tc2cuREJHdWlkZUluZm8u",
+          "R3VpZGVGaW5pc2hSZWNvcmRFbnRyeRo4ChZHdWlkZUZpbmlzaFJlY29yZEVu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiTAoPREJHdWls",
+          "ZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2ZWxVcFRp",
+          "bWUYAyABKAMSDQoFbGV2ZWwYAiABKAMi8QEKEkRCR3VpbGRDYXRTaG9wSW5m",
+          "bxIQCghjdXJSb3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhgKEGhl",
+          "bHBlck90aGVyQ291bnQYAyABKAMSEgoKaXNBd2FyZEdvdBgEIAEoCBIXCg9s",
+          "YXN0UmVmbGVzaFRpbWUYBSABKAMSEAoIcGxheWVySUQYBiABKAMSFAoMcmVm",
+          "cmVzaFRpbWVzGAcgASgDEhsKE3JlcUhlbHBlck90aGVyQ291bnQYCCABKAMS",
+          "KQoHc2t1RGF0YRgJIAMoCzIYLnJvbXNnLkRCR3VpbGRDYXRTaG9wU2t1IpoB",
+          "ChFEQkd1aWxkQ2F0U2hvcFNrdRINCgVjZmdJZBgBIAEoAxIQCghoZWxwZXJJ",
+          "ZBgCIAEoAxISCgpoZWxwZXJOYW1lGAMgASgJEg0KBWluZGV4GAQgASgDEhMK",
+          "C3JlcUhlbHBUaW1lGAUgASgDEiwKBnN0YXR1cxgGIAEoDjIcLnJvbXNnLkd1",
+          "aWxkQ2F0U2hvcEl0ZW1TdGF0dSIWChREQkd1aWxkRGF0YUluY3JlbWVudCLf",
+          "AQoSREJIZXJvaWNTcGlyaXRJbmZvEksKEWZpbmlzaGVkQ2hhbGxlbmdlGAEg",
+          "AygLMjAucm9tc2cuREJIZXJvaWNTcGlyaXRJbmZvLkZpbmlzaGVkQ2hhbGxl",
+          "bmdlRW50cnkSGQoRbGF0ZXN0Q2hhbGxlbmdlSWQYAiABKAMSJwoKb2RpblN0",
+          "YXR1ZRgDIAEoCzITLnJvbXNnLkRCT2RpblN0YXR1ZRo4ChZGaW5pc2hlZENo",
+          "YWxsZW5nZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEi",
+          "nwEKEERCSW5zZXJ0Q2FyZEluZm8SPwoMY2FyZFNsb3RJbmZvGAEgAygLMiku",
+          "cm9tc2cuREJJbnNlcnRDYXJkSW5mby5DYXJkU2xvdEluZm9FbnRyeRpKChFD",
+          "YXJkU2xvdEluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUYAiABKAsy",
+          "FS5yb21zZy5EQlNsb3RJdGVtSW5mbzoCOAEilAMKDURCTGlicmFyeUluZm8S",
+          "LgoFY2FyZHMYASADKAsyHy5yb21zZy5EQkxpYnJhcnlJbmZvLkNhcmRzRW50",
+          "cnkSNAoIbW9uc3RlcnMYAiADKAsyIi5yb21zZy5EQkxpYnJhcnlJbmZvLk1v",
+          "bnN0ZXJzRW50cnkSFQoNb3ZlcnZpZXdUaGVtZRgDIAEoAxIuCgVwYWdlcxgE",
+          "IAMoCzIfLnJvbXNnLkRCTGlicmFyeUluZm8uUGFnZXNFbnRyeRpECgpDYXJk",
+          "c0VudHJ5EgsKA2tleRgBIAEoBRIlCgV2YWx1ZRgCIAEoCzIWLnJvbXNnLkxp",
+          "YnJhcnlDYXJkSW5mbzoCOAEaSgoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASAB",
+          "KAUSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5MaWJyYXJ5TW9uc3RlckluZm86",
+          "AjgBGkQKClBhZ2VzRW50cnkSCwoDa2V5GAEgASgFEiUKBXZhbHVlGAIgASgL",
+          "MhYucm9tc2cuTGlicmFyeVBhZ2VJbmZvOgI4ASLZBQoNREJMaWZlSm9iSW5m",
+          "bxI+Cg1hY3RpdmVMaWZlam9iGAEgAygLMicucm9tc2cuREJMaWZlSm9iSW5m",
+          "by5BY3RpdmVMaWZlam9iRW50cnkSWgobZ2VuZXJhbENvbGxlY3Rpb25UaW1l",
+          "c0J5TWFwGAIgAygLMjUucm9tc2cuREJMaWZlSm9iSW5mby5HZW5lcmFsQ29s",
+          "bGVjdGlvblRpbWVzQnlNYXBFbnRyeRJACg5saWZlSm9iSW5mb01hcBgDIAMo",
+          "CzIoLnJvbXNnLkRCTGlmZUpvYkluZm8uTGlmZUpvYkluZm9NYXBFbnRyeRJG",
+          "ChFsaWZlSm9iVW5Mb2NrRHJvcBgEIAMoCzIrLnJvbXNnLkRCTGlmZUpvYklu",
+          "Zm8uTGlmZUpvYlVuTG9ja0Ryb3BFbnRyeRJACg5tYWdpY0Zvb2RUaW1lcxgF",
+          "IAMoCzIoLnJvbXNnLkRCTGlmZUpvYkluZm8uTWFnaWNGb29kVGltZXNFbnRy",
+          "eRo0ChJBY3RpdmVMaWZlam9iRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ARpmCiBHZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBFbnRy",
+          "eRILCgNrZXkYASABKAMSMQoFdmFsdWUYAiABKAsyIi5yb21zZy5HZW5lcmFs",
+          "Q29sbGVjdGlvblRpbWVzQnlNYXA6AjgBGlEKE0xpZmVKb2JJbmZvTWFwRW50",
+          "cnkSCwoDa2V5GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuREJMaWZl",
+          "Sm9iSW5mb0RldGFpbDoCOAEaOAoWTGlmZUpvYlVuTG9ja0Ryb3BFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBGjUKE01hZ2ljRm9vZFRp",
+          "bWVzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASLwAQoT",
+          "REJMaWZlSm9iSW5mb0RldGFpbBImCglidWlsZEluZm8YASABKAsyEy5yb21z",
+          "Zy5CdWlsZEpvYkluZm8SKAoKZ2F0aGVySW5mbxgCIAEoCzIULnJvbXNnLkdh",
+          "dGhlckpvYkluZm8SDgoGam9iRXhwGAMgASgDEg0KBWpvYklkGAQgASgDEhAK",
+          "CGpvYkxldmVsGAUgASgFEioKCXRpdGxlSW5mbxgGIAEoCzIXLnJvbXNnLkxp",
+          "ZmVKb2JUaXRsZUluZm8SKgoJdG9vbHNJbmZvGAcgASgLMhcucm9tc2cuTGlm",
+          "ZUpvYlRvb2xzSW5mbyKQDAoWREJMaWZlSm9iSW5mb0luY3JlbWVudBIPCgd2",
+          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEkcKDWFjdGl2ZUxp",
+          "ZmVqb2IYCiADKAsyMC5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50LkFj",
+          "dGl2ZUxpZmVqb2JFbnRyeRJjChtnZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlN",
+          "YXAYFCADKAsyPi5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50LkdlbmVy",
+          "YWxDb2xsZWN0aW9uVGltZXNCeU1hcEVudHJ5EkkKDmxpZmVKb2JJbmZvTWFw",
+          "GB4gAygLMjEucm9tc2cuREJMaWZlSm9iSW5mb0luY3JlbWVudC5MaWZlSm9i",
+          "SW5mb01hcEVudHJ5Ek8KEWxpZmVKb2JVbkxvY2tEcm9wGCggAygLMjQucm9t",
+          "c2cuREJMaWZlSm9iSW5mb0luY3JlbWVudC5MaWZlSm9iVW5Mb2NrRHJvcEVu",
+          "dHJ5EkkKDm1hZ2ljRm9vZFRpbWVzGDIgAygLMjEucm9tc2cuREJMaWZlSm9i",
+          "SW5mb0luY3JlbWVudC5NYWdpY0Zvb2RUaW1lc0VudHJ5GlMKG2FjdGl2ZUxp",
+          "ZmVqb2JGaWVsZEluY3JlbWVudBINCgNhbGwYASABKANIABINCgNpbmMYAiAB",
+          "KANIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRp2CilnZW5lcmFsQ29sbGVj",
+          "dGlvblRpbWVzQnlNYXBGaWVsZEluY3JlbWVudBIxCgNhbGwYASABKAsyIi5y",
+          "b21zZy5HZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBIABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZRphChxsaWZlSm9iSW5mb01hcEZpZWxkSW5jcmVtZW50",
+          "EikKA2FsbBgBIAEoCzIaLnJvbXNnLkRCTGlmZUpvYkluZm9EZXRhaWxIABIN",
+          "CgNkZWwYAyABKAhIAEIHCgV2YWx1ZRpXCh9saWZlSm9iVW5Mb2NrRHJvcEZp",
+          "ZWxkSW5jcmVtZW50Eg0KA2FsbBgBIAEoBUgAEg0KA2luYxgCIAEoBUgAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlGlQKHG1hZ2ljRm9vZFRpbWVzRmllbGRJ",
+          "bmNyZW1lbnQSDQoDYWxsGAEgASgDSAASDQoDaW5jGAIgASgDSAASDQoDZGVs",
+          "GAMgASgISABCBwoFdmFsdWUabwoSQWN0aXZlTGlmZWpvYkVudHJ5EgsKA2tl",
+          "eRgBIAEoAxJICgV2YWx1ZRgCIAEoCzI5LnJvbXNnLkRCTGlmZUpvYkluZm9J",
+          "bmNyZW1lbnQuYWN0aXZlTGlmZWpvYkZpZWxkSW5jcmVtZW50OgI4ARqLAQog",
+          "R2VuZXJhbENvbGxlY3Rpb25UaW1lc0J5TWFwRW50cnkSCwoDa2V5GAEgASgD",
+          "ElYKBXZhbHVlGAIgASgLMkcucm9tc2cuREJMaWZlSm9iSW5mb0luY3JlbWVu",
+          "dC5nZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXBGaWVsZEluY3JlbWVudDoC",
+          "OAEacQoTTGlmZUpvYkluZm9NYXBFbnRyeRILCgNrZXkYASABKAMSSQoFdmFs",
+          "dWUYAiABKAsyOi5yb21zZy5EQkxpZmVKb2JJbmZvSW5jcmVtZW50LmxpZmVK",
+          "b2JJbmZvTWFwRmllbGRJbmNyZW1lbnQ6AjgBGncKFkxpZmVKb2JVbkxvY2tE",
+          "cm9wRW50cnkSCwoDa2V5GAEgASgDEkwKBXZhbHVlGAIgASgLMj0ucm9tc2cu",
+          "REJMaWZlSm9iSW5mb0luY3JlbWVudC5saWZlSm9iVW5Mb2NrRHJvcEZpZWxk",
+          "SW5jcmVtZW50OgI4ARpxChNNYWdpY0Zvb2RUaW1lc0VudHJ5EgsKA2tleRgB",
+          "IAEoBRJJCgV2YWx1ZRgCIAEoCzI6LnJvbXNnLkRCTGlmZUpvYkluZm9JbmNy",
+          "ZW1lbnQubWFnaWNGb29kVGltZXNGaWVsZEluY3JlbWVudDoCOAEisQMKDURC",
+          "TG90dGVyeURhdGESOgoLZGFpbHlSZWNvcmQYASADKAsyJS5yb21zZy5EQkxv",
+          "dHRlcnlEYXRhLkRhaWx5UmVjb3JkRW50cnkSOgoLbG90dGVyeVBvb2wYAiAD",
+          "KAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLkxvdHRlcnlQb29sRW50cnkSOgoL",
+          "cGl0eVJlY29yZHMYAyADKAsyJS5yb21zZy5EQkxvdHRlcnlEYXRhLlBpdHlS",
+          "ZWNvcmRzRW50cnkaUgoQRGFpbHlSZWNvcmRFbnRyeRILCgNrZXkYASABKAUS",
+          "LQoFdmFsdWUYAiABKAsyHi5yb21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3Vu",
+          "dDoCOAEaSgoQTG90dGVyeVBvb2xFbnRyeRILCgNrZXkYASABKAUSJQoFdmFs",
+          "dWUYAiABKAsyFi5yb21zZy5Mb3R0ZXJ5UG9vbERhdGE6AjgBGkwKEFBpdHlS",
+          "ZWNvcmRzRW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9t",
+          "c2cuTG90dGVyeVBpdHlSZWNvcmQ6AjgBIuMBCgdEQk1vdW50EhEKCWV0Q2hh",
+          "bnRJZBgFIAEoBRI0CgtldENoYW50SW5mbxgGIAMoCzIfLnJvbXNnLkRCTW91",
+          "bnQuRXRDaGFudEluZm9FbnRyeRIPCgdtb3VudElkGAEgASgDEhUKDW92ZXJk",
+          "dWVUaW1lTXMYAiABKAMSDAoEdHlwZRgDIAEoBRIQCgh1bmlxdWVJZBgEIAEo",
+          "AxpHChBFdENoYW50SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgC",
+          "IAEoCzITLnJvbXNnLk1vdW50RXRjaGFudDoCOAEi9gEKDERCTW91bnRzSW5m",
+          "bxIzCghtb3VudElkcxgBIAMoCzIhLnJvbXNnLkRCTW91bnRzSW5mby5Nb3Vu",
+          "dElkc0VudHJ5Ei8KBm1vdW50cxgCIAMoCzIfLnJvbXNnLkRCTW91bnRzSW5m",
+          "by5Nb3VudHNFbnRyeRpBCg1Nb3VudElkc0VudHJ5EgsKA2tleRgBIAEoBRIf",
+          "CgV2YWx1ZRgCIAEoCzIQLnJvbXNnLk1vdW50SW5mbzoCOAEaPQoLTW91bnRz",
+          "RW50cnkSCwoDa2V5GAEgASgDEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuREJN",
+          "b3VudDoCOAEi4wIKEkRCTXVsdGlEdW5nZW9uSW5mbxI/CgtkdW5nZW9uSW5m",
+          "bxgBIAMoCzIqLnJvbXNnLkRCTXVsdGlEdW5nZW9uSW5mby5EdW5nZW9uSW5m",
+          "b0VudHJ5EhMKC2ZpcnN0U2V0dGVkGAIgASgIEhMKC2pvYlBvc2l0aW9uGAMg",
+          "ASgDElcKF211bHRpRHVuZ2VvblVubG9ja0luZGV4GAQgAygLMjYucm9tc2cu",
+          "REJNdWx0aUR1bmdlb25JbmZvLk11bHRpRHVuZ2VvblVubG9ja0luZGV4RW50",
+          "cnkaSQoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASABKAUSJAoFdmFsdWUY",
+          "AiABKAsyFS5yb21zZy5EQk11bHRpRHVuZ2VvbjoCOAEaPgocTXVsdGlEdW5n",
+          "ZW9uVW5sb2NrSW5kZXhFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
+          "KAM6AjgBIuICChFEQk5ld0FjdGl2aXR5SW5mbxJACgxhY3Rpdml0eUluZm8Y",
+          "ASADKAsyKi5yb21zZy5EQk5ld0FjdGl2aXR5SW5mby5BY3Rpdml0eUluZm9F",
+          "bnRyeRJKChFhY3Rpdml0eVR5cGVTdGF0ZRgCIAMoCzIvLnJvbXNnLkRCTmV3",
+          "QWN0aXZpdHlJbmZvLkFjdGl2aXR5VHlwZVN0YXRlRW50cnkSFQoNbmV3QWN0",
+          "aXZpdGllcxgDIAEoAxpOChFBY3Rpdml0eUluZm9FbnRyeRILCgNrZXkYASAB",
+          "KAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5QbGF5ZXJBY3Rpdml0eUluZm86",
+          "AjgBGlgKFkFjdGl2aXR5VHlwZVN0YXRlRW50cnkSCwoDa2V5GAEgASgDEi0K",
+          "BXZhbHVlGAIgASgLMh4ucm9tc2cuUGxheWVyQWN0aXZpdHlUeXBlU3RhdGU6",
+          "AjgBIj0KDERCT2RpblN0YXR1ZRIOCgZjdXJFeHAYASABKAMSDQoFY3VyTHYY",
+          "AiABKAMSDgoGaW5pdGVkGAMgASgFIo0CCg5EQk9uZVBpZWNlSW5mbxJJChJk",
+          "dW5nZW9uTWluUGFzc1RpbWUYASADKAsyLS5yb21zZy5EQk9uZVBpZWNlSW5m",
+          "by5EdW5nZW9uTWluUGFzc1RpbWVFbnRyeRI/Cg1ucGNQdW5pc2hUaW1lGAIg",
+          "AygLMigucm9tc2cuREJPbmVQaWVjZUluZm8uTnBjUHVuaXNoVGltZUVudHJ5",
+          "GjkKF0R1bmdlb25NaW5QYXNzVGltZUVudHJ5EgsKA2tleRgBIAEoAxINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEaNAoSTnBjUHVuaXNoVGltZUVudHJ5EgsKA2tleRgB",
+          "IAEoBRINCgV2YWx1ZRgCIAEoBToCOAEi1QIKDkRCUGFyYWdvbkxldmVsEjsK",
+          "C2FjdGl2ZUdyb3VwGAEgAygLMiYucm9tc2cuREJQYXJhZ29uTGV2ZWwuQWN0",
+          "aXZlR3JvdXBFbnRyeRILCgNleHAYAiABKAMSEAoIZXh0cmFBZGQYAyABKAMS",
+          "EgoKbGVmdFBvaW50cxgEIAEoAxIKCgJsdhgFIAEoBRIPCgdsdlBvd2VyGAYg",
+          "ASgFEjcKCXJ1bmVncm91cBgHIAMoCzIkLnJvbXNnLkRCUGFyYWdvbkxldmVs",
+          "LlJ1bmVncm91cEVudHJ5GjIKEEFjdGl2ZUdyb3VwRW50cnkSCwoDa2V5GAEg",
+          "ASgFEg0KBXZhbHVlGAIgASgFOgI4ARpJCg5SdW5lZ3JvdXBFbnRyeRILCgNr",
+          "ZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5QYXJhZ29uTGV2ZWxS",
+          "dW5lOgI4ASKiAwoOREJQZXJzb25hbEluZm8SEQoJY3VyUGxhbklkGAEgASgF",
+          "EjcKCXBsYW5JbmZvcxgCIAMoCzIkLnJvbXNnLkRCUGVyc29uYWxJbmZvLlBs",
+          "YW5JbmZvc0VudHJ5EjsKC3VubG9ja0luZm9zGAMgAygLMiYucm9tc2cuREJQ",
+          "ZXJzb25hbEluZm8uVW5sb2NrSW5mb3NFbnRyeRI7Cgt1cHZvdGVUaW1lcxgE",
+          "IAMoCzImLnJvbXNnLkRCUGVyc29uYWxJbmZvLlVwdm90ZVRpbWVzRW50cnka",
+          "RQoOUGxhbkluZm9zRW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgL",
+          "MhMucm9tc2cuUGVyc29uYWxJbmZvOgI4ARpPChBVbmxvY2tJbmZvc0VudHJ5",
+          "EgsKA2tleRgBIAEoBRIqCgV2YWx1ZRgCIAEoCzIbLnJvbXNnLkRCUGVyc29u",
+          "YWxVbmxvY2tJbmZvOgI4ARoyChBVcHZvdGVUaW1lc0VudHJ5EgsKA2tleRgB",
+          "IAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEihwEKFERCUGVyc29uYWxVbmxvY2tJ",
+          "bmZvEj0KCXVubG9ja01hcBgBIAMoCzIqLnJvbXNnLkRCUGVyc29uYWxVbmxv",
+          "Y2tJbmZvLlVubG9ja01hcEVudHJ5GjAKDlVubG9ja01hcEVudHJ5EgsKA2tl",
+          "eRgBIAEoBRINCgV2YWx1ZRgCIAEoCDoCOAEi2wQKCURCUGV0SW5mbxITCgtj",
+          "dXJyZW50UGxhbhgBIAEoBRIXCg9pbmN1YmF0aW9uQ291bnQYAiABKAMSFQoN",
+          "aW5jdWJhdGlvbkV4cBgDIAEoAxIzChFpbmN1YmF0aW9uSGlzdG9yeRgEIAMo",
+          "CzIYLnJvbXNnLkRCSW5jdWJhdGVIaXN0b3J5EhQKDGluY3ViYXRpb25MdhgF",
+          "IAEoBRI8Cg5pbmN1YmF0aW9uU2xvdBgGIAMoCzIkLnJvbXNnLkRCUGV0SW5m",
+          "by5JbmN1YmF0aW9uU2xvdEVudHJ5Eg4KBmluaXRlZBgHIAEoCBIuCgdsaXN0",
+          "UGV0GAggAygLMh0ucm9tc2cuREJQZXRJbmZvLkxpc3RQZXRFbnRyeRIWCg5v",
+          "bk9wZW5VSVJvb21MdhgJIAEoBRIMCgRwZXRzGAogASgDEjQKCnNldHVwUGxh",
+          "bnMYCyADKAsyIC5yb21zZy5EQlBldEluZm8uU2V0dXBQbGFuc0VudHJ5EhAK",
+          "CHNraXBBbmltGAwgASgIGkgKE0luY3ViYXRpb25TbG90RW50cnkSCwoDa2V5",
+          "GAEgASgDEiAKBXZhbHVlGAIgASgLMhEucm9tc2cuREJTbG90SW5mbzoCOAEa",
+          "PgoMTGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRIdCgV2YWx1ZRgCIAEoCzIO",
+          "LnJvbXNnLlBldERhdGE6AjgBGkgKD1NldHVwUGxhbnNFbnRyeRILCgNrZXkY",
+          "ASABKAUSJAoFdmFsdWUYAiABKAsyFS5yb21zZy5EQlBldFNldFVwUGxhbjoC",
+          "OAEihw0KFURCUGxheWVySW5mb0luY3JlbWVudBIUCgxhY3Rpdml0eUluZm8Y",
+          "ASABKAMSFAoMYWN0aXZpdHlUYXNrGAIgASgDEhEKCWFkdmVudHVyZRgDIAEo",
+          "AxI1ChJhZHZlbnR1cmVHcm91cERhdGEYBCABKAsyGS5yb21zZy5BZHZlbnR1",
+          "cmVHcm91cERhdGESFgoOYXJlYUNvbmN1ckluZm8YBSABKAMSDwoHYXVjdGlv",
+          "bhgGIAEoAxITCgtiYXJyb29tSW5mbxgHIAEoAxISCgpiYXR0bGVEYXRhGAgg",
+          "ASgDEhMKC2JhdHRsZUdsb3J5GAkgASgDEhYKDmJhdHRsZVBhc3NJbmZvGAog",
+          "ASgDEhUKDWNhcmVlclNwZWNpYWwYCyABKAMSGAoQY2FzdWFsQmF0dGxlSW5m",
+          "bxgMIAEoAxInCgtjaGlja2VuSW5mbxgNIAEoCzISLnJvbXNnLkNoaWNrZW5J",
+          "bmZvEhEKCWNsYXNzSW5mbxgOIAEoAxIrCg1jbGllbnRTREtJbmZvGA8gASgL",
+          "MhQucm9tc2cuQ2xpZW50U0RLSW5mbxIZChFkYWlseUFjdGl2aXR5SW5mbxgQ",
+          "IAEoAxIYChBkcmFnb25Jc2xhbmRJbmZvGBEgASgDEhIKCmVtYmxlbUluZm8Y",
+          "EiABKAMSFQoNZW1vamlQbGF5SW5mbxgTIAEoAxIWCg5maXJzdEhlYXJ0RGF0",
+          "YRgUIAEoAxIYChBmcmllbmRTeXN0ZW1JbmZvGBUgASgDEjEKEGZ1bmN0aW9u",
+          "T3BlbkluZm8YFiABKAsyFy5yb21zZy5GdW5jdGlvbk9wZW5JbmZvEhQKDGdh",
+          "bWVMb2NhdGlvbhgXIAEoAxIRCglnZW5yZUluZm8YGCABKAMSEQoJZ3VpZGVJ",
+          "bmZvGBkgASgDEhgKEGhhc0NsaWVudFNES0luZm8YGiABKAgSFwoPaGFzR2Ft",
+          "ZUxvY2F0aW9uGBsgASgIEhYKDmhhc05ld1JvbGVGbGFnGBwgASgIEhQKDGhl",
+          "cm9pY1NwaXJpdBgdIAEoAxITCgtsaWJyYXJ5SW5mbxgeIAEoAxITCgtsaWZl",
+          "am9iSW5mbxgfIAEoAxITCgtsb3R0ZXJ5RGF0YRggIAEoAxITCgttYWlsUGVy",
+          "c2lzdBghIAEoAxIRCgltYXRjaEluZm8YIiABKAMSMQoQbXVsdGlEdW5nZW9u",
+          "SW5mbxgjIAEoCzIXLnJvbXNnLk11bHRpRHVuZ2VvbkluZm8SFwoPbmV3QWN0",
+          "aXZpdHlJbmZvGCQgASgDEhMKC25ld1JvbGVGbGFnGCUgASgDEhMKC29mZmxp",
+          "bmVJbmZvGCYgASgDEhQKDG9uZVBpZWNlSW5mbxgnIAEoAxIUCgxwYXJhZ29u",
+          "TGV2ZWwYKCABKAMSDwoHcGF5SW5mbxgpIAEoAxIpCgxwZXJzb25hbEluZm8Y",
+          "KiABKAsyEy5yb21zZy5QZXJzb25hbEluZm8SDwoHcGV0SW5mbxgrIAEoAxIX",
+          "Cg9wb3B1bGFyaXR5VmFsdWUYLCABKAMSGQoRcXVlc3Rpb25uYWlyZURhdGEY",
+          "LSABKAMSKQoMcmVzdHJpY3RJbmZvGC4gASgLMhMucm9tc2cuUmVzdHJpY3RJ",
+          "bmZvEhIKCnJldml2ZUluZm8YLyABKAMSEwoLcm9sZUdtdERhdGEYMCABKAMS",
+          "EgoKc2Vhc29uSW5mbxgxIAEoAxISCgpzZWFzb25QYWdlGDIgASgDEhQKDHNl",
+          "YXNvblJlZmluZRgzIAEoAxIUCgxzZWFzb25UYWxlbnQYNCABKAMSEAoIc2hv",
+          "cEluZm8YNSABKAMSEQoJc2llZ2VEYXRhGDYgASgDEjEKEHNvY2lhbE91dGZp",
+          "dERhdGEYNyABKAsyFy5yb21zZy5Tb2NpYWxPdXRmaXREYXRhEhIKCnN0YWxs",
+          "c0luZm8YOCABKAMSFwoPc3RvcmFnZUhvbGVJbmZvGDkgASgDEhcKD3N5c3Rl",
+          "bVJlc2V0SW5mbxg6IAEoAxIUCgxzeXN0ZW1Td2l0Y2gYOyABKAMSEQoJdG90",
+          "ZW1JbmZvGDwgASgDEhEKCXRyYWRlTG9jaxg9IAEoAxIaChJ0cmFpbmluZ0dy",
+          "b3VuZEluZm8YPiABKAMSFAoMdHJlYXN1cmVJbmZvGD8gASgDEhUKDXVzZXJU",
+          "cmFkZUluZm8YQCABKAMSFAoMd2FyZFJvYmVJbmZvGEEgASgDEhIKCndpemFy",
+          "ZEluZm8YQiABKAMiFQoTREJRdWVzdGlvbm5haXJlRGF0YSKcAQoOREJSZXN0",
+          "cmljdEluZm8SPwoNcmVzdHJpY3RDb3VudBgBIAMoCzIoLnJvbXNnLkRCUmVz",
+          "dHJpY3RJbmZvLlJlc3RyaWN0Q291bnRFbnRyeRpJChJSZXN0cmljdENvdW50",
+          "RW50cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuUmVz",
+          "dHJpY3RJbmZvOgI4ASLFAgoVREJSb2xlQWNoaWV2ZW1lbnRJbmZvElQKFGFj",
+          "aGlldmVtZW50TGV2ZWxJbmZvGAEgAygLMjYucm9tc2cuREJSb2xlQWNoaWV2",
+          "ZW1lbnRJbmZvLkFjaGlldmVtZW50TGV2ZWxJbmZvRW50cnkSNgoFaW5mb3MY",
+          "AiADKAsyJy5yb21zZy5EQlJvbGVBY2hpZXZlbWVudEluZm8uSW5mb3NFbnRy",
+          "eRpYChlBY2hpZXZlbWVudExldmVsSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIq",
+          "CgV2YWx1ZRgCIAEoCzIbLnJvbXNnLkFjaGlldmVtZW50TGV2ZWxJbmZvOgI4",
+          "ARpECgpJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxIlCgV2YWx1ZRgCIAEoCzIW",
+          "LnJvbXNnLkFjaGlldmVtZW50SW5mbzoCOAEi5gQKD0RCUm9sZUd1aWxkSW5m",
+          "bxJOChRhY3RpdmVSZXdhcmRSZWNlaXZlZBgBIAMoCzIwLnJvbXNnLkRCUm9s",
+          "ZUd1aWxkSW5mby5BY3RpdmVSZXdhcmRSZWNlaXZlZEVudHJ5EhUKDWNhbnRC",
+          "ZUludml0ZWQYAiABKAgSLgoLY2F0U2hvcEluZm8YAyABKAsyGS5yb21zZy5E",
+          "Qkd1aWxkQ2F0U2hvcEluZm8SJwoJZ3VpbGRJY29uGAQgASgLMhQucm9tc2cu",
+          "R3VpbGRIZWFkSWNvbhIPCgdndWlsZElkGAUgASgDEhUKDWd1aWxkTGVhZGVy",
+          "SWQYBiABKAMSFgoOZ3VpbGRMZWFkZXJKb2IYByABKAUSFwoPZ3VpbGRMZWFk",
+          "ZXJOYW1lGAggASgJEhEKCWd1aWxkTmFtZRgJIAEoCRIZChFoaXN0b3J5Q29u",
+          "dHJpYnV0ZRgKIAEoAxIVCg1ob25vck9mZmljaWFsGAsgASgDEgoKAmlkGAwg",
+          "ASgDEhoKEmlzQ2F0U2hvcEFsbFN1Ym1pdBgNIAEoCBITCgtsYXN0R3VpbGRJ",
+          "ZBgOIAEoAxIcChRtdWx0aUFwcGxpY2F0aW9uVGltZRgPIAEoAxIQCghvZmZp",
+          "Y2lhbBgQIAEoAxISCgpwdW5pc2hUaW1lGBEgASgDEicKBXJpZ2h0GBIgASgL",
+          "Mhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSDgoGc3RhdHVzGBMgASgFGjsK",
+          "GUFjdGl2ZVJld2FyZFJlY2VpdmVkRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgDOgI4ASLVAgoPREJSb2xlU2llZ2VEYXRhEjAKC2ZhdGlndWVJ",
+          "bmZvGAEgASgLMhsucm9tc2cuVGVycml0b3J5RmF0aWd1ZUluZm8SRgoQZ3Vp",
+          "bGRWYWxvclBvaW50cxgCIAMoCzIsLnJvbXNnLkRCUm9sZVNpZWdlRGF0YS5H",
+          "dWlsZFZhbG9yUG9pbnRzRW50cnkSKAoMaGlzdG9yeUhvbm9yGAMgASgLMhIu",
+          "cm9tc2cuUGxheWVySG9ub3ISEwoLaG9ub3JQb2ludHMYBCABKAMSHAoUaXNS",
+          "b3lhbFF1YWxpZmljYXRpb24YBSABKAgSHQoVaXNTZW5pb3JRdWFsaWZpY2F0",
+          "aW9uGAYgASgIEhMKC3ZhbG9yUG9pbnRzGAcgASgDGjcKFUd1aWxkVmFsb3JQ",
+          "b2ludHNFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBIg0K",
+          "C0RCU2NlbmVJbmZvIhYKFERCU2NlbmVJbmZvSW5jcmVtZW50IvAFCgxEQlNl",
+          "YXNvblBhZ2USUwoYaGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhGAEgAygLMjEu",
+          "cm9tc2cuREJTZWFzb25QYWdlLkhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUVu",
+          "dHJ5EkIKD2hpc3RvcnlTbmFwc2hvdBgCIAEoCzIpLnJvbXNnLlNlYXNvblBh",
+          "Z2VIaXN0b3J5RnVuY3Rpb25TY29yZURhdGESPwoOaG9ub3JCYWRnZURhdGEY",
+          "AyADKAsyJy5yb21zZy5EQlNlYXNvblBhZ2UuSG9ub3JCYWRnZURhdGFFbnRy",
+          "eRJNChVtYWlsUmV3YXJkUmVjZWl2ZUluZm8YBCADKAsyLi5yb21zZy5EQlNl",
+          "YXNvblBhZ2UuTWFpbFJld2FyZFJlY2VpdmVJbmZvRW50cnkSTQoVcmFua1Jl",
+          "d2FyZFJlY2VpdmVJbmZvGAUgAygLMi4ucm9tc2cuREJTZWFzb25QYWdlLlJh",
+          "bmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5GmoKHUhpc3RvcnlGdW5jdGlvblNj",
+          "b3JlRGF0YUVudHJ5EgsKA2tleRgBIAEoBRI4CgV2YWx1ZRgCIAEoCzIpLnJv",
+          "bXNnLlNlYXNvblBhZ2VIaXN0b3J5RnVuY3Rpb25TY29yZURhdGE6AjgBGlYK",
+          "E0hvbm9yQmFkZ2VEYXRhRW50cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIg",
+          "ASgLMh8ucm9tc2cuU2Vhc29uUGFnZUhvbm9yQmFkZ2VEYXRhOgI4ARpRChpN",
+          "YWlsUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNrZXkYASABKAUSIgoFdmFs",
+          "dWUYAiABKAsyEy5yb21zZy5GdW5jdGlvbkxpc3Q6AjgBGlEKGlJhbmtSZXdh",
+          "cmRSZWNlaXZlSW5mb0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2YWx1ZRgCIAEo",
+          "CzITLnJvbXNnLkZ1bmN0aW9uTGlzdDoCOAEi8QsKFURCU2Vhc29uUGFnZUlu",
+          "Y3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgI",
+          "ElwKGGhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YRgKIAMoCzI6LnJvbXNnLkRC",
+          "U2Vhc29uUGFnZUluY3JlbWVudC5IaXN0b3J5RnVuY3Rpb25TY29yZURhdGFF",
+          "bnRyeRJTCg9oaXN0b3J5U25hcHNob3QYFCABKAsyOi5yb21zZy5EQlNlYXNv",
+          "blBhZ2VJbmNyZW1lbnQuaGlzdG9yeVNuYXBzaG90RmllbGRJbmNyZW1lbnQS",
+          "SAoOaG9ub3JCYWRnZURhdGEYHiADKAsyMC5yb21zZy5EQlNlYXNvblBhZ2VJ",
+          "bmNyZW1lbnQuSG9ub3JCYWRnZURhdGFFbnRyeRJWChVtYWlsUmV3YXJkUmVj",
+          "ZWl2ZUluZm8YKCADKAsyNy5yb21zZy5EQlNlYXNvblBhZ2VJbmNyZW1lbnQu",
+          "TWFpbFJld2FyZFJlY2VpdmVJbmZvRW50cnkSVgoVcmFua1Jld2FyZFJlY2Vp",
+          "dmVJbmZvGDIgAygLMjcucm9tc2cuREJTZWFzb25QYWdlSW5jcmVtZW50LlJh",
+          "bmtSZXdhcmRSZWNlaXZlSW5mb0VudHJ5GnoKJmhpc3RvcnlGdW5jdGlvblNj",
+          "b3JlRGF0YUZpZWxkSW5jcmVtZW50EjgKA2FsbBgBIAEoCzIpLnJvbXNnLlNl",
+          "YXNvblBhZ2VIaXN0b3J5RnVuY3Rpb25TY29yZURhdGFIABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZRpiCh1oaXN0b3J5U25hcHNob3RGaWVsZEluY3JlbWVu",
+          "dBI4CgNhbGwYASABKAsyKS5yb21zZy5TZWFzb25QYWdlSGlzdG9yeUZ1bmN0",
+          "aW9uU2NvcmVEYXRhSABCBwoFdmFsdWUaZgocaG9ub3JCYWRnZURhdGFGaWVs",
+          "ZEluY3JlbWVudBIuCgNhbGwYASABKAsyHy5yb21zZy5TZWFzb25QYWdlSG9u",
+          "b3JCYWRnZURhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZRphCiNtYWls",
+          "UmV3YXJkUmVjZWl2ZUluZm9GaWVsZEluY3JlbWVudBIiCgNhbGwYASABKAsy",
+          "Ey5yb21zZy5GdW5jdGlvbkxpc3RIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
+          "ZRphCiNyYW5rUmV3YXJkUmVjZWl2ZUluZm9GaWVsZEluY3JlbWVudBIiCgNh",
+          "bGwYASABKAsyEy5yb21zZy5GdW5jdGlvbkxpc3RIABINCgNkZWwYAyABKAhI",
+          "AEIHCgV2YWx1ZRqEAQodSGlzdG9yeUZ1bmN0aW9uU2NvcmVEYXRhRW50cnkS",
+          "CwoDa2V5GAEgASgFElIKBXZhbHVlGAIgASgLMkMucm9tc2cuREJTZWFzb25Q",
+          "YWdlSW5jcmVtZW50Lmhpc3RvcnlGdW5jdGlvblNjb3JlRGF0YUZpZWxkSW5j",
+          "cmVtZW50OgI4ARpwChNIb25vckJhZGdlRGF0YUVudHJ5EgsKA2tleRgBIAEo",
+          "AxJICgV2YWx1ZRgCIAEoCzI5LnJvbXNnLkRCU2Vhc29uUGFnZUluY3JlbWVu",
+          "dC5ob25vckJhZGdlRGF0YUZpZWxkSW5jcmVtZW50OgI4ARp+ChpNYWlsUmV3",
+          "YXJkUmVjZWl2ZUluZm9FbnRyeRILCgNrZXkYASABKAUSTwoFdmFsdWUYAiAB",
+          "KAsyQC5yb21zZy5EQlNlYXNvblBhZ2VJbmNyZW1lbnQubWFpbFJld2FyZFJl",
+          "Y2VpdmVJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGn4KGlJhbmtSZXdhcmRSZWNl",
+          "aXZlSW5mb0VudHJ5EgsKA2tleRgBIAEoBRJPCgV2YWx1ZRgCIAEoCzJALnJv",
+          "bXNnLkRCU2Vhc29uUGFnZUluY3JlbWVudC5yYW5rUmV3YXJkUmVjZWl2ZUlu",
+          "Zm9GaWVsZEluY3JlbWVudDoCOAEingEKDkRCU2Vhc29uUmVmaW5lEjkKCmVx",
+          "dWlwUGFydHMYASADKAsyJS5yb21zZy5EQlNlYXNvblJlZmluZS5FcXVpcFBh",
+          "cnRzRW50cnkaUQoPRXF1aXBQYXJ0c0VudHJ5EgsKA2tleRgBIAEoBRItCgV2",
+          "YWx1ZRgCIAEoCzIeLnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQYXJ0OgI4",
+          "ASKuAQoXREJTZWFzb25SZWZpbmVFcXVpcFBhcnQSRAoLcmVmaW5lU2xvdHMY",
+          "ASADKAsyLy5yb21zZy5EQlNlYXNvblJlZmluZUVxdWlwUGFydC5SZWZpbmVT",
+          "bG90c0VudHJ5Gk0KEFJlZmluZVNsb3RzRW50cnkSCwoDa2V5GAEgASgFEigK",
+          "BXZhbHVlGAIgASgLMhkucm9tc2cuREJTZWFzb25SZWZpbmVTbG90OgI4ASKp",
+          "AQoSREJTZWFzb25SZWZpbmVTbG90EhIKCmFjdGl2ZUF0dHIYASABKAUSRwoP",
+          "Y2FuU2VsZWN0ZWRBdHRyGAIgAygLMi4ucm9tc2cuREJTZWFzb25SZWZpbmVT",
+          "bG90LkNhblNlbGVjdGVkQXR0ckVudHJ5GjYKFENhblNlbGVjdGVkQXR0ckVu",
+          "dHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEisgIKCkRCU2hv",
+          "cEluZm8SRQoSY29sbGVjdENvbW1vZGl0aWVzGAEgAygLMikucm9tc2cuREJT",
+          "aG9wSW5mby5Db2xsZWN0Q29tbW9kaXRpZXNFbnRyeRJDChFjb21tb2RpdHlC",
+          "dXlUaW1lcxgCIAMoCzIoLnJvbXNnLkRCU2hvcEluZm8uQ29tbW9kaXR5QnV5",
+          "VGltZXNFbnRyeRIjChtzaG9wcGluZ0NhcnRQcm90b2NvbFZlcnNpb24YAyAB",
+          "KAUaOQoXQ29sbGVjdENvbW1vZGl0aWVzRW50cnkSCwoDa2V5GAEgASgFEg0K",
+          "BXZhbHVlGAIgASgIOgI4ARo4ChZDb21tb2RpdHlCdXlUaW1lc0VudHJ5EgsK",
+          "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEi6wEKC0RCU2tpbGxEYXRh",
+          "EhkKEWN1cnJlbnRBdGtTa2lsbElkGAUgASgFEhgKEGN1cnJlbnRQbGFuSW5k",
+          "ZXgYAiABKAUSFAoMbWF4UGxhbkNvdW50GAEgASgFEisKEG9yaWdpblNraWxs",
+          "V2hlZWwYCCABKAsyES5yb21zZy5Ta2lsbFdoZWVsEioKEHNraWxsQXNzaWdu",
+          "UGxhbnMYBCADKAsyEC5yb21zZy5Ta2lsbFBsYW4SEQoJc2tpbGxMaXN0GAMg",
+          "AygFEiUKCnNraWxsV2hlZWwYBiABKAsyES5yb21zZy5Ta2lsbFdoZWVsInEK",
+          "DkRCU2xvdEl0ZW1JbmZvEikKDGl0ZW1CaW5kSW5mbxgBIAEoCzITLnJvbXNn",
+          "Lkl0ZW1CaW5kSW5mbxIOCgZpdGVtSWQYAiABKAUSEQoJc3RhckxldmVsGAMg",
+          "ASgDEhEKCXRyZWFzdXJlZBgEIAEoAyLaAgoOREJTb2NpYWxPdXRmaXQSTwoV",
+          "c29jaWFsT3V0Zml0Q29udGFpbmVyGAEgAygLMjAucm9tc2cuREJTb2NpYWxP",
+          "dXRmaXQuU29jaWFsT3V0Zml0Q29udGFpbmVyRW50cnkSRwoRc29jaWFsT3V0",
+          "Zml0RXF1aXAYAiADKAsyLC5yb21zZy5EQlNvY2lhbE91dGZpdC5Tb2NpYWxP",
+          "dXRmaXRFcXVpcEVudHJ5GloKGlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5",
+          "EgsKA2tleRgBIAEoBRIrCgV2YWx1ZRgCIAEoCzIcLnJvbXNnLlNvY2lhbE91",
+          "dGZpdENvbnRhaW5lcjoCOAEaUgoWU29jaWFsT3V0Zml0RXF1aXBFbnRyeRIL",
+          "CgNrZXkYASABKAUSJwoFdmFsdWUYAiABKAsyGC5yb21zZy5Tb2NpYWxPdXRm",
+          "aXRFcXVpcDoCOAEiNAoRREJTdGFnZVJld2FyZEluZm8SHwoXYWxsU3RhZ2VS",
+          "ZXdhcmRzRmluaXNoZWQYASADKAUimgEKDERCU3RhbGxzSW5mbxIjCgZjdXJU",
+          "YXgYASABKAsyEy5yb21zZy5Mb25nTG9uZ1BhaXISEgoKbmVlZE5vdGlmeRgC",
+          "IAEoCBISCgpzdGFsbEVuZFRzGAMgASgDEhUKDXN0YWxsc1NjZW5lSUQYBCAB",
+          "KAUSJgoJd2Vla01vbmV5GAUgASgLMhMucm9tc2cuTG9uZ0xvbmdQYWlyIskB",
+          "ChFEQlN0b3JhZ2VIb2xlSW5mbxITCgtjdXJyZW50UGxhbhgBIAEoBRIOCgZp",
+          "bml0ZWQYAiABKAgSQAoMc3RvcmFnZVBsYW5zGAMgAygLMioucm9tc2cuREJT",
+          "dG9yYWdlSG9sZUluZm8uU3RvcmFnZVBsYW5zRW50cnkaTQoRU3RvcmFnZVBs",
+          "YW5zRW50cnkSCwoDa2V5GAEgASgFEicKBXZhbHVlGAIgASgLMhgucm9tc2cu",
+          "REJTdG9yYWdlUGxhbkluZm86AjgBIqkBChFEQlN0b3JhZ2VQbGFuSW5mbxI4",
+          "CghjYXJkSW5mbxgBIAMoCzImLnJvbXNnLkRCU3RvcmFnZVBsYW5JbmZvLkNh",
+          "cmRJbmZvRW50cnkSEAoIcGxhbk5hbWUYAiABKAkaSAoNQ2FyZEluZm9FbnRy",
+          "eRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5EQkluc2Vy",
+          "dENhcmRJbmZvOgI4ASLdAwoKREJUYXNrSW5mbxI/Cg9jb21wbGV0ZVRhc2tO",
+          "dW0YASADKAsyJi5yb21zZy5EQlRhc2tJbmZvLkNvbXBsZXRlVGFza051bUVu",
+          "dHJ5EisKBWluZm9zGAIgAygLMhwucm9tc2cuREJUYXNrSW5mby5JbmZvc0Vu",
+          "dHJ5EjkKDHNlbGVjdEJyYW5jaBgDIAMoCzIjLnJvbXNnLkRCVGFza0luZm8u",
+          "U2VsZWN0QnJhbmNoRW50cnkSQQoQd2FpdFNlbGVjdEJyYW5jaBgEIAMoCzIn",
+          "LnJvbXNnLkRCVGFza0luZm8uV2FpdFNlbGVjdEJyYW5jaEVudHJ5GjYKFENv",
+          "bXBsZXRlVGFza051bUVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
+          "BToCOAEaPQoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSHgoFdmFsdWUYAiAB",
+          "KAsyDy5yb21zZy5UYXNrSW5mbzoCOAEaMwoRU2VsZWN0QnJhbmNoRW50cnkS",
+          "CwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgIOgI4ARo3ChVXYWl0U2VsZWN0",
+          "QnJhbmNoRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASIe",
+          "CgtEQlRpdGxlSW5mbxIPCgd0aXRsZUlkGAEgASgDIj8KFERCVHJhaW5pbmdH",
+          "cm91bmRJbmZvEhcKD2NsYWltZWRBd2FyZElkcxgBIAMoAxIOCgZtYXhEcHMY",
+          "AiABKAMiUwoOREJUcmVhc3VyZUluZm8SDwoHZXZlbnRJZBgBIAEoAxIPCgdn",
+          "cm91cElkGAIgASgDEg4KBml0ZW1JZBgDIAEoAxIPCgdwb2ludElkGAQgASgD",
+          "IpoFCg5EQldhcmRSb2JlSW5mbxJPChVhbGxMaWdodFVwQXBwZWFyYW5jZXMY",
+          "ASADKAsyMC5yb21zZy5EQldhcmRSb2JlSW5mby5BbGxMaWdodFVwQXBwZWFy",
+          "YW5jZXNFbnRyeRJDCg9hcHBlYXJhbmNlUGxhbnMYAiADKAsyKi5yb21zZy5E",
+          "QldhcmRSb2JlSW5mby5BcHBlYXJhbmNlUGxhbnNFbnRyeRJPChVjdXJVc2VB",
+          "cHBlYXJhbmNlQXR0cnMYAyADKAsyMC5yb21zZy5EQldhcmRSb2JlSW5mby5D",
+          "dXJVc2VBcHBlYXJhbmNlQXR0cnNFbnRyeRJHChFjdXJVc2VBcHBlYXJhbmNl",
+          "cxgEIAMoCzIsLnJvbXNnLkRCV2FyZFJvYmVJbmZvLkN1clVzZUFwcGVhcmFu",
+          "Y2VzRW50cnkSDgoGaXNJbml0GAUgASgIEhYKDmxpa2VBcHBlYXJhbmNlGAYg",
+          "AygDEhAKCHdhcmRyb2JlGAcgASgDGlUKGkFsbExpZ2h0VXBBcHBlYXJhbmNl",
+          "c0VudHJ5EgsKA2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRC",
+          "QXBwZWFyYW5jZUluZm86AjgBGk8KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsK",
+          "A2tleRgBIAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCQXBwZWFyYW5j",
+          "ZVBsYW46AjgBGjwKGkN1clVzZUFwcGVhcmFuY2VBdHRyc0VudHJ5EgsKA2tl",
+          "eRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaOAoWQ3VyVXNlQXBwZWFyYW5j",
+          "ZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIuMDCg1E",
+          "QldpbGRBRktJbmZvEi8KD2N1cnJlbnRTbmFwc2hvdBgBIAEoCzIWLnJvbXNn",
+          "LkFGS0Ryb3BTbmFwc2hvdBJEChBkYWlseURyb3BSZWNvcmRzGAIgAygLMiou",
+          "cm9tc2cuREJXaWxkQUZLSW5mby5EYWlseURyb3BSZWNvcmRzRW50cnkSHgoW",
+          "aGlnaE11bHRpcGxpZXJQYXVzZWRBdBgDIAEoAxIhChloaWdoTXVsdGlwbGll",
+          "clRpbWVTZWNvbmRzGAQgASgDEhsKE2lzSGlnaE1hZ25pZmljYXRpb24YBSAB",
+          "KAgSDgoGaXNJbml0GAYgASgIEhMKC2lzU3VzcGVuZGVkGAcgASgIEhkKEW1v",
+          "bnN0ZXJDb2xsZWN0aW9uGAggAygDEjAKEHByZXZpb3VzU25hcHNob3QYCSAB",
+          "KAsyFi5yb21zZy5BRktEcm9wU25hcHNob3QSHQoVc3VtSGlnaE11bHRpcGxp",
+          "ZXJUaW1lGAogASgDEhYKDnRvZGF5S2lsbENvdW50GAsgASgFGlIKFURhaWx5",
+          "RHJvcFJlY29yZHNFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsy",
+          "GS5yb21zZy5EYWlseUFGS0Ryb3BSZWNvcmQ6AjgBIg4KDERCV2l6YXJkSW5m",
+          "byKTAgoSRGFpbHlBRktEcm9wUmVjb3JkEkkKEG1vbnN0ZXJLaWxsQ291bnQY",
+          "ASADKAsyLy5yb21zZy5EYWlseUFGS0Ryb3BSZWNvcmQuTW9uc3RlcktpbGxD",
+          "b3VudEVudHJ5EkMKDWl0ZW1Ecm9wQ291bnQYAiADKAsyLC5yb21zZy5EYWls",
+          "eUFGS0Ryb3BSZWNvcmQuSXRlbURyb3BDb3VudEVudHJ5GjcKFU1vbnN0ZXJL",
+          "aWxsQ291bnRFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgB",
+          "GjQKEkl0ZW1Ecm9wQ291bnRFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUY",
+          "AiABKAM6AjgBIhMKEURhaWx5QWN0aXZpdHlJbmZvImAKEERhbWFnZVJlc3Vs",
+          "dEluZm8SDAoEZHN0cxgBIAMoAxIaChJlbnN1cmVSb3dzRnJvbURzdHMYAiAB",
+          "KAMSEQoJc2Vzc2lvbklkGAMgASgDEg8KB3NraWxsSUQYBCABKAUiOAoVRGVs",
+          "RW1vamlDb2xsZWN0aW9uUnNwEg8KB2Vtb2ppSWQYASABKAUSDgoGcmVzdWx0",
+          "GAIgASgFIiYKFERpc2Nvbm5lY3RDbGllbnRJbmZvEg4KBnJlYXNvbhgBIAEo",
+          "BSIgCh5EcmFnb25Jc2xhbmRDbGFpbVJhbmtSZXdhcmRSZXEiMwoeRHJhZ29u",
+          "SXNsYW5kQ2xhaW1SYW5rUmV3YXJkUmVzEhEKCWVycm9yQ29kZRgBIAEoBSIS",
+          "ChBEcmFnb25Jc2xhbmRJbmZvIh0KG0RyYWdvbklzbGFuZFNlYXNvblN0YXRp",
+          "c3RpYyIpChREdW5nZW9uQ2FsbE1lbWJlclJlcRIRCglkdW5nZW9uSUQYASAB",
+          "KAUiOQoURHVuZ2VvbkNhbGxNZW1iZXJSc3ASEQoJZHVuZ2VvbklEGAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoBSI9ChZEdW5nZW9uRW1vamlJbnN0YWxsUmVxEhEK",
+          "CWR1bmdlb25JZBgBIAEoAxIQCghlbW9qaUlkcxgCIAMoBSIpChdEdW5nZW9u",
+          "RW1vamlJbnN0YWxsUmVzcBIOCgZyZXN1bHQYASABKAUiYQoaRHVuZ2VvblBs",
+          "YXllclN0YXRpc3RpY3NOdGYSEAoIcGxheWVySWQYASABKAMSMQoOc3RhdGlz",
+          "dGljc0luZm8YAiABKAsyGS5yb21zZy5Sb2xlU3RhdGlzdGljc0luZm8iVQoT",
+          "RHVuZ2VvblJlc3VsdE5vdGlmeRIQCghyZXN1bHRJZBgBIAEoCRIsCgpyZXN1",
+          "bHRJbmZvGAIgASgLMhgucm9tc2cuRHVuZ2VvblJlc3VsdEluZm8iOwojRHVu",
+          "Z2VvblN0YXRpc3RpY3NJbmZvV2l0aER1bmdlb25SZXESFAoMc3RhaXN0aWNz",
+          "SWRzGAEgAygDInoKJER1bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9u",
+          "UmVzcBJCChFkdW5nZW9uU3RhdGlzdGljcxgBIAMoCzInLnJvbXNnLkR1bmdl",
+          "b25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEoBSI4",
+          "Cg1FZGl0b3JUZWFtUmVxEhIKCmluZGV4Rmlyc3QYASABKAUSEwoLaW5kZXhT",
+          "ZWNvbmQYAiABKAUiWwoORWRpdG9yVGVhbVJlc3ASEgoKaW5kZXhGaXJzdBgB",
+          "IAEoAxITCgtpbmRleFNlY29uZBgCIAEoAxIQCghvcGVyR3VpZBgDIAEoAxIO",
+          "CgZyZXN1bHQYBCABKAUiEwoRRWZmZWN0aXZlQmluZFR5cGUibgoKRWxpdGVH",
+          "cm91cBImCgxlbGl0VW5pdERhdGEYASADKAsyEC5yb21zZy5FbGl0ZVVuaXQS",
+          "JwoJbGFiZWxUeXBlGAIgASgOMhQucm9tc2cuRW51bUxhYmVsVHlwZRIPCgd2",
+          "ZXJzaW9uGAMgASgFIkUKFkVsaXRlR3JvdXBDaGFuZ2VOb3RpZnkSKwoQY3Vy",
+          "cmVudEVsaXRlRGF0YRgBIAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiLAoJRWxp",
+          "dGVVbml0Eg0KBWluZGV4GAEgASgFEhAKCHBsYXllcklkGAIgASgDIikKEkVt",
+          "YmxlU3dpdGNoUGxhblJlcRITCgt0YXJnZXRJbmRleBgBIAEoBSI6ChNFbWJs",
+          "ZVN3aXRjaFBsYW5SZXNwEhMKC2N1cnJlbnRQbGFuGAEgASgFEg4KBnJlc3Vs",
+          "dBgCIAEoBSIMCgpFbWJsZW1JbmZvIjwKF0VtYmxlbVBsYW5DaGFuZ2VOYW1l",
+          "UmVxEgwKBG5hbWUYASABKAkSEwoLdGFyZ2V0SW5kZXgYAiABKAUiKgoYRW1i",
+          "bGVtUGxhbkNoYW5nZU5hbWVSZXNwEg4KBnJlc3VsdBgBIAEoBSI4ChRFbW9q",
+          "aUludml0ZUFjY2VwdFJlcRIPCgdlbW9qaUlkGAEgASgFEg8KB293bmVySWQY",
+          "AiABKAMiJgoURW1vamlJbnZpdGVBY2NlcHRSc3ASDgoGcmVzdWx0GAEgASgF",
+          "IlkKDkVtb2ppSW52aXRlTnRmEg8KB2Vtb2ppSWQYASABKAMSEgoKZXhwaXJl",
+          "VGltZRgCIAEoAxIPCgdvd25lcklkGAMgASgDEhEKCW93bmVyTmFtZRgEIAEo",
+          "CSI4ChRFbW9qaUludml0ZVJlZnVzZVJlcRIPCgdlbW9qaUlkGAEgASgFEg8K",
+          "B293bmVySWQYAiABKAMiJgoURW1vamlJbnZpdGVSZWZ1c2VSc3ASDgoGcmVz",
+          "dWx0GAEgASgFIjAKDkVtb2ppSW52aXRlUmVxEg8KB2Vtb2ppSWQYASABKAUS",
+          "DQoFdXVpZHMYAiADKAMiYQoWRW1vamlJbnZpdGVSZXNwb25zZU50ZhIPCgdl",
+          "bW9qaUlkGAEgASgFEhEKCWVycm9yQ29kZRgCIAEoBRIRCglpbnZpdGVlSWQY",
+          "AyABKAMSEAoIaXNBY2NlcHQYBCABKAgiWAoORW1vamlJbnZpdGVSc3ASDwoH",
+          "ZW1vamlJZBgBIAEoAxISCgpleHBpcmVUaW1lGAIgASgDEhEKCWludml0ZWVJ",
+          "ZBgDIAMoBBIOCgZyZXN1bHQYBCABKAUiDwoNRW1vamlQbGF5SW5mbyIkChFF",
+          "bW9qaVN0YXJ0UGxheVJlcRIPCgdlbW9qaUlkGAEgASgFIiMKEUVtb2ppU3Rh",
+          "cnRQbGF5UnNwEg4KBnJlc3VsdBgBIAEoBSISChBFbW9qaVN0b3BQbGF5UnNw",
+          "Ih4KDEVudGVyVGVhbVJlcRIOCgZ0ZWFtSWQYASABKAMiLwoNRW50ZXJUZWFt",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDIhgKFkVudGl0",
+          "eURhbWFnZVNob3dSZXN1bHQiaAoTRW50aXR5Um9sZVNraWxsSW5mbxIQCghh",
+          "Y3Rpb25NcxgBIAEoBRIMCgRmYWNlGAIgASgCEg8KB3NraWxsSUQYAyABKAUS",
+          "DQoFc3JjSUQYBCABKAMSEQoJc3RhcnRUaW1lGAUgASgDIjMKFEVxdWlwU29j",
+          "aWFsT3V0Zml0UmVxEg0KBWNmZ0lkGAEgASgDEgwKBHR5cGUYAiABKAUiIwoU",
+          "RXF1aXBTb2NpYWxPdXRmaXRSZXMSCwoDZXJyGAEgASgFIk8KFkVxdWlwbWVu",
+          "dENhcmRJbnNlcnRSZXESEAoIY2FyZEd1aWQYASABKAMSEAoIZXF1aXBQb3MY",
+          "AiABKAUSEQoJc2xvdEluZGV4GAMgASgFIocBChdFcXVpcG1lbnRDYXJkSW5z",
+          "ZXJ0UmVzcBIQCghjYXJkR3VpZBgBIAEoAxIlCghjYXJkSW5mbxgCIAEoCzIT",
+          "LnJvbXNnLkl0ZW1CYXNlSW5mbxIQCghlcXVpcFBvcxgDIAEoAxIOCgZyZXN1",
+          "bHQYBCABKAUSEQoJc2xvdEluZGV4GAUgASgDIoQCChlFcXVpcG1lbnRDYXJk",
+          "VHJhbnNmZXJSZXNwEikKDGRlc3RDYXJkSW5mbxgBIAEoCzITLnJvbXNnLkl0",
+          "ZW1CYXNlSW5mbxIqCgxkZXN0RXF1aXBQb3MYAiABKA4yFC5yb21zZy5FcXVp",
+          "cEdyaWRUeXBlEhUKDWRlc3RFcXVpcFNsb3QYAyABKAUSDgoGcmVzdWx0GAQg",
+          "ASgFEigKC3NyY0NhcmRJbmZvGAUgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZv",
+          "EikKC3NyY0VxdWlwUG9zGAYgASgOMhQucm9tc2cuRXF1aXBHcmlkVHlwZRIU",
+          "CgxzcmNFcXVpcFNsb3QYByABKAUiDwoNRXF1aXBtZW50SW5mbyIPCg1GYXRp",
+          "Z3VlTm90aWZ5IhAKDkZpcnN0SGVhcnREYXRhIj0KG0ZpcnN0SGVhcnRHZXRT",
+          "Y29yZVJld2FyZFJlcRIQCghyZXdhcmRJZBgBIAEoAxIMCgR0eXBlGAIgASgD",
+          "Ii4KHEZpcnN0SGVhcnRHZXRTY29yZVJld2FyZFJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIjoKGkZpcnN0SGVhcnRHZXRUYXNrUmV3YXJkUmVxEg4KBnRhc2tJZBgB",
+          "IAEoAxIMCgR0eXBlGAIgASgDIi0KG0ZpcnN0SGVhcnRHZXRUYXNrUmV3YXJk",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUipAMKFUZpcnN0SGVhcnRUYXNrQ2ZnRGF0",
+          "YRI6CgdjZmdEYXRhGAEgAygLMikucm9tc2cuRmlyc3RIZWFydFRhc2tDZmdE",
+          "YXRhLkNmZ0RhdGFFbnRyeRJACgpnZXRSZXdhcmRzGAIgAygLMiwucm9tc2cu",
+          "Rmlyc3RIZWFydFRhc2tDZmdEYXRhLkdldFJld2FyZHNFbnRyeRIOCgZzY29y",
+          "ZXMYAyABKAMSNgoFdGFza3MYBCADKAsyJy5yb21zZy5GaXJzdEhlYXJ0VGFz",
+          "a0NmZ0RhdGEuVGFza3NFbnRyeRIZChFpc0FsbFRhc2tDb21wbGV0ZRgFIAEo",
+          "CBouCgxDZmdEYXRhRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgD",
+          "OgI4ARoxCg9HZXRSZXdhcmRzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVl",
+          "GAIgASgDOgI4ARpHCgpUYXNrc0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1",
+          "ZRgCIAEoCzIZLnJvbXNnLkZpcnN0SGVhcnRUYXNrSW5mbzoCOAEiYAoSRmly",
+          "c3RIZWFydFRhc2tJbmZvEg4KBnRhc2tJZBgBIAEoAxIqCgZzdGF0dXMYAiAB",
+          "KA4yGi5yb21zZy5GaXJzdEhlYXJ0VGFza1N0YXRlEg4KBnNjb3JlcxgDIAMo",
+          "AyIuChxGbHlpbmdEcmFnb25Bc3Npc3RQcm9kdWNlUmVzEg4KBnJlc3VsdBgB",
+          "IAEoBSIxCh9GbHlpbmdEcmFnb25DZXJlbW9ueVRodW1ic1VwUmVzEg4KBnJl",
+          "c3VsdBgBIAEoBSIwCh5GbHlpbmdEcmFnb25Db21wbGV0ZVByb2R1Y2VSZXMS",
+          "DgoGcmVzdWx0GAEgASgFIkkKGUZseWluZ0RyYWdvblByb2R1Y3ROb3RpZnkS",
+          "LAoEaW5mbxgBIAEoCzIeLnJvbXNnLkZseWluZ0RyYWdvblByb2R1Y2VJbmZv",
+          "Ii8KHUZseWluZ0RyYWdvblNlbGZBY2NlbGVyYXRlUmVzEg4KBnJlc3VsdBgB",
+          "IAEoBSI3ChtGbHlpbmdEcmFnb25TdGFydFByb2R1Y2VSZXESGAoQZXh0cmFS",
+          "ZXdhcmRJbmRleBgBIAEoBSItChtGbHlpbmdEcmFnb25TdGFydFByb2R1Y2VS",
+          "ZXMSDgoGcmVzdWx0GAEgASgFIhIKEEZyaWVuZFN5c3RlbUluZm8ilwEKEEZ1",
+          "bmN0aW9uT3BlbkluZm8SSQoRZnVuY3Rpb25PcGVuSW5mb3MYASADKAsyLi5y",
+          "b21zZy5GdW5jdGlvbk9wZW5JbmZvLkZ1bmN0aW9uT3BlbkluZm9zRW50cnka",
+          "OAoWRnVuY3Rpb25PcGVuSW5mb3NFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
+          "dWUYAiABKAg6AjgBIgUKA0dJRCJ/Cg1HYXRoZXJKb2JJbmZvEjoKC2l0ZW1E",
+          "ZXRhaWxzGAEgAygLMiUucm9tc2cuR2F0aGVySm9iSW5mby5JdGVtRGV0YWls",
+          "c0VudHJ5GjIKEEl0ZW1EZXRhaWxzRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgFOgI4ASIsChpHZW5lcmF0ZUFGS0Ryb3BTbmFwc2hvdFJzcBIO",
+          "CgZyZXN1bHQYASABKAUihQEKCUdlbnJlSW5mbxIyCglzeXN0ZW1NYXAYASAD",
+          "KAsyHy5yb21zZy5HZW5yZUluZm8uU3lzdGVtTWFwRW50cnkaRAoOU3lzdGVt",
+          "TWFwRW50cnkSCwoDa2V5GAEgASgFEiEKBXZhbHVlGAIgASgLMhIucm9tc2cu",
+          "REJHZW5yZVBsYW46AjgBIncKIUdldER1bmdlb25TdGF0aXN0aWNzSW5EdW5n",
+          "ZW9uUmVzcBJCChFkdW5nZW9uU3RhdGlzdGljcxgBIAEoCzInLnJvbXNnLkR1",
+          "bmdlb25TdGF0aXN0aWNzSW5mb1dpdGhEdW5nZW9uEg4KBnJlc3VsdBgCIAEo",
+          "BSJBChRHZXRFbGl0ZUdyb3VwRGF0YVJlcxIpCg5lbGl0ZUdyb3VwRGF0YRgB",
+          "IAMoCzIRLnJvbXNnLkVsaXRlR3JvdXAiXAoTR2V0R3VpbGRDYW1wRmlyZVJz",
+          "cBIzCgxub3dTdGFnZUluZm8YASABKAsyHS5yb21zZy5HdWlsZENhbXBGaXJl",
+          "U3RhZ2VJbmZvEhAKCHNob3dMaXN0GAIgAygDIkoKFEdldEd1aWxkSXRlbURh",
+          "dGFSZXNwEiIKBGluZm8YASABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEg4K",
+          "BnJlc3VsdBgCIAEoBSJ6CiBHZXRHdWlsZFdhcnRpbWVUb29sQmVsb25nTGlz",
+          "dFJzcBJGChVpdGVtUGVybWlzc2lvbkFsbERhdGEYASADKAsyJy5yb21zZy5H",
+          "dWlsZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIOCgZyZXN1bHQYAiAB",
+          "KAUiOwoZR2V0UmVjaGFyZ2VGaXJzdEF3YXJkUmVzcBIOCgZpZExpc3QYASAD",
+          "KAMSDgoGcmVzdWx0GAIgASgFIjQKDkdldFRlYW1MaXN0UmVxEhAKCGFyZWFJ",
+          "bmZvGAEgASgJEhAKCHRhcmdldElkGAIgASgDIjsKD0dldFRlYW1MaXN0UmVz",
+          "cBIoCgRsaXN0GAEgAygLMhoucm9tc2cuVGVhbVRvdGFsU2ltcGxlSW5mbyIM",
+          "CgpHbG9iYWxJbmZvIhQKEkdsb2JhbE9iamVjdE5vdGlmeSILCglHbG9yeVN5",
+          "bmMiLQobR3Jvd3RoQ2xhc3NHZXRSYW5rUmV3YXJkUmVxEg4KBnJhbmtJZBgB",
+          "IAEoBSI9ChtHcm93dGhDbGFzc0dldFJhbmtSZXdhcmRSc3ASDgoGcmFua0lk",
+          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBSJCChdHdWFyZGlhbkVmZmVjdE5vdGlm",
+          "eUFjaxIOCgZjYXN0ZXIYASABKAMSFwoPcHJvdmlkZXJTa2lsbElkGAIgASgF",
+          "IgsKCUd1aWRlSW5mbyJCChFHdWlsZEFjdGl2aXR5SW5mbxITCgtjdXJBY3Rp",
+          "dml0eRgBIAEoAxIYChBsYXN0V2Vla0FjdGl2aXR5GAIgASgDImcKE0d1aWxk",
+          "QXBwbHlFbnRlckluZm8SEQoJYXBwbHlUaW1lGAEgASgDEg4KBmNhcmVlchgC",
+          "IAEoBRINCgVsZXZlbBgDIAEoBRIMCgRuYW1lGAQgASgJEhAKCHBsYXllcklE",
+          "GAUgASgDIkEKF0d1aWxkQXR0YWNrQ2l0eUJ1aWxkUmVxEgwKBGZhY2UYASAB",
+          "KAMSGAoDcG9zGAIgASgLMgsucm9tc2cuVmVjMyJRChhHdWlsZEF0dGFja0Np",
+          "dHlCdWlsZFJlc3ASJQoEaXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGlt",
+          "ZUl0ZW0SDgoGcmVzdWx0GAIgASgFIp8KChZHdWlsZEJhc2VJbmZvQ2hhbmdl",
+          "TnRmEioKCGFjdGl2aXR5GAEgASgLMhgucm9tc2cuR3VpbGRBY3Rpdml0eUlu",
+          "Zm8SFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEjoKBGJhc2UYAyABKAsyLC5y",
+          "b21zZy5HdWlsZEJhc2VJbmZvQ2hhbmdlTnRmLkJhc2VDaGFuZ2VJbmZvEhcK",
+          "D2Jyb2FkRW1haWxMaW1pdBgEIAEoBRIjCgVidWlsZBgFIAEoCzIULnJvbXNn",
+          "Lkd1aWxkQnVpbGRpbmcSLQoOZ3VpbGRCb251c0RhdGEYBiABKAsyFS5yb21z",
+          "Zy5HdWlsZEJvbnVzSW5mbxIVCg1pc0xlYWd1ZUVsaXRlGAcgASgIEiMKBWl0",
+          "ZW1zGAggASgLMhQucm9tc2cuR3VpbGRJdGVtRGF0YRIWCg5qb2luTGV2ZWxM",
+          "aW1pdBgJIAEoBRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYCiABKAMSJAoFcGVh",
+          "Y2gYCyABKAsyFS5yb21zZy5HdWlsZFBlYWNoSW5mbxImCghyZXNvdXJjZRgM",
+          "IAEoCzIULnJvbXNnLkd1aWxkUmVzb3VyY2USMwoRc2hvcENvbW1vZGl0eURh",
+          "dGEYDSADKAsyGC5yb21zZy5TaG9wQ29tbW9kaXR5SW5mbxI0CgJ0cBgOIAEo",
+          "DjIoLnJvbXNnLkd1aWxkQmFzZUluZm9DaGFuZ2VOdGYuQ2hhbmdlVHlwZRIx",
+          "ChJ1bkxvY2tIZWFkSWNvbkRhdGEYECADKAsyFS5yb21zZy5VbkxvY2tIZWFk",
+          "SWNvbhr4AQoOQmFzZUNoYW5nZUluZm8SEAoIYW5ub3VuY2UYASABKAkSFAoM",
+          "aGlzdG9yeU5hbWVzGAIgAygJEhoKEmxhc3RDaGFuZ2VOYW1lVGltZRgDIAEo",
+          "AxIcChRsYXN0Q2hhbmdlTm90aWNlVGltZRgEIAEoBRINCgVsZXZlbBgFIAEo",
+          "BRIWCg5tYXhNZW1iZXJDb3VudBgGIAEoAxIMCgRuYW1lGAcgASgJEg4KBm5v",
+          "dGljZRgIIAEoCRIbChNwZW5kaW5nTWVyZ2VHdWlsZElkGAkgASgDEiIKBnN0",
+          "YXR1cxgKIAEoDjISLnJvbXNnLkd1aWxkU3RhdHVzIr8DCgpDaGFuZ2VUeXBl",
+          "EiIKHkNoYW5nZVR5cGVfQ2hhbmdlQWN0aXZpdHlCb251cxAAEiQKIENoYW5n",
+          "ZVR5cGVfQ2hhbmdlQXV0b0FjY2VwdEFwcGx5EAESGQoVQ2hhbmdlVHlwZV9D",
+          "aGFuZ2VCYXNlEAISHwobQ2hhbmdlVHlwZV9DaGFuZ2VCcm9hZEVtYWlsEAMS",
+          "HQoZQ2hhbmdlVHlwZV9DaGFuZ2VCdWlsZGluZxAEEiIKHkNoYW5nZVR5cGVf",
+          "Q2hhbmdlR3VpbGRBY3Rpdml0eRAFEhkKFUNoYW5nZVR5cGVfQ2hhbmdlSXRl",
+          "bRAGEiMKH0NoYW5nZVR5cGVfQ2hhbmdlSm9pbkxldmVsTGltaXQQBxIgChxD",
+          "aGFuZ2VUeXBlX0NoYW5nZUxlYWd1ZUVsaXRlEAgSGgoWQ2hhbmdlVHlwZV9D",
+          "aGFuZ2VQZWFjaBAJEh0KGUNoYW5nZVR5cGVfQ2hhbmdlUmVzb3VyY2UQChIm",
+          "CiJDaGFuZ2VUeXBlX0NoYW5nZVNob3BDb21tb2RpdHlJbmZvEAsSIwofQ2hh",
+          "bmdlVHlwZV9DaGFuZ2VVbkxvY2tIZWFkSWNvbhAMIlcKDkd1aWxkQm9udXNJ",
+          "bmZvEicKCmJvbnVzSXRlbXMYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8S",
+          "HAoUaGFzU2VuZEFjdGl2aXR5Qm9udXMYAiABKAgiPQoSR3VpbGRCcm9hZEVt",
+          "YWlsUmVxEicKA3JlcRgBIAEoCzIaLnJvbXNnLkd1aWxkQnJvYWRFbWFpbElu",
+          "Zm8iWgoTR3VpbGRCcm9hZEVtYWlsUmVzcBIXCg9icm9hZEVtYWlsTGltaXQY",
+          "ASABKAUSGgoSbmV4dEJyb2FkRW1haWxUaW1lGAIgASgDEg4KBnJlc3VsdBgD",
+          "IAEoBSIqChRHdWlsZEJ1aWxkTGV2ZWxVcFJlcRISCgpidWlsZGluZ0lEGAEg",
+          "ASgDIlMKFUd1aWxkQnVpbGRMZXZlbFVwUmVzcBISCgpidWlsZGluZ0lEGAEg",
+          "ASgDEhYKDmVuZExldmVsVXBUaW1lGAIgASgDEg4KBnJlc3VsdBgDIAEoAyJK",
+          "Cg1HdWlsZEJ1aWxkaW5nEhIKCmJ1aWxkaW5nSUQYASABKAMSFgoOZW5kTGV2",
+          "ZWxVcFRpbWUYAiABKAMSDQoFbGV2ZWwYAyABKAMiSwodR3VpbGRDYW1wRmly",
+          "ZUFkZEFjY2VsZXJhbnRSZXESFgoOYWNjZWxlYW50Q2ZnSWQYASABKAMSEgoK",
+          "Y2FtcEZpcmVJZBgCIAEoAyIvCh1HdWlsZENhbXBGaXJlQWRkQWNjZWxlcmFu",
+          "dFJzcBIOCgZyZXN1bHQYASABKAUiHQobR3VpbGRDYW1wRmlyZUJvc3NEZWFk",
+          "Tm90aWZ5IngKJUd1aWxkQ2FtcEZpcmVDcmVhdGVNb25zdGVyRnJ1aXROb3Rp",
+          "ZnkSIQoMZGVhZFBvc2lpdG9uGAEgASgLMgsucm9tc2cuVmVjMxIsCgVpbmZv",
+          "cxgCIAMoCzIdLnJvbXNnLkNyZWF0ZU1vbnN0ZXJGcnVpdEluZm8iGwoZR3Vp",
+          "bGRDYW1wRmlyZUZpbmlzaE5vdGlmeSJPChlHdWlsZENhbXBGaXJlSHVycmF5",
+          "Tm90aWZ5EjIKCmh1cnJheVR5cGUYASABKA4yHi5yb21zZy5HdWlsZENhbXBG",
+          "aXJlSHVycmF5VHlwZSJmChxHdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJJbmZv",
+          "EhEKCWF3YXJkTGlzdBgBIAMoAxIRCglib251c1Nob3cYAiABKAMSDgoGYnVm",
+          "ZklkGAMgASgDEhAKCHBsYXllcklkGAQgASgDIm0KHkd1aWxkQ2FtcEZpcmVM",
+          "dWNreVBsYXllck5vdGlmeRISCgphd2FyZExldmVsGAEgASgDEjcKCnBsYXll",
+          "ckxpc3QYAiADKAsyIy5yb21zZy5HdWlsZENhbXBGaXJlTHVja3lQbGF5ZXJJ",
+          "bmZvImoKFUd1aWxkQ2FtcEZpcmVTaG93SW5mbxINCgVwYXJhbRgBIAEoBRIW",
+          "Cg5zdGFydFRpbWVTdGFtcBgCIAEoAxIqCgR0eXBlGAMgASgOMhwucm9tc2cu",
+          "R3VpbGRDYW1wRmlyZVNob3dUeXBlIpoBChZHdWlsZENhbXBGaXJlU3RhZ2VJ",
+          "bmZvEhAKCGJvc3NEZWFkGAEgASgIEhYKDm5vd0hlbnNoaW5UeXBlGAIgASgF",
+          "EjEKC25vd1Nob3dJbmZvGAMgASgLMhwucm9tc2cuR3VpbGRDYW1wRmlyZVNo",
+          "b3dJbmZvEhAKCG5vd1N0YWdlGAQgASgFEhEKCXN0YXJ0VGltZRgFIAEoAyIn",
+          "ChVHdWlsZENhbmNsZUNyZWF0ZVJlc3ASDgoGcmVzdWx0GAEgASgDImAKFkd1",
+          "aWxkQ2F0U2hvcERlcGFydFJlc3ASJQoFYXdhcmQYASABKAsyFi5yb21zZy5H",
+          "ZXRSZXdhcmROb3RpZnkSDwoHYXdhcmRJZBgCIAEoAxIOCgZyZXN1bHQYAyAB",
+          "KAUiLAoWR3VpbGRDYXRTaG9wSGVscE5vdGlmeRISCgpoZWxwZXJOYW1lGAEg",
+          "ASgJIogBChxHdWlsZENhdFNob3BJdGVtSGVscExpc3RSZXNwEhIKCmRheVZl",
+          "cnNpb24YASABKAMSFgoOaGVscE90aGVyQ291bnQYAiABKAMSDgoGcmVzdWx0",
+          "GAMgASgFEiwKBHNrdXMYBCADKAsyHi5yb21zZy5HdWlsZENhdFNob3BJdGVt",
+          "SGVscFNrdSJWChxHdWlsZENhdFNob3BJdGVtSGVscE90aGVyUmVxEhIKCmRh",
+          "eVZlcnNpb24YASABKAMSEAoIcGxheWVySUQYAiABKAMSEAoIc2t1SW5kZXgY",
+          "AyABKAMidAodR3VpbGRDYXRTaG9wSXRlbUhlbHBPdGhlclJlc3ASDgoGaXRl",
+          "bUlkGAEgASgFEg8KB2l0ZW1OdW0YAiABKAUSEAoIcGxheWVySUQYAyABKAMS",
+          "DgoGcmVzdWx0GAQgASgFEhAKCHNrdUluZGV4GAUgASgDImcKF0d1aWxkQ2F0",
+          "U2hvcEl0ZW1IZWxwU2t1EiYKBGRhdGEYASABKAsyGC5yb21zZy5EQkd1aWxk",
+          "Q2F0U2hvcFNrdRIQCghwbGF5ZXJJRBgCIAEoAxISCgpwbGF5ZXJOYW1lGAMg",
+          "ASgJIkEKGUd1aWxkQ2F0U2hvcEl0ZW1TdWJtaXRSZXESEgoKZGF5VmVyc2lv",
+          "bhgBIAEoAxIQCghza3VJbmRleBgCIAEoAyLUAQoaR3VpbGRDYXRTaG9wSXRl",
+          "bVN1Ym1pdFJlc3ASJQoFYXdhcmQYASABKAsyFi5yb21zZy5HZXRSZXdhcmRO",
+          "b3RpZnkSEAoIY3VyUm91bmQYAiABKAMSJgoEZGF0YRgDIAEoCzIYLnJvbXNn",
+          "LkRCR3VpbGRDYXRTaG9wU2t1EhsKE3JlcUhlbHBlck90aGVyQ291bnQYBCAB",
+          "KAMSDgoGcmVzdWx0GAUgASgFEhAKCHNrdUluZGV4GAYgASgDEhYKDnN1Ym1p",
+          "dHRlZENvdW50GAcgASgFIlUKG0d1aWxkQ2F0U2hvcEl0ZW1XYW50SGVscFJl",
+          "cRISCgpkYXlWZXJzaW9uGAEgASgDEhAKCGlzQ2FuY2xlGAIgASgIEhAKCHNr",
+          "dUluZGV4GAMgASgDIoUBChxHdWlsZENhdFNob3BJdGVtV2FudEhlbHBSZXNw",
+          "EiYKBGRhdGEYASABKAsyGC5yb21zZy5EQkd1aWxkQ2F0U2hvcFNrdRIbChNy",
+          "ZXFIZWxwZXJPdGhlckNvdW50GAIgASgDEg4KBnJlc3VsdBgDIAEoBRIQCghz",
+          "a3VJbmRleBgEIAEoAyIsChZHdWlsZENhdFNob3BSZWZyZXNoUmVxEhIKCmRh",
+          "eVZlcnNpb24YASABKAMiKQoXR3VpbGRDYXRTaG9wUmVmcmVzaFJlc3ASDgoG",
+          "cmVzdWx0GAEgASgFItQBChRHdWlsZENhdFNob3BTaG93UmVzcBIQCghjdXJS",
+          "b3VuZBgBIAEoAxISCgpkYXlWZXJzaW9uGAIgASgDEhYKDmhlbHBPdGhlckNv",
+          "dW50GAMgASgDEhIKCmlzQXdhcmRHb3QYBCABKAgSFAoMcmVmcmVzaFRpbWVz",
+          "GAUgASgDEhkKEXJlcUhlbHBPdGhlckNvdW50GAYgASgDEg4KBnJlc3VsdBgH",
+          "IAEoBRIpCgdza3VEYXRhGAggAygLMhgucm9tc2cuREJHdWlsZENhdFNob3BT",
+          "a3UiVQoWR3VpbGRDaGFuZ2VPZmZpY2lhbFJlcRIRCglyZXNldEVsaXQYASAB",
+          "KAMSEwoLdGFyT2ZmaWNpYWwYAiABKAUSEwoLdGFyUGxheWVySUQYAyABKAMi",
+          "ZgoXR3VpbGRDaGFuZ2VPZmZpY2lhbFJlc3ASEQoJcmVzZXRFbGl0GAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoBRITCgt0YXJPZmZpY2lhbBgDIAEoAxITCgt0YXJQ",
+          "bGF5ZXJJRBgEIAEoAyIyCg9HdWlsZENvbnZlbmVOdGYSEAoIcGxheWVySWQY",
+          "ASABKAMSDQoFdG9rZW4YAiABKAMiIQoPR3VpbGRDb252ZW5lUmVzEg4KBnJl",
+          "c3VsdBgBIAEoBSKQAQoVR3VpbGRDcmVhdGVIZWxwZXJJbmZvEhIKCmJvcm5B",
+          "cmVhSWQYASABKAMSDgoGY2FyZWVyGAIgASgFEhIKCmNyZWF0ZVRpbWUYAyAB",
+          "KAMSEAoIaXNPbmxpbmUYBCABKAgSDQoFbGV2ZWwYBSABKAUSDAoEbmFtZRgG",
+          "IAEoCRIQCghwbGF5ZXJJRBgHIAEoAyIsChlHdWlsZENyZWF0ZUhlbHBlckxl",
+          "YXZlUmVxEg8KB2d1aWxkSWQYASABKAMiPQoaR3VpbGRDcmVhdGVIZWxwZXJM",
+          "ZWF2ZVJlc3ASDwoHZ3VpbGRJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAMiLgoY",
+          "R3VpbGRDcmVhdGVIZWxwZXJMaXN0UmVxEhIKCnNlYXJjaE5hbWUYASABKAki",
+          "ywEKGUd1aWxkQ3JlYXRlSGVscGVyTGlzdFJlc3ASPgoEZGF0YRgBIAMoCzIw",
+          "LnJvbXNnLkd1aWxkQ3JlYXRlSGVscGVyTGlzdFJlc3AuR3VpbGRIZWxwZXJJ",
+          "bmZvEg4KBnJlc3VsdBgCIAEoBRISCgpzZWFyY2hOYW1lGAMgASgJGkoKD0d1",
+          "aWxkSGVscGVySW5mbxISCgpmaW5pc2hUaW1lGAEgASgDEiMKBWd1aWxkGAIg",
+          "ASgLMhQucm9tc2cuR3VpbGRTbmFwSW5mbyLLAQogR3VpbGRDcmVhdGVIZWxw",
+          "ZXJNZW1iZXJDaGFuZ2VOdGYSKgoEaW5mbxgBIAEoCzIcLnJvbXNnLkd1aWxk",
+          "Q3JlYXRlSGVscGVySW5mbxJCCgZzdGF0dXMYAiABKA4yMi5yb21zZy5HdWls",
+          "ZENyZWF0ZUhlbHBlck1lbWJlckNoYW5nZU50Zi5DaGFuZ2VUeXBlIjcKCkNo",
+          "YW5nZVR5cGUSEgoOQ2hhbmdlVHlwZV9BZGQQABIVChFDaGFuZ2VUeXBlX0Rl",
+          "bGV0ZRABIisKF0d1aWxkQ3JlYXRlSGVscGVyT3BlUmVxEhAKCGd1aWxkSWRz",
+          "GAEgAygDIqgBChhHdWlsZENyZWF0ZUhlbHBlck9wZVJlc3ASRgoMaGVscGVy",
+          "UmVzdWx0GAEgAygLMjAucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJPcGVSZXNw",
+          "LmhlbHBlclJlc3VsdERhdGESDgoGcmVzdWx0GAIgASgDGjQKEGhlbHBlclJl",
+          "c3VsdERhdGESDwoHZ3VpbGRJZBgBIAEoAxIPCgdzdWNjZXNzGAIgASgIIoEB",
+          "Cg5HdWlsZENyZWF0ZVJlcRIQCghhbm5vdW5jZRgBIAEoCRIYChBhdXRvQ3Jl",
+          "YXRlSGVscGVyGAIgASgIEiIKBGljb24YAyABKAsyFC5yb21zZy5HdWlsZEhl",
+          "YWRJY29uEgwKBG5hbWUYBCABKAkSEQoJb25seUNoZWNrGAUgASgIIiEKD0d1",
+          "aWxkQ3JlYXRlUmVzcBIOCgZyZXN1bHQYASABKAUiEQoPR3VpbGREZXRhaWxJ",
+          "bmZvIiUKEkd1aWxkRGV0YWlsSW5mb1JlcRIPCgdndWlsZElkGAEgASgDIsIB",
+          "ChNHdWlsZERldGFpbEluZm9SZXNwEikKCWJ1aWxkRGF0YRgBIAMoCzIWLnJv",
+          "bXNnLkRCR3VpbGRCdWlsZGluZxIPCgdndWlsZElkGAIgASgDEjMKEXBsYXll",
+          "ckhpc3RvcnlEYXRhGAMgAygLMhgucm9tc2cuUGxheWVySGlzdG9yeUluZm8S",
+          "DgoGcmVzdWx0GAQgASgFEioKDHNuYXBzaG90RGF0YRgFIAEoCzIULnJvbXNn",
+          "Lkd1aWxkU25hcEluZm8iWwoaR3VpbGREcmFjdWxhU2VsZWN0QnJpZGVOdGYS",
           "JgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNlEhUKDWJy",
-          "aWRlUGxheWVySWQYAiABKAMSKAoNcmVzY3VlckVudGl0eRgDIAEoCzIRLnJv",
-          "bXNnLkVudGl0eUJhc2USFwoPcmVzY3VlclBsYXllcklkGAQgASgDEg8KB3dp",
-          "bkNhbXAYBSABKAUicwobR3VpbGREcmFjdWxhV2VkZGluZ1N0YXRlTnRmEiYK",
-          "C2JyaWRlRW50aXR5GAEgASgLMhEucm9tc2cuRW50aXR5QmFzZRIVCg1icmlk",
-          "ZVBsYXllcklkGAIgASgDEhUKDXN0YWdlMlNjZW5lSWQYAyABKAMiQQocR3Vp",
-          "bGREdW5nZW9uQ2hhbGxlbmdlT3BlblJlcRISCgpkaWZmaWN1bHR5GAEgASgF",
-          "Eg0KBXN0YWdlGAIgASgFIlIKHUd1aWxkRHVuZ2VvbkNoYWxsZW5nZU9wZW5S",
-          "ZXNwEhIKCmRpZmZpY3VsdHkYASABKAMSDgoGcmVzdWx0GAIgASgFEg0KBXN0",
-          "YWdlGAMgASgDIlsKGUd1aWxkRHVuZ2VvbkNoYWxsZW5nZVJlc3ASLgoEZGF0",
-          "YRgBIAEoCzIgLnJvbXNnLkd1aWxkRHVuZ2VvbkNoYWxsZW5nZVN5bmMSDgoG",
-          "cmVzdWx0GAIgASgFIqACCg1HdWlsZEVkaXRSZXNwEhAKCGFubm91bmNlGAEg",
-          "ASgJEhcKD2F1dG9BY2NlcHRBcHBseRgCIAEoCBIYChBhdXRvQ3JlYXRlSGVs",
-          "cGVyGAMgASgIEhUKDWNhbnRCZUludml0ZWQYBCABKAgSIgoEaWNvbhgFIAEo",
-          "CzIULnJvbXNnLkd1aWxkSGVhZEljb24SFAoMaXNPcGVSZWNydWl0GAYgASgI",
-          "EhYKDmpvaW5MZXZlbExpbWl0GAcgASgFEgwKBG5hbWUYCCABKAkSDgoGbm90",
-          "aWNlGAkgASgJEg4KBnJlc3VsdBgKIAEoBRInCgVyaWdodBgLIAEoCzIYLnJv",
-          "bXNnLkd1aWxkT2ZmaWNhbFJpZ2h0EgoKAnRwGAwgASgFIokCChhHdWlsZEVu",
-          "dGVyQXBwbHlDaGFuZ2VOdGYSOwoGY2hhbmdlGAEgAygLMisucm9tc2cuR3Vp",
-          "bGRFbnRlckFwcGx5Q2hhbmdlTnRmLkFwcGx5Q2hhbmdlGncKC0FwcGx5Q2hh",
-          "bmdlEj4KCmNoYW5nZVR5cGUYASABKA4yKi5yb21zZy5HdWlsZEVudGVyQXBw",
-          "bHlDaGFuZ2VOdGYuQ2hhbmdlVHlwZRIoCgRpbmZvGAIgASgLMhoucm9tc2cu",
-          "R3VpbGRBcHBseUVudGVySW5mbyI3CgpDaGFuZ2VUeXBlEhIKDkNoYW5nZVR5",
-          "cGVfQWRkEAASFQoRQ2hhbmdlVHlwZV9EZWxldGUQASJKChVHdWlsZEVudGVy",
-          "QXBwbHlPcGVSZXESDQoFYWdyZWUYASABKAgSDwoHaXNCYXRjaBgCIAEoCBIR",
-          "CglwbGF5ZXJJZHMYAyADKAMirAEKFkd1aWxkRW50ZXJBcHBseU9wZVJlc3AS",
-          "DQoFYWdyZWUYASABKAgSNAoEZGF0YRgCIAMoCzImLnJvbXNnLkd1aWxkRW50",
-          "ZXJBcHBseU9wZVJlc3AuQXBwbHlSZXMSDwoHaXNCYXRjaBgDIAEoCBIOCgZy",
-          "ZXN1bHQYBCABKAUaLAoIQXBwbHlSZXMSEAoIcGxheWVySWQYASABKAMSDgoG",
-          "cmVzdWx0GAIgASgFIkoKEkd1aWxkRW50ZXJBcHBseVJlcRISCgpiYXRjaEFw",
-          "cGx5GAEgASgDEg4KBmNhbmNlbBgCIAEoCBIQCghndWlsZElkcxgDIAMoAyK2",
-          "AQoTR3VpbGRFbnRlckFwcGx5UmVzcBI7CgthcHBseVJlc3VsdBgBIAMoCzIm",
-          "LnJvbXNnLkd1aWxkRW50ZXJBcHBseVJlc3AuQXBwbHlSZXN1bHQSEgoKYmF0",
-          "Y2hBcHBseRgCIAEoAxIOCgZjYW5jZWwYAyABKAgSDgoGcmVzdWx0GAQgASgF",
-          "Gi4KC0FwcGx5UmVzdWx0Eg8KB2d1aWxkSWQYASABKAMSDgoGcmVzdWx0GAIg",
-          "ASgFIjoKEkd1aWxkRW50ZXJIb21lUmVzcBIUCgxndWlsZFNjZW5lSWQYASAB",
-          "KAMSDgoGcmVzdWx0GAIgASgFImgKDkd1aWxkRXZlbnREYXRhEhIKCmV2ZW50",
-          "Q2ZnSUQYASABKAUSIgoFcGFyYW0YAiABKAsyEy5yb21zZy5MYW5ndWFnZURh",
-          "dGESEAoIcGxheWVySUQYAyADKAMSDAoEdGltZRgEIAEoAyJnCg1HdWlsZEV2",
-          "ZW50UmVxEg0KBWNvdW50GAEgASgDEhEKCWZyb21JbmRleBgCIAEoAxINCgVn",
-          "ZXRVcBgDIAEoCBISCgpvbmx5U2hvd01lGAQgASgIEhEKCXZhbGlkVHlwZRgF",
-          "IAMoAyKKAgoOR3VpbGRFdmVudFJlc3ASDQoFY291bnQYASABKAMSLgoFZGF0",
-          "YXMYAiADKAsyHy5yb21zZy5HdWlsZEV2ZW50UmVzcC5ldmVudERhdGESEQoJ",
-          "ZnJvbUluZGV4GAMgASgDEg0KBWdldFVwGAQgASgIEhEKCWxhc3RJbmRleBgF",
-          "IAEoAxISCgpvbmx5U2hvd01lGAYgASgIEg4KBnJlc3VsdBgHIAEoBRIQCgh0",
-          "b0JvdHRvbRgIIAEoCBINCgV0b1RvcBgJIAEoCBo/CglldmVudERhdGESIwoE",
-          "ZGF0YRgBIAEoCzIVLnJvbXNnLkd1aWxkRXZlbnREYXRhEg0KBWluZGV4GAIg",
-          "ASgDIu0IChBHdWlsZEZ1bGxJbmZvTnRmEi4KDGFjdGl2aXR5SW5mbxgBIAEo",
-          "CzIYLnJvbXNnLkd1aWxkQWN0aXZpdHlJbmZvEhAKCGFubm91bmNlGAIgASgJ",
-          "Ei0KCWFwcGx5SW5mbxgDIAMoCzIaLnJvbXNnLkd1aWxkQXBwbHlFbnRlcklu",
-          "Zm8SFwoPYXV0b0FjY2VwdEFwcGx5GAQgASgIEhgKEGF1dG9DcmVhdGVIZWxw",
-          "ZXIYBSABKAgSFwoPYnJvYWRFbWFpbExpbWl0GAYgASgFEiYKCGJ1aWxkaW5n",
-          "GAcgAygLMhQucm9tc2cuR3VpbGRCdWlsZGluZxI7ChVjcmVhdGVIZWxwZXJB",
-          "cHBseURhdGEYCCADKAsyHC5yb21zZy5HdWlsZENyZWF0ZUhlbHBlckluZm8S",
-          "GwoTY3JlYXRlSGVscGVyRW5kVGltZRgJIAEoAxI2ChBjcmVhdGVIZWxwZXJJ",
-          "bmZvGAogAygLMhwucm9tc2cuR3VpbGRDcmVhdGVIZWxwZXJJbmZvEhIKCmNy",
-          "ZWF0ZVRpbWUYCyABKAMSDAoEZ3VpZBgMIAEoAxIUCgxoaXN0b3J5TmFtZXMY",
-          "DSADKAkSJgoIaWNvbkluZm8YDiABKAsyFC5yb21zZy5HdWlsZEhlYWRJY29u",
-          "Eg4KBmlzSm9pbhgPIAEoCBIVCg1pc0xlYWd1ZUVsaXRlGBAgASgIEiMKBWl0",
-          "ZW1zGBEgASgLMhQucm9tc2cuR3VpbGRJdGVtRGF0YRIWCg5qb2luTGV2ZWxM",
-          "aW1pdBgSIAEoBRIaChJsYXN0Q2hhbmdlTmFtZVRpbWUYEyABKAMSHAoUbGFz",
-          "dENoYW5nZU5vdGljZVRpbWUYFCABKAUSDQoFbGV2ZWwYFSABKAUSGgoSbWF4",
-          "Q3JlYXRlSGVscGVyTnVtGBYgASgDEhYKDm1heE1lbWJlckNvdW50GBcgASgD",
-          "EioKCm1lbWJlckluZm8YGCADKAsyFi5yb21zZy5HdWlsZE1lbWJlckluZm8S",
-          "DAoEbmFtZRgZIAEoCRIaChJuZXh0QnJvYWRFbWFpbFRpbWUYGiABKAMSDgoG",
-          "bm90aWNlGBsgASgJEi4KDG9mZmljYWxSaWdodBgcIAEoCzIYLnJvbXNnLkd1",
-          "aWxkT2ZmaWNhbFJpZ2h0EigKCXBlYWNoSW5mbxgdIAEoCzIVLnJvbXNnLkd1",
-          "aWxkUGVhY2hJbmZvEhsKE3BlbmRpbmdNZXJnZUd1aWxkSWQYHiABKAMSJgoI",
-          "cmVzb3VyY2UYHyABKAsyFC5yb21zZy5HdWlsZFJlc291cmNlEjMKEXNob3BD",
-          "b21tb2RpdHlEYXRhGCAgAygLMhgucm9tc2cuU2hvcENvbW1vZGl0eUluZm8S",
-          "EAoIc2hvcnRVaWQYISABKAMSIgoGc3RhdHVzGCIgASgOMhIucm9tc2cuR3Vp",
-          "bGRTdGF0dXMSMQoSdW5Mb2NrSGVhZEljb25EYXRhGCMgAygLMhUucm9tc2cu",
-          "VW5Mb2NrSGVhZEljb24iCwoJR3VpbGRJbmZvIkMKEUd1aWxkSW52aXRlQWNr",
-          "UmVxEg4KBmFjY2VwdBgBIAEoCBIPCgdndWlsZElEGAIgASgDEg0KBXRva2Vu",
-          "GAMgASgDIkUKEkd1aWxkSW52aXRlQWNrUmVzcBIOCgZhY2NlcHQYASABKAgS",
-          "DwoHZ3VpbGRJRBgCIAEoAxIOCgZyZXN1bHQYAyABKAUiVQoOR3VpbGRJbnZp",
-          "dGVOdGYSIgoEaW5mbxgBIAEoCzIULnJvbXNnLkd1aWxkU25hcEluZm8SEAoI",
-          "cGxheWVySWQYAiABKAMSDQoFdG9rZW4YAyABKAMiNgoOR3VpbGRJbnZpdGVS",
-          "ZXESDwoHaXNCYXRjaBgBIAEoCBITCgt0YXJQbGF5ZXJJRBgCIAMoAyKlAQoP",
-          "R3VpbGRJbnZpdGVSZXNwEjkKDGludml0ZVJlc3VsdBgBIAMoCzIjLnJvbXNn",
-          "Lkd1aWxkSW52aXRlUmVzcC5JbnZpdGVSZXN1bHQSDwoHaXNCYXRjaBgCIAEo",
-          "CBIOCgZyZXN1bHQYAyABKAUaNgoMSW52aXRlUmVzdWx0Eg4KBnJlc3VsdBgB",
-          "IAEoBRIWCg50YXJnZXRQbGF5ZXJJZBgCIAEoAyKCAQoNR3VpbGRJdGVtRGF0",
-          "YRIuCgVpdGVtcxgBIAMoCzIfLnJvbXNnLkd1aWxkSXRlbURhdGEuSXRlbXNF",
-          "bnRyeRpBCgpJdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEo",
-          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiogEKFkd1aWxkSXRlbURhdGFJ",
-          "bmNyZW1lbnQSNwoFaXRlbXMYCiADKAsyKC5yb21zZy5HdWlsZEl0ZW1EYXRh",
-          "SW5jcmVtZW50Lkl0ZW1zRW50cnkaTwoKSXRlbXNFbnRyeRILCgNrZXkYASAB",
-          "KAMSMAoFdmFsdWUYAiABKAsyIS5yb21zZy5JdGVtQmFzZUluZm9GaWVsZElu",
-          "Y3JlbWVudDoCOAEiJwoUR3VpbGRNZW1iZXJJRExpc3RSZXESDwoHZ3VpbGRJ",
-          "RBgBIAEoAyI9ChVHdWlsZE1lbWJlcklETGlzdFJlc3ASFAoMcGxheWVySURM",
-          "aXN0GAEgAygDEg4KBnJlc3VsdBgCIAEoBSLWAQoPR3VpbGRNZW1iZXJJbmZv",
-          "Eg4KBmNhcmVlchgBIAEoBRIVCg1jdXJDb250cmlidXRlGAIgASgDEhEKCWVu",
-          "dGVyVGltZRgDIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgEIAEoAxIYChBs",
-          "YXN0V2Vla0FjdGl2aXR5GAUgASgFEg0KBWxldmVsGAYgASgFEgwKBG5hbWUY",
-          "ByABKAkSEAoIb2ZmaWNpYWwYCCABKAUSEwoLb2ZmbGluZVRpbWUYCSABKAMS",
-          "EAoIcGxheWVySUQYCiABKAMi4QEKGEd1aWxkTWVtYmVySW5mb0NoYW5nZU50",
-          "ZhIkCgRpbmZvGAEgAygLMhYucm9tc2cuR3VpbGRNZW1iZXJJbmZvEjoKBnN0",
-          "YXR1cxgCIAEoDjIqLnJvbXNnLkd1aWxkTWVtYmVySW5mb0NoYW5nZU50Zi5D",
-          "aGFuZ2VUeXBlImMKCkNoYW5nZVR5cGUSEwoPQ2hhbmdlVHlwZV9Kb2luEAAS",
-          "EwoPQ2hhbmdlVHlwZV9LaWNrEAESFAoQQ2hhbmdlVHlwZV9MZWF2ZRACEhUK",
-          "EUNoYW5nZVR5cGVfVXBkYXRlEAMiQAoSR3VpbGRNZW1iZXJLaWNrUmVxEhQK",
-          "DGlmU2luZ2xlS2ljaxgBIAEoCBIUCgx0YXJQbGF5ZXJJRHMYAiADKAMiOwoT",
-          "R3VpbGRNZW1iZXJLaWNrUmVzcBIOCgZyZXN1bHQYASABKAUSFAoMdGFyUGxh",
-          "eWVySURzGAIgAygDIiYKFEd1aWxkTWVtYmVyTGVhdmVSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBSKyAQoOR3VpbGRNZXJnZUluZm8SEAoIYWN0aXZpdHkYASABKAUS",
-          "JgoIYnVpbGRpbmQYAiADKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEgwKBGd1",
-          "aWQYAyABKAMSJgoIaWNvbkluZm8YBCABKAsyFC5yb21zZy5HdWlsZEhlYWRJ",
-          "Y29uEg0KBWxldmVsGAUgASgFEhMKC21lbWJlckNvdW50GAYgASgFEgwKBG5h",
-          "bWUYByABKAkiSQoSR3VpbGRNb25leVJhbmtSZXNwEjMKEXBsYXllckhpc3Rv",
-          "cnlEYXRhGAEgAygLMhgucm9tc2cuUGxheWVySGlzdG9yeUluZm8iDQoLR3Vp",
-          "bGROb3RpZnkiJQoTR3VpbGRQZWFjaEFwcGx5UmVzcBIOCgZyZXN1bHQYASAB",
-          "KAMipAEKDkd1aWxkUGVhY2hJbmZvEhAKCGNhblBlYWNoGAEgASgIEhIKCmlz",
-          "UGVhY2hpbmcYAiABKAgSEQoJbmVlZENvdW50GAMgASgFEhUKDW5leHRQZWFj",
-          "aFRpbWUYBCABKAMSFAoMcGVhY2hFbmRUaW1lGAUgASgDEhQKDHBlYWNoT3du",
-          "ZXJJRBgGIAEoAxIWCg5wZWFjaFBsYXllcklEcxgHIAMoAyIhCg1HdWlsZFBl",
-          "YWNoUmVxEhAKCGlzQ2FuY2xlGAEgASgIIjIKDkd1aWxkUGVhY2hSZXNwEhAK",
-          "CGlzQ2FuY2xlGAEgASgIEg4KBnJlc3VsdBgCIAEoBSJnChVHdWlsZFJlY29t",
-          "bWVuZExpc3RSZXESDQoFY291bnQYASABKAUSEQoJaXNDYW5Kb2luGAIgASgI",
-          "EhgKEGxhc3RHdWlsZFNob3J0SWQYAyABKAMSEgoKc2VhcmNoTmFtZRgEIAEo",
-          "CSJ7ChZHdWlsZFJlY29tbWVuZExpc3RSZXNwEiQKBmd1aWxkcxgBIAMoCzIU",
-          "LnJvbXNnLkd1aWxkU25hcEluZm8SDgoGcmVzdWx0GAIgASgDEhIKCnNlYXJj",
-          "aE5hbWUYAyABKAkSFwoPdG90YWxHdWlsZENvdW50GAQgASgDIoQBChBHdWls",
-          "ZFJlZG90Tm90aWZ5EjYKCmNoYW5nZVR5cGUYASABKA4yIi5yb21zZy5HdWls",
-          "ZFJlZG90Tm90aWZ5LkNoYW5nZVR5cGUSDQoFY291bnQYAiABKAUiKQoKQ2hh",
-          "bmdlVHlwZRIbChdDaGFuZ2VUeXBlX0NyZWF0ZUhlbHBlchAAInMKDUd1aWxk",
-          "UmVzb3VyY2USGAoQYXVjdGlvbk1hdGVyaWFscxgBIAEoAxISCgpjb250cmli",
-          "dXRlGAIgASgDEhEKCW1hdGVyaWFscxgDIAEoAxINCgVtb25leRgEIAEoAxIS",
-          "CgpyZXB1dGF0aW9uGAUgASgDIkIKEkd1aWxkVmVoaWNsZVVzZVJlcRIsCgt2",
-          "ZWhpY2xlSXRlbRgBIAEoCzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0iJAoS",
-          "R3VpbGRWZWhpY2xlVXNlUnNwEg4KBnJlc3VsdBgBIAEoBSIbChlHdWlsZFdh",
-          "cnRpbWVJbmZvSW5jcmVtZW50IjUKEEd1aWxkV2FydGltZUl0ZW0SEQoJaXRl",
-          "bUNvdW50GAEgASgFEg4KBml0ZW1JZBgCIAEoBSKBAQogR3VpbGRXYXJ0aW1l",
-          "SXRlbVBlcm1pc3Npb25DbGllbnQSMwoIaW5mb0xpc3QYASADKAsyIS5yb21z",
-          "Zy5HdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mbxIoCgh0b29sVHlwZRgCIAEo",
-          "DjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSIuChxHdWlsZFdhcnRpbWVTdG9y",
-          "ZUl0ZW1BZGRSZXNwEg4KBnJlc3VsdBgBIAEoBSJbCiJHdWlsZFdhcnRpbWVT",
-          "dG9yZUl0ZW1DYW5jZWxVc2VSZXNwEiUKBGl0ZW0YASABKAsyFy5yb21zZy5H",
-          "dWlsZFdhcnRpbWVJdGVtEg4KBnJlc3VsdBgCIAEoBSJJChhHdWlsZFdhcnRp",
-          "bWVTdG9yZUl0ZW1OdGYSLQoMd2FydGltZUl0ZW1zGAEgAygLMhcucm9tc2cu",
-          "R3VpbGRXYXJ0aW1lSXRlbSJDChpHdWlsZFdhcnRpbWVTdG9yZVByZXBheVJl",
-          "cRIlCgRpdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbSJaChtH",
-          "dWlsZFdhcnRpbWVTdG9yZVByZXBheVJlc3ASKwoKcHJlcGF5SXRlbRgBIAEo",
-          "CzIXLnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIpkB",
-          "CiBHdWlsZFdhcnRpbWVUb29sQmVsb25nRGV0YWlsSW5mbxIQCghiYWdJbmRl",
-          "eBgBIAEoBRI5Cg50b29sQmVsb25nSW5mbxgCIAEoCzIhLnJvbXNnLkd1aWxk",
-          "V2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xUeXBlGAMgASgOMhYucm9t",
-          "c2cuV2FydGltZVRvb2xUeXBlIkoKGkd1aWxkV2FydGltZVRvb2xCZWxvbmdJ",
-          "bmZvEhMKC3JvbGVHdWlsZElkGAEgASgDEhcKD3JvbGVVc2luZ1Rvb2xJZBgC",
-          "IAEoAyJgCiNHdWlsZFdhcnRpbWVUb29sQmVsb25nSW5mb0NoYW5nZU50ZhI5",
-          "CghpbmZvTGlzdBgBIAMoCzInLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxv",
-          "bmdEZXRhaWxJbmZvInAKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUmVx",
-          "EhAKCGJhZ0luZGV4GAEgASgFEhMKC3JvbGVHdWlsZElkGAIgASgDEigKCHRv",
-          "b2xUeXBlGAMgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIoABCh1HdWls",
-          "ZFdhcnRpbWVUb29sQmVsb25nT3BlclJzcBIQCghiYWdJbmRleBgBIAEoAxIO",
-          "CgZyZXN1bHQYAiABKAUSEwoLcm9sZUd1aWxkSWQYAyABKAMSKAoIdG9vbFR5",
-          "cGUYBCABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUieAofR3VpbGRXYXJ0",
-          "aW1lVG9vbEV4Y2hhbmdlT3BlclJlcRITCgtzcmNCYWdJbmRleBgBIAEoBRIW",
-          "Cg50YXJnZXRCYWdJbmRleBgCIAEoBRIoCgh0b29sVHlwZRgDIAEoDjIWLnJv",
-          "bXNnLldhcnRpbWVUb29sVHlwZSKIAQofR3VpbGRXYXJ0aW1lVG9vbEV4Y2hh",
-          "bmdlT3BlclJzcBIOCgZyZXN1bHQYASABKAUSEwoLc3JjQmFnSW5kZXgYAiAB",
-          "KAMSFgoOdGFyZ2V0QmFnSW5kZXgYAyABKAMSKAoIdG9vbFR5cGUYBCABKA4y",
-          "Fi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiZgohR3VpbGRXYXJ0aW1lVG9vbFJv",
-          "bGVQZXJtaXNzaW9uTnRmEhcKD3JvbGVVc2luZ1Rvb2xJZBgBIAEoAxIoCgh0",
-          "b29sVHlwZRgCIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSISChBIYXND",
-          "bGllbnRTREtJbmZvIjwKEUhlcm9Qb3NBY3Rpb25JbmZvEhIKCmFjdGlvbk5h",
-          "bWUYASABKAUSEwoLYWN0aW9uVmFsdWUYAiABKAMiVgoUSGVyb1Bvc0FuZFN5",
-          "U3RhdEluZm8SKQoHYWN0aW9ucxgBIAMoCzIYLnJvbXNnLkhlcm9Qb3NBY3Rp",
-          "b25JbmZvEhMKC3F1ZXJ5UmVhc29uGAIgASgFIi8KGEhlcm9pY1NwaXJpdENo",
-          "YWxsZW5nZVJlcRITCgtjaGFsbGVuZ2VJZBgBIAEoAyInChhIZXJvaWNTcGly",
-          "aXRDaGFsbGVuZ2VSZXMSCwoDZXJyGAEgASgFIjYKE0hlcm9pY1NwaXJpdFBy",
-          "YXlSZXMSHwoDZXJyGAEgASgOMhIucm9tc2cuR2FtZVN2ckNvZGUiCgoISW5T",
-          "dGF0dXMiEwoRSW52ZW50b3J5R3JpZFBsYW4idAoYSW52aXRlQ3JlYXRlSGVs",
-          "cGVyTm90aWZ5Eg8KB2d1aWxkSWQYASABKAMSEQoJZ3VpbGROYW1lGAIgASgJ",
-          "EhMKC2hlbHBlckNvdW50GAMgASgFEhAKCHBsYXllcklkGAQgASgDEg0KBXRv",
-          "a2VuGAUgASgDIjgKGEludml0ZUNyZWF0ZUhlbHBlck9wZVJlcRINCgVhZ3Jl",
-          "ZRgBIAEoCBINCgV0b2tlbhgCIAEoAyIqChhJbnZpdGVDcmVhdGVIZWxwZXJP",
-          "cGVSZXMSDgoGcmVzdWx0GAEgASgFIjQKGkludml0ZUNyZWF0ZUhlbHBlclRv",
-          "a2VuUmVxEhYKDmludml0ZVBsYXllcklkGAEgASgDIjsKGkludml0ZUNyZWF0",
-          "ZUhlbHBlclRva2VuUmVzEg4KBnJlc3VsdBgBIAEoBRINCgV0b2tlbhgCIAEo",
-          "AyIhChFJbnZpdGVJbnRvVGVhbVJlcRIMCgRndWlkGAEgASgDIiQKEkludml0",
-          "ZUludG9UZWFtUmVzcBIOCgZyZXN1bHQYASABKAUiSQoTSW52aXRlTWVyZ2VH",
-          "dWlsZFJlcRIQCghhbm5vdW5jZRgBIAEoCRIPCgdndWlsZGlkGAIgASgFEg8K",
-          "B2lzQWdyZWUYAyABKAgiRwoTSW52aXRlTWVyZ2VHdWlsZFJlcxIPCgdndWls",
-          "ZGlkGAEgASgDEg8KB2lzQWdyZWUYAiABKAgSDgoGcmVzdWx0GAMgASgFIi4K",
-          "C0ludml0ZWVSZXNwEg8KB2lzQWdyZWUYASABKAgSDgoGdGVhbUlkGAIgASgD",
-          "IjEKD0ludml0ZWVSZXNwUmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlk",
-          "GAIgASgDIjAKD0l0ZW1FeGNoYW5nZVJlcRINCgVjb3VudBgBIAEoAxIOCgZp",
-          "dGVtSWQYAiABKAMiIgoQSXRlbUV4Y2hhbmdlUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUiKgoKSXRlbVN0cnVjdBINCgVjb3VudBgBIAEoAxINCgVlbnRyeRgCIAEo",
-          "AyI1ChlMZWFzZUNhcmVlclNwZWNpYWxJdGVtUmVxEhgKEGNhcnRSZW1vdWxk",
-          "Q2ZnSWQYASABKAMiLAoZTGVhc2VDYXJlZXJTcGVjaWFsSXRlbVJzcBIPCgdl",
-          "cnJDb2RlGAEgASgFIh8KDUxlYXZlVGVhbVJlc3ASDgoGcmVzdWx0GAEgASgF",
-          "Im4KD0xpYnJhcnlDYXJkSW5mbxIOCgZjYXJkSWQYASABKAUSFgoOdHJlYXN1",
-          "cmVVbmxvY2sYBSABKAgSEQoJdHJlYXN1cmVkGAQgASgDEg4KBnVubG9jaxgC",
-          "IAEoCBIQCghjYXJkU3RhchgDIAEoBSI6ChRMaWJyYXJ5Q2FyZFVubG9ja1Jl",
-          "cRIOCgZjYXJkSWQYASABKAUSEgoKaXNUcmVhc3VyZRgCIAEoCCI3ChVMaWJy",
-          "YXJ5Q2FyZFVubG9ja1Jlc3ASDgoGY2FyZElkGAEgASgDEg4KBnJlc3VsdBgC",
-          "IAEoBSINCgtMaWJyYXJ5SW5mbyIsChdMaWJyYXJ5TW9uc3RlclVubG9ja1Jl",
-          "cRIRCgltb25zdGVySWQYASABKAUiKgoYTGlicmFyeU1vbnN0ZXJVbmxvY2tS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSIoChVMaWJyYXJ5U3dpdGNoVGhlbWVSZXES",
-          "DwoHdGhlbWVJZBgBIAEoAyI5ChZMaWJyYXJ5U3dpdGNoVGhlbWVSZXNwEg4K",
-          "BnJlc3VsdBgBIAEoBRIPCgd0aGVtZUlkGAIgASgDItsCChBMaWZlSm9iVGl0",
-          "bGVJbmZvEhAKCGpvYkxldmVsGAEgASgFEkMKDmpvYlRpdGxlRGV0YWlsGAIg",
-          "AygLMisucm9tc2cuTGlmZUpvYlRpdGxlSW5mby5Kb2JUaXRsZURldGFpbEVu",
-          "dHJ5EkUKD3NraWxsRXh0cmFTa2lsbBgDIAMoCzIsLnJvbXNnLkxpZmVKb2JU",
-          "aXRsZUluZm8uU2tpbGxFeHRyYVNraWxsRW50cnkaUwoTSm9iVGl0bGVEZXRh",
-          "aWxFbnRyeRILCgNrZXkYASABKAUSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5M",
-          "aWZlSm9iVGl0bGVTa2lsbEluZm86AjgBGlQKFFNraWxsRXh0cmFTa2lsbEVu",
-          "dHJ5EgsKA2tleRgBIAEoBRIrCgV2YWx1ZRgCIAEoCzIcLnJvbXNnLkxpZmVK",
-          "b2JUaXRsZVNraWxsSW5mbzoCOAEi9QEKFUxpZmVKb2JUaXRsZVNraWxsSW5m",
-          "bxItCglleHRyYUluZm8YASABKAsyGi5yb21zZy5NVlBSZXBvcnRQbGF5ZXJJ",
-          "bmZvEkgKDm9wdGlvbmFsU2tpbGxzGAIgAygLMjAucm9tc2cuTGlmZUpvYlRp",
-          "dGxlU2tpbGxJbmZvLk9wdGlvbmFsU2tpbGxzRW50cnkSFQoNb3JpZ2luYWxT",
-          "a2lsbBgDIAEoBRIVCg1zZWxlY3RlZFNraWxsGAQgASgFGjUKE09wdGlvbmFs",
-          "U2tpbGxzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASIS",
-          "ChBMaWZlSm9iVG9vbHNJbmZvIg0KC0xpZmVqb2JJbmZvIgkKB0xvbmdTZXQi",
-          "DQoLTG90dGVyeURhdGEiZQoPTG90dGVyeUl0ZW1EYXRhEhAKCGlzQnJva2Vu",
-          "GAEgASgIEg0KBWlzUGV0GAIgASgIEhEKCWl0ZW1Db3VudBgDIAEoBRIOCgZp",
-          "dGVtSWQYBCABKAUSDgoGcG9vbElkGAUgASgDIigKF0xvdHRlcnlNb2R1bGVE",
-          "YWlseUNvdW50Eg0KBWNvdW50GAEgASgDImMKEUxvdHRlcnlQaXR5UmVjb3Jk",
-          "EhQKDGhpdFBpdHlDb3VudBgEIAEoBRIRCgltdXN0Q291bnQYAiABKAUSEQoJ",
-          "cGl0eUNvdW50GAEgASgFEhIKCnRvdGFsQ291bnQYAyABKAUiXgoPTG90dGVy",
-          "eVBvb2xEYXRhEhIKCmRhaWx5Q291bnQYAyABKAUSDgoGaXNPcGVuGAQgASgI",
-          "EhcKD21heERyYXdUeXBlT3BlbhgGIAEoCBIOCgZwb29sSWQYASABKAUiQwoK",
-          "TG90dGVyeVJlcRIOCgZwb29sSWQYASABKAUSJQoEdHlwZRgCIAEoDjIXLnJv",
-          "bXNnLkVMb3R0ZXJ5UG9vbFR5cGUioAIKC0xvdHRlcnlSZXNwEigKCGl0ZW1M",
-          "aXN0GAEgAygLMhYucm9tc2cuTG90dGVyeUl0ZW1EYXRhEjgKC3BpdHlSZWNv",
-          "cmRzGAIgAygLMiMucm9tc2cuTG90dGVyeVJlc3AuUGl0eVJlY29yZHNFbnRy",
-          "eRIoCghwb29sRGF0YRgDIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YRIO",
-          "CgZyZXN1bHQYBCABKAUSJQoEdHlwZRgFIAEoDjIXLnJvbXNnLkVMb3R0ZXJ5",
-          "UG9vbFR5cGUaTAoQUGl0eVJlY29yZHNFbnRyeRILCgNrZXkYASABKAUSJwoF",
-          "dmFsdWUYAiABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29yZDoCOAEiEAoO",
-          "TUdHdWlsZEluZm9SZXMiEAoOTUdHdWlsZExpc3RSZXMiMgoMTWFpbEl0ZW1M",
-          "aXN0EiIKBWl0ZW1zGAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvIgsKCU1h",
-          "cE5vdGlmeSIMCgpNYXJrTm90aWZ5IgsKCU1hdGNoSW5mbyI8ChZNZWRpY2lu",
-          "ZXNBdXRvVXNlU2V0UmVzEhIKCmF1dG9Vc2VTZXQYASABKAMSDgoGcmVzdWx0",
-          "GAIgASgDIjwKF01lcmdlR3VpbGREZXRhaWxEYXRhUmVxEg8KB2d1aWxkaWQY",
-          "ASABKAMSEAoIaXNJbnZpdGUYAiABKAgiigIKF01lcmdlR3VpbGREZXRhaWxE",
-          "YXRhUmVzEhAKCGFubm91bmNlGAEgASgJEhUKDWNhbk1lcmdlQ291bnQYAiAB",
-          "KAUSLwoQaW52aXRlZEd1aWxkRGF0YRgDIAEoCzIVLnJvbXNnLkd1aWxkTWVy",
-          "Z2VJbmZvEhUKDWxhc3RNZXJnZVRpbWUYBCABKAMSEQoJbWVtYmVyaWRzGAUg",
-          "AygDEisKDG5ld0d1aWxkRGF0YRgGIAEoCzIVLnJvbXNnLkd1aWxkTWVyZ2VJ",
-          "bmZvEg4KBnJlc3VsdBgHIAEoBRIuCg90YXJnZXRHdWlsZERhdGEYCCABKAsy",
-          "FS5yb21zZy5HdWlsZE1lcmdlSW5mbyI0ChBNZXJnZUd1aWxkT3BlUmVxEg8K",
-          "B2d1aWxkaWQYASABKAUSDwoHaXNBZ3JlZRgCIAEoCCIzChBNZXJnZUd1aWxk",
-          "T3BlUmVzEg8KB2d1aWxkaWQYASABKAMSDgoGcmVzdWx0GAIgASgFIiMKDE1v",
-          "dW50RXRjaGFudBITCgtldENoYW50RGF0YRgBIAMoBSJHChZNb3VudEV0Y2hh",
-          "bnRSZWZyZXNoUmVxEg8KB21vdW50SWQYASABKAUSDAoEcGFydBgCIAEoBRIO",
-          "CgZwbGFuSWQYAyABKAUiZAoXTW91bnRFdGNoYW50UmVmcmVzaFJlc3ASDQoF",
-          "Y2ZnSWQYASABKAUSKgoDcmVxGAIgASgLMh0ucm9tc2cuTW91bnRFdGNoYW50",
-          "UmVmcmVzaFJlcRIOCgZyZXN1bHQYAyABKAUiUwoTTW91bnRFdGNoYW50U2F2",
-          "ZVJlcRINCgVjZmdJZBgBIAEoBRIPCgdtb3VudElkGAIgASgFEgwKBHBhcnQY",
-          "AyABKAUSDgoGcGxhbklkGAQgASgFIiYKFE1vdW50RXRjaGFudFNhdmVSZXNw",
-          "Eg4KBnJlc3VsdBgBIAEoBSIuCglNb3VudEluZm8SEAoIaXNSaWRpbmcYASAB",
-          "KAgSDwoHbW91bnRJZBgCIAEoAyI5ChZNb3VudFNldEV0Y2hhbnRQbGFuUmVx",
-          "Eg8KB21vdW50SWQYASABKAUSDgoGcGxhbklkGAIgASgFIikKF01vdW50U2V0",
-          "RXRjaGFudFBsYW5SZXNwEg4KBnJlc3VsdBgBIAEoBSIlCglNc2dEU0luZm8S",
-          "DAoEZGF0YRgBIAEoDBIKCgJpZBgCIAEoAyIRCg9OZXdBY3Rpdml0eUluZm8i",
-          "XAoNTm90aWZ5SW52aXRlZRISCgppbnZpdGVHdWlkGAEgASgDEjcKE3RlYW1U",
-          "b3RhbFNpbXBsZUluZm8YAiABKAsyGi5yb21zZy5UZWFtVG90YWxTaW1wbGVJ",
-          "bmZvIg0KC09mZmxpbmVJbmZvIg4KDE9uZVBpZWNlSW5mbyJFChBQYXJhZ29u",
-          "TGV2ZWxSdW5lEg4KBnBvaW50cxgBIAEoBRIhCgRydW5lGAIgASgLMhMucm9t",
-          "c2cuSXRlbUJhc2VJbmZvImcKGlBhdXNlSGlnaE11bHRpcGxpZXJUaW1lUnNw",
-          "EhsKE2NvbnN1bWVkVGltZVNlY29uZHMYASABKAMSHAoUcmVtYWluaW5nVGlt",
-          "ZVNlY29uZHMYAiABKAMSDgoGcmVzdWx0GAMgASgFIgkKB1BheUluZm8iHwoM",
-          "UGF5UmVzdWx0UmVxEg8KB29yZGVySWQYASABKAkiMAoNUGF5UmVzdWx0UmVz",
-          "cBIPCgdvcmRlcklkGAEgASgJEg4KBnJlc3VsdBgCIAEoBSKcAgoMUGVyc29u",
-          "YWxJbmZvEhUKDWF2YXRhckZyYW1lSWQYASABKAUSEAoIYXZhdGFySWQYAiAB",
-          "KAUSFAoMYmFja2dyb3VuZElkGAMgASgFEiwKCmRlY2FsSW5mb3MYBCADKAsy",
-          "GC5yb21zZy5QZXJzb25hbERlY2FsSW5mbxIMCgRtb29kGAUgASgFEhcKD3Bl",
-          "cnNvbmFsVGl0bGVJZBgGIAEoBRIQCghwbGFuTmFtZRgHIAEoCRIqCglyb2xl",
-          "SW5mb3MYCCADKAsyFy5yb21zZy5QZXJzb25hbFJvbGVJbmZvEhsKE3Nob3dj",
-          "YXNlVmlzaWJsZUxpc3QYCSADKAUSDAoEc2lnbhgKIAEoCRIPCgd0aGVtZUlk",
-          "GAsgASgFIncKElBlcnNvbmFsVXB2b3RlTGlzdBIzCgVpbmZvcxgBIAMoCzIk",
-          "LnJvbXNnLlBlcnNvbmFsVXB2b3RlTGlzdC5JbmZvc0VudHJ5GiwKCkluZm9z",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4ASIJCgdQZXRJ",
-          "bmZvIlcKFFBsYXllckFjdGl2aXR5U3RhdGVzEj8KFGFjdGl2aXR5VGVycml0",
-          "b3J5V2FyGAEgASgLMiEucm9tc2cuUGxheWVyQWN0aXZpdHlUZXJyaXRvcnlX",
-          "YXIiTQofUGxheWVyQWN0aXZpdHlVcGRhdGVTdGF0ZU5vdGlmeRIqCgVzdGF0",
-          "ZRgBIAEoCzIbLnJvbXNnLlBsYXllckFjdGl2aXR5U3RhdGVzIiwKG1BsYXll",
-          "ckdldE1vdW50U2NvcmVBd2FyZFJlcRINCgVpbmRleBgBIAMoAyI9ChxQbGF5",
-          "ZXJHZXRNb3VudFNjb3JlQXdhcmRSZXNwEg0KBWluZGV4GAEgAygDEg4KBnJl",
-          "c3VsdBgCIAEoBSJrChFQbGF5ZXJIaXN0b3J5SW5mbxIXCg9jb250cmlidXRl",
-          "TW9uZXkYASABKAMSGQoRaGlzdG9yeUNvbnRyaWJ1dGUYAiABKAUSEAoIb2Zm",
-          "aWNpYWwYAyABKAUSEAoIcGxheWVySWQYBCABKAMiOAoUUGxheWVyTW91bnRV",
-          "bkxvY2tOdGYSDwoHZW5kVGltZRgBIAEoAxIPCgdyaWRlcklkGAIgASgFIkkK",
-          "FVBsYXllck1vdW50c1NldENmZ1JlcRIPCgdtb3VudElkGAEgASgFEh8KAnRw",
-          "GAIgASgOMhMucm9tc2cuUm8zUmlkZXJUeXBlIksKFlBsYXllck1vdW50c1Nl",
-          "dENmZ1Jlc3ASEAoIY2hhbmdlVHAYASABKAUSDwoHbW91bnRJZBgCIAEoAxIO",
-          "CgZyZXN1bHQYAyABKAUiIQoTUGxheWVyUmlkZXJNb3VudFJlcRIKCgJ0cBgB",
-          "IAEoBSIyChRQbGF5ZXJSaWRlck1vdW50UmVzcBIOCgZyZXN1bHQYASABKAUS",
-          "CgoCdHAYAiABKAUiIgoQUGxvdEFjdGluZ0VuZFJlcRIOCgZwbG90SWQYASAB",
-          "KAMiWQoTUHJlc2V0U2tpbGxPbmx5QnVmZhIRCgliYXRjaERhdGEYASADKAUS",
-          "DwoHZ3VpbGRJZBgCIAEoAxIOCgZsYW5kSWQYAyABKAUSDgoGcm9sZUlkGAQg",
-          "ASgDIlcKFlByZXNldFNraWxsT25seUJ1ZmZOdGYSEgoKYXBwZW5kT25seRgB",
-          "IAEoCBIpCgVpbmZvcxgCIAMoCzIaLnJvbXNnLlByZXNldFNraWxsT25seUJ1",
-          "ZmYiPwoPUHJpbWFyeVNraWxsTnRmEgwKBGZyZWUYASABKAMSDwoHcHJlc3Nl",
-          "ZBgCIAEoCBINCgVza2lsbBgDIAEoAyJXChhQdWxsQ3JlYXRlSGVscGVyQXBw",
-          "bHlSZXMSOwoVY3JlYXRlSGVscGVyQXBwbHlEYXRhGAEgAygLMhwucm9tc2cu",
-          "R3VpbGRDcmVhdGVIZWxwZXJJbmZvInsKFVB1bGxNZXJnZUd1aWxkRGF0YVJl",
-          "cxIoCgpyZWN2SW52aXRlGAEgAygLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIO",
-          "CgZyZXN1bHQYAiABKAUSKAoKc2VuZEludml0ZRgDIAMoCzIULnJvbXNnLkd1",
-          "aWxkU25hcEluZm8iVAoeUHVsbFJlY29tbWVuZE1lcmdlR3VpbGREYXRhUmVz",
-          "EiIKBGRhdGEYASADKAsyFC5yb21zZy5HdWlsZFNuYXBJbmZvEg4KBnJlc3Vs",
-          "dBgCIAEoBSJGCiBRdWVyeUNsaW1iVG93ZXJGaXJzdFBhc3NSYW5nZVJlcRIQ",
-          "CghtYXhMYXllchgBIAEoAxIQCghtaW5MYXllchgCIAEoAyJkCiFRdWVyeUNs",
-          "aW1iVG93ZXJGaXJzdFBhc3NSYW5nZVJlc3ASDgoGcmVzdWx0GAEgASgFEi8K",
-          "B3Jlc3VsdHMYAiADKAsyHi5yb21zZy5DbGltYlRvd2VyRmlyc3RQYXNzRGF0",
-          "YSIqChVRdWVyeUR1bmdlb25SZXN1bHRSZXESEQoJcmVzdWx0SWRzGAEgAygJ",
-          "IkUKFlF1ZXJ5RHVuZ2VvblJlc3VsdFJlc3ASKwoHcmVzdWx0cxgBIAMoCzIa",
-          "LnJvbXNnLkRCRHVuZ2VvblJlc3VsdERhdGEiEwoRUXVlc3Rpb25uYWlyZURh",
-          "dGEiKQoXUXVpY2tDcmVhdGVFbGl0ZVRlYW1SZXMSDgoGcmVzdWx0GAEgASgF",
-          "IkUKFlF1aWNrSm9pbkVsaXRlR3JvdXBSZXESKwoQY3VycmVudEVsaXRlRGF0",
-          "YRgBIAEoCzIRLnJvbXNnLkVsaXRlR3JvdXAiVQoWUXVpY2tKb2luRWxpdGVH",
-          "cm91cFJlcxIrChBjdXJyZW50RWxpdGVEYXRhGAEgASgLMhEucm9tc2cuRWxp",
-          "dGVHcm91cBIOCgZyZXN1bHQYAiABKAUieQoXUmFsbHlUZWFtTWVtYmVyUmVz",
-          "cG9uc2USEgoKaW52aXRlR3VpZBgBIAEoAxIPCgdpc0FncmVlGAIgASgIEhAK",
-          "CG9wZXJHdWlkGAMgASgDEicKCXJhbGx5VHlwZRgEIAEoDjIULnJvbXNnLlJh",
-          "bGx5VGVhbVR5cGUiZwobUmFsbHlUZWFtTWVtYmVyUmVzcG9uc2VSZXNwEg8K",
-          "B2lzQWdyZWUYASABKAgSJwoJcmFsbHlUeXBlGAIgASgOMhQucm9tc2cuUmFs",
-          "bHlUZWFtVHlwZRIOCgZyZXN1bHQYAyABKAUiTAoPUmFsbHlUZWFtTm90aWZ5",
-          "EhAKCG9wZXJHdWlkGAEgASgDEicKCXJhbGx5VHlwZRgCIAEoDjIULnJvbXNn",
-          "LlJhbGx5VGVhbVR5cGUiNwoMUmFsbHlUZWFtUmVxEicKCXJhbGx5VHlwZRgB",
-          "IAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5cGUiSAoNUmFsbHlUZWFtUmVzcBIn",
-          "CglyYWxseVR5cGUYASABKA4yFC5yb21zZy5SYWxseVRlYW1UeXBlEg4KBnJl",
-          "c3VsdBgCIAEoBSIzCh9SZWNlaXZlR3VpbGRXZWVrQWN0aXZlUmV3YXJkUmVx",
-          "EhAKCHJld2FyZElkGAEgASgDIkMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVS",
-          "ZXdhcmRSZXMSDgoGcmVzdWx0GAEgASgFEhAKCHJld2FyZElkGAIgASgDIikK",
-          "F1JlY2VpdmVPZmZsaW5lUmV3YXJkUnNwEg4KBnJlc3VsdBgBIAEoBSJJChJS",
-          "ZWZpbmVUb3RlbUF0dHJSZXESDgoGYXR0cklkGAEgASgDEhEKCXRvdGVtR3Vp",
-          "ZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJaChNSZWZpbmVUb3RlbUF0dHJS",
-          "ZXNwEg4KBmF0dHJJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUSEQoJdG90ZW1H",
-          "dWlkGAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIlEKE1JlZmluZVRvdGVtU2tp",
-          "bGxSZXESFQoNc2tpbGxCb29rR3VpZBgBIAEoAxIRCgl0b3RlbUd1aWQYAiAB",
-          "KAMSEAoIdG90ZW1Qb3MYAyABKAUiYgoUUmVmaW5lVG90ZW1Ta2lsbFJlc3AS",
-          "DgoGcmVzdWx0GAEgASgFEhUKDXNraWxsQm9va0d1aWQYAiABKAMSEQoJdG90",
-          "ZW1HdWlkGAMgASgDEhAKCHRvdGVtUG9zGAQgASgDIiUKFlJlZnJlc2hTb2Np",
-          "YWxPdXRmaXRSZXMSCwoDZXJyGAEgASgFIg4KDFJlc3VsdE5vdGlmeSIMCgpS",
-          "ZXZpdmVJbmZvIg0KC1JvbGVHbXREYXRhIi0KF1JvbGVMb2FkRmluaXNoZWRS",
-          "ZXF1ZXN0GhIKEEdhbWVTdGFydFJlcXVlc3QiPgoXUm9sZVNraWxsUGxheUVm",
-          "ZmVjdEluZm8SEAoIZWZmZWN0SWQYASABKAUSEQoJdGlja1BvaW50GAIgASgD",
-          "IiAKDlJvb21RdWl0Tm90aWZ5Eg4KBnJvb21JZBgBIAEoAyILCglScGNWYWx1",
-          "ZXMiOAoSU2F2ZU1lcmdlTWVtYmVyUmVxEg8KB2d1aWxkaWQYASABKAMSEQoJ",
-          "bWVtYmVyaWRzGAIgAygDIkgKElNhdmVNZXJnZU1lbWJlclJlcxIPCgdndWls",
-          "ZGlkGAEgASgDEhEKCW1lbWJlcmlkcxgCIAMoAxIOCgZyZXN1bHQYAyABKAUi",
-          "EgoQU2NlbmVQb2ludE5vdGlmeSKqAQoVU2Vhc29uUGFnZUdldERhdGFSZXNw",
-          "Ej4KCXJhbmtTY29yZRgBIAMoCzIrLnJvbXNnLlNlYXNvblBhZ2VHZXREYXRh",
-          "UmVzcC5SYW5rU2NvcmVFbnRyeRIOCgZyZXN1bHQYAiABKAUSDwoHc3RhZ2VJ",
-          "RBgDIAEoAxowCg5SYW5rU2NvcmVFbnRyeRILCgNrZXkYASABKAUSDQoFdmFs",
-          "dWUYAiABKAM6AjgBIjsKHFNlYXNvblBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXES",
-          "CgoCaWQYASABKAMSDwoHaXNQdXRPbhgCIAEoCCIvCh1TZWFzb25QYWdlUHV0",
-          "T25Ib25vckJhZGdlUmVzcBIOCgZyZXN1bHQYASABKAUingEKHlNlYXNvblBh",
-          "Z2VSZWNlaXZlUmFua1Jld2FyZFJlcRJJCgpyYW5rUmV3YXJkGAEgAygLMjUu",
-          "cm9tc2cuU2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3YXJkUmVxLlJhbmtSZXdh",
-          "cmRFbnRyeRoxCg9SYW5rUmV3YXJkRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
-          "bHVlGAIgASgFOgI4ASK5AQofU2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3YXJk",
-          "UmVzcBJQCg1yZWNlaXZlUmVzdWx0GAEgAygLMjkucm9tc2cuU2Vhc29uUGFn",
-          "ZVJlY2VpdmVSYW5rUmV3YXJkUmVzcC5SZWNlaXZlUmVzdWx0RW50cnkSDgoG",
-          "cmVzdWx0GAIgASgFGjQKElJlY2VpdmVSZXN1bHRFbnRyeRILCgNrZXkYASAB",
-          "KAUSDQoFdmFsdWUYAiABKAU6AjgBIjwKFVNlYXNvblJlZmluZUdpdmVVcFJl",
-          "cRIRCgllcXVpcFR5cGUYASABKAUSEAoIcmVmaW5lSWQYAiABKAUiKAoWU2Vh",
-          "c29uUmVmaW5lR2l2ZVVwUmVzcBIOCgZyZXN1bHQYASABKAUiPAoVU2Vhc29u",
-          "UmVmaW5lUmVjYXN0UmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIQCghyZWZpbmVJ",
-          "ZBgCIAEoBSI7ChZTZWFzb25SZWZpbmVSZWNhc3RSZXNwEhEKCWVxdWlwVHlw",
-          "ZRgBIAEoBRIOCgZyZXN1bHQYAiABKAUiUQoZU2Vhc29uUmVmaW5lU2VsZWN0",
-          "QXR0clJlcRIRCgllcXVpcFR5cGUYASABKAUSDwoHZ3JvdXBJZBgCIAEoBRIQ",
-          "CghyZWZpbmVJZBgDIAEoBSI/ChpTZWFzb25SZWZpbmVTZWxlY3RBdHRyUmVz",
-          "cBIRCgllcXVpcFR5cGUYASABKAUSDgoGcmVzdWx0GAIgASgFIiwKDFNlYXNv",
-          "blJld2FyZBIcChRzZXJpYWxpemVUb0J5dGVBcnJheRgBIAEoAyJKChNTZWFz",
-          "b25TdGFnZVRpbWVJbmZvEg8KB2VuZFRpbWUYASABKAMSDwoHc3RhZ2VJZBgC",
-          "IAEoAxIRCglzdGFydFRpbWUYAyABKAMicQoXU2Vhc29uU3RhdGVDaGFuZ2VO",
-          "b3RpZnkSKgoObmV3U2Vhc29uU3RhdGUYASABKAsyEi5yb21zZy5TZWFzb25T",
-          "dGF0ZRIqCg5vbGRTZWFzb25TdGF0ZRgCIAEoCzISLnJvbXNnLlNlYXNvblN0",
-          "YXRlIisKGVNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcGxhbklkGAEg",
-          "ASgDIlsKGlNlYXNvblRhbGVudFNldEN1clBsYW5SZXNwEi0KA3JlcRgBIAEo",
-          "CzIgLnJvbXNnLlNlYXNvblRhbGVudFNldEN1clBsYW5SZXESDgoGcmVzdWx0",
-          "GAIgASgFIj4KGlNlYXNvblRhbGVudFNldFBsYW5OYW1lUmVxEg4KBnBsYW5J",
-          "ZBgBIAEoAxIQCghwbGFuTmFtZRgCIAEoCSJdChtTZWFzb25UYWxlbnRTZXRQ",
-          "bGFuTmFtZVJlc3ASLgoDcmVxGAEgASgLMiEucm9tc2cuU2Vhc29uVGFsZW50",
-          "U2V0UGxhbk5hbWVSZXESDgoGcmVzdWx0GAIgASgFIioKFlNlYXNvblRhbGVu",
-          "dFVwZ3JhZGVSZXESEAoIdGFsZW50SWQYASABKAMiOwoXU2Vhc29uVGFsZW50",
-          "VXBncmFkZVJlc3ASDgoGcmVzdWx0GAEgASgFEhAKCHRhbGVudElkGAIgASgD",
-          "Ip4CChRTZWFzb25UaW1lSW5mb05vdGlmeRIcChRzZWFzb25CcmVha1N0YXJ0",
-          "VGltZRgBIAEoAxIXCg9zZWFzb25TdGFydFRpbWUYAiABKAMSGwoTc2VydmVy",
-          "TWF0Y2hVcENpcmNsZRgDIAEoAxIZChFzaG93Q291bnREb3duVGltZRgEIAEo",
-          "AxJFCg1zdGFnZVRpbWVJbmZvGAUgAygLMi4ucm9tc2cuU2Vhc29uVGltZUlu",
-          "Zm9Ob3RpZnkuU3RhZ2VUaW1lSW5mb0VudHJ5GlAKElN0YWdlVGltZUluZm9F",
-          "bnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5TZWFz",
-          "b25TdGFnZVRpbWVJbmZvOgI4ASIjChNTZXRDbGltVG93ZXJQZXRzUmVxEgwK",
-          "BHBldHMYASADKAUiMwoTU2V0Q2xpbVRvd2VyUGV0c1JlcxIMCgRwZXRzGAEg",
-          "AygFEg4KBnJlc3VsdBgCIAEoBSIlChBTZXREb3duRW1ibGVtUmVxEhEKCWVt",
-          "YmxlbVBvcxgBIAEoBSJKChFTZXREb3duRW1ibGVtUmVzcBISCgplbWJsZW1H",
-          "dWlkGAEgASgDEhEKCWVtYmxlbVBvcxgCIAEoAxIOCgZyZXN1bHQYAyABKAUi",
-          "OQoXU2V0SGlnaE1hZ25pZmljYXRpb25Sc3ASDgoGcmVzdWx0GAEgASgFEg4K",
-          "BnN0YXR1cxgCIAEoCCIiCg9TZXRJZGxlRW1vamlSZXESDwoHZW1vamlJZBgB",
-          "IAEoBSIyCg9TZXRJZGxlRW1vamlSc3ASDwoHZW1vamlJZBgBIAEoAxIOCgZy",
-          "ZXN1bHQYAiABKAUiOwoXU2V0TW9uc3RlckNvbGxlY3Rpb25SZXESDQoFaXNB",
-          "ZGQYASABKAgSEQoJbW9uc3RlcklkGAIgASgDIksKF1NldE1vbnN0ZXJDb2xs",
-          "ZWN0aW9uUnNwEg0KBWlzQWRkGAEgASgIEhEKCW1vbnN0ZXJJZBgCIAEoAxIO",
-          "CgZyZXN1bHQYAyABKAUiNwoOU2V0VXBFbWJsZW1SZXESEgoKZW1ibGVtR3Vp",
-          "ZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiABKAUiXwoPU2V0VXBFbWJsZW1SZXNw",
-          "EhIKCmVtYmxlbUd1aWQYASABKAMSEQoJZW1ibGVtUG9zGAIgASgFEhUKDW9s",
-          "ZEVtYmxlbUd1aWQYAyABKAMSDgoGcmVzdWx0GAQgASgFIjQKDVNldFVwVG90",
-          "ZW1SZXESEQoJdG90ZW1HdWlkGAEgASgDEhAKCHRvdGVtUG9zGAIgASgFIlsK",
-          "DlNldFVwVG90ZW1SZXNwEhQKDG9sZFRvdGVtR3VpZBgBIAEoAxIOCgZyZXN1",
-          "bHQYAiABKAUSEQoJdG90ZW1HdWlkGAMgASgDEhAKCHRvdGVtUG9zGAQgASgD",
-          "IjoKEVNob3BDb21tb2RpdHlJbmZvEhAKCGJ1eWNvdW50GAEgASgDEhMKC2Nv",
-          "bW1vZGl0eWlkGAIgASgDIgoKCFNob3BJbmZvIgsKCVNpZWdlRGF0YSITChFT",
-          "aWVnZVJlc3VsdE5vdGlmeSK/AQodU2tpbGxHcm93dGhTa2lsbFBsYW5VcGRh",
-          "dGVSZXESSgoLbGV2ZWxVcExpc3QYASADKAsyNS5yb21zZy5Ta2lsbEdyb3d0",
-          "aFNraWxsUGxhblVwZGF0ZVJlcS5MZXZlbFVwTGlzdEVudHJ5EgwKBHBsYW4Y",
-          "AiABKAUaRAoQTGV2ZWxVcExpc3RFbnRyeRILCgNrZXkYASABKAUSHwoFdmFs",
-          "dWUYAiABKAsyEC5yb21zZy5Ta2lsbERhdGE6AjgBIjAKHlNraWxsR3Jvd3Ro",
-          "U2tpbGxQbGFuVXBkYXRlUmVzcBIOCgZyZXN1bHQYASABKAUiigEKDFNraWxs",
-          "TG9hZFJlcRIeCgRpbmZvGAEgASgLMhAucm9tc2cuU2tpbGxEYXRhEhAKCGlz",
-          "TWFudWFsGAIgASgIEg4KBm9wVHlwZRgDIAEoBRIlCgtyZXBsYWNlSW5mbxgE",
-          "IAEoCzIQLnJvbXNnLlNraWxsRGF0YRIRCglzb2NrZXROdW0YBSABKAUiMQoN",
-          "U2tpbGxMb2FkUmVzcBIQCghpc01hbnVhbBgBIAEoCBIOCgZyZXN1bHQYAiAB",
-          "KAUiHQoNU2tpbGxSZXNldFJlcRIMCgRwbGFuGAEgASgFIi4KDlNraWxsUmVz",
-          "ZXRSZXNwEgwKBHBsYW4YASABKAMSDgoGcmVzdWx0GAIgASgFIiQKE1NraWxs",
-          "U3dpdGNoR2VucmVSZXESDQoFZ2VucmUYASABKAUiJgoUU2tpbGxTd2l0Y2hH",
-          "ZW5yZVJlc3ASDgoGcmVzdWx0GAEgASgFIg0KC1N0YWdlTm90aWZ5IisKF1N0",
-          "YWdlUmV3YXJkQmF0Y2hHYWluUmVxEhAKCHN0YWdlSWRzGAEgAygFIlcKGFN0",
-          "YWdlUmV3YXJkQmF0Y2hHYWluUmVzcBIrCgNyZXEYASABKAsyHi5yb21zZy5T",
-          "dGFnZVJld2FyZEJhdGNoR2FpblJlcRIOCgZyZXN1bHQYAiABKAUiJQoSU3Rh",
-          "Z2VSZXdhcmRHYWluUmVxEg8KB3N0YWdlSWQYASABKAUiNgoTU3RhZ2VSZXdh",
-          "cmRHYWluUmVzcBIOCgZyZXN1bHQYASABKAUSDwoHc3RhZ2VJZBgCIAEoAyJK",
-          "ChpTdGFydEhpZ2hNdWx0aXBsaWVyVGltZVJzcBIcChRyZW1haW5pbmdUaW1l",
-          "U2Vjb25kcxgBIAEoAxIOCgZyZXN1bHQYAiABKAUiEQoPU3RvcmFnZUhvbGVJ",
-          "bmZvIiIKEFN1c3BlbmRSZWFzb25SZXMSDgoGcmVhc29uGAEgASgJIh0KDVN3",
-          "aXRjaFBsYW5SZXESDAoEcGxhbhgBIAEoBSI8Cg5Td2l0Y2hQbGFuUmVzcBIM",
-          "CgRmbGFnGAEgASgFEgwKBHBsYW4YAiABKAMSDgoGcmVzdWx0GAMgASgFIicK",
-          "FFN5bmNHdWlsZERhdGFPbmNlUmVxEg8KB2d1aWxkaWQYASABKAMiFgoUU3lu",
-          "Y0d1aWxkRGF0YU9uY2VSZXMihAEKFVN5c3RlbUJvYXJkQ2FzdE1zZ050ZhIO",
-          "CgZjaGF0SWQYASABKAUSJwoJcGFyYW1MaXN0GAIgAygLMhQucm9tc2cuQ2hh",
-          "dFBhcmFtZXRlchIQCghwbGF5ZXJJZBgDIAEoAxIgCgZzb3VyY2UYBCABKA4y",
-          "EC5yb21zZy5Nc2dTb3VyY2UiEQoPU3lzdGVtUmVzZXRJbmZvIk0KFFRha2VB",
-          "Y3Rpdml0eUJvbnVzUmVzEiUKCGJhc2VJbmZvGAEgAygLMhMucm9tc2cuSXRl",
-          "bUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIwChpUZWFtQ29uZmlybVJlbWlu",
-          "ZGVyc05vdGlmeRISCgptZW1iZXJHdWlkGAEgASgDIkIKF1RlYW1Db25maXJt",
-          "UmVtaW5kZXJzUmVxEhAKCHBsYXllcklkGAEgASgDEhUKDXJlbWluZGVyc0d1",
-          "aWQYAiABKAMiKgoYVGVhbUNvbmZpcm1SZW1pbmRlcnNSZXNwEg4KBnJlc3Vs",
-          "dBgBIAEoBSKUAQoNVGVhbUNyZWF0ZVJlcRISCgpsaW1pdFNjb3JlGAEgASgD",
-          "EhIKCnBsYXlCb29rSWQYAiABKAMSEAoIdGFyZ2V0SWQYAyABKAMSFAoMdGVh",
-          "bUFyZWFJbmZvGAQgASgJEhAKCHRlYW1EZXNjGAUgASgJEiEKCHRlYW1UeXBl",
-          "GAYgASgOMg8ucm9tc2cuVGVhbVR5cGUiUwoOVGVhbUNyZWF0ZVJlc3ASDgoG",
-          "cmVzdWx0GAEgASgFEg4KBnRlYW1JZBgCIAEoAxIhCgh0ZWFtVHlwZRgDIAEo",
-          "DjIPLnJvbXNnLlRlYW1UeXBlIs0BCg5UZWFtRGV0YWlsSW5mbxI7CgthcHBs",
-          "eWVyTGlzdBgBIAMoCzImLnJvbXNnLlRlYW1EZXRhaWxJbmZvLkFwcGx5ZXJM",
-          "aXN0RW50cnkSJQoIZmxhZ0xpc3QYAiADKAsyEy5yb21zZy5UZWFtRmxhZ0lu",
-          "Zm8SIwoEaW5mbxgDIAEoCzIVLnJvbXNnLlRlYW1TaW1wbGVJbmZvGjIKEEFw",
-          "cGx5ZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgDOgI4",
-          "ASKXAgoZVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeRIOCgZjYW5jZWwYASAB",
-          "KAgSFwoPY2FuY2VsRXJyb3JDb2RlGAIgASgFEhQKDGNhbmNlbFJvbGVJZBgD",
-          "IAEoAxIRCglkdW5nZW9uSWQYBCABKAMSLwoPZHVuZ2VvbkluaXREYXRhGAUg",
-          "ASgLMhYucm9tc2cuRHVuZ2VvbkluaXREYXRhEkQKCnJlYWR5UXVldWUYBiAD",
-          "KAsyMC5yb21zZy5UZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5LlJlYWR5UXVl",
-          "dWVFbnRyeRoxCg9SZWFkeVF1ZXVlRW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
-          "bHVlGAIgASgIOgI4ASIOCgxUZWFtRmxhZ0luZm8iSwoRVGVhbUZvbGxvd09w",
-          "ZXJSZXESEAoIaXNGb2xsb3cYASABKAgSJAoEdHlwZRgCIAEoDjIWLnJvbXNn",
-          "LkVUZWFtRm9sbG93VHlwZSJcChJUZWFtRm9sbG93T3BlclJlc3ASEAoIaXNG",
-          "b2xsb3cYASABKAgSDgoGcmVzdWx0GAIgASgFEiQKBHR5cGUYAyABKA4yFi5y",
-          "b21zZy5FVGVhbUZvbGxvd1R5cGUiEwoRVGVhbUludml0ZUxpc3RSZXEiTwoS",
-          "VGVhbUludml0ZUxpc3RSZXNwEikKBGxpc3QYASADKAsyGy5yb21zZy5UZWFt",
-          "SW52aXRlUGxheWVySW5mbxIOCgZyZXN1bHQYAiABKAUiagoUVGVhbUludml0",
-          "ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2VudGx5U2FtZVRl",
-          "YW0YAiABKAgSCwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgFEgwKBG5hbWUY",
-          "BSABKAkisgEKFFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhwUGVyY2VudBgB",
-          "IAEoBRISCgptYXhIcFZhbHVlGAUgASgDEhIKCm1heE1wVmFsdWUYBiABKAMS",
-          "EQoJbXBQZXJjZW50GAIgASgFEjIKEHBsYXllckxpZmVTdGF0dXMYCCABKA4y",
-          "GC5yb21zZy5FUGxheWVyTGlmZVN0YXR1cxIYCgNwb3MYBCABKAsyCy5yb21z",
-          "Zy5WZWMzIl4KHVRlYW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdlUmVzEi8KCmJh",
-          "dHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0dGxlSW5mbxIM",
-          "CgRndWlkGAIgASgDIrcBChRUZWFtTWVtYmVyQ2hhbmdlUmVzcBI/CgptZW1i",
-          "ZXJMaXN0GAEgAygLMisucm9tc2cuVGVhbU1lbWJlckNoYW5nZVJlc3AuTWVt",
-          "YmVyTGlzdEVudHJ5Eg4KBnRlYW1JZBgCIAEoAxpOCg9NZW1iZXJMaXN0RW50",
-          "cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9tc2cuVGVhbU1l",
-          "bWJlckRldGFpbEluZm86AjgBIrcDChRUZWFtTWVtYmVyRGV0YWlsSW5mbxIv",
-          "CgpiYXR0bGVJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJlckJhdHRsZUlu",
-          "Zm8SLQoJY2hhdFN0YXRlGAIgASgOMhoucm9tc2cuVGVhbU1lbWJlckNoYXRT",
-          "dGF0ZRIOCgZnZW5kZXIYAyABKAUSDAoEZ3VpZBgEIAEoAxIRCglndWlsZE5h",
-          "bWUYBSABKAkSEAoIaXNGb2xsb3cYBiABKAgSFwoPaXNGb3JiaWRkZW5DaGF0",
-          "GAcgASgIEgsKA2pvYhgIIAEoBRIUCgxqb2luVGVhbVRpbWUYCSABKAMSDQoF",
-          "bGV2ZWwYCiABKAUSDgoGbGluZUlkGAsgASgFEg0KBW1hcElkGAwgASgFEhkK",
-          "EW11bHRpRHVuZ2VvbkJ5dGVzGA0gASgMEgwKBG5hbWUYDiABKAkSMQoLb25s",
-          "aW5lU3RhdGUYDyABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25saW5lU3RhdGUS",
-          "EQoJdGVhbUluZGV4GBAgASgFEiMKBXRpdGxlGBEgASgOMhQucm9tc2cuVGVh",
-          "bVRpdGxlVHlwZSKVAQoYVGVhbU1lbWJlckluZGV4Q2hhbmdlUmVzEkUKC21l",
-          "bWJlckluZGV4GAEgAygLMjAucm9tc2cuVGVhbU1lbWJlckluZGV4Q2hhbmdl",
-          "UmVzLk1lbWJlckluZGV4RW50cnkaMgoQTWVtYmVySW5kZXhFbnRyeRILCgNr",
-          "ZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIk8KEVRlYW1PcGVyYXRlTm90",
-          "aWZ5EiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRIS",
-          "Cgp0YXJnZXRHdWlkGAIgASgDIkwKDlRlYW1PcGVyYXRlUmVxEiYKBG9wZXIY",
-          "ASABKA4yGC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0YXJnZXRHdWlk",
-          "GAIgASgDIl0KD1RlYW1PcGVyYXRlUmVzcBImCgRvcGVyGAEgASgOMhgucm9t",
-          "c2cuVGVhbU9wZXJhdGlvblR5cGUSDgoGcmVzdWx0GAIgASgFEhIKCnRhcmdl",
-          "dEd1aWQYAyABKAMiIQoOVGVhbVJlY3J1aXRSZXESDwoHY29udGVudBgBIAEo",
-          "CSIhCg9UZWFtUmVjcnVpdFJlc3ASDgoGcmVzdWx0GAEgASgFIkUKDlRlYW1T",
-          "ZXRGbGFnUmVxEiUKCGZsYWdJbmZvGAEgASgLMhMucm9tc2cuVGVhbUZsYWdJ",
-          "bmZvEgwKBHNsb3QYAiABKAUiaAoPVGVhbVNldEZsYWdSZXNwEiUKCGZsYWdJ",
-          "bmZvGAEgASgLMhMucm9tc2cuVGVhbUZsYWdJbmZvEhAKCG9wZXJHdWlkGAIg",
-          "ASgDEg4KBnJlc3VsdBgDIAEoBRIMCgRzbG90GAQgASgFIkMKElRlYW1UYXJn",
-          "ZXRBbmRFbmVteRIWCg5sZWFkZXJUYXJnZXRJZBgBIAEoAxIVCg10ZWFtRW5l",
-          "bXlMaXN0GAIgAygDIsoBChNUZWFtVG90YWxEZXRhaWxJbmZvEiMKBGluZm8Y",
-          "ASABKAsyFS5yb21zZy5UZWFtRGV0YWlsSW5mbxI+CgptZW1iZXJMaXN0GAIg",
-          "AygLMioucm9tc2cuVGVhbVRvdGFsRGV0YWlsSW5mby5NZW1iZXJMaXN0RW50",
-          "cnkaTgoPTWVtYmVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxIqCgV2YWx1ZRgC",
-          "IAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvOgI4ASJOChNUZWFt",
-          "VG90YWxTaW1wbGVJbmZvEiMKBGluZm8YASABKAsyFS5yb21zZy5UZWFtU2lt",
-          "cGxlSW5mbxISCgptZW1iZXJMaXN0GAIgAygDIhIKEFRlbGVwb3J0UmVzcG9u",
-          "c2UiKwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcRIOCgZ6b25lSWQYASAB",
-          "KAMiGwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcyJbChZUZXJyaXRvcnlB",
-          "dXRvQmlkU2V0UmVxEhIKCmluaXRpYWxCaWQYASABKAMSDgoGbWF4QmlkGAIg",
-          "ASgDEg0KBXN0eWxlGAMgASgFEg4KBnpvbmVJZBgEIAEoBSIYChZUZXJyaXRv",
-          "cnlBdXRvQmlkU2V0UmVzIrMBCiBUZXJyaXRvcnlBdXRvQmlkU2V0dGluZ0No",
-          "YW5nZU50ZhISCgppbml0aWFsQmlkGAEgASgDEi4KCGlzQWN0aXZlGAIgASgO",
-          "Mhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0YXRlEg4KBm1heEJpZBgDIAEo",
-          "AxIrCgVzdHlsZRgEIAEoDjIcLnJvbXNnLlRlcnJpdG9yeUF1dG9CaWRTdHls",
-          "ZRIOCgZ6b25lSWQYBSABKAMivQEKFFRlcnJpdG9yeUZhdGlndWVJbmZvEhcK",
-          "D2ZhdGlndWVCdWZmUGlsZRgBIAEoBRIYChBmYXRpZ3VlRW50ZXJUaW1lGAIg",
-          "ASgDEh4KFmZhdGlndWVLaWxsUGxheWVyQ291bnQYAyABKAUSGAoQZmF0aWd1",
-          "ZUxlYXZlVGltZRgEIAEoAxIbChNsYXN0QWRkQnVmZlBpbGVUaW1lGAUgASgD",
-          "EhsKE2xhc3REZWxCdWZmUGlsZVRpbWUYBiABKAMiMAoNVGl0bGVMZXZlbFJz",
-          "cBIOCgZyZXN1bHQYASABKAUSDwoHdGl0bGVJZBgCIAEoAyI/ChlUb1NjZW5l",
-          "RW50ZXJEdW5nZW9uUmVzdWx0EhEKCWR1bmdlb25JZBgBIAEoAxIPCgdzY2Vu",
-          "ZUlkGAIgASgDIiUKEFRvdGVtQXBwcmFpc2VSZXESEQoJaXRlbUd1aWRzGAEg",
-          "AygDIlAKEVRvdGVtQXBwcmFpc2VSZXNwEisKDmFwcHJhaXNlUmVzdWx0GAEg",
-          "AygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgCIAEoBSIqChhU",
-          "b3RlbUNoYW5nZVRvdGVtTmFtZVJlc3ASDgoGcmVzdWx0GAEgASgFIgsKCVRv",
-          "dGVtSW5mbyIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJlc3VsdBgBIAEoBSIqChNU",
-          "cmFpbmluZ0FpbUF3YXJkUmVxEhMKC2FpbUF3YXJkSWRzGAEgAygDIiYKFFRy",
-          "YWluaW5nQWltQXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSIrChlUcmFpbmlu",
-          "Z0NoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJFCh1UcmFpbmlu",
-          "Z0NoYWxsZW5nZVJlY29ubmVjdFJlcxIPCgdlbmRUaW1lGAEgASgDEhMKC3Rv",
-          "dGFsRGFtYWdlGAIgASgDIisKGVRyYWluaW5nQ2hhbGxlbmdlUmVzZXRSZXMS",
-          "DgoGcmVzdWx0GAEgASgFIi8KHVRyYWluaW5nRXhpdENoYWxsZW5nZU1vZGVS",
-          "ZXNwEg4KBnJlc3VsdBgBIAEoBSIUChJUcmFpbmluZ0dyb3VuZEluZm8iVAoU",
-          "VHJhaW5pbmdSZWNvbm5lY3RSZXMSDAoEYm9keRgBIAEoBRILCgNlbGUYAiAB",
-          "KAUSEwoLaXNDaGFsbGVuZ2UYAyABKAUSDAoEcmFjZRgEIAEoBSJPChxUcmFp",
-          "bmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVxEhAKCGJvZHlUeXBlGAEgASgFEg8K",
-          "B2VsZW1lbnQYAiABKAUSDAoEcmFjZRgDIAEoBSIvCh1UcmFpbmluZ1VwZGF0",
-          "ZVdvb2ROcGNBdHRyUmVzcBIOCgZyZXN1bHQYASABKAUiDgoMVHJlYXN1cmVJ",
-          "bmZvIjAKDlVuTG9ja0hlYWRJY29uEgoKAmlkGAEgASgFEhIKCnJlbW92ZXRp",
-          "bWUYAiABKAMiKgoYVXBkYXRlQ3VyUGVyc29uYWxQbGFuUmVxEg4KBnBsYW5J",
-          "ZBgBIAEoBSI7ChlVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXNwEg4KBnBsYW5J",
-          "ZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUihwEKDlVwZGF0ZUd1aWRlUmVxEhAK",
-          "CGd1aWRlSWRzGAEgAygDEjMKB3JlY29yZHMYAiADKAsyIi5yb21zZy5VcGRh",
-          "dGVHdWlkZVJlcS5SZWNvcmRzRW50cnkaLgoMUmVjb3Jkc0VudHJ5EgsKA2tl",
-          "eRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiJQoVVXBkYXRlSW5mb0ZpZ2h0",
-          "U2luZ2xlEgwKBHJvbGUYASABKAMiUAobVXBkYXRlUGVyc29uYWxBcHBlYXJh",
-          "bmNlUmVxEiEKBGluZm8YASABKAsyEy5yb21zZy5QZXJzb25hbEluZm8SDgoG",
-          "cGxhbklkGAIgASgFIl8KHFVwZGF0ZVBlcnNvbmFsQXBwZWFyYW5jZVJlc3AS",
-          "LwoDcmVxGAEgASgLMiIucm9tc2cuVXBkYXRlUGVyc29uYWxBcHBlYXJhbmNl",
-          "UmVxEg4KBnJlc3VsdBgCIAEoBSI9ChlVcGRhdGVQZXJzb25hbFBsYW5OYW1l",
-          "UmVxEg4KBnBsYW5JZBgBIAEoBRIQCghwbGFuTmFtZRgCIAEoCSJbChpVcGRh",
-          "dGVQZXJzb25hbFBsYW5OYW1lUmVzcBItCgNyZXEYASABKAsyIC5yb21zZy5V",
-          "cGRhdGVQZXJzb25hbFBsYW5OYW1lUmVxEg4KBnJlc3VsdBgCIAEoBSIyChxV",
-          "cGRhdGVSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEhIKCnJlY2hhcmdlSWQYASAB",
-          "KAMiuAEKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29uc3VtZUVtYmxlbUd1aWRz",
-          "GAEgAygDEj8KDGNvbnN1bWVJdGVtcxgCIAMoCzIpLnJvbXNnLlVwZ3JhZGVF",
-          "bWJsZW1SZXEuQ29uc3VtZUl0ZW1zRW50cnkSEgoKZW1ibGVtR3VpZBgDIAEo",
-          "AxozChFDb25zdW1lSXRlbXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUY",
-          "AiABKAU6AjgBIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVtYmxlbUd1aWQY",
-          "ASABKAMSDgoGcmVzdWx0GAIgASgFIqYBChVVcGdyYWRlVG90ZW1TeXN0ZW1S",
-          "ZXESRAoMY29uc3VtZUl0ZW1zGAEgAygLMi4ucm9tc2cuVXBncmFkZVRvdGVt",
-          "U3lzdGVtUmVxLkNvbnN1bWVJdGVtc0VudHJ5EhIKCnRvdGVtR3VpZHMYAiAD",
-          "KAMaMwoRQ29uc3VtZUl0ZW1zRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVl",
-          "GAIgASgFOgI4ASI7ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNwEhEKCWdhaW5J",
-          "dGVtcxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoRVXB2b3RlUGVyc29uYWxS",
-          "ZXESDgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBlcnNvbmFsUmVzcBIlCgNy",
-          "ZXEYASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25hbFJlcRIOCgZyZXN1bHQY",
-          "AiABKAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJkUm9iZUFwcGx5QXBwZWFy",
-          "YW5jZVBsYW5SZXESDQoFaW5kZXgYASABKAUiZAoeV2FyZFJvYmVBcHBseUFw",
-          "cGVhcmFuY2VQbGFuUmVzEjIKA3JlcRgBIAEoCzIlLnJvbXNnLldhcmRSb2Jl",
-          "QXBwbHlBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQYAiABKAUiDgoMV2Fy",
-          "ZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBwZWFyYW5jZVJl",
-          "cRIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAoiV2FyZFJvYmVSZWRlZW1Vbmxv",
-          "Y2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEKHVdhcmRSb2Jl",
-          "U2F2ZUFwcGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2VzGAEgAygLMjUu",
-          "cm9tc2cuV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEuQXBwZWFyYW5j",
-          "ZXNFbnRyeRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNlc0VudHJ5EgsK",
-          "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiYgodV2FyZFJvYmVTYXZl",
-          "QXBwZWFyYW5jZVBsYW5SZXMSMQoDcmVxGAEgASgLMiQucm9tc2cuV2FyZFJv",
-          "YmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESDgoGcmVzdWx0GAIgASgFIjkKEldh",
-          "cmRSb2JlU2V0TGlrZVJlcRITCgthcHByZWFuY2VJZBgBIAEoBRIOCgZvcFR5",
-          "cGUYAiABKAUiJQoTV2FyZFJvYmVTZXRMaWtlUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUiKQoRV2FyZFJvYmVVbkxvY2tOdGYSFAoMYXBwZWFyYW5jZUlkGAEgASgF",
-          "IjQKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJSZXESFAoMYXBwZWFyYW5j",
-          "ZUlkGAEgASgFImAKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJSZXMSMAoD",
-          "cmVxGAEgASgLMiMucm9tc2cuV2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJl",
-          "cRIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJvYmVVc2VBcHBlYXJhbmNlUmVx",
-          "EhUKDWFwcGVhcmFuY2VJZHMYASADKAMiWAoYV2FyZFJvYmVVc2VBcHBlYXJh",
-          "bmNlUmVzEiwKA3JlcRgBIAEoCzIfLnJvbXNnLldhcmRSb2JlVXNlQXBwZWFy",
-          "YW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiJAoOV2lsZEFGS0luZm9Sc3ASEgoK",
-          "Y3VyQWZrVGltZRgBIAEoAyIMCgpXaXphcmRJbmZvIi0KE0RCQ2FyZWVyU3Bl",
-          "Y2lhbFNsb3QSFgoOY2FydFJlbW91bGRDZmcYASABKAMiSgoSTGlicmFyeU1v",
-          "bnN0ZXJJbmZvEhEKCW1vbnN0ZXJJZBgBIAEoBRIRCglraWxsQ291bnQYAiAB",
-          "KAUSDgoGdW5sb2NrGAMgASgIIkkKD0xpYnJhcnlQYWdlSW5mbxIOCgZwYWdl",
-          "SWQYASABKAUSJgoFc3RhdGUYAiABKA4yFy5yb21zZy5MaWJyYXJ5UGFnZVN0",
-          "YXRlIj0KEUFyZWFDb25jdXJNYXBJbmZvEhAKCGN1clNjb3JlGAEgASgDEhYK",
-          "DmlzQ2xhaW1lZEF3YXJkGAIgASgIIjUKDUdlbnJlQ29kZUluZm8SEAoIY29k",
-          "ZUluZm8YASABKAkSEgoKZXhwaXJlVGltZRgCIAEoAyImChNHdWlsZEJyb2Fk",
-          "RW1haWxJbmZvEg8KB2NvbnRlbnQYASABKAkiKQoWU3dpdGNoU2NlbmVTeW5j",
-          "R3VpbGRJZBIPCgdndWlsZGlkGAEgASgDIokBChtHZW5lcmFsQ29sbGVjdGlv",
-          "blRpbWVzQnlNYXASPAoFdGltZXMYASADKAsyLS5yb21zZy5HZW5lcmFsQ29s",
-          "bGVjdGlvblRpbWVzQnlNYXAuVGltZXNFbnRyeRosCgpUaW1lc0VudHJ5EgsK",
-          "A2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiUAoRREJJbmN1YmF0ZUhp",
-          "c3RvcnkSDwoHcm91bmRJZBgBIAEoAxIOCgZpdGVtSWQYAiABKAUSDAoEdHlw",
-          "ZRgDIAEoAxIMCgR0aW1lGAQgASgDIiQKEFBlcnNvbmFsUm9sZUluZm8SEAoI",
-          "YWN0aW9uSWQYASABKAUiJAoRUGVyc29uYWxEZWNhbEluZm8SDwoHZGVjYWxJ",
-          "ZBgBIAEoBSK6AQoVU29jaWFsT3V0Zml0Q29udGFpbmVyEk4KEXNvY2lhbE91",
-          "dGZpdEluZm9zGAEgAygLMjMucm9tc2cuU29jaWFsT3V0Zml0Q29udGFpbmVy",
-          "LlNvY2lhbE91dGZpdEluZm9zRW50cnkaUQoWU29jaWFsT3V0Zml0SW5mb3NF",
-          "bnRyeRILCgNrZXkYASABKAMSJgoFdmFsdWUYAiABKAsyFy5yb21zZy5Tb2Np",
-          "YWxPdXRmaXRJbmZvOgI4ASJjChBTb2NpYWxPdXRmaXRJbmZvEg0KBWNmZ0lk",
-          "GAEgASgDEg4KBnN0YXR1cxgCIAEoBRIXCg91bmxvY2tUaW1lc3RhbXAYAyAB",
-          "KAMSFwoPZXhwaXJlVGltZXN0YW1wGAQgASgDIiIKEVNvY2lhbE91dGZpdEVx",
-          "dWlwEg0KBWNmZ0lkGAEgASgDIoABChFDYXN1YWxCYXR0bGVTdGF0cxIVCg1w",
-          "ZXJzb25hbFNjb3JlGAEgASgDEg4KBmRhbWFnZRgCIAEoAxINCgVraWxscxgD",
-          "IAEoAxIPCgdhc3Npc3RzGAQgASgDEhMKC2RhbWFnZVRha2VuGAUgASgDEg8K",
-          "B2hlYWxpbmcYBiABKAMqKgoKQWN0aW9uTmFtZRIcChhBY3Rpb25OYW1lX1N5",
-          "U3RhdENoYW5nZWQQACqWAQoUQXBwbHlMaXN0T3BlcmF0ZVR5cGUSHQoZQXBw",
-          "bHlMaXN0T3BlcmF0ZVR5cGVfTm9uZRAAEh4KGkFwcGx5TGlzdE9wZXJhdGVU",
-          "eXBlX0FncmVlEAESHgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVfQ2xlYXIQAhIf",
-          "ChtBcHBseUxpc3RPcGVyYXRlVHlwZV9SZWZ1c2UQAyolCg1BdWN0aW9uUmVz",
-          "dWx0EhQKEEF1Y3Rpb25SZXN1bHRfT2sQACojCgpFQ29tbW9uQ21kEhUKEUVD",
-          "b21tb25DbWRfTm90aWZ5EAAqIQoKRW50aXR5VHlwZRITCg9FbnRpdHlUeXBl",
-          "X0Ryb3AQACouCg1FbnVtTGFiZWxUeXBlEh0KGUVudW1MYWJlbFR5cGVfTGVh",
-          "Z3VlTGFiZWwQACqFAQoTRXJyb3JpbmZvUmVhc29uVHlwZRIfChtFcnJvcmlu",
-          "Zm9SZWFzb25UeXBlX0ZlbGxPdXQQABIoCiRFcnJvcmluZm9SZWFzb25UeXBl",
-          "X05vSm9pbmVkSW5zdGFuY2UQARIjCh9FcnJvcmluZm9SZWFzb25UeXBlX1Jv",
-          "bGVOb3REZWFkEAIqGgoHRXllVHlwZRIPCgtFeWVUeXBlX1NweRAAKnAKCU1z",
-          "Z1NvdXJjZRISCg5Nc2dTb3VyY2VfTm9uZRAAEhAKDE1zZ1NvdXJjZV9HbRAB",
-          "EhQKEE1zZ1NvdXJjZV9TeXN0ZW0QAhIUChBNc2dTb3VyY2VfUGxheWVyEAMS",
-          "EQoNTXNnU291cmNlX05wYxAEKnwKFVRlcnJpdG9yeUF1dG9CaWRTdGF0ZRIe",
-          "ChpUZXJyaXRvcnlBdXRvQmlkU3RhdGVfTm9uZRAAEiAKHFRlcnJpdG9yeUF1",
-          "dG9CaWRTdGF0ZV9BY3RpdmUQARIhCh1UZXJyaXRvcnlBdXRvQmlkU3RhdGVf",
-          "RXZpY3RlZBACKrIBChVUZXJyaXRvcnlBdXRvQmlkU3R5bGUSIgoeVGVycml0",
-          "b3J5QXV0b0JpZFN0eWxlX1RhYnNOb25lEAASKAokVGVycml0b3J5QXV0b0Jp",
-          "ZFN0eWxlX1RhYnNBZ2dyZXNzaXZlEAESJAogVGVycml0b3J5QXV0b0JpZFN0",
-          "eWxlX1RhYnNTdGVhZHkQAhIlCiFUZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFi",
-          "c1N0ZWFsdGgQAypjChBMaWJyYXJ5UGFnZVN0YXRlEhkKFUxpYnJhcnlQYWdl",
-          "U3RhdGVfTm9uZRAAEhkKFUxpYnJhcnlQYWdlU3RhdGVfUmVhZBABEhkKFUxp",
-          "YnJhcnlQYWdlU3RhdGVfR2FpbhACKpUBChBFTG90dGVyeVBvb2xUeXBlEhgK",
-          "FEVMb3R0ZXJ5UG9vbFR5cGVOb25lEAASIQodRUxvdHRlcnlQb29sVHlwZUdh",
-          "Y2hhQ291bnRNaW4QARIhCh1FTG90dGVyeVBvb2xUeXBlR2FjaGFDb3VudE1p",
-          "ZBACEiEKHUVMb3R0ZXJ5UG9vbFR5cGVHYWNoYUNvdW50TWF4EAMqdgoTRmly",
-          "c3RIZWFydFRhc2tTdGF0ZRIcChhGaXJzdEhlYXJ0VGFza1N0YXRlX05vbmUQ",
-          "ABIeChpGaXJzdEhlYXJ0VGFza1N0YXRlX0FjY2VwdBABEiEKHUZpcnN0SGVh",
-          "cnRUYXNrU3RhdGVfR2V0UmV3YXJkEAIqhAMKEUl0ZW1Qcm9jZXNzUmVzdWx0",
-          "EiIKHkl0ZW1Qcm9jZXNzUmVzdWx0X1FpclN1Y2NlZWRlZBAAEicKI0l0ZW1Q",
-          "cm9jZXNzUmVzdWx0X1FpclN1Y2Nlc3NBbmRGdWxsEAESIAocSXRlbVByb2Nl",
-          "c3NSZXN1bHRfUWlyQmFnRnVsbBACEh0KGUl0ZW1Qcm9jZXNzUmVzdWx0X1Fp",
-          "ckluQ2QQAxIjCh9JdGVtUHJvY2Vzc1Jlc3VsdF9RaXJJbnZhbGlkQ21kEAQS",
-          "JQohSXRlbVByb2Nlc3NSZXN1bHRfUWlySW52YWxpZFBhcmFtEAUSIAocSXRl",
-          "bVByb2Nlc3NSZXN1bHRfUWlyTm9Db3VudBAGEiQKIEl0ZW1Qcm9jZXNzUmVz",
-          "dWx0X1Fpck5vdEV4aXRJdGVtEAcSJQohSXRlbVByb2Nlc3NSZXN1bHRfUWly",
-          "Tm90UGVybWl0VXNlEAgSJgoiSXRlbVByb2Nlc3NSZXN1bHRfUWlyTm90UmVs",
-          "aWZlVGltZRAJKlcKDFJvM1JpZGVyVHlwZRIVChFSbzNSaWRlclR5cGVfTm9u",
-          "ZRAAEhcKE1JvM1JpZGVyVHlwZV9TeXN0ZW0QARIXChNSbzNSaWRlclR5cGVf",
-          "QmF0dGxlEAIqXQoPRVRlYW1Gb2xsb3dUeXBlEhcKE0VUZWFtRm9sbG93VHlw",
-          "ZU5vbmUQABIXChNFVGVhbUZvbGxvd1R5cGVUZWFtEAESGAoURVRlYW1Gb2xs",
-          "b3dUeXBlR3JvdXAQAipdChBQaG9uZUxvZ2luUmVzdWx0EiIKHlBob25lTG9n",
-          "aW5SZXN1bHRfUmVzdWx0U3VjY2VzcxAAEiUKIVBob25lTG9naW5SZXN1bHRf",
-          "UmVzdWx0TWVzc2FnZUZhcRABKkAKDUd1aWxkUG9zaXRpb24SFgoSR3VpbGRQ",
-          "b3NpdGlvbl9Ob25lEAASFwoTR3VpbGRQb3NpdGlvbl9DaGVpZhABYgZwcm90",
-          "bzM="));
+          "aWRlUGxheWVySWQYAiABKAMiswEKHkd1aWxkRHJhY3VsYVdlZGRpbmdDb21w",
+          "bGV0ZU50ZhImCgticmlkZUVudGl0eRgBIAEoCzIRLnJvbXNnLkVudGl0eUJh",
+          "c2USFQoNYnJpZGVQbGF5ZXJJZBgCIAEoAxIoCg1yZXNjdWVyRW50aXR5GAMg",
+          "ASgLMhEucm9tc2cuRW50aXR5QmFzZRIXCg9yZXNjdWVyUGxheWVySWQYBCAB",
+          "KAMSDwoHd2luQ2FtcBgFIAEoBSJzChtHdWlsZERyYWN1bGFXZWRkaW5nU3Rh",
+          "dGVOdGYSJgoLYnJpZGVFbnRpdHkYASABKAsyES5yb21zZy5FbnRpdHlCYXNl",
+          "EhUKDWJyaWRlUGxheWVySWQYAiABKAMSFQoNc3RhZ2UyU2NlbmVJZBgDIAEo",
+          "AyJBChxHdWlsZER1bmdlb25DaGFsbGVuZ2VPcGVuUmVxEhIKCmRpZmZpY3Vs",
+          "dHkYASABKAUSDQoFc3RhZ2UYAiABKAUiUgodR3VpbGREdW5nZW9uQ2hhbGxl",
+          "bmdlT3BlblJlc3ASEgoKZGlmZmljdWx0eRgBIAEoAxIOCgZyZXN1bHQYAiAB",
+          "KAUSDQoFc3RhZ2UYAyABKAMiWwoZR3VpbGREdW5nZW9uQ2hhbGxlbmdlUmVz",
+          "cBIuCgRkYXRhGAEgASgLMiAucm9tc2cuR3VpbGREdW5nZW9uQ2hhbGxlbmdl",
+          "U3luYxIOCgZyZXN1bHQYAiABKAUioAIKDUd1aWxkRWRpdFJlc3ASEAoIYW5u",
+          "b3VuY2UYASABKAkSFwoPYXV0b0FjY2VwdEFwcGx5GAIgASgIEhgKEGF1dG9D",
+          "cmVhdGVIZWxwZXIYAyABKAgSFQoNY2FudEJlSW52aXRlZBgEIAEoCBIiCgRp",
+          "Y29uGAUgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIUCgxpc09wZVJlY3J1",
+          "aXQYBiABKAgSFgoOam9pbkxldmVsTGltaXQYByABKAUSDAoEbmFtZRgIIAEo",
+          "CRIOCgZub3RpY2UYCSABKAkSDgoGcmVzdWx0GAogASgFEicKBXJpZ2h0GAsg",
+          "ASgLMhgucm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSCgoCdHAYDCABKAUiiQIK",
+          "GEd1aWxkRW50ZXJBcHBseUNoYW5nZU50ZhI7CgZjaGFuZ2UYASADKAsyKy5y",
+          "b21zZy5HdWlsZEVudGVyQXBwbHlDaGFuZ2VOdGYuQXBwbHlDaGFuZ2UadwoL",
+          "QXBwbHlDaGFuZ2USPgoKY2hhbmdlVHlwZRgBIAEoDjIqLnJvbXNnLkd1aWxk",
+          "RW50ZXJBcHBseUNoYW5nZU50Zi5DaGFuZ2VUeXBlEigKBGluZm8YAiABKAsy",
+          "Gi5yb21zZy5HdWlsZEFwcGx5RW50ZXJJbmZvIjcKCkNoYW5nZVR5cGUSEgoO",
+          "Q2hhbmdlVHlwZV9BZGQQABIVChFDaGFuZ2VUeXBlX0RlbGV0ZRABIkoKFUd1",
+          "aWxkRW50ZXJBcHBseU9wZVJlcRINCgVhZ3JlZRgBIAEoCBIPCgdpc0JhdGNo",
+          "GAIgASgIEhEKCXBsYXllcklkcxgDIAMoAyKsAQoWR3VpbGRFbnRlckFwcGx5",
+          "T3BlUmVzcBINCgVhZ3JlZRgBIAEoCBI0CgRkYXRhGAIgAygLMiYucm9tc2cu",
+          "R3VpbGRFbnRlckFwcGx5T3BlUmVzcC5BcHBseVJlcxIPCgdpc0JhdGNoGAMg",
+          "ASgIEg4KBnJlc3VsdBgEIAEoBRosCghBcHBseVJlcxIQCghwbGF5ZXJJZBgB",
+          "IAEoAxIOCgZyZXN1bHQYAiABKAUiSgoSR3VpbGRFbnRlckFwcGx5UmVxEhIK",
+          "CmJhdGNoQXBwbHkYASABKAMSDgoGY2FuY2VsGAIgASgIEhAKCGd1aWxkSWRz",
+          "GAMgAygDIrYBChNHdWlsZEVudGVyQXBwbHlSZXNwEjsKC2FwcGx5UmVzdWx0",
+          "GAEgAygLMiYucm9tc2cuR3VpbGRFbnRlckFwcGx5UmVzcC5BcHBseVJlc3Vs",
+          "dBISCgpiYXRjaEFwcGx5GAIgASgDEg4KBmNhbmNlbBgDIAEoCBIOCgZyZXN1",
+          "bHQYBCABKAUaLgoLQXBwbHlSZXN1bHQSDwoHZ3VpbGRJZBgBIAEoAxIOCgZy",
+          "ZXN1bHQYAiABKAUiOgoSR3VpbGRFbnRlckhvbWVSZXNwEhQKDGd1aWxkU2Nl",
+          "bmVJZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUiaAoOR3VpbGRFdmVudERhdGES",
+          "EgoKZXZlbnRDZmdJRBgBIAEoBRIiCgVwYXJhbRgCIAEoCzITLnJvbXNnLkxh",
+          "bmd1YWdlRGF0YRIQCghwbGF5ZXJJRBgDIAMoAxIMCgR0aW1lGAQgASgDImcK",
+          "DUd1aWxkRXZlbnRSZXESDQoFY291bnQYASABKAMSEQoJZnJvbUluZGV4GAIg",
+          "ASgDEg0KBWdldFVwGAMgASgIEhIKCm9ubHlTaG93TWUYBCABKAgSEQoJdmFs",
+          "aWRUeXBlGAUgAygDIooCCg5HdWlsZEV2ZW50UmVzcBINCgVjb3VudBgBIAEo",
+          "AxIuCgVkYXRhcxgCIAMoCzIfLnJvbXNnLkd1aWxkRXZlbnRSZXNwLmV2ZW50",
+          "RGF0YRIRCglmcm9tSW5kZXgYAyABKAMSDQoFZ2V0VXAYBCABKAgSEQoJbGFz",
+          "dEluZGV4GAUgASgDEhIKCm9ubHlTaG93TWUYBiABKAgSDgoGcmVzdWx0GAcg",
+          "ASgFEhAKCHRvQm90dG9tGAggASgIEg0KBXRvVG9wGAkgASgIGj8KCWV2ZW50",
+          "RGF0YRIjCgRkYXRhGAEgASgLMhUucm9tc2cuR3VpbGRFdmVudERhdGESDQoF",
+          "aW5kZXgYAiABKAMi7QgKEEd1aWxkRnVsbEluZm9OdGYSLgoMYWN0aXZpdHlJ",
+          "bmZvGAEgASgLMhgucm9tc2cuR3VpbGRBY3Rpdml0eUluZm8SEAoIYW5ub3Vu",
+          "Y2UYAiABKAkSLQoJYXBwbHlJbmZvGAMgAygLMhoucm9tc2cuR3VpbGRBcHBs",
+          "eUVudGVySW5mbxIXCg9hdXRvQWNjZXB0QXBwbHkYBCABKAgSGAoQYXV0b0Ny",
+          "ZWF0ZUhlbHBlchgFIAEoCBIXCg9icm9hZEVtYWlsTGltaXQYBiABKAUSJgoI",
+          "YnVpbGRpbmcYByADKAsyFC5yb21zZy5HdWlsZEJ1aWxkaW5nEjsKFWNyZWF0",
+          "ZUhlbHBlckFwcGx5RGF0YRgIIAMoCzIcLnJvbXNnLkd1aWxkQ3JlYXRlSGVs",
+          "cGVySW5mbxIbChNjcmVhdGVIZWxwZXJFbmRUaW1lGAkgASgDEjYKEGNyZWF0",
+          "ZUhlbHBlckluZm8YCiADKAsyHC5yb21zZy5HdWlsZENyZWF0ZUhlbHBlcklu",
+          "Zm8SEgoKY3JlYXRlVGltZRgLIAEoAxIMCgRndWlkGAwgASgDEhQKDGhpc3Rv",
+          "cnlOYW1lcxgNIAMoCRImCghpY29uSW5mbxgOIAEoCzIULnJvbXNnLkd1aWxk",
+          "SGVhZEljb24SDgoGaXNKb2luGA8gASgIEhUKDWlzTGVhZ3VlRWxpdGUYECAB",
+          "KAgSIwoFaXRlbXMYESABKAsyFC5yb21zZy5HdWlsZEl0ZW1EYXRhEhYKDmpv",
+          "aW5MZXZlbExpbWl0GBIgASgFEhoKEmxhc3RDaGFuZ2VOYW1lVGltZRgTIAEo",
+          "AxIcChRsYXN0Q2hhbmdlTm90aWNlVGltZRgUIAEoBRINCgVsZXZlbBgVIAEo",
+          "BRIaChJtYXhDcmVhdGVIZWxwZXJOdW0YFiABKAMSFgoObWF4TWVtYmVyQ291",
+          "bnQYFyABKAMSKgoKbWVtYmVySW5mbxgYIAMoCzIWLnJvbXNnLkd1aWxkTWVt",
+          "YmVySW5mbxIMCgRuYW1lGBkgASgJEhoKEm5leHRCcm9hZEVtYWlsVGltZRga",
+          "IAEoAxIOCgZub3RpY2UYGyABKAkSLgoMb2ZmaWNhbFJpZ2h0GBwgASgLMhgu",
+          "cm9tc2cuR3VpbGRPZmZpY2FsUmlnaHQSKAoJcGVhY2hJbmZvGB0gASgLMhUu",
+          "cm9tc2cuR3VpbGRQZWFjaEluZm8SGwoTcGVuZGluZ01lcmdlR3VpbGRJZBge",
+          "IAEoAxImCghyZXNvdXJjZRgfIAEoCzIULnJvbXNnLkd1aWxkUmVzb3VyY2US",
+          "MwoRc2hvcENvbW1vZGl0eURhdGEYICADKAsyGC5yb21zZy5TaG9wQ29tbW9k",
+          "aXR5SW5mbxIQCghzaG9ydFVpZBghIAEoAxIiCgZzdGF0dXMYIiABKA4yEi5y",
+          "b21zZy5HdWlsZFN0YXR1cxIxChJ1bkxvY2tIZWFkSWNvbkRhdGEYIyADKAsy",
+          "FS5yb21zZy5VbkxvY2tIZWFkSWNvbiILCglHdWlsZEluZm8iQwoRR3VpbGRJ",
+          "bnZpdGVBY2tSZXESDgoGYWNjZXB0GAEgASgIEg8KB2d1aWxkSUQYAiABKAMS",
+          "DQoFdG9rZW4YAyABKAMiRQoSR3VpbGRJbnZpdGVBY2tSZXNwEg4KBmFjY2Vw",
+          "dBgBIAEoCBIPCgdndWlsZElEGAIgASgDEg4KBnJlc3VsdBgDIAEoBSJVCg5H",
+          "dWlsZEludml0ZU50ZhIiCgRpbmZvGAEgASgLMhQucm9tc2cuR3VpbGRTbmFw",
+          "SW5mbxIQCghwbGF5ZXJJZBgCIAEoAxINCgV0b2tlbhgDIAEoAyI2Cg5HdWls",
+          "ZEludml0ZVJlcRIPCgdpc0JhdGNoGAEgASgIEhMKC3RhclBsYXllcklEGAIg",
+          "AygDIqUBCg9HdWlsZEludml0ZVJlc3ASOQoMaW52aXRlUmVzdWx0GAEgAygL",
+          "MiMucm9tc2cuR3VpbGRJbnZpdGVSZXNwLkludml0ZVJlc3VsdBIPCgdpc0Jh",
+          "dGNoGAIgASgIEg4KBnJlc3VsdBgDIAEoBRo2CgxJbnZpdGVSZXN1bHQSDgoG",
+          "cmVzdWx0GAEgASgFEhYKDnRhcmdldFBsYXllcklkGAIgASgDIoIBCg1HdWls",
+          "ZEl0ZW1EYXRhEi4KBWl0ZW1zGAEgAygLMh8ucm9tc2cuR3VpbGRJdGVtRGF0",
+          "YS5JdGVtc0VudHJ5GkEKCkl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZh",
+          "bHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ASKiAQoWR3VpbGRJ",
+          "dGVtRGF0YUluY3JlbWVudBI3CgVpdGVtcxgKIAMoCzIoLnJvbXNnLkd1aWxk",
+          "SXRlbURhdGFJbmNyZW1lbnQuSXRlbXNFbnRyeRpPCgpJdGVtc0VudHJ5EgsK",
+          "A2tleRgBIAEoAxIwCgV2YWx1ZRgCIAEoCzIhLnJvbXNnLkl0ZW1CYXNlSW5m",
+          "b0ZpZWxkSW5jcmVtZW50OgI4ASInChRHdWlsZE1lbWJlcklETGlzdFJlcRIP",
+          "CgdndWlsZElEGAEgASgDIj0KFUd1aWxkTWVtYmVySURMaXN0UmVzcBIUCgxw",
+          "bGF5ZXJJRExpc3QYASADKAMSDgoGcmVzdWx0GAIgASgFItYBCg9HdWlsZE1l",
+          "bWJlckluZm8SDgoGY2FyZWVyGAEgASgFEhUKDWN1ckNvbnRyaWJ1dGUYAiAB",
+          "KAMSEQoJZW50ZXJUaW1lGAMgASgDEhkKEWhpc3RvcnlDb250cmlidXRlGAQg",
+          "ASgDEhgKEGxhc3RXZWVrQWN0aXZpdHkYBSABKAUSDQoFbGV2ZWwYBiABKAUS",
+          "DAoEbmFtZRgHIAEoCRIQCghvZmZpY2lhbBgIIAEoBRITCgtvZmZsaW5lVGlt",
+          "ZRgJIAEoAxIQCghwbGF5ZXJJRBgKIAEoAyLhAQoYR3VpbGRNZW1iZXJJbmZv",
+          "Q2hhbmdlTnRmEiQKBGluZm8YASADKAsyFi5yb21zZy5HdWlsZE1lbWJlcklu",
+          "Zm8SOgoGc3RhdHVzGAIgASgOMioucm9tc2cuR3VpbGRNZW1iZXJJbmZvQ2hh",
+          "bmdlTnRmLkNoYW5nZVR5cGUiYwoKQ2hhbmdlVHlwZRITCg9DaGFuZ2VUeXBl",
+          "X0pvaW4QABITCg9DaGFuZ2VUeXBlX0tpY2sQARIUChBDaGFuZ2VUeXBlX0xl",
+          "YXZlEAISFQoRQ2hhbmdlVHlwZV9VcGRhdGUQAyJAChJHdWlsZE1lbWJlcktp",
+          "Y2tSZXESFAoMaWZTaW5nbGVLaWNrGAEgASgIEhQKDHRhclBsYXllcklEcxgC",
+          "IAMoAyI7ChNHdWlsZE1lbWJlcktpY2tSZXNwEg4KBnJlc3VsdBgBIAEoBRIU",
+          "Cgx0YXJQbGF5ZXJJRHMYAiADKAMiJgoUR3VpbGRNZW1iZXJMZWF2ZVJlc3AS",
+          "DgoGcmVzdWx0GAEgASgFIrIBCg5HdWlsZE1lcmdlSW5mbxIQCghhY3Rpdml0",
+          "eRgBIAEoBRImCghidWlsZGluZBgCIAMoCzIULnJvbXNnLkd1aWxkQnVpbGRp",
+          "bmcSDAoEZ3VpZBgDIAEoAxImCghpY29uSW5mbxgEIAEoCzIULnJvbXNnLkd1",
+          "aWxkSGVhZEljb24SDQoFbGV2ZWwYBSABKAUSEwoLbWVtYmVyQ291bnQYBiAB",
+          "KAUSDAoEbmFtZRgHIAEoCSJJChJHdWlsZE1vbmV5UmFua1Jlc3ASMwoRcGxh",
+          "eWVySGlzdG9yeURhdGEYASADKAsyGC5yb21zZy5QbGF5ZXJIaXN0b3J5SW5m",
+          "byINCgtHdWlsZE5vdGlmeSIlChNHdWlsZFBlYWNoQXBwbHlSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoAyKkAQoOR3VpbGRQZWFjaEluZm8SEAoIY2FuUGVhY2gYASAB",
+          "KAgSEgoKaXNQZWFjaGluZxgCIAEoCBIRCgluZWVkQ291bnQYAyABKAUSFQoN",
+          "bmV4dFBlYWNoVGltZRgEIAEoAxIUCgxwZWFjaEVuZFRpbWUYBSABKAMSFAoM",
+          "cGVhY2hPd25lcklEGAYgASgDEhYKDnBlYWNoUGxheWVySURzGAcgAygDIiEK",
+          "DUd1aWxkUGVhY2hSZXESEAoIaXNDYW5jbGUYASABKAgiMgoOR3VpbGRQZWFj",
+          "aFJlc3ASEAoIaXNDYW5jbGUYASABKAgSDgoGcmVzdWx0GAIgASgFImcKFUd1",
+          "aWxkUmVjb21tZW5kTGlzdFJlcRINCgVjb3VudBgBIAEoBRIRCglpc0Nhbkpv",
+          "aW4YAiABKAgSGAoQbGFzdEd1aWxkU2hvcnRJZBgDIAEoAxISCgpzZWFyY2hO",
+          "YW1lGAQgASgJInsKFkd1aWxkUmVjb21tZW5kTGlzdFJlc3ASJAoGZ3VpbGRz",
+          "GAEgAygLMhQucm9tc2cuR3VpbGRTbmFwSW5mbxIOCgZyZXN1bHQYAiABKAMS",
+          "EgoKc2VhcmNoTmFtZRgDIAEoCRIXCg90b3RhbEd1aWxkQ291bnQYBCABKAMi",
+          "hAEKEEd1aWxkUmVkb3ROb3RpZnkSNgoKY2hhbmdlVHlwZRgBIAEoDjIiLnJv",
+          "bXNnLkd1aWxkUmVkb3ROb3RpZnkuQ2hhbmdlVHlwZRINCgVjb3VudBgCIAEo",
+          "BSIpCgpDaGFuZ2VUeXBlEhsKF0NoYW5nZVR5cGVfQ3JlYXRlSGVscGVyEAAi",
+          "cwoNR3VpbGRSZXNvdXJjZRIYChBhdWN0aW9uTWF0ZXJpYWxzGAEgASgDEhIK",
+          "CmNvbnRyaWJ1dGUYAiABKAMSEQoJbWF0ZXJpYWxzGAMgASgDEg0KBW1vbmV5",
+          "GAQgASgDEhIKCnJlcHV0YXRpb24YBSABKAMiQgoSR3VpbGRWZWhpY2xlVXNl",
+          "UmVxEiwKC3ZlaGljbGVJdGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1l",
+          "SXRlbSIkChJHdWlsZFZlaGljbGVVc2VSc3ASDgoGcmVzdWx0GAEgASgFIhsK",
+          "GUd1aWxkV2FydGltZUluZm9JbmNyZW1lbnQiNQoQR3VpbGRXYXJ0aW1lSXRl",
+          "bRIRCglpdGVtQ291bnQYASABKAUSDgoGaXRlbUlkGAIgASgFIoEBCiBHdWls",
+          "ZFdhcnRpbWVJdGVtUGVybWlzc2lvbkNsaWVudBIzCghpbmZvTGlzdBgBIAMo",
+          "CzIhLnJvbXNnLkd1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvEigKCHRvb2xU",
+          "eXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIi4KHEd1aWxkV2Fy",
+          "dGltZVN0b3JlSXRlbUFkZFJlc3ASDgoGcmVzdWx0GAEgASgFIlsKIkd1aWxk",
+          "V2FydGltZVN0b3JlSXRlbUNhbmNlbFVzZVJlc3ASJQoEaXRlbRgBIAEoCzIX",
+          "LnJvbXNnLkd1aWxkV2FydGltZUl0ZW0SDgoGcmVzdWx0GAIgASgFIkkKGEd1",
+          "aWxkV2FydGltZVN0b3JlSXRlbU50ZhItCgx3YXJ0aW1lSXRlbXMYASADKAsy",
+          "Fy5yb21zZy5HdWlsZFdhcnRpbWVJdGVtIkMKGkd1aWxkV2FydGltZVN0b3Jl",
+          "UHJlcGF5UmVxEiUKBGl0ZW0YASABKAsyFy5yb21zZy5HdWlsZFdhcnRpbWVJ",
+          "dGVtIloKG0d1aWxkV2FydGltZVN0b3JlUHJlcGF5UmVzcBIrCgpwcmVwYXlJ",
+          "dGVtGAEgASgLMhcucm9tc2cuR3VpbGRXYXJ0aW1lSXRlbRIOCgZyZXN1bHQY",
+          "AiABKAUimQEKIEd1aWxkV2FydGltZVRvb2xCZWxvbmdEZXRhaWxJbmZvEhAK",
+          "CGJhZ0luZGV4GAEgASgFEjkKDnRvb2xCZWxvbmdJbmZvGAIgASgLMiEucm9t",
+          "c2cuR3VpbGRXYXJ0aW1lVG9vbEJlbG9uZ0luZm8SKAoIdG9vbFR5cGUYAyAB",
+          "KA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUiSgoaR3VpbGRXYXJ0aW1lVG9v",
+          "bEJlbG9uZ0luZm8SEwoLcm9sZUd1aWxkSWQYASABKAMSFwoPcm9sZVVzaW5n",
+          "VG9vbElkGAIgASgDImAKI0d1aWxkV2FydGltZVRvb2xCZWxvbmdJbmZvQ2hh",
+          "bmdlTnRmEjkKCGluZm9MaXN0GAEgAygLMicucm9tc2cuR3VpbGRXYXJ0aW1l",
+          "VG9vbEJlbG9uZ0RldGFpbEluZm8icAodR3VpbGRXYXJ0aW1lVG9vbEJlbG9u",
+          "Z09wZXJSZXESEAoIYmFnSW5kZXgYASABKAUSEwoLcm9sZUd1aWxkSWQYAiAB",
+          "KAMSKAoIdG9vbFR5cGUYAyABKA4yFi5yb21zZy5XYXJ0aW1lVG9vbFR5cGUi",
+          "gAEKHUd1aWxkV2FydGltZVRvb2xCZWxvbmdPcGVyUnNwEhAKCGJhZ0luZGV4",
+          "GAEgASgDEg4KBnJlc3VsdBgCIAEoBRITCgtyb2xlR3VpbGRJZBgDIAEoAxIo",
+          "Cgh0b29sVHlwZRgEIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSJ4Ch9H",
+          "dWlsZFdhcnRpbWVUb29sRXhjaGFuZ2VPcGVyUmVxEhMKC3NyY0JhZ0luZGV4",
+          "GAEgASgFEhYKDnRhcmdldEJhZ0luZGV4GAIgASgFEigKCHRvb2xUeXBlGAMg",
+          "ASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBlIogBCh9HdWlsZFdhcnRpbWVU",
+          "b29sRXhjaGFuZ2VPcGVyUnNwEg4KBnJlc3VsdBgBIAEoBRITCgtzcmNCYWdJ",
+          "bmRleBgCIAEoAxIWCg50YXJnZXRCYWdJbmRleBgDIAEoAxIoCgh0b29sVHlw",
+          "ZRgEIAEoDjIWLnJvbXNnLldhcnRpbWVUb29sVHlwZSJmCiFHdWlsZFdhcnRp",
+          "bWVUb29sUm9sZVBlcm1pc3Npb25OdGYSFwoPcm9sZVVzaW5nVG9vbElkGAEg",
+          "ASgDEigKCHRvb2xUeXBlGAIgASgOMhYucm9tc2cuV2FydGltZVRvb2xUeXBl",
+          "IhIKEEhhc0NsaWVudFNES0luZm8iPAoRSGVyb1Bvc0FjdGlvbkluZm8SEgoK",
+          "YWN0aW9uTmFtZRgBIAEoBRITCgthY3Rpb25WYWx1ZRgCIAEoAyJWChRIZXJv",
+          "UG9zQW5kU3lTdGF0SW5mbxIpCgdhY3Rpb25zGAEgAygLMhgucm9tc2cuSGVy",
+          "b1Bvc0FjdGlvbkluZm8SEwoLcXVlcnlSZWFzb24YAiABKAUiLwoYSGVyb2lj",
+          "U3Bpcml0Q2hhbGxlbmdlUmVxEhMKC2NoYWxsZW5nZUlkGAEgASgDIicKGEhl",
+          "cm9pY1NwaXJpdENoYWxsZW5nZVJlcxILCgNlcnIYASABKAUiNgoTSGVyb2lj",
+          "U3Bpcml0UHJheVJlcxIfCgNlcnIYASABKA4yEi5yb21zZy5HYW1lU3ZyQ29k",
+          "ZSIKCghJblN0YXR1cyITChFJbnZlbnRvcnlHcmlkUGxhbiJ0ChhJbnZpdGVD",
+          "cmVhdGVIZWxwZXJOb3RpZnkSDwoHZ3VpbGRJZBgBIAEoAxIRCglndWlsZE5h",
+          "bWUYAiABKAkSEwoLaGVscGVyQ291bnQYAyABKAUSEAoIcGxheWVySWQYBCAB",
+          "KAMSDQoFdG9rZW4YBSABKAMiOAoYSW52aXRlQ3JlYXRlSGVscGVyT3BlUmVx",
+          "Eg0KBWFncmVlGAEgASgIEg0KBXRva2VuGAIgASgDIioKGEludml0ZUNyZWF0",
+          "ZUhlbHBlck9wZVJlcxIOCgZyZXN1bHQYASABKAUiNAoaSW52aXRlQ3JlYXRl",
+          "SGVscGVyVG9rZW5SZXESFgoOaW52aXRlUGxheWVySWQYASABKAMiOwoaSW52",
+          "aXRlQ3JlYXRlSGVscGVyVG9rZW5SZXMSDgoGcmVzdWx0GAEgASgFEg0KBXRv",
+          "a2VuGAIgASgDIiEKEUludml0ZUludG9UZWFtUmVxEgwKBGd1aWQYASABKAMi",
+          "JAoSSW52aXRlSW50b1RlYW1SZXNwEg4KBnJlc3VsdBgBIAEoBSJJChNJbnZp",
+          "dGVNZXJnZUd1aWxkUmVxEhAKCGFubm91bmNlGAEgASgJEg8KB2d1aWxkaWQY",
+          "AiABKAUSDwoHaXNBZ3JlZRgDIAEoCCJHChNJbnZpdGVNZXJnZUd1aWxkUmVz",
+          "Eg8KB2d1aWxkaWQYASABKAMSDwoHaXNBZ3JlZRgCIAEoCBIOCgZyZXN1bHQY",
+          "AyABKAUiLgoLSW52aXRlZVJlc3ASDwoHaXNBZ3JlZRgBIAEoCBIOCgZ0ZWFt",
+          "SWQYAiABKAMiMQoPSW52aXRlZVJlc3BSZXNwEg4KBnJlc3VsdBgBIAEoBRIO",
+          "CgZ0ZWFtSWQYAiABKAMiMAoPSXRlbUV4Y2hhbmdlUmVxEg0KBWNvdW50GAEg",
+          "ASgDEg4KBml0ZW1JZBgCIAEoAyIiChBJdGVtRXhjaGFuZ2VSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBSIqCgpJdGVtU3RydWN0Eg0KBWNvdW50GAEgASgDEg0KBWVu",
+          "dHJ5GAIgASgDIjUKGUxlYXNlQ2FyZWVyU3BlY2lhbEl0ZW1SZXESGAoQY2Fy",
+          "dFJlbW91bGRDZmdJZBgBIAEoAyIsChlMZWFzZUNhcmVlclNwZWNpYWxJdGVt",
+          "UnNwEg8KB2VyckNvZGUYASABKAUiHwoNTGVhdmVUZWFtUmVzcBIOCgZyZXN1",
+          "bHQYASABKAUibgoPTGlicmFyeUNhcmRJbmZvEg4KBmNhcmRJZBgBIAEoBRIW",
+          "Cg50cmVhc3VyZVVubG9jaxgFIAEoCBIRCgl0cmVhc3VyZWQYBCABKAMSDgoG",
+          "dW5sb2NrGAIgASgIEhAKCGNhcmRTdGFyGAMgASgFIjoKFExpYnJhcnlDYXJk",
+          "VW5sb2NrUmVxEg4KBmNhcmRJZBgBIAEoBRISCgppc1RyZWFzdXJlGAIgASgI",
+          "IjcKFUxpYnJhcnlDYXJkVW5sb2NrUmVzcBIOCgZjYXJkSWQYASABKAMSDgoG",
+          "cmVzdWx0GAIgASgFIg0KC0xpYnJhcnlJbmZvIiwKF0xpYnJhcnlNb25zdGVy",
+          "VW5sb2NrUmVxEhEKCW1vbnN0ZXJJZBgBIAEoBSIqChhMaWJyYXJ5TW9uc3Rl",
+          "clVubG9ja1Jlc3ASDgoGcmVzdWx0GAEgASgFIigKFUxpYnJhcnlTd2l0Y2hU",
+          "aGVtZVJlcRIPCgd0aGVtZUlkGAEgASgDIjkKFkxpYnJhcnlTd2l0Y2hUaGVt",
+          "ZVJlc3ASDgoGcmVzdWx0GAEgASgFEg8KB3RoZW1lSWQYAiABKAMi2wIKEExp",
+          "ZmVKb2JUaXRsZUluZm8SEAoIam9iTGV2ZWwYASABKAUSQwoOam9iVGl0bGVE",
+          "ZXRhaWwYAiADKAsyKy5yb21zZy5MaWZlSm9iVGl0bGVJbmZvLkpvYlRpdGxl",
+          "RGV0YWlsRW50cnkSRQoPc2tpbGxFeHRyYVNraWxsGAMgAygLMiwucm9tc2cu",
+          "TGlmZUpvYlRpdGxlSW5mby5Ta2lsbEV4dHJhU2tpbGxFbnRyeRpTChNKb2JU",
+          "aXRsZURldGFpbEVudHJ5EgsKA2tleRgBIAEoBRIrCgV2YWx1ZRgCIAEoCzIc",
+          "LnJvbXNnLkxpZmVKb2JUaXRsZVNraWxsSW5mbzoCOAEaVAoUU2tpbGxFeHRy",
+          "YVNraWxsRW50cnkSCwoDa2V5GAEgASgFEisKBXZhbHVlGAIgASgLMhwucm9t",
+          "c2cuTGlmZUpvYlRpdGxlU2tpbGxJbmZvOgI4ASL1AQoVTGlmZUpvYlRpdGxl",
+          "U2tpbGxJbmZvEi0KCWV4dHJhSW5mbxgBIAEoCzIaLnJvbXNnLk1WUFJlcG9y",
+          "dFBsYXllckluZm8SSAoOb3B0aW9uYWxTa2lsbHMYAiADKAsyMC5yb21zZy5M",
+          "aWZlSm9iVGl0bGVTa2lsbEluZm8uT3B0aW9uYWxTa2lsbHNFbnRyeRIVCg1v",
+          "cmlnaW5hbFNraWxsGAMgASgFEhUKDXNlbGVjdGVkU2tpbGwYBCABKAUaNQoT",
+          "T3B0aW9uYWxTa2lsbHNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
+          "KAU6AjgBIhIKEExpZmVKb2JUb29sc0luZm8iDQoLTGlmZWpvYkluZm8iCQoH",
+          "TG9uZ1NldCINCgtMb3R0ZXJ5RGF0YSJlCg9Mb3R0ZXJ5SXRlbURhdGESEAoI",
+          "aXNCcm9rZW4YASABKAgSDQoFaXNQZXQYAiABKAgSEQoJaXRlbUNvdW50GAMg",
+          "ASgFEg4KBml0ZW1JZBgEIAEoBRIOCgZwb29sSWQYBSABKAMiKAoXTG90dGVy",
+          "eU1vZHVsZURhaWx5Q291bnQSDQoFY291bnQYASABKAMiYwoRTG90dGVyeVBp",
+          "dHlSZWNvcmQSFAoMaGl0UGl0eUNvdW50GAQgASgFEhEKCW11c3RDb3VudBgC",
+          "IAEoBRIRCglwaXR5Q291bnQYASABKAUSEgoKdG90YWxDb3VudBgDIAEoBSJe",
+          "Cg9Mb3R0ZXJ5UG9vbERhdGESEgoKZGFpbHlDb3VudBgDIAEoBRIOCgZpc09w",
+          "ZW4YBCABKAgSFwoPbWF4RHJhd1R5cGVPcGVuGAYgASgIEg4KBnBvb2xJZBgB",
+          "IAEoBSJDCgpMb3R0ZXJ5UmVxEg4KBnBvb2xJZBgBIAEoBRIlCgR0eXBlGAIg",
+          "ASgOMhcucm9tc2cuRUxvdHRlcnlQb29sVHlwZSKgAgoLTG90dGVyeVJlc3AS",
+          "KAoIaXRlbUxpc3QYASADKAsyFi5yb21zZy5Mb3R0ZXJ5SXRlbURhdGESOAoL",
+          "cGl0eVJlY29yZHMYAiADKAsyIy5yb21zZy5Mb3R0ZXJ5UmVzcC5QaXR5UmVj",
+          "b3Jkc0VudHJ5EigKCHBvb2xEYXRhGAMgASgLMhYucm9tc2cuTG90dGVyeVBv",
+          "b2xEYXRhEg4KBnJlc3VsdBgEIAEoBRIlCgR0eXBlGAUgASgOMhcucm9tc2cu",
+          "RUxvdHRlcnlQb29sVHlwZRpMChBQaXR5UmVjb3Jkc0VudHJ5EgsKA2tleRgB",
+          "IAEoBRInCgV2YWx1ZRgCIAEoCzIYLnJvbXNnLkxvdHRlcnlQaXR5UmVjb3Jk",
+          "OgI4ASIQCg5NR0d1aWxkSW5mb1JlcyIQCg5NR0d1aWxkTGlzdFJlcyIyCgxN",
+          "YWlsSXRlbUxpc3QSIgoFaXRlbXMYASADKAsyEy5yb21zZy5JdGVtQmFzZUlu",
+          "Zm8iCwoJTWFwTm90aWZ5IgwKCk1hcmtOb3RpZnkiCwoJTWF0Y2hJbmZvIjwK",
+          "Fk1lZGljaW5lc0F1dG9Vc2VTZXRSZXMSEgoKYXV0b1VzZVNldBgBIAEoAxIO",
+          "CgZyZXN1bHQYAiABKAMiPAoXTWVyZ2VHdWlsZERldGFpbERhdGFSZXESDwoH",
+          "Z3VpbGRpZBgBIAEoAxIQCghpc0ludml0ZRgCIAEoCCKKAgoXTWVyZ2VHdWls",
+          "ZERldGFpbERhdGFSZXMSEAoIYW5ub3VuY2UYASABKAkSFQoNY2FuTWVyZ2VD",
+          "b3VudBgCIAEoBRIvChBpbnZpdGVkR3VpbGREYXRhGAMgASgLMhUucm9tc2cu",
+          "R3VpbGRNZXJnZUluZm8SFQoNbGFzdE1lcmdlVGltZRgEIAEoAxIRCgltZW1i",
+          "ZXJpZHMYBSADKAMSKwoMbmV3R3VpbGREYXRhGAYgASgLMhUucm9tc2cuR3Vp",
+          "bGRNZXJnZUluZm8SDgoGcmVzdWx0GAcgASgFEi4KD3RhcmdldEd1aWxkRGF0",
+          "YRgIIAEoCzIVLnJvbXNnLkd1aWxkTWVyZ2VJbmZvIjQKEE1lcmdlR3VpbGRP",
+          "cGVSZXESDwoHZ3VpbGRpZBgBIAEoBRIPCgdpc0FncmVlGAIgASgIIjMKEE1l",
+          "cmdlR3VpbGRPcGVSZXMSDwoHZ3VpbGRpZBgBIAEoAxIOCgZyZXN1bHQYAiAB",
+          "KAUiIwoMTW91bnRFdGNoYW50EhMKC2V0Q2hhbnREYXRhGAEgAygFIkcKFk1v",
+          "dW50RXRjaGFudFJlZnJlc2hSZXESDwoHbW91bnRJZBgBIAEoBRIMCgRwYXJ0",
+          "GAIgASgFEg4KBnBsYW5JZBgDIAEoBSJkChdNb3VudEV0Y2hhbnRSZWZyZXNo",
+          "UmVzcBINCgVjZmdJZBgBIAEoBRIqCgNyZXEYAiABKAsyHS5yb21zZy5Nb3Vu",
+          "dEV0Y2hhbnRSZWZyZXNoUmVxEg4KBnJlc3VsdBgDIAEoBSJTChNNb3VudEV0",
+          "Y2hhbnRTYXZlUmVxEg0KBWNmZ0lkGAEgASgFEg8KB21vdW50SWQYAiABKAUS",
+          "DAoEcGFydBgDIAEoBRIOCgZwbGFuSWQYBCABKAUiJgoUTW91bnRFdGNoYW50",
+          "U2F2ZVJlc3ASDgoGcmVzdWx0GAEgASgFIi4KCU1vdW50SW5mbxIQCghpc1Jp",
+          "ZGluZxgBIAEoCBIPCgdtb3VudElkGAIgASgDIjkKFk1vdW50U2V0RXRjaGFu",
+          "dFBsYW5SZXESDwoHbW91bnRJZBgBIAEoBRIOCgZwbGFuSWQYAiABKAUiKQoX",
+          "TW91bnRTZXRFdGNoYW50UGxhblJlc3ASDgoGcmVzdWx0GAEgASgFIiUKCU1z",
+          "Z0RTSW5mbxIMCgRkYXRhGAEgASgMEgoKAmlkGAIgASgDIhEKD05ld0FjdGl2",
+          "aXR5SW5mbyJcCg1Ob3RpZnlJbnZpdGVlEhIKCmludml0ZUd1aWQYASABKAMS",
+          "NwoTdGVhbVRvdGFsU2ltcGxlSW5mbxgCIAEoCzIaLnJvbXNnLlRlYW1Ub3Rh",
+          "bFNpbXBsZUluZm8iDQoLT2ZmbGluZUluZm8iDgoMT25lUGllY2VJbmZvIkUK",
+          "EFBhcmFnb25MZXZlbFJ1bmUSDgoGcG9pbnRzGAEgASgFEiEKBHJ1bmUYAiAB",
+          "KAsyEy5yb21zZy5JdGVtQmFzZUluZm8iZwoaUGF1c2VIaWdoTXVsdGlwbGll",
+          "clRpbWVSc3ASGwoTY29uc3VtZWRUaW1lU2Vjb25kcxgBIAEoAxIcChRyZW1h",
+          "aW5pbmdUaW1lU2Vjb25kcxgCIAEoAxIOCgZyZXN1bHQYAyABKAUiCQoHUGF5",
+          "SW5mbyIfCgxQYXlSZXN1bHRSZXESDwoHb3JkZXJJZBgBIAEoCSIwCg1QYXlS",
+          "ZXN1bHRSZXNwEg8KB29yZGVySWQYASABKAkSDgoGcmVzdWx0GAIgASgFIpwC",
+          "CgxQZXJzb25hbEluZm8SFQoNYXZhdGFyRnJhbWVJZBgBIAEoBRIQCghhdmF0",
+          "YXJJZBgCIAEoBRIUCgxiYWNrZ3JvdW5kSWQYAyABKAUSLAoKZGVjYWxJbmZv",
+          "cxgEIAMoCzIYLnJvbXNnLlBlcnNvbmFsRGVjYWxJbmZvEgwKBG1vb2QYBSAB",
+          "KAUSFwoPcGVyc29uYWxUaXRsZUlkGAYgASgFEhAKCHBsYW5OYW1lGAcgASgJ",
+          "EioKCXJvbGVJbmZvcxgIIAMoCzIXLnJvbXNnLlBlcnNvbmFsUm9sZUluZm8S",
+          "GwoTc2hvd2Nhc2VWaXNpYmxlTGlzdBgJIAMoBRIMCgRzaWduGAogASgJEg8K",
+          "B3RoZW1lSWQYCyABKAUidwoSUGVyc29uYWxVcHZvdGVMaXN0EjMKBWluZm9z",
+          "GAEgAygLMiQucm9tc2cuUGVyc29uYWxVcHZvdGVMaXN0LkluZm9zRW50cnka",
+          "LAoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgB",
+          "IgkKB1BldEluZm8iVwoUUGxheWVyQWN0aXZpdHlTdGF0ZXMSPwoUYWN0aXZp",
+          "dHlUZXJyaXRvcnlXYXIYASABKAsyIS5yb21zZy5QbGF5ZXJBY3Rpdml0eVRl",
+          "cnJpdG9yeVdhciJNCh9QbGF5ZXJBY3Rpdml0eVVwZGF0ZVN0YXRlTm90aWZ5",
+          "EioKBXN0YXRlGAEgASgLMhsucm9tc2cuUGxheWVyQWN0aXZpdHlTdGF0ZXMi",
+          "LAobUGxheWVyR2V0TW91bnRTY29yZUF3YXJkUmVxEg0KBWluZGV4GAEgAygD",
+          "Ij0KHFBsYXllckdldE1vdW50U2NvcmVBd2FyZFJlc3ASDQoFaW5kZXgYASAD",
+          "KAMSDgoGcmVzdWx0GAIgASgFImsKEVBsYXllckhpc3RvcnlJbmZvEhcKD2Nv",
+          "bnRyaWJ1dGVNb25leRgBIAEoAxIZChFoaXN0b3J5Q29udHJpYnV0ZRgCIAEo",
+          "BRIQCghvZmZpY2lhbBgDIAEoBRIQCghwbGF5ZXJJZBgEIAEoAyI4ChRQbGF5",
+          "ZXJNb3VudFVuTG9ja050ZhIPCgdlbmRUaW1lGAEgASgDEg8KB3JpZGVySWQY",
+          "AiABKAUiSQoVUGxheWVyTW91bnRzU2V0Q2ZnUmVxEg8KB21vdW50SWQYASAB",
+          "KAUSHwoCdHAYAiABKA4yEy5yb21zZy5SbzNSaWRlclR5cGUiSwoWUGxheWVy",
+          "TW91bnRzU2V0Q2ZnUmVzcBIQCghjaGFuZ2VUcBgBIAEoBRIPCgdtb3VudElk",
+          "GAIgASgDEg4KBnJlc3VsdBgDIAEoBSIhChNQbGF5ZXJSaWRlck1vdW50UmVx",
+          "EgoKAnRwGAEgASgFIjIKFFBsYXllclJpZGVyTW91bnRSZXNwEg4KBnJlc3Vs",
+          "dBgBIAEoBRIKCgJ0cBgCIAEoBSIiChBQbG90QWN0aW5nRW5kUmVxEg4KBnBs",
+          "b3RJZBgBIAEoAyJZChNQcmVzZXRTa2lsbE9ubHlCdWZmEhEKCWJhdGNoRGF0",
+          "YRgBIAMoBRIPCgdndWlsZElkGAIgASgDEg4KBmxhbmRJZBgDIAEoBRIOCgZy",
+          "b2xlSWQYBCABKAMiVwoWUHJlc2V0U2tpbGxPbmx5QnVmZk50ZhISCgphcHBl",
+          "bmRPbmx5GAEgASgIEikKBWluZm9zGAIgAygLMhoucm9tc2cuUHJlc2V0U2tp",
+          "bGxPbmx5QnVmZiI/Cg9QcmltYXJ5U2tpbGxOdGYSDAoEZnJlZRgBIAEoAxIP",
+          "CgdwcmVzc2VkGAIgASgIEg0KBXNraWxsGAMgASgDIlcKGFB1bGxDcmVhdGVI",
+          "ZWxwZXJBcHBseVJlcxI7ChVjcmVhdGVIZWxwZXJBcHBseURhdGEYASADKAsy",
+          "HC5yb21zZy5HdWlsZENyZWF0ZUhlbHBlckluZm8iewoVUHVsbE1lcmdlR3Vp",
+          "bGREYXRhUmVzEigKCnJlY3ZJbnZpdGUYASADKAsyFC5yb21zZy5HdWlsZFNu",
+          "YXBJbmZvEg4KBnJlc3VsdBgCIAEoBRIoCgpzZW5kSW52aXRlGAMgAygLMhQu",
+          "cm9tc2cuR3VpbGRTbmFwSW5mbyJUCh5QdWxsUmVjb21tZW5kTWVyZ2VHdWls",
+          "ZERhdGFSZXMSIgoEZGF0YRgBIAMoCzIULnJvbXNnLkd1aWxkU25hcEluZm8S",
+          "DgoGcmVzdWx0GAIgASgFIkYKIFF1ZXJ5Q2xpbWJUb3dlckZpcnN0UGFzc1Jh",
+          "bmdlUmVxEhAKCG1heExheWVyGAEgASgDEhAKCG1pbkxheWVyGAIgASgDImQK",
+          "IVF1ZXJ5Q2xpbWJUb3dlckZpcnN0UGFzc1JhbmdlUmVzcBIOCgZyZXN1bHQY",
+          "ASABKAUSLwoHcmVzdWx0cxgCIAMoCzIeLnJvbXNnLkNsaW1iVG93ZXJGaXJz",
+          "dFBhc3NEYXRhIioKFVF1ZXJ5RHVuZ2VvblJlc3VsdFJlcRIRCglyZXN1bHRJ",
+          "ZHMYASADKAkiRQoWUXVlcnlEdW5nZW9uUmVzdWx0UmVzcBIrCgdyZXN1bHRz",
+          "GAEgAygLMhoucm9tc2cuREJEdW5nZW9uUmVzdWx0RGF0YSITChFRdWVzdGlv",
+          "bm5haXJlRGF0YSIpChdRdWlja0NyZWF0ZUVsaXRlVGVhbVJlcxIOCgZyZXN1",
+          "bHQYASABKAUiRQoWUXVpY2tKb2luRWxpdGVHcm91cFJlcRIrChBjdXJyZW50",
+          "RWxpdGVEYXRhGAEgASgLMhEucm9tc2cuRWxpdGVHcm91cCJVChZRdWlja0pv",
+          "aW5FbGl0ZUdyb3VwUmVzEisKEGN1cnJlbnRFbGl0ZURhdGEYASABKAsyES5y",
+          "b21zZy5FbGl0ZUdyb3VwEg4KBnJlc3VsdBgCIAEoBSJ5ChdSYWxseVRlYW1N",
+          "ZW1iZXJSZXNwb25zZRISCgppbnZpdGVHdWlkGAEgASgDEg8KB2lzQWdyZWUY",
+          "AiABKAgSEAoIb3Blckd1aWQYAyABKAMSJwoJcmFsbHlUeXBlGAQgASgOMhQu",
+          "cm9tc2cuUmFsbHlUZWFtVHlwZSJnChtSYWxseVRlYW1NZW1iZXJSZXNwb25z",
+          "ZVJlc3ASDwoHaXNBZ3JlZRgBIAEoCBInCglyYWxseVR5cGUYAiABKA4yFC5y",
+          "b21zZy5SYWxseVRlYW1UeXBlEg4KBnJlc3VsdBgDIAEoBSJMCg9SYWxseVRl",
+          "YW1Ob3RpZnkSEAoIb3Blckd1aWQYASABKAMSJwoJcmFsbHlUeXBlGAIgASgO",
+          "MhQucm9tc2cuUmFsbHlUZWFtVHlwZSI3CgxSYWxseVRlYW1SZXESJwoJcmFs",
+          "bHlUeXBlGAEgASgOMhQucm9tc2cuUmFsbHlUZWFtVHlwZSJICg1SYWxseVRl",
+          "YW1SZXNwEicKCXJhbGx5VHlwZRgBIAEoDjIULnJvbXNnLlJhbGx5VGVhbVR5",
+          "cGUSDgoGcmVzdWx0GAIgASgFIjMKH1JlY2VpdmVHdWlsZFdlZWtBY3RpdmVS",
+          "ZXdhcmRSZXESEAoIcmV3YXJkSWQYASABKAMiQwofUmVjZWl2ZUd1aWxkV2Vl",
+          "a0FjdGl2ZVJld2FyZFJlcxIOCgZyZXN1bHQYASABKAUSEAoIcmV3YXJkSWQY",
+          "AiABKAMiKQoXUmVjZWl2ZU9mZmxpbmVSZXdhcmRSc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIkkKElJlZmluZVRvdGVtQXR0clJlcRIOCgZhdHRySWQYASABKAMSEQoJ",
+          "dG90ZW1HdWlkGAIgASgDEhAKCHRvdGVtUG9zGAMgASgFIloKE1JlZmluZVRv",
+          "dGVtQXR0clJlc3ASDgoGYXR0cklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBRIR",
+          "Cgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiUQoTUmVmaW5l",
+          "VG90ZW1Ta2lsbFJlcRIVCg1za2lsbEJvb2tHdWlkGAEgASgDEhEKCXRvdGVt",
+          "R3VpZBgCIAEoAxIQCgh0b3RlbVBvcxgDIAEoBSJiChRSZWZpbmVUb3RlbVNr",
+          "aWxsUmVzcBIOCgZyZXN1bHQYASABKAUSFQoNc2tpbGxCb29rR3VpZBgCIAEo",
+          "AxIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Qb3MYBCABKAMiJQoWUmVm",
+          "cmVzaFNvY2lhbE91dGZpdFJlcxILCgNlcnIYASABKAUiDgoMUmVzdWx0Tm90",
+          "aWZ5IgwKClJldml2ZUluZm8iDQoLUm9sZUdtdERhdGEiLQoXUm9sZUxvYWRG",
+          "aW5pc2hlZFJlcXVlc3QaEgoQR2FtZVN0YXJ0UmVxdWVzdCI+ChdSb2xlU2tp",
+          "bGxQbGF5RWZmZWN0SW5mbxIQCghlZmZlY3RJZBgBIAEoBRIRCgl0aWNrUG9p",
+          "bnQYAiABKAMiIAoOUm9vbVF1aXROb3RpZnkSDgoGcm9vbUlkGAEgASgDIgsK",
+          "CVJwY1ZhbHVlcyI4ChJTYXZlTWVyZ2VNZW1iZXJSZXESDwoHZ3VpbGRpZBgB",
+          "IAEoAxIRCgltZW1iZXJpZHMYAiADKAMiSAoSU2F2ZU1lcmdlTWVtYmVyUmVz",
+          "Eg8KB2d1aWxkaWQYASABKAMSEQoJbWVtYmVyaWRzGAIgAygDEg4KBnJlc3Vs",
+          "dBgDIAEoBSISChBTY2VuZVBvaW50Tm90aWZ5IqoBChVTZWFzb25QYWdlR2V0",
+          "RGF0YVJlc3ASPgoJcmFua1Njb3JlGAEgAygLMisucm9tc2cuU2Vhc29uUGFn",
+          "ZUdldERhdGFSZXNwLlJhbmtTY29yZUVudHJ5Eg4KBnJlc3VsdBgCIAEoBRIP",
+          "CgdzdGFnZUlEGAMgASgDGjAKDlJhbmtTY29yZUVudHJ5EgsKA2tleRgBIAEo",
+          "BRINCgV2YWx1ZRgCIAEoAzoCOAEiOwocU2Vhc29uUGFnZVB1dE9uSG9ub3JC",
+          "YWRnZVJlcRIKCgJpZBgBIAEoAxIPCgdpc1B1dE9uGAIgASgIIi8KHVNlYXNv",
+          "blBhZ2VQdXRPbkhvbm9yQmFkZ2VSZXNwEg4KBnJlc3VsdBgBIAEoBSKeAQoe",
+          "U2Vhc29uUGFnZVJlY2VpdmVSYW5rUmV3YXJkUmVxEkkKCnJhbmtSZXdhcmQY",
+          "ASADKAsyNS5yb21zZy5TZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXEu",
+          "UmFua1Jld2FyZEVudHJ5GjEKD1JhbmtSZXdhcmRFbnRyeRILCgNrZXkYASAB",
+          "KAUSDQoFdmFsdWUYAiABKAU6AjgBIrkBCh9TZWFzb25QYWdlUmVjZWl2ZVJh",
+          "bmtSZXdhcmRSZXNwElAKDXJlY2VpdmVSZXN1bHQYASADKAsyOS5yb21zZy5T",
+          "ZWFzb25QYWdlUmVjZWl2ZVJhbmtSZXdhcmRSZXNwLlJlY2VpdmVSZXN1bHRF",
+          "bnRyeRIOCgZyZXN1bHQYAiABKAUaNAoSUmVjZWl2ZVJlc3VsdEVudHJ5EgsK",
+          "A2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiPAoVU2Vhc29uUmVmaW5l",
+          "R2l2ZVVwUmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIQCghyZWZpbmVJZBgCIAEo",
+          "BSIoChZTZWFzb25SZWZpbmVHaXZlVXBSZXNwEg4KBnJlc3VsdBgBIAEoBSI8",
+          "ChVTZWFzb25SZWZpbmVSZWNhc3RSZXESEQoJZXF1aXBUeXBlGAEgASgFEhAK",
+          "CHJlZmluZUlkGAIgASgFIjsKFlNlYXNvblJlZmluZVJlY2FzdFJlc3ASEQoJ",
+          "ZXF1aXBUeXBlGAEgASgFEg4KBnJlc3VsdBgCIAEoBSJRChlTZWFzb25SZWZp",
+          "bmVTZWxlY3RBdHRyUmVxEhEKCWVxdWlwVHlwZRgBIAEoBRIPCgdncm91cElk",
+          "GAIgASgFEhAKCHJlZmluZUlkGAMgASgFIj8KGlNlYXNvblJlZmluZVNlbGVj",
+          "dEF0dHJSZXNwEhEKCWVxdWlwVHlwZRgBIAEoBRIOCgZyZXN1bHQYAiABKAUi",
+          "LAoMU2Vhc29uUmV3YXJkEhwKFHNlcmlhbGl6ZVRvQnl0ZUFycmF5GAEgASgD",
+          "IkoKE1NlYXNvblN0YWdlVGltZUluZm8SDwoHZW5kVGltZRgBIAEoAxIPCgdz",
+          "dGFnZUlkGAIgASgDEhEKCXN0YXJ0VGltZRgDIAEoAyJxChdTZWFzb25TdGF0",
+          "ZUNoYW5nZU5vdGlmeRIqCg5uZXdTZWFzb25TdGF0ZRgBIAEoCzISLnJvbXNn",
+          "LlNlYXNvblN0YXRlEioKDm9sZFNlYXNvblN0YXRlGAIgASgLMhIucm9tc2cu",
+          "U2Vhc29uU3RhdGUiKwoZU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIOCgZw",
+          "bGFuSWQYASABKAMiWwoaU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlc3ASLQoD",
+          "cmVxGAEgASgLMiAucm9tc2cuU2Vhc29uVGFsZW50U2V0Q3VyUGxhblJlcRIO",
+          "CgZyZXN1bHQYAiABKAUiPgoaU2Vhc29uVGFsZW50U2V0UGxhbk5hbWVSZXES",
+          "DgoGcGxhbklkGAEgASgDEhAKCHBsYW5OYW1lGAIgASgJIl0KG1NlYXNvblRh",
+          "bGVudFNldFBsYW5OYW1lUmVzcBIuCgNyZXEYASABKAsyIS5yb21zZy5TZWFz",
+          "b25UYWxlbnRTZXRQbGFuTmFtZVJlcRIOCgZyZXN1bHQYAiABKAUiKgoWU2Vh",
+          "c29uVGFsZW50VXBncmFkZVJlcRIQCgh0YWxlbnRJZBgBIAEoAyI7ChdTZWFz",
+          "b25UYWxlbnRVcGdyYWRlUmVzcBIOCgZyZXN1bHQYASABKAUSEAoIdGFsZW50",
+          "SWQYAiABKAMingIKFFNlYXNvblRpbWVJbmZvTm90aWZ5EhwKFHNlYXNvbkJy",
+          "ZWFrU3RhcnRUaW1lGAEgASgDEhcKD3NlYXNvblN0YXJ0VGltZRgCIAEoAxIb",
+          "ChNzZXJ2ZXJNYXRjaFVwQ2lyY2xlGAMgASgDEhkKEXNob3dDb3VudERvd25U",
+          "aW1lGAQgASgDEkUKDXN0YWdlVGltZUluZm8YBSADKAsyLi5yb21zZy5TZWFz",
+          "b25UaW1lSW5mb05vdGlmeS5TdGFnZVRpbWVJbmZvRW50cnkaUAoSU3RhZ2VU",
+          "aW1lSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJv",
+          "bXNnLlNlYXNvblN0YWdlVGltZUluZm86AjgBIiMKE1NldENsaW1Ub3dlclBl",
+          "dHNSZXESDAoEcGV0cxgBIAMoBSIzChNTZXRDbGltVG93ZXJQZXRzUmVzEgwK",
+          "BHBldHMYASADKAUSDgoGcmVzdWx0GAIgASgFIiUKEFNldERvd25FbWJsZW1S",
+          "ZXESEQoJZW1ibGVtUG9zGAEgASgFIkoKEVNldERvd25FbWJsZW1SZXNwEhIK",
+          "CmVtYmxlbUd1aWQYASABKAMSEQoJZW1ibGVtUG9zGAIgASgDEg4KBnJlc3Vs",
+          "dBgDIAEoBSI5ChdTZXRIaWdoTWFnbmlmaWNhdGlvblJzcBIOCgZyZXN1bHQY",
+          "ASABKAUSDgoGc3RhdHVzGAIgASgIIiIKD1NldElkbGVFbW9qaVJlcRIPCgdl",
+          "bW9qaUlkGAEgASgFIjIKD1NldElkbGVFbW9qaVJzcBIPCgdlbW9qaUlkGAEg",
+          "ASgDEg4KBnJlc3VsdBgCIAEoBSI7ChdTZXRNb25zdGVyQ29sbGVjdGlvblJl",
+          "cRINCgVpc0FkZBgBIAEoCBIRCgltb25zdGVySWQYAiABKAMiSwoXU2V0TW9u",
+          "c3RlckNvbGxlY3Rpb25Sc3ASDQoFaXNBZGQYASABKAgSEQoJbW9uc3Rlcklk",
+          "GAIgASgDEg4KBnJlc3VsdBgDIAEoBSI3Cg5TZXRVcEVtYmxlbVJlcRISCgpl",
+          "bWJsZW1HdWlkGAEgASgDEhEKCWVtYmxlbVBvcxgCIAEoBSJfCg9TZXRVcEVt",
+          "YmxlbVJlc3ASEgoKZW1ibGVtR3VpZBgBIAEoAxIRCgllbWJsZW1Qb3MYAiAB",
+          "KAUSFQoNb2xkRW1ibGVtR3VpZBgDIAEoAxIOCgZyZXN1bHQYBCABKAUiNAoN",
+          "U2V0VXBUb3RlbVJlcRIRCgl0b3RlbUd1aWQYASABKAMSEAoIdG90ZW1Qb3MY",
+          "AiABKAUiWwoOU2V0VXBUb3RlbVJlc3ASFAoMb2xkVG90ZW1HdWlkGAEgASgD",
+          "Eg4KBnJlc3VsdBgCIAEoBRIRCgl0b3RlbUd1aWQYAyABKAMSEAoIdG90ZW1Q",
+          "b3MYBCABKAMiOgoRU2hvcENvbW1vZGl0eUluZm8SEAoIYnV5Y291bnQYASAB",
+          "KAMSEwoLY29tbW9kaXR5aWQYAiABKAMiCgoIU2hvcEluZm8iCwoJU2llZ2VE",
+          "YXRhIhMKEVNpZWdlUmVzdWx0Tm90aWZ5Ir8BCh1Ta2lsbEdyb3d0aFNraWxs",
+          "UGxhblVwZGF0ZVJlcRJKCgtsZXZlbFVwTGlzdBgBIAMoCzI1LnJvbXNnLlNr",
+          "aWxsR3Jvd3RoU2tpbGxQbGFuVXBkYXRlUmVxLkxldmVsVXBMaXN0RW50cnkS",
+          "DAoEcGxhbhgCIAEoBRpEChBMZXZlbFVwTGlzdEVudHJ5EgsKA2tleRgBIAEo",
+          "BRIfCgV2YWx1ZRgCIAEoCzIQLnJvbXNnLlNraWxsRGF0YToCOAEiMAoeU2tp",
+          "bGxHcm93dGhTa2lsbFBsYW5VcGRhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBSKK",
+          "AQoMU2tpbGxMb2FkUmVxEh4KBGluZm8YASABKAsyEC5yb21zZy5Ta2lsbERh",
+          "dGESEAoIaXNNYW51YWwYAiABKAgSDgoGb3BUeXBlGAMgASgFEiUKC3JlcGxh",
+          "Y2VJbmZvGAQgASgLMhAucm9tc2cuU2tpbGxEYXRhEhEKCXNvY2tldE51bRgF",
+          "IAEoBSIxCg1Ta2lsbExvYWRSZXNwEhAKCGlzTWFudWFsGAEgASgIEg4KBnJl",
+          "c3VsdBgCIAEoBSIdCg1Ta2lsbFJlc2V0UmVxEgwKBHBsYW4YASABKAUiLgoO",
+          "U2tpbGxSZXNldFJlc3ASDAoEcGxhbhgBIAEoAxIOCgZyZXN1bHQYAiABKAUi",
+          "JAoTU2tpbGxTd2l0Y2hHZW5yZVJlcRINCgVnZW5yZRgBIAEoBSImChRTa2ls",
+          "bFN3aXRjaEdlbnJlUmVzcBIOCgZyZXN1bHQYASABKAUiDQoLU3RhZ2VOb3Rp",
+          "ZnkiKwoXU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXESEAoIc3RhZ2VJZHMYASAD",
+          "KAUiVwoYU3RhZ2VSZXdhcmRCYXRjaEdhaW5SZXNwEisKA3JlcRgBIAEoCzIe",
+          "LnJvbXNnLlN0YWdlUmV3YXJkQmF0Y2hHYWluUmVxEg4KBnJlc3VsdBgCIAEo",
+          "BSIlChJTdGFnZVJld2FyZEdhaW5SZXESDwoHc3RhZ2VJZBgBIAEoBSI2ChNT",
+          "dGFnZVJld2FyZEdhaW5SZXNwEg4KBnJlc3VsdBgBIAEoBRIPCgdzdGFnZUlk",
+          "GAIgASgDIkoKGlN0YXJ0SGlnaE11bHRpcGxpZXJUaW1lUnNwEhwKFHJlbWFp",
+          "bmluZ1RpbWVTZWNvbmRzGAEgASgDEg4KBnJlc3VsdBgCIAEoBSIRCg9TdG9y",
+          "YWdlSG9sZUluZm8iIgoQU3VzcGVuZFJlYXNvblJlcxIOCgZyZWFzb24YASAB",
+          "KAkiHQoNU3dpdGNoUGxhblJlcRIMCgRwbGFuGAEgASgFIjwKDlN3aXRjaFBs",
+          "YW5SZXNwEgwKBGZsYWcYASABKAUSDAoEcGxhbhgCIAEoAxIOCgZyZXN1bHQY",
+          "AyABKAUiJwoUU3luY0d1aWxkRGF0YU9uY2VSZXESDwoHZ3VpbGRpZBgBIAEo",
+          "AyIWChRTeW5jR3VpbGREYXRhT25jZVJlcyKEAQoVU3lzdGVtQm9hcmRDYXN0",
+          "TXNnTnRmEg4KBmNoYXRJZBgBIAEoBRInCglwYXJhbUxpc3QYAiADKAsyFC5y",
+          "b21zZy5DaGF0UGFyYW1ldGVyEhAKCHBsYXllcklkGAMgASgDEiAKBnNvdXJj",
+          "ZRgEIAEoDjIQLnJvbXNnLk1zZ1NvdXJjZSIRCg9TeXN0ZW1SZXNldEluZm8i",
+          "TQoUVGFrZUFjdGl2aXR5Qm9udXNSZXMSJQoIYmFzZUluZm8YASADKAsyEy5y",
+          "b21zZy5JdGVtQmFzZUluZm8SDgoGcmVzdWx0GAIgASgFIjAKGlRlYW1Db25m",
+          "aXJtUmVtaW5kZXJzTm90aWZ5EhIKCm1lbWJlckd1aWQYASABKAMiQgoXVGVh",
+          "bUNvbmZpcm1SZW1pbmRlcnNSZXESEAoIcGxheWVySWQYASABKAMSFQoNcmVt",
+          "aW5kZXJzR3VpZBgCIAEoAyIqChhUZWFtQ29uZmlybVJlbWluZGVyc1Jlc3AS",
+          "DgoGcmVzdWx0GAEgASgFIpQBCg1UZWFtQ3JlYXRlUmVxEhIKCmxpbWl0U2Nv",
+          "cmUYASABKAMSEgoKcGxheUJvb2tJZBgCIAEoAxIQCgh0YXJnZXRJZBgDIAEo",
+          "AxIUCgx0ZWFtQXJlYUluZm8YBCABKAkSEAoIdGVhbURlc2MYBSABKAkSIQoI",
+          "dGVhbVR5cGUYBiABKA4yDy5yb21zZy5UZWFtVHlwZSJTCg5UZWFtQ3JlYXRl",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDEiEKCHRlYW1U",
+          "eXBlGAMgASgOMg8ucm9tc2cuVGVhbVR5cGUizQEKDlRlYW1EZXRhaWxJbmZv",
+          "EjsKC2FwcGx5ZXJMaXN0GAEgAygLMiYucm9tc2cuVGVhbURldGFpbEluZm8u",
+          "QXBwbHllckxpc3RFbnRyeRIlCghmbGFnTGlzdBgCIAMoCzITLnJvbXNnLlRl",
+          "YW1GbGFnSW5mbxIjCgRpbmZvGAMgASgLMhUucm9tc2cuVGVhbVNpbXBsZUlu",
+          "Zm8aMgoQQXBwbHllckxpc3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
+          "AiABKAM6AjgBIpcCChlUZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5Eg4KBmNh",
+          "bmNlbBgBIAEoCBIXCg9jYW5jZWxFcnJvckNvZGUYAiABKAUSFAoMY2FuY2Vs",
+          "Um9sZUlkGAMgASgDEhEKCWR1bmdlb25JZBgEIAEoAxIvCg9kdW5nZW9uSW5p",
+          "dERhdGEYBSABKAsyFi5yb21zZy5EdW5nZW9uSW5pdERhdGESRAoKcmVhZHlR",
+          "dWV1ZRgGIAMoCzIwLnJvbXNnLlRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnku",
+          "UmVhZHlRdWV1ZUVudHJ5GjEKD1JlYWR5UXVldWVFbnRyeRILCgNrZXkYASAB",
+          "KAMSDQoFdmFsdWUYAiABKAg6AjgBIg4KDFRlYW1GbGFnSW5mbyJLChFUZWFt",
+          "Rm9sbG93T3BlclJlcRIQCghpc0ZvbGxvdxgBIAEoCBIkCgR0eXBlGAIgASgO",
+          "MhYucm9tc2cuRVRlYW1Gb2xsb3dUeXBlIlwKElRlYW1Gb2xsb3dPcGVyUmVz",
+          "cBIQCghpc0ZvbGxvdxgBIAEoCBIOCgZyZXN1bHQYAiABKAUSJAoEdHlwZRgD",
+          "IAEoDjIWLnJvbXNnLkVUZWFtRm9sbG93VHlwZSITChFUZWFtSW52aXRlTGlz",
+          "dFJlcSJPChJUZWFtSW52aXRlTGlzdFJlc3ASKQoEbGlzdBgBIAMoCzIbLnJv",
+          "bXNnLlRlYW1JbnZpdGVQbGF5ZXJJbmZvEg4KBnJlc3VsdBgCIAEoBSJqChRU",
+          "ZWFtSW52aXRlUGxheWVySW5mbxIMCgRndWlkGAEgASgDEhoKEmlzUmVjZW50",
+          "bHlTYW1lVGVhbRgCIAEoCBILCgNqb2IYAyABKAUSDQoFbGV2ZWwYBCABKAUS",
+          "DAoEbmFtZRgFIAEoCSKyAQoUVGVhbU1lbWJlckJhdHRsZUluZm8SEQoJaHBQ",
+          "ZXJjZW50GAEgASgFEhIKCm1heEhwVmFsdWUYBSABKAMSEgoKbWF4TXBWYWx1",
+          "ZRgGIAEoAxIRCgltcFBlcmNlbnQYAiABKAUSMgoQcGxheWVyTGlmZVN0YXR1",
+          "cxgIIAEoDjIYLnJvbXNnLkVQbGF5ZXJMaWZlU3RhdHVzEhgKA3BvcxgEIAEo",
+          "CzILLnJvbXNnLlZlYzMiXgodVGVhbU1lbWJlckJhdHRsZUluZm9DaGFuZ2VS",
+          "ZXMSLwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0",
+          "bGVJbmZvEgwKBGd1aWQYAiABKAMitwEKFFRlYW1NZW1iZXJDaGFuZ2VSZXNw",
+          "Ej8KCm1lbWJlckxpc3QYASADKAsyKy5yb21zZy5UZWFtTWVtYmVyQ2hhbmdl",
+          "UmVzcC5NZW1iZXJMaXN0RW50cnkSDgoGdGVhbUlkGAIgASgDGk4KD01lbWJl",
+          "ckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFsdWUYAiABKAsyGy5yb21z",
+          "Zy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEitwMKFFRlYW1NZW1iZXJEZXRh",
+          "aWxJbmZvEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVy",
+          "QmF0dGxlSW5mbxItCgljaGF0U3RhdGUYAiABKA4yGi5yb21zZy5UZWFtTWVt",
+          "YmVyQ2hhdFN0YXRlEg4KBmdlbmRlchgDIAEoBRIMCgRndWlkGAQgASgDEhEK",
+          "CWd1aWxkTmFtZRgFIAEoCRIQCghpc0ZvbGxvdxgGIAEoCBIXCg9pc0ZvcmJp",
+          "ZGRlbkNoYXQYByABKAgSCwoDam9iGAggASgFEhQKDGpvaW5UZWFtVGltZRgJ",
+          "IAEoAxINCgVsZXZlbBgKIAEoBRIOCgZsaW5lSWQYCyABKAUSDQoFbWFwSWQY",
+          "DCABKAUSGQoRbXVsdGlEdW5nZW9uQnl0ZXMYDSABKAwSDAoEbmFtZRgOIAEo",
+          "CRIxCgtvbmxpbmVTdGF0ZRgPIAEoDjIcLnJvbXNnLlRlYW1NZW1iZXJPbmxp",
+          "bmVTdGF0ZRIRCgl0ZWFtSW5kZXgYECABKAUSIwoFdGl0bGUYESABKA4yFC5y",
+          "b21zZy5UZWFtVGl0bGVUeXBlIpUBChhUZWFtTWVtYmVySW5kZXhDaGFuZ2VS",
+          "ZXMSRQoLbWVtYmVySW5kZXgYASADKAsyMC5yb21zZy5UZWFtTWVtYmVySW5k",
+          "ZXhDaGFuZ2VSZXMuTWVtYmVySW5kZXhFbnRyeRoyChBNZW1iZXJJbmRleEVu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiTwoRVGVhbU9w",
+          "ZXJhdGVOb3RpZnkSJgoEb3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRp",
+          "b25UeXBlEhIKCnRhcmdldEd1aWQYAiABKAMiTAoOVGVhbU9wZXJhdGVSZXES",
+          "JgoEb3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRh",
+          "cmdldEd1aWQYAiABKAMiXQoPVGVhbU9wZXJhdGVSZXNwEiYKBG9wZXIYASAB",
+          "KA4yGC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRIOCgZyZXN1bHQYAiABKAUS",
+          "EgoKdGFyZ2V0R3VpZBgDIAEoAyIhCg5UZWFtUmVjcnVpdFJlcRIPCgdjb250",
+          "ZW50GAEgASgJIiEKD1RlYW1SZWNydWl0UmVzcBIOCgZyZXN1bHQYASABKAUi",
+          "RQoOVGVhbVNldEZsYWdSZXESJQoIZmxhZ0luZm8YASABKAsyEy5yb21zZy5U",
+          "ZWFtRmxhZ0luZm8SDAoEc2xvdBgCIAEoBSJoCg9UZWFtU2V0RmxhZ1Jlc3AS",
+          "JQoIZmxhZ0luZm8YASABKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SEAoIb3Bl",
+          "ckd1aWQYAiABKAMSDgoGcmVzdWx0GAMgASgFEgwKBHNsb3QYBCABKAUiQwoS",
+          "VGVhbVRhcmdldEFuZEVuZW15EhYKDmxlYWRlclRhcmdldElkGAEgASgDEhUK",
+          "DXRlYW1FbmVteUxpc3QYAiADKAMiygEKE1RlYW1Ub3RhbERldGFpbEluZm8S",
+          "IwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1EZXRhaWxJbmZvEj4KCm1lbWJl",
+          "ckxpc3QYAiADKAsyKi5yb21zZy5UZWFtVG90YWxEZXRhaWxJbmZvLk1lbWJl",
+          "ckxpc3RFbnRyeRpOCg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioK",
+          "BXZhbHVlGAIgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgB",
+          "Ik4KE1RlYW1Ub3RhbFNpbXBsZUluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNn",
+          "LlRlYW1TaW1wbGVJbmZvEhIKCm1lbWJlckxpc3QYAiADKAMiEgoQVGVsZXBv",
+          "cnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpv",
+          "bmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRl",
+          "cnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZt",
+          "YXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoGem9uZUlkGAQgASgFIhgK",
+          "FlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRlcnJpdG9yeUF1dG9CaWRT",
+          "ZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQYASABKAMSLgoIaXNBY3Rp",
+          "dmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRvQmlkU3RhdGUSDgoGbWF4",
+          "QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9tc2cuVGVycml0b3J5QXV0",
+          "b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoUVGVycml0b3J5RmF0aWd1",
+          "ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgFEhgKEGZhdGlndWVFbnRl",
+          "clRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIY",
+          "ChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRp",
+          "bWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGltZRgGIAEoAyIwCg1UaXRs",
+          "ZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aXRsZUlkGAIgASgDIj8K",
+          "GVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJZHVuZ2VvbklkGAEgASgD",
+          "Eg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHByYWlzZVJlcRIRCglpdGVt",
+          "R3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJlc3ASKwoOYXBwcmFpc2VS",
+          "ZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SDgoGcmVzdWx0GAIg",
+          "ASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVzcBIOCgZyZXN1bHQYASAB",
+          "KAUiCwoJVG90ZW1JbmZvIh8KDVRvdGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoLYWltQXdhcmRJZHMYASAD",
+          "KAMiJgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIisK",
+          "GVRyYWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUK",
+          "HVRyYWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVzEg8KB2VuZFRpbWUYASAB",
+          "KAMSEwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VS",
+          "ZXNldFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxl",
+          "bmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQKElRyYWluaW5nR3JvdW5k",
+          "SW5mbyJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIMCgRib2R5GAEgASgFEgsK",
+          "A2VsZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgF",
+          "Ik8KHFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXESEAoIYm9keVR5cGUY",
+          "ASABKAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNlGAMgASgFIi8KHVRyYWlu",
+          "aW5nVXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxU",
+          "cmVhc3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24SCgoCaWQYASABKAUSEgoK",
+          "cmVtb3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXES",
+          "DgoGcGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBlcnNvbmFsUGxhblJlc3AS",
+          "DgoGcGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSKHAQoOVXBkYXRlR3Vp",
+          "ZGVSZXESEAoIZ3VpZGVJZHMYASADKAMSMwoHcmVjb3JkcxgCIAMoCzIiLnJv",
+          "bXNnLlVwZGF0ZUd1aWRlUmVxLlJlY29yZHNFbnRyeRouCgxSZWNvcmRzRW50",
+          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASIlChVVcGRhdGVJ",
+          "bmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgBIAEoAyJQChtVcGRhdGVQZXJzb25h",
+          "bEFwcGVhcmFuY2VSZXESIQoEaW5mbxgBIAEoCzITLnJvbXNnLlBlcnNvbmFs",
+          "SW5mbxIOCgZwbGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBlYXJh",
+          "bmNlUmVzcBIvCgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25hbEFw",
+          "cGVhcmFuY2VSZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFs",
+          "UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIgASgJ",
+          "IlsKGlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIg",
+          "LnJvbXNnLlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0GAIg",
+          "ASgFIjIKHFVwZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFy",
+          "Z2VJZBgBIAEoAyK4AQoQVXBncmFkZUVtYmxlbVJlcRIaChJjb25zdW1lRW1i",
+          "bGVtR3VpZHMYASADKAMSPwoMY29uc3VtZUl0ZW1zGAIgAygLMikucm9tc2cu",
+          "VXBncmFkZUVtYmxlbVJlcS5Db25zdW1lSXRlbXNFbnRyeRISCgplbWJsZW1H",
+          "dWlkGAMgASgDGjMKEUNvbnN1bWVJdGVtc0VudHJ5EgsKA2tleRgBIAEoBRIN",
+          "CgV2YWx1ZRgCIAEoBToCOAEiNwoRVXBncmFkZUVtYmxlbVJlc3ASEgoKZW1i",
+          "bGVtR3VpZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUipgEKFVVwZ3JhZGVUb3Rl",
+          "bVN5c3RlbVJlcRJECgxjb25zdW1lSXRlbXMYASADKAsyLi5yb21zZy5VcGdy",
+          "YWRlVG90ZW1TeXN0ZW1SZXEuQ29uc3VtZUl0ZW1zRW50cnkSEgoKdG90ZW1H",
+          "dWlkcxgCIAMoAxozChFDb25zdW1lSXRlbXNFbnRyeRILCgNrZXkYASABKAUS",
+          "DQoFdmFsdWUYAiABKAU6AjgBIjsKFlVwZ3JhZGVUb3RlbVN5c3RlbVJlc3AS",
+          "EQoJZ2Fpbkl0ZW1zGAEgAygFEg4KBnJlc3VsdBgCIAEoBSIjChFVcHZvdGVQ",
+          "ZXJzb25hbFJlcRIOCgZyb2xlSWQYASABKAMiSwoSVXB2b3RlUGVyc29uYWxS",
+          "ZXNwEiUKA3JlcRgBIAEoCzIYLnJvbXNnLlVwdm90ZVBlcnNvbmFsUmVxEg4K",
+          "BnJlc3VsdBgCIAEoBSIPCg1Vc2VyVHJhZGVJbmZvIi8KHldhcmRSb2JlQXBw",
+          "bHlBcHBlYXJhbmNlUGxhblJlcRINCgVpbmRleBgBIAEoBSJkCh5XYXJkUm9i",
+          "ZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXMSMgoDcmVxGAEgASgLMiUucm9tc2cu",
+          "V2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg4KBnJlc3VsdBgCIAEo",
+          "BSIOCgxXYXJkUm9iZUluZm8iOQohV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBl",
+          "YXJhbmNlUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI0CiJXYXJkUm9iZVJl",
+          "ZGVlbVVubG9ja0FwcGVhcmFuY2VSZXNwEg4KBnJlc3VsdBgBIAEoBSKuAQod",
+          "V2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESSgoLYXBwZWFyYW5jZXMY",
+          "ASADKAsyNS5yb21zZy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcS5B",
+          "cHBlYXJhbmNlc0VudHJ5Eg0KBWluZGV4GAIgASgFGjIKEEFwcGVhcmFuY2Vz",
+          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASJiCh1XYXJk",
+          "Um9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcxIxCgNyZXEYASABKAsyJC5yb21z",
+          "Zy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQYAiAB",
+          "KAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVxEhMKC2FwcHJlYW5jZUlkGAEgASgF",
+          "Eg4KBm9wVHlwZRgCIAEoBSIlChNXYXJkUm9iZVNldExpa2VSZXNwEg4KBnJl",
+          "c3VsdBgBIAEoBSIpChFXYXJkUm9iZVVuTG9ja050ZhIUCgxhcHBlYXJhbmNl",
+          "SWQYASABKAUiNAocV2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJlcRIUCgxh",
+          "cHBlYXJhbmNlSWQYASABKAUiYAocV2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0",
+          "clJlcxIwCgNyZXEYASABKAsyIy5yb21zZy5XYXJkUm9iZVVzZUFwcGVhcmFu",
+          "Y2VBdHRyUmVxEg4KBnJlc3VsdBgCIAEoBSIxChhXYXJkUm9iZVVzZUFwcGVh",
+          "cmFuY2VSZXESFQoNYXBwZWFyYW5jZUlkcxgBIAMoAyJYChhXYXJkUm9iZVVz",
+          "ZUFwcGVhcmFuY2VSZXMSLAoDcmVxGAEgASgLMh8ucm9tc2cuV2FyZFJvYmVV",
+          "c2VBcHBlYXJhbmNlUmVxEg4KBnJlc3VsdBgCIAEoBSIkCg5XaWxkQUZLSW5m",
+          "b1JzcBISCgpjdXJBZmtUaW1lGAEgASgDIgwKCldpemFyZEluZm8iLQoTREJD",
+          "YXJlZXJTcGVjaWFsU2xvdBIWCg5jYXJ0UmVtb3VsZENmZxgBIAEoAyJKChJM",
+          "aWJyYXJ5TW9uc3RlckluZm8SEQoJbW9uc3RlcklkGAEgASgFEhEKCWtpbGxD",
+          "b3VudBgCIAEoBRIOCgZ1bmxvY2sYAyABKAgiSQoPTGlicmFyeVBhZ2VJbmZv",
+          "Eg4KBnBhZ2VJZBgBIAEoBRImCgVzdGF0ZRgCIAEoDjIXLnJvbXNnLkxpYnJh",
+          "cnlQYWdlU3RhdGUiPQoRQXJlYUNvbmN1ck1hcEluZm8SEAoIY3VyU2NvcmUY",
+          "ASABKAMSFgoOaXNDbGFpbWVkQXdhcmQYAiABKAgiNQoNR2VucmVDb2RlSW5m",
+          "bxIQCghjb2RlSW5mbxgBIAEoCRISCgpleHBpcmVUaW1lGAIgASgDIiYKE0d1",
+          "aWxkQnJvYWRFbWFpbEluZm8SDwoHY29udGVudBgBIAEoCSIpChZTd2l0Y2hT",
+          "Y2VuZVN5bmNHdWlsZElkEg8KB2d1aWxkaWQYASABKAMiiQEKG0dlbmVyYWxD",
+          "b2xsZWN0aW9uVGltZXNCeU1hcBI8CgV0aW1lcxgBIAMoCzItLnJvbXNnLkdl",
+          "bmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcC5UaW1lc0VudHJ5GiwKClRpbWVz",
+          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASJQChFEQklu",
+          "Y3ViYXRlSGlzdG9yeRIPCgdyb3VuZElkGAEgASgDEg4KBml0ZW1JZBgCIAEo",
+          "BRIMCgR0eXBlGAMgASgDEgwKBHRpbWUYBCABKAMiJAoQUGVyc29uYWxSb2xl",
+          "SW5mbxIQCghhY3Rpb25JZBgBIAEoBSIkChFQZXJzb25hbERlY2FsSW5mbxIP",
+          "CgdkZWNhbElkGAEgASgFIroBChVTb2NpYWxPdXRmaXRDb250YWluZXISTgoR",
+          "c29jaWFsT3V0Zml0SW5mb3MYASADKAsyMy5yb21zZy5Tb2NpYWxPdXRmaXRD",
+          "b250YWluZXIuU29jaWFsT3V0Zml0SW5mb3NFbnRyeRpRChZTb2NpYWxPdXRm",
+          "aXRJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxImCgV2YWx1ZRgCIAEoCzIXLnJv",
+          "bXNnLlNvY2lhbE91dGZpdEluZm86AjgBImMKEFNvY2lhbE91dGZpdEluZm8S",
+          "DQoFY2ZnSWQYASABKAMSDgoGc3RhdHVzGAIgASgFEhcKD3VubG9ja1RpbWVz",
+          "dGFtcBgDIAEoAxIXCg9leHBpcmVUaW1lc3RhbXAYBCABKAMiIgoRU29jaWFs",
+          "T3V0Zml0RXF1aXASDQoFY2ZnSWQYASABKAMigAEKEUNhc3VhbEJhdHRsZVN0",
+          "YXRzEhUKDXBlcnNvbmFsU2NvcmUYASABKAMSDgoGZGFtYWdlGAIgASgDEg0K",
+          "BWtpbGxzGAMgASgDEg8KB2Fzc2lzdHMYBCABKAMSEwoLZGFtYWdlVGFrZW4Y",
+          "BSABKAMSDwoHaGVhbGluZxgGIAEoAyoqCgpBY3Rpb25OYW1lEhwKGEFjdGlv",
+          "bk5hbWVfU3lTdGF0Q2hhbmdlZBAAKpYBChRBcHBseUxpc3RPcGVyYXRlVHlw",
+          "ZRIdChlBcHBseUxpc3RPcGVyYXRlVHlwZV9Ob25lEAASHgoaQXBwbHlMaXN0",
+          "T3BlcmF0ZVR5cGVfQWdyZWUQARIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9D",
+          "bGVhchACEh8KG0FwcGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVzZRADKiUKDUF1",
+          "Y3Rpb25SZXN1bHQSFAoQQXVjdGlvblJlc3VsdF9PaxAAKiMKCkVDb21tb25D",
+          "bWQSFQoRRUNvbW1vbkNtZF9Ob3RpZnkQACohCgpFbnRpdHlUeXBlEhMKD0Vu",
+          "dGl0eVR5cGVfRHJvcBAAKi4KDUVudW1MYWJlbFR5cGUSHQoZRW51bUxhYmVs",
+          "VHlwZV9MZWFndWVMYWJlbBAAKoUBChNFcnJvcmluZm9SZWFzb25UeXBlEh8K",
+          "G0Vycm9yaW5mb1JlYXNvblR5cGVfRmVsbE91dBAAEigKJEVycm9yaW5mb1Jl",
+          "YXNvblR5cGVfTm9Kb2luZWRJbnN0YW5jZRABEiMKH0Vycm9yaW5mb1JlYXNv",
+          "blR5cGVfUm9sZU5vdERlYWQQAioaCgdFeWVUeXBlEg8KC0V5ZVR5cGVfU3B5",
+          "EAAqcAoJTXNnU291cmNlEhIKDk1zZ1NvdXJjZV9Ob25lEAASEAoMTXNnU291",
+          "cmNlX0dtEAESFAoQTXNnU291cmNlX1N5c3RlbRACEhQKEE1zZ1NvdXJjZV9Q",
+          "bGF5ZXIQAxIRCg1Nc2dTb3VyY2VfTnBjEAQqfAoVVGVycml0b3J5QXV0b0Jp",
+          "ZFN0YXRlEh4KGlRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9Ob25lEAASIAocVGVy",
+          "cml0b3J5QXV0b0JpZFN0YXRlX0FjdGl2ZRABEiEKHVRlcnJpdG9yeUF1dG9C",
+          "aWRTdGF0ZV9FdmljdGVkEAIqsgEKFVRlcnJpdG9yeUF1dG9CaWRTdHlsZRIi",
+          "Ch5UZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic05vbmUQABIoCiRUZXJyaXRv",
+          "cnlBdXRvQmlkU3R5bGVfVGFic0FnZ3Jlc3NpdmUQARIkCiBUZXJyaXRvcnlB",
+          "dXRvQmlkU3R5bGVfVGFic1N0ZWFkeRACEiUKIVRlcnJpdG9yeUF1dG9CaWRT",
+          "dHlsZV9UYWJzU3RlYWx0aBADKmMKEExpYnJhcnlQYWdlU3RhdGUSGQoVTGli",
+          "cmFyeVBhZ2VTdGF0ZV9Ob25lEAASGQoVTGlicmFyeVBhZ2VTdGF0ZV9SZWFk",
+          "EAESGQoVTGlicmFyeVBhZ2VTdGF0ZV9HYWluEAIqlQEKEEVMb3R0ZXJ5UG9v",
+          "bFR5cGUSGAoURUxvdHRlcnlQb29sVHlwZU5vbmUQABIhCh1FTG90dGVyeVBv",
+          "b2xUeXBlR2FjaGFDb3VudE1pbhABEiEKHUVMb3R0ZXJ5UG9vbFR5cGVHYWNo",
+          "YUNvdW50TWlkEAISIQodRUxvdHRlcnlQb29sVHlwZUdhY2hhQ291bnRNYXgQ",
+          "Ayp2ChNGaXJzdEhlYXJ0VGFza1N0YXRlEhwKGEZpcnN0SGVhcnRUYXNrU3Rh",
+          "dGVfTm9uZRAAEh4KGkZpcnN0SGVhcnRUYXNrU3RhdGVfQWNjZXB0EAESIQod",
+          "Rmlyc3RIZWFydFRhc2tTdGF0ZV9HZXRSZXdhcmQQAiqEAwoRSXRlbVByb2Nl",
+          "c3NSZXN1bHQSIgoeSXRlbVByb2Nlc3NSZXN1bHRfUWlyU3VjY2VlZGVkEAAS",
+          "JwojSXRlbVByb2Nlc3NSZXN1bHRfUWlyU3VjY2Vzc0FuZEZ1bGwQARIgChxJ",
+          "dGVtUHJvY2Vzc1Jlc3VsdF9RaXJCYWdGdWxsEAISHQoZSXRlbVByb2Nlc3NS",
+          "ZXN1bHRfUWlySW5DZBADEiMKH0l0ZW1Qcm9jZXNzUmVzdWx0X1FpckludmFs",
+          "aWRDbWQQBBIlCiFJdGVtUHJvY2Vzc1Jlc3VsdF9RaXJJbnZhbGlkUGFyYW0Q",
+          "BRIgChxJdGVtUHJvY2Vzc1Jlc3VsdF9RaXJOb0NvdW50EAYSJAogSXRlbVBy",
+          "b2Nlc3NSZXN1bHRfUWlyTm90RXhpdEl0ZW0QBxIlCiFJdGVtUHJvY2Vzc1Jl",
+          "c3VsdF9RaXJOb3RQZXJtaXRVc2UQCBImCiJJdGVtUHJvY2Vzc1Jlc3VsdF9R",
+          "aXJOb3RSZWxpZmVUaW1lEAkqVwoMUm8zUmlkZXJUeXBlEhUKEVJvM1JpZGVy",
+          "VHlwZV9Ob25lEAASFwoTUm8zUmlkZXJUeXBlX1N5c3RlbRABEhcKE1JvM1Jp",
+          "ZGVyVHlwZV9CYXR0bGUQAipdCg9FVGVhbUZvbGxvd1R5cGUSFwoTRVRlYW1G",
+          "b2xsb3dUeXBlTm9uZRAAEhcKE0VUZWFtRm9sbG93VHlwZVRlYW0QARIYChRF",
+          "VGVhbUZvbGxvd1R5cGVHcm91cBACKl0KEFBob25lTG9naW5SZXN1bHQSIgoe",
+          "UGhvbmVMb2dpblJlc3VsdF9SZXN1bHRTdWNjZXNzEAASJQohUGhvbmVMb2dp",
+          "blJlc3VsdF9SZXN1bHRNZXNzYWdlRmFxEAEqQAoNR3VpbGRQb3NpdGlvbhIW",
+          "ChJHdWlsZFBvc2l0aW9uX05vbmUQABIXChNHdWlsZFBvc2l0aW9uX0NoZWlm",
+          "EAFiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGCommonIncrementReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), typeof(global::Romsg.LibraryPageState), typeof(global::Romsg.ELotteryPoolType), typeof(global::Romsg.FirstHeartTaskState), typeof(global::Romsg.ItemProcessResult), typeof(global::Romsg.Ro3RiderType), typeof(global::Romsg.ETeamFollowType), typeof(global::Romsg.PhoneLoginResult), typeof(global::Romsg.GuildPosition), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -1688,14 +1723,14 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCareerSpecial), global::Romsg.DBCareerSpecial.Parser, new[]{ "MountsSlot", "PendantSlot" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCasualBattleInfo), global::Romsg.DBCasualBattleInfo.Parser, new[]{ "BestRecord", "LifetimeTotal", "Mmr", "RecentRecords" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecord), global::Romsg.DBChickenCareerRecord.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "CareerLibrary", "CareerRecords", "ChickenTimes", "RankId", "SeasonStatistic", "SkillLibrary", "SoloStatisticsTime", "StatisticsTime", "UpdateData" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfo), global::Romsg.DBChickenInfo.Parser, new[]{ "CareerLibrary", "CareerRecords", "ChickenTimes", "RankId", "SeasonStatistic", "SkillLibrary", "SoloStatisticsTime", "StatisticsTime", "UpdateData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTower), global::Romsg.DBClimTower.Parser, new[]{ "ChallengeTime", "CompleteTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration", "RewardRecord", "ServerFirstPassClaimedLayer" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityData), global::Romsg.DBDailyActivityData.Parser, new[]{ "ActivityId", "ActivityInfo", "ActivityState", "EndTime", "LastRefreshTime", "StartTime", "TaskCompleteTimes", "Tasks" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityInfo), global::Romsg.DBDailyActivityInfo.Parser, new[]{ "ActivityData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfo), global::Romsg.DBDragonIslandInfo.Parser, new[]{ "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstall), global::Romsg.DBDungeonEmojiInstall.Parser, new[]{ "DungeonId", "EmojiIds" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonResultData), global::Romsg.DBDungeonResultData.Parser, new[]{ "CreateTime", "DungeonEntryId", "DungeonId", "MetaData", "ResultId", "ServerId", "Snapshots", "WinCamp" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfo), global::Romsg.DBEmblemInfo.Parser, new[]{ "CurrentPlan", "EmblePlans", "Inited" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfo), global::Romsg.DBEmojiInfo.Parser, new[]{ "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfo), global::Romsg.DBEmojiPlayInfo.Parser, new[]{ "EmojiCollections", "EmojiUnlocks", "IdleEmojiID" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityData), global::Romsg.DBFirstHeartTaskActivityData.Parser, new[]{ "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -1722,11 +1757,11 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryData), global::Romsg.DBLotteryData.Parser, new[]{ "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMount), global::Romsg.DBMount.Parser, new[]{ "EtChantId", "EtChantInfo", "MountId", "OverdueTimeMs", "Type", "UniqueId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfo), global::Romsg.DBMountsInfo.Parser, new[]{ "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfo), global::Romsg.DBMultiDungeonInfo.Parser, new[]{ "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfo), global::Romsg.DBNewActivityInfo.Parser, new[]{ "ActivityInfo", "ActivityTypeState", "NewActivities" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOdinStatue), global::Romsg.DBOdinStatue.Parser, new[]{ "CurExp", "CurLv", "Inited" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevel), global::Romsg.DBParagonLevel.Parser, new[]{ "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfo), global::Romsg.DBOnePieceInfo.Parser, new[]{ "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevel), global::Romsg.DBParagonLevel.Parser, new[]{ "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfo), global::Romsg.DBPersonalInfo.Parser, new[]{ "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalUnlockInfo), global::Romsg.DBPersonalUnlockInfo.Parser, new[]{ "UnlockMap" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfo), global::Romsg.DBPetInfo.Parser, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationHistory", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans", "SkipAnim" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
@@ -1748,7 +1783,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefine), global::Romsg.DBSeasonRefine.Parser, new[]{ "EquipParts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineEquipPart), global::Romsg.DBSeasonRefineEquipPart.Parser, new[]{ "RefineSlots" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineSlot), global::Romsg.DBSeasonRefineSlot.Parser, new[]{ "ActiveAttr", "CanSelectedAttr" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBShopInfo), global::Romsg.DBShopInfo.Parser, new[]{ "CollectCommodities", "CommodityBuyTimes", "ShoppingCartProtocolVersion" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBShopInfo), global::Romsg.DBShopInfo.Parser, new[]{ "CollectCommodities", "CommodityBuyTimes", "ShoppingCartProtocolVersion" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSkillData), global::Romsg.DBSkillData.Parser, new[]{ "CurrentAtkSkillId", "CurrentPlanIndex", "MaxPlanCount", "OriginSkillWheel", "SkillAssignPlans", "SkillList", "SkillWheel" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSlotItemInfo), global::Romsg.DBSlotItemInfo.Parser, new[]{ "ItemBindInfo", "ItemId", "StarLevel", "Treasured" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSocialOutfit), global::Romsg.DBSocialOutfit.Parser, new[]{ "SocialOutfitContainer", "SocialOutfitEquip" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -15905,18 +15940,18 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   public const int CareerLibraryFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_careerLibrary_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> careerLibrary_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> CareerLibrary {
+  private static readonly pbc::MapField<int, int>.Codec _map_careerLibrary_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> careerLibrary_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> CareerLibrary {
     get { return careerLibrary_; }
   }
 
   public const int CareerRecordsFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.DBChickenCareerRecord> _repeated_careerRecords_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.DBChickenCareerRecord.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> careerRecords_ = new pbc::RepeatedField<global::Romsg.DBChickenCareerRecord>();
-  public pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> CareerRecords {
+  private static readonly pbc::MapField<int, global::Romsg.DBChickenCareerRecord>.Codec _map_careerRecords_codec
+      = new pbc::MapField<int, global::Romsg.DBChickenCareerRecord>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBChickenCareerRecord.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.DBChickenCareerRecord> careerRecords_ = new pbc::MapField<int, global::Romsg.DBChickenCareerRecord>();
+  public pbc::MapField<int, global::Romsg.DBChickenCareerRecord> CareerRecords {
     get { return careerRecords_; }
   }
 
@@ -15939,42 +15974,42 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   public const int SeasonStatisticFieldNumber = 5;
-  private static readonly pb::FieldCodec<global::Romsg.ChickenSeasonStatistic> _repeated_seasonStatistic_codec
-      = pb::FieldCodec.ForMessage(42, global::Romsg.ChickenSeasonStatistic.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic>();
-  public pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> SeasonStatistic {
+  private static readonly pbc::MapField<int, global::Romsg.ChickenSeasonStatistic>.Codec _map_seasonStatistic_codec
+      = new pbc::MapField<int, global::Romsg.ChickenSeasonStatistic>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ChickenSeasonStatistic.Parser), 42);
+  private readonly pbc::MapField<int, global::Romsg.ChickenSeasonStatistic> seasonStatistic_ = new pbc::MapField<int, global::Romsg.ChickenSeasonStatistic>();
+  public pbc::MapField<int, global::Romsg.ChickenSeasonStatistic> SeasonStatistic {
     get { return seasonStatistic_; }
   }
 
   public const int SkillLibraryFieldNumber = 6;
-  private static readonly pb::FieldCodec<int> _repeated_skillLibrary_codec
-      = pb::FieldCodec.ForInt32(50);
-  private readonly pbc::RepeatedField<int> skillLibrary_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> SkillLibrary {
+  private static readonly pbc::MapField<int, int>.Codec _map_skillLibrary_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 50);
+  private readonly pbc::MapField<int, int> skillLibrary_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> SkillLibrary {
     get { return skillLibrary_; }
   }
 
   public const int SoloStatisticsTimeFieldNumber = 7;
-  private static readonly pb::FieldCodec<int> _repeated_soloStatisticsTime_codec
-      = pb::FieldCodec.ForInt32(58);
-  private readonly pbc::RepeatedField<int> soloStatisticsTime_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> SoloStatisticsTime {
+  private static readonly pbc::MapField<int, int>.Codec _map_soloStatisticsTime_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 58);
+  private readonly pbc::MapField<int, int> soloStatisticsTime_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> SoloStatisticsTime {
     get { return soloStatisticsTime_; }
   }
 
   public const int StatisticsTimeFieldNumber = 8;
-  private static readonly pb::FieldCodec<int> _repeated_statisticsTime_codec
-      = pb::FieldCodec.ForInt32(66);
-  private readonly pbc::RepeatedField<int> statisticsTime_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> StatisticsTime {
+  private static readonly pbc::MapField<int, int>.Codec _map_statisticsTime_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 66);
+  private readonly pbc::MapField<int, int> statisticsTime_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> StatisticsTime {
     get { return statisticsTime_; }
   }
 
   public const int UpdateDataFieldNumber = 9;
-  private static readonly pb::FieldCodec<global::Romsg.ChickenUpdateData> _repeated_updateData_codec
-      = pb::FieldCodec.ForMessage(74, global::Romsg.ChickenUpdateData.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChickenUpdateData> updateData_ = new pbc::RepeatedField<global::Romsg.ChickenUpdateData>();
-  public pbc::RepeatedField<global::Romsg.ChickenUpdateData> UpdateData {
+  private static readonly pbc::MapField<int, global::Romsg.ChickenUpdateData>.Codec _map_updateData_codec
+      = new pbc::MapField<int, global::Romsg.ChickenUpdateData>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ChickenUpdateData.Parser), 74);
+  private readonly pbc::MapField<int, global::Romsg.ChickenUpdateData> updateData_ = new pbc::MapField<int, global::Romsg.ChickenUpdateData>();
+  public pbc::MapField<int, global::Romsg.ChickenUpdateData> UpdateData {
     get { return updateData_; }
   }
 
@@ -15989,29 +16024,29 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!careerLibrary_.Equals(other.careerLibrary_)) return false;
-    if(!careerRecords_.Equals(other.careerRecords_)) return false;
+    if (!CareerLibrary.Equals(other.CareerLibrary)) return false;
+    if (!CareerRecords.Equals(other.CareerRecords)) return false;
     if (ChickenTimes != other.ChickenTimes) return false;
     if (RankId != other.RankId) return false;
-    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
-    if(!skillLibrary_.Equals(other.skillLibrary_)) return false;
-    if(!soloStatisticsTime_.Equals(other.soloStatisticsTime_)) return false;
-    if(!statisticsTime_.Equals(other.statisticsTime_)) return false;
-    if(!updateData_.Equals(other.updateData_)) return false;
+    if (!SeasonStatistic.Equals(other.SeasonStatistic)) return false;
+    if (!SkillLibrary.Equals(other.SkillLibrary)) return false;
+    if (!SoloStatisticsTime.Equals(other.SoloStatisticsTime)) return false;
+    if (!StatisticsTime.Equals(other.StatisticsTime)) return false;
+    if (!UpdateData.Equals(other.UpdateData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= careerLibrary_.GetHashCode();
-    hash ^= careerRecords_.GetHashCode();
+    hash ^= CareerLibrary.GetHashCode();
+    hash ^= CareerRecords.GetHashCode();
     if (ChickenTimes != 0) hash ^= ChickenTimes.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
-    hash ^= seasonStatistic_.GetHashCode();
-    hash ^= skillLibrary_.GetHashCode();
-    hash ^= soloStatisticsTime_.GetHashCode();
-    hash ^= statisticsTime_.GetHashCode();
-    hash ^= updateData_.GetHashCode();
+    hash ^= SeasonStatistic.GetHashCode();
+    hash ^= SkillLibrary.GetHashCode();
+    hash ^= SoloStatisticsTime.GetHashCode();
+    hash ^= StatisticsTime.GetHashCode();
+    hash ^= UpdateData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -16027,8 +16062,8 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    careerLibrary_.WriteTo(ref output, _repeated_careerLibrary_codec);
-    careerRecords_.WriteTo(ref output, _repeated_careerRecords_codec);
+    careerLibrary_.WriteTo(ref output, _map_careerLibrary_codec);
+    careerRecords_.WriteTo(ref output, _map_careerRecords_codec);
     if (ChickenTimes != 0) {
       output.WriteRawTag(24);
       output.WriteInt32(ChickenTimes);
@@ -16037,11 +16072,11 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
       output.WriteRawTag(32);
       output.WriteInt32(RankId);
     }
-    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
-    skillLibrary_.WriteTo(ref output, _repeated_skillLibrary_codec);
-    soloStatisticsTime_.WriteTo(ref output, _repeated_soloStatisticsTime_codec);
-    statisticsTime_.WriteTo(ref output, _repeated_statisticsTime_codec);
-    updateData_.WriteTo(ref output, _repeated_updateData_codec);
+    seasonStatistic_.WriteTo(ref output, _map_seasonStatistic_codec);
+    skillLibrary_.WriteTo(ref output, _map_skillLibrary_codec);
+    soloStatisticsTime_.WriteTo(ref output, _map_soloStatisticsTime_codec);
+    statisticsTime_.WriteTo(ref output, _map_statisticsTime_codec);
+    updateData_.WriteTo(ref output, _map_updateData_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -16049,19 +16084,19 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += careerLibrary_.CalculateSize(_repeated_careerLibrary_codec);
-    size += careerRecords_.CalculateSize(_repeated_careerRecords_codec);
+    size += careerLibrary_.CalculateSize(_map_careerLibrary_codec);
+    size += careerRecords_.CalculateSize(_map_careerRecords_codec);
     if (ChickenTimes != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChickenTimes);
     }
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
-    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
-    size += skillLibrary_.CalculateSize(_repeated_skillLibrary_codec);
-    size += soloStatisticsTime_.CalculateSize(_repeated_soloStatisticsTime_codec);
-    size += statisticsTime_.CalculateSize(_repeated_statisticsTime_codec);
-    size += updateData_.CalculateSize(_repeated_updateData_codec);
+    size += seasonStatistic_.CalculateSize(_map_seasonStatistic_codec);
+    size += skillLibrary_.CalculateSize(_map_skillLibrary_codec);
+    size += soloStatisticsTime_.CalculateSize(_map_soloStatisticsTime_codec);
+    size += statisticsTime_.CalculateSize(_map_statisticsTime_codec);
+    size += updateData_.CalculateSize(_map_updateData_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -16072,19 +16107,19 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
     if (other == null) {
       return;
     }
-    careerLibrary_.Add(other.careerLibrary_);
-    careerRecords_.Add(other.careerRecords_);
+    careerLibrary_.MergeFrom(other.careerLibrary_);
+    careerRecords_.MergeFrom(other.careerRecords_);
     if (other.ChickenTimes != 0) {
       ChickenTimes = other.ChickenTimes;
     }
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
-    seasonStatistic_.Add(other.seasonStatistic_);
-    skillLibrary_.Add(other.skillLibrary_);
-    soloStatisticsTime_.Add(other.soloStatisticsTime_);
-    statisticsTime_.Add(other.statisticsTime_);
-    updateData_.Add(other.updateData_);
+    seasonStatistic_.MergeFrom(other.seasonStatistic_);
+    skillLibrary_.MergeFrom(other.skillLibrary_);
+    soloStatisticsTime_.MergeFrom(other.soloStatisticsTime_);
+    statisticsTime_.MergeFrom(other.statisticsTime_);
+    updateData_.MergeFrom(other.updateData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -16103,13 +16138,12 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          careerLibrary_.AddEntriesFrom(ref input, _repeated_careerLibrary_codec);
+        case 10: {
+          careerLibrary_.AddEntriesFrom(ref input, _map_careerLibrary_codec);
           break;
         }
         case 18: {
-          careerRecords_.AddEntriesFrom(ref input, _repeated_careerRecords_codec);
+          careerRecords_.AddEntriesFrom(ref input, _map_careerRecords_codec);
           break;
         }
         case 24: {
@@ -16121,26 +16155,23 @@ public sealed partial class DBChickenInfo : pb::IMessage<DBChickenInfo>
           break;
         }
         case 42: {
-          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
+          seasonStatistic_.AddEntriesFrom(ref input, _map_seasonStatistic_codec);
           break;
         }
-        case 50:
-        case 48: {
-          skillLibrary_.AddEntriesFrom(ref input, _repeated_skillLibrary_codec);
+        case 50: {
+          skillLibrary_.AddEntriesFrom(ref input, _map_skillLibrary_codec);
           break;
         }
-        case 58:
-        case 56: {
-          soloStatisticsTime_.AddEntriesFrom(ref input, _repeated_soloStatisticsTime_codec);
+        case 58: {
+          soloStatisticsTime_.AddEntriesFrom(ref input, _map_soloStatisticsTime_codec);
           break;
         }
-        case 66:
-        case 64: {
-          statisticsTime_.AddEntriesFrom(ref input, _repeated_statisticsTime_codec);
+        case 66: {
+          statisticsTime_.AddEntriesFrom(ref input, _map_statisticsTime_codec);
           break;
         }
         case 74: {
-          updateData_.AddEntriesFrom(ref input, _repeated_updateData_codec);
+          updateData_.AddEntriesFrom(ref input, _map_updateData_codec);
           break;
         }
       }
@@ -16973,10 +17004,10 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   }
 
   public const int RankAwardClaimedFieldNumber = 1;
-  private static readonly pb::FieldCodec<bool> _repeated_rankAwardClaimed_codec
-      = pb::FieldCodec.ForBool(10);
-  private readonly pbc::RepeatedField<bool> rankAwardClaimed_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> RankAwardClaimed {
+  private static readonly pbc::MapField<int, bool>.Codec _map_rankAwardClaimed_codec
+      = new pbc::MapField<int, bool>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<int, bool> rankAwardClaimed_ = new pbc::MapField<int, bool>();
+  public pbc::MapField<int, bool> RankAwardClaimed {
     get { return rankAwardClaimed_; }
   }
 
@@ -16990,18 +17021,18 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   }
 
   public const int RecentRecordsFieldNumber = 3;
-  private static readonly pb::FieldCodec<global::Romsg.DragonIslandHistoryRecord> _repeated_recentRecords_codec
-      = pb::FieldCodec.ForMessage(26, global::Romsg.DragonIslandHistoryRecord.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> recentRecords_ = new pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord>();
-  public pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> RecentRecords {
+  private static readonly pbc::MapField<int, global::Romsg.DragonIslandHistoryRecord>.Codec _map_recentRecords_codec
+      = new pbc::MapField<int, global::Romsg.DragonIslandHistoryRecord>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DragonIslandHistoryRecord.Parser), 26);
+  private readonly pbc::MapField<int, global::Romsg.DragonIslandHistoryRecord> recentRecords_ = new pbc::MapField<int, global::Romsg.DragonIslandHistoryRecord>();
+  public pbc::MapField<int, global::Romsg.DragonIslandHistoryRecord> RecentRecords {
     get { return recentRecords_; }
   }
 
   public const int SeasonStatisticFieldNumber = 4;
-  private static readonly pb::FieldCodec<global::Romsg.DragonIslandSeasonStatistic> _repeated_seasonStatistic_codec
-      = pb::FieldCodec.ForMessage(34, global::Romsg.DragonIslandSeasonStatistic.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> seasonStatistic_ = new pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic>();
-  public pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> SeasonStatistic {
+  private static readonly pbc::MapField<int, global::Romsg.DragonIslandSeasonStatistic>.Codec _map_seasonStatistic_codec
+      = new pbc::MapField<int, global::Romsg.DragonIslandSeasonStatistic>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DragonIslandSeasonStatistic.Parser), 34);
+  private readonly pbc::MapField<int, global::Romsg.DragonIslandSeasonStatistic> seasonStatistic_ = new pbc::MapField<int, global::Romsg.DragonIslandSeasonStatistic>();
+  public pbc::MapField<int, global::Romsg.DragonIslandSeasonStatistic> SeasonStatistic {
     get { return seasonStatistic_; }
   }
 
@@ -17016,19 +17047,19 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!rankAwardClaimed_.Equals(other.rankAwardClaimed_)) return false;
+    if (!RankAwardClaimed.Equals(other.RankAwardClaimed)) return false;
     if (RankId != other.RankId) return false;
-    if(!recentRecords_.Equals(other.recentRecords_)) return false;
-    if(!seasonStatistic_.Equals(other.seasonStatistic_)) return false;
+    if (!RecentRecords.Equals(other.RecentRecords)) return false;
+    if (!SeasonStatistic.Equals(other.SeasonStatistic)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= rankAwardClaimed_.GetHashCode();
+    hash ^= RankAwardClaimed.GetHashCode();
     if (RankId != 0) hash ^= RankId.GetHashCode();
-    hash ^= recentRecords_.GetHashCode();
-    hash ^= seasonStatistic_.GetHashCode();
+    hash ^= RecentRecords.GetHashCode();
+    hash ^= SeasonStatistic.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -17044,13 +17075,13 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    rankAwardClaimed_.WriteTo(ref output, _repeated_rankAwardClaimed_codec);
+    rankAwardClaimed_.WriteTo(ref output, _map_rankAwardClaimed_codec);
     if (RankId != 0) {
       output.WriteRawTag(16);
       output.WriteInt32(RankId);
     }
-    recentRecords_.WriteTo(ref output, _repeated_recentRecords_codec);
-    seasonStatistic_.WriteTo(ref output, _repeated_seasonStatistic_codec);
+    recentRecords_.WriteTo(ref output, _map_recentRecords_codec);
+    seasonStatistic_.WriteTo(ref output, _map_seasonStatistic_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -17058,12 +17089,12 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
 
   public int CalculateSize() {
     int size = 0;
-    size += rankAwardClaimed_.CalculateSize(_repeated_rankAwardClaimed_codec);
+    size += rankAwardClaimed_.CalculateSize(_map_rankAwardClaimed_codec);
     if (RankId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
-    size += recentRecords_.CalculateSize(_repeated_recentRecords_codec);
-    size += seasonStatistic_.CalculateSize(_repeated_seasonStatistic_codec);
+    size += recentRecords_.CalculateSize(_map_recentRecords_codec);
+    size += seasonStatistic_.CalculateSize(_map_seasonStatistic_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -17074,12 +17105,12 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
     if (other == null) {
       return;
     }
-    rankAwardClaimed_.Add(other.rankAwardClaimed_);
+    rankAwardClaimed_.MergeFrom(other.rankAwardClaimed_);
     if (other.RankId != 0) {
       RankId = other.RankId;
     }
-    recentRecords_.Add(other.recentRecords_);
-    seasonStatistic_.Add(other.seasonStatistic_);
+    recentRecords_.MergeFrom(other.recentRecords_);
+    seasonStatistic_.MergeFrom(other.seasonStatistic_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -17098,9 +17129,8 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          rankAwardClaimed_.AddEntriesFrom(ref input, _repeated_rankAwardClaimed_codec);
+        case 10: {
+          rankAwardClaimed_.AddEntriesFrom(ref input, _map_rankAwardClaimed_codec);
           break;
         }
         case 16: {
@@ -17108,11 +17138,11 @@ public sealed partial class DBDragonIslandInfo : pb::IMessage<DBDragonIslandInfo
           break;
         }
         case 26: {
-          recentRecords_.AddEntriesFrom(ref input, _repeated_recentRecords_codec);
+          recentRecords_.AddEntriesFrom(ref input, _map_recentRecords_codec);
           break;
         }
         case 34: {
-          seasonStatistic_.AddEntriesFrom(ref input, _repeated_seasonStatistic_codec);
+          seasonStatistic_.AddEntriesFrom(ref input, _map_seasonStatistic_codec);
           break;
         }
       }
@@ -17596,10 +17626,10 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
   }
 
   public const int EmblePlansFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.DBEmblemPlan> _repeated_emblePlans_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.DBEmblemPlan.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBEmblemPlan> emblePlans_ = new pbc::RepeatedField<global::Romsg.DBEmblemPlan>();
-  public pbc::RepeatedField<global::Romsg.DBEmblemPlan> EmblePlans {
+  private static readonly pbc::MapField<int, global::Romsg.DBEmblemPlan>.Codec _map_emblePlans_codec
+      = new pbc::MapField<int, global::Romsg.DBEmblemPlan>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBEmblemPlan.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.DBEmblemPlan> emblePlans_ = new pbc::MapField<int, global::Romsg.DBEmblemPlan>();
+  public pbc::MapField<int, global::Romsg.DBEmblemPlan> EmblePlans {
     get { return emblePlans_; }
   }
 
@@ -17624,7 +17654,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
       return true;
     }
     if (CurrentPlan != other.CurrentPlan) return false;
-    if(!emblePlans_.Equals(other.emblePlans_)) return false;
+    if (!EmblePlans.Equals(other.EmblePlans)) return false;
     if (Inited != other.Inited) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -17632,7 +17662,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
   public override int GetHashCode() {
     int hash = 1;
     if (CurrentPlan != 0) hash ^= CurrentPlan.GetHashCode();
-    hash ^= emblePlans_.GetHashCode();
+    hash ^= EmblePlans.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -17653,7 +17683,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
       output.WriteRawTag(8);
       output.WriteInt32(CurrentPlan);
     }
-    emblePlans_.WriteTo(ref output, _repeated_emblePlans_codec);
+    emblePlans_.WriteTo(ref output, _map_emblePlans_codec);
     if (Inited != false) {
       output.WriteRawTag(24);
       output.WriteBool(Inited);
@@ -17668,7 +17698,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
     if (CurrentPlan != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
     }
-    size += emblePlans_.CalculateSize(_repeated_emblePlans_codec);
+    size += emblePlans_.CalculateSize(_map_emblePlans_codec);
     if (Inited != false) {
       size += 1 + 1;
     }
@@ -17685,7 +17715,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
     if (other.CurrentPlan != 0) {
       CurrentPlan = other.CurrentPlan;
     }
-    emblePlans_.Add(other.emblePlans_);
+    emblePlans_.MergeFrom(other.emblePlans_);
     if (other.Inited != false) {
       Inited = other.Inited;
     }
@@ -17712,7 +17742,7 @@ public sealed partial class DBEmblemInfo : pb::IMessage<DBEmblemInfo>
           break;
         }
         case 18: {
-          emblePlans_.AddEntriesFrom(ref input, _repeated_emblePlans_codec);
+          emblePlans_.AddEntriesFrom(ref input, _map_emblePlans_codec);
           break;
         }
         case 24: {
@@ -22938,10 +22968,10 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
   }
 
   public const int MultiDungeonUnlockIndexFieldNumber = 4;
-  private static readonly pb::FieldCodec<long> _repeated_multiDungeonUnlockIndex_codec
-      = pb::FieldCodec.ForInt64(34);
-  private readonly pbc::RepeatedField<long> multiDungeonUnlockIndex_ = new pbc::RepeatedField<long>();
-  public pbc::RepeatedField<long> MultiDungeonUnlockIndex {
+  private static readonly pbc::MapField<int, long>.Codec _map_multiDungeonUnlockIndex_codec
+      = new pbc::MapField<int, long>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt64(16, 0L), 34);
+  private readonly pbc::MapField<int, long> multiDungeonUnlockIndex_ = new pbc::MapField<int, long>();
+  public pbc::MapField<int, long> MultiDungeonUnlockIndex {
     get { return multiDungeonUnlockIndex_; }
   }
 
@@ -22959,7 +22989,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
     if (!DungeonInfo.Equals(other.DungeonInfo)) return false;
     if (FirstSetted != other.FirstSetted) return false;
     if (JobPosition != other.JobPosition) return false;
-    if(!multiDungeonUnlockIndex_.Equals(other.multiDungeonUnlockIndex_)) return false;
+    if (!MultiDungeonUnlockIndex.Equals(other.MultiDungeonUnlockIndex)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -22968,7 +22998,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
     hash ^= DungeonInfo.GetHashCode();
     if (FirstSetted != false) hash ^= FirstSetted.GetHashCode();
     if (JobPosition != 0L) hash ^= JobPosition.GetHashCode();
-    hash ^= multiDungeonUnlockIndex_.GetHashCode();
+    hash ^= MultiDungeonUnlockIndex.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -22993,7 +23023,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
       output.WriteRawTag(24);
       output.WriteInt64(JobPosition);
     }
-    multiDungeonUnlockIndex_.WriteTo(ref output, _repeated_multiDungeonUnlockIndex_codec);
+    multiDungeonUnlockIndex_.WriteTo(ref output, _map_multiDungeonUnlockIndex_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -23008,7 +23038,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
     if (JobPosition != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(JobPosition);
     }
-    size += multiDungeonUnlockIndex_.CalculateSize(_repeated_multiDungeonUnlockIndex_codec);
+    size += multiDungeonUnlockIndex_.CalculateSize(_map_multiDungeonUnlockIndex_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -23026,7 +23056,7 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
     if (other.JobPosition != 0L) {
       JobPosition = other.JobPosition;
     }
-    multiDungeonUnlockIndex_.Add(other.multiDungeonUnlockIndex_);
+    multiDungeonUnlockIndex_.MergeFrom(other.multiDungeonUnlockIndex_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -23057,9 +23087,8 @@ public sealed partial class DBMultiDungeonInfo : pb::IMessage<DBMultiDungeonInfo
           JobPosition = input.ReadInt64();
           break;
         }
-        case 34:
-        case 32: {
-          multiDungeonUnlockIndex_.AddEntriesFrom(ref input, _repeated_multiDungeonUnlockIndex_codec);
+        case 34: {
+          multiDungeonUnlockIndex_.AddEntriesFrom(ref input, _map_multiDungeonUnlockIndex_codec);
           break;
         }
       }
@@ -23444,10 +23473,10 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   }
 
   public const int NpcPunishTimeFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_npcPunishTime_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> npcPunishTime_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> NpcPunishTime {
+  private static readonly pbc::MapField<int, int>.Codec _map_npcPunishTime_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<int, int> npcPunishTime_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> NpcPunishTime {
     get { return npcPunishTime_; }
   }
 
@@ -23463,14 +23492,14 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return true;
     }
     if (!DungeonMinPassTime.Equals(other.DungeonMinPassTime)) return false;
-    if(!npcPunishTime_.Equals(other.npcPunishTime_)) return false;
+    if (!NpcPunishTime.Equals(other.NpcPunishTime)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     hash ^= DungeonMinPassTime.GetHashCode();
-    hash ^= npcPunishTime_.GetHashCode();
+    hash ^= NpcPunishTime.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -23487,7 +23516,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     dungeonMinPassTime_.WriteTo(ref output, _map_dungeonMinPassTime_codec);
-    npcPunishTime_.WriteTo(ref output, _repeated_npcPunishTime_codec);
+    npcPunishTime_.WriteTo(ref output, _map_npcPunishTime_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -23496,7 +23525,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
   public int CalculateSize() {
     int size = 0;
     size += dungeonMinPassTime_.CalculateSize(_map_dungeonMinPassTime_codec);
-    size += npcPunishTime_.CalculateSize(_repeated_npcPunishTime_codec);
+    size += npcPunishTime_.CalculateSize(_map_npcPunishTime_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -23508,7 +23537,7 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
       return;
     }
     dungeonMinPassTime_.MergeFrom(other.dungeonMinPassTime_);
-    npcPunishTime_.Add(other.npcPunishTime_);
+    npcPunishTime_.MergeFrom(other.npcPunishTime_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -23531,9 +23560,8 @@ public sealed partial class DBOnePieceInfo : pb::IMessage<DBOnePieceInfo>
           dungeonMinPassTime_.AddEntriesFrom(ref input, _map_dungeonMinPassTime_codec);
           break;
         }
-        case 18:
-        case 16: {
-          npcPunishTime_.AddEntriesFrom(ref input, _repeated_npcPunishTime_codec);
+        case 18: {
+          npcPunishTime_.AddEntriesFrom(ref input, _map_npcPunishTime_codec);
           break;
         }
       }
@@ -23577,10 +23605,10 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
   }
 
   public const int ActiveGroupFieldNumber = 1;
-  private static readonly pb::FieldCodec<int> _repeated_activeGroup_codec
-      = pb::FieldCodec.ForInt32(10);
-  private readonly pbc::RepeatedField<int> activeGroup_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ActiveGroup {
+  private static readonly pbc::MapField<int, int>.Codec _map_activeGroup_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 10);
+  private readonly pbc::MapField<int, int> activeGroup_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ActiveGroup {
     get { return activeGroup_; }
   }
 
@@ -23648,7 +23676,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!activeGroup_.Equals(other.activeGroup_)) return false;
+    if (!ActiveGroup.Equals(other.ActiveGroup)) return false;
     if (Exp != other.Exp) return false;
     if (ExtraAdd != other.ExtraAdd) return false;
     if (LeftPoints != other.LeftPoints) return false;
@@ -23660,7 +23688,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= activeGroup_.GetHashCode();
+    hash ^= ActiveGroup.GetHashCode();
     if (Exp != 0L) hash ^= Exp.GetHashCode();
     if (ExtraAdd != 0L) hash ^= ExtraAdd.GetHashCode();
     if (LeftPoints != 0L) hash ^= LeftPoints.GetHashCode();
@@ -23682,7 +23710,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    activeGroup_.WriteTo(ref output, _repeated_activeGroup_codec);
+    activeGroup_.WriteTo(ref output, _map_activeGroup_codec);
     if (Exp != 0L) {
       output.WriteRawTag(16);
       output.WriteInt64(Exp);
@@ -23711,7 +23739,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
 
   public int CalculateSize() {
     int size = 0;
-    size += activeGroup_.CalculateSize(_repeated_activeGroup_codec);
+    size += activeGroup_.CalculateSize(_map_activeGroup_codec);
     if (Exp != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(Exp);
     }
@@ -23738,7 +23766,7 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
     if (other == null) {
       return;
     }
-    activeGroup_.Add(other.activeGroup_);
+    activeGroup_.MergeFrom(other.activeGroup_);
     if (other.Exp != 0L) {
       Exp = other.Exp;
     }
@@ -23773,9 +23801,8 @@ public sealed partial class DBParagonLevel : pb::IMessage<DBParagonLevel>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          activeGroup_.AddEntriesFrom(ref input, _repeated_activeGroup_codec);
+        case 10: {
+          activeGroup_.AddEntriesFrom(ref input, _map_activeGroup_codec);
           break;
         }
         case 16: {
@@ -29603,18 +29630,18 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
   }
 
   public const int CollectCommoditiesFieldNumber = 1;
-  private static readonly pb::FieldCodec<bool> _repeated_collectCommodities_codec
-      = pb::FieldCodec.ForBool(10);
-  private readonly pbc::RepeatedField<bool> collectCommodities_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> CollectCommodities {
+  private static readonly pbc::MapField<int, bool>.Codec _map_collectCommodities_codec
+      = new pbc::MapField<int, bool>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForBool(16, false), 10);
+  private readonly pbc::MapField<int, bool> collectCommodities_ = new pbc::MapField<int, bool>();
+  public pbc::MapField<int, bool> CollectCommodities {
     get { return collectCommodities_; }
   }
 
   public const int CommodityBuyTimesFieldNumber = 2;
-  private static readonly pb::FieldCodec<int> _repeated_commodityBuyTimes_codec
-      = pb::FieldCodec.ForInt32(18);
-  private readonly pbc::RepeatedField<int> commodityBuyTimes_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> CommodityBuyTimes {
+  private static readonly pbc::MapField<int, int>.Codec _map_commodityBuyTimes_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 18);
+  private readonly pbc::MapField<int, int> commodityBuyTimes_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> CommodityBuyTimes {
     get { return commodityBuyTimes_; }
   }
 
@@ -29638,16 +29665,16 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
     if (ReferenceEquals(other, this)) {
       return true;
     }
-    if(!collectCommodities_.Equals(other.collectCommodities_)) return false;
-    if(!commodityBuyTimes_.Equals(other.commodityBuyTimes_)) return false;
+    if (!CollectCommodities.Equals(other.CollectCommodities)) return false;
+    if (!CommodityBuyTimes.Equals(other.CommodityBuyTimes)) return false;
     if (ShoppingCartProtocolVersion != other.ShoppingCartProtocolVersion) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
-    hash ^= collectCommodities_.GetHashCode();
-    hash ^= commodityBuyTimes_.GetHashCode();
+    hash ^= CollectCommodities.GetHashCode();
+    hash ^= CommodityBuyTimes.GetHashCode();
     if (ShoppingCartProtocolVersion != 0) hash ^= ShoppingCartProtocolVersion.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -29664,8 +29691,8 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
   }
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    collectCommodities_.WriteTo(ref output, _repeated_collectCommodities_codec);
-    commodityBuyTimes_.WriteTo(ref output, _repeated_commodityBuyTimes_codec);
+    collectCommodities_.WriteTo(ref output, _map_collectCommodities_codec);
+    commodityBuyTimes_.WriteTo(ref output, _map_commodityBuyTimes_codec);
     if (ShoppingCartProtocolVersion != 0) {
       output.WriteRawTag(24);
       output.WriteInt32(ShoppingCartProtocolVersion);
@@ -29677,8 +29704,8 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
 
   public int CalculateSize() {
     int size = 0;
-    size += collectCommodities_.CalculateSize(_repeated_collectCommodities_codec);
-    size += commodityBuyTimes_.CalculateSize(_repeated_commodityBuyTimes_codec);
+    size += collectCommodities_.CalculateSize(_map_collectCommodities_codec);
+    size += commodityBuyTimes_.CalculateSize(_map_commodityBuyTimes_codec);
     if (ShoppingCartProtocolVersion != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ShoppingCartProtocolVersion);
     }
@@ -29692,8 +29719,8 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
     if (other == null) {
       return;
     }
-    collectCommodities_.Add(other.collectCommodities_);
-    commodityBuyTimes_.Add(other.commodityBuyTimes_);
+    collectCommodities_.MergeFrom(other.collectCommodities_);
+    commodityBuyTimes_.MergeFrom(other.commodityBuyTimes_);
     if (other.ShoppingCartProtocolVersion != 0) {
       ShoppingCartProtocolVersion = other.ShoppingCartProtocolVersion;
     }
@@ -29715,14 +29742,12 @@ public sealed partial class DBShopInfo : pb::IMessage<DBShopInfo>
         default:
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
-        case 10:
-        case 8: {
-          collectCommodities_.AddEntriesFrom(ref input, _repeated_collectCommodities_codec);
+        case 10: {
+          collectCommodities_.AddEntriesFrom(ref input, _map_collectCommodities_codec);
           break;
         }
-        case 18:
-        case 16: {
-          commodityBuyTimes_.AddEntriesFrom(ref input, _repeated_commodityBuyTimes_codec);
+        case 18: {
+          commodityBuyTimes_.AddEntriesFrom(ref input, _map_commodityBuyTimes_codec);
           break;
         }
         case 24: {

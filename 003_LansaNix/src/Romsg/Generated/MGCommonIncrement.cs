@@ -308,13 +308,11 @@ public static partial class MGCommonIncrementReflection {
           "Gi5yb21zZy5JbnQ2NFJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiJAoTSW50",
           "NjRSZXBlYXRlZE9yaWdpbhINCgV2YWx1ZRgBIAMoAyI7ChJCb29sRmllbGRJ",
           "bmNyZW1lbnQSDQoDYWxsGAEgASgISAASDQoDZGVsGAMgASgISABCBwoFdmFs",
-          "dWUiTwoaQm9vbFJlcGVhdGVkRmllbGRJbmNyZW1lbnQSKAoDYWxsGAEgASgL",
-          "Mhkucm9tc2cuQm9vbFJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiIwoSQm9v",
-          "bFJlcGVhdGVkT3JpZ2luEg0KBXZhbHVlGAEgAygIIloKG0d1aWxkSGVhZElj",
-          "b25GaWVsZEluY3JlbWVudBIjCgNhbGwYASABKAsyFC5yb21zZy5HdWlsZEhl",
-          "YWRJY29uSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiWAoaSXRlbUJhc2VJ",
-          "bmZvRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMucm9tc2cuSXRlbUJh",
-          "c2VJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWViBnByb3RvMw=="));
+          "dWUiWgobR3VpbGRIZWFkSWNvbkZpZWxkSW5jcmVtZW50EiMKA2FsbBgBIAEo",
+          "CzIULnJvbXNnLkd1aWxkSGVhZEljb25IABINCgNkZWwYAyABKAhIAEIHCgV2",
+          "YWx1ZSJYChpJdGVtQmFzZUluZm9GaWVsZEluY3JlbWVudBIiCgNhbGwYASAB",
+          "KAsyEy5yb21zZy5JdGVtQmFzZUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2",
+          "YWx1ZWIGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -373,8 +371,6 @@ public static partial class MGCommonIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64RepeatedFieldIncrement), global::Romsg.Int64RepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.Int64RepeatedOrigin), global::Romsg.Int64RepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolFieldIncrement), global::Romsg.BoolFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolRepeatedFieldIncrement), global::Romsg.BoolRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.BoolRepeatedOrigin), global::Romsg.BoolRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHeadIconFieldIncrement), global::Romsg.GuildHeadIconFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ItemBaseInfoFieldIncrement), global::Romsg.ItemBaseInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
         }));
@@ -11616,283 +11612,6 @@ public sealed partial class BoolFieldIncrement : pb::IMessage<BoolFieldIncrement
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class BoolRepeatedFieldIncrement : pb::IMessage<BoolRepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<BoolRepeatedFieldIncrement> _parser = new pb::MessageParser<BoolRepeatedFieldIncrement>(() => new BoolRepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<BoolRepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[49]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public BoolRepeatedFieldIncrement() {
-  }
-
-  public BoolRepeatedFieldIncrement(BoolRepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public BoolRepeatedFieldIncrement Clone() {
-    return new BoolRepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.BoolRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.BoolRepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as BoolRepeatedFieldIncrement);
-  }
-
-  public bool Equals(BoolRepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(BoolRepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.BoolRepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.BoolRepeatedOrigin subBuilder = new global::Romsg.BoolRepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class BoolRepeatedOrigin : pb::IMessage<BoolRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<BoolRepeatedOrigin> _parser = new pb::MessageParser<BoolRepeatedOrigin>(() => new BoolRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<BoolRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[50]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public BoolRepeatedOrigin() {
-  }
-
-  public BoolRepeatedOrigin(BoolRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public BoolRepeatedOrigin Clone() {
-    return new BoolRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<bool> _repeated_value_codec
-      = pb::FieldCodec.ForBool(10);
-  private readonly pbc::RepeatedField<bool> value_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as BoolRepeatedOrigin);
-  }
-
-  public bool Equals(BoolRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(BoolRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10:
-        case 8: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class GuildHeadIconFieldIncrement : pb::IMessage<GuildHeadIconFieldIncrement>
     , pb::IBufferMessage
 {
@@ -11901,7 +11620,7 @@ public sealed partial class GuildHeadIconFieldIncrement : pb::IMessage<GuildHead
   public static pb::MessageParser<GuildHeadIconFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[51]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[49]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -12099,7 +11818,7 @@ public sealed partial class ItemBaseInfoFieldIncrement : pb::IMessage<ItemBaseIn
   public static pb::MessageParser<ItemBaseInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[52]; }
+    get { return global::Romsg.MGCommonIncrementReflection.Descriptor.MessageTypes[50]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {

@@ -161,126 +161,133 @@ public static partial class MGDBReflection {
           "bWJsZW1FbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBInYK",
           "EERCRXF1aXBDcmFmdEluZm8SEgoKY3JhZnRDb3VudBgFIAEoBRIRCgllcXVp",
           "cFR5cGUYAiABKAUSFwoPb3JhbmdlR3VhcmFudGVlGAMgASgFEgwKBHJhbmsY",
-          "ASABKAUSFAoMcmVkR3VhcmFudGVlGAQgASgFIvsECgtEQkVxdWlwSW5mbxI0",
+          "ASABKAUSFAoMcmVkR3VhcmFudGVlGAQgASgFIpAHCgtEQkVxdWlwSW5mbxI0",
           "CgljcmFmdEluZm8YASADKAsyIS5yb21zZy5EQkVxdWlwSW5mby5DcmFmdElu",
           "Zm9FbnRyeRI+Cg5jcmFmdFJhbmtDb3VudBgCIAMoCzImLnJvbXNnLkRCRXF1",
           "aXBJbmZvLkNyYWZ0UmFua0NvdW50RW50cnkSGAoQY3VycmVudEVxdWlwUGxh",
           "bhgDIAEoBRI2CgplcXVpcFBsYW5zGAQgAygLMiIucm9tc2cuREJFcXVpcElu",
           "Zm8uRXF1aXBQbGFuc0VudHJ5Eg4KBmluaXRlZBgFIAEoCBIsCgVpdGVtcxgG",
-          "IAMoCzIdLnJvbXNnLkRCRXF1aXBJbmZvLkl0ZW1zRW50cnkSEwoLaXRlbXNS",
-          "ZWZpbmUYByADKAUSFQoNaXRlbXNTdHJlbmd0aBgIIAMoBRIWCg5yZWZpbmVF",
-          "ZmZlY3RMdhgJIAEoBRIWCg5yZWZpbmVMdWNreUFkZBgKIAMoBRpJCg5DcmFm",
-          "dEluZm9FbnRyeRILCgNrZXkYASABKAUSJgoFdmFsdWUYAiABKAsyFy5yb21z",
-          "Zy5EQkVxdWlwQ3JhZnRJbmZvOgI4ARo1ChNDcmFmdFJhbmtDb3VudEVudHJ5",
-          "EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoAzoCOAEaRQoPRXF1aXBQbGFu",
-          "c0VudHJ5EgsKA2tleRgBIAEoBRIhCgV2YWx1ZRgCIAEoCzISLnJvbXNnLkRC",
-          "RXF1aXBQbGFuOgI4ARpBCgpJdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2",
-          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEivQYKC0RCSXRl",
-          "bXNJbmZvEh0KFHJvM0RlZmluZVN5bmNWZXJzaW9uGI5OIAEoAxIyCghwYWNr",
-          "SW5mbxgBIAMoCzIgLnJvbXNnLkRCSXRlbXNJbmZvLlBhY2tJbmZvRW50cnkS",
-          "LgoNcXVpY2tVc2VJbmZvcxgCIAMoCzIXLnJvbXNnLlF1aWNrVXNlU2F2ZUlu",
-          "Zm8SHgoHaXRlbUNkcxgDIAEoCzINLnJvbXNnLkNkRGF0YRIfCghzaGFyZUNk",
-          "cxgEIAEoCzINLnJvbXNnLkNkRGF0YRIyCgh1c2VUaW1lcxgFIAMoCzIgLnJv",
-          "bXNnLkRCSXRlbXNJbmZvLlVzZVRpbWVzRW50cnkSNAoQbWVkaWNpbmVzQXV0",
-          "b1VzZRgGIAEoCzIaLnJvbXNnLk1lZGljaW5lc0F1dG9Vc2VTZXQSFgoOY3Vy",
-          "cmVudEFycm93SUQYByABKAMSOQoUYXV0b0RlY29tcG9zZVNldHRpbmcYCCAB",
-          "KAsyGy5yb21zZy5BdXRvRGVjb21wb3NlU2V0dGluZxIOCgZmbG93SWQYCSAB",
-          "KAMSMgoIY3VycmVuY3kYCiADKAsyIC5yb21zZy5EQkl0ZW1zSW5mby5DdXJy",
-          "ZW5jeUVudHJ5EikKC3N0b3JhZ2VQYWNrGAsgASgLMhQucm9tc2cuREJTdG9y",
-          "YWdlUGFjaxI0CglndWlkVG9OZXcYDCADKAsyIS5yb21zZy5EQkl0ZW1zSW5m",
-          "by5HdWlkVG9OZXdFbnRyeRIwChBzaG9ydGN1dEJhckluZm9zGA0gAygLMhYu",
-          "cm9tc2cuU2hvcnRjdXRCYXJJbmZvGkIKDVBhY2tJbmZvRW50cnkSCwoDa2V5",
-          "GAEgASgFEiAKBXZhbHVlGAIgASgLMhEucm9tc2cuREJQYWNrSW5mbzoCOAEa",
-          "LwoNVXNlVGltZXNFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6",
-          "AjgBGi8KDUN1cnJlbmN5RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIg",
-          "ASgDOgI4ARowCg5HdWlkVG9OZXdFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
-          "dWUYAiABKAg6AjgBIpYBCgtEQkVxdWlwUGxhbhI+Cg5pdGVtc0VxdWlwR3Jp",
-          "ZBgBIAMoCzImLnJvbXNnLkRCRXF1aXBQbGFuLkl0ZW1zRXF1aXBHcmlkRW50",
-          "cnkSEAoIcGxhbk5hbWUYAiABKAkaNQoTSXRlbXNFcXVpcEdyaWRFbnRyeRIL",
-          "CgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAM6AjgBIr4BChZEQkdlbnJlTXlS",
-          "ZWNvbW1lbmRQbGFuEk0KEG15UmVjb21tZW5kUGxhbnMYASADKAsyMy5yb21z",
-          "Zy5EQkdlbnJlTXlSZWNvbW1lbmRQbGFuLk15UmVjb21tZW5kUGxhbnNFbnRy",
-          "eRpVChVNeVJlY29tbWVuZFBsYW5zRW50cnkSCwoDa2V5GAEgASgDEisKBXZh",
-          "bHVlGAIgASgLMhwucm9tc2cuREJHZW5yZVJlY29tbWVuZFBsYW5zOgI4ASIT",
-          "ChFEQkdtdEFyZWFNYWlsSW5mbyIUChJEQkdtdEJyb2FkY2FzdEluZm8iGAoW",
-          "REJHbXRIb3RmaXhWZXJzaW9uSW5mbyIWChREQkdtdExlYWRlckJvYXJkSW5m",
-          "byIbChlEQkdtdFBsYXllckZvcmJpZENoYXRJbmZvIhUKE0RCR210UG9wdXBJ",
-          "bWFnZUluZm8iGAoWREJHbXRRdWVzdGlvbm5haXJlRGF0YSIWChREQkdtdFN5",
-          "c3RlbUNsb3NlSW5mbyIcChpEQkxlYWRlckJvYXJkTGFzdENsb3NlVGltZSKm",
-          "AQoTREJNdWx0aUR1bmdlb25Ib25vchI8Cglob25vckluZm8YASADKAsyKS5y",
-          "b21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9yLkhvbm9ySW5mb0VudHJ5GlEKDkhv",
-          "bm9ySW5mb0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoDjIfLnJv",
-          "bXNnLkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZToCOAEiogEKHURCTXVsdGlE",
-          "dW5nZW9uU2FjcmVkQmxlc3NpbmdzEh8KF2ZpcnN0UGFzc1RlYW1MZWFkZXJO",
-          "YW1lGAEgASgJEhcKD2ZpcnN0VW5sb2NrVGltZRgCIAEoAxIRCglpc05lZWRU",
-          "aXAYAyABKAgSFAoMdGVhbUxlYWRlcklkGAQgASgDEh4KFnVubG9ja1NhY3Jl",
-          "ZEJsZXNzaW5nSUQYBSABKAMi/wEKCkRCUGFja0luZm8SKwoFaXRlbXMYASAD",
-          "KAsyHC5yb21zZy5EQlBhY2tJbmZvLkl0ZW1zRW50cnkSFAoMcGFja0NhcGFj",
-          "aXR5GAIgASgFEjcKC3NvcnRlZEluZGV4GAMgAygLMiIucm9tc2cuREJQYWNr",
-          "SW5mby5Tb3J0ZWRJbmRleEVudHJ5GkEKCkl0ZW1zRW50cnkSCwoDa2V5GAEg",
-          "ASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARoy",
-          "ChBTb3J0ZWRJbmRleEVudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEo",
-          "AzoCOAEiYAoSREJTZWFzb25UYWxlbnROb2RlEhQKDGN1cnJlbnRMZXZlbBgB",
-          "IAEoAxITCgtpc0FjdGl2YXRlZBgCIAEoCBINCgVsZXZlbBgDIAEoAxIQCgh0",
-          "YWxlbnRJZBgEIAEoAyIOCgxEQlNlcnZlckluZm8ilAEKDURCU3RvcmFnZVBh",
-          "Y2sSNAoIY2FyZEluZm8YASADKAsyIi5yb21zZy5EQlN0b3JhZ2VQYWNrLkNh",
-          "cmRJbmZvRW50cnkaTQoNQ2FyZEluZm9FbnRyeRILCgNrZXkYASABKAUSKwoF",
-          "dmFsdWUYAiABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm86AjgB",
-          "IqcBChVEQlN0b3JhZ2VQYWNrQ2FyZEluZm8SRAoMY2FyZFNsb3RJbmZvGAEg",
-          "AygLMi4ucm9tc2cuREJTdG9yYWdlUGFja0NhcmRJbmZvLkNhcmRTbG90SW5m",
-          "b0VudHJ5GkgKEUNhcmRTbG90SW5mb0VudHJ5EgsKA2tleRgBIAEoBRIiCgV2",
-          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDwoNREJUZXN0",
-          "X0xheWVyMiINCgtEQlRlc3RfTm9kZSLaBQoPREJVc2VyR2VucmVEYXRhEjgK",
-          "CWNhcmRpdGVtcxgBIAMoCzIlLnJvbXNnLkRCVXNlckdlbnJlRGF0YS5DYXJk",
-          "aXRlbXNFbnRyeRI6CgplbWJsZWl0ZW1zGAIgAygLMiYucm9tc2cuREJVc2Vy",
-          "R2VucmVEYXRhLkVtYmxlaXRlbXNFbnRyeRI6CgplcXVpcGl0ZW1zGAMgAygL",
-          "MiYucm9tc2cuREJVc2VyR2VucmVEYXRhLkVxdWlwaXRlbXNFbnRyeRILCgNq",
-          "b2IYBCABKAUSNAoHbGlzdFBldBgFIAMoCzIjLnJvbXNnLkRCVXNlckdlbnJl",
-          "RGF0YS5MaXN0UGV0RW50cnkSCgoCbHYYBiABKAUSCwoDc2V4GAcgASgFEjoK",
-          "CnRvdGVtaXRlbXMYCCADKAsyJi5yb21zZy5EQlVzZXJHZW5yZURhdGEuVG90",
-          "ZW1pdGVtc0VudHJ5Eg4KBnVzZXJJZBgJIAEoAxIOCgZ6b25laWQYCiABKAUa",
-          "RQoOQ2FyZGl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgL",
-          "MhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARpGCg9FbWJsZWl0ZW1zRW50cnkS",
-          "CwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJ",
-          "bmZvOgI4ARpGCg9FcXVpcGl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZh",
-          "bHVlGAIgASgLMhMucm9tc2cuSXRlbUJhc2VJbmZvOgI4ARo+CgxMaXN0UGV0",
-          "RW50cnkSCwoDa2V5GAEgASgFEh0KBXZhbHVlGAIgASgLMg4ucm9tc2cuUGV0",
-          "RGF0YToCOAEaRgoPVG90ZW1pdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2",
-          "YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEiDgoMRWRpdG9y",
-          "QmFzZVVJIhcKFUl0ZW1Db250cm9sU2VydmVySW5mbyLEAQoYUGxhbkdlbnJl",
-          "Q29uY3JldGVBbmRJbmZvEhIKCmNvbW1pdFRpbWUYASABKAMSFAoMaGF2ZUNv",
-          "bW1pdGVkGAIgASgIEg8KB25vdFdvcmsYAyABKAgSFQoNcGxhbkJlZ2luVGlt",
-          "ZRgEIAEoAxInCgVwbGFucxgFIAEoCzIYLnJvbXNnLkdlbnJlUGxhbkNvbmNy",
-          "ZXRlEi0KCXJvdWdlSW5mbxgGIAEoCzIaLnJvbXNnLkdlbnJlUm91Z2VSZWNv",
-          "bW1lbmQiEgoQUGxheWVyU2hpZWxkSW5mbyKIAQoMUmVzdHJpY3RJbmZvEg0K",
-          "BWNvdW50GAIgASgDEhcKD2hpc3RvcnlVc2VDb3VudBgEIAEoAxIKCgJpZBgB",
-          "IAEoBRIXCg9sYXN0UmVjb3ZlclRpbWUYAyABKAMSEgoKbGltaXRDb3VudBgG",
-          "IAEoAxIXCg9uZXh0UmVjb3ZlclRpbWUYBSABKAMiEwoRVHJhZGVBcHByb3Zh",
-          "bExpc3QifAoNVHJhZGVDYXJlSW5mbxI4CgppdGVtSWRMaXN0GAEgAygLMiQu",
-          "cm9tc2cuVHJhZGVDYXJlSW5mby5JdGVtSWRMaXN0RW50cnkaMQoPSXRlbUlk",
-          "TGlzdEVudHJ5EgsKA2tleRgBIAEoCRINCgV2YWx1ZRgCIAEoAzoCOAEirwEK",
-          "GURCR2VucmVPdGhlclJlY29tbWVuZFBsYW4SQgoJcmVjb21tZW5kGAEgAygL",
-          "Mi8ucm9tc2cuREJHZW5yZU90aGVyUmVjb21tZW5kUGxhbi5SZWNvbW1lbmRF",
-          "bnRyeRpOCg5SZWNvbW1lbmRFbnRyeRILCgNrZXkYASABKAMSKwoFdmFsdWUY",
-          "AiABKAsyHC5yb21zZy5EQkdlbnJlUmVjb21tZW5kUGxhbnM6AjgBIq0BChVE",
-          "QkdlbnJlUmVjb21tZW5kUGxhbnMSQAoKZ2VucmVQbGFucxgBIAMoCzIsLnJv",
-          "bXNnLkRCR2VucmVSZWNvbW1lbmRQbGFucy5HZW5yZVBsYW5zRW50cnkaUgoP",
-          "R2VucmVQbGFuc0VudHJ5EgsKA2tleRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIf",
-          "LnJvbXNnLlBsYW5HZW5yZUNvbmNyZXRlQW5kSW5mbzoCOAEirgEKE0dlbnJl",
-          "Um91Z2VSZWNvbW1lbmQSEgoKc2Vla1VzZXJJZBgBIAEoAxIOCgZ6b25lSWQY",
-          "AiABKAUSEAoIcGxhbk5hbWUYAyABKAkSEwoLcGxhbkV4cGxhaW4YBCABKAkS",
-          "HwoFcG93ZXIYBSABKAsyEC5yb21zZy5Qb3dlclVuaXQSFwoPcmVzcG9uc2Vy",
-          "VXNlcklkGAYgASgDEhIKCnJlc3BvbnNlSWQYByABKAMqjgEKGERCTXVsdGlE",
-          "dW5nZW9uSG9ub3JTdGF0ZRImCiJEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVf",
-          "Tm90RmluaXNoEAASIwofREJNdWx0aUR1bmdlb25Ib25vclN0YXRlX0Zpbmlz",
-          "aBABEiUKIURCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZV9SZWNlaXZlZBACKo0B",
-          "CgtFRGFpbHlTdGF0ZRInCiNFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0eVN0",
-          "YXRlTm9uZRAAEioKJkVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5U3RhdGVS",
-          "dW5uaW5nEAESKQolRURhaWx5U3RhdGVfRWRhaWx5QWN0aXZpdHlTdGF0ZUZp",
-          "bmlzaBACKp8BChZFR210TGVhZGVyQm9hcmRCYW5UeXBlEh8KG0VHbXRMZWFk",
-          "ZXJCb2FyZEJhblR5cGVfTm9uZRAAEh8KG0VHbXRMZWFkZXJCb2FyZEJhblR5",
-          "cGVfSXRlbRABEiEKHUVHbXRMZWFkZXJCb2FyZEJhblR5cGVfUGxheWVyEAIS",
-          "IAocRUdtdExlYWRlckJvYXJkQmFuVHlwZV9HdWlsZBADYgZwcm90bzM="));
+          "IAMoCzIdLnJvbXNnLkRCRXF1aXBJbmZvLkl0ZW1zRW50cnkSOAoLaXRlbXNS",
+          "ZWZpbmUYByADKAsyIy5yb21zZy5EQkVxdWlwSW5mby5JdGVtc1JlZmluZUVu",
+          "dHJ5EjwKDWl0ZW1zU3RyZW5ndGgYCCADKAsyJS5yb21zZy5EQkVxdWlwSW5m",
+          "by5JdGVtc1N0cmVuZ3RoRW50cnkSFgoOcmVmaW5lRWZmZWN0THYYCSABKAUS",
+          "PgoOcmVmaW5lTHVja3lBZGQYCiADKAsyJi5yb21zZy5EQkVxdWlwSW5mby5S",
+          "ZWZpbmVMdWNreUFkZEVudHJ5GkkKDkNyYWZ0SW5mb0VudHJ5EgsKA2tleRgB",
+          "IAEoBRImCgV2YWx1ZRgCIAEoCzIXLnJvbXNnLkRCRXF1aXBDcmFmdEluZm86",
+          "AjgBGjUKE0NyYWZ0UmFua0NvdW50RW50cnkSCwoDa2V5GAEgASgDEg0KBXZh",
+          "bHVlGAIgASgDOgI4ARpFCg9FcXVpcFBsYW5zRW50cnkSCwoDa2V5GAEgASgF",
+          "EiEKBXZhbHVlGAIgASgLMhIucm9tc2cuREJFcXVpcFBsYW46AjgBGkEKCkl0",
+          "ZW1zRW50cnkSCwoDa2V5GAEgASgDEiIKBXZhbHVlGAIgASgLMhMucm9tc2cu",
+          "SXRlbUJhc2VJbmZvOgI4ARoyChBJdGVtc1JlZmluZUVudHJ5EgsKA2tleRgB",
+          "IAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaNAoSSXRlbXNTdHJlbmd0aEVudHJ5",
+          "EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEaNQoTUmVmaW5lTHVj",
+          "a3lBZGRFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiABKAU6AjgBIr0G",
+          "CgtEQkl0ZW1zSW5mbxIdChRybzNEZWZpbmVTeW5jVmVyc2lvbhiOTiABKAMS",
+          "MgoIcGFja0luZm8YASADKAsyIC5yb21zZy5EQkl0ZW1zSW5mby5QYWNrSW5m",
+          "b0VudHJ5Ei4KDXF1aWNrVXNlSW5mb3MYAiADKAsyFy5yb21zZy5RdWlja1Vz",
+          "ZVNhdmVJbmZvEh4KB2l0ZW1DZHMYAyABKAsyDS5yb21zZy5DZERhdGESHwoI",
+          "c2hhcmVDZHMYBCABKAsyDS5yb21zZy5DZERhdGESMgoIdXNlVGltZXMYBSAD",
+          "KAsyIC5yb21zZy5EQkl0ZW1zSW5mby5Vc2VUaW1lc0VudHJ5EjQKEG1lZGlj",
+          "aW5lc0F1dG9Vc2UYBiABKAsyGi5yb21zZy5NZWRpY2luZXNBdXRvVXNlU2V0",
+          "EhYKDmN1cnJlbnRBcnJvd0lEGAcgASgDEjkKFGF1dG9EZWNvbXBvc2VTZXR0",
+          "aW5nGAggASgLMhsucm9tc2cuQXV0b0RlY29tcG9zZVNldHRpbmcSDgoGZmxv",
+          "d0lkGAkgASgDEjIKCGN1cnJlbmN5GAogAygLMiAucm9tc2cuREJJdGVtc0lu",
+          "Zm8uQ3VycmVuY3lFbnRyeRIpCgtzdG9yYWdlUGFjaxgLIAEoCzIULnJvbXNn",
+          "LkRCU3RvcmFnZVBhY2sSNAoJZ3VpZFRvTmV3GAwgAygLMiEucm9tc2cuREJJ",
+          "dGVtc0luZm8uR3VpZFRvTmV3RW50cnkSMAoQc2hvcnRjdXRCYXJJbmZvcxgN",
+          "IAMoCzIWLnJvbXNnLlNob3J0Y3V0QmFySW5mbxpCCg1QYWNrSW5mb0VudHJ5",
+          "EgsKA2tleRgBIAEoBRIgCgV2YWx1ZRgCIAEoCzIRLnJvbXNnLkRCUGFja0lu",
+          "Zm86AjgBGi8KDVVzZVRpbWVzRW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVl",
+          "GAIgASgFOgI4ARovCg1DdXJyZW5jeUVudHJ5EgsKA2tleRgBIAEoBRINCgV2",
+          "YWx1ZRgCIAEoAzoCOAEaMAoOR3VpZFRvTmV3RW50cnkSCwoDa2V5GAEgASgD",
+          "Eg0KBXZhbHVlGAIgASgIOgI4ASKWAQoLREJFcXVpcFBsYW4SPgoOaXRlbXNF",
+          "cXVpcEdyaWQYASADKAsyJi5yb21zZy5EQkVxdWlwUGxhbi5JdGVtc0VxdWlw",
+          "R3JpZEVudHJ5EhAKCHBsYW5OYW1lGAIgASgJGjUKE0l0ZW1zRXF1aXBHcmlk",
+          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgDOgI4ASK+AQoWREJH",
+          "ZW5yZU15UmVjb21tZW5kUGxhbhJNChBteVJlY29tbWVuZFBsYW5zGAEgAygL",
+          "MjMucm9tc2cuREJHZW5yZU15UmVjb21tZW5kUGxhbi5NeVJlY29tbWVuZFBs",
+          "YW5zRW50cnkaVQoVTXlSZWNvbW1lbmRQbGFuc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIrCgV2YWx1ZRgCIAEoCzIcLnJvbXNnLkRCR2VucmVSZWNvbW1lbmRQbGFu",
+          "czoCOAEiEwoRREJHbXRBcmVhTWFpbEluZm8iFAoSREJHbXRCcm9hZGNhc3RJ",
+          "bmZvIhgKFkRCR210SG90Zml4VmVyc2lvbkluZm8iFgoUREJHbXRMZWFkZXJC",
+          "b2FyZEluZm8iGwoZREJHbXRQbGF5ZXJGb3JiaWRDaGF0SW5mbyIVChNEQkdt",
+          "dFBvcHVwSW1hZ2VJbmZvIhgKFkRCR210UXVlc3Rpb25uYWlyZURhdGEiFgoU",
+          "REJHbXRTeXN0ZW1DbG9zZUluZm8iHAoaREJMZWFkZXJCb2FyZExhc3RDbG9z",
+          "ZVRpbWUipgEKE0RCTXVsdGlEdW5nZW9uSG9ub3ISPAoJaG9ub3JJbmZvGAEg",
+          "AygLMikucm9tc2cuREJNdWx0aUR1bmdlb25Ib25vci5Ib25vckluZm9FbnRy",
+          "eRpRCg5Ib25vckluZm9FbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUYAiAB",
+          "KA4yHy5yb21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGU6AjgBIqIBCh1E",
+          "Qk11bHRpRHVuZ2VvblNhY3JlZEJsZXNzaW5ncxIfChdmaXJzdFBhc3NUZWFt",
+          "TGVhZGVyTmFtZRgBIAEoCRIXCg9maXJzdFVubG9ja1RpbWUYAiABKAMSEQoJ",
+          "aXNOZWVkVGlwGAMgASgIEhQKDHRlYW1MZWFkZXJJZBgEIAEoAxIeChZ1bmxv",
+          "Y2tTYWNyZWRCbGVzc2luZ0lEGAUgASgDIv8BCgpEQlBhY2tJbmZvEisKBWl0",
+          "ZW1zGAEgAygLMhwucm9tc2cuREJQYWNrSW5mby5JdGVtc0VudHJ5EhQKDHBh",
+          "Y2tDYXBhY2l0eRgCIAEoBRI3Cgtzb3J0ZWRJbmRleBgDIAMoCzIiLnJvbXNn",
+          "LkRCUGFja0luZm8uU29ydGVkSW5kZXhFbnRyeRpBCgpJdGVtc0VudHJ5EgsK",
+          "A2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5m",
+          "bzoCOAEaMgoQU29ydGVkSW5kZXhFbnRyeRILCgNrZXkYASABKAMSDQoFdmFs",
+          "dWUYAiABKAM6AjgBImAKEkRCU2Vhc29uVGFsZW50Tm9kZRIUCgxjdXJyZW50",
+          "TGV2ZWwYASABKAMSEwoLaXNBY3RpdmF0ZWQYAiABKAgSDQoFbGV2ZWwYAyAB",
+          "KAMSEAoIdGFsZW50SWQYBCABKAMiDgoMREJTZXJ2ZXJJbmZvIpQBCg1EQlN0",
+          "b3JhZ2VQYWNrEjQKCGNhcmRJbmZvGAEgAygLMiIucm9tc2cuREJTdG9yYWdl",
+          "UGFjay5DYXJkSW5mb0VudHJ5Gk0KDUNhcmRJbmZvRW50cnkSCwoDa2V5GAEg",
+          "ASgFEisKBXZhbHVlGAIgASgLMhwucm9tc2cuREJTdG9yYWdlUGFja0NhcmRJ",
+          "bmZvOgI4ASKnAQoVREJTdG9yYWdlUGFja0NhcmRJbmZvEkQKDGNhcmRTbG90",
+          "SW5mbxgBIAMoCzIuLnJvbXNnLkRCU3RvcmFnZVBhY2tDYXJkSW5mby5DYXJk",
+          "U2xvdEluZm9FbnRyeRpIChFDYXJkU2xvdEluZm9FbnRyeRILCgNrZXkYASAB",
+          "KAUSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBIg8K",
+          "DURCVGVzdF9MYXllcjIiDQoLREJUZXN0X05vZGUi2gUKD0RCVXNlckdlbnJl",
+          "RGF0YRI4CgljYXJkaXRlbXMYASADKAsyJS5yb21zZy5EQlVzZXJHZW5yZURh",
+          "dGEuQ2FyZGl0ZW1zRW50cnkSOgoKZW1ibGVpdGVtcxgCIAMoCzImLnJvbXNn",
+          "LkRCVXNlckdlbnJlRGF0YS5FbWJsZWl0ZW1zRW50cnkSOgoKZXF1aXBpdGVt",
+          "cxgDIAMoCzImLnJvbXNnLkRCVXNlckdlbnJlRGF0YS5FcXVpcGl0ZW1zRW50",
+          "cnkSCwoDam9iGAQgASgFEjQKB2xpc3RQZXQYBSADKAsyIy5yb21zZy5EQlVz",
+          "ZXJHZW5yZURhdGEuTGlzdFBldEVudHJ5EgoKAmx2GAYgASgFEgsKA3NleBgH",
+          "IAEoBRI6Cgp0b3RlbWl0ZW1zGAggAygLMiYucm9tc2cuREJVc2VyR2VucmVE",
+          "YXRhLlRvdGVtaXRlbXNFbnRyeRIOCgZ1c2VySWQYCSABKAMSDgoGem9uZWlk",
+          "GAogASgFGkUKDkNhcmRpdGVtc0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1",
+          "ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaRgoPRW1ibGVpdGVt",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0",
+          "ZW1CYXNlSW5mbzoCOAEaRgoPRXF1aXBpdGVtc0VudHJ5EgsKA2tleRgBIAEo",
+          "AxIiCgV2YWx1ZRgCIAEoCzITLnJvbXNnLkl0ZW1CYXNlSW5mbzoCOAEaPgoM",
+          "TGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRIdCgV2YWx1ZRgCIAEoCzIOLnJv",
+          "bXNnLlBldERhdGE6AjgBGkYKD1RvdGVtaXRlbXNFbnRyeRILCgNrZXkYASAB",
+          "KAMSIgoFdmFsdWUYAiABKAsyEy5yb21zZy5JdGVtQmFzZUluZm86AjgBIg4K",
+          "DEVkaXRvckJhc2VVSSIXChVJdGVtQ29udHJvbFNlcnZlckluZm8ixAEKGFBs",
+          "YW5HZW5yZUNvbmNyZXRlQW5kSW5mbxISCgpjb21taXRUaW1lGAEgASgDEhQK",
+          "DGhhdmVDb21taXRlZBgCIAEoCBIPCgdub3RXb3JrGAMgASgIEhUKDXBsYW5C",
+          "ZWdpblRpbWUYBCABKAMSJwoFcGxhbnMYBSABKAsyGC5yb21zZy5HZW5yZVBs",
+          "YW5Db25jcmV0ZRItCglyb3VnZUluZm8YBiABKAsyGi5yb21zZy5HZW5yZVJv",
+          "dWdlUmVjb21tZW5kIhIKEFBsYXllclNoaWVsZEluZm8iiAEKDFJlc3RyaWN0",
+          "SW5mbxINCgVjb3VudBgCIAEoAxIXCg9oaXN0b3J5VXNlQ291bnQYBCABKAMS",
+          "CgoCaWQYASABKAUSFwoPbGFzdFJlY292ZXJUaW1lGAMgASgDEhIKCmxpbWl0",
+          "Q291bnQYBiABKAMSFwoPbmV4dFJlY292ZXJUaW1lGAUgASgDIhMKEVRyYWRl",
+          "QXBwcm92YWxMaXN0InwKDVRyYWRlQ2FyZUluZm8SOAoKaXRlbUlkTGlzdBgB",
+          "IAMoCzIkLnJvbXNnLlRyYWRlQ2FyZUluZm8uSXRlbUlkTGlzdEVudHJ5GjEK",
+          "D0l0ZW1JZExpc3RFbnRyeRILCgNrZXkYASABKAkSDQoFdmFsdWUYAiABKAM6",
+          "AjgBIq8BChlEQkdlbnJlT3RoZXJSZWNvbW1lbmRQbGFuEkIKCXJlY29tbWVu",
+          "ZBgBIAMoCzIvLnJvbXNnLkRCR2VucmVPdGhlclJlY29tbWVuZFBsYW4uUmVj",
+          "b21tZW5kRW50cnkaTgoOUmVjb21tZW5kRW50cnkSCwoDa2V5GAEgASgDEisK",
+          "BXZhbHVlGAIgASgLMhwucm9tc2cuREJHZW5yZVJlY29tbWVuZFBsYW5zOgI4",
+          "ASKtAQoVREJHZW5yZVJlY29tbWVuZFBsYW5zEkAKCmdlbnJlUGxhbnMYASAD",
+          "KAsyLC5yb21zZy5EQkdlbnJlUmVjb21tZW5kUGxhbnMuR2VucmVQbGFuc0Vu",
+          "dHJ5GlIKD0dlbnJlUGxhbnNFbnRyeRILCgNrZXkYASABKAMSLgoFdmFsdWUY",
+          "AiABKAsyHy5yb21zZy5QbGFuR2VucmVDb25jcmV0ZUFuZEluZm86AjgBIq4B",
+          "ChNHZW5yZVJvdWdlUmVjb21tZW5kEhIKCnNlZWtVc2VySWQYASABKAMSDgoG",
+          "em9uZUlkGAIgASgFEhAKCHBsYW5OYW1lGAMgASgJEhMKC3BsYW5FeHBsYWlu",
+          "GAQgASgJEh8KBXBvd2VyGAUgASgLMhAucm9tc2cuUG93ZXJVbml0EhcKD3Jl",
+          "c3BvbnNlclVzZXJJZBgGIAEoAxISCgpyZXNwb25zZUlkGAcgASgDKo4BChhE",
+          "Qk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGUSJgoiREJNdWx0aUR1bmdlb25Ib25v",
+          "clN0YXRlX05vdEZpbmlzaBAAEiMKH0RCTXVsdGlEdW5nZW9uSG9ub3JTdGF0",
+          "ZV9GaW5pc2gQARIlCiFEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVfUmVjZWl2",
+          "ZWQQAiqNAQoLRURhaWx5U3RhdGUSJwojRURhaWx5U3RhdGVfRWRhaWx5QWN0",
+          "aXZpdHlTdGF0ZU5vbmUQABIqCiZFRGFpbHlTdGF0ZV9FZGFpbHlBY3Rpdml0",
+          "eVN0YXRlUnVubmluZxABEikKJUVEYWlseVN0YXRlX0VkYWlseUFjdGl2aXR5",
+          "U3RhdGVGaW5pc2gQAiqfAQoWRUdtdExlYWRlckJvYXJkQmFuVHlwZRIfChtF",
+          "R210TGVhZGVyQm9hcmRCYW5UeXBlX05vbmUQABIfChtFR210TGVhZGVyQm9h",
+          "cmRCYW5UeXBlX0l0ZW0QARIhCh1FR210TGVhZGVyQm9hcmRCYW5UeXBlX1Bs",
+          "YXllchACEiAKHEVHbXRMZWFkZXJCb2FyZEJhblR5cGVfR3VpbGQQA2IGcHJv",
+          "dG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.DBMultiDungeonHonorState), typeof(global::Romsg.EDailyState), typeof(global::Romsg.EGmtLeaderBoardBanType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -307,7 +314,7 @@ public static partial class MGDBReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecord), global::Romsg.DragonIslandHistoryRecord.Parser, new[]{ "ResultType", "RankId", "NetScoreDelta", "ProtectScoreDelta", "Ranking", "KillCount", "NearDeathCount", "AssistCount", "IsMvp", "TitleList", "ResultId", "NewNetScore", "IsNegativePlay", "ProtectConsumed" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlan), global::Romsg.DBEmblemPlan.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfo), global::Romsg.DBEquipCraftInfo.Parser, new[]{ "CraftCount", "EquipType", "OrangeGuarantee", "Rank", "RedGuarantee" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfo), global::Romsg.DBEquipInfo.Parser, new[]{ "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBItemsInfo), global::Romsg.DBItemsInfo.Parser, new[]{ "Ro3DefineSyncVersion", "PackInfo", "QuickUseInfos", "ItemCds", "ShareCds", "UseTimes", "MedicinesAutoUse", "CurrentArrowID", "AutoDecomposeSetting", "FlowId", "Currency", "StoragePack", "GuidToNew", "ShortcutBarInfos" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlan), global::Romsg.DBEquipPlan.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlan), global::Romsg.DBGenreMyRecommendPlan.Parser, new[]{ "MyRecommendPlans" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -837,18 +844,18 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
   }
 
   public const int ItemsRefineFieldNumber = 7;
-  private static readonly pb::FieldCodec<int> _repeated_itemsRefine_codec
-      = pb::FieldCodec.ForInt32(58);
-  private readonly pbc::RepeatedField<int> itemsRefine_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ItemsRefine {
+  private static readonly pbc::MapField<int, int>.Codec _map_itemsRefine_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 58);
+  private readonly pbc::MapField<int, int> itemsRefine_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ItemsRefine {
     get { return itemsRefine_; }
   }
 
   public const int ItemsStrengthFieldNumber = 8;
-  private static readonly pb::FieldCodec<int> _repeated_itemsStrength_codec
-      = pb::FieldCodec.ForInt32(66);
-  private readonly pbc::RepeatedField<int> itemsStrength_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> ItemsStrength {
+  private static readonly pbc::MapField<int, int>.Codec _map_itemsStrength_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 66);
+  private readonly pbc::MapField<int, int> itemsStrength_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> ItemsStrength {
     get { return itemsStrength_; }
   }
 
@@ -862,10 +869,10 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
   }
 
   public const int RefineLuckyAddFieldNumber = 10;
-  private static readonly pb::FieldCodec<int> _repeated_refineLuckyAdd_codec
-      = pb::FieldCodec.ForInt32(82);
-  private readonly pbc::RepeatedField<int> refineLuckyAdd_ = new pbc::RepeatedField<int>();
-  public pbc::RepeatedField<int> RefineLuckyAdd {
+  private static readonly pbc::MapField<int, int>.Codec _map_refineLuckyAdd_codec
+      = new pbc::MapField<int, int>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForInt32(16, 0), 82);
+  private readonly pbc::MapField<int, int> refineLuckyAdd_ = new pbc::MapField<int, int>();
+  public pbc::MapField<int, int> RefineLuckyAdd {
     get { return refineLuckyAdd_; }
   }
 
@@ -886,10 +893,10 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     if (!EquipPlans.Equals(other.EquipPlans)) return false;
     if (Inited != other.Inited) return false;
     if (!Items.Equals(other.Items)) return false;
-    if(!itemsRefine_.Equals(other.itemsRefine_)) return false;
-    if(!itemsStrength_.Equals(other.itemsStrength_)) return false;
+    if (!ItemsRefine.Equals(other.ItemsRefine)) return false;
+    if (!ItemsStrength.Equals(other.ItemsStrength)) return false;
     if (RefineEffectLv != other.RefineEffectLv) return false;
-    if(!refineLuckyAdd_.Equals(other.refineLuckyAdd_)) return false;
+    if (!RefineLuckyAdd.Equals(other.RefineLuckyAdd)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -901,10 +908,10 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
     hash ^= EquipPlans.GetHashCode();
     if (Inited != false) hash ^= Inited.GetHashCode();
     hash ^= Items.GetHashCode();
-    hash ^= itemsRefine_.GetHashCode();
-    hash ^= itemsStrength_.GetHashCode();
+    hash ^= ItemsRefine.GetHashCode();
+    hash ^= ItemsStrength.GetHashCode();
     if (RefineEffectLv != 0) hash ^= RefineEffectLv.GetHashCode();
-    hash ^= refineLuckyAdd_.GetHashCode();
+    hash ^= RefineLuckyAdd.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -932,13 +939,13 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
       output.WriteBool(Inited);
     }
     items_.WriteTo(ref output, _map_items_codec);
-    itemsRefine_.WriteTo(ref output, _repeated_itemsRefine_codec);
-    itemsStrength_.WriteTo(ref output, _repeated_itemsStrength_codec);
+    itemsRefine_.WriteTo(ref output, _map_itemsRefine_codec);
+    itemsStrength_.WriteTo(ref output, _map_itemsStrength_codec);
     if (RefineEffectLv != 0) {
       output.WriteRawTag(72);
       output.WriteInt32(RefineEffectLv);
     }
-    refineLuckyAdd_.WriteTo(ref output, _repeated_refineLuckyAdd_codec);
+    refineLuckyAdd_.WriteTo(ref output, _map_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -956,12 +963,12 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
       size += 1 + 1;
     }
     size += items_.CalculateSize(_map_items_codec);
-    size += itemsRefine_.CalculateSize(_repeated_itemsRefine_codec);
-    size += itemsStrength_.CalculateSize(_repeated_itemsStrength_codec);
+    size += itemsRefine_.CalculateSize(_map_itemsRefine_codec);
+    size += itemsStrength_.CalculateSize(_map_itemsStrength_codec);
     if (RefineEffectLv != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(RefineEffectLv);
     }
-    size += refineLuckyAdd_.CalculateSize(_repeated_refineLuckyAdd_codec);
+    size += refineLuckyAdd_.CalculateSize(_map_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -982,12 +989,12 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
       Inited = other.Inited;
     }
     items_.MergeFrom(other.items_);
-    itemsRefine_.Add(other.itemsRefine_);
-    itemsStrength_.Add(other.itemsStrength_);
+    itemsRefine_.MergeFrom(other.itemsRefine_);
+    itemsStrength_.MergeFrom(other.itemsStrength_);
     if (other.RefineEffectLv != 0) {
       RefineEffectLv = other.RefineEffectLv;
     }
-    refineLuckyAdd_.Add(other.refineLuckyAdd_);
+    refineLuckyAdd_.MergeFrom(other.refineLuckyAdd_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -1030,23 +1037,20 @@ public sealed partial class DBEquipInfo : pb::IMessage<DBEquipInfo>
           items_.AddEntriesFrom(ref input, _map_items_codec);
           break;
         }
-        case 58:
-        case 56: {
-          itemsRefine_.AddEntriesFrom(ref input, _repeated_itemsRefine_codec);
+        case 58: {
+          itemsRefine_.AddEntriesFrom(ref input, _map_itemsRefine_codec);
           break;
         }
-        case 66:
-        case 64: {
-          itemsStrength_.AddEntriesFrom(ref input, _repeated_itemsStrength_codec);
+        case 66: {
+          itemsStrength_.AddEntriesFrom(ref input, _map_itemsStrength_codec);
           break;
         }
         case 72: {
           RefineEffectLv = input.ReadInt32();
           break;
         }
-        case 82:
-        case 80: {
-          refineLuckyAdd_.AddEntriesFrom(ref input, _repeated_refineLuckyAdd_codec);
+        case 82: {
+          refineLuckyAdd_.AddEntriesFrom(ref input, _map_refineLuckyAdd_codec);
           break;
         }
       }

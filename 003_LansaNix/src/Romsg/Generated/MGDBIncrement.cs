@@ -407,7 +407,7 @@ public static partial class MGDBIncrementReflection {
           "dEZpZWxkSW5jcmVtZW50EkIKC3NldFVwRW1ibGVtGB4gAygLMi0ucm9tc2cu",
           "REJFbWJsZW1QbGFuSW5jcmVtZW50LlNldFVwRW1ibGVtRW50cnkaTgoQU2V0",
           "VXBFbWJsZW1FbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5y",
-          "b21zZy5JbnQ2NEZpZWxkSW5jcmVtZW50OgI4AUILCglfcGxhbk5hbWUiwgcK",
+          "b21zZy5JbnQ2NEZpZWxkSW5jcmVtZW50OgI4AUILCglfcGxhbk5hbWUi2gkK",
           "FERCRXF1aXBJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3lu",
           "Y0FsbE1hcmsYAiABKAgSPQoJY3JhZnRJbmZvGAogAygLMioucm9tc2cuREJF",
           "cXVpcEluZm9JbmNyZW1lbnQuQ3JhZnRJbmZvRW50cnkSRwoOY3JhZnRSYW5r",
@@ -416,765 +416,795 @@ public static partial class MGDBIncrementReflection {
           "ARI/CgplcXVpcFBsYW5zGCggAygLMisucm9tc2cuREJFcXVpcEluZm9JbmNy",
           "ZW1lbnQuRXF1aXBQbGFuc0VudHJ5EhMKBmluaXRlZBgyIAEoCEgBiAEBEjUK",
           "BWl0ZW1zGDwgAygLMiYucm9tc2cuREJFcXVpcEluZm9JbmNyZW1lbnQuSXRl",
-          "bXNFbnRyeRI3CgtpdGVtc1JlZmluZRhGIAEoCzIiLnJvbXNnLkludDMyUmVw",
-          "ZWF0ZWRGaWVsZEluY3JlbWVudBI5Cg1pdGVtc1N0cmVuZ3RoGFAgASgLMiIu",
-          "cm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50EhsKDnJlZmluZUVm",
-          "ZmVjdEx2GFogASgFSAKIAQESOgoOcmVmaW5lTHVja3lBZGQYZCABKAsyIi5y",
-          "b21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQaVwoOQ3JhZnRJbmZv",
-          "RW50cnkSCwoDa2V5GAEgASgFEjQKBXZhbHVlGAIgASgLMiUucm9tc2cuREJF",
-          "cXVpcENyYWZ0SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpRChNDcmFmdFJhbmtD",
-          "b3VudEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNn",
-          "LkludDY0RmllbGRJbmNyZW1lbnQ6AjgBGlMKD0VxdWlwUGxhbnNFbnRyeRIL",
-          "CgNrZXkYASABKAUSLwoFdmFsdWUYAiABKAsyIC5yb21zZy5EQkVxdWlwUGxh",
-          "bkZpZWxkSW5jcmVtZW50OgI4ARpPCgpJdGVtc0VudHJ5EgsKA2tleRgBIAEo",
-          "AxIwCgV2YWx1ZRgCIAEoCzIhLnJvbXNnLkl0ZW1CYXNlSW5mb0ZpZWxkSW5j",
-          "cmVtZW50OgI4AUITChFfY3VycmVudEVxdWlwUGxhbkIJCgdfaW5pdGVkQhEK",
-          "D19yZWZpbmVFZmZlY3RMdiKfAwoeREJDaGlja2VuQ2FyZWVyUmVjb3JkSW5j",
-          "cmVtZW50EhUKCHVzZVRpbWVzGAogASgFSACIAQESHAoPZmlyc3RQbGFjZUNv",
-          "dW50GBQgASgFSAGIAQESUwoPbWF4UmVjb3JkVmFsdWVzGB4gAygLMjoucm9t",
-          "c2cuREJDaGlja2VuQ2FyZWVyUmVjb3JkSW5jcmVtZW50Lk1heFJlY29yZFZh",
-          "bHVlc0VudHJ5GlUKHW1heFJlY29yZFZhbHVlc0ZpZWxkSW5jcmVtZW50Eg0K",
-          "A2FsbBgBIAEoA0gAEg0KA2luYxgCIAEoA0gAEg0KA2RlbBgDIAEoCEgAQgcK",
-          "BXZhbHVlGnsKFE1heFJlY29yZFZhbHVlc0VudHJ5EgsKA2tleRgBIAEoBRJS",
-          "CgV2YWx1ZRgCIAEoCzJDLnJvbXNnLkRCQ2hpY2tlbkNhcmVlclJlY29yZElu",
-          "Y3JlbWVudC5tYXhSZWNvcmRWYWx1ZXNGaWVsZEluY3JlbWVudDoCOAFCCwoJ",
-          "X3VzZVRpbWVzQhIKEF9maXJzdFBsYWNlQ291bnQi1gEKFERCRXF1aXBQbGFu",
-          "SW5jcmVtZW50EkcKDml0ZW1zRXF1aXBHcmlkGAogAygLMi8ucm9tc2cuREJF",
-          "cXVpcFBsYW5JbmNyZW1lbnQuSXRlbXNFcXVpcEdyaWRFbnRyeRIVCghwbGFu",
-          "TmFtZRgUIAEoCUgAiAEBGlEKE0l0ZW1zRXF1aXBHcmlkRW50cnkSCwoDa2V5",
-          "GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3Jl",
-          "bWVudDoCOAFCCwoJX3BsYW5OYW1lIhgKFkRCR210UXVlc3Rpb25uYWlyZUlu",
-          "Zm8iIQofREJHbXRRdWVzdGlvbm5haXJlSW5mb0luY3JlbWVudCLGAQocREJN",
-          "dWx0aUR1bmdlb25Ib25vckluY3JlbWVudBJFCglob25vckluZm8YCiADKAsy",
-          "Mi5yb21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9ySW5jcmVtZW50Lkhvbm9ySW5m",
-          "b0VudHJ5Gl8KDkhvbm9ySW5mb0VudHJ5EgsKA2tleRgBIAEoAxI8CgV2YWx1",
-          "ZRgCIAEoCzItLnJvbXNnLkRCTXVsdGlEdW5nZW9uSG9ub3JTdGF0ZUZpZWxk",
-          "SW5jcmVtZW50OgI4ASKuAgomREJNdWx0aUR1bmdlb25TYWNyZWRCbGVzc2lu",
-          "Z3NJbmNyZW1lbnQSJAoXZmlyc3RQYXNzVGVhbUxlYWRlck5hbWUYCiABKAlI",
-          "AIgBARIcCg9maXJzdFVubG9ja1RpbWUYFCABKANIAYgBARIWCglpc05lZWRU",
-          "aXAYHiABKAhIAogBARIZCgx0ZWFtTGVhZGVySWQYKCABKANIA4gBARIjChZ1",
-          "bmxvY2tTYWNyZWRCbGVzc2luZ0lEGDIgASgDSASIAQFCGgoYX2ZpcnN0UGFz",
-          "c1RlYW1MZWFkZXJOYW1lQhIKEF9maXJzdFVubG9ja1RpbWVCDAoKX2lzTmVl",
-          "ZFRpcEIPCg1fdGVhbUxlYWRlcklkQhkKF191bmxvY2tTYWNyZWRCbGVzc2lu",
-          "Z0lEIs4BCiBEQlNlYXNvblJlZmluZUVxdWlwUGFydEluY3JlbWVudBJNCgty",
-          "ZWZpbmVTbG90cxgKIAMoCzI4LnJvbXNnLkRCU2Vhc29uUmVmaW5lRXF1aXBQ",
-          "YXJ0SW5jcmVtZW50LlJlZmluZVNsb3RzRW50cnkaWwoQUmVmaW5lU2xvdHNF",
-          "bnRyeRILCgNrZXkYASABKAUSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5EQlNl",
-          "YXNvblJlZmluZVNsb3RGaWVsZEluY3JlbWVudDoCOAEitAEKFkRCU3RvcmFn",
-          "ZVBhY2tJbmNyZW1lbnQSPQoIY2FyZEluZm8YCiADKAsyKy5yb21zZy5EQlN0",
-          "b3JhZ2VQYWNrSW5jcmVtZW50LkNhcmRJbmZvRW50cnkaWwoNQ2FyZEluZm9F",
-          "bnRyeRILCgNrZXkYASABKAUSOQoFdmFsdWUYAiABKAsyKi5yb21zZy5EQlN0",
-          "b3JhZ2VQYWNrQ2FyZEluZm9GaWVsZEluY3JlbWVudDoCOAEiCwoJR21CYW5J",
-          "bmZvIhQKEkdtQmFuSW5mb0luY3JlbWVudCITChFJdGVtQ29udHJvbFNlcnZl",
-          "ciIcChpJdGVtQ29udHJvbFNlcnZlckluY3JlbWVudCJQChVNb3VudEV0Y2hh",
-          "bnRJbmNyZW1lbnQSNwoLZXRDaGFudERhdGEYCiABKAsyIi5yb21zZy5JbnQz",
-          "MlJlcGVhdGVkRmllbGRJbmNyZW1lbnQi4wEKGURCRXF1aXBDcmFmdEluZm9J",
-          "bmNyZW1lbnQSEQoEcmFuaxgKIAEoBUgAiAEBEhYKCWVxdWlwVHlwZRgUIAEo",
-          "BUgBiAEBEhwKD29yYW5nZUd1YXJhbnRlZRgeIAEoBUgCiAEBEhkKDHJlZEd1",
-          "YXJhbnRlZRgoIAEoBUgDiAEBEhcKCmNyYWZ0Q291bnQYMiABKAVIBIgBAUIH",
-          "CgVfcmFua0IMCgpfZXF1aXBUeXBlQhIKEF9vcmFuZ2VHdWFyYW50ZWVCDwoN",
-          "X3JlZEd1YXJhbnRlZUINCgtfY3JhZnRDb3VudCKJAwoZUGxhbkJhc2VQcm9w",
-          "ZXJ0eUluY3JlbWVudBJICgxiYXNlUHJvcGVydHkYCiADKAsyMi5yb21zZy5Q",
-          "bGFuQmFzZVByb3BlcnR5SW5jcmVtZW50LkJhc2VQcm9wZXJ0eUVudHJ5EhUK",
-          "CHBsYW5OYW1lGBQgASgJSACIAQESFwoKYXR0clBvaW50cxgeIAEoBUgBiAEB",
-          "EhsKDnVzZWRBdHRyUG9pbnRzGCggASgFSAKIAQESLQoFcG93ZXIYMiABKAsy",
-          "Hi5yb21zZy5Qb3dlclVuaXRGaWVsZEluY3JlbWVudBIXCgpza2lsbEdlbnJl",
-          "GDwgASgFSAOIAQEaTwoRQmFzZVByb3BlcnR5RW50cnkSCwoDa2V5GAEgASgF",
-          "EikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoC",
-          "OAFCCwoJX3BsYW5OYW1lQg0KC19hdHRyUG9pbnRzQhEKD191c2VkQXR0clBv",
-          "aW50c0INCgtfc2tpbGxHZW5yZSKQAQoKU2Vhc29uSW5mbxIQCghzZWFzb25J",
-          "ZBgBIAEoBRISCgpwbGF5Qm9va0lkGAIgASgFEhQKDHNlYXNvbkFyZWFJZBgD",
-          "IAEoBRIRCglzdGFydFRpbWUYBCABKAMSDwoHZW5kVGltZRgFIAEoAxIRCgli",
-          "cmVha1RpbWUYBiABKAMSDwoHc3RhZ2VJZBgHIAEoAyKdAgoTU2Vhc29uSW5m",
-          "b0luY3JlbWVudBIVCghzZWFzb25JZBgKIAEoBUgAiAEBEhcKCnBsYXlCb29r",
-          "SWQYFCABKAVIAYgBARIZCgxzZWFzb25BcmVhSWQYHiABKAVIAogBARIWCglz",
-          "dGFydFRpbWUYKCABKANIA4gBARIUCgdlbmRUaW1lGDIgASgDSASIAQESFgoJ",
-          "YnJlYWtUaW1lGDwgASgDSAWIAQESFAoHc3RhZ2VJZBhGIAEoA0gGiAEBQgsK",
-          "CV9zZWFzb25JZEINCgtfcGxheUJvb2tJZEIPCg1fc2Vhc29uQXJlYUlkQgwK",
-          "Cl9zdGFydFRpbWVCCgoIX2VuZFRpbWVCDAoKX2JyZWFrVGltZUIKCghfc3Rh",
-          "Z2VJZCLkAQoZU2Vhc29uVGFsZW50UGxhbkluY3JlbWVudBJGCgt0YWxlbnRO",
-          "b2RlcxgKIAMoCzIxLnJvbXNnLlNlYXNvblRhbGVudFBsYW5JbmNyZW1lbnQu",
-          "VGFsZW50Tm9kZXNFbnRyeRIVCghwbGFuTmFtZRgUIAEoCUgAiAEBGlsKEFRh",
-          "bGVudE5vZGVzRW50cnkSCwoDa2V5GAEgASgDEjYKBXZhbHVlGAIgASgLMicu",
-          "cm9tc2cuREJTZWFzb25UYWxlbnROb2RlRmllbGRJbmNyZW1lbnQ6AjgBQgsK",
-          "CV9wbGFuTmFtZSIOCgxTcHVQcmljZUluZm8iFwoVU3B1UHJpY2VJbmZvSW5j",
-          "cmVtZW50IvUBChJUb3RlbVBsYW5JbmNyZW1lbnQSPQoKc2V0VXBUb3RlbRgK",
-          "IAMoCzIpLnJvbXNnLlRvdGVtUGxhbkluY3JlbWVudC5TZXRVcFRvdGVtRW50",
-          "cnkSFQoIcGxhbk5hbWUYFCABKAlIAIgBARItCgVwb3dlchgeIAEoCzIeLnJv",
-          "bXNnLlBvd2VyVW5pdEZpZWxkSW5jcmVtZW50Gk0KD1NldFVwVG90ZW1FbnRy",
-          "eRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZp",
-          "ZWxkSW5jcmVtZW50OgI4AUILCglfcGxhbk5hbWUiHAoaVHJhZGVBcHByb3Zh",
-          "bExpc3RJbmNyZW1lbnQiqgEKFlRyYWRlQ2FyZUluZm9JbmNyZW1lbnQSQQoK",
-          "aXRlbUlkTGlzdBgKIAMoCzItLnJvbXNnLlRyYWRlQ2FyZUluZm9JbmNyZW1l",
-          "bnQuSXRlbUlkTGlzdEVudHJ5Gk0KD0l0ZW1JZExpc3RFbnRyeRILCgNrZXkY",
-          "ASABKAkSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5jcmVt",
-          "ZW50OgI4ASIVChNjb3B5U2FsZUhpc3RvcnlJbmZvIh4KHGNvcHlTYWxlSGlz",
-          "dG9yeUluZm9JbmNyZW1lbnQiCQoHdmVjdG9yMiISChB2ZWN0b3IySW5jcmVt",
-          "ZW50IqgBCgxEQlNlYXNvbkluZm8SIgoHY3VycmVudBgBIAEoCzIRLnJvbXNn",
-          "LlNlYXNvbkluZm8SMQoHaGlzdG9yeRgDIAMoCzIgLnJvbXNnLkRCU2Vhc29u",
-          "SW5mby5IaXN0b3J5RW50cnkaQQoMSGlzdG9yeUVudHJ5EgsKA2tleRgBIAEo",
-          "BRIgCgV2YWx1ZRgCIAEoCzIRLnJvbXNnLlNlYXNvbkluZm86AjgBIpsFCiVE",
-          "QkFkdmVudHVyZUdyb3VwUmVsYXRpb25EYXRhSW5jcmVtZW50Eg8KB3ZlcnNp",
-          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSHQoQYWR2ZW50dXJlR3Jv",
-          "dXBJZBgKIAEoA0gAiAEBEj8KE2F2YWlsYWJsZWJhY2tncm91bmQYFCABKAsy",
-          "Ii5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSGAoLY2hhdEdy",
-          "b3VwaWQYHiABKAlIAYgBARI4CgpjcmVhdGVUeXBlGCggASgOMh8ucm9tc2cu",
-          "QWR2ZW50dXJlR3JvdXBDcmVhdGVUeXBlSAKIAQESEgoFbGV2ZWwYMiABKAVI",
-          "A4gBARIaCg1sb2NrQXBwbHlUaW1lGDwgASgDSASIAQESIwoWbWFuYWdlckxl",
-          "YXZlUHVuaXNoVGltZRhGIAEoA0gFiAEBEhIKBW93bmVyGFAgASgDSAaIAQES",
-          "IQoUc29jaWFsTW9uZXlXZWVrTGltaXQYWiABKANIB4gBARIwCgZzdGF0dXMY",
-          "ZCABKA4yGy5yb21zZy5BZHZlbnR1cmVHcm91cFN0YXR1c0gIiAEBEkEKFXRh",
-          "a2VuR3JvdXBSZXdhcmRMZXZlbBhuIAEoCzIiLnJvbXNnLkludDY0UmVwZWF0",
-          "ZWRGaWVsZEluY3JlbWVudEITChFfYWR2ZW50dXJlR3JvdXBJZEIOCgxfY2hh",
-          "dEdyb3VwaWRCDQoLX2NyZWF0ZVR5cGVCCAoGX2xldmVsQhAKDl9sb2NrQXBw",
-          "bHlUaW1lQhkKF19tYW5hZ2VyTGVhdmVQdW5pc2hUaW1lQggKBl9vd25lckIX",
-          "ChVfc29jaWFsTW9uZXlXZWVrTGltaXRCCQoHX3N0YXR1cyL7AQoYREJBZHZl",
-          "bnR1cmVJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0Fs",
-          "bE1hcmsYAiABKAgSIAoTY3VyQWN0aXZlRnVuY3Rpb25JZBgKIAEoA0gAiAEB",
-          "Eh4KEWN1ckFjdGl2ZVNvdXJjZUlkGBQgASgDSAGIAQESSQoNZnVuY3Rpb25J",
-          "bmZvcxgeIAEoCzIyLnJvbXNnLkFkdmVudHVyZUZ1bmN0aW9uSW5mb1JlcGVh",
-          "dGVkRmllbGRJbmNyZW1lbnRCFgoUX2N1ckFjdGl2ZUZ1bmN0aW9uSWRCFAoS",
-          "X2N1ckFjdGl2ZVNvdXJjZUlkIoYEChlEQkFyZWFDb25jdXJJbmZvSW5jcmVt",
-          "ZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSQAoI",
-          "YXJlYUluZm8YCiADKAsyLi5yb21zZy5EQkFyZWFDb25jdXJJbmZvSW5jcmVt",
-          "ZW50LkFyZWFJbmZvRW50cnkSPgoHbWFwSW5mbxgUIAMoCzItLnJvbXNnLkRC",
-          "QXJlYUNvbmN1ckluZm9JbmNyZW1lbnQuTWFwSW5mb0VudHJ5EkYKC21vbnN0",
-          "ZXJJbmZvGB4gAygLMjEucm9tc2cuREJBcmVhQ29uY3VySW5mb0luY3JlbWVu",
-          "dC5Nb25zdGVySW5mb0VudHJ5Gk4KDUFyZWFJbmZvRW50cnkSCwoDa2V5GAEg",
-          "ASgDEiwKBXZhbHVlGAIgASgLMh0ucm9tc2cuQXJlYUluZm9GaWVsZEluY3Jl",
-          "bWVudDoCOAEaVgoMTWFwSW5mb0VudHJ5EgsKA2tleRgBIAEoAxI1CgV2YWx1",
-          "ZRgCIAEoCzImLnJvbXNnLkFyZWFDb25jdXJNYXBJbmZvRmllbGRJbmNyZW1l",
-          "bnQ6AjgBGlEKEE1vbnN0ZXJJbmZvRW50cnkSCwoDa2V5GAEgASgDEiwKBXZh",
-          "bHVlGAIgASgLMh0ucm9tc2cuQXJlYUluZm9GaWVsZEluY3JlbWVudDoCOAEi",
-          "0gMKEkRCQXVjdGlvbkluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
-          "bmNBbGxNYXJrGAIgASgIEmEKHGd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRl",
-          "bXMYCiADKAsyOy5yb21zZy5EQkF1Y3Rpb25JbmNyZW1lbnQuR3VpbGRIaXN0",
-          "b3J5Sm9pbkF1Y3Rpb25JdGVtc0VudHJ5EiEKFGd1aWxkSGlzdG9yeU9sZGVz",
-          "dElkGBQgASgDSACIAQESOwoJcHJlQnV5TnVtGB4gAygLMigucm9tc2cuREJB",
-          "dWN0aW9uSW5jcmVtZW50LlByZUJ1eU51bUVudHJ5GmwKIUd1aWxkSGlzdG9y",
-          "eUpvaW5BdWN0aW9uSXRlbXNFbnRyeRILCgNrZXkYASABKAMSNgoFdmFsdWUY",
-          "AiABKAsyJy5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW1GaWVsZEluY3JlbWVu",
-          "dDoCOAEaTAoOUHJlQnV5TnVtRW50cnkSCwoDa2V5GAEgASgJEikKBXZhbHVl",
-          "GAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAFCFwoVX2d1",
-          "aWxkSGlzdG9yeU9sZGVzdElkIrYDChZEQkJhclJvb21JbmZvSW5jcmVtZW50",
-          "Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSIwoUcm8z",
-          "RGVmaW5lU3luY1ZlcnNpb24YjI0GIAEoA0gAiAEBEhcKCnBvcHVsYXJpdHkY",
-          "CiABKAVIAYgBARIUCgdhY3REYXlzGBQgASgFSAKIAQESHQoQYmVnaW5CYXJS",
-          "b29tVGltZRgeIAEoA0gDiAEBEhoKDWluQmFyUm9vbVRpbWUYKCABKAVIBIgB",
-          "ARIfChJpc1RvRGF5QWN0Q29tcGxldGUYMiABKAhIBYgBARIbCg53ZWVrUG9w",
-          "dWxhcml0eRg8IAEoBUgGiAEBEhYKCWJhclJvb21JZBhGIAEoA0gHiAEBQhcK",
-          "FV9ybzNEZWZpbmVTeW5jVmVyc2lvbkINCgtfcG9wdWxhcml0eUIKCghfYWN0",
-          "RGF5c0ITChFfYmVnaW5CYXJSb29tVGltZUIQCg5faW5CYXJSb29tVGltZUIV",
-          "ChNfaXNUb0RheUFjdENvbXBsZXRlQhEKD193ZWVrUG9wdWxhcml0eUIMCgpf",
-          "YmFyUm9vbUlkIvkCChpEQkJhdHRsZUdsb3J5SW5mb0luY3JlbWVudBIPCgd2",
-          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhYKCWN1clJhbmtJ",
-          "ZBgKIAEoA0gAiAEBEhkKDGRheUdhaW5TY29yZRgUIAEoA0gBiAEBEhoKDWlz",
-          "U3BlY2lhbFJhbmsYHiABKAhIAogBARJbChVyYW5rUmV3YXJkUmVjZWl2ZUlu",
-          "Zm8YKCADKAsyPC5yb21zZy5EQkJhdHRsZUdsb3J5SW5mb0luY3JlbWVudC5S",
-          "YW5rUmV3YXJkUmVjZWl2ZUluZm9FbnRyeRpYChpSYW5rUmV3YXJkUmVjZWl2",
-          "ZUluZm9FbnRyeRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21z",
-          "Zy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4AUIMCgpfY3VyUmFua0lkQg8KDV9k",
-          "YXlHYWluU2NvcmVCEAoOX2lzU3BlY2lhbFJhbmsivQEKGERCQ2FyZWVyU3Bl",
-          "Y2lhbEluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
-          "GAIgASgIEjwKCm1vdW50c1Nsb3QYCiABKAsyKC5yb21zZy5EQkNhcmVlclNw",
-          "ZWNpYWxTbG90RmllbGRJbmNyZW1lbnQSPQoLcGVuZGFudFNsb3QYFCABKAsy",
-          "KC5yb21zZy5EQkNhcmVlclNwZWNpYWxTbG90RmllbGRJbmNyZW1lbnQipwIK",
-          "G0RCQ2FzdWFsQmF0dGxlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
-          "EhMKC3N5bmNBbGxNYXJrGAIgASgIEjoKCmJlc3RSZWNvcmQYCiABKAsyJi5y",
-          "b21zZy5DYXN1YWxCYXR0bGVTdGF0c0ZpZWxkSW5jcmVtZW50Ej0KDWxpZmV0",
-          "aW1lVG90YWwYFCABKAsyJi5yb21zZy5DYXN1YWxCYXR0bGVTdGF0c0ZpZWxk",
-          "SW5jcmVtZW50EhAKA21tchgeIAEoBUgAiAEBEk0KDXJlY2VudFJlY29yZHMY",
-          "KCABKAsyNi5yb21zZy5DYXN1YWxCYXR0bGVIaXN0b3J5UmVjb3JkUmVwZWF0",
-          "ZWRGaWVsZEluY3JlbWVudEIGCgRfbW1yItgEChZEQkNoaWNrZW5JbmZvSW5j",
-          "cmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgS",
-          "OQoNY2FyZWVyTGlicmFyeRgKIAEoCzIiLnJvbXNnLkludDMyUmVwZWF0ZWRG",
-          "aWVsZEluY3JlbWVudBJJCg1jYXJlZXJSZWNvcmRzGBQgASgLMjIucm9tc2cu",
-          "REJDaGlja2VuQ2FyZWVyUmVjb3JkUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIZ",
-          "CgxjaGlja2VuVGltZXMYHiABKAVIAIgBARITCgZyYW5rSWQYKCABKAVIAYgB",
-          "ARJMCg9zZWFzb25TdGF0aXN0aWMYMiABKAsyMy5yb21zZy5DaGlja2VuU2Vh",
-          "c29uU3RhdGlzdGljUmVwZWF0ZWRGaWVsZEluY3JlbWVudBI4Cgxza2lsbExp",
-          "YnJhcnkYPCABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1l",
-          "bnQSPgoSc29sb1N0YXRpc3RpY3NUaW1lGEYgASgLMiIucm9tc2cuSW50MzJS",
-          "ZXBlYXRlZEZpZWxkSW5jcmVtZW50EjoKDnN0YXRpc3RpY3NUaW1lGFAgASgL",
-          "MiIucm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50EkIKCnVwZGF0",
-          "ZURhdGEYWiABKAsyLi5yb21zZy5DaGlja2VuVXBkYXRlRGF0YVJlcGVhdGVk",
-          "RmllbGRJbmNyZW1lbnRCDwoNX2NoaWNrZW5UaW1lc0IJCgdfcmFua0lkIqkF",
-          "ChREQkNsaW1Ub3dlckluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
-          "bmNBbGxNYXJrGAIgASgIEhoKDWNoYWxsZW5nZVRpbWUYCiABKANIAIgBARIZ",
-          "Cgxjb21wbGV0ZVRpbWUYFCABKANIAYgBARITCgZjdXJEYXkYHiABKANIAogB",
-          "ARIXCgppc0NhblN3ZWVwGCggASgISAOIAQESGQoMaXNOZXdiZWVJbml0GDIg",
-          "ASgISASIAQESHAoPbGFzdExheWVyQ29uZklEGDwgASgDSAWIAQESGAoLbGF5",
-          "ZXJDb25mSUQYRiABKANIBogBARIyCgZwZXRJZHMYUCABKAsyIi5yb21zZy5J",
-          "bnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSGwoOcmVtYWluRHVyYXRpb24Y",
-          "WiABKAVIB4gBARJDCgxyZXdhcmRSZWNvcmQYZCADKAsyLS5yb21zZy5EQkNs",
-          "aW1Ub3dlckluY3JlbWVudC5SZXdhcmRSZWNvcmRFbnRyeRIoChtzZXJ2ZXJG",
-          "aXJzdFBhc3NDbGFpbWVkTGF5ZXIYbiABKANICIgBARpOChFSZXdhcmRSZWNv",
-          "cmRFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5C",
-          "b29sRmllbGRJbmNyZW1lbnQ6AjgBQhAKDl9jaGFsbGVuZ2VUaW1lQg8KDV9j",
-          "b21wbGV0ZVRpbWVCCQoHX2N1ckRheUINCgtfaXNDYW5Td2VlcEIPCg1faXNO",
-          "ZXdiZWVJbml0QhIKEF9sYXN0TGF5ZXJDb25mSURCDgoMX2xheWVyQ29uZklE",
-          "QhEKD19yZW1haW5EdXJhdGlvbkIeChxfc2VydmVyRmlyc3RQYXNzQ2xhaW1l",
-          "ZExheWVyIvABChxEQkRhaWx5QWN0aXZpdHlJbmZvSW5jcmVtZW50Eg8KB3Zl",
-          "cnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSSwoMYWN0aXZpdHlE",
-          "YXRhGAogAygLMjUucm9tc2cuREJEYWlseUFjdGl2aXR5SW5mb0luY3JlbWVu",
-          "dC5BY3Rpdml0eURhdGFFbnRyeRpdChFBY3Rpdml0eURhdGFFbnRyeRILCgNr",
-          "ZXkYASABKAUSNwoFdmFsdWUYAiABKAsyKC5yb21zZy5EQkRhaWx5QWN0aXZp",
-          "dHlEYXRhRmllbGRJbmNyZW1lbnQ6AjgBIsICChtEQkRyYWdvbklzbGFuZElu",
-          "Zm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgC",
-          "IAEoCBI7ChByYW5rQXdhcmRDbGFpbWVkGAogASgLMiEucm9tc2cuQm9vbFJl",
-          "cGVhdGVkRmllbGRJbmNyZW1lbnQSEwoGcmFua0lkGBQgASgFSACIAQESTQoN",
-          "cmVjZW50UmVjb3JkcxgeIAEoCzI2LnJvbXNnLkRyYWdvbklzbGFuZEhpc3Rv",
-          "cnlSZWNvcmRSZXBlYXRlZEZpZWxkSW5jcmVtZW50ElEKD3NlYXNvblN0YXRp",
-          "c3RpYxgoIAEoCzI4LnJvbXNnLkRyYWdvbklzbGFuZFNlYXNvblN0YXRpc3Rp",
-          "Y1JlcGVhdGVkRmllbGRJbmNyZW1lbnRCCQoHX3JhbmtJZCLGAQoVREJFbWJs",
-          "ZW1JbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1h",
-          "cmsYAiABKAgSGAoLY3VycmVudFBsYW4YCiABKAVIAIgBARI9CgplbWJsZVBs",
-          "YW5zGBQgASgLMikucm9tc2cuREJFbWJsZW1QbGFuUmVwZWF0ZWRGaWVsZElu",
-          "Y3JlbWVudBITCgZpbml0ZWQYHiABKAhIAYgBAUIOCgxfY3VycmVudFBsYW5C",
-          "CQoHX2luaXRlZCLQAwoUREJFbW9qaUluZm9JbmNyZW1lbnQSDwoHdmVyc2lv",
-          "bhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJTChRkdW5nZW9uRW1vamlJ",
-          "bnN0YWxscxgKIAMoCzI1LnJvbXNnLkRCRW1vamlJbmZvSW5jcmVtZW50LkR1",
-          "bmdlb25FbW9qaUluc3RhbGxzRW50cnkSSQoPZW1vamlFeHBpcmVUaW1lGBQg",
-          "AygLMjAucm9tc2cuREJFbW9qaUluZm9JbmNyZW1lbnQuRW1vamlFeHBpcmVU",
-          "aW1lRW50cnkSNQoJZW1vamlJbmZvGB4gASgLMiIucm9tc2cuSW50NjRSZXBl",
-          "YXRlZEZpZWxkSW5jcmVtZW50GmcKGUR1bmdlb25FbW9qaUluc3RhbGxzRW50",
-          "cnkSCwoDa2V5GAEgASgDEjkKBXZhbHVlGAIgASgLMioucm9tc2cuREJEdW5n",
-          "ZW9uRW1vamlJbnN0YWxsRmllbGRJbmNyZW1lbnQ6AjgBGlIKFEVtb2ppRXhw",
-          "aXJlVGltZUVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJv",
-          "bXNnLkludDY0RmllbGRJbmNyZW1lbnQ6AjgBIuIBChhEQkVtb2ppUGxheUlu",
-          "Zm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgC",
-          "IAEoCBI8ChBlbW9qaUNvbGxlY3Rpb25zGAogASgLMiIucm9tc2cuSW50MzJS",
-          "ZXBlYXRlZEZpZWxkSW5jcmVtZW50EjgKDGVtb2ppVW5sb2NrcxgUIAEoCzIi",
-          "LnJvbXNnLkludDMyUmVwZWF0ZWRGaWVsZEluY3JlbWVudBIYCgtpZGxlRW1v",
-          "amlJRBgeIAEoBUgAiAEBQg4KDF9pZGxlRW1vamlJRCKiAwolREJGaXJzdEhl",
-          "YXJ0VGFza0FjdGl2aXR5RGF0YUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
-          "EhMKC3N5bmNBbGxNYXJrGAIgASgIElQKDGFjdGl2aXR5RGF0YRgKIAMoCzI+",
-          "LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURhdGFJbmNyZW1lbnQu",
-          "QWN0aXZpdHlEYXRhRW50cnkSTgoJZ2V0THZUaW1lGBQgAygLMjsucm9tc2cu",
-          "REJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YUluY3JlbWVudC5HZXRMdlRp",
-          "bWVFbnRyeRpfChFBY3Rpdml0eURhdGFFbnRyeRILCgNrZXkYASABKAMSOQoF",
-          "dmFsdWUYAiABKAsyKi5yb21zZy5GaXJzdEhlYXJ0VGFza0NmZ0RhdGFGaWVs",
-          "ZEluY3JlbWVudDoCOAEaTAoOR2V0THZUaW1lRW50cnkSCwoDa2V5GAEgASgD",
-          "EikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoC",
-          "OAEijgQKEERCR2VucmVJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtz",
-          "eW5jQWxsTWFyaxgCIAEoCBI0Cghjb2RlSW5mbxgKIAEoCzIiLnJvbXNnLkdl",
-          "bnJlQ29kZUluZm9GaWVsZEluY3JlbWVudBIYCgtjdXJyZW50UGxhbhgUIAEo",
-          "BUgAiAEBEhIKBWdlbnJlGB4gASgDSAGIAQESMAoIZ2VucmVNYXAYKCABKAsy",
-          "Hi5yb21zZy5HZW5yZUluZm9GaWVsZEluY3JlbWVudBITCgZpbml0ZWQYMiAB",
-          "KAhIAogBARIbCg5pc05ld1NlYXNvbk50Zhg8IAEoCEgDiAEBEkAKC215UmVj",
-          "b21tZW5kGEYgASgLMisucm9tc2cuREJHZW5yZU15UmVjb21tZW5kUGxhbkZp",
-          "ZWxkSW5jcmVtZW50EkYKDm90aGVyUmVjb21tZW5kGFAgASgLMi4ucm9tc2cu",
-          "REJHZW5yZU90aGVyUmVjb21tZW5kUGxhbkZpZWxkSW5jcmVtZW50EhcKCnJl",
-          "c3BvbnNlSWQYWiABKAVIBIgBARIVCghzZWVrZXJJZBhkIAEoA0gFiAEBQg4K",
-          "DF9jdXJyZW50UGxhbkIICgZfZ2VucmVCCQoHX2luaXRlZEIRCg9faXNOZXdT",
-          "ZWFzb25OdGZCDQoLX3Jlc3BvbnNlSWRCCwoJX3NlZWtlcklkIuwEChpEQkdy",
-          "b3d0aENsYXNzSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
-          "bmNBbGxNYXJrGAIgASgIElsKFW1vZHVsZVRhc2tDb21wbGV0ZU51bRgKIAMo",
-          "CzI8LnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZvSW5jcmVtZW50Lk1vZHVsZVRh",
-          "c2tDb21wbGV0ZU51bUVudHJ5ElcKE21vZHVsZVVubG9ja2VkU3RhZ2UYFCAD",
-          "KAsyOi5yb21zZy5EQkdyb3d0aENsYXNzSW5mb0luY3JlbWVudC5Nb2R1bGVV",
-          "bmxvY2tlZFN0YWdlRW50cnkSGQoMcmFua1Byb2dyZXNzGB4gASgFSACIAQES",
-          "RQoKcmFua1Jld2FyZBgoIAMoCzIxLnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZv",
-          "SW5jcmVtZW50LlJhbmtSZXdhcmRFbnRyeRpYChpNb2R1bGVUYXNrQ29tcGxl",
-          "dGVOdW1FbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21z",
-          "Zy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4ARpWChhNb2R1bGVVbmxvY2tlZFN0",
-          "YWdlRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cu",
-          "SW50MzJGaWVsZEluY3JlbWVudDoCOAEaTQoPUmFua1Jld2FyZEVudHJ5EgsK",
-          "A2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJ",
-          "bmNyZW1lbnQ6AjgBQg8KDV9yYW5rUHJvZ3Jlc3MinwIKFERCR3VpZGVJbmZv",
-          "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
-          "KAgSPAoQZmluaXNoZWRHdWlkZUlkcxgKIAEoCzIiLnJvbXNnLkludDY0UmVw",
-          "ZWF0ZWRGaWVsZEluY3JlbWVudBJNChFndWlkZUZpbmlzaFJlY29yZBgUIAMo",
-          "CzIyLnJvbXNnLkRCR3VpZGVJbmZvSW5jcmVtZW50Lkd1aWRlRmluaXNoUmVj",
-          "b3JkRW50cnkaVAoWR3VpZGVGaW5pc2hSZWNvcmRFbnRyeRILCgNrZXkYASAB",
-          "KAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZpZWxkSW5jcmVtZW50",
-          "OgI4ASLcAgobREJIZXJvaWNTcGlyaXRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNp",
-          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSVAoRZmluaXNoZWRDaGFs",
-          "bGVuZ2UYCiADKAsyOS5yb21zZy5EQkhlcm9pY1NwaXJpdEluZm9JbmNyZW1l",
-          "bnQuRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRIeChFsYXRlc3RDaGFsbGVuZ2VJ",
-          "ZBgUIAEoA0gAiAEBEjUKCm9kaW5TdGF0dWUYHiABKAsyIS5yb21zZy5EQk9k",
-          "aW5TdGF0dWVGaWVsZEluY3JlbWVudBpUChZGaW5pc2hlZENoYWxsZW5nZUVu",
-          "dHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMy",
-          "RmllbGRJbmNyZW1lbnQ6AjgBQhQKEl9sYXRlc3RDaGFsbGVuZ2VJZCKrCQoU",
-          "REJJdGVtc0luZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5j",
-          "QWxsTWFyaxgCIAEoCBIjChRybzNEZWZpbmVTeW5jVmVyc2lvbhiMjQYgASgD",
-          "SACIAQESOwoIcGFja0luZm8YCiADKAsyKS5yb21zZy5EQkl0ZW1zSW5mb0lu",
-          "Y3JlbWVudC5QYWNrSW5mb0VudHJ5EkQKDXF1aWNrVXNlSW5mb3MYFCABKAsy",
-          "LS5yb21zZy5RdWlja1VzZVNhdmVJbmZvUmVwZWF0ZWRGaWVsZEluY3JlbWVu",
-          "dBIsCgdpdGVtQ2RzGB4gASgLMhsucm9tc2cuQ2REYXRhRmllbGRJbmNyZW1l",
-          "bnQSLQoIc2hhcmVDZHMYKCABKAsyGy5yb21zZy5DZERhdGFGaWVsZEluY3Jl",
-          "bWVudBI7Cgh1c2VUaW1lcxgyIAMoCzIpLnJvbXNnLkRCSXRlbXNJbmZvSW5j",
-          "cmVtZW50LlVzZVRpbWVzRW50cnkSQgoQbWVkaWNpbmVzQXV0b1VzZRg8IAEo",
-          "CzIoLnJvbXNnLk1lZGljaW5lc0F1dG9Vc2VTZXRGaWVsZEluY3JlbWVudBIb",
-          "Cg5jdXJyZW50QXJyb3dJRBhGIAEoA0gBiAEBEkcKFGF1dG9EZWNvbXBvc2VT",
-          "ZXR0aW5nGFAgASgLMikucm9tc2cuQXV0b0RlY29tcG9zZVNldHRpbmdGaWVs",
-          "ZEluY3JlbWVudBITCgZmbG93SWQYWiABKANIAogBARI7CghjdXJyZW5jeRhk",
-          "IAMoCzIpLnJvbXNnLkRCSXRlbXNJbmZvSW5jcmVtZW50LkN1cnJlbmN5RW50",
-          "cnkSNwoLc3RvcmFnZVBhY2sYbiABKAsyIi5yb21zZy5EQlN0b3JhZ2VQYWNr",
-          "RmllbGRJbmNyZW1lbnQSPQoJZ3VpZFRvTmV3GHggAygLMioucm9tc2cuREJJ",
-          "dGVtc0luZm9JbmNyZW1lbnQuR3VpZFRvTmV3RW50cnkSRwoQc2hvcnRjdXRC",
-          "YXJJbmZvcxiCASABKAsyLC5yb21zZy5TaG9ydGN1dEJhckluZm9SZXBlYXRl",
-          "ZEZpZWxkSW5jcmVtZW50GlAKDVBhY2tJbmZvRW50cnkSCwoDa2V5GAEgASgF",
-          "Ei4KBXZhbHVlGAIgASgLMh8ucm9tc2cuREJQYWNrSW5mb0ZpZWxkSW5jcmVt",
-          "ZW50OgI4ARpLCg1Vc2VUaW1lc0VudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1",
-          "ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNyZW1lbnQ6AjgBGksKDUN1",
-          "cnJlbmN5RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9t",
-          "c2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAEaSwoOR3VpZFRvTmV3RW50cnkS",
-          "CwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuQm9vbEZpZWxk",
-          "SW5jcmVtZW50OgI4AUIXChVfcm8zRGVmaW5lU3luY1ZlcnNpb25CEQoPX2N1",
-          "cnJlbnRBcnJvd0lEQgkKB19mbG93SWQinwQKFkRCTGlicmFyeUluZm9JbmNy",
-          "ZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI3",
-          "CgVjYXJkcxgKIAMoCzIoLnJvbXNnLkRCTGlicmFyeUluZm9JbmNyZW1lbnQu",
-          "Q2FyZHNFbnRyeRI9Cghtb25zdGVycxgUIAMoCzIrLnJvbXNnLkRCTGlicmFy",
-          "eUluZm9JbmNyZW1lbnQuTW9uc3RlcnNFbnRyeRIaCg1vdmVydmlld1RoZW1l",
-          "GB4gASgDSACIAQESNwoFcGFnZXMYKCADKAsyKC5yb21zZy5EQkxpYnJhcnlJ",
-          "bmZvSW5jcmVtZW50LlBhZ2VzRW50cnkaUgoKQ2FyZHNFbnRyeRILCgNrZXkY",
-          "ASABKAUSMwoFdmFsdWUYAiABKAsyJC5yb21zZy5MaWJyYXJ5Q2FyZEluZm9G",
-          "aWVsZEluY3JlbWVudDoCOAEaWAoNTW9uc3RlcnNFbnRyeRILCgNrZXkYASAB",
-          "KAUSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5MaWJyYXJ5TW9uc3RlckluZm9G",
-          "aWVsZEluY3JlbWVudDoCOAEaUgoKUGFnZXNFbnRyeRILCgNrZXkYASABKAUS",
-          "MwoFdmFsdWUYAiABKAsyJC5yb21zZy5MaWJyYXJ5UGFnZUluZm9GaWVsZElu",
-          "Y3JlbWVudDoCOAFCEAoOX292ZXJ2aWV3VGhlbWUipQQKFkRCTG90dGVyeURh",
-          "dGFJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgC",
-          "IAEoCBJDCgtkYWlseVJlY29yZBgKIAMoCzIuLnJvbXNnLkRCTG90dGVyeURh",
-          "dGFJbmNyZW1lbnQuRGFpbHlSZWNvcmRFbnRyeRJDCgtsb3R0ZXJ5UG9vbBgU",
-          "IAMoCzIuLnJvbXNnLkRCTG90dGVyeURhdGFJbmNyZW1lbnQuTG90dGVyeVBv",
-          "b2xFbnRyeRJDCgtwaXR5UmVjb3JkcxgeIAMoCzIuLnJvbXNnLkRCTG90dGVy",
-          "eURhdGFJbmNyZW1lbnQuUGl0eVJlY29yZHNFbnRyeRpgChBEYWlseVJlY29y",
-          "ZEVudHJ5EgsKA2tleRgBIAEoBRI7CgV2YWx1ZRgCIAEoCzIsLnJvbXNnLkxv",
-          "dHRlcnlNb2R1bGVEYWlseUNvdW50RmllbGRJbmNyZW1lbnQ6AjgBGlgKEExv",
-          "dHRlcnlQb29sRW50cnkSCwoDa2V5GAEgASgFEjMKBXZhbHVlGAIgASgLMiQu",
-          "cm9tc2cuTG90dGVyeVBvb2xEYXRhRmllbGRJbmNyZW1lbnQ6AjgBGloKEFBp",
-          "dHlSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgFEjUKBXZhbHVlGAIgASgLMiYu",
-          "cm9tc2cuTG90dGVyeVBpdHlSZWNvcmRGaWVsZEluY3JlbWVudDoCOAEi0wIK",
-          "FURCTW91bnRzSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
-          "bmNBbGxNYXJrGAIgASgIEjwKCG1vdW50SWRzGAogAygLMioucm9tc2cuREJN",
-          "b3VudHNJbmZvSW5jcmVtZW50Lk1vdW50SWRzRW50cnkSOAoGbW91bnRzGBQg",
-          "AygLMigucm9tc2cuREJNb3VudHNJbmZvSW5jcmVtZW50Lk1vdW50c0VudHJ5",
-          "Gk8KDU1vdW50SWRzRW50cnkSCwoDa2V5GAEgASgFEi0KBXZhbHVlGAIgASgL",
-          "Mh4ucm9tc2cuTW91bnRJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGksKC01vdW50",
-          "c0VudHJ5EgsKA2tleRgBIAEoAxIrCgV2YWx1ZRgCIAEoCzIcLnJvbXNnLkRC",
-          "TW91bnRGaWVsZEluY3JlbWVudDoCOAEi/wIKG0RCTXVsdGlEdW5nZW9uSW5m",
-          "b0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIg",
-          "ASgIEkgKC2R1bmdlb25JbmZvGAogAygLMjMucm9tc2cuREJNdWx0aUR1bmdl",
-          "b25JbmZvSW5jcmVtZW50LkR1bmdlb25JbmZvRW50cnkSGAoLZmlyc3RTZXR0",
-          "ZWQYFCABKAhIAIgBARIYCgtqb2JQb3NpdGlvbhgeIAEoA0gBiAEBEkMKF211",
-          "bHRpRHVuZ2VvblVubG9ja0luZGV4GCggASgLMiIucm9tc2cuSW50NjRSZXBl",
-          "YXRlZEZpZWxkSW5jcmVtZW50GlcKEER1bmdlb25JbmZvRW50cnkSCwoDa2V5",
-          "GAEgASgFEjIKBXZhbHVlGAIgASgLMiMucm9tc2cuREJNdWx0aUR1bmdlb25G",
-          "aWVsZEluY3JlbWVudDoCOAFCDgoMX2ZpcnN0U2V0dGVkQg4KDF9qb2JQb3Np",
-          "dGlvbiLWAwoaREJOZXdBY3Rpdml0eUluZm9JbmNyZW1lbnQSDwoHdmVyc2lv",
-          "bhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJJCgxhY3Rpdml0eUluZm8Y",
-          "CiADKAsyMy5yb21zZy5EQk5ld0FjdGl2aXR5SW5mb0luY3JlbWVudC5BY3Rp",
-          "dml0eUluZm9FbnRyeRJTChFhY3Rpdml0eVR5cGVTdGF0ZRgUIAMoCzI4LnJv",
-          "bXNnLkRCTmV3QWN0aXZpdHlJbmZvSW5jcmVtZW50LkFjdGl2aXR5VHlwZVN0",
-          "YXRlRW50cnkSGgoNbmV3QWN0aXZpdGllcxgeIAEoA0gAiAEBGlwKEUFjdGl2",
-          "aXR5SW5mb0VudHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1ZRgCIAEoCzInLnJv",
-          "bXNnLlBsYXllckFjdGl2aXR5SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpmChZB",
-          "Y3Rpdml0eVR5cGVTdGF0ZUVudHJ5EgsKA2tleRgBIAEoAxI7CgV2YWx1ZRgC",
-          "IAEoCzIsLnJvbXNnLlBsYXllckFjdGl2aXR5VHlwZVN0YXRlRmllbGRJbmNy",
-          "ZW1lbnQ6AjgBQhAKDl9uZXdBY3Rpdml0aWVzIqUCChdEQk9uZVBpZWNlSW5m",
-          "b0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIg",
-          "ASgIElIKEmR1bmdlb25NaW5QYXNzVGltZRgKIAMoCzI2LnJvbXNnLkRCT25l",
-          "UGllY2VJbmZvSW5jcmVtZW50LkR1bmdlb25NaW5QYXNzVGltZUVudHJ5EjkK",
-          "DW5wY1B1bmlzaFRpbWUYFCABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmll",
-          "bGRJbmNyZW1lbnQaVQoXRHVuZ2Vvbk1pblBhc3NUaW1lRW50cnkSCwoDa2V5",
-          "GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3Jl",
-          "bWVudDoCOAEiswMKF0RCUGFyYWdvbkxldmVsSW5jcmVtZW50Eg8KB3ZlcnNp",
-          "b24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSNwoLYWN0aXZlR3JvdXAY",
-          "CiABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSEAoD",
-          "ZXhwGBQgASgDSACIAQESFQoIZXh0cmFBZGQYHiABKANIAYgBARIXCgpsZWZ0",
-          "UG9pbnRzGCggASgDSAKIAQESDwoCbHYYMiABKAVIA4gBARIUCgdsdlBvd2Vy",
-          "GDwgASgFSASIAQESQAoJcnVuZWdyb3VwGEYgAygLMi0ucm9tc2cuREJQYXJh",
-          "Z29uTGV2ZWxJbmNyZW1lbnQuUnVuZWdyb3VwRW50cnkaVwoOUnVuZWdyb3Vw",
-          "RW50cnkSCwoDa2V5GAEgASgFEjQKBXZhbHVlGAIgASgLMiUucm9tc2cuUGFy",
-          "YWdvbkxldmVsUnVuZUZpZWxkSW5jcmVtZW50OgI4AUIGCgRfZXhwQgsKCV9l",
-          "eHRyYUFkZEINCgtfbGVmdFBvaW50c0IFCgNfbHZCCgoIX2x2UG93ZXIitwQK",
-          "F0RCUGVyc29uYWxJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoL",
-          "c3luY0FsbE1hcmsYAiABKAgSFgoJY3VyUGxhbklkGAogASgFSACIAQESQAoJ",
-          "cGxhbkluZm9zGBQgAygLMi0ucm9tc2cuREJQZXJzb25hbEluZm9JbmNyZW1l",
-          "bnQuUGxhbkluZm9zRW50cnkSRAoLdW5sb2NrSW5mb3MYHiADKAsyLy5yb21z",
-          "Zy5EQlBlcnNvbmFsSW5mb0luY3JlbWVudC5VbmxvY2tJbmZvc0VudHJ5EkQK",
-          "C3Vwdm90ZVRpbWVzGCggAygLMi8ucm9tc2cuREJQZXJzb25hbEluZm9JbmNy",
-          "ZW1lbnQuVXB2b3RlVGltZXNFbnRyeRpTCg5QbGFuSW5mb3NFbnRyeRILCgNr",
-          "ZXkYASABKAUSMAoFdmFsdWUYAiABKAsyIS5yb21zZy5QZXJzb25hbEluZm9G",
-          "aWVsZEluY3JlbWVudDoCOAEaXQoQVW5sb2NrSW5mb3NFbnRyeRILCgNrZXkY",
-          "ASABKAUSOAoFdmFsdWUYAiABKAsyKS5yb21zZy5EQlBlcnNvbmFsVW5sb2Nr",
-          "SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpOChBVcHZvdGVUaW1lc0VudHJ5EgsK",
-          "A2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJ",
-          "bmNyZW1lbnQ6AjgBQgwKCl9jdXJQbGFuSWQiiAcKEkRCUGV0SW5mb0luY3Jl",
-          "bWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhgK",
-          "C2N1cnJlbnRQbGFuGAogASgFSACIAQESHAoPaW5jdWJhdGlvbkNvdW50GBQg",
-          "ASgDSAGIAQESGgoNaW5jdWJhdGlvbkV4cBgeIAEoA0gCiAEBEkkKEWluY3Vi",
-          "YXRpb25IaXN0b3J5GCggASgLMi4ucm9tc2cuREJJbmN1YmF0ZUhpc3RvcnlS",
-          "ZXBlYXRlZEZpZWxkSW5jcmVtZW50EhkKDGluY3ViYXRpb25MdhgyIAEoBUgD",
-          "iAEBEkUKDmluY3ViYXRpb25TbG90GDwgAygLMi0ucm9tc2cuREJQZXRJbmZv",
-          "SW5jcmVtZW50LkluY3ViYXRpb25TbG90RW50cnkSEwoGaW5pdGVkGEYgASgI",
-          "SASIAQESNwoHbGlzdFBldBhQIAMoCzImLnJvbXNnLkRCUGV0SW5mb0luY3Jl",
-          "bWVudC5MaXN0UGV0RW50cnkSGwoOb25PcGVuVUlSb29tTHYYWiABKAVIBYgB",
-          "ARIRCgRwZXRzGGQgASgDSAaIAQESPQoKc2V0dXBQbGFucxhuIAMoCzIpLnJv",
-          "bXNnLkRCUGV0SW5mb0luY3JlbWVudC5TZXR1cFBsYW5zRW50cnkSFQoIc2tp",
-          "cEFuaW0YeCABKAhIB4gBARpWChNJbmN1YmF0aW9uU2xvdEVudHJ5EgsKA2tl",
-          "eRgBIAEoAxIuCgV2YWx1ZRgCIAEoCzIfLnJvbXNnLkRCU2xvdEluZm9GaWVs",
-          "ZEluY3JlbWVudDoCOAEaTAoMTGlzdFBldEVudHJ5EgsKA2tleRgBIAEoBRIr",
-          "CgV2YWx1ZRgCIAEoCzIcLnJvbXNnLlBldERhdGFGaWVsZEluY3JlbWVudDoC",
-          "OAEaVgoPU2V0dXBQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIyCgV2YWx1ZRgC",
-          "IAEoCzIjLnJvbXNnLkRCUGV0U2V0VXBQbGFuRmllbGRJbmNyZW1lbnQ6AjgB",
-          "Qg4KDF9jdXJyZW50UGxhbkISChBfaW5jdWJhdGlvbkNvdW50QhAKDl9pbmN1",
-          "YmF0aW9uRXhwQg8KDV9pbmN1YmF0aW9uTHZCCQoHX2luaXRlZEIRCg9fb25P",
-          "cGVuVUlSb29tTHZCBwoFX3BldHNCCwoJX3NraXBBbmltIkQKHERCUXVlc3Rp",
-          "b25uYWlyZURhdGFJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5j",
-          "QWxsTWFyaxgCIAEoCCLiAQoXREJSZXN0cmljdEluZm9JbmNyZW1lbnQSDwoH",
-          "dmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJICg1yZXN0cmlj",
-          "dENvdW50GAogAygLMjEucm9tc2cuREJSZXN0cmljdEluZm9JbmNyZW1lbnQu",
-          "UmVzdHJpY3RDb3VudEVudHJ5GlcKElJlc3RyaWN0Q291bnRFbnRyeRILCgNr",
-          "ZXkYASABKAUSMAoFdmFsdWUYAiABKAsyIS5yb21zZy5SZXN0cmljdEluZm9G",
-          "aWVsZEluY3JlbWVudDoCOAEiogMKHkRCUm9sZUFjaGlldmVtZW50SW5mb0lu",
-          "Y3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgI",
-          "El0KFGFjaGlldmVtZW50TGV2ZWxJbmZvGAogAygLMj8ucm9tc2cuREJSb2xl",
-          "QWNoaWV2ZW1lbnRJbmZvSW5jcmVtZW50LkFjaGlldmVtZW50TGV2ZWxJbmZv",
-          "RW50cnkSPwoFaW5mb3MYFCADKAsyMC5yb21zZy5EQlJvbGVBY2hpZXZlbWVu",
-          "dEluZm9JbmNyZW1lbnQuSW5mb3NFbnRyeRpmChlBY2hpZXZlbWVudExldmVs",
-          "SW5mb0VudHJ5EgsKA2tleRgBIAEoAxI4CgV2YWx1ZRgCIAEoCzIpLnJvbXNn",
-          "LkFjaGlldmVtZW50TGV2ZWxJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGlIKCklu",
-          "Zm9zRW50cnkSCwoDa2V5GAEgASgDEjMKBXZhbHVlGAIgASgLMiQucm9tc2cu",
-          "QWNoaWV2ZW1lbnRJbmZvRmllbGRJbmNyZW1lbnQ6AjgBIrEIChhEQlJvbGVH",
-          "dWlsZEluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
-          "TWFyaxgCIAEoCBJXChRhY3RpdmVSZXdhcmRSZWNlaXZlZBgKIAMoCzI5LnJv",
-          "bXNnLkRCUm9sZUd1aWxkSW5mb0luY3JlbWVudC5BY3RpdmVSZXdhcmRSZWNl",
-          "aXZlZEVudHJ5EhoKDWNhbnRCZUludml0ZWQYFCABKAhIAIgBARI8CgtjYXRT",
-          "aG9wSW5mbxgeIAEoCzInLnJvbXNnLkRCR3VpbGRDYXRTaG9wSW5mb0ZpZWxk",
-          "SW5jcmVtZW50EjUKCWd1aWxkSWNvbhgoIAEoCzIiLnJvbXNnLkd1aWxkSGVh",
-          "ZEljb25GaWVsZEluY3JlbWVudBIUCgdndWlsZElkGDIgASgDSAGIAQESGgoN",
-          "Z3VpbGRMZWFkZXJJZBg8IAEoA0gCiAEBEhsKDmd1aWxkTGVhZGVySm9iGEYg",
-          "ASgFSAOIAQESHAoPZ3VpbGRMZWFkZXJOYW1lGFAgASgJSASIAQESFgoJZ3Vp",
-          "bGROYW1lGFogASgJSAWIAQESHgoRaGlzdG9yeUNvbnRyaWJ1dGUYZCABKANI",
-          "BogBARIaCg1ob25vck9mZmljaWFsGG4gASgDSAeIAQESDwoCaWQYeCABKANI",
-          "CIgBARIgChJpc0NhdFNob3BBbGxTdWJtaXQYggEgASgISAmIAQESGQoLbGFz",
-          "dEd1aWxkSWQYjAEgASgDSAqIAQESIgoUbXVsdGlBcHBsaWNhdGlvblRpbWUY",
-          "lgEgASgDSAuIAQESFgoIb2ZmaWNpYWwYoAEgASgDSAyIAQESGAoKcHVuaXNo",
-          "VGltZRiqASABKANIDYgBARI2CgVyaWdodBi0ASABKAsyJi5yb21zZy5HdWls",
-          "ZE9mZmljYWxSaWdodEZpZWxkSW5jcmVtZW50EhQKBnN0YXR1cxi+ASABKAVI",
-          "DogBARpXChlBY3RpdmVSZXdhcmRSZWNlaXZlZEVudHJ5EgsKA2tleRgBIAEo",
-          "AxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJbmNyZW1lbnQ6",
-          "AjgBQhAKDl9jYW50QmVJbnZpdGVkQgoKCF9ndWlsZElkQhAKDl9ndWlsZExl",
-          "YWRlcklkQhEKD19ndWlsZExlYWRlckpvYkISChBfZ3VpbGRMZWFkZXJOYW1l",
-          "QgwKCl9ndWlsZE5hbWVCFAoSX2hpc3RvcnlDb250cmlidXRlQhAKDl9ob25v",
-          "ck9mZmljaWFsQgUKA19pZEIVChNfaXNDYXRTaG9wQWxsU3VibWl0Qg4KDF9s",
-          "YXN0R3VpbGRJZEIXChVfbXVsdGlBcHBsaWNhdGlvblRpbWVCCwoJX29mZmlj",
-          "aWFsQg0KC19wdW5pc2hUaW1lQgkKB19zdGF0dXMirAQKGERCUm9sZVNpZWdl",
-          "RGF0YUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
-          "GAIgASgIEj4KC2ZhdGlndWVJbmZvGAogASgLMikucm9tc2cuVGVycml0b3J5",
-          "RmF0aWd1ZUluZm9GaWVsZEluY3JlbWVudBJPChBndWlsZFZhbG9yUG9pbnRz",
-          "GBQgAygLMjUucm9tc2cuREJSb2xlU2llZ2VEYXRhSW5jcmVtZW50Lkd1aWxk",
-          "VmFsb3JQb2ludHNFbnRyeRI2CgxoaXN0b3J5SG9ub3IYHiABKAsyIC5yb21z",
-          "Zy5QbGF5ZXJIb25vckZpZWxkSW5jcmVtZW50EhgKC2hvbm9yUG9pbnRzGCgg",
-          "ASgDSACIAQESIQoUaXNSb3lhbFF1YWxpZmljYXRpb24YMiABKAhIAYgBARIi",
-          "ChVpc1NlbmlvclF1YWxpZmljYXRpb24YPCABKAhIAogBARIYCgt2YWxvclBv",
-          "aW50cxhGIAEoA0gDiAEBGlMKFUd1aWxkVmFsb3JQb2ludHNFbnRyeRILCgNr",
-          "ZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5j",
-          "cmVtZW50OgI4AUIOCgxfaG9ub3JQb2ludHNCFwoVX2lzUm95YWxRdWFsaWZp",
-          "Y2F0aW9uQhgKFl9pc1NlbmlvclF1YWxpZmljYXRpb25CDgoMX3ZhbG9yUG9p",
-          "bnRzIu8GChdEQlNlYXNvblRhbGVudEluY3JlbWVudBIPCgd2ZXJzaW9uGAEg",
-          "ASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEiMKFHJvM0RlZmluZVN5bmNWZXJz",
-          "aW9uGIyNBiABKANIAIgBARI2CgRwbGFuGAogAygLMigucm9tc2cuREJTZWFz",
-          "b25UYWxlbnRJbmNyZW1lbnQuUGxhbkVudHJ5EkgKDXVubG9ja2VkVHJlZXMY",
-          "FCADKAsyMS5yb21zZy5EQlNlYXNvblRhbGVudEluY3JlbWVudC5VbmxvY2tl",
-          "ZFRyZWVzRW50cnkSRgoMdW5sb2NrZWROb2RlGB4gAygLMjAucm9tc2cuREJT",
-          "ZWFzb25UYWxlbnRJbmNyZW1lbnQuVW5sb2NrZWROb2RlRW50cnkSRAoLdGFs",
-          "ZW50Tm9kZXMYKCADKAsyLy5yb21zZy5EQlNlYXNvblRhbGVudEluY3JlbWVu",
-          "dC5UYWxlbnROb2Rlc0VudHJ5EhwKD2JhdHRsZU9hdGhMZXZlbBgyIAEoA0gB",
-          "iAEBEh8KEmJhdHRsZU9hdGhNYXhMZXZlbBg8IAEoA0gCiAEBEhYKCWN1clBs",
-          "YW5JZBhGIAEoA0gDiAEBGlIKCVBsYW5FbnRyeRILCgNrZXkYASABKAMSNAoF",
-          "dmFsdWUYAiABKAsyJS5yb21zZy5TZWFzb25UYWxlbnRQbGFuRmllbGRJbmNy",
-          "ZW1lbnQ6AjgBGk8KElVubG9ja2VkVHJlZXNFbnRyeRILCgNrZXkYASABKAMS",
-          "KAoFdmFsdWUYAiABKAsyGS5yb21zZy5Cb29sRmllbGRJbmNyZW1lbnQ6AjgB",
-          "Gk4KEVVubG9ja2VkTm9kZUVudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgC",
-          "IAEoCzIZLnJvbXNnLkJvb2xGaWVsZEluY3JlbWVudDoCOAEaWwoQVGFsZW50",
-          "Tm9kZXNFbnRyeRILCgNrZXkYASABKAMSNgoFdmFsdWUYAiABKAsyJy5yb21z",
-          "Zy5EQlNlYXNvblRhbGVudE5vZGVGaWVsZEluY3JlbWVudDoCOAFCFwoVX3Jv",
-          "M0RlZmluZVN5bmNWZXJzaW9uQhIKEF9iYXR0bGVPYXRoTGV2ZWxCFQoTX2Jh",
-          "dHRsZU9hdGhNYXhMZXZlbEIMCgpfY3VyUGxhbklkIoMCChNEQlNob3BJbmZv",
-          "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
-          "KAgSPQoSY29sbGVjdENvbW1vZGl0aWVzGAogASgLMiEucm9tc2cuQm9vbFJl",
-          "cGVhdGVkRmllbGRJbmNyZW1lbnQSPQoRY29tbW9kaXR5QnV5VGltZXMYFCAB",
-          "KAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSKAobc2hv",
-          "cHBpbmdDYXJ0UHJvdG9jb2xWZXJzaW9uGB4gASgFSACIAQFCHgocX3Nob3Bw",
-          "aW5nQ2FydFByb3RvY29sVmVyc2lvbiK3AwoXREJTb2NpYWxPdXRmaXRJbmNy",
-          "ZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJY",
-          "ChVzb2NpYWxPdXRmaXRDb250YWluZXIYCiADKAsyOS5yb21zZy5EQlNvY2lh",
-          "bE91dGZpdEluY3JlbWVudC5Tb2NpYWxPdXRmaXRDb250YWluZXJFbnRyeRJQ",
-          "ChFzb2NpYWxPdXRmaXRFcXVpcBgUIAMoCzI1LnJvbXNnLkRCU29jaWFsT3V0",
-          "Zml0SW5jcmVtZW50LlNvY2lhbE91dGZpdEVxdWlwRW50cnkaaAoaU29jaWFs",
-          "T3V0Zml0Q29udGFpbmVyRW50cnkSCwoDa2V5GAEgASgFEjkKBXZhbHVlGAIg",
-          "ASgLMioucm9tc2cuU29jaWFsT3V0Zml0Q29udGFpbmVyRmllbGRJbmNyZW1l",
-          "bnQ6AjgBGmAKFlNvY2lhbE91dGZpdEVxdWlwRW50cnkSCwoDa2V5GAEgASgF",
-          "EjUKBXZhbHVlGAIgASgLMiYucm9tc2cuU29jaWFsT3V0Zml0RXF1aXBGaWVs",
-          "ZEluY3JlbWVudDoCOAEihwEKGkRCU3RhZ2VSZXdhcmRJbmZvSW5jcmVtZW50",
-          "Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSQwoXYWxs",
-          "U3RhZ2VSZXdhcmRzRmluaXNoZWQYCiABKAsyIi5yb21zZy5JbnQzMlJlcGVh",
-          "dGVkRmllbGRJbmNyZW1lbnQipAIKFURCU3RhbGxzSW5mb0luY3JlbWVudBIP",
-          "Cgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEjEKBmN1clRh",
-          "eBgKIAEoCzIhLnJvbXNnLkxvbmdMb25nUGFpckZpZWxkSW5jcmVtZW50EhcK",
-          "Cm5lZWROb3RpZnkYFCABKAhIAIgBARIXCgpzdGFsbEVuZFRzGB4gASgDSAGI",
-          "AQESGgoNc3RhbGxzU2NlbmVJRBgoIAEoBUgCiAEBEjQKCXdlZWtNb25leRgy",
-          "IAEoCzIhLnJvbXNnLkxvbmdMb25nUGFpckZpZWxkSW5jcmVtZW50Qg0KC19u",
-          "ZWVkTm90aWZ5Qg0KC19zdGFsbEVuZFRzQhAKDl9zdGFsbHNTY2VuZUlEIrQC",
-          "ChpEQlN0b3JhZ2VIb2xlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
-          "EhMKC3N5bmNBbGxNYXJrGAIgASgIEhgKC2N1cnJlbnRQbGFuGAogASgFSACI",
-          "AQESEwoGaW5pdGVkGBQgASgISAGIAQESSQoMc3RvcmFnZVBsYW5zGB4gAygL",
-          "MjMucm9tc2cuREJTdG9yYWdlSG9sZUluZm9JbmNyZW1lbnQuU3RvcmFnZVBs",
-          "YW5zRW50cnkaWwoRU3RvcmFnZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEjUK",
-          "BXZhbHVlGAIgASgLMiYucm9tc2cuREJTdG9yYWdlUGxhbkluZm9GaWVsZElu",
-          "Y3JlbWVudDoCOAFCDgoMX2N1cnJlbnRQbGFuQgkKB19pbml0ZWQikQUKE0RC",
-          "VGFza0luZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
-          "TWFyaxgCIAEoCBJICg9jb21wbGV0ZVRhc2tOdW0YCiADKAsyLy5yb21zZy5E",
-          "QlRhc2tJbmZvSW5jcmVtZW50LkNvbXBsZXRlVGFza051bUVudHJ5EjQKBWlu",
-          "Zm9zGBQgAygLMiUucm9tc2cuREJUYXNrSW5mb0luY3JlbWVudC5JbmZvc0Vu",
-          "dHJ5EkIKDHNlbGVjdEJyYW5jaBgeIAMoCzIsLnJvbXNnLkRCVGFza0luZm9J",
-          "bmNyZW1lbnQuU2VsZWN0QnJhbmNoRW50cnkSSgoQd2FpdFNlbGVjdEJyYW5j",
-          "aBgoIAMoCzIwLnJvbXNnLkRCVGFza0luZm9JbmNyZW1lbnQuV2FpdFNlbGVj",
-          "dEJyYW5jaEVudHJ5GlIKFENvbXBsZXRlVGFza051bUVudHJ5EgsKA2tleRgB",
-          "IAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNyZW1l",
-          "bnQ6AjgBGksKCkluZm9zRW50cnkSCwoDa2V5GAEgASgDEiwKBXZhbHVlGAIg",
-          "ASgLMh0ucm9tc2cuVGFza0luZm9GaWVsZEluY3JlbWVudDoCOAEaTgoRU2Vs",
-          "ZWN0QnJhbmNoRW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhku",
-          "cm9tc2cuQm9vbEZpZWxkSW5jcmVtZW50OgI4ARpTChVXYWl0U2VsZWN0QnJh",
-          "bmNoRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cu",
-          "SW50NjRGaWVsZEluY3JlbWVudDoCOAEiXgoUREJUaXRsZUluZm9JbmNyZW1l",
-          "bnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBIUCgd0",
-          "aXRsZUlkGAogASgDSACIAQFCCgoIX3RpdGxlSWQiogEKHURCVHJhaW5pbmdH",
-          "cm91bmRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0Fs",
-          "bE1hcmsYAiABKAgSOwoPY2xhaW1lZEF3YXJkSWRzGAogASgLMiIucm9tc2cu",
-          "SW50NjRSZXBlYXRlZEZpZWxkSW5jcmVtZW50EhMKBm1heERwcxgUIAEoA0gA",
-          "iAEBQgkKB19tYXhEcHMixQEKF0RCVHJlYXN1cmVJbmZvSW5jcmVtZW50Eg8K",
-          "B3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSFAoHZXZlbnRJ",
-          "ZBgKIAEoA0gAiAEBEhQKB2dyb3VwSWQYFCABKANIAYgBARITCgZpdGVtSWQY",
-          "HiABKANIAogBARIUCgdwb2ludElkGCggASgDSAOIAQFCCgoIX2V2ZW50SWRC",
-          "CgoIX2dyb3VwSWRCCQoHX2l0ZW1JZEIKCghfcG9pbnRJZCKHBwoXREJXYXJk",
-          "Um9iZUluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
-          "TWFyaxgCIAEoCBJYChVhbGxMaWdodFVwQXBwZWFyYW5jZXMYCiADKAsyOS5y",
-          "b21zZy5EQldhcmRSb2JlSW5mb0luY3JlbWVudC5BbGxMaWdodFVwQXBwZWFy",
-          "YW5jZXNFbnRyeRJMCg9hcHBlYXJhbmNlUGxhbnMYFCADKAsyMy5yb21zZy5E",
-          "QldhcmRSb2JlSW5mb0luY3JlbWVudC5BcHBlYXJhbmNlUGxhbnNFbnRyeRJY",
-          "ChVjdXJVc2VBcHBlYXJhbmNlQXR0cnMYHiADKAsyOS5yb21zZy5EQldhcmRS",
-          "b2JlSW5mb0luY3JlbWVudC5DdXJVc2VBcHBlYXJhbmNlQXR0cnNFbnRyeRJQ",
-          "ChFjdXJVc2VBcHBlYXJhbmNlcxgoIAMoCzI1LnJvbXNnLkRCV2FyZFJvYmVJ",
-          "bmZvSW5jcmVtZW50LkN1clVzZUFwcGVhcmFuY2VzRW50cnkSEwoGaXNJbml0",
-          "GDIgASgISACIAQESOgoObGlrZUFwcGVhcmFuY2UYPCABKAsyIi5yb21zZy5J",
-          "bnQ2NFJlcGVhdGVkRmllbGRJbmNyZW1lbnQSFQoId2FyZHJvYmUYRiABKANI",
-          "AYgBARpjChpBbGxMaWdodFVwQXBwZWFyYW5jZXNFbnRyeRILCgNrZXkYASAB",
-          "KAUSNAoFdmFsdWUYAiABKAsyJS5yb21zZy5EQkFwcGVhcmFuY2VJbmZvRmll",
-          "bGRJbmNyZW1lbnQ6AjgBGl0KFEFwcGVhcmFuY2VQbGFuc0VudHJ5EgsKA2tl",
-          "eRgBIAEoBRI0CgV2YWx1ZRgCIAEoCzIlLnJvbXNnLkRCQXBwZWFyYW5jZVBs",
-          "YW5GaWVsZEluY3JlbWVudDoCOAEaWAoaQ3VyVXNlQXBwZWFyYW5jZUF0dHJz",
+          "bXNFbnRyeRJBCgtpdGVtc1JlZmluZRhGIAMoCzIsLnJvbXNnLkRCRXF1aXBJ",
+          "bmZvSW5jcmVtZW50Lkl0ZW1zUmVmaW5lRW50cnkSRQoNaXRlbXNTdHJlbmd0",
+          "aBhQIAMoCzIuLnJvbXNnLkRCRXF1aXBJbmZvSW5jcmVtZW50Lkl0ZW1zU3Ry",
+          "ZW5ndGhFbnRyeRIbCg5yZWZpbmVFZmZlY3RMdhhaIAEoBUgCiAEBEkcKDnJl",
+          "ZmluZUx1Y2t5QWRkGGQgAygLMi8ucm9tc2cuREJFcXVpcEluZm9JbmNyZW1l",
+          "bnQuUmVmaW5lTHVja3lBZGRFbnRyeRpXCg5DcmFmdEluZm9FbnRyeRILCgNr",
+          "ZXkYASABKAUSNAoFdmFsdWUYAiABKAsyJS5yb21zZy5EQkVxdWlwQ3JhZnRJ",
+          "bmZvRmllbGRJbmNyZW1lbnQ6AjgBGlEKE0NyYWZ0UmFua0NvdW50RW50cnkS",
+          "CwoDa2V5GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVs",
+          "ZEluY3JlbWVudDoCOAEaUwoPRXF1aXBQbGFuc0VudHJ5EgsKA2tleRgBIAEo",
+          "BRIvCgV2YWx1ZRgCIAEoCzIgLnJvbXNnLkRCRXF1aXBQbGFuRmllbGRJbmNy",
+          "ZW1lbnQ6AjgBGk8KCkl0ZW1zRW50cnkSCwoDa2V5GAEgASgDEjAKBXZhbHVl",
+          "GAIgASgLMiEucm9tc2cuSXRlbUJhc2VJbmZvRmllbGRJbmNyZW1lbnQ6AjgB",
+          "Gk4KEEl0ZW1zUmVmaW5lRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIg",
+          "ASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoCOAEaUAoSSXRlbXNT",
+          "dHJlbmd0aEVudHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1ZRgCIAEoCzIaLnJv",
+          "bXNnLkludDMyRmllbGRJbmNyZW1lbnQ6AjgBGlEKE1JlZmluZUx1Y2t5QWRk",
           "RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50",
-          "MzJGaWVsZEluY3JlbWVudDoCOAEaVAoWQ3VyVXNlQXBwZWFyYW5jZXNFbnRy",
-          "eRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZp",
-          "ZWxkSW5jcmVtZW50OgI4AUIJCgdfaXNJbml0QgsKCV93YXJkcm9iZSKlBgoW",
-          "REJXaWxkQUZLSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
-          "bmNBbGxNYXJrGAIgASgIEj0KD2N1cnJlbnRTbmFwc2hvdBgKIAEoCzIkLnJv",
-          "bXNnLkFGS0Ryb3BTbmFwc2hvdEZpZWxkSW5jcmVtZW50Ek0KEGRhaWx5RHJv",
-          "cFJlY29yZHMYFCADKAsyMy5yb21zZy5EQldpbGRBRktJbmZvSW5jcmVtZW50",
-          "LkRhaWx5RHJvcFJlY29yZHNFbnRyeRIjChZoaWdoTXVsdGlwbGllclBhdXNl",
-          "ZEF0GB4gASgDSACIAQESJgoZaGlnaE11bHRpcGxpZXJUaW1lU2Vjb25kcxgo",
-          "IAEoA0gBiAEBEiAKE2lzSGlnaE1hZ25pZmljYXRpb24YMiABKAhIAogBARIT",
-          "CgZpc0luaXQYPCABKAhIA4gBARIYCgtpc1N1c3BlbmRlZBhGIAEoCEgEiAEB",
-          "Ej0KEW1vbnN0ZXJDb2xsZWN0aW9uGFAgASgLMiIucm9tc2cuSW50NjRSZXBl",
-          "YXRlZEZpZWxkSW5jcmVtZW50Ej4KEHByZXZpb3VzU25hcHNob3QYWiABKAsy",
-          "JC5yb21zZy5BRktEcm9wU25hcHNob3RGaWVsZEluY3JlbWVudBIiChVzdW1I",
-          "aWdoTXVsdGlwbGllclRpbWUYZCABKANIBYgBARIbCg50b2RheUtpbGxDb3Vu",
-          "dBhuIAEoBUgGiAEBGmAKFURhaWx5RHJvcFJlY29yZHNFbnRyeRILCgNrZXkY",
-          "ASABKAMSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5EYWlseUFGS0Ryb3BSZWNv",
-          "cmRGaWVsZEluY3JlbWVudDoCOAFCGQoXX2hpZ2hNdWx0aXBsaWVyUGF1c2Vk",
-          "QXRCHAoaX2hpZ2hNdWx0aXBsaWVyVGltZVNlY29uZHNCFgoUX2lzSGlnaE1h",
-          "Z25pZmljYXRpb25CCQoHX2lzSW5pdEIOCgxfaXNTdXNwZW5kZWRCGAoWX3N1",
-          "bUhpZ2hNdWx0aXBsaWVyVGltZUIRCg9fdG9kYXlLaWxsQ291bnQiPQoVREJX",
-          "aXphcmRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0Fs",
-          "bE1hcmsYAiABKAgi6gEKGUZ1bmN0aW9uT3BlbkluZm9JbmNyZW1lbnQSDwoH",
-          "dmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJSChFmdW5jdGlv",
-          "bk9wZW5JbmZvcxgKIAMoCzI3LnJvbXNnLkZ1bmN0aW9uT3BlbkluZm9JbmNy",
-          "ZW1lbnQuRnVuY3Rpb25PcGVuSW5mb3NFbnRyeRpTChZGdW5jdGlvbk9wZW5J",
-          "bmZvc0VudHJ5EgsKA2tleRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNn",
-          "LkJvb2xGaWVsZEluY3JlbWVudDoCOAEiQgoaSW52ZW50b3J5R3JpZFBsYW5J",
+          "MzJGaWVsZEluY3JlbWVudDoCOAFCEwoRX2N1cnJlbnRFcXVpcFBsYW5CCQoH",
+          "X2luaXRlZEIRCg9fcmVmaW5lRWZmZWN0THYinwMKHkRCQ2hpY2tlbkNhcmVl",
+          "clJlY29yZEluY3JlbWVudBIVCgh1c2VUaW1lcxgKIAEoBUgAiAEBEhwKD2Zp",
+          "cnN0UGxhY2VDb3VudBgUIAEoBUgBiAEBElMKD21heFJlY29yZFZhbHVlcxge",
+          "IAMoCzI6LnJvbXNnLkRCQ2hpY2tlbkNhcmVlclJlY29yZEluY3JlbWVudC5N",
+          "YXhSZWNvcmRWYWx1ZXNFbnRyeRpVCh1tYXhSZWNvcmRWYWx1ZXNGaWVsZElu",
+          "Y3JlbWVudBINCgNhbGwYASABKANIABINCgNpbmMYAiABKANIABINCgNkZWwY",
+          "AyABKAhIAEIHCgV2YWx1ZRp7ChRNYXhSZWNvcmRWYWx1ZXNFbnRyeRILCgNr",
+          "ZXkYASABKAUSUgoFdmFsdWUYAiABKAsyQy5yb21zZy5EQkNoaWNrZW5DYXJl",
+          "ZXJSZWNvcmRJbmNyZW1lbnQubWF4UmVjb3JkVmFsdWVzRmllbGRJbmNyZW1l",
+          "bnQ6AjgBQgsKCV91c2VUaW1lc0ISChBfZmlyc3RQbGFjZUNvdW50ItYBChRE",
+          "QkVxdWlwUGxhbkluY3JlbWVudBJHCg5pdGVtc0VxdWlwR3JpZBgKIAMoCzIv",
+          "LnJvbXNnLkRCRXF1aXBQbGFuSW5jcmVtZW50Lkl0ZW1zRXF1aXBHcmlkRW50",
+          "cnkSFQoIcGxhbk5hbWUYFCABKAlIAIgBARpRChNJdGVtc0VxdWlwR3JpZEVu",
+          "dHJ5EgsKA2tleRgBIAEoBRIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0",
+          "RmllbGRJbmNyZW1lbnQ6AjgBQgsKCV9wbGFuTmFtZSIYChZEQkdtdFF1ZXN0",
+          "aW9ubmFpcmVJbmZvIiEKH0RCR210UXVlc3Rpb25uYWlyZUluZm9JbmNyZW1l",
+          "bnQixgEKHERCTXVsdGlEdW5nZW9uSG9ub3JJbmNyZW1lbnQSRQoJaG9ub3JJ",
+          "bmZvGAogAygLMjIucm9tc2cuREJNdWx0aUR1bmdlb25Ib25vckluY3JlbWVu",
+          "dC5Ib25vckluZm9FbnRyeRpfCg5Ib25vckluZm9FbnRyeRILCgNrZXkYASAB",
+          "KAMSPAoFdmFsdWUYAiABKAsyLS5yb21zZy5EQk11bHRpRHVuZ2Vvbkhvbm9y",
+          "U3RhdGVGaWVsZEluY3JlbWVudDoCOAEirgIKJkRCTXVsdGlEdW5nZW9uU2Fj",
+          "cmVkQmxlc3NpbmdzSW5jcmVtZW50EiQKF2ZpcnN0UGFzc1RlYW1MZWFkZXJO",
+          "YW1lGAogASgJSACIAQESHAoPZmlyc3RVbmxvY2tUaW1lGBQgASgDSAGIAQES",
+          "FgoJaXNOZWVkVGlwGB4gASgISAKIAQESGQoMdGVhbUxlYWRlcklkGCggASgD",
+          "SAOIAQESIwoWdW5sb2NrU2FjcmVkQmxlc3NpbmdJRBgyIAEoA0gEiAEBQhoK",
+          "GF9maXJzdFBhc3NUZWFtTGVhZGVyTmFtZUISChBfZmlyc3RVbmxvY2tUaW1l",
+          "QgwKCl9pc05lZWRUaXBCDwoNX3RlYW1MZWFkZXJJZEIZChdfdW5sb2NrU2Fj",
+          "cmVkQmxlc3NpbmdJRCLOAQogREJTZWFzb25SZWZpbmVFcXVpcFBhcnRJbmNy",
+          "ZW1lbnQSTQoLcmVmaW5lU2xvdHMYCiADKAsyOC5yb21zZy5EQlNlYXNvblJl",
+          "ZmluZUVxdWlwUGFydEluY3JlbWVudC5SZWZpbmVTbG90c0VudHJ5GlsKEFJl",
+          "ZmluZVNsb3RzRW50cnkSCwoDa2V5GAEgASgFEjYKBXZhbHVlGAIgASgLMicu",
+          "cm9tc2cuREJTZWFzb25SZWZpbmVTbG90RmllbGRJbmNyZW1lbnQ6AjgBIrQB",
+          "ChZEQlN0b3JhZ2VQYWNrSW5jcmVtZW50Ej0KCGNhcmRJbmZvGAogAygLMisu",
+          "cm9tc2cuREJTdG9yYWdlUGFja0luY3JlbWVudC5DYXJkSW5mb0VudHJ5GlsK",
+          "DUNhcmRJbmZvRW50cnkSCwoDa2V5GAEgASgFEjkKBXZhbHVlGAIgASgLMiou",
+          "cm9tc2cuREJTdG9yYWdlUGFja0NhcmRJbmZvRmllbGRJbmNyZW1lbnQ6AjgB",
+          "IgsKCUdtQmFuSW5mbyIUChJHbUJhbkluZm9JbmNyZW1lbnQiEwoRSXRlbUNv",
+          "bnRyb2xTZXJ2ZXIiHAoaSXRlbUNvbnRyb2xTZXJ2ZXJJbmNyZW1lbnQiUAoV",
+          "TW91bnRFdGNoYW50SW5jcmVtZW50EjcKC2V0Q2hhbnREYXRhGAogASgLMiIu",
+          "cm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50IuMBChlEQkVxdWlw",
+          "Q3JhZnRJbmZvSW5jcmVtZW50EhEKBHJhbmsYCiABKAVIAIgBARIWCgllcXVp",
+          "cFR5cGUYFCABKAVIAYgBARIcCg9vcmFuZ2VHdWFyYW50ZWUYHiABKAVIAogB",
+          "ARIZCgxyZWRHdWFyYW50ZWUYKCABKAVIA4gBARIXCgpjcmFmdENvdW50GDIg",
+          "ASgFSASIAQFCBwoFX3JhbmtCDAoKX2VxdWlwVHlwZUISChBfb3JhbmdlR3Vh",
+          "cmFudGVlQg8KDV9yZWRHdWFyYW50ZWVCDQoLX2NyYWZ0Q291bnQiiQMKGVBs",
+          "YW5CYXNlUHJvcGVydHlJbmNyZW1lbnQSSAoMYmFzZVByb3BlcnR5GAogAygL",
+          "MjIucm9tc2cuUGxhbkJhc2VQcm9wZXJ0eUluY3JlbWVudC5CYXNlUHJvcGVy",
+          "dHlFbnRyeRIVCghwbGFuTmFtZRgUIAEoCUgAiAEBEhcKCmF0dHJQb2ludHMY",
+          "HiABKAVIAYgBARIbCg51c2VkQXR0clBvaW50cxgoIAEoBUgCiAEBEi0KBXBv",
+          "d2VyGDIgASgLMh4ucm9tc2cuUG93ZXJVbml0RmllbGRJbmNyZW1lbnQSFwoK",
+          "c2tpbGxHZW5yZRg8IAEoBUgDiAEBGk8KEUJhc2VQcm9wZXJ0eUVudHJ5EgsK",
+          "A2tleRgBIAEoBRIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJ",
+          "bmNyZW1lbnQ6AjgBQgsKCV9wbGFuTmFtZUINCgtfYXR0clBvaW50c0IRCg9f",
+          "dXNlZEF0dHJQb2ludHNCDQoLX3NraWxsR2VucmUikAEKClNlYXNvbkluZm8S",
+          "EAoIc2Vhc29uSWQYASABKAUSEgoKcGxheUJvb2tJZBgCIAEoBRIUCgxzZWFz",
+          "b25BcmVhSWQYAyABKAUSEQoJc3RhcnRUaW1lGAQgASgDEg8KB2VuZFRpbWUY",
+          "BSABKAMSEQoJYnJlYWtUaW1lGAYgASgDEg8KB3N0YWdlSWQYByABKAMinQIK",
+          "E1NlYXNvbkluZm9JbmNyZW1lbnQSFQoIc2Vhc29uSWQYCiABKAVIAIgBARIX",
+          "CgpwbGF5Qm9va0lkGBQgASgFSAGIAQESGQoMc2Vhc29uQXJlYUlkGB4gASgF",
+          "SAKIAQESFgoJc3RhcnRUaW1lGCggASgDSAOIAQESFAoHZW5kVGltZRgyIAEo",
+          "A0gEiAEBEhYKCWJyZWFrVGltZRg8IAEoA0gFiAEBEhQKB3N0YWdlSWQYRiAB",
+          "KANIBogBAUILCglfc2Vhc29uSWRCDQoLX3BsYXlCb29rSWRCDwoNX3NlYXNv",
+          "bkFyZWFJZEIMCgpfc3RhcnRUaW1lQgoKCF9lbmRUaW1lQgwKCl9icmVha1Rp",
+          "bWVCCgoIX3N0YWdlSWQi5AEKGVNlYXNvblRhbGVudFBsYW5JbmNyZW1lbnQS",
+          "RgoLdGFsZW50Tm9kZXMYCiADKAsyMS5yb21zZy5TZWFzb25UYWxlbnRQbGFu",
+          "SW5jcmVtZW50LlRhbGVudE5vZGVzRW50cnkSFQoIcGxhbk5hbWUYFCABKAlI",
+          "AIgBARpbChBUYWxlbnROb2Rlc0VudHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1",
+          "ZRgCIAEoCzInLnJvbXNnLkRCU2Vhc29uVGFsZW50Tm9kZUZpZWxkSW5jcmVt",
+          "ZW50OgI4AUILCglfcGxhbk5hbWUiDgoMU3B1UHJpY2VJbmZvIhcKFVNwdVBy",
+          "aWNlSW5mb0luY3JlbWVudCL1AQoSVG90ZW1QbGFuSW5jcmVtZW50Ej0KCnNl",
+          "dFVwVG90ZW0YCiADKAsyKS5yb21zZy5Ub3RlbVBsYW5JbmNyZW1lbnQuU2V0",
+          "VXBUb3RlbUVudHJ5EhUKCHBsYW5OYW1lGBQgASgJSACIAQESLQoFcG93ZXIY",
+          "HiABKAsyHi5yb21zZy5Qb3dlclVuaXRGaWVsZEluY3JlbWVudBpNCg9TZXRV",
+          "cFRvdGVtRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIgASgLMhoucm9t",
+          "c2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAFCCwoJX3BsYW5OYW1lIhwKGlRy",
+          "YWRlQXBwcm92YWxMaXN0SW5jcmVtZW50IqoBChZUcmFkZUNhcmVJbmZvSW5j",
+          "cmVtZW50EkEKCml0ZW1JZExpc3QYCiADKAsyLS5yb21zZy5UcmFkZUNhcmVJ",
+          "bmZvSW5jcmVtZW50Lkl0ZW1JZExpc3RFbnRyeRpNCg9JdGVtSWRMaXN0RW50",
+          "cnkSCwoDa2V5GAEgASgJEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRG",
+          "aWVsZEluY3JlbWVudDoCOAEiFQoTY29weVNhbGVIaXN0b3J5SW5mbyIeChxj",
+          "b3B5U2FsZUhpc3RvcnlJbmZvSW5jcmVtZW50IgkKB3ZlY3RvcjIiEgoQdmVj",
+          "dG9yMkluY3JlbWVudCKoAQoMREJTZWFzb25JbmZvEiIKB2N1cnJlbnQYASAB",
+          "KAsyES5yb21zZy5TZWFzb25JbmZvEjEKB2hpc3RvcnkYAyADKAsyIC5yb21z",
+          "Zy5EQlNlYXNvbkluZm8uSGlzdG9yeUVudHJ5GkEKDEhpc3RvcnlFbnRyeRIL",
+          "CgNrZXkYASABKAUSIAoFdmFsdWUYAiABKAsyES5yb21zZy5TZWFzb25JbmZv",
+          "OgI4ASKbBQolREJBZHZlbnR1cmVHcm91cFJlbGF0aW9uRGF0YUluY3JlbWVu",
+          "dBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEh0KEGFk",
+          "dmVudHVyZUdyb3VwSWQYCiABKANIAIgBARI/ChNhdmFpbGFibGViYWNrZ3Jv",
+          "dW5kGBQgASgLMiIucm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50",
+          "EhgKC2NoYXRHcm91cGlkGB4gASgJSAGIAQESOAoKY3JlYXRlVHlwZRgoIAEo",
+          "DjIfLnJvbXNnLkFkdmVudHVyZUdyb3VwQ3JlYXRlVHlwZUgCiAEBEhIKBWxl",
+          "dmVsGDIgASgFSAOIAQESGgoNbG9ja0FwcGx5VGltZRg8IAEoA0gEiAEBEiMK",
+          "Fm1hbmFnZXJMZWF2ZVB1bmlzaFRpbWUYRiABKANIBYgBARISCgVvd25lchhQ",
+          "IAEoA0gGiAEBEiEKFHNvY2lhbE1vbmV5V2Vla0xpbWl0GFogASgDSAeIAQES",
+          "MAoGc3RhdHVzGGQgASgOMhsucm9tc2cuQWR2ZW50dXJlR3JvdXBTdGF0dXNI",
+          "CIgBARJBChV0YWtlbkdyb3VwUmV3YXJkTGV2ZWwYbiABKAsyIi5yb21zZy5J",
+          "bnQ2NFJlcGVhdGVkRmllbGRJbmNyZW1lbnRCEwoRX2FkdmVudHVyZUdyb3Vw",
+          "SWRCDgoMX2NoYXRHcm91cGlkQg0KC19jcmVhdGVUeXBlQggKBl9sZXZlbEIQ",
+          "Cg5fbG9ja0FwcGx5VGltZUIZChdfbWFuYWdlckxlYXZlUHVuaXNoVGltZUII",
+          "CgZfb3duZXJCFwoVX3NvY2lhbE1vbmV5V2Vla0xpbWl0QgkKB19zdGF0dXMi",
+          "+wEKGERCQWR2ZW50dXJlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
+          "EhMKC3N5bmNBbGxNYXJrGAIgASgIEiAKE2N1ckFjdGl2ZUZ1bmN0aW9uSWQY",
+          "CiABKANIAIgBARIeChFjdXJBY3RpdmVTb3VyY2VJZBgUIAEoA0gBiAEBEkkK",
+          "DWZ1bmN0aW9uSW5mb3MYHiABKAsyMi5yb21zZy5BZHZlbnR1cmVGdW5jdGlv",
+          "bkluZm9SZXBlYXRlZEZpZWxkSW5jcmVtZW50QhYKFF9jdXJBY3RpdmVGdW5j",
+          "dGlvbklkQhQKEl9jdXJBY3RpdmVTb3VyY2VJZCKGBAoZREJBcmVhQ29uY3Vy",
+          "SW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJr",
+          "GAIgASgIEkAKCGFyZWFJbmZvGAogAygLMi4ucm9tc2cuREJBcmVhQ29uY3Vy",
+          "SW5mb0luY3JlbWVudC5BcmVhSW5mb0VudHJ5Ej4KB21hcEluZm8YFCADKAsy",
+          "LS5yb21zZy5EQkFyZWFDb25jdXJJbmZvSW5jcmVtZW50Lk1hcEluZm9FbnRy",
+          "eRJGCgttb25zdGVySW5mbxgeIAMoCzIxLnJvbXNnLkRCQXJlYUNvbmN1cklu",
+          "Zm9JbmNyZW1lbnQuTW9uc3RlckluZm9FbnRyeRpOCg1BcmVhSW5mb0VudHJ5",
+          "EgsKA2tleRgBIAEoAxIsCgV2YWx1ZRgCIAEoCzIdLnJvbXNnLkFyZWFJbmZv",
+          "RmllbGRJbmNyZW1lbnQ6AjgBGlYKDE1hcEluZm9FbnRyeRILCgNrZXkYASAB",
+          "KAMSNQoFdmFsdWUYAiABKAsyJi5yb21zZy5BcmVhQ29uY3VyTWFwSW5mb0Zp",
+          "ZWxkSW5jcmVtZW50OgI4ARpRChBNb25zdGVySW5mb0VudHJ5EgsKA2tleRgB",
+          "IAEoAxIsCgV2YWx1ZRgCIAEoCzIdLnJvbXNnLkFyZWFJbmZvRmllbGRJbmNy",
+          "ZW1lbnQ6AjgBItIDChJEQkF1Y3Rpb25JbmNyZW1lbnQSDwoHdmVyc2lvbhgB",
+          "IAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJhChxndWlsZEhpc3RvcnlKb2lu",
+          "QXVjdGlvbkl0ZW1zGAogAygLMjsucm9tc2cuREJBdWN0aW9uSW5jcmVtZW50",
+          "Lkd1aWxkSGlzdG9yeUpvaW5BdWN0aW9uSXRlbXNFbnRyeRIhChRndWlsZEhp",
+          "c3RvcnlPbGRlc3RJZBgUIAEoA0gAiAEBEjsKCXByZUJ1eU51bRgeIAMoCzIo",
+          "LnJvbXNnLkRCQXVjdGlvbkluY3JlbWVudC5QcmVCdXlOdW1FbnRyeRpsCiFH",
+          "dWlsZEhpc3RvcnlKb2luQXVjdGlvbkl0ZW1zRW50cnkSCwoDa2V5GAEgASgD",
+          "EjYKBXZhbHVlGAIgASgLMicucm9tc2cuSGlzdG9yeUF1Y3Rpb25JdGVtRmll",
+          "bGRJbmNyZW1lbnQ6AjgBGkwKDlByZUJ1eU51bUVudHJ5EgsKA2tleRgBIAEo",
+          "CRIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJbmNyZW1lbnQ6",
+          "AjgBQhcKFV9ndWlsZEhpc3RvcnlPbGRlc3RJZCK2AwoWREJCYXJSb29tSW5m",
+          "b0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIg",
+          "ASgIEiMKFHJvM0RlZmluZVN5bmNWZXJzaW9uGIyNBiABKANIAIgBARIXCgpw",
+          "b3B1bGFyaXR5GAogASgFSAGIAQESFAoHYWN0RGF5cxgUIAEoBUgCiAEBEh0K",
+          "EGJlZ2luQmFyUm9vbVRpbWUYHiABKANIA4gBARIaCg1pbkJhclJvb21UaW1l",
+          "GCggASgFSASIAQESHwoSaXNUb0RheUFjdENvbXBsZXRlGDIgASgISAWIAQES",
+          "GwoOd2Vla1BvcHVsYXJpdHkYPCABKAVIBogBARIWCgliYXJSb29tSWQYRiAB",
+          "KANIB4gBAUIXChVfcm8zRGVmaW5lU3luY1ZlcnNpb25CDQoLX3BvcHVsYXJp",
+          "dHlCCgoIX2FjdERheXNCEwoRX2JlZ2luQmFyUm9vbVRpbWVCEAoOX2luQmFy",
+          "Um9vbVRpbWVCFQoTX2lzVG9EYXlBY3RDb21wbGV0ZUIRCg9fd2Vla1BvcHVs",
+          "YXJpdHlCDAoKX2JhclJvb21JZCL5AgoaREJCYXR0bGVHbG9yeUluZm9JbmNy",
+          "ZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBIW",
+          "CgljdXJSYW5rSWQYCiABKANIAIgBARIZCgxkYXlHYWluU2NvcmUYFCABKANI",
+          "AYgBARIaCg1pc1NwZWNpYWxSYW5rGB4gASgISAKIAQESWwoVcmFua1Jld2Fy",
+          "ZFJlY2VpdmVJbmZvGCggAygLMjwucm9tc2cuREJCYXR0bGVHbG9yeUluZm9J",
+          "bmNyZW1lbnQuUmFua1Jld2FyZFJlY2VpdmVJbmZvRW50cnkaWAoaUmFua1Jl",
+          "d2FyZFJlY2VpdmVJbmZvRW50cnkSCwoDa2V5GAEgASgDEikKBXZhbHVlGAIg",
+          "ASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoCOAFCDAoKX2N1clJh",
+          "bmtJZEIPCg1fZGF5R2FpblNjb3JlQhAKDl9pc1NwZWNpYWxSYW5rIr0BChhE",
+          "QkNhcmVlclNwZWNpYWxJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtz",
+          "eW5jQWxsTWFyaxgCIAEoCBI8Cgptb3VudHNTbG90GAogASgLMigucm9tc2cu",
+          "REJDYXJlZXJTcGVjaWFsU2xvdEZpZWxkSW5jcmVtZW50Ej0KC3BlbmRhbnRT",
+          "bG90GBQgASgLMigucm9tc2cuREJDYXJlZXJTcGVjaWFsU2xvdEZpZWxkSW5j",
+          "cmVtZW50IqcCChtEQkNhc3VhbEJhdHRsZUluZm9JbmNyZW1lbnQSDwoHdmVy",
+          "c2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI6CgpiZXN0UmVjb3Jk",
+          "GAogASgLMiYucm9tc2cuQ2FzdWFsQmF0dGxlU3RhdHNGaWVsZEluY3JlbWVu",
+          "dBI9Cg1saWZldGltZVRvdGFsGBQgASgLMiYucm9tc2cuQ2FzdWFsQmF0dGxl",
+          "U3RhdHNGaWVsZEluY3JlbWVudBIQCgNtbXIYHiABKAVIAIgBARJNCg1yZWNl",
+          "bnRSZWNvcmRzGCggASgLMjYucm9tc2cuQ2FzdWFsQmF0dGxlSGlzdG9yeVJl",
+          "Y29yZFJlcGVhdGVkRmllbGRJbmNyZW1lbnRCBgoEX21tciKACgoWREJDaGlj",
+          "a2VuSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxN",
+          "YXJrGAIgASgIEkcKDWNhcmVlckxpYnJhcnkYCiADKAsyMC5yb21zZy5EQkNo",
+          "aWNrZW5JbmZvSW5jcmVtZW50LkNhcmVlckxpYnJhcnlFbnRyeRJHCg1jYXJl",
+          "ZXJSZWNvcmRzGBQgAygLMjAucm9tc2cuREJDaGlja2VuSW5mb0luY3JlbWVu",
+          "dC5DYXJlZXJSZWNvcmRzRW50cnkSGQoMY2hpY2tlblRpbWVzGB4gASgFSACI",
+          "AQESEwoGcmFua0lkGCggASgFSAGIAQESSwoPc2Vhc29uU3RhdGlzdGljGDIg",
+          "AygLMjIucm9tc2cuREJDaGlja2VuSW5mb0luY3JlbWVudC5TZWFzb25TdGF0",
+          "aXN0aWNFbnRyeRJFCgxza2lsbExpYnJhcnkYPCADKAsyLy5yb21zZy5EQkNo",
+          "aWNrZW5JbmZvSW5jcmVtZW50LlNraWxsTGlicmFyeUVudHJ5ElEKEnNvbG9T",
+          "dGF0aXN0aWNzVGltZRhGIAMoCzI1LnJvbXNnLkRCQ2hpY2tlbkluZm9JbmNy",
+          "ZW1lbnQuU29sb1N0YXRpc3RpY3NUaW1lRW50cnkSSQoOc3RhdGlzdGljc1Rp",
+          "bWUYUCADKAsyMS5yb21zZy5EQkNoaWNrZW5JbmZvSW5jcmVtZW50LlN0YXRp",
+          "c3RpY3NUaW1lRW50cnkSQQoKdXBkYXRlRGF0YRhaIAMoCzItLnJvbXNnLkRC",
+          "Q2hpY2tlbkluZm9JbmNyZW1lbnQuVXBkYXRlRGF0YUVudHJ5GlAKEkNhcmVl",
+          "ckxpYnJhcnlFbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5y",
+          "b21zZy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4ARpgChJDYXJlZXJSZWNvcmRz",
+          "RW50cnkSCwoDa2V5GAEgASgFEjkKBXZhbHVlGAIgASgLMioucm9tc2cuREJD",
+          "aGlja2VuQ2FyZWVyUmVjb3JkRmllbGRJbmNyZW1lbnQ6AjgBGmMKFFNlYXNv",
+          "blN0YXRpc3RpY0VudHJ5EgsKA2tleRgBIAEoBRI6CgV2YWx1ZRgCIAEoCzIr",
+          "LnJvbXNnLkNoaWNrZW5TZWFzb25TdGF0aXN0aWNGaWVsZEluY3JlbWVudDoC",
+          "OAEaTwoRU2tpbGxMaWJyYXJ5RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVl",
+          "GAIgASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoCOAEaVQoXU29s",
+          "b1N0YXRpc3RpY3NUaW1lRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIg",
+          "ASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoCOAEaUQoTU3RhdGlz",
+          "dGljc1RpbWVFbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5y",
+          "b21zZy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4ARpZCg9VcGRhdGVEYXRhRW50",
+          "cnkSCwoDa2V5GAEgASgFEjUKBXZhbHVlGAIgASgLMiYucm9tc2cuQ2hpY2tl",
+          "blVwZGF0ZURhdGFGaWVsZEluY3JlbWVudDoCOAFCDwoNX2NoaWNrZW5UaW1l",
+          "c0IJCgdfcmFua0lkIqkFChREQkNsaW1Ub3dlckluY3JlbWVudBIPCgd2ZXJz",
+          "aW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhoKDWNoYWxsZW5nZVRp",
+          "bWUYCiABKANIAIgBARIZCgxjb21wbGV0ZVRpbWUYFCABKANIAYgBARITCgZj",
+          "dXJEYXkYHiABKANIAogBARIXCgppc0NhblN3ZWVwGCggASgISAOIAQESGQoM",
+          "aXNOZXdiZWVJbml0GDIgASgISASIAQESHAoPbGFzdExheWVyQ29uZklEGDwg",
+          "ASgDSAWIAQESGAoLbGF5ZXJDb25mSUQYRiABKANIBogBARIyCgZwZXRJZHMY",
+          "UCABKAsyIi5yb21zZy5JbnQzMlJlcGVhdGVkRmllbGRJbmNyZW1lbnQSGwoO",
+          "cmVtYWluRHVyYXRpb24YWiABKAVIB4gBARJDCgxyZXdhcmRSZWNvcmQYZCAD",
+          "KAsyLS5yb21zZy5EQkNsaW1Ub3dlckluY3JlbWVudC5SZXdhcmRSZWNvcmRF",
+          "bnRyeRIoChtzZXJ2ZXJGaXJzdFBhc3NDbGFpbWVkTGF5ZXIYbiABKANICIgB",
+          "ARpOChFSZXdhcmRSZWNvcmRFbnRyeRILCgNrZXkYASABKAMSKAoFdmFsdWUY",
+          "AiABKAsyGS5yb21zZy5Cb29sRmllbGRJbmNyZW1lbnQ6AjgBQhAKDl9jaGFs",
+          "bGVuZ2VUaW1lQg8KDV9jb21wbGV0ZVRpbWVCCQoHX2N1ckRheUINCgtfaXND",
+          "YW5Td2VlcEIPCg1faXNOZXdiZWVJbml0QhIKEF9sYXN0TGF5ZXJDb25mSURC",
+          "DgoMX2xheWVyQ29uZklEQhEKD19yZW1haW5EdXJhdGlvbkIeChxfc2VydmVy",
+          "Rmlyc3RQYXNzQ2xhaW1lZExheWVyIvABChxEQkRhaWx5QWN0aXZpdHlJbmZv",
+          "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
+          "KAgSSwoMYWN0aXZpdHlEYXRhGAogAygLMjUucm9tc2cuREJEYWlseUFjdGl2",
+          "aXR5SW5mb0luY3JlbWVudC5BY3Rpdml0eURhdGFFbnRyeRpdChFBY3Rpdml0",
+          "eURhdGFFbnRyeRILCgNrZXkYASABKAUSNwoFdmFsdWUYAiABKAsyKC5yb21z",
+          "Zy5EQkRhaWx5QWN0aXZpdHlEYXRhRmllbGRJbmNyZW1lbnQ6AjgBIvsEChtE",
+          "QkRyYWdvbklzbGFuZEluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxIT",
+          "CgtzeW5jQWxsTWFyaxgCIAEoCBJSChByYW5rQXdhcmRDbGFpbWVkGAogAygL",
+          "Mjgucm9tc2cuREJEcmFnb25Jc2xhbmRJbmZvSW5jcmVtZW50LlJhbmtBd2Fy",
+          "ZENsYWltZWRFbnRyeRITCgZyYW5rSWQYFCABKAVIAIgBARJMCg1yZWNlbnRS",
+          "ZWNvcmRzGB4gAygLMjUucm9tc2cuREJEcmFnb25Jc2xhbmRJbmZvSW5jcmVt",
+          "ZW50LlJlY2VudFJlY29yZHNFbnRyeRJQCg9zZWFzb25TdGF0aXN0aWMYKCAD",
+          "KAsyNy5yb21zZy5EQkRyYWdvbklzbGFuZEluZm9JbmNyZW1lbnQuU2Vhc29u",
+          "U3RhdGlzdGljRW50cnkaUgoVUmFua0F3YXJkQ2xhaW1lZEVudHJ5EgsKA2tl",
+          "eRgBIAEoBRIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkJvb2xGaWVsZEluY3Jl",
+          "bWVudDoCOAEaZAoSUmVjZW50UmVjb3Jkc0VudHJ5EgsKA2tleRgBIAEoBRI9",
+          "CgV2YWx1ZRgCIAEoCzIuLnJvbXNnLkRyYWdvbklzbGFuZEhpc3RvcnlSZWNv",
+          "cmRGaWVsZEluY3JlbWVudDoCOAEaaAoUU2Vhc29uU3RhdGlzdGljRW50cnkS",
+          "CwoDa2V5GAEgASgFEj8KBXZhbHVlGAIgASgLMjAucm9tc2cuRHJhZ29uSXNs",
+          "YW5kU2Vhc29uU3RhdGlzdGljRmllbGRJbmNyZW1lbnQ6AjgBQgkKB19yYW5r",
+          "SWQinwIKFURCRW1ibGVtSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
+          "EhMKC3N5bmNBbGxNYXJrGAIgASgIEhgKC2N1cnJlbnRQbGFuGAogASgFSACI",
+          "AQESQAoKZW1ibGVQbGFucxgUIAMoCzIsLnJvbXNnLkRCRW1ibGVtSW5mb0lu",
+          "Y3JlbWVudC5FbWJsZVBsYW5zRW50cnkSEwoGaW5pdGVkGB4gASgISAGIAQEa",
+          "VAoPRW1ibGVQbGFuc0VudHJ5EgsKA2tleRgBIAEoBRIwCgV2YWx1ZRgCIAEo",
+          "CzIhLnJvbXNnLkRCRW1ibGVtUGxhbkZpZWxkSW5jcmVtZW50OgI4AUIOCgxf",
+          "Y3VycmVudFBsYW5CCQoHX2luaXRlZCLQAwoUREJFbW9qaUluZm9JbmNyZW1l",
+          "bnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJTChRk",
+          "dW5nZW9uRW1vamlJbnN0YWxscxgKIAMoCzI1LnJvbXNnLkRCRW1vamlJbmZv",
+          "SW5jcmVtZW50LkR1bmdlb25FbW9qaUluc3RhbGxzRW50cnkSSQoPZW1vamlF",
+          "eHBpcmVUaW1lGBQgAygLMjAucm9tc2cuREJFbW9qaUluZm9JbmNyZW1lbnQu",
+          "RW1vamlFeHBpcmVUaW1lRW50cnkSNQoJZW1vamlJbmZvGB4gASgLMiIucm9t",
+          "c2cuSW50NjRSZXBlYXRlZEZpZWxkSW5jcmVtZW50GmcKGUR1bmdlb25FbW9q",
+          "aUluc3RhbGxzRW50cnkSCwoDa2V5GAEgASgDEjkKBXZhbHVlGAIgASgLMiou",
+          "cm9tc2cuREJEdW5nZW9uRW1vamlJbnN0YWxsRmllbGRJbmNyZW1lbnQ6AjgB",
+          "GlIKFEVtb2ppRXhwaXJlVGltZUVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1",
+          "ZRgCIAEoCzIaLnJvbXNnLkludDY0RmllbGRJbmNyZW1lbnQ6AjgBIuIBChhE",
+          "QkVtb2ppUGxheUluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtz",
+          "eW5jQWxsTWFyaxgCIAEoCBI8ChBlbW9qaUNvbGxlY3Rpb25zGAogASgLMiIu",
+          "cm9tc2cuSW50MzJSZXBlYXRlZEZpZWxkSW5jcmVtZW50EjgKDGVtb2ppVW5s",
+          "b2NrcxgUIAEoCzIiLnJvbXNnLkludDMyUmVwZWF0ZWRGaWVsZEluY3JlbWVu",
+          "dBIYCgtpZGxlRW1vamlJRBgeIAEoBUgAiAEBQg4KDF9pZGxlRW1vamlJRCKi",
+          "AwolREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YUluY3JlbWVudBIPCgd2",
+          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIElQKDGFjdGl2aXR5",
+          "RGF0YRgKIAMoCzI+LnJvbXNnLkRCRmlyc3RIZWFydFRhc2tBY3Rpdml0eURh",
+          "dGFJbmNyZW1lbnQuQWN0aXZpdHlEYXRhRW50cnkSTgoJZ2V0THZUaW1lGBQg",
+          "AygLMjsucm9tc2cuREJGaXJzdEhlYXJ0VGFza0FjdGl2aXR5RGF0YUluY3Jl",
+          "bWVudC5HZXRMdlRpbWVFbnRyeRpfChFBY3Rpdml0eURhdGFFbnRyeRILCgNr",
+          "ZXkYASABKAMSOQoFdmFsdWUYAiABKAsyKi5yb21zZy5GaXJzdEhlYXJ0VGFz",
+          "a0NmZ0RhdGFGaWVsZEluY3JlbWVudDoCOAEaTAoOR2V0THZUaW1lRW50cnkS",
+          "CwoDa2V5GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVs",
+          "ZEluY3JlbWVudDoCOAEijgQKEERCR2VucmVJbmNyZW1lbnQSDwoHdmVyc2lv",
+          "bhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI0Cghjb2RlSW5mbxgKIAEo",
+          "CzIiLnJvbXNnLkdlbnJlQ29kZUluZm9GaWVsZEluY3JlbWVudBIYCgtjdXJy",
+          "ZW50UGxhbhgUIAEoBUgAiAEBEhIKBWdlbnJlGB4gASgDSAGIAQESMAoIZ2Vu",
+          "cmVNYXAYKCABKAsyHi5yb21zZy5HZW5yZUluZm9GaWVsZEluY3JlbWVudBIT",
+          "CgZpbml0ZWQYMiABKAhIAogBARIbCg5pc05ld1NlYXNvbk50Zhg8IAEoCEgD",
+          "iAEBEkAKC215UmVjb21tZW5kGEYgASgLMisucm9tc2cuREJHZW5yZU15UmVj",
+          "b21tZW5kUGxhbkZpZWxkSW5jcmVtZW50EkYKDm90aGVyUmVjb21tZW5kGFAg",
+          "ASgLMi4ucm9tc2cuREJHZW5yZU90aGVyUmVjb21tZW5kUGxhbkZpZWxkSW5j",
+          "cmVtZW50EhcKCnJlc3BvbnNlSWQYWiABKAVIBIgBARIVCghzZWVrZXJJZBhk",
+          "IAEoA0gFiAEBQg4KDF9jdXJyZW50UGxhbkIICgZfZ2VucmVCCQoHX2luaXRl",
+          "ZEIRCg9faXNOZXdTZWFzb25OdGZCDQoLX3Jlc3BvbnNlSWRCCwoJX3NlZWtl",
+          "cklkIuwEChpEQkdyb3d0aENsYXNzSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9u",
+          "GAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIElsKFW1vZHVsZVRhc2tDb21w",
+          "bGV0ZU51bRgKIAMoCzI8LnJvbXNnLkRCR3Jvd3RoQ2xhc3NJbmZvSW5jcmVt",
+          "ZW50Lk1vZHVsZVRhc2tDb21wbGV0ZU51bUVudHJ5ElcKE21vZHVsZVVubG9j",
+          "a2VkU3RhZ2UYFCADKAsyOi5yb21zZy5EQkdyb3d0aENsYXNzSW5mb0luY3Jl",
+          "bWVudC5Nb2R1bGVVbmxvY2tlZFN0YWdlRW50cnkSGQoMcmFua1Byb2dyZXNz",
+          "GB4gASgFSACIAQESRQoKcmFua1Jld2FyZBgoIAMoCzIxLnJvbXNnLkRCR3Jv",
+          "d3RoQ2xhc3NJbmZvSW5jcmVtZW50LlJhbmtSZXdhcmRFbnRyeRpYChpNb2R1",
+          "bGVUYXNrQ29tcGxldGVOdW1FbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUY",
+          "AiABKAsyGi5yb21zZy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4ARpWChhNb2R1",
+          "bGVVbmxvY2tlZFN0YWdlRW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVlGAIg",
+          "ASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoCOAEaTQoPUmFua1Jl",
+          "d2FyZEVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNn",
+          "LkludDY0RmllbGRJbmNyZW1lbnQ6AjgBQg8KDV9yYW5rUHJvZ3Jlc3MinwIK",
+          "FERCR3VpZGVJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3lu",
+          "Y0FsbE1hcmsYAiABKAgSPAoQZmluaXNoZWRHdWlkZUlkcxgKIAEoCzIiLnJv",
+          "bXNnLkludDY0UmVwZWF0ZWRGaWVsZEluY3JlbWVudBJNChFndWlkZUZpbmlz",
+          "aFJlY29yZBgUIAMoCzIyLnJvbXNnLkRCR3VpZGVJbmZvSW5jcmVtZW50Lkd1",
+          "aWRlRmluaXNoUmVjb3JkRW50cnkaVAoWR3VpZGVGaW5pc2hSZWNvcmRFbnRy",
+          "eRILCgNrZXkYASABKAMSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZp",
+          "ZWxkSW5jcmVtZW50OgI4ASLcAgobREJIZXJvaWNTcGlyaXRJbmZvSW5jcmVt",
+          "ZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSVAoR",
+          "ZmluaXNoZWRDaGFsbGVuZ2UYCiADKAsyOS5yb21zZy5EQkhlcm9pY1NwaXJp",
+          "dEluZm9JbmNyZW1lbnQuRmluaXNoZWRDaGFsbGVuZ2VFbnRyeRIeChFsYXRl",
+          "c3RDaGFsbGVuZ2VJZBgUIAEoA0gAiAEBEjUKCm9kaW5TdGF0dWUYHiABKAsy",
+          "IS5yb21zZy5EQk9kaW5TdGF0dWVGaWVsZEluY3JlbWVudBpUChZGaW5pc2hl",
+          "ZENoYWxsZW5nZUVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIa",
+          "LnJvbXNnLkludDMyRmllbGRJbmNyZW1lbnQ6AjgBQhQKEl9sYXRlc3RDaGFs",
+          "bGVuZ2VJZCKrCQoUREJJdGVtc0luZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgB",
+          "IAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBIjChRybzNEZWZpbmVTeW5jVmVy",
+          "c2lvbhiMjQYgASgDSACIAQESOwoIcGFja0luZm8YCiADKAsyKS5yb21zZy5E",
+          "Qkl0ZW1zSW5mb0luY3JlbWVudC5QYWNrSW5mb0VudHJ5EkQKDXF1aWNrVXNl",
+          "SW5mb3MYFCABKAsyLS5yb21zZy5RdWlja1VzZVNhdmVJbmZvUmVwZWF0ZWRG",
+          "aWVsZEluY3JlbWVudBIsCgdpdGVtQ2RzGB4gASgLMhsucm9tc2cuQ2REYXRh",
+          "RmllbGRJbmNyZW1lbnQSLQoIc2hhcmVDZHMYKCABKAsyGy5yb21zZy5DZERh",
+          "dGFGaWVsZEluY3JlbWVudBI7Cgh1c2VUaW1lcxgyIAMoCzIpLnJvbXNnLkRC",
+          "SXRlbXNJbmZvSW5jcmVtZW50LlVzZVRpbWVzRW50cnkSQgoQbWVkaWNpbmVz",
+          "QXV0b1VzZRg8IAEoCzIoLnJvbXNnLk1lZGljaW5lc0F1dG9Vc2VTZXRGaWVs",
+          "ZEluY3JlbWVudBIbCg5jdXJyZW50QXJyb3dJRBhGIAEoA0gBiAEBEkcKFGF1",
+          "dG9EZWNvbXBvc2VTZXR0aW5nGFAgASgLMikucm9tc2cuQXV0b0RlY29tcG9z",
+          "ZVNldHRpbmdGaWVsZEluY3JlbWVudBITCgZmbG93SWQYWiABKANIAogBARI7",
+          "CghjdXJyZW5jeRhkIAMoCzIpLnJvbXNnLkRCSXRlbXNJbmZvSW5jcmVtZW50",
+          "LkN1cnJlbmN5RW50cnkSNwoLc3RvcmFnZVBhY2sYbiABKAsyIi5yb21zZy5E",
+          "QlN0b3JhZ2VQYWNrRmllbGRJbmNyZW1lbnQSPQoJZ3VpZFRvTmV3GHggAygL",
+          "Mioucm9tc2cuREJJdGVtc0luZm9JbmNyZW1lbnQuR3VpZFRvTmV3RW50cnkS",
+          "RwoQc2hvcnRjdXRCYXJJbmZvcxiCASABKAsyLC5yb21zZy5TaG9ydGN1dEJh",
+          "ckluZm9SZXBlYXRlZEZpZWxkSW5jcmVtZW50GlAKDVBhY2tJbmZvRW50cnkS",
+          "CwoDa2V5GAEgASgFEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuREJQYWNrSW5m",
+          "b0ZpZWxkSW5jcmVtZW50OgI4ARpLCg1Vc2VUaW1lc0VudHJ5EgsKA2tleRgB",
+          "IAEoBRIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNyZW1l",
+          "bnQ6AjgBGksKDUN1cnJlbmN5RW50cnkSCwoDa2V5GAEgASgFEikKBXZhbHVl",
+          "GAIgASgLMhoucm9tc2cuSW50NjRGaWVsZEluY3JlbWVudDoCOAEaSwoOR3Vp",
+          "ZFRvTmV3RW50cnkSCwoDa2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9t",
+          "c2cuQm9vbEZpZWxkSW5jcmVtZW50OgI4AUIXChVfcm8zRGVmaW5lU3luY1Zl",
+          "cnNpb25CEQoPX2N1cnJlbnRBcnJvd0lEQgkKB19mbG93SWQinwQKFkRCTGli",
+          "cmFyeUluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
+          "TWFyaxgCIAEoCBI3CgVjYXJkcxgKIAMoCzIoLnJvbXNnLkRCTGlicmFyeUlu",
+          "Zm9JbmNyZW1lbnQuQ2FyZHNFbnRyeRI9Cghtb25zdGVycxgUIAMoCzIrLnJv",
+          "bXNnLkRCTGlicmFyeUluZm9JbmNyZW1lbnQuTW9uc3RlcnNFbnRyeRIaCg1v",
+          "dmVydmlld1RoZW1lGB4gASgDSACIAQESNwoFcGFnZXMYKCADKAsyKC5yb21z",
+          "Zy5EQkxpYnJhcnlJbmZvSW5jcmVtZW50LlBhZ2VzRW50cnkaUgoKQ2FyZHNF",
+          "bnRyeRILCgNrZXkYASABKAUSMwoFdmFsdWUYAiABKAsyJC5yb21zZy5MaWJy",
+          "YXJ5Q2FyZEluZm9GaWVsZEluY3JlbWVudDoCOAEaWAoNTW9uc3RlcnNFbnRy",
+          "eRILCgNrZXkYASABKAUSNgoFdmFsdWUYAiABKAsyJy5yb21zZy5MaWJyYXJ5",
+          "TW9uc3RlckluZm9GaWVsZEluY3JlbWVudDoCOAEaUgoKUGFnZXNFbnRyeRIL",
+          "CgNrZXkYASABKAUSMwoFdmFsdWUYAiABKAsyJC5yb21zZy5MaWJyYXJ5UGFn",
+          "ZUluZm9GaWVsZEluY3JlbWVudDoCOAFCEAoOX292ZXJ2aWV3VGhlbWUipQQK",
+          "FkRCTG90dGVyeURhdGFJbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtz",
+          "eW5jQWxsTWFyaxgCIAEoCBJDCgtkYWlseVJlY29yZBgKIAMoCzIuLnJvbXNn",
+          "LkRCTG90dGVyeURhdGFJbmNyZW1lbnQuRGFpbHlSZWNvcmRFbnRyeRJDCgts",
+          "b3R0ZXJ5UG9vbBgUIAMoCzIuLnJvbXNnLkRCTG90dGVyeURhdGFJbmNyZW1l",
+          "bnQuTG90dGVyeVBvb2xFbnRyeRJDCgtwaXR5UmVjb3JkcxgeIAMoCzIuLnJv",
+          "bXNnLkRCTG90dGVyeURhdGFJbmNyZW1lbnQuUGl0eVJlY29yZHNFbnRyeRpg",
+          "ChBEYWlseVJlY29yZEVudHJ5EgsKA2tleRgBIAEoBRI7CgV2YWx1ZRgCIAEo",
+          "CzIsLnJvbXNnLkxvdHRlcnlNb2R1bGVEYWlseUNvdW50RmllbGRJbmNyZW1l",
+          "bnQ6AjgBGlgKEExvdHRlcnlQb29sRW50cnkSCwoDa2V5GAEgASgFEjMKBXZh",
+          "bHVlGAIgASgLMiQucm9tc2cuTG90dGVyeVBvb2xEYXRhRmllbGRJbmNyZW1l",
+          "bnQ6AjgBGloKEFBpdHlSZWNvcmRzRW50cnkSCwoDa2V5GAEgASgFEjUKBXZh",
+          "bHVlGAIgASgLMiYucm9tc2cuTG90dGVyeVBpdHlSZWNvcmRGaWVsZEluY3Jl",
+          "bWVudDoCOAEi0wIKFURCTW91bnRzSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9u",
+          "GAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEjwKCG1vdW50SWRzGAogAygL",
+          "Mioucm9tc2cuREJNb3VudHNJbmZvSW5jcmVtZW50Lk1vdW50SWRzRW50cnkS",
+          "OAoGbW91bnRzGBQgAygLMigucm9tc2cuREJNb3VudHNJbmZvSW5jcmVtZW50",
+          "Lk1vdW50c0VudHJ5Gk8KDU1vdW50SWRzRW50cnkSCwoDa2V5GAEgASgFEi0K",
+          "BXZhbHVlGAIgASgLMh4ucm9tc2cuTW91bnRJbmZvRmllbGRJbmNyZW1lbnQ6",
+          "AjgBGksKC01vdW50c0VudHJ5EgsKA2tleRgBIAEoAxIrCgV2YWx1ZRgCIAEo",
+          "CzIcLnJvbXNnLkRCTW91bnRGaWVsZEluY3JlbWVudDoCOAEi+AMKG0RCTXVs",
+          "dGlEdW5nZW9uSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5",
+          "bmNBbGxNYXJrGAIgASgIEkgKC2R1bmdlb25JbmZvGAogAygLMjMucm9tc2cu",
+          "REJNdWx0aUR1bmdlb25JbmZvSW5jcmVtZW50LkR1bmdlb25JbmZvRW50cnkS",
+          "GAoLZmlyc3RTZXR0ZWQYFCABKAhIAIgBARIYCgtqb2JQb3NpdGlvbhgeIAEo",
+          "A0gBiAEBEmAKF211bHRpRHVuZ2VvblVubG9ja0luZGV4GCggAygLMj8ucm9t",
+          "c2cuREJNdWx0aUR1bmdlb25JbmZvSW5jcmVtZW50Lk11bHRpRHVuZ2VvblVu",
+          "bG9ja0luZGV4RW50cnkaVwoQRHVuZ2VvbkluZm9FbnRyeRILCgNrZXkYASAB",
+          "KAUSMgoFdmFsdWUYAiABKAsyIy5yb21zZy5EQk11bHRpRHVuZ2VvbkZpZWxk",
+          "SW5jcmVtZW50OgI4ARpaChxNdWx0aUR1bmdlb25VbmxvY2tJbmRleEVudHJ5",
+          "EgsKA2tleRgBIAEoBRIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0Rmll",
+          "bGRJbmNyZW1lbnQ6AjgBQg4KDF9maXJzdFNldHRlZEIOCgxfam9iUG9zaXRp",
+          "b24i1gMKGkRCTmV3QWN0aXZpdHlJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24Y",
+          "ASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSSQoMYWN0aXZpdHlJbmZvGAog",
+          "AygLMjMucm9tc2cuREJOZXdBY3Rpdml0eUluZm9JbmNyZW1lbnQuQWN0aXZp",
+          "dHlJbmZvRW50cnkSUwoRYWN0aXZpdHlUeXBlU3RhdGUYFCADKAsyOC5yb21z",
+          "Zy5EQk5ld0FjdGl2aXR5SW5mb0luY3JlbWVudC5BY3Rpdml0eVR5cGVTdGF0",
+          "ZUVudHJ5EhoKDW5ld0FjdGl2aXRpZXMYHiABKANIAIgBARpcChFBY3Rpdml0",
+          "eUluZm9FbnRyeRILCgNrZXkYASABKAMSNgoFdmFsdWUYAiABKAsyJy5yb21z",
+          "Zy5QbGF5ZXJBY3Rpdml0eUluZm9GaWVsZEluY3JlbWVudDoCOAEaZgoWQWN0",
+          "aXZpdHlUeXBlU3RhdGVFbnRyeRILCgNrZXkYASABKAMSOwoFdmFsdWUYAiAB",
+          "KAsyLC5yb21zZy5QbGF5ZXJBY3Rpdml0eVR5cGVTdGF0ZUZpZWxkSW5jcmVt",
+          "ZW50OgI4AUIQCg5fbmV3QWN0aXZpdGllcyKGAwoXREJPbmVQaWVjZUluZm9J",
           "bmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEo",
-          "CCJeCh1BRktEcm9wU25hcHNob3RGaWVsZEluY3JlbWVudBIlCgNhbGwYASAB",
-          "KAsyFi5yb21zZy5BRktEcm9wU25hcHNob3RIABINCgNkZWwYAyABKAhIAEIH",
-          "CgV2YWx1ZSJeCh1BY2hpZXZlbWVudEluZm9GaWVsZEluY3JlbWVudBIlCgNh",
-          "bGwYASABKAsyFi5yb21zZy5BY2hpZXZlbWVudEluZm9IABINCgNkZWwYAyAB",
-          "KAhIAEIHCgV2YWx1ZSJoCiJBY2hpZXZlbWVudExldmVsSW5mb0ZpZWxkSW5j",
-          "cmVtZW50EioKA2FsbBgBIAEoCzIbLnJvbXNnLkFjaGlldmVtZW50TGV2ZWxJ",
-          "bmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUicQorQWR2ZW50dXJlRnVu",
-          "Y3Rpb25JbmZvUmVwZWF0ZWRGaWVsZEluY3JlbWVudBI5CgNhbGwYASABKAsy",
-          "Ki5yb21zZy5BZHZlbnR1cmVGdW5jdGlvbkluZm9SZXBlYXRlZE9yaWdpbkgA",
-          "QgcKBXZhbHVlIlIKI0FkdmVudHVyZUZ1bmN0aW9uSW5mb1JlcGVhdGVkT3Jp",
-          "Z2luEisKBXZhbHVlGAEgAygLMhwucm9tc2cuQWR2ZW50dXJlRnVuY3Rpb25J",
-          "bmZvImIKH0FyZWFDb25jdXJNYXBJbmZvRmllbGRJbmNyZW1lbnQSJwoDYWxs",
-          "GAEgASgLMhgucm9tc2cuQXJlYUNvbmN1ck1hcEluZm9IABINCgNkZWwYAyAB",
-          "KAhIAEIHCgV2YWx1ZSJQChZBcmVhSW5mb0ZpZWxkSW5jcmVtZW50Eh4KA2Fs",
-          "bBgBIAEoCzIPLnJvbXNnLkFyZWFJbmZvSAASDQoDZGVsGAMgASgISABCBwoF",
-          "dmFsdWUiaAoiQXV0b0RlY29tcG9zZVNldHRpbmdGaWVsZEluY3JlbWVudBIq",
-          "CgNhbGwYASABKAsyGy5yb21zZy5BdXRvRGVjb21wb3NlU2V0dGluZ0gAEg0K",
-          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlInkKL0Nhc3VhbEJhdHRsZUhpc3RvcnlS",
-          "ZWNvcmRSZXBlYXRlZEZpZWxkSW5jcmVtZW50Ej0KA2FsbBgBIAEoCzIuLnJv",
-          "bXNnLkNhc3VhbEJhdHRsZUhpc3RvcnlSZWNvcmRSZXBlYXRlZE9yaWdpbkgA",
-          "QgcKBXZhbHVlIloKJ0Nhc3VhbEJhdHRsZUhpc3RvcnlSZWNvcmRSZXBlYXRl",
-          "ZE9yaWdpbhIvCgV2YWx1ZRgBIAMoCzIgLnJvbXNnLkNhc3VhbEJhdHRsZUhp",
-          "c3RvcnlSZWNvcmQiYgofQ2FzdWFsQmF0dGxlU3RhdHNGaWVsZEluY3JlbWVu",
-          "dBInCgNhbGwYASABKAsyGC5yb21zZy5DYXN1YWxCYXR0bGVTdGF0c0gAEg0K",
-          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlIkwKFENkRGF0YUZpZWxkSW5jcmVtZW50",
-          "EhwKA2FsbBgBIAEoCzINLnJvbXNnLkNkRGF0YUgAEg0KA2RlbBgDIAEoCEgA",
-          "QgcKBXZhbHVlInMKLENoaWNrZW5TZWFzb25TdGF0aXN0aWNSZXBlYXRlZEZp",
-          "ZWxkSW5jcmVtZW50EjoKA2FsbBgBIAEoCzIrLnJvbXNnLkNoaWNrZW5TZWFz",
-          "b25TdGF0aXN0aWNSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVlIlQKJENoaWNr",
-          "ZW5TZWFzb25TdGF0aXN0aWNSZXBlYXRlZE9yaWdpbhIsCgV2YWx1ZRgBIAMo",
-          "CzIdLnJvbXNnLkNoaWNrZW5TZWFzb25TdGF0aXN0aWMiaQonQ2hpY2tlblVw",
-          "ZGF0ZURhdGFSZXBlYXRlZEZpZWxkSW5jcmVtZW50EjUKA2FsbBgBIAEoCzIm",
-          "LnJvbXNnLkNoaWNrZW5VcGRhdGVEYXRhUmVwZWF0ZWRPcmlnaW5IAEIHCgV2",
-          "YWx1ZSJKCh9DaGlja2VuVXBkYXRlRGF0YVJlcGVhdGVkT3JpZ2luEicKBXZh",
-          "bHVlGAEgAygLMhgucm9tc2cuQ2hpY2tlblVwZGF0ZURhdGEiYAoeREJBcHBl",
-          "YXJhbmNlSW5mb0ZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIXLnJvbXNn",
-          "LkRCQXBwZWFyYW5jZUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJg",
-          "Ch5EQkFwcGVhcmFuY2VQbGFuRmllbGRJbmNyZW1lbnQSJgoDYWxsGAEgASgL",
-          "Mhcucm9tc2cuREJBcHBlYXJhbmNlUGxhbkgAEg0KA2RlbBgDIAEoCEgAQgcK",
-          "BXZhbHVlImYKIURCQ2FyZWVyU3BlY2lhbFNsb3RGaWVsZEluY3JlbWVudBIp",
-          "CgNhbGwYASABKAsyGi5yb21zZy5EQkNhcmVlclNwZWNpYWxTbG90SAASDQoD",
-          "ZGVsGAMgASgISABCBwoFdmFsdWUicQorREJDaGlja2VuQ2FyZWVyUmVjb3Jk",
-          "UmVwZWF0ZWRGaWVsZEluY3JlbWVudBI5CgNhbGwYASABKAsyKi5yb21zZy5E",
-          "QkNoaWNrZW5DYXJlZXJSZWNvcmRSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVl",
-          "IlIKI0RCQ2hpY2tlbkNhcmVlclJlY29yZFJlcGVhdGVkT3JpZ2luEisKBXZh",
-          "bHVlGAEgAygLMhwucm9tc2cuREJDaGlja2VuQ2FyZWVyUmVjb3JkImYKIURC",
-          "RGFpbHlBY3Rpdml0eURhdGFGaWVsZEluY3JlbWVudBIpCgNhbGwYASABKAsy",
-          "Gi5yb21zZy5EQkRhaWx5QWN0aXZpdHlEYXRhSAASDQoDZGVsGAMgASgISABC",
-          "BwoFdmFsdWUiagojREJEdW5nZW9uRW1vamlJbnN0YWxsRmllbGRJbmNyZW1l",
-          "bnQSKwoDYWxsGAEgASgLMhwucm9tc2cuREJEdW5nZW9uRW1vamlJbnN0YWxs",
-          "SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiXwoiREJFbWJsZW1QbGFuUmVw",
-          "ZWF0ZWRGaWVsZEluY3JlbWVudBIwCgNhbGwYASABKAsyIS5yb21zZy5EQkVt",
-          "YmxlbVBsYW5SZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVlIkAKGkRCRW1ibGVt",
-          "UGxhblJlcGVhdGVkT3JpZ2luEiIKBXZhbHVlGAEgAygLMhMucm9tc2cuREJF",
-          "bWJsZW1QbGFuImAKHkRCRXF1aXBDcmFmdEluZm9GaWVsZEluY3JlbWVudBIm",
-          "CgNhbGwYASABKAsyFy5yb21zZy5EQkVxdWlwQ3JhZnRJbmZvSAASDQoDZGVs",
-          "GAMgASgISABCBwoFdmFsdWUiVgoZREJFcXVpcFBsYW5GaWVsZEluY3JlbWVu",
-          "dBIhCgNhbGwYASABKAsyEi5yb21zZy5EQkVxdWlwUGxhbkgAEg0KA2RlbBgD",
-          "IAEoCEgAQgcKBXZhbHVlImwKJERCR2VucmVNeVJlY29tbWVuZFBsYW5GaWVs",
-          "ZEluY3JlbWVudBIsCgNhbGwYASABKAsyHS5yb21zZy5EQkdlbnJlTXlSZWNv",
-          "bW1lbmRQbGFuSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUicgonREJHZW5y",
-          "ZU90aGVyUmVjb21tZW5kUGxhbkZpZWxkSW5jcmVtZW50Ei8KA2FsbBgBIAEo",
-          "CzIgLnJvbXNnLkRCR2VucmVPdGhlclJlY29tbWVuZFBsYW5IABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZSJkCiBEQkd1aWxkQ2F0U2hvcEluZm9GaWVsZElu",
-          "Y3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5EQkd1aWxkQ2F0U2hvcElu",
-          "Zm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJpCidEQkluY3ViYXRlSGlz",
-          "dG9yeVJlcGVhdGVkRmllbGRJbmNyZW1lbnQSNQoDYWxsGAEgASgLMiYucm9t",
-          "c2cuREJJbmN1YmF0ZUhpc3RvcnlSZXBlYXRlZE9yaWdpbkgAQgcKBXZhbHVl",
-          "IkoKH0RCSW5jdWJhdGVIaXN0b3J5UmVwZWF0ZWRPcmlnaW4SJwoFdmFsdWUY",
-          "ASADKAsyGC5yb21zZy5EQkluY3ViYXRlSGlzdG9yeSJOChVEQk1vdW50Rmll",
-          "bGRJbmNyZW1lbnQSHQoDYWxsGAEgASgLMg4ucm9tc2cuREJNb3VudEgAEg0K",
-          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlIlwKHERCTXVsdGlEdW5nZW9uRmllbGRJ",
-          "bmNyZW1lbnQSJAoDYWxsGAEgASgLMhUucm9tc2cuREJNdWx0aUR1bmdlb25I",
-          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJYChpEQk9kaW5TdGF0dWVGaWVs",
-          "ZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21zZy5EQk9kaW5TdGF0dWVI",
-          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJUChhEQlBhY2tJbmZvRmllbGRJ",
-          "bmNyZW1lbnQSIAoDYWxsGAEgASgLMhEucm9tc2cuREJQYWNrSW5mb0gAEg0K",
-          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlImgKIkRCUGVyc29uYWxVbmxvY2tJbmZv",
-          "RmllbGRJbmNyZW1lbnQSKgoDYWxsGAEgASgLMhsucm9tc2cuREJQZXJzb25h",
-          "bFVubG9ja0luZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJcChxEQlBl",
-          "dFNldFVwUGxhbkZpZWxkSW5jcmVtZW50EiQKA2FsbBgBIAEoCzIVLnJvbXNn",
-          "LkRCUGV0U2V0VXBQbGFuSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiZAog",
-          "REJTZWFzb25UYWxlbnROb2RlRmllbGRJbmNyZW1lbnQSKAoDYWxsGAEgASgL",
-          "Mhkucm9tc2cuREJTZWFzb25UYWxlbnROb2RlSAASDQoDZGVsGAMgASgISABC",
-          "BwoFdmFsdWUiVAoYREJTbG90SW5mb0ZpZWxkSW5jcmVtZW50EiAKA2FsbBgB",
-          "IAEoCzIRLnJvbXNnLkRCU2xvdEluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2",
-          "YWx1ZSJaChtEQlN0b3JhZ2VQYWNrRmllbGRJbmNyZW1lbnQSIwoDYWxsGAEg",
-          "ASgLMhQucm9tc2cuREJTdG9yYWdlUGFja0gAEg0KA2RlbBgDIAEoCEgAQgcK",
-          "BXZhbHVlImIKH0RCU3RvcmFnZVBsYW5JbmZvRmllbGRJbmNyZW1lbnQSJwoD",
-          "YWxsGAEgASgLMhgucm9tc2cuREJTdG9yYWdlUGxhbkluZm9IABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZSJkCiBEYWlseUFGS0Ryb3BSZWNvcmRGaWVsZElu",
-          "Y3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5EYWlseUFGS0Ryb3BSZWNv",
-          "cmRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJ5Ci9EcmFnb25Jc2xhbmRI",
-          "aXN0b3J5UmVjb3JkUmVwZWF0ZWRGaWVsZEluY3JlbWVudBI9CgNhbGwYASAB",
-          "KAsyLi5yb21zZy5EcmFnb25Jc2xhbmRIaXN0b3J5UmVjb3JkUmVwZWF0ZWRP",
-          "cmlnaW5IAEIHCgV2YWx1ZSJaCidEcmFnb25Jc2xhbmRIaXN0b3J5UmVjb3Jk",
-          "UmVwZWF0ZWRPcmlnaW4SLwoFdmFsdWUYASADKAsyIC5yb21zZy5EcmFnb25J",
-          "c2xhbmRIaXN0b3J5UmVjb3JkIn0KMURyYWdvbklzbGFuZFNlYXNvblN0YXRp",
-          "c3RpY1JlcGVhdGVkRmllbGRJbmNyZW1lbnQSPwoDYWxsGAEgASgLMjAucm9t",
-          "c2cuRHJhZ29uSXNsYW5kU2Vhc29uU3RhdGlzdGljUmVwZWF0ZWRPcmlnaW5I",
-          "AEIHCgV2YWx1ZSJeCilEcmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWNSZXBl",
-          "YXRlZE9yaWdpbhIxCgV2YWx1ZRgBIAMoCzIiLnJvbXNnLkRyYWdvbklzbGFu",
-          "ZFNlYXNvblN0YXRpc3RpYyJqCiNGaXJzdEhlYXJ0VGFza0NmZ0RhdGFGaWVs",
-          "ZEluY3JlbWVudBIrCgNhbGwYASABKAsyHC5yb21zZy5GaXJzdEhlYXJ0VGFz",
-          "a0NmZ0RhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJaChtHZW5yZUNv",
-          "ZGVJbmZvRmllbGRJbmNyZW1lbnQSIwoDYWxsGAEgASgLMhQucm9tc2cuR2Vu",
-          "cmVDb2RlSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIlIKF0dlbnJl",
-          "SW5mb0ZpZWxkSW5jcmVtZW50Eh8KA2FsbBgBIAEoCzIQLnJvbXNnLkdlbnJl",
-          "SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImIKH0d1aWxkT2ZmaWNh",
-          "bFJpZ2h0RmllbGRJbmNyZW1lbnQSJwoDYWxsGAEgASgLMhgucm9tc2cuR3Vp",
-          "bGRPZmZpY2FsUmlnaHRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJkCiBI",
-          "aXN0b3J5QXVjdGlvbkl0ZW1GaWVsZEluY3JlbWVudBIoCgNhbGwYASABKAsy",
-          "GS5yb21zZy5IaXN0b3J5QXVjdGlvbkl0ZW1IABINCgNkZWwYAyABKAhIAEIH",
-          "CgV2YWx1ZSJeCh1MaWJyYXJ5Q2FyZEluZm9GaWVsZEluY3JlbWVudBIlCgNh",
-          "bGwYASABKAsyFi5yb21zZy5MaWJyYXJ5Q2FyZEluZm9IABINCgNkZWwYAyAB",
-          "KAhIAEIHCgV2YWx1ZSJkCiBMaWJyYXJ5TW9uc3RlckluZm9GaWVsZEluY3Jl",
-          "bWVudBIoCgNhbGwYASABKAsyGS5yb21zZy5MaWJyYXJ5TW9uc3RlckluZm9I",
-          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJeCh1MaWJyYXJ5UGFnZUluZm9G",
-          "aWVsZEluY3JlbWVudBIlCgNhbGwYASABKAsyFi5yb21zZy5MaWJyYXJ5UGFn",
-          "ZUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJYChpMb25nTG9uZ1Bh",
-          "aXJGaWVsZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21zZy5Mb25nTG9u",
-          "Z1BhaXJIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJuCiVMb3R0ZXJ5TW9k",
-          "dWxlRGFpbHlDb3VudEZpZWxkSW5jcmVtZW50Ei0KA2FsbBgBIAEoCzIeLnJv",
-          "bXNnLkxvdHRlcnlNb2R1bGVEYWlseUNvdW50SAASDQoDZGVsGAMgASgISABC",
-          "BwoFdmFsdWUiYgofTG90dGVyeVBpdHlSZWNvcmRGaWVsZEluY3JlbWVudBIn",
-          "CgNhbGwYASABKAsyGC5yb21zZy5Mb3R0ZXJ5UGl0eVJlY29yZEgAEg0KA2Rl",
-          "bBgDIAEoCEgAQgcKBXZhbHVlIl4KHUxvdHRlcnlQb29sRGF0YUZpZWxkSW5j",
-          "cmVtZW50EiUKA2FsbBgBIAEoCzIWLnJvbXNnLkxvdHRlcnlQb29sRGF0YUgA",
-          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImYKIU1lZGljaW5lc0F1dG9Vc2VT",
-          "ZXRGaWVsZEluY3JlbWVudBIpCgNhbGwYASABKAsyGi5yb21zZy5NZWRpY2lu",
-          "ZXNBdXRvVXNlU2V0SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiUgoXTW91",
-          "bnRJbmZvRmllbGRJbmNyZW1lbnQSHwoDYWxsGAEgASgLMhAucm9tc2cuTW91",
-          "bnRJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiYAoeUGFyYWdvbkxl",
-          "dmVsUnVuZUZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIXLnJvbXNnLlBh",
-          "cmFnb25MZXZlbFJ1bmVIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJYChpQ",
-          "ZXJzb25hbEluZm9GaWVsZEluY3JlbWVudBIiCgNhbGwYASABKAsyEy5yb21z",
-          "Zy5QZXJzb25hbEluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJOChVQ",
-          "ZXREYXRhRmllbGRJbmNyZW1lbnQSHQoDYWxsGAEgASgLMg4ucm9tc2cuUGV0",
-          "RGF0YUgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImQKIFBsYXllckFjdGl2",
-          "aXR5SW5mb0ZpZWxkSW5jcmVtZW50EigKA2FsbBgBIAEoCzIZLnJvbXNnLlBs",
-          "YXllckFjdGl2aXR5SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIm4K",
-          "JVBsYXllckFjdGl2aXR5VHlwZVN0YXRlRmllbGRJbmNyZW1lbnQSLQoDYWxs",
-          "GAEgASgLMh4ucm9tc2cuUGxheWVyQWN0aXZpdHlUeXBlU3RhdGVIABINCgNk",
-          "ZWwYAyABKAhIAEIHCgV2YWx1ZSJWChlQbGF5ZXJIb25vckZpZWxkSW5jcmVt",
-          "ZW50EiEKA2FsbBgBIAEoCzISLnJvbXNnLlBsYXllckhvbm9ySAASDQoDZGVs",
-          "GAMgASgISABCBwoFdmFsdWUiZwomUXVpY2tVc2VTYXZlSW5mb1JlcGVhdGVk",
-          "RmllbGRJbmNyZW1lbnQSNAoDYWxsGAEgASgLMiUucm9tc2cuUXVpY2tVc2VT",
-          "YXZlSW5mb1JlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiSAoeUXVpY2tVc2VT",
-          "YXZlSW5mb1JlcGVhdGVkT3JpZ2luEiYKBXZhbHVlGAEgAygLMhcucm9tc2cu",
-          "UXVpY2tVc2VTYXZlSW5mbyJYChpSZXN0cmljdEluZm9GaWVsZEluY3JlbWVu",
-          "dBIiCgNhbGwYASABKAsyEy5yb21zZy5SZXN0cmljdEluZm9IABINCgNkZWwY",
-          "AyABKAhIAEIHCgV2YWx1ZSJgCh5TZWFzb25UYWxlbnRQbGFuRmllbGRJbmNy",
-          "ZW1lbnQSJgoDYWxsGAEgASgLMhcucm9tc2cuU2Vhc29uVGFsZW50UGxhbkgA",
-          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImUKJVNob3J0Y3V0QmFySW5mb1Jl",
-          "cGVhdGVkRmllbGRJbmNyZW1lbnQSMwoDYWxsGAEgASgLMiQucm9tc2cuU2hv",
-          "cnRjdXRCYXJJbmZvUmVwZWF0ZWRPcmlnaW5IAEIHCgV2YWx1ZSJGCh1TaG9y",
-          "dGN1dEJhckluZm9SZXBlYXRlZE9yaWdpbhIlCgV2YWx1ZRgBIAMoCzIWLnJv",
-          "bXNnLlNob3J0Y3V0QmFySW5mbyJqCiNTb2NpYWxPdXRmaXRDb250YWluZXJG",
-          "aWVsZEluY3JlbWVudBIrCgNhbGwYASABKAsyHC5yb21zZy5Tb2NpYWxPdXRm",
-          "aXRDb250YWluZXJIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJiCh9Tb2Np",
-          "YWxPdXRmaXRFcXVpcEZpZWxkSW5jcmVtZW50EicKA2FsbBgBIAEoCzIYLnJv",
-          "bXNnLlNvY2lhbE91dGZpdEVxdWlwSAASDQoDZGVsGAMgASgISABCBwoFdmFs",
-          "dWUiUAoWVGFza0luZm9GaWVsZEluY3JlbWVudBIeCgNhbGwYASABKAsyDy5y",
-          "b21zZy5UYXNrSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImgKIlRl",
-          "cnJpdG9yeUZhdGlndWVJbmZvRmllbGRJbmNyZW1lbnQSKgoDYWxsGAEgASgL",
-          "Mhsucm9tc2cuVGVycml0b3J5RmF0aWd1ZUluZm9IABINCgNkZWwYAyABKAhI",
-          "AEIHCgV2YWx1ZSJwCiZEQk11bHRpRHVuZ2Vvbkhvbm9yU3RhdGVGaWVsZElu",
-          "Y3JlbWVudBIuCgNhbGwYASABKA4yHy5yb21zZy5EQk11bHRpRHVuZ2Vvbkhv",
-          "bm9yU3RhdGVIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJkCiBEQlNlYXNv",
-          "blJlZmluZVNsb3RGaWVsZEluY3JlbWVudBIoCgNhbGwYASABKAsyGS5yb21z",
-          "Zy5EQlNlYXNvblJlZmluZVNsb3RIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
-          "ZSJqCiNEQlN0b3JhZ2VQYWNrQ2FyZEluZm9GaWVsZEluY3JlbWVudBIrCgNh",
-          "bGwYASABKAsyHC5yb21zZy5EQlN0b3JhZ2VQYWNrQ2FyZEluZm9IABINCgNk",
-          "ZWwYAyABKAhIAEIHCgV2YWx1ZSqOAQoTRVBlcnNvbmFsRWRpdG9yVHlwZRIc",
-          "ChhFUGVyc29uYWxFZGl0b3JUeXBlX05vbmUQABIeChpFUGVyc29uYWxFZGl0",
-          "b3JUeXBlX0RlY2FscxABEhwKGEVQZXJzb25hbEVkaXRvclR5cGVfUm9sZRAC",
-          "EhsKF0VQZXJzb25hbEVkaXRvclR5cGVfUGV0EANiBnByb3RvMw=="));
+          "CBJSChJkdW5nZW9uTWluUGFzc1RpbWUYCiADKAsyNi5yb21zZy5EQk9uZVBp",
+          "ZWNlSW5mb0luY3JlbWVudC5EdW5nZW9uTWluUGFzc1RpbWVFbnRyeRJICg1u",
+          "cGNQdW5pc2hUaW1lGBQgAygLMjEucm9tc2cuREJPbmVQaWVjZUluZm9JbmNy",
+          "ZW1lbnQuTnBjUHVuaXNoVGltZUVudHJ5GlUKF0R1bmdlb25NaW5QYXNzVGlt",
+          "ZUVudHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLklu",
+          "dDY0RmllbGRJbmNyZW1lbnQ6AjgBGlAKEk5wY1B1bmlzaFRpbWVFbnRyeRIL",
+          "CgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZpZWxk",
+          "SW5jcmVtZW50OgI4ASKQBAoXREJQYXJhZ29uTGV2ZWxJbmNyZW1lbnQSDwoH",
+          "dmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJECgthY3RpdmVH",
+          "cm91cBgKIAMoCzIvLnJvbXNnLkRCUGFyYWdvbkxldmVsSW5jcmVtZW50LkFj",
+          "dGl2ZUdyb3VwRW50cnkSEAoDZXhwGBQgASgDSACIAQESFQoIZXh0cmFBZGQY",
+          "HiABKANIAYgBARIXCgpsZWZ0UG9pbnRzGCggASgDSAKIAQESDwoCbHYYMiAB",
+          "KAVIA4gBARIUCgdsdlBvd2VyGDwgASgFSASIAQESQAoJcnVuZWdyb3VwGEYg",
+          "AygLMi0ucm9tc2cuREJQYXJhZ29uTGV2ZWxJbmNyZW1lbnQuUnVuZWdyb3Vw",
+          "RW50cnkaTgoQQWN0aXZlR3JvdXBFbnRyeRILCgNrZXkYASABKAUSKQoFdmFs",
+          "dWUYAiABKAsyGi5yb21zZy5JbnQzMkZpZWxkSW5jcmVtZW50OgI4ARpXCg5S",
+          "dW5lZ3JvdXBFbnRyeRILCgNrZXkYASABKAUSNAoFdmFsdWUYAiABKAsyJS5y",
+          "b21zZy5QYXJhZ29uTGV2ZWxSdW5lRmllbGRJbmNyZW1lbnQ6AjgBQgYKBF9l",
+          "eHBCCwoJX2V4dHJhQWRkQg0KC19sZWZ0UG9pbnRzQgUKA19sdkIKCghfbHZQ",
+          "b3dlciK3BAoXREJQZXJzb25hbEluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgB",
+          "IAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBIWCgljdXJQbGFuSWQYCiABKAVI",
+          "AIgBARJACglwbGFuSW5mb3MYFCADKAsyLS5yb21zZy5EQlBlcnNvbmFsSW5m",
+          "b0luY3JlbWVudC5QbGFuSW5mb3NFbnRyeRJECgt1bmxvY2tJbmZvcxgeIAMo",
+          "CzIvLnJvbXNnLkRCUGVyc29uYWxJbmZvSW5jcmVtZW50LlVubG9ja0luZm9z",
+          "RW50cnkSRAoLdXB2b3RlVGltZXMYKCADKAsyLy5yb21zZy5EQlBlcnNvbmFs",
+          "SW5mb0luY3JlbWVudC5VcHZvdGVUaW1lc0VudHJ5GlMKDlBsYW5JbmZvc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoBRIwCgV2YWx1ZRgCIAEoCzIhLnJvbXNnLlBlcnNv",
+          "bmFsSW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpdChBVbmxvY2tJbmZvc0VudHJ5",
+          "EgsKA2tleRgBIAEoBRI4CgV2YWx1ZRgCIAEoCzIpLnJvbXNnLkRCUGVyc29u",
+          "YWxVbmxvY2tJbmZvRmllbGRJbmNyZW1lbnQ6AjgBGk4KEFVwdm90ZVRpbWVz",
+          "RW50cnkSCwoDa2V5GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50",
+          "NjRGaWVsZEluY3JlbWVudDoCOAFCDAoKX2N1clBsYW5JZCKIBwoSREJQZXRJ",
+          "bmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsY",
+          "AiABKAgSGAoLY3VycmVudFBsYW4YCiABKAVIAIgBARIcCg9pbmN1YmF0aW9u",
+          "Q291bnQYFCABKANIAYgBARIaCg1pbmN1YmF0aW9uRXhwGB4gASgDSAKIAQES",
+          "SQoRaW5jdWJhdGlvbkhpc3RvcnkYKCABKAsyLi5yb21zZy5EQkluY3ViYXRl",
+          "SGlzdG9yeVJlcGVhdGVkRmllbGRJbmNyZW1lbnQSGQoMaW5jdWJhdGlvbkx2",
+          "GDIgASgFSAOIAQESRQoOaW5jdWJhdGlvblNsb3QYPCADKAsyLS5yb21zZy5E",
+          "QlBldEluZm9JbmNyZW1lbnQuSW5jdWJhdGlvblNsb3RFbnRyeRITCgZpbml0",
+          "ZWQYRiABKAhIBIgBARI3CgdsaXN0UGV0GFAgAygLMiYucm9tc2cuREJQZXRJ",
+          "bmZvSW5jcmVtZW50Lkxpc3RQZXRFbnRyeRIbCg5vbk9wZW5VSVJvb21Mdhha",
+          "IAEoBUgFiAEBEhEKBHBldHMYZCABKANIBogBARI9CgpzZXR1cFBsYW5zGG4g",
+          "AygLMikucm9tc2cuREJQZXRJbmZvSW5jcmVtZW50LlNldHVwUGxhbnNFbnRy",
+          "eRIVCghza2lwQW5pbRh4IAEoCEgHiAEBGlYKE0luY3ViYXRpb25TbG90RW50",
+          "cnkSCwoDa2V5GAEgASgDEi4KBXZhbHVlGAIgASgLMh8ucm9tc2cuREJTbG90",
+          "SW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpMCgxMaXN0UGV0RW50cnkSCwoDa2V5",
+          "GAEgASgFEisKBXZhbHVlGAIgASgLMhwucm9tc2cuUGV0RGF0YUZpZWxkSW5j",
+          "cmVtZW50OgI4ARpWCg9TZXR1cFBsYW5zRW50cnkSCwoDa2V5GAEgASgFEjIK",
+          "BXZhbHVlGAIgASgLMiMucm9tc2cuREJQZXRTZXRVcFBsYW5GaWVsZEluY3Jl",
+          "bWVudDoCOAFCDgoMX2N1cnJlbnRQbGFuQhIKEF9pbmN1YmF0aW9uQ291bnRC",
+          "EAoOX2luY3ViYXRpb25FeHBCDwoNX2luY3ViYXRpb25MdkIJCgdfaW5pdGVk",
+          "QhEKD19vbk9wZW5VSVJvb21MdkIHCgVfcGV0c0ILCglfc2tpcEFuaW0iRAoc",
+          "REJRdWVzdGlvbm5haXJlRGF0YUluY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
+          "EhMKC3N5bmNBbGxNYXJrGAIgASgIIuIBChdEQlJlc3RyaWN0SW5mb0luY3Jl",
+          "bWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEkgK",
+          "DXJlc3RyaWN0Q291bnQYCiADKAsyMS5yb21zZy5EQlJlc3RyaWN0SW5mb0lu",
+          "Y3JlbWVudC5SZXN0cmljdENvdW50RW50cnkaVwoSUmVzdHJpY3RDb3VudEVu",
+          "dHJ5EgsKA2tleRgBIAEoBRIwCgV2YWx1ZRgCIAEoCzIhLnJvbXNnLlJlc3Ry",
+          "aWN0SW5mb0ZpZWxkSW5jcmVtZW50OgI4ASKiAwoeREJSb2xlQWNoaWV2ZW1l",
+          "bnRJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1h",
+          "cmsYAiABKAgSXQoUYWNoaWV2ZW1lbnRMZXZlbEluZm8YCiADKAsyPy5yb21z",
+          "Zy5EQlJvbGVBY2hpZXZlbWVudEluZm9JbmNyZW1lbnQuQWNoaWV2ZW1lbnRM",
+          "ZXZlbEluZm9FbnRyeRI/CgVpbmZvcxgUIAMoCzIwLnJvbXNnLkRCUm9sZUFj",
+          "aGlldmVtZW50SW5mb0luY3JlbWVudC5JbmZvc0VudHJ5GmYKGUFjaGlldmVt",
+          "ZW50TGV2ZWxJbmZvRW50cnkSCwoDa2V5GAEgASgDEjgKBXZhbHVlGAIgASgL",
+          "Mikucm9tc2cuQWNoaWV2ZW1lbnRMZXZlbEluZm9GaWVsZEluY3JlbWVudDoC",
+          "OAEaUgoKSW5mb3NFbnRyeRILCgNrZXkYASABKAMSMwoFdmFsdWUYAiABKAsy",
+          "JC5yb21zZy5BY2hpZXZlbWVudEluZm9GaWVsZEluY3JlbWVudDoCOAEisQgK",
+          "GERCUm9sZUd1aWxkSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgDEhMK",
+          "C3N5bmNBbGxNYXJrGAIgASgIElcKFGFjdGl2ZVJld2FyZFJlY2VpdmVkGAog",
+          "AygLMjkucm9tc2cuREJSb2xlR3VpbGRJbmZvSW5jcmVtZW50LkFjdGl2ZVJl",
+          "d2FyZFJlY2VpdmVkRW50cnkSGgoNY2FudEJlSW52aXRlZBgUIAEoCEgAiAEB",
+          "EjwKC2NhdFNob3BJbmZvGB4gASgLMicucm9tc2cuREJHdWlsZENhdFNob3BJ",
+          "bmZvRmllbGRJbmNyZW1lbnQSNQoJZ3VpbGRJY29uGCggASgLMiIucm9tc2cu",
+          "R3VpbGRIZWFkSWNvbkZpZWxkSW5jcmVtZW50EhQKB2d1aWxkSWQYMiABKANI",
+          "AYgBARIaCg1ndWlsZExlYWRlcklkGDwgASgDSAKIAQESGwoOZ3VpbGRMZWFk",
+          "ZXJKb2IYRiABKAVIA4gBARIcCg9ndWlsZExlYWRlck5hbWUYUCABKAlIBIgB",
+          "ARIWCglndWlsZE5hbWUYWiABKAlIBYgBARIeChFoaXN0b3J5Q29udHJpYnV0",
+          "ZRhkIAEoA0gGiAEBEhoKDWhvbm9yT2ZmaWNpYWwYbiABKANIB4gBARIPCgJp",
+          "ZBh4IAEoA0gIiAEBEiAKEmlzQ2F0U2hvcEFsbFN1Ym1pdBiCASABKAhICYgB",
+          "ARIZCgtsYXN0R3VpbGRJZBiMASABKANICogBARIiChRtdWx0aUFwcGxpY2F0",
+          "aW9uVGltZRiWASABKANIC4gBARIWCghvZmZpY2lhbBigASABKANIDIgBARIY",
+          "CgpwdW5pc2hUaW1lGKoBIAEoA0gNiAEBEjYKBXJpZ2h0GLQBIAEoCzImLnJv",
+          "bXNnLkd1aWxkT2ZmaWNhbFJpZ2h0RmllbGRJbmNyZW1lbnQSFAoGc3RhdHVz",
+          "GL4BIAEoBUgOiAEBGlcKGUFjdGl2ZVJld2FyZFJlY2VpdmVkRW50cnkSCwoD",
+          "a2V5GAEgASgDEikKBXZhbHVlGAIgASgLMhoucm9tc2cuSW50NjRGaWVsZElu",
+          "Y3JlbWVudDoCOAFCEAoOX2NhbnRCZUludml0ZWRCCgoIX2d1aWxkSWRCEAoO",
+          "X2d1aWxkTGVhZGVySWRCEQoPX2d1aWxkTGVhZGVySm9iQhIKEF9ndWlsZExl",
+          "YWRlck5hbWVCDAoKX2d1aWxkTmFtZUIUChJfaGlzdG9yeUNvbnRyaWJ1dGVC",
+          "EAoOX2hvbm9yT2ZmaWNpYWxCBQoDX2lkQhUKE19pc0NhdFNob3BBbGxTdWJt",
+          "aXRCDgoMX2xhc3RHdWlsZElkQhcKFV9tdWx0aUFwcGxpY2F0aW9uVGltZUIL",
+          "Cglfb2ZmaWNpYWxCDQoLX3B1bmlzaFRpbWVCCQoHX3N0YXR1cyKsBAoYREJS",
+          "b2xlU2llZ2VEYXRhSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3lu",
+          "Y0FsbE1hcmsYAiABKAgSPgoLZmF0aWd1ZUluZm8YCiABKAsyKS5yb21zZy5U",
+          "ZXJyaXRvcnlGYXRpZ3VlSW5mb0ZpZWxkSW5jcmVtZW50Ek8KEGd1aWxkVmFs",
+          "b3JQb2ludHMYFCADKAsyNS5yb21zZy5EQlJvbGVTaWVnZURhdGFJbmNyZW1l",
+          "bnQuR3VpbGRWYWxvclBvaW50c0VudHJ5EjYKDGhpc3RvcnlIb25vchgeIAEo",
+          "CzIgLnJvbXNnLlBsYXllckhvbm9yRmllbGRJbmNyZW1lbnQSGAoLaG9ub3JQ",
+          "b2ludHMYKCABKANIAIgBARIhChRpc1JveWFsUXVhbGlmaWNhdGlvbhgyIAEo",
+          "CEgBiAEBEiIKFWlzU2VuaW9yUXVhbGlmaWNhdGlvbhg8IAEoCEgCiAEBEhgK",
+          "C3ZhbG9yUG9pbnRzGEYgASgDSAOIAQEaUwoVR3VpbGRWYWxvclBvaW50c0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDY0",
+          "RmllbGRJbmNyZW1lbnQ6AjgBQg4KDF9ob25vclBvaW50c0IXChVfaXNSb3lh",
+          "bFF1YWxpZmljYXRpb25CGAoWX2lzU2VuaW9yUXVhbGlmaWNhdGlvbkIOCgxf",
+          "dmFsb3JQb2ludHMi7wYKF0RCU2Vhc29uVGFsZW50SW5jcmVtZW50Eg8KB3Zl",
+          "cnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiABKAgSIwoUcm8zRGVmaW5l",
+          "U3luY1ZlcnNpb24YjI0GIAEoA0gAiAEBEjYKBHBsYW4YCiADKAsyKC5yb21z",
+          "Zy5EQlNlYXNvblRhbGVudEluY3JlbWVudC5QbGFuRW50cnkSSAoNdW5sb2Nr",
+          "ZWRUcmVlcxgUIAMoCzIxLnJvbXNnLkRCU2Vhc29uVGFsZW50SW5jcmVtZW50",
+          "LlVubG9ja2VkVHJlZXNFbnRyeRJGCgx1bmxvY2tlZE5vZGUYHiADKAsyMC5y",
+          "b21zZy5EQlNlYXNvblRhbGVudEluY3JlbWVudC5VbmxvY2tlZE5vZGVFbnRy",
+          "eRJECgt0YWxlbnROb2RlcxgoIAMoCzIvLnJvbXNnLkRCU2Vhc29uVGFsZW50",
+          "SW5jcmVtZW50LlRhbGVudE5vZGVzRW50cnkSHAoPYmF0dGxlT2F0aExldmVs",
+          "GDIgASgDSAGIAQESHwoSYmF0dGxlT2F0aE1heExldmVsGDwgASgDSAKIAQES",
+          "FgoJY3VyUGxhbklkGEYgASgDSAOIAQEaUgoJUGxhbkVudHJ5EgsKA2tleRgB",
+          "IAEoAxI0CgV2YWx1ZRgCIAEoCzIlLnJvbXNnLlNlYXNvblRhbGVudFBsYW5G",
+          "aWVsZEluY3JlbWVudDoCOAEaTwoSVW5sb2NrZWRUcmVlc0VudHJ5EgsKA2tl",
+          "eRgBIAEoAxIoCgV2YWx1ZRgCIAEoCzIZLnJvbXNnLkJvb2xGaWVsZEluY3Jl",
+          "bWVudDoCOAEaTgoRVW5sb2NrZWROb2RlRW50cnkSCwoDa2V5GAEgASgDEigK",
+          "BXZhbHVlGAIgASgLMhkucm9tc2cuQm9vbEZpZWxkSW5jcmVtZW50OgI4ARpb",
+          "ChBUYWxlbnROb2Rlc0VudHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1ZRgCIAEo",
+          "CzInLnJvbXNnLkRCU2Vhc29uVGFsZW50Tm9kZUZpZWxkSW5jcmVtZW50OgI4",
+          "AUIXChVfcm8zRGVmaW5lU3luY1ZlcnNpb25CEgoQX2JhdHRsZU9hdGhMZXZl",
+          "bEIVChNfYmF0dGxlT2F0aE1heExldmVsQgwKCl9jdXJQbGFuSWQizwMKE0RC",
+          "U2hvcEluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxs",
+          "TWFyaxgCIAEoCBJOChJjb2xsZWN0Q29tbW9kaXRpZXMYCiADKAsyMi5yb21z",
+          "Zy5EQlNob3BJbmZvSW5jcmVtZW50LkNvbGxlY3RDb21tb2RpdGllc0VudHJ5",
+          "EkwKEWNvbW1vZGl0eUJ1eVRpbWVzGBQgAygLMjEucm9tc2cuREJTaG9wSW5m",
+          "b0luY3JlbWVudC5Db21tb2RpdHlCdXlUaW1lc0VudHJ5EigKG3Nob3BwaW5n",
+          "Q2FydFByb3RvY29sVmVyc2lvbhgeIAEoBUgAiAEBGlQKF0NvbGxlY3RDb21t",
+          "b2RpdGllc0VudHJ5EgsKA2tleRgBIAEoBRIoCgV2YWx1ZRgCIAEoCzIZLnJv",
+          "bXNnLkJvb2xGaWVsZEluY3JlbWVudDoCOAEaVAoWQ29tbW9kaXR5QnV5VGlt",
+          "ZXNFbnRyeRILCgNrZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5J",
+          "bnQzMkZpZWxkSW5jcmVtZW50OgI4AUIeChxfc2hvcHBpbmdDYXJ0UHJvdG9j",
+          "b2xWZXJzaW9uIrcDChdEQlNvY2lhbE91dGZpdEluY3JlbWVudBIPCgd2ZXJz",
+          "aW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIElgKFXNvY2lhbE91dGZp",
+          "dENvbnRhaW5lchgKIAMoCzI5LnJvbXNnLkRCU29jaWFsT3V0Zml0SW5jcmVt",
+          "ZW50LlNvY2lhbE91dGZpdENvbnRhaW5lckVudHJ5ElAKEXNvY2lhbE91dGZp",
+          "dEVxdWlwGBQgAygLMjUucm9tc2cuREJTb2NpYWxPdXRmaXRJbmNyZW1lbnQu",
+          "U29jaWFsT3V0Zml0RXF1aXBFbnRyeRpoChpTb2NpYWxPdXRmaXRDb250YWlu",
+          "ZXJFbnRyeRILCgNrZXkYASABKAUSOQoFdmFsdWUYAiABKAsyKi5yb21zZy5T",
+          "b2NpYWxPdXRmaXRDb250YWluZXJGaWVsZEluY3JlbWVudDoCOAEaYAoWU29j",
+          "aWFsT3V0Zml0RXF1aXBFbnRyeRILCgNrZXkYASABKAUSNQoFdmFsdWUYAiAB",
+          "KAsyJi5yb21zZy5Tb2NpYWxPdXRmaXRFcXVpcEZpZWxkSW5jcmVtZW50OgI4",
+          "ASKHAQoaREJTdGFnZVJld2FyZEluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgB",
+          "IAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBJDChdhbGxTdGFnZVJld2FyZHNG",
+          "aW5pc2hlZBgKIAEoCzIiLnJvbXNnLkludDMyUmVwZWF0ZWRGaWVsZEluY3Jl",
+          "bWVudCKkAgoVREJTdGFsbHNJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASAB",
+          "KAMSEwoLc3luY0FsbE1hcmsYAiABKAgSMQoGY3VyVGF4GAogASgLMiEucm9t",
+          "c2cuTG9uZ0xvbmdQYWlyRmllbGRJbmNyZW1lbnQSFwoKbmVlZE5vdGlmeRgU",
+          "IAEoCEgAiAEBEhcKCnN0YWxsRW5kVHMYHiABKANIAYgBARIaCg1zdGFsbHNT",
+          "Y2VuZUlEGCggASgFSAKIAQESNAoJd2Vla01vbmV5GDIgASgLMiEucm9tc2cu",
+          "TG9uZ0xvbmdQYWlyRmllbGRJbmNyZW1lbnRCDQoLX25lZWROb3RpZnlCDQoL",
+          "X3N0YWxsRW5kVHNCEAoOX3N0YWxsc1NjZW5lSUQitAIKGkRCU3RvcmFnZUhv",
+          "bGVJbmZvSW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1h",
+          "cmsYAiABKAgSGAoLY3VycmVudFBsYW4YCiABKAVIAIgBARITCgZpbml0ZWQY",
+          "FCABKAhIAYgBARJJCgxzdG9yYWdlUGxhbnMYHiADKAsyMy5yb21zZy5EQlN0",
+          "b3JhZ2VIb2xlSW5mb0luY3JlbWVudC5TdG9yYWdlUGxhbnNFbnRyeRpbChFT",
+          "dG9yYWdlUGxhbnNFbnRyeRILCgNrZXkYASABKAUSNQoFdmFsdWUYAiABKAsy",
+          "Ji5yb21zZy5EQlN0b3JhZ2VQbGFuSW5mb0ZpZWxkSW5jcmVtZW50OgI4AUIO",
+          "CgxfY3VycmVudFBsYW5CCQoHX2luaXRlZCKRBQoTREJUYXNrSW5mb0luY3Jl",
+          "bWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEkgK",
+          "D2NvbXBsZXRlVGFza051bRgKIAMoCzIvLnJvbXNnLkRCVGFza0luZm9JbmNy",
+          "ZW1lbnQuQ29tcGxldGVUYXNrTnVtRW50cnkSNAoFaW5mb3MYFCADKAsyJS5y",
+          "b21zZy5EQlRhc2tJbmZvSW5jcmVtZW50LkluZm9zRW50cnkSQgoMc2VsZWN0",
+          "QnJhbmNoGB4gAygLMiwucm9tc2cuREJUYXNrSW5mb0luY3JlbWVudC5TZWxl",
+          "Y3RCcmFuY2hFbnRyeRJKChB3YWl0U2VsZWN0QnJhbmNoGCggAygLMjAucm9t",
+          "c2cuREJUYXNrSW5mb0luY3JlbWVudC5XYWl0U2VsZWN0QnJhbmNoRW50cnka",
+          "UgoUQ29tcGxldGVUYXNrTnVtRW50cnkSCwoDa2V5GAEgASgDEikKBXZhbHVl",
+          "GAIgASgLMhoucm9tc2cuSW50MzJGaWVsZEluY3JlbWVudDoCOAEaSwoKSW5m",
+          "b3NFbnRyeRILCgNrZXkYASABKAMSLAoFdmFsdWUYAiABKAsyHS5yb21zZy5U",
+          "YXNrSW5mb0ZpZWxkSW5jcmVtZW50OgI4ARpOChFTZWxlY3RCcmFuY2hFbnRy",
+          "eRILCgNrZXkYASABKAMSKAoFdmFsdWUYAiABKAsyGS5yb21zZy5Cb29sRmll",
+          "bGRJbmNyZW1lbnQ6AjgBGlMKFVdhaXRTZWxlY3RCcmFuY2hFbnRyeRILCgNr",
+          "ZXkYASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQ2NEZpZWxkSW5j",
+          "cmVtZW50OgI4ASJeChREQlRpdGxlSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9u",
+          "GAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIEhQKB3RpdGxlSWQYCiABKANI",
+          "AIgBAUIKCghfdGl0bGVJZCKiAQodREJUcmFpbmluZ0dyb3VuZEluZm9JbmNy",
+          "ZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCBI7",
+          "Cg9jbGFpbWVkQXdhcmRJZHMYCiABKAsyIi5yb21zZy5JbnQ2NFJlcGVhdGVk",
+          "RmllbGRJbmNyZW1lbnQSEwoGbWF4RHBzGBQgASgDSACIAQFCCQoHX21heERw",
+          "cyLFAQoXREJUcmVhc3VyZUluZm9JbmNyZW1lbnQSDwoHdmVyc2lvbhgBIAEo",
+          "AxITCgtzeW5jQWxsTWFyaxgCIAEoCBIUCgdldmVudElkGAogASgDSACIAQES",
+          "FAoHZ3JvdXBJZBgUIAEoA0gBiAEBEhMKBml0ZW1JZBgeIAEoA0gCiAEBEhQK",
+          "B3BvaW50SWQYKCABKANIA4gBAUIKCghfZXZlbnRJZEIKCghfZ3JvdXBJZEIJ",
+          "CgdfaXRlbUlkQgoKCF9wb2ludElkIocHChdEQldhcmRSb2JlSW5mb0luY3Jl",
+          "bWVudBIPCgd2ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIElgK",
+          "FWFsbExpZ2h0VXBBcHBlYXJhbmNlcxgKIAMoCzI5LnJvbXNnLkRCV2FyZFJv",
+          "YmVJbmZvSW5jcmVtZW50LkFsbExpZ2h0VXBBcHBlYXJhbmNlc0VudHJ5EkwK",
+          "D2FwcGVhcmFuY2VQbGFucxgUIAMoCzIzLnJvbXNnLkRCV2FyZFJvYmVJbmZv",
+          "SW5jcmVtZW50LkFwcGVhcmFuY2VQbGFuc0VudHJ5ElgKFWN1clVzZUFwcGVh",
+          "cmFuY2VBdHRycxgeIAMoCzI5LnJvbXNnLkRCV2FyZFJvYmVJbmZvSW5jcmVt",
+          "ZW50LkN1clVzZUFwcGVhcmFuY2VBdHRyc0VudHJ5ElAKEWN1clVzZUFwcGVh",
+          "cmFuY2VzGCggAygLMjUucm9tc2cuREJXYXJkUm9iZUluZm9JbmNyZW1lbnQu",
+          "Q3VyVXNlQXBwZWFyYW5jZXNFbnRyeRITCgZpc0luaXQYMiABKAhIAIgBARI6",
+          "Cg5saWtlQXBwZWFyYW5jZRg8IAEoCzIiLnJvbXNnLkludDY0UmVwZWF0ZWRG",
+          "aWVsZEluY3JlbWVudBIVCgh3YXJkcm9iZRhGIAEoA0gBiAEBGmMKGkFsbExp",
+          "Z2h0VXBBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgBIAEoBRI0CgV2YWx1ZRgC",
+          "IAEoCzIlLnJvbXNnLkRCQXBwZWFyYW5jZUluZm9GaWVsZEluY3JlbWVudDoC",
+          "OAEaXQoUQXBwZWFyYW5jZVBsYW5zRW50cnkSCwoDa2V5GAEgASgFEjQKBXZh",
+          "bHVlGAIgASgLMiUucm9tc2cuREJBcHBlYXJhbmNlUGxhbkZpZWxkSW5jcmVt",
+          "ZW50OgI4ARpYChpDdXJVc2VBcHBlYXJhbmNlQXR0cnNFbnRyeRILCgNrZXkY",
+          "ASABKAUSKQoFdmFsdWUYAiABKAsyGi5yb21zZy5JbnQzMkZpZWxkSW5jcmVt",
+          "ZW50OgI4ARpUChZDdXJVc2VBcHBlYXJhbmNlc0VudHJ5EgsKA2tleRgBIAEo",
+          "BRIpCgV2YWx1ZRgCIAEoCzIaLnJvbXNnLkludDMyRmllbGRJbmNyZW1lbnQ6",
+          "AjgBQgkKB19pc0luaXRCCwoJX3dhcmRyb2JlIqUGChZEQldpbGRBRktJbmZv",
+          "SW5jcmVtZW50Eg8KB3ZlcnNpb24YASABKAMSEwoLc3luY0FsbE1hcmsYAiAB",
+          "KAgSPQoPY3VycmVudFNuYXBzaG90GAogASgLMiQucm9tc2cuQUZLRHJvcFNu",
+          "YXBzaG90RmllbGRJbmNyZW1lbnQSTQoQZGFpbHlEcm9wUmVjb3JkcxgUIAMo",
+          "CzIzLnJvbXNnLkRCV2lsZEFGS0luZm9JbmNyZW1lbnQuRGFpbHlEcm9wUmVj",
+          "b3Jkc0VudHJ5EiMKFmhpZ2hNdWx0aXBsaWVyUGF1c2VkQXQYHiABKANIAIgB",
+          "ARImChloaWdoTXVsdGlwbGllclRpbWVTZWNvbmRzGCggASgDSAGIAQESIAoT",
+          "aXNIaWdoTWFnbmlmaWNhdGlvbhgyIAEoCEgCiAEBEhMKBmlzSW5pdBg8IAEo",
+          "CEgDiAEBEhgKC2lzU3VzcGVuZGVkGEYgASgISASIAQESPQoRbW9uc3RlckNv",
+          "bGxlY3Rpb24YUCABKAsyIi5yb21zZy5JbnQ2NFJlcGVhdGVkRmllbGRJbmNy",
+          "ZW1lbnQSPgoQcHJldmlvdXNTbmFwc2hvdBhaIAEoCzIkLnJvbXNnLkFGS0Ry",
+          "b3BTbmFwc2hvdEZpZWxkSW5jcmVtZW50EiIKFXN1bUhpZ2hNdWx0aXBsaWVy",
+          "VGltZRhkIAEoA0gFiAEBEhsKDnRvZGF5S2lsbENvdW50GG4gASgFSAaIAQEa",
+          "YAoVRGFpbHlEcm9wUmVjb3Jkc0VudHJ5EgsKA2tleRgBIAEoAxI2CgV2YWx1",
+          "ZRgCIAEoCzInLnJvbXNnLkRhaWx5QUZLRHJvcFJlY29yZEZpZWxkSW5jcmVt",
+          "ZW50OgI4AUIZChdfaGlnaE11bHRpcGxpZXJQYXVzZWRBdEIcChpfaGlnaE11",
+          "bHRpcGxpZXJUaW1lU2Vjb25kc0IWChRfaXNIaWdoTWFnbmlmaWNhdGlvbkIJ",
+          "CgdfaXNJbml0Qg4KDF9pc1N1c3BlbmRlZEIYChZfc3VtSGlnaE11bHRpcGxp",
+          "ZXJUaW1lQhEKD190b2RheUtpbGxDb3VudCI9ChVEQldpemFyZEluZm9JbmNy",
+          "ZW1lbnQSDwoHdmVyc2lvbhgBIAEoAxITCgtzeW5jQWxsTWFyaxgCIAEoCCLq",
+          "AQoZRnVuY3Rpb25PcGVuSW5mb0luY3JlbWVudBIPCgd2ZXJzaW9uGAEgASgD",
+          "EhMKC3N5bmNBbGxNYXJrGAIgASgIElIKEWZ1bmN0aW9uT3BlbkluZm9zGAog",
+          "AygLMjcucm9tc2cuRnVuY3Rpb25PcGVuSW5mb0luY3JlbWVudC5GdW5jdGlv",
+          "bk9wZW5JbmZvc0VudHJ5GlMKFkZ1bmN0aW9uT3BlbkluZm9zRW50cnkSCwoD",
+          "a2V5GAEgASgDEigKBXZhbHVlGAIgASgLMhkucm9tc2cuQm9vbEZpZWxkSW5j",
+          "cmVtZW50OgI4ASJCChpJbnZlbnRvcnlHcmlkUGxhbkluY3JlbWVudBIPCgd2",
+          "ZXJzaW9uGAEgASgDEhMKC3N5bmNBbGxNYXJrGAIgASgIIl4KHUFGS0Ryb3BT",
+          "bmFwc2hvdEZpZWxkSW5jcmVtZW50EiUKA2FsbBgBIAEoCzIWLnJvbXNnLkFG",
+          "S0Ryb3BTbmFwc2hvdEgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlIl4KHUFj",
+          "aGlldmVtZW50SW5mb0ZpZWxkSW5jcmVtZW50EiUKA2FsbBgBIAEoCzIWLnJv",
+          "bXNnLkFjaGlldmVtZW50SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVl",
+          "ImgKIkFjaGlldmVtZW50TGV2ZWxJbmZvRmllbGRJbmNyZW1lbnQSKgoDYWxs",
+          "GAEgASgLMhsucm9tc2cuQWNoaWV2ZW1lbnRMZXZlbEluZm9IABINCgNkZWwY",
+          "AyABKAhIAEIHCgV2YWx1ZSJxCitBZHZlbnR1cmVGdW5jdGlvbkluZm9SZXBl",
+          "YXRlZEZpZWxkSW5jcmVtZW50EjkKA2FsbBgBIAEoCzIqLnJvbXNnLkFkdmVu",
+          "dHVyZUZ1bmN0aW9uSW5mb1JlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiUgoj",
+          "QWR2ZW50dXJlRnVuY3Rpb25JbmZvUmVwZWF0ZWRPcmlnaW4SKwoFdmFsdWUY",
+          "ASADKAsyHC5yb21zZy5BZHZlbnR1cmVGdW5jdGlvbkluZm8iYgofQXJlYUNv",
+          "bmN1ck1hcEluZm9GaWVsZEluY3JlbWVudBInCgNhbGwYASABKAsyGC5yb21z",
+          "Zy5BcmVhQ29uY3VyTWFwSW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVl",
+          "IlAKFkFyZWFJbmZvRmllbGRJbmNyZW1lbnQSHgoDYWxsGAEgASgLMg8ucm9t",
+          "c2cuQXJlYUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJoCiJBdXRv",
+          "RGVjb21wb3NlU2V0dGluZ0ZpZWxkSW5jcmVtZW50EioKA2FsbBgBIAEoCzIb",
+          "LnJvbXNnLkF1dG9EZWNvbXBvc2VTZXR0aW5nSAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUieQovQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZFJlcGVhdGVk",
+          "RmllbGRJbmNyZW1lbnQSPQoDYWxsGAEgASgLMi4ucm9tc2cuQ2FzdWFsQmF0",
+          "dGxlSGlzdG9yeVJlY29yZFJlcGVhdGVkT3JpZ2luSABCBwoFdmFsdWUiWgon",
+          "Q2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZFJlcGVhdGVkT3JpZ2luEi8KBXZh",
+          "bHVlGAEgAygLMiAucm9tc2cuQ2FzdWFsQmF0dGxlSGlzdG9yeVJlY29yZCJi",
+          "Ch9DYXN1YWxCYXR0bGVTdGF0c0ZpZWxkSW5jcmVtZW50EicKA2FsbBgBIAEo",
+          "CzIYLnJvbXNnLkNhc3VhbEJhdHRsZVN0YXRzSAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUiTAoUQ2REYXRhRmllbGRJbmNyZW1lbnQSHAoDYWxsGAEgASgL",
+          "Mg0ucm9tc2cuQ2REYXRhSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiYAoe",
+          "REJBcHBlYXJhbmNlSW5mb0ZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIX",
+          "LnJvbXNnLkRCQXBwZWFyYW5jZUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2",
+          "YWx1ZSJgCh5EQkFwcGVhcmFuY2VQbGFuRmllbGRJbmNyZW1lbnQSJgoDYWxs",
+          "GAEgASgLMhcucm9tc2cuREJBcHBlYXJhbmNlUGxhbkgAEg0KA2RlbBgDIAEo",
+          "CEgAQgcKBXZhbHVlImYKIURCQ2FyZWVyU3BlY2lhbFNsb3RGaWVsZEluY3Jl",
+          "bWVudBIpCgNhbGwYASABKAsyGi5yb21zZy5EQkNhcmVlclNwZWNpYWxTbG90",
+          "SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiZgohREJEYWlseUFjdGl2aXR5",
+          "RGF0YUZpZWxkSW5jcmVtZW50EikKA2FsbBgBIAEoCzIaLnJvbXNnLkRCRGFp",
+          "bHlBY3Rpdml0eURhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJqCiNE",
+          "QkR1bmdlb25FbW9qaUluc3RhbGxGaWVsZEluY3JlbWVudBIrCgNhbGwYASAB",
+          "KAsyHC5yb21zZy5EQkR1bmdlb25FbW9qaUluc3RhbGxIABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZSJYChpEQkVtYmxlbVBsYW5GaWVsZEluY3JlbWVudBIi",
+          "CgNhbGwYASABKAsyEy5yb21zZy5EQkVtYmxlbVBsYW5IABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZSJgCh5EQkVxdWlwQ3JhZnRJbmZvRmllbGRJbmNyZW1l",
+          "bnQSJgoDYWxsGAEgASgLMhcucm9tc2cuREJFcXVpcENyYWZ0SW5mb0gAEg0K",
+          "A2RlbBgDIAEoCEgAQgcKBXZhbHVlIlYKGURCRXF1aXBQbGFuRmllbGRJbmNy",
+          "ZW1lbnQSIQoDYWxsGAEgASgLMhIucm9tc2cuREJFcXVpcFBsYW5IABINCgNk",
+          "ZWwYAyABKAhIAEIHCgV2YWx1ZSJsCiREQkdlbnJlTXlSZWNvbW1lbmRQbGFu",
+          "RmllbGRJbmNyZW1lbnQSLAoDYWxsGAEgASgLMh0ucm9tc2cuREJHZW5yZU15",
+          "UmVjb21tZW5kUGxhbkgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlInIKJ0RC",
+          "R2VucmVPdGhlclJlY29tbWVuZFBsYW5GaWVsZEluY3JlbWVudBIvCgNhbGwY",
+          "ASABKAsyIC5yb21zZy5EQkdlbnJlT3RoZXJSZWNvbW1lbmRQbGFuSAASDQoD",
+          "ZGVsGAMgASgISABCBwoFdmFsdWUiZAogREJHdWlsZENhdFNob3BJbmZvRmll",
+          "bGRJbmNyZW1lbnQSKAoDYWxsGAEgASgLMhkucm9tc2cuREJHdWlsZENhdFNo",
+          "b3BJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiaQonREJJbmN1YmF0",
+          "ZUhpc3RvcnlSZXBlYXRlZEZpZWxkSW5jcmVtZW50EjUKA2FsbBgBIAEoCzIm",
+          "LnJvbXNnLkRCSW5jdWJhdGVIaXN0b3J5UmVwZWF0ZWRPcmlnaW5IAEIHCgV2",
+          "YWx1ZSJKCh9EQkluY3ViYXRlSGlzdG9yeVJlcGVhdGVkT3JpZ2luEicKBXZh",
+          "bHVlGAEgAygLMhgucm9tc2cuREJJbmN1YmF0ZUhpc3RvcnkiTgoVREJNb3Vu",
+          "dEZpZWxkSW5jcmVtZW50Eh0KA2FsbBgBIAEoCzIOLnJvbXNnLkRCTW91bnRI",
+          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJcChxEQk11bHRpRHVuZ2VvbkZp",
+          "ZWxkSW5jcmVtZW50EiQKA2FsbBgBIAEoCzIVLnJvbXNnLkRCTXVsdGlEdW5n",
+          "ZW9uSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiWAoaREJPZGluU3RhdHVl",
+          "RmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMucm9tc2cuREJPZGluU3Rh",
+          "dHVlSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiVAoYREJQYWNrSW5mb0Zp",
+          "ZWxkSW5jcmVtZW50EiAKA2FsbBgBIAEoCzIRLnJvbXNnLkRCUGFja0luZm9I",
+          "ABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJoCiJEQlBlcnNvbmFsVW5sb2Nr",
+          "SW5mb0ZpZWxkSW5jcmVtZW50EioKA2FsbBgBIAEoCzIbLnJvbXNnLkRCUGVy",
+          "c29uYWxVbmxvY2tJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiXAoc",
+          "REJQZXRTZXRVcFBsYW5GaWVsZEluY3JlbWVudBIkCgNhbGwYASABKAsyFS5y",
+          "b21zZy5EQlBldFNldFVwUGxhbkgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVl",
+          "ImQKIERCU2Vhc29uVGFsZW50Tm9kZUZpZWxkSW5jcmVtZW50EigKA2FsbBgB",
+          "IAEoCzIZLnJvbXNnLkRCU2Vhc29uVGFsZW50Tm9kZUgAEg0KA2RlbBgDIAEo",
+          "CEgAQgcKBXZhbHVlIlQKGERCU2xvdEluZm9GaWVsZEluY3JlbWVudBIgCgNh",
+          "bGwYASABKAsyES5yb21zZy5EQlNsb3RJbmZvSAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUiWgobREJTdG9yYWdlUGFja0ZpZWxkSW5jcmVtZW50EiMKA2Fs",
+          "bBgBIAEoCzIULnJvbXNnLkRCU3RvcmFnZVBhY2tIABINCgNkZWwYAyABKAhI",
+          "AEIHCgV2YWx1ZSJiCh9EQlN0b3JhZ2VQbGFuSW5mb0ZpZWxkSW5jcmVtZW50",
+          "EicKA2FsbBgBIAEoCzIYLnJvbXNnLkRCU3RvcmFnZVBsYW5JbmZvSAASDQoD",
+          "ZGVsGAMgASgISABCBwoFdmFsdWUiZAogRGFpbHlBRktEcm9wUmVjb3JkRmll",
+          "bGRJbmNyZW1lbnQSKAoDYWxsGAEgASgLMhkucm9tc2cuRGFpbHlBRktEcm9w",
+          "UmVjb3JkSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiagojRmlyc3RIZWFy",
+          "dFRhc2tDZmdEYXRhRmllbGRJbmNyZW1lbnQSKwoDYWxsGAEgASgLMhwucm9t",
+          "c2cuRmlyc3RIZWFydFRhc2tDZmdEYXRhSAASDQoDZGVsGAMgASgISABCBwoF",
+          "dmFsdWUiWgobR2VucmVDb2RlSW5mb0ZpZWxkSW5jcmVtZW50EiMKA2FsbBgB",
+          "IAEoCzIULnJvbXNnLkdlbnJlQ29kZUluZm9IABINCgNkZWwYAyABKAhIAEIH",
+          "CgV2YWx1ZSJSChdHZW5yZUluZm9GaWVsZEluY3JlbWVudBIfCgNhbGwYASAB",
+          "KAsyEC5yb21zZy5HZW5yZUluZm9IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
+          "ZSJiCh9HdWlsZE9mZmljYWxSaWdodEZpZWxkSW5jcmVtZW50EicKA2FsbBgB",
+          "IAEoCzIYLnJvbXNnLkd1aWxkT2ZmaWNhbFJpZ2h0SAASDQoDZGVsGAMgASgI",
+          "SABCBwoFdmFsdWUiZAogSGlzdG9yeUF1Y3Rpb25JdGVtRmllbGRJbmNyZW1l",
+          "bnQSKAoDYWxsGAEgASgLMhkucm9tc2cuSGlzdG9yeUF1Y3Rpb25JdGVtSAAS",
+          "DQoDZGVsGAMgASgISABCBwoFdmFsdWUiXgodTGlicmFyeUNhcmRJbmZvRmll",
+          "bGRJbmNyZW1lbnQSJQoDYWxsGAEgASgLMhYucm9tc2cuTGlicmFyeUNhcmRJ",
+          "bmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiZAogTGlicmFyeU1vbnN0",
+          "ZXJJbmZvRmllbGRJbmNyZW1lbnQSKAoDYWxsGAEgASgLMhkucm9tc2cuTGli",
+          "cmFyeU1vbnN0ZXJJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiXgod",
+          "TGlicmFyeVBhZ2VJbmZvRmllbGRJbmNyZW1lbnQSJQoDYWxsGAEgASgLMhYu",
+          "cm9tc2cuTGlicmFyeVBhZ2VJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFs",
+          "dWUiWAoaTG9uZ0xvbmdQYWlyRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgL",
+          "MhMucm9tc2cuTG9uZ0xvbmdQYWlySAASDQoDZGVsGAMgASgISABCBwoFdmFs",
+          "dWUibgolTG90dGVyeU1vZHVsZURhaWx5Q291bnRGaWVsZEluY3JlbWVudBIt",
+          "CgNhbGwYASABKAsyHi5yb21zZy5Mb3R0ZXJ5TW9kdWxlRGFpbHlDb3VudEgA",
+          "Eg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImIKH0xvdHRlcnlQaXR5UmVjb3Jk",
+          "RmllbGRJbmNyZW1lbnQSJwoDYWxsGAEgASgLMhgucm9tc2cuTG90dGVyeVBp",
+          "dHlSZWNvcmRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJeCh1Mb3R0ZXJ5",
+          "UG9vbERhdGFGaWVsZEluY3JlbWVudBIlCgNhbGwYASABKAsyFi5yb21zZy5M",
+          "b3R0ZXJ5UG9vbERhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJmCiFN",
+          "ZWRpY2luZXNBdXRvVXNlU2V0RmllbGRJbmNyZW1lbnQSKQoDYWxsGAEgASgL",
+          "Mhoucm9tc2cuTWVkaWNpbmVzQXV0b1VzZVNldEgAEg0KA2RlbBgDIAEoCEgA",
+          "QgcKBXZhbHVlIlIKF01vdW50SW5mb0ZpZWxkSW5jcmVtZW50Eh8KA2FsbBgB",
+          "IAEoCzIQLnJvbXNnLk1vdW50SW5mb0gAEg0KA2RlbBgDIAEoCEgAQgcKBXZh",
+          "bHVlImAKHlBhcmFnb25MZXZlbFJ1bmVGaWVsZEluY3JlbWVudBImCgNhbGwY",
+          "ASABKAsyFy5yb21zZy5QYXJhZ29uTGV2ZWxSdW5lSAASDQoDZGVsGAMgASgI",
+          "SABCBwoFdmFsdWUiWAoaUGVyc29uYWxJbmZvRmllbGRJbmNyZW1lbnQSIgoD",
+          "YWxsGAEgASgLMhMucm9tc2cuUGVyc29uYWxJbmZvSAASDQoDZGVsGAMgASgI",
+          "SABCBwoFdmFsdWUiTgoVUGV0RGF0YUZpZWxkSW5jcmVtZW50Eh0KA2FsbBgB",
+          "IAEoCzIOLnJvbXNnLlBldERhdGFIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
+          "ZSJkCiBQbGF5ZXJBY3Rpdml0eUluZm9GaWVsZEluY3JlbWVudBIoCgNhbGwY",
+          "ASABKAsyGS5yb21zZy5QbGF5ZXJBY3Rpdml0eUluZm9IABINCgNkZWwYAyAB",
+          "KAhIAEIHCgV2YWx1ZSJuCiVQbGF5ZXJBY3Rpdml0eVR5cGVTdGF0ZUZpZWxk",
+          "SW5jcmVtZW50Ei0KA2FsbBgBIAEoCzIeLnJvbXNnLlBsYXllckFjdGl2aXR5",
+          "VHlwZVN0YXRlSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiVgoZUGxheWVy",
+          "SG9ub3JGaWVsZEluY3JlbWVudBIhCgNhbGwYASABKAsyEi5yb21zZy5QbGF5",
+          "ZXJIb25vckgAEg0KA2RlbBgDIAEoCEgAQgcKBXZhbHVlImcKJlF1aWNrVXNl",
+          "U2F2ZUluZm9SZXBlYXRlZEZpZWxkSW5jcmVtZW50EjQKA2FsbBgBIAEoCzIl",
+          "LnJvbXNnLlF1aWNrVXNlU2F2ZUluZm9SZXBlYXRlZE9yaWdpbkgAQgcKBXZh",
+          "bHVlIkgKHlF1aWNrVXNlU2F2ZUluZm9SZXBlYXRlZE9yaWdpbhImCgV2YWx1",
+          "ZRgBIAMoCzIXLnJvbXNnLlF1aWNrVXNlU2F2ZUluZm8iWAoaUmVzdHJpY3RJ",
+          "bmZvRmllbGRJbmNyZW1lbnQSIgoDYWxsGAEgASgLMhMucm9tc2cuUmVzdHJp",
+          "Y3RJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUiYAoeU2Vhc29uVGFs",
+          "ZW50UGxhbkZpZWxkSW5jcmVtZW50EiYKA2FsbBgBIAEoCzIXLnJvbXNnLlNl",
+          "YXNvblRhbGVudFBsYW5IABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJlCiVT",
+          "aG9ydGN1dEJhckluZm9SZXBlYXRlZEZpZWxkSW5jcmVtZW50EjMKA2FsbBgB",
+          "IAEoCzIkLnJvbXNnLlNob3J0Y3V0QmFySW5mb1JlcGVhdGVkT3JpZ2luSABC",
+          "BwoFdmFsdWUiRgodU2hvcnRjdXRCYXJJbmZvUmVwZWF0ZWRPcmlnaW4SJQoF",
+          "dmFsdWUYASADKAsyFi5yb21zZy5TaG9ydGN1dEJhckluZm8iagojU29jaWFs",
+          "T3V0Zml0Q29udGFpbmVyRmllbGRJbmNyZW1lbnQSKwoDYWxsGAEgASgLMhwu",
+          "cm9tc2cuU29jaWFsT3V0Zml0Q29udGFpbmVySAASDQoDZGVsGAMgASgISABC",
+          "BwoFdmFsdWUiYgofU29jaWFsT3V0Zml0RXF1aXBGaWVsZEluY3JlbWVudBIn",
+          "CgNhbGwYASABKAsyGC5yb21zZy5Tb2NpYWxPdXRmaXRFcXVpcEgAEg0KA2Rl",
+          "bBgDIAEoCEgAQgcKBXZhbHVlIlAKFlRhc2tJbmZvRmllbGRJbmNyZW1lbnQS",
+          "HgoDYWxsGAEgASgLMg8ucm9tc2cuVGFza0luZm9IABINCgNkZWwYAyABKAhI",
+          "AEIHCgV2YWx1ZSJoCiJUZXJyaXRvcnlGYXRpZ3VlSW5mb0ZpZWxkSW5jcmVt",
+          "ZW50EioKA2FsbBgBIAEoCzIbLnJvbXNnLlRlcnJpdG9yeUZhdGlndWVJbmZv",
+          "SAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUicAomREJNdWx0aUR1bmdlb25I",
+          "b25vclN0YXRlRmllbGRJbmNyZW1lbnQSLgoDYWxsGAEgASgOMh8ucm9tc2cu",
+          "REJNdWx0aUR1bmdlb25Ib25vclN0YXRlSAASDQoDZGVsGAMgASgISABCBwoF",
+          "dmFsdWUiZAogREJTZWFzb25SZWZpbmVTbG90RmllbGRJbmNyZW1lbnQSKAoD",
+          "YWxsGAEgASgLMhkucm9tc2cuREJTZWFzb25SZWZpbmVTbG90SAASDQoDZGVs",
+          "GAMgASgISABCBwoFdmFsdWUiagojREJTdG9yYWdlUGFja0NhcmRJbmZvRmll",
+          "bGRJbmNyZW1lbnQSKwoDYWxsGAEgASgLMhwucm9tc2cuREJTdG9yYWdlUGFj",
+          "a0NhcmRJbmZvSAASDQoDZGVsGAMgASgISABCBwoFdmFsdWUibAokQ2hpY2tl",
+          "blNlYXNvblN0YXRpc3RpY0ZpZWxkSW5jcmVtZW50EiwKA2FsbBgBIAEoCzId",
+          "LnJvbXNnLkNoaWNrZW5TZWFzb25TdGF0aXN0aWNIABINCgNkZWwYAyABKAhI",
+          "AEIHCgV2YWx1ZSJiCh9DaGlja2VuVXBkYXRlRGF0YUZpZWxkSW5jcmVtZW50",
+          "EicKA2FsbBgBIAEoCzIYLnJvbXNnLkNoaWNrZW5VcGRhdGVEYXRhSAASDQoD",
+          "ZGVsGAMgASgISABCBwoFdmFsdWUicgonRHJhZ29uSXNsYW5kSGlzdG9yeVJl",
+          "Y29yZEZpZWxkSW5jcmVtZW50Ei8KA2FsbBgBIAEoCzIgLnJvbXNnLkRyYWdv",
+          "bklzbGFuZEhpc3RvcnlSZWNvcmRIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1",
+          "ZSJ2CilEcmFnb25Jc2xhbmRTZWFzb25TdGF0aXN0aWNGaWVsZEluY3JlbWVu",
+          "dBIxCgNhbGwYASABKAsyIi5yb21zZy5EcmFnb25Jc2xhbmRTZWFzb25TdGF0",
+          "aXN0aWNIABINCgNkZWwYAyABKAhIAEIHCgV2YWx1ZSJqCiNEQkNoaWNrZW5D",
+          "YXJlZXJSZWNvcmRGaWVsZEluY3JlbWVudBIrCgNhbGwYASABKAsyHC5yb21z",
+          "Zy5EQkNoaWNrZW5DYXJlZXJSZWNvcmRIABINCgNkZWwYAyABKAhIAEIHCgV2",
+          "YWx1ZSqOAQoTRVBlcnNvbmFsRWRpdG9yVHlwZRIcChhFUGVyc29uYWxFZGl0",
+          "b3JUeXBlX05vbmUQABIeChpFUGVyc29uYWxFZGl0b3JUeXBlX0RlY2FscxAB",
+          "EhwKGEVQZXJzb25hbEVkaXRvclR5cGVfUm9sZRACEhsKF0VQZXJzb25hbEVk",
+          "aXRvclR5cGVfUGV0EANiBnByb3RvMw=="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBaseReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGCommonIncrementReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPackReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGSkillGrowthIncrementReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.EPersonalEditorType), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -1259,7 +1289,7 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureCardLibraryInfoIncrement), global::Romsg.AdventureCardLibraryInfoIncrement.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.AdventureProgressIncrement), global::Romsg.AdventureProgressIncrement.Parser, new[]{ "AdventureId", "TriggerTimes" }, new[]{ "AdventureId", "TriggerTimes" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanIncrement), global::Romsg.DBEmblemPlanIncrement.Parser, new[]{ "PlanName", "Power", "SetUpEmblem" }, new[]{ "PlanName" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfoIncrement), global::Romsg.DBEquipInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, new[]{ "CurrentEquipPlan", "Inited", "RefineEffectLv" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipInfoIncrement), global::Romsg.DBEquipInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CraftInfo", "CraftRankCount", "CurrentEquipPlan", "EquipPlans", "Inited", "Items", "ItemsRefine", "ItemsStrength", "RefineEffectLv", "RefineLuckyAdd" }, new[]{ "CurrentEquipPlan", "Inited", "RefineEffectLv" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordIncrement), global::Romsg.DBChickenCareerRecordIncrement.Parser, new[]{ "UseTimes", "FirstPlaceCount", "MaxRecordValues" }, new[]{ "UseTimes", "FirstPlaceCount" }, null, null, new pbr::GeneratedClrTypeInfo[] { new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordIncrement.Types.maxRecordValuesFieldIncrement), global::Romsg.DBChickenCareerRecordIncrement.Types.maxRecordValuesFieldIncrement.Parser, new[]{ "All", "Inc", "Del" }, new[]{ "Value" }, null, null, null),
           null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanIncrement), global::Romsg.DBEquipPlanIncrement.Parser, new[]{ "ItemsEquipGrid", "PlanName" }, new[]{ "PlanName" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
@@ -1297,11 +1327,11 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBBattleGloryInfoIncrement), global::Romsg.DBBattleGloryInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CurRankId", "DayGainScore", "IsSpecialRank", "RankRewardReceiveInfo" }, new[]{ "CurRankId", "DayGainScore", "IsSpecialRank" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCareerSpecialIncrement), global::Romsg.DBCareerSpecialIncrement.Parser, new[]{ "Version", "SyncAllMark", "MountsSlot", "PendantSlot" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCasualBattleInfoIncrement), global::Romsg.DBCasualBattleInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "BestRecord", "LifetimeTotal", "Mmr", "RecentRecords" }, new[]{ "Mmr" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfoIncrement), global::Romsg.DBChickenInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CareerLibrary", "CareerRecords", "ChickenTimes", "RankId", "SeasonStatistic", "SkillLibrary", "SoloStatisticsTime", "StatisticsTime", "UpdateData" }, new[]{ "ChickenTimes", "RankId" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenInfoIncrement), global::Romsg.DBChickenInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CareerLibrary", "CareerRecords", "ChickenTimes", "RankId", "SeasonStatistic", "SkillLibrary", "SoloStatisticsTime", "StatisticsTime", "UpdateData" }, new[]{ "ChickenTimes", "RankId" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBClimTowerIncrement), global::Romsg.DBClimTowerIncrement.Parser, new[]{ "Version", "SyncAllMark", "ChallengeTime", "CompleteTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "PetIds", "RemainDuration", "RewardRecord", "ServerFirstPassClaimedLayer" }, new[]{ "ChallengeTime", "CompleteTime", "CurDay", "IsCanSweep", "IsNewbeeInit", "LastLayerConfID", "LayerConfID", "RemainDuration", "ServerFirstPassClaimedLayer" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityInfoIncrement), global::Romsg.DBDailyActivityInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "ActivityData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfoIncrement), global::Romsg.DBDragonIslandInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, new[]{ "RankId" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfoIncrement), global::Romsg.DBEmblemInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CurrentPlan", "EmblePlans", "Inited" }, new[]{ "CurrentPlan", "Inited" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDragonIslandInfoIncrement), global::Romsg.DBDragonIslandInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "RankAwardClaimed", "RankId", "RecentRecords", "SeasonStatistic" }, new[]{ "RankId" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemInfoIncrement), global::Romsg.DBEmblemInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CurrentPlan", "EmblePlans", "Inited" }, new[]{ "CurrentPlan", "Inited" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiInfoIncrement), global::Romsg.DBEmojiInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "DungeonEmojiInstalls", "EmojiExpireTime", "EmojiInfo" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmojiPlayInfoIncrement), global::Romsg.DBEmojiPlayInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "EmojiCollections", "EmojiUnlocks", "IdleEmojiID" }, new[]{ "IdleEmojiID" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBFirstHeartTaskActivityDataIncrement), global::Romsg.DBFirstHeartTaskActivityDataIncrement.Parser, new[]{ "Version", "SyncAllMark", "ActivityData", "GetLvTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
@@ -1313,10 +1343,10 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLibraryInfoIncrement), global::Romsg.DBLibraryInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "Cards", "Monsters", "OverviewTheme", "Pages" }, new[]{ "OverviewTheme" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBLotteryDataIncrement), global::Romsg.DBLotteryDataIncrement.Parser, new[]{ "Version", "SyncAllMark", "DailyRecord", "LotteryPool", "PityRecords" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMountsInfoIncrement), global::Romsg.DBMountsInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "MountIds", "Mounts" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfoIncrement), global::Romsg.DBMultiDungeonInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, new[]{ "FirstSetted", "JobPosition" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonInfoIncrement), global::Romsg.DBMultiDungeonInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "DungeonInfo", "FirstSetted", "JobPosition", "MultiDungeonUnlockIndex" }, new[]{ "FirstSetted", "JobPosition" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBNewActivityInfoIncrement), global::Romsg.DBNewActivityInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "ActivityInfo", "ActivityTypeState", "NewActivities" }, new[]{ "NewActivities" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfoIncrement), global::Romsg.DBOnePieceInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevelIncrement), global::Romsg.DBParagonLevelIncrement.Parser, new[]{ "Version", "SyncAllMark", "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, new[]{ "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBOnePieceInfoIncrement), global::Romsg.DBOnePieceInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "DungeonMinPassTime", "NpcPunishTime" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBParagonLevelIncrement), global::Romsg.DBParagonLevelIncrement.Parser, new[]{ "Version", "SyncAllMark", "ActiveGroup", "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower", "Runegroup" }, new[]{ "Exp", "ExtraAdd", "LeftPoints", "Lv", "LvPower" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPersonalInfoIncrement), global::Romsg.DBPersonalInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CurPlanId", "PlanInfos", "UnlockInfos", "UpvoteTimes" }, new[]{ "CurPlanId" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBPetInfoIncrement), global::Romsg.DBPetInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationHistory", "IncubationLv", "IncubationSlot", "Inited", "ListPet", "OnOpenUIRoomLv", "Pets", "SetupPlans", "SkipAnim" }, new[]{ "CurrentPlan", "IncubationCount", "IncubationExp", "IncubationLv", "Inited", "OnOpenUIRoomLv", "Pets", "SkipAnim" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBQuestionnaireDataIncrement), global::Romsg.DBQuestionnaireDataIncrement.Parser, new[]{ "Version", "SyncAllMark" }, null, null, null, null),
@@ -1325,7 +1355,7 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleGuildInfoIncrement), global::Romsg.DBRoleGuildInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "ActiveRewardReceived", "CantBeInvited", "CatShopInfo", "GuildIcon", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "HonorOfficial", "Id", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Right", "Status" }, new[]{ "CantBeInvited", "GuildId", "GuildLeaderId", "GuildLeaderJob", "GuildLeaderName", "GuildName", "HistoryContribute", "HonorOfficial", "Id", "IsCatShopAllSubmit", "LastGuildId", "MultiApplicationTime", "Official", "PunishTime", "Status" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBRoleSiegeDataIncrement), global::Romsg.DBRoleSiegeDataIncrement.Parser, new[]{ "Version", "SyncAllMark", "FatigueInfo", "GuildValorPoints", "HistoryHonor", "HonorPoints", "IsRoyalQualification", "IsSeniorQualification", "ValorPoints" }, new[]{ "HonorPoints", "IsRoyalQualification", "IsSeniorQualification", "ValorPoints" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonTalentIncrement), global::Romsg.DBSeasonTalentIncrement.Parser, new[]{ "Version", "SyncAllMark", "Ro3DefineSyncVersion", "Plan", "UnlockedTrees", "UnlockedNode", "TalentNodes", "BattleOathLevel", "BattleOathMaxLevel", "CurPlanId" }, new[]{ "Ro3DefineSyncVersion", "BattleOathLevel", "BattleOathMaxLevel", "CurPlanId" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, null, null, }),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBShopInfoIncrement), global::Romsg.DBShopInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CollectCommodities", "CommodityBuyTimes", "ShoppingCartProtocolVersion" }, new[]{ "ShoppingCartProtocolVersion" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBShopInfoIncrement), global::Romsg.DBShopInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CollectCommodities", "CommodityBuyTimes", "ShoppingCartProtocolVersion" }, new[]{ "ShoppingCartProtocolVersion" }, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSocialOutfitIncrement), global::Romsg.DBSocialOutfitIncrement.Parser, new[]{ "Version", "SyncAllMark", "SocialOutfitContainer", "SocialOutfitEquip" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStageRewardInfoIncrement), global::Romsg.DBStageRewardInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "AllStageRewardsFinished" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStallsInfoIncrement), global::Romsg.DBStallsInfoIncrement.Parser, new[]{ "Version", "SyncAllMark", "CurTax", "NeedNotify", "StallEndTs", "StallsSceneID", "WeekMoney" }, new[]{ "NeedNotify", "StallEndTs", "StallsSceneID" }, null, null, null),
@@ -1351,19 +1381,12 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CasualBattleHistoryRecordRepeatedOrigin), global::Romsg.CasualBattleHistoryRecordRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CasualBattleStatsFieldIncrement), global::Romsg.CasualBattleStatsFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.CdDataFieldIncrement), global::Romsg.CdDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChickenSeasonStatisticRepeatedFieldIncrement), global::Romsg.ChickenSeasonStatisticRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChickenSeasonStatisticRepeatedOrigin), global::Romsg.ChickenSeasonStatisticRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChickenUpdateDataRepeatedFieldIncrement), global::Romsg.ChickenUpdateDataRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChickenUpdateDataRepeatedOrigin), global::Romsg.ChickenUpdateDataRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearanceInfoFieldIncrement), global::Romsg.DBAppearanceInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBAppearancePlanFieldIncrement), global::Romsg.DBAppearancePlanFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBCareerSpecialSlotFieldIncrement), global::Romsg.DBCareerSpecialSlotFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordRepeatedFieldIncrement), global::Romsg.DBChickenCareerRecordRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordRepeatedOrigin), global::Romsg.DBChickenCareerRecordRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDailyActivityDataFieldIncrement), global::Romsg.DBDailyActivityDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBDungeonEmojiInstallFieldIncrement), global::Romsg.DBDungeonEmojiInstallFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanRepeatedFieldIncrement), global::Romsg.DBEmblemPlanRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanRepeatedOrigin), global::Romsg.DBEmblemPlanRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEmblemPlanFieldIncrement), global::Romsg.DBEmblemPlanFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipCraftInfoFieldIncrement), global::Romsg.DBEquipCraftInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBEquipPlanFieldIncrement), global::Romsg.DBEquipPlanFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGenreMyRecommendPlanFieldIncrement), global::Romsg.DBGenreMyRecommendPlanFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
@@ -1382,10 +1405,6 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackFieldIncrement), global::Romsg.DBStoragePackFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePlanInfoFieldIncrement), global::Romsg.DBStoragePlanInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DailyAFKDropRecordFieldIncrement), global::Romsg.DailyAFKDropRecordFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecordRepeatedFieldIncrement), global::Romsg.DragonIslandHistoryRecordRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecordRepeatedOrigin), global::Romsg.DragonIslandHistoryRecordRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandSeasonStatisticRepeatedFieldIncrement), global::Romsg.DragonIslandSeasonStatisticRepeatedFieldIncrement.Parser, new[]{ "All" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandSeasonStatisticRepeatedOrigin), global::Romsg.DragonIslandSeasonStatisticRepeatedOrigin.Parser, new[]{ "Value" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.FirstHeartTaskCfgDataFieldIncrement), global::Romsg.FirstHeartTaskCfgDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreCodeInfoFieldIncrement), global::Romsg.GenreCodeInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GenreInfoFieldIncrement), global::Romsg.GenreInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
@@ -1418,7 +1437,12 @@ public static partial class MGDBIncrementReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TerritoryFatigueInfoFieldIncrement), global::Romsg.TerritoryFatigueInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBMultiDungeonHonorStateFieldIncrement), global::Romsg.DBMultiDungeonHonorStateFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBSeasonRefineSlotFieldIncrement), global::Romsg.DBSeasonRefineSlotFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfoFieldIncrement), global::Romsg.DBStoragePackCardInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBStoragePackCardInfoFieldIncrement), global::Romsg.DBStoragePackCardInfoFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChickenSeasonStatisticFieldIncrement), global::Romsg.ChickenSeasonStatisticFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChickenUpdateDataFieldIncrement), global::Romsg.ChickenUpdateDataFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandHistoryRecordFieldIncrement), global::Romsg.DragonIslandHistoryRecordFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DragonIslandSeasonStatisticFieldIncrement), global::Romsg.DragonIslandSeasonStatisticFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBChickenCareerRecordFieldIncrement), global::Romsg.DBChickenCareerRecordFieldIncrement.Parser, new[]{ "All", "Del" }, new[]{ "Value" }, null, null, null)
         }));
   }
 
@@ -2150,10 +2174,10 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
     equipPlans_ = other.equipPlans_.Clone();
     inited_ = other.inited_;
     items_ = other.items_.Clone();
-    itemsRefine_ = other.itemsRefine_ != null ? other.itemsRefine_.Clone() : null;
-    itemsStrength_ = other.itemsStrength_ != null ? other.itemsStrength_.Clone() : null;
+    itemsRefine_ = other.itemsRefine_.Clone();
+    itemsStrength_ = other.itemsStrength_.Clone();
     refineEffectLv_ = other.refineEffectLv_;
-    refineLuckyAdd_ = other.refineLuckyAdd_ != null ? other.refineLuckyAdd_.Clone() : null;
+    refineLuckyAdd_ = other.refineLuckyAdd_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -2252,21 +2276,19 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
   }
 
   public const int ItemsRefineFieldNumber = 70;
-  private global::Romsg.Int32RepeatedFieldIncrement itemsRefine_;
-  public global::Romsg.Int32RepeatedFieldIncrement ItemsRefine {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_itemsRefine_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 562);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> itemsRefine_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> ItemsRefine {
     get { return itemsRefine_; }
-    set {
-      itemsRefine_ = value;
-    }
   }
 
   public const int ItemsStrengthFieldNumber = 80;
-  private global::Romsg.Int32RepeatedFieldIncrement itemsStrength_;
-  public global::Romsg.Int32RepeatedFieldIncrement ItemsStrength {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_itemsStrength_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 642);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> itemsStrength_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> ItemsStrength {
     get { return itemsStrength_; }
-    set {
-      itemsStrength_ = value;
-    }
   }
 
   public const int RefineEffectLvFieldNumber = 90;
@@ -2290,12 +2312,11 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
   }
 
   public const int RefineLuckyAddFieldNumber = 100;
-  private global::Romsg.Int32RepeatedFieldIncrement refineLuckyAdd_;
-  public global::Romsg.Int32RepeatedFieldIncrement RefineLuckyAdd {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_refineLuckyAdd_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 802);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> refineLuckyAdd_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> RefineLuckyAdd {
     get { return refineLuckyAdd_; }
-    set {
-      refineLuckyAdd_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -2317,10 +2338,10 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
     if (!EquipPlans.Equals(other.EquipPlans)) return false;
     if (Inited != other.Inited) return false;
     if (!Items.Equals(other.Items)) return false;
-    if (!object.Equals(ItemsRefine, other.ItemsRefine)) return false;
-    if (!object.Equals(ItemsStrength, other.ItemsStrength)) return false;
+    if (!ItemsRefine.Equals(other.ItemsRefine)) return false;
+    if (!ItemsStrength.Equals(other.ItemsStrength)) return false;
     if (RefineEffectLv != other.RefineEffectLv) return false;
-    if (!object.Equals(RefineLuckyAdd, other.RefineLuckyAdd)) return false;
+    if (!RefineLuckyAdd.Equals(other.RefineLuckyAdd)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -2334,10 +2355,10 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
     hash ^= EquipPlans.GetHashCode();
     if (HasInited) hash ^= Inited.GetHashCode();
     hash ^= Items.GetHashCode();
-    if (itemsRefine_ != null) hash ^= ItemsRefine.GetHashCode();
-    if (itemsStrength_ != null) hash ^= ItemsStrength.GetHashCode();
+    hash ^= ItemsRefine.GetHashCode();
+    hash ^= ItemsStrength.GetHashCode();
     if (HasRefineEffectLv) hash ^= RefineEffectLv.GetHashCode();
-    if (refineLuckyAdd_ != null) hash ^= RefineLuckyAdd.GetHashCode();
+    hash ^= RefineLuckyAdd.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -2373,22 +2394,13 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
       output.WriteBool(Inited);
     }
     items_.WriteTo(ref output, _map_items_codec);
-    if (itemsRefine_ != null) {
-      output.WriteRawTag(178, 4);
-      output.WriteMessage(ItemsRefine);
-    }
-    if (itemsStrength_ != null) {
-      output.WriteRawTag(130, 5);
-      output.WriteMessage(ItemsStrength);
-    }
+    itemsRefine_.WriteTo(ref output, _map_itemsRefine_codec);
+    itemsStrength_.WriteTo(ref output, _map_itemsStrength_codec);
     if (HasRefineEffectLv) {
       output.WriteRawTag(208, 5);
       output.WriteInt32(RefineEffectLv);
     }
-    if (refineLuckyAdd_ != null) {
-      output.WriteRawTag(162, 6);
-      output.WriteMessage(RefineLuckyAdd);
-    }
+    refineLuckyAdd_.WriteTo(ref output, _map_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -2412,18 +2424,12 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
       size += 2 + 1;
     }
     size += items_.CalculateSize(_map_items_codec);
-    if (itemsRefine_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(ItemsRefine);
-    }
-    if (itemsStrength_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(ItemsStrength);
-    }
+    size += itemsRefine_.CalculateSize(_map_itemsRefine_codec);
+    size += itemsStrength_.CalculateSize(_map_itemsStrength_codec);
     if (HasRefineEffectLv) {
       size += 2 + pb::CodedOutputStream.ComputeInt32Size(RefineEffectLv);
     }
-    if (refineLuckyAdd_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(RefineLuckyAdd);
-    }
+    size += refineLuckyAdd_.CalculateSize(_map_refineLuckyAdd_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -2450,27 +2456,12 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
       Inited = other.Inited;
     }
     items_.MergeFrom(other.items_);
-    if (other.itemsRefine_ != null) {
-      if (itemsRefine_ == null) {
-        ItemsRefine = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      ItemsRefine.MergeFrom(other.ItemsRefine);
-    }
-    if (other.itemsStrength_ != null) {
-      if (itemsStrength_ == null) {
-        ItemsStrength = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      ItemsStrength.MergeFrom(other.ItemsStrength);
-    }
+    itemsRefine_.MergeFrom(other.itemsRefine_);
+    itemsStrength_.MergeFrom(other.itemsStrength_);
     if (other.HasRefineEffectLv) {
       RefineEffectLv = other.RefineEffectLv;
     }
-    if (other.refineLuckyAdd_ != null) {
-      if (refineLuckyAdd_ == null) {
-        RefineLuckyAdd = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      RefineLuckyAdd.MergeFrom(other.RefineLuckyAdd);
-    }
+    refineLuckyAdd_.MergeFrom(other.refineLuckyAdd_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -2522,17 +2513,11 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
           break;
         }
         case 562: {
-          if (itemsRefine_ == null) {
-            ItemsRefine = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(ItemsRefine);
+          itemsRefine_.AddEntriesFrom(ref input, _map_itemsRefine_codec);
           break;
         }
         case 642: {
-          if (itemsStrength_ == null) {
-            ItemsStrength = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(ItemsStrength);
+          itemsStrength_.AddEntriesFrom(ref input, _map_itemsStrength_codec);
           break;
         }
         case 720: {
@@ -2540,10 +2525,7 @@ public sealed partial class DBEquipInfoIncrement : pb::IMessage<DBEquipInfoIncre
           break;
         }
         case 802: {
-          if (refineLuckyAdd_ == null) {
-            RefineLuckyAdd = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(RefineLuckyAdd);
+          refineLuckyAdd_.AddEntriesFrom(ref input, _map_refineLuckyAdd_codec);
           break;
         }
       }
@@ -8797,15 +8779,15 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
     _hasBits0 = other._hasBits0;
     version_ = other.version_;
     syncAllMark_ = other.syncAllMark_;
-    careerLibrary_ = other.careerLibrary_ != null ? other.careerLibrary_.Clone() : null;
-    careerRecords_ = other.careerRecords_ != null ? other.careerRecords_.Clone() : null;
+    careerLibrary_ = other.careerLibrary_.Clone();
+    careerRecords_ = other.careerRecords_.Clone();
     chickenTimes_ = other.chickenTimes_;
     rankId_ = other.rankId_;
-    seasonStatistic_ = other.seasonStatistic_ != null ? other.seasonStatistic_.Clone() : null;
-    skillLibrary_ = other.skillLibrary_ != null ? other.skillLibrary_.Clone() : null;
-    soloStatisticsTime_ = other.soloStatisticsTime_ != null ? other.soloStatisticsTime_.Clone() : null;
-    statisticsTime_ = other.statisticsTime_ != null ? other.statisticsTime_.Clone() : null;
-    updateData_ = other.updateData_ != null ? other.updateData_.Clone() : null;
+    seasonStatistic_ = other.seasonStatistic_.Clone();
+    skillLibrary_ = other.skillLibrary_.Clone();
+    soloStatisticsTime_ = other.soloStatisticsTime_.Clone();
+    statisticsTime_ = other.statisticsTime_.Clone();
+    updateData_ = other.updateData_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -8832,21 +8814,19 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
   }
 
   public const int CareerLibraryFieldNumber = 10;
-  private global::Romsg.Int32RepeatedFieldIncrement careerLibrary_;
-  public global::Romsg.Int32RepeatedFieldIncrement CareerLibrary {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_careerLibrary_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> careerLibrary_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> CareerLibrary {
     get { return careerLibrary_; }
-    set {
-      careerLibrary_ = value;
-    }
   }
 
   public const int CareerRecordsFieldNumber = 20;
-  private global::Romsg.DBChickenCareerRecordRepeatedFieldIncrement careerRecords_;
-  public global::Romsg.DBChickenCareerRecordRepeatedFieldIncrement CareerRecords {
+  private static readonly pbc::MapField<int, global::Romsg.DBChickenCareerRecordFieldIncrement>.Codec _map_careerRecords_codec
+      = new pbc::MapField<int, global::Romsg.DBChickenCareerRecordFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBChickenCareerRecordFieldIncrement.Parser), 162);
+  private readonly pbc::MapField<int, global::Romsg.DBChickenCareerRecordFieldIncrement> careerRecords_ = new pbc::MapField<int, global::Romsg.DBChickenCareerRecordFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBChickenCareerRecordFieldIncrement> CareerRecords {
     get { return careerRecords_; }
-    set {
-      careerRecords_ = value;
-    }
   }
 
   public const int ChickenTimesFieldNumber = 30;
@@ -8890,48 +8870,43 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
   }
 
   public const int SeasonStatisticFieldNumber = 50;
-  private global::Romsg.ChickenSeasonStatisticRepeatedFieldIncrement seasonStatistic_;
-  public global::Romsg.ChickenSeasonStatisticRepeatedFieldIncrement SeasonStatistic {
+  private static readonly pbc::MapField<int, global::Romsg.ChickenSeasonStatisticFieldIncrement>.Codec _map_seasonStatistic_codec
+      = new pbc::MapField<int, global::Romsg.ChickenSeasonStatisticFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ChickenSeasonStatisticFieldIncrement.Parser), 402);
+  private readonly pbc::MapField<int, global::Romsg.ChickenSeasonStatisticFieldIncrement> seasonStatistic_ = new pbc::MapField<int, global::Romsg.ChickenSeasonStatisticFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.ChickenSeasonStatisticFieldIncrement> SeasonStatistic {
     get { return seasonStatistic_; }
-    set {
-      seasonStatistic_ = value;
-    }
   }
 
   public const int SkillLibraryFieldNumber = 60;
-  private global::Romsg.Int32RepeatedFieldIncrement skillLibrary_;
-  public global::Romsg.Int32RepeatedFieldIncrement SkillLibrary {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_skillLibrary_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 482);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> skillLibrary_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> SkillLibrary {
     get { return skillLibrary_; }
-    set {
-      skillLibrary_ = value;
-    }
   }
 
   public const int SoloStatisticsTimeFieldNumber = 70;
-  private global::Romsg.Int32RepeatedFieldIncrement soloStatisticsTime_;
-  public global::Romsg.Int32RepeatedFieldIncrement SoloStatisticsTime {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_soloStatisticsTime_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 562);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> soloStatisticsTime_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> SoloStatisticsTime {
     get { return soloStatisticsTime_; }
-    set {
-      soloStatisticsTime_ = value;
-    }
   }
 
   public const int StatisticsTimeFieldNumber = 80;
-  private global::Romsg.Int32RepeatedFieldIncrement statisticsTime_;
-  public global::Romsg.Int32RepeatedFieldIncrement StatisticsTime {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_statisticsTime_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 642);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> statisticsTime_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> StatisticsTime {
     get { return statisticsTime_; }
-    set {
-      statisticsTime_ = value;
-    }
   }
 
   public const int UpdateDataFieldNumber = 90;
-  private global::Romsg.ChickenUpdateDataRepeatedFieldIncrement updateData_;
-  public global::Romsg.ChickenUpdateDataRepeatedFieldIncrement UpdateData {
+  private static readonly pbc::MapField<int, global::Romsg.ChickenUpdateDataFieldIncrement>.Codec _map_updateData_codec
+      = new pbc::MapField<int, global::Romsg.ChickenUpdateDataFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ChickenUpdateDataFieldIncrement.Parser), 722);
+  private readonly pbc::MapField<int, global::Romsg.ChickenUpdateDataFieldIncrement> updateData_ = new pbc::MapField<int, global::Romsg.ChickenUpdateDataFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.ChickenUpdateDataFieldIncrement> UpdateData {
     get { return updateData_; }
-    set {
-      updateData_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -8947,15 +8922,15 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
     }
     if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
-    if (!object.Equals(CareerLibrary, other.CareerLibrary)) return false;
-    if (!object.Equals(CareerRecords, other.CareerRecords)) return false;
+    if (!CareerLibrary.Equals(other.CareerLibrary)) return false;
+    if (!CareerRecords.Equals(other.CareerRecords)) return false;
     if (ChickenTimes != other.ChickenTimes) return false;
     if (RankId != other.RankId) return false;
-    if (!object.Equals(SeasonStatistic, other.SeasonStatistic)) return false;
-    if (!object.Equals(SkillLibrary, other.SkillLibrary)) return false;
-    if (!object.Equals(SoloStatisticsTime, other.SoloStatisticsTime)) return false;
-    if (!object.Equals(StatisticsTime, other.StatisticsTime)) return false;
-    if (!object.Equals(UpdateData, other.UpdateData)) return false;
+    if (!SeasonStatistic.Equals(other.SeasonStatistic)) return false;
+    if (!SkillLibrary.Equals(other.SkillLibrary)) return false;
+    if (!SoloStatisticsTime.Equals(other.SoloStatisticsTime)) return false;
+    if (!StatisticsTime.Equals(other.StatisticsTime)) return false;
+    if (!UpdateData.Equals(other.UpdateData)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -8963,15 +8938,15 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
     int hash = 1;
     if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
-    if (careerLibrary_ != null) hash ^= CareerLibrary.GetHashCode();
-    if (careerRecords_ != null) hash ^= CareerRecords.GetHashCode();
+    hash ^= CareerLibrary.GetHashCode();
+    hash ^= CareerRecords.GetHashCode();
     if (HasChickenTimes) hash ^= ChickenTimes.GetHashCode();
     if (HasRankId) hash ^= RankId.GetHashCode();
-    if (seasonStatistic_ != null) hash ^= SeasonStatistic.GetHashCode();
-    if (skillLibrary_ != null) hash ^= SkillLibrary.GetHashCode();
-    if (soloStatisticsTime_ != null) hash ^= SoloStatisticsTime.GetHashCode();
-    if (statisticsTime_ != null) hash ^= StatisticsTime.GetHashCode();
-    if (updateData_ != null) hash ^= UpdateData.GetHashCode();
+    hash ^= SeasonStatistic.GetHashCode();
+    hash ^= SkillLibrary.GetHashCode();
+    hash ^= SoloStatisticsTime.GetHashCode();
+    hash ^= StatisticsTime.GetHashCode();
+    hash ^= UpdateData.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -8995,14 +8970,8 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
       output.WriteRawTag(16);
       output.WriteBool(SyncAllMark);
     }
-    if (careerLibrary_ != null) {
-      output.WriteRawTag(82);
-      output.WriteMessage(CareerLibrary);
-    }
-    if (careerRecords_ != null) {
-      output.WriteRawTag(162, 1);
-      output.WriteMessage(CareerRecords);
-    }
+    careerLibrary_.WriteTo(ref output, _map_careerLibrary_codec);
+    careerRecords_.WriteTo(ref output, _map_careerRecords_codec);
     if (HasChickenTimes) {
       output.WriteRawTag(240, 1);
       output.WriteInt32(ChickenTimes);
@@ -9011,26 +8980,11 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
       output.WriteRawTag(192, 2);
       output.WriteInt32(RankId);
     }
-    if (seasonStatistic_ != null) {
-      output.WriteRawTag(146, 3);
-      output.WriteMessage(SeasonStatistic);
-    }
-    if (skillLibrary_ != null) {
-      output.WriteRawTag(226, 3);
-      output.WriteMessage(SkillLibrary);
-    }
-    if (soloStatisticsTime_ != null) {
-      output.WriteRawTag(178, 4);
-      output.WriteMessage(SoloStatisticsTime);
-    }
-    if (statisticsTime_ != null) {
-      output.WriteRawTag(130, 5);
-      output.WriteMessage(StatisticsTime);
-    }
-    if (updateData_ != null) {
-      output.WriteRawTag(210, 5);
-      output.WriteMessage(UpdateData);
-    }
+    seasonStatistic_.WriteTo(ref output, _map_seasonStatistic_codec);
+    skillLibrary_.WriteTo(ref output, _map_skillLibrary_codec);
+    soloStatisticsTime_.WriteTo(ref output, _map_soloStatisticsTime_codec);
+    statisticsTime_.WriteTo(ref output, _map_statisticsTime_codec);
+    updateData_.WriteTo(ref output, _map_updateData_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -9044,33 +8998,19 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
     if (SyncAllMark != false) {
       size += 1 + 1;
     }
-    if (careerLibrary_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CareerLibrary);
-    }
-    if (careerRecords_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(CareerRecords);
-    }
+    size += careerLibrary_.CalculateSize(_map_careerLibrary_codec);
+    size += careerRecords_.CalculateSize(_map_careerRecords_codec);
     if (HasChickenTimes) {
       size += 2 + pb::CodedOutputStream.ComputeInt32Size(ChickenTimes);
     }
     if (HasRankId) {
       size += 2 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
-    if (seasonStatistic_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SeasonStatistic);
-    }
-    if (skillLibrary_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SkillLibrary);
-    }
-    if (soloStatisticsTime_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SoloStatisticsTime);
-    }
-    if (statisticsTime_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(StatisticsTime);
-    }
-    if (updateData_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(UpdateData);
-    }
+    size += seasonStatistic_.CalculateSize(_map_seasonStatistic_codec);
+    size += skillLibrary_.CalculateSize(_map_skillLibrary_codec);
+    size += soloStatisticsTime_.CalculateSize(_map_soloStatisticsTime_codec);
+    size += statisticsTime_.CalculateSize(_map_statisticsTime_codec);
+    size += updateData_.CalculateSize(_map_updateData_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -9087,54 +9027,19 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
     if (other.SyncAllMark != false) {
       SyncAllMark = other.SyncAllMark;
     }
-    if (other.careerLibrary_ != null) {
-      if (careerLibrary_ == null) {
-        CareerLibrary = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      CareerLibrary.MergeFrom(other.CareerLibrary);
-    }
-    if (other.careerRecords_ != null) {
-      if (careerRecords_ == null) {
-        CareerRecords = new global::Romsg.DBChickenCareerRecordRepeatedFieldIncrement();
-      }
-      CareerRecords.MergeFrom(other.CareerRecords);
-    }
+    careerLibrary_.MergeFrom(other.careerLibrary_);
+    careerRecords_.MergeFrom(other.careerRecords_);
     if (other.HasChickenTimes) {
       ChickenTimes = other.ChickenTimes;
     }
     if (other.HasRankId) {
       RankId = other.RankId;
     }
-    if (other.seasonStatistic_ != null) {
-      if (seasonStatistic_ == null) {
-        SeasonStatistic = new global::Romsg.ChickenSeasonStatisticRepeatedFieldIncrement();
-      }
-      SeasonStatistic.MergeFrom(other.SeasonStatistic);
-    }
-    if (other.skillLibrary_ != null) {
-      if (skillLibrary_ == null) {
-        SkillLibrary = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      SkillLibrary.MergeFrom(other.SkillLibrary);
-    }
-    if (other.soloStatisticsTime_ != null) {
-      if (soloStatisticsTime_ == null) {
-        SoloStatisticsTime = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      SoloStatisticsTime.MergeFrom(other.SoloStatisticsTime);
-    }
-    if (other.statisticsTime_ != null) {
-      if (statisticsTime_ == null) {
-        StatisticsTime = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      StatisticsTime.MergeFrom(other.StatisticsTime);
-    }
-    if (other.updateData_ != null) {
-      if (updateData_ == null) {
-        UpdateData = new global::Romsg.ChickenUpdateDataRepeatedFieldIncrement();
-      }
-      UpdateData.MergeFrom(other.UpdateData);
-    }
+    seasonStatistic_.MergeFrom(other.seasonStatistic_);
+    skillLibrary_.MergeFrom(other.skillLibrary_);
+    soloStatisticsTime_.MergeFrom(other.soloStatisticsTime_);
+    statisticsTime_.MergeFrom(other.statisticsTime_);
+    updateData_.MergeFrom(other.updateData_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -9162,17 +9067,11 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
           break;
         }
         case 82: {
-          if (careerLibrary_ == null) {
-            CareerLibrary = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(CareerLibrary);
+          careerLibrary_.AddEntriesFrom(ref input, _map_careerLibrary_codec);
           break;
         }
         case 162: {
-          if (careerRecords_ == null) {
-            CareerRecords = new global::Romsg.DBChickenCareerRecordRepeatedFieldIncrement();
-          }
-          input.ReadMessage(CareerRecords);
+          careerRecords_.AddEntriesFrom(ref input, _map_careerRecords_codec);
           break;
         }
         case 240: {
@@ -9184,38 +9083,23 @@ public sealed partial class DBChickenInfoIncrement : pb::IMessage<DBChickenInfoI
           break;
         }
         case 402: {
-          if (seasonStatistic_ == null) {
-            SeasonStatistic = new global::Romsg.ChickenSeasonStatisticRepeatedFieldIncrement();
-          }
-          input.ReadMessage(SeasonStatistic);
+          seasonStatistic_.AddEntriesFrom(ref input, _map_seasonStatistic_codec);
           break;
         }
         case 482: {
-          if (skillLibrary_ == null) {
-            SkillLibrary = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(SkillLibrary);
+          skillLibrary_.AddEntriesFrom(ref input, _map_skillLibrary_codec);
           break;
         }
         case 562: {
-          if (soloStatisticsTime_ == null) {
-            SoloStatisticsTime = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(SoloStatisticsTime);
+          soloStatisticsTime_.AddEntriesFrom(ref input, _map_soloStatisticsTime_codec);
           break;
         }
         case 642: {
-          if (statisticsTime_ == null) {
-            StatisticsTime = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(StatisticsTime);
+          statisticsTime_.AddEntriesFrom(ref input, _map_statisticsTime_codec);
           break;
         }
         case 722: {
-          if (updateData_ == null) {
-            UpdateData = new global::Romsg.ChickenUpdateDataRepeatedFieldIncrement();
-          }
-          input.ReadMessage(UpdateData);
+          updateData_.AddEntriesFrom(ref input, _map_updateData_codec);
           break;
         }
       }
@@ -9953,10 +9837,10 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
     _hasBits0 = other._hasBits0;
     version_ = other.version_;
     syncAllMark_ = other.syncAllMark_;
-    rankAwardClaimed_ = other.rankAwardClaimed_ != null ? other.rankAwardClaimed_.Clone() : null;
+    rankAwardClaimed_ = other.rankAwardClaimed_.Clone();
     rankId_ = other.rankId_;
-    recentRecords_ = other.recentRecords_ != null ? other.recentRecords_.Clone() : null;
-    seasonStatistic_ = other.seasonStatistic_ != null ? other.seasonStatistic_.Clone() : null;
+    recentRecords_ = other.recentRecords_.Clone();
+    seasonStatistic_ = other.seasonStatistic_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -9983,12 +9867,11 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
   }
 
   public const int RankAwardClaimedFieldNumber = 10;
-  private global::Romsg.BoolRepeatedFieldIncrement rankAwardClaimed_;
-  public global::Romsg.BoolRepeatedFieldIncrement RankAwardClaimed {
+  private static readonly pbc::MapField<int, global::Romsg.BoolFieldIncrement>.Codec _map_rankAwardClaimed_codec
+      = new pbc::MapField<int, global::Romsg.BoolFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.BoolFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.BoolFieldIncrement> rankAwardClaimed_ = new pbc::MapField<int, global::Romsg.BoolFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.BoolFieldIncrement> RankAwardClaimed {
     get { return rankAwardClaimed_; }
-    set {
-      rankAwardClaimed_ = value;
-    }
   }
 
   public const int RankIdFieldNumber = 20;
@@ -10012,21 +9895,19 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
   }
 
   public const int RecentRecordsFieldNumber = 30;
-  private global::Romsg.DragonIslandHistoryRecordRepeatedFieldIncrement recentRecords_;
-  public global::Romsg.DragonIslandHistoryRecordRepeatedFieldIncrement RecentRecords {
+  private static readonly pbc::MapField<int, global::Romsg.DragonIslandHistoryRecordFieldIncrement>.Codec _map_recentRecords_codec
+      = new pbc::MapField<int, global::Romsg.DragonIslandHistoryRecordFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DragonIslandHistoryRecordFieldIncrement.Parser), 242);
+  private readonly pbc::MapField<int, global::Romsg.DragonIslandHistoryRecordFieldIncrement> recentRecords_ = new pbc::MapField<int, global::Romsg.DragonIslandHistoryRecordFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DragonIslandHistoryRecordFieldIncrement> RecentRecords {
     get { return recentRecords_; }
-    set {
-      recentRecords_ = value;
-    }
   }
 
   public const int SeasonStatisticFieldNumber = 40;
-  private global::Romsg.DragonIslandSeasonStatisticRepeatedFieldIncrement seasonStatistic_;
-  public global::Romsg.DragonIslandSeasonStatisticRepeatedFieldIncrement SeasonStatistic {
+  private static readonly pbc::MapField<int, global::Romsg.DragonIslandSeasonStatisticFieldIncrement>.Codec _map_seasonStatistic_codec
+      = new pbc::MapField<int, global::Romsg.DragonIslandSeasonStatisticFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DragonIslandSeasonStatisticFieldIncrement.Parser), 322);
+  private readonly pbc::MapField<int, global::Romsg.DragonIslandSeasonStatisticFieldIncrement> seasonStatistic_ = new pbc::MapField<int, global::Romsg.DragonIslandSeasonStatisticFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DragonIslandSeasonStatisticFieldIncrement> SeasonStatistic {
     get { return seasonStatistic_; }
-    set {
-      seasonStatistic_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -10042,10 +9923,10 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
     }
     if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
-    if (!object.Equals(RankAwardClaimed, other.RankAwardClaimed)) return false;
+    if (!RankAwardClaimed.Equals(other.RankAwardClaimed)) return false;
     if (RankId != other.RankId) return false;
-    if (!object.Equals(RecentRecords, other.RecentRecords)) return false;
-    if (!object.Equals(SeasonStatistic, other.SeasonStatistic)) return false;
+    if (!RecentRecords.Equals(other.RecentRecords)) return false;
+    if (!SeasonStatistic.Equals(other.SeasonStatistic)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -10053,10 +9934,10 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
     int hash = 1;
     if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
-    if (rankAwardClaimed_ != null) hash ^= RankAwardClaimed.GetHashCode();
+    hash ^= RankAwardClaimed.GetHashCode();
     if (HasRankId) hash ^= RankId.GetHashCode();
-    if (recentRecords_ != null) hash ^= RecentRecords.GetHashCode();
-    if (seasonStatistic_ != null) hash ^= SeasonStatistic.GetHashCode();
+    hash ^= RecentRecords.GetHashCode();
+    hash ^= SeasonStatistic.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -10080,22 +9961,13 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
       output.WriteRawTag(16);
       output.WriteBool(SyncAllMark);
     }
-    if (rankAwardClaimed_ != null) {
-      output.WriteRawTag(82);
-      output.WriteMessage(RankAwardClaimed);
-    }
+    rankAwardClaimed_.WriteTo(ref output, _map_rankAwardClaimed_codec);
     if (HasRankId) {
       output.WriteRawTag(160, 1);
       output.WriteInt32(RankId);
     }
-    if (recentRecords_ != null) {
-      output.WriteRawTag(242, 1);
-      output.WriteMessage(RecentRecords);
-    }
-    if (seasonStatistic_ != null) {
-      output.WriteRawTag(194, 2);
-      output.WriteMessage(SeasonStatistic);
-    }
+    recentRecords_.WriteTo(ref output, _map_recentRecords_codec);
+    seasonStatistic_.WriteTo(ref output, _map_seasonStatistic_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -10109,18 +9981,12 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
     if (SyncAllMark != false) {
       size += 1 + 1;
     }
-    if (rankAwardClaimed_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(RankAwardClaimed);
-    }
+    size += rankAwardClaimed_.CalculateSize(_map_rankAwardClaimed_codec);
     if (HasRankId) {
       size += 2 + pb::CodedOutputStream.ComputeInt32Size(RankId);
     }
-    if (recentRecords_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(RecentRecords);
-    }
-    if (seasonStatistic_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(SeasonStatistic);
-    }
+    size += recentRecords_.CalculateSize(_map_recentRecords_codec);
+    size += seasonStatistic_.CalculateSize(_map_seasonStatistic_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -10137,27 +10003,12 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
     if (other.SyncAllMark != false) {
       SyncAllMark = other.SyncAllMark;
     }
-    if (other.rankAwardClaimed_ != null) {
-      if (rankAwardClaimed_ == null) {
-        RankAwardClaimed = new global::Romsg.BoolRepeatedFieldIncrement();
-      }
-      RankAwardClaimed.MergeFrom(other.RankAwardClaimed);
-    }
+    rankAwardClaimed_.MergeFrom(other.rankAwardClaimed_);
     if (other.HasRankId) {
       RankId = other.RankId;
     }
-    if (other.recentRecords_ != null) {
-      if (recentRecords_ == null) {
-        RecentRecords = new global::Romsg.DragonIslandHistoryRecordRepeatedFieldIncrement();
-      }
-      RecentRecords.MergeFrom(other.RecentRecords);
-    }
-    if (other.seasonStatistic_ != null) {
-      if (seasonStatistic_ == null) {
-        SeasonStatistic = new global::Romsg.DragonIslandSeasonStatisticRepeatedFieldIncrement();
-      }
-      SeasonStatistic.MergeFrom(other.SeasonStatistic);
-    }
+    recentRecords_.MergeFrom(other.recentRecords_);
+    seasonStatistic_.MergeFrom(other.seasonStatistic_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -10185,10 +10036,7 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
           break;
         }
         case 82: {
-          if (rankAwardClaimed_ == null) {
-            RankAwardClaimed = new global::Romsg.BoolRepeatedFieldIncrement();
-          }
-          input.ReadMessage(RankAwardClaimed);
+          rankAwardClaimed_.AddEntriesFrom(ref input, _map_rankAwardClaimed_codec);
           break;
         }
         case 160: {
@@ -10196,17 +10044,11 @@ public sealed partial class DBDragonIslandInfoIncrement : pb::IMessage<DBDragonI
           break;
         }
         case 242: {
-          if (recentRecords_ == null) {
-            RecentRecords = new global::Romsg.DragonIslandHistoryRecordRepeatedFieldIncrement();
-          }
-          input.ReadMessage(RecentRecords);
+          recentRecords_.AddEntriesFrom(ref input, _map_recentRecords_codec);
           break;
         }
         case 322: {
-          if (seasonStatistic_ == null) {
-            SeasonStatistic = new global::Romsg.DragonIslandSeasonStatisticRepeatedFieldIncrement();
-          }
-          input.ReadMessage(SeasonStatistic);
+          seasonStatistic_.AddEntriesFrom(ref input, _map_seasonStatistic_codec);
           break;
         }
       }
@@ -10240,7 +10082,7 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
     version_ = other.version_;
     syncAllMark_ = other.syncAllMark_;
     currentPlan_ = other.currentPlan_;
-    emblePlans_ = other.emblePlans_ != null ? other.emblePlans_.Clone() : null;
+    emblePlans_ = other.emblePlans_.Clone();
     inited_ = other.inited_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -10288,12 +10130,11 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
   }
 
   public const int EmblePlansFieldNumber = 20;
-  private global::Romsg.DBEmblemPlanRepeatedFieldIncrement emblePlans_;
-  public global::Romsg.DBEmblemPlanRepeatedFieldIncrement EmblePlans {
+  private static readonly pbc::MapField<int, global::Romsg.DBEmblemPlanFieldIncrement>.Codec _map_emblePlans_codec
+      = new pbc::MapField<int, global::Romsg.DBEmblemPlanFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.DBEmblemPlanFieldIncrement.Parser), 162);
+  private readonly pbc::MapField<int, global::Romsg.DBEmblemPlanFieldIncrement> emblePlans_ = new pbc::MapField<int, global::Romsg.DBEmblemPlanFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.DBEmblemPlanFieldIncrement> EmblePlans {
     get { return emblePlans_; }
-    set {
-      emblePlans_ = value;
-    }
   }
 
   public const int InitedFieldNumber = 30;
@@ -10330,7 +10171,7 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
     if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
     if (CurrentPlan != other.CurrentPlan) return false;
-    if (!object.Equals(EmblePlans, other.EmblePlans)) return false;
+    if (!EmblePlans.Equals(other.EmblePlans)) return false;
     if (Inited != other.Inited) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -10340,7 +10181,7 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
     if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
     if (HasCurrentPlan) hash ^= CurrentPlan.GetHashCode();
-    if (emblePlans_ != null) hash ^= EmblePlans.GetHashCode();
+    hash ^= EmblePlans.GetHashCode();
     if (HasInited) hash ^= Inited.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -10369,10 +10210,7 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
       output.WriteRawTag(80);
       output.WriteInt32(CurrentPlan);
     }
-    if (emblePlans_ != null) {
-      output.WriteRawTag(162, 1);
-      output.WriteMessage(EmblePlans);
-    }
+    emblePlans_.WriteTo(ref output, _map_emblePlans_codec);
     if (HasInited) {
       output.WriteRawTag(240, 1);
       output.WriteBool(Inited);
@@ -10393,9 +10231,7 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
     if (HasCurrentPlan) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurrentPlan);
     }
-    if (emblePlans_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(EmblePlans);
-    }
+    size += emblePlans_.CalculateSize(_map_emblePlans_codec);
     if (HasInited) {
       size += 2 + 1;
     }
@@ -10418,12 +10254,7 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
     if (other.HasCurrentPlan) {
       CurrentPlan = other.CurrentPlan;
     }
-    if (other.emblePlans_ != null) {
-      if (emblePlans_ == null) {
-        EmblePlans = new global::Romsg.DBEmblemPlanRepeatedFieldIncrement();
-      }
-      EmblePlans.MergeFrom(other.EmblePlans);
-    }
+    emblePlans_.MergeFrom(other.emblePlans_);
     if (other.HasInited) {
       Inited = other.Inited;
     }
@@ -10458,10 +10289,7 @@ public sealed partial class DBEmblemInfoIncrement : pb::IMessage<DBEmblemInfoInc
           break;
         }
         case 162: {
-          if (emblePlans_ == null) {
-            EmblePlans = new global::Romsg.DBEmblemPlanRepeatedFieldIncrement();
-          }
-          input.ReadMessage(EmblePlans);
+          emblePlans_.AddEntriesFrom(ref input, _map_emblePlans_codec);
           break;
         }
         case 240: {
@@ -13545,7 +13373,7 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
     dungeonInfo_ = other.dungeonInfo_.Clone();
     firstSetted_ = other.firstSetted_;
     jobPosition_ = other.jobPosition_;
-    multiDungeonUnlockIndex_ = other.multiDungeonUnlockIndex_ != null ? other.multiDungeonUnlockIndex_.Clone() : null;
+    multiDungeonUnlockIndex_ = other.multiDungeonUnlockIndex_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -13620,12 +13448,11 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
   }
 
   public const int MultiDungeonUnlockIndexFieldNumber = 40;
-  private global::Romsg.Int64RepeatedFieldIncrement multiDungeonUnlockIndex_;
-  public global::Romsg.Int64RepeatedFieldIncrement MultiDungeonUnlockIndex {
+  private static readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec _map_multiDungeonUnlockIndex_codec
+      = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int64FieldIncrement.Parser), 322);
+  private readonly pbc::MapField<int, global::Romsg.Int64FieldIncrement> multiDungeonUnlockIndex_ = new pbc::MapField<int, global::Romsg.Int64FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int64FieldIncrement> MultiDungeonUnlockIndex {
     get { return multiDungeonUnlockIndex_; }
-    set {
-      multiDungeonUnlockIndex_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -13644,7 +13471,7 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
     if (!DungeonInfo.Equals(other.DungeonInfo)) return false;
     if (FirstSetted != other.FirstSetted) return false;
     if (JobPosition != other.JobPosition) return false;
-    if (!object.Equals(MultiDungeonUnlockIndex, other.MultiDungeonUnlockIndex)) return false;
+    if (!MultiDungeonUnlockIndex.Equals(other.MultiDungeonUnlockIndex)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -13655,7 +13482,7 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
     hash ^= DungeonInfo.GetHashCode();
     if (HasFirstSetted) hash ^= FirstSetted.GetHashCode();
     if (HasJobPosition) hash ^= JobPosition.GetHashCode();
-    if (multiDungeonUnlockIndex_ != null) hash ^= MultiDungeonUnlockIndex.GetHashCode();
+    hash ^= MultiDungeonUnlockIndex.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -13688,10 +13515,7 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
       output.WriteRawTag(240, 1);
       output.WriteInt64(JobPosition);
     }
-    if (multiDungeonUnlockIndex_ != null) {
-      output.WriteRawTag(194, 2);
-      output.WriteMessage(MultiDungeonUnlockIndex);
-    }
+    multiDungeonUnlockIndex_.WriteTo(ref output, _map_multiDungeonUnlockIndex_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -13712,9 +13536,7 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
     if (HasJobPosition) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(JobPosition);
     }
-    if (multiDungeonUnlockIndex_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(MultiDungeonUnlockIndex);
-    }
+    size += multiDungeonUnlockIndex_.CalculateSize(_map_multiDungeonUnlockIndex_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -13738,12 +13560,7 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
     if (other.HasJobPosition) {
       JobPosition = other.JobPosition;
     }
-    if (other.multiDungeonUnlockIndex_ != null) {
-      if (multiDungeonUnlockIndex_ == null) {
-        MultiDungeonUnlockIndex = new global::Romsg.Int64RepeatedFieldIncrement();
-      }
-      MultiDungeonUnlockIndex.MergeFrom(other.MultiDungeonUnlockIndex);
-    }
+    multiDungeonUnlockIndex_.MergeFrom(other.multiDungeonUnlockIndex_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -13783,10 +13600,7 @@ public sealed partial class DBMultiDungeonInfoIncrement : pb::IMessage<DBMultiDu
           break;
         }
         case 322: {
-          if (multiDungeonUnlockIndex_ == null) {
-            MultiDungeonUnlockIndex = new global::Romsg.Int64RepeatedFieldIncrement();
-          }
-          input.ReadMessage(MultiDungeonUnlockIndex);
+          multiDungeonUnlockIndex_.AddEntriesFrom(ref input, _map_multiDungeonUnlockIndex_codec);
           break;
         }
       }
@@ -14044,7 +13858,7 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
     version_ = other.version_;
     syncAllMark_ = other.syncAllMark_;
     dungeonMinPassTime_ = other.dungeonMinPassTime_.Clone();
-    npcPunishTime_ = other.npcPunishTime_ != null ? other.npcPunishTime_.Clone() : null;
+    npcPunishTime_ = other.npcPunishTime_.Clone();
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
@@ -14079,12 +13893,11 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
   }
 
   public const int NpcPunishTimeFieldNumber = 20;
-  private global::Romsg.Int32RepeatedFieldIncrement npcPunishTime_;
-  public global::Romsg.Int32RepeatedFieldIncrement NpcPunishTime {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_npcPunishTime_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 162);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> npcPunishTime_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> NpcPunishTime {
     get { return npcPunishTime_; }
-    set {
-      npcPunishTime_ = value;
-    }
   }
 
   public override bool Equals(object other) {
@@ -14101,7 +13914,7 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
     if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
     if (!DungeonMinPassTime.Equals(other.DungeonMinPassTime)) return false;
-    if (!object.Equals(NpcPunishTime, other.NpcPunishTime)) return false;
+    if (!NpcPunishTime.Equals(other.NpcPunishTime)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
@@ -14110,7 +13923,7 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
     if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
     hash ^= DungeonMinPassTime.GetHashCode();
-    if (npcPunishTime_ != null) hash ^= NpcPunishTime.GetHashCode();
+    hash ^= NpcPunishTime.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -14135,10 +13948,7 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
       output.WriteBool(SyncAllMark);
     }
     dungeonMinPassTime_.WriteTo(ref output, _map_dungeonMinPassTime_codec);
-    if (npcPunishTime_ != null) {
-      output.WriteRawTag(162, 1);
-      output.WriteMessage(NpcPunishTime);
-    }
+    npcPunishTime_.WriteTo(ref output, _map_npcPunishTime_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -14153,9 +13963,7 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
       size += 1 + 1;
     }
     size += dungeonMinPassTime_.CalculateSize(_map_dungeonMinPassTime_codec);
-    if (npcPunishTime_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(NpcPunishTime);
-    }
+    size += npcPunishTime_.CalculateSize(_map_npcPunishTime_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -14173,12 +13981,7 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
       SyncAllMark = other.SyncAllMark;
     }
     dungeonMinPassTime_.MergeFrom(other.dungeonMinPassTime_);
-    if (other.npcPunishTime_ != null) {
-      if (npcPunishTime_ == null) {
-        NpcPunishTime = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      NpcPunishTime.MergeFrom(other.NpcPunishTime);
-    }
+    npcPunishTime_.MergeFrom(other.npcPunishTime_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -14210,10 +14013,7 @@ public sealed partial class DBOnePieceInfoIncrement : pb::IMessage<DBOnePieceInf
           break;
         }
         case 162: {
-          if (npcPunishTime_ == null) {
-            NpcPunishTime = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(NpcPunishTime);
+          npcPunishTime_.AddEntriesFrom(ref input, _map_npcPunishTime_codec);
           break;
         }
       }
@@ -14246,7 +14046,7 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
     _hasBits0 = other._hasBits0;
     version_ = other.version_;
     syncAllMark_ = other.syncAllMark_;
-    activeGroup_ = other.activeGroup_ != null ? other.activeGroup_.Clone() : null;
+    activeGroup_ = other.activeGroup_.Clone();
     exp_ = other.exp_;
     extraAdd_ = other.extraAdd_;
     leftPoints_ = other.leftPoints_;
@@ -14279,12 +14079,11 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
   }
 
   public const int ActiveGroupFieldNumber = 10;
-  private global::Romsg.Int32RepeatedFieldIncrement activeGroup_;
-  public global::Romsg.Int32RepeatedFieldIncrement ActiveGroup {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_activeGroup_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> activeGroup_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> ActiveGroup {
     get { return activeGroup_; }
-    set {
-      activeGroup_ = value;
-    }
   }
 
   public const int ExpFieldNumber = 20;
@@ -14408,7 +14207,7 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
     }
     if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
-    if (!object.Equals(ActiveGroup, other.ActiveGroup)) return false;
+    if (!ActiveGroup.Equals(other.ActiveGroup)) return false;
     if (Exp != other.Exp) return false;
     if (ExtraAdd != other.ExtraAdd) return false;
     if (LeftPoints != other.LeftPoints) return false;
@@ -14422,7 +14221,7 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
     int hash = 1;
     if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
-    if (activeGroup_ != null) hash ^= ActiveGroup.GetHashCode();
+    hash ^= ActiveGroup.GetHashCode();
     if (HasExp) hash ^= Exp.GetHashCode();
     if (HasExtraAdd) hash ^= ExtraAdd.GetHashCode();
     if (HasLeftPoints) hash ^= LeftPoints.GetHashCode();
@@ -14452,10 +14251,7 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
       output.WriteRawTag(16);
       output.WriteBool(SyncAllMark);
     }
-    if (activeGroup_ != null) {
-      output.WriteRawTag(82);
-      output.WriteMessage(ActiveGroup);
-    }
+    activeGroup_.WriteTo(ref output, _map_activeGroup_codec);
     if (HasExp) {
       output.WriteRawTag(160, 1);
       output.WriteInt64(Exp);
@@ -14490,9 +14286,7 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
     if (SyncAllMark != false) {
       size += 1 + 1;
     }
-    if (activeGroup_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(ActiveGroup);
-    }
+    size += activeGroup_.CalculateSize(_map_activeGroup_codec);
     if (HasExp) {
       size += 2 + pb::CodedOutputStream.ComputeInt64Size(Exp);
     }
@@ -14525,12 +14319,7 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
     if (other.SyncAllMark != false) {
       SyncAllMark = other.SyncAllMark;
     }
-    if (other.activeGroup_ != null) {
-      if (activeGroup_ == null) {
-        ActiveGroup = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      ActiveGroup.MergeFrom(other.ActiveGroup);
-    }
+    activeGroup_.MergeFrom(other.activeGroup_);
     if (other.HasExp) {
       Exp = other.Exp;
     }
@@ -14574,10 +14363,7 @@ public sealed partial class DBParagonLevelIncrement : pb::IMessage<DBParagonLeve
           break;
         }
         case 82: {
-          if (activeGroup_ == null) {
-            ActiveGroup = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(ActiveGroup);
+          activeGroup_.AddEntriesFrom(ref input, _map_activeGroup_codec);
           break;
         }
         case 160: {
@@ -17496,8 +17282,8 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
     _hasBits0 = other._hasBits0;
     version_ = other.version_;
     syncAllMark_ = other.syncAllMark_;
-    collectCommodities_ = other.collectCommodities_ != null ? other.collectCommodities_.Clone() : null;
-    commodityBuyTimes_ = other.commodityBuyTimes_ != null ? other.commodityBuyTimes_.Clone() : null;
+    collectCommodities_ = other.collectCommodities_.Clone();
+    commodityBuyTimes_ = other.commodityBuyTimes_.Clone();
     shoppingCartProtocolVersion_ = other.shoppingCartProtocolVersion_;
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
@@ -17525,21 +17311,19 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
   }
 
   public const int CollectCommoditiesFieldNumber = 10;
-  private global::Romsg.BoolRepeatedFieldIncrement collectCommodities_;
-  public global::Romsg.BoolRepeatedFieldIncrement CollectCommodities {
+  private static readonly pbc::MapField<int, global::Romsg.BoolFieldIncrement>.Codec _map_collectCommodities_codec
+      = new pbc::MapField<int, global::Romsg.BoolFieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.BoolFieldIncrement.Parser), 82);
+  private readonly pbc::MapField<int, global::Romsg.BoolFieldIncrement> collectCommodities_ = new pbc::MapField<int, global::Romsg.BoolFieldIncrement>();
+  public pbc::MapField<int, global::Romsg.BoolFieldIncrement> CollectCommodities {
     get { return collectCommodities_; }
-    set {
-      collectCommodities_ = value;
-    }
   }
 
   public const int CommodityBuyTimesFieldNumber = 20;
-  private global::Romsg.Int32RepeatedFieldIncrement commodityBuyTimes_;
-  public global::Romsg.Int32RepeatedFieldIncrement CommodityBuyTimes {
+  private static readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec _map_commodityBuyTimes_codec
+      = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.Int32FieldIncrement.Parser), 162);
+  private readonly pbc::MapField<int, global::Romsg.Int32FieldIncrement> commodityBuyTimes_ = new pbc::MapField<int, global::Romsg.Int32FieldIncrement>();
+  public pbc::MapField<int, global::Romsg.Int32FieldIncrement> CommodityBuyTimes {
     get { return commodityBuyTimes_; }
-    set {
-      commodityBuyTimes_ = value;
-    }
   }
 
   public const int ShoppingCartProtocolVersionFieldNumber = 30;
@@ -17575,8 +17359,8 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
     }
     if (Version != other.Version) return false;
     if (SyncAllMark != other.SyncAllMark) return false;
-    if (!object.Equals(CollectCommodities, other.CollectCommodities)) return false;
-    if (!object.Equals(CommodityBuyTimes, other.CommodityBuyTimes)) return false;
+    if (!CollectCommodities.Equals(other.CollectCommodities)) return false;
+    if (!CommodityBuyTimes.Equals(other.CommodityBuyTimes)) return false;
     if (ShoppingCartProtocolVersion != other.ShoppingCartProtocolVersion) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -17585,8 +17369,8 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
     int hash = 1;
     if (Version != 0L) hash ^= Version.GetHashCode();
     if (SyncAllMark != false) hash ^= SyncAllMark.GetHashCode();
-    if (collectCommodities_ != null) hash ^= CollectCommodities.GetHashCode();
-    if (commodityBuyTimes_ != null) hash ^= CommodityBuyTimes.GetHashCode();
+    hash ^= CollectCommodities.GetHashCode();
+    hash ^= CommodityBuyTimes.GetHashCode();
     if (HasShoppingCartProtocolVersion) hash ^= ShoppingCartProtocolVersion.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -17611,14 +17395,8 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
       output.WriteRawTag(16);
       output.WriteBool(SyncAllMark);
     }
-    if (collectCommodities_ != null) {
-      output.WriteRawTag(82);
-      output.WriteMessage(CollectCommodities);
-    }
-    if (commodityBuyTimes_ != null) {
-      output.WriteRawTag(162, 1);
-      output.WriteMessage(CommodityBuyTimes);
-    }
+    collectCommodities_.WriteTo(ref output, _map_collectCommodities_codec);
+    commodityBuyTimes_.WriteTo(ref output, _map_commodityBuyTimes_codec);
     if (HasShoppingCartProtocolVersion) {
       output.WriteRawTag(240, 1);
       output.WriteInt32(ShoppingCartProtocolVersion);
@@ -17636,12 +17414,8 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
     if (SyncAllMark != false) {
       size += 1 + 1;
     }
-    if (collectCommodities_ != null) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(CollectCommodities);
-    }
-    if (commodityBuyTimes_ != null) {
-      size += 2 + pb::CodedOutputStream.ComputeMessageSize(CommodityBuyTimes);
-    }
+    size += collectCommodities_.CalculateSize(_map_collectCommodities_codec);
+    size += commodityBuyTimes_.CalculateSize(_map_commodityBuyTimes_codec);
     if (HasShoppingCartProtocolVersion) {
       size += 2 + pb::CodedOutputStream.ComputeInt32Size(ShoppingCartProtocolVersion);
     }
@@ -17661,18 +17435,8 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
     if (other.SyncAllMark != false) {
       SyncAllMark = other.SyncAllMark;
     }
-    if (other.collectCommodities_ != null) {
-      if (collectCommodities_ == null) {
-        CollectCommodities = new global::Romsg.BoolRepeatedFieldIncrement();
-      }
-      CollectCommodities.MergeFrom(other.CollectCommodities);
-    }
-    if (other.commodityBuyTimes_ != null) {
-      if (commodityBuyTimes_ == null) {
-        CommodityBuyTimes = new global::Romsg.Int32RepeatedFieldIncrement();
-      }
-      CommodityBuyTimes.MergeFrom(other.CommodityBuyTimes);
-    }
+    collectCommodities_.MergeFrom(other.collectCommodities_);
+    commodityBuyTimes_.MergeFrom(other.commodityBuyTimes_);
     if (other.HasShoppingCartProtocolVersion) {
       ShoppingCartProtocolVersion = other.ShoppingCartProtocolVersion;
     }
@@ -17703,17 +17467,11 @@ public sealed partial class DBShopInfoIncrement : pb::IMessage<DBShopInfoIncreme
           break;
         }
         case 82: {
-          if (collectCommodities_ == null) {
-            CollectCommodities = new global::Romsg.BoolRepeatedFieldIncrement();
-          }
-          input.ReadMessage(CollectCommodities);
+          collectCommodities_.AddEntriesFrom(ref input, _map_collectCommodities_codec);
           break;
         }
         case 162: {
-          if (commodityBuyTimes_ == null) {
-            CommodityBuyTimes = new global::Romsg.Int32RepeatedFieldIncrement();
-          }
-          input.ReadMessage(CommodityBuyTimes);
+          commodityBuyTimes_.AddEntriesFrom(ref input, _map_commodityBuyTimes_codec);
           break;
         }
         case 240: {
@@ -23070,558 +22828,6 @@ public sealed partial class CdDataFieldIncrement : pb::IMessage<CdDataFieldIncre
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ChickenSeasonStatisticRepeatedFieldIncrement : pb::IMessage<ChickenSeasonStatisticRepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ChickenSeasonStatisticRepeatedFieldIncrement> _parser = new pb::MessageParser<ChickenSeasonStatisticRepeatedFieldIncrement>(() => new ChickenSeasonStatisticRepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ChickenSeasonStatisticRepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[126]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ChickenSeasonStatisticRepeatedFieldIncrement() {
-  }
-
-  public ChickenSeasonStatisticRepeatedFieldIncrement(ChickenSeasonStatisticRepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ChickenSeasonStatisticRepeatedFieldIncrement Clone() {
-    return new ChickenSeasonStatisticRepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.ChickenSeasonStatisticRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ChickenSeasonStatisticRepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ChickenSeasonStatisticRepeatedFieldIncrement);
-  }
-
-  public bool Equals(ChickenSeasonStatisticRepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ChickenSeasonStatisticRepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.ChickenSeasonStatisticRepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.ChickenSeasonStatisticRepeatedOrigin subBuilder = new global::Romsg.ChickenSeasonStatisticRepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ChickenSeasonStatisticRepeatedOrigin : pb::IMessage<ChickenSeasonStatisticRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ChickenSeasonStatisticRepeatedOrigin> _parser = new pb::MessageParser<ChickenSeasonStatisticRepeatedOrigin>(() => new ChickenSeasonStatisticRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ChickenSeasonStatisticRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[127]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ChickenSeasonStatisticRepeatedOrigin() {
-  }
-
-  public ChickenSeasonStatisticRepeatedOrigin(ChickenSeasonStatisticRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ChickenSeasonStatisticRepeatedOrigin Clone() {
-    return new ChickenSeasonStatisticRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.ChickenSeasonStatistic> _repeated_value_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.ChickenSeasonStatistic.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> value_ = new pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic>();
-  public pbc::RepeatedField<global::Romsg.ChickenSeasonStatistic> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ChickenSeasonStatisticRepeatedOrigin);
-  }
-
-  public bool Equals(ChickenSeasonStatisticRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ChickenSeasonStatisticRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ChickenUpdateDataRepeatedFieldIncrement : pb::IMessage<ChickenUpdateDataRepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ChickenUpdateDataRepeatedFieldIncrement> _parser = new pb::MessageParser<ChickenUpdateDataRepeatedFieldIncrement>(() => new ChickenUpdateDataRepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ChickenUpdateDataRepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[128]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ChickenUpdateDataRepeatedFieldIncrement() {
-  }
-
-  public ChickenUpdateDataRepeatedFieldIncrement(ChickenUpdateDataRepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ChickenUpdateDataRepeatedFieldIncrement Clone() {
-    return new ChickenUpdateDataRepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.ChickenUpdateDataRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ChickenUpdateDataRepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ChickenUpdateDataRepeatedFieldIncrement);
-  }
-
-  public bool Equals(ChickenUpdateDataRepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ChickenUpdateDataRepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.ChickenUpdateDataRepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.ChickenUpdateDataRepeatedOrigin subBuilder = new global::Romsg.ChickenUpdateDataRepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class ChickenUpdateDataRepeatedOrigin : pb::IMessage<ChickenUpdateDataRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<ChickenUpdateDataRepeatedOrigin> _parser = new pb::MessageParser<ChickenUpdateDataRepeatedOrigin>(() => new ChickenUpdateDataRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<ChickenUpdateDataRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[129]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public ChickenUpdateDataRepeatedOrigin() {
-  }
-
-  public ChickenUpdateDataRepeatedOrigin(ChickenUpdateDataRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public ChickenUpdateDataRepeatedOrigin Clone() {
-    return new ChickenUpdateDataRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.ChickenUpdateData> _repeated_value_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.ChickenUpdateData.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChickenUpdateData> value_ = new pbc::RepeatedField<global::Romsg.ChickenUpdateData>();
-  public pbc::RepeatedField<global::Romsg.ChickenUpdateData> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as ChickenUpdateDataRepeatedOrigin);
-  }
-
-  public bool Equals(ChickenUpdateDataRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(ChickenUpdateDataRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBAppearanceInfoFieldIncrement : pb::IMessage<DBAppearanceInfoFieldIncrement>
     , pb::IBufferMessage
 {
@@ -23630,7 +22836,7 @@ public sealed partial class DBAppearanceInfoFieldIncrement : pb::IMessage<DBAppe
   public static pb::MessageParser<DBAppearanceInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[130]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[126]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -23828,7 +23034,7 @@ public sealed partial class DBAppearancePlanFieldIncrement : pb::IMessage<DBAppe
   public static pb::MessageParser<DBAppearancePlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[131]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[127]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24026,7 +23232,7 @@ public sealed partial class DBCareerSpecialSlotFieldIncrement : pb::IMessage<DBC
   public static pb::MessageParser<DBCareerSpecialSlotFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[132]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[128]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24216,282 +23422,6 @@ public sealed partial class DBCareerSpecialSlotFieldIncrement : pb::IMessage<DBC
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBChickenCareerRecordRepeatedFieldIncrement : pb::IMessage<DBChickenCareerRecordRepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBChickenCareerRecordRepeatedFieldIncrement> _parser = new pb::MessageParser<DBChickenCareerRecordRepeatedFieldIncrement>(() => new DBChickenCareerRecordRepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBChickenCareerRecordRepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[133]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBChickenCareerRecordRepeatedFieldIncrement() {
-  }
-
-  public DBChickenCareerRecordRepeatedFieldIncrement(DBChickenCareerRecordRepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBChickenCareerRecordRepeatedFieldIncrement Clone() {
-    return new DBChickenCareerRecordRepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.DBChickenCareerRecordRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DBChickenCareerRecordRepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBChickenCareerRecordRepeatedFieldIncrement);
-  }
-
-  public bool Equals(DBChickenCareerRecordRepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBChickenCareerRecordRepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.DBChickenCareerRecordRepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.DBChickenCareerRecordRepeatedOrigin subBuilder = new global::Romsg.DBChickenCareerRecordRepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBChickenCareerRecordRepeatedOrigin : pb::IMessage<DBChickenCareerRecordRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBChickenCareerRecordRepeatedOrigin> _parser = new pb::MessageParser<DBChickenCareerRecordRepeatedOrigin>(() => new DBChickenCareerRecordRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBChickenCareerRecordRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[134]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBChickenCareerRecordRepeatedOrigin() {
-  }
-
-  public DBChickenCareerRecordRepeatedOrigin(DBChickenCareerRecordRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBChickenCareerRecordRepeatedOrigin Clone() {
-    return new DBChickenCareerRecordRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DBChickenCareerRecord> _repeated_value_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DBChickenCareerRecord.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> value_ = new pbc::RepeatedField<global::Romsg.DBChickenCareerRecord>();
-  public pbc::RepeatedField<global::Romsg.DBChickenCareerRecord> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBChickenCareerRecordRepeatedOrigin);
-  }
-
-  public bool Equals(DBChickenCareerRecordRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBChickenCareerRecordRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class DBDailyActivityDataFieldIncrement : pb::IMessage<DBDailyActivityDataFieldIncrement>
     , pb::IBufferMessage
 {
@@ -24500,7 +23430,7 @@ public sealed partial class DBDailyActivityDataFieldIncrement : pb::IMessage<DBD
   public static pb::MessageParser<DBDailyActivityDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[135]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[129]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24698,7 +23628,7 @@ public sealed partial class DBDungeonEmojiInstallFieldIncrement : pb::IMessage<D
   public static pb::MessageParser<DBDungeonEmojiInstallFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[136]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[130]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -24888,44 +23818,66 @@ public sealed partial class DBDungeonEmojiInstallFieldIncrement : pb::IMessage<D
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DBEmblemPlanRepeatedFieldIncrement>
+public sealed partial class DBEmblemPlanFieldIncrement : pb::IMessage<DBEmblemPlanFieldIncrement>
     , pb::IBufferMessage
 {
-  private static readonly pb::MessageParser<DBEmblemPlanRepeatedFieldIncrement> _parser = new pb::MessageParser<DBEmblemPlanRepeatedFieldIncrement>(() => new DBEmblemPlanRepeatedFieldIncrement());
+  private static readonly pb::MessageParser<DBEmblemPlanFieldIncrement> _parser = new pb::MessageParser<DBEmblemPlanFieldIncrement>(() => new DBEmblemPlanFieldIncrement());
   private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBEmblemPlanRepeatedFieldIncrement> Parser { get { return _parser; } }
+  public static pb::MessageParser<DBEmblemPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[137]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[131]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
     get { return Descriptor; }
   }
 
-  public DBEmblemPlanRepeatedFieldIncrement() {
+  public DBEmblemPlanFieldIncrement() {
   }
 
-  public DBEmblemPlanRepeatedFieldIncrement(DBEmblemPlanRepeatedFieldIncrement other) : this() {
+  public DBEmblemPlanFieldIncrement(DBEmblemPlanFieldIncrement other) : this() {
     switch (other.ValueCase) {
       case ValueOneofCase.All:
         All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
         break;
     }
 
     _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
   }
 
-  public DBEmblemPlanRepeatedFieldIncrement Clone() {
-    return new DBEmblemPlanRepeatedFieldIncrement(this);
+  public DBEmblemPlanFieldIncrement Clone() {
+    return new DBEmblemPlanFieldIncrement(this);
   }
 
   public const int AllFieldNumber = 1;
-  public global::Romsg.DBEmblemPlanRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DBEmblemPlanRepeatedOrigin) value_ : null; }
+  public global::Romsg.DBEmblemPlan All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DBEmblemPlan) value_ : null; }
     set {
       value_ = value;
       valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
     }
   }
 
@@ -24934,6 +23886,7 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
   public enum ValueOneofCase {
     None = 0,
     All = 1,
+    Del = 3,
   }
   private ValueOneofCase valueCase_ = ValueOneofCase.None;
   public ValueOneofCase ValueCase {
@@ -24946,10 +23899,10 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
   }
 
   public override bool Equals(object other) {
-    return Equals(other as DBEmblemPlanRepeatedFieldIncrement);
+    return Equals(other as DBEmblemPlanFieldIncrement);
   }
 
-  public bool Equals(DBEmblemPlanRepeatedFieldIncrement other) {
+  public bool Equals(DBEmblemPlanFieldIncrement other) {
     if (ReferenceEquals(other, null)) {
       return false;
     }
@@ -24957,6 +23910,7 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
       return true;
     }
     if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
     if (ValueCase != other.ValueCase) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -24964,6 +23918,7 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
   public override int GetHashCode() {
     int hash = 1;
     if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
     hash ^= (int) valueCase_;
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -24984,6 +23939,10 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
       output.WriteRawTag(10);
       output.WriteMessage(All);
     }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -24994,22 +23953,28 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
     if (valueCase_ == ValueOneofCase.All) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
     }
+    if (HasDel) {
+      size += 1 + 1;
+    }
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
     return size;
   }
 
-  public void MergeFrom(DBEmblemPlanRepeatedFieldIncrement other) {
+  public void MergeFrom(DBEmblemPlanFieldIncrement other) {
     if (other == null) {
       return;
     }
     switch (other.ValueCase) {
       case ValueOneofCase.All:
         if (All == null) {
-          All = new global::Romsg.DBEmblemPlanRepeatedOrigin();
+          All = new global::Romsg.DBEmblemPlan();
         }
         All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
         break;
     }
 
@@ -25032,7 +23997,7 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
           _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
           break;
         case 10: {
-          global::Romsg.DBEmblemPlanRepeatedOrigin subBuilder = new global::Romsg.DBEmblemPlanRepeatedOrigin();
+          global::Romsg.DBEmblemPlan subBuilder = new global::Romsg.DBEmblemPlan();
           if (valueCase_ == ValueOneofCase.All) {
             subBuilder.MergeFrom(All);
           }
@@ -25040,121 +24005,8 @@ public sealed partial class DBEmblemPlanRepeatedFieldIncrement : pb::IMessage<DB
           All = subBuilder;
           break;
         }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DBEmblemPlanRepeatedOrigin : pb::IMessage<DBEmblemPlanRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DBEmblemPlanRepeatedOrigin> _parser = new pb::MessageParser<DBEmblemPlanRepeatedOrigin>(() => new DBEmblemPlanRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DBEmblemPlanRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[138]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DBEmblemPlanRepeatedOrigin() {
-  }
-
-  public DBEmblemPlanRepeatedOrigin(DBEmblemPlanRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DBEmblemPlanRepeatedOrigin Clone() {
-    return new DBEmblemPlanRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DBEmblemPlan> _repeated_value_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DBEmblemPlan.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DBEmblemPlan> value_ = new pbc::RepeatedField<global::Romsg.DBEmblemPlan>();
-  public pbc::RepeatedField<global::Romsg.DBEmblemPlan> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DBEmblemPlanRepeatedOrigin);
-  }
-
-  public bool Equals(DBEmblemPlanRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DBEmblemPlanRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
+        case 24: {
+          Del = input.ReadBool();
           break;
         }
       }
@@ -25172,7 +24024,7 @@ public sealed partial class DBEquipCraftInfoFieldIncrement : pb::IMessage<DBEqui
   public static pb::MessageParser<DBEquipCraftInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[139]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[132]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25370,7 +24222,7 @@ public sealed partial class DBEquipPlanFieldIncrement : pb::IMessage<DBEquipPlan
   public static pb::MessageParser<DBEquipPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[140]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[133]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25568,7 +24420,7 @@ public sealed partial class DBGenreMyRecommendPlanFieldIncrement : pb::IMessage<
   public static pb::MessageParser<DBGenreMyRecommendPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[141]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[134]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25766,7 +24618,7 @@ public sealed partial class DBGenreOtherRecommendPlanFieldIncrement : pb::IMessa
   public static pb::MessageParser<DBGenreOtherRecommendPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[142]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[135]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -25964,7 +24816,7 @@ public sealed partial class DBGuildCatShopInfoFieldIncrement : pb::IMessage<DBGu
   public static pb::MessageParser<DBGuildCatShopInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[143]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[136]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26162,7 +25014,7 @@ public sealed partial class DBIncubateHistoryRepeatedFieldIncrement : pb::IMessa
   public static pb::MessageParser<DBIncubateHistoryRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[144]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[137]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26321,7 +25173,7 @@ public sealed partial class DBIncubateHistoryRepeatedOrigin : pb::IMessage<DBInc
   public static pb::MessageParser<DBIncubateHistoryRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[145]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[138]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26438,7 +25290,7 @@ public sealed partial class DBMountFieldIncrement : pb::IMessage<DBMountFieldInc
   public static pb::MessageParser<DBMountFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[146]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[139]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26636,7 +25488,7 @@ public sealed partial class DBMultiDungeonFieldIncrement : pb::IMessage<DBMultiD
   public static pb::MessageParser<DBMultiDungeonFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[147]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[140]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -26834,7 +25686,7 @@ public sealed partial class DBOdinStatueFieldIncrement : pb::IMessage<DBOdinStat
   public static pb::MessageParser<DBOdinStatueFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[148]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[141]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27032,7 +25884,7 @@ public sealed partial class DBPackInfoFieldIncrement : pb::IMessage<DBPackInfoFi
   public static pb::MessageParser<DBPackInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[149]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[142]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27230,7 +26082,7 @@ public sealed partial class DBPersonalUnlockInfoFieldIncrement : pb::IMessage<DB
   public static pb::MessageParser<DBPersonalUnlockInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[150]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[143]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27428,7 +26280,7 @@ public sealed partial class DBPetSetUpPlanFieldIncrement : pb::IMessage<DBPetSet
   public static pb::MessageParser<DBPetSetUpPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[151]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[144]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27626,7 +26478,7 @@ public sealed partial class DBSeasonTalentNodeFieldIncrement : pb::IMessage<DBSe
   public static pb::MessageParser<DBSeasonTalentNodeFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[152]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[145]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -27824,7 +26676,7 @@ public sealed partial class DBSlotInfoFieldIncrement : pb::IMessage<DBSlotInfoFi
   public static pb::MessageParser<DBSlotInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[153]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[146]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28022,7 +26874,7 @@ public sealed partial class DBStoragePackFieldIncrement : pb::IMessage<DBStorage
   public static pb::MessageParser<DBStoragePackFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[154]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[147]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28220,7 +27072,7 @@ public sealed partial class DBStoragePlanInfoFieldIncrement : pb::IMessage<DBSto
   public static pb::MessageParser<DBStoragePlanInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[155]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[148]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28418,7 +27270,7 @@ public sealed partial class DailyAFKDropRecordFieldIncrement : pb::IMessage<Dail
   public static pb::MessageParser<DailyAFKDropRecordFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[156]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[149]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -28608,558 +27460,6 @@ public sealed partial class DailyAFKDropRecordFieldIncrement : pb::IMessage<Dail
 }
 
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DragonIslandHistoryRecordRepeatedFieldIncrement : pb::IMessage<DragonIslandHistoryRecordRepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DragonIslandHistoryRecordRepeatedFieldIncrement> _parser = new pb::MessageParser<DragonIslandHistoryRecordRepeatedFieldIncrement>(() => new DragonIslandHistoryRecordRepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DragonIslandHistoryRecordRepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[157]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DragonIslandHistoryRecordRepeatedFieldIncrement() {
-  }
-
-  public DragonIslandHistoryRecordRepeatedFieldIncrement(DragonIslandHistoryRecordRepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DragonIslandHistoryRecordRepeatedFieldIncrement Clone() {
-    return new DragonIslandHistoryRecordRepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.DragonIslandHistoryRecordRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DragonIslandHistoryRecordRepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DragonIslandHistoryRecordRepeatedFieldIncrement);
-  }
-
-  public bool Equals(DragonIslandHistoryRecordRepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DragonIslandHistoryRecordRepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.DragonIslandHistoryRecordRepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.DragonIslandHistoryRecordRepeatedOrigin subBuilder = new global::Romsg.DragonIslandHistoryRecordRepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DragonIslandHistoryRecordRepeatedOrigin : pb::IMessage<DragonIslandHistoryRecordRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DragonIslandHistoryRecordRepeatedOrigin> _parser = new pb::MessageParser<DragonIslandHistoryRecordRepeatedOrigin>(() => new DragonIslandHistoryRecordRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DragonIslandHistoryRecordRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[158]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DragonIslandHistoryRecordRepeatedOrigin() {
-  }
-
-  public DragonIslandHistoryRecordRepeatedOrigin(DragonIslandHistoryRecordRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DragonIslandHistoryRecordRepeatedOrigin Clone() {
-    return new DragonIslandHistoryRecordRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DragonIslandHistoryRecord> _repeated_value_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DragonIslandHistoryRecord.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> value_ = new pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord>();
-  public pbc::RepeatedField<global::Romsg.DragonIslandHistoryRecord> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DragonIslandHistoryRecordRepeatedOrigin);
-  }
-
-  public bool Equals(DragonIslandHistoryRecordRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DragonIslandHistoryRecordRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DragonIslandSeasonStatisticRepeatedFieldIncrement : pb::IMessage<DragonIslandSeasonStatisticRepeatedFieldIncrement>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DragonIslandSeasonStatisticRepeatedFieldIncrement> _parser = new pb::MessageParser<DragonIslandSeasonStatisticRepeatedFieldIncrement>(() => new DragonIslandSeasonStatisticRepeatedFieldIncrement());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DragonIslandSeasonStatisticRepeatedFieldIncrement> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[159]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DragonIslandSeasonStatisticRepeatedFieldIncrement() {
-  }
-
-  public DragonIslandSeasonStatisticRepeatedFieldIncrement(DragonIslandSeasonStatisticRepeatedFieldIncrement other) : this() {
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        All = other.All.Clone();
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DragonIslandSeasonStatisticRepeatedFieldIncrement Clone() {
-    return new DragonIslandSeasonStatisticRepeatedFieldIncrement(this);
-  }
-
-  public const int AllFieldNumber = 1;
-  public global::Romsg.DragonIslandSeasonStatisticRepeatedOrigin All {
-    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DragonIslandSeasonStatisticRepeatedOrigin) value_ : null; }
-    set {
-      value_ = value;
-      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
-    }
-  }
-
-  private object value_;
-  /// <summary>Enum of possible cases for the "value" oneof.</summary>
-  public enum ValueOneofCase {
-    None = 0,
-    All = 1,
-  }
-  private ValueOneofCase valueCase_ = ValueOneofCase.None;
-  public ValueOneofCase ValueCase {
-    get { return valueCase_; }
-  }
-
-  public void ClearValue() {
-    valueCase_ = ValueOneofCase.None;
-    value_ = null;
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DragonIslandSeasonStatisticRepeatedFieldIncrement);
-  }
-
-  public bool Equals(DragonIslandSeasonStatisticRepeatedFieldIncrement other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if (!object.Equals(All, other.All)) return false;
-    if (ValueCase != other.ValueCase) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
-    hash ^= (int) valueCase_;
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    if (valueCase_ == ValueOneofCase.All) {
-      output.WriteRawTag(10);
-      output.WriteMessage(All);
-    }
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    if (valueCase_ == ValueOneofCase.All) {
-      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
-    }
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DragonIslandSeasonStatisticRepeatedFieldIncrement other) {
-    if (other == null) {
-      return;
-    }
-    switch (other.ValueCase) {
-      case ValueOneofCase.All:
-        if (All == null) {
-          All = new global::Romsg.DragonIslandSeasonStatisticRepeatedOrigin();
-        }
-        All.MergeFrom(other.All);
-        break;
-    }
-
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          global::Romsg.DragonIslandSeasonStatisticRepeatedOrigin subBuilder = new global::Romsg.DragonIslandSeasonStatisticRepeatedOrigin();
-          if (valueCase_ == ValueOneofCase.All) {
-            subBuilder.MergeFrom(All);
-          }
-          input.ReadMessage(subBuilder);
-          All = subBuilder;
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
-public sealed partial class DragonIslandSeasonStatisticRepeatedOrigin : pb::IMessage<DragonIslandSeasonStatisticRepeatedOrigin>
-    , pb::IBufferMessage
-{
-  private static readonly pb::MessageParser<DragonIslandSeasonStatisticRepeatedOrigin> _parser = new pb::MessageParser<DragonIslandSeasonStatisticRepeatedOrigin>(() => new DragonIslandSeasonStatisticRepeatedOrigin());
-  private pb::UnknownFieldSet _unknownFields;
-  public static pb::MessageParser<DragonIslandSeasonStatisticRepeatedOrigin> Parser { get { return _parser; } }
-
-  public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[160]; }
-  }
-
-  pbr::MessageDescriptor pb::IMessage.Descriptor {
-    get { return Descriptor; }
-  }
-
-  public DragonIslandSeasonStatisticRepeatedOrigin() {
-  }
-
-  public DragonIslandSeasonStatisticRepeatedOrigin(DragonIslandSeasonStatisticRepeatedOrigin other) : this() {
-    value_ = other.value_.Clone();
-    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-  }
-
-  public DragonIslandSeasonStatisticRepeatedOrigin Clone() {
-    return new DragonIslandSeasonStatisticRepeatedOrigin(this);
-  }
-
-  public const int ValueFieldNumber = 1;
-  private static readonly pb::FieldCodec<global::Romsg.DragonIslandSeasonStatistic> _repeated_value_codec
-      = pb::FieldCodec.ForMessage(10, global::Romsg.DragonIslandSeasonStatistic.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> value_ = new pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic>();
-  public pbc::RepeatedField<global::Romsg.DragonIslandSeasonStatistic> Value {
-    get { return value_; }
-  }
-
-  public override bool Equals(object other) {
-    return Equals(other as DragonIslandSeasonStatisticRepeatedOrigin);
-  }
-
-  public bool Equals(DragonIslandSeasonStatisticRepeatedOrigin other) {
-    if (ReferenceEquals(other, null)) {
-      return false;
-    }
-    if (ReferenceEquals(other, this)) {
-      return true;
-    }
-    if(!value_.Equals(other.value_)) return false;
-    return Equals(_unknownFields, other._unknownFields);
-  }
-
-  public override int GetHashCode() {
-    int hash = 1;
-    hash ^= value_.GetHashCode();
-    if (_unknownFields != null) {
-      hash ^= _unknownFields.GetHashCode();
-    }
-    return hash;
-  }
-
-  public override string ToString() {
-    return pb::JsonFormatter.ToDiagnosticString(this);
-  }
-
-  public void WriteTo(pb::CodedOutputStream output) {
-    output.WriteRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-    value_.WriteTo(ref output, _repeated_value_codec);
-    if (_unknownFields != null) {
-      _unknownFields.WriteTo(ref output);
-    }
-  }
-
-  public int CalculateSize() {
-    int size = 0;
-    size += value_.CalculateSize(_repeated_value_codec);
-    if (_unknownFields != null) {
-      size += _unknownFields.CalculateSize();
-    }
-    return size;
-  }
-
-  public void MergeFrom(DragonIslandSeasonStatisticRepeatedOrigin other) {
-    if (other == null) {
-      return;
-    }
-    value_.Add(other.value_);
-    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-  }
-
-  public void MergeFrom(pb::CodedInputStream input) {
-    input.ReadRawMessage(this);
-  }
-
-  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-    uint tag;
-    while ((tag = input.ReadTag()) != 0) {
-    if ((tag & 7) == 4) {
-      // Abort on any end group tag.
-      return;
-    }
-    switch(tag) {
-        default:
-          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-          break;
-        case 10: {
-          value_.AddEntriesFrom(ref input, _repeated_value_codec);
-          break;
-        }
-      }
-    }
-  }
-
-}
-
-[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class FirstHeartTaskCfgDataFieldIncrement : pb::IMessage<FirstHeartTaskCfgDataFieldIncrement>
     , pb::IBufferMessage
 {
@@ -29168,7 +27468,7 @@ public sealed partial class FirstHeartTaskCfgDataFieldIncrement : pb::IMessage<F
   public static pb::MessageParser<FirstHeartTaskCfgDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[161]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[150]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29366,7 +27666,7 @@ public sealed partial class GenreCodeInfoFieldIncrement : pb::IMessage<GenreCode
   public static pb::MessageParser<GenreCodeInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[162]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[151]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29564,7 +27864,7 @@ public sealed partial class GenreInfoFieldIncrement : pb::IMessage<GenreInfoFiel
   public static pb::MessageParser<GenreInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[163]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[152]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29762,7 +28062,7 @@ public sealed partial class GuildOfficalRightFieldIncrement : pb::IMessage<Guild
   public static pb::MessageParser<GuildOfficalRightFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[164]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[153]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -29960,7 +28260,7 @@ public sealed partial class HistoryAuctionItemFieldIncrement : pb::IMessage<Hist
   public static pb::MessageParser<HistoryAuctionItemFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[165]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[154]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30158,7 +28458,7 @@ public sealed partial class LibraryCardInfoFieldIncrement : pb::IMessage<Library
   public static pb::MessageParser<LibraryCardInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[166]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[155]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30356,7 +28656,7 @@ public sealed partial class LibraryMonsterInfoFieldIncrement : pb::IMessage<Libr
   public static pb::MessageParser<LibraryMonsterInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[167]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[156]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30554,7 +28854,7 @@ public sealed partial class LibraryPageInfoFieldIncrement : pb::IMessage<Library
   public static pb::MessageParser<LibraryPageInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[168]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[157]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30752,7 +29052,7 @@ public sealed partial class LongLongPairFieldIncrement : pb::IMessage<LongLongPa
   public static pb::MessageParser<LongLongPairFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[169]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[158]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -30950,7 +29250,7 @@ public sealed partial class LotteryModuleDailyCountFieldIncrement : pb::IMessage
   public static pb::MessageParser<LotteryModuleDailyCountFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[170]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[159]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31148,7 +29448,7 @@ public sealed partial class LotteryPityRecordFieldIncrement : pb::IMessage<Lotte
   public static pb::MessageParser<LotteryPityRecordFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[171]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[160]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31346,7 +29646,7 @@ public sealed partial class LotteryPoolDataFieldIncrement : pb::IMessage<Lottery
   public static pb::MessageParser<LotteryPoolDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[172]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[161]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31544,7 +29844,7 @@ public sealed partial class MedicinesAutoUseSetFieldIncrement : pb::IMessage<Med
   public static pb::MessageParser<MedicinesAutoUseSetFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[173]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[162]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31742,7 +30042,7 @@ public sealed partial class MountInfoFieldIncrement : pb::IMessage<MountInfoFiel
   public static pb::MessageParser<MountInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[174]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[163]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -31940,7 +30240,7 @@ public sealed partial class ParagonLevelRuneFieldIncrement : pb::IMessage<Parago
   public static pb::MessageParser<ParagonLevelRuneFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[175]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[164]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32138,7 +30438,7 @@ public sealed partial class PersonalInfoFieldIncrement : pb::IMessage<PersonalIn
   public static pb::MessageParser<PersonalInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[176]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[165]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32336,7 +30636,7 @@ public sealed partial class PetDataFieldIncrement : pb::IMessage<PetDataFieldInc
   public static pb::MessageParser<PetDataFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[177]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[166]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32534,7 +30834,7 @@ public sealed partial class PlayerActivityInfoFieldIncrement : pb::IMessage<Play
   public static pb::MessageParser<PlayerActivityInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[178]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[167]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32732,7 +31032,7 @@ public sealed partial class PlayerActivityTypeStateFieldIncrement : pb::IMessage
   public static pb::MessageParser<PlayerActivityTypeStateFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[179]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[168]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -32930,7 +31230,7 @@ public sealed partial class PlayerHonorFieldIncrement : pb::IMessage<PlayerHonor
   public static pb::MessageParser<PlayerHonorFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[180]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[169]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33128,7 +31428,7 @@ public sealed partial class QuickUseSaveInfoRepeatedFieldIncrement : pb::IMessag
   public static pb::MessageParser<QuickUseSaveInfoRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[181]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[170]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33287,7 +31587,7 @@ public sealed partial class QuickUseSaveInfoRepeatedOrigin : pb::IMessage<QuickU
   public static pb::MessageParser<QuickUseSaveInfoRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[182]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[171]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33404,7 +31704,7 @@ public sealed partial class RestrictInfoFieldIncrement : pb::IMessage<RestrictIn
   public static pb::MessageParser<RestrictInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[183]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[172]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33602,7 +31902,7 @@ public sealed partial class SeasonTalentPlanFieldIncrement : pb::IMessage<Season
   public static pb::MessageParser<SeasonTalentPlanFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[184]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[173]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33800,7 +32100,7 @@ public sealed partial class ShortcutBarInfoRepeatedFieldIncrement : pb::IMessage
   public static pb::MessageParser<ShortcutBarInfoRepeatedFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[185]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[174]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -33959,7 +32259,7 @@ public sealed partial class ShortcutBarInfoRepeatedOrigin : pb::IMessage<Shortcu
   public static pb::MessageParser<ShortcutBarInfoRepeatedOrigin> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[186]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[175]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34076,7 +32376,7 @@ public sealed partial class SocialOutfitContainerFieldIncrement : pb::IMessage<S
   public static pb::MessageParser<SocialOutfitContainerFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[187]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[176]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34274,7 +32574,7 @@ public sealed partial class SocialOutfitEquipFieldIncrement : pb::IMessage<Socia
   public static pb::MessageParser<SocialOutfitEquipFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[188]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[177]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34472,7 +32772,7 @@ public sealed partial class TaskInfoFieldIncrement : pb::IMessage<TaskInfoFieldI
   public static pb::MessageParser<TaskInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[189]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[178]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34670,7 +32970,7 @@ public sealed partial class TerritoryFatigueInfoFieldIncrement : pb::IMessage<Te
   public static pb::MessageParser<TerritoryFatigueInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[190]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[179]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -34868,7 +33168,7 @@ public sealed partial class DBMultiDungeonHonorStateFieldIncrement : pb::IMessag
   public static pb::MessageParser<DBMultiDungeonHonorStateFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[191]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[180]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35069,7 +33369,7 @@ public sealed partial class DBSeasonRefineSlotFieldIncrement : pb::IMessage<DBSe
   public static pb::MessageParser<DBSeasonRefineSlotFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[192]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[181]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35267,7 +33567,7 @@ public sealed partial class DBStoragePackCardInfoFieldIncrement : pb::IMessage<D
   public static pb::MessageParser<DBStoragePackCardInfoFieldIncrement> Parser { get { return _parser; } }
 
   public static pbr::MessageDescriptor Descriptor {
-    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[193]; }
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[182]; }
   }
 
   pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -35439,6 +33739,996 @@ public sealed partial class DBStoragePackCardInfoFieldIncrement : pb::IMessage<D
           break;
         case 10: {
           global::Romsg.DBStoragePackCardInfo subBuilder = new global::Romsg.DBStoragePackCardInfo();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ChickenSeasonStatisticFieldIncrement : pb::IMessage<ChickenSeasonStatisticFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ChickenSeasonStatisticFieldIncrement> _parser = new pb::MessageParser<ChickenSeasonStatisticFieldIncrement>(() => new ChickenSeasonStatisticFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ChickenSeasonStatisticFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[183]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ChickenSeasonStatisticFieldIncrement() {
+  }
+
+  public ChickenSeasonStatisticFieldIncrement(ChickenSeasonStatisticFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ChickenSeasonStatisticFieldIncrement Clone() {
+    return new ChickenSeasonStatisticFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.ChickenSeasonStatistic All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ChickenSeasonStatistic) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ChickenSeasonStatisticFieldIncrement);
+  }
+
+  public bool Equals(ChickenSeasonStatisticFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ChickenSeasonStatisticFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.ChickenSeasonStatistic();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.ChickenSeasonStatistic subBuilder = new global::Romsg.ChickenSeasonStatistic();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class ChickenUpdateDataFieldIncrement : pb::IMessage<ChickenUpdateDataFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<ChickenUpdateDataFieldIncrement> _parser = new pb::MessageParser<ChickenUpdateDataFieldIncrement>(() => new ChickenUpdateDataFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<ChickenUpdateDataFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[184]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public ChickenUpdateDataFieldIncrement() {
+  }
+
+  public ChickenUpdateDataFieldIncrement(ChickenUpdateDataFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public ChickenUpdateDataFieldIncrement Clone() {
+    return new ChickenUpdateDataFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.ChickenUpdateData All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.ChickenUpdateData) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as ChickenUpdateDataFieldIncrement);
+  }
+
+  public bool Equals(ChickenUpdateDataFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(ChickenUpdateDataFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.ChickenUpdateData();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.ChickenUpdateData subBuilder = new global::Romsg.ChickenUpdateData();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DragonIslandHistoryRecordFieldIncrement : pb::IMessage<DragonIslandHistoryRecordFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DragonIslandHistoryRecordFieldIncrement> _parser = new pb::MessageParser<DragonIslandHistoryRecordFieldIncrement>(() => new DragonIslandHistoryRecordFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DragonIslandHistoryRecordFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[185]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DragonIslandHistoryRecordFieldIncrement() {
+  }
+
+  public DragonIslandHistoryRecordFieldIncrement(DragonIslandHistoryRecordFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DragonIslandHistoryRecordFieldIncrement Clone() {
+    return new DragonIslandHistoryRecordFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DragonIslandHistoryRecord All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DragonIslandHistoryRecord) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DragonIslandHistoryRecordFieldIncrement);
+  }
+
+  public bool Equals(DragonIslandHistoryRecordFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DragonIslandHistoryRecordFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.DragonIslandHistoryRecord();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.DragonIslandHistoryRecord subBuilder = new global::Romsg.DragonIslandHistoryRecord();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DragonIslandSeasonStatisticFieldIncrement : pb::IMessage<DragonIslandSeasonStatisticFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DragonIslandSeasonStatisticFieldIncrement> _parser = new pb::MessageParser<DragonIslandSeasonStatisticFieldIncrement>(() => new DragonIslandSeasonStatisticFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DragonIslandSeasonStatisticFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[186]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DragonIslandSeasonStatisticFieldIncrement() {
+  }
+
+  public DragonIslandSeasonStatisticFieldIncrement(DragonIslandSeasonStatisticFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DragonIslandSeasonStatisticFieldIncrement Clone() {
+    return new DragonIslandSeasonStatisticFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DragonIslandSeasonStatistic All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DragonIslandSeasonStatistic) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DragonIslandSeasonStatisticFieldIncrement);
+  }
+
+  public bool Equals(DragonIslandSeasonStatisticFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DragonIslandSeasonStatisticFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.DragonIslandSeasonStatistic();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.DragonIslandSeasonStatistic subBuilder = new global::Romsg.DragonIslandSeasonStatistic();
+          if (valueCase_ == ValueOneofCase.All) {
+            subBuilder.MergeFrom(All);
+          }
+          input.ReadMessage(subBuilder);
+          All = subBuilder;
+          break;
+        }
+        case 24: {
+          Del = input.ReadBool();
+          break;
+        }
+      }
+    }
+  }
+
+}
+
+[global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
+public sealed partial class DBChickenCareerRecordFieldIncrement : pb::IMessage<DBChickenCareerRecordFieldIncrement>
+    , pb::IBufferMessage
+{
+  private static readonly pb::MessageParser<DBChickenCareerRecordFieldIncrement> _parser = new pb::MessageParser<DBChickenCareerRecordFieldIncrement>(() => new DBChickenCareerRecordFieldIncrement());
+  private pb::UnknownFieldSet _unknownFields;
+  public static pb::MessageParser<DBChickenCareerRecordFieldIncrement> Parser { get { return _parser; } }
+
+  public static pbr::MessageDescriptor Descriptor {
+    get { return global::Romsg.MGDBIncrementReflection.Descriptor.MessageTypes[187]; }
+  }
+
+  pbr::MessageDescriptor pb::IMessage.Descriptor {
+    get { return Descriptor; }
+  }
+
+  public DBChickenCareerRecordFieldIncrement() {
+  }
+
+  public DBChickenCareerRecordFieldIncrement(DBChickenCareerRecordFieldIncrement other) : this() {
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        All = other.All.Clone();
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+  }
+
+  public DBChickenCareerRecordFieldIncrement Clone() {
+    return new DBChickenCareerRecordFieldIncrement(this);
+  }
+
+  public const int AllFieldNumber = 1;
+  public global::Romsg.DBChickenCareerRecord All {
+    get { return valueCase_ == ValueOneofCase.All ? (global::Romsg.DBChickenCareerRecord) value_ : null; }
+    set {
+      value_ = value;
+      valueCase_ = value == null ? ValueOneofCase.None : ValueOneofCase.All;
+    }
+  }
+
+  public const int DelFieldNumber = 3;
+  public bool Del {
+    get { return HasDel ? (bool) value_ : false; }
+    set {
+      value_ = value;
+      valueCase_ = ValueOneofCase.Del;
+    }
+  }
+  /// <summary>Gets whether the "del" field is set</summary>
+  public bool HasDel {
+    get { return valueCase_ == ValueOneofCase.Del; }
+  }
+  /// <summary> Clears the value of the oneof if it's currently set to "del" </summary>
+  public void ClearDel() {
+    if (HasDel) {
+      ClearValue();
+    }
+  }
+
+  private object value_;
+  /// <summary>Enum of possible cases for the "value" oneof.</summary>
+  public enum ValueOneofCase {
+    None = 0,
+    All = 1,
+    Del = 3,
+  }
+  private ValueOneofCase valueCase_ = ValueOneofCase.None;
+  public ValueOneofCase ValueCase {
+    get { return valueCase_; }
+  }
+
+  public void ClearValue() {
+    valueCase_ = ValueOneofCase.None;
+    value_ = null;
+  }
+
+  public override bool Equals(object other) {
+    return Equals(other as DBChickenCareerRecordFieldIncrement);
+  }
+
+  public bool Equals(DBChickenCareerRecordFieldIncrement other) {
+    if (ReferenceEquals(other, null)) {
+      return false;
+    }
+    if (ReferenceEquals(other, this)) {
+      return true;
+    }
+    if (!object.Equals(All, other.All)) return false;
+    if (Del != other.Del) return false;
+    if (ValueCase != other.ValueCase) return false;
+    return Equals(_unknownFields, other._unknownFields);
+  }
+
+  public override int GetHashCode() {
+    int hash = 1;
+    if (valueCase_ == ValueOneofCase.All) hash ^= All.GetHashCode();
+    if (HasDel) hash ^= Del.GetHashCode();
+    hash ^= (int) valueCase_;
+    if (_unknownFields != null) {
+      hash ^= _unknownFields.GetHashCode();
+    }
+    return hash;
+  }
+
+  public override string ToString() {
+    return pb::JsonFormatter.ToDiagnosticString(this);
+  }
+
+  public void WriteTo(pb::CodedOutputStream output) {
+    output.WriteRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+    if (valueCase_ == ValueOneofCase.All) {
+      output.WriteRawTag(10);
+      output.WriteMessage(All);
+    }
+    if (HasDel) {
+      output.WriteRawTag(24);
+      output.WriteBool(Del);
+    }
+    if (_unknownFields != null) {
+      _unknownFields.WriteTo(ref output);
+    }
+  }
+
+  public int CalculateSize() {
+    int size = 0;
+    if (valueCase_ == ValueOneofCase.All) {
+      size += 1 + pb::CodedOutputStream.ComputeMessageSize(All);
+    }
+    if (HasDel) {
+      size += 1 + 1;
+    }
+    if (_unknownFields != null) {
+      size += _unknownFields.CalculateSize();
+    }
+    return size;
+  }
+
+  public void MergeFrom(DBChickenCareerRecordFieldIncrement other) {
+    if (other == null) {
+      return;
+    }
+    switch (other.ValueCase) {
+      case ValueOneofCase.All:
+        if (All == null) {
+          All = new global::Romsg.DBChickenCareerRecord();
+        }
+        All.MergeFrom(other.All);
+        break;
+      case ValueOneofCase.Del:
+        Del = other.Del;
+        break;
+    }
+
+    _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+  }
+
+  public void MergeFrom(pb::CodedInputStream input) {
+    input.ReadRawMessage(this);
+  }
+
+  void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+    uint tag;
+    while ((tag = input.ReadTag()) != 0) {
+    if ((tag & 7) == 4) {
+      // Abort on any end group tag.
+      return;
+    }
+    switch(tag) {
+        default:
+          _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+          break;
+        case 10: {
+          global::Romsg.DBChickenCareerRecord subBuilder = new global::Romsg.DBChickenCareerRecord();
           if (valueCase_ == ValueOneofCase.All) {
             subBuilder.MergeFrom(All);
           }

@@ -288,7 +288,7 @@ public sealed partial class CharacterService
         await session.SendGameAsync(ShortcutBarUse, new ShortcutBarUseRes { Result = result, SlotIndex = req.SlotIndex });
     }
 
-    internal static Task SyncAsync(GameSession session, uint msgId, Google.Protobuf.IMessage live, Func<Google.Protobuf.IMessage> snapshot, Action<Google.Protobuf.IMessage>? prepare = null)
+    internal static Task SyncAsync(GameSession session, uint msgId, Google.Protobuf.IMessage live, Func<Google.Protobuf.IMessage> snapshot, Action<Google.Protobuf.IMessage>? prepare)
     {
         // Packed messages compare serialized bytes, others use message equality; when nothing
         // changed since the last send only the version advances and nothing is sent.
