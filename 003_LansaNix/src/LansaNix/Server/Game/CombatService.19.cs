@@ -77,13 +77,12 @@ public sealed partial class CombatService
             await HitEventPlayersAsync(s, action.PlayersStruck, row, action.Request.SkillId,
                     HitShowPoint(row), action.Id, IsCurrent,
                     action.GuardianDamage is null ? null : (uid, amount) => action.GuardianDamage[uid] =
-                        action.GuardianDamage.GetValueOrDefault(uid) + amount, center)
-                .ConfigureAwait(false);
+                        action.GuardianDamage.GetValueOrDefault(uid) + amount, center);
             // Guardian debuffs go to the effect players that were not selected for the hit.
             if (IsGuardianEffect(row))
                 await GuardianPlayerDebuffsAsync(s, row,
                     effectTargets.Where(p => !selected.Contains(p.Role.Id)), guardianSlowed,
-                    castingRole.Id, IsCurrent).ConfigureAwait(false);
+                    castingRole.Id, IsCurrent);
         }
         // The awaits above can leave this cast stale; stop before any ally or monster work.
         if (!IsCurrent())
@@ -170,7 +169,7 @@ public sealed partial class CombatService
                     // a shield of 30.
                     long shield = damage;
                     // ReduceMonsterActiveShield absorbs before the base hit.
-                    damage = await _buffs.AbsorbAsync(target, damage).ConfigureAwait(false);
+                    damage = await _buffs.AbsorbAsync(target, damage);
                     shield -= damage;
                     long before = target.Hp;
                     // Hp is clamped at zero, so dealt can be less than damage. Damage 70 on 40 hp
@@ -182,14 +181,14 @@ public sealed partial class CombatService
                         killed.Add(target);
                     // Hit controls break only on a hit that removed hp and left the monster alive.
                     if (dealt > 0 && target.Hp > 0)
-                        await _buffs.BreakHitControlsAsync(target).ConfigureAwait(false);
-                    await SettleMonsterHitAsync(s, target, before, damage).ConfigureAwait(false);
+                        await _buffs.BreakHitControlsAsync(target);
+                    await SettleMonsterHitAsync(s, target, before, damage);
                     if (IsCurrent())
                         foreach (var damaged in DealtAsync)
                         {
                             if (!IsCurrent())
                                 break;
-                            await damaged(s, target, row, damage).ConfigureAwait(false);
+                            await damaged(s, target, row, damage);
                         }
                     if (dealt > 0 && IsReleaseCurrent())
                         foreach (var hurt in MonsterDamageApplied)
@@ -200,7 +199,7 @@ public sealed partial class CombatService
                             // stop the remaining callbacks or the hit.
                             try
                             {
-                                await hurt(s, target, dealt).ConfigureAwait(false);
+                                await hurt(s, target, dealt);
                             }
                             catch (Exception exception)
                             {
@@ -233,8 +232,7 @@ public sealed partial class CombatService
                             continue;
                         await _buffs.AddSupportAsync(target, status, seconds, castingRole.Id,
                                 attributeMultiplier: GuardianPetRules.BuffMultiplier(row),
-                                guardianOwned: IsGuardianEffect(row))
-                            .ConfigureAwait(false);
+                                guardianOwned: IsGuardianEffect(row));
                         action.StatusLanded?.Add(target.Uid);
                     }
                 // The guaranteed status is tried only when no _kBuff2 status landed on this
@@ -242,8 +240,7 @@ public sealed partial class CombatService
                 if (IsCurrent() && row.TryGetProperty("guaranteedStatus", out JsonElement guaranteed) &&
                     action.StatusLanded?.Contains(target.Uid) == false &&
                     RollHostileBuff(guaranteed, s, null, null, target, out int fixedStatus, out int fixedSeconds))
-                    await _buffs.AddSupportAsync(target, fixedStatus, fixedSeconds, castingRole.Id)
-                        .ConfigureAwait(false);
+                    await _buffs.AddSupportAsync(target, fixedStatus, fixedSeconds, castingRole.Id);
                 if (IsCurrent())
                 {
                     if (script is "Provoke" or "Taunt")
@@ -252,7 +249,7 @@ public sealed partial class CombatService
                 // Only survivors are displaced.
                 if (!IsCurrent() || target.Dead || target.Hp <= 0)
                     continue;
-                await DisplaceTargetAsync(s, action, target, center).ConfigureAwait(false);
+                await DisplaceTargetAsync(s, action, target, center);
             }
 
             var effective = new List<GameSession>();
@@ -277,8 +274,7 @@ public sealed partial class CombatService
                         // The number of stacks depends on how many monsters were targeted.
                         int piles = PilesFor(status, targets.Count);
                         while (piles-- > 0 && IsCurrent())
-                            await ApplySkillBuffAsync(stats, ally, status, seconds, castingRole.Id)
-                                .ConfigureAwait(false);
+                            await ApplySkillBuffAsync(stats, ally, status, seconds, castingRole.Id);
                     }
                 if (healsTargets && dealsDamage)
                 {
@@ -302,7 +298,7 @@ public sealed partial class CombatService
                     // actual is capped at the gap between stats 101 and 2000, floored at zero;
                     // this is what the payload and heal callbacks report.
                     long actual = Math.Min(value, Math.Max(0, dstStats[101] - dstStats[2000]));
-                    await _character.SetHpSpAsync(ally, dstStats[2000] + value).ConfigureAwait(false);
+                    await _character.SetHpSpAsync(ally, dstStats[2000] + value);
                     payload.Dsts.Add(new Romsg.DamageInfo
                     {
                         DstID = ally.Role.Id, Damage = actual,
@@ -310,9 +306,9 @@ public sealed partial class CombatService
                     });
                     foreach (var healed in Healed) healed(s, actual);
                     foreach (var healed in HealedAsync)
-                        await healed(s, actual).ConfigureAwait(false);
+                        await healed(s, actual);
                 }
-                await CleanseByTextAsync(ally, row, script).ConfigureAwait(false);
+                await CleanseByTextAsync(ally, row, script);
                 int[] kinds = CleanseKinds(row);
                 if (kinds is { Length: > 0 })
                 {
@@ -320,7 +316,7 @@ public sealed partial class CombatService
                     // ally.Buffs during the loop.
                     foreach (ActiveBuff buff in ally.Buffs.Where(buff =>
                                  BuffConfig.Get(_data, buff.ConfigId) is { } config && Cleanses(kinds, config)).ToArray())
-                        await _buffs.RemoveAsync(ally, buff).ConfigureAwait(false);
+                        await _buffs.RemoveAsync(ally, buff);
                 }
             }
 
@@ -335,7 +331,7 @@ public sealed partial class CombatService
                         DamageSourceId = castingRole.Id, DamageTargetId = hit.DstID,
                         DamageValue = hit.Damage, DamageBeShield = hit.SheildDamage,
                         DamageType = hit.DamageType, HitResult = hit.HitResult, SkillId = payload.SkillId
-                    }).ConfigureAwait(false);
+                    });
                 }
 
                 // A payload holding only heals uses the heal show point instead of the skill's
@@ -343,17 +339,17 @@ public sealed partial class CombatService
                 if (payload.Dsts.All(static d => d.DamageType == DamageType.Heal))
                     payload.ShowPoint = HealEffect(new SkillConfig(row).ScriptShow);
                 if (IsController() && payload.Dsts.Any(d => d.HitResult != DamageHitResult.Miss))
-                    await _buffs.RecoverEnergyOnHitAsync(s, row).ConfigureAwait(false);
+                    await _buffs.RecoverEnergyOnHitAsync(s, row);
                 IEnumerable<GameSession> viewers = IsController() ? _world.Viewers(s).Append(s) : [];
                 // Receivers are the viewers of every monster hit plus, for the controller, the
                 // caster and its viewers. Each receives the message once.
                 var cells = hitOrder.SelectMany(t => t.Viewers).Concat(viewers).Distinct().ToArray();
-                await SendHitBulletsAsync(cells, row, payload, castingRole.Id).ConfigureAwait(false);
+                await SendHitBulletsAsync(cells, row, payload, castingRole.Id);
                 if (cells.Length > 0)
                 {
                     var message = new PreparedMessage(SkillHit, payload);
                     foreach (GameSession viewer in cells)
-                        await viewer.SendPreparedAsync(message).ConfigureAwait(false);
+                        await viewer.SendPreparedAsync(message);
                 }
                 if (IsController() && field?.Trap == true)
                     await ToPlayerAndViewersAsync(s, TrapDamage, new TrapDamageNtf
@@ -361,10 +357,10 @@ public sealed partial class CombatService
                         SkillConfigId = action.Request.SkillId,
                         DamageValue = payload.Dsts.Sum(static d => d.Damage),
                         Pos = center.Clone()
-                    }).ConfigureAwait(false);
+                    });
             }
             else if (healsTargets && field is null && effective.Count > 0 && ShowsBuffHit(script) && IsController())
-                await ShowBuffHitAsync(s, action, row, payload, effective, script).ConfigureAwait(false);
+                await ShowBuffHitAsync(s, action, row, payload, effective, script);
 
             foreach (MonsterUnit target in hitOrder)
             {
@@ -374,21 +370,21 @@ public sealed partial class CombatService
                     continue;
 
                 await _world.ToUnitViewersAsync(target, AoiAttrChange,
-                    MonsterService.Hp(target)).ConfigureAwait(false);
-                await FightingAsync(target).ConfigureAwait(false);
+                    MonsterService.Hp(target));
+                await FightingAsync(target);
                 if (target.Hp > 0 && IsController())
                     _monsters.Engage(target, s);
             }
 
             if (hitOrder.Count > 0 && IsController())
-                await FightingAsync(s).ConfigureAwait(false);
+                await FightingAsync(s);
             // For durable kills, the monster is killed, and other players locked onto it lose
             // their attack and get a LockerInvalid interruption.
             foreach (MonsterUnit target in killed.Where(target => target.Hp == 0 && target.DeathDurable))
             {
                 _log.LogInformation("{Name} killed {Monster} ({Npc})",
                     castingRole.Name, target.Uid, target.Template.NpcId);
-                await _monsters.KillAsync(target).ConfigureAwait(false);
+                await _monsters.KillAsync(target);
                 foreach (GameSession nearby in _sessions.All().Where(p =>
                              p.Attack?.Target.Uid == target.Uid && !ReferenceEquals(p, s)))
                 {
@@ -400,10 +396,10 @@ public sealed partial class CombatService
                         Type = Romsg.SkillEndNotify.Types.SkillEndType.Interrupted,
                         InterruptedInfo = new Romsg.SkillInterruptedInfo
                         { Type = Romsg.SkillInterruptedInfo.Types.SkillInterruptType.LockerInvalid }
-                    }).ConfigureAwait(false);
+                    });
                 }
-                await PublishDurableKillAsync(s, target, IsReleaseCurrent).ConfigureAwait(false);
-                await FinalizeLethalPublicationAsync(target).ConfigureAwait(false);
+                await PublishDurableKillAsync(s, target, IsReleaseCurrent);
+                await FinalizeLethalPublicationAsync(target);
             }
         }
         finally
@@ -418,7 +414,7 @@ public sealed partial class CombatService
                 {
                     try
                     {
-                        await _monsters.KillAsync(target).ConfigureAwait(false);
+                        await _monsters.KillAsync(target);
                     }
                     catch (Exception handoffFailure)
                     {
@@ -427,8 +423,8 @@ public sealed partial class CombatService
                     }
                 }
 
-                await PublishDurableKillAsync(s, target, IsReleaseCurrent).ConfigureAwait(false);
-                await FinalizeLethalPublicationAsync(target).ConfigureAwait(false);
+                await PublishDurableKillAsync(s, target, IsReleaseCurrent);
+                await FinalizeLethalPublicationAsync(target);
             }
         }
 
@@ -438,7 +434,7 @@ public sealed partial class CombatService
             {
                 if (!IsCurrent())
                     break;
-                await callback(s, action, hitOrder, payload).ConfigureAwait(false);
+                await callback(s, action, hitOrder, payload);
             }
     }
 }
