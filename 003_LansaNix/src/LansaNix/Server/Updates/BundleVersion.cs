@@ -27,10 +27,13 @@ public static class BundleVersion
 		using var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);
 		try
 		{
-			// Without a bundle manifest the file itself is read as the assembly.
+			// A file that is the assembly itself is read as it is: it holds the signature as its own
+			// constant, which is no bundle manifest. Else the bundle's manifest is looked for.
+			if (InformationalVersion(stream) is { } own)
+				return own;
 			var manifest = FindManifest(stream);
 			if (manifest is null)
-				return InformationalVersion(stream);
+				return null;
 			using var payload = Entry(stream, manifest.Value, assembly);
 			return payload is null ? null : InformationalVersion(payload);
 		}
