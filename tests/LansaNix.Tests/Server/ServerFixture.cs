@@ -38,6 +38,8 @@ public sealed class ServerFixture : IDisposable
             $"--LansaNix:DataDir={DataDir}", $"--LansaNix:HttpPort={HttpPort}", $"--LansaNix:MicroGatePort={MicroPort}",
             $"--LansaNix:GameGatePort={GamePort}", $"--LansaNix:Panel:Port={PanelPort}", $"--LansaNix:Voice:Port={VoicePort}",
             $"--LansaNix:GmAccounts:0={Gm}", $"--LansaNix:OperatorToken={OperatorToken}",
+            // The update check asks this server itself rather than GitHub: no run reaches beyond this machine.
+            $"--LansaNix:Updates:ApiUrl={Http}",
         })
             start.ArgumentList.Add(arg);
         var started = new TaskCompletionSource();

@@ -604,6 +604,8 @@ public sealed partial class PanelOperations(
         // The cancel happens under the gate, matching the other writers of the token.
         lock (_scheduleGate) _scheduleCancel?.Cancel();
         _scheduleCancel?.Dispose();
+        // The host disposes this once as itself and once as IPanelOperations: the second finds none.
+        _scheduleCancel = null;
     }
 
     public async Task<bool> CancelScheduleAsync(string admin)
