@@ -28,7 +28,11 @@ public sealed class ServerFixture : IDisposable
     private readonly Process _server;
     private readonly StringBuilder _log = new();
 
-    public ServerFixture()
+    public ServerFixture() : this([]) { }
+
+    /// <summary>A server of a test's own, with these settings besides the shared ones: for a job that needs other
+    /// settings or stops the server.</summary>
+    internal ServerFixture(params string[] settings)
     {
         GameDataExport.Run(Path.Combine(Root, "stubs", "game"), DataDir);
         var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
@@ -40,7 +44,7 @@ public sealed class ServerFixture : IDisposable
             $"--LansaNix:GmAccounts:0={Gm}", $"--LansaNix:OperatorToken={OperatorToken}",
             // The update check asks this server itself rather than GitHub: no run reaches beyond this machine.
             $"--LansaNix:Updates:ApiUrl={Http}",
-        })
+        }.Concat(settings))
             start.ArgumentList.Add(arg);
         var started = new TaskCompletionSource();
         _server = Process.Start(start)!;
@@ -57,6 +61,9 @@ public sealed class ServerFixture : IDisposable
         if (!started.Task.Wait(TimeSpan.FromSeconds(90)))
             throw new InvalidOperationException("The server did not start:\n" + Log);
     }
+
+    /// <summary>The server's process, for a test that stops it.</summary>
+    public Process Process => _server;
 
     /// <summary>What the server has printed so far.</summary>
     public string Log { get { lock (_log) return _log.ToString(); } }
