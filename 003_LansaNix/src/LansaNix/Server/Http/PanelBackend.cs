@@ -74,7 +74,7 @@ public sealed partial class PanelBackend : IPanelBackend
     private const int AssetMatches = 20;
     private const string IconIndex = "index.json";
     private readonly object _imageGate = new();
-    private Dictionary<string, string>? _images;
+    private Dictionary<string, string> _images = new(StringComparer.OrdinalIgnoreCase);
     private DateTime _imagesStamp;
     private const int TraceEntries = 25;
     private const int DupeRows = 200;

@@ -10,13 +10,13 @@ namespace LansaNix.Server.Game.Ownership;
 public static class RoleAttachment
 {
     /// <summary>
-    /// Loading and Deleted owners do not count as attached, but a lease or a detach in progress
+    /// Detached, Loading and Deleted owners do not count as attached, but a lease or a detach in progress
     /// still counts in any state.
     /// </summary>
     public static bool IsAttached(OwnerRegistry owners, SessionRegistry sessions, long roleId)
     {
         var cached = owners.Cached(roleId);
-        if (cached is { State: not (RoleOwnerState.Loading or RoleOwnerState.Deleted) } ||
+        if (cached is { State: not (RoleOwnerState.Detached or RoleOwnerState.Loading or RoleOwnerState.Deleted) } ||
             cached?.Attachment != null || cached?.Detaching != null)
             return true;
         // Without a cached owner, every live session is scanned through its role, owner and lease.
