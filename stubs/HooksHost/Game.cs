@@ -15,8 +15,15 @@ namespace Host;
 
 public static class Game
 {
-    public static int Run(byte[] voiceTicket)
+    // A GM line in chat; its command comes back from the server as 77012.
+    const string GmLine = "!client find Icon";
+
+    static Wire _wire;
+    static HappyEngineClient _client;
+
+    public static int Run(Wire wire)
     {
+        _wire = wire;
         // The scene: an event system, a canvas and the game's managers.
         new GameObject("EventSystem", typeof(EventSystem));
         var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
@@ -35,16 +42,24 @@ public static class Game
         // A purchase link before login, while no purchase address is set.
         Application.OpenURL("https://www.playgenesis.com/shop/recharge");
 
-        // The login, the IM request and the frames that pump the hooks.
+        // The login, the IM request and the frames that pump the hooks. On a server the request
+        // is a GM line sent to chat (the chat request's content, field 3).
+        _client = network.GetHappyClient();
         im.OnLoginLogic("1001", "sig");
         var replies = lua.Obf_jD().Obf_wTA();
-        im.OnIMSend(7, Encoding.UTF8.GetBytes("hello"), () => Console.WriteLine("host: IM reply cmd=" + replies.Obf_NuA(1L) + " error=" + replies.Obf_NuA(2L)
-            + " body=" + Encoding.UTF8.GetString((byte[])replies.Obf_NuA(3L))), new LuaArrAccess(replies));
+        bool replied = false;
+        im.OnIMSend(wire == null ? 7u : 3u, wire == null ? Encoding.UTF8.GetBytes("hello") : [0x1A, (byte)GmLine.Length, .. Encoding.ASCII.GetBytes(GmLine)], () =>
+        {
+            replied = true;
+            var body = (byte[])replies.Obf_NuA(3L);
+            Console.WriteLine("host: IM reply cmd=" + replies.Obf_NuA(1L) + " error=" + replies.Obf_NuA(2L) + " body=" + (wire == null ? Encoding.UTF8.GetString(body) : body.Length + " bytes"));
+        }, new LuaArrAccess(replies));
         Frames(2);
         Console.WriteLine("host: chat started " + chat.Started);
+        if (wire != null) Until(() => replied && wire.Delivered.Contains(77012));
 
         // The server's side: what the game sent, then its answers on the game connection.
-        var client = network.GetHappyClient();
+        var client = _client;
         while (client.Outbound.Count > 0)
         {
             var (id, body) = client.Outbound.Dequeue();
@@ -57,7 +72,8 @@ public static class Game
                 client.Receive(77011, answer);
             }
         }
-        client.Receive(77012, Encoding.UTF8.GetBytes("find Icon"));
+        if (wire == null) client.Receive(77012, Encoding.UTF8.GetBytes("find Icon"));
+        // The idle shop's tip, which this server does not send.
         client.Receive(77031, Encoding.UTF8.GetBytes("{\"kind\":\"tip\",\"message\":\"Bem-vindo ao servidor\"}"));
 
         // Text on a label too small for it, and the login screen's and the game's texts.
@@ -95,37 +111,44 @@ public static class Game
 
         // Voice: the game's voice adapter as Lua's VoiceCall_Util drives it, mic and speaker
         // muted (the sound devices are the game machine's).
+        // On a server the channel is the role's team.
+        if (wire != null) Until(() => wire.Team != null);
+        string channel = wire?.Team ?? "101";
         var voice = new VoiceCallAdapter();
         voice.Obf_yyC("1001");
-        voice.Obf_dYC("101", null, 0);
-        voice.Obf_iYC("101", true);
-        voice.Obf_hYC("101", true);
-        voice.Obf_jYC("101", 80);
-        voice.Obf_JYC("101", 60);
+        voice.Obf_dYC(channel, null, 0);
+        voice.Obf_iYC(channel, true);
+        voice.Obf_hYC(channel, true);
+        voice.Obf_jYC(channel, 80);
+        voice.Obf_JYC(channel, 60);
         Console.WriteLine("host: voice joined any " + voice.Obf_fYC());
         Frames(2);
-        while (client.Outbound.Count > 0)
-        {
-            var (id, _) = client.Outbound.Dequeue();
-            Console.WriteLine("host: game sent " + id);
-            // The server's answer: the voice relay's ticket, when there is one.
-            if (id == 77015 && voiceTicket != null) client.Receive(77016, voiceTicket);
-        }
-        if (voiceTicket != null) Frames(100, 20);
-        voice.Obf_gYC("101");
-        Frames(voiceTicket != null ? 10 : 1, 20);
+        while (client.Outbound.Count > 0) Console.WriteLine("host: game sent " + client.Outbound.Dequeue().MsgId);
+        // The relay's ticket, the handshake and the join.
+        if (wire != null) Until(() => wire.Delivered.Contains(77016));
+        if (wire != null) Frames(50, 20);
+        voice.Obf_gYC(channel);
+        Frames(wire != null ? 10 : 1, 20);
         im.OnLogoutLogic();
         im.OnClear();
         return 0;
     }
 
+    // Frames; on a server the connection is carried after each.
     static void Frames(int count, int milliseconds = 0)
     {
         for (int i = 0; i < count; i++)
         {
             MonoBehaviour.RunFrame();
+            _wire?.Carry(_client);
             Thread.Sleep(milliseconds);
         }
+    }
+
+    // Frames until the server's side has come, for at most ten seconds.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++) Frames(1, 20);
     }
 
     // The game's Lua scripts: the modules and helpers the hooks look up.

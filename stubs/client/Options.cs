@@ -11,6 +11,7 @@ internal sealed class Options
     public string? MsgTable { get; private set; } = DefaultMsgTable();
     public int WaitMs { get; private set; } = 1000;
     public List<(string Name, string Json)> Messages { get; } = [];
+    public bool MoreFromInput { get; private set; }
 
     public static Options Parse(string[] args)
     {
@@ -43,6 +44,9 @@ internal sealed class Options
                     break;
                 case "--wait":
                     options.WaitMs = int.TryParse(Value(), out int wait) && wait >= 0 ? wait : throw new ArgumentException("--wait needs milliseconds");
+                    break;
+                case "-":
+                    options.MoreFromInput = true;
                     break;
                 case var option when option.StartsWith("--", StringComparison.Ordinal):
                     throw new ArgumentException($"unknown option {option}");

@@ -1,12 +1,6 @@
-extern alias hooks;
-using System.Buffers.Binary;
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Security.Cryptography;
 using LansaNix.ClientTools;
-using VoiceCipher = hooks::LansaNix.ClientHooks.VoiceCipher;
 using LansaNix.Tests.ClientTools;
 
 namespace LansaNix.Tests.ClientHooks;
@@ -14,7 +8,7 @@ namespace LansaNix.Tests.ClientHooks;
 /// <summary>The host example (stubs/HooksHost) runs the patched stand-in game and prints what the hooks did.</summary>
 public class HooksHostTests
 {
-    static string Host(string gameDir, string? ticket = null)
+    internal static string Host(string gameDir, string? login = null, params string[] args)
     {
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "LansaNix.slnx"))) root = Path.GetDirectoryName(root)!;
@@ -22,7 +16,8 @@ public class HooksHostTests
         var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = gameDir };
         start.ArgumentList.Add(Path.Combine(root, "stubs/HooksHost/bin", configuration, "net10.0/HooksHost.dll"));
         start.ArgumentList.Add(gameDir);
-        if (ticket != null) start.ArgumentList.Add(ticket);
+        foreach (string arg in args) start.ArgumentList.Add(arg);
+        if (login != null) start.Environment["LANSANIX_TEST_LOGIN"] = login;
         using var host = Process.Start(start)!;
         string output = host.StandardOutput.ReadToEnd() + host.StandardError.ReadToEnd();
         host.WaitForExit();
@@ -81,64 +76,5 @@ public class HooksHostTests
         Assert.Contains("lua: VoiceCall_Util.OnJoinChannel(101", output);
         Assert.Contains("[LansaNix.LuaPatches] lc_itemshowfunc: 2 card show-func method(s) added", output);
     }
-
-    // The voice relay's side as the server's VoiceGateServer and VoiceTicketService set it out:
-    // frames "VT" type u16-length payload; Auth 41 bytes (version 2, role, ticket token, proof),
-    // then every frame sealed with the ticket's secret; AuthOk 129, JoinResult 130 (code, name).
-    [Fact]
-    public async Task The_voice_client_joins_the_relay_with_the_servers_ticket()
-    {
-        using var game = new StandInGame();
-        ClientPatch.Apply(game.Dir, StandInGame.Hooks, voice: true);
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        byte[] secret = VoiceCipher.NewSecret(), token = RandomNumberGenerator.GetBytes(16);
-        string ticket = Path.Combine(game.Dir, "ticket.bin");
-        File.WriteAllBytes(ticket, [.. BitConverter.GetBytes((ushort)((IPEndPoint)listener.LocalEndpoint).Port), 9, .. "127.0.0.1"u8,
-            .. BitConverter.GetBytes(1001L), .. token, .. BitConverter.GetBytes(60u), .. secret]);
-
-        var seen = new List<string>();
-        var relay = Task.Run(async () =>
-        {
-            using var peer = await listener.AcceptTcpClientAsync();
-            var stream = peer.GetStream();
-            async Task<(byte Type, byte[] Payload)> Read()
-            {
-                var header = new byte[5];
-                await stream.ReadExactlyAsync(header);
-                Assert.Equal("VT"u8.ToArray(), header[..2]);
-                var payload = new byte[BinaryPrimitives.ReadUInt16LittleEndian(header.AsSpan(3))];
-                await stream.ReadExactlyAsync(payload);
-                return (header[2], payload);
-            }
-            var auth = await Read();
-            Assert.Equal(1, auth.Type);
-            Assert.Equal(41, auth.Payload.Length);
-            Assert.Equal(2, auth.Payload[0]);
-            Assert.Equal(token, auth.Payload[9..25]);
-            Assert.True(VoiceCipher.ProofEquals(VoiceCipher.AuthProof(secret, 1001, token), auth.Payload[25..]));
-            using var cipher = VoiceCipher.ForServer(secret);
-            async Task Send(byte type, byte[] payload) =>
-                await stream.WriteAsync((byte[])[(byte)'V', (byte)'T', type, .. BitConverter.GetBytes((ushort)(payload.Length + VoiceCipher.Overhead)), .. cipher.Seal(type, payload)]);
-            await Send(129, []);
-            // Leaving sends Leave and closes the link; the relay reads until the client is gone.
-            while (true)
-            {
-                byte type; byte[] sealedPayload;
-                try { (type, sealedPayload) = await Read(); }
-                catch (Exception e) when (e is EndOfStreamException or IOException) { return; }
-                var payload = cipher.Open(type, sealedPayload);
-                lock (seen) seen.Add(type + ":" + (type is 2 or 3 ? Encoding.ASCII.GetString(payload, 1, payload[0]) : string.Join(",", payload)));
-                if (type == 2) await Send(130, [0, payload[0], .. payload[1..]]);
-            }
-        });
-
-        string output = Host(game.Dir, ticket);
-        await relay.WaitAsync(TimeSpan.FromSeconds(10));
-
-        Assert.Contains("[LansaNix.Voice] authenticated", output);
-        Assert.Contains("[LansaNix.Voice] joined 101", output);
-        Assert.Equal(["2:101", "8:0", "4:0"], seen.Take(3));
-        listener.Stop();
-    }
 }
+

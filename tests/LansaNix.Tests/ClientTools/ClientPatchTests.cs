@@ -4,20 +4,25 @@ using Mono.Cecil.Cil;
 
 namespace LansaNix.Tests.ClientTools;
 
-/// <summary>The stand-in game (stubs/game) copied into a folder of its own, patched there.</summary>
+/// <summary>The stand-in game (stubs/game) copied into a folder of its own, patched there: its managed
+/// modules, or the whole game with its program and data.</summary>
 public sealed class StandInGame : IDisposable
 {
     public string Dir { get; } = Directory.CreateTempSubdirectory("lansanix-game-").FullName;
     public string Managed => Path.Combine(Dir, ClientPatch.ManagedFolder);
     public static string Hooks => Path.Combine(AppContext.BaseDirectory, ClientPatch.HooksFile);
 
-    public StandInGame()
+    public StandInGame(bool whole = false)
     {
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "LansaNix.slnx"))) root = Path.GetDirectoryName(root)!;
-        Directory.CreateDirectory(Managed);
-        foreach (string dll in Directory.GetFiles(Path.Combine(root, "stubs/game/ro3_Data/Managed"), "*.dll"))
-            File.Copy(dll, Path.Combine(Managed, Path.GetFileName(dll)));
+        string from = Path.Combine(root, "stubs/game", whole ? "" : "ro3_Data/Managed");
+        foreach (string file in Directory.GetFiles(from, whole ? "*" : "*.dll", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(whole ? Dir : Managed, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to)!);
+            File.Copy(file, to);
+        }
     }
 
     public byte[] Read(string file) => File.ReadAllBytes(Path.Combine(Managed, file));

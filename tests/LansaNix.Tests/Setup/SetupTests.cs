@@ -1,4 +1,7 @@
+using System.Diagnostics;
 using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using LansaNix.ClientTools;
@@ -104,18 +107,31 @@ public sealed class SetupTests : IDisposable, IUiSink
         Assert.Equal(1, Run("check", "--client", _home));
     }
 
+    // The README's start command on the stand-in game: LansaNix.exe as built, with the server beside it.
     [Fact]
-    public void Start_exports_the_data_and_patches_the_game_before_it_starts_the_server()
+    public void Start_exports_patches_and_starts_the_server_and_the_game_signed_in_on_it_then_stops_the_server()
     {
-        using StandInGame game = Game();
+        using StandInGame game = new(whole: true);
+        string launcher = Path.Combine(LansaNix.Tests.Server.ServerFixture.Root, "007_LansaNix", "bin",
+            new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent!.Name, "net10.0", "LansaNix");
+        int[] ports = [.. Enumerable.Range(0, 3).Select(_ => { using TcpListener l = new(IPAddress.Loopback, 0); l.Start(); return ((IPEndPoint)l.LocalEndpoint).Port; })];
+        ProcessStartInfo start = new(launcher) { RedirectStandardOutput = true, RedirectStandardInput = true };
+        foreach (string arg in new[] { "start", "--client", game.Dir, "--home", _home, "--yes", "--no-panel",
+            "--http-port", $"{ports[0]}", "--micro-port", $"{ports[1]}", "--game-port", $"{ports[2]}" })
+            start.ArgumentList.Add(arg);
+        start.Environment["LANSANIX_TEST_LOGIN"] = "starter:pw-starter";
 
-        // The server is not built beside LansaNix here, so the run ends where it would start it.
-        Assert.Equal(1, Run("start", "--client", game.Dir));
+        using Process run = Process.Start(start)!;
+        string output = run.StandardOutput.ReadToEnd();
+        run.WaitForExit();
 
+        Assert.True(run.ExitCode == 0, output);
         Assert.True(File.Exists(Path.Combine(_home, "data", "export.json")));
         Assert.True(ClientPatch.IsPatched(game.Dir));
-        Assert.Contains(_said, s => s.StartsWith("The server is missing"));
-        Assert.Equal(game.Dir, Settings.Load().ClientDir);
+        Assert.Contains("\"name\":\"ConnectServerResp\",\"body\":{ \"type\": \"Connected\" }", output);
+        Assert.Contains("the server stopped", output);
+        using TcpClient http = new();
+        Assert.ThrowsAny<SocketException>(() => http.Connect(IPAddress.Loopback, ports[0]));
     }
 
     [Fact]
