@@ -1,7 +1,7 @@
 // Stand-in for the game's connection to a running server (HooksHost --server): the stand-in client
 // ro3 of the game folder carries it, signed in as LANSANIX_TEST_LOGIN. It first sends the messages
-// it is given (a role to play, a team), then what the game sends; the messages it prints that the
-// game's table does not name (LansaNix's own, in base64) come back to the game.
+// it is given (a role to play, a team), then what the game sends; the messages it prints in base64
+// (those the stand-in's message table does not name, LansaNix's own among them) come back to the game.
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Text.Json;
@@ -11,7 +11,7 @@ namespace Host;
 
 public sealed class Wire
 {
-    const uint TeamCreate = 42000;
+    const uint TeamCreate = 42000, LansaNixOwn = 77000;
 
     readonly Process _ro3;
     readonly ConcurrentQueue<(uint Id, byte[] Body)> _inbound = new();
@@ -56,7 +56,7 @@ public sealed class Wire
         }
         while (_inbound.TryDequeue(out var message))
         {
-            Console.WriteLine("host: server sent " + message.Id + " (" + message.Body.Length + " bytes)");
+            if (message.Id >= LansaNixOwn) Console.WriteLine("host: server sent " + message.Id + " (" + message.Body.Length + " bytes)");
             Delivered.Add(message.Id);
             client.Receive(message.Id, message.Body);
         }
