@@ -16,10 +16,10 @@ internal sealed class MsgTable
 
     private readonly Dictionary<uint, Entry> _entries = [];
 
-    private static readonly Lazy<Dictionary<string, MessageDescriptor>> Types = new(() => typeof(MsgTable).Assembly.GetTypes()
-        .Where(t => typeof(IMessage).IsAssignableFrom(t) && !t.IsAbstract)
-        .Select(t => t.GetProperty("Descriptor", BindingFlags.Static | BindingFlags.Public)?.GetValue(null) as MessageDescriptor)
-        .OfType<MessageDescriptor>().ToDictionary(d => d.FullName));
+    // Message classes by their own name: a descriptor is built only for the classes a looked-up name could be, since
+    // building them all takes seconds.
+    private static readonly Lazy<ILookup<string, Type>> Types = new(() => typeof(MsgTable).Assembly.GetTypes()
+        .Where(t => typeof(IMessage).IsAssignableFrom(t) && !t.IsAbstract).ToLookup(t => t.Name));
 
     public static MsgTable Load(string path)
     {
@@ -41,5 +41,7 @@ internal sealed class MsgTable
 
     public Entry? Get(uint id) => _entries.GetValueOrDefault(id);
 
-    public MessageDescriptor? Type(string fullName) => Types.Value.GetValueOrDefault(fullName);
+    public MessageDescriptor? Type(string fullName) => Types.Value[fullName[(fullName.LastIndexOf('.') + 1)..]]
+        .Select(t => t.GetProperty("Descriptor", BindingFlags.Static | BindingFlags.Public)?.GetValue(null) as MessageDescriptor)
+        .FirstOrDefault(d => d?.FullName == fullName);
 }
