@@ -62,9 +62,11 @@ public sealed class RoleJourneyTests(ServerFixture server)
         Assert.Equal(15.5, back.GetProperty("movementInfo").GetProperty("pos").GetProperty("z").GetDouble());
         Assert.Equal(0, Result(ServerFixture.Replies(frames, 39000).Single()));
 
-        // The role stays in the town a while after its client went: the next role there sees it.
-        (exit, frames) = await server.ClientAsync("core-two", Enter(other));
+        // Another account cannot take the role. The role stays in the town a while after its client went: the next
+        // role there sees it.
+        (exit, frames) = await server.ClientAsync("core-two", ["1007", $$"""{"id":"{{id}}"}""", .. Enter(other)]);
         Assert.Equal(0, exit);
+        Assert.Equal(1, Result(ServerFixture.Replies(frames, 1007)[0]));
         Assert.Equal(3, Seen(frames).Single(e => e.GetProperty("uuid").GetString() == id).GetProperty("entityType").GetInt32());
 
         // The settings come back with the role, and it logs out.
