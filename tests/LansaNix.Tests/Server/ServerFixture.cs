@@ -100,7 +100,7 @@ public sealed class ServerFixture : IDisposable
         try { Directory.Delete(DataDir, true); } catch (IOException) { }
     }
 
-    private static int FreePort()
+    internal static int FreePort()
     {
         using var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
