@@ -601,9 +601,15 @@ public sealed partial class PanelOperations(
 
     public void Dispose()
     {
-        // The cancel happens under the gate, matching the other writers of the token.
-        lock (_scheduleGate) _scheduleCancel?.Cancel();
-        _scheduleCancel?.Dispose();
+        // The cancel happens under the gate, matching the other writers of the token. The field is
+        // cleared there too: the host disposes this once as itself and once as IPanelOperations.
+        CancellationTokenSource? cancel;
+        lock (_scheduleGate)
+        {
+            (cancel, _scheduleCancel) = (_scheduleCancel, null);
+            cancel?.Cancel();
+        }
+        cancel?.Dispose();
     }
 
     public async Task<bool> CancelScheduleAsync(string admin)
