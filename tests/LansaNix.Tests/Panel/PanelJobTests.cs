@@ -211,7 +211,8 @@ public sealed class PanelJobTests(ServerFixture server)
         Assert.Equal(1, (await admin.PostAsync("/api/admin/mail", mail)).Body.GetProperty("delivered").GetInt32());
         var everyone = new { target = new { kind = "everyone" }, title = "Hello all" };
         Assert.Equal(HttpStatusCode.Conflict, (await admin.PostAsync("/api/admin/mail", everyone)).Status);
-        Assert.Equal(Ok, (await admin.GetAsync("/api/admin/economy?character=Gmrenamed")).Status);
+        Assert.Contains((await admin.GetAsync("/api/admin/economy?character=Gmrenamed")).Body.GetProperty("entries").EnumerateArray(),
+            e => e.GetProperty("command").GetString() == "mail/deliver" && e.GetProperty("delta").GetInt64() == 5);
 
         var code = new { codes = "PANELGIFT", rewards = new[] { new { item = 1, count = 10 } }, perAccount = 1 };
         Assert.Equal(Ok, (await admin.PostAsync("/api/admin/gift-codes", code)).Status);
