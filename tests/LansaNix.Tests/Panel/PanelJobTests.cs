@@ -259,6 +259,8 @@ public sealed class PanelJobTests(ServerFixture server)
         Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsync("/api/admin/roles", new { account = "gm", role = "none" })).Status);
 
         Assert.Equal(Ok, (await admin.GetAsync("/api/admin/updates")).Status);
+        // The test server's releases feed is itself, which has none: the check says why.
+        Assert.Equal(JsonValueKind.String, (await admin.PostAsync("/api/admin/updates/check")).Body.GetProperty("check").GetProperty("error").ValueKind);
         Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsync("/api/admin/updates/download", new { tag = "latest" })).Status);
 
         Assert.Equal(1, (await admin.PostAsync("/api/admin/accounts/panelstaff/logout")).Body.GetProperty("ended").GetInt32());
