@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
@@ -48,16 +49,14 @@ public sealed class PanelJobTests(ServerFixture server)
 {
     private const HttpStatusCode Ok = HttpStatusCode.OK;
 
-    /// <summary>The admin of the fixture's GmAccounts, its account made by its first game login.</summary>
+    /// <summary>The admin of the fixture's GmAccounts, its account made by its first SDK login.</summary>
     private async Task<Browser> AdminAsync()
     {
         var admin = new Browser(server);
-        if ((await admin.PostAsync("/api/login", new { account = ServerFixture.Gm, password = "pw-gm" })).Status != Ok)
-        {
-            await server.ClientAsync(ServerFixture.Gm);
-            await admin.LogInAsync(ServerFixture.Gm, "pw-gm");
-        }
-        return admin;
+        using (var http = new HttpClient())
+            await http.PostAsync(server.Http + "/sdk/login", new FormUrlEncodedContent(
+                new Dictionary<string, string> { ["identity"] = ServerFixture.Gm, ["credential"] = "pw-gm" }));
+        return await admin.LogInAsync(ServerFixture.Gm, "pw-gm");
     }
 
     private async Task<Browser> RegisteredAsync(string account)
@@ -229,6 +228,95 @@ public sealed class PanelJobTests(ServerFixture server)
         long broadcast = (await admin.GetAsync("/api/admin/broadcasts")).Body.GetProperty("broadcasts")[0].GetProperty("id").GetInt64();
         Assert.Equal(Ok, (await admin.PostAsync($"/api/admin/broadcasts/{broadcast}/cancel")).Status);
         Assert.Equal(HttpStatusCode.NotFound, (await admin.PostAsync($"/api/admin/broadcasts/{broadcast}/cancel")).Status);
+    }
+
+    /// <summary>The stand-in client signed in, sending what the test writes (one message a line).</summary>
+    private sealed class InGame : IAsyncDisposable
+    {
+        private readonly Process _client;
+        private readonly List<JsonElement> _frames = [];
+        private readonly Task _reading;
+
+        public InGame(ServerFixture server, string account)
+        {
+            var start = new ProcessStartInfo(Path.Combine(ServerFixture.Root, "stubs", "game", "ro3"))
+            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (string arg in new[] { "--server", server.Http, "--account", account, "--password", "pw-" + account,
+                "--wait", "500", "-" })
+                start.ArgumentList.Add(arg);
+            _client = Process.Start(start)!;
+            _ = _client.StandardError.ReadToEndAsync();
+            _reading = Task.Run(async () =>
+            {
+                while (await _client.StandardOutput.ReadLineAsync() is { } line)
+                    lock (_frames) _frames.Add(JsonDocument.Parse(line).RootElement.Clone());
+            });
+        }
+
+        /// <summary>The first frame the server sent with this id, waited for.</summary>
+        public async Task<JsonElement> ReplyAsync(int id)
+        {
+            for (var i = 0; i < 200; i++, await Task.Delay(50))
+                lock (_frames)
+                    if (ServerFixture.Replies(_frames, id) is [var body, ..]) return body;
+            throw new TimeoutException($"No reply {id}.");
+        }
+
+        public async Task SendAsync(int id, string json) => await _client.StandardInput.WriteLineAsync($"{id} {json}");
+
+        /// <summary>Makes a character and enters the game with it, confirming its scene as the game does once the
+        /// map is loaded.</summary>
+        public async Task<long> EnterAsync(string name)
+        {
+            await SendAsync(1006, $$"""{"roleName":"{{name}}","career":1000,"sex":1}""");
+            var id = (await ReplyAsync(1006)).GetProperty("roleBaseInfo").GetProperty("id").GetString();
+            await SendAsync(1007, $$"""{"id":"{{id}}"}""");
+            var scene = (await ReplyAsync(70010)).GetProperty("sceneID").GetString();
+            await SendAsync(30005, $$"""{"sceneId":"{{scene}}"}""");
+            await ReplyAsync(30005);
+            return long.Parse(id!);
+        }
+
+        public async ValueTask DisposeAsync()
+        {
+            _client.StandardInput.Close();
+            if (!_client.WaitForExit(20_000)) _client.Kill();
+            await _reading;
+            _client.Dispose();
+        }
+    }
+
+    [Fact]
+    public async Task A_character_in_the_game_is_online_reports_and_is_given_items_moved_told_and_kicked()
+    {
+        using var admin = await AdminAsync();
+        using var visitor = new Browser(server);
+        await using var game = new InGame(server, "panelingame");
+        long id = await game.EnterAsync("Ingame");
+
+        // The account behind a character is shown to staff only.
+        var seen = (await visitor.GetAsync("/api/online")).Body.GetProperty("characters").EnumerateArray().Single(c => c.GetProperty("name").GetString() == "Ingame");
+        Assert.Equal(JsonValueKind.Null, seen.GetProperty("account").ValueKind);
+        Assert.Contains((await admin.GetAsync("/api/online")).Body.GetProperty("characters").EnumerateArray(),
+            c => c.GetProperty("account").GetString() == "panelingame");
+
+        await game.SendAsync(77013, '"' + Convert.ToBase64String("The door in Town is stuck"u8) + '"');
+        await game.ReplyAsync(83270);
+        long report = (await admin.GetAsync("/api/admin/reports")).Body.GetProperty("reports").EnumerateArray()
+            .Single(r => r.GetProperty("text").GetString() == "The door in Town is stuck").GetProperty("id").GetInt64();
+        Assert.Equal(Ok, (await admin.PostAsync($"/api/admin/reports/{report}", new { status = "in-progress", assignee = "gm", note = "Looking" })).Status);
+        var triaged = (await admin.GetAsync($"/api/admin/reports/{report}")).Body;
+        Assert.Equal(("in-progress", "Ingame"), (triaged.GetProperty("status").GetString(), triaged.GetProperty("character").GetString()));
+
+        string at = $"/api/admin/characters/{id}/";
+        Assert.Equal(Ok, (await admin.PostAsync(at + "items", new { item = 1000000, count = 3, reason = "gift" })).Status);
+        Assert.Equal(Ok, (await admin.PostAsync(at + "teleport", new { map = 10211 })).Status);
+        var where = (await admin.PostAsync("/api/admin/gm", new { character = "Ingame", line = "where" })).Body;
+        Assert.StartsWith("Scene 10211", where.GetProperty("replies")[0].GetString());
+        // The broadcast answers the number of characters it reached.
+        Assert.True((await admin.PostAsync("/api/admin/broadcasts", new { text = "Hello all" })).Body.GetProperty("id").GetInt32() >= 1);
+        Assert.Equal(HttpStatusCode.Conflict, (await admin.PostAsync(at + "rename", new { name = "Renamed" })).Status);
+        Assert.Equal(Ok, (await admin.PostAsync(at + "kick", new { reason = "test" })).Status);
     }
 
     [Fact]
