@@ -1394,240 +1394,244 @@ public static partial class MGBaseReflection {
           "KAkiHQoNU3dpdGNoUGxhblJlcRIMCgRwbGFuGAEgASgFIjwKDlN3aXRjaFBs",
           "YW5SZXNwEgwKBGZsYWcYASABKAUSDAoEcGxhbhgCIAEoAxIOCgZyZXN1bHQY",
           "AyABKAUiJwoUU3luY0d1aWxkRGF0YU9uY2VSZXESDwoHZ3VpbGRpZBgBIAEo",
-          "AyIWChRTeW5jR3VpbGREYXRhT25jZVJlcyKEAQoVU3lzdGVtQm9hcmRDYXN0",
-          "TXNnTnRmEg4KBmNoYXRJZBgBIAEoBRInCglwYXJhbUxpc3QYAiADKAsyFC5y",
-          "b21zZy5DaGF0UGFyYW1ldGVyEhAKCHBsYXllcklkGAMgASgDEiAKBnNvdXJj",
-          "ZRgEIAEoDjIQLnJvbXNnLk1zZ1NvdXJjZSIRCg9TeXN0ZW1SZXNldEluZm8i",
-          "TQoUVGFrZUFjdGl2aXR5Qm9udXNSZXMSJQoIYmFzZUluZm8YASADKAsyEy5y",
-          "b21zZy5JdGVtQmFzZUluZm8SDgoGcmVzdWx0GAIgASgFIjAKGlRlYW1Db25m",
-          "aXJtUmVtaW5kZXJzTm90aWZ5EhIKCm1lbWJlckd1aWQYASABKAMiQgoXVGVh",
-          "bUNvbmZpcm1SZW1pbmRlcnNSZXESEAoIcGxheWVySWQYASABKAMSFQoNcmVt",
-          "aW5kZXJzR3VpZBgCIAEoAyIqChhUZWFtQ29uZmlybVJlbWluZGVyc1Jlc3AS",
-          "DgoGcmVzdWx0GAEgASgFIpQBCg1UZWFtQ3JlYXRlUmVxEhIKCmxpbWl0U2Nv",
-          "cmUYASABKAMSEgoKcGxheUJvb2tJZBgCIAEoAxIQCgh0YXJnZXRJZBgDIAEo",
-          "AxIUCgx0ZWFtQXJlYUluZm8YBCABKAkSEAoIdGVhbURlc2MYBSABKAkSIQoI",
-          "dGVhbVR5cGUYBiABKA4yDy5yb21zZy5UZWFtVHlwZSJTCg5UZWFtQ3JlYXRl",
-          "UmVzcBIOCgZyZXN1bHQYASABKAUSDgoGdGVhbUlkGAIgASgDEiEKCHRlYW1U",
-          "eXBlGAMgASgOMg8ucm9tc2cuVGVhbVR5cGUizQEKDlRlYW1EZXRhaWxJbmZv",
-          "EjsKC2FwcGx5ZXJMaXN0GAEgAygLMiYucm9tc2cuVGVhbURldGFpbEluZm8u",
-          "QXBwbHllckxpc3RFbnRyeRIlCghmbGFnTGlzdBgCIAMoCzITLnJvbXNnLlRl",
-          "YW1GbGFnSW5mbxIjCgRpbmZvGAMgASgLMhUucm9tc2cuVGVhbVNpbXBsZUlu",
-          "Zm8aMgoQQXBwbHllckxpc3RFbnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUY",
-          "AiABKAM6AjgBIpcCChlUZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5Eg4KBmNh",
-          "bmNlbBgBIAEoCBIXCg9jYW5jZWxFcnJvckNvZGUYAiABKAUSFAoMY2FuY2Vs",
-          "Um9sZUlkGAMgASgDEhEKCWR1bmdlb25JZBgEIAEoAxIvCg9kdW5nZW9uSW5p",
-          "dERhdGEYBSABKAsyFi5yb21zZy5EdW5nZW9uSW5pdERhdGESRAoKcmVhZHlR",
-          "dWV1ZRgGIAMoCzIwLnJvbXNnLlRlYW1FbnRlclJlYWR5UXVldWVOb3RpZnku",
-          "UmVhZHlRdWV1ZUVudHJ5GjEKD1JlYWR5UXVldWVFbnRyeRILCgNrZXkYASAB",
-          "KAMSDQoFdmFsdWUYAiABKAg6AjgBIg4KDFRlYW1GbGFnSW5mbyJLChFUZWFt",
-          "Rm9sbG93T3BlclJlcRIQCghpc0ZvbGxvdxgBIAEoCBIkCgR0eXBlGAIgASgO",
-          "MhYucm9tc2cuRVRlYW1Gb2xsb3dUeXBlIlwKElRlYW1Gb2xsb3dPcGVyUmVz",
-          "cBIQCghpc0ZvbGxvdxgBIAEoCBIOCgZyZXN1bHQYAiABKAUSJAoEdHlwZRgD",
-          "IAEoDjIWLnJvbXNnLkVUZWFtRm9sbG93VHlwZSITChFUZWFtSW52aXRlTGlz",
-          "dFJlcSJPChJUZWFtSW52aXRlTGlzdFJlc3ASKQoEbGlzdBgBIAMoCzIbLnJv",
-          "bXNnLlRlYW1JbnZpdGVQbGF5ZXJJbmZvEg4KBnJlc3VsdBgCIAEoBSJqChRU",
-          "ZWFtSW52aXRlUGxheWVySW5mbxIMCgRndWlkGAEgASgDEhoKEmlzUmVjZW50",
-          "bHlTYW1lVGVhbRgCIAEoCBILCgNqb2IYAyABKAUSDQoFbGV2ZWwYBCABKAUS",
-          "DAoEbmFtZRgFIAEoCSKyAQoUVGVhbU1lbWJlckJhdHRsZUluZm8SEQoJaHBQ",
-          "ZXJjZW50GAEgASgFEhIKCm1heEhwVmFsdWUYBSABKAMSEgoKbWF4TXBWYWx1",
-          "ZRgGIAEoAxIRCgltcFBlcmNlbnQYAiABKAUSMgoQcGxheWVyTGlmZVN0YXR1",
-          "cxgIIAEoDjIYLnJvbXNnLkVQbGF5ZXJMaWZlU3RhdHVzEhgKA3BvcxgEIAEo",
-          "CzILLnJvbXNnLlZlYzMiXgodVGVhbU1lbWJlckJhdHRsZUluZm9DaGFuZ2VS",
-          "ZXMSLwoKYmF0dGxlSW5mbxgBIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJCYXR0",
-          "bGVJbmZvEgwKBGd1aWQYAiABKAMitwEKFFRlYW1NZW1iZXJDaGFuZ2VSZXNw",
-          "Ej8KCm1lbWJlckxpc3QYASADKAsyKy5yb21zZy5UZWFtTWVtYmVyQ2hhbmdl",
-          "UmVzcC5NZW1iZXJMaXN0RW50cnkSDgoGdGVhbUlkGAIgASgDGk4KD01lbWJl",
-          "ckxpc3RFbnRyeRILCgNrZXkYASABKAMSKgoFdmFsdWUYAiABKAsyGy5yb21z",
-          "Zy5UZWFtTWVtYmVyRGV0YWlsSW5mbzoCOAEitwMKFFRlYW1NZW1iZXJEZXRh",
-          "aWxJbmZvEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVy",
-          "QmF0dGxlSW5mbxItCgljaGF0U3RhdGUYAiABKA4yGi5yb21zZy5UZWFtTWVt",
-          "YmVyQ2hhdFN0YXRlEg4KBmdlbmRlchgDIAEoBRIMCgRndWlkGAQgASgDEhEK",
-          "CWd1aWxkTmFtZRgFIAEoCRIQCghpc0ZvbGxvdxgGIAEoCBIXCg9pc0ZvcmJp",
-          "ZGRlbkNoYXQYByABKAgSCwoDam9iGAggASgFEhQKDGpvaW5UZWFtVGltZRgJ",
-          "IAEoAxINCgVsZXZlbBgKIAEoBRIOCgZsaW5lSWQYCyABKAUSDQoFbWFwSWQY",
-          "DCABKAUSGQoRbXVsdGlEdW5nZW9uQnl0ZXMYDSABKAwSDAoEbmFtZRgOIAEo",
-          "CRIxCgtvbmxpbmVTdGF0ZRgPIAEoDjIcLnJvbXNnLlRlYW1NZW1iZXJPbmxp",
-          "bmVTdGF0ZRIRCgl0ZWFtSW5kZXgYECABKAUSIwoFdGl0bGUYESABKA4yFC5y",
-          "b21zZy5UZWFtVGl0bGVUeXBlIpUBChhUZWFtTWVtYmVySW5kZXhDaGFuZ2VS",
-          "ZXMSRQoLbWVtYmVySW5kZXgYASADKAsyMC5yb21zZy5UZWFtTWVtYmVySW5k",
-          "ZXhDaGFuZ2VSZXMuTWVtYmVySW5kZXhFbnRyeRoyChBNZW1iZXJJbmRleEVu",
-          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiTwoRVGVhbU9w",
-          "ZXJhdGVOb3RpZnkSJgoEb3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRp",
-          "b25UeXBlEhIKCnRhcmdldEd1aWQYAiABKAMiTAoOVGVhbU9wZXJhdGVSZXES",
-          "JgoEb3BlchgBIAEoDjIYLnJvbXNnLlRlYW1PcGVyYXRpb25UeXBlEhIKCnRh",
-          "cmdldEd1aWQYAiABKAMiXQoPVGVhbU9wZXJhdGVSZXNwEiYKBG9wZXIYASAB",
-          "KA4yGC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRIOCgZyZXN1bHQYAiABKAUS",
-          "EgoKdGFyZ2V0R3VpZBgDIAEoAyIhCg5UZWFtUmVjcnVpdFJlcRIPCgdjb250",
-          "ZW50GAEgASgJIiEKD1RlYW1SZWNydWl0UmVzcBIOCgZyZXN1bHQYASABKAUi",
-          "RQoOVGVhbVNldEZsYWdSZXESJQoIZmxhZ0luZm8YASABKAsyEy5yb21zZy5U",
-          "ZWFtRmxhZ0luZm8SDAoEc2xvdBgCIAEoBSJoCg9UZWFtU2V0RmxhZ1Jlc3AS",
-          "JQoIZmxhZ0luZm8YASABKAsyEy5yb21zZy5UZWFtRmxhZ0luZm8SEAoIb3Bl",
-          "ckd1aWQYAiABKAMSDgoGcmVzdWx0GAMgASgFEgwKBHNsb3QYBCABKAUiQwoS",
-          "VGVhbVRhcmdldEFuZEVuZW15EhYKDmxlYWRlclRhcmdldElkGAEgASgDEhUK",
-          "DXRlYW1FbmVteUxpc3QYAiADKAMiygEKE1RlYW1Ub3RhbERldGFpbEluZm8S",
-          "IwoEaW5mbxgBIAEoCzIVLnJvbXNnLlRlYW1EZXRhaWxJbmZvEj4KCm1lbWJl",
-          "ckxpc3QYAiADKAsyKi5yb21zZy5UZWFtVG90YWxEZXRhaWxJbmZvLk1lbWJl",
-          "ckxpc3RFbnRyeRpOCg9NZW1iZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioK",
-          "BXZhbHVlGAIgASgLMhsucm9tc2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgB",
-          "Ik4KE1RlYW1Ub3RhbFNpbXBsZUluZm8SIwoEaW5mbxgBIAEoCzIVLnJvbXNn",
-          "LlRlYW1TaW1wbGVJbmZvEhIKCm1lbWJlckxpc3QYAiADKAMiEgoQVGVsZXBv",
-          "cnRSZXNwb25zZSIrChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVxEg4KBnpv",
-          "bmVJZBgBIAEoAyIbChlUZXJyaXRvcnlBdXRvQmlkQ2FuY2VsUmVzIlsKFlRl",
-          "cnJpdG9yeUF1dG9CaWRTZXRSZXESEgoKaW5pdGlhbEJpZBgBIAEoAxIOCgZt",
-          "YXhCaWQYAiABKAMSDQoFc3R5bGUYAyABKAUSDgoGem9uZUlkGAQgASgFIhgK",
-          "FlRlcnJpdG9yeUF1dG9CaWRTZXRSZXMiswEKIFRlcnJpdG9yeUF1dG9CaWRT",
-          "ZXR0aW5nQ2hhbmdlTnRmEhIKCmluaXRpYWxCaWQYASABKAMSLgoIaXNBY3Rp",
-          "dmUYAiABKA4yHC5yb21zZy5UZXJyaXRvcnlBdXRvQmlkU3RhdGUSDgoGbWF4",
-          "QmlkGAMgASgDEisKBXN0eWxlGAQgASgOMhwucm9tc2cuVGVycml0b3J5QXV0",
-          "b0JpZFN0eWxlEg4KBnpvbmVJZBgFIAEoAyK9AQoUVGVycml0b3J5RmF0aWd1",
-          "ZUluZm8SFwoPZmF0aWd1ZUJ1ZmZQaWxlGAEgASgFEhgKEGZhdGlndWVFbnRl",
-          "clRpbWUYAiABKAMSHgoWZmF0aWd1ZUtpbGxQbGF5ZXJDb3VudBgDIAEoBRIY",
-          "ChBmYXRpZ3VlTGVhdmVUaW1lGAQgASgDEhsKE2xhc3RBZGRCdWZmUGlsZVRp",
-          "bWUYBSABKAMSGwoTbGFzdERlbEJ1ZmZQaWxlVGltZRgGIAEoAyIwCg1UaXRs",
-          "ZUxldmVsUnNwEg4KBnJlc3VsdBgBIAEoBRIPCgd0aXRsZUlkGAIgASgDIj8K",
-          "GVRvU2NlbmVFbnRlckR1bmdlb25SZXN1bHQSEQoJZHVuZ2VvbklkGAEgASgD",
-          "Eg8KB3NjZW5lSWQYAiABKAMiJQoQVG90ZW1BcHByYWlzZVJlcRIRCglpdGVt",
-          "R3VpZHMYASADKAMiUAoRVG90ZW1BcHByYWlzZVJlc3ASKwoOYXBwcmFpc2VS",
-          "ZXN1bHQYASADKAsyEy5yb21zZy5JdGVtQmFzZUluZm8SDgoGcmVzdWx0GAIg",
-          "ASgFIioKGFRvdGVtQ2hhbmdlVG90ZW1OYW1lUmVzcBIOCgZyZXN1bHQYASAB",
-          "KAUiCwoJVG90ZW1JbmZvIh8KDVRvdGVtU3dhcFJlc3ASDgoGcmVzdWx0GAEg",
-          "ASgFIioKE1RyYWluaW5nQWltQXdhcmRSZXESEwoLYWltQXdhcmRJZHMYASAD",
-          "KAMiJgoUVHJhaW5pbmdBaW1Bd2FyZFJlc3ASDgoGcmVzdWx0GAEgASgFIisK",
-          "GVRyYWluaW5nQ2hhbGxlbmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIkUK",
-          "HVRyYWluaW5nQ2hhbGxlbmdlUmVjb25uZWN0UmVzEg8KB2VuZFRpbWUYASAB",
-          "KAMSEwoLdG90YWxEYW1hZ2UYAiABKAMiKwoZVHJhaW5pbmdDaGFsbGVuZ2VS",
-          "ZXNldFJlcxIOCgZyZXN1bHQYASABKAUiLwodVHJhaW5pbmdFeGl0Q2hhbGxl",
-          "bmdlTW9kZVJlc3ASDgoGcmVzdWx0GAEgASgFIhQKElRyYWluaW5nR3JvdW5k",
-          "SW5mbyJUChRUcmFpbmluZ1JlY29ubmVjdFJlcxIMCgRib2R5GAEgASgFEgsK",
-          "A2VsZRgCIAEoBRITCgtpc0NoYWxsZW5nZRgDIAEoBRIMCgRyYWNlGAQgASgF",
-          "Ik8KHFRyYWluaW5nVXBkYXRlV29vZE5wY0F0dHJSZXESEAoIYm9keVR5cGUY",
-          "ASABKAUSDwoHZWxlbWVudBgCIAEoBRIMCgRyYWNlGAMgASgFIi8KHVRyYWlu",
-          "aW5nVXBkYXRlV29vZE5wY0F0dHJSZXNwEg4KBnJlc3VsdBgBIAEoBSIOCgxU",
-          "cmVhc3VyZUluZm8iMAoOVW5Mb2NrSGVhZEljb24SCgoCaWQYASABKAUSEgoK",
-          "cmVtb3ZldGltZRgCIAEoAyIqChhVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXES",
-          "DgoGcGxhbklkGAEgASgFIjsKGVVwZGF0ZUN1clBlcnNvbmFsUGxhblJlc3AS",
-          "DgoGcGxhbklkGAEgASgDEg4KBnJlc3VsdBgCIAEoBSKHAQoOVXBkYXRlR3Vp",
-          "ZGVSZXESEAoIZ3VpZGVJZHMYASADKAMSMwoHcmVjb3JkcxgCIAMoCzIiLnJv",
-          "bXNnLlVwZGF0ZUd1aWRlUmVxLlJlY29yZHNFbnRyeRouCgxSZWNvcmRzRW50",
-          "cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASIlChVVcGRhdGVJ",
-          "bmZvRmlnaHRTaW5nbGUSDAoEcm9sZRgBIAEoAyJQChtVcGRhdGVQZXJzb25h",
-          "bEFwcGVhcmFuY2VSZXESIQoEaW5mbxgBIAEoCzITLnJvbXNnLlBlcnNvbmFs",
-          "SW5mbxIOCgZwbGFuSWQYAiABKAUiXwocVXBkYXRlUGVyc29uYWxBcHBlYXJh",
-          "bmNlUmVzcBIvCgNyZXEYASABKAsyIi5yb21zZy5VcGRhdGVQZXJzb25hbEFw",
-          "cGVhcmFuY2VSZXESDgoGcmVzdWx0GAIgASgFIj0KGVVwZGF0ZVBlcnNvbmFs",
-          "UGxhbk5hbWVSZXESDgoGcGxhbklkGAEgASgFEhAKCHBsYW5OYW1lGAIgASgJ",
-          "IlsKGlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXNwEi0KA3JlcRgBIAEoCzIg",
-          "LnJvbXNnLlVwZGF0ZVBlcnNvbmFsUGxhbk5hbWVSZXESDgoGcmVzdWx0GAIg",
-          "ASgFIjIKHFVwZGF0ZVJlY2hhcmdlRmlyc3RBd2FyZFJlc3ASEgoKcmVjaGFy",
-          "Z2VJZBgBIAEoAyK4AQoQVXBncmFkZUVtYmxlbVJlcRIaChJjb25zdW1lRW1i",
-          "bGVtR3VpZHMYASADKAMSPwoMY29uc3VtZUl0ZW1zGAIgAygLMikucm9tc2cu",
-          "VXBncmFkZUVtYmxlbVJlcS5Db25zdW1lSXRlbXNFbnRyeRISCgplbWJsZW1H",
-          "dWlkGAMgASgDGjMKEUNvbnN1bWVJdGVtc0VudHJ5EgsKA2tleRgBIAEoBRIN",
-          "CgV2YWx1ZRgCIAEoBToCOAEiNwoRVXBncmFkZUVtYmxlbVJlc3ASEgoKZW1i",
-          "bGVtR3VpZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUipgEKFVVwZ3JhZGVUb3Rl",
-          "bVN5c3RlbVJlcRJECgxjb25zdW1lSXRlbXMYASADKAsyLi5yb21zZy5VcGdy",
-          "YWRlVG90ZW1TeXN0ZW1SZXEuQ29uc3VtZUl0ZW1zRW50cnkSEgoKdG90ZW1H",
-          "dWlkcxgCIAMoAxozChFDb25zdW1lSXRlbXNFbnRyeRILCgNrZXkYASABKAUS",
-          "DQoFdmFsdWUYAiABKAU6AjgBIjsKFlVwZ3JhZGVUb3RlbVN5c3RlbVJlc3AS",
-          "EQoJZ2Fpbkl0ZW1zGAEgAygFEg4KBnJlc3VsdBgCIAEoBSIjChFVcHZvdGVQ",
-          "ZXJzb25hbFJlcRIOCgZyb2xlSWQYASABKAMiSwoSVXB2b3RlUGVyc29uYWxS",
-          "ZXNwEiUKA3JlcRgBIAEoCzIYLnJvbXNnLlVwdm90ZVBlcnNvbmFsUmVxEg4K",
-          "BnJlc3VsdBgCIAEoBSIPCg1Vc2VyVHJhZGVJbmZvIi8KHldhcmRSb2JlQXBw",
-          "bHlBcHBlYXJhbmNlUGxhblJlcRINCgVpbmRleBgBIAEoBSJkCh5XYXJkUm9i",
-          "ZUFwcGx5QXBwZWFyYW5jZVBsYW5SZXMSMgoDcmVxGAEgASgLMiUucm9tc2cu",
-          "V2FyZFJvYmVBcHBseUFwcGVhcmFuY2VQbGFuUmVxEg4KBnJlc3VsdBgCIAEo",
-          "BSIOCgxXYXJkUm9iZUluZm8iOQohV2FyZFJvYmVSZWRlZW1VbmxvY2tBcHBl",
-          "YXJhbmNlUmVxEhQKDGFwcGVhcmFuY2VJZBgBIAEoBSI0CiJXYXJkUm9iZVJl",
-          "ZGVlbVVubG9ja0FwcGVhcmFuY2VSZXNwEg4KBnJlc3VsdBgBIAEoBSKuAQod",
-          "V2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESSgoLYXBwZWFyYW5jZXMY",
-          "ASADKAsyNS5yb21zZy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcS5B",
-          "cHBlYXJhbmNlc0VudHJ5Eg0KBWluZGV4GAIgASgFGjIKEEFwcGVhcmFuY2Vz",
-          "RW50cnkSCwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgFOgI4ASJiCh1XYXJk",
-          "Um9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcxIxCgNyZXEYASABKAsyJC5yb21z",
-          "Zy5XYXJkUm9iZVNhdmVBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQYAiAB",
-          "KAUiOQoSV2FyZFJvYmVTZXRMaWtlUmVxEhMKC2FwcHJlYW5jZUlkGAEgASgF",
-          "Eg4KBm9wVHlwZRgCIAEoBSIlChNXYXJkUm9iZVNldExpa2VSZXNwEg4KBnJl",
-          "c3VsdBgBIAEoBSIpChFXYXJkUm9iZVVuTG9ja050ZhIUCgxhcHBlYXJhbmNl",
-          "SWQYASABKAUiNAocV2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0clJlcRIUCgxh",
-          "cHBlYXJhbmNlSWQYASABKAUiYAocV2FyZFJvYmVVc2VBcHBlYXJhbmNlQXR0",
-          "clJlcxIwCgNyZXEYASABKAsyIy5yb21zZy5XYXJkUm9iZVVzZUFwcGVhcmFu",
-          "Y2VBdHRyUmVxEg4KBnJlc3VsdBgCIAEoBSIxChhXYXJkUm9iZVVzZUFwcGVh",
-          "cmFuY2VSZXESFQoNYXBwZWFyYW5jZUlkcxgBIAMoAyJYChhXYXJkUm9iZVVz",
-          "ZUFwcGVhcmFuY2VSZXMSLAoDcmVxGAEgASgLMh8ucm9tc2cuV2FyZFJvYmVV",
-          "c2VBcHBlYXJhbmNlUmVxEg4KBnJlc3VsdBgCIAEoBSIkCg5XaWxkQUZLSW5m",
-          "b1JzcBISCgpjdXJBZmtUaW1lGAEgASgDIgwKCldpemFyZEluZm8iLQoTREJD",
-          "YXJlZXJTcGVjaWFsU2xvdBIWCg5jYXJ0UmVtb3VsZENmZxgBIAEoAyJKChJM",
-          "aWJyYXJ5TW9uc3RlckluZm8SEQoJbW9uc3RlcklkGAEgASgFEhEKCWtpbGxD",
-          "b3VudBgCIAEoBRIOCgZ1bmxvY2sYAyABKAgiSQoPTGlicmFyeVBhZ2VJbmZv",
-          "Eg4KBnBhZ2VJZBgBIAEoBRImCgVzdGF0ZRgCIAEoDjIXLnJvbXNnLkxpYnJh",
-          "cnlQYWdlU3RhdGUiPQoRQXJlYUNvbmN1ck1hcEluZm8SEAoIY3VyU2NvcmUY",
-          "ASABKAMSFgoOaXNDbGFpbWVkQXdhcmQYAiABKAgiNQoNR2VucmVDb2RlSW5m",
-          "bxIQCghjb2RlSW5mbxgBIAEoCRISCgpleHBpcmVUaW1lGAIgASgDIiYKE0d1",
-          "aWxkQnJvYWRFbWFpbEluZm8SDwoHY29udGVudBgBIAEoCSIpChZTd2l0Y2hT",
-          "Y2VuZVN5bmNHdWlsZElkEg8KB2d1aWxkaWQYASABKAMiiQEKG0dlbmVyYWxD",
-          "b2xsZWN0aW9uVGltZXNCeU1hcBI8CgV0aW1lcxgBIAMoCzItLnJvbXNnLkdl",
-          "bmVyYWxDb2xsZWN0aW9uVGltZXNCeU1hcC5UaW1lc0VudHJ5GiwKClRpbWVz",
-          "RW50cnkSCwoDa2V5GAEgASgDEg0KBXZhbHVlGAIgASgFOgI4ASJQChFEQklu",
-          "Y3ViYXRlSGlzdG9yeRIPCgdyb3VuZElkGAEgASgDEg4KBml0ZW1JZBgCIAEo",
-          "BRIMCgR0eXBlGAMgASgDEgwKBHRpbWUYBCABKAMiJAoQUGVyc29uYWxSb2xl",
-          "SW5mbxIQCghhY3Rpb25JZBgBIAEoBSIkChFQZXJzb25hbERlY2FsSW5mbxIP",
-          "CgdkZWNhbElkGAEgASgFIroBChVTb2NpYWxPdXRmaXRDb250YWluZXISTgoR",
-          "c29jaWFsT3V0Zml0SW5mb3MYASADKAsyMy5yb21zZy5Tb2NpYWxPdXRmaXRD",
-          "b250YWluZXIuU29jaWFsT3V0Zml0SW5mb3NFbnRyeRpRChZTb2NpYWxPdXRm",
-          "aXRJbmZvc0VudHJ5EgsKA2tleRgBIAEoAxImCgV2YWx1ZRgCIAEoCzIXLnJv",
-          "bXNnLlNvY2lhbE91dGZpdEluZm86AjgBImMKEFNvY2lhbE91dGZpdEluZm8S",
-          "DQoFY2ZnSWQYASABKAMSDgoGc3RhdHVzGAIgASgFEhcKD3VubG9ja1RpbWVz",
-          "dGFtcBgDIAEoAxIXCg9leHBpcmVUaW1lc3RhbXAYBCABKAMiIgoRU29jaWFs",
-          "T3V0Zml0RXF1aXASDQoFY2ZnSWQYASABKAMigAEKEUNhc3VhbEJhdHRsZVN0",
-          "YXRzEhUKDXBlcnNvbmFsU2NvcmUYASABKAMSDgoGZGFtYWdlGAIgASgDEg0K",
-          "BWtpbGxzGAMgASgDEg8KB2Fzc2lzdHMYBCABKAMSEwoLZGFtYWdlVGFrZW4Y",
-          "BSABKAMSDwoHaGVhbGluZxgGIAEoAyoqCgpBY3Rpb25OYW1lEhwKGEFjdGlv",
-          "bk5hbWVfU3lTdGF0Q2hhbmdlZBAAKpYBChRBcHBseUxpc3RPcGVyYXRlVHlw",
-          "ZRIdChlBcHBseUxpc3RPcGVyYXRlVHlwZV9Ob25lEAASHgoaQXBwbHlMaXN0",
-          "T3BlcmF0ZVR5cGVfQWdyZWUQARIeChpBcHBseUxpc3RPcGVyYXRlVHlwZV9D",
-          "bGVhchACEh8KG0FwcGx5TGlzdE9wZXJhdGVUeXBlX1JlZnVzZRADKiUKDUF1",
-          "Y3Rpb25SZXN1bHQSFAoQQXVjdGlvblJlc3VsdF9PaxAAKiMKCkVDb21tb25D",
-          "bWQSFQoRRUNvbW1vbkNtZF9Ob3RpZnkQACohCgpFbnRpdHlUeXBlEhMKD0Vu",
-          "dGl0eVR5cGVfRHJvcBAAKi4KDUVudW1MYWJlbFR5cGUSHQoZRW51bUxhYmVs",
-          "VHlwZV9MZWFndWVMYWJlbBAAKoUBChNFcnJvcmluZm9SZWFzb25UeXBlEh8K",
-          "G0Vycm9yaW5mb1JlYXNvblR5cGVfRmVsbE91dBAAEigKJEVycm9yaW5mb1Jl",
-          "YXNvblR5cGVfTm9Kb2luZWRJbnN0YW5jZRABEiMKH0Vycm9yaW5mb1JlYXNv",
-          "blR5cGVfUm9sZU5vdERlYWQQAioaCgdFeWVUeXBlEg8KC0V5ZVR5cGVfU3B5",
-          "EAAqcAoJTXNnU291cmNlEhIKDk1zZ1NvdXJjZV9Ob25lEAASEAoMTXNnU291",
-          "cmNlX0dtEAESFAoQTXNnU291cmNlX1N5c3RlbRACEhQKEE1zZ1NvdXJjZV9Q",
-          "bGF5ZXIQAxIRCg1Nc2dTb3VyY2VfTnBjEAQqfAoVVGVycml0b3J5QXV0b0Jp",
-          "ZFN0YXRlEh4KGlRlcnJpdG9yeUF1dG9CaWRTdGF0ZV9Ob25lEAASIAocVGVy",
-          "cml0b3J5QXV0b0JpZFN0YXRlX0FjdGl2ZRABEiEKHVRlcnJpdG9yeUF1dG9C",
-          "aWRTdGF0ZV9FdmljdGVkEAIqsgEKFVRlcnJpdG9yeUF1dG9CaWRTdHlsZRIi",
-          "Ch5UZXJyaXRvcnlBdXRvQmlkU3R5bGVfVGFic05vbmUQABIoCiRUZXJyaXRv",
-          "cnlBdXRvQmlkU3R5bGVfVGFic0FnZ3Jlc3NpdmUQARIkCiBUZXJyaXRvcnlB",
-          "dXRvQmlkU3R5bGVfVGFic1N0ZWFkeRACEiUKIVRlcnJpdG9yeUF1dG9CaWRT",
-          "dHlsZV9UYWJzU3RlYWx0aBADKmMKEExpYnJhcnlQYWdlU3RhdGUSGQoVTGli",
-          "cmFyeVBhZ2VTdGF0ZV9Ob25lEAASGQoVTGlicmFyeVBhZ2VTdGF0ZV9SZWFk",
-          "EAESGQoVTGlicmFyeVBhZ2VTdGF0ZV9HYWluEAIqlQEKEEVMb3R0ZXJ5UG9v",
-          "bFR5cGUSGAoURUxvdHRlcnlQb29sVHlwZU5vbmUQABIhCh1FTG90dGVyeVBv",
-          "b2xUeXBlR2FjaGFDb3VudE1pbhABEiEKHUVMb3R0ZXJ5UG9vbFR5cGVHYWNo",
-          "YUNvdW50TWlkEAISIQodRUxvdHRlcnlQb29sVHlwZUdhY2hhQ291bnRNYXgQ",
-          "Ayp2ChNGaXJzdEhlYXJ0VGFza1N0YXRlEhwKGEZpcnN0SGVhcnRUYXNrU3Rh",
-          "dGVfTm9uZRAAEh4KGkZpcnN0SGVhcnRUYXNrU3RhdGVfQWNjZXB0EAESIQod",
-          "Rmlyc3RIZWFydFRhc2tTdGF0ZV9HZXRSZXdhcmQQAiqEAwoRSXRlbVByb2Nl",
-          "c3NSZXN1bHQSIgoeSXRlbVByb2Nlc3NSZXN1bHRfUWlyU3VjY2VlZGVkEAAS",
-          "JwojSXRlbVByb2Nlc3NSZXN1bHRfUWlyU3VjY2Vzc0FuZEZ1bGwQARIgChxJ",
-          "dGVtUHJvY2Vzc1Jlc3VsdF9RaXJCYWdGdWxsEAISHQoZSXRlbVByb2Nlc3NS",
-          "ZXN1bHRfUWlySW5DZBADEiMKH0l0ZW1Qcm9jZXNzUmVzdWx0X1FpckludmFs",
-          "aWRDbWQQBBIlCiFJdGVtUHJvY2Vzc1Jlc3VsdF9RaXJJbnZhbGlkUGFyYW0Q",
-          "BRIgChxJdGVtUHJvY2Vzc1Jlc3VsdF9RaXJOb0NvdW50EAYSJAogSXRlbVBy",
-          "b2Nlc3NSZXN1bHRfUWlyTm90RXhpdEl0ZW0QBxIlCiFJdGVtUHJvY2Vzc1Jl",
-          "c3VsdF9RaXJOb3RQZXJtaXRVc2UQCBImCiJJdGVtUHJvY2Vzc1Jlc3VsdF9R",
-          "aXJOb3RSZWxpZmVUaW1lEAkqVwoMUm8zUmlkZXJUeXBlEhUKEVJvM1JpZGVy",
-          "VHlwZV9Ob25lEAASFwoTUm8zUmlkZXJUeXBlX1N5c3RlbRABEhcKE1JvM1Jp",
-          "ZGVyVHlwZV9CYXR0bGUQAipdCg9FVGVhbUZvbGxvd1R5cGUSFwoTRVRlYW1G",
-          "b2xsb3dUeXBlTm9uZRAAEhcKE0VUZWFtRm9sbG93VHlwZVRlYW0QARIYChRF",
-          "VGVhbUZvbGxvd1R5cGVHcm91cBACKl0KEFBob25lTG9naW5SZXN1bHQSIgoe",
-          "UGhvbmVMb2dpblJlc3VsdF9SZXN1bHRTdWNjZXNzEAASJQohUGhvbmVMb2dp",
-          "blJlc3VsdF9SZXN1bHRNZXNzYWdlRmFxEAEqQAoNR3VpbGRQb3NpdGlvbhIW",
-          "ChJHdWlsZFBvc2l0aW9uX05vbmUQABIXChNHdWlsZFBvc2l0aW9uX0NoZWlm",
-          "EAFiBnByb3RvMw=="));
+          "AyIWChRTeW5jR3VpbGREYXRhT25jZVJlcyLjAQoVU3lzdGVtQm9hcmRDYXN0",
+          "TXNnTnRmEg4KBmNoYXRJZBgBIAEoBRI+CglwYXJhbUxpc3QYAiADKAsyKy5y",
+          "b21zZy5TeXN0ZW1Cb2FyZENhc3RNc2dOdGYuUGFyYW1MaXN0RW50cnkSEAoI",
+          "cGxheWVySWQYAyABKAMSIAoGc291cmNlGAQgASgOMhAucm9tc2cuTXNnU291",
+          "cmNlGkYKDlBhcmFtTGlzdEVudHJ5EgsKA2tleRgBIAEoBRIjCgV2YWx1ZRgC",
+          "IAEoCzIULnJvbXNnLkNoYXRQYXJhbWV0ZXI6AjgBIhEKD1N5c3RlbVJlc2V0",
+          "SW5mbyJNChRUYWtlQWN0aXZpdHlCb251c1JlcxIlCghiYXNlSW5mbxgBIAMo",
+          "CzITLnJvbXNnLkl0ZW1CYXNlSW5mbxIOCgZyZXN1bHQYAiABKAUiMAoaVGVh",
+          "bUNvbmZpcm1SZW1pbmRlcnNOb3RpZnkSEgoKbWVtYmVyR3VpZBgBIAEoAyJC",
+          "ChdUZWFtQ29uZmlybVJlbWluZGVyc1JlcRIQCghwbGF5ZXJJZBgBIAEoAxIV",
+          "Cg1yZW1pbmRlcnNHdWlkGAIgASgDIioKGFRlYW1Db25maXJtUmVtaW5kZXJz",
+          "UmVzcBIOCgZyZXN1bHQYASABKAUilAEKDVRlYW1DcmVhdGVSZXESEgoKbGlt",
+          "aXRTY29yZRgBIAEoAxISCgpwbGF5Qm9va0lkGAIgASgDEhAKCHRhcmdldElk",
+          "GAMgASgDEhQKDHRlYW1BcmVhSW5mbxgEIAEoCRIQCgh0ZWFtRGVzYxgFIAEo",
+          "CRIhCgh0ZWFtVHlwZRgGIAEoDjIPLnJvbXNnLlRlYW1UeXBlIlMKDlRlYW1D",
+          "cmVhdGVSZXNwEg4KBnJlc3VsdBgBIAEoBRIOCgZ0ZWFtSWQYAiABKAMSIQoI",
+          "dGVhbVR5cGUYAyABKA4yDy5yb21zZy5UZWFtVHlwZSKjAgoOVGVhbURldGFp",
+          "bEluZm8SOwoLYXBwbHllckxpc3QYASADKAsyJi5yb21zZy5UZWFtRGV0YWls",
+          "SW5mby5BcHBseWVyTGlzdEVudHJ5EjUKCGZsYWdMaXN0GAIgAygLMiMucm9t",
+          "c2cuVGVhbURldGFpbEluZm8uRmxhZ0xpc3RFbnRyeRIjCgRpbmZvGAMgASgL",
+          "MhUucm9tc2cuVGVhbVNpbXBsZUluZm8aMgoQQXBwbHllckxpc3RFbnRyeRIL",
+          "CgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAM6AjgBGkQKDUZsYWdMaXN0RW50",
+          "cnkSCwoDa2V5GAEgASgFEiIKBXZhbHVlGAIgASgLMhMucm9tc2cuVGVhbUZs",
+          "YWdJbmZvOgI4ASKXAgoZVGVhbUVudGVyUmVhZHlRdWV1ZU5vdGlmeRIOCgZj",
+          "YW5jZWwYASABKAgSFwoPY2FuY2VsRXJyb3JDb2RlGAIgASgFEhQKDGNhbmNl",
+          "bFJvbGVJZBgDIAEoAxIRCglkdW5nZW9uSWQYBCABKAMSLwoPZHVuZ2Vvbklu",
+          "aXREYXRhGAUgASgLMhYucm9tc2cuRHVuZ2VvbkluaXREYXRhEkQKCnJlYWR5",
+          "UXVldWUYBiADKAsyMC5yb21zZy5UZWFtRW50ZXJSZWFkeVF1ZXVlTm90aWZ5",
+          "LlJlYWR5UXVldWVFbnRyeRoxCg9SZWFkeVF1ZXVlRW50cnkSCwoDa2V5GAEg",
+          "ASgDEg0KBXZhbHVlGAIgASgIOgI4ASIOCgxUZWFtRmxhZ0luZm8iSwoRVGVh",
+          "bUZvbGxvd09wZXJSZXESEAoIaXNGb2xsb3cYASABKAgSJAoEdHlwZRgCIAEo",
+          "DjIWLnJvbXNnLkVUZWFtRm9sbG93VHlwZSJcChJUZWFtRm9sbG93T3BlclJl",
+          "c3ASEAoIaXNGb2xsb3cYASABKAgSDgoGcmVzdWx0GAIgASgFEiQKBHR5cGUY",
+          "AyABKA4yFi5yb21zZy5FVGVhbUZvbGxvd1R5cGUiEwoRVGVhbUludml0ZUxp",
+          "c3RSZXEiTwoSVGVhbUludml0ZUxpc3RSZXNwEikKBGxpc3QYASADKAsyGy5y",
+          "b21zZy5UZWFtSW52aXRlUGxheWVySW5mbxIOCgZyZXN1bHQYAiABKAUiagoU",
+          "VGVhbUludml0ZVBsYXllckluZm8SDAoEZ3VpZBgBIAEoAxIaChJpc1JlY2Vu",
+          "dGx5U2FtZVRlYW0YAiABKAgSCwoDam9iGAMgASgFEg0KBWxldmVsGAQgASgF",
+          "EgwKBG5hbWUYBSABKAkisgEKFFRlYW1NZW1iZXJCYXR0bGVJbmZvEhEKCWhw",
+          "UGVyY2VudBgBIAEoBRISCgptYXhIcFZhbHVlGAUgASgDEhIKCm1heE1wVmFs",
+          "dWUYBiABKAMSEQoJbXBQZXJjZW50GAIgASgFEjIKEHBsYXllckxpZmVTdGF0",
+          "dXMYCCABKA4yGC5yb21zZy5FUGxheWVyTGlmZVN0YXR1cxIYCgNwb3MYBCAB",
+          "KAsyCy5yb21zZy5WZWMzIl4KHVRlYW1NZW1iZXJCYXR0bGVJbmZvQ2hhbmdl",
+          "UmVzEi8KCmJhdHRsZUluZm8YASABKAsyGy5yb21zZy5UZWFtTWVtYmVyQmF0",
+          "dGxlSW5mbxIMCgRndWlkGAIgASgDIrcBChRUZWFtTWVtYmVyQ2hhbmdlUmVz",
+          "cBI/CgptZW1iZXJMaXN0GAEgAygLMisucm9tc2cuVGVhbU1lbWJlckNoYW5n",
+          "ZVJlc3AuTWVtYmVyTGlzdEVudHJ5Eg4KBnRlYW1JZBgCIAEoAxpOCg9NZW1i",
+          "ZXJMaXN0RW50cnkSCwoDa2V5GAEgASgDEioKBXZhbHVlGAIgASgLMhsucm9t",
+          "c2cuVGVhbU1lbWJlckRldGFpbEluZm86AjgBIrcDChRUZWFtTWVtYmVyRGV0",
+          "YWlsSW5mbxIvCgpiYXR0bGVJbmZvGAEgASgLMhsucm9tc2cuVGVhbU1lbWJl",
+          "ckJhdHRsZUluZm8SLQoJY2hhdFN0YXRlGAIgASgOMhoucm9tc2cuVGVhbU1l",
+          "bWJlckNoYXRTdGF0ZRIOCgZnZW5kZXIYAyABKAUSDAoEZ3VpZBgEIAEoAxIR",
+          "CglndWlsZE5hbWUYBSABKAkSEAoIaXNGb2xsb3cYBiABKAgSFwoPaXNGb3Ji",
+          "aWRkZW5DaGF0GAcgASgIEgsKA2pvYhgIIAEoBRIUCgxqb2luVGVhbVRpbWUY",
+          "CSABKAMSDQoFbGV2ZWwYCiABKAUSDgoGbGluZUlkGAsgASgFEg0KBW1hcElk",
+          "GAwgASgFEhkKEW11bHRpRHVuZ2VvbkJ5dGVzGA0gASgMEgwKBG5hbWUYDiAB",
+          "KAkSMQoLb25saW5lU3RhdGUYDyABKA4yHC5yb21zZy5UZWFtTWVtYmVyT25s",
+          "aW5lU3RhdGUSEQoJdGVhbUluZGV4GBAgASgFEiMKBXRpdGxlGBEgASgOMhQu",
+          "cm9tc2cuVGVhbVRpdGxlVHlwZSKVAQoYVGVhbU1lbWJlckluZGV4Q2hhbmdl",
+          "UmVzEkUKC21lbWJlckluZGV4GAEgAygLMjAucm9tc2cuVGVhbU1lbWJlcklu",
+          "ZGV4Q2hhbmdlUmVzLk1lbWJlckluZGV4RW50cnkaMgoQTWVtYmVySW5kZXhF",
+          "bnRyeRILCgNrZXkYASABKAMSDQoFdmFsdWUYAiABKAU6AjgBIk8KEVRlYW1P",
+          "cGVyYXRlTm90aWZ5EiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0",
+          "aW9uVHlwZRISCgp0YXJnZXRHdWlkGAIgASgDIkwKDlRlYW1PcGVyYXRlUmVx",
+          "EiYKBG9wZXIYASABKA4yGC5yb21zZy5UZWFtT3BlcmF0aW9uVHlwZRISCgp0",
+          "YXJnZXRHdWlkGAIgASgDIl0KD1RlYW1PcGVyYXRlUmVzcBImCgRvcGVyGAEg",
+          "ASgOMhgucm9tc2cuVGVhbU9wZXJhdGlvblR5cGUSDgoGcmVzdWx0GAIgASgF",
+          "EhIKCnRhcmdldEd1aWQYAyABKAMiIQoOVGVhbVJlY3J1aXRSZXESDwoHY29u",
+          "dGVudBgBIAEoCSIhCg9UZWFtUmVjcnVpdFJlc3ASDgoGcmVzdWx0GAEgASgF",
+          "IkUKDlRlYW1TZXRGbGFnUmVxEiUKCGZsYWdJbmZvGAEgASgLMhMucm9tc2cu",
+          "VGVhbUZsYWdJbmZvEgwKBHNsb3QYAiABKAUiaAoPVGVhbVNldEZsYWdSZXNw",
+          "EiUKCGZsYWdJbmZvGAEgASgLMhMucm9tc2cuVGVhbUZsYWdJbmZvEhAKCG9w",
+          "ZXJHdWlkGAIgASgDEg4KBnJlc3VsdBgDIAEoBRIMCgRzbG90GAQgASgFIkMK",
+          "ElRlYW1UYXJnZXRBbmRFbmVteRIWCg5sZWFkZXJUYXJnZXRJZBgBIAEoAxIV",
+          "Cg10ZWFtRW5lbXlMaXN0GAIgAygDIsoBChNUZWFtVG90YWxEZXRhaWxJbmZv",
+          "EiMKBGluZm8YASABKAsyFS5yb21zZy5UZWFtRGV0YWlsSW5mbxI+CgptZW1i",
+          "ZXJMaXN0GAIgAygLMioucm9tc2cuVGVhbVRvdGFsRGV0YWlsSW5mby5NZW1i",
+          "ZXJMaXN0RW50cnkaTgoPTWVtYmVyTGlzdEVudHJ5EgsKA2tleRgBIAEoAxIq",
+          "CgV2YWx1ZRgCIAEoCzIbLnJvbXNnLlRlYW1NZW1iZXJEZXRhaWxJbmZvOgI4",
+          "ASJOChNUZWFtVG90YWxTaW1wbGVJbmZvEiMKBGluZm8YASABKAsyFS5yb21z",
+          "Zy5UZWFtU2ltcGxlSW5mbxISCgptZW1iZXJMaXN0GAIgAygDIhIKEFRlbGVw",
+          "b3J0UmVzcG9uc2UiKwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcRIOCgZ6",
+          "b25lSWQYASABKAMiGwoZVGVycml0b3J5QXV0b0JpZENhbmNlbFJlcyJbChZU",
+          "ZXJyaXRvcnlBdXRvQmlkU2V0UmVxEhIKCmluaXRpYWxCaWQYASABKAMSDgoG",
+          "bWF4QmlkGAIgASgDEg0KBXN0eWxlGAMgASgFEg4KBnpvbmVJZBgEIAEoBSIY",
+          "ChZUZXJyaXRvcnlBdXRvQmlkU2V0UmVzIrMBCiBUZXJyaXRvcnlBdXRvQmlk",
+          "U2V0dGluZ0NoYW5nZU50ZhISCgppbml0aWFsQmlkGAEgASgDEi4KCGlzQWN0",
+          "aXZlGAIgASgOMhwucm9tc2cuVGVycml0b3J5QXV0b0JpZFN0YXRlEg4KBm1h",
+          "eEJpZBgDIAEoAxIrCgVzdHlsZRgEIAEoDjIcLnJvbXNnLlRlcnJpdG9yeUF1",
+          "dG9CaWRTdHlsZRIOCgZ6b25lSWQYBSABKAMivQEKFFRlcnJpdG9yeUZhdGln",
+          "dWVJbmZvEhcKD2ZhdGlndWVCdWZmUGlsZRgBIAEoBRIYChBmYXRpZ3VlRW50",
+          "ZXJUaW1lGAIgASgDEh4KFmZhdGlndWVLaWxsUGxheWVyQ291bnQYAyABKAUS",
+          "GAoQZmF0aWd1ZUxlYXZlVGltZRgEIAEoAxIbChNsYXN0QWRkQnVmZlBpbGVU",
+          "aW1lGAUgASgDEhsKE2xhc3REZWxCdWZmUGlsZVRpbWUYBiABKAMiMAoNVGl0",
+          "bGVMZXZlbFJzcBIOCgZyZXN1bHQYASABKAUSDwoHdGl0bGVJZBgCIAEoAyI/",
+          "ChlUb1NjZW5lRW50ZXJEdW5nZW9uUmVzdWx0EhEKCWR1bmdlb25JZBgBIAEo",
+          "AxIPCgdzY2VuZUlkGAIgASgDIiUKEFRvdGVtQXBwcmFpc2VSZXESEQoJaXRl",
+          "bUd1aWRzGAEgAygDIlAKEVRvdGVtQXBwcmFpc2VSZXNwEisKDmFwcHJhaXNl",
+          "UmVzdWx0GAEgAygLMhMucm9tc2cuSXRlbUJhc2VJbmZvEg4KBnJlc3VsdBgC",
+          "IAEoBSIqChhUb3RlbUNoYW5nZVRvdGVtTmFtZVJlc3ASDgoGcmVzdWx0GAEg",
+          "ASgFIgsKCVRvdGVtSW5mbyIfCg1Ub3RlbVN3YXBSZXNwEg4KBnJlc3VsdBgB",
+          "IAEoBSIqChNUcmFpbmluZ0FpbUF3YXJkUmVxEhMKC2FpbUF3YXJkSWRzGAEg",
+          "AygDIiYKFFRyYWluaW5nQWltQXdhcmRSZXNwEg4KBnJlc3VsdBgBIAEoBSIr",
+          "ChlUcmFpbmluZ0NoYWxsZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSJF",
+          "Ch1UcmFpbmluZ0NoYWxsZW5nZVJlY29ubmVjdFJlcxIPCgdlbmRUaW1lGAEg",
+          "ASgDEhMKC3RvdGFsRGFtYWdlGAIgASgDIisKGVRyYWluaW5nQ2hhbGxlbmdl",
+          "UmVzZXRSZXMSDgoGcmVzdWx0GAEgASgFIi8KHVRyYWluaW5nRXhpdENoYWxs",
+          "ZW5nZU1vZGVSZXNwEg4KBnJlc3VsdBgBIAEoBSIUChJUcmFpbmluZ0dyb3Vu",
+          "ZEluZm8iVAoUVHJhaW5pbmdSZWNvbm5lY3RSZXMSDAoEYm9keRgBIAEoBRIL",
+          "CgNlbGUYAiABKAUSEwoLaXNDaGFsbGVuZ2UYAyABKAUSDAoEcmFjZRgEIAEo",
+          "BSJPChxUcmFpbmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVxEhAKCGJvZHlUeXBl",
+          "GAEgASgFEg8KB2VsZW1lbnQYAiABKAUSDAoEcmFjZRgDIAEoBSIvCh1UcmFp",
+          "bmluZ1VwZGF0ZVdvb2ROcGNBdHRyUmVzcBIOCgZyZXN1bHQYASABKAUiDgoM",
+          "VHJlYXN1cmVJbmZvIjAKDlVuTG9ja0hlYWRJY29uEgoKAmlkGAEgASgFEhIK",
+          "CnJlbW92ZXRpbWUYAiABKAMiKgoYVXBkYXRlQ3VyUGVyc29uYWxQbGFuUmVx",
+          "Eg4KBnBsYW5JZBgBIAEoBSI7ChlVcGRhdGVDdXJQZXJzb25hbFBsYW5SZXNw",
+          "Eg4KBnBsYW5JZBgBIAEoAxIOCgZyZXN1bHQYAiABKAUihwEKDlVwZGF0ZUd1",
+          "aWRlUmVxEhAKCGd1aWRlSWRzGAEgAygDEjMKB3JlY29yZHMYAiADKAsyIi5y",
+          "b21zZy5VcGRhdGVHdWlkZVJlcS5SZWNvcmRzRW50cnkaLgoMUmVjb3Jkc0Vu",
+          "dHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiJQoVVXBkYXRl",
+          "SW5mb0ZpZ2h0U2luZ2xlEgwKBHJvbGUYASABKAMiUAobVXBkYXRlUGVyc29u",
+          "YWxBcHBlYXJhbmNlUmVxEiEKBGluZm8YASABKAsyEy5yb21zZy5QZXJzb25h",
+          "bEluZm8SDgoGcGxhbklkGAIgASgFIl8KHFVwZGF0ZVBlcnNvbmFsQXBwZWFy",
+          "YW5jZVJlc3ASLwoDcmVxGAEgASgLMiIucm9tc2cuVXBkYXRlUGVyc29uYWxB",
+          "cHBlYXJhbmNlUmVxEg4KBnJlc3VsdBgCIAEoBSI9ChlVcGRhdGVQZXJzb25h",
+          "bFBsYW5OYW1lUmVxEg4KBnBsYW5JZBgBIAEoBRIQCghwbGFuTmFtZRgCIAEo",
+          "CSJbChpVcGRhdGVQZXJzb25hbFBsYW5OYW1lUmVzcBItCgNyZXEYASABKAsy",
+          "IC5yb21zZy5VcGRhdGVQZXJzb25hbFBsYW5OYW1lUmVxEg4KBnJlc3VsdBgC",
+          "IAEoBSIyChxVcGRhdGVSZWNoYXJnZUZpcnN0QXdhcmRSZXNwEhIKCnJlY2hh",
+          "cmdlSWQYASABKAMiuAEKEFVwZ3JhZGVFbWJsZW1SZXESGgoSY29uc3VtZUVt",
+          "YmxlbUd1aWRzGAEgAygDEj8KDGNvbnN1bWVJdGVtcxgCIAMoCzIpLnJvbXNn",
+          "LlVwZ3JhZGVFbWJsZW1SZXEuQ29uc3VtZUl0ZW1zRW50cnkSEgoKZW1ibGVt",
+          "R3VpZBgDIAEoAxozChFDb25zdW1lSXRlbXNFbnRyeRILCgNrZXkYASABKAUS",
+          "DQoFdmFsdWUYAiABKAU6AjgBIjcKEVVwZ3JhZGVFbWJsZW1SZXNwEhIKCmVt",
+          "YmxlbUd1aWQYASABKAMSDgoGcmVzdWx0GAIgASgFIqYBChVVcGdyYWRlVG90",
+          "ZW1TeXN0ZW1SZXESRAoMY29uc3VtZUl0ZW1zGAEgAygLMi4ucm9tc2cuVXBn",
+          "cmFkZVRvdGVtU3lzdGVtUmVxLkNvbnN1bWVJdGVtc0VudHJ5EhIKCnRvdGVt",
+          "R3VpZHMYAiADKAMaMwoRQ29uc3VtZUl0ZW1zRW50cnkSCwoDa2V5GAEgASgF",
+          "Eg0KBXZhbHVlGAIgASgFOgI4ASI7ChZVcGdyYWRlVG90ZW1TeXN0ZW1SZXNw",
+          "EhEKCWdhaW5JdGVtcxgBIAMoBRIOCgZyZXN1bHQYAiABKAUiIwoRVXB2b3Rl",
+          "UGVyc29uYWxSZXESDgoGcm9sZUlkGAEgASgDIksKElVwdm90ZVBlcnNvbmFs",
+          "UmVzcBIlCgNyZXEYASABKAsyGC5yb21zZy5VcHZvdGVQZXJzb25hbFJlcRIO",
+          "CgZyZXN1bHQYAiABKAUiDwoNVXNlclRyYWRlSW5mbyIvCh5XYXJkUm9iZUFw",
+          "cGx5QXBwZWFyYW5jZVBsYW5SZXESDQoFaW5kZXgYASABKAUiZAoeV2FyZFJv",
+          "YmVBcHBseUFwcGVhcmFuY2VQbGFuUmVzEjIKA3JlcRgBIAEoCzIlLnJvbXNn",
+          "LldhcmRSb2JlQXBwbHlBcHBlYXJhbmNlUGxhblJlcRIOCgZyZXN1bHQYAiAB",
+          "KAUiDgoMV2FyZFJvYmVJbmZvIjkKIVdhcmRSb2JlUmVkZWVtVW5sb2NrQXBw",
+          "ZWFyYW5jZVJlcRIUCgxhcHBlYXJhbmNlSWQYASABKAUiNAoiV2FyZFJvYmVS",
+          "ZWRlZW1VbmxvY2tBcHBlYXJhbmNlUmVzcBIOCgZyZXN1bHQYASABKAUirgEK",
+          "HVdhcmRSb2JlU2F2ZUFwcGVhcmFuY2VQbGFuUmVxEkoKC2FwcGVhcmFuY2Vz",
+          "GAEgAygLMjUucm9tc2cuV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXEu",
+          "QXBwZWFyYW5jZXNFbnRyeRINCgVpbmRleBgCIAEoBRoyChBBcHBlYXJhbmNl",
+          "c0VudHJ5EgsKA2tleRgBIAEoBRINCgV2YWx1ZRgCIAEoBToCOAEiYgodV2Fy",
+          "ZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXMSMQoDcmVxGAEgASgLMiQucm9t",
+          "c2cuV2FyZFJvYmVTYXZlQXBwZWFyYW5jZVBsYW5SZXESDgoGcmVzdWx0GAIg",
+          "ASgFIjkKEldhcmRSb2JlU2V0TGlrZVJlcRITCgthcHByZWFuY2VJZBgBIAEo",
+          "BRIOCgZvcFR5cGUYAiABKAUiJQoTV2FyZFJvYmVTZXRMaWtlUmVzcBIOCgZy",
+          "ZXN1bHQYASABKAUiKQoRV2FyZFJvYmVVbkxvY2tOdGYSFAoMYXBwZWFyYW5j",
+          "ZUlkGAEgASgFIjQKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0dHJSZXESFAoM",
+          "YXBwZWFyYW5jZUlkGAEgASgFImAKHFdhcmRSb2JlVXNlQXBwZWFyYW5jZUF0",
+          "dHJSZXMSMAoDcmVxGAEgASgLMiMucm9tc2cuV2FyZFJvYmVVc2VBcHBlYXJh",
+          "bmNlQXR0clJlcRIOCgZyZXN1bHQYAiABKAUiMQoYV2FyZFJvYmVVc2VBcHBl",
+          "YXJhbmNlUmVxEhUKDWFwcGVhcmFuY2VJZHMYASADKAMiWAoYV2FyZFJvYmVV",
+          "c2VBcHBlYXJhbmNlUmVzEiwKA3JlcRgBIAEoCzIfLnJvbXNnLldhcmRSb2Jl",
+          "VXNlQXBwZWFyYW5jZVJlcRIOCgZyZXN1bHQYAiABKAUiJAoOV2lsZEFGS0lu",
+          "Zm9Sc3ASEgoKY3VyQWZrVGltZRgBIAEoAyIMCgpXaXphcmRJbmZvIi0KE0RC",
+          "Q2FyZWVyU3BlY2lhbFNsb3QSFgoOY2FydFJlbW91bGRDZmcYASABKAMiSgoS",
+          "TGlicmFyeU1vbnN0ZXJJbmZvEhEKCW1vbnN0ZXJJZBgBIAEoBRIRCglraWxs",
+          "Q291bnQYAiABKAUSDgoGdW5sb2NrGAMgASgIIkkKD0xpYnJhcnlQYWdlSW5m",
+          "bxIOCgZwYWdlSWQYASABKAUSJgoFc3RhdGUYAiABKA4yFy5yb21zZy5MaWJy",
+          "YXJ5UGFnZVN0YXRlIj0KEUFyZWFDb25jdXJNYXBJbmZvEhAKCGN1clNjb3Jl",
+          "GAEgASgDEhYKDmlzQ2xhaW1lZEF3YXJkGAIgASgIIjUKDUdlbnJlQ29kZUlu",
+          "Zm8SEAoIY29kZUluZm8YASABKAkSEgoKZXhwaXJlVGltZRgCIAEoAyImChNH",
+          "dWlsZEJyb2FkRW1haWxJbmZvEg8KB2NvbnRlbnQYASABKAkiKQoWU3dpdGNo",
+          "U2NlbmVTeW5jR3VpbGRJZBIPCgdndWlsZGlkGAEgASgDIokBChtHZW5lcmFs",
+          "Q29sbGVjdGlvblRpbWVzQnlNYXASPAoFdGltZXMYASADKAsyLS5yb21zZy5H",
+          "ZW5lcmFsQ29sbGVjdGlvblRpbWVzQnlNYXAuVGltZXNFbnRyeRosCgpUaW1l",
+          "c0VudHJ5EgsKA2tleRgBIAEoAxINCgV2YWx1ZRgCIAEoBToCOAEiUAoRREJJ",
+          "bmN1YmF0ZUhpc3RvcnkSDwoHcm91bmRJZBgBIAEoAxIOCgZpdGVtSWQYAiAB",
+          "KAUSDAoEdHlwZRgDIAEoAxIMCgR0aW1lGAQgASgDIiQKEFBlcnNvbmFsUm9s",
+          "ZUluZm8SEAoIYWN0aW9uSWQYASABKAUiJAoRUGVyc29uYWxEZWNhbEluZm8S",
+          "DwoHZGVjYWxJZBgBIAEoBSK6AQoVU29jaWFsT3V0Zml0Q29udGFpbmVyEk4K",
+          "EXNvY2lhbE91dGZpdEluZm9zGAEgAygLMjMucm9tc2cuU29jaWFsT3V0Zml0",
+          "Q29udGFpbmVyLlNvY2lhbE91dGZpdEluZm9zRW50cnkaUQoWU29jaWFsT3V0",
+          "Zml0SW5mb3NFbnRyeRILCgNrZXkYASABKAMSJgoFdmFsdWUYAiABKAsyFy5y",
+          "b21zZy5Tb2NpYWxPdXRmaXRJbmZvOgI4ASJjChBTb2NpYWxPdXRmaXRJbmZv",
+          "Eg0KBWNmZ0lkGAEgASgDEg4KBnN0YXR1cxgCIAEoBRIXCg91bmxvY2tUaW1l",
+          "c3RhbXAYAyABKAMSFwoPZXhwaXJlVGltZXN0YW1wGAQgASgDIiIKEVNvY2lh",
+          "bE91dGZpdEVxdWlwEg0KBWNmZ0lkGAEgASgDIoABChFDYXN1YWxCYXR0bGVT",
+          "dGF0cxIVCg1wZXJzb25hbFNjb3JlGAEgASgDEg4KBmRhbWFnZRgCIAEoAxIN",
+          "CgVraWxscxgDIAEoAxIPCgdhc3Npc3RzGAQgASgDEhMKC2RhbWFnZVRha2Vu",
+          "GAUgASgDEg8KB2hlYWxpbmcYBiABKAMqKgoKQWN0aW9uTmFtZRIcChhBY3Rp",
+          "b25OYW1lX1N5U3RhdENoYW5nZWQQACqWAQoUQXBwbHlMaXN0T3BlcmF0ZVR5",
+          "cGUSHQoZQXBwbHlMaXN0T3BlcmF0ZVR5cGVfTm9uZRAAEh4KGkFwcGx5TGlz",
+          "dE9wZXJhdGVUeXBlX0FncmVlEAESHgoaQXBwbHlMaXN0T3BlcmF0ZVR5cGVf",
+          "Q2xlYXIQAhIfChtBcHBseUxpc3RPcGVyYXRlVHlwZV9SZWZ1c2UQAyolCg1B",
+          "dWN0aW9uUmVzdWx0EhQKEEF1Y3Rpb25SZXN1bHRfT2sQACojCgpFQ29tbW9u",
+          "Q21kEhUKEUVDb21tb25DbWRfTm90aWZ5EAAqIQoKRW50aXR5VHlwZRITCg9F",
+          "bnRpdHlUeXBlX0Ryb3AQACouCg1FbnVtTGFiZWxUeXBlEh0KGUVudW1MYWJl",
+          "bFR5cGVfTGVhZ3VlTGFiZWwQACqFAQoTRXJyb3JpbmZvUmVhc29uVHlwZRIf",
+          "ChtFcnJvcmluZm9SZWFzb25UeXBlX0ZlbGxPdXQQABIoCiRFcnJvcmluZm9S",
+          "ZWFzb25UeXBlX05vSm9pbmVkSW5zdGFuY2UQARIjCh9FcnJvcmluZm9SZWFz",
+          "b25UeXBlX1JvbGVOb3REZWFkEAIqGgoHRXllVHlwZRIPCgtFeWVUeXBlX1Nw",
+          "eRAAKnAKCU1zZ1NvdXJjZRISCg5Nc2dTb3VyY2VfTm9uZRAAEhAKDE1zZ1Nv",
+          "dXJjZV9HbRABEhQKEE1zZ1NvdXJjZV9TeXN0ZW0QAhIUChBNc2dTb3VyY2Vf",
+          "UGxheWVyEAMSEQoNTXNnU291cmNlX05wYxAEKnwKFVRlcnJpdG9yeUF1dG9C",
+          "aWRTdGF0ZRIeChpUZXJyaXRvcnlBdXRvQmlkU3RhdGVfTm9uZRAAEiAKHFRl",
+          "cnJpdG9yeUF1dG9CaWRTdGF0ZV9BY3RpdmUQARIhCh1UZXJyaXRvcnlBdXRv",
+          "QmlkU3RhdGVfRXZpY3RlZBACKrIBChVUZXJyaXRvcnlBdXRvQmlkU3R5bGUS",
+          "IgoeVGVycml0b3J5QXV0b0JpZFN0eWxlX1RhYnNOb25lEAASKAokVGVycml0",
+          "b3J5QXV0b0JpZFN0eWxlX1RhYnNBZ2dyZXNzaXZlEAESJAogVGVycml0b3J5",
+          "QXV0b0JpZFN0eWxlX1RhYnNTdGVhZHkQAhIlCiFUZXJyaXRvcnlBdXRvQmlk",
+          "U3R5bGVfVGFic1N0ZWFsdGgQAypjChBMaWJyYXJ5UGFnZVN0YXRlEhkKFUxp",
+          "YnJhcnlQYWdlU3RhdGVfTm9uZRAAEhkKFUxpYnJhcnlQYWdlU3RhdGVfUmVh",
+          "ZBABEhkKFUxpYnJhcnlQYWdlU3RhdGVfR2FpbhACKpUBChBFTG90dGVyeVBv",
+          "b2xUeXBlEhgKFEVMb3R0ZXJ5UG9vbFR5cGVOb25lEAASIQodRUxvdHRlcnlQ",
+          "b29sVHlwZUdhY2hhQ291bnRNaW4QARIhCh1FTG90dGVyeVBvb2xUeXBlR2Fj",
+          "aGFDb3VudE1pZBACEiEKHUVMb3R0ZXJ5UG9vbFR5cGVHYWNoYUNvdW50TWF4",
+          "EAMqdgoTRmlyc3RIZWFydFRhc2tTdGF0ZRIcChhGaXJzdEhlYXJ0VGFza1N0",
+          "YXRlX05vbmUQABIeChpGaXJzdEhlYXJ0VGFza1N0YXRlX0FjY2VwdBABEiEK",
+          "HUZpcnN0SGVhcnRUYXNrU3RhdGVfR2V0UmV3YXJkEAIqhAMKEUl0ZW1Qcm9j",
+          "ZXNzUmVzdWx0EiIKHkl0ZW1Qcm9jZXNzUmVzdWx0X1FpclN1Y2NlZWRlZBAA",
+          "EicKI0l0ZW1Qcm9jZXNzUmVzdWx0X1FpclN1Y2Nlc3NBbmRGdWxsEAESIAoc",
+          "SXRlbVByb2Nlc3NSZXN1bHRfUWlyQmFnRnVsbBACEh0KGUl0ZW1Qcm9jZXNz",
+          "UmVzdWx0X1FpckluQ2QQAxIjCh9JdGVtUHJvY2Vzc1Jlc3VsdF9RaXJJbnZh",
+          "bGlkQ21kEAQSJQohSXRlbVByb2Nlc3NSZXN1bHRfUWlySW52YWxpZFBhcmFt",
+          "EAUSIAocSXRlbVByb2Nlc3NSZXN1bHRfUWlyTm9Db3VudBAGEiQKIEl0ZW1Q",
+          "cm9jZXNzUmVzdWx0X1Fpck5vdEV4aXRJdGVtEAcSJQohSXRlbVByb2Nlc3NS",
+          "ZXN1bHRfUWlyTm90UGVybWl0VXNlEAgSJgoiSXRlbVByb2Nlc3NSZXN1bHRf",
+          "UWlyTm90UmVsaWZlVGltZRAJKlcKDFJvM1JpZGVyVHlwZRIVChFSbzNSaWRl",
+          "clR5cGVfTm9uZRAAEhcKE1JvM1JpZGVyVHlwZV9TeXN0ZW0QARIXChNSbzNS",
+          "aWRlclR5cGVfQmF0dGxlEAIqXQoPRVRlYW1Gb2xsb3dUeXBlEhcKE0VUZWFt",
+          "Rm9sbG93VHlwZU5vbmUQABIXChNFVGVhbUZvbGxvd1R5cGVUZWFtEAESGAoU",
+          "RVRlYW1Gb2xsb3dUeXBlR3JvdXAQAipdChBQaG9uZUxvZ2luUmVzdWx0EiIK",
+          "HlBob25lTG9naW5SZXN1bHRfUmVzdWx0U3VjY2VzcxAAEiUKIVBob25lTG9n",
+          "aW5SZXN1bHRfUmVzdWx0TWVzc2FnZUZhcRABKkAKDUd1aWxkUG9zaXRpb24S",
+          "FgoSR3VpbGRQb3NpdGlvbl9Ob25lEAASFwoTR3VpbGRQb3NpdGlvbl9DaGVp",
+          "ZhABYgZwcm90bzM="));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.APIErrorReflection.Descriptor, global::Romsg.MGActivityReflection.Descriptor, global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGAuctionReflection.Descriptor, global::Romsg.MGBarroomReflection.Descriptor, global::Romsg.MGBroadCastReflection.Descriptor, global::Romsg.MGChatReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, global::Romsg.MGCommonIncrementReflection.Descriptor, global::Romsg.MGDBReflection.Descriptor, global::Romsg.MGDungeonReflection.Descriptor, global::Romsg.MGEntityReflection.Descriptor, global::Romsg.MGFlyingDragonReflection.Descriptor, global::Romsg.MGGuildReflection.Descriptor, global::Romsg.MGGuildVoiceChannelReflection.Descriptor, global::Romsg.MGMVPReflection.Descriptor, global::Romsg.MGMultiDungeonReflection.Descriptor, global::Romsg.MGNewActivityReflection.Descriptor, global::Romsg.MGPetReflection.Descriptor, global::Clientromsg.MGSceneStreamReflection.Descriptor, global::Romsg.MGSeasonReflection.Descriptor, global::Romsg.MGSeasonPageReflection.Descriptor, global::Romsg.MGSkillGrowthReflection.Descriptor, global::Romsg.MGTaskReflection.Descriptor, global::Romsg.MGTeamReflection.Descriptor, global::Norviro.Client2ServiceReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.ActionName), typeof(global::Romsg.ApplyListOperateType), typeof(global::Romsg.AuctionResult), typeof(global::Romsg.ECommonCmd), typeof(global::Romsg.EntityType), typeof(global::Romsg.EnumLabelType), typeof(global::Romsg.ErrorinfoReasonType), typeof(global::Romsg.EyeType), typeof(global::Romsg.MsgSource), typeof(global::Romsg.TerritoryAutoBidState), typeof(global::Romsg.TerritoryAutoBidStyle), typeof(global::Romsg.LibraryPageState), typeof(global::Romsg.ELotteryPoolType), typeof(global::Romsg.FirstHeartTaskState), typeof(global::Romsg.ItemProcessResult), typeof(global::Romsg.Ro3RiderType), typeof(global::Romsg.ETeamFollowType), typeof(global::Romsg.PhoneLoginResult), typeof(global::Romsg.GuildPosition), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -2180,7 +2184,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SwitchPlanResp), global::Romsg.SwitchPlanResp.Parser, new[]{ "Flag", "Plan", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SyncGuildDataOnceReq), global::Romsg.SyncGuildDataOnceReq.Parser, new[]{ "Guildid" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SyncGuildDataOnceRes), global::Romsg.SyncGuildDataOnceRes.Parser, null, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SystemBoardCastMsgNtf), global::Romsg.SystemBoardCastMsgNtf.Parser, new[]{ "ChatId", "ParamList", "PlayerId", "Source" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SystemBoardCastMsgNtf), global::Romsg.SystemBoardCastMsgNtf.Parser, new[]{ "ChatId", "ParamList", "PlayerId", "Source" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.SystemResetInfo), global::Romsg.SystemResetInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TakeActivityBonusRes), global::Romsg.TakeActivityBonusRes.Parser, new[]{ "BaseInfo", "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamConfirmRemindersNotify), global::Romsg.TeamConfirmRemindersNotify.Parser, new[]{ "MemberGuid" }, null, null, null, null),
@@ -2188,7 +2192,7 @@ public static partial class MGBaseReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamConfirmRemindersResp), global::Romsg.TeamConfirmRemindersResp.Parser, new[]{ "Result" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamCreateReq), global::Romsg.TeamCreateReq.Parser, new[]{ "LimitScore", "PlayBookId", "TargetId", "TeamAreaInfo", "TeamDesc", "TeamType" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamCreateResp), global::Romsg.TeamCreateResp.Parser, new[]{ "Result", "TeamId", "TeamType" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamDetailInfo), global::Romsg.TeamDetailInfo.Parser, new[]{ "ApplyerList", "FlagList", "Info" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamDetailInfo), global::Romsg.TeamDetailInfo.Parser, new[]{ "ApplyerList", "FlagList", "Info" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamEnterReadyQueueNotify), global::Romsg.TeamEnterReadyQueueNotify.Parser, new[]{ "Cancel", "CancelErrorCode", "CancelRoleId", "DungeonId", "DungeonInitData", "ReadyQueue" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamFlagInfo), global::Romsg.TeamFlagInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.TeamFollowOperReq), global::Romsg.TeamFollowOperReq.Parser, new[]{ "IsFollow", "Type" }, null, null, null, null),
@@ -92502,10 +92506,10 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
   }
 
   public const int ParamListFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.ChatParameter> _repeated_paramList_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.ChatParameter.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChatParameter> paramList_ = new pbc::RepeatedField<global::Romsg.ChatParameter>();
-  public pbc::RepeatedField<global::Romsg.ChatParameter> ParamList {
+  private static readonly pbc::MapField<int, global::Romsg.ChatParameter>.Codec _map_paramList_codec
+      = new pbc::MapField<int, global::Romsg.ChatParameter>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ChatParameter.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.ChatParameter> paramList_ = new pbc::MapField<int, global::Romsg.ChatParameter>();
+  public pbc::MapField<int, global::Romsg.ChatParameter> ParamList {
     get { return paramList_; }
   }
 
@@ -92539,7 +92543,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
       return true;
     }
     if (ChatId != other.ChatId) return false;
-    if(!paramList_.Equals(other.paramList_)) return false;
+    if (!ParamList.Equals(other.ParamList)) return false;
     if (PlayerId != other.PlayerId) return false;
     if (Source != other.Source) return false;
     return Equals(_unknownFields, other._unknownFields);
@@ -92548,7 +92552,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
   public override int GetHashCode() {
     int hash = 1;
     if (ChatId != 0) hash ^= ChatId.GetHashCode();
-    hash ^= paramList_.GetHashCode();
+    hash ^= ParamList.GetHashCode();
     if (PlayerId != 0L) hash ^= PlayerId.GetHashCode();
     if (Source != global::Romsg.MsgSource.None) hash ^= Source.GetHashCode();
     if (_unknownFields != null) {
@@ -92570,7 +92574,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
       output.WriteRawTag(8);
       output.WriteInt32(ChatId);
     }
-    paramList_.WriteTo(ref output, _repeated_paramList_codec);
+    paramList_.WriteTo(ref output, _map_paramList_codec);
     if (PlayerId != 0L) {
       output.WriteRawTag(24);
       output.WriteInt64(PlayerId);
@@ -92589,7 +92593,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
     if (ChatId != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(ChatId);
     }
-    size += paramList_.CalculateSize(_repeated_paramList_codec);
+    size += paramList_.CalculateSize(_map_paramList_codec);
     if (PlayerId != 0L) {
       size += 1 + pb::CodedOutputStream.ComputeInt64Size(PlayerId);
     }
@@ -92609,7 +92613,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
     if (other.ChatId != 0) {
       ChatId = other.ChatId;
     }
-    paramList_.Add(other.paramList_);
+    paramList_.MergeFrom(other.paramList_);
     if (other.PlayerId != 0L) {
       PlayerId = other.PlayerId;
     }
@@ -92639,7 +92643,7 @@ public sealed partial class SystemBoardCastMsgNtf : pb::IMessage<SystemBoardCast
           break;
         }
         case 18: {
-          paramList_.AddEntriesFrom(ref input, _repeated_paramList_codec);
+          paramList_.AddEntriesFrom(ref input, _map_paramList_codec);
           break;
         }
         case 24: {
@@ -93770,10 +93774,10 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
   }
 
   public const int FlagListFieldNumber = 2;
-  private static readonly pb::FieldCodec<global::Romsg.TeamFlagInfo> _repeated_flagList_codec
-      = pb::FieldCodec.ForMessage(18, global::Romsg.TeamFlagInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.TeamFlagInfo> flagList_ = new pbc::RepeatedField<global::Romsg.TeamFlagInfo>();
-  public pbc::RepeatedField<global::Romsg.TeamFlagInfo> FlagList {
+  private static readonly pbc::MapField<int, global::Romsg.TeamFlagInfo>.Codec _map_flagList_codec
+      = new pbc::MapField<int, global::Romsg.TeamFlagInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.TeamFlagInfo.Parser), 18);
+  private readonly pbc::MapField<int, global::Romsg.TeamFlagInfo> flagList_ = new pbc::MapField<int, global::Romsg.TeamFlagInfo>();
+  public pbc::MapField<int, global::Romsg.TeamFlagInfo> FlagList {
     get { return flagList_; }
   }
 
@@ -93798,7 +93802,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
       return true;
     }
     if (!ApplyerList.Equals(other.ApplyerList)) return false;
-    if(!flagList_.Equals(other.flagList_)) return false;
+    if (!FlagList.Equals(other.FlagList)) return false;
     if (!object.Equals(Info, other.Info)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -93806,7 +93810,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
   public override int GetHashCode() {
     int hash = 1;
     hash ^= ApplyerList.GetHashCode();
-    hash ^= flagList_.GetHashCode();
+    hash ^= FlagList.GetHashCode();
     if (info_ != null) hash ^= Info.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -93824,7 +93828,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
 
   void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
     applyerList_.WriteTo(ref output, _map_applyerList_codec);
-    flagList_.WriteTo(ref output, _repeated_flagList_codec);
+    flagList_.WriteTo(ref output, _map_flagList_codec);
     if (info_ != null) {
       output.WriteRawTag(26);
       output.WriteMessage(Info);
@@ -93837,7 +93841,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
   public int CalculateSize() {
     int size = 0;
     size += applyerList_.CalculateSize(_map_applyerList_codec);
-    size += flagList_.CalculateSize(_repeated_flagList_codec);
+    size += flagList_.CalculateSize(_map_flagList_codec);
     if (info_ != null) {
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(Info);
     }
@@ -93852,7 +93856,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
       return;
     }
     applyerList_.MergeFrom(other.applyerList_);
-    flagList_.Add(other.flagList_);
+    flagList_.MergeFrom(other.flagList_);
     if (other.info_ != null) {
       if (info_ == null) {
         Info = new global::Romsg.TeamSimpleInfo();
@@ -93882,7 +93886,7 @@ public sealed partial class TeamDetailInfo : pb::IMessage<TeamDetailInfo>
           break;
         }
         case 18: {
-          flagList_.AddEntriesFrom(ref input, _repeated_flagList_codec);
+          flagList_.AddEntriesFrom(ref input, _map_flagList_codec);
           break;
         }
         case 26: {

@@ -64,73 +64,77 @@ public static partial class MGGuildReflection {
           "dmFsdWUYAiABKAM6AjgBIjQKD0d1aWxkUmVjcnVpdFJlcRIPCgdjb250ZW50",
           "GAEgASgJEhAKCGxhbmd1YWdlGAIgASgJIlcKEEd1aWxkUmVjcnVpdFJlc3AS",
           "DgoGcmVzdWx0GAEgASgFEg8KB2NvbnRlbnQYAiABKAkSEAoIbmV4dFRpbWUY",
-          "AyABKAMSEAoIaXNOb3JtYWwYBCABKAgiQgoXQ2hhbGxlbmdlRGlmZmljdWx0",
-          "eUluZm8SEgoKZGlmZmljdWx0eRgBIAEoBRITCgtzdGFnZVJld2FyZBgCIAMo",
-          "CCKGAQoURHVuZ2VvbkNhbGxNZW1iZXJOdGYSJgoIY2FsbERhdGEYASABKAsy",
-          "FC5yb21zZy5TY2VuZUNhbGxEYXRhEhIKCmRpZmZpY3VsdHkYAiABKAUSDwoH",
-          "ZW5kdGltZRgDIAEoAxIUCgxzY2VuZUVudHJ5SUQYBCABKAUSCwoDdUlkGAUg",
-          "ASgDIpsBCg5HdWlsZENoYWxsZW5nZRIWCg5hdWN0aW9uUmV3YXJkcxgBIAMo",
-          "BRIbChNjdXJUaW1lTWF4RGlmZml1bHR5GAIgASgFEjYKDmRpZmZpY3VsdHlJ",
-          "bmZvGAMgAygLMh4ucm9tc2cuQ2hhbGxlbmdlRGlmZmljdWx0eUluZm8SHAoU",
-          "bGFzdFRpbWVNYXhEaWZmaXVsdHkYBCABKAUiGgoYR3VpbGRHdmVEdW5nZW9u",
-          "U2NvcmVJbmZvIogBChZHdWlsZEhlYWRJY29uSW5jcmVtZW50EhsKDmJhY2tn",
-          "cm91bmRUeXBlGAogASgDSACIAQESFQoIaWNvblR5cGUYFCABKANIAYgBARIR",
-          "CgRzdGFyGB4gASgFSAKIAQFCEQoPX2JhY2tncm91bmRUeXBlQgsKCV9pY29u",
-          "VHlwZUIHCgVfc3RhciITChFHdWlsZEhpc3RvcnlIb25vciIcChpHdWlsZEhp",
-          "c3RvcnlIb25vckluY3JlbWVudCLiAQobR3VpbGRMZWFndWVHdWlsZER1bmdl",
-          "b25EYXRhEg8KB2d1aWxkSUQYASABKAMSIgoEaWNvbhgCIAEoCzIULnJvbXNn",
-          "Lkd1aWxkSGVhZEljb24SEQoJbWF0Y2hhcmVhGAMgASgFEgwKBG5hbWUYBCAB",
-          "KAkSDAoEcmFuaxgFIAEoBRIsCghyYW5rTGlmdBgGIAEoDjIaLnJvbXNnLkd1",
-          "aWxkTGVhZ3VlUmFua0xpZnQSDwoHcmFua051bRgHIAEoBRIRCglyYW5rT3Jk",
-          "ZXIYCCABKAUSDQoFc2NvcmUYCSABKAUihgIKEkd1aWxkTGVhZ3VlSGlzdG9y",
-          "eRJJChBkdW5nZW9uUm9sZXNJbmZvGAEgAygLMi8ucm9tc2cuR3VpbGRMZWFn",
-          "dWVIaXN0b3J5LkR1bmdlb25Sb2xlc0luZm9FbnRyeRIPCgdvd25lcklkGAIg",
-          "ASgJEhAKCHJlc3VsdElkGAMgASgJEisKCnJlc3VsdEluZm8YBCABKAsyFy5y",
-          "b21zZy5MZWFndWVSZXN1bHRJbmZvGlUKFUR1bmdlb25Sb2xlc0luZm9FbnRy",
-          "eRILCgNrZXkYASABKAMSKwoFdmFsdWUYAiABKAsyHC5yb21zZy5EdW5nZW9u",
-          "U3RhdGlzdGljc0luZm86AjgBIj0KD0d1aWxkTGVhZ3VlSW5mbxIqCgdoaXN0",
-          "b3J5GAEgAygLMhkucm9tc2cuR3VpbGRMZWFndWVIaXN0b3J5IjYKEUd1aWxk",
-          "T2ZmaWNhbFJpZ2h0EiEKBGRhdGEYASADKAsyEy5yb21zZy5PZmZpY2FsUmln",
-          "aHQikAMKDUd1aWxkU25hcEluZm8SEAoIYW5ub3VuY2UYBCABKAkSFwoPYXV0",
-          "b0FjY2VwdEFwcGx5GBQgASgIEgwKBGd1aWQYASABKAMSMQoQZ3VpbGRNYW5h",
-          "Z2VyRGF0YRgTIAMoCzIXLnJvbXNnLkd1aWxkTWFuYWdlckluZm8SFAoMaGlz",
-          "dG9yeU5hbWVzGAUgAygJEiIKBGljb24YCSABKAsyFC5yb21zZy5HdWlsZEhl",
-          "YWRJY29uEhEKCWlzQXBwbHllZBgLIAEoCBIWCg5qb2luTGV2ZWxMaW1pdBgR",
-          "IAEoBRIQCghsZWFkZXJJZBgNIAEoAxISCgpsZWFkZXJOYW1lGAogASgJEg0K",
-          "BWxldmVsGAMgASgFEhMKC21lbWJlckNvdW50GAcgASgDEgwKBG5hbWUYAiAB",
-          "KAkSEgoKcmVwdXRhdGlvbhgSIAEoAxIQCghzaG9ydFVpZBgVIAEoAxIWCg5z",
-          "dHJhdGVnaXN0TmFtZRgMIAEoCRIYChB0b3RhbE1lbWJlckNvdW50GAggASgD",
-          "IsEBChBMZWFndWVSZXN1bHRJbmZvEhAKCHJhbmtUeXBlGAEgASgFEjUKCWJs",
-          "dWVHdWlsZBgCIAEoCzIiLnJvbXNnLkd1aWxkTGVhZ3VlR3VpbGREdW5nZW9u",
-          "RGF0YRI0CghyZWRHdWlsZBgDIAEoCzIiLnJvbXNnLkd1aWxkTGVhZ3VlR3Vp",
-          "bGREdW5nZW9uRGF0YRIOCgZyZXN1bHQYBCABKAUSDAoEdGltZRgFIAEoAxIQ",
-          "CghjdXJTdGFnZRgGIAEoBSI4CgxPZmZpY2FsUmlnaHQSFQoNYWJsZWRPZmZp",
-          "Y2lhbBgBIAMoAxIRCglyaWdodFR5cGUYAiABKAUiSgoNU2NlbmVDYWxsRGF0",
-          "YRI5ChJndWlsZENoYWxsZW5nZURhdGEYASABKAsyHS5yb21zZy5HdWlsZENo",
-          "YWxsZW5nZUNhbGxEYXRhIu4BChZUZXJyaXRvcnlXYXJzR3VpbGREYXRhEhkK",
-          "EWF1Y3Rpb25GaW5pc2hUaW1lGAUgASgDEhYKDmF1Y3Rpb25TdGF0ZUlkGAMg",
-          "ASgFEhIKCmd1aWxkU2NvcmUYByABKAMSRwoNb2NjdXB5V2Fyem9uZRgEIAMo",
-          "CzIwLnJvbXNnLlRlcnJpdG9yeVdhcnNHdWlsZERhdGEuT2NjdXB5V2Fyem9u",
-          "ZUVudHJ5Eg4KBnpvbmVJZBgBIAEoBRo0ChJPY2N1cHlXYXJ6b25lRW50cnkS",
-          "CwoDa2V5GAEgASgFEg0KBXZhbHVlGAIgASgIOgI4ASIaChhzbmFwc2hvdFBv",
-          "c2l0aW9uQW5kQm9udXMiKgoWR3VpbGRDaGFsbGVuZ2VDYWxsRGF0YRIQCghj",
-          "b25maWdJZBgBIAEoBSI3ChBHdWlsZE1hbmFnZXJJbmZvEhAKCHBsYXllcklE",
-          "GAEgASgDEhEKCXJpZ2h0VHlwZRgCIAEoBSq0AQoXR3VpbGRDYW1wRmlyZUh1",
-          "cnJheVR5cGUSJQohR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfSHVycmF5TWlu",
-          "EAASJAogR3VpbGRDYW1wRmlyZUh1cnJheVR5cGVfQ2hlZXJpbmcQARIlCiFH",
-          "dWlsZENhbXBGaXJlSHVycmF5VHlwZV9BcHBhdWRpbmcQAhIlCiFHdWlsZENh",
-          "bXBGaXJlSHVycmF5VHlwZV9GaXJld29ya3MQAyp3ChVHdWlsZENhbXBGaXJl",
-          "U2hvd1R5cGUSHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX05vbmUQABIeChpH",
-          "dWlsZENhbXBGaXJlU2hvd1R5cGVfU2hvdxABEh4KGkd1aWxkQ2FtcEZpcmVT",
-          "aG93VHlwZV9EcmF3EAIqegoVR3VpbGRDYXRTaG9wSXRlbVN0YXR1Eh8KG0d1",
-          "aWxkQ2F0U2hvcEl0ZW1TdGF0dV9TTm9uZRAAEh8KG0d1aWxkQ2F0U2hvcEl0",
-          "ZW1TdGF0dV9TRG9uZRABEh8KG0d1aWxkQ2F0U2hvcEl0ZW1TdGF0dV9TSGVs",
-          "cBACKm0KE0d1aWxkTGVhZ3VlUmFua0xpZnQSHAoYR3VpbGRMZWFndWVSYW5r",
-          "TGlmdF9Ob25lEAASGgoWR3VpbGRMZWFndWVSYW5rTGlmdF9VcBABEhwKGEd1",
-          "aWxkTGVhZ3VlUmFua0xpZnRfRG93bhACKnIKC0d1aWxkU3RhdHVzEhQKEEd1",
-          "aWxkU3RhdHVzX05vbmUQABIZChVHdWlsZFN0YXR1c19QcmVDcmVhdGUQARIW",
-          "ChJHdWlsZFN0YXR1c19Ob3JtYWwQAhIaChZHdWlsZFN0YXR1c19SZXZvbHV0",
-          "aW9uEANiBnByb3RvMw=="));
+          "AyABKAMSEAoIaXNOb3JtYWwYBCABKAgipwEKF0NoYWxsZW5nZURpZmZpY3Vs",
+          "dHlJbmZvEhIKCmRpZmZpY3VsdHkYASABKAUSRAoLc3RhZ2VSZXdhcmQYAiAD",
+          "KAsyLy5yb21zZy5DaGFsbGVuZ2VEaWZmaWN1bHR5SW5mby5TdGFnZVJld2Fy",
+          "ZEVudHJ5GjIKEFN0YWdlUmV3YXJkRW50cnkSCwoDa2V5GAEgASgFEg0KBXZh",
+          "bHVlGAIgASgIOgI4ASKGAQoURHVuZ2VvbkNhbGxNZW1iZXJOdGYSJgoIY2Fs",
+          "bERhdGEYASABKAsyFC5yb21zZy5TY2VuZUNhbGxEYXRhEhIKCmRpZmZpY3Vs",
+          "dHkYAiABKAUSDwoHZW5kdGltZRgDIAEoAxIUCgxzY2VuZUVudHJ5SUQYBCAB",
+          "KAUSCwoDdUlkGAUgASgDIv0BCg5HdWlsZENoYWxsZW5nZRIWCg5hdWN0aW9u",
+          "UmV3YXJkcxgBIAMoBRIbChNjdXJUaW1lTWF4RGlmZml1bHR5GAIgASgFEkEK",
+          "DmRpZmZpY3VsdHlJbmZvGAMgAygLMikucm9tc2cuR3VpbGRDaGFsbGVuZ2Uu",
+          "RGlmZmljdWx0eUluZm9FbnRyeRIcChRsYXN0VGltZU1heERpZmZpdWx0eRgE",
+          "IAEoBRpVChNEaWZmaWN1bHR5SW5mb0VudHJ5EgsKA2tleRgBIAEoBRItCgV2",
+          "YWx1ZRgCIAEoCzIeLnJvbXNnLkNoYWxsZW5nZURpZmZpY3VsdHlJbmZvOgI4",
+          "ASIaChhHdWlsZEd2ZUR1bmdlb25TY29yZUluZm8iiAEKFkd1aWxkSGVhZElj",
+          "b25JbmNyZW1lbnQSGwoOYmFja2dyb3VuZFR5cGUYCiABKANIAIgBARIVCghp",
+          "Y29uVHlwZRgUIAEoA0gBiAEBEhEKBHN0YXIYHiABKAVIAogBAUIRCg9fYmFj",
+          "a2dyb3VuZFR5cGVCCwoJX2ljb25UeXBlQgcKBV9zdGFyIhMKEUd1aWxkSGlz",
+          "dG9yeUhvbm9yIhwKGkd1aWxkSGlzdG9yeUhvbm9ySW5jcmVtZW50IuIBChtH",
+          "dWlsZExlYWd1ZUd1aWxkRHVuZ2VvbkRhdGESDwoHZ3VpbGRJRBgBIAEoAxIi",
+          "CgRpY29uGAIgASgLMhQucm9tc2cuR3VpbGRIZWFkSWNvbhIRCgltYXRjaGFy",
+          "ZWEYAyABKAUSDAoEbmFtZRgEIAEoCRIMCgRyYW5rGAUgASgFEiwKCHJhbmtM",
+          "aWZ0GAYgASgOMhoucm9tc2cuR3VpbGRMZWFndWVSYW5rTGlmdBIPCgdyYW5r",
+          "TnVtGAcgASgFEhEKCXJhbmtPcmRlchgIIAEoBRINCgVzY29yZRgJIAEoBSKG",
+          "AgoSR3VpbGRMZWFndWVIaXN0b3J5EkkKEGR1bmdlb25Sb2xlc0luZm8YASAD",
+          "KAsyLy5yb21zZy5HdWlsZExlYWd1ZUhpc3RvcnkuRHVuZ2VvblJvbGVzSW5m",
+          "b0VudHJ5Eg8KB293bmVySWQYAiABKAkSEAoIcmVzdWx0SWQYAyABKAkSKwoK",
+          "cmVzdWx0SW5mbxgEIAEoCzIXLnJvbXNnLkxlYWd1ZVJlc3VsdEluZm8aVQoV",
+          "RHVuZ2VvblJvbGVzSW5mb0VudHJ5EgsKA2tleRgBIAEoAxIrCgV2YWx1ZRgC",
+          "IAEoCzIcLnJvbXNnLkR1bmdlb25TdGF0aXN0aWNzSW5mbzoCOAEiPQoPR3Vp",
+          "bGRMZWFndWVJbmZvEioKB2hpc3RvcnkYASADKAsyGS5yb21zZy5HdWlsZExl",
+          "YWd1ZUhpc3RvcnkiNgoRR3VpbGRPZmZpY2FsUmlnaHQSIQoEZGF0YRgBIAMo",
+          "CzITLnJvbXNnLk9mZmljYWxSaWdodCKQAwoNR3VpbGRTbmFwSW5mbxIQCghh",
+          "bm5vdW5jZRgEIAEoCRIXCg9hdXRvQWNjZXB0QXBwbHkYFCABKAgSDAoEZ3Vp",
+          "ZBgBIAEoAxIxChBndWlsZE1hbmFnZXJEYXRhGBMgAygLMhcucm9tc2cuR3Vp",
+          "bGRNYW5hZ2VySW5mbxIUCgxoaXN0b3J5TmFtZXMYBSADKAkSIgoEaWNvbhgJ",
+          "IAEoCzIULnJvbXNnLkd1aWxkSGVhZEljb24SEQoJaXNBcHBseWVkGAsgASgI",
+          "EhYKDmpvaW5MZXZlbExpbWl0GBEgASgFEhAKCGxlYWRlcklkGA0gASgDEhIK",
+          "CmxlYWRlck5hbWUYCiABKAkSDQoFbGV2ZWwYAyABKAUSEwoLbWVtYmVyQ291",
+          "bnQYByABKAMSDAoEbmFtZRgCIAEoCRISCgpyZXB1dGF0aW9uGBIgASgDEhAK",
+          "CHNob3J0VWlkGBUgASgDEhYKDnN0cmF0ZWdpc3ROYW1lGAwgASgJEhgKEHRv",
+          "dGFsTWVtYmVyQ291bnQYCCABKAMiwQEKEExlYWd1ZVJlc3VsdEluZm8SEAoI",
+          "cmFua1R5cGUYASABKAUSNQoJYmx1ZUd1aWxkGAIgASgLMiIucm9tc2cuR3Vp",
+          "bGRMZWFndWVHdWlsZER1bmdlb25EYXRhEjQKCHJlZEd1aWxkGAMgASgLMiIu",
+          "cm9tc2cuR3VpbGRMZWFndWVHdWlsZER1bmdlb25EYXRhEg4KBnJlc3VsdBgE",
+          "IAEoBRIMCgR0aW1lGAUgASgDEhAKCGN1clN0YWdlGAYgASgFIjgKDE9mZmlj",
+          "YWxSaWdodBIVCg1hYmxlZE9mZmljaWFsGAEgAygDEhEKCXJpZ2h0VHlwZRgC",
+          "IAEoBSJKCg1TY2VuZUNhbGxEYXRhEjkKEmd1aWxkQ2hhbGxlbmdlRGF0YRgB",
+          "IAEoCzIdLnJvbXNnLkd1aWxkQ2hhbGxlbmdlQ2FsbERhdGEi7gEKFlRlcnJp",
+          "dG9yeVdhcnNHdWlsZERhdGESGQoRYXVjdGlvbkZpbmlzaFRpbWUYBSABKAMS",
+          "FgoOYXVjdGlvblN0YXRlSWQYAyABKAUSEgoKZ3VpbGRTY29yZRgHIAEoAxJH",
+          "Cg1vY2N1cHlXYXJ6b25lGAQgAygLMjAucm9tc2cuVGVycml0b3J5V2Fyc0d1",
+          "aWxkRGF0YS5PY2N1cHlXYXJ6b25lRW50cnkSDgoGem9uZUlkGAEgASgFGjQK",
+          "Ek9jY3VweVdhcnpvbmVFbnRyeRILCgNrZXkYASABKAUSDQoFdmFsdWUYAiAB",
+          "KAg6AjgBIhoKGHNuYXBzaG90UG9zaXRpb25BbmRCb251cyIqChZHdWlsZENo",
+          "YWxsZW5nZUNhbGxEYXRhEhAKCGNvbmZpZ0lkGAEgASgFIjcKEEd1aWxkTWFu",
+          "YWdlckluZm8SEAoIcGxheWVySUQYASABKAMSEQoJcmlnaHRUeXBlGAIgASgF",
+          "KrQBChdHdWlsZENhbXBGaXJlSHVycmF5VHlwZRIlCiFHdWlsZENhbXBGaXJl",
+          "SHVycmF5VHlwZV9IdXJyYXlNaW4QABIkCiBHdWlsZENhbXBGaXJlSHVycmF5",
+          "VHlwZV9DaGVlcmluZxABEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0Fw",
+          "cGF1ZGluZxACEiUKIUd1aWxkQ2FtcEZpcmVIdXJyYXlUeXBlX0ZpcmV3b3Jr",
+          "cxADKncKFUd1aWxkQ2FtcEZpcmVTaG93VHlwZRIeChpHdWlsZENhbXBGaXJl",
+          "U2hvd1R5cGVfTm9uZRAAEh4KGkd1aWxkQ2FtcEZpcmVTaG93VHlwZV9TaG93",
+          "EAESHgoaR3VpbGRDYW1wRmlyZVNob3dUeXBlX0RyYXcQAip6ChVHdWlsZENh",
+          "dFNob3BJdGVtU3RhdHUSHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NOb25l",
+          "EAASHwobR3VpbGRDYXRTaG9wSXRlbVN0YXR1X1NEb25lEAESHwobR3VpbGRD",
+          "YXRTaG9wSXRlbVN0YXR1X1NIZWxwEAIqbQoTR3VpbGRMZWFndWVSYW5rTGlm",
+          "dBIcChhHdWlsZExlYWd1ZVJhbmtMaWZ0X05vbmUQABIaChZHdWlsZExlYWd1",
+          "ZVJhbmtMaWZ0X1VwEAESHAoYR3VpbGRMZWFndWVSYW5rTGlmdF9Eb3duEAIq",
+          "cgoLR3VpbGRTdGF0dXMSFAoQR3VpbGRTdGF0dXNfTm9uZRAAEhkKFUd1aWxk",
+          "U3RhdHVzX1ByZUNyZWF0ZRABEhYKEkd1aWxkU3RhdHVzX05vcm1hbBACEhoK",
+          "Fkd1aWxkU3RhdHVzX1Jldm9sdXRpb24QA2IGcHJvdG8z"));
     descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
         new pbr::FileDescriptor[] { global::Romsg.MGAdventureGroupReflection.Descriptor, global::Romsg.MGCommonReflection.Descriptor, },
         new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.GuildCampFireHurrayType), typeof(global::Romsg.GuildCampFireShowType), typeof(global::Romsg.GuildCatShopItemStatu), typeof(global::Romsg.GuildLeagueRankLift), typeof(global::Romsg.GuildStatus), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -141,9 +145,9 @@ public static partial class MGGuildReflection {
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DBGuildMember), global::Romsg.DBGuildMember.Parser, new[]{ "PlayerID", "Name", "Level", "FightPower", "Career", "CurContribute", "HistoryContribute", "OfflineTime", "Title", "ActivityInfo", "BaseActivity", "EnterTime", "LastWeekContribute", "LastWeekContribute2", "LastGuildId", "MapId", "ContributeMoney", "BonusItems", "SnapshotPBonusData", "HasSendActivityBonus", "TotalActive", "CreateAccountTime", "BornAreaId" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecruitReq), global::Romsg.GuildRecruitReq.Parser, new[]{ "Content", "Language" }, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildRecruitResp), global::Romsg.GuildRecruitResp.Parser, new[]{ "Result", "Content", "NextTime", "IsNormal" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChallengeDifficultyInfo), global::Romsg.ChallengeDifficultyInfo.Parser, new[]{ "Difficulty", "StageReward" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.ChallengeDifficultyInfo), global::Romsg.ChallengeDifficultyInfo.Parser, new[]{ "Difficulty", "StageReward" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.DungeonCallMemberNtf), global::Romsg.DungeonCallMemberNtf.Parser, new[]{ "CallData", "Difficulty", "Endtime", "SceneEntryID", "UId" }, null, null, null, null),
-          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChallenge), global::Romsg.GuildChallenge.Parser, new[]{ "AuctionRewards", "CurTimeMaxDiffiulty", "DifficultyInfo", "LastTimeMaxDiffiulty" }, null, null, null, null),
+          new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildChallenge), global::Romsg.GuildChallenge.Parser, new[]{ "AuctionRewards", "CurTimeMaxDiffiulty", "DifficultyInfo", "LastTimeMaxDiffiulty" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildGveDungeonScoreInfo), global::Romsg.GuildGveDungeonScoreInfo.Parser, null, null, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHeadIconIncrement), global::Romsg.GuildHeadIconIncrement.Parser, new[]{ "BackgroundType", "IconType", "Star" }, new[]{ "BackgroundType", "IconType", "Star" }, null, null, null),
           new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.GuildHistoryHonor), global::Romsg.GuildHistoryHonor.Parser, null, null, null, null, null),
@@ -204,10 +208,10 @@ public sealed partial class ChallengeDifficultyInfo : pb::IMessage<ChallengeDiff
   }
 
   public const int StageRewardFieldNumber = 2;
-  private static readonly pb::FieldCodec<bool> _repeated_stageReward_codec
-      = pb::FieldCodec.ForBool(18);
-  private readonly pbc::RepeatedField<bool> stageReward_ = new pbc::RepeatedField<bool>();
-  public pbc::RepeatedField<bool> StageReward {
+  private static readonly pbc::MapField<int, bool>.Codec _map_stageReward_codec
+      = new pbc::MapField<int, bool>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForBool(16, false), 18);
+  private readonly pbc::MapField<int, bool> stageReward_ = new pbc::MapField<int, bool>();
+  public pbc::MapField<int, bool> StageReward {
     get { return stageReward_; }
   }
 
@@ -223,14 +227,14 @@ public sealed partial class ChallengeDifficultyInfo : pb::IMessage<ChallengeDiff
       return true;
     }
     if (Difficulty != other.Difficulty) return false;
-    if(!stageReward_.Equals(other.stageReward_)) return false;
+    if (!StageReward.Equals(other.StageReward)) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
 
   public override int GetHashCode() {
     int hash = 1;
     if (Difficulty != 0) hash ^= Difficulty.GetHashCode();
-    hash ^= stageReward_.GetHashCode();
+    hash ^= StageReward.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
     }
@@ -250,7 +254,7 @@ public sealed partial class ChallengeDifficultyInfo : pb::IMessage<ChallengeDiff
       output.WriteRawTag(8);
       output.WriteInt32(Difficulty);
     }
-    stageReward_.WriteTo(ref output, _repeated_stageReward_codec);
+    stageReward_.WriteTo(ref output, _map_stageReward_codec);
     if (_unknownFields != null) {
       _unknownFields.WriteTo(ref output);
     }
@@ -261,7 +265,7 @@ public sealed partial class ChallengeDifficultyInfo : pb::IMessage<ChallengeDiff
     if (Difficulty != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(Difficulty);
     }
-    size += stageReward_.CalculateSize(_repeated_stageReward_codec);
+    size += stageReward_.CalculateSize(_map_stageReward_codec);
     if (_unknownFields != null) {
       size += _unknownFields.CalculateSize();
     }
@@ -275,7 +279,7 @@ public sealed partial class ChallengeDifficultyInfo : pb::IMessage<ChallengeDiff
     if (other.Difficulty != 0) {
       Difficulty = other.Difficulty;
     }
-    stageReward_.Add(other.stageReward_);
+    stageReward_.MergeFrom(other.stageReward_);
     _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
   }
 
@@ -298,9 +302,8 @@ public sealed partial class ChallengeDifficultyInfo : pb::IMessage<ChallengeDiff
           Difficulty = input.ReadInt32();
           break;
         }
-        case 18:
-        case 16: {
-          stageReward_.AddEntriesFrom(ref input, _repeated_stageReward_codec);
+        case 18: {
+          stageReward_.AddEntriesFrom(ref input, _map_stageReward_codec);
           break;
         }
       }
@@ -593,10 +596,10 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
   }
 
   public const int DifficultyInfoFieldNumber = 3;
-  private static readonly pb::FieldCodec<global::Romsg.ChallengeDifficultyInfo> _repeated_difficultyInfo_codec
-      = pb::FieldCodec.ForMessage(26, global::Romsg.ChallengeDifficultyInfo.Parser);
-  private readonly pbc::RepeatedField<global::Romsg.ChallengeDifficultyInfo> difficultyInfo_ = new pbc::RepeatedField<global::Romsg.ChallengeDifficultyInfo>();
-  public pbc::RepeatedField<global::Romsg.ChallengeDifficultyInfo> DifficultyInfo {
+  private static readonly pbc::MapField<int, global::Romsg.ChallengeDifficultyInfo>.Codec _map_difficultyInfo_codec
+      = new pbc::MapField<int, global::Romsg.ChallengeDifficultyInfo>.Codec(pb::FieldCodec.ForInt32(8, 0), pb::FieldCodec.ForMessage(18, global::Romsg.ChallengeDifficultyInfo.Parser), 26);
+  private readonly pbc::MapField<int, global::Romsg.ChallengeDifficultyInfo> difficultyInfo_ = new pbc::MapField<int, global::Romsg.ChallengeDifficultyInfo>();
+  public pbc::MapField<int, global::Romsg.ChallengeDifficultyInfo> DifficultyInfo {
     get { return difficultyInfo_; }
   }
 
@@ -622,7 +625,7 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
     }
     if(!auctionRewards_.Equals(other.auctionRewards_)) return false;
     if (CurTimeMaxDiffiulty != other.CurTimeMaxDiffiulty) return false;
-    if(!difficultyInfo_.Equals(other.difficultyInfo_)) return false;
+    if (!DifficultyInfo.Equals(other.DifficultyInfo)) return false;
     if (LastTimeMaxDiffiulty != other.LastTimeMaxDiffiulty) return false;
     return Equals(_unknownFields, other._unknownFields);
   }
@@ -631,7 +634,7 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
     int hash = 1;
     hash ^= auctionRewards_.GetHashCode();
     if (CurTimeMaxDiffiulty != 0) hash ^= CurTimeMaxDiffiulty.GetHashCode();
-    hash ^= difficultyInfo_.GetHashCode();
+    hash ^= DifficultyInfo.GetHashCode();
     if (LastTimeMaxDiffiulty != 0) hash ^= LastTimeMaxDiffiulty.GetHashCode();
     if (_unknownFields != null) {
       hash ^= _unknownFields.GetHashCode();
@@ -653,7 +656,7 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
       output.WriteRawTag(16);
       output.WriteInt32(CurTimeMaxDiffiulty);
     }
-    difficultyInfo_.WriteTo(ref output, _repeated_difficultyInfo_codec);
+    difficultyInfo_.WriteTo(ref output, _map_difficultyInfo_codec);
     if (LastTimeMaxDiffiulty != 0) {
       output.WriteRawTag(32);
       output.WriteInt32(LastTimeMaxDiffiulty);
@@ -669,7 +672,7 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
     if (CurTimeMaxDiffiulty != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(CurTimeMaxDiffiulty);
     }
-    size += difficultyInfo_.CalculateSize(_repeated_difficultyInfo_codec);
+    size += difficultyInfo_.CalculateSize(_map_difficultyInfo_codec);
     if (LastTimeMaxDiffiulty != 0) {
       size += 1 + pb::CodedOutputStream.ComputeInt32Size(LastTimeMaxDiffiulty);
     }
@@ -687,7 +690,7 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
     if (other.CurTimeMaxDiffiulty != 0) {
       CurTimeMaxDiffiulty = other.CurTimeMaxDiffiulty;
     }
-    difficultyInfo_.Add(other.difficultyInfo_);
+    difficultyInfo_.MergeFrom(other.difficultyInfo_);
     if (other.LastTimeMaxDiffiulty != 0) {
       LastTimeMaxDiffiulty = other.LastTimeMaxDiffiulty;
     }
@@ -719,7 +722,7 @@ public sealed partial class GuildChallenge : pb::IMessage<GuildChallenge>
           break;
         }
         case 26: {
-          difficultyInfo_.AddEntriesFrom(ref input, _repeated_difficultyInfo_codec);
+          difficultyInfo_.AddEntriesFrom(ref input, _map_difficultyInfo_codec);
           break;
         }
         case 32: {

@@ -153,7 +153,7 @@ public sealed partial class GuildService
         {
             // The keys are rebuilt on each pass because membership can change while this call
             // waits.
-            var keys = GuildKeys(actor, null, requestedGuilds, requestedRoles,
+            var keys = GuildKeys(actor, actor?.Role?.Id, requestedGuilds, requestedRoles,
                 maintenance, disband);
             if (characterGate)
                 await actor!.StateLock.WaitAsync();
@@ -214,7 +214,7 @@ public sealed partial class GuildService
                 // entry and the audit refuses, the loop goes round again; the finally block still
                 // disposes the scope.
                 if (!owners.Reservations.Covers(scope.Context.Operation,
-                        GuildKeys(actor, null, requestedGuilds, requestedRoles,
+                        GuildKeys(actor, actor?.Role?.Id, requestedGuilds, requestedRoles,
                             maintenance, disband)) &&
                     !owners.AuditUncovered(
                         "guild/ordinary under " + scope.Context.Origin +
