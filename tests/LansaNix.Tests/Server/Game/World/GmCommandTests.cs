@@ -1,0 +1,64 @@
+using System.Text.Json;
+using Google.Protobuf;
+using static LansaNix.Tests.Server.Game.World.WorldJobTests;
+
+namespace LansaNix.Tests.Server.Game.World;
+
+/// <summary>
+/// GM commands as the client sends them: "!" lines in chat (the IM tunnel, 77010), the GM panel (30300), the transmit
+/// (1031) and the old op (30310); the fixture's GM account is <see cref="ServerFixture.Gm"/>.
+/// </summary>
+[Collection("server")]
+public sealed class GmCommandTests(ServerFixture server)
+{
+    /// <summary>A chat line as the client's IM tunnel carries it: the send-text command, no error, the request.</summary>
+    private static string Chat(string line) => JsonSerializer.Serialize(Convert.ToBase64String(
+        [.. BitConverter.GetBytes(3u), .. BitConverter.GetBytes(0u),
+         .. new Tencent.IM.SendTextChatMessageRequest { ReceiveId = "1", ChatType = 2, Content = line }.ToByteArray()]));
+
+    private static List<string> Notices(List<JsonElement> frames) =>
+        [.. ServerFixture.Replies(frames, 83270).Select(n => n.GetProperty("content").GetString()!)];
+
+    private static List<string> Panel(List<JsonElement> frames) =>
+        [.. ServerFixture.Replies(frames, 30300).Select(p => p.GetProperty("errInfo").GetString()!)];
+
+    [Fact]
+    public async Task A_gm_gives_an_item_sets_the_level_and_warps_in_chat_the_panel_and_the_transmit()
+    {
+        string id = await CreateRoleAsync(server, ServerFixture.Gm, "Gamemaster");
+        var (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10111}""",
+            "77010", Chat("!item 1000000 3"), "77010", Chat("!lvl 5"), "77010", Chat("!warp"), "77010", Chat("!nosuch"),
+            "77010", Chat("!warp 10211"),
+            "30300", """{"gmType":"GmOpAddItem","paramString":"1000000,2"}""", "30300", """{"gmType":"GmOpAddItem","paramString":"red"}""",
+            "1031", """{"data":"!zeny 500"}""", "30310", "{}");
+        Assert.Equal(0, exit);
+        var notices = Notices(frames);
+        Assert.Equal(["+3 Red Potion (1000000)", "Base level 5, job level 1.", "Usage: !warp <sceneEntry> [x z]"], notices[..3]);
+        Assert.StartsWith("Unknown command. !help", notices[3]);
+        Assert.Equal("+500 Gold (1)", notices[4]);
+        Assert.Equal("10211", ServerFixture.Replies(frames, 70010).Last().GetProperty("sceneEntry").GetString());
+        Assert.Equal(["+2 Red Potion (1000000)", "Bad parameters for op 1 GmOpAddItem: The input string 'red' was not in a correct format."], Panel(frames));
+        Assert.Single(ServerFixture.Replies(frames, 1031));
+        Assert.Equal(28, Result(ServerFixture.Replies(frames, 30310).Single()));
+
+        // The role comes back at its new level, on the map it was warped to.
+        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""");
+        Assert.Equal(0, exit);
+        Assert.Equal(5, ServerFixture.Replies(frames, 1007).Single().GetProperty("roleAssets").GetProperty("basicInfo").GetProperty("level").GetInt32());
+        Assert.Equal("10211", ServerFixture.Replies(frames, 70010).Single().GetProperty("sceneEntry").GetString());
+    }
+
+    [Fact]
+    public async Task Another_account_is_refused_in_chat_the_panel_the_transmit_and_the_old_op()
+    {
+        string id = await CreateRoleAsync(server, "gm-not", "Plainfolk");
+        var (exit, frames) = await server.ClientAsync("gm-not", "1007", $$"""{"id":"{{id}}"}""",
+            "77010", Chat("!item 1000000 3"), "30300", """{"gmType":"GmOpAddItem","paramString":"1000000,2"}""",
+            "1031", """{"data":"!zeny 500"}""", "30310", "{}");
+        Assert.Equal(0, exit);
+        Assert.Equal(["GM commands are not enabled for this account.", "GM transmit denied: local !command required."], Notices(frames));
+        Assert.Equal(["GM commands are not enabled for this account."], Panel(frames));
+        Assert.Empty(ServerFixture.Replies(frames, 31322));
+        Assert.Equal(1204, Result(ServerFixture.Replies(frames, 30310).Single()));
+    }
+}

@@ -1,0 +1,68 @@
+using System.Text.Json;
+
+namespace LansaNix.Tests.Server.Game.World;
+
+/// <summary>
+/// A role's quest, dungeon and activity reward with the stand-in client on the stand-in game: quest 10101020, the
+/// Slime Cave (dungeon 5000101, its monster from the reconstructed dungeon monsters) and stage reward 1.
+/// </summary>
+[Collection("server")]
+public sealed class WorldJobTests(ServerFixture server)
+{
+    private const string Town = "10111", Cave = "5000101";
+
+    /// <summary>Creates a novice role for the account and returns its id.</summary>
+    internal static async Task<string> CreateRoleAsync(ServerFixture server, string account, string name)
+    {
+        var (exit, frames) = await server.ClientAsync(account, "1006", $$"""{"career":1000,"roleName":"{{name}}","sex":1}""");
+        Assert.Equal(0, exit);
+        return ServerFixture.Replies(frames, 1006).Single().GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
+    }
+
+    internal static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
+
+    [Fact]
+    public async Task A_role_accepts_and_delivers_a_quest_and_cannot_take_it_again_or_an_unknown_one()
+    {
+        string id = await CreateRoleAsync(server, "world-quest", "Questa");
+        var (exit, frames) = await server.ClientAsync("world-quest", "1007", $$"""{"id":"{{id}}"}""",
+            "31202", """{"id":10101020}""", "31205", """{"req":[{"id":10101020}]}""",
+            "31202", """{"id":10101020}""", "31202", """{"id":99}""");
+        Assert.Equal(0, exit);
+        // 103: delivered already; 102: no such quest.
+        Assert.Equal([0, 103, 102], ServerFixture.Replies(frames, 31202).Select(Result));
+        JsonElement delivered = Assert.Single(ServerFixture.Replies(frames, 31205).Single().GetProperty("data").EnumerateArray());
+        Assert.Equal("10101020", delivered.GetProperty("id").GetString());
+    }
+
+    [Fact]
+    public async Task A_role_enters_the_slime_cave_meets_its_monster_and_leaves_and_cannot_enter_again_while_loading()
+    {
+        string id = await CreateRoleAsync(server, "world-cave", "Delver");
+        var (exit, frames) = await server.ClientAsync("world-cave", "1007", $$"""{"id":"{{id}}"}""", "30005", $$"""{"sceneId":{{Town}}}""",
+            "30400", $$"""{"sceneEntry":{{Cave}}}""", "30400", $$"""{"sceneEntry":{{Cave}}}""", "30005", $$"""{"sceneId":{{Cave}}}""",
+            "30402", "{}");
+        Assert.Equal(0, exit);
+        // 284: the role is still loading the cave.
+        Assert.Equal([0, 284], ServerFixture.Replies(frames, 30400).Select(Result));
+        Assert.Equal([Town, Cave, Town], ServerFixture.Replies(frames, 70010).Select(s => s.GetProperty("sceneEntry").GetString()));
+        Assert.All(ServerFixture.Replies(frames, 30401), info => Assert.Equal(Cave, info.GetProperty("dungeonEntry").GetString()));
+        Assert.Contains(ServerFixture.Replies(frames, 31037), view => view.TryGetProperty("bases", out var bases)
+            && bases.EnumerateArray().Any(b => b.GetProperty("entityTemplateID").GetString() == "20003"));
+        Assert.Equal(0, Result(ServerFixture.Replies(frames, 30402).Single()));
+    }
+
+    [Fact]
+    public async Task A_role_holding_a_red_potion_claims_its_stage_reward_once()
+    {
+        string id = await CreateRoleAsync(server, "world-stage", "Claimant");
+        var (exit, frames) = await server.ClientAsync("world-stage", "1007", $$"""{"id":"{{id}}"}""",
+            "31178", """{"stageId":1}""", "31178", """{"stageId":1}""", "31178", """{"stageId":9}""");
+        Assert.Equal(0, exit);
+        // 2062: claimed already; 2061: no such stage.
+        Assert.Equal([0, 2062, 2061], ServerFixture.Replies(frames, 31178).Select(Result));
+        // The award (100 gold) is announced once.
+        var reward = Romsg.GetRewardNotify.Parser.ParseFrom(Convert.FromBase64String(ServerFixture.Replies(frames, 31322).Single().GetString()!));
+        Assert.Contains(reward.Rewards, i => i.ItemEntry == 1 && i.Stack == 100);
+    }
+}
