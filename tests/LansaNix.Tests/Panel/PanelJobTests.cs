@@ -294,8 +294,10 @@ public sealed class PanelJobTests(ServerFixture server)
         await using var game = new InGame(server, "panelingame");
         long id = await game.EnterAsync("Ingame");
 
-        // The account behind a character is shown to staff only.
-        var seen = (await visitor.GetAsync("/api/online")).Body.GetProperty("characters").EnumerateArray().Single(c => c.GetProperty("name").GetString() == "Ingame");
+        // The account behind a character is shown to staff only; the list is cached for five seconds.
+        JsonElement seen = default;
+        for (var i = 0; i < 30 && seen.ValueKind == JsonValueKind.Undefined; i++, await Task.Delay(250))
+            seen = (await visitor.GetAsync("/api/online")).Body.GetProperty("characters").EnumerateArray().SingleOrDefault(c => c.GetProperty("name").GetString() == "Ingame");
         Assert.Equal(JsonValueKind.Null, seen.GetProperty("account").ValueKind);
         Assert.Contains((await admin.GetAsync("/api/online")).Body.GetProperty("characters").EnumerateArray(),
             c => c.GetProperty("account").GetString() == "panelingame");
