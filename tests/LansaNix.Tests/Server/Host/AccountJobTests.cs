@@ -67,6 +67,14 @@ public sealed class AccountJobTests(ServerFixture server)
         (_, frames) = await server.ClientAsync("gifted", "1007", $$"""{"id":"{{role}}","areaId":1}""",
             "MailService.getUserMailList", $$"""{"Uid":"{{role}}","MailType":1,"Start":0,"Limit":10}""");
         var mail = frames.Single(f => f.GetProperty("name").GetString() == "MailService.getUserMailList" && f.GetProperty("dir").GetString() == "reply");
-        Assert.Equal("Gift code reward", Assert.Single(mail.GetProperty("body").GetProperty("MailList").EnumerateArray()).GetProperty("Title").GetString());
+        var letter = Assert.Single(mail.GetProperty("body").GetProperty("MailList").EnumerateArray());
+        Assert.Equal("Gift code reward", letter.GetProperty("Title").GetString());
+
+        // The rewards are claimed once; the second claim is refused as claimed already.
+        string claim = $$"""{"mailUid":["{{letter.GetProperty("MailId").GetString()}}"]}""";
+        (_, frames) = await server.ClientAsync("gifted", "1007", $$"""{"id":"{{role}}","areaId":1}""", "31602", claim, "31602", claim);
+        var claims = ServerFixture.Replies(frames, 31602);
+        Assert.Equal(letter.GetProperty("MailId").GetString(), claims[0].GetProperty("mailUid")[0].GetString());
+        Assert.Equal(359, claims[1].GetProperty("result").GetInt32());
     }
 }

@@ -1,0 +1,76 @@
+using System.Text.Json;
+using Google.Protobuf;
+using LansaNix.Tests.Server.Host;
+using Tencent.IM;
+
+namespace LansaNix.Tests.Server.Game.Social;
+
+/// <summary>Two players in the game together: a private chat line, a team, a guild founded and joined, and the guild's letter.</summary>
+[Collection("server")]
+public sealed class SocialJobTests(ServerFixture server)
+{
+    private async Task<string> CreateRoleAsync(string account, string name)
+    {
+        var (_, frames) = await server.ClientAsync(account, "1006", $$"""{"roleName":"{{name}}","career":1000,"sex":1}""");
+        return ServerFixture.Replies(frames, 1006)[0].GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
+    }
+
+    /// <summary>Signed in with the role, on its map once loaded, as the game does.</summary>
+    private async Task<LiveClient> EnterAsync(string account, string role)
+    {
+        var client = new LiveClient(server, account, "1007", $$"""{"id":"{{role}}"}""", "30005", """{"sceneId":"10111"}""");
+        await client.ReplyAsync(30005);
+        return client;
+    }
+
+    private static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
+
+    [Fact]
+    public async Task Two_players_chat_form_a_team_found_a_guild_together_and_get_its_letter()
+    {
+        var names = await Task.WhenAll(CreateRoleAsync("social-a", "Alpha"), CreateRoleAsync("social-b", "Beta"));
+        var (alpha, beta) = (names[0], names[1]);
+        var clients = await Task.WhenAll(EnterAsync("social-a", alpha), EnterAsync("social-b", beta));
+        using var a = clients[0];
+        using var b = clients[1];
+
+        // A private line through the IM tunnel (send-text command 3) is pushed to the partner (new-text command 4).
+        a.Send("77010", JsonSerializer.Serialize(Convert.ToBase64String([.. BitConverter.GetBytes(3u), .. BitConverter.GetBytes(0u),
+            .. new SendTextChatMessageRequest { ReceiveId = beta, ChatType = 1, Content = "Hello Beta" }.ToByteArray()])));
+        var pushed = Convert.FromBase64String((await b.FrameAsync(f => f.GetProperty("id").ValueKind == JsonValueKind.Number
+            && f.GetProperty("id").GetInt32() == 77011 && Convert.FromBase64String(f.GetProperty("body").GetString()!)[0] == 4)).GetProperty("body").GetString()!);
+        var line = NotifyNewTextChatMessage.Parser.ParseFrom(pushed.AsSpan(8)).Msg;
+        Assert.Equal((alpha, "Hello Beta"), (line.SenderId, line.Content));
+
+        // A team: created, the partner invited, the invite accepted, the leader told of the new member.
+        a.Send("42000", """{"teamType":"TeamType_Five"}""");
+        var team = (await a.ReplyAsync(42000)).GetProperty("teamId").GetString();
+        a.Send("42004", $$"""{"guid":"{{beta}}"}""");
+        Assert.Equal(alpha, (await b.ReplyAsync(42005)).GetProperty("inviteGuid").GetString());
+        b.Send("42006", $$"""{"isAgree":true,"teamId":"{{team}}"}""");
+        Assert.Equal(0, Result(await b.ReplyAsync(42006)));
+        await a.ReplyAsync(42026, m => m.GetProperty("detailInfo").GetProperty("guid").GetString() == beta);
+
+        // A guild founded with responders taken at once; its name is then taken; the partner's response forms it.
+        const string guild = """{"name":"Wolves","icon":{"backgroundType":1,"iconType":2},"announce":"Hunters","autoCreateHelper":true}""";
+        a.Send("32210", guild);
+        Assert.Equal(0, Result(await a.ReplyAsync(32210)));
+        var id = (await a.ReplyAsync(32213)).GetProperty("guid").GetString();
+        b.Send("32210", guild);
+        Assert.Equal(51, Result(await b.ReplyAsync(32210)));
+        b.Send("32220", $$"""{"guildIds":["{{id}}"]}""");
+        Assert.True((await b.ReplyAsync(32220)).GetProperty("helperResult")[0].GetProperty("success").GetBoolean());
+        Assert.True((await b.ReplyAsync(32213, g => g.TryGetProperty("isJoin", out _))).GetProperty("isJoin").GetBoolean());
+
+        // The leader's letter to the guild reaches the member's mailbox; it holds nothing to claim.
+        a.Send("32241", """{"req":{"content":"Meet at noon"}}""");
+        Assert.Equal(1, (await a.ReplyAsync(32241)).GetProperty("broadEmailLimit").GetInt32());
+        await b.FrameAsync(f => f.GetProperty("name").GetString() == "MailService.newGroupMailNotice");
+        b.Send("MailService.getUserMailList", $$"""{"Uid":"{{beta}}","MailType":3,"Start":0,"Limit":10}""");
+        var letter = Assert.Single((await b.FrameAsync(f => f.GetProperty("name").GetString() == "MailService.getUserMailList"
+            && f.GetProperty("dir").GetString() == "reply")).GetProperty("body").GetProperty("MailList").EnumerateArray());
+        Assert.Equal(("Alpha", "Meet at noon"), (letter.GetProperty("SrcName").GetString(), letter.GetProperty("Content").GetString()));
+        b.Send("31602", $$"""{"mailUid":["{{letter.GetProperty("MailId").GetString()}}"]}""");
+        Assert.Equal(358, Result(await b.ReplyAsync(31602)));
+    }
+}
