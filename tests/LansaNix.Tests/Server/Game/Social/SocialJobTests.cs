@@ -5,7 +5,8 @@ using Tencent.IM;
 
 namespace LansaNix.Tests.Server.Game.Social;
 
-/// <summary>Two players in the game together: a private chat line, a team, a guild founded and joined, and the guild's letter.</summary>
+/// <summary>Two players in the game together: a private chat line, a team, a guild founded and joined, a tavern room, an
+/// adventure group, and the guild's letter.</summary>
 [Collection("server")]
 public sealed class SocialJobTests(ServerFixture server)
 {
@@ -23,10 +24,13 @@ public sealed class SocialJobTests(ServerFixture server)
         return client;
     }
 
+    /// <summary>A message the stand-in's table does not name, as its raw body.</summary>
+    private static string Raw(IMessage message) => JsonSerializer.Serialize(Convert.ToBase64String(message.ToByteArray()));
+
     private static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
 
     [Fact]
-    public async Task Two_players_chat_form_a_team_found_a_guild_together_and_get_its_letter()
+    public async Task Two_players_chat_team_up_found_a_guild_share_a_tavern_room_and_an_adventure_group_and_get_the_guild_letter()
     {
         var names = await Task.WhenAll(CreateRoleAsync("social-a", "Alpha"), CreateRoleAsync("social-b", "Beta"));
         var (alpha, beta) = (names[0], names[1]);
@@ -61,6 +65,22 @@ public sealed class SocialJobTests(ServerFixture server)
         b.Send("32220", $$"""{"guildIds":["{{id}}"]}""");
         Assert.True((await b.ReplyAsync(32220)).GetProperty("helperResult")[0].GetProperty("success").GetBoolean());
         Assert.True((await b.ReplyAsync(32213, g => g.TryGetProperty("isJoin", out _))).GetProperty("isJoin").GetBoolean());
+
+        // A tavern room opened (topic 1, language 2) and entered by the partner.
+        a.Send("82481", Raw(new Romsg.CreateBarRoomReq { BarRoomType = 1, LanguageType = 2, BarRoomName = "Inn" }));
+        var room = Romsg.CreateBarRoomResp.Parser.ParseFrom((await a.ReplyAsync(82481)).GetBytesFromBase64()).Info.BarRoomSummary.BarRoomGuid;
+        b.Send("82482", Raw(new Romsg.EnterBarRoomReq { BarRoomGuid = room }));
+        var entered = Romsg.EnterBarRoomResp.Parser.ParseFrom((await b.ReplyAsync(82482)).GetBytesFromBase64());
+        Assert.Equal(new[] { long.Parse(alpha), long.Parse(beta) }.Order(), entered.Info.BarRoomSummary.MemberList.Select(m => m.MemberId).Order());
+
+        // An adventure group founded by recruitment; the partner's help is asked for and taken.
+        a.Send("34000", """{"name":"Rovers","announce":"Together","createType":"CreateType_Recruit"}""");
+        Assert.False((await a.ReplyAsync(34000)).TryGetProperty("Result", out _));
+        long group = Romsg.AdventureGroupDataNotify.Parser.ParseFrom((await a.ReplyAsync(34011)).GetBytesFromBase64()).Data.Uuid;
+        b.Send("34005", $$"""{"op":"Ope_Helper_Apply","adventureGroupId":"{{group}}"}""");
+        Assert.False((await b.ReplyAsync(34005)).TryGetProperty("Result", out _));
+        a.Send("34005", $$"""{"op":"Ope_Agree","targetPlayerid":"{{beta}}"}""");
+        Assert.False((await a.ReplyAsync(34005)).TryGetProperty("Result", out _));
 
         // The leader's letter to the guild reaches the member's mailbox; it holds nothing to claim.
         a.Send("32241", """{"req":{"content":"Meet at noon"}}""");
