@@ -44,9 +44,9 @@ public sealed partial class CharacterService
         var nextProgress = CloneProgress(session.Progress);
         if (baseExp > 0 || jobExp > 0) ApplyExp(nextProgress, baseExp, jobExp);
         var need = cost.GroupBy(c => c.Entry).Select(g => (g.Key, g.Sum(c => c.Price))).ToList();
-        // This first pass checks every cost entry against currency. The type-aware pass below then
-        // checks item entries against GoodsCount.
-        if (need.Any(n => session.Progress.Currency.GetValueOrDefault(n.Key) < n.Item2)) return null;
+        // This first pass checks the cost entries with no item row against currency. The type-aware
+        // pass below then checks currency entries against currency and item entries against GoodsCount.
+        if (need.Any(n => _data.Row("ItemConfig", n.Key) is null && session.Progress.Currency.GetValueOrDefault(n.Key) < n.Item2)) return null;
         List<(InvItem, int)> picked = [];
         foreach (var (guid, n) in instances ?? new Dictionary<long, int>())
         {

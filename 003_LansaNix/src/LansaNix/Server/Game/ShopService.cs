@@ -222,11 +222,11 @@ public sealed partial class ShopService : IGameTicker
         if (shop.ValueKind != JsonValueKind.Object || GameData.Int(shop, "_iShopType") != 3)
             return null;
 
-        // Item type 1 is an item asset; anything else is a currency. A payment or goods id missing
+        // Item type 1 is a currency; anything else is an item asset. A payment or goods id missing
         // from ItemConfig throws here.
         EconomyAsset Currency(int id) => new(GameData.Int(_data.Row("ItemConfig", id)!.Value, "_iType") == 1
-            ? EconomyAssetKind.Item
-            : EconomyAssetKind.Currency, id, "");
+            ? EconomyAssetKind.Currency
+            : EconomyAssetKind.Item, id, "");
         string purchaseKey = Guid.NewGuid().ToString("N");
         // The hash of the commodity row and its shop row ties the record to the config that priced
         // it.

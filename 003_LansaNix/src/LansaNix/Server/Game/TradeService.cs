@@ -154,6 +154,18 @@ public sealed class TradeService(
     private static string NewId() => Guid.NewGuid().ToString("N");
 
     /// <summary>
+    /// New record ids of one market call. The market runs the call's action more than once (staged to
+    /// learn what it touches, then again under that reservation), and each run must name the same records.
+    /// </summary>
+    private sealed class NewIds
+    {
+        private readonly List<string> _drawn = [];
+        private int _next;
+        public void Rewind() => _next = 0;
+        public string Next() { if (_next == _drawn.Count) _drawn.Add(NewId()); return _drawn[_next++]; }
+    }
+
+    /// <summary>
     /// Builds the 8 mail template parameters. Index 0 is the item name, 4 the amount paid, 6 the
     /// sale id (seller mail only) and 7 the UTC sale time. Unused slots stay empty strings rather
     /// than null.
@@ -387,6 +399,7 @@ public sealed class TradeService(
         Listing? created = null;
         DBUserTradeInfo? next = null;
         var listingFee = 0;
+        var sku = NewId();
         var result = await market.RunAsync(s, tx =>
         {
             // Captured outputs are reset first so that, if the delegate runs more than once, no
@@ -423,7 +436,6 @@ public sealed class TradeService(
             // keeps its own clone.
             if (item.Stack == req.Quantity) owner.Items.Remove(item);
             else item.Stack -= req.Quantity;
-            var sku = NewId();
             var now = NowMs;
             // Items with _iTradeType 1 get a preview window of HideSeconds. Others go on sale at
             // once, with PublicUntilMs 0.
@@ -483,8 +495,10 @@ public sealed class TradeService(
     private async Task Purchase(GameSession s, int entry, string spu, string sku, int quantity, int quote, int total, bool premium)
     {
         var id = premium ? BuyTop : BuyNormal;
+        var ids = new NewIds();
         var result = await market.RunAsync(s, tx =>
         {
+            ids.Rewind();
             // The client's total must equal quantity * unit price exactly. The long math keeps a
             // large quantity times price from wrapping.
             if (quantity < 1 || quote < 1 || (long)quantity * quote != total) return 716;
@@ -539,7 +553,7 @@ public sealed class TradeService(
                 // the sink entry.
                 var tax = MarketFee(paid, currency);
                 if (tax > 0) tx.Economy.Sink(new EconomyAsset(EconomyAssetKind.Currency, currency), tax, EconomyReason.MarketTax, EconomyCompartment.Currency, new EconomyOwner(EconomyOwnerKind.Role, buyer.RoleId.ToString(CultureInfo.InvariantCulture)));
-                var sale = new Sale { Id = NewId(), Sku = l.Sku, Spu = l.Spu, Entry = l.Entry, SellerId = l.SellerId, BuyerId = buyer.RoleId, Quantity = take, UnitPrice = l.UnitPrice, TimeMs = NowMs, Item = unit };
+                var sale = new Sale { Id = ids.Next(), Sku = l.Sku, Spu = l.Spu, Entry = l.Entry, SellerId = l.SellerId, BuyerId = buyer.RoleId, Quantity = take, UnitPrice = l.UnitPrice, TimeMs = NowMs, Item = unit };
                 // Mail 1064 carries the goods to the buyer. Mail 1063 carries the net proceeds to
                 // the seller.
                 tx.DeliverMail(buyer.RoleId, 1064, [unit], null, SaleMailParams(sale, paid, false));
@@ -759,6 +773,7 @@ public sealed class TradeService(
     private async Task Reserve(GameSession s, CPreTradeTopRequest req)
     {
         long saleMs = 0;
+        var orderId = NewId();
         var code = await market.RunAsync(s, tx =>
         {
             saleMs = 0;
@@ -784,7 +799,7 @@ public sealed class TradeService(
             tx.Put("trade_sequence", "preorder", sequence);
             var row = new PreorderRow
             {
-                Id = NewId(), Sku = listing.Sku, Spu = listing.Spu, BuyerId = buyer.RoleId, Entry = listing.Entry, Quantity = req.TotalQuantity, Price = req.Price,
+                Id = orderId, Sku = listing.Sku, Spu = listing.Spu, BuyerId = buyer.RoleId, Entry = listing.Entry, Quantity = req.TotalQuantity, Price = req.Price,
                 Currency = listing.Currency, Item = listing.Item.Clone(), TimeMs = NowMs, Sequence = sequence
             };
             tx.Put(Orders, row.Id, row);
@@ -895,8 +910,10 @@ public sealed class TradeService(
         var expiredCount = new Dictionary<long, int>();
         var successfulPreorders = new HashSet<long>();
         var failedPreorders = new HashSet<long>();
+        var ids = new NewIds();
         var result = await market.RunMaintenanceAsync(tx =>
         {
+            ids.Rewind();
             due = long.MaxValue;
             wrote = false;
             expiredCount.Clear();
@@ -923,7 +940,7 @@ public sealed class TradeService(
                         // Preorders settle at the order's price. Repricing is blocked while orders
                         // are pending, so this equals the listing price.
                         var paid = (long)take * request.Price;
-                        var sale = new Sale { Id = NewId(), Sku = listing.Sku, Spu = listing.Spu, Entry = listing.Entry, SellerId = listing.SellerId, BuyerId = request.BuyerId, Quantity = take, UnitPrice = request.Price, TimeMs = now, Item = unit };
+                        var sale = new Sale { Id = ids.Next(), Sku = listing.Sku, Spu = listing.Spu, Entry = listing.Entry, SellerId = listing.SellerId, BuyerId = request.BuyerId, Quantity = take, UnitPrice = request.Price, TimeMs = now, Item = unit };
                         tx.DeliverMail(request.BuyerId, 1064, [unit], null, SaleMailParams(sale, paid, false));
                         var tax = MarketFee(paid, listing.Currency);
                         if (tax > 0) tx.Economy.Sink(new EconomyAsset(EconomyAssetKind.Currency, listing.Currency), tax, EconomyReason.MarketTax, EconomyCompartment.TradePreorder, new EconomyOwner(EconomyOwnerKind.Role, request.BuyerId.ToString(CultureInfo.InvariantCulture)));

@@ -1,0 +1,78 @@
+using System.Text.Json;
+using LansaNix.Tests.Server.Host;
+
+namespace LansaNix.Tests.Server.Game.Economy;
+
+/// <summary>
+/// Items and the economy as the stand-in client plays them on the shared server: a GM role gets items, uses,
+/// equips and refines them and lists one at the exchange, and opens a world auction lot; a second role buys both,
+/// buys at the NPC shop and at the vendor stall; and what it can't pay or doesn't own is refused.
+/// </summary>
+[Collection("server")]
+public sealed class EconomyJobTests(ServerFixture server)
+{
+    private const int Potion = 1000000, Knife = 2010121, Gel = 3000001;
+
+    private static async Task<string> SignInAsync(LiveClient client)
+    {
+        var id = (await client.ReplyAsync(1006)).GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
+        client.Send("1007", $$"""{"id":"{{id}}"}""");
+        return id;
+    }
+
+    /// <summary>The guid of the bag item of this entry, once an items sync (5009) has told it.</summary>
+    private static async Task<string> GuidAsync(LiveClient client, int entry)
+    {
+        static IEnumerable<JsonElement> Walk(JsonElement e) => e.ValueKind switch
+        {
+            JsonValueKind.Object => e.EnumerateObject().SelectMany(p => Walk(p.Value)).Prepend(e),
+            JsonValueKind.Array => e.EnumerateArray().SelectMany(Walk),
+            _ => [],
+        };
+        static bool Held(JsonElement e, int entry) =>
+            e.TryGetProperty("itemEntry", out var x) && x.GetInt32() == entry && e.TryGetProperty("itemGuid", out _);
+        var sync = await client.ReplyAsync(5009, b => Walk(b).Any(e => Held(e, entry)));
+        return Walk(sync).First(e => Held(e, entry)).GetProperty("itemGuid").GetString()!;
+    }
+
+    private static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
+
+    [Fact]
+    public async Task A_role_gets_uses_equips_refines_and_lists_items_and_a_second_role_buys_at_the_exchange_auction_shop_and_stall()
+    {
+        using var seller = new LiveClient(server, ServerFixture.Gm, "1006", """{"roleName":"Ecoseller","career":1000,"sex":1}""");
+        using var buyer = new LiveClient(server, "ecobuyer", "1006", """{"roleName":"Ecobuyer","career":1000,"sex":1}""");
+        await Task.WhenAll(SignInAsync(seller), SignInAsync(buyer));
+
+        // The buyer starts with 1000 gold: 10 for a shop potion, so 200 of them are refused; 5 at the stall.
+        buyer.Send("30005", """{"sceneId":"10111"}""");
+        buyer.Send("82332", """{"commodityId":101,"count":1,"price":10,"npcId":"10002"}""");
+        buyer.Send("82332", """{"commodityId":101,"count":200,"price":10,"npcId":"10002"}""");
+        buyer.Send("33406", """{"SystemStallID":"1","stallsItemID":"1","num":1,"price":5}""");
+
+        foreach (var command in new[] { $"!item {Potion} 1", $"!item {Gel} 3", "!item 2 10", $"!worldauction open {Potion}" })
+            seller.Send("1031", $$"""{"data":"{{command}}"}""");
+        seller.Send("31323", $$"""{"itemGuid":"{{await GuidAsync(seller, Potion)}}","itemCount":1}""");
+        seller.Send("31323", """{"itemGuid":"1","itemCount":1}""");
+        seller.Send("31400", $$"""{"pos":"EquipGridType_MainHand","itemGUID":"{{await GuidAsync(seller, Knife)}}"}""");
+        seller.Send("31405", """{"equipPos":"EquipGridType_MainHand"}""");
+        // The exchange's listing fee is paid in coin (2).
+        seller.Send("32613", $$"""{"itemGuid":"{{await GuidAsync(seller, Gel)}}","itemPrice":10,"currencyType":1,"quantity":2}""");
+        Assert.Equal(Potion, (await seller.ReplyAsync(31323)).GetProperty("itemId").GetInt32());
+        Assert.Equal(150, Result(await seller.ReplyAsync(31323, r => Result(r) != 0))); // an item it doesn't own
+        Assert.Equal(Knife, (await seller.ReplyAsync(31400)).GetProperty("item").GetProperty("itemEntry").GetInt32());
+        Assert.Equal(1, (await seller.ReplyAsync(31405)).GetProperty("refineLv").GetInt32());
+        Assert.Equal(0, Result(await seller.ReplyAsync(32613)));
+
+        Assert.Equal(1, (await buyer.ReplyAsync(82332)).GetProperty("buyTimes").GetInt32());
+        Assert.Equal(192, Result(await buyer.ReplyAsync(82332, r => Result(r) != 0))); // not enough gold
+        Assert.Equal(0, Result(await buyer.ReplyAsync(33406)));
+        buyer.Send("82000", """{"auctionType":"WORLD","startIndex":0,"endIndex":100}""");
+        var lot = (await buyer.ReplyAsync(82000)).GetProperty("auctions").EnumerateArray()
+            .Last(l => l.GetProperty("itemId").GetInt32() == Potion && l.GetProperty("state").GetString() == "BIDDING").GetProperty("auctionId").GetString();
+        buyer.Send("82001", $$"""{"auctionId":"{{lot}}","price":500,"opType":"FIXED"}""");
+        buyer.Send("32619", $$"""{"spuId":"spu-{{Gel}}","totalQuantity":2,"price":10,"totalPrice":20,"itemId":{{Gel}}}""");
+        Assert.Equal("SETTLED", (await buyer.ReplyAsync(82001)).GetProperty("auctionItem").GetProperty("state").GetString());
+        Assert.Equal(0, Result(await buyer.ReplyAsync(32619)));
+    }
+}
