@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Http.Json;
 using LansaNix.Server.Http;
 using Microsoft.AspNetCore.Http;
 
@@ -32,5 +33,18 @@ public class OperatorTests
         Assert.False(OpsEndpoints.Operator(Request("127.0.0.1", "example.org", secret), token));
         Assert.False(OpsEndpoints.Operator(Request("127.0.0.1", "127.0.0.1:5380", secret, "10.0.0.1"), token));
         Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public async Task Shutdown_with_the_token_stops_the_server_cleanly()
+    {
+        // A server of its own: the shutdown stops it.
+        using var server = new ServerFixture([]);
+        var request = new HttpRequestMessage(HttpMethod.Post, server.Http + "/lansanix/shutdown");
+        request.Headers.Add(OperatorToken.Header, ServerFixture.OperatorToken);
+        using var http = new HttpClient();
+        Assert.Equal("stopping", await (await http.SendAsync(request)).Content.ReadFromJsonAsync<string>());
+        using (var wait = new CancellationTokenSource(TimeSpan.FromSeconds(30))) await server.Process.WaitForExitAsync(wait.Token);
+        Assert.Equal(0, server.Process.ExitCode);
     }
 }

@@ -9,10 +9,9 @@ public sealed partial class PanelBackend : IPanelBackend
     private sealed partial record SkillIndex
     {
         /// <summary>
-        /// Non-null only after an initializer sets it; the default! suppresses the nullable
-        /// warning.
+        /// Set from the positional parameter of the same name, which this declaration replaces.
         /// </summary>
-        public Dictionary<long, long> Owner { get; init; } = default!;
+        public Dictionary<long, long> Owner { get; init; } = Owner;
     }
 
     /// <summary>
