@@ -199,7 +199,8 @@ async function generic(parts) {
   if (parts.length === 1 && ['items', 'monsters', 'market'].includes(page)) {
     main.append(form('Search', 'GET', '/api/' + page, ['q'], (d, out) => out.replaceChildren(show(d, '/' + page))));
   }
-  main.append(await view('/api' + location.pathname + location.search, '/' + page));
+  // Only a list's ids are this page's entries: a detail page's ids are of other kinds (its class, its monsters).
+  main.append(await view('/api' + location.pathname + location.search, parts.length === 1 ? '/' + page : null));
   if (parts.length === 2 && second[page]) {
     main.append(el('h2', { text: second[page] }), await view('/api/' + page + '/' + parts[1] + '/' + second[page]));
   }
