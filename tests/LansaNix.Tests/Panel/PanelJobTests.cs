@@ -92,6 +92,7 @@ public sealed class PanelJobTests(ServerFixture server)
         Assert.Equal("Red Potion", Assert.Single(items.EnumerateArray()).GetProperty("name").GetString());
         Assert.Equal("Slime", (await visitor.GetAsync("/api/monsters/20001")).Body.GetProperty("monster").GetProperty("name").GetString());
         Assert.Equal("Meadow", (await visitor.GetAsync("/api/maps/10211")).Body.GetProperty("map").GetProperty("name").GetString());
+        Assert.Equal("Swordsman", (await visitor.GetAsync("/api/skills/1101")).Body.GetProperty("class").GetProperty("name").GetString());
         Assert.NotEmpty((await visitor.GetAsync("/api/rankings")).Body.GetProperty("boards").EnumerateArray());
         Assert.Equal(HttpStatusCode.NotFound, (await visitor.GetAsync("/api/rankings/nosuch")).Status);
     }

@@ -8,11 +8,7 @@ public sealed partial class PanelBackend : IPanelBackend
     #region Private Classes
     private sealed partial record SkillIndex
     {
-        /// <summary>
-        /// Non-null only after an initializer sets it; the default! suppresses the nullable
-        /// warning.
-        /// </summary>
-        public Dictionary<long, long> Owner { get; init; } = default!;
+        public Dictionary<long, long> Owner { get; init; } = Owner;
     }
 
     /// <summary>
