@@ -85,6 +85,9 @@ public static class Game
         Console.WriteLine("host: label '" + label.text + "' at " + label.fontSize);
         Frames(40);
         Console.WriteLine("host: label '" + label.text + "' fits at " + label.fontSize + " (auto-size " + label.enableAutoSizing + ")");
+        // A label from a prefab: its text is loaded as it was saved, before its Awake.
+        typeof(TMP_Text).GetField("m_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(label, "登录");
+        Console.WriteLine("host: prefab label '" + UnityEngine.Object.Instantiate(label).text + "'");
         LauncherLanguage.Texts["login"] = "登录";
         LanguageMain.Texts[5001] = "确定";
         var cells = new HUDTextHelper();

@@ -62,9 +62,10 @@ public sealed class Wire
         }
     }
 
-    /// <summary>The game quits: the connection ends.</summary>
+    /// <summary>The game quits: the role logs out and the connection ends.</summary>
     public int Close()
     {
+        _ro3.StandardInput.WriteLine("1036 {}");
         _ro3.StandardInput.Close();
         _ro3.WaitForExit();
         return _ro3.ExitCode;

@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Text;
 using LansaNix.ClientTools;
 using LansaNix.Tests.ClientTools;
+using LansaNix.Tests.Server;
 
 namespace LansaNix.Tests.ClientHooks;
 
@@ -68,6 +69,7 @@ public class HooksHostTests
         Assert.Contains("lua: LC_TipHelper.PopCommonTips(Bem-vindo ao servidor)", output);
         Assert.Contains("host: label 'Confirm the selection now' at 20", output);
         Assert.Contains("(auto-size True)", output);
+        Assert.Contains("host: prefab label 'Log in'", output);
         Assert.Contains("host: login 'Log in' text 5001 'Confirm the selection now' HUD cell 'Confirm the selection now'", output);
         Assert.Contains("host: HUD plate written 32x32", output);
         Assert.Contains("host: banner 32 logo 16 material 32 voice UI True", output);
@@ -78,3 +80,29 @@ public class HooksHostTests
     }
 }
 
+/// <summary>The host example on the running server: the game's connection carried by the stand-in client.</summary>
+[Collection("server")]
+public class HooksOnServerTests(ServerFixture server)
+{
+    [Fact]
+    public async Task The_hooks_take_the_servers_messages_and_the_voice_client_joins_its_relay()
+    {
+        var (_, frames) = await server.ClientAsync(ServerFixture.Gm, "1006", """{"roleName":"Hooks","sex":1}""");
+        string role = ServerFixture.Replies(frames, 1006).Single().GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
+        using var game = new StandInGame(whole: true);
+        ClientPatch.Apply(game.Dir, StandInGame.Hooks, voice: true);
+
+        string output = HooksHostTests.Host(game.Dir, ServerFixture.Gm + ":pw-" + ServerFixture.Gm,
+            "--server", server.Http, "1007", $$"""{"id":"{{role}}"}""", "42000", """{"teamType":1}""");
+
+        // The GM line's reply on the IM tunnel, and its command back as 77012 for the diagnostics.
+        Assert.Contains("host: IM reply cmd=3 error=0", output);
+        Assert.Contains("host: server sent 77012", output);
+        Assert.Contains("[LansaNix.Diag] find", output);
+        // The ticket, the relay's handshake, the join to the role's team and the leave.
+        Assert.Contains("host: server sent 77016", output);
+        Assert.Contains("[LansaNix.Voice] authenticated", output);
+        Assert.Matches(@"\[LansaNix.Voice\] joined \d+", output);
+        Assert.Matches(@"\[LansaNix.Voice\] leave \d+", output);
+    }
+}
