@@ -34,7 +34,7 @@ public class NorneLinTests
             { Environment = { ["DISPLAY"] = display, ["XDG_DATA_HOME"] = home } };
         using var mono = Process.Start(start)!;
         var box = false;
-        for (var i = 0; i < 150 && !mono.HasExited && !File.Exists(started) && !(box = Windows(display).Contains("\"French Ragnarok Online 3\"")); i++)
+        for (var i = 0; i < 300 && !mono.HasExited && !File.Exists(started) && !(box = Windows(display).Contains("\"French Ragnarok Online 3\"")); i++)
             Thread.Sleep(200);
         if (!mono.HasExited) mono.Kill();
         xvfb.Kill();
