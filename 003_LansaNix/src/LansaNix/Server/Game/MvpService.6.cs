@@ -28,9 +28,9 @@ public sealed partial class MvpService : IGameTicker
         // row.
         Dictionary<long,GameSession> online=_sessions.All().Where(s=>s.Role!=null&&s.Progress!=null&&s.Attachment?.Cancelled!=true&&st.Stats.ContainsKey(s.Role.Id)).ToDictionary(s=>s.Role!.Id);
         await RoleFanout.EachAsync(online.Values,_tasks.PrepareProgressAsync);
-        // Reserves every online role plus the settlement and cooldown entities before anything is
-        // read. The line 1 state key is added only when line 1 also writes that state.
-        IEnumerable<ReservationKey>keys=online.Keys.Select(id=>ReservationKey.Role(id,"WholeRole")).Concat(online.Keys.Select(ReservationKey.Lifecycle)).Append(ReservationKey.Entity("mvp_settlement",parentSource,"state")).Append(ReservationKey.Entity("mvp_cooldown",st.Def.CfgId.ToString(System.Globalization.CultureInfo.InvariantCulture),"state"));
+        // Reserves every online role and its award row plus the settlement and cooldown entities
+        // before anything is read. The line 1 state key is added only when line 1 also writes that state.
+        IEnumerable<ReservationKey>keys=online.Keys.Select(id=>ReservationKey.Role(id,"WholeRole")).Concat(online.Keys.Select(ReservationKey.Lifecycle)).Concat(online.Keys.Select(id=>RoleObligations<MvpObligationRow>.Key($"{parentSource}/{id}"))).Append(ReservationKey.Entity("mvp_settlement",parentSource,"state")).Append(ReservationKey.Entity("mvp_cooldown",st.Def.CfgId.ToString(System.Globalization.CultureInfo.InvariantCulture),"state"));
         if(st.Runtime.LineNumber==1)
             keys=keys.Append(ReservationKey.Entity("mvp_state",st.Def.CfgId.ToString(System.Globalization.CultureInfo.InvariantCulture),"state"));
         using LegacyOwnerScope?ownerScope=_loop.Owners==null?null:await _loop.Owners.EnterAsync("mvp/kill-settlement",keys.ToArray());
@@ -141,6 +141,9 @@ public sealed partial class MvpService : IGameTicker
         // Reports and participant hooks run only after a successful commit. A failure in one hook
         // is logged and does not stop the others.
         await settlement.CommitAsync(_accounts,"mvp/kill-settlement",static _=>{});
+        // The boss now waits to be reborn from this death, as the committed state row says.
+        st.Phase=MVP_STATE.Reborn;st.StateTimeMs=deadMs;st.DeadMs.Clear();st.DeadMs.AddRange(next);
+        _lastDeath[st.Def.CfgId]=Math.Max(_lastDeath.GetValueOrDefault(st.Def.CfgId),deadMs);
         foreach(var plan in taskPlans.Values)plan?.Apply();
         StoreReports(st,killer,deadMs,rareId,rareType,scores,teamsRanked,awards);
         foreach(GameSession participant in online.Values)foreach(Action<GameSession>hook in ParticipantSettled)

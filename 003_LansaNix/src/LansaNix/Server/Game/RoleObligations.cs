@@ -44,7 +44,7 @@ internal sealed partial class RoleObligations<TRow> where TRow : class, IRoleObl
     internal static long Backoff(int failures) => Math.Min(300, 5 << Math.Clamp(failures - 1, 0, 6));
 
     /// <summary>The reservation that guards one obligation row, named by its source key.</summary>
-    internal static ReservationKey Key(string source) => ReservationKey.Entity("obligation", source);
+    internal static ReservationKey Key(string source) => ReservationKey.Entity(TRow.Table.RevisionKind, source);
 
     internal static DbPlan CreatePlan(IEnumerable<TRow> rows) => new RoleObligationCreatePlan<TRow>(rows);
     internal static DbPlan DeliverPlan(TRow row) => new RoleObligationDeliverPlan<TRow>(row.SourceKey, row.RoleId);

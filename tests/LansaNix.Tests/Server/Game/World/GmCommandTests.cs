@@ -6,7 +6,8 @@ namespace LansaNix.Tests.Server.Game.World;
 
 /// <summary>
 /// GM commands as the client sends them: "!" lines in chat (the IM tunnel, 77010), the GM panel (30300), the transmit
-/// (1031) and the old op (30310); the fixture's GM account is <see cref="ServerFixture.Gm"/>.
+/// (1031) and the old op (30310), and the field MVP they test with (43009, 43012); the fixture's GM account is
+/// <see cref="ServerFixture.Gm"/>.
 /// </summary>
 [Collection("server")]
 public sealed class GmCommandTests(ServerFixture server)
@@ -23,7 +24,7 @@ public sealed class GmCommandTests(ServerFixture server)
         [.. ServerFixture.Replies(frames, 30300).Select(p => p.GetProperty("errInfo").GetString()!)];
 
     [Fact]
-    public async Task A_gm_gives_an_item_sets_the_level_and_warps_in_chat_the_panel_and_the_transmit()
+    public async Task A_gm_gives_an_item_sets_the_level_warps_and_fells_the_field_mvp_in_chat_the_panel_and_the_transmit()
     {
         string id = await CreateRoleAsync(server, ServerFixture.Gm, "Gamemaster");
         var (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10111}""",
@@ -41,11 +42,28 @@ public sealed class GmCommandTests(ServerFixture server)
         Assert.Single(ServerFixture.Replies(frames, 1031));
         Assert.Equal(28, Result(ServerFixture.Replies(frames, 30310).Single()));
 
-        // The role comes back at its new level, on the map it was warped to.
-        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""");
+        // The role comes back at its new level, on the map it was warped to, where the meadow's MVP (MVPConfig 1) lives.
+        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10211}""",
+            "1031", """{"data":"!mvp goto 1"}""", "30005", """{"sceneId":10211}""", "43009", "{}");
         Assert.Equal(0, exit);
         Assert.Equal(5, ServerFixture.Replies(frames, 1007).Single().GetProperty("roleAssets").GetProperty("basicInfo").GetProperty("level").GetInt32());
-        Assert.Equal("10211", ServerFixture.Replies(frames, 70010).Single().GetProperty("sceneEntry").GetString());
+        Assert.Equal("10211", ServerFixture.Replies(frames, 70010)[0].GetProperty("sceneEntry").GetString());
+        Assert.Equal(["Warped next to MVP 1"], Notices(frames));
+        Assert.Equal("MVP_STATE_BORN", ServerFixture.Replies(frames, 43009).Single().GetProperty("infos")[0].GetProperty("state").GetString());
+        string mvp = ServerFixture.Replies(frames, 31037).SelectMany(v => v.TryGetProperty("bases", out var b) ? b.EnumerateArray() : [])
+            .First(e => e.GetProperty("entityTemplateID").GetString() == "20004").GetProperty("uuid").GetString()!;
+
+        // Brought to 1 HP, it falls to one blow; the GM is the last hitter, its death is reported, and it waits to be reborn.
+        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10211}""",
+            "1031", """{"data":"!mvp weaken 1"}""", "31102", $$"""{"skillId":100101,"targetId":{{mvp}}}""", "43012", """{"cfgId":1}""",
+            "1031", """{"data":"!mvp where"}""", "1031", """{"data":"!mvp weaken 1"}""");
+        Assert.Equal(0, exit);
+        Assert.Equal("1", ServerFixture.Replies(frames, 43013).Single().GetProperty("cfgId").GetString());
+        Assert.Equal(id, ServerFixture.Replies(frames, 43012).Single().GetProperty("info").GetProperty("endPlayerId").GetString());
+        notices = Notices(frames);
+        Assert.Equal("MVP 1 has 1 HP.", notices[0]);
+        Assert.StartsWith("1 Slime King @10211 Reborn in ", notices[1]);
+        Assert.Equal("MVP 1 is not alive.", notices[2]);
     }
 
     [Fact]
