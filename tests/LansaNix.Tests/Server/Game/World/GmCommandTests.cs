@@ -53,10 +53,12 @@ public sealed class GmCommandTests(ServerFixture server)
         string mvp = ServerFixture.Replies(frames, 31037).SelectMany(v => v.TryGetProperty("bases", out var b) ? b.EnumerateArray() : [])
             .First(e => e.GetProperty("entityTemplateID").GetString() == "20004").GetProperty("uuid").GetString()!;
 
-        // Brought to 1 HP, it falls to one blow; the GM is the last hitter, its death is reported, and it waits to be reborn.
-        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10211}""",
-            "1031", """{"data":"!mvp weaken 1"}""", "31102", $$"""{"skillId":100101,"targetId":{{mvp}}}""", "43012", """{"cfgId":1}""",
-            "1031", """{"data":"!mvp where"}""", "1031", """{"data":"!mvp weaken 1"}""");
+        // Brought to 1 HP, it falls to a blow (three are cast, as one may miss); the GM is the last hitter, its death is
+        // reported, and it waits to be reborn.
+        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, ["1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10211}""",
+            "1031", """{"data":"!mvp weaken 1"}""", .. Enumerable.Repeat(new[] { "31102", $$"""{"skillId":100101,"targetId":{{mvp}}}""" }, 3).SelectMany(m => m),
+            "43012", """{"cfgId":1}""",
+            "1031", """{"data":"!mvp where"}""", "1031", """{"data":"!mvp weaken 1"}"""]);
         Assert.Equal(0, exit);
         Assert.Equal("1", ServerFixture.Replies(frames, 43013).Single().GetProperty("cfgId").GetString());
         Assert.Equal(id, ServerFixture.Replies(frames, 43012).Single().GetProperty("info").GetProperty("endPlayerId").GetString());
