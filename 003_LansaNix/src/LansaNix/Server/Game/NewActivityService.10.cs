@@ -109,8 +109,7 @@ public sealed partial class NewActivityService
                     if (runtime is not null) session.ActivityRuntime = runtime;
                     committed?.Invoke();
                 },
-                ownedAward: ownedSource ?? (source is null ? null : new CharacterService.OwnedAwardSource(
-                    "cd13e/activity-award", source, new { awards = requestedAwardIds, grants })));
+                ownedAward: ownedSource);
             // Both the deadline lease and the role id are rechecked after the award is applied, so
             // a relog or role switch during the await aborts before any shortage reply or client
             // sync goes to the new session.

@@ -4,7 +4,8 @@ namespace LansaNix.Tests.Server.Game.World;
 
 /// <summary>
 /// A role's quest, dungeon and activity reward with the stand-in client on the stand-in game: quest 10101020, the
-/// Slime Cave (dungeon 5000101, its monster from the reconstructed dungeon monsters), stage reward 1 and training aim 1.
+/// Slime Cave (dungeon 5000101, its monster from the reconstructed dungeon monsters), training aim 1, login
+/// activity 8001 and stage reward 1.
 /// </summary>
 [Collection("server")]
 public sealed class WorldJobTests(ServerFixture server)
@@ -53,19 +54,21 @@ public sealed class WorldJobTests(ServerFixture server)
     }
 
     [Fact]
-    public async Task A_role_holding_a_red_potion_claims_its_stage_reward_and_its_training_aim_award_once()
+    public async Task A_role_claims_a_training_aim_a_login_reward_and_its_stage_reward_once_each()
     {
         string id = await CreateRoleAsync(server, "world-stage", "Claimant");
         var (exit, frames) = await server.ClientAsync("world-stage", "1007", $$"""{"id":"{{id}}"}""",
-            "84062", """{"aimAwardIds":[1]}""", "84062", """{"aimAwardIds":[1]}""", "84062", """{"aimAwardIds":[9]}""", "84061", "{}",
+            "84062", """{"aimAwardIds":[1]}""", "84062", """{"aimAwardIds":[1]}""",
+            "82951", "{}", "82975", """{"activityID":8001,"index":1}""", "82975", """{"activityID":8001,"index":1}""",
             "31178", """{"stageId":1}""", "31178", """{"stageId":1}""", "31178", """{"stageId":9}""");
         Assert.Equal(0, exit);
-        // 2062: claimed already; 2061: no such stage; 1511: no such aim; 266: not in a training room.
+        // 2062: claimed already; 5: the day's login reward taken already; 2061: no such stage.
+        Assert.Equal([0, 2062], ServerFixture.Replies(frames, 84062).Select(Result));
+        Assert.Equal("8001", ServerFixture.Replies(frames, 82951).Single().GetProperty("activityList")[0].GetProperty("id").GetString());
+        Assert.Equal([0, 5], ServerFixture.Replies(frames, 82975).Select(Result));
         Assert.Equal([0, 2062, 2061], ServerFixture.Replies(frames, 31178).Select(Result));
-        Assert.Equal([0, 2062, 1511], ServerFixture.Replies(frames, 84062).Select(Result));
-        Assert.Equal(266, Result(ServerFixture.Replies(frames, 84061).Single()));
         // Each award (100 gold) is announced once.
         var rewards = ServerFixture.Replies(frames, 31322).Select(r => Romsg.GetRewardNotify.Parser.ParseFrom(Convert.FromBase64String(r.GetString()!)));
-        Assert.Equal(2, rewards.Count(reward => reward.Rewards.Any(i => i.ItemEntry == 1 && i.Stack == 100)));
+        Assert.Equal(3, rewards.Count(reward => reward.Rewards.Any(i => i.ItemEntry == 1 && i.Stack == 100)));
     }
 }
