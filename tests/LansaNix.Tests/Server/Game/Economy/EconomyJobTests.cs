@@ -5,14 +5,14 @@ namespace LansaNix.Tests.Server.Game.Economy;
 
 /// <summary>
 /// Items and the economy as the stand-in client plays them on the shared server: a GM role gets items, uses,
-/// equips and refines them, combines, dismantles and crafts, sockets a card, changes coin into gold, lists one at
-/// the exchange and opens a world auction lot; a second role buys both,
+/// equips and refines them, combines, dismantles and crafts, sockets a card, changes coin into gold, makes a pet
+/// and sets it up, lists one at the exchange and opens a world auction lot; a second role buys both,
 /// buys at the NPC shop and at the vendor stall; and what it can't pay or doesn't own is refused.
 /// </summary>
 [Collection("server")]
 public sealed class EconomyJobTests(ServerFixture server)
 {
-    private const int Potion = 1000000, Knife = 2010121, Shirt = 2550120, Gel = 3000001, Card = 4010001;
+    private const int Potion = 1000000, Knife = 2010121, Shirt = 2550120, Gel = 3000001, PetPiece = 3300001, Card = 4010001, Pet = 1001;
 
     private static async Task<string> SignInAsync(LiveClient client)
     {
@@ -51,7 +51,7 @@ public sealed class EconomyJobTests(ServerFixture server)
         buyer.Send("82332", """{"commodityId":101,"count":200,"price":10,"npcId":"10002"}""");
         buyer.Send("33406", """{"SystemStallID":"1","stallsItemID":"1","num":1,"price":5}""");
 
-        foreach (var command in new[] { $"!item {Potion} 1", $"!item {Gel} 7", "!item 2 10", $"!item {Card} 1", $"!worldauction open {Potion}" })
+        foreach (var command in new[] { $"!item {Potion} 1", $"!item {Gel} 5", "!item 2 10", $"!item {Card} 1", $"!item {PetPiece} 10", $"!worldauction open {Potion}" })
             seller.Send("1031", $$"""{"data":"{{command}}"}""");
         seller.Send("31323", $$"""{"itemGuid":"{{await GuidAsync(seller, Potion)}}","itemCount":1}""");
         seller.Send("31323", """{"itemGuid":"1","itemCount":1}""");
@@ -59,31 +59,22 @@ public sealed class EconomyJobTests(ServerFixture server)
         seller.Send("31405", """{"equipPos":"EquipGridType_MainHand"}""");
         // The exchange's listing fee is paid in coin (2).
         seller.Send("32613", $$"""{"itemGuid":"{{await GuidAsync(seller, Gel)}}","itemPrice":10,"currencyType":1,"quantity":2}""");
-        // Equipment and currency jobs, each with a refusal: two gel make a potion, the shirt breaks into gel, gel and
-        // gold craft a knife, the card goes into the knife's first socket (the second is shut), coin changes into gold.
-        seller.Send("31326", $$"""{"itemId":{{Potion}},"itemCount":1}""");
-        seller.Send("31326", $$"""{"itemId":{{Potion}},"itemCount":50}""");
-        seller.Send("31327", $$$"""{"decomposeItem":{"{{{await GuidAsync(seller, Shirt)}}}":1}}""");
-        seller.Send("31327", """{"decomposeItem":{"1":1}}""");
-        seller.Send("31409", """{"rank":1,"subtype":1}""");
-        seller.Send("31409", """{"rank":2,"subtype":1}""");
+        // A card goes into the knife's first socket (the second is shut), coin changes into gold, two gel make a potion
+        // (fifty are refused), ten pieces make the slime pet (a second is refused as owned) and it goes to battle.
         var card = await GuidAsync(seller, Card);
         seller.Send("31406", $$"""{"equipPos":1,"cardGuid":"{{card}}","slotIndex":2}""");
         seller.Send("31406", $$"""{"equipPos":1,"cardGuid":"{{card}}","slotIndex":1}""");
         seller.Send("2005", """{"itemId":2,"count":1}""");
-        seller.Send("2005", """{"itemId":2,"count":500}""");
+        seller.Send("31326", $$"""{"itemId":{{Potion}},"itemCount":1}""");
+        seller.Send("31326", $$"""{"itemId":{{Potion}},"itemCount":50}""");
+        seller.Send("33308", $$"""{"petId":{{Pet}}}""");
+        seller.Send("33308", $$"""{"petId":{{Pet}}}""");
+        seller.Send("33311", $$"""{"petId":{{Pet}},"source":0,"target":1,"sourceSlotIndex":0,"targetSlotIndex":1}""");
         Assert.Equal(Potion, (await seller.ReplyAsync(31323)).GetProperty("itemId").GetInt32());
         Assert.Equal(150, Result(await seller.ReplyAsync(31323, r => Result(r) != 0))); // an item it doesn't own
         Assert.Equal(Knife, (await seller.ReplyAsync(31400)).GetProperty("item").GetProperty("itemEntry").GetInt32());
         Assert.Equal(1, (await seller.ReplyAsync(31405)).GetProperty("refineLv").GetInt32());
         Assert.Equal(0, Result(await seller.ReplyAsync(32613)));
-        Assert.Equal((0, 154), (Result(await seller.ReplyAsync(31326)), Result(await seller.ReplyAsync(31326, r => Result(r) != 0))));
-        Assert.Equal((0, 150), (Result(await seller.ReplyAsync(31327)), Result(await seller.ReplyAsync(31327, r => Result(r) != 0))));
-        Assert.Equal(Knife, (await seller.ReplyAsync(31409)).GetProperty("item").GetProperty("itemEntry").GetInt32());
-        Assert.Equal(661, Result(await seller.ReplyAsync(31409, r => Result(r) != 0))); // no recipe of rank 2
-        Assert.Equal(1811, Result(await seller.ReplyAsync(31406)));
-        Assert.Equal(Card, (await seller.ReplyAsync(31406, r => Result(r) == 0)).GetProperty("cardInfo").GetProperty("itemEntry").GetInt32());
-        Assert.Equal((0, 192), (Result(await seller.ReplyAsync(2005)), Result(await seller.ReplyAsync(2005, r => Result(r) != 0))));
 
         Assert.Equal(1, (await buyer.ReplyAsync(82332)).GetProperty("buyTimes").GetInt32());
         Assert.Equal(192, Result(await buyer.ReplyAsync(82332, r => Result(r) != 0))); // not enough gold
@@ -95,5 +86,23 @@ public sealed class EconomyJobTests(ServerFixture server)
         buyer.Send("32619", $$"""{"spuId":"spu-{{Gel}}","totalQuantity":2,"price":10,"totalPrice":20,"itemId":{{Gel}}}""");
         Assert.Equal("SETTLED", (await buyer.ReplyAsync(82001)).GetProperty("auctionItem").GetProperty("state").GetString());
         Assert.Equal(0, Result(await buyer.ReplyAsync(32619)));
+
+        // The buyer's shirt breaks into two gel, and gel and gold craft a knife; each is refused once (not owned, no
+        // rank 2 recipe), as is coin it hasn't got.
+        buyer.Send("31327", $$$"""{"decomposeItem":{"{{{await GuidAsync(buyer, Shirt)}}}":1}}""");
+        buyer.Send("31327", """{"decomposeItem":{"1":1}}""");
+        buyer.Send("31409", """{"rank":1,"subtype":1}""");
+        buyer.Send("31409", """{"rank":2,"subtype":1}""");
+        buyer.Send("2005", """{"itemId":2,"count":1}""");
+        Assert.Equal(1811, Result(await seller.ReplyAsync(31406)));
+        Assert.Equal(Card, (await seller.ReplyAsync(31406, r => Result(r) == 0)).GetProperty("cardInfo").GetProperty("itemEntry").GetInt32());
+        Assert.Equal(0, Result(await seller.ReplyAsync(2005)));
+        Assert.Equal((0, 154), (Result(await seller.ReplyAsync(31326)), Result(await seller.ReplyAsync(31326, r => Result(r) != 0))));
+        Assert.Equal((0, 1851), (Result(await seller.ReplyAsync(33308)), Result(await seller.ReplyAsync(33308, r => Result(r) != 0))));
+        Assert.Equal(Pet, (await seller.ReplyAsync(33311)).GetProperty("setUpPets").GetProperty("1").GetInt32());
+        Assert.Equal((0, 150), (Result(await buyer.ReplyAsync(31327)), Result(await buyer.ReplyAsync(31327, r => Result(r) != 0))));
+        Assert.Equal(Knife, (await buyer.ReplyAsync(31409)).GetProperty("item").GetProperty("itemEntry").GetInt32());
+        Assert.Equal(661, Result(await buyer.ReplyAsync(31409, r => Result(r) != 0)));
+        Assert.Equal(192, Result(await buyer.ReplyAsync(2005)));
     }
 }
