@@ -6,7 +6,8 @@ using Tencent.IM;
 namespace LansaNix.Tests.Server.Game.Social;
 
 /// <summary>Two players in the game together: a private chat line, a team, a guild founded and joined, a tavern room, an
-/// adventure group, and the guild's letter.</summary>
+/// adventure group, the guild's letter, its caravan
+/// and its campfire.</summary>
 [Collection("server")]
 public sealed class SocialJobTests(ServerFixture server)
 {
@@ -92,5 +93,25 @@ public sealed class SocialJobTests(ServerFixture server)
         Assert.Equal(("Alpha", "Meet at noon"), (letter.GetProperty("SrcName").GetString(), letter.GetProperty("Content").GetString()));
         b.Send("31602", $$"""{"mailUid":["{{letter.GetProperty("MailId").GetString()}}"]}""");
         Assert.Equal(358, Result(await b.ReplyAsync(31602)));
+
+        // The member's caravan board: the potions asked for are handed in once (paid), a second time refused.
+        b.Send("32247", "\"\"");
+        var board = Romsg.GuildCatShopShowResp.Parser.ParseFrom((await b.ReplyAsync(32247)).GetBytesFromBase64());
+        var potions = board.SkuData.Single(k => k.CfgId == 102).Index;
+        var submit = Raw(new Romsg.GuildCatShopItemSubmitReq { DayVersion = board.DayVersion, SkuIndex = potions });
+        b.Send("32249", submit);
+        var handed = Romsg.GuildCatShopItemSubmitResp.Parser.ParseFrom((await b.ReplyAsync(32249)).GetBytesFromBase64());
+        Assert.Equal((0, 1, 100), (handed.Result, handed.SubmittedCount, handed.Award.Rewards.Single(i => i.ItemEntry == 1).Stack));
+        b.Send("32249", submit);
+        await b.ReplyAsync(32249, r => Romsg.GuildCatShopItemSubmitResp.Parser.ParseFrom(r.GetBytesFromBase64()).Result == 489);
+
+        // The campfire, asked from the guild home: its stage is told; fuel out of its stages is refused.
+        b.Send("32256", "\"\"");
+        b.Send("30005", """{"sceneId":"4000101"}""");
+        await b.ReplyAsync(30005, r => r.GetProperty("sceneId").GetString() == "4000101");
+        b.Send("83242", "\"\"");
+        Assert.True(Romsg.GetGuildCampFireRsp.Parser.ParseFrom((await b.ReplyAsync(83242)).GetBytesFromBase64()).NowStageInfo.StartTime > 0);
+        b.Send("83243", Raw(new Romsg.GuildCampFireAddAccelerantReq { AcceleantCfgId = 1 }));
+        Assert.Equal(28, Romsg.GuildCampFireAddAccelerantRsp.Parser.ParseFrom((await b.ReplyAsync(83243)).GetBytesFromBase64()).Result);
     }
 }
