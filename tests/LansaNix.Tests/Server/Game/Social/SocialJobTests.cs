@@ -6,8 +6,8 @@ using Tencent.IM;
 namespace LansaNix.Tests.Server.Game.Social;
 
 /// <summary>Two players in the game together: a private chat line, a team, a guild founded and joined, a tavern room, an
-/// adventure group, the guild's letter, its caravan
-/// and its campfire.</summary>
+/// adventure group, the guild's letter, its voice
+/// channel, caravan and campfire.</summary>
 [Collection("server")]
 public sealed class SocialJobTests(ServerFixture server)
 {
@@ -56,6 +56,10 @@ public sealed class SocialJobTests(ServerFixture server)
         Assert.Equal(0, Result(await b.ReplyAsync(42006)));
         await a.ReplyAsync(42026, m => m.GetProperty("detailInfo").GetProperty("guid").GetString() == beta);
 
+        // The guild challenge is not for one outside a guild.
+        a.Send("83301", "\"\"");
+        Assert.Equal(464, Romsg.GuildDungeonChallengeResp.Parser.ParseFrom((await a.ReplyAsync(83301)).GetBytesFromBase64()).Result);
+
         // A guild founded with responders taken at once; its name is then taken; the partner's response forms it.
         const string guild = """{"name":"Wolves","icon":{"backgroundType":1,"iconType":2},"announce":"Hunters","autoCreateHelper":true}""";
         a.Send("32210", guild);
@@ -93,6 +97,13 @@ public sealed class SocialJobTests(ServerFixture server)
         Assert.Equal(("Alpha", "Meet at noon"), (letter.GetProperty("SrcName").GetString(), letter.GetProperty("Content").GetString()));
         b.Send("31602", $$"""{"mailUid":["{{letter.GetProperty("MailId").GetString()}}"]}""");
         Assert.Equal(358, Result(await b.ReplyAsync(31602)));
+
+        // The member takes a seat in the guild's first voice channel, and is refused it a second time.
+        b.Send("83700", "\"\"");
+        var voice = Romsg.GuildVoiceChannelJoinRsp.Parser.ParseFrom((await b.ReplyAsync(83700)).GetBytesFromBase64());
+        Assert.Equal(long.Parse(beta), Assert.Single(voice.ChannelInfo.Members).PlayerId);
+        b.Send("83700", "\"\"");
+        await b.ReplyAsync(83700, r => Romsg.GuildVoiceChannelJoinRsp.Parser.ParseFrom(r.GetBytesFromBase64()).ErrorCode == 12);
 
         // The member's caravan board: the potions asked for are handed in once (paid), a second time refused.
         b.Send("32247", "\"\"");
