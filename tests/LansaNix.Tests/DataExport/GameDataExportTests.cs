@@ -41,7 +41,7 @@ public sealed class GameDataExportTests : IDisposable
 
         var result = GameDataExport.Run(game, data);
 
-        Assert.Equal((38, 5, 6, 3), (result.ConfigTables, result.SceneEditor, result.Skills, result.NavFiles));
+        Assert.Equal((39, 5, 6, 3), (result.ConfigTables, result.SceneEditor, result.Skills, result.NavFiles));
         Assert.True(result.Messages >= 100);
         Assert.Contains("1006\tTT_LOGIN_ROLE_CREATE\tromsg.AccountLoginCreateRoleReq\tromsg.AccountLoginCreateRoleResp",
             File.ReadAllLines(Path.Combine(data, "msgtable.tsv")));

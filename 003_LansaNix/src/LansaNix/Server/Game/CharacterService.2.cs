@@ -303,24 +303,10 @@ public sealed partial class CharacterService
             if (shareCd > 0) stored.ShareCds.Data[group] = shareCd;
         }
         var cooldownBytes = stored.ToByteArray();
-        // A handler that claims the use stages the used stack and the cooldowns with its own
-        // writes, and applies them once its commit went through.
-        void PersistUse(RoleItemPlanBuilder? builder)
-        {
-            if (builder is null) return;
-            var after = session.Items.Select(i => i.Clone()).ToList();
-            var spent = after.Single(i => i.Guid == item.Guid);
-            spent.Stack -= count;
-            if (spent.Stack == 0) after.Remove(spent);
-            builder.ItemDelta(session.Role.Id, session.Items, after);
-            builder.RoleBlob(session.Role.Id, "bag_state", cooldownBytes);
-        }
-        void PublishUse()
-        {
-            item.Stack -= count;
-            if (item.Stack == 0) session.Items.Remove(item);
-            session.BagState.Info = stored;
-        }
+        // A handler that claims the use pays the used stack itself (as an exchange instance);
+        // the cooldowns are staged with its own writes and applied once its commit went through.
+        void PersistUse(RoleItemPlanBuilder? builder) => builder?.RoleBlob(session.Role.Id, "bag_state", cooldownBytes);
+        void PublishUse() => session.BagState.Info = stored;
         int? specialized = null;
         if (SpecialItemUse.Count > 0 || LifeItemUse != null)
         {

@@ -1,12 +1,14 @@
 using System.Globalization;
 using System.Text.Json;
+using LansaNix.Tests.Server.Game.Economy;
+using LansaNix.Tests.Server.Host;
 using Romsg;
 
 namespace LansaNix.Tests.Server.Game.Core;
 
 /// <summary>
 /// A player's way through the game gate with the stand-in client: a role made and chosen, its map, walking, other
-/// players in view, combat with the stand-in monsters, death, revival and logout.
+/// players in view, combat with the stand-in monsters, death, revival, a flying mount's flight and logout.
 /// </summary>
 [Collection("server")]
 public sealed class RoleJourneyTests(ServerFixture server)
@@ -113,5 +115,31 @@ public sealed class RoleJourneyTests(ServerFixture server)
         Assert.Contains(casts, c => Result(c) == 3004);
         Assert.Equal([0, 551], ServerFixture.Replies(frames, 31013).Select(Result));
         Assert.Single(ServerFixture.Replies(frames, 1036));
+    }
+
+    [Fact]
+    public async Task A_role_rides_its_flying_mount_flies_up_flies_on_and_falls_to_the_ground_and_cannot_fly_on_foot()
+    {
+        const int Voucher = 1510100, Mount = 1500100;
+        using var rider = new LiveClient(server, ServerFixture.Gm, "1006", """{"career":1,"roleName":"Skyrider","sex":1}""");
+        string id = (await rider.ReplyAsync(1006)).GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
+        string[] messages = [.. Enter(id), "31083", """{"isFly":true,"height":5}""", "1031", $$"""{"data":"!item {{Voucher}} 1"}"""];
+        for (int i = 0; i < messages.Length; i += 2) rider.Send(messages[i], messages[i + 1]);
+        rider.Send("31323", $$"""{"itemGuid":"{{await EconomyJobTests.GuidAsync(rider, Voucher)}}","itemCount":1}""");
+        // The ride's flight buff lets it fly up (5 above the town's ground), on, and fall back to the ground.
+        messages = ["32743", $$"""{"mountId":{{Mount}}}""", "32745", """{"tp":1}""", "31083", """{"isFly":true,"height":5}""",
+            "31084", """{"pos":{"x":17.5,"y":6,"z":12.5},"dir":{"x":1}}""", "31087", """{"toPos":{"x":18,"y":0,"z":12.5}}"""];
+        for (int i = 0; i < messages.Length; i += 2) rider.Send(messages[i], messages[i + 1]);
+        Assert.Equal(Voucher, (await rider.ReplyAsync(31323)).GetProperty("itemId").GetInt32());
+        Assert.Equal(0, Result(await rider.ReplyAsync(32743)));
+        Assert.Equal(0, Result(await rider.ReplyAsync(32745)));
+        JsonElement Moved(JsonElement move) => move.GetProperty("movementInfo").GetProperty("pos");
+        Assert.Equal(5, Moved(await rider.ReplyAsync(31081, m => m.TryGetProperty("transType", out var t) && t.GetString() == "MoveTransFlyUp")).GetProperty("y").GetDouble());
+        Assert.Equal(6, Moved(await rider.ReplyAsync(31081, m => !m.TryGetProperty("transType", out _))).GetProperty("y").GetDouble());
+        Assert.Equal(18, Moved(await rider.ReplyAsync(31081, m => m.TryGetProperty("transType", out var t) && t.GetString() == "MoveTransLanding")).GetProperty("x").GetDouble());
+        Assert.Equal(id, FixLandNtf.Parser.ParseFrom(Convert.FromBase64String((await rider.ReplyAsync(31088)).GetString()!)).Uuid.ToString());
+        // On foot it had no flight: 82.
+        var refused = APIErrorMsg.Parser.ParseFrom(Convert.FromBase64String((await rider.ReplyAsync(99999)).GetString()!));
+        Assert.Equal((82, 31083u), (refused.ErrorCode, refused.OriginMsgId));
     }
 }

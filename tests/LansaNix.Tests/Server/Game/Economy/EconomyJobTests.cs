@@ -21,7 +21,7 @@ public sealed class EconomyJobTests(ServerFixture server)
     }
 
     /// <summary>The guid of the bag item of this entry, once an items sync (5009) has told it.</summary>
-    private static async Task<string> GuidAsync(LiveClient client, int entry)
+    internal static async Task<string> GuidAsync(LiveClient client, int entry)
     {
         static IEnumerable<JsonElement> Walk(JsonElement e) => e.ValueKind switch
         {
