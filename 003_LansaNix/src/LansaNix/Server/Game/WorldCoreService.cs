@@ -568,7 +568,7 @@ public sealed class WorldCoreService : IGameTicker
             && categories.EnumerateArray().Any(c => GameData.Number(c) == 3100000));
 
     private bool MountFlightLost(GameSession session) => session.WorldState.MountFlightBuff != 0
-        && MountService.FlySkills(_data, session)?.Fly != session.WorldState.MountFlightBuff;
+        && MountService.FlySkills(_data, session)?.Land != session.WorldState.MountFlightBuff;
 
     // It consumes no authoritative MP/resource. Enable adds the exact 1002
     // flight category; disable, card switch, map/death/cancel removal ends it.

@@ -126,9 +126,10 @@ public sealed class RoleJourneyTests(ServerFixture server)
         string[] messages = [.. Enter(id), "31083", """{"isFly":true,"height":5}""", "1031", $$"""{"data":"!item {{Voucher}} 1"}"""];
         for (int i = 0; i < messages.Length; i += 2) rider.Send(messages[i], messages[i + 1]);
         rider.Send("31323", $$"""{"itemGuid":"{{await EconomyJobTests.GuidAsync(rider, Voucher)}}","itemCount":1}""");
-        // The ride's flight buff lets it fly up (5 above the town's ground), on, and fall back to the ground.
+        // The ride's flight buff lets it fly up (5 above the town's ground) and on; it falls back to the ground.
         messages = ["32743", $$"""{"mountId":{{Mount}}}""", "32745", """{"tp":1}""", "31083", """{"isFly":true,"height":5}""",
-            "31084", """{"pos":{"x":17.5,"y":6,"z":12.5},"dir":{"x":1}}""", "31087", """{"toPos":{"x":18,"y":0,"z":12.5}}"""];
+            "31084", """{"pos":{"x":17.5,"y":6,"z":12.5},"dir":{"x":1}}""", "31102", """{"skillId":950201}""",
+            "31102", """{"skillId":950101}""", "31087", """{"toPos":{"x":18,"y":0,"z":12.5}}"""];
         for (int i = 0; i < messages.Length; i += 2) rider.Send(messages[i], messages[i + 1]);
         Assert.Equal(Voucher, (await rider.ReplyAsync(31323)).GetProperty("itemId").GetInt32());
         Assert.Equal(0, Result(await rider.ReplyAsync(32743)));
@@ -138,6 +139,10 @@ public sealed class RoleJourneyTests(ServerFixture server)
         Assert.Equal(6, Moved(await rider.ReplyAsync(31081, m => !m.TryGetProperty("transType", out _))).GetProperty("y").GetDouble());
         Assert.Equal(18, Moved(await rider.ReplyAsync(31081, m => m.TryGetProperty("transType", out var t) && t.GetString() == "MoveTransLanding")).GetProperty("x").GetDouble());
         Assert.Equal(id, FixLandNtf.Parser.ParseFrom(Convert.FromBase64String((await rider.ReplyAsync(31088)).GetString()!)).Uuid.ToString());
+        // The mount's own landing skill carries it down, and its take-off skill 5 up again.
+        SkillStartMoveNotify Carried(JsonElement move) => SkillStartMoveNotify.Parser.ParseFrom(Convert.FromBase64String(move.GetString()!));
+        Assert.Equal(0, Carried(await rider.ReplyAsync(31112, m => Carried(m).SkillConfigId == 950201)).EndPos.Y);
+        Assert.Equal(5, Carried(await rider.ReplyAsync(31112, m => Carried(m).SkillConfigId == 950101)).EndPos.Y);
         // On foot it had no flight: 82.
         var refused = APIErrorMsg.Parser.ParseFrom(Convert.FromBase64String((await rider.ReplyAsync(99999)).GetString()!));
         Assert.Equal((82, 31083u), (refused.ErrorCode, refused.OriginMsgId));
