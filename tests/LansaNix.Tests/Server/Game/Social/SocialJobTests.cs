@@ -6,7 +6,8 @@ using Tencent.IM;
 namespace LansaNix.Tests.Server.Game.Social;
 
 /// <summary>Two players in the game together: a private chat line, a team, a guild founded and joined, a tavern room, an
-/// adventure group, and the guild's letter.</summary>
+/// adventure group, the guild's letter, its voice
+/// channel, caravan and campfire.</summary>
 [Collection("server")]
 public sealed class SocialJobTests(ServerFixture server)
 {
@@ -55,6 +56,10 @@ public sealed class SocialJobTests(ServerFixture server)
         Assert.Equal(0, Result(await b.ReplyAsync(42006)));
         await a.ReplyAsync(42026, m => m.GetProperty("detailInfo").GetProperty("guid").GetString() == beta);
 
+        // The guild challenge is not for one outside a guild.
+        a.Send("83301", "\"\"");
+        Assert.Equal(464, Romsg.GuildDungeonChallengeResp.Parser.ParseFrom((await a.ReplyAsync(83301)).GetBytesFromBase64()).Result);
+
         // A guild founded with responders taken at once; its name is then taken; the partner's response forms it.
         const string guild = """{"name":"Wolves","icon":{"backgroundType":1,"iconType":2},"announce":"Hunters","autoCreateHelper":true}""";
         a.Send("32210", guild);
@@ -92,5 +97,32 @@ public sealed class SocialJobTests(ServerFixture server)
         Assert.Equal(("Alpha", "Meet at noon"), (letter.GetProperty("SrcName").GetString(), letter.GetProperty("Content").GetString()));
         b.Send("31602", $$"""{"mailUid":["{{letter.GetProperty("MailId").GetString()}}"]}""");
         Assert.Equal(358, Result(await b.ReplyAsync(31602)));
+
+        // The member takes a seat in the guild's first voice channel, and is refused it a second time.
+        b.Send("83700", "\"\"");
+        var voice = Romsg.GuildVoiceChannelJoinRsp.Parser.ParseFrom((await b.ReplyAsync(83700)).GetBytesFromBase64());
+        Assert.Equal(long.Parse(beta), Assert.Single(voice.ChannelInfo.Members).PlayerId);
+        b.Send("83700", "\"\"");
+        await b.ReplyAsync(83700, r => Romsg.GuildVoiceChannelJoinRsp.Parser.ParseFrom(r.GetBytesFromBase64()).ErrorCode == 12);
+
+        // The member's caravan board: the potions asked for are handed in once (paid), a second time refused.
+        b.Send("32247", "\"\"");
+        var board = Romsg.GuildCatShopShowResp.Parser.ParseFrom((await b.ReplyAsync(32247)).GetBytesFromBase64());
+        var potions = board.SkuData.Single(k => k.CfgId == 102).Index;
+        var submit = Raw(new Romsg.GuildCatShopItemSubmitReq { DayVersion = board.DayVersion, SkuIndex = potions });
+        b.Send("32249", submit);
+        var handed = Romsg.GuildCatShopItemSubmitResp.Parser.ParseFrom((await b.ReplyAsync(32249)).GetBytesFromBase64());
+        Assert.Equal((0, 1, 100), (handed.Result, handed.SubmittedCount, handed.Award.Rewards.Single(i => i.ItemEntry == 1).Stack));
+        b.Send("32249", submit);
+        await b.ReplyAsync(32249, r => Romsg.GuildCatShopItemSubmitResp.Parser.ParseFrom(r.GetBytesFromBase64()).Result == 489);
+
+        // The campfire, asked from the guild home: its stage is told; fuel out of its stages is refused.
+        b.Send("32256", "\"\"");
+        b.Send("30005", """{"sceneId":"4000101"}""");
+        await b.ReplyAsync(30005, r => r.GetProperty("sceneId").GetString() == "4000101");
+        b.Send("83242", "\"\"");
+        Assert.True(Romsg.GetGuildCampFireRsp.Parser.ParseFrom((await b.ReplyAsync(83242)).GetBytesFromBase64()).NowStageInfo.StartTime > 0);
+        b.Send("83243", Raw(new Romsg.GuildCampFireAddAccelerantReq { AcceleantCfgId = 1 }));
+        Assert.Equal(28, Romsg.GuildCampFireAddAccelerantRsp.Parser.ParseFrom((await b.ReplyAsync(83243)).GetBytesFromBase64()).Result);
     }
 }
