@@ -336,7 +336,13 @@ public sealed partial class CharacterService
             try
             {
                 _ = await _roles.CommitAsync(commit, "character/owned-award",
-                    results => CommitAppliedProgress());
+                    results =>
+                    {
+                        // The session takes the revision and item guids storage now holds, as a plain save does.
+                        staged.SourceRevision = commit.CommittedVector(session.Role.Id, "progress");
+                        ItemSnapshotWritePlan.ApplyGuids(items, (long[])results[itemReceipt]);
+                        CommitAppliedProgress();
+                    });
             }
             catch (RolePlanConflictException)
             {

@@ -57,10 +57,11 @@ public sealed class WorldJobTests(ServerFixture server)
     public async Task A_role_claims_a_training_aim_a_login_reward_and_its_stage_reward_once_each()
     {
         string id = await CreateRoleAsync(server, "world-stage", "Claimant");
+        // The stage reward first: the awards after it build on the progress it saved.
         var (exit, frames) = await server.ClientAsync("world-stage", "1007", $$"""{"id":"{{id}}"}""",
+            "31178", """{"stageId":1}""", "31178", """{"stageId":1}""", "31178", """{"stageId":9}""",
             "84062", """{"aimAwardIds":[1]}""", "84062", """{"aimAwardIds":[1]}""",
-            "82951", "{}", "82975", """{"activityID":8001,"index":1}""", "82975", """{"activityID":8001,"index":1}""",
-            "31178", """{"stageId":1}""", "31178", """{"stageId":1}""", "31178", """{"stageId":9}""");
+            "82951", "{}", "82975", """{"activityID":8001,"index":1}""", "82975", """{"activityID":8001,"index":1}""");
         Assert.Equal(0, exit);
         // 2062: claimed already; 5: the day's login reward taken already; 2061: no such stage.
         Assert.Equal([0, 2062], ServerFixture.Replies(frames, 84062).Select(Result));
