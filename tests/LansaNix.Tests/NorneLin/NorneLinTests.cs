@@ -31,11 +31,17 @@ public class NorneLinTests
         using var xvfb = Process.Start(new ProcessStartInfo("Xvfb", ["-displayfd", "1", "-nolisten", "tcp"]) { RedirectStandardOutput = true })!;
         var display = ":" + xvfb.StandardOutput.ReadLine();
         var start = new ProcessStartInfo("mono", [Exe(), "--launcher", launcher, "--manifest", new Uri(server.Uri, "launcher/manifest.json").ToString()])
-            { Environment = { ["DISPLAY"] = display, ["XDG_DATA_HOME"] = home } };
-        using var mono = Process.Start(start)!;
+            { Environment = { ["DISPLAY"] = display, ["XDG_DATA_HOME"] = home }, RedirectStandardError = true };
+        Process mono;
         var box = false;
-        for (var i = 0; i < 300 && !mono.HasExited && !File.Exists(started) && !(box = Windows(display).Contains("\"French Ragnarok Online 3\"")); i++)
-            Thread.Sleep(200);
+        // On a loaded machine Mono's WinForms at times fails to open the display; that start is made again.
+        for (var attempt = 1; ; attempt++)
+        {
+            mono = Process.Start(start)!;
+            for (var i = 0; i < 300 && !mono.HasExited && !File.Exists(started) && !(box = Windows(display).Contains("\"French Ragnarok Online 3\"")); i++)
+                Thread.Sleep(200);
+            if (box || attempt == 3 || !mono.HasExited || !mono.StandardError.ReadToEnd().Contains("Could not open display")) break;
+        }
         if (!mono.HasExited) mono.Kill();
         xvfb.Kill();
         return (File.ReadAllText(Path.Combine(home, "CyroVio3Launcher", "updater.log")), box);
