@@ -100,11 +100,23 @@ public sealed class ServerFixture : IDisposable
         try { Directory.Delete(DataDir, true); } catch (IOException) { }
     }
 
+    private static int _nextPort = 20000 + Random.Shared.Next(10000);
+
+    /// <summary>A free port below the kernel's ephemeral range, so that no outgoing connection takes it before the
+    /// server binds it; each is handed out once.</summary>
     internal static int FreePort()
     {
-        using var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        return ((IPEndPoint)listener.LocalEndpoint).Port;
+        while (true)
+        {
+            int port = Interlocked.Increment(ref _nextPort);
+            try
+            {
+                using var listener = new TcpListener(IPAddress.Loopback, port);
+                listener.Start();
+                return port;
+            }
+            catch (SocketException) { }
+        }
     }
 
     private static string FindRoot()

@@ -114,7 +114,7 @@ public sealed class SetupTests : IDisposable, IUiSink
         using StandInGame game = new(whole: true);
         string launcher = Path.Combine(LansaNix.Tests.Server.ServerFixture.Root, "007_LansaNix", "bin",
             new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent!.Name, "net10.0", "LansaNix");
-        int[] ports = [.. Enumerable.Range(0, 3).Select(_ => { using TcpListener l = new(IPAddress.Loopback, 0); l.Start(); return ((IPEndPoint)l.LocalEndpoint).Port; })];
+        int[] ports = [.. Enumerable.Range(0, 3).Select(_ => LansaNix.Tests.Server.ServerFixture.FreePort())];
         ProcessStartInfo start = new(launcher) { RedirectStandardOutput = true, RedirectStandardInput = true };
         foreach (string arg in new[] { "start", "--client", game.Dir, "--home", _home, "--yes", "--no-panel",
             "--http-port", $"{ports[0]}", "--micro-port", $"{ports[1]}", "--game-port", $"{ports[2]}" })
