@@ -87,8 +87,7 @@ public class HooksOnServerTests(ServerFixture server)
     [Fact]
     public async Task The_hooks_take_the_servers_messages_and_the_voice_client_joins_its_relay()
     {
-        var (_, frames) = await server.ClientAsync(ServerFixture.Gm, "1006", """{"roleName":"Hooks","sex":1}""");
-        string role = ServerFixture.Replies(frames, 1006).Single().GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
+        string role = await server.CreateRoleAsync(ServerFixture.Gm, "Hooks");
         using var game = new StandInGame(whole: true);
         ClientPatch.Apply(game.Dir, StandInGame.Hooks, voice: true);
 

@@ -67,12 +67,7 @@ public sealed class PanelJobTests(ServerFixture server)
     }
 
     /// <summary>A new character of the account, made by the stand-in client (TT_LOGIN_ROLE_CREATE).</summary>
-    private async Task<long> CharacterAsync(string account, string name)
-    {
-        var (exit, frames) = await server.ClientAsync(account, "1006", $$"""{"roleName":"{{name}}","career":1000,"sex":1}""");
-        Assert.Equal(0, exit);
-        return long.Parse(ServerFixture.Replies(frames, 1006)[0].GetProperty("roleBaseInfo").GetProperty("id").GetString()!);
-    }
+    private async Task<long> CharacterAsync(string account, string name) => long.Parse(await server.CreateRoleAsync(account, name));
 
     [Fact]
     public async Task The_public_pages_and_the_database_answer_anyone()

@@ -87,6 +87,15 @@ public sealed class ServerFixture : IDisposable
         return (client.ExitCode, frames);
     }
 
+    /// <summary>Makes a role (the server makes every new role a novice) for the account with the stand-in client
+    /// and returns its id.</summary>
+    public async Task<string> CreateRoleAsync(string account, string name)
+    {
+        var (exit, frames) = await ClientAsync(account, "1006", $$"""{"roleName":"{{name}}","sex":1,"areaId":1}""");
+        Assert.Equal(0, exit);
+        return Replies(frames, 1006).Single().GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
+    }
+
     /// <summary>The bodies of the frames the server sent with this message id.</summary>
     public static List<JsonElement> Replies(List<JsonElement> frames, int id) =>
         [.. frames.Where(f => f.GetProperty("dir").GetString() != "c2s" && f.GetProperty("id").ValueKind == JsonValueKind.Number

@@ -11,12 +11,6 @@ public sealed class AccountJobTests(ServerFixture server)
 {
     private readonly HttpClient _http = new() { BaseAddress = new Uri(server.Http) };
 
-    private async Task<string> CreateRoleAsync(string account, string name)
-    {
-        var (_, frames) = await server.ClientAsync(account, "1006", $$"""{"roleName":"{{name}}","sex":1,"areaId":1}""");
-        return ServerFixture.Replies(frames, 1006)[0].GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
-    }
-
     private async Task<int> DeleteAsync(string account, string password, string role)
     {
         var reply = await _http.PostAsync("/lansanix/account/delete-role", new FormUrlEncodedContent(
@@ -27,8 +21,8 @@ public sealed class AccountJobTests(ServerFixture server)
     [Fact]
     public async Task A_character_is_deleted_with_its_account_password_and_not_while_it_plays()
     {
-        await CreateRoleAsync("deleter", "Deletable");
-        var playing = await CreateRoleAsync("deleter", "Playing");
+        await server.CreateRoleAsync("deleter", "Deletable");
+        var playing = await server.CreateRoleAsync("deleter", "Playing");
         using (var client = new LiveClient(server, "deleter", "1007", $$"""{"id":"{{playing}}","areaId":1}"""))
         {
             await client.ReplyAsync(1007);
@@ -50,7 +44,7 @@ public sealed class AccountJobTests(ServerFixture server)
             maxUses = 0, perAccount = 1, note = "",
         });
         Assert.True(made.IsSuccessStatusCode, await made.Content.ReadAsStringAsync());
-        var role = await CreateRoleAsync("gifted", "Gifted");
+        var role = await server.CreateRoleAsync("gifted", "Gifted");
         // The account's engine sign, which the client holds from its sign-in token.
         var (_, frames) = await server.ClientAsync("gifted");
         var token = frames.Single(f => f.GetProperty("name").GetString() == "LoginService.verifySdk" && f.GetProperty("dir").GetString() == "reply")

@@ -10,8 +10,7 @@ public sealed class GameGateJobTests(ServerFixture server)
     [Fact]
     public async Task A_dropped_game_connection_reconnects_on_its_ticket_and_the_operator_reaches_the_role_after()
     {
-        var (_, created) = await server.ClientAsync(ServerFixture.Gm, "1006", """{"roleName":"Rejoiner","sex":1,"areaId":1}""");
-        var role = ServerFixture.Replies(created, 1006)[0].GetProperty("roleBaseInfo").GetProperty("id").GetString();
+        var role = await server.CreateRoleAsync(ServerFixture.Gm, "Rejoiner");
         // The GM's own command drops its game connection (the test aid of the reconnect).
         using var client = new LiveClient(server, ServerFixture.Gm, "1007", $$"""{"id":"{{role}}","areaId":1}""", "1031", """{"data":"!netdrop"}""");
 

@@ -7,12 +7,6 @@ namespace LansaNix.Tests.Server.Micro;
 [Collection("server")]
 public sealed class MicroJobTests(ServerFixture server)
 {
-    private async Task<string> CreateRoleAsync(string account, string name)
-    {
-        var (_, frames) = await server.ClientAsync(account, "1006", $$"""{"roleName":"{{name}}","sex":1,"areaId":1}""");
-        return ServerFixture.Replies(frames, 1006)[0].GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
-    }
-
     private static JsonElement Reply(List<JsonElement> frames, string call) =>
         frames.Single(f => f.GetProperty("name").GetString() == call && f.GetProperty("dir").GetString() == "reply").GetProperty("body");
 
@@ -24,8 +18,8 @@ public sealed class MicroJobTests(ServerFixture server)
     [Fact]
     public async Task A_player_looks_up_ranks_parties_and_mail_and_asks_a_friend_who_is_pushed_the_request()
     {
-        var me = await CreateRoleAsync("micro-a", "MicroA");
-        var friend = await CreateRoleAsync("micro-b", "MicroB");
+        var me = await server.CreateRoleAsync("micro-a", "MicroA");
+        var friend = await server.CreateRoleAsync("micro-b", "MicroB");
         using var online = new LiveClient(server, "micro-b", "1007", $$"""{"id":"{{friend}}","areaId":1}""");
         await online.ReplyAsync(1007);
 

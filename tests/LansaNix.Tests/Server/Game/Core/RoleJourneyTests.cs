@@ -15,14 +15,6 @@ public sealed class RoleJourneyTests(ServerFixture server)
 {
     public const string Town = "10111", Meadow = "10211";
 
-    /// <summary>Creates a role of the novice job for the account and returns its id.</summary>
-    public static async Task<string> CreateRoleAsync(ServerFixture server, string account, string name)
-    {
-        var (exit, frames) = await server.ClientAsync(account, "1006", $$"""{"career":1,"roleName":"{{name}}","sex":1}""");
-        Assert.Equal(0, exit);
-        return ServerFixture.Replies(frames, 1006).Single().GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
-    }
-
     /// <summary>The messages that select the role and report its map loaded.</summary>
     public static string[] Enter(string id, string scene = Town) =>
         ["1007", $$"""{"id":"{{id}}"}""", "30005", $$"""{"sceneId":{{scene}}}"""];
@@ -46,7 +38,7 @@ public sealed class RoleJourneyTests(ServerFixture server)
         var created = ServerFixture.Replies(frames, 1006);
         Assert.Equal(32, Result(created[0]));
         string id = created[1].GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
-        string other = await CreateRoleAsync(server, "core-two", "Cora");
+        string other = await server.CreateRoleAsync("core-two", "Cora");
 
         (exit, frames) = await server.ClientAsync("core-one", [.. Enter(id), "31082", Walk(16.5f, 15.5f, true), "31082", Walk(500, 500),
             "39000", """{"dbSettingInfo":{"guildSettingInfo":{"disableShowMyNews":true}}}"""]);
@@ -82,7 +74,7 @@ public sealed class RoleJourneyTests(ServerFixture server)
     [Fact]
     public async Task A_role_fights_a_monster_to_its_death_dies_to_another_is_revived_and_logs_out()
     {
-        string id = await CreateRoleAsync(server, "core-fighter", "Fighter");
+        string id = await server.CreateRoleAsync("core-fighter", "Fighter");
         // Through the town's gate to the meadow, where the slimes and the slime king are.
         var (exit, frames) = await server.ClientAsync("core-fighter", [.. Enter(id),
             "31082", Walk(16.5f, 15.5f), "31082", Walk(16.5f, 18.5f, true),

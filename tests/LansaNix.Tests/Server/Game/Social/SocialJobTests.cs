@@ -11,12 +11,6 @@ namespace LansaNix.Tests.Server.Game.Social;
 [Collection("server")]
 public sealed class SocialJobTests(ServerFixture server)
 {
-    private async Task<string> CreateRoleAsync(string account, string name)
-    {
-        var (_, frames) = await server.ClientAsync(account, "1006", $$"""{"roleName":"{{name}}","career":1000,"sex":1}""");
-        return ServerFixture.Replies(frames, 1006)[0].GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
-    }
-
     /// <summary>Signed in with the role, on its map once loaded, as the game does.</summary>
     private async Task<LiveClient> EnterAsync(string account, string role)
     {
@@ -33,7 +27,7 @@ public sealed class SocialJobTests(ServerFixture server)
     [Fact]
     public async Task Two_players_chat_team_up_found_a_guild_share_a_tavern_room_and_an_adventure_group_and_get_the_guild_letter()
     {
-        var names = await Task.WhenAll(CreateRoleAsync("social-a", "Alpha"), CreateRoleAsync("social-b", "Beta"));
+        var names = await Task.WhenAll(server.CreateRoleAsync("social-a", "Alpha"), server.CreateRoleAsync("social-b", "Beta"));
         var (alpha, beta) = (names[0], names[1]);
         var clients = await Task.WhenAll(EnterAsync("social-a", alpha), EnterAsync("social-b", beta));
         using var a = clients[0];

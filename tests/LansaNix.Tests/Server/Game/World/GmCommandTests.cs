@@ -26,7 +26,7 @@ public sealed class GmCommandTests(ServerFixture server)
     [Fact]
     public async Task A_gm_gives_an_item_sets_the_level_warps_and_fells_the_field_mvp_in_chat_the_panel_and_the_transmit()
     {
-        string id = await CreateRoleAsync(server, ServerFixture.Gm, "Gamemaster");
+        string id = await server.CreateRoleAsync(ServerFixture.Gm, "Gamemaster");
         var (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10111}""",
             "77010", Chat("!item 1000000 3"), "77010", Chat("!lvl 5"), "77010", Chat("!warp"), "77010", Chat("!nosuch"),
             "77010", Chat("!warp 10211"),
@@ -71,7 +71,7 @@ public sealed class GmCommandTests(ServerFixture server)
     [Fact]
     public async Task Another_account_is_refused_in_chat_the_panel_the_transmit_and_the_old_op()
     {
-        string id = await CreateRoleAsync(server, "gm-not", "Plainfolk");
+        string id = await server.CreateRoleAsync("gm-not", "Plainfolk");
         var (exit, frames) = await server.ClientAsync("gm-not", "1007", $$"""{"id":"{{id}}"}""",
             "77010", Chat("!item 1000000 3"), "30300", """{"gmType":"GmOpAddItem","paramString":"1000000,2"}""",
             "1031", """{"data":"!zeny 500"}""", "30310", "{}");

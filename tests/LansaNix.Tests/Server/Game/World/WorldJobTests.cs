@@ -12,20 +12,12 @@ public sealed class WorldJobTests(ServerFixture server)
 {
     private const string Town = "10111", Cave = "5000101";
 
-    /// <summary>Creates a novice role for the account and returns its id.</summary>
-    internal static async Task<string> CreateRoleAsync(ServerFixture server, string account, string name)
-    {
-        var (exit, frames) = await server.ClientAsync(account, "1006", $$"""{"career":1000,"roleName":"{{name}}","sex":1}""");
-        Assert.Equal(0, exit);
-        return ServerFixture.Replies(frames, 1006).Single().GetProperty("roleBaseInfo").GetProperty("id").GetString()!;
-    }
-
     internal static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
 
     [Fact]
     public async Task A_role_accepts_and_delivers_a_quest_and_cannot_take_it_again_or_an_unknown_one()
     {
-        string id = await CreateRoleAsync(server, "world-quest", "Questa");
+        string id = await server.CreateRoleAsync("world-quest", "Questa");
         var (exit, frames) = await server.ClientAsync("world-quest", "1007", $$"""{"id":"{{id}}"}""",
             "31202", """{"id":10101020}""", "31205", """{"req":[{"id":10101020}]}""",
             "31202", """{"id":10101020}""", "31202", """{"id":99}""");
@@ -39,7 +31,7 @@ public sealed class WorldJobTests(ServerFixture server)
     [Fact]
     public async Task A_role_enters_the_slime_cave_meets_its_monster_and_leaves_and_cannot_enter_again_while_loading()
     {
-        string id = await CreateRoleAsync(server, "world-cave", "Delver");
+        string id = await server.CreateRoleAsync("world-cave", "Delver");
         var (exit, frames) = await server.ClientAsync("world-cave", "1007", $$"""{"id":"{{id}}"}""", "30005", $$"""{"sceneId":{{Town}}}""",
             "30400", $$"""{"sceneEntry":{{Cave}}}""", "30400", $$"""{"sceneEntry":{{Cave}}}""", "30005", $$"""{"sceneId":{{Cave}}}""",
             "30402", "{}");
@@ -56,7 +48,7 @@ public sealed class WorldJobTests(ServerFixture server)
     [Fact]
     public async Task A_role_claims_a_training_aim_a_login_reward_and_its_stage_reward_once_each()
     {
-        string id = await CreateRoleAsync(server, "world-stage", "Claimant");
+        string id = await server.CreateRoleAsync("world-stage", "Claimant");
         // The stage reward first: the awards after it build on the progress it saved.
         var (exit, frames) = await server.ClientAsync("world-stage", "1007", $$"""{"id":"{{id}}"}""",
             "31178", """{"stageId":1}""", "31178", """{"stageId":1}""", "31178", """{"stageId":9}""",
