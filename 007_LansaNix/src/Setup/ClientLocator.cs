@@ -14,9 +14,6 @@ internal static class ClientLocator
         Directory.Exists(Path.Combine(folder, "ro3_Data", "Managed"))
         && Directory.Exists(Path.Combine(folder, "ro3_Data", "StreamingAssets"));
 
-    /// <summary>The first drive whose install folder (as LansaNix.exe install suggests it) holds the game.</summary>
-    public static string? Find() => DriveInfo.GetDrives()
-        .Where(d => d.DriveType == DriveType.Fixed && d.IsReady)
-        .Select(d => Path.Combine(d.RootDirectory.FullName, "Games", "Ragnarok3"))
-        .FirstOrDefault(IsClient);
+    /// <summary>The install folder that LansaNix.exe install suggests, when it holds the game.</summary>
+    public static string? Find() => InstallFlow.SuggestedFolder() is var folder && IsClient(folder) ? folder : null;
 }

@@ -18,8 +18,9 @@ public class NorneLinTests
 
     /// <summary>
     /// Serves a manifest of (path, sha256) pairs, runs NorneLin on its own Xvfb display, and returns
-    /// its log and whether its error box showed. Mono at times lingers after a download once Main has
-    /// returned, so the run also counts as done once the launcher has started.
+    /// its log and whether its error box showed (its "OK" button, which no other window has). Mono at
+    /// times lingers after a download once Main has returned, so the run also counts as done once the
+    /// launcher has started.
     /// </summary>
     static (string Log, bool Box) Run(string site, string launcher, params (string Path, string Sha256)[] files)
     {
@@ -38,7 +39,7 @@ public class NorneLinTests
         for (var attempt = 1; ; attempt++)
         {
             mono = Process.Start(start)!;
-            for (var i = 0; i < 300 && !mono.HasExited && !File.Exists(started) && !(box = Windows(display).Contains("\"French Ragnarok Online 3\"")); i++)
+            for (var i = 0; i < 300 && !mono.HasExited && !File.Exists(started) && !(box = Windows(display).Contains("\"OK\"")); i++)
                 Thread.Sleep(200);
             if (box || attempt == 3 || !mono.HasExited || !mono.StandardError.ReadToEnd().Contains("Could not open display")) break;
         }
