@@ -336,13 +336,7 @@ public sealed partial class CharacterService
             try
             {
                 _ = await _roles.CommitAsync(commit, "character/owned-award",
-                    results =>
-                    {
-                        // The session takes the revision and item guids storage now holds, as a plain save does.
-                        staged.SourceRevision = commit.CommittedVector(session.Role.Id, "progress");
-                        ItemSnapshotWritePlan.ApplyGuids(items, (long[])results[itemReceipt]);
-                        CommitAppliedProgress();
-                    });
+                    results => CommitStoredProgress(commit, itemReceipt, results));
             }
             catch (RolePlanConflictException)
             {
@@ -368,7 +362,7 @@ public sealed partial class CharacterService
             cardSight?.Persist(commit);
             commit.WithEconomy(familyEconomy);
             _ = await _roles.CommitAsync(commit, familyEconomy.CommandKind,
-                results => CommitAppliedProgress());
+                results => CommitStoredProgress(commit, itemReceipt, results));
         }
         else
         {
@@ -503,6 +497,14 @@ public sealed partial class CharacterService
             if (nextDailyState != null) session.Daily = nextDailyState;
             cardSight?.Apply();
             committed?.Invoke();
+        }
+
+        // The session takes the revision and item guids storage now holds, as a plain save does.
+        void CommitStoredProgress(RoleItemPlanBuilder commit, int itemReceipt, object[] results)
+        {
+            staged.SourceRevision = commit.CommittedVector(session.Role.Id, "progress");
+            ItemSnapshotWritePlan.ApplyGuids(items, (long[])results[itemReceipt]);
+            CommitAppliedProgress();
         }
 
         void LogEconomyException(Exception error) =>
