@@ -11,11 +11,8 @@ public class HooksHostTests
 {
     internal static string Host(string gameDir, string? login = null, params string[] args)
     {
-        string root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "LansaNix.slnx"))) root = Path.GetDirectoryName(root)!;
-        string configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent!.Name;
         var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = gameDir };
-        start.ArgumentList.Add(Path.Combine(root, "stubs/HooksHost/bin", configuration, "net10.0/HooksHost.dll"));
+        start.ArgumentList.Add(Path.Combine(ServerFixture.Root, "stubs/HooksHost/bin", ServerFixture.Configuration, "net10.0/HooksHost.dll"));
         start.ArgumentList.Add(gameDir);
         foreach (string arg in args) start.ArgumentList.Add(arg);
         if (login != null) start.Environment["LANSANIX_TEST_LOGIN"] = login;

@@ -17,6 +17,8 @@ public sealed class ServerFixture : IDisposable
     public const string Gm = "gm", OperatorToken = "operator-token-for-tests-0123456789";
 
     public static readonly string Root = FindRoot();
+    /// <summary>The build configuration these tests run from (Debug, Release): the stand-ins' builds are in its folder.</summary>
+    public static readonly string Configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent!.Name;
     public string DataDir { get; } = Directory.CreateTempSubdirectory("lansanix-server-").FullName;
     public int HttpPort { get; } = FreePort();
     public int MicroPort { get; } = FreePort();

@@ -113,7 +113,7 @@ public sealed class SetupTests : IDisposable, IUiSink
     {
         using StandInGame game = new(whole: true);
         string launcher = Path.Combine(LansaNix.Tests.Server.ServerFixture.Root, "007_LansaNix", "bin",
-            new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent!.Name, "net10.0", "LansaNix");
+            LansaNix.Tests.Server.ServerFixture.Configuration, "net10.0", "LansaNix");
         int[] ports = [.. Enumerable.Range(0, 3).Select(_ => LansaNix.Tests.Server.ServerFixture.FreePort())];
         ProcessStartInfo start = new(launcher) { RedirectStandardOutput = true, RedirectStandardInput = true };
         foreach (string arg in new[] { "start", "--client", game.Dir, "--home", _home, "--yes", "--no-panel",

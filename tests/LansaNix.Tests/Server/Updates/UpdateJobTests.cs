@@ -42,9 +42,8 @@ public sealed class UpdateJobTests
         File.WriteAllText(Path.Combine(install, platform.ToolFile), "tool 1");
 
         var api = $"http://127.0.0.1:{ServerFixture.FreePort()}";
-        var configuration = new DirectoryInfo(Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory)).Parent!.Name;
         using var releases = Process.Start(new ProcessStartInfo("dotnet",
-            [Path.Combine(ServerFixture.Root, "stubs/GitHubReleases/bin", configuration, "net10.0/GitHubReleases.dll"), "--urls", api, "--root", Path.Combine(dir, "feed")])
+            [Path.Combine(ServerFixture.Root, "stubs/GitHubReleases/bin", ServerFixture.Configuration, "net10.0/GitHubReleases.dll"), "--urls", api, "--root", Path.Combine(dir, "feed")])
             { RedirectStandardOutput = true })!;
         using (var http = new HttpClient())
             for (var i = 0; i < 100; i++)
