@@ -103,6 +103,9 @@ public sealed class ServerFixture : IDisposable
         [.. frames.Where(f => f.GetProperty("dir").GetString() != "c2s" && f.GetProperty("id").ValueKind == JsonValueKind.Number
             && f.GetProperty("id").GetInt32() == id).Select(f => f.GetProperty("body"))];
 
+    /// <summary>A reply's result code (protobuf JSON leaves out a zero).</summary>
+    public static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
+
     public void Dispose()
     {
         if (!_server.HasExited) _server.Kill(entireProcessTree: true);

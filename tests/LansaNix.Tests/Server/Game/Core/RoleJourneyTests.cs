@@ -3,6 +3,7 @@ using System.Text.Json;
 using LansaNix.Tests.Server.Game.Economy;
 using LansaNix.Tests.Server.Host;
 using Romsg;
+using static LansaNix.Tests.Server.ServerFixture;
 
 namespace LansaNix.Tests.Server.Game.Core;
 
@@ -23,8 +24,6 @@ public sealed class RoleJourneyTests(ServerFixture server)
         $$"""{"pos":{"x":{{x}},"z":{{z}}},"speedRate":1,"bStop":{{(stop ? "true" : "false")}}}""");
 
     private static string Cast(long target, int skill = 100101) => $$"""{"skillId":{{skill}},"targetId":{{target}}}""";
-
-    private static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
 
     private static IEnumerable<JsonElement> Seen(List<JsonElement> frames) =>
         ServerFixture.Replies(frames, 31037).SelectMany(v => v.TryGetProperty("bases", out var b) ? b.EnumerateArray() : []);

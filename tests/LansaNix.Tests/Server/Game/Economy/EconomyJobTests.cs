@@ -1,5 +1,6 @@
 using System.Text.Json;
 using LansaNix.Tests.Server.Host;
+using static LansaNix.Tests.Server.ServerFixture;
 
 namespace LansaNix.Tests.Server.Game.Economy;
 
@@ -35,8 +36,6 @@ public sealed class EconomyJobTests(ServerFixture server)
         var sync = await client.ReplyAsync(5009, b => Walk(b).Any(e => Held(e, entry)));
         return Walk(sync).First(e => Held(e, entry)).GetProperty("itemGuid").GetString()!;
     }
-
-    private static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
 
     [Fact]
     public async Task A_role_gets_uses_equips_refines_and_lists_items_and_a_second_role_buys_at_the_exchange_auction_shop_and_stall()

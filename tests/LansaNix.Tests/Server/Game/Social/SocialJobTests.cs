@@ -2,6 +2,7 @@ using System.Text.Json;
 using Google.Protobuf;
 using LansaNix.Tests.Server.Host;
 using Tencent.IM;
+using static LansaNix.Tests.Server.ServerFixture;
 
 namespace LansaNix.Tests.Server.Game.Social;
 
@@ -21,8 +22,6 @@ public sealed class SocialJobTests(ServerFixture server)
 
     /// <summary>A message the stand-in's table does not name, as its raw body.</summary>
     private static string Raw(IMessage message) => JsonSerializer.Serialize(Convert.ToBase64String(message.ToByteArray()));
-
-    private static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
 
     [Fact]
     public async Task Two_players_chat_team_up_found_a_guild_share_a_tavern_room_and_an_adventure_group_and_get_the_guild_letter()

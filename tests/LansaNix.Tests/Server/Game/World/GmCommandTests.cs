@@ -1,6 +1,6 @@
 using System.Text.Json;
 using Google.Protobuf;
-using static LansaNix.Tests.Server.Game.World.WorldJobTests;
+using static LansaNix.Tests.Server.ServerFixture;
 
 namespace LansaNix.Tests.Server.Game.World;
 

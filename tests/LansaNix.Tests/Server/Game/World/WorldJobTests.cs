@@ -1,4 +1,5 @@
 using System.Text.Json;
+using static LansaNix.Tests.Server.ServerFixture;
 
 namespace LansaNix.Tests.Server.Game.World;
 
@@ -11,8 +12,6 @@ namespace LansaNix.Tests.Server.Game.World;
 public sealed class WorldJobTests(ServerFixture server)
 {
     private const string Town = "10111", Cave = "5000101";
-
-    internal static int Result(JsonElement reply) => reply.TryGetProperty("result", out var r) ? r.GetInt32() : 0;
 
     [Fact]
     public async Task A_role_accepts_and_delivers_a_quest_and_cannot_take_it_again_or_an_unknown_one()
