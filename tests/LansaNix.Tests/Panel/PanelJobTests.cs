@@ -1,9 +1,9 @@
-using System.Diagnostics;
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using LansaNix.Panel;
 using LansaNix.Tests.Server;
+using LansaNix.Tests.Server.Host;
 
 namespace LansaNix.Tests.Panel;
 
@@ -226,60 +226,17 @@ public sealed class PanelJobTests(ServerFixture server)
         Assert.Equal(HttpStatusCode.NotFound, (await admin.PostAsync($"/api/admin/broadcasts/{broadcast}/cancel")).Status);
     }
 
-    /// <summary>The stand-in client signed in, sending what the test writes (one message a line).</summary>
-    private sealed class InGame : IAsyncDisposable
+    /// <summary>Makes a character and enters the game with it, confirming its scene as the game does once the
+    /// map is loaded.</summary>
+    private static async Task<long> EnterAsync(LiveClient game, string name)
     {
-        private readonly Process _client;
-        private readonly List<JsonElement> _frames = [];
-        private readonly Task _reading;
-
-        public InGame(ServerFixture server, string account)
-        {
-            var start = new ProcessStartInfo(Path.Combine(ServerFixture.Root, "stubs", "game", "ro3"))
-            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            foreach (string arg in new[] { "--server", server.Http, "--account", account, "--password", "pw-" + account,
-                "--wait", "500", "-" })
-                start.ArgumentList.Add(arg);
-            _client = Process.Start(start)!;
-            _ = _client.StandardError.ReadToEndAsync();
-            _reading = Task.Run(async () =>
-            {
-                while (await _client.StandardOutput.ReadLineAsync() is { } line)
-                    lock (_frames) _frames.Add(JsonDocument.Parse(line).RootElement.Clone());
-            });
-        }
-
-        /// <summary>The first frame the server sent with this id, waited for.</summary>
-        public async Task<JsonElement> ReplyAsync(int id)
-        {
-            for (var i = 0; i < 200; i++, await Task.Delay(50))
-                lock (_frames)
-                    if (ServerFixture.Replies(_frames, id) is [var body, ..]) return body;
-            throw new TimeoutException($"No reply {id}.");
-        }
-
-        public async Task SendAsync(int id, string json) => await _client.StandardInput.WriteLineAsync($"{id} {json}");
-
-        /// <summary>Makes a character and enters the game with it, confirming its scene as the game does once the
-        /// map is loaded.</summary>
-        public async Task<long> EnterAsync(string name)
-        {
-            await SendAsync(1006, $$"""{"roleName":"{{name}}","career":1000,"sex":1}""");
-            var id = (await ReplyAsync(1006)).GetProperty("roleBaseInfo").GetProperty("id").GetString();
-            await SendAsync(1007, $$"""{"id":"{{id}}"}""");
-            var scene = (await ReplyAsync(70010)).GetProperty("sceneID").GetString();
-            await SendAsync(30005, $$"""{"sceneId":"{{scene}}"}""");
-            await ReplyAsync(30005);
-            return long.Parse(id!);
-        }
-
-        public async ValueTask DisposeAsync()
-        {
-            _client.StandardInput.Close();
-            if (!_client.WaitForExit(20_000)) _client.Kill();
-            await _reading;
-            _client.Dispose();
-        }
+        game.Send("1006", $$"""{"roleName":"{{name}}","career":1000,"sex":1}""");
+        var id = (await game.ReplyAsync(1006)).GetProperty("roleBaseInfo").GetProperty("id").GetString();
+        game.Send("1007", $$"""{"id":"{{id}}"}""");
+        var scene = (await game.ReplyAsync(70010)).GetProperty("sceneID").GetString();
+        game.Send("30005", $$"""{"sceneId":"{{scene}}"}""");
+        await game.ReplyAsync(30005);
+        return long.Parse(id!);
     }
 
     [Fact]
@@ -287,8 +244,8 @@ public sealed class PanelJobTests(ServerFixture server)
     {
         using var admin = await AdminAsync();
         using var visitor = new Browser(server);
-        await using var game = new InGame(server, "panelingame");
-        long id = await game.EnterAsync("Ingame");
+        using var game = new LiveClient(server, "panelingame");
+        long id = await EnterAsync(game, "Ingame");
 
         // The account behind a character is shown to staff only; the list is cached for five seconds.
         JsonElement seen = default;
@@ -298,7 +255,7 @@ public sealed class PanelJobTests(ServerFixture server)
         Assert.Contains((await admin.GetAsync("/api/online")).Body.GetProperty("characters").EnumerateArray(),
             c => c.GetProperty("account").GetString() == "panelingame");
 
-        await game.SendAsync(77013, '"' + Convert.ToBase64String("The door in Town is stuck"u8) + '"');
+        game.Send("77013", '"' + Convert.ToBase64String("The door in Town is stuck"u8) + '"');
         await game.ReplyAsync(83270);
         long report = (await admin.GetAsync("/api/admin/reports")).Body.GetProperty("reports").EnumerateArray()
             .Single(r => r.GetProperty("text").GetString() == "The door in Town is stuck").GetProperty("id").GetInt64();
