@@ -1,5 +1,6 @@
 using System.Text.Json;
 using Google.Protobuf;
+using LansaNix.Tests.Server.Game.World;
 using LansaNix.Tests.Server.Host;
 using Tencent.IM;
 using static LansaNix.Tests.Server.ServerFixture;
@@ -33,8 +34,7 @@ public sealed class SocialJobTests(ServerFixture server)
         using var b = clients[1];
 
         // A private line through the IM tunnel (send-text command 3) is pushed to the partner (new-text command 4).
-        a.Send("77010", JsonSerializer.Serialize(Convert.ToBase64String([.. BitConverter.GetBytes(3u), .. BitConverter.GetBytes(0u),
-            .. new SendTextChatMessageRequest { ReceiveId = beta, ChatType = 1, Content = "Hello Beta" }.ToByteArray()])));
+        a.Send("77010", GmCommandTests.Chat("Hello Beta", beta, chatType: 1));
         var pushed = Convert.FromBase64String((await b.FrameAsync(f => f.GetProperty("id").ValueKind == JsonValueKind.Number
             && f.GetProperty("id").GetInt32() == 77011 && Convert.FromBase64String(f.GetProperty("body").GetString()!)[0] == 4)).GetProperty("body").GetString()!);
         var line = NotifyNewTextChatMessage.Parser.ParseFrom(pushed.AsSpan(8)).Msg;

@@ -13,9 +13,9 @@ namespace LansaNix.Tests.Server.Game.World;
 public sealed class GmCommandTests(ServerFixture server)
 {
     /// <summary>A chat line as the client's IM tunnel carries it: the send-text command, no error, the request.</summary>
-    private static string Chat(string line) => JsonSerializer.Serialize(Convert.ToBase64String(
+    internal static string Chat(string line, string receiver = "1", uint chatType = 2) => JsonSerializer.Serialize(Convert.ToBase64String(
         [.. BitConverter.GetBytes(3u), .. BitConverter.GetBytes(0u),
-         .. new Tencent.IM.SendTextChatMessageRequest { ReceiveId = "1", ChatType = 2, Content = line }.ToByteArray()]));
+         .. new Tencent.IM.SendTextChatMessageRequest { ReceiveId = receiver, ChatType = chatType, Content = line }.ToByteArray()]));
 
     private static List<string> Notices(List<JsonElement> frames) =>
         [.. ServerFixture.Replies(frames, 83270).Select(n => n.GetProperty("content").GetString()!)];
