@@ -25,7 +25,8 @@ public sealed class RoleJourneyTests(ServerFixture server)
 
     private static string Cast(long target, int skill = 100101) => $$"""{"skillId":{{skill}},"targetId":{{target}}}""";
 
-    private static IEnumerable<JsonElement> Seen(List<JsonElement> frames) =>
+    /// <summary>The entities the server showed the role.</summary>
+    internal static IEnumerable<JsonElement> Seen(List<JsonElement> frames) =>
         ServerFixture.Replies(frames, 31037).SelectMany(v => v.TryGetProperty("bases", out var b) ? b.EnumerateArray() : []);
 
     [Fact]

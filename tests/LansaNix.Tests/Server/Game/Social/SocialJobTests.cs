@@ -1,5 +1,6 @@
 using System.Text.Json;
 using Google.Protobuf;
+using LansaNix.Tests.Server.Game.Core;
 using LansaNix.Tests.Server.Game.World;
 using LansaNix.Tests.Server.Host;
 using Tencent.IM;
@@ -16,7 +17,7 @@ public sealed class SocialJobTests(ServerFixture server)
     /// <summary>Signed in with the role, on its map once loaded, as the game does.</summary>
     private async Task<LiveClient> EnterAsync(string account, string role)
     {
-        var client = new LiveClient(server, account, "1007", $$"""{"id":"{{role}}"}""", "30005", """{"sceneId":"10111"}""");
+        var client = new LiveClient(server, account, RoleJourneyTests.Enter(role));
         await client.ReplyAsync(30005);
         return client;
     }

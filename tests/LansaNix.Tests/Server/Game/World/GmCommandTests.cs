@@ -1,5 +1,6 @@
 using System.Text.Json;
 using Google.Protobuf;
+using static LansaNix.Tests.Server.Game.Core.RoleJourneyTests;
 using static LansaNix.Tests.Server.ServerFixture;
 
 namespace LansaNix.Tests.Server.Game.World;
@@ -27,11 +28,11 @@ public sealed class GmCommandTests(ServerFixture server)
     public async Task A_gm_gives_an_item_sets_the_level_warps_and_fells_the_field_mvp_in_chat_the_panel_and_the_transmit()
     {
         string id = await server.CreateRoleAsync(ServerFixture.Gm, "Gamemaster");
-        var (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10111}""",
+        var (exit, frames) = await server.ClientAsync(ServerFixture.Gm, [.. Enter(id),
             "77010", Chat("!item 1000000 3"), "77010", Chat("!lvl 5"), "77010", Chat("!warp"), "77010", Chat("!nosuch"),
             "77010", Chat("!warp 10211"),
             "30300", """{"gmType":"GmOpAddItem","paramString":"1000000,2"}""", "30300", """{"gmType":"GmOpAddItem","paramString":"red"}""",
-            "1031", """{"data":"!zeny 500"}""", "30310", "{}");
+            "1031", """{"data":"!zeny 500"}""", "30310", "{}"]);
         Assert.Equal(0, exit);
         var notices = Notices(frames);
         Assert.Equal(["+3 Red Potion (1000000)", "Base level 5, job level 1.", "Usage: !warp <sceneEntry> [x z]"], notices[..3]);
@@ -43,19 +44,18 @@ public sealed class GmCommandTests(ServerFixture server)
         Assert.Equal(28, Result(ServerFixture.Replies(frames, 30310).Single()));
 
         // The role comes back at its new level, on the map it was warped to, where the meadow's MVP (MVPConfig 1) lives.
-        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, "1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10211}""",
-            "1031", """{"data":"!mvp goto 1"}""", "30005", """{"sceneId":10211}""", "43009", "{}");
+        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, [.. Enter(id, Meadow),
+            "1031", """{"data":"!mvp goto 1"}""", "30005", """{"sceneId":10211}""", "43009", "{}"]);
         Assert.Equal(0, exit);
         Assert.Equal(5, ServerFixture.Replies(frames, 1007).Single().GetProperty("roleAssets").GetProperty("basicInfo").GetProperty("level").GetInt32());
         Assert.Equal("10211", ServerFixture.Replies(frames, 70010)[0].GetProperty("sceneEntry").GetString());
         Assert.Equal(["Warped next to MVP 1"], Notices(frames));
         Assert.Equal("MVP_STATE_BORN", ServerFixture.Replies(frames, 43009).Single().GetProperty("infos")[0].GetProperty("state").GetString());
-        string mvp = ServerFixture.Replies(frames, 31037).SelectMany(v => v.TryGetProperty("bases", out var b) ? b.EnumerateArray() : [])
-            .First(e => e.GetProperty("entityTemplateID").GetString() == "20004").GetProperty("uuid").GetString()!;
+        string mvp = Seen(frames).First(e => e.GetProperty("entityTemplateID").GetString() == "20004").GetProperty("uuid").GetString()!;
 
         // Brought to 1 HP, it falls to a blow (three are cast, as one may miss); the GM is the last hitter, its death is
         // reported, and it waits to be reborn.
-        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, ["1007", $$"""{"id":"{{id}}"}""", "30005", """{"sceneId":10211}""",
+        (exit, frames) = await server.ClientAsync(ServerFixture.Gm, [.. Enter(id, Meadow),
             "1031", """{"data":"!mvp weaken 1"}""", .. Enumerable.Repeat(new[] { "31102", $$"""{"skillId":100101,"targetId":{{mvp}}}""" }, 3).SelectMany(m => m),
             "43012", """{"cfgId":1}""",
             "1031", """{"data":"!mvp where"}""", "1031", """{"data":"!mvp weaken 1"}"""]);

@@ -1,5 +1,6 @@
 using System.Text.Json;
 using static LansaNix.Tests.Server.ServerFixture;
+using static LansaNix.Tests.Server.Game.Core.RoleJourneyTests;
 
 namespace LansaNix.Tests.Server.Game.World;
 
@@ -11,7 +12,7 @@ namespace LansaNix.Tests.Server.Game.World;
 [Collection("server")]
 public sealed class WorldJobTests(ServerFixture server)
 {
-    private const string Town = "10111", Cave = "5000101";
+    private const string Cave = "5000101";
 
     [Fact]
     public async Task A_role_accepts_and_delivers_a_quest_and_cannot_take_it_again_or_an_unknown_one()
@@ -31,16 +32,15 @@ public sealed class WorldJobTests(ServerFixture server)
     public async Task A_role_enters_the_slime_cave_meets_its_monster_and_leaves_and_cannot_enter_again_while_loading()
     {
         string id = await server.CreateRoleAsync("world-cave", "Delver");
-        var (exit, frames) = await server.ClientAsync("world-cave", "1007", $$"""{"id":"{{id}}"}""", "30005", $$"""{"sceneId":{{Town}}}""",
+        var (exit, frames) = await server.ClientAsync("world-cave", [.. Enter(id),
             "30400", $$"""{"sceneEntry":{{Cave}}}""", "30400", $$"""{"sceneEntry":{{Cave}}}""", "30005", $$"""{"sceneId":{{Cave}}}""",
-            "30402", "{}");
+            "30402", "{}"]);
         Assert.Equal(0, exit);
         // 284: the role is still loading the cave.
         Assert.Equal([0, 284], ServerFixture.Replies(frames, 30400).Select(Result));
         Assert.Equal([Town, Cave, Town], ServerFixture.Replies(frames, 70010).Select(s => s.GetProperty("sceneEntry").GetString()));
         Assert.All(ServerFixture.Replies(frames, 30401), info => Assert.Equal(Cave, info.GetProperty("dungeonEntry").GetString()));
-        Assert.Contains(ServerFixture.Replies(frames, 31037), view => view.TryGetProperty("bases", out var bases)
-            && bases.EnumerateArray().Any(b => b.GetProperty("entityTemplateID").GetString() == "20003"));
+        Assert.Contains(Seen(frames), b => b.GetProperty("entityTemplateID").GetString() == "20003");
         Assert.Equal(0, Result(ServerFixture.Replies(frames, 30402).Single()));
     }
 
