@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using LansaNix.Patcher;
 using LansaNix.Tests.Patcher;
+using LansaNix.Tests.Server;
 
 namespace LansaNix.Tests.NorneLin;
 
@@ -8,13 +9,7 @@ namespace LansaNix.Tests.NorneLin;
 [System.Runtime.Versioning.UnsupportedOSPlatform("windows")]
 public class NorneLinTests
 {
-    static string Exe()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        var configuration = dir.Parent!.Name;
-        while (!File.Exists(Path.Combine(dir.FullName, "LansaNix.slnx"))) dir = dir.Parent!;
-        return Path.Combine(dir.FullName, "006_NorneLin", "bin", configuration, "net48", "NorneLin.exe");
-    }
+    static string Exe() => Path.Combine(ServerFixture.Root, "006_NorneLin", "bin", ServerFixture.Configuration, "net48", "NorneLin.exe");
 
     /// <summary>
     /// Serves a manifest of (path, sha256) pairs, runs NorneLin on its own Xvfb display, and returns
