@@ -14,9 +14,7 @@ public sealed class StandInGame : IDisposable
 
     public StandInGame(bool whole = false)
     {
-        string root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "LansaNix.slnx"))) root = Path.GetDirectoryName(root)!;
-        string from = Path.Combine(root, "stubs/game", whole ? "" : "ro3_Data/Managed");
+        string from = Path.Combine(LansaNix.Tests.Server.ServerFixture.Root, "stubs/game", whole ? "" : "ro3_Data/Managed");
         foreach (string file in Directory.GetFiles(from, whole ? "*" : "*.dll", SearchOption.AllDirectories))
         {
             string to = Path.Combine(whole ? Dir : Managed, Path.GetRelativePath(from, file));

@@ -10,15 +10,7 @@ public sealed class GameDataExportTests : IDisposable
     public void Dispose() => Directory.Delete(_temp, true);
 
     /// <summary>The stand-in game folder under stubs/.</summary>
-    internal static string StandIn
-    {
-        get
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "LansaNix.slnx"))) dir = dir.Parent!;
-            return Path.Combine(dir.FullName, "stubs", "game");
-        }
-    }
+    internal static string StandIn => Path.Combine(LansaNix.Tests.Server.ServerFixture.Root, "stubs", "game");
 
     /// <summary>A copy of the stand-in game's data to change.</summary>
     private string CopyOfStandIn()
