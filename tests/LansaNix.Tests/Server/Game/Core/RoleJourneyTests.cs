@@ -23,7 +23,7 @@ public sealed class RoleJourneyTests(ServerFixture server)
     private static string Walk(float x, float z, bool stop = false) => string.Create(CultureInfo.InvariantCulture,
         $$"""{"pos":{"x":{{x}},"z":{{z}}},"speedRate":1,"bStop":{{(stop ? "true" : "false")}}}""");
 
-    private static string Cast(long target, int skill = 100101) => $$"""{"skillId":{{skill}},"targetId":{{target}}}""";
+    internal static string Cast(long target, int skill = 100101) => $$"""{"skillId":{{skill}},"targetId":{{target}}}""";
 
     /// <summary>The entities the server showed the role.</summary>
     internal static IEnumerable<JsonElement> Seen(List<JsonElement> frames) =>

@@ -56,7 +56,7 @@ public sealed class GmCommandTests(ServerFixture server)
         // Brought to 1 HP, it falls to a blow (three are cast, as one may miss); the GM is the last hitter, its death is
         // reported, and it waits to be reborn.
         (exit, frames) = await server.ClientAsync(ServerFixture.Gm, [.. Enter(id, Meadow),
-            "1031", """{"data":"!mvp weaken 1"}""", .. Enumerable.Repeat(new[] { "31102", $$"""{"skillId":100101,"targetId":{{mvp}}}""" }, 3).SelectMany(m => m),
+            "1031", """{"data":"!mvp weaken 1"}""", .. Enumerable.Repeat(new[] { "31102", Cast(long.Parse(mvp)) }, 3).SelectMany(m => m),
             "43012", """{"cfgId":1}""",
             "1031", """{"data":"!mvp where"}""", "1031", """{"data":"!mvp weaken 1"}"""]);
         Assert.Equal(0, exit);
