@@ -3,6 +3,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using LansaNix.Panel;
 using LansaNix.Tests.Server;
+using LansaNix.Tests.Server.Game.Core;
 using LansaNix.Tests.Server.Host;
 
 namespace LansaNix.Tests.Panel;
@@ -226,26 +227,14 @@ public sealed class PanelJobTests(ServerFixture server)
         Assert.Equal(HttpStatusCode.NotFound, (await admin.PostAsync($"/api/admin/broadcasts/{broadcast}/cancel")).Status);
     }
 
-    /// <summary>Makes a character and enters the game with it, confirming its scene as the game does once the
-    /// map is loaded.</summary>
-    private static async Task<long> EnterAsync(LiveClient game, string name)
-    {
-        game.Send("1006", $$"""{"roleName":"{{name}}","career":1000,"sex":1}""");
-        var id = (await game.ReplyAsync(1006)).GetProperty("roleBaseInfo").GetProperty("id").GetString();
-        game.Send("1007", $$"""{"id":"{{id}}"}""");
-        var scene = (await game.ReplyAsync(70010)).GetProperty("sceneID").GetString();
-        game.Send("30005", $$"""{"sceneId":"{{scene}}"}""");
-        await game.ReplyAsync(30005);
-        return long.Parse(id!);
-    }
-
     [Fact]
     public async Task A_character_in_the_game_is_online_reports_and_is_given_items_moved_told_and_kicked()
     {
         using var admin = await AdminAsync();
         using var visitor = new Browser(server);
-        using var game = new LiveClient(server, "panelingame");
-        long id = await EnterAsync(game, "Ingame");
+        string id = await server.CreateRoleAsync("panelingame", "Ingame");
+        using var game = new LiveClient(server, "panelingame", RoleJourneyTests.Enter(id));
+        await game.ReplyAsync(30005);
 
         // The account behind a character is shown to staff only; the list is cached for five seconds.
         JsonElement seen = default;
