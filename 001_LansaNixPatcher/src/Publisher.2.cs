@@ -84,6 +84,11 @@ public static class Publisher
                     item.Ref.StoredSize = compressed.Length;
                     Interlocked.Add(ref newBytes, compressed.Length);
                 }
+                catch (Exception e)
+                {
+                    queue.Writer.TryComplete(e);
+                    throw;
+                }
                 finally
                 {
                     ArrayPool<byte>.Shared.Return(item.Bytes);
