@@ -75,7 +75,7 @@ internal sealed class RoleDailyAwardPlan:DbPlan
         using var command=DbSql.Command(db,tx,
             """
             UPDATE role SET daily=$daily,tasks=COALESCE($tasks,tasks),career=$career,level=$level,job_level=$jobLevel,
-                exp=$exp,job_exp=$jobExp,currency=$currency
+                exp=$exp,job_exp=$jobExp,currency=$currency,stats=$stats,skills=$skills,skill_bar=$skillBar
             WHERE id=$id AND daily=$previous AND ($tasks IS NULL OR tasks IS $previousTasks)
             """);
         command.Parameters.AddWithValue("$daily",_daily);
@@ -89,6 +89,9 @@ internal sealed class RoleDailyAwardPlan:DbPlan
         command.Parameters.AddWithValue("$exp",_progress.Exp);
         command.Parameters.AddWithValue("$jobExp",_progress.JobExp);
         command.Parameters.AddWithValue("$currency",_progress.Currency);
+        command.Parameters.AddWithValue("$stats",_progress.Stats);
+        command.Parameters.AddWithValue("$skills",_progress.Skills);
+        command.Parameters.AddWithValue("$skillBar",_progress.SkillBar);
         command.Parameters.AddWithValue("$id",_id);
         // A daily or tasks mismatch updates no row and is reported as a retryable conflict.
         if(command.ExecuteNonQuery()!=1)throw new RolePlanConflictException();
