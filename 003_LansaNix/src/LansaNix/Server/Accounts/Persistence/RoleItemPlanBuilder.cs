@@ -461,7 +461,8 @@ public sealed class RoleItemPlanBuilder
             catch (EconomyOperationConflictException) { throw; }
             catch (Exception unknown)
             {
-                // Unlike the escrow path, this path throws without flagging owner recovery.
+                // As on the escrow path, owner recovery is flagged before throwing.
+                accounts.RequireOwnerRecovery(plan, envelope?.OperationId ?? _economy!.OperationId);
                 throw new EconomyOutcomeUnknownException(envelope?.OperationId ?? _economy!.OperationId, original, unknown);
             }
             if (resolved is null) throw;
