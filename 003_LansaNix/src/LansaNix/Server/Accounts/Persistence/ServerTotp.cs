@@ -99,7 +99,7 @@ internal sealed class TotpWritePlan : DbPlan<bool>
                 TotpWriteKind.Begin => "INSERT INTO account_totp(account,secret,enabled,last_step,recovery,created_utc) VALUES($account,$secret,0,0,'',$now) ON CONFLICT(account) DO UPDATE SET secret=$secret, created_utc=$now WHERE enabled=0",
                 TotpWriteKind.Enable => "UPDATE account_totp SET enabled=1, last_step=$step, recovery=$recovery WHERE account=$account AND enabled=0",
                 TotpWriteKind.Use => "UPDATE account_totp SET last_step=$step WHERE account=$account AND enabled=1 AND last_step<$step",
-                TotpWriteKind.UseRecovery => "UPDATE account_totp SET recovery=TRIM(REPLACE(','||recovery||',',','||$recovery||',',','),',') WHERE account=$account AND enabled=1 AND instr(','||recovery||',',','||$recovery||',')>0",
+                TotpWriteKind.UseRecovery => "UPDATE account_totp SET recovery=TRIM(REPLACE(','||recovery||',',','||$recovery||',',','),',') WHERE account=$account AND enabled=1 AND $recovery<>'' AND instr(','||recovery||',',','||$recovery||',')>0",
                 TotpWriteKind.ReplaceRecovery => "UPDATE account_totp SET recovery=$recovery WHERE account=$account AND enabled=1",
                 _ => "DELETE FROM account_totp WHERE account=$account",
             });
