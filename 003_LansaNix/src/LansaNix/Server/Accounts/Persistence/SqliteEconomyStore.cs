@@ -29,8 +29,8 @@ internal static class ReceiptBlobs
         IsCompacted(storedPayload) || storedPayload.AsSpan().SequenceEqual(payload);
 
     /// <summary>
-    /// A compacted receipt keeps an empty outcome, so only an empty expected-outcome check passes;
-    /// otherwise the bytes must match exactly.
+    /// A compacted receipt keeps an empty outcome and no bytes to compare, so it matches any
+    /// expected outcome while its stored outcome is empty; otherwise the bytes must match exactly.
     /// </summary>
     internal static bool SameOutcome(byte[] storedOutcome, byte[] storedPayload, byte[] expected) =>
         IsCompacted(storedPayload) ? storedOutcome.Length == 0 : storedOutcome.AsSpan().SequenceEqual(expected);
