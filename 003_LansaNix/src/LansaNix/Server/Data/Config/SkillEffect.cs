@@ -48,7 +48,9 @@ public readonly record struct SkillEffectData(JsonElement Row)
     /// <summary>m_kWarningRange.m_fDuration in seconds, 0 when missing; null without a warning range.</summary>
     public static double? WarningSeconds(JsonElement row) =>
         row.TryGetProperty("m_kPoint", out var point) &&
-        point.TryGetProperty("m_kWarningRange", out var warning)
+        point.ValueKind == JsonValueKind.Object &&
+        point.TryGetProperty("m_kWarningRange", out var warning) &&
+        warning.ValueKind == JsonValueKind.Object
             ? warning.TryGetProperty("m_fDuration", out var duration) &&
               duration.TryGetDouble(out var seconds)
                 ? seconds
