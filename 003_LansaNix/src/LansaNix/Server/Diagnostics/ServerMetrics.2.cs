@@ -216,9 +216,10 @@ public sealed class ServerMetrics : IDisposable
             commits = Volatile.Read(in x.Value.Commits), loopCommits = Volatile.Read(in x.Value.LoopCommits),
             threads = x.Value.Threads.ToDictionary(t => t.Key, t => Volatile.Read(in t.Value.Count)),
         });
-        // This converts Stopwatch ticks to milliseconds, so despite its name the figure is busy
-        // milliseconds. For example, 2 × Frequency ticks gives 2000.
-        double busyPercent = Volatile.Read(in e.BusyTicks) * 1000.0 / Stopwatch.Frequency;
+        // This converts Stopwatch ticks to busy seconds, and the percent is their share of the
+        // epoch's elapsed time. For example, 2 × Frequency ticks gives 2 busy seconds.
+        double busySeconds = Volatile.Read(in e.BusyTicks) / (double)Stopwatch.Frequency;
+        double busyPercent = busySeconds * 100.0 / Math.Max(seconds, .001);
         var report = new
         { schema = 1, epoch = e.Id, capturedUtc = DateTimeOffset.UtcNow, durationSeconds = seconds,
           note = "Cumulative epoch counters; database.routedAccess is cumulative for the AccountStore lifetime and requires start/end subtraction. Histogram buckets are disjoint upper bounds; snapshots are weakly consistent. Wire replies cover the first same-id response on the originating connection, after a full socket send. Egress gauges include the frame currently being sent and are lifetime gauges. DB commitStatementMs includes the statement causing an implicit commit, not only fsync. Sessions are the game loop's census, taken once a second (sessions.capturedUtc).",
@@ -228,7 +229,7 @@ public sealed class ServerMetrics : IDisposable
                   outstanding = Volatile.Read(in _loopOutstanding), rejected = Volatile.Read(in _loopRejected),
                   drainFailed = Volatile.Read(in _loopDrainFailed) != 0 },
               ticks = tick.Count, hz = tick.Count / Math.Max(seconds, .001),
-              busyPercent, busySeconds = busyPercent / Math.Max(seconds * 1000, 1),
+              busyPercent, busySeconds,
               overruns = Volatile.Read(in e.Overruns), tickMs = tick, cadenceMs = e.CadenceMs.Snapshot(),
               queueLength = e.QueueLength.Snapshot(), queueLengthCurrent = Volatile.Read(in e.QueueLengthCurrent),
               queueAgeMs = e.QueueAgeMs.Snapshot(), itemMs = e.ItemDurationMs.Snapshot(), itemsPerTick = e.ItemsPerTick.Snapshot(),
