@@ -116,10 +116,8 @@ public static partial class EconomyLedgerReader
                 leg.Location.Compartment ==
                 EconomyCompartment.Recovery,
             EconomyReason.MailArrival or EconomyReason.MailSend =>
-                leg.Location.Compartment ==
-                EconomyCompartment.Stall &&
-                leg.Location.Owner.Kind ==
-                EconomyOwnerKind.System,
+                leg.Location.Compartment is EconomyCompartment
+                    .Mail or EconomyCompartment.LegacyMail,
             _ => true
         };
 
