@@ -277,13 +277,13 @@ public sealed class ActivityClock(GameData data, SeasonService seasons, TimeProv
     /// saving changes.
     /// </summary>
     long ToUnix(DateTime local) => new DateTimeOffset(DateTime.SpecifyKind(local, DateTimeKind.Unspecified), _clock.LocalTimeZone.GetUtcOffset(local)).ToUnixTimeSeconds();
-    // WEEK cells start on the local Monday of the current week; the other units
+    // WEEK cells start on the first local Monday at or after the start; the other units
     // round up to the next local month, day or hour.
     long Ceiling(long timestamp, string unit, long now)
     {
         if (unit == "Week")
         {
-            var local = Local(now).DateTime;
+            var local = Local(timestamp).DateTime;
             // DayOfWeek counts Sunday as 0; shifting by 6 modulo 7 makes Monday 0, e.g. Wednesday
             // gives 2, so the Monday is two days back.
             var monday = ToUnix(local.Date) - ((int)local.DayOfWeek + 6) % 7 * 86400;
