@@ -172,7 +172,7 @@ public sealed partial class AuctionService : IHostedService
         {
             _log.LogError(exception,
                 "Auction prebuy count for {Role} failed (committed before the failure: {Committed})",
-                s.Role.Id, committedResult.HasValue);
+                requestRole, committedResult.HasValue);
             // A failure after commit still reports the committed result, so the client is not told
             // the change failed. The value 24 is returned only when nothing was committed.
             return committedResult ?? 24;
