@@ -711,11 +711,16 @@ public sealed partial class CasualBattleService : IGameTicker
         // Code 801 covers a player not in a live match and a supply already gone or taken.
         int code = claimed is null || !claimed.Arena.Supplies.TryGetValue(req.NpcUid, out var unit)
             ? 801 : PickupError(s, claimed, unit, req);
+        SupplyUnit? picked = code == 0 ? claimed!.Arena.Supplies[req.NpcUid] : null;
+        if (picked is not null)
+        {
+            picked.Taken = true;
+        }
         await s.SendGameAsync(id, new Romsg.NpcInteractionRsp { Result = code, Req = req });
         if (code == 0)
         {
             // The response goes out before the pickup, and the pickup runs only on success.
-            await PickUpAsync(s, claimed!, claimed!.Arena.Supplies[req.NpcUid]);
+            await PickUpAsync(s, claimed!, picked!);
         }
         return true;
     }
