@@ -227,15 +227,13 @@ public sealed partial class CharacterService
                 var remaining = grant.Count;
                 var changed = new List<InvItem>();
                 // Existing stacks are topped up only when pack, binding and expiry match; a grant
-                // with no expiry matches any expiry. For limit 99, a stack of 95 and a grant of 10
+                // with no expiry matches only stacks without expiry. For limit 99, a stack of 95 and a grant of 10
                 // become 99 plus a new stack of 6.
                 foreach (var item in items.Where(item => item.Entry == grant.Entry &&
                                                         item.Pack == configuredPack &&
                                                         item.Stack < stackLimit &&
                                                         item.BindType == grant.BindType &&
-                                                        item.BindExpire ==
-                                                        (grant.ExpireTimeStamp != 0
-                                                            ? grant.ExpireTimeStamp : item.BindExpire)))
+                                                        item.BindExpire == grant.ExpireTimeStamp))
                 {
                     var amount = Math.Min(remaining, stackLimit - item.Stack);
                     item.Stack += amount;
