@@ -289,7 +289,7 @@ public sealed partial class CharacterService
         if (group > 0 && row.Value.TryGetProperty(
                 "_kCDGroup", out var groupValues) && groupValues.GetArrayLength() > 1 &&
             GameData.Number(groupValues[1]) is { } sharedSeconds and > 0)
-            shareCd = now + (long)sharedSeconds;
+            shareCd = now + (long)(sharedSeconds * 1000);
         // Cooldowns and use counts are staged on a clone of the bag state, so a failing handler or
         // wing check leaves the live state untouched. The bytes are captured before any handler
         // runs, and they are only committed on the plain use path.
