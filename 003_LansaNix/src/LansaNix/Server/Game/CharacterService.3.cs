@@ -237,11 +237,11 @@ public sealed partial class CharacterService
             {
                 var existing = session.Items.Where(item => item.Grid == 0 && item.Entry == group.Key &&
                         EffectiveBindType(session, item, _data) == binding.Key)
-                    .Sum(item => (long)item.Stack);
+                    .Sum(item => Math.Max(0L, limit - (long)item.Stack));
                 var remaining = Math.Max(0, binding.Sum(item => (long)item.Count) - existing);
-                // Ceiling division of the shortfall by stack limit. Example: 25 requested, 3
-                // already held, limit 10 gives remaining 22 and 3 new slots. Existing piles are
-                // assumed to absorb their count regardless of how full they are.
+                // Ceiling division of the shortfall by stack limit. Example: 25 requested, one
+                // pile of 3 held, limit 10 gives room 7, remaining 18 and 2 new slots. Existing
+                // piles absorb only their free room up to the stack limit.
                 slots[pack] = slots.GetValueOrDefault(pack) + (remaining + limit - 1) / limit;
             }
         }
