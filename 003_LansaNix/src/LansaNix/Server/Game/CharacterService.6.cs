@@ -107,7 +107,7 @@ public sealed partial class CharacterService
                               .All(e => e.Grid != g),
                         allowed[0]);
                 // swap out anything in any grid this item occupies
-                var blockers = staged.Where(i => i.Grid > 0 && i.Pack == 2 && i.Grid <= 8)
+                var blockers = staged.Where(i => i.Grid > 0 && i.Pack == 2)
                     .Where(e => e.Grid == grid ||
                                 (part == 1 && e.Grid == 2) ||
                                 (grid == 2 && e.Grid == 1 && PartOf(e.Entry) == 1)).ToList();
