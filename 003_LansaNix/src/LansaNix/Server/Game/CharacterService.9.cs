@@ -115,13 +115,13 @@ public sealed partial class CharacterService
         var changes = new List<InvItem>();
         foreach (var (guid, count) in taken)
         {
+            if (guid == update.Item.Guid) continue;
             var item = session.Items.Single(i => i.Guid == guid);
             changes.Add(WithStack(item, item.Stack - count, item.Attrs));
         }
-        // The updated item is always added last, so a stack that is both picked and updated keeps
-        // its picked count in the in-memory rewrite only if the persisted change agrees; its stack
-        // count here is unchanged.
-        changes.Add(WithStack(update.Item, update.Item.Stack, update.Attrs));
+        // The updated item is always added last, as one change carrying both its new attributes
+        // and any count picked or debited from it.
+        changes.Add(WithStack(update.Item, update.Item.Stack - taken.GetValueOrDefault(update.Item.Guid), update.Attrs));
         // All changes are persisted together before any in-memory item is touched, so a failing
         // store call leaves the session list as it was.
         _itemStore.ApplyChanges(session.Role.Id, changes);
