@@ -256,8 +256,8 @@ public sealed partial class CombatService:IGameTicker{
     }
     void GuardianPrimaryWindows(GameSession source,GuardianPetRules.Skill pet,ActiveSkillCast cast){
         var desc=Numbers(pet.Active,"_kDescData");string script=GuardianPetRules.Script(pet.Effect);
-        // A defence-on-hit window is registered only when it carries an effect.
-        if((GuardianOwnerWindow(script,desc,pet,OpenWindow)??GuardianHitWindow(script,desc,pet,OpenWindow))is{} window&&(window.Kind!=GuardianWindowKind.DefenceOnHit||window.Effect is not null))RegisterGuardianWindow(source,window);
+        // A defence-on-hit window is registered only when it carries a buff.
+        if((GuardianOwnerWindow(script,desc,pet,OpenWindow)??GuardianHitWindow(script,desc,pet,OpenWindow))is{} window&&(window.Kind!=GuardianWindowKind.DefenceOnHit||window.BuffId>0))RegisterGuardianWindow(source,window);
         GuardianWindow? OpenWindow(GuardianWindowKind kind,double duration,Action<GuardianWindow> configure){
             var window=new GuardianWindow{Cast=cast,Pet=pet,Kind=kind,Expires=Now+(int)(duration*1000)};
             configure(window);
