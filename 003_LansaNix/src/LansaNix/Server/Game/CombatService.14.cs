@@ -105,7 +105,7 @@ public sealed partial class CombatService : IGameTicker
             {
                 TextShape.LineToTarget => PointIsOnLine(m.Pos, action.Origin, aimFace, area.Width),
                 TextShape.FrontRectangle => PointIsInFrontRectangle(m.Pos, action.Origin, action.Request.Face, area.Width, area.Size),
-                _ => DistanceCm(around, m.Pos) <= 40 && PointIsInEffectHeight(m.Pos, s.Position, height),
+                _ => Distance(around, m.Pos) <= area.Size && PointIsInEffectHeight(m.Pos, s.Position, height),
             };
         });
         // Shuffled areas pick a random subset; other areas take the nearest first, with Uid as a
@@ -113,9 +113,11 @@ public sealed partial class CombatService : IGameTicker
         var selection = area.Shuffled
             ? units.OrderBy(_ => RandomNumberGenerator.GetInt32(int.MaxValue))
             : units.OrderBy(m => Distance(around, m.Pos)).ThenBy(m => m.Uid);
-        // The locked target is put first and always counts toward the cap. It can appear a second
-        // time from the area query, because Take does not remove duplicates.
-        IEnumerable<MonsterUnit> ordered = aim is null ? selection : selection.Prepend(aim);
+        // The locked target is put first and always counts toward the cap. It is removed from the
+        // area query so that it appears only once.
+        IEnumerable<MonsterUnit> ordered = aim is null
+            ? selection
+            : selection.Where(m => !ReferenceEquals(m, aim)).Prepend(aim);
         // A zero or negative count from the description still hits one unit.
         return [.. ordered.Take(Math.Max(1, area.Count))];
     }
