@@ -73,30 +73,30 @@ internal static class DamageAttributes
                               : A(MeleePhysical + shift) - B(MeleePhysicalTaken + shift)))) / BasisPoints;
         // Both groups multiply rather than add, so 2000 in each gives 1.2 × 1.2 = 1.44, not 1.4. A
         // missing attacker or target getter reads as 0 for every attribute.
-        var factor = (1.0 + Group(0)) * (1.0 + Group(BuffGroup));
-        if (hit.SkillHit) factor *= 1.0 + (A(Skill) - B(SkillTaken)) / BasisPoints;
+        var factor = Math.Max(0.0, 1.0 + Group(0)) * Math.Max(0.0, 1.0 + Group(BuffGroup));
+        if (hit.SkillHit) factor *= Math.Max(0.0, 1.0 + (A(Skill) - B(SkillTaken)) / BasisPoints);
         // Race ids outside 1–10 add nothing on that side, so the other side's term still applies
         // alone.
-        factor *= 1.0 + ((hit.TargetRace is >= 1 and <= 10 ? A(VsRace + hit.TargetRace) : 0)
-                       - (hit.AttackerRace is >= 1 and <= 10 ? B(FromRace + hit.AttackerRace) : 0)) / BasisPoints;
+        factor *= Math.Max(0.0, 1.0 + ((hit.TargetRace is >= 1 and <= 10 ? A(VsRace + hit.TargetRace) : 0)
+                       - (hit.AttackerRace is >= 1 and <= 10 ? B(FromRace + hit.AttackerRace) : 0)) / BasisPoints);
         // The whole element step is skipped unless the dealt element is in 1–10. Both dealt and
         // taken are looked up by that same element.
         if (hit.DealtElement is >= 1 and <= 10)
-            factor *= 1.0 + (A(ElementDealt + hit.DealtElement) - B(ElementTaken + hit.DealtElement)) / BasisPoints;
-        factor *= 1.0 + ((hit.TargetElement is >= 1 and <= 10 ? A(VsElement + hit.TargetElement) : 0)
-                       - (hit.AttackerElement is >= 1 and <= 10 ? B(FromElement + hit.AttackerElement) : 0)) / BasisPoints;
+            factor *= Math.Max(0.0, 1.0 + (A(ElementDealt + hit.DealtElement) - B(ElementTaken + hit.DealtElement)) / BasisPoints);
+        factor *= Math.Max(0.0, 1.0 + ((hit.TargetElement is >= 1 and <= 10 ? A(VsElement + hit.TargetElement) : 0)
+                       - (hit.AttackerElement is >= 1 and <= 10 ? B(FromElement + hit.AttackerElement) : 0)) / BasisPoints);
         // Size 2 reads 503 as dealt and 504 as taken. Sizes outside 1–3 contribute nothing.
-        factor *= 1.0 + ((hit.TargetSize is >= 1 and <= 3 ? A(SizeBase + 2 * hit.TargetSize) : 0)
-                       - (hit.AttackerSize is >= 1 and <= 3 ? B(SizeBase + 2 * hit.AttackerSize + 1) : 0)) / BasisPoints;
-        factor *= 1.0 + ((hit.Target == Kind.Boss ? A(VsBoss) : hit.Target == Kind.Normal ? A(VsNormal) : 0)
-                       - (hit.Attacker == Kind.Boss ? B(FromBoss) : hit.Attacker == Kind.Normal ? B(FromNormal) : 0)) / BasisPoints;
+        factor *= Math.Max(0.0, 1.0 + ((hit.TargetSize is >= 1 and <= 3 ? A(SizeBase + 2 * hit.TargetSize) : 0)
+                       - (hit.AttackerSize is >= 1 and <= 3 ? B(SizeBase + 2 * hit.AttackerSize + 1) : 0)) / BasisPoints);
+        factor *= Math.Max(0.0, 1.0 + ((hit.Target == Kind.Boss ? A(VsBoss) : hit.Target == Kind.Normal ? A(VsNormal) : 0)
+                       - (hit.Attacker == Kind.Boss ? B(FromBoss) : hit.Attacker == Kind.Normal ? B(FromNormal) : 0)) / BasisPoints);
         // PveShare is hyperbolic: 10000 gives 0.5 and 30000 gives 0.75. Protection can therefore
         // never reach a full 1 and zero out the factor.
         if (hit.Target != Kind.Player) factor *= 1.0 + PveShare(A(HuntingMastery));
         if (hit.Attacker != Kind.Player) factor *= 1.0 - PveShare(B(HuntingProtection));
         // The clamp comes after every step, so a single large modifier cannot go past 10× or below
-        // 0.1×. A net dealt − taken of −10000 or less in any step drives that term to zero or
-        // below before the clamp.
+        // 0.1×. A net dealt − taken of −10000 or less in any step drives that term to zero
+        // before the clamp.
         return Math.Clamp(factor, MinFactor, MaxFactor);
     }
 
