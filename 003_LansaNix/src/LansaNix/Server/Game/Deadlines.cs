@@ -171,7 +171,7 @@ public sealed class Deadlines : IGameTicker, IDisposable {
             return;
           }
           using var scope = registry is null ? null : await registry.EnterAsync($"deadline/{entry.Key}", [
-            entry.RealmScope ? ReservationKey.Realm : ReservationKey.Role(session.Role!.Id, "WholeRole"),
+            entry.RealmScope || session.Role is not { } role ? ReservationKey.Realm : ReservationKey.Role(role.Id, "WholeRole"),
           ]);
           // Rechecked after the reservation is entered, for the same reason: awaiting the scope
           // lets other work detach or replace this entry first.
