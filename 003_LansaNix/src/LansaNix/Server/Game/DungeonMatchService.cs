@@ -181,7 +181,7 @@ public async Task ReadyAsync(GameSession s,MatchReadyReq req)
  if(match==null||match.Closed||error==82)return;
  if(error!=0){await FailReadyAsync(match,s);return;}
  match.Ready.Add(s);await BroadcastReadyAsync(match);
- if(match.Ready.Count!=match.Members.Length)return;
+ if(match.Closed||match.Ready.Count!=match.Members.Length)return;
  // Eligibility is checked again once everyone is ready. Any failing group cancels the whole match
  // without naming anyone at fault.
  foreach(var group in match.Groups)if((error=GroupAdmission(group))!=0){await CancelReadyAsync(match,false);return;}
