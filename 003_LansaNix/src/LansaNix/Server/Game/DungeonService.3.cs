@@ -310,7 +310,7 @@ public sealed partial class DungeonService
     /// </summary>
     private static bool Defeated(Attempt a) => !ImmediateRevive(a) && Present(a).All(p =>
         p.Dead && !a.AutoReviveAt.ContainsKey(p.Role.Id) &&
-            a.RevivesUsed.GetValueOrDefault(p.Role.Id) >= ReviveLimit(a));
+            (PartyRevives(a) ? PartyRevivesLeft(a) <= 0 : a.RevivesUsed.GetValueOrDefault(p.Role.Id) >= ReviveLimit(a)));
     /// <summary>Whether this member's next revive costs nothing: an immediate-revive dungeon or a
     /// pending timed revive.</summary>
     private static bool ReviveIsFree(Attempt a, long roleId) => ImmediateRevive(a) || a.AutoReviveAt.ContainsKey(roleId);
