@@ -356,7 +356,7 @@ public sealed class EquipmentService
 	public async Task LockDecomposeAsync(GameSession session, ItemLockDecomposeReq req)
 	{
 		using var gate = await CharacterService.Lock(session);
-		session.Owners.Current.BindPresentation(session);
+		session.Owners?.Current.BindPresentation(session);
 		var item = session.Items.FirstOrDefault(i => i.Guid == req.ItemGuid);
 		if (item is not null) { var next = session.Items.Select(i => i.Clone()).ToList(); next.Single(i => i.Guid == item.Guid).IsLocked = req.IsLocked;
 		var tx = _roles.NewTransaction();
@@ -372,7 +372,7 @@ public sealed class EquipmentService
 	public async Task AutoDecomposeSettingAsync(GameSession session, ItemAutoDecomposeSettingReq req)
 	{
 		using var gate = await CharacterService.Lock(session);
-		session.Owners.Current.BindPresentation(session);
+		session.Owners?.Current.BindPresentation(session);
 		var result = ValidateSetting(req);
 		if (result == 0 && !_functions.IsOpen(session, FunctionDecompose)) result = 28;
 		if (result == 0)
