@@ -25,6 +25,7 @@ public sealed class FlyingDragonService:IGameTicker
 	private readonly WorldData _world;
 	private Romsg.DBFlyingDragonProduceInfo? _state;
 	private TimeSpan _lastCheck;
+	private readonly SemaphoreSlim _startGate=new(1,1);
 	public FlyingDragonService(GameData data,CharacterService character,MailService mail,AccountStore accounts,SessionRegistry sessions,GameLoop loop,WorldData world,MvpService mvps,GmCommands gm,IOptions<ServerOptions> options)
 	{
 		_data=data;
@@ -109,13 +110,20 @@ public sealed class FlyingDragonService:IGameTicker
 	public async Task StartAsync(GameSession s,Romsg.FlyingDragonStartProduceReq req)
 	{
 		int result;
-		using(await CharacterService.Lock(s))result=await StartLockedAsync(s,req.ExtraRewardIndex);
+		using(await CharacterService.Lock(s))result=await StartGatedAsync(s,req.ExtraRewardIndex);
 		await s.SendGameAsync(Start,new Romsg.FlyingDragonStartProduceRes{Result=result});
 		if(result==0)
 		{
 			await MarqueeAsync((int)Param("DragonChatTask",8001),s.Role!.Name);
 			await PushAllAsync();
 		}
+	}
+	// Starts from different characters are serialised so only one can claim the idle ritual.
+	private async Task<int> StartGatedAsync(GameSession s,int index,bool anywhere=false)
+	{
+		await _startGate.WaitAsync();
+		try{return await StartLockedAsync(s,index,anywhere);}
+		finally{_startGate.Release();}
 	}
 	private async Task<int> StartLockedAsync(GameSession s,int index,bool anywhere=false)
 	{
@@ -177,6 +185,7 @@ public sealed class FlyingDragonService:IGameTicker
 		// RefundPacketAsync returns for slots left unused.
 		if(returned>0)goods.Add(((int)Param("DragonTaskReturnItem",2),(int)returned));
 		if(await _character.ExchangeLockedAsync(s,[],goods,null,true,persist:tx=>tx.WithEconomy(_character.FamilyEconomy(s,"cd13a/character-dragon-assist",[],goods,new{dragon=State.ProcessUniqueId})))is null)return 159;
+		if(State.ProductInfo is null)return 0;
 		var ritual=State.Clone();
 		ritual.ProductInfo.AssistantRoles[role]=true;
 		_state=ritual;
@@ -207,6 +216,7 @@ public sealed class FlyingDragonService:IGameTicker
 		// it costs 40000 of the item.
 		var cost=new List<(int Item,long Count)>{((int)Param("DragonTaskSpUPItem",2),left*Param("DragonTaskSpUPEffi",10))};
 		if(await _character.ExchangeLockedAsync(s,cost,[],persist:tx=>tx.WithEconomy(_character.FamilyEconomy(s,"cd13a/character-dragon-accelerate",cost,[],new{dragon=State.ProcessUniqueId,left})))is null)return 1520;
+		if(State.ProductInfo is null)return 1524;
 		var ritual=State.Clone();
 		ritual.ProductInfo.HasSelfAccelerate=true;
 		_state=ritual;
@@ -318,7 +328,7 @@ public sealed class FlyingDragonService:IGameTicker
 		{
 			var index=a.Length>=2&&int.TryParse(a[1],out var c)?c:0;
 			int result;
-			using(await CharacterService.Lock(s))result=await StartLockedAsync(s,index,true);
+			using(await CharacterService.Lock(s))result=await StartGatedAsync(s,index,true);
 			if(result==0){await MarqueeAsync((int)Param("DragonChatTask",8001),s.Role!.Name);await PushAllAsync();}
 			await GmCommands.ReplyAsync(s,"start "+result);
 			return;
