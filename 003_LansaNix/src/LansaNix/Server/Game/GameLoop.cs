@@ -665,6 +665,7 @@ public sealed partial class GameLoop : IHostedService, IDisposable
                 {
                     var started = Stopwatch.GetTimestamp();
                     Execute(queued);
+                    lock (_lifecycle) TryFinishDrain();
                     var finished = Stopwatch.GetTimestamp();
                     workingTicks += finished - started;
                     queuedThisWait++;
