@@ -458,7 +458,7 @@ public sealed class GenreService(RoleStore roles, ItemStore items, CharacterServ
                 Keys(session.Role.Id, other, codes: true));
             // Mismatch means the code expired, was reissued or changed owner while waiting for the
             // reservation; the scope is disposed and keys are recomputed for the new owner.
-            if (roles.FindGenreCode(request.Code, Now()) != other) continue;
+            if ((roles.FindGenreCode(request.Code, Now()) ?? 0) != other) continue;
             PinParticipants(session, other, scope.Context);
             await RespondCodeAsync(session, request);
             return;
