@@ -647,7 +647,15 @@ public sealed class GuildCaravanService : IGameTicker
             x.Role is { } role && role.Id != exceptRole && guild.Members.ContainsKey(role.Id)).ToArray())
         {
             if (Guild(peer)?.Id != guild.Id) continue;
-            var state = await EnsureAsync(peer, guild);
+            State state;
+            try
+            {
+                state = await EnsureAsync(peer, guild);
+            }
+            catch (CaravanMembershipChangedException)
+            {
+                continue;
+            }
             await ShowCoreAsync(peer, state);
         }
     }
