@@ -85,7 +85,7 @@ public sealed partial class GuildLeagueService : IGameTicker
             }
             foreach (var field in new[] { m.Main, m.Sub })
                 foreach (var s in Present(field).Where(s =>
-                    field.Fighters[s.Role!.Id].DeadUntil <= now))
+                    field.Fighters[s.Role!.Id].DeadUntil != 0 && field.Fighters[s.Role!.Id].DeadUntil <= now))
                 {
                     // DeadUntil is reset before the revive is posted so a later tick does not
                     // queue the same revive twice.
