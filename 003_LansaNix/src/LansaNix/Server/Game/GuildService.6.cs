@@ -270,9 +270,8 @@ public sealed partial class GuildService
 
             case 83908:
                 var req4 = UpdateBlackMarketBoothReq.Parser.ParseFrom(body.Span);
-                // An update always targets the guild's first stall. No stall id is read from the
-                // request.
-                var cfg = market.Stalls.FirstOrDefault(x => x.GuildId == (guild?.Id ?? -1));
+                // An update targets the guild's stall named by the stall id in the request.
+                var cfg = market.Stalls.FirstOrDefault(x => x.Id == req4.StallUniqueId && x.GuildId == (guild?.Id ?? -1));
                 code = gate != 0 ? gate : cfg == null ? 82 : CheckMarketPrice(req4.UnitPrice, market);
                 var step83908 = MarketParam("BlackMarketSellStep", 10);
                 if (code == 0 && (req4.Count <= 0 || step83908 <= 0 || req4.Count % step83908 != 0)) code = 82;
