@@ -656,7 +656,7 @@ public sealed class GuildVoiceService(
         {
             ChannelIndex = req.ChannelIndex,
             InviterPlayerId = s.Role!.Id,
-            TimeoutSeconds = (int)cooldown
+            TimeoutSeconds = (int)(cooldown / 1000)
         };
 
         foreach (var target in invited)
