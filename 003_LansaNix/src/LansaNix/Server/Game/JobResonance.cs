@@ -120,9 +120,11 @@ public sealed class JobResonance
     }
 
     private Dictionary<int, (long, double)[]> BuildAttributes() =>
-        _data.Table("JobResonanceConfig").Values.ToDictionary(
-            r => (int)GameData.Int(r, "_iJobResonanceId"),
-            r => GameData.Pairs(r, "_kAttribute").ToArray());
+        _data.Table("JobResonanceConfig").Values
+            .GroupBy(r => (int)GameData.Int(r, "_iJobResonanceId"))
+            .ToDictionary(
+                g => g.Key,
+                g => GameData.Pairs(g.First(), "_kAttribute").ToArray());
 
     /// <summary>No resonance.</summary>
     public const int Inactive = 1;
