@@ -904,6 +904,9 @@ public sealed partial class LifeJobService
                 // A restore may not raise usable vigor past VitalityExtraLimit. With a limit of
                 // 5000 and 4900 usable, at most 100 can be restored.
                 if (restore > Param("VitalityExtraLimit", 5000) - Energy(s)) return 6627;
+                var uses = restrict.RestrictCount[VigorUsesId];
+                if (count > uses.Count) return 2065;
+                uses.Count -= count;
                 vigor.Count += restore;
             }
             var received = await CommitAsync(s, food ? "cd13c/life-food" : "cd13c/life-vigor-item", next, restrict, runtime, [],
