@@ -62,7 +62,7 @@ public sealed class MarketTransaction
         // The guard records the snapshot read, so the commit can detect that this role changed
         // underneath the transaction.
         var snapshot = _accounts.ReadSync(new MarketRoleReadPlan(id)); _plan.Guard(new MarketRoleGuardPlan(id, snapshot));
-        var live = _live.FirstOrDefault(s => s.Role.Id == id);
+        var live = _live.FirstOrDefault(s => s.Role?.Id == id);
         var role = live?.Role ?? snapshot.Role;
         // Items are cloned twice so Before stays a frozen copy while Items is mutated; both are
         // later handed to the items write plan.
