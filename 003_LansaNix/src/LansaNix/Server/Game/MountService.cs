@@ -452,6 +452,8 @@ public sealed class MountService : IGameTicker
     {
         var error = OwnedError(s, mount);
         if (error != 0) return error;
+        // A career-leased mount passes OwnedError but has no owned entry to hold etchants.
+        if (s.Mounts?.Mounts.ContainsKey(mount) != true) return (int)ErrorCode.NO_MOUNT;
         return plan >= 0 && plan < Param("EtchantPlanMax", 4) && Etchants(mount, part).Any()
             ? 0 : (int)ErrorCode.MISS_PARA;
     }
@@ -499,9 +501,9 @@ public sealed class MountService : IGameTicker
         {
             var info = s.Mounts!.Clone();
             var state = CopyState(s);
-            // Plans that are still missing are filled with defaults before indexing, so the plan
-            // entry exists when the part is written.
-            var mount = info.Mounts[req.MountId]; InitializeEtchants(mount); mount.EtChantInfo[(int)req.PlanId].EtChantData[(int)req.Part] = (int)req.CfgId;
+            // Plans that are still missing are filled with defaults, or created empty when there
+            // are no defaults, so the plan entry exists when the part is written.
+            var mount = info.Mounts[req.MountId]; InitializeEtchants(mount); if (!mount.EtChantInfo.TryGetValue((int)req.PlanId, out var plan)) mount.EtChantInfo[(int)req.PlanId] = plan = new MountEtchant(); plan.EtChantData[(int)req.Part] = (int)req.CfgId;
             state.Previews.Remove(key);
             await CommitAsync(s, info, state);
         }
