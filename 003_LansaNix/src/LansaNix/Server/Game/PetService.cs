@@ -601,7 +601,7 @@ public sealed class PetService {
         if (pools.Length == 0) return null;
         // The pool is picked by room level, clamped to the list, so levels past its end reuse the
         // last pool.
-        var pool = pools[Math.Clamp(state.IncubationLv, 0, pools.Length - 1)];
+        var pool = pools[Math.Clamp(state.IncubationLv - 1, 0, pools.Length - 1)];
         if (_data.Row("DrawConfig", pool) is not { } draw) return null;
         var normal = Flat(draw, "_kSubBanner").ToHashSet();
         var guaranteed = Flat(draw, "_kGuaranteedBanner").ToHashSet();
