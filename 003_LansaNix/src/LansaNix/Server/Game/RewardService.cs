@@ -57,6 +57,7 @@ public sealed class RewardService
     internal Action<GameSession,LansaNix.Server.Maps.MonsterUnit,RewardSettlement>? StageHuntKill { get; set; }
 
     private Random _random = new();
+    private readonly object _randomLock = new();
     public List<Func<GameSession, LansaNix.Server.Maps.MonsterUnit,
         IReadOnlyList<(int ItemEntry, long Number)>, Task>>
         KillDropsGranted { get; } = [];
@@ -426,6 +427,7 @@ public sealed class RewardService
         Func<long,bool>? questActive=null,int rate=10000)
     {
         if(_data.Row("DropPoolConfig",poolId)is not {} pool)return;
+        lock(_randomLock)
         foreach(var(group,basis,count,cap)in PoolSlots(pool))
         {
             // The slot's chance is parts per 1,000,000, scaled by the
@@ -542,6 +544,8 @@ public sealed class RewardService
             &&(!r.TryGetProperty("_iJobLimit",out var jobs)||jobs.ValueKind!=JsonValueKind.Array
                 ||jobs.GetArrayLength()==0||jobs.EnumerateArray().Any(j=>
                     GameData.Number(j)==progress.Career))).ToList();
+        lock(_randomLock)
+        {
         var distinct=DropPicks.Distinct(candidates,picks,_random.NextInt64);
         foreach(var row in distinct)
         {
@@ -557,6 +561,7 @@ public sealed class RewardService
                 drops.Add((entry,count));
                 bound?.Add((entry,count,(int)GameData.Int(row,"_iBind")));
             }
+        }
         }
     }
     // Exp correction keyed by level gap; a gap without a row means no
