@@ -176,7 +176,7 @@ public sealed partial class GuildService
                 else if (Impeaching(g)) code = 478;
                 else { actor.Official = EliteRight; target.Official = (int)GuildPosition.Cheif; }
             }
-            else if (target.Official == (int)GuildPosition.Cheif || (actor.Official != (int)GuildPosition.Cheif && next <= actor.Official))
+            else if (target.Official == (int)GuildPosition.Cheif || (actor.Official != (int)GuildPosition.Cheif && (next <= actor.Official || target.Official <= actor.Official)))
                 code = ErrNoPermission;
             else
             {
