@@ -359,11 +359,11 @@ public sealed partial class ShopService : IGameTicker
         // With no discounts the base price is cast to int unrounded, so a base price above
         // int.MaxValue would wrap.
         if (parent <= 0 && merchant <= 0) return (int)basePrice;
-        double price = basePrice;
+        decimal price = basePrice;
         // For example, base 100 with _iDiscount 8000 and merchant 1500 gives 100 × 0.8 × 0.85 =
         // 68. A result of 67.2 would round up to 68.
-        if (parent > 0) price *= parent / 10000.0;
-        if (merchant > 0) price *= 1 - merchant / 10000.0;
+        if (parent > 0) price *= parent / 10000m;
+        if (merchant > 0) price *= 1 - merchant / 10000m;
         return (int)Math.Ceiling(price);
     }
 
