@@ -138,7 +138,7 @@ public sealed class SocialOutfitService
 			var cur = c.SocialOutfitInfos.GetValueOrDefault(id);
 			var live = cur is { Status: TimeLimit } && cur.ExpireTimestamp > now;
 			// Stack by adding one visible window to a live timer rather than replacing its origin.
-			c.SocialOutfitInfos[id] = ttl >= 0 ? new() { CfgId = id, Status = TimeLimit, UnlockTimestamp = live ? cur!.UnlockTimestamp : now, ExpireTimestamp = (live ? cur!.ExpireTimestamp : now) + ttl } : new() { CfgId = id, Status = Permanent, UnlockTimestamp = now };
+			c.SocialOutfitInfos[id] = ttl > 0 ? new() { CfgId = id, Status = TimeLimit, UnlockTimestamp = live ? cur!.UnlockTimestamp : now, ExpireTimestamp = (live ? cur!.ExpireTimestamp : now) + ttl } : new() { CfgId = id, Status = Permanent, UnlockTimestamp = now };
 		}
 		var saved = next.ToByteArray();
 		if (!await _character.CommitItemActionAsync(use,
