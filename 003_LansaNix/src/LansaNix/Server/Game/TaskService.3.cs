@@ -279,10 +279,12 @@ public sealed partial class TaskService
                 s => SettleAsync(s));
             return;
         }
+        // 103043 holds its map at target[1], like the staged path; other map kills (310001) at
+        // target[2].
         await RoleFanout.EachAsync(
             _sessions.All().Where(s => s.Role != null && s.Tasks != null && participants.Contains(s.Role.Id)),
             s => ProgressAsync(s, null,
-                target => target.Length == 3 && target[2] == monster.SceneEntry ? 1 : 0, null));
+                target => target.Length == 3 && target[target[0] == TMapKill ? 1 : 2] == monster.SceneEntry ? 1 : 0, null));
     }
 
     private Task OnItemUsedAsync(GameSession session, int entry, int count)
