@@ -67,7 +67,11 @@ public sealed partial class TaskService
             // Runtime state and plan are adopted only after the transaction reports success.
             session.TaskRuntime = runtime;
             deliveredPlan = plan;
-            if (questMount is int delivered && attachment?.Cancelled != true && ReferenceEquals(session.Attachment, attachment)) await _mounts.PublishQuestRideAsync(session, delivered);
+            if (questMount is int delivered && attachment?.Cancelled != true && ReferenceEquals(session.Attachment, attachment))
+            {
+                try { await _mounts.PublishQuestRideAsync(session, delivered); }
+                catch (Exception ex) { _log.LogWarning(ex, "Quest ride publish for task {Task} failed for {Role}", id, session.Role?.Id); }
+            }
         }
         catch (AwardResolutionException ex)
         {
