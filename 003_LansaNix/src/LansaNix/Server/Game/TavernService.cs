@@ -1549,6 +1549,7 @@ public sealed partial class TavernService : IMessageModule, IGameTicker
         var self = s.Role.Id;
         var reply = new InviteEnterBarRoomResp { BarRoomGuid = req.BarRoomGuid };
         var roomName = "";
+        var roomGuid = 0L;
         HashSet<long> members = [];
         lock (_sync)
         {
@@ -1556,6 +1557,7 @@ public sealed partial class TavernService : IMessageModule, IGameTicker
             if (reply.Result == 0)
             {
                 roomName = room.Name;
+                roomGuid = room.Guid;
                 members = room.Members.Keys.ToHashSet();
             }
         }
@@ -1579,7 +1581,7 @@ public sealed partial class TavernService : IMessageModule, IGameTicker
         // The invitee's dialog: inviter name, job and level, and the room's name.
         var notify = new InviteEnterBarRoomNotify
         {
-            BarRoomGuid = req.BarRoomGuid, InviterGuid = self, RoomName = roomName,
+            BarRoomGuid = roomGuid, InviterGuid = self, RoomName = roomName,
             InviterName = s.Role.Name, InviterJob = s.Progress?.Career ?? s.Role.Career,
             InviterLevel = s.Progress?.Level ?? s.Role.Level,
         };
