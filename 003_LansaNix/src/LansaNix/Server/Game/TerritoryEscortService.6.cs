@@ -70,7 +70,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
     private static long ClaimBits(RoleState? s,int round)=>s?.ClaimedByRound.TryGetValue(round,out var x)==true?x.Where(i=>i is>=0 and<=4).Aggregate(0L,(l,i)=>l|1L<<i):0;
     private async Task TimesAsync(GameSession s)
     {
-        var times=new TerritoryWarsEscortGuildPlayTimelistRes();var gid=Own(s)?.Id??0;if(ledger.Play.TryGetValue(gid,out var p)&&p.Start>0)times.TimeList.Add(p.Start);
+        var times=new TerritoryWarsEscortGuildPlayTimelistRes();var gid=Own(s)?.Id??0;if(ledger.Play.TryGetValue(gid,out var p)&&p.Round==Round&&p.Start>0)times.TimeList.Add(p.Start);
         await s.SendGameAsync(Times,times);
     }
 
