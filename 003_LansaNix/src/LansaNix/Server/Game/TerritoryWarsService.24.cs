@@ -63,6 +63,7 @@ public sealed partial class TerritoryWarsService
             plan => Donation(plan, s, count, guild, role, next));
         if (rows is null)
         {
+            guild.Materials = checked(guild.Materials - count);
             await Error(s, SubmitDrop, 82);
             return;
         }
