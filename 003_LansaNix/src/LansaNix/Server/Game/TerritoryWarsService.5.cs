@@ -269,14 +269,14 @@ public sealed partial class TerritoryWarsService : IGameTicker
         return side.Members.Where(p => _teams.TeamOf(p.Role!.Id).TeamId == team);
     }
 
-    /// <summary>Slot i carries Id i+1; cleared slots are left out.</summary>
+    /// <summary>Slot i carries its global mark id, as read back by FromGlobalMarkId; cleared slots are left out.</summary>
     static DungeonSetMarkPosNtf MarkSnapshot(Vec3?[]? slots, DungeonMarkType type)
     {
         var n = new DungeonSetMarkPosNtf { MarkType = type };
         if (slots is not null)
             for (int i = 0; i < slots.Length; i++)
                 if (slots[i] is { } pos)
-                    n.Pos.Add(new DungeonMarkPos { Id = i + 1, Pos = pos.Clone(), MarkType = type });
+                    n.Pos.Add(new DungeonMarkPos { Id = ((int)type - 1) * MarkSlots + i + 1, Pos = pos.Clone(), MarkType = type });
         return n;
     }
 
