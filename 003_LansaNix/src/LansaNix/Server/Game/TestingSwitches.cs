@@ -87,9 +87,9 @@ public sealed class TestingSwitches
         var dayBreak = ToUnix(date.AddHours(DayBreakHour), zone);
 
         yield return (start, dayBreak);
-        // The second part ends one second before the next local midnight, so adjacent days never
-        // share a second.
-        yield return (dayBreak, ToUnix(date.AddDays(1), zone) - 1);
+        // The second part ends at the next local midnight; parts exclude their end, so adjacent
+        // days never share a second.
+        yield return (dayBreak, ToUnix(date.AddDays(1), zone));
     }
 
     /// <summary>
