@@ -258,11 +258,11 @@ public sealed partial class TimedBattleService : IGameTicker
         // been sent, it returns true even when the pickup is rejected.
         if (!_active.TryGetValue(s, out var match) || match.Dragon is not { } run || !run.Pickups.TryGetValue(req.TargetId, out var pickup) || pickup.Skill != req.SkillId) return false;
         var result = match.Settled || run.Stage != 1 || s.Dead || s.InstanceId != match.Room?.Id ? 28 : MonsterService.Distance(pickup.Npc, s) <= 6 ? 0 : 804;
+        // Removed before the response is sent, so a later request for the same target no longer
+        // finds it.
+        if (result == 0) run.Pickups.Remove(req.TargetId);
         await s.SendGameAsync(31102, new CastSkillRsp { Result = result });
         if (result != 0) return true;
-        // Removed before the next await, so a later request for the same target no longer finds
-        // it.
-        run.Pickups.Remove(req.TargetId);
         await _instances.RemoveMonsterAsync(match.Room!, pickup.Npc);
         if (req.SkillId == DragonSoulSkill) await GiveSoulAsync(match, s);
         else
