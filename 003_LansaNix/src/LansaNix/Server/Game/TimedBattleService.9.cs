@@ -152,7 +152,15 @@ public sealed partial class TimedBattleService : IGameTicker
             // An end at or before the start means the window runs past midnight; for example 2200
             // to 0100 ends at 01:00 the next day.
             if (end <= start)
+            {
                 end = end.AddDays(1);
+                // Before yesterday's window has ended, that window is the one still running.
+                if (local.DateTime < end.AddDays(-1))
+                {
+                    start = start.AddDays(-1);
+                    end = end.AddDays(-1);
+                }
+            }
             // Once today's window is over, the window reported is tomorrow's, so callers always
             // get the current or next one.
             if (local.DateTime >= end)
