@@ -466,7 +466,7 @@ public sealed class WardrobeService
         if (sex != 0 && sex != session.Role.Sex) return 82;
         // A mount look is limited by the mount's _kJob list. An empty or missing list, or a 0
         // entry, allows every career.
-        if (GameData.Int(row, "_iType") == MountSlot && _data.Row("MountsConfig", id) is { } mount
+        if (GameData.Int(row, "_iType") == MountSlot && _data.Row("MountsConfig", SystemMount(id)) is { } mount
             && mount.TryGetProperty("_kJob", out var jobs) && jobs.ValueKind == JsonValueKind.Array && jobs.GetArrayLength() > 0
             && !jobs.EnumerateArray().Any(v => (long)GameData.Number(v).GetValueOrDefault() == 0 || (long)GameData.Number(v).GetValueOrDefault() == session.Progress.Career))
             return 28;
