@@ -49,7 +49,7 @@ var first=levelsRaw.Values.First();
 // Levels above the summary's max level (at least 1) are left out.
 var levels=levelsRaw.Where(l=>l.Key<=Math.Max(1,summary.MaxLevel)).Select(l=>SkillLevel(index,l.Key,l.Value)).ToList();
 // Lists skills placed in some tree that need this skill at a level above 0 in any of their levels.
-var requirements=index.Owner.Keys.Where(other=>other!=id && index.Levels[other].Values.Any(r=>r.PreSkillRequired.Any(p=>p.Length>=2&&p[0]==id&&p[1]>0)))
+var requirements=index.Owner.Keys.Where(other=>other!=id && index.Levels.TryGetValue(other,out var otherLevels) && otherLevels.Values.Any(r=>r.PreSkillRequired.Any(p=>p.Length>=2&&p[0]==id&&p[1]>0)))
 .Select(other=>Requirement(index,other,0)).OrderBy(r=>r.Name,StringComparer.OrdinalIgnoreCase).ToList();
 // Uses the first level's Job when no tree owns the skill. The owner stays null if that class is
 // not indexed.
