@@ -535,6 +535,8 @@ public sealed class World
     private async Task JoinCoreAsync(GameSession session, List<WorldUnit> entered)
     {
         List<(GameSession viewer, GameSession subject)> pairs = [];
+        List<(GameSession viewer, GameSession subject)> refills = [];
+        List<GameSession> watchers;
         if (!_rebalancing)
         {
             _rebalancing = true;
@@ -544,7 +546,7 @@ public sealed class World
         PetFollowerActor? pet;
         lock (_sync)
         {
-            RemoveLocked(session, out var watchers);
+            RemoveLocked(session, out watchers);
             // The pet is reset to its owner and its viewer set cleared, so it is re-shown only
             // through EnterPetAsync and EnterPlayerAsync below.
             session.PetActor?.AtOwner(session);
@@ -577,10 +579,25 @@ public sealed class World
             // pairs with itself.
             members.Add(session);
             Index(session);
+            foreach (var watcher in watchers)
+            {
+                foreach (var refill in RefillLocked(watcher))
+                    refills.Add((watcher, refill));
+            }
         }
 
         _log.LogInformation("{Name} joins scene {Scene}; sees {Count}", session.Role?.Name, session.SceneEntry, session.Visible.Count);
+        foreach (var watcher in watchers)
+        {
+            await LeavePlayerAsync(watcher, session);
+        }
+
         foreach (var pair in pairs)
+        {
+            await EnterPlayerAsync(pair.viewer, pair.subject);
+        }
+
+        foreach (var pair in refills)
         {
             await EnterPlayerAsync(pair.viewer, pair.subject);
         }
@@ -1207,6 +1224,8 @@ public sealed class World
     /// </summary>
     public bool TryRemoveInstance(long instanceId)
     {
+        lock (_sync)
+        {
         if (instanceId == 0 || _scenes.TryGetValue(instanceId, out var members)
             && members.Count != 0)
         {
@@ -1224,6 +1243,7 @@ public sealed class World
         _grids.Remove(instanceId);
         ForgetDispatch(instanceId);
         return true;
+        }
     }
 
     /// <summary>
