@@ -340,7 +340,7 @@ public sealed class RankService(
         var pets = role.Pets is { Length: > 0 } ? DBPetInfo.Parser.ParseFrom(role.Pets).ListPet : null;
         // On the tower board, Tie1 is the completion time, so an earlier clear ranks higher at
         // equal layer. Tie2 is the duration used, so a faster clear ranks next.
-        add(RankService.SpiritTower, new Candidate(role.Id, layer, tower.CompleteTime, duration, tower.CompleteTime, () =>
+        add(RankService.SpiritTower, new Candidate(role.Id, layer, tower.CompleteTime, tower.CompleteTime, duration, () =>
         {
             var data = new ClimbTowerLeaderBoardUserData { TowerLayer = (int)layer, DurationTime = duration, CompleteTime = tower.CompleteTime };
             // Zero pet ids are skipped. Pet details are attached only when the role's pet list
