@@ -198,11 +198,38 @@ public abstract partial class GateListener : BackgroundService
             while(!ct.IsCancellationRequested)
             {
                 Socket
+                    socket;
+
+                try
+                {
                     socket = await listener!.AcceptAsync(ct);
+                }
+                catch(SocketException e)
+                {
+                    // One connection that failed while being accepted ends
+                    // only itself; the listener keeps accepting. Out of
+                    // descriptors it waits a moment, rather than spin on the
+                    // same error until one is freed.
+                    if(e.SocketErrorCode == SocketError.TooManyOpenSockets)
+                    {
+                        await Task.Delay(100, ct);
+                    }
+
+                    continue;
+                }
 
                 // Nagle is turned off so that small frames are sent without waiting to be
                 // coalesced.
-                socket.NoDelay = true;
+                try
+                {
+                    socket.NoDelay = true;
+                }
+                catch(SocketException)
+                {
+                    socket.Dispose();
+
+                    continue;
+                }
 
                 // Null means the connection is not counted per address: loopback when exempt, or
                 // an endpoint with no IP address. IPv4-mapped IPv6 addresses are folded to IPv4,

@@ -102,7 +102,9 @@ public sealed class VoiceGateServer(
                 catch (OperationCanceledException) { return; }
                 continue;
             }
-            socket.NoDelay = true;
+            // A peer that reset right after connecting can fail the option; it ends only itself.
+            try { socket.NoDelay = true; }
+            catch (SocketException) { socket.Dispose(); continue; }
             Admit(socket);
             // Ownership has passed to Admit, which disposes or hands the socket to a connection.
             socket = null;
