@@ -132,7 +132,14 @@ public static class BundleVersion
 			// Compressed entries are raw deflate data, decompressed into a fresh stream rewound
 			// for reading.
 			using var deflate = new DeflateStream(new MemoryStream(image), CompressionMode.Decompress);
-			deflate.CopyTo(output);
+			var chunk = new byte[81920];
+			int read;
+			while ((read = deflate.Read(chunk, 0, chunk.Length)) > 0)
+			{
+				if (output.Length + read > size)
+					return null;
+				output.Write(chunk, 0, read);
+			}
 			output.Position = 0;
 			return output;
 		}
