@@ -68,7 +68,11 @@ public static class UpdateInstaller
         }
         catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
         {
-            Undo(done);
+            try { Undo(done); }
+            catch (UpdateException u)
+            {
+                throw new UpdateException($"A file of the install could not be replaced ({ex.Message}). {u.Message}");
+            }
             throw new UpdateException(
                 $"A file of the install could not be replaced ({ex.Message}). Every file is back as it was.");
         }
@@ -178,6 +182,7 @@ public static class UpdateInstaller
     {
         // Entries are undone newest first, so a file set aside goes back only after the new file
         // on its name has been moved away.
+        var failed = new List<string>();
         for (var i = done.Count - 1; i >= 0; i--)
         {
             var (target, old, from) = done[i];
@@ -192,8 +197,11 @@ public static class UpdateInstaller
             {
                 // Anti-virus, the OS inspecting a file. The file stays next to its neighbour
                 // under its old name, it is not hidden.
+                failed.Add(target);
             }
         }
+        if (failed.Count > 0)
+            throw new UpdateException($"Not every file could be put back: {string.Join(", ", failed)}.");
     }
 
     /// <summary>
