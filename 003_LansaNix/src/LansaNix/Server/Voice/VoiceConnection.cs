@@ -248,7 +248,7 @@ public sealed class VoiceConnection : IDisposable
                         : _audio.Count > 0 ? _audio.Dequeue() : null;
                     // drained is taken under the same lock as the dequeue, so a frame enqueued
                     // later is not overlooked.
-                    drained = _control.Count == 0 && _audio.Count == 0;
+                    drained = _control.Count == 0 && _audio.Count == 0 && _closeAfterDrain;
                 }
                 if (next is var (type, payload))
                 {
