@@ -72,7 +72,7 @@ public sealed partial class PlayerActivityParamIncrement :
                 // writes only its unknown fields, which is possibly nothing at all.
                 if (valueCase_ == ValueOneofCase.All)
                 {
-                    output.WriteRawTag(SevenDayFieldNumber);
+                    output.WriteRawTag(10);
                     output.WriteMessage(All);
                 }
                 if (valueCase_ == ValueOneofCase.Inc)
@@ -355,7 +355,7 @@ public sealed partial class PlayerActivityParamIncrement :
             [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
             void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
                 if (valueCase_ == ValueOneofCase.All) {
-                    output.WriteRawTag(SevenDayFieldNumber);
+                    output.WriteRawTag(10);
                     output.WriteMessage(All);
                 }
                 if (valueCase_ == ValueOneofCase.Inc) {
@@ -606,7 +606,7 @@ public sealed partial class PlayerActivityParamIncrement :
             [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
             void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
                 if (valueCase_ == ValueOneofCase.All) {
-                    output.WriteRawTag(SevenDayFieldNumber);
+                    output.WriteRawTag(10);
                     output.WriteMessage(All);
                 }
                 if (valueCase_ == ValueOneofCase.Inc) {
