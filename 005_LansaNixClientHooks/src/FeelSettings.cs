@@ -180,12 +180,21 @@ namespace LansaNix.ClientHooks
 
             int at = Bottom(list, out var reversed);
             var pieces = new System.Collections.Generic.List<UnityEngine.GameObject> { MakeTitle(title, "Efeitos") };
-            for (var i = 0; i < enabled.Count; i++)
+            try
             {
-                // Lines go only between rows: four rows give a title, four rows and three lines,
-                // eight pieces in all.
-                if (i > 0) pieces.Add(Copy(line, "line"));
-                pieces.Add(MakeRow(row, enabled[i], "Mostrar", "Esconder"));
+                for (var i = 0; i < enabled.Count; i++)
+                {
+                    // Lines go only between rows: four rows give a title, four rows and three lines,
+                    // eight pieces in all.
+                    if (i > 0) pieces.Add(Copy(line, "line"));
+                    pieces.Add(MakeRow(row, enabled[i], "Mostrar", "Esconder"));
+                }
+            }
+            catch
+            {
+                // Copies that never reach the list are dropped, so a later attempt does not pile them up.
+                foreach (var piece in pieces) if (piece != null) UnityEngine.Object.Destroy(piece);
+                throw;
             }
             Place(list, pieces, at, reversed);
         }
@@ -200,8 +209,12 @@ namespace LansaNix.ClientHooks
             if (row == null || line == null) return;
 
             int at = Bottom(list, out var reversed);
-            Place(list, new System.Collections.Generic.List<UnityEngine.GameObject>
-                { Copy(line, "line"), MakeRow(row, "sound", null, null) }, at, reversed);
+            var copy = Copy(line, "line");
+            UnityEngine.GameObject made;
+            // The line is dropped when the row fails, so a later attempt does not pile it up.
+            try { made = MakeRow(row, "sound", null, null); }
+            catch { UnityEngine.Object.Destroy(copy); throw; }
+            Place(list, new System.Collections.Generic.List<UnityEngine.GameObject> { copy, made }, at, reversed);
         }
 
         // The picture rows are the ones without the title inset.
@@ -299,39 +312,47 @@ namespace LansaNix.ClientHooks
         private static UnityEngine.GameObject MakeRow(Transform native, string key, string first, string second)
         {
             var piece = Copy(native, key);
-            var name = Title(piece.transform)?.GetComponent<TMP_Text>();
-            if (name != null) name.text = Name(key);
-            Title(piece.transform)?.Find("InfoDes_Btn")?.gameObject.SetActive(false);
-            // First throws when the widget is absent. Rows only come from IsTwoChoices, which
-            // requires it.
-            var options     = piece.GetComponentsInChildren<Transform>(true)
-                                  .First(t => t.name == TwoChoices).Find("Root/Pan_Options/Bg_GraphicSwitchG");
-            var nativeWidget = native.GetComponentsInChildren<Transform>(true).First(t => t.name == TwoChoices);
-            var nativeOpts   = nativeWidget.Find("Root/Pan_Options/Bg_GraphicSwitchG");
-            var row = new Row
+            try
             {
-                Pic1  = options.Find("Pan_Options01/Pic_Bg").gameObject,
-                Pic2  = options.Find("Pan_Options02/Pic_Bg").gameObject,
-                Text1 = options.Find("Pan_Options01/Options01_TTxt").GetComponent<TMP_Text>(),
-                Text2 = options.Find("Pan_Options02/Options02_TTxt").GetComponent<TMP_Text>(),
-            };
-            // Chosen/Other taken from the live widget: copying a greyed-out row bakes the grey in.
-            var chosenPic = nativeOpts.Find("Pan_Options01/Pic_Bg").gameObject.activeSelf;
-            var black = nativeOpts.Find("Pan_Options01/Options01_TTxt").GetComponent<TMP_Text>().color;
-            var white = nativeOpts.Find("Pan_Options02/Options02_TTxt").GetComponent<TMP_Text>().color;
-            // Whichever text sits beside the visible picture in the native row is taken as the
-            // chosen color.
-            row.Chosen = chosenPic ? black : white;
-            row.Other  = chosenPic ? white : black;
-            // A null label keeps the native text, which is how the sound row keeps its own
-            // wording.
-            if (first  != null) row.Text1.text = first;
-            if (second != null) row.Text2.text = second;
-            Hook(options.Find("Pan_Options01/Button01_Btn"), key, true);
-            Hook(options.Find("Pan_Options02/Button02_Btn"), key, false);
-            // A rebuilt key replaces its earlier entry, so Paint always reaches the live copy.
-            _built[key] = row;
-            Paint(row, On(key));
+                var name = Title(piece.transform)?.GetComponent<TMP_Text>();
+                if (name != null) name.text = Name(key);
+                Title(piece.transform)?.Find("InfoDes_Btn")?.gameObject.SetActive(false);
+                // First throws when the widget is absent. Rows only come from IsTwoChoices, which
+                // requires it.
+                var options     = piece.GetComponentsInChildren<Transform>(true)
+                                      .First(t => t.name == TwoChoices).Find("Root/Pan_Options/Bg_GraphicSwitchG");
+                var nativeWidget = native.GetComponentsInChildren<Transform>(true).First(t => t.name == TwoChoices);
+                var nativeOpts   = nativeWidget.Find("Root/Pan_Options/Bg_GraphicSwitchG");
+                var row = new Row
+                {
+                    Pic1  = options.Find("Pan_Options01/Pic_Bg").gameObject,
+                    Pic2  = options.Find("Pan_Options02/Pic_Bg").gameObject,
+                    Text1 = options.Find("Pan_Options01/Options01_TTxt").GetComponent<TMP_Text>(),
+                    Text2 = options.Find("Pan_Options02/Options02_TTxt").GetComponent<TMP_Text>(),
+                };
+                // Chosen/Other taken from the live widget: copying a greyed-out row bakes the grey in.
+                var chosenPic = nativeOpts.Find("Pan_Options01/Pic_Bg").gameObject.activeSelf;
+                var black = nativeOpts.Find("Pan_Options01/Options01_TTxt").GetComponent<TMP_Text>().color;
+                var white = nativeOpts.Find("Pan_Options02/Options02_TTxt").GetComponent<TMP_Text>().color;
+                // Whichever text sits beside the visible picture in the native row is taken as the
+                // chosen color.
+                row.Chosen = chosenPic ? black : white;
+                row.Other  = chosenPic ? white : black;
+                // A null label keeps the native text, which is how the sound row keeps its own
+                // wording.
+                if (first  != null) row.Text1.text = first;
+                if (second != null) row.Text2.text = second;
+                Hook(options.Find("Pan_Options01/Button01_Btn"), key, true);
+                Hook(options.Find("Pan_Options02/Button02_Btn"), key, false);
+                // A rebuilt key replaces its earlier entry, so Paint always reaches the live copy.
+                _built[key] = row;
+                Paint(row, On(key));
+            }
+            catch
+            {
+                UnityEngine.Object.Destroy(piece);
+                throw;
+            }
             return piece;
         }
 
