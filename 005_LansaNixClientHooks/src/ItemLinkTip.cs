@@ -16,6 +16,7 @@ public static class ItemLinkTip
   static object? _self, _args;
   static Obf_ff? _share;
   static float _askedAt = -100f;
+  static int _pending;
   /// <summary>
   /// Kept in a static field so the same delegate instance stays referenced for as long as the Lua
   /// side holds it.
@@ -74,6 +75,8 @@ public static class ItemLinkTip
       // An entry already marked LansaNixReal holds server data, so it is shown directly instead of
       // being asked for again.
       if (icon == null || sender <= 0 || instance <= 0 || icon.Obf_RuA<object>("LansaNixReal") != null) { Original(self, args); return; }
+      if (UnityEngine.Time.realtimeSinceStartup - _askedAt > 10f) _pending = 0;
+      _pending++;
       _self = self; _args = args; _share = icon; _askedAt = UnityEngine.Time.realtimeSinceStartup;
       // Nothing is shown here; Answer completes the click once the server replies.
       NativeIdleShop.Request($"itemlink:{sender}:{instance}");
@@ -92,6 +95,8 @@ public static class ItemLinkTip
     }
     // A reply arriving more than 10 seconds after the click is dropped, and so is one with nothing
     // pending.
+    // While a newer click is still waiting, a reply belongs to an older request and is dropped.
+    if (_pending > 0 && --_pending > 0) return;
     if (_share == null || UnityEngine.Time.realtimeSinceStartup - _askedAt > 10f) return;
     // _share is cleared before any work, so a duplicate reply cannot apply twice.
     var self = _self; var args = _args; var icon = _share; _share = null;
