@@ -65,7 +65,12 @@ namespace LansaNix.ClientHooks
                 if (!File.Exists(path)) return null;
                 // skin.json is read only once, and only when a loose image exists; it supplies the
                 // nine-slice borders.
-                _skin ??= JsonUtility.FromJson<Skin>(File.ReadAllText(Path.Combine(root, "skin.json")));
+                if (_skin == null)
+                {
+                    try { _skin = JsonUtility.FromJson<Skin>(File.ReadAllText(Path.Combine(root, "skin.json"))); }
+                    catch (Exception) { }
+                    _skin ??= new Skin();
+                }
                 // The 2x2 size is a placeholder; LoadImage resizes the texture to the image.
                 var texture = new Texture2D(2, 2, TextureFormat.RGBA32, false);
                 if (!ImageConversion.LoadImage(texture, File.ReadAllBytes(path)))
