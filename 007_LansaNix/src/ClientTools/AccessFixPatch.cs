@@ -42,8 +42,8 @@ public static class AccessFixPatch
         // again after resolving. Members of other assemblies are never changed.
         IMemberDefinition? member = instruction.Operand switch
         {
-            MethodReference method when method.Module == module => method.Resolve(),
-            FieldReference field when field.Module == module => field.Resolve(),
+            MethodReference method when method.DeclaringType.Scope == module => method.Resolve(),
+            FieldReference field when field.DeclaringType.Scope == module => field.Resolve(),
             _ => null,
         };
         // Resolve can return null, and the null-conditional operator turns that into a skip.
