@@ -254,7 +254,7 @@ internal static class InstallFlow
     public static Func<string, bool> Glob(string pattern)
     {
         string body = pattern.Replace('\\', '/');
-        string regex = "^" + Regex.Escape(body).Replace(@"\*\*", ".*").Replace(@"\*", "[^/]*") + "$";
+        string regex = "^" + Regex.Escape(body).Replace(@"\*\*", ".*").Replace(@"\*", "[^/]*").Replace(@"\?", "[^/]") + "$";
         Regex match = new(regex, RegexOptions.IgnoreCase);
         return path => match.IsMatch(path);
     }
