@@ -144,7 +144,7 @@ internal static class PanelLink
                 return;
             }
 
-            using JsonDocument json = JsonDocument.Parse(File.ReadAllBytes(file),
+            using JsonDocument json = JsonDocument.Parse(File.ReadAllText(file),
                 new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
             // A file without an LansaNix object leaves the values from the earlier file untouched.
             if (!json.RootElement.TryGetProperty("LansaNix", out JsonElement section) || section.ValueKind != JsonValueKind.Object)
