@@ -81,4 +81,22 @@ public class UpdaterTests
         Assert.Equal("1.0", updater.LoadState()!.Version);
         Assert.Equal("v1", File.ReadAllText(Path.Combine(target, "game.exe")));
     }
+
+    [Fact]
+    public async Task A_publish_that_cannot_write_its_chunks_reports_the_error()
+    {
+        string source = Temp.Folder(), repo = Temp.Folder();
+        var data = new byte[100_000];
+        new Random(1).NextBytes(data);
+        File.WriteAllBytes(Path.Combine(source, "game.exe"), data);
+        // A file where the chunk folder belongs fails every chunk write, as a full disk would.
+        File.WriteAllText(Path.Combine(repo, "chunks"), "");
+        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var error = await Assert.ThrowsAnyAsync<Exception>(() => Publisher.PublishAsync(new PublishOptions
+        {
+            Files = Publisher.CollectDirectory(source, "", _ => false),
+            RepoDirectory = repo, Version = "1.0", Channel = "live", LaunchExe = "game.exe", Chunking = Small, CompressionLevel = 3, Workers = 1,
+        }, null, timeout.Token));
+        Assert.IsAssignableFrom<IOException>(error.GetBaseException());
+    }
 }
