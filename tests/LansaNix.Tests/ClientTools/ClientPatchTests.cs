@@ -98,6 +98,27 @@ public class ClientPatchTests
     }
 
     [Fact]
+    public void A_game_calling_into_an_assembly_found_nowhere_is_still_patched()
+    {
+        using var game = new StandInGame();
+        // The game's own code calls into a plugin whose assembly is in no folder the patcher searches.
+        string cs = Path.Combine(game.Managed, "Assembly-CSharp.dll");
+        using (var module = ModuleDefinition.ReadModule(cs, new ReaderParameters { InMemory = true }))
+        {
+            AssemblyNameReference plugin = new("Ro3.Plugin", new Version(1, 0));
+            module.AssemblyReferences.Add(plugin);
+            MethodDefinition caller = new("CallPlugin", MethodAttributes.Public | MethodAttributes.Static, module.TypeSystem.Void);
+            caller.Body.GetILProcessor().Emit(OpCodes.Call, new MethodReference("Start", module.TypeSystem.Void, new TypeReference("Ro3", "Plugin", module, plugin)));
+            caller.Body.GetILProcessor().Emit(OpCodes.Ret);
+            module.GetType("LanguageMain").Methods.Add(caller);
+            module.Write(cs);
+        }
+
+        ClientPatch.Apply(game.Dir, StandInGame.Hooks);
+        Assert.True(ClientPatch.IsPatched(game.Dir));
+    }
+
+    [Fact]
     public void The_purchase_address_goes_into_the_installed_hooks_once()
     {
         using var game = new StandInGame();
