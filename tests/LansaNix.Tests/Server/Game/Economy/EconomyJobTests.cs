@@ -104,4 +104,17 @@ public sealed class EconomyJobTests(ServerFixture server)
         Assert.Equal(661, Result(await buyer.ReplyAsync(31409, r => Result(r) != 0)));
         Assert.Equal(192, Result(await buyer.ReplyAsync(2005)));
     }
+
+    [Fact]
+    public async Task A_letter_of_one_potion_is_refused_when_every_item_slot_holds_a_full_stack()
+    {
+        // The new role's 20 potions and 9880 more make 100 stacks of 99: the item tab's whole capacity.
+        string id = await server.CreateRoleAsync(ServerFixture.Gm, "Fullbag");
+        var (_, frames) = await server.ClientAsync(ServerFixture.Gm, [.. Core.RoleJourneyTests.Enter(id),
+            .. Enumerable.Range(0, 10).SelectMany(i => new[] { "1031", $$"""{"data":"!item {{Potion}} {{(i < 9 ? 999 : 889)}}"}""" }),
+            "1031", $$"""{"data":"!mail Full {{Potion}} 1"}"""]);
+        string mail = Replies(frames, 83270).Last().GetProperty("content").GetString()!.Split(' ')[1];
+        (_, frames) = await server.ClientAsync(ServerFixture.Gm, [.. Core.RoleJourneyTests.Enter(id), "31602", $$"""{"mailUid":["{{mail}}"]}"""]);
+        Assert.Equal(159, Result(Replies(frames, 31602).Single()));
+    }
 }
