@@ -119,4 +119,14 @@ public sealed class SocialJobTests(ServerFixture server)
         b.Send("83243", Raw(new Romsg.GuildCampFireAddAccelerantReq { AcceleantCfgId = 1 }));
         Assert.Equal(28, Romsg.GuildCampFireAddAccelerantRsp.Parser.ParseFrom((await b.ReplyAsync(83243)).GetBytesFromBase64()).Result);
     }
+
+    [Fact]
+    public async Task A_share_code_no_one_holds_is_answered_with_a_refusal()
+    {
+        string id = await server.CreateRoleAsync("social-code", "Seeker");
+        var (exit, frames) = await server.ClientAsync("social-code", "1007", $$"""{"id":"{{id}}"}""",
+            "82812", """{"code":"NOSUCHCODE"}""");
+        Assert.Equal(0, exit);
+        Assert.NotEqual(0, Result(ServerFixture.Replies(frames, 82812).Single()));
+    }
 }
