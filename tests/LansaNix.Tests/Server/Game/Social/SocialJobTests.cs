@@ -68,6 +68,9 @@ public sealed class SocialJobTests(ServerFixture server)
         // A tavern room opened (topic 1, language 2) and entered by the partner.
         a.Send("82481", Raw(new Romsg.CreateBarRoomReq { BarRoomType = 1, LanguageType = 2, BarRoomName = "Inn" }));
         var room = Romsg.CreateBarRoomResp.Parser.ParseFrom((await a.ReplyAsync(82481)).GetBytesFromBase64()).Info.BarRoomSummary.BarRoomGuid;
+        // Invited with room id 0, which names the inviter's own room, the partner is told that room.
+        a.Send("82484", Raw(new Romsg.InviteEnterBarRoomReq { TargetGuidList = { long.Parse(beta) } }));
+        Assert.Equal(room, Romsg.InviteEnterBarRoomNotify.Parser.ParseFrom((await b.ReplyAsync(82485)).GetBytesFromBase64()).BarRoomGuid);
         b.Send("82482", Raw(new Romsg.EnterBarRoomReq { BarRoomGuid = room }));
         var entered = Romsg.EnterBarRoomResp.Parser.ParseFrom((await b.ReplyAsync(82482)).GetBytesFromBase64());
         Assert.Equal(new[] { long.Parse(alpha), long.Parse(beta) }.Order(), entered.Info.BarRoomSummary.MemberList.Select(m => m.MemberId).Order());
