@@ -43,49 +43,40 @@ public sealed class TimedTodoSchedule
     public Occurrence? CurrentOrNext(int id, long? timestamp = null)
     {
         // Test windows override everything, including the testing switches and the cache.
-        if (TestWindows.TryGetValue(id, out var value))
-            return value;
-        var num = timestamp ?? _clock.UtcNow.ToUnixTimeSeconds();
-        var num2 = _clock.ServerOpen;
+        if (TestWindows.TryGetValue(id, out var testWindow))
+            return testWindow;
+        var at = timestamp ?? _clock.UtcNow.ToUnixTimeSeconds();
+        var serverOpen = _clock.ServerOpen;
         if (_testing?.Opens(id) == true)
         {
-            var occurrence = AlwaysOpenOccurrence(id, num);
+            var occurrence = AlwaysOpenOccurrence(id, at);
             if (occurrence != null)
             {
                 return occurrence;
             }
         }
 
-        var value2 = (Zone: _clock.LocalTimeZone, Time: _data.Table("TimeLimitConfig").Count, TimeCtrl: _data.Table("DailyActivityConfig").Count, Custom: _data.Table("DailyActivityCustomConfig").Count);
-        if (_answers.TryGetValue(id, out var value3) && value3.ServerOpen == num2)
+        var current = (Zone: _clock.LocalTimeZone, Time: _data.Table("TimeLimitConfig").Count, TimeCtrl: _data.Table("DailyActivityConfig").Count, Custom: _data.Table("DailyActivityCustomConfig").Count);
+        if (_answers.TryGetValue(id, out var cached) && cached.ServerOpen == serverOpen)
         {
-            var config = value3.Config;
-            var zone = config.Zone;
-            var time = config.Time;
-            var timeCtrl = config.TimeCtrl;
-            var custom = config.Custom;
-            var zone2 = value2.Zone;
-            var time2 = value2.Time;
-            var timeCtrl2 = value2.TimeCtrl;
-            var custom2 = value2.Custom;
             // A cached answer is reused only when server open time, time zone and the three table
             // row counts are unchanged and the query time lies between when it was computed and
             // the window end; a query earlier than the cached one recomputes.
-            if (zone == zone2 && time == time2 && timeCtrl == timeCtrl2 && custom == custom2 && value3.Now <= num && num < value3.Value!.End)
+            if (cached.Config.Zone == current.Zone && cached.Config.Time == current.Time && cached.Config.TimeCtrl == current.TimeCtrl && cached.Config.Custom == current.Custom && cached.Now <= at && at < cached.Value!.End)
             {
-                return value3.Value;
+                return cached.Value;
             }
         }
 
-        var occurrence2 = Compute(id, num);
-        if (occurrence2 != null)
+        var computed = Compute(id, at);
+        if (computed != null)
         {
             // Null results are never cached, so an activity with no upcoming window is recomputed
             // on every call.
-            _answers[id] = (num2, value2, num, occurrence2);
+            _answers[id] = (serverOpen, current, at, computed);
         }
 
-        return occurrence2;
+        return computed;
     }
 
     private Occurrence? AlwaysOpenOccurrence(int id, long at)
@@ -114,132 +105,131 @@ public sealed class TimedTodoSchedule
         }
 
         var time = daily.Time;
-        long hours;
-        long num;
+        long startHhmm;
+        long endHhmm;
         if (time != null && time.Length >= 2)
         {
-            hours = time[0];
-            num = time[1];
+            startHhmm = time[0];
+            endHhmm = time[1];
         }
         else
         {
             return null;
         }
 
-        var startMinute = hours / 100 * 60 + hours % 100;
-        var num2 = num / 100 * 60 + num % 100;
+        var startMinute = startHhmm / 100 * 60 + startHhmm % 100;
+        var endMinute = endHhmm / 100 * 60 + endHhmm % 100;
         // An end at or before the start wraps past midnight, so the length is positive, e.g. 2200
         // to 0100 is 180 minutes.
-        if (num2 <= startMinute)
+        if (endMinute <= startMinute)
         {
-            num2 += 1440L;
+            endMinute += 1440L;
         }
 
-        var (num3, num4) = TestingSwitches.Slots(at, (num2 - startMinute) * 60, false, _time.LocalTimeZone).FirstOrDefault();
+        var (slotStart, slotEnd) = TestingSwitches.Slots(at, (endMinute - startMinute) * 60, false, _time.LocalTimeZone).FirstOrDefault();
         // No slot ending after the given time gives null, and the caller then falls back to the
         // normal schedule.
-        if (num4 <= at)
+        if (slotEnd <= at)
         {
             return null;
         }
 
-        return new Occurrence(num3, num4);
+        return new Occurrence(slotStart, slotEnd);
     }
 
     private Occurrence? Compute(int id, long now)
     {
-        JsonElement value;
-        if (_data.Row("DailyActivityConfig", id) is { } value2)
+        JsonElement row;
+        if (_data.Row("DailyActivityConfig", id) is { } found)
         {
-            value = value2;
+            row = found;
         }
         else
         {
             return null;
         }
 
-        var date = Local(now).Date;
-        var array = _data.Table("DailyActivityCustomConfig").Values.ToArray();
+        var today = Local(now).Date;
+        var customRows = _data.Table("DailyActivityCustomConfig").Values.ToArray();
         // With no custom rows DefaultIfEmpty yields 0, so the highest opened week is 0.
-        var num = (int)array.Select((JsonElement r) => GameData.Int(r, "_iOpenedWeek")).DefaultIfEmpty().Max();
-        var date2 = Local(_clock.ServerOpen).Date;
-        var weekStart = Monday(date2);
+        var lastOpenedWeek = (int)customRows.Select((JsonElement r) => GameData.Int(r, "_iOpenedWeek")).DefaultIfEmpty().Max();
+        var openingDay = Local(_clock.ServerOpen).Date;
+        var weekStart = Monday(openingDay);
         // Today is always a candidate; each time-limit or time-control segment still open adds its
         // local start date, clamped to now.
-        var set = new HashSet<DateTime> { date };
-        string[] array2 = ["_iTimeLimitId", "_iTimeCtrlId"];
-        foreach (var path in array2)
+        var dates = new HashSet<DateTime> { today };
+        string[] idFields = ["_iTimeLimitId", "_iTimeCtrlId"];
+        foreach (var path in idFields)
         {
-            var id2 = GameData.Int(value, path);
-            if (id2 <= 0)
+            var segmentId = GameData.Int(row, path);
+            if (segmentId <= 0)
             {
                 continue;
             }
 
-            var array3 = _clock.Segments(id2, now, Limit);
-            foreach (var window in array3.Where((ActivityClock.Window w) => w.End > now))
+            var segments = _clock.Segments(segmentId, now, Limit);
+            foreach (var window in segments.Where((ActivityClock.Window w) => w.End > now))
             {
-                set.Add(Local(Math.Max(now, window.Start)).Date);
+                dates.Add(Local(Math.Max(now, window.Start)).Date);
             }
         }
 
         Occurrence? result = null;
-        foreach (var item in set)
+        foreach (var candidateDate in dates)
         {
             // Scans from the day before each candidate date, so a window that started yesterday
             // and crosses midnight is still found, through eight days ahead to cover a full weekly
             // cycle.
-            var limit = item.AddDays(8.0);
+            var limit = candidateDate.AddDays(8.0);
             // For custom-scheduled activities the scan is stretched to the end of the highest
             // configured opened week, so a week far from now is still reachable.
-            if (GameData.Int(value, "_iIsCustome") != 0L && weekStart.AddDays((num + 1) * 7) > limit)
+            if (GameData.Int(row, "_iIsCustome") != 0L && weekStart.AddDays((lastOpenedWeek + 1) * 7) > limit)
             {
-                limit = weekStart.AddDays((num + 1) * 7);
+                limit = weekStart.AddDays((lastOpenedWeek + 1) * 7);
             }
 
-            for (var day = item.AddDays(-1.0); day <= limit; day = day.AddDays(1.0))
+            for (var day = candidateDate.AddDays(-1.0); day <= limit; day = day.AddDays(1.0))
             {
                 IEnumerable<Occurrence> source;
-                if (CustomWeek(value, day, date2, weekStart, array) is { } value3)
+                if (CustomWeek(row, day, openingDay, weekStart, customRows) is { } selected)
                 {
-                    var selected = value3;
                     source = CustomWindows(selected, id, day);
                 }
-                else if (GameData.Int(value, "_iTimeCtrlId") is var num2 && num2 > 0)
+                else if (GameData.Int(row, "_iTimeCtrlId") is var timeCtrlId && timeCtrlId > 0)
                 {
                     // Segments are fetched around local noon, merged where they touch or overlap,
                     // and kept only if they start on the scanned day, so one segment is not
                     // counted on two days.
-                    source = from w in Merge(from w in _clock.Segments(num2, ToUnix(day.AddHours(12.0)), Limit)
+                    source = from w in Merge(from w in _clock.Segments(timeCtrlId, ToUnix(day.AddHours(12.0)), Limit)
                                              select new Occurrence(w.Start, w.End))
                              where Local(w.Start).Date == day
                              select w;
                 }
                 else
                 {
-                    source = WeeklyWindows(value, day);
+                    source = WeeklyWindows(row, day);
                 }
 
                 foreach (var candidate in source)
                 {
-                    IEnumerable<Occurrence> enumerable = [candidate];
-                    var limitId = GameData.Int(value, "_iTimeLimitId");
+                    IEnumerable<Occurrence> clipped = [candidate];
+                    var limitId = GameData.Int(row, "_iTimeLimitId");
                     if (limitId > 0)
                     {
-                        var array4 = _clock.Segments(limitId, candidate.Start, Limit);
+                        var limitSegments = _clock.Segments(limitId, candidate.Start, Limit);
                         // The candidate is clipped to each time-limit segment; empty or reversed
                         // intersections are dropped below.
-                        enumerable = from w in array4
+                        clipped = from w in limitSegments
                                      select new Occurrence(Math.Max(candidate.Start, w.Start), Math.Min(candidate.End, w.End));
                     }
 
-                    foreach (var item2 in enumerable)
+                    foreach (var window in clipped)
                     {
                         // The earliest-starting window that has not yet ended wins, so an open
                         // window beats any later one.
-                        if (item2.Start < item2.End && item2.End > now && (result == null || item2.Start < result.Start))
+                        if (window.Start < window.End && window.End > now && (result == null || window.Start < result.Start))
                         {
-                            result = item2;
+                            result = window;
                         }
                     }
                 }
@@ -255,10 +245,10 @@ public sealed class TimedTodoSchedule
         {
             // Week numbers count from 1 at the Monday on or before server opening; days before
             // that Monday also count as week 1.
-            var num = Math.Max(1L, (int)((Monday(day) - firstMonday).Days / 7) + 1);
+            var week = Math.Max(1L, (int)((Monday(day) - firstMonday).Days / 7) + 1);
             // The weekday flag is chosen from the server opening day, not from the day being
             // scanned.
-            string flag = Weekday(opening) switch
+            string weekdayField = Weekday(opening) switch
             {
                 1 => "_iIsMonday",
                 2 => "_iIsTuesday",
@@ -268,12 +258,12 @@ public sealed class TimedTodoSchedule
                 6 => "_iIsSaturday",
                 _ => "_iIsSunday",
             };
-            var value = customRows.FirstOrDefault((JsonElement r) => GameData.Int(r, "_iOpenedWeek") == num && GameData.Int(r, flag) == 1);
+            var customRow = customRows.FirstOrDefault((JsonElement r) => GameData.Int(r, "_iOpenedWeek") == week && GameData.Int(r, weekdayField) == 1);
             // A custom row only applies when it carries a _kWeeklyOpenActivity array; otherwise
             // the weekly or time-control schedule is used.
-            if (value.ValueKind == JsonValueKind.Object && value.TryGetProperty("_kWeeklyOpenActivity", out var value2) && value2.ValueKind == JsonValueKind.Array)
+            if (customRow.ValueKind == JsonValueKind.Object && customRow.TryGetProperty("_kWeeklyOpenActivity", out var weekly) && weekly.ValueKind == JsonValueKind.Array)
             {
-                return value;
+                return customRow;
             }
         }
 
@@ -282,39 +272,39 @@ public sealed class TimedTodoSchedule
 
     private IEnumerable<Occurrence> CustomWindows(JsonElement selected, int id, DateTime day)
     {
-        foreach (var item in selected.GetProperty("_kWeeklyOpenActivity").EnumerateArray())
+        foreach (var entry in selected.GetProperty("_kWeeklyOpenActivity").EnumerateArray())
         {
             // Each entry is [weekday, activity id, start HHMM, end HHMM]; shorter or non-array
             // entries are skipped.
-            if (item.ValueKind == JsonValueKind.Array && item.GetArrayLength() >= 4 && GameData.Number(item[1]) == (double)id && GameData.Number(item[0]) == (double)Weekday(day))
+            if (entry.ValueKind == JsonValueKind.Array && entry.GetArrayLength() >= 4 && GameData.Number(entry[1]) == (double)id && GameData.Number(entry[0]) == (double)Weekday(day))
             {
-                yield return At(day, (int)(GameData.Number(item[2]) ?? 0.0), (int)(GameData.Number(item[3]) ?? 0.0));
+                yield return At(day, (int)(GameData.Number(entry[2]) ?? 0.0), (int)(GameData.Number(entry[3]) ?? 0.0));
             }
         }
     }
 
     private IEnumerable<Occurrence> WeeklyWindows(JsonElement row, DateTime day)
     {
-        JsonElement value;
-        if (row.TryGetProperty("_kDay", out var value2) && value2.ValueKind == JsonValueKind.Array && row.TryGetProperty("_kTime", out value) && value.ValueKind == JsonValueKind.Array)
+        JsonElement times;
+        if (row.TryGetProperty("_kDay", out var days) && days.ValueKind == JsonValueKind.Array && row.TryGetProperty("_kTime", out times) && times.ValueKind == JsonValueKind.Array)
         {
-            if (value.GetArrayLength() < 2)
+            if (times.GetArrayLength() < 2)
             {
                 yield break;
             }
 
-            var startTime = (int)(GameData.Number(value[0]) ?? 0.0);
-            var endTime = (int)(GameData.Number(value[1]) ?? 0.0);
-            foreach (var item in value2.EnumerateArray())
+            var startTime = (int)(GameData.Number(times[0]) ?? 0.0);
+            var endTime = (int)(GameData.Number(times[1]) ?? 0.0);
+            foreach (var dayEntry in days.EnumerateArray())
             {
-                var num = GameData.Number(item);
-                if (num.HasValue)
+                var number = GameData.Number(dayEntry);
+                if (number.HasValue)
                 {
-                    var num2 = num.Value;
+                    var dayNumber = number.Value;
                     // Folds any configured day number into 1..7 so 0 reads as Sunday and 8 as
                     // Monday, e.g. 0 gives ((-1)%7+7)%7+1 = 7; the double +7 keeps C#'s negative
                     // remainder in range.
-                    if ((((int)num2 - 1) % 7 + 7) % 7 + 1 == Weekday(day))
+                    if ((((int)dayNumber - 1) % 7 + 7) % 7 + 1 == Weekday(day))
                     {
                         yield return At(day, startTime, endTime);
                     }
@@ -326,16 +316,16 @@ public sealed class TimedTodoSchedule
     private Occurrence At(DateTime day, int start, int end)
     {
         // Times are HHMM integers, so 1930 becomes 19*60+30 = 1170 minutes after local midnight.
-        var dateTime = day.AddMinutes(start / 100 * 60 + start % 100);
-        var dateTime2 = day.AddMinutes(end / 100 * 60 + end % 100);
+        var startTime = day.AddMinutes(start / 100 * 60 + start % 100);
+        var endTime = day.AddMinutes(end / 100 * 60 + end % 100);
         // An end at or before the start means the window runs past midnight, e.g. 2200 to 0200
         // ends on the next day; equal times give a full 24 hours.
-        if (dateTime2 <= dateTime)
+        if (endTime <= startTime)
         {
-            dateTime2 = dateTime2.AddDays(1.0);
+            endTime = endTime.AddDays(1.0);
         }
 
-        return new Occurrence(ToUnix(dateTime), ToUnix(dateTime2));
+        return new Occurrence(ToUnix(startTime), ToUnix(endTime));
     }
 
     private static IEnumerable<Occurrence> Merge(IEnumerable<Occurrence> windows)
