@@ -84,9 +84,7 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         {
             get
             {
-                var text = Phase;
-                string text2 = text;
-                return text2 is "downloading" or "extracting" or "checking";
+                return Phase is "downloading" or "extracting" or "checking";
             }
         }
     }
@@ -122,7 +120,7 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         _running = ReleaseVersion.Running;
         // _installed is null when the running version does not parse. Several checks below then
         // skip the "not newer" test.
-        _installed = ReleaseVersion.TryParse(_running, out var value) ? (ReleaseVersion?)value : null;
+        _installed = ReleaseVersion.TryParse(_running, out var version) ? (ReleaseVersion?)version : null;
     }
 
     private string Installed
@@ -245,7 +243,7 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
             while (!stoppingToken.IsCancellationRequested)
             {
                 System.DateTimeOffset due;
-                TimeSpan timeSpan;
+                TimeSpan wait;
                 lock (_gate)
                 {
                     // The next check is due one interval after the last attempt, whether it
@@ -261,13 +259,13 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
                         due = _cache.RetryAt.Value;
                     }
 
-                    timeSpan = due - Now;
+                    wait = due - Now;
                 }
 
                 // Every wait lasts at least FirstCheck, so a check never runs sooner than two
                 // minutes after start or after the previous one. For example, a check that is
                 // overdue by an hour still waits two minutes.
-                await System.Threading.Tasks.Task.Delay(timeSpan < FirstCheck ? FirstCheck : timeSpan, _clock, stoppingToken);
+                await System.Threading.Tasks.Task.Delay(wait < FirstCheck ? FirstCheck : wait, _clock, stoppingToken);
                 await CheckCoreAsync(stoppingToken);
             }
         }
@@ -283,15 +281,15 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
     /// </summary>
     public async System.Threading.Tasks.Task<LansaNix.Panel.PanelUpdateState> CheckAsync(string admin)
     {
-        bool flag;
+        bool shouldCheck;
         lock (_gate)
         {
             // A panel check goes to the feed only when checks are enabled, the last attempt was at
             // least a minute ago, and no retry time is still ahead. With no attempt yet, the
             // lifted comparison with null is false, so the check runs.
-            flag = _options.Updates.Check && !(Now - _cache.Attempted < CheckSpacing) && !(_cache.RetryAt > Now);
+            shouldCheck = _options.Updates.Check && !(Now - _cache.Attempted < CheckSpacing) && !(_cache.RetryAt > Now);
         }
-        if (flag)
+        if (shouldCheck)
         {
             await CheckCoreAsync(System.Threading.CancellationToken.None);
         }
@@ -313,7 +311,7 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
             etag = _cache.Releases.Count > 0 ? _cache.ETag : null;
         }
         var response = await _feed.FetchAsync(etag, UserAgent, ct);
-        FeedCache value;
+        FeedCache next;
         lock (_gate)
         {
             // There are three outcomes. A new list replaces releases and ETag. "Not modified" only
@@ -321,17 +319,17 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
             // time.
             if (response is { Releases: { } releases })
             {
-                value = _cache with { Releases = releases.ToList(), ETag = response.ETag, Checked = Now, Error = null, RetryAt = null };
+                next = _cache with { Releases = releases.ToList(), ETag = response.ETag, Checked = Now, Error = null, RetryAt = null };
             }
             else if (response is { NotModified: true })
             {
-                value = _cache with { Checked = Now, Error = null, RetryAt = null };
+                next = _cache with { Checked = Now, Error = null, RetryAt = null };
             }
             else
             {
-                value = _cache with { Error = response.Error, RetryAt = response.RetryAt };
+                next = _cache with { Error = response.Error, RetryAt = response.RetryAt };
             }
-            _cache = value;
+            _cache = next;
         }
         if (response.Error != null)
         {
@@ -341,7 +339,7 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         {
             // The feed cache is written outside the lock from the value computed under it, so disk
             // I/O never holds _gate. A failed write only costs the cache at the next start.
-            UpdateInstaller.WriteJson(_paths.Feed, value);
+            UpdateInstaller.WriteJson(_paths.Feed, next);
         }
         catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
         {
@@ -380,10 +378,10 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
             }).Select(Release).ToList();
         // The text after the first '+' of the running version is shown as the commit, cut to 7
         // characters; "1.2.0+abcdef12345" gives "abcdef1". With no '+', the commit is null.
-        var text = _running.IndexOf('+', StringComparison.Ordinal);
-        var commit = ((text >= 0) ? _running.Substring(text + 1) : "");
-        var timeSpan = TimeSpan.FromHours(Math.Max(1d, _options.Updates.CheckHours));
-        return new LansaNix.Panel.PanelUpdateState(new LansaNix.Panel.PanelUpdateInstalled(Installed, commit.Length > 0 ? commit.Substring(0, Math.Min(7, commit.Length)) : null, _platformName), HostingState(staged), new LansaNix.Panel.PanelUpdateCheck(_options.Updates.Check, _options.Updates.Repository, cache.Checked, (!_options.Updates.Check || !_options.Panel.Enabled) ? ((System.DateTimeOffset?)null) : new DateTimeOffset?(Later((cache.Attempted ?? Now) + timeSpan, cache.RetryAt)), _options.Updates.Check ? cache.Error : null), releases, (cache.Releases.Count > 0) ? Release(cache.Releases[0]) : null, JobState(job, staged, installing), (staged == null) ? null : new LansaNix.Panel.PanelStagedUpdate(staged.Tag, staged.Version, staged.Folder, staged.Bytes, staged.Sha256, staged.Staged), PreviousState(), History());
+        var plus = _running.IndexOf('+', StringComparison.Ordinal);
+        var commit = ((plus >= 0) ? _running.Substring(plus + 1) : "");
+        var interval = TimeSpan.FromHours(Math.Max(1d, _options.Updates.CheckHours));
+        return new LansaNix.Panel.PanelUpdateState(new LansaNix.Panel.PanelUpdateInstalled(Installed, commit.Length > 0 ? commit.Substring(0, Math.Min(7, commit.Length)) : null, _platformName), HostingState(staged), new LansaNix.Panel.PanelUpdateCheck(_options.Updates.Check, _options.Updates.Repository, cache.Checked, (!_options.Updates.Check || !_options.Panel.Enabled) ? ((System.DateTimeOffset?)null) : new DateTimeOffset?(Later((cache.Attempted ?? Now) + interval, cache.RetryAt)), _options.Updates.Check ? cache.Error : null), releases, (cache.Releases.Count > 0) ? Release(cache.Releases[0]) : null, JobState(job, staged, installing), (staged == null) ? null : new LansaNix.Panel.PanelStagedUpdate(staged.Tag, staged.Version, staged.Folder, staged.Bytes, staged.Sha256, staged.Staged), PreviousState(), History());
     }
 
     private static System.DateTimeOffset Later(System.DateTimeOffset a, System.DateTimeOffset? b)
@@ -463,13 +461,13 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         {
             Directory.CreateDirectory(_paths.Root);
             File.AppendAllText(_paths.History, JsonSerializer.Serialize(record, UpdateInstaller.Json) + "\n");
-            var array = File.ReadAllLines(_paths.History);
+            var lines = File.ReadAllLines(_paths.History);
             // The file is trimmed only once it exceeds 400 lines, and then down to the newest 200.
             // At 401 lines, lines 202 to 401 stay, so the file size moves between 200 and 400
             // lines rather than being rewritten on every append.
-            if (array.Length > 400)
+            if (lines.Length > 400)
             {
-                File.WriteAllLines(_paths.History, new ArraySegment<string>(array, array.Length - HistoryKept, HistoryKept));
+                File.WriteAllLines(_paths.History, new ArraySegment<string>(lines, lines.Length - HistoryKept, HistoryKept));
             }
         }
         catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
@@ -490,14 +488,14 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
 
     public override void Dispose()
     {
-        System.Threading.CancellationTokenSource? value;
+        System.Threading.CancellationTokenSource? download;
         lock (_gate)
         {
-            value = _download;
+            download = _download;
             _download = null;
         }
-        value?.Cancel();
-        value?.Dispose();
+        download?.Cancel();
+        download?.Dispose();
         _http.Dispose();
         base.Dispose();
     }
@@ -527,30 +525,30 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
 
     private System.Collections.Generic.List<string> Steps(StagedRecord? staged)
     {
-        var recordText = Hosting.InstallDir ?? "the server's folder";
+        var installFolder = Hosting.InstallDir ?? "the server's folder";
         // With nothing staged, the steps name the package in general and tell the admin to
         // download it here first.
-        var text = staged?.Folder ?? "the release package (download it here first, it is then checked)";
-        var platform = _platform == UpdatePlatform.Windows;
+        var package = staged?.Folder ?? "the release package (download it here first, it is then checked)";
+        var windows = _platform == UpdatePlatform.Windows;
         var list = Hosting.Mode switch
         {
-            LansaNix.Server.Updates.UpdateHostingMode.Manual => !platform ? new System.Collections.Generic.List<string>(4)
+            LansaNix.Server.Updates.UpdateHostingMode.Manual => !windows ? new System.Collections.Generic.List<string>(4)
             {
                 "Stop the server (Ctrl+C in its terminal).",
-                ((staged != null) ? ("Copy the new files over the old ones: cp -a '" + staged.Folder + "/.' '" + recordText + "/'") : ("Extract " + text + " over " + recordText + ".")),
+                ((staged != null) ? ("Copy the new files over the old ones: cp -a '" + staged.Folder + "/.' '" + installFolder + "/'") : ("Extract " + package + " over " + installFolder + ".")),
                 "Start it again with ./server.sh and the options you use.",
                 "Run it as a service (./server.sh --service) and this page installs updates by itself."
             } : new System.Collections.Generic.List<string>(4)
             {
                 "Stop the server.",
-                "Copy everything in " + text + " over " + recordText + ". The data folder is not in the package and stays.",
+                "Copy everything in " + package + " over " + installFolder + ". The data folder is not in the package and stays.",
                 "Start the server again.",
                 "Run it under a Windows service wrapper that starts it again when it exits (NSSM, WinSW) and this page installs updates by itself."
             },
             LansaNix.Server.Updates.UpdateHostingMode.App => new System.Collections.Generic.List<string>(3)
             {
                 "Close LansaNix (Q in LansaNix.exe's window, or Exit in the launcher's tray menu).",
-                "Start LansaNixLauncher.exe: it offers the update itself and keeps your data. Or copy everything in " + text + " over " + recordText + ".",
+                "Start LansaNixLauncher.exe: it offers the update itself and keeps your data. Or copy everything in " + package + " over " + installFolder + ".",
                 "LansaNix.exe patches the game again at its next start."
             },
             LansaNix.Server.Updates.UpdateHostingMode.Docker => new System.Collections.Generic.List<string>(2)
@@ -619,12 +617,12 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
             return Refused("That release is not in the list; check for updates first.");
         }
         {
-            ReleaseVersion value;
+            ReleaseVersion installedVersion;
             ReleaseVersion? installed = _installed;
             if (installed.HasValue)
             {
-                value = installed.GetValueOrDefault();
-                if (release.Version <= value)
+                installedVersion = installed.GetValueOrDefault();
+                if (release.Version <= installedVersion)
                 {
                     return Refused(release.Tag + " is not newer than the installed version " + Installed + ".");
                 }
@@ -647,10 +645,10 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         CancellationTokenSource cancellationTokenSource;
         lock (_gate)
         {
-            var text = Busy();
-            if (text != null)
+            var busy = Busy();
+            if (busy != null)
             {
-                return Refused(text);
+                return Refused(busy);
             }
             // The token of a finished earlier download is disposed here, because only one is kept.
             _download?.Dispose();
@@ -714,18 +712,18 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
 
     private void DeleteOtherStaging(string tag, string archive)
     {
-        foreach (var item in Directory.EnumerateDirectories(_paths.Staging))
+        foreach (var folder in Directory.EnumerateDirectories(_paths.Staging))
         {
-            if (!string.Equals(Path.GetFileName(item), tag, StringComparison.Ordinal))
+            if (!string.Equals(Path.GetFileName(folder), tag, StringComparison.Ordinal))
             {
-                DeleteQuietly(item);
+                DeleteQuietly(folder);
             }
         }
-        foreach (var item2 in Directory.EnumerateFiles(_paths.Downloads))
+        foreach (var file in Directory.EnumerateFiles(_paths.Downloads))
         {
-            if (!string.Equals(Path.GetFileName(item2), archive, StringComparison.Ordinal))
+            if (!string.Equals(Path.GetFileName(file), archive, StringComparison.Ordinal))
             {
-                UpdatePackage.TryDelete(item2);
+                UpdatePackage.TryDelete(file);
             }
         }
     }
@@ -747,19 +745,19 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
     /// <summary>Stops the download that is running.</summary>
     public async System.Threading.Tasks.Task<LansaNix.Panel.PanelActionResult> CancelDownloadAsync(string admin)
     {
-        string? text;
+        string? tag;
         lock (_gate)
         {
             if (!_job.Running || _download == null)
             {
                 return Refused("No download is running.");
             }
-            text = _job.Tag;
+            tag = _job.Tag;
             // Cancelling under the lock keeps _download from being swapped or disposed by a new
             // download between the check and the call.
             _download.Cancel();
         }
-        await AuditAsync(admin, "download of " + text + " cancelled");
+        await AuditAsync(admin, "download of " + tag + " cancelled");
         return Ok("The download is cancelled.");
     }
 
@@ -769,10 +767,10 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         string? tag;
         lock (_gate)
         {
-            var text = Busy();
-            if (text != null)
+            var busy = Busy();
+            if (busy != null)
             {
-                return Refused(text);
+                return Refused(busy);
             }
             // A failed job can be discarded even with nothing staged; that clears the failure
             // shown on the page.
@@ -816,11 +814,11 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
             return Refused("Download a release first.");
         }
         {
-            ReleaseVersion value;
+            ReleaseVersion stagedVersion;
             ReleaseVersion? installed = _installed;
             // A staged version that does not parse is not refused here. The check before
             // downloading has already compared it.
-            if (installed.HasValue && ReleaseVersion.TryParse(staged.Version, out value) && value <= installed.GetValueOrDefault())
+            if (installed.HasValue && ReleaseVersion.TryParse(staged.Version, out stagedVersion) && stagedVersion <= installed.GetValueOrDefault())
             {
                 return Refused(staged.Tag + " is not newer than the installed version " + Installed + ".");
             }
@@ -834,10 +832,10 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         LansaNix.Panel.PanelActionResult result;
         lock (_gate)
         {
-            var text = Busy();
-            if (text != null)
+            var busy = Busy();
+            if (busy != null)
             {
-                return Refused(text);
+                return Refused(busy);
             }
             // The busy check and the scheduling share one lock. That way no download or other plan
             // can start between them.
@@ -864,8 +862,8 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         {
             // The backup comes first and gates the swap. If it throws, nothing has been swapped
             // and the step reports the failure.
-            string text = await Task.Run(() => BackupForUpdate(staged.Version));
-            SwapResult swap = await Task.Run(() => UpdateInstaller.Swap(staged.Folder, Hosting.InstallDir, _paths, Installed, text));
+            string backup = await Task.Run(() => BackupForUpdate(staged.Version));
+            SwapResult swap = await Task.Run(() => UpdateInstaller.Swap(staged.Folder, Hosting.InstallDir, _paths, Installed, backup));
             PendingRecord pending = new PendingRecord("install", Installed, Plain(staged.Version), admin, Now);
             // Written after the swap, so the next start can compare what it runs with what was
             // planned (see ConfirmAsync).
@@ -878,9 +876,9 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
                 // offers to install it again.
                 _staged = null;
             }
-            string text2 = "Database backup " + text + "; the files of " + Installed + " are kept." + Kept(swap);
-            AppendHistory(new HistoryRecord(Now, "install", Installed, Plain(staged.Version), admin, text2));
-            await AuditAsync(admin, "installing " + staged.Tag + ": " + text2 + " Restarting.");
+            string summary = "Database backup " + backup + "; the files of " + Installed + " are kept." + Kept(swap);
+            AppendHistory(new HistoryRecord(Now, "install", Installed, Plain(staged.Version), admin, summary));
+            await AuditAsync(admin, "installing " + staged.Tag + ": " + summary + " Restarting.");
             return null;
         }
         catch (Exception ex) when (ex is UpdateException || ex is IOException || ex is UnauthorizedAccessException || ex is SqliteException || ex is InvalidDataException)
@@ -914,19 +912,19 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
     {
         var path = _backups.Backup();
         Directory.CreateDirectory(_paths.Backups);
-        DateTimeOffset dateTimeOffset = Now.ToUniversalTime();
+        DateTimeOffset utc = Now.ToUniversalTime();
         // The name carries the version and the UTC time to the second, as
         // "lansanix-before-<version>-<yyyyMMdd-HHmmss>.db". Two installs within one second write to
         // the same name, and the copy overwrites.
-        var text = "lansanix-before-" + Plain(version) + "-" + dateTimeOffset.ToString("yyyyMMdd-HHmmss", CultureInfo.InvariantCulture) + ".db";
-        File.Copy(path, Path.Combine(_paths.Backups, text), true);
+        var name = "lansanix-before-" + Plain(version) + "-" + utc.ToString("yyyyMMdd-HHmmss", CultureInfo.InvariantCulture) + ".db";
+        File.Copy(path, Path.Combine(_paths.Backups, name), true);
         // Every *.db in the folder counts, not only update backups. The three most recently
         // written stay, and the newest is the one just copied.
-        foreach (var item in Enumerable.Skip(Enumerable.OrderByDescending(new DirectoryInfo(_paths.Backups).EnumerateFiles("*.db"), (FileInfo f) => f.LastWriteTimeUtc), UpdateBackupsKept))
+        foreach (var old in Enumerable.Skip(Enumerable.OrderByDescending(new DirectoryInfo(_paths.Backups).EnumerateFiles("*.db"), (FileInfo f) => f.LastWriteTimeUtc), UpdateBackupsKept))
         {
-            UpdatePackage.TryDelete(item.FullName);
+            UpdatePackage.TryDelete(old.FullName);
         }
-        return text;
+        return name;
     }
 
     /// <summary>Plans the rolling back to the kept version</summary>
@@ -947,18 +945,18 @@ public sealed partial class UpdateManager : Microsoft.Extensions.Hosting.Backgro
         {
             return Refused("There is no database backup from before the update.");
         }
-        string? text = (plan.RestoreDatabase ? Path.Combine(_paths.Backups, previous.Backup!) : null);
+        string? backupPath = (plan.RestoreDatabase ? Path.Combine(_paths.Backups, previous.Backup!) : null);
         LansaNix.Panel.PanelActionResult result;
         lock (_gate)
         {
-            var text2 = Busy();
-            if (text2 != null)
+            var busy = Busy();
+            if (busy != null)
             {
-                return Refused(text2);
+                return Refused(busy);
             }
             // The backup path is passed only when a restore was asked for. Otherwise the rollback
             // leaves the database as it is.
-            result = _ops.ScheduleStep(admin, "rollback", plan.Minutes, plan.Reason, previous.Version, () => RollbackStepAsync(admin, previous.Version, plan.RestoreDatabase ? text : null));
+            result = _ops.ScheduleStep(admin, "rollback", plan.Minutes, plan.Reason, previous.Version, () => RollbackStepAsync(admin, previous.Version, plan.RestoreDatabase ? backupPath : null));
         }
         if (result.Done)
         {
