@@ -55,9 +55,9 @@ public sealed partial class MicroGateServer : GateListener
 
     protected override ValueTask OnDisconnectedAsync(VelrozoChannel channel)
     {
-        if (channel.Session is MicroSession value)
+        if (channel.Session is MicroSession session)
         {
-            _sessions.Remove(value);
+            _sessions.Remove(session);
         }
 
         return ValueTask.CompletedTask;
@@ -73,8 +73,8 @@ public sealed partial class MicroGateServer : GateListener
         }
         // The session is created lazily on the first frame, so every channel that sends anything
         // has exactly one MicroSession with a unique, increasing id.
-        var value = channel.Session as MicroSession ?? new MicroSession(channel, Interlocked.Increment(ref _nextSessionId));
-        var microSession = (MicroSession)(channel.Session = value);
+        var session = channel.Session as MicroSession ?? new MicroSession(channel, Interlocked.Increment(ref _nextSessionId));
+        var microSession = (MicroSession)(channel.Session = session);
         // Heartbeats (6 and 16) skip the budget check entirely, so a client that only keeps the
         // connection alive never spends or exhausts its budget.
         if (index is not 6 and not 16 && !WithinBudget(microSession))
@@ -103,12 +103,12 @@ public sealed partial class MicroGateServer : GateListener
             // client's pending call completes; other refused frames are dropped silently.
             if (index == 33)
             {
-                var val = Parse(body);
-                if (val != null && val.Rid != 0)
+                var refusedRequest = Parse(body);
+                if (refusedRequest != null && refusedRequest.Rid != 0)
                 {
                     await channel.SendAsync(34, new MsResponse
                     {
-                        Rid = val.Rid,
+                        Rid = refusedRequest.Rid,
                         Params = ByteString.CopyFrom(MessagePackSerializer.Serialize(MicroServiceRouter.Fail("too many requests")))
                     });
                 }
@@ -117,8 +117,7 @@ public sealed partial class MicroGateServer : GateListener
             // processed nor answered.
             return;
         }
-        ushort num2 = index;
-        switch (num2)
+        switch (index)
         {
             case 1:
                 {
@@ -161,12 +160,12 @@ public sealed partial class MicroGateServer : GateListener
                     // Unlike the over-budget path, a request that does not parse here closes the
                     // connection.
                     var request = Parse(body) ?? throw Close(channel, "sent a request that does not parse");
-                    byte[] array;
+                    byte[] reply;
                     try
                     {
-                        array = await _router.InvokeAsync(microSession, request.Service, request.Method, request.Params.Memory);
+                        reply = await _router.InvokeAsync(microSession, request.Service, request.Method, request.Params.Memory);
                     }
-                    catch (Exception ex2) when (ex2 is MessagePackSerializationException)
+                    catch (Exception ex) when (ex is MessagePackSerializationException)
                     {
                         throw Close(channel, "sent arguments that do not parse");
                     }
@@ -177,7 +176,7 @@ public sealed partial class MicroGateServer : GateListener
                         await channel.SendAsync(34, new MsResponse
                         {
                             Rid = request.Rid,
-                            Params = ByteString.CopyFrom(array)
+                            Params = ByteString.CopyFrom(reply)
                         });
                     }
                     break;
@@ -201,12 +200,11 @@ public sealed partial class MicroGateServer : GateListener
     /// caller, so they are never charged.</summary>
     private bool WithinBudget(MicroSession session)
     {
-        AntiCheatOptions value = _options.Value.AntiCheat;
+        AntiCheatOptions antiCheat = _options.Value.AntiCheat;
         // Each bucket is parsed from options on first use and then cached, so option changes made
         // afterwards do not affect an existing session. Signing in switches to a separate bucket
         // instead of carrying the pre-sign-in count over.
-        RateBucket? rateBucket = session.Account != null ? session.Budget ?? (session.Budget = RateBucket.Parse(value.MicroRequests)) : session.BudgetBeforeSignIn ?? (session.BudgetBeforeSignIn = RateBucket.Parse(value.MicroRequestsBeforeSignIn));
-        RateBucket budget = rateBucket;
+        RateBucket? budget = session.Account != null ? session.Budget ?? (session.Budget = RateBucket.Parse(antiCheat.MicroRequests)) : session.BudgetBeforeSignIn ?? (session.BudgetBeforeSignIn = RateBucket.Parse(antiCheat.MicroRequestsBeforeSignIn));
         // A null bucket means no limit is configured for that state, so every request is allowed.
         return budget == null || budget.TryTake(Environment.TickCount64);
     }
