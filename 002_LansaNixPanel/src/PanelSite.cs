@@ -264,7 +264,7 @@ public sealed partial class PanelSite
         return Reply.Ok(SessionBody(account, role, _sessions.Csrf("session", sessionId)));
     }
 
-#if false // kept out: an earlier copy; LoginAsync in PanelSite.8.cs (with the second factor) is the one compiled
+#if false // kept out: an earlier copy; LoginAsync in PanelSite.Login.cs (with the second factor) is the one compiled
     private async Task<Reply> LoginAsync(Call call)
     {
         var form = await BodyAsync<Credentials>(call);
@@ -363,7 +363,7 @@ public sealed partial class PanelSite
       : password.Length > PasswordMax ? $"A password has at most {PasswordMax} characters."
       : null;
 
-#if false // kept out: an earlier copy; ChangePasswordAsync in PanelSite.7.cs is the one compiled
+#if false // kept out: an earlier copy; ChangePasswordAsync in PanelSite.ChangePassword.cs is the one compiled
     private async Task<Reply> ChangePasswordAsync(Call call)
     {
         var form = await BodyAsync<PasswordChange>(call);
