@@ -33,21 +33,21 @@ namespace LansaNix.Panel
       string current = form?.Current ?? "";
       string next = form?.Next ?? "";
       if (current.Length == 0)
-        return Reply.Error(400, "Enter your current password.");
+        return Reply.Error(StatusCodes.Status400BadRequest, "Enter your current password.");
 
       string? problem = PasswordProblem(next);
       if (problem != null)
-        return Reply.Error(400, problem);
+        return Reply.Error(StatusCodes.Status400BadRequest, problem);
 
       // The attempt limit is checked only after both form checks pass, so an empty or rejected
       // password is refused before it counts against the caller's address in
       // TryAcquireCredentialCheck.
       if (!_backend.TryAcquireCredentialCheck(call.From))
-        return Reply.Error(429, TooManyAttempts);
+        return Reply.Error(StatusCodes.Status429TooManyRequests, TooManyAttempts);
 
       string account = call.Signed;
       if (!await _backend.ChangePasswordAsync(account, current, next))
-        return Reply.Error(400, "Your current password is not right.");
+        return Reply.Error(StatusCodes.Status400BadRequest, "Your current password is not right.");
 
       // The current session is passed through so EndAll can keep it, while the account's other
       // sessions end once the new password is stored.

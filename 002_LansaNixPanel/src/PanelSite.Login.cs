@@ -25,36 +25,36 @@ public sealed partial class PanelSite
         PanelSite.Reply result;
         if (account.Length == 0 || secret.Length == 0)
         {
-            result = PanelSite.Reply.Error(400, "Enter your account name and password.");
+            result = PanelSite.Reply.Error(StatusCodes.Status400BadRequest, "Enter your account name and password.");
         }
         else if (!_backend.TryAcquireCredentialCheck(call.From))
         {
-            result = PanelSite.Reply.Error(429, PanelSite.TooManyAttempts);
+            result = PanelSite.Reply.Error(StatusCodes.Status429TooManyRequests, PanelSite.TooManyAttempts);
         }
         else
         {
-            string email = await _backend.VerifyAsync(account, secret);
+            string verified = await _backend.VerifyAsync(account, secret);
             // Null means the credentials were refused; the reply does not say which of the two was
             // wrong.
-            if (email == null)
+            if (verified == null)
             {
-                result = PanelSite.Reply.Error(401, PanelSite.WrongCredentials);
+                result = PanelSite.Reply.Error(StatusCodes.Status401Unauthorized, PanelSite.WrongCredentials);
             }
             else
             {
-                PanelTwoFactor second = await _ops.TwoFactorAsync(email);
+                PanelTwoFactor second = await _ops.TwoFactorAsync(verified);
                 if (second.Enabled)
                 {
                     result = PanelSite.Reply.Ok(new
                     {
                         challenge = true,
-                        challengeToken = _sessions.Challenge(email),
+                        challengeToken = _sessions.Challenge(verified),
                         csrf = ExpectedCsrf(call.Context, call.SessionId)
                     });
                 }
                 else
                 {
-                    result = await SignInAsync(call, email);
+                    result = await SignInAsync(call, verified);
                 }
             }
         }

@@ -407,7 +407,7 @@ public sealed partial class PanelSite
         var request = call.Context.Request;
         // The declared length is checked first to refuse large bodies without reading them. The
         // loop below covers bodies sent without a length.
-        if (request.ContentLength > 16 * 1024)
+        if (request.ContentLength > MaxBody)
         {
             return null;
         }
@@ -418,7 +418,7 @@ public sealed partial class PanelSite
         {
             // Reading stops as soon as the total would pass 16 KiB. An oversized body, like
             // unreadable JSON, yields null, and the caller cannot tell the two apart.
-            if (buffer.Length + read > 16 * 1024)
+            if (buffer.Length + read > MaxBody)
             {
                 return null;
             }
@@ -466,7 +466,7 @@ public sealed partial class PanelSite
     private async Task<Reply> CharacterMailAsync(Call call)
     {
         if (!long.TryParse(call.Args[0], NumberStyles.None, CultureInfo.InvariantCulture, out var character)
-            || await _backend.MailAsync(character, call.Page(), 10) is not { } page)
+            || await _backend.MailAsync(character, call.Page(), MailPageSize) is not { } page)
         {
             return Reply.Error(StatusCodes.Status404NotFound, "There is no such character.");
         }
@@ -499,7 +499,7 @@ public sealed partial class PanelSite
         var text = call.Query(key).Trim();
         // The text is cut to 64 characters rather than refused, so an overlong search still runs
         // on its first 64 characters.
-        return text.Length <= 64 ? text : text[..64];
+        return text.Length <= QueryMax ? text : text[..QueryMax];
     }
 
     private async Task<Reply> FindItemsAsync(Call call)
@@ -510,7 +510,7 @@ public sealed partial class PanelSite
             Number(call, "min", NewsBodyMax),
             Number(call, "max", NewsBodyMax),
             call.Page(),
-            50)));
+            DatabasePageSize)));
 
     private async Task<Reply> ItemAsync(Call call)
     {
@@ -531,7 +531,7 @@ public sealed partial class PanelSite
             Number(call, "min", NewsBodyMax),
             Number(call, "max", NewsBodyMax),
             call.Page(),
-            50)));
+            DatabasePageSize)));
 
     private async Task<Reply> MonsterAsync(Call call)
     {
@@ -586,7 +586,7 @@ public sealed partial class PanelSite
             Get("/api/guilds", Access.Public, async _ => Reply.Ok(new { guilds = await _backend.GuildsAsync() })),
             Get("/api/guilds/{}", Access.Public, GuildAsync),
             Get("/api/territory", Access.Public, async _ => Reply.Ok(await _backend.TerritoryAsync())),
-            Get("/api/market", Access.Public, async call => Reply.Ok(await _backend.MarketAsync(Text(call, "q"), call.Page(), 50))),
+            Get("/api/market", Access.Public, async call => Reply.Ok(await _backend.MarketAsync(Text(call, "q"), call.Page(), MarketPageSize))),
             Get("/api/market/{}", Access.Public, MarketItemAsync),
             Get("/api/admin/items/dupes", Access.Admin, async _ => Reply.Ok(await _backend.DupeCheckAsync())),
             Get("/api/admin/items/{}/trace", Access.Admin, TraceItemAsync),

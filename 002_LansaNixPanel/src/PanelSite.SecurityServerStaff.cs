@@ -16,7 +16,7 @@ public sealed partial class PanelSite
         if (!long.TryParse(call.Args[0], NumberStyles.None, CultureInfo.InvariantCulture, out var id)
             || await _ops.ReportAsync(id) is not { } report)
         {
-            return Reply.Error(404, "There is no such report.");
+            return Reply.Error(StatusCodes.Status404NotFound, "There is no such report.");
         }
         return Reply.Ok(report);
     }
@@ -25,7 +25,7 @@ public sealed partial class PanelSite
     {
         if (!long.TryParse(call.Args[0], NumberStyles.None, CultureInfo.InvariantCulture, out var id))
         {
-            return Reply.Error(404, "There is no such report.");
+            return Reply.Error(StatusCodes.Status404NotFound, "There is no such report.");
         }
         var form = await BodyAsync<ReportForm>(call);
         // An empty status is treated as no status, so it is neither validated nor sent on.
@@ -38,12 +38,12 @@ public sealed partial class PanelSite
         {
             return Bad("The status is new, in-progress, done or wont-fix.");
         }
-        if (assignee is { Length: > 64 }
+        if (assignee is { Length: > NameMax }
             || assignee?.Any(char.IsControl) == true)
         {
             return Bad("Give an account name of at most 64 characters.");
         }
-        if (note is { Length: > 1000 })
+        if (note is { Length: > NoteMax })
         {
             return Bad("A note has at most 1000 characters.");
         }
@@ -66,7 +66,7 @@ public sealed partial class PanelSite
         }
         if (!await _ops.UpdateReportAsync(call.Signed, id, new PanelReportUpdate(status, assignee, note)))
         {
-            return Reply.Error(404, "There is no such report.");
+            return Reply.Error(StatusCodes.Status404NotFound, "There is no such report.");
         }
         return Reply.Ok(new { id });
     }
@@ -101,7 +101,7 @@ public sealed partial class PanelSite
         // against any account, because without a challenge there is no account to count against.
         if (_sessions.TryChallenge(form?.Challenge) is not { } account)
         {
-            return Reply.Error(401, "This login has expired. Enter your password again.");
+            return Reply.Error(StatusCodes.Status401Unauthorized, "This login has expired. Enter your password again.");
         }
         if (await CheckCodeAsync(call, account, form?.Code) is { } failed)
         {
@@ -127,7 +127,7 @@ public sealed partial class PanelSite
         // is counted against the account.
         if (!_sessions.MayTryCode(account) || !_backend.TryAcquireCredentialCheck(call.From))
         {
-            return Reply.Error(429, TooManyCodes);
+            return Reply.Error(StatusCodes.Status429TooManyRequests, TooManyCodes);
         }
         if (await _ops.CheckTwoFactorAsync(account, code))
         {
@@ -137,7 +137,7 @@ public sealed partial class PanelSite
         // rate-limited attempt never adds to the account's count.
         _sessions.CodeFailed(account);
         LogCodeRefused(_log, account);
-        return Reply.Error(401, WrongCode);
+        return Reply.Error(StatusCodes.Status401Unauthorized, WrongCode);
     }
 
     /// <summary>What the security area shows: whether two-factor authentication is on for the
@@ -180,7 +180,7 @@ public sealed partial class PanelSite
         var account = call.Signed;
         if (await _ops.BeginTwoFactorAsync(account) is not { } secret)
         {
-            return Reply.Error(409, "Two-factor authentication is already on.");
+            return Reply.Error(StatusCodes.Status409Conflict, "Two-factor authentication is already on.");
         }
         var key = Totp.ToBase32(secret);
         var link = Totp.Uri(ServerName, account, secret);
@@ -217,14 +217,14 @@ public sealed partial class PanelSite
         // A first code is held to the same counts on the account and the address as any other.
         if (!_sessions.MayTryCode(account) || !_backend.TryAcquireCredentialCheck(call.From))
         {
-            return Reply.Error(429, TooManyCodes);
+            return Reply.Error(StatusCodes.Status429TooManyRequests, TooManyCodes);
         }
         // A null answer is read as a wrong first code; it counts against the account like any
         // other failed code.
         if (await _ops.EnableTwoFactorAsync(account, form!.Code) is not { } codes)
         {
             _sessions.CodeFailed(account);
-            return Reply.Error(400, "That code is not right. Check the time on your phone and try the current one.");
+            return Reply.Error(StatusCodes.Status400BadRequest, "That code is not right. Check the time on your phone and try the current one.");
         }
         // Every other session of the account ends once the factor is on, keeping only the one
         // making this request, so a browser signed in before the change no longer rides on a
@@ -264,7 +264,7 @@ public sealed partial class PanelSite
         // still asked for a code and, with none that passes, never reaches this 409.
         if (await _ops.NewRecoveryCodesAsync(account) is not { } codes)
         {
-            return Reply.Error(409, "Two-factor authentication is off.");
+            return Reply.Error(StatusCodes.Status409Conflict, "Two-factor authentication is off.");
         }
         return Reply.Ok(new { recoveryCodes = codes });
     }
@@ -274,7 +274,7 @@ public sealed partial class PanelSite
     private Task<Reply> EndSessionAsync(Call call) =>
         Task.FromResult(_sessions.EndByHandle(call.Signed, call.Args[0])
             ? Reply.Ok(new { ended = 1 })
-            : Reply.Error(404, "That browser is no longer signed in."));
+            : Reply.Error(StatusCodes.Status404NotFound, "That browser is no longer signed in."));
 
     private Task<Reply> EndOtherSessionsAsync(Call call) =>
         Task.FromResult(Reply.Ok(new { ended = _sessions.EndAll(call.Signed, call.SessionId) }));
@@ -285,7 +285,7 @@ public sealed partial class PanelSite
     {
         if (await _backend.AccountAsync(call.Args[0]) is not { } account)
         {
-            return Reply.Error(404, "There is no such account.");
+            return Reply.Error(StatusCodes.Status404NotFound, "There is no such account.");
         }
         var logins = await _ops.LoginsAsync(account.Name, LoginHistory);
         var factor = await _ops.TwoFactorAsync(account.Name);
@@ -306,7 +306,7 @@ public sealed partial class PanelSite
         var name = call.Args[0];
         if (await _backend.AccountAsync(name) is not { } account)
         {
-            return Reply.Error(404, "There is no such account.");
+            return Reply.Error(StatusCodes.Status404NotFound, "There is no such account.");
         }
         // Signing your own account out keeps the session you are using.
         var ended = _sessions.EndAll(account.Name, account.Name == call.Signed ? call.SessionId : null);
@@ -320,13 +320,13 @@ public sealed partial class PanelSite
     {
         if (await _backend.AccountAsync(call.Args[0]) is not { } account)
         {
-            return Reply.Error(404, "There is no such account.");
+            return Reply.Error(StatusCodes.Status404NotFound, "There is no such account.");
         }
         // The false answer is read as there being nothing to turn off; sessions are ended and the
         // change logged only when it was on.
         if (!await _ops.DisableTwoFactorAsync(account.Name, call.Signed))
         {
-            return Reply.Error(409, "This account has no two-factor authentication.");
+            return Reply.Error(StatusCodes.Status409Conflict, "This account has no two-factor authentication.");
         }
         // No session is kept here, even when staff reset their own account, unlike a sign-out of
         // one's own account.
@@ -354,7 +354,7 @@ public sealed partial class PanelSite
         Post("/api/admin/server/cancel", Access.Admin, async call =>
             await _ops.CancelScheduleAsync(call.Signed)
                 ? Reply.Ok(new { ok = true })
-                : Reply.Error(404, "Nothing is scheduled.")),
+                : Reply.Error(StatusCodes.Status404NotFound, "Nothing is scheduled.")),
         // Whether staff are hidden from the rankings: a request that says neither is refused
         // rather than read as either.
         Post("/api/admin/server/rankings", Access.Admin, async call =>
@@ -405,7 +405,7 @@ public sealed partial class PanelSite
             return Bad("Choose the backup to restore.");
         }
         var result = await _ops.ScheduleAsync(call.Signed, new PanelSchedule(kind, form.Minutes, reason, backup));
-        return result.Done ? Reply.Ok(result) : Reply.Error(409, result.Message);
+        return result.Done ? Reply.Ok(result) : Reply.Error(StatusCodes.Status409Conflict, result.Message);
     }
 
     /// <summary>Turns maintenance on or off, with a note of at most 300 characters.</summary>
@@ -433,10 +433,10 @@ public sealed partial class PanelSite
         if (!BackupName().IsMatch(name) || await _ops.BackupFileAsync(call.Signed, name) is not { } path
             || !File.Exists(path))
         {
-            return Reply.Error(404, "There is no such backup.");
+            return Reply.Error(StatusCodes.Status404NotFound, "There is no such backup.");
         }
         var response = call.Context.Response;
-        response.StatusCode = 200;
+        response.StatusCode = StatusCodes.Status200OK;
         response.ContentType = "application/octet-stream";
         // The name can be quoted into the header as it stands because the pattern admits no quote,
         // space or control character.
@@ -510,7 +510,7 @@ public sealed partial class PanelSite
     {
         var form = await BodyAsync<RoleForm>(call);
         var account = form?.Account?.Trim() ?? "";
-        if (account.Length is 0 or > 64 || PanelRoles.Parse(form?.Role) is not { } role)
+        if (account.Length is 0 or > NameMax || PanelRoles.Parse(form?.Role) is not { } role)
         {
             return Bad("Choose an account and a role: none, moderator, gm or admin.");
         }
@@ -531,8 +531,8 @@ public sealed partial class PanelSite
         return result switch
         {
             PanelRoleChange.Changed or PanelRoleChange.Unchanged => Reply.Ok(new { account, role = PanelRoles.Key(role) }),
-            PanelRoleChange.NoSuchAccount => Reply.Error(404, "There is no such account."),
-            _ => Reply.Error(409, "This role is set in the server's configuration; change it there."),
+            PanelRoleChange.NoSuchAccount => Reply.Error(StatusCodes.Status404NotFound, "There is no such account."),
+            _ => Reply.Error(StatusCodes.Status409Conflict, "This role is set in the server's configuration; change it there."),
         };
     }
 
@@ -594,5 +594,5 @@ public sealed partial class PanelSite
         Post("/api/admin/broadcasts/{}/cancel", Access.Gm, CancelBroadcastAsync),
     ];
 
-    private static Reply Bad(string message) => Reply.Error(400, message);
+    private static Reply Bad(string message) => Reply.Error(StatusCodes.Status400BadRequest, message);
 }

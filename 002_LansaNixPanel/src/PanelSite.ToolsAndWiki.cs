@@ -43,7 +43,7 @@ public sealed partial class PanelSite
         }
 
         // The text may be empty; only the title must be present.
-        if (text.Length > 1000 || sender.Length > 24)
+        if (text.Length > TextMax || sender.Length > SenderMax)
         {
             return Bad("The text has at most 1000 characters, the sender 24.");
         }
@@ -65,7 +65,7 @@ public sealed partial class PanelSite
         // recipient count, so a send answers 409 with the new count if the matching set changed
         // after the preview.
         return target.Kind != "character" && (!form.Confirm || form.Expected != recipients.Count)
-            ? Reply.Error(409, $"This mail goes to {recipients.Count} characters. Confirm to send it.")
+            ? Reply.Error(StatusCodes.Status409Conflict, $"This mail goes to {recipients.Count} characters. Confirm to send it.")
             : Reply.Ok(await _tools.SendMailAsync(call.Signed, target, new PanelMail(title, text, sender, attachments)));
     }
 
@@ -75,7 +75,7 @@ public sealed partial class PanelSite
         // A missing list counts as empty, so mail may carry no attachments; gift codes refuse an
         // empty list themselves.
         rewards ??= [];
-        return rewards.Count > 10
+        return rewards.Count > AttachmentsMax
              || rewards.Any(r => r.Item <= 0 || r.Count is <= 0 or > CountMax)
             ? null
             : rewards;
@@ -122,7 +122,7 @@ public sealed partial class PanelSite
             // The prefix is checked with ten placeholder characters appended, so the code pattern
             // judges the length and characters of a whole generated code; an empty prefix passes
             // on the tail alone.
-            if (form.GenerateCount > 500 || prefix.Length > 12 || !CodePattern().IsMatch(prefix + "XXXXXXXXXX"))
+            if (form.GenerateCount > BatchMax || prefix.Length > 12 || !CodePattern().IsMatch(prefix + "XXXXXXXXXX"))
             {
                 return Bad("Generate 1 to 500 codes; a prefix has at most 12 letters, digits, - or _.");
             }
@@ -138,7 +138,7 @@ public sealed partial class PanelSite
             // in case collapse to the first one.
             codes = (form.Codes ?? "").Split(['\n', '\r', ',', ' '], StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
                 .Distinct(StringComparer.OrdinalIgnoreCase).ToList();
-            if (codes.Count is 0 or > 500 || !codes.All(c => CodePattern().IsMatch(c)))
+            if (codes.Count is 0 or > BatchMax || !codes.All(c => CodePattern().IsMatch(c)))
             {
                 return Bad("Codes are 3 to 32 letters, digits, - or _, up to 500 at once.");
             }
@@ -149,20 +149,20 @@ public sealed partial class PanelSite
         // When any code is already taken, the reply lists at most ten of them and no code is
         // created.
         return taken.Count > 0
-            ? Reply.Error(409, "Already taken: " + string.Join(", ", taken.Take(10)) + ". No code was created.")
+            ? Reply.Error(StatusCodes.Status409Conflict, "Already taken: " + string.Join(", ", taken.Take(10)) + ". No code was created.")
             : Reply.Ok(new { codes });
     }
 
     private async Task<Reply> SetGiftCodeAsync(Call call, bool disabled) => await _tools.SetGiftCodeDisabledAsync(call.Signed, call.Args[0], disabled)
         ? Reply.Ok(new { Code = call.Args[0], Disabled = disabled })
-        : Reply.Error(404, "There is no such code.");
+        : Reply.Error(StatusCodes.Status404NotFound, "There is no such code.");
 
     private async Task<Reply> RunGmAsync(Call call)
     {
         var form = await BodyAsync<GmForm>(call);
         var line = form?.Line?.Trim() ?? "";
         // Control characters are refused so that the command stays on one line.
-        if (line.Length is 0 or > 500 || line.Any(char.IsControl))
+        if (line.Length is 0 or > GmLineMax || line.Any(char.IsControl))
         {
             return Bad("Type a command of at most 500 characters.");
         }
@@ -213,7 +213,7 @@ public sealed partial class PanelSite
         // A zero id from the backend means the item to update is gone.
         return id > 0
             ? Reply.Ok(new { id })
-            : Reply.Error(404, "This news item no longer exists.");
+            : Reply.Error(StatusCodes.Status404NotFound, "This news item no longer exists.");
     }
 
     /// <summary>
@@ -222,7 +222,7 @@ public sealed partial class PanelSite
     private async Task<Reply> DeleteNewsAsync(Call call)
         => long.TryParse(call.Args[0], System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out var id) && await _tools.DeleteNewsAsync(call.Signed, id)
             ? Reply.Ok(new { id })
-            : Reply.Error(404, "This news item no longer exists.");
+            : Reply.Error(StatusCodes.Status404NotFound, "This news item no longer exists.");
 
     private async Task<Reply> BroadcastAsync(Call call)
     {
@@ -249,7 +249,7 @@ public sealed partial class PanelSite
     private async Task<Reply> CancelBroadcastAsync(Call call)
         => long.TryParse(call.Args[0], System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out var id) && await _tools.CancelBroadcastAsync(call.Signed, id)
             ? Reply.Ok(new { id })
-            : Reply.Error(404, "This broadcast no longer repeats.");
+            : Reply.Error(StatusCodes.Status404NotFound, "This broadcast no longer repeats.");
 
     /// <summary>The version an operator may publish: digits, dots and a short
     /// suffix. Keeps a typed tag from steering the download anywhere.</summary>
@@ -301,7 +301,7 @@ public sealed partial class PanelSite
     }
 
     /// <summary>A refused update answers 409 with its message.</summary>
-    private static Reply Done(PanelActionResult result) => result.Done ? Reply.Ok(result) : Reply.Error(409, result.Message);
+    private static Reply Done(PanelActionResult result) => result.Done ? Reply.Ok(result) : Reply.Error(StatusCodes.Status409Conflict, result.Message);
 
     /// <summary>The public card, recipe, class and pet pages.</summary>
     private IEnumerable<Route> WikiRoutes() =>
@@ -309,7 +309,7 @@ public sealed partial class PanelSite
         Get("/api/cards", Access.Public, async _ => Reply.Ok(await _backend.CardsAsync())),
         Get("/api/cards/{}", Access.Public, call => ById(call, _backend.CardAsync, "There is no such card.")),
         Get("/api/crafting", Access.Public, async _ => Reply.Ok(await _backend.RecipesAsync())),
-        Get("/api/items/{}/crafting", Access.Public, async call => Id(call) is { } item ? Reply.Ok(await _backend.ItemCraftingAsync(item)) : Reply.Error(404, "There is no such item.")),
+        Get("/api/items/{}/crafting", Access.Public, async call => Id(call) is { } item ? Reply.Ok(await _backend.ItemCraftingAsync(item)) : Reply.Error(StatusCodes.Status404NotFound, "There is no such item.")),
         Get("/api/classes", Access.Public, async _ => Reply.Ok(new { classes = await _backend.ClassesAsync() })),
         Get("/api/classes/{}", Access.Public, call => ById(call, _backend.ClassAsync, "There is no such class.")),
         Get("/api/skills/{}", Access.Public, call => ById(call, _backend.SkillAsync, "There is no such skill.")),
@@ -334,7 +334,7 @@ public sealed partial class PanelSite
     /// <summary>A wiki page for one entry, or a 404 for an id that has none.</summary>
     private static async Task<Reply> ById<T>(Call call, Func<long, Task<T>> find, string missing) where T : class => Id(call) is { } id && await find(id) is { } found
         ? Reply.Ok(found)
-        : Reply.Error(404, missing);
+        : Reply.Error(StatusCodes.Status404NotFound, missing);
 
     private static readonly HashSet<string> Pages = new(StringComparer.Ordinal)
     {
