@@ -53,9 +53,9 @@ public sealed partial class PanelBackend : IPanelBackend
 
 	private PanelCalendar BuildCalendar()
 	{
-		var nowz = _time.GetUtcNow();
-		var from = nowz.ToUnixTimeSeconds();
-		var to = from + 7 * 86400;
+		var now = _time.GetUtcNow();
+		var from = now.ToUnixTimeSeconds();
+		var to = from + CalendarDays * 86400;
 		var events = new List<PanelEvent>();
 
 		// Daily events: every activity, with its weekly occurrences over the coming week.
@@ -109,7 +109,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
 		// Events with times come first, ordered by their first start; events with no occurrence
 		// this week sort last by name.
-		return new PanelCalendar(nowz, _activity.LocalTimeZone.Id, 5, _switches.AlwaysOpen, _seasons.OpenContent.Enabled, [.. events.OrderBy(e => e.Times.Count == 0).ThenBy(e => e.Times.Count > 0 ? e.Times[0].Start : DateTimeOffset.MaxValue).ThenBy(e => e.Name, StringComparer.OrdinalIgnoreCase)], season);
+		return new PanelCalendar(now, _activity.LocalTimeZone.Id, DayStartHour, _switches.AlwaysOpen, _seasons.OpenContent.Enabled, [.. events.OrderBy(e => e.Times.Count == 0).ThenBy(e => e.Times.Count > 0 ? e.Times[0].Start : DateTimeOffset.MaxValue).ThenBy(e => e.Name, StringComparer.OrdinalIgnoreCase)], season);
 	}
 
 	// ---- MVP timers ------------------------------------------------------------------------

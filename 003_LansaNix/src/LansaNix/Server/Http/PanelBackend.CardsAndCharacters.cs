@@ -67,7 +67,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // Zero balances are hidden. Currency 1 sorts first because false orders before true, and
         // the rest follow by id.
         var currencies = progress.Currency.Where(c => c.Value != 0)
-            .OrderBy(c => c.Key != 1).ThenBy(c => c.Key)
+            .OrderBy(c => c.Key != ZenyItem).ThenBy(c => c.Key)
             .Select(c => new PanelCurrency(c.Key, ItemName(c.Key), ItemIconOf(c.Key), c.Value))
             .ToList();
         // Stats pairs BaseStats by position with progress.Stats, so progress.Stats must have at
@@ -178,7 +178,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     static string PackName(int pack) => pack switch
     {
-        1 => "Items", 2 => "Equipment", 3 => "Cards", 4 => "Totems", 5 => "Emblems", 100 => "Cart",
+        1 => "Items", 2 => "Equipment", 3 => "Cards", 4 => "Totems", 5 => "Emblems", CartPack => "Cart",
         _ => "Bag " + pack.ToString(CultureInfo.InvariantCulture)
     };
 

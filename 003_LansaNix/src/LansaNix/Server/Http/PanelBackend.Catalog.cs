@@ -162,7 +162,7 @@ public sealed partial class PanelBackend : IPanelBackend
             {
                 // A commodity is skipped when its class has no shop row or when the shop's
                 // ShopType is 8.
-                if (!roots.TryGetValue(commodity.ClassId, out var shop) || shop.ShopType == 8)
+                if (!roots.TryGetValue(commodity.ClassId, out var shop) || shop.ShopType == MatchShop)
                 {
                     continue;
                 }
@@ -273,19 +273,19 @@ public sealed partial class PanelBackend : IPanelBackend
             long A(long id) => (long)Math.Round(attr.GetValueOrDefault(id));
             // Attribute 113, when present, overrides the row's Speed.
             var speed = attr.ContainsKey(113) ? A(113) : npc.Speed;
-            var summary = new PanelMonsterSummary(npc.Id, name, level, Math.Max(1, A(JobExpItem)),
+            var summary = new PanelMonsterSummary(npc.Id, name, level, Math.Max(1, A(101)),
                 (int)npc.Element, _backend.ElementName(npc.Element), _backend.RaceName(npc.Race), _backend.SizeName(npc.Size), Rank(npc.NPCSubType, mvp), _backend.Image("monsters", npc.HeadIcon));
             var stats = new List<PanelStat>();
-            foreach (var id in new[] { JobExpItem, 102L, 103, 104, 105, 106, 109, 110, 111 })
+            foreach (var id in new[] { 101L, 102L, 103, 104, 105, 106, 109, 110, 111 })
             {
                 // Missing attribute 109 defaults to level + 1 and missing 110 defaults to level,
                 // so a level-30 monster shows 31 and 30.
-                var value = id == JobExpItem ? Math.Max(1, A(JobExpItem)) :
+                var value = id == 101 ? Math.Max(1, A(101)) :
                     id == 109 && !attr.ContainsKey(109) ? level + 1 :
                     id == 110 && !attr.ContainsKey(110) ? level : attr.GetValueOrDefault(id);
                 // The listed ids are shown even when their value is 0. Any other id is shown only
                 // when its value is nonzero.
-                if (id is JobExpItem or 102 or 103 or 104 or 105 or 108 or 109 || value != 0)
+                if (id is 101 or 102 or 103 or 104 or 105 or 108 or 109 || value != 0)
                 {
                     stats.Add(new PanelStat(_backend.AttributeName(id), _backend.AttributeValue(id, value)));
                 }

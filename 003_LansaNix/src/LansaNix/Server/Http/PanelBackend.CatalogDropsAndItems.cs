@@ -25,7 +25,7 @@ public sealed partial class PanelBackend : IPanelBackend
 			foreach (MVPConfig mvp in MVPConfig.All(_backend.Tables).Where(m => m.NPCId == npc.Id).Take(1))
 				drops.AddRange(MvpRewards(mvp));
 			// The list is capped at 200 entries, with normal drops ahead of boss rewards.
-			return [.. drops.Take(200)];
+			return [.. drops.Take(DetailRows)];
 		}
 
 		IEnumerable<PanelMonsterDrop> MvpRewards(MVPConfig mvp)
@@ -64,9 +64,9 @@ public sealed partial class PanelBackend : IPanelBackend
 			GameData data = _backend.Tables;
 			// What one roll can award from each pool, with the chance that it does not drop at all
 			Dictionary<(long Item, string Maps), (double Chance, int Fewest, int Most, IReadOnlyList<long> From)> awards = [];
-			foreach ((long open, IReadOnlyList<long> maps) in pools)
+			foreach ((long poolId, IReadOnlyList<long> maps) in pools)
 			{
-				if (data.Row("DropPoolConfig", open) is not { } row) continue;
+				if (data.Row("DropPoolConfig", poolId) is not { } row) continue;
 				foreach ((long table, double rate, int times, int repeat) in RewardService.PoolSlots(row))
 				{
 					// Rows with no weight, or tied to a quest or activity, are left out, and they
@@ -84,17 +84,17 @@ public sealed partial class PanelBackend : IPanelBackend
 						if (!_items.ContainsKey(item)) continue;
 						double initial = r.Weights / weight;
 						// "Drop each item once" makes the later attempts more likely: each one draws from what has not dropped yet
-						double otherWay = 1 - chance + chance * (repeat >= groups.Count ? 0 : Math.Pow(1 - initial, repeat));
+						double missPerAttempt = 1 - chance + chance * (repeat >= groups.Count ? 0 : Math.Pow(1 - initial, repeat));
 						// Each of the times attempts must miss independently, so the miss chance
 						// is raised to that power.
-						double wayOnce = Math.Pow(otherWay, times);
+						double missEveryAttempt = Math.Pow(missPerAttempt, times);
 						(long Item, string Maps) key = (item, string.Join(',', maps));
 						int fewest = (int)Math.Max(1, r.MinNumber);
 						int most = (int)Math.Max(fewest, r.MaxNumber);
 						// The same item and map list reached from several slots or pools
 						// multiplies the miss chances, and the amount range widens to cover both.
 						awards[key] = awards.TryGetValue(key, out (double Chance, int Fewest, int Most, IReadOnlyList<long> From) got)
-							? (got.Chance * wayOnce, Math.Min(got.Fewest, fewest), Math.Max(got.Most, most), maps) : (wayOnce, fewest, most, maps);
+							? (got.Chance * missEveryAttempt, Math.Min(got.Fewest, fewest), Math.Max(got.Most, most), maps) : (missEveryAttempt, fewest, most, maps);
 					}
 				}
 			}
@@ -121,7 +121,7 @@ public sealed partial class PanelBackend : IPanelBackend
 			// Drops of every variant are relabelled with that variant's id before removing
 			// duplicates.
 			List<PanelItemDrop> dropped = [.. referred.SelectMany(v => IdsOf(v.Id).SelectMany(i => _droppedBy.GetValueOrDefault(i) ?? [])
-				.Select(d => d with { ItemId = v.Id })).Distinct().OrderByDescending(d => d.Chance).ThenBy(d => d.Level).Take(200)];
+				.Select(d => d with { ItemId = v.Id })).Distinct().OrderByDescending(d => d.Chance).ThenBy(d => d.Level).Take(DetailRows)];
 			List<PanelShopOffer> sold = [.. referred.SelectMany(v => IdsOf(v.Id)).SelectMany(i => _shops.GetValueOrDefault(i) ?? []).Distinct()];
 			// Pictures starting with item_null mean there is no image, so an empty path is sent.
 			string image = config.Pic.StartsWith("item_null", StringComparison.OrdinalIgnoreCase) ? "" : _backend.Image("items", config.Pic);

@@ -1,4 +1,3 @@
-// Source/LansaNix.Server/Http/PanelBackend.cs
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,11 +12,11 @@ public sealed partial class PanelBackend : IPanelBackend {
 /// <summary>
 /// Falls back to "Leader" for position 1 and "Member" for any other when no name is configured.
 /// </summary>
-string PositionName(int official){var configured=GuildPositionConfig.Get(_gameData,official);var name=configured is not{} cfg?null:_gameData.TextOf(cfg.Name);return string.IsNullOrEmpty(name)?(official==1?"Leader":"Member"):name;}
+string PositionName(int official){var configured=GuildPositionConfig.Get(_gameData,official);var name=configured is not{} cfg?null:_gameData.TextOf(cfg.Name);return string.IsNullOrEmpty(name)?(official==GuildLeader?"Leader":"Member"):name;}
 /// <summary>
 /// Positions without config sort last.
 /// </summary>
-long PositionSort(int official){var ord=GuildPositionConfig.Get(_gameData,official);return ord?.ShowSort??long.MaxValue;}
+long PositionSort(int official){var position=GuildPositionConfig.Get(_gameData,official);return position?.ShowSort??long.MaxValue;}
 public async Task<IReadOnlyList<PanelClassSummary>> ClassesAsync() {
 var results=new List<PanelClassSummary>();
 results.AddRange((await SkillIndexAsync()).Classes.Values.OrderBy(c=>c.Id));
@@ -80,13 +79,13 @@ var classes=JobConfig.All(_gameData).Where(j=>trees.ContainsKey(j.Id)||j.Id==Nov
 foreach(var rep in JobConfig.All(_gameData).SelectMany(j=>j.SkillReplace).Where(r=>r.Length>=2)){if(owner.TryGetValue(rep[0],out var jobId))owner.TryAdd(rep[1],jobId);}
 return new SkillIndex(groups,classes,trees.ToDictionary(t=>t.Key,t=>t.Value),owner);}
 List<(int Column,int Row,long Skill)> TreeCells(long job)
-{var cells=new List<(int,int,long)>();for(var row=1;row<=10;row++){var tree=SkillTreeConfig.Get(_gameData,job+row);
+{var cells=new List<(int,int,long)>();for(var row=1;row<=TreeRowsMax;row++){var tree=SkillTreeConfig.Get(_gameData,job+row);
 if(tree is not{} t)break;
 var xs=new[]{t.X1,t.X2,t.X3,t.X4,t.X5,t.X6,t.X7};
 // On the Novice first row the filled skills are centred: with 3 skills the offset is (7-3)/2 = 2,
 // so they take positions 3, 4 and 5. With 6 or 7 skills the offset is 0 and each skill keeps its
 // own slot position.
-var fillOffset=job==Novice&&row==1?(7-xs.Count(x=>x>0))/2:0;
+var fillOffset=job==Novice&&row==1?(TreeColumns-xs.Count(x=>x>0))/2:0;
 var filled=xs.Select((skill,x)=>(skill,x)).Where(c=>c.skill>0).ToList();
 for(var i=0;i<filled.Count;i++)cells.Add(((int)t.Y,fillOffset>0?fillOffset+i+1:filled[i].x+1,filled[i].skill));
 }

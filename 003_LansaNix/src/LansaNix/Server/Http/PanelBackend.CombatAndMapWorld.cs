@@ -82,11 +82,7 @@ public sealed partial class PanelBackend : IPanelBackend
             .Concat(neighbours.Select(map => (Map: map, Via: "World map")))
             .Where(link => link.Map != map.Id && _gameData.MapName(link.Map).Length > 0)
             .GroupBy(link => link.Map)
-            .Select(g =>
-            {
-                var map = g.Key;
-                return MapLink(map, [.. g.Select(l => l.Via).Distinct()]);
-            })
+            .Select(g => MapLink(g.Key, [.. g.Select(l => l.Via).Distinct()]))
             .OrderBy(link => link.Map, StringComparer.OrdinalIgnoreCase)
             .ToList();
         // Rows need both a low and a high level, since indexes 0 and 1 are read below; with no
@@ -192,7 +188,7 @@ public sealed partial class PanelBackend : IPanelBackend
             if (NPCInteractConfig.Get(_gameData, interactId)?.EXECAction is { } actions)
                 functions.AddRange(ActionNames(actions, true));
         // Type 8 shops are skipped; only the first other shop bound to this NPC is reported.
-        var shop = ShopConfig.All(_gameData).Where(s => s.NpcId == id && s.ShopType != 8)
+        var shop = ShopConfig.All(_gameData).Where(s => s.NpcId == id && s.ShopType != MatchShop)
             .Select(s => (ShopConfig?)s).FirstOrDefault();
         if (shop is { } found)
             functions.Add("Shop: " + ShopName(found));

@@ -18,11 +18,8 @@ public sealed partial class PanelBackend : IPanelBackend
         var catalog = await CatalogAsync();
         var ids = catalog.Item(id)?.Variants.SelectMany(v => catalog.IdsOf(v.Id)).ToHashSet() ?? new HashSet<long> { id };
         var recipes = await RecipeListAsync();
-        // Appending a default entry and then dropping it with SkipLast(1) leaves each list
-        // unchanged.
-        return new(new PanelRecipe[] { }.Concat(recipes.Where(r => r.Products.Any(p => ids.Contains(p.ItemId)))).Append(
-                default(PanelRecipe)!).SkipLast(1).ToList(), new PanelRecipe[] { }.Concat(recipes.Where(r => r.Materials.Any(i => ids.Contains(i.ItemId)))).Append(
-                default(PanelRecipe)!).SkipLast(1).ToList());
+        return new(recipes.Where(r => r.Products.Any(p => ids.Contains(p.ItemId))).ToList(),
+            recipes.Where(r => r.Materials.Any(i => ids.Contains(i.ItemId))).ToList());
     }
 
     public async Task<PanelProfile?> ProfileAsync(string name)

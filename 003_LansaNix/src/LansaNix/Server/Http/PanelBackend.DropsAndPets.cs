@@ -13,7 +13,7 @@ public sealed partial class PanelBackend : IPanelBackend
         {
             // From lists those variant ids only when some variants lack the drop; null means every
             // variant drops it.
-            var vs = g.Select(r => r.Id).Distinct().Order().ToList();
+            var variantIds = g.Select(r => r.Id).Distinct().Order().ToList();
             // The highest-chance row supplies the remaining fields, while Min and Max widen to
             // cover every variant.
             var d = g.MaxBy(r => r.d.Chance).d;
@@ -21,7 +21,7 @@ public sealed partial class PanelBackend : IPanelBackend
             {
                 Min = g.Min(r => r.d.Min),
                 Max = g.Max(r => r.d.Max),
-                From = vs.Count < variants.Count ? vs : null
+                From = variantIds.Count < variants.Count ? variantIds : null
             };
         })
         .OrderBy(d => d.Kind.Length > 0)
@@ -64,11 +64,11 @@ public sealed partial class PanelBackend : IPanelBackend
                 s.Piece is [var item, var piece, ..] && item > 0 ? Amount(item, piece) : null,
                 s.Stage == 0 ? PetSkills(s) : []);
         }).ToList();
-        var c = await CatalogAsync();
+        var catalog = await CatalogAsync();
         // The source monster is matched by display name; among several matches the lowest level
         // wins, and none gives null.
-        var monster = c.MonstersNamed(summary.Name).Select(g => g.Rep.Summary).OrderBy(m => m.Level).FirstOrDefault();
-        var sell = pet.Decompose is [var item2, var count, ..] && item2 > 0 ? Amount(item2, count) : null;
+        var monster = catalog.MonstersNamed(summary.Name).Select(g => g.Rep.Summary).OrderBy(m => m.Level).FirstOrDefault();
+        var sell = pet.Decompose is [var sellItem, var count, ..] && sellItem > 0 ? Amount(sellItem, count) : null;
         return new PanelPet(summary, growth, steps, monster, sell);
     }
 

@@ -124,7 +124,7 @@ public sealed partial class PanelBackend : IPanelBackend
         // bag.
         foreach (var i in rows.Items)
 
-            held.Add(new HeldStack(i.Entry, i.Grid > 0 ? "Worn" : i.Pack == 100 ? "Cart" : "Bag", i.Name, i.RoleId, i.Account, i.Stack, i.Guid));
+            held.Add(new HeldStack(i.Entry, i.Grid > 0 ? "Worn" : i.Pack == CartPack ? "Cart" : "Bag", i.Name, i.RoleId, i.Account, i.Stack, i.Guid));
 
         foreach (var box in rows.Mailboxes)
 
@@ -132,9 +132,9 @@ public sealed partial class PanelBackend : IPanelBackend
 
             // A claimed letter is history: the panel shows what is actually held.
 
-            var population = Decode<MailService.Mailbox>(Encoding.UTF8.GetString(box.Mailbox))?.Letters.Where(static l => !l.Claimed) ?? [];
+            var unclaimed = Decode<MailService.Mailbox>(Encoding.UTF8.GetString(box.Mailbox))?.Letters.Where(static l => !l.Claimed) ?? [];
 
-            foreach (var letter in population)
+            foreach (var letter in unclaimed)
 
             {
 

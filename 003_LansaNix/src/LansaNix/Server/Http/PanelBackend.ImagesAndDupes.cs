@@ -238,15 +238,15 @@ public sealed partial class PanelBackend : IPanelBackend
         // starter kit. For example, 10 kits each giving 2 count as 20.
         var starter = kits * CharacterService.StarterKit.Where(k => k.Entry == asset).Sum(static k => (long)k.Amount);
 
-        var math = rows.Where(r => r.Asset == asset).ToList();
+        var assetRows = rows.Where(r => r.Asset == asset).ToList();
         // Zero stands for no rows and becomes a null First or Last below.
-        var first = math.Count > 0 ? math.Min(static r => r.FirstMs) : 0;
-        var last = math.Count > 0 ? math.Max(static r => r.LastMs) : 0;
+        var first = assetRows.Count > 0 ? assetRows.Min(static r => r.FirstMs) : 0;
+        var last = assetRows.Count > 0 ? assetRows.Max(static r => r.LastMs) : 0;
 
         return new(
-            Entered: math.Where(static r => r.Sum > 0).Sum(static r => r.Sum),
-            Left: math.Where(static r => r.Sum < 0).Sum(static r => r.Sum),
-            Entries: math.Sum(static r => r.Count),
+            Entered: assetRows.Where(static r => r.Sum > 0).Sum(static r => r.Sum),
+            Left: assetRows.Where(static r => r.Sum < 0).Sum(static r => r.Sum),
+            Entries: assetRows.Sum(static r => r.Count),
             First: first > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(first) : null,
             Last: last > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(last) : null,
             StarterKits: starter);
@@ -290,7 +290,7 @@ public sealed partial class PanelBackend : IPanelBackend
         return new(
             [.. rows.OrderBy(r => r.Flags.Min(f => Severity(f.Kind)))
             .ThenByDescending(r => r.Held - r.Net)
-            .Take(200)],
+            .Take(DupeRows)],
             stacks.Select(static s => s.Entry).Distinct().Count(),
             first > 0 ? DateTimeOffset.FromUnixTimeMilliseconds(first) : null);
     }

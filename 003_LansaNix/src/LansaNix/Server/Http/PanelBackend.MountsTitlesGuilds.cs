@@ -25,25 +25,25 @@ public sealed partial class PanelBackend : IPanelBackend
                         var sources = this.MountItems();
                         // Only wardrobe rows of type 6 are mount looks; if several share a
                         // SystemId, the first one wins, so duplicates never throw in ToDictionary.
-                        var looks = Data.Config.WardRobeConfig.All(this._gameData).Where(w => w.Type == 6L).GroupBy(w => w.SystemId).ToDictionary(g => g.Key, g => g.First());
+                        var looks = Data.Config.WardRobeConfig.All(this._gameData).Where(w => w.Type == MountAppearanceType).GroupBy(w => w.SystemId).ToDictionary(g => g.Key, g => g.First());
                         IReadOnlyList<PanelMount> result = [.. Data.Config.MountsConfig.All(this._gameData).Select(m =>
                         {
-                            var item = sources.GetValueOrDefault(m.Id) ?? new List<PanelMountSource>();
-                            var look = looks.TryGetValue(m.Id, out var l);
+                            var grantedBy = sources.GetValueOrDefault(m.Id) ?? new List<PanelMountSource>();
+                            var hasLook = looks.TryGetValue(m.Id, out var look);
                             // Prefer the wardrobe icon; fall back to the first granting item with
                             // a non-empty icon, else an empty string.
-                            var icon = look ? this.Image("mounts", l.IconB) : "";
+                            var icon = hasLook ? this.Image("mounts", look.IconB) : "";
                             if (icon.Length == 0)
                             {
-                                icon = item.Select(i => i.Icon).FirstOrDefault(i => i.Length > 0) ?? "";
+                                icon = grantedBy.Select(i => i.Icon).FirstOrDefault(i => i.Length > 0) ?? "";
                             }
                             // Attribute 1131 is split out as speed and summed across entries, then
                             // divided by 100: values 1500 and 500 give 20.0. Entries shorter than
                             // two numbers are ignored here and in the stat lines.
-                            var speed = m.Attr.Where(a => a.Length >= 2 && a[0] == 1131L).Sum(a => a[1]) / 100d;
+                            var speed = m.Attr.Where(a => a.Length >= 2 && a[0] == SpeedPercentAttribute).Sum(a => a[1]) / 100d;
                             // A blank config name falls back to "Mount <id>", so the name filter
                             // below only drops rows whose fallback is also empty.
-                            return new PanelMount(m.Id, this.Name(m.Name) is { Length: > 0 } n ? n : "Mount " + m.Id.ToString(), (int)m.Quality, QualityLabel(m.Quality), icon, speed, [.. m.Attr.Where(a => a.Length >= 2 && a[0] != 1131L).Select(a => AttributeLine(a[0], a[1]))], item, look ? l.FashionScore : 0L);
+                            return new PanelMount(m.Id, this.Name(m.Name) is { Length: > 0 } n ? n : "Mount " + m.Id.ToString(), (int)m.Quality, QualityLabel(m.Quality), icon, speed, [.. m.Attr.Where(a => a.Length >= 2 && a[0] != SpeedPercentAttribute).Select(a => AttributeLine(a[0], a[1]))], grantedBy, hasLook ? look.FashionScore : 0L);
                         }).Where(m => m.Name.Length > 0).OrderByDescending(m => m.Quality).ThenByDescending(m => m.SpeedPercent).ThenBy(m => m.Name, StringComparer.OrdinalIgnoreCase)];
                         return Task.FromResult(result);
         });
@@ -65,7 +65,7 @@ public sealed partial class PanelBackend : IPanelBackend
                 {
                     // Only kind 201 grants a mount, and both kind and mount id must parse or the
                     // effect is ignored.
-                    if (long.TryParse(Param(effect[0]), CultureInfo.InvariantCulture, out var kind) && kind == 201L && long.TryParse(Param(effect[2]), CultureInfo.InvariantCulture, out var mount))
+                    if (long.TryParse(Param(effect[0]), CultureInfo.InvariantCulture, out var kind) && kind == MountUseEffect && long.TryParse(Param(effect[2]), CultureInfo.InvariantCulture, out var mount))
                     {
                         // An unparseable duration is kept as 0 rather than dropping the source.
                         _ = long.TryParse(Param(effect[1]), CultureInfo.InvariantCulture, out var duration);
@@ -113,7 +113,6 @@ public sealed partial class PanelBackend : IPanelBackend
         // Unlike Hidden, a malformed title blob is not caught here and the parse exception reaches
         // the caller.
         var id = DBTitleInfo.Parser.ParseFrom(blob).TitleId;
-        TitleConfig t;
         if (id <= 0)
         {
             return null;
@@ -123,8 +122,8 @@ public sealed partial class PanelBackend : IPanelBackend
         {
             return null;
         }
-        t = titleConfig.GetValueOrDefault();
-        return new PanelTitle(id, this._gameData.TextOf(t.TitleName), this.Image("titles", t.SmallIcon), (int)t.TitleLev);
+        var title = titleConfig.GetValueOrDefault();
+        return new PanelTitle(id, this._gameData.TextOf(title.TitleName), this.Image("titles", title.SmallIcon), (int)title.TitleLev);
     }
 
     private PanelAchievements? Achievements(byte[]? blob)
@@ -140,7 +139,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var types = info.AchievementLevelInfo.Where(t => t.Key > 0L).OrderBy(t => t.Key).Select(t => this.AchievementTypeOf(t.Key, t.Value)).ToList();
         // Any non-zero status counts as done; only the eight newest by stamp are detailed.
         var done = info.Infos.Values.Where(a => a.Status != 0).ToList();
-        var recent = done.OrderByDescending(a => a.Stamptime).Take(8).Select(achievement =>
+        var recent = done.OrderByDescending(a => a.Stamptime).Take(RecentAchievements).Select(achievement =>
         {
             var config = Data.Config.AchievementConfig.Get(this._gameData, achievement.AchieveId);
             if (!config.HasValue)
@@ -203,7 +202,7 @@ public sealed partial class PanelBackend : IPanelBackend
         }
         foreach (var (info, board) in BoardList.Where(b => !b.Item1.Guild))
         {
-            var rows = (await this.CharacterRowsAsync(board, 0L, hidden)).Take(100).ToList();
+            var rows = (await this.CharacterRowsAsync(board, 0L, hidden)).Take(BoardSize).ToList();
             // Matched by name, not id, within the top 100 rows.
             var index = rows.FindIndex(row => row.Name == role.Name);
             if (index >= 0)
@@ -227,7 +226,7 @@ public sealed partial class PanelBackend : IPanelBackend
         var guild = this.GuildRef(g);
         // The leader is the first member with Official 1; a guild without one gets an empty leader
         // name.
-        var leader = g.Members.Values.FirstOrDefault(m => m.Official == 1)?.Name ?? "";
+        var leader = g.Members.Values.FirstOrDefault(m => m.Official == GuildLeader)?.Name ?? "";
         var zones = map.Zones.Count(z => z.Owner?.Id == g.Id);
         var standing = league != null ? league.Guilds.GetValueOrDefault(g.Id) : null;
         return new PanelGuildSummary(guild, leader, g.Members.Count, g.Reputation, zones, standing != null ? this.TierName(standing.Tier) : "");
@@ -240,7 +239,7 @@ public sealed partial class PanelBackend : IPanelBackend
         {
             var rank = await this._ranks.RankOfAsync(board, id);
             // Only top-100 positions are reported; rank 0 or below means not ranked.
-            if (rank > 0 && rank <= 100)
+            if (rank > 0 && rank <= BoardSize)
             {
                 var top = await this._ranks.TopAsync(board, rank);
                 // If the top list is shorter than the rank, the score falls back to 0 instead of
@@ -283,7 +282,6 @@ public sealed partial class PanelBackend : IPanelBackend
 
     private string GuildIcon(long id)
     {
-        GuildIconConfig icon;
         // Ids of zero or below mean no icon part is set.
         if (id <= 0)
         {
@@ -294,7 +292,7 @@ public sealed partial class PanelBackend : IPanelBackend
         {
             return "";
         }
-        icon = guildIconConfig.GetValueOrDefault();
+        var icon = guildIconConfig.GetValueOrDefault();
         return this.Image("guilds", icon.BigIcon);
     }
 }

@@ -93,7 +93,7 @@ public sealed partial class PanelBackend : IPanelBackend
         List<PanelBoardRow> ranked = [];
         // Ranks are assigned after filtering, so they stay contiguous from 1 even when hidden or
         // filtered rows were skipped.
-        ranked.AddRange(rows.Take(100).Select((r, i) => r with { Rank = i + 1 }));
+        ranked.AddRange(rows.Take(BoardSize).Select((r, i) => r with { Rank = i + 1 }));
         return new PanelBoard(entry.Info, new PanelList<PanelBoardRow>([.. ranked]));
     }
 
@@ -161,7 +161,7 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // A class page reads MeritBoardRows rows instead of 100, so the class filter still leaves
         // rows to show; the 100 cap is applied later in BoardAsync.
-        int limit = rootClass == 0 ? 100 : MeritBoardRows;
+        int limit = rootClass == 0 ? BoardSize : MeritBoardRows;
         IReadOnlyList<(long Id, long Score)> top = await _ranks.TopAsync(board,
             limit + hidden.Count);
         List<(long Id, long Score)> visible = [.. top
@@ -181,7 +181,7 @@ public sealed partial class PanelBackend : IPanelBackend
     async Task<IEnumerable<PanelBoardRow>> GuildRowsAsync(int board)
     {
         // Guild boards never hide staff and never filter by class.
-        var top = await _ranks.TopAsync(board, 100);
+        var top = await _ranks.TopAsync(board, BoardSize);
         var guilds = (await _accounts.ReadAsync<List<GuildStore.State>>(
             new GuildReadPlan(GuildReadKind.List, 0, ""))).ToDictionary(g => g.Id);
         // Ranked ids missing from the guild list are skipped.
@@ -217,7 +217,6 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         var spawns = await MapSpawnsAsync();
         var rows = await OnlineRowsAsync();
-        var spawnsByMap = spawns;
         var players = rows.GroupBy(r => r.Scene)
             .ToDictionary(g => g.Key, g => g.Count());
         List<PanelMapSummary> maps = [];
@@ -226,7 +225,7 @@ public sealed partial class PanelBackend : IPanelBackend
             .Select(map => (Map: map, Name: _gameData.MapName(map.Id)))
             .Where(m => m.Name.Length > 0)
             .Select(m => MapSummary(m.Map.Id, m.Name,
-                spawnsByMap.GetValueOrDefault(m.Map.Id) ?? [],
+                spawns.GetValueOrDefault(m.Map.Id) ?? [],
                 players.GetValueOrDefault(m.Map.Id))).OrderBy(m => m.Monsters == 0)
             .ThenBy(m => m.MinLevel).ThenBy(m => m.Name,
                 StringComparer.OrdinalIgnoreCase));

@@ -71,10 +71,10 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         // Zero and negative gains are dropped so idle players do not pull the median down; with no
         // positive gains the median is 0 and the floor alone sets the threshold.
-        long[] v = [.. values.Where(static v => v > 0).Order()];
+        long[] positive = [.. values.Where(static v => v > 0).Order()];
         // Even count: each middle value is halved before adding so the sum cannot overflow; e.g. 3
         // and 8 give 1.5 + 4 = 5.5, rounded to even as 6.
-        return v.Length == 0 ? 0 : v.Length % 2 == 1 ? v[v.Length / 2] : (long)Math.Round((double)v[v.Length / 2 - 1] / 2 + (double)v[v.Length / 2] / 2);
+        return positive.Length == 0 ? 0 : positive.Length % 2 == 1 ? positive[positive.Length / 2] : (long)Math.Round((double)positive[positive.Length / 2 - 1] / 2 + (double)positive[positive.Length / 2] / 2);
     }
 
     /// <summary>
@@ -85,7 +85,7 @@ public sealed partial class PanelBackend : IPanelBackend
 
     public async Task<PanelTerritoryMap> TerritoryAsync()
     {
-        Task<PanelTerritoryMap> t;
+        Task<PanelTerritoryMap> task;
         lock (_gate)
         {
             var now = _time.GetUtcNow();
@@ -97,10 +97,10 @@ public sealed partial class PanelBackend : IPanelBackend
                 _territory = TerritoryMapAsync();
                 _territoryAt = now;
             }
-            t = _territory;
+            task = _territory;
         }
         // Awaited outside the lock, since an await cannot occur inside a lock block.
-        return await t;
+        return await task;
     }
 
     private async Task<PanelTerritoryMap> TerritoryMapAsync()

@@ -210,7 +210,7 @@ public sealed partial class PanelBackend : IPanelBackend
         return Task.FromResult<PanelShop?>(new(ShopSummary(shop, result), result));
     }
 
-    private IEnumerable<ShopConfig> Shops() => ShopConfig.All(_gameData).Where(s => s.ShopType != 8).GroupBy(s => s.ClassId)
+    private IEnumerable<ShopConfig> Shops() => ShopConfig.All(_gameData).Where(s => s.ShopType != MatchShop).GroupBy(s => s.ClassId)
         .Select(g => g.First());
 
     private PanelShopSummary ShopSummary(ShopConfig shop, List<PanelShopGood> goods) => new(shop.ClassId, ShopName(shop), goods.Count,
@@ -237,9 +237,9 @@ public sealed partial class PanelBackend : IPanelBackend
         var gaps = new List<PanelExpGap>();
         foreach (var row in LvExpCorrectionConfig.All(_gameData).OrderBy(r => r.BaseLvGap))
         {
-            // The correction value is divided by BaseExpItem in integer arithmetic, so any
+            // The correction value is divided by 100 in integer arithmetic, so any
             // remainder is dropped.
-            int from = (int)row.BaseLvGap, percentage = (int)(row.LvDifferenceCorrection / BaseExpItem);
+            int from = (int)row.BaseLvGap, percentage = (int)(row.LvDifferenceCorrection / 100);
             // Consecutive gap rows with the same percentage are merged into one range, e.g. gaps 3
             // and 4 both at 80 become 3..4 at 80.
             if (gaps.Count > 0 && gaps[^1].Percent == percentage && gaps[^1].ToGap == from - 1)
@@ -256,5 +256,5 @@ public sealed partial class PanelBackend : IPanelBackend
     {
         row.None, row.Wind, row.Earth, row.Fire, row.Water,
         row.Poison, row.Holy, row.Shadow, row.Ghost, row.Undead
-    }.Select((v, i) => new PanelElementFactor(i + 1, ElementName(i + 1), (int)(v / BaseExpItem))).ToList();
+    }.Select((v, i) => new PanelElementFactor(i + 1, ElementName(i + 1), (int)(v / 100))).ToList();
 }
