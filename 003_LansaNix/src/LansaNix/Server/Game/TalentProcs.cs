@@ -22,7 +22,7 @@ public sealed partial class TalentProcs
     private const int EnvenomedBlade = 15105;
     private const long VenomSting = 1523001;
     private const int EmberZoneNpc = 1200021;
-    // Filled by the static constructor (TalentProcs.4.cs).
+    // Filled by the static constructor (TalentProcs.StaticTables.cs).
     private static readonly Dictionary<long, Charge> Charges;
     private const long DaggerThrow = 1522901;
     private const long SneakAttack = 1523801;
