@@ -67,23 +67,23 @@ public sealed partial class CardService
                 quality = itemQuality;
             }
         }
-        JsonElement output0 = default;
+        JsonElement outputRow = default;
         if (result == 0)
         {
             var playBook = (int)(session.SeasonState?.PlayBookId ?? 0);
             // The output row must match the season's play book and the card quality, and any start
             // or end time present must enclose the current local time; an empty time leaves that
             // side unbounded.
-            output0 = _data.Table("FlashCardOutputConfig").Values
+            outputRow = _data.Table("FlashCardOutputConfig").Values
                 .FirstOrDefault(row => row.ValueKind == JsonValueKind.Object &&
                     (int)GameData.Int(row, "_iPlayBook") == playBook && (int)GameData.Int(row, "_iLevel") == quality && !GameData.Bool(row, "_bIsCorrect") &&
                     GameData.String(row, "_sActivityStartTime") is var start && GameData.String(row, "_sActivityEndTime") is var end &&
                     (string.IsNullOrEmpty(start) || DateTimeOffset.Parse(start) <= _clock.GetLocalNow()) &&
                     (string.IsNullOrEmpty(end) || _clock.GetLocalNow() <= DateTimeOffset.Parse(end)));
-            if (output0.ValueKind != JsonValueKind.Object) result = (int)ErrorCode.E_ROLE_EXPLORATION_TASK_NOT_FOUND;
+            if (outputRow.ValueKind != JsonValueKind.Object) result = (int)ErrorCode.E_ROLE_EXPLORATION_TASK_NOT_FOUND;
             else
             {
-                int open = (int)GameData.Int(output0, "_iOpenDay");
+                int open = (int)GameData.Int(outputRow, "_iOpenDay");
                 // Day is counted from 1 on the season's start date, so a row with _iOpenDay 3
                 // opens on the third calendar day unless ServerDayFree is set.
                 int day = (_clock.GetLocalNow().Date - _season.Start.Date).Days + 1;
@@ -95,7 +95,7 @@ public sealed partial class CardService
         }
         if (result == 0)
         {
-            output = RollFlashOutput(output0);
+            output = RollFlashOutput(outputRow);
             if (output == 0 || !_character.IsCard(output)) result = (int)ErrorCode.E_ITEM_CONFIG_NOT_FOUND;
         }
         if (result == 0)

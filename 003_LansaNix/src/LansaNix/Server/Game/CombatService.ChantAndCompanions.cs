@@ -378,10 +378,10 @@ public sealed partial class CombatService : IGameTicker
     private async Task DamageCompanionAsync(MonsterUnit monster, CompanionUnit companion, JsonElement? row, int skillId, long castId, int showPoint, int damagePercent = 100)
     {
         var t = companion.Template;
-        var defenderL = new Fighter(0, 0, 0, 0, t.Level, t.Element) { Def = t.Def, Mdef = t.Mdef, Flee = t.Flee };
+        var defender = new Fighter(0, 0, 0, 0, t.Level, t.Element) { Def = t.Def, Mdef = t.Mdef, Flee = t.Flee };
         // Without a skill row, the damage is flat Atk, at least 1, with a Normal result.
         var (single, result) = row is { } hitConfiguration
-            ? Damage(MonsterFighter(monster), defenderL, hitConfiguration, 0, 0, false)
+            ? Damage(MonsterFighter(monster), defender, hitConfiguration, 0, 0, false)
             : (Math.Max(1, monster.Template.Atk), Romsg.DamageHitResult.Normal);
         var damage = MonsterBuffDamage(monster, row, ScaleMonsterDamage(single, monster.DamageRatio));
         // damagePercent is scaled through ×100, so ScaleMonsterDamage takes a value in basis

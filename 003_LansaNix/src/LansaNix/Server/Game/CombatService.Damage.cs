@@ -230,10 +230,10 @@ public sealed partial class CombatService : IGameTicker
     {
         long Penetration(int id) => a.Attributes?.Invoke(id) ?? 0;
         magic = GameData.Int(skill, "_iDmgType") == 2;
-        var p1 = Numbers(skill, "_kDamageParam1"); var p2 = Numbers(skill, "_kDamageParam2");
+        var rates = Numbers(skill, "_kDamageParam1"); var powers = Numbers(skill, "_kDamageParam2");
         // A branch missing from the parameter arrays falls back to a 100% rate (10000) and zero
         // flat power.
-        double rate = p1.Length > branch ? p1[branch] : 10000; double power = p2.Length > branch ? p2[branch] : 0;
+        double rate = rates.Length > branch ? rates[branch] : 10000; double power = powers.Length > branch ? powers[branch] : 0;
         rate *= a.Attributes is { } calcAttrs ? DamageFormula.Factor(new SkillConfig(skill), branch, calcAttrs) : 1;
         var raw = DamageSource(skill, a.Atk, a.Matk, magic) * rate / 10000 + power + DamageFormula.Flat(new SkillConfig(skill), branch);
         raw *= DefenseFactor(a.Level, magic ? DamageAttributes.DefenseAfterPenetration(b.Mdef, Penetration(219), Penetration(220)) : DamageAttributes.DefenseAfterPenetration(b.Def, Penetration(217), Penetration(218)));

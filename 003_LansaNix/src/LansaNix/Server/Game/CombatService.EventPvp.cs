@@ -121,10 +121,10 @@ public sealed partial class CombatService : IGameTicker
         // 1131. This snapshot is taken before the hit, so the guardian's own slow does not count
         // as earlier.
         var slowed = monsters.Where(m => m.SlowMovementExpireMs > Now ||
-                _buffs.UnitCombatAttributes(m).Any(c => c.Item1 == 1131 && c.Item2 < 0))
+                _buffs.UnitCombatAttributes(m).Any(c => c.Attr == 1131 && c.Value < 0))
             .Select(m => m.Uid).ToHashSet();
         foreach (var player in players.Where(p => p.Buffs.Any(b => b.ExpireMs > Now &&
-                     b.Changes.Any(c => c.Item1 == 1131 && c.Item2 < 0))))
+                     b.Changes.Any(c => c.AttrType == 1131 && c.Amount < 0))))
             slowed.Add(player.Role!.Id);
         return slowed;
     }

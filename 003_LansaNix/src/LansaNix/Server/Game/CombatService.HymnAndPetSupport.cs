@@ -69,14 +69,14 @@ sealed class PetSupportCast
             // Buff and heal awaits can outlast the pet or the owner's role, so liveness is
             // rechecked per target.
             if (!service.LiveTowerPet(owner, pet) || !ReferenceEquals(role, owner.Role)) return;
-            var target = r.Item2?.CombatStats ?? service._character.Stats(owner);
+            var target = r.Unit?.CombatStats ?? service._character.Stats(owner);
             foreach (var t in Tuples(row, "_kBuff1"))
             {
-                if (!service.RollBuff(t, out var b, out var level) || service._data.Row("BuffConfig", b) is not { } buffRow) continue;
+                if (!service.RollBuff(t, out var buffId, out var durationMs) || service._data.Row("BuffConfig", buffId) is not { } buffRow) continue;
                 var amount = PetCombatRules.AttributeAmount(buffRow, source, target);
-                if (r.Item2 is { } supportedPet)
-                    await service._buffs.AddSupportAsync(supportedPet, b, level, pet.Uid, amount, 1d, false);
-                else await service._buffs.AddSupportAsync(owner, b, level, pet.Uid, amount);
+                if (r.Unit is { } supportedPet)
+                    await service._buffs.AddSupportAsync(supportedPet, buffId, durationMs, pet.Uid, amount, 1d, false);
+                else await service._buffs.AddSupportAsync(owner, buffId, durationMs, pet.Uid, amount);
             }
             var effect = support.Kind switch
             {
@@ -88,7 +88,7 @@ sealed class PetSupportCast
             if (support.Kind == PetCombatRules.SupportKind.Buff) continue;
             // Caps the heal at missing health, target[101] minus target[2000], and never negative.
             var gain = Math.Min(effect, Math.Max(0, target[101] - target[2000]));
-            if (r.Item2 is { } healed)
+            if (r.Unit is { } healed)
             {
                 healed.Hp += gain;
                 await service._world.ToUnitViewersAsync(healed, AoiAttrChange, healed.HpChange());

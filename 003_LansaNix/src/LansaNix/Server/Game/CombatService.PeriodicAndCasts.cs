@@ -538,7 +538,7 @@ public sealed partial class CombatService : IGameTicker
         if (!collected)
         {
             if (!lineup)
-                await RefuseCastAsync(s, req, 3013, costs.Items[0].Item1);
+                await RefuseCastAsync(s, req, 3013, costs.Items[0].Pos);
             return;
         }
         // The player moved on during the collection await: the old cast must

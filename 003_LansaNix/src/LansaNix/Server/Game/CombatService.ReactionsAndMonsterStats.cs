@@ -90,13 +90,13 @@ public sealed partial class CombatService : IGameTicker
                 case 11311 when melee && enemy != null && ReactionReady(p, group, DeathBoundCooldownMs):
                     var reaction = SkillConfig.Get(_data, DeathBoundSkill + Math.Max(1, g.ConfigId % 100));
                     if (reaction is not { DescData: { Length: >= 4 } rd }) break;
-                    string range11311 = rd[1], refund = rd[2], refundBasis = rd[3];
+                    string deathBoundRange = rd[1], refund = rd[2], refundBasis = rd[3];
                     // The strike deals a fixed share of the damage taken. For example, damage 500
                     // with basis 20 gives 100. It is never below 1.
                     long refundHp = Math.Max(1L, (long)(damage * ParseDesc(refundBasis) / 100));
                     var reactionCounter = new SkillConfig(counter.AsFixedHit(refundHp));
                     await StrikeBackAsync(p, reactionCounter,
-                        MonstersNear(p, p.Position, (float)ParseDesc(range11311))
+                        MonstersNear(p, p.Position, (float)ParseDesc(deathBoundRange))
                         .Take(Math.Max(0, (int)ParseDesc(refund) - 1)).ToList(), enemy);
                     break;
             }
@@ -326,11 +326,11 @@ public sealed partial class CombatService : IGameTicker
             long scene = p.WorldScene;
             long generation = p.SceneGeneration;
             object lease = p.Attachment!;
-            var te = _character.Stats(p);
-            var defender = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p)) { Def = te[105], Mdef = te[106], Flee = te[110], ResCri = te[112], FixedDamage = (p.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(p, te), Race = 2, Size = 2 };
+            var targetStats = _character.Stats(p);
+            var defender = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p)) { Def = targetStats[105], Mdef = targetStats[106], Flee = targetStats[110], ResCri = targetStats[112], FixedDamage = (p.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(p, targetStats), Race = 2, Size = 2 };
             // The max HP basis is in 1/10000. For example, 500 deals 5% of max HP, with at least
             // 1, and skips the damage formula.
-            var (damage, result) = maxHpBasisPoints <= 0 ? Damage(attacker, defender, row) : (Math.Max(1, te[101] * maxHpBasisPoints / 10000), DamageHitResult.Normal);
+            var (damage, result) = maxHpBasisPoints <= 0 ? Damage(attacker, defender, row) : (Math.Max(1, targetStats[101] * maxHpBasisPoints / 10000), DamageHitResult.Normal);
             // Caster scaling, buff scaling and adjusters apply only to formula damage, never to
             // max-HP damage.
             if (maxHpBasisPoints <= 0)

@@ -158,52 +158,52 @@ public sealed partial class CombatService : IGameTicker
                 }
             }
 
-            var creature = s.Attack;
-            if (creature is not null && !s.Dead && now >= creature.NextSwingMs)
+            var attack = s.Attack;
+            if (attack is not null && !s.Dead && now >= attack.NextSwingMs)
             {
                 var outOfReach = false;
-                if (EffectiveSkillRow(s, creature.SkillId) is { } reachRow)
+                if (EffectiveSkillRow(s, attack.SkillId) is { } reachRow)
                 {
                     var maximumReach = Range(reachRow)
-                        + creature.Target.Template.DamageRadius
+                        + attack.Target.Template.DamageRadius
                         + ChargeStopShort;
                     // Reach is the skill range plus the monster's damage radius plus
                     // ChargeStopShort. A target may stay beyond it for up to 3000 ms before the
                     // attack drops, which gives chasing time.
-                    if (MonsterService.Distance(creature.Target, s) > maximumReach)
+                    if (MonsterService.Distance(attack.Target, s) > maximumReach)
                     {
                         // The timer starts the first time the target is out of reach. Coming back
                         // into reach resets it to zero.
-                        if (creature.OutOfReachSinceMs == 0) creature.OutOfReachSinceMs = now;
-                        outOfReach = now - creature.OutOfReachSinceMs > 3000;
+                        if (attack.OutOfReachSinceMs == 0) attack.OutOfReachSinceMs = now;
+                        outOfReach = now - attack.OutOfReachSinceMs > 3000;
                     }
-                    else creature.OutOfReachSinceMs = 0;
+                    else attack.OutOfReachSinceMs = 0;
                 }
-                else creature.OutOfReachSinceMs = 0;
+                else attack.OutOfReachSinceMs = 0;
                 // Besides a timeout, the attack stops while the scene loads, when the target
                 // cannot be hit, or once it is more than 30 units away, whatever the skill's
                 // range.
-                if (outOfReach || s.SceneLoading || !CanHitMonster(s, creature.Target) ||
-                    MonsterService.Distance(creature.Target, s) > 30f)
+                if (outOfReach || s.SceneLoading || !CanHitMonster(s, attack.Target) ||
+                    MonsterService.Distance(attack.Target, s) > 30f)
                 {
                     s.Attack = null;
-                    if (s.SkillCast?.Request.SkillId == creature.SkillId)
+                    if (s.SkillCast?.Request.SkillId == attack.SkillId)
                         // The swing belongs to an in-progress cast; keep its record and stop its steering.
                         _loop.TrackRuntimeDetached("cast cancellation", () => StopChantSteeringAsync(s));
                     else
-                        _loop.TrackRuntimeDetached("skill end send", () => SendSkillEndAsync(s, creature.SkillId));
+                        _loop.TrackRuntimeDetached("skill end send", () => SendSkillEndAsync(s, attack.SkillId));
                 }
                 else if (SwingPlayedOut(s.SkillCast, now) &&
-                         EffectiveSkillRow(s, creature.SkillId) is { } combatRow &&
-                         MonsterService.Distance(creature.Target, s) <= Range(combatRow)
-                             + creature.Target.Template.DamageRadius + ChargeStopShort)
+                         EffectiveSkillRow(s, attack.SkillId) is { } combatRow &&
+                         MonsterService.Distance(attack.Target, s) <= Range(combatRow)
+                             + attack.Target.Template.DamageRadius + ChargeStopShort)
                 {
                     // The stats computed for this swing are reused by the detached work, so it
                     // does not recompute them.
                     _character.ReuseStatsInThisWork(s);
-                    creature.NextSwingMs = NextSwing(creature.NextSwingMs, now, SkillMs(s, combatRow));
+                    attack.NextSwingMs = NextSwing(attack.NextSwingMs, now, SkillMs(s, combatRow));
                     _loop.TrackRuntimeDetached("combat swing",
-                        () => ResolveSwingAsync(s, creature));
+                        () => ResolveSwingAsync(s, attack));
                 }
             }
             // Combat status ends once no combat activity has happened for OutOfCombatMs.

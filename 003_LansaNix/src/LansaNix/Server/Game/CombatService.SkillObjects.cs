@@ -46,18 +46,18 @@ public sealed partial class CombatService : IGameTicker
         var center = skill.Area == BossSkillArea.AroundTarget && hasTarget ? aim : origin;
         // Only locked or target-centred areas report a target id; other areas send 0 even when a
         // target exists.
-        var tid = hasTarget && skill.Area is BossSkillArea.AroundSelf or BossSkillArea.AroundTarget
+        var targetId = hasTarget && skill.Area is BossSkillArea.AroundSelf or BossSkillArea.AroundTarget
             ? role?.Id ?? pet!.Uid : 0;
         await SendMonsterTimelineAsync(boss, new UseInSkillInfo
         {
-            SrcID = boss.Uid, SkillID = skill.Id, TargetId = tid,
+            SrcID = boss.Uid, SkillID = skill.Id, TargetId = targetId,
             TargetPos = hasTarget ? aim : origin, Face = face,
             SessionId = session, ChantMs = chant, SkillMs = skill.ActionMs, StartTime = start,
         }, skill.HighLevel);
         // Once-only skills and skills with no cooldown never report a cooldown start.
         if (!skill.Once && skill.CdMs > 0) await BossCooldownStartedAsync(boss, skill.Id, start + skill.CdMs);
         await FightingAsync(boss);
-        BossGroundWarnings(boss, skill, serial, hasTarget ? aim : origin, tid, chant);
+        BossGroundWarnings(boss, skill, serial, hasTarget ? aim : origin, targetId, chant);
         var show = HitEffect(GameData.Int(skill.Row, "_iScriptShow"));
         for (var i = 0; i < skill.HitMs.Length; i++)
         {

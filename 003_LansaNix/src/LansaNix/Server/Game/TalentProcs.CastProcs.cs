@@ -310,9 +310,9 @@ public sealed partial class TalentProcs
         var lone = processed[0];
         if (lone == null || lone.Hp <= 0)
             return;
-        if (cast.DamageParam1 is not { Length: >= 2 } d1 || cast.DamageParam2 is not { Length: >= 2 } d2)
+        if (cast.DamageParam1 is not { Length: >= 2 } ratios || cast.DamageParam2 is not { Length: >= 2 } flats)
             return;
-        long ratio = d1[1], flat = d2[1];
+        long ratio = ratios[1], flat = flats[1];
         await _combat.CastExtraAsync(s, DescribedHit(cast, 11104, ratio, flat, 0), [lone]);
     }
 }
