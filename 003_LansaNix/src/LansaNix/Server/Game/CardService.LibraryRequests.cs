@@ -34,7 +34,7 @@ public sealed partial class CardService
             }
         }
         // On failure the reply carries the theme still in effect, or 0 when there is no library.
-        await session.SendGameAsync(82405, new LibrarySwitchThemeResp { Result = result, ThemeId = result == (int)ErrorCode.E_OK ? req.ThemeId : session.Library?.OverviewTheme ?? 0 });
+        await session.SendGameAsync(LibrarySwitchTheme, new LibrarySwitchThemeResp { Result = result, ThemeId = result == (int)ErrorCode.E_OK ? req.ThemeId : session.Library?.OverviewTheme ?? 0 });
     }
 
     public async Task TreasuredAsync(GameSession session, CardTreasuredReq req)
@@ -139,7 +139,7 @@ public sealed partial class CardService
         using (await CharacterService.Lock(session))
         {
             result = session.Library == null ? (int)ErrorCode.E_SYSTEM
-                : !_functions.IsOpen(session, 6001) ? (int)ErrorCode.E_ROLE_EXPLORATION_SYSTEM_NO_OPEN
+                : !_functions.IsOpen(session, MonsterLibraryFunction) ? (int)ErrorCode.E_ROLE_EXPLORATION_SYSTEM_NO_OPEN
                 : req.MonsterId is <= 0 or > int.MaxValue || session.Library.Monsters.GetValueOrDefault((int)req.MonsterId) is not { } monster ? (int)ErrorCode.E_ROLE_TOWER_NO_INFO
                 : monster.Unlock ? (int)ErrorCode.E_ROLE_SCIENTIFIC_TREE_TASK_ALREADY_CLAIM
                 : await CommitMonsterUnlockAsync(session, (int)req.MonsterId);

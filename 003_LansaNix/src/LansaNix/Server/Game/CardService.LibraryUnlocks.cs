@@ -240,7 +240,7 @@ public sealed partial class CardService
     /// Treasure collection also needs the item quality to be 4 or higher and the card to be marked
     /// as treasured.
     /// </summary>
-    private bool UncollectedTreasure(LibraryCardInfo entry) => entry.Treasured == 1 && !entry.TreasureUnlock && CollectionCards.Contains(entry.CardId) && ItemConfig.Get(_data, entry.CardId) is { } item && item.Quality >= 4;
+    private bool UncollectedTreasure(LibraryCardInfo entry) => entry.Treasured == 1 && !entry.TreasureUnlock && CollectionCards.Contains(entry.CardId) && ItemConfig.Get(_data, entry.CardId) is { } item && item.Quality >= CollectorQuality;
     /// <summary>
     /// Built lazily once from cards shown in the library and then cached, so config reloads are not
     /// picked up.

@@ -241,7 +241,7 @@ public sealed partial class CombatService : IGameTicker
         var countdown = skill.Buff1 is [{ Length: >= 3 } one, ..] ? (int)one[2] : 3000;
         await _buffs.AddAsync(s, ControlImmunity, countdown, s.Role.Id);
         await ApplySkillBuffAsync(stats, s, EnergyReleaseShield, skill.DescData.Length > 5 && int.TryParse(skill.DescData[5], CultureInfo.InvariantCulture, out var seconds) ? seconds * 1000 : 5000, s.Role.Id);
-        if (SkillConfig.Get(_data, 1635201) is not { } blast) return;
+        if (SkillConfig.Get(_data, EnergyReleaseRow) is not { } blast) return;
         ScheduleRuntime(action.WorldScene, TimeSpan.FromMilliseconds(countdown), async () =>
         {
             // The owner or scene may have changed during the delay. If so, the blast and the HP

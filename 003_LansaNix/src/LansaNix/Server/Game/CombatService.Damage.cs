@@ -107,7 +107,7 @@ public sealed partial class CombatService : IGameTicker
                 var defender = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p))
                 {
                     Def = stats[105], Mdef = stats[106], Flee = stats[110], ResCri = stats[112],
-                    Attributes = playerAttributes, Race = 2, Size = 2,
+                    Attributes = playerAttributes, Race = PlayerRace, Size = PlayerSize,
                 };
                 JsonElement? row = _data.Row("SkillConfig", m.Template.NormalSkill);
                 var (damage, result) = row is { } skill ? Damage(attacker, defender, skill) : (Math.Max(1, m.Template.Atk), DamageHitResult.Normal);
@@ -259,12 +259,12 @@ public sealed partial class CombatService : IGameTicker
         var stats = _character.Stats(p);
         var skill = _data.Row("SkillConfig", _skills.CurrentAttack(p))!.Value;
         var playerAttributes = PlayerAttributes(p, stats);
-        var player = new Fighter(stats[103], stats[104], stats[DetectionCategory], stats[111], p.Progress.Level, AttackElement(p, skill)) { Attributes = playerAttributes, Race = 2, Size = 2 };
+        var player = new Fighter(stats[103], stats[104], stats[AttributeId.Hit], stats[111], p.Progress.Level, AttackElement(p, skill)) { Attributes = playerAttributes, Race = PlayerRace, Size = PlayerSize };
         var target = new Fighter(0, 0, m.Flee, 0, m.Level, m.Element) { Def = m.Def, Mdef = m.Mdef, Flee = m.Flee, Race = m.Race, Size = m.Size, Kind = KindOf(m) };
         // Both sides are converted to damage per second, using a divisor of at least 1 ms.
         var playerDamage = ExpectedDamage(player, target, skill) * 1000 / Math.Max(1, SkillMs(p, skill));
         var normal = new Fighter(m.Atk, m.Matk, m.Hit, m.Cri, m.Level, m.Element) { Race = m.Race, Size = m.Size, Kind = KindOf(m) };
-        var monsterTarget = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p)) { Def = stats[105], Mdef = stats[106], Flee = stats[110], ResCri = stats[112], Attributes = playerAttributes, Race = 2, Size = 2 };
+        var monsterTarget = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p)) { Def = stats[105], Mdef = stats[106], Flee = stats[110], ResCri = stats[112], Attributes = playerAttributes, Race = PlayerRace, Size = PlayerSize };
         double monsterDamage = _data.Row("SkillConfig", m.NormalSkill) is { } normalSkill ? ExpectedDamage(normal, monsterTarget, normalSkill) : Math.Max(1, m.Atk);
         double monsterDps = monsterDamage * 1000 / Math.Max(1, m.SwingIntervalMs);
         return (playerDamage, monsterDps, stats[101]);

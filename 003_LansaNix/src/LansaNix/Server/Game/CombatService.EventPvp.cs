@@ -361,10 +361,10 @@ public sealed partial class CombatService : IGameTicker
         // Stat 2000 is used as the defender's current HP and 101 as its maximum HP in the
         // critical-at-HP roll.
         var att = new Fighter(a[103], a[104], a[109], a[111], source.Progress!.Level, AttackElement(source, row))
-        { FixedDamage = (source.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(source, a), Race = 2, Size = 2 };
+        { FixedDamage = (source.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(source, a), Race = PlayerRace, Size = PlayerSize };
         var def = new Fighter(0, 0, 0, 0, target.Progress!.Level, ArmorElement(target))
         { Def = b[105], Mdef = b[106], Flee = b[110], ResCri = b[112],
-          FixedDamage = (target.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(target, b), Race = 2, Size = 2 };
+          FixedDamage = (target.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(target, b), Race = PlayerRace, Size = PlayerSize };
         var (damage, result) = Damage(att, def, row, DamageBranch(source, null, row),
             GuardianPetRules.CriticalChance(row), GuardianPetRules.CriticalAtHp(row, b[2000], b[101]));
         damage = GuardianPetRules.DirectDamage(row, damage);

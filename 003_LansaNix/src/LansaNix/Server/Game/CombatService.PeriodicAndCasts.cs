@@ -208,7 +208,7 @@ public sealed partial class CombatService : IGameTicker
         Fighter defender = new(0, 0, 0, 0, p.Progress.Level, ArmorElement(p))
         {
             Def = stats[105], Mdef = stats[106],
-            Attributes = PlayerAttributes(p, stats), Race = 2, Size = 2
+            Attributes = PlayerAttributes(p, stats), Race = PlayerRace, Size = PlayerSize
         };
         var rule = effect.Rule;
         long damage = PeriodicAmount(attacker, defender, rule, buff.PileCount);

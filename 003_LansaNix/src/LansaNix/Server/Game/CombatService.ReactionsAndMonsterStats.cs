@@ -34,8 +34,8 @@ public sealed partial class CombatService : IGameTicker
             // Buffs are grouped by config id divided by 100, so all levels of one buff share a
             // group. For example, 1121003 falls in group 11210.
             int group = g.ConfigId / 100;
-            if (group is not AutoCounterGroup and not 11210 and not 11311
-                and not 11404 and not 11409 and not 11610) continue;
+            if (group is not AutoCounterGroup and not ParryGroup and not DeathBoundGroup
+                and not ShieldReflectGroup and not ShrinkGroup and not ReflectDamageGroup) continue;
             // The auto counter buff only records that a melee hit landed. The strike itself is
             // scheduled by AutoCounterOnCastAsync, which reads this flag when it fires.
             if (group == AutoCounterGroup) { if (melee) _parried.GetOrCreateValue(p).Value = true; continue; }
@@ -50,7 +50,7 @@ public sealed partial class CombatService : IGameTicker
             {
                 // Parry strikes monsters inside the counter skill's area, facing the attacker. It
                 // takes at least one target even when TargetMax is 0.
-                case 11210 when melee && ReactionReady(p, group, ParryCooldownMs):
+                case ParryGroup when melee && ReactionReady(p, group, ParryCooldownMs):
                 {
                     float face = FaceTo(p.Position, attacker);
                     var targets = MonstersNear(p, p.Position, counter.DistanceMax / 100f)
@@ -62,19 +62,19 @@ public sealed partial class CombatService : IGameTicker
                 // This reaction needs the attacker within DistanceMax, which is in hundredths of a
                 // distance unit. It only strikes back at the attacking monster, or at the player
                 // enemy.
-                case 11404 when melee && distance <= counter.DistanceMax / 100f
+                case ShieldReflectGroup when melee && distance <= counter.DistanceMax / 100f
                         && ReactionReady(p, group, Math.Max(1, counter.Cd)):
                     await StrikeBackAsync(p, counter,
                         monster == null ? [] : [monster], enemy);
                     break;
-                case 11610 when ReactionReady(p, group, ReflectDamageCooldownMs):
+                case ReflectDamageGroup when ReactionReady(p, group, ReflectDamageCooldownMs):
                     await StrikeBackAsync(p, counter, MonstersNear(p, p.Position, counter.DistanceMax / 100f)
                         .Take((int)Math.Max(1, counter.TargetMax)).ToList(), enemy);
                     // The shield stance is rolled only after a reflect has actually fired.
                     if (Rolls.Proc(100) < ReflectGrantsStancePercent)
                         await _buffs.AddShieldStanceAsync(p);
                     break;
-                case 11409: // only armed while an auto guard stance is active
+                case ShrinkGroup: // only armed while an auto guard stance is active
                     if (!p.Buffs.Any(b => b.ExpireMs > Now && b.ConfigId / 100 == AutoGuardGroup)) break;
                     // The reaction's roll and range come from the fixed row ShrinkSkill plus the
                     // buff level. A level of 0 maps to level 1.
@@ -84,10 +84,10 @@ public sealed partial class CombatService : IGameTicker
                     // The range is checked first, then a chance out of 100, then a fixed 3000 ms
                     // cooldown.
                     if (distance <= ParseDesc(range) && Rolls.Proc(100) < ParseDesc(roll)
-                        && ReactionReady(p, group, 3000))
+                        && ReactionReady(p, group, ShrinkCooldownMs))
                         await StrikeBackAsync(p, counter, monster == null ? [] : [monster], enemy);
                     break;
-                case 11311 when melee && enemy != null && ReactionReady(p, group, DeathBoundCooldownMs):
+                case DeathBoundGroup when melee && enemy != null && ReactionReady(p, group, DeathBoundCooldownMs):
                     var reaction = SkillConfig.Get(_data, DeathBoundSkill + Math.Max(1, g.ConfigId % 100));
                     if (reaction is not { DescData: { Length: >= 4 } rd }) break;
                     string deathBoundRange = rd[1], refund = rd[2], refundBasis = rd[3];
@@ -327,7 +327,7 @@ public sealed partial class CombatService : IGameTicker
             long generation = p.SceneGeneration;
             object lease = p.Attachment!;
             var targetStats = _character.Stats(p);
-            var defender = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p)) { Def = targetStats[105], Mdef = targetStats[106], Flee = targetStats[110], ResCri = targetStats[112], FixedDamage = (p.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(p, targetStats), Race = 2, Size = 2 };
+            var defender = new Fighter(0, 0, 0, 0, p.Progress.Level, ArmorElement(p)) { Def = targetStats[105], Mdef = targetStats[106], Flee = targetStats[110], ResCri = targetStats[112], FixedDamage = (p.GmCombat & GmCombatSwitches.FixedDamage) != 0, Attributes = PlayerAttributes(p, targetStats), Race = PlayerRace, Size = PlayerSize };
             // The max HP basis is in 1/10000. For example, 500 deals 5% of max HP, with at least
             // 1, and skips the damage formula.
             var (damage, result) = maxHpBasisPoints <= 0 ? Damage(attacker, defender, row) : (Math.Max(1, targetStats[101] * maxHpBasisPoints / 10000), DamageHitResult.Normal);

@@ -55,7 +55,7 @@ public sealed partial class CombatService
         // Sanctuary keeps only monsters that pass the race or undead-element test; all others are
         // dropped before any hit.
         if (script == "Sanctuary")
-            targets.RemoveAll(static m => m.Template.Race != 3 && m.Template.Element != UndeadElement);
+            targets.RemoveAll(static m => m.Template.Race != DemonRace && m.Template.Element != UndeadElement);
         var effectTargets = EffectPlayerTargets(s, action, center);
         // Taken before the effect hits below, so it reflects which targets were slowed before this
         // cast.
@@ -133,8 +133,8 @@ public sealed partial class CombatService
         {
             FixedDamage = (s.GmCombat & GmCombatSwitches.FixedDamage) != 0,
             Attributes = PlayerAttributes(s, stats),
-            Race = 2,
-            Size = 2
+            Race = PlayerRace,
+            Size = PlayerSize
         };
         var payload = new Romsg.SkillHitInfo
         {
@@ -224,7 +224,7 @@ public sealed partial class CombatService
                         // undead test, and LexDivina skips bosses. A guardian rule or a failed
                         // roll skips just that debuff.
                         if (!IsCurrent() ||
-                            script == "HolyLight2" && target.Template.Race != 3 &&
+                            script == "HolyLight2" && target.Template.Race != DemonRace &&
                             target.Template.Element != UndeadElement ||
                             script == "LexDivina" && target.Template.IsBoss ||
                             !GuardianAllowsHostileBuff(row, debuff, guardianSlowed.Contains(target.Uid)) ||

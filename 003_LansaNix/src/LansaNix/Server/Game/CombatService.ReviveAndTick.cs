@@ -175,7 +175,7 @@ public sealed partial class CombatService : IGameTicker
                         // The timer starts the first time the target is out of reach. Coming back
                         // into reach resets it to zero.
                         if (attack.OutOfReachSinceMs == 0) attack.OutOfReachSinceMs = now;
-                        outOfReach = now - attack.OutOfReachSinceMs > 3000;
+                        outOfReach = now - attack.OutOfReachSinceMs > AttackOutOfReachMs;
                     }
                     else attack.OutOfReachSinceMs = 0;
                 }
@@ -308,14 +308,14 @@ public sealed partial class CombatService : IGameTicker
             branch == "EarthDrive" || branch == "Smite3") return monster is not null ? 1 : 0;
         if (branch == "Soul_Strike")
             return monster?.Template is { } soulTarget &&
-                (soulTarget.Race == 5 || soulTarget.Element == UndeadElement) ? 1 : 0;
+                (soulTarget.Race == UndeadRace || soulTarget.Element == UndeadElement) ? 1 : 0;
         if (branch == "Ambush") return Stealthed(s) ? 1 : 0;
         if (branch == "ProtectionAttack" || branch == "ProtectionAttack2") return monster is not null ? 1 : 0;
         if (branch == "Magnus_Exorcismus" || branch == "Magnus_ExorcismusBD")
         {
             var template = monster?.Template;
-            return template is not null && (template.Race is 3 or 5 ||
-                template.Element == 8 || template.Element == UndeadElement) ? 1 : 0;
+            return template is not null && (template.Race is DemonRace or UndeadRace ||
+                template.Element == ShadowElement || template.Element == UndeadElement) ? 1 : 0;
         }
         if (branch == "HolyCross")
             return TwoHandedSpear.Any(w => SkillParameterRules.Wields(s, _data, w)) ? 1 : 0;

@@ -179,9 +179,9 @@ public sealed partial class CombatService : IGameTicker
         return raw[0] switch
         {
             CondEquip when raw.Length >= 2 => s.Items.Any(item => item.Entry == raw[1]),
-            2003 when raw.Length >= 2 => MountService.Rider(s) == raw[1],
-            2004 when raw.Length >= 2 => MountService.Rider(s) != raw[1],
-            2006 when raw.Length >= 2 => s.CareerPendants.Any(id => id / 100 == raw[1]),
+            CondMountIs when raw.Length >= 2 => MountService.Rider(s) == raw[1],
+            CondMountIsNot when raw.Length >= 2 => MountService.Rider(s) != raw[1],
+            CondPendant when raw.Length >= 2 => s.CareerPendants.Any(id => id / 100 == raw[1]),
             CondBuffLayer when raw.Length >= 4 => s.Buffs.Any(b => b.ConfigId == raw[2] && b.PileCount >= raw[3]),
             CondSceneFlyable => MapConfig.Get(_data, s.SceneEntry) is { RiderForbidden: { Length: >= 3 } flags } && flags[2] == 0,
             _ => true,
@@ -211,7 +211,7 @@ public sealed partial class CombatService : IGameTicker
         // The flight time is floored at 1 ms. The flying buff outlasts control immunity by 500 ms
         // so that the landing can still see it.
         var flight = Math.Max(1, action.ActionMs);
-        await _buffs.AddAsync(s, FlyingBuff, flight + 500, s.Role.Id);
+        await _buffs.AddAsync(s, FlyingBuff, flight + FlightOutlastsMs, s.Role.Id);
         await _buffs.AddAsync(s, ControlImmunity, flight, s.Role.Id);
         // The landing skill is the take-off id + 10. Without it the flight buffs still expire on
         // their own.
@@ -272,7 +272,7 @@ public sealed partial class CombatService : IGameTicker
         {
             // Targets are re-queried for each pulse, so monsters killed by an earlier pulse are
             // skipped.
-            var targets = MonstersNear(s, s.Position, 8f).Take(PulseTargets).ToList();
+            var targets = MonstersNear(s, s.Position, PulseRadius).Take(PulseTargets).ToList();
             if (targets.Count > 0) await CastExtraAsync(s, pulse, targets, false, 0);
         }
     }
@@ -335,9 +335,9 @@ public sealed partial class CombatService : IGameTicker
         {
             EntityID = (ulong)s.Role.Id, StartPos = start, EndPos = at,
             SkillConfigId = action.Request.SkillId, EffectId = move,
-            StartTimestampMs = Now, MoveType = 1, Face = action.Request.Face, MoveTimeMs = 200,
+            StartTimestampMs = Now, MoveType = 1, Face = action.Request.Face, MoveTimeMs = ShadowReturnMs,
         });
-        s.CarryBySkill(start, at, Now, 200);
+        s.CarryBySkill(start, at, Now, ShadowReturnMs);
         await _world.MoveAsync(s, new WalkReq { Pos = at, Dir = s.Face, Face = s.Face, BStop = true }, true);
         foreach (var buff in s.Buffs.Where(b => b.ConfigId / 100 is ShadowEchoGroup or ShadowReturnBuffGroup).ToArray())
             await _buffs.RemoveAsync(s, buff);

@@ -145,7 +145,7 @@ public sealed partial class TalentProcs
             && reaper.SceneGeneration == s.SceneGeneration && Talent(s, SoulReaper) is not null)
         {
             // Attribute 1043 carries the Soul Reaper matk bonus into the stat refresh.
-            yield return (1043, reaper.Matk);
+            yield return (AttrMatk, reaper.Matk);
         }
     }
 
@@ -420,7 +420,7 @@ public sealed partial class TalentProcs
             // at most once every 2.5s.
             if (wargLevel > 0
                 && BuffConfig.Get(_data, 1331700 + wargLevel)?.LogicData is [_, long wargRow, ..]
-                && Ready(s, WargAutoKey, 2500)
+                && Ready(s, WargAutoKey, WargAutoEveryMs)
                 && SkillConfig.Get(_data, wargRow) is { } wargSkill)
             {
                 await _combat.CastAutoWolfAsync(s, wargSkill.Row, [target]);
@@ -434,12 +434,12 @@ public sealed partial class TalentProcs
     {
         if (cast.SkillId is not (WargStrike or WargHuntMelee or WargHuntRanged))
             return;
-        int level = _skills.Level(s.Progress!, 13326);
+        int level = _skills.Level(s.Progress!, SwiftWarg);
         // A missing or unparsable move level yields int.MaxValue, so arming never happens in that
         // case.
         if (level <= 0 || level < SwiftWargMoveLevel())
             return;
-        int realId = _skills.RealId(13326, level);
+        int realId = _skills.RealId(SwiftWarg, level);
         if (realId > 0)
         {
             _combat.CastOnNextWalk(s, realId);
@@ -449,7 +449,7 @@ public sealed partial class TalentProcs
     // The last plain (non-markup) description entry of Swift Warg's first level.
     private int SwiftWargMoveLevel()
     {
-        if (SkillConfig.Get(_data, _skills.RealId(13326, 1))?.Description is not { ValueKind: JsonValueKind.Array } description)
+        if (SkillConfig.Get(_data, _skills.RealId(SwiftWarg, 1))?.Description is not { ValueKind: JsonValueKind.Array } description)
         {
             return int.MaxValue;
         }
