@@ -11,7 +11,7 @@ using LansaNix.Server.Maps;
 namespace LansaNix.Server.Game;
 
 /// <summary>
-/// Server-driven combat from the configured monster table (INT-COMBAT-SPEC 3.22): aggro scan,
+/// Server-driven combat from the configured monster table: aggro scan,
 /// engage/strafe/chase, weapon swing windows (with the WEAPON_TYPE reach), per-monster attack cadence,
 /// damage (each swing's server-rolled damage rides its own SKILL_HIT_BC, already scaled for whichever
 /// monster — and, for the few multi-target skills, multiple co-aggroed monsters — actually struck it),
