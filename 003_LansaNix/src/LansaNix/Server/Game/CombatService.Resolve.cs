@@ -228,9 +228,9 @@ public sealed partial class CombatService
                             target.Template.Element != UndeadElement ||
                             script == "LexDivina" && target.Template.IsBoss ||
                             !GuardianAllowsHostileBuff(row, debuff, guardianSlowed.Contains(target.Uid)) ||
-                            !RollHostileBuff(debuff, s, null, null, target, out int status, out int seconds))
+                            !RollHostileBuff(debuff, s, null, null, target, out int status, out int durationMs))
                             continue;
-                        await _buffs.AddSupportAsync(target, status, seconds, castingRole.Id,
+                        await _buffs.AddSupportAsync(target, status, durationMs, castingRole.Id,
                                 attributeMultiplier: GuardianPetRules.BuffMultiplier(row),
                                 guardianOwned: IsGuardianEffect(row));
                         action.StatusLanded?.Add(target.Uid);
@@ -265,7 +265,7 @@ public sealed partial class CombatService
                         // continue, not break, so the remaining tuples are passed over one by one.
                         if (!IsCurrent())
                             continue;
-                        if (!RollBuff(buff, out int status, out int seconds) ||
+                        if (!RollBuff(buff, out int status, out int durationMs) ||
                             SkillBuffAllowed?.Invoke(s, ally, status) == false ||
                             !JobAllowsBuff(script, status, ally) || ComesFromALoop(script, status))
                             continue;
@@ -274,7 +274,7 @@ public sealed partial class CombatService
                         // The number of stacks depends on how many monsters were targeted.
                         int piles = PilesFor(status, targets.Count);
                         while (piles-- > 0 && IsCurrent())
-                            await ApplySkillBuffAsync(stats, ally, status, seconds, castingRole.Id);
+                            await ApplySkillBuffAsync(stats, ally, status, durationMs, castingRole.Id);
                     }
                 if (healsTargets && dealsDamage)
                 {
