@@ -140,9 +140,9 @@ public sealed partial class CardService
         {
             result = session.Library == null ? (int)ErrorCode.E_SYSTEM
                 : !_functions.IsOpen(session, MonsterLibraryFunction) ? (int)ErrorCode.E_ROLE_EXPLORATION_SYSTEM_NO_OPEN
-                : req.MonsterId is <= 0 or > int.MaxValue || session.Library.Monsters.GetValueOrDefault((int)req.MonsterId) is not { } monster ? (int)ErrorCode.E_ROLE_TOWER_NO_INFO
+                : req.MonsterId is <= 0 or > int.MaxValue || session.Library.Monsters.GetValueOrDefault(req.MonsterId) is not { } monster ? (int)ErrorCode.E_ROLE_TOWER_NO_INFO
                 : monster.Unlock ? (int)ErrorCode.E_ROLE_SCIENTIFIC_TREE_TASK_ALREADY_CLAIM
-                : await CommitMonsterUnlockAsync(session, (int)req.MonsterId);
+                : await CommitMonsterUnlockAsync(session, req.MonsterId);
         }
         // Sync is sent after the lock is released and only when the commit reported success.
         if (result == (int)ErrorCode.E_OK) await CharacterService.SyncAsync(session, LibrarySync, session.Library!.Clone());

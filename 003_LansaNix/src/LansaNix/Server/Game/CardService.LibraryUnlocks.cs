@@ -224,7 +224,7 @@ public sealed partial class CardService
         using (await CharacterService.Lock(session, context))
             foreach (var entry in session.Library?.Cards.Values.Where(Uncollected).ToArray() ?? [])
             {
-                int card = (int)entry.CardId;
+                int card = entry.CardId;
                 try
                 {
                     if (UncollectedNormal(entry)) unlocked |= await CommitUnlockAsync(session, card, false, true);

@@ -31,7 +31,7 @@ public sealed partial class CardService
                 .Where(x => x.choice.ItemId > 0).OrderBy(x => x.grid).ThenBy(x => x.socket).ToList();
             // Slot validity and grid fit for every card of the plan.
             foreach (var (grid, socket, choice) in cards)
-                if (SocketError(session, grid, socket) != 0 || !CardFitsGrid(session, (int)choice.ItemId, grid))
+                if (SocketError(session, grid, socket) != 0 || !CardFitsGrid(session, choice.ItemId, grid))
                     return 654;
             // Switching rearranges the current grid's cards: displaced ones go back to the backpack
             // before the target's are placed.
@@ -91,7 +91,7 @@ public sealed partial class CardService
             var choices = target.CardInfo
                 .SelectMany(g => g.Value.CardSlotInfo.Select(s => (grid: g.Key, socket: s.Key, choice: s.Value)))
                 .Where(x => x.choice.ItemId > 0).OrderBy(x => x.grid).ThenBy(x => x.socket).ToList();
-            if (choices.Any(x => SocketError(session, x.grid, x.socket) != 0 || !CardFitsGrid(session, (int)x.choice.ItemId, x.grid))) error = 654;
+            if (choices.Any(x => SocketError(session, x.grid, x.socket) != 0 || !CardFitsGrid(session, x.choice.ItemId, x.grid))) error = 654;
             if (error == 0)
             {
                 // Cards are moved on cloned items; the session's list stays unchanged until the

@@ -158,7 +158,7 @@ public sealed partial class CardService
     public async Task InsertAsync(GameSession session, Romsg.EquipmentCardInsertReq req)
     {
         using var _ = await CharacterService.Lock(session);
-        var grid = (int)req.EquipPos;
+        var grid = req.EquipPos;
         var socket = req.SlotIndex;
         var card = session.Items.FirstOrDefault(i => i.Guid == req.CardGuid && i.Grid == 0);
         // Checks run in a fixed order and the first failure wins: missing card, not a card, bad

@@ -163,9 +163,9 @@ public sealed partial class CombatService : IGameTicker
         }
         else if (script == "Smite2") await _buffs.ConsumeBuffPilesAsync(s, UltraBashGroup, 1);
         else if (script is "huixuandaoren" or "huixuandaorenS1" && processed.Count > 0)
-            await _buffs.AddEnergyAsync(s, BladeMeter, (long)skill.DescInt(5));
+            await _buffs.AddEnergyAsync(s, BladeMeter, skill.DescInt(5));
         else if (script is "hesehuanyingS1" or "hesehuanying")
-            await _buffs.AddEnergyAsync(s, BladeMeter, (long)skill.DescInt(8));
+            await _buffs.AddEnergyAsync(s, BladeMeter, skill.DescInt(8));
         if (script.StartsWith("AxeTornado", StringComparison.Ordinal)) await HighEnergyPulsesAsync(s, skill);
         // A mode-1 arm cannon spends one firepower pile. When that spends the last pile, the
         // cannon enhancement is removed.

@@ -140,7 +140,7 @@ public sealed partial class CombatService : IGameTicker
         if (deathWitch)
             foreach (var buff in Tuples(skill.Active, "_kBuff1"))
                 if (CurrentCastMap(s, action) && RollBuff(buff, out var id, out var duration))
-                    await _buffs.AddGuardianAsync(s, (int)id, duration, action.OwnerId, 0, false);
+                    await _buffs.AddGuardianAsync(s, id, duration, action.OwnerId, 0, false);
         foreach (var shinobi in GuardianShinobiDispel(s, skill).ToArray())
         {
             if (!CurrentCastMap(s, action)) return false;
@@ -329,11 +329,11 @@ public sealed partial class CombatService : IGameTicker
                 if (!current()) break;
                 if (RollBuff(buff, out var id, out var duration))
                 {
-                    var shield = GuardianShield(skill, (int)id, ownerStats, _character.Stats(recipient));
+                    var shield = GuardianShield(skill, id, ownerStats, _character.Stats(recipient));
                     if (GuardianPetRules.Script(skill.Effect) == "xianzhenchongfeng")
                         shield *= 1 + Math.Min((int)Numbers(skill.Active, "_kDescData").ElementAtOrDefault(6),
                             action.GuardianDamage?.Count ?? 0);
-                    await _buffs.AddGuardianAsync(recipient, (int)id, duration, action.OwnerId, shield, false);
+                    await _buffs.AddGuardianAsync(recipient, id, duration, action.OwnerId, shield, false);
                 }
             }
             if (!current()) continue;

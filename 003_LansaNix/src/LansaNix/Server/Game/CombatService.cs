@@ -446,7 +446,7 @@ public sealed partial class CombatService : IGameTicker
         rt.Summons.RemoveAll(unit => unit.Removed);
         if (rt.Summons.Count(unit => !unit.Dead) >= skill.SummonCount * 3) return;
         if (_monsters.Template(skill.SummonNpc) is not { } template) return;
-        var blast = skill.SummonBlast <= 0 ? null : (JsonElement?)_data.Row("SkillConfig", skill.SummonBlast);
+        var blast = skill.SummonBlast <= 0 ? null : _data.Row("SkillConfig", skill.SummonBlast);
         // Blast minions are frozen in place: zero speed, range and roam. They only stand and
         // detonate.
         if (blast is not null) template = template with { SpeedCm = 0, AttackRange = 0, RoamDistance = 0 };
