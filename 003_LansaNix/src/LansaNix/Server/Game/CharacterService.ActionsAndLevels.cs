@@ -144,7 +144,7 @@ public sealed partial class CharacterService
     {
         long? rule = ItemConfig.Get(_data, entry) switch
         {
-            { TimeBoundEnum: 1, TimeBoundPara: { Length: >= 1 } para } => para[0],
+            { TimeBoundEnum: AcquireTimeBound, TimeBoundPara: { Length: >= 1 } para } => para[0],
             _ => null,
         };
         // TimeBoundPara[0] is in minutes. For example, 90 gives now plus 5400 seconds. An item
@@ -209,12 +209,12 @@ public sealed partial class CharacterService
     {
         Dictionary<int, int> current = [];
         // Key 0 holds the day number of the last stamp. Without it, no count is current.
-        if (!info.UseTimes.TryGetValue(0, out var stamped)) return current;
+        if (!info.UseTimes.TryGetValue(UseTimesStampKey, out var stamped)) return current;
         var stampDay = new DateTime(1970, 1, 1).AddDays(stamped);
         var today = UseDay();
         foreach (var (entry, count) in info.UseTimes)
         {
-            if (entry == 0 || count <= 0) continue;
+            if (entry == UseTimesStampKey || count <= 0) continue;
             if (_data.Row("ItemConfig", entry) is not { } row) continue;
             var (period, _) = UseTimesRule(row);
             // Each count is checked against its own item's period, measured from the single shared
@@ -236,7 +236,7 @@ public sealed partial class CharacterService
         foreach (var (item, times) in current) stored.UseTimes[item] = times;
         // Example: day 20000 counts as the 20000th day after 1970-01-01, matching how
         // CurrentUseTimes reads it back.
-        stored.UseTimes[0] = DayNumber(UseDay());
+        stored.UseTimes[UseTimesStampKey] = DayNumber(UseDay());
         return current[entry];
     }
 
@@ -256,10 +256,10 @@ public sealed partial class CharacterService
 
     internal bool IsAwardBox(JsonElement row) =>
         GameData.Int(row, "_iIsUse") == 1 && GameData.Int(row, "_iAward") > 0 &&
-        GameData.Int(row, "_iSubType") != 912 &&
+        GameData.Int(row, "_iSubType") != SubTypeSelfChoosePet &&
         UseActions(row).All(action => action == 0 || ClientHosted(action));
 
-    internal bool IsChoiceBox(JsonElement row) => IsAwardBox(row) && GameData.Int(row, "_iSubType") == 303;
+    internal bool IsChoiceBox(JsonElement row) => IsAwardBox(row) && GameData.Int(row, "_iSubType") == SubTypeChooseGift;
 
     private bool CarriesBoxParam(JsonElement row, Romsg.ItemUseReq req) =>
         IsAwardBox(row) && req.ItemParam.Count == 1 &&
@@ -384,7 +384,7 @@ public sealed partial class CharacterService
         // Item 101 is granted here as Job EXP. The cast throws when the payment exceeds
         // int.MaxValue. The marker is saved inside the same plan, so the record and the grant
         // commit together.
-        await ApplyAwardAsync(session, new AwardPlan(0, 0, [new AwardGrant(101, checked((int)paid), 0)]), 0, null, null, null, 1,
+        await ApplyAwardAsync(session, new AwardPlan(0, 0, [new AwardGrant(JobExpItem, checked((int)paid), 0)]), 0, null, null, null, 1,
             persist: builder => _roles.SaveJobExpCatchUp(role, marker, builder), ownedAward: grantSource);
     }
 
@@ -421,7 +421,7 @@ public sealed partial class CharacterService
             if (GameData.Int(levelRow, "_iBaseExp") == 0)
                 max = Math.Min(max, (int)GameData.Int(levelRow, "_iID"));
         }
-        return max != int.MaxValue ? max : BaseExpItem;
+        return max != int.MaxValue ? max : 100;
     }
 
     // The server level on today's server day, 0 when no day source is set.
@@ -446,8 +446,8 @@ public sealed partial class CharacterService
         // The array is indexed by day, so index 0 stays unused. Days without a row yield level 0.
         var levels = new int[lastDay + 1];
         for (var day = 1; day <= lastDay; day++)
-            levels[day] = _data.Row("BaseLvLimitConfig", 10000 + day) is { } clock
-                ? (int)GameData.Int(clock, "_iServerLv") : 0;
+            levels[day] = _data.Row("BaseLvLimitConfig", 10000 + day) is { } limitRow
+                ? (int)GameData.Int(limitRow, "_iServerLv") : 0;
         return levels;
     }
 

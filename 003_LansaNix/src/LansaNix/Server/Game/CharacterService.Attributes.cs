@@ -14,17 +14,17 @@ public sealed partial class CharacterService
     internal StatSheet ApplySpeedOverflow(Dictionary<int, double> raw, StatSheet sheet)
     {
         var cfg = _data.Table("PublicParamConfig");
-        if (!cfg.TryGetValue("FinalAtkSpdThdAndCastSpdThd", out var thd) || thd.ValueKind != JsonValueKind.Array || thd.GetArrayLength() < 2)
+        if (!cfg.TryGetValue("FinalAtkSpdThdAndCastSpdThd", out var caps) || caps.ValueKind != JsonValueKind.Array || caps.GetArrayLength() < 2)
             return sheet;
         bool changed = false;
-        foreach (var (param, thdIdx) in new[] { ("OverflowAtkSpd2PhysDmgR", 0), ("OverflowCastSpd2MagicDmgR", 1) })
+        foreach (var (param, capIndex) in new[] { ("OverflowAtkSpd2PhysDmgR", 0), ("OverflowCastSpd2MagicDmgR", 1) })
         {
-            if (!cfg.TryGetValue(param, out var of) || of.ValueKind != JsonValueKind.Array || of.GetArrayLength() < 5 || GameData.Number(thd[thdIdx]) is not double cap)
+            if (!cfg.TryGetValue(param, out var rule) || rule.ValueKind != JsonValueKind.Array || rule.GetArrayLength() < 5 || GameData.Number(caps[capIndex]) is not double cap)
                 continue;
-            var n = of.EnumerateArray().Select(v => GameData.Number(v) ?? 0).ToArray();
+            var numbers = rule.EnumerateArray().Select(v => GameData.Number(v) ?? 0).ToArray();
             // Config array layout is [stat key, speed per step, destination key, bonus per step,
             // max bonus]; missing or non-numeric entries read as 0.
-            int statKey = (int)n[0]; double perSpd = n[1]; int destKey = (int)n[2]; double perBonus = n[3]; double maxBonus = n[4];
+            int statKey = (int)numbers[0]; double perSpd = numbers[1]; int destKey = (int)numbers[2]; double perBonus = numbers[3]; double maxBonus = numbers[4];
             double over = sheet[statKey] - cap;
             // A zero or negative step size would divide by zero or flip sign, so that entry is
             // skipped.
@@ -65,16 +65,16 @@ public sealed partial class CharacterService
         // Only grids up to 7 get strengthen and refine rows. Resonance also counts grids 1 to 7.
         foreach (var item in Equipped(session).Where(i => i.Grid <= 7))
         {
-            foreach (var rowId in new JsonElement?[] { StrengthenRow(item.Grid, session.EquipLevels.Strength.GetValueOrDefault(item.Grid)),
+            foreach (var levelRow in new JsonElement?[] { StrengthenRow(item.Grid, session.EquipLevels.Strength.GetValueOrDefault(item.Grid)),
                                                       RefineRow(item.Grid, session.EquipLevels.Refine.GetValueOrDefault(item.Grid)) })
-                if (rowId is { } row)
+                if (levelRow is { } row)
                     foreach (var (k, v) in GameData.Pairs(row, "_kAttr"))
                         Add(k, v);
         }
 
         foreach (var table in new[] { "StrengthenEffectTable", "RefiningEffectTable" })
-            if (ResonanceRow(session, table) is { } rr)
-                foreach (var (k, v) in GameData.Pairs(rr, "_kEffect"))
+            if (ResonanceRow(session, table) is { } resonance)
+                foreach (var (k, v) in GameData.Pairs(resonance, "_kEffect"))
                     Add(k, v);
         // worn cards: the star's basic attributes plus the CardUpgradeConfig row
         // for the card's level, part and quality.
@@ -108,8 +108,8 @@ public sealed partial class CharacterService
         // The pooled base attributes are added once, after every source has contributed to them.
         for (int i = 0; i < 6; i++) Add(i + 1, baseAttr[i]);
         // career base row: career*1000+level, falling back to the shared row.
-        if (BaseRow(p.Career, p.Level) is { } bl)
-            foreach (var (k, v) in GameData.Pairs(bl, "_kAttri"))
+        if (BaseRow(p.Career, p.Level) is { } baseRow)
+            foreach (var (k, v) in GameData.Pairs(baseRow, "_kAttri"))
                 Add(k, v);
         foreach (var (k, v) in _data.JobAttributes(p.Career))
             Add(k, v);
@@ -163,7 +163,7 @@ public sealed partial class CharacterService
         }
         var stat = new Romsg.OnePropertyChange { Property = sheet };
         if (showChange)
-            stat.AttrModTypes.Add(0);
+            stat.AttrModTypes.Add(AttrModTypeBase);
         await session.SendGameAsync(OnePropertyChange, stat);
         var change = new Romsg.AOIAttrChange { EntityUuid = (ulong)session.Role.Id };
         foreach (int id in AoiProperties)
@@ -176,8 +176,8 @@ public sealed partial class CharacterService
         var before = Stats(session);
         // HP and SP are clamped to [0, max] using keys 101 and 102 from the stats taken before the
         // change.
-        if (hp is { } newHp) session.CurrentHp = Math.Clamp(newHp, 0, before[101]);
-        if (sp is { } newSp) session.CurrentSp = Math.Clamp(newSp, 0, before[102]);
+        if (hp is { } newHp) session.CurrentHp = Math.Clamp(newHp, 0, before[MaxHp]);
+        if (sp is { } newSp) session.CurrentSp = Math.Clamp(newSp, 0, before[MaxSp]);
         // Stats are read again after the clamp so the stored properties and the outgoing messages
         // show the new HP and SP.
         var remembered = Stats(session);
@@ -278,11 +278,11 @@ public sealed partial class CharacterService
         // Reading stops at the first missing key slot or after AttrSlots lines. A missing value
         // reads as 0.
         for (int i = 0; i < AttrSlots && a.TryGetValue(AttrKeyStart + i, out long key); i++)
-            lines.Add((key, a.GetValueOrDefault(60 + i)));
+            lines.Add((key, a.GetValueOrDefault(AttrValueStart + i)));
         return lines;
     }
 
-    public bool IsCard(int entry) => _data.Row("ItemConfig", entry) is { } r && GameData.Int(r, "_iType") == 4 && GameData.Int(r, "_iSubType") == 400;
+    public bool IsCard(int entry) => _data.Row("ItemConfig", entry) is { } r && GameData.Int(r, "_iType") == ItemTypeCard && GameData.Int(r, "_iSubType") == 400;
     // a socketed card's grid is -(worn_grid*10 + socket).
     public static (int Worn, int Socket) CardSocket(InvItem card) => (-card.Grid / 10, -card.Grid % 10);
     public static int CardGrid(int grid, int socket) => -(grid * 10 + socket);

@@ -39,7 +39,7 @@ public sealed partial class CharacterService
                     // Param 1 equal to 2 selects the percent mode, which uses stat 102 as base and
                     // restores Sp; otherwise stat 101 and Hp.
                     var percent = (int)Param(1) == 2;
-                    var max = percent ? stats[102] : stats[101];
+                    var max = percent ? stats[MaxSp] : stats[MaxHp];
                     // Flat amount plus a fraction of the base in ten-thousandths. Example: Param2
                     // 100, base 5000, Param3 500 gives 100 + 250 = 350 before count and potion
                     // modifiers.
@@ -146,14 +146,14 @@ public sealed partial class CharacterService
         // Tab is clamped to at least 1, so a missing or zero _iBagTab lands in tab 1.
         var pack = (int)Math.Max(1, GameData.Int(row, "_iBagTab"));
         // Only _iType 4 stays in tab 3; any other type configured for tab 3 is shown in tab 1.
-        return pack == 3 && GameData.Int(row, "_iType") != 4 ? 1 : pack;
+        return pack == PackCard && GameData.Int(row, "_iType") != ItemTypeCard ? PackItem : pack;
     }
 
     private void MigrateCardPackItems(GameSession session)
     {
         var stale = session.Items.Where(item =>
-            item.Grid == 0 && item.Pack == 3 && _data.Row("ItemConfig", item.Entry) is { } row &&
-            ConfigPack(row) != 3).ToList();
+            item.Grid == 0 && item.Pack == PackCard && _data.Row("ItemConfig", item.Entry) is { } row &&
+            ConfigPack(row) != PackCard).ToList();
         if (stale.Count == 0)
         {
             return;
@@ -208,7 +208,7 @@ public sealed partial class CharacterService
             var quantity = group.Sum(item => (long)item.Count);
             // Experience entries use no slot; they only need to fit beside the current total
             // without exceeding long.MaxValue.
-            if (group.Key is BaseExpItem or 101)
+            if (group.Key is BaseExpItem or JobExpItem)
             {
                 var current = group.Key == BaseExpItem ? session.Progress.Exp : session.Progress.JobExp;
                 if (quantity > long.MaxValue - current)
@@ -219,7 +219,7 @@ public sealed partial class CharacterService
                 continue;
             }
 
-            if (GameData.Int(row, "_iType") == 1)
+            if (GameData.Int(row, "_iType") == ItemTypeCurrency)
             {
                 // Currency from goods is recorded here and overflow-checked later together with
                 // currencyGoods.
@@ -228,10 +228,10 @@ public sealed partial class CharacterService
             }
 
             // Emblems always go to pack 5 whatever their configured tab.
-            var pack = EmblemService.IsEmblem(_data, group.Key) ? 5 : ConfigPack(row);
+            var pack = EmblemService.IsEmblem(_data, group.Key) ? ItemPack.Emblem : ConfigPack(row);
             // _iType 5 never stacks, so each unit takes its own slot; other limits are clamped to
             // at least 1 to avoid dividing by zero.
-            var limit = GameData.Int(row, "_iType") == 5 ? 1 :
+            var limit = GameData.Int(row, "_iType") == ItemTypeEquip ? 1 :
                 (int)Math.Max(1, GameData.Int(row, "_iStackLimit"));
             foreach (var binding in group.GroupBy(item => item.BindType))
             {
@@ -251,18 +251,18 @@ public sealed partial class CharacterService
             // Exact items must be loose (Grid 0), positive and non-currency; each always takes one
             // new slot, since it is inserted as its own pile.
             if (item.Stack <= 0 || item.Grid != 0 || _data.Row("ItemConfig", item.Entry) is not { } row ||
-                GameData.Int(row, "_iType") == 1)
+                GameData.Int(row, "_iType") == ItemTypeCurrency)
             {
                 return 151;
             }
 
-            var pack = EmblemService.IsEmblem(_data, item.Entry) ? 5 : ConfigPack(row);
+            var pack = EmblemService.IsEmblem(_data, item.Entry) ? ItemPack.Emblem : ConfigPack(row);
             slots[pack] = slots.GetValueOrDefault(pack) + 1;
         }
 
         foreach (var (entry, quantity) in currencyGoods ?? new Dictionary<int, long>())
         {
-            if (quantity <= 0 || _data.Row("ItemConfig", entry) is not { } row || GameData.Int(row, "_iType") != 1)
+            if (quantity <= 0 || _data.Row("ItemConfig", entry) is not { } row || GameData.Int(row, "_iType") != ItemTypeCurrency)
             {
                 return 151;
             }
@@ -329,7 +329,7 @@ public sealed partial class CharacterService
 
         // SeasonResetType=1 is a weekly-season tag, not a binding. Leaving ExpireTm at zero
         // continuously clipped weekly equipment although the retail game displays it normally.
-        if (ItemConfig.Get(_data, item.Entry) is { TimeBoundEnum: 1 })
+        if (ItemConfig.Get(_data, item.Entry) is { TimeBoundEnum: AcquireTimeBound })
         {
             info.ExpireTm = item.BindExpire;
         }
@@ -343,7 +343,7 @@ public sealed partial class CharacterService
         {
             // Appraisal flag is written before item attributes, so a stored key 3 wins; the rating
             // at key 2 is written afterwards and always wins.
-            info.ItemInfos[3] = new ItemAttrValue
+            info.ItemInfos[AttrAppraise] = new ItemAttrValue
             {
                 LongVal = IsAppraised(item) ? 1 : 0
             };
@@ -475,7 +475,7 @@ public sealed partial class CharacterService
         // Without nextItems the current inventory is re-committed as-is, still pruning plans and
         // applying blobs.
         nextItems ??= session.Items.Select(item => item.Clone()).ToList();
-        // An explicit family blob already carries the EM3 mutation; retain the baseline helper
+        // An explicit family blob already carries the equipment-plan mutation; retain the baseline helper
         // for older card-draw callers rather than writing two divergent equipment plans.
         var pruned = blobs?.ContainsKey("equip_plans") == true
             ? null : PrunedEquipmentPlans(session, nextItems);

@@ -16,7 +16,7 @@ public sealed partial class CharacterService
         old.AllPlanBaseProperty.TryGetValue(dest, out var plan);
         // Plan indexes run 0 to 4; a missing plan or a bad index fails with 82 before any stat is
         // checked.
-        var result = dest is < 0 or >= 5 || plan == null ? 82 : 0;
+        var result = dest is < 0 or >= StatPlanCount || plan == null ? 82 : 0;
         // A plan must hold exactly six base stats, read below as keys 1 through 6.
         if (result == 0 && plan!.BaseProperty.Count != 6) result = 82;
         var values = result == 0 ? Enumerable.Range(1, 6).Select(i => plan!.BaseProperty.GetValueOrDefault(i)).ToArray() : [];
@@ -64,12 +64,12 @@ public sealed partial class CharacterService
         var found = session.StatPlans.Info.AllPlanBaseProperty.TryGetValue(req.PlanIndex, out var plan);
         // A name must be non-blank, free of control characters and at most 8 Unicode scalar
         // values; counting runes keeps a surrogate pair as one character.
-        var result = found && !string.IsNullOrWhiteSpace(req.PlanName) && !req.PlanName.Any(char.IsControl) && req.PlanName.EnumerateRunes().Count() <= 8 ? 0 : 82;
+        var result = found && !string.IsNullOrWhiteSpace(req.PlanName) && !req.PlanName.Any(char.IsControl) && req.PlanName.EnumerateRunes().Count() <= StatPlanNameLimit ? 0 : 82;
         // An unknown plan index is answered with a generic error message, not the rename response,
         // because there is no plan name to echo.
         if (!found)
         {
-            await session.SendGameAsync(99999, new APIErrorMsg { ErrorCode = result, OriginMsgId = RenameStatPlan });
+            await session.SendGameAsync(TaskService.ApiError, new APIErrorMsg { ErrorCode = result, OriginMsgId = RenameStatPlan });
             return;
         }
         if (result == 0)
@@ -98,10 +98,10 @@ public sealed partial class CharacterService
 
     /// <summary>
     /// Non-merchant careers get no cart. Otherwise each CartSizes entry packs a skill id and a
-    /// required level as Skill / BaseExpItem and Skill % BaseExpItem, and the largest size among
+    /// required level as Skill / 100 and Skill % 100, and the largest size among
     /// met entries wins; none met gives 0.
     /// </summary>
-    private int CareerPackCapacity(GameSession session) => !IsMerchantCareer(session.Progress.Career) ? 0 : CartSizes.Where(t => session.Progress.Skills.GetValueOrDefault(t.Skill / BaseExpItem) >= t.Skill % BaseExpItem).Select(t => t.Size).DefaultIfEmpty().Max();
+    private int CareerPackCapacity(GameSession session) => !IsMerchantCareer(session.Progress.Career) ? 0 : CartSizes.Where(t => session.Progress.Skills.GetValueOrDefault(t.Skill / 100) >= t.Skill % 100).Select(t => t.Size).DefaultIfEmpty().Max();
 
     public async Task NotifyCareerCapacityAsync(GameSession session)
     {
@@ -113,7 +113,7 @@ public sealed partial class CharacterService
         await session.SendGameAsync(CareerSpecialSizeChange, new NotifyCareerSpecialPackSizeChange { Size = size });
         session.BagState.LastNotifiedCartSize = size;
         // A resync is needed only when some item already sits in the cart pack.
-        if (session.Items.Any(i => i.Grid == 0 && i.Pack == BaseExpItem)) await SyncItemsAsync(session);
+        if (session.Items.Any(i => i.Grid == 0 && i.Pack == 100)) await SyncItemsAsync(session);
     }
 
     public async Task QuickUseSaveAsync(GameSession session, QuickUseSaveReq req)
@@ -144,14 +144,14 @@ public sealed partial class CharacterService
         var full = saved?.Clone() ?? new MedicinesAutoUseSet();
         // Missing HP or SP configs default to a condition of 60, and both are padded to three item
         // slots so the client always receives a full set.
-        full.HpConfig = PadMedicineSlots(full.HpConfig ?? new MedicinesAutoUse { Condition = 60 });
-        full.SpConfig = PadMedicineSlots(full.SpConfig ?? new MedicinesAutoUse { Condition = 60 });
+        full.HpConfig = PadMedicineSlots(full.HpConfig ?? new MedicinesAutoUse { Condition = DefaultMedicineCondition });
+        full.SpConfig = PadMedicineSlots(full.SpConfig ?? new MedicinesAutoUse { Condition = DefaultMedicineCondition });
         return full;
     }
 
     private static MedicinesAutoUse PadMedicineSlots(MedicinesAutoUse config)
     {
-        while (config.ItemEntrys.Count < 3) config.ItemEntrys.Add(0);
+        while (config.ItemEntrys.Count < MedicineSlots) config.ItemEntrys.Add(0);
         return config;
     }
 
@@ -189,9 +189,9 @@ public sealed partial class CharacterService
     {
         using var gate = await LockAsync(session);
         var capacity = CareerPackCapacity(session);
-        // ToCart moves from the bag packs into the cart pack BaseExpItem; ToNormal moves the
+        // ToCart moves from the bag packs into the cart pack 100; ToNormal moves the
         // reverse way.
-        var source = req.TransType == CareerSpecialTransferItemsType.ToCart ? 0 : BaseExpItem;
+        var source = req.TransType == CareerSpecialTransferItemsType.ToCart ? 0 : 100;
         var result = req.TransType is CareerSpecialTransferItemsType.ToNormal or CareerSpecialTransferItemsType.ToCart && req.ItemGuidCountMap.Count != 0 ? capacity <= 0 ? 2057 : 0 : 82;
         // Changes go to cloned items, so any failure part way through the map leaves the live bag
         // untouched.
@@ -202,7 +202,7 @@ public sealed partial class CharacterService
             {
                 // The source filter stops an item from being taken from the pack it is being moved
                 // into.
-                var item = items.FirstOrDefault(i => i.Guid == guid && i.Grid == 0 && (source == 0 ? i.Pack != BaseExpItem : i.Pack == BaseExpItem));
+                var item = items.FirstOrDefault(i => i.Guid == guid && i.Grid == 0 && (source == 0 ? i.Pack != 100 : i.Pack == 100));
                 if (item == null) { result = 150; break; }
                 if (quantity <= 0 || quantity > item.Stack) { result = quantity <= 0 ? 82 : 154; break; }
                 if (item.IsLocked || TotemService.IsReserved(session, item)) { result = 3357; break; }
@@ -210,7 +210,7 @@ public sealed partial class CharacterService
                 if (source == 0 && GameData.Int(config, "_kCanCart") == 0) { result = 82; break; }
                 // Items leaving the cart go to pack 4 for totems, 5 for emblems, or else the pack
                 // their config names.
-                var destination = source == 0 ? BaseExpItem : TotemService.IsTotem(_data, item.Entry) ? 4 : EmblemService.IsEmblem(_data, item.Entry) ? 5 : ConfigPack(config);
+                var destination = source == 0 ? 100 : TotemService.IsTotem(_data, item.Entry) ? ItemPack.Totem : EmblemService.IsEmblem(_data, item.Entry) ? ItemPack.Emblem : ConfigPack(config);
                 if (quantity == item.Stack)
                 {
                     item.Pack = destination;
@@ -221,13 +221,13 @@ public sealed partial class CharacterService
                 else
                 {
                     item.Stack -= (int)quantity;
-                    var signed = item.Clone();
+                    var split = item.Clone();
                     // A split-off part gets Guid 0 so the commit treats it as a new item.
-                    signed.Guid = 0;
-                    signed.Stack = (int)quantity;
-                    signed.Pack = destination;
-                    signed.Sort = items.Where(i => i.Grid == 0 && i.Pack == destination).Select(i => i.Sort).DefaultIfEmpty().Max() + 1;
-                    items.Add(signed);
+                    split.Guid = 0;
+                    split.Stack = (int)quantity;
+                    split.Pack = destination;
+                    split.Sort = items.Where(i => i.Grid == 0 && i.Pack == destination).Select(i => i.Sort).DefaultIfEmpty().Max() + 1;
+                    items.Add(split);
                 }
             }
         }
@@ -238,7 +238,7 @@ public sealed partial class CharacterService
             {
                 // Capacity is counted per item entry, not per stack size; any pack with no
                 // capacity or too many entries fails the whole move with 159.
-                var limit = pack.Key == BaseExpItem ? capacity : PackCapacity(pack.Key);
+                var limit = pack.Key == 100 ? capacity : PackCapacity(pack.Key);
                 if (limit <= 0 || pack.Count() > limit) { result = 159; break; }
             }
         }
@@ -252,15 +252,15 @@ public sealed partial class CharacterService
     {
         // Only slots 0 to 5 are kept, and when a slot appears twice the last entry wins; the
         // result always has all six slots, empty ones holding guid 0.
-        var bySlot = saved.Where(i => i.SlotIndex is >= 0 and < 6).GroupBy(i => i.SlotIndex).ToDictionary(g => g.Key, g => g.Last().ItemGuid);
-        for (var slot = 0; slot < 6; slot++)
+        var bySlot = saved.Where(i => i.SlotIndex is >= 0 and < ShortcutSlotLimit).GroupBy(i => i.SlotIndex).ToDictionary(g => g.Key, g => g.Last().ItemGuid);
+        for (var slot = 0; slot < ShortcutSlotLimit; slot++)
             yield return new ShortcutBarInfo { SlotIndex = slot, ItemGuid = bySlot.GetValueOrDefault(slot) };
     }
 
     public async Task ShortcutBarSaveAsync(GameSession session, ShortcutBarSaveReq req)
     {
         using var gate = await LockAsync(session);
-        var result = req.SlotIndex is < 0 or >= 6 ? 82
+        var result = req.SlotIndex is < 0 or >= ShortcutSlotLimit ? 82
             : req.ItemGuid != 0 && !session.Items.Any(i => i.Guid == req.ItemGuid && i.Grid == 0) ? 150
             : req.ItemGuid == 0 || session.Items.First(i => i.Guid == req.ItemGuid) is var saved && (saved == null || _data.Row("ItemConfig", saved.Entry) is { } config && CanUseItemEffects(config)) ? 0 : 28;
         if (result == 0)
@@ -281,7 +281,7 @@ public sealed partial class CharacterService
         // Takes the whole-role reservation rather than the session lock, since the item use below
         // runs under it; it is skipped when the session has no owners.
         using var owner = session.Owners == null ? null : await session.Owners.EnterAsync("character shortcut use", ReservationKey.Role(session.Role.Id, "WholeRole"));
-        var result = req.SlotIndex is >= 0 and < 6 ? 0 : 82;
+        var result = req.SlotIndex is >= 0 and < ShortcutSlotLimit ? 0 : 82;
         var guid = session.BagState.Info.ShortcutBarInfos.FirstOrDefault(i => i.SlotIndex == req.SlotIndex)?.ItemGuid ?? 0;
         if (result == 0 && guid == 0) result = 150;
         if (result == 0) result = await UseItemCoreAsync(session, new ItemUseReq { ItemGuid = guid, ItemCount = 1 }, false);

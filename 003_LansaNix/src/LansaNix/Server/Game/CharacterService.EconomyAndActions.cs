@@ -27,20 +27,20 @@ public sealed partial class CharacterService
         // A zero or negative grant adds nothing and returns an empty list.
         if (grant.Count <= 0) return [];
         // Currency is a counter, not an item instance.
-        var entry = _data.Row("ItemConfig", grant.Entry)!.Value;
+        var config = _data.Row("ItemConfig", grant.Entry)!.Value;
         // Type 1 entries are currency: the count goes onto the counter and no item is returned.
-        if (GameData.Int(entry, "_iType") == 1)
+        if (GameData.Int(config, "_iType") == ItemTypeCurrency)
         {
             session.Progress.Currency[grant.Entry] = session.Progress.Currency.GetValueOrDefault(grant.Entry) + grant.Count;
             return [];
         }
 
-        int pack = ConfigPack(entry);
+        int pack = ConfigPack(config);
         // A stack limit of zero or less is treated as 1, so every unit becomes its own item.
-        int limit = (int)Math.Max(1, GameData.Int(entry, "_iStackLimit"));
+        int limit = (int)Math.Max(1, GameData.Int(config, "_iStackLimit"));
         int remaining = grant.Count;
         var added = new List<InvItem>();
-        foreach (var s in session.Items.Where(i => i.Grid == 0 && !i.IsLocked
+        foreach (var stack in session.Items.Where(i => i.Grid == 0 && !i.IsLocked
             && i.Enchantments.Count == 0 // a piece carrying attunement stones owns its stack: never topped off or packed into
             && i.Entry == grant.Entry && i.BindType == grant.BindType && i.BindExpire == grant.BindExpire
             && i.Stack < limit
@@ -51,11 +51,11 @@ public sealed partial class CharacterService
         {
             // Existing matching stacks are topped off first; for example limit 10, stack 7 and 5
             // remaining adds 3 here and leaves 2 for a new stack.
-            int add = Math.Min(remaining, limit - s.Stack);
-            s.Stack += add;
+            int add = Math.Min(remaining, limit - stack.Stack);
+            stack.Stack += add;
             remaining -= add;
-            if (persist) _itemStore.Update(s);
-            added.Add(s);
+            if (persist) _itemStore.Update(stack);
+            added.Add(stack);
             if (remaining == 0) break;
         }
         // Whatever is left is split into new stacks of at most the limit; 25 remaining with limit
@@ -63,7 +63,7 @@ public sealed partial class CharacterService
         while (remaining > 0)
         {
             int add = Math.Min(remaining, limit);
-            var neu = new InvItem
+            var fresh = new InvItem
             {
                 Entry = grant.Entry, Stack = add, Pack = pack, Sort = NextSort(session, pack),
                 BindType = grant.BindType, BindExpire = grant.BindExpire,
@@ -74,9 +74,9 @@ public sealed partial class CharacterService
             };
             // With persist off the item exists only in memory, and the caller is responsible for
             // saving it.
-            if (persist) _itemStore.Insert(session.Role.Id, neu);
-            session.Items.Add(neu);
-            added.Add(neu);
+            if (persist) _itemStore.Insert(session.Role.Id, fresh);
+            session.Items.Add(fresh);
+            added.Add(fresh);
             remaining -= add;
         }
         return added;
@@ -173,7 +173,7 @@ public sealed partial class CharacterService
             foreach (var (entry, count) in debits)
             {
                 // Currency entries are debited from the counter, not from bag stacks.
-                if (GameData.Int(_data.Row("ItemConfig", entry)!.Value, "_iType") == 1)
+                if (GameData.Int(_data.Row("ItemConfig", entry)!.Value, "_iType") == ItemTypeCurrency)
                 {
                     session.Progress.Currency[entry] = session.Progress.Currency.GetValueOrDefault(entry) - count;
                     continue;
@@ -217,7 +217,7 @@ public sealed partial class CharacterService
     }
 
     /// <summary>
-    /// Prepares a captured C/D family command for the atomic economy committer. The adapters deliberately keep this
+    /// Prepares a captured family command for the atomic economy committer. The adapters deliberately keep this
     /// as a payload builder rather than a live-mutation hook: a future DB step can reuse the same debits, grants and
     /// inventory operations without rewriting RPC-specific code.
     /// </summary>
@@ -243,7 +243,7 @@ public sealed partial class CharacterService
                 .Select(g => new EconomyQuantity(AssetOf(g.Key), g.Sum(c => c.Count))).ToArray(), embeddedSummary, null, null, null);
     }
 
-    /// <summary>The C/D 13c progression record of an exchange, in FamilyEconomy's form; a given
+    /// <summary>The progression record of an exchange, in FamilyEconomy's form; a given
     /// source key names the exchange instead of a fresh one per call.</summary>
     internal EconomyMutation ProgressionEconomy(GameSession session, string kind,
         IReadOnlyList<(int Entry, long Count)> costs, IReadOnlyList<(int Entry, int Count)> goods, object outcome,
@@ -264,7 +264,7 @@ public sealed partial class CharacterService
     }
 
     /// <summary>
-    /// The E04 reward record of a settlement: what it took and gave, with the progress it moved
+    /// The reward record of a settlement: what it took and gave, with the progress it moved
     /// as evidence. Experience entries travel in the evidence, not as goods.
     /// </summary>
     private EconomyMutation RewardMutation(GameSession session, RewardSettlement settlement, RoleProgress before,
@@ -323,7 +323,7 @@ public sealed partial class CharacterService
     {
         // A plan must exist, have an index of 0 to 4 and hold exactly stats 1 to 6; otherwise code
         // 82 is returned.
-        if (!state.AllPlanBaseProperty.TryGetValue(index, out var plan) || index is < 0 or >= 5
+        if (!state.AllPlanBaseProperty.TryGetValue(index, out var plan) || index is < 0 or >= StatPlanCount
             || plan.BaseProperty.Count != 6 || plan.BaseProperty.Keys.Any(k => k is < 1 or > 6))
             return 82;
         var values = Enumerable.Range(1, 6).Select(k => plan.BaseProperty[k]).ToArray();
@@ -335,8 +335,8 @@ public sealed partial class CharacterService
         if (index != state.CurPlanIndex)
         {
             /* Save the current stats into the plan being left. */
-            var cur = CurrentPlan(progress, state.AllPlanBaseProperty[state.CurPlanIndex]);
-            state.AllPlanBaseProperty[state.CurPlanIndex] = cur;
+            var current = CurrentPlan(progress, state.AllPlanBaseProperty[state.CurPlanIndex]);
+            state.AllPlanBaseProperty[state.CurPlanIndex] = current;
         }
         state.CurPlanIndex = index;
         // Stats are copied in key order 1 to 6 into the first six slots.
@@ -374,11 +374,11 @@ public sealed partial class CharacterService
         if (stats.Sum(StatCost) > TotalPoints(p))
             return $"Recommended stats {string.Join('/', stats)} cost more than the role's {TotalPoints(p)} points.";
         stats.CopyTo(p.Stats, 0);
-        var plansB = session.StatPlans.Info.Clone();
+        var plans = session.StatPlans.Info.Clone();
         // The stats are changed on a cloned progress and plan set and only applied through the
         // commit.
-        plansB.AllPlanBaseProperty[plansB.CurPlanIndex] = CurrentPlan(p, plansB.AllPlanBaseProperty[plansB.CurPlanIndex]);
-        await CommitStatsAsync(session, "gm-profession-stats", p, plansB);
+        plans.AllPlanBaseProperty[plans.CurPlanIndex] = CurrentPlan(p, plans.AllPlanBaseProperty[plans.CurPlanIndex]);
+        await CommitStatsAsync(session, "gm-profession-stats", p, plans);
         await SendStatPlanAsync(session);
         await SendStatsAsync(session, true);
         foreach (var observer in ProgressHandlers) await observer(session);

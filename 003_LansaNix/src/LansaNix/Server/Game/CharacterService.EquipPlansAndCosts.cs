@@ -49,9 +49,9 @@ public sealed partial class CharacterService
                 // The current plan is rewritten from what is actually equipped before leaving it,
                 // so returning to this plan restores the live loadout rather than the stale saved
                 // one.
-                var dst = next.EquipPlans[next.CurrentEquipPlan];
-                dst.ItemsEquipGrid.Clear();
-                foreach (var item in Equipped(session)) dst.ItemsEquipGrid[item.Grid] = item.Guid;
+                var current = next.EquipPlans[next.CurrentEquipPlan];
+                current.ItemsEquipGrid.Clear();
+                foreach (var item in Equipped(session)) current.ItemsEquipGrid[item.Grid] = item.Guid;
                 foreach (var old in outgoing)
                 {
                     // Mutations go to cloned items; the session's own items stay untouched until
@@ -90,7 +90,7 @@ public sealed partial class CharacterService
     {
         using var _ = await LockAsync(session);
         var result = session.EquipmentPlans.EquipPlans.ContainsKey(req.TargetIndex)
-            && !string.IsNullOrWhiteSpace(req.Name) && !req.Name.Any(char.IsControl) && req.Name.EnumerateRunes().Count() <= 8 ? 0 : 82;
+            && !string.IsNullOrWhiteSpace(req.Name) && !req.Name.Any(char.IsControl) && req.Name.EnumerateRunes().Count() <= EquipmentPlanNameLimit ? 0 : 82;
         if (result == 0)
         {
             var next = session.EquipmentPlans.Clone();
@@ -112,7 +112,7 @@ public sealed partial class CharacterService
         var progress = CloneProgress(session.Progress);
         // Items whose config type is 1 are currencies held as counters in progress, not inventory
         // stacks.
-        if (_data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1)
+        if (_data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == ItemTypeCurrency)
         {
             var previous = progress.Currency.GetValueOrDefault(entry);
             // Removal clamps at zero, so asking for more than is held removes only what exists.
@@ -148,7 +148,7 @@ public sealed partial class CharacterService
     {
         // The item total counts every stack including equipped and reserved ones, unlike the
         // removal paths.
-        return _data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1
+        return _data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == ItemTypeCurrency
             ? session.Progress.Currency.GetValueOrDefault(entry)
             : session.Items.Where(i => i.Entry == entry).Sum(i => (long)i.Stack);
     }
@@ -163,7 +163,7 @@ public sealed partial class CharacterService
             // A negative summed requirement is rejected as 82.
             if (required < 0) return 82;
             if (CountOf(session, group.Key) < required)
-                return _data.Row("ItemConfig", group.Key) is { } row && GameData.Int(row, "_iType") == 1
+                return _data.Row("ItemConfig", group.Key) is { } row && GameData.Int(row, "_iType") == ItemTypeCurrency
                     ? 192
                     : 154;
         }
@@ -181,7 +181,7 @@ public sealed partial class CharacterService
         var updates = new Dictionary<long, int>(); var removals = new HashSet<long>();
         foreach (var (entry, amount) in required)
         {
-            if (_data.Row("ItemConfig", entry) is { } config && GameData.Int(config, "_iType") == 1)
+            if (_data.Row("ItemConfig", entry) is { } config && GameData.Int(config, "_iType") == ItemTypeCurrency)
             {
                 currency[entry] = currency.GetValueOrDefault(entry) - amount;
                 continue;

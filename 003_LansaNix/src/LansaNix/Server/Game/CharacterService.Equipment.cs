@@ -11,19 +11,19 @@ namespace LansaNix.Server.Game;
 public sealed partial class CharacterService
 {
     private bool IsEquipment(int entry) =>
-        _data.Row("ItemConfig", entry) is { } c && GameData.Int(c, "_iType") == 5;
+        _data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == ItemTypeEquip;
 
     // Attribute 3 marks an appraised item.
     internal static bool IsAppraised(InvItem item) =>
-        item.Attrs?.GetValueOrDefault(3) == 1;
+        item.Attrs?.GetValueOrDefault(AttrAppraise) == 1;
 
     private static IEnumerable<InvItem> Equipped(GameSession session) =>
         session.Items.Where(i => i.Grid > 0);
 
     private JsonElement? EquipRow(int entry) =>
         _data.Row("ItemConfig", entry) is { } item &&
-        GameData.Int(item, "_iEquipId") is var eid && eid > 0
-            ? _data.Row("EquipConfig", eid) : null;
+        GameData.Int(item, "_iEquipId") is var equipId && equipId > 0
+            ? _data.Row("EquipConfig", equipId) : null;
 
     // Grids an equip part can use. Dual wield widens part 2 to grids 1-2.
     private static int[] GridsFor(int part, bool dualWield) => (part, dualWield) switch
@@ -80,20 +80,20 @@ public sealed partial class CharacterService
             var equipment = _data.Row("ItemConfig", staging.Entry);
             result = staging.Grid != 0 ? 660
                 : equipment is null ? 151
-                : GameData.Int(equipment.Value, "_iType") != 5 ? 659
+                : GameData.Int(equipment.Value, "_iType") != ItemTypeEquip ? 659
                 : 654;
         }
         // The appraisal check outranks every other equip error and stops the equip.
-        if (item is { } appraising && req.Opr == EquipItemOprType.EquipOprTypeEquip &&
+        if (item is not null && req.Opr == EquipItemOprType.EquipOprTypeEquip &&
             IsEquipment(item.Entry) && !IsAppraised(item))
         {
             result = 653;   // unappraised gear must be identified first
         }
         else if (item is { } equipping && req.Opr == EquipItemOprType.EquipOprTypeEquip &&
-            equipping.Grid == 0 && _data.Row("ItemConfig", equipping.Entry) is { } item0 &&
-            GameData.Int(item0, "_iType") == 5)
+            equipping.Grid == 0 && _data.Row("ItemConfig", equipping.Entry) is { } itemRow &&
+            GameData.Int(itemRow, "_iType") == ItemTypeEquip)
         {
-            int part = (int)GameData.Int(item0, "_iEquipPart");
+            int part = (int)GameData.Int(itemRow, "_iEquipPart");
             int[] allowed = GridsFor(equipping.Entry, session.Progress);
             // An equipment item whose part maps to no grid keeps the failure code set above.
             if (allowed.Length > 0)
@@ -242,7 +242,7 @@ public sealed partial class CharacterService
         var plans = session.EquipmentPlans;
         // Plans 0-2 always exist after load, and the current index is reset to 0 if it points
         // elsewhere.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < EquipmentPlanCount; i++)
             if (!plans.EquipPlans.ContainsKey(i)) plans.EquipPlans[i] = new DBEquipPlan();
         if (!plans.EquipPlans.ContainsKey(plans.CurrentEquipPlan)) plans.CurrentEquipPlan = 0;
         plans.Inited = true;

@@ -69,7 +69,7 @@ public sealed partial class CharacterService
             var row = _data.Row("ItemConfig", n.Key);
             return row is { } r && GameData.Int(r, "_iType") switch
             {
-                1 => session.Progress.Currency.GetValueOrDefault(n.Key) < n.Item2,
+                ItemTypeCurrency => session.Progress.Currency.GetValueOrDefault(n.Key) < n.Item2,
                 _ => session.GoodsCount(n.Key) < n.Item2,
             };
         })) return null;
@@ -140,12 +140,11 @@ public sealed partial class CharacterService
                 .Select(g => (g.Entry, g.Count, Bind: 0))
                 .Concat(boundGoods ?? []).Where(g => g.Count > 0))
             {
-                bool changed;
-                var added = AddItemCore(session, g.Entry, g.Count, out changed, persist: false, bind: g.Bind);
+                var added = AddItemCore(session, g.Entry, g.Count, out var currency, persist: false, bind: g.Bind);
                 granted.AddRange(added);
-                // A grant that reported no change is recorded for the post-commit hooks, and those
+                // A grant that is not currency is recorded for the post-commit hooks, and those
                 // hook entries also feed the first-card-sight check.
-                if (!changed) postCommitHooks.Add((g.Entry, g.Count));
+                if (!currency) postCommitHooks.Add((g.Entry, g.Count));
                 shown.Add(new ShownGood(g.Entry, g.Count, g.Bind,
                     IsEquipment(g.Entry) ? added : []));
                 reward.RewardType.Add(1); // Goods
@@ -156,7 +155,7 @@ public sealed partial class CharacterService
                 if (good.Count > 0)
                 {
                     var row = _data.Row("ItemConfig", good.Entry);
-                    if (row.HasValue && GameData.Int(row.Value, "_iType") != 1)
+                    if (row.HasValue && GameData.Int(row.Value, "_iType") != ItemTypeCurrency)
                         postCommitHooks.Add((good.Entry, good.Count));
                 }
             }
@@ -164,14 +163,14 @@ public sealed partial class CharacterService
             {
                 var row = _data.Row("ItemConfig", exact.Entry).Value;
                 var packType = EmblemService.IsEmblem(_data, exact.Entry)
-                    ? 5
+                    ? ItemPack.Emblem
                     : ConfigPack(row);
-                var granted_ = exact.Clone();
-                granted_.Guid = 0; granted_.Grid = 0; granted_.Pack = packType;
-                granted_.Sort = NextSort(session, packType); session.Items.Add(granted_);
-                granted.Add(granted_);
-                postCommitHooks.Add((granted_.Entry, granted_.Stack));
-                shown.Add(new ShownGood(granted_.Entry, granted_.Stack, granted_.BindType, [granted_]));
+                var copy = exact.Clone();
+                copy.Guid = 0; copy.Grid = 0; copy.Pack = packType;
+                copy.Sort = NextSort(session, packType); session.Items.Add(copy);
+                granted.Add(copy);
+                postCommitHooks.Add((copy.Entry, copy.Stack));
+                shown.Add(new ShownGood(copy.Entry, copy.Stack, copy.BindType, [copy]));
             }
             foreach (var (entry, count) in currencyGoods ?? new Dictionary<int, long>())
                 stagedProgress.Currency[entry] = checked(stagedProgress.Currency.GetValueOrDefault(entry) + count);
@@ -314,7 +313,7 @@ public sealed partial class CharacterService
             var row = _data.Row("ItemConfig", entry);
             // 1 == NoticeCategory.Money in COOK: charged off the character, not
             // out of the bag.
-            if (row is { } r && GameData.Int(r, "_iType") == 1)
+            if (row is { } r && GameData.Int(r, "_iType") == ItemTypeCurrency)
                 session.Progress.Currency[entry] -= price;
             else
             {

@@ -16,7 +16,7 @@ namespace LansaNix.Server.Game ;
 public sealed partial class CharacterService
 {
     private bool IsCurrency(int entry) =>
-        _data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == 1;
+        _data.Row("ItemConfig", entry) is { } row && GameData.Int(row, "_iType") == ItemTypeCurrency;
 
     private static RoleProgress CloneProgress(RoleProgress source)
     {
@@ -96,7 +96,7 @@ public sealed partial class CharacterService
     {
         List<InvItem> changed = [];
         var row = _data.Row("ItemConfig", entry).Value;
-        currency = GameData.Int(row, "_iType") == 1;
+        currency = GameData.Int(row, "_iType") == ItemTypeCurrency;
         var progress = session.Progress;
         if (currency)
         {
@@ -110,12 +110,12 @@ public sealed partial class CharacterService
         // requested total, not the split across stacks.
         bool notifyGain = persist && notifyItemGained && count > 0;
         int requested = count;
-        int pack   = TotemService.IsTotem(_data, entry) ? 4
-                   : EmblemService.IsEmblem(_data, entry) ? 5
+        int pack   = TotemService.IsTotem(_data, entry) ? ItemPack.Totem
+                   : EmblemService.IsEmblem(_data, entry) ? ItemPack.Emblem
                    : ConfigPack(row);
         // Type 5 items never stack. Other items have a stack limit of at least 1, which keeps the
         // while loop below from spinning on a zero limit.
-        int stackLimit = GameData.Int(row, "_iType") == 5 ? 1
+        int stackLimit = GameData.Int(row, "_iType") == ItemTypeEquip ? 1
             : (int)Math.Max(1, GameData.Int(row, "_iStackLimit"));
         // Existing stacks are topped up first. Only unequipped, unlocked, attribute-free stacks
         // with a matching bind and no expiry can absorb more.

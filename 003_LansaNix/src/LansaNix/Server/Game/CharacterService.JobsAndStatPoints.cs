@@ -262,8 +262,8 @@ public sealed partial class CharacterService
         var info = session.StatPlans.Info;
         // An out-of-range saved index falls back to plan 0, so the lookup of the selected plan
         // below always succeeds after the five slots are filled.
-        if (info.CurPlanIndex is < 0 or >= 5) info.CurPlanIndex = 0;
-        for (var i = 0; i < 5; i++)
+        if (info.CurPlanIndex is < 0 or >= StatPlanCount) info.CurPlanIndex = 0;
+        for (var i = 0; i < StatPlanCount; i++)
             if (!info.AllPlanBaseProperty.TryGetValue(i, out var plan))
             {
                 plan = new()

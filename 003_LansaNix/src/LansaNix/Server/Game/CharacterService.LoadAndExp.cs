@@ -41,15 +41,13 @@ public sealed partial class CharacterService
         var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         // Stored cooldowns are kept only when the key fits a positive int and has not yet expired,
         // so stale or out-of-range entries are dropped on load.
-        foreach (var (rawKey, expires) in session.BagState.Info.ItemCds?.Data ?? new CdData().Data)
+        foreach (var (key, expires) in session.BagState.Info.ItemCds?.Data ?? new CdData().Data)
         {
-            var key = rawKey;
             if (key is > 0 and <= int.MaxValue && expires > now)
                 session.ItemCds[(int)key] = expires;
         }
-        foreach (var (rawGroup, expires) in session.BagState.Info.ShareCds?.Data ?? new CdData().Data)
+        foreach (var (group, expires) in session.BagState.Info.ShareCds?.Data ?? new CdData().Data)
         {
-            var group = rawGroup;
             if (group is > 0 and <= int.MaxValue && expires > now)
                 session.ItemGroupCds[(int)group] = expires;
         }
@@ -63,7 +61,7 @@ public sealed partial class CharacterService
         session.EquipLevels = _roles.LoadEquipLevels(role.Id) is { } raw
             ? JsonSerializer.Deserialize<EquipLevels>(raw) ?? new() : new();
         LoadEquipmentPlans(session);
-        session.AutoDecompose = _roles.LoadAutoDecompose(role.Id) is { } da ? AutoDecomposeSetting.Parser.ParseFrom(da) : new AutoDecomposeSetting();
+        session.AutoDecompose = _roles.LoadAutoDecompose(role.Id) is { } saved ? AutoDecomposeSetting.Parser.ParseFrom(saved) : new AutoDecomposeSetting();
         session.Synced.Clear();
         session.SyncedPacked.Clear();
         session.SentPropertyIds.Clear();
@@ -96,10 +94,10 @@ public sealed partial class CharacterService
             var awarded = new List<(int Entry, int Stack)>();
             foreach (var (entry, stack) in StarterKit)
             {
-                AddItemCore(session, entry, stack, out var soulbound, persist: false);
-                // Soulbound grants are left out of the ItemGained notifications, but they are
-                // still added to the bag.
-                if (!soulbound) awarded.Add((entry, stack));
+                AddItemCore(session, entry, stack, out var currency, persist: false);
+                // Currency grants are left out of the ItemGained notifications, but they are
+                // still credited.
+                if (!currency) awarded.Add((entry, stack));
             }
             // The flag is set before commit, in the same transaction as the kit rows, so the kit
             // and the flag persist together.
@@ -131,7 +129,7 @@ public sealed partial class CharacterService
     void MigrateEquipmentInstances(GameSession session)
     {
         var invalid = session.Items
-            .Where(i => IsEquipment(i.Entry) && (i.Stack > 1 || i.Attrs is null || !i.Attrs.ContainsKey(3) ||
+            .Where(i => IsEquipment(i.Entry) && (i.Stack > 1 || i.Attrs is null || !i.Attrs.ContainsKey(AttrAppraise) ||
                 EquipmentAffixes.NeedsLegacyEntries(i, _data)))
             .ToList();
         // With nothing to repair, no transaction is opened.
@@ -146,8 +144,8 @@ public sealed partial class CharacterService
         foreach (var row in invalid)
         {
             var repaired = row.Clone();
-            if (repaired.Attrs is null || !repaired.Attrs.ContainsKey(3))
-                (repaired.Attrs ??= RollAttrs(row.Entry) ?? [])[3] = 1;
+            if (repaired.Attrs is null || !repaired.Attrs.ContainsKey(AttrAppraise))
+                (repaired.Attrs ??= RollAttrs(row.Entry) ?? [])[AttrAppraise] = 1;
             if (EquipmentAffixes.NeedsLegacyEntries(repaired, _data))
                 EquipmentAffixes.Appraise(repaired, _data);
             if (repaired.Stack > 1) repaired.Stack = 1;
@@ -406,7 +404,7 @@ public sealed partial class CharacterService
         if (jobExp > 0)
             notify.Rewards.Add(ItemInfo(new()
             {
-                Entry = 101,
+                Entry = JobExpItem,
                 Stack = (int)Math.Min(jobExp, int.MaxValue)
             }));
         notify.RewardType.Add(1);

@@ -101,14 +101,13 @@ public sealed partial class CharacterService
     public async Task SetMedicineAutoUseAsync(GameSession session, MedicinesAutoUseSetReq req)
     {
         using var _ = await LockAsync(session, null, default);
-        var t = req.Type;
-        bool known = t is MedicineAutoUseType.Hp or MedicineAutoUseType.Sp;
-        // Unknown types, unknown operations, a missing payload, a condition outside 0..BaseExpItem
+        bool known = req.Type is MedicineAutoUseType.Hp or MedicineAutoUseType.Sp;
+        // Unknown types, unknown operations, a missing payload, a condition outside 0..100
         // or more than 8 entries all yield 82.
         int res = !known ? 82 : req.OpType switch
         {
             MedicineAutoUseOpType.Switch or MedicineAutoUseOpType.Thresholds or MedicineAutoUseOpType.Medicine when req.SetData is not null =>
-                req.SetData.Condition < 0 || req.SetData.Condition > BaseExpItem || req.SetData.ItemEntrys.Count > 8 ? 82 : 0,
+                req.SetData.Condition < 0 || req.SetData.Condition > 100 || req.SetData.ItemEntrys.Count > 8 ? 82 : 0,
             _ => 82,
         };
         // Zero entries are empty slots; any positive entry must be a configured, usable item, else

@@ -39,7 +39,7 @@ public sealed partial class CharacterService
     {
         context.AssertRole(session.Role.Id);
         context.BindPresentation(session);
-        var owner = session.Attachment;
+        var attachment = session.Attachment;
         ArgumentOutOfRangeException.ThrowIfNegative(taskBaseExp);
         // Manifest type must be 1..19 excluding 15; type 18 also requires at least one reward
         // index.
@@ -161,11 +161,11 @@ public sealed partial class CharacterService
         var byGuid = items.Where(item => item.Guid > 0)
             .ToDictionary(item => item.Guid, item => item.Pack);
         var baseExp = taskBaseExp;
-        var virtualExp = 0L;
+        var jobExp = 0L;
         var notice = new Romsg.GetRewardNotify { TargetUid = session.Role.Id };
         var noticeRows = new List<(int Entry, int Count)>();
         var changedEquipment = new List<(int Index, InvItem Item)>();
-        var equipmentKeys = new HashSet<InvItem>();
+        var touchedItems = new HashSet<InvItem>();
         foreach (var grant in plan.Grants)
         {
             // Bind type 2 requires a nonzero expiry; negative expiries and unknown items are
@@ -179,7 +179,7 @@ public sealed partial class CharacterService
                 throw new InvalidOperationException($"invalid award grant {grant.Entry}");
             }
             // Base and job EXP grants are pure numbers and cannot carry binding or expiry.
-            if (grant.Entry is BaseExpItem or 101 && (
+            if (grant.Entry is BaseExpItem or JobExpItem && (
                     grant.BindType != 0 ||
                     grant.ExpireTimeStamp != 0))
             {
@@ -191,9 +191,9 @@ public sealed partial class CharacterService
                 baseExp = checked(baseExp + grant.Count);
                 continue;
             }
-            if (grant.Entry == 101)
+            if (grant.Entry == JobExpItem)
             {
-                virtualExp = checked(virtualExp + grant.Count);
+                jobExp = checked(jobExp + grant.Count);
                 continue;
             }
             if (IsCurrency(grant.Entry))
@@ -219,10 +219,10 @@ public sealed partial class CharacterService
                 var configuredSource = _data.Row("ItemConfig", grant.Entry)!.Value;
                 // Items of _iType 5 never stack; otherwise the configured stack limit is used,
                 // floored at 1.
-                var stackLimit = GameData.Int(configuredSource, "_iType") == 5
+                var stackLimit = GameData.Int(configuredSource, "_iType") == ItemTypeEquip
                     ? 1 : (int)Math.Max(1, GameData.Int(configuredSource, "_iStackLimit"));
-                var configuredPack = TotemService.IsTotem(_data, grant.Entry) ? 4
-                    : EmblemService.IsEmblem(_data, grant.Entry) ? 5
+                var configuredPack = TotemService.IsTotem(_data, grant.Entry) ? ItemPack.Totem
+                    : EmblemService.IsEmblem(_data, grant.Entry) ? ItemPack.Emblem
                     : ConfigPack(configuredSource);
                 var remaining = grant.Count;
                 var changed = new List<InvItem>();
@@ -238,7 +238,7 @@ public sealed partial class CharacterService
                     var amount = Math.Min(remaining, stackLimit - item.Stack);
                     item.Stack += amount;
                     remaining -= amount;
-                    equipmentKeys.Add(item);
+                    touchedItems.Add(item);
                     if (remaining == 0)
                     {
                         break;
@@ -262,7 +262,7 @@ public sealed partial class CharacterService
                     };
                     items.Add(add);
                     changed.Add(add);
-                    equipmentKeys.Add(add);
+                    touchedItems.Add(add);
                     remaining -= amount;
                 }
                 noticeRows.Add((grant.Entry, grant.Count));
@@ -292,19 +292,19 @@ public sealed partial class CharacterService
         // Auto-decompose runs only for task deliveries or the cd13e/grant command kind; otherwise
         // an empty notice is used.
         var decompose = deliveredTaskState != null || ownedAward?.CommandKind == "cd13e/grant"
-            ? StageAutoDecomposeAward(session, items, staged, equipmentKeys, byGuid,
+            ? StageAutoDecomposeAward(session, items, staged, touchedItems, byGuid,
                 noticeRows)
             : new ItemAutoDecomposeTipsNtf();
         // Job EXP derived from base EXP is added before both totals are shown and applied.
-        virtualExp = checked(virtualExp + JobExpFromBase(baseExp));
+        jobExp = checked(jobExp + JobExpFromBase(baseExp));
         AddVirtualReward(notice, BaseExpItem, baseExp);
-        AddVirtualReward(notice, 101, virtualExp);
+        AddVirtualReward(notice, JobExpItem, jobExp);
         // Levels before EXP are kept to detect a level change after saving.
-        var earnedLevel = staged.Level;
-        var earnedJobLevel = staged.JobLevel;
-        if (baseExp > 0 || virtualExp > 0)
+        var levelBefore = staged.Level;
+        var jobLevelBefore = staged.JobLevel;
+        if (baseExp > 0 || jobExp > 0)
         {
-            ApplyExp(staged, baseExp, virtualExp);
+            ApplyExp(staged, baseExp, jobExp);
         }
         byte[]? taskSnapshot = expectedTasks == null ? null : _roles.LoadTasks(session.Role.Id);
         var cardSight = StageFirstCardSight?.Invoke(session, [.. noticeRows.Select(row => row.Entry)], 0);
@@ -320,7 +320,7 @@ public sealed partial class CharacterService
             var economy = EconomyForOwnedAward(
                 session, ownedAward, plan, from, staged,
                 costGroups,
-                baseExp, virtualExp, decompose);
+                baseExp, jobExp, decompose);
             var commit = _roles.NewTransaction();
             var itemReceipt = commit.ItemDelta(session.Role.Id, session.Items, items);
             commit.Add(new RoleAwardStatePlan(
@@ -348,7 +348,7 @@ public sealed partial class CharacterService
             if (familyEconomy.CommandKind != "cd13b/pet-lottery" ||
                 deliveredTaskState != null || taskRuntimeState != null ||
                 expectedDaily != null || expectedTasks != null ||
-                baseExp != 0 || virtualExp != 0)
+                baseExp != 0 || jobExp != 0)
             {
                 throw new InvalidOperationException(
                     "The pet lottery envelope cannot enlist unrelated award boundaries.");
@@ -400,7 +400,7 @@ public sealed partial class CharacterService
 
         // After saving, the grant stands even if the session was cancelled or replaced; only
         // client notifications are skipped.
-        if ((owner?.Cancelled ?? false) || !ReferenceEquals(session.Attachment, owner))
+        if ((attachment?.Cancelled ?? false) || !ReferenceEquals(session.Attachment, attachment))
         {
             return true;
         }
@@ -408,7 +408,7 @@ public sealed partial class CharacterService
         // the award is.
         if (ownedAward?.CommandKind is "cd13e/grant" or "cd13e/gm-grant")
         {
-            foreach (var item in equipmentKeys.Where(item => item.Guid > 0))
+            foreach (var item in touchedItems.Where(item => item.Guid > 0))
             {
                 session.NewItems.Add(item.Guid);
             }
@@ -421,19 +421,19 @@ public sealed partial class CharacterService
             }
         }
 
-        var composed = decompose.DecomposeItemInfo.Count > 0;
+        var anyDecomposed = decompose.DecomposeItemInfo.Count > 0;
         // Full item sync is needed when costs removed or shrank items or auto-decompose took
         // granted items apart, because the reward notice carries only additions.
-        if (costGroups.Count > 0 || composed)
+        if (costGroups.Count > 0 || anyDecomposed)
         {
             await SyncItemsAsync(session, null);
         }
-        if (baseExp > 0 || virtualExp > 0)
+        if (baseExp > 0 || jobExp > 0)
         {
             await SyncAsync(session, RoleBaseInfoSync, BuildBaseInfo(session));
             // Stat plans, stats and progress handlers run only on an actual level or job level
             // change.
-            if (staged.Level != earnedLevel || staged.JobLevel != earnedJobLevel)
+            if (staged.Level != levelBefore || staged.JobLevel != jobLevelBefore)
             {
                 await SendStatPlanAsync(session);
                 await SendStatsAsync(session, false);
@@ -465,7 +465,7 @@ public sealed partial class CharacterService
         }
         if (decompose.DecomposeItemInfo.Count > 0)
         {
-            await session.SendGameAsync(31330, decompose);
+            await session.SendGameAsync(EquipmentService.ItemAutoDecomposeNotice, decompose);
         }
         // Listeners run after the client notices and only when the owner is still attached.
         foreach (var award in noticeRows)

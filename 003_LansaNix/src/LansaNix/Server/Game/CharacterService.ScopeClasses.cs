@@ -160,15 +160,15 @@ public sealed partial class CharacterService
         {
             var cfg = owner._data.Row("ItemConfig", entry) ?? throw new InvalidOperationException($"Missing award item configuration: {entry}");
             // An item type of 1 counts as currency; every other type counts as an item.
-            return new EconomyAsset(GameData.Int(cfg, "_iType") == 1 ? EconomyAssetKind.Currency : EconomyAssetKind.Item, entry, "");
+            return new EconomyAsset(GameData.Int(cfg, "_iType") == CharacterService.ItemTypeCurrency ? EconomyAssetKind.Currency : EconomyAssetKind.Item, entry, "");
         }
         /// <summary>
-        /// The entries for base and job experience (BaseExpItem and 101) and any non-positive
+        /// The entries for base and job experience (BaseExpItem and JobExpItem) and any non-positive
         /// amounts are dropped, and duplicate entries are summed. For example, (5,2), (5,3) and
         /// (101,40) give one quantity of 5 for entry 5.
         /// </summary>
         internal EconomyQuantity[] Quantities(IEnumerable<ValueTuple<int, long>> values)
-            => values.Where(static x => x.Item1 != CharacterService.BaseExpItem && x.Item1 != 101 && x.Item2 > 0).GroupBy(static x => x.Item1).Select(x => new EconomyQuantity(AssetFor(x.Key), x.Sum(static v => v.Item2))).ToArray();
+            => values.Where(static x => x.Item1 != CharacterService.BaseExpItem && x.Item1 != CharacterService.JobExpItem && x.Item2 > 0).GroupBy(static x => x.Item1).Select(x => new EconomyQuantity(AssetFor(x.Key), x.Sum(static v => v.Item2))).ToArray();
         internal long JobExpNeedAt(int level) => owner.JobExpNeed(before.Career, level);
     }
     private sealed class KillShareAccumulator
@@ -237,7 +237,7 @@ public sealed partial class CharacterService
         /// share an entry cannot spend the same stack twice.
         /// </summary>
         internal bool IsShortAfterPicks((int, long) c) => AvailableCount(c.Item1) - picked.Where(p => p.Item1.Entry == c.Item1).Sum(p => (long)p.Item2) < c.Item2;
-        internal bool IsEquipmentCost((int, long) c) => owner._data.Row("ItemConfig", c.Item1) is { } cfg && GameData.Int(cfg, "_iType") == 1;
+        internal bool IsCurrencyCost((int, long) c) => owner._data.Row("ItemConfig", c.Item1) is { } cfg && GameData.Int(cfg, "_iType") == CharacterService.ItemTypeCurrency;
         internal bool IsUpdatedPick((InvItem, int) selected) => selected.Item1.Guid == update.Item1.Guid;
         internal bool IsUpdatedCost((int, long) c) => c.Item1 == update.Item1.Entry && c.Item2 > 0;
         /// <summary>
@@ -297,7 +297,7 @@ public sealed partial class CharacterService
             // failing hook must not stop the others or the notices that follow.
             foreach (var (entry, number) in postCommitHooks) { foreach (var hook in owner.ItemGained) { try { hook(session, entry, number); } catch (Exception ex) { owner._logger.LogError(ex, "ItemGained hook failed after committed exchange for item {Entry}", entry); } } }
             if (sync) { await owner.SyncItemsAsync(session); }
-            if (decomposed.DecomposeItemInfo.Count > 0) { await session.SendGameAsync(31330u, decomposed); }
+            if (decomposed.DecomposeItemInfo.Count > 0) { await session.SendGameAsync(EquipmentService.ItemAutoDecomposeNotice, decomposed); }
             foreach (var good in shown) { reward.Rewards.AddRange(owner.GainedInfos(granted, good)); }
             foreach (var (id, v) in currencyGoods ?? new Dictionary<int, long>()) { owner.AddVirtualReward(reward, id, v); }
             if (reward.Rewards.Count > 0 && reward.RewardType.Count == 0) { reward.RewardType.Add(1); } // 1: goods
@@ -308,13 +308,13 @@ public sealed partial class CharacterService
                 if (rewardSettlement?.CommandKind == "monster-kill")
                 {
                     var kill = new GetRewardNotify { TargetUid = session.Role.Id, RewardType = { 1 } };
-                    owner.AddVirtualReward(kill, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(kill, 101, jobExp);
+                    owner.AddVirtualReward(kill, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(kill, CharacterService.JobExpItem, jobExp);
                     await session.SendGameAsync(MsgId.GetRewardNotify, kill);
                 }
                 // A base or job level change runs the full level-change path; otherwise a
                 // base-info sync is enough to show the new experience.
                 if (p.Level != originalProgress.Item1 || p.JobLevel != originalProgress.Item3) { await owner.AfterLevelChangeAsync(session); } else { await SyncAsync(session, MsgId.RoleBaseInfoSync, BuildBaseInfo(session)); }
-                owner.AddVirtualReward(reward, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(reward, 101, jobExp);
+                owner.AddVirtualReward(reward, CharacterService.BaseExpItem, baseExp); owner.AddVirtualReward(reward, CharacterService.JobExpItem, jobExp);
                 if (reward.RewardType.Count == 0) { reward.RewardType.Add(1); } // 1: goods
             }
             if (popup && reward.Rewards.Count > 0) { await session.SendGameAsync(MsgId.GetRewardNotify, reward); }

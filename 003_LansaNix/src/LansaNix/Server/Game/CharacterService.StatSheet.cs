@@ -277,9 +277,9 @@ public sealed partial class CharacterService
     {
         // Equipment grids 1..7 map to indexes 0..6; entries on any other grid are left out of the
         // look.
-        var layer = new long[7];
+        var layer = new long[EquipInfoSlots];
         foreach (var e in Equipped(session))
-            if (e.Grid >= 1 && e.Grid <= 7) layer[e.Grid - 1] = e.Entry;
+            if (e.Grid >= 1 && e.Grid <= EquipInfoSlots) layer[e.Grid - 1] = e.Entry;
         return layer;
     }
 
@@ -308,7 +308,7 @@ public sealed partial class CharacterService
         // the tick has not gone backwards and is at most 4 ticks newer, and every input recorded
         // in the memo still matches.
         if (work >= 0 && session.StatsMemo is StatsMemoEntry memo && tick >= memo.Tick
-            && tick - memo.Tick <= 4 && Unchanged(memo, session, p))
+            && tick - memo.Tick <= StatsMemoMaxTickAge && Unchanged(memo, session, p))
         {
             // A clone is handed out because the caller then writes current HP/SP and dynamic
             // values into the sheet, which must not leak into the memo.
@@ -325,8 +325,8 @@ public sealed partial class CharacterService
         }
         // Cache stores a clone; later assignment of current HP/SP below
         // must never mutate this shared base cell.
-        var maxHp = sheet[101];
-        var maxSp = sheet[102];
+        var maxHp = sheet[MaxHp];
+        var maxSp = sheet[MaxSp];
         // Current HP defaults to the maximum when unset and is clamped into 0..max, so a stored HP
         // above a lowered maximum is cut down.
         sheet[Hp] = Math.Clamp(session.CurrentHp ?? maxHp, 0L, maxHp);
@@ -361,10 +361,10 @@ public sealed partial class CharacterService
     private StatSheet BuildStats(GameSession session, RoleProgress p)
     {
         var raw = new Dictionary<int, double>();
-        var dRole = MatchAttributes?.Invoke(session);
-        if (dRole != null)
+        var matchAttributes = MatchAttributes?.Invoke(session);
+        if (matchAttributes != null)
         {
-            foreach (var change in dRole) Add(change.Key, change.Value);
+            foreach (var change in matchAttributes) Add(change.Key, change.Value);
             foreach (var b in session.Buffs)
                 foreach (var change in b.Changes) Add(change.AttrType, change.Amount);
         }
@@ -384,7 +384,7 @@ public sealed partial class CharacterService
         if (!raw.ContainsKey(BaseAspd)) raw[BaseAspd] = 100;
 
         var s = EquipmentStunts.ApplyConversions(session, raw, _data);
-        if (dRole is null) s = EmblemService.ApplyResonanceConversions(session, raw, s, _data);
+        if (matchAttributes is null) s = EmblemService.ApplyResonanceConversions(session, raw, s, _data);
         return ApplySpeedOverflow(raw, s);
     }
 

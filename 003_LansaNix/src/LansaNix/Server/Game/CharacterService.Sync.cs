@@ -129,7 +129,7 @@ public sealed partial class CharacterService
         foreach (var pack in packs.Order())
         {
             var saved = FullPack(bag.Where(i => i.Pack == pack));
-            saved.PackCapacity = pack == BaseExpItem ? CareerPackCapacity(session) : PackCapacity(pack);
+            saved.PackCapacity = pack == 100 ? CareerPackCapacity(session) : PackCapacity(pack);
             info.PackInfo[pack] = saved;
         }
         // Currency types 1, 2, 3 and 5 are always present, at 0 when missing, along with any other

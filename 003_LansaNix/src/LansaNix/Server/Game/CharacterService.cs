@@ -161,12 +161,12 @@ public sealed partial class CharacterService
             if (returns is not { Count: > 0 }) continue;
 
             // The conversion replaces the drop: if any return or the tally would overflow, the piece stays, whole and unchanged.
-            var refund = returns.GroupBy(T => T.Entry)
-                .ToDictionary(T => T.Key, T => T.Sum(x => x.Amount) * count);
+            var refund = returns.GroupBy(r => r.Entry)
+                .ToDictionary(g => g.Key, g => g.Sum(x => x.Amount) * count);
             // Both counters are widened to long before the int.MaxValue test, so a huge stack or
             // return amount skips the piece instead of wrapping the notice tally or a gain total.
             if ((long)notice.DecomposeItemInfo.GetValueOrDefault(item.Entry) + count > int.MaxValue
-                || refund.Any(T => T.Value <= 0 || T.Value + gains.GetValueOrDefault(T.Key) > int.MaxValue)) continue;
+                || refund.Any(pair => pair.Value <= 0 || pair.Value + gains.GetValueOrDefault(pair.Key) > int.MaxValue)) continue;
 
             // Sources and gains are recorded only after both overflow checks pass, so a skipped
             // piece leaves no trace in the notice or the gain totals.
