@@ -22,7 +22,7 @@ public sealed partial class AuctionService : IHostedService
     /// </summary>
     public async Task PreStackAsync(GameSession s, Romsg.PreAuctionItemStackQueryReq req)
     {
-        long lease = s.Role?.Id ?? 0;
+        long requestRole = s.Role?.Id ?? 0;
         AttachmentLease attachment = s.Attachment;
         Romsg.PreAuctionItemStackQueryRes res;
         using (var scope = await EnterSessionAuctionAsync(s, "auction/prestack-read", id => RoleKeys([id])))
@@ -38,17 +38,17 @@ public sealed partial class AuctionService : IHostedService
                 var stack = new Romsg.PreAuctionItemStack { ItemId = group.Key, OwnCount = group.LongCount(i => i.Owner == s.Role!.Id), FirstEndTime = group.Any(i => i.Owner != 0) ? group.Where(i => i.Owner != 0).Min(i => i.End) : group.Min(i => i.End), State = group.Any(i => i.Owner != 0) ? Romsg.AuctionState.Bidding : Romsg.AuctionState.Public };
                 string key = PrebuyKey(req.AuctionType, RowSrc(req.AuctionType, (int)req.SrcType), (int)group.Key);
                 stack.PreBuyNum = s.Auction?.PreBuyNum.GetValueOrDefault(key) ?? 0;
-                foreach (var it in group)
+                foreach (var lot in group)
                 {
-                    bool hasAgent = pending.TryGetValue(it.Id, out AuctionStore.Prebuy? agent);
+                    bool hasPrebuy = pending.TryGetValue(lot.Id, out AuctionStore.Prebuy? prebuy);
                     // The role's own auto bid uses its reserve first; otherwise a pending pre-buy
                     // supplies the unit price, and zero means no auto-bid entry is sent.
-                    int prebuyPrice = it.Owner == s.Role!.Id && it.Auto ? it.Reserve : hasAgent ? agent!.UnitPrice : 0;
-                    stack.PreAuctionItem[it.Id] = new() { AuctionId = it.Id, BiddingPrice = it.Price, OwnerId = it.Owner, SelfIsAutoBidding = it.Owner == s.Role!.Id && it.Auto || hasAgent, AutoBidding = prebuyPrice <= 0 ? null : new() { RoleId = s.Role.Id, MaxPrice = prebuyPrice, BiddingTime = it.LastBid, IsPaused = it.AutoPaused } };
+                    int prebuyPrice = lot.Owner == s.Role!.Id && lot.Auto ? lot.Reserve : hasPrebuy ? prebuy!.UnitPrice : 0;
+                    stack.PreAuctionItem[lot.Id] = new() { AuctionId = lot.Id, BiddingPrice = lot.Price, OwnerId = lot.Owner, SelfIsAutoBidding = lot.Owner == s.Role!.Id && lot.Auto || hasPrebuy, AutoBidding = prebuyPrice <= 0 ? null : new() { RoleId = s.Role.Id, MaxPrice = prebuyPrice, BiddingTime = lot.LastBid, IsPaused = lot.AutoPaused } };
                 }
                 res.PreItems[group.Key] = stack;
             }
         }
-        await SendSessionAuctionAsync(s, lease, attachment, PreStack, res);
+        await SendSessionAuctionAsync(s, requestRole, attachment, PreStack, res);
     }
 }

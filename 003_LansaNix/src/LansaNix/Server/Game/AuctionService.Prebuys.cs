@@ -295,31 +295,31 @@ public sealed partial class AuctionService : IHostedService
             object? beforeAuction = row is null ? null : LotEvidence(row);
             // An auto-bidding incumbent whose reserve is at least this unit price keeps the lot.
             // In that case the order only pushes the price up and is then refunded.
-            bool accept = row is not null && oldOwner != 0 && row.Auto && !row.AutoPaused &&
+            bool incumbentKeeps = row is not null && oldOwner != 0 && row.Auto && !row.AutoPaused &&
                 row.Reserve >= order.UnitPrice;
             // The order wins only when a lot was chosen and the incumbent did not hold it.
-            accepted = row is not null && !accept;
+            accepted = row is not null && !incumbentKeeps;
             RoleItemPlanBuilder tx = _roles.NewTransaction();
             // The order is always marked processed, whether it won or was refunded, so it is
             // settled only once.
             _store.EnlistPrebuy(order with { Processed = true, Revision = order.Revision + 1 }, tx);
-            byte[]? changedPersonal = _roles.LoadAuction(role);
-            DBAuction personal = changedPersonal is null ? new() :
-                DBAuction.Parser.ParseFrom(changedPersonal);
+            byte[]? storedPersonal = _roles.LoadAuction(role);
+            DBAuction personal = storedPersonal is null ? new() :
+                DBAuction.Parser.ParseFrom(storedPersonal);
             string key = PrebuyKey(order.Type, order.SrcType, order.Entry);
             // The personal pre-purchase count is decreased only while it is above 0, so it never
             // goes negative.
             if (personal.PreBuyNum.TryGetValue(key, out long count) && count > 0)
             {
                 personal.PreBuyNum[key] = count - 1;
-                EnlistPersonal(role, changedPersonal, personal, tx);
+                EnlistPersonal(role, storedPersonal, personal, tx);
             }
             if (row is not null)
             {
                 row.Revision++;
                 row.LastBid = Now;
                 if (!row.Joined.Contains(role)) row.Joined.Add(role);
-                if (accept)
+                if (incumbentKeeps)
                     row.Price = Math.Min(row.Reserve,
                         order.UnitPrice + Math.Max(1, row.Raise));
                 else

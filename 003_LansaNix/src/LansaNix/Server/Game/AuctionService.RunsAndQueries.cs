@@ -31,11 +31,11 @@ public sealed partial class AuctionService : IHostedService
             return;
         }
         r.Ready = true;
-        var t = _roles.NewTransaction();
-        _store.EnlistRunSave(r, snapshot.Raw, t);
-        t.WithEscrowEconomy(AuctionIntent("auction/run-ready")
+        var tx = _roles.NewTransaction();
+        _store.EnlistRunSave(r, snapshot.Raw, tx);
+        tx.WithEscrowEconomy(AuctionIntent("auction/run-ready")
             .Evidence(new { RunId = runId, Ready = true }));
-        _roles.Commit(t, "auction/run-ready");
+        _roles.Commit(tx, "auction/run-ready");
         _pendingReady.TryRemove(runId, out _);
     }
 
@@ -77,25 +77,25 @@ public sealed partial class AuctionService : IHostedService
         // is checked again under the scope; any change restarts the whole pass.
         for (;;)
         {
-        var flow = _store.GetRunSnapshot(runId);
-        var r = flow.Run;
+        var sampled = _store.GetRunSnapshot(runId);
+        var r = sampled.Run;
         if (r == null || r.Finalized || !r.Ready)
             return;
-        var able = r.Eligible.Count;
+        var eligibleCount = r.Eligible.Count;
         // Picks the largest tier key not above the eligible count. Keys 1, 3, 5 with 4 eligible
         // roles select 3. If no key fits, the default pair gives group 0 and no goods are rolled.
-        var selectedGroup = r.TierGroups.Where(t => t.Key <= able).OrderBy(t => t.Key).LastOrDefault();
+        var selectedGroup = r.TierGroups.Where(t => t.Key <= eligibleCount).OrderBy(t => t.Key).LastOrDefault();
         var group = selectedGroup.Value;
         var goods = new List<(int Entry, int Count, int Bind)>();
         long? rewardProgressRevision = null;
         // Day number within the season, counted from 1. A run on the season's start date gives day
         // 1, and the next date gives 2. It is never below 1.
         var selectedRewardOpenDay = Math.Max(1, (int)(_clock.GetLocalNow().Date - _seasons.Start.Date).TotalDays + 1);
-        if (group > 0 && r.Eligible.Count > 0 && _data.Row("MultiverseGroupConfig", group) is var mg && mg.HasValue)
+        if (group > 0 && r.Eligible.Count > 0 && _data.Row("MultiverseGroupConfig", group) is var groupRow && groupRow.HasValue)
         {
-            var award = GameData.Int(mg.Value, $"_iValue_{r.PlayBook}");
+            var award = GameData.Int(groupRow.Value, $"_iValue_{r.PlayBook}");
             // A zero in the playbook column falls back to the default column.
-            if (award == 0) award = GameData.Int(mg.Value, "_iValue_default");
+            if (award == 0) award = GameData.Int(groupRow.Value, "_iValue_default");
             if (award > 0 && _data.Row("AwardConfig", award) is not null)
             {
                 // The roll uses the first eligible role's progress. Its revision is kept so the
@@ -137,26 +137,26 @@ public sealed partial class AuctionService : IHostedService
             .Evidence(new { RunId = runId, r.GuildId, r.SrcType, r.PlayBook,
                 Eligible = r.Eligible.ToArray(), MultiverseGroup = group, Goods = goods, RewardOpenDay = selectedRewardOpenDay });
         var sequence = 0;
-        foreach (var (Entry, Count, Bind) in goods)
+        foreach (var (entry, count, bind) in goods)
         {
             // Each good is recorded once as an escrow source for its full count, while lots are
             // saved per unit below.
-            intent.Source(AuctionAsset(Entry), Count, EconomyReason.ActivityReward, EconomyCompartment.AuctionLot);
-            for (var count = 0; count < Count; count++)
+            intent.Source(AuctionAsset(entry), count, EconomyReason.ActivityReward, EconomyCompartment.AuctionLot);
+            for (var unit = 0; unit < count; unit++)
             {
-            var item = _data.Row("AuctionConfig", Entry)!.Value;
+            var item = _data.Row("AuctionConfig", entry)!.Value;
             var price = (int)GameData.Int(item, "_iDungeonPrice");
             var max = (int)GameData.Int(item, "_iDungeonPriceMax");
             var duration = Math.Max(1L, GameData.Int(item, "_iTimeLast"));
             // Bidding opens after the configured wait, 30 by default, and runs for at least 1 time
             // unit. With a wait of 30 and a duration of 600, the lot gets Start = Now + 30 and End
             // = Now + 630.
-            var endTime = Now + Math.Max(0L, Param("GamePlayAuctionAwaitTime", 30));
+            var startTime = Now + Math.Max(0L, Param("GamePlayAuctionAwaitTime", 30));
             _store.EnlistSave(new()
             {
                 SourceKey = $"dungeon:{r.Id}:{sequence++}",
                 Type = Romsg.AuctionType.Dungeon, SrcType = r.SrcType, GuildId = r.GuildId, RunId = r.Id,
-                Entry = Entry, Bind = Bind, Start = endTime, End = endTime + duration,
+                Entry = entry, Bind = bind, Start = startTime, End = startTime + duration,
                 State = Romsg.AuctionState.Public, Price = price, Raise = (int)GameData.Int(item, "_iBaseRaisePrice"),
                 FixedPrice = max, MaxPrice = max,
                 Currency = (int)GameData.Int(item, "_iCurrency"),
@@ -168,7 +168,7 @@ public sealed partial class AuctionService : IHostedService
         // The run is marked finalized in the same transaction as its lots, so a retry or a second
         // call sees Finalized and stops.
         r.Finalized = true;
-        _store.EnlistRunSave(r, flow.Raw, tx);
+        _store.EnlistRunSave(r, sampled.Raw, tx);
         tx.WithEscrowEconomy(intent);
         RequireScope(scope, tx);
         await _roles.CommitAsync(tx, "auction/finalize-run");
@@ -190,7 +190,7 @@ public sealed partial class AuctionService : IHostedService
             var s = Online(role);
             if (s == null)
                 continue;
-            try { var n = new Romsg.AuctionReddotNtf { ReddotType = Romsg.AuctionReddotType.NewUpload, AuctionType = (int)type }; n.SrcTypes.Add(srcTypes ?? []); n.ItemTypes.Add(itemTypes ?? []); await s.SendGameAsync(Reddot, n); } catch (Exception ex) { _log.LogWarning(ex, "Auction red dot failed for {Role}", role); }
+            try { var notice = new Romsg.AuctionReddotNtf { ReddotType = Romsg.AuctionReddotType.NewUpload, AuctionType = (int)type }; notice.SrcTypes.Add(srcTypes ?? []); notice.ItemTypes.Add(itemTypes ?? []); await s.SendGameAsync(Reddot, notice); } catch (Exception ex) { _log.LogWarning(ex, "Auction red dot failed for {Role}", role); }
         }
     }
 

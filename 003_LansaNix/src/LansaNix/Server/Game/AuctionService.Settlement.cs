@@ -40,14 +40,14 @@ public sealed partial class AuctionService : IHostedService
             foreach(long recipient in archive)
             {
                 byte[]? raw=_roles.LoadAuction(recipient);
-                DBAuction db=raw!=null?DBAuction.Parser.ParseFrom(raw):new();
-                db.GuildHistoryJoinAuctionItems[row.Id]=HistoryOf(row);
+                DBAuction personal=raw!=null?DBAuction.Parser.ParseFrom(raw):new();
+                personal.GuildHistoryJoinAuctionItems[row.Id]=HistoryOf(row);
                 // Keep at most RecordLimit entries by dropping the lowest ids first. The oldest-id
                 // field is then recomputed so it matches the map, and is 0 when the map is empty.
-                while(db.GuildHistoryJoinAuctionItems.Count>RecordLimit)
-                    db.GuildHistoryJoinAuctionItems.Remove(db.GuildHistoryJoinAuctionItems.Keys.Min());
-                db.GuildHistoryOldestId=db.GuildHistoryJoinAuctionItems.Count==0?0:db.GuildHistoryJoinAuctionItems.Keys.Min();
-                EnlistPersonal(recipient,raw,db,tx);
+                while(personal.GuildHistoryJoinAuctionItems.Count>RecordLimit)
+                    personal.GuildHistoryJoinAuctionItems.Remove(personal.GuildHistoryJoinAuctionItems.Keys.Min());
+                personal.GuildHistoryOldestId=personal.GuildHistoryJoinAuctionItems.Count==0?0:personal.GuildHistoryJoinAuctionItems.Keys.Min();
+                EnlistPersonal(recipient,raw,personal,tx);
             }
             // Dividends need a real sale. Random awards, a zero price or a zero reserve pay
             // nothing, and neither does an empty role list.
@@ -56,11 +56,11 @@ public sealed partial class AuctionService : IHostedService
                 // Act and Dungeon lots pay out only a share of the price, in basis points clamped
                 // to 0..10000 (default 8000, so price 1000 pays 800). Other types pay out the full
                 // price.
-                long base_=DividendBudget(row);
+                long budget=DividendBudget(row);
                 // Split the budget as evenly as possible; the first remainder roles get one extra.
                 // Example: budget 10 over 3 roles gives 4, 3, 3. A budget smaller than the role
                 // count leaves later roles at zero, and those are skipped.
-                int each=(int)(base_/dividendRoles.Length),remainder=(int)(base_%dividendRoles.Length);
+                int each=(int)(budget/dividendRoles.Length),remainder=(int)(budget%dividendRoles.Length);
                 for(int i=0;i<dividendRoles.Length;i++)
                 {
                     int amount=each+(i<remainder?1:0);
@@ -114,8 +114,8 @@ public sealed partial class AuctionService : IHostedService
         // RandomAward then turns off dividends and letters.
         if(winner==0&&row.Type==AuctionType.Dungeon)
         {
-            long[] onlyOne=[.. row.Eligible.Where(r=>_roles.Get(r)!=null)];
-            if(onlyOne.Length!=0){winner=onlyOne[Random.Shared.Next(onlyOne.Length)];row.RandomAward=true;}
+            long[] existing=[.. row.Eligible.Where(r=>_roles.Get(r)!=null)];
+            if(existing.Length!=0){winner=existing[Random.Shared.Next(existing.Length)];row.RandomAward=true;}
         }
         // Unsold guild lots are moved to a fresh World listing.
         if(winner==0&&WorldTransferAllowed(row))
