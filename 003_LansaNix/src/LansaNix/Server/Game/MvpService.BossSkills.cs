@@ -32,8 +32,8 @@ public sealed partial class MvpService : IGameTicker
         var cast = data.SkillTemplate(GameData.Int(row, "_iScriptShow"));
         // The damage radius is the script skill's attack range, or 5 when that is absent or not
         // positive.
-        float radius = cast is { } c && c.TryGetProperty("m_fAtkRange", out var r) &&
-                       GameData.Number(r) is > 0 and var rr ? (float)rr : 5f;
+        float radius = cast is { } c && c.TryGetProperty("m_fAtkRange", out var range) &&
+                       GameData.Number(range) is > 0 and var value ? (float)value : 5f;
         return new FieldPlan(npc, (int)GameData.Int(mark, "_iID"), buff.Buff, buff.DurationMs,
             (int)Math.Max(1, GameData.Int(mark, "_iTargetMax")),
             Ints(mark, "_kRange").FirstOrDefault() / 100f, tick, 1000, radius);
@@ -105,7 +105,7 @@ public sealed partial class MvpService : IGameTicker
         try
         {
             var target = boss.Target;
-            await _world!.ToUnitViewersAsync(boss, 31100u, new UseInSkillInfo
+            await _world!.ToUnitViewersAsync(boss, CombatService.UseInSkill, new UseInSkillInfo
             {
                 SrcID = boss.Uid,
                 SkillID = plan.Skill,
@@ -169,7 +169,7 @@ public sealed partial class MvpService : IGameTicker
                 // Bombs play the spawn skill and then wait out their fuse; they don't
                 // chase (their walking speed is zero and they have no attack to get
                 // into).
-                await _world!.ToUnitViewersAsync(m, 31100u, new UseInSkillInfo
+                await _world!.ToUnitViewersAsync(m, CombatService.UseInSkill, new UseInSkillInfo
                 {
                     SrcID = m.Uid, SkillID = plan.BlastSkill, TargetPos = m.Pos, Face = m.Face,
                     SkillMs = (int)GameData.Int(blast, "_iActionTime"), StartTime = MonsterService.NowMs,
@@ -196,8 +196,8 @@ public sealed partial class MvpService : IGameTicker
                 .OrderBy(p => MonsterService.Distance(m, p))
                 .Take(plan.BlastTargets)
                 .ToArray();
-            int n = await _combat!.MonsterSkillHitAsync(m, row, hit, m.Uid);
-            _log.LogInformation("MVP {Cfg} minion {Npc} explodes on {Hit} player(s)", st.Def.CfgId, m.Template.NpcId, n);
+            int hits = await _combat!.MonsterSkillHitAsync(m, row, hit, m.Uid);
+            _log.LogInformation("MVP {Cfg} minion {Npc} explodes on {Hit} player(s)", st.Def.CfgId, m.Template.NpcId, hits);
         }
         await DespawnMinionAsync(st, m);
     }
@@ -207,7 +207,7 @@ public sealed partial class MvpService : IGameTicker
         // cleanup always runs.
         if (!st.Retired && !m.Dead) await _monsters!.KillAsync(m);
         st.Minions.Remove(m);
-        st.Deadlines.RemoveAll(d => d.Item3 == m);
+        st.Deadlines.RemoveAll(d => d.Boss == m);
     }
 
     // ---- Lacrisights ------------------------------------------------------
@@ -308,7 +308,7 @@ public sealed partial class MvpService : IGameTicker
         {
             // MVP room exit purges boss-created objects, then applies the out-of-combat buff.
             // Permanent until the next engagement removes it.
-            st.Deadlines.RemoveAll(d => d.Item3 == boss);
+            st.Deadlines.RemoveAll(d => d.Boss == boss);
             await ClearAddsAsync(st);
             foreach (var buff in UnFight(boss.Template.NpcId).Buffs)
                 await _buffs!.AddPermanentAsync(boss, buff, boss.Uid);
@@ -334,9 +334,9 @@ public sealed partial class MvpService : IGameTicker
         if (_data.Row("NPCConfig", npc) is not { } row ||
             _data.Row("AIConfig", GameData.Int(row, "_iAI")) is not { } ai)
             return (5_000, Array.Empty<int>());
-        var types = Ints(ai, "_iUnFightType"); var p = Ints(ai, "_iUnFightParam");
+        var types = Ints(ai, "_iUnFightType"); var parameters = Ints(ai, "_iUnFightParam");
         int i = Array.IndexOf(types, 1);          // 1 = out of combat
-        return ((i >= 0 && i < p.Length) ? p[i] : 5_000, Ints(ai, "_iUnFightBUFF"));
+        return ((i >= 0 && i < parameters.Length) ? parameters[i] : 5_000, Ints(ai, "_iUnFightBUFF"));
     }
 
     // ---- member hooks (spawn / frenzy / cleanup) --------------------------

@@ -340,9 +340,8 @@ public sealed partial class MvpService : IGameTicker
     {
         if (BeforeSettlementProbeForTest is { } beforeSettlementProbe)
             await beforeSettlementProbe(source);
-        MvpSettlementSnapshot? committed = await _accounts.ReadAsync<MvpSettlementSnapshot>(
+        return await _accounts.ReadAsync<MvpSettlementSnapshot>(
             new MvpSettlementProbeReadPlan(source));
-        return committed;
     }
 
     /// <summary>

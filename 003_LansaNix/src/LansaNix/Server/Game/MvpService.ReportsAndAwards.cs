@@ -62,7 +62,7 @@ public sealed partial class MvpService : IGameTicker
             foreach (var team in teams.Take(100))
             {
                 long teamValue = rank == MVPRankType.Total ? team.Score : team.Members.Sum(m => value(st.Stats[m]));
-                var ti = new MVPReportTeamInfo
+                var teamInfo = new MVPReportTeamInfo
                 {
                     TeamId = team.Key, LeaderId = team.Leader, Param1 = teamValue,
                     Param2 = rank == MVPRankType.Total ? team.Decayed ? 0 : 1 : rank == MVPRankType.Dead ? 0 : teamValue * 10000 / total
@@ -70,15 +70,15 @@ public sealed partial class MvpService : IGameTicker
                 foreach (long m in team.Members)
                 {
                     long playerValue = rank == MVPRankType.Total ? scores.GetValueOrDefault(m) : value(st.Stats[m]);
-                    var pi = new MVPReportPlayerInfo
+                    var playerInfo = new MVPReportPlayerInfo
                     {
                         PlayerId = m, Param1 = playerValue,
                         Param2 = rank == MVPRankType.Total || rank == MVPRankType.Dead ? 0 : playerValue * 10000 / total
                     };
-                    pi.Items.AddRange(awards.GetValueOrDefault(m) ?? new());
-                    ti.Players.Add(pi);
+                    playerInfo.Items.AddRange(awards.GetValueOrDefault(m) ?? new());
+                    teamInfo.Players.Add(playerInfo);
                 }
-                report.Teams.Add(ti);
+                report.Teams.Add(teamInfo);
             }
             st.Reports[(deadMs, rank)] = report;
         }
@@ -177,7 +177,7 @@ public sealed partial class MvpService : IGameTicker
             info.TeamNum = row.Team; info.LastTime = row.Last;
         }
         var now = DateTime.Now;
-        var daily = now.Date.AddHours(5); if (now < daily) daily = daily.AddDays(-1);
+        var daily = now.Date.AddHours(ResetHour); if (now < daily) daily = daily.AddDays(-1);
         if (DateTimeOffset.FromUnixTimeMilliseconds(info.LastTime).LocalDateTime < daily)
         {
             info.FirstNum = info.EndNum = info.JoinNum = info.TeamNum = 0;
@@ -261,8 +261,8 @@ public sealed partial class MvpService : IGameTicker
                 long npcType = npcRow is { } n ? GameData.Int(n, "_iNPCType") : 0;
                 if (npcType == 1)
                     plans.Add(new BossSkillPlan(primary, BossSkillKind.Summon, cd, duration, pubCd, MinionOf(data, npcRow!.Value, npc)));
-                else if (npcType == 4 && data.Row("SkillConfig", phase) is { } ph)
-                    plans.Add(new BossSkillPlan(primary, BossSkillKind.Field, cd, duration, pubCd, null, FieldOf(data, row, ph, npc)));
+                else if (npcType == 4 && data.Row("SkillConfig", phase) is { } phaseRow)
+                    plans.Add(new BossSkillPlan(primary, BossSkillKind.Field, cd, duration, pubCd, null, FieldOf(data, row, phaseRow, npc)));
                 else if (BuffTuples(row, "_kBuff2").FirstOrDefault() is var buff && buff.Buff > 0)
                     plans.Add(new BossSkillPlan(primary, BossSkillKind.SelfBuff, cd, duration, pubCd, null, null, buff.Buff, buff.DurationMs));
             }
@@ -275,7 +275,7 @@ public sealed partial class MvpService : IGameTicker
         var skill = replacement > 0 ? data.Row("SkillConfig", replacement) : null;
         int life = (int)BornBuffs(npcRow).Where(b => b.Item1 == SelfDestructBuff && b.Item2 > 0).Select(b => b.Item2).FirstOrDefault();
         if (life == 0 && skill is { } s && DescParam(s, 1) is > 0 and var seconds) life = (int)(seconds * 1000);
-        return new(npc, 3, life > 0 ? life : DefaultMinionLifeMs,
+        return new(npc, SummonCount, life > 0 ? life : DefaultMinionLifeMs,
             skill is null ? 0 : replacement, skill is null ? 0 : (float)Ints(skill.Value, "_kRange").FirstOrDefault() / 100f,
             skill is null ? 0 : (int)Math.Max(1, GameData.Int(skill.Value, "_iTargetMax")));
     }

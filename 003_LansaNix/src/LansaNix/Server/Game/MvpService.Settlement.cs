@@ -102,7 +102,7 @@ public sealed partial class MvpService : IGameTicker
                 ticket-=item.Weight;
                 if(ticket>=0)continue;
                 List<MVPPlayerAwardItem>?rewards=awards.GetValueOrDefault(item.Member);if(rewards is null)break;
-                rewards.Add(new(){ItemId=1009015,Count=1,Tp=MVP_AWARD_TYPE.Probability});
+                rewards.Add(new(){ItemId=LordsMane,Count=1,Tp=MVP_AWARD_TYPE.Probability});
                 break;
             }
         }
