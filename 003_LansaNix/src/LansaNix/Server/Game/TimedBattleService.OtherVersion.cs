@@ -6,7 +6,7 @@ namespace LansaNix.Server.Game;
 
 public sealed partial class TimedBattleService
 {
-    // ---- from TimedBattleService.2.cs: the magic die and the adventure pick as another version wrote them (die offering locks and skill protection, personal score, exchange credit burnt from GeneralAdditionConfig, fragments, auction prize, diagnostics trace)
+    // ---- from TimedBattleService.ChickenTick.cs: the magic die and the adventure pick as another version wrote them (die offering locks and skill protection, personal score, exchange credit burnt from GeneralAdditionConfig, fragments, auction prize, diagnostics trace)
     private async Task<bool> TryDieInteractAsync(GameSession session, NpcInteractionReq req)
     {
         if (Chicken(session) is not var (match, run, me)
@@ -197,7 +197,7 @@ public sealed partial class TimedBattleService
                 await RunMatchTransitionAsync(m, "chicken adventure sync", () => SyncAdventureAsync(m, session, p));
     }
 
-    // ---- from TimedBattleService.4.cs: discarding as taking from a box or corpse by item guid in Pos (run.Things, ChickenUnitType, Positions)
+    // ---- from TimedBattleService.ChickenItems.cs: discarding as taking from a box or corpse by item guid in Pos (run.Things, ChickenUnitType, Positions)
     public async Task DiscardAsync(GameSession session, Romsg.DiscardChickenItemReq req)
     {
         var resp = new Romsg.DiscardChickenItemResp { NpcId = req.NpcId, Pos = req.Pos };
@@ -235,7 +235,7 @@ public sealed partial class TimedBattleService
         await session.SendGameAsync(DiscardItem, resp);
     }
 
-    // ---- from TimedBattleService.4.cs, UseAsync: the revive item as a text minigame, once per player (ReviveUsed, ReviveTextDescription, TextConfig)
+    // ---- from TimedBattleService.ChickenItems.cs, UseAsync: the revive item as a text minigame, once per player (ReviveUsed, ReviveTextDescription, TextConfig)
                     if (me.ReviveUsed) { result = Romsg.ItemProcessResult.QirNoCount; return; }
                     var revive = ReviveTextDescription.Count(session.Role.LocaleId);
                     revive.TryGetValue(item.Entry, out var reviveDescription);
@@ -244,7 +244,7 @@ public sealed partial class TimedBattleService
                     foreach (var backup in run.Players.Values)
                         backup.ReviveUsed = false;
 
-    // ---- from TimedBattleService.4.cs: belongings dropped as magazines and carried equipment, taken by a spy attacker (PemEntry, Carried, MainConfig, BagSpawner, ReloadMapAsync, ChickenUnit)
+    // ---- from TimedBattleService.ChickenItems.cs: belongings dropped as magazines and carried equipment, taken by a spy attacker (PemEntry, Carried, MainConfig, BagSpawner, ReloadMapAsync, ChickenUnit)
     private async Task DropBelongingsAsync(Match match, ChickenRun run, GameSession player, ChickenPlayer me)
     {
         var dropped = new List<(int Entry, int Count)>();
@@ -310,7 +310,7 @@ public sealed partial class TimedBattleService
         }
     }
 
-    // ---- from TimedBattleService.6.cs: the shop purchase through ChickenRules.TryPurchase, a loaded-city resync and local timed stock (City, ClaimLoadedAsync, SyncMoneyAsync, ConsumeLocalCommodityAsync)
+    // ---- from TimedBattleService.WatchAndZone.cs: the shop purchase through ChickenRules.TryPurchase, a loaded-city resync and local timed stock (City, ClaimLoadedAsync, SyncMoneyAsync, ConsumeLocalCommodityAsync)
     public async Task<bool> TryBuyAsync(GameSession session, BuyCommodityReq req)
     {
         // Only requests for an NPC that is one of this run's shops are claimed; returning false
@@ -348,11 +348,11 @@ public sealed partial class TimedBattleService
         return true;
     }
 
-    // ---- from TimedBattleService.8.cs, Tick: queue deadlines, detail refreshes and queue transitions (DeadlineOf, QueuedSessions, LastDetailOf, QueueDetailAsync, RunQueueTransitionAsync)
+    // ---- from TimedBattleService.DragonIsland.cs, Tick: queue deadlines, detail refreshes and queue transitions (DeadlineOf, QueuedSessions, LastDetailOf, QueueDetailAsync, RunQueueTransitionAsync)
         foreach (var entry in _queue.Keys.ToArray())
             _loop.PostRuntime(async () => { if (now >= DeadlineOf(entry)) { foreach (var player in QueuedSessions(entry)) await DropQueuedAsync(entry, p => p == player, ticket: now - LastDetailOf(entry) * 10 < QueueDetailRefreshSeconds * 10 / 15); await QueueDetailAsync(entry); if (now >= DeadlineOf(entry) + 3) await RunQueueTransitionAsync(entry); } }, nameof(Tick));
 
-    // ---- from TimedBattleService.13.cs, SettleMatchCoreAsync: a per-match TimedBattle state restoring the class skill bar (ClassSkills, FreePrimarySkill, PrimarySkillNtf, GameData.Command, GameSession.Send)
+    // ---- from TimedBattleService.Settlement.cs, SettleMatchCoreAsync: a per-match TimedBattle state restoring the class skill bar (ClassSkills, FreePrimarySkill, PrimarySkillNtf, GameData.Command, GameSession.Send)
             if (player.TimedBattle != null)
             {
                 foreach (var skill in player.TimedBattle.ClassSkills)
@@ -366,7 +366,7 @@ public sealed partial class TimedBattleService
                 player.TimedBattle = null;
             }
 
-    // ---- from TimedBattleService.13.cs, SettleMatchCoreAsync: the room quit notice (ActivityRoom.RoomQuit)
+    // ---- from TimedBattleService.Settlement.cs, SettleMatchCoreAsync: the room quit notice (ActivityRoom.RoomQuit)
         await RoleFanout.EachAsync(match.Players, async player => await player.SendGameAsync(
             ActivityRoom.RoomQuit, new RoomQuitNotify { RoomId = roomId }));
 }
