@@ -298,9 +298,9 @@ public sealed partial class TimedBattleService : IGameTicker
                     // the first row leaves 1 and the second leaves -4, so the second row is
                     // chosen. Since pick < total, some row always matches.
                     var row = rows.First(c => (pick -= c.Weight) < 0).Row;
-                    var item = row.TryGetProperty("_iDropItem", out var iItem) ? (int)GameData.Int(row, "_iDropItem") : 10006;
-                    var min = row.TryGetProperty("_iMinNumber", out var iMin) ? (int)GameData.Int(row, "_iMinNumber") : 1;
-                    var max = row.TryGetProperty("_iMaxNumber", out var iMax) ? (int)GameData.Int(row, "_iMaxNumber") : 1;
+                    var item = row.TryGetProperty("_iDropItem", out _) ? (int)GameData.Int(row, "_iDropItem") : 10006;
+                    var min = row.TryGetProperty("_iMinNumber", out _) ? (int)GameData.Int(row, "_iMinNumber") : 1;
+                    var max = row.TryGetProperty("_iMaxNumber", out _) ? (int)GameData.Int(row, "_iMaxNumber") : 1;
                     // The multiplier scales the rolled count. With min 2, max 4 and multiplier 3,
                     // the amount is 6, 9 or 12. When max <= min, the count is min, but never below
                     // 1.
@@ -433,9 +433,8 @@ public sealed partial class TimedBattleService : IGameTicker
                     result = 28;
                     return Task.CompletedTask;
                 }
-                var inRange = ChestInReach(run, session, req.NpcId, out result);
-                if (inRange is null) return Task.CompletedTask;
-                var chest = inRange;
+                var chest = ChestInReach(run, session, req.NpcId, out result);
+                if (chest is null) return Task.CompletedTask;
                 var picked = new List<ItemBaseInfo>();
                 if (req.ItemGuid == 0)
                 {

@@ -361,7 +361,7 @@ public sealed partial class TimedBattleService : IGameTicker
                 // A random point with no walkable spot is skipped, so fewer shops than the count
                 // can appear.
                 if (WalkablePoint(x, z) is not { } point) continue;
-                var shop = new ChickenNpcUnit
+                var unit = new ChickenNpcUnit
                 {
                     Uid = ChestUidBase | Interlocked.Increment(ref _chestSerial),
                     SceneEntry = ChickenScene,
@@ -373,10 +373,10 @@ public sealed partial class TimedBattleService : IGameTicker
                     NpcId = npc,
                     Name = NpcName(row),
                 };
-                var level = new ChickenShop { Unit = shop };
-                StockShop(run, level);
+                var shop = new ChickenShop { Unit = unit };
+                StockShop(run, shop);
                 // The shop is only tracked if adding the prop to the room succeeded.
-                if (await _instances.AddPropAsync(match.Room, shop)) run.Shops.Add(level);
+                if (await _instances.AddPropAsync(match.Room, unit)) run.Shops.Add(shop);
             }
         }
     }
@@ -388,7 +388,6 @@ public sealed partial class TimedBattleService : IGameTicker
         var rows = _data.Table("ShopCommodityConfig").Values.Where(r => r.ValueKind == JsonValueKind.Object).ToArray();
         foreach (var row in _data.Table("ShopConfig").Values.Where(r => new ShopConfig(r).ClassId == shop.Unit.NpcId))
         {
-            var classId = new ShopConfig(row).ClassId;
             var groups = new ShopConfig(row).Group;
             foreach (var pair in groups.Where(p => p.Length >= 2))
             {

@@ -263,11 +263,11 @@ public sealed partial class TimedBattleService
         if (session.TimedBattle is not { } state) return "No Survivor Battle state.";
         if (_data.Row("EatChickenLevelConfig", rank) == null) return $"No Survivor Battle rank {rank}.";
         // The JSON round trip makes a deep copy, so the live state is changed only by SaveAsync.
-        var state2 = System.Text.Json.JsonSerializer.Deserialize<State>(System.Text.Json.JsonSerializer.SerializeToUtf8Bytes(state))!;
-        state2.ChickenRank = rank;
+        var copy = System.Text.Json.JsonSerializer.Deserialize<State>(System.Text.Json.JsonSerializer.SerializeToUtf8Bytes(state))!;
+        copy.ChickenRank = rank;
         // The score is set to the rank's floor so rank and score agree.
-        state2.ChickenScore = ChickenRankFloor(rank);
-        await SaveAsync(session, state2);
+        copy.ChickenScore = ChickenRankFloor(rank);
+        await SaveAsync(session, copy);
         await SyncBattleStateAsync(session, false);
         return $"Survivor Battle rank {rank} (test aid).";
     }

@@ -47,7 +47,7 @@ public sealed partial class TimedBattleService : IGameTicker
         }
         if (_preparing.TryGetValue(session, out var prep)) await CancelReadyAsync(prep, manual: false, session);
         // A session with no live match only has its treasure entry closed.
-        if (!_active.TryGetValue(session, out var match) || match.Settled) { if (_treasure.TryGetValue(session, out var x)) { x.Settled = true; _treasure.Remove(session); } return; }
+        if (!_active.TryGetValue(session, out var match) || match.Settled) { if (_treasure.TryGetValue(session, out var treasureRun)) { treasureRun.Settled = true; _treasure.Remove(session); } return; }
         // Refreshes the recorded name and career only while the same role and lease are attached.
         // Otherwise the earlier snapshot is kept for settlement.
         if (match.Participants[session] is var last && session.Role == last.Role && session.Attachment == last.Lease)
@@ -66,8 +66,8 @@ public sealed partial class TimedBattleService : IGameTicker
             // match. From stage 3 on, one or no remaining faction settles it instead.
             if (c.Stage < 3)
             {
-                var teams = match.Players.Where(p => !match.Absent.Contains(p)).ToArray();
-                if (teams.Select(p => match.Faction[p]).Distinct().Count() < 2) await AbortMatchAsync(match, session);
+                var present = match.Players.Where(p => !match.Absent.Contains(p)).ToArray();
+                if (present.Select(p => match.Faction[p]).Distinct().Count() < 2) await AbortMatchAsync(match, session);
             }
             else
             {
@@ -81,7 +81,7 @@ public sealed partial class TimedBattleService : IGameTicker
             if (RemainingFactions(match).Count <= 1) settle = match;
         }
         else await AbortMatchAsync(match, session);
-        if (_treasure.TryGetValue(session, out var xL)) { xL.Settled = true; _treasure.Remove(session); }
+        if (_treasure.TryGetValue(session, out var treasure)) { treasure.Settled = true; _treasure.Remove(session); }
         }
         // Settlement runs only after the leave scope has been disposed, so it never runs while
         // this session's reservation is held.
@@ -232,10 +232,10 @@ public sealed partial class TimedBattleService : IGameTicker
         // HP per boss point, guarded against zero. Points count the thresholds crossed by
         // cumulative damage. MaxHp 10000 with 100 points gives 100 per point. Going from 250 to
         // 430 damage awards 4 − 2 = 2 points.
-        var percentage = Math.Max(1, monster.Template.MaxHp / Math.Max(1, PublicValue("DragonIslandBossPoints")));
+        var hpPerPoint = Math.Max(1, monster.Template.MaxHp / Math.Max(1, PublicValue("DragonIslandBossPoints")));
         var before = run.BossDamage.GetValueOrDefault(s);
         run.BossDamage[s] = before + damage;
-        var delta = (before + damage) / percentage - before / percentage;
+        var delta = (before + damage) / hpPerPoint - before / hpPerPoint;
         DragonScore(match, s, ScoreBossDamage, delta);
         // Posted rather than awaited because this handler is synchronous. It fires only on the
         // first strike or when a point was earned.

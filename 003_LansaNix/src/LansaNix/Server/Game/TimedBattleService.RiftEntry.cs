@@ -51,7 +51,7 @@ public sealed partial class TimedBattleService : IGameTicker
     /// Reports the treasure-hunt round schedule, the weekly prize progress and the
     /// remaining stones per scene.
     /// </summary>
-    public async Task OnePieceInfoAsync(GameSession session, HiddenTreasureRoundInfoReq a)
+    public async Task OnePieceInfoAsync(GameSession session, HiddenTreasureRoundInfoReq req)
     {
         using var scope = session.Role == null || _loop.Owners == null ? null : await _loop.Owners.EnterAsync(
             "timed battle onepiece info", ReservationKey.Role(session.Role.Id, "WholeRole"));
@@ -144,11 +144,11 @@ public sealed partial class TimedBattleService : IGameTicker
         if (_data.Row("DailyActivityConfig", 200) is { } row
             && row.TryGetProperty("_kTime", out var clock) && clock.ValueKind == JsonValueKind.Array && clock.GetArrayLength() >= 2)
         {
-            var raw0Int = (int)(GameData.Number(clock[0]) ?? 0);
-            var raw1Int = (int)(GameData.Number(clock[1]) ?? 0);
+            var startClock = (int)(GameData.Number(clock[0]) ?? 0);
+            var endClock = (int)(GameData.Number(clock[1]) ?? 0);
             // _kTime values are read as HHMM integers: 1930 becomes 19 hours and 30 minutes.
-            var start = local.Date.AddHours(raw0Int / 100).AddMinutes(raw0Int % 100);
-            var end = local.Date.AddHours(raw1Int / 100).AddMinutes(raw1Int % 100);
+            var start = local.Date.AddHours(startClock / 100).AddMinutes(startClock % 100);
+            var end = local.Date.AddHours(endClock / 100).AddMinutes(endClock % 100);
             // An end at or before the start means the window runs past midnight; for example 2200
             // to 0100 ends at 01:00 the next day.
             if (end <= start)

@@ -15,21 +15,20 @@ public sealed partial class TimedBattleService : IGameTicker
     // item tuples are the event's extra fixed prize.
     private List<RestrictedItem> RestrictedExtra(long group)
     {
-        var g = _data.Row("MultiverseGroupConfig", group);
         // The group must exist and have type 0, else the whole prize fails rather than being
         // partly resolved.
-        if (g is not { } grp || GameData.Int(grp, "_itype") != 0)
+        if (_data.Row("MultiverseGroupConfig", group) is not { } groupRow || GameData.Int(groupRow, "_itype") != 0)
             throw new AwardResolutionException($"OnePiece extra group {group} is invalid");
-        long award = GameData.Int(grp, "_iValue_101");
-        if (award <= 0) award = GameData.Int(grp, "_iValue_default");
+        long award = GameData.Int(groupRow, "_iValue_101");
+        if (award <= 0) award = GameData.Int(groupRow, "_iValue_default");
         // Only a single non-pool award row is accepted, so the prize is always the same fixed item
         // list.
         if (_data.Row("AwardConfig", award) is not { } rows || rows.ValueKind != JsonValueKind.Array ||
-            rows.GetArrayLength() != 1 || !rows[0].TryGetProperty("_kAward", out var t) ||
-            t.ValueKind != JsonValueKind.Array || GameData.Int(rows[0], "_iDropPool") != 0)
+            rows.GetArrayLength() != 1 || !rows[0].TryGetProperty("_kAward", out var tuples) ||
+            tuples.ValueKind != JsonValueKind.Array || GameData.Int(rows[0], "_iDropPool") != 0)
             throw new AwardResolutionException($"OnePiece extra award {award} is not one fixed row");
         var list = new List<RestrictedItem>();
-        foreach (var raw in t.EnumerateArray())
+        foreach (var raw in tuples.EnumerateArray())
         {
             // Each tuple must be exactly [item, count, 0]; any other shape stops resolution.
             if (raw.ValueKind != JsonValueKind.Array || raw.GetArrayLength() != 3 ||
@@ -48,13 +47,13 @@ public sealed partial class TimedBattleService : IGameTicker
             int? limit = null;
             if (restrictions.Length == 1)
             {
-                var rr = restrictions[0];
-                long childId = GameData.Int(rr, "_iRestricid");
+                var restriction = restrictions[0];
+                long childId = GameData.Int(restriction, "_iRestricid");
                 var child = _data.Row("RestrictConfig", childId);
-                long max = child is { } ch ? GameData.Int(ch, "_iMaxRestrictNum") : 0;
+                long max = child is { } childRow ? GameData.Int(childRow, "_iMaxRestrictNum") : 0;
                 // Only recover type 2 with a positive limit that fits in an int is accepted; a
                 // null limit means the item has no restriction.
-                if (GameData.Int(rr, "_iReplaceAward") != 0 || child is null ||
+                if (GameData.Int(restriction, "_iReplaceAward") != 0 || child is null ||
                     GameData.Int(child.Value, "_iRecoverType") != 2 || max <= 0 || max > int.MaxValue)
                     throw new AwardResolutionException($"OnePiece item {entry} restriction is unsupported");
                 limit = (int)max;
@@ -93,10 +92,10 @@ public sealed partial class TimedBattleService : IGameTicker
     private long RiftRoundEnd()
     {
         var (start, end) = TreasureWindow();
-        long s0 = _riftRound >= 0 ? _riftRound : start;
+        long roundStart = _riftRound >= 0 ? _riftRound : start;
         // Before any round has been set, the end is measured from the window start, and the last
         // round is cut short at the window end.
-        return Math.Min(end, s0 + 7200);
+        return Math.Min(end, roundStart + 7200);
     }
     private void TickRift()
     {
@@ -199,11 +198,11 @@ public sealed partial class TimedBattleService : IGameTicker
     private JsonElement? StarRow(int star) => _data.Table("OnePieceMonsterConfig").Values.Cast<JsonElement?>().FirstOrDefault(r => GameData.Int(r!.Value, "_iStarId") == star);
     private RiftStone? AddRiftStone(long map, MapPoint point, int star, long? scene, Random rng)
     {
-        if (StarRow(star) is not { } program) return null;
-        var dungeons = Pairs(program, "_kDungeonList");
-        long s = scene ?? (dungeons.Count > 0 ? Weighted(dungeons, p => p.Value, rng).Key : 0);
-        if (_data.Row("OnePieceRewardConfig", s) is not { } reward) return null;
-        int stoneNpc = (int)GameData.Int(program, "_iId");
+        if (StarRow(star) is not { } starRow) return null;
+        var dungeons = Pairs(starRow, "_kDungeonList");
+        long sceneEntry = scene ?? (dungeons.Count > 0 ? Weighted(dungeons, p => p.Value, rng).Key : 0);
+        if (_data.Row("OnePieceRewardConfig", sceneEntry) is not { } reward) return null;
+        int stoneNpc = (int)GameData.Int(starRow, "_iId");
         if (_worldData.Map(map)?.Nav is { } nav)
         {
             // A marker with no walkable ground within 3 units yields no stone.
@@ -213,7 +212,7 @@ public sealed partial class TimedBattleService : IGameTicker
         // Each map gets its own 4096-wide block of uids above RiftUidBase; the sequence wraps
         // modulo 4096, so a map needs fewer than 4096 live stones to keep uids distinct.
         long uid = RiftUidBase + map * 4096 + (_riftSeq++ % 4096);
-        var stone = _riftStones[uid] = new() { Uid = uid, Map = map, Point = point, StoneNpc = stoneNpc, Star = star, Scene = s, Boss = RiftBoss((int)GameData.Int(reward, "_iMonsterId"), star) };
+        var stone = _riftStones[uid] = new() { Uid = uid, Map = map, Point = point, StoneNpc = stoneNpc, Star = star, Scene = sceneEntry, Boss = RiftBoss((int)GameData.Int(reward, "_iMonsterId"), star) };
         _riftMapTotals[map] = _riftMapTotals.GetValueOrDefault(map) + 1;
         return stone;
     }
@@ -223,8 +222,8 @@ public sealed partial class TimedBattleService : IGameTicker
         // Higher stars use the NPC id offset by star - 1, but only when that row exists and shares
         // the base NPC's name; otherwise the base boss stands.
         int candidate = baseBoss + star - 1;
-        return star > 1 && _data.Row("NPCConfig", baseBoss) is { } b && _data.Row("NPCConfig", candidate) is { } c &&
-            _data.TextOf(b, "_kName") == _data.TextOf(c, "_kName") ? candidate : baseBoss;
+        return star > 1 && _data.Row("NPCConfig", baseBoss) is { } baseRow && _data.Row("NPCConfig", candidate) is { } candidateRow &&
+            _data.TextOf(baseRow, "_kName") == _data.TextOf(candidateRow, "_kName") ? candidate : baseBoss;
     }
 
     private EntityBase RiftEntity(RiftStone stone)
@@ -257,12 +256,12 @@ public sealed partial class TimedBattleService : IGameTicker
         foreach (var session in _sessions.All().Where(s => OnRiftMap(s, map))) _loop.PostOwned(session, () => send(session));
     }
     private void PostRiftState(RiftStone stone) => PostRiftMap(stone.Map, s => s.SendGameAsync(31018, new CustomDataChange { EntityId = stone.Uid, CustomDatas = { RiftInfo(stone) } }));
-    private void ReleaseRiftStone(Treasure a, bool cleared)
+    private void ReleaseRiftStone(Treasure run, bool cleared)
     {
-        var stone = a.Stone;
+        var stone = run.Stone;
         // Ignores a release when the stone is already gone, was replaced by a new round's stone
         // with the same uid, or is held by another leader.
-        if (stone is null || !_riftStones.TryGetValue(stone.Uid, out var live) || live != stone || live.Challenger != a.Leader) return;
+        if (stone is null || !_riftStones.TryGetValue(stone.Uid, out var live) || live != stone || live.Challenger != run.Leader) return;
         // An uncleared challenge only frees the stone and tells players on that map its new state.
         if (!cleared) { stone.Challenger = null; PostRiftState(stone); return; }
         _riftStones.Remove(stone.Uid);

@@ -149,8 +149,8 @@ public sealed partial class TimedBattleService : IGameTicker
                     var level = _data.Row("EatChickenLevelConfig", state.ChickenRank);
                     var needed = level is { } row
                         ? GameData.Int(row, "_iPointLimit") : 100;
-                    var penalty = level is { } row2
-                        ? GameData.Int(row2, "_iCompensate") : 10;
+                    var penalty = level is { } penaltyRow
+                        ? GameData.Int(penaltyRow, "_iCompensate") : 10;
                     var floor = ChickenRankFloor(state.ChickenRank);
                     // A score below the rank floor is treated as an offset on top of the floor.
                     // For example, floor 200 with a stored 30 gives 230.
@@ -186,8 +186,8 @@ public sealed partial class TimedBattleService : IGameTicker
                     var oldScore = state.DragonScore;
                     var level = _data.Row("DragonIslandLevelConfig", oldRank);
                     var needed = level is { } row ? GameData.Int(row, "_iPointLimit") : 0;
-                    var penalty = level is { } row2
-                        ? GameData.Int(row2, "_iCompensate") : 0;
+                    var penalty = level is { } penaltyRow
+                        ? GameData.Int(penaltyRow, "_iCompensate") : 0;
                     var delta = won ? needed : championAssigned ? -penalty : 0;
                     updated.DragonSettled.Add(match.Open);
                     updated.DragonScore = Math.Max(0, updated.DragonScore + delta);

@@ -163,8 +163,8 @@ public sealed partial class TimedBattleService : IGameTicker
             // The watcher stays at least 3000 ms on a target before being moved off a fallen one,
             // which stops rapid camera flicker.
             if (!fighting && now >= me.WatchSwitchMs + 3000 &&
-                FightingMate(match, run, player, me.Watching) is { } mate2)
-                    await WatchAsync(match, run, player, match.Participants[mate2].Id, now);
+                FightingMate(match, run, player, me.Watching) is { } nextMate)
+                    await WatchAsync(match, run, player, match.Participants[nextMate].Id, now);
         }
     }
     private async Task StopWatchingAsync(Match match, ChickenRun run, GameSession player)
